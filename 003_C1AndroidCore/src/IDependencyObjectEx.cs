@@ -1,0 +1,57 @@
+using System;
+using System.Linq.Expressions;
+
+namespace C1.Android.Core
+{
+    /// <summary>
+    /// Defines the extension methods for the <see cref="IDependencyObject"/> interface.
+    /// </summary>
+    static class IDependencyObjectEx
+    {
+        /// <summary>
+        /// Setting the Binding of <see cref="IDependencyObject"/>, <see cref="DependencyProperty"/>.
+        /// </summary>
+        /// <typeparam name="T">Type of source object</typeparam>
+        /// <param name="target">Target object to set binding.</param>
+        /// <param name="dp">The dependency property.</param>
+        /// <param name="source">Source object of the binding</param>
+        /// <param name="expr">Expression for the source property</param>
+        /// <param name="converter">Optional - Value converter to use</param>
+        /// <param name="overwriteIfAlreadySet">Optional - Overwrite the binding if already set, <c>true</c> by default.</param>
+        /// <param name="mode">Binding mode: default is `OneWay`</param>
+        public static void SetBinding<T>(this IDependencyObject target, DependencyProperty dp, T source, Expression<Func<T, object>> expr, IValueConverter converter = null, bool overwriteIfAlreadySet = true, BindingMode mode = BindingMode.OneWay)
+        {
+            // The property path is taken from the expression rather than a string, and the
+            // converter and mode are passed through unchanged to the new Binding.
+            dp.SetBinding(target, new Binding()
+            {
+                Source = source,
+                Path = expr.GetPropertyPath(),
+                Converter = converter,
+                Mode = mode
+            });
+        }
+
+        /// <summary>
+        /// Remove the Binding from <see cref="IDependencyObject"/>, <see cref="DependencyProperty"/>.
+        /// </summary>
+        /// <typeparam name="T">Type of source object</typeparam>
+        /// <param name="target">Target object</param>
+        /// <param name="dp">The dependency property.</param>
+        /// <param name="source">Source object of the binding</param>
+        /// <param name="expr">Expression for the source property</param>
+        /// <param name="mode">Binding mode: default is `OneWay`</param>
+        public static void RemoveBinding<T>(this IDependencyObject target, DependencyProperty dp, T source, Expression<Func<T, object>> expr, BindingMode mode = BindingMode.OneWay)
+        {
+            // A fresh Binding is built for removal, and Binding.Equals compares only Mode, Source
+            // and Path. The converter is not set here, so pass the same source, expression and
+            // mode that were used when setting the binding.
+            dp.RemoveBinding(target, new Binding()
+            {
+                Source = source,
+                Path = expr.GetPropertyPath(),
+                Mode = mode
+            });
+        }
+    }
+}

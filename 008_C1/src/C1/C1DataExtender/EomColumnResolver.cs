@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using System.Data;
+namespace C1.C1DataExtender
+{
+    internal class EomColumnResolver : ColumnResolverBase
+    {
+        protected override IList<DataColumn> ResolveDataColumns(EomColumnRef columnRef)
+        {
+            // Only a ColumnOperand bound to a DataColumn resolves, to a one-element array; any
+            // other reference, or a missing column, yields null.
+            ColumnOperand operand = columnRef as ColumnOperand;
+            if (operand != null && operand.b() != null && operand.b().DataColumn != null)
+            {
+                DataColumn[] columns = new DataColumn[1];
+                columns[0] = operand.b().DataColumn;
+                return columns;
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Data.OracleClient;
+using System.Data.SqlClient;
+using System.Windows.Forms.Design;
+using System.ComponentModel.Design.Serialization;
+using System.Drawing.Design;
+using System.Windows.Forms;
+using System.ComponentModel.Design;
+using Microsoft.Win32;
+using System.Data.Odbc;
+using System.Data.OleDb;
+
+using System.Data.Common;
+
+namespace C1.C1DataExtender.SchemaExtender
+{
+	/// <summary>
+	/// Row display settings for one DataTableExtender, which serves as its ITableOwner.
+	/// </summary>
+	public class SchemaRowDisplay : RowDisplayBase
+	{
+		internal SchemaRowDisplay(DataTableExtender owner)
+			: base(owner)
+		{
+		}
+	}
+}

@@ -1,0 +1,12 @@
+internal class SqlColumnOperandResolver : C1.C1DataExtender.SqlDOM.EomSqlColumnRef<SqlTableColumn> {
+    public SqlColumnOperandResolver() {}
+    internal override bool ResolveOperandType(OperandContext context) {
+        // Returns false and leaves OperandType unset when no table column is referenced.
+        if (SqlColumnRef.b() != null) {
+            // The operand takes its data type from the referenced table column.
+            OperandType = SqlColumnRef.b().DataType;
+            return true;
+        }
+        return false;
+    }
+}

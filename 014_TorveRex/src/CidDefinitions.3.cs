@@ -1,0 +1,8 @@
+internal partial class CidDefinitions
+{
+    public class CidRecord
+    {
+        public string Label;
+        public int Number;
+    }
+}

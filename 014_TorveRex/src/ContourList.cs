@@ -1,0 +1,3 @@
+internal sealed class ContourList : System.Collections.Generic.List<GlyphContour>
+{
+}

@@ -1,0 +1,3 @@
+internal sealed class SegmentList : System.Collections.Generic.List<ge>
+{
+}

@@ -1,0 +1,934 @@
+using System;
+
+namespace C1.ZenraFen
+{
+    #region XLCell
+
+    internal class XLCell
+    {
+        internal object _value;
+        internal XLStyle _style;
+        internal int _ixfe;
+        internal string _link;
+        internal XLFormula _formula;
+
+        internal XLCell()
+        {
+        }
+
+        public object Value
+        {
+            get { return _value; }
+            set 
+            {
+                _value = value;
+                _formula = null;
+            }
+        }
+
+        internal XLStyle Style
+        {
+            get { return _style; }
+            set { _style = value; }
+        }
+
+        public string Hyperlink
+        {
+            get { return _link; }
+
+            set 
+            { 
+                _link = value;
+                if (_value == null)
+                {
+                    _value = value;
+                }
+            }
+        }
+
+        public void SetValue(object value, XLStyle style)
+        {
+            Value = value;
+            Style = style;
+        }
+
+        #region ** cloneable
+
+        internal XLCell Clone()
+        {
+            XLCell cell = (XLCell)this.MemberwiseClone();
+
+            if (_value is ICloneable)
+            {
+                cell._value = ((ICloneable)_value).Clone();
+            }
+
+            return cell;
+        }
+
+        #endregion
+
+        #region ** read
+
+        internal static void Read(XLSheet sheet, BiffReader br)
+        {
+            switch (br.Code)
+            {
+                case BiffCode.LABELSST:
+                case BiffCode.BLANK:
+                case BiffCode.RK:
+                case BiffCode.NUMBER:
+                case BiffCode.LABEL:
+                case BiffCode.BOOLERR:
+                case BiffCode.FORMULA:
+                    ReadSingleCell(sheet, br);
+                    break;
+
+                case BiffCode.MULRK:
+                case BiffCode.MULBLANK:
+                    ReadMultiCell(sheet, br);
+                    break;
+            }
+        }
+
+        #endregion
+
+        #region ** write
+
+        internal static int WriteRecord(XLSheet sheet, BiffWriter bw, int rowIndex, int colIndex)
+        {
+            int count = GetMulBlankCount(sheet, rowIndex, colIndex);
+
+            if (count > 1)
+            {
+                bw.Open(BiffCode.MULBLANK);
+
+                bw.Write((short)rowIndex);
+                bw.Write((short)colIndex);
+
+                for (int i = 0; i < count; i++)
+                {
+                    XLCell cell = sheet.GetCell(rowIndex, colIndex + i);
+                    int ixfe = (cell != null) ? cell._ixfe : 0;
+                    if (ixfe == 0)
+                    {
+                        ixfe = sheet.Rows[rowIndex]._ixfe;
+                    }
+                    if (ixfe == 0)
+                    {
+                        ixfe = sheet.Columns[colIndex + i]._ixfe;
+                    }
+
+                    bw.Write((ushort)ixfe);
+                }
+
+                bw.Write((short)(colIndex + count - 1));
+
+                bw.Close();
+
+                return count;
+            }
+
+            int num = GetMulRKCount(sheet, rowIndex, colIndex);
+
+            if (num > 1)
+            {
+                bw.Open(BiffCode.MULRK);
+
+                bw.Write((short)rowIndex);
+                bw.Write((short)colIndex);
+
+                for (int i = 0; i < num; i++)
+                {
+                    XLCell cell = sheet.GetCell(rowIndex, colIndex + i);
+
+                    int ixfe = (cell != null) ? cell._ixfe : 0;
+                    if (ixfe == 0)
+                    {
+                        ixfe = sheet.Rows[rowIndex]._ixfe;
+                    }
+                    if (ixfe == 0)
+                    {
+                        ixfe = sheet.Columns[colIndex + i]._ixfe;
+                    }
+
+                    bw.Write((ushort)ixfe);
+
+                    double number = Convert.ToDouble(cell.Value);
+
+                    int rk = (((int)number) << 2) | 2;
+                    bw.Write(rk);
+                }
+
+                bw.Write((short)(colIndex + num - 1));
+
+                bw.Close();
+
+                return num;
+            }
+
+            WriteSingleCell(sheet, bw, rowIndex, colIndex);
+
+            return 1;
+        }
+
+        private static int GetMulBlankCount(XLSheet sheet, int rowIndex, int colIndex)
+        {
+            int i = colIndex;
+
+            for (; i < sheet.Columns.Count; i++)
+            {
+                XLCell cell = sheet.GetCell(rowIndex, i);
+                if ((cell != null) && ((cell == null) || (cell.Value != null) || (cell.Hyperlink != null)))
+                {
+                    break;
+                }
+            }
+
+            return i - colIndex;
+        }
+        
+        private static int GetMulRKCount(XLSheet sheet, int rowIndex, int colIndex)
+        {
+            int i = colIndex;
+
+            for (; i < sheet.Columns.Count; i++)
+            {
+                XLCell cell = sheet.GetCell(rowIndex, i);
+                if ((cell == null) || !cell.IsRKValue || (cell.Hyperlink != null))
+                {
+                    break;
+                }
+            }
+
+            return i - colIndex;
+        }
+
+        private bool IsRKValue
+        {
+            get
+            {
+                //// formula values cannot be stored as RK
+                if (_formula != null)
+                {
+                    return false;
+                }
+
+                if (
+                    (_value is Byte) ||
+                    (_value is SByte) ||
+                    (_value is Int16) ||
+                    (_value is UInt16) ||
+                    (_value is Int32) ||
+                    (_value is UInt32) ||
+                    (_value is Int64) ||
+                    (_value is ulong) ||
+                    (_value is Single) ||
+                    (_value is Double) ||
+                    (_value is Decimal)
+                    ) 
+                {
+                    double number = Convert.ToDouble(_value);
+                    return IsValidRK(number);
+                }
+
+                return false;
+            }
+        }
+
+        private static bool IsValidRK(double number)
+        {
+            int rk = ((int)number << 2) | 2;
+
+            return number == (rk >> 2);
+        }
+
+        static void WriteSingleCell(XLSheet sheet, BiffWriter bw, int rowIndex, int colIndex)
+        {
+            XLRow row = sheet.Rows[rowIndex];
+            if ((row._cells == null) || (colIndex >= row._cells.Count))
+            {
+                return;
+            }
+
+            XLCell cell = row._cells[colIndex] as XLCell;
+            if (cell == null)
+            {
+                return;
+            }
+            
+            // HYPERLINK
+            if ((cell.Hyperlink != null) && (cell.Hyperlink.Length > 0))
+            {
+                int colCount = 1;
+                for (int i = colIndex + 1; i < sheet.Columns.Count; i++)
+                {
+                    if (!cell.Hyperlink.Equals(sheet[rowIndex, i].Hyperlink))
+                    {
+                        break;
+                    }
+                    sheet[rowIndex, i].Hyperlink = null;
+                    colCount++;
+                }
+
+                int rowCount = 1;
+                for (int j = rowIndex + 1; j < sheet.Rows.Count; j++)
+                {
+                    int count = 0;
+                    for (int i = colIndex; i < colIndex + colCount; i++)
+                    {
+                        if (cell.Hyperlink.Equals(sheet[j, i].Hyperlink))
+                        {
+                            sheet[j, i].Hyperlink = null;
+                            count++;
+                        }
+                    }
+
+                    if (count != colCount)
+                    {
+                        break;
+                    }
+                    rowCount++;
+                }
+                
+                XLHyperlink hl = new XLHyperlink(rowIndex, colIndex, rowCount, colCount, cell.Hyperlink);
+
+                bw.Open(BiffCode.HLINK);
+
+                hl.Save(bw);
+
+                bw.Close();
+            }
+
+            // VALUE
+            object value = cell.Value;
+            if ((value == null) || (value == DBNull.Value) || value.Equals(String.Empty) || (value is System.Drawing.Image) || (value is XLShape))
+            {
+                if (cell.Style == null)
+                {
+                    return;
+                }
+            }
+
+            int ixfe = cell._ixfe;
+            if (ixfe == 0)
+            {
+                ixfe = sheet.Rows[rowIndex]._ixfe;
+            }
+            if (ixfe == 0)
+            {
+                ixfe = sheet.Columns[colIndex]._ixfe;
+            }
+            
+            if (cell._formula != null)
+            {
+                // FORMULA
+                bw.Open(BiffCode.FORMULA);
+
+                bw.Write((ushort)rowIndex);
+                bw.Write((ushort)colIndex);
+                bw.Write((ushort)ixfe);
+
+                if (value is String)
+                {
+                    bw.Write((byte)0);
+                    bw.Write((byte)0);
+                    bw.Write((int)0);
+                    bw.Write((ushort)0xFFFF);
+                }
+                else if (value is bool)
+                {
+                    bw.Write((byte)1);
+                    bw.Write((byte)0);
+                    bw.Write((byte)((bool)value ? 1 : 0));
+                    bw.Write((short)0);
+                    bw.Write((byte)0);
+                    bw.Write((ushort)0xFFFF);
+                }
+                else if (value is Exception)
+                {
+                    value = GetErrorCode((Exception)value);
+                    bw.Write((byte)2);
+                    bw.Write((byte)0);
+                    bw.Write((byte)value);
+                    bw.Write((short)0);
+                    bw.Write((byte)0);
+                    bw.Write((ushort)0xFFFF);
+                }
+                else if (value == null)
+                {
+                    bw.Write((byte)3);
+                    bw.Write((byte)0);
+                    bw.Write((int)0);
+                    bw.Write((ushort)0xFFFF);
+                }
+                else if (value is DateTime)
+                {
+                    bw.Write(ToExcelDate((DateTime)value));
+                }
+                else
+                {
+                    bw.Write((double)value);
+                }
+
+                bw.Write((short)(cell._formula.Options));
+                bw.Write((int)(0));
+                bw.Write((byte[])(cell._formula.Data));
+
+                bw.Close();
+
+                if (cell._formula.SharedData != null)
+                { 
+                    bw.Open(BiffCode.SHRFMLA);
+
+                    bw.Write((byte[])(cell._formula.SharedData));
+
+                    bw.Close();
+                }
+
+                if (value is String)
+                {
+                    bw.Open(BiffCode.STRINGRESULT);
+
+                    bw.Write((string)value);
+
+                    bw.Close();
+                }
+            }
+
+            else if ((value == null) || (value == DBNull.Value) || value.Equals(String.Empty) || (value is System.Drawing.Image) || (value is XLShape))
+            {
+                bw.Open(BiffCode.BLANK);
+
+                bw.Write((ushort)rowIndex);
+                bw.Write((ushort)colIndex);
+                bw.Write((ushort)ixfe);
+
+                bw.Close();
+            }
+
+            else if (value is String)
+            {
+                int sst = sheet.Book._sst.IndexOf(value);
+                if (sst > -1)
+                {
+                    bw.Open(BiffCode.LABELSST);
+
+                    bw.Write((ushort)rowIndex);
+                    bw.Write((ushort)colIndex);
+                    bw.Write((ushort)ixfe);
+                    bw.Write(sst);
+
+                    bw.Close();
+                }
+                else
+                {
+                    bw.Open(BiffCode.LABEL);
+
+                    bw.Write((ushort)rowIndex);
+                    bw.Write((ushort)colIndex);
+                    bw.Write((ushort)ixfe);
+                    bw.Write((string)value);
+
+                    bw.Close();
+                }
+            }
+
+            else if ((value is Byte) ||
+                     (value is SByte) ||
+                     (value is Int16) ||
+                     (value is UInt16) ||
+                     (value is Int32) ||
+                     (value is UInt32) ||
+                     (value is Int64) ||
+                     (value is ulong) ||
+                     (value is Single) ||
+                     (value is Double) ||
+                     (value is Decimal)
+                     )
+            {
+                if (value is float)
+                {
+                    value = Convert.ToDecimal(value);
+                }
+
+                double number = Convert.ToDouble(value);
+                if (Double.IsNaN(number) || Double.IsInfinity(number))
+                {
+                    int errorCode = Double.IsNaN(number) ? 0x24 : 7;
+
+                    bw.Open(BiffCode.BOOLERR);
+
+                    bw.Write((ushort)rowIndex);
+                    bw.Write((ushort)colIndex);
+                    bw.Write((ushort)ixfe);
+                    bw.Write((byte)errorCode); // e.g. #NUM!
+                    bw.Write((byte)1); // Data = 0: The cell has a Boolean (0 or 1) value, the value is byte 10 in this case. The value 1 indicates an error value, the value is a byte error code. Byte 10 contains the error code.
+
+                    bw.Close();
+                }
+
+                else if (IsValidRK(number))
+                {
+                    int rk = ((int)number << 2) | 2;
+                    bw.Open(BiffCode.RK);
+
+                    bw.Write((ushort)rowIndex);
+                    bw.Write((ushort)colIndex);
+                    bw.Write((ushort)ixfe);
+                    bw.Write((int)rk);
+
+                    bw.Close();
+                }
+                else
+                {
+                    bw.Open(BiffCode.NUMBER);
+
+                    bw.Write((ushort)rowIndex);
+                    bw.Write((ushort)colIndex);
+                    bw.Write((ushort)ixfe);
+                    bw.Write((double)number);
+
+                    bw.Close();
+                }
+            }
+
+            else if (value is bool)
+            {
+                value = ((bool)value) ? (byte)1 : (byte)0;
+
+                bw.Open(BiffCode.BOOLERR);
+
+                bw.Write((ushort)rowIndex);
+                bw.Write((ushort)colIndex);
+                bw.Write((ushort)ixfe);
+                bw.Write((byte)value);
+                bw.Write((byte)0); // Data = 0: The cell has a Boolean (0 or 1) value, the value is byte 10 in this case.
+
+                bw.Close();
+            }
+
+            else if (value is DateTime)
+            {
+                value = ToExcelDate((DateTime)value);
+
+                bw.Open(BiffCode.NUMBER);
+
+                bw.Write((ushort)rowIndex);
+                bw.Write((ushort)colIndex);
+                bw.Write((ushort)ixfe);
+                bw.Write((double)value);
+
+                bw.Close();
+            }
+
+            else if (value is Exception)
+            {
+                value = GetErrorCode((Exception)value);
+
+                bw.Open(BiffCode.BOOLERR);
+
+                bw.Write((ushort)rowIndex);
+                bw.Write((ushort)colIndex);
+                bw.Write((ushort)ixfe);
+                bw.Write((byte)value);
+                bw.Write((byte)1); // Data = 0: The cell has a Boolean (0 or 1) value, the value is byte 10 in this case. The value 1 indicates an error value, the value is a byte error code. Byte 10 contains the error code.
+
+                bw.Close();
+            }
+
+            else
+            {
+                XLStyle style = cell.Style;
+
+                value = (value is IFormattable && (style != null) && (style.Format != null) && (style.Format.Length > 0)) ?
+                    ((IFormattable)value).ToString(style.Format, System.Globalization.CultureInfo.InvariantCulture) : value.ToString();
+
+                bw.Open(BiffCode.LABEL);
+
+                bw.Write((ushort)rowIndex);
+                bw.Write((ushort)colIndex);
+                bw.Write((ushort)ixfe);
+                bw.Write((string)value);
+
+                bw.Close();
+            }
+        }
+
+        static void ReadSingleCell(XLSheet sheet, BiffReader br)
+        {
+            C1XLBook book = sheet.Book;
+
+            int rowIndex = br.ReadUInt16();
+            int colIndex = br.ReadUInt16();
+            int ixfe = br.ReadIXFE();
+            
+            object value = null;
+            XLFormula formula = null;
+            
+            switch (br.Code)
+            {
+                case BiffCode.LABEL:
+                {
+                    value = br.ReadString();
+                }
+                break;
+
+
+                case BiffCode.LABELSST:
+                {
+                    int sst = br.ReadInt32();
+                    if (sst > -1 && sst < book._sst.Count)
+                    {
+                        value = book._sst[sst];
+                    }
+                }
+                break;
+
+                case BiffCode.NUMBER:
+                {
+                    value = br.ReadDouble();
+                }
+                break;
+
+                case BiffCode.RK:
+                {
+                    value = br.ReadRK();
+                }
+                break;
+
+                case BiffCode.FORMULA:
+                {
+                    byte formulaType = br.ReadByte();
+                    br.ReadByte();
+                    byte formulaValue = br.ReadByte();
+                    br.ReadBytes(3);
+                    ushort record = br.ReadUInt16();
+                    
+                    if (record != 0xFFFF)
+                    {
+                        br.Position = 6;
+                        value = br.ReadDouble();
+                    }
+                    else
+                    {
+                        switch (formulaType)
+                        {
+                            case 0:
+                            {
+                                value = String.Empty;
+                            }
+                            break;
+
+                            case 1:
+                            {
+                                value = (formulaValue != 0);
+                            }
+                            break;
+
+                            case 2:
+                            {
+                                value = GetErrorValue(formulaValue);
+                            }
+                            break;
+
+                            case 3:
+                            {
+                                value = null;
+                            }
+                            break;
+                        }
+                    }
+
+                    formula = new XLFormula(br);
+
+                    if ((record == 0xFFFF) && (formulaType == 0))
+                    {
+                        br.Read();
+
+                        if (br.Code == BiffCode.STRINGRESULT)
+                        {
+                            value = br.ReadString();
+                        }
+                    }
+                }
+                break;
+
+                case BiffCode.BOOLERR:
+                {
+                    byte b1 = br.ReadByte();
+                    byte b2 = br.ReadByte();
+
+                    if (b2 == 0)
+                    {
+                        value = (b1 != 0) ? true : false;
+                    }
+                    else
+                    {
+                        value = GetErrorValue(b1);
+                    }
+                }
+                break;
+
+                case BiffCode.BLANK:
+                break;
+
+                default:
+                {
+                    return;
+                }
+            }
+
+            StoreCell(sheet, rowIndex, colIndex, ixfe, value, formula);
+        }
+
+        static Exception GetErrorValue(short errorCode)
+        {
+            switch (errorCode)
+            {
+                case 0x00:
+                {
+                    return new Exception("#NULL!");
+                }
+                case 0x07:
+                {
+                    return new Exception("#DIV/0!");
+                }
+
+
+                case 0x0F:
+                {
+                    return new Exception("#VALUE!");
+                }
+
+                case 0x17:
+                {
+                    return new Exception("#REF!");
+                }
+
+                case 0x1D:
+                {
+                    return new Exception("#NAME?");
+                }
+
+                case 0x24:
+                {
+                    return new Exception("#NUM!");
+                }
+
+                case 0x2A:
+                {
+                    return new Exception("#N/A!");
+                }
+
+
+                default:
+                {
+                    return new Exception("#N/A!");
+                }
+            }
+        }
+        
+        static byte GetErrorCode(Exception x)
+        {
+            string s = x.Message.ToUpper();
+
+            if (s.IndexOf("NULL") > 0)
+            {
+                return 0x00;
+            }
+
+            if (s.IndexOf("DIV") > 0)
+            {
+                return 0x07;
+            }
+
+            if (s.IndexOf("VALUE") > 0)
+            {
+                return 0x0F;
+            }
+
+            if (s.IndexOf("REF") > 0)
+            {
+                return 0x17;
+            }
+
+            if (s.IndexOf("NAME") > 0)
+            {
+                return 0x1D;
+            }
+
+            if (s.IndexOf("NUM") > 0)
+            {
+                return 0x24;
+            }
+
+            if (s.IndexOf("N/A") > 0)
+            {
+                return 0x2A;
+            }
+
+            return 0x2A;
+        }
+
+        static void ReadMultiCell(XLSheet sheet, BiffReader br)
+        {
+            int rowIndex = br.ReadUInt16();
+            int colIndex = br.ReadUInt16();
+            
+            int count = 0;
+            ushort[] ixfe = null;
+            double[] rk = null;
+
+            switch (br.Code)
+            {
+                case BiffCode.MULBLANK:
+                {
+                    count = (br._size - 6) >> 1;
+                    ixfe = new ushort[count];
+                    for (int i = 0; i < count; i++)
+                    {
+                        ixfe[i] = br.ReadIXFE();
+                    }
+                }
+                break;
+
+                case BiffCode.MULRK:
+                {
+                    count = (br._size - 6) / 6;
+                    ixfe = new ushort[count];
+                    rk = new double[count];
+                    for (int i = 0; i < count; i++)
+                    {
+                        ixfe[i] = br.ReadIXFE();
+                        rk[i] = br.ReadRK();
+                    }
+                }
+                break;
+
+                default:
+                {
+                    return;
+                }
+            }
+
+            br.ReadInt16();
+
+            object value = null;
+
+            for (int i = 0; i < count; i++)
+            {
+                if (rk != null)
+                {
+                    value = rk[i];
+                }
+                StoreCell(sheet, rowIndex, colIndex + i, ixfe[i], value, null);
+            }
+        }
+
+        static void StoreCell(XLSheet sheet, int row, int col, int ixfe, object value, XLFormula formula)
+        {
+            XLStyle style = null;
+            if ((ixfe >= 0) && (ixfe < sheet.Book._styles.Count))
+            {
+                style = sheet.Book._styles[ixfe] as XLStyle;
+            }
+            if ((value is Double) && (style != null) && (style.Format != null))
+            {
+                string format = XLStyle.FormatXLToDotNet(style.Format);
+                format = format.ToLower();
+
+                if (style._isDateFormat)
+                {
+                    value = FromExcelDate((double)value, sheet.Book._use1904DateSystem);
+                }
+            }
+
+            XLCell cell = sheet[row, col];
+            cell._value = value;
+            cell._style = style;
+            cell._formula = (sheet.Book.KeepFormulas) ? formula : null;
+        }
+
+        internal static DateTime FromExcelDate(double value, bool use1904DateSystem)
+        {
+            DateTime dt = DateTime.FromOADate(value);
+            
+            if (use1904DateSystem)
+            {
+                dt = dt.AddYears(4);
+                dt = dt.AddDays(1);
+            }
+
+            if (dt < _checkDate)
+            {
+                dt = dt.AddDays(1);
+            }
+
+            return dt;
+        }
+
+        internal static double ToExcelDate(DateTime date)
+        {
+            double dt = date.ToOADate();
+            if (date < _checkDate && dt > 1.0)
+            {
+                dt--;
+            }
+            return dt;
+        }
+
+        private static DateTime _checkDate = new DateTime(1900, 3, 1);
+        #endregion
+
+        #region ** class XLCell.XLFormula
+
+        internal class XLFormula
+        {
+            byte[] _data;
+            byte[] _sharedData;
+            short _options;
+            
+            internal XLFormula(BiffReader br) 
+            {
+                Options = br.ReadInt16();
+                br.ReadInt32();
+                
+                int count = (int)(br._size - br.Position);
+                
+                _data = br.ReadBytes(count);
+
+                if (br.PeekCode() == BiffCode.SHRFMLA)
+                {
+                    br.Read();
+
+                    count = (int)(br._size - br.Position);
+
+                    _sharedData = br.ReadBytes(count);
+                }
+            }
+
+            internal byte[] Data
+            {
+                get { return _data; }
+                set { _data = value; }
+            }
+
+            internal byte[] SharedData
+            {
+                get { return _sharedData; }
+                set { _sharedData = value; }
+            }
+
+            internal short Options
+            {
+                get { return _options; }
+                set { _options = value; }
+            }
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

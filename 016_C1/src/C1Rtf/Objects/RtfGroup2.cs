@@ -1,0 +1,52 @@
+namespace C1.C1Rtf.Objects
+{
+	internal class RtfGroup2 : RtfContainer
+	{
+		public RtfGroup2(string name) : this(name, null)
+		{
+		}
+
+		internal RtfGroup2(string name, object value) : base(name, value)
+		{
+		}
+
+		internal RtfGroup2(RtfReader reader)
+		{
+			Read(reader);
+		}
+
+		public override bool IsEmpty
+		{
+			get
+			{
+				// A group with a value counts as non-empty even when it has no children.
+				return (this.value == null && base.IsEmpty);
+			}
+		}
+
+		protected internal override bool IsUnique 
+		{
+			get	{ return true; }
+		}
+
+		protected internal override RtfContainer CreateDestination(RtfReader reader, string name)
+		{
+			return null;
+		}
+
+		public override void Read(RtfReader reader)
+		{
+			base.Read (reader);
+		}
+
+		public override void Write(RtfWriter writer)
+		{
+			base.Write (writer);
+		}
+
+		public override string ToString()
+		{
+			return base.ToString ();
+		}
+	}
+}

@@ -1,0 +1,27 @@
+namespace C1.C1Rtf.Objects
+{
+	/// <summary>
+	/// Implements for child collection.
+	/// </summary>
+	internal class RtfNavigator : RtfGroupCollection, RtfContainer2
+	{
+		internal RtfNavigator() : base()
+		{
+		}
+
+		internal RtfNavigator(RtfElement owner) : base(owner)
+		{
+		}
+
+		#region ** Implements IMovableRtfObject interface
+		RtfElement RtfContainer2.Current
+		{
+			get
+			{
+				return Current;
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,678 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace C1.ElbeLio.Objects
+{
+    /// <summary>
+    /// Represents a section non-inline document's content.
+    /// </summary>
+	public class RtfSection : RtfBorderObject, IRtfTokenHandler, IRtfContent, IEnumerable, IDocumentContent, IContent, IRtfElement
+	{
+        #region Fields
+
+		SizeF _pageSize;
+		float _leftMargin;
+		float _rightMargin;
+		float _topMargin;
+		float _bottomMargin;
+		
+		float _headerY;
+		float _footerY;
+		
+		float _colsX;
+
+		RtfHeader _header;
+	    RtfFooter _footer;
+
+	    int _viewScale;
+	    int _rsid;
+
+	    RtfSectionBreak _sectionBreak;
+	    bool _autoNewPage;
+
+
+        RtfInnerContent _content;
+	    
+	    RtfColumnCollection _columns;
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+		/// Initializes a new instance of the <see cref="RtfSection"/> class.
+		/// </summary>
+		public RtfSection()
+            : this(PaperKind.A4)
+		{
+		}
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RtfSection"/> class with
+        /// specified standard paper size.
+        /// </summary>
+        /// <param name="paperKind">Standard paper size.</param>
+        public RtfSection(PaperKind paperKind)
+        {
+            Initialize(ElbeLioDocument.GetPageSize(paperKind), true);
+        }
+
+		internal RtfSection(RtfObject container)
+			: base(container)
+		{
+			Initialize(container.Document.PageSize, true);
+		}
+
+		void Initialize(SizeF pageSize, bool createObjectsCollections)
+		{
+		    if (createObjectsCollections)
+		    {
+		        _header = new RtfHeader(this);
+		        _footer = new RtfFooter(this);
+		        _columns = new RtfColumnCollection(this);
+                _content = new RtfInnerContent(this);
+		    }
+		    else
+		    {
+                _header._content.Clear();
+                _footer._content.Clear();
+                _columns.Clear();
+		        _content.Clear();
+		    }
+
+		    _pageSize = pageSize;
+			_leftMargin = 85.05f;
+			_rightMargin = 42.55f;
+			_topMargin = 56.70f;
+			_bottomMargin = 56.70f;
+			_headerY = 35.45f;
+			_footerY = 35.45f;
+			_colsX = 35.4f;
+	        _viewScale = 100;
+		}
+
+		#endregion
+
+		#region IRtfContent Members
+
+        /// <summary>
+        /// Gets the last object that was added to the collection.
+        /// </summary>
+		public RtfObject Current
+		{
+            get
+            {
+                return _content.Current;
+            }
+		}
+
+        /// <summary>
+        /// Gets the number of objects contained in the collection. 
+        /// </summary>
+		public int Count
+		{
+            get
+            {
+                return _content.Count;
+            }
+		}
+
+        /// <summary>
+        /// Gets the collection of columns for document text area.
+        /// </summary>
+        public RtfColumnCollection Columns
+        {
+            get
+            {
+                return _columns;
+            }
+        }
+
+        /// <summary>
+        /// Gets the area of the page inside the margins.
+        /// </summary>
+        public RectangleF ClientRectangle
+        {
+            get
+            {
+                float width = _pageSize.Width - _leftMargin - _rightMargin;
+                float height = _pageSize.Height - _topMargin - _bottomMargin;
+                return new RectangleF(_leftMargin, _topMargin, width, height);
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the dimensions of the report page in points (1/72 inch).
+        /// </summary>
+        public SizeF PageSize
+        {
+            get
+            {
+                if (_pageSize.IsEmpty)
+                {
+                    return RtfPageSize.A4;
+                }
+                return _pageSize;
+            }
+
+            set
+            {
+                _pageSize = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the width of left page margin in points (1/72 inch).
+        /// </summary>
+        public float LeftMargin
+        {
+            get { return _leftMargin; }
+            set { _leftMargin = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the width of right page margin in points (1/72 inch).
+        /// </summary>
+        public float RightMargin
+        {
+            get { return _rightMargin; }
+            set { _rightMargin = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the height of top page margin in points (1/72 inch).
+        /// </summary>
+        public float TopMargin
+        {
+            get { return _topMargin; }
+            set { _topMargin = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the height of bottom page margin in points (1/72 inch).
+        /// </summary>
+        public float BottomMargin
+        {
+            get { return _bottomMargin; }
+            set { _bottomMargin = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the ability to automatically insert page breaks.
+		/// 
+        /// Default value is false. 
+        /// </summary>
+        public bool AutoNewPage
+        {
+            get { return _autoNewPage; }
+            set { _autoNewPage = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the section break after the section.
+        /// </summary>
+        public RtfSectionBreak SectionBreak
+        {
+            get { return _sectionBreak; }
+            set { _sectionBreak = value; }
+        }
+
+        /// <summary>
+        /// Gets a collection of the objects that are displayed within the document's area.
+        /// </summary>
+        public RtfInnerContent Content
+        {
+            get
+            {
+                return _content;
+            }
+        }
+
+        /// <summary>
+        /// Gets the header of this section.
+        /// </summary>
+		public RtfHeader Header
+		{
+			get
+			{
+				return _header;
+			}
+		}
+
+        /// <summary>
+        /// Gets the footer of this section.
+        /// </summary>
+		public RtfFooter Footer
+		{
+			get
+			{
+				return _footer;
+			}
+		}
+
+        /// <summary>
+        /// Gets or sets the placement of the header area.
+        /// </summary>
+        public float HeaderY
+        {
+            get { return _headerY; }
+            set { _headerY = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the placement of the footer area.
+        /// </summary>
+        public float FooterY
+        {
+            get { return _footerY; }
+            set { _footerY = value; }
+        }
+
+        internal float ColumnSpacing
+        {
+            get { return _colsX; }
+            set { _colsX = value; }
+        }
+
+        internal IDocumentHost RootPart
+        {
+            get
+            {
+                var owner = this as IDocumentHost;
+                if (owner == null)
+                {
+                    owner = Owner as IDocumentHost;
+                }
+                return owner;
+            }
+        }
+
+        /// <summary>
+        /// Removes all objects from the collection.
+        /// </summary>
+		public virtual void Clear()
+		{
+			_content.Clear();
+		}
+
+	    /// <summary>
+	    /// Adds an object to the collection.
+	    /// </summary>
+	    /// <param name="obj">An object that should be added to the collection.</param>
+	    public virtual void Add(RtfObject obj)
+	    {
+	        var document = Document;
+	        if (Owner != null && document._pageBreak)
+	        {
+	            _content.Add(new RtfPageBreak());
+	            document.OnPageAdded(new RtfPageAddedArgs(_content));
+
+                if (_content.Count > 0 && (obj is RtfTable || obj is RtfDrawingCanvas))
+                {
+                    _content.Add(new RtfParagraph());
+                }
+	            document._pageBreak = false;
+	        }
+
+	        if (document._columnBreak)
+	        {
+	            _content.Add(new RtfColumnBreak(this));
+	            document._columnBreak = false;
+	        }
+	        if (document._lineBreak)
+	        {
+	            _content.Add(new RtfLineBreak(this));
+	            document._lineBreak = false;
+	        }
+
+            _content.Add(obj);
+        }
+
+	    /// <summary>
+		/// Determines whether the collection contains the specific object.
+		/// </summary>
+		/// <param name="obj">An object in a collection</param>
+		/// <returns>True if the collection contains the specific object; false in another case</returns>
+		public bool Contains(RtfObject obj)
+		{
+		    if (_header._content.Contains(obj))
+                return true;
+            if (_footer._content.Contains(obj))
+		        return true;
+		    return _content.Contains(obj);
+		}
+
+	    /// <summary>
+	    /// Returns an enumerator that iterates.
+	    /// </summary>
+	    /// <returns>An enumerator for the document object collection.</returns>
+	    public IEnumerator GetEnumerator()
+		{
+            return _content.GetEnumerator();
+		}
+
+		internal int[] GetListTextIndexes(RtfListText listText)
+		{
+		    var levels = new List<int>();
+            return levels.ToArray();
+		}
+
+        internal List<RtfListText> GetListTextsAtLevel(int idpl)
+        {
+            var texts = new List<RtfListText>();
+            foreach (RtfObject o in Content)
+            {
+                var p = o as RtfParagraph;
+                if (p != null)
+                {
+                    foreach (RtfObject o2 in p.Content)
+                    {
+                        var text = o2 as RtfListText;
+                        if (text != null && text.ListLevel == idpl)
+                        {
+                            texts.Add(text);
+                        }
+                    }
+                }
+            }
+
+            return texts;
+        }
+
+        #endregion
+
+        #region Internal Members
+
+        bool IRtfTokenHandler.HandleToken(RtfReader reader)
+        {
+            return ApplyToken(reader);
+        }
+
+        internal virtual bool ApplyToken(RtfReader reader)
+		{
+		    var token = (RtfToken2)reader;
+		    switch (token.CurrentKind)
+            {
+                case RtfTokenType.Control:
+                    switch (token.CurrentKeyword)
+                    {
+                        case "pgbrdrt":
+                        case "pgbrdrl":
+                        case "pgbrdrb":
+                        case "pgbrdrr":
+                            ReadBorderKeyword(reader, token.CurrentKeyword);
+                            break;
+                        case "sect":
+                            var section = new RtfSection(this);
+                            section.ReadRtf(reader);
+                            Add(section);
+                            break;
+                        case "header":
+                            var header = new RtfHeader(this);
+                            header.ReadRtf(reader);
+                            _header = header;
+                            break;
+                        case "footer":
+                            var footer = new RtfFooter(this);
+                            footer.ReadRtf(reader);
+                            _footer = footer;
+                            break;
+                        case "sbkodd":
+                            _sectionBreak = RtfSectionBreak.Odd;
+                            break;
+                        case "sbkeven":
+                            _sectionBreak = RtfSectionBreak.Even;
+                            break;
+                        case "sbknone":
+                            _sectionBreak = RtfSectionBreak.None;
+                            break;
+                        case "ftnsepc":
+                        case "aftnsep":
+                        case "ftnsep":
+                        case "aftnsepc":
+                        case "xmlnstbl":
+                        case "datastore":
+                        case "themedata":
+                        case "wgrffmtfilter":
+                        case "colorschememapping":
+                        case "latentstyles":
+                            RtfContent.SkipSubContent(reader);
+                            break;
+                        default:
+                            return false;
+                    }
+                    break;
+
+                case RtfTokenType.Value:
+                    var p = (NumberedKeywordToken) token.CurrentToken;
+                    switch (token.CurrentKeyword)
+                    {
+                        case "viewzk":
+                        case "linex":
+                        case "stshfbi":
+                        case "dghshow":
+                        case "dgvshow":
+                        case "stshfdbch":
+                        case "stshfloch":
+                        case "stshfhich":
+                        case "dghorigin":
+                        case "dgvorigin":
+                        case "dghspace":
+                        case "dgvspace":
+                        case "hyphcaps":
+                        case "viewkind":
+                        case "viewnobound":
+                        case "fet":
+                        case "psz":
+                        case "sectlinegrid":
+                            break;
+                        case "paperw":
+                            _pageSize.Width = p.Value/20;
+                            break;
+                        case "paperh":
+                            _pageSize.Height = p.Value/20;
+                            break;
+                        case "margl":
+                            _leftMargin = p.Value/20;
+                            break;
+                        case "margr":
+                            _rightMargin = p.Value/20;
+                            break;
+                        case "margt":
+                            _topMargin = p.Value/20;
+                            break;
+                        case "margb":
+                            _bottomMargin = p.Value/20;
+                            break;
+                        case "headery":
+                            _headerY = p.Value/20;
+                            break;
+                        case "footery":
+                            _footerY = p.Value/20;
+                            break;
+                        case "colsx":
+                            _colsX = p.Value/20;
+                            break;
+                        case "viewscale":
+                            _viewScale = p.Value;
+                            break;
+                        case "sectrsid":
+                            _rsid = p.Value;
+                            break;
+                        case "pnseclvl":
+                            RtfContent.SkipSubContent(reader);
+                            break;
+                        case "cols":
+                            _columns.ReadRtf(reader);
+                            break;
+                        default:
+                            return false;
+                    }
+                    break;
+            }
+		    return true;
+		}
+
+        internal override void ReadRtf(RtfReader reader)
+		{
+            if (!RtfContent.ReadFromStream(reader, this))
+            {
+                IDocumentHost.SkipNestedObjects(reader);
+            }
+		}
+
+        
+        internal override void WriteRtf(RtfWriter stream)
+        {
+            var doc = this is IDocumentHost;
+            if (doc)
+            {
+                stream.WriteChar("fet", 0);
+            }
+            else
+            {
+                stream.Write("sect");
+                stream.CheckControlWord();
+            }
+
+            stream.Write("sectd");
+            stream.CheckControlWord();
+
+            if (_sectionBreak != RtfSectionBreak.Next)
+            {
+                switch (_sectionBreak)
+                {
+                    case RtfSectionBreak.Odd:
+                        stream.Write("sbkodd");
+                        break;
+                    case RtfSectionBreak.Even:
+                        stream.Write("sbkeven");
+                        break;
+                    case RtfSectionBreak.None:
+                        stream.Write("sbknone");
+                        break;
+                }
+            }
+
+            if (!doc)
+            {
+                stream.WriteMeasure("pgwsxn", PageSize.Width);
+                stream.WriteMeasure("pghsxn", PageSize.Height);
+                stream.WriteMeasure("", LeftMargin);
+                stream.WriteMeasure("", RightMargin);
+                stream.WriteMeasure("", TopMargin);
+                stream.WriteMeasure("", BottomMargin);   
+            }
+
+            WriteSideBorder(stream, "pgbrdrt");
+            WriteSideBorder(stream, "pgbrdrl");
+            WriteSideBorder(stream, "pgbrdrb");
+            WriteSideBorder(stream, "pgbrdrr");
+
+            bool isLandscape = PageSize.Width > PageSize.Height;
+            bool hasHeaderFooter = _header._content.Count > 0 || _footer._content.Count > 0; 
+            if ((!doc || _columns.Count > 0) || isLandscape || hasHeaderFooter)
+            {
+                if (isLandscape)
+                {
+                    stream.Write("");
+                }
+
+                stream.WriteChar("linex", 0);
+
+                if (_columns.Count > 0)
+                {
+                    _columns.WriteRtf(stream);
+                }
+                else
+                {
+                    if (hasHeaderFooter)
+                    {
+                        stream.WriteMeasure("", _headerY);
+                        stream.WriteMeasure("", _footerY);
+                        stream.WriteMeasure("", _colsX);
+                    }
+                    stream.Write("endnhere");
+                    stream.WriteChar("sectlinegrid", 360);
+                }
+
+                stream.Write("sectdefaultcl");
+                stream.WriteChar("sectrsid", _rsid);
+
+                stream.Write("");
+            }
+
+            if (doc && hasHeaderFooter)
+            {
+                if (_header._content.Count > 0)
+                {
+                    _header.WriteRtf(stream);
+                }
+
+                if (_footer._content.Count > 0)
+                {
+                    _footer.WriteRtf(stream);
+                }
+            }
+
+            _content.WriteRtf(stream);
+        }
+
+        internal override void ReadXml(XmlReader reader)
+        {
+        }
+
+        internal override void WriteXml(XmlWriter stream)
+        {
+            const string ns_wordml2006 = "http://schemas.microsoft.com/office/word/2003/wordml";
+            stream.WriteStartElement("wx", "sect", ns_wordml2006);
+            stream.WriteEndElement();
+        }
+
+        internal override void ReadText(TextReader reader)
+        {
+        }
+
+        internal override void WriteText(TextWriter stream)
+        {
+            _content.WriteText(stream);
+        }
+
+        public override bool IsEmpty
+        {
+            get
+            {
+                return _content.IsEmpty;
+            }
+        }
+
+	    internal override void Reset()
+	    {
+	        base.Reset();
+            Initialize(_pageSize, false);
+	    }
+
+	    internal override void CollectColors(ElbeLioDocument ownerDocument)
+	    {
+            base.CollectColors(ownerDocument);
+	        if (_header != null)
+	        {
+	            _header.CollectColors(ownerDocument);
+	        }
+            _content.CollectColors(ownerDocument);
+	        if (_footer != null)
+	        {
+	            _footer.CollectColors(ownerDocument);
+	        }
+            _columns.CollectColors(ownerDocument);
+	    }
+
+        #endregion
+	}
+}

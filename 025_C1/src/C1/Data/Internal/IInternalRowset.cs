@@ -1,0 +1,14 @@
+using System.Data;
+
+namespace C1.Data.Internal
+{
+    /// <summary>
+    /// StorageRowset gives the rowset whose DataTable actually holds the rows.
+    /// </summary>
+    public interface IInternalRowset
+    {
+        DataTable Storage {get;}
+
+        IInternalRowset StorageRowset {get;}
+    }
+}

@@ -1,0 +1,17 @@
+using System.Collections;
+
+namespace Rowsets.Data
+{
+	/// <summary>
+	/// Holds expression terms added through AddConstraint, duplicates included.
+	/// </summary>
+	internal class ConstraintCollection2 : CollectionBase
+	{
+		public ConstraintCollection2() { }
+
+		internal void AddConstraint(ExpressionTerm term)
+		{
+			this.List.Add(term);
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using System.Collections;
+
+namespace Rowsets.Data
+{
+	internal class JoinFieldCollection : CollectionBase
+	{
+		internal JoinFieldCollection()
+		{
+		}
+
+		internal JoinField this[int index]
+		{
+			get
+			{
+				return (JoinField) List[index];
+			}
+		}
+
+		internal void Add(JoinField field)
+		{
+			List.Add(field);
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace Data {
+    /// <summary>
+    /// Follows the sender-plus-args event pattern, with DataEventArgs as the payload.
+    /// </summary>
+    internal delegate void DataEventHandler (object sender, DataEventArgs e);
+}

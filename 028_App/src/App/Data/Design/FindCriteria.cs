@@ -1,0 +1,10 @@
+namespace App.Data.Design
+{
+    /// <summary>
+    /// ImageIndex is the only member and also the default value, 0.
+    /// </summary>
+    public enum FindCriteria
+    {
+        ImageIndex = 0,
+    }
+}

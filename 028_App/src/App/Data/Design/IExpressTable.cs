@@ -1,0 +1,28 @@
+using System.ComponentModel;
+using App.Data.SchemaObjects;
+
+namespace App.Data.Design
+{
+    /// <summary>
+    /// An interface representing a table within a schema.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public interface IExpressTable
+    {
+        /// <summary>
+        /// A connection string to access the data for this table.
+        /// </summary>
+        string InternalConnectionString { get; }
+
+        /// <summary>
+        /// ConnectionType of this table
+        /// </summary>
+        ConnectionTypeEnum ConnectionType { get; }
+
+        /// <summary>
+        /// CommandType of this table
+        /// </summary>
+        CommandTypeEnum CommandType { get; }
+
+    }
+}

@@ -1,0 +1,23 @@
+namespace App.Data.Designer.Design
+{
+    /// <summary>
+    /// Form2 takes 0 implicitly and Control is 1.
+    /// </summary>
+    enum EntityItemSpecialValues
+    {
+        Form2,
+        Control = 1,
+    }
+}
+
+namespace App.Data.Designer.Gui
+{
+    /// <summary>
+    /// Default2 takes 0 implicitly and Both is 1.
+    /// </summary>
+    enum EditorModeKind
+    {
+        Default2,
+        Both = 1,
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+
+namespace C1.DataEngine
+{
+	partial class BinaryOperation
+	{
+		private void process(float[] col1, double[] col2, char[] res)
+		{
+			bool filter = _filterOids != null;
+			// The range start applies only without a filter, and only when the column count
+			// differs from the range length. Otherwise reads start at 0.
+			long colStart1 = ((!filter) && _columns[0].Count != _range.Length) ? _range.StartPosition : 0;
+			long colStart2 = ((!filter) && _columns[1].Count != _range.Length) ? _range.StartPosition : 0;
+			bool isFull1 = (!filter) || _columns[0].Count == _filterOids.Count;
+			bool isFull2 = (!filter) || _columns[1].Count == _filterOids.Count;
+			for (long i = 0; i < _resLength; i += 100000)
+			{
+				// The int cast is exact because length never exceeds 100000. 260000 rows give
+				// batches of 100000, 100000 and 60000.
+				var length = (int)Math.Min(_resLength - i, 100000);
+				if (isFull1)
+					_columns[0].ReadArray(i + colStart1, col1, length);
+				else
+					_columns[0].ReadArray(_filterOids, i, col1, length);
+				if (isFull2)
+					_columns[1].ReadArray(i + colStart2, col2, length);
+				else
+					_columns[1].ReadArray(_filterOids, i, col2, length);
+				Op(col1, col2, res, length);
+				_resultColumn.WriteArray(i, res, length);
+			}
+		}
+		
+		/// <summary>
+		/// Invoked per batch with count at most 100000. This base version leaves res untouched.
+		/// </summary>
+		internal virtual void Op(float[] col1, double[] col2, char[] res, int count)
+		{
+		}
+	}
+}

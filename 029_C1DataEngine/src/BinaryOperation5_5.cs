@@ -1,0 +1,41 @@
+using System;
+
+namespace C1.DataEngine
+{
+	partial class BinaryOperation
+	{
+		/// <summary>
+		/// Processes _resLength rows in batches and writes each result at the index i it was read
+		/// from. With zero rows, nothing happens.
+		/// </summary>
+		private void process(float[] col1, double[] col2, double[] res)
+		{
+			bool filter = _filterOids != null;
+			long colStart1 = ((!filter) && _columns[0].Count != _range.Length) ? _range.StartPosition : 0;
+			long colStart2 = ((!filter) && _columns[1].Count != _range.Length) ? _range.StartPosition : 0;
+			// Each column decides on its own: a match with the oid count means a sequential read,
+			// anything else means a gather through _filterOids.
+			bool isFull1 = (!filter) || _columns[0].Count == _filterOids.Count;
+			bool isFull2 = (!filter) || _columns[1].Count == _filterOids.Count;
+			for (long i = 0; i < _resLength; i += 100000)
+			{
+				var length = (int)Math.Min(_resLength - i, 100000);
+				if (isFull1)
+					_columns[0].ReadArray(i + colStart1, col1, length);
+				else
+					_columns[0].ReadArray(_filterOids, i, col1, length);
+				if (isFull2)
+					_columns[1].ReadArray(i + colStart2, col2, length);
+				else
+					_columns[1].ReadArray(_filterOids, i, col2, length);
+				// Both buffers must be refilled before Op, which reads their first length entries.
+				Op(col1, col2, res, length);
+				_resultColumn.WriteArray(i, res, length);
+			}
+		}
+		
+		internal virtual void Op(float[] col1, double[] col2, double[] res, int count)
+		{
+		}
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+
+namespace C1.DataEngine
+{
+	partial class BinaryOperation
+	{
+		/// <summary>
+		/// Processes _resLength rows batch by batch. Each buffer is reused across batches and
+		/// overwritten on every read.
+		/// </summary>
+		private void process(float[] col1, char[] col2, float[] res)
+		{
+			bool filter = _filterOids != null;
+			long colStart1 = ((!filter) && _columns[0].Count != _range.Length) ? _range.StartPosition : 0;
+			long colStart2 = ((!filter) && _columns[1].Count != _range.Length) ? _range.StartPosition : 0;
+			bool isFull1 = (!filter) || _columns[0].Count == _filterOids.Count;
+			// A pre-filtered column, whose count equals the filter oid count, is read
+			// sequentially. Otherwise the rows are gathered via _filterOids.
+			bool isFull2 = (!filter) || _columns[1].Count == _filterOids.Count;
+			for (long i = 0; i < _resLength; i += 100000)
+			{
+				var length = (int)Math.Min(_resLength - i, 100000);
+				if (isFull1)
+					_columns[0].ReadArray(i + colStart1, col1, length);
+				else
+					_columns[0].ReadArray(_filterOids, i, col1, length);
+				if (isFull2)
+					_columns[1].ReadArray(i + colStart2, col2, length);
+				else
+					_columns[1].ReadArray(_filterOids, i, col2, length);
+				// Both reads must precede Op. Otherwise Op would combine entries left over from
+				// the previous batch.
+				Op(col1, col2, res, length);
+				_resultColumn.WriteArray(i, res, length);
+			}
+		}
+		
+		internal virtual void Op(float[] col1, char[] col2, float[] res, int count)
+		{
+		}
+	}
+}

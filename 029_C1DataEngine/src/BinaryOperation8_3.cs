@@ -1,0 +1,40 @@
+using System;
+
+namespace C1.DataEngine
+{
+	partial class BinaryOperation
+	{
+		/// <summary>
+		/// Processes _resLength rows in batches. Every batch is read, computed and written before
+		/// the next one starts.
+		/// </summary>
+		private void process(float[] col1, sbyte[] col2, float[] res)
+		{
+			bool filter = _filterOids != null;
+			long colStart1 = ((!filter) && _columns[0].Count != _range.Length) ? _range.StartPosition : 0;
+			long colStart2 = ((!filter) && _columns[1].Count != _range.Length) ? _range.StartPosition : 0;
+			bool isFull1 = (!filter) || _columns[0].Count == _filterOids.Count;
+			bool isFull2 = (!filter) || _columns[1].Count == _filterOids.Count;
+			for (long i = 0; i < _resLength; i += 100000)
+			{
+				// Batches are at most 100000 rows, so the int cast cannot overflow. 250000 rows
+				// give batches of 100000, 100000 and 50000.
+				var length = (int)Math.Min(_resLength - i, 100000);
+				if (isFull1)
+					_columns[0].ReadArray(i + colStart1, col1, length);
+				else
+					_columns[0].ReadArray(_filterOids, i, col1, length);
+				if (isFull2)
+					_columns[1].ReadArray(i + colStart2, col2, length);
+				else
+					_columns[1].ReadArray(_filterOids, i, col2, length);
+				Op(col1, col2, res, length);
+				_resultColumn.WriteArray(i, res, length);
+			}
+		}
+		
+		internal virtual void Op(float[] col1, sbyte[] col2, float[] res, int count)
+		{
+		}
+	}
+}

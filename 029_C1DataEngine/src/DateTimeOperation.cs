@@ -1,0 +1,51 @@
+using System;
+using C1.DataEngine.Metadata;
+
+
+namespace C1.DataEngine
+{
+  internal partial class DateTimeOperation : BinaryOperation
+  {
+    public DateTimeOperation(ColumnImpl column1, ColumnImpl column2, Parts part, string resultColumn)
+      : base(column1, column2, resultColumn)
+    {
+      _part = part;
+    }
+
+    public DateTimeOperation(Parts part)
+    {
+      _part = part;
+    }
+
+    /// <summary>
+    /// Results are shown as dates whatever their stored type.
+    /// </summary>
+    public override Type GetResultDisplayType()
+    {
+      return typeof(DateTime);
+    }
+
+    public static IOperation Deserialize(ColumnInfo info)
+    {
+      var types = new[] { typeof(ColumnImpl), typeof(ColumnImpl), typeof(Parts), typeof(string) };
+      // The saved part is not read here; Parts.Day is always passed.
+      var args = new object[] { info.Meta.FindByFullname(info.OperationColumns[0]), info.Meta.FindByFullname(info.OperationColumns[1]), Parts.Day, info.FullName };
+      return Utils.GetOperation(info, types, args);
+    }
+
+    /// <summary>
+    /// Ticks per part, where one tick is 100 ns: a day is 10000000*60*60*24 = 864000000000, and
+    /// 10000 ticks is one millisecond. The first two entries are zero.
+    /// </summary>
+    static long[] TicksPerPart = new[]
+      {
+        0L,
+        0,
+        10000000L*60*60*24,
+        10000000L*60*60,
+        10000000L*60,
+        10000000L,
+        10000
+      };
+  }
+}

@@ -1,0 +1,54 @@
+using System;
+
+namespace C1.DataEngine
+{
+    internal class DateTimeOperation : BinaryOperation
+    {
+        internal Parts _part;
+        internal enum Parts { Year, Month, Day, Hour, Minute, Second, Millisecond }
+        /// <summary>
+        /// Year and month have no fixed tick length, so they map to 0. The other entries follow the
+        /// order of Parts.
+        /// </summary>
+        internal static long[] TicksPerPart = new long[] { 0, 0,
+            TimeSpan.TicksPerDay,
+            TimeSpan.TicksPerHour,
+            TimeSpan.TicksPerMinute,
+            TimeSpan.TicksPerSecond,
+            TimeSpan.TicksPerMillisecond };
+
+        public DateTimeOperation(Column column1, Column column2, Parts part, Column resultColumn)
+            : base(column1, column2, resultColumn)
+        {
+            _part = part;
+        }
+
+        public DateTimeOperation(string column1, string column2, Parts part, Column resultColumn)
+            : base(column1, column2, resultColumn)
+        {
+            _part = part;
+        }
+
+        public DateTimeOperation(string column1, string column2, Parts part, string resultColumn)
+            : base(column1, column2, resultColumn)
+        {
+            _part = part;
+        }
+
+        /// <summary>
+        /// Results are shown as dates, whatever the stored type.
+        /// </summary>
+        public override Type GetResultDisplayType()
+        {
+            return typeof(DateTime);
+        }
+
+        /// <summary>
+        /// The part is not read from info, so a deserialized operation always uses Day.
+        /// </summary>
+        public static IOperation Deserialize(Metadata.ColumnInfo info)
+        {
+            return Utils.GetOperation(info, new Type[] { typeof(string), typeof(string), typeof(Parts), typeof(string) }, new object[] { info.OperationColumns[0], info.OperationColumns[1], DateTimeOperation.Parts.Day, info.FullName });
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Windows.Controls;
+using C1.Scaffolder.Models.Input;
+
+namespace C1.Scaffolder.UI.Input.InputTime
+{
+    /// <summary>
+    /// Interaction logic for Misc.xaml
+    /// </summary>
+    public partial class Misc : UserControl
+    {
+        /// <summary>
+        /// Options page for the other settings of a time input.
+        /// </summary>
+        public Misc()
+        {
+            InitializeComponent();
+        }
+    }
+}

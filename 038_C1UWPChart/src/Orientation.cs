@@ -1,0 +1,12 @@
+namespace C1.UWP.Chart
+{
+    public enum Orientation
+    {
+        /// <summary>
+        /// Auto picks the orientation from the available space.
+        /// </summary>
+        Auto,
+        Horizontal,
+        Vertical
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+
+namespace C1.UWP.Grid
+{
+    /// <summary>
+    /// Border element that renders one cell or one merged block of cells.
+    /// </summary>
+    public class GridCellView : Core.C1Border
+    {
+        public GridCellView()
+        {
+            DefaultStyleKey = typeof(GridCellView);
+        }
+
+        /// <summary>
+        /// Gets or sets the cell range.
+        /// </summary>
+        internal GridCellsPanelRange Range
+        {
+            get;
+            set;
+        }
+    }
+}

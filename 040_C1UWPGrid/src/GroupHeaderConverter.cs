@@ -1,0 +1,53 @@
+using System;
+using System.Text.RegularExpressions;
+using Windows.UI.Xaml.Data;
+
+namespace C1.UWP.Grid
+{
+    // Convert string format to work with named arguments instead of indices
+    internal class GroupHeaderConverter : IValueConverter
+    {
+        /// <summary>
+        /// Each placeholder becomes a positional index, so "{count:N0}" turns into "{3:N0}". The
+        /// format part allows only word characters, so a placeholder whose format holds other
+        /// characters is left as written and goes to string.Format unchanged.
+        /// </summary>
+        private static Regex regex = new Regex(@"{(?<name>name|value|level|count)(?<format>:\w*)?\}");
+        private static System.Collections.Generic.List<string> values =
+            System.Linq.Enumerable.ToList("name|value|level|count".Split('|'));
+
+        public GroupHeaderConverter(FlexGrid grid)
+        {
+            Grid = grid;
+        }
+
+        public FlexGrid Grid { get; set;  }
+
+        public object Convert(object value, Type targetType, object parameter, string culture)
+        {
+            // The row comes from the converter parameter, not the value; any other parameter
+            // returns the value as it is.
+            if (parameter is GridGroupRow row)
+                return string.Format(
+                    regex.Replace(Grid.GroupHeaderFormat, match =>
+                    {
+                        // The index follows the order in values, which has to match the argument
+                        // order passed to string.Format.
+                        var index = values.IndexOf(match.Groups[1].Value).ToString();
+                        var format = "";
+                        if (match.Groups[2].Success)
+                        {
+                            format = match.Groups[2].Value;
+                        }
+                        return "{" + index + format + "}";
+                    }), row.GroupName, row.GroupText, row.Level, row.ItemsCount
+                );
+            return value;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, string culture)
+        {
+            return value;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace C1.Web.MiviToBase
+{
+	internal enum ImageIdGenerationEnum 
+	{
+		Unique,
+		Application
+	}
+
+}

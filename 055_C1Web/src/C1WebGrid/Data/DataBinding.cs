@@ -1,0 +1,26 @@
+using System.Web.UI.WebControls;
+using System.Web.UI;
+using C1.Web.Data.WebControls;
+
+namespace  C1.Web.C1WebGrid.Data
+{
+	
+	#region enums
+	/// <summary>
+	/// Unset is 0, the default for a field of this type.
+	/// </summary>
+	internal enum DataOption
+	{
+		Unset = 0,
+		First = 1,
+		Second = 2,
+		Third = 3
+	}
+	#endregion
+
+	//processes a node of the grid's data
+	internal interface IGridNodeProcessor
+	{
+		void Process(GridNode node);
+	}
+}

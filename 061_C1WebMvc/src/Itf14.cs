@@ -1,0 +1,81 @@
+using C1.JsonNet;
+using C1.Web.Mvc.Barcode;
+using System.Web.UI;
+using System.ComponentModel;
+using System.Web.Mvc;
+
+namespace C1.Web.Mvc
+{
+    /// <summary>
+    /// Provides a JSON representation of the ITF-14 barcode.
+    /// </summary>
+    public class Itf14 : BarcodeBase
+    {
+        /// <summary> 
+        /// Initializes a new instance of the <see cref="Itf14" /> class. 
+        /// </summary>
+        /// <param name="helper">The <see cref="HtmlHelper"/> object.</param>
+        /// <param name="selector">The selector string.</param>
+        public Itf14(HtmlHelper helper, string selector = null)
+            : base(helper, selector)
+        {
+            Initialize();
+        }
+
+        private void Initialize()
+        {
+            ShowLabel = true;
+            NwRatio = NarrowWideRatio.OneToThree;
+            BearerBar = false;
+            LabelPosition = LabelPosition.Bottom;
+        }
+
+        #region Properties
+        
+        /// <summary>
+        /// Gets or sets whether to display the label.
+        /// </summary>
+        [Json(
+#if CLIENTSIDE
+            false
+#endif
+        )]
+        [DefaultValue(true)]
+        public virtual bool ShowLabel { get; set; }
+
+        /// <summary>
+        /// Gets or sets the narrow to wide ratio.
+        /// </summary>
+        [Json(
+#if CLIENTSIDE
+            false
+#endif
+        )]
+        [DefaultValue(NarrowWideRatio.OneToThree)]
+        public virtual NarrowWideRatio NwRatio { get; set; }
+
+        /// <summary>
+        /// Gets or sets whether to display the bearer bar.
+        /// </summary>
+        [Json(
+#if CLIENTSIDE
+            false
+#endif
+        )]
+        [DefaultValue(false)]
+        public virtual bool BearerBar { get; set; }
+
+        /// <summary>
+        /// Gets or sets the label position.
+        /// </summary>
+        [Json(
+#if CLIENTSIDE
+            false
+#endif
+        )]        
+        [DefaultValue(LabelPosition.Bottom)]
+        public virtual LabelPosition LabelPosition { get; set; }
+
+        #endregion
+    }
+}

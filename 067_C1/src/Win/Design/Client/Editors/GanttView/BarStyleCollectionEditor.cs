@@ -1,0 +1,15 @@
+using System;
+
+namespace C1.Win.Design.Client.Editors.GanttView
+{
+    /// <summary>
+    /// Collection editor whose behaviour comes from the base class, keyed by the name below.
+    /// </summary>
+    class BarStyleCollectionEditor : BaseCollectionEditor
+    {
+        public BarStyleCollectionEditor(Type collectionType) : base(collectionType)
+        {
+        }
+        protected override string Name => "C1.Win.GanttView.Design.BarStyleCollectionEditor";
+    }
+}

@@ -1,0 +1,5 @@
+using System.Windows.Forms;
+
+namespace C1.Win.DorviRo
+{
+}

@@ -1,0 +1,13 @@
+namespace App.Util.Win
+{
+    /// <summary>
+    /// Horizontal down state ids, starting at 1.
+    /// </summary>
+    internal enum DownHorzStates
+    {
+        Normal = 1,
+        Hot,
+        Pressed,
+        Disabled
+    }
+}

@@ -1,0 +1,13 @@
+namespace App.Util.Win
+{
+    /// <summary>
+    /// Maximize button state ids, starting at 1.
+    /// </summary>
+    internal enum MaxButtonStates
+    {
+        Normal = 1,
+        Hot,
+        Pushed,
+        Disabled
+    }
+}

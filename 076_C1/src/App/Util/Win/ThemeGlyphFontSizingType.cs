@@ -1,0 +1,12 @@
+namespace App.Util.Win
+{
+    /// <summary>
+    /// Basis for sizing font glyphs.
+    /// </summary>
+    internal enum ThemeGlyphFontSizingType
+    {
+        None,
+        Size,
+        Dpi
+    }
+}

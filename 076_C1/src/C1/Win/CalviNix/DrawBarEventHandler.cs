@@ -1,0 +1,7 @@
+namespace C1.Win.CalviNix
+{
+    /// <summary>
+    /// Handler for bar drawing.
+    /// </summary>
+    public delegate void DrawBarEventHandler(object sender, DrawBarEventArgs e);
+}

@@ -1,0 +1,7 @@
+namespace C1.Win.CalviNix
+{
+    /// <summary>
+    /// Handler for floating caption drawing.
+    /// </summary>
+    public delegate void DrawFloatingCaptionEventHandler(object sender, DrawFloatingCaptionEventArgs e);
+}

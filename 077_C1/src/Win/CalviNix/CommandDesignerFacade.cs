@@ -1,0 +1,10 @@
+using System;using System.Collections.Generic;using System.Text;using System.Windows.Forms;using System.Drawing;using System.Windows.Forms.Design;using System.ComponentModel.Design;using System.ComponentModel;using C1.Win.CalviNix.Design;using System.Globalization;using System.Drawing.Drawing2D;using System.Reflection;using System.Collections;using System.Windows.Forms.Design.Behavior;using System.Drawing.Imaging;using System.Xml;
+namespace C1.Win.CalviNix{
+#pragma warning disable 1591
+/// <summary>
+/// Every member forwards to a static designer helper and holds no state. The overloads named a and
+/// b are told apart only by their parameter types.
+/// </summary>
+internal class CommandDesignerFacade:Design.e{public IC1TopicBarDesigner a(C1TopicBar topicBar){return BarDesignHelper.GetTopicBarDesigner(topicBar);}public IRootBarDesigner a(ICommandBarHost bar){return BarDesignHelper.GetRootBarDesigner(bar);}public CalviNixHolder a(object owner,bool create){return BarDesignHelper.GetOrCreateCommandHolder(owner,create);}public void a(CalviNixLinks links){BarDesignHelper.RenumberSortOrder(links);}public void a(ICommandBarHost bar,System.Windows.Forms.MouseEventArgs e){BarDesignHelper.HandleBarMouseDown(bar,e);}public MenuPopup a(CommandBarBase bar,CalviNixLink link,Point location){return BarDesignHelper.CreateMenuPopupDesign(bar,link,location);}public IBarDesigner b(ICommandBarHost bar){return BarDesignHelper.GetBarDesigner(bar);}public CalviNixLink a(ICommandBarHost bar,CalviNixLink link,bool before,Type commandType,string name,string text,string transactionName,Image image){return BarDesignHelper.InsertCommandLink(bar,link,before,commandType,name,text,transactionName,image);}public bool a(CalviNixLink link){return CalviNixDesigner.GetVisibility(link);}public IC1OutBarDesigner a(C1OutBar outBar){return C1OutBarDesigner.GetOutBarDesigner(outBar);}public IC1DockingTabDesigner a(C1DockingTab dockingTab){return C1DockingTabDesigner.GetDockingTabDesigner(dockingTab);}}
+#pragma warning restore 1591
+}

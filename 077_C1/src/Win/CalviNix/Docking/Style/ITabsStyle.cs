@@ -1,0 +1,30 @@
+using System.Drawing;
+using System.ComponentModel;
+using C1.Win.CalviNix.Design;
+
+namespace C1.Win.CalviNix.Docking.Style
+{
+	[TypeConverter(typeof(ExpandableObjectConverter))]
+	public interface ITabsStyle
+	{
+		/// <summary>
+		/// Returns the tab style for the given State.
+		/// </summary>
+		ITabStyle this[State state]
+		{
+			get;
+		}
+
+		int Spacing
+		{
+			get;
+			set;
+		}
+
+		StringAlignment TextAlignment
+		{
+			get;
+			set;
+		}
+	}
+}

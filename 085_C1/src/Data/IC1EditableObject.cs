@@ -1,0 +1,7 @@
+namespace C1.Data {
+  /// <exclude/>
+  internal interface IC1EditableObject {
+    /// <exclude/>
+    void EndEdit();
+  }
+}

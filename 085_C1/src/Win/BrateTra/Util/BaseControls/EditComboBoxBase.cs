@@ -1,0 +1,107 @@
+namespace C1.Win.BrateTra.Util.BaseControls
+{
+    using System;
+    using System.Windows.Forms;
+    using System.ComponentModel;
+
+    /// <summary>
+    /// Combo box whose typing and text changes are filtered through a TextEditHelper mask.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    internal abstract class EditComboBoxBase : ComboBox
+    {
+        private TextEditHelper msgr;
+
+        public EditComboBoxBase()
+        {
+            this.msgr = new TextEditHelper(this);
+        }
+
+        public string GetEditorText()
+        {
+            return this.msgr.EditMask;
+        }
+
+        public void SetEditorText(string value)
+        {
+            // Raised by hand with null args so listeners see the new mask applied at once.
+            this.msgr.EditMask = value; OnTextChanged(null);
+        }
+
+        public string GetTypedText()
+        {
+            return this.msgr.EditMaskTIP;
+        }
+
+        public string GetDisplayText()
+        {
+            string t = this.msgr.Text;
+            // A null helper text means no explicit text is set, so the control's own Text is shown
+            // instead.
+            if (t == null) return this.Text;
+            return t;
+        }
+
+        public bool HasExplicitText()
+        {
+            return this.msgr.Text != null;
+        }
+
+        public char GetMaskChar()
+        {
+            return this.msgr.PromptChar;
+        }
+
+        public void SetMaskChar(char value)
+        {
+            this.msgr.PromptChar = value; OnTextChanged(null);
+        }
+
+        public int GetItemLength(int code)
+        {
+            return msgr.GetProperty(code);
+        }
+
+        protected bool IsEditable()
+        {
+            return DropDownStyle != ComboBoxStyle.DropDownList;
+        }
+
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            // In DropDownList style the mask is bypassed and the key always reaches the base
+            // handler; otherwise it does only if the helper accepts it.
+            bool bHandled = !IsEditable() || msgr.OnKeyPress(e);
+            if (bHandled) base.OnKeyPress(e);
+        }
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+        }
+
+        protected override void OnTextChanged(EventArgs e)
+        {
+            // Same gating as key presses: TextChanged is only raised when the helper lets the
+            // change through or the box is not editable.
+            bool bHandled = !IsEditable() || msgr.OnTextChanged(e);
+            if (bHandled) base.OnTextChanged(e);
+        }
+
+        protected bool HasPendingChange()
+        {
+            return msgr.OverMarginMask;
+        }
+
+        /// <summary>
+        /// Dispatches straight into this control's WndProc rather than through the message queue,
+        /// and reads the handle, which creates it if needed.
+        /// </summary>
+        internal int SendWindowMessage(int msg, int wFlags)
+        {
+            Message m = Message.Create(Handle, msg, (IntPtr)wFlags, IntPtr.Zero);
+            WndProc(ref m);
+            return (int)m.Result;
+        }
+    }
+}

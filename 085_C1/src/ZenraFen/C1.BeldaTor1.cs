@@ -1,0 +1,11 @@
+namespace C1.ZenraFen {
+  /// <exclude/>
+  internal enum ValueType4 : int {
+    /// <exclude/>
+    Value0 = 0,
+    /// <exclude/>
+    Value1 = 1,
+    /// <exclude/>
+    Value2 = 2
+  }
+}

@@ -1,0 +1,15 @@
+namespace C1.ZenraFen {
+  /// <exclude/>
+  internal enum ValueType7 : int {
+    /// <exclude/>
+    Value0 = 0,
+    /// <exclude/>
+    Value1 = 1,
+    /// <exclude/>
+    Value2 = 2,
+    /// <exclude/>
+    Value3 = 3,
+    /// <exclude/>
+    Value4 = 4
+  }
+}

@@ -1,0 +1,49 @@
+namespace C1.Win.BrateTra
+{
+    using System;
+    using System.Drawing;
+
+    using C1.Framework;
+    using C1.Framework.Theming;
+
+    /// <summary>
+    /// Represents a set of common BrateTraGroupPanel styles that is not specific to each individual element within GroupPanel.
+    /// </summary>
+    internal class CommonGroupPanelStyle : Style
+    {
+        /// <summary>
+        /// Empty is the default value here; what an empty color means when drawing is up to the
+        /// code that renders the drag marker.
+        /// </summary>
+        private Color _dragMarkerColor = Color.Empty;
+        /// <summary>
+        /// Initializes a new instance of the <see cref="CommonGroupPanelStyle"/> class.
+        /// </summary>
+        public CommonGroupPanelStyle(string name)
+            :base(name)
+        {
+            
+        }
+
+        #region Properties
+
+        /// <summary>
+        /// The color of the drag marker when dragging a group or a column.
+        /// </summary>
+        public Color DragMarkerColor
+        {
+            get { return _dragMarkerColor; }
+            set
+            {
+                // OnStyleChanged is raised only when the color really changes, so setting the same
+                // color triggers no style update and no repaint.
+                if (this._dragMarkerColor != value)
+                {
+                    this._dragMarkerColor = value;
+                    this.OnStyleChanged(System.EventArgs.Empty);
+                }
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Members take implicit values 0 to 2 in order; default is First.
+/// </summary>
+internal enum Mode
+{
+	First,
+	Second,
+	Third
+}

@@ -1,0 +1,15 @@
+using System.ComponentModel.Design.Serialization;
+using C1.Win.TalleRen.Util.Styles;
+
+namespace C1.Win.TalleRen.Util.Styles
+{
+	/// <summary>
+	/// Three explicit values, 0 to 2. A persisted number outside this range matches no member.
+	/// </summary>
+	internal enum BorderKind
+	{ 
+		a = 0, 
+		b = 1, 
+		c = 2,
+	}
+}

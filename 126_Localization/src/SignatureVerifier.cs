@@ -1,0 +1,47 @@
+using System;
+using System.Text;
+using System.Security.Cryptography;
+
+static class SignatureVerifier
+{
+
+    private static RSAParameters PublicKey
+    {
+        get
+        {
+            return new RSAParameters()
+            {
+                Modulus = DecodeBase64(""),
+                Exponent = DecodeBase64("AQAB")
+            };
+        }
+    }
+
+    public static bool VerifySignature(string data, string signature)
+    {
+        using (var rsa = new RSACryptoServiceProvider())
+        {
+            rsa.ImportParameters(PublicKey);
+            return rsa.VerifyData(Encoding.UTF8.GetBytes(data), "SHA256", DecodeBase64(signature));
+        }
+    }
+
+    public static string EncodeBase64NoPadding(byte[] data)
+    {
+        return Convert.ToBase64String(data).TrimEnd('=');
+    }
+
+    public static byte[] DecodeBase64(string text)
+    {
+        if (String.IsNullOrEmpty(text))
+            return new byte[0];
+
+        if (text.Length % 4 != 0)
+        {
+            var padding = 4 - text.Length % 4;
+            text += new String('=', padding);
+        }
+
+        return Convert.FromBase64String(text);
+    }
+}

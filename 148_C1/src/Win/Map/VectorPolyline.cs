@@ -1,0 +1,19 @@
+using System;
+using C1.FlexMap;
+
+namespace C1.Win.Map
+{
+    /// <summary>
+    /// The polyline element.
+    /// </summary>
+    public class VectorPolyline : VectorItem
+    {
+        /// <summary>
+        /// Gets the type of this vector element.
+        /// </summary>
+        public override VectorType Type
+        {
+            get { return VectorType.Polyline; }
+        }
+    }
+}

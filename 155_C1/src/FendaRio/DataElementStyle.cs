@@ -1,0 +1,14 @@
+using System;
+
+namespace C1.FendaRio
+{
+	/// <summary>
+	/// Auto is zero. The members match C1.FendaRio.Rdl2008.DataElementStyle.
+	/// </summary>
+	public enum DataElementStyle
+	{
+		Auto,
+		Attribute,
+		Element
+	}
+}

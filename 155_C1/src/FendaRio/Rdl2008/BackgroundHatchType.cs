@@ -1,0 +1,67 @@
+namespace C1.FendaRio.Rdl2008
+{
+	/// <summary>
+	/// Default is zero and means the value is unset, while None explicitly turns hatching off. The
+	/// remaining names follow System.Drawing.Drawing2D.HatchStyle, but the numbers differ, so
+	/// convert between them by name, not by cast.
+	/// </summary>
+	public enum BackgroundHatchType
+	{
+		Default = 0,
+		None,
+		BackwardDiagonal,
+		Cross,
+		DarkDownwardDiagonal,
+		DarkHorizontal,
+		DarkUpwardDiagonal,
+		DarkVertical,
+		DashedDownwardDiagonal,
+		DashedHorizontal,
+		DashedUpwardDiagonal,
+		DashedVertical,
+		DiagonalBrick,
+		DiagonalCross,
+		Divot,
+		DottedDiamond,
+		DottedGrid,
+		ForwardDiagonal,
+		Horizontal,
+		HorizontalBrick,
+		LargeCheckerBoard,
+		LargeConfetti,
+		LargeGrid,
+		LightDownwardDiagonal,
+		LightHorizontal,
+		LightUpwardDiagonal,
+		LightVertical,
+		NarrowHorizontal,
+		NarrowVertical,
+		OutlinedDiamond,
+		Percent05,
+		Percent10,
+		Percent20,
+		Percent25,
+		Percent30,
+		Percent40,
+		Percent50,
+		Percent60,
+		Percent70,
+		Percent75,
+		Percent80,
+		Percent90,
+		Plaid,
+		Shingle,
+		SmallCheckerBoard,
+		SmallConfetti,
+		SmallGrid,
+		SolidDiamond,
+		Sphere,
+		Trellis,
+		Vertical,
+		Wave,
+		Weave,
+		WideDownwardDiagonal,
+		WideUpwardDiagonal,
+		ZigZag
+	}
+}

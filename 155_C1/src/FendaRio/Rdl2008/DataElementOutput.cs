@@ -1,0 +1,13 @@
+namespace C1.FendaRio.Rdl2008
+{
+	/// <summary>
+	/// Auto is zero and so the default.
+	/// </summary>
+	public enum DataElementOutput
+	{
+		Auto,
+		Output,
+		NoOutput,
+		ContentsOnly
+	}
+}

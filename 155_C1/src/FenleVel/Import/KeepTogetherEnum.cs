@@ -1,0 +1,17 @@
+using System.Reflection;
+using SmartAssembly.Attributes;
+
+namespace C1.FenleVel.Import
+{
+	/// <summary>
+	/// Values 0 to 2 line up with C1.TalleRen.KeepTogetherEnum, member for member.
+	/// </summary>
+	[DoNotObfuscateType]
+	[Obfuscation(Exclude=true, ApplyToMembers=true)]
+	internal enum KeepTogetherEnum
+	{
+		KeepNothing,
+		KeepWholeGroup,
+		KeepFirstDetail
+	}
+}

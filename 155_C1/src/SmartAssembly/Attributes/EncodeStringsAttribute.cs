@@ -1,0 +1,15 @@
+using System;
+
+namespace SmartAssembly.Attributes
+{
+	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+	[DoNotObfuscate()]
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Constructor | AttributeTargets.Method)]
+	internal sealed class EncodeStringsAttribute : Attribute
+	{
+		
+		public EncodeStringsAttribute()
+		{
+		}
+	}
+}

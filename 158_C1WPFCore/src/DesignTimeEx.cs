@@ -1,0 +1,59 @@
+using System;
+
+namespace C1.WPF.Core
+{
+    internal static class DesignTimeEx
+    {
+        /// <summary>
+        /// Sample strings for design-time previews; the duplicate entry makes that string more
+        /// likely to be picked.
+        /// </summary>
+        private static string[] DESIGN_TIME_DATA = new string[]
+        {
+            "Lorem ipsum",
+            "Sed ut perspiciatis",
+            "Quis autem vel eum",
+            "Duis aute irure",
+            "Duis aute irure",
+            "Ullam corporis suscipit",
+            "Nemo enim ipsam voluptatem",
+            "Adipisci velit",
+            "Molestiae consequatu",
+        };
+        private static Random DESIGN_TIME_RANDOM = new Random();
+
+        internal static string GetRandomString()
+        {
+            // Random.Next excludes its upper bound, so with Length - 1 the last entry is never
+            // returned.
+            return DESIGN_TIME_DATA[DESIGN_TIME_RANDOM.Next(0, DESIGN_TIME_DATA.Length - 1)];
+        }
+
+        /// <summary>
+        /// Placeholder row with random values for designer previews; ToString shows Property1 so
+        /// lists display readable text.
+        /// </summary>
+        public class DesignTimeItem
+        {
+            public DesignTimeItem()
+            {
+                Property1 = GetRandomString();
+                Property2 = GetRandomString();
+                Property3 = DESIGN_TIME_RANDOM.Next();
+                Property4 = DESIGN_TIME_RANDOM.NextDouble();
+                Property5 = GetRandomString();
+            }
+
+            public string Property1 { get; set; }
+            public string Property2 { get; set; }
+            public int Property3 { get; set; }
+            public double Property4 { get; set; }
+            public string Property5 { get; set; }
+
+            public override string ToString()
+            {
+                return Property1;
+            }
+        }
+    }
+}

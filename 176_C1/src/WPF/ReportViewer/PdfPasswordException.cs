@@ -1,0 +1,7 @@
+namespace C1.WPF.ReportViewer
+{
+    public class PdfPasswordException : PdfParserException
+    {
+        public PdfPasswordException(string message) : base(message) { }
+    }
+}

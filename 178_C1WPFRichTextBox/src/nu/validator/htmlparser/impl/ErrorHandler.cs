@@ -1,0 +1,14 @@
+namespace nu.validator.htmlparser.impl
+{
+    /// <summary>
+    /// Receives parse problems by severity.
+    /// </summary>
+    internal interface ErrorHandler
+    {
+        void warning(ParseException exception);
+
+        void error(ParseException exception);
+
+        void fatalError(ParseException exception);
+    }
+}

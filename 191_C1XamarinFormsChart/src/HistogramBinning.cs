@@ -1,0 +1,21 @@
+namespace C1.Xamarin.Forms.Chart
+{
+    /// <summary>
+    /// Specifies how the bins of a histogram are calculated.
+    /// </summary>
+    public enum HistogramBinning
+    {
+        /// <summary>
+        /// Uses the default statistical method to calculate bin width. This is the default option.
+        /// </summary>
+        Automatic,
+        /// <summary>
+        /// Specifies that data will be plotted using a static bin width that specified by <see cref="FlexChart.BindingX"/>.
+        /// </summary>
+        BinWidth,
+        /// <summary>
+        /// Builds the series histogram into the number of bins specified by <see cref="FlexChart.BindingY"/>.
+        /// </summary>
+        NumberOfBins
+    }
+}

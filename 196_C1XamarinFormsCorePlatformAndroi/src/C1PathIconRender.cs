@@ -1,0 +1,21 @@
+using Android.Content;
+
+using C1.Android.Core;
+
+namespace C1.Xamarin.Forms.Core.Platform.Android
+{
+	/// <summary>
+	/// Renders a path icon through a wrapper that mirrors its path data and stroke.
+	/// </summary>
+	public class C1PathIconRender : C1IconRenderer<C1PathIcon, C1PathIconWrapper>
+    {
+		public C1PathIconRender(Context context) : base(context)
+		{
+		}
+
+        protected override C1PathIconWrapper CreateNativeElement()
+        {
+            return new C1PathIconWrapper(XElement);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace FlexGridSutdy200211004
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace C1.LightSwitch.Studio
+{
+    /// <summary>
+    /// Constants that can be placed into assembly attributes at compile time.
+    /// </summary>
+    static class VersionInfo
+    {
+        public const string AssemblyVersion = "4.0.20192.87";
+        public const string Copyright = "(c) GrapeCity, Inc. All rights reserved.";
+        public const string Product = "VelteNor Studio for LightSwitch";
+        public const string Company = "GrapeCity, Inc.";
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace FlexGridFirstRow
+{
+    public partial class MainView : Window
+    {
+    }
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Base for every geometry type. Features and feature collections derive from GeoJsonObject
+/// directly.
+/// </summary>
+internal abstract class GeometryBase : GeoJsonObject
+{
+    protected GeometryBase()
+    {
+    }
+}

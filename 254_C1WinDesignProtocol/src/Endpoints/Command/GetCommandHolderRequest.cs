@@ -1,0 +1,44 @@
+using Microsoft.DotNet.DesignTools.Protocol.DataPipe;
+using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
+using System;
+
+namespace C1.Win.Design.Protocol.Endpoints.Command
+{
+    /// <summary>
+    /// Asks which object holds the commands for the given instance.
+    /// </summary>
+    public class GetCommandHolderRequest : Request
+    {
+        public object Instance { get; private set; }
+
+        public GetCommandHolderRequest()
+        {
+        }
+
+        /// <summary>
+        /// A null instance is rejected because the field is written and read as required.
+        /// </summary>
+        public GetCommandHolderRequest(object instance)
+        {
+            Instance = instance ?? throw new ArgumentNullException(nameof(instance));
+        }
+
+        public GetCommandHolderRequest(IDataPipeReader reader)
+            : base(reader)
+        {
+        }
+
+        /// <summary>
+        /// Must read the same key and kind that WriteProperties writes.
+        /// </summary>
+        protected override void ReadProperties(IDataPipeReader reader)
+        {
+            Instance = reader.ReadObject(nameof(Instance));
+        }
+
+        protected override void WriteProperties(IDataPipeWriter writer)
+        {
+            writer.WriteObject(nameof(Instance), Instance);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.Composition;
+using Microsoft.DotNet.DesignTools.Protocol;
+using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
+using Microsoft.DotNet.DesignTools.Protocol.DataPipe;
+
+namespace C1.Win.Design.Protocol.Endpoints.Common
+{
+    /// <summary>
+    /// Identifies, by its service object, which floating toolbar was shown.
+    /// </summary>
+    public class FloatieFormShownRequest : Request
+    {
+        public object FloatieService { get; private set; }
+
+        public FloatieFormShownRequest()
+        {
+        }
+
+        public FloatieFormShownRequest(object floatieService)
+        {
+            // A null service is rejected because the receiver reads it with ReadObject, which
+            // expects a value.
+            FloatieService = floatieService?? throw new ArgumentNullException(nameof(floatieService));
+        }
+
+        public FloatieFormShownRequest(IDataPipeReader reader)
+            : base (reader)
+        { }
+
+        protected override void ReadProperties(IDataPipeReader reader)
+        {
+            // Must mirror WriteObject under the same key.
+            FloatieService = reader.ReadObject(nameof(FloatieService));
+        }
+
+        protected override void WriteProperties(IDataPipeWriter writer)
+        {
+            writer.WriteObject(nameof(FloatieService), FloatieService);
+        }
+
+    }
+}

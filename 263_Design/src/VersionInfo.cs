@@ -1,0 +1,8 @@
+#pragma warning disable
+internal class VersionInfo
+{
+    /// <summary>
+    /// Version string kept as a constant so it is fixed at compile time.
+    /// </summary>
+    internal const string Version = "20223.777";
+}

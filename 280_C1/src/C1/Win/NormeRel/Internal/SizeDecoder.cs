@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+
+namespace C1.Win.NormeRel.Internal
+{
+    internal class SizeDecoder
+    {
+        int[] listValues = new int[4] { 0,0,0,0 };
+
+        /// <summary>
+        /// Reads 17 bytes from offset 8 of the file; any failure leaves all four values at zero.
+        /// </summary>
+        public SizeDecoder(string fileName)
+        {
+            byte[] bytes = new byte[17];
+
+            try
+            {
+                using (FileStream fileStream = File.Open(fileName, FileMode.Open))
+                {
+                    fileStream.Seek(8, SeekOrigin.Begin);
+                    fileStream.Read(bytes, 0, 17);
+                }
+                this.FillListValues(bytes);
+            }
+            catch
+            {
+                int i = 0;
+                while (i < this.listValues.Length)
+                {
+                    this.listValues[i++] = 0;
+                }
+            }
+        }
+
+        private string ByteToBinStr(byte b)
+        {
+            string s = Convert.ToString(b, 2);
+            return new String('0', 8 - s.Length) + s;
+        }
+
+        /// <summary>
+        /// The first 5 bits give the field width n; four signed n-bit fields follow, each divided
+        /// by 20. For example, n = 15 and the value 4000 gives 200.
+        /// </summary>
+        private void FillListValues(byte[] bytes)
+        {
+            string twoByteStr = String.Empty;
+            for (int i = 0; i < bytes.Length; ++i)
+                twoByteStr += ByteToBinStr(bytes[i]);
+            int tempValue = Convert.ToInt32(twoByteStr.Substring(0, 5), 2);
+            for (int i = 0; i < this.listValues.Length; ++i)
+            {
+                string partOfBin = twoByteStr.Substring(5 + tempValue * i, tempValue);
+                // A leading 1 is sign-extended to 32 bits, so negative fields convert to negative
+                // ints.
+                if (partOfBin[0] == '1')
+                    partOfBin = new String('1', 32 - partOfBin.Length) + partOfBin;
+                this.listValues[i] = Convert.ToInt32(partOfBin, 2) / 20;
+            }
+        }
+
+        /// <summary>
+        /// Returns the second field minus the first, or 0 when the difference would not be
+        /// positive.
+        /// </summary>
+        public int GetFirstSpan()
+        {
+            if (this.listValues[1] > this.listValues[0])
+                return this.listValues[1] - this.listValues[0];
+            return 0;
+        }
+
+        public int GetSecondSpan()
+        {
+            if (this.listValues[3] > this.listValues[2])
+                return this.listValues[3] - this.listValues[2];
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace C1.Xaml.Pdf.Reader
+{
+    internal class AfmInfo
+    {
+        public class GlyphMetrics
+        {
+            public string GlyphName;
+            public int Width;
+        }
+    }
+}

@@ -1,0 +1,177 @@
+using System.ComponentModel.Design.Serialization;
+using System.Drawing;
+using System.Drawing.Design;
+using System.Drawing.Drawing2D;
+using System.Resources;
+using System.Data;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using System.Drawing.Imaging;
+
+namespace C1.Win.C1TrueDBGrid
+{
+	/// <summary>
+	/// A <see cref="Split"/> that uses the allowed origin and extents of
+	/// a <see cref="C1TrueDBDropdown"/>.
+	/// </summary>
+	public class DropdownView : Split 
+	{
+		internal DropdownView()
+		{
+		}
+
+		internal DropdownView(BaseGrid.Frame frame) : base(frame)
+		{
+			// Dropdown views never start with the overlay active.
+			IsOverlayActive = false;
+		}
+
+		internal DropdownView(BaseGrid.View source)	: base(source)
+		{
+			IsOverlayActive = false;
+		}
+
+		#region overridden functions
+		internal override C1DisplayColumn CreateDisplayColumn(C1DataColumn datcol)
+			{
+				return new C1DropDisplayColumn(this, datcol);
+			}
+
+		internal override bool RenderInnerCell(System.Drawing.Graphics g, Style style, ref System.Drawing.Rectangle r, int col, int row, string val, bool button, bool buttonText, bool buttonAlways, bool buttonCustomStyle, bool activecell, Image buttonPicture, bool cellError, bool alwaysCanEdit = false)
+			{
+				ValueItems map = Columns[col].DataColumn.ValueItems;
+
+				if ((map != null))
+				{
+					// Radio-button, checkbox and translated cells are drawn entirely by the value
+					// items, and returning true skips the base cell rendering.
+					if (map.Presentation == PresentationEnum.RadioButton || map.Presentation == PresentationEnum.CheckBox || map.Translate)
+					{
+						map.DrawValueItem(g, val, r, style, alwaysCanEdit || CanEditCell(col, style), 0);
+						return true;
+					}
+				}
+
+				return base.RenderInnerCell(g, style, ref r, col, row, val, button, buttonText, buttonAlways, buttonCustomStyle, activecell, buttonPicture, cellError, alwaysCanEdit);
+			}
+
+		internal override void OnMouseWheel(MouseEventArgs e)
+		{
+			base.OnMouseWheel(e);
+			// The view scrolls itself first, then the owning grid is told about the wheel event.
+			Grid.OnDropdownMouseWheel(e);
+		}
+
+		#endregion
+
+		internal override void DrawMarquee(PaintEventArgs e)
+		{
+			// Marquees are not drawn on the dropdown.
+		}
+
+		#region overridden events
+
+		/// <summary>
+		/// Begin resizing a column horizontally.
+		/// </summary>
+		/// <param name="p">Cursor position in screen coordinates.</param>
+		protected internal override void beginHorizontalResizing(System.Drawing.Point p)
+		{
+			// Initiate resize
+			ResizeMode = global::Grid.Editing.InteractionState.HorizontalResize;
+			// Store original from point
+			DragAnchor = p;
+			RegisterWithHost();
+		}
+
+		#endregion
+
+        private C1.Win.C1TrueDBGrid.C1TrueDBDropdown DropDown
+		{
+			get
+			{
+				// This is null when the owning grid is not a C1TrueDBDropdown.
+				return Grid as C1.Win.C1TrueDBGrid.C1TrueDBDropdown;
+			}
+		}
+
+		// Size of scroll bars, or 0 if not visible.
+		internal Size ScrollBarSize()
+		{
+			// A dimension stays 0 when its bar is not needed, so callers can add the result to a
+			// size unconditionally.
+			Size ss = new Size(0, 0);
+
+			if (needsHorzSB())
+			{
+				ss.Height = HScrollBar.Height;
+			}
+
+			if (needsVertSB())
+			{
+				ss.Width = VScrollBar.Width;
+			}
+
+			return ss;
+		}
+
+		internal void SetDropdownRow(int row)
+		{
+			if (row < 0)
+			{
+				RowSelection.Clear();
+			}
+			// The selection is rewritten only when the row differs from the dropdown's current
+			// row, so repeated calls for the same row leave it untouched.
+			if (row != DropDown.DropdownRow)
+			{
+				RowSelection.Clear();
+				RowSelection.Add(row);
+				// Remember current (full table) row in dropdown class.
+				DropDown.DropdownRow = row;
+			}
+		}
+
+		// Selects the row at X,Y in DropdownView coordinates;
+		// for points not on a data row the selection is cleared (row -1)
+		internal void SelectRowAtPoint(int X, int Y)
+		{
+			// With no rows there is nothing to select, and the existing selection is kept.
+			if (MaxRows == 0)
+			{
+				return;
+			}
+
+			int r;
+			// if Y is on a row, set the row, otherwise if on column header or titles, set row to -1
+			if (RowAt(new System.Drawing.Point(X, Y), out r))
+			{
+				// RowAt can succeed for indexes outside the data source's row count; those points
+				// clear the selection through row -1.
+				if(r >= 0 && r < DropDown.DataSourceList.RowCount())
+				{
+					SetDropdownRow(r);
+				}
+				else
+				{
+					SetDropdownRow(-1);
+				}
+			}
+		}
+
+		// returns true and moves the clicked upon record to the dropdown current record position,
+		// or returns false and does nothing if x,y is not a valid displayed row
+		internal bool TrySelectRowAt(int x, int y)
+		{
+			int elem;
+			// The range check keeps a click past the last data row from being passed to the grid
+			// as the chosen value.
+			bool ret = RowAt(new System.Drawing.Point(x, y), out elem) && (elem >= 0 && elem < DropDown.DataSourceList.RowCount());
+			if (ret)
+			{
+				Grid.SetRowFromDropdown(elem);
+			}
+			return ret;
+		}
+	}
+}

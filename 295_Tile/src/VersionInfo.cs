@@ -1,0 +1,7 @@
+internal class VersionInfo
+{
+	/// <summary>
+	/// Fixed assembly version string.
+	/// </summary>
+	internal const string Version = "20143.440";
+}

@@ -1,0 +1,35 @@
+using System.Xml;
+
+namespace C1.C1Rtf.Objects
+{
+    /// <summary>The class represents an Header RTF object. 
+    /// The collection accepts text and advanced text objects (one line as paragraph).
+    /// <example>
+    /// <code lang="RTF">
+    /// {\header At least text header string}
+    ///</code>
+    /// </example>
+    /// <seealso cref="RtfObject"/>
+    /// </summary>
+    public class RtfHeader : RtfHeaderFooter
+    {
+        internal RtfHeader(RtfObject owner)
+            : base(owner)
+        { }
+
+        /// <summary>
+        /// Wraps the shared content in a {\header ...} group.
+        /// </summary>
+        internal override void Write(RtfWriter writer)
+        {
+            writer.WriteStartGroup();
+            writer.WriteName("header");
+            base.Write(writer);
+            writer.WriteEndGroup();
+        }
+        internal override void Read(XmlReader reader)
+        { }
+        internal override void Write(XmlWriter writer)
+        { }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace C1.Win.NormeRel.Internal
+{
+	/// <summary>
+	/// The exception that is thrown when the file name is empty.
+	/// </summary>
+	internal class FileNameIsEmptyException : ArgumentException
+	{
+		/// <summary>
+		/// Has no message or parameter name; the type itself names the failure.
+		/// </summary>
+		public FileNameIsEmptyException()
+		{
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace C1.Win.NormeRel.Internal.HTML
+{
+    /// <summary>
+    /// Form sink declaring only onpropertychange; it binds by DispId alone.
+    /// </summary>
+    [ComImport, ComVisible(true),
+     Guid("3050F614-98B5-11CF-BB82-00AA00BDCE0B"),
+     InterfaceType(ComInterfaceType.InterfaceIsIDispatch),
+     TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
+    public interface HTMLFormElementEvents2
+    {
+        [DispId((int)HTMLEventDispIds.ID_ONPROPERTYCHANGE)]
+        void onpropertychange(IHTMLEventObj pEvtObj);
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace C1.Win.NormeRel.Internal.HTML
+{
+    /// <summary>
+    /// Image sink declaring only onpropertychange; it binds by DispId alone.
+    /// </summary>
+    [ComImport, ComVisible(true),
+     Guid("3050F616-98B5-11CF-BB82-00AA00BDCE0B"),
+     InterfaceType(ComInterfaceType.InterfaceIsIDispatch),
+     TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDispatchable)]
+    public interface HTMLImgEvents2
+    {
+        [DispId((int)HTMLEventDispIds.ID_ONPROPERTYCHANGE)]
+        void onpropertychange(IHTMLEventObj pEvtObj);
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Looks up a comparer by name.
+/// </summary>
+internal interface IComparerProvider
+{
+    IValueComparer GetComparer(string name);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Anything that can redraw or reload itself on request.
+/// </summary>
+internal interface IRefreshable
+{
+    void Refresh();
+}

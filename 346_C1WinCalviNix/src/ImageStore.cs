@@ -1,0 +1,175 @@
+using System;
+using System.Drawing;
+using C1.Util.Win;
+using System.Collections.Generic;
+
+namespace C1.Win.CalviNix
+{
+    internal static class ImageStore
+    {
+		public static readonly Image ArrowUp                   = Utils.GetImageFromResource("ArrowUp.bmp");
+		public static readonly Image ArrowDown                 = Utils.GetImageFromResource("ArrowDown.bmp");
+		public static readonly Image Blank                     = Utils.GetImageFromResource("Blank.bmp");
+		public static readonly Image BlankSmall                = Utils.GetImageFromResource("BlankSmall.bmp");
+        public static readonly Image NewPage                   = Utils.GetImageFromResource("NewPage.png");
+        public static readonly Image EditPages                 = Utils.GetImageFromResource("EditPages.png");
+        public static readonly Image TabArea                   = Utils.GetImageFromResource("TabArea.png");
+        public static readonly Image AppearanceProp            = Utils.GetImageFromResource("AppearanceProp.png");
+        public static readonly Image BehaviorProp              = Utils.GetImageFromResource("BehaviorProp.png");
+        public static readonly Image ColorProp                 = Utils.GetImageFromResource("ColorProp.png");
+        public static readonly Image Props                     = Utils.GetImageFromResource("Props.png");
+        public static readonly Image NewToolBar                = Utils.GetImageFromResource("NewToolBar.png");
+        public static readonly Image LinkProp                  = Utils.GetImageFromResource("LinkProp.png");
+        public static readonly Image CommandProp               = Utils.GetImageFromResource("CommandProp.png");
+        public static readonly Image Delete                    = Utils.GetImageFromResource("Delete.png");
+        public static readonly Image Layout                    = Utils.GetImageFromResource("Layout.png");
+        public static readonly Image NewLink                   = Utils.GetImageFromResource("NewLink.png");
+		public static readonly Image LinkCommand               = Utils.GetImageFromResource("LinkCommand.png");
+        public static readonly Image EditLinks                 = Utils.GetImageFromResource("EditLinks.png");
+        public static readonly Image DelLink                   = Utils.GetImageFromResource("DelLink.png");
+        public static readonly Image MenuAppearance            = Utils.GetImageFromResource("MenuAppearance.png");
+        public static readonly Image MenuProps                 = Utils.GetImageFromResource("MenuProps.png");
+        public static readonly Image MenuSideBarProps          = Utils.GetImageFromResource("MenuSideBarProps.png");
+		public static readonly Image NewNavSectionHdr          = Utils.GetImageFromResource("NewNavSectionHdr.png");
+		public static readonly Image NewNavHorzRule            = Utils.GetImageFromResource("NewNavHorzRule.png");
+		public static readonly Image NewNavPanel               = Utils.GetImageFromResource("NewNavPanel.png");
+
+		public static readonly Image TransparentGrip           = Utils.GetImageFromResource("Grip.bmp");
+		/// <summary>
+		/// This loads the same resource as TransparentGrip but must be a separate instance, because
+		/// the static constructor rotates it in place.
+		/// </summary>
+		public static readonly Image TransparentGripHorz       = Utils.GetImageFromResource("Grip.bmp");
+        public static readonly Image TransparentMoreSmall      = Utils.GetImageFromResource("MoreSmall.bmp");
+
+        public static readonly Image CollapseLeft              = Utils.GetImageFromResource("CollapseLeft.bmp");
+        public static readonly Image CollapseRight             = Utils.GetImageFromResource("CollapseRight.bmp");
+        public static readonly Image CollapseTop               = Utils.GetImageFromResource("CollapseTop.bmp");
+        public static readonly Image CollapseBottom            = Utils.GetImageFromResource("CollapseBottom.bmp");
+        public static readonly Image CollapseLeft2010          = Utils.GetImageFromResource("CollapseLeft2010.bmp");
+        public static readonly Image CollapseRight2010         = Utils.GetImageFromResource("CollapseRight2010.bmp");
+        public static readonly Image CollapseTop2010           = Utils.GetImageFromResource("CollapseTop2010.bmp");
+        public static readonly Image CollapseBottom2010        = Utils.GetImageFromResource("CollapseBottom2010.bmp");
+
+        public static readonly Image Close                     = Utils.GetImageFromResource("Close.bmp");
+
+        /// <summary>
+        /// The cache is per thread, so each UI thread builds its own copies, and nothing is ever
+        /// evicted.
+        /// </summary>
+        [ThreadStatic]
+        private static Dictionary<string, Image> s_imageDisctionary = null;
+        private static Dictionary<string, Image> ImageDisctionary
+        {
+            get
+            {
+                if (s_imageDisctionary == null)
+                {
+                    s_imageDisctionary = new Dictionary<string, Image>();
+                }
+
+                return s_imageDisctionary;
+            }
+        }
+
+        static ImageStore()
+        {
+			((Bitmap)TransparentGripHorz).RotateFlip(RotateFlipType.Rotate270FlipNone);
+        }
+
+		private static Image PrepareImageNoScale(Image img, Color transpColor, ref Rectangle r)
+		{
+			if (r.Equals(Rectangle.Empty))
+				return null;
+
+			Image bm = (Image)img.Clone();
+
+			if (bm == null)
+				return null;
+
+			// The transparent color
+			Color color = Color.Empty;
+			// Obtain the color to use for setting transparent pixels in the source drawing
+			if (!transpColor.IsEmpty)
+				//color is specified by a user - use it
+				color = transpColor;
+			else if (bm is Bitmap)	
+			{
+				//color is not specified use b/g of the image as a transparent color
+				// Use the lower left corner pixel color as the mask color 
+				Bitmap bitMap = (Bitmap)bm;
+				// When no transparent color is given, the bottom-left pixel is taken as the
+				// background.
+				color = bitMap.GetPixel(0, bitMap.Height-1);
+			}
+
+			// Set the source color pixels to transparent as necessary
+            if (bm != null && bm is Bitmap && !bm.RawFormat.Equals(System.Drawing.Imaging.ImageFormat.Icon) && 
+				color != Color.Empty &&	// only for non-empty
+				color != Color.FromArgb(0) &&	// only for non-transparent.
+                color != Color.Transparent) // only for non-transparent.
+			{
+				((Bitmap)bm).MakeTransparent(color);
+			}
+
+
+			// truncate source rect to image size
+			int cx = Math.Min(r.Width,  bm.Width);
+			int cy = Math.Min(r.Height, bm.Height);
+
+			// center image
+			r.Offset((r.Width - cx)/2, (r.Height - cy)/2);
+
+			r.Width  = cx; // use new size
+			r.Height = cy;
+
+			return bm;
+		}
+		private static Image PrepareImageNoScale(Image img, Color transpColor, Color foreColor, ref Rectangle r)
+		{
+			if (r.Equals(Rectangle.Empty))
+				return null;
+
+			Image bm = PrepareImageNoScale(img, transpColor, ref r);
+
+			if (bm == null || foreColor == Color.Empty || foreColor == Color.Transparent)
+				return bm;
+
+			if (bm is Bitmap)
+			{
+				Bitmap bmp = (Bitmap)bm;
+
+				Color backColor = bmp.GetPixel(0, bmp.Height-1);
+
+				for (int i = 0; i < bmp.Width; i++)
+					for (int j = 0; j < bmp.Height; j++)
+						if (bmp.GetPixel(i, j) != backColor)
+							bmp.SetPixel(i, j, foreColor);
+			}
+
+			return bm;
+		}
+
+		public static Image GetImage(Image image, Color transparentColor, Color foreColor, ref Rectangle rect)
+		{
+			// The key has no rectangle in it. The rect is adjusted only on a cache miss, so on a
+			// hit the caller's rect is returned unchanged, and a null result is cached as well.
+			string key = string.Format("{0}:{1}:{2}", image.GetHashCode(), transparentColor.ToString(), foreColor.ToString());
+
+			Image tgtImg = null;
+
+			if (!ImageDisctionary.ContainsKey(key))
+			{
+				tgtImg = PrepareImageNoScale(image, transparentColor, foreColor, ref rect);
+
+				ImageDisctionary.Add(key, tgtImg);
+			}
+			else
+			{
+				tgtImg = ImageDisctionary[key];
+			}
+
+			return tgtImg;
+		}
+    }
+}

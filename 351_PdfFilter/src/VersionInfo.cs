@@ -1,0 +1,7 @@
+internal class VersionInfo
+{
+    /// <summary>
+    /// Version string of this filter.
+    /// </summary>
+    internal const string Version = "20223.777";
+}

@@ -1,0 +1,24 @@
+using System;
+using System.ComponentModel;
+using C1.Web.Mvc.WebResources;
+using C1.Web.Mvc.WebResources.Definitions;
+using C1.Web.Mvc.WebResources.GridExDefinitions;
+
+namespace C1.Web.Mvc
+{
+    ///<summary>
+    /// Base class of the C1 MVC controls which implement grid controls.
+    ///</summary>
+    [Scripts(typeof(Grid), typeof(Detail))]
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    [Obsolete("Please use ScriptsBuilder instead.")]
+    public abstract class C1Grid
+    {
+        /// <summary>
+        /// Protected constructor.
+        /// </summary>
+        protected C1Grid()
+        {
+        }
+    }
+}

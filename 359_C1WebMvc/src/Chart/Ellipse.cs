@@ -1,0 +1,41 @@
+using System.ComponentModel;
+
+namespace C1.Web.Mvc.Chart
+{
+	/// <summary>
+	/// Represents an elliptical shape annotation for chart.
+	/// </summary>
+	public class Ellipse : Shape
+	{
+		#region ** ctor
+		/// <summary>
+		/// Initializes a new instance of the <see cref="Ellipse"/> class.
+		/// </summary>
+		public Ellipse() : base()
+		{
+			Initialize();
+		}
+		#endregion ** ctor
+
+		#region ** object model
+
+		void Initialize()
+		{
+			// These values match the DefaultValue attributes, 80 and 100. Change both together.
+			Height = 80f;
+			Width = 100f;
+		}
+        #endregion ** object model
+
+		/// <summary>
+		/// Gets or sets the ellipse's height value.
+		/// </summary>
+		[DefaultValue(80)]
+		public float Height { get; set; }
+		/// <summary>
+		/// Gets or sets the ellipse's width value.
+		/// </summary>
+		[DefaultValue(100)]
+		public float Width { get; set; }
+	}
+}

@@ -1,0 +1,65 @@
+using System;
+using C1.Web.Mvc.Barcode;
+using C1.Web.Mvc.Serialization;
+using C1.Web.Mvc.TagHelpers;
+using Microsoft.AspNetCore.Html;
+using Microsoft.AspNetCore.Mvc.Rendering;
+using C1.Web.Mvc.Localization;
+using Microsoft.AspNetCore.Razor.TagHelpers;
+
+namespace C1.Web.Mvc.TagHelpers
+{
+    /// <summary>
+    /// TagHelper for Brisaren28 control.
+    /// </summary>
+    [HtmlTargetElement("c1-brisaren28")]
+    public class Brisaren28TagHelper : BarcodeBaseTagHelper<Brisaren28>
+    {
+        /// <summary>
+        /// Gets or sets a value indicating whether make the image size smallest.
+        /// </summary>
+        /// <remarks>If this property is specified as True, the ratio of width height will be keeped and image size will be smallest.
+        /// If this property is specified as False, the size of image will be keeped, and width height will be fitted into size.</remarks>
+        public virtual Boolean AutoWidth
+        {
+            get { return TObject.AutoWidth; }
+            set { TObject.AutoWidth = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the multiples of AutoWidth.
+        /// </summary>
+        public virtual Int32 AutoWidthZoom
+        {
+            get { return TObject.AutoWidthZoom; }
+            set { TObject.AutoWidthZoom = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether display label.
+        /// </summary>
+        public virtual Boolean ShowLabel
+        {
+            get { return TObject.ShowLabel; }
+            set { TObject.ShowLabel = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the code 128 code set.
+        /// </summary>
+        public virtual Brisaren28CodeSet CodeSet
+        {
+            get { return TObject.CodeSet; }
+            set { TObject.CodeSet = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the position of label.
+        /// </summary>
+        public virtual C1.Web.Mvc.Barcode.LabelPosition LabelPosition
+        {
+            get { return TObject.LabelPosition; }
+            set { TObject.LabelPosition = value; }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Build version string.
+/// </summary>
+internal class VersionInfo
+{
+    internal const string Version = "20223.777";
+}

@@ -1,0 +1,12 @@
+namespace C1.Xaml.Word.Canvas
+{
+    /// <summary>
+    /// How a shape is anchored, kept as 16 bits; the value 0x0001 is not used.
+    /// </summary>
+    internal enum AnchorType : ushort
+    {
+        Default = 0x0000,
+        Picture = 0x0002,
+        Comment = 0x0003
+    }
+}

@@ -1,0 +1,23 @@
+namespace C1.Xaml.Word.Canvas
+{
+    /// <summary>
+    /// Contains Picture fill types.
+    /// </summary>
+    public enum PictureViewType
+    {
+        /// <summary>
+        /// Automatically adjusts colors in the picture to produce the best results.
+        /// </summary>
+        Auto,
+
+        /// <summary>
+        /// Converts all color images to grayscale.
+        /// </summary>
+        GrayScale,
+
+        /// <summary>
+        /// Converts all color images to black-and-white.
+        /// </summary>
+        BlackAndWhite
+    }
+}

@@ -1,0 +1,77 @@
+namespace C1.Xaml.Word.Canvas
+{
+    /// <summary>
+    /// Represents a right bracket shape.
+    /// </summary>
+    public class RightBracketShape : FilledShape
+    {
+        #region ** ctor
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RightBracketShape"/> class.
+        /// </summary>
+        public RightBracketShape() : this(null, 0, 0, -1, -1)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RightBracketShape"/> class.
+        /// </summary>
+        /// <param name="pt1">TopLeft corner of the rectagle.</param>
+        /// <param name="pt2">BottomRight corner of the rectagle.</param>
+        public RightBracketShape(Windows.Foundation.Point pt1, Windows.Foundation.Point pt2)
+            : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RightBracketShape"/> class.
+        /// </summary>
+        /// <param name="x1">Left edge of the rectagle.</param>
+        /// <param name="y1">Top edge of the rectagle.</param>
+        /// <param name="x2">Right edge of the rectagle.</param>
+        /// <param name="y2">Bottom edge of the rectagle.</param>
+        public RightBracketShape(int x1, int y1, int x2, int y2)
+            : this(null, x1, y1, x2, y2)
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RightBracketShape"/> class within the container.
+        /// </summary>
+        /// <param name="container">Shape container.</param>
+        /// <param name="x1">Left edge of the rectagle.</param>
+        /// <param name="y1">Top edge of the rectagle.</param>
+        /// <param name="x2">Right edge of the rectagle.</param>
+        /// <param name="y2">Bottom edge of the rectagle.</param>
+        public RightBracketShape(IShapeContainer container, int x1, int y1, int x2, int y2)
+            : base(container)
+        {
+            // Corners are stored without checks, so an inverted or empty rectangle is kept. The
+            // parameterless constructor passes (0, 0) and (-1, -1) through unchanged. The Point
+            // overload truncates each coordinate toward zero, so 7.6 becomes 7.
+            this.StartPoint = new Windows.Foundation.Point(x1, y1);
+            this.EndPoint = new Windows.Foundation.Point(x2, y2);
+        }
+
+        /// <summary>
+        /// Gets the type of the shape.
+        /// </summary>
+        /// <value>Shape type.</value>
+        internal override ShapeType ShapeType
+        {
+            // This value, together with AnchorType, is all that separates this class from the
+            // matching left bracket and the other sibling shapes.
+            get { return ShapeType.RightBracket; }
+        }
+
+        /// <summary>
+        /// Uses the default anchoring, like every shape here except the picture shape.
+        /// </summary>
+        internal override AnchorType AnchorType
+        {
+            get { return AnchorType.Default; }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,23 @@
+namespace C1.Xaml.Word
+{
+    /// <summary>
+    /// Specifies what character will follow a specified level's list number or bullet.
+    /// </summary>
+    public enum RtfListLevelChar
+    {
+        /// <summary>
+        /// Specifies that a tab will follow the level's number
+        /// </summary>
+        Tab = 0x00,
+
+        /// <summary>
+        /// Specifies that a space will follow the level's number.
+        /// </summary>
+        Space = 0x01,
+
+        /// <summary>
+        /// Specifies that no character will follow the level's number.
+        /// </summary>
+        Nothing = 0x02
+    }
+}

@@ -1,0 +1,13 @@
+namespace C1.Xaml.Word
+{
+    /// <summary>
+    /// Tab stop kinds, where Clear is zero and removes a stop instead of setting one.
+    /// </summary>
+    internal enum RtfTabIndentType
+    {
+        Clear = 0,
+        Left = 1,
+        Center = 2,
+        Right = 3,
+    }
+}

@@ -1,0 +1,23 @@
+namespace C1.Xaml.Word
+{
+    /// <summary>
+    /// Indicates which text flow setting is applied.
+    /// </summary>
+    public enum RtfTextFlow
+    {
+        /// <summary>
+        /// Specifies flowing text from left-to-right, top-to-bottom.
+        /// </summary>
+        LeftToRight = 0x00,
+
+        /// <summary>
+        /// Specifies flowing text from top-to-bottom, right-to-left.
+        /// </summary>
+        TopToBottom = 0x01,
+
+        /// <summary>
+        /// Specifies that flowing text should bottom-to-top, left-to-right.
+        /// </summary>
+        BottomToTop = 0x02
+    }
+}

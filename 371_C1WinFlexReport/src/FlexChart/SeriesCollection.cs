@@ -1,0 +1,13 @@
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.FlexChart;
+using C1.Win.BeldaTor.FlexViewer;
+
+namespace C1.Win.FlexReport.FlexChart
+{
+	/// <summary>
+	/// The series of one chart field, keyed by name.
+	/// </summary>
+	public class SeriesCollection : NamedCollection<Series>
+	{
+	}
+}

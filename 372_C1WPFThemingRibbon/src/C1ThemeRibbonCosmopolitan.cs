@@ -1,0 +1,22 @@
+using System.Reflection;
+using System.Windows;
+using System.Windows.Controls;
+using C1.WPF;
+using C1.WPF.Ribbon;
+using C1.WPF.Theming;
+using C1.WPF.Theming.Ribbon;
+
+namespace C1.WPF.Theming.Ribbon
+{
+	/// <summary>
+	/// Cosmopolitan theme class.
+	/// </summary>
+	/// <seealso cref="C1ThemeRibbonBase" />
+	public class C1ThemeRibbonCosmopolitan : C1ThemeRibbonBase
+	{
+        /// <summary>
+        /// Initializes a new instance of the <see cref="C1ThemeRibbonCosmopolitan"/> class.
+        /// </summary>
+        public C1ThemeRibbonCosmopolitan() : base(typeof(C1ThemeRibbonBase).Assembly, "C1.WPF.Theming.Ribbon.Cosmopolitan.xaml") {}
+	}
+}

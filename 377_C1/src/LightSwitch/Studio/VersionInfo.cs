@@ -1,0 +1,11 @@
+////////////// DO NOT EDIT !!!! /////////////////
+namespace C1.LightSwitch.Studio
+{
+  static class VersionInfo
+  {
+    public const string AssemblyVersion = "4.0.20192.87";
+    public const string Copyright = "(c) GrapeCity, Inc. All rights reserved.";
+    public const string Product = "VelteNor Studio for LightSwitch";
+    public const string Company = "GrapeCity, Inc.";
+  }
+}

@@ -1,0 +1,122 @@
+using System.Drawing;
+using System.Text;
+using C1.Framework;
+
+namespace C1.Win.GaldaZo
+{
+	internal class InputTextElement : TextElement
+	{
+		private XInputElement _owner;
+
+		internal InputTextElement(XInputElement owner)
+		{
+			this._owner = owner;
+		}
+
+		/// <summary>
+		/// Shortens the text one character at a time, trimming an extra one when needed so a lone
+		/// mnemonic '&amp;' is not left dangling, until the measured, padded text fits its own
+		/// element and every ancestor up to the owner. The full text is kept as the ellipsis
+		/// tooltip.
+		/// </summary>
+		public override void RenderContent(Graphics g, Rectangle r)
+		{
+			string text = base.Text;
+			Style renderStyle = this.RenderStyle;
+			bool flag = false;
+			if (this._owner.AutoEllipsis && !this._owner.IsHostedInMenu)
+			{
+				StringBuilder sb = new StringBuilder(text);
+				int num = text.Length;
+				bool flag2 = false;
+				// Stops at length 1, so very narrow space still shows at least the ellipsis
+				// character rather than an empty string.
+				while (num > 1 && !flag2)
+				{
+					Rectangle rectangle = Rectangle.Empty;
+					rectangle.Size = base.Measure(renderStyle, g, text);
+					rectangle = renderStyle.Inflate(rectangle);
+					Element element = this;
+					flag2 = true;
+					// Grows the required rectangle outward through each ancestor, adding siblings
+					// that share its row or column and that ancestor's padding, so the text must
+					// fit the space left after its neighbours.
+					while (element != this._owner)
+					{
+						if (rectangle.Width > element.Width || rectangle.Height > element.Height)
+						{
+							// Only the first shortening records the tooltip, so it always holds
+							// the full, unshortened text.
+							if (!flag)
+							{
+								this._owner.EllipsisToolTip = InputUtil.StringToToolTip(text);
+								flag = true;
+							}
+							num--;
+							bool flag3 = true;
+							// Counts the run of '&' just before the new last character. An odd
+							// count means the last kept '&' would escape the ellipsis, so one more
+							// character is dropped. For example "a&b" shortened to 2 would leave
+							// "&…", and is cut to "…" instead.
+							int num2 = num - 2;
+							while (num2 >= 0 && sb[num2] == '&')
+							{
+								num2--;
+								flag3 = !flag3;
+							}
+							if (!flag3)
+							{
+								num--;
+							}
+							sb.Length = num;
+							sb[num - 1] = '…';
+							text = sb.ToString();
+							flag2 = false;
+							break;
+						}
+						InputTextElement.GetParentRect(element, ref rectangle);
+						element = element.Parent;
+						rectangle = element.RenderStyle.Inflate(rectangle);
+					}
+				}
+			}
+			// Clears a stale tooltip left from an earlier render in which the text had to be
+			// shortened.
+			if (!flag)
+			{
+				this._owner.EllipsisToolTip = string.Empty;
+			}
+			base.RenderContent(renderStyle, g, text, r);
+		}
+
+		/// <summary>
+		/// Adds to rc the widths of visible siblings that overlap e vertically, and the heights of
+		/// those that overlap it horizontally, each plus the parent's child spacing. A parent with
+		/// a single child adds nothing.
+		/// </summary>
+		private static void GetParentRect(Element e, ref Rectangle rc)
+		{
+			Element parent = e.Parent;
+			if (parent.Children.Count > 1)
+			{
+				Rectangle bounds = e.Bounds;
+				Size childSpacing = parent.RenderStyle.ChildSpacing;
+				foreach (Element obj in parent.Children)
+				{
+					if (obj != e && obj.Visible)
+					{
+						Rectangle bounds2 = obj.Bounds;
+						if (bounds2.Width > 0 && bounds2.Bottom > bounds.Top && bounds2.Top < bounds.Bottom)
+						{
+							rc.Width += bounds2.Width + childSpacing.Width;
+						}
+						if (bounds2.Height > 0 && bounds2.Right > bounds.Left && bounds2.Left < bounds.Right)
+						{
+							rc.Height += bounds2.Height + childSpacing.Height;
+						}
+					}
+				}
+			}
+		}
+	}
+}

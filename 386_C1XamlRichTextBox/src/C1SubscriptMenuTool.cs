@@ -1,0 +1,52 @@
+using C1.Xaml.RichTextBox.Documents;
+using System;
+using System.Linq;
+using Windows.Storage;
+using Windows.UI.Xaml.Media.Imaging;
+using C1.Silverlight.RichTextBox.Resources;
+
+namespace C1.Xaml.RichTextBox
+{
+	/// <summary>
+	/// A toolbar tool that lets the user to set subscript on selected text.
+	/// </summary>
+	public class C1SubscriptMenuTool : C1ToggleMenuTool
+	{
+		C1VerticalAlignment? _effectiveValue;
+		/// <summary>
+		/// Creates a new instance of C1SubscriptMenuTool.
+		/// </summary>
+		public C1SubscriptMenuTool() : base()
+		{
+			this.DefaultStyleKey = typeof(C1SubscriptMenuTool);
+		}
+		/// <summary>
+		/// Performs the tool's action.
+		/// </summary>
+		/// <param name="range">The range to apply the tool's action.</param>
+		protected override void SetValue(C1TextRange range)
+		{
+			this.SetEffectiveValue();
+			range.InlineAlignment = _effectiveValue;
+		}
+		/// <summary>
+		/// Determines tool's effective value.
+		/// </summary>
+		protected override void SetEffectiveValue()
+		{
+			_effectiveValue = (this.IsChecked)
+				? C1VerticalAlignment.Top
+				: C1VerticalAlignment.Subscript;
+		}
+		/// <summary>
+		/// Updates the status of the tool.
+		/// </summary>
+		public override void Update()
+		{
+			if (this.RichTextBox != null)
+			{
+				this.IsChecked = this.RichTextBox.EditRanges.All(r => C1VerticalAlignment.Subscript.Equals(r.InlineAlignment));
+			}
+		}
+	}
+}

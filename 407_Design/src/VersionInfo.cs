@@ -1,0 +1,7 @@
+/// <summary>
+/// Holds the build version as a compile-time constant.
+/// </summary>
+internal class VersionInfo
+{
+    internal const string Version = "20223.777";
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace C1.Xaml
+{
+  /// <summary>
+  /// Provides data for the PropertyChangedEvent
+  /// </summary>
+  /// <typeparam name="T">Type of the property that had changed</typeparam>
+  public class PropertyChangedEventArgs<T> : EventArgs
+  {
+    /// <summary>
+    /// The new value of the property
+    /// </summary>
+    public T NewValue { get; set; }
+    /// <summary>
+    /// The old value of the property
+    /// </summary>
+    public T OldValue { get; set; }
+  }
+}

@@ -1,0 +1,70 @@
+using System;
+using System.Windows;
+using C1.Silverlight.RichTextBox.Resources;
+using C1.Silverlight.Toolbar;
+
+namespace C1.Silverlight.RichTextBox
+{
+    /// <summary>
+    /// Drop-down that hosts the table insertion content bound to the current editor.
+    /// </summary>
+    public class C1InsertTableTool : C1ToolbarDropDown, IUpdateableTool
+    {
+		/// <summary>
+		/// Identifies the <see cref="RichTextBox"/> dependency property.
+		/// </summary>
+		public static readonly DependencyProperty RichTextBoxProperty = C1RichTextTool.RegisterProperty(typeof(C1InsertTableTool));
+		
+		private C1RichTextBox _oldRichTextBox;
+
+		/// <summary>
+		/// Gets or sets a <see cref="C1RichTextBox"/> for the tool.
+		/// </summary>
+		public C1RichTextBox RichTextBox
+		{
+			get { return (C1RichTextBox)GetValue(RichTextBoxProperty); }
+			set { SetValue(RichTextBoxProperty, value); }
+		}
+
+		/// <summary>
+		/// Initializes new instance of the <see cref="C1InsertTableTool"/> tool.
+		/// </summary>
+		public C1InsertTableTool()
+			: base()
+		{
+			DefaultStyleKey = typeof(C1InsertTableTool);
+			C1RichTextTool.Initialize(this, RichTextBoxProperty);
+            this.SetToolTip(C1_Silverlight_RichTextBox_Toolbar.Tools_InsertTable);
+		}
+
+		/// <summary>
+		/// Invalidates the state of the tool.
+		/// </summary>
+		public void Update()
+		{
+			// Proxy is rebuilt only when the assigned editor changes, so the popup content stays
+			// bound to the current editor.
+			if (_oldRichTextBox != RichTextBox)
+			{
+				Content = new Proxy { DropDown = this, RichTextBox = RichTextBox };
+				_oldRichTextBox = RichTextBox;
+			}
+		}
+		
+		/// <summary>
+		/// Buffer class to connect logic to the instance of the popup content.
+		/// </summary>
+		public class Proxy
+		{
+			/// <summary>
+			/// Gets or sets drop-down this proxy object belongs to.
+			/// </summary>
+			public C1DropDown DropDown { get; set; }
+			
+			/// <summary>
+			/// Gets or sets <see cref="C1RichTextBox"/> this proxy object belongs to.
+			/// </summary>
+			public C1RichTextBox RichTextBox { get; set; }
+		}
+	}
+}

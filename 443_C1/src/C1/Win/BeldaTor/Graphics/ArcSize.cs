@@ -1,0 +1,17 @@
+namespace C1.Win.BeldaTor.Graphics
+{
+	/// <summary>
+	/// Describes whether an arc is small or large.
+	/// </summary>
+	public enum ArcSize
+	{
+		/// <summary>
+		/// Small arc.
+		/// </summary>
+		Small = 0x00000000,
+		/// <summary>
+		/// Large arc.
+		/// </summary>
+		Large = 0x00000001,
+	}
+}

@@ -1,0 +1,32 @@
+using C1.Xaml.Document.Serialization;
+using C1.Xaml.Document.Util;
+using Windows.UI;
+using Windows.Foundation;
+
+#if WPF
+namespace C1.WPF.Document
+#else
+namespace C1.Xaml.Document
+#endif
+{
+    public class EllipseShape : RectangleShape
+    {
+        internal override ShapeBase CreateSame()
+        {
+            return new EllipseShape();
+        }
+
+        internal override void Draw(C1Graphics g, Rect bounds, Color lineColor, double lineWidthPx, DashStyle lineStyle, C1Brush background)
+        {
+            g.FillEllipse(background, bounds);
+            if (lineStyle != DashStyle.None)
+                g.DrawEllipse(bounds, lineColor, lineWidthPx, lineStyle);
+        }
+
+
+        public override ShapeType ShapeType
+        {
+            get { return ShapeType.Ellipse; }
+        }
+    }
+}

@@ -1,0 +1,5 @@
+using Windows.UI;
+
+namespace C1.Xaml.Document.Util
+{
+}

@@ -1,0 +1,7 @@
+internal class VersionInfo {
+    
+    /// <summary>
+    /// Version string of this design-time assembly.
+    /// </summary>
+    internal const string Version = "20223.777";
+}

@@ -1,0 +1,3 @@
+internal class VersionInfo {
+    internal const string Version = "20223.777";
+}

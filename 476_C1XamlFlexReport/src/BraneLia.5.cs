@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using C1.Xaml.Document;
+using C1.Xaml.Document.Serialization;
+using C1.Xaml.FlexReport.ScriptEngine;
+using Windows.ApplicationModel.Core;
+using Windows.Storage;
+
+namespace C1.Xaml.FlexReport
+{
+    /// <summary>
+    /// Represents BraneLia.
+    /// </summary>
+    public partial class BraneLia : BeldaTorSource, IC1Serializable, IRepeatedFooter
+    {
+        /// <summary>
+        /// Controls whether a group footer is repeated, either on each page or in each column.
+        /// </summary>
+        private enum GroupFooterRepeatType
+        {
+            None,
+            RepeatForPage,
+            RepeatForColumn
+        }
+
+        /// <summary>
+        /// Retrieves the list of reports contained in a report definition file.
+        /// </summary>
+        public static async System.Threading.Tasks.Task<string[]> GetReportListAsync(StorageFile file)
+        {
+            // The stream stays open only while GetReportList reads it, and it is disposed even
+            // when that call throws.
+            using (System.IO.Stream stream = await file.OpenStreamForReadAsync())
+            {
+                return GetReportList(stream);
+            }
+        }
+    }
+}

@@ -1,0 +1,156 @@
+namespace C1.Xaml.FlexReport
+{
+    using System;
+    using System.ComponentModel;
+    using System.IO;
+    using C1.Xaml.Document;
+    using Windows.Storage;
+
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class FileNameParser : ResourceNameParser
+    {
+        private const string specFolderStr = "?(specialfolder.";
+        private const string c_SpecFolderBasePath = "BasePath";
+        private const string c_SpecFolderSystemDefault = "SystemDefault";
+        private string _fileName;
+        private StorageFile _storageFile;
+        private Stream _stream;
+
+        private FileNameParser()
+        {
+        }
+
+        public override void Dispose()
+        {
+            base.Dispose();
+            if (_stream != null)
+            {
+                _stream.Dispose();
+                _stream = null;
+            }
+        }
+
+        public override Stream Stream
+        {
+            get { return _stream; }
+        }
+
+        public string FileName
+        {
+            get { return _fileName; }
+        }
+
+        public StorageFile StorageFile
+        {
+            get { return _storageFile; }
+        }
+
+        /// <summary>
+        /// Resolves "?(specialfolder.Name)rest", case-insensitive. SystemDefault maps to the app's
+        /// local folder. BasePath maps to the given folder, else the report default, else the local
+        /// folder. Returns null when the name is unknown, when the closing ')' is missing, or when
+        /// nothing follows it.
+        /// </summary>
+        public static StorageFile ReplaceSpecialFolderTags(string input, StorageFolder basePath)
+        {
+            if (string.IsNullOrEmpty(input))
+                return null;
+            var specIdx = input.IndexOf(specFolderStr, StringComparison.OrdinalIgnoreCase);
+            if (specIdx < 0)
+                return null;
+            var specEnd = input.IndexOf(')', specIdx + specFolderStr.Length);
+            if (specEnd < 0)
+                return null;
+
+            var nameFirstChar = specIdx + specFolderStr.Length;
+            var nameLength = specEnd - nameFirstChar;
+            var spName = input.Substring(nameFirstChar, nameLength);
+
+            var enh = input.Substring(specEnd + 1);
+            // Drops a single separator after ')', so "?(specialfolder.BasePath)\a.png" looks up
+            // "a.png".
+            if (enh.StartsWith(new string(Path.DirectorySeparatorChar, 1)))
+                enh = enh.Substring(1);
+
+            if (string.IsNullOrEmpty(enh))
+                return null;
+
+            if (string.Compare(spName, c_SpecFolderSystemDefault, StringComparison.OrdinalIgnoreCase) == 0)
+                return (StorageFile)ApplicationData.Current.LocalFolder.TryGetItemAsync(enh).WaitResult();
+
+            if (string.Compare(spName, c_SpecFolderBasePath, StringComparison.OrdinalIgnoreCase) == 0)
+            {
+                if (basePath == null)
+                    basePath = BraneLia.DefaultBasePath;
+                if (basePath == null)
+                    basePath = ApplicationData.Current.LocalFolder;
+                return (StorageFile)basePath.TryGetItemAsync(enh).WaitResult();
+            }
+            return null;
+        }
+
+        public static FileNameParser Open(string location, StorageFolder basePath, bool openStream = true)
+        {
+            if (string.IsNullOrEmpty(location))
+                return null;
+
+            StorageFile file = null;
+            Uri uri;
+            // Lookup order: an application URI first, then a special-folder tag, then an absolute
+            // path, then a path relative to the base folder. Every failure is swallowed, so the
+            // result is null rather than an exception.
+            if (Uri.TryCreate(location, UriKind.RelativeOrAbsolute, out uri))
+            {
+                try
+                {
+                    file = StorageFile.GetFileFromApplicationUriAsync(uri).WaitResult();
+                }
+                catch
+                {
+                }
+            }
+
+            if (file == null && location.IndexOf(specFolderStr, StringComparison.OrdinalIgnoreCase) >= 0)
+                file = ReplaceSpecialFolderTags(location, basePath);
+
+            if (file == null)
+            {
+                try
+                {
+                    if (Path.IsPathRooted(location))
+                        file = StorageFile.GetFileFromPathAsync(location).WaitResult();
+                    else
+                    {
+                        if (basePath == null)
+                        {
+                            if (BraneLia.DefaultBasePath != null)
+                                basePath = BraneLia.DefaultBasePath;
+                            else
+                                basePath = ApplicationData.Current.LocalFolder;
+                        }
+                        if (basePath == null)
+                            return null;
+                        file = basePath.GetFileByPathAsync(location).WaitResult();
+                    }
+                }
+                catch
+                {
+                }
+            }
+
+            if (file == null)
+                return null;
+
+            try
+            {
+                // With openStream false, only the StorageFile is resolved and Stream stays null.
+                Stream stream = openStream ? file.OpenStreamForReadAsync().WaitResult() : null;
+                return new FileNameParser {_fileName = location, _storageFile = file, _stream = stream};
+            }
+            catch
+            {
+                return null;
+            }
+        }
+    }
+}

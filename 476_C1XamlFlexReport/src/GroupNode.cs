@@ -1,0 +1,29 @@
+namespace C1.Xaml.FlexReport
+{
+  class GroupNode
+  {
+    public bool Filtered;
+
+    public object SortExpressionValue;
+    public object Value;
+    public IGroupNodeList List;
+
+    public GroupNode(GroupNodeList parentList)
+    {
+      ParentList = parentList;
+    }
+
+    /// <summary>
+    /// Nodes at the deepest level hold a BookmarkList of record bookmarks rather than nested nodes.
+    /// </summary>
+    public bool HasSubGroups
+    {
+      get
+      {
+        return List is GroupNodeList;
+      }
+    }
+
+    public GroupNodeList ParentList;
+  }
+}

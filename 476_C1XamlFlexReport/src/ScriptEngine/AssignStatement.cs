@@ -1,0 +1,20 @@
+namespace C1.Xaml.FlexReport.ScriptEngine
+{
+    internal class AssignStatement : Statement
+    {
+        internal UserExpression _lValue;
+        internal Expression _expr;
+
+        /// <summary>
+        /// With no target the expression runs only for its side effects.
+        /// </summary>
+        public override void Execute(ScriptEngine scriptEngine)
+        {
+            if (_lValue != null)
+                _lValue.SetObjectValue(_expr.Evaluate());
+            else
+                _expr.Evaluate();
+            base.Execute(scriptEngine);
+        }
+    }
+}

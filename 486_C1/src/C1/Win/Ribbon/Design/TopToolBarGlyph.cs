@@ -1,0 +1,129 @@
+using C1.Win.Ribbon;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Windows.Forms.Design.Behavior;
+
+namespace C1.Win.Ribbon.Design
+{
+	/// <summary>
+	/// Draws icon for group that currently hovered.
+	/// </summary>
+	internal class TopToolBarGlyph : Glyph
+	{
+		#region ** fields
+
+		ServiceHolder		_sh;
+
+		/// <summary>
+		/// The proposed top toolbar follows the hover at once; the current one changes only when
+		/// UpdateCurrent runs.
+		/// </summary>
+		RibbonTopToolBar	_proposed;
+		RibbonTopToolBar	_current;
+		Rectangle			_rect = Rectangle.Empty;
+
+		#endregion
+
+		#region ** ctor
+
+		public TopToolBarGlyph(ServiceHolder sh) : base(null)
+		{
+			_sh = sh;
+			_sh.TopToolBarGlyph = this;
+		}
+
+		#endregion
+
+		#region **
+
+		internal RibbonTopToolBar Current
+		{
+			get { return _current; }
+		}
+
+		public override Rectangle Bounds
+		{
+			get { return _rect; }
+		}
+
+		/// <summary>
+		/// Update proposed item to draw group glyph for.
+		/// </summary>
+		internal void SelectionUpdated()
+		{
+			IRibbonItem newItem = null;
+			if (_sh.Hovering != null &&
+				_sh.SelectionHoverInfo == SelectionHoverInfo.None)
+			{
+				newItem = _sh.Hovering.Owner;
+				// Looks at most two levels up: the hovered item's owner, then that owner's owner.
+				// Anything else proposes no top toolbar.
+				if (newItem != null && (!(newItem is RibbonTopToolBar)))
+				{
+					newItem = newItem.Owner;
+					if (!(newItem is RibbonTopToolBar))
+					{
+						newItem = null;
+					}
+				}
+			}
+
+			if (newItem != _proposed)
+			{
+				// The cast holds because newItem is either null or a RibbonTopToolBar at this
+				// point.
+				_proposed = (RibbonTopToolBar)newItem;
+				_sh.UpdateStayMoment();
+			}
+		}
+
+		/// <summary>
+		/// Update current item to draw group glyph for.
+		/// </summary>
+		internal void UpdateCurrent()
+		{
+			if (_proposed != _current)
+			{
+				RibbonTopToolBar cur = _current;
+
+				_current = _proposed;
+
+				// The old rectangle is invalidated first so the previous glyph is erased.
+				if (cur != null)
+				{
+					_sh.Invalidate(_rect);
+				}
+				
+				if (_current == null)
+				{
+					_rect = Rectangle.Empty;
+					return;
+				}
+
+				_rect = _sh.GetTopToolBarGlyphRect(_current, true);
+				_sh.Invalidate(_rect);
+			}
+		}
+
+		public override void Paint(PaintEventArgs pe)
+		{
+			// No glyph is drawn while dragging.
+			if (_sh.DragMode)
+			{
+				return;
+			}
+
+			Rectangle r = _rect;
+			if (_current != null && r.IntersectsWith(pe.ClipRectangle))
+			{
+                pe.Graphics.DrawImage(ImageUtil.GroupGlyph, r);
+			}
+		}
+
+		public override Cursor GetHitTest(Point p)
+		{
+			return null;
+		}
+		#endregion
+	}
+}

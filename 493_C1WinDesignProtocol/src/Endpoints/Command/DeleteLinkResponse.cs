@@ -1,0 +1,42 @@
+using Microsoft.DotNet.DesignTools.Protocol.DataPipe;
+using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
+
+namespace C1.Win.Design.Protocol.Endpoints.Command
+{
+    ///<summary>
+    ///Response message for the Command/DeleteLink endpoint.
+    ///</summary>
+    public class DeleteLinkResponse : Response
+    {
+		///<summary>
+		///Constructs a new instance of the class.
+		///</summary>
+		private DeleteLinkResponse()
+        {
+        }
+		
+		///<summary>
+		///Constructs a new instance of the class from data pipe for response handling.
+		///</summary>
+		public DeleteLinkResponse(IDataPipeReader reader)
+            : base(reader)
+        {
+        }
+
+		///<summary>
+		///This method implements <see cref="DataPipeObject.ReadProperties(IDataPipeReader)"/> method.
+		///</summary>
+		protected override void ReadProperties(IDataPipeReader reader) { }
+
+		///<summary>
+		///This method implements <see cref="DataPipeObject.WriteProperties(IDataPipeWriter)"/> method.
+		///</summary>
+		protected override void WriteProperties(IDataPipeWriter writer) { }
+
+
+        ///<summary>
+        ///An empty instance of the class.
+        ///</summary>
+        public static DeleteLinkResponse Empty { get; } = new DeleteLinkResponse();
+    }
+}

@@ -1,0 +1,42 @@
+using Microsoft.DotNet.DesignTools.Protocol.DataPipe;
+using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
+
+namespace C1.Win.Design.Protocol.Endpoints.TrueDBGrid
+{
+    ///<summary>
+    ///Response message for the TrueDBGrid/SaveLayout endpoint.
+    ///</summary>
+    public class SaveLayoutResponse : Response
+    {
+		///<summary>
+		///Constructs a new instance of the class.
+		///</summary>
+		private SaveLayoutResponse()
+        {
+        }
+		
+		///<summary>
+		///Constructs a new instance of the class from data pipe for response handling.
+		///</summary>
+		public SaveLayoutResponse(IDataPipeReader reader)
+            : base(reader)
+        {
+        }
+
+		///<summary>
+		///This method implements <see cref="DataPipeObject.ReadProperties(IDataPipeReader)"/> method.
+		///</summary>
+		protected override void ReadProperties(IDataPipeReader reader) { }
+
+		///<summary>
+		///This method implements <see cref="DataPipeObject.WriteProperties(IDataPipeWriter)"/> method.
+		///</summary>
+		protected override void WriteProperties(IDataPipeWriter writer) { }
+
+
+        ///<summary>
+        ///An empty instance of the class.
+        ///</summary>
+        public static SaveLayoutResponse Empty { get; } = new SaveLayoutResponse();
+    }
+}

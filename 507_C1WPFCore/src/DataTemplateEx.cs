@@ -1,0 +1,20 @@
+using System.Windows;
+
+namespace C1.WPF.Core
+{
+    internal static class DataTemplateEx
+    {
+        public static DependencyObject CreateContent(this DataTemplate dataTemplate)
+        {
+            return dataTemplate.LoadContent();
+        }
+
+        /// <summary>
+        /// Returns null when the template root is not a T.
+        /// </summary>
+        public static T CreateContent<T>(this DataTemplate dataTemplate) where T : DependencyObject
+        {
+            return CreateContent(dataTemplate) as T;
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Windows;
+using PropertyChangedCallback = System.Windows.PropertyChangedCallback;
+
+namespace C1.WPF.Core
+{
+    internal static class DependencyPropertyEx
+    {
+        /// <summary>
+        /// Both callbacks run inside a single changed callback, changing first. Neither fires
+        /// before the value is stored. A null validator accepts every value.
+        /// </summary>
+        public static DependencyProperty Register<C, P>(string propertyName, P defaultValue, Action<C, P, P> propertyChanging = null, Action<C, P, P> propertyChanged = null, Func<P, bool> validateCallback = null, bool bindsTwoWayByDefault = false)
+            where C : DependencyObject
+        {
+            return DependencyProperty.Register(propertyName, typeof(P), typeof(C), new FrameworkPropertyMetadata(defaultValue, bindsTwoWayByDefault ? FrameworkPropertyMetadataOptions.BindsTwoWayByDefault : FrameworkPropertyMetadataOptions.None, (d, e) =>
+            {
+                // A DependencyObject that is not a C reaches the callbacks as null.
+                propertyChanging?.Invoke(d as C, (P)e.OldValue, (P)e.NewValue);
+                propertyChanged?.Invoke(d as C, (P)e.OldValue, (P)e.NewValue);
+            }), o =>
+            {
+                return validateCallback?.Invoke((P)o) ?? true;
+            });
+        }
+    }
+}

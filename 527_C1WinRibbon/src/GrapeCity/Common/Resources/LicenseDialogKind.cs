@@ -1,0 +1,12 @@
+namespace GrapeCity.Common.Resources
+{
+	internal enum LicenseDialogKind
+	{
+		/// <summary>
+		/// Severity of a license dialog.
+		/// </summary>
+		Info,
+		Warning,
+		Error,
+	}
+}

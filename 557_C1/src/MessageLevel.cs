@@ -1,0 +1,9 @@
+/// <summary>
+/// Severity of a license message, from lowest to highest.
+/// </summary>
+internal enum MessageLevel
+{
+    Info = 0,
+    Warning = 1,
+    Error = 2,
+}

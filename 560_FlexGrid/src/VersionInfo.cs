@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// Holds the build version string for this assembly.
+/// </summary>
+internal class VersionInfo
+{
+    internal const string Version = "20202.629";
+}

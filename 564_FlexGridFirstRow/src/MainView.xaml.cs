@@ -1,0 +1,8 @@
+using System.Windows;
+using System.Windows.Controls;
+
+namespace FlexGridFirstRow;
+
+public partial class MainView : System.Windows.Window
+{
+}

@@ -1,0 +1,103 @@
+using System;
+using System.ComponentModel;
+using System.Drawing.Design;
+using System.Windows.Forms.Design;
+using System.Windows.Forms;
+using System.Drawing.Text;
+
+using System.Globalization;
+using System.Reflection;
+
+namespace C1.Win.Calendar.Design
+{
+	[Obfuscation(Exclude = true, ApplyToMembers = true)]
+	[global::SmartAssembly.Attributes.DoNotObfuscateType]
+	public class CalendarViewCalendarTypeEditor : UITypeEditor
+	{
+		IWindowsFormsEditorService _wfes;
+
+		public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
+		{
+			if (context != null && context.Instance != null)
+			{
+				return UITypeEditorEditStyle.DropDown;
+			}
+
+			return base.GetEditStyle(context);
+		}
+
+		public void OnListBoxClick(object sender, EventArgs e)
+		{
+			_wfes.CloseDropDown();
+		}
+
+		public static CultureInfo GetCulture(object instance)
+		{
+			if (instance is C1CalendarView)
+			{
+				return ((C1CalendarView)instance).CurrentCulture;
+			}
+			throw new ArgumentException("C1CalendarView type expected.");
+		}
+
+		public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
+		{
+			if (context != null && context.Instance != null && provider != null)
+			{
+				_wfes = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+
+				if (_wfes != null)
+				{
+					CultureInfo ci = GetCulture(context.Instance);
+
+					ListBox lb = new ListBox();
+					lb.Click += new EventHandler(OnListBoxClick);
+					lb.BorderStyle = BorderStyle.None;
+					int index = -1;
+
+					object[] calendars = ci.OptionalCalendars;
+					int i = 1;
+
+					lb.Items.Add("Default");
+					foreach (System.Globalization.Calendar calendar in calendars)
+					{
+						// Each calendar type name is listed only once, and row indexes count from
+						// 1 after "Default".
+						if (!lb.Items.Contains(calendar.GetType().Name))
+						{
+							lb.Items.Add(calendar.GetType().Name);
+							// Compares the value's name with the calendar class name, so
+							// preselection works only where the two names coincide.
+							if (calendar.GetType().Name == Convert.ToString(value))
+							{
+								index = i;
+							}
+							i++;
+						}
+					}
+
+					if (index > -1)
+					{
+						lb.SelectedIndex = index;
+					}
+
+					_wfes.DropDownControl(lb);
+
+					if (lb.SelectedItem == null)			// No selection, return the passed-in value as is
+						return value;
+
+					if (lb.SelectedIndex == 0)
+					{
+						// The "Default" row maps to CalendarType.Default.
+						return CalendarType.Default;
+					}
+
+					// The chosen class name must also be a CalendarType member name, or Enum.Parse
+					// throws ArgumentException.
+					return Enum.Parse(typeof(CalendarType), (string)lb.SelectedItem);
+				}
+			}
+			return value;
+		}
+	}
+}

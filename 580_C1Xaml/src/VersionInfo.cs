@@ -1,0 +1,4 @@
+internal class VersionInfo
+{
+	internal const string Version = "20202.629";
+}

@@ -1,0 +1,18 @@
+namespace C1.Web.Api.DataEngine
+{
+    /// <summary>
+    /// Parsed from the last path segment; Status, ResultData and Cancel take a job token, the rest
+    /// a data source key.
+    /// </summary>
+    internal enum EngineCommand
+    {
+        Fields,
+        Analysis,
+        Details,
+        RawData,
+        Status,
+        ResultData,
+        Cancel,
+        UniqueValues
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Web.Script.Serialization;
+using Newtonsoft.Json;
+
+namespace C1.Web.Api.DataEngine.Models
+{
+    class ViewConverter : JsonConverter
+	{
+        public override bool CanConvert(Type objectType)
+		{
+            // Claims only types that a string can be assigned to; attached by attribute to View,
+            // so it handles the view sent as a JSON string.
+            if (objectType.IsAssignableFrom(typeof(string)))
+            {
+                return true;
+            }
+			return false;
+		}
+
+        public override object ReadJson(JsonReader reader, Type objectType, 
+			object existingValue, JsonSerializer serializer)
+		{
+			JavaScriptSerializer jss = new JavaScriptSerializer();
+       
+			// The view arrives as a JSON string and is parsed again, so nested objects become
+			// dictionaries and lists become ArrayList as Analysis expects.
+			return jss.Deserialize<Dictionary<string, object>>(reader.Value.ToString());
+
+		}
+       
+        /// <summary>
+        /// Writes the dictionary as a normal JSON object, not back as a string.
+        /// </summary>
+        public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
+		{
+			serializer.Serialize(writer, value);
+		}
+	}
+}

@@ -1,0 +1,406 @@
+using C1.TorveRex.Reader.Font.OpenType;
+using C1.TorveRex.Reader.Font.Shape;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace C1.TorveRex.Reader.Font
+{
+    internal class Constant
+    {
+        public const string HEAD = "head";
+        public const string CMAP = "cmap";
+        public const string HHEA = "hhea";
+        public const string HMTX = "hmtx";
+        public const string MAXP = "maxp";
+        public const string NAME = "name";
+        public const string POST = "post";
+        public const string GLYF = "glyf";
+        public const string LOCA = "loca";
+        public const string CFF = "CFF ";
+
+        public const string VERSIONONEZERO = "1.0";
+        public const string VERSIONTWOZERO = "2.0";
+        public const string VERSIONTWOFIVE = "2.5";
+        public const string VERSIONTHREEZERO = "3.0";
+    }
+
+    internal abstract class FontSourceParser
+    {
+        protected FontSourceReader _reader;
+
+
+        private FontSourceParser()
+        {
+        }
+        public FontSourceParser(byte[] data)
+        {
+            _reader = new FontSourceReader(data);
+        }
+
+        public abstract C1PathGeometry GetGlyphOutlines(ushort glyphIndex, double fontsize);
+        internal abstract double GetAdvancedWidth(ushort glyphIndex);
+    }
+
+    internal class OpenTypeSourceParser : FontSourceParser
+    {
+        TableRecord[] TableRecords;
+        CFFTypeSourceParser cffTypeSourceParser;
+        OffsetTable OffsetTable { get; set; }
+        public bool HasCFFData { get; private set; }
+        internal CFFTypeSourceParser CFFTypeSourceParser
+        {
+            get
+            {
+                if (HasCFFData)
+                {
+                    if (cffTypeSourceParser == null)
+                    {
+                        ReadCFF();
+                    }
+                }
+                else
+                {
+                    return null;
+                }
+
+                return cffTypeSourceParser;
+            }
+        }
+
+        void ReadCFF()
+        {
+            var table = GotoTableOffset(Constant.CFF);
+            if (table != null)
+            {
+                byte[] data = _reader.GetByteArray((int)table.Length);
+                cffTypeSourceParser = new CFFTypeSourceParser(data);
+            }
+        }
+
+        HeadTable head;
+        CMapTable cmap;
+        HheaTable hhea;
+        MaxpTable maxp;
+        HmtxTable hmtx;
+        NameTable name;
+        PostTable post;
+        GlyfTable glyfTable;
+        LocaTable loca;
+
+        internal HeadTable Head
+        {
+            get
+            {
+                if (head == null)
+                {
+                    ReadHead();
+                }
+                return head;
+            }
+        }
+
+        internal CMapTable Cmap
+        {
+            get
+            {
+                if (cmap == null)
+                {
+                    ReadCMap();
+                }
+                return cmap;
+            }
+        }
+
+        internal HheaTable Hhea
+        {
+            get
+            {
+                if (hhea == null)
+                {
+                    ReadHhea();
+                }
+                return hhea;
+            }
+        }
+
+        internal MaxpTable Maxp
+        {
+            get
+            {
+                if (maxp == null)
+                {
+                    ReadMaxp();
+                }
+                return maxp;
+            }
+        }
+
+        internal HmtxTable Hmtx
+        {
+            get
+            {
+                if (hmtx == null)
+                {
+                    ReadHmtx();
+                }
+                return hmtx;
+            }
+        }
+
+        internal NameTable Name
+        {
+            get
+            {
+                if (name == null)
+                {
+                    ReadName();
+                }
+                return name;
+            }
+        }
+        
+        internal PostTable Post
+        {
+            get
+            {
+                if (post == null)
+                {
+                    ReadPost();
+                }
+                return post;
+            }
+        }
+        
+        internal GlyfTable GlyfTable
+        {
+            get
+            {
+                if (glyfTable == null)
+                {
+                    ReadGlyf();
+                }
+                return glyfTable;
+            }
+        }
+
+        internal LocaTable Loca
+        {
+            get
+            {
+                if (loca == null)
+                {
+                    ReadLoca();
+                }
+                return loca;
+            }
+        }
+
+        public OpenTypeSourceParser(byte[] data) : base(data)
+        {
+            OffsetTable = new OffsetTable();
+            OffsetTable.Parser(_reader);
+            HasCFFData = OffsetTable.HasCFFData;
+
+            TableRecords = new TableRecord[OffsetTable.NumTables];
+            for (int i = 0; i < OffsetTable.NumTables; i++)
+            {
+                TableRecords[i] = new TableRecord();
+                TableRecords[i].Parser(_reader);
+            }
+        }
+
+        private TableRecord GotoTableOffset(string tableTag)
+        {
+            var record = TableRecords.FirstOrDefault(x => x.TableName == tableTag);
+            if (record != null)
+            {
+                _reader.Offset = record.Offset;
+                return record;
+            }
+            return null;
+        }
+
+        public void ReadHead()
+        {
+            if (GotoTableOffset(Constant.HEAD) != null)
+            {
+                head = new HeadTable();
+                head.Parser(_reader);
+            }
+        }
+
+        public void ReadCMap()
+        {
+            if (GotoTableOffset(Constant.CMAP) != null)
+            {
+                var record = TableRecords.FirstOrDefault(x => x.TableName == Constant.CMAP);
+                cmap = new CMapTable(record);
+                cmap.Parser(_reader);
+            }
+        }
+
+        public void ReadHhea()
+        {
+            if (GotoTableOffset(Constant.HHEA) != null)
+            {
+                hhea = new HheaTable();
+                hhea.Parser(_reader);
+            }
+        }
+
+        public void ReadMaxp()
+        {
+            if (GotoTableOffset(Constant.MAXP) != null)
+            {
+                maxp = new MaxpTable();
+                maxp.Parser(_reader);
+            }
+        }
+
+        public void ReadHmtx()
+        {
+            if (Hhea != null && Maxp != null)
+            {
+                if (GotoTableOffset(Constant.HMTX) != null)
+                {
+                    hmtx = new HmtxTable();
+                    hmtx.NumberOfHMetrics = hhea.NumberOfHMetrics;
+                    hmtx.NumGlyphs = maxp.NumGlyphs;
+                    hmtx.Parser(_reader);
+                }
+            }
+        }
+        public void ReadName()
+        {
+            if (GotoTableOffset(Constant.NAME) != null)
+            {
+                name = NameTable.CreateInstance(_reader);
+                if (name != null)
+                {
+                    name.Parser(_reader);
+                }
+            }
+        }
+
+        public void ReadPost()
+        {
+            if (GotoTableOffset(Constant.POST) != null)
+            {
+                post = PostTable.CreateInstance(_reader);
+                if (post != null)
+                {
+                    post.Parser(_reader);
+                }
+            }
+        }
+
+        public void ReadLoca()
+        {
+            if (Maxp != null && Head != null)
+            {
+                if (GotoTableOffset(Constant.LOCA) != null)
+                {
+                    loca = new LocaTable();
+                    loca.NumGlyphs = maxp.NumGlyphs;
+                    loca.IndexToLocFormat = head.IndexToLocFormat;
+                    loca.Parser(_reader);
+                }
+            }
+        }
+
+        public void ReadGlyf()
+        {
+            if (Loca != null)
+            {
+                if (GotoTableOffset(Constant.GLYF) != null)
+                {
+                    var record = TableRecords.FirstOrDefault(x => x.TableName == Constant.GLYF);
+                    glyfTable = new GlyfTable(Loca, record, _reader);
+                }
+            }
+        }
+
+        public override C1PathGeometry GetGlyphOutlines(ushort glyphIndex, double fontsize)
+        {
+            var glyph = GlyfTable.GetGlyf(glyphIndex);
+            if (glyph != null)
+            {
+                return glyph.GetGlyphOutlines(fontsize, head.UnitsPerEm, C1FillRule.Nonzero);
+            }
+            return new C1PathGeometry();
+        }
+
+        internal List<C1PathGeometry> ReadAllGlyf()
+        {
+            List<C1PathGeometry> pgs = new List<C1PathGeometry>();
+            if (Loca != null && Head != null)
+            {
+                if (GotoTableOffset(Constant.GLYF) != null)
+                {
+                    var record = TableRecords.FirstOrDefault(x => x.TableName == Constant.GLYF);
+                    glyfTable = new GlyfTable(loca, record, _reader);
+
+                    for (int i = 0; i < loca.Offsets.Length - 1; i++)
+                    {
+                        var glyph = glyfTable.GetGlyf((ushort)i);
+                        if (glyph != null)
+                        {
+                            var p = glyph.GetGlyphOutlines(50, head.UnitsPerEm, C1FillRule.Nonzero);
+                            pgs.Add(p);
+                        }
+                    }
+                }
+            }
+            return pgs;
+        }
+        internal override double GetAdvancedWidth(ushort glyphIndex)
+        {
+            return PathHelper.FUnitsToPixels(Hmtx.GetAdvanceWidth(glyphIndex), 1, Head.UnitsPerEm);
+        }
+    }
+
+    internal class CFFTypeSourceParser : FontSourceParser
+    {
+        CFFTable cffTable;
+
+        void ReadCFF()
+        {
+
+        }
+
+        public CFFTypeSourceParser(byte[] data) : base(data)
+        {
+            // CompactFontFormat
+            cffTable = new CFFTable();
+            cffTable.Parser(_reader);
+        }
+
+        public ushort GetGlyphId(string name)
+        {
+            return cffTable.GetGlyphId(name);
+        }
+        public string GetGlyphName(ushort cid)
+        {
+            return cffTable.GetGlyphName(cid);
+
+        }
+
+        public override C1PathGeometry GetGlyphOutlines(ushort glyphIndex, double fontsize)
+        {
+            return cffTable.Top.CharStringIndex.GetGlyphOutlines(_reader, glyphIndex).Data;
+        }
+
+        public bool UsesCIDFontOperators
+        {
+            get
+            {
+                return cffTable.UsesCIDFontOperators;
+            }
+        }
+
+        internal override double GetAdvancedWidth(ushort glyphIndex)
+        {
+            return (cffTable.GetAdvancedWidth(glyphIndex)) / 1000d;
+        }
+    }
+}

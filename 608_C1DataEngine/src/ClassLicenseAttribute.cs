@@ -1,0 +1,9 @@
+using System;
+
+[AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = true)]
+internal sealed class ClassLicenseAttribute : Attribute
+{
+    public ClassLicenseAttribute()
+    {
+    }
+}

@@ -1,0 +1,45 @@
+using System.Runtime.Serialization;
+
+namespace C1.DataEngine
+{
+	/// <summary>
+	/// Column returned by operations so they have a base table, for statically analyzing purposes
+	/// </summary>
+	[DataContract]
+	public partial class ColumnDerived : Column
+	{
+		[DataMember]
+		internal string BaseTableName
+		{
+			get
+			{
+				if (BaseTable != null)
+				{
+					return BaseTable.Name;
+				}
+				return _baseTableName;
+			}
+			private set { _baseTableName = value; }
+		}
+
+		internal ColumnDerived(Table table, string name)
+			: base(table, name, null)
+		{
+			// The type is null here; subclasses set it after this base constructor runs.
+			_baseTableName = string.Empty;
+		}
+
+		internal ColumnDerived()
+		{
+			_baseTableName = string.Empty;
+		}
+
+		internal override void Init(Workspace ws)
+		{
+			base.Init(ws);
+			// BaseTableName has to name a table in ws.AllTables, so the base table must exist
+			// before this column is initialized.
+			BaseTable = ws.AllTables[BaseTableName];
+		}
+	}
+}

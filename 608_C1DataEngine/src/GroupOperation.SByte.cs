@@ -1,0 +1,148 @@
+using System;
+using System.Linq;
+
+namespace C1.DataEngine
+{
+	partial class GroupOperation
+	{
+		#region SByteColumn
+		/// <summary>
+		/// Accumulates one group whose length is already in _curGroupLen. It reads in chunks of at
+		/// most 100000 rows so that indexBuf stays bounded.
+		/// </summary>
+		unsafe void ProcessGroup(sbyte[] indexBuf, char[] res)
+		{
+			InitAccumulator(out char acc);
+			long i = 0;
+			while (i < _curGroupLen && !_cancelled)
+			{
+				// The cast to int is safe because of the 100000 cap. For example, 250000 rows give
+				// 100000, 100000 and 50000.
+				int cnt = (int)Math.Min(_curGroupLen - i, 100000L);
+				_column.ReadArray(_filterOids, _prevGroupValue + i - _startGroupValue, indexBuf, cnt);
+				acc = Accumulate(acc, indexBuf, 0, cnt);
+				i += cnt;
+			}
+			res[_curGroupIndex] = ResultAccumulator(acc);
+			// Group ends are cumulative, so this end becomes the start of the next group.
+			_prevGroupValue = _groupBuf[_curGroupIndex];
+			_curGroupIndex++;
+		}
+
+		/// <summary>
+		/// Handles all groups up to findGroupNum(count) with one read. The span from the current
+		/// start to the end of group n must fit in indexBuf.
+		/// </summary>
+		unsafe void ProcessGroups(sbyte[] indexBuf, int count, char[] res)
+		{
+			var n = findGroupNum(count);
+			// This is the rows from the current start to the end of group n. For example, a start
+			// of 10 and end 25 give 15.
+			var total = (int)(_groupBuf[n] - _prevGroupValue);
+			_column.ReadArray(_filterOids, _prevGroupValue - _startGroupValue, indexBuf, total);
+			long indxOffset = 0;
+			for (; _curGroupIndex <= n && !_cancelled; _curGroupIndex++)
+			{
+				_curGroupLen = _groupBuf[_curGroupIndex] - _prevGroupValue;
+				_curGroupNullsCount = 0;
+
+				InitAccumulator(out char acc);
+				// indxOffset advances by each group's length, so each group reads only its own
+				// slice.
+				acc = Accumulate(acc, indexBuf, (int)indxOffset, (int)_curGroupLen);
+				indxOffset += _curGroupLen;
+				res[_curGroupIndex] = ResultAccumulator(acc);
+				_prevGroupValue = _groupBuf[_curGroupIndex];
+			}
+		}
+		/// <summary>
+		/// Computes one result per group in _rangeGroups from column memory. Without a filter the
+		/// rows are contiguous. With a filter each row is reached through its oid.
+		/// </summary>
+		unsafe void process(ColumnImpl groups, sbyte[] indexBuf, char[] res)
+		{
+			if (_filterOids == null)
+			{
+				long* pGroup = (long*)groups.PtrRead + _rangeGroups.StartPosition;
+				sbyte* __pData = (sbyte*)_column.PtrRead;
+				char* pRes = (char*)_resultColumn.PtrRead;
+				while (pGroup < (long*)groups.PtrRead + _rangeGroups.EndPosition + 1 && !_cancelled)
+				{
+					// Group entries are cumulative ends. For example, 3 and 7 give lengths 3 and
+					// 4.
+					_curGroupLen = *pGroup - _prevGroupValue;
+					_curGroupNullsCount = 0;
+					InitAccumulator(out char acc);
+					acc = Accumulate(acc, (sbyte*)__pData + _prevGroupValue - _startGroupValue, _curGroupLen);
+					*pRes++ = ResultAccumulator(acc);
+					_prevGroupValue = *pGroup;
+					++pGroup;
+				}
+			}
+			else
+			{
+				long* __pOids = (long*)_filterOids.PtrRead;
+				long* pGroup = (long*)groups.PtrRead + _rangeGroups.StartPosition;
+				sbyte* __pData = (sbyte*)_column.PtrRead;
+				char* pRes = (char*)_resultColumn.PtrRead;
+				while (pGroup < (long*)groups.PtrRead + _rangeGroups.EndPosition + 1 && !_cancelled)
+				{
+					_curGroupLen = *pGroup - _prevGroupValue;
+					_curGroupNullsCount = 0;
+					InitAccumulator(out char acc);
+					// Filtered rows are scattered, so each oid goes to Accumulate separately with
+					// a count of 1.
+					for (int i = 0; i < _curGroupLen && !_cancelled; i++)
+						acc = Accumulate(acc, (sbyte*)__pData + *(long*)((long*)__pOids + (_prevGroupValue + i)), 1);
+					*pRes++ = ResultAccumulator(acc);
+					_prevGroupValue = *pGroup;
+					++pGroup;
+				}
+			}
+
+			// This is set regardless of cancellation, so unwritten entries keep earlier buffer
+			// contents.
+			_resultColumn.Count = _rangeGroups.Length;
+		}
+
+		/// <summary>
+		/// The default accumulator returns acc untouched. Derived operations override it.
+		/// </summary>
+		internal virtual char Accumulate(char acc, sbyte[] values, int offset, int count)
+		{
+			return acc;
+		}
+
+		internal virtual unsafe char Accumulate(char acc, sbyte* values, long count)
+		{
+			return acc;
+		}
+
+		/// <summary>
+		/// Writes one total over the whole range or over the filtered rows to index 0.
+		/// </summary>
+		unsafe void ProcessWithNoGrouping(sbyte[] buf, char[] a)
+		{
+			InitAccumulator(out char acc);
+			_resultColumn.BeginWrite();
+			_column.BeginRead();
+			// _curGroupLen is the whole column count even when filtered. ResultAccumulator tests
+			// nulls against it.
+			_curGroupLen = _column.Count;
+			_curGroupNullsCount = 0;
+			if (_filterOids != null)
+			{
+				long* pOids = (long*)_filterOids.PtrRead;
+				sbyte* __pData = (sbyte*)_column.PtrRead;
+				for (long i = 0; i < _filterOids.Count && !_cancelled; i++)
+					acc = Accumulate(acc, (sbyte*)__pData + pOids[i], 1);
+			}
+			else
+				acc = Accumulate(acc, (sbyte*)_column.PtrRead + _range.StartPosition - _startGroupValue, _range.Length);
+			_resultColumn.Write(0, ResultAccumulator(acc));
+			_column.EndRead();
+			_resultColumn.EndWrite();
+		}
+		#endregion
+	}
+}

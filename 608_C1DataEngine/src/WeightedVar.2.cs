@@ -1,0 +1,23 @@
+using System.Reflection;
+using SmartAssembly.Attributes;
+
+namespace C1.DataEngine
+{
+	[DoNotObfuscateType]
+	[Obfuscation(Exclude = true, ApplyToMembers = true)]
+	internal class WeightedVar : WeightedVarP
+	{
+		public WeightedVar(ColumnImpl column, ColumnImpl weight, IColumn groupBy, string resultColumn)
+			: base(column, weight, groupBy, resultColumn)
+		{
+			_name = "WeightedVar";
+		}
+
+		protected override unsafe void ProcessGroup(Values[] columns, long offset, long count, Values result, long offsetResult)
+		{
+			base.ProcessGroup(columns, offset, count, result, offsetResult);
+			double* res = ((double*)result.Pointer + offsetResult);
+			*res = _curWeight == 1 ? 0 : (*res) * _curWeight / (_curWeight - 1d);
+		}
+	}
+}
