@@ -456,7 +456,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 	{
 		base.AllocateBuffer();
 		// Linked symbols (up to 16 when encoding is enabled) raise the raw input limit 16 times.
-		if (Data.Length > 3116 * (IsEncodingEnabled ? 16 : 1))
+		if (h.Length > 3116 * (IsEncodingEnabled ? 16 : 1))
 		{
 			throw new C1.BarCode.BarCodeException(C1.BarCode.BarCodeException.EnumErrorCode.TooBigValue);
 		}
@@ -498,11 +498,11 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 		EncodingSegment[] segments = null;
 		// Every symbol of the sequence is encoded so that the split points and the total count are
 		// known, but only the segments of symbol WordCount are kept for output.
-		while (symbolCount < (IsEncodingEnabled ? 16 : 1) && dataIndex < Data.Length)
+		while (symbolCount < (IsEncodingEnabled ? 16 : 1) && dataIndex < h.Length)
 		{
 			// The checksum XORs the first byte of every symbol. The last data byte is XORed in
 			// again before it is written.
-			checksum ^= Data[dataIndex];
+			checksum ^= h[dataIndex];
 			EncodingSegment[] current = EncodeSegments(dataIndex, capacity, out var encodedLength, out var consumed);
 			dataIndex += consumed;
 			// If WordCount is at or beyond the number of symbols produced, segments stays null,
@@ -518,7 +518,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 		{
 			throw new C1.BarCode.BarCodeException(C1.BarCode.BarCodeException.EnumErrorCode.InvalidStructureNumberDM);
 		}
-		if (dataIndex < Data.Length)
+		if (dataIndex < h.Length)
 		{
 			throw new C1.BarCode.BarCodeException(C1.BarCode.BarCodeException.EnumErrorCode.TooBigValue);
 		}
@@ -528,7 +528,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 		}
 		if (IsEncodingEnabled)
 		{
-			WriteStructuredAppend(ref position, symbolCount, (byte)(checksum ^ Data[Data.Length - 1]));
+			WriteStructuredAppend(ref position, symbolCount, (byte)(checksum ^ h[h.Length - 1]));
 		}
 		for (int i = 0; i < segments.Length; i++)
 		{
@@ -543,12 +543,12 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 
 	private void WriteMacroHeader(ref int position, ref int dataIndex)
 	{
-		byte first = Data[0];
+		byte first = h[0];
 		// Inputs 245 and 246 at the start become a single macro codeword and are not encoded as
 		// data.
 		if (first == 245 || first == 246)
 		{
-			CodewordBuffer[position++] = ((first == 245) ? ((byte)236) : ((byte)237));
+			nv[position++] = ((first == 245) ? ((byte)236) : ((byte)237));
 			dataIndex++;
 		}
 	}
@@ -557,9 +557,9 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 	{
 		if (Ecc200EncodingMode == C1.BarCode.DataMatrixEcc200EncodingMode.X12 || Ecc200EncodingMode == C1.BarCode.DataMatrixEcc200EncodingMode.EDIFACT)
 		{
-			for (int i = start; i < Data.Length; i++)
+			for (int i = start; i < h.Length; i++)
 			{
-				if (CodewordEncoder.GetCodewordValue(Ecc200EncodingMode, Data[i]) == byte.MaxValue)
+				if (CodewordEncoder.GetCodewordValue(Ecc200EncodingMode, h[i]) == byte.MaxValue)
 				{
 					return false;
 				}
@@ -570,20 +570,20 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 
 	private void WriteStructuredAppend(ref int position, int symbolCount, byte checksum)
 	{
-		CodewordBuffer[position++] = 233;
+		nv[position++] = 233;
 		// The high nibble is the symbol position. The low nibble is 17 - symbolCount, so 16
 		// symbols gives 1.
-		CodewordBuffer[position++] = (byte)((WordCount << 4) | (16 - symbolCount + 1));
+		nv[position++] = (byte)((WordCount << 4) | (16 - symbolCount + 1));
 		ushort fileId = GetFileIdentifier(symbolCount, checksum);
-		CodewordBuffer[position++] = (byte)(fileId >> 8);
-		CodewordBuffer[position++] = (byte)fileId;
+		nv[position++] = (byte)(fileId >> 8);
+		nv[position++] = (byte)fileId;
 	}
 
 	private ushort GetFileIdentifier(int symbolCount, int checksum)
 	{
 		byte high = (byte)(checksum % 254 + 1);
 		// A nonzero PadByte overrides the length-derived low byte of the file identifier.
-		byte low = ((PadByte != 0) ? PadByte : ((byte)(Data.Length % 254 + 1)));
+		byte low = ((PadByte != 0) ? PadByte : ((byte)(h.Length % 254 + 1)));
 		return (ushort)((high << 8) | low);
 	}
 
@@ -611,7 +611,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 		EncodingSegment[] segments = null;
 		encodedLength = 0;
 		consumed = 0;
-		if (start < Data.Length)
+		if (start < h.Length)
 		{
 			if (Ecc200EncodingMode != C1.BarCode.DataMatrixEcc200EncodingMode.Auto)
 			{
@@ -661,7 +661,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 	private int FindMaxLength(int start, int capacity)
 	{
 		int low = start + 1;
-		int high = Data.Length;
+		int high = h.Length;
 		double middle = (low + high) / 2;
 		int length = 0;
 		int cost = 0;
@@ -748,7 +748,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 		int used = 0;
 		int position = start;
 		bool switched = false;
-		int end = Data.Length;
+		int end = h.Length;
 		while (position < end)
 		{
 			switched = false;
@@ -759,7 +759,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 				int digits;
 				// Digit pairs are gathered greedily while each pair still fits. A pair is never
 				// started on the last byte.
-				for (digits = 0; !(position + digits >= Data.Length - 1 || used + digits / 2 >= capacity || !CodewordEncoder.IsDigit(Data[position + digits]) || !CodewordEncoder.IsDigit(Data[position + digits + 1])); digits += 2)
+				for (digits = 0; !(position + digits >= h.Length - 1 || used + digits / 2 >= capacity || !CodewordEncoder.IsDigit(h[position + digits]) || !CodewordEncoder.IsDigit(h[position + digits + 1])); digits += 2)
 				{
 				}
 				if (digits > 0)
@@ -778,11 +778,11 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 			case C1.BarCode.DataMatrixEcc200EncodingMode.X12:
 				while (true)
 				{
-					if (Data[position] > 127)
+					if (h[position] > 127)
 					{
 						segment.Units += 2;
 					}
-					if (CodewordEncoder.GetShiftCount(segment.Mode, Data[position]) > 0)
+					if (CodewordEncoder.GetShiftCount(segment.Mode, h[position]) > 0)
 					{
 						segment.Units++;
 					}
@@ -870,9 +870,9 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 		segment = new EncodingSegment(C1.BarCode.DataMatrixEcc200EncodingMode.ASCII, position, 0);
 		// Whatever input still fits after planning is appended as ASCII. Extended bytes cost two
 		// codewords and are not started when only one is left.
-		while (used < capacity && position < Data.Length)
+		while (used < capacity && position < h.Length)
 		{
-			if (Data[position] > 127 && Data[position] != 241)
+			if (h[position] > 127 && h[position] != 241)
 			{
 				if (used >= capacity - 1)
 				{
@@ -912,10 +912,10 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 			}
 		}
 		costs[(int)current] = 0.0;
-		while (position < Data.Length && position - start <= 50)
+		while (position < h.Length && position - start <= 50)
 		{
 			count++;
-			byte value = Data[position];
+			byte value = h[position];
 			bool isFnc1 = value == 241;
 			bool isExtended = value > 127;
 			for (int modeIndex = 0; modeIndex < costs.Length; modeIndex++)
@@ -1021,7 +1021,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 									// hold.
 									for (int index = start; index <= position; index++)
 									{
-										byte x12Value = CodewordEncoder.GetX12Value(Data[index]);
+										byte x12Value = CodewordEncoder.GetX12Value(h[index]);
 										if (x12Value < 3)
 										{
 											return C1.BarCode.DataMatrixEcc200EncodingMode.X12;
@@ -1073,14 +1073,14 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 			}
 			// The scan stops early once even the cheapest mode, rounded up, reaches the codewords
 			// still available.
-			if (position >= Data.Length || !(RoundUp(costs[cheapest]) >= (double)limit))
+			if (position >= h.Length || !(RoundUp(costs[cheapest]) >= (double)limit))
 			{
 				continue;
 			}
 			exceeded = true;
 			break;
 		}
-		if (position == Data.Length || (position - start >= 50) || exceeded)
+		if (position == h.Length || (position - start >= 50) || exceeded)
 		{
 			int best = 0;
 			for (int n = 0; n < costs.Length; n++)
@@ -1125,7 +1125,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 	/// </summary>
 	private EncodingSegment[] BuildOptimalSegments()
 	{
-		int length = Data.Length;
+		int length = h.Length;
 		pathTable = new PathNode[length, length];
 		for (int index = 0; index < length; index++)
 		{
@@ -1261,14 +1261,14 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 		int units = 0;
 		for (int i = start; i < start + length; i++)
 		{
-			byte value = Data[i];
+			byte value = h[i];
 			switch (mode)
 			{
 			case C1.BarCode.DataMatrixEcc200EncodingMode.ASCII:
 				// ASCII: extended bytes take two codewords except FNC1, and a digit pair counts as
 				// one.
 				units += ((value > 127 && value != 241) ? 2 : 1);
-				if (i < start + length - 1 && CodewordEncoder.IsDigit(value) && CodewordEncoder.IsDigit(Data[i + 1]))
+				if (i < start + length - 1 && CodewordEncoder.IsDigit(value) && CodewordEncoder.IsDigit(h[i + 1]))
 				{
 					i++;
 				}
@@ -1342,7 +1342,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 			result = (units + 2) / 3 * 2 + 2;
 			// One unit left over, or a trailing digit pair, is finished in ASCII instead of a full
 			// pair, so one codeword is dropped.
-			if (units % 3 == 1 || (units % 3 == 2 && CodewordEncoder.IsDigit(Data[start + length - 2]) && CodewordEncoder.IsDigit(Data[start + length - 1])))
+			if (units % 3 == 1 || (units % 3 == 2 && CodewordEncoder.IsDigit(h[start + length - 2]) && CodewordEncoder.IsDigit(h[start + length - 1])))
 			{
 				result--;
 			}
@@ -1404,28 +1404,28 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 	{
 		for (int i = start; i < start + length; i++)
 		{
-			CharClass charClass = CodewordEncoder.GetCharClass(Data[i]);
+			CharClass charClass = CodewordEncoder.GetCharClass(h[i]);
 			if (charClass == CharClass.Fnc1)
 			{
-				CodewordBuffer[position++] = 232;
+				nv[position++] = 232;
 			}
 			else if (charClass == CharClass.Extended)
 			{
 				// Bytes above 127 are written as the upper-shift codeword followed by value - 127.
-				CodewordBuffer[position++] = 235;
-				CodewordBuffer[position++] = (byte)(Data[i] - 127);
+				nv[position++] = 235;
+				nv[position++] = (byte)(h[i] - 127);
 			}
-			else if (i < start + length - 1 && charClass == CharClass.Digit && CodewordEncoder.GetCharClass(Data[i + 1]) == CharClass.Digit)
+			else if (i < start + length - 1 && charClass == CharClass.Digit && CodewordEncoder.GetCharClass(h[i + 1]) == CharClass.Digit)
 			{
 				// A digit pair takes a single codeword: 130 + the two-digit number. Example: "42"
 				// gives 130 + 42 = 172.
-				CodewordBuffer[position++] = (byte)((Data[i] - 48) * 10 + (Data[i + 1] - 48) + 130);
+				nv[position++] = (byte)((h[i] - 48) * 10 + (h[i + 1] - 48) + 130);
 				i++;
 			}
 			else
 			{
 				// Plain ASCII codewords are the byte value plus one.
-				CodewordBuffer[position++] = (byte)(Data[i] + 1);
+				nv[position++] = (byte)(h[i] + 1);
 			}
 		}
 	}
@@ -1455,18 +1455,18 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 		switch (mode)
 		{
 		case C1.BarCode.DataMatrixEcc200EncodingMode.C40:
-			CodewordBuffer[position++] = 230;
+			nv[position++] = 230;
 			break;
 		case C1.BarCode.DataMatrixEcc200EncodingMode.Text:
-			CodewordBuffer[position++] = 239;
+			nv[position++] = 239;
 			break;
 		case C1.BarCode.DataMatrixEcc200EncodingMode.X12:
-			CodewordBuffer[position++] = 238;
+			nv[position++] = 238;
 			break;
 		}
 		while (index < start + length)
 		{
-			values = CodewordEncoder.EncodeCharacter(mode, Data[index++]);
+			values = CodewordEncoder.EncodeCharacter(mode, h[index++]);
 			for (int j = 0; j < values.Length; j++)
 			{
 				queue.Enqueue(values[j]);
@@ -1488,8 +1488,8 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 				}
 			}
 			value++;
-			CodewordBuffer[position++] = (byte)(value >> 8);
-			CodewordBuffer[position++] = (byte)(value & 0xFFu);
+			nv[position++] = (byte)(value >> 8);
+			nv[position++] = (byte)(value & 0xFFu);
 		}
 		bool unlatch = true;
 		if (queue.Count > 0)
@@ -1502,7 +1502,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 			{
 				if (mode == C1.BarCode.DataMatrixEcc200EncodingMode.X12)
 				{
-					CodewordBuffer[position++] = 254;
+					nv[position++] = 254;
 					EncodeAscii(index - queue.Count, queue.Count, ref position);
 				}
 				else
@@ -1518,13 +1518,13 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 						}
 					}
 					value++;
-					CodewordBuffer[position++] = (byte)(value >> 8);
-					CodewordBuffer[position++] = (byte)(value & 0xFFu);
+					nv[position++] = (byte)(value >> 8);
+					nv[position++] = (byte)(value & 0xFFu);
 				}
 			}
 			else
 			{
-				byte last = Data[index - 1];
+				byte last = h[index - 1];
 				if (mode == C1.BarCode.DataMatrixEcc200EncodingMode.X12)
 				{
 					EncodeAscii(index - 1, 1, ref position);
@@ -1536,7 +1536,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 						// With one codeword left and an extended last character, the codeword two
 						// back is overwritten with an unlatch and the position steps back one
 						// before the character is written in ASCII.
-						CodewordBuffer[position - 2] = 254;
+						nv[position - 2] = 254;
 						position--;
 					}
 					EncodeAscii(index - 1, 1, ref position);
@@ -1547,13 +1547,13 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 		// capacity needs no unlatch.
 		if (unlatch && position < symbol.DataCodewords)
 		{
-			CodewordBuffer[position++] = 254;
+			nv[position++] = 254;
 		}
 	}
 
 	private void EncodeEdifact(int start, int length, ref int position)
 	{
-		CodewordBuffer[position++] = 240;
+		nv[position++] = 240;
 		int count = 0;
 		int bits = 0;
 		int index = start;
@@ -1570,7 +1570,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 				byte value = 0;
 				if (index < start + length)
 				{
-					value = CodewordEncoder.GetEdifactValue(Data[index++]);
+					value = CodewordEncoder.GetEdifactValue(h[index++]);
 					if (value == byte.MaxValue)
 					{
 						throw new C1.BarCode.BarCodeException(C1.BarCode.BarCodeException.EnumErrorCode.BadValue);
@@ -1598,49 +1598,49 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 			case 1:
 				// Fewer than four 6-bit values are left-aligned into the fewest bytes that hold
 				// them. For example, two values (12 bits) go into two bytes.
-				CodewordBuffer[position++] = (byte)(bits << 2);
+				nv[position++] = (byte)(bits << 2);
 				break;
 			case 2:
-				CodewordBuffer[position++] = (byte)(bits >> 4);
-				CodewordBuffer[position++] = (byte)(bits << 4);
+				nv[position++] = (byte)(bits >> 4);
+				nv[position++] = (byte)(bits << 4);
 				break;
 			case 3:
-				CodewordBuffer[position++] = (byte)(bits >> 10);
-				CodewordBuffer[position++] = (byte)(bits >> 2);
-				CodewordBuffer[position++] = (byte)(bits << 6);
+				nv[position++] = (byte)(bits >> 10);
+				nv[position++] = (byte)(bits >> 2);
+				nv[position++] = (byte)(bits << 6);
 				break;
 			case 4:
-				CodewordBuffer[position++] = (byte)(bits >> 16);
-				CodewordBuffer[position++] = (byte)(bits >> 8);
-				CodewordBuffer[position++] = (byte)bits;
+				nv[position++] = (byte)(bits >> 16);
+				nv[position++] = (byte)(bits >> 8);
+				nv[position++] = (byte)bits;
 				break;
 			}
 		}
 		if (index < start + length)
 		{
-			EncodeAscii(index, Data.Length - index, ref position);
+			EncodeAscii(index, h.Length - index, ref position);
 		}
 		else if (!unlatched && position < symbol.DataCodewords - 2)
 		{
 			// With no in-group unlatch and room to spare, a standalone unlatch codeword is
 			// written.
-			CodewordBuffer[position++] = 124;
+			nv[position++] = 124;
 		}
 	}
 
 	private void EncodeBase256(int start, int length, ref int position)
 	{
-		CodewordBuffer[position++] = 231;
+		nv[position++] = 231;
 		if (length > 249)
 		{
 			// Lengths over 249 take two bytes, 249 + length / 249 followed by length % 250. Both
 			// are scrambled with the position they are written to.
-			CodewordBuffer[position++] = Randomize((byte)(249 + length / 249), position, byte.MaxValue);
+			nv[position++] = Randomize((byte)(249 + length / 249), position, byte.MaxValue);
 		}
-		CodewordBuffer[position++] = Randomize((byte)(length % 250), position, byte.MaxValue);
+		nv[position++] = Randomize((byte)(length % 250), position, byte.MaxValue);
 		for (int i = start; i < start + length; i++)
 		{
-			CodewordBuffer[position++] = Randomize(Data[i], position, byte.MaxValue);
+			nv[position++] = Randomize(h[i], position, byte.MaxValue);
 		}
 	}
 
@@ -1650,7 +1650,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 		{
 			// The first pad codeword is written plain and every later one is scrambled with its
 			// 1-based position (i + 1), so a reader can tell padding from data.
-			CodewordBuffer[i] = ((i != start) ? Randomize(129, i + 1, 253) : ((byte)129));
+			nv[i] = ((i != start) ? Randomize(129, i + 1, 253) : ((byte)129));
 		}
 	}
 
@@ -1673,7 +1673,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 			int index = blockIndex;
 			while (count < blockLength && index < symbol.DataCodewords)
 			{
-				block[count] = CodewordBuffer[index];
+				block[count] = nv[index];
 				count++;
 				index += symbol.ErrorBlocks;
 			}
@@ -1687,7 +1687,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 			int k = 0;
 			while (k < errorCodes.Length)
 			{
-				CodewordBuffer[symbol.DataCodewords + index] = errorCodes[k];
+				nv[symbol.DataCodewords + index] = errorCodes[k];
 				k++;
 				index += symbol.ErrorBlocks;
 			}
@@ -1782,7 +1782,7 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 		}
 		// Bit 1 is the most significant bit of the codeword.
 		byte mask = (byte)(1 << 8 - bit);
-		modules[row, column] = (CodewordBuffer[codeword] & mask) != 0;
+		modules[row, column] = (nv[codeword] & mask) != 0;
 	}
 
 	private void PlaceUtah(int rows, int columns, int row, int column, int codeword)
@@ -1882,18 +1882,18 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 
 	protected override void ApplyMargins()
 	{
-		// ModuleWidth starts at a floor of 250, and a desired width only raises it.
-		ModuleWidth = 250.0;
-		if (HeightRatioDivisor != -1)
+		// m starts at a floor of 250, and a desired width only raises it.
+		m = 250.0;
+		if (q != -1)
 		{
-			AdjustForRatio();
+			m_r();
 		}
-		double width = ((DesiredSize.Width != -1.0) ? (DesiredSize.Width / (double)symbol.SymbolColumns) : ModuleWidth);
-		if (width < ModuleWidth)
+		double width = ((v.Width != -1.0) ? (v.Width / (double)symbol.SymbolColumns) : m);
+		if (width < m)
 		{
-			width = ModuleWidth;
+			width = m;
 		}
-		ModuleWidth = width;
+		m = width;
 		base.ApplyMargins();
 	}
 
@@ -1901,40 +1901,40 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 	{
 		C1.Win.Interop.Size size = new C1.Win.Interop.Size(0.0, 0.0);
 		int rows = symbol.SymbolRows;
-		ModuleHeight = ModuleWidth;
-		if (HeightRatioDivisor != -1)
+		k = m;
+		if (q != -1)
 		{
-			ModuleHeight = ModuleHeight * (double)HeightRatio / (double)HeightRatioDivisor;
+			k = k * (double)r / (double)q;
 		}
-		if (ModuleHeight < 1.0)
+		if (k < 1.0)
 		{
-			ModuleHeight = 1.0;
+			k = 1.0;
 		}
-		BarcodeWidth = (double)symbol.SymbolColumns * ModuleWidth;
-		size.Width = (int)BarcodeWidth;
-		size.Height = (double)(int)((double)rows * ModuleWidth);
+		j = (double)symbol.SymbolColumns * m;
+		size.Width = (int)j;
+		size.Height = (double)(int)((double)rows * m);
 		return size;
 	}
 
-	protected override void Draw(C1.BarCode.IDrawingDevice device, Color color)
+	protected override void DrawBars(C1.BarCode.IDrawingDevice device, Color color)
 	{
 		int regionRows = GetRegionRowCount(symbol.RegionCount);
 		int regionColumns = symbol.RegionCount / regionRows;
-		double x = 0.0 * ModuleHeight;
-		double y = 0.0 * ModuleWidth;
+		double x = 0.0 * k;
+		double y = 0.0 * m;
 		for (int row = 0; row < regionRows; row++)
 		{
-			x = 0.0 * ModuleWidth;
+			x = 0.0 * m;
 			for (int column = 0; column < regionColumns; column++)
 			{
 				DrawFinderPattern(device, color, x, y);
 				// Each region's data starts one module inside its finder border and reads its own
 				// slice of modules.
-				DrawRegion(device, color, x + ModuleWidth, y + ModuleHeight, row * symbol.RegionRows, column * symbol.RegionColumns);
-				x += (double)(symbol.RegionColumns + 2) * ModuleWidth;
+				DrawRegion(device, color, x + m, y + k, row * symbol.RegionRows, column * symbol.RegionColumns);
+				x += (double)(symbol.RegionColumns + 2) * m;
 			}
 			// Rows advance by RegionColumns + 2, which holds for square regions only.
-			y += (double)(symbol.RegionColumns + 2) * ModuleHeight;
+			y += (double)(symbol.RegionColumns + 2) * k;
 		}
 	}
 
@@ -1942,27 +1942,27 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 	{
 		double left = x;
 		double top = y;
-		double right = x + (double)(symbol.RegionColumns + 1) * ModuleWidth;
-		double bottom = y + (double)(symbol.RegionRows + 1) * ModuleHeight;
+		double right = x + (double)(symbol.RegionColumns + 1) * m;
+		double bottom = y + (double)(symbol.RegionRows + 1) * k;
 		for (int i = 0; i <= symbol.RegionColumns + 1; i++)
 		{
 			// Even columns fill the top edge (the alternating timing line), and every column fills
 			// the solid bottom edge.
 			if ((i & 1) == 0)
 			{
-				DrawRectangle(device, color, x, top, x + ModuleWidth, top + ModuleHeight);
+				m_h(device, color, x, top, x + m, top + k);
 			}
-			DrawRectangle(device, color, x, bottom, x + ModuleWidth, bottom + ModuleHeight);
-			x += ModuleWidth;
+			m_h(device, color, x, bottom, x + m, bottom + k);
+			x += m;
 		}
 		for (int j = 1; j <= symbol.RegionRows; j++)
 		{
-			y += ModuleHeight;
-			DrawRectangle(device, color, left, y, left + ModuleWidth, y + ModuleHeight);
+			y += k;
+			m_h(device, color, left, y, left + m, y + k);
 			// The left edge is solid. The right edge alternates, filling odd rows.
 			if ((j & 1) != 0)
 			{
-				DrawRectangle(device, color, right, y, right + ModuleWidth, y + ModuleHeight);
+				m_h(device, color, right, y, right + m, y + k);
 			}
 		}
 	}
@@ -1975,9 +1975,9 @@ internal class DataMatrixEncoder : DataMatrixEncoderBase
 			{
 				if (modules[row + rowOffset, column + columnOffset].GetValueOrDefault())
 				{
-					double xLeft = x + (double)column * ModuleWidth;
-					double yTop = y + (double)row * ModuleHeight;
-					DrawRectangle(device, color, xLeft, yTop, xLeft + ModuleWidth, yTop + ModuleHeight);
+					double xLeft = x + (double)column * m;
+					double yTop = y + (double)row * k;
+					m_h(device, color, xLeft, yTop, xLeft + m, yTop + k);
 				}
 			}
 		}

@@ -14,11 +14,11 @@ internal abstract class DataMatrixEncoderBase : BarCodeBase
             return 4096;
         }
     }
-    protected override void EncodeSymbol()
+    protected override void EncodeBarData()
     {
         // Base encoding runs before the buffer exists, so AllocateBuffer and PostProcessSymbol see
         // its results.
-        base.EncodeSymbol();
+        base.EncodeBarData();
         try {
             AllocateBuffer();
         } catch (BarCodeException) {

@@ -79,7 +79,7 @@ internal class DataBarBase : BarCodeBase {
 	protected override void EncodeBarData() {
 		base.EncodeBarData();
 
-		string s = nfv.GetString(this.h);
+		string s = Encoding.GetString(this.h);
 		System.Text.RegularExpressions.Match m = null;
 		// This accepts a "01" or "11" prefix followed by 13 or 14 digits. The first prefix digit
 		// becomes the leading digit of the 14-digit value, and the prefix's "1" is dropped.

@@ -1,0 +1,6 @@
+// Written for 382_BarCode: every class of the part is internal, so the shared example program and
+// the tests reach them through this.
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("NetFx.Tests")]
+[assembly: InternalsVisibleTo("Examples")]

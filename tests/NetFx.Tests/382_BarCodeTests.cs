@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using C1.BarCode;
+using C1.Win.BarCode;
+using Xunit;
+using Rect = C1.Win.Interop.Rect;
+
+namespace NetFx.Tests
+{
+    public class BarCodeTests
+    {
+        class DataMatrixProbe : DataMatrixEncoder
+        {
+            public byte[] Codewords => nv;
+        }
+
+        // Encodes text, draws it as the example does (96 dpi, width pixels wide, from (0, 0)) and
+        // gives the image; direction turns the drawing.
+        static Bitmap Draw(BarCodeBase code, string text, int width, BarCodeDirection direction = BarCodeDirection.LeftToRight)
+        {
+            code.q = code.r = 96;
+            code.v = new C1.Win.Interop.Size(width, -1);
+            code.Value = text;
+            var size = code.Measure();
+            int w = (int)size.Width, h = (int)size.Height;
+            bool turned = direction == BarCodeDirection.TopToBottom || direction == BarCodeDirection.BottomToTop;
+            var bitmap = new Bitmap(turned ? h : w, turned ? w : h);
+            using (var g = Graphics.FromImage(bitmap))
+            {
+                // The device turns about the centre of the bounds, so the symbol is drawn in bounds
+                // of its own size centred on the image.
+                var bounds = new Rect((bitmap.Width - w) / 2.0, (bitmap.Height - h) / 2.0, w, h);
+                using (var device = new BarCodeDrawingDevice(g, direction, bounds, Color.White, Color.Black, SystemFonts.DefaultFont))
+                    code.Render(device, Color.Black, bounds.Location);
+            }
+            return bitmap;
+        }
+
+        static bool Dark(Bitmap b, int x, int y) => b.GetPixel(x, y).GetBrightness() < 0.5f;
+
+        // The widths of the alternating light and dark runs along a row (or a column), the first
+        // run light.
+        static List<int> Runs(Bitmap b, int line, bool column = false)
+        {
+            var runs = new List<int> { 0 };
+            bool dark = false;
+            for (int i = 0; i < (column ? b.Height : b.Width); i++)
+            {
+                bool d = column ? Dark(b, line, i) : Dark(b, i, line);
+                if (d != dark) { runs.Add(0); dark = d; }
+                runs[runs.Count - 1]++;
+            }
+            return runs;
+        }
+
+        [Fact]
+        public void DataBarDrawsItsElementsInWholeModulesAndPrintsTheCheckDigit()
+        {
+            var code = new DataBarBase();
+            // 96 modules of 4 pixels.
+            using (var image = Draw(code, "2001234567890", 384))
+            {
+                Assert.Equal(384, image.Width);
+                var runs = Runs(image, image.Height / 2);
+                Assert.All(runs, r => Assert.Equal(0, r % 4));
+                var modules = runs.Select(r => r / 4).ToList();
+                // Guard: one light, one dark module; then the first character, whose 8 elements
+                // take 16 modules, and the finder, which ends with two single modules.
+                Assert.Equal(new[] { 1, 1 }, modules.Take(2));
+                Assert.Equal(16, modules.Skip(2).Take(8).Sum());
+                Assert.Equal(new[] { 1, 1 }, modules.Skip(10 + 3).Take(2));
+                Assert.Equal(96, modules.Sum());
+            }
+            // GTIN 2001234567890 has the check digit 9.
+            Assert.Equal("(01)20012345678909", code.DisplayText);
+        }
+
+        [Fact]
+        public void TurnedDeviceDrawsTheBarsAcross()
+        {
+            using (var flat = Draw(new DataBarBase(), "0112345678901231", 192))
+            using (var turned = Draw(new DataBarBase(), "0112345678901231", 192, BarCodeDirection.TopToBottom))
+            {
+                Assert.Equal(flat.Width, turned.Height);
+                Assert.Equal(Runs(flat, flat.Height / 2), Runs(turned, turned.Width / 2, true));
+            }
+        }
+
+        [Fact]
+        public void DataMatrixEncodesCodewordsAndDrawsFinderAndTiming()
+        {
+            var code = new DataMatrixProbe();
+            // 10 x 10 modules of 4 pixels in a quiet zone of 4 modules.
+            using (var image = Draw(code, "123456", 40))
+            {
+                // "123456" is three digit pairs, and its error correction of the 10 x 10 symbol.
+                Assert.Equal(new byte[] { 142, 164, 186, 114, 25, 5, 88, 102 }, code.Codewords.Take(8));
+                Assert.Equal(72, image.Width);
+                int Module(int i) => 16 + i * 4 + 2;
+                for (int i = 0; i < 10; i++)
+                {
+                    Assert.True(Dark(image, Module(0), Module(i)));             // solid left
+                    Assert.True(Dark(image, Module(i), Module(9)));             // solid bottom
+                    Assert.Equal(i % 2 == 0, Dark(image, Module(i), Module(0))); // timing top
+                    Assert.Equal(i % 2 == 1, Dark(image, Module(9), Module(i))); // timing right
+                }
+                Assert.False(Dark(image, 2, 2));
+            }
+        }
+
+        [Theory]
+        [InlineData("12A45", BarCodeException.EnumErrorCode.BadValue)]
+        [InlineData("123456789012345", BarCodeException.EnumErrorCode.TooBigValue)]
+        [InlineData("21234567890123", BarCodeException.EnumErrorCode.BadValue)]
+        [InlineData("", BarCodeException.EnumErrorCode.NotHaveValue)]
+        public void DataBarRefusesTextItCannotEncode(string text, BarCodeException.EnumErrorCode error)
+        {
+            var code = new DataBarBase { Value = text };
+            Assert.Equal(error, Assert.Throws<BarCodeException>(() => code.Measure()).ErrorCode);
+        }
+
+        [Fact]
+        public void DataMatrixRefusesTextItsModeOrSizeCannotHold()
+        {
+            var x12 = new DataMatrixEncoder { Ecc200EncodingMode = DataMatrixEcc200EncodingMode.X12, Value = "abc" };
+            Assert.Equal(BarCodeException.EnumErrorCode.BadValue, Assert.Throws<BarCodeException>(() => x12.Measure()).ErrorCode);
+            var big = new DataMatrixEncoder { Value = new string('A', 3117) };
+            Assert.Equal(BarCodeException.EnumErrorCode.TooBigValue, Assert.Throws<BarCodeException>(() => big.Measure()).ErrorCode);
+        }
+    }
+}
