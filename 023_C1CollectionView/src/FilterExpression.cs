@@ -250,7 +250,7 @@ namespace C1.CollectionView
                 ? propertyAccess.Type.IsNullableType() || propertyAccess.Type.GetTypeInfo().IsClass ? propertyAccess.Type : typeof(object)
                 : value.GetType();
 
-            var constantExpression = Expression.Constant(value, valueType);
+            Expression constantExpression = Expression.Constant(value, valueType);
            
             switch (filterOperation)
             {

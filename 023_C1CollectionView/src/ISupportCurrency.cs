@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 
 namespace C1.CollectionView
 {

@@ -877,7 +877,7 @@ namespace C1.DataCollection.BindingList
             // fills it by that same name through reflection, so both places must build the name
             // identically.
             var field = tb.DefineField("_" + propertyName, typeof(PropertyDescriptor), FieldAttributes.Public);
-            var prop = tb.DefineProperty(propertyName, PropertyAttributes.HasDefault, propertyType, null);
+            var prop = tb.DefineProperty(propertyName, System.Reflection.PropertyAttributes.HasDefault, propertyType, null);
 
             var propertyGetMethod = tb.DefineMethod("get_" + propertyName, MethodAttributes.Public | MethodAttributes.SpecialName
                 | MethodAttributes.HideBySig, propertyType, Type.EmptyTypes);

@@ -298,7 +298,7 @@ namespace C1.DataCollection
                     deferral = NotifyCollectionChangedEventArgsEx.GetDeferral(e);
                     try
                     {
-                        var newItems = e.NewItems.Cast<T>().Where(_filterPredicate).ToList();
+                        var newItems = e.NewItems.Cast<T>().Where((item, i) => _filterPredicate(item, e.NewStartingIndex + i)).ToList();
 
                         if (newItems.Count > 0)
                         {

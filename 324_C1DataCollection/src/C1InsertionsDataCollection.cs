@@ -660,7 +660,7 @@ namespace C1.DataCollection
 
                                         return e.OldItems![startingOffset - e.OldStartingIndex]!;
                                     }),
-                                newIndex: index, cancellationToken: deferral.CancellationToken
+                                startingIndex: index, cancellationToken: deferral.CancellationToken
                             );
                             OnCollectionChanged(sender, args.EventArgs!);
                             await args.WaitDeferralsAsync();

@@ -1,4 +1,5 @@
 using System;
+using C1.Core;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;

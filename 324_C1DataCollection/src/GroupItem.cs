@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 namespace C1.DataCollection
 {
     [DebuggerDisplay("Group = {Group} Count = {Count}")]
-    internal class GroupItem<K, S> : ObservableCollection<object>, IDataCollectionGroup<K, object>
+    internal class GroupItem<K, S> : ObservableCollection<object>, IDataCollectionGroup<K, object>, ISupportEditing<object>
         where K : class
         where S : class
     {
