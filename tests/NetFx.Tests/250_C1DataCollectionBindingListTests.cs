@@ -31,6 +31,14 @@ namespace NetFx.Tests
 
         static string Names(IEnumerable rows) => string.Join(",", rows.Cast<object>().Select(r => TypeDescriptor.GetProperties(r)["Name"].GetValue(r)));
 
+        // the list's operations end asynchronously: waits until it shows the expected names, 5 s at most
+        static async Task<string> Settled(IEnumerable list, string expected)
+        {
+            for (int i = 0; i < 100 && Names(list) != expected; i++)
+                await Task.Delay(50);
+            return Names(list);
+        }
+
         [Fact]
         public async Task BindingListOverDataCollectionSortsFiltersAndEdits()
         {
@@ -44,22 +52,19 @@ namespace NetFx.Tests
             Assert.True(list.IsSorted);
             Assert.Equal("Cid,Ann,Bob,Dan", Names(list));
             list.Filter = "City = 'Oslo' OR Age < 20";
-            await Task.Delay(100);
-            Assert.Equal("Cid,Ann,Dan", Names(list));
+            Assert.Equal("Cid,Ann,Dan", await Settled(list, "Cid,Ann,Dan"));
             // a filter text that does not parse leaves the filter as it was
             list.Filter = "City = ";
-            await Task.Delay(100);
-            Assert.Equal("Cid,Ann,Dan", Names(list));
+            Assert.Equal("Cid,Ann,Dan", await Settled(list, "Cid,Ann,Dan"));
             list.RemoveFilter();
             list.RemoveSort();
-            await Task.Delay(100);
-            Assert.Equal("Ann,Bob,Cid,Dan", Names(list));
+            Assert.Equal("Ann,Bob,Cid,Dan", await Settled(list, "Ann,Bob,Cid,Dan"));
             var row = list.AddNew();
             TypeDescriptor.GetProperties(row)["Name"].SetValue(row, "Eve");
             list.EndNew(list.Count - 1);
-            await Task.Delay(100);
-            list.RemoveAt(0);
-            await Task.Delay(100);
+            await Settled(list, "Ann,Bob,Cid,Dan,Eve");
+            list.Remove(list[0]);
+            await Settled(list, "Bob,Cid,Dan,Eve");
             Assert.Equal("Bob,Cid,Dan,Eve", string.Join(",", people.Select(p => p.Name)));
             Assert.Contains(ListChangedType.ItemAdded, changes);
             Assert.Contains(ListChangedType.ItemDeleted, changes);
