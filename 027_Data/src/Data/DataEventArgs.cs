@@ -1,4 +1,4 @@
-namespace Data
+namespace C1.Data
 {
 	using System;
 

@@ -1,4 +1,4 @@
-namespace Data {
+namespace C1.Data {
     /// <summary>
     /// Follows the sender-plus-args event pattern, with DataEventArgs as the payload.
     /// </summary>

@@ -5,13 +5,13 @@ using System.Windows.Forms;
 using System.Data.OleDb;
 using System.Web.UI.Design.WebControls;
 using System.Data.SqlClient;
-using C1.Data.Internal;
+using C1.Data.InternalImpl;
 using C1.Data.Express;
 using System.Web.UI.WebControls;
 using System.Globalization;
 using ADODB;
 
-namespace Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Utilities class contains common methods.

@@ -7,7 +7,7 @@ using C1.Data.SchemaObjects;
 using C1.Data.InternalImpl;
 using System.Data;
 
-namespace Data.Rowsets
+namespace C1.Data
 {
 	/// <summary>
 	/// Base class for business logic anchor components such as C1TableLogic and C1DataSetLogic.

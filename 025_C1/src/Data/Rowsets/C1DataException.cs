@@ -1,4 +1,4 @@
-namespace Data.Rowsets {
+namespace C1.Data {
 	using System;
 	using System.Runtime.Serialization;
 	using System.ComponentModel;

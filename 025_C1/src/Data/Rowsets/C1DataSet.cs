@@ -21,7 +21,7 @@ using C1.Util.Design;
 using C1.Util.Localization;
 using C1.Win;
 
-namespace Data.Rowsets {
+namespace C1.Data {
 	/// <include file='Doc/C1DataSet.xml' path='doc/members[@name="C1DataSet"]/C1DataSet/*'/>
 	[Serializable]
 	[LicenseProvider( typeof( C1.Win.ProviderInfo ) )]

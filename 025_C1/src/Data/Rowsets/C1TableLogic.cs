@@ -8,7 +8,7 @@ using System.Drawing.Design;
 using C1.Data.SchemaObjects;
 
 
-namespace Data.Rowsets
+namespace C1.Data
 {
 	/// <summary>
 	/// Encapsulates business logic coded as event handlers and/or overrides (for functions) 

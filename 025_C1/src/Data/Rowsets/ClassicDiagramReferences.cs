@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.ComponentModel;
 
-namespace Data.Rowsets {
+namespace C1.Data {
 
 	internal class NamedRowsetReference : DirectRowsetReference {
 	
@@ -279,4 +279,4 @@ namespace Data.Rowsets {
 		}
 
 	} // class ColumnRowsetReference
-} // namespace Data.Rowsets
+} // namespace C1.Data

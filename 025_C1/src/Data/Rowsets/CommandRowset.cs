@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Threading;
 using C1.Data.SchemaObjects;
 
-namespace Data.Rowsets {
+namespace C1.Data {
 	// the actual reader class
 	internal class CommandRowset : SqlRowsetBase {
 		private IDbCommand _commander;

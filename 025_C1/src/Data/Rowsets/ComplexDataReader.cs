@@ -5,7 +5,7 @@ using System.Collections;
 using C1.Data.SchemaObjects;
 using C1.Data.InternalImpl;
 
-namespace Data.Rowsets
+namespace C1.Data
 {
 	#region SimpleTable row writer
 	

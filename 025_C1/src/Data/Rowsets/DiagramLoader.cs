@@ -7,7 +7,7 @@ using System.Threading;
 
 using C1.Data.SchemaObjects;
 
-namespace Data.Rowsets
+namespace C1.Data
 {
 	// Summary:
 	//     Builds the rowsets and relations of a diagram and fills them with data.

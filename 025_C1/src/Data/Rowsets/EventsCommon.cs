@@ -1,11 +1,11 @@
 using System.ComponentModel.Design;
 using System.Collections;
-using Data.Rowsets;
+using C1.Data;
 using C1.Data.InternalImpl;
 using C1.Data.SchemaObjects;
 using C1.Data.Expressions;
 
-namespace Data.Rowsets
+namespace C1.Data
 {
     /// <summary>
     /// Row type that forwards every row notification to its owning logic component, raising the

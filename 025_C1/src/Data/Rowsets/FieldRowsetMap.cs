@@ -1,4 +1,4 @@
-namespace Data.Rowsets {
+namespace C1.Data {
 	using System.Collections;
 	using C1.Data.SchemaObjects;
 

@@ -17,7 +17,7 @@ using C1.Data.SchemaObjects;
 using C1.Data.InternalImpl;
 
 
-namespace Data.Rowsets
+namespace C1.Data
 {
 	internal class DiagramSessionLoader
 	{

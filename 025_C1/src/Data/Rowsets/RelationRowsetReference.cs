@@ -1,6 +1,6 @@
 using System.Data;
 
-namespace Data.Rowsets {
+namespace C1.Data {
 	/// <summary>
 	/// Reference that follows a DataRelation and forms a tree through ParentReference and children.
 	/// </summary>

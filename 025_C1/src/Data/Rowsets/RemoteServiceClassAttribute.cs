@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Runtime.InteropServices;
 using C1.Data.SchemaObjects;
 
-namespace Data.Rowsets
+namespace C1.Data
 {
 	#region RemoteServiceClass
 		   

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using C1.Data.SchemaObjects;
 
-namespace Data.Rowsets {
+namespace C1.Data {
 
 	/// <summary>
 	/// Base class for writing changed rows of a table back to the database

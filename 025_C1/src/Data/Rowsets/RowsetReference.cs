@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 
-namespace Data.Rowsets {
+namespace C1.Data {
 // Base class of a reference between two rowsets.
 	internal abstract class RowsetReference {
 
@@ -225,4 +225,4 @@ namespace Data.Rowsets {
 
 } // internal class RowsetReference
 
-} // namespace Data.Rowsets
+} // namespace C1.Data

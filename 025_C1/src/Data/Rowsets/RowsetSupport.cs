@@ -7,7 +7,7 @@ using System.IO;
 using System.Threading;
 using C1.Data.InternalImpl;
 
-namespace Data.Rowsets
+namespace C1.Data
 {
 	#region ActionContext
 

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 
-namespace Data.Rowsets
+namespace C1.Data
 {
 	#region SchemaClassAttribute
    

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Collections;
 using C1.Util.Localization;
 
-namespace Data.Rowsets
+namespace C1.Data
 {
 	/// <summary>
 	/// Schema base

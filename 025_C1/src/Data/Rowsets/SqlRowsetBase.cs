@@ -3,7 +3,7 @@ using System.Collections;
 using System.Globalization;
 using C1.Data.SchemaObjects;
 
-namespace Data.Rowsets {
+namespace C1.Data {
     // base rowset class for SQL-based readers
     internal abstract class SqlRowsetBase : TableBuilder {
         // ADO.NET command parts

@@ -1,6 +1,6 @@
 using System;
 
-namespace Rowsets.Data {
+namespace C1.Data {
 	internal class AddNewAction:RowItemAction {
 		protected DataItem newRow;
 		internal AddNewAction(RowsetBase owner, ResizeMode mode) : base(owner,mode) {

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using C1.Util.Licensing;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	[Designer("C1.Data.Design.BaseFormAwareDesigner, C1.Data.Design.2, Version=2.0.20141.273, Culture=neutral, PublicKeyToken=900b028620cd3a1b")]

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Threading;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Base class for all the data access business logic components that are used to implement the C1/Data framework.

@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Rowsets.Data;
+using C1.Data;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Follows one currency manager bound to a table view and passes its position changes to the

@@ -7,7 +7,7 @@ using System.Threading;
 using C1.Data.InternalImpl;
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     internal class DiagramLoader
     {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Thrown when an action causes an exception on a <see cref="C1DataTable"/>, <see cref="C1DataRow"/> or <see cref="DataField"/>.
@@ -140,10 +140,10 @@ namespace Rowsets.Data
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="C1DataException"/> class using the specified message, and a parameter indicating if
-		/// the message should be shown when the component's <see cref="P:Rowsets.Data.DataEngine.ShowDesignErrors"/> property is set to true.
+		/// the message should be shown when the component's <see cref="P:C1.Data.DataEngine.ShowDesignErrors"/> property is set to true.
 		/// </summary>
 		/// <param name="message">The error message.</param>
-		/// <param name="showMessage">If true, the message is going to be shown when the component's <see cref="P:Rowsets.Data.DataEngine.ShowDesignErrors"/> property is set to true.</param>
+		/// <param name="showMessage">If true, the message is going to be shown when the component's <see cref="P:C1.Data.DataEngine.ShowDesignErrors"/> property is set to true.</param>
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public C1DataException(string message, bool showMessage) : base(message)
 		{
@@ -193,7 +193,7 @@ namespace Rowsets.Data
 
 		/// <summary>
 		/// Gets or sets a bool value indicating if a message should be shown when
-		/// the component's <see cref="P:Rowsets.Data.DataEngine.ShowDesignErrors"/> property is set to true.
+		/// the component's <see cref="P:C1.Data.DataEngine.ShowDesignErrors"/> property is set to true.
 		/// </summary>
 		public bool ShowMessage
 		{

@@ -7,7 +7,7 @@ using System;
 using C1.Util.Internal;
 using C1.Data.CollectionServices;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Provides methods and properties to work with data that is contained in a C1DataTable.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Positional enumerator over the collection; it reads the rowset through the indexer on every

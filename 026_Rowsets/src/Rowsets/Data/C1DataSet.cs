@@ -20,9 +20,9 @@ using C1.Data.InternalImpl;
 using C1.Data.SchemaObjects;
 using C1.Util.Licensing;
 using C1.Util.Localization;
-using App.Util.Design;
+using C1.Util.Design;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Represents a memory resident data cache. An instance of the C1DataSet class contains <see cref="C1DataTable">C1DataTables</see> 

@@ -9,7 +9,7 @@ using C1.Data.InternalImpl;
 using C1.Data.SchemaObjects;
 using C1.Util.Localization;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Defines the layout of an entire data structure within a data source.

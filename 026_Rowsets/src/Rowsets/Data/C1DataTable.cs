@@ -14,7 +14,7 @@ using Interop = System.Runtime.InteropServices;
 
 using C1.Util;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
 	/// Represents a collection of data records (rows) arranged in columns (fields).
@@ -54,7 +54,7 @@ namespace Rowsets.Data
         /// Adds a new row to the data table.
         /// </summary>
         /// <returns>The newly added row.</returns>
-        [C1.Util.Localization.C1Description("C1DataTable.AddNew", "Adds a new row to the data table.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.AddNew", "Adds a new row to the data table.")]
         public C1DataRow AddNew()
         {
 			return mRowset.FetchCurrentRow().UserRowObj;
@@ -66,7 +66,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Refreshes field values in all data table rows and notifies data bound controls that the rows have changed.
         /// </summary>
-		[C1.Util.Localization.C1Description("C1DataTable.Refresh", "Refreshes field values in all data table rows and notifies data bound controls that the rows have changed.")]
+		[C1.Util.Localization.LocalizedDescription("C1DataTable.Refresh", "Refreshes field values in all data table rows and notifies data bound controls that the rows have changed.")]
 		public void Refresh()
         {
             mRowset.CommitEdit();
@@ -77,7 +77,7 @@ namespace Rowsets.Data
         /// Gets an array of C1DataRow objects that contain errors.
         /// </summary>
         /// <returns>The array of C1DataRow objects containing errors.</returns>
-		[C1.Util.Localization.C1Description("C1DataTable.GetErrors", "Gets an array of C1DataRow objects that contain errors.")]
+		[C1.Util.Localization.LocalizedDescription("C1DataTable.GetErrors", "Gets an array of C1DataRow objects that contain errors.")]
 		public C1DataRow[] GetErrors()
         {
             ArrayList duis = mRowset.GetRowErrors();
@@ -102,7 +102,7 @@ namespace Rowsets.Data
         /// <param name="expression">The expression computing the rows, such as "SUM(Column1)".</param>
         /// <param name="type">The CLR type of the expression values.</param>
         /// <param name="filter">The criteria to apply the filter, such as "(Column2 > 30)".</param>
-        [C1.Util.Localization.C1Description("C1DataTable.Compute", "Computes an aggregation expression on the rows that satisfy a filter condition.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.Compute", "Computes an aggregation expression on the rows that satisfy a filter condition.")]
         public object Compute(string expression, Type type, string filter)
         {
             TableExpression funct = new TableExpression(expression, type);
@@ -126,7 +126,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Commits all the changes made to the table since it was filled with data or the last time AcceptChanges or RejectChanges was called.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.AcceptChanges", "Commits all the changes made to the table since it was filled with data or the last time AcceptChanges or RejectChanges was called.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.AcceptChanges", "Commits all the changes made to the table since it was filled with data or the last time AcceptChanges or RejectChanges was called.")]
         public void AcceptChanges()
         {
             if (this.mRowset is ComplexEntityRowset || this.mRowset is ComplexDiagramEntityRowset)
@@ -149,7 +149,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Rolls back all changes made to the table since it was filled with data or the last time AcceptChanges or RejectChanges was called.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.RejectChanges", "Rolls back all changes made to the table since it was filled with data or the last time AcceptChanges or RejectChanges was called.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.RejectChanges", "Rolls back all changes made to the table since it was filled with data or the last time AcceptChanges or RejectChanges was called.")]
         public void RejectChanges()
         {
             if (this.mRowset is ComplexEntityRowset || this.mRowset is ComplexDiagramEntityRowset)
@@ -211,7 +211,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Gets the data set this data table belongs to.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.DataSet", "Gets the data set this data table belongs to.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.DataSet", "Gets the data set this data table belongs to.")]
         public C1DataSet DataSet
         {
             get
@@ -224,7 +224,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Gets a Table or TableView schema object representing the schema of this data table.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.SchemaTable", "Gets a Table or TableView schema object representing the schema of this data table.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.SchemaTable", "Gets a Table or TableView schema object representing the schema of this data table.")]
         public C1.Data.SchemaObjects.BaseTable SchemaTable
         {
             get
@@ -236,7 +236,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Gets the name of the data table.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.Name", "Gets the name of the data table.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.Name", "Gets the name of the data table.")]
         public string Name
         {
 			get {return mRowset.SchemaObject.Name;}
@@ -245,7 +245,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Gets the collection of rows belonging to this data table.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.Rows", "Gets the collection of rows belonging to this data table.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.Rows", "Gets the collection of rows belonging to this data table.")]
         public C1DataRowCollection Rows
         {
             get
@@ -257,7 +257,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Returns the collection of fields in the data table.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.Fields", "Returns the collection of fields in the data table.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.Fields", "Returns the collection of fields in the data table.")]
         public DataFieldCollection Fields
         {
             get
@@ -269,7 +269,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Gets a collection of custom user information associated with the data table.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.ExtendedProperties", "Gets a collection of custom user information associated with the data table.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.ExtendedProperties", "Gets a collection of custom user information associated with the data table.")]
         public PropertyCollection ExtendedProperties
         {
             get
@@ -281,7 +281,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Determines the locale information used in string comparisons within the data table.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.Locale", "Determines the locale information used in string comparisons within the data table.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.Locale", "Determines the locale information used in string comparisons within the data table.")]
         public System.Globalization.CultureInfo Locale
         {
 			get {return mRowset.GetCulture();}
@@ -291,7 +291,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Determines whether string comparisons within the data table are case-sensitive.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.CaseSensitive", "Determines whether string comparisons within the data table are case-sensitive.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.CaseSensitive", "Determines whether string comparisons within the data table are case-sensitive.")]
         public bool CaseSensitive
         {
             get{return mRowset.IsCaseSensitive;}
@@ -309,7 +309,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Determines the type of string comparison within the data table.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.SortComparisonMode", "Determines the type of string comparison within the data table.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.SortComparisonMode", "Determines the type of string comparison within the data table.")]
         public SortComparisonMode SortComparisonMode
         {
             get
@@ -333,7 +333,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Gets a value indicating whether there are errors in any of the rows of this data table.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.HasErrors", "Gets a value indicating whether there are errors in any of the rows of this data table.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.HasErrors", "Gets a value indicating whether there are errors in any of the rows of this data table.")]
         public bool HasErrors
         {
 			get 
@@ -345,7 +345,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Gets an array of fields that function as primary key of this data table.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.PrimaryKey", "Gets an array of fields that function as primary key of this data table.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.PrimaryKey", "Gets an array of fields that function as primary key of this data table.")]
         public DataField[] PrimaryKey
         {
             get
@@ -371,7 +371,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Gets the ADO.NET DataTable storing data rows for a simple table.
         /// </summary>
-        [C1.Util.Localization.C1Description("C1DataTable.StorageDataTable", "Gets the ADO.NET DataTable storing data rows for a simple table.")]
+        [C1.Util.Localization.LocalizedDescription("C1DataTable.StorageDataTable", "Gets the ADO.NET DataTable storing data rows for a simple table.")]
         public System.Data.DataTable StorageDataTable
         {
             get
@@ -438,7 +438,7 @@ namespace Rowsets.Data
         /// <summary>
         /// Gets or sets the fetch order of the table view rowset.
         /// </summary>
-		[C1.Util.Localization.C1Description("C1DataTable.FetchIndex", "Gets or sets the fetch order of the table view rowset.")]
+		[C1.Util.Localization.LocalizedDescription("C1DataTable.FetchIndex", "Gets or sets the fetch order of the table view rowset.")]
 		public int FetchIndex
         {
 			get { return mFetchIndex; }

@@ -4,11 +4,11 @@ using System.ComponentModel.Design.Serialization;
 
 
 
-using Rowsets.Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
 using C1.Data.InternalImpl;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Exposes the client tables of a schema session as a read-only collection, listing entities

@@ -2,13 +2,13 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Data;
 using System.Web;
-using Rowsets.Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
 using C1.Util.Licensing;
 using C1.Util.Localization;
 using System.Windows.Forms;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
     /// The component used to fetch data from a database in a C1DataSet schema.

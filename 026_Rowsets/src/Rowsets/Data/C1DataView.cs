@@ -10,7 +10,7 @@ using C1.Data.RecordsetCore;
 using C1.Util.Localization;
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
   /// <summary>
   /// Represents a data view object that can be used to display either a set of rows from a single

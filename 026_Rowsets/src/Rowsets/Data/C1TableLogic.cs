@@ -7,7 +7,7 @@ using System.Drawing;
 using C1.Data.SchemaObjects;
 using C1.Util.Localization;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Defines the layout of a single table within a data source.

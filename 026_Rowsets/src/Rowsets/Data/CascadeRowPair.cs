@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 
-namespace Rowsets.Data;
+namespace C1.Data;
 
 /// <summary>
 /// Links a row whose key was changed by a server cascade to the row that drove the change.

@@ -4,7 +4,7 @@ using System;
 using System.Collections;
 using System.Data;
 
-namespace Rowsets.Data;
+namespace C1.Data;
 
 internal class CascadeUpdateContext
 {

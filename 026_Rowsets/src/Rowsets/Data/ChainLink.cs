@@ -1,7 +1,7 @@
 using System.Collections;
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	internal class ChainLink : VirtualFetcher
 	{

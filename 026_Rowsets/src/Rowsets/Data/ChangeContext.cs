@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Threading;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
     /// Holds the state of one outermost change run: the root queue, nested queues pushed by

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
     /// An ordered, singly linked list of actions plus the list-change notifications collected while

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Tracks row changes by primary key in three sorted lists (added, deleted, modified) plus a

@@ -3,7 +3,7 @@ using System.Data;
 using System.Collections;
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
     /// Editable rowset for a composite table view; each item pairs a storage row with an item of

@@ -5,7 +5,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Rowset that shows a chain of joined simple entities as one list; its rows are stored in the

@@ -1,4 +1,4 @@
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Represents a single row of a composite table view.

@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Holds expression terms added through AddConstraint, duplicates included.

@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using System.Security.Permissions;
 using System.Windows;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// The exception that is thrown when an attempt is made to

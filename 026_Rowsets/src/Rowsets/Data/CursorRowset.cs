@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
     /// One deferred list-change notification for a row ordinal of a row collection.

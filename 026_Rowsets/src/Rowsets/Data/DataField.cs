@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using C1.Util.Localization;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Represents the schema of a column or a computed field in a <see cref="C1DataTable"/> object.

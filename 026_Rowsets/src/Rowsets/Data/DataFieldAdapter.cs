@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Field bound directly to one column of the rowset's storage table, addressed by column index.

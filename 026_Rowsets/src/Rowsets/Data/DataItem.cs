@@ -7,7 +7,7 @@ using System.Reflection;
 
 using C1.Util.Localization;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// The DataItem class represents an individual data item in a rowset.

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Data;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Describes one field of the owning rowset for data binding; one descriptor is built per field

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
     /// Removes the rows of a rowset whose storage rows are no longer live and renumbers the remaining rows.

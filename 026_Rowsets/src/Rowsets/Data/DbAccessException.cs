@@ -1,7 +1,7 @@
 using System;
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Thrown when an error in database access or communication related to a <see cref="C1.Data.SchemaObjects.Connection"/> occurs.

@@ -5,7 +5,7 @@ using System.Data.Common;
 using System.Globalization;
 using System.Threading;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Writes one table's changed rows back through either generated SQL commands or the table's

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Globalization;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	internal class DbValueHelper
 	{

@@ -1,4 +1,4 @@
-namespace Rowsets.Data
+namespace C1.Data
 {
     internal class DependentAction : RowItemAction
     {

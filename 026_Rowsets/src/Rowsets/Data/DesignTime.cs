@@ -18,9 +18,9 @@ using C1.Data.SchemaObjects;
 using C1.Data.Design;
 using C1.Data.InternalImpl;
 using C1.Util.Localization;
-using App.Util.Design;
+using C1.Util.Design;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	#region C1SchemaRef
 	//-------------------------------

@@ -5,7 +5,7 @@ using System.Data;
 using System.Globalization;
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Links the rows of a source rowset to the rows of a target rowset.

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using C1.Data.InternalImpl;
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// EventArgs class for the C1DataTable.FieldChanged event.

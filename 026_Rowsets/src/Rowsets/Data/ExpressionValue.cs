@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 internal class ExpressionValue
 {

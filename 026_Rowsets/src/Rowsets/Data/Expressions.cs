@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
     /// A row and the distinct fields changed in it, in the order first seen.

@@ -1,6 +1,6 @@
 using System;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     internal class FieldChangeAction : ColumnAction
     {

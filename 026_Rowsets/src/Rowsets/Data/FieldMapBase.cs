@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Data;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Keeps one entry per schema field, matched by reference. Lookup is a linear scan.

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Globalization;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	internal class IdentifierHelper
 	{

@@ -5,7 +5,7 @@ using System.Data;
 using System.Collections;
 using System.ComponentModel;
 
-namespace Rowsets.Data {
+namespace C1.Data {
 	/// <summary>
 	///	Internal IC1DataView/IC1DataSource interface implementation
 	/// </summary>

@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	class InternalViewEnumerator : IEnumerator
 	{

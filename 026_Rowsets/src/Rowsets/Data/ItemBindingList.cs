@@ -3,7 +3,7 @@ using System.Collections;
 using System.Reflection;
 using System.ComponentModel;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Binding list over the rowset's items; it notifies bound controls, child rowsets and

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	// handles expressions with multiple contexts
 	internal class ItemStateTracker

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Data;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	#region JDbDataReader
 

@@ -1,7 +1,7 @@
 using C1.Data.SchemaObjects;
 using C1.Data.InternalImpl;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	internal abstract class RelationNode : ComplexTableFetcher
 	{

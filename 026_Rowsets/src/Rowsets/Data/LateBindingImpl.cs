@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Reflection;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
     /// For internal use only.

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
     /// One list-change notification waiting to be raised; ChangeQueue merges several into one

@@ -7,7 +7,7 @@ using System.Runtime.Serialization;
 using System.Xml;
 using System.IO;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Collection of properties. PropertyCollection inherits from System.Data.PropertyCollection, 

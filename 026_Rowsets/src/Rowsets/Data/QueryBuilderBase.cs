@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace Rowsets.Data;
+namespace C1.Data;
 
 /// <summary>
 /// The base versions are no-ops returning defaults. Derived builders supply the real query

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Globalization;
 
 #region CDS
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Ordered list of the fields of one rowset; each field learns its own position in the list

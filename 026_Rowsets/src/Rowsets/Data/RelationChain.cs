@@ -4,7 +4,7 @@ using System.Collections;
 using C1.Data.SchemaObjects;
 using C1.Data.InternalImpl;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	internal class RelationChain : VirtualFetcher
 	{

@@ -10,7 +10,7 @@ using System.Data.Common;
 #endif
 
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	internal class RelationCollection2 : CollectionBase
 	{

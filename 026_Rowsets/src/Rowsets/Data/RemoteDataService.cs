@@ -8,7 +8,7 @@ using System.Data;
 using C1.Data.SchemaObjects;
 using C1.Data.InternalImpl;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	public class RemoteDataService : MarshalByRefObject
 	{

@@ -7,7 +7,7 @@ using C1.Data.InternalImpl;
 using System.Data;
 using System.Runtime.Remoting;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public class RemoteSession

@@ -1,4 +1,4 @@
-namespace Rowsets.Data {
+namespace C1.Data {
 	using System;
 	using System.Data;
 	using System.Collections;
@@ -369,43 +369,43 @@ namespace Rowsets.Data {
 			// of rows filled, or the unfilled rows are left null.
 			object[,] text1 = new object[5,4];
 			text1[0,0] = ListChangedFlags.None;
-			text1[0,1] = App.Util.Design.ViewState.Option1;
+			text1[0,1] = C1.Util.Design.ViewState.Option1;
 			text1[0,2] = false;
 			text1[0,3] = C1.Util.Localization.LocalizationStrings.GetString("Indicates that no flags are set (default), the method of sending notifications is optimized, but may not work with some non-C1 bound controls, because it's not ADO.NET-compatible.");
 			text1[1,0] = ListChangedFlags.SuppressInEditMode;
-			text1[1,1] = App.Util.Design.ViewState.Option2;
+			text1[1,1] = C1.Util.Design.ViewState.Option2;
 			text1[1,2] = false;
 			text1[1,3] = C1.Util.Localization.LocalizationStrings.GetString("Indicates that notifications are not sent while in edit mode.");
 			text1[2,0] = ListChangedFlags.NotifyEndEdit;
-			text1[2,1] = App.Util.Design.ViewState.Option2;
+			text1[2,1] = C1.Util.Design.ViewState.Option2;
 			text1[2,2] = false;
 			text1[2,3] = C1.Util.Localization.LocalizationStrings.GetString("Indicates that notifications are sent on exiting edit mode, in EndEdit.");
 			text1[3,0] = ListChangedFlags.NotifyAddNewTwice;
-			text1[3,1] = App.Util.Design.ViewState.Option2;
+			text1[3,1] = C1.Util.Design.ViewState.Option2;
 			text1[3,2] = false;
 			text1[3,3] = C1.Util.Localization.LocalizationStrings.GetString("Indicates that a second ListChangedType.ItemAdded notification is sent when an added row exits 'new' state (on EndAddNew).");
 			// AdoNet is the only entry here that uses Option3.
 			text1[4,0] = ListChangedFlags.AdoNet;
-			text1[4,1] = App.Util.Design.ViewState.Option3;
+			text1[4,1] = C1.Util.Design.ViewState.Option3;
 			text1[4,2] = false;
 			text1[4,3] = C1.Util.Localization.LocalizationStrings.GetString("Indicates that the method of sending notifications is ADO.NET-compatible.");
 			ListChangedFlagsTable = text1;
 			// This table is 4 by 4: None, the two individual flags, and All.
 			object[,] text2 = new object[4,4];
 			text2[0,0] = DataObjectsAssemblyFlags.None;
-			text2[0,1] = App.Util.Design.ViewState.Option3;
+			text2[0,1] = C1.Util.Design.ViewState.Option3;
 			text2[0,2] = false;
 			text2[0,3] = C1.Util.Localization.LocalizationStrings.GetString("Indicates that no flags are set.");
 			text2[1,0] = DataObjectsAssemblyFlags.DataSetNamespaces;
-			text2[1,1] = App.Util.Design.ViewState.Option2;
+			text2[1,1] = C1.Util.Design.ViewState.Option2;
 			text2[1,2] = false;
 			text2[1,3] = C1.Util.Localization.LocalizationStrings.GetString("Indicates that each data set has its own namespace.");
 			text2[2,0] = DataObjectsAssemblyFlags.StaticNameFields;
-			text2[2,1] = App.Util.Design.ViewState.Option2;
+			text2[2,1] = C1.Util.Design.ViewState.Option2;
 			text2[2,2] = false;
 			text2[2,3] = C1.Util.Localization.LocalizationStrings.GetString("Indicates that static fields for field, table, table view and relation names are to be generated.");
 			text2[3,0] = DataObjectsAssemblyFlags.All;
-			text2[3,1] = App.Util.Design.ViewState.Option3;
+			text2[3,1] = C1.Util.Design.ViewState.Option3;
 			text2[3,2] = false;
 			text2[3,3] = C1.Util.Localization.LocalizationStrings.GetString("Indicates that all flags are set.");
 			DataObjectsAssemblyFlagsTable = text2;

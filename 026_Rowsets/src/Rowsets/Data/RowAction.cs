@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
     /// One unit of work in a change run. An action either applies itself or, if it gains child

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Custom comparer for DataItem objects. It uses KeyValue.

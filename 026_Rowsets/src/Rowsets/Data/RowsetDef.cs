@@ -2,7 +2,7 @@ using System.Collections;
 using C1.Data.SchemaObjects;
 using C1.Data.CollectionServices;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Stores extended row-related information

@@ -5,7 +5,7 @@ using System.Collections;
 using System.Globalization;
 using C1.Util;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Base class for a field of a rowset, holding its schema definition, calculations, constraints and validators.

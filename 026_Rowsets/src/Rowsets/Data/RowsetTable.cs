@@ -1,6 +1,6 @@
 using System.Data;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// RowsetTable is a DataTable whose rows are StorageDataRow, using the rowset culture, or the

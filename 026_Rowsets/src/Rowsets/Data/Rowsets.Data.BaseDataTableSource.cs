@@ -5,7 +5,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <exclude/>
     public abstract class BaseDataTableSource : BaseDataSourceComponent, IC1DataSource, ITypedList, IBindingList, IC1GetDataSource, IC1DataView

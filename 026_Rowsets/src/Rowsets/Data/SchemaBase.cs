@@ -3,7 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using C1.Util.Localization;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
   /// <summary>
   /// Represents an abstract class that serves as the base class for schema objects.

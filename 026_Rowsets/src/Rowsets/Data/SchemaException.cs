@@ -1,6 +1,6 @@
 using System;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Thrown when an error in data consistency, or processing ocurred.

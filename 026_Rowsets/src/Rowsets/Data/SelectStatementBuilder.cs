@@ -3,7 +3,7 @@ using System.Collections;
 using System.Globalization;
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data;
+namespace C1.Data;
 
 internal abstract class SelectStatementBuilder : QueryBuilderBase
 {

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Data;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	[Serializable()]
 	[EditorBrowsable(EditorBrowsableState.Never)]

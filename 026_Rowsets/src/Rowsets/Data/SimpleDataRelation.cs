@@ -1,7 +1,7 @@
 using System.Data;
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	#region SimpleDataRelation class
 	/// <summary>

@@ -4,7 +4,7 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Storage rowset for one simple entity; it keeps a link to the parent simple-entity rowset

@@ -6,7 +6,7 @@ using System.Collections;
 using C1.Data.InternalImpl;
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
     /// <summary>
     /// Rowset is a basic representation of a database table containing entities (rows) identified

@@ -1,6 +1,6 @@
 using System.Data;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// StorageDataRow is a DataRow carrying the item's index values, values saved on delete, and a

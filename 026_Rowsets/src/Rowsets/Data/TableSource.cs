@@ -1,6 +1,6 @@
 using C1.Data.SchemaObjects;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	internal class TableSource
 	{

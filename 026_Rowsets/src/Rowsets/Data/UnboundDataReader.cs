@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Globalization;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// UnboundDataReader implements a forward only data reader on top of a <see cref="System.Data.DataTable"/>

@@ -1,6 +1,6 @@
 using System;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Passed to name-request handlers so they can reject a proposed name and, on the first

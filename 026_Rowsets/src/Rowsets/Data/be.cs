@@ -5,7 +5,7 @@ using System.Data;
 using C1.Data.SchemaObjects;
 using C1.Data.InternalImpl;
 
-namespace Rowsets.Data
+namespace C1.Data
 {
 	#region ViewNode
 

@@ -4,7 +4,7 @@ using System.Data;
 using System.Data.Common;
 
 #region CDS
-namespace Rowsets.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Links a parent rowset to a child rowset and maps row positions both ways; a position of -1

@@ -2,9 +2,9 @@ using System.Collections;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
-using Data;
+using C1.Data;
 
-namespace Data.Design
+namespace C1.Data.Design
 {
 	/// <summary>
 	/// Component designer for a dynamic schema's BaseFormAware belongs to this library 

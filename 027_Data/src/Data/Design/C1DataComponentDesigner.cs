@@ -4,15 +4,15 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Collections;
 using System.Windows.Forms;
-using Data;
-using Data.Express;
+using C1.Data;
+using C1.Data.Express;
 using System.Web.UI;
 using System.Web.UI.Design;
 using System.CodeDom;
 using mshtml;
 using System.Xml;
 
-namespace Data.Design
+namespace C1.Data.Design
 {
 	/// <summary>
 	/// Component Designer for schemal component

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Globalization;
 
-namespace Data.Design
+namespace C1.Data.Design
 {
 	internal class RemotingSession
 	{

@@ -2,10 +2,10 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design.Serialization;
 using System.CodeDom;
-using Data;
-using Data.Express;
+using C1.Data;
+using C1.Data.Express;
 
-namespace Data.Design
+namespace C1.Data.Design
 {
 	/// <summary>
 	/// Code Dom Serializer

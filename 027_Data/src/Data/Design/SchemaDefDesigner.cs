@@ -17,9 +17,9 @@ using VSLangProj;
 using VSLangProj80;
 
 
-using SCHEMAS = Data.SchemaObjects;
+using SCHEMAS = C1.Data.SchemaObjects;
 
-namespace Data.Design
+namespace C1.Data.Design
 {
 	/// <summary>
 	/// Designer for C1SchemaDef.

@@ -1,4 +1,4 @@
-namespace App.Data {
+namespace C1.Data {
   using System;
   using System.Collections;
   using System.ComponentModel;
@@ -398,8 +398,8 @@ namespace App.Data {
       }
     }
 
-    internal override void BindSession(C1.Data.InternalImpl.RowsetSession session, DataSet dataSet) {
-      base.BindSession(session, dataSet);
+    internal override void Initialize(C1.Data.InternalImpl.RowsetSession session, DataSet dataSet) {
+      base.Initialize(session, dataSet);
     }
 
     internal override DataItem CreateItem(TableRow row) {
@@ -551,8 +551,8 @@ namespace App.Data {
       }
     }
 
-    internal override void BindSession(C1.Data.InternalImpl.RowsetSession session, DataSet dataSet) {
-      base.BindSession(session, dataSet);
+    internal override void Initialize(C1.Data.InternalImpl.RowsetSession session, DataSet dataSet) {
+      base.Initialize(session, dataSet);
       ParentRelationBinding last = this.GetLastEntity();
       // The loop stops before the last binding, whose parent binding is null. It flags the chain
       // when an earlier binding targets the same rowset as the last one.
@@ -761,24 +761,20 @@ namespace App.Data {
       }
     }
 
-    internal override bool AllowAddNew {
-      get {
+    internal override bool AllowAddNew2() {
         if (!base.AllowAddNew2())
           return false;
         return this.GetLastEntity().CanAddNew();
-      }
     }
 
-    internal override bool AllowDelete {
-      get {
+    internal override bool AllowDelete2() {
         if (!base.AllowDelete2())
           return false;
         // Deleting is refused when the last entity's rowset also appears earlier in the chain, as
-        // found in BindSession.
+        // found in Initialize.
         if (this.hasRepeatedTarget)
           return false;
         return this.GetLastEntity().CanAddNew();
-      }
     }
   }
 }

@@ -7,7 +7,7 @@ using C1.Data.SchemaObjects;
 
 #pragma warning disable 1591
 
-namespace App.Data
+namespace C1.Data
 {
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public abstract class BaseComponent : System.ComponentModel.Component

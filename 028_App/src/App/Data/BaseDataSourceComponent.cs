@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 using C1.Util.Localization;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Base data source component that tracks the current row position of bound controls.

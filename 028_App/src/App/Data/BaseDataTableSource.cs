@@ -6,7 +6,7 @@ using System.Collections;
 using C1.Data.SchemaObjects;
 using C1.Util.Localization;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Base class for components(<see cref="C1DataTableSource"/>, <see cref="C1DataQuery"/>) representing DataSource connection

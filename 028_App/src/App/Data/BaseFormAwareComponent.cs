@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Base component that follows the binding context of a control and its form.

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 
 
-namespace App.Data
+namespace C1.Data
 {
 	#region designable objects
 	// Designable base of C1DataSet. BaseFormAwareMarshalByValueComponent implements BindingContext and AboutBox functions for design-time usage.

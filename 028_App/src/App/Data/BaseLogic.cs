@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using C1.Util.Localization;
 
-namespace App.Data
+namespace C1.Data
 {
     [Designer("C1.Data.Design.C1DataComponentDesigner, C1.Data.Design.2, Version=2.0.20141.273, Culture=neutral, PublicKeyToken=900b028620cd3a1b")]
     public abstract class BaseLogic : BaseComponent
@@ -116,12 +116,12 @@ namespace App.Data
             {
                 return;
             }
-            IdentifierQuoter uniqueName = new IdentifierQuoter();
+            IdentifierHelper uniqueName = new IdentifierHelper();
             // The validation handler is attached only for this one lookup and removed straight
             // after, so it does not stay on the quoter.
-            uniqueName.Add(new ValidateNameHandler(this.SiteOnChanged));
-            string availableName = uniqueName.GetAvailableName(this.StandardName(), true, null, this);
-            uniqueName.Remove(new ValidateNameHandler(this.SiteOnChanged));
+            uniqueName.AddNameRequestHandler(new ItemChangedEventHandler(this.SiteOnChanged));
+            string availableName = uniqueName.GenerateUniqueName(this.StandardName(), true, null, this);
+            uniqueName.RemoveNameRequestHandler(new ItemChangedEventHandler(this.SiteOnChanged));
             base.Site.Name = availableName;
         }
 
@@ -130,12 +130,12 @@ namespace App.Data
         /// component that has it is the one being named. Renaming a component to its own current
         /// name is therefore allowed.
         /// </summary>
-        private void SiteOnChanged(object sender, ValidateNameEventArgs args)
+        private void SiteOnChanged(object sender, UniqueNameEventArgs args)
         {
-            IComponent objSite = (IComponent)args.GetComponent();
+            IComponent objSite = (IComponent)args.Value;
             ISite site = objSite.Site;
-            IComponent component = site.Container.Components[args.GetName()];
-            args.SetValid((component == null ? true : component == objSite));
+            IComponent component = site.Container.Components[args.Name];
+            args.Accepted = (component == null ? true : component == objSite);
         }
 
         [LocalizedCategory("Modification")]

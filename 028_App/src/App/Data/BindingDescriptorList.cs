@@ -7,7 +7,7 @@ using System.ComponentModel;
 using C1.Data.SchemaObjects;
 using C1.Util;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Typed list that describes the table views of a data set for data binding.

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Reflection;
 using SO = C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Reads the rows of a table through a database command.

@@ -5,7 +5,7 @@ using System.ComponentModel;
 
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// The base exception for errors that occur while working with data.

@@ -8,7 +8,7 @@ using System.ComponentModel;
 using C1.Data.SchemaObjects;
 using C1.Util.Localization;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// <para>Represents a row of data in a C1DataTable. </para>

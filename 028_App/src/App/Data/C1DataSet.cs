@@ -20,7 +20,7 @@ using System.Runtime.Remoting.Channels;
 using C1.Util.Licensing;
 using C1.Util.Design;
 
-namespace App.Data
+namespace C1.Data
 {
 /// <summary>
 /// Represents self-contained hierarchy of data tables filled with data fetched from a database or another source.

@@ -6,7 +6,7 @@ using System.ComponentModel.Design;
 using System.Data;
 using System.Windows.Forms;
 
-namespace App.Data {
+namespace C1.Data {
 	/// <summary>
 	/// The <see cref="C1DataSetLogic"/> class is handling disconnected updates, 
 	/// effectively reading data into the <see cref="C1DataSet"/>, capturing user

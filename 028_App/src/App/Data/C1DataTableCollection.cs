@@ -5,7 +5,7 @@ using InternalImpl = C1.Data.InternalImpl;
 
 
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Strongly typed collection of C1DataTable. Represents a collection of <see cref="C1DataTable"/> elements that are part of a <see cref="C1DataSet"/>.

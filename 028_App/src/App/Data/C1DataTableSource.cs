@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 using C1.Util.Licensing;
 using C1.Util.Localization;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Represents an in-memory cache of data being bound to a UI.

@@ -7,7 +7,7 @@ using System.Threading;
 using System.Collections;
 using System.Drawing;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Represents a custom view into an <see cref="C1DataSet"/>. Use this component to create custom grid bindings.

@@ -1,7 +1,7 @@
 using System.Data;
 
 
-namespace App.Data {
+namespace C1.Data {
 	#region ||-- classes
 	/// <summary>
 	/// Field in a table.

@@ -19,7 +19,7 @@ using C1.Util.Licensing;
 using Schema = C1.Data.SchemaObjects.Schema;
 using C1.Util.Localization;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// The C1SchemaDef component contains definitions of C1TableLogic components
@@ -310,19 +310,19 @@ namespace App.Data
 		/// <include file='CodeComments/C1SchemaDef.xml' path='C1SchemaDef/Add/*' />
 		#region Add
 		[LocalizedDescription("C1SchemaDef.Add", "Adds an element to the list of C1SchemaRef components associated with the C1SchemaDef component.")]
-		public void Add(App.Data.C1SchemaRef schemaRef)
+		public void Add(C1.Data.C1SchemaRef schemaRef)
 		{
 			// Each component is checked for a duplicate just before it is added. A duplicate
 			// throws and stops the loop, and the components before it stay added.
 			foreach (System.ComponentModel.Component comp in schemaRef.DefComponents)
 			{
-				App.Data.C1TableLogic table = comp as App.Data.C1TableLogic;
+				C1.Data.C1TableLogic table = comp as C1.Data.C1TableLogic;
 				if (table != null && FindTableLogic(table.Table) != null)
 				{
 					throw new InvalidDataOperationException(Messages.DuplicateTableLogicError 
 						+ table.Table);
 				}
-				App.Data.C1DataSetLogic ds = comp as App.Data.C1DataSetLogic;
+				C1.Data.C1DataSetLogic ds = comp as C1.Data.C1DataSetLogic;
 				if (ds != null && FindDataSetLogic(ds.DataSetDef) != null)
 				{
 					throw new InvalidDataOperationException(Messages.DuplicateDataSetLogicError
@@ -371,7 +371,7 @@ namespace App.Data
 			Schema _schema = Schema;
 			foreach (System.ComponentModel.Component component in DefComponents)
 			{
-				App.Data.C1TableLogic tableComp = component as App.Data.C1TableLogic;
+				C1.Data.C1TableLogic tableComp = component as C1.Data.C1TableLogic;
 				// Logic components naming a table that is not in the schema are skipped without
 				// error.
 				if (tableComp != null && _schema.Tables.IndexOf(tableComp.Table) != -1)
@@ -416,7 +416,7 @@ namespace App.Data
 
 			foreach (System.ComponentModel.Component component in DefComponents)
 			{
-				App.Data.C1TableLogic tableComp = component as App.Data.C1TableLogic;
+				C1.Data.C1TableLogic tableComp = component as C1.Data.C1TableLogic;
 				// A component is tried as dataset logic only when it is not a table logic for a
 				// table present in the schema.
 				if (tableComp != null && _schema.Tables.IndexOf(tableComp.Table) != -1)
@@ -430,7 +430,7 @@ namespace App.Data
 				}
 				else
 				{
-					App.Data.C1DataSetLogic ds = component as App.Data.C1DataSetLogic;
+					C1.Data.C1DataSetLogic ds = component as C1.Data.C1DataSetLogic;
 					if (ds != null && _schema.DataSetDefs.IndexOf(ds.DataSetDef) != -1)
 					{
 						C1.Data.SchemaObjects.Diagram diagram = _schema.DataSetDefs[ds.DataSetDef];
@@ -519,7 +519,7 @@ namespace App.Data
 		/// Raises the OnBeforeUpdate event.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		protected internal virtual App.Data.DataSetEventStatusEnum OnBeforeUpdate(string diagramName, C1.Data.InternalImpl.DiagramSession diagramSession, ref Exception error)
+		protected internal virtual C1.Data.DataSetEventStatusEnum OnBeforeUpdate(string diagramName, C1.Data.InternalImpl.DiagramSession diagramSession, ref Exception error)
 		{
 			C1DataSetLogic ds = FindDataSetLogic(diagramName);
 			if (ds != null)
@@ -539,7 +539,7 @@ namespace App.Data
 		/// Raises the OnAfterUpdate event.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		protected internal virtual App.Data.DataSetEventStatusEnum OnAfterUpdate(string diagramName, C1.Data.InternalImpl.DiagramSession diagramSession, DataSetEventStatusEnum status, Exception errors)
+		protected internal virtual C1.Data.DataSetEventStatusEnum OnAfterUpdate(string diagramName, C1.Data.InternalImpl.DiagramSession diagramSession, DataSetEventStatusEnum status, Exception errors)
 		{
 			C1DataSetLogic ds = FindDataSetLogic(diagramName);
 			if (ds != null)
@@ -559,7 +559,7 @@ namespace App.Data
 		/// Raises the OnBeforeGenerateSql event.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		protected internal virtual App.Data.DataSetEventStatusEnum OnBeforeGenerateSql(C1.Data.SchemaObjects.TableView diagEntity, FilterConditions filter, App.Data.DataSetEventStatusEnum status, ref object command, ref string sql)
+		protected internal virtual C1.Data.DataSetEventStatusEnum OnBeforeGenerateSql(C1.Data.SchemaObjects.TableView diagEntity, FilterConditions filter, C1.Data.DataSetEventStatusEnum status, ref object command, ref string sql)
 		{
 			// Dataset logic is found through the diagram that owns the table view.
 			C1DataSetLogic ds = FindDataSetLogic(diagEntity.Diagram.Name);
@@ -579,9 +579,9 @@ namespace App.Data
 		/// Raises the OnAfterGenerateSql event.
 		/// </summary>
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		protected internal virtual App.Data.DataSetEventStatusEnum OnAfterGenerateSql( 
+		protected internal virtual C1.Data.DataSetEventStatusEnum OnAfterGenerateSql( 
 			C1.Data.SchemaObjects.TableView diagEntity, FilterConditions filter, 
-			App.Data.DataSetEventStatusEnum status, ref object command, ref string sql,
+			C1.Data.DataSetEventStatusEnum status, ref object command, ref string sql,
 			string clauseFields, string clauseFrom, string clauseWhere, string clauseOrderBy )
 		{
 			C1DataSetLogic ds = FindDataSetLogic(diagEntity.Diagram.Name);
@@ -663,9 +663,9 @@ namespace App.Data
 
 		//-------------------------------------------------------------------------------
 
-		internal App.Data.DataSetEventStatusEnum HandleBeforeReaderCreate(C1.Data.InternalImpl.DiagramSession diagramSession, 
+		internal C1.Data.DataSetEventStatusEnum HandleBeforeReaderCreate(C1.Data.InternalImpl.DiagramSession diagramSession, 
 			string diagramName, C1.Data.SchemaObjects.TableView diagEntity, 
-			FilterConditions filter, App.Data.DataSetEventStatusEnum status, 
+			FilterConditions filter, C1.Data.DataSetEventStatusEnum status, 
 			object command, string sql, ref IDataReader reader)
 		{
 			C1DataSetLogic ds = FindDataSetLogic(diagramName);
@@ -682,9 +682,9 @@ namespace App.Data
 
 		//-------------------------------------------------------------------------------
 
-		internal App.Data.DataSetEventStatusEnum HandleReaderCreated(C1.Data.InternalImpl.DiagramSession diagramSession, 
+		internal C1.Data.DataSetEventStatusEnum HandleReaderCreated(C1.Data.InternalImpl.DiagramSession diagramSession, 
 			string diagramName, C1.Data.SchemaObjects.TableView diagEntity, 
-			FilterConditions filter, App.Data.DataSetEventStatusEnum status, 
+			FilterConditions filter, C1.Data.DataSetEventStatusEnum status, 
 			object command, string sql, IDataReader reader)
 		{
 			C1DataSetLogic ds = FindDataSetLogic(diagramName);
@@ -702,13 +702,13 @@ namespace App.Data
 		//-------------------------------------------------------------------------------
 
 		internal void NotifyBeforeRowChange(C1.Data.InternalImpl.DiagramSession diagramSession, string diagramName,
-			App.Data.C1DataTable dataTable, App.Data.C1DataRow row,
-			App.Data.C1DataRow inputRow)
+			C1.Data.C1DataTable dataTable, C1.Data.C1DataRow row,
+			C1.Data.C1DataRow inputRow)
 		{
 			if (dataTable != null)
 			{
-				App.Data.C1DataTable table = null;
-				App.Data.C1DataRow inputTableRow = null;
+				C1.Data.C1DataTable table = null;
+				C1.Data.C1DataRow inputTableRow = null;
 				// For a plain entity rowset, the table and row are used as given. For a diagram
 				// rowset, the table logic gets the underlying entity table and inputRow instead.
 				if (dataTable.InternalRowset is SimpleEntityRowset)
@@ -747,11 +747,11 @@ namespace App.Data
 		//-------------------------------------------------------------------------------
 
 		internal void NotifyRowChange(C1.Data.InternalImpl.DiagramSession diagramSession, string diagramName,
-			App.Data.C1DataTable dataTable, App.Data.C1DataRow row,
-			App.Data.C1DataRow inputRow)
+			C1.Data.C1DataTable dataTable, C1.Data.C1DataRow row,
+			C1.Data.C1DataRow inputRow)
 		{
-			App.Data.C1DataTable table = null;
-			App.Data.C1DataRow inputTableRow = null;
+			C1.Data.C1DataTable table = null;
+			C1.Data.C1DataRow inputTableRow = null;
 			if (dataTable != null)
 			{
 				// Same mapping as NotifyBeforeRowChange: a diagram rowset is redirected to its

@@ -7,21 +7,21 @@ using System.Drawing.Design;
 using C1.Util.Localization;
 using System.Windows.Forms;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// The C1SchemaRef component provides a link to the C1SchemaDef component
 	/// that defines a Schema.
 	/// </summary>
 	[Designer("C1.Data.Design.SchemaComponentDesigner, C1.Data.Design.2, Version=2.0.20141.273, Culture=neutral, PublicKeyToken=900b028620cd3a1b")]
-	[ToolboxBitmap(typeof(App.Data.C1SchemaRef), "C1SchemaRef.png")]
-	public class C1SchemaRef : App.Data.SchemaBase
+	[ToolboxBitmap(typeof(C1.Data.C1SchemaRef), "C1SchemaRef.png")]
+	public class C1SchemaRef : C1.Data.SchemaBase
 	{
 		/// <summary>
 		/// Holds the result of the last lookup. FindSchemaDef resets it first, so it is null
 		/// whenever the named component was not found.
 		/// </summary>
-		private App.Data.C1SchemaDef _schemaDefComp;
+		private C1.Data.C1SchemaDef _schemaDefComp;
 		private string _schemaDef = "";
 
 		//-------------------------------------------------------------------------------
@@ -46,7 +46,7 @@ namespace App.Data
 
 		//-------------------------------------------------------------------------------
 
-		internal App.Data.C1SchemaDef FindSchemaDef(bool signalError)
+		internal C1.Data.C1SchemaDef FindSchemaDef(bool signalError)
 		{
 			_schemaDefComp = null;
 			// An empty name, or a component without a site, cannot be resolved, so the lookup
@@ -66,8 +66,8 @@ namespace App.Data
 				// documents wins.
 				for (int i = 0; _schemaDefComp == null && i < grid.Components.Count; i++)
 				{
-					App.Data.C1SchemaDef comp =
-						grid.Components[i] as App.Data.C1SchemaDef;
+					C1.Data.C1SchemaDef comp =
+						grid.Components[i] as C1.Data.C1SchemaDef;
 					if (comp == null || comp.Site == null) continue;
 					if (comp.Site.Name == _schemaDef)
 						_schemaDefComp = comp;
@@ -116,7 +116,7 @@ namespace App.Data
 
 		//-------------------------------------------------------------------------------
 
-		internal App.Data.C1SchemaDef SchemaDefComp
+		internal C1.Data.C1SchemaDef SchemaDefComp
 		{
 			get
 			{
@@ -137,7 +137,7 @@ namespace App.Data
 		{
 			get
 			{
-				App.Data.C1SchemaDef schemaDef = SchemaDefComp;
+				C1.Data.C1SchemaDef schemaDef = SchemaDefComp;
 				// Null when the name is empty, the component has no site, or no open document
 				// holds a matching C1SchemaDef.
 				if (schemaDef == null) return null;

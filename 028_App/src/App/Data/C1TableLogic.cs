@@ -4,7 +4,7 @@ using System.ComponentModel.Design;
 using System.Drawing;
 using System.Data;
 
-namespace App.Data {
+namespace C1.Data {
 	/// <summary>
 	/// By using the <see cref="C1TableLogic"/> component, you can create
 	/// an object that represents a database table with sorting, filtering, bookmarks,

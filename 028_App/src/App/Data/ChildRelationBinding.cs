@@ -3,7 +3,7 @@ using System.Data;
 using System.Runtime;
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Binding that resolves its target row lazily through the relation and caches the index plus a

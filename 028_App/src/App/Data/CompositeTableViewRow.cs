@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace App.Data
+namespace C1.Data
 {
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class CompositeTableViewRow : DataItem

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Xml.Serialization;
 using System.ComponentModel;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Represents a single constraint in a <see cref="ConstraintCollection"/>.

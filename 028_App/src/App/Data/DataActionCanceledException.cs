@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.ComponentModel;
 
 using C1.Data.SchemaObjects;
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// This exception is thrown when it is required to show a dialog to users before preceding with task and the user has cancelled the dialog.

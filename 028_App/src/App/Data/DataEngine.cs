@@ -9,14 +9,14 @@ using System.Xml.Serialization;
 using C1.Util.Localization;
 #endregion
 
-namespace App.Data
+namespace C1.Data
 {
 	#region class ExpressionValue
 	internal class ExpressionValue
 	{
 
 		private Type m_type;
-		private LocaleContext m_nm = null;
+		private TypedExpression m_nm = null;
 		//Data types
 		private bool m_int = false;
 		private bool m_date = false;
@@ -27,12 +27,12 @@ namespace App.Data
 
 		private object m_var;
 		//Constructors
-		internal ExpressionValue(Object var,Type type,LocaleContext nm)
+		internal ExpressionValue(Object var,Type type,TypedExpression nm)
 		{
 			m_nm = nm;
 			Assign(var,type);
 		}
-		internal ExpressionValue(Object var,LocaleContext nm)
+		internal ExpressionValue(Object var,TypedExpression nm)
 		{
 			m_nm = nm;
 			Assign(var);
@@ -73,7 +73,7 @@ namespace App.Data
 						// Int64.MaxValue makes Convert.ToInt64 throw.
 						m_type = typeof(Int64); 
 						if(var != null && m_var.GetType() != m_type)
-							m_var = Convert.ToInt64(m_var,m_nm.h());
+							m_var = Convert.ToInt64(m_var,m_nm.GetFormatProvider());
 						m_int = true;
 						break;
 					case "System.TimeSpan":
@@ -93,13 +93,13 @@ namespace App.Data
 					case "System.DateTime":
 						m_type = typeof(DateTime); 
 						if(var != null && m_var.GetType() != m_type)
-							m_var = Convert.ToDateTime(m_var,m_nm.h());
+							m_var = Convert.ToDateTime(m_var,m_nm.GetFormatProvider());
 						m_date = true;
 						break;
 					case "System.Decimal":
 						m_type = typeof(Decimal); 
 						if(var != null && m_var.GetType() != m_type)
-							m_var = Convert.ToDecimal(m_var,m_nm.h());
+							m_var = Convert.ToDecimal(m_var,m_nm.GetFormatProvider());
 						m_decimal = true;
 						break;
 					case "System.Double":
@@ -108,13 +108,13 @@ namespace App.Data
 						// branch.
 						m_type = typeof(Double); 
 						if(var != null && m_var.GetType() != m_type)
-							m_var = Convert.ToDouble(m_var,m_nm.h());
+							m_var = Convert.ToDouble(m_var,m_nm.GetFormatProvider());
 						m_float = true;
 						break;
 					case "System.String":
 						m_type = typeof(String); 
 						if(var != null && m_var.GetType() != m_type)
-							m_var = Convert.ToString(m_var,m_nm.h());
+							m_var = Convert.ToString(m_var,m_nm.GetFormatProvider());
 						m_string = true;
 						break;
 					default:
@@ -122,7 +122,7 @@ namespace App.Data
 				}
 		}
 
-		internal static Type GetResultType(AggregateKind oper,Type type,LocaleContext nm)
+		internal static Type GetResultType(AggregateKind oper,Type type,TypedExpression nm)
 		{
 			switch(oper)
 			{
@@ -167,9 +167,9 @@ namespace App.Data
 			if(m_var == Convert.DBNull)
 				Assign(var1);
 			else
-			if (this.m_int) this.m_var = Convert.ToInt64(m_var,m_nm.h()) + Convert.ToInt64(var1,m_nm.h()); 
-			else if (this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.h()) + Convert.ToDecimal(var1,m_nm.h()); 
-			else if (this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.h()) + Convert.ToDouble(var1,m_nm.h()); 
+			if (this.m_int) this.m_var = Convert.ToInt64(m_var,m_nm.GetFormatProvider()) + Convert.ToInt64(var1,m_nm.GetFormatProvider()); 
+			else if (this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.GetFormatProvider()) + Convert.ToDecimal(var1,m_nm.GetFormatProvider()); 
+			else if (this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.GetFormatProvider()) + Convert.ToDouble(var1,m_nm.GetFormatProvider()); 
 			else if(m_ts && eVar.m_ts) this.m_var = ((TimeSpan)m_var).Add((TimeSpan)var1);
 			else throw new ExpressionException(Messages.AdditionTypeError + m_var.GetType().FullName); 
 		}
@@ -184,9 +184,9 @@ namespace App.Data
 			// subtracting 5 from an empty value gives -5.
 			if(m_var == Convert.DBNull)
 				this.m_var = 0;
-			if (this.m_int) this.m_var = Convert.ToInt64(m_var,m_nm.h()) - Convert.ToInt64(var1,m_nm.h()); 
-			else if (this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.h()) - Convert.ToDecimal(var1,m_nm.h()); 
-			else if (this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.h()) - Convert.ToDouble(var1,m_nm.h()); 
+			if (this.m_int) this.m_var = Convert.ToInt64(m_var,m_nm.GetFormatProvider()) - Convert.ToInt64(var1,m_nm.GetFormatProvider()); 
+			else if (this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.GetFormatProvider()) - Convert.ToDecimal(var1,m_nm.GetFormatProvider()); 
+			else if (this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.GetFormatProvider()) - Convert.ToDouble(var1,m_nm.GetFormatProvider()); 
 			else if(m_ts && eVar.m_ts) this.m_var = ((TimeSpan)m_var).Subtract((TimeSpan)var1);
 			else throw new ExpressionException(Messages.SubtractionTypeError + m_var.GetType().FullName); 
 		}
@@ -202,9 +202,9 @@ namespace App.Data
 			Object var1 = eVar.m_var;
 			if(eVar.m_ts)
 				var1 = ((TimeSpan)var1).Ticks;
-			if (this.m_int) this.m_var = Convert.ToInt64(m_var,m_nm.h()) + Convert.ToInt64(var1,m_nm.h()) * Convert.ToInt64(var1,m_nm.h());
-			else if (this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.h()) + Convert.ToDecimal(var1,m_nm.h()) * Convert.ToDecimal(var1,m_nm.h());
-			else if (this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.h()) + Convert.ToDouble(var1,m_nm.h()) * Convert.ToDouble(var1,m_nm.h()) ;
+			if (this.m_int) this.m_var = Convert.ToInt64(m_var,m_nm.GetFormatProvider()) + Convert.ToInt64(var1,m_nm.GetFormatProvider()) * Convert.ToInt64(var1,m_nm.GetFormatProvider());
+			else if (this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.GetFormatProvider()) + Convert.ToDecimal(var1,m_nm.GetFormatProvider()) * Convert.ToDecimal(var1,m_nm.GetFormatProvider());
+			else if (this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.GetFormatProvider()) + Convert.ToDouble(var1,m_nm.GetFormatProvider()) * Convert.ToDouble(var1,m_nm.GetFormatProvider()) ;
 			else if(m_ts && eVar.m_ts) this.m_var = ((TimeSpan)m_var).Add(TimeSpan.FromTicks((Int64)var1 * (Int64)var1));
 			else throw new ExpressionException(Messages.AdditionTypeError + m_var.GetType().FullName); 
 		}
@@ -215,9 +215,9 @@ namespace App.Data
 			if(this.m_var == Convert.DBNull)
 				Assign(1,m_type);
 			else			
-				if(this.m_int) this.m_var = (Int64)Convert.ToInt64(m_var,m_nm.h()) + 1; 
-			else if(this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.h()) + 1; 
-				else if(this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.h()) + 1;  
+				if(this.m_int) this.m_var = (Int64)Convert.ToInt64(m_var,m_nm.GetFormatProvider()) + 1; 
+			else if(this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.GetFormatProvider()) + 1; 
+				else if(this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.GetFormatProvider()) + 1;  
 				else throw new ExpressionException(Messages.AdditionTypeError + m_var.GetType().FullName); 
 		}
 
@@ -227,9 +227,9 @@ namespace App.Data
 			if(this.m_var == Convert.DBNull)
 				Assign(-1,m_type);
 			else
-				if(this.m_int) this.m_var = (Int64)Convert.ToInt64(m_var,m_nm.h()) - 1; 
-			else if(this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.h()) - 1; 
-				else if(this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.h()) - 1;  
+				if(this.m_int) this.m_var = (Int64)Convert.ToInt64(m_var,m_nm.GetFormatProvider()) - 1; 
+			else if(this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.GetFormatProvider()) - 1; 
+				else if(this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.GetFormatProvider()) - 1;  
 				else throw new ExpressionException(Messages.SubtractionTypeError + m_var.GetType().FullName); 
 		}
 
@@ -244,10 +244,10 @@ namespace App.Data
 				Object var1 = eVar.m_var;
 				if(eVar.m_ts)
 					var1 = ((TimeSpan)var1).Ticks;
-				if (this.m_int) this.m_var = Convert.ToInt64(m_var,m_nm.h()) * Convert.ToInt64(var1,m_nm.h()); 
-				else if (this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.h()) * Convert.ToDecimal(var1,m_nm.h()); 
-				else if (this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.h()) * Convert.ToDouble(var1,m_nm.h());
-				else if (this.m_ts) this.m_var = TimeSpan.FromTicks(((TimeSpan)m_var).Ticks * Convert.ToInt64(var1,m_nm.h()) );
+				if (this.m_int) this.m_var = Convert.ToInt64(m_var,m_nm.GetFormatProvider()) * Convert.ToInt64(var1,m_nm.GetFormatProvider()); 
+				else if (this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.GetFormatProvider()) * Convert.ToDecimal(var1,m_nm.GetFormatProvider()); 
+				else if (this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.GetFormatProvider()) * Convert.ToDouble(var1,m_nm.GetFormatProvider());
+				else if (this.m_ts) this.m_var = TimeSpan.FromTicks(((TimeSpan)m_var).Ticks * Convert.ToInt64(var1,m_nm.GetFormatProvider()) );
 				else throw new ExpressionException(Messages.MultiplicationTypeError + m_var.GetType().FullName); 
 			}
 		}
@@ -263,10 +263,10 @@ namespace App.Data
 					var1 = ((TimeSpan)var1).Ticks;
 				// Integer division truncates, so 7 divided by 2 gives 3; a zero Int64 divisor
 				// throws DivideByZeroException, while a zero Double divisor gives infinity or NaN.
-				if (this.m_int) this.m_var = Convert.ToInt64(m_var,m_nm.h()) / Convert.ToInt64(var1,m_nm.h()); 
-				else if (this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.h()) / Convert.ToDecimal(var1,m_nm.h()); 
-				else if (this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.h()) / Convert.ToDouble(var1,m_nm.h());
-				else if (this.m_ts) this.m_var = TimeSpan.FromTicks(((TimeSpan)m_var).Ticks / Convert.ToInt64(var1,m_nm.h()) );
+				if (this.m_int) this.m_var = Convert.ToInt64(m_var,m_nm.GetFormatProvider()) / Convert.ToInt64(var1,m_nm.GetFormatProvider()); 
+				else if (this.m_decimal) this.m_var = Convert.ToDecimal(m_var,m_nm.GetFormatProvider()) / Convert.ToDecimal(var1,m_nm.GetFormatProvider()); 
+				else if (this.m_float) this.m_var = Convert.ToDouble(m_var,m_nm.GetFormatProvider()) / Convert.ToDouble(var1,m_nm.GetFormatProvider());
+				else if (this.m_ts) this.m_var = TimeSpan.FromTicks(((TimeSpan)m_var).Ticks / Convert.ToInt64(var1,m_nm.GetFormatProvider()) );
 				else 
 					throw new ExpressionException(Messages.DivisionTypeError + m_var.GetType().FullName); 
 			}
@@ -291,11 +291,11 @@ namespace App.Data
 			
 			// The right side goes to CompareTo as a boxed object, so it must already hold the same
 			// storage type as this value, or the comparison throws.
-			if (m_int) return Convert.ToInt64(m_var,m_nm.h()).CompareTo(eVar.m_var);  
-			else if (m_date) return Convert.ToDateTime(m_var,m_nm.h()).CompareTo(eVar.m_var); 
-			else if (m_decimal)  return Convert.ToDecimal(m_var,m_nm.h()).CompareTo(eVar.m_var); 
-			else if (m_float)  return Convert.ToDouble(m_var,m_nm.h()).CompareTo(eVar.m_var); 
-			else if (m_string) return Convert.ToString(m_var,m_nm.h()).CompareTo(eVar.m_var); 
+			if (m_int) return Convert.ToInt64(m_var,m_nm.GetFormatProvider()).CompareTo(eVar.m_var);  
+			else if (m_date) return Convert.ToDateTime(m_var,m_nm.GetFormatProvider()).CompareTo(eVar.m_var); 
+			else if (m_decimal)  return Convert.ToDecimal(m_var,m_nm.GetFormatProvider()).CompareTo(eVar.m_var); 
+			else if (m_float)  return Convert.ToDouble(m_var,m_nm.GetFormatProvider()).CompareTo(eVar.m_var); 
+			else if (m_string) return Convert.ToString(m_var,m_nm.GetFormatProvider()).CompareTo(eVar.m_var); 
 			else if (m_ts && eVar.m_ts) return TimeSpan.Compare((TimeSpan)m_var,(TimeSpan)eVar.m_var); 
 			else throw new ExpressionException(Messages.ComparisonTypeError + m_var.GetType().FullName); 
 		}
@@ -333,9 +333,9 @@ namespace App.Data
 				return;
 			// The root is computed in Double and cast back, so integer results truncate, for
 			// example the root of 10 gives 3; a TimeSpan result is left as raw Int64 ticks.
-			if(m_int) m_var = (Int64)Math.Sqrt(Convert.ToDouble(m_var,m_nm.h()));
-			else if(m_decimal) m_var = (decimal)Math.Sqrt(Convert.ToDouble(m_var,m_nm.h()));
-				else if(m_float) m_var = (double)Math.Sqrt(Convert.ToDouble(m_var,m_nm.h()));
+			if(m_int) m_var = (Int64)Math.Sqrt(Convert.ToDouble(m_var,m_nm.GetFormatProvider()));
+			else if(m_decimal) m_var = (decimal)Math.Sqrt(Convert.ToDouble(m_var,m_nm.GetFormatProvider()));
+				else if(m_float) m_var = (double)Math.Sqrt(Convert.ToDouble(m_var,m_nm.GetFormatProvider()));
 					else if(this.m_ts) m_var = (Int64)Math.Sqrt( ((TimeSpan)m_var).Ticks );
 						else throw new ExpressionException(Messages.SquareRootTypeError + m_var.GetType().FullName); 
 		}
@@ -349,7 +349,7 @@ namespace App.Data
 	#endregion
 }
 #region Imports
-namespace App.Data{
+namespace C1.Data{
 using System;
 using System.Collections;
 #endregion
@@ -381,11 +381,11 @@ internal abstract class CalculatorBase: ICalculationContext
 		rowManager.AddTable(col.c());		
 	}
 
-	bool ICalculationContext.a(Int32 iRow)
+	bool ICalculationContext.IsRowSelected(Int32 iRow)
 	{
 		return rowManager.ValidateRow(iRow);
 	}
-	bool ICalculationContext.b(Int32 iRow)
+	bool ICalculationContext.IsRowVisible(Int32 iRow)
 	{
 		// A row's value is applied only when the condition passes; a false condition leaves the
 		// row unchanged.
@@ -395,11 +395,11 @@ internal abstract class CalculatorBase: ICalculationContext
 		return false;
 	}
 
-	void ICalculationContext.c(Int32 iRow)
+	void ICalculationContext.SelectRow(Int32 iRow)
 	{
 		rowManager.ClearRowState(iRow);
 	}
-	Int32 ICalculationContext.a()
+	Int32 ICalculationContext.GetRowCount()
 	{ 
 		return rowManager.GetColumnIndex();
 	}
@@ -416,7 +416,7 @@ internal class ExpressionCalculator: CalculatorBase
 	/// <summary>
 	/// The condition expression is optional; with a null condition every row is applied.
 	/// </summary>
-	internal ExpressionCalculator(EntityItem col,LocaleContext e,LocaleContext e1,RowValidator tree):base(tree)
+	internal ExpressionCalculator(EntityItem col,TypedExpression e,TypedExpression e1,RowValidator tree):base(tree)
 	{
 		source = col;
 		valueExpression = new CompiledExpression(e,rowManager.GetTable());
@@ -432,31 +432,31 @@ internal class ExpressionCalculator: CalculatorBase
 	/// </summary>
 	internal override void Calculate()
 	{
-		valueExpression.d();
+		valueExpression.Prepare();
 		if(conditionExpression != null)
-			conditionExpression.d();
+			conditionExpression.Prepare();
 		fieldSources.Clear();
 		fieldSources.Add(source);
 		dependencies.Clear();
-		foreach(ExpressionNode nd in valueExpression.a())
+		foreach(ExpressionNode nd in valueExpression.GetNodes())
 			if(nd is ColumnNode)
-				this.AddSource((((ColumnNode)nd).a()));
+				this.AddSource((((ColumnNode)nd).GetField()));
 		if(conditionExpression != null)
-		foreach(ExpressionNode nd in conditionExpression.a())
+		foreach(ExpressionNode nd in conditionExpression.GetNodes())
 			if(nd is ColumnNode)			
-				this.AddSource((((ColumnNode)nd).a()));
+				this.AddSource((((ColumnNode)nd).GetField()));
 	}
 	internal override bool CheckCondition(Int32 iRow)
 	{
 		if(conditionExpression == null)
 			return true;
-        return conditionExpression.b(iRow);
+        return conditionExpression.Evaluate(iRow);
 	}
 
 //default the result into the calculating column passed to the constructor
 	internal override bool ApplyRow(Int32 iRow)
 	{
-        Object val = valueExpression.a(iRow);
+        Object val = valueExpression.GetValue(iRow);
 		source.a(iRow, val, this.Table(), (DataItem)Table().GetItems()[iRow], source, false);
 		return true; // always continue
 	}
@@ -591,7 +591,7 @@ internal class FieldCalculator: ExpressionCalculator
     }
 	internal override bool ApplyRow(Int32 iRow)
 	{
-        Object val = valueExpression.a(iRow);
+        Object val = valueExpression.GetValue(iRow);
         if (FireEvent)
         {
             // Goes through a FieldChangeAction only when the value differs from the current row

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 
-namespace App.Data
+namespace C1.Data
 {
     public enum CacheModeEnum
     {
@@ -222,7 +222,7 @@ namespace App.Data
         Chart = 2,
     }
 
-    internal delegate void ItemChangedEventHandler(object sender, ValidateNameEventArgs e);
+    internal delegate void ItemChangedEventHandler(object sender, UniqueNameEventArgs e);
 
     internal enum AggregateKind
     {

@@ -3,7 +3,7 @@ using System.Data;
 using C1.Data.SchemaObjects;
 using C1.Util.Localization;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Public wrapper over one internal field, exposing its schema, name, type, owning table and

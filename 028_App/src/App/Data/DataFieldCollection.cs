@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Index-based enumerator: it starts before the first field and re-reads Count on every step.

@@ -6,9 +6,9 @@ using System.Data;
 using C1.Util;
 using C1.Util.Localization;
 using ADODB;
-using DataRow = App.Data.C1DataRow;
+using DataRow = C1.Data.C1DataRow;
 
-namespace App.Data {
+namespace C1.Data {
 	/// <summary>
 	/// Represents a row of data. A data item object gives a programmer a strongly typed access to
 	/// data row field values, as well as provides the set of convenient methods and properties to

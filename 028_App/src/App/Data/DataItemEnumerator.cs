@@ -3,7 +3,7 @@ using System.Collections;
 
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Enumerates the items of a <see cref="DataItemList" />.

@@ -5,7 +5,7 @@ using System.ComponentModel;
 
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Represents the strongly typed list of incoming rows.

@@ -1,15 +1,15 @@
 using System;
 using C1.Util.Design;
 using System.ComponentModel;
-using App.Data;
+using C1.Data;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Bit flags. All (3) equals DataSetNamespaces | StaticNameFields (1 | 2). Display names come
     /// from Messages.AssemblyFlagsTable.
     /// </summary>
-    [TypeConverter(typeof(App.Data.Design.DataObjectsAssemblyFlagsTypeConverter))]
+    [TypeConverter(typeof(C1.Data.Design.DataObjectsAssemblyFlagsTypeConverter))]
     [Flags]
     public enum DataObjectsAssemblyFlags
     {
@@ -20,7 +20,7 @@ namespace App.Data
     }
 }
 
-namespace App.Data.Design
+namespace C1.Data.Design
 {
     internal class DataObjectsAssemblyFlagsTypeConverter : FlagsConverter
     {

@@ -1,6 +1,6 @@
 using System.Data;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Provides conversion methods between <see cref="DataRowVersionEnum"/>, <see cref="DataRowStateEnum"/>

@@ -2,7 +2,7 @@ using System.Collections;
 
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Row of a table driven by data set logic.

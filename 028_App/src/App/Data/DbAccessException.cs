@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 using C1.Data.SchemaObjects;
 using System.ComponentModel;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Represents the exception that is thrown when an error occurs during data access.

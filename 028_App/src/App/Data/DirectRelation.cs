@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Relation that follows an ADO.NET DataRelation directly; when inverted, the relation's parent

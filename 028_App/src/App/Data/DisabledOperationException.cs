@@ -5,7 +5,7 @@ using System.ComponentModel;
 
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// The exception is thrown when an operation is disabled on data source.

@@ -4,7 +4,7 @@ using System.Data.Common;
 
 using C1.Data.SchemaObjects;
 using C1.Data.InternalImpl;
-namespace App.Data {
+namespace C1.Data {
 	#region ComplexRowset
 	internal class ComplexRowset:VirtualFetcherBase {
 

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using C1.Data.InternalImpl;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Indicates the data required for the BeforeFetch and AfterFetch events.

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Provides data for the C1DataRow. FieldChanged event.

@@ -2,7 +2,7 @@ using System.Collections;
 
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// This is an untyped CollectionBase list, and AddField is its only typed way in.

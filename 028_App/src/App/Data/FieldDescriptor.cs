@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Describes a field of a data row as a bindable property.

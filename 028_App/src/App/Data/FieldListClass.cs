@@ -10,7 +10,7 @@ using System.Data.OleDb;
 using C1.Data.InternalImpl;
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
 	#region FieldWriter
 

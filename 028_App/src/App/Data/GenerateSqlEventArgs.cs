@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
 
 	/// <summary>

@@ -9,7 +9,7 @@ using System.Runtime.Remoting.Channels.Http;
 using C1.Data.SchemaObjects;
 using C1.Data.InternalImpl;
 
-namespace App.Data {
+namespace C1.Data {
 	#region public classes
 	/// <summary>
 	/// SerializableDataSet is used to store DataSet objects and serialize them.

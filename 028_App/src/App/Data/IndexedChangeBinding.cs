@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Runtime;
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Indexed binding that allows direct edit and turns target changes into changes on the source

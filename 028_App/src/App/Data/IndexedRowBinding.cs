@@ -5,7 +5,7 @@ using System.Globalization;
 using System.Runtime;
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Binding that stores the target row number in an integer key column of each source row.

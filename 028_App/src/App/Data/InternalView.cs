@@ -10,7 +10,7 @@ using C1.Data.InternalImpl;
 
 
 
-namespace App.Data
+namespace C1.Data
 {
 	[EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 	[System.ComponentModel.Browsable(false)]
@@ -467,7 +467,7 @@ namespace App.Data
 				dataView.FireChangeNotification (changeType, rowNo);
 		}
 
-		void DerivedView.FireChangeNotification(System.ComponentModel.ListChangedType changeType, int rowNo)
+		void DerivedView.NotifyItemChanged(System.ComponentModel.ListChangedType changeType, int rowNo)
 		{
 			FireChangeNotification (changeType, rowNo);
 		}
@@ -493,7 +493,7 @@ namespace App.Data
             FireChangeNotification (changeType, index);
 		}
 
-		void DerivedView.FireChangeNotification(System.ComponentModel.ListChangedType changeType, DataItem row)
+		void DerivedView.NotifyRowChanged(System.ComponentModel.ListChangedType changeType, DataItem row)
 		{
 			FireChangeNotification (changeType, row);
 		}
@@ -526,7 +526,7 @@ namespace App.Data
 			this.ResetRows();
 			this.Refresh (true);
 		}
-		void DerivedView.ResetAddNew(DataItem row, int rowNo)
+		void DerivedView.InsertRow(DataItem row, int rowNo)
 		{
 			ResetAddNew (row, rowNo);
 		}
@@ -550,7 +550,7 @@ namespace App.Data
 				FireChangeNotification (System.ComponentModel.ListChangedType.Reset, -1);
 			}
 		}
-		void DerivedView.Refresh (bool defer)
+		void DerivedView.SetSuspended(bool defer)
 		{
 			Refresh (defer);
 		}

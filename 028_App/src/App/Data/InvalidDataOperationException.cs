@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.ComponentModel;
 
 using C1.Data.SchemaObjects;
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// The exception is thrown when an invalid attempt on data is tried.

@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Ordered list of entity items owned by one rowset; each added item learns its owner rowset

@@ -6,13 +6,13 @@
     using C1.Data.SchemaObjects;
     using C1.Data.InternalImpl;
     
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Represents a key value that is used for fetching a segment. 
-    /// The value of this object and <see cref="App.Data.VirtualFetchInfo.TableViewName">table/view name</see>, 
-    /// <see cref="App.Data.VirtualFetchInfo.SegmentSize">segment size</see>
-    /// and  <see cref="App.Data.VirtualFetchInfo.Sort">sort</see> 
+    /// The value of this object and <see cref="C1.Data.VirtualFetchInfo.TableViewName">table/view name</see>, 
+    /// <see cref="C1.Data.VirtualFetchInfo.SegmentSize">segment size</see>
+    /// and  <see cref="C1.Data.VirtualFetchInfo.Sort">sort</see> 
     /// make it a group of parameters necessary for virtual fetching. 
     /// This object is passed as a parameter of the asynchronous event handlers 
     /// that are related to the virtual fetching mechanism.

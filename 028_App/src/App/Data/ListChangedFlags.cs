@@ -1,15 +1,15 @@
 using System;
 using C1.Util.Design;
 using System.ComponentModel;
-using App.Data;
+using C1.Data;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Bit flags. AdoNet (7) is all three single flags combined (1 | 2 | 4). Display names come
     /// from Messages.ListChangedFlagsTable.
     /// </summary>
-    [TypeConverter(typeof(App.Data.Design.ListChangedFlagsTypeConverter))]
+    [TypeConverter(typeof(C1.Data.Design.ListChangedFlagsTypeConverter))]
     [Flags]
     public enum ListChangedFlags
     {
@@ -21,7 +21,7 @@ namespace App.Data
     }
 }
 
-namespace App.Data.Design
+namespace C1.Data.Design
 {
     internal class ListChangedFlagsTypeConverter : FlagsConverter
     {

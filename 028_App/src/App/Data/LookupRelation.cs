@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Data;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Relation resolved either through custom row handlers, or through a DataRelation reached

@@ -2,7 +2,7 @@ using System;
 using C1.Util.Design;
 using C1.Util.Localization;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Strings used in C1DataObjects

@@ -1,6 +1,6 @@
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Composite binding whose label is a fixed prefix plus the source table name.

@@ -6,7 +6,7 @@ using System.Globalization;
 using System.Text;
 using SO = C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Writes the changed rows of a table back to the database.
@@ -571,9 +571,9 @@ namespace App.Data
 
 			if (autoIncrementColumnName.Length != 0)
 			{
-				IdentifierQuoter.Quote(ref autoIncrementColumnNameQuoted,
+				IdentifierHelper.QuoteIfNeeded(ref autoIncrementColumnNameQuoted,
 					connection.SqlInfo.LeftNameQuotationMark, connection.SqlInfo.RightNameQuotationMark, false);
-				IdentifierQuoter.Quote(ref autoIncrementTableNameQuoted,
+				IdentifierHelper.QuoteIfNeeded(ref autoIncrementTableNameQuoted,
 					connection.SqlInfo.LeftNameQuotationMark, connection.SqlInfo.RightNameQuotationMark, false);
 				return
 					ReplaceIdentityPlaceholders(autoIncrementSequenceName,
@@ -644,7 +644,7 @@ namespace App.Data
 		/// </summary>
 		void AddQuotes(ref string identifier)
 		{
-			RowsetReader.QuoteIdentifier(
+			IdentifierHelper.QuoteIfNeeded(
 				ref identifier, LeftNameQuotationMark, RightNameQuotationMark,
 				connection != null && connection.SqlInfo.AlwaysEscapeNames);
 		}

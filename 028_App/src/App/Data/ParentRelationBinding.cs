@@ -4,7 +4,7 @@ using System.Data;
 using System.Runtime;
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Binding toward the target row on the parent side of a relation; it copies the relation key

@@ -1,6 +1,6 @@
 using System;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// One row plus its pending flag and error message, kept while updates are processed.

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Collections;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Provides data for the OnCurrentRowPositionChange event.

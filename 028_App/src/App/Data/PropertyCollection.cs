@@ -9,7 +9,7 @@ using System.Runtime.Serialization;
 
 
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Collection used to store a list of arbitrary properties on <see cref="C1DataSet"/>s.

@@ -1,9 +1,8 @@
 using System;
 using System.Runtime;
 using C1.Data.SchemaObjects;
-using C1.Util.Data;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Field that reads and writes its value through a row binding, on a column of the binding's

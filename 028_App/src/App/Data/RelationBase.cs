@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Base for links between a parent and a child rowset; subclasses map a row number on one side

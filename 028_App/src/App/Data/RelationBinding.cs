@@ -3,7 +3,7 @@ using System.Data;
 using System.Runtime;
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Indexed binding that follows a DataRelation and forms a tree: children hold a back-reference

@@ -1,6 +1,6 @@
 using System.Collections;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Relations kept in insertion order; names are matched case-insensitively and the first match

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Links each source row to one row of a target rowset, and registers itself in the source's

@@ -1,4 +1,4 @@
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Each override hands the event to the owning logic object before running the base behaviour,

@@ -1,8 +1,8 @@
-namespace App.Data
+namespace C1.Data
 {
 	internal class RowTableView : RowBinding
 	{
-		internal RowTableView(RowsetBase source, RowsetBase target, App.Data.SchemaObjects.TableView view) : base(source, target, view) { }
+		internal RowTableView(RowsetBase source, RowsetBase target, C1.Data.SchemaObjects.TableView view) : base(source, target, view) { }
 		internal override int GetRowIndex(int row)
 		{
 			return row;

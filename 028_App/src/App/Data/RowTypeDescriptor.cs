@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Placeholder row that describes the item properties of a typed list.

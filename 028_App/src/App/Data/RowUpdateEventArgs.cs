@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using C1.Data.InternalImpl;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Provides data for the BeforeUpdate and AfterUpdate events.

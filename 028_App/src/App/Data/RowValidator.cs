@@ -4,7 +4,7 @@ using System.Collections;
 
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Tracks the calculation state of the rows of a rowset.

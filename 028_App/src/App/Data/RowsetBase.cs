@@ -4,9 +4,9 @@ using System.ComponentModel;
 using System.Data;
 using System.Globalization;
 using C1.Data.SchemaObjects;
-using App.Data.InternalImpl;
+using C1.Data.InternalImpl;
 
-namespace App.Data
+namespace C1.Data
 {
 	#region RowsetBase
 	/// <summary>
@@ -189,6 +189,11 @@ namespace App.Data
 			TableView tv = Table as TableView;
 			if (tv != null && tv.FetchIndex > -1)
 				GetExtendedTable().InternalFetchIndex = tv.FetchIndex;
+		}
+
+		internal virtual void OnRowDeleting(int rowNo)
+		{
+			OnItemDeleting((DataItem)GetItems()[rowNo]);
 		}
 
 		internal virtual void OnRowRemoved(int index)

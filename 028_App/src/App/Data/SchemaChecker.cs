@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Performs check of the schema for validity and finds all structure issues.

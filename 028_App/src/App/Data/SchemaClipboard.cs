@@ -11,7 +11,7 @@ using C1.Data.SchemaObjects;
 
 #pragma warning disable 1591
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Holds at most one kind of copied content at a time: every Copy method calls Init first,
@@ -170,7 +170,7 @@ namespace App.Data
 			{
 				if (schema.Designer != null)
 				{
-					schema.Designer.InvokeUserChangedSchemaHandlers(null);
+					schema.Designer.SetCurrentObject(null);
 				}
 			}
 			return true;
@@ -198,7 +198,7 @@ namespace App.Data
 			{
 				if (schema.Designer != null)
 				{
-					schema.Designer.InvokeUserChangedSchemaHandlers(destObj);
+					schema.Designer.SetCurrentObject(destObj);
 				}
 			}
 
@@ -757,7 +757,7 @@ namespace App.Data
 			{
 				if (schema.Designer != null)
 				{
-					schema.Designer.InvokeUserChangedSchemaHandlers(null);
+					schema.Designer.SetCurrentObject(null);
 				}
 			}
 			return false;

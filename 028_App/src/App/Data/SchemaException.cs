@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// The exception is thrown when an error is found in the schema.

@@ -5,7 +5,7 @@ using System.Reflection;
 
 using C1.Util.Localization;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Contains long-term client cache properies.

@@ -2,10 +2,10 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using System.Data;
-using App.Data.InternalImpl;
-using App.Data.SchemaObjects;
+using C1.Data.InternalImpl;
+using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     public class SimpleTableRow : DataItem
@@ -231,9 +231,9 @@ namespace App.Data
             }
         }
 
-        internal override void Bind(RowsetSession session, DataSet ds)
+        internal override void Initialize(RowsetSession session, DataSet ds)
         {
-            base.Bind(session, ds);
+            base.Initialize(session, ds);
             if (_pkFields != null)
             {
                 DataColumn[] pk = new DataColumn[_pkFields.Length];

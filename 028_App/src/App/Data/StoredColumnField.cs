@@ -3,9 +3,8 @@ using System.ComponentModel;
 using System.Data;
 using System.Runtime;
 using C1.Data.SchemaObjects;
-using C1.Util.Data;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Field whose value lives in a column of the owner's storage table, addressed by a fixed

@@ -1,4 +1,4 @@
-namespace App.Data
+namespace C1.Data
 {
 	using C1.Data.SchemaObjects;
 

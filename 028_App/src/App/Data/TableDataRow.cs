@@ -1,6 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Row of a table driven by table logic.

@@ -1,7 +1,7 @@
 using C1.Data.SchemaObjects;
 
 
-namespace App.Data {
+namespace C1.Data {
 	internal class TableEntity {
 		protected DataSession session;
 		protected TableView tableView;

@@ -3,7 +3,7 @@ using System.Collections;
 using C1.Data.SchemaObjects;
 using C1.Data.InternalImpl;
 
-namespace App.Data
+namespace C1.Data
 {
 	/// <summary>
 	/// Saves pending rows for every table in a diagram session, ordered by relations, inside

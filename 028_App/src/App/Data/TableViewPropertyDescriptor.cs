@@ -5,7 +5,7 @@ using System.ComponentModel;
 using C1.Util;
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Property descriptor that exposes a table view of a data set as a bindable list.

@@ -1,4 +1,4 @@
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Client is 0, so it is the default for an unassigned field.

@@ -3,7 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace App.Data
+namespace C1.Data
 {
 	internal class ViewPositionSync
 	{

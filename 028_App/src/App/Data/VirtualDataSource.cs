@@ -9,7 +9,7 @@ using System.Runtime.CompilerServices;
 using C1.Data.InternalImpl;
 using C1.Data.SchemaObjects;
 
-namespace App.Data
+namespace C1.Data
 {
 	internal class VirtualDataSource : IC1DataSource
 	{
@@ -610,7 +610,7 @@ namespace App.Data
 			sortColumns = new EntityItem[sortList.Count];
 			for (int i = 0; i < sortList.Count; i++)
 			{
-				IndexEntry entry = sortList.a(i);
+				IndexEntry entry = sortList.GetItem(i);
 				// Every sort field must map to a rowset column; otherwise the exception is thrown.
 				if (entry.a() == -1)
 				{

@@ -3,7 +3,7 @@
     using System.ComponentModel;
     using C1.Data.SchemaObjects;
     
-namespace App.Data
+namespace C1.Data
 {
     /// <summary>
     /// Represents information for fetching a segment.

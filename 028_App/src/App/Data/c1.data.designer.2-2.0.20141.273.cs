@@ -1,4 +1,4 @@
-namespace App.Data
+namespace C1.Data
 {
 	using System;
 	using System.Collections;
@@ -67,7 +67,7 @@ namespace App.Data
 		{
 			string sParamName = SelectStars + m_column.GetDbField().Name;
 
-			sParamName = IdentifierQuoter.Quote(sParamName);
+			sParamName = IdentifierHelper.ToIdentifier(sParamName);
 			if (!createParameter)
 				return sParamName;
 

@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Text;
 
-using Data.Rowsets;
+using C1.Data;
 using C1.Data.SchemaObjects;
 
 namespace C1.Data.Design

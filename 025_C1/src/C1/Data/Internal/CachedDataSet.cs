@@ -1,4 +1,4 @@
-namespace C1.Data.Internal
+namespace C1.Data.InternalImpl
 {
 	/// <summary>
 	/// Pairs a serialized data set with the info that describes it, so both can be handed around as

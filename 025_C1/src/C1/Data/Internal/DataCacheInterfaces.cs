@@ -1,7 +1,7 @@
 using System;
 using C1.C1Preserver;
 
-namespace C1.Data.Internal
+namespace C1.Data.InternalImpl
 {
 	/// <summary>
 	/// Keys cached data by diagram name and filter; the stamp in GetData ties a result to a value

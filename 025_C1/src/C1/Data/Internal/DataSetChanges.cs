@@ -5,7 +5,7 @@ using System.Data;
 using System.Web.Caching;
 using C1.C1Preserver;
 
-namespace C1.Data.Internal
+namespace C1.Data.InternalImpl
 {
 	/// <summary>
 	///  <para>DataSetChanges indicates additions, updates, and deletions that will be performed on the table

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using C1.C1Preserver;
 
-namespace C1.Data.Internal
+namespace C1.Data.InternalImpl
 {
 #if (true)
 

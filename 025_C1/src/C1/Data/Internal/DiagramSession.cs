@@ -1,4 +1,4 @@
-namespace C1.Data.Internal
+namespace C1.Data.InternalImpl
 {
 	using System;
 	using System.Collections;

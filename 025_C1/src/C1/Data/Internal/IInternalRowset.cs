@@ -1,6 +1,6 @@
 using System.Data;
 
-namespace C1.Data.Internal
+namespace C1.Data.InternalImpl
 {
     /// <summary>
     /// StorageRowset gives the rowset whose DataTable actually holds the rows.

@@ -6,11 +6,11 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using C1.C1Preserver;
 
-namespace C1.Data.Internal
+namespace C1.Data.InternalImpl
 {
     /// <summary>
 	///  A class that is used internally by C1.Data.C1DataSet class. This class has been
-	///  documented because of its consistency to other entities in C1.Data.Internal
+	///  documented because of its consistency to other entities in C1.Data.InternalImpl
 	///  namespace.
 	/// </summary>
     public class RowsetSession

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.Data;
 using System.Globalization;
-using Data.Rowsets;
+using C1.Data;
 
 namespace C1.Data.InternalImpl {
 

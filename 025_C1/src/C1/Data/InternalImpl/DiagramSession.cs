@@ -9,7 +9,7 @@ using System.Collections.Specialized;
 
 namespace C1.Data.InternalImpl
 {
-	using global::Data.Rowsets;
+	using global::C1.Data;
 
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public class DiagramSession

@@ -6,7 +6,7 @@ namespace C1.Data.SchemaObjects {
 	using C1.Util.Xml;
 	using C1.Util.Xml.Serialization;
 	using C1.Util.Localization;
-	using global::Data.Rowsets;
+	using global::C1.Data;
 
 	/// <summary>
 	/// Table built from other tables through a CompositeTableDef diagram.

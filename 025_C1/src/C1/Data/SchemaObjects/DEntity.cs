@@ -10,7 +10,7 @@ using System.Xml.Serialization;
 using System.Windows.Forms;
 
 using C1.Data.SchemaObjects;
-using Data.Rowsets;
+using C1.Data;
 
 namespace C1.Data.SchemaObjects
 {

@@ -8,7 +8,7 @@ namespace C1.Data.SchemaObjects {
 	using C1.Util.Localization;
 	using C1.Util.Xml;
 	using C1.Data.Design;
-	using global::Data.Rowsets;
+	using global::C1.Data;
 
 	public class DbTable: SimpleTable {
 		private Connection connection = null;

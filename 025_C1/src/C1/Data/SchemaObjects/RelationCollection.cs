@@ -4,7 +4,7 @@ using System.Collections;
 using System.Globalization;
 
 using C1.Util.Xml.Serialization;
-using Data.Rowsets;
+using C1.Data;
 
 namespace C1.Data.SchemaObjects
 {

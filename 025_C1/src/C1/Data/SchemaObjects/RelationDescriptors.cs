@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Collections;
 using C1.Util.Localization;
 using C1.Util.Xml.Serialization;
-using Data.Rowsets;
+using C1.Data;
 
 namespace C1.Data.SchemaObjects
 {

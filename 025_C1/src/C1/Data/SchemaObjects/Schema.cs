@@ -12,7 +12,7 @@ using System.Runtime.Serialization;
 
 using C1.Util.Xml.Serialization;
 using C1.Util.Localization;
-using Data.Rowsets;
+using C1.Data;
 
 namespace C1.Data.SchemaObjects
 {

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
-using Data.Rowsets;
+using C1.Data;
 
 namespace C1.Data.SchemaObjects
 {

@@ -1,5 +1,5 @@
 namespace C1.Data.SchemaObjects {
-	using global::Data.Rowsets;
+	using global::C1.Data;
 
 	/// <summary>
 	/// Abstract class for simple tables.

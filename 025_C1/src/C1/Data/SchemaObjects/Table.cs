@@ -13,7 +13,7 @@ namespace C1.Data.SchemaObjects {
 	using C1.Data.Design;
 	using C1.Util.Data;
 	using C1.Data.Tools;
-	using global::Data.Rowsets;
+	using global::C1.Data;
 
 	/// <summary>
 	/// Abstract class for DataSet-member tables.

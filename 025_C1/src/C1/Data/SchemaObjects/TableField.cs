@@ -4,7 +4,7 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 using C1.Util.Xml.Serialization;
-using Data.Rowsets;
+using C1.Data;
 
 namespace C1.Data.SchemaObjects {
 

@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Serialization;
 using System.ComponentModel;
-using Data.Rowsets;
+using C1.Data;
 using C1.Data.SchemaObjects;		
 using C1.Util.Localization;
 

@@ -4,7 +4,7 @@ using System.Data;
 using System.Collections;
 using System.Globalization;
 
-namespace App.Util.Design
+namespace C1.Util.Design
 {
     /// <summary>
     /// Exposes one member of a flag enumeration as a bool property over the underlying enum

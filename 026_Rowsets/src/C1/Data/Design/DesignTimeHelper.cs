@@ -4,7 +4,7 @@ namespace C1.Data.Design
     using System.Collections;
 	using System.ComponentModel;
 	using C1.Util.Localization;
-	using Rowsets.Data;
+	using C1.Data;
 
 	/// <summary>
 	/// Not for public use.

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 using System.Globalization;
 using System.Runtime.InteropServices;
 using C1.Data.SchemaObjects;
-using Rowsets.Data;
+using C1.Data;
 
 namespace C1.Data.Design {
 	/// <summary>

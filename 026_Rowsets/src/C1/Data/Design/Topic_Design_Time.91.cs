@@ -9,7 +9,7 @@ namespace C1.Data.Design
 	using System.Collections;
 	using System.Xml;
 	using C1.Data.SchemaObjects;
-	using Rowsets.Data;
+	using C1.Data;
 
 	[Serializable]
 	[EditorBrowsable(EditorBrowsableState.Never)]

@@ -8,7 +8,7 @@ namespace C1.Data.InternalImpl
 
 	using C1.Data.SchemaObjects;
 
-	using Rowsets.Data;
+	using C1.Data;
 
 	class DiagramChangeApplier
 	{

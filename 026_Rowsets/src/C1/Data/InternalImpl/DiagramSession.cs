@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Globalization;
-using Rowsets.Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
 namespace C1.Data.InternalImpl
 {
@@ -515,9 +515,9 @@ namespace C1.Data.InternalImpl
 				_exposedDataSet.EnforceConstraints = enforce;
 				_rowsetSession.FinishFill();
 			}
-			foreach (TableViewMapping oidr in _diagramEntities)
+			foreach (TableViewBinding oidr in _diagramEntities)
 			{
-				RowsetBase irws = oidr.GetRowset();
+				RowsetBase irws = oidr.Binding;
 				// Trackers are requeried only on a full fill. A virtual fetch leaves them as they
 				// are.
 				if (irws.GetDiagramTracker() != null && fetchInfo == null)
@@ -642,7 +642,7 @@ namespace C1.Data.InternalImpl
 				for (int i=tb.Columns.Count-1; i>=0; i--)
 				{
 					bool used = false;
-					foreach (RowsetField field in rws.GetFieldList())
+					foreach (EntityItem field in rws.GetFieldList())
 					{
 						ColumnField column = field as ColumnField;
 						if (column != null && column.ColumnIndex() == i && !column.IsUpdateIgnored())
@@ -986,7 +986,7 @@ namespace C1.Data.InternalImpl
 					if (changedCount == 0)
 						continue;
 
-					RowsetField[] keyFields = rows.GetColumns();
+					EntityItem[] keyFields = rows.GetColumns();
 					if (keyFields == null || keyFields.Length == 0)
 						continue;
 					ColumnField[] primaryFields = new ColumnField[keyFields.Length];
@@ -1174,8 +1174,8 @@ namespace C1.Data.InternalImpl
 		{
 			for (int idx=0; idx < _entityRowsets.Count; idx++)
 			{
-				TableMapping oheir = (TableMapping)_entityRowsets[idx];
-				if (string.Compare (oheir.GetTable().Name, name, ignoreCase, CultureInfo.InvariantCulture)==0)
+				TableBinding oheir = (TableBinding)_entityRowsets[idx];
+				if (string.Compare (oheir.Table.Name, name, ignoreCase, CultureInfo.InvariantCulture)==0)
 					return idx;
 			}
 			return -1;
@@ -1183,15 +1183,15 @@ namespace C1.Data.InternalImpl
 
 		internal RowsetBase GetRowsetAt (int idx)
 		{
-			TableMapping oheir = (TableMapping)_entityRowsets[idx];
-			return	oheir.GetRowset();
+			TableBinding oheir = (TableBinding)_entityRowsets[idx];
+			return	oheir.Binding;
 		}
 
 		internal RowsetBase FindRowset (Table T)
 		{
-			foreach (TableMapping oheir in _entityRowsets)
+			foreach (TableBinding oheir in _entityRowsets)
 			{
-				RowsetBase rws = oheir.GetRowset (T);
+				RowsetBase rws = oheir.GetBinding(T);
 				if (rws != null)
 					return rws;
 			}
@@ -1202,8 +1202,8 @@ namespace C1.Data.InternalImpl
 		{
 			for (int idx=0; idx < _diagramEntities.Count; idx++)
 			{
-				TableViewMapping oidr = (TableViewMapping)_diagramEntities [idx];
-				if (string.Compare (oidr.GetTableView().Name, name, ignoreCase, CultureInfo.InvariantCulture) == 0)
+				TableViewBinding oidr = (TableViewBinding)_diagramEntities [idx];
+				if (string.Compare (oidr.View.Name, name, ignoreCase, CultureInfo.InvariantCulture) == 0)
 					return idx;
 			}
 			return -1;
@@ -1211,48 +1211,48 @@ namespace C1.Data.InternalImpl
 
 		internal RowsetBase GetViewRowsetAt (int idx)
 		{
-			TableViewMapping oidr = (TableViewMapping)_diagramEntities [idx];
-			return oidr.GetRowset();
+			TableViewBinding oidr = (TableViewBinding)_diagramEntities [idx];
+			return oidr.Binding;
 		}
 
 		internal RowsetBase FindViewRowset (TableView tv)
 		{
-			foreach (TableViewMapping oidr in _diagramEntities)
+			foreach (TableViewBinding oidr in _diagramEntities)
 			{
-				RowsetBase rws = oidr.GetRowset (tv);
+				RowsetBase rws = oidr.GetBinding(tv);
 				if (rws != null)
 					return rws;
 			}
 			return null;
 		}
 
-		internal ViewNodeCollection FindViewBinding (TableView tv)
+		internal ViewFormat FindViewBinding (TableView tv)
 		{
-			foreach (TableViewMapping oidr in _diagramEntities)
+			foreach (TableViewBinding oidr in _diagramEntities)
 			{
-				ViewNodeCollection nodes = oidr.GetViewNodes (tv);
+				ViewFormat nodes = oidr.GetFormat(tv);
 				if (nodes != null)
 					return nodes;
 			}
 			return null;
 		}
 
-		internal RowsetField FindColumnBinding (Table T, Field F)
+		internal EntityItem FindColumnBinding (Table T, Field F)
 		{
-			foreach (TableMapping oheir in _entityRowsets)
+			foreach (TableBinding oheir in _entityRowsets)
 			{
-				if (oheir.GetRowset (T) != null)
-					return oheir.GetColumn (F);
+				if (oheir.GetBinding(T) != null)
+					return oheir.FindMapping(F);
 			}
 			return null;
 		}
 
-		internal RowsetField FindViewColumnBinding (TableView tv, Field F)
+		internal EntityItem FindViewColumnBinding (TableView tv, Field F)
 		{
-			foreach (TableViewMapping oidr in _diagramEntities)
+			foreach (TableViewBinding oidr in _diagramEntities)
 			{
-				if (oidr.GetRowset (tv) != null)
-					return oidr.GetColumn (F);
+				if (oidr.GetBinding(tv) != null)
+					return oidr.FindMapping(F);
 			}
 			return null;
 		}
@@ -1261,7 +1261,7 @@ namespace C1.Data.InternalImpl
 		{
 			foreach (RelationMapping oieir in _relations)
 			{
-				DataRelation dr = oieir.GetDataRelation (rel, out swap);
+				DataRelation dr = oieir.FindRelation(rel, out swap);
 				if (dr != null)
 					return dr;
 			}
@@ -1276,34 +1276,34 @@ namespace C1.Data.InternalImpl
 		internal void AddEntity (Table T, RowsetBase R)
 		{
 			if (FindRowset(T) == null)
-				_entityRowsets.Add(new TableMapping(T, R));
+				_entityRowsets.Add(new TableBinding(T, R));
 		}
 
 		internal void AddViewEntity (TableView tv, RowsetBase R)
 		{
 			if (FindViewRowset (tv) == null)
-				_diagramEntities.Add (new TableViewMapping (tv, R));
+				_diagramEntities.Add (new TableViewBinding (tv, R));
 		}
 
-		internal void SetColumnBinding (Table T, Field F, RowsetField ICS)
+		internal void SetColumnBinding (Table T, Field F, EntityItem ICS)
 		{
-			foreach (TableMapping oheir in _entityRowsets)
+			foreach (TableBinding oheir in _entityRowsets)
 			{
-				if (oheir.GetRowset (T) != null)
+				if (oheir.GetBinding(T) != null)
 				{
-					oheir.SetColumn (F, ICS);
+					oheir.AddMapping(F, ICS);
 					return;
 				}
 			}
 		}
 
-		internal void SetViewColumnBinding (TableView tv, Field F, RowsetField ICS)
+		internal void SetViewColumnBinding (TableView tv, Field F, EntityItem ICS)
 		{
-			foreach (TableViewMapping oidr in _diagramEntities)
+			foreach (TableViewBinding oidr in _diagramEntities)
 			{
-				if (oidr.GetRowset (tv) != null)
+				if (oidr.GetBinding(tv) != null)
 				{
-					oidr.SetColumn (F, ICS);
+					oidr.AddMapping(F, ICS);
 					return;
 				}
 			}
@@ -1316,12 +1316,12 @@ namespace C1.Data.InternalImpl
 				_relations.Add (new RelationMapping (R, HDR, swap));
 		}
 
-		internal void SetViewBinding (TableView tblv, ViewNodeCollection nodes)
+		internal void SetViewBinding (TableView tblv, ViewFormat nodes)
 		{
-			foreach (TableViewMapping oidr in _diagramEntities)
-				if (oidr.GetRowset (tblv) != null)
+			foreach (TableViewBinding oidr in _diagramEntities)
+				if (oidr.GetBinding(tblv) != null)
 				{
-					oidr.SetViewNodes (nodes);
+					oidr.SetFormat(nodes);
 					return;
 				}
 		}

@@ -5,7 +5,7 @@ namespace C1.Data.InternalImpl
 	using System.ComponentModel;
 	using System.Data;
 
-	using Rowsets.Data;
+	using C1.Data;
 
 	/// <summary>
 	/// Keeps one pool of diagram sessions per DataSetDef. _nonPool holds sessions handed out,

@@ -3,7 +3,7 @@ namespace C1.Data.InternalImpl
 	using System.Collections;
 	using System.ComponentModel;
 
-	using Rowsets.Data;
+	using C1.Data;
 
 	/// <summary>
 	/// Maps from a DataSetDef object to a pool of free Diagram Session objects

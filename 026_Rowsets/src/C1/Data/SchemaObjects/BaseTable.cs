@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Reflection;
 using System.Xml.Serialization;
-using Rowsets.Data;
+using C1.Data;
 using C1.Util;
 using C1.Util.Localization;
 using C1.Util.Xml.Serialization;

@@ -31,7 +31,7 @@ namespace C1.Data.SchemaObjects {
 			{
 				schema.IsModified = true;
 				if (schema.Designer != null)
-					schema.Designer.RefreshDesigner();
+					schema.Designer.ResetDirty();
 			}
 		}
 
@@ -51,7 +51,7 @@ namespace C1.Data.SchemaObjects {
 				return;
 
 			if (schema.Designer != null)
-				schema.Designer.AddTable(e);
+				schema.Designer.OnEntityInserted(e);
 		}
 
 		/// <summary>
@@ -197,7 +197,7 @@ namespace C1.Data.SchemaObjects {
 			// The designer is notified last, after all references are detached, so it never
 			// redraws links to the removed table.
 			if (schema.Designer != null)
-				schema.Designer.RemoveTable(e);
+				schema.Designer.OnEntityRemoved(e);
 		}
 
 		/// <summary>
@@ -211,7 +211,7 @@ namespace C1.Data.SchemaObjects {
 				return;
 
 			if (schema.Designer != null)
-				schema.Designer.EntityNameChanged(e);
+				schema.Designer.OnEntityNameChanged(e);
 		}
 		#endregion
 
@@ -256,7 +256,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(schema.Designer != null)
-				schema.Designer.AddTableField(f);
+				schema.Designer.OnFieldInserted(f);
 		}
 
 		/// <summary>
@@ -351,7 +351,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(schema.Designer != null)
-				schema.Designer.RemoveTableField(f);
+				schema.Designer.OnFieldRemoved(f);
 		}
 
 		/// <summary>
@@ -424,7 +424,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(schema.Designer != null)
-				schema.Designer.HandleTableFieldsClear(t);
+				schema.Designer.OnEntityCleared(t);
 		}
 
 		/// <summary>
@@ -482,7 +482,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(schema.Designer != null)
-				schema.Designer.HandleTableFieldNameChange(f, oldName);
+				schema.Designer.OnFieldNameChanged(f, oldName);
 		}
 
 		/// <summary>
@@ -631,7 +631,7 @@ namespace C1.Data.SchemaObjects {
 				}
 			}
 			if(f.Table != null && f.Table.Schema != null && f.Table.Schema.Designer != null)
-				f.Table.Schema.Designer.HandleTableFieldPrimaryKeyChange(f);
+				f.Table.Schema.Designer.OnFieldChanged(f);
 		}
 		/// <summary>
 		/// Callback which is executed when ComplexEntityField diagram entity field change is completed.
@@ -681,7 +681,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(schema.Designer != null)
-				schema.Designer.HandleTableFieldDiagramEntityFieldChange(f);
+				schema.Designer.OnFieldChanged(f);
 		}
 		#endregion
 
@@ -703,7 +703,7 @@ namespace C1.Data.SchemaObjects {
                 return;
 
             if (schema.Designer != null)
-                schema.Designer.AddDiagram(d);
+                schema.Designer.OnDiagramInserted(d);
         }
 
         /// <summary>
@@ -720,7 +720,7 @@ namespace C1.Data.SchemaObjects {
                 return;
 
             if (schema.Designer != null)
-                schema.Designer.RemoveDiagram(d);
+                schema.Designer.OnDiagramRemoved(d);
         }
 
 
@@ -732,7 +732,7 @@ namespace C1.Data.SchemaObjects {
 		{
 			Schema schema = d.Schema;
 			if(schema != null && schema.Designer != null)
-				schema.Designer.DiagramNameChanged(d);
+				schema.Designer.OnDiagramNameChanged(d);
 		}
 
 		/// <summary>
@@ -775,7 +775,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(schema != null && schema.Designer != null)
-				schema.Designer.HandleTableViewInsert(de);
+				schema.Designer.OnTableViewInserted(de);
 		}
 
 		/// <summary>
@@ -833,7 +833,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(schema != null && schema.Designer != null)
-				schema.Designer.HandleTableViewRemoval(de);
+				schema.Designer.OnTableViewRemoved(de);
 		}
 
 		/// <summary>
@@ -856,7 +856,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(schema != null && schema.Designer != null)
-				schema.Designer.HandleViewRelationInsert(dr);
+				schema.Designer.OnViewRelationInserted(dr);
 		}
 
 		/// <summary>
@@ -883,7 +883,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(schema != null && schema.Designer != null)
-				schema.Designer.HandleViewRelationRemove(dr);
+				schema.Designer.OnViewRelationRemoved(dr);
 		}
 
 		/// <summary>
@@ -910,7 +910,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(schema != null && schema.Designer != null)
-				schema.Designer.HandleViewRelationRelationChange(rel);
+				schema.Designer.OnViewRelationChanged(rel);
 		}
 
 		/// <summary>
@@ -1007,7 +1007,7 @@ namespace C1.Data.SchemaObjects {
 				}
 
 				if(schema != null && schema.Designer != null)
-					schema.Designer.HandleTableViewChange(tv);
+					schema.Designer.OnTableViewChanged(tv);
 			}
 		}
 
@@ -1031,7 +1031,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(schema != null && schema.Designer != null)
-				schema.Designer.HandleTableViewNameChange(de);
+				schema.Designer.OnTableViewUpdated(de);
 		}
 
 		/// <summary>
@@ -1106,7 +1106,7 @@ namespace C1.Data.SchemaObjects {
 				schema = de.Diagram.Schema;
 
 			if(schema != null && schema.Designer != null)
-				schema.Designer.HandleTableViewTableDefChange(de);
+				schema.Designer.OnTableViewDesignChanged(de);
 		}
 
 		/// <summary>
@@ -1144,7 +1144,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if(tv.Schema != null && tv.Schema.Designer != null)
-				tv.Schema.Designer.HandleTableViewFieldRemove(f);
+				tv.Schema.Designer.OnTableViewFieldRemoved(f);
 		}
 
 		/// <summary>
@@ -1158,7 +1158,7 @@ namespace C1.Data.SchemaObjects {
 				return;
 
 			if(tv.Schema != null && tv.Schema.Designer != null)
-				tv.Schema.Designer.HandleTableViewFieldInsert(f);
+				tv.Schema.Designer.OnTableViewFieldInserted(f);
 		}
 
 		#endregion
@@ -1213,7 +1213,7 @@ namespace C1.Data.SchemaObjects {
 			}
 
 			if (r.Schema != null && r.Schema.Designer != null)
-				r.Schema.Designer.RemoveRelation(r);
+				r.Schema.Designer.OnRelationRemoved(r);
 		}
 
 		/// <summary>
@@ -1223,7 +1223,7 @@ namespace C1.Data.SchemaObjects {
 		public void RelationshipsInsertComplete(Relation r)
 		{
 			if(r.Schema != null && r.Schema.Designer != null)
-				r.Schema.Designer.AddRelation(r);
+				r.Schema.Designer.OnRelationInserted(r);
 		}
 
 		/// <summary>
@@ -1236,7 +1236,7 @@ namespace C1.Data.SchemaObjects {
 				return;
 
 			if(r.Schema.Designer != null)
-				r.Schema.Designer.RelationNameChanged(r);
+				r.Schema.Designer.OnRelationChanged(r);
 		}
 
 		/// <summary>
@@ -1249,7 +1249,7 @@ namespace C1.Data.SchemaObjects {
 				return;
 
 			if(r.Schema.Designer != null)
-				r.Schema.Designer.HandleRelationshipParentChange(r);
+				r.Schema.Designer.OnRelationUpdated(r);
 		}
 
 		/// <summary>
@@ -1262,7 +1262,7 @@ namespace C1.Data.SchemaObjects {
 				return;
 
 			if(r.Schema.Designer != null)
-				r.Schema.Designer.HandleRelationshipChildChange(r);
+				r.Schema.Designer.OnRelationDeleted(r);
 		}
 
 		/// <summary>
@@ -1274,7 +1274,7 @@ namespace C1.Data.SchemaObjects {
 			if(join == null || join.Schema == null || join.Schema.Designer == null)
 				return;
 
-			join.Schema.Designer.HandleRelationshipJoinsRemove(join);
+			join.Schema.Designer.OnJoinChanged(join);
 		}
 
 		/// <summary>
@@ -1344,7 +1344,7 @@ namespace C1.Data.SchemaObjects {
 				return;
 
 			if(c.Schema.Designer != null)
-				c.Schema.Designer.RemoveConnection(c);
+				c.Schema.Designer.OnConnectionRemoved(c);
 		}
 
 		/// <summary>
@@ -1357,7 +1357,7 @@ namespace C1.Data.SchemaObjects {
 				return;
 
 			if(c.Schema.Designer != null)
-				c.Schema.Designer.AddConnection(c);
+				c.Schema.Designer.OnConnectionInserted(c);
 			
 		}
 
@@ -1371,7 +1371,7 @@ namespace C1.Data.SchemaObjects {
 				return;
 
 			if(c.Schema.Designer != null)
-				c.Schema.Designer.HandleConnectionNameChange(c);
+				c.Schema.Designer.OnConnectionChanged(c);
 		}
 		#endregion
 
@@ -1395,14 +1395,14 @@ namespace C1.Data.SchemaObjects {
 				}
 
 				if(schema != null && schema.Designer != null)
-					schema.Designer.HandleTableViewDesignTimeInfoChange(tv);
+					schema.Designer.OnTableViewDiagramChanged(tv);
 			}
 			else // table
 			{
 				Table t = (Table)schemaObj;
 				schema = t.Schema;
 				if(schema != null && schema.Designer != null)
-					schema.Designer.HandleTableDesignTimeInfoChange(t);
+					schema.Designer.OnEntityChanged(t);
 			}
 		}
 		#endregion

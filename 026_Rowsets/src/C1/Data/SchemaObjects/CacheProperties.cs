@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using System.Collections;
 
-using Rowsets.Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
 using C1.Util.Localization;
 using C1.Util.Xml.Serialization;

@@ -1,5 +1,5 @@
 using System;
-using Rowsets.Data;
+using C1.Data;
 using System.ComponentModel;
 using C1.Util.Localization;
 using System.Xml.Serialization;

@@ -83,7 +83,7 @@ namespace C1.Data.SchemaObjects
 				// The field must come from a table view of this table's own composite definition;
 				// null is allowed and detaches the field.
 				if (value != null && value.TableView.Diagram != ((CompositeTable)Table).CompositeTableDef)
-					throw new ArgumentException(Rowsets.Data.ResourceStrings.TableViewFieldOwnerMessage);
+					throw new ArgumentException(C1.Data.ResourceStrings.TableViewFieldOwnerMessage);
 
 				m_tableViewField = value;
 				RefField = m_tableViewField;

@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.ComponentModel;
 using C1.Util.Localization;
-using Rowsets.Data;
+using C1.Data;
 
 namespace C1.Data.SchemaObjects
 {
@@ -115,7 +115,7 @@ namespace C1.Data.SchemaObjects
         /// <summary>
         /// Opens database connection.
         /// </summary>
-        [C1Description("Connection.Open", "Opens database connection.")]
+        [LocalizedDescription("Connection.Open", "Opens database connection.")]
         [LocalizedCategory("Data")]
         public void Open()
         {
@@ -128,7 +128,7 @@ namespace C1.Data.SchemaObjects
         /// <summary> 
         /// Closes database connection.
         /// </summary>
-        [C1Description("Connection.Close", "Closes database connection.")]
+        [LocalizedDescription("Connection.Close", "Closes database connection.")]
         [LocalizedCategory("Data")]
         public void Close()
         {
@@ -254,7 +254,7 @@ namespace C1.Data.SchemaObjects
         /// BeginTransaction sets the property Transaction of Command object 
         /// tied to the connection object. This Command executes transaction-specific commands.
         /// </remarks>
-        [C1Description("Connection.BeginTransaction", "Starts a transaction on the connection object.")]
+        [LocalizedDescription("Connection.BeginTransaction", "Starts a transaction on the connection object.")]
         [LocalizedCategory("Data")]
         public virtual void BeginTransaction()
         {
@@ -275,7 +275,7 @@ namespace C1.Data.SchemaObjects
         /// <summary>
         /// Commits the current transaction.
         /// </summary>
-        [C1Description("Connection.CommitTransaction", "Commits the current transaction.")]
+        [LocalizedDescription("Connection.CommitTransaction", "Commits the current transaction.")]
         [LocalizedCategory("Data")]
         public virtual void CommitTransaction()
         {
@@ -293,7 +293,7 @@ namespace C1.Data.SchemaObjects
         /// <summary>
         /// Rolls back the current transaction.
         /// </summary>
-        [C1Description("Connection.RollbackTransaction", "Rolls back the current transaction.")]
+        [LocalizedDescription("Connection.RollbackTransaction", "Rolls back the current transaction.")]
         [LocalizedCategory("Data")]
         public virtual void RollbackTransaction()
         {
@@ -483,7 +483,7 @@ namespace C1.Data.SchemaObjects
 		/// <summary> 
 		/// Gets the schema to which the connection object belongs.
 		/// </summary>
-		[C1Description("Connection.Schema", "Gets the schema to which the connection object belongs.")]
+		[LocalizedDescription("Connection.Schema", "Gets the schema to which the connection object belongs.")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [LocalizedCategory("Schema")]
         [Browsable(false)]
@@ -495,7 +495,7 @@ namespace C1.Data.SchemaObjects
 		/// <summary>
 		/// Name of the connection object as it appears in the collection.
 		/// </summary>
-		[XmlAttribute, C1Description("Connection.Name", "Gets or sets the name of the connection object."), LocalizedCategory("Data"), Browsable(false)]
+		[XmlAttribute, LocalizedDescription("Connection.Name", "Gets or sets the name of the connection object."), LocalizedCategory("Data"), Browsable(false)]
 		public string Name
 		{
 			get{return connectionName;}
@@ -510,14 +510,14 @@ namespace C1.Data.SchemaObjects
 		/// <summary>
 		/// Sets the wait time before terminating an attempt to execute a command and generating an error.
 		/// </summary>
-        [C1Description("Connection.CommandTimeout", "Gets or sets the wait time before terminating an attempt to execute a command and generating an error."), DefaultValue(30), LocalizedCategory("Data"), XmlAttribute]
+        [LocalizedDescription("Connection.CommandTimeout", "Gets or sets the wait time before terminating an attempt to execute a command and generating an error."), DefaultValue(30), LocalizedCategory("Data"), XmlAttribute]
 		public int CommandTimeout
 		{
 			get {return commandTimeout;}
 			set {commandTimeout = value;}
 		}
 
-		[C1Description("Connection.SqlInfo", "Gets the SqlDialectInfo object containing information about SQL dialect supported by the connection.")]
+		[LocalizedDescription("Connection.SqlInfo", "Gets the SqlDialectInfo object containing information about SQL dialect supported by the connection.")]
         [LocalizedCategory("Schema")]
         public SqlDialectInfo SqlInfo
 		{
@@ -535,7 +535,7 @@ namespace C1.Data.SchemaObjects
         /// <summary> 
         /// Gets .NET IDbConnection object representing open connection.
 		/// </summary>
-        [C1Description("Connection.DbConnection", "Gets .NET IDbConnection object representing open connection."), LocalizedCategory("Data"), Browsable(false), 
+        [LocalizedDescription("Connection.DbConnection", "Gets .NET IDbConnection object representing open connection."), LocalizedCategory("Data"), Browsable(false), 
         DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public IDbConnection DbConnection
 		{
@@ -572,7 +572,7 @@ namespace C1.Data.SchemaObjects
         /// <summary>
 		/// Information used to connect to a data source.
 		/// </summary>
-		[C1Description("Connection.ConnectionString", "Information used to connect to a data source."), LocalizedCategory("Data"), Browsable(false)]
+		[LocalizedDescription("Connection.ConnectionString", "Information used to connect to a data source."), LocalizedCategory("Data"), Browsable(false)]
         public string ConnectionString
         {
             get { return connectionString; }
@@ -596,7 +596,7 @@ namespace C1.Data.SchemaObjects
 
 
         /// <summary>Gets current transaction.</summary>
-        [C1Description("Connection.DbTransaction", "Gets .NET IDbTransaction object representing current transaction.]"), Browsable(false), LocalizedCategory("Data"), 
+        [LocalizedDescription("Connection.DbTransaction", "Gets .NET IDbTransaction object representing current transaction.]"), Browsable(false), LocalizedCategory("Data"), 
         DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public IDbTransaction DbTransaction
 		{
@@ -675,7 +675,7 @@ namespace C1.Data.SchemaObjects
 			get{return true;}
 		}
 
-		[XmlAttribute, C1Description("Connection.Description", "Gets or sets a description for the connection."), LocalizedCategory("Misc"), DefaultValue("")]
+		[XmlAttribute, LocalizedDescription("Connection.Description", "Gets or sets a description for the connection."), LocalizedCategory("Misc"), DefaultValue("")]
 		public string Description
 		{
 			get {return description;}

@@ -5,7 +5,7 @@ using System.Xml.Schema;
 using System.Xml.Serialization;
 using C1.Util.Xml.Serialization;
 using C1.Util.Localization;
-using Rowsets.Data;
+using C1.Data;
 
 
 namespace C1.Data.SchemaObjects

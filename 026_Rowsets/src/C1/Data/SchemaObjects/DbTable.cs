@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.ComponentModel;
-using Rowsets.Data;
+using C1.Data;
 using C1.Util.Localization;
 using System.Xml.Serialization;
 using C1.Data.Designer;

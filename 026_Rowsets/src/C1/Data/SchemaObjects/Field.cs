@@ -7,7 +7,7 @@ using System.Globalization;
 using C1;
 using C1.Util.Localization;
 using C1.Util.Xml.Serialization;
-using Rowsets.Data;
+using C1.Data;
 
 namespace C1.Data.SchemaObjects
 {

@@ -39,7 +39,7 @@ namespace C1.Data.SchemaObjects
 				childTable != null &&
 				parentTable.Schema != childTable.Schema
 				)
-					throw new SchemaException(Rowsets.Data.ResourceStrings.RelationSchemaMismatchMessage, 
+					throw new SchemaException(C1.Data.ResourceStrings.RelationSchemaMismatchMessage, 
 						parentTable.Name + ", " + childTable.Name, typeof(Relation));
 
 			m_schema = schema;

@@ -10,7 +10,7 @@ using System.Globalization;
 using System.Windows.Forms;
 using System.Reflection;
 using C1.Util.Localization;
-using Rowsets.Data;
+using C1.Data;
 
 namespace C1.Data.SchemaObjects
 {
@@ -105,7 +105,7 @@ namespace C1.Data.SchemaObjects
 		/// </summary>
 		/// <param name="path">The path to which the schema will be saved.</param>
 		[
-		C1Description("Schema.Save", "Saves the schema to a file or stream."),
+		LocalizedDescription("Schema.Save", "Saves the schema to a file or stream."),
 		LocalizedCategory("Schema")
 		]
 		public void Save(string path)
@@ -125,7 +125,7 @@ namespace C1.Data.SchemaObjects
 		/// </summary>
 		/// <param name="stream">The stream to which the schema will be saved.</param>
 		[
-		C1Description("Schema.Save", "Saves the schema to a file or stream."),
+		LocalizedDescription("Schema.Save", "Saves the schema to a file or stream."),
 		LocalizedCategory("Schema")
 		]
 		public void Save(Stream stream)
@@ -147,7 +147,7 @@ namespace C1.Data.SchemaObjects
 		/// <param name="path">The path of the schema file.</param>
 		/// <returns>A <see cref="Schema"/> object.</returns>
 		[
-		C1Description("Schema.Load", "Loads the schema from a file or stream."),
+		LocalizedDescription("Schema.Load", "Loads the schema from a file or stream."),
 		LocalizedCategory("Schema")
 		]
 		public static Schema Load(string path)
@@ -180,7 +180,7 @@ namespace C1.Data.SchemaObjects
 		/// <param name="stream">The stream from which to load the schema.</param>
 		/// <returns>A <see cref="Schema"/> object.</returns>
 		[
-		C1Description("Schema.Load", "Loads the schema from a file or stream."),
+		LocalizedDescription("Schema.Load", "Loads the schema from a file or stream."),
 		LocalizedCategory("Schema")
 		]
 		public static Schema Load(Stream stream)
@@ -589,7 +589,7 @@ namespace C1.Data.SchemaObjects
 		/// Gets the collection of data sets.
 		/// </summary>
 		[
-		C1Description("Schema.DataSetDefs", "Gets the data set definition collection."),
+		LocalizedDescription("Schema.DataSetDefs", "Gets the data set definition collection."),
 		LocalizedCategory("Schema")
 		]
 		public DataSetDefCollection DataSetDefs
@@ -601,7 +601,7 @@ namespace C1.Data.SchemaObjects
 		/// Gets the collection of tables.
 		/// </summary>
 		[
-		C1Description("Schema.Tables", "Gets the table collection."),
+		LocalizedDescription("Schema.Tables", "Gets the table collection."),
 		LocalizedCategory("Schema")
 		]
 		public TableCollection Tables
@@ -613,7 +613,7 @@ namespace C1.Data.SchemaObjects
 		/// Gets the collection of <see cref="Relation"/> objects.
 		/// </summary>
 		[
-		C1Description("Schema.Relations", "Gets the relation collection."),
+		LocalizedDescription("Schema.Relations", "Gets the relation collection."),
 		LocalizedCategory("Schema")
 		]
 		public RelationCollection Relations
@@ -625,7 +625,7 @@ namespace C1.Data.SchemaObjects
 		/// Gets the collection of <see cref="Connection"/> objects.
 		/// </summary>
 		[
-		C1Description("Schema.Connections", "Gets the connection collection."),
+		LocalizedDescription("Schema.Connections", "Gets the connection collection."),
 		LocalizedCategory("Schema")
 		]
 		public ConnectionCollection Connections
@@ -647,11 +647,13 @@ namespace C1.Data.SchemaObjects
 			set { _isExpress = value; }
 		}
 
-		internal SchemaVisitor Designer
+		internal ISchemaDesigner Designer
 		{
-			// Always returns null.
-			get { return null; }
+			get { return _designer; }
+			set { _designer = value; }
 		}
+		[NonSerialized]
+		private ISchemaDesigner _designer;
 
 		/// <summary>
 		/// Gets or sets the bool value if the schema has been modified.

@@ -1,4 +1,4 @@
-using Rowsets.Data;
+using C1.Data;
 using System.ComponentModel;
 using C1.Util.Localization;
 using System.Xml.Serialization;

@@ -4,7 +4,7 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Rowsets.Data;
+using C1.Data;
 using C1.Util.Localization;
 using C1.Data.Designer;
 using C1.Util.Xml.Serialization;

@@ -114,7 +114,7 @@ namespace C1.Data.SchemaObjects
 				// The table field must belong to the same table as this field's view; this reads
 				// m_tableView.Table, so the field must be attached to a view first.
 				if (value != null && value.Table != m_tableView.Table)
-					throw new ArgumentException(Rowsets.Data.ResourceStrings.TableFieldOwnerMessage);
+					throw new ArgumentException(C1.Data.ResourceStrings.TableFieldOwnerMessage);
 				m_tableField = value;
 				RefField = m_tableField;
 				SchemaManager.NotifyDirty(OwnerSchema);

@@ -3,7 +3,7 @@ using System.Xml;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using Rowsets.Data;
+using C1.Data;
 using C1.Util.Localization;
 
 namespace C1.Data.SchemaObjects

@@ -1,5 +1,5 @@
 using System;
-using Rowsets.Data;
+using C1.Data;
 using System.Data.OleDb;
 using System.Xml.Serialization;
 using System.ComponentModel;

@@ -6,7 +6,7 @@ using System.Reflection;
 using C1.Util.Localization;
 using C1.Util.Xml.Serialization;
 
-namespace Rowsets.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	/// <summary>
 	/// Connection for generic .NET data provider.

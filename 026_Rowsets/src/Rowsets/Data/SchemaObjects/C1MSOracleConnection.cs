@@ -4,7 +4,7 @@ using System.Data;
 using System.Globalization;
 using System.Reflection;
 
-namespace Rowsets.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	/// <summary>
 	/// .NET type of Oracle connection (System.Data.OracleClient.OracleConnection). 

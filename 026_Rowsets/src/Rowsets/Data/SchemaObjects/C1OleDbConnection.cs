@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using System.Data;
 using System.Data.OleDb;
 
-namespace Rowsets.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	/// <summary>
 	/// OLE DB flavour of Connection. The SQL dialect and identity options are picked by searching

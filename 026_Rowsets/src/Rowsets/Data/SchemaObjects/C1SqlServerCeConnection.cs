@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Reflection;
 using System.Data;
 
-namespace Rowsets.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	/// <summary>
 	/// SQL Server Compact flavour of Connection. Its connection, parameter and adapter types are

@@ -1,4 +1,4 @@
-namespace Rowsets.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
     using System.CodeDom;
     using System.CodeDom.Compiler;

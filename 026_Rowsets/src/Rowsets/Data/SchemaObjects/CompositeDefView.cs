@@ -3,7 +3,7 @@ using System.Data;
 using System.Xml.Serialization;
 using System.ComponentModel;
 
-namespace Rowsets.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	/// <summary>
 	/// Each override only forwards to TableView and exists to carry designer and XML attributes, so

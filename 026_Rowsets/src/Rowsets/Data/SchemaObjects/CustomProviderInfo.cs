@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using C1.Util.Localization;
 
-namespace Rowsets.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	/// <summary>
 	/// Contains various necessary information for generic .NET data provider.

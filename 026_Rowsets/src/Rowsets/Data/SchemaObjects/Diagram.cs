@@ -5,7 +5,7 @@ using C1.Util.Localization;
 using C1.Util.Xml.Serialization;
 using System.ComponentModel;
 
-namespace Rowsets.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	/// <summary>
 	/// Base diagram class. Contains collections of tables and table-view relation objects

@@ -1,6 +1,6 @@
-namespace Rowsets.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
-    using Rowsets.Data;
+    using C1.Data;
     using System.CodeDom;
     using System.CodeDom.Compiler;
     using System.Xml.Serialization;

@@ -1,4 +1,4 @@
-namespace App.Util.Localization
+namespace C1.Util.Localization
 {
 	using System;
 	using System.Collections;

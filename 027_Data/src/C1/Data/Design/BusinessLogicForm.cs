@@ -29,7 +29,7 @@ namespace C1.Data.Design
 		{
 			InitializeComponent();
 			// add designer localization support
-			App.Util.Localization.Localizer.LocalizeControl(this, components);
+			C1.Util.Localization.Localizer.LocalizeControl(this, components);
 		}
 
 		protected override void Dispose( bool disposing )

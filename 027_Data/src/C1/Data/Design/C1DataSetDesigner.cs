@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel.Design;
-using Data;
+using C1.Data;
 using System.Windows.Forms;
 using System.Data;
 using System.Xml;

@@ -4,7 +4,7 @@ using System.Windows.Forms.Design;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Collections;
-using Data;
+using C1.Data;
 
 namespace C1.Data.Design
 {

@@ -8,10 +8,10 @@ using System.Web.UI;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 
-using Data;
+using C1.Data;
 using C1.Data.Design;
 using C1.Data.SchemaObjects;
-using App.Util.Localization;
+using C1.Util.Localization;
 
 namespace C1.Data.Design
 {

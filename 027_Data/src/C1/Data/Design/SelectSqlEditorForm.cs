@@ -31,7 +31,7 @@ namespace C1.Data.Design
 		{
 			InitializeComponent();
 			// add designer localization support
-			App.Util.Localization.Localizer.LocalizeControl(this, this.components);
+			C1.Util.Localization.Localizer.LocalizeControl(this, this.components);
 		}
 
 		#endregion

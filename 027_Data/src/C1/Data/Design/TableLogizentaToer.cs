@@ -6,7 +6,7 @@ using System.Data;
 using System.Data.OleDb;
 using System.Globalization;
 using System.Windows.Forms;
-using Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
 using C1.Data.Express;
 

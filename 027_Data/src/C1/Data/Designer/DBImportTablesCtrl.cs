@@ -34,7 +34,7 @@ namespace C1.Data.Designer
 		{
 			InitializeComponent();
 			// Runs after InitializeComponent so the texts set there are the keys looked up.
-			App.Util.Localization.Localizer.LocalizeControl(this, components);
+			C1.Util.Localization.Localizer.LocalizeControl(this, components);
 		}
 
 		/// <summary>

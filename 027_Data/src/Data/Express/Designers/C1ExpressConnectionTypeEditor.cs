@@ -3,9 +3,9 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
-using Data.SchemaObjects;
+using C1.Data.SchemaObjects;
 
-namespace Data.Express.Designers
+namespace C1.Data.Express.Designers
 {
 	#region ** C1ExpressConnectionTypeEditor
 	public class C1ExpressConnectionTypeEditor : C1ExpressDropDownEditor 

@@ -2,19 +2,19 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel.Design;
 using System.ComponentModel;
-using Data.Design;
+using C1.Data.Design;
 
 
-namespace Data.Express.Designers
+namespace C1.Data.Express.Designers
 {
 	/// <summary>
 	/// Designer for C1ExpressTable that adds menu commands for editing the table's fields, linking
 	/// it to a database table, refreshing it and editing its columns.
 	/// </summary>
-	public class C1ExpressTableComponentDesigner : Data.Design.BaseFormAwareDesigner
+	public class C1ExpressTableComponentDesigner : C1.Data.Design.BaseFormAwareDesigner
 	{
 		
-		private Data.Design.DataAdapterConfigurator configurator;
+		private C1.Data.Design.DataAdapterConfigurator configurator;
 
 		private System.ComponentModel.Design.DesignerVerb refreshTableVerb;
 		private System.ComponentModel.Design.DesignerVerb resetTableNameVerb;
@@ -38,7 +38,7 @@ namespace Data.Express.Designers
 				System.ComponentModel.Design.DesignerVerbCollection verbs = base.Verbs;
 				if (this.resetTableNameVerb == null)
 				{
-					this.resetTableNameVerb = new System.ComponentModel.Design.DesignerVerb(Data.Design.DesignStrings.strAddField, new System.EventHandler(ResetTableName));
+					this.resetTableNameVerb = new System.ComponentModel.Design.DesignerVerb(C1.Data.Design.DesignStrings.strAddField, new System.EventHandler(ResetTableName));
 				}
 				if (verbs.IndexOf(this.resetTableNameVerb) == -1)
 				{
@@ -46,7 +46,7 @@ namespace Data.Express.Designers
 				}
 				if (this.unlinkTableVerb == null)
 				{
-					this.unlinkTableVerb = new System.ComponentModel.Design.DesignerVerb(Data.Design.DesignStrings.strAssociateTable, new System.EventHandler(UnlinkTable));
+					this.unlinkTableVerb = new System.ComponentModel.Design.DesignerVerb(C1.Data.Design.DesignStrings.strAssociateTable, new System.EventHandler(UnlinkTable));
 				}
 				if (verbs.IndexOf(this.unlinkTableVerb) == -1)
 				{
@@ -54,7 +54,7 @@ namespace Data.Express.Designers
 				}
 				if (this.refreshTableVerb == null)
 				{
-					this.refreshTableVerb = new System.ComponentModel.Design.DesignerVerb(Data.Design.DesignStrings.strResync, new System.EventHandler(RefreshTable));
+					this.refreshTableVerb = new System.ComponentModel.Design.DesignerVerb(C1.Data.Design.DesignStrings.strResync, new System.EventHandler(RefreshTable));
 				}
 				if (verbs.IndexOf(this.refreshTableVerb) == -1)
 				{
@@ -62,7 +62,7 @@ namespace Data.Express.Designers
 				}
 				if (this.fieldCollectionVerb == null)
 				{
-					this.fieldCollectionVerb = new System.ComponentModel.Design.DesignerVerb(Data.Design.DesignStrings.strEditTableColumnCollection, new System.EventHandler(OnFieldCollection));
+					this.fieldCollectionVerb = new System.ComponentModel.Design.DesignerVerb(C1.Data.Design.DesignStrings.strEditTableColumnCollection, new System.EventHandler(OnFieldCollection));
 				}
 				if (verbs.IndexOf(this.fieldCollectionVerb) == -1)
 				{
@@ -77,7 +77,7 @@ namespace Data.Express.Designers
 			base.Initialize (component);
 			// The configurator is created after base.Initialize so the component is already set.
 			// Its handlers are detached again in Dispose.
-			this.configurator = new Data.Design.DataAdapterConfigurator(component, this);
+			this.configurator = new C1.Data.Design.DataAdapterConfigurator(component, this);
 		}
 		
 		 protected override void Dispose(bool disposing)
@@ -100,7 +100,7 @@ namespace Data.Express.Designers
 			// every other case the edit proceeds as if Yes had been chosen.
 			if (!C1ExpressDesignTimeHelper.IsComposite(expressTable) && expressTable.Fields.Count > 0)
 			{
-				gd = System.Windows.Forms.MessageBox.Show(Data.Design.DesignStrings.strReSyncMsg, Data.Design.DesignStrings.strReSyncCaption, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question);
+				gd = System.Windows.Forms.MessageBox.Show(C1.Data.Design.DesignStrings.strReSyncMsg, C1.Data.Design.DesignStrings.strReSyncCaption, System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question);
 			}
 			if (gd == System.Windows.Forms.DialogResult.Yes)
 			{

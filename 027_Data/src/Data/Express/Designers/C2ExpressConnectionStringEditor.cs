@@ -7,14 +7,14 @@ using System.Threading;
 using System.Reflection;
 using System.Drawing.Design;
 
-using Data;
-using Data.SchemaObjects;
-using Data.Express;
-using Data.Design;
+using C1.Data;
+using C1.Data.SchemaObjects;
+using C1.Data.Express;
+using C1.Data.Design;
 
 using Interop.Msdasc;
 
-namespace Data.Express.Designers
+namespace C1.Data.Express.Designers
 {
 	#region ** ComponentPropertyContext
 	/// <summary>

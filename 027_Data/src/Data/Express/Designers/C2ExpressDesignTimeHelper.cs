@@ -9,12 +9,12 @@ using System.ComponentModel.Design.Serialization;
 using Interop.Msdasc;
 using ADODB;
 
-using Data;
-using Data.Design;
-using Data.SchemaObjects;
-using Data.Express.InternalImpl;
+using C1.Data;
+using C1.Data.Design;
+using C1.Data.SchemaObjects;
+using C1.Data.Express.InternalImpl;
 
-namespace Data.Express.Designers
+namespace C1.Data.Express.Designers
 {
 	#region ** ListPair
 	/// <summary>

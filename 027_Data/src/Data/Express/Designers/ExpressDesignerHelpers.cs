@@ -3,12 +3,12 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
 
-using Data.Design;
-using Data.SchemaObjects;
-using Data.Express;
-using Data.Express.InternalImpl;
+using C1.Data.Design;
+using C1.Data.SchemaObjects;
+using C1.Data.Express;
+using C1.Data.Express.InternalImpl;
 
-namespace Data.Express.Designers
+namespace C1.Data.Express.Designers
 {
 	#region ** ExpressDesignerHelpers
 	internal class ExpressDesignerHelpers

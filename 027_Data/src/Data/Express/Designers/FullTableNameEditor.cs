@@ -4,12 +4,12 @@ using System.ComponentModel;
 using System.Collections;
 using System.Windows.Forms;
 
-namespace Data.Express.Designers
+namespace C1.Data.Express.Designers
 {
 	/// <summary>
 	/// Dropdown editor that lists the C1ExpressTable components found in every open designer.
 	/// </summary>
-	public class FullTableNameEditor : Data.Design.BaseEnumEditor
+	public class FullTableNameEditor : C1.Data.Design.BaseEnumEditor
 	{
         public FullTableNameEditor()
 			: base()

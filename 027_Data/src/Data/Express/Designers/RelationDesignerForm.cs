@@ -1,4 +1,4 @@
-namespace Data.Express.Designers
+namespace C1.Data.Express.Designers
 {
 	using System;
 	using System.ComponentModel;
@@ -6,9 +6,9 @@ namespace Data.Express.Designers
 	using System.Data;
 	using System.Windows.Forms;
 	using System.Data.Common;
-	using Data.SchemaObjects;
+	using C1.Data.SchemaObjects;
 	using System.Data.OleDb;
-	using Data.Design;
+	using C1.Data.Design;
 	using C1.Util.Localization;
 
 	/// <summary>
@@ -506,7 +506,7 @@ namespace Data.Express.Designers
 		{
 			for (int i = 0; i < _expressCon.ExpressTables.Count; i++)
 			{
-				Data.Express.C1ExpressTable expressTable = _expressCon.ExpressTables[i] as Data.Express.C1ExpressTable;
+				C1.Data.Express.C1ExpressTable expressTable = _expressCon.ExpressTables[i] as C1.Data.Express.C1ExpressTable;
 				if (expressTable != null)
 				{
 					comboParent.Items.Add(expressTable.TableName);
@@ -820,7 +820,7 @@ namespace Data.Express.Designers
 				return;
 			for (int i = 0; i < C1ExpressDesignTimeHelper.ExpressTablesArray(this._expressCon).Count; i++)
 			{
-				Data.Express.C1ExpressTable expressTable = C1ExpressDesignTimeHelper.ExpressTablesArray(this._expressCon)[i] as Data.Express.C1ExpressTable;
+				C1.Data.Express.C1ExpressTable expressTable = C1ExpressDesignTimeHelper.ExpressTablesArray(this._expressCon)[i] as C1.Data.Express.C1ExpressTable;
 				// The first table with a matching name is used. If none matches, ParentTable keeps
 				// its previous value.
 				if (expressTable != null && expressTable.TableName == this.comboParent.SelectedItem.ToString())
@@ -838,7 +838,7 @@ namespace Data.Express.Designers
 				return;
 			for (int i = 0; i < C1ExpressDesignTimeHelper.ExpressTablesArray(this._expressCon).Count; i++)
 			{
-				Data.Express.C1ExpressTable expressTable = C1ExpressDesignTimeHelper.ExpressTablesArray(this._expressCon)[i] as Data.Express.C1ExpressTable;
+				C1.Data.Express.C1ExpressTable expressTable = C1ExpressDesignTimeHelper.ExpressTablesArray(this._expressCon)[i] as C1.Data.Express.C1ExpressTable;
 				if (expressTable.TableName == this.comboChild.SelectedItem.ToString())
 				{
 					this._currentRelation.ChildTable = expressTable;
@@ -910,7 +910,7 @@ namespace Data.Express.Designers
 				string dbTableName = (table as DbTable).DbTableName;
 				// The importer's copy of each table is refreshed with the chosen field before the
 				// join is added. This is done for the parent first, then the child.
-				Data.Express.InternalImpl.C1ExpressServices.RefreshSimpleTable(C1ExpressDesignTimeHelper.Schema(this._expressCon), this._schemaImporter, dbTableName, parentFieldName);
+				C1.Data.Express.InternalImpl.C1ExpressServices.RefreshSimpleTable(C1ExpressDesignTimeHelper.Schema(this._expressCon), this._schemaImporter, dbTableName, parentFieldName);
 				if (C1ExpressDesignTimeHelper.IsComposite(_currentRelation.ChildTable))
 				{
 					CompositeTable ct = C1ExpressDesignTimeHelper.Schema(_currentRelation.ChildTable).Tables[_currentRelation.ChildTable.SchemaTableName] as CompositeTable;
@@ -923,7 +923,7 @@ namespace Data.Express.Designers
 					table = C1ExpressDesignTimeHelper.Schema(_currentRelation.ChildTable).Tables[_currentRelation.ChildTable.SchemaTableName];
 				}
 				dbTableName = (table as DbTable).DbTableName;
-				Data.Express.InternalImpl.C1ExpressServices.RefreshSimpleTable(C1ExpressDesignTimeHelper.Schema(this._expressCon), this._schemaImporter, dbTableName, childFieldName);
+				C1.Data.Express.InternalImpl.C1ExpressServices.RefreshSimpleTable(C1ExpressDesignTimeHelper.Schema(this._expressCon), this._schemaImporter, dbTableName, childFieldName);
 				_currentRelation.Joins.Add(parentFieldName, childFieldName);
 				Refresh();
 			}
@@ -1015,14 +1015,14 @@ namespace Data.Express.Designers
 		{
 			if (!_initalized || this._currentRelation == null)
 				return;
-			this._currentRelation.DeleteRule = (Data.SchemaObjects.ReferentialIntegrityRuleEnum)this.comboDeleteRule.SelectedIndex;
+			this._currentRelation.DeleteRule = (C1.Data.SchemaObjects.ReferentialIntegrityRuleEnum)this.comboDeleteRule.SelectedIndex;
 		}
 
 		private void comboUpdateRule_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			if (!_initalized || this._currentRelation == null)
 				return;
-			this._currentRelation.UpdateRule = (Data.SchemaObjects.ReferentialIntegrityRuleEnum)this.comboUpdateRule.SelectedIndex;
+			this._currentRelation.UpdateRule = (C1.Data.SchemaObjects.ReferentialIntegrityRuleEnum)this.comboUpdateRule.SelectedIndex;
 		}
 
 		private void buttonOK_Click(object sender, System.EventArgs e)

@@ -2,9 +2,9 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Data.SchemaObjects;
+using C1.Data.SchemaObjects;
 
-namespace Data.Express.Designers
+namespace C1.Data.Express.Designers
 {
   /// <summary>
   /// Dialog that edits a composite table definition as a tree of table views. Each child node is
@@ -41,8 +41,8 @@ namespace Data.Express.Designers
     /// </summary>
     private System.ComponentModel.IContainer components;
 
-    private Data.SchemaObjects.CompositeTable table;
-    private Data.Express.C1ExpressTable expressTable;
+    private C1.Data.SchemaObjects.CompositeTable table;
+    private C1.Data.Express.C1ExpressTable expressTable;
     private Design.SchemaImporter importer;
     /// <summary>
     /// Cleared while treeTables_AfterSelect loads the check boxes from the selected node. Both
@@ -56,12 +56,12 @@ namespace Data.Express.Designers
       get { return importer; }
       set { importer = value; }
     }
-    public Data.Express.C1ExpressTable ExpressTable
+    public C1.Data.Express.C1ExpressTable ExpressTable
     {
         get { return expressTable; }
         set { expressTable = value; }
     }
-    public Data.SchemaObjects.CompositeTable Table
+    public C1.Data.SchemaObjects.CompositeTable Table
     {
       get { return table; }
       // Setting the table rebuilds the whole tree at once. The controls must already exist, so
@@ -511,7 +511,7 @@ namespace Data.Express.Designers
         {
           sMsg = String.Format( 
      System.Globalization.CultureInfo.CurrentUICulture, 
-     Data.Design.DesignStrings.CompositeViewIsInvalid, tv.Name );
+     C1.Data.Design.DesignStrings.CompositeViewIsInvalid, tv.Name );
           ShowError( sMsg );
           return false;
         }
@@ -521,7 +521,7 @@ namespace Data.Express.Designers
         ViewRelation rel = table.CompositeTableDef.ViewRelations[i];
         if( rel.Relation == null)
         {
-          sMsg = Data.Design.DesignStrings.CompositeRelationNotSelected;
+          sMsg = C1.Data.Design.DesignStrings.CompositeRelationNotSelected;
           ShowError( sMsg );
           return false;
         }
@@ -530,7 +530,7 @@ namespace Data.Express.Designers
         {
           sMsg = String.Format(
 				System.Globalization.CultureInfo.CurrentUICulture,
-				Data.Design.DesignStrings.CompositeRelationHasNoJoins, rel.Child.Name );
+				C1.Data.Design.DesignStrings.CompositeRelationHasNoJoins, rel.Child.Name );
           ShowError( sMsg );
           return false;
         }
@@ -541,7 +541,7 @@ namespace Data.Express.Designers
           {
             sMsg = String.Format(
 				System.Globalization.CultureInfo.CurrentUICulture,
-				Data.Design.DesignStrings.CompositeRelationIsInvalid, rel.Child.Name );
+				C1.Data.Design.DesignStrings.CompositeRelationIsInvalid, rel.Child.Name );
             ShowError( sMsg );
             return false;
           }
@@ -556,14 +556,14 @@ namespace Data.Express.Designers
     /// </summary>
     private void AddTable( TreeNode parentNode, string tableName, bool bIntoParent )
     {
-      DbTable dbTable = Data.Express.InternalImpl.C1ExpressServices.RefreshSimpleTable( C1ExpressDesignTimeHelper.Schema( 
+      DbTable dbTable = C1.Data.Express.InternalImpl.C1ExpressServices.RefreshSimpleTable( C1ExpressDesignTimeHelper.Schema( 
         expressTable ), importer, tableName, true );
 
       TableView tv = new CompositeDefView( table.CompositeTableDef, null );
       tv.ReadOnly = !bIntoParent;
       // The name is made unique among the existing views, using tableName + "_" as the prefix for
       // repeats.
-      tv.Name = Data.SchemaObjects.Schema.GetUniqueName( table.CompositeTableDef.TableViews, tableName + "_", tableName );
+      tv.Name = C1.Data.SchemaObjects.Schema.GetUniqueName( table.CompositeTableDef.TableViews, tableName + "_", tableName );
       tv.Table = dbTable;
 
       TreeNode node = new TreeNode( tv.Name );
@@ -571,7 +571,7 @@ namespace Data.Express.Designers
       if( parentNode != null )
       {
         SimpleRelation rel = new SimpleRelation( table.Schema );
-        rel.Name = Data.SchemaObjects.Schema.GetUniqueName( table.Schema.Relations, 
+        rel.Name = C1.Data.SchemaObjects.Schema.GetUniqueName( table.Schema.Relations, 
 		Design.DesignStrings.Relation + "_", Design.DesignStrings.Relation, null );
         // Relation direction follows the kind of link chosen. Tree position always keeps the new
         // view as the tree child.
@@ -722,7 +722,7 @@ namespace Data.Express.Designers
       DbTable childDbTable = (DbTable)childView.Table;
       if ( childDbTable == null || node == null || ( (TableView)node.Tag ).Table == null )
       {
-        MessageBox.Show( Data.Design.DesignStrings.InvalidCompositeTable );	
+        MessageBox.Show( C1.Data.Design.DesignStrings.InvalidCompositeTable );	
         return;
       }
       if ( connError.Length > 0 )
@@ -753,9 +753,9 @@ namespace Data.Express.Designers
         SimpleRelation rel = GetTopRelation( ref bIsDescendentRelation );
         JoinCondition join = new JoinCondition( rel.Joins );
 
-        DbTableField pf = Data.Express.InternalImpl.C1ExpressServices.RefreshSimpleTable( C1ExpressDesignTimeHelper.Schema( 
+        DbTableField pf = C1.Data.Express.InternalImpl.C1ExpressServices.RefreshSimpleTable( C1ExpressDesignTimeHelper.Schema( 
           expressTable ), importer, parentDt.TableName, parentField );
-        DbTableField cf = Data.Express.InternalImpl.C1ExpressServices.RefreshSimpleTable( C1ExpressDesignTimeHelper.Schema( 
+        DbTableField cf = C1.Data.Express.InternalImpl.C1ExpressServices.RefreshSimpleTable( C1ExpressDesignTimeHelper.Schema( 
           expressTable ), importer, dt.TableName, childField );
 
         // For a many-to-one link the relation's sides are the reverse of the tree's, so the chosen

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using App.Data.SchemaObjects;
+using C1.Data.SchemaObjects;
 using System.Xml;
 using System.Data;
 using System.Runtime.Serialization;
@@ -10,7 +10,7 @@ using System.Reflection;
 using System.Windows.Forms.Design;
 using System.Drawing.Design;
 
-namespace App.Data.Design
+namespace C1.Data.Design
 {
     #region DataLibraryOptionsConverter
     /// <summary>
@@ -22,7 +22,7 @@ namespace App.Data.Design
 	  Browsable(false)
     ]
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class DataLibraryOptionsConverter : App.Data.SchemaObjects.Xml2ObjectConverter
+    public class DataLibraryOptionsConverter : C1.Data.SchemaObjects.Xml2ObjectConverter
     {
         /// <summary>
         /// Writes only the OPTIONS attributes, because saveAllInformation is false. The output path

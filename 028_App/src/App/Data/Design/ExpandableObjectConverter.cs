@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-namespace App.Data.Design
+namespace C1.Data.Design
 {
     /// <summary>
     /// Shows an object as its short type name in parentheses and refuses text input.
@@ -23,7 +23,7 @@ namespace App.Data.Design
                 throw new System.ArgumentNullException("destinationType");
             if (destinationType.Equals(typeof (string)) && value != null)
             {
-                // Keeps the part after the last dot, so "App.Data.Foo" shows as "(Foo)". A name
+                // Keeps the part after the last dot, so "C1.Data.Foo" shows as "(Foo)". A name
                 // without a dot is shown as is, without parentheses.
                 string t = value.GetType().ToString();
                 int index = t.LastIndexOf('.');

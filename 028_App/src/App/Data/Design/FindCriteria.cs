@@ -1,4 +1,4 @@
-namespace App.Data.Design
+namespace C1.Data.Design
 {
     /// <summary>
     /// ImageIndex is the only member and also the default value, 0.

@@ -1,7 +1,7 @@
 using System.ComponentModel;
-using App.Data.SchemaObjects;
+using C1.Data.SchemaObjects;
 
-namespace App.Data.Design
+namespace C1.Data.Design
 {
     /// <summary>
     /// An interface representing a table within a schema.

@@ -5,10 +5,10 @@ using System.CodeDom.Compiler;
 using System.ComponentModel.Design.Serialization;
 using System.ComponentModel;
 using System.Drawing.Design;
-using App.Data;
-using App.Data.SchemaObjects;
+using C1.Data;
+using C1.Data.SchemaObjects;
 
-namespace App.Data.Design
+namespace C1.Data.Design
 {
     /// <summary>
     /// Extends standard component serialization so that the generated form code reloads the schema

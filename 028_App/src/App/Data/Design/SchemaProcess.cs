@@ -2,7 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Globalization;
 
-namespace App.Data.Design
+namespace C1.Data.Design
 {
     /// <summary>
     /// Exchanges schema state with the designer process through named mappings backed by the paging

@@ -6,13 +6,13 @@ using System.Drawing.Design;
 using System.Globalization;
 using System.Windows.Forms.Design;
 using System.ComponentModel;
-using App.Data.Designer.Design;
-using App.Data.Designer.Gui;
-using App.Data.SchemaObjects;
+using C1.Data.Designer.Design;
+using C1.Data.Designer.Gui;
+using C1.Data.SchemaObjects;
 using System.Windows.Forms;
 
 
-namespace App.Data.Designer
+namespace C1.Data.Designer
 {
     public class EntityEditor : UITypeEditor
     {
@@ -88,7 +88,7 @@ namespace App.Data.Designer
                     object objToReturn = eiect.SelectedObject;
                     if(value != objToReturn)
                     {
-                        App.Data.SchemaObjects.Table tblTarget = (Table) objToReturn;
+                        C1.Data.SchemaObjects.Table tblTarget = (Table) objToReturn;
 
                         if(context.Instance is TableView && context.PropertyDescriptor.Name == "Table")
                         {

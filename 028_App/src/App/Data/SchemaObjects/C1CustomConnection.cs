@@ -8,7 +8,7 @@ using C1.Util.Localization;
 
 
 
-namespace App.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
     /// <summary>
     /// Represents an open connection to a generic .NET data provider and a database. 
@@ -36,9 +36,9 @@ namespace App.Data.SchemaObjects
         private CustomProviderInfo _custProvInfo;
 
         /// <summary>
-        /// Initializes a new instance of <see cref="App.Data.SchemaObjects.C1CustomConnection"/>.
+        /// Initializes a new instance of <see cref="C1.Data.SchemaObjects.C1CustomConnection"/>.
         /// </summary>
-        /// <param name="schema">The <see cref="App.Data.SchemaObjects.Schema"/> which owns the data connection.
+        /// <param name="schema">The <see cref="C1.Data.SchemaObjects.Schema"/> which owns the data connection.
         /// </param>
         public C1CustomConnection(Schema schema)
             : base(schema)
@@ -48,7 +48,7 @@ namespace App.Data.SchemaObjects
             _custProvInfo = new CustomProviderInfo(this);
         }
         /// <summary>
-        /// Initializes a new instance of <see cref="App.Data.SchemaObjects.C1CustomConnection"/>.
+        /// Initializes a new instance of <see cref="C1.Data.SchemaObjects.C1CustomConnection"/>.
         /// </summary>
         public C1CustomConnection()
         {
@@ -268,7 +268,7 @@ namespace App.Data.SchemaObjects
             setNativeDbTypeMethod = parameterType.GetProperty(cust.ParameterNativeTypeProperty);
         }
         /// <summary>
-        /// Gets or sets the <see cref="App.Data.SchemaObjects.CustomProviderInfo"/> object 
+        /// Gets or sets the <see cref="C1.Data.SchemaObjects.CustomProviderInfo"/> object 
         /// containing information necessary to access a generic .NET data provider.
         /// </summary>
         [LocalizedDescription("C1CustomConnection.CustomProviderInfo", "Gets the CustomProviderInfo object containing information necessary to access a generic .NET data provider.")]

@@ -3,7 +3,7 @@ using System.Data;
 using System.Reflection;
 using System.ComponentModel;
 
-namespace App.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
     /// <summary>
     /// Represents an open connection to an Oracle Database using the .NET Framework Data Provider for Oracle.
@@ -32,16 +32,16 @@ namespace App.Data.SchemaObjects
         private Type Connection_Type;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="App.Data.SchemaObjects.C1MSOracleConnection"/> class.
+        /// Initializes a new instance of the <see cref="C1.Data.SchemaObjects.C1MSOracleConnection"/> class.
         /// </summary>
-        /// <param name="schema">The <see cref="App.Data.SchemaObjects.Schema"/> which owns the data connection.</param>
+        /// <param name="schema">The <see cref="C1.Data.SchemaObjects.Schema"/> which owns the data connection.</param>
         public C1MSOracleConnection(Schema schema)
             : base(schema)
         {
             _C1MSOracleConnection_Init();
         }
         /// <summary>
-        /// Initializes a new instance of the <see cref="App.Data.SchemaObjects.C1MSOracleConnection"/> class.
+        /// Initializes a new instance of the <see cref="C1.Data.SchemaObjects.C1MSOracleConnection"/> class.
         /// </summary>
         public C1MSOracleConnection()
         {

@@ -6,7 +6,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Globalization;
 
-namespace App.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	/// <summary>
 	/// A connection for Ole DB databases

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using System.Reflection;
 using System.ComponentModel;
 
-namespace App.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
     /// <summary>
     /// Represents an Open connection to an Oracle Database using ODP.NET driver.
@@ -35,16 +35,16 @@ namespace App.Data.SchemaObjects
         private Type Connection_Type;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="App.Data.SchemaObjects.C1OracleConnection"/> class.
+        /// Initializes a new instance of the <see cref="C1.Data.SchemaObjects.C1OracleConnection"/> class.
         /// </summary>
-        /// <param name="schema">The <see cref="App.Data.SchemaObjects.Schema"/> which owns the data connection.</param>
+        /// <param name="schema">The <see cref="C1.Data.SchemaObjects.Schema"/> which owns the data connection.</param>
         public C1OracleConnection(Schema schema)
             : base(schema)
         {
             _C1OracleConnection_Init();
         }
         /// <summary>
-        /// Initializes a new instance of the <see cref="App.Data.SchemaObjects.C1OracleConnection"/> class.
+        /// Initializes a new instance of the <see cref="C1.Data.SchemaObjects.C1OracleConnection"/> class.
         /// </summary>
         public C1OracleConnection()
         {

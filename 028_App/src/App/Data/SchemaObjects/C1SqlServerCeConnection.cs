@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-namespace App.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
     /// <summary>
     /// Represents an open connection to a SQL Server Compact (SQL Server CE) database.
@@ -22,9 +22,9 @@ namespace App.Data.SchemaObjects
 															  };
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="App.Data.SchemaObjects.C1SqlServerCeConnection"/> class.
+        /// Initializes a new instance of the <see cref="C1.Data.SchemaObjects.C1SqlServerCeConnection"/> class.
         /// </summary>
-        /// <param name="schema">The <see cref="App.Data.SchemaObjects.Schema"/> which owns the data connection.</param>
+        /// <param name="schema">The <see cref="C1.Data.SchemaObjects.Schema"/> which owns the data connection.</param>
         public C1SqlServerCeConnection(Schema schema) : base(schema)
         {
             // Both constructors run the same setup, so SqlInfo gets the SQL Server CE identity and
@@ -32,7 +32,7 @@ namespace App.Data.SchemaObjects
             _C1SqlServerCeConnection_Init();
         }
         /// <summary>
-        /// Initializes a new instance of the <see cref="App.Data.SchemaObjects.C1SqlServerCeConnection"/> class.
+        /// Initializes a new instance of the <see cref="C1.Data.SchemaObjects.C1SqlServerCeConnection"/> class.
         /// </summary>
         public C1SqlServerCeConnection()
         {

@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using C1.Util.Xml.Serialization;
 using System.ComponentModel;
 
-namespace App.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	/// <summary>
 	/// Connection for Microsoft SQL server

@@ -5,7 +5,7 @@ using System.ComponentModel.Design;
 using C1.Util.Xml.Serialization;
 using System.ComponentModel;
 
-namespace App.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	/// <summary>
 	/// A collection of connections

@@ -1,51 +1,47 @@
-namespace App.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	/// <summary>
-	/// Callback surface for schema changes, with one member per object kind and action (add, visit,
-	/// update, remove, rename). Every member is abstract, so a subclass must override all of them,
+	/// Callback surface for schema changes, with one member per object kind and change (inserted, removed,
+	/// renamed, changed). Every member is abstract, so a subclass must override all of them,
 	/// even ones it ignores.
 	/// </summary>
 	internal abstract class ISchemaDesigner
 	{
-		internal abstract void Reset();
-		internal abstract void VisitObject( object item);
-		internal abstract void AddTable( Table table);
-		internal abstract void VisitTable( Table table);
-		internal abstract void RemoveTable( Table table);
-		internal abstract void UpdateTable( Table table);
-		internal abstract void VisitTableField( TableField field);
-		internal abstract void RemoveTableField( TableField field);
-		internal abstract void RenameTable( Table table);
-		/// <summary>
-		/// Unlike RenameTable and RenameTableView, this receives the name as a separate argument
-		/// next to the field.
-		/// </summary>
-		internal abstract void RenameField( Field field, string name);
-		internal abstract void AddTableField( TableField field);
-		internal abstract void UpdateTableField( TableField field);
-		internal abstract void UpdateDiagram( Diagram diagram);
-		internal abstract void VisitDiagram( Diagram diagram);
-		internal abstract void RemoveDiagram( Diagram diagram);
-		internal abstract void VisitViewRelation( ViewRelation relation);
-		internal abstract void UpdateViewRelation( ViewRelation relation);
-		internal abstract void UpdateTableView( TableView view);
-		internal abstract void ReloadTableView( TableView view);
-		internal abstract void RemoveTableView( TableView view);
-		internal abstract void ClearTableView( TableView view);
-		internal abstract void VisitTableView( TableView view);
-		internal abstract void RenameTableView( TableView view);
-		internal abstract void AddTableView( TableView view);
-		internal abstract void UpdateTableViewField( TableViewField field);
-		internal abstract void VisitTableViewField( TableViewField field);
-		internal abstract void RemoveViewRelation( ViewRelation relation);
-		internal abstract void SelectRelation( Relation relation);
-		internal abstract void RemoveRelation( Relation relation);
-		internal abstract void VisitRelation( Relation relation);
-		internal abstract void AddRelation( Relation relation);
-		internal abstract void UpdateRelation( Relation relation);
-		internal abstract void VisitJoinCondition( JoinCondition condition);
-		internal abstract void VisitConnection( Connection connection);
-		internal abstract void UpdateConnection( Connection connection);
-		internal abstract void RemoveConnection( Connection connection);
+		internal abstract void SetCurrentObject( object schemaObject);
+		internal abstract void ResetDirty();
+		internal abstract void OnEntityInserted( Table table);
+		internal abstract void OnEntityRemoved( Table table);
+		internal abstract void OnEntityNameChanged( Table table);
+		internal abstract void OnEntityChanged( Table table);
+		internal abstract void OnFieldInserted( TableField field);
+		internal abstract void OnFieldRemoved( TableField field);
+		internal abstract void OnEntityCleared( Table table);
+		internal abstract void OnFieldNameChanged( Field field, string oldName);
+		internal abstract void OnFieldRemoving( TableField field);
+		internal abstract void OnFieldChanged( TableField field);
+		internal abstract void OnDiagramRemoved( Diagram diagram);
+		internal abstract void OnDiagramInserted( Diagram diagram);
+		internal abstract void OnDiagramNameChanged( Diagram diagram);
+		internal abstract void OnTableViewRemoved( TableView tableView);
+		internal abstract void OnTableViewChanged( TableView tableView);
+		internal abstract void OnViewRelationInserted( ViewRelation viewRelation);
+		internal abstract void OnViewRelationRemoved( ViewRelation viewRelation);
+		internal abstract void OnViewRelationChanged( ViewRelation viewRelation);
+		internal abstract void OnTableViewUpdated( TableView tableView);
+		internal abstract void OnTableViewInserted( TableView tableView);
+		internal abstract void OnTableViewDesignChanged( TableView tableView);
+		internal abstract void OnTableViewFieldsRetrieved( TableView tableView);
+		internal abstract void OnTableViewDiagramChanged( TableView tableView);
+		internal abstract void OnTableViewFieldRemoved( TableViewField field);
+		internal abstract void OnTableViewFieldInserted( TableViewField field);
+		internal abstract void OnRelationInserted( Relation relation);
+		internal abstract void OnRelationRemoved( Relation relation);
+		internal abstract void OnRelationChanged( Relation relation);
+		internal abstract void OnRelationUpdated( Relation relation);
+		internal abstract void OnRelationDeleted( Relation relation);
+		internal abstract void OnJoinChanged( JoinCondition join);
+		internal abstract void OnConnectionInserted( Connection connection);
+		internal abstract void OnConnectionRemoved( Connection connection);
+		internal abstract void OnConnectionChanged( Connection connection);
 	}
 }

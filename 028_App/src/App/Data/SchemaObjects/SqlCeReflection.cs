@@ -1,4 +1,4 @@
-namespace App.Data.SchemaObjects
+namespace C1.Data.SchemaObjects
 {
 	using System;
     using System.Data;

@@ -3,7 +3,7 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 using System.ComponentModel;
 
-using App.Data;
+using C1.Data;
 
 namespace C1.Data.Design
 {

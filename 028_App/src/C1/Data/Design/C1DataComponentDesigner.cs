@@ -10,7 +10,7 @@ using System.Windows.Forms;
 using System.Xml;
 using mshtml;
 using C1.Data.SchemaObjects;
-using App.Data;
+using C1.Data;
 using System.Web.UI.Design;
 
 namespace C1.Data.Design

@@ -7,7 +7,7 @@ using System.Drawing.Design;
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
 using System.Collections.Specialized;
-using App.Data;
+using C1.Data;
 
 
 namespace C1.Data.Design

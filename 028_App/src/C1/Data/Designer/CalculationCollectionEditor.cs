@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing.Design;
-using App.Data;
+using C1.Data;
 using C1.Data.Design;
 using C1.Data.SchemaObjects;
 using C1.Data.Designer.Gui;

@@ -346,7 +346,7 @@ namespace C1.Data.Designer
 								{
 									// Field metadata for an SQL-based table comes from running its
 									// select command; each result row describes one column.
-									dt = SchemaImporter.FillSchema(checkedTable, null, CommandTypeEnum.Text);
+									dt = SchemaImporter.GetCommandSchemaTable(checkedTable, null, CommandTypeEnum.Text);
 								}
 								catch (Exception ex)
 								{
@@ -381,7 +381,7 @@ namespace C1.Data.Designer
 												if (prp != null)
 												{
 													object val2 = prp.GetValue(tabField,new object[] {});
-													object imprValue = SchemaImporter.GetRowProperty(row, propertyName);
+													object imprValue = SchemaImporter.GetRowSchemaValue(row, propertyName);
 													if (imprValue != null)
 													{
 														string imprValueStr = imprValue.ToString();
@@ -411,7 +411,7 @@ namespace C1.Data.Designer
 												}
 											}
 
-											object valAl = SchemaImporter.GetRowProperty(row, "AllowDbNull");
+											object valAl = SchemaImporter.GetRowSchemaValue(row, "AllowDbNull");
 											if (valAl != null)
 											{
 												bool alImpr = (bool)valAl;
@@ -476,7 +476,7 @@ namespace C1.Data.Designer
 				ArrayList checkedRelations = new ArrayList();
 				// First pass: each database relation is matched against schema relations between
 				// the schema tables bound to its two database tables.
-				foreach (SchemaImporter.ImportedRelation relInfo in schemaImporter.ImportedRelations.Values) 
+				foreach (SchemaImporter.RelationInfo relInfo in schemaImporter.ImportedRelations.Values) 
 				{
 					try
 					{
@@ -631,7 +631,7 @@ namespace C1.Data.Designer
 									DiffNode checkedRelationNode = null;
 									// Table names are compared without case and with the invariant
 									// culture, so the result does not depend on the user's locale.
-									foreach (SchemaImporter.ImportedRelation relInfo in schemaImporter.ImportedRelations.Values) 
+									foreach (SchemaImporter.RelationInfo relInfo in schemaImporter.ImportedRelations.Values) 
 									{
 										if (string.Compare(parTable.DbTableName, relInfo.ParentTable, true, CultureInfo.InvariantCulture) == 0
 											&& string.Compare(childTable.DbTableName, relInfo.ChildTable, true, CultureInfo.InvariantCulture) == 0) 
@@ -681,7 +681,7 @@ namespace C1.Data.Designer
 		/// schema join maps to the same position in the database lists, and cardinality is
 		/// one-to-many. With a null node it only tests; otherwise it adds warnings and counts them.
 		/// </summary>
-		internal bool CheckRelation( SimpleRelation checkedRelation, SchemaImporter.ImportedRelation relInfo, DiffNode checkedRelationNode )
+		internal bool CheckRelation( SimpleRelation checkedRelation, SchemaImporter.RelationInfo relInfo, DiffNode checkedRelationNode )
 		{
 			DbTable checkedParent = ( DbTable )checkedRelation.Parent;
 			DbTable checkedChild = ( DbTable )checkedRelation.Child;

@@ -1,7 +1,7 @@
 using System;
 using System.Xml.Serialization;
 
-using App.Data;
+using C1.Data;
 
 namespace C1.Data.InternalImpl
 {

@@ -3,7 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Data;
 using System.Threading;
-using App.Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
 
 namespace C1.Data.InternalImpl

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using App.Data;
+using C1.Data;
 using C1.Util;
 using C1.Util.Localization;
 using C1.Util.Xml.Serialization;

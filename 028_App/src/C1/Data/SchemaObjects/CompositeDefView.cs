@@ -6,7 +6,7 @@ namespace C1.Data.SchemaObjects
   using C1.Util.Xml.Serialization;
   using C1.Util.Localization;
   using System.ComponentModel.Design.Serialization;
-  using App.Data;
+  using C1.Data;
 
   /// <summary>
   /// Represents a table view in a master-detail relationship used to define a composite table.

@@ -1,6 +1,6 @@
 using System;
 using System.Xml.Serialization;
-using App.Data;
+using C1.Data;
 using C1.Util.Xml.Serialization;
 using System.ComponentModel;
 using C1.Util.Localization;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Xml.Serialization;
-using App.Data;
+using C1.Data;
 using C1.Util.Xml.Serialization;
 using C1.Util.Localization;
 

@@ -7,7 +7,7 @@ using System.Data;
 using System.Data.OleDb;
 using System.ComponentModel;
 using System.Drawing.Design;
-using App.Data;
+using C1.Data;
 using C1.Util.Localization;
 using C1.Util.Xml.Serialization;
 using C1.Data.Designer;

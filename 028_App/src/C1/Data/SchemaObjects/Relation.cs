@@ -4,7 +4,7 @@ namespace C1.Data.SchemaObjects
     using System.ComponentModel;
     using System.Drawing.Design;
     using System.Xml.Serialization;
-    using App.Data;
+    using C1.Data;
     using C1.Data.Designer;
     using C1.Util.Localization;
 

@@ -1,4 +1,4 @@
-using App.Data;
+using C1.Data;
 
 namespace C1.Data.SchemaObjects
 {

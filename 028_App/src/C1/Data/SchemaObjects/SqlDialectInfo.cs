@@ -6,7 +6,7 @@ using System.Data;
 using System.Data.OleDb;
 using System.Xml;
 using System.Xml.Serialization;
-using App.Data;
+using C1.Data;
 using C1.Data.Design;
 using C1.Util.Localization;
 

@@ -1,5 +1,5 @@
 using System.Xml.Serialization;
-using App.Data;
+using C1.Data;
 using C1.Data.Designer;
 using C1.Util.Xml.Serialization;
 using System.ComponentModel;

@@ -9,7 +9,7 @@ namespace C1.Data.SchemaObjects
   using C1.Data.Designer;
   using C1.Util.Xml.Serialization;
   using System.ComponentModel.Design.Serialization;
-  using App.Data;
+  using C1.Data;
 
   /// <summary>
   /// Represents a designer schema editor table view. A table view is a virtual table based on a physical Designer schema table, joined to other table views with ViewRelation objects.
@@ -17,7 +17,7 @@ namespace C1.Data.SchemaObjects
   /// A TableView has a field collection that determines the content and the sort order of the columns in the result set defined by the table view. To be included in the table view, a database column must be part of the schema table's field collection. In the table view, the columns are listed in the order in which they appear in the field collection of the table view, regardless of their original ordinal position in the database table.
   /// </para> 
   /// <para>
-  /// The table view can be filled with data with <see cref="App.Data.C1DataSet.Fill"/> or with <see cref="App.Data.C1DataSet.GetData"/>. The primary or unique keys must be specified for the filled rows to be updatable. The actual data collection of the table view is the <see cref="App.Data.C1DataSet.Records"/> property.
+  /// The table view can be filled with data with <see cref="C1.Data.C1DataSet.Fill"/> or with <see cref="C1.Data.C1DataSet.GetData"/>. The primary or unique keys must be specified for the filled rows to be updatable. The actual data collection of the table view is the <see cref="C1.Data.C1DataSet.Records"/> property.
   /// </para>
   /// </summary>
   public class TableView : BaseTable
@@ -190,7 +190,7 @@ namespace C1.Data.SchemaObjects
         sch = _diag.Schema;
       }
       if (sch != null && sch.Designer != null)
-        sch.Designer.GetTableSorts(this);
+        sch.Designer.OnTableViewFieldsRetrieved(this);
       SchemaManager.ProcessChanges(this.Schema);
     }
 
@@ -490,8 +490,8 @@ namespace C1.Data.SchemaObjects
     /// Gets or sets a value specifying how data is fetched from the database to the table view.
     /// </summary>
     /// <remarks>
-    /// This property specifies the data access mode. It must be set prior to using <see cref="App.Data.C1DataSet.Fill"/> (or <see cref="App.Data.C1DataSet.FillSchema"/>, which is included in Fill) for the primary table of the data set ( 
-    /// <see cref="App.Data.C1DataSet.Table"/> property).
+    /// This property specifies the data access mode. It must be set prior to using <see cref="C1.Data.C1DataSet.Fill"/> (or <see cref="C1.Data.C1DataSet.FillSchema"/>, which is included in Fill) for the primary table of the data set ( 
+    /// <see cref="C1.Data.C1DataSet.Table"/> property).
     /// </remarks>
     [LocalizedDescription("TableView.DataAccessMode", "Gets or sets a value specifying how data is fetched from the database to the table view.")]
     [DefaultValue(DataAccessModeEnum.Static)]

@@ -6,7 +6,7 @@ namespace C1.Data.SchemaObjects
     using System.Runtime.CompilerServices;
     using System.Xml.Serialization;
     using System.Drawing.Design;
-    using App.Data;
+    using C1.Data;
     using C1.Data.Designer;
     using C1.Util.Localization;
 

@@ -7,10 +7,10 @@ namespace C1.Data.SchemaObjects {
     using C1.Util.Localization;
     using System.ComponentModel.Design.Serialization;
     using C1.Data.Designer;
-    using App.Data;
+    using C1.Data;
 
     /// <summary>
-    /// Represents a designer schema editor view relation. View relations are used in a <see cref="App.Data.C1DataSet"/> to define the relationship between two <see cref="TableView"/> objects in a parent-child relationship. The view relation is based on a relation defined between schema tables (see <see cref="Relation"/>), which is inverted when the parent table view is based on the child table of that relation.
+    /// Represents a designer schema editor view relation. View relations are used in a <see cref="C1.Data.C1DataSet"/> to define the relationship between two <see cref="TableView"/> objects in a parent-child relationship. The view relation is based on a relation defined between schema tables (see <see cref="Relation"/>), which is inverted when the parent table view is based on the child table of that relation.
     /// </summary>
     public class ViewRelation {
         private Diagram _diag;

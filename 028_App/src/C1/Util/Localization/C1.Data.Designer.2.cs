@@ -14,7 +14,7 @@ using System.Data.Common;
 using System.ComponentModel.Design;
 using mshtml;
 using C1.Util.Localization;
-using App.Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
 using C1.Data.Design;
 

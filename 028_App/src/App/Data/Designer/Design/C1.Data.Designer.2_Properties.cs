@@ -1,4 +1,4 @@
-namespace App.Data.Designer.Design
+namespace C1.Data.Designer.Design
 {
     /// <summary>
     /// Form2 takes 0 implicitly and Control is 1.
@@ -10,7 +10,7 @@ namespace App.Data.Designer.Design
     }
 }
 
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
     /// <summary>
     /// Default2 takes 0 implicitly and Both is 1.

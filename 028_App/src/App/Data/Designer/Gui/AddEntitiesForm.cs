@@ -3,10 +3,10 @@ using System.Drawing;
 using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
-using App.Data.SchemaObjects;
-using App.Data.Design;
+using C1.Data.SchemaObjects;
+using C1.Data.Design;
 
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	/// <summary>
 	/// Summary description for AddEntitiesForm.
@@ -253,7 +253,7 @@ namespace App.Data.Designer.Gui
 		/// </summary>
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
-			((ISchemaDesigner)MainForm.SchemaDesigner).a(theDiagram);
+			((ISchemaDesigner)MainForm.SchemaDesigner).SetCurrentObject(theDiagram);
 
 			bool oldApply = MainForm.Instance.Options.ApplyRelationships;
 			MainForm.Instance.Options.ApplyRelationships = checkApplyRelationships.Checked;
@@ -305,7 +305,7 @@ namespace App.Data.Designer.Gui
 					}
 				}
 			}
-			((ISchemaDesigner)MainForm.SchemaDesigner).a(null);
+			((ISchemaDesigner)MainForm.SchemaDesigner).SetCurrentObject(null);
 
 			// Restore ApplyRelationships flag
 			MainForm.Instance.Options.ApplyRelationships = oldApply;

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Drawing.Design;
 
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
     /// <summary>
     /// Represents the method that will handle the event.

@@ -2,10 +2,10 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using App.Data.SchemaObjects;
-using App.Data.Design;
+using C1.Data.SchemaObjects;
+using C1.Data.Design;
 
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	/// <summary>
 	/// Summary description for ComplexEntityDesignerCtrl.
@@ -58,9 +58,9 @@ namespace App.Data.Designer.Gui
 			this.toolBarButton1 = new System.Windows.Forms.ToolBarButton();
 			this.tabControl1 = new System.Windows.Forms.TabControl();
 			this.tabDiagram = new System.Windows.Forms.TabPage();
-			this.diagramDesigner = new App.Data.Designer.Gui.DiagramDesignerCtrl();
+			this.diagramDesigner = new C1.Data.Designer.Gui.DiagramDesignerCtrl();
 			this.tabFields = new System.Windows.Forms.TabPage();
-			this.entityPropsDesigner = new App.Data.Designer.Gui.EntityDesignerCtrl();
+			this.entityPropsDesigner = new C1.Data.Designer.Gui.EntityDesignerCtrl();
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.toolBar1 = new System.Windows.Forms.ToolBar();
 			this.toolBarButton2 = new System.Windows.Forms.ToolBarButton();

@@ -4,12 +4,12 @@ using System.Drawing;
 using System.Windows.Forms;
 using ADODB;
 using Interop.Msdasc;
-using App.Data.SchemaObjects;
+using C1.Data.SchemaObjects;
 using System.Drawing.Design;
 using System.Data.OleDb;
 
 
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	public class ConnectionDesignerCtrl : SchemaItemDesignerBaseCtrl
 	{
@@ -26,7 +26,7 @@ namespace App.Data.Designer.Gui
         private Label label6;
         private Label labelConnectionType;
 		private System.ComponentModel.Container components;
-		private App.Data.SchemaObjects.Connection connection;
+		private C1.Data.SchemaObjects.Connection connection;
 
 		#region Ctor
 		public ConnectionDesignerCtrl()
@@ -59,9 +59,9 @@ namespace App.Data.Designer.Gui
 			{
 				base.SchemaObject = value;
 
-				if (value is App.Data.SchemaObjects.Connection)
+				if (value is C1.Data.SchemaObjects.Connection)
 				{
-					connection = (App.Data.SchemaObjects.Connection)value;
+					connection = (C1.Data.SchemaObjects.Connection)value;
 					RefreshObjectInfo();
 				}
 				else
@@ -301,7 +301,7 @@ namespace App.Data.Designer.Gui
 			{
 				// The dialog is seeded from prevValue, the last string stored or returned by the
 				// dialog, which can differ from the filtered text shown in the box.
-				strConn = App.Data.SchemaObjects.Connection.InitConnectionStringBeforeEditing(prevValue, connType);
+				strConn = C1.Data.SchemaObjects.Connection.InitConnectionStringBeforeEditing(prevValue, connType);
 			}
             cnn.ConnectionString = strConn;
             try
@@ -337,7 +337,7 @@ namespace App.Data.Designer.Gui
                     }
                 }
 				prevValue = strConn;
-				textConnString.Text = App.Data.SchemaObjects.Connection.FilterConnectionString(strConn, connType);
+				textConnString.Text = C1.Data.SchemaObjects.Connection.FilterConnectionString(strConn, connType);
 			}
 		}
 

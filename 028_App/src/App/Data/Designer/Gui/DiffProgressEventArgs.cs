@@ -1,4 +1,4 @@
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	/// <summary>
 	/// Arguments for the diff progress event.

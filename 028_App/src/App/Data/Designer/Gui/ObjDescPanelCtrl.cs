@@ -1,4 +1,4 @@
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	using System;
 	using System.Drawing;

@@ -1,4 +1,4 @@
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	using System;
 	using System.Drawing;
@@ -6,8 +6,8 @@ namespace App.Data.Designer.Gui
 	using System.Collections;
 	using System.Windows.Forms;
     using C1.Util.Localization;
-	using App.Data;
-	using App.Data.SchemaObjects;
+	using C1.Data;
+	using C1.Data.SchemaObjects;
 
 	public class ObjectInspectorCtrl : System.Windows.Forms.UserControl
 	{

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	/// <summary>
 	/// Plain settings holder. By default every flag is on, renaming related fields asks for

@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using App.Data.SchemaObjects;
-using App.Data.Design;
-using App.Data.Designer.Common;
+using C1.Data.SchemaObjects;
+using C1.Data.Design;
+using C1.Data.Designer.Common;
 
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	/// <summary>
 	/// Summary description for BaseControl.
@@ -16,7 +16,7 @@ namespace App.Data.Designer.Gui
 		private System.ComponentModel.Container components = null;
 		internal System.Windows.Forms.TabPage		mTabPage = new TabPage();
 
-		private TabStatusBar	mStatusBar = new App.Data.Designer.Common.TabStatusBar();
+		private TabStatusBar	mStatusBar = new C1.Data.Designer.Common.TabStatusBar();
 
 		private object			mCurrentTable = null;
 		private bool			mInitDone = false;

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	public class TablePreviewCtrl : PreviewDataCtrl
 	{

@@ -6,7 +6,7 @@ using C1.Util;
 using System.Collections;
 using System.Data;
 
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	public class TablesListCtrl : ToolWindowBaseCtrl
 	{

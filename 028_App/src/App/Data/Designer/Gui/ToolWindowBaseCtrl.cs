@@ -2,10 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using App.Data.SchemaObjects;
-using App.Data.Designer.Common;
+using C1.Data.SchemaObjects;
+using C1.Data.Designer.Common;
 
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	public class ToolWindowBaseCtrl : UserControl
 	{

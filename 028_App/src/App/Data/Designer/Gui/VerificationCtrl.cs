@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Resources;
 
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
 	public class VerificationCtrl : ToolWindowBaseCtrl
 	{

@@ -1,4 +1,4 @@
-namespace App.Data.Designer.Gui
+namespace C1.Data.Designer.Gui
 {
     /// <summary>
     /// Plain values, not flags. All is 0 and therefore the default.

@@ -53,12 +53,12 @@ namespace C1.Data.Designer.Gui
             this.menuCut.Visible = false;
             this.menuCut.Enabled = false;
 
-            menuMSOracle.Text = App.Data.Messages.MicrosoftOracleProviderName;
-            menuOleDb.Text = App.Data.Messages.OleDbProviderName;
-            menuOracle.Text = App.Data.Messages.OracleProviderName;
-            menuSql.Text = App.Data.Messages.SqlServerProviderName;
-            menuSqlCe.Text = App.Data.Messages.SqlServerCeProviderName;
-            menuCustom.Text = App.Data.Messages.CustomProviderName;
+            menuMSOracle.Text = C1.Data.Messages.MicrosoftOracleProviderName;
+            menuOleDb.Text = C1.Data.Messages.OleDbProviderName;
+            menuOracle.Text = C1.Data.Messages.OracleProviderName;
+            menuSql.Text = C1.Data.Messages.SqlServerProviderName;
+            menuSqlCe.Text = C1.Data.Messages.SqlServerCeProviderName;
+            menuCustom.Text = C1.Data.Messages.CustomProviderName;
 
             // The Add submenu gets clones because a MenuItem can belong to only one menu, and the
             // originals stay on the toolbar's drop-down.

@@ -5,10 +5,10 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 
 using C1.Util.Localization;
-using App.Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
 using System.Drawing.Drawing2D;
-using C1.Data.Design.SchemaImporter;
+using static C1.Data.Design.SchemaImporter;
 
 namespace C1.Data.Designer.Gui
 {

@@ -4,7 +4,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Globalization;
-using App.Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
 using C1.Data.Design;
 using C1.Util.Localization;

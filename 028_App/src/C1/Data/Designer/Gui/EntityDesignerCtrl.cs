@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using App.Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
 using C1.Util.Localization;
 

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.Data;
 using C1.Util.Localization;
-using App.Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
 using C1.Data.Design;
 using C1.Data.Designer.Common;
@@ -339,7 +339,7 @@ namespace C1.Data.Designer.Gui
 				nodeTable.ImageIndex = nodeTable.SelectedImageIndex = Consts.ImageIndexTableQuery;
 
 				// try to retrieve fields
-				DataTable schemaTbl = SchemaImporter.GetFieldsSchemaTableForQuery(dbTable, null, ADODB.CommandTypeEnum.Text);
+				DataTable schemaTbl = SchemaImporter.GetCommandSchemaTable(dbTable, null, CommandTypeEnum.Text);
 				if (schemaTbl != null)
 				{
 					for (int j = 0; j < schemaTbl.Rows.Count; j++)
@@ -402,7 +402,7 @@ namespace C1.Data.Designer.Gui
 			}
 
 			// fill tree view of available relations
-			foreach (SchemaImporter.ImportedRelation rItem in _schemaImporter.ImportedRelations.Values)
+			foreach (SchemaImporter.RelationInfo rItem in _schemaImporter.ImportedRelations.Values)
 			{
 				// childObj is looked up from ParentTable and parentObj from ChildTable. The schema
 				// check below compares Parent with childObj to match this.
@@ -657,7 +657,7 @@ namespace C1.Data.Designer.Gui
 			for (int i = 0; i < this.importRelationsControl.RightView.Nodes.Count; i++)
 			{
 				TreeNode nodeRelation = this.importRelationsControl.RightView.Nodes[i];
-				SchemaImporter.ImportedRelation rItem = (SchemaImporter.ImportedRelation)nodeRelation.Tag;
+				SchemaImporter.RelationInfo rItem = (SchemaImporter.RelationInfo)nodeRelation.Tag;
 
 				SimpleRelation newRelation = new SimpleRelation(schema);
 

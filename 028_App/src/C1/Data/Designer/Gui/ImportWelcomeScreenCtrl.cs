@@ -204,7 +204,7 @@ namespace C1.Data.Designer.Gui
 
 					// The list of object types depends on the connection type, so it is rebuilt
 					// for each newly picked connection.
-					Design.SchemaImporter.ObjectTypeList.Fill(tableObjectList, _mySelectedConnection.ConnectionType);
+					Design.SchemaImporter.TableTypeCollection.FillCheckedListBox(tableObjectList, _mySelectedConnection.ConnectionType);
 				}
 			}
 		}

@@ -8,9 +8,9 @@ using System.Reflection;
 using System.IO;
 using System.Threading;
 
-using App.Data;
+using C1.Data;
 using C1.Data.SchemaObjects;
-using C1.Data.Design.SchemaImporter;
+using static C1.Data.Design.SchemaImporter;
 using C1.Data.Designer.Common;
 using C1.Data.Design;
 using C1.Util.Licensing;

@@ -1,0 +1,157 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using C1.Data.SchemaObjects;
+
+namespace C1.Data
+{
+    /// <summary>
+    /// Base class of a rowset's column: the schema field it shows and the rowset that owns it.
+    /// Written from its callers (StoredColumnField, RelatedField and the rowsets, views and
+    /// calculators that read and write values through it); no part declares it.
+    /// </summary>
+    internal abstract class EntityItem
+    {
+        /// <summary>
+        /// Null until Attach sets the owner rowset.
+        /// </summary>
+        protected RowsetBase owner;
+        protected Field field;
+        protected Type dataType;
+        protected string name = "";
+        protected int ordinal = -1;
+        private DataField dataField;
+
+        internal EntityItem(Field field)
+        {
+            this.field = field;
+            this.name = field.Name;
+            this.dataType = field.Type;
+            this.dataField = new DataField(this);
+        }
+
+        internal void Attach(RowsetBase owner, int ordinal)
+        {
+            this.owner = owner;
+            this.ordinal = ordinal;
+        }
+
+        internal Field GetField()
+        {
+            return this.field;
+        }
+
+        internal string Name
+        {
+            get { return this.name; }
+        }
+
+        internal Type DataType
+        {
+            get { return this.dataType; }
+        }
+
+        internal int Ordinal
+        {
+            get { return this.ordinal; }
+        }
+
+        internal RowsetBase Owner
+        {
+            get { return this.owner; }
+        }
+
+        internal DataField PublicField
+        {
+            get { return this.dataField; }
+        }
+
+        /// <summary>
+        /// Yes and No of the field decide; Default takes the data set definition's field defaults,
+        /// or false without one.
+        /// </summary>
+        internal bool NullAsEmpty()
+        {
+            return Resolve(this.field.ConvertNullToEmpty, true);
+        }
+
+        internal bool EmptyAsNull()
+        {
+            return Resolve(this.field.ConvertEmptyToNull, false);
+        }
+
+        private bool Resolve(YesNoDefaultEnum value, bool nullToEmpty)
+        {
+            switch (value)
+            {
+                case YesNoDefaultEnum.Yes:
+                    return true;
+                case YesNoDefaultEnum.No:
+                    return false;
+            }
+            C1DataSet dataSet = this.owner == null ? null : this.owner.GetSession().DataSet;
+            DataSetDef def = dataSet == null ? null : dataSet.Diagram as DataSetDef;
+            if (def == null)
+                return false;
+            return nullToEmpty ? def.FieldDefaults.ConvertNullToEmpty : def.FieldDefaults.ConvertEmptyToNull;
+        }
+
+        /// <summary>
+        /// A null or empty value goes into a field that allows no nulls only on a new row whose
+        /// field has a server default; a read-only field takes no value.
+        /// </summary>
+        internal void ValidateValue(DataItem item, object value)
+        {
+            bool empty = value == null || value == Convert.DBNull || (value is string && ((string)value).Length == 0);
+            if (empty && !this.field.EffectiveAllowDbNull && (!item.NewlyAdded || !this.field.HasDefaultValueOnServer))
+            {
+                throw new InvalidDataOperationException(string.Format(CultureInfo.CurrentUICulture, Messages.FieldNullOrEmptyError, this.name));
+            }
+            if (this.field.EffectiveReadOnly)
+            {
+                throw new DisabledOperationException((C1DataTable)null, this.dataField, OperationEnum.Modify);
+            }
+        }
+
+        internal object GetCurrentValue(int rowNo)
+        {
+            return this.GetValueAt(rowNo, false, DataRowVersionEnum.Current, true, true);
+        }
+
+        internal string GetBaseStringValue(DataItem item)
+        {
+            object value = this.GetValue(item, false, DataRowVersionEnum.Current, false, true);
+            if (value == null || value == Convert.DBNull)
+                return "";
+            return Convert.ToString(value, CultureInfo.CurrentCulture);
+        }
+
+        /// <summary>
+        /// The stored value is current already; a field computed from other fields recalculates.
+        /// </summary>
+        internal virtual void RefreshValue(int rowNo)
+        {
+        }
+
+        internal virtual void OnRowRemoved(int rowNo)
+        {
+        }
+
+        internal virtual RowsetBase TargetRowset()
+        {
+            return this.owner;
+        }
+
+        internal virtual EntityItem TargetAccessor()
+        {
+            return this;
+        }
+
+        internal abstract bool HasRowVersion(int rowNo, DataRowVersionEnum version);
+        internal abstract object GetValue(DataItem item, bool useVersion, DataRowVersionEnum version, bool refresh, bool nullAsEmpty);
+        internal abstract object GetValueAt(int rowNo, bool useVersion, DataRowVersionEnum version, bool refresh, bool nullAsEmpty);
+        internal abstract void SetValue(int rowNo, object value, RowsetBase changedRowset, DataItem changedItem, EntityItem changedField, bool notify);
+        internal abstract void SetRowValue(DataItem item, object value);
+        internal abstract string GetStringValue(DataItem item);
+    }
+}
