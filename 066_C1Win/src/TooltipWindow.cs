@@ -161,7 +161,7 @@ class TooltipWindow : Control, ISupportUia, ISupportUiaContainer
 		get { return _text2Plane; }
 		set { if (value != _text2Plane) { _text2Plane = value; RefreshStyle(RefreshFlags.None); } }
 	}
-	private Point _stikyPosition = C1.Win.SuperTooltip.C1SuperTooltipBase.t;
+	private Point _stikyPosition = C1.Win.SuperTooltip.C1SuperTooltipBase.offscreenPoint;
 	public Point AnchorPoint
 	{
 		get { return _stikyPosition; }
@@ -452,7 +452,7 @@ class TooltipWindow : Control, ISupportUia, ISupportUiaContainer
 				HtmlElement html = _html;
 				// A size of -1 lets the first layout measure the natural size.
 				html.Width = html.Height = -1;
-				html.ImageDictionary = st.Images.m_a();
+				html.ImageDictionary = st.Images.GetImageByKeysHastTable();
 				// StripHtmlEntities removes both spellings of the ampersand entity before parsing.
 				html.Html = StripHtmlEntities ? Text.Replace("&amp;", string.Empty).Replace("&#38;", string.Empty) : Text;
 				if (_html.HasAnimatedImages)
@@ -783,14 +783,14 @@ class TooltipWindow : Control, ISupportUia, ISupportUiaContainer
 	}
 
 	/// <summary>
-	/// Uses AnchorPoint, or the pointer when AnchorPoint equals C1SuperTooltipBase.t, and keeps the
+	/// Uses AnchorPoint, or the pointer when AnchorPoint equals C1SuperTooltipBase.offscreenPoint, and keeps the
 	/// popup within that point's screen.
 	/// </summary>
 	void UpdateLocation()
 	{
 		bool mouseCase = false;
 		Point position = AnchorPoint;
-		if (position == C1.Win.SuperTooltip.C1SuperTooltipBase.t)
+		if (position == C1.Win.SuperTooltip.C1SuperTooltipBase.offscreenPoint)
 		{
 			position = Control.MousePosition;
 			mouseCase = true;
@@ -920,7 +920,7 @@ class TooltipWindow : Control, ISupportUia, ISupportUiaContainer
 		// Created once, on first access, and kept afterwards.
 		if (_uiaItem == null)
 		{
-			UiaItem parent = UiaItem.FindUiaItemInCache(st?.p_a);
+			UiaItem parent = UiaItem.FindUiaItemInCache(st?.AnchorControl);
 			_uiaItem = new UiaToolTip(this, parent, this, null, this, this);
 			_uiaItem?.Initialize();
 		}

@@ -101,6 +101,6 @@ internal struct ArcRadii : IEquatable<ArcRadii> {
         return new FloatPoint(value.Width, value.Height);
     }
     public static explicit operator ArcRadii(FloatPoint v) {
-        return new ArcRadii(v.f, v.g);
+        return new ArcRadii(v.X, v.Y);
     }
 }

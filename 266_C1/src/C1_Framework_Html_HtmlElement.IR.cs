@@ -61,7 +61,7 @@ internal class InputElement : HtmlDiv
 				if (ele.Visible)
 				{
 					Rectangle r = ele.Bounds;
-					if ((ele is ParagraphElement.AccessibleElement))
+					if ((ele is ParagraphElement.WrappableTextElement))
 					{
 						if (this.Type == ActionKind.Checkbox || this.Type == ActionKind.Radio)
 						{

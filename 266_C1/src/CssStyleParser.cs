@@ -647,7 +647,7 @@ internal class CssStyleParser : object
 					// dropped.
 					if (element is ParagraphElement)
 					{
-						(element as ParagraphElement).p_a = wordBreak;
+						(element as ParagraphElement).WordBreak = wordBreak;
 					}
 					continue;
 				}
@@ -1791,30 +1791,30 @@ internal class CssStyleParser : object
 	{
 		switch (pAttribVal.Unit)
 		{
-		case ImageKind.i:
+		case ImageKind.Point:
 			return (float)pAttribVal.Value;
-		case ImageKind.d:
+		case ImageKind.Inch:
 			// One of this unit equals 72 points, so 0.5 gives 36 points.
 			return (float)(pAttribVal.Value * 72.0);
-		case ImageKind.a:
+		case ImageKind.CM:
 			// Divides by centimetres per inch: 2.54cm gives 72 points.
 			return (float)(pAttribVal.Value * 72.0 / 2.5399999618530273);
-		case ImageKind.e:
+		case ImageKind.MM:
 			// Divides by millimetres per inch: 25.4mm gives 72 points.
 			return (float)(pAttribVal.Value * 72.0 / 25.399999618530273);
-		case ImageKind.g:
+		case ImageKind.Pica:
 			// Twelve of this unit make an inch, so 6 of it gives 36 points.
 			return (float)(pAttribVal.Value * 72.0 / 12.0);
-		case ImageKind.b:
+		case ImageKind.EM:
 			// Two units share the same factor of 10 points per unit, so 1.5 of either gives 15
 			// points.
 			return (float)(pAttribVal.Value * 10.0);
-		case ImageKind.c:
+		case ImageKind.EX:
 			return (float)(pAttribVal.Value * 10.0);
-		case ImageKind.h:
+		case ImageKind.Relative:
 			// Pixels at 96 per inch: 16px gives 12 points.
 			return (float)(pAttribVal.Value * 72.0 / 96.0);
-		case ImageKind.f:
+		case ImageKind.Percent:
 			// The percentage unit scales the given font size: 150 with a 10pt base gives 15
 			// points.
 			return (float)(pAttribVal.Value * (double)fontSize / 100.0);
@@ -1827,13 +1827,13 @@ internal class CssStyleParser : object
 	private static int ToPixels(CssLength pAttribVal, int defVal)
 	{
 		// Pixel values are truncated toward zero, not rounded, so "2.9px" yields 2.
-		if (pAttribVal.Unit == ImageKind.h)
+		if (pAttribVal.Unit == ImageKind.Relative)
 		{
 			return (int)pAttribVal.Value;
 		}
 		// A percentage has no base when the caller passed no default (-1), so the -1 is returned
 		// as is rather than computing a size from it.
-		if (pAttribVal.Unit == ImageKind.f && defVal == -1)
+		if (pAttribVal.Unit == ImageKind.Percent && defVal == -1)
 		{
 			return defVal;
 		}

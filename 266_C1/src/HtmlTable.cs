@@ -202,7 +202,7 @@ internal class HtmlTable : HtmlDiv {
                     int conetntWidth = MeasureMinWidth(div, this.Grid.Columns[col].Width);
 
                     if (this.Grid.Columns[col].Width != conetntWidth)
-                        this.Grid.Columns[col].ContentWidth = conetntWidth;
+                        this.Grid.Columns[col].EdgeMode = conetntWidth;
                 }
 
                 // Moves past every column the cell spans; ColSpan is read after parsing, once the
@@ -269,8 +269,8 @@ internal class HtmlTable : HtmlDiv {
         foreach (object e in panel.Children) {
             Element elem = e as Element;
 
-            if (elem is ParagraphElement.TextRun) {
-                ParagraphElement.TextRun plain = elem as ParagraphElement.TextRun;
+            if (elem is ParagraphElement.WrappableTextElement) {
+                ParagraphElement.WrappableTextElement plain = elem as ParagraphElement.WrappableTextElement;
                 int w;
 
                 if ((w = plain.Width) > 0)
@@ -323,7 +323,7 @@ internal class HtmlTable : HtmlDiv {
 
             // Only a centre or far alignment stays on the outer div, so it can place the grid
             // inside its parent.
-            if (align != Alignment.Near && align != Alignment.Auto) {
+            if (align != Alignment.Near && align != Alignment.NotSet) {
                 this.Style = CssStyleParser.CreateDefaultStyle();
                 this.Style.HorizontalAlignment = align;
             }

@@ -66,7 +66,7 @@ internal class InlineSpanBuilder
 			{
 				this.owner.AddText("\r\n");
 				parser.SkipWhitespace();
-				this.owner.p_b = true;
+				this.owner.SkippedWhitespace = true;
 				parser.Read();
 				continue;
 			}
@@ -84,7 +84,7 @@ internal class InlineSpanBuilder
 				}
 				this.owner.Children.Add(new HorizontalRulePanel(parser));
 				parser.SkipWhitespace();
-				this.owner.p_b = true;
+				this.owner.SkippedWhitespace = true;
 				parser.Read();
 				continue;
 			}
@@ -108,8 +108,8 @@ internal class InlineSpanBuilder
 						break;
 					}
 					// An unknown tag is skipped, but any breaking whitespace after it is still
-					// recorded in p_b.
-					this.owner.p_b |= parser.SkipWhitespace();
+					// recorded in SkippedWhitespace.
+					this.owner.SkippedWhitespace |= parser.SkipWhitespace();
 					parser.Read();
 				}
 			}

@@ -13,7 +13,7 @@ namespace C1.Win.C1Sizer
 	/// including layout grid and theming.
 	/// </summary>
 	[
-		Designer("C1.Win.C1Sizer.Design.SizerDesigner, C1.Win.C1Sizer.4.Design"),
+		Designer(typeof(C1.Win.C1Sizer.Design.SizerDesigner)),
 		ToolboxBitmap(typeof(C1Sizer), "C1Sizer.png"),
 		DefaultProperty("AutoSizeMode"),
 		LicenseProvider(typeof(LicenseProvider))

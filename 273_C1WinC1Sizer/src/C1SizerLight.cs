@@ -43,7 +43,7 @@ namespace C1.Win.C1Sizer
 	/// 	</para>
 	/// </remarks>
 	[ProvideProperty("AutoResize", typeof(System.Windows.Forms.Form))]
-	[Designer("C1.Win.C1Sizer.Design.SizerLightDesigner, C1.Win.C1Sizer.4.Design")]
+	[Designer(typeof(C1.Win.C1Sizer.Design.SizerLightDesigner))]
 	[ToolboxBitmap(typeof(C1SizerLight), "C1SizerLight.png")]
 	[LicenseProvider(typeof(LicenseProvider))]
 	[C1.Win.Localization.C1Description(typeof(Strings), "C1SizerLight", "Represents a non-visual component that resizes all controls on a form proportionally when the form is resized.")]
@@ -366,7 +366,7 @@ namespace C1.Win.C1Sizer
 				// skip controls that have AutoSize properties in sizer controls
 				Control parent = ctl.Parent;
 				// Children of a sizer that lays out its children itself are left to that sizer.
-				if (parent != null && parent is C1Sizer && ((C1Sizer)parent)._autoSize != AutoSizeChildren.None)
+				if (parent != null && parent is C1Sizer && ((C1Sizer)parent)._autoSize != AutoSizeEnum.None)
 					continue;
 
 				// skip children of scrollbars docked to the bottom or right
@@ -477,7 +477,7 @@ namespace C1.Win.C1Sizer
 				// recursively resize children
 				if (ctl.Controls.Count > 0)
 				{
-					if (!(ctl is C1Sizer) || ((C1Sizer)ctl)._autoSize == AutoSizeChildren.None)
+					if (!(ctl is C1Sizer) || ((C1Sizer)ctl)._autoSize == AutoSizeEnum.None)
 					{
 						// The controls in this list manage their own inner layout, so only the
 						// outer control is scaled. The match is on the exact type name, not on

@@ -55,7 +55,7 @@ namespace C1.Win.SuperTooltip
 		/// </summary>
 		public ToolStripItem ToolStripItem
 		{
-			get { return C1.Win.SuperTooltip.C1SuperTooltipBase.m_c(_control); }
+			get { return C1.Win.SuperTooltip.C1SuperTooltipBase.GetHostedItem(_control); }
 		}
 
 		/// <summary>
@@ -63,9 +63,9 @@ namespace C1.Win.SuperTooltip
 		/// </summary>
 		public Point Location
 		{
-			// When the stored location equals C1SuperTooltipBase.t, the captured mouse position is
+			// When the stored location equals C1SuperTooltipBase.offscreenPoint, the captured mouse position is
 			// reported instead. The setter stores its value unchanged.
-			get { return _location == C1.Win.SuperTooltip.C1SuperTooltipBase.t ? _mouse : _location; }
+			get { return _location == C1.Win.SuperTooltip.C1SuperTooltipBase.offscreenPoint ? _mouse : _location; }
 			set { _location = value; }
 		}
 

@@ -26,6 +26,11 @@ namespace C1.Framework
 		{
 		}
 
+		public PathIconElement(C1PathIcon icon, Style style)
+			: base(icon, style)
+		{
+		}
+
         #region object model
         
         public string Data

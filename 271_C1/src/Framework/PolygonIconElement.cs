@@ -27,6 +27,11 @@ namespace C1.Framework
 		{
 		}
 
+		public PolygonIconElement(C1PolygonIcon icon, Style style)
+			: base(icon, style)
+		{
+		}
+
         #region object model
 
         public PointF[] Points

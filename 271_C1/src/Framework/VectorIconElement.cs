@@ -15,6 +15,7 @@ namespace C1.Framework
         private float _strokeThickness;
         private Color _stroke;
 	    private bool _allowSmoothing = true;
+		private Rectangle _viewBox = Rectangle.Empty;
 
 		public VectorIconElement()
             : base()
@@ -28,6 +29,11 @@ namespace C1.Framework
 
 		public VectorIconElement(C1VectorIcon icon)
 			: base(icon)
+		{
+		}
+
+		public VectorIconElement(C1VectorIcon icon, Style style)
+			: base(icon, style)
 		{
 		}
 
@@ -125,10 +131,46 @@ namespace C1.Framework
 		{
 			base.OnIconChanged(icon, e);
             C1VectorIcon vIcon = icon as C1VectorIcon;
+            ViewBox = vIcon.ViewBox;
             _strokeThickness = vIcon.StrokeThickness;
             _allowSmoothing = vIcon.AllowSmoothing;
             _stroke = vIcon.Stroke;
 			SetPathDirty(true);
+		}
+
+		public Rectangle ViewBox
+		{
+			get { return _viewBox; }
+			set
+			{
+				if ( _viewBox != value )
+				{
+					_viewBox = value;
+					SetIconDirty();
+				}
+			}
+		}
+
+		/// <summary>
+		/// When ViewBox is empty, the path's own bounds serve as the drawing area.
+		/// </summary>
+		protected RectangleF ActualViewBox
+		{
+			get
+			{
+				RectangleF bounds = ViewBox;
+				if ( bounds.IsEmpty && _path != null )
+					bounds = _path.GetBounds();
+				return bounds;
+			}
+		}
+
+		/// <summary>
+		/// Only an icon without an explicit ViewBox is resized.
+		/// </summary>
+		protected override bool ShouldResize
+		{
+			get { return ViewBox.IsEmpty; }
 		}
 
 		protected bool IsPathDirty
@@ -175,46 +217,29 @@ namespace C1.Framework
 				// unchanged for later calls.
 				using ( GraphicsPath path = (GraphicsPath)_path.Clone() )
 				{
-					RectangleF rc = path.GetBounds();
-					if ( rc.Width != width || rc.Height != height || StrokeThickness > 0f )
+					RectangleF rc = ActualViewBox;
+					// A view box not at the origin is moved there as it is scaled (as 266_C1's copy does).
+					if ( rc.Width != width || rc.Height != height || StrokeThickness > 0f || rc.X != 0f || rc.Y != 0f )
 					{
-						// Half the stroke is inset on each side so the outline is not clipped at
-						// the bitmap edge.
-						float offset = StrokeThickness * 0.5f;
-						float right = offset;
-						float bottom = offset;
-						// Scale uses the path's right and bottom extents, so any space between the
-						// origin and the path's left and top is kept. For example, a path ending
-						// at 10,20 drawn into 20x20 with no stroke gives cx 2, cy 1, scale 1.
-						float cx = (width - StrokeThickness) / rc.Right;
-						float cy = (height - StrokeThickness) / rc.Bottom;
-						float scale = Math.Min(cx, cy);
-						// The axis that did not set the scale has spare room. The shape is
-						// centered on that axis and snapped to a whole pixel, but never placed
-						// closer to the edge than the stroke inset.
-						if ( cx != scale )
-						{
-							right += (width - rc.Right * scale) * 0.5f;
-							right = Math.Max((float)(int)right, offset);
-						}
-						if ( cy != scale )
-						{
-							bottom += (height - rc.Bottom * scale) * 0.5f;
-							bottom = Math.Max((float)(int)bottom, offset);
-						}
+						float offsetX = StrokeThickness * 0.5f;
+						float offsetY = offsetX;
+						float scaleX = (width - StrokeThickness) / rc.Width;
+						float scaleY = (height - StrokeThickness) / rc.Height;
+						float scale = Math.Min(scaleX, scaleY);
+						if ( scaleX != scale )
+							offsetX += (width - rc.Width * scale) * 0.5f;
+						if ( scaleY != scale )
+							offsetY += (height - rc.Height * scale) * 0.5f;
+						offsetX = (int)(offsetX - rc.X * scale);
+						offsetY = (int)(offsetY - rc.Y * scale);
 						using ( Matrix matrix = new Matrix() )
 						{
-							if ( right != 0f || bottom != 0f  )
-							{
-								matrix.Translate(right, bottom);
-							}
-							// The translation is applied only together with a scale. When scale is
-							// exactly 1 the offsets are computed but the path is not moved.
+							if ( offsetX != 0f || offsetY != 0f )
+								matrix.Translate(offsetX, offsetY);
 							if ( scale != 1f )
-							{
 								matrix.Scale(scale, scale);
+							if ( scale != 1f || offsetX != 0f || offsetY != 0f )
 								path.Transform(matrix);
-							}
 						}
 					}
 

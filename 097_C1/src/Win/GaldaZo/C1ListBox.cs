@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Design;
 using C1.Framework;
-using C1.Framework.Design;
 using System.Reflection;
 using System.ComponentModel;
 using System.ComponentModel.Design;
@@ -83,7 +82,7 @@ namespace C1.Win.GaldaZo
             Element e;
             if(value is Image)
             {
-                e = new C1.Framework.Html.HtmlElement(string.Format("<div></div>"));
+                e = new C1.Framework.Html.HtmlElement(string.Format("<div></div>"), false);
                 // This assignment replaces the element created on the line above, so only the
                 // image element is returned.
                 e = new ImageElement((Image)value);

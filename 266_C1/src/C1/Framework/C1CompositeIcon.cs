@@ -13,7 +13,7 @@ namespace C1.Framework
 	public class C1CompositeIcon : C1Icon
     {
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-        [Editor(typeof(C1IconCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
+        [Editor("C1.Framework.Design.C1IconCollectionEditor, " + Licensing.ASSEMBLY_FW_DESIGN, typeof(System.Drawing.Design.UITypeEditor))]
         public ObservableCollection<C1Icon> Icons { get; } = new ObservableCollection<C1Icon>();
 
         public C1CompositeIcon() : base() { }

@@ -1665,17 +1665,17 @@ namespace C1.Framework
 						ZoomMode edgeMode = EdgeMode;
 						switch (edgeMode)
 						{
-							case global::ZoomMode.b:
+							case global::ZoomMode.First:
 								{
 									b.Right = 0;
 									break;
 								}
-							case global::ZoomMode.c:
+							case global::ZoomMode.Middle:
 								{
 									b.Left = b.Right = 0;
 									break;
 								}
-							case global::ZoomMode.d:
+							case global::ZoomMode.Last:
 								{
 									b.Left = 0;
 									break;

@@ -802,7 +802,7 @@ namespace C1.Framework
 
                             if (elt is ParagraphElement)
                             {
-                                minw = Math.Max(minw, ((ParagraphElement)elt).MinimumContentWidth);
+                                minw = Math.Max(minw, ((ParagraphElement)elt).MaxChildWidth);
                             }
                         }
                     }
@@ -1373,7 +1373,7 @@ namespace C1.Framework
                 return 1;   // default span is length of 1
             }
             PointPair s = (PointPair)m_extraFields[col];
-            int span = isRow ? s.row : s.col;
+            int span = isRow ? s.Y : s.X;
             // Stored spans of 0 or less read as 1.
             return Math.Max(1, span);
         }
@@ -1386,9 +1386,9 @@ namespace C1.Framework
                 m_extraFields.Add(new PointPair());
             PointPair s = (PointPair)m_extraFields[col];
             if (isRow)
-                s.row = value;
+                s.Y = value;
             else
-                s.col = value;
+                s.X = value;
             // PointPair is read and written back, so it must be stored again after the change.
             m_extraFields[col] = s;
             // A span change moves the row's cells, so layout is queued.
@@ -1447,7 +1447,7 @@ namespace C1.Framework
             // still tested when it falls outside the row.
             if (EdgeMode)
                 foreach (object o in m_extraFields)
-                    if (((PointPair)o).row > 1)
+                    if (((PointPair)o).Y > 1)
                     {
                         hasSpan = true;
                         break;

@@ -77,20 +77,19 @@ internal enum ComponentState
 }
 
 /// <summary>
-/// The values follow a 3x3 grid numbered row by row from 1 to 9. Declaration order differs, so code
-/// relies only on the numeric values.
+/// The unit of a CssLength (px, pt, %, pc, in, mm, cm, em, ex).
 /// </summary>
 internal enum ImageKind
 {
-	MiddleRight = 6,
-	BottomCenter = 8,
-	BottomRight = 9,
-	MiddleLeft = 4,
-	MiddleCenter = 5,
-	BottomLeft = 7,
-	TopRight = 3,
-	TopLeft = 1,
-	TopCenter = 2
+	Relative = 1,
+	Point = 2,
+	Percent = 3,
+	Pica = 4,
+	Inch = 5,
+	MM = 6,
+	CM = 7,
+	EM = 8,
+	EX = 9
 }
 
 /// <summary>
@@ -225,12 +224,15 @@ internal enum DockMode
 	Fill = 3
 }
 
+/// <summary>
+/// Which piece of a wrapped inline span an element is; the border sides between pieces are left out.
+/// </summary>
 internal enum ZoomMode
 {
 	None = 0,
-	Width = 1,
-	Height = 2,
-	Page = 3
+	First = 1,
+	Middle = 2,
+	Last = 3
 }
 
 internal enum LayoutMode

@@ -257,7 +257,7 @@ namespace C1.Framework
                 // With AutoWidth, -1 lets the text measure without a width limit.
                 r.Size = Measure(fontStyle, g, contValue, AutoWidth ? -1 : r.Width);
 
-                if (AutoWidth && fontStyle.FontPadding == false && fontStyle.TextDirection == TextDirection.Horizontal)
+                if (AutoWidth && fontStyle.FontPadding == false && fontStyle.TextDirection == TextDirection.Normal)
                 {
                     if (cnt > 0)
                     {

@@ -371,7 +371,7 @@ namespace C1.Framework
 					if (GetFlags(ElementFlags.Horizontal))
 					{
 						Alignment horizontal = style.HorizontalAlignment;
-						if (horizontal != Alignment.Near && horizontal != Alignment.Default)
+						if (horizontal != Alignment.Near && horizontal != Alignment.NotSet)
 						{
 							// Rows are detected by a change in Top, which relies on LayoutChildren
 							// placing each row strictly below the one before.
@@ -399,7 +399,7 @@ namespace C1.Framework
 					else
 					{
 						Alignment vertical = style.VerticalAlignment;
-						if (vertical != Alignment.Near && vertical != Alignment.Default)
+						if (vertical != Alignment.Near && vertical != Alignment.NotSet)
 						{
 							Element e = Children[i];
 							int line = e.Left;

@@ -1128,7 +1128,7 @@ namespace C1.Framework
 
             if (Thumb != null && Thumb.Visible)
             {
-                res.Add(new UiaThumb(Thumb, Thumb, owner, title: "Thumb"));
+                res.Add(new UiaThumb(Thumb, Thumb, owner, uiaName: "Thumb"));
 
             }
 

@@ -64,7 +64,7 @@ namespace C1.Framework
 				// shifts that anchor.
 				pt.X += rtl ? rc.Width - ScrollPosition.X : ScrollPosition.X;
 				pt.Y += ScrollPosition.Y;
-				foreach (var e in Children)
+				foreach (Element e in Children)
 				{
 					e.Location = rtl ? new Point(pt.X - e.Width, pt.Y) : pt;
 					// Content larger than the view gives a negative limit; smaller content leaves

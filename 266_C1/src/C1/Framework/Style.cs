@@ -598,7 +598,7 @@ namespace C1.Framework
 								_tfFlags &= ~TextFormatFlags.HorizontalCenter;
 								break;
 							case Alignment.Center:
-							case Alignment.NearToFar:
+							case Alignment.Spread:
 								_tfFlags |= TextFormatFlags.HorizontalCenter;
 								_tfFlags &= ~TextFormatFlags.Right;
 								break;
@@ -617,7 +617,7 @@ namespace C1.Framework
 								_tfFlags &= ~TextFormatFlags.HorizontalCenter;
 								break;
 							case Alignment.Center:
-							case Alignment.NearToFar:
+							case Alignment.Spread:
 								_tfFlags |= TextFormatFlags.HorizontalCenter;
 								_tfFlags &= ~TextFormatFlags.Right;
 								break;
@@ -660,7 +660,7 @@ namespace C1.Framework
 							_tfFlags &= ~TextFormatFlags.VerticalCenter;
 							break;
 						case Alignment.Center:
-						case Alignment.NearToFar:
+						case Alignment.Spread:
 							_tfFlags |= TextFormatFlags.VerticalCenter;
 							_tfFlags &= ~TextFormatFlags.Bottom;
 							break;

@@ -10,7 +10,6 @@ using System.Xml;
 using System.IO;
 using System.Reflection;
 
-using C1.Win.Xml;
 using C1.Win.Util;
 
 namespace C1.Framework
@@ -91,7 +90,7 @@ namespace C1.Framework
             {
                 XmlResolver = null,
             };
-            document.LoadFile(fileName, null);
+            document.Load(fileName);
             // Only Theme children of the root are taken. A file written by WriteXml(string) has a
             // single Theme as its root and no Theme children, so it loads as an empty array.
             XmlNodeList nodes = document.DocumentElement.SelectNodes("Theme");

@@ -34,6 +34,8 @@ namespace C1.Framework.Html
 		// Private field
 		private string m_tag;
 		private int m_currentBaseLineOffset;
+		// Whether whitespace was skipped before the current content; set while parsing (also by InlineSpanBuilder).
+		internal bool SkippedWhitespace;
 
 		/// <summary>
 		/// Maps a tag to its block type. Any tag not listed, including unknown ones, gets a
@@ -367,7 +369,7 @@ namespace C1.Framework.Html
 				Children.Add(new OffsetTextElement(this, s, text, m_currentBaseLineOffset));
 		}
 
-		internal override ParagraphElement.AutoSizeElement CreateAutoSizeElement(Style s, string text)
+		internal override ParagraphElement.RtlTextElement CreateRtlTextElement(Style s, string text)
 		{
 			return new AutoSizeElement2(this, s, text);
 		}
@@ -535,7 +537,7 @@ namespace C1.Framework.Html
 
 			Style s = Style;
 			for (Element e = Parent; e != null; e = e.Parent)
-				if (e.Style != null && e.Style.HorizontalAlignment != Alignment.Left)
+				if (e.Style != null && e.Style.HorizontalAlignment != Alignment.Near)
 				{
 					s = s != null ? s.Clone() : CssStyleParser.CreateDefaultStyle();
 					s.HorizontalAlignment = e.Style.HorizontalAlignment;
@@ -643,9 +645,9 @@ namespace C1.Framework.Html
 				_djv = djv;
 			}
 
-			internal override Rectangle GetContentBounds(Graphics g)
+			internal override Rectangle MeasureTextBounds(Graphics g)
 			{
-				Rectangle r = base.GetContentBounds(g);
+				Rectangle r = base.MeasureTextBounds(g);
 				return SpacingHelper.ApplyCharacterSpacing(r, this, _djv.CharacterSpacing);
 			}
 
@@ -656,7 +658,7 @@ namespace C1.Framework.Html
 			}
 		}
 
-		private class AutoSizeElement2 : ParagraphElement.AutoSizeElement
+		private class AutoSizeElement2 : ParagraphElement.RtlTextElement
 		{
 			HtmlDiv _djv;
 			public AutoSizeElement2(HtmlDiv djv, Style style, string text)

@@ -139,7 +139,7 @@ namespace C1.Win.Accessibility
             // Registration happens in the constructor, before Initialize, so the item can be found
             // through the cache as soon as it exists.
             if (ItemsCache.Enabled && objectToCache != null)
-                ItemsCache.Add(objectToCache, this);
+                ItemsCache.AddOrUpdate(objectToCache, this);
         }
 
         /// <summary>
@@ -171,12 +171,12 @@ namespace C1.Win.Accessibility
             Unsubscribe();
 
             // An empty cache has nothing to search, so the lookup is skipped.
-            if (ItemsCache.Count == 0)
+            if (ItemsCache.ItemCount == 0)
                 return;
 
-            var cachedItem = ItemsCache.FindCacheItem(this);
+            var cachedItem = ItemsCache.FindKey(this);
             if (cachedItem != null)
-                ItemsCache.Remove(cachedItem);
+                ItemsCache.RemoveItem(cachedItem);
         }
 
         /// <summary>
@@ -320,12 +320,12 @@ namespace C1.Win.Accessibility
                 RemoveCachedItems(item.ChildItems);
 
                 // Stops the whole walk, including remaining siblings, once the cache is empty.
-                if (ItemsCache.Count == 0)
+                if (ItemsCache.ItemCount == 0)
                     return;
 
-                var cachedItem = ItemsCache.FindCacheItem(item);
+                var cachedItem = ItemsCache.FindKey(item);
                 if (cachedItem != null)
-                    ItemsCache.Remove(cachedItem);
+                    ItemsCache.RemoveItem(cachedItem);
             }
         }
 
@@ -380,7 +380,7 @@ namespace C1.Win.Accessibility
             if (!ItemsCache.Enabled)
                 throw new NotSupportedException("Cache is disabled.");
 
-            return ItemsCache.FindUiaItem(sourceItem);
+            return ItemsCache.GetItem(sourceItem);
         }
 
         #region event handlers

@@ -2435,7 +2435,7 @@ namespace C1.Win.C1ScrollBar
 						style.BrushSet.SetColor(brush, c.A != 0 ? c : Color.Empty);
 					}
 					else
-						style.BrushSet.m_setRefuseValue(brush, var);
+						style.BrushSet.SetBrushSource(brush, var);
 				}
 			}
 		}

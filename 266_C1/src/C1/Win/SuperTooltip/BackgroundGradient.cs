@@ -1,4 +1,4 @@
-namespace C1.Win.C1SuperTooltip
+namespace C1.Win.SuperTooltip
 {
     /// <summary>
     /// Defines the type of gradients to be used in painting the SuperTooltip background.

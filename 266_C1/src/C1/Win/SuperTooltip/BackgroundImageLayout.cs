@@ -1,4 +1,4 @@
-namespace C1.Win.C1SuperTooltip
+namespace C1.Win.SuperTooltip
 {
     /// <summary>
     /// Specifies how the background image is to be displayed on the C1SuperTooltip.

@@ -801,7 +801,7 @@ namespace C1.Win.SuperTooltip
 		{
 			if (_images != null)
 			{
-				_element.ImageDictionary = _images.GetSimpleDictionary();
+				_element.ImageDictionary = _images.GetImageByKeysHastTable();
 			}
 
 			// An empty Text is replaced by a non-breaking space, so the element never receives

@@ -364,7 +364,7 @@ namespace C1.Win.SuperTooltip
         /// </summary>
         public C1.Win.Accessibility.UiaItem TipWindowUia
         {
-            get { return _tooltipWindow.UiaRoot; }
+            get { return _tooltipWindow.AccessibleItem; }
         }
 
         /// <summary>
@@ -459,7 +459,7 @@ namespace C1.Win.SuperTooltip
             }
 
             // popup is visible for this control: refresh it with the new text
-            if (control == _ctrlPopup && _tooltipWindow.Shown)
+            if (control == _ctrlPopup && _tooltipWindow.IsShowing)
             {
                 this._tShow = DateTime.UtcNow;
                 OndMouseOver();
@@ -637,11 +637,11 @@ namespace C1.Win.SuperTooltip
         {
 			get
 			{
-				return _tooltipWindow.HasBorder;
+				return _tooltipWindow.ShowBorder;
 			}
 			set
 			{
-				_tooltipWindow.HasBorder = value;
+				_tooltipWindow.ShowBorder = value;
 			}
 		}
 		#endregion
@@ -672,11 +672,11 @@ namespace C1.Win.SuperTooltip
         {
 			get
 			{
-				return this._tooltipWindow.BackgroundPicture;
+				return this._tooltipWindow.PopupBackgroundImage;
 			}
 			set
 			{
-				this._tooltipWindow.BackgroundPicture = value;
+				this._tooltipWindow.PopupBackgroundImage = value;
 			}
 		}
 		#endregion
@@ -693,11 +693,11 @@ namespace C1.Win.SuperTooltip
 		{
 			get
 			{
-				return this._tooltipWindow.BackgroundPictureLayout;
+				return this._tooltipWindow.PopupBackgroundLayout;
 			}
 			set
 			{
-				this._tooltipWindow.BackgroundPictureLayout = value;
+				this._tooltipWindow.PopupBackgroundLayout = value;
 			}
 		}
 
@@ -712,13 +712,13 @@ namespace C1.Win.SuperTooltip
 		[DefaultValue(false)]
 		public bool IsBalloon
         {
-			get { return _tooltipWindow.ShowArrow; }
+			get { return _tooltipWindow.Balloon; }
 			set
 			{
-				if (_tooltipWindow.ShowArrow != value)
+				if (_tooltipWindow.Balloon != value)
 				{
 					OndHide();
-					_tooltipWindow.ShowArrow = value;
+					_tooltipWindow.Balloon = value;
 				}
 			}
 		}
@@ -733,13 +733,13 @@ namespace C1.Win.SuperTooltip
         [DefaultValue(false)]
         public bool RoundedCorners
         {
-			get { return _tooltipWindow.RoundedCorners; }
+			get { return _tooltipWindow.Rounded; }
 			set
 			{
-				if (_tooltipWindow.RoundedCorners != value)
+				if (_tooltipWindow.Rounded != value)
 				{
 					OndHide();
-					_tooltipWindow.RoundedCorners = value;
+					_tooltipWindow.Rounded = value;
 				}
 			}
 		}
@@ -754,13 +754,13 @@ namespace C1.Win.SuperTooltip
 		[DefaultValue(false)]
 		public bool StripAmpersands
 		{
-			get { return _tooltipWindow.PlainText; }
+			get { return _tooltipWindow.StripHtmlEntities; }
 			set
 			{
 				if (this.StripAmpersands != value)
 				{
 					OndHide();
-					_tooltipWindow.PlainText = value;
+					_tooltipWindow.StripHtmlEntities = value;
 				}
 			}
 		}
@@ -775,8 +775,8 @@ namespace C1.Win.SuperTooltip
 		[DefaultValue(true)]
 		public bool UseFading
 		{
-			get { return _tooltipWindow.AnimationEnabled; }
-			set { _tooltipWindow.AnimationEnabled = value; }
+			get { return _tooltipWindow.UseFade; }
+			set { _tooltipWindow.UseFade = value; }
 		}
 		#endregion
 
@@ -810,11 +810,11 @@ namespace C1.Win.SuperTooltip
         {
 			get
             {
-				return _tooltipWindow.BackgroundGradientStyle;
+				return _tooltipWindow.BackgroundGradient;
 			}
 			set
 			{
-				_tooltipWindow.BackgroundGradientStyle = value;
+				_tooltipWindow.BackgroundGradient = value;
 			}
 		}
 		#endregion
@@ -855,12 +855,12 @@ namespace C1.Win.SuperTooltip
 		{
 			get
 			{
-				return _tooltipWindow.Opacity;
+				return _tooltipWindow.TargetOpacity;
 			}
 
 			set
 			{
-				_tooltipWindow.Opacity = value;
+				_tooltipWindow.TargetOpacity = value;
 			}
 		}
 
@@ -878,12 +878,12 @@ namespace C1.Win.SuperTooltip
         {
             get
             {
-                return _tooltipWindow.HitTestEnabled;
+                return _tooltipWindow.HitTestVisible;
             }
 
             set
             {
-                _tooltipWindow.HitTestEnabled = value;
+                _tooltipWindow.HitTestVisible = value;
             }
         }
 
@@ -914,7 +914,7 @@ namespace C1.Win.SuperTooltip
 				if (this._isRtl != value)
 				{
 					this._isRtl = value;
-					_tooltipWindow.ApplyStyle();
+					_tooltipWindow.ReapplyStyle();
 				}
 			}
 		}
@@ -1174,7 +1174,7 @@ namespace C1.Win.SuperTooltip
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		protected void ApplyStyle(Style style)
         {
-			_tooltipWindow.ResetHtmlElement(style);
+			_tooltipWindow.AssignStyle(style);
 		}
 
         /// <summary>Returns the background image for the specified gradient.</summary>
@@ -1409,7 +1409,7 @@ namespace C1.Win.SuperTooltip
         private void OnCtrlwKey(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             // hide tooltip
-            if (_tooltipWindow != null && _tooltipWindow.Shown == true)
+            if (_tooltipWindow != null && _tooltipWindow.IsShowing == true)
             {
                 // hide neccessary
                 if (!IsStayingOpen)
@@ -1421,7 +1421,7 @@ namespace C1.Win.SuperTooltip
         private void OnMouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             // hide tooltip
-            if (_tooltipWindow != null && _tooltipWindow.Shown == true)
+            if (_tooltipWindow != null && _tooltipWindow.IsShowing == true)
             {
                 OndHide();
             }
@@ -1430,7 +1430,7 @@ namespace C1.Win.SuperTooltip
         // hides the tooltip if the parent form gets deactivated
         void OnParentFormDeactivate(object sender, System.EventArgs e)
         {
-            if (_tooltipWindow != null && _tooltipWindow.Shown == true)
+            if (_tooltipWindow != null && _tooltipWindow.IsShowing == true)
             {
                 if (_showAlways == false && !IsStayingOpen)
                 {
@@ -1442,7 +1442,7 @@ namespace C1.Win.SuperTooltip
         // hide on form closed
         void OnParentFormClosed(object sender, EventArgs e)
         {
-            if (_tooltipWindow != null && _tooltipWindow.Shown == true)
+            if (_tooltipWindow != null && _tooltipWindow.IsShowing == true)
                 OndHide();
         }
 
@@ -1454,18 +1454,18 @@ namespace C1.Win.SuperTooltip
                 return;
 
             // if visibile -> look for direct mouse move (before _tMove is compared)
-            if (_tooltipWindow.Shown)
+            if (_tooltipWindow.IsShowing)
             {
                 // Checking the mouse position first lets a tooltip that the pointer has left be
                 // hidden before the auto-pop comparison uses _tMove; the second Shown test stops
                 // the rest of the tick from acting on a window that was just hidden.
                 OndMouseMoved();
-                if (_tooltipWindow.Shown == false)
+                if (_tooltipWindow.IsShowing == false)
                     return;
             }
 
             // visible -> check automatic delay
-            if (_tooltipWindow.Shown)
+            if (_tooltipWindow.IsShowing)
             {
                 TimeSpan span = DateTime.UtcNow.Subtract(_tMove);
                 // _tMove is reset on each mouse move over a registered control and when the window
@@ -1479,7 +1479,7 @@ namespace C1.Win.SuperTooltip
             }
 
             // join control move -> move tooltip
-            if (_tooltipWindow.Shown
+            if (_tooltipWindow.IsShowing
                 && this.FollowCursor)
             {
                 _tooltipWindow.Location = GetPosition();
@@ -1487,7 +1487,7 @@ namespace C1.Win.SuperTooltip
 
             // CELLTIPS: the tooltip text follows the item or cell under the mouse;
             //           if there is no text at all, the tooltip is hidden.
-            if (_tooltipWindow.Shown && UseCellTips)
+            if (_tooltipWindow.IsShowing && UseCellTips)
             {
                 string strToolTip = this._this_ToolTip; // default
 
@@ -1521,7 +1521,7 @@ namespace C1.Win.SuperTooltip
             }
 
             // invisible but should be visible
-            if (_ctrlPopup != null && !_tooltipWindow.Shown)
+            if (_ctrlPopup != null && !_tooltipWindow.IsShowing)
             {
                 // get the automatic delay
                 TimeSpan tSpan = DateTime.UtcNow.Subtract(_tHide);
@@ -1740,9 +1740,9 @@ namespace C1.Win.SuperTooltip
                     {
                         if (forced || _ctrlPopup != null)
                         {
-                            _tooltipWindow.AnchorLocation = evt.GetRawLocation();
+                            _tooltipWindow.AnchorPoint = evt.GetAnchor();
                             _tooltipWindow.Text = evt.Text;
-                            _tooltipWindow.Shown = true;
+                            _tooltipWindow.IsShowing = true;
                             // Showing counts as a movement, so AutoPopDelay starts from the moment
                             // of display.
                             _tMove = DateTime.UtcNow;
@@ -1760,7 +1760,7 @@ namespace C1.Win.SuperTooltip
             // if the form is currently visible and the mouse is off that form, hide the tooltip
             if (_ctrlPopup != null
                 && _tooltipWindow != null 
-                && _tooltipWindow.Shown == true 
+                && _tooltipWindow.IsShowing == true 
                 && !TrackingMode
                 && CheckMousePosition(_ctrlPopup) == false)
             {
@@ -1779,7 +1779,7 @@ namespace C1.Win.SuperTooltip
             if (rc.Contains(Control.MousePosition))
                 return true;
             // when the tooltip is not visible, the other must not be tested
-            if (!_tooltipWindow.Shown)
+            if (!_tooltipWindow.IsShowing)
                 return false;
 
             // is the mouse over the tooltip window?
@@ -1886,9 +1886,9 @@ namespace C1.Win.SuperTooltip
                 _autoTimer.Enabled = false;
 
             // hide window
-            if (_tooltipWindow != null && _tooltipWindow.Shown == true)
+            if (_tooltipWindow != null && _tooltipWindow.IsShowing == true)
             {
-                _tooltipWindow.Shown = false;
+                _tooltipWindow.IsShowing = false;
                 _tHide = DateTime.UtcNow;
                 _ptLastHide = Control.MousePosition;
             }
@@ -1920,7 +1920,7 @@ namespace C1.Win.SuperTooltip
         {
             // Tracking requires a visible tooltip whose stay-open condition currently holds. While
             // it is true, entering other controls and leaving the control are ignored.
-            get { return _ctrlPopup != null && _tooltipWindow != null && _tooltipWindow.Shown && this.IsStayingOpen; }
+            get { return _ctrlPopup != null && _tooltipWindow != null && _tooltipWindow.IsShowing && this.IsStayingOpen; }
         }
 
         internal bool IsStayingOpen

@@ -5,12 +5,12 @@ using System.Windows.Forms;
 using System.Drawing.Design;
 using System.Collections;
 
-namespace C1.Win.C1SuperTooltip
+namespace C1.Win.SuperTooltip
 {
 	/// <summary>
 	/// Stores collection of images for using in the tooltip.
 	/// </summary>
-	[Editor(typeof(C1.Win.C1SuperTooltip.Design.ImageCollectionEditor), typeof(UITypeEditor))]
+	[Editor("C1.Win.C1SuperTooltip.Design.ImageCollectionEditor, C1.Win.4.Design", typeof(UITypeEditor))]
 	public class ImageCollection : System.Collections.CollectionBase
 	{
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Runtime.Versioning;
 using System.Windows.Automation;
+using System.Windows.Automation.Provider;
 using System.Windows.Forms;
 using C1.Win.Accessibility.Items.BaseInterfaces;
 

@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Runtime.InteropServices;
 using System;
+using C1.Win.Themes.Shared;
 
 namespace C1.Win.C1ScrollBar.Style
 {

@@ -1,0 +1,149 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using C1.Framework;
+using C1.Win.Accessibility.Items;
+using C1.Win.C1ScrollBar;
+using C1.Win.SuperTooltip;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class C1FrameworkTests
+    {
+        class Bar : C1VScrollBar
+        {
+            public void Click(int x, int y)
+            {
+                var e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+                OnMouseDown(e);
+                OnMouseUp(e);
+            }
+        }
+
+        class Label : C1SuperLabelBase
+        {
+            public void Click(int x, int y) => OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+        }
+
+        // A theme as the theme library hands it in: getters by key.
+        class Theme
+        {
+            public bool HasValue(string key) => key.EndsWith("UseSystemStyle") || key.EndsWith("SmoothTransitions");
+            public bool GetBool(string key) => false;
+        }
+
+        static T OnForm<T>(T control) where T : Control
+        {
+            var form = new Form { ClientSize = new Size(300, 300) };
+            form.Controls.Add(control);
+            form.Show();
+            control.Refresh();
+            Application.DoEvents();
+            return control;
+        }
+
+        [Fact]
+        public void ScrollBarArrowsAndTrackStepWithinTheRange()
+        {
+            var bar = OnForm(new Bar { Height = 200, Maximum = 100, SmallChange = 1, LargeChange = 10, Value = 40 });
+            bar.Click(bar.Width / 2, bar.Height - 3);
+            Assert.Equal(41, bar.Value);
+            bar.Click(bar.Width / 2, 3);
+            Assert.Equal(40, bar.Value);
+            bar.Click(bar.Width / 2, bar.Height - 30);
+            Assert.Equal(50, bar.Value);
+            bar.Value = 91;                                  // the last position a user reaches
+            bar.Click(bar.Width / 2, bar.Height - 3);
+            Assert.Equal(91, bar.Value);
+            Assert.Throws<ArgumentOutOfRangeException>(() => bar.Value = 101);
+            bar.FindForm().Close();
+        }
+
+        [Fact]
+        public void ScrollBarTakesItsThemeSettings()
+        {
+            var bar = new Bar();
+            bar.ThemeChanged(new Theme());
+            Assert.False(bar.UseSystemStyle);
+            Assert.False(bar.SmoothTransitions);
+        }
+
+        [Fact]
+        public void SuperLabelRendersHtmlAndRaisesLinkClickOnlyOnTheLink()
+        {
+            var label = OnForm(new Label { Size = new Size(300, 150), Text = "<a href='x.html' target='t'>link</a><p><b>bold</b> text</p>" });
+            string href = null;
+            label.LinkClicked += (s, e) => href = e.HRef + "|" + e.Target;
+            Size size = label.Measure();
+            Assert.True(size.Width > 10 && size.Height > 20);
+            label.Click(200, 140);
+            Assert.Null(href);
+            label.Click(5, 5);
+            Assert.Equal("x.html|t", href);
+            label.FindForm().Close();
+        }
+
+        static int Inked(C1Icon icon, int size)
+        {
+            IconElement e = IconElement.CreateElement(icon);
+            e.Size = new Size(size, size);
+            using (var bmp = new Bitmap(size, size))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                e.Layout(g);
+                e.Render(g, new Rectangle(0, 0, size, size));
+                int n = 0;
+                for (int y = 0; y < size; y++)
+                    for (int x = 0; x < size; x++)
+                        if (bmp.GetPixel(x, y).ToArgb() != Color.White.ToArgb()) n++;
+                return n;
+            }
+        }
+
+        [Fact]
+        public void VectorIconsScaleToTheSizeAsked()
+        {
+            // A relative path filling its 10x10 view box covers the whole element.
+            var square = new C1PathIcon("sq", new Size(10, 10), Color.Black, "m 0,0 h 10 v 10 h -10 z") { ViewBox = new Rectangle(0, 0, 10, 10) };
+            Assert.Equal(20 * 20, Inked(square, 20));
+            // A view box twice the path's size leaves three quarters empty.
+            var quarter = new C1PathIcon("q", new Size(20, 20), Color.Black, "M 0,0 L 10,0 10,10 0,10 Z") { ViewBox = new Rectangle(0, 0, 20, 20) };
+            Assert.InRange(Inked(quarter, 20), 10 * 10, 11 * 11);
+            var triangle = new C1PolygonIcon("tri") { Points = new[] { new PointF(0, 0), new PointF(10, 0), new PointF(0, 10) }, Color = Color.Black, Size = new Size(10, 10) };
+            int small = Inked(triangle, 10), big = Inked(triangle, 40);
+            Assert.InRange(big, small * 12, small * 20);
+            // The template circle (arcs) covers about pi/4 of its square.
+            Assert.InRange(Inked(new C1PathIcon("c", new Size(12, 12), Color.Black, C1IconTemplate.ErrorInfoCircle), 12), 90, 144);
+        }
+
+        [Fact]
+        public void IconSetKeepsOneIconASizeAndNeedsTheSize()
+        {
+            var set = new IconSet { new C1PathIcon("a", new Size(16, 16), Color.Black, "M 0,0 L 1,1") };
+            Assert.Throws<ArgumentException>(() => set.Add(new C1PathIcon("b", new Size(16, 16), Color.Black, "M 0,0 L 1,1")));
+            Assert.Throws<ArgumentException>(() => set.Add(new C1PathIcon("c")));
+            Assert.Equal("a", set[new Size(16, 16)].Key);
+        }
+    
+        [Fact]
+        public void ButtonItemAnswersForTheElementAndInvokesIt()
+        {
+            const int ControlTypeProperty = 30003, NameProperty = 30005, IsEnabledProperty = 30010, InvokePattern = 10000, TogglePattern = 10015;
+            var button = new ButtonElement("OK");
+            int clicks = 0;
+            button.Click += (s, e) => clicks++;
+            var item = new UiaButton(button, button, null, "OK button");
+            item.Initialize();
+            Assert.Equal("OK button", item.GetPropertyValue(NameProperty));
+            Assert.Equal(50000, item.GetPropertyValue(ControlTypeProperty));
+            Assert.Null(item.GetPatternProvider(TogglePattern));
+            dynamic invoke = item.GetPatternProvider(InvokePattern);
+            invoke.Invoke();
+            Assert.Equal(1, clicks);
+            button.Enabled = false;
+            Assert.Equal(false, item.GetPropertyValue(IsEnabledProperty));
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Globalization;
+using C1.Win.C1Sizer;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class C1SizerTests
+    {
+        [Fact]
+        public void LicenceCheckRefusesTheComponentsWithoutALicence()
+        {
+            Assert.Throws<LicenseException>(() => new C1Sizer());
+            Assert.Throws<LicenseException>(() => new C1SizerLight());
+        }
+
+        [Fact]
+        public void StylePaintsItsGradientAndNothingWhenTransparent()
+        {
+            var style = new Style { BackColor = Color.Red, BackColor2 = Color.Blue, GradientMode = GradientMode.Vertical };
+            using (var bmp = new Bitmap(40, 40))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                style.Render(g, new Rectangle(0, 0, 40, 40));
+                Color top = bmp.GetPixel(20, 1), bottom = bmp.GetPixel(20, 38);
+                Assert.True(top.R > 200 && top.B < 50);
+                Assert.True(bottom.B > 200 && bottom.R < 50);
+
+                g.Clear(Color.White);
+                new Style().Render(g, new Rectangle(0, 0, 40, 40));
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(20, 20).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void ConvertersParseCornersAndBlendsAndRejectBadText()
+        {
+            var corners = TypeDescriptor.GetConverter(typeof(Corners));
+            var c = (Corners)corners.ConvertFrom(null, CultureInfo.InvariantCulture, "3,6");
+            Assert.Equal(new Corners(3, 3, 6, 6), c);
+            Assert.Throws<ArgumentException>(() => corners.ConvertFrom(null, CultureInfo.InvariantCulture, "1,2,3"));
+
+            var blend = TypeDescriptor.GetProperties(typeof(Style))["GradientBlend"].Converter;
+            var b = (Blend)blend.ConvertFrom("0,0;0.5,1;1,0");
+            Assert.Equal(new[] { 0f, 0.5f, 1f }, b.Positions);
+            Assert.Throws<ArgumentException>(() => blend.ConvertFrom("0,0;0.7,1;0.5,0;1,0"));
+            Assert.Throws<ArgumentException>(() => blend.ConvertFrom("0.2,0;1,1"));
+        }
+    }
+}
