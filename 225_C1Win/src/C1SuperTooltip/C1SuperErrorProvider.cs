@@ -128,7 +128,7 @@ namespace C1.Win.C1SuperTooltip
 			{
 				return;
 			}
-			var t = new C1ThemeProxy(newTheme);
+			var t = new ThemeReader(newTheme);
 			var image = t.GetImage(@"C1SuperTooltip\C1SuperErrorProvider\Image", null);
 			var imageHot = t.GetImage(@"C1SuperTooltip\C1SuperErrorProvider\ImageHot", null);
 

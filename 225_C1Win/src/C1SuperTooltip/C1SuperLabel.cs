@@ -60,10 +60,10 @@ namespace C1.Win.C1SuperTooltip
 			// style
 			Style style = GetOrCreateStyle();
 
-			C1ThemeProxy theme = new C1ThemeProxy(newTheme);
+			ThemeReader theme = new ThemeReader(newTheme);
 
 			// Theme keys under this prefix overwrite the matching style properties.
-			C1FrameworkHelper.ApplyStyle(theme, style, "C1SuperTooltip\\C1SuperLabel\\Style\\");
+			ThemeStyleLoader.ApplyStyle(theme, style, "C1SuperTooltip\\C1SuperLabel\\Style\\");
 
 			// apply control font
 			string key = "C1SuperTooltip\\C1SuperLabel\\Style\\Font";

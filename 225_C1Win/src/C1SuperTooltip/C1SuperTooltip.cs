@@ -192,11 +192,11 @@ namespace C1.Win.C1SuperTooltip
 			if (newTheme == null)
 				return;
 
-			C1ThemeProxy theme = new C1ThemeProxy(newTheme);
+			ThemeReader theme = new ThemeReader(newTheme);
 
-			// The defaults used here apply when the theme has no value: Solid, no balloon, shadow
+			// The defaults used here apply when the theme has no value: no gradient, no balloon, shadow
 			// on, square corners, InfoText border, border on.
-			BackgroundGradient gradient = theme.GetEnum("C1SuperTooltip\\C1SuperTooltip\\BackgroundGradient", BackgroundGradient.Solid);
+			BackgroundGradient gradient = theme.GetEnum("C1SuperTooltip\\C1SuperTooltip\\BackgroundGradient", BackgroundGradient.None);
 			bool balloon = theme.GetBool("C1SuperTooltip\\C1SuperTooltip\\IsBalloon", false);
 			bool shadow = theme.GetBool("C1SuperTooltip\\C1SuperTooltip\\Shadow", true);
 			bool rounded = theme.GetBool("C1SuperTooltip\\C1SuperTooltip\\RoundedCorners", false);
@@ -211,7 +211,7 @@ namespace C1.Win.C1SuperTooltip
 			// style
 			Style style = GetOrCreateStyle();
 
-			C1FrameworkHelper.ApplyStyle(theme, style, "C1SuperTooltip\\C1SuperTooltip\\TooltipStyle\\");
+			ThemeStyleLoader.ApplyStyle(theme, style, "C1SuperTooltip\\C1SuperTooltip\\TooltipStyle\\");
 
 			// apply control font
 			string key = "C1SuperTooltip\\C1SuperTooltip\\TooltipStyle\\Font";
@@ -223,11 +223,11 @@ namespace C1.Win.C1SuperTooltip
 			ApplyStyle(style);
 
 			// force background refresh
-			if (gradient != BackgroundGradient.Solid)
+			if (gradient != BackgroundGradient.None)
 			{
-				// Switching to Solid and back makes the gradient assignment a real change, so the
+				// Switching to None and back makes the gradient assignment a real change, so the
 				// background is redrawn with the new colours.
-				BackgroundGradient = BackgroundGradient.Solid;
+				BackgroundGradient = BackgroundGradient.None;
 				BackgroundGradient = gradient;
 			}
 

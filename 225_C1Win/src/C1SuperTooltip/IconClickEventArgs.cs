@@ -123,4 +123,9 @@ namespace C1.Win.C1SuperTooltip
 			}
 		}
 	}
+
+	/// <summary>
+	/// Represents the method that handles the IconClick and IconDoubleClick events of a C1SuperErrorProvider.
+	/// </summary>
+	public delegate void IconClickEventHandler(object sender, IconClickEventArgs e);
 }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Collections;
 using System.ComponentModel.Design;
 using System.Reflection;
-using C1.Diagnostics;
 using C1.Win.C1SuperTooltip.Design;
 using System.Collections.Generic;
 using C1.Win.C1SuperTooltip.Localization;

@@ -35,7 +35,7 @@ namespace C1.Win.C1SuperTooltip.Design
 		/// <returns>Entry for new image or null if user cancels</returns>
 		public override ImageEntry GetNewImage()
 		{
-			ImageEntry img = ImageEntry.NewEntry();
+			ImageEntry img = NewEntry();
 
 			// no img...? happens if the user selects cancel in the file dialog:
 			if (img == null)

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.ComponentModel.Design;
-using C1.Diagnostics;
 using C1.Win.C1SuperTooltip.Design;
 using C1.Win.C1SuperTooltip.Localization;
 

@@ -26,7 +26,7 @@ namespace C1.Win.C1SuperTooltip.Design
 
         public override ImageEntry GetNewImage()
         {
-            ImageEntry imgEntry = ImageEntry.NewEntry();
+            ImageEntry imgEntry = NewEntry();
             if (imgEntry == null)
                 return null;
 

@@ -72,7 +72,7 @@ namespace C1.Win.C1Themes.Shared
 			{
 				BlendedRadialBrush brush = (BlendedRadialBrush)brushInst;
 				style.GradientCenter = brush.CenterPoint;
-				style.GradientMode = Framework.GradientMode.OuterRadial;
+				style.GradientMode = Framework.GradientMode.Radial;
 				style.BackColor = brush.CenterColor;
 				style.BackColor2 = brush.SurroundColor;
 				style.GradientBlend = brush.GradientBlend;
@@ -88,7 +88,7 @@ namespace C1.Win.C1Themes.Shared
 			{
 				ColorBlendRadialBrush brush = (ColorBlendRadialBrush)brushInst;
 				style.GradientCenter = brush.CenterPoint;
-				style.GradientMode = Framework.GradientMode.OuterRadial;
+				style.GradientMode = Framework.GradientMode.Radial;
 				style.GradientInterpolationColors = brush.InterpolationColors;
 			}
 
@@ -96,14 +96,14 @@ namespace C1.Win.C1Themes.Shared
 			if (reader.FormatVersion < ThemeVersions.Version11Object)
 			{
 				style.BackImage = reader.GetImage(path + @"Background\BackImage", (Image)null);
-				style.BackImageAlignment = reader.GetEnum(path + @"Background\BackImageAlignment", Framework.ImageAlignment.TopLeft);
-				style.BackImageScaling = reader.GetEnum(path + @"Background\BackImageScaling", Framework.ImageScaling.Zoom);
+				style.BackImageAlignment = reader.GetEnum(path + @"Background\BackImageAlignment", Framework.ImageAlignment.LeftTop);
+				style.BackImageScaling = reader.GetEnum(path + @"Background\BackImageScaling", Framework.ImageScaling.Scale);
 			}
 			else
 			{
 				style.BackImage = reader.GetImage(path + "BackImage", (Image)null);
-				style.BackImageAlignment = reader.GetEnum(path + "BackImageAlignment", Framework.ImageAlignment.TopLeft);
-				style.BackImageScaling = reader.GetEnum(path + "BackImageScaling", Framework.ImageScaling.Zoom);
+				style.BackImageAlignment = reader.GetEnum(path + "BackImageAlignment", Framework.ImageAlignment.LeftTop);
+				style.BackImageScaling = reader.GetEnum(path + "BackImageScaling", Framework.ImageScaling.Scale);
 			}
 
 			// Thickness-related attributes
@@ -121,8 +121,8 @@ namespace C1.Win.C1Themes.Shared
 			// alignment
 			style.HorizontalAlignment = reader.GetEnum(path + "HorizontalAlignment", Framework.Alignment.Near);
 			style.VerticalAlignment = reader.GetEnum(path + "VerticalAlignment", Framework.Alignment.Near);
-			style.ImageAlignment = reader.GetEnum(path + "ImageAlignment", Framework.ImageAlignment.TopLeft);
-			style.ImageScaling = reader.GetEnum(path + "ImageScaling", Framework.ImageScaling.None);
+			style.ImageAlignment = reader.GetEnum(path + "ImageAlignment", Framework.ImageAlignment.LeftTop);
+			style.ImageScaling = reader.GetEnum(path + "ImageScaling", Framework.ImageScaling.Clip);
 
 			// Shadow
 			style.Shadow = reader.GetBool(path + "Shadow", false);
