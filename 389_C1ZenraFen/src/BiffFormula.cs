@@ -1800,7 +1800,7 @@ namespace C1.ZenraFen
         int tlength = 0;
 
         FunctionVariableToken chooseToken = new FunctionVariableToken(Book, "CHOOSE", count);
-        AttributeToken answerToken = new AttributeToken(Book, TokenAttributes.GotoAnswer, count - 1);
+        AttributeToken answerToken = new AttributeToken(Book, TokenAttributes.OptimizedChoose, count - 1);
         for (int i = 0; i < ttlength; i++)
         {
           Token end = _tokens.Pop();

@@ -10,7 +10,7 @@ using System.Reflection;
 using System.Resources;
 using System.Text;
 using System.Windows.Forms;
-using C1.C1Zip;
+using C1.Zip;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -209,7 +209,7 @@ namespace C1.ZenraFen
                 // These bits are cleared whenever a border is present. The further bits below are
                 // cleared only when a diagonal style or a non-transparent diagonal colour is set.
                 flags &= ~(cfOptionFlags)0x3C00;
-                if (this.Border.DiagonalStyle != XLLineStyle.None || !XLStyle.IsTransparent(this.Border.DiagonalColor))
+                if (this.Border.DiagonalStyle != XLLineStyleEnum.None || !XLStyle.IsTransparent(this.Border.DiagonalColor))
                 {
                     flags &= ~(cfOptionFlags)0xC000;
                 }
@@ -217,7 +217,7 @@ namespace C1.ZenraFen
             if (this.Pattern != null)
             {
                 flags |= cfOptionFlags.patt;
-                if (this.Pattern.Pattern != XLPattern.None) flags &= ~(cfOptionFlags)0x10000;
+                if (this.Pattern.Pattern != XLPatternEnum.None) flags &= ~(cfOptionFlags)0x10000;
                 // A white fore colour is handled like a transparent one, so this bit stays set for
                 // white.
                 if (!XLStyle.IsTransparent(this.Pattern.ForeColor) && !XLStyle.IsEqual(this.Pattern.ForeColor, 255, 255, 255))
@@ -228,7 +228,7 @@ namespace C1.ZenraFen
             bw.Open(BiffCode.CF);
             // The type byte is capped at 2, so any larger Type value is written as 2. For example,
             // a Type value of 4 is saved as 2.
-            bw.Write((byte)Math.Min(2, (byte)this.Type));
+            bw.Write((byte)Math.Min((byte)2, (byte)this.Type));
             bw.Write((byte)this.Operator);
             bw.Write((UInt16)(data1.Length == 0 ? 0 : data1.Length));
             bw.Write((UInt16)(data2.Length == 0 ? 0 : data2.Length));

@@ -70,7 +70,7 @@ namespace C1.ZenraFen
         /// The font size.
         /// </param>
         public XLFont(string fontName, float fontSize)
-            : this(fontName, fontSize, false, false, false, XLFontScript.Normal, XLUnderlineStyle.None, Color.FromArgb(255, 0, 0, 0), 0)
+            : this(fontName, fontSize, false, false, false, XLFontScript.None, XLUnderlineStyle.None, Color.FromArgb(255, 0, 0, 0), 0)
         {
         }
 
@@ -87,7 +87,7 @@ namespace C1.ZenraFen
         /// The font color.
         /// </param>
         public XLFont(string fontName, float fontSize, Color color)
-            : this(fontName, fontSize, false, false, false, XLFontScript.Normal, XLUnderlineStyle.None, color, 0)
+            : this(fontName, fontSize, false, false, false, XLFontScript.None, XLUnderlineStyle.None, color, 0)
         {
         }
 
@@ -107,7 +107,7 @@ namespace C1.ZenraFen
         /// The italic flag.
         /// </param>
         public XLFont(string fontName, float fontSize, bool bold, bool italic)
-            : this(fontName, fontSize, bold, italic, false, XLFontScript.Normal, XLUnderlineStyle.None, Color.FromArgb(255, 0, 0, 0), 0)
+            : this(fontName, fontSize, bold, italic, false, XLFontScript.None, XLUnderlineStyle.None, Color.FromArgb(255, 0, 0, 0), 0)
         {
         }
 
@@ -130,7 +130,7 @@ namespace C1.ZenraFen
         /// The font color.
         /// </param>
         public XLFont(string fontName, float fontSize, bool bold, bool italic, Color color)
-            : this(fontName, fontSize, bold, italic, false, XLFontScript.Normal, XLUnderlineStyle.None, color, 0)
+            : this(fontName, fontSize, bold, italic, false, XLFontScript.None, XLUnderlineStyle.None, color, 0)
         {
         }
 

@@ -94,8 +94,8 @@ namespace C1.ZenraFen
             }
 
             // A vertical GDI font keeps the "@" prefix on its name so it is stored as a different
-            // font; script is always Normal and any underline becomes Single.
-            return new XLFont((font.GdiVerticalFont ? "@" : string.Empty) + font.Name, font.Size, font.Bold, font.Italic, font.Strikeout, XLFontScript.Normal, font.Underline ? XLUnderlineStyle.Single : XLUnderlineStyle.None, clr);
+            // font; script is always None and any underline becomes Single.
+            return new XLFont((font.GdiVerticalFont ? "@" : string.Empty) + font.Name, font.Size, font.Bold, font.Italic, font.Strikeout, XLFontScript.None, font.Underline ? XLUnderlineStyle.Single : XLUnderlineStyle.None, clr);
         }
 
         /// <summary>

@@ -203,9 +203,9 @@ namespace C1.ZenraFen
             bw.Write(FontHeight);
             bw.Write((int)(byte)Options);
             bw.Write(unchecked((ushort)FontWeight));
-            // Normal escapement is written as 0xFF; the two branches have different types, so the
+            // An escapement of None is written as 0xFF; the two branches have different types, so the
             // written width depends on how BiffWriter resolves the overload.
-            bw.Write((Escapement == XLFontScript.Normal) ? (ushort)0xFF : (byte)Escapement);
+            bw.Write((Escapement == XLFontScript.None) ? (ushort)0xFF : (byte)Escapement);
             bw.Write((Underline == XLUnderlineStyle.None) ? 0xFF : (byte)Underline);
             // A transparent color is written as -1, matching the negative index that Load turns
             // back into transparent.

@@ -112,6 +112,19 @@ namespace C1.ZenraFen
 		MSODRAWING        = 0x00EC,
 		MSODRAWINGSELECTION = 0x00ED,
 		MSODRAWINGEX      = 0x0866,
+		HFPICTURE         = 0x0866,
+		UNK_DRWGRPH_CONT  = 0x003C, // a drawing group continued in CONTINUE records
+		UNK_DRWGRPH_CONT2 = 0x0812, // ... or in CONTINUEFRT records
+
+		// Office drawing record types written inside the drawing records
+		MSOFBTBSTORECONTAINER = 0xF001,
+		MSOFBTSPGRCONTAINER = 0xF003,
+		MSOFBTBSE         = 0xF007,
+		MSOFBTSPGR        = 0xF009,
+		MSOFBTSP          = 0xF00A,
+		MSOFBTCLIENTTEXTBOX = 0xF00D,
+		MSOFBTCLIENTANCHOR = 0xF010,
+		MSOFBTCLIENTDATA  = 0xF011,
 		IMDATA            = 0x007F,
 		OBJ               = 0x005D,
 		TXO               = 0x01B6,

@@ -550,7 +550,7 @@ namespace C1.ZenraFen
                     {
                         if (tiff)
                         {
-                            img = System.Drawing.Image.FromStream(new C1.C1Zip.C1ZStreamReader(imgDataStream));
+                            img = System.Drawing.Image.FromStream(new C1.Zip.C1ZStreamReader(imgDataStream));
                         }
                         else
                         {

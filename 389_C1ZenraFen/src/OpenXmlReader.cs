@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
-using C1.C1Zip;
+using C1.Zip;
 using System.Xml;
 using System.Globalization;
 using System.Drawing;
@@ -1275,7 +1275,7 @@ namespace C1.ZenraFen
                                         
                                         if (hidden)
                                         {
-                                            namedRange.Options |= NamedRangeFlags.HiddenName;
+                                            namedRange.Options |= XLNamedRange.NamedRangeFlags.HiddenName;
                                         }
 
                                         if (comment.Length > 0)
@@ -3760,7 +3760,7 @@ namespace C1.ZenraFen
                                     expr.Column = formula.Parent.SharedColumn;
                                     expr.Row = formula.Parent.SharedRow;
                                     formula.Tokens = new Token[] { expr };
-                                    formula.Options |= formulaType == FormulaType.Array || formulaType == FormulaType.ReArray ? FormulaFlags.ArrayFormula : FormulaFlags.SharedFormula;
+                                    formula.Options |= formulaType == FormulaType.Array || formulaType == FormulaType.ReArray ? FormulaFlags.Array : FormulaFlags.PartShared;
                                 }
                                 else if (formulaType == FormulaType.Table)
                                 {

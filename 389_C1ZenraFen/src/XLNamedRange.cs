@@ -17,6 +17,10 @@ namespace C1.ZenraFen
 		{
 			None = 0,
 			/// <summary>
+			/// Specifies a hidden name.
+			/// </summary>
+			HiddenName = 0x01,
+			/// <summary>
 			/// Specifies a built-in name.
 			/// </summary>
 			BuiltIn = 0x20,

@@ -417,7 +417,7 @@ namespace C1.ZenraFen
 							}
 							if (cell._formula != null)
 							{
-								Stack<Tokens.Token> frm = cell._formula.IsParentShared ? cell._formula.SharedTokens : cell._formula.Tokens;
+								Tokens.Token[] frm = cell._formula.IsParentShared ? cell._formula.SharedTokens : cell._formula.Tokens;
 								bool isShared = cell._formula.IsParentShared;
 								foreach (Tokens.Token tok in frm)
 								{

@@ -15,16 +15,27 @@ namespace C1.ZenraFen
 		/// <summary>
 		///	Represents no style. The border line will be transparent and invisible
 		/// </summary>
-		None = 0,
+		None = -1,
 		/// <summary>
 		/// Represents a single line
 		/// </summary>
-		Simple = 1,
+		Simple = 0,
 		/// <summary>
 		/// Represents the lines side by side
 		/// </summary>
-		Parallel = 2,
-		
+		Double = 1,
+		/// <summary>
+		/// Represents a thick line beside a thin one
+		/// </summary>
+		ThickThin = 2,
+		/// <summary>
+		/// Represents a thin line beside a thick one
+		/// </summary>
+		ThinThick = 3,
+		/// <summary>
+		/// Represents three lines side by side
+		/// </summary>
+		Triple = 4,
 	}
 
 	/// <summary>
@@ -32,56 +43,36 @@ namespace C1.ZenraFen
 	/// </summary>
 	public enum XLShapeDashedLineStyleEnum
 	{
-		/// <summary>
-		///	Represents Solid Line.
-		/// </summary>
-		SolidLine = 0,
-		/// <summary>
-		/// Represents a Dotted Line. These are line of short dots with wildly varying spacing
-		/// </summary>
-		DottedLine = 1,
-		/// <summary>
-		/// Represents a Dashed Line
-		/// </summary>
-		DashedLine=2,
-		/// <summary>
-		/// Represents a Dash-Dot line that is a line of the repeating sequence: dash,  dot
-		/// </summary>
-		DashDotLine = 3,
-		/// <summary>
-		/// Represents a Dash-dot-dot line that is a line of the repeating sequence: dash, dot, dot
-		/// </summary>
-		DashDotDotLine = 4,
-		/// <summary>
-		/// Represents a Slanted Dash-dot line 
-		/// </summary>
-		SlantedDashDotLine=5,
-		/// <summary>
-		/// Represents a Slanted Dashed Line 
-		/// </summary>
-		SlantedDashedLine=6,
-		/// <summary>
-		/// Represents a Long Dashed Line 
-		/// </summary>
-		LongDashedLine=7,
-		/// <summary>
-		/// Represents a Long Dash-dot Line 
-		/// </summary>
-		LongDashDotLine=8		
-
+		Solid = 0,
+		Dash,
+		Dot,
+		DashDot,
+		DashDotDot,
+		SquareDot,
+		ShortDash,
+		LongDash,
+		ShortDashDot,
+		LongDashDot,
+		LongDashDotDot,
 	}
 		
 
+	/// <summary>
+	/// The values are the drawing format's shape type codes (also used in VML shape type ids).
+	/// </summary>
 	internal enum ShapeType
 	{
-		None,
-		Normal,
-		TextBox,
-		Line,
-		Polyline,
-		Polygon,
-		Arc,
-		PictureFrame,
+		None = 0,
+		Rectangle = 1,
+		Normal = Rectangle,
+		RoundRectangle = 2,
+		TextBox = 202,
+		Line = 20,
+		Polyline = 0x0FFE,
+		Polygon = 0x0FFF,
+		Arc = 19,
+		PictureFrame = 75,
+		HostControl = 201,
 	}
 
 	#endregion

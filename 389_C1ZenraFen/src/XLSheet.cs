@@ -297,11 +297,11 @@ namespace C1.ZenraFen
 		/// </summary>
 		public int DefaultColumnWidth
 		{
-			get { return (int)Math.Round(_defColWidth * Book.TwipsPerChar / CHAR_WIDTH, 0); }
+			get { return (int)Math.Round(_defColWidth * Book.TwipsPerChar / (double)CHAR_WIDTH, 0); }
 			set
 			{
 				// Twips are converted to 1/256-character units and clamped to the ushort range.
-				value = (int)Math.Round(value * CHAR_WIDTH / Book.TwipsPerChar, 0);
+				value = (int)Math.Round(value * CHAR_WIDTH / (double)Book.TwipsPerChar, 0);
 				
 				if (value < 0) value = 0;
 				if (value > 65535) value = 65535;
@@ -1760,7 +1760,7 @@ namespace C1.ZenraFen
 			// Whole-character default width for DEFCOLWIDTH, the inverse of the load conversion.
 			// STANDARDWIDTH is written only when the width is not the stock 8 characters, matching
 			// IsDefaultWidth.
-			ushort stdWidth = (ushort)Math.Round(_defColWidth * _book.TwipsPerChar / CHAR_WIDTH/120);
+			ushort stdWidth = (ushort)Math.Round(_defColWidth * _book.TwipsPerChar / (double)CHAR_WIDTH / 120);
 			bw.Open(BiffCode.DEFCOLWIDTH);
 			bw.Write(stdWidth);
 			bw.Close();

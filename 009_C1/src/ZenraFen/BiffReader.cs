@@ -37,6 +37,17 @@ namespace C1.ZenraFen
             _mainStream = _stream = stream;
         }
 
+        // length of the main stream for the Progress event (-1 when unknown)
+        internal long _fileLength = -1;
+
+        internal event BiffProgressEventHandler Progress;
+
+        internal BiffReader(Stream stream, long fileLength)
+            : this(stream)
+        {
+            _fileLength = fileLength;
+        }
+
         /// <summary>
         /// Wraps one record already held in memory, so its size is the stream length and it has no
         /// main stream for continuation.
@@ -134,6 +145,8 @@ namespace C1.ZenraFen
                 {
                     _stream = new MemoryStream(new byte[0]);
                 }
+                if (Progress != null)
+                    Progress(this, new BiffProgressEventArgs(_mainStream.Position, _fileLength));
             }
         }
 

@@ -183,10 +183,70 @@ namespace C1.ZenraFen
 			}
 		}
 
+		// Parses a reference written in the specified style; an R1C1 reference keeps an absolute
+		// index, or for a relative part ([n] or nothing) its offset.
+		public CellReference(string cellRef, XLReferenceMode mode)
+		{
+			if (mode != XLReferenceMode.R1C1 || Detect(cellRef, XLReferenceMode.A1) != XLReferenceMode.R1C1)
+			{
+				CellReference a1 = new CellReference(cellRef);
+				_row = a1._row;
+				_col = a1._col;
+				_rowRef = a1._rowRef;
+				_colRef = a1._colRef;
+				return;
+			}
+			_mode = XLReferenceMode.R1C1;
+			string text = cellRef.ToUpperInvariant();
+			int ci = text.IndexOf('C');
+			_row = text[0] == 'R' ? ParseR1C1Part(text.Substring(1, ci < 0 ? text.Length - 1 : ci - 1), out _rowRef) : -1;
+			_col = ci >= 0 ? ParseR1C1Part(text.Substring(ci + 1), out _colRef) : -1;
+		}
+
 		public CellReference(int row, int col)
 		{
 			_row = row;
 			_col = col;
+		}
+
+		private XLReferenceMode _mode = XLReferenceMode.A1;
+
+		/// <summary>
+		/// Gets or sets the style ToString writes the reference in.
+		/// </summary>
+		public XLReferenceMode Mode { get { return _mode; } set { _mode = value; } }
+
+		private static readonly System.Text.RegularExpressions.Regex _a1 =
+			new System.Text.RegularExpressions.Regex(@"^\$?[A-Za-z]{1,3}\$?[0-9]+$");
+		private static readonly System.Text.RegularExpressions.Regex _r1c1 =
+			new System.Text.RegularExpressions.Regex(@"^[Rr](\[-?[0-9]+\]|[0-9]+)?[Cc](\[-?[0-9]+\]|[0-9]+)?$");
+
+		/// <summary>
+		/// Tells the style a cell reference is written in, or returns <paramref name="none"/> when
+		/// the text is no cell reference.
+		/// </summary>
+		public static XLReferenceMode Detect(string cellRef, XLReferenceMode none)
+		{
+			if (string.IsNullOrEmpty(cellRef)) return none;
+			if (_a1.IsMatch(cellRef)) return XLReferenceMode.A1;
+			if (_r1c1.IsMatch(cellRef)) return XLReferenceMode.R1C1;
+			return none;
+		}
+
+		private static int ParseR1C1Part(string part, out XLReferenceType type)
+		{
+			if (part.Length == 0)
+			{
+				type = XLReferenceType.Relative;
+				return 0;
+			}
+			if (part[0] == '[')
+			{
+				type = XLReferenceType.Relative;
+				return System.Convert.ToInt32(part.Substring(1, part.Length - 2));
+			}
+			type = XLReferenceType.Absolute;
+			return System.Convert.ToInt32(part) - 1;
 		}
 
 		public CellReference(int row, int col, XLReferenceType rr, XLReferenceType cr)
@@ -302,6 +362,12 @@ namespace C1.ZenraFen
 		public override string ToString()
 		{
 			StringBuilder sb = new StringBuilder();
+			if (_mode == XLReferenceMode.R1C1)
+			{
+				if (_row >= 0) sb.Append('R').Append(_row + 1);
+				if (_col >= 0) sb.Append('C').Append(_col + 1);
+				return sb.ToString();
+			}
 			if (_col >= 0)
 			{
 				if (_colRef == XLReferenceType.Absolute)
@@ -373,9 +439,24 @@ namespace C1.ZenraFen
 			}
 		}
 
+		public AreaReference(string areaRef, XLReferenceMode mode)
+		{
+			string[] cellRefs = Split(areaRef);
+			_cellReferences = new CellReference[cellRefs.Length];
+			for (int i = 0; i < cellRefs.Length; i++)
+			{
+				_cellReferences[i] = new CellReference(cellRefs[i], mode);
+			}
+		}
+
 		public AreaReference(CellReference[] cells)
 		{
 			_cellReferences = cells;
+		}
+
+		public AreaReference(CellReference first, CellReference last)
+			: this(new CellReference[] { first, last })
+		{
 		}
 
 		public int Dimension

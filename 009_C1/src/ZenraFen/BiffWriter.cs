@@ -32,6 +32,17 @@ namespace C1.ZenraFen
             _stream = stream;
         }
 
+        // expected length of the output for the Progress event (-1 when unknown)
+        internal long _length = -1;
+
+        internal event BiffProgressEventHandler Progress;
+
+        internal BiffWriter(Stream stream, long length)
+            : this(stream)
+        {
+            _length = length;
+        }
+
         /// <summary>
         /// Begins buffering a record in memory; its header is written only at Close, once the
         /// length is known.
@@ -59,6 +70,8 @@ namespace C1.ZenraFen
 
             this._bw = null;
             ms.Dispose();
+            if (Progress != null)
+                Progress(this, new BiffProgressEventArgs(_stream.Position, _length));
         }
 
         internal void Write(byte value)
@@ -72,6 +85,28 @@ namespace C1.ZenraFen
         internal void Write(byte[] value, int index, int count)
         {
             _bw.Write(value, index, count);
+        }
+        /// <summary>
+        /// Writes the data of a picture record (IMDATA layout: an 8-byte header, then a block of
+        /// which headerSize bytes were written already). A record body holds at most 8224 bytes,
+        /// so what doesn't fit in the open record goes on in CONTINUE records, where the reader
+        /// picks it up again.
+        /// </summary>
+        internal void Write(byte[] value, int headerSize)
+        {
+            int index = 0;
+            int room = 8224 - 8 - headerSize;
+            while (true)
+            {
+                int count = Math.Min(room, value.Length - index);
+                _bw.Write(value, index, count);
+                index += count;
+                if (index >= value.Length)
+                    break;
+                Close();
+                Open(BiffCode.CONTINUE);
+                room = 8224;
+            }
         }
         internal void Write(Int16 value)
         {

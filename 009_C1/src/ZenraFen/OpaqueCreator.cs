@@ -4,7 +4,7 @@ using System.Text;
 using System.Collections.Generic;
 using System.Collections;
 
-using C1.C1Zip;
+using C1.Zip;
 using System.Drawing;
 using System.Drawing.Imaging;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 using System.IO;
-using C1.C1Zip;
+using C1.Zip;
 using System.Drawing;
 using System.Collections.ObjectModel;
 using System.Drawing.Imaging;
@@ -736,7 +736,7 @@ namespace C1.ZenraFen
                 case XLAlignHorzEnum.Fill: return "fill";
                 case XLAlignHorzEnum.General: return "general";
                 case XLAlignHorzEnum.Selection: return "centerContinuous";
-                case XLAlignHorzEnum.VertJustify: return "distributed";
+                case XLAlignHorzEnum.Distributed: return "distributed";
             }
             return "none";
         }
@@ -2276,7 +2276,7 @@ namespace C1.ZenraFen
                             // workbook. localSheetId is 0-based.
                             writer.WriteAttributeString("localSheetId", (range.TabSheet - 1).ToString());
                         }
-                        if ((range.Options & NamedRangeFlags.HiddenName) != 0)
+                        if ((range.Options & XLNamedRange.NamedRangeFlags.HiddenName) != 0)
                         {
                             writer.WriteAttributeString("hidden", "1");
                         }
@@ -2462,11 +2462,11 @@ namespace C1.ZenraFen
             {
                 int cols = sheet.Columns.Frozen;
                 int rows = sheet.Rows.Frozen;
-                int top = sheet.TopRow;
-                int left = sheet.LeftColumn;
+                int topRow = sheet.TopRow;
+                int leftCol = sheet.LeftColumn;
                 // When the scroll position lies beyond the frozen rows or columns, the view's
                 // top-left cell is placed at the frozen split.
-                if (rows < top || cols < left)
+                if (rows < topRow || cols < leftCol)
                 {
                     writer.WriteAttributeString("topLeftCell", GetCellValue(rows, cols));
                 }
@@ -2479,7 +2479,7 @@ namespace C1.ZenraFen
                 {
                     writer.WriteAttributeString("ySplit", rows.ToString());
                 }
-                writer.WriteAttributeString("topLeftCell", GetCellValue(top, left));
+                writer.WriteAttributeString("topLeftCell", GetCellValue(topRow, leftCol));
                 switch (sheet.PaneIndex)
                 {
                     case XLSheet.PaneIndexEnum.HorizSplit:
@@ -4080,18 +4080,18 @@ namespace C1.ZenraFen
                     Point p2 = dwg.TextBox.EndPoint;
                     int maxRows = (sheet.Book != null) ? sheet.Book.MaxRows - 1 : 32767;
                     int maxCols = (sheet.Book != null) ? sheet.Book.MaxColumns - 1 : 32767;
-                    int width = sheet.GetColumnWidth(dwg.TextBox.Column);
-                    int height = sheet.GetRowHeight(dwg.TextBox.Row);
-                    int x = p2.X + width;
-                    int y = p2.Y + height;
-                    ushort colFrom = (ushort)Math.Min(sheet.GetColumnForWidth(0, p1.X + width, out width), maxCols);
-                    ushort rowFrom = (ushort)Math.Min(sheet.GetRowForHeight(0, p1.Y + height, out height), maxRows);
-                    ushort colFromOff = (ushort)width;
-                    ushort rowFromOff = (ushort)height;
-                    ushort colTo = (ushort)Math.Min(sheet.GetColumnForWidth(0, x, out width), maxCols);
-                    ushort rowTo = (ushort)Math.Min(sheet.GetRowForHeight(0, y, out height), maxRows);
-                    ushort colToOff = (ushort)width;
-                    ushort rowToOff = (ushort)height;
+                    int w = sheet.GetColumnWidth(dwg.TextBox.Column);
+                    int h = sheet.GetRowHeight(dwg.TextBox.Row);
+                    int x = p2.X + w;
+                    int y = p2.Y + h;
+                    ushort colFrom = (ushort)Math.Min(sheet.GetColumnForWidth(0, p1.X + w, out w), maxCols);
+                    ushort rowFrom = (ushort)Math.Min(sheet.GetRowForHeight(0, p1.Y + h, out h), maxRows);
+                    ushort colFromOff = (ushort)w;
+                    ushort rowFromOff = (ushort)h;
+                    ushort colTo = (ushort)Math.Min(sheet.GetColumnForWidth(0, x, out w), maxCols);
+                    ushort rowTo = (ushort)Math.Min(sheet.GetRowForHeight(0, y, out h), maxRows);
+                    ushort colToOff = (ushort)w;
+                    ushort rowToOff = (ushort)h;
 
                     writer.WriteStartElement("Anchor", _nsExcel);
                     writer.WriteRaw(Environment.NewLine + "  ");

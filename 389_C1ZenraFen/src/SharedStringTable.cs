@@ -1,3 +1,6 @@
+// Moved from part 017_C1 (src/ZenraFen/SharedStringTable.cs), where nothing used it; joined with
+// the book the library passes it, which its strings with formatting runs (rich text) need, and typed
+// as a list of strings, as the Open XML writer reads it.
 using System;
 
 namespace C1.ZenraFen
@@ -5,16 +8,24 @@ namespace C1.ZenraFen
 	/// <summary>
 	/// Keeps shared strings.
 	/// </summary>
-	internal class SharedStringTable: System.Collections.ArrayList
+	internal class SharedStringTable: System.Collections.Generic.List<string>
 	{
-		public override void Clear()
+		// the book whose fonts the formatted (rich text) strings refer to
+		private C1XLBook _book;
+
+		internal SharedStringTable(C1XLBook book)
+		{
+			_book = book;
+		}
+
+		public new void Clear()
 		{
 			_total = 0;
 			base.Clear();
 			_ht.Clear();
 		}
 
-		public void Add(string value)
+		public new void Add(string value)
 		{
 			_total++;
 			if (!_ht.Contains(value))
@@ -26,7 +37,7 @@ namespace C1.ZenraFen
 			}
 		}
 
-		public override int IndexOf(object value)
+		public int IndexOf(object value)
 		{
 			// Unboxing throws when the value was never added, since the hashtable returns null.
 			return (int)_ht[value];
@@ -44,7 +55,7 @@ namespace C1.ZenraFen
 			int count = br.ReadInt32();
 			for (int i = 0; i < count; i++)
 			{
-				string str = br.ReadString();
+				string str = br.ReadString(_book);
 				// Indexer assignment keeps the first-read position unique per text.
 				_ht[str] = Count;
 				base.Add(str);
@@ -58,7 +69,7 @@ namespace C1.ZenraFen
 			bw.Write(Count);
 			for (int i = 0; i < Count; i++)
 			{
-				bw.Write((string)this[i]);
+				bw.Write(_book, this[i]);
 			}
 			bw.Close();
 		}

@@ -1,3 +1,5 @@
+// Moved from part 085_C1 (src/ZenraFen/ShapeCollection.2.cs), where nothing used it: the workbook
+// library's shape collection, made public as XLSheet.Shapes needs.
 using System;
 using System.Collections;
 
@@ -6,7 +8,7 @@ namespace C1.ZenraFen
 	/// <summary>
 	/// Represents a collection of <see cref="XLShape"/> objects.
 	/// </summary>
-	internal class ShapeCollection : CollectionBase
+	public class ShapeCollection : CollectionBase
 	{
 		#region Fields
 

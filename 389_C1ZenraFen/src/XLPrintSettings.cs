@@ -1,5 +1,10 @@
+// Moved from part 084_C1Win (src/C1/ZenraFen/XLPrintSettings.cs), where nothing used it: the workbook
+// library's print settings, joined with what its callers here use: the binary records read and written
+// through BiffReader/BiffWriter, the outline and fit flags of WSBOOL, the even and first page headers
+// and footers (HEADERFOOTER) and the header and footer pictures.
 using System;
 using System.Drawing.Printing;
+using System.Text;
 
 namespace C1.ZenraFen
 {
@@ -13,8 +18,8 @@ namespace C1.ZenraFen
     /// of specifying the same settings for each worksheet they print.</remarks>
     public class XLPrintSettings
     {
-        string header;
-        string footer;
+        string header = string.Empty;
+        string footer = string.Empty;
         bool centerHorizontal;
         bool centerVertical;
         double marginLeft;
@@ -397,114 +402,118 @@ namespace C1.ZenraFen
         /// it was written in. A header or footer record read here replaces any earlier value, so
         /// the last record of a type wins.
         /// </summary>
-        internal void ReadFromRecord(XLRecord record)
+        internal void Read(BiffReader br)
         {
-            switch (record.Type)
+            switch (br.Code)
             {
-                case XLRecordType.QF:
-                    header = record.ReadString();
+                case BiffCode.HEADER:
+                    header = (br.Size > 0 ? br.ReadString() : string.Empty);
                     break;
-                case XLRecordType.QG:
-                    footer = record.ReadString();
+                case BiffCode.FOOTER:
+                    footer = (br.Size > 0 ? br.ReadString() : string.Empty);
                     break;
-                case XLRecordType.QH:
-                    centerHorizontal = record.ReadShort() != 0;
+                case BiffCode.HCENTER:
+                    centerHorizontal = br.ReadInt16() != 0;
                     break;
-                case XLRecordType.QI:
-                    centerVertical = record.ReadShort() != 0;
+                case BiffCode.VCENTER:
+                    centerVertical = br.ReadInt16() != 0;
                     break;
-                case XLRecordType.QJ:
-                    marginLeft = record.ReadDouble();
+                case BiffCode.LEFTMARGIN:
+                    marginLeft = br.ReadDouble();
                     break;
-                case XLRecordType.QK:
-                    marginRight = record.ReadDouble();
+                case BiffCode.RIGHTMARGIN:
+                    marginRight = br.ReadDouble();
                     break;
-                case XLRecordType.QL:
-                    marginTop = record.ReadDouble();
+                case BiffCode.TOPMARGIN:
+                    marginTop = br.ReadDouble();
                     break;
-                case XLRecordType.QM:
-                    marginBottom = record.ReadDouble();
+                case BiffCode.BOTTOMMARGIN:
+                    marginBottom = br.ReadDouble();
                     break;
-                case XLRecordType.QN:
+                case BiffCode.SETUP:
                     // The field order must match the writes in WriteToRecords exactly. Reading one
                     // field out of step shifts every field after it.
-                    paperKind = record.ReadShort();
-                    scalingFactor = record.ReadShort();
-                    startPage = record.ReadShort();
-                    fitPagesAcross = record.ReadShort();
-                    fitPagesDown = record.ReadShort();
-                    // The flags are read as a full uint here, while WriteToRecords writes them
-                    // back as a short.
-                    flags = record.ReadUInt();
-                    horizontalResolution = record.ReadShort();
-                    verticalResolution = record.ReadShort();
-                    marginHeader = record.ReadDouble();
-                    marginFooter = record.ReadDouble();
-                    copies = record.ReadShort();
+                    paperKind = br.ReadInt16();
+                    scalingFactor = br.ReadInt16();
+                    startPage = br.ReadInt16();
+                    fitPagesAcross = br.ReadInt16();
+                    fitPagesDown = br.ReadInt16();
+                    flags = br.ReadUInt16();
+                    horizontalResolution = br.ReadInt16();
+                    verticalResolution = br.ReadInt16();
+                    marginHeader = br.ReadDouble();
+                    marginFooter = br.ReadDouble();
+                    copies = br.ReadInt16();
                     break;
-                case XLRecordType.QC:
-                    printHeaders = record.ReadShort() != 0;
+                case BiffCode.PRINTHEADERS:
+                    printHeaders = br.ReadInt16() != 0;
                     break;
-                case XLRecordType.QD:
-                    printGridlines = record.ReadShort() != 0;
+                case BiffCode.PRINTGRIDLINES:
+                    printGridlines = br.ReadInt16() != 0;
+                    break;
+                case BiffCode.WSBOOL:
+                    wsBool = br.ReadUInt16();
+                    break;
+                case BiffCode.HEADERFOOTER:
+                    ReadHeaderFooter(br);
                     break;
             }
         }
 
-        internal void WriteToRecords(XLRecordsOutput output)
+        internal void Write(BiffWriter bw)
         {
             // Null and empty header text are treated alike, and no record is written for them.
             if ((Header != null) && (Header.Length > 0))
             {
-                output.BeginRecord(XLRecordType.QF);
-                output.WriteString(Header);
-                output.EndRecord();
+                bw.Open(BiffCode.HEADER);
+                bw.Write(Header);
+                bw.Close();
             }
             if ((Footer != null) && (Footer.Length > 0))
             {
-                output.BeginRecord(XLRecordType.QG);
-                output.WriteString(Footer);
-                output.EndRecord();
+                bw.Open(BiffCode.FOOTER);
+                bw.Write(Footer);
+                bw.Close();
             }
             // The centering and margin records are written only when they differ from the default.
             // A value read back from a file without them keeps the field default, false or -1 set
             // by the constructor.
             if (CenterHorizontal)
             {
-                output.BeginRecord(XLRecordType.QH);
-                output.WriteShort(1);
-                output.EndRecord();
+                bw.Open(BiffCode.HCENTER);
+                bw.Write((short)1);
+                bw.Close();
             }
             if (CenterVertical)
             {
-                output.BeginRecord(XLRecordType.QI);
-                output.WriteShort(1);
-                output.EndRecord();
+                bw.Open(BiffCode.VCENTER);
+                bw.Write((short)1);
+                bw.Close();
             }
             // A margin of exactly 0 is not written, the same as an unset margin of -1.
             if (MarginLeft > 0)
             {
-                output.BeginRecord(XLRecordType.QJ);
-                output.WriteDouble(MarginLeft);
-                output.EndRecord();
+                bw.Open(BiffCode.LEFTMARGIN);
+                bw.Write(MarginLeft);
+                bw.Close();
             }
             if (MarginRight > 0)
             {
-                output.BeginRecord(XLRecordType.QK);
-                output.WriteDouble(MarginRight);
-                output.EndRecord();
+                bw.Open(BiffCode.RIGHTMARGIN);
+                bw.Write(MarginRight);
+                bw.Close();
             }
             if (MarginTop > 0)
             {
-                output.BeginRecord(XLRecordType.QL);
-                output.WriteDouble(MarginTop);
-                output.EndRecord();
+                bw.Open(BiffCode.TOPMARGIN);
+                bw.Write(MarginTop);
+                bw.Close();
             }
             if (MarginBottom > 0)
             {
-                output.BeginRecord(XLRecordType.QM);
-                output.WriteDouble(MarginBottom);
-                output.EndRecord();
+                bw.Open(BiffCode.BOTTOMMARGIN);
+                bw.Write(MarginBottom);
+                bw.Close();
             }
             // The header distance falls back in two steps. An unset header margin becomes half the
             // top margin, so a top margin of 0.75 gives 0.375. When the top margin is also unset
@@ -533,26 +542,216 @@ namespace C1.ZenraFen
             // the same order ReadFromRecord reads them: paper kind, scaling, start page, fit
             // across, fit down, flags, two resolutions, header and footer distances, copies.
             // Changing the order on one side breaks files made or read by the other.
-            output.BeginRecord(XLRecordType.QN);
+            bw.Open(BiffCode.SETUP);
             // Values go through the property getters, so defaults are written instead of stored
             // zeros or negatives. For example, a scaling factor of 0 is written as 100, and a
             // start page or copy count of 0 is written as 1.
-            output.WriteShort((short)PaperKind);
-            output.WriteShort((short)ScalingFactor);
-            output.WriteShort((short)StartPage);
-            output.WriteShort((short)FitPagesAcross);
-            output.WriteShort((short)FitPagesDown);
-            // Only the low 16 bits of the flags field are written here. ReadFromRecord reads this
-            // field as a uint.
-            output.WriteShort((short)flags);
+            bw.Write((short)(short)PaperKind);
+            bw.Write((short)(short)ScalingFactor);
+            bw.Write((short)(short)StartPage);
+            bw.Write((short)(short)FitPagesAcross);
+            bw.Write((short)(short)FitPagesDown);
+            bw.Write((short)(short)flags);
             // Both resolutions are written as 600, whatever was read into horizontalResolution and
             // verticalResolution.
-            output.WriteShort(600);
-            output.WriteShort(600);
-            output.WriteDouble(h);
-            output.WriteDouble(f);
-            output.WriteShort((short)Copies);
-            output.EndRecord();
+            bw.Write((short)600);
+            bw.Write((short)600);
+            bw.Write(h);
+            bw.Write(f);
+            bw.Write((short)(short)Copies);
+            bw.Close();
+            bw.Open(BiffCode.WSBOOL);
+            bw.Write((ushort)wsBool);
+            bw.Close();
+            if (HeaderEven.Length > 0 || FooterEven.Length > 0 || HeaderFirst.Length > 0 || FooterFirst.Length > 0 ||
+                !ScaleWithDocument || !AlignWithMargins)
+            {
+                WriteHeaderFooter(bw);
+            }
+        }
+
+        // WSBOOL bits: row sums below, column sums right, fit to page
+        const int WsBoolRowSumsBelow = 0x0040;
+        const int WsBoolColSumsRight = 0x0080;
+        const int WsBoolFitToPage = 0x0100;
+        int wsBool = 0x04C1;
+
+        /// <summary>Gets or sets whether summary rows are below the detail rows of outlines.</summary>
+        public bool OutlinesBelow
+        {
+            get { return (wsBool & WsBoolRowSumsBelow) != 0; }
+            set { wsBool = value ? wsBool | WsBoolRowSumsBelow : wsBool & ~WsBoolRowSumsBelow; }
+        }
+
+        /// <summary>Gets or sets whether summary columns are right of the detail columns of outlines.</summary>
+        public bool OutlinesRight
+        {
+            get { return (wsBool & WsBoolColSumsRight) != 0; }
+            set { wsBool = value ? wsBool | WsBoolColSumsRight : wsBool & ~WsBoolColSumsRight; }
+        }
+
+        /// <summary>Gets or sets whether the sheet is printed to fit the pages given by FitPagesAcross and FitPagesDown.</summary>
+        public bool AutoScale
+        {
+            get { return (wsBool & WsBoolFitToPage) != 0; }
+            set { wsBool = value ? wsBool | WsBoolFitToPage : wsBool & ~WsBoolFitToPage; }
+        }
+
+        string headerEven = string.Empty;
+        string footerEven = string.Empty;
+        string headerFirst = string.Empty;
+        string footerFirst = string.Empty;
+        bool scaleWithDocument = true;
+        bool alignWithMargins = true;
+
+        /// <summary>Gets or sets the header of even pages.</summary>
+        public string HeaderEven
+        {
+            get { return headerEven; }
+            set { headerEven = value ?? string.Empty; }
+        }
+
+        /// <summary>Gets or sets the footer of even pages.</summary>
+        public string FooterEven
+        {
+            get { return footerEven; }
+            set { footerEven = value ?? string.Empty; }
+        }
+
+        /// <summary>Gets or sets the header of the first page.</summary>
+        public string HeaderFirst
+        {
+            get { return headerFirst; }
+            set { headerFirst = value ?? string.Empty; }
+        }
+
+        /// <summary>Gets or sets the footer of the first page.</summary>
+        public string FooterFirst
+        {
+            get { return footerFirst; }
+            set { footerFirst = value ?? string.Empty; }
+        }
+
+        /// <summary>Gets or sets whether headers and footers scale with the document.</summary>
+        public bool ScaleWithDocument
+        {
+            get { return scaleWithDocument; }
+            set { scaleWithDocument = value; }
+        }
+
+        /// <summary>Gets or sets whether headers and footers align with the page margins.</summary>
+        public bool AlignWithMargins
+        {
+            get { return alignWithMargins; }
+            set { alignWithMargins = value; }
+        }
+
+        /// <summary>Gets or sets the picture of the left header section.</summary>
+        public XLPictureShape HeaderPictureLeft { get; set; }
+        /// <summary>Gets or sets the picture of the center header section.</summary>
+        public XLPictureShape HeaderPictureCenter { get; set; }
+        /// <summary>Gets or sets the picture of the right header section.</summary>
+        public XLPictureShape HeaderPictureRight { get; set; }
+        /// <summary>Gets or sets the picture of the left footer section.</summary>
+        public XLPictureShape FooterPictureLeft { get; set; }
+        /// <summary>Gets or sets the picture of the center footer section.</summary>
+        public XLPictureShape FooterPictureCenter { get; set; }
+        /// <summary>Gets or sets the picture of the right footer section.</summary>
+        public XLPictureShape FooterPictureRight { get; set; }
+
+        // Places a header or footer picture read from a file by its name: L, C or R for the
+        // section and H or F for header or footer, as the files name them.
+        internal void SetPicture(XLPictureShape picture)
+        {
+            if (picture == null || picture.Name == null) return;
+            switch (picture.Name)
+            {
+                case "LH": HeaderPictureLeft = picture; break;
+                case "CH": HeaderPictureCenter = picture; break;
+                case "RH": HeaderPictureRight = picture; break;
+                case "LF": FooterPictureLeft = picture; break;
+                case "CF": FooterPictureCenter = picture; break;
+                case "RF": FooterPictureRight = picture; break;
+            }
+        }
+
+        // The number of header and footer pictures.
+        internal int DrawingExCount
+        {
+            get
+            {
+                int count = 0;
+                foreach (XLPictureShape picture in new XLPictureShape[] { HeaderPictureLeft, HeaderPictureCenter, HeaderPictureRight,
+                    FooterPictureLeft, FooterPictureCenter, FooterPictureRight })
+                {
+                    if (picture != null && picture.Image != null) count++;
+                }
+                return count;
+            }
+        }
+
+        // Makes the header and footer text show its pictures: a section that has a picture gets
+        // the picture code (&G) when its text lacks one.
+        internal void Correction()
+        {
+            header = AddPictureCodes(header, HeaderPictureLeft, HeaderPictureCenter, HeaderPictureRight);
+            footer = AddPictureCodes(footer, FooterPictureLeft, FooterPictureCenter, FooterPictureRight);
+        }
+
+        static string AddPictureCodes(string text, XLPictureShape left, XLPictureShape center, XLPictureShape right)
+        {
+            if (text == null) text = string.Empty;
+            if (text.IndexOf("&G", StringComparison.OrdinalIgnoreCase) >= 0) return text;
+            StringBuilder sb = new StringBuilder(text);
+            if (left != null && left.Image != null) sb.Append("&L&G");
+            if (center != null && center.Image != null) sb.Append("&C&G");
+            if (right != null && right.Image != null) sb.Append("&R&G");
+            return sb.ToString();
+        }
+
+        internal XLPrintSettings Clone()
+        {
+            return (XLPrintSettings)MemberwiseClone();
+        }
+
+        // HEADERFOOTER record: record header (12 bytes), view id (16 bytes), option flags, the
+        // lengths of the even and first page header and footer, then those strings.
+        void ReadHeaderFooter(BiffReader br)
+        {
+            br.ReadBytes(12 + 16);
+            int options = br.ReadUInt16();
+            int cchHeaderEven = br.ReadUInt16();
+            int cchFooterEven = br.ReadUInt16();
+            int cchHeaderFirst = br.ReadUInt16();
+            int cchFooterFirst = br.ReadUInt16();
+            scaleWithDocument = (options & 0x04) != 0;
+            alignWithMargins = (options & 0x08) != 0;
+            headerEven = cchHeaderEven > 0 ? br.ReadString() : string.Empty;
+            footerEven = cchFooterEven > 0 ? br.ReadString() : string.Empty;
+            headerFirst = cchHeaderFirst > 0 ? br.ReadString() : string.Empty;
+            footerFirst = cchFooterFirst > 0 ? br.ReadString() : string.Empty;
+        }
+
+        void WriteHeaderFooter(BiffWriter bw)
+        {
+            bw.Open(BiffCode.HEADERFOOTER);
+            bw.Write((ushort)BiffCode.HEADERFOOTER);
+            bw.Write(new byte[10 + 16]);
+            int options = 0;
+            if (headerEven.Length > 0 || footerEven.Length > 0) options |= 0x01;
+            if (headerFirst.Length > 0 || footerFirst.Length > 0) options |= 0x02;
+            if (scaleWithDocument) options |= 0x04;
+            if (alignWithMargins) options |= 0x08;
+            bw.Write((ushort)options);
+            bw.Write((ushort)headerEven.Length);
+            bw.Write((ushort)footerEven.Length);
+            bw.Write((ushort)headerFirst.Length);
+            bw.Write((ushort)footerFirst.Length);
+            if (headerEven.Length > 0) bw.Write(headerEven);
+            if (footerEven.Length > 0) bw.Write(footerEven);
+            if (headerFirst.Length > 0) bw.Write(headerFirst);
+            if (footerFirst.Length > 0) bw.Write(footerFirst);
+            bw.Close();
         }
 
         bool GetSettingFlag(XLPrintSettingsConstants mask)

@@ -1,16 +1,19 @@
+// Moved from part 015_C1 (src/ZenraFen/XLCell.cs), where nothing used it: the workbook library's cell,
+// joined with what the library's files here use: public (XLSheet hands it out), its formula kept as a
+// BiffFormula (which holds the record data that the nested XLFormula of that copy held), the Formula
+// text, and XF indexes taken from the book's style list when the cell is written.
 using System;
 
 namespace C1.ZenraFen
 {
     #region XLCell
 
-    internal class XLCell
+    public class XLCell
     {
         internal object _value;
         internal XLStyle _style;
-        internal int _ixfe;
         internal string _link;
-        internal XLFormula _formula;
+        internal BiffFormula _formula;
 
         internal XLCell()
         {
@@ -26,7 +29,7 @@ namespace C1.ZenraFen
             }
         }
 
-        internal XLStyle Style
+        public XLStyle Style
         {
             get { return _style; }
             set { _style = value; }
@@ -44,6 +47,15 @@ namespace C1.ZenraFen
                     _value = value;
                 }
             }
+        }
+
+        /// <summary>
+        /// Gets or sets the formula of the cell (null for none).
+        /// </summary>
+        public string Formula
+        {
+            get { return _formula != null ? _formula.Text : null; }
+            set { _formula = string.IsNullOrEmpty(value) ? null : new BiffFormula(value); }
         }
 
         public void SetValue(object value, XLStyle style)
@@ -109,15 +121,7 @@ namespace C1.ZenraFen
                 for (int i = 0; i < count; i++)
                 {
                     XLCell cell = sheet.GetCell(rowIndex, colIndex + i);
-                    int ixfe = (cell != null) ? cell._ixfe : 0;
-                    if (ixfe == 0)
-                    {
-                        ixfe = sheet.Rows[rowIndex]._ixfe;
-                    }
-                    if (ixfe == 0)
-                    {
-                        ixfe = sheet.Columns[colIndex + i]._ixfe;
-                    }
+                    int ixfe = GetIxfe(sheet, cell, rowIndex, colIndex + i);
 
                     bw.Write((ushort)ixfe);
                 }
@@ -142,15 +146,7 @@ namespace C1.ZenraFen
                 {
                     XLCell cell = sheet.GetCell(rowIndex, colIndex + i);
 
-                    int ixfe = (cell != null) ? cell._ixfe : 0;
-                    if (ixfe == 0)
-                    {
-                        ixfe = sheet.Rows[rowIndex]._ixfe;
-                    }
-                    if (ixfe == 0)
-                    {
-                        ixfe = sheet.Columns[colIndex + i]._ixfe;
-                    }
+                    int ixfe = GetIxfe(sheet, cell, rowIndex, colIndex + i);
 
                     bw.Write((ushort)ixfe);
 
@@ -170,6 +166,16 @@ namespace C1.ZenraFen
             WriteSingleCell(sheet, bw, rowIndex, colIndex);
 
             return 1;
+        }
+
+        // The XF index of a cell: its own style, else its row's, else its column's, else the
+        // default cell XF (15).
+        private static int GetIxfe(XLSheet sheet, XLCell cell, int rowIndex, int colIndex)
+        {
+            XLStyle style = cell != null ? cell._style : null;
+            if (style == null) style = sheet.Rows[rowIndex]._style;
+            if (style == null) style = sheet.Columns[colIndex]._style;
+            return style != null ? sheet.Book.GetStyleIndex(style) : 15;
         }
 
         private static int GetMulBlankCount(XLSheet sheet, int rowIndex, int colIndex)
@@ -310,15 +316,7 @@ namespace C1.ZenraFen
                 }
             }
 
-            int ixfe = cell._ixfe;
-            if (ixfe == 0)
-            {
-                ixfe = sheet.Rows[rowIndex]._ixfe;
-            }
-            if (ixfe == 0)
-            {
-                ixfe = sheet.Columns[colIndex]._ixfe;
-            }
+            int ixfe = GetIxfe(sheet, cell, rowIndex, colIndex);
             
             if (cell._formula != null)
             {
@@ -564,7 +562,7 @@ namespace C1.ZenraFen
             int ixfe = br.ReadIXFE();
             
             object value = null;
-            XLFormula formula = null;
+            BiffFormula formula = null;
             
             switch (br.Code)
             {
@@ -599,50 +597,10 @@ namespace C1.ZenraFen
 
                 case BiffCode.FORMULA:
                 {
-                    byte formulaType = br.ReadByte();
-                    br.ReadByte();
-                    byte formulaValue = br.ReadByte();
-                    br.ReadBytes(3);
-                    ushort record = br.ReadUInt16();
-                    
-                    if (record != 0xFFFF)
-                    {
-                        br.Position = 6;
-                        value = br.ReadDouble();
-                    }
-                    else
-                    {
-                        switch (formulaType)
-                        {
-                            case 0:
-                            {
-                                value = String.Empty;
-                            }
-                            break;
+                    formula = new BiffFormula(sheet, br);
+                    value = formula.Value;
 
-                            case 1:
-                            {
-                                value = (formulaValue != 0);
-                            }
-                            break;
-
-                            case 2:
-                            {
-                                value = GetErrorValue(formulaValue);
-                            }
-                            break;
-
-                            case 3:
-                            {
-                                value = null;
-                            }
-                            break;
-                        }
-                    }
-
-                    formula = new XLFormula(br);
-
-                    if ((record == 0xFFFF) && (formulaType == 0))
+                    if ((value is string) && ((string)value).Length == 0)
                     {
                         br.Read();
 
@@ -682,7 +640,7 @@ namespace C1.ZenraFen
             StoreCell(sheet, rowIndex, colIndex, ixfe, value, formula);
         }
 
-        static Exception GetErrorValue(short errorCode)
+        internal static Exception GetErrorValue(short errorCode)
         {
             switch (errorCode)
             {
@@ -729,7 +687,7 @@ namespace C1.ZenraFen
             }
         }
         
-        static byte GetErrorCode(Exception x)
+        internal static byte GetErrorCode(Exception x)
         {
             string s = x.Message.ToUpper();
 
@@ -826,7 +784,7 @@ namespace C1.ZenraFen
             }
         }
 
-        static void StoreCell(XLSheet sheet, int row, int col, int ixfe, object value, XLFormula formula)
+        static void StoreCell(XLSheet sheet, int row, int col, int ixfe, object value, BiffFormula formula)
         {
             XLStyle style = null;
             if ((ixfe >= 0) && (ixfe < sheet.Book._styles.Count))
@@ -881,53 +839,6 @@ namespace C1.ZenraFen
         private static DateTime _checkDate = new DateTime(1900, 3, 1);
         #endregion
 
-        #region ** class XLCell.XLFormula
-
-        internal class XLFormula
-        {
-            byte[] _data;
-            byte[] _sharedData;
-            short _options;
-            
-            internal XLFormula(BiffReader br) 
-            {
-                Options = br.ReadInt16();
-                br.ReadInt32();
-                
-                int count = (int)(br._size - br.Position);
-                
-                _data = br.ReadBytes(count);
-
-                if (br.PeekCode() == BiffCode.SHRFMLA)
-                {
-                    br.Read();
-
-                    count = (int)(br._size - br.Position);
-
-                    _sharedData = br.ReadBytes(count);
-                }
-            }
-
-            internal byte[] Data
-            {
-                get { return _data; }
-                set { _data = value; }
-            }
-
-            internal byte[] SharedData
-            {
-                get { return _sharedData; }
-                set { _sharedData = value; }
-            }
-
-            internal short Options
-            {
-                get { return _options; }
-                set { _options = value; }
-            }
-        }
-
-        #endregion
     }
 
     #endregion
