@@ -25,7 +25,7 @@ namespace C1.Win.C1Win7Pack
 		/// </summary>
 		internal void OnHandleAttached(bool waitForAnyMessage)
 		{
-			AssignHandle(_manager.FormHandle);
+			AssignHandle(_manager.WindowHandle);
 			_waitForAnyMessage = waitForAnyMessage;
 		}
 
@@ -33,7 +33,7 @@ namespace C1.Win.C1Win7Pack
 		{
 			_waitForAnyMessage = false;
 			// ReleaseHandle runs only while the owner still reports a form handle.
-			if (_manager.FormHandle != IntPtr.Zero)
+			if (_manager.WindowHandle != IntPtr.Zero)
 			{
 				ReleaseHandle();
 			}
@@ -47,15 +47,15 @@ namespace C1.Win.C1Win7Pack
 			if (_waitForAnyMessage || m.Msg == Native.WM_TaskbarButtonCreated)
 			{
 				_waitForAnyMessage = false;
-				_manager.AttachTaskbarButton();
+				_manager.Activate();
 			}
 
 			// A thumbnail button click arrives as WM_COMMAND with THBN_CLICKED in the high word
 			// and the button ID in the low word; it is consumed here and not passed to the form.
 			if (m.Msg == Native.WM_COMMAND &&
-				Util.HIWORD(m.WParam) == Native.THBN_CLICKED)
+				ValidationHelper.HighWord(m.WParam) == Native.THBN_CLICKED)
 			{
-				_manager.Thumbnail.HandleButtonClick(Util.LOWORD(m.WParam));
+				_manager.Thumbnail.HandleButtonClick(ValidationHelper.LowWord(m.WParam));
 				return;
 			}
 

@@ -1,9 +1,10 @@
 // Stand-in for the maker's licence provider (C1.Util.Licensing.ProviderInfo and the licence service
-// behind it) that the super tooltip controls ask for a licence in their constructors. The real
+// behind it) that the super tooltip controls and the workbook ask for a licence in their constructors. The real
 // provider and its licence store cannot be had here; this one holds no keys and always refuses:
 // Validate throws the LicenseException a missing licence gives. Members are those the controls call.
 using System;
 using System.ComponentModel;
+using System.Reflection;
 
 namespace C1.Util.Licensing
 {
@@ -13,6 +14,12 @@ namespace C1.Util.Licensing
 		public static void Validate(Type type, object instance)
 		{
 			throw new LicenseException(type, instance, "No valid licence was found for " + type.FullName + ".");
+		}
+
+		/// <summary>Checks the licence of a component against a runtime key; with no licence to be had, always refuses.</summary>
+		public static void Validate(Type type, object instance, Assembly assembly, string runtimeKey)
+		{
+			Validate(type, instance);
 		}
 
 		/// <summary>The about box of a component; this stand-in has no licence information to show.</summary>

@@ -77,7 +77,7 @@ namespace C1.Win.C1Win7Pack
 				if (value == null)
 					value = "";
 
-				// Only a real change triggers UpdateJumpList, so assigning the same category again
+				// Only a real change marks the list modified, so assigning the same category again
 				// costs nothing.
 				if (customCategory != value)
 				{
@@ -100,13 +100,13 @@ namespace C1.Win.C1Win7Pack
 		}
 
 		/// <summary>
-		/// Every setter funnels through here, so each changed property rebuilds the whole owning
-		/// jump list once.
+		/// Every setter funnels through here, so each changed property marks the owning jump list
+		/// modified once; Apply pushes it to the shell.
 		/// </summary>
 		internal void NotifyListChanged()
 		{
 			if (jumpList != null)
-				jumpList.UpdateJumpList();
+				jumpList.MarkModified();
 		}
 	}
 
@@ -174,7 +174,7 @@ namespace C1.Win.C1Win7Pack
 				if (value == null)
 					value = "";
 
-				// The list is rebuilt only when the path actually changes.
+				// The list is marked modified only when the path actually changes.
 				if (_applicationPath != value)
 				{
 					_applicationPath = value;
@@ -197,7 +197,7 @@ namespace C1.Win.C1Win7Pack
 			}
 			set
 			{
-				// Enum values are stored as given. The list rebuilds only on a change.
+				// Enum values are stored as given. The list is marked modified only on a change.
 				if (_showCmd != value)
 				{
 					_showCmd = value;

@@ -240,7 +240,7 @@ namespace C1.Win.C1Win7Pack
 							// and 2 exist, index 3 is chosen.
 							maxIndex++;
 							found = false;
-							name = String.Format(Strings.C1CustomButton.DefaultNameTemplate, maxIndex);
+							name = String.Format(Const.CustomButtonName_Format, maxIndex);
 							for (int j = 0; j < buttons.Count; j++)
 							{
 								if (ci.Compare(name, buttons[j]._name, optionsIgnoreCase) == 0)
@@ -255,7 +255,7 @@ namespace C1.Win.C1Win7Pack
 						// Default text uses the same index as the name, and only when no text was
 						// set.
 						if (_text.Length==0)
-							_text = String.Format(Strings.C1CustomButton.DefaultTextTemplate, maxIndex);
+							_text = String.Format(Const.CustomButtonText_Format, maxIndex);
 					}
 				}
 			}

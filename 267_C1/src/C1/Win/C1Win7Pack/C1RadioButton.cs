@@ -177,7 +177,7 @@ namespace C1.Win.C1Win7Pack
                         {
                             num++;
                             found = false;
-                            name = string.Format(Util.RadioButtonDefaultNameFormat, num);
+                            name = string.Format(Const.RadioButtonName_Format, num);
                             for (int i = 0; i < list.Count; i++)
                             {
                                 if (compareInfo.Compare(name, list[i]._name, options) == 0)
@@ -191,7 +191,7 @@ namespace C1.Win.C1Win7Pack
 
                         // generate default text
                         if (_text.Length == 0)
-                            _text = string.Format(Util.RadioButtonDefaultTextFormat, num);
+                            _text = string.Format(Const.RadioButtonText_Format, num);
                     }
                 }
             }

@@ -34,7 +34,7 @@ namespace C1.Win.C1Win7Pack
         private static bool _supported;
         private static bool _appIdSpecified;
 
-        private TaskbarRegistrar _watcher;
+        private TaskbarProxyWindow _watcher;
         private Form _ownerForm;
         private IntPtr _hwnd;
 
@@ -61,7 +61,7 @@ namespace C1.Win.C1Win7Pack
             // License validation runs first. The child objects created below take this instance as
             // owner and read its handle and registration state.
             ProviderInfo.Validate(typeof(C1TaskbarButton), this);
-            _watcher = new TaskbarRegistrar(this);
+            _watcher = new TaskbarProxyWindow(this);
             _jumpList = new C1JumpList(this);
             _progressIndicator = new C1ProgressIndicator(this);
             _thumbnail = new C1Thumbnail(this);
@@ -995,7 +995,7 @@ namespace C1.Win.C1Win7Pack
                 {
                     TerminateWorking();
                 }
-                _watcher.UnhookUserMessages();
+                _watcher.OnHandleDetached();
                 // _working stays false until Activate. Progress and overlay changes made meanwhile
                 // are only stored.
                 _working = false;
@@ -1008,7 +1008,7 @@ namespace C1.Win.C1Win7Pack
                     {
                         UpdateWindowAppID();
                     }
-                    _watcher.HookUserMessages(reset);
+                    _watcher.OnHandleAttached(reset);
                 }
             }
         }

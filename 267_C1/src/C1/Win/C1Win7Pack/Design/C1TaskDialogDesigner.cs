@@ -83,7 +83,8 @@ namespace C1.Win.C1Win7Pack.Design
 
 			public override DesignerActionItemCollection GetSortedActionItems()
 			{
-				return new DesignerActionItemCollection(new DesignerActionItem[]
+				DesignerActionItemCollection items = new DesignerActionItemCollection();
+				foreach (DesignerActionItem item in new DesignerActionItem[]
 				{
 					new DesignerActionMethodItem(this, nameof(ShowDialog), DesignStrings.Action.ShowDialog, "Action", true),
 					new DesignerActionPropertyItem("WindowTitle", DesignStrings.Action.WindowTitle, "Settings"),
@@ -99,7 +100,9 @@ namespace C1.Win.C1Win7Pack.Design
 					new DesignerActionPropertyItem("FooterText", DesignStrings.Action.FooterText, "Settings"),
 
                     new DesignerActionMethodItem(this, nameof(ShowAboutBox), DesignStrings.Action.AboutC1TaskDialog, "Information")
-				});
+				})
+					items.Add(item);
+				return items;
 			}
 
 			public void ShowDialog()

@@ -80,7 +80,8 @@ namespace C1.Win.C1Win7Pack.Design
 
 			public override DesignerActionItemCollection GetSortedActionItems()
 			{
-				return new DesignerActionItemCollection(new DesignerActionItem[]
+				DesignerActionItemCollection items = new DesignerActionItemCollection();
+				foreach (DesignerActionItem item in new DesignerActionItem[]
 				{
 					new DesignerActionPropertyItem("WindowAppID", DesignStrings.Action.WindowAppID, "Data"),
 
@@ -94,7 +95,9 @@ namespace C1.Win.C1Win7Pack.Design
 					new DesignerActionMethodItem(this, "EditJumpTasks", DesignStrings.Action.EditJumpTasks, "JumpList", true),
 
                     new DesignerActionMethodItem(this, nameof(ShowAboutBox), DesignStrings.Action.AboutC1TaskbarButton, "Information")
-				});
+				})
+					items.Add(item);
+				return items;
 			}
 
 			#region Data properties
