@@ -10,6 +10,7 @@ using System.Windows.Forms.Design.Behavior;
 using System.Reflection;
 using C1.Framework;
 using C1.Win.C1SplitContainer.Localization;
+using Strings = C1.Win.C1SplitContainer.Localization.Strings;
 using C1.Win.C1SuperTooltip;
 using SmartAssembly.Attributes;
 

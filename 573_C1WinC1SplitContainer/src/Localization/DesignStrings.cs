@@ -7,7 +7,7 @@ using System.ComponentModel;
 using System.Security;
 
 // ReSharper disable once CheckNamespace
-namespace C1.Win.C1SplitContainer.Localization
+namespace C1.Win.C1SplitContainer.Localization.Strings
 {
 	/// <summary>
 	/// Localizable description attribute.
@@ -159,6 +159,7 @@ namespace C1.Win.C1SplitContainer.Localization
 		{
 			get { return Win.Localization.StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Edit Image Collection"); }
 		}
+	}
 
 		/// <summary>
 		/// Container class for smart tag action strings.
@@ -324,5 +325,4 @@ namespace C1.Win.C1SplitContainer.Localization
 				get { return Win.Localization.StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Show Close Button"); }
 			}
 		}
-	}
 }

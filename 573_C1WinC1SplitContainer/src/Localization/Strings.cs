@@ -3,7 +3,7 @@ using System.Resources;
 using System.Reflection;
 using System.Security;
 
-namespace C1.Win.C1SplitContainer.Localization
+namespace C1.Win.C1SplitContainer.Localization.Strings
 {
 	/// <summary>
 	/// C1.Win.C1SplitContainer.Localization.Strings class.
