@@ -48,9 +48,8 @@ namespace NetFx.Tests
             list.ListChanged += (s, e) => changes.Add(e.ListChangedType);
             Assert.Equal(new[] { "Name", "City", "Age" }, list.GetItemProperties(null).Cast<PropertyDescriptor>().Select(p => p.Name));
             list.ApplySort(TypeDescriptor.GetProperties(typeof(P))["Age"], ListSortDirection.Descending);
-            await Task.Delay(100);
+            Assert.Equal("Cid,Ann,Bob,Dan", await Settled(list, "Cid,Ann,Bob,Dan"));
             Assert.True(list.IsSorted);
-            Assert.Equal("Cid,Ann,Bob,Dan", Names(list));
             list.Filter = "City = 'Oslo' OR Age < 20";
             Assert.Equal("Cid,Ann,Dan", await Settled(list, "Cid,Ann,Dan"));
             // a filter text that does not parse leaves the filter as it was
@@ -59,6 +58,9 @@ namespace NetFx.Tests
             list.RemoveFilter();
             list.RemoveSort();
             Assert.Equal("Ann,Bob,Cid,Dan", await Settled(list, "Ann,Bob,Cid,Dan"));
+            // edits, on a list that was never sorted: removing the sort is not awaited by the list
+            list = new C1DataCollectionBindingList(new C1DataCollection<P>(people));
+            list.ListChanged += (s, e) => changes.Add(e.ListChangedType);
             var row = list.AddNew();
             TypeDescriptor.GetProperties(row)["Name"].SetValue(row, "Eve");
             list.EndNew(list.Count - 1);
