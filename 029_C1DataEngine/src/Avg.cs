@@ -2,9 +2,11 @@ using System;
 using System.Reflection;
 namespace C1.DataEngine
 {
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
+#endif
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
-	internal class Avg : Sum
+	internal partial class Avg : Sum
 	{
 		#region ctors
 
@@ -35,21 +37,26 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Creates a new instance of the <see cref="Avg"/> class without a group by set.
 		/// </summary>
+#if REPEATED_MEMBER
 		public Avg() 
 		{
 			_name = "Avg";
 		}
+#endif
 
 		#endregion
 
 		#region results
+#if REPEATED_MEMBER
 		public override System.Type GetResultDisplayType()
 		{
 			if (_column.DisplayType == typeof(decimal))
 				return typeof(decimal);
 			return typeof(double);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override long ResultAccumulator(long acc)
 		{
 			long divisor = _curGroupLen;
@@ -64,7 +71,9 @@ namespace C1.DataEngine
 				return 0;
 			return (long)(acc / divisor);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int ResultAccumulator(int acc)
 		{
 			long divisor = _curGroupLen;
@@ -77,7 +86,9 @@ namespace C1.DataEngine
 
 			return (int)(divisor > 0 ? acc / divisor : 0);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short ResultAccumulator(short acc)
 		{
 			long divisor = _curGroupLen;
@@ -90,7 +101,9 @@ namespace C1.DataEngine
 
 			return (short)(divisor > 0 ? acc / divisor : 0);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte ResultAccumulator(sbyte acc)
 		{
 			long divisor = _curGroupLen;
@@ -103,7 +116,9 @@ namespace C1.DataEngine
 
 			return (sbyte)(divisor > 0 ? acc / divisor : 0);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte ResultAccumulator(byte acc)
 		{
 			long divisor = _curGroupLen;
@@ -116,7 +131,9 @@ namespace C1.DataEngine
 
 			return (byte)(divisor > 0 ? acc / divisor : 0);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char ResultAccumulator(char acc)
 		{
 			long divisor = _curGroupLen;
@@ -129,7 +146,9 @@ namespace C1.DataEngine
 
 			return (char)(divisor > 0 ? acc / divisor : 0);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double ResultAccumulator(double acc)
 		{
 			long divisor = _curGroupLen;
@@ -142,7 +161,9 @@ namespace C1.DataEngine
 
 			return (double)(divisor > 0 ? acc / divisor : 0.0);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float ResultAccumulator(float acc)
 		{
 			long divisor = _curGroupLen;
@@ -155,7 +176,9 @@ namespace C1.DataEngine
 
 			return (float)(divisor > 0 ? acc / divisor : 0.0f);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal ResultAccumulator(decimal acc)
 		{
 			long divisor = _curGroupLen;
@@ -171,6 +194,7 @@ namespace C1.DataEngine
 				return 0;
 			return (acc / (decimal)divisor);
 		}
+#endif
 
 		#endregion
 	}

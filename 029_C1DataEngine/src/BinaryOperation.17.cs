@@ -8,7 +8,7 @@ namespace C1.DataEngine
     /// result element types and calls the Op overload with the same signature. All overloads follow
     /// identical steps, so a change to one usually has to be made in every one of them.
     /// </summary>
-    internal class BinaryOperation : BaseOperation
+    internal partial class BinaryOperation : BaseOperation
     {
         /// <summary>
         /// Reads both inputs in chunks of up to 100000 rows, lets Op combine each chunk pair into
@@ -89,8 +89,10 @@ namespace C1.DataEngine
         /// per-row calculation for char and byte inputs with a decimal result, over the first count
         /// entries.
         /// </summary>
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, byte[] col2, decimal[] res, int count)
         { }
+#endif
         /// <summary>
         /// Same chunked read, combine and write as the char/byte overload, for two char inputs with
         /// a long result.
@@ -136,8 +138,10 @@ namespace C1.DataEngine
         /// Empty here. Overloads differ only in element types, so a derived class must override the
         /// one that matches the column types it is given.
         /// </summary>
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, char[] col2, long[] res, int count)
         { }
+#endif
         /// <summary>
         /// Two char inputs with an int result. Chunking, offsets and filter handling match the
         /// other overloads.
@@ -179,8 +183,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, char[] col2, int[] res, int count)
         { }
+#endif
         /// <summary>
         /// Two char inputs with a short result.
         /// </summary>
@@ -221,8 +227,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, char[] col2, short[] res, int count)
         { }
+#endif
         /// <summary>
         /// Two char inputs with an sbyte result.
         /// </summary>
@@ -263,8 +271,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, char[] col2, sbyte[] res, int count)
         { }
+#endif
         /// <summary>
         /// Two char inputs with a byte result.
         /// </summary>
@@ -305,8 +315,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, char[] col2, byte[] res, int count)
         { }
+#endif
         /// <summary>
         /// Two char inputs with a char result.
         /// </summary>
@@ -347,8 +359,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, char[] col2, char[] res, int count)
         { }
+#endif
         /// <summary>
         /// Two char inputs with a double result.
         /// </summary>
@@ -389,8 +403,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, char[] col2, double[] res, int count)
         { }
+#endif
         /// <summary>
         /// Two char inputs with a float result.
         /// </summary>
@@ -431,8 +447,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, char[] col2, float[] res, int count)
         { }
+#endif
         /// <summary>
         /// Two char inputs with a decimal result.
         /// </summary>
@@ -473,8 +491,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, char[] col2, decimal[] res, int count)
         { }
+#endif
         /// <summary>
         /// A char input paired with a double input and a long result. The two columns may still
         /// differ in length, so each keeps its own offset and read mode.
@@ -516,8 +536,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, double[] col2, long[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and double inputs with an int result.
         /// </summary>
@@ -558,8 +580,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, double[] col2, int[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and double inputs with a short result.
         /// </summary>
@@ -600,8 +624,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, double[] col2, short[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and double inputs with an sbyte result.
         /// </summary>
@@ -642,8 +668,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, double[] col2, sbyte[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and double inputs with a byte result.
         /// </summary>
@@ -684,8 +712,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, double[] col2, byte[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and double inputs with a char result.
         /// </summary>
@@ -726,8 +756,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, double[] col2, char[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and double inputs with a double result.
         /// </summary>
@@ -768,8 +800,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, double[] col2, double[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and double inputs with a float result.
         /// </summary>
@@ -810,8 +844,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, double[] col2, float[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and double inputs with a decimal result.
         /// </summary>
@@ -852,8 +888,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, double[] col2, decimal[] res, int count)
         { }
+#endif
         /// <summary>
         /// A char input paired with a float input and a long result. The steps are unchanged from
         /// the other overloads.
@@ -895,8 +933,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, float[] col2, long[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and float inputs with an int result.
         /// </summary>
@@ -937,8 +977,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, float[] col2, int[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and float inputs with a short result.
         /// </summary>
@@ -979,8 +1021,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, float[] col2, short[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and float inputs with an sbyte result.
         /// </summary>
@@ -1021,8 +1065,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, float[] col2, sbyte[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and float inputs with a byte result.
         /// </summary>
@@ -1063,8 +1109,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, float[] col2, byte[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and float inputs with a char result.
         /// </summary>
@@ -1105,8 +1153,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, float[] col2, char[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and float inputs with a double result.
         /// </summary>
@@ -1147,8 +1197,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, float[] col2, double[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and float inputs with a float result.
         /// </summary>
@@ -1189,8 +1241,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, float[] col2, float[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and float inputs with a decimal result.
         /// </summary>
@@ -1231,8 +1285,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, float[] col2, decimal[] res, int count)
         { }
+#endif
         /// <summary>
         /// A char input paired with a decimal input and a long result.
         /// </summary>
@@ -1273,8 +1329,10 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, decimal[] col2, long[] res, int count)
         { }
+#endif
         /// <summary>
         /// char and decimal inputs with an int result.
         /// </summary>
@@ -1319,7 +1377,9 @@ namespace C1.DataEngine
         /// Empty like every Op here. Without an override, each chunk writes whatever res already
         /// held.
         /// </summary>
+#if REPEATED_MEMBER
         internal virtual void Op(char[] col1, decimal[] col2, int[] res, int count)
         { }
+#endif
     }
 }

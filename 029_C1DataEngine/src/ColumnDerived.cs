@@ -9,6 +9,7 @@ namespace C1.DataEngine
     /// Derived column that mirrors one column of another table, keeping that column's type and
     /// table as its base.
     /// </summary>
+#if REPEATED_MEMBER
     [DataContract]
     public class ColumnCopy : ColumnDerived
     {
@@ -64,21 +65,27 @@ namespace C1.DataEngine
             BaseColumn = this.BaseTable.Columns.Find(col => col.Name == BaseColumnName);
         }
     }
+#endif
 
     /// <summary>
     /// Derived column computed by an operation code over argument columns, with extra options such
     /// as precision or format text.
     /// </summary>
+#if REPEATED_MEMBER
     [DataContract]
-    public class ColumnOp : ColumnDerived
+#endif
+    public partial class ColumnOp : ColumnDerived
     {
+#if REPEATED_MEMBER
         [IgnoreDataMember]
         internal Op.OperationCode OpCode { get; private set; }
+#endif
 
         /// <summary>
         /// The code is stored by enum name rather than number, so Init can parse it back with
         /// Enum.Parse.
         /// </summary>
+#if REPEATED_MEMBER
         [DataMember]
         internal string OpName
         {
@@ -92,6 +99,7 @@ namespace C1.DataEngine
                 _opName = value;
             }
         }
+#endif
         private string _opName;
 
         [IgnoreDataMember]
@@ -101,6 +109,7 @@ namespace C1.DataEngine
         /// Arguments are saved as "table.column" names; Init splits each on the first dot to find
         /// the column again.
         /// </summary>
+#if REPEATED_MEMBER
         [DataMember]
         internal string[] ArgNames
         {
@@ -114,15 +123,21 @@ namespace C1.DataEngine
                 _argNames = value;
             }
         }
+#endif
+#if REPEATED_MEMBER
         private string[] _argNames;
+#endif
 
+#if REPEATED_MEMBER
         [DataMember]
         internal object[] Opts { get; private set; }
+#endif
 
         /// <summary>
         /// All argument columns attached to a table must share one table, which becomes the base
         /// table; columns with no table are skipped in this check.
         /// </summary>
+#if REPEATED_MEMBER
         internal ColumnOp(Op op, Column[] paramColumns, object[] opts)
         {
             foreach (var col in paramColumns)
@@ -150,11 +165,13 @@ namespace C1.DataEngine
             this.Args = paramColumns;
             this.Opts = opts;
         }
+#endif
 
         /// <summary>
         /// Rebuilds OpCode and Args from their saved names; every table named in ArgNames must be
         /// present in ws.AllTables or the lookup throws.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Init(Workspace ws)
         {
             base.Init(ws);
@@ -173,11 +190,13 @@ namespace C1.DataEngine
             }
             Args = args.ToArray();
         }
+#endif
 
         /// <summary>
         /// Attaches result columns that have no table to the given table under their own simple
         /// name, so they can be referred to by name later.
         /// </summary>
+#if REPEATED_MEMBER
         internal void ResolveArgNames(Table table)
         {
             foreach (var col in Args)
@@ -185,5 +204,6 @@ namespace C1.DataEngine
                 if (col.Table == null) col.AttachTo(table, col.Name); // this is a result column; should use simple name
             }
         }
+#endif
     }
 }

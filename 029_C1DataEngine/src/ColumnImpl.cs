@@ -8,49 +8,94 @@ using System.Runtime.InteropServices;
 
 namespace C1.DataEngine
 {
-    class ColumnImpl : IColumn
+    partial class ColumnImpl : IColumn
     {
         /// <summary>
         /// Points at item 0, past the header. It is valid only while a BeginRead or BeginWrite hold
         /// is open, and only until the next remap.
         /// </summary>
+#if REPEATED_MEMBER
         public unsafe byte* PtrRead { get { return ptrRead + hlen; } }
+#endif
+#if REPEATED_MEMBER
         private unsafe byte* ptrRead = null;
+#endif
 
         /// <summary>
         /// Counts the open BeginRead and BeginWrite calls. The view pointer is taken when the count
         /// goes from zero to one and released when it returns to zero.
         /// </summary>
+#if REPEATED_MEMBER
         private int readRefCount;
+#endif
         /// <summary>
         /// Counts the holds forwarded to the source column, so that EndRead and EndWrite release
         /// the source no more times than it was taken.
         /// </summary>
+#if REPEATED_MEMBER
         private int readRefCountSrc;
+#endif
+#if REPEATED_MEMBER
         private MemoryMappedFile _mmf;
+#endif
+#if REPEATED_MEMBER
         internal MemoryMappedViewAccessor _view;
+#endif
+#if REPEATED_MEMBER
         private string _filename;
+#endif
+#if REPEATED_MEMBER
         private string _name;
+#endif
+#if REPEATED_MEMBER
         private Header _header;
+#endif
 
+#if REPEATED_MEMBER
         private Type _type;
+#endif
+#if REPEATED_MEMBER
         private Type _displayType;
+#endif
+#if REPEATED_MEMBER
         private string _table;
+#endif
+#if REPEATED_MEMBER
         private int _itemSize;
+#endif
+#if REPEATED_MEMBER
         internal long _count;
+#endif
+#if REPEATED_MEMBER
         private BaseIndex _index;
+#endif
+#if REPEATED_MEMBER
         private bool _isIntegerType;
+#endif
+#if REPEATED_MEMBER
         private bool _isFloatType;
+#endif
+#if REPEATED_MEMBER
         private Metadata.ColumnInfo _info;
+#endif
+#if REPEATED_MEMBER
         private ColumnImpl _source;
+#endif
+#if REPEATED_MEMBER
         private bool _autoResize = true;
+#endif
+#if REPEATED_MEMBER
         private bool _isDisposed;
+#endif
+#if REPEATED_MEMBER
         private Metadata _meta;
+#endif
 
         #region Internal
 
         // Prepare for reading, force loading in memory when you need fastest read access,
         // as the operating system loads some portions of the column data lazily.
+#if REPEATED_MEMBER
         public void Prepare()
         {
             BeginRead();
@@ -66,7 +111,9 @@ namespace C1.DataEngine
             }
             EndRead();
         }
+#endif
 
+#if REPEATED_MEMBER
         private static Type ColumnTypeToType(ColumnType type)
         {
             switch (type)
@@ -81,6 +128,8 @@ namespace C1.DataEngine
                 default: return typeof(long);
             }
         }
+#endif
+#if REPEATED_MEMBER
         private static ColumnType TypeToColumnType(Type type)
         {
             if (type == typeof(byte))
@@ -99,10 +148,12 @@ namespace C1.DataEngine
                 return ColumnType.decimalType;
             return ColumnType.longType;
         }
+#endif
         /// <summary>
         /// These numbers are stored in column headers, so existing values must not be renumbered.
         /// Any unknown code maps back to long.
         /// </summary>
+#if REPEATED_MEMBER
         private enum ColumnType
         {
             longType = 0,
@@ -114,10 +165,13 @@ namespace C1.DataEngine
             floatType = 6,
             decimalType = 7
         }
+#endif
+#if REPEATED_MEMBER
         public static string GenerateName()
         {
             return Guid.NewGuid().ToString();
         }
+#endif
         public static string GenerateName(string table)
         {
             return new ColumnId(GenerateName(), table).FullName;
@@ -130,6 +184,7 @@ namespace C1.DataEngine
         /// always builds a new column with a generated name. A live column that is closed or has
         /// another capacity is resized, not replaced.
         /// </summary>
+#if REPEATED_MEMBER
         public static ColumnImpl Get(Metadata meta, string name, Type displayType, string table, long capacity, ColumnImpl sourceColumn = null)
         {
             ColumnImpl column = null;
@@ -174,20 +229,24 @@ namespace C1.DataEngine
             }
             return column;
         }
+#endif
         /// <summary>
         /// A full name with an empty table part is looked up as a column without a table.
         /// </summary>
+#if REPEATED_MEMBER
         public static ColumnImpl Get(Metadata meta, string fullName, Type displayType, long capacity, ColumnImpl sourceColumn = null)
         {
             var colName = new ColumnId(fullName);
             var tableName = colName.Table == String.Empty ? null : colName.Table;
             return Get(meta, colName.Name, displayType, tableName, capacity, sourceColumn);
         }
+#endif
         /// <summary>
         /// Opens the column described by the metadata entry and reuses a live instance where one
         /// exists. It returns a live column registered under the same file name, compared without
         /// case, even when the full name differs.
         /// </summary>
+#if REPEATED_MEMBER
         public static ColumnImpl Get(Metadata.ColumnInfo column)
         {
             bool retry = true;
@@ -271,11 +330,13 @@ namespace C1.DataEngine
             }
             return null;
         }
+#endif
         /// <summary>
         /// The flag is checked a second time inside the lock, because the finalizer and an explicit
         /// call can race. Both registry entries are removed so that a later Get builds a fresh
         /// instance.
         /// </summary>
+#if REPEATED_MEMBER
         internal void Dispose()
         {
             if (_isDisposed)
@@ -296,39 +357,55 @@ namespace C1.DataEngine
                 _isDisposed = true;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public static void Remove(ColumnImpl column)
         {
             if (column == null) return;
             column.Dispose();
         }
+#endif
+#if REPEATED_MEMBER
         public Metadata Meta { get { return _meta; } }
+#endif
+#if REPEATED_MEMBER
         public string Filename { get { return _filename; } }
+#endif
 
         #endregion Constructors
 
         #region ** IColumn
 
+#if REPEATED_MEMBER
         public bool IsIntegerType { get { return _isIntegerType; } }
+#endif
+#if REPEATED_MEMBER
         public bool IsFloatType { get { return _isFloatType; } }
+#endif
 
         /// <summary>
         /// Files are placed at DataPath\table\name.data. A null table still produces the path, but
         /// only a column with a table gets a file.
         /// </summary>
+#if REPEATED_MEMBER
         public static string GetFileName(Metadata meta, string name, string tableName)
         {
             string fn = tableName + "\\" + name + "." + "data";
             return Path.Combine(meta.DataPath, fn);
         }
+#endif
+#if REPEATED_MEMBER
         public string GetFileName(string name, string tableName)
         {
             return GetFileName(Meta, name, tableName);
         }
+#endif
         /// <summary>
         /// Creates and registers a new column. It throws if a live column with the same non-empty
         /// name already exists. All registry updates happen under the ShortRefs lock so that Get
         /// and this constructor see the same state.
         /// </summary>
+#if REPEATED_MEMBER
         public unsafe ColumnImpl(Metadata meta, string name, Type displayType, string table, long capacity, ColumnImpl sourceColumn = null)
         {
             lock (meta.ShortRefs)
@@ -417,10 +494,12 @@ namespace C1.DataEngine
             if (_index == null)
                 _index = new Index(this);
         }
+#endif
         /// <summary>
         /// Opens an existing portable ColumnImpl from file
         /// </summary>
         /// <param name="column"></param>
+#if REPEATED_MEMBER
         public unsafe ColumnImpl(Metadata.ColumnInfo column)
         {
             lock (column.Meta.ShortRefs)
@@ -458,10 +537,13 @@ namespace C1.DataEngine
             if (_index == null)
                 _index = new Index(this);
         }
+#endif
+#if REPEATED_MEMBER
         public void Open()
         {
             Resize(0);
         }
+#endif
 
         #endregion ** IColumn
 
@@ -469,47 +551,66 @@ namespace C1.DataEngine
         /// <summary>
         /// Get if this column object has been disposed
         /// </summary>
+#if REPEATED_MEMBER
         internal bool IsDisposed { get { return _isDisposed; } }
+#endif
         /// <summary>
         /// Get column name
         /// </summary>
+#if REPEATED_MEMBER
         public string Name { get { return _name; } }
+#endif
         /// <summary>
         /// Get column full name
         /// </summary>
+#if REPEATED_MEMBER
         public string FullName { get { return string.Format("{0}.{1}", (_table != null ? _table : ""), _name); } }
+#endif
 
         /// <summary>
         /// Get or set metadata extra information associated 
         /// </summary>
+#if REPEATED_MEMBER
         public Metadata.ColumnInfo Info { get { return _info; } set { _info = value; } }
+#endif
 
         /// <summary>
         /// Get or set the source column from where this column is derived
         /// </summary>
+#if REPEATED_MEMBER
         public ColumnImpl Source { get { return _source; } set { _source = value; } }
+#endif
 
         /// <summary>
         /// Get column's internal data type
         /// </summary>
+#if REPEATED_MEMBER
         public Type Type { get { return _type; } }
+#endif
         /// <summary>
         /// Get column's display type 
         /// When the column display type is different from its internal storage, this property gets the display type
         /// </summary>
+#if REPEATED_MEMBER
         public Type DisplayType { get { return _displayType; } }
+#endif
         /// <summary>
         /// Get the number of items not indexed by the index
         /// </summary>
+#if REPEATED_MEMBER
         public long UnindexedValues { get { return _count - Index.Count; } }
+#endif
 
         /// <summary>
         /// Get true if the channel has been closed
         /// </summary>
+#if REPEATED_MEMBER
         public bool IsClosed { get { return _mmf == null || _view == null; } }
+#endif
         /// <summary>
         /// Get number of values stored in the column
         /// </summary>
+#if REPEATED_MEMBER
         public long Count
         {
             get
@@ -525,6 +626,8 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal bool AllowNull
         {
             get { return _header.AllowNull; }
@@ -538,6 +641,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal any NullValue
         {
             get { return _header.NullValue; }
@@ -550,35 +655,47 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         /// <summary>
         /// Get parent table
         /// </summary>
+#if REPEATED_MEMBER
         public string Table { get { return _table; } }
+#endif
         /// <summary>
         /// Get or set column associated index
         /// </summary>
+#if REPEATED_MEMBER
         public BaseIndex Index
         {
             get { return _index; }
             set { _index = value; }
         }
+#endif
         /// <summary>
         /// Get column size in bytes
         /// </summary>
+#if REPEATED_MEMBER
         public long Size { get { return Count * _itemSize; } }
+#endif
         /// <summary>
         /// Get column capacity in bytes
         /// </summary>
+#if REPEATED_MEMBER
         public long Capacity { get { return _view.Capacity - hlen; } }
+#endif
         /// <summary>
         /// Get item size in bytes
         /// </summary>
+#if REPEATED_MEMBER
         public int ItemSize { get { return _itemSize; } }
+#endif
 
         /// <summary>
         /// Same as BeginRead. It reopens a closed column, takes the view pointer on the first hold,
         /// and forwards one hold to the source.
         /// </summary>
+#if REPEATED_MEMBER
         public virtual unsafe void BeginWrite()
         {
             lock (this)
@@ -598,6 +715,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         public virtual unsafe void EndWrite()
         {
             lock (this)
@@ -620,6 +739,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         public virtual unsafe void BeginRead()
         {
             lock (this)
@@ -639,6 +760,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         public virtual unsafe void EndRead()
         {
             lock (this)
@@ -660,11 +783,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         /// <summary>
         /// The End calls each release one hold. The pointer is then released directly in case more
         /// holds were open, and the view is flushed before it is disposed. All counters return to
         /// zero, so the column can be reopened with no holds.
         /// </summary>
+#if REPEATED_MEMBER
         public virtual unsafe void Close()
         {
             lock (this)
@@ -689,11 +814,13 @@ namespace C1.DataEngine
                 readRefCountSrc = 0;
             }
         }
+#endif
         /// <summary>
         /// Grows the mapping so it holds at least capacity bytes of items after the header; a
         /// request that already fits returns at once. Every raw pointer taken before this call
         /// points into the old view and must not be used after it.
         /// </summary>
+#if REPEATED_MEMBER
         public virtual void Resize(long capacity)
         {
             if (_view != null && capacity <= Capacity)
@@ -758,6 +885,7 @@ namespace C1.DataEngine
                 readRefCount = refCount;
             }
         }
+#endif
 
         #endregion **  public
 
@@ -766,6 +894,7 @@ namespace C1.DataEngine
         /// <summary>
         /// Only the stored count is reset. The item bytes stay in the mapping.
         /// </summary>
+#if REPEATED_MEMBER
         public void Clear()
         {
             lock (this)
@@ -773,15 +902,19 @@ namespace C1.DataEngine
                 Count = 0;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public void CopyTo(ColumnImpl dst)
         {
             CopyTo(dst, 0, 0, Count);
         }
+#endif
         /// <summary>
         /// Checks the stored item against the null marker for the storage type the display type
         /// maps to. String and DateTime items are compared as longs, Guid items as decimals, and
         /// bool items as bytes.
         /// </summary>
+#if REPEATED_MEMBER
         public bool IsDBNull(long offset)
         {
             if (!AllowNull)
@@ -800,11 +933,13 @@ namespace C1.DataEngine
             if (type == typeof(bool)) { byte buf; Read(offset, out buf); return buf == NullValue.byteValue; }
             double d; Read(offset, out d); return d == NullValue.doubleValue;
         }
+#endif
         /// <summary>
         /// Boxes the item as the display type, or returns null for a nulled item. DateTime is
         /// rebuilt from ticks, Guid from its decimal form, bool is true for any non-zero byte, and
         /// a string is read from the source by its key.
         /// </summary>
+#if REPEATED_MEMBER
         public object Read(long offset)
         {
             var type = DisplayType;
@@ -824,12 +959,14 @@ namespace C1.DataEngine
             if (type == typeof(bool)) { sbyte buf; Read(offset, out buf); return AllowNull && buf == NullValue.sbyteValue ? null : (object)(buf == 0 ? false : true); }
             double d; Read(offset, out d); return AllowNull && d == NullValue.doubleValue ? null : (object)d;
         }
+#endif
 
         #region Datetime
 
         /// <summary>
         /// The temporary array matches buf in length, but only count items are converted.
         /// </summary>
+#if REPEATED_MEMBER
         public void ReadArray(long offset, DateTime[] buf, int count)
         {
             var tmp = new long[buf.Length];
@@ -837,6 +974,8 @@ namespace C1.DataEngine
             for (int i = 0; i < count; i++)
                 buf[i] = new DateTime(tmp[i]);
         }
+#endif
+#if REPEATED_MEMBER
         public void WriteArray(long offset, DateTime[] buf, int count)
         {
             var tmp = new long[buf.Length];
@@ -844,6 +983,8 @@ namespace C1.DataEngine
                 tmp[i] = buf[i].Ticks;
             WriteArray(offset, tmp, count);
         }
+#endif
+#if REPEATED_MEMBER
         public System.DateTime Read(long offset, out DateTime value)
         {
             long buf;
@@ -851,14 +992,18 @@ namespace C1.DataEngine
             value = new DateTime(buf);
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public void Write(long offset, DateTime value)
         {
             Write(offset, value.Ticks);
         }
+#endif
         #endregion
 
         #region Guid
 
+#if REPEATED_MEMBER
         public void ReadArray(long offset, Guid[] buf, int count)
         {
             var tmp = new decimal[buf.Length];
@@ -866,6 +1011,8 @@ namespace C1.DataEngine
             for (int i = 0; i < count; i++)
                 buf[i] = Utils.DecimalToGuid(tmp[i]);
         }
+#endif
+#if REPEATED_MEMBER
         public void WriteArray(long offset, Guid[] buf, int count)
         {
             var tmp = new decimal[buf.Length];
@@ -873,6 +1020,8 @@ namespace C1.DataEngine
                 tmp[i] = Utils.GuidToDecimal(buf[i]);
             WriteArray(offset, tmp, count);
         }
+#endif
+#if REPEATED_MEMBER
         public System.Guid Read(long offset, out Guid value)
         {
             decimal buf;
@@ -880,14 +1029,18 @@ namespace C1.DataEngine
             value = Utils.DecimalToGuid(buf);
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public void Write(long offset, Guid value)
         {
             Write(offset, Utils.GuidToDecimal(value));
         }
+#endif
         #endregion
 
         #region Boolean
                 
+#if REPEATED_MEMBER
         public void ReadArray(long offset, bool[] buf, int count)
         {
             var tmp = new byte[buf.Length];
@@ -895,6 +1048,8 @@ namespace C1.DataEngine
             for (int i = 0; i < count; i++)
                 buf[i] = tmp[i] == 0 ? false : true;
         }
+#endif
+#if REPEATED_MEMBER
         public void WriteArray(long offset, bool[] buf, int count)
         {
             var tmp = new byte[buf.Length];
@@ -902,6 +1057,8 @@ namespace C1.DataEngine
                 tmp[i] = buf[i] ? (byte)1 : (byte)0;
             WriteArray(offset, tmp, count);
         }
+#endif
+#if REPEATED_MEMBER
         public bool Read(long offset, out bool value)
         {
             byte buf;
@@ -909,16 +1066,20 @@ namespace C1.DataEngine
             value = buf == 0 ? false : true;
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public void Write(long offset, bool value)
         {
             Write(offset, value ? (byte)1 : (byte)0);
         }
+#endif
         #endregion
 
         #region String
         /// <summary>
         /// The stored long is a key into the source column unless it equals the null marker.
         /// </summary>
+#if REPEATED_MEMBER
         public virtual string Read(long offset, out string value)
         {
             long buf;
@@ -926,10 +1087,14 @@ namespace C1.DataEngine
             value = AllowNull && buf == NullValue.longValue ? null : _source.Read(buf, out value);
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public virtual void ReadArray(long offset, string[] buf, int count)
         {
             _source.ReadArray(this, offset, buf, count);
         }
+#endif
+#if REPEATED_MEMBER
         public virtual void ReadArray(ColumnImpl filterOids, long offset, string[] buf, int count)
         {
             if (filterOids == null)
@@ -947,21 +1112,26 @@ namespace C1.DataEngine
                 buf[i] = allowNull && nullValue == filterOid ? null : Read(filterOid, out buf[i]);
             }
         }
+#endif
         /// <summary>
         /// The source write returns the key stored in this column. A null string with AllowNull
         /// stores the null marker instead.
         /// </summary>
+#if REPEATED_MEMBER
         public virtual long Write(long offset, string value)
         {
             long buf = AllowNull && value == null ? NullValue.longValue : _source.Write(offset, value);
             Write(offset, buf);
             return buf;
         }
+#endif
+#if REPEATED_MEMBER
         public virtual void WriteArray(long offset, string[] buf, int count)
         {
             for (int i = 0; i < count; i++)
                 Write(offset + i, buf[i]);
         }
+#endif
         #endregion
 
         #endregion ** ADO.NET
@@ -973,6 +1143,7 @@ namespace C1.DataEngine
         /// than the step is used instead. For example, 10 gives 20, 100000000 gives 120000000, and
         /// (10, 500) gives 510.
         /// </summary>
+#if REPEATED_MEMBER
         public static long ResizeCountStrategy(long currentCount, long newItems=0)
         {
             long increment;
@@ -985,38 +1156,48 @@ namespace C1.DataEngine
 
             return currentCount + Math.Max(increment, newItems);
         }
+#endif
         /// <summary>
         /// Converts the grown count into item bytes, without the header. For example, a long column
         /// of 1000 items asks for 16000 bytes.
         /// </summary>
+#if REPEATED_MEMBER
         public static long ResizeCapacityStrategy(ColumnImpl column, long newItems = 0)
         {
             long newCount = ResizeCountStrategy(column.Count, newItems);
             return newCount * Utils.GetTypeSize(column.Type);
         }
+#endif
+#if REPEATED_MEMBER
         public long ResizeCapacityStrategy(long newItems=0)
         {
             return ResizeCapacityStrategy(this, newItems);
         }
+#endif
         /// <summary>
         /// The finalizer removes the column from the registry and unmaps it.
         /// </summary>
+#if REPEATED_MEMBER
         ~ColumnImpl() { 
             Remove(this);
         }
+#endif
         #endregion
 
         /// <summary>
         /// Byte offset of the first item in every view. PtrRead and every item pointer add this
         /// offset.
         /// </summary>
+#if REPEATED_MEMBER
         private static readonly int hlen = Marshal.SizeOf(typeof(Header));
+#endif
 
         /// <summary>
         /// Persisted layout at the start of every column: Count must stay the first field, because
         /// the item-writing methods update only offset 0 through _view.Write(0, _count). hlen is
         /// the marshalled size of this struct, and items start right after it.
         /// </summary>
+#if REPEATED_MEMBER
         private struct Header
         {
             public long Count;
@@ -1036,11 +1217,13 @@ namespace C1.DataEngine
                 this.NullValue = nullValue;
             }
         }
+#endif
 
         /// <summary>
         /// Storage types: string keys and DateTime ticks are stored as long, bool as byte, and Guid
         /// as a 16-byte decimal.
         /// </summary>
+#if REPEATED_MEMBER
         private Type GetTypeFromDisplayType(Type displayType)
         {
             if (displayType == typeof(string))
@@ -1053,17 +1236,21 @@ namespace C1.DataEngine
                 return typeof(long);
             return displayType;
         }
+#endif
 
         #region array read/write
+#if REPEATED_MEMBER
         public unsafe void ReadArray(long offset, long[] buf, int count)
         {
             byte* source = ptrRead + hlen + (offset * _itemSize);
             Marshal.Copy(new IntPtr(source), buf, 0, count);
         }
+#endif
         /// <summary>
         /// filterOids is a long column of row positions. Item i of the result is this column's
         /// value at position filterOids[offset + i].
         /// </summary>
+#if REPEATED_MEMBER
         public unsafe void ReadArray(ColumnImpl filterOids, long offset, long[] buf, int count)
         {
             if (filterOids == null)
@@ -1092,14 +1279,18 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                     buf[i] = *(long*)(s + *ptrFilter++);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(long offset, long[] buf, int count)
         {
            ReadAsArray(null, offset, buf, count);
         }
+#endif
         /// <summary>
         /// Reads items of any storage type and converts them to long. Floating values are truncated
         /// toward zero, and decimals outside the long range throw OverflowException.
         /// </summary>
+#if REPEATED_MEMBER
         public void ReadAsArray(ColumnImpl filterOids, long offset, long[] buf, int count)
         {
             if (Type == typeof(long))
@@ -1165,10 +1356,12 @@ namespace C1.DataEngine
                     buf[i] = (long)b[i];
             }
         }
+#endif
         /// <summary>
         /// Copies count longs to the given item position, growing the mapping first when
         /// auto-resize is on. Count advances only when the write goes past the current end.
         /// </summary>
+#if REPEATED_MEMBER
         public unsafe void WriteArray(long offset, long[] buf, int count)
         {
             if (count == 0)
@@ -1193,6 +1386,8 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe long Read(long offset, out long value)
         {
             // The address is scaled by 8 no matter what _itemSize is, so this overload assumes
@@ -1201,6 +1396,8 @@ namespace C1.DataEngine
             value = *p;
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void Write(long offset, long value)
         {
             // The single-item check uses >=, so growth starts when the last free slot is about to
@@ -1219,11 +1416,15 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(long offset, int[] buf, int count)
         {
             byte* source = ptrRead + hlen + (offset * _itemSize);
             Marshal.Copy(new IntPtr(source), buf, 0, count);
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(ColumnImpl filterOids, long offset, int[] buf, int count)
         {
             if (filterOids == null)
@@ -1248,14 +1449,18 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                     buf[i] = *(int*)(s + *ptrFilter++);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(long offset, int[] buf, int count)
         {
             ReadAsArray(null, offset, buf, count);
         }
+#endif
         /// <summary>
         /// Narrowing from long uses unchecked casts, which keep the low bits. For example, a long
         /// value of 4294967297 reads as 1, while a decimal cast out of range throws.
         /// </summary>
+#if REPEATED_MEMBER
         public void ReadAsArray(ColumnImpl filterOids, long offset, int[] buf, int count)
         {
             if (Type == typeof(int))
@@ -1321,6 +1526,8 @@ namespace C1.DataEngine
                     buf[i] = (int)b[i];
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void WriteArray(long offset, int[] buf, int count)
         {
             if (count == 0)
@@ -1340,12 +1547,16 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe int Read(long offset, out int value)
         {
             int* p = (int*)((byte*)ptrRead + hlen + offset * 4);
             value = *p;
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void Write(long offset, int value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
@@ -1362,11 +1573,15 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(long offset, short[] buf, int count)
         {
             byte* source = ptrRead + hlen + (offset * _itemSize);
             Marshal.Copy(new IntPtr(source), buf, 0, count);
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(ColumnImpl filterOids, long offset, short[] buf, int count)
         {
             if (filterOids == null)
@@ -1391,10 +1606,14 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                     buf[i] = *(short*)(s + *ptrFilter++);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(long offset, short[] buf, int count)
         {
             ReadAsArray(null, offset, buf, count);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(ColumnImpl filterOids, long offset, short[] buf, int count)
         {
             if (Type == typeof(short))
@@ -1460,6 +1679,8 @@ namespace C1.DataEngine
                     buf[i] = (short)b[i];
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void WriteArray(long offset, short[] buf, int count)
         {
             if (count == 0)
@@ -1479,12 +1700,16 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe short Read(long offset, out short value)
         {
             short* p = (short*)((byte*)ptrRead + hlen + offset * 2);
             value = *p;
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void Write(long offset, short value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
@@ -1500,15 +1725,19 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
         /// <summary>
         /// Items are one byte, so offset needs no scaling.
         /// </summary>
+#if REPEATED_MEMBER
         public unsafe void ReadArray(long offset, sbyte[] buf, int count)
         {
             sbyte* p = (sbyte*)(ptrRead + hlen + offset);
             for (int i = 0; i < count; i++)
                 buf[i] = p[i];
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(ColumnImpl filterOids, long offset, sbyte[] buf, int count)
         {
             if (filterOids == null)
@@ -1533,10 +1762,14 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                     buf[i] = *(sbyte*)(s + *ptrFilter++);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(long offset, sbyte[] buf, int count)
         {
             ReadAsArray(null, offset, buf, count);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(ColumnImpl filterOids, long offset, sbyte[] buf, int count)
         {
             if (Type == typeof(sbyte))
@@ -1603,6 +1836,8 @@ namespace C1.DataEngine
                     buf[i] = (sbyte)b[i];
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void WriteArray(long offset, sbyte[] buf, int count)
         {
             if (count == 0)
@@ -1623,12 +1858,16 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe sbyte Read(long offset, out sbyte value)
         {
             sbyte* p = (sbyte*)(ptrRead + hlen + offset);
             value = *p;
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void Write(long offset, sbyte value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
@@ -1644,11 +1883,15 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(long offset, byte[] buf, int count)
         {
             byte* source = ptrRead + hlen + (offset * _itemSize);
             Marshal.Copy(new IntPtr(source), buf, 0, count);
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(ColumnImpl filterOids, long offset, byte[] buf, int count)
         {
             if (filterOids == null)
@@ -1673,10 +1916,14 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                     buf[i] = *(byte*)(s + *ptrFilter++);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(long offset, byte[] buf, int count)
         {
             ReadAsArray(null, offset, buf, count);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(ColumnImpl filterOids, long offset, byte[] buf, int count)
         {
             if (Type == typeof(byte))
@@ -1743,6 +1990,8 @@ namespace C1.DataEngine
                     buf[i] = (byte)b[i];
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void WriteArray(long offset, byte[] buf, int count)
         {
             if (count == 0)
@@ -1762,12 +2011,16 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe byte Read(long offset, out byte value)
         {
             byte* p = (byte*)(ptrRead + hlen + offset);
             value = *p;
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void Write(long offset, byte value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
@@ -1783,12 +2036,16 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         public unsafe void ReadArray(long offset, char[] buf, int count)
         {
             byte* source = ptrRead + hlen + (offset * _itemSize);
             Marshal.Copy(new IntPtr(source), buf, 0, count);
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(ColumnImpl filterOids, long offset, char[] buf, int count)
         {
             if (filterOids == null)
@@ -1813,10 +2070,14 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                     buf[i] = (char)(*(ushort*)(s + *ptrFilter++));
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(long offset, char[] buf, int count)
         {
             ReadAsArray(null, offset, buf, count);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(ColumnImpl filterOids, long offset, char[] buf, int count)
         {
             if (Type == typeof(char))
@@ -1884,6 +2145,8 @@ namespace C1.DataEngine
                     buf[i] = (char)b[i];
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void WriteArray(long offset, char[] buf, int count)
         {
             if (count == 0)
@@ -1903,12 +2166,16 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe char Read(long offset, out char value)
         {
             char* p = (char*)(ptrRead + hlen + offset * 2);
             value = *p;
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void Write(long offset, char value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
@@ -1924,11 +2191,15 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(long offset, double[] buf, int count)
         {
             byte* source = ptrRead + hlen + (offset * _itemSize);
             Marshal.Copy(new IntPtr(source), buf, 0, count);
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(ColumnImpl filterOids, long offset, double[] buf, int count)
         {
             if (filterOids == null)
@@ -1953,10 +2224,14 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                     buf[i] = *(double*)(s + *ptrFilter++);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(long offset, double[] buf, int count)
         {
             ReadAsArray(null, offset, buf, count);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(ColumnImpl filterOids, long offset, double[] buf, int count)
         {
             if (Type == typeof(double))
@@ -2023,6 +2298,8 @@ namespace C1.DataEngine
                     buf[i] = (double)b[i];
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void WriteArray(long offset, double[] buf, int count)
         {
             if (count == 0)
@@ -2042,12 +2319,16 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe double Read(long offset, out double value)
         {
             double* p = (double*)((byte*)ptrRead + hlen + offset * 8);
             value = *p;
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void Write(long offset, double value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
@@ -2063,12 +2344,16 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         public unsafe void ReadArray(long offset, float[] buf, int count)
         {
             byte* source = ptrRead + hlen + (offset * _itemSize);
             Marshal.Copy(new IntPtr(source), buf, 0, count);
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(ColumnImpl filterOids, long offset, float[] buf, int count)
         {
             if (filterOids == null)
@@ -2093,10 +2378,14 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                     buf[i] = *(float*)(s + *ptrFilter++);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(long offset, float[] buf, int count)
         {
             ReadAsArray(null, offset, buf, count);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(ColumnImpl filterOids, long offset, float[] buf, int count)
         {
             if (Type == typeof(float))
@@ -2163,6 +2452,8 @@ namespace C1.DataEngine
                     buf[i] = (float)b[i];
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void WriteArray(long offset, float[] buf, int count)
         {
             if (count == 0)
@@ -2182,12 +2473,16 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe float Read(long offset, out float value)
         {
             float* p = (float*)((byte*)ptrRead + hlen + offset * 4);
             value = *p;
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void Write(long offset, float value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
@@ -2203,15 +2498,19 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
         /// <summary>
         /// Marshal.Copy has no decimal overload, so decimals are copied one by one, 16 bytes each.
         /// </summary>
+#if REPEATED_MEMBER
         public unsafe void ReadArray(long offset, decimal[] buf, int count)
         {
             decimal* p = (decimal*)(ptrRead + hlen + (offset * 16));
             for (int i = 0; i < count; i++)
                 buf[i] = *(decimal*)(p + i);
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void ReadArray(ColumnImpl filterOids, long offset, decimal[] buf, int count)
         {
             if (filterOids == null)
@@ -2236,10 +2535,14 @@ namespace C1.DataEngine
                 for (int i = 0; i < count; i++)
                     buf[i] = *(decimal*)(s + *ptrFilter++);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(long offset, decimal[] buf, int count)
         {
             ReadAsArray(null, offset, buf, count);
         }
+#endif
+#if REPEATED_MEMBER
         public void ReadAsArray(ColumnImpl filterOids, long offset, decimal[] buf, int count)
         {
             if (Type == typeof(decimal))
@@ -2306,6 +2609,8 @@ namespace C1.DataEngine
                     buf[i] = (decimal)b[i];
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void WriteArray(long offset, decimal[] buf, int count)
         {
             if (count == 0)
@@ -2326,12 +2631,16 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe decimal Read(long offset, out decimal value)
         {
             decimal* p = (decimal*)(ptrRead + hlen + offset * 16);
             value = *p;
             return value;
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void Write(long offset, decimal value)
         {
             if (_autoResize && (offset + 1) * _itemSize >= Capacity)
@@ -2347,11 +2656,13 @@ namespace C1.DataEngine
                 _view.Write(0, _count);
             }
         }
+#endif
 
         /// <summary>
         /// Fills only the member of each any that matches the storage type. The other members keep
         /// whatever they held.
         /// </summary>
+#if REPEATED_MEMBER
         public unsafe void ReadAsArray(long offset, any[] buf, int count)
         {
             if (count == 0) return;
@@ -2410,6 +2721,8 @@ namespace C1.DataEngine
                     buf[i].decimalValue = *p++;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public unsafe void WriteAsArray(long offset, any[] buf, int count)
         {
             if (count == 0) return;
@@ -2473,6 +2786,7 @@ namespace C1.DataEngine
                     *p++ = buf[i].decimalValue;
             }
         }
+#endif
 
         #endregion
 
@@ -2481,6 +2795,7 @@ namespace C1.DataEngine
         /// Copies count items directly between the mapped views, under a read hold on this column
         /// and a write hold on dst. dst gets this column's full Count, whatever offsets were given.
         /// </summary>
+#if REPEATED_MEMBER
         public virtual unsafe void CopyTo(ColumnImpl dst, long offsetFrom, long offsetTo, long count)
         {
             BeginRead();
@@ -2510,6 +2825,7 @@ namespace C1.DataEngine
             dst.EndWrite();
             EndRead();
         }
+#endif
         #endregion Copy
     }
 }

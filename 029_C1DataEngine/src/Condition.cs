@@ -12,6 +12,7 @@ namespace C1.DataEngine
     /// One comparison of a column against a value; the code is saved by name so it lasts across
     /// restores.
     /// </summary>
+#if REPEATED_MEMBER
     [DataContract]
     public class CondValue
     {
@@ -62,10 +63,12 @@ namespace C1.DataEngine
             }
         }
     }
+#endif
 
     /// <summary>
     /// Comparisons against one column, joined by AND unless UseOr is set.
     /// </summary>
+#if REPEATED_MEMBER
     [DataContract]
     public class CondValues
     {
@@ -89,10 +92,12 @@ namespace C1.DataEngine
             UseOr = useOr;
         }
     }
+#endif
 
     /// <summary>
     /// Filter on one column, restored from its name by Init against the table being filtered.
     /// </summary>
+#if REPEATED_MEMBER
     [DataContract]
     public class ColumnCondition
     {
@@ -225,10 +230,12 @@ namespace C1.DataEngine
         }
 
     }
+#endif
 
     /// <summary>
     /// Ordered set of per-column filters over one table.
     /// </summary>
+#if REPEATED_MEMBER
     [DataContract]
     public class Condition
     {
@@ -259,6 +266,7 @@ namespace C1.DataEngine
             return this;
         }
     }
+#endif
 
     #endregion
 
@@ -266,6 +274,7 @@ namespace C1.DataEngine
     /// <summary>
     /// Value types the engine accepts for columns.
     /// </summary>
+#if REPEATED_MEMBER
     internal static class DataType
     {
         public static Type Int { get { return typeof(Int32); } }
@@ -290,33 +299,39 @@ namespace C1.DataEngine
             return typeof(DataType).GetProperties().Select(x => x.GetValue(null, null)).Contains(type);
         }
     }
+#endif
 
-    public class Op
+    public partial class Op
     {
         private Column[] _args;
         internal OperationCode OpCode { get; private set; }
 
+#if REPEATED_MEMBER
         internal Op(OperationCode opCode, Column[] args)
         {
             OpCode = opCode;
             _args = args;
         }
+#endif
 
         /// <summary>
         /// Builds the derived column directly; the Op is only a carrier for the code while the
         /// result type is worked out.
         /// </summary>
+#if REPEATED_MEMBER
         internal static ColumnOp ApplyOp(OperationCode opCode, Column[] args, object[] opts = null)
         {
             Op op = new Op(opCode, args);
             return new ColumnOp(op, args, opts);
         }
+#endif
 
         /// <summary>
         /// Builds the row-wise operation. Options are cast by position and must match what the
         /// factory methods store, for example Rnd expects opts[0] as int and SubStr expects two
         /// ints.
         /// </summary>
+#if REPEATED_MEMBER
         internal static BaseOperation GetOperation(OperationCode opCode, object[] opts)
         {
             switch (opCode)
@@ -337,11 +352,13 @@ namespace C1.DataEngine
                 default: throw new Exception();
             }
         }
+#endif
 
         /// <summary>
         /// Builds the aggregate operation for a group code; a row-wise code with no case here
         /// throws.
         /// </summary>
+#if REPEATED_MEMBER
         internal static GroupOperation GetGroupOperation(OperationCode opCode, object[] opts)
         {
             switch (opCode)
@@ -360,156 +377,207 @@ namespace C1.DataEngine
                 default: throw new Exception();
             }
         }
+#endif
 
         //Add
+#if REPEATED_MEMBER
         public static ColumnOp Add(Column col1, Column col2)
         {
             return ApplyOp(Op.OperationCode.Add, new Column[] { col1, col2 });
         }
+#endif
 
         //Subtract
+#if REPEATED_MEMBER
         public static ColumnOp Sub(Column col1, Column col2)
         {
             return ApplyOp(Op.OperationCode.Sub, new Column[] { col1, col2 });
         }
+#endif
 
         //Multiply
+#if REPEATED_MEMBER
         public static ColumnOp Mul(Column col1, Column col2)
         {
             return ApplyOp(Op.OperationCode.Mul, new Column[] { col1, col2 });
         }
+#endif
 
+#if REPEATED_MEMBER
         public static ColumnOp Div(Column col1, Column col2)
         {
             return ApplyOp(Op.OperationCode.Div, new Column[] { col1, col2 });
         }
+#endif
 
+#if REPEATED_MEMBER
         public static ColumnOp Mod(Column col1, Column col2)
         {
             return ApplyOp(Op.OperationCode.Mod, new Column[] { col1, col2 });
         }
+#endif
 
         // Composition
         // Round
+#if REPEATED_MEMBER
         public static ColumnOp Rnd(Column col, int precision)
         {
             return ApplyOp(OperationCode.Rnd, new Column[] { col }, opts: new object[] { precision });
         }
+#endif
 
         // Substring
+#if REPEATED_MEMBER
         public static ColumnOp SubStr(Column col, int startIndex, int length)
         {
             return ApplyOp(OperationCode.SubStr, new Column[] { col }, opts: new object[] { startIndex, length });
         }
+#endif
 
         // String Functions
         // ToLowerCase
+#if REPEATED_MEMBER
         public static ColumnOp LCase(Column col)
         {
             return ApplyOp(OperationCode.LCase, new Column[] { col });
         }
+#endif
 
         // UpperCase
+#if REPEATED_MEMBER
         public static ColumnOp UCase(Column col)
         {
             return ApplyOp(OperationCode.UCase, new Column[] { col });
         }
+#endif
 
         // Format
+#if REPEATED_MEMBER
         public static ColumnOp Fmt(Column col, string format)
         {
             return ApplyOp(OperationCode.Fmt, new Column[] { col }, opts: new object[] { format });
         }
+#endif
 
         // Replace
+#if REPEATED_MEMBER
         public static ColumnOp Rpl(Column col, string oldValue, string newValue)
         {
             return ApplyOp(Op.OperationCode.Rpl, new Column[] { col }, opts: new object[] { oldValue, newValue });
         }
+#endif
 
         // DateTime
         // DateTimePart
+#if REPEATED_MEMBER
         public static ColumnOp DtPart(Column col, DateTimeParts part)
         {
             return ApplyOp(OperationCode.DtPart, new Column[] { col }, opts: new object[] { part });
         }
+#endif
 
+#if REPEATED_MEMBER
         public static ColumnOp Dt(Column col, string format)
         {
             return ApplyOp(OperationCode.Dt, new Column[] { col }, opts: new object[] { format });
         }
+#endif
 
         // Aggregate
+#if REPEATED_MEMBER
         public static ColumnOp Sum(Column col)
         {
             return ApplyOp(OperationCode.Sum, new Column[] { col });
         }
+#endif
 
         //Avg
+#if REPEATED_MEMBER
         public static ColumnOp Avg(Column col)
         {
             return ApplyOp(OperationCode.Avg, new Column[] { col });
         }
+#endif
 
         //First
+#if REPEATED_MEMBER
         public static ColumnOp First(Column col)
         {
             return ApplyOp(OperationCode.First, new Column[] { col });
         }
+#endif
 
         //Last
+#if REPEATED_MEMBER
         public static ColumnOp Last(Column col)
         {
             return ApplyOp(OperationCode.Last, new Column[] { col });
         }
+#endif
 
         //Count
+#if REPEATED_MEMBER
         public static ColumnOp Count(Column col)
         {
             return ApplyOp(OperationCode.Count, new Column[] { col });
         }
+#endif
 
         //Max
+#if REPEATED_MEMBER
         public static ColumnOp Max(Column col)
         {
             return ApplyOp(OperationCode.Max, new Column[] { col });
         }
+#endif
 
         //Min
+#if REPEATED_MEMBER
         public static ColumnOp Min(Column col)
         {
             return ApplyOp(OperationCode.Min, new Column[] { col });
         }
+#endif
 
         //VarianceP
+#if REPEATED_MEMBER
         public static ColumnOp VarP(Column col)
         {
             return ApplyOp(OperationCode.VarP, new Column[] { col });
         }
+#endif
 
         //Var
+#if REPEATED_MEMBER
         public static ColumnOp Var(Column col)
         {
             return ApplyOp(OperationCode.Var, new Column[] { col });
         }
+#endif
 
         //StdDevP
+#if REPEATED_MEMBER
         public static ColumnOp StdP(Column col)
         {
             return ApplyOp(OperationCode.StdP, new Column[] { col });
 
         }
+#endif
 
         //StdDev
+#if REPEATED_MEMBER
         public static ColumnOp Std(Column col)
         {
             return ApplyOp(OperationCode.Std, new Column[] { col });
         }
+#endif
 
+#if REPEATED_MEMBER
         internal Type GetType(params Type[] paramTypes)
         {
             return typeof(Int64);
         }
+#endif
 
         #region Group Operators
 
@@ -517,6 +585,7 @@ namespace C1.DataEngine
         /// The codes treated as aggregates; this must stay in line with the Summarize block of the
         /// enum and with GetGroupOperation.
         /// </summary>
+#if REPEATED_MEMBER
         private static OperationCode[] _groupOperations =
         {
             OperationCode.Sum,
@@ -531,10 +600,13 @@ namespace C1.DataEngine
             OperationCode.StdP,
             OperationCode.Std
         };
+#endif
+#if REPEATED_MEMBER
         internal static bool isGroupOperation(OperationCode op)
         {
             return _groupOperations.Contains(op);
         }
+#endif
         #endregion
 
         /// <summary>
@@ -569,7 +641,8 @@ namespace C1.DataEngine
             VarP,
             Var,
             StdP,
-            Std
+            Std,
+            Custom
         }
     }
     #endregion

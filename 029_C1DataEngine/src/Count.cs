@@ -1,9 +1,7 @@
 #pragma warning disable 693
 using System;
 using SmartAssembly.Attributes;
-using SmartAssembly.ObfuscationAttributes;
 using System.Reflection;
-using C1.DataEngine.Util;
 
 namespace C1.DataEngine
 {
@@ -13,9 +11,11 @@ namespace C1.DataEngine
 	/// _curGroupNullsCount, and ResultAccumulator subtracts that from _curGroupLen. For every
 	/// combination of element type and result type the code follows this same pattern.
 	/// </summary>
+#if REPEATED_MEMBER
 	[DoNotObfuscateType]
+#endif
 	[Obfuscation(ApplyToMembers = true, Exclude = true)]
-	internal class Count : GroupOperation
+	internal partial class Count : GroupOperation
 	{
 		/// <summary>
 		/// The operation groups by a single column. Every constructor sets the same name, so an
@@ -38,19 +38,23 @@ namespace C1.DataEngine
 		/// <summary>
 		/// This constructor sets only the name; everything else is left to the base class.
 		/// </summary>
+#if REPEATED_MEMBER
 		public Count()
 		{
 			_name = "Count";
 		}
+#endif
 
 		/// <summary>
 		/// The reported type is long whatever type the result column stores. The ResultAccumulator
 		/// overloads convert the long count into the stored type.
 		/// </summary>
+#if REPEATED_MEMBER
 		public override Type GetResultDisplayType()
 		{
 			return typeof(long);
 		}
+#endif
 
 		#region Accumulate
 		/// <summary>
@@ -60,6 +64,7 @@ namespace C1.DataEngine
 		/// same tally, so a group split across several slices is tallied per row. Passing the same
 		/// rows twice counts their markers twice.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, long[] values, int offset, int count)
 		{
 			// When empty values are not allowed no element is read at all, so the scan costs time
@@ -81,12 +86,14 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// This is the pointer form. Nothing checks bounds, so the caller must guarantee that count
 		/// elements are readable from values. Because count is a long, one call can cover more rows
 		/// than the int-counted array form.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal unsafe override long Accumulate(long acc, long* values, long count)
 		{
 			if (_allowNull)
@@ -105,7 +112,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, int[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -120,7 +129,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override long Accumulate(long acc, int* values, long count)
 		{
 			if (_allowNull)
@@ -136,11 +147,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Both operands are promoted to int, which preserves every short value, so a marker of -1
 		/// matches only -1.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, short[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -155,7 +168,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override long Accumulate(long acc, short* values, long count)
 		{
 			if (_allowNull)
@@ -171,11 +186,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Values stay signed through the promotion to int, so a marker of -1 matches the stored -1
 		/// and never the unsigned 255.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, sbyte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -190,7 +207,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override long Accumulate(long acc, sbyte* values, long count)
 		{
 			if (_allowNull)
@@ -206,11 +225,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Both operands widen to int without change, so a byte marker matches only the identical
 		/// byte.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, byte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -225,7 +246,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override long Accumulate(long acc, byte* values, long count)
 		{
 			if (_allowNull)
@@ -241,11 +264,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Chars compare as UTF-16 code units, ordinal and case-sensitive. A marker 'a' does not
 		/// match 'A', and characters in different normalization forms are not treated as equal.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, char[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -260,7 +285,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override long Accumulate(long acc, char* values, long count)
 		{
 			if (_allowNull)
@@ -276,12 +303,14 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Double comparison follows IEEE rules. A NaN marker equals nothing, not even a NaN value,
 		/// so with a NaN marker the tally stays 0 and every row is counted. A marker of 0.0 also
 		/// matches -0.0.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, double[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -296,11 +325,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// The same IEEE rules apply as in the array form: a NaN marker never matches, and 0.0
 		/// matches -0.0.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal unsafe override long Accumulate(long acc, double* values, long count)
 		{
 			if (_allowNull)
@@ -316,11 +347,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// The marker and the values are both float, so the comparison happens in float without
 		/// widening. A NaN marker matches nothing, and 0.0f matches -0.0f.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, float[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -335,7 +368,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override long Accumulate(long acc, float* values, long count)
 		{
 			if (_allowNull)
@@ -351,11 +386,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Decimal equality compares numeric value, not scale. A marker of 0 therefore matches
 		/// 0.00m, and 1.5m matches 1.50m.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, decimal[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -370,11 +407,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Each pointer step moves one decimal, 16 bytes. The buffer must hold count whole
 		/// decimals.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal unsafe override long Accumulate(long acc, decimal* values, long count)
 		{
 			if (_allowNull)
@@ -390,11 +429,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// With an int result the tally works exactly as in the long-result overloads. The result
 		/// type matters only in ResultAccumulator.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, long[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -409,11 +450,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// The pointer rules match the long-result form: count readable elements, no bounds check,
 		/// and the caller's pointer is left unmoved.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal unsafe override int Accumulate(int acc, long* values, long count)
 		{
 			if (_allowNull)
@@ -429,7 +472,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, int[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -444,7 +489,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override int Accumulate(int acc, int* values, long count)
 		{
 			if (_allowNull)
@@ -460,7 +507,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, short[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -475,7 +524,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override int Accumulate(int acc, short* values, long count)
 		{
 			if (_allowNull)
@@ -491,7 +542,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, sbyte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -506,7 +559,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override int Accumulate(int acc, sbyte* values, long count)
 		{
 			if (_allowNull)
@@ -522,7 +577,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, byte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -537,7 +594,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override int Accumulate(int acc, byte* values, long count)
 		{
 			if (_allowNull)
@@ -553,7 +612,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, char[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -568,7 +629,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override int Accumulate(int acc, char* values, long count)
 		{
 			if (_allowNull)
@@ -584,7 +647,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, double[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -599,7 +664,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override int Accumulate(int acc, double* values, long count)
 		{
 			if (_allowNull)
@@ -615,7 +682,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, float[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -630,7 +699,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override int Accumulate(int acc, float* values, long count)
 		{
 			if (_allowNull)
@@ -646,7 +717,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, decimal[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -661,7 +734,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override int Accumulate(int acc, decimal* values, long count)
 		{
 			if (_allowNull)
@@ -677,11 +752,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// With a short result the tally is the same. The narrowing happens only when
 		/// ResultAccumulator casts the final count.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, long[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -696,7 +773,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override short Accumulate(short acc, long* values, long count)
 		{
 			if (_allowNull)
@@ -712,7 +791,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, int[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -727,7 +808,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override short Accumulate(short acc, int* values, long count)
 		{
 			if (_allowNull)
@@ -743,7 +826,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, short[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -758,7 +843,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override short Accumulate(short acc, short* values, long count)
 		{
 			if (_allowNull)
@@ -774,7 +861,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, sbyte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -789,7 +878,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override short Accumulate(short acc, sbyte* values, long count)
 		{
 			if (_allowNull)
@@ -805,7 +896,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, byte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -820,7 +913,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override short Accumulate(short acc, byte* values, long count)
 		{
 			if (_allowNull)
@@ -836,7 +931,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, char[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -851,7 +948,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override short Accumulate(short acc, char* values, long count)
 		{
 			if (_allowNull)
@@ -867,7 +966,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, double[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -882,7 +983,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override short Accumulate(short acc, double* values, long count)
 		{
 			if (_allowNull)
@@ -898,7 +1001,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, float[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -913,7 +1018,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override short Accumulate(short acc, float* values, long count)
 		{
 			if (_allowNull)
@@ -929,7 +1036,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, decimal[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -944,7 +1053,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override short Accumulate(short acc, decimal* values, long count)
 		{
 			if (_allowNull)
@@ -960,11 +1071,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// With an sbyte result the tally is the same. Counts above 127 are affected only by the
 		/// cast in ResultAccumulator.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, long[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -979,7 +1092,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override sbyte Accumulate(sbyte acc, long* values, long count)
 		{
 			if (_allowNull)
@@ -995,7 +1110,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, int[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1010,7 +1127,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override sbyte Accumulate(sbyte acc, int* values, long count)
 		{
 			if (_allowNull)
@@ -1026,7 +1145,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, short[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1041,7 +1162,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override sbyte Accumulate(sbyte acc, short* values, long count)
 		{
 			if (_allowNull)
@@ -1057,10 +1180,12 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// The marker and the values are both sbyte, so a signed marker such as -1 matches only -1.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, sbyte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1075,7 +1200,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override sbyte Accumulate(sbyte acc, sbyte* values, long count)
 		{
 			if (_allowNull)
@@ -1091,7 +1218,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, byte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1106,7 +1235,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override sbyte Accumulate(sbyte acc, byte* values, long count)
 		{
 			if (_allowNull)
@@ -1122,7 +1253,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, char[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1137,7 +1270,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override sbyte Accumulate(sbyte acc, char* values, long count)
 		{
 			if (_allowNull)
@@ -1153,7 +1288,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, double[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1168,7 +1305,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override sbyte Accumulate(sbyte acc, double* values, long count)
 		{
 			if (_allowNull)
@@ -1184,7 +1323,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, float[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1199,7 +1340,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override sbyte Accumulate(sbyte acc, float* values, long count)
 		{
 			if (_allowNull)
@@ -1215,7 +1358,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, decimal[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1230,7 +1375,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override sbyte Accumulate(sbyte acc, decimal* values, long count)
 		{
 			if (_allowNull)
@@ -1246,11 +1393,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// With a byte result the tally is the same. The 8-bit limit applies only when
 		/// ResultAccumulator casts the count.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, long[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1265,7 +1414,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override byte Accumulate(byte acc, long* values, long count)
 		{
 			if (_allowNull)
@@ -1281,7 +1432,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, int[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1296,7 +1449,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override byte Accumulate(byte acc, int* values, long count)
 		{
 			if (_allowNull)
@@ -1312,7 +1467,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, short[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1327,7 +1484,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override byte Accumulate(byte acc, short* values, long count)
 		{
 			if (_allowNull)
@@ -1343,7 +1502,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, sbyte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1358,7 +1519,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override byte Accumulate(byte acc, sbyte* values, long count)
 		{
 			if (_allowNull)
@@ -1374,11 +1537,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// The marker and the values are both byte, so the comparison is an exact match of unsigned
 		/// 8-bit values.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, byte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1393,7 +1558,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override byte Accumulate(byte acc, byte* values, long count)
 		{
 			if (_allowNull)
@@ -1409,7 +1576,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, char[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1424,7 +1593,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override byte Accumulate(byte acc, char* values, long count)
 		{
 			if (_allowNull)
@@ -1440,7 +1611,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, double[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1455,7 +1628,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override byte Accumulate(byte acc, double* values, long count)
 		{
 			if (_allowNull)
@@ -1471,7 +1646,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, float[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1486,7 +1663,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override byte Accumulate(byte acc, float* values, long count)
 		{
 			if (_allowNull)
@@ -1502,7 +1681,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, decimal[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1517,7 +1698,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override byte Accumulate(byte acc, decimal* values, long count)
 		{
 			if (_allowNull)
@@ -1533,11 +1716,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// With a char result the tally is the same. The count becomes a character code only in
 		/// ResultAccumulator.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, long[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1552,7 +1737,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override char Accumulate(char acc, long* values, long count)
 		{
 			if (_allowNull)
@@ -1568,7 +1755,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, int[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1583,7 +1772,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override char Accumulate(char acc, int* values, long count)
 		{
 			if (_allowNull)
@@ -1599,7 +1790,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, short[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1614,7 +1807,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override char Accumulate(char acc, short* values, long count)
 		{
 			if (_allowNull)
@@ -1630,7 +1825,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, sbyte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1645,7 +1842,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override char Accumulate(char acc, sbyte* values, long count)
 		{
 			if (_allowNull)
@@ -1661,7 +1860,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, byte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1676,7 +1877,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override char Accumulate(char acc, byte* values, long count)
 		{
 			if (_allowNull)
@@ -1692,11 +1895,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// The marker and the values are both char, so the match is an ordinal code-unit
 		/// comparison.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, char[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1711,7 +1916,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override char Accumulate(char acc, char* values, long count)
 		{
 			if (_allowNull)
@@ -1727,7 +1934,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, double[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1742,7 +1951,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override char Accumulate(char acc, double* values, long count)
 		{
 			if (_allowNull)
@@ -1758,7 +1969,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, float[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1773,7 +1986,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override char Accumulate(char acc, float* values, long count)
 		{
 			if (_allowNull)
@@ -1789,7 +2004,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, decimal[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1804,7 +2021,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override char Accumulate(char acc, decimal* values, long count)
 		{
 			if (_allowNull)
@@ -1820,11 +2039,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// With a double result the tally is the same. The count is converted only in
 		/// ResultAccumulator.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, long[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1839,7 +2060,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override double Accumulate(double acc, long* values, long count)
 		{
 			if (_allowNull)
@@ -1855,7 +2078,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, int[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1870,7 +2095,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override double Accumulate(double acc, int* values, long count)
 		{
 			if (_allowNull)
@@ -1886,7 +2113,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, short[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1901,7 +2130,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override double Accumulate(double acc, short* values, long count)
 		{
 			if (_allowNull)
@@ -1917,7 +2148,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, sbyte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1932,7 +2165,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override double Accumulate(double acc, sbyte* values, long count)
 		{
 			if (_allowNull)
@@ -1948,7 +2183,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, byte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1963,7 +2200,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override double Accumulate(double acc, byte* values, long count)
 		{
 			if (_allowNull)
@@ -1979,7 +2218,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, char[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -1994,7 +2235,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override double Accumulate(double acc, char* values, long count)
 		{
 			if (_allowNull)
@@ -2010,11 +2253,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// The marker and the values are both double. A NaN marker never matches, so NaN rows are
 		/// counted as present.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, double[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2029,7 +2274,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override double Accumulate(double acc, double* values, long count)
 		{
 			if (_allowNull)
@@ -2045,7 +2292,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, float[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2060,7 +2309,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override double Accumulate(double acc, float* values, long count)
 		{
 			if (_allowNull)
@@ -2076,7 +2327,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, decimal[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2091,7 +2344,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override double Accumulate(double acc, decimal* values, long count)
 		{
 			if (_allowNull)
@@ -2107,11 +2362,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// With a float result the tally is the same. The float rounding of large counts happens
 		/// only in ResultAccumulator.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, long[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2126,7 +2383,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override float Accumulate(float acc, long* values, long count)
 		{
 			if (_allowNull)
@@ -2142,7 +2401,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, int[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2157,7 +2418,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override float Accumulate(float acc, int* values, long count)
 		{
 			if (_allowNull)
@@ -2173,7 +2436,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, short[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2188,7 +2453,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override float Accumulate(float acc, short* values, long count)
 		{
 			if (_allowNull)
@@ -2204,7 +2471,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, sbyte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2219,7 +2488,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override float Accumulate(float acc, sbyte* values, long count)
 		{
 			if (_allowNull)
@@ -2235,7 +2506,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, byte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2250,7 +2523,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override float Accumulate(float acc, byte* values, long count)
 		{
 			if (_allowNull)
@@ -2266,7 +2541,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, char[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2281,7 +2558,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override float Accumulate(float acc, char* values, long count)
 		{
 			if (_allowNull)
@@ -2297,7 +2576,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, double[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2312,7 +2593,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override float Accumulate(float acc, double* values, long count)
 		{
 			if (_allowNull)
@@ -2328,11 +2611,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// The marker and the values are both float. A NaN marker never matches, and 0.0f matches
 		/// -0.0f.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, float[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2347,7 +2632,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override float Accumulate(float acc, float* values, long count)
 		{
 			if (_allowNull)
@@ -2363,7 +2650,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, decimal[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2378,7 +2667,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override float Accumulate(float acc, decimal* values, long count)
 		{
 			if (_allowNull)
@@ -2394,11 +2685,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// With a decimal result the tally is the same. Only ResultAccumulator converts the long
 		/// count to decimal.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, long[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2413,7 +2706,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override decimal Accumulate(decimal acc, long* values, long count)
 		{
 			if (_allowNull)
@@ -2429,7 +2724,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, int[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2444,7 +2741,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override decimal Accumulate(decimal acc, int* values, long count)
 		{
 			if (_allowNull)
@@ -2460,7 +2759,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, short[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2475,7 +2776,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override decimal Accumulate(decimal acc, short* values, long count)
 		{
 			if (_allowNull)
@@ -2491,7 +2794,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, sbyte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2506,7 +2811,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override decimal Accumulate(decimal acc, sbyte* values, long count)
 		{
 			if (_allowNull)
@@ -2522,7 +2829,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, byte[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2537,7 +2846,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override decimal Accumulate(decimal acc, byte* values, long count)
 		{
 			if (_allowNull)
@@ -2553,7 +2864,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, char[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2568,7 +2881,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override decimal Accumulate(decimal acc, char* values, long count)
 		{
 			if (_allowNull)
@@ -2584,7 +2899,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, double[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2599,7 +2916,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override decimal Accumulate(decimal acc, double* values, long count)
 		{
 			if (_allowNull)
@@ -2615,7 +2934,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, float[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2630,7 +2951,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override decimal Accumulate(decimal acc, float* values, long count)
 		{
 			if (_allowNull)
@@ -2646,11 +2969,13 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// The marker and the values are both decimal and compare by value, so trailing zeros in
 		/// either do not prevent a match.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, decimal[] values, int offset, int count)
 		{
 			if (_allowNull)
@@ -2665,7 +2990,9 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal unsafe override decimal Accumulate(decimal acc, decimal* values, long count)
 		{
 			if (_allowNull)
@@ -2681,6 +3008,7 @@ namespace C1.DataEngine
 
 			return acc;
 		}
+#endif
 
 		#endregion
 
@@ -2691,6 +3019,7 @@ namespace C1.DataEngine
 		/// not read, because Accumulate hands it back unchanged and the whole answer lives in
 		/// _curGroupLen and _curGroupNullsCount.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override long ResultAccumulator(long acc)
 		{
 			// This test must agree with the one Accumulate saw. The tally only grows while
@@ -2701,35 +3030,45 @@ namespace C1.DataEngine
 			// happens to equal the marker. A group of 10 rows then returns 10.
 			return _curGroupLen;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override  int ResultAccumulator(int acc)
 		{
 			// Counts above int.MaxValue lose their high bits in this cast unless overflow checking
 			// is on. A group of 2,147,483,648 rows would come out as -2,147,483,648.
 			return (int)(_allowNull ? _curGroupLen - _curGroupNullsCount : _curGroupLen);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override  short ResultAccumulator(short acc)
 		{
 			// The cast to short keeps only the low 16 bits unless overflow checking is on, so
 			// counts above 32,767 come out negative. 40,000 becomes -25,536.
 			return (short)(_allowNull ? _curGroupLen - _curGroupNullsCount : _curGroupLen);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override  sbyte ResultAccumulator(sbyte acc)
 		{
 			// The cast to sbyte keeps only the low 8 bits unless overflow checking is on, so
 			// counts above 127 come out negative. 128 becomes -128 and 200 becomes -56.
 			return (sbyte)(_allowNull ? _curGroupLen - _curGroupNullsCount : _curGroupLen);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override  byte ResultAccumulator(byte acc)
 		{
 			// The cast to byte keeps only the low 8 bits unless overflow checking is on, so counts
 			// above 255 wrap around. 256 becomes 0 and 300 becomes 44.
 			return (byte)(_allowNull ? _curGroupLen - _curGroupNullsCount : _curGroupLen);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override  char ResultAccumulator(char acc)
 		{
 			// The count is stored as a UTF-16 code unit, so a count of 65 is the character 'A'.
@@ -2737,26 +3076,33 @@ namespace C1.DataEngine
 			// becomes 4,464.
 			return (char)(_allowNull ? _curGroupLen - _curGroupNullsCount : _curGroupLen);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override  double ResultAccumulator(double acc)
 		{
 			// A double holds every count up to 2^53 exactly, so in practice no group size is
 			// rounded here.
 			return (double)(_allowNull ? _curGroupLen - _curGroupNullsCount : _curGroupLen);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override  float ResultAccumulator(float acc)
 		{
 			// Conversion to float is exact only up to 16,777,216 rows. A group of 16,777,217 comes
 			// out as 16,777,216, and larger counts round to the nearest value a float can hold.
 			return (float)(_allowNull ? _curGroupLen - _curGroupNullsCount : _curGroupLen);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override  decimal ResultAccumulator(decimal acc)
 		{
 			// A decimal holds every long exactly, so the count is never rounded.
 			return (decimal)(_allowNull ? _curGroupLen - _curGroupNullsCount : _curGroupLen);
 		}
+#endif
 		#endregion		
 	}
 }

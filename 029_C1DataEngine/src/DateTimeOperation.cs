@@ -1,30 +1,37 @@
 using System;
-using C1.DataEngine.Metadata;
+using static C1.DataEngine.Metadata;
 
 
 namespace C1.DataEngine
 {
   internal partial class DateTimeOperation : BinaryOperation
   {
+#if REPEATED_MEMBER
     public DateTimeOperation(ColumnImpl column1, ColumnImpl column2, Parts part, string resultColumn)
       : base(column1, column2, resultColumn)
     {
       _part = part;
     }
+#endif
 
+#if REPEATED_MEMBER
     public DateTimeOperation(Parts part)
     {
       _part = part;
     }
+#endif
 
     /// <summary>
     /// Results are shown as dates whatever their stored type.
     /// </summary>
+#if REPEATED_MEMBER
     public override Type GetResultDisplayType()
     {
       return typeof(DateTime);
     }
+#endif
 
+#if REPEATED_MEMBER
     public static IOperation Deserialize(ColumnInfo info)
     {
       var types = new[] { typeof(ColumnImpl), typeof(ColumnImpl), typeof(Parts), typeof(string) };
@@ -32,12 +39,13 @@ namespace C1.DataEngine
       var args = new object[] { info.Meta.FindByFullname(info.OperationColumns[0]), info.Meta.FindByFullname(info.OperationColumns[1]), Parts.Day, info.FullName };
       return Utils.GetOperation(info, types, args);
     }
+#endif
 
     /// <summary>
     /// Ticks per part, where one tick is 100 ns: a day is 10000000*60*60*24 = 864000000000, and
     /// 10000 ticks is one millisecond. The first two entries are zero.
     /// </summary>
-    static long[] TicksPerPart = new[]
+    internal static long[] TicksPerPart = new[]
       {
         0L,
         0,

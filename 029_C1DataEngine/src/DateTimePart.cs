@@ -7,7 +7,9 @@ using SmartAssembly.Attributes;
 
 namespace C1.DataEngine
 {
+#if REPEATED_MEMBER
   [DoNotObfuscateType]
+#endif
   [ObfuscationAttribute(Exclude = true, ApplyToMembers = true)]
   internal partial class DateTimePart : UnaryOperation
   {
@@ -15,6 +17,7 @@ namespace C1.DataEngine
     /// Builds every lookup table once per process. The Get* methods only index these tables, so the
     /// tables must be filled before any tick value is decoded.
     /// </summary>
+#if REPEATED_MEMBER
     static DateTimePart()
     {
       // Year buckets: each bucket i covers IntervalLen ticks. For each one, record the year at its
@@ -98,56 +101,70 @@ namespace C1.DataEngine
       for (int i = 0; i < startDayTicks.Length; i++)
         startDayTicks[i] = i * TicksPerDay;
     }
+#endif
 
     /// <summary>
     /// Time-of-day parts use only integer division and modulo. They need no tables and work for any
     /// non-negative tick count.
     /// </summary>
+#if REPEATED_MEMBER
     public static int GetMillisecond(long ticks)
     {
       return (int)((ticks / TicksPerMillisecond) % 1000);
     }
+#endif
 
+#if REPEATED_MEMBER
     public static int GetSecond(long ticks)
     {
       return (int)((ticks / TicksPerSecond) % 60);
     }
+#endif
 
+#if REPEATED_MEMBER
     public static int GetMinute(long ticks)
     {
       return (int)((ticks / TicksPerMinute) % 60);
     }
+#endif
 
+#if REPEATED_MEMBER
     public static int GetHour(long ticks)
     {
       return (int)((ticks / TicksPerHour) % 24);
     }
+#endif
 
     /// <summary>
     /// Tick 0 is Monday, 1 January 0001. Adding 1 before taking modulo 7 gives Sunday = 0 through
     /// Saturday = 6, the numbering of System.DayOfWeek. For example, day 0 gives (0 + 1) % 7 = 1,
     /// Monday.
     /// </summary>
+#if REPEATED_MEMBER
     public static int GetDayOfWeek(long ticks)
     {
       return (int)(((ticks / TicksPerDay) + 1) % 7);
     }
+#endif
 
     /// <summary>
     /// One-based day within the year. For example, ticks at 1 February of a year give 31 whole days
     /// since the year start, and 31 + 1 = 32.
     /// </summary>
+#if REPEATED_MEMBER
     public static int GetDayOfYear(long ticks)
     {
       int year = GetYear(ticks);
 
       return (int)(((ticks - startYearTicks[year - 1]) / TicksPerDay) + 1);
     }
+#endif
 
     /// <summary>
     /// One-based day of the month. Subtract the year start, then the month start from the leap or
     /// common table, then count whole days. Any time of day is dropped by the division.
     /// </summary>
+#if REPEATED_MEMBER
     public static int GetDay(long ticks)
     {
       int yearIndex = GetYear(ticks) - 1;
@@ -158,12 +175,14 @@ namespace C1.DataEngine
 
       return (int)(ticks / TicksPerDay + 1);
     }
+#endif
 
     /// <summary>
     /// Looks up the month in two steps. First find the year, then take the tick offset inside that
     /// year and shift it by 44 to get its month bucket. The bucket's two candidate months are told
     /// apart by comparing against the start tick of the later candidate.
     /// </summary>
+#if REPEATED_MEMBER
     public static int GetMonth(long ticks)
     {
       long index;
@@ -198,12 +217,14 @@ namespace C1.DataEngine
 
       return result;
     }
+#endif
 
     /// <summary>
     /// ticks &gt;&gt; 47 picks a bucket that spans less than a year. If ticks comes before the
     /// start of the bucket's later candidate year, it is the earlier year. Ticks must be in the
     /// DateTime range: a negative value gives a negative index and throws.
     /// </summary>
+#if REPEATED_MEMBER
     public static int GetYear(long ticks)
     {
       long index = ticks >> 47;
@@ -213,11 +234,13 @@ namespace C1.DataEngine
       else
         return intervalYear2[index];
     }
+#endif
 
     /// <summary>
     /// Adds a number of months and keeps the time of day. When the target month is shorter, the day
     /// is clamped to its last day. For example, 31 January plus 1 month gives 28 or 29 February.
     /// </summary>
+#if REPEATED_MEMBER
     public static long AddMonths(long ticks, int months)
     {
       int year = GetYear(ticks);
@@ -250,11 +273,13 @@ namespace C1.DataEngine
       // ticks % TicksPerDay is the time of day, carried over unchanged from the input.
       return DateToTicks(year, month, day) + ticks % TicksPerDay;
     }
+#endif
 
     /// <summary>
     /// Tick count at midnight of a one-based date. It is built from the three offset tables, with
     /// no DateTime involved. Month and day are not checked against the month's length.
     /// </summary>
+#if REPEATED_MEMBER
     internal static long DateToTicks(int year, int month, int day)
     {
       int i = year - 1;
@@ -262,12 +287,14 @@ namespace C1.DataEngine
       int d = day - 1;
       return startYearTicks[i] + (isLeapYear[i] ? startMonthTicksLeap[m] : startMonthTicks[m]) + startDayTicks[d];
     }
+#endif
 
     /// <summary>
     /// Decodes the first and last tick of every month in the supported range and ignores the
     /// results. Any table or index mismatch shows up as an exception, for example an
     /// IndexOutOfRangeException.
     /// </summary>
+#if REPEATED_MEMBER
     internal static void Check()
     {
       for (int y = 1; y <= YearNumber; y++)
@@ -289,37 +316,45 @@ namespace C1.DataEngine
         }
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public DateTimePart(ColumnImpl column, string resultColumn, DateTimeParts part)
       : base(column, resultColumn)
     {
       _name = "DateTimePart";
       _part = part;
     }
+#endif
 
     /// <summary>
     /// Sets only the part. The source and result columns come from the base class's parameterless
     /// constructor.
     /// </summary>
+#if REPEATED_MEMBER
     public DateTimePart(DateTimeParts part)
     {
       _name = "DateTimePart";
       _part = part;
     }
+#endif
 
     /// <summary>
     /// The displayed type is always long, whatever numeric result type the Op overload writes.
     /// </summary>
+#if REPEATED_MEMBER
     public override System.Type GetResultDisplayType()
     {
       return typeof(long);
     }
+#endif
 
     /// <summary>
     /// Appends "partParam: &lt;part&gt;" to the base descriptor, with ", " as the separator when
     /// the base part is not empty. The regex in Deserialize expects exactly this form, with the
     /// part name at the end.
     /// </summary>
+#if REPEATED_MEMBER
     public override string GetProperties()
     {
       string str = base.GetProperties();
@@ -330,11 +365,13 @@ namespace C1.DataEngine
 
       return str + "partParam: " + _part;
     }
+#endif
 
     /// <summary>
     /// Rebuilds the operation from a saved descriptor. It returns null when the text does not end
     /// in a known partParam value. The source column is the first entry in OperationColumns.
     /// </summary>
+#if REPEATED_MEMBER
     public static IOperation Deserialize(Metadata.ColumnInfo info)
     {
       Match match = regex.Match(info.OperationProperties);
@@ -349,6 +386,7 @@ namespace C1.DataEngine
 
       return result;
     }
+#endif
 
     /// <summary>
     /// Writes one part per source value into res, for count elements. The source null marker is
@@ -356,6 +394,7 @@ namespace C1.DataEngine
     /// lookups. It is mapped to the result column's own null marker. The other Op overloads do the
     /// same, each written for one result element type.
     /// </summary>
+#if REPEATED_MEMBER
     internal override unsafe void Op(long* values, long* res, long count)
     {
       long ticks;
@@ -554,10 +593,12 @@ namespace C1.DataEngine
           break;
       }
     }
+#endif
 
     /// <summary>
     /// Same as the long overload, but the result column's null marker is read as an int.
     /// </summary>
+#if REPEATED_MEMBER
     internal override unsafe void Op(long* values, int* res, long count)
     {
       long ticks;
@@ -756,10 +797,12 @@ namespace C1.DataEngine
           break;
       }
     }
+#endif
 
     /// <summary>
     /// The decoded part is narrowed to short. Every part, including years up to 9999, fits.
     /// </summary>
+#if REPEATED_MEMBER
     internal override unsafe void Op(long* values, short* res, long count)
     {
       long ticks;
@@ -958,10 +1001,12 @@ namespace C1.DataEngine
           break;
       }
     }
+#endif
 
     /// <summary>
     /// The result is narrowed to sbyte with an unchecked cast, so values above 127 wrap.
     /// </summary>
+#if REPEATED_MEMBER
     internal override unsafe void Op(long* values, sbyte* res, long count)
     {
       long ticks;
@@ -1160,10 +1205,12 @@ namespace C1.DataEngine
           break;
       }
     }
+#endif
 
     /// <summary>
     /// The result is narrowed to byte with an unchecked cast, so values above 255 wrap.
     /// </summary>
+#if REPEATED_MEMBER
     internal override unsafe void Op(long* values, byte* res, long count)
     {
       long ticks;
@@ -1362,10 +1409,12 @@ namespace C1.DataEngine
           break;
       }
     }
+#endif
 
     /// <summary>
     /// Each part is stored as a char holding its numeric code, not as a digit character.
     /// </summary>
+#if REPEATED_MEMBER
     internal override unsafe void Op(long* values, char* res, long count)
     {
       long ticks;
@@ -1564,10 +1613,12 @@ namespace C1.DataEngine
           break;
       }
     }
+#endif
 
     /// <summary>
     /// int parts convert implicitly to double with no loss.
     /// </summary>
+#if REPEATED_MEMBER
     internal override unsafe void Op(long* values, double* res, long count)
     {
       long ticks;
@@ -1766,7 +1817,9 @@ namespace C1.DataEngine
           break;
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override unsafe void Op(long* values, float* res, long count)
     {
       long ticks;
@@ -1965,11 +2018,13 @@ namespace C1.DataEngine
           break;
       }
     }
+#endif
 
     /// <summary>
     /// Hour and Minute rely on implicit int-to-decimal conversion, which gives the same value as
     /// the explicit casts used in the other cases.
     /// </summary>
+#if REPEATED_MEMBER
     internal override unsafe void Op(long* values, decimal* res, long count)
     {
       long ticks;
@@ -2168,12 +2223,15 @@ namespace C1.DataEngine
           break;
       }
     }
+#endif
 
     /// <summary>
     /// Group 1 takes an optional base-property prefix that ends in ", ". Group 2 must be one of the
     /// nine part names, followed by the end of the string.
     /// </summary>
+#if REPEATED_MEMBER
     private static Regex regex = new Regex(@"(.*,\s)?partParam:\s(Year|Month|Day|DayOfYear|DayOfWeek|Hour|Minute|Second|Millisecond)$");
+#endif
 
     private static int[] DaysToMonth365 = { 0, 31, 59, 90, 120, 151, 181, 212, 243, 273, 304, 334, 365 };
     private static int[] DaysToMonth366 = { 0, 31, 60, 91, 121, 152, 182, 213, 244, 274, 305, 335, 366 };

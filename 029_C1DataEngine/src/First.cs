@@ -11,9 +11,11 @@ namespace C1.DataEngine
 	/// _groupAccumCount also serves as the "already seeded" flag: zero means no value has been
 	/// taken yet for the current group.
 	/// </summary>
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
+#endif
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
-	internal class First : GroupOperation
+	internal partial class First : GroupOperation
 	{
 		#region ** ctor
 
@@ -37,10 +39,12 @@ namespace C1.DataEngine
 		/// Leaves column and grouping bindings to the base class defaults; Init still sets the
 		/// name.
 		/// </summary>
+#if REPEATED_MEMBER
 		public First()
 		{
 			Init();
 		}
+#endif
 
 		/// <summary>
 		/// The name is the only state this class sets up itself; everything else is held by
@@ -59,11 +63,13 @@ namespace C1.DataEngine
 		/// acc with its first entry, so the 0 stored here is only a placeholder and never survives
 		/// a call that has at least one entry. _curGroupNullsCount is not touched here.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override void InitAccumulator(out Int64 acc)
 		{
 			_groupAccumCount = 0;
 			acc = (Int64)(0);
 		}
+#endif
 		#endregion InitAccumulator
 
 		#region ** Accumulate
@@ -80,6 +86,7 @@ namespace C1.DataEngine
 		/// _groupAccumCount stays 0 so the next slice seeds again. Without null handling, only one
 		/// entry per call is looked at, and _groupAccumCount counts calls, not rows.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Int64[] values, int offset, int count)
 		{
 			// Seeding happens before the null test, so the seed can be a null entry. The loop
@@ -109,12 +116,14 @@ namespace C1.DataEngine
 			// marker.
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory twin of the array overload, with the same rules. Nothing checks bounds, so
 		/// the caller must guarantee count readable Int64 entries starting at values. *values is
 		/// read even when count is 0.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Int64 *values, Int64 count)
 		{
 			// Same seeding rule as the array form; values is dereferenced before the loop starts.
@@ -138,10 +147,12 @@ namespace C1.DataEngine
 			// Same exit as in the array form.
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int32 entries widen to Int64 exactly; -5 stays -5.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
@@ -158,10 +169,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form of the Int32 overload; limit lies count * 4 bytes past values.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
@@ -179,10 +192,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int16 entries sign-extend exactly; -300 stays -300.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
@@ -199,10 +214,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
@@ -220,10 +237,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// SByte entries sign-extend, so -1 stays -1 rather than becoming 255.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
@@ -240,10 +259,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
@@ -261,10 +282,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Byte entries zero-extend; 200 stays 200.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
@@ -281,10 +304,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
@@ -302,10 +327,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Char entries become their UTF-16 code unit; 'A' gives 65.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
@@ -322,10 +349,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
@@ -343,12 +372,14 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Double entries truncate toward zero: 2.9 gives 2, -2.9 gives -2. In an unchecked
 		/// context, NaN or a value outside the Int64 range gives an unspecified result rather than
 		/// an exception.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
@@ -367,10 +398,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry, same truncation rule.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
@@ -388,10 +421,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Single entries truncate toward zero as Double entries do; 7.8f gives 7.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)values[offset]; }
@@ -409,10 +444,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
@@ -430,11 +467,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Int64 truncates toward zero (12.7m gives 12). It throws OverflowException for
 		/// values outside the Int64 range, whatever the checked context.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Decimal[] values, int offset, int count)
 		{
 			// The seed conversion runs on the first entry even when that entry is the null marker,
@@ -454,10 +493,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; 16 bytes per Decimal entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int64 Accumulate(Int64 acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int64)*values; }
@@ -475,6 +516,7 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		#endregion Accumulate
 
@@ -484,11 +526,13 @@ namespace C1.DataEngine
 		/// Same reset as the Int64 accumulator: clears the seeded flag, and the 0 is overwritten by
 		/// the next call.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override void InitAccumulator(out Int32 acc)
 		{
 			_groupAccumCount = 0;
 			acc = (Int32)(0);
 		}
+#endif
 		#endregion InitAccumulator
 
 		#region ** Accumulate
@@ -497,6 +541,7 @@ namespace C1.DataEngine
 		/// Int64 entries narrow to Int32. In an unchecked context only the low 32 bits survive, so
 		/// 4294967297 (2^32 + 1) gives 1.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
@@ -515,10 +560,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry, same narrowing.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
@@ -536,10 +583,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Input and result types match, so entries are returned unchanged.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = values[offset]; }
@@ -556,10 +605,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; no conversion.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
@@ -577,10 +628,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int16 entries widen exactly.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
@@ -597,10 +650,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; the implicit widening on return is exact.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
@@ -618,10 +673,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// SByte entries sign-extend exactly.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
@@ -638,10 +695,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
@@ -659,10 +718,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Byte entries zero-extend exactly.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
@@ -679,10 +740,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
@@ -700,10 +763,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Char code units (0 to 65535) always fit, so 'A' gives 65 with no loss.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
@@ -720,10 +785,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
@@ -741,11 +808,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Double to Int32 truncates toward zero; 3.99 gives 3. NaN and out-of-range values give an
 		/// unspecified result in an unchecked context.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
@@ -762,10 +831,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
@@ -783,10 +854,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Single to Int32 truncates toward zero; -0.5f gives 0.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)values[offset]; }
@@ -803,10 +876,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
@@ -824,11 +899,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Int32 truncates toward zero and throws OverflowException outside
 		/// -2147483648..2147483647.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Decimal[] values, int offset, int count)
 		{
 			// The seed is converted before the null test, so a null marker outside that range
@@ -847,10 +924,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; 16 bytes per entry, same overflow rule.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int32 Accumulate(Int32 acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int32)*values; }
@@ -868,6 +947,7 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		#endregion Accumulate
 
@@ -876,11 +956,13 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same reset as the other accumulators.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override void InitAccumulator(out Int16 acc)
 		{
 			_groupAccumCount = 0;
 			acc = (Int16)(0);
 		}
+#endif
 		#endregion InitAccumulator
 
 		#region ** Accumulate
@@ -889,6 +971,7 @@ namespace C1.DataEngine
 		/// Int64 to Int16 keeps the low 16 bits in an unchecked context: 70000 gives 4464 (70000 -
 		/// 65536), and 40000 gives -25536.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
@@ -906,10 +989,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
@@ -927,10 +1012,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Int16 wraps the same way; 70000 gives 4464.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
@@ -947,10 +1034,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
@@ -968,10 +1057,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Input and result types match, so entries are returned unchanged.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = values[offset]; }
@@ -988,10 +1079,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; no conversion.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
@@ -1009,10 +1102,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// SByte entries widen exactly.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
@@ -1029,10 +1124,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; the implicit widening on return is exact.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
@@ -1050,10 +1147,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Byte entries (0 to 255) always fit.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
@@ -1070,10 +1169,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
@@ -1091,7 +1192,9 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
@@ -1108,10 +1211,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
@@ -1129,11 +1234,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Double to Int16 truncates toward zero. In an unchecked context, NaN and results outside
 		/// -32768..32767 are unspecified.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
@@ -1150,10 +1257,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
@@ -1171,10 +1280,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Single to Int16 follows the same truncation rule; 12.9f gives 12.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)values[offset]; }
@@ -1191,10 +1302,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
@@ -1212,11 +1325,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Int16 truncates toward zero and throws OverflowException outside
 		/// -32768..32767.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Decimal[] values, int offset, int count)
 		{
 			// The seed conversion runs on the first entry, null marker included, so an
@@ -1235,10 +1350,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; 16 bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Int16 Accumulate(Int16 acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Int16)*values; }
@@ -1256,6 +1373,7 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		#endregion Accumulate
 
@@ -1264,11 +1382,13 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same reset as the other accumulators.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override void InitAccumulator(out SByte acc)
 		{
 			_groupAccumCount = 0;
 			acc = (SByte)(0);
 		}
+#endif
 		#endregion InitAccumulator
 
 		#region ** Accumulate
@@ -1277,6 +1397,7 @@ namespace C1.DataEngine
 		/// Int64 to SByte keeps the low 8 bits in an unchecked context: 300 gives 44, and 200 gives
 		/// -56.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
@@ -1294,10 +1415,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
@@ -1315,10 +1438,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to SByte wraps the same way; 300 gives 44.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
@@ -1335,10 +1460,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
@@ -1356,10 +1483,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int16 to SByte wraps; -129 gives 127.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
@@ -1376,10 +1505,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
@@ -1397,10 +1528,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Input and result types match, so entries are returned unchanged.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = values[offset]; }
@@ -1417,10 +1550,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; no conversion.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
@@ -1438,10 +1573,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// In an unchecked context, Byte values above 127 wrap negative; 200 gives -56.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
@@ -1458,10 +1595,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
@@ -1479,7 +1618,9 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
@@ -1496,10 +1637,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
@@ -1517,11 +1660,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Double to SByte truncates toward zero. In an unchecked context, results outside
 		/// -128..127 are unspecified.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
@@ -1538,10 +1683,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
@@ -1559,10 +1706,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Single to SByte follows the same rule; -3.7f gives -3.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
@@ -1579,10 +1728,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
@@ -1600,11 +1751,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to SByte truncates toward zero and throws OverflowException outside -128..127,
 		/// seed included.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)values[offset]; }
@@ -1621,10 +1774,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; 16 bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override SByte Accumulate(SByte acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (SByte)*values; }
@@ -1642,6 +1797,7 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		#endregion Accumulate
 
@@ -1650,11 +1806,13 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same reset as the other accumulators.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override void InitAccumulator(out Byte acc)
 		{
 			_groupAccumCount = 0;
 			acc = (Byte)(0);
 		}
+#endif
 		#endregion InitAccumulator
 
 		#region ** Accumulate
@@ -1663,6 +1821,7 @@ namespace C1.DataEngine
 		/// Int64 to Byte keeps the low 8 bits in an unchecked context: 300 gives 44, and -1 gives
 		/// 255.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
@@ -1679,10 +1838,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
@@ -1700,10 +1861,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Byte wraps the same way; 256 gives 0.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
@@ -1720,10 +1883,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
@@ -1741,10 +1906,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int16 to Byte wraps; -2 gives 254.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
@@ -1761,10 +1928,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
@@ -1782,11 +1951,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// In an unchecked context, SByte to Byte reads the sign bit as a value bit: -1 gives 255,
 		/// and -128 gives 128.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
@@ -1803,10 +1974,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
@@ -1824,10 +1997,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Input and result types match, so entries are returned unchanged.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = values[offset]; }
@@ -1844,10 +2019,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; no conversion.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
@@ -1865,7 +2042,9 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
@@ -1882,10 +2061,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
@@ -1903,11 +2084,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Double to Byte truncates toward zero. In an unchecked context, results outside 0..255
 		/// are unspecified.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
@@ -1924,10 +2107,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
@@ -1945,10 +2130,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Single to Byte follows the same rule; 254.9f gives 254.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
@@ -1965,10 +2152,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
@@ -1986,11 +2175,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Byte truncates toward zero and throws OverflowException outside 0..255, seed
 		/// included.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)values[offset]; }
@@ -2007,10 +2198,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; 16 bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Byte Accumulate(Byte acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Byte)*values; }
@@ -2028,6 +2221,7 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		#endregion Accumulate
 
@@ -2036,11 +2230,13 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same reset as the other accumulators; the placeholder is code unit 0.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override void InitAccumulator(out Char acc)
 		{
 			_groupAccumCount = 0;
 			acc = (Char)(0);
 		}
+#endif
 		#endregion InitAccumulator
 
 		#region ** Accumulate
@@ -2049,6 +2245,7 @@ namespace C1.DataEngine
 		/// Int64 to Char keeps the low 16 bits as a code unit in an unchecked context: 65 gives
 		/// 'A', and 65601 (65536 + 65) also gives 'A'.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
@@ -2066,10 +2263,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
@@ -2087,10 +2286,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Char wraps the same way; 65601 gives 'A'.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
@@ -2107,10 +2308,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
@@ -2128,7 +2331,9 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
@@ -2145,10 +2350,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
@@ -2166,7 +2373,9 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
@@ -2183,10 +2392,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
@@ -2204,10 +2415,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Byte values map straight to code units 0..255.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
@@ -2224,10 +2437,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
@@ -2245,10 +2460,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Input and result types match, so entries are returned unchanged.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = values[offset]; }
@@ -2265,10 +2482,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; no conversion.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
@@ -2286,11 +2505,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Double to Char truncates toward zero; 65.9 gives 'A'. In an unchecked context, results
 		/// outside 0..65535 are unspecified.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
@@ -2307,10 +2528,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
@@ -2328,10 +2551,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Single to Char follows the same truncation rule.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
@@ -2348,10 +2573,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
@@ -2369,11 +2596,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Char truncates toward zero and throws OverflowException outside 0..65535,
 		/// seed included.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)values[offset]; }
@@ -2390,10 +2619,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; 16 bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Char Accumulate(Char acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Char)*values; }
@@ -2411,6 +2642,7 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		#endregion Accumulate
 
@@ -2419,11 +2651,13 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same reset as the other accumulators.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override void InitAccumulator(out Double acc)
 		{
 			_groupAccumCount = 0;
 			acc = (Double)(0.0);
 		}
+#endif
 		#endregion InitAccumulator
 
 		#region ** Accumulate
@@ -2432,6 +2666,7 @@ namespace C1.DataEngine
 		/// Int64 to Double is exact only up to 2^53 in magnitude; 9007199254740993 rounds to
 		/// 9007199254740992.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
@@ -2450,10 +2685,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
@@ -2471,10 +2708,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Every Int32 value is exact in a Double.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
@@ -2491,10 +2730,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
@@ -2512,10 +2753,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int16 values are exact in a Double.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
@@ -2532,10 +2775,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
@@ -2553,10 +2798,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// SByte values are exact in a Double.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
@@ -2573,10 +2820,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
@@ -2594,10 +2843,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Byte values are exact in a Double.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
@@ -2614,10 +2865,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
@@ -2635,10 +2888,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// A Char entry gives its code unit as a number; 'A' gives 65.0.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
@@ -2655,10 +2910,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
@@ -2676,10 +2933,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Input and result types match, so the casts here do nothing.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
@@ -2697,10 +2956,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
@@ -2718,11 +2979,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Single widens to Double exactly, so 0.1f keeps its binary value, about
 		/// 0.10000000149011612, not 0.1.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)values[offset]; }
@@ -2739,10 +3002,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)*values; }
@@ -2760,6 +3025,7 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Double rounds to the nearest Double and never throws, because the Decimal
@@ -2767,6 +3033,7 @@ namespace C1.DataEngine
 		/// lost; 1.0000000000000000001m gives 1.0. The doubled cast has the same effect as a single
 		/// one.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)(Double)values[offset]; }
@@ -2783,10 +3050,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; 16 bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Double Accumulate(Double acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Double)(Double)*values; }
@@ -2804,6 +3073,7 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		#endregion Accumulate
 
@@ -2812,11 +3082,13 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same reset as the other accumulators.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override void InitAccumulator(out Single acc)
 		{
 			_groupAccumCount = 0;
 			acc = (Single)(0f);
 		}
+#endif
 		#endregion InitAccumulator
 
 		#region ** Accumulate
@@ -2824,6 +3096,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Int64 to Single is exact only up to 2^24 in magnitude; 16777217 rounds to 16777216.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
@@ -2840,10 +3113,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
@@ -2861,10 +3136,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Single has the same 2^24 limit; 16777217 gives 16777216.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
@@ -2881,10 +3158,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
@@ -2902,10 +3181,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int16 values are exact in a Single.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
@@ -2922,10 +3203,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
@@ -2943,10 +3226,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// SByte values are exact in a Single.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
@@ -2963,10 +3248,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
@@ -2984,10 +3271,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Byte values are exact in a Single.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
@@ -3004,10 +3293,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
@@ -3025,10 +3316,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// A Char code unit (at most 65535) is exact in a Single; 'A' gives 65f.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
@@ -3045,10 +3338,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
@@ -3066,11 +3361,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Double to Single rounds to the nearest Single. Magnitudes above about 3.4e38 become
 		/// infinity, and very small magnitudes can become 0.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Double[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
@@ -3087,10 +3384,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
@@ -3108,10 +3407,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Input and result types match, so entries are returned unchanged.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)values[offset]; }
@@ -3128,10 +3429,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; no conversion.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)*values; }
@@ -3149,11 +3452,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Single rounds to about 7 significant digits and never throws; 123456789m
 		/// gives 123456792.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)(Single)values[offset]; }
@@ -3170,10 +3475,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; 16 bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Single Accumulate(Single acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Single)(Single)*values; }
@@ -3191,6 +3498,7 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		#endregion Accumulate
 
@@ -3199,11 +3507,13 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same reset as the other accumulators; 0m is only a placeholder.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override void InitAccumulator(out Decimal acc)
 		{
 			_groupAccumCount = 0;
 			acc = (Decimal)(0);
 		}
+#endif
 		#endregion InitAccumulator
 
 		#region ** Accumulate
@@ -3211,6 +3521,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Decimal holds every Int64 value, so entries convert exactly.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Int64[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
@@ -3227,10 +3538,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Int64 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
@@ -3248,10 +3561,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int32 entries convert exactly.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Int32[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
@@ -3268,10 +3583,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Int32 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
@@ -3289,10 +3606,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Int16 entries convert exactly.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Int16[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
@@ -3309,10 +3628,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Int16 *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
@@ -3330,10 +3651,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// SByte entries convert exactly.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, SByte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
@@ -3350,10 +3673,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, SByte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
@@ -3371,10 +3696,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Byte entries convert exactly.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Byte[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
@@ -3391,10 +3718,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; one byte per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Byte *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
@@ -3412,10 +3741,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// A Char entry gives its code unit as a number; 'A' gives 65m.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Char[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
@@ -3432,10 +3763,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; two bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Char *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)*values; }
@@ -3453,11 +3786,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Double to Decimal keeps at most 15 significant digits, so 0.1 gives exactly 0.1m. It
 		/// throws OverflowException for NaN, infinity, or magnitudes above about 7.9e28.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Double[] values, int offset, int count)
 		{
 			// The seed conversion runs on the first entry even when it is the null marker, so a
@@ -3476,10 +3811,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; eight bytes per entry, same overflow rule.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Double *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)(Double)*values; }
@@ -3497,11 +3834,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Single to Decimal keeps at most 7 significant digits, so 0.1f gives 0.1m rather than its
 		/// full binary value.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Single[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)(Single)values[offset]; }
@@ -3518,10 +3857,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; four bytes per entry.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Single *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)(Single)*values; }
@@ -3539,11 +3880,13 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Input and result types match, so entries are returned unchanged with their scale; 1.50m
 		/// stays 1.50m.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Decimal[] values, int offset, int count)
 		{
 			if (_groupAccumCount == 0){ acc = (Decimal)values[offset]; }
@@ -3560,10 +3903,12 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		/// <summary>
 		/// Raw-memory form; 16 bytes per entry, no conversion.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override Decimal Accumulate(Decimal acc, Decimal *values, Int64 count)
 		{
 			if (_groupAccumCount == 0){ acc = *values; }
@@ -3581,6 +3926,7 @@ namespace C1.DataEngine
 			else { ++_groupAccumCount; }
 			return acc;
 		}
+#endif
 
 		#endregion Accumulate
 	}

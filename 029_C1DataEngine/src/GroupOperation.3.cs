@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 
 namespace C1.DataEngine
 {
-    internal class GroupOperation : BaseGroupOperation
+    internal partial class GroupOperation : BaseGroupOperation
     {
         #region int
 

@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Microsoft.AnalysisServices.AdomdClient;
 
 namespace C1.DataEngine
 {
 	/// <summary>
 	/// Group operation. Uses for grouping in cubes
 	/// </summary>
-	internal class GroupOperation: BaseGroupOperation
+	internal partial class GroupOperation: BaseGroupOperation
 	{
 		public GroupOperation(ColumnImpl column, ColumnImpl groupBy, string resultColumn)
 			: base()
@@ -36,15 +35,18 @@ namespace C1.DataEngine
 			_resName = column.Name;
 		}
 
+#if REPEATED_MEMBER
 		public GroupOperation()
 		{
 			_groupBuf = new long[MAX_GROUPS_COUNT];
 			_name = "group_noop";
 		}
+#endif
 
 		/// <summary>
 		/// Gets object Columns
 		/// </summary>
+#if REPEATED_MEMBER
 		public override ColumnImpl[] Columns
 		{
 			get
@@ -59,6 +61,7 @@ namespace C1.DataEngine
 				_column = (_columns == null || _columns.Length == 0 ? null : _columns[0]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Gets result column name
@@ -79,12 +82,15 @@ namespace C1.DataEngine
 		/// Gets type for result column
 		/// </summary>
 		/// <returns></returns>
+#if REPEATED_MEMBER
 		public override Type GetResultDisplayType()
 		{
 			return _column.DisplayType;
 		}
+#endif
 
 
+#if REPEATED_MEMBER
 		internal IIndex Index
 		{
 			get
@@ -99,11 +105,13 @@ namespace C1.DataEngine
 				_groupByNames = null;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Gets result table name for operation
 		/// </summary>
 		/// <returns></returns>
+#if REPEATED_MEMBER
 		public override string GetResultTable()
 		{
 			// Without a source column the table name is the empty string.
@@ -113,7 +121,9 @@ namespace C1.DataEngine
 			}
 			return _column.Table;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public override ColumnImpl Exec(Range range = null, ColumnImpl filterOids = null)
 		{
 			Log.StartOperation(this);
@@ -268,6 +278,7 @@ namespace C1.DataEngine
 				UnlockColumns();
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Advances from _curGroupIndex while each buffered group boundary stays within
@@ -276,6 +287,7 @@ namespace C1.DataEngine
 		/// _curGroupIndex - 1. Example: _prevGroupValue 100, MAX_GROUPS_COUNT 1000, boundaries 500,
 		/// 1100, 1200 give index 1, the slot holding 1100.
 		/// </summary>
+#if REPEATED_MEMBER
 		private int findGroupNum(int count)
 		{
 			int left = _curGroupIndex;
@@ -286,6 +298,7 @@ namespace C1.DataEngine
 			--left;
 			return left;
 		}
+#endif
 
 
 
@@ -294,6 +307,7 @@ namespace C1.DataEngine
 		/// index's columns, and when both exist the index names are written over the group-by
 		/// names.
 		/// </summary>
+#if REPEATED_MEMBER
 		public override string[] GetColumns()
 		{
 			int groupsCount = 1;
@@ -325,16 +339,20 @@ namespace C1.DataEngine
 			}
 			return names;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public override string GetSource()
 		{
 			return _column != null ? _column.Info.Source : "";
 		}
+#endif
 
 		/// <summary>
 		/// Rebuilds the operation from stored metadata. The first stored column is the source, and
 		/// the stored full name becomes the result column name.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static IOperation Deserialize(Metadata.ColumnInfo info)
 		{
 			Type[] types = new Type[3];
@@ -374,11 +392,13 @@ namespace C1.DataEngine
 			}
 			return Utils.GetOperation(info, types, parameters);
 		}
+#endif
 
 		/// <summary>
 		/// These are the columns held for the whole operation: source, result, optional filter,
 		/// index oids and groups, and the index value columns.
 		/// </summary>
+#if REPEATED_MEMBER
 		protected override ColumnImpl[] GetColumnsForLock()
 		{
 			List<ColumnImpl> colList = new List<ColumnImpl>();
@@ -406,6 +426,7 @@ namespace C1.DataEngine
 			}
 			return colList.ToArray();
 		}
+#endif
 
 
 		/// <summary>
@@ -413,6 +434,7 @@ namespace C1.DataEngine
 		/// input and output buffer of MAX_GROUPS_COUNT items. A type pair not listed here does
 		/// nothing.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(ColumnImpl groups)
 		{
 			// Without a groups column nothing is computed, and the result keeps the size it was
@@ -667,5 +689,6 @@ namespace C1.DataEngine
 				process(groups, new Decimal[MAX_GROUPS_COUNT], new Decimal[MAX_GROUPS_COUNT]);
 			}
 		}
+#endif
 	}
 }

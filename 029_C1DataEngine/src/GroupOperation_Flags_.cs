@@ -11,6 +11,7 @@ namespace C1.DataEngine
     /// result column. The read scope is nested inside the write scope: BeginWrite, BeginRead, then
     /// EndRead, EndWrite.
     /// </summary>
+#if REPEATED_MEMBER
     private unsafe void ProcessWithNoGrouping(short[] buf, int[] a)
     {
       int acc;
@@ -47,8 +48,10 @@ namespace C1.DataEngine
       _column.EndRead();
       _resultColumn.EndWrite();
     }
+#endif
 
     // reads and processes section [prevGroupValue..groupBuf[CurrentGroupIndex])
+#if REPEATED_MEMBER
     private void ProcessGroup(short[] indexBuf, int[] res)
     {
       int acc;
@@ -78,9 +81,11 @@ namespace C1.DataEngine
       _prevGroupValue = _groupBuf[_curGroupIndex];
       _curGroupIndex++;
     }
+#endif
 
     // _curGroupIndex is global, tracks where we are in _groupBuf
     // reads and processes section [prevGroupValue..groupBuf[endGroupIndex])
+#if REPEATED_MEMBER
     private void ProcessGroups(short[] indexBuf, int count, int[] res)
     {
       // Reads every group up to lastGroupNum in a single ReadArray call, so indexBuf must hold the
@@ -115,10 +120,12 @@ namespace C1.DataEngine
         _curGroupIndex++;
       }
     }
+#endif
     #endregion
 
     #region with no grouping
 
+#if REPEATED_MEMBER
     private unsafe void ProcessWithNoGrouping(sbyte[] buf, int[] a)
     {
       int acc;
@@ -145,8 +152,10 @@ namespace C1.DataEngine
       _column.EndRead();
       _resultColumn.EndWrite();
     }
+#endif
 
     // reads and processes section [prevGroupValue..groupBuf[CurrentGroupIndex])
+#if REPEATED_MEMBER
     private void ProcessGroup(sbyte[] indexBuf, int[] res)
     {
       int acc;
@@ -167,9 +176,11 @@ namespace C1.DataEngine
       _prevGroupValue = _groupBuf[_curGroupIndex];
       _curGroupIndex++;
     }
+#endif
 
     // _curGroupIndex is global, tracks where we are in _groupBuf
     // reads and processes section [prevGroupValue..groupBuf[endGroupIndex])
+#if REPEATED_MEMBER
     private void ProcessGroups(sbyte[] indexBuf, int count, int[] res)
     {
       int lastGroupNum = findGroupNum(count);
@@ -195,11 +206,13 @@ namespace C1.DataEngine
         _curGroupIndex++;
       }
     }
+#endif
 
     /// <summary>
     /// Walks the group boundaries in _rangeGroups directly in memory and writes one result per
     /// group, in order, into the result column.
     /// </summary>
+#if REPEATED_MEMBER
     private unsafe void process(ColumnImpl groups, sbyte[] indexBuf, int[] res)
     {
       bool hasFilter = _filterOids != null;
@@ -239,27 +252,33 @@ namespace C1.DataEngine
       // The count is set only after all writes, and equals the number of boundaries visited.
       _resultColumn.Count = _rangeGroups.Length;
     }
+#endif
 
     /// <summary>
     /// The base implementation leaves the accumulator unchanged. Derived operations override this
     /// to combine values[offset]..values[offset + count - 1].
     /// </summary>
+#if REPEATED_MEMBER
     internal virtual int Accumulate(int acc, sbyte[] values, int offset, int count)
     {
       return acc;
     }
+#endif
     /// <summary>
     /// The pointer form is used by the in-memory paths. count is a long, so a single call can cover
     /// a run longer than an int.
     /// </summary>
+#if REPEATED_MEMBER
     internal virtual unsafe int Accumulate(int acc, sbyte* values, long count)
     {
       return acc;
     }
+#endif
     #endregion
 
     #region with no grouping
 
+#if REPEATED_MEMBER
     private unsafe void ProcessWithNoGrouping(byte[] buf, int[] a)
     {
       int acc;
@@ -286,8 +305,10 @@ namespace C1.DataEngine
       _column.EndRead();
       _resultColumn.EndWrite();
     }
+#endif
 
     // reads and processes section [prevGroupValue..groupBuf[CurrentGroupIndex])
+#if REPEATED_MEMBER
     private void ProcessGroup(byte[] indexBuf, int[] res)
     {
       int acc;
@@ -308,6 +329,7 @@ namespace C1.DataEngine
       _prevGroupValue = _groupBuf[_curGroupIndex];
       _curGroupIndex++;
     }
+#endif
 
     // _curGroupIndex is global, tracks where we are in _groupBuf
     // reads and processes section [prevGroupValue..groupBuf[endGroupIndex])
@@ -337,6 +359,7 @@ namespace C1.DataEngine
       }
     }
 
+#if REPEATED_MEMBER
     private unsafe void process(ColumnImpl groups, byte[] indexBuf, int[] res)
     {
       bool hasFilter = _filterOids != null;
@@ -366,15 +389,20 @@ namespace C1.DataEngine
       }
       _resultColumn.Count = _rangeGroups.Length;
     }
+#endif
 
+#if REPEATED_MEMBER
     internal virtual int Accumulate(int acc, byte[] values, int offset, int count)
     {
       return acc;
     }
+#endif
+#if REPEATED_MEMBER
     internal virtual unsafe int Accumulate(int acc, byte* values, long count)
     {
       return acc;
     }
+#endif
     #endregion
 
     #region with no grouping

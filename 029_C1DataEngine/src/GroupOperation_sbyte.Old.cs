@@ -139,6 +139,7 @@ internal partial class GroupOperation : BaseGroupOperation
   /// <summary>
   /// Folds the whole column, or only the filtered rows, into a single result written at index 0.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void ProcessWithNoGrouping(long[] buf, sbyte[] res)
   {
     sbyte acc;
@@ -175,12 +176,14 @@ internal partial class GroupOperation : BaseGroupOperation
     _column.EndRead();
     _resultColumn.EndWrite();
   }
+#endif
   #endregion
   /// <summary>
   /// Handles one group through a managed buffer. The group is read in chunks of at most 100000
   /// rows, so indexBuf needs only that size whatever the group length. For example, 250000 rows are
   /// read as 100000, 100000 and 50000.
   /// </summary>
+#if REPEATED_MEMBER
   private void ProcessGroup(long[] indexBuf, sbyte[] res)
   {
     sbyte acc; 
@@ -202,6 +205,7 @@ internal partial class GroupOperation : BaseGroupOperation
     _prevGroupValue = _groupBuf[_curGroupIndex];
     _curGroupIndex++;
   }
+#endif
 
   /// <summary>
   /// Handles every group up to the one that findGroupNum returns for count, using a single read.
@@ -209,6 +213,7 @@ internal partial class GroupOperation : BaseGroupOperation
   /// folded from its own slice of the buffer. For example, ends 10, 15 and 22 with _prevGroupValue
   /// 4 give one read of 18 rows, sliced 6, 5 and 7.
   /// </summary>
+#if REPEATED_MEMBER
   private void ProcessGroups(long[] indexBuf, int count, sbyte[] res)
   {
     var indLast = findGroupNum(count);
@@ -236,10 +241,12 @@ internal partial class GroupOperation : BaseGroupOperation
       _curGroupIndex++;
     }
   }
+#endif
   #region optimized run operations
   /// <summary>
   /// Same grouped fold as the long overload, with values read as int.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void process(ColumnImpl groups, int[] indexBuf, sbyte[] res)
   {
     var updateFromFilter = _filterOids != null;
@@ -276,16 +283,22 @@ internal partial class GroupOperation : BaseGroupOperation
     }
     _resultColumn.Count = _rangeGroups.Length;
   }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual sbyte Accumulate(sbyte acc, int[] values, int offset, int count)
   { return acc; }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual unsafe sbyte Accumulate(sbyte acc, int* values, long count)
   { return acc; }
+#endif
 
   /// <summary>
   /// Same single-result fold as the long overload, for int values.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void ProcessWithNoGrouping(int[] buf, sbyte[] res)
   {
     sbyte acc;
@@ -314,7 +327,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _column.EndRead();
     _resultColumn.EndWrite();
   }
+#endif
   #endregion
+#if REPEATED_MEMBER
   private void ProcessGroup(int[] indexBuf, sbyte[] res)
   {
     sbyte acc; 
@@ -331,7 +346,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _prevGroupValue = _groupBuf[_curGroupIndex];
     _curGroupIndex++;
   }
+#endif
 
+#if REPEATED_MEMBER
   private void ProcessGroups(int[] indexBuf, int count, sbyte[] res)
   {
     var indLast = findGroupNum(count);
@@ -351,10 +368,12 @@ internal partial class GroupOperation : BaseGroupOperation
       _curGroupIndex++;
     }
   }
+#endif
   #region optimized run operations
   /// <summary>
   /// Same grouped fold as the long overload, with values read as short.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void process(ColumnImpl groups, short[] indexBuf, sbyte[] res)
   {
     var updateFromFilter = _filterOids != null;
@@ -391,16 +410,22 @@ internal partial class GroupOperation : BaseGroupOperation
     }
     _resultColumn.Count = _rangeGroups.Length;
   }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual sbyte Accumulate(sbyte acc, short[] values, int offset, int count)
   { return acc; }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual unsafe sbyte Accumulate(sbyte acc, short* values, long count)
   { return acc; }
+#endif
 
   /// <summary>
   /// Same single-result fold as the long overload, for short values.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void ProcessWithNoGrouping(short[] buf, sbyte[] res)
   {
     sbyte acc;
@@ -429,7 +454,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _column.EndRead();
     _resultColumn.EndWrite();
   }
+#endif
   #endregion
+#if REPEATED_MEMBER
   private void ProcessGroup(short[] indexBuf, sbyte[] res)
   {
     sbyte acc; 
@@ -446,7 +473,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _prevGroupValue = _groupBuf[_curGroupIndex];
     _curGroupIndex++;
   }
+#endif
 
+#if REPEATED_MEMBER
   private void ProcessGroups(short[] indexBuf, int count, sbyte[] res)
   {
     var indLast = findGroupNum(count);
@@ -466,10 +495,12 @@ internal partial class GroupOperation : BaseGroupOperation
       _curGroupIndex++;
     }
   }
+#endif
   #region optimized run operations
   /// <summary>
   /// Same grouped fold as the long overload, with values read as sbyte.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void process(ColumnImpl groups, sbyte[] indexBuf, sbyte[] res)
   {
     var updateFromFilter = _filterOids != null;
@@ -506,16 +537,22 @@ internal partial class GroupOperation : BaseGroupOperation
     }
     _resultColumn.Count = _rangeGroups.Length;
   }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual sbyte Accumulate(sbyte acc, sbyte[] values, int offset, int count)
   { return acc; }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual unsafe sbyte Accumulate(sbyte acc, sbyte* values, long count)
   { return acc; }
+#endif
 
   /// <summary>
   /// Same single-result fold as the long overload, for sbyte values.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void ProcessWithNoGrouping(sbyte[] buf, sbyte[] res)
   {
     sbyte acc;
@@ -544,7 +581,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _column.EndRead();
     _resultColumn.EndWrite();
   }
+#endif
   #endregion
+#if REPEATED_MEMBER
   private void ProcessGroup(sbyte[] indexBuf, sbyte[] res)
   {
     sbyte acc; 
@@ -561,7 +600,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _prevGroupValue = _groupBuf[_curGroupIndex];
     _curGroupIndex++;
   }
+#endif
 
+#if REPEATED_MEMBER
   private void ProcessGroups(sbyte[] indexBuf, int count, sbyte[] res)
   {
     var indLast = findGroupNum(count);
@@ -581,11 +622,13 @@ internal partial class GroupOperation : BaseGroupOperation
       _curGroupIndex++;
     }
   }
+#endif
   #region optimized run operations
   /// <summary>
   /// Same grouped fold as the long overload, with values read as byte. Here the raw column pointer
   /// is used without a cast.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void process(ColumnImpl groups, byte[] indexBuf, sbyte[] res)
   {
     var updateFromFilter = _filterOids != null;
@@ -622,16 +665,22 @@ internal partial class GroupOperation : BaseGroupOperation
     }
     _resultColumn.Count = _rangeGroups.Length;
   }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual sbyte Accumulate(sbyte acc, byte[] values, int offset, int count)
   { return acc; }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual unsafe sbyte Accumulate(sbyte acc, byte* values, long count)
   { return acc; }
+#endif
 
   /// <summary>
   /// Same single-result fold as the long overload, for byte values.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void ProcessWithNoGrouping(byte[] buf, sbyte[] res)
   {
     sbyte acc;
@@ -660,7 +709,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _column.EndRead();
     _resultColumn.EndWrite();
   }
+#endif
   #endregion
+#if REPEATED_MEMBER
   private void ProcessGroup(byte[] indexBuf, sbyte[] res)
   {
     sbyte acc; 
@@ -677,7 +728,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _prevGroupValue = _groupBuf[_curGroupIndex];
     _curGroupIndex++;
   }
+#endif
 
+#if REPEATED_MEMBER
   private void ProcessGroups(byte[] indexBuf, int count, sbyte[] res)
   {
     var indLast = findGroupNum(count);
@@ -697,10 +750,12 @@ internal partial class GroupOperation : BaseGroupOperation
       _curGroupIndex++;
     }
   }
+#endif
   #region optimized run operations
   /// <summary>
   /// Same grouped fold as the long overload, with values read as char.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void process(ColumnImpl groups, char[] indexBuf, sbyte[] res)
   {
     var updateFromFilter = _filterOids != null;
@@ -737,16 +792,22 @@ internal partial class GroupOperation : BaseGroupOperation
     }
     _resultColumn.Count = _rangeGroups.Length;
   }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual sbyte Accumulate(sbyte acc, char[] values, int offset, int count)
   { return acc; }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual unsafe sbyte Accumulate(sbyte acc, char* values, long count)
   { return acc; }
+#endif
 
   /// <summary>
   /// Same single-result fold as the long overload, for char values.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void ProcessWithNoGrouping(char[] buf, sbyte[] res)
   {
     sbyte acc;
@@ -775,7 +836,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _column.EndRead();
     _resultColumn.EndWrite();
   }
+#endif
   #endregion
+#if REPEATED_MEMBER
   private void ProcessGroup(char[] indexBuf, sbyte[] res)
   {
     sbyte acc; 
@@ -792,7 +855,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _prevGroupValue = _groupBuf[_curGroupIndex];
     _curGroupIndex++;
   }
+#endif
 
+#if REPEATED_MEMBER
   private void ProcessGroups(char[] indexBuf, int count, sbyte[] res)
   {
     var indLast = findGroupNum(count);
@@ -812,11 +877,13 @@ internal partial class GroupOperation : BaseGroupOperation
       _curGroupIndex++;
     }
   }
+#endif
   #region optimized run operations
   /// <summary>
   /// Same grouped fold as the long overload, with values read as double. Results are still stored
   /// as sbyte.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void process(ColumnImpl groups, double[] indexBuf, sbyte[] res)
   {
     var updateFromFilter = _filterOids != null;
@@ -853,16 +920,22 @@ internal partial class GroupOperation : BaseGroupOperation
     }
     _resultColumn.Count = _rangeGroups.Length;
   }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual sbyte Accumulate(sbyte acc, double[] values, int offset, int count)
   { return acc; }
+#endif
 
+#if REPEATED_MEMBER
   internal virtual unsafe sbyte Accumulate(sbyte acc, double* values, long count)
   { return acc; }
+#endif
 
   /// <summary>
   /// Same single-result fold as the long overload, for double values.
   /// </summary>
+#if REPEATED_MEMBER
   private unsafe void ProcessWithNoGrouping(double[] buf, sbyte[] res)
   {
     sbyte acc;
@@ -891,7 +964,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _column.EndRead();
     _resultColumn.EndWrite();
   }
+#endif
   #endregion
+#if REPEATED_MEMBER
   private void ProcessGroup(double[] indexBuf, sbyte[] res)
   {
     sbyte acc; 
@@ -908,7 +983,9 @@ internal partial class GroupOperation : BaseGroupOperation
     _prevGroupValue = _groupBuf[_curGroupIndex];
     _curGroupIndex++;
   }
+#endif
 
+#if REPEATED_MEMBER
   private void ProcessGroups(double[] indexBuf, int count, sbyte[] res)
   {
     var indLast = findGroupNum(count);
@@ -928,6 +1005,7 @@ internal partial class GroupOperation : BaseGroupOperation
       _curGroupIndex++;
     }
   }
+#endif
 
 }
 }

@@ -7,7 +7,7 @@ namespace C1.DataEngine
     /// inner oid) pairs. Outer joins write one inner oid, or -1, per outer oid. Every merge here
     /// assumes both sides are sorted ascending, with null rows placed first.
     /// </summary>
-    internal class Join
+    internal partial class Join
     {
         /// <summary>
         /// Batch size for the chunked merges: values, oids and buffered results move ChunkSize rows
@@ -21,6 +21,7 @@ namespace C1.DataEngine
         /// </summary>
         /// <param name="outerColumn">Represents a "driving" column, that is, oids are gotten from aligning all 
         /// columns with the driving column.</param>
+#if REPEATED_MEMBER
         public static ColumnImpl[] InnerJoin(ColumnImpl outerColumn, ColumnImpl innerColumn, string[] resultOidsNames = null)
         {
             // The merge reads each index's Values and Oids and relies on them being sorted
@@ -62,6 +63,7 @@ namespace C1.DataEngine
             // matching pair.
             return new[] { resultOuterOids, resultInnerOids };
         }
+#endif
 
         /// <summary>
         /// Opens read access on both indexes and write access on both result columns, runs the
@@ -69,6 +71,7 @@ namespace C1.DataEngine
         /// and write through PtrRead or WriteArray, so they must run between the Begin and End
         /// calls.
         /// </summary>
+#if REPEATED_MEMBER
         public static void InnerJoin(BaseIndex outerIndex, BaseIndex innerIndex, ColumnImpl outerResultOids, ColumnImpl innerResultOids)
         {
             ColumnImpl outerVals = outerIndex.Values;
@@ -99,11 +102,13 @@ namespace C1.DataEngine
             outerResultOids.EndWrite();
             innerResultOids.EndWrite();
         }
+#endif
 
         /// <summary>
         /// Composite-key version: each side is a MultiColumn, and keys are compared column by
         /// column in declared order.
         /// </summary>
+#if REPEATED_MEMBER
         public static ColumnImpl[] InnerJoin(MultiColumn outerColumn, MultiColumn innerColumn, string[] resultOidsNames = null)
         {
             // The composite merge reads every key column of both indexes, which must be sorted the
@@ -136,10 +141,12 @@ namespace C1.DataEngine
 
             return new[] { resultOuterOids, resultInnerOids };
         }
+#endif
 
         /// <summary>
         /// Composite-key wrapper: Values is a MultiColumn, and Oids is one long column per side.
         /// </summary>
+#if REPEATED_MEMBER
         public static void InnerJoin(BaseIndex2 outerIndex, BaseIndex2 innerIndex, ColumnImpl outerResultOids, ColumnImpl innerResultOids)
         {
             MultiColumn outerVals = outerIndex.Values;
@@ -166,11 +173,13 @@ namespace C1.DataEngine
             outerResultOids.EndWrite();
             innerResultOids.EndWrite();
         }
+#endif
 
         /// <summary>
         /// Outer join on one column: the result has one row per outer row, holding the matching
         /// inner oid or -1.
         /// </summary>
+#if REPEATED_MEMBER
         public static ColumnImpl OuterJoin(ColumnImpl outerColumn, ColumnImpl innerColumn, string resultOidsName = null)
         {
             // The merge below relies on both indexes being sorted ascending with nulls first. Exec
@@ -199,11 +208,13 @@ namespace C1.DataEngine
             // Row r of the result is the inner oid joined to outer row r, or -1.
             return resultInnerOids;
         }
+#endif
 
         /// <summary>
         /// Single-column outer join wrapper: four inputs are opened for reading and the one result
         /// for writing.
         /// </summary>
+#if REPEATED_MEMBER
         public static void OuterJoin(BaseIndex outerIndex, BaseIndex innerIndex, ColumnImpl innerResultOids)
         {
             ColumnImpl outerVals = outerIndex.Values;
@@ -229,11 +240,13 @@ namespace C1.DataEngine
             innerOids.EndRead();
             innerResultOids.EndWrite();
         }
+#endif
 
         /// <summary>
         /// Composite-key outer join: one result row per outer row, keyed by all columns of the
         /// MultiColumn.
         /// </summary>
+#if REPEATED_MEMBER
         public static ColumnImpl OuterJoin(MultiColumn outerColumn, MultiColumn innerColumn, string resultOidsName = null)
         {
             outerColumn.Index.Exec();
@@ -254,10 +267,12 @@ namespace C1.DataEngine
             OuterJoin(outerColumn.Index, innerColumn.Index, resultInnerOids);
             return resultInnerOids;
         }
+#endif
 
         /// <summary>
         /// Composite outer join wrapper: opens both MultiColumns, both oid columns and the result.
         /// </summary>
+#if REPEATED_MEMBER
         public static void OuterJoin(BaseIndex2 outerIndex, BaseIndex2 innerIndex, ColumnImpl innerResultOids)
         {
             MultiColumn outerVals = outerIndex.Values;
@@ -281,8 +296,10 @@ namespace C1.DataEngine
             innerOids.EndRead();
             innerResultOids.EndWrite();
         }
+#endif
 
         // assumes that both columns are indexed ascending
+#if REPEATED_MEMBER
         static unsafe void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids)
         {
             // A null outerVals returns at once and leaves both result columns as they were.
@@ -350,6 +367,7 @@ namespace C1.DataEngine
                 return;
             }
         }
+#endif
 
         /// <summary>
         /// Merge join over two sorted long columns, addressed directly through pointers. When a run
@@ -358,6 +376,7 @@ namespace C1.DataEngine
         /// [1,2,2] and inner [2,2,3] give the index pairs (1,0),(1,1),(2,0),(2,1), stored as their
         /// oids.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, long* outerValsPtr, long* innerValsPtr)
         {
             // cardResult counts the pairs written so far. It is also the next write slot in both
@@ -491,11 +510,13 @@ namespace C1.DataEngine
             outerResultOids.Count = cardResult;
             innerResultOids.Count = cardResult;
         }
+#endif
 
         /// <summary>
         /// Same rewinding merge as the long version, over int values. Comparisons use int ordering,
         /// so negative values sort before positive ones.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, int* outerValsPtr, int* innerValsPtr)
         {
             long i = 0, j = 0, cardResult = 0;
@@ -593,11 +614,13 @@ namespace C1.DataEngine
             outerResultOids.Count = cardResult;
             innerResultOids.Count = cardResult;
         }
+#endif
 
         /// <summary>
         /// Rewinding merge over short values. Both operands are widened to int for == and &lt;,
         /// which does not change their order.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, short* outerValsPtr, short* innerValsPtr)
         {
             long i = 0, j = 0, cardResult = 0;
@@ -693,10 +716,12 @@ namespace C1.DataEngine
             outerResultOids.Count = cardResult;
             innerResultOids.Count = cardResult;
         }
+#endif
 
         /// <summary>
         /// Rewinding merge over sbyte values, which order from -128 to 127.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, sbyte* outerValsPtr, sbyte* innerValsPtr)
         {
             long i = 0, j = 0, cardResult = 0;
@@ -788,10 +813,12 @@ namespace C1.DataEngine
             outerResultOids.Count = cardResult;
             innerResultOids.Count = cardResult;
         }
+#endif
 
         /// <summary>
         /// Rewinding merge over byte values, which order from 0 to 255.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, byte* outerValsPtr, byte* innerValsPtr)
         {
             long i = 0, j = 0, cardResult = 0;
@@ -883,11 +910,13 @@ namespace C1.DataEngine
             outerResultOids.Count = cardResult;
             innerResultOids.Count = cardResult;
         }
+#endif
 
         /// <summary>
         /// Rewinding merge over char values. They are read as ushort, the same 16 bits, and
         /// compared by UTF-16 code unit, not by culture.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, char* outerValsPtr, char* innerValsPtr)
         {
             long i = 0, j = 0, cardResult = 0;
@@ -982,11 +1011,13 @@ namespace C1.DataEngine
             outerResultOids.Count = cardResult;
             innerResultOids.Count = cardResult;
         }
+#endif
 
         /// <summary>
         /// Rewinding merge over double values. NaN compares neither equal nor less, so a NaN outer
         /// value always takes the j++ branch. 0.0 and -0.0 compare equal and pair with each other.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, double* outerValsPtr, double* innerValsPtr)
         {
             long i = 0, j = 0, cardResult = 0;
@@ -1082,11 +1113,13 @@ namespace C1.DataEngine
             outerResultOids.Count = cardResult;
             innerResultOids.Count = cardResult;
         }
+#endif
 
         /// <summary>
         /// Rewinding merge over float values. NaN never matches or orders below anything, and 0.0f
         /// and -0.0f compare equal.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, float* outerValsPtr, float* innerValsPtr)
         {
             long i = 0, j = 0, cardResult = 0;
@@ -1178,11 +1211,13 @@ namespace C1.DataEngine
             outerResultOids.Count = cardResult;
             innerResultOids.Count = cardResult;
         }
+#endif
 
         /// <summary>
         /// Rewinding merge over decimal values. decimal == ignores scale, so 1.0m and 1.00m match
         /// each other.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, decimal* outerValsPtr, decimal* innerValsPtr)
         {
             long i = 0, j = 0, cardResult = 0;
@@ -1278,6 +1313,7 @@ namespace C1.DataEngine
             outerResultOids.Count = cardResult;
             innerResultOids.Count = cardResult;
         }
+#endif
         
         /// <summary>
         /// Composite-key version of the rewinding merge. Keys compare column by column, and the
@@ -1285,6 +1321,7 @@ namespace C1.DataEngine
         /// types in the same order, because types are taken from the outer side only and also used
         /// to read inner pointers.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void InnerJoin(MultiColumn outerVals, MultiColumn innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids)
         {
             long i = 0, j = 0, cardResult = 0;
@@ -1704,7 +1741,9 @@ namespace C1.DataEngine
             outerResultOids.Count = cardResult;
             innerResultOids.Count = cardResult;
         }
+#endif
 
+#if REPEATED_MEMBER
         static unsafe void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids)
         {
             // A null outerVals returns without writing any result rows.
@@ -1766,6 +1805,7 @@ namespace C1.DataEngine
                 OuterJoin(outerVals, innerVals, outerOids, innerOids, innerResultOids, (decimal*)outerVals.PtrRead, (decimal*)innerVals.PtrRead);
             }
         }
+#endif
 
         /// <summary>
         /// Outer join over sorted long columns. Every outer row gets exactly one write at
@@ -1774,6 +1814,7 @@ namespace C1.DataEngine
         /// run. Example: outer [1,2,2,5] and inner [2,2,4] give -1, inner oid at 0, inner oid at 0,
         /// -1.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, long* outerValsPtr, long* innerValsPtr)
         {
             long i = 0, j = 0;
@@ -1842,11 +1883,13 @@ namespace C1.DataEngine
             // Every outer row has been written once, so Count is the outer row count.
             innerResultOids.Count = outerVals.Count;
         }
+#endif
 
         /// <summary>
         /// Outer join over int values: each outer row gets the first inner oid of its matching run,
         /// or -1.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, int* outerValsPtr, int* innerValsPtr)
         {
             long i = 0, j = 0;
@@ -1904,11 +1947,13 @@ namespace C1.DataEngine
             // One write per outer row gives Count = outer row count.
             innerResultOids.Count = outerVals.Count;
         }
+#endif
 
         /// <summary>
         /// Outer join over short values: each outer row gets the matched inner oid or -1, written
         /// at its own oid.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, short* outerValsPtr, short* innerValsPtr)
         {
             long i = 0, j = 0;
@@ -1966,10 +2011,12 @@ namespace C1.DataEngine
             // Count is the outer row count, since every outer row was written once.
             innerResultOids.Count = outerVals.Count;
         }
+#endif
 
         /// <summary>
         /// Outer join over sbyte values, with signed order -128..127.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, sbyte* outerValsPtr, sbyte* innerValsPtr)
         {
             long i = 0, j = 0;
@@ -2027,10 +2074,12 @@ namespace C1.DataEngine
             // Every outer row was written once.
             innerResultOids.Count = outerVals.Count;
         }
+#endif
 
         /// <summary>
         /// Outer join over byte values, with unsigned order 0..255.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, byte* outerValsPtr, byte* innerValsPtr)
         {
             long i = 0, j = 0;
@@ -2088,10 +2137,12 @@ namespace C1.DataEngine
             // Every outer row was written once.
             innerResultOids.Count = outerVals.Count;
         }
+#endif
 
         /// <summary>
         /// Outer join over char values, compared by UTF-16 code unit.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, char* outerValsPtr, char* innerValsPtr)
         {
             long i = 0, j = 0;
@@ -2150,12 +2201,14 @@ namespace C1.DataEngine
             // Every outer row was written once.
             innerResultOids.Count = outerVals.Count;
         }
+#endif
 
         /// <summary>
         /// Outer join over double values. A NaN outer value never takes the equal or less branch,
         /// so j moves past it until inner is exhausted, and the NaN row gets -1 in the trailing
         /// loop.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, double* outerValsPtr, double* innerValsPtr)
         {
             long i = 0, j = 0;
@@ -2213,10 +2266,12 @@ namespace C1.DataEngine
             // Every outer row was written once.
             innerResultOids.Count = outerVals.Count;
         }
+#endif
 
         /// <summary>
         /// Outer join over float values, with the same NaN and signed-zero behaviour as double.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, float* outerValsPtr, float* innerValsPtr)
         {
             long i = 0, j = 0;
@@ -2274,10 +2329,12 @@ namespace C1.DataEngine
             // Every outer row was written once.
             innerResultOids.Count = outerVals.Count;
         }
+#endif
 
         /// <summary>
         /// Outer join over decimal values. Equality ignores scale, so 1.0m matches 1.00m.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, decimal* outerValsPtr, decimal* innerValsPtr)
         {
             long i = 0, j = 0;
@@ -2335,12 +2392,14 @@ namespace C1.DataEngine
             // Every outer row was written once.
             innerResultOids.Count = outerVals.Count;
         }
+#endif
 
         /// <summary>
         /// Composite-key outer join: every outer row gets the inner oid at the current j when all
         /// key columns match, otherwise -1. Column types come from the outer side and are also used
         /// to read the inner columns, so both sides need the same column types in the same order.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe void OuterJoin(MultiColumn outerVals, MultiColumn innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids)
         {
             long i = 0, j = 0;
@@ -2535,12 +2594,14 @@ namespace C1.DataEngine
             // Every outer row was written once, so Count is the outer row count.
             innerResultOids.Count = outerVals.Count;
         }
+#endif
 
         /// <summary>
         /// Returns the row index where the merge of col starts. When destPtr is given, each row
         /// stepped over gets -1 at destPtr[oidsPtr[row]], so oidsPtr must then be non-null. Both
         /// are null for the inner side.
         /// </summary>
+#if REPEATED_MEMBER
         static unsafe long SkipNull(MultiColumn col, Type[] types, byte*[] valsPtr, long* oidsPtr, long* destPtr)
         {
             long i = 0;
@@ -2677,6 +2738,7 @@ namespace C1.DataEngine
             // The merge starts at this index for col.
             return i;
         }
+#endif
 
         /// <summary>
         /// Chunked version of the rewinding inner-join merge over long values. Values are read
@@ -2684,6 +2746,7 @@ namespace C1.DataEngine
         /// pairs are written in batches of ChunkSize. Invariants: innerPos = innerStart +
         /// innerLocalPos, and outerPos advances in step with outerLocalPos.
         /// </summary>
+#if REPEATED_MEMBER
         static void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, long[] outerValsBuf, long[] innerValsBuf)
         {
             // resultStart is the absolute row in the result columns where the next batch is
@@ -2927,11 +2990,13 @@ namespace C1.DataEngine
             outerResultOids.WriteArray(resultStart, resOuterOids, resultCount);
             innerResultOids.WriteArray(resultStart, resInnerOids, resultCount);
         }
+#endif
 
         /// <summary>
         /// Chunked rewinding inner join over int values. Values are read in ChunkSize blocks, oids
         /// lazily from the first match, and pairs are written in batches of ChunkSize.
         /// </summary>
+#if REPEATED_MEMBER
         static void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, int[] outerValsBuf, int[] innerValsBuf)
         {
             long outerPos = 0, innerPos = 0, resultStart = 0;
@@ -3136,11 +3201,13 @@ namespace C1.DataEngine
             outerResultOids.WriteArray(resultStart, resOuterOids, resultCount);
             innerResultOids.WriteArray(resultStart, resInnerOids, resultCount);
         }
+#endif
 
         /// <summary>
         /// Chunked rewinding inner join over short values, with the same chunk and batch layout as
         /// the long version.
         /// </summary>
+#if REPEATED_MEMBER
         static void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, short[] outerValsBuf, short[] innerValsBuf)
         {
             long outerPos = 0, innerPos = 0, resultStart = 0;
@@ -3340,11 +3407,13 @@ namespace C1.DataEngine
             outerResultOids.WriteArray(resultStart, resOuterOids, resultCount);
             innerResultOids.WriteArray(resultStart, resInnerOids, resultCount);
         }
+#endif
 
         /// <summary>
         /// Chunked rewinding inner join over sbyte values, with the same layout as the long
         /// version.
         /// </summary>
+#if REPEATED_MEMBER
         static void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, sbyte[] outerValsBuf, sbyte[] innerValsBuf)
         {
             long outerPos = 0, innerPos = 0, resultStart = 0;
@@ -3543,10 +3612,12 @@ namespace C1.DataEngine
             outerResultOids.WriteArray(resultStart, resOuterOids, resultCount);
             innerResultOids.WriteArray(resultStart, resInnerOids, resultCount);
         }
+#endif
 
         /// <summary>
         /// Chunked rewinding inner join over byte values, with the same layout as the long version.
         /// </summary>
+#if REPEATED_MEMBER
         static void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, byte[] outerValsBuf, byte[] innerValsBuf)
         {
             long outerPos = 0, innerPos = 0, resultStart = 0;
@@ -3745,10 +3816,12 @@ namespace C1.DataEngine
             outerResultOids.WriteArray(resultStart, resOuterOids, resultCount);
             innerResultOids.WriteArray(resultStart, resInnerOids, resultCount);
         }
+#endif
 
         /// <summary>
         /// Chunked rewinding inner join over char values, ordered by UTF-16 code unit.
         /// </summary>
+#if REPEATED_MEMBER
         static void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, char[] outerValsBuf, char[] innerValsBuf)
         {
             long outerPos = 0, innerPos = 0, resultStart = 0;
@@ -3947,11 +4020,13 @@ namespace C1.DataEngine
             outerResultOids.WriteArray(resultStart, resOuterOids, resultCount);
             innerResultOids.WriteArray(resultStart, resInnerOids, resultCount);
         }
+#endif
 
         /// <summary>
         /// Chunked rewinding inner join over double values. NaN never matches and always takes the
         /// inner-advance branch.
         /// </summary>
+#if REPEATED_MEMBER
         static void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, double[] outerValsBuf, double[] innerValsBuf)
         {
             long outerPos = 0, innerPos = 0, resultStart = 0;
@@ -4150,10 +4225,12 @@ namespace C1.DataEngine
             outerResultOids.WriteArray(resultStart, resOuterOids, resultCount);
             innerResultOids.WriteArray(resultStart, resInnerOids, resultCount);
         }
+#endif
 
         /// <summary>
         /// Chunked rewinding inner join over float values. NaN never matches.
         /// </summary>
+#if REPEATED_MEMBER
         static void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, float[] outerValsBuf, float[] innerValsBuf)
         {
             long outerPos = 0, innerPos = 0, resultStart = 0;
@@ -4352,10 +4429,12 @@ namespace C1.DataEngine
             outerResultOids.WriteArray(resultStart, resOuterOids, resultCount);
             innerResultOids.WriteArray(resultStart, resInnerOids, resultCount);
         }
+#endif
 
         /// <summary>
         /// Chunked rewinding inner join over decimal values. Equality ignores scale.
         /// </summary>
+#if REPEATED_MEMBER
         static void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, decimal[] outerValsBuf, decimal[] innerValsBuf)
         {
             long outerPos = 0, innerPos = 0, resultStart = 0;
@@ -4554,12 +4633,14 @@ namespace C1.DataEngine
             outerResultOids.WriteArray(resultStart, resOuterOids, resultCount);
             innerResultOids.WriteArray(resultStart, resInnerOids, resultCount);
         }
+#endif
 
         /// <summary>
         /// Chunked rewinding inner join over decoded strings. Equality and order both come from
         /// string.Compare, so matching uses the same culture-sensitive order as the &lt; test and
         /// must agree with the index sort.
         /// </summary>
+#if REPEATED_MEMBER
         static void InnerJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl outerResultOids, ColumnImpl innerResultOids, string[] outerValsBuf, string[] innerValsBuf)
         {
             long outerPos = 0, innerPos = 0, resultStart = 0;
@@ -4762,6 +4843,7 @@ namespace C1.DataEngine
             outerResultOids.WriteArray(resultStart, resOuterOids, resultCount);
             innerResultOids.WriteArray(resultStart, resInnerOids, resultCount);
         }
+#endif
 
         /// <summary>
         /// Chunked outer join over long values. Every outer row gets one Write(outer oid, inner oid
@@ -4769,6 +4851,7 @@ namespace C1.DataEngine
         /// the run. Example: outer [1,2,2,5] and inner [2,2,4] give -1, inner oid at 0, inner oid
         /// at 0, -1.
         /// </summary>
+#if REPEATED_MEMBER
         static void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, long[] outerValsBuf, long[] innerValsBuf)
         {
             // Outer oids are read with every outer chunk because every outer row is written. Inner
@@ -4926,11 +5009,13 @@ namespace C1.DataEngine
                 outerPos += outerLocalCount;
             }
         }
+#endif
 
         /// <summary>
         /// Chunked outer join over int values: one Write per outer row, of the first matching inner
         /// oid or -1.
         /// </summary>
+#if REPEATED_MEMBER
         static void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, int[] outerValsBuf, int[] innerValsBuf)
         {
             long[] oidsOuter = new long[ChunkSize];
@@ -5073,10 +5158,12 @@ namespace C1.DataEngine
                 outerPos += outerLocalCount;
             }
         }
+#endif
 
         /// <summary>
         /// Chunked outer join over short values, with the same layout as the long version.
         /// </summary>
+#if REPEATED_MEMBER
         static void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, short[] outerValsBuf, short[] innerValsBuf)
         {
             long[] oidsOuter = new long[ChunkSize];
@@ -5217,10 +5304,12 @@ namespace C1.DataEngine
                 outerPos += outerLocalCount;
             }
         }
+#endif
 
         /// <summary>
         /// Chunked outer join over sbyte values, with the same layout as the long version.
         /// </summary>
+#if REPEATED_MEMBER
         static void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, sbyte[] outerValsBuf, sbyte[] innerValsBuf)
         {
             long[] oidsOuter = new long[ChunkSize];
@@ -5361,10 +5450,12 @@ namespace C1.DataEngine
                 outerPos += outerLocalCount;
             }
         }
+#endif
 
         /// <summary>
         /// Chunked outer join over byte values, with the same layout as the long version.
         /// </summary>
+#if REPEATED_MEMBER
         static void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, byte[] outerValsBuf, byte[] innerValsBuf)
         {
             long[] oidsOuter = new long[ChunkSize];
@@ -5505,10 +5596,12 @@ namespace C1.DataEngine
                 outerPos += outerLocalCount;
             }
         }
+#endif
 
         /// <summary>
         /// Chunked outer join over char values, compared by code unit.
         /// </summary>
+#if REPEATED_MEMBER
         static void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, char[] outerValsBuf, char[] innerValsBuf)
         {
             long[] oidsOuter = new long[ChunkSize];
@@ -5649,10 +5742,12 @@ namespace C1.DataEngine
                 outerPos += outerLocalCount;
             }
         }
+#endif
 
         /// <summary>
         /// Chunked outer join over double values. A NaN outer row never matches.
         /// </summary>
+#if REPEATED_MEMBER
         static void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, double[] outerValsBuf, double[] innerValsBuf)
         {
             long[] oidsOuter = new long[ChunkSize];
@@ -5793,10 +5888,12 @@ namespace C1.DataEngine
                 outerPos += outerLocalCount;
             }
         }
+#endif
 
         /// <summary>
         /// Chunked outer join over float values. A NaN outer row never matches.
         /// </summary>
+#if REPEATED_MEMBER
         static void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, float[] outerValsBuf, float[] innerValsBuf)
         {
             long[] oidsOuter = new long[ChunkSize];
@@ -5937,10 +6034,12 @@ namespace C1.DataEngine
                 outerPos += outerLocalCount;
             }
         }
+#endif
 
         /// <summary>
         /// Chunked outer join over decimal values. Equality ignores scale.
         /// </summary>
+#if REPEATED_MEMBER
         static void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, decimal[] outerValsBuf, decimal[] innerValsBuf)
         {
             long[] oidsOuter = new long[ChunkSize];
@@ -6081,11 +6180,13 @@ namespace C1.DataEngine
                 outerPos += outerLocalCount;
             }
         }
+#endif
 
         /// <summary>
         /// Chunked outer join over decoded strings. Order and equality both come from
         /// string.Compare, which must agree with the index sort.
         /// </summary>
+#if REPEATED_MEMBER
         static void OuterJoin(ColumnImpl outerVals, ColumnImpl innerVals, ColumnImpl outerOids, ColumnImpl innerOids, ColumnImpl innerResultOids, string[] outerValsBuf, string[] innerValsBuf)
         {
             long[] oidsOuter = new long[ChunkSize];
@@ -6229,5 +6330,6 @@ namespace C1.DataEngine
                 outerPos += outerLocalCount;
             }
         }
+#endif
     }
 }

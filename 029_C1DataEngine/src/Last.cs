@@ -5,8 +5,10 @@ using System.Reflection;
 namespace C1.DataEngine
 {
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class Last : GroupOperation
+#endif
+    internal partial class Last : GroupOperation
     {
         public Last( ColumnImpl column, ColumnImpl groupBy, 
             string resultColumn ) : base( column, groupBy, resultColumn )
@@ -18,11 +20,14 @@ namespace C1.DataEngine
         {
             _name = "Last";
         }
+#if REPEATED_MEMBER
         public Last()
         {
             _name = "Last";
         }
+#endif
 
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, long[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -42,6 +47,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
         internal override  unsafe long Accumulate(long acc, long* values, long count)
         {
             acc = values[count > 0 ? count - 1 : 0];
@@ -63,7 +70,9 @@ namespace C1.DataEngine
 			
 			return acc;
         }
+#endif
 
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, int[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -83,6 +92,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe long Accumulate(long acc, int* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -104,7 +115,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, short[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -124,6 +137,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe long Accumulate(long acc, short* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -145,7 +160,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, sbyte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -165,6 +182,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe long Accumulate(long acc, sbyte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -186,7 +205,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, byte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -206,6 +227,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe long Accumulate(long acc, byte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -227,7 +250,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, char[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -247,6 +272,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe long Accumulate(long acc, char* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -268,7 +295,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, double[] values, int offset, int count)
 		{
 			acc = (long)values[offset + (count > 0 ? count - 1 : 0)];
@@ -288,6 +317,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe long Accumulate(long acc, double* values, long count)
 		{
 			acc = (long)values[count > 0 ? count - 1 : 0];
@@ -309,7 +340,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, float[] values, int offset, int count)
 		{
 			acc = (long)values[offset + (count > 0 ? count - 1 : 0)];
@@ -329,6 +362,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe long Accumulate(long acc, float* values, long count)
 		{
 			acc = (long)values[count > 0 ? count - 1 : 0];
@@ -350,7 +385,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override long Accumulate(long acc, decimal[] values, int offset, int count)
 		{
 			acc = (long)values[offset + (count > 0 ? count - 1 : 0)];
@@ -370,6 +407,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe long Accumulate(long acc, decimal* values, long count)
 		{
 			acc = (long)values[count > 0 ? count - 1 : 0];
@@ -391,7 +430,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, long[] values, int offset, int count)
 		{
 			acc = (int)values[offset + (count > 0 ? count - 1 : 0)];
@@ -411,6 +452,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
         internal override  unsafe int Accumulate(int acc, long* values, long count)
         {
             acc = (int)values[count > 0 ? count - 1 : 0];
@@ -432,7 +475,9 @@ namespace C1.DataEngine
 			
 			return acc;
         }
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, int[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -452,6 +497,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe int Accumulate(int acc, int* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -473,7 +520,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, short[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -493,6 +542,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe int Accumulate(int acc, short* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -514,7 +565,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, sbyte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -534,6 +587,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe int Accumulate(int acc, sbyte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -555,7 +610,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, byte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -575,6 +632,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe int Accumulate(int acc, byte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -596,7 +655,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, char[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -616,6 +677,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe int Accumulate(int acc, char* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -637,7 +700,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, double[] values, int offset, int count)
 		{
 			acc = (int)values[offset + (count > 0 ? count - 1 : 0)];
@@ -657,6 +722,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe int Accumulate(int acc, double* values, long count)
 		{
 			acc = (int)values[count > 0 ? count - 1 : 0];
@@ -678,7 +745,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, float[] values, int offset, int count)
 		{
 			acc = (int)values[offset + (count > 0 ? count - 1 : 0)];
@@ -698,6 +767,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe int Accumulate(int acc, float* values, long count)
 		{
 			acc = (int)values[count > 0 ? count - 1 : 0];
@@ -719,7 +790,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override int Accumulate(int acc, decimal[] values, int offset, int count)
 		{
 			acc = (int)values[offset + (count > 0 ? count - 1 : 0)];
@@ -739,6 +812,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe int Accumulate(int acc, decimal* values, long count)
 		{
 			acc = (int)values[count > 0 ? count - 1 : 0];
@@ -760,7 +835,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, long[] values, int offset, int count)
 		{
 			acc = (short)values[offset + (count > 0 ? count - 1 : 0)];
@@ -780,6 +857,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
         internal override  unsafe short Accumulate(short acc, long* values, long count)
         {
             acc = (short)values[count > 0 ? count - 1 : 0];
@@ -801,7 +880,9 @@ namespace C1.DataEngine
 			
 			return acc;
         }
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, int[] values, int offset, int count)
 		{
 			acc = (short)values[offset + (count > 0 ? count - 1 : 0)];
@@ -821,6 +902,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe short Accumulate(short acc, int* values, long count)
 		{
 			acc = (short)values[count > 0 ? count - 1 : 0];
@@ -842,7 +925,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, short[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -862,6 +947,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe short Accumulate(short acc, short* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -883,7 +970,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, sbyte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -903,6 +992,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe short Accumulate(short acc, sbyte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -924,7 +1015,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, byte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -944,6 +1037,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe short Accumulate(short acc, byte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -965,7 +1060,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, char[] values, int offset, int count)
 		{
 			acc = (short)values[offset + (count > 0 ? count - 1 : 0)];
@@ -985,6 +1082,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe short Accumulate(short acc, char* values, long count)
 		{
 			acc = (short)values[count > 0 ? count - 1 : 0];
@@ -1006,7 +1105,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, double[] values, int offset, int count)
 		{
 			acc = (short)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1026,6 +1127,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe short Accumulate(short acc, double* values, long count)
 		{
 			acc = (short)values[count > 0 ? count - 1 : 0];
@@ -1047,7 +1150,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, float[] values, int offset, int count)
 		{
 			acc = (short)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1067,6 +1172,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe short Accumulate(short acc, float* values, long count)
 		{
 			acc = (short)values[count > 0 ? count - 1 : 0];
@@ -1088,7 +1195,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override short Accumulate(short acc, decimal[] values, int offset, int count)
 		{
 			acc = (short)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1108,6 +1217,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe short Accumulate(short acc, decimal* values, long count)
 		{
 			acc = (short)values[count > 0 ? count - 1 : 0];
@@ -1129,7 +1240,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, long[] values, int offset, int count)
 		{
 			acc = (sbyte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1149,6 +1262,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
         internal override  unsafe sbyte Accumulate(sbyte acc, long* values, long count)
         {
             acc = (sbyte)values[count > 0 ? count - 1 : 0];
@@ -1170,7 +1285,9 @@ namespace C1.DataEngine
 			
 			return acc;
         }
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, int[] values, int offset, int count)
 		{
 			acc = (sbyte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1190,6 +1307,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe sbyte Accumulate(sbyte acc, int* values, long count)
 		{
 			acc = (sbyte)values[count > 0 ? count - 1 : 0];
@@ -1211,7 +1330,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, short[] values, int offset, int count)
 		{
 			acc = (sbyte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1231,6 +1352,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe sbyte Accumulate(sbyte acc, short* values, long count)
 		{
 			acc = (sbyte)values[count > 0 ? count - 1 : 0];
@@ -1252,7 +1375,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, sbyte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -1272,6 +1397,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe sbyte Accumulate(sbyte acc, sbyte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -1293,7 +1420,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, byte[] values, int offset, int count)
 		{
 			acc = (sbyte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1313,6 +1442,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe sbyte Accumulate(sbyte acc, byte* values, long count)
 		{
 			acc = (sbyte)values[count > 0 ? count - 1 : 0];
@@ -1334,7 +1465,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, char[] values, int offset, int count)
 		{
 			acc = (sbyte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1354,6 +1487,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe sbyte Accumulate(sbyte acc, char* values, long count)
 		{
 			acc = (sbyte)values[count > 0 ? count - 1 : 0];
@@ -1375,7 +1510,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, double[] values, int offset, int count)
 		{
 			acc = (sbyte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1395,6 +1532,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe sbyte Accumulate(sbyte acc, double* values, long count)
 		{
 			acc = (sbyte)values[count > 0 ? count - 1 : 0];
@@ -1416,7 +1555,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, float[] values, int offset, int count)
 		{
 			acc = (sbyte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1436,6 +1577,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe sbyte Accumulate(sbyte acc, float* values, long count)
 		{
 			acc = (sbyte)values[count > 0 ? count - 1 : 0];
@@ -1457,7 +1600,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override sbyte Accumulate(sbyte acc, decimal[] values, int offset, int count)
 		{
 			acc = (sbyte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1477,6 +1622,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe sbyte Accumulate(sbyte acc, decimal* values, long count)
 		{
 			acc = (sbyte)values[count > 0 ? count - 1 : 0];
@@ -1498,7 +1645,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, long[] values, int offset, int count)
 		{
 			acc = (byte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1518,6 +1667,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
         internal override  unsafe byte Accumulate(byte acc, long* values, long count)
         {
             acc = (byte)values[count > 0 ? count - 1 : 0];
@@ -1539,7 +1690,9 @@ namespace C1.DataEngine
 			
 			return acc;
         }
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, int[] values, int offset, int count)
 		{
 			acc = (byte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1559,6 +1712,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe byte Accumulate(byte acc, int* values, long count)
 		{
 			acc = (byte)values[count > 0 ? count - 1 : 0];
@@ -1580,7 +1735,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, short[] values, int offset, int count)
 		{
 			acc = (byte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1600,6 +1757,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe byte Accumulate(byte acc, short* values, long count)
 		{
 			acc = (byte)values[count > 0 ? count - 1 : 0];
@@ -1621,7 +1780,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, sbyte[] values, int offset, int count)
 		{
 			acc = (byte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1641,6 +1802,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe byte Accumulate(byte acc, sbyte* values, long count)
 		{
 			acc = (byte)values[count > 0 ? count - 1 : 0];
@@ -1662,7 +1825,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, byte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -1682,6 +1847,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe byte Accumulate(byte acc, byte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -1703,7 +1870,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, char[] values, int offset, int count)
 		{
 			acc = (byte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1723,6 +1892,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe byte Accumulate(byte acc, char* values, long count)
 		{
 			acc = (byte)values[count > 0 ? count - 1 : 0];
@@ -1744,7 +1915,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, double[] values, int offset, int count)
 		{
 			acc = (byte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1764,6 +1937,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe byte Accumulate(byte acc, double* values, long count)
 		{
 			acc = (byte)values[count > 0 ? count - 1 : 0];
@@ -1785,7 +1960,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, float[] values, int offset, int count)
 		{
 			acc = (byte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1805,6 +1982,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe byte Accumulate(byte acc, float* values, long count)
 		{
 			acc = (byte)values[count > 0 ? count - 1 : 0];
@@ -1826,7 +2005,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override byte Accumulate(byte acc, decimal[] values, int offset, int count)
 		{
 			acc = (byte)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1846,6 +2027,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe byte Accumulate(byte acc, decimal* values, long count)
 		{
 			acc = (byte)values[count > 0 ? count - 1 : 0];
@@ -1867,7 +2050,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, long[] values, int offset, int count)
 		{
 			acc = (char)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1887,6 +2072,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
         internal override  unsafe char Accumulate(char acc, long* values, long count)
         {
             acc = (char)values[count > 0 ? count - 1 : 0];
@@ -1908,7 +2095,9 @@ namespace C1.DataEngine
 			
 			return acc;
         }
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, int[] values, int offset, int count)
 		{
 			acc = (char)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1928,6 +2117,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe char Accumulate(char acc, int* values, long count)
 		{
 			acc = (char)values[count > 0 ? count - 1 : 0];
@@ -1949,7 +2140,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, short[] values, int offset, int count)
 		{
 			acc = (char)values[offset + (count > 0 ? count - 1 : 0)];
@@ -1969,6 +2162,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe char Accumulate(char acc, short* values, long count)
 		{
 			acc = (char)values[count > 0 ? count - 1 : 0];
@@ -1990,7 +2185,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, sbyte[] values, int offset, int count)
 		{
 			acc = (char)values[offset + (count > 0 ? count - 1 : 0)];
@@ -2010,6 +2207,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe char Accumulate(char acc, sbyte* values, long count)
 		{
 			acc = (char)values[count > 0 ? count - 1 : 0];
@@ -2031,7 +2230,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, byte[] values, int offset, int count)
 		{
 			acc = (char)values[offset + (count > 0 ? count - 1 : 0)];
@@ -2051,6 +2252,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe char Accumulate(char acc, byte* values, long count)
 		{
 			acc = (char)values[count > 0 ? count - 1 : 0];
@@ -2072,7 +2275,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, char[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2092,6 +2297,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe char Accumulate(char acc, char* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2113,7 +2320,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, double[] values, int offset, int count)
 		{
 			acc = (char)(ushort)values[offset + (count > 0 ? count - 1 : 0)];
@@ -2133,6 +2342,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe char Accumulate(char acc, double* values, long count)
 		{
 			acc = (char)(ushort)values[count > 0 ? count - 1 : 0];
@@ -2154,7 +2365,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, float[] values, int offset, int count)
 		{
 			acc = (char)(ushort)values[offset + (count > 0 ? count - 1 : 0)];
@@ -2174,6 +2387,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe char Accumulate(char acc, float* values, long count)
 		{
 			acc = (char)(ushort)values[count > 0 ? count - 1 : 0];
@@ -2195,7 +2410,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override char Accumulate(char acc, decimal[] values, int offset, int count)
 		{
 			acc = (char)values[offset + (count > 0 ? count - 1 : 0)];
@@ -2215,6 +2432,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe char Accumulate(char acc, decimal* values, long count)
 		{
 			acc = (char)values[count > 0 ? count - 1 : 0];
@@ -2236,7 +2455,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, long[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2256,6 +2477,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
         internal override  unsafe double Accumulate(double acc, long* values, long count)
         {
             acc = values[count > 0 ? count - 1 : 0];
@@ -2277,7 +2500,9 @@ namespace C1.DataEngine
 			
 			return acc;
         }
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, int[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2297,6 +2522,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe double Accumulate(double acc, int* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2318,7 +2545,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, short[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2338,6 +2567,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe double Accumulate(double acc, short* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2359,7 +2590,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, sbyte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2379,6 +2612,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe double Accumulate(double acc, sbyte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2400,7 +2635,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, byte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2420,6 +2657,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe double Accumulate(double acc, byte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2441,7 +2680,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, char[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2461,6 +2702,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe double Accumulate(double acc, char* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2482,7 +2725,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, double[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2502,6 +2747,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe double Accumulate(double acc, double* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2523,7 +2770,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, float[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2543,6 +2792,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe double Accumulate(double acc, float* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2564,7 +2815,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override double Accumulate(double acc, decimal[] values, int offset, int count)
 		{
 			acc = (double)values[offset + (count > 0 ? count - 1 : 0)];
@@ -2584,6 +2837,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe double Accumulate(double acc, decimal* values, long count)
 		{
 			acc = (double)values[count > 0 ? count - 1 : 0];
@@ -2605,7 +2860,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, long[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2625,6 +2882,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
         internal override  unsafe float Accumulate(float acc, long* values, long count)
         {
             acc = values[count > 0 ? count - 1 : 0];
@@ -2646,7 +2905,9 @@ namespace C1.DataEngine
 			
 			return acc;
         }
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, int[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2666,6 +2927,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe float Accumulate(float acc, int* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2687,7 +2950,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, short[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2707,6 +2972,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe float Accumulate(float acc, short* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2728,7 +2995,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, sbyte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2748,6 +3017,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe float Accumulate(float acc, sbyte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2769,7 +3040,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, byte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2789,6 +3062,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe float Accumulate(float acc, byte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2810,7 +3085,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, char[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2830,6 +3107,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe float Accumulate(float acc, char* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2851,7 +3130,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, double[] values, int offset, int count)
 		{
 			acc = (float)values[offset + (count > 0 ? count - 1 : 0)];
@@ -2871,6 +3152,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe float Accumulate(float acc, double* values, long count)
 		{
 			acc = (float)values[count > 0 ? count - 1 : 0];
@@ -2892,7 +3175,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, float[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2912,6 +3197,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe float Accumulate(float acc, float* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -2933,7 +3220,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override float Accumulate(float acc, decimal[] values, int offset, int count)
 		{
 			acc = (float)values[offset + (count > 0 ? count - 1 : 0)];
@@ -2953,6 +3242,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe float Accumulate(float acc, decimal* values, long count)
 		{
 			acc = (float)values[count > 0 ? count - 1 : 0];
@@ -2974,7 +3265,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, long[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -2994,6 +3287,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe decimal Accumulate(decimal acc, long* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -3015,7 +3310,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, int[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -3035,6 +3332,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe decimal Accumulate(decimal acc, int* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -3056,7 +3355,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, short[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -3076,6 +3377,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe decimal Accumulate(decimal acc, short* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -3097,7 +3400,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, sbyte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -3117,6 +3422,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe decimal Accumulate(decimal acc, sbyte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -3138,7 +3445,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, byte[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -3158,6 +3467,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe decimal Accumulate(decimal acc, byte* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -3179,7 +3490,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, char[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -3199,6 +3512,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe decimal Accumulate(decimal acc, char* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -3220,7 +3535,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, double[] values, int offset, int count)
 		{
 			acc = (decimal)values[offset + (count > 0 ? count - 1 : 0)];
@@ -3240,6 +3557,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe decimal Accumulate(decimal acc, double* values, long count)
 		{
 			acc = (decimal)values[count > 0 ? count - 1 : 0];
@@ -3261,7 +3580,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, float[] values, int offset, int count)
 		{
 			acc = (decimal)values[offset + (count > 0 ? count - 1 : 0)];
@@ -3281,6 +3602,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe decimal Accumulate(decimal acc, float* values, long count)
 		{
 			acc = (decimal)values[count > 0 ? count - 1 : 0];
@@ -3302,7 +3625,9 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override decimal Accumulate(decimal acc, decimal[] values, int offset, int count)
 		{
 			acc = values[offset + (count > 0 ? count - 1 : 0)];
@@ -3322,6 +3647,8 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override unsafe decimal Accumulate(decimal acc, decimal* values, long count)
 		{
 			acc = values[count > 0 ? count - 1 : 0];
@@ -3343,5 +3670,6 @@ namespace C1.DataEngine
 			
 			return acc;
 		}
+#endif
     }
 }

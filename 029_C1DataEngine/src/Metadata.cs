@@ -12,49 +12,70 @@ namespace C1.DataEngine
     /// Catalogue of column entries plus weak references to live column objects; all access to the
     /// entry list goes through the lock on the short reference map.
     /// </summary>
-    internal class Metadata : IDisposable
+    internal partial class Metadata : IDisposable
     {
         List<ColumnInfo> _info = new List<ColumnInfo>();
+#if REPEATED_MEMBER
         string _dataPath;
+#endif
+#if REPEATED_MEMBER
         bool _autosave = true;
+#endif
 
         /// <summary>
         /// Weak references let column objects be collected while the catalogue still knows about
         /// them.
         /// </summary>
+#if REPEATED_MEMBER
         Dictionary<string, WeakReference> _columns = new Dictionary<string, WeakReference>();
+#endif
+#if REPEATED_MEMBER
         internal Dictionary<string, WeakReference> ShortRefs
         {
             get { return _columns; }
         }
+#endif
+#if REPEATED_MEMBER
         Dictionary<string, WeakReference> _columns2 = new Dictionary<string, WeakReference>();
+#endif
+#if REPEATED_MEMBER
         internal Dictionary<string, WeakReference> LongRefs
         {
             get { return _columns2; }
         }
+#endif
 
+#if REPEATED_MEMBER
         public Metadata(string path)
         {
             _dataPath = path;
         }
+#endif
 
+#if REPEATED_MEMBER
         public string DataPath
         {
             get { return _dataPath; }
         }
+#endif
 
+#if REPEATED_MEMBER
         public List<ColumnInfo> Columns
         {
             get { return _info; }
         }
+#endif
 
+#if REPEATED_MEMBER
         public bool Autosave
         {
             get { return _autosave; }
             set { _autosave = value; }
         }
+#endif
 
         // Find methods
+#if REPEATED_MEMBER
         private int FindInfo(string fullname, string operation, string[] operationColumns)
         {
             // Every lookup locks the same object, which also guards the entry list; the lock is
@@ -75,7 +96,9 @@ namespace C1.DataEngine
                 return -1;
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         private int FindInfo(string operation, string[] operationColumns, string operationProperties)
         {
             lock (_columns)
@@ -90,6 +113,8 @@ namespace C1.DataEngine
                 return -1;
             }
         }
+#endif
+#if REPEATED_MEMBER
         private int FindInfo(string operation, string[] operationColumns)
         {
             lock (_columns)
@@ -103,6 +128,8 @@ namespace C1.DataEngine
                 return -1;
             }
         }
+#endif
+#if REPEATED_MEMBER
         private int FindInfo(string fullname)
         {
             lock (_columns)
@@ -115,6 +142,8 @@ namespace C1.DataEngine
                 return -1;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public ColumnInfo GetColumnInfo(string fullname)
         {
             lock (_columns)
@@ -123,6 +152,8 @@ namespace C1.DataEngine
                 return (index != -1) ? _info[index] : null;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public ColumnInfo GetColumnInfo(string operation, string[] operationColumns)
         {
             lock (_columns)
@@ -131,6 +162,8 @@ namespace C1.DataEngine
                 return (index != -1) ? _info[index] : null;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public ColumnInfo GetColumnInfo(string operation, string[] operationColumns, string operationProperties)
         {
             lock (_columns)
@@ -139,10 +172,14 @@ namespace C1.DataEngine
                 return (index != -1) ? _info[index] : null;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public ColumnInfo GetColumnInfo(IOperation operation)
         {
             return GetColumnInfo(operation.GetName(), operation.GetColumns(), operation.GetProperties());
         }
+#endif
+#if REPEATED_MEMBER
         public ColumnInfo[] GetColumnInfoByFilename(string filename)
         {
             lock (_columns)
@@ -156,18 +193,22 @@ namespace C1.DataEngine
                 return list.ToArray();
             }
         }
+#endif
         /// <summary>
         /// A null column adds nothing and yields null.
         /// </summary>
+#if REPEATED_MEMBER
         public ColumnInfo Add(ColumnImpl column, string operation, string[] operationColumns, string operationProperties, string source)
         {
             if (column == null)
                 return null;
             return Add(column.Name, column.Table, operation, operationColumns, operationProperties, column.DisplayType.FullName, source);
         }
+#endif
         /// <summary>
         /// The entry is built up front so its qualified full name can be used for the search.
         /// </summary>
+#if REPEATED_MEMBER
         public ColumnInfo Add(string name, string parent, string operation, string[] operationColumns, string operationProperties, string displayType, string source)
         {
             // this is needed to search by full name
@@ -206,6 +247,8 @@ namespace C1.DataEngine
                 return info;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public ColumnInfo Add(IOperation operation)
         {
             // Derived columns are added with no parent; OperationFullName is set afterwards
@@ -216,10 +259,12 @@ namespace C1.DataEngine
             info.OperationFullName = operation.GetType().FullName;
             return info; 
         }
+#endif
         /// <summary>
         /// A missing name is replaced by a generated one; an entry with the same full name is
         /// updated in place instead of duplicated.
         /// </summary>
+#if REPEATED_MEMBER
         public ColumnInfo AddVirtual(string name, string parent, string filename, string operation, string[] operationColumns, string operationProperties, string displayType, string source)
         {
             if (string.IsNullOrEmpty(name))
@@ -245,6 +290,8 @@ namespace C1.DataEngine
                 return info;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public ColumnImpl PrepareOperation(IOperation operation)
         {
             // When the operation result already exists under another object with the requested
@@ -270,33 +317,43 @@ namespace C1.DataEngine
             }
             return original;
         }
+#endif
         /// <summary>
         /// Rewrites the array in place.
         /// </summary>
+#if REPEATED_MEMBER
         static internal void EnsureFullName(string[] names, string parent)
         {
             for (int i = 0; i < names.Length; i++)
                 names[i] = EnsureFullName(names[i], parent);
         }
+#endif
 
         /// <summary>
         /// A name containing any dot is taken as already qualified and returned unchanged.
         /// </summary>
+#if REPEATED_MEMBER
         static internal string EnsureFullName(string name, string parent)
         {
             if (name.IndexOf(".") == -1)
                 name = string.Format("{0}.{1}", parent, name);
             return name;
         }
+#endif
 
+#if REPEATED_MEMBER
         static private bool MatchStrings(string info, string template)
         {
             return string.IsNullOrEmpty(template) || (info == template);
         }
+#endif
+#if REPEATED_MEMBER
         static bool Match(ColumnInfo info, ColumnInfo template)
         {
             return MatchStrings(info.Name, template.Name);
         }
+#endif
+#if REPEATED_MEMBER
         static bool equalArray(string[] x, string[] y)
         {
             // Two null arrays are equal; null never equals a non-null array, and elements are
@@ -311,7 +368,9 @@ namespace C1.DataEngine
             }
             return true;
         }
+#endif
         // x contains all members of y
+#if REPEATED_MEMBER
         static bool subArray(string[] x, string[] y)
         {
             if (x == null && y == null)
@@ -324,22 +383,26 @@ namespace C1.DataEngine
             }
             return true;
         }
+#endif
 
         /// <summary>
         /// Null and empty strings compare as equal, so a missing property string matches an empty
         /// one.
         /// </summary>
+#if REPEATED_MEMBER
         static int stringCompare(string x, string y, bool ignoreCase = false)
         {
             if (String.IsNullOrEmpty(x) && String.IsNullOrEmpty(y))
                 return 0;
             return String.Compare(x, y, ignoreCase);
         }
+#endif
 
         /// <summary>
         /// An unqualified name is first qualified with the query's name; if not found, the previous
         /// query is searched, and for a join the inner query of its link after that.
         /// </summary>
+#if REPEATED_MEMBER
         public ColumnImpl Find(string name, BaseQueryImpl query = null, bool lookInPrevious = true)
         {
             lock (_columns)
@@ -369,6 +432,8 @@ namespace C1.DataEngine
             }
             return null;
         }
+#endif
+#if REPEATED_MEMBER
         public ColumnImpl Find(string operation, string[] operationColumns, string operationProperties)
         {
             lock (_columns)
@@ -377,6 +442,8 @@ namespace C1.DataEngine
                 return (info != null) ? ColumnImpl.Get(info) : null;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public ColumnImpl Find(string operation, string[] operationColumns, bool subOperation = false)
         {
             lock (_columns)
@@ -401,7 +468,9 @@ namespace C1.DataEngine
                 return (r1 != null) ? ColumnImpl.Get(r1) : null;
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         public ColumnImpl FindByFullname(string fullname)
         {
             lock (_columns)
@@ -411,11 +480,15 @@ namespace C1.DataEngine
                 return (info != null) ? ColumnImpl.Get(info) : null;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public ColumnImpl Find(IOperation operation)
         {
             return Find(operation.GetName(), operation.GetColumns(), operation.GetProperties());
         }
+#endif
 
+#if REPEATED_MEMBER
         internal TableImpl FindTable(string name)
         {
             lock (_columns)
@@ -440,6 +513,8 @@ namespace C1.DataEngine
                 return table;
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal ColumnInfo[] FindQueryColumns(string name)
         {
             lock (_columns)
@@ -455,6 +530,8 @@ namespace C1.DataEngine
                 return list.ToArray();
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal TableImpl FindQuery(string name)
         {
             lock (_columns)
@@ -502,6 +579,8 @@ namespace C1.DataEngine
                 return table;
             }
         }
+#endif
+#if REPEATED_MEMBER
         public void Remove(ColumnImpl column)
         {
             lock (_columns)
@@ -511,6 +590,8 @@ namespace C1.DataEngine
                     _info.RemoveAt(index);
             }
         }
+#endif
+#if REPEATED_MEMBER
         public void RemoveTable(string table)
         {
             lock (_columns)
@@ -552,6 +633,7 @@ namespace C1.DataEngine
             // it.
             OnTableDeleted(table);
         }
+#endif
         internal class ColumnInfo
         {
             Metadata _meta;
@@ -797,6 +879,7 @@ namespace C1.DataEngine
         }
 
 #region XmlHelpers
+#if REPEATED_MEMBER
         private static XmlElement CreateXmlElement(XmlDocument doc, XmlElement parent, string name, string text)
         {
             var res = doc.CreateElement(name);
@@ -804,10 +887,12 @@ namespace C1.DataEngine
             res.InnerText = text;
             return res;
         }
+#endif
 #endregion
 
 #region Save & Load
 
+#if REPEATED_MEMBER
         public void Save()
         {
             // The log is saved before the catalogue.
@@ -861,7 +946,9 @@ namespace C1.DataEngine
                 doc.Save(fileName);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         public void Load()
         {
             string fileName = "metadata.xml";
@@ -907,7 +994,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         public void Clear()
         {
             lock (_columns)
@@ -931,9 +1020,13 @@ namespace C1.DataEngine
             // A null table name signals that every table was removed.
             OnTableDeleted(null);
         }
+#endif
 
+#if REPEATED_MEMBER
         public event TableDeletedEventHandler TableDeleted;
+#endif
 
+#if REPEATED_MEMBER
         private void OnTableDeleted(string name)
         {
             // The handler is copied to a local so an unsubscribe between the check and the call
@@ -945,10 +1038,12 @@ namespace C1.DataEngine
                 handler(typeof(Metadata), new TableDeletedEventArgs(name));
             }
         }
+#endif
 #endregion
 
         #region IDisposable Members
 
+#if REPEATED_MEMBER
         public void Dispose()
         {
             lock (_columns)
@@ -966,6 +1061,7 @@ namespace C1.DataEngine
                 _columns2.Clear();
             }
         }
+#endif
 
         #endregion
     }

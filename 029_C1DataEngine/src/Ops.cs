@@ -9,6 +9,7 @@ namespace C1.DataEngine
     /// <summary>
     /// Column storage with explicit open, close and read or write phases.
     /// </summary>
+#if REPEATED_MEMBER
     internal interface IColumn
     {
         long Size { get; }
@@ -22,10 +23,12 @@ namespace C1.DataEngine
         void Open();
         void Close();
     }
+#endif
 
     /// <summary>
     /// Represents a bindable list of records.
     /// </summary>
+#if REPEATED_MEMBER
     public interface IDataList : IDataReader, ITypedList, IBindingListView
     {
         /// <summary>
@@ -43,44 +46,82 @@ namespace C1.DataEngine
         /// </summary>
         int ViewLimit { get; set; }
     }
+#endif
 
     /// <summary>
     /// A row index over columns, supplying object ids, groupings and projections.
     /// </summary>
-    internal interface IIndex
+    internal partial interface IIndex
     {
+#if REPEATED_MEMBER
         bool ReadOnly { get; }
+#endif
+#if REPEATED_MEMBER
         string Name { get; }
+#endif
         ColumnImpl Oids { get; }
+#if REPEATED_MEMBER
         long Count { get; }
+#endif
+#if REPEATED_MEMBER
         int ColumnsCount { get; }
+#endif
         ColumnImpl Groups { get; }
+#if REPEATED_MEMBER
         void Close();
+#endif
+#if REPEATED_MEMBER
         void Open();
+#endif
+#if REPEATED_MEMBER
         void CreateGrouping();
+#endif
         ColumnImpl GetProjection(ColumnImpl col, string name = null);
+#if REPEATED_MEMBER
         void Exec();
+#endif
+#if REPEATED_MEMBER
         void Exec(long count);
+#endif
     }
 
     /// <summary>
     /// A column operation that can be described by its name, columns and properties, and rebuilt
     /// from them.
     /// </summary>
-    internal interface IOperation
+    internal partial interface IOperation
     {
+#if REPEATED_MEMBER
         Metadata Meta { get; }
+#endif
+#if REPEATED_MEMBER
         string GetName();
+#endif
+#if REPEATED_MEMBER
         string GetResultColumn();
+#endif
+#if REPEATED_MEMBER
         string[] GetColumns();
+#endif
+#if REPEATED_MEMBER
         string GetProperties();
+#endif
+#if REPEATED_MEMBER
         string GetSource();
+#endif
+#if REPEATED_MEMBER
         Type GetResultDisplayType();
+#endif
+#if REPEATED_MEMBER
         string GetResultTable();
+#endif
         ColumnImpl[] Columns { get; set; }
+#if REPEATED_MEMBER
         string ResultColumnName { get; set; }
+#endif
     }
 
+#if REPEATED_MEMBER
     internal abstract partial class BaseOperation : IOperation
     {
         public BaseOperation()
@@ -371,4 +412,5 @@ namespace C1.DataEngine
             _lockColumns = null;
         }
     }
+#endif
 }

@@ -8,7 +8,7 @@ namespace C1.DataEngine
 	/// result is registered in Meta under "Projection" with the column and index names, so a later
 	/// instance with the same pair reuses it instead of recomputing.
 	/// </summary>
-	internal class Projection : UnaryOperation
+	internal partial class Projection : UnaryOperation
 	{
 		public Projection(BaseIndex index, ColumnImpl column, string name = null, bool tempProjection = false)
 			: base(null)
@@ -90,16 +90,20 @@ namespace C1.DataEngine
 
 		#region Public Methods
 
+#if REPEATED_MEMBER
 		public override Type GetResultDisplayType()
 		{
 			lock (this)
 				return _columns[0] != null ? _columns[0].DisplayType : typeof(long);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public ColumnImpl Column
 		{
 			get { return _resultColumn; } 
 		}
+#endif
 		#endregion
 
 		#region Private Methods
@@ -108,6 +112,7 @@ namespace C1.DataEngine
 		/// Appends the rows added to the index since the last run instead of recomputing
 		/// everything. A positive count limits how many new rows are taken; 0 takes all of them.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void updateProjection(long count = 0)
 		{
 			lock (this)
@@ -137,6 +142,7 @@ namespace C1.DataEngine
 				updateProjection(_columns[0], newItemsCount, bulk);
 			}
 		}
+#endif
 
 		#endregion
 
@@ -144,6 +150,7 @@ namespace C1.DataEngine
 		/// Produces or refreshes the projected column and returns it. Both arguments must be null,
 		/// because projection always covers the whole index.
 		/// </summary>
+#if REPEATED_MEMBER
 		public override ColumnImpl Exec(Range range = null, ColumnImpl filterOids = null)
 		{
 			lock (this)
@@ -226,24 +233,28 @@ namespace C1.DataEngine
 				return _resultColumn;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Fills order with 0..count-1, then sorts ids ascending while moving order along with
 		/// them. Afterwards order[i] gives the original slot of the i-th smallest id; for example,
 		/// ids {7,2,5} become {2,5,7} and order becomes {1,2,0}.
 		/// </summary>
+#if REPEATED_MEMBER
 		private static void GetOrder(long[] ids, long[] order, int count)
 		{
 			for (var i = 0; i < count; ++i)
 				order[i] = i;
 			Array.Sort(ids, order);
 		}
+#endif
 
 		/// <summary>
 		/// Rebuilds a projection from stored metadata. Two operation columns mean a single-column
 		/// index, which is found through the OIDs column's Index. More mean a multi-column index,
 		/// which is rebuilt from the index's source columns listed after slot 0.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Projection Deserialize(Metadata.ColumnInfo info)
 		{
 			Projection res = null;
@@ -267,6 +278,7 @@ namespace C1.DataEngine
 
 			return res;
 		}
+#endif
 
 		/// <summary>
 		/// Override method to return columns required to lock. Only columns mentioned
@@ -274,6 +286,7 @@ namespace C1.DataEngine
 		/// this requires adding columns to _lockExceptions in a constructor.
 		/// </summary>
 		/// <returns>Columns required to lock.</returns>
+#if REPEATED_MEMBER
 		protected override ColumnImpl[] GetColumnsForLock()
 		{
 			var list = new List<ColumnImpl>();
@@ -288,11 +301,13 @@ namespace C1.DataEngine
 
 			return list.ToArray();
 		}
+#endif
 
 		/// <summary>
 		/// Dispatches on the element type with a 100,000-item buffer. Column types other than those
 		/// listed are silently left unprojected.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(ColumnImpl col, bool naive, bool isRAM)
 		{
 			if (col == null)
@@ -316,11 +331,13 @@ namespace C1.DataEngine
 			else if (col.Type == typeof(decimal))
 				process(col, new decimal[100000], naive, isRAM);
 		}
+#endif
 
 		/// <summary>
 		/// Dispatches on the element type for an incremental update. Every branch is tested even
 		/// after one has matched, which is harmless because the types are mutually exclusive.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void updateProjection(ColumnImpl column, long newItemsCount, long bulk)
 		{
 			if (column.Type == typeof(long))
@@ -360,6 +377,7 @@ namespace C1.DataEngine
 				updateProjection(column, newItemsCount, bulk, new decimal[bulk]);
 			}
 		}
+#endif
 
 		#region Projection
 
@@ -368,6 +386,7 @@ namespace C1.DataEngine
 		/// Single-column indexes sort by the raw key values read from offset; Index2 sorts by all
 		/// key columns, using string comparers for string-backed columns.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void sortIDsBySourceColumn(long[] newItemsIds, long offset)
 		{
 			if (_iIndex is BaseIndex)
@@ -450,6 +469,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		#endregion
 
@@ -460,6 +480,7 @@ namespace C1.DataEngine
 		/// position in the result. An OID equal to the OIDs column's null value produces the
 		/// result's null value instead.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(ColumnImpl col, long[] values, bool naive, bool isRAM)
 		{
 			var ids = new long[100000];
@@ -529,11 +550,13 @@ namespace C1.DataEngine
 				curItem += countToRead;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Sorts the new ids by the key values read from offset onward. newItems must be exactly as
 		/// long as newItemsIds, because both arrays are sorted together.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void sortIDsBySourceColumn(ColumnImpl srcColumn, long[] newItemsIds, long[] newItems, long offset)
 		{
 			srcColumn.BeginRead();
@@ -542,11 +565,13 @@ namespace C1.DataEngine
 
 			Array.Sort(newItems, newItemsIds);
 		}
+#endif
 
 		/// <summary>
 		/// Appends newItemsCount rows in batches of at most bulk items. Each batch starts at the
 		/// result's current Count, and mergeProjection moves Count up to the OIDs count.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void updateProjection(ColumnImpl column, long newItemsCount, long bulk, long[] newValues)
 		{
 			// read column by bulk items
@@ -580,6 +605,7 @@ namespace C1.DataEngine
 				itemOffset += curBulk;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Merges old and new rows in place, working backward from the end. OIDs below the old
@@ -589,6 +615,7 @@ namespace C1.DataEngine
 		/// because the remaining prefix is already in place. For example, with 3 old rows and 2 new
 		/// ones, writing starts at slot 4 and reading starts at slot 2.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void mergeProjection(ColumnImpl projection, long[] newItemsIds, long* newValues,
 			long newItemsCount)
 		{
@@ -628,12 +655,14 @@ namespace C1.DataEngine
 
 			projection.EndWrite();
 		}
+#endif
 
 		/// <summary>
 		/// Sorts ids together with their slots, then reads each value and stores it in its original
 		/// slot. When the method returns, ids is left in sorted order and no longer matches the
 		/// chunk.
 		/// </summary>
+#if REPEATED_MEMBER
 		private static void NaiveSortedProjectionRead(ColumnImpl col, long[] ids, long[] values, long[] order, int count,
 			bool allowNull, long nullValue, long nullValueRes)
 		{
@@ -656,11 +685,13 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Reads each row directly by id in the order given, with no sorting, so access to the
 		/// source can be random.
 		/// </summary>
+#if REPEATED_MEMBER
 		private static void NaiveProjectionRead(ColumnImpl col, long[] ids, long[] values, int count, bool allowNull,
 			long nullValue, long nullValueRes)
 		{
@@ -679,6 +710,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		#endregion
 		#region Int
@@ -687,6 +719,7 @@ namespace C1.DataEngine
 		/// Same as the long version, but for int values. The null marker for OIDs is still a long,
 		/// while the result's null value is an int.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(ColumnImpl col, int[] values, bool naive, bool isRAM)
 		{
 			var ids = new long[100000];
@@ -749,7 +782,9 @@ namespace C1.DataEngine
 				curItem += countToRead;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private void sortIDsBySourceColumn(ColumnImpl srcColumn, long[] newItemsIds, int[] newItems, long offset)
 		{
 			srcColumn.BeginRead();
@@ -758,11 +793,13 @@ namespace C1.DataEngine
 
 			Array.Sort(newItems, newItemsIds);
 		}
+#endif
 
 		/// <summary>
 		/// Same as the long version, but for int values. It merges through an int pointer into the
 		/// source column.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void updateProjection(ColumnImpl column, long newItemsCount, long bulk, int[] newValues)
 		{
 			// read column by bulk items
@@ -794,10 +831,12 @@ namespace C1.DataEngine
 				itemOffset += curBulk;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Backward in-place merge for int values. The same rules apply as in the long version.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void mergeProjection(ColumnImpl projection, long[] newItemsIds, int* newValues,
 			long newItemsCount)
 		{
@@ -833,7 +872,9 @@ namespace C1.DataEngine
 
 			projection.EndWrite();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveSortedProjectionRead(ColumnImpl col, long[] ids, int[] values, long[] order, int count,
 			bool allowNull, long nullValue, int nullValueRes)
 		{
@@ -854,7 +895,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveProjectionRead(ColumnImpl col, long[] ids, int[] values, int count, bool allowNull,
 			long nullValue, int nullValueRes)
 		{
@@ -873,6 +916,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		#endregion
 		#region Short
@@ -880,6 +924,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same as the long version, but for short values, with a short null value in the result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(ColumnImpl col, short[] values, bool naive, bool isRAM)
 		{
 			var ids = new long[100000];
@@ -942,7 +987,9 @@ namespace C1.DataEngine
 				curItem += countToRead;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private void sortIDsBySourceColumn(ColumnImpl srcColumn, long[] newItemsIds, short[] newItems, long offset)
 		{
 			srcColumn.BeginRead();
@@ -951,10 +998,12 @@ namespace C1.DataEngine
 
 			Array.Sort(newItems, newItemsIds);
 		}
+#endif
 
 		/// <summary>
 		/// Same as the long version, but for short values.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void updateProjection(ColumnImpl column, long newItemsCount, long bulk, short[] newValues)
 		{
 			// read column by bulk items
@@ -986,10 +1035,12 @@ namespace C1.DataEngine
 				itemOffset += curBulk;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Backward in-place merge for short values. The same rules apply as in the long version.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void mergeProjection(ColumnImpl projection, long[] newItemsIds, short* newValues,
 			long newItemsCount)
 		{
@@ -1025,7 +1076,9 @@ namespace C1.DataEngine
 
 			projection.EndWrite();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveSortedProjectionRead(ColumnImpl col, long[] ids, short[] values, long[] order, int count,
 			bool allowNull, long nullValue, short nullValueRes)
 		{
@@ -1046,7 +1099,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveProjectionRead(ColumnImpl col, long[] ids, short[] values, int count, bool allowNull,
 			long nullValue, short nullValueRes)
 		{
@@ -1065,6 +1120,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		#endregion
 		#region SByte
@@ -1072,6 +1128,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same as the long version, but for sbyte values, with an sbyte null value in the result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(ColumnImpl col, sbyte[] values, bool naive, bool isRAM)
 		{
 			var ids = new long[100000];
@@ -1134,7 +1191,9 @@ namespace C1.DataEngine
 				curItem += countToRead;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private void sortIDsBySourceColumn(ColumnImpl srcColumn, long[] newItemsIds, sbyte[] newItems, long offset)
 		{
 			srcColumn.BeginRead();
@@ -1143,7 +1202,9 @@ namespace C1.DataEngine
 
 			Array.Sort(newItems, newItemsIds);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private unsafe void updateProjection(ColumnImpl column, long newItemsCount, long bulk, sbyte[] newValues)
 		{
 			// read column by bulk items
@@ -1175,10 +1236,12 @@ namespace C1.DataEngine
 				itemOffset += curBulk;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Backward in-place merge for sbyte values. The same rules apply as in the long version.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void mergeProjection(ColumnImpl projection, long[] newItemsIds, sbyte* newValues,
 			long newItemsCount)
 		{
@@ -1214,7 +1277,9 @@ namespace C1.DataEngine
 
 			projection.EndWrite();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveSortedProjectionRead(ColumnImpl col, long[] ids, sbyte[] values, long[] order, int count,
 			bool allowNull, long nullValue, sbyte nullValueRes)
 		{
@@ -1235,7 +1300,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveProjectionRead(ColumnImpl col, long[] ids, sbyte[] values, int count, bool allowNull,
 			long nullValue, sbyte nullValueRes)
 		{
@@ -1254,6 +1321,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		#endregion // SByte
 		#region Byte
@@ -1261,6 +1329,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same as the long version, but for byte values, with a byte null value in the result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(ColumnImpl col, byte[] values, bool naive, bool isRAM)
 		{
 			var ids = new long[100000];
@@ -1323,7 +1392,9 @@ namespace C1.DataEngine
 				curItem += countToRead;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private void sortIDsBySourceColumn(ColumnImpl srcColumn, long[] newItemsIds, byte[] newItems, long offset)
 		{
 			srcColumn.BeginRead();
@@ -1332,7 +1403,9 @@ namespace C1.DataEngine
 
 			Array.Sort(newItems, newItemsIds);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private unsafe void updateProjection(ColumnImpl column, long newItemsCount, long bulk, byte[] newValues)
 		{
 			// read column by bulk items
@@ -1364,10 +1437,12 @@ namespace C1.DataEngine
 				itemOffset += curBulk;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Backward in-place merge for byte values. The same rules apply as in the long version.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void mergeProjection(ColumnImpl projection, long[] newItemsIds, byte* newValues,
 			long newItemsCount)
 		{
@@ -1403,7 +1478,9 @@ namespace C1.DataEngine
 
 			projection.EndWrite();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveSortedProjectionRead(ColumnImpl col, long[] ids, byte[] values, long[] order, int count,
 			bool allowNull, long nullValue, byte nullValueRes)
 		{
@@ -1424,7 +1501,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveProjectionRead(ColumnImpl col, long[] ids, byte[] values, int count, bool allowNull,
 			long nullValue, byte nullValueRes)
 		{
@@ -1443,6 +1522,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		#endregion // Byte
 		#region Char
@@ -1450,6 +1530,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same as the long version, but for char values, with a char null value in the result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(ColumnImpl col, char[] values, bool naive, bool isRAM)
 		{
 			var ids = new long[100000];
@@ -1512,7 +1593,9 @@ namespace C1.DataEngine
 				curItem += countToRead;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private void sortIDsBySourceColumn(ColumnImpl srcColumn, long[] newItemsIds, char[] newItems, long offset)
 		{
 			srcColumn.BeginRead();
@@ -1521,7 +1604,9 @@ namespace C1.DataEngine
 
 			Array.Sort(newItems, newItemsIds);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private unsafe void updateProjection(ColumnImpl column, long newItemsCount, long bulk, char[] newValues)
 		{
 			// read column by bulk items
@@ -1553,10 +1638,12 @@ namespace C1.DataEngine
 				itemOffset += curBulk;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Backward in-place merge for char values. The same rules apply as in the long version.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void mergeProjection(ColumnImpl projection, long[] newItemsIds, char* newValues,
 			long newItemsCount)
 		{
@@ -1592,7 +1679,9 @@ namespace C1.DataEngine
 
 			projection.EndWrite();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveSortedProjectionRead(ColumnImpl col, long[] ids, char[] values, long[] order, int count,
 			bool allowNull, long nullValue, char nullValueRes)
 		{
@@ -1613,7 +1702,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveProjectionRead(ColumnImpl col, long[] ids, char[] values, int count, bool allowNull,
 			long nullValue, char nullValueRes)
 		{
@@ -1632,6 +1723,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		#endregion // Char
 		#region Double
@@ -1640,6 +1732,7 @@ namespace C1.DataEngine
 		/// Same as the long version, but for double values. The null OID maps to the result's
 		/// double null value.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(ColumnImpl col, double[] values, bool naive, bool isRAM)
 		{
 			var ids = new long[100000];
@@ -1702,7 +1795,9 @@ namespace C1.DataEngine
 				curItem += countToRead;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private void sortIDsBySourceColumn(ColumnImpl srcColumn, long[] newItemsIds, double[] newItems, long offset)
 		{
 			srcColumn.BeginRead();
@@ -1712,7 +1807,9 @@ namespace C1.DataEngine
 			// The new ids are sorted by the double keys using the default ordering of Array.Sort.
 			Array.Sort(newItems, newItemsIds);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private unsafe void updateProjection(ColumnImpl column, long newItemsCount, long bulk, double[] newValues)
 		{
 			// read column by bulk items
@@ -1744,10 +1841,12 @@ namespace C1.DataEngine
 				itemOffset += curBulk;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Backward in-place merge for double values. The same rules apply as in the long version.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void mergeProjection(ColumnImpl projection, long[] newItemsIds, double* newValues,
 			long newItemsCount)
 		{
@@ -1783,7 +1882,9 @@ namespace C1.DataEngine
 
 			projection.EndWrite();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveSortedProjectionRead(ColumnImpl col, long[] ids, double[] values, long[] order, int count,
 			bool allowNull, long nullValue, double nullValueRes)
 		{
@@ -1804,7 +1905,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveProjectionRead(ColumnImpl col, long[] ids, double[] values, int count, bool allowNull,
 			long nullValue, double nullValueRes)
 		{
@@ -1823,6 +1926,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		#endregion // Double
 		#region Float
@@ -1830,6 +1934,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same as the long version, but for float values, with a float null value in the result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(ColumnImpl col, float[] values, bool naive, bool isRAM)
 		{
 			var ids = new long[100000];
@@ -1892,7 +1997,9 @@ namespace C1.DataEngine
 				curItem += countToRead;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private void sortIDsBySourceColumn(ColumnImpl srcColumn, long[] newItemsIds, float[] newItems, long offset)
 		{
 			srcColumn.BeginRead();
@@ -1901,7 +2008,9 @@ namespace C1.DataEngine
 
 			Array.Sort(newItems, newItemsIds);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private unsafe void updateProjection(ColumnImpl column, long newItemsCount, long bulk, float[] newValues)
 		{
 			// read column by bulk items
@@ -1933,10 +2042,12 @@ namespace C1.DataEngine
 				itemOffset += curBulk;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Backward in-place merge for float values. The same rules apply as in the long version.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void mergeProjection(ColumnImpl projection, long[] newItemsIds, float* newValues,
 			long newItemsCount)
 		{
@@ -1972,7 +2083,9 @@ namespace C1.DataEngine
 
 			projection.EndWrite();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveSortedProjectionRead(ColumnImpl col, long[] ids, float[] values, long[] order, int count,
 			bool allowNull, long nullValue, float nullValueRes)
 		{
@@ -1993,7 +2106,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveProjectionRead(ColumnImpl col, long[] ids, float[] values, int count, bool allowNull,
 			long nullValue, float nullValueRes)
 		{
@@ -2012,6 +2127,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 		#endregion // Float
 		#region Decimal
 
@@ -2019,6 +2135,7 @@ namespace C1.DataEngine
 		/// Same as the long version, but for decimal values, with a decimal null value in the
 		/// result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(ColumnImpl col, decimal[] values, bool naive, bool isRAM)
 		{
 			var ids = new long[100000];
@@ -2081,7 +2198,9 @@ namespace C1.DataEngine
 				curItem += countToRead;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private void sortIDsBySourceColumn(ColumnImpl srcColumn, long[] newItemsIds, decimal[] newItems, long offset)
 		{
 			srcColumn.BeginRead();
@@ -2090,7 +2209,9 @@ namespace C1.DataEngine
 
 			Array.Sort(newItems, newItemsIds);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private unsafe void updateProjection(ColumnImpl column, long newItemsCount, long bulk, decimal[] newValues)
 		{
 			// read column by bulk items
@@ -2122,11 +2243,13 @@ namespace C1.DataEngine
 				itemOffset += curBulk;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Backward in-place merge for decimal values. Each item is 16 bytes, so the pointer steps
 		/// in 16-byte units.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void mergeProjection(ColumnImpl projection, long[] newItemsIds, decimal* newValues,
 			long newItemsCount)
 		{
@@ -2162,7 +2285,9 @@ namespace C1.DataEngine
 
 			projection.EndWrite();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveSortedProjectionRead(ColumnImpl col, long[] ids, decimal[] values, long[] order, int count,
 			bool allowNull, long nullValue, decimal nullValueRes)
 		{
@@ -2183,7 +2308,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private static void NaiveProjectionRead(ColumnImpl col, long[] ids, decimal[] values, int count, bool allowNull,
 			long nullValue, decimal nullValueRes)
 		{
@@ -2202,6 +2329,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		#endregion // Decimal
 	}

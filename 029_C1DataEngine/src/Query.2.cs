@@ -4,6 +4,7 @@ using System.Linq;
 
 namespace C1.DataEngine
 {
+#if REPEATED_MEMBER
   internal partial class BaseQueryImpl
   {
     internal Metadata Meta
@@ -160,7 +161,9 @@ namespace C1.DataEngine
       return null;
     }
   }
+#endif
 
+#if REPEATED_MEMBER
   internal partial class QueryImpl : BaseQueryImpl
   {
     public QueryImpl(TableImpl table) : base(table) { _projections = new Dictionary<string, string>(); _opCols = new Dictionary<IOperation, string[]>(); }
@@ -495,7 +498,9 @@ namespace C1.DataEngine
       }
     }
   }
+#endif
 
+#if REPEATED_MEMBER
   internal partial class JoinLink
   {
     public JoinLink(TableImpl table, string outerColumn, string innerColumn, Dictionary<string, string> innerAliases = null) : this(new BaseQueryImpl(table), outerColumn, innerColumn, innerAliases) { }
@@ -508,14 +513,17 @@ namespace C1.DataEngine
       InnerAliases = innerAliases;
     }
   }
+#endif
 
   internal partial class Aggregation
   {
+#if REPEATED_MEMBER
     public Aggregation(params string[] groupBy)
     {
       _opCols = new Dictionary<IOperation, string[]>();
       _groupBy = groupBy;
     }
+#endif
 
     public void AddOperation(GroupOperation operation, string column, string result)
     {
@@ -524,13 +532,14 @@ namespace C1.DataEngine
       operation.GroupBy = _groupBy;
       if (_operations == null)
       {
-        _operations = new List<GroupOperation>();
+        _operations = new List<BaseGroupOperation>();
       }
       _opCols[operation] = new string[] { column };
       operation.ResultColumnName = result;
       _operations.Add(operation);
     }
 
+#if REPEATED_MEMBER
     public List<ColumnImpl> Execute(BaseQueryImpl query, Range range = null, ColumnImpl filter = null)
     {
       if (_operations == null)
@@ -578,7 +587,9 @@ namespace C1.DataEngine
       }
       return results;
     }
+#endif
 
+#if REPEATED_MEMBER
     private void ResolveGroupByNames(BaseQueryImpl query)
     {
       for (int i = 0; i < _groupBy.Length; i++)
@@ -588,7 +599,9 @@ namespace C1.DataEngine
         _groupBy[i] = query.Meta.Find(_groupBy[i], query.Previous, true).FullName;
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public GroupOperation[] Operations
     {
       get
@@ -600,7 +613,9 @@ namespace C1.DataEngine
         return _operations.ToArray();
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal Dictionary<IOperation, string[]> OpCols
     {
       get
@@ -608,7 +623,9 @@ namespace C1.DataEngine
         return _opCols;
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public IIndex GetIndex(BaseQueryImpl query)
     {
       // The index is built once and cached; a later change to the group-by or the source data does
@@ -643,8 +660,10 @@ namespace C1.DataEngine
       _index.CreateGrouping();
       return _index;
     }
+#endif
   }
 
+#if REPEATED_MEMBER
   internal partial class QueryRange
   {
     public QueryRange(string column, object start, object end)
@@ -665,4 +684,5 @@ namespace C1.DataEngine
       End = end;
     }
   }
+#endif
 }

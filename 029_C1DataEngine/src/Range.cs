@@ -3,22 +3,27 @@ using System.Text.RegularExpressions;
 
 namespace C1.DataEngine
 {
-	internal class Range
+	internal partial class Range
 	{
 		/// <summary>
 		/// Matches the "name[start..end]" form that RefreshName writes. The greedy first group
 		/// keeps everything before the last bracketed pair as the name, so a name that itself holds
 		/// brackets still parses.
 		/// </summary>
+#if REPEATED_MEMBER
 		static Regex regex = new Regex(@"(.*)\[(\d+)\.\.(\d+)\]");
+#endif
 
+#if REPEATED_MEMBER
 		public Range()
 		{
 			// An end of -1 marks the range as not yet assigned. With the default start of 0,
 			// Length is then 0.
 			_endPosition = -1;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public Range(long startPosition, long endPosition)
 		{
 			_endPosition = -1;
@@ -27,29 +32,35 @@ namespace C1.DataEngine
 
 			RefreshName();
 		}
+#endif
 
 		/// <summary>
 		/// The chained constructor has already built a name with no index, so RefreshName runs
 		/// again once the index is stored. Otherwise the name would lack the index prefix.
 		/// </summary>
+#if REPEATED_MEMBER
 		public Range(BaseIndex index, long startPosition, long endPosition)
 			: this(startPosition, endPosition)
 		{
 			_index = index;
 			RefreshName();
 		}
+#endif
 
 		/// <summary>
 		/// Same as above for the second index kind. Setting both Index and Index2 later gives Index
 		/// precedence in the name.
 		/// </summary>
+#if REPEATED_MEMBER
 		public Range(BaseIndex2 index, long startPosition, long endPosition)
 			: this(startPosition, endPosition)
 		{
 			_index2 = index;
 			RefreshName();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public BaseIndex Index
 		{
 			get { return _index; }
@@ -60,7 +71,9 @@ namespace C1.DataEngine
 				RefreshName();
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public BaseIndex2 Index2
 		{
 			get { return _index2; }
@@ -71,7 +84,9 @@ namespace C1.DataEngine
 				RefreshName();
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public long StartPosition
 		{
 			get { return _startPosition; }
@@ -82,7 +97,9 @@ namespace C1.DataEngine
 				RefreshName();
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public long EndPosition
 		{
 			get { return _endPosition; }
@@ -93,32 +110,40 @@ namespace C1.DataEngine
 				RefreshName();
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Both ends are inclusive. For example, start 3 and end 7 give a Length of 5.
 		/// </summary>
+#if REPEATED_MEMBER
 		public long Length
 		{
 			get { return _endPosition - _startPosition + 1; }
 		}
+#endif
 
 		/// <summary>
 		/// A value set here is replaced the next time any position or index setter runs.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal string Name
 		{
 			get { return _name; }
 			set { _name = value; }
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public bool IsEmpty
 		{
 			get { return _endPosition >= _startPosition; }
 		}
+#endif
 
 		/// <summary>
 		/// Returns null for a null or empty string or for text that does not match the pattern.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Range Parse(string properties)
 		{
 			if (string.IsNullOrEmpty(properties))
@@ -148,17 +173,21 @@ namespace C1.DataEngine
 
 			return range;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public override string ToString()
 		{
 			return _name;
 		}
+#endif
 
 		/// <summary>
 		/// Builds names like "Idx[3..7]". Index wins over Index2, and with neither set the prefix
 		/// is empty, giving "[3..7]". Every setter calls this method so the name follows the
 		/// current state.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void RefreshName()
 		{
 			if (_index != null)
@@ -176,51 +205,65 @@ namespace C1.DataEngine
 
 			_name = string.Format("{0}[{1}..{2}]", _name, _startPosition, _endPosition);
 		}
+#endif
 
 		#region Static member
 
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, bool startValue, bool endValue)
 		{
 			return GetRange(index, Convert.ToByte(startValue), Convert.ToByte(endValue));
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, bool startValue, bool endValue)
 		{
 			return GetRange(column, Convert.ToByte(startValue), Convert.ToByte(endValue));
 		}
+#endif
 
 		/// <summary>
 		/// DateTime values are searched by their Ticks, which keep date order as longs.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, DateTime startValue, DateTime endValue)
 		{
 			return GetRange(index, Convert.ToInt64(startValue.Ticks), Convert.ToInt64(endValue.Ticks));
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, DateTime startValue, DateTime endValue)
 		{
 			return GetRange(column, Convert.ToInt64(startValue.Ticks), Convert.ToInt64(endValue.Ticks));
 		}
+#endif
 
 		/// <summary>
 		/// Guids are mapped to decimal by Utils.GuidToDecimal and searched through the decimal
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, Guid startValue, Guid endValue)
 		{
 			return GetRange(index, Utils.GuidToDecimal(startValue), Utils.GuidToDecimal(endValue));
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, Guid startValue, Guid endValue)
 		{
 			return GetRange(column, Utils.GuidToDecimal(startValue), Utils.GuidToDecimal(endValue));
 		}
+#endif
 
 		/// <summary>
 		/// Positions come back relative to the index values, starting from 0. The trailing -1, -1
 		/// are the previous bounds, using the same "not assigned" value as the multi-column search,
 		/// so there is no earlier narrowing.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, string startValue, string endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -236,10 +279,12 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
 		/// <summary>
 		/// The column overloads create a range with no index, so its name has an empty prefix.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, string startValue, string endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -252,7 +297,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, long startValue, long endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -268,7 +315,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, long startValue, long endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -281,7 +330,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, int startValue, int endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -297,7 +348,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, int startValue, int endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -310,7 +363,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, short startValue, short endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -326,7 +381,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, short startValue, short endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -339,7 +396,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, sbyte startValue, sbyte endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -355,7 +414,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, sbyte startValue, sbyte endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -368,7 +429,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, byte startValue, byte endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -384,7 +447,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, byte startValue, byte endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -397,7 +462,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, char startValue, char endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -413,7 +480,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, char startValue, char endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -426,7 +495,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, double startValue, double endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -442,7 +513,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, double startValue, double endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -455,7 +528,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, float startValue, float endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -471,7 +546,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, float startValue, float endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -484,7 +561,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, decimal startValue, decimal endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -500,7 +579,9 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, decimal startValue, decimal endValue)
 		{
 			long localStart; //local start position in current storage.
@@ -513,12 +594,14 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
 		/// <summary>
 		/// Converts the boxed values to the index's DisplayType and forwards them to the typed
 		/// overload. Convert throws when a value cannot be converted or is out of range for that
 		/// type. Any type not listed here gives null.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex index, object startValue, object endValue)
 		{
 			//handle the unnecessary type coversion here as the below. Including bool.
@@ -589,11 +672,13 @@ namespace C1.DataEngine
 
 			return null;
 		}
+#endif
 
 		/// <summary>
 		/// Column counterpart of the dispatch above. It has the same type order, the same
 		/// conversions, and the same null for unlisted types.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Range GetRange(ColumnImpl column, object startValue, object endValue)
 		{
 			//handle the unnecessary type coversion here as the below. Including bool.
@@ -658,6 +743,7 @@ namespace C1.DataEngine
 
 			return null;
 		}
+#endif
 
 		/// <summary>
 		/// Narrows a multi-column index one column at a time. The lower bound comes from startValue
@@ -667,6 +753,7 @@ namespace C1.DataEngine
 		/// indexing them throws. A column whose DisplayType matches no branch is skipped and leaves
 		/// the bounds as they were.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Range GetRange(BaseIndex2 index, object[] startValue, object[] endValue)
 		{
 			//Inside each column, we need to check the overlaps between each pair of value.
@@ -885,6 +972,7 @@ namespace C1.DataEngine
 
 			return queryRange;
 		}
+#endif
 
 		#endregion
 

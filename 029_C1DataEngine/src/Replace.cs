@@ -1,11 +1,13 @@
 namespace C1.DataEngine
 {
-    using C1.DataEngine.Metadata;
+    using static C1.DataEngine.Metadata;
     using SmartAssembly.Attributes;
     using System;
     using System.Text.RegularExpressions;
 
+#if REPEATED_MEMBER
     [System.Reflection.Obfuscation(ApplyToMembers = true, Exclude = true), DoNotObfuscateType]
+#endif
     internal partial class Replace : UnaryOperation
     {
         static Replace()
@@ -16,6 +18,7 @@ namespace C1.DataEngine
             regex = new Regex("(.*,\\s)?oldValueParam:\\s\"(.*)\",\\snewValueParam:\\s\"(.*)\"$");
         }
 
+#if REPEATED_MEMBER
         public override string GetProperties()
         {
             string prefix = base.GetProperties();
@@ -31,20 +34,26 @@ namespace C1.DataEngine
             // part of the text that Deserialize must read back.
             return string.Format("{0}oldValueParam: \"{1}\", newValueParam: \"{2}\"", prefix, this._oldValue, this._newValue);
         }
+#endif
 
+#if REPEATED_MEMBER
         public Replace(ColumnImpl column, string resultColumn, string oldValue, string newValue) : base(column, resultColumn)
         {
             this.Initialize(oldValue, newValue);
         }
+#endif
 
+#if REPEATED_MEMBER
         public Replace(string oldValue, string newValue)
         {
             this.Initialize(oldValue, newValue);
         }
+#endif
 
         /// <summary>
         /// Returns null when the text does not match, so callers must handle a missing operation.
         /// </summary>
+#if REPEATED_MEMBER
         public static IOperation Deserialize(ColumnInfo info)
         {
             Match match = regex.Match(info.OperationProperties);
@@ -55,7 +64,9 @@ namespace C1.DataEngine
             }
             return replace;
         }
+#endif
 
+#if REPEATED_MEMBER
         private void Initialize(string oldValue, string newValue)
         {
             // The name joins both values with an underscore, so "a_" + "b" and "a" + "_b" give the
@@ -64,8 +75,10 @@ namespace C1.DataEngine
             this._newValue = newValue;
             this._oldValue = oldValue;
         }
+#endif
 
  
+#if REPEATED_MEMBER
         internal override unsafe void Op(long* values, long* res, long count)
         {
             if (this._allowNull)
@@ -107,6 +120,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
  
     }

@@ -10,25 +10,34 @@ namespace C1.DataEngine
     /// per row, the end position of that row's text. For example, "ab" and "c" give chars "abc" and
     /// offsets 2, 3.
     /// </summary>
-    internal class StringColumn : ColumnImpl
+    internal partial class StringColumn : ColumnImpl
     {
         private Dictionary<string, long> _dict;
+#if REPEATED_MEMBER
         private bool _caseSensitive;
+#endif
+#if REPEATED_MEMBER
         private bool _unique;
+#endif
 
         private ColumnImpl _offsets;
+#if REPEATED_MEMBER
         private CultureInfo _culture;
+#endif
 
         /// <summary>
         /// Parses the operation properties, such as "caseSensitive: true, culture: en-US". The
         /// match ignores case.
         /// </summary>
+#if REPEATED_MEMBER
         static Regex regex = new Regex(@"caseSensitive: (true|false),\sculture:\s(.*)", RegexOptions.IgnoreCase);
+#endif
 
         /// <summary>
         /// Defaults are case-insensitive with the invariant culture. A column whose operation is
         /// "UniqueString" deduplicates on write.
         /// </summary>
+#if REPEATED_MEMBER
         public StringColumn(Metadata.ColumnInfo column)
             : base(column)
         {
@@ -63,12 +72,14 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Builds the lookup lazily, only for unique columns and only while it is empty. A
         /// case-insensitive key is the text upper-cased in the column culture. If two rows share a
         /// key, the later row index wins.
         /// </summary>
+#if REPEATED_MEMBER
         private void InitDictionary()
         {
             if (!_unique) return;
@@ -87,17 +98,25 @@ namespace C1.DataEngine
                 EndRead();
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         public bool Unique { get { return _unique; } }
+#endif
 
+#if REPEATED_MEMBER
         public bool CaseSensitive { get { return _caseSensitive; } }
+#endif
 
+#if REPEATED_MEMBER
         public CultureInfo Culture { get { return _culture; } }
+#endif
 
         /// <summary>
         /// Returns the row index of the first match, or -1. Unique columns answer from the
         /// dictionary. Others scan every row, comparing lengths first and then characters.
         /// </summary>
+#if REPEATED_MEMBER
         public long Find(string value)
         {
             if (_unique)
@@ -178,10 +197,12 @@ namespace C1.DataEngine
                 return -1;
             }
         }
+#endif
 
         /// <summary>
         /// Closes the offsets column together with the chars, under the same lock.
         /// </summary>
+#if REPEATED_MEMBER
         public override void Close()
         {
             lock (this)
@@ -192,10 +213,12 @@ namespace C1.DataEngine
                     _offsets.Close();                
             }
         }
+#endif
 
         /// <summary>
         /// The offsets column is resized with the same capacity value as the chars.
         /// </summary>
+#if REPEATED_MEMBER
         public override void Resize(long capacity)
         {
             lock (this)
@@ -207,11 +230,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Row -1 reads as null. Row 0 starts at char 0; any other row starts at the previous row's
         /// end offset.
         /// </summary>
+#if REPEATED_MEMBER
         public override string Read(Int64 offset, out string value)
         {
             if (offset == -1)
@@ -225,11 +250,13 @@ namespace C1.DataEngine
             ReadArray(i1, c, length);
             return (value = new String(c));
         }
+#endif
 
         /// <summary>
         /// Reads count consecutive rows from offset. Each string starts where the previous one
         /// ended.
         /// </summary>
+#if REPEATED_MEMBER
         public override unsafe void ReadArray(long offset, string[] buf, int count)
         {
             long* poff = (long*)(_offsets.PtrRead + offset * 8);
@@ -245,11 +272,13 @@ namespace C1.DataEngine
                 poff++;
             }
         }
+#endif
 
         /// <summary>
         /// Reads rows through an index column. An index equal to the filter's null value yields
         /// null, and that entry's index is not consumed from poids.
         /// </summary>
+#if REPEATED_MEMBER
         public override unsafe void ReadArray(ColumnImpl filterOids, long offset, string[] buf, int count)
         {
             if (filterOids == null)
@@ -281,11 +310,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Always appends at the end, whatever offset is passed. A unique column returns the
         /// existing row for an equal key (case folded per culture) instead of storing a duplicate.
         /// </summary>
+#if REPEATED_MEMBER
         public override long Write(Int64 offset, string value)
         {
             string cvalue = _caseSensitive ? value : value.ToUpper(_culture);
@@ -309,11 +340,13 @@ namespace C1.DataEngine
             
             return offset;
         }
+#endif
 
         /// <summary>
         /// Writes count strings starting at row offset, storing each cumulative end offset directly
         /// into the offsets memory.
         /// </summary>
+#if REPEATED_MEMBER
         public override unsafe void WriteArray(long offset, string[] buf, int count)
         {
             long* poff = (long*)(_offsets.PtrRead + offset * 8);
@@ -334,7 +367,9 @@ namespace C1.DataEngine
             if (count2 > 0)
                 _offsets.Count = count2;
         }
+#endif
 
+#if REPEATED_MEMBER
         public override void BeginWrite()
         {
             base.BeginWrite();
@@ -343,32 +378,40 @@ namespace C1.DataEngine
             // The lookup is filled before writing, so Write can detect duplicates already stored.
             InitDictionary();
         }
+#endif
 
+#if REPEATED_MEMBER
         public override void EndWrite()
         {
             base.EndWrite();
             if (_offsets != null)
                 _offsets.EndWrite();
         }
+#endif
 
+#if REPEATED_MEMBER
         public override void BeginRead()
         {
             base.BeginRead();
             if (_offsets != null)
                 _offsets.BeginRead();
         }
+#endif
 
+#if REPEATED_MEMBER
         public override void EndRead()
         {
             base.EndRead();
             if (_offsets != null)
                 _offsets.EndRead();
         }
+#endif
 
         /// <summary>
         /// Copies the rows listed in oids into a new string column, in chunks of 100000. An index
         /// of -1 becomes null.
         /// </summary>
+#if REPEATED_MEMBER
         public ColumnImpl GetFilteredColumn(ColumnImpl oids, string resultName)
         {
             var result = ColumnImpl.Get(oids.Meta, resultName, DisplayType, Capacity, this) as StringColumn;
@@ -399,10 +442,12 @@ namespace C1.DataEngine
 
             return result;
         }
+#endif
 
         /// <summary>
         /// count is clamped so it never reads past the end of this column.
         /// </summary>
+#if REPEATED_MEMBER
         public virtual void CopyTo(StringColumn dst, long offsetFrom, long offsetTo, long count)
         {
             count = Math.Min(count, Count - offsetFrom);
@@ -424,6 +469,7 @@ namespace C1.DataEngine
             dst.EndWrite();
             EndRead();
         }
+#endif
 
     }
 }

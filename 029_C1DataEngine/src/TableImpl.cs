@@ -12,8 +12,9 @@ namespace C1.DataEngine
     /// Table made of named columns in insertion order. Rows can be added one by one with chunked
     /// buffering, or in bulk for two-column tables.
     /// </summary>
-    internal class TableImpl : IListSource
+    internal partial class TableImpl : IListSource
     {
+#if REPEATED_MEMBER
         public TableImpl(Metadata meta, string name)
         {
             _meta = meta;
@@ -25,10 +26,16 @@ namespace C1.DataEngine
             _buf = new long[0];
             _bufd = new double[0];
         }
+#endif
 
+#if REPEATED_MEMBER
         internal Metadata Meta { get { return _meta; } }
+#endif
+#if REPEATED_MEMBER
         public string Name { get { return _name; } }
+#endif
 
+#if REPEATED_MEMBER
         public void Clear()
         {
             _rows = 0;
@@ -38,10 +45,12 @@ namespace C1.DataEngine
             GC.Collect();
             GC.WaitForPendingFinalizers();            
         }
+#endif
                 
         /// <summary>
         /// The row count is taken from the first column, and is 0 when there are no columns.
         /// </summary>
+#if REPEATED_MEMBER
         public Int64 Count
         {
             get
@@ -52,7 +61,9 @@ namespace C1.DataEngine
                     return 0;
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         public ColumnImpl AddColumn(string name, Type displayType)
         {
             // Every new column gets a fixed capacity of 800000000 rows. _rows follows the new
@@ -61,7 +72,9 @@ namespace C1.DataEngine
             _rows = column.Count;
             return AddColumn(column);
         }
+#endif
 
+#if REPEATED_MEMBER
         public ColumnImpl AddColumn(ColumnImpl column)
         {
             _columns.Add(column.Name, column);           
@@ -71,17 +84,23 @@ namespace C1.DataEngine
             _bufd = new double[_columns.Count];
             return column;
         }
+#endif
 
+#if REPEATED_MEMBER
         public ColumnImpl GetColumn(Int32 i)
         {
             return (ColumnImpl)_columns[i];
         }
+#endif
 
+#if REPEATED_MEMBER
         public ColumnImpl GetColumn(string name)
         {
             return (ColumnImpl)_columns[name];
         }
+#endif
 
+#if REPEATED_MEMBER
         public IEnumerable<ColumnImpl> Columns
         {
             get
@@ -89,19 +108,25 @@ namespace C1.DataEngine
                 return _columns.Values.Cast<ColumnImpl>();
             }
         }
+#endif
 
         /// <summary>
         /// Buffer for adding rows.
         /// </summary>
+#if REPEATED_MEMBER
         List<long[]> _bufs = new List<long[]>();
+#endif
         /// <summary>
         /// Buffer for adding rows.
         /// </summary>
+#if REPEATED_MEMBER
         List<double[]> _bufsd = new List<double[]>();
+#endif
 
         /// <summary>
         /// Notify that adding rows (AddRow()) will take place and enable buffering.
         /// </summary>
+#if REPEATED_MEMBER
         public void BeginWrite()
         {
             for (int i = 0; i < _columns.Count; i++)
@@ -123,10 +148,12 @@ namespace C1.DataEngine
             _bufsCount = 0;
             _useBuf = true;
         }
+#endif
 
         /// <summary>
         /// Notify that adding rows completed, disable buffering and flush it.
         /// </summary>
+#if REPEATED_MEMBER
         public void EndWrite()
         {
             // Pending buffered rows are flushed before the columns end writing.
@@ -137,10 +164,12 @@ namespace C1.DataEngine
             }
             _useBuf = false;
         }
+#endif
 
         /// <summary>
         /// Notify that reading will take place.
         /// </summary>
+#if REPEATED_MEMBER
         public void BeginRead()
         {
             for (int i = 0; i < _columns.Count; i++)
@@ -148,10 +177,12 @@ namespace C1.DataEngine
                 GetColumn(i).BeginRead();
             }
         }
+#endif
 
         /// <summary>
         /// Notify that reading completed.
         /// </summary>
+#if REPEATED_MEMBER
         public void EndRead()
         {
             for (int i = 0; i < _columns.Count; i++)
@@ -159,11 +190,13 @@ namespace C1.DataEngine
                 GetColumn(i).EndRead();
             }
         }
+#endif
 
         /// <summary>
         /// Buffered AddRow
         /// </summary>
         /// <param name="values">Variables to add as one row</param>
+#if REPEATED_MEMBER
         public void AddRow(Int64[] values)
         {
             long pos = _rows;
@@ -192,11 +225,13 @@ namespace C1.DataEngine
 
             return;
         }
+#endif
 
         /// <summary>
         /// Buffered AddRow
         /// </summary>
         /// <param name="values">Variables to add as one row</param>
+#if REPEATED_MEMBER
         public void AddRow(double[] values)
         {
             long pos = _rows;
@@ -223,11 +258,13 @@ namespace C1.DataEngine
 
             return;
         }
+#endif
 
         /// <summary>
         /// Writes one row at pos, converting each value to its column's display type. Columns of
         /// any other type are skipped.
         /// </summary>
+#if REPEATED_MEMBER
         public void AddRow(long pos, object[] values)
         {
             for (int i = 0; i < _columns.Count; i++)
@@ -261,11 +298,13 @@ namespace C1.DataEngine
                     column.Write(pos, Guid.Parse(Convert.ToString(val)));
             }
         }
+#endif
 
         /// <summary>
         /// The buffered rows occupy the positions just before pos. For example, with pos 250000 and
         /// 50000 buffered, they are written from row 200000.
         /// </summary>
+#if REPEATED_MEMBER
         private void FlushBuf(Int64 pos)
         {
             if (_useBuf && _bufsCount > 0)
@@ -284,28 +323,34 @@ namespace C1.DataEngine
                 _bufsCount = 0;
             }
         }
+#endif
 
         /// <summary>
         /// Bulk write for the first two columns only. _rows grows by count regardless of offset.
         /// </summary>
+#if REPEATED_MEMBER
         public void AddRows(long offset, Int64[] col1, Int64[] col2, int count)
         {
             GetColumn(0).WriteArray(offset, col1, count);
             GetColumn(1).WriteArray(offset, col2, count);
             _rows += count;
         }
+#endif
 
 
+#if REPEATED_MEMBER
         public void AddRows(long offset, double[] col1, double[] col2, int count)
         {
             GetColumn(0).WriteArray(offset, col1, count);
             GetColumn(1).WriteArray(offset, col2, count);
             _rows += count;
         }
+#endif
 
         /// <summary>
         /// Returns the shared buffer, which the next call overwrites.
         /// </summary>
+#if REPEATED_MEMBER
         public Int64[] GetRow(Int64 pos)
         {
             // Buffer is shared for get-rows functions. Copy if need to keep.
@@ -317,7 +362,9 @@ namespace C1.DataEngine
 
             return _buf;
         }
+#endif
 
+#if REPEATED_MEMBER
         public double[] GetRowD(Int64 pos)
         {
             // Buffer is shared for get-rows functions. Copy if need to keep.
@@ -329,11 +376,13 @@ namespace C1.DataEngine
 
             return _bufd;
         }
+#endif
 
         /// <summary>
         /// Allocates a new array on every call. A DateTime becomes its short date string, and any
         /// unlisted type is read as double.
         /// </summary>
+#if REPEATED_MEMBER
         public object[] GetRowO(Int64 pos)
         {
             var buf = new object[_columns.Count];
@@ -406,44 +455,61 @@ namespace C1.DataEngine
 
             return buf;
         }
+#endif
 
+#if REPEATED_MEMBER
         public void GetRows(long offset, Int64[] col1, Int64[] col2, int count)
         {
             GetColumn(0).ReadArray(offset, col1, count);
             GetColumn(1).ReadArray(offset, col2, count);
         }
+#endif
 
+#if REPEATED_MEMBER
         public void GetRows(long offset, double[] col1, double[] col2, int count)
         {
             GetColumn(0).ReadArray(offset, col1, count);
             GetColumn(1).ReadArray(offset, col2, count);
         }
+#endif
 
+#if REPEATED_MEMBER
         bool IListSource.ContainsListCollection
         {
             get { return false; }
         }
+#endif
 
+#if REPEATED_MEMBER
         IList IListSource.GetList()
         {
             // Data binding gets a view starting at row 0.
             return new TableView(this, 0);
         }
+#endif
 
         #region private members
 
+#if REPEATED_MEMBER
         Metadata _meta;
+#endif
+#if REPEATED_MEMBER
         string _name;
+#endif
 
         /// <summary>
         /// Table consists of column engines. Each engine is a data storage.
         /// </summary>
+#if REPEATED_MEMBER
         private OrderedDictionary _columns;
+#endif
 
         /// <summary>
         /// Number of rows added to the table.
         /// </summary>
+#if REPEATED_MEMBER
         private long _rows;
+#endif
 
         /// <summary>
         /// Buffer for get-rows functions. Shared. Copy if need to keep.
@@ -451,19 +517,27 @@ namespace C1.DataEngine
         /// <remarks>
         /// Not thread-safe at all.
         /// </remarks>
+#if REPEATED_MEMBER
         private Int64[] _buf = new Int64[0];
+#endif
+#if REPEATED_MEMBER
         private double[] _bufd = new double[0];
+#endif
 
         /// <summary>
         /// When AddRows takes place, data is buffered in memory and flushed
         /// when buffer is full or when EndWrrite is called. _bufCount indicates how much rows in buffer when it is flushed.
         /// </summary>
+#if REPEATED_MEMBER
         private int _bufsCount = 0;
+#endif
 
         /// <summary>
         /// Indicates if there is a done BeginWrite but no EndWrite call.
         /// </summary>
+#if REPEATED_MEMBER
         private bool _useBuf = false;
+#endif
 
         /// <summary>
         /// Length of AddBuf.

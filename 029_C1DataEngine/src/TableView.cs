@@ -413,7 +413,7 @@ namespace C1.DataEngine
         private ColumnImpl GetColumn(PropertyDescriptor property)
         {
             var id = new ColumnId(property.Name, Table);
-            return Table.Meta.Find(id.FullName, null, true);
+            return Table.Meta.Find(id.FullName, (BaseQueryImpl)null, true);
         }
 
         #region IDataReader interface

@@ -1,5 +1,5 @@
 using System;
-using C1.DataEngine.Metadata;
+using static C1.DataEngine.Metadata;
 
 namespace C1.DataEngine
 {
@@ -8,7 +8,7 @@ namespace C1.DataEngine
 	/// input and result column types. The per-value work lives in the virtual Op overloads, which
 	/// derived operations override for the type pairs they support.
 	/// </summary>
-	class UnaryOperation : BaseOperation
+	partial class UnaryOperation : BaseOperation
 	{
 		private const int N = 100000;
 
@@ -16,47 +16,56 @@ namespace C1.DataEngine
 		/// The single input becomes the one-element column array of the base; resultColumn names
 		/// the column the results are written to.
 		/// </summary>
+#if REPEATED_MEMBER
 		public UnaryOperation(ColumnImpl column, string resultColumn) : base(new ColumnImpl[] { column}, resultColumn)
 		{
 			_name = "nouop";
 		}
+#endif
 
 		/// <summary>
 		/// Sets no input column here; process and GetResultDisplayType both return early or fall
 		/// back when _columns is empty.
 		/// </summary>
+#if REPEATED_MEMBER
 		public UnaryOperation()
 		{
 			_name = "nouop";
 		}
+#endif
 
 		/// <summary>
 		/// Reports the input column's DisplayType, not the result column's. With no input column it
 		/// reports long.
 		/// </summary>
+#if REPEATED_MEMBER
 		public override Type GetResultDisplayType()
 		{
 			if(_columns.Length == 0)
 				return typeof(long);
 			return _columns[0].DisplayType;
 		}
+#endif
 
 		/// <summary>
 		/// The Type array selects the (ColumnImpl, string) constructor, so the object array must
 		/// list the column first and the result name second. Only the first entry of
 		/// info.OperationColumns is looked up.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static IOperation Deserialize(ColumnInfo info)
 		{
 			return Utils.GetOperation(info, new Type[] { typeof(ColumnImpl), typeof(string)}, 
 				new Object[] { info.Meta.FindByFullname(info.OperationColumns[0]), info.FullName});
 		}
+#endif
 
 		/// <summary>
 		/// Dispatches on the exact pair of input and result types: nine types each, 81 pairs. Each
 		/// check compares Type objects for equality, so at most one branch matches. A pair that is
 		/// not listed falls through and leaves the result column, including its Count, unchanged.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void process()
 		{
 			// With no input column nothing is written and Count is left as it was.
@@ -468,12 +477,14 @@ namespace C1.DataEngine
 				return;
 			}
 		}
+#endif
 		/// <summary>
 		/// Int64 to Int64. Every overload below follows the same pattern. With a filter, result row
 		/// i comes from input element oids[i]. Without one, a contiguous block of _range.Length
 		/// inputs goes to Op in a single call. Results always start at the first slot of the result
 		/// column.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int64[] values, Int64[] res)
 		{
 			bool f = _filterOids != null;
@@ -513,6 +524,7 @@ namespace C1.DataEngine
 			// _resLength 0 the filtered path never calls Op and Count becomes 0.
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
 		/// <summary>
 		/// Default for every type pair: throws NotSupportedException, so an operation dispatched to
@@ -520,15 +532,18 @@ namespace C1.DataEngine
 		/// writes count results to res at matching indexes. The filtered path always passes count
 		/// 1.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int64* values, Int64* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int64 to Int32: result slot i lies 4*i bytes into the result column. Steps are as in the
 		/// Int64 to Int64 overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int64[] values, Int32[] res)
 		{
 			bool f = _filterOids != null;
@@ -550,16 +565,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int64* values, Int32* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int64 to Int16: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int64[] values, Int16[] res)
 		{
 			bool f = _filterOids != null;
@@ -581,16 +600,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int64* values, Int16* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int64 to SByte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int64[] values, SByte[] res)
 		{
 			bool f = _filterOids != null;
@@ -612,16 +635,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int64* values, SByte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int64 to Byte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int64[] values, Byte[] res)
 		{
 			bool f = _filterOids != null;
@@ -645,16 +672,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int64* values, Byte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int64 to Char: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int64[] values, Char[] res)
 		{
 			bool f = _filterOids != null;
@@ -676,16 +707,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int64* values, Char* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int64 to Double: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int64[] values, Double[] res)
 		{
 			bool f = _filterOids != null;
@@ -707,16 +742,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int64* values, Double* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int64 to Single: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int64[] values, Single[] res)
 		{
 			bool f = _filterOids != null;
@@ -738,16 +777,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int64* values, Single* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int64 to Decimal: result slot i lies 16*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int64[] values, Decimal[] res)
 		{
 			bool f = _filterOids != null;
@@ -769,16 +812,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int64* values, Decimal* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Int64: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int32[] values, Int64[] res)
 		{
 			bool f = _filterOids != null;
@@ -801,16 +848,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int32* values, Int64* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Int32: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int32[] values, Int32[] res)
 		{
 			bool f = _filterOids != null;
@@ -832,16 +883,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int32* values, Int32* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Int16: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int32[] values, Int16[] res)
 		{
 			bool f = _filterOids != null;
@@ -863,16 +918,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int32* values, Int16* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to SByte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int32[] values, SByte[] res)
 		{
 			bool f = _filterOids != null;
@@ -894,16 +953,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int32* values, SByte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Byte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int32[] values, Byte[] res)
 		{
 			bool f = _filterOids != null;
@@ -925,16 +988,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int32* values, Byte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Char: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int32[] values, Char[] res)
 		{
 			bool f = _filterOids != null;
@@ -956,16 +1023,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int32* values, Char* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Double: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int32[] values, Double[] res)
 		{
 			bool f = _filterOids != null;
@@ -987,16 +1058,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int32* values, Double* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Single: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int32[] values, Single[] res)
 		{
 			bool f = _filterOids != null;
@@ -1018,16 +1093,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int32* values, Single* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int32 to Decimal: result slot i lies 16*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int32[] values, Decimal[] res)
 		{
 			bool f = _filterOids != null;
@@ -1049,16 +1128,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int32* values, Decimal* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int16 to Int64: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int16[] values, Int64[] res)
 		{
 			bool f = _filterOids != null;
@@ -1081,16 +1164,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int16* values, Int64* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int16 to Int32: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int16[] values, Int32[] res)
 		{
 			bool f = _filterOids != null;
@@ -1112,16 +1199,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int16* values, Int32* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int16 to Int16: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int16[] values, Int16[] res)
 		{
 			bool f = _filterOids != null;
@@ -1143,16 +1234,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int16* values, Int16* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int16 to SByte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int16[] values, SByte[] res)
 		{
 			bool f = _filterOids != null;
@@ -1174,16 +1269,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int16* values, SByte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int16 to Byte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int16[] values, Byte[] res)
 		{
 			bool f = _filterOids != null;
@@ -1205,16 +1304,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int16* values, Byte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int16 to Char: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int16[] values, Char[] res)
 		{
 			bool f = _filterOids != null;
@@ -1236,16 +1339,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int16* values, Char* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int16 to Double: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int16[] values, Double[] res)
 		{
 			bool f = _filterOids != null;
@@ -1267,16 +1374,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int16* values, Double* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int16 to Single: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int16[] values, Single[] res)
 		{
 			bool f = _filterOids != null;
@@ -1298,16 +1409,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int16* values, Single* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Int16 to Decimal: result slot i lies 16*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Int16[] values, Decimal[] res)
 		{
 			bool f = _filterOids != null;
@@ -1329,16 +1444,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Int16* values, Decimal* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// SByte to Int64: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(SByte[] values, Int64[] res)
 		{
 			bool f = _filterOids != null;
@@ -1362,16 +1481,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(SByte* values, Int64* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// SByte to Int32: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(SByte[] values, Int32[] res)
 		{
 			bool f = _filterOids != null;
@@ -1393,16 +1516,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(SByte* values, Int32* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// SByte to Int16: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(SByte[] values, Int16[] res)
 		{
 			bool f = _filterOids != null;
@@ -1424,16 +1551,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(SByte* values, Int16* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// SByte to SByte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(SByte[] values, SByte[] res)
 		{
 			bool f = _filterOids != null;
@@ -1455,16 +1586,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(SByte* values, SByte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// SByte to Byte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(SByte[] values, Byte[] res)
 		{
 			bool f = _filterOids != null;
@@ -1486,16 +1621,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(SByte* values, Byte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// SByte to Char: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(SByte[] values, Char[] res)
 		{
 			bool f = _filterOids != null;
@@ -1517,16 +1656,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(SByte* values, Char* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// SByte to Double: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(SByte[] values, Double[] res)
 		{
 			bool f = _filterOids != null;
@@ -1548,16 +1691,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(SByte* values, Double* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// SByte to Single: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(SByte[] values, Single[] res)
 		{
 			bool f = _filterOids != null;
@@ -1579,16 +1726,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(SByte* values, Single* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// SByte to Decimal: result slot i lies 16*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(SByte[] values, Decimal[] res)
 		{
 			bool f = _filterOids != null;
@@ -1610,16 +1761,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(SByte* values, Decimal* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Byte to Int64: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Byte[] values, Int64[] res)
 		{
 			bool f = _filterOids != null;
@@ -1643,16 +1798,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Byte* values, Int64* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Byte to Int32: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Byte[] values, Int32[] res)
 		{
 			bool f = _filterOids != null;
@@ -1674,16 +1833,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Byte* values, Int32* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Byte to Int16: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Byte[] values, Int16[] res)
 		{
 			bool f = _filterOids != null;
@@ -1705,16 +1868,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Byte* values, Int16* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Byte to SByte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Byte[] values, SByte[] res)
 		{
 			bool f = _filterOids != null;
@@ -1736,16 +1903,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Byte* values, SByte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Byte to Byte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Byte[] values, Byte[] res)
 		{
 			bool f = _filterOids != null;
@@ -1767,16 +1938,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Byte* values, Byte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Byte to Char: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Byte[] values, Char[] res)
 		{
 			bool f = _filterOids != null;
@@ -1798,16 +1973,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Byte* values, Char* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Byte to Double: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Byte[] values, Double[] res)
 		{
 			bool f = _filterOids != null;
@@ -1829,16 +2008,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Byte* values, Double* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Byte to Single: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Byte[] values, Single[] res)
 		{
 			bool f = _filterOids != null;
@@ -1860,16 +2043,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Byte* values, Single* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Byte to Decimal: result slot i lies 16*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Byte[] values, Decimal[] res)
 		{
 			bool f = _filterOids != null;
@@ -1891,16 +2078,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Byte* values, Decimal* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Char to Int64: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Char[] values, Int64[] res)
 		{
 			bool f = _filterOids != null;
@@ -1923,16 +2114,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Char* values, Int64* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Char to Int32: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Char[] values, Int32[] res)
 		{
 			bool f = _filterOids != null;
@@ -1954,16 +2149,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Char* values, Int32* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Char to Int16: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Char[] values, Int16[] res)
 		{
 			bool f = _filterOids != null;
@@ -1985,16 +2184,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Char* values, Int16* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Char to SByte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Char[] values, SByte[] res)
 		{
 			bool f = _filterOids != null;
@@ -2016,16 +2219,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Char* values, SByte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Char to Byte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Char[] values, Byte[] res)
 		{
 			bool f = _filterOids != null;
@@ -2047,16 +2254,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Char* values, Byte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Char to Char: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Char[] values, Char[] res)
 		{
 			bool f = _filterOids != null;
@@ -2078,16 +2289,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Char* values, Char* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Char to Double: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Char[] values, Double[] res)
 		{
 			bool f = _filterOids != null;
@@ -2109,16 +2324,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Char* values, Double* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Char to Single: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Char[] values, Single[] res)
 		{
 			bool f = _filterOids != null;
@@ -2140,16 +2359,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Char* values, Single* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Char to Decimal: result slot i lies 16*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Char[] values, Decimal[] res)
 		{
 			bool f = _filterOids != null;
@@ -2171,16 +2394,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Char* values, Decimal* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Double to Int64: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Double[] values, Int64[] res)
 		{
 			bool f = _filterOids != null;
@@ -2203,16 +2430,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Double* values, Int64* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Double to Int32: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Double[] values, Int32[] res)
 		{
 			bool f = _filterOids != null;
@@ -2234,16 +2465,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Double* values, Int32* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Double to Int16: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Double[] values, Int16[] res)
 		{
 			bool f = _filterOids != null;
@@ -2265,16 +2500,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Double* values, Int16* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Double to SByte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Double[] values, SByte[] res)
 		{
 			bool f = _filterOids != null;
@@ -2296,16 +2535,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Double* values, SByte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Double to Byte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Double[] values, Byte[] res)
 		{
 			bool f = _filterOids != null;
@@ -2327,16 +2570,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Double* values, Byte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Double to Char: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Double[] values, Char[] res)
 		{
 			bool f = _filterOids != null;
@@ -2358,16 +2605,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Double* values, Char* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Double to Double: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Double[] values, Double[] res)
 		{
 			bool f = _filterOids != null;
@@ -2389,16 +2640,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Double* values, Double* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Double to Single: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Double[] values, Single[] res)
 		{
 			bool f = _filterOids != null;
@@ -2420,16 +2675,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Double* values, Single* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Double to Decimal: result slot i lies 16*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Double[] values, Decimal[] res)
 		{
 			bool f = _filterOids != null;
@@ -2451,16 +2710,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Double* values, Decimal* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Single to Int64: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Single[] values, Int64[] res)
 		{
 			bool f = _filterOids != null;
@@ -2483,16 +2746,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Single* values, Int64* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Single to Int32: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Single[] values, Int32[] res)
 		{
 			bool f = _filterOids != null;
@@ -2514,16 +2781,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Single* values, Int32* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Single to Int16: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Single[] values, Int16[] res)
 		{
 			bool f = _filterOids != null;
@@ -2545,16 +2816,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Single* values, Int16* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Single to SByte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Single[] values, SByte[] res)
 		{
 			bool f = _filterOids != null;
@@ -2576,16 +2851,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Single* values, SByte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Single to Byte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Single[] values, Byte[] res)
 		{
 			bool f = _filterOids != null;
@@ -2607,16 +2886,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Single* values, Byte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Single to Char: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Single[] values, Char[] res)
 		{
 			bool f = _filterOids != null;
@@ -2638,16 +2921,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Single* values, Char* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Single to Double: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Single[] values, Double[] res)
 		{
 			bool f = _filterOids != null;
@@ -2669,16 +2956,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Single* values, Double* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Single to Single: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Single[] values, Single[] res)
 		{
 			bool f = _filterOids != null;
@@ -2700,16 +2991,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Single* values, Single* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Single to Decimal: result slot i lies 16*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Single[] values, Decimal[] res)
 		{
 			bool f = _filterOids != null;
@@ -2731,16 +3026,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Single* values, Decimal* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Int64: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Decimal[] values, Int64[] res)
 		{
 			bool f = _filterOids != null;
@@ -2763,16 +3062,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Decimal* values, Int64* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Int32: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Decimal[] values, Int32[] res)
 		{
 			bool f = _filterOids != null;
@@ -2794,16 +3097,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Decimal* values, Int32* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Int16: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Decimal[] values, Int16[] res)
 		{
 			bool f = _filterOids != null;
@@ -2825,16 +3132,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Decimal* values, Int16* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to SByte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Decimal[] values, SByte[] res)
 		{
 			bool f = _filterOids != null;
@@ -2856,16 +3167,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Decimal* values, SByte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Byte: result slot i lies i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Decimal[] values, Byte[] res)
 		{
 			bool f = _filterOids != null;
@@ -2887,16 +3202,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Decimal* values, Byte* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Char: result slot i lies 2*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Decimal[] values, Char[] res)
 		{
 			bool f = _filterOids != null;
@@ -2918,16 +3237,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Decimal* values, Char* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Double: result slot i lies 8*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Decimal[] values, Double[] res)
 		{
 			bool f = _filterOids != null;
@@ -2949,16 +3272,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Decimal* values, Double* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Single: result slot i lies 4*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Decimal[] values, Single[] res)
 		{
 			bool f = _filterOids != null;
@@ -2980,16 +3307,20 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Decimal* values, Single* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 
 		/// <summary>
 		/// Decimal to Decimal: result slot i lies 16*i bytes in. Steps are as in the Int64 to Int64
 		/// overload.
 		/// </summary>
+#if REPEATED_MEMBER
 		private unsafe void process(Decimal[] values, Decimal[] res)
 		{
 			bool f = _filterOids != null;
@@ -3011,10 +3342,13 @@ namespace C1.DataEngine
 
 			_resultColumn.Count = _resLength;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual unsafe void Op(Decimal* values, Decimal* res, long count)
 		{
 			throw new NotSupportedException();
 		}
+#endif
 	}
 }

@@ -7,9 +7,11 @@ namespace C1.DataEngine
     /// Sample variance: takes the population variance from VarP and rescales it by count / (count -
     /// 1), where count is the number of non-null rows in the current group.
     /// </summary>
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
-	internal class Var: VarP
+	internal partial class Var: VarP
     {
 		public Var(ColumnImpl column, ColumnImpl groupBy, string resultColumn)
 			: base(column, groupBy, resultColumn)
@@ -21,15 +23,18 @@ namespace C1.DataEngine
         {
             _name = "Var";
         }
+#if REPEATED_MEMBER
         public Var()
         {
             _name = "Var";
         }
+#endif
 
         /// <summary>
         /// Example: values 2 and 4 give VarP 1; with count 2 the result is 1 * 2 / 1 = 2. A group
         /// with zero or one non-null value returns 0.
         /// </summary>
+#if REPEATED_MEMBER
         internal override long ResultAccumulator(long acc)
         {
             long count = _curGroupLen;
@@ -46,6 +51,8 @@ namespace C1.DataEngine
             // The multiply comes before the divide so integer truncation happens once, at the end.
             return count <= 1 ? 0 : base.ResultAccumulator(acc) * count / (count - 1);
         }
+#endif
+#if REPEATED_MEMBER
         internal override int ResultAccumulator(int acc)
         {
             long count = _curGroupLen;
@@ -61,6 +68,8 @@ namespace C1.DataEngine
             // value * count does not overflow int.
             return (int)(count > 1 ? (long)(ulong)base.ResultAccumulator(acc) * (long)(ulong)count / (long)(ulong)(count - 1) : 0);
         }
+#endif
+#if REPEATED_MEMBER
         internal override short ResultAccumulator(short acc)
         {
             long count = _curGroupLen;
@@ -74,6 +83,8 @@ namespace C1.DataEngine
             }
             return (short)(count > 1 ? (long)(ulong)base.ResultAccumulator(acc) * (long)(ulong)count / (long)(ulong)(count - 1) : 0);
         }
+#endif
+#if REPEATED_MEMBER
         internal override sbyte ResultAccumulator(sbyte acc)
         {
             long count = _curGroupLen;
@@ -87,6 +98,8 @@ namespace C1.DataEngine
             }
             return (sbyte)(count > 1 ? (long)(ulong)base.ResultAccumulator(acc) * (long)(ulong)count / (long)(ulong)(count - 1) : 0);
         }
+#endif
+#if REPEATED_MEMBER
         internal override byte ResultAccumulator(byte acc)
         {
             long count = _curGroupLen;
@@ -100,6 +113,8 @@ namespace C1.DataEngine
             }
             return (byte)(count > 1 ? (long)(ulong)base.ResultAccumulator(acc) * (long)(ulong)count / (long)(ulong)(count - 1) : 0);
         }
+#endif
+#if REPEATED_MEMBER
         internal override char ResultAccumulator(char acc)
         {
             long count = _curGroupLen;
@@ -113,6 +128,8 @@ namespace C1.DataEngine
             }
             return (char)(count > 1 ? (long)(ulong)base.ResultAccumulator(acc) * (long)(ulong)count / (long)(ulong)(count - 1) : 0);
         }
+#endif
+#if REPEATED_MEMBER
         internal override double ResultAccumulator(double acc)
         {
             long count = _curGroupLen;
@@ -128,6 +145,8 @@ namespace C1.DataEngine
             // give infinity or NaN rather than throw.
             return (double)(count > 1 ? base.ResultAccumulator(acc) * count / (count - 1) : 0.0);
         }
+#endif
+#if REPEATED_MEMBER
         internal override float ResultAccumulator(float acc)
         {
             long count = _curGroupLen;
@@ -141,6 +160,8 @@ namespace C1.DataEngine
             }
             return (float)(count > 1 ? base.ResultAccumulator(acc) * count / (count - 1) : 0.0f);
         }
+#endif
+#if REPEATED_MEMBER
         internal override decimal ResultAccumulator(decimal acc)
         {
             long count = _curGroupLen;
@@ -155,5 +176,6 @@ namespace C1.DataEngine
             // Decimal arithmetic keeps the n / (n - 1) scaling exact to decimal precision.
             return count <= 1 ? 0.0M : base.ResultAccumulator(acc) * (decimal)count / (decimal)(count - 1);
         }
+#endif
     }
 }

@@ -10,17 +10,24 @@ using System.Dynamic;
 
 namespace C1.DataEngine
 {
+#if REPEATED_MEMBER
     [DataContract]
+#endif
     [LicenseProvider()]
     public partial class Workspace : IDisposable
     {
         private string _dataPath;
+#if REPEATED_MEMBER
         [DataMember]
         internal Dictionary<string, BaseTable> BaseTables;
+#endif
+#if REPEATED_MEMBER
         private Metadata _meta;
+#endif
         /// <summary>
         /// Represents a workspace.
         /// </summary>
+#if REPEATED_MEMBER
         public Workspace()
         {
             _autosave = true;
@@ -35,11 +42,13 @@ namespace C1.DataEngine
             // fully constructed.
             C1.Util.Licensing.ProviderInfo.Validate(typeof(Workspace), this);
         }
+#endif
 
         /// <summary>
         /// Initialize the workspace with the work directory
         /// </summary>
         /// <param name="path">The work directory</param>
+#if REPEATED_MEMBER
         public void Init(string path)
         {
             // Every later call depends on these fields; CheckInit rejects all public operations
@@ -52,14 +61,16 @@ namespace C1.DataEngine
             _initialized = true;
 
             // The log file lives in the work directory, so each workspace path keeps its own log.
-            Log.Filename = Path.Combine(path, "log.txt");
+            Log.Filename = System.IO.Path.Combine(path, "log.txt");
         }
+#endif
         /// <summary>
         /// Get the list of data from the specified table.
         /// </summary>
         /// <param name="tableName">the table name.</param>
         /// <param name="limit">the maximum number of records to return.</param>
         /// <returns></returns>
+#if REPEATED_MEMBER
         public IDataList GetTableData(string tableName, int limit = 0)
         {
             // Returns null, not an exception, for a null, empty or unknown table name; a limit of
@@ -76,12 +87,14 @@ namespace C1.DataEngine
             }
             return new TableView(table, limit);
         }
+#endif
         /// <summary>
         /// Gets the list of data from the specified query.
         /// </summary>
         /// <param name="queryName">The query name.</param>
         /// <param name="limit">The maximum number of records to return.</param>
         /// <returns></returns>
+#if REPEATED_MEMBER
         public IDataList GetQueryData(string queryName, int limit = 0)
         {
             CheckInit();
@@ -96,6 +109,7 @@ namespace C1.DataEngine
             }
             return new TableView(table, limit);
         }
+#endif
         /// <summary>
         /// Clear the whole workspace.
         /// </summary>
@@ -128,7 +142,7 @@ namespace C1.DataEngine
             _meta.RemoveTable(tableName);
             _meta.Save();
             GC.Collect();
-            Utils.DeleteColumns(Path.Combine(_dataPath, tableName), false);
+            Utils.DeleteColumns(System.IO.Path.Combine(_dataPath, tableName), false);
 
             // AllTables holds every defined name, so a miss there means none of the typed
             // dictionaries holds it either.
@@ -153,12 +167,15 @@ namespace C1.DataEngine
         /// Save the workspace.
         /// </summary>
         /// <remarks>This method is available only when autosave is false.</remarks>
+#if REPEATED_MEMBER
         public void Save()
         {
             CheckInit();
             _meta.Save();
         }
+#endif
 
+#if REPEATED_MEMBER
         internal Metadata Meta
         {
             get
@@ -166,6 +183,8 @@ namespace C1.DataEngine
                 return _meta;
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal bool Initialized
         {
             get
@@ -173,11 +192,15 @@ namespace C1.DataEngine
                 return _initialized;
             }
         }
+#endif
         private bool _initialized;
+#if REPEATED_MEMBER
         private bool _autosave;
+#endif
         /// <summary>
         /// Gets or sets a value indicating whether the engine saves the operation results.
         /// </summary>
+#if REPEATED_MEMBER
         public bool AutoSave
         {
             get
@@ -195,31 +218,37 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         /// <summary>
         /// Gets a value indicating whether a table exists in the workspace.
         /// </summary>
         /// <param name="tableName">the table name.</param>
         /// <returns></returns>
+#if REPEATED_MEMBER
         public bool TableExists(string tableName)
         {
             CheckInit();
             return _meta.FindTable(tableName) != null;
         }
+#endif
         /// <summary>
         /// Gets a value indicating whether a query exists in the workspace.
         /// </summary>
         /// <param name="queryName">the query name.</param>
         /// <returns></returns>
+#if REPEATED_MEMBER
         public bool QueryExists(string queryName)
         {
             CheckInit();
             return _meta.FindQuery(queryName) != null;
         }
+#endif
         /// <summary>
         /// Defines a table based on the data in the built-in database.
         /// </summary>
         /// <param name="name">the table name.</param>
         /// <returns></returns>
+#if REPEATED_MEMBER
         public ExpandoObject table(string name)
         {
             // The table must already exist in the metadata; an unknown name throws
@@ -247,12 +276,14 @@ namespace C1.DataEngine
             BaseTables[name] = t;
             return t.Settings;
         }
+#endif
         /// <summary>
         /// Defines a query based on another table or query.
         /// </summary>
         /// <param name="name">the query name.</param>
         /// <param name="settings">the settings.</param>
         /// <returns></returns>
+#if REPEATED_MEMBER
         public ExpandoObject query(string name, object settings)
         {
             CheckInit();
@@ -269,16 +300,19 @@ namespace C1.DataEngine
 
             return query.Settings;
         }
+#endif
         /// <summary>
         /// Defines a query based on another table or query.
         /// </summary>
         /// <param name="settings">The settings.</param>
         /// <returns></returns>
+#if REPEATED_MEMBER
         public ExpandoObject query(object settings)
         {
             CheckInit();
             return query("", settings);
         }
+#endif
         /// <summary>
         /// Join a table with another table or query.
         /// </summary>
@@ -287,6 +321,7 @@ namespace C1.DataEngine
         /// <param name="settings">the settings.</param>
         /// <returns></returns>
 
+#if REPEATED_MEMBER
         public ExpandoObject join(string name, ExpandoObject mainTable, object settings)
         {
             CheckInit();
@@ -304,28 +339,34 @@ namespace C1.DataEngine
 
             return query.Settings;
         }
+#endif
         /// <summary>
         /// Join a table with another table or query.
         /// </summary>
         /// <param name="mainTable">The main table.</param>
         /// <param name="settings">The settings.</param>
         /// <returns></returns>
+#if REPEATED_MEMBER
         public ExpandoObject join(ExpandoObject mainTable, object settings)
         {
             CheckInit();
             return join("", mainTable, settings);
         }
+#endif
 
+#if REPEATED_MEMBER
         internal void Write(Stream stream)
         {
             CheckInit();
             var s = new DataContractJsonSerializer(typeof(Workspace));
             s.WriteObject(stream, this);
         }
+#endif
         /// <summary>
         /// Returns a new workspace and leaves this one untouched; AllTables is rebuilt from the
         /// three typed dictionaries.
         /// </summary>
+#if REPEATED_MEMBER
         internal Workspace Read(Stream stream)
         {
             CheckInit();
@@ -353,6 +394,7 @@ namespace C1.DataEngine
             }
             return res;                                
         }
+#endif
         internal Dictionary<string, Table> AllTables;
         private List<string> _changedTables;
         private List<string> _newTables;
@@ -361,19 +403,24 @@ namespace C1.DataEngine
         /// <summary>
         /// Suppress Update event from being fired.
         /// </summary>
+#if REPEATED_MEMBER
         public void BeginUpdate()
         {
             _suppressUpdate = true;
         }
+#endif
         /// <summary>
         /// Resume firing Update event.
         /// </summary>
+#if REPEATED_MEMBER
         public void EndUpdate()
         {
             // Changes recorded while suppressed are reported at once by this single event.
             _suppressUpdate = false;
             FireUpdate();
         }
+#endif
+#if REPEATED_MEMBER
         internal void TableChanged(string tableName, bool newTable)
         {
             // A table reported as new is never also reported as changed, even if it was changed
@@ -393,11 +440,17 @@ namespace C1.DataEngine
             }
             FireUpdate();
         }
+#endif
         /// <summary>
         /// Invoked before querying/joining records.
         /// </summary>
+#if REPEATED_MEMBER
         public event EventHandler Initialize;
+#endif
+#if REPEATED_MEMBER
         internal event EventHandler Update;
+#endif
+#if REPEATED_MEMBER
         internal IEnumerable<string> NewTables
         {
             get
@@ -405,6 +458,8 @@ namespace C1.DataEngine
                 return _newTables;
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal IEnumerable<string> ChangedTables
         {
             get
@@ -412,11 +467,13 @@ namespace C1.DataEngine
                 return _changedTables;
             }
         }
+#endif
 
         /// <summary>
         /// The lists are cleared only after the event fires, so handlers can read NewTables and
         /// ChangedTables; nothing fires when both are empty.
         /// </summary>
+#if REPEATED_MEMBER
         private void FireUpdate()
         {
             if (Update != null && !_suppressUpdate)
@@ -430,7 +487,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         private void FireInitialize()
         {
             if (Initialize != null)
@@ -438,12 +497,14 @@ namespace C1.DataEngine
                 Initialize(this, EventArgs.Empty);
             }
         }
+#endif
 
         #region IDisposable Members
 
         /// <summary>
         /// Guards every public operation that touches metadata; throws until Init has been called.
         /// </summary>
+#if REPEATED_MEMBER
         internal void CheckInit()
         {
             if (!Initialized)
@@ -451,10 +512,12 @@ namespace C1.DataEngine
                 throw new InvalidOperationException("Workspace is not initialized. Init method must be called first.");
             }
         }
+#endif
 
         /// <summary>
         /// Safe before Init: with no metadata there is nothing to release.
         /// </summary>
+#if REPEATED_MEMBER
         public void Dispose()
         {
             if (_meta != null)
@@ -462,6 +525,7 @@ namespace C1.DataEngine
                 _meta.Dispose();
             }
         }
+#endif
 
         #endregion
     }

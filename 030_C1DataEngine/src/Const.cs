@@ -48,6 +48,9 @@ namespace C1.DataEngine
             public const string Grouping = "Grouping";
             public const string String = "String";
             public const string UniqueString = "UniqueString";//  for caption
+
+            public static readonly string[] Internal = { Projection, IndexValues, IndexOids, Grouping, String, UniqueString };
+            public static readonly string[] Aggregate = { "Sum", "Avg", "First", "Last", "Count", "Max", "Min", "VarP", "Var", "StdP", "Std" };
         }
 
         #endregion

@@ -8,25 +8,51 @@ namespace C1.DataEngine
     /// Rounds each date down to only the parts that a custom or one-letter standard format shows,
     /// so values that look the same when formatted become equal.
     /// </summary>
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]   
-    internal class DateTimeCustom : UnaryOperation
+    internal partial class DateTimeCustom : UnaryOperation
     {
         #region Fields
+#if REPEATED_MEMBER
         private static Regex regex = new Regex("(.*,\\s)?formatParam:\\s(.*)$");
+#endif
+#if REPEATED_MEMBER
         private static Regex regexYear = new Regex(@"([^\\]|\\{2}|^)y");
+#endif
+#if REPEATED_MEMBER
         private static Regex regexMonth = new Regex(@"([^\\]|\\{2}|^)M");
+#endif
         /// <summary>
         /// The trailing ([^d]|$) keeps "ddd"/"dddd" from counting as the day of month.
         /// </summary>
-        private static Regex regexDay = new Regex(@"([^\\]|\\{2}|^)d{1,2}([^d]|$)"); // without DayOfWeek
+#if REPEATED_MEMBER
+        private static Regex regexDay = new Regex(@"([^\\]|\\{2}|^)d{1,2}([^d]|$)");
+#endif
+ // without DayOfWeek
+#if REPEATED_MEMBER
         private static Regex regexDayOfWeek = new Regex(@"([^\\]|\\{2}|^)d{3,4}");
+#endif
+#if REPEATED_MEMBER
         private static Regex regexHour = new Regex(@"([^\\]|\\{2}|^)h{1,2}", RegexOptions.IgnoreCase);
+#endif
+#if REPEATED_MEMBER
         private static Regex regexMinute = new Regex(@"([^\\]|\\{2}|^)m{1,2}");
+#endif
+#if REPEATED_MEMBER
         private static Regex regexSecond = new Regex(@"([^\\]|\\{2}|^)s{1,2}");
-        private static Regex regexMillisecond = new Regex(@"([^\\]|\\{2}|^)(f{1,7})", RegexOptions.IgnoreCase); // 1..7
+#endif
+#if REPEATED_MEMBER
+        private static Regex regexMillisecond = new Regex(@"([^\\]|\\{2}|^)(f{1,7})", RegexOptions.IgnoreCase);
+#endif
+ // 1..7
+#if REPEATED_MEMBER
         private static Regex regexQuotesDouble = new Regex("(\"[^\"]*\")");
+#endif
+#if REPEATED_MEMBER
         private static Regex regexQuotesSingle = new Regex("('[^']*')");
+#endif
         internal string _customFormat;
         /// <summary>
         /// Years are tried until the weekday matches; 40 is well above the 28-year cycle of weekday
@@ -34,33 +60,44 @@ namespace C1.DataEngine
         /// </summary>
         private const int MaxYearCyclePeriod = 40;
         private bool _emptyFormat;
+#if REPEATED_MEMBER
         private bool _hasFullDate, _hasYear, _hasMonth, _hasDay, _hasDayOfWeek, _hasHour, _hasMinute,
             _hasSecond, _hasMillisecond;
+#endif
+#if REPEATED_MEMBER
         private int _msLength;
+#endif
         /// <summary>
         /// Indexed by _msLength (number of f's minus 1): the tick step that keeps that many
         /// fractional digits. Example: "ffff" gives index 3, step 1000 ticks, i.e. 0.1 ms.
         /// </summary>
+#if REPEATED_MEMBER
         private int[] _msOffsets = new int[] { 1000000, 100000, 10000, 1000, 100, 10, 1 };
+#endif
         #endregion
 
         #region Public methods
 
+#if REPEATED_MEMBER
         public DateTimeCustom(Column column, Column resultColumn, string customFormat)
             :
             base(column, resultColumn)
         {
             Init(customFormat);
         }
+#endif
 
+#if REPEATED_MEMBER
         public DateTimeCustom(string column, string resultColumn, string customFormat)
             :
             base(column, resultColumn)
         {
             Init(customFormat);
         }
+#endif
               
         // Convert date to custom format, using universal starting values
+#if REPEATED_MEMBER
         private DateTime Convert(DateTime date)
         {
             // Year 4 is the default because it is a leap year, so 29 February keeps a valid date
@@ -111,6 +148,7 @@ namespace C1.DataEngine
             }                        
             return dt;
         }
+#endif
 
         /// <summary>
         /// Standart formtats:
@@ -139,6 +177,7 @@ namespace C1.DataEngine
         ///	y, yy	- year
         /// M, MM	- month    
         /// </summary>
+#if REPEATED_MEMBER
         private void Init(string customFormat)
         {
             _name = "DateTimeCustom";
@@ -211,14 +250,18 @@ namespace C1.DataEngine
                     (_hasYear && _hasMonth && _hasDay && _hasHour && _hasMinute && _hasSecond && _hasMillisecond && _msLength == 6);
             }
         }
+#endif
         #endregion
 
         #region Overrides
+#if REPEATED_MEMBER
         public override Type GetResultDisplayType()
         {
             return typeof(DateTime);
         }
+#endif
 
+#if REPEATED_MEMBER
         public override string GetProperties()
         {
             string props = base.GetProperties();
@@ -229,11 +272,13 @@ namespace C1.DataEngine
 
             return String.Format("{0}formatParam: {1}", props, _customFormat);
         }
+#endif
 
         /// <summary>
         /// Takes everything after "formatParam: " up to the end as the format, so the format may
         /// contain commas; returns null when there is no match.
         /// </summary>
+#if REPEATED_MEMBER
         public static IOperation Deserialize(Metadata.ColumnInfo info)
         {
             Match match = regex.Match(info.OperationProperties);
@@ -244,11 +289,13 @@ namespace C1.DataEngine
             }
             return operation;
         }
+#endif
 
         #endregion
 
         #region Operator()
 
+#if REPEATED_MEMBER
         unsafe internal override void Op(Int64* values, Int64* res, Int64 count)
         {
             if (_emptyFormat)
@@ -267,6 +314,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         #endregion
     }

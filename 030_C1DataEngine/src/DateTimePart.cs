@@ -8,9 +8,11 @@ namespace C1.DataEngine
     /// Column operation that turns DateTime ticks into one numeric date part, chosen by _part;
     /// results are written as plain integers into the result column's storage type.
     /// </summary>
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]   
-    internal class DateTimePart : UnaryOperation
+    internal partial class DateTimePart : UnaryOperation
     {
         #region Fields
 
@@ -48,40 +50,70 @@ namespace C1.DataEngine
         /// Parses the text made by GetProperties; the part name must be the last item and must
         /// match a DateTimeParts member name exactly.
         /// </summary>
+#if REPEATED_MEMBER
         private static Regex regex = new Regex("(.*,\\s)?partParam:\\s(Year|Month|Day|DayOfYear|DayOfWeek|Hour|Minute|Second|Millisecond)$");
+#endif
         /// <summary>
         /// Cumulative day counts at the start of each month; these tables are not read in this
         /// file, where startMonthTicks is used instead.
         /// </summary>
+#if REPEATED_MEMBER
         private static readonly int[] DaysToMonth365 = { 0, 31, 59, 90, 120, 151, 181, 212, 243, 273, 304, 334, 365 };
+#endif
+#if REPEATED_MEMBER
         private static readonly int[] DaysToMonth366 = { 0, 31, 60, 91, 121, 152, 182, 213, 244, 274, 305, 335, 366 };
+#endif
         // Arrays to cache begins and ends of intervals
+#if REPEATED_MEMBER
         private static int[] intervalYear1 = new int[Intervals];        
+#endif
+#if REPEATED_MEMBER
         private static int[] intervalYear2 = new int[Intervals];
+#endif
+#if REPEATED_MEMBER
         private static int[] intervalMonth1 = new int[IntervalsMonth];       
+#endif
+#if REPEATED_MEMBER
         private static int[] intervalMonth2 = new int[IntervalsMonth];
+#endif
+#if REPEATED_MEMBER
         private static int[] intervalMonth1Leap = new int[IntervalsMonth];
+#endif
+#if REPEATED_MEMBER
         private static int[] intervalMonth2Leap = new int[IntervalsMonth];
+#endif
         /// <summary>
         /// Index is year - 1, so isLeapYear[0] refers to year 1.
         /// </summary>
+#if REPEATED_MEMBER
         private static bool[] isLeapYear = new bool[YearNumber];
+#endif
         // Arrays to cache begins of intervals in ticks
+#if REPEATED_MEMBER
         private static long[] startYearTicks = new long[YearNumber];
+#endif
         /// <summary>
         /// Ticks from the start of a common year to the first day of each month, index month - 1.
         /// </summary>
+#if REPEATED_MEMBER
         private static long[] startMonthTicks = new long[12];
+#endif
         /// <summary>
         /// Same as startMonthTicks, with one extra day from March onward for leap years.
         /// </summary>
+#if REPEATED_MEMBER
         private static long[] startMonthTicksLeap = new long[12];
+#endif
         /// <summary>
         /// Ticks of day offsets 0..30 inside a month, index day - 1.
         /// </summary>
+#if REPEATED_MEMBER
         private static long[] startDayTicks = new long[31];
+#endif
 
+#if REPEATED_MEMBER
         internal DateTimeParts _part;
+#endif
 
         #endregion
         
@@ -91,6 +123,7 @@ namespace C1.DataEngine
         /// Builds every lookup table once per process; all static Get methods depend on these
         /// tables and never call DateTime themselves.
         /// </summary>
+#if REPEATED_MEMBER
         static DateTimePart()
         {
 			// Make cache for years
@@ -154,7 +187,9 @@ namespace C1.DataEngine
             for (int i = 0; i < startDayTicks.Length; i++)
 				startDayTicks[i] = i * TicksPerDay;
 		}
+#endif
         
+#if REPEATED_MEMBER
         public DateTimePart(Column column, Column resultColumn, DateTimeParts part)
             :
             base(column, resultColumn)
@@ -162,7 +197,9 @@ namespace C1.DataEngine
             _name = "DateTimePart";
             _part = part;
         } 
+#endif
 
+#if REPEATED_MEMBER
         public DateTimePart(string column, string resultColumn, DateTimeParts part)
             :
             base(column, resultColumn)
@@ -170,6 +207,7 @@ namespace C1.DataEngine
             _name = "DateTimePart";
             _part = part;
         }
+#endif
 
         #endregion
 
@@ -178,45 +216,58 @@ namespace C1.DataEngine
         /// All time-of-day getters need ticks &gt;= 0; a negative value gives negative parts
         /// because % keeps the sign.
         /// </summary>
+#if REPEATED_MEMBER
         public static int GetMillisecond(long ticks)
         {
             return (int)((ticks / TicksPerMillisecond) % 1000);
         }        
+#endif
 
+#if REPEATED_MEMBER
         public static int GetSecond(long ticks)
         {
             return (int)((ticks / TicksPerSecond) % 60);
         }
+#endif
 
+#if REPEATED_MEMBER
         public static int GetMinute(long ticks)
         {
             return (int)((ticks / TicksPerMinute) % 60);              
         }
+#endif
 
+#if REPEATED_MEMBER
         public static int GetHour(long ticks)
         {
             return (int)((ticks / TicksPerHour) % 24);                        
         }
+#endif
 
         /// <summary>
         /// Tick 0 is Monday, 1 Jan of year 1, so adding 1 maps it to 1 and Sunday to 0, as in
         /// System.DayOfWeek. Example: ticks = 6 * TicksPerDay gives (6 + 1) % 7 = 0, Sunday.
         /// </summary>
+#if REPEATED_MEMBER
         public static int GetDayOfWeek(long ticks)
         {
             // 0 for Sunday
             return (int)(((ticks / TicksPerDay) + 1) % 7);
         }
+#endif
 
+#if REPEATED_MEMBER
         public static int GetDayOfYear(long ticks)
         {
             int year = GetYear(ticks);
             // Days counted from the start of the year, plus 1 so 1 January gives 1.
             return (int)((ticks - startYearTicks[year - 1]) / TicksPerDay + 1);
         }
+#endif
 
         // Extract day number from DateTime node.
         // Day is number in interval 1..31
+#if REPEATED_MEMBER
         public static int GetDay(long ticks)
         {
             int year = GetYear(ticks) - 1;
@@ -227,7 +278,9 @@ namespace C1.DataEngine
             ticks -= isLeapYear[year] ? startMonthTicksLeap[month] : startMonthTicks[month];
             return (int)(ticks / TicksPerDay + 1);
         }
+#endif
 
+#if REPEATED_MEMBER
         public static int GetMonth(long ticks)
         {                        
             // Find the year, then search in cache array for binary
@@ -257,12 +310,14 @@ namespace C1.DataEngine
             else
                 return begin[interval];            
         }
+#endif
         
 
         /// <summary>
         /// Only ticks from 0 to DateTime.MaxValue.Ticks are valid; anything outside gives an index
         /// outside intervalYear1/2 and throws.
         /// </summary>
+#if REPEATED_MEMBER
         public static int GetYear(long ticks)
         {            
             // * search in cache array for binary intervals 2^47 ticks
@@ -274,11 +329,13 @@ namespace C1.DataEngine
             else
                 return intervalYear1[index];            
         }
+#endif
 
         /// <summary>
         /// Moves a tick value by a signed number of months, keeping the time of day and clamping
         /// the day to the last day of the target month.
         /// </summary>
+#if REPEATED_MEMBER
         public static long AddMonths(long ticks, int months)
         {
             int year = GetYear(ticks);
@@ -306,11 +363,13 @@ namespace C1.DataEngine
             // ticks % TicksPerDay carries the original time of day over to the new date.
             return DateToTicks(year, month, day) + ticks % TicksPerDay;
         }
+#endif
 
         /// <summary>
         /// Needs year 1..9999, month 1..12 and day 1..31; out-of-range values cause an array index
         /// error, and a day beyond the month's length moves into the next month.
         /// </summary>
+#if REPEATED_MEMBER
         internal static long DateToTicks(int year, int month, int day)
         {
             int y = year - 1;
@@ -320,9 +379,11 @@ namespace C1.DataEngine
                 (isLeapYear[y] ? startMonthTicksLeap[m] : startMonthTicks[m]) +
                 startDayTicks[d];
         }
+#endif
 
 		// Check correctness of DateParts:
 		// year's begin, year's end, month's begin, month's end
+#if REPEATED_MEMBER
         internal static void Check()
         {
 			// Runs every Get method on the first and last tick of each month; any failure appears
@@ -346,15 +407,19 @@ namespace C1.DataEngine
 					GetDay(d2.Ticks);
 				}
         }
+#endif
 
         #endregion
 
         #region Overrides
+#if REPEATED_MEMBER
         public override Type GetResultDisplayType()
         {
             return typeof(Int64);
         }
+#endif
 
+#if REPEATED_MEMBER
         public override string GetProperties()
         {
             string props = base.GetProperties();
@@ -366,7 +431,9 @@ namespace C1.DataEngine
             // The output form "..., partParam: Year" is what the Deserialize regex expects.
             return String.Format("{0}partParam: {1}", props, _part);
         }
+#endif
 
+#if REPEATED_MEMBER
         public static IOperation Deserialize(Metadata.ColumnInfo info)
         {
             Match match = regex.Match(info.OperationProperties);
@@ -379,6 +446,7 @@ namespace C1.DataEngine
             }
             return operation;
         }
+#endif
 		#endregion
 
 		#region Operator ()
@@ -387,6 +455,7 @@ namespace C1.DataEngine
 		/// Each Op overload checks _part once, outside the loop, and then runs a tight loop; a
 		/// _part value not listed leaves res unwritten.
 		/// </summary>
+#if REPEATED_MEMBER
 		unsafe internal override void Op(Int64* values, Int64* res, Int64 count)
         {
             if (_part == DateTimeParts.Year)
@@ -435,7 +504,9 @@ namespace C1.DataEngine
                     res[i] = GetMillisecond(values[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         unsafe internal override void Op(Int64* values, Int32* res, Int64 count)
         {
 			if (_part == DateTimeParts.Year)
@@ -484,7 +555,9 @@ namespace C1.DataEngine
 					res[i] = GetMillisecond(values[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
         unsafe internal override void Op(Int64* values, Int16* res, Int64 count)
         {
 			if (_part == DateTimeParts.Year)
@@ -533,10 +606,12 @@ namespace C1.DataEngine
 					res[i] = (short)GetMillisecond(values[i]);
 			}
 		}
+#endif
 
         /// <summary>
         /// A Byte result keeps only the low 8 bits, so for example the Year part does not fit.
         /// </summary>
+#if REPEATED_MEMBER
         unsafe internal override void Op(Int64* values, Byte* res, Int64 count)
         {
 			if (_part == DateTimeParts.Year)
@@ -585,7 +660,9 @@ namespace C1.DataEngine
 					res[i] = (byte)GetMillisecond(values[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
         unsafe internal override void Op(Int64* values, Char* res, Int64 count)
         {
 			if (_part == DateTimeParts.Year)
@@ -634,7 +711,9 @@ namespace C1.DataEngine
 					res[i] = (char)GetMillisecond(values[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
         unsafe internal override void Op(Int64* values, Double* res, Int64 count)
         {
             if (_part == DateTimeParts.Year)
@@ -683,7 +762,9 @@ namespace C1.DataEngine
                     res[i] = GetMillisecond(values[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         unsafe internal override void Op(Int64* values, Single* res, Int64 count)
         {
             if (_part == DateTimeParts.Year)
@@ -732,7 +813,9 @@ namespace C1.DataEngine
                     res[i] = GetMillisecond(values[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         unsafe internal override void Op(Int64* values, Decimal* res, Int64 count)
         {
             if (_part == DateTimeParts.Year)
@@ -781,6 +864,7 @@ namespace C1.DataEngine
 					res[i] = GetMillisecond(values[i]);
             }
         }
+#endif
 
 		#endregion
     }

@@ -5,6 +5,7 @@ namespace C1.DataEngine
     /// <summary>
     /// Defines the supported condition operators.
     /// </summary>
+#if REPEATED_MEMBER
     internal enum ConditionOperator
     {
         /// <summary>
@@ -62,10 +63,12 @@ namespace C1.DataEngine
         /// </summary>
         EndsWith
     }
+#endif
 
     /// <summary>
     /// Defines the supported two-element condition codes.
     /// </summary>
+#if REPEATED_MEMBER
     internal enum ConditionCode
     {
         /// <summary>
@@ -93,6 +96,7 @@ namespace C1.DataEngine
         /// </summary>
         Lte
     };
+#endif
 }
 
 
@@ -104,6 +108,7 @@ namespace C1.DataEngine
     /// <summary>
     /// Defines a column-selection-style interface.
     /// </summary>
+#if REPEATED_MEMBER
     internal interface IColumn
     {
         /// <summary>
@@ -164,6 +169,7 @@ namespace C1.DataEngine
         void Close(bool dispose = true);
 
     }
+#endif
 
     /// <summary>
     /// Defines interface for a column name container.
@@ -185,6 +191,7 @@ namespace C1.DataEngine
     /// <summary>
     /// Defines an interface for an index.
     /// </summary>
+#if REPEATED_MEMBER
     internal interface IIndex
     {
         /// <summary>
@@ -257,11 +264,13 @@ namespace C1.DataEngine
         #endregion
 
     }
+#endif
 
     /// <summary>
     /// Defines an interface for an operation.
     /// i.e. sort, group, flatten, etc.
     /// </summary>
+#if REPEATED_MEMBER
     internal interface IOperation
     {
         /// <summary>
@@ -308,6 +317,7 @@ namespace C1.DataEngine
         /// </summary>
         string GetResultTable();
     }
+#endif
 }
 
 
@@ -321,7 +331,7 @@ namespace C1.DataEngine
     /// Common types that expected in value sets.
     /// </summary>
     [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Explicit)]
-    internal struct any
+    internal partial struct any
     {
 
         /// <summary>
@@ -347,6 +357,12 @@ namespace C1.DataEngine
         /// </summary>
         [System.Runtime.InteropServices.FieldOffset(0)]
         public byte byteValue;
+
+        /// <summary>
+        /// Signed byte.
+        /// </summary>
+        [System.Runtime.InteropServices.FieldOffset(0)]
+        public sbyte sbyteValue;
 
         /// <summary>
         /// Unicode char.
@@ -377,6 +393,7 @@ namespace C1.DataEngine
     /// Common enumeration for member functions.
     /// Relevant values are 0-8.
     /// </summary>
+#if REPEATED_MEMBER
     internal enum DateTimeParts
     {
         /// <summary>
@@ -424,4 +441,5 @@ namespace C1.DataEngine
         /// </summary>
         Millisecond
     }
+#endif
 }

@@ -8,7 +8,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// The grouped form takes a single Column for groupBy.
 		/// </summary>
-		public Sum(Column column, Column groupBy, Column resultColumn) :base(column, groupBy, resultColumn)
+		public Sum(ColumnImpl column, IColumn groupBy, string resultColumn) :base(column, groupBy, resultColumn)
 		{
 			_name = "Sum";
 		}
@@ -16,7 +16,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// This form takes a MultiColumn for groupBy.
 		/// </summary>
-		public Sum(Column column, MultiColumn groupBy, Column resultColumn) :base(column, groupBy, resultColumn)
+		public Sum(ColumnImpl column, MultiColumn groupBy, string resultColumn) :base(column, groupBy, resultColumn)
 		{
 			_name = "Sum";
 		}
@@ -24,7 +24,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// This form names the column and result column by string.
 		/// </summary>
-		public Sum(string column, string resultColumn) :base(column, resultColumn)
+		public Sum()
 		{
 			_name = "Sum";
 		}

@@ -11,18 +11,17 @@ namespace C1.DataEngine
         /// </summary>
         private any _acc2;
 
-        public VarP(Column column, Column groupBy, Column resultColumn)
+        public VarP(ColumnImpl column, IColumn groupBy, string resultColumn)
             : base(column, groupBy, resultColumn)
         {
             _name = "VarP";
         }
-        public VarP(Column column, MultiColumn groupBy, Column resultColumn)
+        public VarP(ColumnImpl column, MultiColumn groupBy, string resultColumn)
             : base(column, groupBy, resultColumn)
         {
             _name = "VarP";
         }
-        public VarP(string column, string resultColumn)
-            : base(column, resultColumn)
+        public VarP()
         {
             _name = "VarP";
         }

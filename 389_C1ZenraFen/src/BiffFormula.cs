@@ -2014,7 +2014,7 @@ namespace C1.ZenraFen
             Next(false, '!');
             // A sheet-qualified error such as Sheet!#REF! turns into an error token, and the rest
             // of the reference is discarded.
-            byte code = XLCell.GetErrorCode(new Exception(msg));
+            byte code = XLCell.GetErrorCode(new Exception("#" + msg));
             _tokens.Push(new ErrorToken(Book, code));
             return;
           }
@@ -2206,9 +2206,13 @@ namespace C1.ZenraFen
 
           SpacesType space = _space;
           _space = (SpacesType)255;
+          // a sign before the parenthesis applies to all of it, not to its first operand
+          Stack<Token> outsides = _outsides;
+          _outsides = new Stack<Token>();
           _expression = true;
           Expression();
           _expression = false;
+          _outsides = outsides;
           _space = space;
 
           Next(false, ')');
@@ -2261,7 +2265,7 @@ namespace C1.ZenraFen
           }
           else
           {
-            byte code = XLCell.GetErrorCode(new Exception(msg));
+            byte code = XLCell.GetErrorCode(new Exception("#" + msg));
 
             _tokens.Push(new ErrorToken(Book, code));
           }

@@ -814,8 +814,8 @@ namespace C1.ZenraFen
             
             if (use1904DateSystem)
             {
-                dt = dt.AddYears(4);
-                dt = dt.AddDays(1);
+                // day 0 of the 1904 date system is 1904-01-01, 1462 days after day 0 of the 1900 system
+                dt = dt.AddDays(1462);
             }
 
             if (dt < _checkDate)

@@ -198,7 +198,7 @@ namespace C1.DataEngine
             // declare property with same name (instead of suffixing with "Property")
             PropertyBuilder prop = classBuilder.DefineProperty(
                 name, 
-                PropertyAttributes.HasDefault, 
+                System.Reflection.PropertyAttributes.HasDefault, 
                 type, 
                 null);
 

@@ -9,7 +9,7 @@ namespace C1.DataEngine
 	/// 65.
 	/// </summary>
 	[Obfuscation(Exclude = true, ApplyToMembers = true), DoNotObfuscateType]
-	internal class AdditionBinary : BinaryOperation
+	internal partial class AdditionBinary : BinaryOperation
 	{
 		/// <summary>
 		/// char + short into decimal. Both operands promote to int, so the sum is exact before it

@@ -11,8 +11,10 @@ namespace C1.DataEngine
     /// next element once _cancelled is set.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
         /// <summary>
         /// char plus float. The char is widened to float and the sum is taken in float, so 'A' (65)

@@ -4,8 +4,10 @@ using System.Reflection;
 namespace C1.DataEngine
 {
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    class AdditionBinary : BinaryOperation
+#endif
+    partial class AdditionBinary : BinaryOperation
     {
         /// <summary>
         /// Fills res[0..count) from col1 and col2 at the same index. All three arrays must hold at

@@ -7,8 +7,10 @@ namespace C1.DataEngine
     /// zero or less writes nothing.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    class AdditionBinary : BinaryOperation
+#endif
+    partial class AdditionBinary : BinaryOperation
     {
         /// <summary>
         /// The decimal is converted to double before the add, so it keeps only about 15 to 17
@@ -1172,6 +1174,7 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, sbyte[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -1196,11 +1199,13 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] + col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// Every byte converts to float exactly. The sum is truncated toward zero, so 2.9f + 1
         /// stores 3.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, byte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -1225,5 +1230,6 @@ namespace C1.DataEngine
                     res[i] = (long)(col1[i] + col2[i]);
             }
         }
+#endif
     }
 }

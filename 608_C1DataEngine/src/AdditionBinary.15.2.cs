@@ -8,8 +8,10 @@ namespace C1.DataEngine
 	/// less it writes nothing.
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class AdditionBinary : BinaryOperation
+#endif
+	internal partial class AdditionBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Float plus decimal. The decimal is cast down to float and the sum is done in float, so
@@ -17,6 +19,7 @@ namespace C1.DataEngine
 		/// 0.1 becomes about 0.100000001. Casting the float sum to decimal throws OverflowException
 		/// when the sum is NaN, infinite or beyond decimal's range.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, decimal[] col2, decimal[] res, int count)
 		{
 			// _allowNull picks the slower loop that tests each row for null markers. When it is
@@ -51,6 +54,7 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (decimal)(col1[i] + (float)col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// In the decimal-with-long overloads, the decimal is first truncated toward zero to long,
@@ -58,6 +62,7 @@ namespace C1.DataEngine
 		/// decimal is outside long's range. The long addition can wrap silently in the default
 		/// unchecked context.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -80,11 +85,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (long)col1[i] + col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The long sum is narrowed to int. In the default unchecked context this keeps the low 32
 		/// bits, so a sum of 2147483648 becomes -2147483648.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -105,11 +112,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (int)((long)col1[i] + col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Narrowing to short keeps the low 16 bits. For example, a sum of 40000 is stored as
 		/// -25536.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -130,10 +139,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (short)((long)col1[i] + col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Narrowing to sbyte keeps the low 8 bits. For example, 200 is stored as -56.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -154,11 +165,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (sbyte)((long)col1[i] + col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Narrowing to byte keeps the low 8 bits. For example, 300 is stored as 44 and -1 is
 		/// stored as 255.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -179,11 +192,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (byte)((long)col1[i] + col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The char result takes the low 16 bits of the sum as a code unit. For example, -1 becomes
 		/// U+FFFF.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -204,11 +219,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (char)((long)col1[i] + col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long to double is exact only up to 2^53 in magnitude. Larger sums are rounded to the
 		/// nearest value double can hold.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -229,11 +246,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (long)col1[i] + col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long to float is exact only up to 2^24 (16777216) in magnitude. For example, 16777217 is
 		/// stored as 16777216.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -254,11 +273,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (long)col1[i] + col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The truncation happens before the addition, so the fraction is dropped even though the
 		/// result column is decimal. For example, 2.7 plus 1 gives 3, not 3.7.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -279,12 +300,14 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (decimal)((long)col1[i] + col2[i]);
 			}
 		}
+#endif
 		
 		/// <summary>
 		/// In the decimal-with-int overloads, the decimal is cast to int. That truncates toward
 		/// zero and throws OverflowException outside the int range, even when the result column is
 		/// long. The int sum is done in 32 bits and can wrap before it is widened to long.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -307,7 +330,9 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (int)col1[i] + col2[i];
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -328,11 +353,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (int)col1[i] + col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The int sum is narrowed to short, keeping the low 16 bits. For example, 70000 is stored
 		/// as 4464.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -353,7 +380,9 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (short)((int)col1[i] + col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -374,7 +403,9 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (sbyte)((int)col1[i] + col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -395,7 +426,9 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (byte)((int)col1[i] + col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -416,11 +449,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (char)((int)col1[i] + col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The sum is an int, so it fits in a double exactly, and any wrap has already happened in
 		/// 32 bits.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -441,10 +476,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (int)col1[i] + col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// An int sum above 2^24 in magnitude is rounded to the nearest value float can hold.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -465,10 +502,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (int)col1[i] + col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The fraction of the decimal is dropped before adding. For example, 5.5 plus 1 gives 6.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -489,12 +528,14 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (decimal)((int)col1[i] + col2[i]);
 			}
 		}
+#endif
 		
 		/// <summary>
 		/// In the decimal-with-short overloads, the decimal is cast to short. This throws
 		/// OverflowException for values outside -32768..32767 and truncates toward zero. C# then
 		/// adds the two shorts as int, so the sum itself cannot wrap before it is stored.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -515,7 +556,9 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (short)col1[i] + col2[i];
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -536,11 +579,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (short)col1[i] + col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The int sum of two shorts can exceed short's range. For example, 30000 plus 30000 is
 		/// 60000, which is stored as -5536.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -561,7 +606,9 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (short)((short)col1[i] + col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -582,7 +629,9 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (sbyte)((short)col1[i] + col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -603,7 +652,9 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (byte)((short)col1[i] + col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -624,7 +675,9 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (char)((short)col1[i] + col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -645,6 +698,7 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i) res[i] = (short)col1[i] + col2[i];
 			}
 		}
+#endif
 
 		internal override void Op(decimal[] col1, short[] col2, float[] res, int count)
 		{

@@ -9,8 +9,10 @@ namespace C1.DataEngine
     /// allowed, converts the sum to the result type, and checks for cancellation before each row.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
 		#region operations
 

@@ -1,4 +1,3 @@
-using C1.DataEngine.Collections;
 
 
 
@@ -10,8 +9,10 @@ namespace C1.DataEngine
     /// in every one.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
         #region Auto-gen optimized loops (float,sbyte) -> decimal
         /// <summary>

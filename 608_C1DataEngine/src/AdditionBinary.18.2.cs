@@ -11,8 +11,10 @@ namespace C1.DataEngine
     /// Rows where either operand holds its column's null value get the result column's null value.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
         #region float
         #region op

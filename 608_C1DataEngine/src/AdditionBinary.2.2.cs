@@ -6,13 +6,16 @@ namespace C1.DataEngine
   /// checks null markers and one that does not.
   /// </summary>
   [System.Reflection.Obfuscation(Exclude=true, ApplyToMembers=true)]
+#if REPEATED_MEMBER
   [global::SmartAssembly.Attributes.DoNotObfuscateType]
-  internal class AdditionBinary : BinaryOperation
+#endif
+  internal partial class AdditionBinary : BinaryOperation
   {
     /// <summary>
     /// A byte widens through ulong to long with its value unchanged (200 stays 200), and the add
     /// runs in 64 bits. Converting the long sum to float rounds it, so 16777217 stores 16777216.
     /// </summary>
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, byte[] col2, float[] res, int count)
     {
       // The flag and, below, each column's flag and marker are copied once before the loop. A
@@ -51,11 +54,13 @@ namespace C1.DataEngine
           res[i] = (float)(col1[i] + (long)(ulong)col2[i]);
       }
     }
+#endif
 
     /// <summary>
     /// Both operands promote to long, and the long sum converts to decimal exactly. An overflow of
     /// the long add happens before the conversion, so decimal range does not help there.
     /// </summary>
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, byte[] col2, decimal[] res, int count)
     {
       var allowNull = _allowNull;
@@ -80,11 +85,13 @@ namespace C1.DataEngine
           res[i] = (decimal)(col1[i] + col2[i]);
       }
     }
+#endif
 
     /// <summary>
     /// The overloads from here take a char second column. A char adds its UTF-16 code unit value,
     /// so 'A' adds 65.
     /// </summary>
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, char[] col2, long[] res, int count)
     {
       var allowNull = _allowNull;
@@ -109,7 +116,9 @@ namespace C1.DataEngine
           res[i] = (long)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, char[] col2, int[] res, int count)
     {
       var allowNull = _allowNull;
@@ -135,7 +144,9 @@ namespace C1.DataEngine
           res[i] = (int)(col1[i] + (long)(ulong)col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, char[] col2, short[] res, int count)
     {
       var allowNull = _allowNull;
@@ -161,7 +172,9 @@ namespace C1.DataEngine
           res[i] = (short)(col1[i] + (long)(ulong)col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, char[] col2, sbyte[] res, int count)
     {
       var allowNull = _allowNull;
@@ -187,7 +200,9 @@ namespace C1.DataEngine
           res[i] = (sbyte)(col1[i] + (long)(ulong)col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, char[] col2, byte[] res, int count)
     {
       var allowNull = _allowNull;
@@ -213,7 +228,9 @@ namespace C1.DataEngine
           res[i] = (byte)(col1[i] + (long)(ulong)col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, char[] col2, char[] res, int count)
     {
       var allowNull = _allowNull;
@@ -239,7 +256,9 @@ namespace C1.DataEngine
           res[i] = (char)(col1[i] + (long)(ulong)col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, char[] col2, double[] res, int count)
     {
       var allowNull = _allowNull;
@@ -266,7 +285,9 @@ namespace C1.DataEngine
           res[i] = (double)(col1[i] + (long)(ulong)col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, char[] col2, float[] res, int count)
     {
       var allowNull = _allowNull;
@@ -291,7 +312,9 @@ namespace C1.DataEngine
           res[i] = (float)(col1[i] + (long)(ulong)col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, char[] col2, decimal[] res, int count)
     {
       var allowNull = _allowNull;
@@ -316,11 +339,13 @@ namespace C1.DataEngine
           res[i] = (decimal)(col1[i] + col2[i]);
       }
     }
+#endif
 
     /// <summary>
     /// The overloads from here take a double second column. col1 is converted to double and the add
     /// runs in double arithmetic before the cast to the result type.
     /// </summary>
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, double[] col2, long[] res, int count)
     {
       var allowNull = _allowNull;
@@ -349,7 +374,9 @@ namespace C1.DataEngine
           res[i] = (long)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, double[] col2, int[] res, int count)
     {
       var allowNull = _allowNull;
@@ -377,7 +404,9 @@ namespace C1.DataEngine
           res[i] = (int)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, double[] col2, short[] res, int count)
     {
       var allowNull = _allowNull;
@@ -404,7 +433,9 @@ namespace C1.DataEngine
           res[i] = (short)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, double[] col2, sbyte[] res, int count)
     {
       var allowNull = _allowNull;
@@ -429,7 +460,9 @@ namespace C1.DataEngine
           res[i] = (sbyte)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, double[] col2, byte[] res, int count)
     {
       var allowNull = _allowNull;
@@ -456,7 +489,9 @@ namespace C1.DataEngine
           res[i] = (byte)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, double[] col2, char[] res, int count)
     {
       var allowNull = _allowNull;
@@ -482,7 +517,9 @@ namespace C1.DataEngine
           res[i] = (char)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, double[] col2, double[] res, int count)
     {
       var allowNull = _allowNull;
@@ -507,7 +544,9 @@ namespace C1.DataEngine
           res[i] = (double)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, double[] col2, float[] res, int count)
     {
       var allowNull = _allowNull;
@@ -532,7 +571,9 @@ namespace C1.DataEngine
           res[i] = (float)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, double[] col2, decimal[] res, int count)
     {
       var allowNull = _allowNull;
@@ -560,11 +601,13 @@ namespace C1.DataEngine
           res[i] = (decimal)(col1[i] + col2[i]);
       }
     }
+#endif
 
     /// <summary>
     /// The overloads from here take a float second column. col1 is converted to float and the add
     /// runs in float before the cast.
     /// </summary>
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, float[] col2, long[] res, int count)
     {
       var allowNull = _allowNull;
@@ -590,7 +633,9 @@ namespace C1.DataEngine
           res[i] = (long)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, float[] col2, int[] res, int count)
     {
       var allowNull = _allowNull;
@@ -617,7 +662,9 @@ namespace C1.DataEngine
           res[i] = (int)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, float[] col2, short[] res, int count)
     {
       var allowNull = _allowNull;
@@ -642,7 +689,9 @@ namespace C1.DataEngine
           res[i] = (short)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, float[] col2, sbyte[] res, int count)
     {
       var allowNull = _allowNull;
@@ -667,7 +716,9 @@ namespace C1.DataEngine
           res[i] = (sbyte)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, float[] col2, byte[] res, int count)
     {
       var allowNull = _allowNull;
@@ -692,7 +743,9 @@ namespace C1.DataEngine
           res[i] = (byte)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, float[] col2, char[] res, int count)
     {
       var allowNull = _allowNull;
@@ -717,7 +770,9 @@ namespace C1.DataEngine
           res[i] = (char)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, float[] col2, double[] res, int count)
     {
       var allowNull = _allowNull;
@@ -744,7 +799,9 @@ namespace C1.DataEngine
           res[i] = (double)(col1[i] + col2[i]);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal override void Op(long[] col1, float[] col2, float[] res, int count)
     {
       var allowNull = _allowNull;
@@ -769,6 +826,7 @@ namespace C1.DataEngine
           res[i] = (float)(col1[i] + col2[i]);
       }
     }
+#endif
 
     internal override void Op(long[] col1, float[] col2, decimal[] res, int count)
     {

@@ -8,8 +8,10 @@ namespace C1.DataEngine
     /// This region takes a long first column and a byte, char, double or float second column.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
         #region long
         /// <summary>

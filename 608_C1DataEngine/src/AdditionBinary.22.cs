@@ -10,8 +10,10 @@ namespace C1.DataEngine
     /// is then converted to the result element type.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    class AdditionBinary : BinaryOperation
+#endif
+    partial class AdditionBinary : BinaryOperation
     {
         /// <summary>
         /// Both constructors set the same _name, so an instance reports one name whichever

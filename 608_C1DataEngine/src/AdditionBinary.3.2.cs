@@ -6,9 +6,11 @@ namespace C1.DataEngine
     /// <summary>
     /// For x + y.
     /// </summary>
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
-    internal class AdditionBinary : BinaryOperation
+    internal partial class AdditionBinary : BinaryOperation
     {
         #region ** computing
 
@@ -696,6 +698,7 @@ namespace C1.DataEngine
         /// <summary>
         /// int plus short into decimal; the int sum converts exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, short[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -723,11 +726,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus sbyte into long. col2 is promoted to int, so a negative sbyte subtracts: 10 +
         /// (sbyte)-3 stores 7.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -757,10 +762,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus sbyte into int with no narrowing.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -788,10 +795,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus sbyte narrowed to short: 32767 + 1 stores -32768.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -819,11 +828,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus sbyte narrowed to sbyte. The int side can push the sum far out of range: 1000 +
         /// 24 = 1024 stores 0.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -851,10 +862,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus sbyte narrowed to byte: 0 + (sbyte)-1 stores 255.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -882,10 +895,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus sbyte narrowed to char: 0 + (sbyte)-2 stores 65534.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -913,10 +928,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus sbyte into double; the int sum converts exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -944,10 +961,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus sbyte into float; int sums beyond 2^24 in magnitude round.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -975,10 +994,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus sbyte into decimal; the int sum converts exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -1006,11 +1027,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus byte into long. The byte side is promoted to int and is never negative, so 10 +
         /// 250 stores 260.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -1040,10 +1063,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus byte into int with no narrowing.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -1071,10 +1096,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus byte narrowed to short: 32767 + 255 = 33022 stores -32514.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -1102,10 +1129,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus byte narrowed to sbyte: 0 + 200 stores -56.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -1133,11 +1162,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus byte narrowed to byte. The int side can overflow the result: 256 + 1 = 257
         /// stores 1.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -1165,10 +1196,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus byte narrowed to char: -100 + 0 stores 65436.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -1196,10 +1229,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus byte into double; the int sum converts exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -1227,10 +1262,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus byte into float; int sums beyond 2^24 in magnitude round.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -1258,10 +1295,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus byte into decimal; the int sum converts exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -1289,10 +1328,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus char into long. The char side adds as its code unit, so 1 + 'A' stores 66.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -1322,7 +1363,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -1350,7 +1393,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -1378,10 +1423,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// int plus char narrowed to sbyte: 63 + 'A' = 128 stores -128.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -1409,6 +1456,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         #endregion
     }
 }

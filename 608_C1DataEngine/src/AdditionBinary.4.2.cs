@@ -6,8 +6,10 @@ namespace C1.DataEngine
     /// because their markers are compared against those arrays. Every overload has the same shape:
     /// a marker-aware loop when _allowNull is set, and a plain loop otherwise.
     /// </summary>
+#if REPEATED_MEMBER
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true), SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
         /// <summary>
         /// short plus int is computed as int and then narrowed to sbyte. Only the low 8 bits are

@@ -7,8 +7,10 @@ namespace C1.DataEngine
     /// Implements addition operation (+). Represents: C1BinaryOperand x + C1BinaryOperand y 
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
         /// <summary>
         /// Invokes if column1 type is <see cref="int"/> and column2 type is <see cref="short"/>.

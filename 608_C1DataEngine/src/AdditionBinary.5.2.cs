@@ -8,8 +8,10 @@ namespace C1.DataEngine
     /// length of any of the three arrays, or indexing throws IndexOutOfRangeException.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     { 
         /// <summary>
         /// The short widens to double and the double sum is cast back. The fraction is dropped

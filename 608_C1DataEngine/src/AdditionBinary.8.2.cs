@@ -6,8 +6,10 @@ namespace C1.DataEngine
     /// on cancellation. The sum is formed in the promoted type of the two inputs and only then
     /// converted to the result type.
     /// </summary>
+#if REPEATED_MEMBER
     [System.Reflection.Obfuscation(ApplyToMembers = true, Exclude = true), SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
         /// <summary>
         /// byte + short is added as int, in the range -32768 to 33022. In the default unchecked

@@ -1,15 +1,15 @@
 using SmartAssembly.Attributes;
 using System.Reflection;
-using C1.DataEngine.Tools;
-using C1.DataEngine.Expression;
 #if !EXCLUDE_ASYNC
 #endif
 
 namespace C1.DataEngine
 {
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
-    class AdditionBinary : BinaryOperation
+    partial class AdditionBinary : BinaryOperation
     {
         internal override void Op(sbyte[] col1,byte[] col2, double[] res, int count)
         {

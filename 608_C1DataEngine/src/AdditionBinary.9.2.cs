@@ -12,8 +12,10 @@ namespace C1.DataEngine
     /// casts wrap in the default unchecked context. Decimal conversions throw OverflowException in
     /// any context.
     /// </summary>
+#if REPEATED_MEMBER
     [global::System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)][global::SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
         #region result int
 

@@ -7,8 +7,10 @@ namespace C1.DataEngine
     /// throws IndexOutOfRangeException. When count is zero or negative, nothing is written.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
         #region Generated Operation code
         internal override void Op(sbyte[] col1, decimal[] col2, byte[] res, int count)
@@ -888,6 +890,7 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -920,7 +923,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -953,7 +958,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -984,7 +991,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -1017,7 +1026,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -1049,7 +1060,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -1081,7 +1094,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -1114,7 +1129,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -1147,7 +1164,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -1180,6 +1199,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         #endregion
     }
 }

@@ -10,8 +10,10 @@ namespace C1.DataEngine
     /// are inherited from BinaryOperation, because the class is not partial.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
         /// <summary>
         /// Every overload writes res[0..count) from the same index in both inputs. All three arrays
@@ -19,6 +21,7 @@ namespace C1.DataEngine
         /// widens to int, and in an unchecked context the byte cast keeps the low 8 bits of the
         /// sum: 250 + 'A' (65) = 315 stores 59.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -59,11 +62,13 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = (byte)(col1[i] + col2[i]);
         }
+#endif
 
         /// <summary>
         /// In an unchecked context, the char cast keeps the low 16 bits of the int sum. 70000 + 'A'
         /// (65) = 70065 stores char code 4529.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -88,10 +93,12 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = (char)(col1[i] + col2[i]);
         }
+#endif
 
         /// <summary>
         /// Every int converts exactly to double, so -5 + 'A' stores 60.0.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -116,7 +123,9 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = col1[i] + col2[i];
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -141,7 +150,9 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = col1[i] + col2[i];
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -166,11 +177,13 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = (decimal)(col1[i] + col2[i]);
         }
+#endif
 
         /// <summary>
         /// An int plus a double is computed in double, and the long cast truncates toward zero. 3 +
         /// 2.7 = 5.7 stores 5, and -3 + 0.5 = -2.5 stores -2.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -197,11 +210,13 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = (long)(col1[i] + col2[i]);
         }
+#endif
 
         /// <summary>
         /// The cast truncates toward zero. In an unchecked context, a double sum outside the int
         /// range, or NaN, gives an unspecified int.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -226,11 +241,13 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = (int)(col1[i] + col2[i]);
         }
+#endif
 
         /// <summary>
         /// 100 + 0.9 stores 100. In an unchecked context, a sum outside -32768..32767 gives an
         /// unspecified value, not a wrapped one.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -255,10 +272,12 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = (short)(col1[i] + col2[i]);
         }
+#endif
 
         /// <summary>
         /// The sbyte range is -128..127. -1 + -0.5 = -1.5 stores -1.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -283,11 +302,13 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = (sbyte)(col1[i] + col2[i]);
         }
+#endif
 
         /// <summary>
         /// 1 + -1.5 = -0.5 truncates to 0 and stores 0. -2 + 0.5 = -1.5 truncates to -1, which is
         /// outside the byte range, so the value stored is unspecified in an unchecked context.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -312,10 +333,12 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = (byte)(col1[i] + col2[i]);
         }
+#endif
 
         /// <summary>
         /// The truncated sum becomes a UTF-16 code unit, so 64 + 1.5 = 65.5 stores 'A'.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -340,11 +363,13 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = (char)(col1[i] + col2[i]);
         }
+#endif
 
         /// <summary>
         /// Both operands convert exactly to double, so the only rounding is that of the double
         /// addition itself.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -369,11 +394,13 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = col1[i] + col2[i];
         }
+#endif
 
         /// <summary>
         /// The double sum is rounded to the nearest float. 16777216 + 1.0 = 16777217.0 stores
         /// 16777216f.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -398,6 +425,7 @@ namespace C1.DataEngine
             for (int i = 0; i < count && !_cancelled; i++)
                 res[i] = (float)(col1[i] + col2[i]);
         }
+#endif
 
         /// <summary>
         /// Converting a double to decimal throws OverflowException if the sum is NaN, infinite or

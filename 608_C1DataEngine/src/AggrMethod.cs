@@ -11,7 +11,7 @@ namespace C1.DataEngine
 	/// </summary>
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
 	[DoNotObfuscateType]
-	internal class Var : VarP
+	internal partial class Var : VarP
 	{
 		/// <summary>
 		/// Sample variance: reuses the population variance from VarP and rescales it by the count
@@ -146,7 +146,7 @@ namespace C1.DataEngine
 	/// </summary>
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
 	[DoNotObfuscateType]
-	internal class Std : Var
+	internal partial class Std : Var
 	{
 		public Std(ColumnImpl column, IColumn groupBy, string resultColumn)
 			: base(column, groupBy, resultColumn)
@@ -229,7 +229,7 @@ namespace C1.DataEngine
 	/// </summary>
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
 	[DoNotObfuscateType]
-	internal class StdP : VarP
+	internal partial class StdP : VarP
 	{
 		/// <summary>
 		/// Population standard deviation: square root of VarP's result with no n/(n-1) scaling.

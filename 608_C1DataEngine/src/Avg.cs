@@ -5,7 +5,7 @@ namespace C1.DataEngine
 {
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class Avg : Sum
+	internal partial class Avg : Sum
 	{
         #region Constructors
 

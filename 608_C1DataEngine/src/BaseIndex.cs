@@ -16,7 +16,9 @@ namespace C1.DataEngine
     /// <summary>
     /// Known subindexes constructor.
     /// </summary>
+#if REPEATED_MEMBER
     public BaseIndex() { }
+#endif
 
     /// <summary>
     /// Index used for filtering.
@@ -24,6 +26,7 @@ namespace C1.DataEngine
     /// <param name="name">Name.</param>
     /// <param name="values">Indexed values.</param>
     /// <param name="oids">Oid positions in indexed column for each indexed value.</param>
+#if REPEATED_MEMBER
     public BaseIndex(string name, ColumnImpl values, ColumnImpl oids)
     {
       _name = name;
@@ -34,19 +37,33 @@ namespace C1.DataEngine
       values.Meta.Add(_values, "IndexValues", new string[] { name }, "", _values.Info.Source);
       oids.Meta.Add(_oids, "IndexOids", new string[] { name }, "", "");
     }
+#endif
 
+#if REPEATED_MEMBER
     public bool ReadOnly { get { return true; } }
+#endif
 
+#if REPEATED_MEMBER
     public string Name { get { return _name; } }
+#endif
 
+#if REPEATED_MEMBER
     public ColumnImpl Values { get { return _values; } }
+#endif
 
+#if REPEATED_MEMBER
     public ColumnImpl Oids { get { return _oids; } }
+#endif
 
+#if REPEATED_MEMBER
     public long Count { get { return _values == null ? 0 : _values.Count; } }
+#endif
 
+#if REPEATED_MEMBER
     public int ColumnsCount { get { return 1; } }
+#endif
 
+#if REPEATED_MEMBER
     public virtual ColumnImpl Groups
     {
       get
@@ -60,16 +77,24 @@ namespace C1.DataEngine
         else return null;
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal virtual void Load() { }
+#endif
 
+#if REPEATED_MEMBER
     public virtual void Exec() { }
+#endif
 
+#if REPEATED_MEMBER
     public virtual void Exec(long count) { }
+#endif
 
     /// <summary>
     /// Get existing or create dedicated projection execution.
     /// </summary>
+#if REPEATED_MEMBER
     public ColumnImpl GetProjection(ColumnImpl col, string name = null)
     {
       // Locked so concurrent callers reuse one projection instead of each building its own.
@@ -86,11 +111,13 @@ namespace C1.DataEngine
         return proj;
       }
     }
+#endif
 
     /// <summary>
     /// Creates projection with groups indices.
     /// Call to ensure grouping will be remain single when asynchronous calculation is executed.
     /// </summary>
+#if REPEATED_MEMBER
     public void CreateGrouping()
     {
       lock (this)
@@ -101,10 +128,12 @@ namespace C1.DataEngine
         _grouping.Exec();
       }
     }
+#endif
 
     /// <summary>
     /// Closes underlying columns.
     /// </summary>
+#if REPEATED_MEMBER
     public virtual void Close()
     {
       lock(this)
@@ -118,10 +147,12 @@ namespace C1.DataEngine
           Groups.Close();
       }
     }
+#endif
 
     /// <summary>
     /// Opens underlying columns.
     /// </summary>
+#if REPEATED_MEMBER
     public virtual void Open()
     {
       lock (this)
@@ -134,7 +165,9 @@ namespace C1.DataEngine
           Groups.Open();
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public static IIndex Deserialize(Metadata.ColumnInfo info)
     {
       IIndex i = null;
@@ -156,10 +189,13 @@ namespace C1.DataEngine
 
       return i;
     }
+#endif
 
+#if REPEATED_MEMBER
     public void Cancel()
     {
       _cancelled = true;
     }
+#endif
   }
 }

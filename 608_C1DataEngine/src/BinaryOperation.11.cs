@@ -8,7 +8,7 @@ namespace C1.DataEngine
     /// passes each block to the matching virtual Op overload and writes the block to _resultColumn.
     /// A derived class overrides the Op overloads for the type combinations it supports.
     /// </summary>
-    internal class BinaryOperation : BaseOperation
+    internal partial class BinaryOperation : BaseOperation
     {
         /// <summary>
         /// Hook for sbyte and float inputs with sbyte results. The base body does nothing. Only

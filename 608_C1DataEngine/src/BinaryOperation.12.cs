@@ -9,7 +9,7 @@ namespace C1.DataEngine
 	/// _resultColumn. The process overloads differ only in element types, so a change to the
 	/// reading or chunking rules has to be made in every one of them to keep them consistent.
 	/// </summary>
-	class BinaryOperation : BaseOperation
+	partial class BinaryOperation : BaseOperation
 	{
 		/// <summary>
 		/// col1 is filled from _columns[0] and col2 from _columns[1]. All three buffers are reused
@@ -573,6 +573,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same chunked pattern, SByte input with Byte output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, SByte[] col2, Byte[] res)
 		{
 			var fo = _filterOids != null;
@@ -602,14 +603,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, SByte[] col2, Byte[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, SByte input with Char output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, SByte[] col2, Char[] res)
 		{
 			var fo = _filterOids != null;
@@ -639,14 +644,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, SByte[] col2, Char[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, SByte input with Double output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, SByte[] col2, Double[] res)
 		{
 			var fo = _filterOids != null;
@@ -676,14 +685,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, SByte[] col2, Double[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, SByte input with Single output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, SByte[] col2, Single[] res)
 		{
 			var fo = _filterOids != null;
@@ -713,14 +726,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, SByte[] col2, Single[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, SByte input with Decimal output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, SByte[] col2, Decimal[] res)
 		{
 			var fo = _filterOids != null;
@@ -750,14 +767,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, SByte[] col2, Decimal[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Byte input with Int64 output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Byte[] col2, Int64[] res)
 		{
 			var fo = _filterOids != null;
@@ -787,14 +808,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Byte[] col2, Int64[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Byte input with Int32 output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Byte[] col2, Int32[] res)
 		{
 			var fo = _filterOids != null;
@@ -824,14 +849,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Byte[] col2, Int32[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Byte input with Int16 output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Byte[] col2, Int16[] res)
 		{
 			var fo = _filterOids != null;
@@ -861,14 +890,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Byte[] col2, Int16[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Byte input with SByte output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Byte[] col2, SByte[] res)
 		{
 			var fo = _filterOids != null;
@@ -898,14 +931,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Byte[] col2, SByte[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Byte input with Byte output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Byte[] col2, Byte[] res)
 		{
 			var fo = _filterOids != null;
@@ -935,14 +972,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Byte[] col2, Byte[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Byte input with Char output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Byte[] col2, Char[] res)
 		{
 			var fo = _filterOids != null;
@@ -972,14 +1013,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Byte[] col2, Char[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Byte input with Double output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Byte[] col2, Double[] res)
 		{
 			var fo = _filterOids != null;
@@ -1009,14 +1054,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Byte[] col2, Double[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Byte input with Single output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Byte[] col2, Single[] res)
 		{
 			var fo = _filterOids != null;
@@ -1046,14 +1095,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Byte[] col2, Single[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Byte input with Decimal output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Byte[] col2, Decimal[] res)
 		{
 			var fo = _filterOids != null;
@@ -1083,14 +1136,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Byte[] col2, Decimal[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Char input with Int64 output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Char[] col2, Int64[] res)
 		{
 			var fo = _filterOids != null;
@@ -1120,14 +1177,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Char[] col2, Int64[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Char input with Int32 output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Char[] col2, Int32[] res)
 		{
 			var fo = _filterOids != null;
@@ -1157,14 +1218,18 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Char[] col2, Int32[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked pattern, Char input with Int16 output.
 		/// </summary>
+#if REPEATED_MEMBER
 		void process(byte[] col1, Char[] col2, Int16[] res)
 		{
 			var fo = _filterOids != null;
@@ -1195,13 +1260,16 @@ namespace C1.DataEngine
 				pos += count;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Empty in the base; an override must fill res[0..count) for byte and Char input with
 		/// Int16 output.
 		/// </summary>
+#if REPEATED_MEMBER
 		virtual internal void Op(byte[] col1, Char[] col2, Int16[] res, int count)
 		{
 		}
+#endif
 	}
 }

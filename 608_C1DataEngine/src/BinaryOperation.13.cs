@@ -7,7 +7,7 @@ namespace C1.DataEngine
     /// <summary>
     /// Binary operation. Only accepts 2 IDataColumn (data or result) (binary operations).
     /// </summary>
-    internal class BinaryOperation : BaseOperation
+    internal partial class BinaryOperation : BaseOperation
     {
         /// <summary>
         /// Reads both inputs chunk by chunk, has Op combine each chunk, and writes it to

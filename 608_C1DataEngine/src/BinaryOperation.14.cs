@@ -9,7 +9,7 @@ namespace C1.DataEngine
 	/// _resultColumn at the same output position. The overloads differ only in element types, so
 	/// any change to the loop must be repeated in every one of them.
 	/// </summary>
-	internal class BinaryOperation : BaseOperation
+	internal partial class BinaryOperation : BaseOperation
 	{
 		#region process add_2
 		// process method for binary operator:

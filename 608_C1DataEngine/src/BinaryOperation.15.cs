@@ -8,7 +8,7 @@ namespace C1.DataEngine
     /// first-input, second-input and result element types. It calls the Op overload that has the
     /// same signature.
     /// </summary>
-    internal class BinaryOperation : BaseOperation
+    internal partial class BinaryOperation : BaseOperation
     {
         /// <summary>
         /// First input char, second sbyte, result short. The three arrays are scratch buffers

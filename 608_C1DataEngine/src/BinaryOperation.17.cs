@@ -5,7 +5,7 @@ namespace C1.DataEngine
 	/// element types with one result type. It streams both inputs in chunks and hands each chunk to
 	/// the matching Op overload, which derived operations override.
 	/// </summary>
-	internal class BinaryOperation : BaseOperation
+	internal partial class BinaryOperation : BaseOperation
 	{
 		/// <summary>
 		/// Reads _columns[0] as float and _columns[1] as short, and writes byte results to

@@ -9,7 +9,7 @@ namespace C1.DataEngine
 	/// overload computes the chunk. There is one pair per (first, second, result) type combination,
 	/// so a new combination needs both a process and an Op with matching types.
 	/// </summary>
-	internal class BinaryOperation : BaseOperation
+	internal partial class BinaryOperation : BaseOperation
 	{
 		#region process
 

@@ -7,7 +7,7 @@ namespace C1.DataEngine
     /// handles one mix of element types for the two inputs and the result. The matching Op overload
     /// does the per-value work and is empty here, so derived operations supply it.
     /// </summary>
-    internal class BinaryOperation : BaseOperation
+    internal partial class BinaryOperation : BaseOperation
     {
         #region Long
         /// <summary>

@@ -8,7 +8,7 @@ namespace C1.DataEngine
 /// overload with the same signature. The loops are identical apart from their types, so a change to
 /// one must be made in every overload.
 /// </summary>
-internal class BinaryOperation : BaseOperation
+internal partial class BinaryOperation : BaseOperation
 {
         /// <summary>
         /// Drives long and sbyte inputs into a byte result. The caller supplies the three buffers.

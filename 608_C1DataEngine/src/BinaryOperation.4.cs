@@ -8,7 +8,7 @@ namespace C1.DataEngine
     /// to the result column at the same row offset. Subclasses supply the element-wise work by
     /// overriding Op; the loop itself does no arithmetic.
     /// </summary>
-    internal class BinaryOperation : BaseOperation
+    internal partial class BinaryOperation : BaseOperation
     {
         /// <summary>
         /// Drives long and double inputs to a decimal result. col1, col2 and res are reused as

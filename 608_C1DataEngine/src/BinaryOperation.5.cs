@@ -9,7 +9,7 @@ namespace C1.DataEngine
 	/// overload. A derived class supplies the per-element work by overriding the Op overloads for
 	/// the types it handles.
 	/// </summary>
-	internal class BinaryOperation : BaseOperation
+	internal partial class BinaryOperation : BaseOperation
 	{
         /// <summary>
         /// Combines two int columns into an sbyte result, block by block. The caller supplies the

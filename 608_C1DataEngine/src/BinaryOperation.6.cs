@@ -8,7 +8,7 @@ namespace C1.DataEngine
     /// This class is not design for use, but designed for extends by another class to implement
     /// specific kind of operation.
     /// </summary>
-    internal class BinaryOperation : BaseOperation
+    internal partial class BinaryOperation : BaseOperation
     {
         #region input not array, input output array
         /// <summary>

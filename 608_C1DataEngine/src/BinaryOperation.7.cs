@@ -7,7 +7,7 @@ namespace C1.DataEngine
 	/// the element types of both inputs and of the result, and drives the Op overload with the same
 	/// three types once per batch.
 	/// </summary>
-	internal class BinaryOperation : BaseOperation
+	internal partial class BinaryOperation : BaseOperation
 	{
 		#region process
 		/// <summary>

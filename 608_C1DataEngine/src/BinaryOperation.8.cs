@@ -9,7 +9,7 @@ namespace C1.DataEngine
 	/// entries. The Op overloads are virtual with empty bodies, so the per-element computation
 	/// comes from an override.
 	/// </summary>
-	internal class BinaryOperation : BaseOperation
+	internal partial class BinaryOperation : BaseOperation
 	{
 		/////////////////////////////////////////////////////////////
 		//////        Op(int16 col1, double col2, int res)        ///

@@ -711,6 +711,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Same chunked loop; byte and char operands, sbyte result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, char[] col2, sbyte[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -742,14 +743,18 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, char[] col2, sbyte[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked loop; byte and char operands, byte result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, char[] col2, byte[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -781,14 +786,18 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, char[] col2, byte[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked loop; byte and char operands, char result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, char[] col2, char[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -820,18 +829,22 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Both the second operand and the result are char. Arithmetic on them yields int, so
 		/// storing into res needs an explicit conversion back to char.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, char[] col2, char[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked loop; byte and char operands, double result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, char[] col2, double[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -863,14 +876,18 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, char[] col2, double[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked loop; byte and char operands, float result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, char[] col2, float[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -902,14 +919,18 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, char[] col2, float[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked loop; byte and char operands, decimal result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, char[] col2, decimal[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -941,14 +962,18 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, char[] col2, decimal[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked loop; byte and double operands, long result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, double[] col2, long[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -980,14 +1005,18 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, double[] col2, long[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked loop; byte and double operands, int result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, double[] col2, int[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -1019,14 +1048,18 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, double[] col2, int[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked loop; byte and double operands, short result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, double[] col2, short[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -1058,14 +1091,18 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, double[] col2, short[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked loop; byte and double operands, sbyte result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, double[] col2, sbyte[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -1097,14 +1134,18 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, double[] col2, sbyte[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked loop; byte and double operands, byte result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, double[] col2, byte[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -1136,14 +1177,18 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, double[] col2, byte[] res, int count)
 		{
 		}
+#endif
 
 		/// <summary>
 		/// Same chunked loop; byte and double operands, char result.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void process(byte[] col1, double[] col2, char[] res)
 		{
 			bool filtered = _filterOids != null;
@@ -1175,13 +1220,16 @@ namespace C1.DataEngine
 				i += count;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A double value needs an explicit conversion to be stored as char, and only 0 to 65535
 		/// fits.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal virtual void Op(byte[] col1, double[] col2, char[] res, int count)
 		{
 		}
+#endif
 	}
 }

@@ -7,7 +7,7 @@ namespace C1.DataEngine
   /// overload fixes one combination of input and result element types and handles chunking, offsets
   /// and filtering. The matching Op overload holds the calculation for a single chunk.
   /// </summary>
-  internal class BinaryOperation : BaseOperation
+  internal partial class BinaryOperation : BaseOperation
   {
     /// <summary>
     /// Fills the result column from int and decimal inputs with a short result. col1, col2 and res

@@ -13,7 +13,7 @@ namespace C1.DataEngine
 	/// result column at the same result position. Subclasses override only the Op overloads for the
 	/// combinations they support.
 	/// </summary>
-	internal class BinaryOperation : BaseOperation
+	internal partial class BinaryOperation : BaseOperation
 	{
 		#region Template Implementation
 		

@@ -1,6 +1,6 @@
 namespace C1.DataEngine
 {
-    internal class BinaryOperation : BaseOperation
+    internal partial class BinaryOperation : BaseOperation
     {
         public BinaryOperation() { }
 

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Reflection;
 using System.Security;
-using C1.ComponentModel;
 using C1.DataEngine;
 using C1.Util;
-using ComponentModel;
 using SmartAssembly.Attributes;
 namespace C1.DataEngine
 {

@@ -7,14 +7,17 @@ namespace C1.DataEngine
     [Obfuscation(
       Exclude = true,
       ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType()]
-    internal class AdditionBinary : BinaryOperation
+#endif
+    internal partial class AdditionBinary : BinaryOperation
     {
         /// <summary>
         /// sbyte + long is added in long and then widened to float without a cast. Sums with
         /// magnitude above 2^24 round: 16777217 is stored as 16777216. The caller must pass col1,
         /// col2 and res with at least count elements. A count of zero or less writes nothing.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, long[] col2, float[] res, int count)
         {
             // _allowNull is the switch for the whole operation. The per-column AllowNull flags
@@ -58,11 +61,13 @@ namespace C1.DataEngine
                 res[j] = col1[j] + col2[j];
             }
         }
+#endif
 
         /// <summary>
         /// The sum is formed in long, and only the finished value is converted to decimal. The
         /// result therefore carries long range, not decimal range.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, long[] col2, decimal[] res, int count)
         {
             if (this._allowNull)
@@ -88,11 +93,13 @@ namespace C1.DataEngine
                 res[j] = (decimal)(col1[j] + (long)col2[j]);
             }
         }
+#endif
 
         /// <summary>
         /// sbyte + int is added in int and only then widened to long, so an int overflow happens
         /// before the widening: int.MaxValue + 1 arrives as int.MinValue.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, long[] res, int count)
         {
             if (this._allowNull)
@@ -118,11 +125,13 @@ namespace C1.DataEngine
                 res[j] = col1[j] + col2[j];
             }
         }
+#endif
 
         /// <summary>
         /// The int sum is stored unchanged, so it wraps at int range: int.MaxValue + 1 gives
         /// int.MinValue.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, int[] res, int count)
         {
             if (this._allowNull)
@@ -148,11 +157,13 @@ namespace C1.DataEngine
                 res[j] = col1[j] + col2[j];
             }
         }
+#endif
 
         /// <summary>
         /// The int sum is cut to its low 16 bits by the short cast: -1 + 40000 = 39999 is stored as
         /// -25537.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, short[] res, int count)
         {
             if (this._allowNull)
@@ -178,11 +189,13 @@ namespace C1.DataEngine
                 res[j] = (short)(col1[j] + col2[j]);
             }
         }
+#endif
 
         /// <summary>
         /// The cast to sbyte keeps only the low 8 bits of the int sum, so out-of-range sums wrap in
         /// the default unchecked context: 100 + 100 = 200 is stored as -56.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, sbyte[] res, int count)
         {
             if (this._allowNull)
@@ -208,11 +221,13 @@ namespace C1.DataEngine
                 res[j] = (sbyte)(col1[j] + col2[j]);
             }
         }
+#endif
 
         /// <summary>
         /// The cast to byte keeps only the low 8 bits, so negative sums wrap to large values: -1 +
         /// 0 is stored as 255.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, byte[] res, int count)
         {
             if (this._allowNull)
@@ -238,7 +253,9 @@ namespace C1.DataEngine
                 res[j] = (byte)(col1[j] + col2[j]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, char[] res, int count)
         {
             if (this._allowNull)
@@ -264,11 +281,13 @@ namespace C1.DataEngine
                 res[j] = (char)(col1[j] + col2[j]);
             }
         }
+#endif
 
         /// <summary>
         /// The int sum converts exactly to double. Only wraparound in the int addition can distort
         /// the stored value.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, double[] res, int count)
         {
             if (this._allowNull)
@@ -294,11 +313,13 @@ namespace C1.DataEngine
                 res[j] = col1[j] + col2[j];
             }
         }
+#endif
 
         /// <summary>
         /// The int sum is widened to float, which rounds magnitudes above 2^24: 16777217 becomes
         /// 16777216.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, float[] res, int count)
         {
             if (this._allowNull)
@@ -324,11 +345,13 @@ namespace C1.DataEngine
                 res[j] = col1[j] + col2[j];
             }
         }
+#endif
 
         /// <summary>
         /// The addition is done in int, so decimal receives a value that has already wrapped if the
         /// int sum overflowed.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, decimal[] res, int count)
         {
             if (this._allowNull)
@@ -354,6 +377,7 @@ namespace C1.DataEngine
                 res[j] = (decimal)(col1[j] + col2[j]);
             }
         }
+#endif
 
         /// <summary>
         /// sbyte + short is added in int and spans -32896 to 32894. Every sum therefore fits long

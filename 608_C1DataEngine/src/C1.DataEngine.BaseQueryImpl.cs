@@ -8,9 +8,14 @@ namespace C1.DataEngine
     // functionality they have in common.
     internal partial class BaseQueryImpl
     {
+#if REPEATED_MEMBER
         public BaseQueryImpl(TableImpl table) : this(table, null) { }
+#endif
+#if REPEATED_MEMBER
         public BaseQueryImpl(BaseQueryImpl previous) : this(previous, null) { }
+#endif
 
+#if REPEATED_MEMBER
         public BaseQueryImpl(TableImpl table, string name)
         {
             // The table becomes a synthetic previous query named after the table, so Execute
@@ -26,30 +31,40 @@ namespace C1.DataEngine
             _name =  string.IsNullOrEmpty(name) ? Guid.NewGuid().ToString() : name;
             _initialColumns.AddRange(table.Columns);
         }
+#endif
 
+#if REPEATED_MEMBER
         public BaseQueryImpl(BaseQueryImpl previous, string name)
         {
             if (previous != null) _meta = previous.Meta;
             _name = string.IsNullOrEmpty(name) ? Guid.NewGuid().ToString() : name;
             _previous = previous;
         }
+#endif
+#if REPEATED_MEMBER
         public string Name
         {
             get { return _name; }
         }
+#endif
 
         protected List<ColumnImpl> _initialColumns = new List<ColumnImpl>();
+#if REPEATED_MEMBER
         internal Metadata Meta
         {
             get { return _meta; }
             set { _meta = value; }
         }
+#endif
         
+#if REPEATED_MEMBER
         public BaseQueryImpl Previous
         {
             get { return _previous; }
         }
+#endif
 
+#if REPEATED_MEMBER
         public virtual ColumnImpl[] Execute()
         {
             // Every Execute re-runs the whole chain of previous queries and replaces the initial
@@ -64,11 +79,13 @@ namespace C1.DataEngine
             }
             return _columns.ToArray();
         }
+#endif
 
         /// <summary>
         /// Names that match no initial column are ignored, and a column already kept is not added
         /// twice.
         /// </summary>
+#if REPEATED_MEMBER
         public void AddColumns(params string[] columns)
         {
             foreach (var column in columns)
@@ -81,7 +98,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         public void RemoveColumns(params string[] columns)
         {
             // Removing starts from the full initial list, so RemoveColumns alone means "all but
@@ -98,17 +117,21 @@ namespace C1.DataEngine
             }
             
         }
+#endif
 
+#if REPEATED_MEMBER
         public ColumnImpl GetColumn(string name)
         {
             if (_columns != null) return GetColumn(_columns, name);
             return GetColumn(_initialColumns, name);
         }
+#endif
 
         /// <summary>
         /// A name of the form "table.column" must match both parts; a plain name matches the first
         /// column with that name in any table. Only the first two dot-separated parts are used.
         /// </summary>
+#if REPEATED_MEMBER
         private static ColumnImpl GetColumn(List<ColumnImpl> columns, string name)
         {
             string[] tokens = name.Split('.');
@@ -128,5 +151,6 @@ namespace C1.DataEngine
             }
             return null;
         }
+#endif
     }
 }

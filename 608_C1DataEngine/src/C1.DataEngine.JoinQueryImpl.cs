@@ -34,6 +34,7 @@ namespace C1.DataEngine
         {
         }
 
+#if REPEATED_MEMBER
         public override ColumnImpl[] Execute()
         {
             // The previous query's columns are the outer side of the join; the inner query is
@@ -43,13 +44,17 @@ namespace C1.DataEngine
             if (Meta.Autosave) Meta.Save();
             return _columns.ToArray();
         }
+#endif
 
+#if REPEATED_MEMBER
         public JoinLink Link
         {
             get { return _link; }
             set { _link = value; }
         }
+#endif
 
+#if REPEATED_MEMBER
         private void ExecuteLink()
         {
             if (_link == null) return;
@@ -115,12 +120,16 @@ namespace C1.DataEngine
             }
             _columns = result;
         }
+#endif
 
+#if REPEATED_MEMBER
         void AddMetadataInfo(ColumnImpl innerOids, MultiColumn multiOuter, MultiColumn multiInner)
         {
             Meta.Add(innerOids, "Join", GetColumns(multiOuter, multiInner), GetProperties(multiOuter, multiInner), "");
         }
+#endif
 
+#if REPEATED_MEMBER
         ColumnImpl PrepareOperation(MultiColumn multiOuter, MultiColumn multiInner)
         {
             ColumnImpl innerOids = null;
@@ -137,7 +146,9 @@ namespace C1.DataEngine
             else innerOids = Meta.Find("Join", columns, properties);
             return innerOids;
         }
+#endif
 
+#if REPEATED_MEMBER
         private static string[] GetColumns(MultiColumn multiOuter, MultiColumn multiInner)
         {
             ColumnImpl[] columns = new ColumnImpl[multiOuter.Columns.Length + multiInner.Columns.Length];
@@ -145,7 +156,9 @@ namespace C1.DataEngine
             multiInner.Columns.CopyTo(columns, multiOuter.Columns.Length);
             return Utils.GetColumnNames(new MultiColumn(columns));
         }
+#endif
 
+#if REPEATED_MEMBER
         private static string GetProperties(MultiColumn multiOuter, MultiColumn multiInner)
         {
             // The properties record each side's name and full row count, so a join over data of a
@@ -157,7 +170,9 @@ namespace C1.DataEngine
             string properties = string.Format("{0}, {1}", rangeOuter.ToString(), rangeInner.ToString());
             return properties;
         }
+#endif
 
+#if REPEATED_MEMBER
         private string GetInnerResultColumnName(string key)
         {
             // A null alias falls back to the original column name.
@@ -165,5 +180,6 @@ namespace C1.DataEngine
             if (!_link.InnerAliases.ContainsKey(key)) return key;
             return _link.InnerAliases[key] ?? key;
         }
+#endif
     }
 }

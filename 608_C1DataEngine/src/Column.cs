@@ -9,8 +9,10 @@ namespace C1.DataEngine
     /// <summary>
     /// Column of a table in the workspace.
     /// </summary>
+#if REPEATED_MEMBER
     [DataContract]
-    public class Column
+#endif
+    public partial class Column
     {
         private string _name;
         private string _tableName;
@@ -159,8 +161,8 @@ namespace C1.DataEngine
         public static Columns operator +(Column col1, Column col2)
         {
             Columns cols = new Columns();
-            cols.AddColumn(col1);
-            cols.AddColumn(col2);
+            cols.Add(col1);
+            cols.Add(col2);
             return cols;
         }
 
@@ -172,9 +174,9 @@ namespace C1.DataEngine
         public static JoinColumns operator ==(Column outerCol, Column innerCol)
         {
             Columns outerCols = new Columns();
-            outerCols.AddColumn(outerCol);
+            outerCols.Add(outerCol);
             Columns innerCols = new Columns();
-            innerCols.AddColumn(innerCol);
+            innerCols.Add(innerCol);
             // This delegates to the Columns == operator, which builds the join columns.
             return outerCols == innerCols;
         }
@@ -206,7 +208,7 @@ namespace C1.DataEngine
         public static Columns operator |(Column col, JoinColumns joinCols)
         {
             Columns cols = new Columns();
-            cols.AddColumn(col);
+            cols.Add(col);
             return cols | joinCols;
         }
 
@@ -288,7 +290,7 @@ namespace C1.DataEngine
     /// Column that is derived from another table.
     /// </summary>
     [DataContract]
-    public class ColumnDerived : Column
+    public partial class ColumnDerived : Column
     {
         private string _baseTableName;
         internal Table _baseTable;
@@ -331,7 +333,7 @@ namespace C1.DataEngine
     /// Column that copies a column of the base table.
     /// </summary>
     [DataContract]
-    public class ColumnCopy : ColumnDerived
+    public partial class ColumnCopy : ColumnDerived
     {
         private string _baseColumnName;
         private Column _baseColumn;
@@ -395,7 +397,7 @@ namespace C1.DataEngine
     /// Column computed by an operation over other columns.
     /// </summary>
     [DataContract]
-    public class ColumnOp : ColumnDerived
+    public partial class ColumnOp : ColumnDerived
     {
         private Op.OperationCode _opCode;
         private Column[] _argColumns;

@@ -11,7 +11,7 @@ namespace C1.DataEngine
 		internal string ColumnName
         {
 			// Same pattern as the other serialized names.
-			get { return Column != null ? Column.Name : _colName; }
+			get { return (object)Column != null ? Column.Name : _colName; }
 			private set { _colName = value; }
 		}
 

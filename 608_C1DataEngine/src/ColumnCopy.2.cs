@@ -6,9 +6,12 @@ namespace C1.DataEngine
 	/// <summary>
 	/// Represents a column that is a copy of another column
 	/// </summary>
+#if REPEATED_MEMBER
 	[DataContract]
+#endif
 	public partial class ColumnCopy : ColumnDerived
 	{
+#if REPEATED_MEMBER
 		[DataMember]
 		internal string BaseColumnName
 		{
@@ -22,6 +25,7 @@ namespace C1.DataEngine
 			}
 			private set { _baseColumnName = value; }
 		}
+#endif
 
 		[IgnoreDataMember]
 		internal override Table OriginalTable
@@ -38,6 +42,7 @@ namespace C1.DataEngine
 			}
 		}
 
+#if REPEATED_MEMBER
 		internal ColumnCopy(Table table, string name, Column baseColumn)
 			: base(table, name)
 		{
@@ -48,6 +53,7 @@ namespace C1.DataEngine
 			BaseTable = baseColumn.Table;
 			Type = baseColumn.Type;
 		}
+#endif
 
 		internal override void Init(Workspace ws)
 		{

@@ -5,9 +5,12 @@ namespace C1.DataEngine
 	/// <summary>
 	/// Column returned by operations so they have a base table, for statically analyzing purposes
 	/// </summary>
+#if REPEATED_MEMBER
 	[DataContract]
+#endif
 	public partial class ColumnDerived : Column
 	{
+#if REPEATED_MEMBER
 		[DataMember]
 		internal string BaseTableName
 		{
@@ -21,18 +24,23 @@ namespace C1.DataEngine
 			}
 			private set { _baseTableName = value; }
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal ColumnDerived(Table table, string name)
 			: base(table, name, null)
 		{
 			// The type is null here; subclasses set it after this base constructor runs.
 			_baseTableName = string.Empty;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal ColumnDerived()
 		{
 			_baseTableName = string.Empty;
 		}
+#endif
 
 		internal override void Init(Workspace ws)
 		{

@@ -1,5 +1,4 @@
 using System;
-using C1.DataEngine.OLAP;
 
 namespace C1.DataEngine
 {

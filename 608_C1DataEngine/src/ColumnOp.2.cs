@@ -16,9 +16,12 @@ namespace C1.DataEngine
 	///
 	/// This column can not be inserted into a table.
 	/// </summary>
+#if REPEATED_MEMBER
 	[DataContract]
+#endif
 	public partial class ColumnOp : ColumnDerived
 	{
+#if REPEATED_MEMBER
 		[DataMember]
 		internal virtual string OpName
 		{
@@ -26,7 +29,9 @@ namespace C1.DataEngine
 			// Enum.Parse.
 			get { return OpCode.ToString("g"); }
 		}
+#endif
 
+#if REPEATED_MEMBER
 		[DataMember]
 		internal string[] ArgNames
 		{
@@ -42,13 +47,16 @@ namespace C1.DataEngine
 			}
 			private set { _argNames = value; }
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal ColumnOp(Column[] paramColumns, object[] opts, Type type)
 			: this(null, paramColumns, opts)
 		{
 			OpCode = Op.OperationCode.Custom;
 			Type = type;
 		}
+#endif
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="ColumnOp"/> class.
@@ -57,6 +65,7 @@ namespace C1.DataEngine
 		/// <param name="paramColumns">The parameter columns.</param>
 		/// <param name="opts">The options.</param>
 		/// <exception cref="System.Exception">All columns must have the same table</exception>
+#if REPEATED_MEMBER
 		public ColumnOp(Op op, Column[] paramColumns, object[] opts)
 		{
 			// Every argument attached to a table must use the same table; unattached arguments are
@@ -87,6 +96,7 @@ namespace C1.DataEngine
 			Args = paramColumns;
 			Opts = opts;
 		}
+#endif
 
 		internal override void Init(Workspace ws)
 		{

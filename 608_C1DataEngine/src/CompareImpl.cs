@@ -57,7 +57,7 @@ class TableValueComparer : Comparer<long>
 /// <summary>
 /// Orders rows of cell values column by column. The first column that differs decides the result.
 /// </summary>
-class CompositeRowComparer : IComparer<CellValue[]>
+class CompositeRowComparer : IComparer<any[]>
 {
     private Type[] ColumnTypes;
     private TableValueComparer[] Comparers;
@@ -76,7 +76,7 @@ class CompositeRowComparer : IComparer<CellValue[]>
     /// Both rows must have the same length as the column list given to the constructor. Columns of
     /// any type not listed here are skipped, so they count as equal.
     /// </summary>
-    public int Compare(CellValue[] x, CellValue[] y)
+    public int Compare(any[] x, any[] y)
     {
         for (int i = 0; i < x.Length; i++)
         {

@@ -1,8 +1,7 @@
 using System.Data;
 using System.Data.Common;
 using System.Collections.Generic;
-using C1.DataEngine.Metadata;
-using C1.DataEngine.Exceptions;
+using static C1.DataEngine.Metadata;
 using System.Runtime.CompilerServices;
 using C1.Util;
 using System.Collections;

@@ -1,4 +1,3 @@
-using C1.DataEngine.Extensions;
 using SmartAssembly.Attributes;
 using System;
 using System.Diagnostics.CodeAnalysis;
@@ -15,7 +14,7 @@ namespace C1.DataEngine
     /// </summary>
     [DoNotObfuscateType]
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
-    class Count : GroupOperation
+    partial class Count : GroupOperation
     {
         /// <summary>
         /// The column supplies the null marker that the scans compare against. groupBy and

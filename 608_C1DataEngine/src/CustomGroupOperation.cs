@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using C1.DataEngine.Report;
-using C1.DataEngine.Metadata;
+using static C1.DataEngine.Metadata;
 using C1.Util;
 #if !SSE
 #endif

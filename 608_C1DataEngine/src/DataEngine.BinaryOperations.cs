@@ -12,7 +12,7 @@ namespace C1.DataEngine
     /// combination of element types and passes every batch to the Op overload with the same
     /// signature. The arithmetic itself is supplied by overriding that Op.
     /// </summary>
-    internal class BinaryOperation : BaseOperation
+    internal partial class BinaryOperation : BaseOperation
     {
         /// <summary>
         /// Reads step rows of _columns[0] into col1 and _columns[1] into col2, lets Op fill res,

@@ -11,7 +11,7 @@ namespace C1.DataEngine
 	/// </summary>
 	[DoNotObfuscateType]
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
-	internal class DivBinary : BinaryOperation
+	internal partial class DivBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Both operands promote to int, so the quotient truncates toward zero: -7 / 2 = -3. A zero
@@ -711,6 +711,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// The division is done in int first, so 100 / 3 stores 33.0.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, byte[] col2, double[] res, int count)
 		{
 			if (this._allowNull)
@@ -735,10 +736,12 @@ namespace C1.DataEngine
 					res[i] = col1[i] / col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The division is done in int first, so 100 / 3 stores 33.0f.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, byte[] col2, float[] res, int count)
 		{
 			if (this._allowNull)
@@ -763,10 +766,12 @@ namespace C1.DataEngine
 					res[i] = col1[i] / col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The integer quotient is converted to decimal, so 100 / 3 stores 33m.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, byte[] col2, decimal[] res, int count)
 		{
 			if (this._allowNull)
@@ -791,11 +796,13 @@ namespace C1.DataEngine
 					res[i] = (decimal)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The char divisor promotes to int as its code unit, 0..65535. The quotient stays within
 		/// -128..127, and a zero code unit throws DivideByZeroException.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, char[] col2, long[] res, int count)
 		{
 			if (this._allowNull)
@@ -820,10 +827,12 @@ namespace C1.DataEngine
 					res[i] = (long)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The quotient stays within -128..127, so it always fits an int.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, char[] col2, int[] res, int count)
 		{
 			if (this._allowNull)
@@ -848,10 +857,12 @@ namespace C1.DataEngine
 					res[i] = (int)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The quotient stays within -128..127, so it always fits a short.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, char[] col2, short[] res, int count)
 		{
 			if (this._allowNull)
@@ -876,11 +887,13 @@ namespace C1.DataEngine
 					res[i] = (short)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A divisor of at least 1 keeps the quotient within -128..127, so every quotient fits an
 		/// sbyte.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, char[] col2, sbyte[] res, int count)
 		{
 			if (this._allowNull)
@@ -905,10 +918,12 @@ namespace C1.DataEngine
 					res[i] = (sbyte)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Negative quotients wrap unchecked: -5 / 1 = -5 is stored as 251.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, char[] col2, byte[] res, int count)
 		{
 			if (this._allowNull)
@@ -933,10 +948,12 @@ namespace C1.DataEngine
 					res[i] = (byte)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A char divisor of 2 turns -9 into -4, which wraps unchecked to code unit 65532.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, char[] col2, char[] res, int count)
 		{
 			if (this._allowNull)
@@ -961,10 +978,12 @@ namespace C1.DataEngine
 					res[i] = (char)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The division is done in int first, so 9 / 2 stores 4.0.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, char[] col2, double[] res, int count)
 		{
 			if (this._allowNull)
@@ -989,10 +1008,12 @@ namespace C1.DataEngine
 					res[i] = col1[i] / col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The division is done in int first, so 9 / 2 stores 4.0f.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, char[] col2, float[] res, int count)
 		{
 			if (this._allowNull)
@@ -1017,10 +1038,12 @@ namespace C1.DataEngine
 					res[i] = col1[i] / col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The integer quotient is converted to decimal, so 9 / 2 stores 4m.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, char[] col2, decimal[] res, int count)
 		{
 			if (this._allowNull)
@@ -1045,6 +1068,7 @@ namespace C1.DataEngine
 					res[i] = (decimal)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The sbyte operand promotes to double, so the division is floating point: 7 / 2.0 = 3.5,
@@ -1052,6 +1076,7 @@ namespace C1.DataEngine
 		/// Converting those, or any quotient outside long's range, gives an unspecified value when
 		/// unchecked.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, long[] res, int count)
 		{
 			if (this._allowNull)
@@ -1078,12 +1103,14 @@ namespace C1.DataEngine
 					res[i] = (long)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The quotient can be large: 7 / 0.5 = 14, and 100 / 1e-9 = 1e11 is beyond int's range.
 		/// Values out of range, infinity and NaN give an unspecified int unchecked and throw
 		/// OverflowException when checked.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, int[] res, int count)
 		{
 			if (this._allowNull)
@@ -1108,11 +1135,13 @@ namespace C1.DataEngine
 					res[i] = (int)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The double converts straight to short, truncating toward zero. Results outside
 		/// -32768..32767, infinity and NaN are unspecified unchecked.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, short[] res, int count)
 		{
 			if (this._allowNull)
@@ -1137,11 +1166,13 @@ namespace C1.DataEngine
 					res[i] = (short)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// 1 / 0.01 = 100 fits an sbyte, but 1 / 0.001 = 1000 does not, and it gives an unspecified
 		/// value unchecked.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, sbyte[] res, int count)
 		{
 			if (this._allowNull)
@@ -1166,11 +1197,13 @@ namespace C1.DataEngine
 					res[i] = (sbyte)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Negative quotients such as -1 / 0.5 = -2 fall outside byte's range. When converted from
 		/// double they are unspecified unchecked rather than wrapping like an integer.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, byte[] res, int count)
 		{
 			if (this._allowNull)
@@ -1195,11 +1228,13 @@ namespace C1.DataEngine
 					res[i] = (byte)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The double quotient is truncated to a code unit. Values outside 0..65535, infinity and
 		/// NaN are unspecified unchecked.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, char[] res, int count)
 		{
 			if (this._allowNull)
@@ -1224,5 +1259,6 @@ namespace C1.DataEngine
 					res[i] = (char)(col1[i] / col2[i]);
 			}
 		}
+#endif
 	}
 }

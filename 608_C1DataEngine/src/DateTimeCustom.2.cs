@@ -2,7 +2,7 @@ namespace C1.DataEngine
 {
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class DateTimeCustom : UnaryOperation
+    internal partial class DateTimeCustom : UnaryOperation
     {
         #region static fields
         private static System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex("(.*,\\s)?formatParam:\\s(.*)$");

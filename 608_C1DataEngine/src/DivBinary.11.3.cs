@@ -8,8 +8,10 @@ namespace C1.DataEngine
     /// type never changes the quotient itself, only how it is stored.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class DivBinary : BinaryOperation
+#endif
+    internal partial class DivBinary : BinaryOperation
     {
         #region Op when check NullValue
         /// <summary>

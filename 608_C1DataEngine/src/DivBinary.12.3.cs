@@ -3,9 +3,11 @@ using System;
 
 namespace C1.DataEngine
 {
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType()]
+#endif
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
-    class DivBinary : BinaryOperation
+    partial class DivBinary : BinaryOperation
     {
         /// <summary>
         /// col1 is promoted to float and the division runs in floating point. The cast to short

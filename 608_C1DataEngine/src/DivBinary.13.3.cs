@@ -3,8 +3,10 @@ using SmartAssembly.Attributes;
 
 namespace C1.DataEngine {
     [Obfuscation(ApplyToMembers = true, Exclude = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class DivBinary : BinaryOperation {
+#endif
+    internal partial class DivBinary : BinaryOperation {
         #region methods
         /// <summary>
         /// char and short both promote to int, and col1 is never negative, so the quotient always
@@ -12,6 +14,7 @@ namespace C1.DataEngine {
         /// divisor throws DivideByZeroException; rows before it keep their results and later rows
         /// are not written. After cancellation, the remaining rows keep whatever res already held.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, int[] res, int count) {
             // When _allowNull is false, no marker is consulted and every row is divided, even one
             // equal to a column's NullValue. In both branches count must not exceed the length of
@@ -32,11 +35,13 @@ namespace C1.DataEngine {
                 for (var i = 0; i < count && !_cancelled; ++i) { if (nullValue1 && nullCheck1 == col1[i] || nullValue2 && nullCheck2 == col2[i]) { res[i] = nullValue; } else { res[i] = col1[i] / col2[i]; } }
             } else { for (var i = 0; i < count && !_cancelled; ++i) { res[i] = col1[i] / col2[i]; } }
         }
+#endif
 
         /// <summary>
         /// The int quotient is narrowed to short. In an unchecked context, values above 32767 wrap:
         /// 40000 / 1 stores -25536.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, short[] res, int count) {
             if (_allowNull) {
                 var nullValue1 = _columns[0].AllowNull;
@@ -47,11 +52,13 @@ namespace C1.DataEngine {
                 for (var i = 0; i < count && !_cancelled; ++i) { if (nullValue1 && nullCheck1 == col1[i] || nullValue2 && nullCheck2 == col2[i]) { res[i] = nullValue; } else { res[i] = (short)(col1[i] / col2[i]); } }
             } else { for (var i = 0; i < count && !_cancelled; ++i) { res[i] = (short)(col1[i] / col2[i]); } }
         }
+#endif
 
         /// <summary>
         /// Only quotients from -128 to 127 survive narrowing to sbyte unchanged. In an unchecked
         /// context, 200 / 1 stores -56.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, sbyte[] res, int count) {
             if (_allowNull) {
                 var nullValue1 = _columns[0].AllowNull;
@@ -62,11 +69,13 @@ namespace C1.DataEngine {
                 for (var i = 0; i < count && !_cancelled; ++i) { if (nullValue1 && nullCheck1 == col1[i] || nullValue2 && nullCheck2 == col2[i]) { res[i] = nullValue; } else { res[i] = (sbyte)(col1[i] / col2[i]); } }
             } else { for (var i = 0; i < count && !_cancelled; ++i) { res[i] = (sbyte)(col1[i] / col2[i]); } }
         }
+#endif
 
         /// <summary>
         /// A negative short divisor gives a negative quotient, which wraps in byte: 10 / -1 stores
         /// 246.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, byte[] res, int count) {
             if (_allowNull) {
                 var nullValue1 = _columns[0].AllowNull;
@@ -77,10 +86,12 @@ namespace C1.DataEngine {
                 for (var i = 0; i < count && !_cancelled; ++i) { if (nullValue1 && nullCheck1 == col1[i] || nullValue2 && nullCheck2 == col2[i]) { res[i] = nullValue; } else { res[i] = (byte)(col1[i] / col2[i]); } }
             } else { for (var i = 0; i < count && !_cancelled; ++i) { res[i] = (byte)(col1[i] / col2[i]); } }
         }
+#endif
 
         /// <summary>
         /// Negative quotients wrap in char as well: 10 / -1 stores 65526.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, char[] res, int count) {
             if (_allowNull) {
                 var nullValue1 = _columns[0].AllowNull;
@@ -91,7 +102,9 @@ namespace C1.DataEngine {
                 for (var i = 0; i < count && !_cancelled; ++i) { if (nullValue1 && nullCheck1 == col1[i] || nullValue2 && nullCheck2 == col2[i]) { res[i] = nullValue; } else { res[i] = (char)(col1[i] / col2[i]); } }
             } else { for (var i = 0; i < count && !_cancelled; ++i) { res[i] = (char)(col1[i] / col2[i]); } }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, double[] res, int count) {
             if (_allowNull) {
                 var nullValue1 = _columns[0].AllowNull;
@@ -104,7 +117,9 @@ namespace C1.DataEngine {
                 for (var i = 0; i < count && !_cancelled; ++i) { if (nullValue1 && nullCheck1 == col1[i] || nullValue2 && nullCheck2 == col2[i]) { res[i] = nullValue; } else { res[i] = col1[i] / col2[i]; } }
             } else { for (var i = 0; i < count && !_cancelled; ++i) { res[i] = col1[i] / col2[i]; } }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, float[] res, int count) {
             if (_allowNull) {
                 var nullValue1 = _columns[0].AllowNull;
@@ -117,6 +132,7 @@ namespace C1.DataEngine {
                 for (var i = 0; i < count && !_cancelled; ++i) { if (nullValue1 && nullCheck1 == col1[i] || nullValue2 && nullCheck2 == col2[i]) { res[i] = nullValue; } else { res[i] = col1[i] / col2[i]; } }
             } else { for (var i = 0; i < count && !_cancelled; ++i) { res[i] = col1[i] / col2[i]; } }
         }
+#endif
 
         internal override void Op(char[] col1, short[] col2, decimal[] res, int count) {
             if (_allowNull) {

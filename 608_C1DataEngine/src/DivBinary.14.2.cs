@@ -10,8 +10,10 @@ namespace C1.DataEngine
     /// the same index in col1 and col2, so count must not exceed any of the three array lengths.
     /// </summary>
     [Obfuscation(ApplyToMembers = true, Exclude = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class DivBinary : BinaryOperation
+#endif
+    internal partial class DivBinary : BinaryOperation
     {
         /// <summary>
         /// The byte divisor widens to float and the quotient is computed in float, then truncated
@@ -19,6 +21,7 @@ namespace C1.DataEngine
         /// zero divisor yields Infinity or NaN. In an unchecked context the converted value is then
         /// unspecified. In a checked context it throws OverflowException.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, byte[] col2, int[]    res, int count)
         {
             // When this is false, no marker test runs at all. When it is true, each column's own
@@ -52,10 +55,12 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Truncates toward zero. Quotients beyond -32768..32767, such as 40000f / 1, do not fit
         /// short and follow the same unchecked rule as the int overload.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, byte[] col2, short[]  res, int count)
         {
             if (_allowNull)
@@ -78,10 +83,12 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The sbyte range is -128..127. A quotient such as 200f / 1 falls outside it, and its
         /// converted value is not defined by the language in an unchecked context.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, byte[] col2, sbyte[]  res, int count)
         {
             if (_allowNull)
@@ -104,10 +111,12 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The byte range is 0..255, so a negative quotient such as -6f / 2 = -3 has no byte value.
         /// Fractions truncate, so 5f / 2 gives 2.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, byte[] col2, byte[]   res, int count)
         {
             if (_allowNull)
@@ -130,9 +139,11 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The truncated quotient becomes a UTF-16 code unit. For example, 130f / 2 = 65 gives 'A'.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, byte[] col2, char[]   res, int count)
         {
             if (_allowNull)
@@ -155,10 +166,12 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The division happens in float and is only widened afterwards, so the result carries
         /// float precision. For example, 1f / 3 gives 0.3333333432674408, not 0.3333333333333333.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, byte[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -181,10 +194,12 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The quotient is already float, so the cast changes nothing. Zero divisors leave Infinity
         /// or NaN in res.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, byte[] col2, float[]  res, int count)
         {
             if (_allowNull)
@@ -207,11 +222,13 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// A float converts to decimal with at most 7 significant digits, so 1f / 3 gives
         /// 0.3333333. Infinity, NaN or a magnitude above about 7.9e28 throws OverflowException.
         /// That happens for any unmasked zero divisor.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, byte[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -238,11 +255,13 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] / col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The char divisor takes part by its code unit value, so 'A' divides by 65 and '\0'
         /// divides by zero. The arithmetic is float, as in the byte overloads.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, char[] col2, long[]  res, int count)
         {
             if (_allowNull)
@@ -269,6 +288,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, char[] col2, int[]    res, int count)
         {
             if (_allowNull)
@@ -291,6 +312,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, char[] col2, short[]  res, int count)
         {
             if (_allowNull)
@@ -313,6 +336,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, char[] col2, sbyte[]  res, int count)
         {
             if (_allowNull)
@@ -335,6 +360,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, char[] col2, byte[]   res, int count)
         {
             if (_allowNull)
@@ -357,6 +384,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, char[] col2, char[]   res, int count)
         {
             if (_allowNull)
@@ -379,9 +408,11 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// As with the byte divisor, the quotient is rounded to float before widening to double.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, char[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -404,6 +435,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, char[] col2, float[]  res, int count)
         {
             if (_allowNull)
@@ -426,10 +459,12 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The same 7-digit conversion and overflow rule as the byte-divisor decimal overload
         /// applies.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, char[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -452,11 +487,13 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] / col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The float dividend widens to double and the division is done in double. Its exact binary
         /// value carries over, so 0.1f / 1.0 gives 0.10000000149011612, not 0.1.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, double[] col2, long[]  res, int count)
         {
             if (_allowNull)
@@ -486,6 +523,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, double[] col2, int[]    res, int count)
         {
             if (_allowNull)
@@ -508,6 +547,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, double[] col2, short[]  res, int count)
         {
             if (_allowNull)
@@ -530,6 +571,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, double[] col2, sbyte[]  res, int count)
         {
             if (_allowNull)
@@ -552,6 +595,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, double[] col2, byte[]   res, int count)
         {
             if (_allowNull)
@@ -574,6 +619,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, double[] col2, char[]   res, int count)
         {
             if (_allowNull)
@@ -596,9 +643,11 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The double quotient is stored without any intermediate rounding to float.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, double[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -621,10 +670,12 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The double quotient is rounded once to float. Magnitudes beyond float's range become
         /// Infinity, so 1f / 1e-300 stores Infinity.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, double[] col2, float[]  res, int count)
         {
             if (_allowNull)
@@ -647,10 +698,12 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// A double converts to decimal with at most 15 significant digits, so 1f / 3.0 gives
         /// 0.333333333333333. Infinity, NaN or values above about 7.9e28 throw OverflowException.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, double[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -673,11 +726,13 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] / col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// Both operands are float, so the whole computation stays in float. 1f / 0f is Infinity,
         /// 0f / 0f is NaN, and a NaN in either column gives NaN.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, float[] col2, long[]  res, int count)
         {
             if (_allowNull)
@@ -703,6 +758,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, float[] col2, int[]    res, int count)
         {
             if (_allowNull)
@@ -725,6 +782,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, float[] col2, short[]  res, int count)
         {
             if (_allowNull)
@@ -747,6 +806,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, float[] col2, sbyte[]  res, int count)
         {
             if (_allowNull)
@@ -769,6 +830,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, float[] col2, byte[]   res, int count)
         {
             if (_allowNull)
@@ -791,6 +854,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, float[] col2, char[]   res, int count)
         {
             if (_allowNull)
@@ -813,6 +878,8 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] / col2[i]);
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, float[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -835,9 +902,11 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// res receives the raw float quotient, Infinity and NaN included, for every unmasked row.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, float[] col2, float[]  res, int count)
         {
             if (_allowNull)
@@ -860,6 +929,7 @@ namespace C1.DataEngine
                 for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The same 7-significant-digit conversion and OverflowException rule apply as in the other
         /// float-quotient decimal overloads.

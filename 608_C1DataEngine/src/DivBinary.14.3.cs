@@ -10,8 +10,10 @@ namespace C1.DataEngine
     /// arrays are assumed to hold at least count elements.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class DivBinary : BinaryOperation
+#endif
+    internal partial class DivBinary : BinaryOperation
     {
         // "/" - Arthithmetic quote.
         internal override void Op(char[] col1, double[] col2, Int32[] res, int count)

@@ -7,8 +7,10 @@ namespace C1.DataEngine
 	/// <summary>
 	/// Member names are kept as declared so that code elsewhere can reach this type by name.
 	/// </summary>
+#if REPEATED_MEMBER
 	[Obfuscation(Exclude = true, ApplyToMembers = true), DoNotObfuscateType]
-	internal class DivBinary : BinaryOperation
+#endif
+	internal partial class DivBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Float divided by decimal, stored as decimal. The division runs in float, so only float

@@ -12,8 +12,10 @@ namespace C1.DataEngine
     /// afterwards.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    class DivBinary : BinaryOperation
+#endif
+    partial class DivBinary : BinaryOperation
     {
         #region int operations
         /// <summary>

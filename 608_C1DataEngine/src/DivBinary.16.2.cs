@@ -9,8 +9,10 @@ namespace C1.DataEngine
     /// chosen.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class DivBinary : BinaryOperation
+#endif
+    internal partial class DivBinary : BinaryOperation
     {
         /// <summary>
         /// col1 is narrowed to byte before dividing. Its fraction is dropped, and a value outside

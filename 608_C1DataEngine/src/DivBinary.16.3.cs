@@ -3,8 +3,10 @@ using System.Reflection;
 namespace C1.DataEngine
 {
   /// <exclude/>
+#if REPEATED_MEMBER
   [Obfuscation(Exclude = true, ApplyToMembers = true), SmartAssembly.Attributes.DoNotObfuscateType]
-  internal class DivBinary : BinaryOperation
+#endif
+  internal partial class DivBinary : BinaryOperation
   {
     #region ** overrides
 

@@ -11,8 +11,10 @@ namespace C1.DataEngine
     /// raises DivideByZeroException.
     /// </summary>
     [global::System.Reflection.Obfuscation(Exclude = true, ApplyToMembers=true)]
+#if REPEATED_MEMBER
     [global::SmartAssembly.Attributes.DoNotObfuscateType]
-    class DivBinary : BinaryOperation
+#endif
+    partial class DivBinary : BinaryOperation
     {
         #region float
 

@@ -10,9 +10,11 @@ namespace C1.DataEngine
     /// set, leaving the rest of res untouched. count must not exceed the length of any of the three
     /// arrays; zero or less writes nothing.
     /// </summary>
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
+#endif
     [System.Reflection.Obfuscation(ApplyToMembers = true, Exclude = true)]
-    class DivBinary : BinaryOperation
+    partial class DivBinary : BinaryOperation
     {
         /// <summary>
         /// Long by byte into Single. The dividend is converted to float before dividing, so the

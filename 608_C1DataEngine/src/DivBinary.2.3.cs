@@ -10,8 +10,10 @@ namespace C1.DataEngine
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
 
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class DivBinary : BinaryOperation
+#endif
+    internal partial class DivBinary : BinaryOperation
     {
         /// <summary>
         /// Divisor byte, result long. The divisor is widened to long, so this is integer division
@@ -271,6 +273,7 @@ namespace C1.DataEngine
         /// Divisor byte, result float. The fraction is lost as in the double overload, and
         /// quotients beyond 2^24 round: 16777217 / 1 stores 16777216.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, byte[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -300,11 +303,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor byte, result decimal. Every long fits in decimal, so the conversion of the
         /// truncated quotient is exact and cannot overflow. For example, 7 / 2 stores 3.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, byte[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -334,12 +339,14 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor char, result long. The char widens to its code unit, 0 to 65535. The rules match
         /// the byte divisor: truncating integer division, and DivideByZeroException for a zero
         /// divisor outside the null branch.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, char[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -370,11 +377,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor char, result int. Unchecked narrowing keeps the low 32 bits, as with the byte
         /// divisor.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, char[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -404,11 +413,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor char, result short. Unchecked narrowing keeps the low 16 bits: 40000 / 1 gives
         /// -25536.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, char[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -438,10 +449,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor char, result sbyte. Unchecked narrowing keeps the low 8 bits: 200 / 1 gives -56.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, char[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -471,10 +484,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor char, result byte. Negative quotients wrap: -7 / 2 is stored as 253.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, char[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -504,10 +519,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor char, result char. The low 16 bits of the quotient are kept: 65601 / 1 gives 65.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, char[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -537,11 +554,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor char, result double. The quotient is truncated before conversion, so 7 / 2
         /// stores 3.0.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, char[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -571,11 +590,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor char, result float. The quotient is truncated first, and values beyond 2^24 in
         /// magnitude then round.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, char[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -605,10 +626,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor char, result decimal. The truncated quotient converts exactly: 7 / 2 stores 3.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, char[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -638,6 +661,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor double, result long. col1[i] is converted to double before dividing, so values
@@ -646,6 +670,7 @@ namespace C1.DataEngine
         /// truncates toward zero, so 7 / 2.0 = 3.5 gives 3. For NaN, infinities or out-of-range
         /// quotients, the unchecked result is unspecified.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, double[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -677,11 +702,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor double, result int. The quotient truncates toward zero and must fall within int
         /// range. Outside that range, or for NaN, the unchecked result is unspecified.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, double[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -711,11 +738,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor double, result short. The truncated quotient must fall within -32768 to 32767,
         /// otherwise the unchecked result is unspecified.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, double[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -745,11 +774,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor double, result sbyte. The truncated quotient must fall within -128 to 127,
         /// otherwise the unchecked result is unspecified.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, double[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -779,11 +810,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor double, result byte. Negative quotients do not wrap here: -7 / 2.0 truncates to
         /// -3, which is outside byte range, so the unchecked result is unspecified.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, double[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -813,11 +846,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor double, result char, converted through ushort. The truncated quotient must fall
         /// within 0 to 65535, otherwise the unchecked result is unspecified.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, double[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -847,11 +882,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor double, result double. The fraction is kept: 7 / 2.0 stores 3.5. A zero divisor
         /// stores an infinity, or NaN for 0 / 0, as is.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, double[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -881,11 +918,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor double, result float. The double quotient is rounded to float. Infinities and
         /// NaN carry over unchanged.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, double[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -915,6 +954,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor double, result decimal. Converting double to decimal throws OverflowException
@@ -922,6 +962,7 @@ namespace C1.DataEngine
         /// non-null row throws here, unlike the other floating-divisor overloads. The converted
         /// value keeps at most 15 significant digits.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, double[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -951,6 +992,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor float, result long. col1[i] is converted to float and the division is typed
@@ -958,6 +1000,7 @@ namespace C1.DataEngine
         /// Zero divisors yield infinities or NaN, and the cast to long is unspecified for those
         /// when unchecked.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, float[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -988,11 +1031,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor float, result int. The float quotient truncates toward zero. Outside int range,
         /// or for NaN, the unchecked result is unspecified.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, float[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -1022,11 +1067,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor float, result short. The truncated quotient must fall within short range,
         /// otherwise the unchecked result is unspecified.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, float[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -1056,11 +1103,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor float, result sbyte. The truncated quotient must fall within -128 to 127,
         /// otherwise the unchecked result is unspecified.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, float[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -1090,11 +1139,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor float, result byte. Negative quotients such as -3.5 truncate to -3 and fall
         /// outside byte range, so the unchecked result is unspecified.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, float[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -1124,11 +1175,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor float, result char, converted through ushort. The truncated quotient must fall
         /// within 0 to 65535.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, float[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -1158,12 +1211,14 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor float, result double. The quotient is typed float and only then widened, so
         /// widening cannot restore digits lost when col1 was converted to float: 16777217 / 1f
         /// stores 16777216.0.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, float[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -1193,11 +1248,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Divisor float, result float. The fraction is kept: 7 / 2f stores 3.5. A zero divisor
         /// stores an infinity, or NaN for 0 / 0.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(long[] col1, float[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -1227,5 +1284,6 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
     }
 }

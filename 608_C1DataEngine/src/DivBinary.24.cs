@@ -4,8 +4,10 @@ using SmartAssembly.Attributes;
 namespace C1.DataEngine
 {
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[DoNotObfuscateType]
-	internal class DivBinary : BinaryOperation
+#endif
+	internal partial class DivBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Both constructors set the same _name, so an instance reports "DivBinary" however it was
@@ -817,6 +819,7 @@ namespace C1.DataEngine
 		/// A byte divisor is never negative, so the quotient is zero or has the dividend's sign.
 		/// Only a divisor of 0 can throw, since no divisor here can be -1.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, byte[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -838,7 +841,9 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; i++)
 					res[i] = (long)col1[i] / (long)col2[i];
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, byte[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -858,7 +863,9 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; i++)
 					res[i] = (int)(col1[i] / (long)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, byte[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -878,7 +885,9 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; i++)
 					res[i] = (short)(col1[i] / (long)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, byte[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -898,7 +907,9 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; i++)
 					res[i] = (sbyte)(col1[i] / (long)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, byte[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -918,7 +929,9 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; i++)
 					res[i] = (byte)(col1[i] / (long)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, byte[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -938,11 +951,13 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; i++)
 					res[i] = (char)(col1[i] / (long)col2[i]);
 		}
+#endif
 
 		/// <summary>
 		/// The byte divisor is widened to long and the quotient is truncated before conversion. For
 		/// example, 1000 / 3 stores 333.0.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, byte[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -962,5 +977,6 @@ namespace C1.DataEngine
 				for (var i = 0; i < count && !_cancelled; i++)
 					res[i] = col1[i] / (long)col2[i];
 		}
+#endif
 	}
 }

@@ -5,8 +5,10 @@ namespace C1.DataEngine
 {
 	// auto-generated type for div operator
 	/// <exclude/>
+#if REPEATED_MEMBER
 	[Obfuscation(Exclude = true, ApplyToMembers = true)][SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class DivBinary : BinaryOperation
+#endif
+	internal partial class DivBinary : BinaryOperation
 	{
         // int
         #region int
@@ -625,6 +627,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// decimal receives the truncated int quotient, so 5 / 2 stores 2.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, short[] col2, decimal[] res, int count)
 		{
 			//processing
@@ -649,11 +652,13 @@ namespace C1.DataEngine
 					res[i] = (decimal)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The sbyte divisor is promoted to int, so the quotient is limited to the int range before
 		/// widening to long.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, sbyte[] col2, long[] res, int count)
 		{
 			//processing
@@ -678,11 +683,13 @@ namespace C1.DataEngine
 					res[i] = (long)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// An sbyte divisor of -1 with int.MinValue as the dividend is the one input whose quotient
 		/// does not fit in int. It hits the same overflow rule as int / int.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, sbyte[] col2, int[] res, int count)
 		{
 			//processing
@@ -707,11 +714,13 @@ namespace C1.DataEngine
 					res[i] = (int)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// An sbyte divisor can still leave a quotient beyond the short range. For example, 100000
 		/// / 1 keeps the low 16 bits and stores -31072 in an unchecked context.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, sbyte[] col2, short[] res, int count)
 		{
 			//processing
@@ -736,10 +745,12 @@ namespace C1.DataEngine
 					res[i] = (short)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// In an unchecked context 255 / 1 stores -1 in the sbyte column.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, sbyte[] col2, sbyte[] res, int count)
 		{
 			//processing
@@ -764,11 +775,13 @@ namespace C1.DataEngine
 					res[i] = (sbyte)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A negative divisor gives a negative quotient, which wraps in a byte: 10 / -2 = -5 stores
 		/// 251.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, sbyte[] col2, byte[] res, int count)
 		{
 			//processing
@@ -793,7 +806,9 @@ namespace C1.DataEngine
 					res[i] = (byte)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, sbyte[] col2, char[] res, int count)
 		{
 			//processing
@@ -818,10 +833,12 @@ namespace C1.DataEngine
 					res[i] = (char)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// -7 / 2 truncates toward zero to -3 and is stored as -3.0.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, sbyte[] col2, double[] res, int count)
 		{
 			//processing
@@ -846,10 +863,12 @@ namespace C1.DataEngine
 					res[i] = (double)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Truncation happens before the float conversion, so 9 / 2 stores 4.0f.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, sbyte[] col2, float[] res, int count)
 		{
 			//processing
@@ -874,10 +893,12 @@ namespace C1.DataEngine
 					res[i] = (float)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The decimal result is always a whole number, for example 7 / -2 stores -3.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, sbyte[] col2, decimal[] res, int count)
 		{
 			//processing
@@ -902,10 +923,12 @@ namespace C1.DataEngine
 					res[i] = (decimal)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A byte divisor is never negative, so the sign of the quotient always follows col1.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, byte[] col2, long[] res, int count)
 		{
 			//processing
@@ -930,11 +953,13 @@ namespace C1.DataEngine
 					res[i] = (long)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A non-zero byte divisor is at least 1, so the quotient's magnitude never exceeds col1's
 		/// and the int result always fits.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, byte[] col2, int[] res, int count)
 		{
 			//processing
@@ -959,10 +984,12 @@ namespace C1.DataEngine
 					res[i] = (int)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// 70000 / 2 = 35000 exceeds the short range and stores -30536 in an unchecked context.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, byte[] col2, short[] res, int count)
 		{
 			//processing
@@ -987,7 +1014,9 @@ namespace C1.DataEngine
 					res[i] = (short)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, byte[] col2, sbyte[] res, int count)
 		{
 			//processing
@@ -1012,11 +1041,13 @@ namespace C1.DataEngine
 					res[i] = (sbyte)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Only quotients in 0..255 are stored unchanged. In an unchecked context -10 / 2 = -5
 		/// stores 251.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, byte[] col2, byte[] res, int count)
 		{
 			//processing
@@ -1041,10 +1072,12 @@ namespace C1.DataEngine
 					res[i] = (byte)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A quotient is stored as the code unit with that value, so 194 / 2 stores 'a'.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, byte[] col2, char[] res, int count)
 		{
 			//processing
@@ -1069,11 +1102,13 @@ namespace C1.DataEngine
 					res[i] = (char)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The byte divisor is promoted to int and the fraction is dropped before conversion: 3 / 2
 		/// stores 1.0.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, byte[] col2, double[] res, int count)
 		{
 			//processing
@@ -1098,10 +1133,12 @@ namespace C1.DataEngine
 					res[i] = (double)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Like the double case, 3 / 2 stores 1.0f.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, byte[] col2, float[] res, int count)
 		{
 			//processing
@@ -1126,10 +1163,12 @@ namespace C1.DataEngine
 					res[i] = (float)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The decimal result is the truncated quotient, so 255 / 10 stores 25.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, byte[] col2, decimal[] res, int count)
 		{
 			//processing
@@ -1154,11 +1193,13 @@ namespace C1.DataEngine
 					res[i] = (decimal)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A char divisor divides by its code value widened to int, so 100 / 'A' is 100 / 65 = 1. A
 		/// '\0' divisor throws unless it is col2's marker and nulls are on.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, char[] col2, long[] res, int count)
 		{
 			//processing
@@ -1183,11 +1224,13 @@ namespace C1.DataEngine
 					res[i] = (long)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A char divisor is never negative, so the quotient's sign follows col1 and the int result
 		/// always fits.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, char[] col2, int[] res, int count)
 		{
 			//processing
@@ -1212,7 +1255,9 @@ namespace C1.DataEngine
 					res[i] = (int)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, char[] col2, short[] res, int count)
 		{
 			//processing
@@ -1237,7 +1282,9 @@ namespace C1.DataEngine
 					res[i] = (short)(col1[i] / col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, char[] col2, sbyte[] res, int count)
 		{
 			//processing
@@ -1262,6 +1309,7 @@ namespace C1.DataEngine
 					res[i] = (sbyte)(col1[i] / col2[i]);
 			}
 		}
+#endif
 		#endregion
 	}
 }

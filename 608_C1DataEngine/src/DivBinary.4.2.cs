@@ -11,9 +11,11 @@ namespace C1.DataEngine
 	/// whether the division is integer, Single, Double or truncated Decimal. The result type
 	/// decides only the final conversion.
 	/// </summary>
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
+#endif
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
-	internal class DivBinary : BinaryOperation
+	internal partial class DivBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Char converts to its UTF-16 code as Int32, so this is integer division truncating toward
@@ -21,6 +23,7 @@ namespace C1.DataEngine
 		/// values. In an unchecked context the Byte cast keeps only the low 8 bits, so 1000 over 2
 		/// is 500 and is stored as 244.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Char[] col2, Byte[] res, Int32 count)
 		{
 			// With _allowNull off, no row is tested, and null markers are divided like any other
@@ -58,10 +61,12 @@ namespace C1.DataEngine
 					res[i] = (Byte)(col1[i] / col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// A Char result holds the low 16 bits of the Int32 quotient. A char code of 1 under col1
 		/// 70000 stores 4464.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Char[] col2, Char[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -86,10 +91,12 @@ namespace C1.DataEngine
 					res[i] = (Char)(col1[i] / col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Both operands are integers here, so the division truncates before the widening cast. A
 		/// col1 of 7 over a col2 char code of 2 gives 3, which is stored as 3.0 and never as 3.5.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Char[] col2, Double[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -114,6 +121,8 @@ namespace C1.DataEngine
 					res[i] = (Double)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Char[] col2, Single[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -138,10 +147,12 @@ namespace C1.DataEngine
 					res[i] = (Single)(col1[i] / col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The integer quotient is already truncated before it is converted to Decimal. The
 		/// conversion is exact, so 7 over a char code of 2 is stored as 3.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Char[] col2, Decimal[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -166,12 +177,14 @@ namespace C1.DataEngine
 					res[i] = (Decimal)(col1[i] / col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Int32 over Double promotes col1 to Double, and a zero divisor yields Infinity or NaN
 		/// without an exception. In an unchecked context, casting NaN, Infinity or an out-of-range
 		/// quotient to an integer type gives an unspecified value, not an error. The same holds for
 		/// the integer and Char results of the Double and Single divisor overloads.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Double[] col2, Int64[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -199,10 +212,12 @@ namespace C1.DataEngine
 					res[i] = (Int64)(col1[i] / col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The cast truncates the fraction toward zero, so 7 over 2.0 is 3.5 and is stored as 3,
 		/// and -7 over 2.0 is stored as -3.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Double[] col2, Int32[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -227,6 +242,8 @@ namespace C1.DataEngine
 					res[i] = (Int32)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Double[] col2, Int16[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -251,6 +268,8 @@ namespace C1.DataEngine
 					res[i] = (Int16)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Double[] col2, SByte[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -275,10 +294,12 @@ namespace C1.DataEngine
 					res[i] = (SByte)(col1[i] / col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// A Double quotient outside 0 to 255 gives an unspecified byte in an unchecked context. A
 		/// fraction truncates, so 255.9 is stored as 255.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Double[] col2, Byte[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -303,6 +324,8 @@ namespace C1.DataEngine
 					res[i] = (Byte)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Double[] col2, Char[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -327,6 +350,8 @@ namespace C1.DataEngine
 					res[i] = (Char)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Double[] col2, Double[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -351,10 +376,12 @@ namespace C1.DataEngine
 					res[i] = (Double)(col1[i] / col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The Double quotient is rounded to the nearest Single, so 1 over 3.0 is stored as
 		/// 0.33333334f.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(Int32[] col1, Double[] col2, Single[] res, Int32 count)
 		{
 			if (_allowNull)
@@ -379,6 +406,7 @@ namespace C1.DataEngine
 					res[i] = (Single)(col1[i] / col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Int32 over Double is a floating division, so a zero divisor gives Infinity, or NaN for 0
 		/// over 0, instead of throwing. Converting Infinity or NaN to Decimal throws

@@ -11,9 +11,11 @@ namespace C1.DataEngine
     /// and truncated toward zero before any cast, so a floating or decimal result never carries a
     /// fraction. Only the double divisor yields fractional quotients.
     /// </summary>
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
-    class DivBinary : BinaryOperation
+    partial class DivBinary : BinaryOperation
     {
         #region Int columns processing
 

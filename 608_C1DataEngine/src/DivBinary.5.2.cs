@@ -2,14 +2,17 @@ namespace C1.DataEngine
 {
 	/// <summary>/</summary>
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class DivBinary : BinaryOperation
+#endif
+	internal partial class DivBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Each overload divides col1 by col2 row by row for one pairing of element types and
 		/// writes the result into res. Here short and int are divided as int, truncating toward
 		/// zero, and the quotient is narrowed to sbyte.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, sbyte[] res, int count)
 		{
 			// Marker handling depends on this flag first and on each column's AllowNull second. A
@@ -55,7 +58,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -84,7 +89,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -111,7 +118,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -140,7 +149,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -170,7 +181,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -199,10 +212,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// A quotient of a short by an int always fits in long, so widening cannot change it.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, short[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -231,7 +246,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, short[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -260,7 +277,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, short[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -288,7 +307,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, short[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -316,7 +337,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, short[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -344,7 +367,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, short[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -371,7 +396,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, short[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -398,7 +425,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, short[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -425,7 +454,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, short[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -452,7 +483,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, sbyte[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -481,7 +514,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, sbyte[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -508,7 +543,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, sbyte[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -537,7 +574,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, sbyte[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -564,7 +603,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, sbyte[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -591,7 +632,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, sbyte[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -618,7 +661,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, sbyte[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -647,7 +692,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, sbyte[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -676,7 +723,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, sbyte[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -703,7 +752,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, byte[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -732,7 +783,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, byte[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -761,7 +814,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, byte[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -788,7 +843,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, byte[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -815,7 +872,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, byte[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -842,7 +901,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, byte[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -869,7 +930,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, byte[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -896,7 +959,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, byte[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -923,7 +988,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, byte[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -950,7 +1017,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, char[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -980,7 +1049,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, char[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -1007,7 +1078,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, char[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -1036,7 +1109,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, char[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -1063,7 +1138,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, char[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -1090,7 +1167,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, char[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -1117,7 +1196,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, char[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -1144,7 +1225,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, char[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -1173,6 +1256,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		internal override void Op(short[] col1, char[] col2, decimal[] res, int count)
 		{

@@ -8,14 +8,17 @@ namespace C1.DataEngine
 	/// converted. _columns[0] describes col1, _columns[1] describes col2, and _resultColumn
 	/// describes res.
 	/// </summary>
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
+#endif
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
-	internal class DivBinary : BinaryOperation
+	internal partial class DivBinary : BinaryOperation
 	{
 		#region Methods
 		/// <summary>
 		/// Divides int by double and stores the quotient as decimal.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, double[] col2, decimal[] res, int count)
 		{
 			// When _allowNull is false no row is compared with a marker, so a value equal to a
@@ -59,11 +62,13 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by float into long. col1[i] becomes float first, which is exact only up to
 		/// 16777216 in magnitude, so 16777217 / 1f gives 16777216.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, float[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -94,11 +99,13 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by float into int, truncating the float quotient toward zero, so 10 / 4f =
 		/// 2.5f stores 2.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, float[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -126,10 +133,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by float into short, truncating toward zero after a float division.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, float[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -157,10 +166,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by float into sbyte, truncating toward zero after a float division.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, float[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -188,10 +199,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by float into byte, truncating toward zero after a float division.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, float[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -219,11 +232,13 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by float into char. The truncated quotient is the UTF-16 code, so 131 / 2f =
 		/// 65.5f stores 'A'.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, float[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -251,10 +266,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by float into double.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, float[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -284,10 +301,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by float into float, so the cast changes nothing.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, float[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -315,10 +334,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by float into decimal.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, float[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -348,10 +369,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by a decimal truncated to int, giving an int quotient stored as long.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -383,10 +406,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by a decimal truncated to int into int.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -414,10 +439,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by a decimal truncated to int, narrowing the int quotient to short.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -447,10 +474,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by a decimal truncated to int, narrowing the int quotient to sbyte.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -478,10 +507,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by a decimal truncated to int, narrowing the int quotient to byte.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -511,10 +542,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by a decimal truncated to int, storing the int quotient as a char code.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -542,10 +575,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by a decimal truncated to int into double.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -574,11 +609,13 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by a decimal truncated to int into float. The int quotient converts
 		/// implicitly and may round above 16777216.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -606,10 +643,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides int by a decimal truncated to int into decimal.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, decimal[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -638,10 +677,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by long into long.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, long[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -671,10 +712,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by long, narrowing the long quotient to int.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, long[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -702,10 +745,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by long, narrowing the long quotient to short.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, long[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -733,10 +778,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by long, narrowing the long quotient to sbyte.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, long[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -764,10 +811,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by long, narrowing the long quotient to byte.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, long[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -795,10 +844,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by long, storing the long quotient as a char code.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, long[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -826,10 +877,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by long into double.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, long[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -858,11 +911,13 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by long into float. The long quotient is already integral, so -7 / 2L
 		/// stores -3f.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, long[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -890,10 +945,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by long into decimal. The long quotient converts exactly.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, long[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -921,10 +978,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by int into long.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -955,10 +1014,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by int into int.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -986,10 +1047,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by int, narrowing the int quotient to short.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -1017,6 +1080,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Divides short by int, narrowing the int quotient to sbyte.

@@ -9,8 +9,10 @@ namespace C1.DataEngine
     /// must hold at least count elements. A count of zero or less writes nothing.
     /// </summary>
     [Obfuscation(ApplyToMembers = true, Exclude = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class DivBinary : BinaryOperation
+#endif
+    internal partial class DivBinary : BinaryOperation
     {
         /// <summary>
         /// Dividing a short by a double happens in double precision. The quotient is then cut

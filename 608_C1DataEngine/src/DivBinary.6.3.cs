@@ -13,8 +13,10 @@ namespace C1.DataEngine
     /// stay written.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class DivBinary : BinaryOperation
+#endif
+    internal partial class DivBinary : BinaryOperation
     {
 
         #region Operation Wrappers

@@ -1,8 +1,10 @@
 namespace C1.DataEngine
 { 
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class DivBinary : BinaryOperation
+#endif
+    internal partial class DivBinary : BinaryOperation
     {
 
 		/// <summary>
@@ -10,6 +12,7 @@ namespace C1.DataEngine
 		/// Rows at or past count are never written. If _cancelled turns true, the loop stops, and
 		/// the rows from that point on keep whatever res held before.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, double[] res, int count)
 		{
 			// When _allowNull is false, the null markers are never read, and every row is divided
@@ -51,6 +54,8 @@ namespace C1.DataEngine
 					res[i] = col1[i] / col2[i];
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -76,6 +81,8 @@ namespace C1.DataEngine
 					res[i] = (float)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -101,10 +108,12 @@ namespace C1.DataEngine
 					res[i] = (decimal)(col1[i] / col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// sbyte divided by float is computed in float. The cast to long then drops the fraction
 		/// toward zero, for example -7 / 2f = -3.5, which becomes -3.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -130,6 +139,8 @@ namespace C1.DataEngine
 					res[i] = (long)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -155,6 +166,8 @@ namespace C1.DataEngine
 					res[i] = (int)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -180,6 +193,8 @@ namespace C1.DataEngine
 					res[i] = (short)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -205,6 +220,8 @@ namespace C1.DataEngine
 					res[i] = (sbyte)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -230,6 +247,8 @@ namespace C1.DataEngine
 					res[i] = (byte)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -255,6 +274,8 @@ namespace C1.DataEngine
 					res[i] = (char)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -280,6 +301,8 @@ namespace C1.DataEngine
 					res[i] = col1[i] / col2[i];
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -305,6 +328,8 @@ namespace C1.DataEngine
 					res[i] = (float)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -330,6 +355,8 @@ namespace C1.DataEngine
 					res[i] = (decimal)(col1[i] / col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -358,6 +385,8 @@ namespace C1.DataEngine
 					res[i] = (long)(col1[i] / (sbyte)col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -383,6 +412,8 @@ namespace C1.DataEngine
 					res[i] = (int)(col1[i] / (sbyte)col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -408,6 +439,8 @@ namespace C1.DataEngine
 					res[i] = (short)(col1[i] / (sbyte)col2[i]);
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -433,6 +466,7 @@ namespace C1.DataEngine
 					res[i] = (sbyte)(col1[i] / (sbyte)col2[i]);
 			}
 		}
+#endif
 		internal override void Op(sbyte[] col1, decimal[] col2, byte[] res, int count)
 		{
 			if (_allowNull)

@@ -7,7 +7,7 @@ namespace C1.DataEngine
 #if SMARTASSEMBLY
     [DoNotObfuscateType]
 #endif
-    class DivBinary : BinaryOperation
+    partial class DivBinary : BinaryOperation
     {
         internal override void Op(byte[] col1, short[] col2, sbyte[] res, int count)
         {
@@ -234,6 +234,7 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -258,7 +259,9 @@ namespace C1.DataEngine
                     res[i] = (sbyte) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -283,7 +286,9 @@ namespace C1.DataEngine
                     res[i] = (byte) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -308,7 +313,9 @@ namespace C1.DataEngine
                     res[i] = (char) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -333,7 +340,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -358,7 +367,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -383,7 +394,9 @@ namespace C1.DataEngine
                     res[i] = (decimal) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, byte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -408,7 +421,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, byte[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -433,7 +448,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, byte[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -458,7 +475,9 @@ namespace C1.DataEngine
                     res[i] = (short) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, byte[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -483,7 +502,9 @@ namespace C1.DataEngine
                     res[i] = (sbyte) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, byte[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -508,7 +529,9 @@ namespace C1.DataEngine
                     res[i] = (byte) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, byte[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -533,7 +556,9 @@ namespace C1.DataEngine
                     res[i] = (char) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, byte[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -558,7 +583,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, byte[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -583,7 +610,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, byte[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -608,7 +637,9 @@ namespace C1.DataEngine
                     res[i] = (decimal) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, char[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -633,7 +664,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, char[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -658,7 +691,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, char[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -683,7 +718,9 @@ namespace C1.DataEngine
                     res[i] = (short) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, char[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -708,7 +745,9 @@ namespace C1.DataEngine
                     res[i] = (sbyte) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, char[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -733,7 +772,9 @@ namespace C1.DataEngine
                     res[i] = (byte) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, char[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -758,7 +799,9 @@ namespace C1.DataEngine
                     res[i] = (char) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, char[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -783,7 +826,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, char[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -808,7 +853,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, char[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -833,7 +880,9 @@ namespace C1.DataEngine
                     res[i] = (decimal) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, double[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -858,7 +907,9 @@ namespace C1.DataEngine
                     res[i] = (long) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, double[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -883,7 +934,9 @@ namespace C1.DataEngine
                     res[i] = (int) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, double[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -908,7 +961,9 @@ namespace C1.DataEngine
                     res[i] = (short) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, double[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -933,7 +988,9 @@ namespace C1.DataEngine
                     res[i] = (sbyte) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, double[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -958,7 +1015,9 @@ namespace C1.DataEngine
                     res[i] = (byte) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, double[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -983,7 +1042,9 @@ namespace C1.DataEngine
                     res[i] = (char) (ushort) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, double[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -1008,7 +1069,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, double[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -1033,7 +1096,9 @@ namespace C1.DataEngine
                     res[i] = (float) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, double[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -1058,7 +1123,9 @@ namespace C1.DataEngine
                     res[i] = (decimal) (col1[i] / col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, float[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -1083,5 +1150,6 @@ namespace C1.DataEngine
                     res[i] = (long) (col1[i] / col2[i]);
             }
         }
+#endif
     }
 }

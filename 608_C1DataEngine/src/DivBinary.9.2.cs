@@ -8,14 +8,17 @@ namespace C1.DataEngine
     /// turns true, and rows from there on keep whatever res already held.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class DivBinary : BinaryOperation
+#endif
+    internal partial class DivBinary : BinaryOperation
     {
         /// <summary>
         /// Byte by float: the byte is promoted to float, so 7 / 2f = 3.5f, which truncates toward
         /// zero to 3. A zero divisor yields infinity or NaN instead of an exception. Converting a
         /// quotient outside int range gives an unspecified value in the default unchecked context.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, float[] col2, int[] res, int count)
         {
             // When _allowNull is false no marker is consulted, so a row holding a marker value is
@@ -52,10 +55,12 @@ namespace C1.DataEngine
                     res[i] = (int)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The float quotient is truncated to short. For example 200 / 0.5f = 400 fits, but a
         /// quotient outside short range gives an unspecified value.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, float[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -80,10 +85,12 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// 200 / 2f = 100 fits in sbyte, while 200 / 1f = 200 exceeds 127 and its conversion is
         /// unspecified.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, float[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -108,10 +115,12 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Quotients from 0 to 255 convert exactly: 3 / 0.5f stores 6. By contrast 255 / 0.5f = 510
         /// is out of range.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, float[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -136,9 +145,11 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The truncated quotient becomes a UTF-16 code unit, so 65 / 1f stores 'A'.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, float[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -163,10 +174,12 @@ namespace C1.DataEngine
                     res[i] = (char)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The division happens in float and is only then widened, so 1 / 3f is stored as
         /// 0.3333333432674408 rather than the double nearest one third.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, float[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -191,9 +204,11 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
         /// <summary>
         /// A zero divisor stores positive infinity, or NaN for 0 / 0f, and raises no exception.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, float[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -218,11 +233,13 @@ namespace C1.DataEngine
                     res[i] = (float)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Converting the float quotient to decimal throws OverflowException for infinity, NaN or
         /// magnitudes beyond decimal's range. A zero divisor in a row that is not null therefore
         /// aborts the loop partway.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, float[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -247,12 +264,14 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Byte by decimal: the divisor is converted to byte first, dropping its fraction, so this
         /// is integer division. For example 7 / 2.9m becomes 7 / 2 = 3. A divisor with magnitude
         /// below 1 becomes 0 and throws DivideByZeroException. A divisor of 256 or more, or of -1
         /// or less, throws OverflowException from the conversion.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, decimal[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -280,9 +299,11 @@ namespace C1.DataEngine
                     res[i] = col1[i] / (byte)col2[i];
             }
         }
+#endif
         /// <summary>
         /// The byte by byte quotient is an int from 0 to 255, so storing it loses nothing.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, decimal[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -307,9 +328,11 @@ namespace C1.DataEngine
                     res[i] = col1[i] / (byte)col2[i];
             }
         }
+#endif
         /// <summary>
         /// The quotient is at most 255, so the short cast keeps it exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, decimal[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -334,9 +357,11 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] / (byte)col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Quotients from 128 to 255 wrap in the sbyte cast: 200 / 1m stores -56.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, decimal[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -361,9 +386,11 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] / (byte)col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The quotient already fits a byte: 255 / 2.5m is 255 / 2 = 127.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, decimal[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -388,9 +415,11 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] / (byte)col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The quotient from 0 to 255 becomes the char with that code.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, decimal[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -415,9 +444,11 @@ namespace C1.DataEngine
                     res[i] = (char)(col1[i] / (byte)col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The result is an integer quotient widened to double, so 7 / 2m stores 3.0, not 3.5.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, decimal[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -442,9 +473,11 @@ namespace C1.DataEngine
                     res[i] = col1[i] / (byte)col2[i];
             }
         }
+#endif
         /// <summary>
         /// The integer quotient is widened to float, so 1 / 2m stores 0.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, decimal[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -469,10 +502,12 @@ namespace C1.DataEngine
                     res[i] = col1[i] / (byte)col2[i];
             }
         }
+#endif
         /// <summary>
         /// The decimal result still holds the truncated integer quotient: 10 / 4m stores 2, not
         /// 2.5.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, decimal[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -497,12 +532,14 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] / (byte)col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Char by long: the char is widened to long and divided as long, truncating toward zero,
         /// so 7 / -2 = -3. The ulong and back cast keeps the bits in the default unchecked context,
         /// so negative quotients pass through unchanged. A zero divisor throws
         /// DivideByZeroException.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, long[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -527,10 +564,12 @@ namespace C1.DataEngine
                     res[i] = (long)(ulong)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The char dividend is never negative and at most 65535, so the quotient lies within
         /// -65535..65535 and the int cast is exact.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, long[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -555,9 +594,11 @@ namespace C1.DataEngine
                     res[i] = (int)(long)(ulong)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Values outside short range wrap: 65535 / 1 stores -1.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, long[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -582,9 +623,11 @@ namespace C1.DataEngine
                     res[i] = (short)(long)(ulong)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Only the low 8 bits are kept, so 300 / 1 stores 44 and 7 / -2 stores -3.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, long[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -609,9 +652,11 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(long)(ulong)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Only the low 8 bits are kept, so 300 / 1 stores 44 and a quotient of -3 stores 253.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, long[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -636,9 +681,11 @@ namespace C1.DataEngine
                     res[i] = (byte)(long)(ulong)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// A negative quotient wraps to a high code unit: 7 / -2 = -3 stores 65533.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, long[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -663,9 +710,11 @@ namespace C1.DataEngine
                     res[i] = (char)(long)(ulong)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The integer quotient is converted to double, so 7 / 2 stores 3.0.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, long[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -690,10 +739,12 @@ namespace C1.DataEngine
                     res[i] = (long)(ulong)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The integer quotient is converted to float. This is exact, since its magnitude never
         /// exceeds 65535.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, long[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -718,9 +769,11 @@ namespace C1.DataEngine
                     res[i] = (long)(ulong)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The integer quotient converts exactly to decimal: 10 / 4 stores 2.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, long[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -745,10 +798,12 @@ namespace C1.DataEngine
                     res[i] = (decimal)(long)(ulong)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Char by int: both operands are int, so the quotient truncates toward zero and a zero
         /// divisor throws DivideByZeroException. The result then widens to long without loss.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, int[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -773,9 +828,11 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
         /// <summary>
         /// The int quotient is stored directly. With a char dividend it lies in -65535..65535.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, int[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -800,9 +857,11 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
         /// <summary>
         /// Values outside short range wrap: 40000 / 1 stores -25536.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, int[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -827,9 +886,11 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Only the low 8 bits are kept: 200 / 1 stores -56.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, int[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -854,9 +915,11 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Only the low 8 bits are kept: 7 / -2 = -3 stores 253.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, int[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -881,9 +944,11 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// A negative quotient wraps: -3 stores code unit 65533.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, int[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -908,9 +973,11 @@ namespace C1.DataEngine
                     res[i] = (char)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The division is done in int before widening, so 7 / 2 stores 3.0, not 3.5.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, int[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -935,9 +1002,11 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
         /// <summary>
         /// Integer division comes first and then the conversion to float, so 1 / 2 stores 0.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, int[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -962,9 +1031,11 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
         /// <summary>
         /// The decimal holds the truncated int quotient: 10 / 4 stores 2.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, int[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -989,11 +1060,13 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] / col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Char by short: both operands promote to int, so 7 / -2 = -3 and a zero divisor throws
         /// DivideByZeroException, including in the float and double overloads below. The int
         /// quotient widens to long.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -1018,6 +1091,7 @@ namespace C1.DataEngine
                     res[i] = col1[i] / col2[i];
             }
         }
+#endif
         /// <summary>
         /// The quotient stays within -65535..65535, for example 65535 / -1 = -65535, so it fits an
         /// int.

@@ -5,9 +5,11 @@ namespace C1.DataEngine
     /// result type. Each has a null-aware loop and a plain loop that produce the same quotient for
     /// non-null rows.
     /// </summary>
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
+#endif
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
-    internal class DivBinary:BinaryOperation
+    internal partial class DivBinary:BinaryOperation
     {
         /// <summary>
         /// Divides col1[i] by col2[i] for the first count rows into res. Integer division applies,

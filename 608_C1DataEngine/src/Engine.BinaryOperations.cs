@@ -5,7 +5,7 @@ namespace C1.DataEngine
     /// the two input columns and the result. Every process overload runs the same chunked loop.
     /// Derived classes put the per-element work into the matching Op override.
     /// </summary>
-    internal class BinaryOperation : BaseOperation
+    internal partial class BinaryOperation : BaseOperation
     {
         /// <summary>
         /// Fills the result column from float left values and char right values, giving decimal

@@ -12,8 +12,10 @@ namespace C1.DataEngine
     /// the marker locals are numbered from zero.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)] // SmartAssembly will not rename class and member names.
+#if REPEATED_MEMBER
     [DoNotObfuscateType] // SmartAssembly will not rename class and member names.
-    internal class DivBinary : BinaryOperation
+#endif
+    internal partial class DivBinary : BinaryOperation
     {
         /// <summary>
         /// Divides in double after widening the char, then truncates toward zero into a long. 7.0 /

@@ -10,7 +10,7 @@ namespace C1.DataEngine
         /// entry converted to the result type.
         /// </summary>
         [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)][SmartAssembly.Attributes.DoNotObfuscateType]
-        internal class First : GroupOperation
+        internal partial class First : GroupOperation
         {
             /// <summary>
             /// Both constructors set _name to the same text, so the operation carries the same name

@@ -7,7 +7,7 @@ namespace C1.DataEngine
     /// Each type has the same set of methods. Derived classes define the aggregate by overriding
     /// InitAccumulator, the Accumulate overloads and ResultAccumulator.
     /// </summary>
-    internal class GroupOperation : BaseGroupOperation
+    internal partial class GroupOperation : BaseGroupOperation
     {
         void process(ColumnImpl groups, sbyte[] indexBuf, decimal[] res)
         {

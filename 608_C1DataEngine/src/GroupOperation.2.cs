@@ -9,7 +9,7 @@ namespace C1.DataEngine
     /// overriding the Accumulate overloads, which here return the accumulator unchanged. The
     /// accumulator and every result are longs, even for the double region.
     /// </summary>
-    internal class GroupOperation : BaseGroupOperation
+    internal partial class GroupOperation : BaseGroupOperation
     {
         #region int64
         unsafe private void process(ColumnImpl groups, long[] indexBuf, long[] res)

@@ -7,7 +7,7 @@ using IColumnWriter = C1.DataEngine.ColumnImpl;
 
 namespace C1.DataEngine
 {
-    internal class GroupOperation : BaseGroupOperation
+    internal partial class GroupOperation : BaseGroupOperation
     {
         #region Char
         private void ProcessGroups(byte[] indexBuf, int count, byte[] res)

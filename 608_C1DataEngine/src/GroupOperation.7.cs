@@ -7,7 +7,7 @@ namespace C1.DataEngine
     /// its own region with the same four steps. A derived class supplies the arithmetic by
     /// overriding the Accumulate overloads together with InitAccumulator and ResultAccumulator.
     /// </summary>
-    internal class GroupOperation : BaseGroupOperation
+    internal partial class GroupOperation : BaseGroupOperation
     {
         #region ** by integer
 

@@ -16,6 +16,7 @@ namespace C1.DataEngine
         /// Totals the whole selection into one result at index 0. The buf and a parameters are not
         /// read here.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void ProcessWithNoGrouping(float[] buf, double[] a)
         {
             double acc;
@@ -62,10 +63,12 @@ namespace C1.DataEngine
             _column.EndRead();
             _resultColumn.EndWrite();
         }
+#endif
         /// <summary>
         /// Handles one group that may be larger than indexBuf, reading it in slices of at most
         /// 100000 values. indexBuf must therefore hold at least 100000 elements.
         /// </summary>
+#if REPEATED_MEMBER
         private void ProcessGroup(float[] indexBuf, double[] res)
         {
             double acc;
@@ -95,10 +98,12 @@ namespace C1.DataEngine
             _prevGroupValue = _groupBuf[_curGroupIndex];
             _curGroupIndex++;
         }
+#endif
         /// <summary>
         /// Reads the values of several small groups with one ReadArray call, then accumulates each
         /// group from its slice of indexBuf.
         /// </summary>
+#if REPEATED_MEMBER
         private void ProcessGroups(float[] indexBuf, int count, double[] res)
         {
             // groupCntInBuf is the last group index handled by this call. The loop below includes
@@ -134,6 +139,7 @@ namespace C1.DataEngine
                 _prevGroupValue = _groupBuf[_curGroupIndex];
             }
         }
+#endif
         /// <summary>
         /// Drives the grouped aggregation for decimal columns. groups holds long end positions for
         /// each group, and results are written directly into the result column's buffer in group

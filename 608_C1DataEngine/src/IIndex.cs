@@ -9,7 +9,7 @@ namespace C1.DataEngine
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
     [DoNotObfuscateType]
-    internal interface IIndex: ICancelable
+    internal partial interface IIndex: ICancelable
     {
         bool ReadOnly { get; }
         string Name { get; }

@@ -12,7 +12,7 @@ namespace C1.DataEngine
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
 	[DoNotObfuscateType]
 #endif
-	internal interface IOperation : ICancelable
+	internal partial interface IOperation : ICancelable
 	{
 		string GetName();
 		string GetResultColumn();

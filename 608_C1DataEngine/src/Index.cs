@@ -854,8 +854,8 @@ namespace C1.DataEngine
                 return 0;
             // When nulls are allowed, the null key maps to a null string. CompareInfo.Compare
             // orders null before any non-null string, so null rows sort first.
-            string sx = _allowNull && x == _nullValue ? null : _column.Read(x, out _);
-            string sy = _allowNull && y == _nullValue ? null : _column.Read(y, out _);
+            string sx = _allowNull && x == _nullValue ? null : _column.Read(x, out string _);
+            string sy = _allowNull && y == _nullValue ? null : _column.Read(y, out string _);
             return _culture.CompareInfo.Compare(sx, sy, _caseSensitive ? System.Globalization.CompareOptions.None : System.Globalization.CompareOptions.IgnoreCase);
         }
     }

@@ -7,7 +7,7 @@ namespace C1.DataEngine {
     /// ("IndexValues") and the row id of each sorted position ("IndexOids"), plus an optional
     /// grouping.
     /// </summary>
-    internal class Index2 : BaseIndex2 {
+    internal partial class Index2 : BaseIndex2 {
 
         /// <summary>
         /// _currentColumnIndex stays -1 until a column-by-column build picks one. Load runs before

@@ -43,6 +43,7 @@ namespace C1.DataEngine
         /// columns, records each column's type, and turns on alphabetical sorting when any column
         /// is string-backed.
         /// </summary>
+#if REPEATED_MEMBER
         public Index2(MultiColumn column)
         {
             _name = column.FullName;
@@ -65,12 +66,14 @@ namespace C1.DataEngine
             // so it sees the comparers that Exec fills in later.
             _comparer = new AnyComparer(_column.Columns, _comparers);
         }
+#endif
 
         /// <summary>
         /// Looks up the stored row ids, the sorted value columns and the grouping for this column
         /// set. Any of them can remain null when nothing has been stored yet, which is how Exec
         /// decides whether to build them from scratch.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Load()
         {
             try
@@ -125,7 +128,9 @@ namespace C1.DataEngine
                 Locker.UnlockColumns(_column.Columns);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         public bool ReadOnly
         {
             get
@@ -133,7 +138,9 @@ namespace C1.DataEngine
                 return false;
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal MultiColumn Column
         {
             get
@@ -141,10 +148,12 @@ namespace C1.DataEngine
                 return _column;
             }
         }
+#endif
 
         /// <summary>
         /// Indexes every row that is not yet in the index.
         /// </summary>
+#if REPEATED_MEMBER
         public override void Exec()
         {
             lock (this)
@@ -152,11 +161,13 @@ namespace C1.DataEngine
                 Exec(_column.UnindexedValues);
             }
         }
+#endif
 
         /// <summary>
         /// Adds up to count unindexed rows to the index. The work runs under a lock on this
         /// instance, so two updates of the same index never interleave.
         /// </summary>
+#if REPEATED_MEMBER
         public override void Exec(long count)
         {
             lock (this)
@@ -399,12 +410,14 @@ namespace C1.DataEngine
                 Log.EndOperation(this);
             }
         }
+#endif
 
         /// <summary>
         /// Appends rows in batches. Each batch is sorted by the full key through an order
         /// permutation, then merged into the sorted values. Merging stops early when _cancelled is
         /// set.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void process(long total, long index, any[][] bufIndexV)
         {
             Log.WriteLine("Updating...");
@@ -469,11 +482,13 @@ namespace C1.DataEngine
 
             compound.EndRead();
         }
+#endif
 
         /// <summary>
         /// Every column read or written during an update: the sources, the sorted values, the ids
         /// and, if present, the base index's values and ids.
         /// </summary>
+#if REPEATED_MEMBER
         protected virtual ColumnImpl[] GetColumnsForLock()
         {
             List<ColumnImpl> cols = new List<ColumnImpl>();
@@ -488,23 +503,29 @@ namespace C1.DataEngine
 
             return cols.ToArray();
         }
+#endif
 
+#if REPEATED_MEMBER
         protected void LockColumns()
         {
             _lockColumns = GetColumnsForLock();
             Locker.LockColumns(_lockColumns);
         }
+#endif
 
+#if REPEATED_MEMBER
         protected void UnlockColumns()
         {
             Locker.UnlockColumns(_lockColumns);
             _lockColumns = null;
         }
+#endif
 
         /// <summary>
         /// Chooses the typed merge path for the column being sorted. A type not listed here is
         /// skipped and left unsorted.
         /// </summary>
+#if REPEATED_MEMBER
         private void Exec(ColumnImpl valuesColumn, MultiColumn compoundColumn, ColumnImpl groups, long total, long index, int bufIndexLen)
         {
             if (valuesColumn.Type == typeof(long))
@@ -534,11 +555,13 @@ namespace C1.DataEngine
             if (valuesColumn.Type == typeof(decimal))
                 process(valuesColumn, compoundColumn, groups, total, index, bufIndexLen, new decimal[bufIndexLen]);
         }
+#endif
 
         /// <summary>
         /// Counts how many elements, going back from a[i], are &gt;= x, stopping at the first
         /// smaller element. For example, with a = {1, 3, 5, 5} and i = 3, x = 4 the result is 2.
         /// </summary>
+#if REPEATED_MEMBER
         private int find(long[] a, int i, long x)
         {
             int j = i;
@@ -547,6 +570,7 @@ namespace C1.DataEngine
 
             return i - j;
         }
+#endif
         
         /// <summary>
         /// Merges len new sorted values, with their ids, into the count existing sorted entries of
@@ -555,6 +579,7 @@ namespace C1.DataEngine
         /// in step with the values. The existing entries follow the values; the new entries come
         /// from compoundNew.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void Merge(ColumnImpl valuesColumn, ColumnImpl oidsColumn, MultiColumn compoundColumn, long startIndex, long count, long* values, long* oids, any[][] compoundNew, int len)
         {
             // vP is the start of the slice. Once the existing cursor drops below it, only new
@@ -664,10 +689,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         
         /// <summary>
         /// Same count as the long find, for int.
         /// </summary>
+#if REPEATED_MEMBER
         private int find(int[] a, int i, int x)
         {
             int j = i;
@@ -676,11 +703,13 @@ namespace C1.DataEngine
 
             return i - j;
         }
+#endif
 
         /// <summary>
         /// Same backward merge as the long version. Int values are compared numerically; no string
         /// comparer is used.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void Merge(ColumnImpl valuesColumn, ColumnImpl oidsColumn, MultiColumn compoundColumn, long startIndex, long count, int* values, long* oids, any[][] compoundNew, int len)
         {
             int* vP = (int*) ((byte*) valuesColumn.PtrRead + (startIndex * 4));
@@ -776,10 +805,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         
         /// <summary>
         /// Same count as the long find, for short.
         /// </summary>
+#if REPEATED_MEMBER
         private int find(short[] a, int i, short x)
         {
             int j = i;
@@ -788,10 +819,12 @@ namespace C1.DataEngine
 
             return i - j;
         }
+#endif
 
         /// <summary>
         /// Same backward merge as the long version, for short values at 2 bytes each.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void Merge(ColumnImpl valuesColumn, ColumnImpl oidsColumn, MultiColumn compoundColumn, long startIndex, long count, short* values, long* oids, any[][] compoundNew, int len)
         {
             short* vP = (short*) ((byte*) valuesColumn.PtrRead + (startIndex * 2));
@@ -887,10 +920,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         
         /// <summary>
         /// Same count as the long find, for sbyte.
         /// </summary>
+#if REPEATED_MEMBER
         private int find(sbyte[] a, int i, sbyte x)
         {
             int j = i;
@@ -899,10 +934,12 @@ namespace C1.DataEngine
 
             return i - j;
         }
+#endif
 
         /// <summary>
         /// Same backward merge as the long version, for sbyte values at 1 byte each.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void Merge(ColumnImpl valuesColumn, ColumnImpl oidsColumn, MultiColumn compoundColumn, long startIndex, long count, sbyte* values, long* oids, any[][] compoundNew, int len)
         {
             sbyte* vP = (sbyte*) ((byte*) valuesColumn.PtrRead + (startIndex));
@@ -999,10 +1036,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Same count as the long find, for byte.
         /// </summary>
+#if REPEATED_MEMBER
         private int find(byte[] a, int i, byte x)
         {
             int j = i;
@@ -1011,10 +1050,12 @@ namespace C1.DataEngine
 
             return i - j;
         }
+#endif
 
         /// <summary>
         /// Same backward merge as the long version, for byte values.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void Merge(ColumnImpl valuesColumn, ColumnImpl oidsColumn, MultiColumn compoundColumn, long startIndex, long count, byte* values, long* oids, any[][] compoundNew, int len)
         {
             byte* vP = (byte*) ((byte*) valuesColumn.PtrRead + (startIndex));
@@ -1111,10 +1152,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Same count as the long find, for char.
         /// </summary>
+#if REPEATED_MEMBER
         private int find(char[] a, int i, char x)
         {
             int j = i;
@@ -1123,10 +1166,12 @@ namespace C1.DataEngine
 
             return i - j;
         }
+#endif
 
         /// <summary>
         /// Same backward merge as the long version, for char values at 2 bytes each.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void Merge(ColumnImpl valuesColumn, ColumnImpl oidsColumn, MultiColumn compoundColumn, long startIndex, long count, char* values, long* oids, any[][] compoundNew, int len)
         {
             char* vP = (char*) ((byte*) valuesColumn.PtrRead + (startIndex * 2));
@@ -1223,10 +1268,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Same count as the long find, for double.
         /// </summary>
+#if REPEATED_MEMBER
         private int find(double[] a, int i, double x)
         {
             int j = i;
@@ -1235,10 +1282,12 @@ namespace C1.DataEngine
 
             return i - j;
         }
+#endif
 
         /// <summary>
         /// Same backward merge as the long version, for double values.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void Merge(ColumnImpl valuesColumn, ColumnImpl oidsColumn, MultiColumn compoundColumn, long startIndex, long count, double* values, long* oids, any[][] compoundNew, int len)
         {
             double* vP = (double*) ((byte*) valuesColumn.PtrRead + (startIndex * 8));
@@ -1335,10 +1384,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Same count as the long find, for float.
         /// </summary>
+#if REPEATED_MEMBER
         private int find(float[] a, int i, float x)
         {
             int j = i;
@@ -1347,10 +1398,12 @@ namespace C1.DataEngine
 
             return i - j;
         }
+#endif
 
         /// <summary>
         /// Same backward merge as the long version, for float values.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void Merge(ColumnImpl valuesColumn, ColumnImpl oidsColumn, MultiColumn compoundColumn, long startIndex, long count, float* values, long* oids, any[][] compoundNew, int len)
         {
             float* vP = (float*) ((byte*) valuesColumn.PtrRead + (startIndex * 4));
@@ -1447,10 +1500,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Same count as the long find, for decimal.
         /// </summary>
+#if REPEATED_MEMBER
         private int find(decimal[] a, int i, decimal x)
         {
             int j = i;
@@ -1459,10 +1514,12 @@ namespace C1.DataEngine
 
             return i - j;
         }
+#endif
 
         /// <summary>
         /// Same backward merge as the long version, for decimal values at 16 bytes each.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void Merge(ColumnImpl valuesColumn, ColumnImpl oidsColumn, MultiColumn compoundColumn, long startIndex, long count, decimal* values, long* oids, any[][] compoundNew, int len)
         {
             decimal* vP = (decimal*) ((byte*) valuesColumn.PtrRead + (startIndex * 16));
@@ -1559,6 +1616,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Merges one sorted batch into the existing sorted multi-column values, working from the
@@ -1566,6 +1624,7 @@ namespace C1.DataEngine
         /// shift right by the number of new rows still unplaced. The count parameter is not read;
         /// the batch size is oids.Length.
         /// </summary>
+#if REPEATED_MEMBER
         private unsafe void Merge(byte*[] values, long[] oids, long[] order, long count)
         {
             _values.BeginWrite();
@@ -1813,5 +1872,6 @@ namespace C1.DataEngine
             _values.EndWrite();
             _oids.EndWrite();
         }
+#endif
     }
 }

@@ -5,7 +5,7 @@ namespace C1.DataEngine
     /// <summary>
     /// Implements join operation of 2 simple columns or sets of columns.
     /// </summary>
-    internal class Join
+    internal partial class Join
     {
         /// <summary>
         /// Window size for the buffered joins. Every value, oid and result buffer holds this many

@@ -184,7 +184,7 @@ namespace C1.DataEngine
 			foreach (Column col in Columns)
 			{
 				var copyCol = col as ColumnCopy;
-				if (copyCol != null && ReferenceEquals(copyCol.BaseTable, _mainTable))
+				if ((object)copyCol != null && ReferenceEquals(copyCol.BaseTable, _mainTable))
 					return;
 			}
 

@@ -8,23 +8,31 @@ namespace C1.DataEngine
         /// Constructs a query object to execute the operations against the specified source.
         /// </summary>
         /// <param name="table">The metadata of an existing dataset.</param>
+#if REPEATED_MEMBER
         public JoinQueryImpl(TableImpl table) : base(table) => _link = null;
+#endif
 
         /// <summary>
         /// Constructs a query object to execute the operations against the output from a previous query.
         /// </summary>
+#if REPEATED_MEMBER
         public JoinQueryImpl(BaseQueryImpl previous) : base(previous) => _link = null;
+#endif
 
         /// <summary>
         /// Constructs a query object to execute the operations against the specified source.
         /// </summary>
         /// <param name="table">The metadata of an existing dataset.</param>
+#if REPEATED_MEMBER
         public JoinQueryImpl(TableImpl table, string name) : base(table, name) => _link = null;
+#endif
 
         /// <summary>
         /// Constructs a query object to execute the operations against the output from a previous query.
         /// </summary>
+#if REPEATED_MEMBER
         public JoinQueryImpl(BaseQueryImpl previous, string name) : base(previous, name) => _link = null;
+#endif
 
         public override ColumnImpl[] Execute()
         {

@@ -5,7 +5,7 @@ namespace C1.DataEngine
 	#region Last
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class Last : GroupOperation
+	internal partial class Last : GroupOperation
 	{
 		public Last(ColumnImpl column, IColumn groupBy, string resultColumn)
 			: base(column, groupBy, resultColumn)

@@ -216,7 +216,7 @@ namespace C1.DataEngine
       }
     }
 
-    public ColumnInfo Add(ColumnImpl column, string operation, string[] operationColumns, string operationProperties, string source)
+    public ColumnInfo Add(ColumnImpl column, string operation = null, string[] operationColumns = null, string operationProperties = null, string source = null)
     {
       if (column == null) return null;
       return Add(column.Name, column.Table, operation, operationColumns, operationProperties, column.DisplayType.FullName, source);

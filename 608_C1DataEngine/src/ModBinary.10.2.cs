@@ -8,7 +8,7 @@ namespace C1.DataEngine
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class ModBinary : BinaryOperation
+	internal partial class ModBinary : BinaryOperation
 	{
 		/// <summary>
 		/// char and short both widen to int, so the remainder is an int that converts to decimal

@@ -1,4 +1,3 @@
-using C1.DataEngine.Operations;
 
 namespace C1.DataEngine
 {
@@ -8,8 +7,10 @@ namespace C1.DataEngine
     /// row from 0 to count - 1 gets either a remainder or the result's null marker.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class ModBinary : BinaryOperation
+#endif
+    internal partial class ModBinary : BinaryOperation
     {
         /// <summary>
         /// The char is promoted to float before the remainder, so 'a' (97) % 10f = 7f. A zero

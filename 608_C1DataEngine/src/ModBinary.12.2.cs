@@ -4,14 +4,17 @@ namespace C1.DataEngine
     using SmartAssembly.Attributes;
 
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-	internal class ModBinary : BinaryOperation
+#endif
+	internal partial class ModBinary : BinaryOperation
 	{
 		/// <summary>
 		/// This overload computes the remainder of a double col1 by an sbyte col2 into char. col2
 		/// widens to double, so % follows floating-point rules. The result keeps col1's sign: -7.5
 		/// % 2 = -1.5. A zero divisor gives NaN rather than DivideByZeroException.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, sbyte[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -51,10 +54,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 		/// <summary>
 		/// The remainder stays in double. A zero divisor therefore stores NaN in res, not the
 		/// result marker.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, sbyte[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -79,6 +84,8 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, sbyte[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -103,6 +110,8 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, sbyte[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -127,11 +136,13 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 		/// <summary>
 		/// (long) truncates toward zero. For example, 9.75 % 4 = 1.75 is stored as 1, and -9.75 % 4
 		/// = -1.75 is stored as -1. A byte divisor is never negative, so the sign comes from col1
 		/// alone.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, byte[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -156,6 +167,8 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, byte[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -180,10 +193,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 		/// <summary>
 		/// The result is truncated toward zero to short. A byte divisor keeps the remainder's
 		/// magnitude below 255.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, byte[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -208,10 +223,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 		/// <summary>
 		/// The result is truncated toward zero to sbyte. For example, -5.5 % 3 = -2.5 is stored as
 		/// -2.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, byte[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -236,6 +253,8 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, byte[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -260,10 +279,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 		/// <summary>
 		/// This overload has the same char conversion as the sbyte-divisor case: the byte divisor
 		/// widens to double and the result goes through ushort.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, byte[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -288,6 +309,8 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, byte[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -312,6 +335,8 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, byte[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -336,10 +361,12 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 		/// <summary>
 		/// The remainder of a byte divisor stays below 255 in magnitude. Only NaN from a zero
 		/// divisor or an infinite col1 can make the decimal conversion throw.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(double[] col1, byte[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -364,6 +391,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 		/// <summary>
 		/// col2's code unit widens to double. For example, 200.0 % 'A' is 200 % 65 = 5.
 		/// </summary>

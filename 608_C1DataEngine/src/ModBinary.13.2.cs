@@ -1,8 +1,10 @@
 namespace C1.DataEngine
 {
     [global::System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class ModBinary : BinaryOperation
+#endif
+    internal partial class ModBinary : BinaryOperation
     {
         /// <summary>
         /// Writes col1[i] % col2[i] into res[i] for the first count elements. The decimal divisor

@@ -9,9 +9,11 @@ namespace C1.DataEngine
     /// gets the remainder cast to the result type. A cancel stops the loop before the next row is
     /// written.
     /// </summary>
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
-    internal class ModBinary : BinaryOperation
+    internal partial class ModBinary : BinaryOperation
     {
         /// <summary>
         /// The divisor is widened to double, so this is a floating-point remainder whose sign
@@ -21,6 +23,7 @@ namespace C1.DataEngine
         /// smaller in magnitude than |col2|, which is at most 2^31, so once truncated it always
         /// fits an int.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, int[] col2, int[] res, int count)
         {
             // Markers are read only when the operation admits nulls. Otherwise every row is
@@ -62,12 +65,14 @@ namespace C1.DataEngine
                     res[i] = (int)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// This is the int-result steps, narrowed to short. The truncated remainder lies strictly
         /// inside ±|col2|, so it fits a short whenever |col2| is at most 32768; 70000.5 % 40000 =
         /// 30000.5 stores 30000.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, int[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -93,11 +98,13 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// Narrowed to sbyte. The truncated remainder fits when |col2| is at most 128. With col1 =
         /// -300.25 and col2 = 7 the remainder is -6.25, and -6 is stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, int[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -123,11 +130,13 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// Narrowed to byte. Because the remainder takes col1's sign, it lands in 0..255 when col1
         /// is not negative and |col2| is at most 256; 515.8 % 256 = 3.8 stores 3.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, int[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -153,12 +162,14 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// Narrowed to char, stored as the UTF-16 code unit with that number. It stays in 0..65535
         /// when col1 is not negative and |col2| is at most 65536; 65.9 % 100 stores 65, the code
         /// unit for 'A'.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, int[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -184,11 +195,13 @@ namespace C1.DataEngine
                     res[i] = (char)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The double cast changes nothing, so the fraction is kept: 10.25 % 3 stores 1.25. A zero
         /// divisor leaves NaN in that row.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, int[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -214,11 +227,13 @@ namespace C1.DataEngine
                     res[i] = (double)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The remainder is rounded to the nearest float, so whole numbers above 2^24 can shift:
         /// 16777217 % 1073741824 is 16777217 and stores 16777216. A zero divisor stores float NaN.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, int[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -244,12 +259,14 @@ namespace C1.DataEngine
                     res[i] = (float)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// Converting double to decimal throws OverflowException for NaN. A zero divisor or an
         /// infinite col1 in a non-null row therefore ends the call with an exception: earlier rows
         /// keep their values and later rows stay unwritten. 10.5 % 4 stores 2.5m.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, int[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -275,12 +292,14 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The short divisor and its marker, read as a short, are widened before comparison and
         /// division. A finite truncated remainder is below 32768 in magnitude, so it always fits a
         /// long; -100000.5 % 300 = -100.5 stores -100.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, short[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -306,10 +325,12 @@ namespace C1.DataEngine
                     res[i] = (long)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// A finite truncated remainder of a short divisor always fits an int.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, short[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -335,11 +356,13 @@ namespace C1.DataEngine
                     res[i] = (int)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// |col2| is at most 32768, so a finite truncated remainder is at most 32767 in magnitude
         /// and always fits a short; 40000.75 % 32767 = 7233.75 stores 7233.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, short[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -365,10 +388,12 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The result fits an sbyte when |col2| is at most 128; 250.5 % 100 = 50.5 stores 50.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, short[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -394,11 +419,13 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The result fits a byte when col1 is not negative and |col2| is at most 256; 999.9 % 250
         /// = 249.9 stores 249.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, short[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -424,11 +451,13 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// A short divisor keeps the remainder below 32768 in magnitude, so the value is a valid
         /// code unit whenever col1 is not negative.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, short[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -454,10 +483,12 @@ namespace C1.DataEngine
                     res[i] = (char)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The fraction is kept: -5.5 % 2 stores -1.5. A zero divisor stores NaN.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, short[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -483,11 +514,13 @@ namespace C1.DataEngine
                     res[i] = (double)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The integer part is below 2^15 and exact in a float, so only the fraction is rounded;
         /// 0.1 % 3 stores the float nearest 0.1.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, short[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -513,11 +546,13 @@ namespace C1.DataEngine
                     res[i] = (float)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The decimal rule from the int-divisor overload applies: NaN from a zero divisor or an
         /// infinite col1 throws OverflowException, and rows from that point on stay unwritten.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, short[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -543,11 +578,13 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The sbyte divisor's marker is read as an sbyte. Finite remainders are below 128 in
         /// magnitude and always fit a long; -7.5 % -2 = -1.5 stores -1.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, sbyte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -573,10 +610,12 @@ namespace C1.DataEngine
                     res[i] = (long)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// A finite truncated remainder of an sbyte divisor always fits an int.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, sbyte[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -602,10 +641,12 @@ namespace C1.DataEngine
                     res[i] = (int)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// A finite truncated remainder of an sbyte divisor always fits a short.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, sbyte[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -631,11 +672,13 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// |col2| is at most 128, so a finite truncated remainder is at most 127 in magnitude and
         /// always fits an sbyte; -130.2 % -128 = -2.2 stores -2.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, sbyte[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -661,11 +704,13 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The result fits a byte whenever col1 is not negative, since the remainder follows col1's
         /// sign.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, sbyte[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -691,6 +736,7 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The result is a valid code unit whenever col1 is not negative.

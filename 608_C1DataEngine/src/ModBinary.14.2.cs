@@ -4,8 +4,10 @@ namespace C1.DataEngine
     /// Calculates the modulus of two numeric expressions.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    class ModBinary : BinaryOperation
+#endif
+    partial class ModBinary : BinaryOperation
     {
         /// <summary>
         /// Every overload here computes res[i] = col1[i] % col2[i] for i from 0 to count - 1 and

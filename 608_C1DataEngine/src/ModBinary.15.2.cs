@@ -8,8 +8,10 @@ namespace C1.DataEngine
 	/// anything that finds the per-type Op overloads by name keeps working.
 	/// </summary>
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[DoNotObfuscateType]
-	internal class ModBinary : BinaryOperation
+#endif
+	internal partial class ModBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Float dividend, decimal divisor, decimal result. The remainder is taken in float: the
@@ -17,6 +19,7 @@ namespace C1.DataEngine
 		/// For example, 7.5f and 2m give 7.5f % 2f = 1.5f, stored as 1.5m. Decimal digits beyond
 		/// float precision are lost before the division.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, decimal[] col2, decimal[] res, int count)
 		{
 			// When the operation allows nulls, each row is checked against the input null markers
@@ -44,12 +47,14 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (decimal)(col1[i] % (float)(col2[i]));
 		}
+#endif
 
 		/// <summary>
 		/// Decimal dividend, long divisor, long result. The divisor is widened to decimal, so the
 		/// remainder is exact and takes the dividend's sign. For example, -7.5m % 2 = -1.5m. The
 		/// cast to long then truncates toward zero, giving -1.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, long[] res, int count)
 		{
 			// Same null rule as the float overload: a row is null if either input equals its own
@@ -75,12 +80,14 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (long)(col1[i] % (decimal)(col2[i])), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by long into int. An explicit conversion from decimal to an integral type throws
 		/// OverflowException when the value does not fit, whether or not checked arithmetic is on.
 		/// A remainder outside int's range stops the loop with an exception, and earlier rows stay
 		/// written.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -102,10 +109,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (int)(col1[i] % (decimal)(col2[i])), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by long into short. The remainder's magnitude is below the divisor's, so it fits
 		/// in short when the divisor is small. For example, 40000.5m % 3 = 1.5m, which becomes 1.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -125,10 +134,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (short)(col1[i] % (decimal)(col2[i])), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by long into sbyte. A negative dividend can give a negative remainder, and sbyte
 		/// keeps that sign. For example, -10m % 4 = -2m, which becomes -2.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -148,10 +159,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (sbyte)(col1[i] % (decimal)(col2[i])), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by long into byte. A negative remainder does not fit in byte, so the decimal
 		/// conversion throws OverflowException for that row.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -171,10 +184,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (byte)(col1[i] % (decimal)(col2[i])), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by long into char. The remainder is converted to a UTF-16 code unit, so the
 		/// truncated value must lie in 0 to 65535 or the decimal conversion throws.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -194,10 +209,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (char)(col1[i] % (decimal)(col2[i])), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by long into double. The exact decimal remainder is rounded to the nearest
 		/// double. For example, 10.1m % 3 = 1.1m, stored as the double closest to 1.1.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -217,10 +234,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (double)(col1[i] % (decimal)(col2[i])), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by long into float. This follows the double overload but rounds to float
 		/// precision.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -240,10 +259,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (float)(col1[i] % (decimal)(col2[i])), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by long into decimal. The cast on the result has no effect, so the remainder
 		/// keeps its full decimal scale. For example, 5.25m % 2 = 1.25m.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, long[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -263,10 +284,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (decimal)(col1[i] % (decimal)(col2[i])), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// From here on the divisor is int. It is widened to decimal implicitly, so the arithmetic
 		/// matches the long-divisor overloads, and only the marker type changes.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -287,9 +310,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (long)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by int into int. For example, 17.9m % 5 = 2.9m, which truncates to 2.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -309,6 +334,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (int)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -328,10 +355,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (short)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by int into sbyte. Results outside -128 to 127 throw when converted from
 		/// decimal.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -351,10 +380,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (sbyte)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by int into byte. Negative or larger-than-255 remainders throw
 		/// OverflowException.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -374,6 +405,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (byte)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -393,6 +426,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (char)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -412,6 +447,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (double)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -431,10 +468,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (float)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by int into decimal. The remainder is exact, keeps the dividend's sign and has
 		/// no narrowing.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, int[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -454,10 +493,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (decimal)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Short divisor. It is widened to decimal implicitly, and the rules match the int-divisor
 		/// overloads.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -479,6 +520,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (long)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -498,11 +541,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (int)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by short into short. The remainder's magnitude is below the divisor's, so
 		/// |remainder| &lt; 32768. After truncation it always fits in short, unless an exception
 		/// stops the row first.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -522,6 +567,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (short)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -541,10 +588,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (sbyte)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
 		/// <summary>
 		/// Decimal by short into byte. This only succeeds for rows whose truncated remainder is
 		/// between 0 and 255.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -564,6 +613,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (byte)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -583,6 +634,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (char)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -602,6 +655,7 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; res[i] = (double)(col1[i] % col2[i]), i++)
 					;
 		}
+#endif
 		internal override void Op(decimal[] col1, short[] col2, float[] res, int count)
 		{
 			if (_allowNull)

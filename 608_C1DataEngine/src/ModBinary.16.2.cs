@@ -6,8 +6,10 @@ namespace C1.DataEngine
 	/// used, so each array must hold at least count items.
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	class ModBinary : BinaryOperation
+#endif
+	partial class ModBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Computes decimal % byte. The dividend is converted to byte, so the remainder is an

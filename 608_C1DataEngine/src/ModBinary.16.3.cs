@@ -6,8 +6,10 @@
 namespace C1.DataEngine
 {
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class ModBinary : BinaryOperation
+#endif
+    internal partial class ModBinary : BinaryOperation
     {
         #region Overload helper methods
 
@@ -15,6 +17,7 @@ namespace C1.DataEngine
         /// Both inputs are float, so the remainder follows float rules before the result is
         /// converted to decimal.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, float[] col2, decimal[] res, int count)
         {
             // With _allowNull false, no marker is tested, so a row holding a marker value is
@@ -53,11 +56,13 @@ namespace C1.DataEngine
                     res[x] = (decimal)(col1[x] % col2[x]);
             }
         }
+#endif
 
         /// <summary>
         /// Each float and decimal overload narrows col2 to float and computes the remainder in
         /// float, then converts it to the result type.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, decimal[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -84,7 +89,9 @@ namespace C1.DataEngine
                     res[x] = (long)(col1[x] % (float)col2[x]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, decimal[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -109,7 +116,9 @@ namespace C1.DataEngine
                     res[x] = (int)(col1[x] % (float)col2[x]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, decimal[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -134,7 +143,9 @@ namespace C1.DataEngine
                     res[x] = (short)(col1[x] % (float)col2[x]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, decimal[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -159,7 +170,9 @@ namespace C1.DataEngine
                     res[x] = (sbyte)(col1[x] % (float)col2[x]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, decimal[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -184,7 +197,9 @@ namespace C1.DataEngine
                     res[x] = (byte)(col1[x] % (float)col2[x]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, decimal[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -209,7 +224,9 @@ namespace C1.DataEngine
                     res[x] = (char)(ushort)(col1[x] % (float)col2[x]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, decimal[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -234,7 +251,9 @@ namespace C1.DataEngine
                     res[x] = col1[x] % (float)col2[x];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, decimal[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -259,6 +278,7 @@ namespace C1.DataEngine
                     res[x] = (float)(col1[x] % (float)col2[x]);
             }
         }
+#endif
 
         internal override void Op(float[] col1, decimal[] col2, decimal[] res, int count)
         {

@@ -1,4 +1,3 @@
-using C1.DataEngine.Table;
 using System.Reflection;
 using System.Reflection.Emit;
 
@@ -12,8 +11,10 @@ namespace C1.DataEngine
     /// and the loop stops as soon as _cancelled is seen.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class ModBinary : BinaryOperation
+#endif
+    internal partial class ModBinary : BinaryOperation
     {
 		/// <summary>
 		/// The remainder is taken in long arithmetic because the byte divisor is promoted. Its

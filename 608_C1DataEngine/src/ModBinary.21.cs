@@ -3,9 +3,11 @@ using SmartAssembly.Attributes;
 namespace C1.DataEngine
 {
 	// The binary operation that carries out arithmetic mod of two columns
+#if REPEATED_MEMBER
 	[DoNotObfuscateType]
+#endif
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
-	class ModBinary : BinaryOperation
+	partial class ModBinary : BinaryOperation
 	{
 		/// <summary>
 		/// The constructor used when both operand columns and the result column name are known up

@@ -7,8 +7,10 @@ namespace C1.DataEngine
     /// dividing the first argument by the second argument).
     /// </summary>
     [global::System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [global::SmartAssembly.Attributes.DoNotObfuscateType]
-    class ModBinary : C1.DataEngine.BinaryOperation
+#endif
+    partial class ModBinary : C1.DataEngine.BinaryOperation
     {
 #region BinaryOperation implementation
         internal override void Op(int[] col1, long[] col2, char[] res, int count)

@@ -10,9 +10,11 @@ namespace C1.DataEngine
     /// count must not exceed the length of any of the three arrays. The remainder takes the sign of
     /// the dividend: -7 % 3 is -1 and 7 % -3 is 1.
     /// </summary>
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
-    internal class ModBinary : BinaryOperation
+    internal partial class ModBinary : BinaryOperation
     {
 
 #region Op(int,XXX)
@@ -21,6 +23,7 @@ namespace C1.DataEngine
         /// The Int16 divisor is promoted to Int32, so the remainder's magnitude is at most 32767.
         /// It converts to Decimal exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Int16[] col2, Decimal[] res, Int32 count)
         {
             // The null-aware path is chosen once per call, which keeps the marker comparisons out
@@ -59,11 +62,13 @@ namespace C1.DataEngine
                     res[i] = (Decimal)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// An SByte divisor keeps the remainder's magnitude at or below 127, so every Int32, Int16,
         /// SByte, Double, Single or Decimal result from this divisor holds it exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, SByte[] col2, Int64[] res, Int32 count)
         {
             if (_allowNull)
@@ -88,7 +93,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] % col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, SByte[] col2, Int32[] res, Int32 count)
         {
             if (_allowNull)
@@ -113,10 +120,12 @@ namespace C1.DataEngine
                     res[i] = col1[i] % col2[i];
             }
         }
+#endif
 
         /// <summary>
         /// The cast cannot lose information, because the remainder always lies within -127..127.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, SByte[] col2, Int16[] res, Int32 count)
         {
             if (_allowNull)
@@ -141,10 +150,12 @@ namespace C1.DataEngine
                     res[i] = (Int16)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The remainder lies within -127..127, so this cast keeps the exact value.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, SByte[] col2, SByte[] res, Int32 count)
         {
             if (_allowNull)
@@ -169,11 +180,13 @@ namespace C1.DataEngine
                     res[i] = (SByte)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// A negative dividend gives a negative remainder, which wraps in an unchecked context: -5
         /// % 7 = -5 is stored as 251.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, SByte[] col2, Byte[] res, Int32 count)
         {
             if (_allowNull)
@@ -198,7 +211,9 @@ namespace C1.DataEngine
                     res[i] = (Byte)(col1[i] % col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, SByte[] col2, Char[] res, Int32 count)
         {
             if (_allowNull)
@@ -223,7 +238,9 @@ namespace C1.DataEngine
                     res[i] = (Char)(col1[i] % col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, SByte[] col2, Double[] res, Int32 count)
         {
             if (_allowNull)
@@ -248,10 +265,12 @@ namespace C1.DataEngine
                     res[i] = col1[i] % col2[i];
             }
         }
+#endif
 
         /// <summary>
         /// Single represents every integer in this range, so no rounding occurs.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, SByte[] col2, Single[] res, Int32 count)
         {
             if (_allowNull)
@@ -276,7 +295,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] % col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, SByte[] col2, Decimal[] res, Int32 count)
         {
             if (_allowNull)
@@ -301,11 +322,13 @@ namespace C1.DataEngine
                     res[i] = (Decimal)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The Byte divisor is promoted to Int32, so the remainder's magnitude is at most 254. It
         /// widens to Int64 without loss.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Byte[] col2, Int64[] res, Int32 count)
         {
             if (_allowNull)
@@ -330,7 +353,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] % col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Byte[] col2, Int32[] res, Int32 count)
         {
             if (_allowNull)
@@ -355,10 +380,12 @@ namespace C1.DataEngine
                     res[i] = col1[i] % col2[i];
             }
         }
+#endif
 
         /// <summary>
         /// The remainder lies within -254..254, so Int16 always holds it.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Byte[] col2, Int16[] res, Int32 count)
         {
             if (_allowNull)
@@ -383,11 +410,13 @@ namespace C1.DataEngine
                     res[i] = (Int16)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// In an unchecked context, remainders outside -128..127 wrap: 200 % 255 = 200 becomes -56,
         /// and -200 % 255 = -200 becomes 56.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Byte[] col2, SByte[] res, Int32 count)
         {
             if (_allowNull)
@@ -412,11 +441,13 @@ namespace C1.DataEngine
                     res[i] = (SByte)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// In an unchecked context, only negative remainders wrap: -5 % 7 = -5 becomes 251.
         /// Non-negative ones, at most 254, fit.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Byte[] col2, Byte[] res, Int32 count)
         {
             if (_allowNull)
@@ -441,7 +472,9 @@ namespace C1.DataEngine
                     res[i] = (Byte)(col1[i] % col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Byte[] col2, Char[] res, Int32 count)
         {
             if (_allowNull)
@@ -466,7 +499,9 @@ namespace C1.DataEngine
                     res[i] = (Char)(col1[i] % col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Byte[] col2, Double[] res, Int32 count)
         {
             if (_allowNull)
@@ -491,10 +526,12 @@ namespace C1.DataEngine
                     res[i] = col1[i] % col2[i];
             }
         }
+#endif
 
         /// <summary>
         /// With |r| ≤ 254 every remainder is exact in Single.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Byte[] col2, Single[] res, Int32 count)
         {
             if (_allowNull)
@@ -519,7 +556,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] % col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Byte[] col2, Decimal[] res, Int32 count)
         {
             if (_allowNull)
@@ -544,11 +583,13 @@ namespace C1.DataEngine
                     res[i] = (Decimal)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The Char divisor is promoted to its UTF-16 code unit value 0..65535, and its marker
         /// compares the same way. For example, 100 % 'A' is 100 % 65, which is 35.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Char[] col2, Int64[] res, Int32 count)
         {
             if (_allowNull)
@@ -573,11 +614,13 @@ namespace C1.DataEngine
                     res[i] = col1[i] % col2[i];
             }
         }
+#endif
 
         /// <summary>
         /// The Char divisor is promoted to Int32, so the remainder fits here and in Int64, Double
         /// and Decimal results without loss.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Char[] col2, Int32[] res, Int32 count)
         {
             if (_allowNull)
@@ -602,11 +645,13 @@ namespace C1.DataEngine
                     res[i] = col1[i] % col2[i];
             }
         }
+#endif
 
         /// <summary>
         /// A Char divisor allows remainders up to 65534, which exceeds Int16. In an unchecked
         /// context the cast keeps the low 16 bits, so 40000 % 50000 = 40000 is stored as -25536.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Char[] col2, Int16[] res, Int32 count)
         {
             if (_allowNull)
@@ -631,11 +676,13 @@ namespace C1.DataEngine
                     res[i] = (Int16)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// In an unchecked context, remainders outside -128..127 keep their low 8 bits: 200 % 1000
         /// = 200 becomes -56.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(Int32[] col1, Char[] col2, SByte[] res, Int32 count)
         {
             if (_allowNull)
@@ -660,6 +707,7 @@ namespace C1.DataEngine
                     res[i] = (SByte)(col1[i] % col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// In an unchecked context the low 8 bits are kept. A negative dividend wraps, so -5 % 7 =

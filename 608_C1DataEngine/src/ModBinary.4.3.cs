@@ -7,8 +7,10 @@ namespace C1.DataEngine
     /// right, and res receives col1 % col2 converted to the result column's type.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType()]
-    class ModBinary : BinaryOperation
+#endif
+    partial class ModBinary : BinaryOperation
     {
         /// <summary>
         /// int % double is computed in double, so a zero divisor gives NaN and the decimal cast

@@ -5,8 +5,10 @@ namespace C1.DataEngine
 {
     // obfuscate == false;
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class ModBinary : BinaryOperation
+#endif
+    internal partial class ModBinary : BinaryOperation
     {
         #region short, double
 

@@ -10,9 +10,11 @@ namespace C1.DataEngine
     /// arithmetic and only then converted, rows holding a null marker in either input get the
     /// result column's null marker, and the loop stops as soon as _cancelled is set.
     /// </summary>
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
-    internal class ModBinary : BinaryOperation
+    internal partial class ModBinary : BinaryOperation
     {
         #region sbyte
         /// <summary>
@@ -22,6 +24,7 @@ namespace C1.DataEngine
         /// the integer 0, so it becomes 0f, never -0f. A zero divisor throws DivideByZeroException
         /// rather than producing NaN, because no floating-point division takes place.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, long[] col2, float[] res, int count)
         {
             // Only this branch checks for null markers. When _allowNull is false, no row is
@@ -61,11 +64,13 @@ namespace C1.DataEngine
                     res[i] = (float)(col1[i] % col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Same rules as the float overload, with the long remainder converted to decimal. Since
         /// the remainder's magnitude is at most 128, the conversion is exact, for example -7 % 3
         /// gives -1m.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, long[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -89,11 +94,13 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] % col2[i]);
             }
         }
+#endif
         /// <summary>
         /// sbyte % int is computed in int and then widened to long, so for example -100 % 7 gives
         /// -2 before widening. Since the dividend is an sbyte, it is never int.MinValue, and only a
         /// zero divisor can throw.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -117,9 +124,11 @@ namespace C1.DataEngine
                     res[i] = (long)(col1[i] % col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Same rules with an int result. The cast is a no-op, because sbyte % int is already int.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -141,11 +150,13 @@ namespace C1.DataEngine
                     res[i] = (int)(col1[i] % col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The remainder's magnitude never exceeds |col1[i]|, which is at most 128, and it has the
         /// sign of col1[i]. So it always lies in -128..127 and fits short without loss. For
         /// example, -128 % 1000 gives -128.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -167,11 +178,13 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] % col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The same bound makes the sbyte result lossless. If |col2[i]| is larger than |col1[i]|,
         /// the remainder is col1[i] itself, which is already an sbyte. Otherwise its magnitude is
         /// below |col2[i]| and within |col1[i]|. For example, -128 % 3 gives -2.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -193,10 +206,12 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] % col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Same rules with a byte result. The remainder is computed in int and converted by the
         /// cast; the null marker is taken from the result column's byteValue.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -218,10 +233,12 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] % col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Same rules with a char result. The int remainder is converted to a char code by the
         /// cast, and a null row gets the result column's charValue.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -243,10 +260,12 @@ namespace C1.DataEngine
                     res[i] = (char)(col1[i] % col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The int remainder converts to double exactly, so 100 % 7 gives 2.0. A zero divisor
         /// throws instead of producing NaN or infinity.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -268,10 +287,12 @@ namespace C1.DataEngine
                     res[i] = (double)(col1[i] % col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Same as the double overload, with float. All possible remainders, -128..127, are exactly
         /// representable in float.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -293,9 +314,11 @@ namespace C1.DataEngine
                     res[i] = (float)(col1[i] % col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The int remainder converts to decimal exactly. Row and cancellation rules are unchanged.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -317,6 +340,7 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] % col2[i]);
             }
         }
+#endif
         /// <summary>
         /// sbyte % short promotes both operands to int, so the arithmetic and the divide-by-zero
         /// behaviour match the int-column overloads. Only the null marker is read as shortValue

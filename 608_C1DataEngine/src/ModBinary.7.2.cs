@@ -4,14 +4,17 @@ using System.Reflection;
 namespace C1.DataEngine
 {
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class ModBinary : BinaryOperation
+#endif
+	internal partial class ModBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Remainder of an sbyte column by a double column into a double column. The sbyte is
 		/// widened to double, so the remainder takes the dividend's sign and keeps any fraction: -7
 		/// % 2.5 gives -2. A zero divisor gives NaN rather than an exception.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, double[] res, int count)
 		{
 			// The class-level flag decides whether null markers are checked at all. When it is
@@ -51,7 +54,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -83,7 +88,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, double[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -116,12 +123,14 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// With a float divisor the remainder is computed in float and then truncated toward zero
 		/// into the integer result, so 7 % 2.5f = 2.0 is stored as 2, and -7 % 2.5f = -2.0 is
 		/// stored as -2.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -152,7 +161,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -184,7 +195,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -214,7 +227,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -244,7 +259,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -276,7 +293,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -308,7 +327,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -338,7 +359,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -368,7 +391,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, float[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -400,6 +425,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Here the decimal divisor is first truncated to sbyte, and integer remainder follows. For
@@ -408,6 +434,7 @@ namespace C1.DataEngine
 		/// OverflowException. A divisor that truncates to 0, such as 0.5m, throws
 		/// DivideByZeroException.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -441,7 +468,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -473,7 +502,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -503,7 +534,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -535,6 +568,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		internal override void Op(sbyte[] col1, decimal[] col2, byte[] res, int count)
 		{

@@ -7,8 +7,10 @@ namespace C1.DataEngine
 	/// stopping at count or on cancellation.
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude=true, ApplyToMembers=true)]
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class ModBinary : BinaryOperation
+#endif
+	internal partial class ModBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Executes mod operation

@@ -8,8 +8,10 @@ namespace C1.DataEngine
     /// Each fills res[i] with col1[i] % col2[i] for i below count. C# % takes the dividend's sign,
     /// and every left operand here is a byte, so each finite remainder lies in 0 to 255.
     /// </summary>
+#if REPEATED_MEMBER
     [Obfuscation(Exclude = true, ApplyToMembers=true), DoNotObfuscateType]
-    internal class ModBinary : BinaryOperation
+#endif
+    internal partial class ModBinary : BinaryOperation
     {
         #region groupable
         /// <summary>

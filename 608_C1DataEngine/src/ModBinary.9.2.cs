@@ -9,8 +9,10 @@ namespace C1.DataEngine
     /// and put the result column's null marker wherever either input holds its own marker.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class ModBinary : BinaryOperation
+#endif
+    internal partial class ModBinary : BinaryOperation
     {
         #region type-specific implementations
         /// <summary>

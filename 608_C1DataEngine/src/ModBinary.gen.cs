@@ -1,8 +1,10 @@
 namespace C1.DataEngine
 {
 	// modulo
+#if REPEATED_MEMBER
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true), SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class ModBinary : BinaryOperation
+#endif
+	internal partial class ModBinary : BinaryOperation
 	{
 		#region inner span operations
 
@@ -11,6 +13,7 @@ namespace C1.DataEngine
 		/// by row over the first count rows. Every overload in the class follows the same pattern:
 		/// an optional marker check, then %, then a cast to the result type.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, sbyte[] res, int count)
 		{
 			// _allowNull selects a branch once per call. When it is false no markers are checked
@@ -62,7 +65,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -96,7 +101,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -127,7 +134,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -160,7 +169,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(short[] col1, int[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -193,6 +204,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		internal override void Op(short[] col1, int[] col2, decimal[] res, int count)
 		{

@@ -6,18 +6,19 @@ namespace C1.DataEngine
   /// <summary>
   /// Array of columns as a single IColumn-derived column.
   /// </summary>
-  internal class MultiColumn : IColumn
+  internal partial class MultiColumn : IColumn
   {
     ColumnImpl[] _columns;
     string _name;
     BaseIndex2 _index;
 
     //read buffered access
-    CellValue[] _bufferAny; //mutable value
+    any[] _bufferAny; //mutable value
 
     /// <summary>
     /// Create a multi-column.
     /// </summary>
+#if REPEATED_MEMBER
     public MultiColumn(ColumnImpl[] columns)
     {
       _columns = columns;
@@ -34,9 +35,11 @@ namespace C1.DataEngine
         _index = new MultiColumnIndex(this);
 
       // Fixed buffer of 100000 cells allocated for every multi-column.
-      _bufferAny = new CellValue[100000];
+      _bufferAny = new any[100000];
     }
+#endif
 
+#if REPEATED_MEMBER
     internal Metadata Meta 
     { 
       get 
@@ -46,7 +49,9 @@ namespace C1.DataEngine
         else return null;
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public long Size
     {
       get
@@ -59,7 +64,9 @@ namespace C1.DataEngine
         return res;
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public long Count { get 
     {
       if (_columns == null || _columns.Length == 0)
@@ -73,50 +80,72 @@ namespace C1.DataEngine
       }
       return count;
     } }
+#endif
 
+#if REPEATED_MEMBER
     public string Name { get { return _name; } }
+#endif
     /// <summary>
     /// The table of the first column qualifies the whole multi-column name.
     /// </summary>
+#if REPEATED_MEMBER
     public string FullName { get { return String.Format("{0}.{1}", _columns != null && _columns.Length != 0 ? _columns[0].Table : "", _name); } }
+#endif
 
+#if REPEATED_MEMBER
     public ColumnImpl[] Columns { get { return _columns; } }
+#endif
 
     /// <summary>
     /// Rows added since the index was built, for example 1200 rows against 1000 indexed gives 200.
     /// </summary>
+#if REPEATED_MEMBER
     public long UnindexedValues { get { return Count - Index.Count; } }
+#endif
 
+#if REPEATED_MEMBER
     public BaseIndex2 Index { get { return _index; } internal set { _index = value; } }
+#endif
     /// <summary>
     /// Included for compatibility with integration services.
     /// </summary>
+#if REPEATED_MEMBER
     public IIndex IIndex { get { return _index; } }
+#endif
 
+#if REPEATED_MEMBER
     public void BeginRead()
     {
       for (int ii = 0; ii < _columns.Length; ii++)
         _columns[ii].BeginRead();
     }
+#endif
 
+#if REPEATED_MEMBER
     public void BeginWrite()
     {
       for (int ii = 0; ii < _columns.Length; ii++)
         _columns[ii].BeginWrite();
     }
+#endif
 
+#if REPEATED_MEMBER
     public void EndRead()
     {
       for (int ii = 0; ii < _columns.Length; ii++)
         _columns[ii].EndRead();
     }
+#endif
 
+#if REPEATED_MEMBER
     public void EndWrite()
     {
       for (int ii = 0; ii < _columns.Length; ii++)
         _columns[ii].EndWrite();
     }
+#endif
 
+#if REPEATED_MEMBER
     public void Open()
     {
       for (int ii = 0; ii < _columns.Length; ii++)
@@ -125,7 +154,9 @@ namespace C1.DataEngine
           _columns[ii].Open();
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public void Close()
     {
       for (int ii = 0; ii < _columns.Length; ii++)
@@ -134,7 +165,9 @@ namespace C1.DataEngine
           _columns[ii].Close();
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public unsafe void CopyTo(MultiColumn dest, long offsetFrom, long offsetTo, long count)
     {
       for (int ii = 0; ii < _columns.Length; ii++)
@@ -162,8 +195,10 @@ namespace C1.DataEngine
         }
       }
     }
+#endif
 
-    public unsafe void ReadArray(long offset, CellValue[][] buf, int count)
+#if REPEATED_MEMBER
+    public unsafe void ReadArray(long offset, any[][] buf, int count)
     {
       // buf is indexed [row][column], and every row array needs at least one cell per column.
       if (_columns.Length == 0 || count == 0)
@@ -228,8 +263,10 @@ namespace C1.DataEngine
         }
       }
     }
+#endif
 
-    public unsafe void ReadArray(long offset, CellValue[][] buf, int count, long[] order)
+#if REPEATED_MEMBER
+    public unsafe void ReadArray(long offset, any[][] buf, int count, long[] order)
     {
       if (_columns.Length == 0 || count == 0)
         return;
@@ -294,8 +331,10 @@ namespace C1.DataEngine
         }
       }
     }
+#endif
 
-    public unsafe void WriteArray(long offset, CellValue[][] buf, int count)
+#if REPEATED_MEMBER
+    public unsafe void WriteArray(long offset, any[][] buf, int count)
     {
       if (_columns.Length == 0 || count == 0)
         return;
@@ -360,5 +399,6 @@ namespace C1.DataEngine
         }
       }
     }
+#endif
   }
 }

@@ -14,7 +14,7 @@ namespace C1.DataEngine
     /// path that does no checks. Both paths stop as soon as _cancelled is set.
     /// </summary>
     [Obfuscation(Exclude=true, ApplyToMembers=true), DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+    internal partial class MultiplyBinary : BinaryOperation
     {
         /// <summary>
         /// char times short gives an int product. The extremes are 65535 * -32768 = -2,147,450,880

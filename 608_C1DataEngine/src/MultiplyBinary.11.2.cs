@@ -10,8 +10,10 @@ namespace C1.DataEngine
     /// multiplies every row. Both paths check _cancelled before each row.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         /// <summary>
         /// The char is promoted to float exactly, because every value 0..65535 is representable in

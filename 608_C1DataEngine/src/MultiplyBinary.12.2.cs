@@ -1,8 +1,10 @@
 namespace C1.DataEngine
 {
     [global::System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [global::SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         internal override void Op(double[] col1, sbyte[] col2, char[] res, int count)
         {

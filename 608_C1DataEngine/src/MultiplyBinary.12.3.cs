@@ -12,8 +12,10 @@ namespace C1.DataEngine
     /// negative, nothing is written.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         /// <summary>
         /// byte * float into short. The product is computed in float and then truncated toward

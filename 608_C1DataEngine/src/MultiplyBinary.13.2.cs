@@ -7,8 +7,10 @@ namespace C1.DataEngine
     /// Provides a function to perform a Multiply operation on two columns.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         /// <summary>
         /// Each Op overload multiplies col1[i] by col2[i] for rows 0 to count-1 and converts the
@@ -155,6 +157,7 @@ namespace C1.DataEngine
         /// about 15 significant digits. The conversion throws OverflowException when the product is
         /// NaN, infinite or beyond decimal's range.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, decimal[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -174,12 +177,14 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] * (double)col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times long: C# converts the long operand to float, so the product has only float
         /// precision. Longs above 16,777,216 (2^24) may not convert exactly. The long result is
         /// truncated toward zero: 1.5f * 4 is 6f, stored as 6, and 2.5f * 3 is 7.5f, stored as 7.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, long[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -202,11 +207,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times long into int: the float product is truncated toward zero, so 2.5f * 3 is
         /// 7.5f, stored as 7.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, long[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -226,11 +233,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times long into short: the float product is truncated toward zero, so -2.5f * 3 is
         /// -7.5f, stored as -7.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, long[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -250,11 +259,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times long into sbyte: the float product is truncated toward zero before it is
         /// stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, long[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -274,11 +285,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times long into byte: the float product is truncated toward zero before it is
         /// stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, long[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -298,11 +311,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times long into char: the truncated product becomes a UTF-16 code unit, so 13f * 5
         /// is 65, stored as 'A'.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, long[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -322,12 +337,14 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// The product is rounded to float first and only then widened to double. Widening adds no
         /// digits, so 0.1f * 3 stores the double nearest the float product, not the double nearest
         /// 0.3.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, long[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -347,11 +364,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times long into float: the product is already float, so the outer cast leaves it
         /// unchanged.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, long[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -371,12 +390,14 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// The float product is converted to decimal, which keeps only about 7 significant digits.
         /// The conversion throws OverflowException when the product is NaN, infinite or beyond
         /// decimal's range.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, long[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -396,12 +417,14 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times int: the int is converted to float before multiplying, so ints above
         /// 16,777,216 may round. For example, 16,777,217 becomes 16,777,216. The long result is
         /// truncated toward zero.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, int[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -421,11 +444,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times int into int: the int is converted to float first, then the product is
         /// truncated toward zero. For example, 2.5f * 3 is stored as 7.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, int[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -445,11 +470,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times int into short: the float product is truncated toward zero before it is
         /// stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, int[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -469,11 +496,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times int into sbyte: the float product is truncated toward zero before it is
         /// stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, int[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -493,11 +522,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times int into byte: the float product is truncated toward zero before it is
         /// stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, int[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -517,11 +548,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times int into char: the truncated product becomes a UTF-16 code unit, so 13f * 5
         /// is stored as 'A'.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, int[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -541,11 +574,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times int into double: the product is rounded to float before it is widened, so it
         /// carries only float precision.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, int[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -565,11 +600,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times int into float: the product is already float, so the outer cast leaves it
         /// unchanged.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, int[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -589,11 +626,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times int into decimal: the float product keeps about 7 significant digits and
         /// throws OverflowException when it is NaN, infinite or out of range.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, int[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -613,11 +652,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times short: every short converts to float exactly, so rounding comes only from
         /// the multiplication. The long result is truncated toward zero.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, short[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -639,11 +680,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times short into int: the float product is truncated toward zero, so 2.5f * 3 is
         /// stored as 7.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, short[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -663,11 +706,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times short into short: the float product is truncated toward zero before it is
         /// stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, short[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -687,11 +732,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times short into sbyte: the float product is truncated toward zero before it is
         /// stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, short[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -711,11 +758,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times short into byte: the float product is truncated toward zero before it is
         /// stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, short[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -735,11 +784,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times short into char: the truncated product becomes a UTF-16 code unit, so 13f *
         /// 5 is stored as 'A'.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, short[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -759,10 +810,12 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times short into double: the product is rounded to float before it is widened.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, short[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -782,11 +835,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times short into float: the product is already float, so the outer cast leaves it
         /// unchanged.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, short[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -806,11 +861,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times short into decimal: the float product keeps about 7 significant digits and
         /// throws OverflowException when it is NaN, infinite or out of range.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, short[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -830,11 +887,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times sbyte: every sbyte converts to float exactly, so rounding comes only from
         /// the multiplication. The long result is truncated toward zero.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, sbyte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -856,11 +915,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times sbyte into int: the float product is truncated toward zero, so -2.5f * 3 is
         /// stored as -7.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, sbyte[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -880,11 +941,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times sbyte into short: the float product is truncated toward zero before it is
         /// stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, sbyte[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -904,11 +967,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times sbyte into sbyte: the float product is truncated toward zero before it is
         /// stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, sbyte[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -928,11 +993,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times sbyte into byte: the float product is truncated toward zero before it is
         /// stored.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, sbyte[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -952,11 +1019,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times sbyte into char: the truncated product becomes a UTF-16 code unit, so 13f *
         /// 5 is stored as 'A'.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, sbyte[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -976,10 +1045,12 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times sbyte into double: the product is rounded to float before it is widened.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, sbyte[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -999,11 +1070,13 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times sbyte into float: the product is already float, so the outer cast leaves it
         /// unchanged.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, sbyte[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -1023,6 +1096,7 @@ namespace C1.DataEngine
             }
             else for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] * col2[i]);
         }
+#endif
 
         /// <summary>
         /// float times sbyte into decimal: the float product keeps about 7 significant digits and

@@ -3,7 +3,9 @@ namespace C1.DataEngine {
     using SmartAssembly.Attributes;
 
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
     internal partial class MultiplyBinary : BinaryOperation {
 		/// <summary>
 		/// Multiplies the first count rows element-wise into res. All three arrays must hold at
@@ -11,6 +13,7 @@ namespace C1.DataEngine {
 		/// less, nothing is written. The byte operand is widened to float, so the product is a
 		/// float that is truncated toward zero, for example 2.5f * 3 = 7.5f, stored as 7.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, byte[] col2, int[] res, int count) {
 			// _allowNull picks between the null-aware loop and a plain loop. With it false, rows
 			// whose values equal a column's null marker are multiplied like any other value.
@@ -49,10 +52,12 @@ namespace C1.DataEngine {
 					res[i] = (int)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Works like the int variant, but the truncated product must fit in short. For example,
 		/// 1000.5f * 200 = 200100, which is out of range and gives an unspecified value.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, byte[] col2, short[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -74,10 +79,12 @@ namespace C1.DataEngine {
 					res[i] = (short)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The signed byte result holds only -128..127. For example, 12.9f * 10 = 129, which does
 		/// not fit.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, byte[] col2, sbyte[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -99,10 +106,12 @@ namespace C1.DataEngine {
 					res[i] = (sbyte)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The byte result holds only 0..255. A negative first operand, such as -1.5f * 2 = -3, is
 		/// out of range and the value is unspecified.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, byte[] col2, byte[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -124,10 +133,12 @@ namespace C1.DataEngine {
 					res[i] = (byte)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The product is truncated to a UTF-16 code unit. For example, 32.5f * 2 = 65 becomes 'A'.
 		/// Negative results and results above 65535 are out of range.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, byte[] col2, char[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -149,10 +160,12 @@ namespace C1.DataEngine {
 					res[i] = (char)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The product is computed as float and only then widened to double. The result keeps float
 		/// precision, not double precision.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, byte[] col2, double[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -174,9 +187,11 @@ namespace C1.DataEngine {
 					res[i] = col1[i] * col2[i];
 			}
 		}
+#endif
 		/// <summary>
 		/// Same as the int variant, but the result is written as float.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, byte[] col2, float[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -198,11 +213,13 @@ namespace C1.DataEngine {
 					res[i] = (float)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Converting float to decimal is an explicit conversion that throws OverflowException for
 		/// NaN, infinity, or a magnitude beyond decimal's range. Cancellation does not protect
 		/// against it, and rows before the failing one are already written.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, byte[] col2, decimal[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -226,11 +243,13 @@ namespace C1.DataEngine {
 					res[i] = (decimal)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The char operand is widened to float from its code unit. For example, 1.5f * 'A' (65) =
 		/// 97.5f, stored as 97. Unlike the byte variants, the long result has room for any
 		/// char-based product of moderate size.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, char[] col2, long[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -256,10 +275,12 @@ namespace C1.DataEngine {
 					res[i] = (long)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// This is the char-operand form of the int multiply. Truncation and out-of-range behavior
 		/// follow the byte-operand int variant.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, char[] col2, int[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -281,10 +302,12 @@ namespace C1.DataEngine {
 					res[i] = (int)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Products from char codes grow fast. For example, 2f * 'z' (122) = 244 fits in short, but
 		/// 300f * 'z' = 36600 does not.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, char[] col2, short[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -306,10 +329,12 @@ namespace C1.DataEngine {
 					res[i] = (short)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Almost any printable char code times a factor above 1 leaves -128..127. For example, 2f
 		/// * 'A' = 130 is out of range.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, char[] col2, sbyte[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -331,10 +356,12 @@ namespace C1.DataEngine {
 					res[i] = (sbyte)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The byte result only fits products up to 255. For example, 2f * 'A' = 130 fits, but 4f *
 		/// 'A' = 260 does not.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, char[] col2, byte[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -356,10 +383,12 @@ namespace C1.DataEngine {
 					res[i] = (byte)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Scaling one character code by a float gives another code unit. For example, 0.5f * 'z'
 		/// (122) = 61 becomes '='.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, char[] col2, char[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -381,10 +410,12 @@ namespace C1.DataEngine {
 					res[i] = (char)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The char operand is widened to float. The product is computed as float and then widened
 		/// to double, so precision is float precision.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, char[] col2, double[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -406,6 +437,8 @@ namespace C1.DataEngine {
 					res[i] = col1[i] * col2[i];
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, char[] col2, float[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -427,10 +460,12 @@ namespace C1.DataEngine {
 					res[i] = (float)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Converting the float product to decimal throws OverflowException for NaN, infinity, or
 		/// out-of-range values, as in the byte-operand decimal variant.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, char[] col2, decimal[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -452,11 +487,13 @@ namespace C1.DataEngine {
 					res[i] = (decimal)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The float operand is widened to double and multiplied in double, then truncated to long.
 		/// For example, 1.5f * 2.25 = 3.375, stored as 3. The cast is unchecked, so NaN or an
 		/// out-of-range product gives an unspecified value.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, double[] col2, long[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -482,10 +519,12 @@ namespace C1.DataEngine {
 					res[i] = (long)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The product is in double, so rounding happens once at the truncation to int.
 		/// Out-of-range products are unspecified.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, double[] col2, int[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -507,10 +546,12 @@ namespace C1.DataEngine {
 					res[i] = (int)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The double product is truncated to short. Products outside -32768..32767 give an
 		/// unspecified value.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, double[] col2, short[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -532,10 +573,12 @@ namespace C1.DataEngine {
 					res[i] = (short)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The double product is truncated to signed byte. It must lie in -128..127 to be
 		/// meaningful.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, double[] col2, sbyte[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -557,9 +600,11 @@ namespace C1.DataEngine {
 					res[i] = (sbyte)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The double product is truncated to byte. It must lie in 0..255 to be meaningful.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, double[] col2, byte[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -581,10 +626,12 @@ namespace C1.DataEngine {
 					res[i] = (byte)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The double product is truncated to a char code unit. It must lie in 0..65535 to be
 		/// meaningful.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, double[] col2, char[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -606,10 +653,12 @@ namespace C1.DataEngine {
 					res[i] = (char)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Here the multiplication itself is in double, so this variant keeps full double
 		/// precision. The explicit cast adds nothing.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, double[] col2, double[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -631,10 +680,12 @@ namespace C1.DataEngine {
 					res[i] = (double)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The double product is narrowed to float. Values beyond float's range become infinity,
 		/// and the rest are rounded to the nearest float.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, double[] col2, float[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -656,10 +707,12 @@ namespace C1.DataEngine {
 					res[i] = (float)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Converting the double product to decimal throws OverflowException for NaN, infinity, or
 		/// a magnitude beyond decimal's range.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, double[] col2, decimal[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -681,10 +734,12 @@ namespace C1.DataEngine {
 					res[i] = (decimal)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Both operands are float, so the product is float before truncation to long. Large
 		/// integers lose digits first. For example, 16777217 is not representable as a float.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, float[] col2, long[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -706,9 +761,11 @@ namespace C1.DataEngine {
 					res[i] = (long)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Float times float, truncated to int. For example, 2.5f * 2.5f = 6.25f, stored as 6.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, float[] col2, int[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -730,9 +787,11 @@ namespace C1.DataEngine {
 					res[i] = (int)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The float product is truncated to short, and it must fit -32768..32767.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, float[] col2, short[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -754,9 +813,11 @@ namespace C1.DataEngine {
 					res[i] = (short)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The float product is truncated to signed byte, and it must fit -128..127.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, float[] col2, sbyte[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -778,9 +839,11 @@ namespace C1.DataEngine {
 					res[i] = (sbyte)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The float product is truncated to byte, and it must fit 0..255.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, float[] col2, byte[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -802,9 +865,11 @@ namespace C1.DataEngine {
 					res[i] = (byte)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The float product becomes a UTF-16 code unit after truncation, and it must fit 0..65535.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, float[] col2, char[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -826,9 +891,11 @@ namespace C1.DataEngine {
 					res[i] = (char)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// The product is a float that is widened afterwards, so the extra double bits are zero.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, float[] col2, double[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -850,9 +917,11 @@ namespace C1.DataEngine {
 					res[i] = col1[i] * col2[i];
 			}
 		}
+#endif
 		/// <summary>
 		/// The result stays float. An overflow gives infinity, not an exception.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(float[] col1, float[] col2, float[] res, int count) {
 			if (_allowNull) {
 				bool n1 = _columns[0].AllowNull;
@@ -874,6 +943,7 @@ namespace C1.DataEngine {
 					res[i] = (float)(col1[i] * col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Converting float to decimal throws OverflowException on NaN, infinity, or an
 		/// out-of-range value.

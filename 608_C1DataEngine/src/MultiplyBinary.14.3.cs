@@ -7,8 +7,10 @@ namespace C1.DataEngine
     /// rows on cancellation.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class MultiplyBinary : BinaryOperation
+#endif
+	internal partial class MultiplyBinary : BinaryOperation
     {
         /// <summary>
         /// Multiplies a double column by a decimal column into decimal. Both branches share the

@@ -9,8 +9,10 @@ namespace C1.DataEngine
 	/// and a count of zero or less writes nothing.
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[DoNotObfuscateType]
-	internal class MultiplyBinary : BinaryOperation
+#endif
+	internal partial class MultiplyBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Both operands are taken as float and multiplied in float, so decimal digits beyond float
@@ -637,6 +639,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Products of two shorts can exceed 2^24, and such values may round in float.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -658,6 +661,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (short)col1[i] * (short)col2[i];
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, short[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -679,10 +684,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (decimal)((short)col1[i] * (short)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// (sbyte) on a decimal throws OverflowException outside -128..127. The product is formed
 		/// in int, and its magnitude is at most 16,384.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, sbyte[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -704,6 +711,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (sbyte)col1[i] * (sbyte)col2[i];
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, sbyte[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -725,9 +734,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (sbyte)col1[i] * (sbyte)col2[i];
 		}
+#endif
 		/// <summary>
 		/// A product of two sbyte values always fits short, so this narrowing loses nothing.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, sbyte[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -749,9 +760,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (short)((sbyte)col1[i] * (sbyte)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The int product is narrowed to 8 bits, so 10 × 20 = 200 is stored as -56.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, sbyte[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -773,9 +786,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (sbyte)((sbyte)col1[i] * (sbyte)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// Negative products wrap into byte's range, so -1 is stored as 255.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, sbyte[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -797,6 +812,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (byte)((sbyte)col1[i] * (sbyte)col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, sbyte[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -818,6 +835,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (char)((sbyte)col1[i] * (sbyte)col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, sbyte[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -839,6 +858,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (sbyte)col1[i] * (sbyte)col2[i];
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, sbyte[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -860,6 +881,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (sbyte)col1[i] * (sbyte)col2[i];
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, sbyte[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -881,10 +904,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (decimal)((sbyte)col1[i] * (sbyte)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// (byte) on a decimal throws OverflowException for negative values and for values above
 		/// 255. The product is formed in int and is at most 65,025.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, byte[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -906,6 +931,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (byte)col1[i] * (byte)col2[i];
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, byte[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -927,9 +954,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (byte)col1[i] * (byte)col2[i];
 		}
+#endif
 		/// <summary>
 		/// The int product is narrowed to 16 bits, so 255 × 255 = 65,025 is stored as -511.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, byte[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -951,9 +980,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (short)((byte)col1[i] * (byte)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The int product is narrowed to signed 8 bits, so 2 × 64 = 128 is stored as -128.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, byte[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -975,5 +1006,6 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !this._cancelled; i++)
 					res[i] = (sbyte)((byte)col1[i] * (byte)col2[i]);
 		}
+#endif
 	}
 }

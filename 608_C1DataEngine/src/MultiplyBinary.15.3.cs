@@ -10,8 +10,10 @@ namespace C1.DataEngine
     /// writes nothing.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         /// <summary>
         /// Every Op overload computes the product first and converts it afterwards. Here sbyte
@@ -19,6 +21,7 @@ namespace C1.DataEngine
         /// OverflowException when the product is NaN, infinite or beyond the decimal range. The
         /// exception leaves every later row unwritten.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, sbyte[] col2, decimal[] res, int count)
         {
             // This flag picks one of two loops, so the per-row marker test costs nothing when
@@ -57,12 +60,14 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] * col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// Converting the float product to long truncates toward zero. For example, 2.5f * 3 is
         /// 7.5f and is stored as 7, and -7.5f is stored as -7. In an unchecked context, NaN or a
         /// product outside the long range gives an unspecified value, not an exception.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(float[] col1, byte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -86,6 +91,7 @@ namespace C1.DataEngine
                     res[i] = (long)(col1[i] * col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The conversion truncates toward zero, as with long. A product past the int range, such

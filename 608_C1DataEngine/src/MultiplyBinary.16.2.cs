@@ -13,9 +13,11 @@ namespace C1.DataEngine
 
 #if !DE_BUILD
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
 #endif
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         internal override void Op(decimal[] col1, byte[] col2, byte[] res, int count)
         {

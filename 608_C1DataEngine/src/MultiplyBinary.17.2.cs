@@ -7,8 +7,10 @@ namespace C1.DataEngine
 	/// elements, and a count of zero or less writes nothing.
 	/// </summary>
 	[global::System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[global::SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class MultiplyBinary : BinaryOperation
+#endif
+	internal partial class MultiplyBinary : BinaryOperation
 	{
 		internal override void Op(decimal[] col1, short[] col2, float[] res, int count)
 		{
@@ -560,6 +562,7 @@ namespace C1.DataEngine
 			}
 		}
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, byte[] col2, byte[] res, int count)
 		{
 			if (this._allowNull)
@@ -595,7 +598,9 @@ namespace C1.DataEngine
 				res[i] = (byte)((byte)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, byte[] col2, char[] res, int count)
 		{
 			if (this._allowNull)
@@ -631,7 +636,9 @@ namespace C1.DataEngine
 				res[i] = (char)((byte)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, byte[] col2, double[] res, int count)
 		{
 			if (this._allowNull)
@@ -666,7 +673,9 @@ namespace C1.DataEngine
 				res[i] = (double)((byte)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, byte[] col2, float[] res, int count)
 		{
 			if (this._allowNull)
@@ -700,7 +709,9 @@ namespace C1.DataEngine
 				res[i] = (float)((byte)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, byte[] col2, decimal[] res, int count)
 		{
 			if (this._allowNull)
@@ -735,7 +746,9 @@ namespace C1.DataEngine
 				res[i] = (decimal)((byte)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, char[] col2, long[] res, int count)
 		{
 			if (this._allowNull)
@@ -775,7 +788,9 @@ namespace C1.DataEngine
 				res[i] = (long)((char)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, char[] col2, int[] res, int count)
 		{
 			if (this._allowNull)
@@ -811,7 +826,9 @@ namespace C1.DataEngine
 				res[i] = (int)((char)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, char[] col2, short[] res, int count)
 		{
 			if (this._allowNull)
@@ -847,7 +864,9 @@ namespace C1.DataEngine
 				res[i] = (short)((char)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, char[] col2, sbyte[] res, int count)
 		{
 			if (this._allowNull)
@@ -883,7 +902,9 @@ namespace C1.DataEngine
 				res[i] = (sbyte)((char)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, char[] col2, byte[] res, int count)
 		{
 			if (this._allowNull)
@@ -919,7 +940,9 @@ namespace C1.DataEngine
 				res[i] = (byte)((char)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, char[] col2, char[] res, int count)
 		{
 			if (this._allowNull)
@@ -955,7 +978,9 @@ namespace C1.DataEngine
 				res[i] = (char)((char)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, char[] col2, double[] res, int count)
 		{
 			if (this._allowNull)
@@ -991,7 +1016,9 @@ namespace C1.DataEngine
 				res[i] = (double)((char)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, char[] col2, float[] res, int count)
 		{
 			if (this._allowNull)
@@ -1028,7 +1055,9 @@ namespace C1.DataEngine
 				res[i] = (float)((char)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, char[] col2, decimal[] res, int count)
 		{
 			if (this._allowNull)
@@ -1063,7 +1092,9 @@ namespace C1.DataEngine
 				res[i] = (decimal)((char)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, double[] col2, long[] res, int count)
 		{
 			if (this._allowNull)
@@ -1102,7 +1133,9 @@ namespace C1.DataEngine
 				res[i] = (long)((double)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, double[] col2, int[] res, int count)
 		{
 			if (this._allowNull)
@@ -1138,7 +1171,9 @@ namespace C1.DataEngine
 				res[i] = (int)((double)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, double[] col2, short[] res, int count)
 		{
 			if (this._allowNull)
@@ -1174,7 +1209,9 @@ namespace C1.DataEngine
 				res[i] = (short)((double)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, double[] col2, sbyte[] res, int count)
 		{
 			if (this._allowNull)
@@ -1211,7 +1248,9 @@ namespace C1.DataEngine
 				res[i] = (sbyte)((double)col1[i] * col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(decimal[] col1, double[] col2, byte[] res, int count)
 		{
 			if (this._allowNull)
@@ -1247,5 +1286,6 @@ namespace C1.DataEngine
 				res[i] = (byte)((double)col1[i] * col2[i]);
 			}
 		}
+#endif
 	}
 }

@@ -11,8 +11,10 @@ namespace C1.DataEngine
     /// combination of input and result types and follows the same shape.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         #region Operation methods
         /// <summary>

@@ -11,8 +11,10 @@ namespace C1.DataEngine
    /// res[0..count) and converts every product to the result type.
    /// </summary>
    [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
    [SmartAssembly.Attributes.DoNotObfuscateType]
-   internal class MultiplyBinary : BinaryOperation
+#endif
+   internal partial class MultiplyBinary : BinaryOperation
 	   {
         /// <summary>
         /// Writes res[i] = col1[i] * col2[i] for i from 0 to count - 1. If count exceeds the length

@@ -10,8 +10,10 @@ namespace C1.DataEngine
 	/// checks every row against the null markers. Otherwise a plain loop runs that never reads the
 	/// markers, so a value that happens to equal a marker is multiplied like any other number.
 	/// </summary>
+#if REPEATED_MEMBER
 	[Obfuscation(Exclude = true, ApplyToMembers = true), DoNotObfuscateType]
-	class MultiplyBinary : BinaryOperation
+#endif
+	partial class MultiplyBinary : BinaryOperation
 	{
 		#region special functions
 
@@ -19,6 +21,7 @@ namespace C1.DataEngine
 		/// The long * byte product is computed in long and converted to float on store. Float keeps
 		/// 24 bits of mantissa, so 16777217 * 1 stores 16777216.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, byte[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -52,11 +55,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The byte is promoted to long, and the product is formed in long before it is converted
 		/// to decimal. The result range is therefore that of long: 3 * 200 gives 600L, which is
 		/// stored as 600m.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, byte[] col2, System.Decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -77,6 +82,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (System.Decimal)((long)(col1[i]) * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, char[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -97,10 +104,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (col1[i] * (long)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The char is widened to int and then, together with the long operand, to long. The
 		/// product is computed in long, and the cast to int keeps its low 32 bits.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, char[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -121,10 +130,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (int)(col1[i] * (int)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The char is widened to long, and the cast keeps only the low 16 bits of the long product
 		/// when overflow checking is off. For example, 200 * (char)200 = 40000 stores -25536.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, char[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -145,10 +156,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (short)(col1[i] * (long)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The cast keeps only the low 8 bits of the long product when overflow checking is off:
 		/// 200 * (char)1 = 200 stores -56.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, char[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -169,10 +182,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (sbyte)(col1[i] * (long)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The cast keeps only the low 8 bits of the long product when overflow checking is off:
 		/// 300 * (char)1 = 300 stores 44.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, char[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -193,11 +208,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (byte)(col1[i] * (long)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The inner (char) cast leaves the operand unchanged, so the product is still formed in
 		/// long. Only its low 16 bits survive the outer cast: 70000 * (char)1 stores the char with
 		/// code 4464.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, char[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -218,10 +235,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (char)(col1[i] * (char)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The product is computed in long and converted to double on store. It stays exact while
 		/// its magnitude is within 2^53.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, char[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -242,6 +261,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (col1[i] * (long)col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, char[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -262,6 +283,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (col1[i] * (long)col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, char[] col2, System.Decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -282,10 +305,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (System.Decimal)((long)(col1[i]) * (long)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The long is promoted to double, the product is computed in double, and the cast
 		/// truncates it toward zero: 7 * 0.5 = 3.5 stores 3, and 7 * -0.5 stores -3.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, double[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -306,6 +331,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (long)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, double[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -326,6 +353,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (int)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, double[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -346,6 +375,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (short)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, double[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -366,6 +397,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (sbyte)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, double[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -386,10 +419,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (byte)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The double product is truncated to ushort and then reinterpreted as char, since the two
 		/// types share the same 16 bits: 2 * 32.7 = 65.4 stores the char with code 65.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, double[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -410,6 +445,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (char)(ushort)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, double[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -430,6 +467,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (double)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, double[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -450,11 +489,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (float)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The product is computed in double and then converted to decimal. That conversion throws
 		/// OverflowException for NaN, infinity or magnitudes beyond decimal's range, which ends the
 		/// loop and leaves later rows unwritten.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, double[] col2, System.Decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -475,11 +516,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (System.Decimal)((long)(col1[i]) * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The long operand is converted to float before multiplying, so a long above 2^24 loses
 		/// low bits before the product exists: 16777217 * 1f gives 16777216f, which the cast then
 		/// stores as 16777216. The cast to long truncates toward zero, so 3 * 0.5f = 1.5 stores 1.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, float[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -500,6 +543,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (long)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, float[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -520,6 +565,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (int)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, float[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -540,6 +587,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (short)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, float[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -560,6 +609,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (sbyte)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, float[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -580,6 +631,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (byte)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, float[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -600,10 +653,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (char)(ushort)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The long is converted to float and the product is computed in float before being widened
 		/// to double. Widening adds no precision beyond what the float product already kept.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, float[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -624,6 +679,8 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (double)(col1[i] * col2[i]);
 		}
+#endif
+#if REPEATED_MEMBER
 		internal override void Op(long[] col1, float[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -644,6 +701,7 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; ++i)
 					res[i] = (float)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The long is converted to float and the product is formed in float before the decimal
 		/// conversion. NaN, infinity or values beyond decimal's range throw OverflowException,

@@ -6,8 +6,10 @@ namespace C1.DataEngine
 	/// the result type only decides how that long is narrowed or converted.
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class MultiplyBinary : BinaryOperation
+#endif
+	internal partial class MultiplyBinary : BinaryOperation
 	{
 		public MultiplyBinary(ColumnImpl column1, ColumnImpl column2, string resultColumn) : base(column1, column2, resultColumn)
 		{

@@ -9,14 +9,17 @@ namespace C1.DataEngine
     /// null-aware loop when _allowNull is set, a plain loop otherwise, and a cancellation check
     /// before each row.
     /// </summary>
+#if REPEATED_MEMBER
     [Obfuscation(ApplyToMembers = true, Exclude = true), DoNotObfuscateType]
-    class MultiplyBinary : BinaryOperation
+#endif
+    partial class MultiplyBinary : BinaryOperation
     {
         /// <summary>
         /// Writes res[0] to res[count - 1] from the same positions of col1 and col2. All three
         /// arrays must hold at least count elements or an IndexOutOfRangeException is raised. A
         /// count of zero or less writes nothing.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, byte[] res, int count)
         {
             // When _allowNull is false no marker comparison is made. Any value equal to a marker
@@ -55,7 +58,9 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] * col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -77,11 +82,13 @@ namespace C1.DataEngine
                     res[i] = (char)(col1[i] * col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// Both operands enter the multiplication as ints, so every branch below produces the same
         /// int product before it is converted to double.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -103,7 +110,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] * col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -125,11 +134,13 @@ namespace C1.DataEngine
                     res[i] = col1[i] * col2[i];
             }
         }
+#endif
 
         /// <summary>
         /// The int product converts to decimal exactly, so the decimal result column adds no
         /// rounding of its own.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -151,11 +162,13 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] * col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// Both markers are compared exactly with ==. A col2 value that only rounds to the marker
         /// does not count as null.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -177,7 +190,9 @@ namespace C1.DataEngine
                     res[i] = (long)(col1[i] * col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -199,7 +214,9 @@ namespace C1.DataEngine
                     res[i] = (int)(col1[i] * col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -221,7 +238,9 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] * col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -243,7 +262,9 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] * col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -265,7 +286,9 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] * col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -287,7 +310,9 @@ namespace C1.DataEngine
                     res[i] = (char)(col1[i] * col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -309,7 +334,9 @@ namespace C1.DataEngine
                     res[i] = col1[i] * col2[i];
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, double[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -331,6 +358,7 @@ namespace C1.DataEngine
                     res[i] = (float)(col1[i] * col2[i]);
             }
         }
+#endif
 
         internal override void Op(int[] col1, double[] col2, decimal[] res, int count)
         {

@@ -10,8 +10,10 @@ namespace C1.DataEngine
 	/// writes nothing. The arrays are used as given; no row outside that range is touched.
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[DoNotObfuscateType]
-	internal class MultiplyBinary : BinaryOperation
+#endif
+	internal partial class MultiplyBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Both operands promote to int before multiplying. The sbyte cast then keeps only the low

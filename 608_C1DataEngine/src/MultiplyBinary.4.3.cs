@@ -4,14 +4,17 @@ using C1.DataEngine;
 namespace C1.DataEngine
 {
     [global::System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [global::SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         /// <summary>
         /// Writes col1[i] * col2[i] into res for i from 0 to count - 1. All three arrays need at
         /// least count elements, and a count of 0 or less writes nothing. If either operand is
         /// missing, that row gets the result column's marker instead of a product.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, short[] col2, decimal[] res, int count)
         {
             // When _allowNull is false, no marker is read and every element up to count is
@@ -59,9 +62,11 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         /// <summary>
         /// int times sbyte into long. Missing rows take the long marker of the result column.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -94,10 +99,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         /// <summary>
         /// int times sbyte into int. The stored value is the int product with no further
         /// conversion.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -127,6 +134,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -158,6 +167,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -189,6 +200,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -220,6 +233,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -251,6 +266,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -282,6 +299,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -313,6 +332,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -344,10 +365,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         /// <summary>
         /// int times byte into long. It follows the same null and cancellation rules as the other
         /// overloads.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -379,6 +402,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -408,6 +433,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -438,6 +465,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -468,6 +497,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -498,6 +529,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -528,6 +561,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -557,6 +592,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -588,6 +625,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -618,9 +657,11 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         /// <summary>
         /// int times char into long. The char operand takes part as its numeric code unit.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -652,6 +693,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -681,6 +724,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -712,6 +757,8 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -742,6 +789,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
         internal override void Op(int[] col1, char[] col2, byte[] res, int count)
         {
             if (_allowNull)

@@ -9,8 +9,10 @@ namespace C1.DataEngine
     /// follow the promoted type, not the result column.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         /// <summary>
         /// The Int16 promotes to double, and the cast truncates toward zero. For example, 3 × 2.5 =

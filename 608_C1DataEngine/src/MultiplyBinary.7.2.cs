@@ -11,8 +11,10 @@ namespace C1.DataEngine
     /// unchecked context, and conversion from decimal throws.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         #region column operations
 
@@ -20,6 +22,7 @@ namespace C1.DataEngine
         /// <summary>
         /// sbyte * double is already double, so no conversion happens.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, double[] col2, double[] res, int count)
         {
             // When _allowNull is false, no row is treated as null and no marker is written,
@@ -55,10 +58,12 @@ namespace C1.DataEngine
                     res[i] = col1[i] * col2[i];
             }
         }
+#endif
         /// <summary>
         /// The double product is narrowed to float. Magnitudes above float.MaxValue become
         /// infinity, and precision drops to about 7 digits.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, double[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -79,11 +84,13 @@ namespace C1.DataEngine
                     res[i] = (float)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The product is a double. The explicit conversion to decimal throws OverflowException for
         /// NaN, infinities and magnitudes above decimal.MaxValue. Magnitudes below about 1e-28
         /// become zero.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, double[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -104,11 +111,13 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// sbyte * float is a float. The cast truncates toward zero, so 3 * 2.7f = 8.1f gives 8. In
         /// an unchecked context, NaN, infinity or an out-of-range product gives an unspecified long
         /// rather than an exception.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, float[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -129,10 +138,12 @@ namespace C1.DataEngine
                     res[i] = (long)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Same truncation as above. A product beyond the int range, or NaN, gives an unspecified
         /// int in an unchecked context.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, float[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -153,10 +164,12 @@ namespace C1.DataEngine
                     res[i] = (int)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// 127 * 300f = 38100 is outside the short range, so in an unchecked context the stored
         /// value is unspecified rather than wrapped.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, float[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -177,10 +190,12 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Any product outside -128..127 after truncation, such as 100 * 2f = 200, gives an
         /// unspecified sbyte in an unchecked context.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, float[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -201,10 +216,12 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// A negative product, such as -2 * 3f = -6, is outside the byte range, so the stored value
         /// is unspecified in an unchecked context.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, float[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -225,10 +242,12 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// Products outside 0..65535 after truncation give an unspecified char in an unchecked
         /// context.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, float[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -249,10 +268,12 @@ namespace C1.DataEngine
                     res[i] = (char)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The product is rounded to float before it is widened to double. The widening is exact,
         /// so the double carries float precision only.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, float[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -273,9 +294,11 @@ namespace C1.DataEngine
                     res[i] = col1[i] * col2[i];
             }
         }
+#endif
         /// <summary>
         /// sbyte * float is already float, so the cast changes nothing.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, float[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -296,10 +319,12 @@ namespace C1.DataEngine
                     res[i] = (float)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The product is a float, so the conversion to decimal follows the same rules: NaN,
         /// infinities and out-of-range values throw, and very small values become zero.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, float[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -320,12 +345,14 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The sbyte is widened to decimal, and decimal arithmetic always checks. An overflowing
         /// product throws OverflowException, and so does the cast to long when the product is out
         /// of long's range, in any checked or unchecked context. The fraction is cut toward zero,
         /// so 3 * 2.5m = 7.5m gives 7.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, decimal[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -346,10 +373,12 @@ namespace C1.DataEngine
                     res[i] = (long)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// A product above int.MaxValue throws instead of wrapping. For example, 100 * 30000000m =
         /// 3000000000m throws.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, decimal[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -370,9 +399,11 @@ namespace C1.DataEngine
                     res[i] = (int)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The cast to short throws outside -32768..32767. For example, 127 * 300m = 38100m throws.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, decimal[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -393,9 +424,11 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The cast to sbyte throws outside -128..127. For example, 2 * 100m = 200m throws.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, decimal[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -416,6 +449,7 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] * col2[i]);
             }
         }
+#endif
         /// <summary>
         /// The cast to byte throws for any product below 0 or above 255. For example, -1 * 5m
         /// throws, while -0.5m truncates to 0 and is kept.

@@ -6,9 +6,11 @@ namespace C1.DataEngine
 	/// <summary>
 	/// Multiplication operation defined for number columns.
 	/// </summary>
+#if REPEATED_MEMBER
 	[DoNotObfuscateType]
+#endif
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
-	internal class MultiplyBinary : BinaryOperation
+	internal partial class MultiplyBinary : BinaryOperation
 	{
 		/// <summary>
 		/// Multiplication method for all the column types.

@@ -4,14 +4,17 @@
 namespace C1.DataEngine
 {
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         #region Implementation
         /// <summary>
         /// Both the null-aware and the plain path apply the same conversion to each product. They
         /// differ only in whether marker rows are replaced.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, long[] col2, float[] res, int count)
         {
             // The per-column AllowNull flags are consulted only on this path. When _allowNull is
@@ -74,7 +77,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, long[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -113,7 +118,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -152,7 +159,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -189,7 +198,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -230,7 +241,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -267,7 +280,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -304,7 +319,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -339,7 +356,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -377,7 +396,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -415,7 +436,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -452,6 +475,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// An sbyte times a short is at most 128 * 32,768 = 4,194,304 in magnitude. So the int

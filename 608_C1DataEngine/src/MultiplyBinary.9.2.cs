@@ -5,8 +5,10 @@ using SmartAssembly.Attributes;
 namespace C1.DataEngine
 {
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[DoNotObfuscateType]
-	internal class MultiplyBinary : BinaryOperation
+#endif
+	internal partial class MultiplyBinary : BinaryOperation
 	{
 		#region core
 
@@ -55,6 +57,7 @@ namespace C1.DataEngine
 		/// dropped, and a product outside -32768..32767 gives an unspecified value in an unchecked
 		/// context.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, float[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -74,10 +77,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (short)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The float product is narrowed to sbyte. Only products in -128..127 keep their value: 20
 		/// * 3f = 60 stays 60.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, float[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -97,10 +102,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (sbyte)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The float product is narrowed to byte, so only products in 0..255 keep their value: 100
 		/// * 2.5f = 250 stays 250.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, float[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -120,10 +127,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (byte)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The float product is narrowed to a char code, so a fraction is dropped: 65 * 1f gives
 		/// 'A'.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, float[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -143,10 +152,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (char)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The product is computed in float and then widened to double. It keeps float precision,
 		/// not double precision.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, float[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -166,10 +177,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = col1[i] * col2[i];
 		}
+#endif
 		/// <summary>
 		/// The byte is widened to float, so the product is already a float and the cast only makes
 		/// that explicit.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, float[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -189,10 +202,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (float)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The product is computed in float and then converted to decimal. A NaN or infinite float,
 		/// or one beyond the decimal range, makes the conversion throw OverflowException.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, float[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -212,12 +227,14 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (decimal)(col1[i] * col2[i]);
 		}
+#endif
 
 		/// <summary>
 		/// Multiplies a byte column by a decimal column into longs. Each decimal is cut to a byte
 		/// before the multiply, so the product is an int no larger than 255 * 255 = 65025 and
 		/// always fits the long result.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, decimal[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -237,9 +254,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (byte)col1[i] * (byte)col2[i];
 		}
+#endif
 		/// <summary>
 		/// The byte-cast product fits an int, at most 65025, so no narrowing happens here.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, decimal[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -259,10 +278,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (byte)col1[i] * (byte)col2[i];
 		}
+#endif
 		/// <summary>
 		/// The int product is narrowed to short. Anything above 32767, for example 200 * 200 =
 		/// 40000, does not keep its value in an unchecked context.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, decimal[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -282,9 +303,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (short)((byte)col1[i] * (byte)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// Only byte-cast products up to 127 keep their value when narrowed to sbyte.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, decimal[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -304,10 +327,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (sbyte)((byte)col1[i] * (byte)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// Only byte-cast products up to 255 keep their value when narrowed to byte: 15 * 17 = 255
 		/// fits, but 16 * 16 = 256 does not.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, decimal[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -327,10 +352,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (byte)((byte)col1[i] * (byte)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The product is narrowed to a 16-bit char code. Products up to 65025 fit, because a char
 		/// holds 0..65535.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, decimal[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -350,10 +377,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (char)((byte)col1[i] * (byte)col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The decimal operand is cut to a byte before multiplying, so this result never has a
 		/// fractional part even though it is a double.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, decimal[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -373,10 +402,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (byte)col1[i] * (byte)col2[i];
 		}
+#endif
 		/// <summary>
 		/// The int product of the two byte casts is converted to float without loss, because it is
 		/// at most 65025.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, decimal[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -396,11 +427,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (byte)col1[i] * (byte)col2[i];
 		}
+#endif
 
 		/// <summary>
 		/// Even with a decimal result, the decimal operand is first cut to a byte. So 10 times 1.5m
 		/// gives 10, not 15, and a value above 255 or below 0 throws OverflowException.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, decimal[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -420,11 +453,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (byte)col1[i] * (byte)col2[i];
 		}
+#endif
 
 		/// <summary>
 		/// The char is widened to its code and multiplied in long arithmetic: 'A' (65) * 2 = 130. A
 		/// product beyond the long range wraps in an unchecked context.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, long[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -444,10 +479,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = col1[i] * col2[i];
 		}
+#endif
 		/// <summary>
 		/// The product is computed in long and then narrowed to int, so only products within the
 		/// int range keep their value.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, long[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -467,10 +504,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (int)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The long product is narrowed to short, and only values in -32768..32767 keep their
 		/// value.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, long[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -490,9 +529,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (short)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The long product is narrowed to sbyte, and only values in -128..127 keep their value.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, long[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -512,9 +553,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (sbyte)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The long product is narrowed to byte, and only values in 0..255 keep their value.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, long[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -534,10 +577,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (byte)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The long product is narrowed to a char code, and only values in 0..65535 keep their
 		/// value.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, long[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -557,10 +602,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (char)(col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The long product is converted to double. Products above 2^53 in magnitude can lose
 		/// low-order digits.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, long[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -580,10 +627,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = col1[i] * col2[i];
 		}
+#endif
 		/// <summary>
 		/// The long product is converted to float, which holds about 7 significant digits, so large
 		/// products are rounded.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, long[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -603,9 +652,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = col1[i] * col2[i];
 		}
+#endif
 		/// <summary>
 		/// The long product is converted to decimal exactly, because every long fits in a decimal.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, long[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -625,12 +676,14 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = col1[i] * col2[i];
 		}
+#endif
 
 		/// <summary>
 		/// char times int is done in int arithmetic and only then widened to long. A product beyond
 		/// the int range has already wrapped in an unchecked context before it is widened: 65535 *
 		/// 65536 does not give 4294901760.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, int[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -650,10 +703,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (char)col1[i] * col2[i];
 		}
+#endif
 		/// <summary>
 		/// The char code times int is done in int arithmetic, so the cast to char on the operand
 		/// adds nothing beyond naming the promotion.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, int[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -673,9 +728,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (char)col1[i] * col2[i];
 		}
+#endif
 		/// <summary>
 		/// The int product is narrowed to short, and only values in -32768..32767 keep their value.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, int[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -695,9 +752,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (short)((char)col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The int product is narrowed to sbyte, and only values in -128..127 keep their value.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, int[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -717,9 +776,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (sbyte)((char)col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The int product is narrowed to byte, and only values in 0..255 keep their value.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, int[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -739,9 +800,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (byte)((char)col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The int product is narrowed back to a char code: 'A' * 1 = 65 gives 'A'.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, int[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -761,10 +824,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (char)((char)col1[i] * col2[i]);
 		}
+#endif
 		/// <summary>
 		/// The product is computed in int and then widened, so it has already wrapped if it went
 		/// beyond the int range.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, int[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -784,9 +849,11 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (char)col1[i] * col2[i];
 		}
+#endif
 		/// <summary>
 		/// The int product is converted to float. Products above 2^24 in magnitude can be rounded.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, int[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -806,10 +873,12 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (char)col1[i] * col2[i];
 		}
+#endif
 		/// <summary>
 		/// The int product is converted to decimal exactly, but any wrap-around in the int multiply
 		/// has already happened.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, int[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -829,11 +898,13 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (char)col1[i] * col2[i];
 		}
+#endif
 
 		/// <summary>
 		/// char times short is promoted to int, and the product fits: 65535 * -32768 is still
 		/// within the int range. Widening it to long is therefore exact.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(char[] col1, short[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -853,6 +924,7 @@ namespace C1.DataEngine
 				for (int i = 0; i < count && !_cancelled; i++)
 					res[i] = (char)col1[i] * col2[i];
 		}
+#endif
 		/// <summary>
 		/// The largest magnitude, 65535 * 32768, fits an int, so this result never wraps.
 		/// </summary>

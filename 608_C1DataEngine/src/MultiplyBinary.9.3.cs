@@ -11,8 +11,10 @@ namespace C1.DataEngine
     /// throws IndexOutOfRangeException. A count of zero or less writes nothing.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class MultiplyBinary : BinaryOperation
+#endif
+    internal partial class MultiplyBinary : BinaryOperation
     {
         /// <summary>
         /// Both operands promote to int, so the product lies in -32640..32385 and converts to

@@ -19,6 +19,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Creates a new instance of <see cref="Op"/>.
 		/// </summary>
+#if REPEATED_MEMBER
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public Op()
 		{
@@ -26,12 +27,15 @@ namespace C1.DataEngine
 			// for it; the static factories below use the internal constructor instead.
 			OpCode = OperationCode.Custom;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal Op(OperationCode opCode, Column[] args)
 		{
 			OpCode = opCode;
 			_args = args;
 		}
+#endif
 
 		/// <summary>
 		/// Every factory method funnels through here, so the operation code, the argument columns
@@ -164,62 +168,74 @@ namespace C1.DataEngine
 		/// <param name="col1">First column.</param>
 		/// <param name="col2">Second column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Add(Column col1, Column col2)
 		{
 			return ApplyOp(OperationCode.Add, new Column[]{col1, col2});
 		}
+#endif
 		/// <summary>
 		/// Takes the difference of two columns.
 		/// </summary>
 		/// <param name="col1">First column.</param>
 		/// <param name="col2">Second column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Sub(Column col1, Column col2)
 		{
 			return ApplyOp(OperationCode.Sub, new Column[]{col1, col2});
 		}
+#endif
 		/// <summary>
 		/// Takes the multiplication of two columns.
 		/// </summary>
 		/// <param name="col1">First column.</param>
 		/// <param name="col2">Second column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Mul(Column col1, Column col2)
 		{
 			return ApplyOp(OperationCode.Mul, new Column[]{col1, col2});
 		}
+#endif
 		/// <summary>
 		/// Takes the division of two columns.
 		/// </summary>
 		/// <param name="col1">First column.</param>
 		/// <param name="col2">Second column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Div(Column col1, Column col2)
 		{
 			return ApplyOp(OperationCode.Div, new Column[]{col1, col2});
 		}
+#endif
 		/// <summary>
 		/// Takes the modulus of two columns.
 		/// </summary>
 		/// <param name="col1">First column.</param>
 		/// <param name="col2">Second column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Mod(Column col1, Column col2)
 		{
 			return ApplyOp(OperationCode.Mod, new Column[]{col1, col2});
 		}
+#endif
 		/// <summary>
 		/// Takes the rounded version of a value.
 		/// </summary>
 		/// <param name="col">Column.</param>
 		/// <param name="precision">The precision value.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Rnd(Column col, int precision)
 		{
 			// The precision is boxed as int, matching the (int) unboxing done when the operation
 			// is built.
 			return ApplyOp(OperationCode.Rnd, new Column[]{col}, new object[]{precision});
 		}
+#endif
 		/// <summary>
 		/// Takes the substring of a column content.
 		/// </summary>
@@ -227,40 +243,48 @@ namespace C1.DataEngine
 		/// <param name="startIndex">The zero-based starting character position of a substring in this instance.</param>
 		/// <param name="length">The number of characters in the substring.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp SubStr(Column col, int startIndex, int length)
 		{
 			// Start index and length go into the options in this order, and GetOperation reads
 			// them back as opts[0] and opts[1].
 			return ApplyOp(OperationCode.SubStr, new Column[]{col}, new object[]{startIndex, length});
 		}
+#endif
 		/// <summary>
 		/// Returns a copy of this column converted to lower case.
 		/// </summary>
 		/// <param name="col">Column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp LCase(Column col)
 		{
 			return ApplyOp(OperationCode.LCase, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns a copy of this column converted to upper case.
 		/// </summary>
 		/// <param name="col">Column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp UCase(Column col)
 		{
 			return ApplyOp(OperationCode.UCase, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns a copy of this column, in which the format item has been replaced by a formatted string. 
 		/// </summary>
 		/// <param name="col">Column.</param>
 		/// <param name="format">A format string.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Fmt(Column col, string format)
 		{
 			return ApplyOp(OperationCode.Fmt, new Column[]{col}, new object[]{format});
 		}
+#endif
 		/// <summary> 
 		/// Returns a copy of this column in which all occurrences of a specified old value have been replaced with a new value.
 		/// </summary>
@@ -268,68 +292,82 @@ namespace C1.DataEngine
 		/// <param name="oldValue">The string to be replaced.</param>
 		/// <param name="newValue">The string to replace all occurrences of oldValue.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Rpl(Column col, string oldValue, string newValue)
 		{
 			return ApplyOp(OperationCode.Rpl, new Column[]{col}, new object[]{oldValue, newValue});
 		}
+#endif
 		/// <summary>
 		/// Returns a copy of this column in which DateTimeParts part have been extracted.
 		/// </summary>
 		/// <param name="col">Column with DateTime values.</param>
 		/// <param name="part">Denotes which part of a DateTime will be extracted.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp DtPart(Column col, DateTimeParts part)
 		{
 			return ApplyOp(OperationCode.DtPart, new Column[]{col}, new object[]{part});
 		}
+#endif
 		/// <summary>
 		/// Returns a copy of this column in which the DateTime values have been converted to string format.
 		/// </summary>
 		/// <param name="col">Column with DateTime values.</param>
 		/// <param name="format">A custom format string.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Dt(Column col, string format)
 		{
 			return ApplyOp(OperationCode.Dt, new Column[]{col}, new object[]{format});
 		}
+#endif
 		/// <summary>
 		/// Returns sum of the column.
 		/// </summary>
 		/// <param name="col">Column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Sum(Column col)
 		{
 			// This code is in _groupOperations, so a query holding this column is treated as
 			// aggregating, and its plain copied columns become grouping keys.
 			return ApplyOp(OperationCode.Sum, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns the average of the column.
 		/// </summary>
 		/// <param name="col">Columns.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Avg(Column col)
 		{
 			return ApplyOp(OperationCode.Avg, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns the first value of the column.
 		/// </summary>
 		/// <param name="col">Columns.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp First(Column col)
 		{
 			return ApplyOp(OperationCode.First, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns the last value of the column.
 		/// </summary>
 		/// <param name="col">Columns.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Last(Column col)
 		{
 			return ApplyOp(OperationCode.Last, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns the count of items in the column.
 		/// </summary>
@@ -339,66 +377,80 @@ namespace C1.DataEngine
 		/// For each group in a query, the Count operation will return the number of rows in that group.
 		/// It does not count the number of non-null cells in a column.
 		/// </remarks>
+#if REPEATED_MEMBER
 		public static ColumnOp Count(Column col)
 		{
 			// Counts every row in the group whatever the cell value, so a group of five rows with
 			// two nulls still gives five.
 			return ApplyOp(OperationCode.Count, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns the largest value in the column.
 		/// </summary>
 		/// <param name="col">Column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Max(Column col)
 		{
 			return ApplyOp(OperationCode.Max, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns the smallest value in the column.
 		/// </summary>
 		/// <param name="col">Column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Min(Column col)
 		{
 			return ApplyOp(OperationCode.Min, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns the population variance in the column.
 		/// </summary>
 		/// <param name="col">Column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp VarP(Column col)
 		{
 			return ApplyOp(OperationCode.VarP, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns the sample variance in the column.
 		/// </summary>
 		/// <param name="col">Column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Var(Column col)
 		{
 			return ApplyOp(OperationCode.Var, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns the population standard deviation of the column.
 		/// </summary>
 		/// <param name="col">Column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp StdP(Column col)
 		{
 			return ApplyOp(OperationCode.StdP, new Column[]{col});
 		}
+#endif
 		/// <summary>
 		/// Returns the sample standard deviation in the column.
 		/// </summary>
 		/// <param name="col">Column.</param>
 		/// <returns>A new <see cref="ColumnOp"/> object representing the operation.</returns>
+#if REPEATED_MEMBER
 		public static ColumnOp Std(Column col)
 		{
 			return ApplyOp(OperationCode.Std, new Column[]{col});
 		}
+#endif
 
 		/// <summary>
 		/// One argument type passes through unchanged; zero or two or more argument types always

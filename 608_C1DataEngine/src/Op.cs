@@ -38,6 +38,7 @@ namespace C1.DataEngine
             return new ColumnOp(new Op(op, cols), cols, opts);
         }
 
+#if REPEATED_MEMBER
         internal static OperationBase ToScalarFunction(ColumnOp col)
         {
             // A custom code is handled as a callback only when the column's runtime type is the
@@ -52,7 +53,9 @@ namespace C1.DataEngine
                 return Op.CreateScalar(col.OpCode, col.Opts);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal static BaseGroupOperation ToGroupFunction(ColumnOp col)
         {
             // Same rule for groups: only the group custom type supplies a callback, and anything
@@ -67,11 +70,13 @@ namespace C1.DataEngine
                 return Op.CreateGroup(col.OpCode, col.Opts);
             }
         }
+#endif
 
         /// <summary>
         /// Options are unboxed by position and cast directly, so they must match the order and
         /// types used by the public factory methods, e.g. SubStr stores {startIndex, length}.
         /// </summary>
+#if REPEATED_MEMBER
         internal static OperationBase CreateScalar(OperationCode op, object[] opts)
         {
             switch (op)
@@ -110,8 +115,9 @@ namespace C1.DataEngine
                     throw new Exception();
             }
         }
+#endif
 
-        internal static GroupAggregator CreateGroup(OperationCode op, object[] opts)
+        internal static GroupOperation CreateGroup(OperationCode op, object[] opts)
         {
             switch (op)
             {

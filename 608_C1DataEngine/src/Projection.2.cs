@@ -8,7 +8,7 @@ namespace C1.DataEngine
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class Projection : UnaryOperation
+    internal partial class Projection : UnaryOperation
     {
         /// <summary>
         /// _iIndex is cleared before Init so that it is set only after the base constructor has

@@ -48,7 +48,7 @@ namespace C1.DataEngine
 			// this query is initialised.
 			_baseTable = ws.AllTables[BaseTableName];
 
-			if (_group != null) // Group serialized with query
+			if ((object)_group != null) // Group serialized with query
 			{
 				// The group columns are restored first so that _groupBy holds their names before
 				// any aggregation is built.
@@ -142,7 +142,7 @@ namespace C1.DataEngine
 			}
 
 			Column c = value as Column;
-			if (c != null)
+			if ((object)c != null)
 			{
 				// A column that belongs to another table is wrapped as a copy, so this query never
 				// takes over a column owned by a different table.
@@ -162,7 +162,7 @@ namespace C1.DataEngine
 		{
 			var c = col as ColumnDerived;
 
-			if (c != null)
+			if ((object)c != null)
 			{
 				if (c.BaseTable == null)
 					c.BaseTable = this;
@@ -202,7 +202,7 @@ namespace C1.DataEngine
 			foreach (var col in this.Columns)
 			{
 				ColumnOp op = col as ColumnOp;
-				if (op != null && Op.isGroupOperation(op))
+				if ((object)op != null && Op.isGroupOperation(op))
 					return true;
 			}
 			return false;
@@ -216,7 +216,7 @@ namespace C1.DataEngine
 			while (i >= 0)
 			{
 				var c = this.Columns[i] as ColumnCopy;
-				if (c == null)
+				if ((object)c == null)
 				{
 					i--;
 					continue;
@@ -226,7 +226,7 @@ namespace C1.DataEngine
 				ColumnOp op = Op.First(bc);
 				ParseDerived(c.Name, op, i);
 
-				if (_group == null)
+				if ((object)_group == null)
 					_group = new Columns();
 
 				// The copy at index i was pushed to i+1 by the insert above; Remove drops it by
@@ -236,7 +236,7 @@ namespace C1.DataEngine
 				i--;
 			}
 
-			if (_group != null)
+			if ((object)_group != null)
 				_groupBy = _group.ColumnNames;
 		}
 
@@ -257,7 +257,7 @@ namespace C1.DataEngine
 				ColumnOp op = col as ColumnOp;
 				// With aggregation only aggregate columns are output, and without it every column
 				// is.
-				if (!_hasAggregation || (op != null && Op.isGroupOperation(op)))
+				if (!_hasAggregation || ((object)op != null && Op.isGroupOperation(op)))
 					OutputColumns.Add(col);
 			}
 		}
@@ -439,7 +439,7 @@ namespace C1.DataEngine
 				else
 				{
 					ColumnOp op = c as ColumnOp;
-					if (op != null)
+					if ((object)op != null)
 					{
 						if (Op.isGroupOperation(op))
 						{

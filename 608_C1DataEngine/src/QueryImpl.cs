@@ -202,7 +202,7 @@ namespace C1.DataEngine
                 // Each projection is computed only once per name and then cached.
                 if (!_projections.ContainsKey(column))
                 {
-                    ColumnImpl col = Meta.Find(column, null, true);
+                    ColumnImpl col = Meta.Find(column, (BaseQueryImpl)null, true);
                     ColumnImpl value = grouping.GetProjection(col, null);
                     _projections[column] = new ColumnId(value).FullName;
                 }
@@ -276,7 +276,7 @@ namespace C1.DataEngine
                         if (_columns[i].Count > _range.Length)
                         {
                             string key = new ColumnId(_columns[i]).FullName;
-                            ColumnImpl pc = Meta.Find(_projections[key], null, true);
+                            ColumnImpl pc = Meta.Find(_projections[key], (BaseQueryImpl)null, true);
                             _columns[i] = new Copy(pc, new ColumnId(_columns[i].Name, _name).FullName).Exec(_range);
                         }
                     }
@@ -288,7 +288,7 @@ namespace C1.DataEngine
                     {
                         string name = new ColumnId(_columns[i].Name, _name).FullName;
                         if (_projections.ContainsKey(_columns[i].FullName))
-                            _columns[i] = Meta.Find(_projections[_columns[i].FullName], null, true);
+                            _columns[i] = Meta.Find(_projections[_columns[i].FullName], (BaseQueryImpl)null, true);
                         // Columns longer than the filtered oid set are copied through the filter
                         // oids under this query's name.
                         if (_columns[i].Count > _filterOids.Count)

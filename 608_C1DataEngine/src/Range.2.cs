@@ -11,6 +11,7 @@ namespace C1.DataEngine {
 		/// Default is start 0, end -1, which gives Length 0. The name stays null here, unlike the
 		/// other constructors, so ToString returns null until a property setter runs.
 		/// </summary>
+#if REPEATED_MEMBER
 		public Range()
 		{
 			_name = null;
@@ -19,11 +20,13 @@ namespace C1.DataEngine {
             _index = null;
             _index2 = null;
 		}
+#endif
 
 		/// <summary>
 		/// Positions are stored as given, with no check that start &lt;= end or that either is
 		/// non-negative.
 		/// </summary>
+#if REPEATED_MEMBER
 		public Range(long startPosition, long endPosition)
 		{
 			_name = null;
@@ -37,23 +40,29 @@ namespace C1.DataEngine {
 
 			RefreshName();
 		}
+#endif
 
 		/// <summary>
 		/// Chains to the position constructor first, so the name is built twice; the second build
 		/// adds the index name.
 		/// </summary>
+#if REPEATED_MEMBER
 		public Range(BaseIndex index, long startPosition, long endPosition) : this(startPosition, endPosition)
 		{
 			_index = index; 
             RefreshName();
         }
+#endif
 
+#if REPEATED_MEMBER
         public Range(BaseIndex2 index, long startPosition, long endPosition) : this(startPosition, endPosition)
         {
             _index2 = index;
             RefreshName();
         }
+#endif
 
+#if REPEATED_MEMBER
         public BaseIndex Index
         {
             get
@@ -66,7 +75,9 @@ namespace C1.DataEngine {
                 RefreshName();
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         public BaseIndex2 Index2
         {
             get
@@ -79,7 +90,9 @@ namespace C1.DataEngine {
                 RefreshName();
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         public long StartPosition
 		{
 			get
@@ -93,7 +106,9 @@ namespace C1.DataEngine {
 				RefreshName();
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public long EndPosition
 		{
 			get
@@ -107,11 +122,13 @@ namespace C1.DataEngine {
 				RefreshName();
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Both ends are inclusive, so start 2 and end 5 give 4; an end one below the start gives
 		/// 0.
 		/// </summary>
+#if REPEATED_MEMBER
 		public long Length
 		{
 			get
@@ -119,7 +136,9 @@ namespace C1.DataEngine {
 				return _endPosition - _startPosition + 1;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal string Name
 		{
 			get
@@ -131,10 +150,12 @@ namespace C1.DataEngine {
 				_name = value;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// This is true when end &gt;= start, that is when the span holds at least one row.
 		/// </summary>
+#if REPEATED_MEMBER
 		public bool IsEmpty
 		{
 			get
@@ -142,11 +163,13 @@ namespace C1.DataEngine {
 				return _endPosition >= _startPosition ;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Reads the "name[start..end]" form that RefreshName writes. Returns null for null or
 		/// empty text, or when the pattern does not match.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Range Parse(string properties)
 		{
 			if (string.IsNullOrEmpty(properties))
@@ -171,6 +194,7 @@ namespace C1.DataEngine {
 			}
 			return result;
 		}
+#endif
 
 		#region Object overrides 
 
@@ -178,10 +202,12 @@ namespace C1.DataEngine {
 		/// Returns the name only; it is null for a range made with the parameterless constructor
 		/// that has not been changed since.
 		/// </summary>
+#if REPEATED_MEMBER
 		public override string ToString()
 		{
 			return _name;
 		}
+#endif
 
 		#endregion
 
@@ -189,6 +215,7 @@ namespace C1.DataEngine {
 		/// Rebuilt on every position or index change, which overwrites any name set through Name or
 		/// Parse. _index wins over _index2 when both are set.
 		/// </summary>
+#if REPEATED_MEMBER
 		private void RefreshName()
 		{
 			if (_index != null)
@@ -202,53 +229,67 @@ namespace C1.DataEngine {
 			// it gives "[3..7]".
 			_name = string.Format("{0}[{1}..{2}]", _name, _startPosition, _endPosition);
 		}
+#endif
 
         /// <summary>
         /// Booleans are searched as bytes, so the index must store them in the same byte form for
         /// the lookup to match.
         /// </summary>
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, Boolean startValue, Boolean endValue)
         {
             return GetRange(index, Convert.ToByte(startValue), Convert.ToByte(endValue));
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, Boolean startValue, Boolean endValue)
         {
             return GetRange(column, Convert.ToByte(startValue), Convert.ToByte(endValue));
         }
+#endif
 
         /// <summary>
         /// Dates are compared by Ticks, so the index must hold tick counts; the DateTimeKind is not
         /// part of the comparison.
         /// </summary>
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, DateTime startValue, DateTime endValue)
         {
             return GetRange(index, startValue.Ticks, endValue.Ticks);
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, DateTime startValue, DateTime endValue)
         {
             return GetRange(column, startValue.Ticks, endValue.Ticks);
         }
+#endif
 
         /// <summary>
         /// Guids are compared by their decimal form, so ordering follows Utils.GuidToDecimal and
         /// not Guid.CompareTo.
         /// </summary>
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, Guid startValue, Guid endValue)
         {
             return GetRange (index, Utils.GuidToDecimal(startValue), Utils.GuidToDecimal(endValue));
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, Guid startValue, Guid endValue)
         {
             return GetRange(column, Utils.GuidToDecimal(startValue), Utils.GuidToDecimal(endValue));
         }
+#endif
 
         /// <summary>
         /// Searches the index's value column; the positions are positions in the index's order, and
         /// the range keeps the index so its name carries the index name.
         /// </summary>
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, String startValue, String endValue)
         {
             long startPosition, endPosition;
@@ -259,11 +300,13 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
         /// <summary>
         /// Column overloads build a range with no index, so the name holds only the bracketed
         /// positions.
         /// </summary>
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, String startValue, String endValue)
         {
             long startPosition, endPosition;
@@ -274,7 +317,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, long startValue, long endValue)
         {
             long startPosition, endPosition;
@@ -285,7 +330,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, long startValue, long endValue)
         {
             long startPosition, endPosition;
@@ -296,7 +343,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, int startValue, int endValue)
         {
             long startPosition, endPosition;
@@ -307,7 +356,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, int startValue, int endValue)
         {
             long startPosition, endPosition;
@@ -318,7 +369,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, short startValue, short endValue)
         {
             long startPosition, endPosition;
@@ -329,7 +382,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, short startValue, short endValue)
         {
             long startPosition, endPosition;
@@ -340,7 +395,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, sbyte startValue, sbyte endValue)
         {
             long startPosition, endPosition;
@@ -351,7 +408,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, sbyte startValue, sbyte endValue)
         {
             long startPosition, endPosition;
@@ -362,7 +421,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, byte startValue, byte endValue)
         {
             long startPosition, endPosition;
@@ -373,7 +434,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, byte startValue, byte endValue)
         {
             long startPosition, endPosition;
@@ -384,7 +447,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
         
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, char startValue, char endValue)
         {
             long startPosition, endPosition;
@@ -395,7 +460,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, char startValue, char endValue)
         {
             long startPosition, endPosition;
@@ -406,7 +473,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, Double startValue, Double endValue)
         {
             long startPosition, endPosition;
@@ -417,7 +486,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, Double startValue, Double endValue)
         {
             long startPosition, endPosition;
@@ -428,7 +499,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, Single startValue, Single endValue)
         {
             long startPosition, endPosition;
@@ -439,7 +512,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, Single startValue, Single endValue)
         {
             long startPosition, endPosition;
@@ -450,7 +525,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, Decimal startValue, Decimal endValue)
         {
             long startPosition, endPosition;
@@ -461,7 +538,9 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, Decimal startValue, Decimal endValue)
         {
             long startPosition, endPosition;
@@ -472,12 +551,14 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
         /// <summary>
         /// Picks the typed overload from the index's display type, after converting both bounds to
         /// that type. A null bound leaves that side open: start 0 or end Count - 1. Returns null
         /// when the display type matches none of the branches.
         /// </summary>
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex index, object startValue, object endValue)
         {
             if (index.Values.DisplayType == typeof(long))
@@ -706,11 +787,13 @@ namespace C1.DataEngine {
 
             return null;
         }
+#endif
 
         /// <summary>
         /// Same dispatch as the index version but works on the column directly, so the result
         /// carries no index and its name has no prefix.
         /// </summary>
+#if REPEATED_MEMBER
         public static Range GetRange(ColumnImpl column, object startValue, object endValue)
         {
             if (column.DisplayType == typeof(long))
@@ -937,6 +1020,7 @@ namespace C1.DataEngine {
 
             return null;
         }
+#endif
 
         /// <summary>
         /// Finds the span for a multi-column key by narrowing column by column, tracking the start
@@ -945,6 +1029,7 @@ namespace C1.DataEngine {
         /// previous column. The result joins the first position of the start span with the last
         /// position of the end span.
         /// </summary>
+#if REPEATED_MEMBER
         public static Range GetRange(BaseIndex2 index, object[] startValue, object[] endValue)
         {
             // -1 marks a span that has not been searched yet, so the first non-null column
@@ -1347,6 +1432,7 @@ namespace C1.DataEngine {
 
             return range;
         }
+#endif
 
         /// <summary>
         /// Group 1 is greedy, so with more than one bracket pair the last "[n..m]" supplies the

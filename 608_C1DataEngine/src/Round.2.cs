@@ -3,7 +3,6 @@ using System.Text.RegularExpressions;
 
 namespace C1.DataEngine
 {
-	using C1.DataEngine.Internal;
 	using static C1.DataEngine.Metadata;
 
 	/// <summary>

@@ -3,7 +3,7 @@ namespace C1.DataEngine
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using C1.DataEngine.Metadata;
+	using static C1.DataEngine.Metadata;
 	using System.Globalization;
 	using System.Text.RegularExpressions;
 
@@ -16,11 +16,14 @@ namespace C1.DataEngine
 		/// Parses OperationProperties such as "caseSensitive: true, culture: en-US". Group 1 is the
 		/// flag and group 2 is the rest of the string, used whole as a culture name.
 		/// </summary>
+#if REPEATED_MEMBER
 		static Regex regex = new Regex(@"caseSensitive: (true|false),\sculture:\s(.*)", RegexOptions.IgnoreCase);
+#endif
         /// <summary>
         /// Initializes a new instance of the StringColumn class.
         /// </summary>
         /// <param name="column">The column info object.</param>
+#if REPEATED_MEMBER
         public StringColumn(ColumnInfo column)
             : base(column)
         {
@@ -53,12 +56,14 @@ namespace C1.DataEngine
 				catch { }
 			}
         }
+#endif
 
 		/// <summary>
 		/// Builds the value-to-index map lazily, and only for unique columns. An empty map is taken
 		/// to mean "not built yet". A column with no rows therefore scans again on every call,
 		/// which is harmless because the scan covers nothing.
 		/// </summary>
+#if REPEATED_MEMBER
 		void InitDictionary()
 		{
 			if (_unique && _dict.Keys.Count == 0)
@@ -79,9 +84,11 @@ namespace C1.DataEngine
 				EndRead();
 			}
 		}
+#endif
 
 		bool _unique;
 
+#if REPEATED_MEMBER
 		public bool Unique
 		{
 			get
@@ -89,8 +96,12 @@ namespace C1.DataEngine
 				return _unique;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		bool _caseSensitive;
+#endif
+#if REPEATED_MEMBER
 		public bool CaseSensitive
 		{
 			get
@@ -98,9 +109,13 @@ namespace C1.DataEngine
 				return _caseSensitive;
 			}
 		}
+#endif
 
 
+#if REPEATED_MEMBER
 		CultureInfo _culture;
+#endif
+#if REPEATED_MEMBER
 		public CultureInfo Culture
 		{
 			get
@@ -108,11 +123,13 @@ namespace C1.DataEngine
 				return _culture;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Returns the index of the first stored string equal to value, or -1 if there is none.
 		/// Unique columns answer from the map. Other columns run a linear scan over the offsets.
 		/// </summary>
+#if REPEATED_MEMBER
 		public unsafe long Find(string value)
 		{
 			if (_unique)
@@ -169,7 +186,9 @@ namespace C1.DataEngine
 				return -1;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public override void Close()
 		{
 			lock (this)
@@ -179,7 +198,9 @@ namespace C1.DataEngine
 					_offsets.Close();
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public override void Resize(long capacity)
 		{
 			lock (this)
@@ -189,7 +210,9 @@ namespace C1.DataEngine
 					_offsets.Resize(capacity);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public override string Read(long offset, out string value)
 		{
 			// The index ~0 (that is, -1) reads back as a null string.
@@ -210,11 +233,13 @@ namespace C1.DataEngine
 			value = new string(c);
 			return value;
 		}
+#endif
 
 		/// <summary>
 		/// Bulk read of count consecutive strings from index offset. The code indexes raw pointers
 		/// directly, so it assumes the column is open for reading.
 		/// </summary>
+#if REPEATED_MEMBER
 		public unsafe override void ReadArray(long offset, string[] buf, int count)
 		{
 			long* o = (long*)((long)_offsets.PtrRead + offset * 8);
@@ -229,11 +254,13 @@ namespace C1.DataEngine
 				s += n;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Reads the strings whose indexes come from filterOids, starting at position offset in
 		/// that list. Entries equal to the filter's null value give null when it allows nulls.
 		/// </summary>
+#if REPEATED_MEMBER
 		public unsafe override void ReadArray(ColumnImpl filterOids, long offset, string[] buf, int count)
 		{
 			if (filterOids == null)
@@ -259,11 +286,13 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// The offset argument is ignored. New strings always go at the end. A unique column
 		/// returns the existing index for a value it already holds, comparing after case folding.
 		/// </summary>
+#if REPEATED_MEMBER
 		public override long Write(long offset, string value)
 		{
 			var v = _caseSensitive ? value : _culture.TextInfo.ToUpper(value);
@@ -286,11 +315,13 @@ namespace C1.DataEngine
 				return offset;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Writes count strings starting at index offset. Each char run follows the previous
 		/// entry's end, and the offsets are updated through the raw pointer.
 		/// </summary>
+#if REPEATED_MEMBER
 		public unsafe override void WriteArray(long offset, string[] buf, int count)
 		{
 			long* offsets = (long*)((long)_offsets.PtrRead + offset * 8);
@@ -308,7 +339,9 @@ namespace C1.DataEngine
 			if (c > 0)
 				_offsets.Count = c;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public override void BeginWrite()
 		{
 			base.BeginWrite();
@@ -318,31 +351,39 @@ namespace C1.DataEngine
 			// deduplicated as well.
 			InitDictionary();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public override void EndWrite()
 		{
 			base.EndWrite();
 			if (_offsets != null)
 				_offsets.EndWrite();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public override void BeginRead()
 		{
 			base.BeginRead();
 			if (_offsets != null)
 				_offsets.BeginRead();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public override void EndRead()
 		{
 			base.EndRead();
 			if (_offsets != null)
 				_offsets.EndRead();
 		}
+#endif
 		/// <summary>
 		/// Materialises a new string column holding this column's values, taken in the order of the
 		/// row indexes in oids. The work runs in chunks of 100000.
 		/// </summary>
+#if REPEATED_MEMBER
 		public ColumnImpl GetFilteredColumn(ColumnImpl oids, string resultName)
 		{
 			var resultCol = ColumnImpl.Get(oids.Meta, resultName, DisplayType, base.Capacity, this) as StringColumn;
@@ -367,7 +408,9 @@ namespace C1.DataEngine
 			oids.EndRead();
 			return resultCol;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public virtual void CopyTo(StringColumn dst, long offsetFrom, long offsetTo, long count)
 		{
 			// The copy is clamped so it never reads past the end of this column.
@@ -386,5 +429,6 @@ namespace C1.DataEngine
 			dst.EndWrite();
 			EndRead();
 		}
+#endif
 	}
 }

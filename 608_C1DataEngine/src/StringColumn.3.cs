@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace C1.DataEngine
 {
-    internal class StringColumn : ColumnImpl
+    internal partial class StringColumn : ColumnImpl
     {
         #region StringColumn
 

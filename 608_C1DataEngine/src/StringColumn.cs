@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using C1.DataEngine;
-using C1.DataEngine.Metadata;
+using static C1.DataEngine.Metadata;
 
 /// <summary>
 /// Class <c>StringColumn</c> provide offset readers for storage with index/offset support,

@@ -3,7 +3,7 @@ namespace C1.DataEngine
 	using System;
 	using System.Linq;
 	using System.Reflection;
-	using C1.DataEngine.Metadata;
+	using static C1.DataEngine.Metadata;
 	using SmartAssembly.Attributes;
 	using System.Text.RegularExpressions;
 
@@ -128,7 +128,7 @@ namespace C1.DataEngine
 	/// </summary>
 	[DoNotObfuscateType]
 	[Obfuscation(ApplyToMembers = true, Exclude = true)]
-	internal class Replace : UnaryOperation
+	internal partial class Replace : UnaryOperation
 	{
 		/// <summary>
 		/// Groups 2 and 3 are greedy. A value containing ", newValueParam: \"" splits ambiguously

@@ -12,7 +12,7 @@ namespace C1.DataEngine
     /// </summary>
     [SmartAssembly.Attributes.DoNotObfuscateType]
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
-    class SubtractBinary : BinaryOperation
+    partial class SubtractBinary : BinaryOperation
     {
         internal override void Op(char[] col1, float[] col2, float[] res, int count)
         {

@@ -8,8 +8,10 @@ namespace C1.DataEngine
     /// instead.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class SubtractBinary : BinaryOperation
+#endif
+    internal partial class SubtractBinary : BinaryOperation
     {
         /// <summary>
         /// Subtracts a decimal column from an sbyte column into a byte column. Rows holding either
@@ -951,6 +953,7 @@ namespace C1.DataEngine
         /// <summary>
         /// The int difference keeps its low eight bits as signed, so 200 - 10 = 190 stores -66.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -982,10 +985,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The int difference keeps its low eight bits, so 5 - 10 = -5 stores 251.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -1017,7 +1022,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -1049,10 +1056,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The difference ranges from -32767 to 33023, so every value is exact in a double.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -1084,10 +1093,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The difference stays far below 2^24, so every value is exact in a float.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -1119,10 +1130,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The difference ranges from -32767 to 33023 and converts to decimal exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, short[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -1154,11 +1167,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// byte - sbyte is evaluated in int and ranges from -127 to 383, so the long result is
         /// always exact.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -1190,10 +1205,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The difference ranges from -127 to 383 and always fits an int exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -1225,10 +1242,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The difference ranges from -127 to 383, which fits a short, so no value wraps here.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(byte[] col1, sbyte[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -1260,5 +1279,6 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
     }
 }

@@ -12,8 +12,10 @@ namespace C1.DataEngine
     /// members under their written names in the built assembly.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class SubtractBinary : BinaryOperation
+#endif
+    internal partial class SubtractBinary : BinaryOperation
     {
         /// <summary>
         /// The difference is truncated toward zero to a UTF-16 code unit, e.g. 66.7 - 1 = 65.7

@@ -6,8 +6,10 @@ namespace C1.DataEngine
     /// Subtract operation.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class SubtractBinary : BinaryOperation
+#endif
+    internal partial class SubtractBinary : BinaryOperation
     {
         /// <summary>
         /// Each overload writes res[i] = col1[i] - col2[i] for i from 0 to count - 1, cast to the

@@ -4,13 +4,16 @@ using SmartAssembly.Attributes;
 namespace C1.DataEngine
 {
     /// <exclude/>
+#if REPEATED_MEMBER
     [Obfuscation(Exclude = true, ApplyToMembers = true), DoNotObfuscateType]
-    internal class SubtractBinary : BinaryOperation
+#endif
+    internal partial class SubtractBinary : BinaryOperation
     {
         /// <summary>
         /// Char minus short into int. Both operands are promoted to int, and the difference stays
         /// within -32767..98303, so every result is exact.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, int[] res, int count)
         {
             // Markers are tested only when the operation allows nulls. Otherwise marker values are
@@ -53,11 +56,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Char minus short into short. The int difference can reach 98303, and anything above
         /// 32767 wraps on the narrowing cast.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -86,11 +91,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Char minus short into sbyte. Only the low 8 bits of the difference survive. 300 - 0 =
         /// 300 stores 44, and 65 - 200 = -135 stores 121.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -117,11 +124,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Char minus short into byte. The low 8 bits are kept as unsigned. 300 - 0 stores 44, and
         /// 65 - 100 = -35 stores 221.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -148,11 +157,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Char minus short into char. Negative differences wrap to the top of the char range, so
         /// 65 - 100 = -35 stores 65501.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -179,10 +190,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Char minus short into double. The int difference converts exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -209,11 +222,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Char minus short into float. Every possible difference is below 2^24 in magnitude, so
         /// the float holds it exactly.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, short[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -240,6 +255,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Char minus short into decimal. The int difference converts exactly.

@@ -7,8 +7,10 @@ namespace C1.DataEngine
     /// exceed the length of col1, col2 or res. A count of zero or less writes nothing.
     /// </summary>
     [global::System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [global::SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class SubtractBinary: BinaryOperation
+#endif
+    internal partial class SubtractBinary: BinaryOperation
     {
 
 		/// <summary>

@@ -9,8 +9,10 @@ namespace C1.DataEngine
     /// allows null holds its column's marker, the result column's marker is written instead.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType()]
-    class SubtractBinary : BinaryOperation
+#endif
+    partial class SubtractBinary : BinaryOperation
     {
         /// <summary>
         /// col1[i] is widened to double, so the difference keeps col2's fraction and the int cast
@@ -364,6 +366,7 @@ namespace C1.DataEngine
             }
         }
 
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, float[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -383,11 +386,13 @@ namespace C1.DataEngine
                     res[i] = (float)(col1[i] - col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// A float converted to decimal keeps at most seven significant digits, so 64.9000015f
         /// becomes 64.9m. NaN or infinity throws OverflowException.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, float[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -407,6 +412,7 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] - col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// Each decimal in col2 is cast to char before the subtraction, so its fraction is dropped
@@ -414,6 +420,7 @@ namespace C1.DataEngine
         /// not 62.1. A col2 value below 0 or at least 65536 throws OverflowException whether or not
         /// the code runs checked, because decimal conversions always check their range.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, decimal[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -438,7 +445,9 @@ namespace C1.DataEngine
                     res[i] = (long)(col1[i] - (char)col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, decimal[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -458,11 +467,13 @@ namespace C1.DataEngine
                     res[i] = (int)(col1[i] - (char)col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// char minus char is int arithmetic, so 'A' minus 70m gives -5 before the narrowing to
         /// short. Results outside -32768..32767 are not clamped.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, decimal[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -482,11 +493,13 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] - (char)col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The int difference narrows to sbyte. In the default unchecked context, a result outside
         /// -128..127 keeps only its low 8 bits, so 200 would be stored as -56.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, decimal[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -506,11 +519,13 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] - (char)col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// In the default unchecked context, a negative int difference wraps when narrowed to byte:
         /// -5 is stored as 251.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, decimal[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -530,11 +545,13 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] - (char)col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// In the default unchecked context, a negative difference wraps when cast to char: -1
         /// becomes 65535.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, decimal[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -554,7 +571,9 @@ namespace C1.DataEngine
                     res[i] = (char)(col1[i] - (char)col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, decimal[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -574,7 +593,9 @@ namespace C1.DataEngine
                     res[i] = (double)(col1[i] - (char)col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, decimal[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -594,11 +615,13 @@ namespace C1.DataEngine
                     res[i] = (float)(col1[i] - (char)col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The int difference converts to decimal exactly. The fraction of col2 is lost only
         /// through the earlier char cast, so 'A' minus 2.9m stores 63m.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(char[] col1, decimal[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -618,12 +641,14 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] - (char)col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// col2[i] is converted to double before the subtraction, so a long above 2^53 loses its
         /// low bits: 9007199254740993 is taken as 9007199254740992. The long cast then truncates
         /// the double difference toward zero.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, long[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -645,7 +670,9 @@ namespace C1.DataEngine
                     res[i] = (long)(col1[i] - col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, long[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -665,7 +692,9 @@ namespace C1.DataEngine
                     res[i] = (int)(col1[i] - col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, long[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -685,7 +714,9 @@ namespace C1.DataEngine
                     res[i] = (short)(col1[i] - col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, long[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -705,7 +736,9 @@ namespace C1.DataEngine
                     res[i] = (sbyte)(col1[i] - col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, long[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -725,7 +758,9 @@ namespace C1.DataEngine
                     res[i] = (byte)(col1[i] - col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, long[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -745,7 +780,9 @@ namespace C1.DataEngine
                     res[i] = (char)(col1[i] - col2[i]);
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, long[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -765,11 +802,13 @@ namespace C1.DataEngine
                     res[i] = (double)(col1[i] - col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// The difference is formed in double and rounded once to float, so long values above 2^24
         /// are coarsened by both steps.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, long[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -789,11 +828,13 @@ namespace C1.DataEngine
                     res[i] = (float)(col1[i] - col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// This throws OverflowException when the double difference is NaN or infinite, for example
         /// when col1 holds NaN.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, long[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -813,11 +854,13 @@ namespace C1.DataEngine
                     res[i] = (decimal)(col1[i] - col2[i]);
             }
         }
+#endif
 
         /// <summary>
         /// Converting int to double is exact, so only col1's fraction is truncated. For example,
         /// 10.9 minus 3 stores 7, and -10.9 minus 3 stores -13.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(double[] col1, int[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -837,5 +880,6 @@ namespace C1.DataEngine
                     res[i] = (long)(col1[i] - col2[i]);
             }
         }
+#endif
     }
 }

@@ -3,9 +3,11 @@ namespace C1.DataEngine
     /// <summary>
     ///	Subtract two values.
     /// </summary>
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
+#endif
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
-    internal class SubtractBinary : BinaryOperation
+    internal partial class SubtractBinary : BinaryOperation
     {
         #region object model
 

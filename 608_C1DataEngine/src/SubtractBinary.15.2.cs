@@ -7,8 +7,10 @@ namespace C1.DataEngine
     /// exceed any of the three array lengths. A zero or negative count writes nothing.
     /// </summary>
     [global::System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [global::SmartAssembly.Attributes.DoNotObfuscateType]
-    class SubtractBinary : BinaryOperation
+#endif
+    partial class SubtractBinary : BinaryOperation
     {
 		/// <summary>
 		/// Byte right column, byte result. (byte)col1[x] truncates toward zero and throws

@@ -4,9 +4,11 @@ using SmartAssembly.Attributes;
 namespace C1.DataEngine
 {
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
 #pragma warning disable CS0618 // Type or member is obsolete
-    class SubtractBinary : BinaryOperation
+    partial class SubtractBinary : BinaryOperation
 #pragma warning restore CS0618 // Type or member is obsolete
     {
         internal override void Op(Int32[] col1, Int64[] col2, Char[] res, int count)

@@ -3,8 +3,10 @@ namespace C1.DataEngine
 {
   /// <summary>Defines the binary "-" operator.</summary>
   [global::System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
   [global::SmartAssembly.Attributes.DoNotObfuscateType]
-  internal class SubtractBinary : BinaryOperation
+#endif
+  internal partial class SubtractBinary : BinaryOperation
   {
     #region Generated Methods
     /// <summary>

@@ -10,10 +10,13 @@ namespace C1.DataEngine
 	/// cancellation check. Only the element types and the final conversion differ.
 	/// </summary>
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[DoNotObfuscateType]
-	internal class SubtractBinary : BinaryOperation
+#endif
+	internal partial class SubtractBinary : BinaryOperation
 	{
 		// Methods
+#if REPEATED_MEMBER
 		public SubtractBinary(ColumnImpl column1, ColumnImpl column2, string resultColumn)
 			: base(column1, column2, resultColumn)
 		{
@@ -21,11 +24,14 @@ namespace C1.DataEngine
 			// "SubtractBinary".
 			_name = "SubtractBinary";
 		}
+#endif
 
 		/// <summary>
 		/// This form sets only _name; the operand and result columns are not assigned here.
 		/// </summary>
+#if REPEATED_MEMBER
 		public SubtractBinary() { _name = "SubtractBinary"; }
+#endif
 
 		#region Operations: (signed integer, unsigned integer, float and decimal)
 
@@ -33,6 +39,7 @@ namespace C1.DataEngine
 		/// Long minus long into long. Index i of col1, col2 and res belongs to the same row.
 		/// _columns[0] describes col1 and _columns[1] describes col2.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int64[] col2, System.Int64[] res, int count)
 		{
 			if (_allowNull)
@@ -73,10 +80,12 @@ namespace C1.DataEngine
 					res[i] = (col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus long narrowed to int. Null rows get the result column's int marker.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int64[] col2, System.Int32[] res, int count)
 		{
 			if (_allowNull)
@@ -102,10 +111,12 @@ namespace C1.DataEngine
 					res[i] = (System.Int32)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus long narrowed to short.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int64[] col2, System.Int16[] res, int count)
 		{
 			if (_allowNull)
@@ -131,10 +142,12 @@ namespace C1.DataEngine
 					res[i] = (System.Int16)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus long narrowed to sbyte.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int64[] col2, System.SByte[] res, int count)
 		{
 			if (_allowNull)
@@ -160,10 +173,12 @@ namespace C1.DataEngine
 					res[i] = (System.SByte)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus long narrowed to byte.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int64[] col2, System.Byte[] res, int count)
 		{
 			if (_allowNull)
@@ -189,10 +204,12 @@ namespace C1.DataEngine
 					res[i] = (System.Byte)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus long narrowed to char.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int64[] col2, System.Char[] res, int count)
 		{
 			if (_allowNull)
@@ -218,11 +235,13 @@ namespace C1.DataEngine
 					res[i] = (System.Char)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus long converted to double. No cast is needed because long to double is
 		/// implicit.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int64[] col2, System.Double[] res, int count)
 		{
 			if (_allowNull)
@@ -248,11 +267,13 @@ namespace C1.DataEngine
 					res[i] = col1[i] - col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus long converted to float, which is also implicit but rounds sooner than
 		/// double.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int64[] col2, System.Single[] res, int count)
 		{
 			if (_allowNull)
@@ -278,10 +299,12 @@ namespace C1.DataEngine
 					res[i] = col1[i] - col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus long widened to decimal.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int64[] col2, System.Decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -307,11 +330,13 @@ namespace C1.DataEngine
 					res[i] = (System.Decimal)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// col2 is int and is widened to long before subtracting, so the int range cannot overflow
 		/// here. For example 0 - int.MinValue gives 2147483648.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int32[] col2, System.Int64[] res, int count)
 		{
 			if (_allowNull)
@@ -339,10 +364,12 @@ namespace C1.DataEngine
 					res[i] = col1[i] - col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus int narrowed to int.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int32[] col2, System.Int32[] res, int count)
 		{
 			if (_allowNull)
@@ -370,10 +397,12 @@ namespace C1.DataEngine
 					res[i] = (System.Int32)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus int narrowed to short, keeping the low 16 bits of the long difference.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int32[] col2, System.Int16[] res, int count)
 		{
 			if (_allowNull)
@@ -399,7 +428,9 @@ namespace C1.DataEngine
 					res[i] = (System.Int16)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int32[] col2, System.SByte[] res, int count)
 		{
 			if (_allowNull)
@@ -425,10 +456,12 @@ namespace C1.DataEngine
 					res[i] = (System.SByte)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus int narrowed to byte, so 0 - 1 gives 255.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int32[] col2, System.Byte[] res, int count)
 		{
 			if (_allowNull)
@@ -454,7 +487,9 @@ namespace C1.DataEngine
 					res[i] = (System.Byte)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int32[] col2, System.Char[] res, int count)
 		{
 			if (_allowNull)
@@ -480,10 +515,12 @@ namespace C1.DataEngine
 					res[i] = (System.Char)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus int into double, with the same 2^53 exactness limit as the long case.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int32[] col2, System.Double[] res, int count)
 		{
 			if (_allowNull)
@@ -509,10 +546,12 @@ namespace C1.DataEngine
 					res[i] = col1[i] - col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus int into float, exact only up to 2^24 in magnitude.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int32[] col2, System.Single[] res, int count)
 		{
 			if (_allowNull)
@@ -538,10 +577,12 @@ namespace C1.DataEngine
 					res[i] = col1[i] - col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus int into decimal. Any wrap happens in long first.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int32[] col2, System.Decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -567,11 +608,13 @@ namespace C1.DataEngine
 					res[i] = (System.Decimal)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// col2 is short and widens to long for both the marker comparison and the subtraction.
 		/// Only the marker read changes, to shortValue.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int16[] col2, System.Int64[] res, int count)
 		{
 			if (_allowNull)
@@ -597,7 +640,9 @@ namespace C1.DataEngine
 					res[i] = col1[i] - col2[i];
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int16[] col2, System.Int32[] res, int count)
 		{
 			if (_allowNull)
@@ -625,7 +670,9 @@ namespace C1.DataEngine
 					res[i] = (System.Int32)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int16[] col2, System.Int16[] res, int count)
 		{
 			if (_allowNull)
@@ -654,7 +701,9 @@ namespace C1.DataEngine
 					res[i] = (System.Int16)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int16[] col2, System.SByte[] res, int count)
 		{
 			if (_allowNull)
@@ -680,9 +729,11 @@ namespace C1.DataEngine
 					res[i] = (System.SByte)(col1[i] - col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Long minus short narrowed to byte. For example 10 - (-5) gives 15, and 0 - 1 gives 255.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int16[] col2, System.Byte[] res, int count)
 		{
 			if (_allowNull)
@@ -708,10 +759,12 @@ namespace C1.DataEngine
 					res[i] = (System.Byte)(col1[i] - col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Long minus short narrowed to char, so a negative difference wraps into the upper half of
 		/// the char range.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int16[] col2, System.Char[] res, int count)
 		{
 			if (_allowNull)
@@ -737,9 +790,11 @@ namespace C1.DataEngine
 					res[i] = (System.Char)(col1[i] - col2[i]);
 			}
 		}
+#endif
 		/// <summary>
 		/// Long minus short into double.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int16[] col2, System.Double[] res, int count)
 		{
 			if (_allowNull)
@@ -765,7 +820,9 @@ namespace C1.DataEngine
 					res[i] = col1[i] - col2[i];
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int16[] col2, System.Single[] res, int count)
 		{
 			if (_allowNull)
@@ -791,10 +848,12 @@ namespace C1.DataEngine
 					res[i] = col1[i] - col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus short into decimal.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.Int16[] col2, System.Decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -820,10 +879,12 @@ namespace C1.DataEngine
 					res[i] = (System.Decimal)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// col2 is sbyte. 0 - (-128) gives 128 in long before any result conversion.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.SByte[] col2, System.Int64[] res, int count)
 		{
 			if (_allowNull)
@@ -849,7 +910,9 @@ namespace C1.DataEngine
 					res[i] = col1[i] - col2[i];
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.SByte[] col2, System.Int32[] res, int count)
 		{
 			if (_allowNull)
@@ -877,7 +940,9 @@ namespace C1.DataEngine
 					res[i] = (System.Int32)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.SByte[] col2, System.Int16[] res, int count)
 		{
 			if (_allowNull)
@@ -903,7 +968,9 @@ namespace C1.DataEngine
 					res[i] = (System.Int16)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.SByte[] col2, System.SByte[] res, int count)
 		{
 			if (_allowNull)
@@ -930,10 +997,12 @@ namespace C1.DataEngine
 					res[i] = (System.SByte)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus sbyte narrowed to byte. For example 0 - (-1) gives 1, and -1 - 0 gives 255.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.SByte[] col2, System.Byte[] res, int count)
 		{
 			if (_allowNull)
@@ -959,7 +1028,9 @@ namespace C1.DataEngine
 					res[i] = (System.Byte)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.SByte[] col2, System.Char[] res, int count)
 		{
 			if (_allowNull)
@@ -985,10 +1056,12 @@ namespace C1.DataEngine
 					res[i] = (System.Char)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus sbyte into double.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.SByte[] col2, System.Double[] res, int count)
 		{
 			if (_allowNull)
@@ -1014,7 +1087,9 @@ namespace C1.DataEngine
 					res[i] = col1[i] - col2[i];
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.SByte[] col2, System.Single[] res, int count)
 		{
 			if (_allowNull)
@@ -1040,10 +1115,12 @@ namespace C1.DataEngine
 					res[i] = col1[i] - col2[i];
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Long minus sbyte into decimal.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(System.Int64[] col1, System.SByte[] col2, System.Decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -1069,6 +1146,7 @@ namespace C1.DataEngine
 					res[i] = (System.Decimal)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		/// <summary>
 		/// col2 is byte and so never negative. It widens to long before the subtraction.

@@ -1,7 +1,9 @@
 namespace C1.DataEngine {
     [global::System.Reflection.ObfuscationAttribute(Exclude=true, ApplyToMembers=true)]
+#if REPEATED_MEMBER
     [global::SmartAssembly.Attributes.DoNotObfuscateType()]
-    internal class SubtractBinary : BinaryOperation {
+#endif
+    internal partial class SubtractBinary : BinaryOperation {
         /// <summary>
         /// The operand order matters: the result is column1 minus column2, so swapping the
         /// arguments flips the sign of every result.

@@ -15,9 +15,12 @@ namespace C1.DataEngine
 
 	// SubtractBinary source file
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class SubtractBinary : BinaryOperation
+#endif
+	internal partial class SubtractBinary : BinaryOperation
 	{
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, char[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -39,7 +42,9 @@ namespace C1.DataEngine
 					res[i] = (byte)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, char[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -61,7 +66,9 @@ namespace C1.DataEngine
 					res[i] = (char)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, char[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -83,7 +90,9 @@ namespace C1.DataEngine
 					res[i] = (double)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, char[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -105,7 +114,9 @@ namespace C1.DataEngine
 					res[i] = (float)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, char[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -127,7 +138,9 @@ namespace C1.DataEngine
 					res[i] = (decimal)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, double[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -149,7 +162,9 @@ namespace C1.DataEngine
 					res[i] = (long)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, double[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -171,7 +186,9 @@ namespace C1.DataEngine
 					res[i] = (int)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, double[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -193,7 +210,9 @@ namespace C1.DataEngine
 					res[i] = (short)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, double[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -215,7 +234,9 @@ namespace C1.DataEngine
 					res[i] = (sbyte)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, double[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -237,7 +258,9 @@ namespace C1.DataEngine
 					res[i] = (byte)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, double[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -259,7 +282,9 @@ namespace C1.DataEngine
 					res[i] = (char)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, double[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -281,7 +306,9 @@ namespace C1.DataEngine
 					res[i] = (double)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(int[] col1, double[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -303,6 +330,7 @@ namespace C1.DataEngine
 					res[i] = (float)(col1[i] - col2[i]);
 			}
 		}
+#endif
 
 		internal override void Op(int[] col1, double[] col2, decimal[] res, int count)
 		{

@@ -7,8 +7,10 @@ namespace C1.DataEngine
     /// elements, or indexing throws.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class SubtractBinary : BinaryOperation
+#endif
+    internal partial class SubtractBinary : BinaryOperation
     {
 
         /// <summary>

@@ -12,8 +12,10 @@ namespace C1.DataEngine
     /// marker instead of a difference. Otherwise every row is subtracted. Both paths stop at the
     /// first row where _cancelled is seen set.
     /// </summary>
+#if REPEATED_MEMBER
     [Obfuscation(Exclude = true, ApplyToMembers = true), DoNotObfuscateType]
-    internal class SubtractBinary : BinaryOperation
+#endif
+    internal partial class SubtractBinary : BinaryOperation
     {
         /// <summary>
         /// Only the first count entries are read and written, so col1, col2 and res must each hold
@@ -22,6 +24,7 @@ namespace C1.DataEngine
         /// before subtracting, and the int difference converts to decimal exactly: 7 - (short)10
         /// gives -3m.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, short[] col2, decimal[] res, int count)
         {
             // When this is false, marker values get no special treatment. A row holding a column's
@@ -63,11 +66,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The difference is computed in int and only then widened to long, so the long column
         /// receives an int-range value: 100 - (sbyte)-28 gives 128L.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -95,11 +100,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Both operands are promoted to int, so the difference needs no cast: 5 - (sbyte)-3 gives
         /// 8.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -125,11 +132,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Unless overflow checking is turned on for the build, the (short) cast keeps only the low
         /// 16 bits. 1000 - (sbyte)5 gives 995 unchanged, while 40000 - 0 gives -25536.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -155,11 +164,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The (sbyte) cast keeps the low 8 bits in an unchecked context: 20 - (sbyte)3 gives 17,
         /// while 130 - 0 gives -126.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -185,11 +196,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The (byte) cast keeps the low 8 bits in an unchecked context, so negative differences
         /// wrap: 3 - (sbyte)5 gives 254, and 300 - 0 gives 44.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -215,7 +228,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -241,11 +256,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Every int difference fits exactly in a double's 53-bit mantissa, so no rounding occurs:
         /// 10 - (sbyte)-5 gives 15.0.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -271,11 +288,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The int difference is rounded to the nearest float, so magnitudes above 16,777,216 can
         /// lose their lowest digits: 16777217 - 0 gives 16777216f.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -301,10 +320,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The int difference converts to decimal exactly: 3 - (sbyte)4 gives -1m.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, sbyte[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -330,11 +351,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// A byte is always 0 to 255, so it can lower col1 by at most 255: 0 - (byte)255 gives
         /// -255L.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -362,10 +385,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// Both operands are promoted to int before subtracting: 10 - (byte)20 gives -10.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -391,11 +416,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The (short) cast keeps the low 16 bits in an unchecked context: 32767 - (byte)0 stays
         /// 32767, while 32768 - (byte)0 gives -32768.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -421,10 +448,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The (sbyte) cast keeps the low 8 bits in an unchecked context: 128 - (byte)0 gives -128.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -450,11 +479,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The (byte) cast keeps the low 8 bits in an unchecked context: 255 - (byte)0 stays 255,
         /// while 0 - (byte)1 gives 255.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, byte[] res, int count)
         {
             if (_allowNull)
@@ -480,10 +511,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The difference's low 16 bits become the code unit: 100 - (byte)3 gives 'a' (97).
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, char[] res, int count)
         {
             if (_allowNull)
@@ -509,10 +542,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The int difference is exact in double: 1 - (byte)2 gives -1.0.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, double[] res, int count)
         {
             if (_allowNull)
@@ -538,10 +573,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The int difference is rounded to float, which is exact up to 16,777,216 in magnitude.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, float[] res, int count)
         {
             if (_allowNull)
@@ -567,10 +604,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The int difference converts to decimal exactly: 256 - (byte)255 gives 1m.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, byte[] col2, decimal[] res, int count)
         {
             if (_allowNull)
@@ -596,10 +635,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The char contributes its UTF-16 code unit as an int: 100 - 'A' gives 35L.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, long[] res, int count)
         {
             if (_allowNull)
@@ -627,10 +668,12 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The char is promoted to int, so the result can be negative: 0 - 'A' gives -65.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, int[] res, int count)
         {
             if (_allowNull)
@@ -656,7 +699,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, short[] res, int count)
         {
             if (_allowNull)
@@ -682,11 +727,13 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The (sbyte) cast keeps the low 8 bits in an unchecked context: 200 - 'A' gives 135,
         /// stored as -121.
         /// </summary>
+#if REPEATED_MEMBER
         internal override void Op(int[] col1, char[] col2, sbyte[] res, int count)
         {
             if (_allowNull)
@@ -712,6 +759,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         /// <summary>
         /// The (byte) cast keeps the low 8 bits in an unchecked context: 'A' (65) subtracted from 0

@@ -10,9 +10,11 @@ namespace C1.DataEngine
     /// zero or less writes nothing. When _cancelled is set, the loop stops and the elements from
     /// that index on keep whatever they held before.
     /// </summary>
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
-    internal class SubtractBinary : BinaryOperation
+    internal partial class SubtractBinary : BinaryOperation
     {
         /// <summary>
         /// The short is widened to double and the difference is cast to short, which cuts the

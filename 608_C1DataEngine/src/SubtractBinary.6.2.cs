@@ -6,13 +6,16 @@ namespace C1.DataEngine
 	/// checks for missing values, a plain loop, and an early stop on cancellation.
 	/// </summary>
 	[global::System.Reflection.ObfuscationAttribute(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	internal class SubtractBinary : C1.DataEngine.BinaryOperation
+#endif
+	internal partial class SubtractBinary : C1.DataEngine.BinaryOperation
 	{
 		/// <summary>
 		/// This overload writes col1[i] - col2[i] into res for rows 0 to count - 1. Both operands
 		/// are first widened to int by the usual C# promotion.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, short[] col2, long[] res, int count)
 		{
 			// _allowNull chooses the loop that checks each row for missing values. When it is
@@ -64,7 +67,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, short[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -97,7 +102,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, short[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -132,7 +139,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, short[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -166,7 +175,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, short[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -200,7 +211,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, short[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -233,7 +246,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, short[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -266,7 +281,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, short[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -300,7 +317,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, short[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -333,7 +352,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, sbyte[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -365,7 +386,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, sbyte[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -397,7 +420,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, sbyte[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -431,7 +456,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, sbyte[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -465,7 +492,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, sbyte[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -498,7 +527,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, sbyte[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -531,7 +562,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, sbyte[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -563,7 +596,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, sbyte[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -595,7 +630,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, sbyte[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -627,7 +664,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, byte[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -659,7 +698,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, byte[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -691,7 +732,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, byte[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -725,7 +768,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, byte[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -759,7 +804,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, byte[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -793,7 +840,9 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, byte[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -826,6 +875,7 @@ namespace C1.DataEngine
 				}
 			}
 		}
+#endif
 
 		internal override void Op(sbyte[] col1, byte[] col2, double[] res, int count)
 		{

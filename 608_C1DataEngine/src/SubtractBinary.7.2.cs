@@ -9,11 +9,13 @@ namespace C1.DataEngine
 	/// <summary>
 	/// Represents an arithmetic subtraction of two values.
 	/// </summary>
+#if REPEATED_MEMBER
 	[global::SmartAssembly.Attributes.DoNotObfuscateType]
+#endif
 #if !WINRT
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
 #endif
-	internal class SubtractBinary : BinaryOperation
+	internal partial class SubtractBinary : BinaryOperation
 	{
 		#region op methods
 		#region sbyte[]
@@ -337,6 +339,7 @@ namespace C1.DataEngine
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] - (sbyte)col2[i]);
 		}
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -356,7 +359,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] - (sbyte)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -376,7 +381,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] - (sbyte)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -396,7 +403,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] - (sbyte)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -416,7 +425,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] - (sbyte)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(sbyte[] col1, decimal[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -436,9 +447,11 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] - (sbyte)col2[i]);
 		}
+#endif
 		#endregion
 
 		#region byte[]
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, long[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -458,7 +471,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, long[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -478,7 +493,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] - (long)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, long[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -498,7 +515,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] - (long)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, long[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -518,7 +537,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] - (long)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, long[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -538,7 +559,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] - (long)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, long[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -558,7 +581,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] - (long)col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, long[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -578,7 +603,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, long[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -598,7 +625,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, long[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -618,7 +647,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, int[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -638,7 +669,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, int[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -658,7 +691,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, int[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -678,7 +713,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, int[] col2, sbyte[] res, int count)
 		{
 			if (_allowNull)
@@ -698,7 +735,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (sbyte)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, int[] col2, byte[] res, int count)
 		{
 			if (_allowNull)
@@ -718,7 +757,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (byte)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, int[] col2, char[] res, int count)
 		{
 			if (_allowNull)
@@ -738,7 +779,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (char)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, int[] col2, double[] res, int count)
 		{
 			if (_allowNull)
@@ -758,7 +801,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (double)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, int[] col2, float[] res, int count)
 		{
 			if (_allowNull)
@@ -778,7 +823,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (float)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, int[] col2, decimal[] res, int count)
 		{
 			if (_allowNull)
@@ -798,7 +845,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (decimal)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, short[] col2, long[] res, int count)
 		{
 			if (_allowNull)
@@ -818,7 +867,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (long)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, short[] col2, int[] res, int count)
 		{
 			if (_allowNull)
@@ -838,7 +889,9 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (int)(col1[i] - col2[i]);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal override void Op(byte[] col1, short[] col2, short[] res, int count)
 		{
 			if (_allowNull)
@@ -858,6 +911,7 @@ namespace C1.DataEngine
 			}
 			else for (int i = 0; i < count && !_cancelled; i++) res[i] = (short)(col1[i] - col2[i]);
 		}
+#endif
 		#endregion
 		#endregion
 	}

@@ -9,8 +9,10 @@ namespace C1.DataEngine
     /// seen.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    internal class SubtractBinary : BinaryOperation
+#endif
+    internal partial class SubtractBinary : BinaryOperation
     {
         // column_IO, column_Short
         internal override void Op(byte[] col1, short[] col2, sbyte[] res, int count)

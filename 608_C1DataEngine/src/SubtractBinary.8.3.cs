@@ -1,5 +1,4 @@
 using System.Reflection;
-using C1.DataEngine.Expressions;
 using SmartAssembly.Attributes;
 
 namespace C1.DataEngine
@@ -10,11 +9,14 @@ namespace C1.DataEngine
     /// C# promotes both operands to int, or to long when the right column is long, before
     /// subtracting. The result type decides whether the stored value is exact, rounded or wrapped.
     /// </summary>
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
+#endif
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
-    internal class SubtractBinary : BinaryOperation
+    internal partial class SubtractBinary : BinaryOperation
     {
         // float
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, long[] col2, float[] res, int count)
         {
             // The sbyte operand is promoted to long and the long difference is then converted to
@@ -66,7 +68,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, long[] col2, decimal[] res, int count)
         {
             // The subtraction runs in long and only the finished long difference is converted to
@@ -99,8 +103,10 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         // int64
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, long[] res, int count)
         {
             // Both operands are promoted to int, so the subtraction runs in int and is only
@@ -134,7 +140,9 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, int[] res, int count)
         {
             // The subtraction and the result are both int.
@@ -167,8 +175,10 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         // int16
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, short[] res, int count)
         {
             // The difference is formed in int and then cast, which keeps only its low 16 bits.
@@ -202,8 +212,10 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         // int8
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, sbyte[] res, int count)
         {
             // The int difference is narrowed to 8 bits.
@@ -236,8 +248,10 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         // uint8
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, byte[] res, int count)
         {
             // The int difference is narrowed to 8 bits with wrap-around.
@@ -270,8 +284,10 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         // char
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, char[] res, int count)
         {
             // The int difference is reinterpreted as a 16-bit code unit.
@@ -302,8 +318,10 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         // double
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, double[] res, int count)
         {
             // The int difference converts to double exactly, because double holds every int value.
@@ -334,8 +352,10 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         // float
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, float[] res, int count)
         {
             // The int difference is converted to float, so magnitudes above 2^24 are rounded. For
@@ -367,8 +387,10 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         // decimal
+#if REPEATED_MEMBER
         internal override void Op(sbyte[] col1, int[] col2, decimal[] res, int count)
         {
             // The int difference is widened to decimal exactly.
@@ -399,6 +421,7 @@ namespace C1.DataEngine
                 }
             }
         }
+#endif
 
         // int64
         internal override void Op(sbyte[] col1, short[] col2, long[] res, int count)

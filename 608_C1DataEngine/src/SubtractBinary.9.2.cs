@@ -7,8 +7,10 @@ namespace C1.DataEngine
     /// Returns a value by subtracting the second value from the first value.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true)]
+#if REPEATED_MEMBER
     [DoNotObfuscateType]
-    internal class SubtractBinary : BinaryOperation
+#endif
+    internal partial class SubtractBinary : BinaryOperation
     {
         /// <summary>
         /// The byte is promoted to float and the difference is computed in float. The cast then

@@ -109,7 +109,7 @@ namespace C1.DataEngine
 
             foreach (var col in Columns)
             {
-                ColumnImpl c = Workspace.Meta.Find(col.FullOriginalName, null, true);
+                ColumnImpl c = Workspace.Meta.Find(col.FullOriginalName, (BaseQueryImpl)null, true);
                 TableImpl.AddColumn(c);
             }
         }

@@ -17,7 +17,7 @@ namespace C1.DataEngine
 	/// </summary>
 	[DoNotObfuscateType]
 	[Obfuscation(ApplyToMembers = true, Exclude = true)]
-	internal class TableImpl : IListSource
+	internal partial class TableImpl : IListSource
 	{
 		/// <summary>
 		/// _buf and _bufd are reused row buffers, sized to the column count. _bufs and _bufsd hold
@@ -38,6 +38,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Create TableImpl object.
 		/// </summary>
+#if REPEATED_MEMBER
 		public TableImpl(Metadata meta, string name)
 		{
 			_bufs = new List<long[]>();
@@ -52,16 +53,22 @@ namespace C1.DataEngine
 			_buf = new long[0];
 			_bufd = new double[0];
 		}
+#endif
 
 
+#if REPEATED_MEMBER
 		internal Metadata Meta { get { return _meta; } }
+#endif
 
+#if REPEATED_MEMBER
 		public string Name { get { return _name; } }
+#endif
 
 
 		/// <summary>
 		/// Clears table data.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void Clear()
 		{
 			// Only the row count and the column maps are reset. The write buffers remain.
@@ -71,19 +78,23 @@ namespace C1.DataEngine
 			System.GC.Collect();
 			System.GC.WaitForPendingFinalizers();
 		}
+#endif
 
 		/// <summary>
 		/// Gets count of rows in table.
 		/// </summary>
+#if REPEATED_MEMBER
 		public long Count
 		{
 			// Row count is taken from the last-added column, not from _rows.
 			get { return _columns.Count > 0 ? GetColumn(_columns.Count - 1).Count : 0; }
 		}
+#endif
 
 		/// <summary>
 		/// Adds new column.
 		/// </summary>
+#if REPEATED_MEMBER
 		public ColumnImpl AddColumn(string name, Type displayType)
 		{
 			// New columns are created with a fixed capacity of 800000000.
@@ -91,18 +102,22 @@ namespace C1.DataEngine
 			_rows = col.Count;
 			return AddColumn(col);
 		}
+#endif
 
 		/// <summary>
 		/// Add a column to a table.
 		/// </summary>
+#if REPEATED_MEMBER
 		public ColumnImpl AddColumn(ColumnImpl column)
 		{
 			return AddColumn(column.Name, column);
 		}
+#endif
 
 		/// <summary>
 		/// Add a column to a table.
 		/// </summary>
+#if REPEATED_MEMBER
 		public ColumnImpl AddColumn(string name, ColumnImpl column)
 		{
 			// _names maps the internal column name to the display name given here. Adding a
@@ -115,34 +130,44 @@ namespace C1.DataEngine
 			_bufd = new double[_columns.Count];
 			return column;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public string GetColumnName(ColumnImpl column)
 		{
 			return (string)_names[column.Name];
 		}
+#endif
 
 		/// <summary>
 		/// Gets a column from table.
 		/// </summary>
+#if REPEATED_MEMBER
 		public ColumnImpl GetColumn(int i)
 		{
 			return (ColumnImpl)_columns[i];
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public ColumnImpl GetColumn(string name)
 		{
 			return (ColumnImpl)_columns[name];
 		}
+#endif
 
 		/// <summary>
 		/// Gets columns in table.
 		/// </summary>
+#if REPEATED_MEMBER
 		public IEnumerable<ColumnImpl> Columns { get { return _columns.Values.Cast<ColumnImpl>(); } }
+#endif
 
 
 		/// <summary>
 		/// Prepare all columns in table to write data.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void BeginWrite()
 		{
 			for (int i = 0; i < _columns.Count; i++)
@@ -165,10 +190,12 @@ namespace C1.DataEngine
 			_bufsCount = 0;
 			_useBuf = true;
 		}
+#endif
 
 		/// <summary>
 		/// Close write streams to all columns in table.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void EndWrite()
 		{
 			// Pending buffered rows are flushed before the columns close their write streams.
@@ -178,29 +205,35 @@ namespace C1.DataEngine
 				GetColumn(i).EndWrite();
 			_useBuf = false;
 		}
+#endif
 
 
 		/// <summary>
 		/// Open columns to read.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void BeginRead()
 		{
 			for (int i = 0; i < _columns.Count; i++)
 				GetColumn(i).BeginRead();
 		}
+#endif
 
 		/// <summary>
 		/// Close reader streams for columns in table.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void EndRead()
 		{
 			for (int i = 0; i < _columns.Count; i++)
 				GetColumn(i).EndRead();
 		}
+#endif
 
 		/// <summary>
 		/// Add a row to a table.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void AddRow(long[] values)
 		{
 			// In buffered mode, values go into slot _bufsCount and are written when the buffer
@@ -220,10 +253,12 @@ namespace C1.DataEngine
 			if (_useBuf && _bufsCount == 100000)
 				FlushBuf(_rows);
 		}
+#endif
 
 		/// <summary>
 		/// Add a row to a table.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void AddRow(double[] values)
 		{
 			long pos = _rows;
@@ -239,11 +274,13 @@ namespace C1.DataEngine
 			if (_useBuf && _bufsCount == 100000)
 				FlushBuf(_rows);
 		}
+#endif
 
 		/// <summary>
 		/// Writes one row at an explicit position, converting each value to its column's display
 		/// type. Types not listed are skipped, and _rows is not advanced.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void AddRow(long pos, object[] values)
 		{
 			for (int i = 0; i < _columns.Count; i++)
@@ -278,11 +315,13 @@ namespace C1.DataEngine
 					col.Write(pos, Guid.Parse(Convert.ToString(val)));
 			}
 		}
+#endif
 
 		/// <summary>
 		/// pos is the index just past the last buffered row. The block is written from pos -
 		/// _bufsCount onward. Every column that is not long is flushed from the double buffer.
 		/// </summary>
+#if REPEATED_MEMBER
 		void FlushBuf(long pos)
 		{
 			if (_useBuf && _bufsCount > 0)
@@ -297,10 +336,12 @@ namespace C1.DataEngine
 				_bufsCount = 0;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Writes an array with data.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void AddRows(long offset, long[] col1, long[] col2, int count)
 		{
 			// Assumes a two-column table. The column 0 and column 1 arrays are written at the same
@@ -309,20 +350,24 @@ namespace C1.DataEngine
 			GetColumn(1).WriteArray(offset, col2, count);
 			_rows += count;
 		}
+#endif
 
 		/// <summary>
 		/// Writes an array with data.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void AddRows(long offset, double[] col1, double[] col2, int count)
 		{
 			GetColumn(0).WriteArray(offset, col1, count);
 			GetColumn(1).WriteArray(offset, col2, count);
 			_rows += count;
 		}
+#endif
 
 		/// <summary>
 		/// Gets a row of values.
 		/// </summary>
+#if REPEATED_MEMBER
 		public long[] GetRow(long pos)
 		{
 			// Returns the shared _buf, which the next call overwrites. Callers must copy it if
@@ -331,21 +376,25 @@ namespace C1.DataEngine
 				GetColumn(j).Read(pos, out _buf[j]);
 			return _buf;
 		}
+#endif
 
 		/// <summary>
 		/// Gets a row of values.
 		/// </summary>
+#if REPEATED_MEMBER
 		public double[] GetRowD(long pos)
 		{
 			for (int j = 0; j < _columns.Count; j++)
 				GetColumn(j).Read(pos, out _bufd[j]);
 			return _bufd;
 		}
+#endif
 
 		/// <summary>
 		/// Returns a new array each call. DateTime values become short-date strings in the current
 		/// culture, and unlisted types read as double.
 		/// </summary>
+#if REPEATED_MEMBER
 		public object[] GetRowO(long pos)
 		{
 			object[] buf = new object[_columns.Count];
@@ -417,24 +466,30 @@ namespace C1.DataEngine
 			}
 			return buf;
 		}
+#endif
 
 		/// <summary>
 		/// Gets an array of rows values.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void GetRows(long offset, long[] col1, long[] col2, int count)
 		{
 			GetColumn(0).ReadArray(offset, col1, count);
 			GetColumn(1).ReadArray(offset, col2, count);
 		}
+#endif
 
 		/// <summary>
 		/// Gets an array of rows values.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void GetRows(long offset, double[] col1, double[] col2, int count)
 		{
 			GetColumn(0).ReadArray(offset, col1, count);
 			GetColumn(1).ReadArray(offset, col2, count);
 		}
+#endif
+#if REPEATED_MEMBER
 		bool IListSource.ContainsListCollection
 		{
 			get
@@ -442,13 +497,16 @@ namespace C1.DataEngine
 				return false;
 			}
 		}
+#endif
 		/// <summary>
 		/// Binding sees a TableView over this table. The 0 is passed to the view as given.
 		/// </summary>
+#if REPEATED_MEMBER
 		System.Collections.IList IListSource.GetList()
 		{
 			return new TableView(this, 0);
 		}
+#endif
 	}
 
 }

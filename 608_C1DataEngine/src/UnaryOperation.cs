@@ -8,7 +8,7 @@ namespace C1.DataEngine
     /// storage types, applies the optional row filter, and fills the result column from its first
     /// element.
     /// </summary>
-    internal class UnaryOperation : BaseOperation
+    internal partial class UnaryOperation : BaseOperation
     {
         /// <summary>
         /// Wraps the single input column in the one-element array the base constructor takes; the

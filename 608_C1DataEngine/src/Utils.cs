@@ -30,6 +30,7 @@ namespace C1.DataEngine
 		/// Deletes only *.data files, then the folder. Errors are swallowed, so a folder holding
 		/// other files is left behind without any error.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal static void DeleteColumns(string folder, bool recursive = false)
 		{
 			if (!Directory.Exists(folder))
@@ -61,11 +62,13 @@ namespace C1.DataEngine
 			{
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Returns path unchanged when relativeTo is empty or on any error, and an empty string for
 		/// a URI that is not a file.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal static string GetRelativePath(string path, string relativeTo)
 		{
 			try
@@ -95,7 +98,9 @@ namespace C1.DataEngine
 				return path;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal static IOperation GetOperation(Metadata.ColumnInfo info, Type[] types, object[] args)
 		{
 			var type = Type.GetType(info.OperationFullName);
@@ -110,16 +115,20 @@ namespace C1.DataEngine
 			}
 			return ctor.Invoke(args) as IOperation;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal static MethodInfo GetDeserializeMethod(string operationClassName)
 		{
 			return GetDeserializeMethod(Type.GetType(operationClassName));
 		}
+#endif
 
 		/// <summary>
 		/// Walks up the base types until it finds a static Deserialize. It returns null at the
 		/// root.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal static MethodInfo GetDeserializeMethod(Type type)
 		{
 			if (type == null)
@@ -133,7 +142,9 @@ namespace C1.DataEngine
 			}
 			return GetDeserializeMethod(type.BaseType);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal static string[] GetColumnNames(Column[] columns)
 		{
 			var n = new string[columns.Length];
@@ -143,10 +154,12 @@ namespace C1.DataEngine
 			}
 			return n;
 		}
+#endif
 		/// <summary>
 		/// Method to get Column names from MultiColumn
 		/// </summary>
 		/// <param name="column">MultiColumn</param>
+#if REPEATED_MEMBER
 		public static string[] GetColumnNames(MultiColumn column)
 		{
 			var n = new string[column.Columns.Length];
@@ -156,11 +169,13 @@ namespace C1.DataEngine
 			}
 			return n;
 		}
+#endif
 
 		/// <summary>
 		/// Method to get Column names from IIndex
 		/// </summary>
 		/// <param name="index">IIndex</param>
+#if REPEATED_MEMBER
 		public static string[] GetColumnNames(IIndex index)
 		{
 			if (index is BaseIndex)
@@ -174,7 +189,9 @@ namespace C1.DataEngine
 			// Indexes of other kinds give null.
 			return null;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal static ColumnImpl[] GetColumns(Metadata meta, string[] columnNames)
 		{
 			var n = new ColumnImpl[columnNames.Length];
@@ -184,10 +201,12 @@ namespace C1.DataEngine
 			}
 			return n;
 		}
+#endif
 
 		/// <summary>
 		/// check type for integer
 		/// </summary>
+#if REPEATED_MEMBER
 		public static bool IsInteger(Type type)
 		{
 			var code = Type.GetTypeCode(type);
@@ -206,10 +225,12 @@ namespace C1.DataEngine
 			}
 			return false;
 		}
+#endif
 
 		/// <summary>
 		/// check type for floating point
 		/// </summary>
+#if REPEATED_MEMBER
 		public static bool IsFloat(Type type)
 		{
 			var code = Type.GetTypeCode(type);
@@ -221,18 +242,22 @@ namespace C1.DataEngine
 			}
 			return false;
 		}
+#endif
 
 		/// <summary>
 		/// Get type size in bytes
 		/// </summary>
+#if REPEATED_MEMBER
 		public static int SizeOf(Type type)
 		{
 			return Marshal.SizeOf(type);
 		}
+#endif
 
 		/// <summary>
 		/// Check if engine supports specified type
 		/// </summary>
+#if REPEATED_MEMBER
 		public static bool IsSupportedType(Type type)
 		{
 			return type == typeof(Int64)
@@ -249,10 +274,12 @@ namespace C1.DataEngine
 				|| type == typeof(Guid)
 				|| type == typeof(SByte);
 		}
+#endif
 
 		/// <summary>
 		/// Check if type can be converted to compatible type
 		/// </summary>
+#if REPEATED_MEMBER
 		public static bool IsConvertableType(Type type)
 		{
 			return type == typeof(UInt16)
@@ -263,10 +290,12 @@ namespace C1.DataEngine
 				|| type == typeof(byte[])
 				;
 		}
+#endif
 
 		/// <summary>
 		/// Convert unsupported type to compatible type
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Type ConvertType(Type type)
 		{
 			if (type == typeof(UInt16))
@@ -284,10 +313,12 @@ namespace C1.DataEngine
 
 			return type;
 		}
+#endif
 
 		/// <summary>
 		/// Get type size in bytes
 		/// </summary>
+#if REPEATED_MEMBER
 		public static int GetTypeSize(Type type)
 		{
 			// An estimate for strings and byte arrays rather than an exact size.
@@ -310,10 +341,12 @@ namespace C1.DataEngine
 
 			return SizeOf(type);
 		}
+#endif
 
 		/// <summary>
 		/// Find biggest type of specified columns
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Type GetMaxType(ColumnImpl[] columns)
 		{
 			// With no columns the result is null.
@@ -352,23 +385,29 @@ namespace C1.DataEngine
 
 			return t;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static long SumN(long n)
 		{
 			// Sum 1..n. It overflows once n exceeds about 4.29e9.
 			return n * (n + 1) / 2;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public static int Mod(int a, int b)
 		{
 			// A modulo that is never negative for b > 0. For example, Mod(-1, 3) = (−1 + 3) % 3 =
 			// 2.
 			return (a % b + b) % b;
 		}
+#endif
 
 		/// <summary>
 		/// Convert decimal to GUID
 		/// </summary>
+#if REPEATED_MEMBER
 		public static Guid DecimalToGuid(decimal dec)
 		{
 			// The shared _converter overlays the decimal and Guid bits. Because it is static and
@@ -376,20 +415,24 @@ namespace C1.DataEngine
 			_converter.Decimal = dec;
 			return _converter.Guid;
 		}
+#endif
 
 		/// <summary>
 		/// Convert GUID to decimal
 		/// </summary>
+#if REPEATED_MEMBER
 		public static decimal GuidToDecimal(Guid guid)
 		{
 			_converter.Guid = guid;
 			return _converter.Decimal;
 		}
+#endif
 
 		/// <summary>
 		/// Builds ids for all rows, then copies the id of each already-indexed position into
 		/// idColumn by oid. Positions from indexed up to the end are copied directly.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static unsafe ColumnImpl StringToIDUpdate(ColumnImpl column, ColumnImpl idColumn, ColumnImpl indexOids)
 		{
 			// The index count is read before StringToID runs Exec, so it counts the rows indexed
@@ -416,12 +459,14 @@ namespace C1.DataEngine
 			idColumn.EndWrite();
 			return ids;
 		}
+#endif
 
 		/// <summary>
 		/// Assigns consecutive ids 0, 1, 2, ... to the groups of the sorted index. groups holds
 		/// each group's cumulative end offset. For example, ends 2,5 give the positions 0–1 id 0
 		/// and the positions 2–4 id 1. The ids are by sorted position, not by row.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static ColumnImpl StringToID(ColumnImpl column)
 		{
 			ColumnImpl ids = ColumnImpl.Get(column.Meta, null, typeof(long), column.Capacity, null);
@@ -453,12 +498,14 @@ namespace C1.DataEngine
 			ids.EndWrite();
 			return ids;
 		}
+#endif
 
 		/// <summary>
 		/// Like StringToID, but each group's id is read from values at the group's first sorted
 		/// position. It is written to the original rows through oids, so the result is indexed by
 		/// row.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static ColumnImpl StringToID2(ColumnImpl column)
 		{
 			ColumnImpl ids = ColumnImpl.Get(column.Meta, null, typeof(long), column.Capacity, null);
@@ -492,11 +539,13 @@ namespace C1.DataEngine
 			ids.EndWrite();
 			return ids;
 		}
+#endif
 
 		/// <summary>
 		/// Scatters value to the rows oids[offset .. offset+count). Count is raised to offset +
 		/// count only, so the column's capacity must already cover the largest oid.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static unsafe void WriteConstant(ColumnImpl column, ColumnImpl oids, long offset, long value, long count)
 		{
 			column.BeginWrite();
@@ -511,11 +560,13 @@ namespace C1.DataEngine
 			oids.EndRead();
 			column.EndWrite();
 		}
+#endif
 
 		/// <summary>
 		/// Fills count consecutive slots from offset. Count only ever grows, so a write inside the
 		/// used range keeps it.
 		/// </summary>
+#if REPEATED_MEMBER
 		public static unsafe void WriteConstant(ColumnImpl column, long offset, long value, long count)
 		{
 			column.BeginWrite();
@@ -527,6 +578,7 @@ namespace C1.DataEngine
 			}
 			column.EndWrite();
 		}
+#endif
 
 		#endregion
 
@@ -535,97 +587,116 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Specify null value for column
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void AllowNull(ColumnImpl col, Int64 nullValue)
 		{
-			CellValue nv = default(CellValue);
+			any nv = default(any);
 			nv.Int64 = nullValue;
 			col.AllowNull = true;
 			col.NullValue = nv;
 		}
+#endif
 		/// <summary>
 		/// Overload of method AllowNull
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void AllowNull(ColumnImpl col, Int32 nullValue)
 		{
-			CellValue nv = default(CellValue);
+			any nv = default(any);
 			nv.Int32 = nullValue;
 			col.AllowNull = true;
 			col.NullValue = nv;
 		}
+#endif
 		/// <summary>
 		/// Overload of method AllowNull
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void AllowNull(ColumnImpl col, Int16 nullValue)
 		{
-			CellValue nv = default(CellValue);
+			any nv = default(any);
 			nv.Int16 = nullValue;
 			col.AllowNull = true;
 			col.NullValue = nv;
 		}
+#endif
 		/// <summary>
 		/// Overload of method AllowNull
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void AllowNull(ColumnImpl col, SByte nullValue)
 		{
-			CellValue nv = default(CellValue);
+			any nv = default(any);
 			nv.SByte = nullValue;
 			col.AllowNull = true;
 			col.NullValue = nv;
 		}
+#endif
 		/// <summary>
 		/// Overload of method AllowNull
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void AllowNull(ColumnImpl col, Byte nullValue)
 		{
-			CellValue nv = default(CellValue);
+			any nv = default(any);
 			nv.UInt8 = nullValue;
 			col.AllowNull = true;
 			col.NullValue = nv;
 		}
+#endif
 		/// <summary>
 		/// Overload of method AllowNull
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void AllowNull(ColumnImpl col, Char nullValue)
 		{
-			CellValue nv = default(CellValue);
+			any nv = default(any);
 			nv.Char = nullValue;
 			col.AllowNull = true;
 			col.NullValue = nv;
 		}
+#endif
 		/// <summary>
 		/// Overload of method AllowNull
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void AllowNull(ColumnImpl col, Double nullValue)
 		{
-			CellValue nv = default(CellValue);
+			any nv = default(any);
 			nv.Double = nullValue;
 			col.AllowNull = true;
 			col.NullValue = nv;
 		}
+#endif
 		/// <summary>
 		/// Overload of method AllowNull
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void AllowNull(ColumnImpl col, Single nullValue)
 		{
-			CellValue nv = default(CellValue);
+			any nv = default(any);
 			nv.Single = nullValue;
 			col.AllowNull = true;
 			col.NullValue = nv;
 		}
+#endif
 		/// <summary>
 		/// Overload of method AllowNull
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void AllowNull(ColumnImpl col, decimal nullValue)
 		{
-			CellValue nv = default(CellValue);
+			any nv = default(any);
 			nv.Decimal = nullValue;
 			col.AllowNull = true;
 			col.NullValue = nv;
 		}
+#endif
 
 		/// <summary>
 		/// Convert input to corresponding data type 
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void ConvertToDataType(ColumnImpl col, object input, out long output)
 		{
 			// Null and DBNull map to the column's null value, or to the type's minimum when nulls
@@ -692,9 +763,11 @@ namespace C1.DataEngine
 			}
 			output = (Int64)input;
 		}
+#endif
 		/// <summary>
 		/// Overload of method ConvertToDataType
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void ConvertToDataType(ColumnImpl col, object input, out int output)
 		{
 			if (input == null || input == DBNull.Value)
@@ -755,9 +828,11 @@ namespace C1.DataEngine
 			}
 			output = (Int32)input;
 		}
+#endif
 		/// <summary>
 		/// Overload of method ConvertToDataType
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void ConvertToDataType(ColumnImpl col, object input, out Int16 output)
 		{
 			if (input == null || input == DBNull.Value)
@@ -818,9 +893,11 @@ namespace C1.DataEngine
 			}
 			output = (Int16)input;
 		}
+#endif
 		/// <summary>
 		/// Overload of method ConvertToDataType
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void ConvertToDataType(ColumnImpl col, object input, out SByte output)
 		{
 			if (input == null || input == DBNull.Value)
@@ -881,9 +958,11 @@ namespace C1.DataEngine
 			}
 			output = (SByte)input;
 		}
+#endif
 		/// <summary>
 		/// Overload of method ConvertToDataType
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void ConvertToDataType(ColumnImpl col, object input, out byte output)
 		{
 			if (input == null || input == DBNull.Value)
@@ -944,9 +1023,11 @@ namespace C1.DataEngine
 			}
 			output = (Byte)input;
 		}
+#endif
 		/// <summary>
 		/// Overload of method ConvertToDataType
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void ConvertToDataType(ColumnImpl col, object input, out char output)
 		{
 			if (input == null || input == DBNull.Value)
@@ -1007,9 +1088,11 @@ namespace C1.DataEngine
 			}
 			output = (char)input;
 		}
+#endif
 		/// <summary>
 		/// Overload of method ConvertToDataType
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void ConvertToDataType(ColumnImpl col, object input, out double output)
 		{
 			if (input == null || input == DBNull.Value)
@@ -1070,9 +1153,11 @@ namespace C1.DataEngine
 			}
 			output = (double)input;
 		}
+#endif
 		/// <summary>
 		/// Overload of method ConvertToDataType
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void ConvertToDataType(ColumnImpl col, object input, out float output)
 		{
 			if (input == null || input == DBNull.Value)
@@ -1133,9 +1218,11 @@ namespace C1.DataEngine
 			}
 			output = (float)input;
 		}
+#endif
 		/// <summary>
 		/// Overload of method ConvertToDataType
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void ConvertToDataType(ColumnImpl col, object input, out decimal output)
 		{
 			if (input == null || input == DBNull.Value)
@@ -1196,9 +1283,11 @@ namespace C1.DataEngine
 			}
 			output = (decimal)input;
 		}
+#endif
 		/// <summary>
 		/// Convert input to corresponding data type 
 		/// </summary>
+#if REPEATED_MEMBER
 		public static void ConvertToDataType(ColumnImpl col, object input, out string output)
 		{
 			// Null input gives a null string.
@@ -1260,6 +1349,7 @@ namespace C1.DataEngine
 			}
 			output = (string)input;
 		}
+#endif
 		#endregion
 
 		#region SortMethods
@@ -1267,6 +1357,7 @@ namespace C1.DataEngine
 		/// Dispatches on DisplayType. The boxed value must already have exactly that type, or the
 		/// unboxing cast throws. Decimal has no branch here and reaches the exception.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal static long FindFirst(object value, ColumnImpl column, long low, long high)
 		{
 			if (column.DisplayType == typeof(long))
@@ -1315,15 +1406,19 @@ namespace C1.DataEngine
 			}
 			throw new Exception("Internal error: Unsupported type");
 		}
+#endif
 		#endregion
 
-		internal static CellValue GetDefaultValue(ColumnImpl column)
+#if REPEATED_MEMBER
+		internal static any GetDefaultValue(ColumnImpl column)
 		{
 			return GetDefaultValue(column.Type);
 		}
+#endif
 		/// <summary>
 		/// A single group covering all length rows: one cumulative end equal to length.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal static ColumnImpl CreateOneGroup(Metadata meta,long length)
 		{
 			ColumnImpl groups = ColumnImpl.Get(meta, "", typeof(long), null, 8, null);
@@ -1332,14 +1427,16 @@ namespace C1.DataEngine
 			groups.EndWrite();
 			return groups;
 		}
+#endif
 
 		/// <summary>
 		/// The type's minimum value is the default null sentinel. Any other type returns an empty
-		/// CellValue.
+		/// any.
 		/// </summary>
-		internal static CellValue GetDefaultValue(Type type)
+#if REPEATED_MEMBER
+		internal static any GetDefaultValue(Type type)
 		{
-			CellValue nullValue = new CellValue();
+			any nullValue = new any();
 			if (type == typeof(Int64))
 			{
 				nullValue.Int64 = Int64.MinValue;
@@ -1378,6 +1475,7 @@ namespace C1.DataEngine
 			}
 			return nullValue;
 		}
+#endif
 
 		#region Convert arrays functions
 
@@ -1385,6 +1483,7 @@ namespace C1.DataEngine
 		/// <summary>
 		/// Copy data
 		/// </summary>
+#if REPEATED_MEMBER
 		public static unsafe void Copy(long* ptrFrom, long* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1396,6 +1495,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(long* ptrFrom, int* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1407,6 +1508,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(long* ptrFrom, short* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1418,6 +1521,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(long* ptrFrom, sbyte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1429,6 +1534,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(long* ptrFrom, byte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1440,6 +1547,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(long* ptrFrom, char* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1451,6 +1560,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(long* ptrFrom, double* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1462,6 +1573,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(long* ptrFrom, float* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1473,6 +1586,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(long* ptrFrom, decimal* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1484,6 +1599,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(int* ptrFrom, long* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1495,6 +1612,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(int* ptrFrom, int* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1506,6 +1625,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(int* ptrFrom, short* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1517,6 +1638,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(int* ptrFrom, sbyte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1528,6 +1651,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(int* ptrFrom, byte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1539,6 +1664,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(int* ptrFrom, char* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1550,6 +1677,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(int* ptrFrom, double* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1561,6 +1690,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(int* ptrFrom, float* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1572,6 +1703,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(int* ptrFrom, decimal* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1583,6 +1716,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(short* ptrFrom, long* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1594,6 +1729,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(short* ptrFrom, int* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1605,6 +1742,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(short* ptrFrom, short* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1616,6 +1755,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(short* ptrFrom, sbyte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1627,6 +1768,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(short* ptrFrom, byte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1638,6 +1781,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(short* ptrFrom, char* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1649,6 +1794,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(short* ptrFrom, double* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1660,6 +1807,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(short* ptrFrom, float* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1671,6 +1820,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(short* ptrFrom, decimal* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1682,6 +1833,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(sbyte* ptrFrom, long* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1693,6 +1846,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(sbyte* ptrFrom, int* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1704,6 +1859,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(sbyte* ptrFrom, short* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1715,6 +1872,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(sbyte* ptrFrom, sbyte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1726,6 +1885,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(sbyte* ptrFrom, byte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1737,6 +1898,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(sbyte* ptrFrom, char* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1748,6 +1911,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(sbyte* ptrFrom, double* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1759,6 +1924,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(sbyte* ptrFrom, float* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1770,6 +1937,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(sbyte* ptrFrom, decimal* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1781,6 +1950,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(byte* ptrFrom, long* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1792,6 +1963,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(byte* ptrFrom, int* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1803,6 +1976,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(byte* ptrFrom, short* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1814,6 +1989,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(byte* ptrFrom, sbyte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1825,6 +2002,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(byte* ptrFrom, byte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1836,6 +2015,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(byte* ptrFrom, char* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1847,6 +2028,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(byte* ptrFrom, double* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1858,6 +2041,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(byte* ptrFrom, float* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1869,6 +2054,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(byte* ptrFrom, decimal* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1880,6 +2067,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(char* ptrFrom, long* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1891,6 +2080,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(char* ptrFrom, int* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1902,6 +2093,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(char* ptrFrom, short* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1913,6 +2106,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(char* ptrFrom, sbyte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1924,6 +2119,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(char* ptrFrom, byte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1935,6 +2132,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(char* ptrFrom, char* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1946,6 +2145,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(char* ptrFrom, double* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1957,6 +2158,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(char* ptrFrom, float* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1968,6 +2171,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(char* ptrFrom, decimal* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1979,6 +2184,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(double* ptrFrom, long* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -1990,6 +2197,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(double* ptrFrom, int* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2001,6 +2210,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(double* ptrFrom, short* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2012,6 +2223,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(double* ptrFrom, sbyte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2023,6 +2236,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(double* ptrFrom, byte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2034,6 +2249,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(double* ptrFrom, char* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2045,6 +2262,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(double* ptrFrom, double* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2056,6 +2275,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(double* ptrFrom, float* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2067,6 +2288,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(double* ptrFrom, decimal* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2078,6 +2301,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(float* ptrFrom, long* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2089,6 +2314,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(float* ptrFrom, int* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2100,6 +2327,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(float* ptrFrom, short* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2111,6 +2340,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(float* ptrFrom, sbyte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2122,6 +2353,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(float* ptrFrom, byte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2133,6 +2366,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(float* ptrFrom, char* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2144,6 +2379,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(float* ptrFrom, double* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2155,6 +2392,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(float* ptrFrom, float* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2166,6 +2405,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(float* ptrFrom, decimal* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2177,6 +2418,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(decimal* ptrFrom, long* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2188,6 +2431,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(decimal* ptrFrom, int* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2199,6 +2444,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(decimal* ptrFrom, short* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2210,6 +2457,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(decimal* ptrFrom, sbyte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2221,6 +2470,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(decimal* ptrFrom, byte* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2232,6 +2483,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(decimal* ptrFrom, char* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2243,6 +2496,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(decimal* ptrFrom, double* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2254,6 +2509,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(decimal* ptrFrom, float* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2265,6 +2522,8 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
+#if REPEATED_MEMBER
 		public static unsafe void Copy(decimal* ptrFrom, decimal* ptrTo, long count)
 		{
 			var from = ptrFrom;
@@ -2276,6 +2535,7 @@ namespace C1.DataEngine
 				from++; to++;
 			}
 		}
+#endif
 		#endregion
 
 		#region ParseValue
@@ -2283,6 +2543,7 @@ namespace C1.DataEngine
 		/// Empty text gives null. Text that does not parse gives zero, not an error. Types without
 		/// a branch give null.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal static object ParseValue(string value, ColumnImpl column)
 		{
 			if (string.IsNullOrEmpty(value))
@@ -2336,6 +2597,7 @@ namespace C1.DataEngine
 			}
 			return null;
 		}
+#endif
 		#endregion ParseValue
 
 		#region FindRange
@@ -2343,6 +2605,7 @@ namespace C1.DataEngine
 		/// An index of -1 means the column's own start or end. The caller must bracket the searches
 		/// with BeginRead and EndRead. If start &gt; end, no value falls in the range.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal static void FindRange(Int64 startValue, Int64 endValue, ColumnImpl column, out long start, out long end, long startIndex = -1, long endIndex = -1)
 		{
 			var low = startIndex == -1 ? 0 : startIndex;
@@ -2352,11 +2615,13 @@ namespace C1.DataEngine
 			end = FindLast(endValue, column, low, high);
 			column.EndRead();
 		}
+#endif
 		/// <summary>
 		/// Lower bound over a column sorted ascending. Returns the first index in [low, high] whose
 		/// value is &gt;= value, or high + 1 if there is none. For example, with 1,3,3,5 and value
 		/// 3 it returns 1.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal static long FindFirst(long value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2371,10 +2636,12 @@ namespace C1.DataEngine
 			}
 			return low;
 		}
+#endif
 		/// <summary>
 		/// Upper bound. Returns the last index whose value is &lt;= value, or low - 1 if there is
 		/// none. For example, with 1,3,3,5 and value 3 it returns 2.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal static long FindLast(long value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2389,7 +2656,9 @@ namespace C1.DataEngine
 			}
 			return low - 1;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal static void FindRange(Int32 startValue, Int32 endValue, ColumnImpl column, out long start, out long end, long startIndex = -1, long endIndex = -1)
 		{
 			var low = startIndex == -1 ? 0 : startIndex;
@@ -2399,6 +2668,8 @@ namespace C1.DataEngine
 			end = FindLast(endValue, column, low, high);
 			column.EndRead();
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindFirst(Int32 value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2413,6 +2684,8 @@ namespace C1.DataEngine
 			}
 			return low;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindLast(Int32 value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2427,7 +2700,9 @@ namespace C1.DataEngine
 			}
 			return low - 1;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal static void FindRange(Int16 startValue, Int16 endValue, ColumnImpl column, out long start, out long end, long startIndex = -1, long endIndex = -1)
 		{
 			var low = startIndex == -1 ? 0 : startIndex;
@@ -2437,6 +2712,8 @@ namespace C1.DataEngine
 			end = FindLast(endValue, column, low, high);
 			column.EndRead();
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindFirst(Int16 value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2451,6 +2728,8 @@ namespace C1.DataEngine
 			}
 			return low;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindLast(Int16 value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2465,7 +2744,9 @@ namespace C1.DataEngine
 			}
 			return low - 1;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal static void FindRange(SByte startValue, SByte endValue, ColumnImpl column, out long start, out long end, long startIndex = -1, long endIndex = -1)
 		{
 			var low = startIndex == -1 ? 0 : startIndex;
@@ -2475,6 +2756,8 @@ namespace C1.DataEngine
 			end = FindLast(endValue, column, low, high);
 			column.EndRead();
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindFirst(SByte value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2489,6 +2772,8 @@ namespace C1.DataEngine
 			}
 			return low;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindLast(SByte value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2503,7 +2788,9 @@ namespace C1.DataEngine
 			}
 			return low - 1;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal static void FindRange(Byte startValue, Byte endValue, ColumnImpl column, out long start, out long end, long startIndex = -1, long endIndex = -1)
 		{
 			var low = startIndex == -1 ? 0 : startIndex;
@@ -2513,6 +2800,8 @@ namespace C1.DataEngine
 			end = FindLast(endValue, column, low, high);
 			column.EndRead();
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindFirst(Byte value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2527,6 +2816,8 @@ namespace C1.DataEngine
 			}
 			return low;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindLast(Byte value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2541,7 +2832,9 @@ namespace C1.DataEngine
 			}
 			return low - 1;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal static void FindRange(Char startValue, Char endValue, ColumnImpl column, out long start, out long end, long startIndex = -1, long endIndex = -1)
 		{
 			var low = startIndex == -1 ? 0 : startIndex;
@@ -2551,6 +2844,8 @@ namespace C1.DataEngine
 			end = FindLast(endValue, column, low, high);
 			column.EndRead();
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindFirst(Char value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2565,6 +2860,8 @@ namespace C1.DataEngine
 			}
 			return low;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindLast(Char value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2579,7 +2876,9 @@ namespace C1.DataEngine
 			}
 			return low - 1;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal static void FindRange(Double startValue, Double endValue, ColumnImpl column, out long start, out long end, long startIndex = -1, long endIndex = -1)
 		{
 			var low = startIndex == -1 ? 0 : startIndex;
@@ -2589,6 +2888,8 @@ namespace C1.DataEngine
 			end = FindLast(endValue, column, low, high);
 			column.EndRead();
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindFirst(Double value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2603,6 +2904,8 @@ namespace C1.DataEngine
 			}
 			return low;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindLast(Double value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2617,6 +2920,8 @@ namespace C1.DataEngine
 			}
 			return low - 1;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static void FindRange(Single startValue, Single endValue, ColumnImpl column, out long start, out long end, long startIndex = -1, long endIndex = -1)
 		{
 			var low = startIndex == -1 ? 0 : startIndex;
@@ -2626,6 +2931,8 @@ namespace C1.DataEngine
 			end = FindLast(endValue, column, low, high);
 			column.EndRead();
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindFirst(Single value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2640,6 +2947,8 @@ namespace C1.DataEngine
 			}
 			return low;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static long FindLast(Single value, ColumnImpl column, long low, long high)
 		{
 			while (low <= high)
@@ -2654,6 +2963,8 @@ namespace C1.DataEngine
 			}
 			return low - 1;
 		}
+#endif
+#if REPEATED_MEMBER
 		internal static void FindRange(Decimal startValue, Decimal endValue, ColumnImpl column, out long start, out long end, long startIndex = -1, long endIndex = -1)
 		{
 			var low = startIndex == -1 ? 0 : startIndex;
@@ -2663,10 +2974,12 @@ namespace C1.DataEngine
 			end = FindLast(endValue, column, low, high);
 			column.EndRead();
 		}
+#endif
 		/// <summary>
 		/// The string source column is opened for reading as well, because the column's Read goes
 		/// through it.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal static void FindRange(string startValue, string endValue, ColumnImpl column, out long start, out long end, long startIndex = -1, long endIndex = -1)
 		{
 			var low = startIndex == -1 ? 0 : startIndex;
@@ -2679,6 +2992,7 @@ namespace C1.DataEngine
 			column.EndRead();
 			source.EndRead();
 		}
+#endif
 		#endregion
 
 		#region FindFirst
@@ -2686,6 +3000,7 @@ namespace C1.DataEngine
 		/// String comparison follows the source column's case sensitivity and culture, so it
 		/// matches the order the column was sorted in.
 		/// </summary>
+#if REPEATED_MEMBER
 		internal static long FindFirst(string value, ColumnImpl column, long low, long high)
 		{
 			var source = column.Source as StringColumn;
@@ -2701,9 +3016,11 @@ namespace C1.DataEngine
 			}
 			return low;
 		}
+#endif
 		#endregion
 
 		#region FindLast
+#if REPEATED_MEMBER
 		internal static long FindLast(string value, ColumnImpl column, long low, long high)
 		{
 			var source = column.Source as StringColumn;
@@ -2719,6 +3036,7 @@ namespace C1.DataEngine
 			}
 			return low - 1;
 		}
+#endif
 		#endregion
 
 		#region QuickSort

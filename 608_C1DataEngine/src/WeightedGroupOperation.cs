@@ -1,5 +1,5 @@
 using System;
-using C1.DataEngine.Metadata;
+using static C1.DataEngine.Metadata;
 
 namespace C1.DataEngine
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
-using C1.DataEngine.Report;
-using C1.DataEngine.Metadata;
+using static C1.DataEngine.Metadata;
 using SmartAssembly.Attributes;
 
 namespace C1.DataEngine

@@ -1,5 +1,4 @@
-using C1.DataEngine.Report;
-using C1.DataEngine.Metadata;
+using static C1.DataEngine.Metadata;
 
 namespace C1.DataEngine
 {

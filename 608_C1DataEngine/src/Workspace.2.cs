@@ -18,7 +18,9 @@ namespace C1.DataEngine
 	/// The directory contains an <b>index</b> file and one directory for each table loaded into the workspace.
 	/// The index file has information about <b>tables, queries</b> and <b>joins</b> in the workspace.
 	/// </remarks>
+#if REPEATED_MEMBER
 	[DataContract]
+#endif
 	public sealed partial class Workspace: IDisposable
 	{
 		/// <summary>
@@ -33,6 +35,7 @@ namespace C1.DataEngine
 		/// workspace.Init(directory);
 		/// </code>
 		/// </example>
+#if REPEATED_MEMBER
 		public Workspace()
 		{
 			_dataPath = null;
@@ -54,11 +57,13 @@ namespace C1.DataEngine
 			// A failed license check throws here, so the workspace is never created.
 			LicenseManager.Validate();
 		}
+#endif
 
 		/// <summary>
 		/// Initializes the workspace with a directory path.
 		/// </summary>
 		/// <param name="path">Physical location of the workspace.</param>
+#if REPEATED_MEMBER
 		public void Init(string path)
 		{
 			_dataPath = path;
@@ -74,6 +79,7 @@ namespace C1.DataEngine
 			_initialized = true;
 			Log.Filename = System.IO.Path.Combine(path, "log.txt");
 		}
+#endif
 
 		#region Access to table/query data
 
@@ -84,6 +90,7 @@ namespace C1.DataEngine
 		/// <param name="tableName">Table name.</param>
 		/// <param name="limit">Number of rows to get.  Use zero to get all rows.</param>
 		/// <returns>An enumerator over a collection of objects of dynamic type.</returns>
+#if REPEATED_MEMBER
 		public IDataList GetTableData(string tableName, int limit = 0)
 		{
 			CheckInit();
@@ -98,6 +105,7 @@ namespace C1.DataEngine
 
 			return new TableView(ti, limit);
 		}
+#endif
 
 		/// <summary>
 		/// Returns an enumerator for the given query.
@@ -105,6 +113,7 @@ namespace C1.DataEngine
 		/// <param name="queryName">Query name.</param>
 		/// <param name="limit">Number of rows to get.  Use zero to get all rows.</param>
 		/// <returns>An enumerator over a collection of objects of dynamic type.</returns>
+#if REPEATED_MEMBER
 		public IDataList GetQueryData(string queryName, int limit = 0)
 		{
 			CheckInit();
@@ -118,6 +127,7 @@ namespace C1.DataEngine
 
 			return new TableView(ti, limit);
 		}
+#endif
 
 		#endregion
 
@@ -127,6 +137,7 @@ namespace C1.DataEngine
 		/// Clears the workspace of all data (tables, queries etc.).
 		/// </summary>
 		/// <param name="type">Specifies the type of temporary files to delete.</param>
+#if REPEATED_MEMBER
 		public void Clear(ClearFileType type = ClearFileType.All)
 		{
 			CheckInit();
@@ -151,12 +162,14 @@ namespace C1.DataEngine
 			JoinQueries.Clear();
 			AllTables.Clear();
 		}
+#endif
 
 		/// <summary>
 		/// Clears the given table from workspace.
 		/// </summary>
 		/// <param name="tableName">Table name.</param>
 		/// <param name="type">Specifies the type of temporary files to delete.</param>
+#if REPEATED_MEMBER
 		public void Clear(string tableName, ClearFileType type = ClearFileType.All)
 		{
 			CheckInit();
@@ -187,21 +200,25 @@ namespace C1.DataEngine
 			if (JoinQueries.ContainsKey(tableName))
 				JoinQueries.Remove(tableName);
 		}
+#endif
 
 		/// <summary>
 		/// Saves the workspace.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void Save()
 		{
 			CheckInit();
 
 			_meta.Save();
 		}
+#endif
 
 		#endregion
 
 		#region Public properties
 
+#if REPEATED_MEMBER
 		internal Metadata Meta
 		{
 			get
@@ -209,7 +226,9 @@ namespace C1.DataEngine
 				return _meta;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal bool Initialized
 		{
 			get
@@ -217,10 +236,12 @@ namespace C1.DataEngine
 				return _initialized;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Gets the directory where the workspace is located.
 		/// </summary>
+#if REPEATED_MEMBER
 		public string Path
 		{
 			get 
@@ -228,10 +249,12 @@ namespace C1.DataEngine
 				return _dataPath;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Specifies what file types to keep after a query execution.
 		/// </summary>
+#if REPEATED_MEMBER
 		public KeepFileType KeepFiles
 		{
 			get
@@ -245,10 +268,12 @@ namespace C1.DataEngine
 					Meta.KeepFiles = value;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Automatically save workspace metadata on each query or table update
 		/// </summary>
+#if REPEATED_MEMBER
 		public bool AutoSave
 		{
 			get
@@ -262,11 +287,13 @@ namespace C1.DataEngine
                     _meta.Autosave = value;
             }
 		}
+#endif
 
 		/// <summary>
 		/// Automatically compares join settings to existing joins in the workspace.
 		/// If a match is found, re-uses the existing join.
 		/// </summary>
+#if REPEATED_MEMBER
 		public bool ReuseJoins
 		{
 			get
@@ -280,6 +307,7 @@ namespace C1.DataEngine
                     _meta.ReuseJoins = value;
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Specifies what month a fiscal year begins. A valid value is an number between 1 and 12.
@@ -309,27 +337,32 @@ namespace C1.DataEngine
 		/// </summary>
 		/// <param name="tableName">Table name.</param>
 		/// <returns>True if the table exists; otherwise false.</returns>
+#if REPEATED_MEMBER
 		public bool TableExists(string tableName)
 		{
 			CheckInit();
 			return _meta.FindTable(tableName) != null;
 		}
+#endif
 
 		/// <summary>
 		/// Checks whether a query exists in the workspace or not.
 		/// </summary>
 		/// <param name="queryName">Query name.</param>
 		/// <returns>True if the query exists; otherwise false.</returns>
+#if REPEATED_MEMBER
 		public bool QueryExists(string queryName)
 		{
 			CheckInit();
 			return _meta.FindQuery(queryName) != null;
 		}
+#endif
 
 		/// <summary>
 		/// Gets a list of table names.
 		/// </summary>
 		/// <returns>All names of tables defined in the workspace.</returns>
+#if REPEATED_MEMBER
 		public string[] GetTableNames()
 		{
 			CheckInit();
@@ -338,12 +371,14 @@ namespace C1.DataEngine
 			var d = from c in _meta.Columns where string.IsNullOrEmpty(c.Operation) orderby c.Parent select c.Parent;
 			return d.Distinct().ToArray();
 		}
+#endif
 
 		/// <summary>
 		/// Gets a table by its name.
 		/// </summary>
 		/// <param name="name">Table name.</param>
 		/// <returns>Table with the given name, if it exists in the Workspace.</returns>
+#if REPEATED_MEMBER
 		public ExpandoObject table(string name)
 		{
 			CheckInit();
@@ -364,6 +399,7 @@ namespace C1.DataEngine
 
 			return t.Settings;
 		}
+#endif
 
 		/// <summary>
 		/// Separately processes data for a specified query.
@@ -371,6 +407,7 @@ namespace C1.DataEngine
 		/// <param name="name">Query name.</param>
 		/// <param name="settings">Query settings.</param>
 		/// <returns>The query object.</returns>
+#if REPEATED_MEMBER
 		public ExpandoObject query(string name, object settings)
 		{
 			CheckInit();
@@ -386,17 +423,20 @@ namespace C1.DataEngine
 			}
 			return query.Settings;
 		}
+#endif
 
 		/// <summary>
 		/// Handles anonymous query declaration.
 		/// </summary>
 		/// <param name="settings">Query settings.</param>
 		/// <returns>The query object.</returns>
+#if REPEATED_MEMBER
 		public ExpandoObject query(object settings)
 		{
 			CheckInit();
 			return query("", settings);
 		}
+#endif
 
 		/// <summary>
 		/// Processes data for a specified join query.
@@ -405,6 +445,7 @@ namespace C1.DataEngine
 		/// <param name="mainTable">Main table or query for join.</param>
 		/// <param name="settings">Query settings.</param>
 		/// <returns>The join query object.</returns>
+#if REPEATED_MEMBER
 		public ExpandoObject join(string name, ExpandoObject mainTable, object settings)
 		{
 			CheckInit();
@@ -423,6 +464,7 @@ namespace C1.DataEngine
 			}
 			return join.Settings;
 		}
+#endif
 
 		/// <summary>
 		/// Handles anonymous join declaration.
@@ -430,14 +472,17 @@ namespace C1.DataEngine
 		/// <param name="mainTable">Main table or query for join.</param>
 		/// <param name="settings">Query settings.</param>
 		/// <returns>The join query object.</returns>
+#if REPEATED_MEMBER
 		public ExpandoObject join(ExpandoObject mainTable, object settings)
 		{
 			CheckInit();
 			return join("", mainTable, settings);
 		}
+#endif
 
 		#region Serialization and deserialization
 
+#if REPEATED_MEMBER
 		internal void Write(Stream stream)
 		{
 			CheckInit();
@@ -445,7 +490,9 @@ namespace C1.DataEngine
 			DataContractJsonSerializer js = new DataContractJsonSerializer(typeof(Workspace));
 			js.WriteObject(stream, this);
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal Workspace Read(Stream stream)
 		{
 			CheckInit();
@@ -464,9 +511,11 @@ namespace C1.DataEngine
 				t.AfterRestore(res);
 			return res;
 		}
+#endif
 
 		#endregion
 
+#if REPEATED_MEMBER
 		private void ClearByType(string tableName, ClearFileType type)
 		{
 			var files = Meta.GetFiles(tableName, type);
@@ -480,6 +529,7 @@ namespace C1.DataEngine
 			for(int i = 0; i < files.Length; i++)
 				try { if (!string.IsNullOrEmpty(files[i].Filename)) File.Delete(files[i].Filename); } catch { } // ignore any errors
 		}
+#endif
 
 		#region Event handling
 
@@ -487,17 +537,22 @@ namespace C1.DataEngine
 		/// While updates are suppressed, changes keep building up in the lists and are reported
 		/// together by EndUpdate.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void BeginUpdate()
 		{
 			_suppressUpdate = true;
 		}
+#endif
 
+#if REPEATED_MEMBER
 		public void EndUpdate()
 		{
 			_suppressUpdate = false;
 			FireUpdate();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal void TableChanged(string tableName, bool newTable)
 		{
 			if (newTable)
@@ -511,13 +566,19 @@ namespace C1.DataEngine
 
 			FireUpdate();
 		}
+#endif
 
+#if REPEATED_MEMBER
 		[SuppressMessage("Microsoft.Design", "CA1003:UseGenericEventHandlerInstances")]
         public event EventHandler Initialize;
+#endif
 
+#if REPEATED_MEMBER
         [SuppressMessage("Microsoft.Design", "CA1003:UseGenericEventHandlerInstances")]
         internal event EventHandler Update;
+#endif
 
+#if REPEATED_MEMBER
 		internal IEnumerable<string> NewTables
 		{
 			get
@@ -525,7 +586,9 @@ namespace C1.DataEngine
 				return _newTables;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		internal IEnumerable<string> ChangedTables
 		{
 			get
@@ -533,7 +596,9 @@ namespace C1.DataEngine
 				return _changedTables;
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private void FireUpdate()
 		{
 			if (Update != null && !_suppressUpdate && (_newTables.Count > 0 || _changedTables.Count > 0))
@@ -545,26 +610,32 @@ namespace C1.DataEngine
 				_newTables.Clear();
 			}
 		}
+#endif
 
+#if REPEATED_MEMBER
 		private void FireInitialize()
 		{
 			if (Initialize != null)
 				Initialize(this, EventArgs.Empty);
 		}
+#endif
 
 		#endregion
 
+#if REPEATED_MEMBER
 		internal void CheckInit()
 		{
 			if (!Initialized)
 				throw new InvalidOperationException("Workspace is not initialized. Init method must be called first.");
 		}
+#endif
 
 		#region IDisposable Members
 
 		/// <summary>
 		/// Cleans up.
 		/// </summary>
+#if REPEATED_MEMBER
 		public void Dispose()
 		{
 			// After Dispose the workspace counts as uninitialised, and Init must be called again
@@ -578,6 +649,7 @@ namespace C1.DataEngine
 			_dataPath = null;
 			_initialized = false;
 		}
+#endif
 
 		#endregion
 	}

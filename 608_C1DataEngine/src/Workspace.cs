@@ -14,8 +14,10 @@ namespace C1.DataEngine
   /// Serialized through DataContract JSON; only the three definition dictionaries are members, so
   /// Tables must be rebuilt from them after loading.
   /// </summary>
+#if REPEATED_MEMBER
   [DataContract]
-  public sealed class Workspace : IDisposable
+#endif
+  public sealed partial class Workspace : IDisposable
   {
     private string _path;
     private Metadata _meta;
@@ -41,6 +43,7 @@ namespace C1.DataEngine
     /// </summary>
     internal Dictionary<string, Table> Tables;
 
+#if REPEATED_MEMBER
     public Workspace()
     {
       BaseTables = new Dictionary<string, BaseTable>();
@@ -49,11 +52,13 @@ namespace C1.DataEngine
       Tables = new Dictionary<string, Table>();
       LicenseManager.Validate();
     }
+#endif
 
     /// <summary>
     /// Must run before any other public member, since CheckInit throws until this sets _inited;
     /// options set earlier are copied into the metadata before it loads.
     /// </summary>
+#if REPEATED_MEMBER
     public void Init(string path)
     {
       _path = path;
@@ -65,7 +70,9 @@ namespace C1.DataEngine
       _inited = true;
       OperationTracker.Path = System.IO.Path.Combine(path, "log.txt");
     }
+#endif
 
+#if REPEATED_MEMBER
     public IDataList GetTableData(string tableName, int limit = 0)
     {
       CheckInit();
@@ -80,7 +87,9 @@ namespace C1.DataEngine
       }
       return new TableView(t, limit);
     }
+#endif
 
+#if REPEATED_MEMBER
     public IDataList GetQueryData(string queryName, int limit = 0)
     {
       CheckInit();
@@ -95,10 +104,12 @@ namespace C1.DataEngine
       }
       return new TableView(t, limit);
     }
+#endif
 
     /// <summary>
     /// Any type other than All removes only the chosen kind of files and keeps the definitions.
     /// </summary>
+#if REPEATED_MEMBER
     public void Clear(ClearFileType type = ClearFileType.All)
     {
       CheckInit();
@@ -117,7 +128,9 @@ namespace C1.DataEngine
       JoinQueries.Clear();
       Tables.Clear();
     }
+#endif
 
+#if REPEATED_MEMBER
     public void Clear(string tableName, ClearFileType type = ClearFileType.All)
     {
       CheckInit();
@@ -150,32 +163,42 @@ namespace C1.DataEngine
         JoinQueries.Remove(tableName);
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public void Save()
     {
       CheckInit();
       _meta.Save();
     }
+#endif
 
+#if REPEATED_MEMBER
     internal Metadata Meta
     {
       get { return _meta; }
     }
+#endif
 
+#if REPEATED_MEMBER
     internal bool Initialized
     {
       get { return _inited; }
     }
+#endif
 
+#if REPEATED_MEMBER
     public string Path
     {
       get { return _path; }
     }
+#endif
 
     /// <summary>
     /// Setters store the value and also push it to the metadata once Init has created it, so they
     /// work before or after Init.
     /// </summary>
+#if REPEATED_MEMBER
     public KeepFileType KeepFiles
     {
       get { return _keep; }
@@ -188,7 +211,9 @@ namespace C1.DataEngine
         }
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public bool AutoSave
     {
       get { return _autosave; }
@@ -201,7 +226,9 @@ namespace C1.DataEngine
         }
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public bool ReuseJoins
     {
       get { return _reuse_joins; }
@@ -214,7 +241,9 @@ namespace C1.DataEngine
         }
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public int FiscalYearFirstMonth
     {
       get { return _fiscalYearFirstMonth; }
@@ -232,19 +261,25 @@ namespace C1.DataEngine
         }
       }
     }
+#endif
 
+#if REPEATED_MEMBER
     public bool TableExists(string tableName)
     {
       CheckInit();
       return _meta.FindTable(tableName) != null;
     }
+#endif
 
+#if REPEATED_MEMBER
     public bool QueryExists(string queryName)
     {
       CheckInit();
       return _meta.FindQuery(queryName) != null;
     }
+#endif
 
+#if REPEATED_MEMBER
     public string[] GetTableNames()
     {
       CheckInit();
@@ -252,7 +287,9 @@ namespace C1.DataEngine
       // table names.
       return _meta.Columns.Where(c => string.IsNullOrEmpty(c.Operation)).OrderBy(c => c.Parent).Select(c => c.Parent).Distinct().ToArray();
     }
+#endif
 
+#if REPEATED_MEMBER
     public ExpandoObject table(string name)
     {
       CheckInit();
@@ -274,7 +311,9 @@ namespace C1.DataEngine
       BaseTables[name] = bt;
       return bt.Expando;
     }
+#endif
 
+#if REPEATED_MEMBER
     public ExpandoObject query(string name, object settings)
     {
       CheckInit();
@@ -288,13 +327,17 @@ namespace C1.DataEngine
       }
       return t.Expando;
     }
+#endif
 
+#if REPEATED_MEMBER
     public ExpandoObject query(object settings)
     {
       CheckInit();
       return query("", settings);
     }
+#endif
 
+#if REPEATED_MEMBER
     public ExpandoObject CreateJoin(string name, ExpandoObject mainTable, object settings)
     {
       CheckInit();
@@ -310,12 +353,15 @@ namespace C1.DataEngine
       }
       return t.Expando;
     }
+#endif
 
+#if REPEATED_MEMBER
     public ExpandoObject CreateJoin(ExpandoObject mainTable, object settings)
     {
       CheckInit();
       return CreateJoin("", mainTable, settings);
     }
+#endif
 
     internal void SaveToStream(Stream output)
     {
@@ -327,6 +373,7 @@ namespace C1.DataEngine
     /// <summary>
     /// Returns a new workspace; this instance is unchanged and is only checked for Init.
     /// </summary>
+#if REPEATED_MEMBER
     internal Workspace LoadFromStream(Stream input)
     {
       CheckInit();
@@ -355,6 +402,7 @@ namespace C1.DataEngine
       }
       return w;
     }
+#endif
 
     private void ClearFiles(string tableName, ClearFileType type)
     {
@@ -382,16 +430,20 @@ namespace C1.DataEngine
     /// <summary>
     /// While an update is open, change notices gather and fire once from EndUpdate.
     /// </summary>
+#if REPEATED_MEMBER
     public void BeginUpdate()
     {
       _update = true;
     }
+#endif
 
+#if REPEATED_MEMBER
     public void EndUpdate()
     {
       _update = false;
       CallUpdated();
     }
+#endif
 
     internal void MarkChanged(string name, bool computed)
     {
@@ -412,8 +464,12 @@ namespace C1.DataEngine
       CallUpdated();
     }
 
+#if REPEATED_MEMBER
     public event EventHandler Initialize;
+#endif
+#if REPEATED_MEMBER
     internal event EventHandler Update;
+#endif
 
     internal IEnumerable<string> AddedTables
     {
@@ -423,6 +479,7 @@ namespace C1.DataEngine
       }
     }
 
+#if REPEATED_MEMBER
     internal IEnumerable<string> ChangedTables
     {
       get
@@ -430,6 +487,7 @@ namespace C1.DataEngine
         return _changed;
       }
     }
+#endif
 
     /// <summary>
     /// The lists are cleared only after handlers run, so handlers can still read AddedTables and
@@ -456,6 +514,7 @@ namespace C1.DataEngine
       }
     }
 
+#if REPEATED_MEMBER
     internal void CheckInit()
     {
       if (!Initialized)
@@ -463,9 +522,11 @@ namespace C1.DataEngine
         throw new InvalidOperationException("Workspace is not initialized. Init method must be called first.");
       }
     }
+#endif
 
     #region IDisposable Members
 
+#if REPEATED_MEMBER
     public void Dispose()
     {
       if (_meta != null)
@@ -476,6 +537,7 @@ namespace C1.DataEngine
       _path = null;
       _inited = false;
     }
+#endif
 
     #endregion
   }

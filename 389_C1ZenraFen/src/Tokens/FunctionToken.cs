@@ -10,7 +10,8 @@ namespace C1.ZenraFen.Tokens
 {
     /// <summary>
     /// Numbers of the built-in functions. IF doubles as SPECIAL (the optimized IF the parser
-    /// writes); EXTERNAL calls a function by name (add-ins, user functions).
+    /// writes, printed as SPECIAL until its IF attribute names it IF); EXTERNAL calls a function by
+    /// name (add-ins, user functions).
     /// </summary>
     internal enum FuncItemType : short
     {
@@ -158,6 +159,7 @@ namespace C1.ZenraFen.Tokens
                 _items[index] = new FuncItem(index, name, fixedFunc, ret, args, classes);
             }
             _indexes["SPECIAL"] = FuncItemType.SPECIAL;
+            _names[FuncItemType.SPECIAL] = "SPECIAL";
         }
 
         static ParamClassType ToClass(string letter)

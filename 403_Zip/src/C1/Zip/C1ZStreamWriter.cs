@@ -1,4 +1,4 @@
-// Written for this build from its caller ZipEntryWriter: a write-only stream that deflates what is written
+// Written for this build from its callers ZipEntryWriter and the workbook's OpaqueCreator: a write-only stream that deflates what is written
 // to it (System.IO.Compression.DeflateStream does the deflate work) into a base stream, counting the
 // compressed and uncompressed sizes and keeping the CRC-32 of the uncompressed data.
 using System;
@@ -23,6 +23,15 @@ namespace C1.Zip
 
 		internal C1ZStreamWriter()
 		{
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="C1ZStreamWriter"/> class that deflates into a stream
+		/// (closed with this one).
+		/// </summary>
+		public C1ZStreamWriter(Stream baseStream)
+		{
+			Init(baseStream, CompressionLevelEnum.DefaultCompression, true, false);
 		}
 
 		// ownsBaseStream: close the base stream with this one; crc32: keep the CRC-32 of the data

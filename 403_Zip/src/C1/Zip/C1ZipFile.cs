@@ -1,5 +1,6 @@
 // Written for this build from its callers (C1ZipEntry, C1ZipEntryCollection, ZipEntryWriter,
-// ZipDecryptionStream): the zip file that owns the entries. It reads the central directory of an archive,
+// ZipDecryptionStream, the workbook's OpenXmlReader/OpenXmlWriter): the zip file, on disk or in a stream,
+// that owns the entries. It reads the central directory of an archive,
 // adds entries through ZipEntryWriter, rewrites the central directory and end record after each change,
 // and reads entries back (inflated by System.IO.Compression.DeflateStream, decrypted with the password by
 // ZipDecryptionStream).
@@ -15,7 +16,7 @@ namespace C1.Zip
 	/// Represents a zip file on disk: create or open it, then add, read and remove its entries through
 	/// <see cref="Entries"/>.
 	/// </summary>
-	public class C1ZipFile
+	public class C1ZipFile : IDisposable
 	{
 		//------------------------------------------------------------------------------------------
 		#region ** fields
@@ -30,6 +31,7 @@ namespace C1.Zip
 		internal Encoding encoding = Encoding.UTF8;  // encoding of entry names and comments
 		internal long cenAnchor;                    // bytes before the archive (e.g. a self-extractor)
 		internal long CentralDirOffset;             // start of the central directory
+		Stream _stream;                             // the archive, when it is held in a stream
 		#endregion
 
 		//------------------------------------------------------------------------------------------
@@ -41,6 +43,56 @@ namespace C1.Zip
 		{
 			_entries = new C1ZipEntryCollection(this);
 			CompressionLevel = CompressionLevelEnum.DefaultCompression;
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="C1ZipFile"/> class and opens a zip file.
+		/// </summary>
+		public C1ZipFile(string fileName) : this(fileName, false)
+		{
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="C1ZipFile"/> class and creates (when <paramref name="create"/>
+		/// is true) or opens a zip file.
+		/// </summary>
+		public C1ZipFile(string fileName, bool create) : this()
+		{
+			if (create)
+				Create(fileName);
+			else
+				Open(fileName);
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="C1ZipFile"/> class and opens the zip file held in a stream.
+		/// </summary>
+		public C1ZipFile(Stream stream) : this(stream, false)
+		{
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="C1ZipFile"/> class and creates (when <paramref name="create"/>
+		/// is true: the stream is emptied) or opens the zip file held in a stream. The stream stays open.
+		/// </summary>
+		public C1ZipFile(Stream stream, bool create) : this()
+		{
+			_stream = stream;
+			if (create)
+			{
+				stream.SetLength(0);
+				WriteCentralDir(stream);
+			}
+			else
+				ReadCentralDir(stream, string.Empty);
+		}
+
+		/// <summary>
+		/// Lets go of the stream that holds the archive (a zip file on disk is held open by no call).
+		/// </summary>
+		public void Dispose()
+		{
+			_stream = null;
 		}
 		#endregion
 
@@ -250,7 +302,8 @@ namespace C1.Zip
 		internal Stream OpenReader(C1ZipEntry entry)
 		{
 			byte[] data;
-			using (Stream stream = new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+			Stream stream = _stream ?? new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+			try
 			{
 				ZipDecryptionStream decryptor = OpenEntryData(entry, stream);
 				long size = entry.CompressedSize;
@@ -266,6 +319,10 @@ namespace C1.Zip
 				if (decryptor != null)
 					decryptor.DecryptBuffer(data, data.Length);
 			}
+			finally
+			{
+				CloseArchiveStream(stream);
+			}
 			Stream ms = new MemoryStream(data, false);
 			switch (entry.CompressionMethod)
 			{
@@ -279,10 +336,15 @@ namespace C1.Zip
 
 		internal bool CheckEntryPassword(C1ZipEntry entry)
 		{
-			using (Stream stream = new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+			Stream stream = _stream ?? new FileStream(FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+			try
 			{
 				ZipDecryptionStream decryptor = OpenEntryData(entry, stream);
 				return decryptor == null || decryptor.VerifyPassword();
+			}
+			finally
+			{
+				CloseArchiveStream(stream);
 			}
 		}
 
@@ -351,12 +413,12 @@ namespace C1.Zip
 
 		internal Stream GetArchiveStream(string fileName)
 		{
-			return new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.Read);
+			return _stream ?? new FileStream(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.Read);
 		}
 
 		internal void CloseArchiveStream(Stream stream)
 		{
-			if (stream != null)
+			if (stream != null && stream != _stream)
 				stream.Close();
 		}
 
@@ -471,5 +533,21 @@ namespace C1.Zip
 			}
 		}
 		#endregion
+	}
+
+	/// <summary>
+	/// Provides data for the progress of a zip file's work: the position reached and the length of the file.
+	/// </summary>
+	public class ZipProgressEventArgs : EventArgs
+	{
+		public ZipProgressEventArgs(long position, long fileLength)
+		{
+			PositionLong = position;
+			FileLengthLong = fileLength;
+		}
+
+		public long PositionLong { get; }
+
+		public long FileLengthLong { get; }
 	}
 }

@@ -1,0 +1,5 @@
+// Written for 389_C1ZenraFen: no workbook can be created without a licence, so the tests reach the
+// reference, formula, record and format classes the workbook rests on through this.
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("NetFx.Tests")]
