@@ -30,8 +30,8 @@ namespace C1.Data
 			m_crudHasChangesValuePrev = m_rowsetSession.m_crudHasChanges;
 			m_rowsetSession.m_crudHasChanges = true;
 
-			foreach(InternalRowset internalRowset in m_rowsetSession.m_allRowsets)
-				internalRowset.Timestamp = 0;
+			foreach(RowsetBase internalRowset in m_rowsetSession.Rowsets)
+				internalRowset.SetTimestamp(0);
 		}
 
 		internal void BeginRestore(bool isRequery)
@@ -44,7 +44,7 @@ namespace C1.Data
 
 			m_done1 = true;
 
-			foreach(InternalRowset internalRowset in m_rowsetSession.m_allRowsets)
+			foreach(RowsetBase internalRowset in m_rowsetSession.Rowsets)
 			{
 				if (internalRowset is SimpleEntityRowset)
 				{
@@ -52,7 +52,7 @@ namespace C1.Data
 				}
 			}
 
-			foreach(InternalRowset internalRowset in m_rowsetSession.m_allRowsets)
+			foreach(RowsetBase internalRowset in m_rowsetSession.Rowsets)
 			{
 				if (internalRowset is SimpleEntityRowset)
 				{
@@ -62,11 +62,11 @@ namespace C1.Data
 
 			if (isRequery)
 			{
-				foreach(InternalRowset internalRowset in m_rowsetSession.m_allRowsets)
+				foreach(RowsetBase internalRowset in m_rowsetSession.Rowsets)
 				{
-					if (! (internalRowset is SimpleEntityRowset) && internalRowset.VirtualCache == null)
+					if (! (internalRowset is SimpleEntityRowset) && internalRowset.GetSegments() == null)
 					{
-						internalRowset.Clear();
+						internalRowset.ResetItems();
 					}
 				}
 				m_dataWasBeforeFlattened = true;
@@ -109,7 +109,7 @@ namespace C1.Data
  				m_rowsetSession.m_crudHasChanges = false;
 			}
 
-            m_rowsetSession.NotifyDataChanged();
+            m_rowsetSession.RefreshAll();
 		}
 
 
@@ -117,13 +117,13 @@ namespace C1.Data
 		internal ArrayList GetViewRows(string tableViewName)
 		{
 			TableView tableView = GetTableView(tableViewName);
-			InternalRowset internalRowset = GetInternalRowset(tableViewName);
+			RowsetBase internalRowset = GetInternalRowset(tableViewName);
 
 			if (tableView == null)
 				throw new ArgumentOutOfRangeException();
 			if (tableView.Table == null || internalRowset == null)
 				throw new InvalidOperationException(ErrorMessages.InvalidCrossReferenceObject);
-			if (internalRowset.VirtualCache != null)
+			if (internalRowset.GetSegments() != null)
 				throw new InvalidOperationException(ErrorMessages.CannotCallGetDEntityDataRowsOnCacheableRowset);
 
 
@@ -131,14 +131,14 @@ namespace C1.Data
 			{
 				ArrayList rows = new ArrayList();
 				
-				MainEntity rootEntity = ((ComplexDiagramEntityRowset)internalRowset).ComplexEntity.RootSimpleEntity;
+				ParentRelationBinding rootEntity = ((ComplexDiagramEntityRowset)internalRowset).ComplexEntity.RootSimpleEntity;
 
 				ChildRowCursor rootScanTreeNode = new ChildRowCursor(null, rootEntity);
 
 				int simpleEntityCount = 0;
 
-				MainEntity reference = rootEntity;
-				for(; reference!=null; reference = reference.FindEntityChild()) 
+				ParentRelationBinding reference = rootEntity;
+				for(; reference!=null; reference = reference.FindParentBinding()) 
 					simpleEntityCount++;
 
 				m_scanTree = new ChildRowCursor[simpleEntityCount];
@@ -146,7 +146,7 @@ namespace C1.Data
 				for( int level=0; level<simpleEntityCount; level++ )
 				{
 					m_scanTree[level] = rootScanTreeNode.FindCursor(reference);
-					reference = reference.FindEntityChild();
+					reference = reference.FindParentBinding();
 				}
 				
 				m_currentLevel = simpleEntityCount-1;
@@ -164,7 +164,7 @@ namespace C1.Data
 					C1DataRow[] rowSet = new C1DataRow[simpleEntityCount];
 					for(int level=0; level<simpleEntityCount; level++)
 					{
-						rowSet[level] = m_scanTree[level].CurrentRow.RowObj;
+						rowSet[level] = m_scanTree[level].CurrentRow.UserRowObj;
 					}
 					rows.Add(rowSet);
 				}
@@ -197,7 +197,7 @@ namespace C1.Data
 						C1DataRow[] rowSet = new C1DataRow[simpleEntityCount];
 						for(int level=0; level<simpleEntityCount; level++)
 						{
-							rowSet[level] = m_scanTree[level].CurrentRow.RowObj;
+							rowSet[level] = m_scanTree[level].CurrentRow.UserRowObj;
 						}
 						rows.Add(rowSet);
 					}
@@ -207,9 +207,9 @@ namespace C1.Data
 			}
 			else if (internalRowset is SimpleDiagramEntityRowset)
 			{
-				RequiredRowsetReference simpleEntityRef = ((SimpleDiagramEntityRowset)internalRowset).SimpleEntityRef;
-				InternalRowset internalRowsetOfTable = simpleEntityRef.Referenced;
-				ArrayList list = new ArrayList(internalRowsetOfTable.UserRowsetObj.Rows);
+				IndexedChangeBinding simpleEntityRef = ((SimpleDiagramEntityRowset)internalRowset).SimpleEntityRef;
+				RowsetBase internalRowsetOfTable = simpleEntityRef.Target();
+				ArrayList list = new ArrayList(internalRowsetOfTable.GetExtendedTable().Rows);
 				return list;
 
 			}
@@ -223,16 +223,16 @@ namespace C1.Data
 		internal ArrayList GetFlatViewRows(string tableViewName)
 		{
 			TableView tableView = GetTableView(tableViewName);
-			InternalRowset internalRowset = GetInternalRowset(tableViewName);
+			RowsetBase internalRowset = GetInternalRowset(tableViewName);
 			
 			if (tableView == null)
 				throw new ArgumentOutOfRangeException();
 			if (tableView.Table == null || internalRowset == null)
 				throw new InvalidOperationException(ErrorMessages.InvalidCrossReferenceObject);
-			if (internalRowset.VirtualCache != null)
+			if (internalRowset.GetSegments() != null)
 				throw new InvalidOperationException(ErrorMessages.CannotCallGetDEntityDataRowsOnCacheableRowset);
 
-			return new ArrayList(internalRowset.UserRowsetObj.Rows);
+			return new ArrayList(internalRowset.GetExtendedTable().Rows);
 		}
 
 		internal void AddRowsToView(string tableViewName, ICollection rows, string sortExpression)
@@ -241,7 +241,7 @@ namespace C1.Data
 				throw new ArgumentOutOfRangeException();
 
 			TableView tableView = GetTableView(tableViewName);
-			InternalRowset internalRowset = GetInternalRowset(tableViewName);
+			RowsetBase internalRowset = GetInternalRowset(tableViewName);
 			
 			if (tableView == null)
 				throw new ArgumentOutOfRangeException();
@@ -250,19 +250,19 @@ namespace C1.Data
 
 			m_alreadyFlattenedTableViewSet.Add(tableView.Name);
 
-			if (internalRowset.VirtualCache != null)
+			if (internalRowset.GetSegments() != null)
 				throw new InvalidOperationException(ErrorMessages.CannotFlattenTableViewDataItemsOnCacheableRowset);
 
 			if (!m_dataWasBeforeFlattened)
-				internalRowset.Clear();
+				internalRowset.ResetItems();
 			
 			ArrayList indirectReferences = new ArrayList();
-			internalRowset.GetIndirectReferences(indirectReferences, true);
+			internalRowset.CollectLinks(indirectReferences, true);
 		
 			DataItem[] dataItems = new DataItem[indirectReferences.Count];
 			C1DataRow[] dataRows = new C1DataRow[indirectReferences.Count];
 
-			DataTable storage = internalRowset.Storage;
+			DataTable storage = internalRowset.GetStorage();
 			object[] dataValues = new object[storage.Columns.Count];
 			for(int i=0; i<dataValues.Length; i++)
 			{
@@ -280,7 +280,7 @@ namespace C1.Data
 						throw new System.InvalidOperationException(ErrorMessages.InvalidDataItemForSimpleObject);
 					}
 
-					dataItems[0] = ((C1DataRow)rowx).DataRowObj;
+					dataItems[0] = ((C1DataRow)rowx).InternalRowObj;
 				} 
 				else 
 				{
@@ -299,14 +299,14 @@ namespace C1.Data
 					
 					for(int i=0; i<indirectReferences.Count; i++)
 					{						
-						dataItems[i] = dataRows[i].DataRowObj;
+						dataItems[i] = dataRows[i].InternalRowObj;
 					}
 				}
 
 				for(int i=0; i<indirectReferences.Count; i++)
 				{
-					ColumnRowsetReference indirectReference = (ColumnRowsetReference)indirectReferences[i];
-					dataValues[indirectReference.RowNoOrdinal] = dataItems[i].DataItemIndex;
+					IndexedRowBinding indirectReference = (IndexedRowBinding)indirectReferences[i];
+					dataValues[indirectReference.KeyColumn()] = dataItems[i].RowNo;
 				}
 
 				// adds item to internalRowset from the dataitems array
@@ -333,23 +333,23 @@ namespace C1.Data
 					DataItem referencedItem = null;
 					for(int j=0; j<indirectReferences.Count; j++)
 					{
-						ColumnRowsetReference indirectReference = (ColumnRowsetReference)indirectReferences[j];
-						referencedItem = indirectReference.GetReferencedRow(viewItem);
+						IndexedRowBinding indirectReference = (IndexedRowBinding)indirectReferences[j];
+						referencedItem = indirectReference.GetRowByNo(viewItem);
 						if (referencedItem == null)
 							break;
 						if (indirectReferences.Count > 1)
-							rowSet[j] = referencedItem.RowObj;
+							rowSet[j] = referencedItem.UserRowObj;
 					}
 
 					if (referencedItem != null)
 					{
 						if (indirectReferences.Count == 1)
-							sortedRows.Add(referencedItem.RowObj);
+							sortedRows.Add(referencedItem.UserRowObj);
 						else
 							sortedRows.Add(rowSet);
 					}
 				}
-				internalRowset.Clear();
+				internalRowset.ResetItems();
 				internalView.CloseHardCopy();
 
 				AddRowsToView(tableViewName, sortedRows, null);
@@ -366,21 +366,21 @@ namespace C1.Data
 			}
 		}
 
-		private InternalRowset GetInternalRowset(string tableViewName)
+		private RowsetBase GetInternalRowset(string tableViewName)
 		{
 			TableView tableView = GetTableView(tableViewName);
 			if (tableView == null)
 			{	return null; }
 
-			return m_diagramSession.FindRowsetForView(tableView);
+			return m_diagramSession.FindViewRowset(tableView);
 		}
 
 
 		private class ChildRowCursor
 		{
-			RelationRowsetReference m_reference;
-			InternalRowset m_internalRowset;
-			DataItemCollection m_dataRows;
+			RelationBinding m_reference;
+			RowsetBase m_internalRowset;
+			DataItemList m_dataRows;
 			ChildRowCursor m_parentScanTreeNode;
 			DataItem m_dataItem=null;
 
@@ -390,17 +390,17 @@ namespace C1.Data
 			ArrayList m_nodes = new ArrayList();
 
 
-			internal ChildRowCursor(ChildRowCursor parent, RelationRowsetReference reference)
+			internal ChildRowCursor(ChildRowCursor parent, RelationBinding reference)
 			{
 				m_parentScanTreeNode = parent;
 				m_reference = reference;
 				
-				m_internalRowset = m_reference.Referenced;
-				m_dataRows = m_internalRowset.Rows;
+				m_internalRowset = m_reference.Target();
+				m_dataRows = m_internalRowset.GetItems();
 
-				for (int i = 0; i < m_reference.ChildCount; i++)
+				for (int i = 0; i < m_reference.ChildCount(); i++)
 				{
-					RelationRowsetReference entityRef = m_reference.GetChild(i);
+					RelationBinding entityRef = m_reference.GetChild(i);
 					
 					ChildRowCursor node = new ChildRowCursor(this, entityRef);
 					m_nodes.Add(node);
@@ -411,7 +411,7 @@ namespace C1.Data
 			{
 				if (m_parentScanTreeNode != null)
 				{
-					m_parentScanTreeNode.GetChildRow(m_reference.Relation.RelationName);
+					m_parentScanTreeNode.GetChildRow(m_reference.Relation().RelationName);
 					int parentRow = m_parentScanTreeNode.ChildRow;
 					if(parentRow == -1)
 					{
@@ -458,7 +458,7 @@ namespace C1.Data
 				}
 				else
 				{
-					int dataItemIndex = m_dataItem.DataItemIndex + 1;
+					int dataItemIndex = m_dataItem.RowNo + 1;
 					if(dataItemIndex >= m_dataRows.Count)
 					{
 						m_dataItem = null;
@@ -476,7 +476,7 @@ namespace C1.Data
 				return m_dataItem != null;
 			}
 
-			internal ChildRowCursor FindCursor(RelationRowsetReference reference)
+			internal ChildRowCursor FindCursor(RelationBinding reference)
 			{
 				if (m_reference == reference)
 				{
@@ -503,7 +503,7 @@ namespace C1.Data
 				}
 				else
 				{
-					m_childRows = m_internalRowset.GetChildRows(relationName, m_dataItem.DataItemIndex);
+					m_childRows = m_internalRowset.GetChildRows(relationName, m_dataItem.RowNo);
 					if (m_childRows == null || m_childRows.Length == 0)
 					{
 	                    j = -1;
@@ -541,9 +541,9 @@ namespace C1.Data
 			{
 				foreach(ChildRowCursor childScanTreeNode in m_nodes)
 				{
-					if (childScanTreeNode.m_reference is ForeignRowsetReference && m_dataItem != null)
+					if (childScanTreeNode.m_reference is ParentRelationBinding && m_dataItem != null)
 					{
-						int rowIndex = m_internalRowset.GetParentRow(childScanTreeNode.m_reference.Relation.RelationName, m_dataItem.DataItemIndex);
+						int rowIndex = m_internalRowset.GetParentRow(childScanTreeNode.m_reference.Relation().RelationName, m_dataItem.RowNo);
 						if (rowIndex == -1)
 						{
 							childScanTreeNode.m_dataItem = null;

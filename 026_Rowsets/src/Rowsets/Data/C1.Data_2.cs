@@ -235,7 +235,7 @@ namespace C1.Data
                             int j = 0;
                             int num = 0;
                             int num2 = 0;
-                            while (j < nodes.Count())
+                            while (j < nodes.Count)
                             {
                                 ViewNode node = nodes.GetNode(j);
                                 Connection connection4 = null;
@@ -301,27 +301,27 @@ namespace C1.Data
                                         throw new SchemaException(ResourceStrings.MultiConnectionJoinMessage, node.View.Name, typeof(TableView));
                                     }
                                 }
-                                if (node.Parent is ParentRelationLink)
+                                if (node.Parent is ParentRelationBinding)
                                 {
-                                    link.AddInnerJoin(node.View, node.Relation, (node.Next == null) ? null : node.Next.View, (ParentRelationLink)node.Parent);
+                                    link.AddInnerJoin(node.View, node.Relation, (node.Next == null) ? null : node.Next.View, (ParentRelationBinding)node.Parent);
                                 }
                                 else
                                 {
-                                    link.AddOuterJoin(node.View, node.Relation, (node.Next == null) ? null : node.Next.View, (ChildRelationLink)node.Parent);
+                                    link.AddOuterJoin(node.View, node.Relation, (node.Next == null) ? null : node.Next.View, (ChildRelationBinding)node.Parent);
                                 }
                                 j++;
                             }
                             fetchers.Add(complexDiagramEntityRowset, chain);
                             if (this.session.Cache != null)
                             {
-                                ParentRelationLink rootLink = complexDiagramEntityRowset.ComplexEntity.GetRootLink();
-                                if (rootLink != null && rootLink.IsEnabled())
+                                ParentRelationBinding rootLink = complexDiagramEntityRowset.ComplexEntity.RootSimpleEntity;
+                                if (rootLink != null && rootLink.IsActive())
                                 {
                                     if (keyLinkNames == null)
                                     {
                                         keyLinkNames = new StringCollection();
                                     }
-                                    keyLinkNames.Add(rootLink.LinkName());
+                                    keyLinkNames.Add(rootLink.Label());
                                 }
                                 if (cachedViewNames == null)
                                 {
@@ -335,7 +335,7 @@ namespace C1.Data
                 IDataReader dataReader = null;
                 if (fetchInfo == null)
                 {
-                    this.session.SchemaDef.RaiseBeforeFill(this.session, this.session.OwnerDiagram.Name, null, conditions, DataSetEventStatusEnum.Continue, null, "", ref dataReader);
+                    this.session.SchemaDef.HandleBeforeReaderCreate(this.session, this.session.OwnerDiagram.Name, null, conditions, DataSetEventStatusEnum.Continue, null, "", ref dataReader);
                 }
                 try
                 {
@@ -374,7 +374,7 @@ namespace C1.Data
                                 for (int k = 0; k < rowsets.Count; k++)
                                 {
                                     RowsetBase other = (RowsetBase)rowsets[k];
-                                    if (other.GetClientTable().FetchIndex > rowset.GetClientTable().FetchIndex)
+                                    if (other.GetExtendedTable().FetchIndex > rowset.GetExtendedTable().FetchIndex)
                                     {
                                         rowsets.Insert(k, rowset);
                                         fetcherList.Insert(k, (VirtualFetcher)dictionaryEntry.Value);
@@ -467,7 +467,7 @@ namespace C1.Data
                 {
                     if (fetchInfo == null)
                     {
-                        this.session.SchemaDef.RaiseAfterFill(this.session, this.session.OwnerDiagram.Name, null, conditions, DataSetEventStatusEnum.Continue, null, "", dataReader);
+                        this.session.SchemaDef.HandleReaderCreated(this.session, this.session.OwnerDiagram.Name, null, conditions, DataSetEventStatusEnum.Continue, null, "", dataReader);
                     }
                 }
                 if (fetchInfo == null)
@@ -540,20 +540,20 @@ namespace C1.Data
             QueryBuilderBase builder = new QueryBuilderBase(fetcher, null, null, null, 0, 0);
             builder.AddView(simpleTable);
             ArrayList keyColumns = new ArrayList();
-            foreach (JoinField joinField in ((TableSource)builder.Views()[0]).Fields())
+            foreach (JoinField joinField in ((TableSource)builder.Views[0]).Fields)
             {
-                ColumnField column = (ColumnField)simpleEntityRowset.CreateColumn(joinField.Field());
-                this.session.SetColumnBinding((SimpleTable)joinField.Field().Table, joinField.Field(), column);
-                if (joinField.Field().PrimaryKey)
+                StoredColumnField column = (StoredColumnField)simpleEntityRowset.AddColumn(joinField.Field);
+                this.session.SetColumnBinding((SimpleTable)joinField.Field.Table, joinField.Field, column);
+                if (joinField.Field.PrimaryKey)
                 {
                     keyColumns.Add(column);
                 }
             }
             if (keyColumns.Count != 0)
             {
-                simpleEntityRowset.SetPrimaryKey((ColumnField[])keyColumns.ToArray(typeof(ColumnField)));
+                simpleEntityRowset.SetKeyColumns((StoredColumnField[])keyColumns.ToArray(typeof(StoredColumnField)));
             }
-            simpleEntityRowset.InitializeRowset(this.session.RowsetSession, this.session.ExposedDataSet);
+            simpleEntityRowset.Initialize(this.session.RowsetSession, this.session.ExposedDataSet);
         }
 
         /// <summary>
@@ -602,10 +602,10 @@ namespace C1.Data
                 for (int i = 0; i < relation.Joins.Count; i++)
                 {
                     JoinCondition joinCondition = relation.Joins[i];
-                    ColumnField parentField = this.session.FindColumnBinding((SimpleTable)joinCondition.ParentField.Table, joinCondition.ParentField) as ColumnField;
-                    ColumnField childField = this.session.FindColumnBinding((SimpleTable)joinCondition.ChildField.Table, joinCondition.ChildField) as ColumnField;
-                    parentColumns[i] = parentRowset.GetStorageTable().Columns[parentField.ColumnIndex()];
-                    childColumns[i] = childRowset.GetStorageTable().Columns[childField.ColumnIndex()];
+                    StoredColumnField parentField = this.session.FindColumnBinding((SimpleTable)joinCondition.ParentField.Table, joinCondition.ParentField) as StoredColumnField;
+                    StoredColumnField childField = this.session.FindColumnBinding((SimpleTable)joinCondition.ChildField.Table, joinCondition.ChildField) as StoredColumnField;
+                    parentColumns[i] = parentRowset.GetStorage().Columns[parentField.ColumnIndex()];
+                    childColumns[i] = childRowset.GetStorage().Columns[childField.ColumnIndex()];
                 }
                 // For many-to-one relations the column sets are swapped, so the data relation's
                 // parent is always the "one" side.
@@ -640,7 +640,7 @@ namespace C1.Data
                 }
                 if (dataRelation != null)
                 {
-                    SimpleRelation simpleRelation = dataRelation.GetSchemaRelation();
+                    SimpleRelation simpleRelation = dataRelation.SourceRelation();
                     if (reversed)
                     {
                         throw new SchemaException(string.Concat(new string[]
@@ -741,10 +741,10 @@ namespace C1.Data
                     manyToOne = !manyToOne;
                 }
                 this.session.AddRelation(relation, dataRelation, manyToOne);
-                SimpleRelation2 child = new SimpleRelation2(parentRowset, childRowset, relation.Name, dataRelation, manyToOne);
-                parentRowset.RegisterLink(child);
-                childRowset.RegisterLink(child);
-                child.Reset();
+                DirectRelation child = new DirectRelation(parentRowset, childRowset, relation.Name, dataRelation, manyToOne);
+                parentRowset.RegisterColumn(child);
+                childRowset.RegisterColumn(child);
+                child.Prepare();
                 return;
             }
         }
@@ -761,19 +761,19 @@ namespace C1.Data
             this.session.AddViewEntity(tableView, simpleDiagramEntityRowset);
             foreach (TableViewField tableViewField in tableView.Fields)
             {
-                RowsetField rowsetField;
+                EntityItem rowsetField;
                 if (tableViewField.TableField != null)
                 {
-                    ColumnField field = this.session.FindColumnBinding(simpleTable, tableViewField.TableField) as ColumnField;
-                    rowsetField = simpleDiagramEntityRowset.CreateRelationField(tableViewField, field);
+                    StoredColumnField field = this.session.FindColumnBinding(simpleTable, tableViewField.TableField) as StoredColumnField;
+                    rowsetField = simpleDiagramEntityRowset.AddEntityColumn(tableViewField, field);
                 }
                 else
                 {
-                    rowsetField = simpleDiagramEntityRowset.CreateValueField(tableViewField);
+                    rowsetField = simpleDiagramEntityRowset.AddField(tableViewField);
                 }
                 this.session.SetViewColumnBinding(tableView, tableViewField, rowsetField);
             }
-            simpleDiagramEntityRowset.InitializeRowset(this.session.RowsetSession, this.session.InternalDataSet);
+            simpleDiagramEntityRowset.Initialize(this.session.RowsetSession, this.session.InternalDataSet);
         }
 
         private void CreateViewRelation(ViewRelation viewRelation)
@@ -786,10 +786,10 @@ namespace C1.Data
             // further checks apply to it.
             if (viewRelation.GetRowsEvent)
             {
-                SortedRelation eventRelation = new SortedRelation(parentRowset, childRowset, viewRelation.Name, null, -1, -1, false, true, viewRelation.OneWay);
-                parentRowset.RegisterLink(eventRelation);
-                childRowset.RegisterLink(eventRelation);
-                eventRelation.Reset();
+                LookupRelation eventRelation = new LookupRelation(parentRowset, childRowset, viewRelation.Name, null, -1, -1, false, true, viewRelation.OneWay);
+                parentRowset.RegisterColumn(eventRelation);
+                childRowset.RegisterColumn(eventRelation);
+                eventRelation.Prepare();
                 return;
             }
             Relation relation = viewRelation.Relation;
@@ -867,10 +867,10 @@ namespace C1.Data
                     childTableEntityRef = ((SimpleDiagramEntityRowset)childRowset).SimpleEntityRef.KeyColumn();
                 }
             }
-            SortedRelation viewLink = new SortedRelation(parentRowset, childRowset, viewRelation.Name, dataRelation, parentTableEntityRef, childTableEntityRef, reversed, false, false);
-            parentRowset.RegisterLink(viewLink);
-            childRowset.RegisterLink(viewLink);
-            viewLink.Reset();
+            LookupRelation viewLink = new LookupRelation(parentRowset, childRowset, viewRelation.Name, dataRelation, parentTableEntityRef, childTableEntityRef, reversed, false, false);
+            parentRowset.RegisterColumn(viewLink);
+            childRowset.RegisterColumn(viewLink);
+            viewLink.Prepare();
             if (compositeRelation == null || viewRelation.GetRowsEvent)
             {
                 return;
@@ -885,10 +885,10 @@ namespace C1.Data
             {
                 return;
             }
-            SortedRelation entityLink = new SortedRelation(parentEntity, childEntity, compositeRelation.Name, dataRelation, (complexDiagramEntityRowset != null) ? parentTableEntityRef : -1, (complexDiagramEntityRowset2 != null) ? childTableEntityRef : -1, reversed, false, false);
-            parentEntity.RegisterLink(entityLink);
-            childEntity.RegisterLink(entityLink);
-            entityLink.Reset();
+            LookupRelation entityLink = new LookupRelation(parentEntity, childEntity, compositeRelation.Name, dataRelation, (complexDiagramEntityRowset != null) ? parentTableEntityRef : -1, (complexDiagramEntityRowset2 != null) ? childTableEntityRef : -1, reversed, false, false);
+            parentEntity.RegisterColumn(entityLink);
+            childEntity.RegisterColumn(entityLink);
+            entityLink.Prepare();
         }
 
         private void CreateCompositeView(TableView tableView)
@@ -938,7 +938,7 @@ namespace C1.Data
             // Link names are ComplexRefName, then the node counter, then the view name. The root
             // uses 0 and each added node the next number.
             string text = ResourceStrings.ComplexRefName + num.ToString(CultureInfo.InvariantCulture) + tableView.Name;
-            rootNode.Parent = complexDiagramEntityRowset.ComplexEntity.CreateParentLink(simpleEntityRowset, null, rootView, null, text);
+            rootNode.Parent = complexDiagramEntityRowset.ComplexEntity.AddSimpleEntity(simpleEntityRowset, null, rootView, null, text);
             rootNode.Relation = null;
             bool flag = true;
             // Pass 0 attaches child-side nodes (not many-to-one) and pass 1 attaches parent-side
@@ -982,11 +982,11 @@ namespace C1.Data
                                         string viewName = ResourceStrings.ComplexRefName + num.ToString(CultureInfo.InvariantCulture) + tableView.Name;
                                         if (i == 0)
                                         {
-                                            node.Parent = complexDiagramEntityRowset.ComplexEntity.CreateChildLink(tableEntityRowset, parentNode.Parent, tableView3, viewRelation2, viewName);
+                                            node.Parent = complexDiagramEntityRowset.ComplexEntity.AddCompositeEntity(tableEntityRowset, parentNode.Parent, tableView3, viewRelation2, viewName);
                                         }
                                         else
                                         {
-                                            node.Parent = complexDiagramEntityRowset.ComplexEntity.CreateParentLink(tableEntityRowset, parentNode.Parent, tableView3, viewRelation2, viewName);
+                                            node.Parent = complexDiagramEntityRowset.ComplexEntity.AddSimpleEntity(tableEntityRowset, parentNode.Parent, tableView3, viewRelation2, viewName);
                                         }
                                         flag = true;
                                     }
@@ -1019,11 +1019,11 @@ namespace C1.Data
                 }
                 if (compositeTableField.TableViewField != null)
                 {
-                    RowsetField sourceField = this.session.FindColumnBinding((SimpleTable)compositeTableField.TableViewField.TableField.Table, compositeTableField.TableViewField.TableField);
+                    EntityItem sourceField = this.session.FindColumnBinding((SimpleTable)compositeTableField.TableViewField.TableField.Table, compositeTableField.TableViewField.TableField);
                     ViewNode fieldNode = nodes.FindNode(compositeTableField.TableViewField.TableView);
                     // A field whose view has no node gets a null row link.
-                    RowLink rowsetFieldRef = (fieldNode == null) ? null : fieldNode.Parent;
-                    complexDiagramEntityRowset.ComplexEntity.AddField(compositeTableField, sourceField, rowsetFieldRef);
+                    RowBinding rowsetFieldRef = (fieldNode == null) ? null : fieldNode.Parent;
+                    complexDiagramEntityRowset.ComplexEntity.AddEntityColumn(compositeTableField, sourceField, rowsetFieldRef);
                 }
                 else
                 {
@@ -1032,11 +1032,11 @@ namespace C1.Data
             }
             foreach (TableViewField tableViewField in tableView.Fields)
             {
-                RowsetField viewField;
+                EntityItem viewField;
                 if (tableViewField.TableField != null)
                 {
-                    RowsetField entityField = null;
-                    foreach (RowsetField candidate in complexDiagramEntityRowset.ComplexEntity.GetFieldList())
+                    EntityItem entityField = null;
+                    foreach (EntityItem candidate in complexDiagramEntityRowset.ComplexEntity.GetColumnList())
                     {
                         if (candidate.SchemaField() == tableViewField.TableField)
                         {
@@ -1052,7 +1052,7 @@ namespace C1.Data
                 }
                 this.session.SetViewColumnBinding(tableView, tableViewField, viewField);
             }
-            complexDiagramEntityRowset.InitializeRowset(this.session.RowsetSession, this.session.InternalDataSet);
+            complexDiagramEntityRowset.Initialize(this.session.RowsetSession, this.session.InternalDataSet);
         }
 
         private void FetchRowset(RowsetBase rowset, VirtualFetcher fetcher, FilterConditions conditions, VirtualFetchInfo fetchInfo, DateTime startTime)
@@ -1080,17 +1080,17 @@ namespace C1.Data
         {
             if (!rowset.IsReadOnly())
             {
-                throw new SchemaException(ResourceStrings.MemoryResidentViewMessage, rowset.SchemaObject().Name, rowset.SchemaObject().GetType());
+                throw new SchemaException(ResourceStrings.MemoryResidentViewMessage, rowset.GetTable().Name, rowset.GetTable().GetType());
             }
             ArrayList links = new ArrayList();
-            rowset.CollectRows(links, true);
+            rowset.CollectLinks(links, true);
             foreach (object obj in links)
             {
-                RowLink link = (RowLink)obj;
-                RowsetBase target = link.TargetTable();
+                RowBinding link = (RowBinding)obj;
+                RowsetBase target = link.Target();
                 if (!target.IsReadOnly())
                 {
-                    throw new SchemaException(ResourceStrings.MemoryResidentViewMessage, rowset.SchemaObject().Name, rowset.SchemaObject().GetType());
+                    throw new SchemaException(ResourceStrings.MemoryResidentViewMessage, rowset.GetTable().Name, rowset.GetTable().GetType());
                 }
             }
         }

@@ -148,7 +148,7 @@ namespace C1.Data
 		{
 			// A -1 result means no match; any other value is used as a position in this
 			// collection.
-			int iVisibleRecord = rowset.FindRowIndex(keys);
+			int iVisibleRecord = rowset.IndexOfValues(keys);
 			if (iVisibleRecord == -1)
 				return (null);
 			return (this[iVisibleRecord]);

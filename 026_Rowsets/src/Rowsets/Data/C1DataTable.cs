@@ -69,7 +69,7 @@ namespace C1.Data
 		[C1.Util.Localization.LocalizedDescription("C1DataTable.Refresh", "Refreshes field values in all data table rows and notifies data bound controls that the rows have changed.")]
 		public void Refresh()
         {
-            mRowset.CommitEdit();
+            mRowset.EndCurrentEdit();
             
         }
 
@@ -131,18 +131,18 @@ namespace C1.Data
         {
             if (this.mRowset is ComplexEntityRowset || this.mRowset is ComplexDiagramEntityRowset)
                 throw new InvalidDataOperationException(ResourceStrings.RejectChangesSimpleOnlyMessage);
-            foreach (RowLink os in mRowset.GetRowListeners())
+            foreach (RowBinding os in mRowset.GetLinks())
             {
-                if (os is ParentRelationLink)
+                if (os is ParentRelationBinding)
                     throw new InvalidDataOperationException(ResourceStrings.AcceptChangesIndividualTableMessage);
             }
             if (this.mRowset is SimpleDiagramEntityRowset)
-                ((SimpleDiagramEntityRowset)this.mRowset).SimpleEntityRef.TargetTable.AcceptChanges(true);
+                ((SimpleDiagramEntityRowset)this.mRowset).SimpleEntityRef.Target().AcceptChanges(true);
             else
                 mRowset.AcceptChanges(true);
-            mRowset.CommitEdit();
+            mRowset.EndCurrentEdit();
             C1DataSet session = this.DataSet;
-            session.SchemaDefComp.RaiseChangesAccepted(session.DiagramSession, session.DataSetDef, this, null, null); 
+            session.SchemaDefComp.NotifyBeforeRowChange(session.DiagramSession, session.DataSetDef, this, null, null); 
         }
 
         
@@ -154,19 +154,19 @@ namespace C1.Data
         {
             if (this.mRowset is ComplexEntityRowset || this.mRowset is ComplexDiagramEntityRowset)
                 throw new InvalidDataOperationException(ResourceStrings.RejectChangesSimpleOnlyMessage);
-            foreach (RowLink os in mRowset.GetRowListeners())
+            foreach (RowBinding os in mRowset.GetLinks())
             {
-                if (os is ParentRelationLink)
+                if (os is ParentRelationBinding)
                     throw new InvalidDataOperationException(ResourceStrings.RejectChangesIndividualTableMessage);
             }
 
             if (this.mRowset is SimpleDiagramEntityRowset)
-                ((SimpleDiagramEntityRowset)this.mRowset).SimpleEntityRef.TargetTable.RejectChanges(true);
+                ((SimpleDiagramEntityRowset)this.mRowset).SimpleEntityRef.Target().RejectChanges(true);
             else
                 mRowset.RejectChanges(true);
-            mRowset.CommitEdit();
+            mRowset.EndCurrentEdit();
             C1DataSet session = this.DataSet;
-            session.SchemaDefComp.RaiseChangesRejected(session.DiagramSession, session.DataSetDef, this, null, null); 
+            session.SchemaDefComp.NotifyRowChange(session.DiagramSession, session.DataSetDef, this, null, null); 
         }        
         #endregion
         
@@ -229,7 +229,7 @@ namespace C1.Data
         {
             get
             {
-                return this.mRowset.SchemaObject;
+                return this.mRowset.GetTable();
             }
         }
 
@@ -239,7 +239,7 @@ namespace C1.Data
         [C1.Util.Localization.LocalizedDescription("C1DataTable.Name", "Gets the name of the data table.")]
         public string Name
         {
-			get {return mRowset.SchemaObject.Name;}
+			get {return mRowset.GetTable().Name;}
         }
 		
         /// <summary>
@@ -294,7 +294,7 @@ namespace C1.Data
         [C1.Util.Localization.LocalizedDescription("C1DataTable.CaseSensitive", "Determines whether string comparisons within the data table are case-sensitive.")]
         public bool CaseSensitive
         {
-            get{return mRowset.IsCaseSensitive;}
+            get{return mRowset.IsCaseSensitive();}
             set{mRowset.SetCaseSensitive(value);}
         }
 
@@ -350,7 +350,7 @@ namespace C1.Data
         {
             get
             {
-                RowsetField[] fs = mRowset.GetColumns();
+                EntityItem[] fs = mRowset.GetColumns();
                 
                 if (fs == null)
                 {
@@ -361,7 +361,7 @@ namespace C1.Data
                 
                 for (int i=0; i < fs.Length; i++)
                 {
-                    RowsetField f = fs[i];
+                    EntityItem f = fs[i];
                     r[i] = f.PublicField;
                 }
                 return r;
@@ -376,10 +376,10 @@ namespace C1.Data
         {
             get
             {
-                if (!(mRowset.SchemaObject is C1.Data.SchemaObjects.SimpleTable))
+                if (!(mRowset.GetTable() is C1.Data.SchemaObjects.SimpleTable))
                     return null;
 
-                return mRowset.GetStorageTable();
+                return mRowset.GetStorage();
             }
         }
 

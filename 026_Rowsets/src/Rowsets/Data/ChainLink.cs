@@ -16,13 +16,13 @@ namespace C1.Data
 			this._linkIndex = linkIndex;
 		}
 
-		internal void AddInnerJoin(TableView tableView, ViewRelation viewRelation, TableView targetView, ParentRelationLink relationLink)
+		internal void AddInnerJoin(TableView tableView, ViewRelation viewRelation, TableView targetView, ParentRelationBinding relationLink)
 		{
 			InnerJoinNode joinNode = new InnerJoinNode(this.session, tableView, this.connection, viewRelation, targetView, relationLink);
 			this._tableNodes.Add(joinNode);
 		}
 
-		internal void AddOuterJoin(TableView tableView, ViewRelation viewRelation, TableView targetView, ChildRelationLink relationLink)
+		internal void AddOuterJoin(TableView tableView, ViewRelation viewRelation, TableView targetView, ChildRelationBinding relationLink)
 		{
 			OuterJoinNode joinNode = new OuterJoinNode(this.session, tableView, this.connection, viewRelation, targetView, relationLink);
 			this._tableNodes.Add(joinNode);
@@ -49,7 +49,7 @@ namespace C1.Data
 					}
 				}
 			}
-			SelectStatementBuilder builder = new ReaderFetcher(this, parentCursor, filterConditions, virtualFetchInfo, start, length);
+			SelectStatementBuilder builder = new TableDataReader(this, parentCursor, filterConditions, virtualFetchInfo, start, length);
 			this.cursor = builder;
 			foreach (RelationNode node in this._tableNodes)
 			{
@@ -92,7 +92,7 @@ namespace C1.Data
 
 		internal void UpdateHasMore()
 		{
-			_enabled = !this.cursor.IsReady;
+			_enabled = !this.cursor.IsReady();
 		}
 
 		internal void FillValues(object[] values, bool isUpdateEvent)

@@ -11,7 +11,7 @@ namespace C1.Data
     /// </summary>
     internal class ComplexDiagramEntityRowset : RowsetBase
     {
-        private NamedLink simpleEntityRef;
+        private NamedRowBinding simpleEntityRef;
 
         internal ComplexDiagramEntityRowset(string name, TableView tableViewDef)
             : base(name, tableViewDef)
@@ -19,25 +19,25 @@ namespace C1.Data
             // The inner complex entity rowset is created here and reached only through
             // simpleEntityRef, whose target ComplexEntity casts back.
             ComplexEntityRowset entityRowset = new ComplexEntityRowset(this, "_complex_entity_def_" + name, (CompositeTable)tableViewDef.Table);
-            simpleEntityRef = new NamedLink(this, entityRowset, tableViewDef);
+            simpleEntityRef = new NamedRowBinding(this, entityRowset, tableViewDef);
             // Registers the link on the inner rowset so it can find this view through it.
-            entityRowset.InternalAddEntityRef(simpleEntityRef);
+            ((RowsetBase)entityRowset).RegisterLink(simpleEntityRef);
         }
 
-        internal RowsetField CreateField(TableViewField fieldDef)
+        internal EntityItem CreateField(TableViewField fieldDef)
         {
             // A plain field gets its own storage column, registered under the field name and type.
-            RowsetField newFieldRef = new ColumnField(fieldDef, RegisterColumn(fieldDef.Name, fieldDef.Type));
-            this.GetFieldList().Add(newFieldRef);
+            EntityItem newFieldRef = new StoredColumnField(fieldDef, AddColumn(fieldDef.Name, fieldDef.Type));
+            this.GetColumnList().AddItem(newFieldRef);
             return newFieldRef;
         }
 
-        internal RelationField CreateDerivedField(TableViewField fieldDef, RowsetField baseFieldRef)
+        internal RelatedField CreateDerivedField(TableViewField fieldDef, EntityItem baseFieldRef)
         {
             // A derived field reads its value through the link from the inner rowset field at
             // baseFieldRef's ordinal, not from a column of this rowset.
-            RelationField newRef = new RelationField(fieldDef, simpleEntityRef, baseFieldRef.Ordinal);
-            this.GetFieldList().Add(newRef);
+            RelatedField newRef = new RelatedField(fieldDef, simpleEntityRef, baseFieldRef.GetIndex());
+            this.GetColumnList().AddItem(newRef);
             return newRef;
         }
 
@@ -56,44 +56,44 @@ namespace C1.Data
         /// Order matters: the inner rowset is initialized first, then this rowset creates
         /// StorageTableRef, and only then can the inner rowset be pointed at that table.
         /// </summary>
-        override internal void InitializeRowset(C1.Data.InternalImpl.RowsetSession session, System.Data.DataSet storageDataSet)
+        override internal void Initialize(C1.Data.InternalImpl.RowsetSession session, System.Data.DataSet storageDataSet)
         {
-            ComplexEntity.InitializeRowset(session, storageDataSet);
-            base.InitializeRowset(session, storageDataSet);
-            ComplexEntity.SetStorageTable(StorageTableRef);
+            ComplexEntity.Initialize(session, storageDataSet);
+            base.Initialize(session, storageDataSet);
+            ComplexEntity.SetStorage(Storage2);
             ArrayList cols = new ArrayList();
             // The key is built from the root entity's key column up through each parent relation;
             // with no relations no primary key is set.
-            ParentRelationLink next = ComplexEntity.RootSimpleEntity;
+            ParentRelationBinding next = ComplexEntity.RootSimpleEntity;
             while (next != null)
             {
-                cols.Add(StorageTableRef.Columns[next.KeyColumn]);
-                next = next.FindParentRelation();
+                cols.Add(Storage2.Columns[next.KeyColumn()]);
+                next = next.FindParentBinding();
             }
             if (cols.Count > 0)
             {
-                StorageTableRef.PrimaryKey = (DataColumn[])cols.ToArray(typeof(DataColumn));
+                Storage2.PrimaryKey = (DataColumn[])cols.ToArray(typeof(DataColumn));
             }
         }
 
-        override internal DataItem WrapStorageRow(StorageDataRow storageRow)
+        override internal DataItem CreateItem(TableRow storageRow)
         {
             // A detached storage row is added to the storage table first, so wrapping never leaves
             // an item over a row outside the table.
             if (storageRow.RowState == System.Data.DataRowState.Detached)
-                this.StorageTableRef.Rows.Add(storageRow);
-            C1DataRow userRow = Schema.CreateRow();
+                this.Storage2.Rows.Add(storageRow);
+            C1DataRow userRow = Table.CreateRow();
             CompositeTableViewRow item = new CompositeTableViewRow(this, storageRow, userRow);
             userRow.InternalRowObj = item;
             this.GetItems().Add(item);
             // Items are appended to both rowsets together, keeping item ordinals equal in both.
-            ComplexEntity.AddItem(storageRow);
+            ComplexEntity.AddRow(storageRow);
             return item;
         }
 
-        override internal void OnRowChanged(int itemOrdinal)
+        override internal void OnRowRemoved(int itemOrdinal)
         {
-            ComplexEntity.OnRowChanged(itemOrdinal);
+            ComplexEntity.OnRowRemoved(itemOrdinal);
         }
 
         override internal void ApplyDefaults(int itemOrdinal)
@@ -103,37 +103,37 @@ namespace C1.Data
             base.ApplyDefaults(itemOrdinal);
         }
 
-        override internal void RemoveRowAt(int itemOrdinal)
+        override internal void OnRowDeleting(int itemOrdinal)
         {
-            ComplexEntity.DeleteAt(itemOrdinal);
-            OnRowEditing((DataItem)GetItems()[itemOrdinal]);
+            ComplexEntity.OnRowDeleting(itemOrdinal);
+            OnItemDeleting((DataItem)GetItems()[itemOrdinal]);
         }
 
-        override internal void DeleteRowAt(RowsetBase to, int rowOrdinal, bool userOnly, bool includeNewRows)
+        override internal void CopyRow(RowsetBase to, int rowOrdinal, bool userOnly, bool includeNewRows)
         {
-            ComplexEntity.DeleteRowAt(to, rowOrdinal, userOnly, includeNewRows);
+            ComplexEntity.CopyRow(to, rowOrdinal, userOnly, includeNewRows);
         }
 
         /// <summary>
         /// Drops the item at the same ordinal from both rowsets so their ordinals stay aligned.
         /// </summary>
-        override internal void SetPosition(int itemOrdinal)
+        override internal void OnRowAdded(int itemOrdinal)
         {
-            GetItems().Delete(itemOrdinal);
-            ComplexEntity.DropItemAt(itemOrdinal);
+            GetItems().Refresh(itemOrdinal);
+            ComplexEntity.RemoveRowAt(itemOrdinal);
         }
 
-        override internal int IndexOfRowset(RowsetBase entity, int rowOrdinal)
+        override internal int FindRow(RowsetBase entity, int rowOrdinal)
         {
             if (entity == this)
                 return rowOrdinal;
-            return ComplexEntity.IndexOfRowset(entity, rowOrdinal);
+            return ComplexEntity.FindRow(entity, rowOrdinal);
         }
 
-        override internal void ClearRows()
+        override internal void ResetItems()
         {
-            base.ClearRows();
-            ComplexEntity.ResetRows();
+            base.ResetItems();
+            ComplexEntity.ClearRows();
         }
 
         override internal void Reset()
@@ -142,21 +142,21 @@ namespace C1.Data
             if (Columns != null)
                 return;
 
-            simpleEntityRef.TargetTable.Reset();
+            simpleEntityRef.Target().Reset();
 
-            RowsetField[] refs = simpleEntityRef.TargetTable.GetColumns();
+            EntityItem[] refs = simpleEntityRef.Target().GetColumns();
 
             if (refs == null)
                 return;
 
-            RelationField[] dest = Fields.CheckCreateUpdateReferences(refs, null);
+            RelatedField[] dest = ColumnList.FindLinks(refs, (RowBinding)null);
 
             // Each key field of the inner rowset must map to a field of this view; any unmapped
             // key field throws, and only an empty key set is allowed to map to nothing.
             if (dest == null || dest.Length != refs.Length)
             {
                 if (refs.Length != 0)
-                    throw new SchemaException(ResourceStrings.PrimaryKeyFieldsMissingMessage + SchemaObject.Name, SchemaObject.Name, typeof(TableView));
+                    throw new SchemaException(Messages.PrimaryKeyFieldsMissingError + GetTable().Name, GetTable().Name, typeof(TableView));
                 return;
             }
 
@@ -164,106 +164,106 @@ namespace C1.Data
             {
                 if (dest[i] == null)
                 {
-                    throw new SchemaException(ResourceStrings.PrimaryKeyFieldsMissingMessage + SchemaObject.Name, SchemaObject.Name, typeof(TableView));
+                    throw new SchemaException(Messages.PrimaryKeyFieldsMissingError + GetTable().Name, GetTable().Name, typeof(TableView));
                 }
             }
 
             Columns = dest;
         }
 
-        override internal int FindRowIndex(object[] keyValues)
+        override internal int IndexOfValues(object[] keyValues)
         {
-            return simpleEntityRef.TargetTable.FindRowIndex(keyValues);
+            return simpleEntityRef.Target().IndexOfValues(keyValues);
         }
 
-        override internal void VisitChanges(RowAction action)
+        override internal void AttachReferences(DataAction action)
         {
-            RowItemAction itemAction = action as RowItemAction;
-            ColumnAction columnAction = action as ColumnAction;
+            DataItemAction itemAction = action as DataItemAction;
+            IndexedItemAction columnAction = action as IndexedItemAction;
             DataItem item = itemAction == null ? null : itemAction.Item;
             // -1 means a whole-row change rather than a change of one column.
-            int columnIndex = columnAction == null ? -1 : columnAction.ColumnIndex;
-            RowsetField field = columnIndex == -1 ? null : Fields.GetField(columnIndex);
+            int columnIndex = columnAction == null ? -1 : columnAction.Index;
+            EntityItem field = columnIndex == -1 ? null : ColumnList.GetItem(columnIndex);
             // Item ordinals are shared, so the inner item is found by the view item's RowNo.
             DataItem complexItem = item == null ? null : (DataItem)ComplexEntity.GetItems()[item.RowNo];
-            RowsetField innerField = null;
+            EntityItem innerField = null;
             int innerOrdinal = -1;
             if (field != null)
             {
-                RelationField relationField = field as RelationField;
+                RelatedField relationField = field as RelatedField;
                 if (relationField != null)
                 {
-                    innerField = relationField.InnerField;
-                    innerOrdinal = innerField.Ordinal;
+                    innerField = relationField.FieldAccessor();
+                    innerOrdinal = innerField.GetIndex();
                 }
             }
             // Notifications nest: Before runs outward-in (view, inner rowset, related rows),
             // Process runs on the view, and After runs in the reverse order.
-            action.ChainAction(this, item, columnIndex, ResizeMode.Before, true, false);
+            action.AddChildAction(this, item, columnIndex, ChangeReason.Pre, true, false);
             // The inner rowset is notified only for whole-row changes or for columns taken from it
             // through a relation; plain columns of the view stay local.
             if (innerOrdinal != -1 || columnIndex == -1)
             {
-                action.ChainAction(ComplexEntity, complexItem, innerOrdinal, ResizeMode.Before, true, false);
+                action.AddChildAction(ComplexEntity, complexItem, innerOrdinal, ChangeReason.Pre, true, false);
             }
-            VisitRelatedRows(action, item, ResizeMode.Before);
-            action.ChainAction(this, item, columnIndex, ResizeMode.Process, true, false);
-            VisitRelatedRows(action, item, ResizeMode.After);
+            VisitRelatedRows(action, item, ChangeReason.Pre);
+            action.AddChildAction(this, item, columnIndex, ChangeReason.Main, true, false);
+            VisitRelatedRows(action, item, ChangeReason.Post);
             if (innerOrdinal != -1 || columnIndex == -1)
             {
-                action.ChainAction(ComplexEntity, complexItem, innerOrdinal, ResizeMode.After, true, false);
+                action.AddChildAction(ComplexEntity, complexItem, innerOrdinal, ChangeReason.Post, true, false);
             }
-            action.ChainAction(this, item, columnIndex, ResizeMode.After, true, false);
+            action.AddChildAction(this, item, columnIndex, ChangeReason.Post, true, false);
         }
 
-        private void VisitRelatedRows(RowAction action, DataItem item, ResizeMode mode)
+        private void VisitRelatedRows(DataAction action, DataItem item, ChangeReason mode)
         {
             // With explicit columns, only fields reached through two relation hops notify their
             // target rowset; without columns, every relation link the action matches is notified
             // for the whole row.
-            if (action.ColumnCount != 0)
+            if (action.ItemCount != 0)
             {
-                for (int i = 0; i < action.ColumnCount; i++)
+                for (int i = 0; i < action.ItemCount; i++)
                 {
-                    RelationField relationField = action.GetColumn(i) as RelationField;
+                    RelatedField relationField = action.GetDescriptor(i) as RelatedField;
                     if (relationField != null)
                     {
-                        RelationField innerRelation = relationField.InnerField as RelationField;
+                        RelatedField innerRelation = relationField.FieldAccessor() as RelatedField;
                         if (innerRelation != null)
                         {
-                            int innerOrdinal = innerRelation.InnerField.Ordinal;
-                            int rowOrdinal = item == null ? -1 : innerRelation.MapRow(item.RowNo);
-                            DataItem target = rowOrdinal == -1 ? null : (DataItem)innerRelation.TargetTable.GetItems()[rowOrdinal];
-                            action.ChainAction(innerRelation.TargetTable, target, innerOrdinal, mode, true, false);
+                            int innerOrdinal = innerRelation.FieldAccessor().GetIndex();
+                            int rowOrdinal = item == null ? -1 : innerRelation.GetBoundRowIndex(item.RowNo);
+                            DataItem target = rowOrdinal == -1 ? null : (DataItem)innerRelation.Rowset().GetItems()[rowOrdinal];
+                            action.AddChildAction(innerRelation.Rowset(), target, innerOrdinal, mode, true, false);
                         }
                     }
                 }
                 return;
             }
-            foreach (RowLink link in simpleEntityRef.TargetTable.GetRelations())
+            foreach (RowBinding link in simpleEntityRef.Target().GetChildLinks())
             {
-                if (link is RelationLink && action.MatchesRelation(link))
+                if (link is RelationBinding && action.Accepts(link))
                 {
-                    int rowOrdinal = item == null ? -1 : link.FindRowIndex(item.RowNo);
-                    DataItem target = rowOrdinal == -1 ? null : (DataItem)link.TargetTable.GetItems()[rowOrdinal];
-                    action.ChainAction(link.TargetTable, target, -1, mode, true, false);
+                    int rowOrdinal = item == null ? -1 : link.GetRowIndex(item.RowNo);
+                    DataItem target = rowOrdinal == -1 ? null : (DataItem)link.Target().GetItems()[rowOrdinal];
+                    action.AddChildAction(link.Target(), target, -1, mode, true, false);
                 }
             }
         }
 
-        protected internal override void ResumeEvents()
+        protected internal override void Resume()
         {
-            base.ResumeEvents();
+            base.Resume();
             // Once events resume, child-modification state is refreshed for changes made while
             // they were suspended.
-            HasModifiedChildren();
+            HasChildErrors();
         }
 
         internal ComplexEntityRowset ComplexEntity
         {
             get
             {
-                return (ComplexEntityRowset)simpleEntityRef.TargetTable;
+                return (ComplexEntityRowset)simpleEntityRef.Target();
             }
         }
     }

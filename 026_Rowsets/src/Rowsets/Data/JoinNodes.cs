@@ -8,7 +8,7 @@ namespace C1.Data
 		private ViewRelation _relation;
 		private TableView _targetView;
 
-		internal RelationNode(DiagramSession session, TableView tableView, Connection connection, ViewRelation relation, TableView targetView, RelationLink relationLink) : base(session, tableView, null, connection, relationLink)
+		internal RelationNode(DiagramSession session, TableView tableView, Connection connection, ViewRelation relation, TableView targetView, RelationBinding relationLink) : base(session, tableView, null, connection, relationLink)
 		{
 			this._relation = relation;
 			this._targetView = targetView;
@@ -18,13 +18,13 @@ namespace C1.Data
 		{
 			if (skipRow)
 			{
-				values[this.keyColumn.KeyColumn] = -1;
+				values[this.keyColumn.KeyColumn()] = -1;
 				return;
 			}
 			int rowNo = this.simpleFetcher.ReadRow(cursor, isUpdateEvent);
-			values[this.keyColumn.KeyColumn] = rowNo;
+			values[this.keyColumn.KeyColumn()] = rowNo;
 			if (!this.simpleFetcher.HasCurrentRow)
-				this.keyColumn.SetEnabled(false);
+				this.keyColumn.SetActive(false);
 		}
 
 		internal ViewRelation Relation
@@ -46,16 +46,16 @@ namespace C1.Data
 
 	internal class InnerJoinNode : RelationNode
 	{
-		internal InnerJoinNode(DiagramSession session, TableView tableView, Connection connection, ViewRelation relation, TableView targetView, ParentRelationLink relationLink) : base(session, tableView, connection, relation, targetView, relationLink)
+		internal InnerJoinNode(DiagramSession session, TableView tableView, Connection connection, ViewRelation relation, TableView targetView, ParentRelationBinding relationLink) : base(session, tableView, connection, relation, targetView, relationLink)
 		{
 		}
 	}
 
 	internal class OuterJoinNode : RelationNode
 	{
-		private ChildRelationLink _childLink;
+		private ChildRelationBinding _childLink;
 
-		internal OuterJoinNode(DiagramSession session, TableView tableView, Connection connection, ViewRelation relation, TableView targetView, ChildRelationLink relationLink) : base(session, tableView, connection, relation, targetView, relationLink)
+		internal OuterJoinNode(DiagramSession session, TableView tableView, Connection connection, ViewRelation relation, TableView targetView, ChildRelationBinding relationLink) : base(session, tableView, connection, relation, targetView, relationLink)
 		{
 			this._childLink = relationLink;
 		}

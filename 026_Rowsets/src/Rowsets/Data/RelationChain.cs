@@ -69,7 +69,7 @@ namespace C1.Data
 
 		internal override int ReadRow(QueryBuilderBase source, bool isUpdateEvent)
 		{
-			object[] objArray = new object[this.ComplexRowset.GetStorageTable().Columns.Count];
+			object[] objArray = new object[this.ComplexRowset.GetStorage().Columns.Count];
 			foreach (ChainLink link in this._tableNodes)
 				link.FillValues(objArray, isUpdateEvent);
 			if (this.collectedRows != null)
@@ -81,7 +81,7 @@ namespace C1.Data
 			{
 				DataItem dataItem = this.ComplexRowset.AddRow(objArray);
 				if (!isUpdateEvent)
-					dataItem.ReleaseStorageRow();
+					dataItem.StorageRow.IncrementRefCount();
 				return dataItem.RowNo;
 			}
 		}
@@ -93,7 +93,7 @@ namespace C1.Data
 			{
 				DataItem localDataItem = complexTableRowset.AddRow(localValue);
 				if (!isDelete)
-					localDataItem.ReleaseStorageRow();
+					localDataItem.StorageRow.IncrementRefCount();
 			}
 		}
 

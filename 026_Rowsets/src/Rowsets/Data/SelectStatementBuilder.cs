@@ -127,7 +127,7 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 		fromSql = "";
 		// Non-standard syntax lists the tables separated by commas. The join conditions are then
 		// added in BuildWhereClause.
-		if (context.Connection.SqlInfo.Syntax != SqlSyntaxEnum.Standard)
+		if (context.Connection.SqlInfo.Syntax != SqlSyntaxEnum.SQL2)
 		{
 			for (int i = 0; i < views.Count; i++)
 			{
@@ -200,34 +200,34 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 	private void BuildOrderByClause()
 	{
 		orderBySql = "";
-		SortColumnCollection sortColumns = new SortColumnCollection(context.Rowset);
-		string text = FilterConditions.GetFillSort(filters, context.TableView);
+		KeyIndex sortColumns = new KeyIndex(context.Rowset);
+		string text = FilterConditions.ResolveFillSort(filters, context.TableView);
 		if (text.Length != 0)
 		{
-			sortColumns.ParseSort(text);
+			sortColumns.SetSort(text);
 		}
 		// When no sort is given, the rowset's key columns are used in ascending order, so paged
 		// results follow a stable order.
 		if (sortColumns.Count == 0)
 		{
-			RowsetField[] keyColumns = context.Rowset.GetColumns();
+			EntityItem[] keyColumns = context.Rowset.GetColumns();
 			if (keyColumns == null || keyColumns.Length == 0)
 			{
 				return;
 			}
-			foreach (RowsetField keyColumn in keyColumns)
+			foreach (EntityItem keyColumn in keyColumns)
 			{
-				sortColumns.AddColumn(keyColumn.FieldName, false);
+				sortColumns.Add(keyColumn.FieldName, false);
 			}
 		}
-		foreach (SortColumn sortColumn in sortColumns)
+		foreach (IndexEntry sortColumn in sortColumns)
 		{
-			if (sortColumn.ColumnIndex == -1)
+			if (sortColumn.GetOrdinal() == -1)
 			{
 				continue;
 			}
-			RowsetField rowsetField = context.Rowset.GetFieldList().a(sortColumn.ColumnIndex);
-			if (!(rowsetField.SchemaField is TableViewField viewField))
+			EntityItem rowsetField = context.Rowset.GetColumnList().GetItem(sortColumn.GetOrdinal());
+			if (!(rowsetField.SchemaField() is TableViewField viewField))
 			{
 				continue;
 			}
@@ -241,7 +241,7 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 				orderBySql += column.Alias;
 				// A negative topCount flips every column's direction, so ascending becomes DESC.
 				// The caller reads the rows backwards.
-				if (topCount >= 0 && sortColumn.Descending || topCount < 0 && !sortColumn.Descending)
+				if (topCount >= 0 && sortColumn.IsDescending() || topCount < 0 && !sortColumn.IsDescending())
 				{
 					orderBySql += " DESC";
 				}
@@ -279,45 +279,45 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 		// this gives "(a = p0) AND (b >= p1)".
 		if (fetchInfo != null && keyCount != 0)
 		{
-			SortColumnCollection keySort = new SortColumnCollection(context.Rowset);
-			keySort.ParseSort(fetchInfo.Sort);
+			KeyIndex keySort = new KeyIndex(context.Rowset);
+			keySort.SetSort(fetchInfo.Sort);
 			// Without an explicit sort, the number of key columns must equal the number of
 			// supplied key values, or a SchemaException is thrown.
 			if (keySort.Count == 0)
 			{
-				RowsetField[] keyColumns = context.Rowset.GetColumns();
+				EntityItem[] keyColumns = context.Rowset.GetColumns();
 				if (keyColumns == null || keyColumns.Length != fetchInfo.KeyValue.Count)
 				{
-					throw new SchemaException(ResourceStrings.VirtualPrimaryKeyMessage, context.Rowset.SchemaObject.Name, context.Rowset.SchemaObject.GetType());
+					throw new SchemaException(ResourceStrings.VirtualPrimaryKeyMessage, context.Rowset.GetTable().Name, context.Rowset.GetTable().GetType());
 				}
-				RowsetField[] keyColumnList = keyColumns;
-				foreach (RowsetField keyColumn in keyColumnList)
+				EntityItem[] keyColumnList = keyColumns;
+				foreach (EntityItem keyColumn in keyColumnList)
 				{
-					keySort.AddColumn(keyColumn.FieldName, false);
+					keySort.Add(keyColumn.FieldName, false);
 				}
 			}
 			else
 			{
 				if (keySort.Count != fetchInfo.KeyValue.Count)
 				{
-					throw new SchemaException(ResourceStrings.VirtualSortFieldsMessage, context.Rowset.SchemaObject.Name, context.Rowset.SchemaObject.GetType());
+					throw new SchemaException(ResourceStrings.VirtualSortFieldsMessage, context.Rowset.GetTable().Name, context.Rowset.GetTable().GetType());
 				}
-				foreach (SortColumn item in keySort)
+				foreach (IndexEntry item in keySort)
 				{
-					if (item.ColumnIndex == -1)
+					if (item.GetOrdinal() == -1)
 					{
-						throw new SchemaException(ResourceStrings.VirtualSortFieldsMessage, context.Rowset.SchemaObject.Name, context.Rowset.SchemaObject.GetType());
+						throw new SchemaException(ResourceStrings.VirtualSortFieldsMessage, context.Rowset.GetTable().Name, context.Rowset.GetTable().GetType());
 					}
 				}
 			}
 			for (int j = 0; j < keyCount; j++)
 			{
-				SortColumn sortColumn = keySort.GetSortColumn(j);
-				RowsetField rowsetField = context.Rowset.GetFieldList().a(sortColumn.ColumnIndex);
-				JoinField keyField = ((!(rowsetField.SchemaField is TableViewField viewField)) ? null : FindColumnAcrossViews(viewField));
+				IndexEntry sortColumn = keySort.GetItem(j);
+				EntityItem rowsetField = context.Rowset.GetColumnList().GetItem(sortColumn.GetOrdinal());
+				JoinField keyField = ((!(rowsetField.SchemaField() is TableViewField viewField)) ? null : FindColumnAcrossViews(viewField));
 				if (keyField == null)
 				{
-					throw new SchemaException(ResourceStrings.VirtualPrimaryKeyMessage, context.Rowset.SchemaObject.Name, context.Rowset.SchemaObject.GetType());
+					throw new SchemaException(ResourceStrings.VirtualPrimaryKeyMessage, context.Rowset.GetTable().Name, context.Rowset.GetTable().GetType());
 				}
 				object keyValue = fetchInfo.KeyValue[j];
 				bool isNull = DbValueHelper.IsNullOrEmptyValue(keyValue);
@@ -329,13 +329,13 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 				}
 				else
 				{
-					greaterThan = sortColumn.Descending;
+					greaterThan = sortColumn.IsDescending();
 					bool exclusive = true;
 					// Forward fetches compare with "greater than". They are inclusive only when
 					// every supplied key value is used.
 					if (topCount > 0)
 					{
-						greaterThan = !sortColumn.Descending;
+						greaterThan = !sortColumn.IsDescending();
 						if (keyCount == fetchInfo.KeyValue.Count)
 						{
 							exclusive = false;
@@ -391,7 +391,7 @@ internal abstract class SelectStatementBuilder : QueryBuilderBase
 				whereSql += ")";
 			}
 		}
-		if (context.Connection.SqlInfo.Syntax != SqlSyntaxEnum.Standard)
+		if (context.Connection.SqlInfo.Syntax != SqlSyntaxEnum.SQL2)
 		{
 			for (int k = 1; k < views.Count; k++)
 			{

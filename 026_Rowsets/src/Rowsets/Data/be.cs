@@ -12,7 +12,7 @@ namespace C1.Data
 	internal class ViewNode
 	{
 		internal TableView View ;
-		internal RelationLink Parent ;
+		internal RelationBinding Parent ;
 		internal ViewNode Next ; 
 		internal ViewRelation Relation ; 
 		internal int Index = -1; 
@@ -95,13 +95,13 @@ namespace C1.Data
 	}
 	#endregion AliasedViewNode
 
-	#region DataSetSynchronizer
+	#region VirtualSegment
 
 	/// <summary>
 	/// Takes a snapshot of the table data and the ordered row keys for a rowset fetched in
 	/// segments, then merges freshly fetched rows back in while keeping local edits and deletions.
 	/// </summary>
-	internal class DataSetSynchronizer
+	internal class VirtualSegment
 	{
 		class MarkedRow
 		{
@@ -115,7 +115,7 @@ namespace C1.Data
 			internal int Index = -1 ; 
 		}
 
-		VirtualRowSource m_commandSession ; 
+		VirtualDataSource m_commandSession ; 
 		RowsetBase m_rowsetSession ; 
 		ArrayList sortKeys ;
 		bool m_isPartial ;
@@ -131,10 +131,10 @@ namespace C1.Data
 		internal bool IsReadOnly {get{return m_isReadOnly;}}
 		internal int Position{get{return position;}}
 
-		internal DataSetSynchronizer( VirtualRowSource p_commandSession , DiagramSession ds , DataSet p_storageDataSet , DataSet p_refDataSet , bool p_isPartial , bool p_isReadOnly)
+		internal VirtualSegment( VirtualDataSource p_commandSession , DiagramSession ds , DataSet p_storageDataSet , DataSet p_refDataSet , bool p_isPartial , bool p_isReadOnly)
 		{
 			m_commandSession = p_commandSession;
-			m_rowsetSession = m_commandSession.Table; 
+			m_rowsetSession = m_commandSession.GetRowset(); 
 			m_isPartial = p_isPartial;
 			m_isReadOnly = p_isReadOnly;
 		
@@ -154,15 +154,15 @@ namespace C1.Data
 			// save storage
 			{
 				ArrayList arAll = new ArrayList();
-				m_rowsetSession.CollectRows(arAll , false ); 
+				m_rowsetSession.CollectLinks(arAll , false ); 
 
 				// save active tables
 
 				StringCollection arTables = new StringCollection();
-				foreach( RowLink node in arAll )
+				foreach( RowBinding node in arAll )
 				{
-					if( !arTables.Contains( node.TargetTable.GetTableName()) )
-						arTables.Add(node.TargetTable.GetTableName());
+					if( !arTables.Contains( node.Target().GetTableName()) )
+						arTables.Add(node.Target().GetTableName());
 				}
 				// save inactive datatables: 
 
@@ -175,33 +175,33 @@ namespace C1.Data
 
 				// save active rows
 				{
-					RowsetBase r = ds.FindViewRowset(m_commandSession.SchemaTable);
-					if (m_commandSession.SortIndex != null)
+					RowsetBase r = ds.FindViewRowset(m_commandSession.GetTableView());
+					if (m_commandSession.GetSortList() != null)
 						sortKeys = new ArrayList ();   // for sorting
 
-					RowsetField[] cd = m_commandSession.BuildSortColumns(r);
+					EntityItem[] cd = m_commandSession.ResolveColumns(r);
 					KeyValue previous = null ; 
 					foreach( DataItem di in r.GetItems() )
 					{
 						KeyValue key = new KeyValue(di , cd ); 
-						key.a(m_commandSession.SortIndex); 
+						key.a(m_commandSession.GetSortList()); 
 						keys.Add(key);
 						
-						if( m_commandSession.SortIndex != null ){
+						if( m_commandSession.GetSortList() != null ){
 							KeyValue k = new KeyValue( r.GetRowValues(di.RowNo) , m_rowsetSession );
 							sortKeys.Add( k);
 							// Sort keys must be unique. Two adjacent equal keys would make
 							// positions ambiguous, so this is a schema error.
 							if( previous != null && key.CompareTo( previous ) == 0  )
-								throw new SchemaException( ResourceStrings.FillSortUniqueKeyMessage , m_commandSession.SchemaTable.Name , typeof( TableView ));
+								throw new SchemaException( ResourceStrings.FillSortUniqueKeyMessage , m_commandSession.GetTableView().Name , typeof( TableView ));
 
 						}
 						previous = key ; 
 					}
 					// The version taken here lets callers tell whether the command session changed
 					// after this snapshot.
-					m_commandSession.IncrementChangeVersion();
-					position = m_commandSession.ChangeVersion;
+					m_commandSession.IncrementChangeCounter();
+					position = m_commandSession.GetChangeCounter();
 				}
 			}
 		}
@@ -224,7 +224,7 @@ namespace C1.Data
 
 		internal KeyValue GetViewRow(int index)
 		{
-			if( m_commandSession.SortIndex == null ) 
+			if( m_commandSession.GetSortList() == null ) 
 			{
 				return GetRow( index);
 			}
@@ -266,7 +266,7 @@ namespace C1.Data
 
 		internal void SyncRows (bool keepCurrentDistinctRecords , KeyValue minRefreshedKey )
 		{
-			bool optimize = m_commandSession.VirtualSegmentCount != 0;
+			bool optimize = m_commandSession.GetMaxSegmentCount() != 0;
 
 			ArrayList originalRows = null ; 
 			ArrayList originalKeys = null ; 
@@ -276,10 +276,10 @@ namespace C1.Data
 			{
 				originalRows = new ArrayList();
 				originalKeys = new ArrayList();
-				ArrayList l = m_rowsetSession.RowEventSource.e();
+				ArrayList l = m_rowsetSession.Events().GetAddedRows();
 				foreach( KeyValue k in l)
 				{
-					int index = m_rowsetSession.FindRowIndex(k.Values);
+					int index = m_rowsetSession.IndexOfValues(k.Values);
 					if( index >= 0 )
 					{
 						originalRows.Add( ((DataItem)m_rowsetSession.GetItems()[index]).StorageRow.ItemArray );
@@ -304,7 +304,7 @@ namespace C1.Data
 			while (added)
 			{
 				added = false;
-				foreach (DataTable dt in m_commandSession.OwnerSession.ExposedDataSet.Tables)
+				foreach (DataTable dt in m_commandSession.GetSourceSession().ExposedDataSet.Tables)
 				{
 					if (orderedTables.Contains(dt))
 						continue;
@@ -329,9 +329,9 @@ namespace C1.Data
 			}
 			int lastOrdered = orderedTables.Count - 1;
 
-			for (int tableIndex = 0; tableIndex < m_commandSession.OwnerSession.ExposedDataSet.Tables.Count; tableIndex++)
+			for (int tableIndex = 0; tableIndex < m_commandSession.GetSourceSession().ExposedDataSet.Tables.Count; tableIndex++)
 			{
-				RowsetTable tve = (RowsetTable)m_commandSession.OwnerSession.ExposedDataSet.Tables[tableIndex];
+				RowsetTable tve = (RowsetTable)m_commandSession.GetSourceSession().ExposedDataSet.Tables[tableIndex];
 				DataTable storageTable = storageDataSet.Tables[tve.TableName];
 				if( storageTable.Rows.Count == 0 ) 
 					continue ; 
@@ -340,7 +340,7 @@ namespace C1.Data
 				// fetched in segments, take part in slot reuse; for other tables every storage row
 				// the rowset does not hold is appended.
 				bool thisTableSimple = tableIndex <= lastOrdered && optimize ;
-				SimpleEntityRowset r = tve.GetRowset() as SimpleEntityRowset ;  
+				SimpleEntityRowset r = tve.Owner() as SimpleEntityRowset ;  
 
 				ArrayList refsInRow =null ; 
 				
@@ -355,16 +355,16 @@ namespace C1.Data
 					}
 
 					// mark also those that are used as parents in the row sets depending on this table
-					foreach( RowsetBase r2 in m_commandSession.OwnerSession.RowsetSession.Rowsets )
+					foreach( RowsetBase r2 in m_commandSession.GetSourceSession().RowsetSession.Rowsets )
 					{
 						if( r2 == m_rowsetSession || r2.GetDiagramTracker() == null )
 							continue ; 
 						ArrayList arParents = new ArrayList();
-						m_rowsetSession.CollectRows(arParents , true );
-						RowLink refer = null; 
-						foreach( RowLink p in arParents )
+						m_rowsetSession.CollectLinks(arParents , true );
+						RowBinding refer = null; 
+						foreach( RowBinding p in arParents )
 						{
-							if( p.TargetTable == r )
+							if( p.Target() == r )
 							{
 								refer = p ; break ; 
 							}
@@ -396,15 +396,15 @@ namespace C1.Data
 					PositionedRow ned = new PositionedRow();dataSetItem.Add(ned);
 					ned.DataRow = row ; 
 					object[] keyValues = GetTableKeyFieldValues( r, row ) ;
-					keyValues = r.RowEventSource.b(keyValues); 
-					DataRowStateEnum rs = r.RowEventSource.a(keyValues);
+					keyValues = r.Events().GetOriginalValues(keyValues); 
+					DataRowStateEnum rs = r.Events().GetRowStateByValues(keyValues);
 					if( rs == DataRowStateEnum.Deleted )
 					{
 						ned.Index = -2 ;
 						continue ; 
 					}
 
-					int pos = ((RowsetBase)r).FindRowIndex(keyValues);
+					int pos = ((RowsetBase)r).IndexOfValues(keyValues);
 					
 					if (pos != -1)
 					{
@@ -456,12 +456,12 @@ namespace C1.Data
 										continue ; 
 
 									
-									DataRowStateEnum rowStatus = stri2.Rowset.RowEventSource.d( new KeyValue(stri2, stri2.Rowset.GetColumns()) );
+									DataRowStateEnum rowStatus = stri2.Rowset.Events().GetRowState( new KeyValue(stri2, stri2.Rowset.GetColumns()) );
 									if( rowStatus == DataRowStateEnum.Unchanged )
 									{
 										// reuse the row only if it has no child rows
 										bool hasParent = false ;
-										foreach( DataRelation dr in r.GetStorageTable().ChildRelations )
+										foreach( DataRelation dr in r.GetStorage().ChildRelations )
 										{
 											DataRow[] drs = stri2.StorageRow.GetChildRows(dr);
 											if(drs != null && drs.Length > 0)
@@ -502,24 +502,24 @@ namespace C1.Data
 			{
                 // Deleted rows are taken before ClearRows, because clearing would drop them. They
                 // are later re-added and deleted again, so they remain pending deletions.
-                DataTable removedRows = m_rowsetSession.GetStorageTable().GetChanges(DataRowState.Deleted); 
-                RowsetBase m = m_commandSession.FetchSession.FindViewRowset(m_commandSession.SchemaTable);
+                DataTable removedRows = m_rowsetSession.GetStorage().GetChanges(DataRowState.Deleted); 
+                RowsetBase m = m_commandSession.GetFetchSession().FindViewRowset(m_commandSession.GetTableView());
 				if (!keepCurrentDistinctRecords)
 				{
-					m_rowsetSession.ClearRows();
+					m_rowsetSession.ResetItems();
 				}
 				ArrayList refs = new ArrayList(); 
-				m_rowsetSession.CollectRows(refs , true );
+				m_rowsetSession.CollectLinks(refs , true );
 
 				int[] arPositions = new int[refs.Count] ; 
-				RowsetField[] di2 = m_commandSession.BuildSortColumns(m);
+				EntityItem[] di2 = m_commandSession.ResolveColumns(m);
 				
                 foreach (DataItem di in m.GetItems())
 				{
 					if (minRefreshedKey != null)
 					{
 						KeyValue k = new KeyValue(di , di2 );
-						k.a(m_commandSession.SortIndex); 
+						k.a(m_commandSession.GetSortList()); 
 						// Rows whose key is at or below minRefreshedKey already sit in the rowset
 						// from an earlier segment and are skipped.
 						if (k.CompareTo (minRefreshedKey )  <= 0)
@@ -530,10 +530,10 @@ namespace C1.Data
 					for (int i = 0; i < refs.Count; i++)
 					{
 						int index = -1; 
-						RowLink pr = (RowLink)refs[i];
-						if( pr.TargetTable is SimpleEntityRowset)
+						RowBinding pr = (RowBinding)refs[i];
+						if( pr.Target() is SimpleEntityRowset)
 						{
-							string tableName = pr.TargetTable.GetTableName();
+							string tableName = pr.Target().GetTableName();
 							DataItem refItem = di.FindChildRow(pr);
 							if (refItem != null)
 							{
@@ -560,7 +560,7 @@ namespace C1.Data
 					DataItem oRow = m_rowsetSession.AddRow(di.StorageRow.ItemArray);
 					for (int i = 0; i < refs.Count; i++)
 					{
-						RowLink pr = (RowLink)refs[i];
+						RowBinding pr = (RowBinding)refs[i];
 						oRow.HasRelatedRow(pr , arPositions[i]);
 					}
 					// Rows rebuilt from the fetch are accepted so they do not count as local
@@ -576,7 +576,7 @@ namespace C1.Data
 						removedRows.RejectChanges();
 						foreach (DataRow dr in removedRows.Rows)
 						{
-                            DataRow r2 = m_rowsetSession.GetStorageTable().Rows.Add(dr.ItemArray);
+                            DataRow r2 = m_rowsetSession.GetStorage().Rows.Add(dr.ItemArray);
                             r2.AcceptChanges();
 							r2.Delete();
 						}
@@ -589,7 +589,7 @@ namespace C1.Data
 							m_rowsetSession.AddRowInternal((object[])originalRows[i], k.Accepted );
 						}
 					}
-					m_rowsetSession.HasModifiedChildren();
+					m_rowsetSession.HasChildErrors();
 				}
 			}
 			#endregion refresh linked rows
@@ -600,17 +600,17 @@ namespace C1.Data
 		#region private functions
 		private static object[] GetTableKeyFieldValues(SimpleEntityRowset r , DataRow row)
 		{
-			RowsetField[] cols = r.GetColumns() ; 
+			EntityItem[] cols = r.GetColumns() ; 
 			// A key is required to match storage rows to rowset rows; without one the sync cannot
 			// proceed.
 			if( cols == null || cols.Length == 0 )
-				throw new SchemaException( ResourceStrings.VirtualPrimaryKeyMessage , r.SchemaObject.Name , r.SchemaObject.GetType() ); 
+				throw new SchemaException( ResourceStrings.VirtualPrimaryKeyMessage , r.GetTable().Name , r.GetTable().GetType() ); 
 			
 			object[] arKeys = new object[cols.Length]; 
 			for( int i=0; i<cols.Length; i ++ )
 			{
-				ColumnField cell = cols[i] as ColumnField;
-				arKeys[i] = row[cell.ColumnIndex];
+				StoredColumnField cell = cols[i] as StoredColumnField;
+				arKeys[i] = row[cell.ColumnIndex()];
 			}
 			return arKeys ; 
 		}
@@ -628,5 +628,5 @@ namespace C1.Data
 		#endregion private functions
 	}
 
-	#endregion DataSetSynchronizer
+	#endregion VirtualSegment
 }

@@ -379,14 +379,14 @@ namespace C1.Data {
     }
 
     internal EntityItem AddField(C1.Data.SchemaObjects.TableViewField field) {
-      EntityItem item = (EntityItem) new StoredColumnField((C1.Data.SchemaObjects.TableField) field, this.AddColumn(field.Name, field.Type));
-      this.GetColumnList().Add(item);
+      EntityItem item = (EntityItem) new StoredColumnField((C1.Data.SchemaObjects.Field) field, this.AddColumn(field.Name, field.Type));
+      this.GetColumnList().AddItem(item);
       return item;
     }
 
     internal RelatedField AddEntityColumn(C1.Data.SchemaObjects.TableViewField field, StoredColumnField column) {
       RelatedField related = new RelatedField(field, (RowBinding) this.changeBinding, column.GetIndex());
-      this.GetColumnList().Add((EntityItem) related);
+      this.GetColumnList().AddItem((EntityItem) related);
       return related;
     }
 
@@ -441,7 +441,7 @@ namespace C1.Data {
       EntityItem[] keyColumns = this.changeBinding.Target().GetColumns();
       if (keyColumns == null)
         return;
-      RelatedField[] fields = this.ColumnList.FindRelated(keyColumns, (RowBinding) null);
+      RelatedField[] fields = this.ColumnList.FindLinks(keyColumns, (RowBinding) null);
       // Every key column of the linked entity must map to a field here. An entity with zero key
       // columns is allowed and leaves Columns unset.
       if (fields == null || fields.Length != keyColumns.Length) {
@@ -465,9 +465,9 @@ namespace C1.Data {
     internal override void AttachReferences(DataAction action) {
       DataItemAction itemAction = action as DataItemAction;
       IndexedItemAction indexedAction = action as IndexedItemAction;
-      DataItem item = itemAction == null ? (DataItem) null : itemAction.Item();
-      int index = indexedAction == null ? -1 : indexedAction.Index();
-      EntityItem column = index == -1 ? (EntityItem) null : this.ColumnList.Get(index);
+      DataItem item = itemAction == null ? (DataItem) null : itemAction.Item;
+      int index = indexedAction == null ? -1 : indexedAction.Index;
+      EntityItem column = index == -1 ? (EntityItem) null : this.ColumnList.GetItem(index);
       DataItem targetItem = item == null ? (DataItem) null : this.changeBinding.GetRowAt(item.RowNo);
       int targetIndex = -1;
       if (column != null) {
@@ -530,7 +530,7 @@ namespace C1.Data {
 
     internal EntityItem AddField(C1.Data.SchemaObjects.TableField field) {
       EntityItem item = (EntityItem) new StoredColumnField(field, this.diagramEntity.AddColumn(field.Name, field.Type));
-      this.GetColumnList().Add(item);
+      this.GetColumnList().AddItem(item);
       return item;
     }
 
@@ -539,7 +539,7 @@ namespace C1.Data {
       if (relation == null)
         relation = this.rootEntity.FindBinding(source.GetOwnerRowset());
       RelatedField related = new RelatedField(field, relation, source.GetIndex());
-      this.GetColumnList().Add((EntityItem) related);
+      this.GetColumnList().AddItem((EntityItem) related);
       return related;
     }
 
@@ -612,7 +612,7 @@ namespace C1.Data {
         EntityItem[] keyColumns = binding.Target().GetColumns();
         if (keyColumns == null)
           return;
-        RelatedField[] related = this.ColumnList.FindRelated(keyColumns, (RowBinding) binding);
+        RelatedField[] related = this.ColumnList.FindLinks(keyColumns, (RowBinding) binding);
         if (related != null) {
           for (int i = 0; i < related.Length; ++i) {
             if (related[i] != (RelatedField) null)
@@ -668,10 +668,10 @@ namespace C1.Data {
     internal override void AttachReferences(DataAction action) {
       DataItemAction itemAction = action as DataItemAction;
       IndexedItemAction indexedAction = action as IndexedItemAction;
-      DataItem item = itemAction == null ? (DataItem) null : itemAction.Item();
-      int index = indexedAction == null ? -1 : indexedAction.Index();
+      DataItem item = itemAction == null ? (DataItem) null : itemAction.Item;
+      int index = indexedAction == null ? -1 : indexedAction.Index;
       if (index != -1)
-        this.ColumnList.Get(index);
+        this.ColumnList.GetItem(index);
       action.AddChildAction((RowsetBase) this, item, index, ChangeReason.Pre, true, false);
       this.AttachEntityReferences(action, item, ChangeReason.Pre);
       action.AddChildAction((RowsetBase) this, item, index, ChangeReason.Main, true, false);
@@ -682,8 +682,8 @@ namespace C1.Data {
     private void AttachEntityReferences(DataAction action, DataItem item, ChangeReason reason) {
       // Descriptors present: only the entities owning the affected related fields are notified.
       // Otherwise every relation link this action accepts is notified.
-      if (action.ItemCount() != 0) {
-        for (int i = 0; i < action.ItemCount(); ++i) {
+      if (action.ItemCount != 0) {
+        for (int i = 0; i < action.ItemCount; ++i) {
           RelatedField field = action.GetDescriptor(i) as RelatedField;
           if (field != (RelatedField) null) {
             int fieldIndex = field.FieldAccessor().GetIndex();

@@ -270,7 +270,7 @@ namespace C1.Data
 				if (OnUpdateError(ex))
 				{
 					MessageBox.Show(null,
-						!StringUtil.IsNullOrEmpty(ex.Message) ? ex.Message : Messages.CommitFailedMessage,
+						!string.IsNullOrEmpty(ex.Message) ? ex.Message : Messages.CommitFailedMessage,
 						Messages.CommitRowError,
 						MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1,
 						MessageBoxOptions.ServiceNotification);

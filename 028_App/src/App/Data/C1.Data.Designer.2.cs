@@ -10,7 +10,7 @@ namespace C1.Data
 	/// Reads the rows of a table through a database command.
 	/// </summary>
 	[DefaultMember("Item")]
-	internal class TableDataReader : RowsetReader
+	internal class TableDataReader : SelectStatementBuilder
 	{
 		private IDbCommand command;
 		private IDataReader reader;
@@ -23,7 +23,7 @@ namespace C1.Data
 		/// Initializes a new instance of the TableDataReader class.
 		/// </summary>
 		internal TableDataReader(
-			VirtualFetcherBase fetcher, DataSession session, FilterConditions filter, 
+			VirtualFetcher fetcher, QueryBuilderBase session, FilterConditions filter, 
 			VirtualFetchInfo fetchInfo, int start, int count)
 			: base(fetcher, session, filter, fetchInfo, start, count)
 		{
@@ -34,24 +34,24 @@ namespace C1.Data
 		/// before and after generation. When the table has a data adapter with a select command, no
 		/// command is created here, and that adapter command is used as a clone or directly.
 		/// </summary>
-		internal override void PrepareCommand()
+		internal override void Initialize()
 		{
-			SO.DbTable dbTable = VRDataSource.View.Table as SO.DbTable;
+			SO.DbTable dbTable = context.TableView.Table as SO.DbTable;
 			IDbCommand adapterSelectCommand = null;
 			if (dbTable != null && dbTable.DataAdapter != null)
 			{
 				adapterSelectCommand = dbTable.DataAdapter.SelectCommand;
 			}
 
-			C1SchemaDef schemaDef = VRDataSource.Session.SchemaDef;
+			C1SchemaDef schemaDef = context.Session.SchemaDef;
 			CommandTypeEnum commandType = dbTable == null ? 
 				CommandTypeEnum.Text : dbTable.SelectCommandType;
-			sql = dbTable == null ? "" : dbTable.SelectCommandText;
-			SO.Connection connection = VRDataSource.Connection;
+			selectSql = dbTable == null ? "" : dbTable.SelectCommandText;
+			SO.Connection connection = context.Connection;
 
 			if (connection != null && adapterSelectCommand == null)
 			{
-				command = connection.CreateCommand(commandType, sql, false);
+				command = connection.CreateCommand(commandType, selectSql, false);
 			}
 
 			object cmdObject = command;
@@ -59,7 +59,7 @@ namespace C1.Data
 			DataSetEventStatusEnum status = DataSetEventStatusEnum.Continue;
 			// Generation is skipped when SQL text is already given, when there is no connection,
 			// or when an adapter command exists. The schema handler can still change this status.
-			if (sql.Length > 0 || connection == null || adapterSelectCommand != null)
+			if (selectSql.Length > 0 || connection == null || adapterSelectCommand != null)
 			{
 				status = DataSetEventStatusEnum.Skip;
 			}
@@ -67,14 +67,14 @@ namespace C1.Data
 			if (schemaDef != null)
 			{
 				status = schemaDef.OnBeforeGenerateSql(
-					VRDataSource.View, VirtualTableIndex, status, ref cmdObject, ref sql);
+					context.TableView, filters, status, ref cmdObject, ref selectSql);
 			}
 
 			if (status == DataSetEventStatusEnum.Skip)
 			{
 				// In the skip path the base class does not generate SQL, so the handler's command,
 				// if any, is used as it stands.
-				init = false;
+				built = false;
 
 				if (cmdObject != null)
 				{
@@ -86,19 +86,19 @@ namespace C1.Data
 				if (connection == null)
 				{
 					throw new DbAccessException(
-						Messages.ConnectFailedTableViewError + VRDataSource.View.Name, (SO.Connection)null, VRDataSource.View);
+						Messages.ConnectFailedTableViewError + context.TableView.Name, (SO.Connection)null, context.TableView);
 				}
-				base.PrepareCommand();
+				base.Initialize();
 			}
 
 			// The SQL is kept so the text is written back only when the after-handler changed it.
 			// A command that already holds text is not overwritten in the skip path.
-			string prevSql = sql;
+			string prevSql = selectSql;
 			if (schemaDef != null)
 			{
 				schemaDef.OnAfterGenerateSql(
-					VRDataSource.View, VirtualTableIndex, status, 
-					ref cmdObject, ref sql, ITable, Dataset, Filter, Sort);
+					context.TableView, filters, status, 
+					ref cmdObject, ref selectSql, SelectList, FromClause, WhereClause, OrderByClause);
 			}
 			if (cmdObject != command)
 			{
@@ -107,9 +107,9 @@ namespace C1.Data
 			if (command != null &&
 				(status != DataSetEventStatusEnum.Skip || 
 				command.CommandText == null || command.CommandText.Length == 0 ||
-				sql != prevSql))
+				selectSql != prevSql))
 			{
-				command.CommandText = sql;
+				command.CommandText = selectSql;
 			}
 			else if (adapterSelectCommand != null)
 			{
@@ -122,8 +122,8 @@ namespace C1.Data
 					command = ((System.ICloneable)adapterSelectCommand).Clone() as System.Data.IDbCommand;
 					if (command != null)
 					{
-						command.Connection = VRDataSource.Connection.DbConnection;
-						command.Transaction = VRDataSource.Connection.DbTransaction;
+						command.Connection = context.Connection.DbConnection;
+						command.Transaction = context.Connection.DbTransaction;
 						ownsCommand = true;
 					}
 				}
@@ -143,7 +143,7 @@ namespace C1.Data
 		/// Executes the command and opens the data reader.
 		/// Returns true if the data reader has rows.
 		/// </summary>
-		internal override bool ExecuteQuery()
+		internal override bool IsReady()
 		{
 			// A reader left open from an earlier fetch is closed first, because a connection can
 			// serve only one open reader at a time.
@@ -152,12 +152,12 @@ namespace C1.Data
 				reader.Close();
 				reader = null;
 			}
-			if (eof)
+			if (hasEmptyResult)
 			{
 				return false;
 			}
 
-			SO.DbTable dbTable = VRDataSource.View.Table as SO.DbTable;
+			SO.DbTable dbTable = context.TableView.Table as SO.DbTable;
 			IDbCommand adapterSelectCommand = null;
 			if (dbTable != null && dbTable.DataAdapter != null)
 			{
@@ -176,27 +176,27 @@ namespace C1.Data
 			try
 			{
 				if (adapterSelectCommand != null && !ownsCommand && command != null && 
-					VRDataSource.Connection != null)
+					context.Connection != null)
 				{
-					command.Connection = VRDataSource.Connection.DbConnection;
-					command.Transaction = VRDataSource.Connection.DbTransaction;
+					command.Connection = context.Connection.DbConnection;
+					command.Transaction = context.Connection.DbTransaction;
 					releaseCommand = true;
 				}
 
-				C1SchemaDef schemaDef = VRDataSource.Session.SchemaDef;
-				initAdapterStatus = VRDataSource.Connection == null ? 
+				C1SchemaDef schemaDef = context.Session.SchemaDef;
+				eventStatus = context.Connection == null ? 
 					DataSetEventStatusEnum.Skip : DataSetEventStatusEnum.Continue;
 				if (schemaDef != null)
 				{
-					initAdapterStatus = schemaDef.OnBeforeCreateCommand(
-						VRDataSource.Session, VRDataSource.View.Diagram.Name, 
-						VRDataSource.View, VirtualTableIndex, initAdapterStatus, command, sql, ref reader);
+					eventStatus = schemaDef.HandleBeforeReaderCreate(
+						context.Session, context.TableView.Diagram.Name, 
+						context.TableView, filters, eventStatus, command, selectSql, ref reader);
 				}
-				if (initAdapterStatus != DataSetEventStatusEnum.Skip)
+				if (eventStatus != DataSetEventStatusEnum.Skip)
 				{
 					if (command == null)
 					{
-						eof = true;
+						hasEmptyResult = true;
 						return false;
 					}
 
@@ -218,7 +218,7 @@ namespace C1.Data
 						for (; cmdParamNr < paramSource.GetJoins().Count; cmdParamNr++)
 						{
 							SO.TableField tableField = paramSource.GetJoins()[cmdParamNr].ParentField;
-							RowField fieldLink = xColumns.FromField(
+							JoinField fieldLink = xColumns.FromField(
 								tableField, paramSource.GetParentRow().GetItem());
 							if (fieldLink == null)
 							{
@@ -226,7 +226,7 @@ namespace C1.Data
 									Messages.InvalidJoinFieldError + tableField.Name);
 							}
 							System.Data.IDbDataParameter param = command.CreateParameter();
-							SO.Connection conn = VRDataSource.Connection;
+							SO.Connection conn = context.Connection;
 							param.ParameterName = conn.GetFullParamName(
 								command.Parameters.Count, 
 								"Param" + (cmdParamNr + cmdParamCount).ToString(
@@ -240,19 +240,19 @@ namespace C1.Data
 					// Add the key value parameters.
 					if (enhLoadCount != 0)
 					{
-						KeyIndex sort = new KeyIndex(VRDataSource.Rowset);
-						sort.ParseSort(fetchInfo.Sort);
+						KeyIndex sort = new KeyIndex(context.Rowset);
+						sort.SetSort(fetchInfo.Sort);
 						// When there is no sort, the key values are matched to the rowset columns
 						// in order, and the counts must be equal. When there is a sort, every sort
 						// field must resolve to a column, and the number of sort fields must equal
 						// the number of key values.
 						if (sort.Count == 0)
 						{
-							EntityItem[] keyfields = VRDataSource.Rowset.GetColumns();
+							EntityItem[] keyfields = context.Rowset.GetColumns();
 							if (keyfields == null || keyfields.Length != fetchInfo.KeyValue.Count)
 							{
 								throw new SchemaException(Messages.VirtualPrimaryKeyError,
-									VRDataSource.Rowset.GetTable().Name, VRDataSource.Rowset.GetTable().GetType());
+									context.Rowset.GetTable().Name, context.Rowset.GetTable().GetType());
 							}
 							foreach (EntityItem keyfield in keyfields)
 							{
@@ -264,14 +264,14 @@ namespace C1.Data
 							if (sort.Count != fetchInfo.KeyValue.Count)
 							{
 								throw new SchemaException(Messages.VirtualSortFieldsError,
-									VRDataSource.Rowset.GetTable().Name, VRDataSource.Rowset.GetTable().GetType());
+									context.Rowset.GetTable().Name, context.Rowset.GetTable().GetType());
 							}
 							foreach (IndexEntry sortString in sort)
 							{
-								if (sortString.Index == -1)
+								if (sortString.GetOrdinal() == -1)
 								{
 									throw new SchemaException(Messages.VirtualSortFieldsError,
-										VRDataSource.Rowset.GetTable().Name, VRDataSource.Rowset.GetTable().GetType());
+										context.Rowset.GetTable().Name, context.Rowset.GetTable().GetType());
 								}
 							}
 						}
@@ -281,19 +281,19 @@ namespace C1.Data
 						// contiguous.
 						for (int i = 0; i < enhLoadCount; i++)
 						{
-							IndexEntry sortString = sort.GetEntry(i);
-							SO.TableViewField tableViewField = VRDataSource.Rowset.GetColumnList().GetColumn(sortString.Index).FieldDefinition as SO.TableViewField;
+							IndexEntry sortString = sort.GetItem(i);
+							SO.TableViewField tableViewField = context.Rowset.GetColumnList().GetItem(sortString.GetOrdinal()).FieldDefinition as SO.TableViewField;
 							if (tableViewField == null)
 							{
 								throw new SchemaException(Messages.VirtualPrimaryKeyError,
-									VRDataSource.Rowset.GetTable().Name, VRDataSource.Rowset.GetTable().GetType());
+									context.Rowset.GetTable().Name, context.Rowset.GetTable().GetType());
 							}
 							SO.TableField tableField = tableViewField.TableField;
 							object fieldVal = fetchInfo.KeyValue[i];
-							if (!StringUtil.IsEmpty(fieldVal))
+							if (!DbValueHelper.IsNullOrEmptyValue(fieldVal))
 							{
 								System.Data.IDbDataParameter param = command.CreateParameter();
-								SO.Connection conn = VRDataSource.Connection;
+								SO.Connection conn = context.Connection;
 								param.ParameterName = conn.GetFullParamName(
 									command.Parameters.Count,
 									"Param" + (cmdParamNr + cmdParamCount).ToString(
@@ -331,9 +331,9 @@ namespace C1.Data
 			return firstRowRead;
 		}
 
-		internal override bool ReadNext(bool reuseFirstRow)
+		internal override bool ShouldApply(bool reuseFirstRow)
 		{
-			if (eof)
+			if (hasEmptyResult)
 			{
 				return false;
 			}
@@ -353,14 +353,14 @@ namespace C1.Data
 		/// reader. The command is always disposed here, including an adapter command used directly
 		/// without a clone.
 		/// </summary>
-		internal override void CloseReader()
+		internal override void Reset()
 		{
-			C1SchemaDef schemaDef = VRDataSource.Session.SchemaDef;
+			C1SchemaDef schemaDef = context.Session.SchemaDef;
 			if (schemaDef != null)
 			{
-				schemaDef.OnAfterCreateCommand(
-					VRDataSource.Session, VRDataSource.View.Diagram.Name,
-					VRDataSource.View, VirtualTableIndex, initAdapterStatus, command, sql, reader);
+				schemaDef.HandleReaderCreated(
+					context.Session, context.TableView.Diagram.Name,
+					context.TableView, filters, eventStatus, command, selectSql, reader);
 			}
 
 			if (reader != null)
@@ -380,7 +380,7 @@ namespace C1.Data
 		/// <summary>
 		/// Gets the value of a field in the data reader.
 		/// </summary>
-		internal override object GetValue(RowField name)
+		internal override object GetFieldValue(JoinField name)
 		{
 			// A ValueIndex of -1 means the column is looked up by name. A failed lookup is ignored
 			// and the value comes back as DBNull instead of throwing an exception.
@@ -401,26 +401,29 @@ namespace C1.Data
 			}
 			// The raw value is converted to the field's declared type with the invariant culture.
 			object retVal = reader[index];
-			StringUtil.ConvertValue(ref retVal, name.Field.Type, CultureInfo.InvariantCulture);
+			DbValueHelper.ConvertValue(ref retVal, name.Field.Type, CultureInfo.InvariantCulture);
 			return retVal;
 		}
 
 		/// <summary>
 		/// Gets the number of fields in the data reader.
 		/// </summary>
-		internal override int GetFieldCount()
+		internal override int RowCount
 		{
-			if (reader == null)
+			get
 			{
-				return 0;
+				if (reader == null)
+				{
+					return 0;
+				}
+				return reader.FieldCount;
 			}
-			return reader.FieldCount;
 		}
 
 		/// <summary>
 		/// Gets the value of a field in the data reader.
 		/// </summary>
-		internal override object GetColumnValue(int index)
+		internal override object GetValueAt(int index)
 		{
 			return reader[index];
 		}

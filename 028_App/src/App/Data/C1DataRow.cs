@@ -271,7 +271,7 @@ namespace C1.Data
 
 			// Throws NullReferenceException if the table is not attached to a data set.
 			C1DataSet ds = this.DataTable.DataSet;
-			ds.SchemaDefComp.ChangesCommitted(ds.DiagramSession, ds.DataSetDef, this.DataTable, this, relatedRow);
+			ds.SchemaDefComp.NotifyBeforeRowChange(ds.DiagramSession, ds.DataSetDef, this.DataTable, this, relatedRow);
 		}
 
 		/// <summary>
@@ -334,7 +334,7 @@ namespace C1.Data
 			m_rowObject.Rowset.EndCurrentEdit();
 
 			C1DataSet ds = this.DataTable.DataSet;
-			ds.SchemaDefComp.ChangesCanceled(ds.DiagramSession, ds.DataSetDef, this.DataTable, this, relatedRow);
+			ds.SchemaDefComp.NotifyRowChange(ds.DiagramSession, ds.DataSetDef, this.DataTable, this, relatedRow);
 		}
 
 		/// <summary>
@@ -433,7 +433,7 @@ namespace C1.Data
 			// Collects every column whose error text is not empty; the result is in column order.
 			foreach (EntityItem fld in m_rowObject.Rowset.GetColumnList())
 			{
-				if (!StringUtil.IsEmpty(fld.GetFieldError(this.InternalRowObj)))
+				if (!DbValueHelper.IsNullOrEmptyValue(fld.GetFieldError(this.InternalRowObj)))
 					ar.Add(fld.FieldSource);
 			}
 			return (DataField[])ar.ToArray(typeof(DataField));
@@ -462,7 +462,7 @@ namespace C1.Data
 		{
 			// An unknown name gives -1 and throws ArgumentException, instead of being passed
 			// through as an index.
-			int fieldNo = m_rowObject.Rowset.GetColumnList().GetIndex(fieldName);
+			int fieldNo = m_rowObject.Rowset.GetColumnList().IndexOfName(fieldName);
 			if (fieldNo == -1)
 				throw new ArgumentException();
 			return GetFieldError(fieldNo);
@@ -499,7 +499,7 @@ namespace C1.Data
 		[LocalizedDescription("C1DataRow.SetFieldError", "Sets the error description for a field in the row.")]
 		public void SetFieldError(string fieldName, string errorMsg)
 		{
-			int fieldNo = m_rowObject.Rowset.GetColumnList().GetIndex(fieldName);
+			int fieldNo = m_rowObject.Rowset.GetColumnList().IndexOfName(fieldName);
 			if (fieldNo == -1)
 				throw new ArgumentException();
 			m_rowObject.SetFieldError(fieldNo, errorMsg);
@@ -640,11 +640,11 @@ namespace C1.Data
 			{
 				// The row error is checked first, then the fields; it returns at the first error
 				// found.
-				if (!StringUtil.IsEmpty(m_rowObject.RowError))
+				if (!DbValueHelper.IsNullOrEmptyValue(m_rowObject.RowError))
 					return true;
 				foreach (EntityItem fld in m_rowObject.Rowset.GetColumnList())
 				{
-					if (!StringUtil.IsEmpty(fld.GetFieldError(this.InternalRowObj)))
+					if (!DbValueHelper.IsNullOrEmptyValue(fld.GetFieldError(this.InternalRowObj)))
 						return true;
 				}
 				return false;

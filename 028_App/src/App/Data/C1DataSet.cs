@@ -82,7 +82,7 @@ namespace C1.Data
 
 		// This one is used to keep session for update
 		C1.Data.InternalImpl.DiagramSession _updSession = null;
-		RowsetFactory _fillRs = null;
+		DiagramLoader _fillRs = null;
 
 		bool _dispLocked = false;
 		bool _autoFillFailed;
@@ -107,7 +107,7 @@ namespace C1.Data
 		bool _originalEnforceConstraints = true;
 
 		// Transactions
-		RowsetLoader _transContainer = null;
+		DiagramSessionLoader _transContainer = null;
 
 		// Table views whose current position has changed
 		HybridDictionary _tableViewStates = null;
@@ -473,7 +473,7 @@ namespace C1.Data
 			switch (status)
 			{
 				case DataSetEventStatusEnum.Continue:
-					string msg = ex != null && !StringUtil.IsEmpty(ex.Message) ? ex.Message : Messages.ErrorsOccurredMessage;
+					string msg = ex != null && !DbValueHelper.IsNullOrEmptyValue(ex.Message) ? ex.Message : Messages.ErrorsOccurredMessage;
 					// ServiceNotification makes the box display even without an interactive
 					// desktop owner window, which is why the owner is null.
 					MessageBox.Show((IWin32Window)null, msg, Messages.ProductErrorTitle, MessageBoxButtons.OK,
@@ -789,7 +789,7 @@ namespace C1.Data
 					t.RefreshView(true, true);
 			}
 
-			_diagramSession.RowsetSession.RefreshObjects();
+			_diagramSession.RowsetSession.RefreshAll();
 		}
 
 		/// <summary>
@@ -877,7 +877,7 @@ namespace C1.Data
 
 				// UpdateStart and UpdateEnd, ConnectionsEnter and ConnectionsExit are nested
 				// try/finally pairs, so each is released even when the update throws.
-				_diagramSession.RowsetSession.UpdateStart();
+				_diagramSession.RowsetSession.LockSession();
 				try
 				{
 					_schemaDefComp.Schema.ConnectionsEnter();
@@ -914,7 +914,7 @@ namespace C1.Data
 				}
 				finally
 				{
-					_diagramSession.RowsetSession.UpdateEnd();
+					_diagramSession.RowsetSession.UnlockSession();
 				}
 				return;
 			}
@@ -933,7 +933,7 @@ namespace C1.Data
 				{
 					// A false return with no exception is also a failure. In that case ex stays
 					// null and only msg carries the reason.
-					if (_diagramSession.Update(ref msg, tableNames, _dynaConns))
+					if (_diagramSession.SubmitChanges(ref msg, tableNames, _dynaConns))
 						break;
 				}
 				catch (System.Exception exDb)
@@ -1027,12 +1027,12 @@ namespace C1.Data
 			// as soon as the merge ends, successful or not.
 			System.Data.DataSet ds = dataSet.DiagramSession.ExposedDataSet.Copy();
 
-			_diagramSession.RowsetSession.UpdateStart();
+			_diagramSession.RowsetSession.LockSession();
 			try
 			{
 				try
 				{
-					_diagramSession.MergeWithStorage(ds);
+					_diagramSession.MergeData(ds);
 				}
 				finally
 				{
@@ -1045,7 +1045,7 @@ namespace C1.Data
 			}
 			finally
 			{
-				_diagramSession.RowsetSession.UpdateEnd();
+				_diagramSession.RowsetSession.UnlockSession();
 			}
 		}
 
@@ -1462,7 +1462,7 @@ namespace C1.Data
 			// methods in between require an open change.
 			if (_transContainer != null)
 				throw new InvalidOperationException(Messages.StorageChangeBeginRepeatError);
-			_transContainer = new RowsetLoader(_diagramSession);
+			_transContainer = new DiagramSessionLoader(_diagramSession);
 		}
 		/// <exclude/>
 		public void StorageChanged()
@@ -1474,28 +1474,28 @@ namespace C1.Data
 		{
 			if (_transContainer == null)
 				throw new InvalidOperationException(Messages.StorageChangeBeginMissingError);
-			_transContainer.Prepare(clearTableViews);
+			_transContainer.BeginRestore(clearTableViews);
 		}
 		/// <exclude/>
 		public System.Collections.ArrayList GetDefaultTableViewRows(string tableViewName)
 		{
 			if (_transContainer == null)
 				throw new InvalidOperationException(Messages.StorageChangeBeginMissingError);
-			return _transContainer.GetRelatedRows(tableViewName);
+			return _transContainer.GetViewRows(tableViewName);
 		}
 		/// <exclude/>
 		public void SetTableViewRows(string tableViewName, ICollection tableRows, string fillSort)
 		{
 			if (_transContainer == null)
 				throw new InvalidOperationException(Messages.StorageChangeBeginMissingError);
-			_transContainer.FillTable(tableViewName, tableRows, fillSort);
+			_transContainer.AddRowsToView(tableViewName, tableRows, fillSort);
 		}
 		/// <exclude/>
 		public void StorageChangeEnd()
 		{
 			if (_transContainer == null)
 				throw new InvalidOperationException(Messages.StorageChangeBeginMissingError);
-			_transContainer.Finish();
+			_transContainer.CompleteRestore();
 			// Cleared after Finish, so a failed Finish leaves the change open and a new Begin is
 			// refused.
 			_transContainer = null;
@@ -2598,7 +2598,7 @@ namespace C1.Data
 				_updSession = value;
 			}
 		}
-		internal RowsetFactory FillRowsetFactory
+		internal DiagramLoader FillRowsetFactory
 		{
 			get
 			{

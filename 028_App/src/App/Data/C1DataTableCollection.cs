@@ -141,11 +141,11 @@ namespace C1.Data
 
 			if (_useCollection)
 			{
-				return ds.GetEntityIndex(name, true);
+				return ds.FindEntityIndex(name, true);
 			}
 			else
 			{
-				return ds.GetDiagramEntityIndex(name, true);
+				return ds.FindViewIndex(name, true);
 			}
 		}
 
@@ -163,11 +163,11 @@ namespace C1.Data
 				}
 				else if (_useCollection)
 				{
-					return diagramSession.GetEntity(index).GetExtendedTable();
+					return diagramSession.GetRowsetAt(index).GetExtendedTable();
 				}
 				else
 				{
-					return diagramSession.GetDiagramEntity(index).GetExtendedTable();
+					return diagramSession.GetViewRowsetAt(index).GetExtendedTable();
 				}
 			}
 		}
@@ -189,11 +189,11 @@ namespace C1.Data
 				int pos;
 				if (_useCollection)
 				{
-					pos = diagramSession.GetEntityIndex(name, true);
+					pos = diagramSession.FindEntityIndex(name, true);
 				}
 				else
 				{
-					pos = diagramSession.GetDiagramEntityIndex(name, true);
+					pos = diagramSession.FindViewIndex(name, true);
 				}
 				if (pos == -1)
 				{
@@ -220,20 +220,20 @@ namespace C1.Data
 				// entity mode or a simple table in view mode yields null.
 				if (schemaTable is C1.Data.SchemaObjects.TableView && !_useCollection)
 				{
-					entity = diagramSession.GetComplexDiagramEntity((C1.Data.SchemaObjects.TableView)schemaTable);
+					entity = diagramSession.FindViewRowset((C1.Data.SchemaObjects.TableView)schemaTable);
 				}
 				else if (schemaTable is C1.Data.SchemaObjects.SimpleTable && _useCollection)
 				{
-					entity = !_useCollection ? null : diagramSession.GetEntity((C1.Data.SchemaObjects.Table)(C1.Data.SchemaObjects.SimpleTable)schemaTable);
+					entity = !_useCollection ? null : diagramSession.FindRowset((C1.Data.SchemaObjects.Table)(C1.Data.SchemaObjects.SimpleTable)schemaTable);
 				}
 				else if (schemaTable is C1.Data.SchemaObjects.CompositeTable && _useCollection)
 				{
 					// looking for the first compositetableview with table equals to schemaTable
 					for (int i = 0; i < diagramSession.DiagramEntityCount; i++)
 					{
-						if (diagramSession.GetDiagramEntity(i) is ComplexDiagramEntityRowset)
+						if (diagramSession.GetViewRowsetAt(i) is ComplexDiagramEntityRowset)
 						{
-							ComplexDiagramEntityRowset complexRowset = (ComplexDiagramEntityRowset)diagramSession.GetDiagramEntity(i);
+							ComplexDiagramEntityRowset complexRowset = (ComplexDiagramEntityRowset)diagramSession.GetViewRowsetAt(i);
 							if ((complexRowset.GetTable() as C1.Data.SchemaObjects.TableView).Table == schemaTable)
 							{
 								entity = complexRowset.ComplexEntity;

@@ -807,9 +807,9 @@ namespace C1.Data
 
 					if (_intView.Rowset.GetLiveSchemaEntity() != null)
 						_intView.Rowset.GetLiveSchemaEntity().CancelAllUpdateObjects();
-					if (_intView.Rowset.GetRegViews() != null)
+					if (_intView.Rowset.GetViewListeners() != null)
 					{
-						object[] items = _intView.Rowset.GetRegViews().ToArray();
+						object[] items = _intView.Rowset.GetViewListeners().ToArray();
 						foreach (InternalView iview in items)
 						{
 							if (iview != null)

@@ -422,7 +422,7 @@ namespace C1.Data
 				if (tableComp != null && _schema.Tables.IndexOf(tableComp.Table) != -1)
 				{
 					C1.Data.SchemaObjects.SimpleTable table = _schema.Tables[tableComp.Table] as C1.Data.SchemaObjects.SimpleTable;
-					RowsetBase rowset = diagramSession.TryGetEntityRowset(table);
+					RowsetBase rowset = diagramSession.FindRowset(table);
 					if (rowset != null)
 					{
 						rowset.GetExtendedTable().RowsetDef = tableComp;
@@ -438,7 +438,7 @@ namespace C1.Data
 						// RowsetDef.
 						foreach (C1.Data.SchemaObjects.TableView tableView in diagram.TableViews)
 						{
-							RowsetBase rowset = diagramSession.GetDiagramTableRowset(tableView);
+							RowsetBase rowset = diagramSession.FindViewRowset(tableView);
 							if (rowset != null)
 							{
 								rowset.GetExtendedTable().RowsetDef = ds;
@@ -472,7 +472,7 @@ namespace C1.Data
 						return _schema;
 					}
 				}
-				if (!StringUtil.Empty(_schemaXml))
+				if (!string.IsNullOrEmpty(_schemaXml))
 				{
 					// skip BOM headers of the XML input stream
 					MemoryStream input = new MemoryStream();
@@ -723,7 +723,7 @@ namespace C1.Data
 						= dataTable.InternalRowset as SimpleDiagramEntityRowset;
 					if (drowset != null)
 					{
-						table = drowset.SimpleEntityRef.GetEntityRowset().GetExtendedTable();
+						table = drowset.SimpleEntityRef.Target().GetExtendedTable();
 					}
 				}
 
@@ -768,7 +768,7 @@ namespace C1.Data
 						= dataTable.InternalRowset as SimpleDiagramEntityRowset;
 					if (drowset != null)
 					{
-						table = drowset.SimpleEntityRef.GetEntityRowset().GetExtendedTable();
+						table = drowset.SimpleEntityRef.Target().GetExtendedTable();
 					}
 				}
 

@@ -50,9 +50,9 @@ namespace C1.Data
         internal static DataActionCanceledException Create(C1DataTable table, DataField field, System.Exception innerException)
         {
             string message = Messages.ActionCanceledMessage;
-            // When the inner exception has a message that passes the StringUtil.a check, that
+            // When the inner exception has a message that passes the DbValueHelper.IsNullOrEmptyValue check, that
             // message replaces the default cancel text.
-            if ((innerException != null) && !StringUtil.a(innerException.Message))
+            if ((innerException != null) && !DbValueHelper.IsNullOrEmptyValue(innerException.Message))
             {
                 message = innerException.Message;
             }

@@ -377,7 +377,7 @@ internal abstract class CalculatorBase: ICalculationContext
 	internal void AddSource(EntityItem col)
 	{
 		dependencies.Add(col);
-		rowManager.AddTable(col.o());
+		rowManager.AddTable(col.GetOwner());
 		rowManager.AddTable(col.c());		
 	}
 
@@ -457,7 +457,7 @@ internal class ExpressionCalculator: CalculatorBase
 	internal override bool ApplyRow(Int32 iRow)
 	{
         Object val = valueExpression.GetValue(iRow);
-		source.a(iRow, val, this.Table(), (DataItem)Table().GetItems()[iRow], source, false);
+		source.SetValue(iRow, val, this.Table(), (DataItem)Table().GetItems()[iRow], source, false);
 		return true; // always continue
 	}
 
@@ -580,7 +580,7 @@ internal class FieldCalculator: ExpressionCalculator
 {
 	internal bool FireEvent;
     internal FieldCalculator(EntityItem col,RowValidator tree,FieldCalculationInfo info):base(col,
-        new TypedExpression(info.Expression,col.q()),
+        new TypedExpression(info.Expression,col.GetDataType()),
         info.Condition.Length==0?null:new TypedExpression(info.Condition,typeof(bool)),
         tree)
     {
@@ -596,16 +596,16 @@ internal class FieldCalculator: ExpressionCalculator
         {
             // Goes through a FieldChangeAction only when the value differs from the current row
             // value, so unchanged rows raise no change.
-            if (!val.Equals(source.a(iRow, false, DataRowVersionEnum.Current, false, true)))
+            if (!val.Equals(source.GetValueAt(iRow, false, DataRowVersionEnum.Current, false, true)))
             { // if value is different from current value
-                DataItem di = (DataItem)source.o().GetItems()[iRow];
-                DataAction ei = new FieldChangeAction(di, source.j(), val, ChangeReason.d); 
+                DataItem di = (DataItem)source.GetOwner().GetItems()[iRow];
+                DataAction ei = new FieldChangeAction(di, source.GetIndex(), val, ChangeReason.Request); 
                 ei.Execute(); 
             }
         }
         else
         {
-            source.a(iRow, val, this.Table(), (DataItem)Table().GetItems()[iRow], source, false);
+            source.SetValue(iRow, val, this.Table(), (DataItem)Table().GetItems()[iRow], source, false);
         }
 		return true; // always continue
 	}
@@ -621,7 +621,7 @@ internal class FieldCalculator: ExpressionCalculator
 		internal FieldCalculatorCollection(EntityItem col)
 		{
 			m_parent = col;
-			rowManager = new RowValidator(col.o());
+			rowManager = new RowValidator(col.GetOwner());
 		}
 
 		/// <summary>

@@ -213,6 +213,24 @@ namespace C1.Data
         First = 1,
         Second = 2,
         Third = 3,
+        // The phases and kinds the data actions are created and dispatched with. A root action
+        // (Request) gets its children from the rowsets' AttachReferences in the phases Pre, Main
+        // and Post, which the actions' Perform calls Validate, Apply and Commit.
+        Pre = First,
+        Main = Second,
+        Post = Third,
+        Validate = Pre,
+        Apply = Main,
+        Commit = Post,
+        Request = 4,
+        AddNew = 8,
+        Direct = 9,
+        LeavingRow = 10,
+        PositionTracking = 11,
+        NotDefined = 12,
+        Parent = 13,
+        Child = 14,
+        Constraint = 15,
     }
 
     internal enum ChangeOrigin
@@ -220,6 +238,11 @@ namespace C1.Data
         Grid = 0,
         Tree = 1,
         Chart = 2,
+        // The origins the rowsets' change notices are sent with.
+        Direct = 3,
+        None = 4,
+        Internal = 5,
+        Local = 6,
     }
 
     internal delegate void ItemChangedEventHandler(object sender, UniqueNameEventArgs e);

@@ -70,7 +70,7 @@ namespace C1.Data
         {
             get
             {
-                return this.field.GetOwner().GetColumnList().IndexOf(this.field.GetName());
+                return this.field.GetOwner().GetColumnList().IndexOfName(this.field.GetName());
             }
         }
 

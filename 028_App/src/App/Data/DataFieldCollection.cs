@@ -100,7 +100,7 @@ namespace C1.Data
 
         public int IndexOf(String name)
         {
-            return rowset.GetColumnList().IndexOf(name);
+            return rowset.GetColumnList().IndexOfName(name);
         }
 
         #region IEnumerable Members
@@ -116,7 +116,7 @@ namespace C1.Data
         {
             get
             {
-                return this.rowset.GetColumnList().GetAt(index).GetDataField();
+                return this.rowset.GetColumnList().GetItem(index).GetDataField();
             }
         }
 

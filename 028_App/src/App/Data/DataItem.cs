@@ -116,7 +116,7 @@ namespace C1.Data {
 				return;
 			}
 			try	{
-				DataAction action = new BeginEditOperation(this, ChangeReason.d);
+				DataAction action = new BeginEditOperation(this, ChangeReason.Request);
 				action.Execute();
 			} catch(Exception ex) {
 				ReportError(ex);
@@ -165,7 +165,7 @@ namespace C1.Data {
 				if (newlyAdded) {
 					CommitNewRow();
 				} else	{
-					DataAction action = new EndEditOperation(this, ChangeReason.d);
+					DataAction action = new EndEditOperation(this, ChangeReason.Request);
 					action.Execute();
 				}
 			} catch(Exception ex) {
@@ -174,7 +174,7 @@ namespace C1.Data {
 		}
 
 		internal void CommitNewRow() {
-			DataAction action = new CommitNewRowOperation(this, ChangeReason.d, false);
+			DataAction action = new CommitNewRowOperation(this, ChangeReason.Request, false);
 			action.Execute();
 		}
 
@@ -196,14 +196,14 @@ namespace C1.Data {
 				if (storageRow.HasVersion(DataRowVersion.Proposed)) {
 					if (modifiedFields != null && storageRow.HasVersion(DataRowVersion.Current)) {
 						foreach(int fieldNo in modifiedFields) {
-							StoredColumnField field = rowset.GetColumnList().a(fieldNo) as StoredColumnField;
+							StoredColumnField field = rowset.GetColumnList().GetItem(fieldNo) as StoredColumnField;
 							if (field != null && field.Listeners() != null) {
 								foreach(DerivedView listener in field.Listeners()) {
 									// For a pending add-new every listener is told, since no prior
 									// value exists to compare; otherwise only when the proposed
 									// value differs from the current one.
 									if (addNewPending || !storageRow[field.ColumnIndex(), DataRowVersion.Proposed].Equals(storageRow[field.ColumnIndex(), DataRowVersion.Current])) {
-										listener.a(true);
+										listener.SetSuspended(true);
 									}
 								}
 							}
@@ -212,11 +212,11 @@ namespace C1.Data {
 					// The session is told which row is ending its edit, and the finally block
 					// always restores session state even if EndEdit throws from a constraint or
 					// event handler.
-					rowset.GetSession().a(storageRow);
+					rowset.GetSession().BeginRowChanging(storageRow);
 					try	{
 						storageRow.EndEdit();
 					} finally {
-						rowset.GetSession().k();
+						rowset.GetSession().EndRowChanging();
 					}
 					// When the add-new is still pending and the session wants it reported twice,
 					// ItemAdded is raised below instead of ItemChanged, so bound views get one
@@ -236,10 +236,10 @@ namespace C1.Data {
 						rowset.NotifyChange(ListChangedType.ItemAdded, rowNo, ChangeOrigin.b, source, sourceItem, null, binding);
 						if (modifiedFields != null) {
 							foreach(int fieldNo in modifiedFields) {
-								StoredColumnField field = rowset.GetColumnList().a(fieldNo) as StoredColumnField;
+								StoredColumnField field = rowset.GetColumnList().GetItem(fieldNo) as StoredColumnField;
 								if (field != null && field.Listeners() != null) {
 									foreach(DerivedView listener in field.Listeners()) {
-										listener.a(true);
+										listener.SetSuspended(true);
 									}
 								}
 							}
@@ -271,7 +271,7 @@ namespace C1.Data {
 				if (RowState == DataRowStateEnum.Deleted) {
 					return;
 				}
-				DataAction action = new CancelEditOperation(this, ChangeReason.d);
+				DataAction action = new CancelEditOperation(this, ChangeReason.Request);
 				action.Execute();
 			} catch(Exception ex) {
 				ReportError(ex);
@@ -335,7 +335,7 @@ namespace C1.Data {
 				if (!storageRow.HasVersion(DataRowVersion.Proposed)) {
 					((IEditableObject) this).BeginEdit();
 				}
-				DataAction action = new RequestModificationOperation(this, ChangeReason.d);
+				DataAction action = new RequestModificationOperation(this, ChangeReason.Request);
 				action.Execute();
 			} catch(Exception ex) {
 				ReportError(ex);
@@ -402,12 +402,12 @@ namespace C1.Data {
 		/// </summary>
 		public object this[string fieldName] {
 			get {
-				EntityItem field = rowset.GetColumnList().b(fieldName);
-				return GetCurrentValue(field.j());
+				EntityItem field = rowset.GetColumnList().GetItemByName(fieldName);
+				return GetCurrentValue(field.GetIndex());
 			}
 			set {
-				EntityItem field = rowset.GetColumnList().b(fieldName);
-				SetValue(field.j(), value);
+				EntityItem field = rowset.GetColumnList().GetItemByName(fieldName);
+				SetValue(field.GetIndex(), value);
 			}
 		}
 
@@ -419,8 +419,8 @@ namespace C1.Data {
 
 		internal object this[string fieldName, DataRowVersionEnum version] {
 			get {
-				EntityItem field = rowset.GetColumnList().b(fieldName);
-				return GetValueInternal(field.j(), true, version, true);
+				EntityItem field = rowset.GetColumnList().GetItemByName(fieldName);
+				return GetValueInternal(field.GetIndex(), true, version, true);
 			}
 		}
 
@@ -532,14 +532,14 @@ namespace C1.Data {
 				string error = storageRow.RowError;
 				// The row's own error wins; otherwise the first non-empty child error is returned,
 				// and an empty string when none exists.
-				if (!StringUtil.a(error)) {
+				if (!DbValueHelper.IsNullOrEmptyValue(error)) {
 					return error;
 				}
 				foreach(RowBinding link in rowset.GetChildLinks()) {
 					DataItem childItem = link.GetRowAt(rowNo);
 					if (childItem != null) {
 						error = childItem.RowError;
-						if (!StringUtil.a(error)) {
+						if (!DbValueHelper.IsNullOrEmptyValue(error)) {
 							return error;
 						}
 					}
@@ -611,27 +611,27 @@ namespace C1.Data {
 
 		internal object GetValueInternal(int fieldNo, bool useVersion, DataRowVersionEnum version, bool strict) {
 			EnsureAttached();
-			EntityItem field = rowset.GetColumnList().a(fieldNo);
+			EntityItem field = rowset.GetColumnList().GetItem(fieldNo);
 			// A deleted row has no current version, so its values come from the snapshot taken in
 			// OnPreDelete.
 			if (RowState == DataRowStateEnum.Deleted && storageRow.Values() != null) {
 				return storageRow.Values()[fieldNo];
 			}
-			return field.a(this, useVersion, version, strict, true);
+			return field.GetValue(this, useVersion, version, strict, true);
 		}
 
 		internal object GetConvertedValue(int fieldNo, bool useVersion, DataRowVersionEnum version, bool strict) {
 			EnsureAttached();
-			EntityItem field = rowset.GetColumnList().a(fieldNo);
-			object value = field.a(this, useVersion, version, strict, true);
-			if (value.GetType() == field.q()) {
+			EntityItem field = rowset.GetColumnList().GetItem(fieldNo);
+			object value = field.GetValue(this, useVersion, version, strict, true);
+			if (value.GetType() == field.GetDataType()) {
 				return value;
 			}
 			// DBNull becomes the field type's default instead of being converted.
 			if (value == Convert.DBNull) {
-				return StringUtil.a(field.q());
+				return DbValueHelper.GetDefaultValue(field.GetDataType());
 			}
-			StringUtil.a(ref value, field.q(), rowset.GetCulture());
+			DbValueHelper.ConvertValue(ref value, field.GetDataType(), rowset.GetCulture());
 			return value;
 		}
 
@@ -640,16 +640,16 @@ namespace C1.Data {
 			if (rowset.IsReadOnly()) {
 				throw new DisabledOperationException(rowset.GetExtendedTable(), OperationEnum.Modify);
 			}
-			EntityItem field = rowset.GetColumnList().a(fieldNo);
+			EntityItem field = rowset.GetColumnList().GetItem(fieldNo);
 			// Trailing null characters, as left by fixed-width buffers, are trimmed so "ab\0\0" is
 			// stored as "ab" and compares equal to an unchanged "ab".
-			if (field.q() == typeof(string) && value.GetType() == typeof(string)) {
+			if (field.GetDataType() == typeof(string) && value.GetType() == typeof(string)) {
 				string text = (string) value;
 				if (text.Length != 0 && text[text.Length - 1] == '\0') {
 					value = text.TrimEnd('\0');
 				}
 			}
-			StringUtil.a(ref value, field.q(), rowset.GetCulture());
+			DbValueHelper.ConvertValue(ref value, field.GetDataType(), rowset.GetCulture());
 			// Writing a value equal to the current one does nothing: no edit, no events, and no
 			// read-only check on the field below.
 			if (GetCurrentValue(fieldNo).Equals(value)) {
@@ -659,7 +659,7 @@ namespace C1.Data {
 			if (!newlyAdded && field.s()) {
 				throw new DisabledOperationException(rowset.GetExtendedTable(), OperationEnum.Modify);
 			}
-			DataAction action = new FieldChangeAction(this, fieldNo, value, ChangeReason.d);
+			DataAction action = new FieldChangeAction(this, fieldNo, value, ChangeReason.Request);
 			action.Execute();
 		}
 
@@ -785,7 +785,7 @@ namespace C1.Data {
 
 		internal void ForceEdit() {
 			EnsureAttached();
-			DataAction action = new ForceEditOperation(this, ChangeReason.d);
+			DataAction action = new ForceEditOperation(this, ChangeReason.Request);
 			action.Execute();
 		}
 
@@ -833,7 +833,7 @@ namespace C1.Data {
 				}
 				if (rowset is SimpleDiagramEntityRowset) {
 					SimpleDiagramEntityRowset diagramRowset = (SimpleDiagramEntityRowset) rowset;
-					SimpleEntityRowset entityRowset = (SimpleEntityRowset) diagramRowset.SimpleEntityRef.p();
+					SimpleEntityRowset entityRowset = (SimpleEntityRowset) diagramRowset.SimpleEntityRef.Target();
 					if (entityRowset != null && targetRowBeforeDelete != null) {
 						targetRowBeforeDelete.InsertOrRestore();
 					}
@@ -871,7 +871,7 @@ namespace C1.Data {
 						}
 					} else {
 						SimpleDiagramEntityRowset diagramRowset = (SimpleDiagramEntityRowset) rowset;
-						SimpleEntityRowset entityRowset = (SimpleEntityRowset) diagramRowset.SimpleEntityRef.p();
+						SimpleEntityRowset entityRowset = (SimpleEntityRowset) diagramRowset.SimpleEntityRef.Target();
 						for (int i = 0; i < entityRowset.GetLinks().Count; i++) {
 							IndexedRowBinding binding = entityRowset.GetLinks()[i] as IndexedRowBinding;
 							if (binding != null && object.ReferenceEquals(binding.Source(), diagramRowset)) {
@@ -907,7 +907,7 @@ namespace C1.Data {
 		}
 
 		internal void CommitDelete() {
-			DataAction action = new DeleteOperation(this, ChangeReason.d);
+			DataAction action = new DeleteOperation(this, ChangeReason.Request);
 			action.Execute();
 		}
 
@@ -964,7 +964,7 @@ namespace C1.Data {
 				default:
 					object[] values = Rowset.GetRowValues(RowNo);
 					if (values != null && values.Length > 0) {
-						Rowset.Events().a(storedPk, values);
+						Rowset.Events().GetRowStateByValues(storedPk, values);
 					}
 					break;
 				}
@@ -984,8 +984,8 @@ namespace C1.Data {
 				SimpleDiagramEntityRowset diagramRowset = (SimpleDiagramEntityRowset) rowset;
 				// The target entity row is remembered before deletion so InsertOrRestore can bring
 				// it back and relink it.
-				int targetIndex = rowset.FindRow(diagramRowset.SimpleEntityRef.p(), rowNo);
-				targetRowBeforeDelete = (DataItem) diagramRowset.SimpleEntityRef.p().GetItems()[targetIndex];
+				int targetIndex = rowset.FindRow(diagramRowset.SimpleEntityRef.Target(), rowNo);
+				targetRowBeforeDelete = (DataItem) diagramRowset.SimpleEntityRef.Target().GetItems()[targetIndex];
 			}
 			rowset.CopyRow(rowset, rowNo, false, false);
 			foreach(BaseDataTableSource tableSource in rowset.GetExtendedTable().DataTableSources) {
@@ -1048,8 +1048,8 @@ namespace C1.Data {
 			if (newlyAdded && proxyRows != null) {
 				while(proxyRows.Count != 0) {
 					ProxyEntry entry = (ProxyEntry) proxyRows[0];
-					entry.b().a(this, entry.a());
-					RemoveProxyRow(entry.b());
+					entry.GetRowset().InsertRow(this, entry.GetRowNo());
+					RemoveProxyRow(entry.GetRowset());
 				}
 			}
 			newlyAdded = false;
@@ -1074,10 +1074,10 @@ namespace C1.Data {
 			if (proxyRows == null) {
 				proxyRows = new ProxyRowList();
 			}
-			proxyRows.a(view, this, index);
+			proxyRows.Enqueue(view, this, index);
 		}
 		internal void RemoveProxyRow(DerivedView view) {
-			proxyRows.a(view);
+			proxyRows.RemoveForRowset(view);
 		}
 		internal InternalView GetView(string name) {
 			if (views == null) {

@@ -50,7 +50,7 @@ namespace C1.Data
             FieldDescriptor[] descriptors = new FieldDescriptor[this.rowset.GetColumnList().Count];
             for (int i = 0; i < this.rowset.GetColumnList().Count; i++)
             {
-                descriptors[i] = new FieldDescriptor(this.rowset.GetColumnList().a(i));
+                descriptors[i] = new FieldDescriptor(this.rowset.GetColumnList().GetItem(i));
             }
             return new PropertyDescriptorCollection(descriptors);
         }
@@ -594,7 +594,7 @@ namespace C1.Data
             // item is non-null here because the same condition assigned it above.
             if (((changeType == ListChangedType.ItemChanged) && (index != -1)) && (item.ProxyRows != null))
             {
-                item.ProxyRows.a(changeType);
+                item.ProxyRows.NotifyAll(changeType);
             }
             if (this.rowset.GetViewListeners() != null)
             {
@@ -610,11 +610,11 @@ namespace C1.Data
                         // not reach them.
                         if (view.HasIdenticalRows)
                         {
-                            view.a(changeType, index);
+                            view.NotifyItemChanged(changeType, index);
                         }
                         else if ((changeType != ListChangedType.ItemChanged) || (index == -1))
                         {
-                            view.a((changeType == ListChangedType.ItemChanged) ? ListChangedType.ItemChanged : ListChangedType.Reset, null);
+                            view.NotifyRowChanged((changeType == ListChangedType.ItemChanged) ? ListChangedType.ItemChanged : ListChangedType.Reset, null);
                         }
                     }
                 }
@@ -635,7 +635,7 @@ namespace C1.Data
             DataItem item = (DataItem)this.items[index];
             // The session is read before the row is removed. A pending change is recorded only
             // when there is a session.
-            UpdateSession session = this.rowset.GetSession().n();
+            UpdateSession session = this.rowset.GetSession().GetCurrentScope();
             this.rowset.OnItemAdded(item);
             item.ClearEditState();
             item.SetDetached(false);
@@ -644,7 +644,7 @@ namespace C1.Data
             this.rowset.MarkTimestamp();
             if (session != null)
             {
-                session.CurrentScope().a(new PendingChange(this.rowset, item, ChangeOrigin.b, ListChangedType.ItemDeleted, null, null, null, null));
+                session.CurrentScope.a(new PendingChange(this.rowset, item, ChangeOrigin.b, ListChangedType.ItemDeleted, null, null, null, null));
             }
         }
 

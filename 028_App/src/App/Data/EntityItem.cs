@@ -66,6 +66,66 @@ namespace C1.Data
             get { return this.dataField; }
         }
 
+        // The names the rowsets, views and fields call these by.
+        internal int GetIndex()
+        {
+            return this.ordinal;
+        }
+
+        internal RowsetBase GetOwner()
+        {
+            return this.owner;
+        }
+
+        internal RowsetBase GetOwnerRowset()
+        {
+            return this.owner;
+        }
+
+        internal Type GetDataType()
+        {
+            return this.dataType;
+        }
+
+        internal string GetName()
+        {
+            return this.name;
+        }
+
+        internal string FieldName
+        {
+            get { return this.name; }
+        }
+
+        internal Field SchemaField()
+        {
+            return this.field;
+        }
+
+        internal Field GetSchemaField()
+        {
+            return this.field;
+        }
+
+        internal DataField FieldSource
+        {
+            get { return this.dataField; }
+        }
+
+        internal DataField GetDataField()
+        {
+            return this.dataField;
+        }
+
+        /// <summary>
+        /// The field that stores the value: this one, or the one a related field reads through.
+        /// </summary>
+        internal EntityItem GetStoredField()
+        {
+            EntityItem target = this.TargetAccessor();
+            return target == this ? this : target.GetStoredField();
+        }
+
         /// <summary>
         /// Yes and No of the field decide; Default takes the data set definition's field defaults,
         /// or false without one.

@@ -18,10 +18,10 @@ namespace C1.Data
         /// The descriptor takes its name from the field and caches the field's index here. GetValue
         /// and SetValue use this stored index and never look the field up again.
         /// </summary>
-        internal FieldDescriptor(EntityItem field) : base(field.t(), null)
+        internal FieldDescriptor(EntityItem field) : base(field.GetName(), null)
         {
             this.field = field;
-            this.fieldIndex = field.j();
+            this.fieldIndex = field.GetIndex();
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace C1.Data
         {
             get
             {
-                return this.field.q();
+                return this.field.GetDataType();
             }
         }
 
@@ -70,11 +70,11 @@ namespace C1.Data
             {
                 // An empty caption falls back to the field name, so the display name is never
                 // blank because of a missing caption.
-                if (this.field.h().Caption.Length == 0)
+                if (this.field.GetSchemaField().Caption.Length == 0)
                 {
-                    return this.field.t();
+                    return this.field.GetName();
                 }
-                return this.field.h().Caption;
+                return this.field.GetSchemaField().Caption;
             }
         }
 

@@ -178,8 +178,8 @@ namespace C1.Data {
 		public virtual void Fill(C1DataSet dataSet,FilterConditions filterConditions,
 			string[] tableViewNames,
 			C1.Data.SchemaObjects.ConnectionCollection dynamicConnections,bool beginTransaction) {
-			RowsetFactory impl=dataSet.FillRowsetFactory;
-			impl.Fill (filterConditions, null ,tableViewNames,dynamicConnections,beginTransaction);
+			DiagramLoader impl=dataSet.FillRowsetFactory;
+			impl.FetchRowsets (filterConditions, null ,tableViewNames,dynamicConnections,beginTransaction);
 		}
 		public virtual void Update(C1DataSet dataSet,
 			C1.Data.SchemaObjects.ConnectionCollection dynamicConnections,bool beginTransaction) {

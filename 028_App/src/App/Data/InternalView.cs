@@ -538,10 +538,10 @@ namespace C1.Data
 				// With an open update session the refresh is queued in the current scope,
 				// otherwise nothing happens when defer is true; without a session the method
 				// returns without refreshing.
-				UpdateSession session = rowset.GetSession().GetUpdateSession();
+				UpdateSession session = rowset.GetSession().GetCurrentScope();
 				if (session != null)
 				{
-					session.CurrentScope().AddToPerformContainer(this);
+					session.CurrentScope.AddToPerformContainer(this);
 					return;
 				}
 			} else
@@ -1593,9 +1593,9 @@ namespace C1.Data
 				if (dataSet.DiagramSession != null)
 				{
 					if (tableView != null)
-						column = dataSet.DiagramSession.FindColumn (tableView, field);
+						column = dataSet.DiagramSession.FindViewColumnBinding (tableView, field);
 					else
-						column = dataSet.DiagramSession.FindColumn (table, field);
+						column = dataSet.DiagramSession.FindColumnBinding (table, field);
 				}
 
 				// Fields with empty names are not exposed to binding.

@@ -33,7 +33,7 @@ namespace C1.Data
 		{
 			for (int iIndex = 0; iIndex < Count; iIndex++)
 			{
-				if (string.Compare(GetItem(iIndex).t(), name, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
+				if (string.Compare(GetItem(iIndex).GetName(), name, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
 				{
 					return iIndex;
 				}
@@ -47,7 +47,7 @@ namespace C1.Data
 			List.Add(item);
 			// The index passed is the item's slot just after adding, so items must only be
 			// appended, never inserted.
-			item.a(rowset, List.Count - 1);
+			item.Attach(rowset, List.Count - 1);
 		}
 
 		internal void DetachAll()

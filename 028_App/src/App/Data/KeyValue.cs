@@ -209,13 +209,13 @@ namespace C1.Data
                 }
 
                 // Compare ignoreable value (null)
-                if (StringUtil.IsEmpty(v1))
+                if (DbValueHelper.IsNullOrEmptyValue(v1))
                 {
-                    k = (StringUtil.IsEmpty(v2)) ? 0 : -1;
+                    k = (DbValueHelper.IsNullOrEmptyValue(v2)) ? 0 : -1;
                 }
-                else if (StringUtil.IsEmpty(v2))
+                else if (DbValueHelper.IsNullOrEmptyValue(v2))
                 {
-                    k = (StringUtil.IsEmpty(v1)) ? 0 : 1;
+                    k = (DbValueHelper.IsNullOrEmptyValue(v1)) ? 0 : 1;
                 }
                 else
                 {
@@ -254,7 +254,7 @@ namespace C1.Data
                 // 1 becomes -1.
                 if (k != 0)
                 {
-                    if (_sort != null && _sort.ByIndex(ii).IsDesc())
+                    if (_sort != null && _sort.GetItem(ii).IsDescending())
                     {
                         return -k;
                     }

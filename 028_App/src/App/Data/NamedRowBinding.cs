@@ -5,7 +5,7 @@ namespace C1.Data
     /// <summary>
     /// Composite binding whose label is a fixed prefix plus the source table name.
     /// </summary>
-    internal class NamedRowBinding : ComplexRowBinding
+    internal class NamedRowBinding : RowTableView
     {
         internal NamedRowBinding(RowsetBase source, RowsetBase target, TableView view)
         : base(source, target, view) 

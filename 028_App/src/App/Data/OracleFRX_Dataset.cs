@@ -50,7 +50,7 @@ namespace C1.Data
 					connection = newConnection;
 				}
 			}
-			rowView = context.GetDiagramSession().GetRowset(table);
+			rowView = context.GetDiagramSession().FindRowset(table);
 		}
 
 		/// <summary>
@@ -98,7 +98,7 @@ namespace C1.Data
 					noErrors = false;
 					if (pendingRow.message.Length != 0)
 					{
-						if (!StringUtil.IsEmpty(exceptionMessage))
+						if (!DbValueHelper.IsNullOrEmptyValue(exceptionMessage))
 						{
 							multipleErrors = true;
 						}
@@ -141,7 +141,7 @@ namespace C1.Data
 			{
 				return false;
 			}
-			RowMatch match = filter.Match((DataItem)rowView.GetItems()[row.OriginalRowNo]);
+			RowMatch match = filter.Match((DataItem)rowView.GetItems()[row.OriginalRowNo()]);
 			return match != null;
 		}
 
@@ -152,11 +152,11 @@ namespace C1.Data
 				SO.DbTableField dbField = tableField as SO.DbTableField;
 				if (dbField != null && dbField.DbFieldName.Length != 0)
 				{
-					EntityItem item = context.GetDiagramSession().GetItem(table, dbField);
+					EntityItem item = context.GetDiagramSession().FindColumnBinding(table, dbField);
 					StoredColumnField column = item as StoredColumnField;
 					// The cast to StoredColumnField is used without a null check, so every mapped
 					// field must map to a stored column.
-					FieldWriter writer = new FieldWriter(this, dbField, column.ColumnIndex, FindFilter(tableField) != null);
+					FieldWriter writer = new FieldWriter(this, dbField, column.ColumnIndex(), FindFilter(tableField) != null);
 					columnBindings.AddField(writer);
 				}
 			}

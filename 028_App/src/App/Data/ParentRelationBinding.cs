@@ -48,11 +48,11 @@ namespace C1.Data
                     DataColumn toColumn = targetIsParent ? this.dataRelation.ParentColumns[i] : this.dataRelation.ChildColumns[i];
                     // A non-empty value on the given row wins; otherwise a non-empty target value
                     // is copied back into it.
-                    if (!StringUtil.IsEmpty(row[fromColumn]))
+                    if (!DbValueHelper.IsNullOrEmptyValue(row[fromColumn]))
                     {
                         targetRow[toColumn] = row[fromColumn];
                     }
-                    else if (!StringUtil.IsEmpty(targetRow[toColumn]))
+                    else if (!DbValueHelper.IsNullOrEmptyValue(targetRow[toColumn]))
                     {
                         row[fromColumn] = targetRow[toColumn];
                     }

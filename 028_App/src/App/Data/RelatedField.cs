@@ -18,7 +18,7 @@ namespace C1.Data
             this.binding = binding;
             // The target field is resolved once, by position in the target's column list, when the
             // field is built.
-            this.targetField = this.binding.Target().GetColumnList().GetAt(fieldIndex);
+            this.targetField = this.binding.Target().GetColumnList().GetItem(fieldIndex);
         }
 
         internal int GetBoundRowIndex(int rowNo)
@@ -51,7 +51,7 @@ namespace C1.Data
         internal override object GetValueAt(int rowNo, bool useVersion, DataRowVersionEnum version, bool refresh, bool nullAsEmpty)
         {
             object value = Convert.DBNull;
-            owner.GetSession().BeginRead();
+            owner.GetSession().LockSession();
             try
             {
                 if (refresh)
@@ -66,7 +66,7 @@ namespace C1.Data
             }
             finally
             {
-                owner.GetSession().EndRead();
+                owner.GetSession().UnlockSession();
             }
             if ((value == null || value == Convert.DBNull)
                 && ((object)this.dataType == (object)typeof(string)
@@ -124,13 +124,13 @@ namespace C1.Data
 
         internal override String GetStringValue(DataItem item)
         {
-            owner.GetSession().BeginRead();
+            owner.GetSession().LockSession();
             try
             {
                 // The item's own text is used first; only when it is empty is the bound target row
                 // consulted.
                 String text = this.targetField.GetBaseStringValue(item);
-                if (!StringUtil.IsEmpty(text))
+                if (!DbValueHelper.IsNullOrEmptyValue(text))
                 {
                     return text;
                 }
@@ -143,7 +143,7 @@ namespace C1.Data
             }
             finally
             {
-                owner.GetSession().EndRead();
+                owner.GetSession().UnlockSession();
             }
         }
 

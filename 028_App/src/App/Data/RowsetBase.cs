@@ -260,9 +260,9 @@ namespace C1.Data
 		{
 			DataItemAction itemAction = action as DataItemAction;
 			IndexedItemAction indexedAction = action as IndexedItemAction;
-			DataItem item = itemAction == null ? null : itemAction.Item();
+			DataItem item = itemAction == null ? null : itemAction.Item;
 			RowsetBase rowset = item == null ? this : item.Rowset;
-			int index = indexedAction == null ? -1 : indexedAction.Index();
+			int index = indexedAction == null ? -1 : indexedAction.Index;
 			action.AddChildAction(rowset, item, index, ChangeReason.Parent, true, false);
 			action.AddChildAction(rowset, item, index, ChangeReason.Child, true, false);
 			action.AddChildAction(rowset, item, index, ChangeReason.Constraint, true, false);
@@ -581,7 +581,7 @@ namespace C1.Data
 				UpdateSession ebc = Session.GetCurrentScope();
 				if ( ebc != null )
 				{
-					ebc.CurrentScope().AddChange( new PendingChange(this, extRowNo == -1 ? null : (DataItem)Items[extRowNo], changedOrdering, 
+					ebc.CurrentScope.AddChange( new PendingChange(this, extRowNo == -1 ? null : (DataItem)Items[extRowNo], changedOrdering, 
                         changeType, changeSource, boundItem, boundField, sourceView ) );
 					return;
 				}

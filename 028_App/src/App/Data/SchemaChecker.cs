@@ -289,7 +289,7 @@ namespace C1.Data
 				{
 					TableView tableView = dataSet.TableViews[i1];
 					//	Name should not be empty.
-					if (StringUtil.IsEmptyString(tableView.Name))	AddError(SchemaMessages.SchRes_NoTableViewNameInDataSet, dataSet);
+					if (string.IsNullOrEmpty(tableView.Name))	AddError(SchemaMessages.SchRes_NoTableViewNameInDataSet, dataSet);
 					//	There should not be tableviews with the same name.
 					for (int i2 = i1+1; i2 < dataSet.TableViews.Count; i2++)
 					{
@@ -342,7 +342,7 @@ namespace C1.Data
 						if (tableView.DataAccessMode != DataAccessModeEnum.Locked &&
 							dataSet.CacheProperties.CacheMode != CacheModeEnum.Locked)
 							AddError(SchemaMessages.SchRes_CacheModeAsDataAccessMode, dataSet, tableView);
-						if (StringUtil.IsEmptyString(tableView.PrimaryKey))	AddError(SchemaMessages.SchRes_CacheWithDBTableWithoutKey, dataSet, tableView);
+						if (string.IsNullOrEmpty(tableView.PrimaryKey))	AddError(SchemaMessages.SchRes_CacheWithDBTableWithoutKey, dataSet, tableView);
 					}
 				}
 				//	There should be at least 1 tableview.
@@ -353,7 +353,7 @@ namespace C1.Data
 				{
 					ViewRelation viewRelation = dataSet.ViewRelations[i1];
 					//	Name should not be empty.
-					if (StringUtil.IsEmptyString(viewRelation))	AddError(SchemaMessages.SchRes_NoViewRelationNameInDataSet, dataSet);
+					if (string.IsNullOrEmpty(viewRelation.Name))	AddError(SchemaMessages.SchRes_NoViewRelationNameInDataSet, dataSet);
 					//	There should not be viewrelations with the same name.
 					for (int i2 = i1+1; i2 < dataSet.ViewRelations.Count; i2++)
 					{
@@ -714,7 +714,7 @@ namespace C1.Data
 				{
 					// An editable parent key in a non-read-only composite table is accepted only
 					// when the relation enforces constraints and cascades updates.
-					if (!sr.EnforceConstraints || sr.UpdateCascadeRule != CascadeRuleEnum.Cascade)
+					if (!sr.EnforceConstraints || sr.UpdateCascadeRule != ReferentialIntegrityRuleEnum.Cascade)
 					{
 						AddError(SchemaMessages.SchRes_CompositeTableIsNotReadonly, definition.CompositeTable, sr);
 					}

@@ -699,7 +699,7 @@ namespace C1.Data
 
 							DataColumn col = entityCollection.Tables[i].Columns[k];
 
-							SchemaImporter.AssignFieldProperties(tf, col);
+							C1.Data.Design.SchemaImporter.AssignFieldProperties(tf, col);
 							
 							
 						}

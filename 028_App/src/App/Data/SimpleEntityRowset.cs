@@ -205,7 +205,7 @@ namespace C1.Data
             // The new field's index is the current column count, so it matches the storage column
             // added next.
             StoredColumnField fieldEntity = new StoredColumnField(field, GetColumnList().Count);
-            GetColumnList().Add(fieldEntity);
+            GetColumnList().AddItem(fieldEntity);
             AddColumn(fieldEntity.GetColumnName(), fieldEntity.GetColumnType());
             return fieldEntity;
         }

@@ -32,7 +32,7 @@ namespace C1.Data
         /// </summary>
         internal override object GetValue(DataItem item, bool useVersion, DataRowVersionEnum version, bool refresh, bool nullAsEmpty)
         {
-            owner.GetSession().BeginRead();
+            owner.GetSession().LockSession();
             object value;
             try
             {
@@ -57,7 +57,7 @@ namespace C1.Data
             }
             finally
             {
-                owner.GetSession().EndRead();
+                owner.GetSession().UnlockSession();
             }
             // A null or DBNull string is returned as "" only when both the caller and the field
             // ask for null-as-empty.
@@ -103,14 +103,14 @@ namespace C1.Data
             bool editing = item.StorageRow.HasVersion(DataRowVersion.Proposed);
             if (!editing)
             {
-                owner.GetSession().BeginRowChange(item.StorageRow);
+                owner.GetSession().BeginRowChanging(item.StorageRow);
                 try
                 {
                     item.StorageRow[this.columnIndex] = value;
                 }
                 finally
                 {
-                    owner.GetSession().EndRowChange();
+                    owner.GetSession().EndRowChanging();
                 }
                 // Derived views over this column are flagged modified only for writes made outside
                 // an open edit.

@@ -105,7 +105,7 @@ namespace C1.Data
 										batchResult = context.ProcessRows(ref exceptionMessageEx, ref exceptionEx, true);
 										if (exceptionMessageEx.Length > 0)
 										{
-											if (StringUtil.IsEmpty(msg) == false)
+											if (DbValueHelper.IsNullOrEmptyValue(msg) == false)
 											{
 												// When an earlier message is already set, the new
 												// one is not kept; afterwards message and exception
@@ -136,7 +136,7 @@ namespace C1.Data
 											batchResult = context.ProcessRows(ref exceptionMessageEx, ref exceptionEx, false);
 											if (exceptionMessageEx.Length > 0)
 											{
-												if (StringUtil.IsEmpty(msg) == false)
+												if (DbValueHelper.IsNullOrEmptyValue(msg) == false)
 												{
 													isSkipped = true;
 												}
@@ -160,7 +160,7 @@ namespace C1.Data
 							//------<< Errors occured? >>------
 							if (batchResult == RowEventStatusEnum.SkipAllRemainingRows)
 							{
-								throw new DbAccessException((StringUtil.IsEmpty(msg) == false) ? msg : Messages.UpdateFailedMessage, exceptionEx);
+								throw new DbAccessException((DbValueHelper.IsNullOrEmptyValue(msg) == false) ? msg : Messages.UpdateFailedMessage, exceptionEx);
 							}
 						}
 						catch(Exception x)
@@ -261,7 +261,7 @@ namespace C1.Data
 			{
 				// Loads the rowset before building the processor, which reads that table's pending
 				// rows.
-				this.diagramSession.GetRowset(table);
+				this.diagramSession.FindRowset(table);
 
 				TableRowProcessor entity = new RowCommandBuilder(this, table, connectionCollection);
 
@@ -296,7 +296,7 @@ namespace C1.Data
 					{
 						if (table is SimpleTable)
 						{
-							currRowset = this.diagramSession.GetRowset(table);
+							currRowset = this.diagramSession.FindRowset(table);
 
 							if (currRowset != null &&
 								currRowset.GetItems().Count!=0 &&
@@ -339,7 +339,7 @@ namespace C1.Data
 												parentTable != null &&
 												targetArray.IndexOf(parentTable) == -1)
 											{
-												currRowset = this.diagramSession.GetRowset(parentTable);
+												currRowset = this.diagramSession.FindRowset(parentTable);
 												if (currRowset!=null && currRowset.GetItems().Count!=0)
 												{
 													hasTailRelation = true;

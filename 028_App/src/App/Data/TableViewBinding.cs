@@ -11,7 +11,7 @@ namespace C1.Data
 		/// <summary>
 		/// The constructor leaves this null; only SetFormat assigns it.
 		/// </summary>
-		protected ViewFormat format;
+		protected ViewNodeCollection format;
 
 		internal TableViewBinding(TableView view, RowsetBase binding)
 		{
@@ -32,7 +32,7 @@ namespace C1.Data
 		/// Null both for another view and before SetFormat is called, so null alone doesn't say
 		/// which.
 		/// </summary>
-		internal ViewFormat GetFormat(TableView view)
+		internal ViewNodeCollection GetFormat(TableView view)
 		{
 			if (this.view != view)
 			{
@@ -41,7 +41,7 @@ namespace C1.Data
 			return this.format;
 		}
 
-		internal void SetFormat(ViewFormat format)
+		internal void SetFormat(ViewNodeCollection format)
 		{
 			this.format = format;
 		}

@@ -171,7 +171,7 @@ namespace C1.Data
 					}
 					foreach (VirtualSegment segment in segments)
 					{
-						segment.a();
+						segment.Release();
 					}
 					segments.Clear();
 					fullyLoaded = false;
@@ -203,7 +203,7 @@ namespace C1.Data
 			EntityItem[] columns = new EntityItem[sortColumns.Length];
 			for (int i = 0; i < sortColumns.Length; i++)
 			{
-				columns[i] = target.GetColumnList().a(sortColumns[i].j());
+				columns[i] = target.GetColumnList().GetItem(sortColumns[i].GetIndex());
 			}
 			return columns;
 		}
@@ -222,7 +222,7 @@ namespace C1.Data
 					// starts at the table's first row, and it counts as reaching the end when
 					// fewer rows than a segment were loaded.
 					VirtualSegment segment = new VirtualSegment(this, sourceSession, sourceSession.ExposedDataSet, sourceSession.InternalDataSet, true, rowset.GetItems().Count < GetSegmentSize());
-					if (segment.c() != 0)
+					if (segment.RowCount != 0)
 					{
 						segments.Add(segment);
 						currentSegment = segment;
@@ -298,7 +298,7 @@ namespace C1.Data
 			// A positive difference means the current segment holds more rows than the rowset now
 			// shows. That excess is added to the segment size in GetSegmentSize, so later fetches
 			// cover it.
-			int difference = currentSegment.c() - rowset.GetItems().Count;
+			int difference = currentSegment.RowCount - rowset.GetItems().Count;
 			if (difference != 0)
 			{
 				// An empty rowset after a change is treated as complete; Reset clears fullyLoaded,
@@ -340,7 +340,7 @@ namespace C1.Data
 						return false;
 					}
 					KeyIndex keyIndex = new KeyIndex(rowset);
-					keyIndex.a(sortExpression);
+					keyIndex.SetSort(sortExpression);
 					if (keyIndex.Count == 0)
 					{
 						keyIndex = null;
@@ -350,7 +350,7 @@ namespace C1.Data
 						// With all rows loaded, a binary search is run on the rowset. A miss
 						// returns the complement of the insertion point, and the nearest following
 						// row is used unless it falls at the start or past the end.
-						int index = rowset.GetItems().a(key.Values, sortColumns, keyIndex, true);
+						int index = rowset.GetItems().FindRowIndex(key.Values, sortColumns, keyIndex, true);
 						found = index >= 0;
 						if (index < 0)
 						{
@@ -381,7 +381,7 @@ namespace C1.Data
 							ActivateSegment(segment);
 							if (found)
 							{
-								currentRow = rowset.GetItems().a(key.Values, sortColumns, keyIndex, true);
+								currentRow = rowset.GetItems().FindRowIndex(key.Values, sortColumns, keyIndex, true);
 								firstVisibleRow = -1;
 							}
 							EnsureVisibleRowsLoaded(null);
@@ -391,11 +391,11 @@ namespace C1.Data
 					{
 						VirtualFetchInfo fetchInfo = new VirtualFetchInfo(tableView.Name, GetSegmentSize(), key, sortExpression);
 						segment = FetchSegment(fetchInfo);
-						if (segment.c() != 0)
+						if (segment.RowCount != 0)
 						{
 							ActivateSegment(segment);
 							EnsureVisibleRowsLoaded(null);
-							int position = segment.a(key);
+							int position = segment.IndexOf(key);
 							if (position >= 0)
 							{
 								found = true;
@@ -404,11 +404,11 @@ namespace C1.Data
 							{
 								found = false;
 								position = ~position;
-								if (position >= 0 && position < segment.c())
+								if (position >= 0 && position < segment.RowCount)
 								{
 									// On a miss, the key is moved to the next existing row, so the
 									// lookup below lands on a real row.
-									key.Values = segment.b(position).Values;
+									key.Values = segment.GetRow(position).Values;
 								}
 							}
 						}
@@ -421,7 +421,7 @@ namespace C1.Data
 					{
 						return false;
 					}
-					int rowIndex = rowset.GetItems().a(key.Values, sortColumns, keyIndex, true);
+					int rowIndex = rowset.GetItems().FindRowIndex(key.Values, sortColumns, keyIndex, true);
 					if (rowIndex >= 0)
 					{
 						currentRow = rowIndex;
@@ -457,7 +457,7 @@ namespace C1.Data
 					VirtualSegment edgeSegment = null;
 					foreach (VirtualSegment segment in segments)
 					{
-						if (toFirst && segment.e() || toLast && segment.d())
+						if (toFirst && segment.IsPartial || toLast && segment.IsReadOnly)
 						{
 							edgeSegment = segment;
 							break;
@@ -468,13 +468,13 @@ namespace C1.Data
 						VirtualFetchInfo fetchInfo = new VirtualFetchInfo(tableView.Name, GetSegmentSize(), new KeyValue(toFirst, toLast, rowset), sortExpression);
 						edgeSegment = FetchSegment(fetchInfo);
 					}
-					if (edgeSegment != currentSegment && edgeSegment.c() != 0)
+					if (edgeSegment != currentSegment && edgeSegment.RowCount != 0)
 					{
 						ActivateSegment(edgeSegment);
 					}
 					// For the end, the window is placed so the segment's last row is at the bottom
 					// of the grid.
-					firstVisibleRow = (toFirst ? 0 : currentSegment.c() - visibleRowCount);
+					firstVisibleRow = (toFirst ? 0 : currentSegment.RowCount - visibleRowCount);
 					currentRow = toFirst ? 0 : rowset.GetItems().Count - 1;
 					if (currentSegment != previousSegment)
 					{
@@ -606,17 +606,17 @@ namespace C1.Data
 			}
 			sortExpression = sort;
 			sortList = new KeyIndex(rowset);
-			sortList.a(sortExpression);
+			sortList.SetSort(sortExpression);
 			sortColumns = new EntityItem[sortList.Count];
 			for (int i = 0; i < sortList.Count; i++)
 			{
 				IndexEntry entry = sortList.GetItem(i);
 				// Every sort field must map to a rowset column; otherwise the exception is thrown.
-				if (entry.a() == -1)
+				if (entry.GetOrdinal() == -1)
 				{
 					throw new SchemaException(Messages.VirtualSortFieldsError, tableView.Name, typeof(C1.Data.SchemaObjects.TableView));
 				}
-				sortColumns[i] = rowset.GetColumnList().a(entry.a());
+				sortColumns[i] = rowset.GetColumnList().GetItem(entry.GetOrdinal());
 			}
 		}
 
@@ -643,8 +643,8 @@ namespace C1.Data
 				fetchSession = new C1.Data.InternalImpl.DiagramSession(sourceSession.DataSet, sourceSession.SchemaDef, sourceSession.OwnerDiagram);
 				if (createRowsets)
 				{
-					RowsetFactory factory = new RowsetFactory(fetchSession);
-					factory.a();
+					DiagramLoader factory = new DiagramLoader(fetchSession);
+					factory.Load();
 					fetchSession.RowsetSession.b(true);
 				}
 			}
@@ -656,12 +656,12 @@ namespace C1.Data
 			EnsureFetchSession(false);
 			fetchSession.ExposedDataSet.EnforceConstraints = false;
 			fetchSession.InternalDataSet.EnforceConstraints = false;
-			fetchSession.a(filter, isNewSession, true, fetchInfo, (string[])null, fetchSession.DataSet.DynamicConnections, (RemoteDataService)null);
+			fetchSession.Fill(filter, isNewSession, true, fetchInfo, (string[])null, fetchSession.DataSet.DynamicConnections, (RemoteDataService)null);
 			VirtualSegment segment = null;
 			try
 			{
 				segment = new VirtualSegment(this, fetchSession, fetchSession.ExposedDataSet, fetchSession.InternalDataSet, fetchInfo.Bof, fetchInfo.Eof);
-				if (segment.c() != 0)
+				if (segment.RowCount != 0)
 				{
 					if (GetMaxSegmentCount() != 0)
 					{
@@ -675,7 +675,7 @@ namespace C1.Data
 							{
 								if (candidate != currentSegment)
 								{
-									if (oldest == null || candidate.f() < oldest.f())
+									if (oldest == null || candidate.Position < oldest.Position)
 									{
 										oldest = candidate;
 									}
@@ -684,7 +684,7 @@ namespace C1.Data
 							if (oldest != null)
 							{
 								segments.Remove(oldest);
-								oldest.a();
+								oldest.Release();
 							}
 						}
 					}
@@ -713,12 +713,12 @@ namespace C1.Data
 			}
 			backgroundSession.ExposedDataSet.EnforceConstraints = false;
 			backgroundSession.InternalDataSet.EnforceConstraints = false;
-			backgroundSession.a(filter, isNewSession, true, fetchInfo, (string[])null, backgroundSession.DataSet.DynamicConnections, (RemoteDataService)null);
+			backgroundSession.Fill(filter, isNewSession, true, fetchInfo, (string[])null, backgroundSession.DataSet.DynamicConnections, (RemoteDataService)null);
 			VirtualSegment segment = null;
 			try
 			{
 				segment = new VirtualSegment(this, backgroundSession, backgroundSession.ExposedDataSet, backgroundSession.InternalDataSet, fetchInfo.Bof, fetchInfo.Eof);
-				if (segment.c() != 0)
+				if (segment.RowCount != 0)
 				{
 					lock (this)
 					{
@@ -764,8 +764,8 @@ namespace C1.Data
 				{
 					// Temporarily points the fetch session at the segment's own datasets. The
 					// outer finally puts the session's original datasets back.
-					fetchSession.a(segment.b(), segment.g());
-					segment.a(false, (KeyValue)null);
+					fetchSession.SetDataSets(segment.SourceDataSet, segment.TargetDataSet);
+					segment.SyncRows(false, (KeyValue)null);
 					sourceSession.RowsetSession.RestoreObjectsFromStorage(false);
 					// Row positions are re-mapped by key values because indexes in the old segment
 					// do not carry over to the new one. This must happen before currentSegment is
@@ -774,11 +774,11 @@ namespace C1.Data
 					{
 						if (currentRow != -1)
 						{
-							currentRow = rowset.IndexOfValues(currentSegment.a(currentRow).Values);
+							currentRow = rowset.IndexOfValues(currentSegment.GetViewRow(currentRow).Values);
 						}
 						if (firstVisibleRow != -1)
 						{
-							firstVisibleRow = rowset.IndexOfValues(currentSegment.a(firstVisibleRow).Values);
+							firstVisibleRow = rowset.IndexOfValues(currentSegment.GetViewRow(firstVisibleRow).Values);
 						}
 					}
 					currentSegment = segment;
@@ -796,7 +796,7 @@ namespace C1.Data
 			}
 			finally
 			{
-				fetchSession.a(exposedDataSet, internalDataSet);
+				fetchSession.SetDataSets(exposedDataSet, internalDataSet);
 			}
 		}
 
@@ -817,14 +817,14 @@ namespace C1.Data
 				}
 				else
 				{
-					if (firstVisibleRow >= currentSegment.c())
+					if (firstVisibleRow >= currentSegment.RowCount)
 					{
-						firstVisibleRow = currentSegment.c() - 1;
+						firstVisibleRow = currentSegment.RowCount - 1;
 					}
 					lastVisibleRow = firstVisibleRow + visibleRowCount;
 				}
 			}
-			int segmentRowCount = currentSegment == null ? 0 : currentSegment.c();
+			int segmentRowCount = currentSegment == null ? 0 : currentSegment.RowCount;
 			int rowCount = rowset.GetItems().Count;
 			if (firstVisibleRow >= segmentRowCount)
 			{
@@ -862,13 +862,13 @@ namespace C1.Data
 					// holding the table's start or end, fetching it if no cached segment has that
 					// flag.
 					bool atTop = firstVisibleRow == 0 && visibleRowCount != 0;
-					bool atBottom = lastVisibleRow == currentSegment.c() - 1 && visibleRowCount != 0;
+					bool atBottom = lastVisibleRow == currentSegment.RowCount - 1 && visibleRowCount != 0;
 					if (atTop || atBottom)
 					{
 						VirtualSegment edgeSegment = null;
 						foreach (VirtualSegment segment in segments)
 						{
-							if (atTop && segment.e() || atBottom && segment.d())
+							if (atTop && segment.IsPartial || atBottom && segment.IsReadOnly)
 							{
 								edgeSegment = segment;
 								break;
@@ -879,13 +879,13 @@ namespace C1.Data
 							VirtualFetchInfo fetchInfo = new VirtualFetchInfo(tableView.Name, GetSegmentSize(), new KeyValue(atTop, atBottom, rowset), sortExpression);
 							edgeSegment = FetchSegment(fetchInfo);
 						}
-						if (edgeSegment != currentSegment && edgeSegment.c() != 0)
+						if (edgeSegment != currentSegment && edgeSegment.RowCount != 0)
 						{
 							ActivateSegment(edgeSegment);
 							changed = true;
 							// When moving to the bottom segment, the window is placed so its last
 							// visible row is the segment's last row.
-							firstVisibleRow = atTop ? 0 : currentSegment.c() - visibleRowCount;
+							firstVisibleRow = atTop ? 0 : currentSegment.RowCount - visibleRowCount;
 						}
 					}
 					else
@@ -910,7 +910,7 @@ namespace C1.Data
 						{
 							VirtualFetchInfo fetchInfo = new VirtualFetchInfo(tableView.Name, GetSegmentSize(), key, sortExpression);
 							VirtualSegment fetchedSegment = FetchSegment(fetchInfo);
-							if (fetchedSegment.c() != 0)
+							if (fetchedSegment.RowCount != 0)
 							{
 								ActivateSegment(fetchedSegment);
 								changed = true;
@@ -953,7 +953,7 @@ namespace C1.Data
 			}
 			if (!fullyLoaded)
 			{
-				rowset.GetItems().a(ChangeOrigin.a, System.ComponentModel.ListChangedType.Reset, -1);
+				rowset.GetItems().RaiseListChanged(ChangeOrigin.a, System.ComponentModel.ListChangedType.Reset, -1);
 				if (boundControl != null)
 				{
 					int rowCount = boundControl.GetVisibleRowCount();
@@ -970,16 +970,16 @@ namespace C1.Data
 					scrollSuppressCount++;
 					try
 					{
-						boundControl.ScrollToRow(firstVisibleRow, currentSegment.c());
+						boundControl.ScrollToRow(firstVisibleRow, currentSegment.RowCount);
 						if (selectKey != null && boundControl.CanAccessRow())
 						{
 							KeyIndex keyIndex = new KeyIndex(rowset);
-							keyIndex.a(sortExpression);
+							keyIndex.SetSort(sortExpression);
 							if (keyIndex.Count == 0)
 							{
 								keyIndex = null;
 							}
-							int rowIndex = rowset.GetItems().a(selectKey.Values, sortColumns, keyIndex, true);
+							int rowIndex = rowset.GetItems().FindRowIndex(selectKey.Values, sortColumns, keyIndex, true);
 							if (rowIndex >= 0)
 							{
 								boundControl.Row = rowIndex;
@@ -1004,7 +1004,7 @@ namespace C1.Data
 			foreach (VirtualSegment segment in segments)
 			{
 				segmentExact = exactRequested;
-				distance = segment.a(key, ref segmentExact);
+				distance = segment.FindPosition(key, ref segmentExact);
 				if (distance >= 0)
 				{
 					// Prefers the closest segment, and once an exact hit is found, only exact hits
@@ -1024,9 +1024,9 @@ namespace C1.Data
 			// segment.
 			if (bestSegment != null && !exact)
 			{
-				int position = bestSegment.a(key);
+				int position = bestSegment.IndexOf(key);
 				position = ~position;
-				key.Values = bestSegment.b(position).Values;
+				key.Values = bestSegment.GetRow(position).Values;
 			}
 			return bestSegment;
 		}
@@ -1052,11 +1052,11 @@ namespace C1.Data
 					Reset();
 					VirtualFetchInfo fetchInfo = new VirtualFetchInfo(tableView.Name, GetSegmentSize(), key, sortExpression);
 					VirtualSegment segment = FetchSegment(fetchInfo);
-					if (segment.c() != 0)
+					if (segment.RowCount != 0)
 					{
 						ActivateSegment(segment);
 					}
-					rowset.GetItems().a(ChangeOrigin.a, System.ComponentModel.ListChangedType.Reset, -1);
+					rowset.GetItems().RaiseListChanged(ChangeOrigin.a, System.ComponentModel.ListChangedType.Reset, -1);
 				}
 				finally
 				{
@@ -1110,11 +1110,11 @@ namespace C1.Data
 						}
 						ChainSegments();
 						lastSegment = (VirtualSegment)segmentChain[segmentChain.Count - 1];
-						if (lastSegment.d())
+						if (lastSegment.IsReadOnly)
 						{
 							break;
 						}
-						lastKey = lastSegment.b(lastSegment.c() - 1);
+						lastKey = lastSegment.GetRow(lastSegment.RowCount - 1);
 						fetchInfo = new VirtualFetchInfo(tableView.Name, GetSegmentSize(), lastKey, sortExpression);
 					}
 					finally
@@ -1253,7 +1253,7 @@ namespace C1.Data
 			// e() and d() are used throughout as "segment starts at the table's first row" and
 			// "segment ends at its last row"; an edge that is already a table boundary never needs
 			// a fetch.
-			return !currentSegment.e() && firstVisibleRow < threshold || !currentSegment.d() && rowset.GetItems().Count - lastVisibleRow < threshold;
+			return !currentSegment.IsPartial && firstVisibleRow < threshold || !currentSegment.IsReadOnly && rowset.GetItems().Count - lastVisibleRow < threshold;
 		}
 
 		private bool NeedsSyncFetch()
@@ -1261,7 +1261,7 @@ namespace C1.Data
 			// The sync margin is never below 2 rows, so even a zero threshold loads a neighbouring
 			// segment before the last row is reached.
 			int threshold = System.Math.Max(2, rowset.GetItems().Count * tableView.VirtualSyncThreshold / 100);
-			return !currentSegment.e() && firstVisibleRow < threshold || !currentSegment.d() && rowset.GetItems().Count - lastVisibleRow - 1 < threshold;
+			return !currentSegment.IsPartial && firstVisibleRow < threshold || !currentSegment.IsReadOnly && rowset.GetItems().Count - lastVisibleRow - 1 < threshold;
 		}
 
 		private void BuildRelationViews()
@@ -1292,7 +1292,7 @@ namespace C1.Data
 						{
 							sort += ", ";
 						}
-						sort += column.t();
+						sort += column.GetName();
 					}
 					view.Sort = sort;
 					relationViews.Add(target.GetTableName(), view);
@@ -1317,16 +1317,16 @@ namespace C1.Data
 			{
 				extended = false;
 				lastSegment = (VirtualSegment)segmentChain[segmentChain.Count - 1];
-				KeyValue firstKey = lastSegment.b(0);
-				KeyValue lastKey = lastSegment.b(lastSegment.c() - 1);
+				KeyValue firstKey = lastSegment.GetRow(0);
+				KeyValue lastKey = lastSegment.GetRow(lastSegment.RowCount - 1);
 				VirtualSegment nextSegment = null;
 				KeyValue nextLastKey = null;
 				foreach (VirtualSegment segment in segments)
 				{
 					if (!segmentChain.Contains(segment))
 					{
-						KeyValue segmentFirstKey = segment.b(0);
-						KeyValue segmentLastKey = segment.b(segment.c() - 1);
+						KeyValue segmentFirstKey = segment.GetRow(0);
+						KeyValue segmentLastKey = segment.GetRow(segment.RowCount - 1);
 						if (segmentFirstKey.CompareTo(firstKey) >= 0 && segmentFirstKey.CompareTo(lastKey) <= 0)
 						{
 							if (nextLastKey == null || segmentLastKey.CompareTo(nextLastKey) > 0)
@@ -1363,7 +1363,7 @@ namespace C1.Data
 				{
 					ChainSegments();
 					VirtualSegment lastSegment = (VirtualSegment)segmentChain[segmentChain.Count - 1];
-					if (!lastSegment.d())
+					if (!lastSegment.IsReadOnly)
 					{
 						return;
 					}
@@ -1388,11 +1388,11 @@ namespace C1.Data
 						KeyValue previousLastKey = null;
 						foreach (VirtualSegment segment in segmentChain)
 						{
-							fetchSession.a(segment.b(), segment.g());
+							fetchSession.SetDataSets(segment.SourceDataSet, segment.TargetDataSet);
 							// The previous segment's last key is passed in so rows overlapping
 							// between adjacent segments are not added twice.
-							segment.a(true, previousLastKey);
-							previousLastKey = segment.b(segment.c() - 1);
+							segment.SyncRows(true, previousLastKey);
+							previousLastKey = segment.GetRow(segment.RowCount - 1);
 						}
 						if (addedRows != null)
 						{
@@ -1407,11 +1407,11 @@ namespace C1.Data
 						// it.
 						if (currentRow != -1)
 						{
-							currentRow = rowset.IndexOfValues(currentSegment.a(currentRow).Values);
+							currentRow = rowset.IndexOfValues(currentSegment.GetViewRow(currentRow).Values);
 						}
 						if (firstVisibleRow != -1)
 						{
-							firstVisibleRow = rowset.IndexOfValues(currentSegment.a(firstVisibleRow).Values);
+							firstVisibleRow = rowset.IndexOfValues(currentSegment.GetViewRow(firstVisibleRow).Values);
 						}
 					}
 					finally
@@ -1422,7 +1422,7 @@ namespace C1.Data
 					// afterwards; the merged rowset is kept.
 					Reset();
 					fullyLoaded = true;
-					rowset.GetItems().a(ChangeOrigin.a, System.ComponentModel.ListChangedType.Reset, -1);
+					rowset.GetItems().RaiseListChanged(ChangeOrigin.a, System.ComponentModel.ListChangedType.Reset, -1);
 					if (boundControl != null && currentRow != -1)
 					{
 						boundControl.ScrollToRow(currentRow, rowset.GetItems().Count);

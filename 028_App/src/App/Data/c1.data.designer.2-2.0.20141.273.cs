@@ -187,7 +187,7 @@ namespace C1.Data
 				Object value = i_DataRow[i_SqlParam.SourceColumn, i_SqlParam.SourceVersion];
 
 				// cast the DataRow value to match the SqlParameter DbType
-				StringUtil.CastObjectToFitDbType(ref value, i_SqlParam.DbType);
+				DbValueHelper.ConvertToDbValue(ref value, i_SqlParam.DbType);
 				i_SqlParam.Value = value;
 				String stringValue = i_SqlParam.Value as String;
 				if (stringValue != null)
@@ -555,7 +555,7 @@ namespace C1.Data
 												i_RefreshParam.Value = i_DataRow[i_RefreshParam.SourceColumn, i_RefreshParam.SourceVersion];
 												// A null key value makes the select unable to match,
 												// so the refresh is attempted only in Always mode.
-												if (StringUtil.IsNull(i_RefreshParam.Value))
+												if (DbValueHelper.IsNullOrEmptyValue(i_RefreshParam.Value))
 													bCanRefresh = false;
 											}
 										}
@@ -577,7 +577,7 @@ namespace C1.Data
 																string columnName = reader.GetName(i);
 																DataColumn column = i_DataRow.Table.Columns[columnName];
 																object columnValue = reader[i];
-																StringUtil.ChangeType(ref columnValue, column.DataType, CultureInfo.InvariantCulture);
+																DbValueHelper.ConvertValue(ref columnValue, column.DataType, CultureInfo.InvariantCulture);
 																i_DataRow[column] = columnValue;
 															}
 														}

@@ -84,7 +84,7 @@ namespace C1.Data.InternalImpl
 			string[] names = this.ResolveViewNames(diagEntityNames);	// names converted, none are null at this point
 			// PrepareFill and FinishFill are paired by the outer finally, so they stay balanced
 			// even when loading throws.
-			_rowsetSession.PrepareFill(); // clear all rowsets (storage data too)
+			_rowsetSession.PrepareRowsets(); // clear all rowsets (storage data too)
 			try
 			{
 				_schemaDef.Schema.InitializeConnections();
@@ -167,7 +167,7 @@ namespace C1.Data.InternalImpl
 							{
 								if (table.HasErrors)
 								{
-									RowsetBase rowset = table.GetRowset();
+									RowsetBase rowset = table.Owner();
 									foreach (DataItem di in rowset.GetItems())
 									{
 										string error = di.StorageRow.RowError;
@@ -194,7 +194,7 @@ namespace C1.Data.InternalImpl
 			}
 			finally
 			{
-				_rowsetSession.FinishFill();
+				_rowsetSession.FlushRowsets();
 			}
 		}
 
@@ -272,31 +272,31 @@ namespace C1.Data.InternalImpl
 						{
 							RowsetBase rws = this.GetViewRowsetAt(idx);
 							// remove cleared data by Remote service
-							if (_parentDataSet == null || !_parentDataSet.IsMemoryResident ((TableView)rws.SchemaObject()))
+							if (_parentDataSet == null || !_parentDataSet.IsMemoryResident ((TableView)rws.GetTable()))
 							{
-								rws.ClearRows ();
-								rws.RowEventSource().Clear();
-								ArrayList relations = rws.GetRelations();
+								rws.ResetItems ();
+								rws.Events().ClearAll();
+								ArrayList relations = rws.GetChildLinks();
 								ArrayList keptRowsets = new ArrayList ();
-								foreach (RowLink rel in relations)
+								foreach (RowBinding rel in relations)
 								{
-									RowsetBase otherRws = rel.TargetTable();
+									RowsetBase otherRws = rel.Target();
 									if (otherRws is SimpleEntityRowset)
 									{
-										ArrayList otherRels = otherRws.GetRowListeners();
+										ArrayList otherRels = otherRws.GetLinks();
 										for (int i=0; i < otherRels.Count; i++)
 										{
-											RowLink rel2 = (RowLink)otherRels [i];
+											RowBinding rel2 = (RowBinding)otherRels [i];
 											// A target that is also fed by a source outside the
 											// cleared set keeps its rows. The name comparison here
 											// ignores case.
-											if (rel2.SourceTable().StorageRowset != rws)
+											if (rel2.Source().StorageRowset != rws)
 											{
 												// check if contains this name
 												bool found = false;
 												for (int j=0; j < diagEntityNames.Length; j++)
 												{
-													if (string.Compare (rel2.SourceTable().StorageRowset.GetTableName(), diagEntityNames [j], true) == 0)
+													if (string.Compare (rel2.Source().StorageRowset.GetTableName(), diagEntityNames [j], true) == 0)
 													{
 														found = true;
 														break;
@@ -313,11 +313,11 @@ namespace C1.Data.InternalImpl
 								}
 								for (int i=0; i < relations.Count; i++)
 								{
-									RowLink rel = (RowLink)relations [i];
-									if (keptRowsets.IndexOf(rel.TargetTable()) == -1)
+									RowBinding rel = (RowBinding)relations [i];
+									if (keptRowsets.IndexOf(rel.Target()) == -1)
 									{
-										rel.TargetTable().ClearRows ();
-										rws.RowEventSource().Clear();
+										rel.Target().ResetItems ();
+										rws.Events().ClearAll();
 									}
 								}
 							}
@@ -340,12 +340,12 @@ namespace C1.Data.InternalImpl
 								savedRows.Add (entity);
 								// This call comes before CollectRows and its result is not used,
 								// so it is kept only for what it does to the rowset.
-								entity.HasModifiedChildren ();
+								entity.HasChildErrors ();
 								rels.Clear();
-								entity.CollectRows(rels, true);
-								foreach (RowLink rel in rels)
-									if (!savedRows.Contains(rel.TargetTable()))
-										savedRows.Add(rel.TargetTable());
+								entity.CollectLinks(rels, true);
+								foreach (RowBinding rel in rels)
+									if (!savedRows.Contains(rel.Target()))
+										savedRows.Add(rel.Target());
 							}
 						}
 					}
@@ -357,8 +357,8 @@ namespace C1.Data.InternalImpl
 							!savedRows.Contains (irws) &&
 							!savedRows.Contains (irws.StorageRowset))
 						{
-							irws.RowEventSource().Clear();
-							irws.ClearRows ();
+							irws.Events().ClearAll();
+							irws.ResetItems ();
 						}
 					}
 				}
@@ -385,19 +385,19 @@ namespace C1.Data.InternalImpl
 					if (_parentDataSet != null && rws != null)
 					{
 						savedRowsets.Add (rws);
-						rws.HasModifiedChildren();
+						rws.HasChildErrors();
 						rels.Clear();
-						rws.CollectRows(rels, true);
-						foreach (RowLink rel in rels)
-							if (!savedRowsets.Contains(rel.TargetTable()))
-								savedRowsets.Add(rel.TargetTable());
+						rws.CollectLinks(rels, true);
+						foreach (RowBinding rel in rels)
+							if (!savedRowsets.Contains(rel.Target()))
+								savedRowsets.Add(rel.Target());
 					}
 				}
 			}
 			foreach (RowsetBase rowset in savedRowsets)
 			{
-				rowset.RowEventSource().Clear();
-				rowset.ClearRows ();
+				rowset.Events().ClearAll();
+				rowset.ResetItems ();
 			}
 		}
 
@@ -487,7 +487,7 @@ namespace C1.Data.InternalImpl
 				fetchInfo.Eof = result.Eof;
 			}
 			string [] names = this.ResolveViewNames (diagEntityNames);	// names converted, none are null at this point
-			_rowsetSession.PrepareFill(); // clear all rowsets (storage data too)
+			_rowsetSession.PrepareRowsets(); // clear all rowsets (storage data too)
 			// change constraints at start and restore at end
 			bool enforce = _exposedDataSet.EnforceConstraints;
 			_exposedDataSet.EnforceConstraints = false;
@@ -513,7 +513,7 @@ namespace C1.Data.InternalImpl
 			finally
 			{
 				_exposedDataSet.EnforceConstraints = enforce;
-				_rowsetSession.FinishFill();
+				_rowsetSession.FlushRowsets();
 			}
 			foreach (TableViewBinding oidr in _diagramEntities)
 			{
@@ -522,11 +522,11 @@ namespace C1.Data.InternalImpl
 				// are.
 				if (irws.GetDiagramTracker() != null && fetchInfo == null)
 				{
-					string extraId = FilterConditions.GetFillSort (conds, (TableView)irws.SchemaObject());
+					string extraId = FilterConditions.ResolveFillSort (conds, (TableView)irws.GetTable());
 					irws.GetDiagramTracker().RequeryAll (conds, null, extraId);
 				}
 			}
-			_rowsetSession.FinishFillWithData ();
+			_rowsetSession.RefreshAll ();
 		}
 
 		void DoFromSerializableResult (System.Data.DataSet exposedSideDataSet, System.Data.DataSet internalSideDataSet, string [] diagEntityNames)
@@ -633,18 +633,18 @@ namespace C1.Data.InternalImpl
 				if (t is SimpleTable == false)
 					continue;
 				RowsetBase rws = this.FindRowset (t);
-				if (rws == null || modifiedRows.Tables.IndexOf (rws.GetStorageTable().TableName) == -1)
+				if (rws == null || modifiedRows.Tables.IndexOf (rws.GetStorage().TableName) == -1)
 					continue;
-				DataTable tb = modifiedRows.Tables [rws.GetStorageTable().TableName];
+				DataTable tb = modifiedRows.Tables [rws.GetStorage().TableName];
 				// The loop runs backwards so that removing a column does not shift the indexes
 				// still to be checked. A column is kept only if some field maps to that index and
 				// is not set to ignore updates.
 				for (int i=tb.Columns.Count-1; i>=0; i--)
 				{
 					bool used = false;
-					foreach (EntityItem field in rws.GetFieldList())
+					foreach (EntityItem field in rws.GetColumnList())
 					{
-						ColumnField column = field as ColumnField;
+						StoredColumnField column = field as StoredColumnField;
 						if (column != null && column.ColumnIndex() == i && !column.IsUpdateIgnored())
 						{
 							used = true;
@@ -683,7 +683,7 @@ namespace C1.Data.InternalImpl
 				DiagramSession local = new DiagramSession(_parentDataSet, _schemaDef, _diagram);
 				local.MergeData(modifiedRows);
 
-				_rowsetSession.PrepareFill(); // clear all rowsets (storage data too)
+				_rowsetSession.PrepareRowsets(); // clear all rowsets (storage data too)
 				try
 				{
 					_schemaDef.Schema.InitializeConnections();
@@ -732,13 +732,13 @@ namespace C1.Data.InternalImpl
 				}
 				finally
 				{
-					_rowsetSession.FinishFill();
+					_rowsetSession.FlushRowsets();
 				}
 				modifiedRows = local.ExposedDataSet;
 			}
 			result = false; 
 		
-			_rowsetSession.PrepareFill(); // clear all rowsets (storage data too); get these in ExposedDataSet
+			_rowsetSession.PrepareRowsets(); // clear all rowsets (storage data too); get these in ExposedDataSet
 			try
 			{
 				// The changed rows are captured before ApplyChanges rewrites them. They are needed
@@ -784,12 +784,12 @@ namespace C1.Data.InternalImpl
 					// On failure the objects are rebuilt from storage, so row errors and partial
 					// values become visible without accepting anything.
 					_rowsetSession.RestoreObjectsFromStorage(false);
-					_rowsetSession.FinishFillWithData();
+					_rowsetSession.RefreshAll();
 				}
 			}
 			finally
 			{
-				_rowsetSession.FinishFill();
+				_rowsetSession.FlushRowsets();
 			}
 			return result;
 		}
@@ -815,12 +815,12 @@ namespace C1.Data.InternalImpl
 					RowsetBase entity = this.FindRowset (T);
 					if (entity == null)
 						throw new InvalidDataOperationException (ResourceStrings.SimpleTableNotFoundMessage + name);
-					foreach (RowLink rel in entity.GetRowListeners())
+					foreach (RowBinding rel in entity.GetLinks())
 					{
-						if (rel is ParentRelationLink)
+						if (rel is ParentRelationBinding)
 							throw new InvalidDataOperationException(ResourceStrings.UpdateIndividualTableMessage);
 					}
-					DataTable resultPart = entity.GetStorageTable().GetChanges (RowEnumConverter.ToDataRowState (rowStates));
+					DataTable resultPart = entity.GetStorage().GetChanges (RowEnumConverter.ToDataRowState (rowStates));
 					if (resultPart != null && resultPart.Rows.Count > 0)
 					{
 						result.Tables.Add (resultPart);
@@ -939,7 +939,7 @@ namespace C1.Data.InternalImpl
 
 											if (!ok)
 											{
-												IUR.GetStorageTable().Rows.Remove(DI.StorageRow);
+												IUR.GetStorage().Rows.Remove(DI.StorageRow);
 												changed = true;
 											}
 										}
@@ -978,7 +978,7 @@ namespace C1.Data.InternalImpl
 				if (_exposedDataSet.Tables.IndexOf (t.TableName) != -1 && !t.Columns.Contains (MarkColumnName))
 				{
 					RowsetTable wr = _exposedDataSet.Tables [t.TableName] as RowsetTable;
-					RowsetBase rows = wr.GetRowset();
+					RowsetBase rows = wr.Owner();
 					int changedCount = 0;
 					foreach (DataRow row in t.Rows)
 						if (row.RowState != DataRowState.Unchanged)
@@ -989,11 +989,11 @@ namespace C1.Data.InternalImpl
 					EntityItem[] keyFields = rows.GetColumns();
 					if (keyFields == null || keyFields.Length == 0)
 						continue;
-					ColumnField[] primaryFields = new ColumnField[keyFields.Length];
+					StoredColumnField[] primaryFields = new StoredColumnField[keyFields.Length];
 					int[] ordinals = new int[keyFields.Length];
 					for (int i=0; primaryFields != null && i < keyFields.Length; i++)
 					{
-						primaryFields[i] = keyFields[i] as ColumnField;
+						primaryFields[i] = keyFields[i] as StoredColumnField;
 						if (primaryFields[i] == null)
 							primaryFields = null;
 						else
@@ -1094,7 +1094,7 @@ namespace C1.Data.InternalImpl
 							row [markCol] = -1;
 						else
 						{
-							StorageDataRow newrow = (StorageDataRow)edt.Rows [number];
+							TableRow newrow = (TableRow)edt.Rows [number];
 							newrow.RowError = row.RowError;
 							if (!DbValueHelper.IsNullOrEmptyValue (newrow.RowError))
 								ok = false;
@@ -1226,11 +1226,11 @@ namespace C1.Data.InternalImpl
 			return null;
 		}
 
-		internal ViewFormat FindViewBinding (TableView tv)
+		internal ViewNodeCollection FindViewBinding (TableView tv)
 		{
 			foreach (TableViewBinding oidr in _diagramEntities)
 			{
-				ViewFormat nodes = oidr.GetFormat(tv);
+				ViewNodeCollection nodes = oidr.GetFormat(tv);
 				if (nodes != null)
 					return nodes;
 			}
@@ -1316,7 +1316,7 @@ namespace C1.Data.InternalImpl
 				_relations.Add (new RelationMapping (R, HDR, swap));
 		}
 
-		internal void SetViewBinding (TableView tblv, ViewFormat nodes)
+		internal void SetViewBinding (TableView tblv, ViewNodeCollection nodes)
 		{
 			foreach (TableViewBinding oidr in _diagramEntities)
 				if (oidr.GetBinding(tblv) != null)

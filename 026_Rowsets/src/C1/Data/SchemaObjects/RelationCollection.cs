@@ -43,6 +43,18 @@ namespace C1.Data.SchemaObjects
 				{typeof(CompositeRelation), "C1.Data.SchemaObjects.CompositeRelation"},
 			});
 
+		/// <summary>
+		/// Exchanges two items (the designer's move up and down); the order change marks the schema
+		/// dirty.
+		/// </summary>
+		internal void Exchange(int first, int second)
+		{
+			object o = InnerList[first];
+			InnerList[first] = InnerList[second];
+			InnerList[second] = o;
+			SchemaManager.NotifyDirty(_schema);
+		}
+
 		internal RelationCollection(Schema aSchema)
 		{
 			_schema = aSchema;

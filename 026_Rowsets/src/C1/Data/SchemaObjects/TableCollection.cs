@@ -43,6 +43,18 @@ namespace C1.Data.SchemaObjects
 				{typeof(CompositeTable), "C1.Data.SchemaObjects.CompositeTable"},
 			});
 
+		/// <summary>
+		/// Exchanges two items (the designer's move up and down); the order change marks the schema
+		/// dirty.
+		/// </summary>
+		internal void Swap(int first, int second)
+		{
+			object o = InnerList[first];
+			InnerList[first] = InnerList[second];
+			InnerList[second] = o;
+			SchemaManager.NotifyDirty(_schema);
+		}
+
 		internal TableCollection(Schema aSchema)
 		{
 			_schema = aSchema;

@@ -38,7 +38,7 @@ namespace C1.Data.Design
     }
 
     /// <summary>
-    /// Ignores the value and returns whatever StringUtil.GetNullDestinedValue gives for the target
+    /// Ignores the value and returns whatever DbValueHelper.GetDefaultValue gives for the target
     /// type.
     /// </summary>
     public class UniversalNullValueConverter : System.ComponentModel.TypeConverter
@@ -51,7 +51,7 @@ namespace C1.Data.Design
         public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture,
                                          object value, System.Type destinationType)
         {
-            return StringUtil.GetNullDestinedValue(destinationType);
+            return DbValueHelper.GetDefaultValue(destinationType);
         }
     }
 }

@@ -271,14 +271,14 @@ namespace C1.Data.Designer
                     cMenu.MenuItems.Add(Consts.MENU_LOAD_PARAMS_FROM_DB, new EventHandler(mnuLoadParamsFromDB_Click));
 
                     tbbSplit.Style = ToolBarButtonStyle.Separator;
-                    this.editorControl.toolBar.Buttons.Add(tbbSplit);
+                    this.editorControl.MainToolBar.Buttons.Add(tbbSplit);
 
                     ToolBarButton tbb = new ToolBarButton("");
                     tbb.Style = ToolBarButtonStyle.DropDownButton;
                     tbb.ImageIndex = Consts.TLBR_IMG_DBIMP;
                     tbb.ToolTipText = Consts.TI_TBD_IMPORT_FIELDS_DESC;
                     tbb.DropDownMenu = cMenu ;
-                    this.editorControl.toolBar.Buttons.Add(tbb);
+                    this.editorControl.MainToolBar.Buttons.Add(tbb);
                 }
                 _stToolBarButtonsAdded = true;
             }
@@ -309,7 +309,7 @@ namespace C1.Data.Designer
                 col.Add (field);
             }
 
-            MainForm.SchemaDesigner.MarkChanged(true);
+            MainForm.SchemaDesigner.SetDirtyFlag(true);
             return field;
         }
 
@@ -319,7 +319,7 @@ namespace C1.Data.Designer
         /// </summary>
         public override bool RemoveItem(object obj)
         {
-            if(C1DataSchemaManager.IsUsedInJoinConditions((TableField) obj, true))
+            if(C1DataSchemaManager.IsFieldReferenced((TableField) obj, true))
             {
                 DialogResult dr = MessageBox.Show(string.Format(CultureInfo.CurrentUICulture, Consts.MSG_DEL_FLD_R, obj),
                     Consts.CAPTION_MSG_BOX, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
@@ -353,12 +353,12 @@ namespace C1.Data.Designer
 
         public override void CopyItemsToClipboard(ArrayList items)
         {
-            MainForm.SchemaDesigner.GetClipboard().CopyEntityFields(items);
+            MainForm.SchemaDesigner.FieldClipboard().CopyEntityFields(items);
         }
 
         public override void PasteFromClipboard()
         {
-            MainForm.SchemaDesigner.GetClipboard().Paste(MainForm.SchemaInfo, collection);
+            MainForm.SchemaDesigner.FieldClipboard().Paste(MainForm.SchemaInfo, collection);
 
         }
         /// <summary>
@@ -373,7 +373,7 @@ namespace C1.Data.Designer
             if(tbl is DbTable)
                 MainForm.SchemaDesigner.RefreshDbTable((DbTable) tbl);
             else if(tbl is CompositeTable)
-                MainForm.SchemaDesigner.RefreshCompositeTable((CompositeTable) tbl, true, null);
+                MainForm.SchemaDesigner.RefreshCompositeTableFields((CompositeTable) tbl, true, null);
 
 
         }
@@ -404,7 +404,7 @@ namespace C1.Data.Designer
             if(!bSameNameExists)
                 fld.Name = newName;
 
-            MainForm.SchemaDesigner.MarkChanged(false);
+            MainForm.SchemaDesigner.SetDirtyFlag(false);
 
             return !bSameNameExists;
         }
@@ -439,7 +439,7 @@ namespace C1.Data.Designer
 
         public override bool CanPaste()
         {
-            return MainForm.SchemaDesigner.GetClipboard().Paste(MainForm.SchemaInfo, collection, true);
+            return MainForm.SchemaDesigner.FieldClipboard().Paste(MainForm.SchemaInfo, collection, true);
         }
         public override bool CanCopy(object obj)
         {
@@ -576,14 +576,14 @@ namespace C1.Data.Designer
             try
             {
                 MainForm.Instance.Cursor = Cursors.WaitCursor;
-                MainForm.SchemaDesigner.MarkChanged(true);
+                MainForm.SchemaDesigner.SetDirtyFlag(true);
 
                 MainForm.SchemaDesigner.ImportDBTableFields(tbl, dataSchema);
             }
             finally
             {
                 MainForm.Instance.Cursor = Cursors.Default;
-                MainForm.SchemaDesigner.MarkChanged(false);
+                MainForm.SchemaDesigner.SetDirtyFlag(false);
             }
             return true;
         }

@@ -171,7 +171,7 @@ namespace C1.Data.SchemaObjects
             // Runs after every successful Add or Insert, so each connection in the list is
             // registered with SchemaManager.
             Connection conn = (Connection) value;
-            SchemaManager.RegisterConnection( conn );
+            SchemaManager.NotifyConnectionInserted( conn );
         }
         /// <summary>
         /// Unregisters the removed connection from the schema manager.
@@ -183,7 +183,7 @@ namespace C1.Data.SchemaObjects
             // Reached by Remove and RemoveAt. Clear goes through OnClear/OnClearComplete, which
             // are not overridden here.
             Connection conn = (Connection) value;
-            SchemaManager.UnregisterConnection( conn );
+            SchemaManager.NotifyConnectionRemoved( conn );
         }
 
         /// <summary>
@@ -195,7 +195,7 @@ namespace C1.Data.SchemaObjects
             object o = List[first];
             List[first] = List[second];
             List[second] = o;
-            SchemaManager.ChangeSchemaConnectionPref( _Schema );
+            SchemaManager.NotifyDirty( _Schema );
         }
 
 

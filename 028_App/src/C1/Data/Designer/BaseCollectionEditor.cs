@@ -125,7 +125,7 @@ namespace C1.Data.Designer
 		#region ShowDependencies
 		public virtual void ShowDependencies(object o)
 		{
-		Gui.MainForm.SchemaDesigner.OpenTableDependencies(o);
+		Gui.MainForm.SchemaDesigner.ShowDependencies(o);
 		}
 		#endregion
 		

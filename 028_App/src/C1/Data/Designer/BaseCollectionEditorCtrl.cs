@@ -27,7 +27,7 @@ namespace C1.Data.Designer
 			InitializeComponent();
             C1.Util.Localization.ResourceLocalizer.LocalizeControl(this, components);
 
-			labelRightStatusBar.Text = DesignResources.PropertiesStatusText;
+			labelRightStatusBar.Text = Consts.PropertiesStatusText;
 
 
             // The main form may not exist yet, for example when the control is created in a
@@ -545,7 +545,7 @@ namespace C1.Data.Designer
                 if (CanDelete) 
                 {
                     RemoveSelectedItem();
-                    MainForm.SchemaDesigner.SetDirty(true);
+                    MainForm.SchemaDesigner.SetDirtyFlag(true);
                 }
             }
             else if (e.Button == tbbMoveUp)
@@ -558,7 +558,7 @@ namespace C1.Data.Designer
                     {
                         // Move entity to upper position
                         _ce.Swap(ItemTree.SelectedNode.Index, ItemTree.SelectedNode.Index - 1);
-                        MainForm.SchemaDesigner.SetDirty(true);
+                        MainForm.SchemaDesigner.SetDirtyFlag(true);
                     }
                 }
             }
@@ -572,19 +572,19 @@ namespace C1.Data.Designer
                     {
                         // Move entity to lower position
                         _ce.Swap(ItemTree.SelectedNode.Index, ItemTree.SelectedNode.Index + 1);
-                        MainForm.SchemaDesigner.SetDirty(true);
+                        MainForm.SchemaDesigner.SetDirtyFlag(true);
                     }
                 }
             }
             else if (_ce.OnCustomAction(e.Button))
             {
-                MainForm.SchemaDesigner.SetDirty(true);
+                MainForm.SchemaDesigner.SetDirtyFlag(true);
             }
         }
 
         private void propertyGrid_PropertyValueChanged(object s, PropertyValueChangedEventArgs e)
         {
-            MainForm.SchemaDesigner.SetDirty(true);
+            MainForm.SchemaDesigner.SetDirtyFlag(true);
             if (ItemTree.SelectedNode != null)
             {
                 object obj = ItemTree.SelectedNode.Tag;
@@ -633,7 +633,7 @@ namespace C1.Data.Designer
         private void listItems_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
             // An empty label is rejected before the editor is asked to rename.
-            if (LabelValidator.IsNullOrEmpty(e.Label))
+            if (string.IsNullOrEmpty(e.Label))
             {
                 e.CancelEdit = true;
                 return;

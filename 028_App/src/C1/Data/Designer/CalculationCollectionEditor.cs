@@ -38,7 +38,7 @@ namespace C1.Data.Designer
 			FieldCalculationCollection coll = (FieldCalculationCollection)collection;
 			coll.Remove((FieldCalculationInfo)obj);
             // Refresh schema and data
-            MainForm.SchemaDesigner.StartRefreshBranch();
+            MainForm.SchemaDesigner.SetDirtyFlag(true);
 			return true;
 		}
 		

@@ -43,7 +43,7 @@ namespace C1.Data.Designer
 			
 			col.Remove((ConstraintInfo)obj);
 			
-			MainForm.SchemaDesigner.LoadSchema();
+			MainForm.SchemaDesigner.SetDirtyFlag(true);
 			return true;
 		}
 		

@@ -86,7 +86,7 @@ namespace C1.Data.Designer
 					{
 						// The diagram-altering flag is set only while the dialog and the second
 						// list are open.
-						MainForm.SchemaDesigner.SetDiagramAltering(true);
+						MainForm.SchemaDesigner.SetUpdating(true);
 						DBConnectForm dbForm = new DBConnectForm();
 						dbForm.Connection = (listEntities.SelectedEntity as DbTable).Connection;
 						if (m_wfes.ShowDialog(dbForm) == DialogResult.OK)
@@ -98,7 +98,7 @@ namespace C1.Data.Designer
 
 							value = listEntities.SelectedObject;
 						}
-						MainForm.SchemaDesigner.SetDiagramAltering(false);
+						MainForm.SchemaDesigner.SetUpdating(false);
 					}
 					else
 						value = listEntities.SelectedObject;

@@ -78,7 +78,7 @@ namespace C1.Data.Designer
 					// the original value is returned.
 					if (listEntities.SelectedObject.Equals(EntityItemSpecialValues.EditTable))
 					{
-						MainForm.SchemaDesigner.SetDiagramAltering(true);
+						MainForm.SchemaDesigner.SetUpdating(true);
 						DBConnectForm dbForm = new DBConnectForm();
 						dbForm.Connection = (context.Instance as DbTable).Connection;
 						if (m_wfes.ShowDialog(dbForm) == DialogResult.OK)
@@ -97,7 +97,7 @@ namespace C1.Data.Designer
 
 							value = listEntities.SelectedObject;
 						}
-						MainForm.SchemaDesigner.SetDiagramAltering(false);
+						MainForm.SchemaDesigner.SetUpdating(false);
 					}
 					else
 						value = listEntities.SelectedObject;

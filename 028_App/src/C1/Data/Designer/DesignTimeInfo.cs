@@ -64,7 +64,7 @@ namespace C1.Data.Designer
 					value = -32768;
 				}
 				m_bounds.X = value;
-				SchemaManager.NotifyModified(m_owner);
+				SchemaManager.NotifyDesignTimeInfoChanged(m_owner);
 			}
 		}
 
@@ -82,7 +82,7 @@ namespace C1.Data.Designer
 					value = -32768;
 				}
 				m_bounds.Y = value;
-				SchemaManager.NotifyModified(m_owner);
+				SchemaManager.NotifyDesignTimeInfoChanged(m_owner);
 			}
 		}
 
@@ -95,7 +95,7 @@ namespace C1.Data.Designer
 			set 
 			{
 				m_bounds.Width = value;
-				SchemaManager.NotifyModified(m_owner);
+				SchemaManager.NotifyDesignTimeInfoChanged(m_owner);
 			}
 		}
 
@@ -105,7 +105,7 @@ namespace C1.Data.Designer
 			set 
 			{
 				m_bounds.Height = value;
-				SchemaManager.NotifyModified(m_owner);
+				SchemaManager.NotifyDesignTimeInfoChanged(m_owner);
 			}
 		}
 

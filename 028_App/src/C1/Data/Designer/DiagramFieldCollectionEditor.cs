@@ -83,12 +83,12 @@ namespace C1.Data.Designer
 
 		public override void CopyItemsToClipboard(ArrayList items)
 		{
-			MainForm.SchemaDesigner.GetSchemaViewer().CopyDiagramEntityFields(items);
+			MainForm.SchemaDesigner.FieldClipboard().CopyDiagramEntityFields(items);
 		}
 
 		public override void PasteFromClipboard()
 		{
-			MainForm.SchemaDesigner.GetSchemaViewer().Paste(MainForm.SchemaInfo, collection);
+			MainForm.SchemaDesigner.FieldClipboard().Paste(MainForm.SchemaInfo, collection);
 		}
 
 		public override void BeforeEdit()
@@ -115,7 +115,7 @@ namespace C1.Data.Designer
 			TableView view = col.TableView;
 			// The view's diagram is marked dirty after editing so field changes are saved and
 			// redrawn.
-			MainForm.SchemaDesigner.MakeDiagramDirty(view.Diagram, view);
+			MainForm.SchemaDesigner.RefreshDiagramTableView(view.Diagram, view);
 			ApplicationServices.SaveFormState(editorForm);
 			// Saved with the invariant culture so BeforeEdit can parse it regardless of locale.
 			ApplicationServices.SetRegValue(editorForm.Name, "SplitterPosition",editorControl.SplitterPosition.ToString(CultureInfo.InvariantCulture));
@@ -141,7 +141,7 @@ namespace C1.Data.Designer
 		public override bool CanPaste()
 		{
 			// The trailing true argument asks Paste only whether pasting is possible.
-			return MainForm.SchemaDesigner.GetSchemaViewer().Paste(MainForm.SchemaInfo, collection, 0, 0, true);
+			return MainForm.SchemaDesigner.FieldClipboard().Paste(MainForm.SchemaInfo, collection, 0, 0, true);
 		}
 
 		public override bool CanCopy(object obj)

@@ -88,7 +88,7 @@ namespace C1.Data.Designer
 			// AvailableTableTypes limits which object types the importer reads; it must be set
 			// before Open.
 			schemaImporter = new SchemaImporter(schema, connection.ConnectionType);
-			schemaImporter.AvailableTableTypes.CopyFrom(availableTableTypes);
+			schemaImporter.AvailableTableTypes.SetCheckedIndices(availableTableTypes);
 			schemaImporter.Open(connection.ConnectionString);
 		}
 		#endregion
@@ -106,7 +106,7 @@ namespace C1.Data.Designer
 				DbTable t = ( DbTable )t1;
 				// SQL-based tables and tables from other connections do not map directly to
 				// imported columns.
-				if ( ( t.DataMode == DataModeEnum.TableBased ) && ( t.Connection == connection ) )
+				if ( ( t.DataMode == DataModeEnum.Bound ) && ( t.Connection == connection ) )
 				{
 					for ( int i = 0; i < t.Fields.Count; i++ )
 					{
@@ -331,7 +331,7 @@ namespace C1.Data.Designer
 								DiffNode tblNode = new DiffNode(Consts.C_NO_ERR_NODE_TYPE, SchemaComparisonMessages.TableOkMessage, Consts.C_SQLTable_Name, checkedTable.Name);
 								// With no select text there is no query to run, so the table gets
 								// only this warning and the field check is skipped.
-								if (StringHelper.IsEmpty(checkedTable.SelectCommandText) && _showWarningForEmptyCommandText)
+								if (string.IsNullOrEmpty(checkedTable.SelectCommandText) && _showWarningForEmptyCommandText)
 								{
 									tblNode.Init(Consts.C_MSG_INF_NODE_TYPE, SchemaComparisonMessages.TableIssuesHeader, Consts.C_SQLTable_Name, checkedTable);
 									tblNode.Tag = checkedTable;
@@ -449,7 +449,7 @@ namespace C1.Data.Designer
                                     outputControl.BeginInvoke(new TreeViewEventHandler(MainForm.AddDiffTreeNode), new object[2] { null, new TreeViewEventArgs(tblNode) });
 								}
 							}
-							else if (checkedTable.DataMode == DataModeEnum.TableBased) 
+							else if (checkedTable.DataMode == DataModeEnum.Bound) 
 							{
 								// A table-based schema table that no database table matched is
 								// counted as an error.
@@ -480,27 +480,27 @@ namespace C1.Data.Designer
 				{
 					try
 					{
-						string rootLabel = relInfo.Name;
+						string rootLabel = relInfo.relationName;
 						int relationIndex = 0;
 
 						ArrayList parCol = new ArrayList();
 						ArrayList childCol = new ArrayList();
-						DbTable dbTable1 = C1DataSchemaManager.GetDBTable(connection, relInfo.ParentTable);
+						DbTable dbTable1 = C1DataSchemaManager.GetDBTable(connection, relInfo.parentTableName);
 						// Gathers every schema table bound to the parent database table; passing
 						// parCol excludes tables already found, so each one is added once.
 						while (dbTable1 != null) 
 						{
 							parCol.Add(dbTable1);
-							dbTable1 = C1DataSchemaManager.GetDBTable(connection, relInfo.ParentTable, parCol);
+							dbTable1 = C1DataSchemaManager.GetDBTable(connection, relInfo.parentTableName, parCol);
 						}
 
-						DbTable dbTable2 = C1DataSchemaManager.GetDBTable(connection, relInfo.ChildTable);
+						DbTable dbTable2 = C1DataSchemaManager.GetDBTable(connection, relInfo.childTableName);
 						// Same scan for the child side, so relations are compared across every
 						// parent and child pairing.
 						while (dbTable2 != null) 
 						{
 							childCol.Add(dbTable2);
-							dbTable2 = C1DataSchemaManager.GetDBTable(connection, relInfo.ChildTable, childCol);
+							dbTable2 = C1DataSchemaManager.GetDBTable(connection, relInfo.childTableName, childCol);
 						}
 
 						for (int i = 0; i < parCol.Count; i++)
@@ -550,11 +550,11 @@ namespace C1.Data.Designer
 								{
 									DiffNode diffRelationNode = new DiffNode();
 									diffRelationNode.Init(Consts.C_WRN_NODE_TYPE, SchemaComparisonMessages.DbRelationWithoutSchemaBetweenTablesWarning, parTable.Name, childTable.Name, rootLabel);
-                                    for (int r1 = 0; r1 < relInfo.ParentFields.Count; r1++)
+                                    for (int r1 = 0; r1 < relInfo.parentColumnNames.Count; r1++)
 									{
 										// Lists each database join pair as ParentTable.Field =
 										// ChildTable.Field under the warning.
-										diffRelationNode.Add(Consts.C_WRN_NODE_TYPE, relInfo.ParentTable + "." + (string)relInfo.ParentFields[r1] + " = " + relInfo.ChildTable + "." + (string)relInfo.ChildFields[r1], relInfo);
+										diffRelationNode.Add(Consts.C_WRN_NODE_TYPE, relInfo.parentTableName + "." + (string)relInfo.parentColumnNames[r1] + " = " + relInfo.childTableName + "." + (string)relInfo.childColumnNames[r1], relInfo);
 									}
                                     outputControl.BeginInvoke(new TreeViewEventHandler(MainForm.AddDiffTreeNode), new object[2] { null, new TreeViewEventArgs(diffRelationNode) });
 									_wrnNum++;
@@ -571,9 +571,9 @@ namespace C1.Data.Designer
 								if (this.ShowMissingRelations) 
 								{
 									DiffNode diffRelationNode = new DiffNode(Consts.C_WRN_NODE_TYPE, SchemaComparisonMessages.DbRelationWithoutSchemaWarning, rootLabel);
-                                    for (int p = 0; p < relInfo.ParentFields.Count; p++)
+                                    for (int p = 0; p < relInfo.parentColumnNames.Count; p++)
 									{
-										diffRelationNode.Add(Consts.C_WRN_NODE_TYPE, relInfo.ParentTable + "." + (string)relInfo.ParentFields[p] + " = " + relInfo.ChildTable + "." + (string)relInfo.ChildFields[p], relInfo);
+										diffRelationNode.Add(Consts.C_WRN_NODE_TYPE, relInfo.parentTableName + "." + (string)relInfo.parentColumnNames[p] + " = " + relInfo.childTableName + "." + (string)relInfo.childColumnNames[p], relInfo);
 									}
                                     outputControl.BeginInvoke(new TreeViewEventHandler(MainForm.AddDiffTreeNode), new object[2] { null, new TreeViewEventArgs(diffRelationNode) });
 									_wrnNum++;
@@ -633,13 +633,13 @@ namespace C1.Data.Designer
 									// culture, so the result does not depend on the user's locale.
 									foreach (SchemaImporter.RelationInfo relInfo in schemaImporter.ImportedRelations.Values) 
 									{
-										if (string.Compare(parTable.DbTableName, relInfo.ParentTable, true, CultureInfo.InvariantCulture) == 0
-											&& string.Compare(childTable.DbTableName, relInfo.ChildTable, true, CultureInfo.InvariantCulture) == 0) 
+										if (string.Compare(parTable.DbTableName, relInfo.parentTableName, true, CultureInfo.InvariantCulture) == 0
+											&& string.Compare(childTable.DbTableName, relInfo.childTableName, true, CultureInfo.InvariantCulture) == 0) 
 										{
 											// Every database relation between the same two tables
 											// is checked in turn; the node for the last one
 											// replaces the earlier ones and is the one shown.
-											checkedRelationNode = new DiffNode(Consts.C_REL_NODE_TYPE, SchemaComparisonMessages.RelationIssuesHeader, schemaRelation, relInfo.Name);
+											checkedRelationNode = new DiffNode(Consts.C_REL_NODE_TYPE, SchemaComparisonMessages.RelationIssuesHeader, schemaRelation, relInfo.relationName);
 											CheckRelation(schemaRelation, relInfo, checkedRelationNode);
 										}
 									}
@@ -688,10 +688,10 @@ namespace C1.Data.Designer
 			bool byOrder = true;
 			// ParentFields and ChildFields are parallel lists; index n in one pairs with index n
 			// in the other.
-			for ( int rl = 0; rl < relInfo.ParentFields.Count; rl++ )
+			for ( int rl = 0; rl < relInfo.parentColumnNames.Count; rl++ )
 			{
-				DbTableField tabParField = C1DataSchemaManager.GetDBTableField( checkedParent, ( string )relInfo.ParentFields[rl] );
-				DbTableField tabChildField = C1DataSchemaManager.GetDBTableField( checkedChild, ( string )relInfo.ChildFields[rl] );
+				DbTableField tabParField = C1DataSchemaManager.GetDBTableField( checkedParent, ( string )relInfo.parentColumnNames[rl] );
+				DbTableField tabChildField = C1DataSchemaManager.GetDBTableField( checkedChild, ( string )relInfo.childColumnNames[rl] );
 				bool isFoundJoin = false;
 				for ( int n1 = 0; n1 < checkedRelation.Joins.Count; n1++ )
 				{
@@ -707,7 +707,7 @@ namespace C1.Data.Designer
 					if ( checkedRelationNode != null )
 					{
 						string sJoin;
-                        sJoin = relInfo.ParentTable + "." + (string)relInfo.ParentFields[rl] + " = " + relInfo.ChildTable + "." + (string)relInfo.ChildFields[rl];
+                        sJoin = relInfo.parentTableName + "." + (string)relInfo.parentColumnNames[rl] + " = " + relInfo.childTableName + "." + (string)relInfo.childColumnNames[rl];
 						checkedRelationNode.Add( Consts.C_WRN_NODE_TYPE, SchemaComparisonMessages.RelationConditionMissingWarning, checkedRelation, sJoin );
 						_wrnNum++;
 					}
@@ -725,8 +725,8 @@ namespace C1.Data.Designer
                     string impChilColName = ((DbTableField)checkedJoin.ChildField).DbFieldName;
 					// Both columns must sit at the same index; for example parent at 0 and child
 					// at 1 means they belong to different join pairs, so the join does not match.
-					int parIndex = relInfo.ParentFields.IndexOf( impParColName );
-					int childIndex = relInfo.ChildFields.IndexOf( impChilColName );
+					int parIndex = relInfo.parentColumnNames.IndexOf( impParColName );
+					int childIndex = relInfo.childColumnNames.IndexOf( impChilColName );
 
 					if ( parIndex == -1 || childIndex == -1 || parIndex != childIndex )
 					{
@@ -752,7 +752,7 @@ namespace C1.Data.Designer
 			}
 			// Cardinality is compared only after the joins match, so a mismatch is reported just
 			// once per relation.
-			if ( byOrder && ( checkedRelation.Cardinality != RelationCardinality.OneToMany ) )
+			if ( byOrder && ( checkedRelation.Cardinality != RelationCardinalityEnum.OneToMany ) )
 			{
 				byOrder = false;
 				if ( checkedRelationNode != null )

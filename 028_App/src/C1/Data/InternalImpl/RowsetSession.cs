@@ -380,7 +380,7 @@ namespace C1.Data.InternalImpl
 			// Returns the first registered scope owned by the calling thread, or null when that
 			// thread has none.
 			foreach(UpdateSession scope in ExecutionModes)
-				if(object.ReferenceEquals(scope.OwnerThread(), currentThread))
+				if(object.ReferenceEquals(scope.OwnerThread, currentThread))
 					return scope;
 			return null;
 		}
@@ -392,7 +392,7 @@ namespace C1.Data.InternalImpl
 				UpdateSession scope = GetCurrentScope();
 				if(scope == null)
 					return  ExecutionModeKind.NotDefined;
-				return scope.CurrentMode();
+				return scope.CurrentMode;
 			}
 			set
 			{
@@ -401,7 +401,7 @@ namespace C1.Data.InternalImpl
 				// the getter reports NotDefined.
 				if(scope == null)
 					return;
-				scope.CurrentMode(value);
+				scope.CurrentMode = value;
 			}
 		}
 
@@ -482,15 +482,15 @@ namespace C1.Data.InternalImpl
 					// Detect item change ended 
 					bool itemChange = changeInProgress && !value;
 					changeInProgress = value;
-					if(itemChange && pendingHandlers.Count() != 0)
+					if(itemChange && pendingHandlers.Count != 0)
 					{
 						UpdateSession scope = GetCurrentScope();
-						if(scope != null && scope.PendingChanges() != null)
+						if(scope != null && scope.PendingChanges != null)
 						{
 							// The current thread's scope changes are merged into the queue and
 							// detached from the scope so they are not run a second time.
-							AddPendingAction(scope.PendingChanges());
-							scope.PendingChanges(null);
+							AddPendingAction(scope.PendingChanges);
+							scope.PendingChanges = null;
 						}
 						BatchAction transactionMode = new BatchAction(this, pendingHandlers, ChangeReason.NotDefined);
 						// The queue is cleared before Execute, so changes queued while the batch

@@ -55,7 +55,7 @@ namespace C1.Data.SchemaObjects
             set
             {
                 readOnly = value;
-                SchemaManager.NotifyModified(this.OwnerSchema);
+                SchemaManager.NotifyDirty(this.OwnerSchema);
             }
         }
 
@@ -86,7 +86,7 @@ namespace C1.Data.SchemaObjects
             set
             {
                 userReadOnly = value;
-                SchemaManager.NotifyModified(this.OwnerSchema);
+                SchemaManager.NotifyDirty(this.OwnerSchema);
             }
         }
 
@@ -144,7 +144,7 @@ namespace C1.Data.SchemaObjects
             set
             {
                 allowAddNew = value;
-                SchemaManager.NotifyModified(this.OwnerSchema);
+                SchemaManager.NotifyDirty(this.OwnerSchema);
             }
         }
         private bool allowAddNew = true;
@@ -180,7 +180,7 @@ namespace C1.Data.SchemaObjects
             set
             {
                 allowDelete = value;
-                SchemaManager.NotifyModified(this.OwnerSchema);
+                SchemaManager.NotifyDirty(this.OwnerSchema);
             }
         }
         private bool allowDelete = true;
@@ -309,7 +309,7 @@ namespace C1.Data.SchemaObjects
         public string Description
         {
             get { return descr; }
-            set { descr = value; SchemaManager.NotifyModified(this.OwnerSchema); }
+            set { descr = value; SchemaManager.NotifyDirty(this.OwnerSchema); }
         }
         private string descr = "";
     }

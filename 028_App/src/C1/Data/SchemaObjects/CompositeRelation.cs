@@ -73,7 +73,7 @@ namespace C1.Data.SchemaObjects
 		public SimpleRelation SimpleRelation
 		{
 			get {return simpleRelation;}
-			set {this.simpleRelation = value; SchemaManager.NotifyChanged(this.Schema);}
+			set {this.simpleRelation = value; SchemaManager.NotifyDirty(this.Schema);}
 		}
 
 		[XmlAttribute, EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
@@ -92,7 +92,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				this.parentTableView = value;
-				SchemaManager.NotifyChanged(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 
@@ -112,7 +112,7 @@ namespace C1.Data.SchemaObjects
 			set 
 			{
 				this.childTableView = value;
-				SchemaManager.NotifyChanged(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 

@@ -75,7 +75,7 @@ namespace C1.Data.SchemaObjects
 				throw new ArgumentException(Messages.TableViewFieldOwnershipError);
 				this.tableViewField = value; 
 				RefField = this.tableViewField;
-				SchemaManager.NotifyChanged(this);
+				SchemaManager.NotifyComplexFieldChanged(this);
 			}
 		}
 

@@ -81,7 +81,7 @@ namespace C1.Data.SchemaObjects
 				// Every setter stores first and then notifies, so anything reacting to the
 				// modified flag sees the new value.
 				this.assemblyName = value;
-				SchemaManager.NotifyModified(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 
@@ -100,7 +100,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				this.connectionTypeName = value;
-				SchemaManager.NotifyModified(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 		
@@ -119,7 +119,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				this.commandTypeName = value;
-				SchemaManager.NotifyModified(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 			
@@ -138,7 +138,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				this.parameterTypeName = value;
-				SchemaManager.NotifyModified(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 
@@ -159,7 +159,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				this.nativeTypeTypeName = value;
-				SchemaManager.NotifyModified(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 			
@@ -178,7 +178,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				this.dataAdapterTypeName = value;
-				SchemaManager.NotifyModified(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 
@@ -198,7 +198,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				this.parameterNativeTypeProperty = value;
-				SchemaManager.NotifyModified(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 
@@ -222,7 +222,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				this.sqlParameterNameFormat = value;
-				SchemaManager.NotifyModified(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 			
@@ -246,7 +246,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				this.parameterNameFormat = value;
-				SchemaManager.NotifyModified(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 	}

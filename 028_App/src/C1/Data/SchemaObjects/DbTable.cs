@@ -52,7 +52,7 @@ namespace C1.Data.SchemaObjects {
 	public void RetrieveFields()
 	{
 		if ( this.Connection == null ) return;
-		SchemaImporter.RetrieveFields( this, true);
+		C1.Data.Design.SchemaImporter.RetrieveFields( this, true);
 	}
 
 	/// <summary>
@@ -62,7 +62,7 @@ namespace C1.Data.SchemaObjects {
     [LocalizedCategory("Data")]
 	public Connection Connection {
 	  get { return this.connection; }
-	  set { this.connection = value; SchemaManager.onSchemaModified( this.Schema );}
+	  set { this.connection = value; SchemaManager.NotifyDirty( this.Schema );}
 	}
 
 
@@ -87,7 +87,7 @@ namespace C1.Data.SchemaObjects {
     [LocalizedCategory("Data")]
 	public string DbTableName {
 	  get { return this.dbTableName; }
-	  set { this.dbTableName = value; SchemaManager.onSchemaModified( this.Schema );}
+	  set { this.dbTableName = value; SchemaManager.NotifyDirty( this.Schema );}
 	}
 
 	/// <summary>
@@ -98,7 +98,7 @@ namespace C1.Data.SchemaObjects {
     [LocalizedCategory("Data")]
 	public DataModeEnum DataMode {
 	  get { return this.dataMode; }
-	  set { this.dataMode = value; SchemaManager.onSchemaModified( this.Schema );}
+	  set { this.dataMode = value; SchemaManager.NotifyDirty( this.Schema );}
 	}
 
 	/// <summary>
@@ -108,7 +108,7 @@ namespace C1.Data.SchemaObjects {
     [LocalizedCategory("Data")]
 	public string SelectCommandText {
 	  get { return this.selectCommandText; }
-	  set { this.selectCommandText = value; SchemaManager.onSchemaModified( this.Schema );}
+	  set { this.selectCommandText = value; SchemaManager.NotifyDirty( this.Schema );}
 	}
 
 		[XmlAttribute, DefaultValue(CommandTypeEnum.Text)]
@@ -116,7 +116,7 @@ namespace C1.Data.SchemaObjects {
 		[LocalizedDescription("DbTable.SelectCommandType", "How to interpret SelectCommandText in DataMode = SqlBased.")]
 		public CommandTypeEnum SelectCommandType {
 			get { return this.selectCommandType; }
-			set { this.selectCommandType = value; SchemaManager.onSchemaModified( this.Schema );}
+			set { this.selectCommandType = value; SchemaManager.NotifyDirty( this.Schema );}
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false)]

@@ -48,7 +48,7 @@ namespace C1.Data.SchemaObjects
 		public string DbFieldName
 		{
 			get{return fieldDbFieldName;}
-			set {fieldDbFieldName = value; SchemaManager.NotifyChanged(this.OwnerSchema);}
+			set {fieldDbFieldName = value; SchemaManager.NotifyDirty(this.OwnerSchema);}
 		}
 
 		[DefaultValue(false), 
@@ -60,7 +60,7 @@ namespace C1.Data.SchemaObjects
 			set 
 			{
 				fieldDataSourceReadOnly = value; 
-				SchemaManager.NotifyChanged(this.OwnerSchema);
+				SchemaManager.NotifyDirty(this.OwnerSchema);
 			}
 		}
 		#endregion
@@ -105,7 +105,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				fieldInsertIgnore = value;
-				SchemaManager.NotifyChanged(this.OwnerSchema);
+				SchemaManager.NotifyDirty(this.OwnerSchema);
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				this.fieldUpdateIgnore = value;
-				SchemaManager.NotifyChanged(this.OwnerSchema);
+				SchemaManager.NotifyDirty(this.OwnerSchema);
 			}
 		}
 
@@ -134,7 +134,7 @@ namespace C1.Data.SchemaObjects
 		public bool UpdateLocate
 		{
 			get {return fieldUpdateLocate;}
-			set {fieldUpdateLocate = value; SchemaManager.NotifyChanged(this.OwnerSchema);}
+			set {fieldUpdateLocate = value; SchemaManager.NotifyDirty(this.OwnerSchema);}
 		}
 
 		[LocalizedCategory("Update"), XmlAttribute, 
@@ -143,7 +143,7 @@ namespace C1.Data.SchemaObjects
 		public FieldUpdateSetModeEnum UpdateSet
 		{
 			get {return fieldUpdateSet;}
-			set {fieldUpdateSet = value; SchemaManager.NotifyChanged(this.OwnerSchema);}
+			set {fieldUpdateSet = value; SchemaManager.NotifyDirty(this.OwnerSchema);}
 		}
 
 		[LocalizedDescription("DbTableField.UpdateRefresh", "Gets or sets a value indicating whether the field value is refreshed, retrieved from the database after updating the database record."), 
@@ -152,7 +152,7 @@ namespace C1.Data.SchemaObjects
 		public bool UpdateRefresh
 		{
 			get {return fieldUpdateRefresh;}
-			set {fieldUpdateRefresh = value; SchemaManager.NotifyChanged(this.OwnerSchema);}
+			set {fieldUpdateRefresh = value; SchemaManager.NotifyDirty(this.OwnerSchema);}
 		}
 
 		#endregion

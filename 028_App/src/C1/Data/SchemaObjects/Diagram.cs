@@ -175,7 +175,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				name = value;
-				SchemaManager.NotifyModified(this);
+				SchemaManager.NotifyDiagramNameChanged(this);
 			}
 		}
 		
@@ -288,7 +288,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				descr = value;
-				SchemaManager.NotifyModified(this.Schema);
+				SchemaManager.NotifyDirty(this.Schema);
 			}
 		}
 	}
@@ -719,15 +719,15 @@ namespace C1.Data.SchemaObjects
 		protected override void OnInsertComplete(int index, object value)
 		{
 			TableView tview = (TableView)value;
-			SchemaManager.TableViewAdded(tview);
+			SchemaManager.NotifyDiagramEntityInserted(tview);
 		    if (this.owner != null)
-                SchemaManager.NotifyModified(this.owner.Schema);
+                SchemaManager.NotifyDirty(this.owner.Schema);
 		}
 
 		protected override void OnRemoveComplete(int index, object value)
 		{
 			TableView tview = (TableView)value;
-			SchemaManager.TableViewRemoved(tview);
+			SchemaManager.NotifyDiagramEntityRemoved(tview);
 
 			// After removal, views whose fetch index was at or above the removed one move down by
 			// one; for example, removing index 1 from 0,1,2 turns the former 2 into 1.
@@ -736,7 +736,7 @@ namespace C1.Data.SchemaObjects
 					owner.TableViews[ind].InternalFetchIndex--;
 
 		    if (this.owner != null)
-                SchemaManager.NotifyModified(this.owner.Schema);
+                SchemaManager.NotifyDirty(this.owner.Schema);
 		}
 
 		/// <summary>
@@ -749,7 +749,7 @@ namespace C1.Data.SchemaObjects
 			this.List[j] = tmp;
 
             if (this.owner != null)
-                SchemaManager.NotifyModified(this.owner.Schema);
+                SchemaManager.NotifyDirty(this.owner.Schema);
 		}
 	}
 
@@ -871,9 +871,9 @@ namespace C1.Data.SchemaObjects
 		protected override void OnInsertComplete(int index, object value)
 		{
 			ViewRelation vrel = (ViewRelation)value;
-			SchemaManager.ViewRelationAdded(vrel);
+			SchemaManager.NotifyDiagramRelationInserted(vrel);
 		    if (this.owner != null)
-                SchemaManager.NotifyModified(this.owner.Schema);
+                SchemaManager.NotifyDirty(this.owner.Schema);
 		}
 
 		/// <summary>
@@ -884,9 +884,9 @@ namespace C1.Data.SchemaObjects
 		protected override void OnRemoveComplete(int index, object value)
 		{
 			ViewRelation vrel = (ViewRelation)value;
-			SchemaManager.ViewRelationRemoved(vrel);
+			SchemaManager.NotifyDiagramRelationRemoved(vrel);
 		    if (this.owner != null)
-                SchemaManager.NotifyModified(this.owner.Schema);
+                SchemaManager.NotifyDirty(this.owner.Schema);
 		}
 	}
 }

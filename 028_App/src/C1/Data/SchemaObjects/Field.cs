@@ -162,7 +162,7 @@ namespace C1.Data.SchemaObjects
 
 				_name = value;
 
-				SchemaManager.RegisterNameChange(this, oldName);
+				SchemaManager.NotifyFieldNameChanged(this, oldName);
 			}
 		}
 
@@ -189,7 +189,7 @@ namespace C1.Data.SchemaObjects
                 if (_refField == null)
                 {
                     _fieldType = value;
-                    SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                    SchemaManager.NotifyDirty(_ownerSchema);
                 }
 			}
 		}
@@ -281,7 +281,7 @@ namespace C1.Data.SchemaObjects
 			{
 				if (_allowSetRefField && _refField != null) _refField.Caption = value;
 				_caption = value;
-				SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+				SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -303,7 +303,7 @@ namespace C1.Data.SchemaObjects
 			{
                 if (_allowSetRefField && _refField != null) _refField.AllowDbNull = value;
                 _allowDbNull = value;
-				SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+				SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -340,7 +340,7 @@ namespace C1.Data.SchemaObjects
                 if (_refField == null)
                 {
                     _hasDefaultValueOnServer = value;
-                    SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                    SchemaManager.NotifyDirty(_ownerSchema);
                 }
 			}
 		}
@@ -364,7 +364,7 @@ namespace C1.Data.SchemaObjects
                 if (_refField == null)
                 {
                     _unique = value;
-                    SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                    SchemaManager.NotifyDirty(_ownerSchema);
                 }
 			}
 		}
@@ -388,7 +388,7 @@ namespace C1.Data.SchemaObjects
                 if (_refField == null)
                 {
                     _autoIncrement = value;
-                    SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                    SchemaManager.NotifyDirty(_ownerSchema);
                 }
             }
         }
@@ -415,7 +415,7 @@ namespace C1.Data.SchemaObjects
                 if (_refField == null)
                 {
                     _autoIncrementSeed = value;
-                    SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                    SchemaManager.NotifyDirty(_ownerSchema);
                 }
 			}
 		}
@@ -438,7 +438,7 @@ namespace C1.Data.SchemaObjects
                 if (_refField == null)
                 {
                     _autoIncrementSequenceName = value;
-                    SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                    SchemaManager.NotifyDirty(_ownerSchema);
                 }
             }
         }
@@ -464,7 +464,7 @@ namespace C1.Data.SchemaObjects
                 if (_refField == null)
                 {
                     _autoIncrementStep = value;
-                    SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                    SchemaManager.NotifyDirty(_ownerSchema);
                 }
 			}
 		}
@@ -488,7 +488,7 @@ namespace C1.Data.SchemaObjects
                 if (_refField == null)
                 {
                     _maxLength = value;
-                    SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                    SchemaManager.NotifyDirty(_ownerSchema);
                 }
 			}
 		}
@@ -511,7 +511,7 @@ namespace C1.Data.SchemaObjects
                 if (_refField == null)
                 {
                     _precision = value;
-                    SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                    SchemaManager.NotifyDirty(_ownerSchema);
                 }
 			}
 		}
@@ -535,7 +535,7 @@ namespace C1.Data.SchemaObjects
                 if (_refField == null)
                 {
                     _scale = value;
-                    SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                    SchemaManager.NotifyDirty(_ownerSchema);
                 }
 			}
 		}
@@ -559,7 +559,7 @@ namespace C1.Data.SchemaObjects
 			{
                 if (_allowSetRefField && _refField != null) _refField.DefaultValue = value;
                 _defaultValue = value;
-				SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+				SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -635,7 +635,7 @@ namespace C1.Data.SchemaObjects
 				// The reference field receives the same invariant-culture parse so both keep an
 				// equal typed default.
 				if (_allowSetRefField && _refField != null) _refField.SetDefaultValue(value, CultureInfo.InvariantCulture);
-				if (StringUtil.Empty(value))
+				if (string.IsNullOrEmpty(value))
 				{
 					_defaultValue = null;
 					return;
@@ -686,7 +686,7 @@ namespace C1.Data.SchemaObjects
 			{
                 if (_allowSetRefField && _refField != null) _refField.ReadOnly = value;
                 _readOnly = value;
-				SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+				SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -721,7 +721,7 @@ namespace C1.Data.SchemaObjects
                 if (_allowSetRefField && _refField != null) 
                     _refField.UserReadOnly = value;
                 _userReadOnly = value;
-				SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+				SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -755,7 +755,7 @@ namespace C1.Data.SchemaObjects
                 if (_allowSetRefField && _refField != null) 
                     _refField.ReadOnlyUnlessNew = value;
                 _readOnlyUnlessNew = value;
-				SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+				SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -794,7 +794,7 @@ namespace C1.Data.SchemaObjects
                 // it again if everything is blank.
                 GetCalculationInfo(true).Expression = value;
                 RemoveCalculationIfEmpty();
-                SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -815,7 +815,7 @@ namespace C1.Data.SchemaObjects
             {
                 GetCalculationInfo(true).Condition = value;
                 RemoveCalculationIfEmpty();
-                SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -835,7 +835,7 @@ namespace C1.Data.SchemaObjects
             {
                 GetCalculationInfo(true).FireEvent = value;
                 RemoveCalculationIfEmpty();
-                SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                SchemaManager.NotifyDirty(_ownerSchema);
 			}
         }
 
@@ -856,7 +856,7 @@ namespace C1.Data.SchemaObjects
             {
                 GetConstraintInfo(true).Expression = value;
                 RemoveConstraintIfEmpty();
-                SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -877,7 +877,7 @@ namespace C1.Data.SchemaObjects
             {
                 GetConstraintInfo(true).Condition = value;
                 RemoveConstraintIfEmpty();
-                SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -898,7 +898,7 @@ namespace C1.Data.SchemaObjects
             {
                 GetConstraintInfo(true).ErrorDescription = value;
                 RemoveConstraintIfEmpty();
-                SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+                SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -951,7 +951,7 @@ namespace C1.Data.SchemaObjects
 				if (_allowSetRefField && _refField != null)
 					_refField.ConvertNullToEmpty = value;
 				_convertNullToEmpty = value;
-				SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+				SchemaManager.NotifyDirty(_ownerSchema);
 			}
 		}
 
@@ -972,7 +972,7 @@ namespace C1.Data.SchemaObjects
                 if (_allowSetRefField && _refField != null)
                     _refField.ConvertEmptyToNull = value;
 				_convertEmptyToNull = value;
-				SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+				SchemaManager.NotifyDirty(_ownerSchema);
 
 			}
 		}
@@ -1017,7 +1017,7 @@ namespace C1.Data.SchemaObjects
 			set
 			{
 				_description = value;
-				SchemaManager.RegisterIncompleteDefinition(_ownerSchema);
+				SchemaManager.NotifyDirty(_ownerSchema);
 			}
         }
 		#endregion
@@ -1188,7 +1188,7 @@ namespace C1.Data.SchemaObjects
 				// Primary key state is stored locally on a table field, unlike the base class that
 				// only forwards to a reference field.
 				_primaryKey = value;
-                SchemaManager.RegisterIncompleteSettingsChanged(this);
+                SchemaManager.NotifyPrimaryKeyChanged(this);
 			}
 		}
 

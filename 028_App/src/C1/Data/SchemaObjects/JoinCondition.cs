@@ -102,7 +102,7 @@ namespace C1.Data.SchemaObjects
 		public TableField ParentField
 		{
 			get {return parentField;}
-			set {parentField = value; SchemaManager.NotifyParentChanged(this);}
+			set {parentField = value; SchemaManager.NotifyJoinParentFieldChanged(this);}
 		}
 
 		[XmlAttribute, EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
@@ -118,7 +118,7 @@ namespace C1.Data.SchemaObjects
 		public TableField ChildField
 		{
 			get {return childField;}
-			set {childField = value; SchemaManager.NotifyChildChanged(this);}
+			set {childField = value; SchemaManager.NotifyJoinChildFieldChanged(this);}
 		}
 
 		[XmlAttribute, EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]

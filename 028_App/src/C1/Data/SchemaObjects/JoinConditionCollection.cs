@@ -53,7 +53,7 @@ namespace C1.Data.SchemaObjects
 		protected override void OnInsertComplete(int index, object value)
 		{
 			JoinCondition jn = (JoinCondition)value;
-			SchemaManager.NotifyChanged(this.owner.Schema);
+			SchemaManager.NotifyDirty(this.owner.Schema);
 		}
 		
 		/// <summary>
@@ -62,7 +62,7 @@ namespace C1.Data.SchemaObjects
 		protected override void OnRemoveComplete(int index, object value)
 		{
 			JoinCondition jn = (JoinCondition)value;
-			SchemaManager.NotifyDeleted((JoinCondition)value);
+			SchemaManager.NotifyJoinRemoved((JoinCondition)value);
 		}
 
 		#endregion

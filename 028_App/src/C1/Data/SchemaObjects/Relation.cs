@@ -91,7 +91,7 @@ namespace C1.Data.SchemaObjects
 				// Reports a rename rather than a general change, so listeners can update name
 				// lookups.
 				relationName = value;
-				SchemaManager.NotifyRenamed(this);
+				SchemaManager.NotifyRelationshipNameChanged(this);
 			}
 		}
 
@@ -103,7 +103,7 @@ namespace C1.Data.SchemaObjects
 			set 
 			{
 				parentTable = value;
-				SchemaManager.NotifyParentChanged(this);
+				SchemaManager.NotifyRelationshipParentChanged(this);
 			}
 		}
 
@@ -119,7 +119,7 @@ namespace C1.Data.SchemaObjects
 		public Table Child
 		{
 			get {return childTable;}
-			set {childTable = value; SchemaManager.NotifyChildChanged(this);}
+			set {childTable = value; SchemaManager.NotifyRelationshipChildChanged(this);}
 		}
 
 		[XmlAttribute, EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
@@ -134,7 +134,7 @@ namespace C1.Data.SchemaObjects
 		public RelationCardinalityEnum Cardinality
 		{
 			get {return cardinality;}
-			set {cardinality = value; SchemaManager.NotifyChanged(this.Schema);}
+			set {cardinality = value; SchemaManager.NotifyDirty(this.Schema);}
 		}
 
 		/// <summary>
@@ -150,7 +150,7 @@ namespace C1.Data.SchemaObjects
 		public string Description
 		{
 			get {return description;}
-			set {description = value; SchemaManager.NotifyChanged(this.schema);}
+			set {description = value; SchemaManager.NotifyDirty(this.schema);}
 		}
 		#endregion
 

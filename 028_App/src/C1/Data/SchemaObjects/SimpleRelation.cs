@@ -95,7 +95,7 @@ namespace C1.Data.SchemaObjects
 		public bool EnforceConstraints
 		{
 			get {return enforceConstraints;}
-			set {enforceConstraints = value; SchemaManager.NotifyChanged(this.Schema);}
+			set {enforceConstraints = value; SchemaManager.NotifyDirty(this.Schema);}
 		}
 
 		/// <summary>
@@ -107,7 +107,7 @@ namespace C1.Data.SchemaObjects
 		public ReferentialIntegrityRuleEnum UpdateCascadeRule
 		{
 			get {return updateCascadeRule;}
-			set {updateCascadeRule = value; SchemaManager.NotifyChanged(this.Schema);}
+			set {updateCascadeRule = value; SchemaManager.NotifyDirty(this.Schema);}
 		}
 
 		[LocalizedCategory("Update"), XmlAttribute, DefaultValue(ReferentialIntegrityRuleEnum.None), 
@@ -115,7 +115,7 @@ namespace C1.Data.SchemaObjects
 		public ReferentialIntegrityRuleEnum DeleteCascadeRule
 		{
 			get {return deleteCascadeRule;}
-			set {deleteCascadeRule = value; SchemaManager.NotifyChanged(this.Schema);}
+			set {deleteCascadeRule = value; SchemaManager.NotifyDirty(this.Schema);}
 		}
 
 		[LocalizedCategory("Update"), XmlAttribute, DefaultValue(true), 
@@ -123,7 +123,7 @@ namespace C1.Data.SchemaObjects
 		public bool UpdateCascadeServer
 		{
 			get {return updateCascadeServer;}
-			set {updateCascadeServer = value; SchemaManager.NotifyChanged(this.Schema);}
+			set {updateCascadeServer = value; SchemaManager.NotifyDirty(this.Schema);}
 		}
 		#endregion
 

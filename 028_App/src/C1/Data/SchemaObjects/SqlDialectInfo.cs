@@ -105,7 +105,7 @@ namespace C1.Data.SchemaObjects {
 				// no connection is attached.
 				_eSyntax = value;
 				_bChangedByUser = true;
-				SchemaManager.NotifySqlDialectChanged(Schema);
+				SchemaManager.NotifyDirty(Schema);
 			}
 		}
 
@@ -122,7 +122,7 @@ namespace C1.Data.SchemaObjects {
 			set {
 				_eNameQuote = value;
 				_bChangedByUser = true;
-				SchemaManager.NotifySqlDialectChanged(Schema);
+				SchemaManager.NotifyDirty(Schema);
 			}
 		}
 
@@ -139,7 +139,7 @@ namespace C1.Data.SchemaObjects {
 			set {
 				_bAddAsToTableAlias = value;
 				_bChangedByUser = true;
-				SchemaManager.NotifySqlDialectChanged(Schema);
+				SchemaManager.NotifyDirty(Schema);
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace C1.Data.SchemaObjects {
 			set {
 				_bDefaultInInsertValues = value;
 				_bChangedByUser = true;
-				SchemaManager.NotifySqlDialectChanged(Schema);
+				SchemaManager.NotifyDirty(Schema);
 			}
 		}
 
@@ -170,7 +170,7 @@ namespace C1.Data.SchemaObjects {
 			set {
 				_sIdentityColumnLastValueSelect = value;
 				_bChangedByUser = true;
-				SchemaManager.NotifySqlDialectChanged(Schema);
+				SchemaManager.NotifyDirty(Schema);
 			}
 		}
 
@@ -185,7 +185,7 @@ namespace C1.Data.SchemaObjects {
 			set {
 				_eIdentityColumnRetrieveMode = value;
 				_bChangedByUser = true;
-				SchemaManager.NotifySqlDialectChanged(Schema);
+				SchemaManager.NotifyDirty(Schema);
 			}
 		}
 
@@ -197,7 +197,7 @@ namespace C1.Data.SchemaObjects {
 			set {
 				_bAlwaysEscapeNames = value;
 				_bChangedByUser = true;
-				SchemaManager.NotifySqlDialectChanged(Schema);
+				SchemaManager.NotifyDirty(Schema);
 			}
 		}
 

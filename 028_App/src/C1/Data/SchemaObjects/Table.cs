@@ -94,7 +94,7 @@ namespace C1.Data.SchemaObjects {
 			set
 			{
 				this.name = value;
-				SchemaManager.onTableRenamed( this ); 
+				SchemaManager.NotifyEntityNameChanged( this ); 
 			}
 		}
 
@@ -112,7 +112,7 @@ namespace C1.Data.SchemaObjects {
 		public virtual TableUpdateLocateModeEnum UpdateLocateMode
 		{
 			get { return this.updateLocateMode; }
-            set { this.updateLocateMode = value; SchemaManager.onSchemaModified(this.OwnerSchema); }
+            set { this.updateLocateMode = value; SchemaManager.NotifyDirty(this.OwnerSchema); }
 		}
 
 		[XmlAttribute, DefaultValue(TableUpdateRefreshModeEnum.IfPossible)]
@@ -121,7 +121,7 @@ namespace C1.Data.SchemaObjects {
 		public virtual TableUpdateRefreshModeEnum UpdateRefreshMode
 		{
 			get { return this.updateRefreshMode; }
-			set { this.updateRefreshMode = value; SchemaManager.onSchemaModified(this.OwnerSchema); }
+			set { this.updateRefreshMode = value; SchemaManager.NotifyDirty(this.OwnerSchema); }
 		}
 
 	    [XmlAttribute, DefaultValue(true)]
@@ -130,7 +130,7 @@ namespace C1.Data.SchemaObjects {
 	    public virtual bool IgnoreDeleteError
 	    {
             get { return this.ignoreDeleteError; }
-            set { this.ignoreDeleteError = value; SchemaManager.onSchemaModified(this.OwnerSchema); }
+            set { this.ignoreDeleteError = value; SchemaManager.NotifyDirty(this.OwnerSchema); }
 	    }
     
 		/// <summary>
@@ -142,12 +142,12 @@ namespace C1.Data.SchemaObjects {
 			get
 			{
 				string key = "";
-				foreach (TableField field in this.fields)
+				foreach (TableField @field in this.fields)
 				{
-					if (field.PrimaryKey)
+					if (@field.PrimaryKey)
 					{
 						if (key.Length != 0) key += ", ";
-						key += field.Name;
+						key += @field.Name;
 					}
 				}
 				return key;

@@ -94,13 +94,13 @@ namespace C1.Data.SchemaObjects
 		protected override void OnInsertComplete(int index, object value)
 		{
 			TableField tableField = (TableField)value;
-			SchemaManager.onTableFieldAdded(tableField);
+			SchemaManager.NotifyEntityFieldInserted(tableField);
 		}
 
 		protected override void OnRemoveComplete(int index, object value)
 		{
 			TableField tableField = (TableField)value;
-			SchemaManager.onTableFieldDeleted(tableField);
+			SchemaManager.NotifyEntityFieldRemoved(tableField);
 		}
 
 		/// <summary>
@@ -109,7 +109,7 @@ namespace C1.Data.SchemaObjects
 		/// </summary>
 		protected override void OnClearComplete()
 		{
-			SchemaManager.onSchemaModified(table);
+			SchemaManager.NotifyEntityFieldsCleared(table);
 		}
 
     /// <summary>
@@ -120,7 +120,7 @@ namespace C1.Data.SchemaObjects
       this.List[index1] = this.List[index2];
       this.List[index2] = tmp;
       if ( this.table != null )
-        SchemaManager.onSchemaModified(this.table.Schema);
+        SchemaManager.NotifyDirty(this.table.Schema);
     }
 
     private static C1.Util.Xml.Serialization.MemberTypeEncoderHelper memberTypeEncoderHelper;

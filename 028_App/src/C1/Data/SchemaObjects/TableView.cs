@@ -191,7 +191,7 @@ namespace C1.Data.SchemaObjects
       }
       if (sch != null && sch.Designer != null)
         sch.Designer.OnTableViewFieldsRetrieved(this);
-      SchemaManager.ProcessChanges(this.Schema);
+      SchemaManager.NotifyDirty(this.Schema);
     }
 
     private void Init()
@@ -257,7 +257,7 @@ namespace C1.Data.SchemaObjects
             tvf.TableField = null;
         }
       }
-      SchemaManager.ProcessChanges(this.Schema);
+      SchemaManager.NotifyDirty(this.Schema);
     }
 
     /// <summary>
@@ -306,8 +306,8 @@ namespace C1.Data.SchemaObjects
         _sTable = value;
         // Updates references to this view's table elsewhere in the schema before changes are
         // processed.
-        SchemaManager.SetTableViewTableRef(this, null);
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDiagramEntityDefChanged(this, null);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -323,7 +323,7 @@ namespace C1.Data.SchemaObjects
       set
       {
         _name = value;
-        SchemaManager.ProcessChanges(this);
+        SchemaManager.NotifyDiagramEntityNameChanged(this);
       }
     }
 
@@ -343,7 +343,7 @@ namespace C1.Data.SchemaObjects
       set
       {
         _alias = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -367,7 +367,7 @@ namespace C1.Data.SchemaObjects
         if (value == null)
           value = "";
         _fillSort = value.Trim();
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -384,7 +384,7 @@ namespace C1.Data.SchemaObjects
       set
       {
         this._sFillIgnore = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -401,7 +401,7 @@ namespace C1.Data.SchemaObjects
       set
       {
         _autoEndAddNew = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -482,7 +482,7 @@ namespace C1.Data.SchemaObjects
       set
       {
         _stableName = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -503,7 +503,7 @@ namespace C1.Data.SchemaObjects
       set
       {
         _dataAccessMode = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -522,7 +522,7 @@ namespace C1.Data.SchemaObjects
         if (value < 0)
           value = 0;
         _virtualSegmentCount = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -561,7 +561,7 @@ namespace C1.Data.SchemaObjects
         if ((value % 2) != 0)
           value = value + 1;
         _virtualSegmentSize = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -582,7 +582,7 @@ namespace C1.Data.SchemaObjects
       set
       {
         _iMaxSegmentSize = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -611,7 +611,7 @@ namespace C1.Data.SchemaObjects
         _virtualAsyncThreshold = value;
         if (value != 0 && value < _virtualSyncThreshold)
           _virtualSyncThreshold = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -637,7 +637,7 @@ namespace C1.Data.SchemaObjects
         if (value > 100)
           value = 100;
         _virtualSyncThreshold = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -654,7 +654,7 @@ namespace C1.Data.SchemaObjects
       set
       {
         _virtualConsolidateRows = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
     private bool _bMaxMemResident = false;
@@ -671,7 +671,7 @@ namespace C1.Data.SchemaObjects
       set
       {
         _bMaxMemResident = value;
-        SchemaManager.ProcessChanges(this.Schema);
+        SchemaManager.NotifyDirty(this.Schema);
       }
     }
 
@@ -738,13 +738,13 @@ namespace C1.Data.SchemaObjects
       get
       {
         string key = "";
-        foreach (TableViewField field in _fieldCol)
+        foreach (TableViewField @field in _fieldCol)
         {
-          if (field.PrimaryKey)
+          if (@field.PrimaryKey)
           {
             if (key.Length != 0)
               key += ", ";
-            key += field.Name;
+            key += @field.Name;
           }
         }
         return key;
@@ -774,7 +774,7 @@ namespace C1.Data.SchemaObjects
         _exposedInBinding = value;
         // Unlike the other setters this passes OwnerSchema, the base class schema, rather than the
         // Schema property of this class.
-        SchemaManager.ProcessChanges(this.OwnerSchema);
+        SchemaManager.NotifyDirty(this.OwnerSchema);
       }
     }
 

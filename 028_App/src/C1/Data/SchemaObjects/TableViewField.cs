@@ -112,7 +112,7 @@ namespace C1.Data.SchemaObjects
 					throw new ArgumentException(Messages.TableFieldOwnershipError);
 				this.tableField = value; 
 				RefField = this.tableField;
-				SchemaManager.NotifyChanged(OwnerSchema);
+				SchemaManager.NotifyDirty(OwnerSchema);
 			}
 		}
 

@@ -92,20 +92,20 @@ namespace C1.Data.SchemaObjects
 		protected override void OnInsertComplete(int index, object value)
 		{
 			TableViewField tableViewField = (TableViewField)value;
-			SchemaManager.onTableViewFieldAdded(tableViewField);
+			SchemaManager.NotifyDiagramEntityFieldInserted(tableViewField);
 			if (this.tableView != null)
 			{
-				SchemaManager.onSchemaModified(this.tableView.Schema);
+				SchemaManager.NotifyDirty(this.tableView.Schema);
 			}
 		}
 
 		protected override void OnRemoveComplete(int index, object value)
 		{
 			TableViewField tableViewField = (TableViewField)value;
-			SchemaManager.onTableViewFieldDeleted(tableViewField);
+			SchemaManager.NotifyDiagramEntityFieldRemoved(tableViewField);
 			if (this.tableView != null)
 			{
-				SchemaManager.onSchemaModified(this.tableView.Schema);
+				SchemaManager.NotifyDirty(this.tableView.Schema);
 			}
 		}
 
@@ -121,7 +121,7 @@ namespace C1.Data.SchemaObjects
 			List[index2] = obj;
 			if (this.tableView != null)
 			{
-				SchemaManager.onSchemaModified(this.tableView.Schema);
+				SchemaManager.NotifyDirty(this.tableView.Schema);
 			}
 		}
 

@@ -140,7 +140,7 @@ namespace C1.Data.SchemaObjects {
                 _sRel = value;
                 // The relation setter does not call ProcessChanges itself, unlike most setters
                 // here.
-                SchemaManager.SetViewRelationRelationRef(this);
+                SchemaManager.NotifyViewRelationChanged(this);
             }
         }
 
@@ -161,7 +161,7 @@ namespace C1.Data.SchemaObjects {
             set {
                 this._relDefName = value;
                 if(_diag != null)
-                    SchemaManager.ProcessChanges(_diag.Schema);
+                    SchemaManager.NotifyDirty(_diag.Schema);
             }
         }
 
@@ -176,7 +176,7 @@ namespace C1.Data.SchemaObjects {
             get { return _name; }
             set {
                 _name = value;
-                SchemaManager.ProcessChanges(this.OwnerSchema);
+                SchemaManager.NotifyDirty(this.OwnerSchema);
             }
         }
 
@@ -194,9 +194,9 @@ namespace C1.Data.SchemaObjects {
                 // processed.
                 if(_diag != null)
                     _diag.RefreshTableViews();
-                SchemaManager.SetViewRelationParents(this);
+                SchemaManager.NotifyViewRelationParentChanged(this);
                 if(_diag != null)
-                    SchemaManager.ProcessChanges(_diag.Schema);
+                    SchemaManager.NotifyDirty(_diag.Schema);
             }
         }
 
@@ -226,7 +226,7 @@ namespace C1.Data.SchemaObjects {
                 // links.
                 if(_diag != null)
                     _diag.RefreshTableViews();
-                SchemaManager.SetViewRelationChildren(this);
+                SchemaManager.NotifyViewRelationChildChanged(this);
             }
         }
 
@@ -253,7 +253,7 @@ namespace C1.Data.SchemaObjects {
             get { return this._allowOuterParent; }
             set {
                 this._allowOuterParent = value;
-                SchemaManager.ProcessChanges(this.OwnerSchema);
+                SchemaManager.NotifyDirty(this.OwnerSchema);
             }
         }
 
@@ -291,7 +291,7 @@ namespace C1.Data.SchemaObjects {
             get { return _bGetRowsEvent; }
             set {
                 _bGetRowsEvent = value;
-                SchemaManager.ProcessChanges(this.OwnerSchema);
+                SchemaManager.NotifyDirty(this.OwnerSchema);
             }
         }
 
@@ -306,7 +306,7 @@ namespace C1.Data.SchemaObjects {
             get { return _bOneWay; }
             set {
                 this._bOneWay = value;
-                SchemaManager.ProcessChanges(this.OwnerSchema);
+                SchemaManager.NotifyDirty(this.OwnerSchema);
             }
         }
 
@@ -321,7 +321,7 @@ namespace C1.Data.SchemaObjects {
             get { return _exposedInBinding; }
             set {
                 this._exposedInBinding = value;
-                SchemaManager.ProcessChanges(this.OwnerSchema);
+                SchemaManager.NotifyDirty(this.OwnerSchema);
             }
         }
 
@@ -336,7 +336,7 @@ namespace C1.Data.SchemaObjects {
             get { return this._description; }
             set {
                 this._description = value;
-                SchemaManager.ProcessChanges(this.OwnerSchema);
+                SchemaManager.NotifyDirty(this.OwnerSchema);
             }
         }
     }

@@ -7,6 +7,9 @@ namespace C1.Data.Designer.Design
     {
         Form2,
         Control = 1,
+        // The entries of the entity item editor that open the connect dialog.
+        EditTable = Form2,
+        EditField = Control,
     }
 }
 

@@ -221,7 +221,7 @@ namespace C1.Data.Designer.Gui
         private void pgdProps_PropertyValueChanged(object s,System.Windows.Forms.PropertyValueChangedEventArgs e)
         {
             // Every grid edit marks the schema as modified before listeners are told.
-            Gui.MainForm.SchemaDesigner.SetModified(true);
+            Gui.MainForm.SchemaDesigner.SetDirtyFlag(true);
 
             if (PropertyValueChanged != null)
             {

@@ -24,8 +24,8 @@ namespace C1.Data.Designer.Gui
 			{
 				treeTables.ImageList = MainForm.Instance.tabImages;
 			}
-			MainForm.SchemaDesigner.f( treeTables );
-			Text = Consts.a8;
+			MainForm.SchemaDesigner.SetDataSetTablesTree( treeTables );
+			Text = Consts.strDatabaseTables;
 			menuDependencies.Visible = false;
 			menuItem3.Visible = false;
 		}
@@ -133,7 +133,7 @@ namespace C1.Data.Designer.Gui
 				}
 				// The table is copied before the drag starts. The drag payload is the selected
 				// node's own tag, which for a child node is not the table.
-				MainForm.SchemaDesigner.e().CopyDataTables( lt );
+				MainForm.SchemaDesigner.TableClipboard().CopyDataTables( lt );
 				treeTables.DoDragDrop( treeTables.SelectedNode.Tag, DragDropEffects.Copy );
 			}
 		}
@@ -164,7 +164,7 @@ namespace C1.Data.Designer.Gui
 				{
 					lt.Add( treeTables.SelectedNode.Parent.Tag );
 				}
-				MainForm.SchemaDesigner.u().CopyDataTables( lt );
+				MainForm.SchemaDesigner.TableClipboard().CopyDataTables( lt );
 			}
 		}
 

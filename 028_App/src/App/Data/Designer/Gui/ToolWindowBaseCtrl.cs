@@ -282,7 +282,7 @@ namespace C1.Data.Designer.Gui
 				}
 			}
 			// true requests a caption-only refresh after a rename.
-			MainForm.SchemaDesigner.OnRefreshObjectInfo(objNodeTag, true);
+			MainForm.SchemaDesigner.RefreshDesigner(objNodeTag, true);
 		}
 
 		private void list_AfterLabelEdit(object sender, LabelEditEventArgs e)
@@ -296,7 +296,7 @@ namespace C1.Data.Designer.Gui
 					objNodeTag = list.SelectedItems[0].Tag;
 				}
 			}
-			MainForm.SchemaDesigner.OnRefreshObjectInfo(objNodeTag, true);
+			MainForm.SchemaDesigner.RefreshDesigner(objNodeTag, true);
 		}
 		#endregion
 
@@ -556,7 +556,7 @@ namespace C1.Data.Designer.Gui
                 TreeView tree = (TreeView)ItemsControl;
                 if (tree.SelectedNode != null && tree.SelectedNode.Tag != null)
                 {
-                    MainForm.SchemaDesigner.ShowDependencyWithDialog(tree.SelectedNode.Tag);
+                    MainForm.SchemaDesigner.ShowDependencies(tree.SelectedNode.Tag);
                 }
             }
             else if (ItemsControl is ListView)
@@ -565,7 +565,7 @@ namespace C1.Data.Designer.Gui
                 // With several items selected, only the first one's dependencies are shown.
                 if (list.SelectedItems.Count > 0 && list.SelectedItems[0].Tag != null)
                 {
-                    MainForm.SchemaDesigner.ShowDependencyWithDialog(list.SelectedItems[0].Tag);
+                    MainForm.SchemaDesigner.ShowDependencies(list.SelectedItems[0].Tag);
                 }
             }
         }

@@ -16,10 +16,10 @@ namespace C1.Data.Designer.Gui
 			this.InitializeComponent();
 			ItemsControl = outputCtrl;
 			// Both lists share one image list, so icon indexes mean the same in each.
-			outputCtrl.ql.ImageList = imageList1;
-			outputCtrl.qm.ImageList = imageList1;
-			MainForm.SchemaDesigner.b( outputCtrl.ql );
-			Text = Consts.dn;
+			outputCtrl._verifyView.ImageList = imageList1;
+			outputCtrl._outputView.ImageList = imageList1;
+			MainForm.SchemaDesigner.SetFieldTree( outputCtrl._verifyView );
+			Text = Consts.strOutputCaption;
 		}
 
 		protected override void Dispose( bool disposing )

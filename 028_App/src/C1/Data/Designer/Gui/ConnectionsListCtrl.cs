@@ -40,7 +40,7 @@ namespace C1.Data.Designer.Gui
             this.ItemsControl = listbConnections;
             if (MainForm.Instance != null)
             {
-                MainForm.SchemaDesigner.AttachTreeView(listbConnections);
+                MainForm.SchemaDesigner.SetConnectionTree(listbConnections);
             }
             // MainForm.Instance is dereferenced here even when the null check above skipped
             // attaching the tree view.
@@ -270,7 +270,7 @@ namespace C1.Data.Designer.Gui
         private void EditProperty(object sender, EventArgs e)
         {
             if (listbConnections.SelectedNode != null)
-                MainForm.SchemaDesigner.ShowPropertiesEditor(listbConnections.SelectedNode.Tag);
+                MainForm.SchemaDesigner.OpenDefaultEditor(listbConnections.SelectedNode.Tag);
         }
 
         private void menuAddMSOracleConnection_Click(object sender, EventArgs e)
@@ -396,7 +396,7 @@ namespace C1.Data.Designer.Gui
 
             // Paste is called in test mode (true) to find whether the clipboard holds connections,
             // without pasting anything.
-            menuPaste.Enabled = MainForm.SchemaDesigner.DataDesigner.Paste(MainForm.SchemaInfo, MainForm.SchemaInfo.Connections, true);
+            menuPaste.Enabled = MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, MainForm.SchemaInfo.Connections, true);
         }
 
         /// <summary>
@@ -460,7 +460,7 @@ namespace C1.Data.Designer.Gui
             {
                 ArrayList nodes = new ArrayList();
                 nodes.Add(listbConnections.SelectedNode.Tag);
-                MainForm.SchemaDesigner.DataDesigner.CopyConnections(nodes);
+                MainForm.SchemaDesigner.TableClipboard().CopyConnections(nodes);
             }
         }
 
@@ -469,7 +469,7 @@ namespace C1.Data.Designer.Gui
         /// </summary>
         protected override void OnPasteClick()
         {
-            MainForm.SchemaDesigner.DataDesigner.Paste(MainForm.SchemaInfo, MainForm.SchemaInfo.Connections);
+            MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, MainForm.SchemaInfo.Connections);
         }
 
         /// <summary>
@@ -522,8 +522,8 @@ namespace C1.Data.Designer.Gui
 
             if(idx2 != idx1)
             {
-                MainForm.SchemaInfo.Connections.Swap(idx1,idx2);
-                MainForm.SchemaDesigner.RefreshControl();
+                MainForm.SchemaInfo.Connections.SwapItems(idx1,idx2);
+                MainForm.SchemaDesigner.RefreshConnectionNodes();
                 TreeNode node = ComCtrlServices.FindTreeNodeByTag(listbConnections, conn);
                 if(node!=null)
                 {
@@ -553,8 +553,8 @@ namespace C1.Data.Designer.Gui
             int idx2 = MainForm.SchemaInfo.Connections.IndexOf(prevConn);
             if(idx2 != idx1)
             {
-                MainForm.SchemaInfo.Connections.Swap(idx1,idx2);
-                MainForm.SchemaDesigner.RefreshControl();
+                MainForm.SchemaInfo.Connections.SwapItems(idx1,idx2);
+                MainForm.SchemaDesigner.RefreshConnectionNodes();
                 TreeNode node = ComCtrlServices.FindTreeNodeByTag(listbConnections, conn);
                 if(node!=null)
                 {
@@ -591,12 +591,12 @@ namespace C1.Data.Designer.Gui
                 // where they are.
                 if(i!=idx1)
                 {
-                    MainForm.SchemaInfo.Connections.Swap(i,idx1);
+                    MainForm.SchemaInfo.Connections.SwapItems(i,idx1);
                 }
 
             }
 
-            MainForm.SchemaDesigner.RefreshControl();
+            MainForm.SchemaDesigner.RefreshConnectionNodes();
             listbConnections.EndUpdate();
 
         }

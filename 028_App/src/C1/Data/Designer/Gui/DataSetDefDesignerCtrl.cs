@@ -213,7 +213,7 @@ namespace C1.Data.Designer.Gui
         {
             base.EditorViewChanged(sender, e);
 
-            if (EditorMode == EditorModeKind.Preview)
+            if (EditorMode == EditorModeKind.Both)
             {
                 // The table-view combo is refilled every time the preview is shown, so it reflects
                 // views added or renamed since the last time.
@@ -282,10 +282,10 @@ namespace C1.Data.Designer.Gui
             {
                 // A rename goes through the schema designer, which checks it against the other
                 // DataSetDefs. If it is refused, the rest of the UI is not refreshed.
-                if (!MainForm.SchemaDesigner.ChangeSchemaObjectProperties(mdataset, MainForm.SchemaInfo.DataSetDefs, e.OldValue))
+                if (!MainForm.SchemaDesigner.EnsureUniqueName(mdataset, MainForm.SchemaInfo.DataSetDefs, e.OldValue))
                     return;
             }
-            MainForm.SchemaDesigner.RefreshControl(true);
+            MainForm.SchemaDesigner.RefreshDataSetDefNodes();
         }
 
 		#endregion

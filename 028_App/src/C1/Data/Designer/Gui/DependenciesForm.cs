@@ -211,7 +211,7 @@ namespace C1.Data.Designer.Gui
 			// The Tag is not always the object whose name the node shows. Field and table view
 			// nodes store the owning table, dataset definition or composite table instead, so the
 			// editor opens the container.
-			MainForm.SchemaDesigner.EditSchemaObject(node.Tag);
+			MainForm.SchemaDesigner.OpenDefaultEditor(node.Tag);
 		}
 
 		private TreeNode CreateConnectionNode(C1.Data.SchemaObjects.Connection connection, TreeNode node)

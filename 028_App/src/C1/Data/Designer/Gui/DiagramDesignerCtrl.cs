@@ -564,7 +564,7 @@ namespace C1.Data.Designer.Gui
 					dgTheDiagram.TableViews.Add(entNew);
 					SelectObject(entNew);
 
-					MainForm.SchemaDesigner.NotifyDataSetChanged(dgTheDiagram as DataSetDef);
+					MainForm.SchemaDesigner.UpdateDataSetDefNode(dgTheDiagram as DataSetDef);
 				}
 				else
 				{
@@ -573,7 +573,7 @@ namespace C1.Data.Designer.Gui
 					// Silent refresh mode is on while the table is built and added, so that
 					// notification comes once, from NotifyTableCreated, after the table is
 					// complete.
-					MainForm.SchemaDesigner.SetSilentRefreshMode(true);
+					MainForm.SchemaDesigner.SetUpdating(true);
 					SchemaObjects.Table entNew = new SchemaObjects.DbTable();
 
 					entNew.DesignInfo.Left	= e.X - designPanel.AutoScrollPosition.X;
@@ -582,11 +582,11 @@ namespace C1.Data.Designer.Gui
 					entNew.OwnerSchema = dgSchemaObject;
 
 					dgSchemaObject.Tables.Add(entNew);
-					MainForm.SchemaDesigner.SetSilentRefreshMode(false);
+					MainForm.SchemaDesigner.SetUpdating(false);
 
 					SelectObject(entNew);
 
-					MainForm.SchemaDesigner.NotifyTableCreated(entNew);
+					MainForm.SchemaDesigner.RefreshTableNode(entNew);
 				}
 
 				// The table tool is a one-shot tool: after one insert the toolbar goes back to the
@@ -783,7 +783,7 @@ namespace C1.Data.Designer.Gui
 				}
 			}
 
-			MainForm.SchemaDesigner.NotifyDataSetChanged(dgTheDiagram as DataSetDef);
+			MainForm.SchemaDesigner.UpdateDataSetDefNode(dgTheDiagram as DataSetDef);
 
 			designPanel.Refresh();
 		}
@@ -798,7 +798,7 @@ namespace C1.Data.Designer.Gui
 			object objNewRel = null;
 			if (!bDiagramMode)
 			{
-				MainForm.SchemaDesigner.SetSilentRefreshMode(true);
+				MainForm.SchemaDesigner.SetUpdating(true);
 				string name = SchemaObjects.Schema.GetUniqueName(dgSchemaObject.Relations, Consts.RelationPrefix + "_", Consts.RelationPrefix);
 				
 				SchemaObjects.Relation relNew = new SimpleRelation(dgSchemaObject);
@@ -807,8 +807,8 @@ namespace C1.Data.Designer.Gui
 				relNew.Child = (SchemaObjects.Table)toCtrl.Entity;
 
 				objNewRel = relNew;
-				MainForm.SchemaDesigner.SetSilentRefreshMode(false);
-				MainForm.SchemaDesigner.NotifyRelationCreated(relNew);
+				MainForm.SchemaDesigner.SetUpdating(false);
+				MainForm.SchemaDesigner.UpdateRelationNode(relNew);
 			}
 			else
 			{
@@ -1423,13 +1423,13 @@ namespace C1.Data.Designer.Gui
 			
 			if (!designTimeOnly)
 			{
-				TreeNode nod = ComCtrlServices.FindTreeNodeByTag(MainForm.SchemaDesigner.GetSchemaBrowser(), de);
+				TreeNode nod = ComCtrlServices.FindTreeNodeByTag(MainForm.SchemaDesigner.DataSetDefTree(), de);
 				if (nod != null)
 				{
 					nod.Text = de.Name;
 				}
 				else
-					MainForm.SchemaDesigner.NotifyDataSetChanged(de.Diagram as DataSetDef);
+					MainForm.SchemaDesigner.UpdateDataSetDefNode(de.Diagram as DataSetDef);
 			}
 		}
 
@@ -1623,7 +1623,7 @@ namespace C1.Data.Designer.Gui
 			
 			if (selObj is SchemaObjects.DbTable)
 			{
-				if (C1DataSchemaManager.CheckTableForRelations(selObj))
+				if (C1DataSchemaManager.IsObjectInUse(selObj))
 				{
 					res = System.Windows.Forms.MessageBox.Show(string.Format(CultureInfo.CurrentUICulture, Consts.DeleteTableRelationWarning, selObj), Consts.Messages, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 					if (res == DialogResult.No)
@@ -1632,7 +1632,7 @@ namespace C1.Data.Designer.Gui
 			}
 			else if (selObj is TableField)
 			{
-				if (C1DataSchemaManager.CheckFieldForRelations((TableField)selObj, true))
+				if (C1DataSchemaManager.IsFieldReferenced((TableField)selObj, true))
 				{
 					res1 = System.Windows.Forms.MessageBox.Show(string.Format(CultureInfo.CurrentUICulture, Consts.DeleteFieldRelationWarning, selObj), Consts.Messages, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 					if (res1 == DialogResult.No)
@@ -1859,7 +1859,7 @@ namespace C1.Data.Designer.Gui
 				{
 					if (checkOnly)
 						return true;
-					MainForm.SchemaDesigner.GetClipboardHelper().CopyDiagramEntityFields(fieldColl);
+					MainForm.SchemaDesigner.TableClipboard().CopyDiagramEntityFields(fieldColl);
 				}
 				else
 				{
@@ -1868,7 +1868,7 @@ namespace C1.Data.Designer.Gui
 					if (checkOnly && viewColl.Count > 0)
 						return true;
 					if (!checkOnly)
-						MainForm.SchemaDesigner.GetClipboardHelper().CopyDiagramElements(viewColl, relColl);
+						MainForm.SchemaDesigner.TableClipboard().CopyDiagramElements(viewColl, relColl);
 				}
 			}
 			else
@@ -1891,9 +1891,9 @@ namespace C1.Data.Designer.Gui
 				else
 				{
 					if (fieldColl.Count > 0)
-						MainForm.SchemaDesigner.GetClipboardHelper().CopyEntityFields(fieldColl);
+						MainForm.SchemaDesigner.TableClipboard().CopyEntityFields(fieldColl);
 					else if (tabColl.Count > 0)
-						MainForm.SchemaDesigner.GetClipboardHelper().CopyEntities(tabColl);
+						MainForm.SchemaDesigner.TableClipboard().CopyEntities(tabColl);
 				}
 			}
 			return false;
@@ -1937,7 +1937,7 @@ namespace C1.Data.Designer.Gui
 		{
 			Control childControl = designPanel.GetChildAtPoint(new Point(x, y));
 			if (childControl == null)
-				return MainForm.SchemaDesigner.GetClipboardHelper().Paste(MainForm.SchemaInfo, dgTheDiagram, x, y, checkOnly);
+				return MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, dgTheDiagram, x, y, checkOnly);
 
 			TableView tblView = null;
 			SchemaObjects.Table tbl = null;
@@ -1950,7 +1950,7 @@ namespace C1.Data.Designer.Gui
 				tblView = (TableView)propertyGrid.SelectedObject;
 			if (tblView != null)
 			{
-				bool bRet = MainForm.SchemaDesigner.GetClipboardHelper().Paste(MainForm.SchemaInfo, tblView, x, y, checkOnly);
+				bool bRet = MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, tblView, x, y, checkOnly);
 				if (bRet)
 					return true;
 			}
@@ -1964,11 +1964,11 @@ namespace C1.Data.Designer.Gui
 				tbl = (SchemaObjects.Table)propertyGrid.SelectedObject;
 			if (tbl != null)
 			{
-				bool bRet = MainForm.SchemaDesigner.GetClipboardHelper().Paste(MainForm.SchemaInfo, tbl, x, y, checkOnly);
+				bool bRet = MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, tbl, x, y, checkOnly);
 				if (bRet)
 					return true;
 			}
-			return MainForm.SchemaDesigner.GetClipboardHelper().Paste(MainForm.SchemaInfo, SchemaObject, x, y, checkOnly);
+			return MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, SchemaObject, x, y, checkOnly);
 		}
 
 		private void menuCopyKeys_Click(object sender, System.EventArgs e)
@@ -1983,9 +1983,9 @@ namespace C1.Data.Designer.Gui
 
 		private void menuPasteKeys_Click(object sender, System.EventArgs e)
 		{
-			MainForm.SchemaDesigner.SetSilentRefreshMode(true);
-			MainForm.SchemaDesigner.GetClipboardHelper().Paste(MainForm.SchemaInfo, MainForm.SchemaInfo, contextMenuX, contextMenuY);
-			MainForm.SchemaDesigner.SetSilentRefreshMode(false);
+			MainForm.SchemaDesigner.SetUpdating(true);
+			MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, MainForm.SchemaInfo, contextMenuX, contextMenuY);
+			MainForm.SchemaDesigner.SetUpdating(false);
 		}
 
 		/// <summary>
@@ -2013,7 +2013,7 @@ namespace C1.Data.Designer.Gui
 				DropHangingFields(baseTable, alRefreshGroupUndoEntities);
 			}
 			alRefreshGroupUndoEntities.Clear();
-			MainForm.SchemaDesigner.NotifyDataSetChanged(dgTheDiagram as DataSetDef);
+			MainForm.SchemaDesigner.UpdateDataSetDefNode(dgTheDiagram as DataSetDef);
 		}
 
 		/// <summary>
@@ -2077,7 +2077,7 @@ namespace C1.Data.Designer.Gui
 				else if (propertyGrid.SelectedObject == tabView)
 					propertyGrid.SelectedObject = SelectedObjects[0];
 			}
-			TreeNode nod = ComCtrlServices.FindTreeNodeByTag(MainForm.SchemaDesigner.GetSchemaBrowser(), tabView);
+			TreeNode nod = ComCtrlServices.FindTreeNodeByTag(MainForm.SchemaDesigner.DataSetDefTree(), tabView);
 			if (nod != null)
 				nod.Remove();
 		}
@@ -2105,7 +2105,7 @@ namespace C1.Data.Designer.Gui
 			{
 				// The paste is run with checkOnly set to decide whether the data can be dropped;
 				// drop over schema mode is always refused.
-				if (bDiagramMode && MainForm.SchemaDesigner.GetDropHelper().Paste(MainForm.SchemaInfo, dgTheDiagram, e.X, e.Y, true))
+				if (bDiagramMode && MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, dgTheDiagram, e.X, e.Y, true))
 				{
 					e.Effect = DragDropEffects.Copy;
 				}
@@ -2123,13 +2123,13 @@ namespace C1.Data.Designer.Gui
 
 			if (!bDiagramMode)
 			{
-				MainForm.SchemaDesigner.GetDropHelper().Paste(MainForm.SchemaInfo, MainForm.SchemaInfo, pt.X, pt.Y);
+				MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, MainForm.SchemaInfo, pt.X, pt.Y);
 				return;
 			}
 
 			BeginGroupUndo();
 
-			MainForm.SchemaDesigner.GetDropHelper().Paste(MainForm.SchemaInfo, dgTheDiagram, pt.X, pt.Y);
+			MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, dgTheDiagram, pt.X, pt.Y);
 
 			EndGroupUndo();
 		}
@@ -2159,7 +2159,7 @@ namespace C1.Data.Designer.Gui
 		private void menuCopyReferences_Click(object sender, System.EventArgs e)
 		{
 			if (propertyGrid.SelectedObject is SchemaObjects.Relation)
-				MainForm.SchemaDesigner.GoToRelation(propertyGrid.SelectedObject);
+				MainForm.SchemaDesigner.OpenDefaultEditor(propertyGrid.SelectedObject);
 		}
 
 		public void RepaintRelation(object obj)
@@ -2663,25 +2663,25 @@ namespace C1.Data.Designer.Gui
 				{
 					// The Table check is not part of the else-if chain below it, so one object
 					// could be checked by both a Table branch and a later branch.
-					MainForm.SchemaDesigner.SchemaItemNameUniquenessCheck(propertyGrid.SelectedObject, MainForm.SchemaInfo.Tables, e.OldValue);
+					MainForm.SchemaDesigner.EnsureUniqueName(propertyGrid.SelectedObject, MainForm.SchemaInfo.Tables, e.OldValue);
 				}
 				if (propertyGrid.SelectedObject is SchemaObjects.Relation)
 				{
-					MainForm.SchemaDesigner.SchemaItemNameUniquenessCheck(propertyGrid.SelectedObject, MainForm.SchemaInfo.Relations, e.OldValue);
+					MainForm.SchemaDesigner.EnsureUniqueName(propertyGrid.SelectedObject, MainForm.SchemaInfo.Relations, e.OldValue);
 				}
 				else if (propertyGrid.SelectedObject is SchemaObjects.TableView)
 				{
 					SchemaObjects.TableView view = (SchemaObjects.TableView)propertyGrid.SelectedObject;
 					SchemaObjects.Diagram diag = view.Diagram;
 
-					MainForm.SchemaDesigner.SchemaItemNameUniquenessCheck(view, diag.TableViews, e.OldValue);
+					MainForm.SchemaDesigner.EnsureUniqueName(view, diag.TableViews, e.OldValue);
 				}
 				else if (propertyGrid.SelectedObject is SchemaObjects.ViewRelation)
 				{
 					SchemaObjects.ViewRelation drel = (SchemaObjects.ViewRelation)propertyGrid.SelectedObject;
 					SchemaObjects.Diagram diag = drel.Diagram;
 
-					MainForm.SchemaDesigner.SchemaItemNameUniquenessCheck(drel, diag.ViewRelations, e.OldValue);
+					MainForm.SchemaDesigner.EnsureUniqueName(drel, diag.ViewRelations, e.OldValue);
 				}
 			}
 		}

@@ -563,7 +563,7 @@ namespace C1.Data.Designer.Gui
 
 		internal void OnRetrieveFieldsClick(object sender, EventArgs e)
 		{
-			MainForm.SchemaDesigner.RetrieveFields((TableView)entity);
+			MainForm.SchemaDesigner.RetrieveTableViewFields((TableView)entity);
 		}
 
 		internal void SelectField(object field)
@@ -806,7 +806,7 @@ namespace C1.Data.Designer.Gui
 				DesignInfo.SetBounds(Left-designerCtrl.designPanel.AutoScrollPosition.X,
 					Top-designerCtrl.designPanel.AutoScrollPosition.Y, Width, Height);
 
-				MainForm.SchemaDesigner.SimpleUnsavedChanges = true;
+				MainForm.SchemaDesigner.SetDirtyFlag(true);
 				designerCtrl.RepaintEntityRegions(this.entity, reg);
 			}
 			Refresh();
@@ -1057,7 +1057,7 @@ namespace C1.Data.Designer.Gui
 
 		private void OnTableCtrlEdit_Click(object sender, System.EventArgs e)
 		{
-			MainForm.SchemaDesigner.EditObject(entity);
+			MainForm.SchemaDesigner.OpenDefaultEditor(entity);
 		}
 
 		private void OnTableCtrlCopy_Click(object sender, System.EventArgs e)
@@ -1078,7 +1078,7 @@ namespace C1.Data.Designer.Gui
 		private void OnTableView_DoubleClick(object sender, System.EventArgs e)
 		{
 			if(!designerCtrl.DiagramMode)
-				MainForm.SchemaDesigner.EditObject(entity);
+				MainForm.SchemaDesigner.OpenDefaultEditor(entity);
 		}
 
 		private void OnTableCtrl_Enter(object sender, System.EventArgs e)

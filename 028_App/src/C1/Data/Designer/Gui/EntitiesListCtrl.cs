@@ -41,7 +41,7 @@ namespace C1.Data.Designer.Gui
 			// setup schema tree
 			//
 			ItemsControl = treeEntities;
-			MainForm.SchemaDesigner.UpdateTreeNodeDragEvents(treeEntities);
+			MainForm.SchemaDesigner.SetTableTree(treeEntities);
 
 			//
 			// images
@@ -183,7 +183,7 @@ namespace C1.Data.Designer.Gui
 			object o = tn.Tag;
 			if(o is Table)
 			{
-				MainForm.SchemaDesigner.EditSchemaItem(o);
+				MainForm.SchemaDesigner.OpenDefaultEditor(o);
 			}
 		}
 		//
@@ -214,7 +214,7 @@ namespace C1.Data.Designer.Gui
 			menuCopy.Enabled = (o is Table);
 			// The trailing true only tests whether the clipboard holds something pasteable into
 			// Tables, so the Paste entry tracks the clipboard without pasting.
-			menuPaste.Enabled =	MainForm.SchemaDesigner.GetClipboardHelper().Paste(MainForm.SchemaInfo,MainForm.SchemaInfo.Tables, true);
+			menuPaste.Enabled =	MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo,MainForm.SchemaInfo.Tables, true);
 
 		}
 		protected override void RefreshToolButtonStates()
@@ -287,7 +287,7 @@ namespace C1.Data.Designer.Gui
 			if(index2!=index1)
 			{
 				MainForm.SchemaInfo.Tables.Swap(index1,index2);
-				MainForm.SchemaDesigner.RefreshSchemaItemsList();
+				MainForm.SchemaDesigner.RefreshTableNode(null);
 				// The list is rebuilt after the swap, so the moved table's node is found again by
 				// tag to keep it selected.
 				TreeNode tn2 = ComCtrlServices.FindTreeNodeByTag(treeEntities,entity1);
@@ -313,7 +313,7 @@ namespace C1.Data.Designer.Gui
 			if(index2!=index1)
 			{
 				MainForm.SchemaInfo.Tables.Swap(index1,index2);
-				MainForm.SchemaDesigner.RefreshSchemaItemsList();
+				MainForm.SchemaDesigner.RefreshTableNode(null);
 				TreeNode tn2 = ComCtrlServices.FindTreeNodeByTag(treeEntities,entity1);
 				if(tn2!=null)
 					treeEntities.SelectedNode = tn2;
@@ -343,7 +343,7 @@ namespace C1.Data.Designer.Gui
 					MainForm.SchemaInfo.Tables.Swap(i,minIndex);
 			}
 			// The tree is rebuilt from the sorted schema once, after all swaps.
-			MainForm.SchemaDesigner.RefreshSchemaItemsList();
+			MainForm.SchemaDesigner.RefreshTableNode(null);
 			treeEntities.EndUpdate();
 		}
 		//
@@ -373,7 +373,7 @@ namespace C1.Data.Designer.Gui
 			treeEntities.SelectedNode = tn;
 			// The table is added to the schema before label edit starts, so renaming it checks
 			// against a list that already holds it.
-			MainForm.SchemaDesigner.AddSchemaItem(entity);
+			MainForm.SchemaDesigner.RefreshTableNode(entity);
 			tn.BeginEdit();
 		}
 		private void menuAddComposite_Click(object sender, System.EventArgs e)
@@ -395,7 +395,7 @@ namespace C1.Data.Designer.Gui
 			}
 			treeEntities.Nodes[1].Expand();
 			treeEntities.SelectedNode = tn;
-			MainForm.SchemaDesigner.AddSchemaItem(entity);
+			MainForm.SchemaDesigner.RefreshTableNode(entity);
 			tn.BeginEdit();
 		}
 
@@ -468,13 +468,13 @@ namespace C1.Data.Designer.Gui
 			{
 				ArrayList o= new ArrayList();
 				o.Add(treeEntities.SelectedNode.Tag);
-				MainForm.SchemaDesigner.GetClipboardHelper().CopyEntities(o);
+				MainForm.SchemaDesigner.TableClipboard().CopyEntities(o);
 			}
 		}
 
 		protected override void OnPasteClick()
 		{
-			MainForm.SchemaDesigner.GetClipboardHelper().Paste(MainForm.SchemaInfo,MainForm.SchemaInfo.Tables);
+			MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo,MainForm.SchemaInfo.Tables);
 		}
 
 		private void treeEntities_ItemDrag(object sender, System.Windows.Forms.ItemDragEventArgs e)
@@ -485,7 +485,7 @@ namespace C1.Data.Designer.Gui
 					return;
 				ArrayList o= new ArrayList();
 				o.Add(treeEntities.SelectedNode.Tag);
-				MainForm.SchemaDesigner.GetDragDropClipboardHelper().CopyEntities(o);
+				MainForm.SchemaDesigner.TableClipboard().CopyEntities(o);
 				// The entity is put on the drag-drop clipboard helper first, because DragEnter and
 				// DragDrop read from that helper, not from the drag data.
 				treeEntities.DoDragDrop(treeEntities.SelectedNode.Tag, DragDropEffects.Copy);
@@ -497,19 +497,19 @@ namespace C1.Data.Designer.Gui
 			// Drop coordinates arrive in screen space and are mapped to this control before
 			// pasting.
 			Point ptCtl= this.PointToClient(new Point(e.X, e.Y));
-			MainForm.SchemaDesigner.GetDragDropClipboardHelper().Paste(MainForm.SchemaInfo,MainForm.SchemaInfo.Tables,ptCtl.X,ptCtl.Y);
+			MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo,MainForm.SchemaInfo.Tables,ptCtl.X,ptCtl.Y);
 		}
 
 		private void treeEntities_DragEnter(object sender, System.Windows.Forms.DragEventArgs e)
 		{
 			// A dragged table is refused, so a table cannot be dropped back onto the table list.
-			if(MainForm.SchemaDesigner.GetDragDropClipboardHelper().StoredDataType.IsSubclassOf(typeof(Table)))
+			if(MainForm.SchemaDesigner.TableClipboard().StoredDataType.IsSubclassOf(typeof(Table)))
 				e.Effect = DragDropEffects.None;
 			else
 			{
 				// The trailing true makes this a dry run that only reports whether the paste would
 				// succeed.
-				if(	MainForm.SchemaDesigner.GetDragDropClipboardHelper().Paste(MainForm.SchemaInfo,MainForm.SchemaInfo.Tables,e.X,e.Y,true))
+				if(	MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo,MainForm.SchemaInfo.Tables,e.X,e.Y,true))
 					e.Effect = DragDropEffects.Copy;
 				else
 					e.Effect = DragDropEffects.None;
@@ -556,7 +556,7 @@ namespace C1.Data.Designer.Gui
 
 			object o = tn.Tag;
 			if(o is Table)
-				MainForm.SchemaDesigner.EditSchemaItem(o, EditorModeKind.Preview);
+				MainForm.SchemaDesigner.OpenEditorFor(o, EditorModeKind.Both);
 		}
 		#endregion
 	}

@@ -193,9 +193,9 @@ namespace C1.Data.Designer.Gui
 				// A field no longer in the table's collection has been deleted, so its row is
 				// removed from the editor.
 				if(index>-1)
-					fieldsEditState.Refresh(f);	// refresh
+					fieldsEditState.UpsertNode(f);	// refresh
 				else
-					fieldsEditState.Remove(f);	// delete item
+					fieldsEditState.RemoveNode(f);	// delete item
 			}
 		}
 		#endregion
@@ -227,7 +227,7 @@ namespace C1.Data.Designer.Gui
 			}
 			else if(e.ChangedItem.PropertyDescriptor.Name == "Name")
 			{
-				MainForm.SchemaDesigner.RefreshTreeNodeData(entity, entity.Schema.Tables, e.OldValue);
+				MainForm.SchemaDesigner.EnsureUniqueName(entity, entity.Schema.Tables, e.OldValue);
 			}
 			else if(entity is DbTable )
 			{
@@ -240,8 +240,8 @@ namespace C1.Data.Designer.Gui
 						return;
 					// refresh preview data grid
 					if((e.ChangedItem.PropertyDescriptor.Name == "SelectCommandText" && et.DataMode==DataModeEnum.SqlBased)
-						|| (e.ChangedItem.PropertyDescriptor.Name == "DbTableName" && et.DataMode==DataModeEnum.Direct))
-						MainForm.SchemaDesigner.RefreshPreview(et,true);
+						|| (e.ChangedItem.PropertyDescriptor.Name == "DbTableName" && et.DataMode==DataModeEnum.Bound))
+						MainForm.SchemaDesigner.RefreshDesigner(et,true);
 				}
 			}
 		}

@@ -241,7 +241,7 @@ namespace C1.Data.Designer.Gui
 			_schemaImporter = new SchemaImporter(MainForm.SchemaInfo, _connection.ConnectionType);
 			// The table types ticked on the welcome page are copied before Open, so they are in
 			// place when the importer reads the database.
-			_schemaImporter.AvailableTableTypes.Assign(this.importWelcomeScreenCtrl1.tableObjectList);
+			_schemaImporter.AvailableTableTypes.SyncCheckedState(this.importWelcomeScreenCtrl1.tableObjectList);
 			_schemaImporter.Open(_connection.ConnectionString);
 
 			importRelationsControl.checkCustomOption.Visible = false;
@@ -406,13 +406,13 @@ namespace C1.Data.Designer.Gui
 			{
 				// childObj is looked up from ParentTable and parentObj from ChildTable. The schema
 				// check below compares Parent with childObj to match this.
-				DbTable childObj = C1DataSchemaManager.GetDBTable(_connection, rItem.ParentTable);
-				DbTable parentObj = C1DataSchemaManager.GetDBTable(_connection, rItem.ChildTable);
+				DbTable childObj = C1DataSchemaManager.GetDBTable(_connection, rItem.parentTableName);
+				DbTable parentObj = C1DataSchemaManager.GetDBTable(_connection, rItem.childTableName);
 
 				// Skip the relation if either end is neither in the schema nor selected for
 				// import.
-				if (childObj == null && _existingTables.IndexOf(rItem.ParentTable) == -1 ||
-					parentObj == null && _existingTables.IndexOf(rItem.ChildTable) == -1)
+				if (childObj == null && _existingTables.IndexOf(rItem.parentTableName) == -1 ||
+					parentObj == null && _existingTables.IndexOf(rItem.childTableName) == -1)
 				{
 					continue;
 				}
@@ -436,7 +436,7 @@ namespace C1.Data.Designer.Gui
 							if (schema.Relations[i] is SimpleRelation)
 							{
 								SimpleRelation rel = (SimpleRelation)schema.Relations[i];                            
-								for (int k = 0; k < rItem.RelationFieldsChild.Count; k++)
+								for (int k = 0; k < rItem.childColumnNames.Count; k++)
 								{
 									bool isFieldPresent = false;
 
@@ -448,8 +448,8 @@ namespace C1.Data.Designer.Gui
 											DbTableField parentTableField = (DbTableField)joinItem.ParentField;
 											DbTableField childTableField = (DbTableField)joinItem.ChildField;
 
-											if (string.Compare(parentTableField.DbFieldName, rItem.RelationFieldsParent[k], true, CultureInfo.InvariantCulture) == 0 &&
-												string.Compare(childTableField.DbFieldName, rItem.RelationFieldsChild[k], true, CultureInfo.InvariantCulture) == 0)
+											if (string.Compare(parentTableField.DbFieldName, rItem.parentColumnNames[k], true, CultureInfo.InvariantCulture) == 0 &&
+												string.Compare(childTableField.DbFieldName, rItem.childColumnNames[k], true, CultureInfo.InvariantCulture) == 0)
 											{
 												isFieldPresent = true;
 											}
@@ -471,7 +471,7 @@ namespace C1.Data.Designer.Gui
 					}
 					if (relationExists == false)
 					{
-						TreeNode relNode = this.importRelationsControl.LeftView.Nodes.Add(rItem.ParentTable + " - " + rItem.ChildTable);
+						TreeNode relNode = this.importRelationsControl.LeftView.Nodes.Add(rItem.parentTableName + " - " + rItem.childTableName);
 						relNode.ImageIndex = relNode.SelectedImageIndex = Consts.ImageIndexRelations;
 						relNode.Tag = rItem;
 					}
@@ -494,7 +494,7 @@ namespace C1.Data.Designer.Gui
 							{
 								DataTable table = (DataTable)importFieldsControl.RightView.Nodes[i].Tag;
 
-								if (string.Compare(table.TableName, rItem.ParentTable, true, CultureInfo.InvariantCulture) == 0)
+								if (string.Compare(table.TableName, rItem.parentTableName, true, CultureInfo.InvariantCulture) == 0)
 								{
 									tblNode = importFieldsControl.RightView.Nodes[i];
 									break;
@@ -506,7 +506,7 @@ namespace C1.Data.Designer.Gui
 						if (tblNode == null)
 							continue;
 
-						for (int i = 0; i < rItem.RelationFieldsParent.Count; i++)
+						for (int i = 0; i < rItem.parentColumnNames.Count; i++)
 						{
 							bool isFieldPresent = false;
 							for (int j = 0; j < tblNode.Nodes.Count; j++)
@@ -515,7 +515,7 @@ namespace C1.Data.Designer.Gui
 								{
 									DataColumn col = (DataColumn)tblNode.Nodes[j].Tag;
 
-									if (string.Compare(col.ColumnName, rItem.RelationFieldsParent[i], true, CultureInfo.InvariantCulture) == 0)
+									if (string.Compare(col.ColumnName, rItem.parentColumnNames[i], true, CultureInfo.InvariantCulture) == 0)
 									{
 										isFieldPresent = true;
 										break;
@@ -543,7 +543,7 @@ namespace C1.Data.Designer.Gui
 								{
 									DataTable table = (DataTable)importFieldsControl.RightView.Nodes[i].Tag;
 
-									if (string.Compare(table.TableName, rItem.ChildTable, true, CultureInfo.InvariantCulture) == 0)
+									if (string.Compare(table.TableName, rItem.childTableName, true, CultureInfo.InvariantCulture) == 0)
 									{
 										tblNode = importFieldsControl.RightView.Nodes[i];
 										break;
@@ -554,7 +554,7 @@ namespace C1.Data.Designer.Gui
 							if (tblNode == null)
 								continue;
 
-							for (int i = 0; i < rItem.RelationFieldsChild.Count; i++)
+							for (int i = 0; i < rItem.childColumnNames.Count; i++)
 							{
 								bool isFieldPresent = false;
 								for (int j = 0; j < tblNode.Nodes.Count; j++)
@@ -563,7 +563,7 @@ namespace C1.Data.Designer.Gui
 									{
 										DataColumn col = (DataColumn)tblNode.Nodes[j].Tag;
 
-										if (string.Compare(col.ColumnName, rItem.RelationFieldsChild[i], true, CultureInfo.InvariantCulture) == 0)
+										if (string.Compare(col.ColumnName, rItem.childColumnNames[i], true, CultureInfo.InvariantCulture) == 0)
 										{
 											isFieldPresent = true;
 											break;
@@ -580,7 +580,7 @@ namespace C1.Data.Designer.Gui
 
 						if (areFieldsExists)
 						{
-							TreeNode relNode = this.importRelationsControl.LeftView.Nodes.Add(rItem.ParentTable + " - " + rItem.ChildTable);
+							TreeNode relNode = this.importRelationsControl.LeftView.Nodes.Add(rItem.parentTableName + " - " + rItem.childTableName);
 							relNode.ImageIndex = relNode.SelectedImageIndex = Consts.ImageIndexRelations;
 							relNode.Tag = rItem;
 						}
@@ -598,7 +598,7 @@ namespace C1.Data.Designer.Gui
 		{
 			Schema schema = MainForm.SchemaInfo;
 
-			MainForm.SchemaDesigner.RaiseUpdateLock(true);
+			MainForm.SchemaDesigner.SetUpdating(true);
 
 			// import tables
 			for (int i = 0; i < this.importFieldsControl.RightView.Nodes.Count; i++)
@@ -662,24 +662,24 @@ namespace C1.Data.Designer.Gui
 				SimpleRelation newRelation = new SimpleRelation(schema);
 
 				newRelation.Name = Schema.GetUniqueName(schema.Relations, nodeRelation.Text + "_", nodeRelation.Text);
-                newRelation.Parent = C1DataSchemaManager.GetDBTable(_connection, rItem.ParentTable);
-                newRelation.Child = C1DataSchemaManager.GetDBTable(_connection, rItem.ChildTable);
+                newRelation.Parent = C1DataSchemaManager.GetDBTable(_connection, rItem.parentTableName);
+                newRelation.Child = C1DataSchemaManager.GetDBTable(_connection, rItem.childTableName);
 
-				for (int j = 0; j < rItem.RelationFieldsChild.Count; j++)
+				for (int j = 0; j < rItem.childColumnNames.Count; j++)
 				{
 					// The join is created on the relation's Joins collection. Parent and child
 					// fields are paired by index, so both field lists must have the same order and
 					// length.
 					JoinCondition joinCondition = new JoinCondition(newRelation.Joins);
 
-                    joinCondition.ParentField = C1DataSchemaManager.GetDBTableField(newRelation.Parent, (string)rItem.RelationFieldsParent[j]);
-                    joinCondition.ChildField = C1DataSchemaManager.GetDBTableField(newRelation.Child, (string)rItem.RelationFieldsChild[j]);
+                    joinCondition.ParentField = C1DataSchemaManager.GetDBTableField(newRelation.Parent, (string)rItem.parentColumnNames[j]);
+                    joinCondition.ChildField = C1DataSchemaManager.GetDBTableField(newRelation.Child, (string)rItem.childColumnNames[j]);
 				}
 
-				MainForm.SchemaDesigner.AddNewRelationToSchema(newRelation);
+				MainForm.SchemaDesigner.UpdateRelationNode(newRelation);
 			}
 
-			MainForm.SchemaDesigner.RaiseUpdateLock(false);
+			MainForm.SchemaDesigner.SetUpdating(false);
 		}
 		
 		#region Events

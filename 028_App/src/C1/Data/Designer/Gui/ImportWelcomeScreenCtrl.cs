@@ -204,7 +204,7 @@ namespace C1.Data.Designer.Gui
 
 					// The list of object types depends on the connection type, so it is rebuilt
 					// for each newly picked connection.
-					Design.SchemaImporter.TableTypeCollection.FillCheckedListBox(tableObjectList, _mySelectedConnection.ConnectionType);
+					C1.Data.Design.SchemaImporter.TableTypeCollection.FillCheckedListBox(tableObjectList, _mySelectedConnection.ConnectionType);
 				}
 			}
 		}

@@ -999,7 +999,7 @@ namespace C1.Data.Designer.Gui {
 		internal void UpdateCaption() {
 			string caption = FullCaption;
 			string itemName = ActiveSchemaItemName;
-			if (!LabelValidator.IsEmptyString(itemName)) {
+			if (!string.IsNullOrEmpty(itemName)) {
 				caption = caption + " - " + itemName;
 			}
 			if (caption != Text) {
@@ -1010,7 +1010,7 @@ namespace C1.Data.Designer.Gui {
 		/// Returns true only when the user confirmed the dialog and the file was written.
 		/// </summary>
 		private bool SaveAsFile() {
-			if (LabelValidator.IsEmptyString(saveFileDialogMain.FileName)) {
+			if (string.IsNullOrEmpty(saveFileDialogMain.FileName)) {
 				saveFileDialogMain.FileName = Consts.strEmptyFile;
 			}
 			if (saveFileDialogMain.ShowDialog() == DialogResult.OK) {
@@ -1024,7 +1024,7 @@ namespace C1.Data.Designer.Gui {
 						// dialog holds.
 						_theFileName = saveFileDialogMain.FileName;
 						string itemName = ActiveSchemaItemName;
-						if (!LabelValidator.IsEmptyString(itemName)) {
+						if (!string.IsNullOrEmpty(itemName)) {
 							Text = FullCaption + " - " + itemName;
 						} else {
 							Text = FullCaption;
@@ -1032,7 +1032,7 @@ namespace C1.Data.Designer.Gui {
 						ApplicationServices.AddToRecentFilesList(_theFileName);
 						// Clears the dirty flag only when not editing for a host; for a host the
 						// change still has to be handed back.
-						if (LabelValidator.IsEmptyString(_controlName)) {
+						if (string.IsNullOrEmpty(_controlName)) {
 							_schemaDesigner.SetDirtyFlag(false);
 						}
 					} else {
@@ -1073,7 +1073,7 @@ namespace C1.Data.Designer.Gui {
 			bool flag = true;
 			System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 			try {
-				if (!LabelValidator.IsEmptyString(_theFileName)) {
+				if (!string.IsNullOrEmpty(_theFileName)) {
 					_schemaInfo.Save(_theFileName);
 					_schemaDesigner.SetDirtyFlag(false);
 				}
@@ -1112,7 +1112,7 @@ namespace C1.Data.Designer.Gui {
 					// while the host call is still in progress.
 					m_schemaXmlSaved = false;
 					_schemaDesigner.SetDirtyFlag(false);
-				} else if (LabelValidator.IsEmptyString(_theFileName)) {
+				} else if (string.IsNullOrEmpty(_theFileName)) {
 					flag = SaveAsFile();
 				}
 			} catch (System.Exception ex) {
@@ -1170,7 +1170,7 @@ namespace C1.Data.Designer.Gui {
 				_schemaGraphControl = new DiagramDesignerCtrl();
 				_schemaGraphControl.SchemaObject = _schemaInfo;
 				_schemaGraphControl.InitDone = true;
-				_schemaGraphControl.ShowTabPage();
+				_schemaGraphControl.ShowInMainForm();
 			} else {
 				CloseDesignerTab(_schemaInfo);
 			}
@@ -1185,7 +1185,7 @@ namespace C1.Data.Designer.Gui {
 				Instance.Cursor = Cursors.WaitCursor;
 				// Loads into a temporary first, so the designer state is reset only after a
 				// successful parse.
-				Schema tmp = Schema.FromFile(filename, true);
+				Schema tmp = Schema.LoadFile(filename, true);
 				if (tmp !=  null) {
 					_theFileName = filename;
 					_schemaDesigner.RefreshMainForm();
@@ -1220,7 +1220,7 @@ namespace C1.Data.Designer.Gui {
 		/// was passed.
 		/// </summary>
 		private void OpenSchemaIfNeeded() {
-			if (LabelValidator.IsEmptyString(m_schemaXml)) {
+			if (string.IsNullOrEmpty(m_schemaXml)) {
 				_schemaInfo = new Schema();				
 			} else {
 				MemoryStream stream1 = new System.IO.MemoryStream();
@@ -1232,7 +1232,7 @@ namespace C1.Data.Designer.Gui {
 				// with the XML.
 				MemoryStream stream2 = new System.IO.MemoryStream(stream1.GetBuffer());
 				stream1.Close();
-				_schemaInfo = Schema.FromStream(stream2, true);
+				_schemaInfo = Schema.ReadSchema(stream2, true);
 				stream2.Close();
 			}
 			_schemaInfo.Designer = _schemaDesigner;
@@ -1904,7 +1904,7 @@ namespace C1.Data.Designer.Gui {
 				MemoryStream stream2 = new System.IO.MemoryStream(stream1.GetBuffer());
 				stream1.Close();
 				try {
-					m_recentConnections = Schema.FromStream(stream2, false);
+					m_recentConnections = Schema.ReadSchema(stream2, false);
 				} catch {}
 				stream2.Close();
 			} else {
@@ -1999,7 +1999,7 @@ namespace C1.Data.Designer.Gui {
 					Options.ConfirmDelete = frm.checkConfirmDelete.Checked;
 					Options.AutoCreateFields = frm.checkAutoCreateFields.Checked;
 					if (frm.checkAutoRename.Checked) {
-						Options.RenameRelatedFields = (frm.radioRenameAll.Checked) ? RenameRelatedFields.NotContainingOriginalName
+						Options.RenameRelatedFields = (frm.radioRenameAll.Checked) ? RenameRelatedFields.All
 							: RenameRelatedFields.ContainingOriginalName;
 					} else {
 						Options.RenameRelatedFields = RenameRelatedFields.AskConfirmation;
@@ -2114,7 +2114,7 @@ namespace C1.Data.Designer.Gui {
 			}
 			if (ctrl is ToolWindowBaseCtrl) {
 				ToolWindowBaseCtrl ctrl2 = (ToolWindowBaseCtrl) ctrl;
-				ctrl2.menuCut_Click(null, null);
+				ctrl2.OnCutMenuItemClick(null, null);
 			} else if (ctrl is BaseCollectionEditorCtrl) {
 				BaseCollectionEditorCtrl ctrl2 = (BaseCollectionEditorCtrl) ctrl;
 				ctrl2.CopySelectedItem();
@@ -2156,7 +2156,7 @@ namespace C1.Data.Designer.Gui {
 			}
 			if (ctrl is ToolWindowBaseCtrl) {
 				ToolWindowBaseCtrl ctrl2 = (ToolWindowBaseCtrl) ctrl;
-				ctrl2.menuCopy_Click(null, null);
+				ctrl2.OnCopyMenuItemClick(null, null);
 			} else if (ctrl is BaseCollectionEditorCtrl) {
 				BaseCollectionEditorCtrl ctrl2 = (BaseCollectionEditorCtrl) ctrl;
 				ctrl2.CopySelectedItem();
@@ -2195,7 +2195,7 @@ namespace C1.Data.Designer.Gui {
 			}
 			if (ctrl is ToolWindowBaseCtrl) {
 				ToolWindowBaseCtrl ctrl2 = (ToolWindowBaseCtrl) ctrl;
-				ctrl2.menuPaste_Click(null, null);
+				ctrl2.OnPasteMenuItemClick(null, null);
 			} else if (ctrl is BaseCollectionEditorCtrl) {
 				BaseCollectionEditorCtrl ctrl2 = (BaseCollectionEditorCtrl) ctrl;
 				ctrl2.PasteItems();
@@ -2255,7 +2255,7 @@ namespace C1.Data.Designer.Gui {
 			}
 			if (ctrl is ToolWindowBaseCtrl) {
 				ToolWindowBaseCtrl ctrl2 = (ToolWindowBaseCtrl) ctrl;
-				ctrl2.menuDelete_Click(null, null);
+				ctrl2.OnDeleteMenuItemClick(null, null);
 			} else if (ctrl is BaseCollectionEditorCtrl) {
 				BaseCollectionEditorCtrl ctrl2 = (BaseCollectionEditorCtrl) ctrl;
 				ctrl2.RemoveSelectedItem();
@@ -2318,7 +2318,7 @@ namespace C1.Data.Designer.Gui {
 				DockPanel.ShowToolWindow(_verificationCtrl, true);
 				OutputCtrl ww = (OutputCtrl) _verificationCtrl.ItemsControl;
 				ww.ClearOutput();
-				Connection conn = (Connection) frm.checkAllControl1.listBoxConnetions.SelectedItem;
+				Connection conn = (Connection) frm.checkAllControl1.connectionCombo.SelectedItem;
 				// A connection whose type is None cannot be compared; the method returns before
 				// any state is set.
 				if (conn.ConnectionType == ConnectionType.None) {
@@ -2330,7 +2330,7 @@ namespace C1.Data.Designer.Gui {
 				m_diffConnection = conn;
 				create_fields = frm.checkAllControl1.checkBoxFields.Checked;
 				create_relations = frm.checkAllControl1.checkBoxRelations.Checked;
-				import_array = SchemaFilter.ToTable(frm.checkAllControl1.checkedListBoxTypes);
+				import_array = C1.Data.Design.SchemaImporter.TableTypeCollection.GetCheckedIndices(frm.checkAllControl1.tableObjectList);
 				// The worker starts before the modal progress dialog is shown, so the dialog
 				// blocks the UI until OnDiffClosing closes it.
 				ThreadStart t = new ThreadStart(DoDiffCheck);
@@ -2368,7 +2368,7 @@ namespace C1.Data.Designer.Gui {
 				// F5 switches the current item to preview where allowed; Shift+F5 returns it to
 				// the normal editor.
 				if (!e.Shift && ctrl.AllowPreview) {
-					ctrl.EditorMode = EditorModeKind.Preview;
+					ctrl.EditorMode = EditorModeKind.Both;
 				} else if (e.Shift) {
 					ctrl.EditorMode = EditorModeKind.Default2;
 				}
@@ -2463,7 +2463,7 @@ namespace C1.Data.Designer.Gui {
 				if (_controlName.Length > 0) {
 					str += _controlName;
 				}
-				if (!LabelValidator.IsEmptyString(_theFileName)) {
+				if (!string.IsNullOrEmpty(_theFileName)) {
 					if (str.Length > 0) {
 						str = str + " - " + _theFileName;
 					} else {
@@ -2503,7 +2503,7 @@ namespace C1.Data.Designer.Gui {
 		internal ObjDescPanelCtrl DescriptionCtrl {
 			get {
 				if (_objectDescriptionCtrl != null) {
-					return _objectDescriptionCtrl.panelDesc;
+					return _objectDescriptionCtrl.DescriptionPanel;
 				} else {
 					return null;
 				}

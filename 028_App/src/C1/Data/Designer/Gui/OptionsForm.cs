@@ -750,7 +750,7 @@ namespace C1.Data.Designer.Gui
 				FileInfo fi = new FileInfo(textPath.Text);
 				if(!fi.Directory.Exists)
 				{
-					MessageBox.Show(Consts.c7, Consts.az, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					MessageBox.Show(Consts.strFolderNotFound, Consts.strCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					// Setting DialogResult to None keeps the dialog open. The options below are
 					// still written to DataLibraryOptions on this click.
 					DialogResult = DialogResult.None;
@@ -778,7 +778,7 @@ namespace C1.Data.Designer.Gui
 			// schema designer is notified only when something actually changed.
 			if (opts.Xml != originalXml)
 			{
-				MainForm.SchemaDesigner.c(true);
+				MainForm.SchemaDesigner.SetDirtyFlag(true);
 			}
 		}
 
@@ -826,7 +826,7 @@ namespace C1.Data.Designer.Gui
 				}
 				catch (System.Exception ex)
 				{					
-					MessageBox.Show(ex.Message, Consts.az, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+					MessageBox.Show(ex.Message, Consts.strCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				}
 			}
 		}

@@ -27,7 +27,7 @@ namespace C1.Data.Designer.Gui
 			ItemsControl = listRelationships;
 			if( MainForm.Instance != null )
 				listRelationships.ImageList = MainForm.Instance.tabImages;
-			MainForm.SchemaDesigner.RegisterListControl (listRelationships);
+			MainForm.SchemaDesigner.SetRelationTree (listRelationships);
 			Text = Consts.RelationshipsList;
 
 			// This list has no cut command, so the inherited Cut item is hidden and disabled.
@@ -78,15 +78,15 @@ namespace C1.Data.Designer.Gui
 			// 
 			// menuRename
 			// 
-			this.menuRename.Click += new System.EventHandler(this.menuRename_Click);
+			this.menuRename.Click += new System.EventHandler(this.OnRenameMenuItemClick);
 			// 
 			// m_btnMoveDown
 			// 
-			this.m_btnMoveDown.Enabled = false;
+			this.moveDownButton.Enabled = false;
 			// 
 			// m_btnMoveUp
 			// 
-			this.m_btnMoveUp.Enabled = false;
+			this.moveUpButton.Enabled = false;
 			// 
 			// tbAdd
 			// 
@@ -132,7 +132,7 @@ namespace C1.Data.Designer.Gui
 		private void Edit_Click(object sender, EventArgs e)
 		{
 			if( listRelationships.SelectedNode != null )
-				MainForm.SchemaDesigner.ShowProperties(listRelationships.SelectedNode.Tag);
+				MainForm.SchemaDesigner.OpenDefaultEditor(listRelationships.SelectedNode.Tag);
 		}
 
 		/// <summary>
@@ -172,7 +172,7 @@ namespace C1.Data.Designer.Gui
 
 			// When a data source uses this relation, a Yes/No warning names it. Otherwise the
 			// usual delete confirmation is shown.
-			bool askQuestion = C1DataSchemaManager.HasDataSourceWithSchema( rel );
+			bool askQuestion = C1DataSchemaManager.IsObjectInUse( rel );
 			bool result = true;
 			if( askQuestion )
 				result = MessageBox.Show( string.Format(CultureInfo.CurrentUICulture, Consts.WarningDeletingRelationShip, rel.Name), Consts.AskRemoveRelationshipTitle, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
@@ -209,7 +209,7 @@ namespace C1.Data.Designer.Gui
 			menuDelete.Enabled = enable;
 			menuRename.Enabled = enable;
 			menuCopy.Enabled = enable;
-			menuPaste.Enabled = MainForm.SchemaDesigner.SchemasClipboard.Paste( MainForm.SchemaInfo, MainForm.SchemaInfo.Relations, true );
+			menuPaste.Enabled = MainForm.SchemaDesigner.TableClipboard().Paste( MainForm.SchemaInfo, MainForm.SchemaInfo.Relations, true );
 		}
 
 
@@ -245,13 +245,13 @@ namespace C1.Data.Designer.Gui
 				ArrayList list = new ArrayList();
 				list.Add(listRelationships.SelectedNode.Tag);
 
-				MainForm.SchemaDesigner.SchemasClipboard.CopyRelationships(list);
+				MainForm.SchemaDesigner.TableClipboard().CopyRelationships(list);
 			}
 		}
 
 		protected override void OnPasteClick()
 		{
-			MainForm.SchemaDesigner.SchemasClipboard.Paste(MainForm.SchemaInfo, MainForm.SchemaInfo.Relations);
+			MainForm.SchemaDesigner.TableClipboard().Paste(MainForm.SchemaInfo, MainForm.SchemaInfo.Relations);
 		}
 
 		/// <summary>
@@ -356,7 +356,7 @@ namespace C1.Data.Designer.Gui
 				// RefreshLists rebuilds the tree, so the old nodes no longer apply. The moved
 				// relation is found again by its Tag to keep it selected.
 				MainForm.SchemaInfo.Relations.Exchange( ind, ind_2 );
-				MainForm.SchemaDesigner.RefreshLists();
+				MainForm.SchemaDesigner.RefreshRelationNodes();
 
 				TreeNode tr = C1.Data.Design.ComCtrlServices.FindTreeNodeByTag( listRelationships, rel );
 				if( tr != null )
@@ -386,7 +386,7 @@ namespace C1.Data.Designer.Gui
 			if( ind_2 != ind )
 			{
 				MainForm.SchemaInfo.Relations.Exchange( ind, ind_2 );
-				MainForm.SchemaDesigner.RefreshLists();
+				MainForm.SchemaDesigner.RefreshRelationNodes();
 
 				TreeNode tr = C1.Data.Design.ComCtrlServices.FindTreeNodeByTag( listRelationships, rel );
 				if( tr != null )
@@ -418,7 +418,7 @@ namespace C1.Data.Designer.Gui
 					MainForm.SchemaInfo.Relations.Exchange( i, ns );
 			}
 
-			MainForm.SchemaDesigner.RefreshLists();
+			MainForm.SchemaDesigner.RefreshRelationNodes();
 
 			listRelationships.EndUpdate();
 		}

@@ -180,13 +180,13 @@ namespace C1.Data.Designer.Gui
 						// tables, matching the order the roots are added in the full rebuild
 						// below.
 						treeNode2 = this.tableTree.Nodes[1].Nodes.Add(((Table)item).Name);
-						treeNode2.ImageIndex = Consts.c;
+						treeNode2.ImageIndex = Consts.imgCompositeTable;
 						treeNode2.SelectedImageIndex = treeNode2.ImageIndex;
 					}
 					else if (item is DbTable)
 					{
 						treeNode2 = this.tableTree.Nodes[0].Nodes.Add(((Table)item).Name);
-						treeNode2.ImageIndex = Consts.f;
+						treeNode2.ImageIndex = Consts.imgTable;
 						treeNode2.SelectedImageIndex = treeNode2.ImageIndex;
 					}
 					if (treeNode2 != null)
@@ -202,11 +202,11 @@ namespace C1.Data.Designer.Gui
 					return;
 				}
 				this.tableTree.Nodes.Clear();
-				TreeNode treeNode3 = this.tableTree.Nodes.Add(Consts.bf);
-				treeNode3.ImageIndex = Consts.g;
+				TreeNode treeNode3 = this.tableTree.Nodes.Add(Consts.strTables);
+				treeNode3.ImageIndex = Consts.ImageEntitiesFolderIndex;
 				treeNode3.SelectedImageIndex = treeNode3.ImageIndex;
-				TreeNode treeNode4 = this.tableTree.Nodes.Add(Consts.bc);
-				treeNode4.ImageIndex = Consts.d;
+				TreeNode treeNode4 = this.tableTree.Nodes.Add(Consts.strCompositeTables);
+				treeNode4.ImageIndex = Consts.ImageSprocsFolderIndex;
 				treeNode4.SelectedImageIndex = treeNode4.ImageIndex;
 				for (int j = 0; j < this.schema.Tables.Count; j++)
 				{
@@ -217,12 +217,12 @@ namespace C1.Data.Designer.Gui
 					if (this.schema.Tables[j] is DbTable)
 					{
 						treeNode5 = treeNode3;
-						num = Consts.f;
+						num = Consts.imgTable;
 					}
 					if (this.schema.Tables[j] is CompositeTable)
 					{
 						treeNode5 = treeNode4;
-						num = Consts.c;
+						num = Consts.imgCompositeTable;
 					}
 					Table table2 = this.schema.Tables[j];
 					TreeNode treeNode6 = treeNode5.Nodes.Add(table2.Name);
@@ -256,7 +256,7 @@ namespace C1.Data.Designer.Gui
 				entityDesignerCtrl.SchemaObject = table;
 				entityDesignerCtrl.EditorMode = mode;
 				entityDesignerCtrl.InitDone = true;
-				entityDesignerCtrl.p();
+				entityDesignerCtrl.ShowInMainForm();
 			}
 		}
 
@@ -268,7 +268,7 @@ namespace C1.Data.Designer.Gui
 				complexEntityDesignerCtrl.SchemaObject = table;
 				complexEntityDesignerCtrl.EditorMode = mode;
 				complexEntityDesignerCtrl.InitDone = true;
-				complexEntityDesignerCtrl.p();
+				complexEntityDesignerCtrl.ShowInMainForm();
 			}
 		}
 
@@ -342,7 +342,7 @@ namespace C1.Data.Designer.Gui
 				RelationshipDesignerCtrl relationshipDesignerCtrl = new RelationshipDesignerCtrl();
 				relationshipDesignerCtrl.SchemaObject = relation;
 				relationshipDesignerCtrl.InitDone = true;
-				relationshipDesignerCtrl.p();
+				relationshipDesignerCtrl.ShowInMainForm();
 			}
 		}
 
@@ -365,7 +365,7 @@ namespace C1.Data.Designer.Gui
 				{
 					treeNode = this.relationTree.Nodes.Add(relation.Name);
 					treeNode.Tag = relation;
-					treeNode.ImageIndex = Consts.m;
+					treeNode.ImageIndex = Consts.imgRelation;
 					treeNode.SelectedImageIndex = treeNode.ImageIndex;
 					return;
 				}
@@ -383,7 +383,7 @@ namespace C1.Data.Designer.Gui
 			for (int i = 0; i < MainForm.SchemaInfo.Relations.Count; i++)
 			{
 				TreeNode treeNode = this.relationTree.Nodes.Add(MainForm.SchemaInfo.Relations[i].Name);
-				treeNode.ImageIndex = Consts.m;
+				treeNode.ImageIndex = Consts.imgRelation;
 				treeNode.SelectedImageIndex = treeNode.ImageIndex;
 				treeNode.Tag = MainForm.SchemaInfo.Relations[i];
 			}
@@ -397,7 +397,7 @@ namespace C1.Data.Designer.Gui
 				dataSetDefDesignerCtrl.SchemaObject = diagram;
 				dataSetDefDesignerCtrl.EditorMode = mode;
 				dataSetDefDesignerCtrl.InitDone = true;
-				dataSetDefDesignerCtrl.p();
+				dataSetDefDesignerCtrl.ShowInMainForm();
 			}
 		}
 
@@ -408,7 +408,7 @@ namespace C1.Data.Designer.Gui
 				ConnectionDesignerCtrl connectionDesignerCtrl = new ConnectionDesignerCtrl();
 				connectionDesignerCtrl.SchemaObject = connection;
 				connectionDesignerCtrl.InitDone = true;
-				connectionDesignerCtrl.p();
+				connectionDesignerCtrl.ShowInMainForm();
 			}
 		}
 
@@ -424,7 +424,7 @@ namespace C1.Data.Designer.Gui
 			for (int i = 0; i < dataSetDef.TableViews.Count; i++)
 			{
 				TreeNode treeNode2 = treeNode.Nodes.Add(dataSetDef.TableViews[i].Name);
-				treeNode2.ImageIndex = Consts.y;
+				treeNode2.ImageIndex = Consts.imgTableView;
 				treeNode2.SelectedImageIndex = treeNode2.ImageIndex;
 				treeNode2.Tag = dataSetDef.TableViews[i];
 			}
@@ -437,13 +437,13 @@ namespace C1.Data.Designer.Gui
 			{
 				DataSetDef dataSetDef = MainForm.SchemaInfo.DataSetDefs[i];
 				TreeNode treeNode = this.dataSetDefTree.Nodes.Add(dataSetDef.Name);
-				treeNode.ImageIndex = Consts.k;
+				treeNode.ImageIndex = Consts.imgDataSetDef;
 				treeNode.SelectedImageIndex = treeNode.ImageIndex;
 				treeNode.Tag = MainForm.SchemaInfo.DataSetDefs[i];
 				for (int j = 0; j < dataSetDef.TableViews.Count; j++)
 				{
 					TreeNode treeNode2 = treeNode.Nodes.Add(dataSetDef.TableViews[j].Name);
-					treeNode2.ImageIndex = Consts.y;
+					treeNode2.ImageIndex = Consts.imgTableView;
 					treeNode2.SelectedImageIndex = treeNode2.ImageIndex;
 					treeNode2.Tag = dataSetDef.TableViews[j];
 				}
@@ -456,8 +456,8 @@ namespace C1.Data.Designer.Gui
 			for (int i = 0; i < MainForm.SchemaInfo.Connections.Count; i++)
 			{
 				TreeNode treeNode = this.connectionTree.Nodes.Add(MainForm.SchemaInfo.Connections[i].Name);
-				treeNode.ImageIndex = Consts.v;
-				treeNode.SelectedImageIndex = Consts.v;
+				treeNode.ImageIndex = Consts.imgConnection;
+				treeNode.SelectedImageIndex = Consts.imgConnection;
 				treeNode.Tag = MainForm.SchemaInfo.Connections[i];
 			}
 		}
@@ -483,7 +483,7 @@ namespace C1.Data.Designer.Gui
 				{
 					return true;
 				}
-				if (MessageBox.Show(Consts.b3, Consts.az, MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == DialogResult.OK)
+				if (MessageBox.Show(Consts.strAskReplaceViewFields, Consts.strCaption, MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == DialogResult.OK)
 				{
 					return true;
 				}
@@ -509,7 +509,7 @@ namespace C1.Data.Designer.Gui
 			DialogResult dialogResult = DialogResult.Yes;
 			if (table.Fields.Count > 0 && confirm)
 			{
-				dialogResult = MessageBox.Show(Consts.cp, Consts.az, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+				dialogResult = MessageBox.Show(Consts.strAskRetrieveFields, Consts.strCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 			}
 			if (dialogResult == DialogResult.Yes)
 			{
@@ -518,10 +518,10 @@ namespace C1.Data.Designer.Gui
 				{
 					for (int i = 0; i < table.Fields.Count; i++)
 					{
-						flag = C1DataSchemaManager.a(table.Fields[i]);
+						flag = C1DataSchemaManager.IsFieldInUse(table.Fields[i]);
 						if (flag)
 						{
-							DialogResult dialogResult2 = MessageBox.Show(Consts.cm, Consts.az, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+							DialogResult dialogResult2 = MessageBox.Show(Consts.strFieldsInUse, Consts.strCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
 							if (dialogResult2 != DialogResult.No)
 							{
 								break;
@@ -546,7 +546,7 @@ namespace C1.Data.Designer.Gui
 				}
 				catch
 				{
-					MessageBox.Show(Consts.ca, Consts.az, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					MessageBox.Show(Consts.strRetrieveFieldsFailed, Consts.strCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				}
 				finally
 				{
@@ -726,11 +726,11 @@ namespace C1.Data.Designer.Gui
 			// redrawn.
 			if (table.CompositeTableDef.TableViews.IndexOf(tableView) == -1)
 			{
-				complexEntityDesignerCtrl.f.RemoveEntity(tableView);
+				complexEntityDesignerCtrl.diagramDesigner.RemoveEntity(tableView);
 			}
 			else
 			{
-				complexEntityDesignerCtrl.f.RefreshDiagramEntity(tableView);
+				complexEntityDesignerCtrl.diagramDesigner.RefreshDiagramEntity(tableView);
 			}
 		}
 
@@ -752,7 +752,7 @@ namespace C1.Data.Designer.Gui
 			}
 			if (designInfo.Owner is TableView)
 			{
-				complexEntityDesignerCtrl.f.RefreshDiagramEntity((TableView)designInfo.Owner, true);
+				complexEntityDesignerCtrl.diagramDesigner.RefreshDiagramEntity((TableView)designInfo.Owner, true);
 			}
 		}
 
@@ -776,11 +776,11 @@ namespace C1.Data.Designer.Gui
 			// drawing.
 			if (table.CompositeTableDef.ViewRelations.IndexOf(viewRelation) == -1)
 			{
-				complexEntityDesignerCtrl.f.RepaintObject(viewRelation);
+				complexEntityDesignerCtrl.diagramDesigner.RepaintObject(viewRelation);
 			}
 			else
 			{
-				complexEntityDesignerCtrl.f.RefreshRelation(viewRelation);
+				complexEntityDesignerCtrl.diagramDesigner.RefreshRelation(viewRelation);
 			}
 		}
 
@@ -929,7 +929,7 @@ namespace C1.Data.Designer.Gui
 		{
 			if (dirty)
 			{
-				MainForm.Instance.statePanel.Text = Consts.di;
+				MainForm.Instance.statePanel.Text = Consts.strModified;
 				return;
 			}
 			MainForm.Instance.statePanel.Text = "";
@@ -955,14 +955,14 @@ namespace C1.Data.Designer.Gui
 					text = (string)dataSet.Tables[i].ExtendedProperties["PublishedName"];
 				}
 				TreeNode treeNode = this.dataSetTablesTree.Nodes.Add(text);
-				treeNode.ImageIndex = Consts.j;
-				treeNode.SelectedImageIndex = Consts.j;
+				treeNode.ImageIndex = Consts.ImageIndexTable;
+				treeNode.SelectedImageIndex = Consts.ImageIndexTable;
 				treeNode.Tag = dataSet.Tables[i];
 				for (int j = 0; j < dataSet.Tables[i].Columns.Count; j++)
 				{
 					TreeNode treeNode2 = treeNode.Nodes.Add(dataSet.Tables[i].Columns[j].ColumnName);
-					treeNode2.ImageIndex = Consts.e;
-					treeNode2.SelectedImageIndex = Consts.e;
+					treeNode2.ImageIndex = Consts.ImageIndexColumn;
+					treeNode2.SelectedImageIndex = Consts.ImageIndexColumn;
 					treeNode2.Tag = dataSet.Tables[i].Columns[j];
 				}
 			}
@@ -1315,19 +1315,19 @@ namespace C1.Data.Designer.Gui
 				// The dialog appears only for a top-level rename while options say
 				// AskConfirmation, and only when the field has dependants. Cancelling leaves flag
 				// false, so related fields keep their names.
-				if (!this.renamingFields && !this.renameAllFields && MainForm.Instance.Options.RenameRelatedFields == RenameRelatedFields.AskConfirmation && C1DataSchemaManager.a(field as TableField, false))
+				if (!this.renamingFields && !this.renameAllFields && MainForm.Instance.Options.RenameRelatedFields == RenameRelatedFields.AskConfirmation && C1DataSchemaManager.IsFieldReferenced(field as TableField, false))
 				{
 					RenameFieldWarningForm renameFieldWarningForm = new RenameFieldWarningForm();
-					renameFieldWarningForm.Text = Consts.az;
-					renameFieldWarningForm.d.Text = string.Format(renameFieldWarningForm.d.Text, field.Name);
+					renameFieldWarningForm.Text = Consts.strCaption;
+					renameFieldWarningForm.labelMessage.Text = string.Format(renameFieldWarningForm.labelMessage.Text, field.Name);
 					if (renameFieldWarningForm.ShowDialog() == DialogResult.OK)
 					{
 						// The first checkbox picks All; otherwise only fields whose name matches
 						// the old name are renamed.
-						this.renameMode = renameFieldWarningForm.f.Checked ? RenameRelatedFields.All : RenameRelatedFields.ContainingOriginalName;
+						this.renameMode = renameFieldWarningForm.radioAll.Checked ? RenameRelatedFields.All : RenameRelatedFields.ContainingOriginalName;
 						// If the choice is not remembered, options are set back to AskConfirmation
 						// so the next rename asks again.
-						if (renameFieldWarningForm.g.Checked)
+						if (renameFieldWarningForm.checkRemember.Checked)
 						{
 							MainForm.Instance.Options.RenameRelatedFields = this.renameMode;
 						}
@@ -1799,11 +1799,11 @@ namespace C1.Data.Designer.Gui
 			{
 				PropertyInfo property = item.GetType().GetProperty("Name");
 				property.SetValue(item, previousName, new object[0]);
-				MessageBox.Show(string.Format(CultureInfo.CurrentUICulture, Consts.b5, new object[]
+				MessageBox.Show(string.Format(CultureInfo.CurrentUICulture, Consts.XWithThisNameAlreadyExist, new object[]
 				{
-					Consts.b(item),
+					Consts.ObjectName(item),
 					item
-				}), Consts.az, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				}), Consts.strCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 			// The caption is refreshed in every case past the null check, whether or not the name
 			// was reverted.

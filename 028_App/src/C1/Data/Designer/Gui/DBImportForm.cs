@@ -1,0 +1,121 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using C1.Data.Design;
+using C1.Data.SchemaObjects;
+
+namespace C1.Data.Designer.Gui
+{
+	/// <summary>
+	/// Import dialog of the designer: picks one of the schema's connections, lists the tables of
+	/// its database (SchemaImporter.Open) and adds the checked ones, with their relations when
+	/// asked, to the schema (SchemaImporter.Import). Written from its caller MainForm (the
+	/// Import menu item); no part declares it.
+	/// </summary>
+	public class DBImportForm : Form
+	{
+		private ComboBox connectionCombo = new ComboBox();
+		private Button connectButton = new Button();
+		private CheckedListBox tableList = new CheckedListBox();
+		private CheckBox relationsCheck = new CheckBox();
+		private Button okButton = new Button();
+		private Button cancelButton = new Button();
+		private SchemaImporter importer;
+
+		public DBImportForm()
+		{
+			Text = Consts.strImportDbDlg;
+			FormBorderStyle = FormBorderStyle.FixedDialog;
+			StartPosition = FormStartPosition.CenterParent;
+			MinimizeBox = false;
+			MaximizeBox = false;
+			ShowInTaskbar = false;
+			ClientSize = new Size(400, 340);
+			connectionCombo.DropDownStyle = ComboBoxStyle.DropDownList;
+			connectionCombo.SetBounds(12, 12, 280, 21);
+			foreach (Connection connection in MainForm.SchemaInfo.Connections)
+				connectionCombo.Items.Add(connection);
+			if (connectionCombo.Items.Count != 0)
+				connectionCombo.SelectedIndex = 0;
+			connectButton.SetBounds(300, 11, 88, 23);
+			connectButton.Text = "Connect";
+			connectButton.Click += new EventHandler(OnConnectClick);
+			tableList.SetBounds(12, 44, 376, 220);
+			tableList.CheckOnClick = true;
+			relationsCheck.SetBounds(12, 272, 376, 20);
+			relationsCheck.Text = "Import relations";
+			relationsCheck.Checked = true;
+			okButton.SetBounds(232, 305, 75, 23);
+			okButton.Text = "OK";
+			okButton.Click += new EventHandler(OnOkClick);
+			cancelButton.SetBounds(313, 305, 75, 23);
+			cancelButton.Text = "Cancel";
+			cancelButton.DialogResult = DialogResult.Cancel;
+			AcceptButton = okButton;
+			CancelButton = cancelButton;
+			Controls.AddRange(new Control[] { connectionCombo, connectButton, tableList, relationsCheck, okButton, cancelButton });
+		}
+
+		/// <summary>
+		/// Reads the table names of the selected connection's database.
+		/// </summary>
+		private void OnConnectClick(object sender, EventArgs e)
+		{
+			Connection connection = connectionCombo.SelectedItem as Connection;
+			if (connection == null)
+			{
+				MessageBox.Show(this, Consts.strNeedConnection, Consts.strCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				return;
+			}
+			try
+			{
+				Cursor = Cursors.WaitCursor;
+				importer = new SchemaImporter(MainForm.SchemaInfo, connection.ConnectionType);
+				importer.Connection = connection;
+				importer.Open(connection.ConnectionString);
+				tableList.Items.Clear();
+				foreach (string table in importer.Tables)
+					tableList.Items.Add(table);
+			}
+			catch (Exception ex)
+			{
+				importer = null;
+				MessageBox.Show(this, ex.Message, Consts.strCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			finally
+			{
+				Cursor = Cursors.Default;
+			}
+		}
+
+		/// <summary>
+		/// Adds the checked tables to the schema; nothing checked closes the dialog unchanged.
+		/// </summary>
+		private void OnOkClick(object sender, EventArgs e)
+		{
+			if (importer == null || tableList.CheckedItems.Count == 0)
+			{
+				DialogResult = DialogResult.Cancel;
+				return;
+			}
+			try
+			{
+				Cursor = Cursors.WaitCursor;
+				importer.SelectedTables.Clear();
+				foreach (string table in tableList.CheckedItems)
+					importer.SelectedTables.Add(table);
+				importer.Import(relationsCheck.Checked);
+				MainForm.SchemaDesigner.SetDirtyFlag(true);
+				DialogResult = DialogResult.OK;
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(this, ex.Message, Consts.strCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			finally
+			{
+				Cursor = Cursors.Default;
+			}
+		}
+	}
+}
