@@ -165,12 +165,12 @@ namespace C1.TorveRex
 
 			// Alpha entries are written when the state is all defaults, when they differ from
 			// opaque, or when a conformance level is set; 30 percent becomes "0.70".
-			if (IsEmpty || BackOpacity != 0 || doc.ConformanceLevel != PdfConformanceLevel.None)
+			if (IsEmpty || BackOpacity != 0 || doc.ConformanceLevel != PdfAConformanceLevel.None)
 			{
 				doc.AddDictEntry("ca", ((100 - BackOpacity) / 100).ToString("F", System.Globalization.CultureInfo.InvariantCulture));
 			}
 
-			if (IsEmpty || ForeOpacity != 0 || doc.ConformanceLevel != PdfConformanceLevel.None)
+			if (IsEmpty || ForeOpacity != 0 || doc.ConformanceLevel != PdfAConformanceLevel.None)
 			{
 				doc.AddDictEntry("CA", ((100 - ForeOpacity) / 100).ToString("F", System.Globalization.CultureInfo.InvariantCulture));
 			}
