@@ -584,7 +584,7 @@ namespace C1.Win.C1Themes {
 		public C1ThemeController() {
 			// The controller is added to the static list and is removed only in Dispose, so an
 			// undisposed controller stays referenced by the static list.
-			C1.Util.Licensing.a.a(typeof(C1ThemeController), this);
+			C1.Util.Licensing.ProviderInfo.Validate(typeof(C1ThemeController), this);
 			lock (controllersLock) {
 				controllers.Add(this);
 			}
@@ -936,18 +936,18 @@ namespace C1.Win.C1Themes {
 		}
 
 		static void GetControlThemeVersions(Type controlType, out C1ThemeVersion minFeatureVersion, out C1ThemeVersion maxFeatureVersion) {
-			// Both bounds fall back to C1Theme.f when the control's assembly has no
+			// Both bounds fall back to C1Theme.v_current when the control's assembly has no
 			// ControlThemeVersion type or lacks one of its fields.
-			minFeatureVersion = C1Theme.f;
-			maxFeatureVersion = C1Theme.f;
+			minFeatureVersion = C1Theme.v_current;
+			maxFeatureVersion = C1Theme.v_current;
 			Type tp = controlType.Assembly.GetType("C1.Win.C1Themes.ControlThemeVersion", false, false);
 			if (tp == null) return;
 
 			FieldInfo member = tp.GetField("Min");
-			if (member != null) minFeatureVersion = C1ThemeVersion.Parse((string)member.GetValue(null), false, C1Theme.f);
+			if (member != null) minFeatureVersion = C1ThemeVersion.Parse((string)member.GetValue(null), false, C1Theme.v_current);
 
 			member = tp.GetField("Current");
-			if (member != null) maxFeatureVersion = C1ThemeVersion.Parse((string)member.GetValue(null), false, C1Theme.f);
+			if (member != null) maxFeatureVersion = C1ThemeVersion.Parse((string)member.GetValue(null), false, C1Theme.v_current);
 		}
 
 		private static CObjectThemer GetObjectThemer(object obj) {
@@ -1400,14 +1400,14 @@ namespace C1.Win.C1Themes {
 				// whose newest supported Major.Minor is older than this library's, gets a warning
 				// and is left unthemed. For example a maximum of 3.1 against a library at 4.0 is
 				// rejected, while 4.0 against 4.0 passes.
-				if (controlMinVersion.FormatVersion > C1Theme.e.FormatVersion) {
+				if (controlMinVersion.FormatVersion > C1Theme.vcr.FormatVersion) {
 					WarningForm.ShowWarning(string.Format(Strings.C1ThemeController.NewerC1ThemesVersionRequired, obj.GetType().Name, "4.0", controlMaxVersion.AssemblyVersion),
 						VersionWarningKey + obj.GetType().Name);
 
 					return false;
 				}
-				else if (controlMaxVersion.FormatVersion.Major < C1Theme.e.FormatVersion.Major ||
-					(controlMaxVersion.FormatVersion.Major == C1Theme.e.FormatVersion.Major && controlMaxVersion.FormatVersion.Minor < C1Theme.e.FormatVersion.Minor)) {
+				else if (controlMaxVersion.FormatVersion.Major < C1Theme.vcr.FormatVersion.Major ||
+					(controlMaxVersion.FormatVersion.Major == C1Theme.vcr.FormatVersion.Major && controlMaxVersion.FormatVersion.Minor < C1Theme.vcr.FormatVersion.Minor)) {
 					WarningForm.ShowWarning(string.Format(Strings.C1ThemeController.OldestC1ThemesVersionRequired, obj.GetType().Name, "4.0", obj.GetType().Assembly.GetName().Name, controlMaxVersion.AssemblyVersion),
 						VersionWarningKey + obj.GetType().Name);
 

@@ -94,6 +94,11 @@ namespace C1.Zip
 		{
 			_stream = null;
 		}
+
+		/// <summary>
+		/// Closes the archive; the same as <see cref="Dispose"/>.
+		/// </summary>
+		public void Close() => Dispose();
 		#endregion
 
 		//------------------------------------------------------------------------------------------
