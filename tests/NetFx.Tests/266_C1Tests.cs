@@ -5,6 +5,7 @@ using C1.Framework;
 using C1.Win.Accessibility.Items;
 using C1.Win.C1ScrollBar;
 using C1.Win.SuperTooltip;
+using C1.Win.Themes;
 using Xunit;
 
 namespace NetFx.Tests
@@ -31,6 +32,28 @@ namespace NetFx.Tests
         {
             public bool HasValue(string key) => key.EndsWith("UseSystemStyle") || key.EndsWith("SmoothTransitions");
             public bool GetBool(string key) => false;
+        }
+
+        class Themed
+        {
+            public System.Collections.Generic.Dictionary<string, object> Values = new System.Collections.Generic.Dictionary<string, object>();
+            public bool HasValue(string key) => Values.ContainsKey(key);
+            public Color GetColor(string key) => (Color)Values[key];
+            public Padding GetThickness(string key) => (Padding)Values[key];
+        }
+
+        // a control library's theme style: the bar with its thumb under C1ScrollBar\
+        class BarStyle : BaseC1FrameworkStyle
+        {
+            public BarStyle(BaseThemeProvider p, string name = "C1ScrollBar") : base(p, name) { if (p != null) { Root = name; Thumb = new BarStyle(null, "Thumb"); } }
+            public Color BackColor { get => (Color)GetProperty("BackColor"); set => SetProperty(value, "BackColor"); }
+            public Thickness Padding { get => (Thickness)GetProperty("Padding"); set => SetProperty(value, "Padding"); }
+            public BarStyle Thumb { get => (BarStyle)GetProperty("Thumb"); set => SetProperty(value, "Thumb"); }
+        }
+
+        class BarTheme : BaseThemeProvider
+        {
+            protected override BaseStyle CreateEmptyTheme() => new BarStyle(this);
         }
 
         static T OnForm<T>(T control) where T : Control
@@ -67,6 +90,38 @@ namespace NetFx.Tests
             bar.ThemeChanged(new Theme());
             Assert.False(bar.UseSystemStyle);
             Assert.False(bar.SmoothTransitions);
+        }
+
+        [Fact]
+        public void ThemeStyleHoldsTheThemeKeepsValuesSetInCodeAndHandsThemOn()
+        {
+            var theme = new Themed();
+            theme.Values["C1ScrollBar\\Background"] = Color.Navy;   // the background brush node
+            theme.Values["C1ScrollBar\\Padding"] = new Padding(2);
+            theme.Values["C1ScrollBar\\Thumb\\BackColor"] = Color.Red;
+            var provider = new BarTheme();
+            var style = (BarStyle)provider.CurrentTheme;
+            int changes = 0;
+            provider.PropertyChanged += (s, e) => changes++;
+            provider.ApplyTheme(theme);
+            Assert.Equal(1, changes);
+            Assert.Equal(Color.Red, style.Thumb.BackColor);
+            C1.Framework.Style handed = style.GetStyle();
+            Assert.Equal(Color.Navy, handed.BackColor);
+            Assert.Equal(2, handed.Padding.Left);
+            style.Thumb.BackColor = Color.Green;             // a nested change reaches the provider
+            Assert.Equal(2, changes);
+            theme.Values["C1ScrollBar\\Thumb\\BackColor"] = Color.Blue;
+            theme.Values["C1ScrollBar\\Background"] = Color.Gray;
+            provider.ApplyTheme(theme);
+            Assert.Equal(Color.Green, style.Thumb.BackColor);
+            Assert.Equal(Color.Gray, style.BackColor);
+            Assert.False(style.IsDefault);
+            style.Reset();
+            Assert.Equal(Color.Blue, style.Thumb.BackColor);
+            Assert.True(style.IsDefault);
+            provider.ApplyTheme(null);
+            Assert.Equal(Color.Empty, style.BackColor);
         }
 
         [Fact]

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using C1.Framework;
+using C1.Win.Themes.Shared;
 
 namespace C1.Win.Themes
 {
@@ -324,7 +325,7 @@ namespace C1.Win.Themes
         private static MethodInfo shouldSerializeFontMethod;
 
         // IMPORTANT: don't modify!!!
-        internal override void LoadTheme(ep node)
+        internal override void LoadTheme(SettingsStore node)
         {
             // Mirrors BaseStyle.LoadTheme but adds Framework-specific types: Thickness, Corners
             // and the Background brush node.
@@ -379,7 +380,7 @@ namespace C1.Win.Themes
                                     // Missing font parts are filled from the empty theme's font of
                                     // the same name.
                                     Font ds = (Font)EmptyStyle.GetProperty(key);
-                                    m_d(node.GetMergedFont(root, ds), v);
+                                    m_d(node.ReadFont(root, ds), v);
                                 }
                             }
                         }
@@ -397,7 +398,7 @@ namespace C1.Win.Themes
                                 if (key == BackColorName && node.HasValue(Root + BackgroundNode))
                                 {
                                     if (OwnBackBrushProvider == null) OwnBackBrushProvider = new BackgroundBrushProvider();
-                                    eq.m_f(node, OwnBackBrushProvider, Root + BackgroundNode);
+                                    node.ApplyBackground(OwnBackBrushProvider, Root + BackgroundNode);
                                     // The color property is kept in step with the brush color so
                                     // both report the same value.
                                     m_d(OwnBackBrushProvider.BackColor, v);
@@ -410,7 +411,7 @@ namespace C1.Win.Themes
                                 if (node.HasValue(root))
                                 {
                                     if (t == thicknessType)
-                                        m_d(eq.m_b(node, root), v);
+                                        m_d(node.ReadThickness(root), v);
                                     else if (t == intType)
                                         m_d(node.GetInt(root), v);
                                     else if (t == doubleType)
@@ -420,26 +421,26 @@ namespace C1.Win.Themes
                                     else if (t == boolType)
                                         m_d(node.GetBool(root), v);
                                     else if (t == cornersType)
-                                        m_d(eq.m_d(node, root), v);
+                                        m_d(node.ReadCorners(root), v);
                                     else if (t.IsEnum)
                                     {
-                                        // Known enums go through m_f with an explicit fallback
+                                        // Known enums go through GetEnum with an explicit fallback
                                         // value; any other enum is parsed by name.
                                         if (t == alignmentType)
-                                            m_d(node.m_f(root, Framework.Alignment.NotSet), v);
+                                            m_d(node.GetEnum(root, Framework.Alignment.NotSet), v);
                                         else if (t == imageAlignmentType)
-                                            m_d(node.m_f(root, Framework.ImageAlignment.LeftTop), v);
+                                            m_d(node.GetEnum(root, Framework.ImageAlignment.LeftTop), v);
                                         else if (t == imageScalingType)
-                                            m_d(node.m_f(root, Framework.ImageScaling.Clip), v);
+                                            m_d(node.GetEnum(root, Framework.ImageScaling.Clip), v);
                                         else if (t == trimmingType)
-                                            m_d(node.m_f(root, StringTrimming.None), v);
+                                            m_d(node.GetEnum(root, StringTrimming.None), v);
                                         else
                                         {
                                             try
                                             {
                                                 // Parsing errors, including an unknown name, are
                                                 // swallowed and the property keeps its value.
-                                                object parsed = Enum.Parse(v.p_a.PropertyType, node.m_d(root));
+                                                object parsed = Enum.Parse(v.p_a.PropertyType, node.GetEnumText(root));
                                                 m_d(parsed, v);
                                             }
                                             catch { }
@@ -451,7 +452,7 @@ namespace C1.Win.Themes
                                     // Corners may be given as a subtree with no value of its own,
                                     // so a non-empty tree is read as well.
                                     if (!node.IsTreeEmpty(root))
-                                        m_d(eq.m_d(node, root), v);
+                                        m_d(node.ReadCorners(root), v);
                                 }
                             }
                         }

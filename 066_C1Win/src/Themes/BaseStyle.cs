@@ -3,11 +3,11 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.Themes.Shared;
-using Alignment = C1.Win.Themes.Shared.Alignment;
-using ImageAlignment = C1.Win.Themes.Shared.ImageAlignment;
+using Alignment = C1.Framework.Alignment;
+using ImageAlignment = C1.Framework.ImageAlignment;
 using PadType = System.Windows.Forms.Padding;
 using Image = System.Drawing.Image;
-using ImageScaling = C1.Win.Themes.Shared.ImageScaling;
+using ImageScaling = C1.Framework.ImageScaling;
 
 namespace C1.Win.Themes
 {
@@ -190,14 +190,14 @@ namespace C1.Win.Themes
             // A null theme is ignored here; the provider handles null by copying the empty theme
             // instead.
             if (newTheme != null && !IsDisposed)
-                LoadTheme(new ep(newTheme));
+                LoadTheme(new SettingsStore(newTheme));
         }
 
         /// <summary>
         /// Loads theme data from the raw theme node.
         /// </summary>
         /// <param name="node">Theme node for this style.</param>
-        internal virtual void LoadTheme(ep node)
+        internal virtual void LoadTheme(SettingsStore node)
         {
             if (node == null) return;
 
@@ -242,7 +242,7 @@ namespace C1.Win.Themes
                             else if (ThemeProvider != null)
                             {
                                 Font ds = (Font)EmptyStyle.GetProperty(key);
-                                m_d(node.GetMergedFont(root, ds), v);
+                                m_d(node.ReadFont(root, ds), v);
                             }
                         }
                     }
@@ -263,21 +263,19 @@ namespace C1.Win.Themes
                         else if (t.IsEnum)
                         {
                             if (t == alignmentType)
-                                m_d(node.m_f(root, Alignment.NotSet), v);
+                                m_d(node.GetEnum(root, Alignment.NotSet), v);
                             else if (t == imageAlignmentType)
-                                m_d(node.m_f(root, ImageAlignment.LeftTop), v);
+                                m_d(node.GetEnum(root, ImageAlignment.LeftTop), v);
                             else if (t == imageScalingType)
-                                m_d(node.m_f(root, ImageScaling.Clip), v);
+                                m_d(node.GetEnum(root, ImageScaling.Clip), v);
                             else if (t == trimmingType)
-                                m_d(node.m_f(root, StringTrimming.None), v);
+                                m_d(node.GetEnum(root, StringTrimming.None), v);
                             else
                             {
                                 try
                                 {
-                                    object parsed = Enum.Parse(v.p_a.PropertyType, node.m_d(root));
-                                    // Unlike the other branches, this stores the parsed value
-                                    // under the name "LoadTheme", not under the property itself.
-                                    SetProperty(parsed, nameof(LoadTheme));
+                                    object parsed = Enum.Parse(v.p_a.PropertyType, node.GetEnumText(root));
+                                    m_d(parsed, v);
                                 }
                                 catch { }
                             }

@@ -1,3 +1,5 @@
+using C1.Win.Themes.Shared;
+
 namespace C1.Win.Themes {
     internal class ControlThemeVersion
     {
@@ -72,7 +74,7 @@ internal static class ThemeStoreExtensions
 
     internal static C1.Framework.Corners ReadCorners(this SettingsStore store, string key)
     {
-        return (C1.Framework.Corners)store.m_a(key);
+        return store.ReadCornersOrDefault(key, C1.Framework.Corners.Empty);
     }
 
     internal static C1.Framework.Corners ReadCornersOrDefault(this SettingsStore store, string key, C1.Framework.Corners defaultValue)
@@ -86,7 +88,7 @@ internal static class ThemeStoreExtensions
 
     internal static void ApplyBackground(this SettingsStore store, C1.Framework.BackgroundBrushProvider provider, string key)
     {
-        BackgroundValue value = BrushLoader.m_h(store, key, null);
+        BackgroundValue value = BrushLoader.ParseValueFromString(store, key);
         provider.BackColor = System.Drawing.Color.Transparent;
         provider.GradientColor = System.Drawing.Color.Transparent;
         provider.GradientMode = C1.Framework.GradientMode.None;
@@ -100,18 +102,18 @@ internal static class ThemeStoreExtensions
         SolidBackground solid = value as SolidBackground;
         if (solid != null)
         {
-            provider.BackColor = solid.p_a;
+            provider.BackColor = solid.Color;
             return;
         }
 
-        LinearGradientBackground linear = value as LinearGradientBackground;
+        GradientBackgroundBase linear = value as GradientBackgroundBase;
         if (linear != null)
         {
-            provider.GradientMode = (C1.Framework.GradientMode)GradientModeMapper.m_e(((GradientBackgroundBase)linear).p_b);
-            provider.GammaCorrection = ((GradientBackgroundBase)linear).p_a;
-            provider.BackColor = linear.p_a;
-            provider.GradientColor = linear.p_b;
-            provider.Blend = linear.p_c;
+            provider.GradientMode = (C1.Framework.GradientMode)GradientModeMapper.AngleToGradientMode(linear.PolygonRotation);
+            provider.GammaCorrection = linear.GammaCorrection;
+            provider.BackColor = linear.Color1;
+            provider.GradientColor = linear.Color2;
+            provider.Blend = linear.Blend;
             return;
         }
 
@@ -120,29 +122,29 @@ internal static class ThemeStoreExtensions
         {
             // Radial fills take their center from the stored value; every other fill keeps the
             // default of (50, 50).
-            provider.Center = ((CenteredBackground)radial).p_a;
+            provider.Center = radial.Center;
             provider.GradientMode = C1.Framework.GradientMode.Radial;
-            provider.BackColor = radial.p_a;
-            provider.GradientColor = radial.p_b;
-            provider.Blend = radial.p_c;
+            provider.BackColor = radial.CenterColor;
+            provider.GradientColor = radial.SurroundColor;
+            provider.Blend = radial.Blend;
             return;
         }
 
         InterpolatedBrushDescriptor interpolated = value as InterpolatedBrushDescriptor;
         if (interpolated != null)
         {
-            provider.GradientMode = (C1.Framework.GradientMode)GradientModeMapper.m_e(interpolated.p_b);
-            provider.GammaCorrection = ((GradientBackgroundBase)interpolated).p_a;
-            provider.InterpolationColors = interpolated.p_a;
+            provider.GradientMode = (C1.Framework.GradientMode)GradientModeMapper.AngleToGradientMode(interpolated.PolygonRotation);
+            provider.GammaCorrection = interpolated.GammaCorrection;
+            provider.InterpolationColors = interpolated.InterpolationColors;
             return;
         }
 
         RadialInterpolatedBackground radialInterpolated = value as RadialInterpolatedBackground;
         if (radialInterpolated != null)
         {
-            provider.Center = ((CenteredBackground)radialInterpolated).p_a;
+            provider.Center = radialInterpolated.Center;
             provider.GradientMode = C1.Framework.GradientMode.Radial;
-            provider.InterpolationColors = radialInterpolated.p_a;
+            provider.InterpolationColors = radialInterpolated.InterpolationColors;
             return;
         }
 

@@ -77,6 +77,48 @@ namespace C1.Win.Themes.Shared
             return Call("GetImage", key) as Image;
         }
 
+        public double GetDouble(string key)
+        {
+            return Convert.ToDouble(Call("GetDouble", key));
+        }
+
+        public double GetDouble(string key, double defaultValue)
+        {
+            return HasValue(key) ? GetDouble(key) : defaultValue;
+        }
+
+        public string GetString(string key, string defaultValue)
+        {
+            return HasValue(key) ? Convert.ToString(Call("GetString", key)) : defaultValue;
+        }
+
+        public Font GetFont(string key)
+        {
+            return Call("GetFont", key) as Font;
+        }
+
+        public Font GetFont(string key, Font defaultValue)
+        {
+            return HasValue(key) ? GetFont(key) ?? defaultValue : defaultValue;
+        }
+
+        /// <summary>
+        /// The text of the enum value stored under the key.
+        /// </summary>
+        public string GetEnumText(string key)
+        {
+            return Convert.ToString(Call("GetEnumStr", key) ?? Call("GetString", key));
+        }
+
+        /// <summary>
+        /// Whether neither the key nor any key below it holds a value.
+        /// </summary>
+        public bool IsTreeEmpty(string key)
+        {
+            object v = Call("IsTreeEmpty", key);
+            return v is bool ? (bool)v : !HasValue(key);
+        }
+
         public Padding GetThickness(string key)
         {
             object v = Call("GetThickness", key);
@@ -88,6 +130,11 @@ namespace C1.Win.Themes.Shared
                 return new Padding(t.Left, t.Top, t.Right, t.Bottom);
             }
             return Padding.Empty;
+        }
+
+        public Padding GetThickness(string key, Padding defaultValue)
+        {
+            return HasValue(key) ? GetThickness(key) : defaultValue;
         }
 
         public T GetEnum<T>(string key, T defaultValue) where T : struct
@@ -192,6 +239,10 @@ namespace C1.Win.Themes.Shared
 
         public float PolygonRotation { get; set; }
 
+        public bool GammaCorrection { get; set; } = true;
+
+        public Blend Blend { get; set; }
+
         public override bool RectangleAligned
         {
             get { return true; }
@@ -201,7 +252,114 @@ namespace C1.Win.Themes.Shared
         {
             if (rect.Width <= 0 || rect.Height <= 0)
                 return new SolidBrush(Color1);
-            return new LinearGradientBrush(rect, Color1, Color2, PolygonRotation);
+            LinearGradientBrush brush = new LinearGradientBrush(rect, Color1, Color2, PolygonRotation);
+            brush.GammaCorrection = GammaCorrection;
+            if (Blend != null)
+                brush.Blend = Blend;
+            return brush;
+        }
+    }
+
+    /// <summary>
+    /// A linear gradient through several colors (InterpolationColors) along an angle.
+    /// </summary>
+    public class InterpolatedBrushDescriptor : GradientBackgroundBase
+    {
+        public InterpolatedBrushDescriptor(ColorBlend interpolationColors, float rotation)
+            : base(interpolationColors.Colors[0], interpolationColors.Colors[interpolationColors.Colors.Length - 1], rotation)
+        {
+            InterpolationColors = interpolationColors;
+        }
+
+        public ColorBlend InterpolationColors { get; set; }
+
+        public override Brush CreateBrush(Rectangle rect)
+        {
+            Brush brush = base.CreateBrush(rect);
+            LinearGradientBrush linear = brush as LinearGradientBrush;
+            if (linear != null)
+                linear.InterpolationColors = InterpolationColors;
+            return brush;
+        }
+    }
+
+    /// <summary>
+    /// A radial gradient from the center (Center, percent of the rectangle) to the rectangle's edge.
+    /// </summary>
+    public abstract class CenteredBackground : BackgroundValue
+    {
+        public Point Center { get; set; } = new Point(50, 50);
+
+        public override bool RectangleAligned
+        {
+            get { return true; }
+        }
+
+        public override Brush CreateBrush(Rectangle rect)
+        {
+            if (rect.Width <= 0 || rect.Height <= 0)
+                return new SolidBrush(Color.Empty);
+            GraphicsPath path = new GraphicsPath();
+            path.AddEllipse(rect);
+            PathGradientBrush brush = new PathGradientBrush(path);
+            brush.CenterPoint = new PointF(rect.X + rect.Width * Center.X / 100f, rect.Y + rect.Height * Center.Y / 100f);
+            Fill(brush);
+            return brush;
+        }
+
+        protected abstract void Fill(PathGradientBrush brush);
+    }
+
+    /// <summary>
+    /// A radial gradient between two colors.
+    /// </summary>
+    public class RadialGradientBackground : CenteredBackground
+    {
+        public Color CenterColor { get; set; }
+
+        public Color SurroundColor { get; set; }
+
+        public Blend Blend { get; set; }
+
+        protected override void Fill(PathGradientBrush brush)
+        {
+            brush.CenterColor = CenterColor;
+            brush.SurroundColors = new Color[] { SurroundColor };
+            if (Blend != null)
+                brush.Blend = Blend;
+        }
+    }
+
+    /// <summary>
+    /// A radial gradient through several colors.
+    /// </summary>
+    public class RadialInterpolatedBackground : CenteredBackground
+    {
+        public ColorBlend InterpolationColors { get; set; }
+
+        protected override void Fill(PathGradientBrush brush)
+        {
+            brush.InterpolationColors = InterpolationColors;
+        }
+    }
+
+    /// <summary>
+    /// Maps a gradient's angle to the nearest C1.Framework.GradientMode.
+    /// </summary>
+    internal static class GradientModeMapper
+    {
+        public static byte AngleToGradientMode(float angle)
+        {
+            float a = angle % 180f;
+            if (a < 0)
+                a += 180f;
+            switch ((int)Math.Round(a / 45f) % 4)
+            {
+                case 1: return 3;
+                case 2: return 2;
+                case 3: return 4;
+                default: return 1;
+            }
         }
     }
 
