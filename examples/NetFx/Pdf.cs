@@ -7,7 +7,7 @@ using C1.TorveRex;
 namespace Examples
 {
     /// <summary>
-    /// 014_TorveRex: writes a PDF document with an image (deflated, with its alpha mask), a graphics state and bookmarks on a page
+    /// 014_TorveRex: writes a PDF document with an image (deflated, with its alpha mask), a graphics state, bookmarks, notes (a text box in an embedded font subset, a rectangle) and form fields (text box, check box, radio buttons, combo and list box) on a page
     /// through the document's writer classes into the folder given on the command line (else a temp folder).
     /// </summary>
     public static class Pdf
@@ -30,12 +30,28 @@ namespace Examples
             doc._graphicsStates.Add(new PdfGraphicsState { BlendMode = BlendMode.Multiply, ForeOpacity = 50 });
             doc._bookmarks.Add(new PdfBookmark("Contents", 0, page, 700));
             doc._bookmarks.Add(new PdfBookmark("Picture", 1, page, 400));
+            // notes: a text box drawn in a TrueType font (embedded as a subset of the glyphs it shows) and a rectangle
+            doc.AddNote(new PdfTextNote { Contents = "Hello, PDF notes", Opacity = 100, Font = new Font("DejaVu Sans", 12f) }, new RectangleF(72, 650, 220, 40));
+            // form fields: a text box, a check box, a group of two radio buttons, a combo box and a list box
+            doc.AddField(new PdfTextBox { Name = "name", Text = "Ann", Font = new Font("DejaVu Sans", 10f) }, new RectangleF(320, 700, 200, 20));
+            doc.AddField(new PdfCheckBox { Name = "agree", Checked = true }, new RectangleF(320, 670, 14, 14));
+            doc.AddField(new PdfRadioButton { Name = "size", Checked = true }, new RectangleF(320, 640, 14, 14));
+            doc.AddField(new PdfRadioButton { Name = "size" }, new RectangleF(350, 640, 14, 14));
+            var combo = new PdfComboBox { Name = "color" };
+            combo.Items.AddRange(new[] { "Red", "Green", "Blue" });
+            combo.Text = "Green";
+            doc.AddField(combo, new RectangleF(320, 600, 120, 20));
+            var list = new PdfListBox { Name = "fruit" };
+            list.Items.AddRange(new[] { "Apple", "Pear", "Plum" });
+            doc.AddField(list, new RectangleF(320, 520, 120, 60));
+            doc.AddNote(new PdfSquareNote { Contents = "A rectangle note", Opacity = 100, Thickness = 2, FillColor = Color.LightGreen }, new RectangleF(72, 560, 120, 60));
 
             string path = Path.Combine(dir, "sample.pdf");
             using (var fs = File.Create(path))
                 doc.Save(fs);
             Console.WriteLine("wrote " + path + ", " + new FileInfo(path).Length + " bytes, "
-                + doc._images.Count + " image(s), " + doc._graphicsStates.Count + " graphics state(s) and " + doc._bookmarks._valid.Count + " bookmark(s)");
+                + doc._images.Count + " image(s), " + doc._graphicsStates.Count + " graphics state(s) and " + doc._bookmarks._valid.Count + " bookmark(s), "
+                + doc._annots.Count + " note(s), " + doc._acrofields.Count + " field(s), " + doc._fonts.FindAll(f => f._used).Count + " font(s)");
         }
     }
 }

@@ -166,5 +166,133 @@ namespace NetFx.Tests
             Assert.Contains("/Prev 4 0 R", Obj(pdf, 6));
             Assert.DoesNotContain("Elsewhere", pdf);
         }
+            static int U16(byte[] b, int at) => (b[at] << 8) | b[at + 1];
+        static uint U32(byte[] b, int at) => (uint)(b[at] << 24 | b[at + 1] << 16 | b[at + 2] << 8 | b[at + 3]);
+
+        [Fact]
+        public void NotesWithTheirAppearancesAndTheEmbeddedFontSubset()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.AddNote(new PdfTextNote { Contents = "Hi", Font = new Font("DejaVu Sans", 10f) }, new RectangleF(100, 600, 200, 50));
+            doc.AddNote(new PdfSquareNote { Contents = "box", Thickness = 2, FillColor = Color.Red }, new RectangleF(100, 400, 80, 40));
+            string pdf = Save(doc, out byte[] bytes);
+
+            // 1..5 font file, descriptor, CID font, ToUnicode, Type0; 6 text note, 7 page's annotations, 8 popup, 9 view;
+            // 10 square note, 11 popup, 12 view, 13 border; 14 page
+            Assert.Contains("/Annots [6 0 R 8 0 R 10 0 R 11 0 R]", Obj(pdf, 14));
+            Assert.Contains("[6 0 R 8 0 R 10 0 R 11 0 R]", Obj(pdf, 7));
+            string note = Obj(pdf, 6);
+            Assert.Contains("/Subtype /FreeText", note);
+            Assert.Contains("/Contents (Hi)", note);
+            Assert.Contains("/AP <</N 9 0 R>>", note);
+            Assert.Contains("/Subtype /Popup", Obj(pdf, 8));
+            Assert.Contains("/Font<</F14 5 0 R>>", Obj(pdf, 9));
+            string square = Obj(pdf, 10);
+            Assert.Contains("/BS 13 0 R", square);
+            Assert.Contains("/IC [1 0 0]", square);
+            Assert.Contains("/W 2", Obj(pdf, 13));
+            Assert.Contains("1 0 0 rg", Encoding.ASCII.GetString(Inflate(Stream(pdf, bytes, 12))));
+
+            Assert.Contains("/Encoding /Identity-H", Obj(pdf, 5));
+            Assert.Matches(@"/FontName /[A-Z]{6}\+DejaVu#20Sans", Obj(pdf, 2));
+            Assert.Contains("/FontFile2 1 0 R", Obj(pdf, 2));
+            // the glyph ids the view shows map back to the text
+            string view = Encoding.ASCII.GetString(Inflate(Stream(pdf, bytes, 9)));
+            Assert.Contains("/F14 10 Tf", view);
+            var shown = Regex.Matches(view, @"<([0-9A-F]{4})> Tj");
+            string toUnicode = Encoding.ASCII.GetString(Inflate(Stream(pdf, bytes, 4)));
+            Assert.Equal(2, shown.Count);
+            Assert.Contains("<" + shown[0].Groups[1].Value + "> <0048>", toUnicode);
+            Assert.Contains("<" + shown[1].Groups[1].Value + "> <0069>", toUnicode);
+
+            // the subset: a valid sfnt whose glyf holds glyph 0 and the two glyphs shown, the others empty
+            byte[] ttf = Inflate(Stream(pdf, bytes, 1));
+            Assert.Contains("/Length1 " + ttf.Length, Obj(pdf, 1));
+            var tables = new System.Collections.Generic.Dictionary<string, int>();
+            for (int i = 0; i < U16(ttf, 4); i++)
+                tables[Encoding.ASCII.GetString(ttf, 12 + 16 * i, 4)] = (int)U32(ttf, 12 + 16 * i + 8);
+            uint sum = 0;
+            for (int i = 0; i < ttf.Length; i += 4)
+                sum = unchecked(sum + U32(ttf, i));
+            Assert.Equal(0xB1B0AFBAu, sum);
+            int loca = tables["loca"], glyphs = U16(ttf, tables["maxp"] + 4);
+            var kept = new System.Collections.Generic.List<int>();
+            for (int g = 0; g < glyphs; g++)
+                if (U32(ttf, loca + 4 * g + 4) > U32(ttf, loca + 4 * g))
+                    kept.Add(g);
+            Assert.Equal(new[] { 0, Convert.ToInt32(shown[0].Groups[1].Value, 16), Convert.ToInt32(shown[1].Groups[1].Value, 16) }, kept.ToArray());
+            int h = tables["glyf"] + (int)U32(ttf, loca + 4 * kept[1]);
+            Assert.True(U16(ttf, h) < 0x8000 && U16(ttf, h + 6) > U16(ttf, h + 2)); // a simple glyph with a box
+        }
+    
+        [Fact]
+        public void FormFieldsWriteWidgetsTheirGroupAndTheForm()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.AddField(new PdfTextBox { Name = "name", Text = "Ann", Font = new Font("DejaVu Sans", 10f) }, new RectangleF(72, 700, 200, 20));
+            doc.AddField(new PdfCheckBox { Name = "agree", Checked = true }, new RectangleF(72, 670, 14, 14));
+            doc.AddField(new PdfRadioButton { Name = "size", Checked = true }, new RectangleF(72, 640, 14, 14));
+            doc.AddField(new PdfRadioButton { Name = "size" }, new RectangleF(100, 640, 14, 14));
+            var combo = new PdfComboBox { Name = "color" };
+            combo.Items.AddRange(new[] { "Red", "Green" });
+            combo.Text = "Green";
+            doc.AddField(combo, new RectangleF(72, 600, 100, 20));
+            var list = new PdfListBox { Name = "fruit" };
+            list.Items.AddRange(new[] { "Apple", "Pear" });
+            doc.AddField(list, new RectangleF(72, 520, 100, 60));
+            var button = new PdfPushButton { Name = "top", Text = "Top" };
+            button.Actions.Released.Add(new PdfPushButton.Action(ButtonAction.GotoPage, "1"));
+            doc.AddField(button, new RectangleF(200, 520, 60, 20));
+            string pdf = Save(doc, out byte[] bytes);
+
+            int form = int.Parse(Regex.Match(pdf, @"/AcroForm (\d+) 0 R").Groups[1].Value);
+            var fields = Regex.Matches(Obj(pdf, form), @"(\d+) 0 R");
+            Assert.Equal(6, fields.Count);
+            string Field(string name) => Obj(pdf, int.Parse(fields[Array.FindIndex(new[] { "name", "agree", "size", "color", "fruit" }, n => n == name)].Groups[1].Value));
+            string text = Field("name");
+            Assert.Contains("/FT /Tx", text);
+            Assert.Contains("/T (name)", text);
+            Assert.Contains("/V (Ann)", text);
+            Assert.Contains("/Subtype /Widget", text);
+            string check = Field("agree");
+            Assert.Contains("/FT /Btn", check);
+            Assert.Contains("/V /Yes", check);
+            string group = Field("size");
+            Assert.Contains("/Kids [", group);
+            Assert.Contains("/FT /Btn", group);
+            string comboObj = Field("color");
+            Assert.Contains("/FT /Ch", comboObj);
+            Assert.Contains("/Opt [[(1)(Red)][(2)(Green)]]", comboObj);
+            Assert.Contains("/Ff 917504", comboObj); // combo, editable, sorted
+            Assert.Contains("/FT /Ch", Field("fruit"));
+            // the button's action goes to the page, written after the fields (their objects counted ahead)
+            Assert.Contains("/D [" + page._objID + " 0 R/Fit]", Obj(pdf, int.Parse(fields[5].Groups[1].Value) + 2));
+            Assert.Contains("/Type /Page\r\n", Obj(pdf, page._objID));
+            // the page lists the six widgets and the radio group's second button
+            Assert.Equal(7, Regex.Matches(Regex.Match(pdf, @"/Annots \[[^\]]*\]").Value, " 0 R").Count);
+            // the text box draws its text in the embedded font subset
+            Assert.Contains("/FontFile2", pdf);
+        }
+    
+        [Fact]
+        public void FontNotEmbeddedIsWinAnsiTrueTypeWithItsWidths()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = false;
+            doc.AddNote(new PdfTextNote { Contents = "Hi", Font = new Font("DejaVu Sans", 10f, FontStyle.Bold) }, new RectangleF(100, 600, 200, 50));
+            string pdf = Save(doc, out byte[] bytes);
+
+            Assert.DoesNotContain("/FontFile2", pdf);
+            string desc = Obj(pdf, 1), font = Obj(pdf, 2);
+            Assert.Contains("/FontName /DejaVu#20Sans,Bold", desc);
+            Assert.Contains("/Flags 32", desc);
+            Assert.Contains("/StemV 144", desc);
+            Assert.Contains("/Subtype /TrueType", font);
+            Assert.Contains("/Encoding /WinAnsiEncoding", font);
+            Assert.Contains("/FirstChar 32", font);
+            string[] widths = Regex.Match(font, @"/Widths \[([^\]]*)\]").Groups[1].Value.Split(new[] { ' ', '\r', '\n', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal(224, widths.Length);
+            Assert.True(int.Parse(widths['W' - 32]) > int.Parse(widths['i' - 32]));
+        }
     }
 }

@@ -12,6 +12,7 @@ namespace C1.TorveRex
         /// Bits 1 to 3 are common to all fields; the rest are read according to the field type, so
         /// different names can share a value.
         /// </summary>
+        None = 0x0,
         ReadOnly = 0x1,
         Required = 0x2,
         NoExport = 0x4,

@@ -232,7 +232,7 @@ namespace C1.TorveRex
             // The length is that of the data after compression, since GetData has already
             // compressed it.
             doc.AddDictEntry("Length", data.Length);
-            if (doc.Compression != C1.C1Zip.C1ZipCompressionLevel.None)
+            if (doc.Compression != CompressionEnum.None)
             {
                 doc.AddDictEntry("Filter", "/FlateDecode");
             }
@@ -276,14 +276,10 @@ namespace C1.TorveRex
 
             // convert to byte array
             byte[] data = System.Text.Encoding.Default.GetBytes(text);
-            if (doc.Compression != C1.C1Zip.C1ZipCompressionLevel.None)
+            if (doc.Compression != CompressionEnum.None)
             {
-                // compress
-                MemoryStream stream = new MemoryStream();
-                C1ZStreamWriter w = new C1ZStreamWriter(stream);
-                w.Write(data, 0, data.Length);
-                w.Close();
-                data = stream.ToArray();
+                // compress (zlib format, as /FlateDecode reads it)
+                data = TorveRexDocumentBase.CompressData(data, doc.Compression);
             }
             return data;
         }

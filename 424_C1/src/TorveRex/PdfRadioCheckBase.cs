@@ -16,7 +16,7 @@ namespace C1.TorveRex
             {
                 // Unspecified resolves by subclass: radio buttons get a circle, check boxes a
                 // check. Any other subclass gets Unspecified back.
-                if (_type == CheckmarkType.Unspecified)
+                if (_type == CheckmarkType.Default)
                 {
                     if (this is PdfRadioButton)
                         return CheckmarkType.Circle;

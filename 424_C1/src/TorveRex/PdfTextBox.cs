@@ -138,7 +138,7 @@ namespace C1.TorveRex
         /// <summary>
         /// The text alignment. 
         /// </summary>
-        public StringAlignment Alignment
+        public override StringAlignment Alignment
         {
             get { return _alignment; }
             set

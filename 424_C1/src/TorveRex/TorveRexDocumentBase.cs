@@ -1,5 +1,5 @@
 // Written for this build from its callers (PdfImage, PdfImageCollection and PdfGraphicsState of 484_C1, PdfBookmark): the PDF document
-// that these writer classes write through, keeping its objects in PdfObjectCollection (TorveRexTypes.cs). No part holds it.
+// that these writer classes write through; fonts (PdfFont, FontSubSet), notes (PdfAnnot) and form fields (PdfAcrofield) from their calls too, keeping its objects in PdfObjectCollection (TorveRexTypes.cs). No part holds it.
 // It numbers the objects, writes dictionaries, text strings and (deflated) streams, and saves the file with its page
 // tree, outlines, catalog, cross-reference table and trailer. Only the members those callers use are here.
 using System;
@@ -33,6 +33,27 @@ namespace C1.TorveRex
 		// media box of the pages, in points
 		internal RectangleF _pageRect = new RectangleF(0, 0, 612, 792);
 
+		// fonts: the 14 standard fonts first (PdfFont.GetBuiltInIndex order), then the TrueType fonts set; the current
+		// one and the command selecting it (/F<index> size Tf)
+		internal List<PdfFont> _fonts = new List<PdfFont>();
+		internal int _currentFont = -1;
+		internal string _cmdFont;
+		internal bool _embedTrueTypeFonts = true;
+		// the notes (annotations) and the form fields on the pages
+		internal List<PdfAnnot> _annots = new List<PdfAnnot>();
+		internal PdfAcrofieldCollection _acrofields;
+		// the object the first page is written as (the fields are written before the pages)
+		internal int _firstPageID;
+		// document units (points) per point
+		internal const float PIXPERPT = 1f;
+
+		static readonly string[] _builtInFonts = { "/Courier", "/Courier-Bold", "/Courier-BoldOblique", "/Courier-Oblique",
+			"/Helvetica", "/Helvetica-Bold", "/Helvetica-BoldOblique", "/Helvetica-Oblique",
+			"/Times-Roman", "/Times-Bold", "/Times-BoldItalic", "/Times-Italic", "/Symbol", "/ZapfDingbats" };
+
+		// measures text in points
+		static readonly Graphics _graphics = Graphics.FromImage(new Bitmap(1, 1));
+
 		// PDF files are written byte for byte: characters 0..255 map to the same byte
 		static readonly Encoding _latin1 = Encoding.GetEncoding(28591);
 
@@ -42,6 +63,176 @@ namespace C1.TorveRex
 			_images = new PdfImageCollection(this);
 			_graphicsStates = new PdfGraphicsStateCollection(this);
 			_bookmarks = new PdfBookmarkCollection(this);
+			_acrofields = new PdfAcrofieldCollection(this);
+			foreach (string name in _builtInFonts)
+				_fonts.Add(new PdfFont(name));
+			_graphics.PageUnit = GraphicsUnit.Point;
+		}
+
+		internal bool EmbedTrueTypeFonts
+		{
+			get { return _embedTrueTypeFonts; }
+			set { _embedTrueTypeFonts = value; }
+		}
+
+		internal RectangleF PageRectangle
+		{
+			get { return _pageRect; }
+		}
+
+		// ** fonts and text
+
+		// a text string's bytes (one a character, escaped; UTF-16 with byte order mark when a character needs it),
+		// with its delimiters when asString
+		internal static byte[] TextToBytes(string text, bool asString)
+		{
+			string s = FmtText(text);
+			if (!asString && s[0] == '(')
+				s = s.Substring(1, s.Length - 2);
+			return _latin1.GetBytes(s);
+		}
+
+		// makes the font current (adding it when no font is it or matches it): a standard font by its name, else the TrueType font
+		internal void SetFont(Font font)
+		{
+			int index = Array.IndexOf(_builtInFonts, "/" + font.Name);
+			if (index >= 0 && index < 12)
+				index = index / 4 * 4 + (font.Bold ? (font.Italic ? 2 : 1) : (font.Italic ? 3 : 0));
+			// the font of a PdfFont already set (a note draws in its own font after the fields closed the fonts), else a match
+			if (index < 0)
+				index = _fonts.FindIndex(f => f._font == font);
+			if (index < 0)
+				index = _fonts.FindIndex(f => f.Matches(font));
+			if (index < 0)
+			{
+				PdfFont pf = NewFont(font);
+				pf.IsEmbedded = _embedTrueTypeFonts;
+				_fonts.Add(pf);
+				index = _fonts.Count - 1;
+			}
+			_currentFont = index;
+			_fonts[index]._used = true;
+			_cmdFont = string.Format("/F{0} {1} Tf\r\n", index, FmtDouble(font.SizeInPoints));
+		}
+
+		// the TrueType font; off Windows, where GDI (gdi32) is missing, its file's tables give the metrics
+		static PdfFont NewFont(Font font)
+		{
+			if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+				return new PdfFont(font);
+			PdfFont pf = new PdfFont(string.Empty);
+			pf._font = font;
+			pf._szBase = pf.GetBaseFontName();
+			pf._fontData = FontSubSet.ReadFontFile(font);
+			if (pf._fontData != null)
+			{
+				FontSubSet fss = new FontSubSet(pf);
+				if (!fss._invalid)
+				{
+					pf._charWidths = fss.GetMetrics(ref pf._tm);
+					if ((pf._tm.otmfsType & 1) == 0)
+						pf._fss = fss;
+				}
+			}
+			return pf;
+		}
+
+		// the bytes the current font shows the text with
+		internal byte[] TextToBytes(string text)
+		{
+			PdfFont font = _fonts[_currentFont];
+			return font.GetBytes(text, font.IsEmbedded);
+		}
+
+		internal SizeF MeasureString(string text, Font font)
+		{
+			return _graphics.MeasureString(text, font);
+		}
+
+		internal static float GetLineSpacing(Font font)
+		{
+			FontFamily ff = font.FontFamily;
+			return font.SizeInPoints * ff.GetLineSpacing(font.Style) / ff.GetEmHeight(font.Style);
+		}
+
+		// the lines the text takes in the width of rc, broken at line feeds and between words: (start, length) each
+		internal static Point[] BreakLines(string text, Font font, RectangleF rc, StringFormat fmt, int start)
+		{
+			List<Point> lines = new List<Point>();
+			int i = start;
+			while (i < text.Length)
+			{
+				int end = text.IndexOf('\n', i);
+				int next = end < 0 ? text.Length : end + 1;
+				if (end < 0)
+					end = text.Length;
+				int len = end - i;
+				// shorten at a space while the line is too wide (a single long word is kept whole)
+				while (_graphics.MeasureString(text.Substring(i, len).TrimEnd('\r'), font, PointF.Empty, fmt).Width > rc.Width)
+				{
+					int sp = text.LastIndexOf(' ', i + len - 1, len);
+					if (sp <= i)
+						break;
+					len = sp - i;
+					next = sp + 1;
+				}
+				lines.Add(new Point(i, len));
+				i = next;
+			}
+			return lines.ToArray();
+		}
+
+		// the line cut to the width (the last line that fits ends with an ellipsis when text follows it)
+		internal string GetTrimmedString(string text, bool lastLine, Font font, float width, StringFormat fmt)
+		{
+			text = text.TrimEnd('\r');
+			string s = text;
+			while (s.Length > 0 && MeasureString(lastLine ? s : s + "...", font).Width > width)
+				s = s.Substring(0, s.Length - 1);
+			return lastLine || s.Length == 0 ? s : s + "...";
+		}
+
+		// page coordinates (origin at the top) to PDF coordinates (origin at the bottom)
+		internal PointF ConvertCoordinates(PointF pt)
+		{
+			return new PointF(pt.X, _pageRect.Bottom - pt.Y);
+		}
+
+		internal string FmtColor(Color color)
+		{
+			return string.Format("{0} {1} {2}", FmtDouble(color.R / 255.0), FmtDouble(color.G / 255.0), FmtDouble(color.B / 255.0));
+		}
+
+		// adds a form field at rc (PDF coordinates) to the last page
+		internal void AddField(PdfFieldBase field, RectangleF rc)
+		{
+			_acrofields.Add(new PdfAcrofield(field, _pages[_pages.Count - 1], rc));
+		}
+
+		// adds the image (a push button's) to the images written, and gives its index
+		internal int AddImage(PdfImage image)
+		{
+			_images.Add(image);
+			return _images.Count - 1;
+		}
+
+		internal static SizeF GetImageSizeInPoints(Image image)
+		{
+			return new SizeF(image.Width * 72f / image.HorizontalResolution, image.Height * 72f / image.VerticalResolution);
+		}
+
+		// adds a note at rc (PDF coordinates) to the last page; the text of a text note and its font are known before the fonts are written
+		internal void AddNote(PdfNoteBase note, RectangleF rc)
+		{
+			PdfAnnot annot = new PdfAnnot(note, _pages[_pages.Count - 1], rc);
+			PdfTextNote text = note as PdfTextNote;
+			if (text != null)
+			{
+				SetFont(text.Font ?? new Font("Helvetica", 12f));
+				annot._font = _fonts[_currentFont];
+				annot._font.GetBytes(note.Contents, annot._font.IsEmbedded);
+			}
+			_annots.Add(annot);
 		}
 
 		internal List<PdfPage> Pages
@@ -135,6 +326,12 @@ namespace C1.TorveRex
 		}
 
 		// stream data follows the dictionary; objID is the object it belongs to
+		internal void WriteData(byte[] data)
+		{
+			_sw.Flush();
+			_sw.BaseStream.Write(data, 0, data.Length);
+		}
+
 		internal void WriteStream(int objID, byte[] data)
 		{
 			Write("stream\r\n");
@@ -218,6 +415,9 @@ namespace C1.TorveRex
 			_sw = new StreamWriter(stream, _latin1);
 			Write("%PDF-1.4\r\n%\u00e2\u00e3\u00cf\u00d3\r\n");
 
+			// the fields take their fonts (and a push button its image)
+			_acrofields.Resolve();
+
 			// images, graphics states
 			foreach (PdfImage img in _images)
 				img.Write(this);
@@ -226,6 +426,26 @@ namespace C1.TorveRex
 				if (state._used)
 					state.Write(this);
 			}
+
+			// fonts, then the notes on the document's pages (their appearances name the fonts)
+			foreach (PdfFont font in _fonts)
+				font.Write(this);
+			foreach (PdfAnnot annot in _annots)
+			{
+				annot._pageIndex = _pages.IndexOf(annot._page);
+				annot._used = annot._pageIndex < 0;
+			}
+			foreach (PdfAnnot annot in _annots)
+			{
+				if (annot._pageIndex >= 0)
+					annot.Write(this);
+			}
+
+			// the form fields and the form, then the pages (which follow them)
+			_firstPageID = _objects._lastID + 2;
+			foreach (PdfAcrofield af in _acrofields)
+				_firstPageID += af.GetObjectCount(this);
+			_acrofields.Write();
 
 			// pages, then the page tree that follows them
 			int pagesID = _objects._lastID + _pages.Count + 1;
@@ -255,6 +475,8 @@ namespace C1.TorveRex
 				AddDictEntry("Outlines", FmtReference(_bookmarks._objID));
 				AddDictEntry("PageMode", "/UseOutlines");
 			}
+			if (_acrofields.Count > 0)
+				AddDictEntry("AcroForm", FmtReference(_acrofields._objID));
 			EndDict();
 			EndObj();
 
@@ -307,6 +529,20 @@ namespace C1.TorveRex
 			doc.AddDictEntry("Parent", doc.FmtReference(parentID));
 			RectangleF rc = doc._pageRect;
 			doc.AddDictEntry("MediaBox", string.Format("[{0} {1} {2} {3}]", doc.FmtDouble(rc.Left), doc.FmtDouble(rc.Top), doc.FmtDouble(rc.Right), doc.FmtDouble(rc.Bottom)));
+			// the notes with their popups (the first note of the page wrote its annotation array between them), the field widgets
+			StringBuilder annots = new StringBuilder();
+			foreach (PdfAnnot a in doc._annots)
+			{
+				if (a._page == this)
+					annots.AppendFormat("{0} {1} ", doc.FmtReference(a._objID), doc.FmtReference(a._objID + (annots.Length == 0 ? 2 : 1)));
+			}
+			foreach (PdfAcrofield af in doc._acrofields)
+			{
+				if (af._page == this)
+					annots.Append(doc.FmtReference(af._objID)).Append(' ');
+			}
+			if (annots.Length > 0)
+				doc.AddDictEntry("Annots", "[" + annots.ToString().TrimEnd() + "]");
 			doc.Write("/Resources << /ProcSet [/PDF /ImageC /ImageB] /XObject <<");
 			doc._images.Write();
 			doc.Write(" >> ");
@@ -361,9 +597,15 @@ namespace C1.TorveRex
 		}
 	}
 
-	// the document's security settings: with no encryption a stream is written at its own length
+	// the document's security settings: with no encryption a stream is written at its own length, content may be edited
 	internal class PdfSecurity
 	{
+		// form fields may be edited (no permissions are set)
+		internal bool AllowEditContent
+		{
+			get { return true; }
+		}
+
 		internal int GetStreamLength(byte[] data)
 		{
 			return data.Length;

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 namespace C1.TorveRex
 {
 	internal class PdfAcrofield : PdfAnnotation
@@ -67,8 +68,8 @@ namespace C1.TorveRex
 					objCount += 1;
 				}
 				// No earlier radio button shares this name, so this one writes the group parent
-				// object.
-				if(!hasCheck) 
+				// object (a radio button of a group of more than one: Write gives no other field a parent).
+				if(!hasCheck && _field is PdfRadioButton && doc._acrofields.Cast<PdfAcrofield>().Count(af => af._field is PdfRadioButton && af.Name.Equals(_field.Name)) > 1) 
 				{
 					objCount += 1;
 				}
@@ -580,19 +581,15 @@ namespace C1.TorveRex
 			Rectangle rc = new Rectangle((int)rect.Left, (int)rect.Top, (int)System.Math.Round((rect.Right - (int)rect.Left)), (int)System.Math.Round((rect.Bottom - (int)rect.Top)));
 			byte[] content = GetImageData(doc as TorveRexDocument, button._imageIndex, img.Width, img.Height, rect);
 			// flate decode
-			if(doc.Compression != CompressionLevelEnum.None)
+			if(doc.Compression != CompressionEnum.None)
 			{
-				MemoryStream ms2 = new MemoryStream();
-				C1.C1Zip.C1ZStreamWriter sw = new C1.C1Zip.C1ZStreamWriter(ms2);
-				sw.Write(content, 0, content.Length);
-				sw.Close();
-				content = ms2.ToArray();
+				content = TorveRexDocumentBase.CompressData(content, doc.Compression);
 			}
 			int objID = doc.BeginObj("Image view (acrofield)");
 			doc.BeginDict();
 			doc.AddDictEntry("Subtype", "/Form");
 			doc.AddDictEntry("Length", content.Length);
-			if(doc.Compression != CompressionLevelEnum.None)
+			if(doc.Compression != CompressionEnum.None)
 			{
 				doc.AddDictEntry("Filter", "/FlateDecode");
 			}
@@ -619,7 +616,7 @@ namespace C1.TorveRex
 			doc.BeginDict();
 			doc.AddDictEntry("Subtype", "/Form");
 			doc.AddDictEntry("Length", content.Length);
-			if(doc.Compression != CompressionLevelEnum.None)
+			if(doc.Compression != CompressionEnum.None)
 			{
 				doc.AddDictEntry("Filter", "/FlateDecode");
 			}
@@ -683,13 +680,9 @@ namespace C1.TorveRex
 		{
 			string data = GetTextData(doc, active, viewType);
 			byte[] res = Encoding.Default.GetBytes(data);
-			if(doc.Compression != CompressionLevelEnum.None)
+			if(doc.Compression != CompressionEnum.None)
 			{
-				MemoryStream ms2 = new MemoryStream();
-				C1.C1Zip.C1ZStreamWriter sw = new C1.C1Zip.C1ZStreamWriter(ms2);
-				sw.Write(res, 0, res.Length);
-				sw.Close();
-				res = ms2.ToArray();
+				res = TorveRexDocumentBase.CompressData(res, doc.Compression);
 			}
 			return res;
 		}
