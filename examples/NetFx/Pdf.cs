@@ -2,13 +2,14 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Text;
 using C1.TorveRex;
 
 namespace Examples
 {
     /// <summary>
     /// 014_TorveRex: writes a PDF document with an image (deflated, with its alpha mask), a graphics state, bookmarks, notes (a text box in an embedded font subset, a rectangle) and form fields (text box, check box, radio buttons, combo and list box) on a page
-    /// through the document's writer classes into the folder given on the command line (else a temp folder).
+    /// through the document's writer classes into the folder given on the command line (else a temp folder), and reads it back with the reader's parser.
     /// </summary>
     public static class Pdf
     {
@@ -52,6 +53,15 @@ namespace Examples
             Console.WriteLine("wrote " + path + ", " + new FileInfo(path).Length + " bytes, "
                 + doc._images.Count + " image(s), " + doc._graphicsStates.Count + " graphics state(s) and " + doc._bookmarks._valid.Count + " bookmark(s), "
                 + doc._annots.Count + " note(s), " + doc._acrofields.Count + " field(s), " + doc._fonts.FindAll(f => f._used).Count + " font(s)");
+
+            // the reader reads the file back: its page tree, the page's notes and widgets, the form's fields and the outline
+            var parser = new C1.TorveRex.Reader.PdfParser();
+            using (var fs = File.OpenRead(path))
+                parser.Parse(fs);
+            var root = (C1.TorveRex.Reader.PdfObject)parser.Trailer["/Root"];
+            var first = root.GetPdfObject("/Outlines").GetPdfObject("/First");
+            Console.WriteLine("read back " + parser.Pages.Count + " page(s) with " + parser.Pages[0].GetList("/Annots").Count + " annotation(s), "
+                + root.GetPdfObject("/AcroForm").GetList("/Fields").Count + " field(s), first bookmark \"" + Encoding.ASCII.GetString((byte[])first.GetValue("/Title")) + "\"");
         }
     }
 }

@@ -5,7 +5,10 @@ using System.IO;
 using System.IO.Compression;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Linq;
 using C1.TorveRex;
+using C1.TorveRex.Reader;
+using PdfObject = C1.TorveRex.Reader.PdfObject;
 using Xunit;
 
 namespace NetFx.Tests
@@ -293,6 +296,55 @@ namespace NetFx.Tests
             string[] widths = Regex.Match(font, @"/Widths \[([^\]]*)\]").Groups[1].Value.Split(new[] { ' ', '\r', '\n', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             Assert.Equal(224, widths.Length);
             Assert.True(int.Parse(widths['W' - 32]) > int.Parse(widths['i' - 32]));
+        }
+
+        static string Str(object v) => Encoding.GetEncoding(28591).GetString((byte[])v);
+
+        [Fact]
+        public void ReaderReadsTheSavedDocumentBack()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc._bookmarks.Add(new PdfBookmark("Chapter (1)", 0, page, 700));
+            doc._bookmarks.Add(new PdfBookmark("Section", 1, page, 500));
+            doc.AddNote(new PdfTextNote { Contents = "Hi", Font = new Font("DejaVu Sans", 10f) }, new RectangleF(100, 600, 200, 50));
+            doc.AddField(new PdfTextBox { Name = "name", Text = "Ann", Font = new Font("DejaVu Sans", 10f) }, new RectangleF(72, 700, 200, 20));
+            Save(doc, out byte[] bytes);
+            var parser = new PdfParser();
+            parser.Parse(new MemoryStream(bytes));
+
+            var pg = Assert.Single(parser.Pages);
+            var note = pg.GetList("/Annots").Cast<PdfObject>().Single(a => a.GetString("/Subtype") == "/FreeText");
+            Assert.Equal("Hi", Str(note.GetValue("/Contents")));
+            string view = Encoding.ASCII.GetString(note.GetPdfObject("/AP").GetPdfObject("/N").GetStreamData());
+            Assert.Contains(" Tf", view);
+            Assert.Contains("> Tj", view);
+            var root = (PdfObject)parser.Trailer["/Root"];
+            var field = (PdfObject)root.GetPdfObject("/AcroForm").GetList("/Fields")[0];
+            Assert.Equal("/Tx", field.GetString("/FT"));
+            Assert.Equal("name", Str(field.GetValue("/T")));
+            Assert.Equal("Ann", Str(field.GetValue("/V")));
+            var first = root.GetPdfObject("/Outlines").GetPdfObject("/First");
+            Assert.Equal("Chapter (1)", Str(first.GetValue("/Title")));
+            Assert.Equal("Section", Str(first.GetPdfObject("/First").GetValue("/Title")));
+            Assert.Same(pg, first.GetList("/Dest")[0]);
+            // the embedded subset reads back inflated to its /Length1
+            var fontFile = note.GetPdfObject("/AP").GetPdfObject("/N").GetPdfObject("/Resources").GetPdfObject("/Font").Dictionary.Values.Cast<PdfObject>().First()
+                .GetList("/DescendantFonts").Cast<PdfObject>().First().GetPdfObject("/FontDescriptor").GetPdfObject("/FontFile2");
+            Assert.Equal(fontFile.GetString("/Length1"), fontFile.GetStreamData().Length.ToString());
+
+            // an update appended to the file replaces the first bookmark; the reader follows /Prev for the rest
+            var pdf = Encoding.GetEncoding(28591).GetString(bytes);
+            int at = bytes.Length, prev = int.Parse(Regex.Match(pdf, @"startxref\r\n(\d+)").Groups[1].Value);
+            string obj = first.ID + " 0 obj\r\n<< /Title <FEFF0041> /Next 99 0 R >>\r\nendobj\r\n";
+            string update = obj + "xref\r\n" + first.ID + " 1\r\n" + at.ToString("D10") + " 00000 n\r\ntrailer\r\n<< /Root " + root.ID
+                + " 0 R /Prev " + prev + " >>\r\nstartxref\r\n" + (at + obj.Length) + "\r\n%%EOF\r\n";
+            parser = new PdfParser();
+            parser.Parse(new MemoryStream(bytes.Concat(Encoding.ASCII.GetBytes(update)).ToArray()));
+            first = ((PdfObject)parser.Trailer["/Root"]).GetPdfObject("/Outlines").GetPdfObject("/First");
+            Assert.Equal(new byte[] { 0xFE, 0xFF, 0, 0x41 }, first.GetValue("/Title"));
+            Assert.Null(first.GetPdfObject("/Next").Content);
+            Assert.Single(parser.Pages);
+            Assert.Throws<PdfParserException>(() => new PdfParser().Parse(new MemoryStream(Encoding.ASCII.GetBytes("%PDF-1.4 no table"))));
         }
     }
 }

@@ -1,0 +1,540 @@
+// The reader's parser (PdfParser) and its object (PdfObject): they stood in no part of this library, and are
+// written from their callers in this folder (TextState, PdfFont, AnnotationHelper: GetValue, GetPdfObject, GetString,
+// GetList, Content, Dictionary, GetStreamData, Dereference, Parser; PdfParserException). Values follow those callers: a name is a string
+// with its '/', a number its text, a string or hex string its bytes, an array List<object>, a dictionary
+// Dictionary<string, object>, an indirect reference the PdfObject of that number, loaded when first read.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+
+namespace C1.TorveRex.Reader
+{
+	/// <summary>
+	/// Reads a PDF file: its cross-reference table and trailer, its objects (with their streams, inflated
+	/// for /FlateDecode) and its page tree.
+	/// </summary>
+	internal class PdfParser
+	{
+		byte[] _data;
+		int _pos;
+		Dictionary<int, PdfObject> _objects = new Dictionary<int, PdfObject>();
+		Dictionary<int, long> _offsets = new Dictionary<int, long>();
+		Dictionary<string, object> _trailer;
+		List<PdfObject> _pages;
+
+		/// <summary>
+		/// Reads the file's cross-reference tables (following /Prev) and trailer; objects load when read.
+		/// </summary>
+		public void Parse(Stream stream)
+		{
+			var ms = new MemoryStream();
+			stream.CopyTo(ms);
+			_data = ms.ToArray();
+			string tail = Encoding.ASCII.GetString(_data, Math.Max(0, _data.Length - 1024), Math.Min(1024, _data.Length));
+			int sx = tail.LastIndexOf("startxref");
+			if (sx < 0)
+				Throw("startxref not found");
+			_pos = _data.Length - tail.Length + sx + 9;
+			long xref = long.Parse(GetToken());
+			var seen = new HashSet<long>();
+			while (xref >= 0 && seen.Add(xref))
+			{
+				_pos = (int)xref;
+				if (GetToken() != "xref")
+					Throw("xref table expected at " + xref);
+				string tok;
+				while ((tok = GetToken()) != "trailer")
+				{
+					int first = int.Parse(tok), count = int.Parse(GetToken());
+					for (int i = 0; i < count; i++)
+					{
+						long offset = long.Parse(GetToken());
+						GetToken();
+						// entries of a later table (read first) win over the older ones
+						if (GetToken() == "n" && !_offsets.ContainsKey(first + i))
+							_offsets[first + i] = offset;
+					}
+				}
+				var trailer = (Dictionary<string, object>)GetObject();
+				if (_trailer == null)
+					_trailer = trailer;
+				object prev;
+				xref = trailer.TryGetValue("/Prev", out prev) ? long.Parse(prev.ToString()) : -1;
+			}
+		}
+
+		/// <summary>
+		/// The trailer's entries (/Root, /Info, /Size).
+		/// </summary>
+		internal Dictionary<string, object> Trailer
+		{
+			get { return _trailer; }
+		}
+
+		/// <summary>
+		/// The page dictionaries of the page tree, in order.
+		/// </summary>
+		public List<PdfObject> Pages
+		{
+			get
+			{
+				if (_pages == null)
+				{
+					_pages = new List<PdfObject>();
+					var root = (PdfObject)_trailer["/Root"];
+					AddPages(root.GetPdfObject("/Pages"), new HashSet<PdfObject>());
+				}
+				return _pages;
+			}
+		}
+
+		void AddPages(PdfObject node, HashSet<PdfObject> visited)
+		{
+			if (node == null || !visited.Add(node))
+				return;
+			if (node.GetString("/Type") == "/Page")
+			{
+				_pages.Add(node);
+				return;
+			}
+			List<object> kids = node.GetList("/Kids");
+			if (kids != null)
+				foreach (object kid in kids)
+					AddPages(kid as PdfObject, visited);
+		}
+
+		/// <summary>
+		/// The object of that number: one PdfObject for each number, loaded from its offset when first read.
+		/// </summary>
+		internal PdfObject GetPdfObject(int id, int generation)
+		{
+			PdfObject obj;
+			if (!_objects.TryGetValue(id, out obj))
+			{
+				obj = new PdfObject(this, id, generation);
+				_objects[id] = obj;
+			}
+			return obj;
+		}
+
+		internal void Load(PdfObject obj)
+		{
+			long offset;
+			if (!_offsets.TryGetValue(obj.ID, out offset))
+				return;
+			int saved = _pos;
+			_pos = (int)offset;
+			try
+			{
+				GetToken();
+				GetToken();
+				if (GetToken() != "obj")
+					Throw("obj expected at " + offset);
+				object content = GetObject();
+				obj.Content = content;
+				int before = _pos;
+				if (GetToken() == "stream")
+					obj.RawStream = GetStream((Dictionary<string, object>)content);
+				else
+					_pos = before;
+			}
+			finally
+			{
+				_pos = saved;
+			}
+		}
+
+		// the data after 'stream' (and its end of line), /Length bytes long, or up to 'endstream' if /Length is wrong
+		byte[] GetStream(Dictionary<string, object> dict)
+		{
+			if (_data[_pos] == '\r')
+				_pos++;
+			if (_data[_pos] == '\n')
+				_pos++;
+			int length = -1;
+			object value;
+			if (dict.TryGetValue("/Length", out value))
+			{
+				value = PdfObject.Dereference(value);
+				if (value != null)
+					length = int.Parse(value.ToString());
+			}
+			if (length < 0 || _pos + length > _data.Length || !IsAt(_pos + length, "endstream"))
+			{
+				length = 0;
+				while (_pos + length < _data.Length && !IsAt(_pos + length, "endstream"))
+					length++;
+				while (length > 0 && (_data[_pos + length - 1] == '\n' || _data[_pos + length - 1] == '\r'))
+					length--;
+			}
+			var bytes = new byte[length];
+			Array.Copy(_data, _pos, bytes, 0, length);
+			_pos += length;
+			return bytes;
+		}
+
+		bool IsAt(int at, string word)
+		{
+			while (at < _data.Length && IsWhite(_data[at]))
+				at++;
+			if (at + word.Length > _data.Length)
+				return false;
+			for (int i = 0; i < word.Length; i++)
+				if (_data[at + i] != word[i])
+					return false;
+			return true;
+		}
+
+		/// <summary>
+		/// Decodes a stream's data by its /Filter (FlateDecode: the deflate data after the 2-byte zlib header).
+		/// </summary>
+		internal static byte[] Decode(byte[] data, Dictionary<string, object> dict)
+		{
+			object filter;
+			if (!dict.TryGetValue("/Filter", out filter))
+				return data;
+			filter = PdfObject.Dereference(filter);
+			var filters = filter as List<object> ?? new List<object> { filter };
+			foreach (object f in filters)
+			{
+				string name = PdfObject.Dereference(f) as string;
+				if (name == "/FlateDecode" || name == "/Fl")
+				{
+					var outp = new MemoryStream();
+					using (var ds = new DeflateStream(new MemoryStream(data, 2, data.Length - 2), CompressionMode.Decompress))
+						ds.CopyTo(outp);
+					data = outp.ToArray();
+				}
+				else
+					return data;
+			}
+			return data;
+		}
+
+		#region tokens and objects
+
+		static bool IsWhite(byte b)
+		{
+			return b == ' ' || b == '\r' || b == '\n' || b == '\t' || b == '\f' || b == 0;
+		}
+
+		static bool IsDelimiter(byte b)
+		{
+			return b == '(' || b == ')' || b == '<' || b == '>' || b == '[' || b == ']' || b == '{' || b == '}' || b == '/' || b == '%';
+		}
+
+		void SkipWhite()
+		{
+			while (_pos < _data.Length)
+			{
+				if (IsWhite(_data[_pos]))
+					_pos++;
+				else if (_data[_pos] == '%')
+					while (_pos < _data.Length && _data[_pos] != '\r' && _data[_pos] != '\n')
+						_pos++;
+				else
+					break;
+			}
+		}
+
+		/// <summary>
+		/// The next token: a delimiter ("[", "]", "<<", ">>", "(", "<"), a name with its '/', or a word or number.
+		/// </summary>
+		internal string GetToken()
+		{
+			SkipWhite();
+			if (_pos >= _data.Length)
+				return null;
+			byte b = _data[_pos];
+			if ((b == '<' || b == '>') && _pos + 1 < _data.Length && _data[_pos + 1] == b)
+			{
+				_pos += 2;
+				return b == '<' ? "<<" : ">>";
+			}
+			if (IsDelimiter(b) && b != '/')
+			{
+				_pos++;
+				return ((char)b).ToString();
+			}
+			int start = _pos++;
+			while (_pos < _data.Length && !IsWhite(_data[_pos]) && !IsDelimiter(_data[_pos]))
+				_pos++;
+			return Encoding.ASCII.GetString(_data, start, _pos - start);
+		}
+
+		internal object GetObject()
+		{
+			string tok = GetToken();
+			switch (tok)
+			{
+				case null:
+					return null;
+				case "<<":
+					var dict = new Dictionary<string, object>();
+					while ((tok = GetToken()) != ">>" && tok != null)
+						dict[DecodeName(tok)] = GetObject();
+					return dict;
+				case "[":
+					var list = new List<object>();
+					while (true)
+					{
+						int before = _pos;
+						if (GetToken() == "]")
+							break;
+						_pos = before;
+						list.Add(GetObject());
+					}
+					return list;
+				case "(":
+					return GetString();
+				case "<":
+					return GetHexString();
+				case "null":
+					return null;
+			}
+			if (tok[0] != '/' && IsInteger(tok))
+			{
+				// 'n g R' is a reference
+				int before = _pos;
+				string gen = GetToken();
+				if (gen != null && IsInteger(gen) && GetToken() == "R")
+					return GetPdfObject(int.Parse(tok), int.Parse(gen));
+				_pos = before;
+			}
+			else if (tok[0] == '/')
+				tok = DecodeName(tok);
+			return tok;
+		}
+
+		static bool IsInteger(string tok)
+		{
+			int i;
+			return int.TryParse(tok, NumberStyles.None, CultureInfo.InvariantCulture, out i);
+		}
+
+		// #xx in a name stands for that byte; the name keeps its '/'
+		static string DecodeName(string name)
+		{
+			if (name.IndexOf('#') < 0)
+				return name;
+			var sb = new StringBuilder();
+			for (int i = 0; i < name.Length; i++)
+			{
+				if (name[i] == '#' && i + 2 < name.Length)
+				{
+					sb.Append((char)Convert.ToInt32(name.Substring(i + 1, 2), 16));
+					i += 2;
+				}
+				else
+					sb.Append(name[i]);
+			}
+			return sb.ToString();
+		}
+
+		// a literal string after its '(' : balanced parentheses and backslash escapes
+		byte[] GetString()
+		{
+			var outp = new List<byte>();
+			int depth = 0;
+			while (_pos < _data.Length)
+			{
+				byte b = _data[_pos++];
+				if (b == '\\')
+				{
+					byte c = _data[_pos++];
+					switch ((char)c)
+					{
+						case 'n': outp.Add((byte)'\n'); break;
+						case 'r': outp.Add((byte)'\r'); break;
+						case 't': outp.Add((byte)'\t'); break;
+						case 'b': outp.Add((byte)'\b'); break;
+						case 'f': outp.Add((byte)'\f'); break;
+						case '\r':
+							if (_pos < _data.Length && _data[_pos] == '\n')
+								_pos++;
+							break;
+						case '\n':
+							break;
+						default:
+							if (c >= '0' && c <= '7')
+							{
+								int v = c - '0';
+								for (int i = 0; i < 2 && _data[_pos] >= '0' && _data[_pos] <= '7'; i++)
+									v = v * 8 + _data[_pos++] - '0';
+								outp.Add((byte)v);
+							}
+							else
+								outp.Add(c);
+							break;
+					}
+				}
+				else if (b == '(')
+				{
+					depth++;
+					outp.Add(b);
+				}
+				else if (b == ')')
+				{
+					if (depth-- == 0)
+						break;
+					outp.Add(b);
+				}
+				else
+					outp.Add(b);
+			}
+			return outp.ToArray();
+		}
+
+		// a hex string after its '<'; an odd last digit counts as followed by 0
+		byte[] GetHexString()
+		{
+			var outp = new List<byte>();
+			int hi = -1;
+			while (_pos < _data.Length)
+			{
+				byte b = _data[_pos++];
+				if (b == '>')
+					break;
+				int d = b >= '0' && b <= '9' ? b - '0' : b >= 'A' && b <= 'F' ? b - 'A' + 10 : b >= 'a' && b <= 'f' ? b - 'a' + 10 : -1;
+				if (d < 0)
+					continue;
+				if (hi < 0)
+					hi = d;
+				else
+				{
+					outp.Add((byte)(hi * 16 + d));
+					hi = -1;
+				}
+			}
+			if (hi >= 0)
+				outp.Add((byte)(hi * 16));
+			return outp.ToArray();
+		}
+
+		#endregion
+
+		internal static void Throw(string msg)
+		{
+			throw new PdfParserException(msg);
+		}
+	}
+
+	/// <summary>
+	/// An indirect object of the file (or a dictionary wrapped as one): its content and its stream.
+	/// </summary>
+	internal class PdfObject
+	{
+		PdfParser _parser;
+		int _id, _generation;
+		object _content;
+		bool _loaded;
+		internal byte[] RawStream;
+
+		public PdfObject()
+		{
+			_loaded = true;
+		}
+
+		public PdfObject(PdfParser parser, int id, int generation)
+		{
+			_parser = parser;
+			_id = id;
+			_generation = generation;
+			_loaded = parser == null || id < 0;
+		}
+
+		public PdfParser Parser
+		{
+			get { return _parser; }
+		}
+
+		public int ID
+		{
+			get { return _id; }
+		}
+
+		/// <summary>
+		/// The object's value: a dictionary, array, name, number or string.
+		/// </summary>
+		public object Content
+		{
+			get
+			{
+				if (!_loaded)
+				{
+					_loaded = true;
+					_parser.Load(this);
+				}
+				return _content;
+			}
+			set
+			{
+				_content = value;
+				_loaded = true;
+			}
+		}
+
+		public Dictionary<string, object> Dictionary
+		{
+			get { return Content as Dictionary<string, object>; }
+		}
+
+		/// <summary>
+		/// The entry's value as written: a reference stays a PdfObject.
+		/// </summary>
+		public object GetValue(string key)
+		{
+			var dict = Dictionary;
+			object value;
+			if (dict == null || !dict.TryGetValue(key, out value))
+				return null;
+			return value;
+		}
+
+		/// <summary>
+		/// The entry as an object: a reference, or a dictionary written in place wrapped as one.
+		/// </summary>
+		public PdfObject GetPdfObject(string key)
+		{
+			object value = GetValue(key);
+			if (value is PdfObject)
+				return (PdfObject)value;
+			if (value is Dictionary<string, object>)
+				return new PdfObject(_parser, -1, -1) { Content = value };
+			return null;
+		}
+
+		public string GetString(string key)
+		{
+			return Dereference(GetValue(key)) as string;
+		}
+
+		public List<object> GetList(string key)
+		{
+			return Dereference(GetValue(key)) as List<object>;
+		}
+
+		/// <summary>
+		/// The object's stream, decoded by its filters.
+		/// </summary>
+		public byte[] GetStreamData()
+		{
+			var dict = Dictionary;
+			if (RawStream == null || dict == null)
+				return null;
+			return PdfParser.Decode(RawStream, dict);
+		}
+
+		/// <summary>
+		/// The value a reference stands for; any other value as it is.
+		/// </summary>
+		public static object Dereference(object value)
+		{
+			var obj = value as PdfObject;
+			return obj != null ? obj.Content : value;
+		}
+	}
+}
