@@ -6,7 +6,6 @@ using System.Data.OleDb;
 using System.Web.UI.Design.WebControls;
 using System.Data.SqlClient;
 using C1.Data.InternalImpl;
-using C1.Data.Express;
 using System.Web.UI.WebControls;
 using System.Globalization;
 using ADODB;

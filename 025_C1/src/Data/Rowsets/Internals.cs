@@ -48,7 +48,7 @@ namespace C1.Data
 			{
 				if (internalRowset is SimpleEntityRowset)
 				{
-					internalRowset.ClearObjects();
+					internalRowset.ClearRows();
 				}
 			}
 
@@ -56,7 +56,7 @@ namespace C1.Data
 			{
 				if (internalRowset is SimpleEntityRowset)
 				{
-					internalRowset.RestoreObjectsFromStorage(false);
+					internalRowset.RebuildItems(false);
 				}
 			}
 
@@ -90,7 +90,7 @@ namespace C1.Data
 				{
 					if (!m_alreadyFlattenedTableViewSet.Contains(tableView.Name))
 					{
-						if (tableView.DataAccessMode == TableViewDataAccessMode.OnDemandUncacheableRowset)
+						if (tableView.DataAccessMode == DataAccessModeEnum.OnDemandUncacheableRowset)
 						{
 							ArrayList rows = GetViewRows(tableView.Name);
 							string sortExpression = tableView.FillSort;
@@ -350,7 +350,7 @@ namespace C1.Data
 					}
 				}
 				internalRowset.ResetItems();
-				internalView.CloseHardCopy();
+				internalView.Detach();
 
 				AddRowsToView(tableViewName, sortedRows, null);
 			}
@@ -856,6 +856,11 @@ namespace C1.Data
 		string m_fillSort = "";
 
 		#endregion
+
+		// Set by the select statement builder: the condition was translated (loaded), and
+		// translated into SQL of its own (dirty).
+		internal bool isLoaded;
+		internal bool isDirty;
 	}
 	#region FilterConditions
 

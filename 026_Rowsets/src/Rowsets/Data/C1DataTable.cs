@@ -57,7 +57,7 @@ namespace C1.Data
         [C1.Util.Localization.LocalizedDescription("C1DataTable.AddNew", "Adds a new row to the data table.")]
         public C1DataRow AddNew()
         {
-			return mRowset.FetchCurrentRow().UserRowObj;
+			return mRowset.GetNewItem().UserRowObj;
         }
         #endregion
         
@@ -105,17 +105,17 @@ namespace C1.Data
         [C1.Util.Localization.LocalizedDescription("C1DataTable.Compute", "Computes an aggregation expression on the rows that satisfy a filter condition.")]
         public object Compute(string expression, Type type, string filter)
         {
-            TableExpression funct = new TableExpression(expression, type);
+            TypedExpression funct = new TypedExpression(expression, type);
 
-            RowExpression ee = new RowExpression(funct, mRowset);
+            CompiledExpression ee = new CompiledExpression(funct, mRowset);
             ee.Compile();
 
-            RowExpression se = null;
+            CompiledExpression se = null;
 
             if (!DbValueHelper.IsNullOrEmptyValue(filter))
             {
-                TableExpression filterFunct = new TableExpression(filter, typeof(bool));
-                se = new RowExpression(filterFunct, mRowset);
+                TypedExpression filterFunct = new TypedExpression(filter, typeof(bool));
+                se = new CompiledExpression(filterFunct, mRowset);
                 se.Compile();
             }
 
@@ -303,7 +303,7 @@ namespace C1.Data
         /// </summary>
         public void ResetCaseSensitive()
         {
-            mRowset.ClearCaseOverride();
+            mRowset.ResetCaseSensitive();
         }
 
         /// <summary>
@@ -327,7 +327,7 @@ namespace C1.Data
         /// </summary>
         public void ResetSortComparisonMode()
         {
-            mRowset.ClearSortOverride();
+            mRowset.ResetSortMode();
         }
 
         /// <summary>
@@ -495,5 +495,16 @@ namespace C1.Data
 
         private int mFetchIndex = -1;
         #endregion        
+
+        /// <summary>
+        /// The current row of the table changed: its data sources show it again.
+        /// </summary>
+        internal void FireCurrentItemChanged()
+        {
+            foreach (BaseDataTableSource ds in mDataTableSources)
+            {
+                ds.Refresh();
+            }
+        }
     }
 }

@@ -119,7 +119,7 @@ namespace C1.Data
         /// </summary>
         override internal void OnRowAdded(int itemOrdinal)
         {
-            GetItems().Refresh(itemOrdinal);
+            GetItems().DeleteItemAt(itemOrdinal);
             ComplexEntity.RemoveRowAt(itemOrdinal);
         }
 

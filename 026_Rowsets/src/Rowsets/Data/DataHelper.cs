@@ -8,9 +8,9 @@ namespace C1.Data
 	{
 		private InternalView requestor;
 		private C1.Data.SchemaObjects.Field field;
-		private RowsetField fieldRef;
+		private EntityItem fieldRef;
 		
-		internal ViewFieldDescriptor(InternalView requestor, C1.Data.SchemaObjects.Field field, RowsetField fieldRef) : base(field.Name, null) 
+		internal ViewFieldDescriptor(InternalView requestor, C1.Data.SchemaObjects.Field field, EntityItem fieldRef) : base(field.Name, null) 
 		{
 			this.requestor = requestor;	
 			this.field = field;
@@ -29,7 +29,7 @@ namespace C1.Data
 		{
 			get 
 			{
-				return field.EffectiveUserReadOnly;
+				return this.field.EffectiveUserReadOnly;
 			}
 		}
 
@@ -39,9 +39,9 @@ namespace C1.Data
 			{
 				// Byte-array fields are exposed as object, so bound controls do not treat them as
 				// a typed property.
-				if (field.Type == typeof(byte[]))
+				if (this.field.Type == typeof(byte[]))
 					return typeof(object);
-				return field.Type;
+				return this.field.Type;
 			}
 		}
 
@@ -49,7 +49,7 @@ namespace C1.Data
 		{
 			get 
 			{
-				return TypeDescriptor.GetConverter(field.Type);
+				return TypeDescriptor.GetConverter(this.field.Type);
 			}
 		}
 		
@@ -57,9 +57,9 @@ namespace C1.Data
 		{
 			get 
 			{
-				if (field.Caption.Length == 0)
-					return field.Name;
-				return field.Caption;
+				if (this.field.Caption.Length == 0)
+					return this.field.Name;
+				return this.field.Caption;
 			}
 		}
 
@@ -67,7 +67,7 @@ namespace C1.Data
 		{
 			// Without a rowset field, each read returns the type's default value.
 			if (fieldRef == null)
-				return DbValueHelper.GetDefaultValue(field.Type);
+				return DbValueHelper.GetDefaultValue(this.field.Type);
 			DataItem row = component as DataItem;
 			if (row == null || row.Detached)
 				return Convert.DBNull;
@@ -83,7 +83,7 @@ namespace C1.Data
 					// Added rows have no original version, so the default version is read instead.
 					if (row.RowState == DataRowStateEnum.Added)
 						wanted = DataRowVersionEnum.Default;
-					return row.GetValue(fieldRef.Ordinal, true, wanted, false);
+					return row.GetValueInternal(fieldRef.Ordinal, true, wanted, false);
 				}
 			}
 			catch (Exception e) 
@@ -128,7 +128,7 @@ namespace C1.Data
 		
 		private void GenerateError(Exception e, DataItem r) 
 		{
-			C1DataSet dataSet = r.Rowset.GetClientTable().DataSet;
+			C1DataSet dataSet = r.Rowset.GetExtendedTable().DataSet;
 			// Errors are passed to the data set's handler when there is one; otherwise they are
 			// rethrown.
 			if (dataSet == null)
@@ -226,11 +226,11 @@ namespace C1.Data
 
 	partial class SortComparer : IComparer 
 	{
-		private SortColumnCollection sortColumns;
+		private KeyIndex sortColumns;
 		private System.Globalization.CultureInfo ci;
 		private System.Globalization.CompareOptions co;
 		
-		internal SortComparer(SortColumnCollection sortColumns, System.Globalization.CultureInfo ci, System.Globalization.CompareOptions co)
+		internal SortComparer(KeyIndex sortColumns, System.Globalization.CultureInfo ci, System.Globalization.CompareOptions co)
 		{
 			this.sortColumns = sortColumns;
 			this.ci = ci;

@@ -74,7 +74,7 @@ namespace C1.Data
 		{
 			get
 			{
-				return this.source.Session.IsFieldIncluded(this);
+				return this.source.Session.IsColumnSelected(this);
 			}
 		}
 

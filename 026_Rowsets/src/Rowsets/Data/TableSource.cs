@@ -23,7 +23,7 @@ namespace C1.Data
 			if (this.viewRelation != null)
 			{
 				this.simpleRelation = this.viewRelation.Relation as SimpleRelation;
-				this.joinConditions = this.viewRelation.GetOrientedJoins();
+				this.joinConditions = this.viewRelation.BuildJoinConditions();
 			}
 			this.BuildFields();
 		}

@@ -184,7 +184,7 @@ namespace C1.Data
 					foreach( DataItem di in r.GetItems() )
 					{
 						KeyValue key = new KeyValue(di , cd ); 
-						key.a(m_commandSession.GetSortList()); 
+						key.SetSortOrder(m_commandSession.GetSortList()); 
 						keys.Add(key);
 						
 						if( m_commandSession.GetSortList() != null ){
@@ -374,7 +374,7 @@ namespace C1.Data
 						{
 							foreach( DataItem di in r2.GetItems() )
 							{
-								DataItem dropRef= di.FindChildRow(refer);
+								DataItem dropRef= refer.GetRowAt(di.RowNo);
 
 								if( dropRef == null )
 									continue ; 
@@ -519,7 +519,7 @@ namespace C1.Data
 					if (minRefreshedKey != null)
 					{
 						KeyValue k = new KeyValue(di , di2 );
-						k.a(m_commandSession.GetSortList()); 
+						k.SetSortOrder(m_commandSession.GetSortList()); 
 						// Rows whose key is at or below minRefreshedKey already sit in the rowset
 						// from an earlier segment and are skipped.
 						if (k.CompareTo (minRefreshedKey )  <= 0)
@@ -534,7 +534,7 @@ namespace C1.Data
 						if( pr.Target() is SimpleEntityRowset)
 						{
 							string tableName = pr.Target().GetTableName();
-							DataItem refItem = di.FindChildRow(pr);
+							DataItem refItem = pr.GetRowAt(di.RowNo);
 							if (refItem != null)
 							{
 								int rowNo = refItem.RowNo;
@@ -586,7 +586,7 @@ namespace C1.Data
 						for (int i = 0; i < originalRows.Count; i++)
 						{
 							KeyValue k = (KeyValue)originalKeys[i];
-							m_rowsetSession.AddRowInternal((object[])originalRows[i], k.Accepted );
+							m_rowsetSession.AddRow((object[])originalRows[i], k.Accepted );
 						}
 					}
 					m_rowsetSession.HasChildErrors();

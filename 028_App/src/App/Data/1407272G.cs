@@ -372,7 +372,7 @@ namespace C1.Data {
     private IndexedChangeBinding changeBinding;
 
     internal SimpleDiagramEntityRowset(SimpleEntityRowset entity, string name, C1.Data.SchemaObjects.TableView tableView)
-      : base(name, (C1.Data.SchemaObjects.BaseSchemaObject) tableView) {
+      : base(name, (C1.Data.SchemaObjects.BaseTable) tableView) {
       // The extra integer column holds, for each row, the matching row index in the linked entity.
       this.changeBinding = new IndexedChangeBinding((RowsetBase) this, entity, tableView, this.AddColumn(RowsetBase.IntType));
       ((RowsetBase) entity).RegisterLink((RowBinding) this.changeBinding);
@@ -415,7 +415,7 @@ namespace C1.Data {
     }
 
     internal override void OnRowAdded(int index) {
-      this.GetItems().Refresh(index);
+      this.GetItems().DeleteItemAt(index);
     }
 
     internal override void CopyRow(RowsetBase source, int rowNo, bool recursive, bool notify) {
@@ -501,7 +501,7 @@ namespace C1.Data {
     private bool hasRepeatedTarget;
 
     internal ComplexEntityRowset(ComplexDiagramEntityRowset diagramEntity, string name, C1.Data.SchemaObjects.CompositeTable table)
-      : base(name, (C1.Data.SchemaObjects.BaseSchemaObject) table) {
+      : base(name, (C1.Data.SchemaObjects.BaseTable) table) {
       this.diagramEntity = diagramEntity;
     }
 
@@ -656,7 +656,7 @@ namespace C1.Data {
         // Comparison starts after the root key columns, which already matched through the root
         // lookup.
         for (int c = rootColumns.Length; match && c < columns.Length; ++c) {
-          if (!columns[c].GetRowValue(rowNo).Equals(values[c]))
+          if (!columns[c].GetCurrentValue(rowNo).Equals(values[c]))
             match = false;
         }
         if (match)
@@ -711,7 +711,7 @@ namespace C1.Data {
     }
 
     internal void RemoveRowAt(int index) {
-      this.GetItems().Refresh(index);
+      this.GetItems().DeleteItemAt(index);
     }
 
     internal ParentRelationBinding GetLastEntity() {

@@ -381,3 +381,41 @@ namespace C1.Data
 		}
 	}
 }
+
+namespace C1.Data
+{
+	/// <summary>
+	/// A data source component leaves a row (or follows a new position): the row it left is saved
+	/// through the component's UpdateWithErrorHandling. Written from its callers.
+	/// </summary>
+	internal class NavigationRequest
+	{
+		private BaseDataSourceComponent component;
+		private bool reportError;
+		private bool restorePosition;
+		private System.Windows.Forms.CurrencyManager currencyManager;
+		private int rowNo;
+		private ChangeReason reason;
+
+		internal NavigationRequest(BaseDataSourceComponent component, bool reportError, bool restorePosition,
+			System.Windows.Forms.CurrencyManager currencyManager, int rowNo, ChangeReason reason)
+		{
+			this.component = component;
+			this.reportError = reportError;
+			this.restorePosition = restorePosition;
+			this.currencyManager = currencyManager;
+			this.rowNo = rowNo;
+			this.reason = reason;
+		}
+
+		internal void Run(bool useCurrentMode, ExecutionModeKind mode)
+		{
+			this.component.UpdateWithErrorHandling(this.reportError, this.restorePosition, this.currencyManager, this.rowNo);
+		}
+
+		internal void Update(bool useCurrentMode, ExecutionModeKind mode)
+		{
+			Run(useCurrentMode, mode);
+		}
+	}
+}

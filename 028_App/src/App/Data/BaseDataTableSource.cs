@@ -260,7 +260,7 @@ namespace C1.Data
 				return -1;
 			KeyValue sv = new KeyValue(new object[]{key}, this.dataAccessObject.GetTableSource());
 			// Only the single column named by the property is searched, using one key value.
-			EntityItem[] fields = new EntityItem[]{this.dataAccessObject.GetTableSource().GetColumnList().Find(property.Name)};
+			EntityItem[] fields = new EntityItem[]{this.dataAccessObject.GetTableSource().GetColumnList().GetItemByName(property.Name)};
 			int index;
 			bool exactMatch;
 			if(!this.FindRow(sv, fields, false, out index, out exactMatch))
@@ -296,7 +296,7 @@ namespace C1.Data
 			get
 			{
 				if(!useDataAccessWrapper)
-					return dataAccessObject.CanModifyCollection();
+					return ((IBindingList)dataAccessObject).AllowEdit;
 				TableView te = DiagramEntity;
 				return te == null ? false : !te.EffectiveReadOnly;
 			}
@@ -306,7 +306,7 @@ namespace C1.Data
 			get
 			{
 				if(!useDataAccessWrapper)
-					return dataAccessObject.CanAdd();
+					return ((IBindingList)dataAccessObject).AllowNew;
 				TableView te = DiagramEntity;
 				return te == null ? false : te.EffectiveAllowAddNew;
 			}
@@ -317,7 +317,7 @@ namespace C1.Data
 			get
 			{
 				if(!useDataAccessWrapper)
-					return dataAccessObject.CanRemove();
+					return ((IBindingList)dataAccessObject).AllowRemove;
 				TableView te = DiagramEntity;
 				return te == null ? false : te.EffectiveAllowDelete;
 			}
@@ -331,7 +331,7 @@ namespace C1.Data
 					return false;
 				if(this.InternalAdditionalView != null)
 					return this.InternalAdditionalView.IsSorted;
-				return dataAccessObject.IsSorted();
+				return ((IBindingList)dataAccessObject).IsSorted;
 			}
 		}
 
@@ -343,7 +343,7 @@ namespace C1.Data
 					return ListSortDirection.Ascending;
 				if(this.InternalAdditionalView != null)
 					return this.InternalAdditionalView.SortDirection;
-				return dataAccessObject.GetSortDirection();
+				return ((IBindingList)dataAccessObject).SortDirection;
 			}
 		}
 
@@ -355,7 +355,7 @@ namespace C1.Data
 					return null;
 				if(this.InternalAdditionalView != null)
 					return this.InternalAdditionalView.SortProperty;
-				return dataAccessObject.GetSortProperty();
+				return ((IBindingList)dataAccessObject).SortProperty;
 			}
 		}
 		bool System.ComponentModel.IBindingList.SupportsChangeNotification
@@ -1305,7 +1305,7 @@ namespace C1.Data
 				{
 					// Attaching only happens once the data set holds its schema. Before that the
 					// component stays in wrapper mode with no rows.
-					ct.AddBase(this);
+					ct.AddDataTableSource(this);
 					this.AttachAdapter(ct.InternalRowset.GetItems());
 				}
 			}
@@ -1318,7 +1318,7 @@ namespace C1.Data
 			this.bInit = false;
 			if(dataAccessObject != null && dataAccessObject.GetTableSource() != null)
 			{
-				dataAccessObject.GetTableSource().GetExtendedTable().Unsubscribe(this);
+				dataAccessObject.GetTableSource().GetExtendedTable().RemoveDataTableSource(this);
 			}
 			// Passing null switches back to the empty wrapper list.
 			this.AttachAdapter((DataItemList)null);

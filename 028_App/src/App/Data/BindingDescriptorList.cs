@@ -70,7 +70,7 @@ namespace C1.Data
 				RelationPropertyDescriptor relationDescriptor = listAccessors[index] as RelationPropertyDescriptor;
 				if (relationDescriptor == null)
 					return "";
-				path = path + "." + relationDescriptor.GetViewRelation().Name;
+				path = path + "." + relationDescriptor.Relation.Name;
 			}
 			return path;
 		}
@@ -142,7 +142,7 @@ namespace C1.Data
 					isOk = false;
 				else
 				{
-					tableView = relationDescriptor.GetViewRelation().Child;
+					tableView = relationDescriptor.Relation.Child;
 					if (tableView == null)
 						isOk = false;
 					else if (lastTableViews.Contains(tableView))

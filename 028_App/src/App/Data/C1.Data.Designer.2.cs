@@ -207,19 +207,19 @@ namespace C1.Data
 					}
 
 					// Add the parent row parameters.
-					ParamSource paramSource = this.GetParamSource(0);
+					TableSource paramSource = (TableSource)this.views[0];
 					int cmdParamNr = 0;
-					if (xColumns != null && paramSource.GetParentRow() != null)
+					if (parentBuilder != null && paramSource.Parent != null)
 					{
 						// One parameter per join field, in join order. The names continue
 						// numbering after the command's own parameters, so with 2 existing
 						// parameters and 3 joins the names are built from Param2, Param3 and
 						// Param4.
-						for (; cmdParamNr < paramSource.GetJoins().Count; cmdParamNr++)
+						for (; cmdParamNr < paramSource.JoinConditions.Count; cmdParamNr++)
 						{
-							SO.TableField tableField = paramSource.GetJoins()[cmdParamNr].ParentField;
-							JoinField fieldLink = xColumns.FromField(
-								tableField, paramSource.GetParentRow().GetItem());
+							SO.TableField tableField = paramSource.JoinConditions[cmdParamNr].ParentField;
+							JoinField fieldLink = parentBuilder.FindColumn(
+								tableField, paramSource.Parent.TableView);
 							if (fieldLink == null)
 							{
 								throw new DbAccessException(
@@ -238,7 +238,7 @@ namespace C1.Data
 					}
 
 					// Add the key value parameters.
-					if (enhLoadCount != 0)
+					if (keyCount != 0)
 					{
 						KeyIndex sort = new KeyIndex(context.Rowset);
 						sort.SetSort(fetchInfo.Sort);
@@ -256,7 +256,7 @@ namespace C1.Data
 							}
 							foreach (EntityItem keyfield in keyfields)
 							{
-								sort.Add(keyfield.ViewFieldName, false);
+								sort.Add(keyfield.Name, false);
 							}
 						}
 						else
@@ -276,13 +276,13 @@ namespace C1.Data
 							}
 						}
 
-						// Only the first enhLoadCount key values become parameters. Empty values
+						// Only the first keyCount key values become parameters. Empty values
 						// are skipped without advancing cmdParamNr, so the parameter names stay
 						// contiguous.
-						for (int i = 0; i < enhLoadCount; i++)
+						for (int i = 0; i < keyCount; i++)
 						{
 							IndexEntry sortString = sort.GetItem(i);
-							SO.TableViewField tableViewField = context.Rowset.GetColumnList().GetItem(sortString.GetOrdinal()).FieldDefinition as SO.TableViewField;
+							SO.TableViewField tableViewField = context.Rowset.GetColumnList().GetItem(sortString.GetOrdinal()).GetSchemaField() as SO.TableViewField;
 							if (tableViewField == null)
 							{
 								throw new SchemaException(Messages.VirtualPrimaryKeyError,
@@ -382,14 +382,14 @@ namespace C1.Data
 		/// </summary>
 		internal override object GetFieldValue(JoinField name)
 		{
-			// A ValueIndex of -1 means the column is looked up by name. A failed lookup is ignored
+			// A SortOrder of -1 means the column is looked up by name. A failed lookup is ignored
 			// and the value comes back as DBNull instead of throwing an exception.
-			int index = name.ValueIndex;
+			int index = name.SortOrder;
 			if (index == -1)
 			{
 				try
 				{
-					index = reader.GetOrdinal(name.ColumnName);
+					index = reader.GetOrdinal(name.DbName);
 				}
 				catch
 				{

@@ -597,6 +597,20 @@ namespace C1.Data
 		}
 
 		/// <summary>
+		/// Gets the data stored in the row in one of the fields, in the given row version.
+		/// </summary>
+		public object this[DataField field, DataRowVersionEnum version]
+		{
+			get
+			{
+				if (!object.ReferenceEquals(field.DataTable, this.DataTable))
+					throw new ArgumentException(Messages.DataFieldOwnershipError);
+
+				return m_rowObject.GetValueInternal(field.Ordinal, true, version, true);
+			}
+		}
+
+		/// <summary>
 		/// Gets or sets all of the field values for this row through an array.
 		/// </summary>
 		[LocalizedDescription("C1DataRow.ItemArray", "Gets or sets all of the field values for this row through an array.")]
@@ -944,7 +958,7 @@ namespace C1.Data
 		///<exclude/>
 		public bool IsFieldValueNull(int fieldIndex)
 		{
-			return IsNull(fieldIndex);
+			return this[fieldIndex] == null || Convert.IsDBNull(this[fieldIndex]);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]

@@ -292,7 +292,7 @@ namespace C1.Data
 			if (disposing)
 			{
 				if (_diagramSession != null)
-					_diagramSession.RowsetSession.FinalizeRowsets();
+					_diagramSession.RowsetSession.FlushRowsets();
 				if (_currManagers != null)
 				{
 					foreach (ViewPositionSync cc in _currManagers)
@@ -689,9 +689,9 @@ namespace C1.Data
 				// Asked once before BeforeFill so handlers see the resolved views, and asked again
 				// after, because a handler may change state that affects which views are
 				// unrestricted. AfterFill receives the second list.
-				allViewNames = _diagramSession.GetUnrestrictedTableViews(tableViewNames);
+				allViewNames = _diagramSession.ResolveViewNames(tableViewNames);
 				OnBeforeFill(ref filter, allViewNames);
-				allViewNames = _diagramSession.GetUnrestrictedTableViews(tableViewNames);
+				allViewNames = _diagramSession.ResolveViewNames(tableViewNames);
 			}
 
 			// Kept as passed through BeforeFill, which takes it by ref, so any filter a handler
@@ -835,9 +835,9 @@ namespace C1.Data
 
 				// Without a name, background fetch stops on every table view. With a name that
 				// matches nothing, an ArgumentException is thrown after the loop.
-				RowsetBase frs = _diagramSession.GetCachedRowset(dv);
+				RowsetBase frs = _diagramSession.FindViewRowset(dv);
 				if (frs.GetSegments() != null)
-					frs.GetSegments().Stop();
+					frs.GetSegments().StopBackgroundWork();
 			}
 			if (tableViewName != null && tableViewName.Length != 0 && !found)
 				throw new ArgumentException();
@@ -880,7 +880,7 @@ namespace C1.Data
 				_diagramSession.RowsetSession.LockSession();
 				try
 				{
-					_schemaDefComp.Schema.ConnectionsEnter();
+					_schemaDefComp.Schema.InitializeConnections();
 					try
 					{
 						// Records the session being updated so that code reached through the
@@ -909,7 +909,7 @@ namespace C1.Data
 					}
 					finally
 					{
-						_schemaDefComp.Schema.ConnectionsExit();
+						_schemaDefComp.Schema.ResetConnections();
 					}
 				}
 				finally
@@ -976,7 +976,7 @@ namespace C1.Data
 			if(_diagramSession == null) throw new InvalidOperationException(Messages.ClosedObjectOperationError);
 
 			// Capture DataRows with simple DataTables
-			System.Data.DataSet first = _diagramSession.GetChanges(tableNames, rowStates, null);
+			System.Data.DataSet first = _diagramSession.GetChangedTables(tableNames, rowStates, null);
 			// Null when nothing matches the requested row states. Callers must check for it.
 			if(first == null)
 				return null;
@@ -997,7 +997,7 @@ namespace C1.Data
 			C1.Data.InternalImpl.DiagramSession same = new C1.Data.InternalImpl.DiagramSession(ret, 
 				_schemaDefComp, Diagram);
 			ret.DiagramSession = same;
-			same.BindStorage(first);
+			same.MergeData(first);
 			return ret;
 		}
 
@@ -1176,7 +1176,7 @@ namespace C1.Data
 			// stands for false so that ReadXml can test the value length.
 			d.ExtendedProperties.Add("EnforceConstraints", _diagramSession.ExposedDataSet.EnforceConstraints ? "true" : "");
 			d.ExtendedProperties.Add("CreatedByGetChanges", _createdByGetChanges ? "true" : "");
-			d.ExtendedProperties.Add("DynamicConnections", new SerializableConnections(_dynaConns).GetValue());
+			d.ExtendedProperties.Add("DynamicConnections", new SerializableConnections(_dynaConns).ToXml());
 			for (int i = 0; i < _diagramSession.ExposedDataSet.Tables.Count; i++)
 			{
 				System.Data.DataTable dt = _diagramSession.ExposedDataSet.Tables[i];
@@ -1287,7 +1287,7 @@ namespace C1.Data
 					else if(reader.Name == "msprop:EnforceConstraints")
 						enf = reader.Value.Length != 0;
 					else if (reader.Name == "msprop:DynamicConnections")
-						_dynaConns = SerializableConnections.GetConnections(reader.Value, _schemaDefComp.Schema);
+						_dynaConns = SerializableConnections.FromXml(reader.Value, _schemaDefComp.Schema);
 					else if (reader.Name.StartsWith("msprop:TableWithMarkColumn_"))
 					{
 						dt = _diagramSession.ExposedDataSet.Tables[reader.Value];
@@ -1708,7 +1708,7 @@ namespace C1.Data
 			C1.Data.SchemaObjects.TableView tv = FindTableView(tableViewName);
 			if (tv == null)
 				return null;
-			RowsetBase rowset = _diagramSession.GetCachedRowset(tv);
+			RowsetBase rowset = _diagramSession.FindViewRowset(tv);
 			C1DataTable table = null;
 			if (rowset != null)
 				table = rowset.GetExtendedTable();
@@ -2038,7 +2038,7 @@ namespace C1.Data
 				C1DataTable table = GetDataTable(source.TableView);
 				if (table != null)
 				{
-					table.AttachSource(source);
+					table.AddDataTableSource(source);
 					source.AttachAdapter(table.InternalRowset.GetItems());
 				}
 			}
@@ -2110,7 +2110,7 @@ namespace C1.Data
 				{
 					RelationPropertyDescriptor rpd = pd as RelationPropertyDescriptor;
 					if (rpd != null)
-						tableViewName = rpd.GetViewRelation().Child.Name;
+						tableViewName = rpd.Relation.Child.Name;
 				}
 
 				// The accessor path is extended by one, so for example Orders followed by a

@@ -1241,7 +1241,7 @@ namespace C1.Data
             EntityItem descriptor = this.Descriptor;
             if (descriptor.GetFieldChecker() != null)
             {
-                foreach (ConstraintChecker checker in descriptor.GetFieldChecker().GetCheckers())
+                foreach (ConstraintChecker checker in descriptor.GetFieldChecker().GetItemList())
                 {
                     CommitValueAction check = new CommitValueAction(this.Target, checker, ChangeReason.Validate);
                     this.AttachChild(check, true, true);
@@ -1249,7 +1249,7 @@ namespace C1.Data
             }
             if (this.Target.Rowset.GetFieldChecker() != null)
             {
-                foreach (ConstraintChecker checker in this.Target.Rowset.GetFieldChecker().GetCheckers())
+                foreach (ConstraintChecker checker in this.Target.Rowset.GetFieldChecker().GetItemList())
                 {
                     CommitValueAction check = new CommitValueAction(this.Target, checker, ChangeReason.Validate);
                     this.AttachChild(check, true, true);
@@ -1575,6 +1575,43 @@ namespace C1.Data
                 this.Deferred = new ChangeMap();
             }
             this.Deferred.Add(item, descriptor);
+        }
+    }
+}
+
+namespace C1.Data
+{
+    /// <summary>
+    /// A rowset that rows of another rowset changed under: its links to that rowset start again,
+    /// and its lists are told to show it anew. Written from its caller
+    /// (UpdateSession.NotifyFrameItems).
+    /// </summary>
+    internal class RowsetLinkRefresh
+    {
+        private RowsetBase rowset;
+        private RowsetBase changedRowset;
+        private bool notify;
+
+        internal RowsetLinkRefresh(RowsetBase rowset, RowsetBase changedRowset, bool notify)
+        {
+            this.rowset = rowset;
+            this.changedRowset = changedRowset;
+            this.notify = notify;
+        }
+
+        internal void Perform()
+        {
+            foreach (RowBinding link in this.rowset.GetLinks())
+            {
+                if (link.Target() == this.changedRowset)
+                {
+                    link.ResetState();
+                }
+            }
+            if (this.notify)
+            {
+                this.rowset.GetItems().RaiseListChanged(ChangeOrigin.Direct, System.ComponentModel.ListChangedType.Reset, -1);
+            }
         }
     }
 }

@@ -772,8 +772,8 @@ namespace C1.Data
 				// With the flag cleared, reactivated views stop taking this component's filter and
 				// sort; each view is also unregistered from this component.
 				_isDefault = false;
-				if (_intView != null && _intView.Rowset != null && _intView.Rowset.GetLiveSchemaEntity() != null)
-					_intView.Rowset.GetLiveSchemaEntity().CancelAllUpdateObjects();
+				if (_intView != null && _intView.Rowset != null && _intView.Rowset.GetSegments() != null)
+					_intView.Rowset.GetSegments().StopBackgroundWork();
 				if (_regViews != null)
 				{
 					object[] items = _regViews.ToArray();
@@ -805,8 +805,8 @@ namespace C1.Data
 				if (_intView != null && _intView.Rowset != null)
 				{
 
-					if (_intView.Rowset.GetLiveSchemaEntity() != null)
-						_intView.Rowset.GetLiveSchemaEntity().CancelAllUpdateObjects();
+					if (_intView.Rowset.GetSegments() != null)
+						_intView.Rowset.GetSegments().StopBackgroundWork();
 					if (_intView.Rowset.GetViewListeners() != null)
 					{
 						object[] items = _intView.Rowset.GetViewListeners().ToArray();
@@ -1176,7 +1176,7 @@ namespace C1.Data
 			{
 				if(_intView == null || _intView.Rowset == null)
 					return null;
-				return _intView.Rowset.GetDataTable();
+				return _intView.Rowset.GetExtendedTable();
 			}
 		}
 

@@ -1126,5 +1126,44 @@ namespace C1.Data
 			// The same validator is returned for every property name.
 			return _dataObjectsAssemblyValidator;
 		}
+
+		/// <summary>
+		/// The session cache of the rowsets that take updates is dropped; it is built again on
+		/// the next fill.
+		/// </summary>
+		internal void ClearIUpdatableRowsetCaches()
+		{
+			if (_sessionCache is IDisposable)
+				((IDisposable) _sessionCache).Dispose();
+			_sessionCache = null;
+		}
+
+		/// <summary>
+		/// Tells the logic components of the schema that the changes of a data set were accepted.
+		/// </summary>
+		internal void AcceptChanges(C1.Data.InternalImpl.DiagramSession diagramSession, object xmlSchema,
+			C1DataTable table, C1DataRow row, object state)
+		{
+			foreach (System.ComponentModel.Component component in DefComponents)
+			{
+				BaseLogic logic = component as BaseLogic;
+				if (logic != null)
+					logic.RaiseChangesAccepted(diagramSession, table, row);
+			}
+		}
+
+		/// <summary>
+		/// Tells the logic components of the schema that the changes of a data set were rejected.
+		/// </summary>
+		internal void RejectChanges(C1.Data.InternalImpl.DiagramSession diagramSession, object xmlSchema,
+			C1DataTable table, C1DataRow row, object state)
+		{
+			foreach (System.ComponentModel.Component component in DefComponents)
+			{
+				BaseLogic logic = component as BaseLogic;
+				if (logic != null)
+					logic.RaiseChangesRejected(diagramSession, table, row);
+			}
+		}
 	}
 }

@@ -181,5 +181,13 @@ namespace C1.Data
         {
             return this.secondaryColumn;
         }
+
+        /// <summary>
+        /// The column of the source rows that an outer join fills for a row without a match.
+        /// </summary>
+        internal int ValueColumn
+        {
+            get { return this.secondaryColumn; }
+        }
     }
 }

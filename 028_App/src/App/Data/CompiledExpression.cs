@@ -156,6 +156,26 @@ namespace C1.Data
             return row[this.table.Columns.Count - 1];
         }
 
+        /// <summary>
+        /// An aggregate expression (such as "SUM(Column1)") over many rows: the scratch table
+        /// holds one row a value set while the result is read, then its single row again.
+        /// </summary>
+        internal object ComputeAll(ArrayList rowValues)
+        {
+            this.table.Rows.Clear();
+            foreach (object[] values in rowValues)
+            {
+                DataRow row = this.table.NewRow();
+                for (int i = 0; i < this.nodes.Count; i++)
+                    row[((ExpressionNode)this.nodes[i]).Ordinal] = values[i] == null ? Convert.DBNull : values[i];
+                this.table.Rows.Add(row);
+            }
+            object result = this.table.Rows.Count == 0 ? Convert.DBNull : this.table.Rows[0][this.table.Columns.Count - 1];
+            this.table.Rows.Clear();
+            this.table.Rows.Add(this.table.NewRow());
+            return result;
+        }
+
         private static bool IsKeyword(string name)
         {
             string upper = name.ToUpper(CultureInfo.InvariantCulture);
@@ -273,6 +293,27 @@ namespace C1.Data
             for (int i = 0; i < values.Length; i++)
                 values[i] = ((ColumnNode)this.nodes[i]).GetField().GetValueAt(row, false, DataRowVersionEnum.Current, false, false);
             return this.expression.Compute(values);
+        }
+
+        /// <summary>
+        /// Computes an aggregate expression over the rows of the rowset that pass the filter (all
+        /// rows without one).
+        /// </summary>
+        internal object EvaluateWith(CompiledExpression filter)
+        {
+            if (!this.prepared)
+                this.Prepare();
+            ArrayList rows = new ArrayList();
+            for (int row = 0; row < this.rowset.GetItems().Count; row++)
+            {
+                if (filter != null && !filter.Evaluate(row))
+                    continue;
+                object[] values = new object[this.nodes.Count];
+                for (int i = 0; i < values.Length; i++)
+                    values[i] = ((ColumnNode)this.nodes[i]).GetField().GetValueAt(row, false, DataRowVersionEnum.Current, false, false);
+                rows.Add(values);
+            }
+            return this.expression.ComputeAll(rows);
         }
 
         /// <summary>

@@ -371,14 +371,14 @@ internal abstract class CalculatorBase: ICalculationContext
 	internal abstract bool CheckCondition(Int32 iRow);
 	internal abstract bool ApplyRow(Int32 iRow);
 	/// <summary>
-	/// Records a column this calculation reads and registers the tables returned by col.o() and
-	/// col.c() with the row validator.
+	/// Records a column this calculation reads and registers the tables returned by col.GetOwner() and
+	/// col.TargetRowset() with the row validator.
 	/// </summary>
 	internal void AddSource(EntityItem col)
 	{
 		dependencies.Add(col);
 		rowManager.AddTable(col.GetOwner());
-		rowManager.AddTable(col.c());		
+		rowManager.AddTable(col.TargetRowset());		
 	}
 
 	bool ICalculationContext.IsRowSelected(Int32 iRow)

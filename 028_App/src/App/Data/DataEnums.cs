@@ -8,6 +8,7 @@ namespace C1.Data
         InWebForms = 0,
         NotCached = 1,
         Always = 2,
+        Locked = 3,
     }
 
     public enum CacheStorageEnum
@@ -243,6 +244,11 @@ namespace C1.Data
         None = 4,
         Internal = 5,
         Local = 6,
+        // The one-letter origins the rowsets and lists pass.
+        a = 7,
+        b = 8,
+        c = 9,
+        e = 10,
     }
 
     internal delegate void ItemChangedEventHandler(object sender, UniqueNameEventArgs e);
@@ -261,6 +267,14 @@ namespace C1.Data
         Ungroup = 9,
         Filter = 10,
         Sort = 11,
+        // The one-letter kinds the expression engine switches on.
+        b = 12,
+        c = 13,
+        d = 14,
+        e = 15,
+        f = 16,
+        g = 17,
+        h = 18,
     }
 
     internal enum ErrorKind
@@ -288,6 +302,9 @@ namespace C1.Data
         Missing = -1,
         Ambiguous = -2,
         Invalid = -3,
+        a = -4,
+        b = -5,
+        c = -6,
     }
 
     internal interface DerivedView
@@ -298,5 +315,7 @@ namespace C1.Data
         bool HasIdenticalRows { get; }
         DataItem ParentRow { get; }
         void SetSuspended(bool suspended);
+        void SetModified(bool modified);
+        void Refresh(bool defer);
     }
 }

@@ -124,7 +124,7 @@ namespace C1.Data
         {
             get
             {
-                return this.rowset.GetColumnList().GetByName(name).GetDataField();
+                return this.rowset.GetColumnList().GetItemByName(name).GetDataField();
             }
         }
     }

@@ -804,7 +804,7 @@ namespace C1.Data {
 		}
 
 		internal void AcceptChangesRecursive() {
-			rowset.GetSession().m();
+			rowset.GetSession().LockSession();
 			try	{
 				EnsureAttached();
 				storageRow.AcceptChanges();
@@ -816,12 +816,12 @@ namespace C1.Data {
 					}
 				}
 			} finally {
-				rowset.GetSession().c();
+				rowset.GetSession().UnlockSession();
 			}
 		}
 
 		internal void InsertOrRestore() {
-			rowset.GetSession().m();
+			rowset.GetSession().LockSession();
 			try	{
 				bool wasDetached = detached;
 				ClearDetachedFlag();
@@ -890,7 +890,7 @@ namespace C1.Data {
 					RejectChangesCore(rowset, this, null);
 				}
 			} finally {
-				rowset.GetSession().c();
+				rowset.GetSession().UnlockSession();
 			}
 		}
 
@@ -964,7 +964,7 @@ namespace C1.Data {
 				default:
 					object[] values = Rowset.GetRowValues(RowNo);
 					if (values != null && values.Length > 0) {
-						Rowset.Events().GetRowStateByValues(storedPk, values);
+						Rowset.Events().UpdateKey(storedPk, values);
 					}
 					break;
 				}
@@ -1133,6 +1133,36 @@ namespace C1.Data {
 			if (dataSet != null) {
 				dataSet.HandleError(DataSetEventStatusEnum.ErrorsOccured, ex);
 			}
+		}
+
+		/// <summary>
+		/// A new row becomes the current row of its rowset.
+		/// </summary>
+		internal void InitCurrent() {
+			rowset.SetCurrentItem(this);
+		}
+
+		/// <summary>
+		/// Links this row to the row of the binding's target rowset at the given number.
+		/// </summary>
+		internal void HasRelatedRow(RowBinding binding, int targetRowNo) {
+			IndexedRowBinding indexed = binding as IndexedRowBinding;
+			if (indexed != null) {
+				indexed.SetRowIndex(rowNo, targetRowNo);
+			}
+		}
+
+		/// <summary>
+		/// The row's values come from one object only; it takes part in no relation of its own.
+		/// </summary>
+		internal void MarkFreeDataItem() {
+		}
+
+		/// <summary>
+		/// The fields changed in the edit were committed: the list starts again.
+		/// </summary>
+		internal void ResetModifiedFields() {
+			modifiedFields = null;
 		}
 	}
 

@@ -644,7 +644,7 @@ namespace C1.Data
             this.rowset.MarkTimestamp();
             if (session != null)
             {
-                session.CurrentScope.a(new PendingChange(this.rowset, item, ChangeOrigin.b, ListChangedType.ItemDeleted, null, null, null, null));
+                session.CurrentScope.QueueChange(new PendingChange(this.rowset, item, ChangeOrigin.b, ListChangedType.ItemDeleted, null, null, null, null));
             }
         }
 

@@ -213,5 +213,52 @@ namespace C1.Data
         internal abstract void SetValue(int rowNo, object value, RowsetBase changedRowset, DataItem changedItem, EntityItem changedField, bool notify);
         internal abstract void SetRowValue(DataItem item, object value);
         internal abstract string GetStringValue(DataItem item);
+
+        // The checkers of this field's own constraints; null when it has none.
+        protected ConstraintCheckerCollection fieldChecker;
+        // The calculators whose values depend on this field.
+        private ArrayList dependents;
+
+        internal ConstraintCheckerCollection GetFieldChecker()
+        {
+            return this.fieldChecker;
+        }
+
+        internal string GetFieldError(DataItem item)
+        {
+            ArrayList errors = item.FieldErrors;
+            if (errors == null || this.ordinal < 0 || this.ordinal >= errors.Count)
+                return null;
+            return (string)errors[this.ordinal];
+        }
+
+        internal void RefreshValues()
+        {
+            if (this.owner == null)
+                return;
+            for (int rowNo = 0; rowNo < this.owner.GetItems().Count; rowNo++)
+                this.RefreshValue(rowNo);
+        }
+
+        /// <summary>
+        /// Registers a calculator that depends on this field.
+        /// </summary>
+        internal void a(object dependent)
+        {
+            if (this.dependents == null)
+                this.dependents = new ArrayList();
+            this.dependents.Add(dependent);
+        }
+
+        // The one-letter members the item collection and the data row call; nothing in the callers
+        // tells what they stand for.
+        internal virtual void a(int value)
+        {
+        }
+
+        internal virtual bool s()
+        {
+            return false;
+        }
     }
 }

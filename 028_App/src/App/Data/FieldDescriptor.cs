@@ -44,7 +44,7 @@ namespace C1.Data
         {
             get
             {
-                return this.field.l();
+                return this.field.GetSchemaField().EffectiveReadOnly;
             }
         }
 
@@ -160,7 +160,7 @@ namespace C1.Data
         {
             // Errors go to the owning data set when there is one. Without a data set the exception
             // propagates to the caller. With one, it is reported and the caller carries on.
-            C1DataSet set = this.field.g().DataSet;
+            C1DataSet set = this.field.GetOwner().GetSession().DataSet;
             if (set == null)
             {
                 throw exception;

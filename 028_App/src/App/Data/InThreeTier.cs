@@ -137,7 +137,7 @@ namespace C1.Data {
 			FilterConditions filterConditions=SerializableFilterConditions.FromXml(filters, rSession.DiagramSession.OwnerDiagram);
 
 			C1.Data.SchemaObjects.ConnectionCollection dynamicConnections;
-			dynamicConnections=SerializableConnections.GetConnections (substituteConnections,rSession.Schema);
+			dynamicConnections=SerializableConnections.FromXml (substituteConnections,rSession.Schema);
 			if (dynamicConnections == null) {
 				dynamicConnections=new C1.Data.SchemaObjects.ConnectionCollection (null);
 			}
@@ -166,7 +166,7 @@ namespace C1.Data {
 			}
 			
 			C1.Data.SchemaObjects.ConnectionCollection dynamicConnections;
-			dynamicConnections=SerializableConnections.GetConnections (substituteConnections,rSession.Schema);
+			dynamicConnections=SerializableConnections.FromXml (substituteConnections,rSession.Schema);
 			if (dynamicConnections == null) {
 				dynamicConnections=new C1.Data.SchemaObjects.ConnectionCollection (null);
 			}
@@ -251,7 +251,7 @@ namespace C1.Data {
 			}
 
 			dataSet.EnforceConstraints=false;
-			dataSet.DiagramSession.PrepareForFill (filterConditions,!dataSet.FilledWithSchema,true,virtInfo,diagEntityNames,dynamicConnections,this.service);
+			dataSet.DiagramSession.Fill (filterConditions,!dataSet.FilledWithSchema,true,virtInfo,diagEntityNames,dynamicConnections,this.service);
 
 			SerializableDataSet ret=new SerializableDataSet();
 			ret.InternalDataSet=this.diagramSession.InternalDataSet.Copy();
@@ -278,10 +278,10 @@ namespace C1.Data {
 			DataSetDef dataSetDef=rSchema.Schema.DataSetDefs[dataSetDefName];
 			DiagramSession diagramSession=new DiagramSession (dataSet,rSchema,dataSetDef);
 			dataSet.DiagramSession=diagramSession;
-			diagramSession.PrepareForUpdate (changesDataSet);
+			diagramSession.MergeData (changesDataSet);
 			diagramSession.RowsetSession.BeginTransaction();
 			try {
-				rSchema.Schema.BeginEdit();
+				rSchema.Schema.InitializeConnections();
 				try {
 					dataSet.UpdateDiagramSession=diagramSession;
 					try {
@@ -292,7 +292,7 @@ namespace C1.Data {
 					}
 				}
 				finally {
-					rSchema.Schema.EndEdit();
+					rSchema.Schema.ResetConnections();
 				}
 			}
 			finally {

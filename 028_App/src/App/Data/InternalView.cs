@@ -105,7 +105,7 @@ namespace C1.Data
 				{
 					if (this.tableView != null)
 					{
-						this.rowset = diagramSession.FindRowset (this.tableView);
+						this.rowset = diagramSession.FindViewRowset (this.tableView);
 						if (this.rowset != null && viewRelation != null)
 						{
 							this.tableName = viewRelation.Name;
@@ -173,7 +173,7 @@ namespace C1.Data
 			{
 				if (this.tableView != null)
 				{
-					this.rowset = diagramSession.FindRowset (this.tableView);
+					this.rowset = diagramSession.FindViewRowset (this.tableView);
 					if (this.rowset !=null && this.tableName.Length >0 )
 					{
 						this.relationDef = this.rowset.FindColumn (this.tableName);
@@ -541,7 +541,7 @@ namespace C1.Data
 				UpdateSession session = rowset.GetSession().GetCurrentScope();
 				if (session != null)
 				{
-					session.CurrentScope.AddToPerformContainer(this);
+					session.CurrentScope.AddSubscriber(this);
 					return;
 				}
 			} else
@@ -550,6 +550,16 @@ namespace C1.Data
 				FireChangeNotification (System.ComponentModel.ListChangedType.Reset, -1);
 			}
 		}
+		/// <summary>
+		/// A column this view shows was written outside an edit: the view is refreshed, deferred
+		/// while an update is open.
+		/// </summary>
+		void DerivedView.SetModified(bool modified)
+		{
+			if (modified)
+				Refresh(true);
+		}
+
 		void DerivedView.SetSuspended(bool defer)
 		{
 			Refresh (defer);
@@ -614,6 +624,14 @@ namespace C1.Data
 
 			necessaryRowsetOpen = false;
 			this.RemoveNonExistingAddNewRows (null);
+		}
+
+		/// <summary>
+		/// Builds the view's own list of rows now, in its sort order.
+		/// </summary>
+		internal void OpenHardCopy ()
+		{
+			OpenRowset ();
 		}
 
 		private void OpenRowset ()
@@ -1433,7 +1451,7 @@ namespace C1.Data
 				// Only the field columns at the start of designSort are searched.
 				for (int i = 0; i < clientFieldCount; i ++)
 				{
-					FieldColumn column = (FieldColumn) designSort [i];
+					ViewFieldDescriptor column = (ViewFieldDescriptor) designSort [i];
 					if (column.Name == p.GetColumnName())
 						return column;
 				}
@@ -1534,7 +1552,7 @@ namespace C1.Data
 					break;
 				}
 			}
-			iComparer = new SortRowComparer (sortValues, cultureInfo, compareOptions);
+			iComparer = new SortComparer (sortValues, cultureInfo, compareOptions);
 		}
 
 		private void NotifyDataView ()
@@ -1600,7 +1618,7 @@ namespace C1.Data
 
 				// Fields with empty names are not exposed to binding.
 				if (field.Name.Length != 0)
-					list.Add (new FieldColumn (rowsetView, field, column));
+					list.Add (new ViewFieldDescriptor (rowsetView, field, column));
 			}
 
 			n = tableView == null ? 0 : (recursive ? tableView.Children.Count : 0);
@@ -1631,5 +1649,58 @@ namespace C1.Data
 		}
 
 		#endregion
+	}
+}
+
+namespace C1.Data
+{
+	/// <summary>
+	/// Goes through the rows of a view by index. Written from its caller (InternalView.GetEnumerator).
+	/// </summary>
+	internal class ViewEnumerator : System.Collections.IEnumerator
+	{
+		private InternalView view;
+		private int index = -1;
+
+		internal ViewEnumerator(InternalView view)
+		{
+			this.view = view;
+		}
+
+		public bool MoveNext()
+		{
+			index++;
+			return index < view.Count;
+		}
+
+		public void Reset()
+		{
+			index = -1;
+		}
+
+		public object Current
+		{
+			get { return view[index]; }
+		}
+	}
+
+	/// <summary>
+	/// The row a view gives its parent's currency manager while that one asks for a row only to
+	/// learn the view's shape: it holds the view and no values. Written from its caller
+	/// (InternalView's indexer).
+	/// </summary>
+	internal class ViewPlaceholderRow
+	{
+		private InternalView view;
+
+		internal ViewPlaceholderRow(InternalView view)
+		{
+			this.view = view;
+		}
+
+		internal InternalView View
+		{
+			get { return view; }
+		}
 	}
 }

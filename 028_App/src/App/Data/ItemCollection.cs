@@ -54,7 +54,7 @@ namespace C1.Data
 		{
 			foreach (EntityItem item in this)
 			{
-				item.f();
+				item.Attach(null, -1);
 			}
 		}
 
@@ -62,7 +62,7 @@ namespace C1.Data
 		{
 			foreach (EntityItem item in this)
 			{
-				item.n();
+				item.RefreshValues();
 			}
 		}
 

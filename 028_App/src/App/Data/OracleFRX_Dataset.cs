@@ -293,8 +293,8 @@ namespace C1.Data
 
 					if (val is string && ((string)val).Length == 0 && updField.GetDbField() != null)
 					{
-						EntityItem item = rowView.GetColumnList().FindColumn(updField.GetDbField().Name);
-						if (item != null && item.ExcludesEmptyString())
+						EntityItem item = rowView.GetColumnList().GetItemByName(updField.GetDbField().Name);
+						if (item != null && item.EmptyAsNull())
 							continue;
 					}
 

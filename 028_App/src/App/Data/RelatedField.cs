@@ -89,7 +89,7 @@ namespace C1.Data
                 this.ValidateValue(item, value);
                 if (this.binding.IsReadOnly())
                 {
-                    throw new DisabledOperationException(this.GetDataTable(), this.GetDataField(), OperationEnum.Modify);
+                    throw new DisabledOperationException(owner.GetExtendedTable(), this.GetDataField(), OperationEnum.Modify);
                 }
             }
             owner.MarkTimestamp();

@@ -124,7 +124,7 @@ namespace C1.Data
                             // The loop stops at the first validator that returns true.
                             for (int i = 0; !flag && (i < this.validators.Count); i++)
                             {
-                                flag = ((ICalculationContext)this.validators[i]).b(row);
+                                flag = ((ICalculationContext)this.validators[i]).IsRowVisible(row);
                             }
                         }
                         finally

@@ -581,7 +581,7 @@ namespace C1.Data
 				UpdateSession ebc = Session.GetCurrentScope();
 				if ( ebc != null )
 				{
-					ebc.CurrentScope.AddChange( new PendingChange(this, extRowNo == -1 ? null : (DataItem)Items[extRowNo], changedOrdering, 
+					ebc.CurrentScope.QueueChange( new PendingChange(this, extRowNo == -1 ? null : (DataItem)Items[extRowNo], changedOrdering, 
                         changeType, changeSource, boundItem, boundField, sourceView ) );
 					return;
 				}
@@ -1302,6 +1302,160 @@ namespace C1.Data
 		internal static Type IntType = typeof(int);
 		internal static Type LongType = typeof(long);
 
+
+		// Nesting of the list-changed events the views raise for this rowset.
+		private int rowEventsLevel;
+		private DiagramTracker diagramTracker;
+
+		/// <summary>
+		/// The fills of this rowset recorded for the diagram; null when they are not tracked.
+		/// </summary>
+		internal DiagramTracker GetDiagramTracker()
+		{
+			return diagramTracker;
+		}
+
+		internal TableView GetViewSchemaEntity()
+		{
+			return Table as TableView;
+		}
+
+		/// <summary>
+		/// Fields not stored in the storage table (calculated ones) compute their values again.
+		/// </summary>
+		internal void RefreshNonstorable()
+		{
+			if (Columns == null)
+				return;
+			for (int rowNo = 0; rowNo < Items.Count; rowNo++)
+				foreach (EntityItem column in Columns)
+					column.RefreshValue(rowNo);
+		}
+
+		/// <summary>
+		/// A list-changed event of a view is raised only when no other one of this rowset is being
+		/// raised; LeaveRowEventsState ends the state in either case.
+		/// </summary>
+		internal bool MaybeEnterRowEventsState(ListChangedEventArgs args)
+		{
+			rowEventsLevel++;
+			return rowEventsLevel == 1;
+		}
+
+		internal void LeaveRowEventsState()
+		{
+			rowEventsLevel--;
+		}
+
+		private RelationBinding FindRelationLink(string relationName)
+		{
+			foreach (RowBinding link in GetLinks())
+			{
+				RelationBinding binding = link as RelationBinding;
+				if (binding != null && binding.Relation() != null && binding.Relation().RelationName == relationName)
+					return binding;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The rows of the relation's child rowset that belong to a row of this one.
+		/// </summary>
+		internal int[] GetChildRows(string relationName, int rowNo)
+		{
+			RelationBinding link = FindRelationLink(relationName);
+			if (link == null)
+				return null;
+			ArrayList rows = new ArrayList();
+			link.CollectRows(rows, rowNo);
+			return (int[])rows.ToArray(typeof(int));
+		}
+
+		/// <summary>
+		/// The row of the relation's parent rowset that a row of this one belongs to, or -1.
+		/// </summary>
+		internal int GetParentRow(string relationName, int rowNo)
+		{
+			RelationBinding link = FindRelationLink(relationName);
+			return link == null ? -1 : link.FindFirstRow(rowNo);
+		}
+
+		internal int FindRelatedRow(string relationName, int rowNo)
+		{
+			return GetParentRow(relationName, rowNo);
+		}
+
+		internal int[] FindRelatedRows(string relationName, int rowNo)
+		{
+			return GetChildRows(relationName, rowNo);
+		}
 	}
 	#endregion
+}
+
+namespace C1.Data
+{
+	/// <summary>
+	/// The fills of a rowset recorded for its diagram, so that the rowset can be filled again
+	/// with the same conditions. Written from its callers (DiagramSession, C1.Data_2's fetcher).
+	/// </summary>
+	internal class DiagramTracker
+	{
+		private FilterConditions conditions;
+		private string sort;
+
+		internal void RecordFill(FilterConditions conditions, VirtualFetchInfo fetchInfo, string sort)
+		{
+			this.conditions = conditions;
+			this.sort = sort;
+		}
+
+		internal void RequeryAll(FilterConditions conditions, VirtualFetchInfo fetchInfo, string sort)
+		{
+			RecordFill(conditions, fetchInfo, sort);
+		}
+	}
+}
+
+namespace C1.Data
+{
+	/// <summary>
+	/// The row numbers a binding's source rows store for a target row that is being removed:
+	/// captured before the rowset renumbers its items and applied after. Written from
+	/// RowsetBase.RemoveRow, its caller.
+	/// </summary>
+	internal class ChildCascadeCacheInfo
+	{
+		private IndexedRowBinding binding;
+		private RowsetBase originRowset;
+		private int removedRowNo = -1;
+
+		internal ChildCascadeCacheInfo(IndexedRowBinding binding, RowsetBase originRowset)
+		{
+			this.binding = binding;
+			this.originRowset = originRowset;
+		}
+
+		internal void SetRelationIndexToRemoveFrom(int rowNo)
+		{
+			this.removedRowNo = rowNo;
+		}
+
+		internal void CascadeRemove()
+		{
+			if (this.removedRowNo != -1)
+				this.binding.ShiftKeys(this.removedRowNo);
+		}
+	}
+
+	/// <summary>
+	/// A child link that only checks a constraint between two rowsets; RowsetBase.GetConstraintLinks
+	/// lists a rowset's links of this kind.
+	/// </summary>
+	internal abstract class ConstraintLink : RowBinding
+	{
+		internal ConstraintLink(RowsetBase source, RowsetBase target, TableView view) : base(source, target, view)
+		{
+		}
+	}
 }

@@ -257,7 +257,7 @@ namespace C1.Data
 
         internal override DataItem CreateItem(TableRow row)
         {
-            C1DataRow userRow = Table.CreateUserRow();
+            C1DataRow userRow = Table.CreateRow();
             SimpleTableRow item = new SimpleTableRow(this, row, userRow);
             // The user row points back to its item so the item can be reached from the user row.
             userRow.InternalRowObj = item;
@@ -267,7 +267,7 @@ namespace C1.Data
 
         internal override void OnRowAdded(int rowNo)
         {
-            GetItems().AddReference(rowNo);
+            GetItems().DeleteItemAt(rowNo);
         }
 
         internal override void Reset()
@@ -327,5 +327,15 @@ namespace C1.Data
             }
         }
 
+
+        /// <summary>
+        /// A new row added for a relation matches no existing row: it stays as a row of its own.
+        /// </summary>
+        internal void KeepNewRow(int rowNo)
+        {
+            DataItem item = (DataItem)GetItems()[rowNo];
+            item.NewlyAdded = false;
+            HasNewItem = false;
+        }
     }
 }

@@ -205,5 +205,28 @@ namespace C1.Data
         {
             return this.listeners;
         }
+
+        internal bool IsPrimaryKey()
+        {
+            return this.field.PrimaryKey;
+        }
+
+        internal string GetColumnName()
+        {
+            return this.name;
+        }
+
+        internal Type GetColumnType()
+        {
+            return this.dataType;
+        }
+
+        /// <summary>
+        /// A read-only field's column is not written back to the database.
+        /// </summary>
+        internal bool IsUpdateIgnored()
+        {
+            return this.field.EffectiveReadOnly;
+        }
     }
 }

@@ -645,7 +645,7 @@ namespace C1.Data
 				{
 					DiagramLoader factory = new DiagramLoader(fetchSession);
 					factory.Load();
-					fetchSession.RowsetSession.b(true);
+					fetchSession.RowsetSession.UpdateNotifications(true);
 				}
 			}
 		}
@@ -695,7 +695,7 @@ namespace C1.Data
 			{
 				// Always runs after the fetch session's a call, even if building the segment
 				// throws.
-				fetchSession.RowsetSession.o();
+				fetchSession.RowsetSession.Close();
 			}
 			return segment;
 		}
@@ -730,7 +730,7 @@ namespace C1.Data
 			}
 			finally
 			{
-				backgroundSession.RowsetSession.o();
+				backgroundSession.RowsetSession.Close();
 			}
 			return segment;
 		}
@@ -1551,6 +1551,16 @@ namespace C1.Data
 			return sortList;
 		}
 
+
+		/// <summary>
+		/// The rowset's items were built again: the segments no longer point at them, and the
+		/// change counter tells the readers to look them up again.
+		/// </summary>
+		internal void PurgeUnassociatedItemTags()
+		{
+			currentSegment = null;
+			IncrementChangeCounter();
+		}
 	}
 
 }

@@ -192,7 +192,7 @@ namespace C1.Data
 				String stringValue = i_SqlParam.Value as String;
 				if (stringValue != null)
 				{
-					int iPos = columnBindings.IndexOf(i_SqlParam.SourceColumn);
+					int iPos = columnBindings.IndexOfField(i_SqlParam.SourceColumn);
 					if (iPos != -1)
 					{
 						FieldWriter sourceColumn = columnBindings.GetAt(iPos);

@@ -40,7 +40,7 @@ namespace C1.Data.Design
 		[EditorBrowsable(EditorBrowsableState.Never)]
         public static void ReportDefNotOpen(C1SchemaRef schemaRef)
         {
-            schemaRef.ReportDefNotOpen();
+            schemaRef.ReportMissingSchemaDef();
         }
 
 
@@ -52,7 +52,7 @@ namespace C1.Data.Design
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static void SetName(BaseLogic baseLogic)
 		{
-			baseLogic.ResetSiteName();
+			baseLogic.ApplySiteName();
 		}
 
         /// <summary>
@@ -136,7 +136,7 @@ namespace C1.Data.Design
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public static void RefreshSchema(C1SchemaDef schemaDef)
 		{
-			schemaDef.Refresh();
+			schemaDef.ResetSchema();
 		}
         #endregion
 
@@ -144,7 +144,7 @@ namespace C1.Data.Design
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static C1SchemaDef FindSchemaDef(C1SchemaRef schemaRef, bool reportFailure)
         {
-            return schemaRef.Find(reportFailure);
+            return schemaRef.FindSchemaDef(reportFailure);
         }
         #endregion
 
@@ -152,13 +152,13 @@ namespace C1.Data.Design
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static void RefreshSchemaDef(C1DataSet dataSet)
         {
-            dataSet.ResetSchemaAndRefresh();
+            dataSet.ResetSchemaDef();
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static void RefreshSchemaDef(C1DataSet dataSet, bool suppressException)
         {
-            dataSet.ResetSchema(suppressException);
+            dataSet.ResetAndLoadSchema(suppressException);
         }
 
         #endregion
@@ -167,7 +167,7 @@ namespace C1.Data.Design
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static void GetOccuringEntities(C1.Data.SchemaObjects.Diagram diagram, ArrayList entities, ArrayList relationships)
         {
-            diagram.GetOccuringEntities(entities, relationships);
+            diagram.CollectTablesAndRelations(entities, relationships);
         }
         #endregion
 
@@ -178,10 +178,10 @@ namespace C1.Data.Design
 		{
 			// Wraps to 0 instead of overflowing once the stamp reaches Int64.MaxValue; every call
 			// still changes the value.
-			if (C1DataSet.InitStamp != Int64.MaxValue)
-				C1DataSet.InitStamp++;
+			if (C1DataSet.changeStamp != Int64.MaxValue)
+				C1DataSet.changeStamp++;
 			else
-				C1DataSet.InitStamp = 0;
+				C1DataSet.changeStamp = 0;
 		}
 
         #endregion
@@ -191,7 +191,7 @@ namespace C1.Data.Design
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static void UpdateAdapterTableMappings(C1SchemaDef schemaDef)
         {
-            schemaDef.UpdateAdapterTableMappings();
+            schemaDef.BindTableLogic();
         }
 
 
@@ -228,14 +228,14 @@ namespace C1.Data.Design
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static C1.Data.SchemaObjects.TableField CopyTableFieldTo(C1.Data.SchemaObjects.TableField tableField, C1.Data.SchemaObjects.Table table)
         {
-            return tableField.CloneIntoTable(table);
+            return tableField.CloneToTable(table);
         }
 
 
         [EditorBrowsable(EditorBrowsableState.Never)]
         public static void SetTableView(C1.Data.SchemaObjects.TableViewField tableViewField, C1.Data.SchemaObjects.TableView newParent)
         {
-            tableViewField.AttachToView(newParent);
+            tableViewField.AttachTo(newParent);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]

@@ -1353,7 +1353,7 @@ namespace C1.Data.Design {
 			if (recreateAll)
 				t.Fields.Clear();
 
-			if (t.DataMode == DataModeEnum.SqlSelect) 
+			if (t.DataMode == DataModeEnum.SqlBased) 
 			{
 				if (t.Connection.ConnectionType == SchemaObjects.ConnectionTypeEnum.Custom) 
 				{
@@ -2575,7 +2575,7 @@ namespace C1.Data.Design {
 						o = rw["ProviderType"];
 						if (o != null && !o.Equals(Convert.DBNull)) 
 						{
-							SqlDbType sType = (SqlDbType)C1.Data.SchemaObjects.SqlDbTypeResolver.GetSqlDbTypeProperty().GetValue(o, null);
+							SqlDbType sType = (SqlDbType)C1.Data.SchemaObjects.SqlCeReflection.GetSqlCeTypeSqlDbTypeProperty().GetValue(o, null);
 							c.ExtendedProperties["NativeDbType"]= (int)sType;
 						}
 						o = rw["IsIdentity"];
@@ -2591,11 +2591,11 @@ namespace C1.Data.Design {
 
 				IDbCommand cmd2 = dbConnection.CreateCommand();
 				cmd2.CommandText = "SELECT CONSTRAINT_NAME,CONSTRAINT_TYPE FROM INFORMATION_SCHEMA.TABLE_CONSTRAINTS WHERE TABLE_NAME = @TableName";
-				IDataParameter sqlParam = C1.Data.SchemaObjects.SqlDbTypeResolver.GetParameterConstructor().Invoke(new object[] {"@TableName", SqlDbType.NVarChar, 128}) as IDataParameter;
+				IDataParameter sqlParam = C1.Data.SchemaObjects.SqlCeReflection.GetSqlCeParameterFullConstructor().Invoke(new object[] {"@TableName", SqlDbType.NVarChar, 128}) as IDataParameter;
 				cmd2.Parameters.Add(sqlParam);
 				IDbCommand cmd3 = dbConnection.CreateCommand();
 				cmd3.CommandText = "SELECT COLUMN_NAME,CONSTRAINT_NAME FROM INFORMATION_SCHEMA.KEY_COLUMN_USAGE WHERE TABLE_NAME = @TableName";
-				IDataParameter sqlParam2 = C1.Data.SchemaObjects.SqlDbTypeResolver.GetParameterConstructor().Invoke(new object[] {"@TableName", SqlDbType.NVarChar, 128}) as IDataParameter;
+				IDataParameter sqlParam2 = C1.Data.SchemaObjects.SqlCeReflection.GetSqlCeParameterFullConstructor().Invoke(new object[] {"@TableName", SqlDbType.NVarChar, 128}) as IDataParameter;
 				cmd3.Parameters.Add(sqlParam2);
 				bool cmd2Prepared = false;
 				bool cmd3Prepared = false;
@@ -2658,8 +2658,8 @@ namespace C1.Data.Design {
 
 					cmd4 = dbConnection.CreateCommand();
 					cmd4.CommandText = "SELECT CONSTRAINT_NAME,TABLE_NAME,COLUMN_NAME,ORDINAL_POSITION FROM INFORMATION_SCHEMA.KEY_COLUMN_USAGE WHERE CONSTRAINT_NAME = @ForeignKey OR CONSTRAINT_NAME = @PrimaryKey";
-					IDataParameter sqlParam3 = C1.Data.SchemaObjects.SqlDbTypeResolver.GetParameterConstructor().Invoke(new object[] {"@ForeignKey", SqlDbType.NVarChar, 256}) as IDataParameter;
-					IDataParameter sqlParam4 = C1.Data.SchemaObjects.SqlDbTypeResolver.GetParameterConstructor().Invoke(new object[] {"@PrimaryKey", SqlDbType.NVarChar, 256}) as IDataParameter;
+					IDataParameter sqlParam3 = C1.Data.SchemaObjects.SqlCeReflection.GetSqlCeParameterFullConstructor().Invoke(new object[] {"@ForeignKey", SqlDbType.NVarChar, 256}) as IDataParameter;
+					IDataParameter sqlParam4 = C1.Data.SchemaObjects.SqlCeReflection.GetSqlCeParameterFullConstructor().Invoke(new object[] {"@PrimaryKey", SqlDbType.NVarChar, 256}) as IDataParameter;
 					cmd4.Parameters.Add(sqlParam3);
 					cmd4.Parameters.Add(sqlParam4);
 					

@@ -107,7 +107,7 @@ namespace C1.Data.InternalImpl
 							loader.Load();
 							if (this.IsClient)
 							{
-								_schemaDef.PopulateSchemaCache(this);
+								_schemaDef.BindRowsets(this);
 							}
 							_rowsetSession.AddTableField_GeneratedColumns(this.IsClient);
 						}
@@ -172,7 +172,7 @@ namespace C1.Data.InternalImpl
 									{
 										string error = di.StorageRow.RowError;
 										if (!DbValueHelper.IsNullOrEmptyValue(error))
-											rowset.UpdateRowErrors(di, false);
+											rowset.TrackRowError(di, false);
 									}
 									if (msg.Length > 0)
 										msg += ", ";
@@ -427,7 +427,7 @@ namespace C1.Data.InternalImpl
 		/// </summary>
 		void SetDataCachingModeProperties (TableView tv, PropertyCollection props)
 		{
-			if (tv.DataAccessMode != DataAccessMode.AlwaysNetwork)
+			if (tv.DataAccessMode != DataAccessModeEnum.AlwaysNetwork)
 			{
 				int size = tv.EffectiveVirtualSegmentSize;
 				props.Add (ResourceStrings.EffectiveStateKey + tv.Name, size.ToString ());
@@ -445,7 +445,7 @@ namespace C1.Data.InternalImpl
 			{
 				DiagramLoader loader = new DiagramLoader(this);
 				loader.Load();
-				_schemaDef.PopulateSchemaCache(this);
+				_schemaDef.BindRowsets(this);
 				_rowsetSession.AddTableField_GeneratedColumns(true);
 				_filled = true;
 			}
@@ -604,7 +604,7 @@ namespace C1.Data.InternalImpl
 			foreach (TableView tv in _diagram.TableViews)
 			{
 				RowsetBase entity = this.FindViewRowset(tv);
-				foreach (DataItem di in entity.GetPendingRows())
+				foreach (DataItem di in entity.GetEditingRows())
 				{
 					pendingItems.Add (di);
 				}
@@ -714,14 +714,14 @@ namespace C1.Data.InternalImpl
 						}
 						else
 						{
-							DataUpdater updater = new DataUpdater(local);
+							TableUpdateSet updater = new TableUpdateSet(local);
 							try
 							{
-								updater.UpdateInteractors(conns, ref badEntity, true);
+								updater.ApplyUpdates(conns, ref badEntity, true);
 							}
 							finally
 							{
-								updater.FlushExecutor();
+								updater.ResetUpdaters();
 							}
 						}
 					}
@@ -799,7 +799,7 @@ namespace C1.Data.InternalImpl
 		{
 			System.Data.DataSet result;
 			if (names == null)
-				result = _exposedDataSet.GetChanges (RowEnumConverter.ToDataRowState (rowStates));
+				result = _exposedDataSet.GetChanges (DataRowEnumConverter.DataRowStateFromEnum (rowStates));
 			else
 			{
 				bool res = false;			// indicates if resulting dataset has changes.
@@ -820,7 +820,7 @@ namespace C1.Data.InternalImpl
 						if (rel is ParentRelationBinding)
 							throw new InvalidDataOperationException(ResourceStrings.UpdateIndividualTableMessage);
 					}
-					DataTable resultPart = entity.GetStorage().GetChanges (RowEnumConverter.ToDataRowState (rowStates));
+					DataTable resultPart = entity.GetStorage().GetChanges (DataRowEnumConverter.DataRowStateFromEnum (rowStates));
 					if (resultPart != null && resultPart.Rows.Count > 0)
 					{
 						result.Tables.Add (resultPart);
@@ -844,7 +844,7 @@ namespace C1.Data.InternalImpl
 			_schemaDef.ClearIUpdatableRowsetCaches();
 			DiagramLoader loader = new DiagramLoader (this);
 			loader.LoadTablesAndRelations (true);
-			_schemaDef.PopulateSchemaCache (this);
+			_schemaDef.BindRowsets (this);
 			_rowsetSession.AddTableField_GeneratedColumns (false);
 
 			foreach (DataTable dt in ds.Tables)
@@ -894,7 +894,7 @@ namespace C1.Data.InternalImpl
 							{
 								// Child rows that a cascade pair reports as unchanged are removed
 								// from storage.
-								context.ChildView ().GetStorageTable ().Rows.Remove (pair.ChildRow ().StorageRow);
+								context.ChildView ().GetStorage ().Rows.Remove (pair.ChildRow ().StorageRow);
 								modified = true;
 							}
 						}
@@ -1079,7 +1079,7 @@ namespace C1.Data.InternalImpl
 					continue;
 				int entityIndex = FindEntityIndex (edt.TableName, true);
 				SimpleEntityRowset entity = (entityIndex >= 0 ? this.GetRowsetAt (entityIndex) : null) as SimpleEntityRowset;
-				bool trackItems = entity != null && entity.HasLinkedRows ();
+				bool trackItems = entity != null && entity.GetItems ().Count > 0;
 				foreach (DataRow row in dt.Rows)
 				{
 					if (row.RowState == DataRowState.Unchanged || row.RowState == DataRowState.Deleted)
@@ -1100,9 +1100,9 @@ namespace C1.Data.InternalImpl
 								ok = false;
 							try
 							{
-								if (trackItems && newrow.GetPrimaryIndex () >= 0 && newrow.GetPrimaryIndex () < entity.GetItems ().Count)
+								if (trackItems && newrow.OriginalRowNo () >= 0 && newrow.OriginalRowNo () < entity.GetItems ().Count)
 								{
-									DataItem di = (DataItem)entity.GetItems () [newrow.GetPrimaryIndex ()];
+									DataItem di = (DataItem)entity.GetItems () [newrow.OriginalRowNo ()];
 									di.StorePkValueDefault ();
 									pkChangedItems.Add (di);
 								}
@@ -1167,7 +1167,7 @@ namespace C1.Data.InternalImpl
 		{
 			_exposedDataSet		= exposedSideDataSet;
 			_internalDataSet	= internalSideDataSet;
-			_rowsetSession.ChangeExposedAndInternalDataSet (_exposedDataSet, _internalDataSet);
+			_rowsetSession.SwapDataSets (_exposedDataSet, _internalDataSet);
 		}
 
 		internal int FindEntityIndex (string name, bool ignoreCase)
@@ -1420,6 +1420,22 @@ namespace C1.Data.InternalImpl
 			get
 			{
 				return DataSet == null ? null : DataSet.ChangesCache;
+			}
+		}
+
+		/// <summary>
+		/// Drops the reference columns the rowsets added to the tables of a change set, so that
+		/// it holds the schema's fields only.
+		/// </summary>
+		internal void FilterOutJoinFields (System.Data.DataSet ds)
+		{
+			foreach (DataTable dt in ds.Tables)
+			{
+				for (int i = dt.Columns.Count - 1; i >= 0; i--)
+				{
+					if (dt.Columns[i].ColumnName.StartsWith (RowsetBase.RefColumnPrefix, StringComparison.Ordinal))
+						dt.Columns.RemoveAt (i);
+				}
 			}
 		}
 	}

@@ -84,3 +84,68 @@ namespace C1.Data.InternalImpl
 		public ConnectionCollection ConnectionCollection { get { return _connections; } }
 	}
 }
+
+namespace C1.Data.InternalImpl
+{
+	using System.IO;
+	using System.ComponentModel;
+	using System.Xml.Serialization;
+
+	using C1.Util.Xml.Serialization;
+	using C1.Data.SchemaObjects;
+
+	/// <summary>
+	/// Carries the filter conditions of a fill to the remote data service and back, as XML;
+	/// written from its callers (DiagramSession, RemoteDataService) after SerializableConnections.
+	/// </summary>
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	public class SerializableFilterConditions
+	{
+		FilterConditions _conditions;
+
+		public SerializableFilterConditions(FilterConditions conditions)
+		{
+			_conditions = conditions;
+		}
+
+		public SerializableFilterConditions()
+		{
+			_conditions = new FilterConditions();
+		}
+
+		internal string ToXml()
+		{
+			if (_conditions == null)
+				return "";
+			MemoryStream mstm = new MemoryStream();
+			Serializer s = new Serializer();
+			s.Serialize(mstm, this, (XmlSerializerNamespaces)null);
+			string xml = System.Text.Encoding.UTF8.GetString(mstm.ToArray());
+			mstm.Close();
+			return xml;
+		}
+
+		/// <summary>
+		/// The conditions read from XML, their table views found again in the diagram.
+		/// </summary>
+		internal static FilterConditions FromXml(string xml, Diagram diagram)
+		{
+			if (xml == null || xml.Length == 0)
+				return null;
+			MemoryStream mstm = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml));
+			Serializer s = new Serializer();
+			SerializableFilterConditions read = (SerializableFilterConditions)s.Deserialize(mstm, typeof(SerializableFilterConditions));
+			mstm.Close();
+			if (read == null || read._conditions == null)
+				return null;
+			foreach (FilterCondition condition in read._conditions)
+				condition.ResolveTableView(diagram);
+			return read._conditions;
+		}
+
+		/// <summary>
+		/// Gets the <see cref="FilterConditions"/> encapsulated by this instance.
+		/// </summary>
+		public FilterConditions FilterConditions { get { return _conditions; } }
+	}
+}

@@ -376,16 +376,16 @@ namespace C1.Data.SchemaObjects
             switch(connectionType)
             {
                 case ConnectionTypeEnum.SqlServer:
-                    pnames = C1SqlServerConnection.ahf;
+                    pnames = C1SqlServerConnection.SqlServerConnectionKeywords;
                     break;
                 case ConnectionTypeEnum.SqlServerCe:
-                    pnames = C1SqlServerCeConnection.ahv;
+                    pnames = C1SqlServerCeConnection.SqlServerCeConnectionStringKeys;
                     break;
                 case ConnectionTypeEnum.Oracle:
-                    pnames = C1OracleConnection.ahw;
+                    pnames = C1OracleConnection.OracleConnectionStringKeys;
                     break;
                 case ConnectionTypeEnum.MSOracle:
-                    pnames = C1MSOracleConnection.ahy;
+                    pnames = C1MSOracleConnection.MsOracleConnectionStringKeys;
                     break;
             }
             return FilterKeywords(connStr, pnames, false);

@@ -364,6 +364,16 @@ namespace C1.Data.Design
             get { return SaveToString(true); }
             set { LoadFromString(value, true); }
         }
+
+        /// <summary>
+        /// Prepares the data objects library to be generated again on save: a new build when the
+        /// build number is incremented automatically.
+        /// </summary>
+        internal void RecreateGenerator()
+        {
+            if (AutoincrementBuild)
+                IncrementAssemblyRevision();
+        }
     }
     #endregion
 }

@@ -76,6 +76,10 @@ namespace C1.Data.Design
             Designing,
             NotRunning,
             Running,
+            // The commands the designer sends the host.
+            ActivateApp,
+            Exit,
+            ExitSaved,
         }
         internal SchemaProcess()
         {

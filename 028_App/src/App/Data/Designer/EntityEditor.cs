@@ -75,7 +75,7 @@ namespace C1.Data.Designer
 
                     // ItemType depends on what CanCreateViewRelation returns: a CompositeTable
                     // gives ENT_P_DB, anything else gives ENT_M_SEL.
-                    object o = MainForm.SchemaDesigner.CanCreateViewRelation();
+                    object o = MainForm.SchemaDesigner.SelectedObject();
 
                     if(o is CompositeTable)
                         eiect.ItemType = Consts.ENT_P_DB;
@@ -578,7 +578,7 @@ namespace C1.Data.Designer
                 MainForm.Instance.Cursor = Cursors.WaitCursor;
                 MainForm.SchemaDesigner.SetDirtyFlag(true);
 
-                MainForm.SchemaDesigner.ImportDBTableFields(tbl, dataSchema);
+                MainForm.SchemaDesigner.RetrieveTableFields(tbl, dataSchema);
             }
             finally
             {

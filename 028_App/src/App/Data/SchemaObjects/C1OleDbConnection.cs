@@ -127,7 +127,7 @@ namespace C1.Data.SchemaObjects
         {
             // Reset first so settings from an earlier provider don't carry over. Each branch below
             // sets only what differs from the defaults.
-            SqlInfo.Reset();
+            SqlInfo.ResetToDefaults();
             bool isOleDb = false, isAccess = false, isOdbc = false, isOracle = false, isMySql= false;
             // Upper-cased with the invariant culture so provider matching ignores case. A string
             // without "PROVIDER" keeps the reset defaults.

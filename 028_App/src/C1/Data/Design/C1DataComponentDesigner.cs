@@ -513,7 +513,7 @@ namespace C1.Data.Design
 				bool blnMatchFound = false;
 				if (arrLstAssmDscr != null)
 				{
-					NameValueCollection nvcAssmPropNew = DirectiveParser.GetAssemblyInfoFromName(sAssyName);
+					NameValueCollection nvcAssmPropNew = DirectiveParser.ParseSettings(sAssyName);
 					if (nvcAssmPropNew != null)
 					{
 						string sAssyNameShortNew = nvcAssmPropNew[D_ATTR_NAME];
@@ -528,7 +528,7 @@ namespace C1.Data.Design
 									string sExistColAsmblNme = nvcAssmPropExist[D_ATTR_NAME];
 									if (sExistColAsmblNme != null)
 									{
-										NameValueCollection nvcAssmInfoExist = DirectiveParser.GetAssemblyInfoFromName(sExistColAsmblNme);
+										NameValueCollection nvcAssmInfoExist = DirectiveParser.ParseSettings(sExistColAsmblNme);
 										if (nvcAssmInfoExist != null)
 										{
 											string sAssyNameShortExist = nvcAssmInfoExist[D_ATTR_NAME];

@@ -600,6 +600,102 @@ namespace C1.Data.InternalImpl
 		private TableRow storageRowChanging;
 
 		private ChangeMap pendingHandlers = new ChangeMap();
+
+		// Set by the data set's change tracking while rows are created, updated or deleted.
+		internal bool m_crudHasChanges;
+
+		/// <summary>
+		/// Gives the rowsets of the generated (computed) table fields their values again: after a
+		/// fill, or on the client after the diagram was loaded.
+		/// </summary>
+		internal void AddTableField_GeneratedColumns(bool client)
+		{
+			foreach(RowsetBase rowset in rowsetList)
+				rowset.RefreshNonstorable();
+		}
+
+		/// <summary>
+		/// Ends the clearing of the session: the rowsets are dropped.
+		/// </summary>
+		internal void FinishClear()
+		{
+			foreach(RowsetBase rowset in rowsetList)
+				rowset.ClearViews();
+			rowsetList.Clear();
+		}
+
+		/// <summary>
+		/// The rows of the session's data set that the changes hold, captured before the changes
+		/// are applied.
+		/// </summary>
+		internal ArrayList GetAllChangedAppDataRowsList(DataSet changes)
+		{
+			ArrayList rows = new ArrayList();
+			foreach(DataTable table in changes.Tables)
+				foreach(DataRow row in table.Rows)
+					rows.Add(row);
+			return rows;
+		}
+
+		/// <summary>
+		/// Keys given by the server (identity columns) go back to the rows after an update.
+		/// </summary>
+		internal void MergePrimaryKeysChanges(ArrayList rows)
+		{
+			foreach(DataRow row in rows)
+			{
+				if(row.RowState == DataRowState.Detached || row.RowState == DataRowState.Deleted)
+					continue;
+				DataTable target = storageDataSet.Tables[row.Table.TableName];
+				if(target != null)
+					target.LoadDataRow(row.ItemArray, true);
+			}
+		}
+
+		/// <summary>
+		/// Tells the rowsets that their rows changed after an update.
+		/// </summary>
+		internal void NotifyObjects(ArrayList rows)
+		{
+			RefreshAll();
+		}
+
+		internal void RejectChanges()
+		{
+			LockSession();
+			try
+			{
+				foreach(RowsetBase rowset in rowsetList)
+					rowset.RejectChanges(false);
+			}
+			finally
+			{
+				UnlockSession();
+			}
+		}
+
+		// An update in three tiers runs as one transaction: the constraints are checked only
+		// at its end, and a failure rejects its changes.
+		private bool transactionEnforceConstraints;
+
+		internal void BeginTransaction()
+		{
+			transactionEnforceConstraints = EnforceConstraints;
+			EnforceConstraints = false;
+		}
+
+		internal void CommitOrRollback()
+		{
+			try
+			{
+				EnforceConstraints = transactionEnforceConstraints;
+			}
+			catch(ConstraintException)
+			{
+				RejectChanges();
+				throw;
+			}
+		}
 	}
 
 	/// <summary>

@@ -123,7 +123,7 @@ namespace C1.Data.SchemaObjects
 		/// </summary>
 		protected override void InitSqlInfo()
 		{
-			SqlInfo.Clear();
+			SqlInfo.ResetToDefaults();
 
 			SqlInfo.NameQuote = SqlQuoteEnum.DoubleQuote;
 			// Analyze connection string for determining DB

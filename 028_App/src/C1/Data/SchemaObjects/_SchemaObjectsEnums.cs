@@ -33,7 +33,11 @@ namespace C1.Data.SchemaObjects
 		/// <summary>
 		/// The connection uses Oracle database via MS libraries.
 		/// </summary>
-		MSOracle = 5
+		MSOracle = 5,
+		// The types the Borland provider connection and the designer's forms name.
+		BorlandDataProvider = 6,
+		None = 7,
+		Unknown = 8
 	}
 	#endregion
 
@@ -125,7 +129,14 @@ namespace C1.Data.SchemaObjects
 		/// <summary>
 		/// <see cref="C1DataSet"/> automatically select between Static and Virtual or VirtualUnlimited modes depending on query length.
 		/// </summary>
-		VirtualAutomatic = 3
+		VirtualAutomatic = 3,
+		// The access modes the data sets, views and schema checker name.
+		Standard = 4,
+		NoAccess = 5,
+		Simple = 6,
+		Locked = 7,
+		OnDemandUncacheableRowset = 8,
+		AlwaysNetwork = 9
 	}
 	#endregion
 

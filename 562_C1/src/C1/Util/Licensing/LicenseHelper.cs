@@ -205,6 +205,11 @@ namespace C1.Util.Licensing
             _productGUID = productGUID;
         }
 
+        public C1ProductInfoAttribute(string productCode, string productGUID, bool primary)
+            : this(productCode, productGUID)
+        {
+        }
+
         public string ProductCode { get { return _productCode; } }
         public string ProductGUID { get { return _productGUID; } }
     }

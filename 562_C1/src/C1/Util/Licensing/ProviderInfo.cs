@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Reflection;
+using C1.Util.Licensing;
 
 #region LicenseProvider
 
@@ -10,7 +11,7 @@ namespace C1.Util.Licensing
     /// <summary>
     /// The tools use this class to coordinate the licensing result of the Provider class.
     /// </summary>
-    internal class ProviderInfo : LicenseProvider
+    internal class LicenseDisplay : LicenseProvider
     {
         public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
         {
@@ -19,26 +20,26 @@ namespace C1.Util.Licensing
 
         #region Implementation
 
-        internal static LicenseInfo Validate(Type type, object instance)
+        internal static LicenseResult Validate(Type type, object instance)
         {
             return Validate(type, instance, true);
         }
 
-        internal static LicenseInfo Validate(Type type, object instance, bool showNagDialog)
+        internal static LicenseResult Validate(Type type, object instance, bool showNagDialog)
         {
             return Validate(type, instance, showNagDialog, true);
         }
 
-        internal static LicenseInfo Validate(Type type, object instance, bool showNagDialog, bool useAppDomainTest)
+        internal static LicenseResult Validate(Type type, object instance, bool showNagDialog, bool useAppDomainTest)
         {
-            LicenseInfo result = null;
+            LicenseResult result = null;
 
             // Types from this assembly reuse the cached result, but only while it is still valid;
             // an expired or invalid cached result is checked again.
             bool isC1 = (type != null && type.Assembly.FullName == Assembly.GetExecutingAssembly().FullName);
             if (isC1)
             {
-                if (_gcLicenseInfo != null && _gcLicenseInfo.IsValid)
+                if (_gcLicenseInfo != null && _gcLicenseInfo.IsValid())
                     return _gcLicenseInfo;
             }
 
@@ -46,7 +47,7 @@ namespace C1.Util.Licensing
             // provider and gets a Valid result even without a license.
             if (TrustedAssemblyAttribute.IsCallerTrusted())
             {
-                return new LicenseInfo(type, LicenseStatus.Valid);
+                return new LicenseResult(type, LicenseStatus.Valid);
             }
 
             LicenseContext ctx = LicenseManager.CurrentContext;
@@ -74,14 +75,14 @@ namespace C1.Util.Licensing
                     if (LicState.Contains("Expired"))
                         throw new LicenseException(type);
 
-                    result = new LicenseInfo(type, LicenseStatus.Valid);
+                    result = new LicenseResult(type, LicenseStatus.Valid);
                 }
                 else if (LicState.StartsWith("Trial License", StringComparison.Ordinal))
                 {
                     if (LicState.Contains("Expired"))
-                        result = new LicenseInfo(type, LicenseStatus.Expired);
+                        result = new LicenseResult(type, LicenseStatus.Expired);
                     else
-                        result = new LicenseInfo(type, LicenseStatus.Valid);
+                        result = new LicenseResult(type, LicenseStatus.Valid);
                     result.RemainingDays = gcLicProvider.RemainingDays();
                 }
             }
@@ -100,21 +101,53 @@ namespace C1.Util.Licensing
 
             return result;
         }
+        /// <summary>
+        /// The license of a type: an invalid one when none is found.
+        /// </summary>
+        internal static LicenseResult GetLicense(Type type, object instance)
+        {
+            try
+            {
+                LicenseResult result = Validate(type, instance, false);
+                if (result != null)
+                    return result;
+            }
+            catch (LicenseException)
+            {
+            }
+            return new LicenseResult(type, LicenseStatus.Unlicensed);
+        }
+
+        internal static LicenseResult CheckRuntimeLicense(Type type, object instance)
+        {
+            return Validate(type, instance);
+        }
+
+        internal static LicenseResult CheckRuntimeLicense(Type type, object instance, Assembly callingAsm, string runtimeKey)
+        {
+            return Validate(type, instance, callingAsm, runtimeKey);
+        }
+
+        internal static void Display(object instance)
+        {
+            ShowAboutBox(instance);
+        }
+
         internal static void _doBreak()
         {
         }
-        internal static void Nag(Type type, LicenseInfo li, bool designTime)
+        internal static void Nag(Type type, LicenseResult li, bool designTime)
         {
             int remDays = li.RemainingDays;
             // Outside design time this still throws whenever RemainingDays is zero or below.
-            if ((designTime && ((li != null) && (!li.IsValid && li.IsExpired))) || (li.RemainingDays <= 0))
+            if ((designTime && ((li != null) && (!li.IsValid() && li.IsExpired))) || (li.RemainingDays <= 0))
                 throw new LicenseException(li.LicensedType);
         }
 
         /// <summary>
         /// Tell if a given runtimeKey is valid for a class type.
         /// </summary>
-        internal static LicenseInfo Validate(Type type, object instance, Assembly callingAsm, string runtimeKey)
+        internal static LicenseResult Validate(Type type, object instance, Assembly callingAsm, string runtimeKey)
         {
             _doBreak();
 
@@ -127,7 +160,7 @@ namespace C1.Util.Licensing
 
             if (!isC1 || !isC1Runtime)
             {
-                return new LicenseInfo(type, LicenseStatus.Invalid);
+                return new LicenseResult(type, LicenseStatus.Unlicensed);
             }
             else
             {
@@ -138,9 +171,9 @@ namespace C1.Util.Licensing
 
         #region Public methods and properties
 
-        internal static LicenseInfo newLicenseStatus(LicenseInfo licInfo, string licenseKey)
+        internal static LicenseResult newLicenseStatus(LicenseResult licInfo, string licenseKey)
         {
-            // With no LicenseInfo but a key present, this falls back to the cached result, which
+            // With no LicenseResult but a key present, this falls back to the cached result, which
             // can itself be null.
             if (licInfo == null && licenseKey != null)
                 licInfo = _gcLicenseInfo;
@@ -177,7 +210,7 @@ namespace C1.Util.Licensing
             gcLicProvider.ShowAboutBox(instance);
         }
 
-        static private void ShowAboutBox(Type type, LicenseInfo licInfo)
+        static private void ShowAboutBox(Type type, LicenseResult licInfo)
         {
             // The type needs a public parameterless constructor, because a throwaway instance is
             // created only to show the box.
@@ -185,7 +218,7 @@ namespace C1.Util.Licensing
             gcLicProvider.ShowAboutBox(instance);
         }
 
-        internal static void ShowAboutBox(Type type, LicenseInfo licInfo, bool designTime)
+        internal static void ShowAboutBox(Type type, LicenseResult licInfo, bool designTime)
         {
             ShowAboutBox(type, null);
         }
@@ -221,18 +254,18 @@ namespace C1.Util.Licensing
 
         private static C1LicenseProvider gcLicProvider = new C1LicenseProvider();
         private static string _gcLicenseKey = null;
-        internal static LicenseInfo _gcLicenseInfo = null;
+        internal static LicenseResult _gcLicenseInfo = null;
     }
 }
 
 #endregion
 
-#region LicenseInfo
+#region LicenseResult
 
 /// <summary>
 /// 许可证的信息
 /// </summary>
-internal class LicenseInfo : System.ComponentModel.License
+internal class LicenseResult : System.ComponentModel.License
 {
     /// <summary>
     /// 试用天数赋予30天
@@ -243,7 +276,7 @@ internal class LicenseInfo : System.ComponentModel.License
 
     private LicenseStatus _licMode;
 
-    //The specified type in the LicenseInfo object
+    //The specified type in the LicenseResult object
     private Type _type;
 
     //Indicate if design time
@@ -276,7 +309,7 @@ internal class LicenseInfo : System.ComponentModel.License
     /// </summary>
     /// <param name="type"></param>
     /// <param name="status"></param>
-    internal LicenseInfo(Type type, LicenseStatus status)
+    internal LicenseResult(Type type, LicenseStatus status)
     {
         LicensedType = type;
         this.Status = status;
@@ -292,7 +325,7 @@ internal class LicenseInfo : System.ComponentModel.License
     }
 
     /// <summary>
-    /// The LicensedType which is licensed in LicenseInfo object.
+    /// The LicensedType which is licensed in LicenseResult object.
     /// </summary>
     internal Type LicensedType
     {
@@ -325,9 +358,17 @@ internal class LicenseInfo : System.ComponentModel.License
     /// <summary>
     /// A valid license.
     /// </summary>
-    internal bool IsValid
+    internal bool IsValid()
     {
-        get { return (Status == LicenseStatus.Valid); }
+        return (Status == LicenseStatus.Valid);
+    }
+
+    /// <summary>
+    /// A valid runtime license.
+    /// </summary>
+    internal bool IsRuntimeOk()
+    {
+        return IsValid();
     }
     /// <summary>
     /// Limit function and expires.

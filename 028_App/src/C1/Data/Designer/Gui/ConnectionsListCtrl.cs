@@ -318,7 +318,7 @@ namespace C1.Data.Designer.Gui
                 Connection conn = (Connection)listbConnections.SelectedNode.Tag;
                 // Connections that can hold a table schema manager get their own confirmation
                 // message; all others use the generic delete prompt.
-                bool tableDirect = C1DataSchemaManager.CanAddTableSchemaManager(conn);
+                bool tableDirect = C1DataSchemaManager.IsObjectInUse(conn);
 
                 bool deleteConnection = true;
                 if (tableDirect)

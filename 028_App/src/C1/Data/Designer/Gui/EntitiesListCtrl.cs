@@ -244,7 +244,7 @@ namespace C1.Data.Designer.Gui
 			//
 			// check usage is saved queries
 			//
-			var foundInSaved = C1DataSchemaManager.IsPartOfSavedData(entity);
+			var foundInSaved = C1DataSchemaManager.IsObjectInUse(entity);
 			bool okToDelete=true;
 			if(foundInSaved)
 				okToDelete = MessageBox.Show(String.Format(CultureInfo.CurrentUICulture,Consts.ConfirmTableIsPartOfSavedData,entity.Name),Consts.Warning, MessageBoxButtons.YesNo,MessageBoxIcon.Question)==DialogResult.Yes;

@@ -226,7 +226,7 @@ namespace C1.Data.Designer.Gui
 			if (_connection == null)
 				return;
 
-			if (_connection.ConnectionType == ConnectionType.Unknown)
+			if (_connection.ConnectionType == ConnectionTypeEnum.Unknown)
 			{
 				throw new Exception(Consts.unknownConnectionType);
 			}

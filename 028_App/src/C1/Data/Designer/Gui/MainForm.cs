@@ -1094,17 +1094,17 @@ namespace C1.Data.Designer.Gui {
 					if (DataLibraryOptions.RecreateOnSave) {
 						DataLibraryOptions.RecreateGenerator();
 					}
-					DesignProcess.Call(m_schemaXml, DataLibraryOptions.Xml);
+					DesignProcess.WriteSharedData(m_schemaXml, DataLibraryOptions.Xml);
 					// Set while the host is processing the saved XML so that a close during this
 					// window sends ExitSaved instead of Exit.
 					m_schemaXmlSaved =  true;
-					DesignProcess.Call(SchemaProcess.ProcessCommand.ActivateApp);
+					DesignProcess.SaveState(SchemaProcess.ProcessCommand.ActivateApp);
 					DateTime t = DateTime.Now;
 					// Polls the host process for up to 30 seconds after handing over the schema
 					// XML, breaking early once it reports no pending state; the loop does not
 					// sleep or pump messages, so the UI is blocked for that time.
 					while ((DateTime.Now - t).TotalSeconds < 30) {
-						if (DesignProcess.GetState() == SchemaProcess.ProcessState.None) {
+						if (DesignProcess.LoadState() == SchemaProcess.ProcessCommand.Unset) {
 							break;
 						}
 					}
@@ -1594,7 +1594,7 @@ namespace C1.Data.Designer.Gui {
 				ApplicationServices.SetRegValue("ShowGraph", _schemaDesigner.HasDesigner(_schemaInfo));
 				// Tells the host how the session ended; ExitSaved only while a host save is still
 				// in progress.
-				DesignProcess.Call(m_schemaXmlSaved ? SchemaProcess.ProcessCommand.ExitSaved : SchemaProcess.ProcessCommand.Exit);
+				DesignProcess.SaveState(m_schemaXmlSaved ? SchemaProcess.ProcessCommand.ExitSaved : SchemaProcess.ProcessCommand.Exit);
 				_dockPanelLeft.SaveClientDimentions(ApplicationServices.RegistryPath + "\\LeftDockPanel");
 				_dockPanelRight.SaveClientDimentions(ApplicationServices.RegistryPath + "\\RightDockPanel");
 				MemoryStream stream1 = new System.IO.MemoryStream();
@@ -1875,7 +1875,7 @@ namespace C1.Data.Designer.Gui {
 		/// no longer active.
 		/// </summary>
 		private void OnTimer(object sender, System.EventArgs e) {
-			if (!DesignProcess.AppIsActive()) {
+			if (!DesignProcess.HasSharedState()) {
 				System.Windows.Forms.Application.Exit();
 			}
 		}
@@ -1915,7 +1915,7 @@ namespace C1.Data.Designer.Gui {
 				System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 				string vers = "";
 				try {
-					DesignProcess.Connect(ref _controlName, ref m_schemaXml, ref vers);
+					DesignProcess.LoadSharedData(ref _controlName, ref m_schemaXml, ref vers);
 					DataLibraryOptions.Xml = vers;
 				} catch (Exception ex) {
 					MessageBox.Show(ex.Message, Consts.strCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -2321,7 +2321,7 @@ namespace C1.Data.Designer.Gui {
 				Connection conn = (Connection) frm.checkAllControl1.connectionCombo.SelectedItem;
 				// A connection whose type is None cannot be compared; the method returns before
 				// any state is set.
-				if (conn.ConnectionType == ConnectionType.None) {
+				if (conn.ConnectionType == ConnectionTypeEnum.None) {
 					MessageBox.Show(Consts.strNeedConnection, Consts.strCaption, 
 						MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					return;

@@ -27,7 +27,11 @@ namespace C1.Util.Xml.Serialization
 		/// <summary>
 		/// Use custom type to string (and back) conversion, use <see cref="IMemberTypeEncoder" />
 		/// </summary>
-		Custom = 3		
+		Custom = 3,
+		/// <summary>
+		/// No attribute given: the same as <see cref="None"/>; a collection names its items through its own encoder
+		/// </summary>
+		Default = None
 	}
 	/// <summary>
 	/// Interface wich defines custom rules for Parameter/Property types encoding

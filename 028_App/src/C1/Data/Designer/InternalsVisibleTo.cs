@@ -1,0 +1,5 @@
+// Written for 028_App: the designer's jobs (open a schema file, verify a schema) are internal members of its main
+// form and checker; the tests run them through this.
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("NetFx.Tests")]
