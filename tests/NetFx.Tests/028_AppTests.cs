@@ -3,8 +3,11 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Data;
+using C1.Data.Design;
+using C1.Data.Designer.Common;
 using C1.Data.Designer.Gui;
 using C1.Data.SchemaObjects;
 using C1.Util.Licensing;
@@ -52,6 +55,168 @@ namespace NetFx.Tests
             }
             timer.Stop();
             File.Delete(path);
+        }
+
+        // Answers each dialog the designer opens with the next queued result (Cancel when none), keeping its caption.
+        static Timer Answer(List<string> seen, params DialogResult[] answers)
+        {
+            var queue = new Queue<DialogResult>(answers);
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (o, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is MainForm)).ToArray())
+                {
+                    seen.Add(f.Text);
+                    if (f is OptionsForm of) { of.checkConfirmDelete.Checked = false; of.recentFilesCount.Value = 3; }
+                    f.DialogResult = queue.Count > 0 ? queue.Dequeue() : DialogResult.Cancel;
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        static object Run(object target, string name, params object[] args) =>
+            target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+
+        static T Field<T>(object target, string name) =>
+            (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+
+        static string SaveOrders(string name)
+        {
+            var schema = new Schema();
+            new DbTable(schema) { Name = "Orders" };
+            string path = Path.Combine(Path.GetTempPath(), name + ".xml");
+            schema.Save(path);
+            return path;
+        }
+
+        [Fact]
+        public void TablesAreCopiedPastedAndDeletedFromTheTablesList()
+        {
+            var seen = new List<string>();
+            var timer = Answer(seen);
+            using (var form = new MainForm())
+            {
+                string path = SaveOrders("028_AppClip");
+                Assert.True(form.OpenSchemaFile(path), string.Join("; ", seen));
+                var list = Field<EntitiesListCtrl>(form, "_entitiesListCtrl");
+                var tree = MainForm.SchemaDesigner.TableTree();
+                tree.SelectedNode = ComCtrlServices.FindTreeNodeByTag(tree, MainForm.SchemaInfo.Tables[0]);
+                list.OnCopyMenuItemClick(null, null);
+                list.OnPasteMenuItemClick(null, null);
+                Assert.Equal(new[] { "Orders", "Orders_1" }, MainForm.SchemaInfo.Tables.Cast<Table>().Select(t => t.Name).Take(2).ToArray());
+                Assert.NotSame(MainForm.SchemaInfo.Tables[0], MainForm.SchemaInfo.Tables[1]);
+                // Delete asks first (Cancel by the timer) and keeps the table; with confirmation off it removes it.
+                list.OnDeleteMenuItemClick(null, null);
+                Assert.Equal(2, MainForm.SchemaInfo.Tables.Count);
+                form.Options.ConfirmDelete = false;
+                list.OnDeleteMenuItemClick(null, null);
+                Assert.Equal("Orders_1", MainForm.SchemaInfo.Tables.Cast<Table>().Single().Name);
+                File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void AFieldIsCutFromOneTableDesignerAndPastedIntoAnother()
+        {
+            using (var form = new MainForm())
+            {
+                form.Options.ConfirmDelete = false;
+                var orders = new DbTable(MainForm.SchemaInfo) { Name = "Orders" };
+                var lines = new DbTable(MainForm.SchemaInfo) { Name = "Lines" };
+                new DbTableField(orders) { Name = "Id" };
+                // Cut on the fields editor copies the selected field and removes it, as menuItemCut_Click does.
+                MainForm.SchemaDesigner.OpenDbTableEditor(orders, EditorModeKind.Default2);
+                var editor = ((EntityDesignerCtrl)form.FindDesignerTab(orders)).fieldsEditor;
+                editor.ItemTree.SelectedNode = ComCtrlServices.FindTreeNodeByTag(editor.ItemTree, orders.Fields[0]);
+                editor.CopySelectedItem();
+                editor.RemoveSelectedItem();
+                Assert.Empty(orders.Fields);
+                MainForm.SchemaDesigner.OpenDbTableEditor(lines, EditorModeKind.Default2);
+                ((EntityDesignerCtrl)form.FindDesignerTab(lines)).fieldsEditor.PasteItems();
+                Assert.Equal("Id", lines.Fields.Cast<TableField>().Single().Name);
+            }
+        }
+
+        [Fact]
+        public void RecentFilesListReopensAFileAndDropsOneThatFails()
+        {
+            var seen = new List<string>();
+            var timer = Answer(seen);
+            using (var form = new MainForm())
+            {
+                string path = SaveOrders("028_AppRecent");
+                Assert.True(form.OpenSchemaFile(path), string.Join("; ", seen));
+                Assert.Equal(path, ApplicationServices.MruList[0]);
+                Run(form, "menuFileItemReopen_Popup", null, EventArgs.Empty);
+                var reopen = Field<MenuItem>(form, "menuFileItemReopen");
+                Assert.EndsWith(path, reopen.MenuItems[0].Text);
+                MainForm.SchemaInfo.Tables.Clear();
+                Run(form, "OnRecentFile_Click", reopen.MenuItems[0], EventArgs.Empty);
+                Assert.Equal("Orders", MainForm.SchemaInfo.Tables[0].Name);
+                File.WriteAllText(path, "not a schema");
+                Assert.False(form.OpenSchemaFile(path));
+                Assert.DoesNotContain(path, ApplicationServices.MruList.Cast<string>());
+                File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void ClosePageAndCloseAllRemoveTheDesignerTabs()
+        {
+            using (var form = new MainForm())
+            {
+                var table = new DbTable(MainForm.SchemaInfo) { Name = "Orders" };
+                var other = new DbTable(MainForm.SchemaInfo) { Name = "Lines" };
+                MainForm.SchemaDesigner.OpenDbTableEditor(table, EditorModeKind.Default2);
+                MainForm.SchemaDesigner.OpenDbTableEditor(other, EditorModeKind.Default2);
+                Assert.Equal(2, form.clientTabs.TabCount);
+                Run(form, "menuItemClosePage_Click", null, EventArgs.Empty);
+                Assert.Null(form.FindDesignerTab(other));
+                Assert.NotNull(form.FindDesignerTab(table));
+                MainForm.SchemaDesigner.OpenDbTableEditor(other, EditorModeKind.Default2);
+                Run(form, "menuWindowItemCloseAll_Click", null, EventArgs.Empty);
+                Assert.Equal(0, form.clientTabs.TabCount);
+                Assert.False(form.closeTabButton.Enabled);
+            }
+        }
+
+        [Fact]
+        public void ExitAsksToSaveADirtySchemaAndCancelKeepsItOpen()
+        {
+            var seen = new List<string>();
+            var timer = Answer(seen, DialogResult.Cancel);
+            using (var form = new MainForm())
+            {
+                string path = SaveOrders("028_AppExit");
+                Assert.True(form.OpenSchemaFile(path), string.Join("; ", seen));
+                new DbTable(MainForm.SchemaInfo) { Name = "Lines" };
+                MainForm.SchemaDesigner.SetDirtyFlag(true);
+                var args = new CancelEventArgs();
+                Run(form, "MainForm_Closing", null, args);
+                Assert.True(args.Cancel);
+                Assert.Single(seen);
+                Assert.Single(Schema.LoadFile(path, true).Tables);
+                File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void OptionsDialogSetsTheDesignerOptions()
+        {
+            var seen = new List<string>();
+            var timer = Answer(seen, DialogResult.OK);
+            using (var form = new MainForm())
+            {
+                form.Options.ConfirmDelete = true;
+                Run(form, "menuItemOptions_Click", null, EventArgs.Empty);
+                Assert.False(form.Options.ConfirmDelete, string.Join("; ", seen));
+                Assert.Equal(3, ApplicationServices.MruCount);
+            }
+            timer.Stop();
         }
     }
 }
