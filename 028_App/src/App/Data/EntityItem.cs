@@ -250,15 +250,19 @@ namespace C1.Data
             this.dependents.Add(dependent);
         }
 
-        // The one-letter members the item collection and the data row call; nothing in the callers
-        // tells what they stand for.
+        // The item collection's NotifyAll calls this one-letter member; nothing in its callers tells
+        // what it stands for.
         internal virtual void a(int value)
         {
         }
 
+        /// <summary>
+        /// The data row's field setter asks this: values of such fields may be set only while the row
+        /// is newly added (the schema field's ReadOnlyUnlessNew).
+        /// </summary>
         internal virtual bool s()
         {
-            return false;
+            return this.field.EffectiveReadOnlyUnlessNew;
         }
     }
 }
