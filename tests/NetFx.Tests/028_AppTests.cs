@@ -25,6 +25,31 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ASavedSchemaWithACustomSqliteConnectionLoadsAndItsDataSetIsRefused()
+        {
+            string db = Path.Combine(Path.GetTempPath(), "028_AppLibrary.db"), path = Path.ChangeExtension(db, ".xml");
+            File.Delete(db);
+            var schema = new Schema();
+            var conn = new C1CustomConnection(schema) { Name = "Sqlite", ConnectionString = "Data Source=" + db + ";Version=3" };
+            conn.CustomProviderInfo = new CustomProviderInfo { AssemblyName = "Mono.Data.Sqlite", ConnectionTypeName = "Mono.Data.Sqlite.SqliteConnection",
+                CommandTypeName = "Mono.Data.Sqlite.SqliteCommand", ParameterTypeName = "Mono.Data.Sqlite.SqliteParameter", DataAdapterTypeName = "Mono.Data.Sqlite.SqliteDataAdapter" };
+            conn.Open();
+            conn.CreateCommand(CommandTypeEnum.Text, "CREATE TABLE Orders (Id INTEGER PRIMARY KEY, Customer TEXT)", false).ExecuteNonQuery();
+            conn.Close();
+            new DbTable(schema) { Name = "Orders", Connection = conn, DbTableName = "Orders" };
+            schema.Save(path);
+            // A bound table's fields are read through the loaded connection from its database table.
+            var table = (DbTable)Schema.Load(path).Tables["Orders"];
+            Assert.Equal("Mono.Data.Sqlite.SqliteDataAdapter", ((C1CustomConnection)table.Connection).CustomProviderInfo.DataAdapterTypeName);
+            table.RetrieveFields();
+            Assert.Equal(new[] { "Id", "Customer" }, table.Fields.Cast<TableField>().Select(f => f.Name).ToArray());
+            Assert.Throws<LicenseException>(() => new C1DataSet());
+            Assert.Throws<LicenseException>(() => new C1SchemaDef());
+            File.Delete(path);
+            File.Delete(db);
+        }
+
+        [Fact]
         public void NewSchemaIsSavedOpenedByTheDesignerAndVerified()
         {
             var schema = new Schema();

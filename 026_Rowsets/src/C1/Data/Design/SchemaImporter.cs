@@ -1353,7 +1353,7 @@ namespace C1.Data.Design {
 			if (recreateAll)
 				t.Fields.Clear();
 
-			if (t.DataMode == DataModeEnum.SqlBased) 
+			if (t.DataMode == DataModeEnum.Bound) 
 			{
 				if (t.Connection.ConnectionType == SchemaObjects.ConnectionTypeEnum.Custom) 
 				{
