@@ -53,7 +53,6 @@ namespace C1.Data.Designer.Gui
 					def.Name = Schema.GetUniqueName(copy.DataSetDefs, table.Name + "_", table.Name);
 					TableView view = new TableView(def, table);
 					view.Name = table.Name;
-					def.TableViews.Add(view);
 				}
 				C1SchemaDef schemaDef = new C1SchemaDef();
 				schemaDef.SetSchema(copy);
