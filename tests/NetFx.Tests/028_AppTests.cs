@@ -61,7 +61,7 @@ namespace NetFx.Tests
             var timer = new Timer { Interval = 300 };
             timer.Tick += (o, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is MainForm)).ToArray()) { dialogs.Add(f.Text); f.Close(); }
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) { dialogs.Add(f.Text); f.Close(); }
             };
             timer.Start();
             using (var form = new MainForm())
@@ -89,7 +89,7 @@ namespace NetFx.Tests
             var timer = new Timer { Interval = 300 };
             timer.Tick += (o, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is MainForm)).ToArray())
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
                 {
                     seen.Add(f.Text);
                     if (f is OptionsForm of) { of.checkConfirmDelete.Checked = false; of.recentFilesCount.Value = 3; }
