@@ -205,6 +205,52 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ExitAnsweredYesSavesAndTellsTheHostAndNoLeavesTheFile()
+        {
+            var seen = new List<string>();
+            // Yes to the save prompt, Yes to saving the unverified schema anyway, then No to the save prompt.
+            var timer = Answer(seen, DialogResult.Yes, DialogResult.Yes, DialogResult.No);
+            using (var form = new MainForm { DesignProcess = new SchemaProcess() })
+            {
+                ApplicationServices.RegistryPath = "Software\\VelteNor\\Data\\1.0"; // as MainForm_Load does
+                Assert.Equal(SchemaProcess.ProcessCommand.NotRunning, new SchemaProcess("028_AppNone").LoadState());
+                string path = SaveOrders("028_AppExitSave");
+                Assert.True(form.OpenSchemaFile(path), string.Join("; ", seen));
+                // File > Exit runs MainForm_Closing, then Application.Exit, which would end every later message loop here.
+                foreach (string name in new[] { "Lines", "Items" })
+                {
+                    new DbTable(MainForm.SchemaInfo) { Name = name };
+                    MainForm.SchemaDesigner.SetDirtyFlag(true);
+                    var args = new CancelEventArgs();
+                    Run(form, "MainForm_Closing", null, args);
+                    Assert.False(args.Cancel);
+                    Assert.Equal(2, Schema.LoadFile(path, true).Tables.Count);
+                    Assert.Equal(SchemaProcess.ProcessCommand.Exit, form.DesignProcess.LoadState());
+                }
+                Assert.Equal(3, seen.Count);
+                File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void AboutBoxSaysTheDesignerIsNotLicensed()
+        {
+            string shown = null;
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (o, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => !(f is MainForm)).ToArray())
+                { shown = f.Text + ": " + string.Join(" ", f.Controls.Cast<Control>().Select(c => c.Text)); f.Close(); }
+            };
+            timer.Start();
+            using (var form = new MainForm())
+                Run(form, "menuItemAbout_Click", null, EventArgs.Empty);
+            timer.Stop();
+            Assert.Equal("About: C1.Data.Designer.Gui.MainForm\nNot licensed. OK", shown);
+        }
+
+        [Fact]
         public void OptionsDialogSetsTheDesignerOptions()
         {
             var seen = new List<string>();

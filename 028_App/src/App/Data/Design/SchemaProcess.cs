@@ -41,29 +41,25 @@ namespace C1.Data.Design
 
         private string _sharedMemIdentifier = "";
         #region Native methods
-        [DllImport("Kernel32.dll", CharSet = CharSet.Unicode)]
-        static extern IntPtr CreateFileMapping(uint hFile, uint lpFileMappingAttributes,
-              uint flProtect, uint dwMaximumSizeHigh, uint dwMaximumSizeLow, IntPtr lpName);
+        // Windows' named file mappings can't be had here: the process-local stand-in in stubs/Kernel32 does their work.
+        static IntPtr CreateFileMapping(uint hFile, uint lpFileMappingAttributes,
+              uint flProtect, uint dwMaximumSizeHigh, uint dwMaximumSizeLow, IntPtr lpName) =>
+            Kernel32.CreateFileMapping(hFile, lpFileMappingAttributes, flProtect, dwMaximumSizeHigh, dwMaximumSizeLow, lpName);
 
-        [DllImport("Kernel32.dll", CharSet = CharSet.Unicode)]
-        static extern IntPtr OpenFileMapping(uint dwDesiredAccess, int bInheritHandle,
-              IntPtr lpName);
+        static IntPtr OpenFileMapping(uint dwDesiredAccess, int bInheritHandle,
+              IntPtr lpName) => Kernel32.OpenFileMapping(dwDesiredAccess, bInheritHandle, lpName);
 
-        [DllImport("Kernel32.dll")]
-        static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess,
-           uint dwFileOffsetHigh, uint dwFileOffsetLow, uint dwNumberOfBytesToMap);
+        static IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess,
+           uint dwFileOffsetHigh, uint dwFileOffsetLow, uint dwNumberOfBytesToMap) =>
+            Kernel32.MapViewOfFile(hFileMappingObject, dwDesiredAccess, dwFileOffsetHigh, dwFileOffsetLow, dwNumberOfBytesToMap);
 
-        [DllImport("Kernel32.dll")]
-        static extern int UnmapViewOfFile(IntPtr lpBaseAddress);
+        static int UnmapViewOfFile(IntPtr lpBaseAddress) => Kernel32.UnmapViewOfFile(lpBaseAddress);
 
-        [DllImport("Kernel32.dll")]
-        static extern int CloseHandle(IntPtr hObject);
+        static int CloseHandle(IntPtr hObject) => Kernel32.CloseHandle(hObject);
 
-        [DllImport("Kernel32.dll", CharSet = CharSet.Unicode)]
-        static extern IntPtr lstrcpyn(IntPtr lpString1, IntPtr lpString2, int count);
+        static IntPtr lstrcpyn(IntPtr lpString1, IntPtr lpString2, int count) => Kernel32.lstrcpyn(lpString1, lpString2, count);
 
-        [DllImport("Kernel32.dll", CharSet = CharSet.Unicode)]
-        static extern IntPtr lstrcpy(IntPtr lpString1, IntPtr lpString2);
+        static IntPtr lstrcpy(IntPtr lpString1, IntPtr lpString2) => Kernel32.lstrcpy(lpString1, lpString2);
         #endregion
 
         /// <summary>

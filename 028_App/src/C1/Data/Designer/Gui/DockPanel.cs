@@ -622,8 +622,6 @@ namespace C1.Data.Designer.Gui
 			
 			if ( _ctrl1 != null )
 			{
-				RegistryKey keyCtrl = key.CreateSubKey("Control1");
-				
 				if ( _ctrl1 is DockPanel )
 				{
 					DockPanel d = _ctrl1 as DockPanel;
@@ -631,6 +629,9 @@ namespace C1.Data.Designer.Gui
 					// The same layout is needed when loading.
 					d.SaveClientDimentions(regKey+"\\Control1");
 				}
+				
+				// Opened after the nested panel has saved and closed its own key on this path.
+				RegistryKey keyCtrl = key.CreateSubKey("Control1");
 				
 				keyCtrl.SetValue("Left", _ctrl1.Left);
 				keyCtrl.SetValue("Top", _ctrl1.Top);
@@ -643,13 +644,13 @@ namespace C1.Data.Designer.Gui
 			
 			if ( _ctrl2 != null )
 			{
-				RegistryKey keyCtrl = key.CreateSubKey("Control2");
-				
 				if ( _ctrl2 is DockPanel )
 				{
 					DockPanel d = _ctrl2 as DockPanel;
 					d.SaveClientDimentions(regKey+"\\Control2");
 				}
+				
+				RegistryKey keyCtrl = key.CreateSubKey("Control2");
 				
 				keyCtrl.SetValue("Left", _ctrl2.Left);
 				keyCtrl.SetValue("Top", _ctrl2.Top);

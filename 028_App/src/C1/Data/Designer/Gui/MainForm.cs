@@ -53,6 +53,8 @@ namespace C1.Data.Designer.Gui {
 		private string m_schemaXml;
 		private bool _Remoting;
 		private bool m_schemaXmlSaved;
+		// Set once File/Exit has run the closing logic; Mono's Application.Exit raises Closing again and sends WM_CLOSE.
+		private bool _exiting;
 		private static SchemaDesignerPanel _schemaDesigner;
 		private System.Windows.Forms.Cursor _entityCursor;
 		private System.Windows.Forms.Cursor _relationCursor;
@@ -985,7 +987,7 @@ namespace C1.Data.Designer.Gui {
 			// WM_CLOSE is routed through the File/Exit path so the save prompt and settings
 			// persistence run; the base handler is not called for this message, so the form closes
 			// only through Application.Exit.
-			if (m.Msg == WM_CLOSE) {
+			if (m.Msg == WM_CLOSE && !_exiting) {
 				EventArgs e = new EventArgs();
 				menuFileItemExit_Click(this, e);
 			} else {
@@ -1554,10 +1556,12 @@ namespace C1.Data.Designer.Gui {
 			System.ComponentModel.CancelEventArgs args = new System.ComponentModel.CancelEventArgs(false);
 			MainForm_Closing(null, args);
 			if (!args.Cancel) {
+				_exiting = true;
 				System.Windows.Forms.Application.Exit();
 			}
 		}
 		private void MainForm_Closing(object sender, System.ComponentModel.CancelEventArgs e) {
+			if (_exiting) return;
 			e.Cancel = false;
 			// A non-empty state panel text is used as the unsaved-changes signal here, instead of
 			// the designer's dirty flag.
