@@ -218,5 +218,177 @@ namespace NetFx.Tests
             }
             timer.Stop();
         }
+
+        // Orders (Id) -> Lines (OrderId) joined by the relation OL, in the designer's schema.
+        static SimpleRelation OrdersAndLines()
+        {
+            var orders = new DbTable(MainForm.SchemaInfo) { Name = "Orders", Description = "All orders" };
+            var lines = new DbTable(MainForm.SchemaInfo) { Name = "Lines" };
+            new DbTableField(orders) { Name = "Id" };
+            new DbTableField(lines) { Name = "OrderId" };
+            lines.DesignInfo.Left = 300;
+            return new SimpleRelation(MainForm.SchemaInfo) { Name = "OL", Parent = orders, Child = lines };
+        }
+
+        [Fact]
+        public void SchemaGraphPageShowsTheTablesAndTheirRelation()
+        {
+            using (var form = new MainForm())
+            {
+                var rel = OrdersAndLines();
+                var item = Field<MenuItem>(form, "menuViewItemSchemaGraph");
+                Run(form, "menuViewItemSchemaGraph_Click", item, EventArgs.Empty);
+                var graph = form.SchemaGraphControl;
+                Assert.Same(graph, form.FindDesignerTab(MainForm.SchemaInfo));
+                Assert.Equal(new object[] { rel.Parent, rel.Child }, graph.designPanel.Controls.Cast<DiagramEntityCtrl>().Select(c => c.Entity));
+                // The relation's line is drawn between the boxes and a click on it finds the relation.
+                int x1 = 0, y1 = 0, x2 = 0, y2 = 0;
+                graph.GetRelationshipPosition(rel, ref x1, ref y1, ref x2, ref y2);
+                using (var bmp = new System.Drawing.Bitmap(500, 200))
+                using (var g = System.Drawing.Graphics.FromImage(bmp))
+                {
+                    Run(graph, "panelDesigner_Paint", graph.designPanel, new PaintEventArgs(g, graph.designPanel.ClientRectangle));
+                    Assert.NotEqual(0, bmp.GetPixel((x1 + x2) / 2 - 20, y1).A);
+                }
+                Assert.Equal(new object[] { rel }, graph.GetRelationshipsAt((x1 + x2) / 2, (y1 + y2) / 2).Cast<object>());
+                Run(form, "menuViewItemSchemaGraph_Click", item, EventArgs.Empty);
+                Assert.Null(form.SchemaGraphControl);
+                Assert.Null(form.FindDesignerTab(MainForm.SchemaInfo));
+            }
+        }
+
+        [Fact]
+        public void ListViewsHoldTheSchemaObjectsAndToggle()
+        {
+            var seen = new List<string>();
+            var timer = Answer(seen);
+            using (var form = new MainForm())
+            {
+                form.Show();
+                var rel = OrdersAndLines();
+                new DataSetDef(MainForm.SchemaInfo) { Name = "Sales" };
+                form.RefreshSchemaViews();
+                Assert.NotNull(ComCtrlServices.FindTreeNodeByTag(MainForm.SchemaDesigner.TableTree(), rel.Child));
+                Assert.Equal("OL", MainForm.SchemaDesigner.RelationTree().Nodes.Cast<TreeNode>().Single().Text);
+                Assert.Equal("Sales", MainForm.SchemaDesigner.DataSetDefTree().Nodes.Cast<TreeNode>().Single().Text);
+                foreach (var name in new[] { "Tables:_entitiesListCtrl", "DS:_diagramsListCtrl", "Relations:_relationshipsListCtrl", "Information:_objectDescriptionCtrl" })
+                {
+                    var item = Field<MenuItem>(form, "menuViewItem" + name.Split(':')[0]);
+                    var view = Field<Control>(form, name.Split(':')[1]);
+                    Run(form, "menuItemView_Select", null, EventArgs.Empty);
+                    bool shown = view.Visible;
+                    Assert.Equal(shown, item.Checked);
+                    Run(form, "menuViewItem" + name.Split(':')[0] + "_Click", item, EventArgs.Empty);
+                    Assert.Equal(!shown, view.Visible);
+                    Run(form, "menuViewItem" + name.Split(':')[0] + "_Click", item, EventArgs.Empty);
+                    Assert.Equal(shown, view.Visible);
+                }
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void InformationShowsTheSelectedObjectsDescription()
+        {
+            var seen = new List<string>();
+            var timer = Answer(seen);
+            using (var form = new MainForm())
+            {
+                form.Show();
+                var rel = OrdersAndLines();
+                form.RefreshSchemaViews();
+                var tree = MainForm.SchemaDesigner.TableTree();
+                tree.SelectedNode = ComCtrlServices.FindTreeNodeByTag(tree, rel.Parent);
+                Assert.Equal("All orders", form.DescriptionCtrl.DescriptionTextBox.Text);
+                tree = MainForm.SchemaDesigner.RelationTree();
+                tree.SelectedNode = tree.Nodes[0];
+                Assert.Same(rel, form.DescriptionCtrl.SelectedObject);
+                Assert.Equal("", form.DescriptionCtrl.DescriptionTextBox.Text);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void TableDesignerOpensFromTheTablesListAndAddsAField()
+        {
+            using (var form = new MainForm())
+            {
+                var orders = (DbTable)OrdersAndLines().Parent;
+                form.RefreshSchemaViews();
+                var tree = MainForm.SchemaDesigner.TableTree();
+                tree.SelectedNode = ComCtrlServices.FindTreeNodeByTag(tree, orders);
+                Run(Field<EntitiesListCtrl>(form, "_entitiesListCtrl"), "treeEntities_DoubleClick", null, EventArgs.Empty);
+                var editor = ((EntityDesignerCtrl)form.FindDesignerTab(orders)).fieldsEditor;
+                Run(editor, "toolBar1_ButtonClick", null, new ToolBarButtonClickEventArgs(editor.AddButton));
+                Assert.Equal(new[] { "Id", "Field" }, orders.Fields.Cast<TableField>().Select(f => f.Name));
+                Assert.Equal(new[] { "Id", "Field" }, editor.ItemTree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Same(orders.Fields[1], editor.ItemTree.SelectedNode.Tag);
+            }
+        }
+
+        [Fact]
+        public void DataSetDesignerAddsTablesAndARelationBetweenThem()
+        {
+            // The Add tables dialog takes every table and is confirmed.
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (o, e) =>
+            {
+                foreach (var f in Application.OpenForms.OfType<AddEntitiesForm>().ToArray())
+                { Run(f, "btnAddAll_Click", null, EventArgs.Empty); Run(f, "btnOK_Click", null, EventArgs.Empty); }
+            };
+            timer.Start();
+            using (var form = new MainForm())
+            {
+                form.Options.ApplyRelationships = false;
+                var rel = OrdersAndLines();
+                var list = Field<DiagramsListCtrl>(form, "_diagramsListCtrl");
+                Run(list, "OnAddClick", null, EventArgs.Empty);
+                var ds = MainForm.SchemaInfo.DataSetDefs[0];
+                Run(list, "OnTreeDoubleClick", null, EventArgs.Empty);
+                var designer = ((DataSetDefDesignerCtrl)form.FindDesignerTab(ds)).DiagramDesigner;
+                Run(designer, "btnAddTables_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { rel.Parent, rel.Child }, ds.TableViews.Cast<TableView>().Select(v => v.Table));
+                Assert.Equal(new[] { "Orders", "Lines" }, MainForm.SchemaDesigner.DataSetDefTree().Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                // The relation tool drags from the Orders box's caption onto the Lines box.
+                designer.ToolBoxSelection = DiagramToolboxSelection.Relation;
+                DiagramEntityCtrl from = designer.FindByEntity(ds.TableViews[0]), to = designer.FindByEntity(ds.TableViews[1]);
+                Run(from, "OnTableCaption_MouseDown", null, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                Run(from, "OnTableCaption_MouseUp", null, new MouseEventArgs(MouseButtons.Left, 1, to.Left - from.Left + 10, to.Top - from.Top + 10, 0));
+                var viewRel = ds.ViewRelations.Cast<ViewRelation>().Single();
+                Assert.Same(rel, viewRel.Relation);
+                Assert.Equal(new[] { ds.TableViews[0], ds.TableViews[1] }, new[] { viewRel.Parent, viewRel.Child });
+                Assert.Equal(DiagramToolboxSelection.Pointer, designer.ToolBoxSelection);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void RelationDesignerJoinsTheChosenFields()
+        {
+            var timer = Answer(new List<string>());
+            using (var form = new MainForm())
+            {
+                form.Show();
+                var ol = OrdersAndLines();
+                form.RefreshSchemaViews();
+                var list = Field<RelationshipsListCtrl>(form, "_relationshipsListCtrl");
+                Run(list, "Add_Click", null, EventArgs.Empty);
+                var rel = (SimpleRelation)MainForm.SchemaInfo.Relations[1];
+                Run(list, "listRelationships_DoubleClick", null, EventArgs.Empty);
+                var designer = (RelationshipDesignerCtrl)form.FindDesignerTab(rel);
+                // Tables are set in the relation's property grid, the join's fields in the joins editor's grid.
+                var grid = Field<PropertyGrid>(designer, "propertyGrid");
+                TypeDescriptor.GetProperties(grid.SelectedObject)["Parent"].SetValue(grid.SelectedObject, ol.Parent);
+                TypeDescriptor.GetProperties(grid.SelectedObject)["Child"].SetValue(grid.SelectedObject, ol.Child);
+                var editor = designer.joinsEditor;
+                Run(editor, "toolBar1_ButtonClick", null, new ToolBarButtonClickEventArgs(editor.AddButton));
+                var join = editor.PropertyGrid.SelectedObject;
+                TypeDescriptor.GetProperties(join)["ParentField"].SetValue(join, ol.Parent.Fields[0]);
+                TypeDescriptor.GetProperties(join)["ChildField"].SetValue(join, ol.Child.Fields[0]);
+                Assert.Equal("Orders.Id = Lines.OrderId", rel.Joins.Cast<JoinCondition>().Single().ToString());
+                Assert.Same(join, editor.ItemTree.Nodes.Cast<TreeNode>().Single().Tag);
+            }
+            timer.Stop();
+        }
     }
 }
