@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Data;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -215,6 +216,113 @@ namespace NetFx.Tests
                 Run(form, "menuItemOptions_Click", null, EventArgs.Empty);
                 Assert.False(form.Options.ConfirmDelete, string.Join("; ", seen));
                 Assert.Equal(3, ApplicationServices.MruCount);
+            }
+            timer.Stop();
+        }
+
+        // A SQLite file made through Mono.Data.Sqlite (Mono's GAC): Customers 1-n Orders, a few rows.
+        static string SqliteDb(string name)
+        {
+            string path = Path.Combine(Path.GetTempPath(), name + ".db");
+            File.Delete(path);
+            var type = Assembly.LoadWithPartialName("Mono.Data.Sqlite").GetType("Mono.Data.Sqlite.SqliteConnection");
+            using (var db = (IDbConnection)Activator.CreateInstance(type, "Data Source=" + path))
+            {
+                db.Open();
+                var cmd = db.CreateCommand();
+                cmd.CommandText = "CREATE TABLE Customers(Id INTEGER PRIMARY KEY, Name TEXT NOT NULL);" +
+                    "CREATE TABLE Orders(Id INTEGER PRIMARY KEY, CustomerId INTEGER NOT NULL REFERENCES Customers(Id), Total DOUBLE)";
+                cmd.ExecuteNonQuery();
+                cmd.CommandText = "INSERT INTO Customers(Name) VALUES(?); INSERT INTO Orders(CustomerId, Total) VALUES(last_insert_rowid(), ?)";
+                var p1 = cmd.CreateParameter(); var p2 = cmd.CreateParameter();
+                cmd.Parameters.Add(p1); cmd.Parameters.Add(p2);
+                foreach (var row in new[] { ("Ann", 10.5), ("Bob", 20.0) }) { p1.Value = row.Item1; p2.Value = row.Item2; cmd.ExecuteNonQuery(); }
+            }
+            return path;
+        }
+
+        static C1CustomConnection Sqlite(Schema schema, string path)
+        {
+            var conn = new C1CustomConnection(schema) { Name = "Sqlite", ConnectionString = "Data Source=" + path };
+            var info = conn.CustomProviderInfo;
+            info.AssemblyName = "Mono.Data.Sqlite";
+            info.ConnectionTypeName = "Mono.Data.Sqlite.SqliteConnection";
+            info.CommandTypeName = "Mono.Data.Sqlite.SqliteCommand";
+            info.ParameterTypeName = "Mono.Data.Sqlite.SqliteParameter";
+            info.DataAdapterTypeName = "Mono.Data.Sqlite.SqliteDataAdapter";
+            return conn;
+        }
+
+        [Fact]
+        public void TableFieldsAreImportedFromASqliteDatabaseThroughTheCustomConnection()
+        {
+            var seen = new List<string>();
+            var timer = Answer(seen);
+            using (var form = new MainForm())
+            {
+                string path = SqliteDb("028_AppImport");
+                var orders = new DbTable(MainForm.SchemaInfo) { Name = "Orders", DbTableName = "Orders", Connection = Sqlite(MainForm.SchemaInfo, path) };
+                // The fields editor's import button (load description from the database) of the table's editor.
+                MainForm.SchemaDesigner.OpenDbTableEditor(orders, EditorModeKind.Default2);
+                var editor = ((EntityDesignerCtrl)form.FindDesignerTab(orders)).fieldsEditor;
+                var bar = editor.MainToolBar;
+                Run(editor, "toolBar1_ButtonClick", bar, new ToolBarButtonClickEventArgs(bar.Buttons[bar.Buttons.Count - 1]));
+                Assert.Empty(seen);
+                Assert.Equal(new[] { "Id", "CustomerId", "Total" }, orders.Fields.Cast<DbTableField>().Select(f => f.DbFieldName).ToArray());
+                Assert.Equal(new[] { typeof(long), typeof(long), typeof(double) }, orders.Fields.Cast<DbTableField>().Select(f => f.Type).ToArray());
+                Assert.True(((DbTableField)orders.Fields[0]).PrimaryKey);
+                Assert.False(((DbTableField)orders.Fields[1]).PrimaryKey);
+                File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void ConnectionsViewAddsACustomConnectionAndItsEditorSetsTheConnectionString()
+        {
+            using (var form = new MainForm())
+            {
+                var view = Field<ConnectionsListCtrl>(form, "_connectionsListCtrl");
+                Run(view, "menuAddCustomConnection_Click", null, EventArgs.Empty);
+                var conn = Assert.IsType<C1CustomConnection>(MainForm.SchemaInfo.Connections.Cast<Connection>().Single());
+                Assert.Same(conn, Field<TreeView>(view, "listbConnections").SelectedNode.Tag);
+                Run(view, "EditProperty", null, EventArgs.Empty);
+                var editor = (ConnectionDesignerCtrl)form.FindDesignerTab(conn);
+                Field<TextBox>(editor, "textConnString").Text = "Data Source=x.db";
+                Assert.Equal("Data Source=x.db", conn.ConnectionString);
+                Assert.Same(conn, Field<PropertyGrid>(editor, "pgdProps").SelectedObject);
+            }
+        }
+
+        [Fact]
+        public void DatabaseTablesViewConnectsThroughTheCustomConnection()
+        {
+            // The connect dialog is answered OK once; any other dialog (the About box, an error) is noted and closed, the top one first.
+            var seen = new List<string>();
+            int connects = 0;
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (o, e) =>
+            {
+                var f = Application.OpenForms.Cast<Form>().LastOrDefault(d => !(d is MainForm));
+                if (f is DBConnectForm && connects++ == 0) f.BeginInvoke(new Action(((Button)f.AcceptButton).PerformClick)); else if (f != null) { seen.Add(f.Text); f.Close(); }
+            };
+            timer.Start();
+            using (var form = new MainForm())
+            {
+                form.Show();
+                string path = SqliteDb("028_AppConnect");
+                Sqlite(MainForm.SchemaInfo, path);
+                var view = Field<TablesListCtrl>(form, "_tablesListCtrl");
+                var item = Field<MenuItem>(form, "menuViewItemDBTables");
+                bool shown = view.Visible;
+                Run(form, "menuViewItemDBTables_Click", item, EventArgs.Empty);
+                Assert.NotEqual(shown, view.Visible);
+                Run(view, "HandleToolBarButtonClick", null, null);
+                Assert.Equal(1, connects);
+                Assert.DoesNotContain(C1.Data.Designer.Consts.strCaption, seen);
+                // SchemaImporter.Open lists no tables for a custom connection: the view stays empty.
+                Assert.Empty(MainForm.SchemaDesigner.DataSetTablesTree().Nodes);
+                File.Delete(path);
             }
             timer.Stop();
         }

@@ -314,7 +314,9 @@ namespace C1.Data.Design {
 					conn = new SchemaObjects.C1MSOracleConnection();
 					break;
 				case SchemaObjects.ConnectionTypeEnum.Custom:
-					conn = new SchemaObjects.C1CustomConnection();
+					// The string alone does not name a custom provider: the connection handed to the
+					// importer is copied with its provider info.
+					conn = _connection != null ? (SchemaObjects.Connection)_connection.Clone() : new SchemaObjects.C1CustomConnection();
 					break;
 				default:
 					conn = new SchemaObjects.C1OleDbConnection();
@@ -1353,7 +1355,7 @@ namespace C1.Data.Design {
 			if (recreateAll)
 				t.Fields.Clear();
 
-			if (t.DataMode == DataModeEnum.SqlBased) 
+			if (t.DataMode != DataModeEnum.SqlBased) 
 			{
 				if (t.Connection.ConnectionType == SchemaObjects.ConnectionTypeEnum.Custom) 
 				{

@@ -1470,7 +1470,7 @@ namespace C1.Data.Designer.Gui
 
 		internal override void OnFieldChanged(TableField field)
 		{
-			this.RefreshCompositeTableFields((CompositeTable)field.Table, false, (CompositeTableField)field);
+			this.RefreshCompositeTableFields(field.Table as CompositeTable, false, field as CompositeTableField);
 			this.SetDirtyFlag(true);
 		}
 
