@@ -569,5 +569,30 @@ namespace NetFx.Tests
             }
             timer.Stop();
         }
+
+        [Fact]
+        public void ImportDialogsTablesPageMovesTablesBetweenItsLists()
+        {
+            using (var form = new MainForm())
+            using (var import = new DBImportForm())
+            {
+                var page = Field<C1.Data.Designer.DBImportTablesCtrl>(import, "tablesCtrl");
+                page.availableTablesList.Items.AddRange(new object[] { "Orders", "Lines", "Items" });
+                page.availableTablesList.SelectedItem = "Orders";
+                Run(page, "btnAdd_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "Items", "Lines" }, page.availableTablesList.Items.Cast<string>());
+                Run(page, "btnAddAll_Click", null, EventArgs.Empty);
+                Assert.Empty(page.availableTablesList.Items);
+                page.selectedTablesList.SelectedItem = "Lines";
+                Run(page, "btnRemove_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { "Items", "Orders" }, page.selectedTablesList.Items.Cast<string>());
+                Assert.Equal(new[] { "Lines" }, page.availableTablesList.Items.Cast<string>());
+                Run(page, "btnRemoveAll_Click", null, EventArgs.Empty);
+                Assert.Empty(page.selectedTablesList.Items);
+                // Nothing chosen: OK closes the dialog and leaves the schema as it was.
+                Run(import, "OnOkClick", null, EventArgs.Empty);
+                Assert.Equal(DialogResult.Cancel, import.DialogResult);
+            }
+        }
     }
 }

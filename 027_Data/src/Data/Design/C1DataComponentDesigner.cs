@@ -5,7 +5,6 @@ using System.ComponentModel.Design;
 using System.Collections;
 using System.Windows.Forms;
 using C1.Data;
-using C1.Data.Express;
 using System.Web.UI;
 using System.Web.UI.Design;
 using System.CodeDom;
@@ -54,7 +53,7 @@ namespace C1.Data.Design
 				if (_AboutVerb == null)
 				{
 					_AboutVerb = new DesignerVerb(
-						string.Format(DesignStrings.RuntimeVersionFormat, 
+						string.Format(DesignStrings.AboutMenuText, 
 							((AssemblyProductAttribute)Attribute.GetCustomAttribute(this.Component.GetType().Assembly, typeof(AssemblyProductAttribute))).Product),
 						new EventHandler(AboutVerbEH));
 				}
@@ -485,7 +484,7 @@ namespace C1.Data.Design
 				bool wantToAdd = false;
 				if (arrayList != null)
 				{
-					System.Collections.Specialized.NameValueCollection nvc = DirectiveParser.Parse(nameString);
+					System.Collections.Specialized.NameValueCollection nvc = DirectiveParser.ParseSettings(nameString);
 					if (nvc != null)
 					{
 						string referencedName = nvc["Name"];
@@ -500,7 +499,7 @@ namespace C1.Data.Design
 									string nameAttr = existDirective[AssemblyAttributeName];
 									if (nameAttr != null)
 									{
-										System.Collections.Specialized.NameValueCollection nvc2 = DirectiveParser.Parse(nameAttr);
+										System.Collections.Specialized.NameValueCollection nvc2 = DirectiveParser.ParseSettings(nameAttr);
 										if (nvc2 != null)
 										{
 											string hardCodedRefName = nvc2["Name"];

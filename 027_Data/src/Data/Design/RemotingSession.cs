@@ -20,26 +20,22 @@ namespace C1.Data.Design
         internal const string SchemaExtraFromDesignerKey = "C1DataSchemaDefDesignerSchemaExtraInformationFromDesigner";
         internal const int ExtraInfoMappingSize = 10384;
 
-        [DllImport("Kernel32.dll", EntryPoint = "CreateFileMappingW")]
-        private static extern IntPtr CreateFileMapping(uint hFile, uint lpAttributes, uint flProtect, uint dwMaximumSizeHigh, uint dwMaximumSizeLow, IntPtr lpName);
+        // Windows' named file mappings can't be had here: the process-local stand-in in stubs/Kernel32 does their work.
+        private static IntPtr CreateFileMapping(uint hFile, uint lpAttributes, uint flProtect, uint dwMaximumSizeHigh, uint dwMaximumSizeLow, IntPtr lpName) =>
+            Kernel32.CreateFileMapping(hFile, lpAttributes, flProtect, dwMaximumSizeHigh, dwMaximumSizeLow, lpName);
 
-        [DllImport("Kernel32.dll", EntryPoint = "OpenFileMappingW")]
-        private static extern IntPtr OpenFileMapping(uint dwDesiredAccess, int bInheritHandle, IntPtr lpName);
+        private static IntPtr OpenFileMapping(uint dwDesiredAccess, int bInheritHandle, IntPtr lpName) => Kernel32.OpenFileMapping(dwDesiredAccess, bInheritHandle, lpName);
 
-        [DllImport("Kernel32.dll")]
-        private static extern IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess, uint dwFileOffsetHigh, uint dwFileOffsetLow, uint dwNumberOfBytesToMap);
+        private static IntPtr MapViewOfFile(IntPtr hFileMappingObject, uint dwDesiredAccess, uint dwFileOffsetHigh, uint dwFileOffsetLow, uint dwNumberOfBytesToMap) =>
+            Kernel32.MapViewOfFile(hFileMappingObject, dwDesiredAccess, dwFileOffsetHigh, dwFileOffsetLow, dwNumberOfBytesToMap);
 
-        [DllImport("Kernel32.dll")]
-        private static extern int UnmapViewOfFile(IntPtr lpBaseAddress);
+        private static int UnmapViewOfFile(IntPtr lpBaseAddress) => Kernel32.UnmapViewOfFile(lpBaseAddress);
 
-        [DllImport("Kernel32.dll")]
-        private static extern int CloseHandle(IntPtr hObject);
+        private static int CloseHandle(IntPtr hObject) => Kernel32.CloseHandle(hObject);
 
-        [DllImport("Kernel32.dll", EntryPoint = "lstrcpynW")]
-        private static extern IntPtr lstrcpyn(IntPtr lpString1, IntPtr lpString2, int iMaxLength);
+        private static IntPtr lstrcpyn(IntPtr lpString1, IntPtr lpString2, int iMaxLength) => Kernel32.lstrcpyn(lpString1, lpString2, iMaxLength);
 
-        [DllImport("Kernel32.dll", EntryPoint = "lstrcpyW")]
-        private static extern IntPtr lstrcpy(IntPtr lpString1, IntPtr lpString2);
+        private static IntPtr lstrcpy(IntPtr lpString1, IntPtr lpString2) => Kernel32.lstrcpy(lpString1, lpString2);
 
         private IntPtr _schemaFromComponentMapping = IntPtr.Zero;
         private IntPtr _componentNameMapping = IntPtr.Zero;

@@ -20,7 +20,7 @@ namespace C1.Data.Design
 			{
 				DesignerVerbCollection coll = base.Verbs;
 				if (_vrbExportSchema == null)
-					_vrbExportSchema = new DesignerVerb(DesignStrings.DataSetActionExportSchema, new EventHandler(OnExportClicked));
+					_vrbExportSchema = new DesignerVerb(DesignStrings.SaveExportXmlSchemaMenuText, new EventHandler(OnExportClicked));
 				if (coll.IndexOf(_vrbExportSchema) == -1)
 					coll.Add(_vrbExportSchema);
 				return coll;
@@ -42,7 +42,7 @@ namespace C1.Data.Design
 			SaveFileDialog dlg = new SaveFileDialog();
 			dlg.Filter = "XML files (*.xml)|*.xml|All files|*.*";
 			dlg.DefaultExt = "xml";
-			dlg.Title = DesignStrings.ExportSchemaDefDialogCaption;
+			dlg.Title = DesignStrings.SaveSchemaToFileText;
 			if (dlg.ShowDialog() != DialogResult.OK)
 				return;
 

@@ -17,11 +17,15 @@ namespace C1.Data.Design
 
 		BusinessLogicForm	businessLogicForm ;
 
-		internal SchemaComponentDesigner() : base()
+		// Public: Mono's designer host creates designers through their public constructor only.
+		public SchemaComponentDesigner() : base()
 		{
 		}
 
 
+		// The conversion wizard (C1.Data.Design.ConversionWizard) stands in no part, and no verb
+		// or caller starts it: left out of the compile.
+#if CONVERSION_WIZARD
 		internal void ShowConversionWizard(object sender, EventArgs evtArgs)
 		{
 			IWindowsFormsEditorService svc = 
@@ -38,6 +42,7 @@ namespace C1.Data.Design
 			else
 				cwforms.ShowDialog();
 		}
+#endif
 
 		internal void ShowBusinessLogicForm(object sender, EventArgs evtArgs)
 		{

@@ -3,3 +3,5 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("NetFx.Tests")]
+// The data library's design-time assembly (027_Data) works on the library's internals.
+[assembly: InternalsVisibleTo("C1.Data.Design.2")]

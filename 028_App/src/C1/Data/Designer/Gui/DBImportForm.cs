@@ -8,7 +8,7 @@ namespace C1.Data.Designer.Gui
 {
 	/// <summary>
 	/// Import dialog of the designer: picks one of the schema's connections, lists the tables of
-	/// its database (SchemaImporter.Open) and adds the checked ones, with their relations when
+	/// its database (SchemaImporter.Open) on its tables page (DBImportTablesCtrl) and adds the chosen ones, with their relations when
 	/// asked, to the schema (SchemaImporter.Import). Written from its caller MainForm (the
 	/// Import menu item); no part declares it.
 	/// </summary>
@@ -16,8 +16,8 @@ namespace C1.Data.Designer.Gui
 	{
 		private ComboBox connectionCombo = new ComboBox();
 		private Button connectButton = new Button();
-		private CheckedListBox tableList = new CheckedListBox();
-		private CheckBox relationsCheck = new CheckBox();
+		// The tables page: the database's tables, those chosen for import, and whether relations come too.
+		private DBImportTablesCtrl tablesCtrl = new DBImportTablesCtrl();
 		private Button okButton = new Button();
 		private Button cancelButton = new Button();
 		private SchemaImporter importer;
@@ -30,30 +30,26 @@ namespace C1.Data.Designer.Gui
 			MinimizeBox = false;
 			MaximizeBox = false;
 			ShowInTaskbar = false;
-			ClientSize = new Size(400, 340);
+			ClientSize = new Size(464, 384);
 			connectionCombo.DropDownStyle = ComboBoxStyle.DropDownList;
-			connectionCombo.SetBounds(12, 12, 280, 21);
+			connectionCombo.SetBounds(12, 12, 344, 21);
 			foreach (Connection connection in MainForm.SchemaInfo.Connections)
 				connectionCombo.Items.Add(connection);
 			if (connectionCombo.Items.Count != 0)
 				connectionCombo.SelectedIndex = 0;
-			connectButton.SetBounds(300, 11, 88, 23);
+			connectButton.SetBounds(364, 11, 88, 23);
 			connectButton.Text = "Connect";
 			connectButton.Click += new EventHandler(OnConnectClick);
-			tableList.SetBounds(12, 44, 376, 220);
-			tableList.CheckOnClick = true;
-			relationsCheck.SetBounds(12, 272, 376, 20);
-			relationsCheck.Text = "Import relations";
-			relationsCheck.Checked = true;
-			okButton.SetBounds(232, 305, 75, 23);
+			tablesCtrl.SetBounds(12, 40, 440, 296);
+			okButton.SetBounds(296, 349, 75, 23);
 			okButton.Text = "OK";
 			okButton.Click += new EventHandler(OnOkClick);
-			cancelButton.SetBounds(313, 305, 75, 23);
+			cancelButton.SetBounds(377, 349, 75, 23);
 			cancelButton.Text = "Cancel";
 			cancelButton.DialogResult = DialogResult.Cancel;
 			AcceptButton = okButton;
 			CancelButton = cancelButton;
-			Controls.AddRange(new Control[] { connectionCombo, connectButton, tableList, relationsCheck, okButton, cancelButton });
+			Controls.AddRange(new Control[] { connectionCombo, connectButton, tablesCtrl, okButton, cancelButton });
 		}
 
 		/// <summary>
@@ -73,9 +69,10 @@ namespace C1.Data.Designer.Gui
 				importer = new SchemaImporter(MainForm.SchemaInfo, connection.ConnectionType);
 				importer.Connection = connection;
 				importer.Open(connection.ConnectionString);
-				tableList.Items.Clear();
+				tablesCtrl.availableTablesList.Items.Clear();
+				tablesCtrl.selectedTablesList.Items.Clear();
 				foreach (string table in importer.Tables)
-					tableList.Items.Add(table);
+					tablesCtrl.availableTablesList.Items.Add(table);
 			}
 			catch (Exception ex)
 			{
@@ -89,11 +86,11 @@ namespace C1.Data.Designer.Gui
 		}
 
 		/// <summary>
-		/// Adds the checked tables to the schema; nothing checked closes the dialog unchanged.
+		/// Adds the chosen tables to the schema; none chosen closes the dialog unchanged.
 		/// </summary>
 		private void OnOkClick(object sender, EventArgs e)
 		{
-			if (importer == null || tableList.CheckedItems.Count == 0)
+			if (importer == null || tablesCtrl.selectedTablesList.Items.Count == 0)
 			{
 				DialogResult = DialogResult.Cancel;
 				return;
@@ -102,9 +99,9 @@ namespace C1.Data.Designer.Gui
 			{
 				Cursor = Cursors.WaitCursor;
 				importer.SelectedTables.Clear();
-				foreach (string table in tableList.CheckedItems)
+				foreach (string table in tablesCtrl.selectedTablesList.Items)
 					importer.SelectedTables.Add(table);
-				importer.Import(relationsCheck.Checked);
+				importer.Import(tablesCtrl.createRelationsCheckBox.Checked);
 				MainForm.SchemaDesigner.SetDirtyFlag(true);
 				DialogResult = DialogResult.OK;
 			}
