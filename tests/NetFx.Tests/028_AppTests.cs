@@ -26,6 +26,14 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ExpressComponentsAreRefusedTheirLicence()
+        {
+            Assert.Throws<LicenseException>(() => new C1.Data.Express.C1ExpressConnection());
+            Assert.Throws<LicenseException>(() => new C1.Data.Express.C1ExpressTable());
+            Assert.Throws<LicenseException>(() => new C1.Data.Express.C1ExpressView());
+        }
+
+        [Fact]
         public void ASavedSchemaWithACustomSqliteConnectionLoadsAndItsDataSetIsRefused()
         {
             string db = Path.Combine(Path.GetTempPath(), "028_AppLibrary.db"), path = Path.ChangeExtension(db, ".xml");

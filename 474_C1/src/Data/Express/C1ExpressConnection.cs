@@ -20,6 +20,8 @@ using C1.Data.InternalImpl;
 using C1.Data.Express.InternalImpl;
 using C1.Util.Xml.Serialization;
 
+using C1DescriptionAttribute = C1.Util.Localization.LocalizedDescriptionAttribute;
+using C1CategoryAttribute = C1.Util.Localization.LocalizedCategoryAttribute;
 namespace C1.Data.Express
 {
 	/// <summary>
@@ -65,7 +67,7 @@ namespace C1.Data.Express
 		public C1ExpressConnection()
 		{
 			// License validation message
-			C1.Util.Licensing.LicenseValidator.Validate(typeof(C1ExpressConnection), this);
+			C1.Util.Licensing.LicenseDisplay.Validate(typeof(C1ExpressConnection), this);
 			this.Init();
 		}
 
@@ -82,7 +84,7 @@ namespace C1.Data.Express
 			_component = owner;
 
 			// License validation message
-			C1.Util.Licensing.LicenseResult state = C1.Util.Licensing.LicenseValidator.Validate(
+			LicenseResult state = C1.Util.Licensing.LicenseDisplay.Validate(
 				typeof(C1ExpressConnection), this, Assembly.GetCallingAssembly(), inf);
 
 			// An invalid licence result stops construction before Init, so no data set or database
@@ -128,7 +130,7 @@ namespace C1.Data.Express
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override void ShowAboutBox()
 		{
-			C1.Util.Licensing.LicenseValidator.ShowAboutBox(this);
+			C1.Util.Licensing.LicenseDisplay.ShowAboutBox(this);
 		}
 
 		/// <summary>
@@ -757,18 +759,18 @@ namespace C1.Data.Express
 
 		/// <summary>
 		/// The error a handler leaves in the arguments is passed back through args; without
-		/// handlers the status is Default and args is left unchanged.
+		/// handlers the status is Continue and args is left unchanged.
 		/// </summary>
 		internal DataSetEventStatusEnum RaiseBeforeUpdate(ref System.Exception args)
 		{
 			if (BeforeUpdate != null)
 			{
-				DataSetEventArgs e = new DataSetEventArgs(_ds, DataSetEventStatusEnum.Default, null);
+				DataSetEventArgs e = new DataSetEventArgs(_ds, DataSetEventStatusEnum.Continue, null);
 				this.BeforeUpdate(_ds, e);
 				args = e.Error;
 				return e.Status;
 			}
-			return DataSetEventStatusEnum.Default;
+			return DataSetEventStatusEnum.Continue;
 		}
 		
 		internal DataSetEventStatusEnum RaiseAfterUpdate(DataSetEventStatusEnum status, System.Exception error)
@@ -961,7 +963,7 @@ namespace C1.Data.Express
 
 			switch (this._connectionType)
 			{
-				case ConnectionTypeEnum.Sql:
+				case ConnectionTypeEnum.SqlServer:
 					// A SQL client connection is reused if one already exists; otherwise the old
 					// connection is disposed before it is replaced.
 					if (! (this._dbConnection is System.Data.SqlClient.SqlConnection))
@@ -971,7 +973,7 @@ namespace C1.Data.Express
 						this._dbConnection = new System.Data.SqlClient.SqlConnection();
 					}
 					break;
-				case ConnectionTypeEnum.Sqlce:
+				case ConnectionTypeEnum.SqlServerCe:
 					{
 						if (_dbConnection == null)
 						{
@@ -984,10 +986,10 @@ namespace C1.Data.Express
 						}
 					}
 					break;
-				case ConnectionTypeEnum.Odbc:
-				case ConnectionTypeEnum.Access:
+				case ConnectionTypeEnum.Custom:
+				case ConnectionTypeEnum.BorlandDataProvider:
 					{
-						// ODBC and Access connections are always recreated, even when the type
+						// Custom and Borland provider connections are always recreated, even when the type
 						// already matches.
 						if (this._dbConnection != null)
 							this._dbConnection.Dispose();
@@ -1029,9 +1031,9 @@ namespace C1.Data.Express
 				if (this.Schema.Tables[i] is DbTable)
 				{
 					DbTable dtable = this.Schema.Tables[i] as DbTable;
-					// Only tables in Active data mode are pointed at the connection; other modes
+					// Only tables in Bound data mode are pointed at the connection; other modes
 					// keep their own connection.
-					if (dtable.DataMode == DataModeEnum.Active)
+					if (dtable.DataMode == DataModeEnum.Bound)
 					{
 						dtable.Connection = conOccams;
 					}
@@ -1261,7 +1263,7 @@ namespace C1.Data.Express
 		/// </summary>
 		[C1Description("C1ExpressConnection.SortComparisonMode", "Determines the type of string comparison."),
 			C1Category("Misc"),
-			DefaultValue(SortComparisonMode.OrdinalIgnoreCase)]
+			DefaultValue(SortComparisonMode.C1Data)]
 		public SortComparisonMode SortComparisonMode
 		{
 			get

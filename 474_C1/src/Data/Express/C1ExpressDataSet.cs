@@ -16,7 +16,7 @@ namespace C1.Data.Express
 		internal ExpressDataSet(IComponent c, string name):base(c,name)
 		{
 		}
-		protected override void RefreshSchema()
+		protected void RefreshSchema()
 		{
 			// Captured before SetSchema, which changes SchemaDefComp; the connection refresh below
 			// must only run when no schema was assigned yet.
@@ -62,19 +62,19 @@ namespace C1.Data.Express
 		internal ExpressSchemaDef(IComponent c, string name):base(c,name)
 		{
 		}
-		protected override DataSetEventStatusEnum HandleConnectEvent(string connName,
+		protected internal override DataSetEventStatusEnum OnBeforeUpdate(string connName,
 			DiagramSession diagSes, ref Exception internalException)
 		{
 			// The connection's BeforeUpdate result becomes the connect status; internalException
 			// is passed by reference so a handler can replace or clear it.
 			return this.GetExpressConnection().RaiseBeforeUpdate(ref internalException);
 		}
-		protected override DataSetEventStatusEnum HandleDataSetError(string connName,
+		protected internal override DataSetEventStatusEnum OnAfterUpdate(string connName,
 			DiagramSession diagSes, DataSetEventStatusEnum previousEventResult, Exception e)
 		{
 			return this.GetExpressConnection().RaiseAfterUpdate(previousEventResult, e);
 		}
-		protected override RowEventStatusEnum HandleRowEvent(DiagramSession diagSes, string Command, 
+		protected internal override RowEventStatusEnum OnBeforeUpdateRow(DiagramSession diagSes, string Command, 
 			C1DataRow Row, RowEventStatusEnum DataSetResult, 
 			ref Exception internalException, ref SqlResultStatusEnum sqlResultStatus,
 			ref object result, ref object insertedId, ref object updatedId, ref object deletedId)
@@ -84,7 +84,7 @@ namespace C1.Data.Express
 			return this.GetExpressConnection().RaiseBeforeUpdateRow(diagSes, Row, DataSetResult,
 				ref internalException, ref sqlResultStatus, ref result, ref insertedId, ref updatedId, ref deletedId);
 		}
-		protected override RowEventStatusEnum HandleRowEventValues(DiagramSession diagSes, string Command, 
+		protected internal override RowEventStatusEnum OnAfterUpdateRow(DiagramSession diagSes, string Command, 
 			C1DataRow Row, RowEventStatusEnum DataSetResult, 
 			ref Exception internalException, ref SqlResultStatusEnum sqlResultStatus,
 			object result, object insertedId, object updatedId, object deletedId)
@@ -95,7 +95,7 @@ namespace C1.Data.Express
 				ref internalException, ref sqlResultStatus, result, insertedId, updatedId, deletedId);
 		}
 		
-		protected override DataSetEventStatusEnum HandleGenerateSql(TableView node, 
+		protected internal override DataSetEventStatusEnum OnBeforeGenerateSql(TableView node, 
 			FilterConditions filterConditions, DataSetEventStatusEnum eventstatus, 
 			ref object sqlInfo, ref string sql)
 		{
@@ -105,7 +105,7 @@ namespace C1.Data.Express
 				ref sqlInfo, ref sql);
 		}
 				
-		protected override DataSetEventStatusEnum HandleGenerateSqlValues(TableView node, 
+		protected internal override DataSetEventStatusEnum OnAfterGenerateSql(TableView node, 
 			FilterConditions filterConditions, DataSetEventStatusEnum eventstatus,
 			ref object sqlInfo, ref string sql, string selWhat, 
 			string where, string group, string order)

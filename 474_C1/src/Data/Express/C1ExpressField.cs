@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using System.Drawing.Design;
 using C1.Data.Express.InternalImpl;
-using C1.Data.Express.UIDesignTimeSupport;
 using C1.Data.Express;
 using C1.Data;
 using C1.Data.SchemaObjects;
@@ -249,7 +248,7 @@ namespace C1.Data.Express
 					if(!found)
 					{
 						//If user set unknown table name
-						if(!DbValueConverter.IsNullOrEmpty(value))
+						if(!DbValueHelper.IsNullOrEmptyValue(value))
 							throw new Exception(ExpressResources.InvalidTableNameError);
 						this.m_dbTableName=value;
 						this.m_dbFieldName="";
@@ -343,7 +342,7 @@ namespace C1.Data.Express
 						this.RefField.TableField=newField;
 					}
 					// Throws when no binding could be made for a non-empty column name.
-					if(this.RefField.TableField==null && !DbValueConverter.IsNullOrEmpty(value))
+					if(this.RefField.TableField==null && !DbValueHelper.IsNullOrEmptyValue(value))
 						throw new Exception(ExpressResources.InvalidFieldNameError);
 				}
 				else
@@ -712,7 +711,7 @@ namespace C1.Data.Express
 					dbTableField.UpdateRefresh=value;
 			}
 		}
-        [DefaultValue(FieldUpdateSetModeEnum.IfNotEmpty)]
+        [DefaultValue(FieldUpdateSetModeEnum.IfChanged)]
         public FieldUpdateSetModeEnum UpdateSet
 		{
 			get
@@ -720,7 +719,7 @@ namespace C1.Data.Express
 				DbTableField dbTableField=this.UnderlyingDbTableField;
 				if(dbTableField!=null)
 					return dbTableField.UpdateSet;
-				return FieldUpdateSetModeEnum.IfNotEmpty;
+				return FieldUpdateSetModeEnum.IfChanged;
 			}
 			set
 			{

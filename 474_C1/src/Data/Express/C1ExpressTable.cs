@@ -16,8 +16,11 @@ using C1.Data;
 using C1.Data.SchemaObjects;
 using C1.Data.Design;
 using C1.Data.Express.InternalImpl;
+using SchemaImporter = C1.Data.Design.SchemaImporter;
 using System.Reflection;
 
+using C1DescriptionAttribute = C1.Util.Localization.LocalizedDescriptionAttribute;
+using C1CategoryAttribute = C1.Util.Localization.LocalizedCategoryAttribute;
 namespace C1.Data.Express
 {
     /// <summary>
@@ -62,7 +65,7 @@ namespace C1.Data.Express
         /// </summary>
         public C1ExpressTable()
         {
-            LicenseValidator.Validate(typeof(C1.Data.Express.C1ExpressTable), this);
+            LicenseDisplay.Validate(typeof(C1.Data.Express.C1ExpressTable), this);
             Init();
         }
 
@@ -73,7 +76,7 @@ namespace C1.Data.Express
         public C1ExpressTable(System.ComponentModel.IComponent owner, string inf)
         {
             _owner = owner;
-            LicenseResult lic = LicenseValidator.Validate(typeof(C1.Data.Express.C1ExpressTable), this, System.Reflection.Assembly.GetCallingAssembly(), inf);
+            LicenseResult lic = LicenseDisplay.Validate(typeof(C1.Data.Express.C1ExpressTable), this, System.Reflection.Assembly.GetCallingAssembly(), inf);
             if (!lic.IsValid())
             {
                 throw new System.ComponentModel.LicenseException(typeof(C1.Data.Express.C1ExpressTable));
@@ -116,7 +119,7 @@ namespace C1.Data.Express
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void ShowAboutBox()
         {
-            LicenseValidator.ShowAboutBox(this);
+            LicenseDisplay.ShowAboutBox(this);
         }
 
         /// <summary>
@@ -143,7 +146,7 @@ namespace C1.Data.Express
                                 {
                                     // Views bound to this table in the designer are unbound so
                                     // they do not keep a disposed table.
-                                    view.BindExpressTable(null);
+                                    view.RefreshExpressTable(null);
                                 }
                             }
                         }
@@ -180,7 +183,7 @@ namespace C1.Data.Express
 		/// Called to return an enumerable collection of C1Record object types representing
 		/// the rows that have a specified master-detail relationship with the given row.
 		/// </summary>
-		protected override void OnGetChildRows(C1DataRow row, ref System.Collections.ArrayList list, string relationName)
+		protected internal override void OnGetChildRows(C1DataRow row, ref System.Collections.ArrayList list, string relationName)
 		{
             if (_connection != null)
             {
@@ -193,7 +196,7 @@ namespace C1.Data.Express
 		/// Called to return a C1Record representing
 		/// the rows that have a specified master-detail relationship with the given row.
 		/// </summary>
-		protected override C1DataRow OnGetParentRow(C1DataRow row, string relationName)
+		protected internal override C1DataRow OnGetParentRow(C1DataRow row, string relationName)
 		{
             if (_connection != null)
             {
@@ -381,7 +384,7 @@ namespace C1.Data.Express
             else
             {
                 realName = this.DbTableName;
-                realName = IdentifierNameHelper.SanitizeName(realName);
+                realName = IdentifierHelper.ToIdentifier(realName);
             }
 
             C1.Data.SchemaObjects.TableView tv = this.TableView;
@@ -765,8 +768,8 @@ namespace C1.Data.Express
                 C1.Data.SchemaObjects.Table designTable = null;
                 C1.Data.SchemaObjects.Schema schemaTo = null;
                 // A null value means falling back to the internal connection, which is imported
-                // with the ADO_NET connection type.
-                ConnectionTypeEnum ctype = value == null ? ConnectionTypeEnum.ADO_NET : value.ConnectionType;
+                // with the OleDb connection type.
+                ConnectionTypeEnum ctype = value == null ? ConnectionTypeEnum.OleDb : value.ConnectionType;
                 if (_initialized)
                 {
                     // synchronize with new connection
@@ -1339,7 +1342,7 @@ namespace C1.Data.Express
         [C1Description("C1ExpressTable.ConnectionType", "Gets or sets a value determining the software (middleware or native) used to connect to the database.")]
         [Editor("C1.Data.Express.Designers.C1ExpressConnectionTypeEditor, C1.Data.Design.2", typeof(UITypeEditor))]
         [C1Category("Data")]
-        [DefaultValue(ConnectionTypeEnum.ADO_NET)]
+        [DefaultValue(ConnectionTypeEnum.OleDb)]
         public ConnectionTypeEnum ConnectionType
         {
             get { return _connection.ConnectionType; }
@@ -1584,7 +1587,7 @@ namespace C1.Data.Express
 		/// </summary>
         internal bool Initialized => _initialized;
 
-        protected override bool TraceDataSetNavigation => true;
+        protected internal override bool TraceDataSetNavigation => true;
 
         /// <summary>
         /// Gets or sets a value indicating whether the table name has been changed.
@@ -1661,9 +1664,9 @@ namespace C1.Data.Express
                 if (table is C1.Data.SchemaObjects.DbTable)
                 {
                     C1.Data.SchemaObjects.DbTable dbTable = (C1.Data.SchemaObjects.DbTable)table;
-                    // SQL-based means a DbTable in SQLServer data mode; composite tables and plain
+                    // SQL-based means a DbTable in SqlBased data mode; composite tables and plain
                     // database tables are not SQL-based.
-                    return dbTable.DataMode == DataModeEnum.SQLServer;
+                    return dbTable.DataMode == DataModeEnum.SqlBased;
                 }
 
                 return false;
@@ -1674,7 +1677,7 @@ namespace C1.Data.Express
         {
             get
             {
-                return !DbValueConverter.IsNullOrEmpty(InternalConnectionString);
+                return !DbValueHelper.IsNullOrEmptyValue(InternalConnectionString);
             }
         }
 

@@ -1,7 +1,6 @@
 using System.Data.SqlClient;
 using System.ComponentModel;
 using C1.Data.Express.InternalImpl;
-using C1.Data.Express.UIDesignTimeSupport;
 using C1.Data.Express;
 using C1.Data.SchemaObjects;
 

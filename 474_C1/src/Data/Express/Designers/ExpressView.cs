@@ -13,6 +13,8 @@ using C1.Data;
 using C1.Util;
 using C1.Util.Localization;
 
+using C1DescriptionAttribute = C1.Util.Localization.LocalizedDescriptionAttribute;
+using C1CategoryAttribute = C1.Util.Localization.LocalizedCategoryAttribute;
 namespace C1.Data.Express.Designers
 {
 	#region ** ExpressTable designer helper class
@@ -170,7 +172,7 @@ namespace C1.Data.Express
 		/// </summary>
 		public C1ExpressView()
 		{
-			C1.Util.Licensing.LicenseValidator.ValidateRuntime2(typeof(C1ExpressView), this);
+			C1.Util.Licensing.LicenseDisplay.Validate(typeof(C1ExpressView), this);
 		}
 
 		#endregion
@@ -194,7 +196,7 @@ namespace C1.Data.Express
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public override void ShowAboutBox()
 		{
-			C1.Util.Licensing.LicenseValidator.ShowAboutBoxRuntime(this);
+			C1.Util.Licensing.LicenseDisplay.ShowAboutBox(this);
 		}
 		#endregion
 		
@@ -219,7 +221,7 @@ namespace C1.Data.Express
 		#endregion
 
 		#region ** C1DataView methods
-		protected override void RefreshView(bool recreate, bool fromMethodCall)
+		protected internal override void RefreshView(bool recreate, bool fromMethodCall)
 		{
 			// The table is resolved before the base refresh so DataSet and TableViewName are
 			// current when the view is rebuilt.
@@ -278,7 +280,7 @@ namespace C1.Data.Express
 			}
 		}
 
-		protected override bool OnUpdateError (System.Exception ex)
+		protected internal override bool OnUpdateError (System.Exception ex)
 		{
 			if (_et != null)
 			{
@@ -291,19 +293,19 @@ namespace C1.Data.Express
 		#endregion
 
 		#region ** protected methods
-		protected override bool IsFixedSchema
+		protected bool IsFixedSchema
 		{
 			// The schema and source name can only be edited in the designer; at run time both are
 			// fixed.
 			get { return !DesignMode; }
 		}
 
-		protected override bool IsFixedSourceName
+		protected bool IsFixedSourceName
 		{
 			get { return !DesignMode; }
 		}
 
-		protected override bool IsFixedConnection
+		protected bool IsFixedConnection
 		{
 			get { return true; }
 		}
@@ -661,7 +663,7 @@ namespace C1.Data.Express
 			get { return base.Table; }
 		}
 
-		protected override bool UpdatingLeavingRow
+		protected internal override bool UpdatingLeavingRow
 		{
 			// Leaving-row updates happen only when bound to a table whose UpdateLeavingRow is set.
 			get { return _et != null && _et.UpdateLeavingRow; }

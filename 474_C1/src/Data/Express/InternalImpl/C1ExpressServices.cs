@@ -303,12 +303,12 @@ namespace C1.Data.Express.InternalImpl
             
             // A new SQL table is created unless the view is already bound to a SQL-mode DbTable. A
             // table-mode table is never turned into a SQL table.
-            if ((schemaTable != null && schemaTable.DataMode != DataModeEnum.Sql) || (schemaTable == null))
+            if ((schemaTable != null && schemaTable.DataMode != DataModeEnum.SqlBased) || (schemaTable == null))
             {                
                 string baseName = ExpressResources.SqlTableMarker;
                 schemaTable = new DbTable(t.Schema);
                 schemaTable.Name = Schema.GetUniqueName(t.Schema.Tables, baseName + "_", baseName, schemaTable);
-                schemaTable.DataMode = DataModeEnum.Sql;
+                schemaTable.DataMode = DataModeEnum.SqlBased;
                 schemaTable.Connection = t.Schema.Connections[0];
             }
 
