@@ -34,6 +34,17 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void NamesBecomeIdentifiersAndEmptyValuesAreKnown()
+        {
+            // The rules the Express table's schema names and the designer's SQL parameter names rest on.
+            Assert.Equal("Order_Details", IdentifierHelper.ToIdentifier("Order Details"));
+            Assert.Equal("x", IdentifierHelper.ToIdentifier(" x"));
+            Assert.Equal("table", IdentifierHelper.ToIdentifier("#"));
+            Assert.True(new object[] { null, DBNull.Value, "" }.All(DbValueHelper.IsNullOrEmptyValue));
+            Assert.False(DbValueHelper.IsNullOrEmptyValue(0));
+        }
+
+        [Fact]
         public void ASavedSchemaWithACustomSqliteConnectionLoadsAndItsDataSetIsRefused()
         {
             string db = Path.Combine(Path.GetTempPath(), "028_AppLibrary.db"), path = Path.ChangeExtension(db, ".xml");
