@@ -209,6 +209,46 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void SaveAsWritesTheSchemaUnderTheChosenNameAndListsIt()
+        {
+            var seen = new List<string>();
+            // Mono's file dialog takes its file name from its own Save button; other dialogs are cancelled.
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (o, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                {
+                    seen.Add(f.Text);
+                    if (f.AcceptButton != null) f.AcceptButton.PerformClick(); else f.DialogResult = DialogResult.Cancel;
+                }
+            };
+            timer.Start();
+            string path = SaveOrders("028_AppSaveAs"), copy = Path.ChangeExtension(path, ".copy.xml");
+            File.Delete(copy);
+            try
+            {
+                using (var form = new MainForm())
+                {
+                    Assert.True(form.OpenSchemaFile(path), string.Join("; ", seen));
+                    new DbTable(MainForm.SchemaInfo) { Name = "Lines" };
+                    Field<SaveFileDialog>(form, "saveFileDialogMain").FileName = copy;
+                    Run(form, "menuItemSaveAs_Click", null, EventArgs.Empty);
+                    Assert.True(File.Exists(copy), string.Join("; ", seen));
+                    Assert.Equal(2, Schema.LoadFile(copy, true).Tables.Count);
+                    Assert.Single(Schema.LoadFile(path, true).Tables);
+                    Assert.Contains("028_AppSaveAs.copy", form.Text);
+                    Assert.Contains(copy, ApplicationServices.MruList.Cast<string>());
+                }
+            }
+            finally
+            {
+                timer.Stop();
+                File.Delete(path);
+                File.Delete(copy);
+            }
+        }
+
+        [Fact]
         public void ClosePageAndCloseAllRemoveTheDesignerTabs()
         {
             using (var form = new MainForm())
