@@ -223,7 +223,8 @@ namespace NetFx.Tests
                 }
             };
             timer.Start();
-            string path = SaveOrders("028_AppSaveAs"), copy = Path.ChangeExtension(path, ".copy.xml");
+            // A folder of its own keeps the dialog's listing small.
+            string path = SaveOrders("028_AppSaveAs"), copy = Path.Combine(Directory.CreateDirectory(path + ".d").FullName, "028_AppSaveAs.copy.xml");
             File.Delete(copy);
             try
             {
