@@ -47,22 +47,15 @@ namespace NetFx.Tests
         [Fact]
         public void ASavedSchemaWithACustomSqliteConnectionLoadsAndItsDataSetIsRefused()
         {
-            string db = Path.Combine(Path.GetTempPath(), "028_AppLibrary.db"), path = Path.ChangeExtension(db, ".xml");
-            File.Delete(db);
+            string db = SqliteDb("028_AppLibrary"), path = Path.ChangeExtension(db, ".xml");
             var schema = new Schema();
-            var conn = new C1CustomConnection(schema) { Name = "Sqlite", ConnectionString = "Data Source=" + db + ";Version=3" };
-            conn.CustomProviderInfo = new CustomProviderInfo { AssemblyName = "Mono.Data.Sqlite", ConnectionTypeName = "Mono.Data.Sqlite.SqliteConnection",
-                CommandTypeName = "Mono.Data.Sqlite.SqliteCommand", ParameterTypeName = "Mono.Data.Sqlite.SqliteParameter", DataAdapterTypeName = "Mono.Data.Sqlite.SqliteDataAdapter" };
-            conn.Open();
-            conn.CreateCommand(CommandTypeEnum.Text, "CREATE TABLE Orders (Id INTEGER PRIMARY KEY, Customer TEXT)", false).ExecuteNonQuery();
-            conn.Close();
-            new DbTable(schema) { Name = "Orders", Connection = conn, DbTableName = "Orders" };
+            new DbTable(schema) { Name = "Orders", Connection = Sqlite(schema, db), DbTableName = "Orders" };
             schema.Save(path);
             // A bound table's fields are read through the loaded connection from its database table.
             var table = (DbTable)Schema.Load(path).Tables["Orders"];
             Assert.Equal("Mono.Data.Sqlite.SqliteDataAdapter", ((C1CustomConnection)table.Connection).CustomProviderInfo.DataAdapterTypeName);
             table.RetrieveFields();
-            Assert.Equal(new[] { "Id", "Customer" }, table.Fields.Cast<TableField>().Select(f => f.Name).ToArray());
+            Assert.Equal(new[] { "Id", "CustomerId", "Total" }, table.Fields.Cast<TableField>().Select(f => f.Name).ToArray());
             Assert.Throws<LicenseException>(() => new C1DataSet());
             Assert.Throws<LicenseException>(() => new C1SchemaDef());
             File.Delete(path);
@@ -72,18 +65,10 @@ namespace NetFx.Tests
         [Fact]
         public void NewSchemaIsSavedOpenedByTheDesignerAndVerified()
         {
-            var schema = new Schema();
-            new DbTable(schema) { Name = "Orders" };
-            string path = Path.Combine(Path.GetTempPath(), "028_AppTests.xml");
-            schema.Save(path);
-            // OpenSchemaFile reports a failure in a message box: a timer closes it and keeps its caption.
+            string path = SaveOrders("028_AppTests");
+            // OpenSchemaFile reports a failure in a message box: the timer answers it and keeps its caption.
             var dialogs = new List<string>();
-            var timer = new Timer { Interval = 300 };
-            timer.Tick += (o, e) =>
-            {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray()) { dialogs.Add(f.Text); f.Close(); }
-            };
-            timer.Start();
+            var timer = Answer(dialogs);
             using (var form = new MainForm())
             {
                 bool opened = form.OpenSchemaFile(path);
