@@ -6,7 +6,7 @@ using System.Linq;
 namespace C1.CalendarView
 {
     using C1.Win.Calendar;
-    using C1.Win.Calendar.Localization.Strings;
+    using static C1.Win.Calendar.Localization.Strings;
 
     /// <summary>
     /// View model for the month grid. It keeps the current month, the first and last shown days

@@ -658,7 +658,7 @@ namespace C1.Globalization
 
 		internal virtual int ID
 		{
-			get { return (int)CalendarId.JAPAN; }
+			get { return 3; } // the Japanese calendar's id in .NET (CalendarId.JAPAN)
 		}
 
 		public override DateTime AddMonths(DateTime time, int months)

@@ -3,10 +3,9 @@ using C1.Framework;
 using C1.CalendarView;
 using C1.Win.Calendar.UI;
 using System.Drawing;
-using C1.Win.Calendar.Events;
 using System.ComponentModel;
 using System.Windows.Forms;
-using C1.Win.Calendar.Localization.Strings;
+using static C1.Win.Calendar.Localization.Strings;
 using System.Drawing.Design;
 using System.Globalization;
 

@@ -8,9 +8,8 @@ using System.Drawing.Design;
 using C1.Framework;
 using C1.CalendarView;
 using C1.Win.Calendar.Localization;
-using C1.Win.Calendar.Localization.Strings;
+using static C1.Win.Calendar.Localization.Strings;
 using C1.Win.Calendar.UI;
-using C1.Win.Calendar.Events;
 
 namespace C1.Win.Calendar
 {
@@ -610,7 +609,7 @@ namespace C1.Win.Calendar
         /// Returns or assigns the first day of the week as displayed in the month calendar     
         /// </summary>
         [C1Category("Calendar"), C1Description("C1CalendarView.FirstDayOfWeek", "Gets or sets the first day of the week as displayed in the month calendar.")]
-        [DefaultValue(Day.Default), Localizable(true)]
+        [DefaultValue(System.Windows.Forms.Day.Default), Localizable(true)]
         public DayOfWeek FirstDayOfWeek
         {
             get

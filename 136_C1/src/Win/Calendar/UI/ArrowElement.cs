@@ -29,7 +29,7 @@ namespace C1.Win.Calendar.UI
             Style.Name = "Arrow";
             Style.Hot = new Style();
 
-            Style.ImageAlignment = ImageAlignment.MiddleCenter;
+            Style.ImageAlignment = ImageAlignment.CenterCenter;
             HitTestable = true;
 
             UpdateStyles();

@@ -315,13 +315,14 @@ namespace C1.Win.Calendar.UI
             }
         }
 
-        internal void ApplyBrush(BackgroundBrushProvider bbProvider, C1ThemeProxy themeProxy, string path)
+        internal void ApplyBrush(IBrushProvider brushProvider, C1ThemeProxy themeProxy, string path)
         {
+            var bbProvider = (BackgroundBrushProvider)brushProvider;
             ThemeBrushBase themeBrush = ThemeBrushHelper.CreateThemeBrush(themeProxy, path, null);
             //set undefined parameters to default
             bbProvider.BackColor = Color.Transparent;
             bbProvider.GradientColor = Color.Transparent;
-            bbProvider.GradientMode = GradientMode.Constant;
+            bbProvider.GradientMode = GradientMode.None;
             bbProvider.InterpolationColors = null;
             bbProvider.Blend = null;
             bbProvider.Center = new Point(50, 50);
@@ -343,7 +344,7 @@ namespace C1.Win.Calendar.UI
             {
                 var brush = (ThemeTwoColorRadialBrush)themeBrush;
                 bbProvider.Center = brush.Center;
-                bbProvider.GradientMode = GradientMode.PathGradient;
+                bbProvider.GradientMode = GradientMode.Radial;
                 bbProvider.BackColor = brush.CenterColor;
                 bbProvider.GradientColor = brush.SurroundColor;
                 bbProvider.Blend = brush.Blend;
@@ -359,7 +360,7 @@ namespace C1.Win.Calendar.UI
             {
                 var brush = (ThemeMultiColorRadialBrush)themeBrush;
                 bbProvider.Center = brush.Center;
-                bbProvider.GradientMode = GradientMode.PathGradient;
+                bbProvider.GradientMode = GradientMode.Radial;
                 bbProvider.InterpolationColors = brush.InterpolationColors;
             }
             else //for empty brush(or default if something is wrong)

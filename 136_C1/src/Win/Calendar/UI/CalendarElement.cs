@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using C1.CalendarView;
 using C1.Framework;
-using C1.Framework.Theming;
 using C1.Win.Calendar.Localization;
 using System.ComponentModel;
 using System.Drawing.Text;

@@ -106,8 +106,8 @@ namespace C1.Win.Calendar.UI
                                VerticalAlignment = C1.Framework.Alignment.Center,
                                Font = SystemFonts.DefaultFont,
                                BackImage = null,
-                               BackImageAlignment = C1.Framework.ImageAlignment.Near,
-                               BackImageScaling = C1.Framework.ImageScaling.None
+                               BackImageAlignment = C1.Framework.ImageAlignment.LeftTop,
+                               BackImageScaling = C1.Framework.ImageScaling.Clip
                            };
 
                 // Only Bolded derives its font from the default font. SetFont and
@@ -211,8 +211,8 @@ namespace C1.Win.Calendar.UI
                                                          VerticalAlignment = C1.Framework.Alignment.Center,
                                                          ForeColor = SystemColors.WindowText,
                                                          BackImage = null,
-                                                         BackImageAlignment = C1.Framework.ImageAlignment.Near,
-                                                         BackImageScaling = C1.Framework.ImageScaling.None,
+                                                         BackImageAlignment = C1.Framework.ImageAlignment.LeftTop,
+                                                         BackImageScaling = C1.Framework.ImageScaling.Clip,
                                                          Margins = C1.Framework.Thickness.Empty,
                                                          Padding = new C1.Framework.Thickness(2),
                                                          Hot = new BaseArrowStyle("ArrowNext\\Hot")
@@ -226,8 +226,8 @@ namespace C1.Win.Calendar.UI
                                                                    BackImage = null,
                                                                    Margins = C1.Framework.Thickness.Empty,
                                                                    Padding = new C1.Framework.Thickness(2),
-                                                                   BackImageAlignment = C1.Framework.ImageAlignment.Near,
-                                                                   BackImageScaling = C1.Framework.ImageScaling.None
+                                                                   BackImageAlignment = C1.Framework.ImageAlignment.LeftTop,
+                                                                   BackImageScaling = C1.Framework.ImageScaling.Clip
                                                                }};
                 theme.NavigationButtons.ArrowPrevious = new ArrowStyle("ArrowPrevious")
                                                          {
@@ -238,8 +238,8 @@ namespace C1.Win.Calendar.UI
                                                              VerticalAlignment = C1.Framework.Alignment.Center,
                                                              ForeColor = SystemColors.WindowText,
                                                              BackImage = null,
-                                                             BackImageAlignment = C1.Framework.ImageAlignment.Near,
-                                                             BackImageScaling = C1.Framework.ImageScaling.None,
+                                                             BackImageAlignment = C1.Framework.ImageAlignment.LeftTop,
+                                                             BackImageScaling = C1.Framework.ImageScaling.Clip,
                                                              Margins = C1.Framework.Thickness.Empty,
                                                              Padding = new C1.Framework.Thickness(2),
                                                              Hot = new BaseArrowStyle("ArrowPrevious\\Hot")
@@ -253,8 +253,8 @@ namespace C1.Win.Calendar.UI
                                                                        BackImage = null,
                                                                        Margins = C1.Framework.Thickness.Empty,
                                                                        Padding = new C1.Framework.Thickness(2),
-                                                                       BackImageAlignment = C1.Framework.ImageAlignment.Near,
-                                                                       BackImageScaling = C1.Framework.ImageScaling.None
+                                                                       BackImageAlignment = C1.Framework.ImageAlignment.LeftTop,
+                                                                       BackImageScaling = C1.Framework.ImageScaling.Clip
                                                                    }};
 
                 theme.Titles.Day = new DayTitleStyle("Day")
@@ -269,8 +269,8 @@ namespace C1.Win.Calendar.UI
                                     Margins = C1.Framework.Thickness.Empty,
                                     Padding = new C1.Framework.Thickness(2, 2, 3, 2),
                                     BackImage = null,
-                                    BackImageAlignment = C1.Framework.ImageAlignment.Near,
-                                    BackImageScaling = C1.Framework.ImageScaling.None
+                                    BackImageAlignment = C1.Framework.ImageAlignment.LeftTop,
+                                    BackImageScaling = C1.Framework.ImageScaling.Clip
                                 };
                 theme.Titles.Weekend = new DayTitleStyle("Weekend")
                                 {
@@ -284,8 +284,8 @@ namespace C1.Win.Calendar.UI
                                     Margins = C1.Framework.Thickness.Empty,
                                     Padding = new C1.Framework.Thickness(0, 2, 1, 2),
                                     BackImage = null,
-                                    BackImageAlignment = C1.Framework.ImageAlignment.Near,
-                                    BackImageScaling = C1.Framework.ImageScaling.None
+                                    BackImageAlignment = C1.Framework.ImageAlignment.LeftTop,
+                                    BackImageScaling = C1.Framework.ImageScaling.Clip
                                 };
                 // The family and style of the default font are kept, but the size is fixed at 6
                 // points whatever the default size is.
@@ -315,8 +315,8 @@ namespace C1.Win.Calendar.UI
                                     Padding = new C1.Framework.Thickness(1, 0),
                                     Trimming = StringTrimming.None,
                                     BackImage = null,
-                                    BackImageAlignment = C1.Framework.ImageAlignment.Near,
-                                    BackImageScaling = C1.Framework.ImageScaling.None
+                                    BackImageAlignment = C1.Framework.ImageAlignment.LeftTop,
+                                    BackImageScaling = C1.Framework.ImageScaling.Clip
                                 };
                 // The style name is "TodayCaption", not "Today", so name-based lookups for this
                 // title must use that name.

@@ -70,12 +70,11 @@ namespace C1.Win.Calendar.UI
 			_st.Padding = new Thickness(0, 3);
 			_st.ChildSpacing = new Size(2, 2);
 			_st.BackBrush = SystemBrushes.Window;
-			_st.HorizontalAlignment = Alignment.Stretch;
+			_st.HorizontalAlignment = Alignment.Spread;
 		}
 
 		public ScrolledListPickerDropDownPane(ListPicker ownerPicker)
 		{
-			this.SetFlags(ElementFlags.Dropdown, true);
 			Style = _st.Clone();
 			_ownerDropDown = ownerPicker;
             
@@ -93,7 +92,7 @@ namespace C1.Win.Calendar.UI
 
 			_items = new ColumnPanel();
 			_items.Style = new Style();
-			_items.Style.HorizontalAlignment = Alignment.Stretch;
+			_items.Style.HorizontalAlignment = Alignment.Spread;
 			
 			_sp = new ScrollablePanel();			
 			_sp.AutoHeight = false;
@@ -890,8 +889,8 @@ namespace C1.Win.Calendar.UI
 		{
 			Style = new Style(this);
 			Style.Name = "NumerickArrow";
-			Style.BackImageAlignment = ImageAlignment.Stretch;
-			Style.BackImageScaling = ImageScaling.None;
+			Style.BackImageAlignment = ImageAlignment.CenterCenter;
+			Style.BackImageScaling = ImageScaling.Clip;
 			ArrowName = arrowName;
 		}
 

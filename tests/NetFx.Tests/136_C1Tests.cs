@@ -1,0 +1,111 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using C1.Win.Calendar;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    /// <summary>
+    /// The calendar view's jobs behind its licence check (on Mono the control itself stops in its XView, whose
+    /// scroll bars need user32's SetScrollInfo): its model and view model, joined as C1CalendarView joins them.
+    /// </summary>
+    public class C1CalendarViewTests
+    {
+        static readonly Assembly Lib = typeof(C1CalendarView).Assembly;
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static object New(string type, params object[] args) =>
+            Activator.CreateInstance(Lib.GetType(type, true), All, null, args, null);
+        static object Get(object o, string name) => o.GetType().GetProperty(name, All).GetValue(o, null);
+        static void Set(object o, string name, object value) => o.GetType().GetProperty(name, All).SetValue(o, value, null);
+        static object Call(object o, string name, params object[] args) =>
+            o.GetType().GetMethod(name, args.Select(a => a.GetType()).ToArray()).Invoke(o, args);
+
+        static object Model()
+        {
+            object model = New("C1.CalendarView.CalendarModel");
+            Set(model, "MinDate", new DateTime(2000, 1, 1));
+            Set(model, "MaxDate", new DateTime(2099, 12, 31));
+            Set(model, "FirstDayOfWeek", DayOfWeek.Monday);
+            Set(model, "MaxSelectionCount", 5);
+            return model;
+        }
+
+        static object ViewModel(object model, DateTime month)
+        {
+            object viewModel = New("C1.CalendarView.CalendarViewModel", model);
+            Set(viewModel, "CurrentMonth", month);
+            return viewModel;
+        }
+
+        static object DayAt(object week, int i) =>
+            week.GetType().GetProperty("Item", new[] { typeof(int) }).GetValue(week, new object[] { i });
+
+        [Fact]
+        public void MonthIsShownAsSixWeeksFromTheFirstDayOfWeek()
+        {
+            object model = Model();
+            var weeks = (Array)Call(ViewModel(model, new DateTime(2026, 12, 1)), "GetWeeks", new DateTime(2026, 12, 1));
+            Assert.Equal(6, weeks.Length);
+            Assert.Equal(new DateTime(2026, 11, 30), (DateTime)Get(DayAt(weeks.GetValue(0), 0), "Date"));
+            Assert.Equal(new DateTime(2026, 12, 6), (DateTime)Get(DayAt(weeks.GetValue(0), 6), "Date"));
+
+            // the element that draws the calendar builds its month from the same view model
+            object themes = New("C1.Win.Calendar.UI.CalendarThemeProvider");
+            object viewModel = ViewModel(model, new DateTime(2026, 12, 1));
+            object days = New("C1.Win.Calendar.UI.DayViewModel", viewModel, model, themes);
+            var element = (C1.Framework.Element)New("C1.Win.Calendar.UI.CalendarElement", viewModel, days, themes);
+            Assert.NotEmpty(element.Children.Cast<object>());
+        }
+
+        [Fact]
+        public void SelectionKeepsToItsLimitAndSkipsDisabledDays()
+        {
+            object model = Model();
+            Set(model, "DisabledDates", new[] { new DateTime(2026, 12, 16) });
+            Call(model, "SelectRange", new DateTime(2026, 12, 14), new DateTime(2026, 12, 31));
+            var selected = (DateTime[])Get(model, "SelectedDates");
+            Assert.Equal(new[] { 14, 15, 17, 18, 19 }, selected.Select(d => d.Day));
+
+            // a full selection takes no more days; switching a selected day off frees a place
+            Call(model, "AddSelection", new DateTime(2026, 12, 20));
+            Assert.Equal(5, ((DateTime[])Get(model, "SelectedDates")).Length);
+            Call(model, "SwitchDaySelection", new DateTime(2026, 12, 15));
+            Call(model, "AddSelection", new DateTime(2026, 12, 20));
+            Assert.Equal(new[] { 14, 17, 18, 19, 20 }, ((DateTime[])Get(model, "SelectedDates")).Select(d => d.Day));
+
+            // disabling a selected day takes it out of the selection
+            Set(model, "DisabledDates", new[] { new DateTime(2026, 12, 17) });
+            Assert.DoesNotContain(new DateTime(2026, 12, 17), (DateTime[])Get(model, "SelectedDates"));
+        }
+
+        [Fact]
+        public void BoldedDaysAreMarkedAndDisabledDaysAndRangeWinOverThem()
+        {
+            object model = Model();
+            Set(model, "BoldedDates", new[] { new DateTime(2026, 12, 24), new DateTime(2026, 12, 25) });
+            Set(model, "AnnuallyBoldedDates", new[] { new DateTime(2000, 1, 1) });
+            Set(model, "DisabledDates", new[] { new DateTime(2026, 12, 25) });
+            Func<DateTime, string> state = d => Get(Call(model, "GetDay", d), "State").ToString();
+            Assert.Equal("Bolded", state(new DateTime(2026, 12, 24)));
+            Assert.Equal("Disabled", state(new DateTime(2026, 12, 25)));
+            Assert.Equal("Ordinary", state(new DateTime(2026, 12, 26)));
+            Assert.Equal("Bolded", state(new DateTime(2031, 1, 1)));
+            Assert.Equal("Disabled", state(new DateTime(1999, 12, 31)));
+        }
+
+        [Fact]
+        public void NextMonthMovesTheSelectionToTheSameDayByTheSelectionRule()
+        {
+            object model = Model();
+            Call(model, "SelectRange", new DateTime(2026, 10, 30), new DateTime(2026, 10, 31));
+            object viewModel = ViewModel(model, new DateTime(2026, 10, 1));
+            Set(viewModel, "SelectionRule", Enum.Parse(Lib.GetType("C1.CalendarView.SelectionRule"), "EnumerationSameDay"));
+            Call(viewModel, "NextMonth");
+            Assert.Equal(new DateTime(2026, 11, 1), (DateTime)Get(viewModel, "CurrentMonth"));
+            // two days from the 30th of a 30-day month run backward from its last day
+            Assert.Equal(new[] { 29, 30 }, ((DateTime[])Get(model, "SelectedDates")).Select(d => d.Day));
+        }
+    }
+}
