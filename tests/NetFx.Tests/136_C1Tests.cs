@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using System.Drawing;
+using C1.Win.C1Themes;
 using C1.Win.Calendar;
 using Xunit;
 
@@ -106,6 +108,33 @@ namespace NetFx.Tests
             Assert.Equal(new DateTime(2026, 11, 1), (DateTime)Get(viewModel, "CurrentMonth"));
             // two days from the 30th of a 30-day month run backward from its last day
             Assert.Equal(new[] { 29, 30 }, ((DateTime[])Get(model, "SelectedDates")).Select(d => d.Day));
+        }
+    
+
+        [Fact]
+        public void ThemeGivesTheCalendarItsColorsAndNoThemeRestoresTheDefaults()
+        {
+            // a theme with the calendar's items, as the theme controller hands it to C1CalendarView.ThemeChanged
+            var theme = (C1Theme)C1Theme.Template.Clone();
+            ThemeItem parent = theme;
+            foreach (string name in new[] { "C1CalendarView", "C1CalendarViewStyles", "Common" })
+            {
+                var item = new ThemeItem(name);
+                parent.Children.AddInt(item);
+                parent = item;
+            }
+            var border = new ColorProp { Name = "BorderColor" };
+            parent.Children.AddInt(border);
+            border.Value = Color.Navy;
+
+            object themes = New("C1.Win.Calendar.UI.CalendarThemeProvider");
+            Set(themes, "ControlFont", SystemFonts.DefaultFont);
+            Func<Color> borderColor = () => (Color)Get(Get(Get(themes, "CurrentTheme"), "Common"), "BorderColor");
+            Color before = borderColor();
+            Call(themes, "ApplyTheme", (object)theme);
+            Assert.Equal(Color.Navy.ToArgb(), borderColor().ToArgb());
+            themes.GetType().GetMethod("ApplyTheme").Invoke(themes, new object[] { null });
+            Assert.Equal(before.ToArgb(), borderColor().ToArgb());
         }
     }
 }
