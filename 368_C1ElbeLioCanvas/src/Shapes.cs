@@ -1141,14 +1141,14 @@ namespace C1.ElbeLio.Canvas
 				case ContentAlignment.BottomRight:
 					// The bottom alignments add the full vertical gap between the cell and the
 					// image. If the image is taller than the cell, the gap is negative.
-					rc.Height += (cellSize.Height - sz.Height);
+					rc.Y += (cellSize.Height - sz.Height);
 					break;
 				case ContentAlignment.MiddleLeft:
 				case ContentAlignment.MiddleCenter:
 				case ContentAlignment.MiddleRight:
 					// The middle alignments add half the gap. Because of integer division, an odd
 					// gap drops half a twip; for example, a gap of 101 adds 50.
-					rc.Height += (cellSize.Height - sz.Height) / 2;
+					rc.Y += (cellSize.Height - sz.Height) / 2;
 					break;
 			}
 
@@ -1160,13 +1160,13 @@ namespace C1.ElbeLio.Canvas
 				case ContentAlignment.BottomRight:
 					// The right alignments add the full horizontal gap, measured against the
 					// reduced cell width.
-					rc.Width += cellSize.Width - sz.Width;
+					rc.X += cellSize.Width - sz.Width;
 					break;
 				case ContentAlignment.TopCenter:
 				case ContentAlignment.MiddleCenter:
 				case ContentAlignment.BottomCenter:
 					// The center alignments add half the horizontal gap, using integer division.
-					rc.Width += (cellSize.Width - sz.Width) / 2;
+					rc.X += (cellSize.Width - sz.Width) / 2;
 					break;
 			}
 
@@ -1359,13 +1359,13 @@ namespace C1.ElbeLio.Canvas
 				case ContentAlignment.BottomCenter:
 				case ContentAlignment.BottomRight:
 					// The bottom alignments add the full vertical gap, which can be negative.
-					rc.Height += (cellSize.Height - sz.Height);
+					rc.Y += (cellSize.Height - sz.Height);
 					break;
 				case ContentAlignment.MiddleLeft:
 				case ContentAlignment.MiddleCenter:
 				case ContentAlignment.MiddleRight:
 					// The middle alignments add half the gap, with integer division.
-					rc.Height += (cellSize.Height - sz.Height) / 2;
+					rc.Y += (cellSize.Height - sz.Height) / 2;
 					break;
 			}
 
@@ -1376,13 +1376,13 @@ namespace C1.ElbeLio.Canvas
 				case ContentAlignment.MiddleRight:
 				case ContentAlignment.BottomRight:
 					// The right alignments add the full horizontal gap against the reduced width.
-					rc.Width += cellSize.Width - sz.Width;
+					rc.X += cellSize.Width - sz.Width;
 					break;
 				case ContentAlignment.TopCenter:
 				case ContentAlignment.MiddleCenter:
 				case ContentAlignment.BottomCenter:
 					// The center alignments add half the horizontal gap, using integer division.
-					rc.Width += (cellSize.Width - sz.Width) / 2;
+					rc.X += (cellSize.Width - sz.Width) / 2;
 					break;
 			}
 

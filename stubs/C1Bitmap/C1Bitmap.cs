@@ -183,5 +183,23 @@ namespace C1.Win.Bitmap
         {
             get { return new NativeBitmap(_bitmap); }
         }
+
+        /// <summary>Horizontal resolution in dots per inch.</summary>
+        public double DpiX
+        {
+            get { return _bitmap.HorizontalResolution; }
+        }
+
+        /// <summary>Vertical resolution in dots per inch.</summary>
+        public double DpiY
+        {
+            get { return _bitmap.VerticalResolution; }
+        }
+
+        /// <summary>Returns a GDI+ copy of the pixels (the word-processing library's canvas takes its pictures so).</summary>
+        public GdiBitmap ToGdiBitmap()
+        {
+            return new GdiBitmap(_bitmap);
+        }
     }
 }

@@ -32,19 +32,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ex;
+                return ShapeType.TextCurveUp;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -73,19 +73,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ey;
+                return ShapeType.TextCurveDown;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -114,19 +114,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ez;
+                return ShapeType.TextCascadeUp;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -155,19 +155,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.fa;
+                return ShapeType.TextCascadeDown;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -196,19 +196,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.fb;
+                return ShapeType.TextWave1;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -237,19 +237,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.fc;
+                return ShapeType.TextWave2;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -278,19 +278,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.fd;
+                return ShapeType.TextWave3;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -319,19 +319,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.fe;
+                return ShapeType.TextWave4;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }

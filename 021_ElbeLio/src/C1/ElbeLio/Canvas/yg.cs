@@ -172,18 +172,18 @@ namespace C1.ElbeLio.Canvas
             }
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.gv;
+                return ShapeType.TextBox;
             }
         }
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -229,22 +229,22 @@ namespace C1.ElbeLio.Canvas
         /// Each subclass differs from its siblings only in the geometry kind returned here, so the
         /// reported kind alone decides how the outline is treated.
         /// </summary>
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.y;
+                return ShapeType.TextSimple;
             }
         }
 
         /// <summary>
         /// All text-effect shapes report the same fill style as a plain text box.
         /// </summary>
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -273,19 +273,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.z;
+                return ShapeType.TextOctagon;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -314,19 +314,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.aa;
+                return ShapeType.TextHexagon;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -355,19 +355,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ab;
+                return ShapeType.TextCurve;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -396,19 +396,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ac;
+                return ShapeType.TextWave;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -437,19 +437,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ad;
+                return ShapeType.TextRing;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -478,19 +478,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ae;
+                return ShapeType.TextOnCurve;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -519,19 +519,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.af;
+                return ShapeType.TextOnRing;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -560,19 +560,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.eh;
+                return ShapeType.TextPlainText;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -601,19 +601,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ei;
+                return ShapeType.TextStop;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -642,19 +642,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ej;
+                return ShapeType.TextTriangle;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -683,19 +683,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ek;
+                return ShapeType.TextTriangleInverted;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -724,19 +724,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.el;
+                return ShapeType.TextChevron;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -765,19 +765,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.em;
+                return ShapeType.TextChevronInverted;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -806,19 +806,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.en;
+                return ShapeType.TextRingInside;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -847,19 +847,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.eo;
+                return ShapeType.TextRingOutside;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -888,19 +888,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ep;
+                return ShapeType.TextArchUpCurve;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -929,19 +929,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.eq;
+                return ShapeType.TextArchDownCurve;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -970,19 +970,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.er;
+                return ShapeType.TextCircleCurve;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -1011,19 +1011,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.es;
+                return ShapeType.TextButtonCurve;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -1052,19 +1052,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.et;
+                return ShapeType.TextArchUpPour;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -1093,19 +1093,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.eu;
+                return ShapeType.TextArchDownPour;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
@@ -1134,19 +1134,19 @@ namespace C1.ElbeLio.Canvas
             EndPoint = new System.Drawing.Point(x2, y2);
         }
 
-        internal override ShapeKind Geometry
+        internal override ShapeType ShapeType
         {
             get
             {
-                return ShapeKind.ev;
+                return ShapeType.TextCirclePour;
             }
         }
 
-        internal override ShapeStyle FillMode
+        internal override AnchorType AnchorType
         {
             get
             {
-                return ShapeStyle.a;
+                return AnchorType.Default;
             }
         }
     }
