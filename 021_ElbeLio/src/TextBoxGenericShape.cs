@@ -28,19 +28,19 @@ internal class TextBoxGenericShape : C1.ElbeLio.Canvas.TextBoxShape
         this.EndPoint = new System.Drawing.Point(x2, y2);
     }
 
-    internal override ShapeKind Geometry
+    internal override C1.ElbeLio.Canvas.ShapeType ShapeType
     {
         get
         {
-            return ShapeKind.ew;
+            return C1.ElbeLio.Canvas.ShapeType.TextButtonPour;
         }
     }
 
-    internal override ShapeStyle FillMode
+    internal override C1.ElbeLio.Canvas.AnchorType AnchorType
     {
         get
         {
-            return ShapeStyle.a;
+            return C1.ElbeLio.Canvas.AnchorType.Default;
         }
     }
 }

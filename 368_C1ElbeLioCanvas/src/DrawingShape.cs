@@ -201,6 +201,7 @@ namespace C1.ElbeLio.Canvas
         TextArchUpPour = 148,
         TextArchDownPour = 149,
         TextCirclePour = 150,
+        TextButtonPour = 151,
         TextCurveUp = 152,
         TextCurveDown = 153,
         TextCascadeUp = 154,
