@@ -34,7 +34,6 @@ namespace C1.ElbeLio.Canvas
         public IShapeContainer Owner
         {
             get { return _owner; }
-            internal set { _owner = value; }
         }
 
         /// <summary>
