@@ -1,4 +1,4 @@
-using C1.Win.C1Themes;
+using C1.Win.Themes;
 using C1.Win.Sparkline;
 using System.Windows.Forms;
 
@@ -10,7 +10,7 @@ internal class SparklineThemeProvider : BaseThemeProvider
     {
     }
 
-    protected override void CreateEmptyTheme()
+    protected override BaseStyle CreateEmptyTheme()
     {
         // Concrete defaults for a new theme, replacing the placeholders set in the SparklineTheme
         // constructor. BarDistance 4 leaves 2 px before the first column.
@@ -25,6 +25,6 @@ internal class SparklineThemeProvider : BaseThemeProvider
         theme.NegativeColor = System.Drawing.Color.Red;
         theme.SeriesColor = System.Drawing.Color.FromArgb(36, 64, 98);
         theme.BarDistance = 4;
-        this.EmptyTheme = theme;
+        return theme;
     }
 }

@@ -32,4 +32,12 @@ namespace C1.Win.Sparkline.Localization
 		{
 		}
 	}
+
+    /// <summary>
+    /// The strings type the attributes above name: StringsManager looks the keys up in its
+    /// resources and falls back to the texts given. No part holds the resources.
+    /// </summary>
+    internal static class DesignStrings
+    {
+    }
 }
