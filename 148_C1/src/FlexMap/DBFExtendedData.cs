@@ -22,7 +22,8 @@ namespace C1.FlexMap
 		Logical = (byte)'L',
 		Memo = (byte)'M',
 		Numeric = (byte)'N',
-		Double = (byte)'O'
+		Double = (byte)'O',
+		Blob = (byte)'W'
 	}
 
 	/// <summary>

@@ -25,7 +25,7 @@ namespace C1.FlexMap
         /// <param name="y">Y coordinate.</param>
         /// <param name="z">Z coordinate.</param>
         /// <param name="m">Measured value.</param>
-        public GeoPoint(double x, double y, double? z, double? m)
+        public GeoPoint(double x, double y, double? z, double? m = null)
             : base(GeoGeometryType.Point)
         {
             // Z and M stay null when omitted; Is3D and IsMeasured depend on that.

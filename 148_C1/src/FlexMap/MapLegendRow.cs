@@ -11,7 +11,7 @@ namespace C1.FlexMap
   {
     private readonly IList<MapLegendCell> _cells;
 
-    public MapLegendRow(IEnumerable<MapLegendCell> cells)
+    public MapLegendRow(params MapLegendCell[] cells)
     {
       if (cells == null)
         throw new ArgumentNullException("cells");
