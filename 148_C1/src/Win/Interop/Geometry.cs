@@ -21,6 +21,20 @@ namespace C1.Win.Interop
             Y = y;
         }
 
+        /// <summary>The origin, which stands for a point not set.</summary>
+        public static readonly Point Empty = new Point();
+
+        /// <summary>Whether this is the origin.</summary>
+        public bool IsEmpty { get { return X == 0 && Y == 0; } }
+
+        /// <summary>The point in single precision.</summary>
+        public System.Drawing.PointF ToPointF() { return new System.Drawing.PointF((float)X, (float)Y); }
+
+        /// <summary>A drawing point.</summary>
+        public static explicit operator Point(System.Drawing.Point p) { return new Point(p.X, p.Y); }
+        /// <summary>A drawing point in single precision.</summary>
+        public static explicit operator Point(System.Drawing.PointF p) { return new Point(p.X, p.Y); }
+
         /// <summary>Moves the point by dx and dy.</summary>
         public void Offset(double dx, double dy)
         {
@@ -57,6 +71,11 @@ namespace C1.Win.Interop
 
         /// <summary>The size of nothing: 0 by 0.</summary>
         public static readonly Size Empty = new Size();
+
+        /// <summary>A drawing size.</summary>
+        public static explicit operator Size(System.Drawing.Size s) { return new Size(s.Width, s.Height); }
+        /// <summary>A drawing size in single precision.</summary>
+        public static explicit operator Size(System.Drawing.SizeF s) { return new Size(s.Width, s.Height); }
 
         /// <summary>Whether both width and height are 0.</summary>
         public bool IsEmpty { get { return Width == 0 && Height == 0; } }
@@ -107,6 +126,22 @@ namespace C1.Win.Interop
         /// <summary>The empty rectangle: no place and no size (infinite position, negative infinite size),
         /// which is not a rectangle of zero size at some point.</summary>
         public static readonly Rect Empty = new Rect(double.PositiveInfinity, double.PositiveInfinity, double.NegativeInfinity, double.NegativeInfinity);
+
+        /// <summary>A drawing rectangle in single precision.</summary>
+        public static explicit operator Rect(System.Drawing.RectangleF r) { return new Rect(r.X, r.Y, r.Width, r.Height); }
+
+        /// <summary>The rectangle in single precision.</summary>
+        public System.Drawing.RectangleF ToRectangleF() { return new System.Drawing.RectangleF((float)X, (float)Y, (float)Width, (float)Height); }
+
+        /// <summary>The smallest rectangle that holds both; the empty rectangle adds nothing.</summary>
+        public static Rect Union(Rect a, Rect b)
+        {
+            if (a.IsEmpty)
+                return b;
+            if (b.IsEmpty)
+                return a;
+            return FromLTRB(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Max(a.Right, b.Right), Math.Max(a.Bottom, b.Bottom));
+        }
 
         /// <summary>Creates a rectangle from its edges.</summary>
         public static Rect FromLTRB(double left, double top, double right, double bottom)

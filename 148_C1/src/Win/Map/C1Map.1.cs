@@ -14,12 +14,13 @@ using C1.Util.Licensing;
 using C1.Win.C1Themes.Shared;
 using C1.Win.Interop;
 using C1.Win.Map.Rendering;
-using C1.Win.Map.Serializing;
-using Strings = C1.Win.Map.Rendering.Strings;
+using Strings = C1.Win.Map.Strings;
+using MapRenderer = C1.Win.Map.Rendering.MapRenderer;
 using Point = System.Drawing.Point;
 using Size = System.Drawing.Size;
 using Color = System.Drawing.Color;
 using Font = System.Drawing.Font;
+using DashStyle = System.Drawing.Drawing2D.DashStyle;
 
 #endregion
 

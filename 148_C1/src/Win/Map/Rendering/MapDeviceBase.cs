@@ -18,6 +18,14 @@ using Color = System.Drawing.Color;
 
 namespace C1.Win.Map.Rendering
 {
+    using VectorItem = C1.FlexMap.VectorItem;
+    using VectorLayer = C1.FlexMap.VectorLayer;
+    using VectorPlacemark = C1.FlexMap.VectorPlacemark;
+    using VectorPolygon = C1.FlexMap.VectorPolygon;
+    using VectorPolyline = C1.FlexMap.VectorPolyline;
+    using MapLegend = C1.FlexMap.MapLegend;
+    using MapLegendItem = C1.FlexMap.MapLegendItem;
+
     internal abstract class MapDeviceBase : IMapDevice
     {
         #region Fields
@@ -253,9 +261,9 @@ namespace C1.Win.Map.Rendering
 
             var foreColor = style.ForeColor;
             // A transparent fore color would hide the label, so black is used instead.
-            if (foreColor.IsTransparent())
+            if (C1Colors.IsTransparent(foreColor))
                 foreColor = Color.Black;
-            using (var brush = new SolidBrush(style.ApplyTransparency(foreColor, placemark.Opacity)))
+            using (var brush = new SolidBrush(RenderingUtils.ApplyTransparency(foreColor, placemark.Opacity)))
             using (var sf = style.GetStringFormat(RightToLeft))
             {
                 _g.DrawString(text, style.Font, brush, drawingRect, sf);

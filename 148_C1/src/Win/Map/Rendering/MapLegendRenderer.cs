@@ -185,7 +185,7 @@ namespace C1.Win.Map.Rendering
     {
       // Only a fixed layout with explicit bounds needs aligning; in auto layout the measured size
       // already matches the bounds.
-      if (_legend.Layout == LegendLayoutKind.Auto || _legend.Bounds.IsEmpty) return contentBounds;
+      if (_legend.Layout == C1.FlexMap.MapLegendLayout.AutoTable || _legend.Bounds.IsEmpty) return contentBounds;
 
       var initialRight = contentBounds.Right;
       var initialLeft = contentBounds.Left;

@@ -10,6 +10,7 @@ using RectangleF = System.Drawing.RectangleF;
 
 namespace C1.Win.Map.Rendering
 {
+
   /// <summary>
   /// Draws tiles from a cache. Missing tiles are shown scaled from a cached lower zoom level, or
   /// blank, and then downloaded in the background.

@@ -54,7 +54,7 @@ namespace C1.Win.Map.Rendering
 
       if (!RenderingUtils.IsBackgroundTransparent(panStyle))
       {
-        using (var brush = RenderingUtils.CreateBrush(panStyle, ellipseRect))
+        using (var brush = RenderingUtils.CreateBrush(panStyle, ellipseRect, 1))
         {
           graphics.FillEllipse(brush, ellipseRect);
         }
@@ -62,7 +62,7 @@ namespace C1.Win.Map.Rendering
 
       if (!RenderingUtils.IsLineTransparent(panStyle.Stroke))
       {
-        using (var pen = RenderingUtils.CreatePen(panStyle))
+        using (var pen = RenderingUtils.CreatePen(panStyle, 1))
         {
           graphics.DrawEllipse(pen, ellipseRect);
         }
@@ -129,7 +129,7 @@ namespace C1.Win.Map.Rendering
 
       if (!RenderingUtils.IsBackgroundTransparent(style))
       {
-        using (var brush = RenderingUtils.CreateBrush(style, markerRect))
+        using (var brush = RenderingUtils.CreateBrush(style, markerRect, 1))
         {
           g.FillEllipse(brush, markerRect);
         }
@@ -137,7 +137,7 @@ namespace C1.Win.Map.Rendering
 
       if (!RenderingUtils.IsLineTransparent(style.Stroke))
       {
-        using (var pen = RenderingUtils.CreatePen(style))
+        using (var pen = RenderingUtils.CreatePen(style, 1))
         {
           g.DrawEllipse(pen, markerRect);
         }

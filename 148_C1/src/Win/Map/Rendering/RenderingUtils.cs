@@ -40,7 +40,7 @@ namespace C1.Win.Map.Rendering
 		/// mirrored, so X moves by the right value instead of the left; width and height shrink by
 		/// the same total either way. A padding wider than the rectangle gives a negative width.
 		/// </summary>
-		public static RectangleF InnerRect(RectangleF r, Padding m, bool rightToLeft)
+		public static RectangleF InnerRect(this RectangleF r, Padding m, bool rightToLeft)
 		{
 			r.X += rightToLeft ? m.Right : m.Left;
 			r.Y += m.Top;
@@ -53,7 +53,7 @@ namespace C1.Win.Map.Rendering
 		/// Same as the Padding overload with the four sides given as floats; e.g. r = (0,0,100,50)
 		/// with pl=2, pr=6 and rightToLeft gives X=6 and Width=92.
 		/// </summary>
-		public static RectangleF InnerRect(RectangleF r, float pl, float pt, float pr, float pb, bool rightToLeft)
+		public static RectangleF InnerRect(this RectangleF r, float pl, float pt, float pr, float pb, bool rightToLeft)
 		{
 			r.X += rightToLeft ? pr : pl;
 			r.Y += pt;
@@ -94,7 +94,7 @@ namespace C1.Win.Map.Rendering
 				(int)System.Math.Round(rect.Bottom));
 		}
 
-		public static StringFormat GetStringFormat(Style style, bool rightToLeft)
+		public static StringFormat GetStringFormat(this Style style, bool rightToLeft)
 		{
 			// GenericTypographic is cloned because it is a shared instance and must not be
 			// changed.
@@ -221,13 +221,13 @@ namespace C1.Win.Map.Rendering
 		/// The second colour only matters when a gradient is used, so a transparent BackColor with
 		/// no gradient counts as transparent.
 		/// </summary>
-		public static bool IsBackgroundTransparent(Style style)
+		public static bool IsBackgroundTransparent(this Style style)
 		{
 			return C1Colors.IsTransparent(style.BackColor)
 				&& (style.GradientStyle == GradientStyle.None || C1Colors.IsTransparent(style.BackColor2));
 		}
 
-		public static bool HasBorder(Style style)
+		public static bool HasBorder(this Style style)
 		{
 			Border border = style.Border;
 			return !(IsLineTransparent(border.Left) && IsLineTransparent(border.Top) &&
@@ -238,7 +238,7 @@ namespace C1.Win.Map.Rendering
 		/// A null line, a transparent colour or a width of zero or less all count as no visible
 		/// line.
 		/// </summary>
-		public static bool IsLineTransparent(Line line)
+		public static bool IsLineTransparent(this Line line)
 		{
 			if (line == null)
 				return true;
@@ -246,23 +246,23 @@ namespace C1.Win.Map.Rendering
 			return C1Colors.IsTransparent(line.Color) || line.Width <= 0;
 		}
 
-		public static Pen CreatePen(Style style, double opacity)
+		public static Pen CreatePen(this Style style, double opacity)
 		{
 			Color color = ApplyTransparency(style.Stroke.Color, opacity);
 			return new Pen(color, style.Stroke.Width) { DashStyle = (DashStyle)style.Stroke.Style };
 		}
 
-		public static Pen CreatePen(Line line)
+		public static Pen CreatePen(this Line line)
 		{
 			return new Pen(line.Color, line.Width) { DashStyle = (DashStyle)line.Style };
 		}
 
-		public static Brush CreateBrush(Style style, RectangleF r, double opacity)
+		public static Brush CreateBrush(this Style style, RectangleF r, double opacity)
 		{
 			return CreateBrush(style, r, opacity, false);
 		}
 
-		public static Brush CreateBrush(Style style, RectangleF r, double opacity, bool darker)
+		public static Brush CreateBrush(this Style style, RectangleF r, double opacity, bool darker)
 		{
 			Color color1 = ApplyTransparency(style.BackColor, opacity);
 			Color color2 = ApplyTransparency(style.BackColor2, opacity);
