@@ -1,9 +1,14 @@
+using System.ComponentModel;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
 using C1.FlexMap;
+using C1.Win.Map;
+using C1.Win.Map.Rendering;
 using Xunit;
 using Point = C1.Win.Interop.Point;
+using GeoJsonReader = C1.FlexMap.GeoJsonReader;
 
 namespace NetFx.Tests
 {
@@ -53,15 +58,63 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void LicenceCheckRefusesTheMapWithoutALicence()
+        {
+            Assert.Throws<LicenseException>(() => new C1Map());
+        }
+
+        [Fact]
+        public void GeoJsonLayerIsDrawnWithItsStylesAndMarkers()
+        {
+            // the map control's layer, filled from GeoJSON as a program does, goes to the map engine through
+            // the control's converter and is drawn by its device
+            var layer = new C1.Win.Map.VectorLayer();
+            foreach (var record in Read(Json))
+            {
+                C1.Win.Map.VectorItem item;
+                if (record.Geometry.Type == GeoGeometryType.Point)
+                {
+                    var placemark = new C1.Win.Map.VectorPlacemark();
+                    placemark.Marker.Shape = MarkerShape.Circle;
+                    placemark.Marker.Size = new SizeF(12, 12);
+                    placemark.Marker.Caption = (string)record.Data["name"];
+                    item = placemark;
+                }
+                else if (record.Geometry.Type == GeoGeometryType.Polygon)
+                    item = new C1.Win.Map.VectorPolygon();
+                else
+                    item = new C1.Win.Map.VectorPolyline();
+                item.Geometry = record.Geometry;
+                layer.Items.Add(item);
+            }
+            ((C1.Win.Map.VectorPolygon)layer.Items[0]).Style.BackColor = Color.Red;
+            layer.Items[1].Style.BackColor = Color.Blue;
+
+            var map = new C1FlexMap { ViewportBounds = new C1.Win.Interop.Rect(0, 0, 400, 300), Zoom = 4, Center = new Point(5, 5) };
+            map.Layers.Add(new VectorLayerConverter().Convert(layer, map));
+            Assert.Equal(3, ((C1.FlexMap.VectorLayer)map.Layers[0]).Items.Count);
+            using (var bmp = new Bitmap(400, 300))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                map.Render(new SimpleMapDevice(null, g));
+                Point square = map.GeographicToScreen(new Point(2, 2));
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel((int)square.X, (int)square.Y).ToArgb());
+                Point town = map.GeographicToScreen(new Point(5.5, 3));
+                Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel((int)town.X, (int)town.Y).ToArgb());
+            }
+        }
+
+        [Fact]
         public void MapLayerHoldsTheGeoJsonItemsAndProjectsThemOnTheViewport()
         {
             var map = new C1FlexMap { ViewportBounds = new C1.Win.Interop.Rect(0, 0, 400, 300) };
-            var layer = new VectorLayer(map);
+            var layer = new C1.FlexMap.VectorLayer(map);
             map.Layers.Add(layer);
             foreach (var record in Read(Json))
             {
-                VectorItem item = record.Geometry.Type == GeoGeometryType.Point ? (VectorItem)new VectorPlacemark()
-                    : record.Geometry.Type == GeoGeometryType.Polygon ? new VectorPolygon() : new VectorPolyline();
+                C1.FlexMap.VectorItem item = record.Geometry.Type == GeoGeometryType.Point ? (C1.FlexMap.VectorItem)new C1.FlexMap.VectorPlacemark()
+                    : record.Geometry.Type == GeoGeometryType.Polygon ? new C1.FlexMap.VectorPolygon() : new C1.FlexMap.VectorPolyline();
                 item.Geometry = record.Geometry;
                 layer.Items.Add(item);
             }
