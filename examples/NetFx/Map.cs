@@ -6,7 +6,6 @@ using System.Text;
 using C1.FlexMap;
 using C1.Win.Map;
 using C1.Win.Map.Rendering;
-using Point = C1.Win.Interop.Point;
 
 namespace Examples
 {
@@ -75,7 +74,13 @@ namespace Examples
                     + " " + record.Geometry.Bounds.Width + "x" + record.Geometry.Bounds.Height);
             }
 
-            var map = new C1FlexMap { ViewportBounds = new C1.Win.Interop.Rect(0, 0, 500, 400), Zoom = 4.5, Center = new Point(5, 5) };
+            // the map's Point and Rect (C1.Win.Interop) are named through its own members: another library's
+            // internal copy of those names is visible to this program too
+            var map = new C1FlexMap { Zoom = 4.5, Center = new GeoPoint(5, 5).Location };
+            var bounds = map.ViewportBounds;
+            bounds.Width = 500;
+            bounds.Height = 400;
+            map.ViewportBounds = bounds;
             map.Layers.Add(new VectorLayerConverter().Convert(layer, map));
             using (var bmp = new Bitmap(500, 400))
             using (var g = Graphics.FromImage(bmp))
@@ -84,7 +89,7 @@ namespace Examples
                 map.Render(new SimpleMapDevice(null, g));
                 string file = Path.Combine(dir, "map.png");
                 bmp.Save(file);
-                Point alpha = map.GeographicToScreen(new Point(2, 7));
+                var alpha = map.GeographicToScreen(new GeoPoint(2, 7).Location);
                 Console.WriteLine("Alpha drawn at " + (int)alpha.X + "," + (int)alpha.Y + "; saved " + file);
             }
         }

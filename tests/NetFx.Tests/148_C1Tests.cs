@@ -7,7 +7,6 @@ using C1.FlexMap;
 using C1.Win.Map;
 using C1.Win.Map.Rendering;
 using Xunit;
-using Point = C1.Win.Interop.Point;
 using GeoJsonReader = C1.FlexMap.GeoJsonReader;
 
 namespace NetFx.Tests
@@ -20,6 +19,18 @@ namespace NetFx.Tests
             { ""type"": ""Feature"", ""properties"": { ""name"": ""Town"" },
               ""geometry"": { ""type"": ""Point"", ""coordinates"": [5.5, 3] } },
             { ""type"": ""Feature"", ""geometry"": { ""type"": ""LineString"", ""coordinates"": [[0,0],[2,4],[6,1]] } } ] }";
+
+        // the map's Point and Rect (C1.Win.Interop) are named through the map's own members only: another
+        // library's internal copy of those names is visible to the tests too
+        static C1FlexMap NewMap(double width, double height)
+        {
+            var map = new C1FlexMap();
+            var bounds = map.ViewportBounds;
+            bounds.Width = width;
+            bounds.Height = height;
+            map.ViewportBounds = bounds;
+            return map;
+        }
 
         static System.Collections.Generic.List<GeoGeometryRecord> Read(string json)
         {
@@ -39,7 +50,8 @@ namespace NetFx.Tests
             Assert.Equal(0, square.Bounds.X);
             Assert.Equal(10, square.Bounds.Width);
             var town = (GeoPoint)records[1].Geometry;
-            Assert.Equal(new Point(5.5, 3), town.Location);
+            Assert.Equal(5.5, town.Location.X);
+            Assert.Equal(3, town.Location.Y);
         }
 
         [Fact]
@@ -90,7 +102,9 @@ namespace NetFx.Tests
             ((C1.Win.Map.VectorPolygon)layer.Items[0]).Style.BackColor = Color.Red;
             layer.Items[1].Style.BackColor = Color.Blue;
 
-            var map = new C1FlexMap { ViewportBounds = new C1.Win.Interop.Rect(0, 0, 400, 300), Zoom = 4, Center = new Point(5, 5) };
+            var map = NewMap(400, 300);
+            map.Zoom = 4;
+            map.Center = new GeoPoint(5, 5).Location;
             map.Layers.Add(new VectorLayerConverter().Convert(layer, map));
             Assert.Equal(3, ((C1.FlexMap.VectorLayer)map.Layers[0]).Items.Count);
             using (var bmp = new Bitmap(400, 300))
@@ -98,9 +112,9 @@ namespace NetFx.Tests
             {
                 g.Clear(Color.White);
                 map.Render(new SimpleMapDevice(null, g));
-                Point square = map.GeographicToScreen(new Point(2, 2));
+                var square = map.GeographicToScreen(new GeoPoint(2, 2).Location);
                 Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel((int)square.X, (int)square.Y).ToArgb());
-                Point town = map.GeographicToScreen(new Point(5.5, 3));
+                var town = map.GeographicToScreen(new GeoPoint(5.5, 3).Location);
                 Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel((int)town.X, (int)town.Y).ToArgb());
             }
         }
@@ -108,7 +122,7 @@ namespace NetFx.Tests
         [Fact]
         public void MapLayerHoldsTheGeoJsonItemsAndProjectsThemOnTheViewport()
         {
-            var map = new C1FlexMap { ViewportBounds = new C1.Win.Interop.Rect(0, 0, 400, 300) };
+            var map = NewMap(400, 300);
             var layer = new C1.FlexMap.VectorLayer(map);
             map.Layers.Add(layer);
             foreach (var record in Read(Json))
@@ -121,12 +135,12 @@ namespace NetFx.Tests
             Assert.Equal(3, layer.Items.Count);
 
             // the map's centre (0,0) lies at the viewport's centre; east is right, north is up
-            Point centre = map.GeographicToScreen(new Point(0, 0));
+            var centre = map.GeographicToScreen(new GeoPoint(0, 0).Location);
             Assert.Equal(200, centre.X, 6);
             Assert.Equal(150, centre.Y, 6);
-            Point town = map.GeographicToScreen(((GeoPoint)layer.Items[1].Geometry).Location);
+            var town = map.GeographicToScreen(((GeoPoint)layer.Items[1].Geometry).Location);
             Assert.True(town.X > centre.X && town.Y < centre.Y);
-            Point back = map.ScreenToGeographic(town);
+            var back = map.ScreenToGeographic(town);
             Assert.Equal(5.5, back.X, 6);
             Assert.Equal(3, back.Y, 6);
         }
