@@ -91,5 +91,30 @@ namespace NetFx.Tests
                 Assert.Equal(Color.FromArgb(36, 64, 98), engine.Theme.SeriesColor);
             }
         }
+
+        [Fact]
+        public void SeriesKeepsNumbersAndDatesOnlyAndAFlatSeriesSitsAtMidHeight()
+        {
+            using (var owner = new Control())
+            using (var engine = new SparklineEngine(owner))
+            {
+                var day = new System.DateTime(2020, 1, 1);
+                engine.DataSource = new object[] { 1, "x", null, 2.5m, day };
+                Assert.Equal(new[] { 1, 2.5, day.Ticks }, engine.Data.Values);
+
+                engine.DataSource = null;
+                Assert.Empty(engine.Data.Values);
+                using (var bmp = Draw(engine))
+                    Assert.Equal(0, Count(bmp, engine.Theme.SeriesColor));
+
+                // all values equal: the line runs across the middle
+                engine.DataSource = new[] { 4.0, 4, 4 };
+                using (var bmp = Draw(engine))
+                {
+                    Assert.True(Count(bmp, engine.Theme.SeriesColor) > 50);
+                    Assert.Equal(engine.Theme.SeriesColor.ToArgb(), bmp.GetPixel(50, 20).ToArgb());
+                }
+            }
+        }
     }
 }
