@@ -1,0 +1,148 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using C1.FlexMap;
+using C1.Win.Map;
+using C1.Win.Map.Rendering;
+using Xunit;
+using GeoJsonReader = C1.FlexMap.GeoJsonReader;
+
+namespace NetFx.Tests
+{
+    public class MapTests
+    {
+        const string Json = @"{ ""type"": ""FeatureCollection"", ""features"": [
+            { ""type"": ""Feature"", ""properties"": { ""name"": ""Square"", ""pop"": 12 },
+              ""geometry"": { ""type"": ""Polygon"", ""coordinates"": [[[0,0],[10,0],[10,10],[0,10],[0,0]]] } },
+            { ""type"": ""Feature"", ""properties"": { ""name"": ""Town"" },
+              ""geometry"": { ""type"": ""Point"", ""coordinates"": [5.5, 3] } },
+            { ""type"": ""Feature"", ""geometry"": { ""type"": ""LineString"", ""coordinates"": [[0,0],[2,4],[6,1]] } } ] }";
+
+        // the map's Point and Rect (C1.Win.Interop) are named through the map's own members only: another
+        // library's internal copy of those names is visible to the tests too
+        static C1FlexMap NewMap(double width, double height)
+        {
+            var map = new C1FlexMap();
+            var bounds = map.ViewportBounds;
+            bounds.Width = width;
+            bounds.Height = height;
+            map.ViewportBounds = bounds;
+            return map;
+        }
+
+        static System.Collections.Generic.List<GeoGeometryRecord> Read(string json)
+        {
+            return GeoJsonReader.Read(new MemoryStream(Encoding.UTF8.GetBytes(json)));
+        }
+
+        [Fact]
+        public void GeoJsonReaderReadsFeaturesWithTheirGeometryAndProperties()
+        {
+            var records = Read(Json);
+            Assert.Equal(new[] { GeoGeometryType.Polygon, GeoGeometryType.Point, GeoGeometryType.LineString },
+                records.Select(r => r.Geometry.Type).ToArray());
+            Assert.Equal("Square", records[0].Data["NAME"]);
+            Assert.Null(records[2].Data);
+
+            var square = (GeoPolygon)records[0].Geometry;
+            Assert.Equal(0, square.Bounds.X);
+            Assert.Equal(10, square.Bounds.Width);
+            var town = (GeoPoint)records[1].Geometry;
+            Assert.Equal(5.5, town.Location.X);
+            Assert.Equal(3, town.Location.Y);
+        }
+
+        [Fact]
+        public void GeometryFromGeoJsonGoesThroughWellKnownTextAndBinary()
+        {
+            var records = Read(Json);
+            foreach (var record in records)
+            {
+                var back = WkCoder.FromBase64String(WkCoder.ToBase64String(record.Geometry, WkCoder.WkbByteOrder.LittleEndian));
+                Assert.Equal(record.Geometry.Type, back.Type);
+                Assert.Equal(record.Geometry.Bounds, back.Bounds);
+            }
+            var wkt = WkCoder.ToString(records[2].Geometry);
+            Assert.StartsWith("LINESTRING", wkt);
+            Assert.Equal(records[2].Geometry.Bounds, WkCoder.FromString(wkt).Bounds);
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheMapWithoutALicence()
+        {
+            Assert.Throws<LicenseException>(() => new C1Map());
+        }
+
+        [Fact]
+        public void GeoJsonLayerIsDrawnWithItsStylesAndMarkers()
+        {
+            // the map control's layer, filled from GeoJSON as a program does, goes to the map engine through
+            // the control's converter and is drawn by its device
+            var layer = new C1.Win.Map.VectorLayer();
+            foreach (var record in Read(Json))
+            {
+                C1.Win.Map.VectorItem item;
+                if (record.Geometry.Type == GeoGeometryType.Point)
+                {
+                    var placemark = new C1.Win.Map.VectorPlacemark();
+                    placemark.Marker.Shape = MarkerShape.Circle;
+                    placemark.Marker.Size = new SizeF(12, 12);
+                    placemark.Marker.Caption = (string)record.Data["name"];
+                    item = placemark;
+                }
+                else if (record.Geometry.Type == GeoGeometryType.Polygon)
+                    item = new C1.Win.Map.VectorPolygon();
+                else
+                    item = new C1.Win.Map.VectorPolyline();
+                item.Geometry = record.Geometry;
+                layer.Items.Add(item);
+            }
+            ((C1.Win.Map.VectorPolygon)layer.Items[0]).Style.BackColor = Color.Red;
+            layer.Items[1].Style.BackColor = Color.Blue;
+
+            var map = NewMap(400, 300);
+            map.Zoom = 4;
+            map.Center = new GeoPoint(5, 5).Location;
+            map.Layers.Add(new VectorLayerConverter().Convert(layer, map));
+            Assert.Equal(3, ((C1.FlexMap.VectorLayer)map.Layers[0]).Items.Count);
+            using (var bmp = new Bitmap(400, 300))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                map.Render(new SimpleMapDevice(null, g));
+                var square = map.GeographicToScreen(new GeoPoint(2, 2).Location);
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel((int)square.X, (int)square.Y).ToArgb());
+                var town = map.GeographicToScreen(new GeoPoint(5.5, 3).Location);
+                Assert.Equal(Color.Blue.ToArgb(), bmp.GetPixel((int)town.X, (int)town.Y).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void MapLayerHoldsTheGeoJsonItemsAndProjectsThemOnTheViewport()
+        {
+            var map = NewMap(400, 300);
+            var layer = new C1.FlexMap.VectorLayer(map);
+            map.Layers.Add(layer);
+            foreach (var record in Read(Json))
+            {
+                C1.FlexMap.VectorItem item = record.Geometry.Type == GeoGeometryType.Point ? (C1.FlexMap.VectorItem)new C1.FlexMap.VectorPlacemark()
+                    : record.Geometry.Type == GeoGeometryType.Polygon ? new C1.FlexMap.VectorPolygon() : new C1.FlexMap.VectorPolyline();
+                item.Geometry = record.Geometry;
+                layer.Items.Add(item);
+            }
+            Assert.Equal(3, layer.Items.Count);
+
+            // the map's centre (0,0) lies at the viewport's centre; east is right, north is up
+            var centre = map.GeographicToScreen(new GeoPoint(0, 0).Location);
+            Assert.Equal(200, centre.X, 6);
+            Assert.Equal(150, centre.Y, 6);
+            var town = map.GeographicToScreen(((GeoPoint)layer.Items[1].Geometry).Location);
+            Assert.True(town.X > centre.X && town.Y < centre.Y);
+            var back = map.ScreenToGeographic(town);
+            Assert.Equal(5.5, back.X, 6);
+            Assert.Equal(3, back.Y, 6);
+        }
+    }
+}
