@@ -1,7 +1,7 @@
-// Written for 148_C1: the double-valued Point, Size and Rect of C1.Win.Interop that the map's public
-// members (GeoGeometry.Bounds, C1FlexMap.Center, IMapDevice, ...) take and give. No part declares them
-// public (382_BarCode holds an internal copy for its own use); they belong with the shared framework's
-// C1.Win.Interop types. Only the members the map calls.
+// Written for the map (148_C1) and the bar codes (382_BarCode): the double-valued Point, Size and Rect of
+// C1.Win.Interop that the map's public members (GeoGeometry.Bounds, C1FlexMap.Center, IMapDevice, ...) and the
+// bar code engines and drawing devices take and give. No part declares them; they belong with the shared
+// framework's C1.Win.Interop types. Only the members the callers use.
 using System;
 
 namespace C1.Win.Interop
