@@ -796,7 +796,7 @@ namespace C1.Win.C1List.Design
 		{
 			// Redraw of the user's control is held until the copy is finished, then released at
 			// the end.
-			C1.Util.Win32.LockWindowUpdate(_c1ListUser.Handle);
+			C1.Util.Win.Win32.LockWindowUpdate(_c1ListUser.Handle);
 			_c1ListUser.DataView = _c1List.DataView;
 
 			// Copy display/normal columns.
@@ -822,7 +822,7 @@ namespace C1.Win.C1List.Design
 
 			// A list outside design mode is rebound to its data; in design mode it gets two blank
 			// rows.
-			if (!_c1ListUser.isDesignMode())
+			if (!_c1ListUser.IsDesignMode())
 			{
 				// If bound, then re-bind data. else create two blank rows for design time.
 				_c1ListUser.rebindData(true);
@@ -849,7 +849,7 @@ namespace C1.Win.C1List.Design
 				_c1ListUser.m_views.CalcSpringColumnRatio();
 			}
 			
-			C1.Util.Win32.LockWindowUpdate(IntPtr.Zero);
+			C1.Util.Win.Win32.LockWindowUpdate(IntPtr.Zero);
 		}
 		
 

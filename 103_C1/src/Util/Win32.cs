@@ -2,14 +2,14 @@ using System;
 using System.Runtime.InteropServices;
 using System.Drawing;
 
-namespace C1.Util
+namespace C1.Util.Win
 {
 	/// <summary>
 	/// Skips the runtime security stack walk on each native call; every extern here is reachable
 	/// only from code inside this assembly because the class is internal.
 	/// </summary>
 	[System.Security.SuppressUnmanagedCodeSecurity]
-	internal class Win32
+	internal partial class Win32
 	{
 
 		#region ** constants

@@ -36,7 +36,10 @@ namespace C1.Win.VisualStyles
 		Active = 1,
 		Disabled = 2,
 		Hover = 3,
-		Readonly = 4
+		Readonly = 4,
+		// the names the combo passes for the normal and hot text box
+		Normal = Inactive,
+		Hot = Hover
 	}
 
 	internal enum CornerType

@@ -272,8 +272,8 @@ namespace C1.Win.C1List
 			// Calculating Light an Shade colors
 			if (BackColor == SystemColors.Control)
 			{
-				Shade = System.Windows.Forms.SystemColors.ControlDark;
-				Light = System.Windows.Forms.SystemColors.ControlLightLight;
+				Shade = System.Drawing.SystemColors.ControlDark;
+				Light = System.Drawing.SystemColors.ControlLightLight;
 			}
 			else if(!highContrast)
 			{

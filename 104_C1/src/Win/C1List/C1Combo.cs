@@ -4020,7 +4020,7 @@ namespace C1.Win.C1List
 
 		private int _CharFromPos(System.Drawing.Point pt)
 		{
-			return Win32.SendMessage(_editorCtrl.Handle, EM_CHARFROMPOS, IntPtr.Zero, Win32.IntPtrFromPoint(pt));
+			return (int)Win32.SendMessage(_editorCtrl.Handle, EM_CHARFROMPOS, IntPtr.Zero, Win32.IntPtrFromPoint(pt));
 		}
 		
 		internal bool _canDrag(System.Drawing.Point ptMouse)

@@ -37,7 +37,9 @@ namespace C1.Win.C1List
         internal ColumnSelectionHandler m_colSelectionHandler;
         internal RowSelectionHandler m_rowSelectionHandler;
 
+#if PRINTING
 		internal PrintInfo m_printInfo;
+#endif
 	
 		internal PrintPreviewWinSettings m_previewSettings;
 
@@ -70,6 +72,7 @@ namespace C1.Win.C1List
 			}
 		}
 
+#if PRINTING
 		/// <summary>
 		/// Sets/returns information related to printing the grid.
 		/// </summary>
@@ -82,6 +85,7 @@ namespace C1.Win.C1List
 			get {return m_printInfo;}
 		}
 
+#endif
 		/// <summary>
 		/// Sets/returns information related to print preview window of the grid.
 		/// </summary>
@@ -93,6 +97,7 @@ namespace C1.Win.C1List
 			get { return m_previewSettings; }
 		}
 
+#if PRINTING
 		/// <summary>
 		/// Exports the grid to a XLS file.
 		/// </summary>
@@ -128,6 +133,7 @@ namespace C1.Win.C1List
 			this.PrintInfo.ShowOptionsDialog = oldDlg;
 		}
 	
+#endif
 		/// <summary>
 		/// Constructor.
 		/// </summary>
@@ -136,7 +142,9 @@ namespace C1.Win.C1List
             // Licensing is checked before any state is created. Only this public constructor
             // creates the print and preview settings.
             ProviderInfo.Validate(typeof(C1List), this);
+#if PRINTING
 			m_printInfo = new PrintInfo(this);
+#endif
 
 			m_previewSettings = new PrintPreviewWinSettings();
 

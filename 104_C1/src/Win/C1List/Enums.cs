@@ -26,7 +26,15 @@ namespace C1.Win.C1List
 		/// <summary>
 		/// Contents are stretched across the cell area..
 		/// </summary>
-		Justify = 4
+		Justify = 4,
+		/// <summary>
+		/// Left aligned (the name the column editor uses for Near).
+		/// </summary>
+		Left = Near,
+		/// <summary>
+		/// Right aligned (the name the column editor uses for Far).
+		/// </summary>
+		Right = Far
 	}
 
 	/// <summary>
@@ -183,6 +191,10 @@ namespace C1.Win.C1List
 		/// part of All unless it is added here too.
 		/// </summary>
 		All								 = Inactive | Pushed | Checked | Hover | Flat,
+		/// <summary>
+		/// The button stays pushed in (nothing sets it here).
+		/// </summary>
+		Fixed = 0x0800
 	}
 
 	/// <summary>
@@ -210,7 +222,11 @@ namespace C1.Win.C1List
 		/// <summary>
 		/// All cells.
 		/// </summary>
-		AllCells		 = CurrentCell | MarqueeRow | SelectedRow
+		AllCells		 = CurrentCell | MarqueeRow | SelectedRow,
+		/// <summary>
+		/// A normal cell (the name the cell conditions test).
+		/// </summary>
+		Normal = NormalCell
 	}
 
 	/// <summary>
@@ -453,7 +469,11 @@ namespace C1.Win.C1List
 		/// <summary>
 		/// System dividing lines.
 		/// </summary>
-		System				 = 3
+		System				 = 3,
+		/// <summary>
+		/// The system look (the name the arrow painter tests).
+		/// </summary>
+		Native = System
 	}
 	
 	/// <summary>
@@ -634,6 +654,10 @@ namespace C1.Win.C1List
 		/// Loaded from a stream.
 		/// </summary>
 		Modified		 = 1,
+		/// <summary>
+		/// The layout must be rebuilt after column changes.
+		/// </summary>
+		Full = 2
 	}
 
 	/// <summary>
@@ -954,7 +978,11 @@ namespace C1.Win.C1List
 		/// <summary>
 		/// Resize grid rows using the left mouse button.
 		/// </summary>
-		IndividualRows		 = 2
+		IndividualRows		 = 2,
+		/// <summary>
+		/// No row sizing (the name the views test).
+		/// </summary>
+		NoRows = None
 	}
 
 	/// <summary>

@@ -805,7 +805,7 @@ namespace C1.Win.C1List
 			bool fireEvent = p.X == _ptClick.X && p.Y == _ptClick.Y;
 			if (!fireEvent)
 				return;
-			int oldView = m_owner.m_views.CurrentView;
+			View oldView = m_owner.m_views.CurrentView;
 			m_owner.m_views.SetCurrentView(this);
 			int col;
 			if (IsClickedColumnHeader(p, out col))

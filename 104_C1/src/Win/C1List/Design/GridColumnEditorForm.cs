@@ -6,6 +6,7 @@ using C1.Win.C1List;
 using C1.Win.C1List.ListBase;
 using C1.Util;
 using C1.Util.Localization;
+using C1.Util.Win;
 
 namespace C1.Win.C1List.Design
 {

@@ -469,7 +469,7 @@ namespace C1.Win.C1List.Design
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
-			C1.Win.Localization.StringsManager.LocalizeControl(typeof(C1.Win.Design.DesignStrings), this, typeof(GridStyleEditorForm));
+			C1.Win.Localization.StringsManager.LocalizeControl(typeof(C1.Win.C1List.Localization.DesignStrings), this, typeof(GridStyleEditorForm));
 			m_styles = styles;
 
 			// Each style's body is saved as a string from the owner's style context so cancel can

@@ -3002,7 +3002,7 @@ namespace C1.Win.C1List.ListBase {
 					&& (dcPrev.AllowSizing == true)
 					&& (p.Y >= dir.Top && p.Y <= dir.Bottom)
 					&& (p.X - dir.Right >= 3) && (p.X - dir.Right <= 6)) {
-					PushCursor((Cursor)C1.Win.C1List.Frame._cursors[ImageResourcesEnum.ColSizeCursor]);
+					PushCursor((Cursor)Frame._cursors[ImageResourcesEnum.ColSizeCursor]);
 					_nResizeColIndex = prev;
 					return true;
 				}
@@ -3020,7 +3020,7 @@ namespace C1.Win.C1List.ListBase {
 					}
                 }
 				if (dc.ButtonHeader == false && m_allowColSelect && heading.Contains(p)) {
-					PushCursor((Cursor)C1.Win.C1List.Frame._cursors[ImageResourcesEnum.ColSelectCursor]);
+					PushCursor((Cursor)Frame._cursors[ImageResourcesEnum.ColSelectCursor]);
 					return true;
 				}
 			}
@@ -3066,7 +3066,7 @@ namespace C1.Win.C1List.ListBase {
 								if (dc.Visible == false &&
 									(dc.AllowSizing) &&
 									((p.X - heading.Left) >= 3) && ((p.X - heading.Left) <= 6)) {
-									PushCursor((Cursor)C1.Win.C1List.Frame._cursors[ImageResourcesEnum.ColSizeCursor]);
+									PushCursor((Cursor)Frame._cursors[ImageResourcesEnum.ColSizeCursor]);
 									_nResizeColIndex = col;
 									return;
 								}
@@ -3436,7 +3436,7 @@ namespace C1.Win.C1List.ListBase {
 						if (VisibleCols == 1) {
 							PushCursor(Cursors.No);
 						} else {
-							PushCursor((Cursor)C1.Win.C1List.Frame._cursors[ImageResourcesEnum.ColMovingCursor]);
+							PushCursor((Cursor)Frame._cursors[ImageResourcesEnum.ColMovingCursor]);
 						}
 						SetCapture();
 						retval = true;
@@ -4729,11 +4729,11 @@ namespace C1.Win.C1List.ListBase {
 		}
 
 		internal Cursor colSelectCursor() {
-			return (Cursor)C1.Win.C1List.Frame._cursors[ImageResourcesEnum.ColSelectCursor];
+			return (Cursor)Frame._cursors[ImageResourcesEnum.ColSelectCursor];
 		}
 
 		internal Cursor rowSelectCursor() {
-			return (Cursor)C1.Win.C1List.Frame._cursors[ImageResourcesEnum.RowSelectCursor];
+			return (Cursor)Frame._cursors[ImageResourcesEnum.RowSelectCursor];
 		}
 
 		internal void toggleSort(C1DataColumn dc) {
@@ -4959,13 +4959,13 @@ namespace C1.Win.C1List.ListBase {
 			}
 			// Resizing begins only if chooseCursor already set a sizing cursor during mouse-move.
 			// The cursor serves as the hit-test result.
-			if (Cursor == Cursors.SizeWE || Cursor == (Cursor)C1.Win.C1List.Frame._cursors[ImageResourcesEnum.ColSizeCursor]) {
+			if (Cursor == Cursors.SizeWE || Cursor == (Cursor)Frame._cursors[ImageResourcesEnum.ColSizeCursor]) {
 				if (_resizeType == ResizeType.None) {
 					startHorizontalResizing(_ptClick);
 					return;
 				}
 			}
-			if (Cursor == Cursors.SizeNS || Cursor == (Cursor)C1.Win.C1List.Frame._cursors[ImageResourcesEnum.ColSizeDownCursor]) {
+			if (Cursor == Cursors.SizeNS || Cursor == (Cursor)Frame._cursors[ImageResourcesEnum.ColSizeDownCursor]) {
 				if (_resizeType == ResizeType.None) {
 					startVerticalResizing(_ptClick);
 					return;

@@ -146,7 +146,9 @@ namespace C1.Win.C1List
 	/// <summary>
 	/// Delegate used for event handlers which report page owner draw event occured.
 	/// </summary>
+#if PRINTING
 	public delegate void OwnerDrawPageEventHandler(object sender, OwnerDrawPageEventArgs e);
+#endif
 	#endregion
 
 	#region OwnerDrawCellEventHandler

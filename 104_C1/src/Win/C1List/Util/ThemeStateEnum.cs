@@ -1,4 +1,3 @@
-using SR = C1.Win.C1List.Util.Strings;
 
 namespace C1.Win.C1List.Util
 {

@@ -1,0 +1,54 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.C1List;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class C1ListTests
+    {
+        private static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheListAndTheComboAtRunTimeAndOnADesignSurface()
+        {
+            Assert.Throws<LicenseException>(() => new C1List());
+            Assert.Throws<LicenseException>(() => new C1Combo());
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                Exception e = Record.Exception(() => host.CreateComponent(typeof(C1List)));
+                while (e != null && e.InnerException != null) e = e.InnerException;
+                Assert.IsType<LicenseException>(e);
+            }
+        }
+
+        [Fact]
+        public void ValueItemsTranslateStoredValuesToDisplayValuesAndBack()
+        {
+            var col = new C1DataColumn();
+            ValueItems vis = col.ValueItems;
+            vis.Values.Add(new ValueItem("1", "One"));
+            vis.Values.Add(new ValueItem("2", "Two"));
+
+            // without Translate the stored value is shown
+            Assert.Equal("1", Call(vis, "getDisplayValue", "1"));
+            vis.Translate = true;
+            Assert.Equal("Two", Call(vis, "getDisplayValue", "2"));
+            // a value no item holds is shown as it is, unless a default item stands for it
+            Assert.Equal("3", Call(vis, "getDisplayValue", "3"));
+            vis.DefaultItem = 0;
+            Assert.Equal("One", Call(vis, "getDisplayValue", "3"));
+            // the display text typed in goes back to the stored value
+            Assert.Equal("2", Call(vis, "getValue", "Two"));
+            Assert.Equal("Other", Call(vis, "getValue", "Other"));
+        }
+    }
+}
