@@ -1,0 +1,92 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Data;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.C1List;
+
+namespace Examples
+{
+    /// <summary>
+    /// 104_C1 (C1.Win.C1List.4): a C1List bound to a DataTable and a C1Combo put on a form, and both
+    /// loaded into a DesignSurface for their designers. Their licence check runs first in each
+    /// constructor and, with no licence, refuses them; behind it a column's value items translate
+    /// stored values into display values and a style takes its borders and colours.
+    /// </summary>
+    public static class List
+    {
+        public static void Run(string[] args)
+        {
+            var table = new DataTable("Fruit");
+            table.Columns.Add("Id", typeof(int));
+            table.Columns.Add("Name", typeof(string));
+            table.Rows.Add(1, "Apple");
+            table.Rows.Add(2, "Banana");
+            table.Rows.Add(3, "Cherry");
+
+            var form = new Form { Text = "C1List", ClientSize = new Size(300, 200) };
+            try
+            {
+                var list = new C1List { Dock = DockStyle.Fill, DataSource = table };
+                form.Controls.Add(list);
+                Console.WriteLine("C1List rows: " + list.ListCount);
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine("C1List refused by the licence check: " + e.Message);
+            }
+            try
+            {
+                var combo = new C1Combo { DataSource = table, DisplayMember = "Name", ValueMember = "Id" };
+                form.Controls.Add(combo);
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine("C1Combo refused by the licence check: " + e.Message);
+            }
+
+            // design time: the designer host creates the components (and their designers)
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                foreach (Type t in new[] { typeof(C1List), typeof(C1Combo) })
+                {
+                    try
+                    {
+                        var c = host.CreateComponent(t);
+                        Console.WriteLine("designer: " + host.GetDesigner(c).GetType().Name);
+                    }
+                    catch (Exception e)
+                    {
+                        while (e.InnerException != null) e = e.InnerException;
+                        Console.WriteLine("design-time " + t.Name + " refused by the licence check: " + e.GetType().Name);
+                    }
+                }
+            }
+
+            // value translation of a column: stored values shown as their display values
+            var col = new C1DataColumn { DataField = "Id", Caption = "Fruit" };
+            col.ValueItems.Values.Add(new ValueItem("1", "Apple"));
+            col.ValueItems.Values.Add(new ValueItem("2", "Banana"));
+            col.ValueItems.Translate = true;
+            MethodInfo display = typeof(ValueItems).GetMethod("getDisplayValue", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (DataRow row in table.Rows)
+                Console.WriteLine("value " + row["Id"] + " shows as " + display.Invoke(col.ValueItems, new object[] { row["Id"].ToString() }));
+
+            // a style with its borders and colours
+            var style = new Style { BackColor = Color.LightYellow, ForeColor = Color.Navy };
+            style.Borders.BorderType = BorderTypeEnum.Flat;
+            style.Borders.Left = style.Borders.Right = 1;
+            Console.WriteLine("style: back " + style.BackColor.Name + ", fore " + style.ForeColor.Name + ", borders " + style.Borders.BorderType);
+
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) => { timer.Stop(); form.Close(); };
+            form.Shown += (s, e) => timer.Start();
+            Application.Run(form);
+            Console.WriteLine("form closed");
+        }
+    }
+}
