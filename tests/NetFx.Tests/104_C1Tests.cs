@@ -50,5 +50,22 @@ namespace NetFx.Tests
             Assert.Equal("2", Call(vis, "getValue", "Two"));
             Assert.Equal("Other", Call(vis, "getValue", "Other"));
         }
+
+        [Fact]
+        public void NumberFormatFormatsByNameOrPatternAndMarksValuesThatDoNotConvert()
+        {
+            Type nf = typeof(C1List).Assembly.GetType("C1.Win.C1List.Util.NumberFormat");
+            MethodInfo doFormat = nf.GetMethod("DoFormat", BindingFlags.Static | BindingFlags.NonPublic);
+            Func<object, string, string> format = (v, f) => (string)doFormat.Invoke(null, new object[] { v, f });
+
+            Assert.Equal("Yes", format(true, "Yes/No"));
+            Assert.Equal("Off", format(false, "On/Off"));
+            Assert.Equal(1.5.ToString("f"), format(1.5, "Fixed"));
+            // a pattern that is no format name goes through String.Format
+            Assert.Equal(3.14159.ToString("0.0"), format(3.14159, "0.0"));
+            // null, DBNull and empty text show as nothing; text under a number format as ???
+            Assert.Equal("", format(DBNull.Value, "Fixed"));
+            Assert.Equal("???", format("abc", "Currency"));
+        }
     }
 }
