@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.C1List.Styles;
+using C1.Win.C1List.Util;
 
 namespace C1.Win.C1List.ListBase
 {
@@ -26,6 +27,13 @@ namespace C1.Win.C1List.ListBase
 			m_views.ComputeViewSize(m_oldDataRect, m_dataRect);
 			m_oldDataRect = m_dataRect;
 			m_views.OnSizeChanged();
+		}
+
+		/// <summary>The window's visual style theme (for the System flat mode) comes with its handle.</summary>
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			C1XpTheme.Create(this, ref _theme);
+			base.OnHandleCreated(e);
 		}
 
 		/// <summary>Lays the views out again in the new size.</summary>
@@ -72,6 +80,12 @@ namespace C1.Win.C1List.ListBase
 		{
 			base.OnMouseMove(e);
 			m_views.OnMouseMove(e);
+			// the cell tip shows when the mouse has rested for the delay
+			if (m_cellTipType != CellTipEnum.NoCellTips)
+			{
+				m_cellTipTimer.Stop();
+				m_cellTipTimer.Start();
+			}
 		}
 
 		/// <summary>Scrolls the view under the mouse.</summary>

@@ -66,7 +66,7 @@ namespace C1.Win.C1List.ListBase
 		internal Style m_styleGroup;
 		internal bool m_isNotSetNormalStyle;
 		internal C1PropImagesCollection m_propImages = new C1PropImagesCollection();
-		internal FlatModeEnum m_flatMode = FlatModeEnum.Standard;
+		internal FlatModeEnum m_flatMode = FlatModeEnum.System;
 		internal C1XpTheme _theme;
 		internal GridLines m_rowDivider = new GridLines();
 		internal Color m_deadAreaBackColor = SystemColors.ControlDark;
@@ -87,7 +87,7 @@ namespace C1.Win.C1List.ListBase
 		internal bool m_columnFooters;
 		internal int m_defColWidth;
 		internal int m_recSelWidth = 17;
-		internal bool m_IntegralHeight = true;
+		internal bool m_IntegralHeight;
 		internal bool m_emptyRows;
 
 		// behaviour
@@ -116,8 +116,8 @@ namespace C1.Win.C1List.ListBase
 		internal CellTip m_cellToolTip;
 		internal Timer m_cellTipTimer;
 		internal CellTipEnum m_cellTipType = CellTipEnum.NoCellTips;
-		internal int m_cellTipWidth = -1;
-		internal int m_cellTipsDelay = 1000;
+		internal int m_cellTipWidth;
+		internal int m_cellTipsDelay = 500;
 
 		// images of the row selectors and buttons, and the cursors
 		internal Hashtable m_resources = new Hashtable();
@@ -150,8 +150,10 @@ namespace C1.Win.C1List.ListBase
 			m_CaptionHeight = m_styleCaption.Font.Height + 4;
 			m_defColWidth = 0;
 
+			m_cellToolTip = new CellTip();
 			m_cellTipTimer = new Timer();
 			m_cellTipTimer.Interval = m_cellTipsDelay;
+			m_cellTipTimer.Tick += OnCellTipTimer;
 
 			View view = CreateView();
 			m_views = new ViewList(view, this);
@@ -167,6 +169,8 @@ namespace C1.Win.C1List.ListBase
 					m_cellTipTimer.Dispose();
 				if (m_cellToolTip != null)
 					m_cellToolTip.Dispose();
+				if (_theme != null)
+					_theme.Close();
 				BindToCurrencyManager(null);
 			}
 			base.Dispose(disposing);
@@ -715,6 +719,18 @@ namespace C1.Win.C1List.ListBase
 		}
 
 		#region cell tips
+		/// <summary>When the delay has passed, the view under the mouse shows the tip of its cell.</summary>
+		private void OnCellTipTimer(object sender, EventArgs e)
+		{
+			m_cellTipTimer.Stop();
+			if (m_cellTipType == CellTipEnum.NoCellTips || !IsHandleCreated || m_views == null)
+				return;
+			Point p = PointToClient(Control.MousePosition);
+			View v = m_views._viewContaining(p);
+			if (v != null)
+				v.ShowCellTips(p);
+		}
+
 		/// <summary>Hides the cell tip window and stops its timer.</summary>
 		internal void HideCellTips()
 		{
