@@ -232,7 +232,7 @@ namespace C1.Win.C1List.ListBase
 			m_styleSelected.ForeColor = SystemColors.HighlightText;
 			m_styleHighLightRow.BackColor = SystemColors.Highlight;
 			m_styleHighLightRow.ForeColor = SystemColors.HighlightText;
-			m_styleEvenRow.BackColor = Color.Aqua;
+			m_styleEvenRow.BackColor = SystemColors.ControlLight;
 			m_styleCaption.HorizontalAlignment = AlignHorzEnum.Center;
 			m_styleInactive.ForeColor = SystemColors.InactiveCaptionText;
 			m_styleInactive.BackColor = SystemColors.InactiveCaption;
