@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using C1.Data;
 using C1.Data.Design;
+using C1.Data.Designer;
 using C1.Data.Designer.Common;
 using C1.Data.Designer.Gui;
 using C1.Data.SchemaObjects;
@@ -87,23 +88,28 @@ namespace NetFx.Tests
             File.Delete(path);
         }
 
-        // Answers each dialog the designer opens with the next queued result (Cancel when none), keeping its caption.
-        static Timer Answer(List<string> seen, params DialogResult[] answers)
+        // Answers the top dialog the designer opens with the next queued answer (Cancel when none), keeping its caption:
+        // a result closes it, an action (Press) runs on it after the tick. The comparison's progress dialog closes itself.
+        static Timer Answer(List<string> seen, params object[] answers)
         {
-            var queue = new Queue<DialogResult>(answers);
+            var queue = new Queue<object>(answers);
             var timer = new Timer { Interval = 300 };
             timer.Tick += (o, e) =>
             {
-                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
-                {
-                    seen.Add(f.Text);
-                    if (f is OptionsForm of) { of.checkConfirmDelete.Checked = false; of.recentFilesCount.Value = 3; }
-                    f.DialogResult = queue.Count > 0 ? queue.Dequeue() : DialogResult.Cancel;
-                }
+                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(d => d.Modal && !(d is DiffProcessForm));
+                if (f == null) return;
+                seen.Add(f.Text);
+                if (f is OptionsForm of) { of.checkConfirmDelete.Checked = false; of.recentFilesCount.Value = 3; }
+                object answer = queue.Count > 0 ? queue.Dequeue() : DialogResult.Cancel;
+                if (answer is Action<Form> act) f.BeginInvoke(new Action(() => act(f))); else f.DialogResult = (DialogResult)answer;
             };
             timer.Start();
             return timer;
         }
+
+        // An answer that presses the dialog's OK (accept) button, or runs the named handler of the dialog.
+        static Action<Form> Press(string handler = null) =>
+            f => { if (handler == null) ((Button)f.AcceptButton).PerformClick(); else Run(f, handler, null, EventArgs.Empty); };
 
         static object Run(object target, string name, params object[] args) =>
             target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
@@ -611,6 +617,155 @@ namespace NetFx.Tests
                 // SchemaImporter.Open lists no tables for a custom connection: the view stays empty.
                 Assert.Empty(MainForm.SchemaDesigner.DataSetTablesTree().Nodes);
                 File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void SchemaMenuConnectWantsAConnectionAndListsNoTablesOfACustomOne()
+        {
+            var seen = new List<string>();
+            // OK with no connection in the schema is refused with a warning and the dialog stays; then OK connects.
+            var timer = Answer(seen, Press(), DialogResult.OK, DialogResult.Cancel, Press());
+            using (var form = new MainForm())
+            {
+                var item = Field<MenuItem>(form, "menuItemDBConnect");
+                item.PerformClick();
+                Assert.Equal(new[] { Consts.strConnectDlg, Consts.strCaption, Consts.strConnectDlg }, seen);
+                string path = SqliteDb("028_AppSchemaConnect");
+                Sqlite(MainForm.SchemaInfo, path);
+                var tree = MainForm.SchemaDesigner.DataSetTablesTree();
+                tree.Nodes.Add("Stale");
+                item.PerformClick();
+                // SchemaImporter.Open lists no tables for a custom connection: the database tables list is emptied.
+                Assert.Equal(4, seen.Count);
+                Assert.Empty(tree.Nodes);
+                File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void SchemaMenuImportWantsAConnectionAndImportsNothingFromACustomOne()
+        {
+            var seen = new List<string>();
+            int listed = -1;
+            // Connect with no connection is refused with a warning; with the SQLite connection it lists no tables, and OK closes.
+            var timer = Answer(seen, Press("OnConnectClick"), DialogResult.OK, DialogResult.Cancel, Press("OnConnectClick"),
+                (Action<Form>)(f => { listed = Field<DBImportTablesCtrl>(f, "tablesCtrl").availableTablesList.Items.Count; Press()(f); }));
+            using (var form = new MainForm())
+            {
+                var item = Field<MenuItem>(form, "menuItemImport");
+                item.PerformClick();
+                Assert.Equal(new[] { Consts.strImportDbDlg, Consts.strCaption, Consts.strImportDbDlg }, seen);
+                string path = SqliteDb("028_AppSchemaImport");
+                Sqlite(MainForm.SchemaInfo, path);
+                MainForm.SchemaDesigner.SetDirtyFlag(false);
+                item.PerformClick();
+                Assert.Equal(5, seen.Count);
+                Assert.Equal(0, listed);
+                Assert.Empty(MainForm.SchemaInfo.Tables);
+                Assert.False(MainForm.SchemaDesigner.IsDirty());
+                File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void SchemaMenuAddAbsentObjectsAddsTheMissingColumnsOfASqlTable()
+        {
+            var seen = new List<string>();
+            string[] listed = null;
+            // Next with nothing to add ticked is refused with a warning; then the query's absent columns are all taken.
+            var timer = Answer(seen,
+                (Action<Form>)(f => { var page = Field<ImportWelcomeScreenCtrl>(f, "importWelcomeScreenCtrl1"); page.checkBoxFields.Checked = page.checkBoxRelations.Checked = false; Press()(f); }),
+                DialogResult.OK,
+                (Action<Form>)(f => { Field<ImportWelcomeScreenCtrl>(f, "importWelcomeScreenCtrl1").checkBoxFields.Checked = true; Press()(f); }),
+                (Action<Form>)(f =>
+                {
+                    var pair = Field<DoubleTreeViewCtrl>(Field<ImportNewObjectsCtrl>(f, "importFieldsControl"), "treeViewsPair");
+                    listed = pair.LeftTreeView.Nodes.Cast<TreeNode>().SelectMany(n => new[] { n.Text }.Concat(n.Nodes.Cast<TreeNode>().Select(c => c.Text))).ToArray();
+                    Field<Button>(pair, "addAllButton").PerformClick();
+                    Press()(f);
+                }));
+            using (var form = new MainForm())
+            {
+                string path = SqliteDb("028_AppSchemaAbsent");
+                var totals = new DbTable(MainForm.SchemaInfo) { Name = "Totals", DataMode = DataModeEnum.SqlBased, Connection = Sqlite(MainForm.SchemaInfo, path), SelectCommandText = "SELECT Id, Total FROM Orders" };
+                new DbTableField(totals) { Name = "Id", DbFieldName = "Id" };
+                Field<MenuItem>(form, "menuItem13").PerformClick();
+                Assert.Equal(new[] { "Add absent database objects", Consts.messageBoxCaption, "Add absent database objects", "Add absent database objects" }, seen);
+                // The custom connection lists no database tables; the SQL table's result set gives its absent column.
+                Assert.Equal(new[] { "Totals" + Consts.resultSetLabel, "Total" }, listed);
+                Assert.Equal(new[] { "Id", "Total" }, totals.Fields.Cast<DbTableField>().Select(f => f.DbFieldName));
+                Assert.Equal(typeof(double), ((DbTableField)totals.Fields[1]).Type);
+                File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void SchemaMenuCompareReportsTheTablesAgainstTheCustomConnectionsDatabase()
+        {
+            var seen = new List<string>();
+            // The About box that the shown form opens is closed; the comparison dialog is cancelled once (nothing runs),
+            // then confirmed; the progress dialog closes itself.
+            var timer = Answer(seen, DialogResult.Cancel, DialogResult.Cancel, Press());
+            using (var form = new MainForm())
+            {
+                form.Show();
+                string path = SqliteDb("028_AppSchemaCompare");
+                var conn = Sqlite(MainForm.SchemaInfo, path);
+                new DbTable(MainForm.SchemaInfo) { Name = "Orders", DbTableName = "Orders", Connection = conn };
+                var totals = new DbTable(MainForm.SchemaInfo) { Name = "Totals", DataMode = DataModeEnum.SqlBased, Connection = conn, SelectCommandText = "SELECT Id, Total FROM Orders" };
+                new DbTableField(totals) { Name = "Id", DbFieldName = "Id" };
+                new DbTableField(totals) { Name = "Gone", DbFieldName = "Gone" };
+                var output = ((OutputCtrl)Field<VerificationCtrl>(form, "_verificationCtrl").ItemsControl)._outputView;
+                output.Nodes.Add("Earlier");
+                var item = Field<MenuItem>(form, "menuItem3");
+                item.PerformClick();
+                Assert.Equal("Earlier", output.Nodes.Cast<TreeNode>().Single().Text);
+                item.PerformClick();
+                Assert.Equal(3, seen.Count);
+                // The custom connection lists no database tables: the bound table is reported absent from the database;
+                // the SQL table's query is run and its columns compared with its fields.
+                Assert.Equal(new[] { "Comparing objects from Sqlite...", "Error: Bound schema table Orders has no corresponding database table 'Orders'.",
+                    "Table SQL (Schema table name: Totals) errors/warnings", "Comparison finished. Total 2 error(s), 4 warning(s)." },
+                    output.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                var sql = output.Nodes[2].Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                Assert.Contains("Warning: Field SQL.Total does not exist in the schema table.", sql);
+                Assert.Contains("Error: SQL-based schema field Totals.Gone has incorrect DbFieldName property.", sql);
+                File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void SchemaMenuClearAsksFirstAndEmptiesTheSchema()
+        {
+            var seen = new List<string>();
+            var timer = Answer(seen, DialogResult.No, DialogResult.Yes);
+            using (var form = new MainForm())
+            {
+                OrdersAndLines();
+                new DataSetDef(MainForm.SchemaInfo) { Name = "Sales" };
+                form.RefreshSchemaViews();
+                var output = ((OutputCtrl)Field<VerificationCtrl>(form, "_verificationCtrl").ItemsControl)._outputView;
+                output.Nodes.Add("Earlier");
+                MainForm.SchemaDesigner.SetDirtyFlag(false);
+                var item = Field<MenuItem>(form, "menuEditItemClear");
+                // No keeps everything.
+                item.PerformClick();
+                Assert.Equal(2, MainForm.SchemaInfo.Tables.Count);
+                Assert.False(MainForm.SchemaDesigner.IsDirty());
+                item.PerformClick();
+                Assert.Equal(new[] { Consts.strCaption, Consts.strCaption }, seen);
+                Assert.Empty(MainForm.SchemaInfo.Tables);
+                Assert.Empty(MainForm.SchemaInfo.Relations);
+                Assert.Empty(MainForm.SchemaInfo.DataSetDefs);
+                Assert.All(MainForm.SchemaDesigner.TableTree().Nodes.Cast<TreeNode>(), n => Assert.Empty(n.Nodes));
+                Assert.Empty(output.Nodes);
+                Assert.True(MainForm.SchemaDesigner.IsDirty());
             }
             timer.Stop();
         }

@@ -88,6 +88,7 @@ namespace C1.Data.Designer
 			// AvailableTableTypes limits which object types the importer reads; it must be set
 			// before Open.
 			schemaImporter = new SchemaImporter(schema, connection.ConnectionType);
+			schemaImporter.Connection = connection;
 			schemaImporter.AvailableTableTypes.SetCheckedIndices(availableTableTypes);
 			schemaImporter.Open(connection.ConnectionString);
 		}

@@ -239,6 +239,7 @@ namespace C1.Data.Designer.Gui
 			_existingTables.Clear();
 
 			_schemaImporter = new SchemaImporter(MainForm.SchemaInfo, _connection.ConnectionType);
+			_schemaImporter.Connection = _connection;
 			// The table types ticked on the welcome page are copied before Open, so they are in
 			// place when the importer reads the database.
 			_schemaImporter.AvailableTableTypes.SyncCheckedState(this.importWelcomeScreenCtrl1.tableObjectList);
