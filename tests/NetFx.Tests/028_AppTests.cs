@@ -89,15 +89,19 @@ namespace NetFx.Tests
         }
 
         // Answers the top dialog the designer opens with the next queued answer (Cancel when none), keeping its caption:
-        // a result closes it, an action (Press) runs on it after the tick. The comparison's progress dialog closes itself.
+        // a result closes it, an action (Press) runs on it after the tick. The comparison's progress dialog closes itself
+        // when its run ends: it is answered only when left open for 10 s.
         static Timer Answer(List<string> seen, params object[] answers)
         {
             var queue = new Queue<object>(answers);
+            var opened = new Dictionary<Form, DateTime>();
             var timer = new Timer { Interval = 300 };
             timer.Tick += (o, e) =>
             {
-                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(d => d.Modal && !(d is DiffProcessForm));
+                Form f = Application.OpenForms.Cast<Form>().LastOrDefault(d => d.Modal);
                 if (f == null) return;
+                if (!opened.ContainsKey(f)) opened[f] = DateTime.Now;
+                if (f is DiffProcessForm && DateTime.Now - opened[f] < TimeSpan.FromSeconds(10)) return;
                 seen.Add(f.Text);
                 if (f is OptionsForm of) { of.checkConfirmDelete.Checked = false; of.recentFilesCount.Value = 3; }
                 object answer = queue.Count > 0 ? queue.Dequeue() : DialogResult.Cancel;
@@ -708,12 +712,14 @@ namespace NetFx.Tests
         public void SchemaMenuCompareReportsTheTablesAgainstTheCustomConnectionsDatabase()
         {
             var seen = new List<string>();
-            // The About box that the shown form opens is closed; the comparison dialog is cancelled once (nothing runs),
-            // then confirmed; the progress dialog closes itself.
-            var timer = Answer(seen, DialogResult.Cancel, DialogResult.Cancel, Press());
+            // The About box that the shown form opens is closed; the comparison runs first on a custom connection whose
+            // provider is not yet named, then on the SQLite one.
+            var timer = Answer(seen, DialogResult.Cancel, Press(),
+                (Action<Form>)(f => { ((DiffToolForm)f).checkAllControl1.connectionCombo.SelectedIndex = 1; Press()(f); }));
             using (var form = new MainForm())
             {
                 form.Show();
+                var blank = new C1CustomConnection(MainForm.SchemaInfo) { Name = "Blank" };
                 string path = SqliteDb("028_AppSchemaCompare");
                 var conn = Sqlite(MainForm.SchemaInfo, path);
                 new DbTable(MainForm.SchemaInfo) { Name = "Orders", DbTableName = "Orders", Connection = conn };
@@ -724,7 +730,9 @@ namespace NetFx.Tests
                 output.Nodes.Add("Earlier");
                 var item = Field<MenuItem>(form, "menuItem3");
                 item.PerformClick();
-                Assert.Equal("Earlier", output.Nodes.Cast<TreeNode>().Single().Text);
+                // The connection error is reported and the run ends.
+                Assert.Equal(new[] { "Comparing objects from Blank...", "Connection error: Could not connect to Blank. Error message: Data provider DLL name (CustomProviderInfo.AssemblyName) not specified" },
+                    output.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 item.PerformClick();
                 Assert.Equal(3, seen.Count);
                 // The custom connection lists no database tables: the bound table is reported absent from the database;

@@ -154,7 +154,8 @@ namespace C1.Data.Designer
 				DiffNode rootNode = new DiffNode(Consts.C_ERR_NODE_TYPE, SchemaComparisonMessages.ConnectionErrorMessage, connection.Name, ex.Message);
                 outputControl.BeginInvoke(new TreeViewEventHandler(MainForm.AddDiffTreeNode), new object[2] { null, new TreeViewEventArgs(rootNode) });
 				// Nothing can be compared without the imported schema, so the run ends here with
-				// no summary node.
+				// no summary node, and the form is told so.
+				outputControl.BeginInvoke(new CancelEventHandler(MainForm.OnDiffClosing), new object[2]);
 				return;
 			}
 			if (_checkTables)
