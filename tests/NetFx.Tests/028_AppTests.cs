@@ -719,7 +719,7 @@ namespace NetFx.Tests
             using (var form = new MainForm())
             {
                 form.Show();
-                var blank = new C1CustomConnection(MainForm.SchemaInfo) { Name = "Blank" };
+                new C1CustomConnection(MainForm.SchemaInfo) { Name = "Blank" };
                 string path = SqliteDb("028_AppSchemaCompare");
                 var conn = Sqlite(MainForm.SchemaInfo, path);
                 new DbTable(MainForm.SchemaInfo) { Name = "Orders", DbTableName = "Orders", Connection = conn };
