@@ -12,7 +12,6 @@ using System.Reflection;
 using System.Collections.Generic;
 using System.Security.Permissions;
 using C1.Win.C1Themes;
-using C1.Win.C1Themes.Localization;
 using C1.Win.C1Themes.Shared;
 using C1.Framework;
 
@@ -25,7 +24,7 @@ namespace C1.Win.GaldaZo {
     [LicenseProvider()]
     [DefaultBindingProperty("Value")]
     [DefaultProperty("Value")]
-    public class C1CheckBox : CheckBox, ISupportInitialize, IC1ThemeControl, IC1ThemeControlEx2
+    public class C1CheckBox : CheckBox, ISupportInitialize, IC1ThemeControl, IC1ThemeControlEx, IC1ThemeControlEx2
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="C1CheckBox"/> control.

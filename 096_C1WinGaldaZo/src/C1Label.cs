@@ -27,7 +27,7 @@ namespace C1.Win.GaldaZo
 	[Designer(typeof(C1LabelDesigner))]
 	[ToolboxBitmap(typeof(C1Label), "C1Label.png")]
 	[DefaultProperty("Value")]
-	public class C1Label : Label, IGaldaZoControl, ICustomTypeDescriptor, ISupportInitialize, IC1ThemeControl, IC1ThemeControlEx2
+	public partial class C1Label : Label, IGaldaZoControl, ICustomTypeDescriptor, ISupportInitialize, IC1ThemeControl, IC1ThemeControlEx, IC1ThemeControlEx2
 	{
 		/// <summary>
 		/// Theme values read under RootPath when a theme is applied: font, corner setting,
@@ -958,7 +958,7 @@ namespace C1.Win.GaldaZo
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		protected bool ShouldSerializeDaylightTimeAdjustment()
 		{
-			return !localCurrentTimeZone && localDaylightTimeAdjustment != DaylightTimeAdjustmentEnum.None;
+			return !localCurrentTimeZone && localDaylightTimeAdjustment != DaylightTimeAdjustmentEnum.NoAdjustments;
 		}
 
 		/// <summary>
@@ -1787,7 +1787,7 @@ namespace C1.Win.GaldaZo
 
 		internal virtual TextFormatFlags CreateTextFormatFlags(Size constrainingSize)
 		{
-			TextFormatFlags flags = Util.CreateTextFormatFlags(this, TextAlign, AutoEllipsis, UseMnemonic);
+			TextFormatFlags flags = Util.CreateTextFormatFlags(this, TextAlign, AutoEllipsis, UseMnemonic, ShowKeyboardCuesInternal);
 
 			// Word breaking is dropped when the text fits on one line within the constraint, so
 			// single-line text is not wrapped by the TextBoxControl rules.
@@ -2118,7 +2118,7 @@ namespace C1.Win.GaldaZo
 		{
 			return base.Text;
 		}
-		void IGaldaZoControl.SetText(string text)
+		void IGaldaZoControl.SetText(string text, bool raiseTextChanged)
 		{
 			base.Text = text;
 		}

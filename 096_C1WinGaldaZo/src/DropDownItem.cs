@@ -575,7 +575,7 @@ namespace C1.Win.GaldaZo
 
             _element.OnBeforePressed();
 
-            this.SplitButton.RaiseDropDownItemClicked(this);
+            this.SplitButton.RaiseDropDownItemClicked(new DropDownItemClickedEventArgs(this));
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace C1.Win.GaldaZo
 	/// </summary>
 	/// <include file='doc\MaskInfo.uex' path='docs/doc[@for="MaskInfo"]/*' />
 	[TypeConverter(typeof(GenericInheritConverter))]
-	public class MaskInfo : MarshalByRefObject, IDisposable, ISupportInitialize, 
+	public partial class MaskInfo : MarshalByRefObject, IDisposable, ISupportInitialize, 
 		ICustomTypeDescriptor, IFlagsUpdateValidatorHost
 	{
 	// Private:

@@ -5,7 +5,7 @@ using System.Drawing.Design;
 using System.Globalization;
 using System.Windows.Forms;
 using C1.Win.GaldaZo.Localization;
-using C1.Win.GaldaZo.Localization.Strings;
+using static C1.Win.GaldaZo.Localization.Strings;
 using System.Text.RegularExpressions;
 using C1.Win.GaldaZo.Design;
 

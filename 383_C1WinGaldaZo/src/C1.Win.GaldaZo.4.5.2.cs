@@ -370,19 +370,19 @@ using C1.Win.GaldaZo.Localization;
                 // partway through Init.
                 _disposed = true;
                 if (_xpTheme != null)
-                    _xpTheme.Dispose();
+                    ((IDisposable)_xpTheme).Dispose();
                 if (_postValidation != null)
-                    _postValidation.Dispose();
+                    ((IDisposable)_postValidation).Dispose();
                 if (_parseInfo != null)
-                    _parseInfo.Dispose();
+                    ((IDisposable)_parseInfo).Dispose();
                 if (_preValidation != null)
-                    _preValidation.Dispose();
+                    ((IDisposable)_preValidation).Dispose();
                 if (_editFormat != null)
-                    _editFormat.Dispose();
+                    ((IDisposable)_editFormat).Dispose();
                 if (_displayFormat != null)
-                    _displayFormat.Dispose();
+                    ((IDisposable)_displayFormat).Dispose();
                 if (_maskInfo != null)
-                    _maskInfo.Dispose();
+                    ((IDisposable)_maskInfo).Dispose();
                 if (_ambientVisualStyleMonitor != null)
                     _ambientVisualStyleMonitor.Dispose();
                 if (_bufferedGraphics != null)

@@ -1710,7 +1710,7 @@ namespace C1.Win.GaldaZo
         {
             ErrorReasonEnum ret = base.ParseContent(text, out parsedValue, errorInfo, raiseEvents);
 
-            if (ret == ErrorReasonEnum.Ok)
+            if (ret == ErrorReasonEnum.NoErrors)
             {
                 if (TranslateValue && TextDetached)
                 {

@@ -5,9 +5,8 @@ using System.Linq;
 using System.Net;
 using System.Windows.Forms;
 using C1.Framework;
-using C1.Win.C1SuperTooltip;
+using C1.Win.SuperTooltip;
 using C1.Util.Win;
-using C1.Win.CalviNix;
 
 namespace C1.Win.GaldaZo
 {

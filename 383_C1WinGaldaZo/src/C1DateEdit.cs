@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using C1.Win.Calendar;
-using C1.Win.GaldaZo.Interaction;
 using C1.Win.GaldaZo.Localization;
-using C1.Win.C1SuperTooltip;
+using C1.Win.SuperTooltip;
 using System.Drawing;
 using C1.Win.Util.Toolbox;
 

@@ -7,13 +7,11 @@ namespace C1.Win.GaldaZo {
 
 	using C1.Util.Licensing;
 	using System.Reflection;
-	using C1.Util.XpThemes;
 	using C1.Util.Win;
 	using C1.Util.Localization;
 	using System.Security.Permissions;
 	using System.Globalization;
 	using C1.Util;
-	using C1.Win.GaldaZo.Resources;
 	using System.Runtime.Versioning;
 	using C1.Win.GaldaZo.Localization;
 	using C1.Win.GaldaZo.Design;
@@ -250,7 +248,7 @@ namespace C1.Win.GaldaZo {
 
 					_dropDownStyle = value;
 					switch (value) {
-						case DropDownStyle.DropDown:
+						case DropDownStyle.Default:
 							this.Cursor = Cursors.IBeam;
 							this.InitialSelection = InitialSelectionEnum.SelectAll;
 							this.CanEditTextInternal = true;
@@ -275,7 +273,7 @@ namespace C1.Win.GaldaZo {
 		protected internal override InitialSelectionEnum DefaultInitialSelection {
 			get {
 				switch (this.DropDownStyle) {
-					case DropDownStyle.DropDown:
+					case DropDownStyle.Default:
 						return InitialSelectionEnum.SelectAll;
 					default:
 						return InitialSelectionEnum.CaretAtStart;
@@ -1148,7 +1146,7 @@ namespace C1.Win.GaldaZo {
 						// the control's own error state. The text is passed to the popup only when
 						// it parses as valid.
 						ErrorInfo info = this.ErrorInfo.Clone();
-						if (this.ParseContent(out v, info) == ParseState.Valid) {
+						if (this.ParseContent(out v, info) == ErrorReasonEnum.NoErrors) {
 							this.SetProposedValue(v);
 						}
 					}

@@ -8,7 +8,7 @@ namespace C1.Win.GaldaZo
 	using System.ComponentModel.Design;
 	using System.Security.Permissions;
 	using C1.Win.GaldaZo.Localization;
-	using C1.Win.GaldaZo.Util;
+	using static C1.Win.GaldaZo.Util;
 
 	/// <summary>
 	/// Represents a composite control that combines a <see cref="C1.Win.GaldaZo.C1NumericEdit"/> and a drop-down calculator 
@@ -19,7 +19,7 @@ namespace C1.Win.GaldaZo
 	[ToolboxBitmapAttribute(typeof(C1NumericEdit), "C1NumericEdit.png")]
 	[LicenseProvider()]
 	[C1Description("C1NumericEdit", "Represents a composite control that combines a NumericUpDown and a drop-down calculator for numeric input.")]
-	public class C1NumericEdit : C1DropDownControl
+	public partial class C1NumericEdit : C1DropDownControl
 	{
 		#region Fields
 
@@ -711,7 +711,7 @@ namespace C1.Win.GaldaZo
 			ErrorInfo err = ErrorInfo.Clone();
 			// Text that does not parse, or parses to no value, raises no event and changes
 			// nothing.
-			if (ParseContent(Text, out val, err, false) != ParseResultEnum.Success ||
+			if (ParseContent(out val, err) != ErrorReasonEnum.NoErrors ||
 				val == DBNull.Value || val == null) return;
 
 			// Handlers see the event before the step is applied and can take it over by setting

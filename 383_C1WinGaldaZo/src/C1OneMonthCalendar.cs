@@ -339,9 +339,9 @@ namespace C1.Win.GaldaZo
                 string _pattern;
                 string fullFormat;
                 string eraText;
-                C1.Globalization.JapaneseCalendarEx calEx = null;
-                if (Calendar is C1.Globalization.JapaneseCalendarEx)
-                    calEx = (C1.Globalization.JapaneseCalendarEx)Calendar;
+                JapaneseCalendarEx calEx = null;
+                if (Calendar is JapaneseCalendarEx)
+                    calEx = (JapaneseCalendarEx)Calendar;
 
                 eraText = "";
 
@@ -375,7 +375,7 @@ namespace C1.Win.GaldaZo
                         // An era of -1 leaves the era text empty.
                         if (era != -1)
                         {
-                            C1.Globalization.EraInfo info = calEx.GetEraInfo(era);
+                            EraInfo info = calEx.GetEraInfo(era);
                             // The full format is checked from the longest era token to the
                             // shortest, so "g.." is not mistaken for "g." or "g".
                             if (fullFormat.Contains("g.."))
@@ -399,7 +399,7 @@ namespace C1.Win.GaldaZo
                         // Outside the era-aware calendar type, "gg" yields the era name of the
                         // culture, and a single "g" token is left as literal text in the pattern.
                         eraText = _date.ToString("gg", CurrentCulture);
-                        if (Calendar is C1.Globalization.JapaneseCalendarEx)
+                        if (Calendar is JapaneseCalendarEx)
                         {
                             JapaneseFormatProvider info = new JapaneseFormatProvider(CurrentCulture);
                             if (fullFormat.Contains("g.."))
@@ -435,7 +435,7 @@ namespace C1.Win.GaldaZo
 
                 try
                 {
-                    if (Calendar is C1.Globalization.JapaneseCalendarEx)
+                    if (Calendar is JapaneseCalendarEx)
                     {
                         JapaneseFormatProvider info = new JapaneseFormatProvider(CurrentCulture);
                         // An "E" token in the format gives the year in the era calendar's own

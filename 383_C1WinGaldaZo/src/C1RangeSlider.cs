@@ -439,7 +439,7 @@ namespace C1.Win.GaldaZo
 					{
 						// In Control and Range behaviours, keyboard input acts on the whole
 						// control, so focus moves off any single thumb.
-						if (_scrollBehavior == RangeSliderScrollBehavior.Control || _scrollBehavior == RangeSliderScrollBehavior.Range)
+						if (_scrollBehavior == RangeSliderScrollBehavior.None || _scrollBehavior == RangeSliderScrollBehavior.Range)
 						{
 							_focusedPart = RangeSliderFocusedPart.Control;
 						}
@@ -1256,7 +1256,7 @@ namespace C1.Win.GaldaZo
 			// In Control and Range behaviours, focus always goes to the whole control. With Thumb
 			// behaviour, focus lands on a thumb only when reached by Tab. A mouse press sets the
 			// thumb itself.
-			if (_scrollBehavior == RangeSliderScrollBehavior.Control || _scrollBehavior == RangeSliderScrollBehavior.Range)
+			if (_scrollBehavior == RangeSliderScrollBehavior.None || _scrollBehavior == RangeSliderScrollBehavior.Range)
 			{
 				_focusedPart = RangeSliderFocusedPart.Control;
 			}
@@ -2329,8 +2329,8 @@ namespace C1.Win.GaldaZo
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 		public void ThemeChanged(object theme)
 		{
-			C1.Win.C1Themes.Shared.ThemeDescriptor descriptor;
-			C1.Win.C1Themes.Shared.ThemeDescriptor.GetThemeProxyAndDescriptor(theme, this.RootPath, out this._themeProxy, out descriptor);
+			ThemeDescriptor descriptor;
+			ThemeDescriptor.GetThemeProxyAndDescriptor(theme, this.RootPath, out this._themeProxy, out descriptor);
 
 			// A null theme stops theming and falls back to the Office2010Blue renderer without
 			// descriptor values.

@@ -5,16 +5,13 @@ using System.Security.Permissions;
 using System.Security;
 using System.Drawing;
 using System.Windows.Forms;
-using C1.Win.GaldaZo.Formatting;
 using C1.Win.GaldaZo.Localization;
 using C1.Win.GaldaZo.Design;
 using System.Drawing.Drawing2D;
 using C1.Util.Win;
 using System.Runtime.InteropServices;
-using VsrSystem;
 using C1.Win.C1Themes;
 using C1.Win.C1Themes.Shared;
-using C1.Win.GaldaZo.Internal.IntTypes;
 
 namespace C1.Win.GaldaZo
 {
@@ -91,7 +88,7 @@ namespace C1.Win.GaldaZo
       _errorState = false;
       Internal.SuperErrorProviderWrapper ep = (errorInfo ?? this.ErrorInfo).ErrorProviderWrapper;
 
-      if (reason == ErrorReasonEnum.Valid)
+      if (reason == ErrorReasonEnum.NoErrors)
       {
         if (ep.Assigned)
           ep.SetError(this, string.Empty);
@@ -130,7 +127,7 @@ namespace C1.Win.GaldaZo
         MessageBox.Show(errorInfo.ErrorMessage, caption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
       }
 
-      if (errorInfo.ErrorAction == ErrorActionEnum.Nothing)
+      if (errorInfo.ErrorAction == ErrorActionEnum.None)
         return false;
 
       if (errorInfo.ErrorAction == ErrorActionEnum.ThrowException)
@@ -421,7 +418,7 @@ namespace C1.Win.GaldaZo
 
       if (HasWin11Border() && !SystemInformation.HighContrast)
       {
-        using (var path = RoundedRectangle.Create(new Rectangle(0, 0, Bounds.Width, Bounds.Height), 1, RoundedRectangle.RectangleCorners.All))
+        using (var path = VsrSystem.RoundedRectangle.Create(new Rectangle(0, 0, Bounds.Width, Bounds.Height), 1, VsrSystem.RoundedRectangle.RectangleCorners.All))
         {
           Region = new Region(path);
         }
@@ -676,7 +673,7 @@ namespace C1.Win.GaldaZo
       {
         // Themed styles keep BackColor only when the theme styles it; otherwise read-only controls
         // use the system control color.
-        if (_useThemes || VisualStyle != VisualStyle.Standard)
+        if (_useThemes || VisualStyle != VisualStyle.System)
         {
           if (_visualStyleRenderer.IsStyledProperty("BackColor"))
           {
@@ -1005,7 +1002,7 @@ namespace C1.Win.GaldaZo
               _numericInputHelper.SetData(localValue);
           }
           else if (_dateTimeInput && 
-                   (_editFormat.FormatType != FormatTypeEnum.None && _editFormat.FormatType != FormatTypeEnum.CustomFormat ||
+                   (_editFormat.FormatType != FormatTypeEnum.DefaultFormat && _editFormat.FormatType != FormatTypeEnum.CustomFormat ||
                    (_dataType == typeof(DateTime) || (_dataType == typeof(object) && localValue != null && localValue.GetType() == typeof(DateTime)))) &&
                    _dtInputHelper.SetFormat(_editFormat.FormatType, _editFormat.CustomFormat))
           {
@@ -1125,7 +1122,7 @@ namespace C1.Win.GaldaZo
                 // The Japanese calendar is replaced by the shared JapaneseCalendarEx instance.
                 if (c is JapaneseCalendar)
                 {
-                  return C1.Globalization.JapaneseCalendarEx.DefaultInstance;
+                  return JapaneseCalendarEx.DefaultInstance;
                 }
                 break;
               }

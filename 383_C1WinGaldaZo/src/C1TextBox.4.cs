@@ -12,27 +12,12 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Windows.Forms.VisualStyles;
 using System.Security.Permissions;
-using C1.Win.GaldaZo.Resources;
 using C1.Util;
 using C1.Util.Licensing;
 using C1.Util.Localization;
 using C1.Util.Win;
-using C1.Util.Base;
-using C1.Util.Data;
-using C1.Util.Win.Drawing;
-using C1.Util.Win.Localization;
-using C1.Win.CalviNix;
 using C1.Win.GaldaZo.Localization;
-using C1.Win.GaldaZo.FlexButton;
-using C1.Win.GaldaZo.CustomFormat;
-using C1.Win.GaldaZo.CustomValidator;
 using C1.Win.GaldaZo.Design;
-using C1.Win.GaldaZo.Themes;
-using C1.Win.GaldaZo.Keys;
-using C1.Win.GaldaZo.MaskProvider;
-using C1.Win.GaldaZo.MaskProvider.ActiveMask;
-using C1.Win.GaldaZo.NumericInputProperties;
-using C1.Win.GaldaZo.NumericInputActions;
 
 namespace C1.Win.GaldaZo
 {
@@ -93,7 +78,7 @@ namespace C1.Win.GaldaZo
                                     // A Japanese match also stores an extended calendar in
                                     // _calendar. The culture itself still receives the framework
                                     // calendar g.
-                                    _calendar = C1.Globalization.JapaneseCalendarEx.DefaultInstance;
+                                    _calendar = JapaneseCalendarEx.DefaultInstance;
                                 }
                                 break;
                             }
@@ -387,8 +372,8 @@ namespace C1.Win.GaldaZo
                     // Reading the formatting rectangle and setting it back unchanged makes the
                     // multiline edit control redraw, which repaints the focus rectangle.
                     Win32.RECT r = new Win32.RECT(0, 0, 0, 0);
-                    Win32.SendMessageRect(this.Handle, C1.Util.Win.CONSTS.EM_GETRECT, IntPtr.Zero, ref r);
-                    Win32.SendMessageRect(this.Handle, C1.Util.Win.CONSTS.EM_SETRECT, IntPtr.Zero, ref r);
+                    Win32.SendMessageRect(this.Handle, Win32.EM_GETRECT, IntPtr.Zero, ref r);
+                    Win32.SendMessageRect(this.Handle, Win32.EM_SETRECT, IntPtr.Zero, ref r);
                 }
                 else
                 {

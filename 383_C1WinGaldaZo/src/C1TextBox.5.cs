@@ -912,7 +912,7 @@ namespace C1.Win.GaldaZo
         {
             get
             {
-                Message m = Message.Create(Handle, EM_GETLINECOUNT, IntPtr.Zero, IntPtr.Zero);
+                Message m = Message.Create(Handle, Win32.EM_GETLINECOUNT, IntPtr.Zero, IntPtr.Zero);
                 DefWndProc(ref m);
                 return (m.Result.ToInt32());
             }
@@ -1096,11 +1096,11 @@ namespace C1.Win.GaldaZo
 
             if (Multiline)
             {
-                if (_verticalAlign != C1VerticalAlign.Top &&
+                if (_verticalAlign != VerticalAlignEnum.Top &&
                     IsHandleCreated)
                 {
                     // Vertical alignment is recalculated only when the number of lines changes.
-                    if (_lineCount != (int)SendMessageInternal(EM_GETLINECOUNT, IntPtr.Zero, IntPtr.Zero))
+                    if (_lineCount != (int)SendMessageInternal(Win32.EM_GETLINECOUNT, IntPtr.Zero, IntPtr.Zero))
                         UpdateMultiAlignment();
                 }
             }
@@ -1478,7 +1478,7 @@ namespace C1.Win.GaldaZo
                 // Escape with no modifiers goes back to the value from before the edit, by leaving
                 // edit mode, setting Value and starting edit mode again, when the value changed,
                 // the text was modified since focus, or a DBNull value shows text.
-                if (m.Msg == WM_KEYDOWN
+                if (m.Msg == Constants.WM_KEYDOWN
                     && (int)m.WParam == (int)Keys.Escape
                     && ModifierKeys == Keys.None)
                 {

@@ -1,5 +1,4 @@
 using System.Security.Permissions;
-using POINT = C1.Util.Win.Interop.POINT;
 using System;
 using System.Windows.Forms;
 using System.ComponentModel;
@@ -67,7 +66,7 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		[C1Description("C1TextBox.CharCategory", "Defines rules to filter keyboard input.")]
 		[C1Category("Format")]
-		[DefaultValue(CharCategory.NoFilter)]
+		[DefaultValue(CharCategory.None)]
 		public CharCategory CharCategory
 		{
 			get
@@ -638,7 +637,7 @@ namespace C1.Win.GaldaZo
 		{
 			// The adjustment is serialized only when it affects the value: a specific time zone
 			// with an adjustment other than None.
-			return !_currentTimeZone && _daylightTimeAdjustment != DaylightTimeAdjustmentEnum.None;
+			return !_currentTimeZone && _daylightTimeAdjustment != DaylightTimeAdjustmentEnum.NoAdjustments;
 		}
 
 		/// <summary>
@@ -829,7 +828,7 @@ namespace C1.Win.GaldaZo
 				// applied; either way the result is validated.
 				if (_maskInfo.IsMaskedMode())
 				{
-					SetText(value);
+					((IGaldaZoControl)this).SetText(value);
 				}
 				else
 				{
@@ -1191,7 +1190,7 @@ namespace C1.Win.GaldaZo
 				// Parsing works on a clone so that a failed attempt does not change the control's
 				// ErrorInfo settings.
 				ErrorInfo workingErrorInfo = ErrorInfo.Clone();
-				if (ParseContent(out value, workingErrorInfo) == ContentParseResult.Ok)
+				if (ParseContent(out value, workingErrorInfo) == ErrorReasonEnum.NoErrors)
 				{
 					_lastParsedText = text;
 

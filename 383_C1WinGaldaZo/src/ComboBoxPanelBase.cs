@@ -4,7 +4,6 @@ using C1.Framework;
 using C1.Framework.Html;
 using System.Security.Permissions;
 using C1.Win.GaldaZo;
-using C1.Win.CalviNix;
 using C1.Util.Win;
 
 namespace C1.Win.GaldaZo

@@ -560,7 +560,7 @@ namespace C1.Win.GaldaZo
 					this._hotItem.BackColor = this._hotItemBackColor;
 					// A plain user back colour would be hidden under a predefined gradient, so the
 					// gradient is switched off.
-					this._hotItem.GradientMode = GradientMode.NoGradient;
+					this._hotItem.GradientMode = GradientMode.None;
 				}
 				else
 				{

@@ -124,14 +124,14 @@ namespace C1.Win.GaldaZo
 			// Thickness is assigned rather than mutated; the two item styles share the value set
 			// here.
 			style.HotItem.Padding = style.DefaultItem.Padding;
-			style.HotItem.GradientMode = C1.Framework.GradientMode.NoGradient;
+			style.HotItem.GradientMode = C1.Framework.GradientMode.None;
 			style.HotItem.GradientInterpolationColors = null;
 			style.HotItem.Border = new C1.Framework.Thickness(1);
 			style.HotItem.BorderColor = Color.Transparent;
 			style.HotItem.BackColor = Color.FromArgb(255, 252, 217);
 
 			style.DefaultItem.Border = new C1.Framework.Thickness(1);
-			style.DefaultItem.GradientMode = C1.Framework.GradientMode.NoGradient;
+			style.DefaultItem.GradientMode = C1.Framework.GradientMode.None;
 			style.DefaultItem.GradientInterpolationColors = null;
 			style.DefaultItem.BackColor = Color.Transparent;
 			style.DefaultItem.BorderColor = Color.Transparent;
@@ -161,7 +161,7 @@ namespace C1.Win.GaldaZo
 			style.DefaultItem.ForeColor = Color.Black;
 
 			style.HotItem.ForeColor = Color.Black;
-			style.HotItem.GradientMode = C1.Framework.GradientMode.Linear;
+			style.HotItem.GradientMode = C1.Framework.GradientMode.Vertical;
 			style.HotItem.GradientInterpolationColors = new ColorBlend(3);
 			// Positions must cover 0 to 1 and match the colour count passed to ColorBlend.
 			style.HotItem.GradientInterpolationColors.Positions = new float[] { 0F, 0.37F, 1.0F };
@@ -180,7 +180,7 @@ namespace C1.Win.GaldaZo
 			style.DefaultItem.ForeColor = Color.Black;
 
 			style.HotItem.ForeColor = Color.Black;
-			style.HotItem.GradientMode = C1.Framework.GradientMode.Linear;
+			style.HotItem.GradientMode = C1.Framework.GradientMode.Vertical;
 			style.HotItem.GradientInterpolationColors = new ColorBlend(3);
 			style.HotItem.GradientInterpolationColors.Positions = new float[] { 0F, 0.37F, 1.0F };
 			style.HotItem.GradientInterpolationColors.Colors = new Color[] {	Color.FromArgb(255, 252, 217),
@@ -198,7 +198,7 @@ namespace C1.Win.GaldaZo
 			style.DefaultItem.ForeColor = Color.Black;
 
 			style.HotItem.ForeColor = Color.Black;
-			style.HotItem.GradientMode = C1.Framework.GradientMode.Linear;
+			style.HotItem.GradientMode = C1.Framework.GradientMode.Vertical;
 			style.HotItem.GradientInterpolationColors = new ColorBlend(3);
 			style.HotItem.GradientInterpolationColors.Positions = new float[] { 0F, 0.37F, 1.0F };
 			style.HotItem.GradientInterpolationColors.Colors = new Color[] {	Color.FromArgb(255, 252, 217),
@@ -216,7 +216,7 @@ namespace C1.Win.GaldaZo
 			style.DefaultItem.ForeColor = Color.FromArgb(237, 237, 237);
 
 			style.HotItem.ForeColor = Color.Black;
-			style.HotItem.GradientMode = C1.Framework.GradientMode.Linear;
+			style.HotItem.GradientMode = C1.Framework.GradientMode.Vertical;
 			style.HotItem.GradientInterpolationColors = new ColorBlend(4);
 			style.HotItem.GradientInterpolationColors.Positions = new float[] { 0F, 0.11F, 0.71f, 1.0F };
 			style.HotItem.GradientInterpolationColors.Colors = new Color[] {	
@@ -237,7 +237,7 @@ namespace C1.Win.GaldaZo
 			style.DefaultItem.ForeColor = Color.FromArgb(43, 82, 160);
 
 			style.HotItem.ForeColor = Color.FromArgb(43, 82, 160);
-			style.HotItem.GradientMode = C1.Framework.GradientMode.Linear;
+			style.HotItem.GradientMode = C1.Framework.GradientMode.Vertical;
 			style.HotItem.GradientInterpolationColors = new ColorBlend(3);
 			style.HotItem.GradientInterpolationColors.Positions = new float[] { 0F, 0.37F, 1.0F };
 			style.HotItem.GradientInterpolationColors.Colors = new Color[] {	Color.FromArgb(255, 252, 217),
@@ -255,7 +255,7 @@ namespace C1.Win.GaldaZo
 			style.DefaultItem.ForeColor = Color.Black;
 
 			style.HotItem.ForeColor = Color.Black;
-			style.HotItem.GradientMode = C1.Framework.GradientMode.Linear;
+			style.HotItem.GradientMode = C1.Framework.GradientMode.Vertical;
 			style.HotItem.GradientInterpolationColors = new ColorBlend(3);
 			style.HotItem.GradientInterpolationColors.Positions = new float[] { 0F, 0.37F, 1.0F };
 			style.HotItem.GradientInterpolationColors.Colors = new Color[] {	Color.FromArgb(255, 252, 217),

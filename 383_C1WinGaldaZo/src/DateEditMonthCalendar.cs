@@ -3973,9 +3973,9 @@ namespace C1.Win.GaldaZo
                 _monthMenu.Items.Add(nmi);
             }
             _eraMenu.Items.Clear();
-            if (Calendar is C1.Globalization.JapaneseCalendarEx)
+            if (Calendar is JapaneseCalendarEx)
             {
-                foreach (C1.Globalization.EraInfo era in ((C1.Globalization.JapaneseCalendarEx)Calendar).ErasInfo)
+                foreach (EraInfo era in ((JapaneseCalendarEx)Calendar).ErasInfo)
                 {
                     // Era 0 is skipped, and each item's Tag holds the era number.
                     if (era.Era == 0)
@@ -4115,9 +4115,9 @@ namespace C1.Win.GaldaZo
 
         private void _era_Click(object sender, EventArgs e)
         {
-            if (Calendar is C1.Globalization.JapaneseCalendarEx)
+            if (Calendar is JapaneseCalendarEx)
             {
-                C1.Globalization.JapaneseCalendarEx jc = (C1.Globalization.JapaneseCalendarEx)Calendar;
+                JapaneseCalendarEx jc = (JapaneseCalendarEx)Calendar;
                 int newEra = (int)((ToolStripItem)sender).Tag;
                 // The era of the first shown day is used, unless the selected date is in the same
                 // month and belongs to another era.

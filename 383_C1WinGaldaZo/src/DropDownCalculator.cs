@@ -4,7 +4,7 @@ namespace C1.Win.GaldaZo
 	using System.Drawing;
 	using System.ComponentModel;
 	using System.Windows.Forms;
-	using C1.Win.GaldaZo.Util;
+	using static C1.Win.GaldaZo.Util;
 
 	/// <summary>
 	/// Represents a drop-down calculator for numeric input.

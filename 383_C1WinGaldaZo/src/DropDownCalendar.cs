@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
-using C1.Win.CalviNix;
 
 namespace C1.Win.GaldaZo
 {

@@ -9,7 +9,6 @@ using System.ComponentModel.Design;
 using C1.Win.GaldaZo.Design;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
-using C1.Framework.Theming;
 using C1.Util.Win;
 
 namespace C1.Win.GaldaZo {
@@ -131,7 +130,7 @@ namespace C1.Win.GaldaZo {
 			// With no owner, the Classic visual style is reported; any other property name yields
 			// null.
 			if (propertyName == "VisualStyle")
-				return _ownerControl != null ? _ownerControl.VisualStyleBaseStyle : VisualStyle.Classic;
+				return _ownerControl != null ? _ownerControl.VisualStyleBaseStyle : VisualStyle.System;
 
 			return null;
 		}

@@ -55,7 +55,7 @@ namespace C1.Win.GaldaZo
 			for (int cc = 0; cc < dim0Length; cc++)
 			{
 				FlagsItem dli = (FlagsItem)_valueInfo[cc, 1];
-				if (dli == FlagsItem.None || dli == FlagsItem.ExpandableList)
+				if (dli == FlagsItem.Everywhere || dli == FlagsItem.ExpandableList)
 					return true;
 			}
 
@@ -105,7 +105,7 @@ namespace C1.Win.GaldaZo
 			for (int cc = 0; cc < dim0Length; cc++)
 			{
 				FlagsItem dli = (FlagsItem)_valueInfo[cc, 1];
-				if (dli == FlagsItem.None || dli == FlagsItem.DropDownList)
+				if (dli == FlagsItem.Everywhere || dli == FlagsItem.DropDownList)
 					return true;
 			}
 			return false;  
@@ -143,7 +143,7 @@ namespace C1.Win.GaldaZo
 						if (vv.Equals(_valueInfo[cc, 0]))
 						{
 							FlagsItem dli = (FlagsItem)_valueInfo[cc, 1];
-							if (dli == FlagsItem.None || dli == FlagsItem.DropDownList)
+							if (dli == FlagsItem.Everywhere || dli == FlagsItem.DropDownList)
 							{
 								sortKey[acceptedValues.Count] = cc;
 								acceptedValues.Add(vv);

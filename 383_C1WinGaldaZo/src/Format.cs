@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Resources;
-using C1.Globalization;
 using C1.Win.GaldaZo.Localization;
 
 namespace C1.Win.GaldaZo

@@ -10,7 +10,6 @@ using System.Runtime.InteropServices;
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Security.Permissions;
-using C1.Win.Calculator;
 using C1.Util;
 using C1.Util.Localization;
 using C1.Util.Win;
@@ -18,7 +17,6 @@ using C1.Framework;
 
 namespace C1.Win.GaldaZo
 {
-    using Style = DrawPart.DrawStyle;
     using C1.Framework.Text.Lexicons;
 
     /// <summary>
@@ -247,6 +245,8 @@ namespace C1.Win.GaldaZo
     [System.ComponentModel.TypeConverterAttribute(typeof(CharCategoryConverter))]
     [Flags]
     public enum CharCategory {
+        /// <summary>No filter: any character is accepted.</summary>
+        None = 0,
         /// <summary>Single-byte character set.</summary>
         SingleByte = 0x0001,
         /// <summary>Double-byte character set.</summary>

@@ -3,7 +3,7 @@ using System.Resources;
 using System.Security;
 using System.Windows.Forms;
 
-using C1.Win.GaldaZo.Localization.Strings;
+using static C1.Win.GaldaZo.Localization.Strings;
 
 namespace C1.Win.GaldaZo {
 	/// <summary>
@@ -280,6 +280,24 @@ namespace C1.Win.GaldaZo {
 		//! NavigatorButtonToolTips.Refresh
 		{ NavigatorButtonEnum.Refresh, Localization.Strings.NavigatorButtonToolTips.Refresh },
 
+		};
+
+		//------------------------------------------------------------------
+		// NavigatorButtonTooltips (button, tooltip), as 098_GaldaZo's copy of this class holds them
+		//------------------------------------------------------------------
+
+		internal static readonly object[,] NavigatorButtonTooltips = new object[,] {
+			{ NavigatorButtonEnum.First, Localization.Strings.NavigatorButtonToolTips.First },
+			{ NavigatorButtonEnum.Previous, Localization.Strings.NavigatorButtonToolTips.Previous },
+			{ NavigatorButtonEnum.Next, Localization.Strings.NavigatorButtonToolTips.Next },
+			{ NavigatorButtonEnum.Last, Localization.Strings.NavigatorButtonToolTips.Last },
+			{ NavigatorButtonEnum.Add, Localization.Strings.NavigatorButtonToolTips.Add },
+			{ NavigatorButtonEnum.Delete, Localization.Strings.NavigatorButtonToolTips.Delete },
+			{ NavigatorButtonEnum.Edit, Localization.Strings.NavigatorButtonToolTips.Edit },
+			{ NavigatorButtonEnum.Apply, Localization.Strings.NavigatorButtonToolTips.Apply },
+			{ NavigatorButtonEnum.Cancel, Localization.Strings.NavigatorButtonToolTips.Cancel },
+			{ NavigatorButtonEnum.Update, Localization.Strings.NavigatorButtonToolTips.Update },
+			{ NavigatorButtonEnum.Refresh, Localization.Strings.NavigatorButtonToolTips.Refresh }
 		};
 
 		//------------------------------------------------------------------

@@ -7,7 +7,7 @@ namespace C1.Win.GaldaZo
 
 
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true), SmartAssembly.Attributes.DoNotObfuscateType, ToolboxItem(false)]
-	internal class HighlightingToolBar : ToolStrip, C1.Win.C1Themes.Shared.IC1ThemeControl, C1.Win.C1Themes.Shared.IC1ThemeControlEx, IToolBar
+	internal partial class HighlightingToolBar : ToolStrip, C1.Win.C1Themes.Shared.IC1ThemeControl, C1.Win.C1Themes.Shared.IC1ThemeControlEx, IToolBar
 	{
 		internal const string sDefaultThemeRootPath = "GaldaZo\\C1DbNavigator\\Buttons\\";
 
@@ -626,7 +626,7 @@ namespace C1.Win.GaldaZo
 			{
 				// BackColor takes the color only from a solid brush; gradients and missing values
 				// fall back to white, while BackgroundBrushHelper keeps any brush kind.
-				var solidBrush = C1.Win.C1Themes.Shared.ThemeBrushHelper.CreateThemeBrush(themeProxy, root + "Background", null) as C1.Win.C1Themes.Shared.ThemeSolidBrush;
+				var solidBrush = C1.Win.C1Themes.Shared.ThemeBrushHelper.CreateThemeBrush(themeProxy, root + "Background", null) as C1.Win.C1Themes.ThemeSolidBrush;
 				BackColor = solidBrush != null ? solidBrush.Color : Color.White;
 				ForeColor = themeProxy.GetColor(root + "ForeColor", Color.Empty);
 				BorderColor = themeProxy.GetColor(root + "Border\\Color", Color.Empty);

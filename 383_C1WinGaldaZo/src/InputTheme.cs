@@ -252,8 +252,8 @@ namespace C1.Win.GaldaZo
             defaultStyle.VerticalAlignment = Alignment.Center;
             defaultStyle.Padding = new Thickness(2);
             defaultStyle.BackBrush = this.GetBrush(InputThemeBrush.ArrowBackground);
-            defaultStyle.BackImageAlignment = ImageAlignment.Far;
-            defaultStyle.BackImageScaling = ImageScaling.None;
+            defaultStyle.BackImageAlignment = ImageAlignment.RightCenter;
+            defaultStyle.BackImageScaling = ImageScaling.Clip;
             // style1 is cloned before Disabled and ForeBrush are set, so the hot and pressed state
             // starts without a Disabled child. It gets its own tinted image below.
             style1 = defaultStyle.Clone();
@@ -289,8 +289,8 @@ namespace C1.Win.GaldaZo
             defaultStyle.VerticalAlignment = Alignment.Center;
             defaultStyle.Padding = new Thickness(2);
             defaultStyle.BackBrush = this.GetBrush(InputThemeBrush.ArrowBackground);
-            defaultStyle.BackImageAlignment = ImageAlignment.Far;
-            defaultStyle.BackImageScaling = ImageScaling.None;
+            defaultStyle.BackImageAlignment = ImageAlignment.RightCenter;
+            defaultStyle.BackImageScaling = ImageScaling.Clip;
             // The same cloning order as ArrowUp, for the same reasons.
             style1 = defaultStyle.Clone();
 
@@ -380,8 +380,8 @@ namespace C1.Win.GaldaZo
             // ItemImageCell
             defaultStyle = new Style();
             defaultStyle.Padding = new Thickness(4, 4, 3, 4);
-            defaultStyle.ImageAlignment = ImageAlignment.Far;
-            defaultStyle.BackImageAlignment = ImageAlignment.Far;
+            defaultStyle.ImageAlignment = ImageAlignment.RightCenter;
+            defaultStyle.BackImageAlignment = ImageAlignment.RightCenter;
             this[MenuStyles.ItemImageCell] = defaultStyle;
 
             // style1 and style2 are cloned before BackImage is set, so the hot and pressed states
@@ -400,8 +400,8 @@ namespace C1.Win.GaldaZo
             // ToggleButtonImageCell
             defaultStyle = new Style();
             defaultStyle.Padding = new Thickness(4, 4, 3, 4);
-            defaultStyle.ImageAlignment = ImageAlignment.Far;
-            defaultStyle.BackImageAlignment = ImageAlignment.Far;
+            defaultStyle.ImageAlignment = ImageAlignment.RightCenter;
+            defaultStyle.BackImageAlignment = ImageAlignment.RightCenter;
             this[MenuStyles.ToggleButtonImageCell] = defaultStyle;
 
             // Button image cell down
@@ -429,8 +429,8 @@ namespace C1.Win.GaldaZo
             //ToggleButtonNoImageCell
             defaultStyle = new Style();
             defaultStyle.Padding = new Thickness(4, 4, 3, 4);
-            defaultStyle.ImageAlignment = ImageAlignment.Far;
-            defaultStyle.BackImageAlignment = ImageAlignment.Far;
+            defaultStyle.ImageAlignment = ImageAlignment.RightCenter;
+            defaultStyle.BackImageAlignment = ImageAlignment.RightCenter;
             this[MenuStyles.ToggleButtonNoImageCell] = defaultStyle;
 
             // Button image cell down

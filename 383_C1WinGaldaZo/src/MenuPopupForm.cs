@@ -6,7 +6,6 @@ namespace C1.Win.GaldaZo
 	using System.Drawing;
 	using System.Windows.Forms;
 	using C1.Win.GaldaZo.Enums;
-	using C1.Win.CalviNix;
 
 
 	internal class MenuPopupForm : BasePopupForm

@@ -23,10 +23,13 @@ namespace C1.Win.GaldaZo
 			if (_isLicensed && LicenseManager.UsageMode == LicenseUsageMode.Runtime)
 				return;
 			
-			C1.Util.Licensing.LicenseInfo p = null;
+			// The licence provider returns when the licence is valid and throws LicenseException when it
+			// is not.
+			bool valid = false;
 			try
 			{
-				p = C1.Util.Licensing.ProviderInfo.Validate(type, instance);
+				C1.Util.Licensing.ProviderInfo.Validate(type, instance);
+				valid = true;
 			}
 			catch (LicenseException ex)
 			{
@@ -36,10 +39,9 @@ namespace C1.Win.GaldaZo
 			}
 			catch
 			{
-				p = new C1.Util.Licensing.LicenseInfo(type, C1.Util.Licensing.LicenseStatus.Unlicensed);
 			}
 			// The OR keeps an earlier success, so a later failed check never clears it.
-			_isLicensed |= p.IsValid;
+			_isLicensed |= valid;
 		}
 
 		internal static void Validate(Type type, object instance, Assembly callingAsm, string runtimeKey)
@@ -47,10 +49,11 @@ namespace C1.Win.GaldaZo
 			if (_isLicensed && LicenseManager.UsageMode == LicenseUsageMode.Runtime)
 				return;
 
-			C1.Util.Licensing.LicenseInfo p = null;
+			bool valid = false;
 			try
 			{
-				p = C1.Util.Licensing.ProviderInfo.Validate(type, instance, callingAsm, runtimeKey);
+				C1.Util.Licensing.ProviderInfo.Validate(type, instance, callingAsm, runtimeKey);
+				valid = true;
 			}
 			catch (LicenseException ex)
 			{
@@ -58,10 +61,15 @@ namespace C1.Win.GaldaZo
 			}
 			catch
 			{
-				p = new C1.Util.Licensing.LicenseInfo(type, C1.Util.Licensing.LicenseStatus.Unlicensed);
 			}
-			_isLicensed |= p.IsValid;
+			_isLicensed |= valid;
 		}
 		#endregion
+
+		/// <summary>Shows the about box of the control's product (the designers' About verb).</summary>
+		internal static void ShowAboutBox(object instance)
+		{
+			C1.Util.Licensing.ProviderInfo.ShowAboutBox(instance);
+		}
 	}
 }

@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using C1.Win.C1SuperTooltip;
+using C1.Win.SuperTooltip;
 using System.Drawing;
 
 namespace C1.Win.GaldaZo

@@ -392,7 +392,7 @@ namespace C1.Win.GaldaZo
 		private static TimeSpan AdjustOffsetForDaylightTime(DateTime value, TimeSpan gmtOffset,
 			DaylightTimeAdjustmentEnum daylightTimeAdjustment, Calendar calendar)
 		{
-			if(daylightTimeAdjustment != DaylightTimeAdjustmentEnum.NoAdjustment)
+			if(daylightTimeAdjustment != DaylightTimeAdjustmentEnum.NoAdjustments)
 			{
 				DaylightTime dlt =
 					TimeZone.CurrentTimeZone.GetDaylightChanges(DateTimeCultureHelper.GetYear(value, calendar));

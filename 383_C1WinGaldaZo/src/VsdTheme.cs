@@ -1,4 +1,3 @@
-using C1.Win.C1Themes.Input;
 using C1.Win.C1Themes.Shared;
 using System;
 using System.Collections.Generic;

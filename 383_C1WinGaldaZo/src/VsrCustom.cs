@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using C1.Win.C1Themes.Input;
 
 namespace C1.Win.GaldaZo
 {

@@ -299,15 +299,15 @@ namespace C1.Win.GaldaZo {
 				Image img = GetButtonImage(c1dd, btn);
 				if (img != null) {
 					DrawUtil.DrawImage(g, img, rc, c1dd.ImageTransparentColor, c1dd.Enabled, false);
-				} else if (btn == DropDownButton.DropDown || (btn == DropDownButton.SpinDown && c1dd.UpDownButtonAlignment == UpDownButtonAlignment.LeftRight)) {
+				} else if (btn == DropDownButton.DropDown || (btn == DropDownButton.SpinDown && c1dd.UpDownButtonAlignment != UpDownButtonAlignment.Default)) {
 					DrawUtil.DrawDownArrow(g, rc, btnColors, hot);
-				} else if (btn == DropDownButton.SpinUp && c1dd.UpDownButtonAlignment == UpDownButtonAlignment.LeftRight) {
+				} else if (btn == DropDownButton.SpinUp && c1dd.UpDownButtonAlignment != UpDownButtonAlignment.Default) {
 					DrawUtil.DrawUpArrow(g, rc, btnColors, hot);
 				} else if (btn == DropDownButton.Modal) {
 					DrawUtil.DrawModalDots(g, rc, btnColors, hot);
-				} else if (btn == DropDownButton.SpinUp && c1dd.UpDownButtonAlignment != UpDownButtonAlignment.LeftRight) {
+				} else if (btn == DropDownButton.SpinUp && c1dd.UpDownButtonAlignment == UpDownButtonAlignment.Default) {
 					DrawUtil.DrawPlus(g, rc, btnColors, hot);
-				} else if (btn == DropDownButton.SpinDown && c1dd.UpDownButtonAlignment != UpDownButtonAlignment.LeftRight) {
+				} else if (btn == DropDownButton.SpinDown && c1dd.UpDownButtonAlignment == UpDownButtonAlignment.Default) {
 					DrawUtil.DrawMinus(g, rc, btnColors, hot);
 				}
 				// The outer border is drawn only when the control is hot or the theme supplies the

@@ -10,7 +10,6 @@ using C1.Win.GaldaZo;
 using C1.Util;
 using C1.Util.Win;
 using C1.Util.Licensing;
-using C1.Win.GaldaZo.Extenders;
 
 namespace C1.Win.GaldaZo
 {
@@ -254,7 +253,7 @@ namespace C1.Win.GaldaZo
 			public override void UpdateProperties(object target)
 			{
 				C1.Win.GaldaZo.C1TextBox tbox = (C1.Win.GaldaZo.C1TextBox)target;
-				if (tbox.VisualStyle == C1.Win.GaldaZo.VisualStyle.None)
+				if (tbox.VisualStyle == C1.Win.GaldaZo.VisualStyle.System)
 					return;
 				if (tbox.BorderStyle != BorderStyle.Fixed3D)
 					tbox.BorderStyle = BorderStyle.Fixed3D;

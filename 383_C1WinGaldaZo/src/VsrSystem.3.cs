@@ -193,11 +193,11 @@ namespace C1.Win.GaldaZo
 					VsrOffice2007.DrawUtil.DrawImage(g, img, rc, c1dd.ImageTransparentColor, c1dd.Enabled, false);
 				}
 				else if (btn == DropDownButton.DropDown ||
-					(btn == DropDownButton.SpinDown && c1dd.UpDownButtonAlignment == Alignment.Right))
+					(btn == DropDownButton.SpinDown && c1dd.UpDownButtonAlignment != UpDownButtonAlignment.Default))
 				{
 					DrawUtil.DrawDownArrow(g, rc, c);
 				}
-				else if (btn == DropDownButton.SpinUp && c1dd.UpDownButtonAlignment == Alignment.Right)
+				else if (btn == DropDownButton.SpinUp && c1dd.UpDownButtonAlignment != UpDownButtonAlignment.Default)
 				{
 					DrawUtil.DrawUpArrow(g, rc, c);
 				}
@@ -210,11 +210,11 @@ namespace C1.Win.GaldaZo
 					{
 						VsrOffice2007.DrawUtil.DrawModalDots(g, rc, btnColors, false);
 					}
-					else if (btn == DropDownButton.SpinUp && c1dd.UpDownButtonAlignment != Alignment.Right)
+					else if (btn == DropDownButton.SpinUp && c1dd.UpDownButtonAlignment == UpDownButtonAlignment.Default)
 					{
 						VsrOffice2007.DrawUtil.DrawPlus(g, rc, btnColors, false);
 					}
-					else if (btn == DropDownButton.SpinDown && c1dd.UpDownButtonAlignment != Alignment.Right)
+					else if (btn == DropDownButton.SpinDown && c1dd.UpDownButtonAlignment == UpDownButtonAlignment.Default)
 					{
 						VsrOffice2007.DrawUtil.DrawMinus(g, rc, btnColors, false);
 					}

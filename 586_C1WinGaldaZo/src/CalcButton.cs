@@ -63,7 +63,7 @@ namespace C1.Win.GaldaZo
       if (this.FlatStyle == FlatStyle.System)
       {
         // raise keyboard click
-        NativeMethods.SendMessage(this.Handle, Key, (IntPtr)(-1), (IntPtr)0);
+        Win32.SendMessage(this.Handle, Key, (IntPtr)(-1), (IntPtr)0);
       }
       else
       {
@@ -83,7 +83,7 @@ namespace C1.Win.GaldaZo
       if (this.FlatStyle == FlatStyle.System)
       {
         // reset keyboard click state
-        NativeMethods.SendMessage(this.Handle, Key, (IntPtr)0, (IntPtr)0);
+        Win32.SendMessage(this.Handle, Key, (IntPtr)0, (IntPtr)0);
       }
       else
       {

@@ -7,10 +7,10 @@ namespace C1.Win.GaldaZo
 	using System.Windows.Forms;
 	using System.Globalization;
 	using C1.Util;
-	using C1.Util.Localization;
+	using C1.Win.GaldaZo.Localization;
 
 	[ToolboxItem(false)]
-	public class NumericEditCalculator : Control
+	public partial class NumericEditCalculator : Control
 	{
 		/// <summary>
 		/// Shared by every calculator instance in the AppDomain, through the Static Memory menu.
@@ -543,7 +543,7 @@ namespace C1.Win.GaldaZo
 		/// Determines the style of the dropdown calculator buttons.
 		/// </summary>
 		[DefaultValue(FlatStyle.Standard)]
-		[Localizable(true), Localization("NumericEditCalculator.ButtonFlatStyle", "Determines the style of the dropdown calculator buttons.")]
+		[Localizable(true), C1Description("NumericEditCalculator.ButtonFlatStyle", "Determines the style of the dropdown calculator buttons.")]
 		public FlatStyle ButtonFlatStyle
 		{
 			get
@@ -570,7 +570,7 @@ namespace C1.Win.GaldaZo
         /// Custom format specifier used to format the value displayed in the dropdown calculator.
         /// </summary>
 		[DefaultValue("")]
-        [Localizable(true), Localization("NumericEditCalculator.DisplayFormat", "Custom format specifier used to format the value displayed in the dropdown calculator.")]
+        [Localizable(true), C1Description("NumericEditCalculator.DisplayFormat", "Custom format specifier used to format the value displayed in the dropdown calculator.")]
 		public string DisplayFormat
 		{
 			get
@@ -587,7 +587,7 @@ namespace C1.Win.GaldaZo
         /// Custom format specifier used to format the stored value of the dropdown calculator.
         /// </summary>
 		[DefaultValue("F")]
-        [Localizable(true), Localization("NumericEditCalculator.StoredFormat", "Custom format specifier used to format the stored value of the dropdown calculator.")]
+        [Localizable(true), C1Description("NumericEditCalculator.StoredFormat", "Custom format specifier used to format the stored value of the dropdown calculator.")]
 		public string StoredFormat
 		{
 			get
@@ -604,7 +604,7 @@ namespace C1.Win.GaldaZo
         /// Gets or sets whether StoredFormat should be applied to the value entered in the dropdown calculator.
         /// </summary>
 		[DefaultValue(true)]
-        [Localizable(true), Localization("NumericEditCalculator.FormatOnClose", "Gets or sets whether StoredFormat should be applied to the value entered in the dropdown calculator.")]
+        [Localizable(true), C1Description("NumericEditCalculator.FormatOnClose", "Gets or sets whether StoredFormat should be applied to the value entered in the dropdown calculator.")]
 		public bool FormatOnClose
 		{
 			get
@@ -638,7 +638,7 @@ namespace C1.Win.GaldaZo
 		/// Gets a collection of properties related to multilingual user interface (MUI) strings.
 		/// </summary>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		[Localization("NumericEditCalculator.UIStrings", "The collection of user interface strings.")]
+		[C1Description("NumericEditCalculator.UIStrings", "The collection of user interface strings.")]
 		[Localizable(true)]
 		public UIStrings UIStrings
 		{
@@ -685,7 +685,7 @@ namespace C1.Win.GaldaZo
         /// Gets or sets whether Static Memory context menu should appear for the dropdown calculator.
         /// </summary>
 		[DefaultValue(true)]
-        [Localization("NumericEditCalculator.UseStaticMemory", "Gets or sets whether Static Memory context menu should appear for the dropdown calculator.")]
+        [C1Description("NumericEditCalculator.UseStaticMemory", "Gets or sets whether Static Memory context menu should appear for the dropdown calculator.")]
 		public bool UseStaticMemory
 		{
 			get
@@ -1149,16 +1149,16 @@ namespace C1.Win.GaldaZo
 		// display to C1NumericEdit
 		private void DisplayResult()
 		{
-			((EditableControl)this.m_C1NumericEdit).CE_Display(this.m_strCurValue);
+			this.m_C1NumericEdit.CE_Display(this.m_strCurValue);
 			this.m_lblMemory.Text = this.m_bMemoryFilled? "M" : "";
 
 			// the following lines have to be called AFTER the CE_Display() call.
 			if (this.m_CE_State == CalcState.Error)
 			{
-				this.m_lblMemory.Text = InputResources.ErrorText;
+				this.m_lblMemory.Text = GaldaZoStrings.strError;
 				if (this.m_C1NumericEdit.ErrorInfo.BeepOnError)
 				{
-					NativeMethods.MessageBeep(-1);
+					Win32.MessageBeep(-1);
 					// The pause keeps rapid repeated errors from running their beeps together.
 					Thread.Sleep(200);
 				}

@@ -20,14 +20,14 @@ namespace C1.Win.GaldaZo.Design
 			base.Initialize(c);
 
 			// add a Edit ComboBox Items DesignerVerb
-			Verbs.Insert(Verbs.Count - 1, new DesignerVerb(Strings.MiscStrings.StrEditItems, new EventHandler(EditItems)));
+			Verbs.Insert(Verbs.Count - 1, new DesignerVerb(DesignStrings.StrEditItems, new EventHandler(EditItems)));
 			// The context edits the "Items" property; Find is case-sensitive because ignoreCase is
 			// false.
 			_editorServiceContext = new EditorServiceContext(this, (IComponentChangeService)GetService(typeof(IComponentChangeService)), TypeDescriptor.GetProperties(this.Component).Find("Items", false));
 		}
 		internal void EditItems(object sender, EventArgs e)
 		{
-			_editorServiceContext.Edit();
+			_editorServiceContext.ShowItemsEditor();
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace C1.Win.GaldaZo.Design
 			// its change service.
 			_editorServiceContext = new EditorServiceContext(this, (IComponentChangeService)GetService(typeof(IComponentChangeService)), TypeDescriptor.GetProperties(this.Component).Find("Items", false));
 			// Inserted before the last verb so About stays at the end.
-			Verbs.Insert(Verbs.Count - 1, new DesignerVerb(Strings.MiscStrings.StrEditItems, new EventHandler(EditItems)));
+			Verbs.Insert(Verbs.Count - 1, new DesignerVerb(DesignStrings.StrEditItems, new EventHandler(EditItems)));
 			_editorServiceContext.ChangeService.ComponentRemoving += new ComponentEventHandler(ChangeService_ComponentRemoving);
 		}
 
@@ -57,7 +57,7 @@ namespace C1.Win.GaldaZo.Design
 
 		internal void EditItems(object sender, EventArgs e)
 		{
-			_editorServiceContext.Edit();
+			_editorServiceContext.ShowItemsEditor();
 		}
 
 		/// <summary>

@@ -12,7 +12,7 @@ using System.Reflection;
 using C1.Util.Licensing;
 using C1.Util.Localization;
 using C1.Win.GaldaZo.Localization;
-using C1.Win.GaldaZo.Util;
+using static C1.Win.GaldaZo.Util;
 using C1.Win.C1Themes.Shared;
 using System.Windows.Forms.Design.Behavior;
 
@@ -87,7 +87,7 @@ namespace C1.Win.GaldaZo.Design
 				if (themeableControl.CanChangeProperty(e.Member.Name) == false && !_skipRpopertyCheck)
 				{
 
-					throw new InvalidOperationException(string.Format(Strings.MiscStrings.StrThemeableProperty, e.Member.Name));
+					throw new InvalidOperationException(string.Format(DesignStrings.StrThemeableProperty, e.Member.Name));
 				}
 			}
 			if (e.Member != null && NeedSkipPropertyCheck(e.Member.Name))
@@ -112,7 +112,7 @@ namespace C1.Win.GaldaZo.Design
 		#region AboutVerb
 		public static string GetAboutVerbCaption(string name)
 		{
-			return string.Format(System.Globalization.CultureInfo.CurrentCulture, Strings.MiscStrings.StrAboutVerbCaption, name);
+			return string.Format(System.Globalization.CultureInfo.CurrentCulture, DesignStrings.StrAboutVerbCaption, name);
 		}
 		#endregion
 
@@ -145,7 +145,7 @@ namespace C1.Win.GaldaZo.Design
 					// The previous font is selected back before the font is deleted.
 					IntPtr hOldFont = Win32.SelectObject(hDC, hFont);
 
-					Win32.TEXTMETRIC TM = new Util.Win32.TEXTMETRIC();
+					Win32.TEXTMETRIC TM = new Win32.TEXTMETRIC();
 
 					Win32.GetTextMetrics(hDC, ref TM);
 

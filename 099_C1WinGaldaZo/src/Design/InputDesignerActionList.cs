@@ -50,7 +50,7 @@ namespace C1.Win.GaldaZo.Design
 
 				if (TypeDescriptor.GetProperties(Component)["VisualStyle"] != null)
 				{
-					_actions.Add(new DesignerActionPropertyItem("VisualStyle", Strings.MiscStrings.StrVisualStyle, "Design"));
+					_actions.Add(new DesignerActionPropertyItem("VisualStyle", DesignStrings.StrVisualStyle, "Design"));
 				}
 
 				// The method is found by the name "ShowAboutBox", so renaming it breaks this

@@ -49,6 +49,12 @@ namespace C1.Win.GaldaZo.Localization
 			}
 
 			// ---------------------------------------------------------------
+			public static string NullParameter
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Parameter should not be null."); }
+			}
+
+			// ---------------------------------------------------------------
 			public static string ErrNoIGaldaZoControl
 			{
 				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The control must implement IGaldaZoControl interface."); }

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using System.Windows.Automation.Provider;
+using C1.Win.GaldaZo.UIAutomation;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Drawing.Drawing2D;
@@ -31,7 +32,7 @@ namespace C1.Win.GaldaZo
 	[LicenseProvider]
 	[Designer(typeof(GenericControlDesigner))]
 	[C1Description("C1DbNavigator", "Represents a data bound control supporting convenient navigation over data source rows and common data actions.")]
-	public class C1DbNavigator : UserControl, ISupportInitialize, IValidatorProvider, IVisualStyleResettable, C1.Win.C1Themes.Shared.IC1ThemeControl, IThemeAware
+	public class C1DbNavigator : UserControl, ISupportInitialize, IFlagsUpdateValidatorHost, IVisualStyleHolder, C1.Win.C1Themes.Shared.IC1ThemeControl, C1.Win.C1Themes.Shared.IC1ThemeControlEx
 	{ 
 		#region Fields
 
@@ -42,18 +43,18 @@ namespace C1.Win.GaldaZo
 		private C1TextBox txtPosition;
 		private System.Timers.Timer selectTimer;
 		private HighlightingToolBar navToolBar1;
-		private HighlightingToolBarItem buttonFirst;
-		private HighlightingToolBarItem buttonPrevious;
+		private HighlightingToolButton buttonFirst;
+		private HighlightingToolButton buttonPrevious;
 		private HighlightingToolBar navToolBar2;
-		private HighlightingToolBarItem buttonNext;
-		private HighlightingToolBarItem buttonLast;
-		private HighlightingToolBarItem buttonAdd;
-		private HighlightingToolBarItem buttonDelete;
-		private HighlightingToolBarItem buttonEdit;
-		private HighlightingToolBarItem buttonApply;
-		private HighlightingToolBarItem buttonCancel;
-		private HighlightingToolBarItem buttonUpdate;
-		private HighlightingToolBarItem buttonRefresh;
+		private HighlightingToolButton buttonNext;
+		private HighlightingToolButton buttonLast;
+		private HighlightingToolButton buttonAdd;
+		private HighlightingToolButton buttonDelete;
+		private HighlightingToolButton buttonEdit;
+		private HighlightingToolButton buttonApply;
+		private HighlightingToolButton buttonCancel;
+		private HighlightingToolButton buttonUpdate;
+		private HighlightingToolButton buttonRefresh;
 		private List<object> controlsList = new List<object>();
 		private int obsoleteCode;
 		private bool colorButtons;
@@ -61,8 +62,8 @@ namespace C1.Win.GaldaZo
 		private bool positionVisible = true;
 		private NavigatorButtonFlags visibleButtons = NavigatorButtonFlags.Navigation;
 		private NavigatorButtonFlags enabledButtons = NavigatorButtonFlags.All;
-		private UpdateValidator updatePositionFlagsValidator;
-		private UpdateValidator updateEnabledFlagsValidator;
+		private IFlagsUpdateValidator updatePositionFlagsValidator;
+		private IFlagsUpdateValidator updateEnabledFlagsValidator;
 		private NavigatorButtonStyleEnum buttonStyle;
 		private bool confirmDelete = true;
 		private object desiredDataSource;
@@ -104,8 +105,8 @@ namespace C1.Win.GaldaZo
 		#region Visual Style
 
 		private C1.Win.GaldaZo.VisualStyle visualStyle;
-		private IDbNavigatorTheme _vsProvider;
-		private AmbientStyleMonitor _vsListener;
+		private IVsrDbNavigator _vsProvider;
+		private AmbientPropertyMonitor _vsListener;
 
 		/// <summary>
 		/// Gets or sets the visual style of the control.
@@ -136,11 +137,11 @@ namespace C1.Win.GaldaZo
 					// Custom restores the values the user set. Any other style first becomes the
 					// base renderer and is then applied.
 					if (visualStyle == C1.Win.GaldaZo.VisualStyle.Custom)
-						_vsProvider.RestoreStyle(this);
+						_vsProvider.ResetProperties(this);
 					else
 					{
 						VisualStyleBaseStyle = value;
-						_vsProvider.ApplyStyle(this);
+						_vsProvider.UpdateProperties(this);
 					}
 
 					#region Update Designer Styles
@@ -155,7 +156,7 @@ namespace C1.Win.GaldaZo
 						ControlPropertySetter.SetProperties(labCount, systemStyle);
 						ControlPropertySetter.SetProperties(txtPosition, systemStyle);
 					}
-					else if (StyleBase.IsOfficeStyle(this.VisualStyleBaseStyle))
+					else if (this.VisualStyleBaseStyle != C1.Win.GaldaZo.VisualStyle.System && this.VisualStyleBaseStyle != C1.Win.GaldaZo.VisualStyle.Custom)
 					{
 						ControlPropertySetter.PropertyAssignment[] officeStyle = new ControlPropertySetter.PropertyAssignment[] {
 							new ControlPropertySetter.PropertyAssignment("VisualStyle", this.VisualStyleBaseStyle) };
@@ -186,7 +187,7 @@ namespace C1.Win.GaldaZo
 			if (inBeginInit) 
 				return; 
 			VisualStyle = C1.Win.GaldaZo.VisualStyle.Custom; 
-			_vsListener.Reset(); 
+			_vsListener.ResetValue(); 
 		}
 		/// <summary>
         /// Test whether the VisualStyle property has changed from its default value.
@@ -214,7 +215,7 @@ namespace C1.Win.GaldaZo
 				{
 					// A new renderer is fetched only when the base style actually changes, so
 					// repeated assignments keep the same instance.
-					_vsProvider = (IDbNavigatorTheme)StyleBase.GetRenderer(this.GetType(), value, null);
+					_vsProvider = (IVsrDbNavigator)VisualStyleDescriptor.GetRenderer(this.GetType(), value, null);
 				}
 				if (visualStyle != value)
 					OnVisualStyleChanged(EventArgs.Empty); 
@@ -252,13 +253,13 @@ namespace C1.Win.GaldaZo
 			// A color that differs from the style's default switches the control to Custom, so the
 			// change is not lost the next time the style is applied. Children still showing the
 			// style default follow the new color.
-			if (_vsProvider.IsDefaultValue("BackColor") && !_vsProvider.GetDefaultValueIsEqual(this, "BackColor", BackColor))
+			if (_vsProvider.IsStyledProperty("BackColor") && !_vsProvider.PropertyHasStyleValue(this, "BackColor", BackColor))
 				ControlPropertySetter.SetVisualStyle(this, C1.Win.GaldaZo.VisualStyle.Custom);
-			if (labRecord.RendererHost.IsDefaultValue("BackColor") && !labRecord.RendererHost.GetDefaultValueIsEqual(labRecord, "BackColor", BackColor))
+			if (labRecord.RendererHost.IsStyledProperty("BackColor") && !labRecord.RendererHost.PropertyHasStyleValue(labRecord, "BackColor", BackColor))
 				labRecord.BackColor = BackColor;
-			if (txtPosition.RendererHost.IsDefaultValue("BackColor") && !txtPosition.RendererHost.GetDefaultValueIsEqual(txtPosition, "BackColor", BackColor))
+			if (txtPosition.RendererHost.IsStyledProperty("BackColor") && !txtPosition.RendererHost.PropertyHasStyleValue(txtPosition, "BackColor", BackColor))
 				txtPosition.BackColor = BackColor;
-			if (labCount.RendererHost.IsDefaultValue("BackColor") && !labCount.RendererHost.GetDefaultValueIsEqual(labCount, "BackColor", BackColor))
+			if (labCount.RendererHost.IsStyledProperty("BackColor") && !labCount.RendererHost.PropertyHasStyleValue(labCount, "BackColor", BackColor))
 				labCount.BackColor = BackColor;
 		}
 
@@ -269,18 +270,18 @@ namespace C1.Win.GaldaZo
 		protected override void OnForeColorChanged(EventArgs e)
 		{
 			base.OnForeColorChanged(e);
-			if (_vsProvider.IsDefaultValue("ForeColor") && !_vsProvider.GetDefaultValueIsEqual(this, "ForeColor", ForeColor))
+			if (_vsProvider.IsStyledProperty("ForeColor") && !_vsProvider.PropertyHasStyleValue(this, "ForeColor", ForeColor))
 				ControlPropertySetter.SetVisualStyle(this, C1.Win.GaldaZo.VisualStyle.Custom);
-			if (labRecord.RendererHost.IsDefaultValue("ForeColor") && !labRecord.RendererHost.GetDefaultValueIsEqual(labRecord, "ForeColor", ForeColor))
+			if (labRecord.RendererHost.IsStyledProperty("ForeColor") && !labRecord.RendererHost.PropertyHasStyleValue(labRecord, "ForeColor", ForeColor))
 				labRecord.ForeColor = ForeColor;
-			if (txtPosition.RendererHost.IsDefaultValue("ForeColor") && !txtPosition.RendererHost.GetDefaultValueIsEqual(txtPosition, "ForeColor", ForeColor))
+			if (txtPosition.RendererHost.IsStyledProperty("ForeColor") && !txtPosition.RendererHost.PropertyHasStyleValue(txtPosition, "ForeColor", ForeColor))
 				txtPosition.ForeColor = ForeColor;
-			if (labCount.RendererHost.IsDefaultValue("ForeColor") && !labCount.RendererHost.GetDefaultValueIsEqual(labCount, "ForeColor", ForeColor))
+			if (labCount.RendererHost.IsStyledProperty("ForeColor") && !labCount.RendererHost.PropertyHasStyleValue(labCount, "ForeColor", ForeColor))
 				labCount.ForeColor = ForeColor;
 		}
 		#endregion
 		
-		private ThemeProxy theme;
+		private C1.Win.C1Themes.Shared.C1ThemeProxy theme;
         private bool useTheme = false;
 
 		#region Constructors
@@ -295,9 +296,9 @@ namespace C1.Win.GaldaZo
 			ControlLocalizer.Initialize(typeof(C1DbNavigator), this);
 
 			// Get default visual style
-			_vsProvider = (IDbNavigatorTheme)StyleBase.GetRenderer(this.GetType(), C1.Win.GaldaZo.VisualStyle.System, null);
+			_vsProvider = (IVsrDbNavigator)VisualStyleDescriptor.GetRenderer(this.GetType(), C1.Win.GaldaZo.VisualStyle.System, null);
 
-			_vsListener = new AmbientStyleMonitor(this, "VisualStyle");
+			_vsListener = new AmbientPropertyMonitor(this, "VisualStyle");
 
 			// The default renderer and the style monitor must exist before InitializeComponent,
 			// because property setters it triggers read _vsProvider.
@@ -321,9 +322,9 @@ namespace C1.Win.GaldaZo
 				this.uiTexts.AddInOrder(GaldaZoStrings.NavigatorButtonTooltips[i, 0], "", GaldaZoStrings.strUIStringDescription);
 				this.uiToolTips.AddInOrder(GaldaZoStrings.NavigatorButtonTooltips[i, 0], (string)GaldaZoStrings.NavigatorButtonTooltips[i, 1], GaldaZoStrings.strUIStringDescription);
 			}
-			for (int i = 0; i < GaldaZoStrings.NavigatorTexts.Length / 2; i++)
+			for (int i = 0; i < GaldaZoStrings.NavigatorUIStrings.Length / 2; i++)
 			{
-				this.uiCaptions.AddInOrder(GaldaZoStrings.NavigatorTexts[i, 0], GaldaZoStrings.NavigatorTexts[i, 1], GaldaZoStrings.strUIStringDescription);
+				this.uiCaptions.AddInOrder(GaldaZoStrings.NavigatorUIStrings[i, 0], GaldaZoStrings.NavigatorUIStrings[i, 1], GaldaZoStrings.strUIStringDescription);
 			}
 			this.uiTexts.CollectionChanged += new EventHandler(UITextsChanged);
 			this.uiToolTips.CollectionChanged += new EventHandler(UIToolTipsChanged);
@@ -415,7 +416,7 @@ namespace C1.Win.GaldaZo
             return null;
         }
 
-        UpdateValidator IValidatorProvider.GetFlagsValidator(string flagsEnumName)
+        IFlagsUpdateValidator IFlagsUpdateValidatorHost.GetValidator(string flagsEnumName)
 		{
 			switch (flagsEnumName)
 			{
@@ -449,18 +450,18 @@ namespace C1.Win.GaldaZo
 			this.bwImageList = new System.Windows.Forms.ImageList(this.components);
 			this.selectTimer = new System.Timers.Timer();
 			this.navToolBar1 = new HighlightingToolBar(++obsoleteCode);
-			this.buttonFirst = new HighlightingToolBarItem(++obsoleteCode);
-			this.buttonPrevious = new HighlightingToolBarItem(++obsoleteCode);
+			this.buttonFirst = new HighlightingToolButton(++obsoleteCode);
+			this.buttonPrevious = new HighlightingToolButton(++obsoleteCode);
 			this.navToolBar2 = new HighlightingToolBar(++obsoleteCode);
-			this.buttonNext = new HighlightingToolBarItem(++obsoleteCode);
-			this.buttonLast = new HighlightingToolBarItem(++obsoleteCode);
-			this.buttonAdd = new HighlightingToolBarItem(++obsoleteCode);
-			this.buttonDelete = new HighlightingToolBarItem(++obsoleteCode);
-			this.buttonEdit = new HighlightingToolBarItem(++obsoleteCode);
-			this.buttonApply = new HighlightingToolBarItem(++obsoleteCode);
-			this.buttonCancel = new HighlightingToolBarItem(++obsoleteCode);
-			this.buttonUpdate = new HighlightingToolBarItem(++obsoleteCode);
-			this.buttonRefresh = new HighlightingToolBarItem(++obsoleteCode);
+			this.buttonNext = new HighlightingToolButton(++obsoleteCode);
+			this.buttonLast = new HighlightingToolButton(++obsoleteCode);
+			this.buttonAdd = new HighlightingToolButton(++obsoleteCode);
+			this.buttonDelete = new HighlightingToolButton(++obsoleteCode);
+			this.buttonEdit = new HighlightingToolButton(++obsoleteCode);
+			this.buttonApply = new HighlightingToolButton(++obsoleteCode);
+			this.buttonCancel = new HighlightingToolButton(++obsoleteCode);
+			this.buttonUpdate = new HighlightingToolButton(++obsoleteCode);
+			this.buttonRefresh = new HighlightingToolButton(++obsoleteCode);
 			((System.ComponentModel.ISupportInitialize)(this.selectTimer)).BeginInit();
 			this.SuspendLayout();
 			// 
@@ -1070,7 +1071,7 @@ namespace C1.Win.GaldaZo
 				{
 					// Changing a value that the style controls switches the style to Custom, so
 					// the explicit value survives the next style application.
-					if (_vsProvider.IsDefaultValue("ColorWhenHover") && !_vsProvider.GetDefaultValueIsEqual(this, "ColorWhenHover", value))
+					if (_vsProvider.IsStyledProperty("ColorWhenHover") && !_vsProvider.PropertyHasStyleValue(this, "ColorWhenHover", value))
 						ControlPropertySetter.SetVisualStyle(this, C1.Win.GaldaZo.VisualStyle.Custom); 
 					colorWhenHover = value;
 					this.CreateButtonImageLists();
@@ -1093,7 +1094,7 @@ namespace C1.Win.GaldaZo
 			{
 				if (base.BorderStyle != value)
 				{
-					if (_vsProvider.IsDefaultValue("BorderStyle") && !_vsProvider.GetDefaultValueIsEqual(this, "BorderStyle", value))
+					if (_vsProvider.IsStyledProperty("BorderStyle") && !_vsProvider.PropertyHasStyleValue(this, "BorderStyle", value))
 						ControlPropertySetter.SetVisualStyle(this, C1.Win.GaldaZo.VisualStyle.Custom); 
 					base.BorderStyle = value; 
 				}
@@ -1385,7 +1386,7 @@ namespace C1.Win.GaldaZo
             {
                 // The validator decides whether the new flag combination is accepted. A rejected
                 // value leaves the old one in place without an error.
-                if (updatePositionFlagsValidator.Evaluate(visibleButtons, value))
+                if (updatePositionFlagsValidator.NeedsUpdate(visibleButtons, value))
                 {
                     visibleButtons = value;
                     this.PerformLayout();
@@ -1406,7 +1407,7 @@ namespace C1.Win.GaldaZo
             get { return enabledButtons; }
             set
             {
-                if (updateEnabledFlagsValidator.Evaluate(enabledButtons, value))
+                if (updateEnabledFlagsValidator.NeedsUpdate(enabledButtons, value))
                 {
                     // If a repeat is running when Previous or Next is disabled, the limit flag is
                     // recorded. btPositionChanged can then keep the button usable until the press
@@ -2084,16 +2085,16 @@ namespace C1.Win.GaldaZo
 
 		#region ** methods
 
-		private SystemFeatures cout;
+		private XpTheme cout;
 		/// <summary>
 		/// Created on first use and disposed in Dispose.
 		/// </summary>
-		internal SystemFeatures ThemeHelper
+		internal XpTheme XpTheme
 		{
 			get
 			{
 				if (cout == null)
-					cout = new SystemFeatures(this, false);
+					cout = new XpTheme(this, false);
 				return cout;
 			}
 		}
@@ -2293,7 +2294,7 @@ namespace C1.Win.GaldaZo
             if (positionVisible)
             {
                 width += labRecord.Width;
-                width -= BorderMetrics.GetBorderSize(labRecord.BorderStyle).Width;
+                width -= DrawUtil.GetBorderSize(labRecord.BorderStyle).Width;
                 height = labRecord.PreferredHeight - labRecord.Padding.Vertical;
             }
 
@@ -2306,7 +2307,7 @@ namespace C1.Win.GaldaZo
             if (positionVisible)
             {
                 width += this.txtPosition.Width;
-                width -= BorderMetrics.GetBorderSize(txtPosition.BorderStyle).Width * 2;
+                width -= DrawUtil.GetBorderSize(txtPosition.BorderStyle).Width * 2;
 				// The position box is separated by 4 pixels on each side, 8 in total, less its own
 				// horizontal padding, matching LayoutDBNavigator.
 				width += 8 - this.txtPosition.Padding.Horizontal;
@@ -2322,11 +2323,11 @@ namespace C1.Win.GaldaZo
             if (positionVisible)
             {
                 width += labCount.Width;
-                width -= BorderMetrics.GetBorderSize(labCount.BorderStyle).Width;
+                width -= DrawUtil.GetBorderSize(labCount.BorderStyle).Width;
                 height = Math.Max(height, labCount.PreferredHeight - labCount.Padding.Vertical);
             }
 
-            Size size = BorderMetrics.GetBorderSize(BorderStyle);
+            Size size = DrawUtil.GetBorderSize(BorderStyle);
             return new Size(width + Padding.Right + size.Width * 2, height + Padding.Vertical + size.Height * 2);
         }
 
@@ -2376,7 +2377,7 @@ namespace C1.Win.GaldaZo
                 labRecord.Height = labRecord.PreferredHeight;
 
 				lablx = cur_x;
-				cur_x += labRecord.Width - BorderMetrics.GetBorderSize(labRecord.BorderStyle).Width;
+				cur_x += labRecord.Width - DrawUtil.GetBorderSize(labRecord.BorderStyle).Width;
 			}
 
             RecalcNavToolBar1Size();
@@ -2387,14 +2388,14 @@ namespace C1.Win.GaldaZo
             txtPosition.Visible = positionVisible;
 			if (positionVisible)
 			{
-				Size borderSize = BorderMetrics.GetBorderSize(txtPosition.BorderStyle);
+				Size borderSize = DrawUtil.GetBorderSize(txtPosition.BorderStyle);
 				// The box is as wide as nine digits in its own font, whatever position it
 				// currently shows.
 				SizeF strSize = MeasureControl("000000000", txtPosition);
 				Padding padding = new Padding();
 				if(this._vsProvider != null)
 				{
-					padding = this._vsProvider.TextBoxPadding; 
+					padding = this._vsProvider.TextboxPadding; 
 				}
 				int paddingLeft = padding.Left;
 				int paddingRight = padding.Right;
@@ -2455,7 +2456,7 @@ namespace C1.Win.GaldaZo
 
                 labCount.Height = labCount.PreferredHeight;       
 
-				rowx = cur_x - BorderMetrics.GetBorderSize(labCount.BorderStyle).Width;
+				rowx = cur_x - DrawUtil.GetBorderSize(labCount.BorderStyle).Width;
 			}
 
 			if (positionVisible)
@@ -3372,7 +3373,7 @@ namespace C1.Win.GaldaZo
 			// point on the outer frame maps to x = 0.
 			Point p = PointToClient(new Point((int)m.LParam & 0xffff, (int)((uint)(int)m.LParam >> 16)));
 
-			Size bsize = BorderMetrics.GetBorderSize(BorderStyle);
+			Size bsize = DrawUtil.GetBorderSize(BorderStyle);
 			p.Offset(bsize.Width, bsize.Height);
 			// Points outside the window report HTNOWHERE. Points in the border band report
 			// HTTRANSPARENT at run time, so the click passes to the window underneath, and
@@ -3389,8 +3390,9 @@ namespace C1.Win.GaldaZo
 
 		private void _CreateIfNeeded()
 		{
-			if (_vsProvider != null)
-				_vsProvider.CreateIfNeeded(this);
+			// the renderer of the navigator's style is created when there is none yet
+			if (_vsProvider == null)
+				_vsProvider = (IVsrDbNavigator)VisualStyleDescriptor.GetRenderer(this.GetType(), C1.Win.GaldaZo.VisualStyle.System, null);
 		}
 
 
@@ -3456,17 +3458,17 @@ namespace C1.Win.GaldaZo
 			}
 		}
 
-        bool IThemeAware.UseTheme
+        bool C1.Win.C1Themes.Shared.IC1ThemeControlEx.UseTheme
         {
             get { return this.useTheme; }
         }
 
-        bool IThemeAware.CanChangeProperty(string propertyName)
+        bool C1.Win.C1Themes.Shared.IC1ThemeControlEx.CanChangeProperty(string propertyName)
         {
             return true;
         }
 
-        ThemeProxy IThemeAware.ThemeProxy
+        C1.Win.C1Themes.Shared.C1ThemeProxy C1.Win.C1Themes.Shared.IC1ThemeControlEx.ThemeProxy
         {
             get { return this.theme; }
         }
@@ -3567,10 +3569,10 @@ namespace C1.Win.GaldaZo
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void ThemeChanged(object theme)
         {
-            ControlTheme themeData;
+            ThemeDescriptor themeData;
             // Load replaces this.theme. Built-in images are restored before any theme images are
             // overlaid, so images from a previous theme never remain.
-            ControlTheme.Load(theme, this.ThemePath, out this.theme, out themeData);
+            ThemeDescriptor.GetThemeProxyAndDescriptor(theme, this.ThemePath, out this.theme, out themeData);
 
             this._InitializeImages();
 
@@ -3612,7 +3614,7 @@ namespace C1.Win.GaldaZo
             {
                 // A theme may name a built-in visual style. Only when it does not are the theme's
                 // own colors, font, padding and images applied.
-                VisualStyle vs = this.theme.GetValue<VisualStyle>(this.ThemePath + "VisualStyle", C1.Win.GaldaZo.VisualStyle.Custom);
+                VisualStyle vs = this.theme.GetEnum<VisualStyle>(this.ThemePath + "VisualStyle", C1.Win.GaldaZo.VisualStyle.Custom);
                 if (vs == C1.Win.GaldaZo.VisualStyle.Custom)
                 {
                     this.SuspendLayout();
@@ -3641,8 +3643,8 @@ namespace C1.Win.GaldaZo
                     this.useTheme = true;
                     // The renderer is built from the theme data on top of Office2010Blue, so any
                     // value the theme lacks falls back to that style.
-                    this._vsProvider = (IDbNavigatorTheme)StyleBase.GetRenderer(this.GetType(), C1.Win.GaldaZo.VisualStyle.Office2010Blue, themeData);
-                    this._vsProvider.ApplyStyle(this);
+                    this._vsProvider = (IVsrDbNavigator)VisualStyleDescriptor.GetRenderer(this.GetType(), C1.Win.GaldaZo.VisualStyle.Office2010Blue, themeData);
+                    this._vsProvider.UpdateProperties(this);
 
                     if (this.theme.HasValue(this.ThemePath + "ForeColor"))
                     {
@@ -3658,7 +3660,7 @@ namespace C1.Win.GaldaZo
                     }
                     if (this.theme.HasValue(this.ThemePath + "BackgroundImageLayout"))
                     {
-                        this.BackgroundImageLayout = this.theme.GetValue<ImageLayout>(this.ThemePath + "BackgroundImageLayout", ImageLayout.None);
+                        this.BackgroundImageLayout = this.theme.GetEnum<ImageLayout>(this.ThemePath + "BackgroundImageLayout", ImageLayout.None);
                     }
 
                     if (this.theme.HasValue(this.ThemePath + "Label\\ForeColor"))
@@ -3670,7 +3672,7 @@ namespace C1.Win.GaldaZo
                     this.labRecord.BackColor = Color.Transparent;
                     this.labCount.BackColor = Color.Transparent;
 
-                    ((ITextBoxTheme)this.txtPosition).RootPath = this.ThemePath + "TextBox\\";
+                    ((C1.Win.C1Themes.Shared.IC1ThemeControlEx2)this.txtPosition).RootPath = this.ThemePath + "TextBox\\";
                     this.txtPosition.ThemeChanged(theme);
                     this.navToolBar1.ThemeChanged(theme);
                     this.navToolBar2.ThemeChanged(theme);
@@ -4305,10 +4307,10 @@ namespace C1.Win.GaldaZo
 		#endregion
 
         #region Visual Style
-        void IVisualStyleResettable.ResetVisualStyle() { this.ResetVisualStyle(); }
-        void IVisualStyleResettable.ResetVisualStyleBaseStyle() { this.ResetVisualStyleBaseStyle(); }
-        bool IVisualStyleResettable.ShouldSerializeVisualStyle() { return this.ShouldSerializeVisualStyle(); }
-        bool IVisualStyleResettable.ShouldSerializeVisualStyleBaseStyle() { return this.ShouldSerializeVisualStyleBaseStyle(); }
+        void IVisualStyleHolder.ResetVisualStyle() { this.ResetVisualStyle(); }
+        void IVisualStyleHolder.ResetVisualStyleBaseStyle() { this.ResetVisualStyleBaseStyle(); }
+        bool IVisualStyleHolder.ShouldSerializeVisualStyle() { return this.ShouldSerializeVisualStyle(); }
+        bool IVisualStyleHolder.ShouldSerializeVisualStyleBaseStyle() { return this.ShouldSerializeVisualStyleBaseStyle(); }
         #endregion Visual Style
 
         #region Accessibility Element
@@ -4354,7 +4356,7 @@ namespace C1.Win.GaldaZo
                 // locate current focus
                 for (; i < controlsList.Count; i++)
                 {
-                    HighlightingToolBarItem tsi1 = controlsList[i] as HighlightingToolBarItem;
+                    HighlightingToolButton tsi1 = controlsList[i] as HighlightingToolButton;
                     if (tsi1 != null && tsi1.Selected)
                         break;
                     C1TextBox tsi2 = controlsList[i] as C1TextBox;
@@ -4363,11 +4365,11 @@ namespace C1.Win.GaldaZo
                 }
 
                 // locate the next accessible control
-                HighlightingToolBarItem item;
+                HighlightingToolButton item;
                 C1TextBox textBox;
                 while (++i < controlsList.Count)
                 {
-                    item = controlsList[i] as HighlightingToolBarItem;
+                    item = controlsList[i] as HighlightingToolButton;
                     {
                         if (item != null && item.Visible)
                         {
@@ -4392,7 +4394,7 @@ namespace C1.Win.GaldaZo
                 i = 0;
                 while (i < controlsList.Count)
                 {
-                    item = controlsList[i] as HighlightingToolBarItem;
+                    item = controlsList[i] as HighlightingToolButton;
                     {
                         if (item != null && item.Visible)
                         {

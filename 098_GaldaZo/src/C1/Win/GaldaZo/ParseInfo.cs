@@ -18,7 +18,7 @@ namespace C1.Win.GaldaZo
 	[
 	TypeConverter(typeof(Design.GenericInheritConverter))
 	]
-	public class ParseInfo : MarshalByRefObject, IDisposable, ICustomTypeDescriptor, IValidatorProvider
+	public class ParseInfo : MarshalByRefObject, IDisposable, ICustomTypeDescriptor, IFlagsUpdateValidatorHost
 	{
 		#region Constructor and dtor		
 
@@ -26,18 +26,18 @@ namespace C1.Win.GaldaZo
 		/// Constructor.
 		/// </summary>
 		/// <param name="control">Host control.</param>
-		internal ParseInfo(System.Windows.Forms.Control control, ParseEventHandler parseHandler, ParseEventHandler postParseHandler)
+		internal ParseInfo(System.Windows.Forms.Control control, ParseDelegate parseHandler, ParseDelegate postParseHandler)
 		{
 			// assign arguments
-			if (!(control is InputControl))
+			if (!(control is IGaldaZoControl))
 			{
-				// Properties read from the host through InputControl members, so only that control
+				// Properties read from the host through IGaldaZoControl members, so only that control
 				// type can own the settings.
 				throw new ArgumentException(GaldaZoStrings.errNoIGaldaZoControl, "control");
 			}
 			
-			this.host = (InputControl)control;
-			TypeRestrictionEnum typeRestrict = this.host.TypeRestriction;
+			this.host = (IGaldaZoControl)control;
+			TypeRestrictionEnum typeRestrict = this.host.GetTypeRestriction();
 			
 			// construct validators, name implicitly determines target's name for correct error messages.
 			this.inheritValidator = FlagsConverter.NewUpdateValidator(this,"Inherit");
@@ -66,13 +66,13 @@ namespace C1.Win.GaldaZo
 		#region Finding update validators
 
 		// update validators of the flag properties
-		private UpdateValidator inheritValidator;
-		private UpdateValidator numberStyleValidator;
-		private UpdateValidator dateTimeStyleValidator;
+		private IFlagsUpdateValidator inheritValidator;
+		private IFlagsUpdateValidator numberStyleValidator;
+		private IFlagsUpdateValidator dateTimeStyleValidator;
 
 
 		// validator lookup by property name
-		UpdateValidator IValidatorProvider.FindUpdateValidator(string propertyName)
+		IFlagsUpdateValidator IFlagsUpdateValidatorHost.GetValidator(string propertyName)
 		{	// return property's validator
 			// Unknown names return null, as do the style names whose validator was not created for
 			// the current restriction.
@@ -110,8 +110,8 @@ namespace C1.Win.GaldaZo
 		private bool trimStart;
 		private bool trimEnd = true;
 
-		private readonly InputControl host;	// Host control
-		private readonly ParseEventHandler parseHandler, postParseHandler;
+		private readonly IGaldaZoControl host;	// Host control
+		private readonly ParseDelegate parseHandler, postParseHandler;
 
 		#endregion
 
@@ -215,8 +215,8 @@ namespace C1.Win.GaldaZo
 		{	// if restriction is None - return original collection
 			// Under a type restriction the style property of the excluded kind is hidden from
 			// designers. Numbers hides DateTimeStyle, and any other restriction hides NumberStyle.
-			TypeRestrictionEnum tr = this.host.TypeRestriction;
-			if (tr == TypeRestrictionEnum.None)
+			TypeRestrictionEnum tr = this.host.GetTypeRestriction();
+			if (tr == TypeRestrictionEnum.AnyType)
 			{
 				return pds;
 			}
@@ -295,7 +295,7 @@ namespace C1.Win.GaldaZo
 			get { return this.ipps; }
 			// The Inherit value changes only when its update validator allows the transition from
 			// the old flags to the new ones.
-			set { if (this.inheritValidator.UpdateAllowed(this.ipps,value)) this.ipps=value; }
+			set { if (this.inheritValidator.NeedsUpdate(this.ipps,value)) this.ipps=value; }
 		}
 
 		
@@ -315,7 +315,7 @@ namespace C1.Win.GaldaZo
 				// so the field only takes effect after an explicit set.
 				if ((this.ipps & ParseInfoInheritFlags.CaseSensitive) != 0)
 				{	// getting from host
-					return this.host.CaseSensitive;
+					return this.host.GetCaseSensitive();
 				}
 				return this.caseSensitive;
 			}
@@ -337,7 +337,7 @@ namespace C1.Win.GaldaZo
 			// Boolean settings are persisted only when overridden and different from the host
 			// value. Overriding with the host value therefore stores nothing, and after reload the
 			// property inherits again.
-			return (this.ipps&ParseInfoInheritFlags.CaseSensitive)==0 && this.caseSensitive != this.host.CaseSensitive;
+			return (this.ipps&ParseInfoInheritFlags.CaseSensitive)==0 && this.caseSensitive != this.host.GetCaseSensitive();
 		}
         
 		/// <summary>
@@ -347,7 +347,7 @@ namespace C1.Win.GaldaZo
 		{
 			// The host value is copied into the field so that the field does not hold a stale
 			// override when the bit is cleared again.
-			this.caseSensitive = this.host.CaseSensitive;
+			this.caseSensitive = this.host.GetCaseSensitive();
 			this.ipps |= ParseInfoInheritFlags.CaseSensitive;
 		}
 
@@ -369,7 +369,7 @@ namespace C1.Win.GaldaZo
 			{
 				if ((this.ipps & ParseInfoInheritFlags.FormatType) != 0)
 				{	// getting from host
-					return this.host.FormatType;
+					return this.host.GetFormatType();
 				}
 				return this.formatType;
 			}
@@ -417,7 +417,7 @@ namespace C1.Win.GaldaZo
 			{
 				if ((this.ipps & ParseInfoInheritFlags.CustomFormat) != 0)
 				{	// getting from host
-					return this.host.CustomFormat;
+					return this.host.GetCustomFormat();
 				}
 				return this.customFormat;
 			}
@@ -465,7 +465,7 @@ namespace C1.Win.GaldaZo
 			{
 				if ((this.ipps & ParseInfoInheritFlags.NullText) != 0)
 				{	// getting from host
-					return this.host.NullText;
+					return this.host.GetNullText();
 				}
 				return this.nullText;
 			}
@@ -513,7 +513,7 @@ namespace C1.Win.GaldaZo
 			{
 				if ((this.ipps & ParseInfoInheritFlags.EmptyAsNull) != 0)
 				{	// getting from host
-					return this.host.EmptyAsNull;
+					return this.host.GetEmptyAsNull();
 				}
 				return this.emptyAsNull;
 			}
@@ -530,7 +530,7 @@ namespace C1.Win.GaldaZo
         /// <returns>True if we are not inheriting and value changed, otherwise - False.</returns>
         protected bool ShouldSerializeEmptyAsNull()
 		{
-			return (this.ipps&ParseInfoInheritFlags.EmptyAsNull)==0 && this.emptyAsNull != this.host.EmptyAsNull;
+			return (this.ipps&ParseInfoInheritFlags.EmptyAsNull)==0 && this.emptyAsNull != this.host.GetEmptyAsNull();
 		}
 
 		/// <summary>
@@ -538,7 +538,7 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		protected void ResetEmptyAsNull()
 		{
-			this.emptyAsNull = this.host.EmptyAsNull;
+			this.emptyAsNull = this.host.GetEmptyAsNull();
 			this.ipps |= ParseInfoInheritFlags.EmptyAsNull;
 		}
 
@@ -560,7 +560,7 @@ namespace C1.Win.GaldaZo
 			{
 				if ((this.ipps & ParseInfoInheritFlags.ErrorMessage) != 0)
 				{	// getting from host
-					return this.host.ErrorMessage;
+					return this.host.GetErrorMessage();
 				}
 				return this.errorMessage;
 			}
@@ -606,7 +606,7 @@ namespace C1.Win.GaldaZo
 			{
 				if ((this.ipps & ParseInfoInheritFlags.TrimStart) != 0)
 				{	// Getting from host
-					return this.host.TrimStart;
+					return this.host.GetTrimStart();
 				}
 				return this.trimStart;
 			}
@@ -616,7 +616,7 @@ namespace C1.Win.GaldaZo
 				this.ipps &= ~ParseInfoInheritFlags.TrimStart;
 				
 				// The host text is reset after the trimming mode changes.
-				this.host.ResetText();
+				this.host.Update();
 			}
 		}
 
@@ -627,7 +627,7 @@ namespace C1.Win.GaldaZo
 		/// <returns>True if we are not inheriting and value changed, otherwise - False.</returns>
 		protected bool ShouldSerializeTrimStart()
 		{
-			return ((this.ipps & ParseInfoInheritFlags.TrimStart) == 0 && this.trimStart != this.host.TrimStart);
+			return ((this.ipps & ParseInfoInheritFlags.TrimStart) == 0 && this.trimStart != this.host.GetTrimStart());
 		}
 
 		/// <summary>
@@ -635,7 +635,7 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		protected void ResetTrimStart()
 		{
-			this.trimStart = this.host.TrimStart;
+			this.trimStart = this.host.GetTrimStart();
 			this.ipps |= ParseInfoInheritFlags.TrimStart;
 		}
 
@@ -657,7 +657,7 @@ namespace C1.Win.GaldaZo
 			{
 				if ((this.ipps & ParseInfoInheritFlags.TrimEnd) != 0)
 				{	// Getting from host
-					return this.host.TrimEnd;
+					return this.host.GetTrimEnd();
 				}
 				return this.trimEnd;
 			}
@@ -666,7 +666,7 @@ namespace C1.Win.GaldaZo
 				this.trimEnd = value;
 				this.ipps &= ~ParseInfoInheritFlags.TrimEnd;
 				
-				this.host.ResetText();
+				this.host.Update();
 			}
 		}
 		
@@ -676,7 +676,7 @@ namespace C1.Win.GaldaZo
 		/// <returns>True if we are not inheriting and value changed, otherwise - False.</returns>
 		protected bool ShouldSerializeTrimEnd()
 		{
-			return ((this.ipps & ParseInfoInheritFlags.TrimEnd) == 0 && this.trimEnd != this.host.TrimEnd);
+			return ((this.ipps & ParseInfoInheritFlags.TrimEnd) == 0 && this.trimEnd != this.host.GetTrimEnd());
 		}
 
 		/// <summary>
@@ -684,7 +684,7 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		protected void ResetTrimEnd()
 		{
-			this.trimEnd = this.host.TrimEnd;
+			this.trimEnd = this.host.GetTrimEnd();
 			this.ipps |= ParseInfoInheritFlags.TrimEnd;
 		}
 
@@ -707,7 +707,7 @@ namespace C1.Win.GaldaZo
 			get { return this.numberStyle; }
 			// The value changes only when no validator exists or the validator allows the new
 			// flags.
-			set	{ if ((this.numberStyleValidator==null) || this.numberStyleValidator.UpdateAllowed(this.numberStyle,value)) this.numberStyle=value; }
+			set	{ if ((this.numberStyleValidator==null) || this.numberStyleValidator.NeedsUpdate(this.numberStyle,value)) this.numberStyle=value; }
 		}
 
 		[
@@ -724,7 +724,7 @@ namespace C1.Win.GaldaZo
 		public DateTimeStyleFlags DateTimeStyle
 		{
 			get { return this.dateTimeStyle; }
-			set	{ if ((this.dateTimeStyleValidator==null) || this.dateTimeStyleValidator.UpdateAllowed(this.dateTimeStyle,value)) this.dateTimeStyle=value; }
+			set	{ if ((this.dateTimeStyleValidator==null) || this.dateTimeStyleValidator.NeedsUpdate(this.dateTimeStyle,value)) this.dateTimeStyle=value; }
 		}
 
 		[
@@ -738,7 +738,7 @@ namespace C1.Win.GaldaZo
 		{
 			get
 			{	// return value of the host
-				return host.TypeRestriction;
+				return host.GetTypeRestriction();
 			}
 		}
 		#endregion
@@ -777,7 +777,7 @@ namespace C1.Win.GaldaZo
 		{	// trim text
 			// Trimming follows the effective TrimStart/TrimEnd settings, so surrounding spaces
 			// around NullText still match when trimming is on.
-			text = text.Trim(TrimStart, TrimEnd);
+			text = Util.TrimSpaces(text, TrimStart, TrimEnd);
 			
 			// find zero-length state of both strings
 			bool textIsEmpty = text.EmptyOrNull();
@@ -1217,7 +1217,7 @@ namespace C1.Win.GaldaZo
 			result = DBNull.Value;
 			// Culture and format type are read once, so all parsing in this call uses one
 			// consistent setting even if the host changes them from inside a handler.
-			CultureInfo culture = this.host.Culture;
+			CultureInfo culture = this.host.GetCultureInfo();
 			FormatTypeEnum formatType = FormatType;
 
 			try
@@ -1228,7 +1228,7 @@ namespace C1.Win.GaldaZo
 				if (!IsTextDbNull(text, culture))
 				{
 					// Trim text
-					text = text != null ? text.Trim(TrimStart, TrimEnd) : "";
+					text = text != null ? Util.TrimSpaces(text, TrimStart, TrimEnd) : "";
 					
 					// Invoke custom parsing event.
 					if (formatType == FormatTypeEnum.UseEvent)

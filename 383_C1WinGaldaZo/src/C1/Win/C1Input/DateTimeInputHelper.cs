@@ -9,11 +9,10 @@ using System.Text;
 using System.Globalization;
 using System.Collections;
 using System.Windows.Forms;
-using C1.Globalization;
 
 //----------------------------------------------------------------------------
 
-namespace C1.Win.C1Input
+namespace C1.Win.GaldaZo
 {
 	// Handles the core functionality for DateTimeInput controls.
 	//
@@ -124,12 +123,12 @@ namespace C1.Win.C1Input
 		internal DateTimeInputHelper(Control control)
 		{
 			// at first, check if the control is supported
-			if (!(control is IC1InputControl))
+			if (!(control is IGaldaZoControl))
 			{
-				throw new ArgumentException(C1InputStrings.errNoIC1InputControl, "control");
+				throw new ArgumentException(GaldaZoStrings.errNoIGaldaZoControl, "control");
 			}
 
-			_c1InputControl = (IC1InputControl)control;
+			_c1InputControl = (IGaldaZoControl)control;
 		}
 
 		// overrides
@@ -1083,7 +1082,9 @@ namespace C1.Win.C1Input
 		// defines whether incrementing or decrementing a value may loop around.
 		protected internal bool GetAllowLoop()
 		{
-			return true;
+			// the control decides (C1DateEdit.AllowSpinLoop)
+			C1TextBox textBox = _c1InputControl as C1TextBox;
+			return textBox == null || textBox.GetAllowLoop();
 		}
 
 		private void InternalSetText(String s)
@@ -4170,7 +4171,7 @@ namespace C1.Win.C1Input
 		/// </summary>
 		private const int c_maxYear = 9998;
 
-		private IC1InputControl _c1InputControl;
+		private IGaldaZoControl _c1InputControl;
 		private bool _active;
 
 		/// <summary>

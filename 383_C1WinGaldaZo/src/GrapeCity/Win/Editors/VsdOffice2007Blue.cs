@@ -228,7 +228,7 @@ namespace C1.Win.GaldaZo
         internal override Color RangeSliderThumbPressedBorderColor => VisualStyleDescriptor.SolidColor(0x7B6645);
         internal override Color RangeSliderThumbDisabledBackColor => SystemColors.InactiveCaption;
         internal override Color RangeSliderThumbDisabledBorderColor => VisualStyleDescriptor.SolidColor(0x99B6DB);
-        internal override int RangeSliderThumbCornerRadius => VsdOffice2007.Corners;
+        internal override int RangeSliderThumbCornerRadius => Corners;
         internal override Padding RangeSliderThumbPadding => new Padding(0);
         internal override Brush GetRangeSliderBarBrush(Rectangle rect, bool enabled, int angle)
         {

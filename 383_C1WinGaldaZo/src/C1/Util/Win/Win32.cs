@@ -1,0 +1,322 @@
+// The Windows API declarations of the input controls (C1.Util.Win.Win32 as this assembly's files name it): each
+// control assembly compiles its own internal copy, and the framework's (266_C1) holds only a few of these
+// members, so this one is written from the callers here: window, region, caret and edit-control messages, the
+// visual-styles (uxtheme) drawing of the themed borders, DWM, IME and the version check.
+using System;
+using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace C1.Util.Win
+{
+	internal static class Win32
+	{
+		[StructLayout(LayoutKind.Sequential)]
+		public struct RECT
+		{
+			public int left;
+			public int top;
+			public int right;
+			public int bottom;
+
+			public RECT(int left, int top, int right, int bottom)
+			{
+				this.left = left;
+				this.top = top;
+				this.right = right;
+				this.bottom = bottom;
+			}
+
+			public RECT(Rectangle r)
+				: this(r.Left, r.Top, r.Right, r.Bottom)
+			{
+			}
+
+			public int Width
+			{
+				get { return right - left; }
+			}
+
+			public int Height
+			{
+				get { return bottom - top; }
+			}
+
+			public void Offset(int dx, int dy)
+			{
+				left += dx;
+				right += dx;
+				top += dy;
+				bottom += dy;
+			}
+
+			public void Deflate(int dx, int dy)
+			{
+				Deflate(dx, dy, dx, dy);
+			}
+
+			public void Deflate(int dLeft, int dTop, int dRight, int dBottom)
+			{
+				left += dLeft;
+				top += dTop;
+				right -= dRight;
+				bottom -= dBottom;
+			}
+
+			public Rectangle ToRectangle()
+			{
+				return Rectangle.FromLTRB(left, top, right, bottom);
+			}
+		}
+
+		[StructLayout(LayoutKind.Sequential)]
+		public struct WINDOWPOS
+		{
+			public IntPtr hwnd;
+			public IntPtr hwndInsertAfter;
+			public int x;
+			public int y;
+			public int cx;
+			public int cy;
+			public int flags;
+		}
+
+		[StructLayout(LayoutKind.Sequential)]
+		public struct NCCALCSIZE_PARAMS
+		{
+			public RECT windowNewRect;
+			public RECT windowOldRect;
+			public RECT clientOldRect;
+			public IntPtr lppos;
+		}
+
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+		public struct TEXTMETRIC
+		{
+			public int tmHeight;
+			public int tmAscent;
+			public int tmDescent;
+			public int tmInternalLeading;
+			public int tmExternalLeading;
+			public int tmAveCharWidth;
+			public int tmMaxCharWidth;
+			public int tmWeight;
+			public int tmOverhang;
+			public int tmDigitizedAspectX;
+			public int tmDigitizedAspectY;
+			public char tmFirstChar;
+			public char tmLastChar;
+			public char tmDefaultChar;
+			public char tmBreakChar;
+			public byte tmItalic;
+			public byte tmUnderlined;
+			public byte tmStruckOut;
+			public byte tmPitchAndFamily;
+			public byte tmCharSet;
+		}
+
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+		public struct OSVERSIONINFOEX
+		{
+			public int dwOSVersionInfoSize;
+			public int dwMajorVersion;
+			public int dwMinorVersion;
+			public int dwBuildNumber;
+			public int dwPlatformId;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
+			public string szCSDVersion;
+			public ushort wServicePackMajor;
+			public ushort wServicePackMinor;
+			public ushort wSuiteMask;
+			public byte wProductType;
+			public byte wReserved;
+		}
+
+		/// <summary>The window messages the controls compare with.</summary>
+		public enum WinMessages
+		{
+			WM_LBUTTONDOWN = 0x0201,
+		}
+
+		// window messages
+		public const int WM_ENABLE = 0x000A;
+		public const int WM_NCCALCSIZE = 0x0083;
+		public const int WM_NCPAINT = 0x0085;
+
+		// hit tests
+		public const int HTTRANSPARENT = -1;
+		public const int HTNOWHERE = 0;
+		public const int HTCLIENT = 1;
+
+		// edit control messages
+		public const int EM_GETRECT = 0x00B2;
+		public const int EM_SETRECT = 0x00B3;
+		public const int EM_SETRECTNP = 0x00B4;
+		public const int EM_SCROLLCARET = 0x00B7;
+		public const int EM_GETLINECOUNT = 0x00BA;
+		public const int EM_GETFIRSTVISIBLELINE = 0x00CE;
+		public const int EM_SETMARGINS = 0x00D3;
+		public const int EC_LEFTMARGIN = 0x0001;
+		public const int EC_RIGHTMARGIN = 0x0002;
+
+		// window styles
+		public const int GWL_STYLE = -16;
+		public const int GWL_EXSTYLE = -20;
+		public const int WS_VSCROLL = 0x00200000;
+		public const int WS_HSCROLL = 0x00100000;
+		public const int WS_EX_LEFTSCROLLBAR = 0x00004000;
+
+		// SetWindowPos
+		public const uint SWP_NOSIZE = 0x0001;
+		public const uint SWP_NOMOVE = 0x0002;
+		public const uint SWP_NOZORDER = 0x0004;
+		public const uint SWP_NOACTIVATE = 0x0010;
+		public const uint SWP_FRAMECHANGED = 0x0020;
+		public const uint SWP_NOOWNERZORDER = 0x0200;
+
+		// regions
+		public const int RGN_XOR = 3;
+
+		// DrawText
+		public const int DT_CENTER = 0x0001;
+		public const int DT_VCENTER = 0x0004;
+		public const int DT_SINGLELINE = 0x0020;
+
+		public static int GET_X_LPARAM(IntPtr lParam)
+		{
+			return (short)((long)lParam & 0xFFFF);
+		}
+
+		public static int GET_Y_LPARAM(IntPtr lParam)
+		{
+			return (short)(((long)lParam >> 16) & 0xFFFF);
+		}
+
+		public static int GET_WHEEL_DELTA_WPARAM(IntPtr wParam)
+		{
+			return (short)(((long)wParam >> 16) & 0xFFFF);
+		}
+
+		/// <summary>Whether the Tab key is down (the focus came with Tab).</summary>
+		public static bool IsTabKeyPressed()
+		{
+			return (GetKeyState((int)Keys.Tab) & 0x8000) != 0;
+		}
+
+		[DllImport("user32.dll")]
+		public static extern short GetKeyState(int virtualKey);
+
+		[DllImport("user32.dll", CharSet = CharSet.Auto)]
+		public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+		public static IntPtr SendMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam)
+		{
+			return SendMessage(hWnd, (int)msg, wParam, lParam);
+		}
+
+		[DllImport("user32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Auto)]
+		public static extern IntPtr SendMessageRect(IntPtr hWnd, int msg, IntPtr wParam, ref RECT lParam);
+
+		[DllImport("user32.dll", CharSet = CharSet.Auto)]
+		public static extern bool PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
+
+		[DllImport("user32.dll")]
+		public static extern bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags);
+
+		[DllImport("user32.dll")]
+		public static extern bool GetWindowRect(IntPtr hWnd, ref RECT rect);
+
+		[DllImport("user32.dll")]
+		public static extern bool GetClientRect(IntPtr hWnd, ref RECT rect);
+
+		[DllImport("user32.dll")]
+		public static extern IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent);
+
+		[DllImport("user32.dll")]
+		public static extern IntPtr GetFocus();
+
+		[DllImport("user32.dll")]
+		public static extern bool IsChild(IntPtr hWndParent, IntPtr hWnd);
+
+		[DllImport("user32.dll")]
+		public static extern int GetWindowLong(IntPtr hWnd, int index);
+
+		[DllImport("user32.dll")]
+		public static extern IntPtr GetAncestor(IntPtr hWnd, uint flags);
+
+		[DllImport("user32.dll")]
+		public static extern IntPtr GetWindowDC(IntPtr hWnd);
+
+		[DllImport("user32.dll")]
+		public static extern int ReleaseDC(IntPtr hWnd, IntPtr hdc);
+
+		[DllImport("user32.dll")]
+		public static extern bool ReleaseCapture();
+
+		[DllImport("user32.dll")]
+		public static extern bool ShowCaret(IntPtr hWnd);
+
+		[DllImport("user32.dll")]
+		public static extern bool HideCaret(IntPtr hWnd);
+
+		[DllImport("user32.dll")]
+		public static extern bool MessageBeep(int type);
+
+		[DllImport("gdi32.dll")]
+		public static extern IntPtr CreateRectRgnIndirect(ref RECT rect);
+
+		[DllImport("gdi32.dll")]
+		public static extern int CombineRgn(IntPtr hrgnDest, IntPtr hrgnSrc1, IntPtr hrgnSrc2, int mode);
+
+		[DllImport("gdi32.dll")]
+		public static extern int SelectClipRgn(IntPtr hdc, IntPtr hrgn);
+
+		[DllImport("gdi32.dll")]
+		public static extern bool DeleteObject(IntPtr hObject);
+
+		[DllImport("gdi32.dll")]
+		public static extern IntPtr SelectObject(IntPtr hdc, IntPtr hObject);
+
+		[DllImport("gdi32.dll", CharSet = CharSet.Auto)]
+		public static extern bool GetTextMetrics(IntPtr hdc, ref TEXTMETRIC tm);
+
+		[DllImport("uxtheme.dll", CharSet = CharSet.Unicode)]
+		public static extern IntPtr OpenThemeData(IntPtr hWnd, string classList);
+
+		[DllImport("uxtheme.dll")]
+		public static extern IntPtr CloseThemeData(IntPtr hTheme);
+
+		[DllImport("uxtheme.dll")]
+		public static extern bool IsAppThemed();
+
+		[DllImport("uxtheme.dll")]
+		public static extern bool IsThemeActive();
+
+		[DllImport("uxtheme.dll")]
+		public static extern IntPtr DrawThemeBackground(IntPtr hTheme, IntPtr hdc, int partId, int stateId, ref RECT rect, IntPtr clipRect);
+
+		[DllImport("uxtheme.dll", CharSet = CharSet.Unicode)]
+		public static extern IntPtr DrawThemeText(IntPtr hTheme, IntPtr hdc, int partId, int stateId, string text, int count, int textFlags, int textFlags2, ref RECT rect);
+
+		[DllImport("uxtheme.dll")]
+		public static extern IntPtr DrawThemeParentBackground(IntPtr hWnd, IntPtr hdc, ref RECT rect);
+
+		[DllImport("uxtheme.dll")]
+		public static extern IntPtr GetThemeBackgroundRegion(IntPtr hTheme, IntPtr hdc, int partId, int stateId, ref RECT rect, ref IntPtr region);
+
+		[DllImport("uxtheme.dll")]
+		public static extern bool IsThemeBackgroundPartiallyTransparent(IntPtr hTheme, int partId, int stateId);
+
+		[DllImport("dwmapi.dll")]
+		public static extern int DwmIsCompositionEnabled(ref bool enabled);
+
+		[DllImport("ntdll.dll")]
+		public static extern int RtlGetVersion(ref OSVERSIONINFOEX versionInfo);
+
+		[DllImport("imm32.dll")]
+		public static extern IntPtr ImmGetContext(IntPtr hWnd);
+
+		[DllImport("imm32.dll")]
+		public static extern bool ImmGetOpenStatus(IntPtr hImc);
+	}
+}

@@ -1,0 +1,6 @@
+// Written for 383_C1WinGaldaZo: no input control can be created without a licence, so the tests and the
+// example reach the formatting, parsing, mask and validation classes the controls rest on through this.
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("NetFx.Tests")]
+[assembly: InternalsVisibleTo("Examples")]

@@ -1,0 +1,102 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Windows.Forms;
+using C1.Win.GaldaZo;
+
+namespace Examples
+{
+    /// <summary>
+    /// 383_C1WinGaldaZo (with 096, 098, 099, 245, 586): the input editors. Each control (C1TextBox, C1NumericEdit,
+    /// C1DateEdit, C1ComboBox, C1RangeSlider, and C1DbNavigator, whose record label and position box are licensed
+    /// controls) runs its licence check first, and with no licence it refuses. Behind the check, the classes the
+    /// text box joins to itself format and parse values and validate them against intervals.
+    /// </summary>
+    public static class Input
+    {
+        public static void Run(string[] args)
+        {
+            Try("C1TextBox", () => new C1TextBox());
+            Try("C1NumericEdit", () => new C1NumericEdit());
+            Try("C1DateEdit", () => new C1DateEdit());
+            Try("C1ComboBox", () => new C1ComboBox());
+            Try("C1RangeSlider", () => new C1RangeSlider());
+            Try("C1DbNavigator", () => new C1DbNavigator());
+
+            using (var host = new Host())
+            {
+                var format = new FormatInfo(host, FormatTargetEnum.ForDisplay, e => { }, e => { }, e => { });
+                format.FormatType = FormatTypeEnum.Currency;
+                Console.WriteLine("Currency: " + format.Format(1234.5m));
+                format.FormatType = FormatTypeEnum.LongDate;
+                Console.WriteLine("LongDate: " + format.Format(new DateTime(2024, 2, 29)));
+
+                var errors = new ErrorInfo(host);
+                var parse = new ParseInfo(host, e => { }, e => { });
+                object value;
+                Console.WriteLine("parse \"1,234.5\" as decimal: " + (parse.Parse("1,234.5", typeof(decimal), out value, errors) ? value : errors.ErrorMessage));
+                Console.WriteLine("parse \"12x\" as int: " + (parse.Parse("12x", typeof(int), out value, errors) ? value : "refused"));
+
+                var post = new PostValidation(host, e => { }, e => { });
+                post.SetItemType(typeof(int), false);   // as C1TextBox does for DataType int
+                post.Intervals.Add(new ValueInterval(1, 10, true, false));
+                Console.WriteLine("5 in [1,10): " + post.Validate(5, errors) + ", 10 in [1,10): " + post.Validate(10, errors));
+            }
+        }
+
+        private static void Try(string name, Func<Control> create)
+        {
+            try
+            {
+                create().Dispose();
+                Console.WriteLine(name + " created");
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine(name + " refused by the licence check: " + e.Message);
+            }
+        }
+
+        /// <summary>Answers the settings the format, parse and validation classes read from their control, as C1TextBox does.</summary>
+        private sealed class Host : Control, IGaldaZoControl
+        {
+            private readonly MaskInfo _mask;
+
+            public Host()
+            {
+                _mask = new MaskInfo(this, false);
+            }
+
+            public int GetMaxLength() { return -1; }
+            public CultureInfo GetCultureInfo() { return CultureInfo.GetCultureInfo("en-US"); }
+            public CalendarType GetCalendarType() { return CalendarType.Default; }
+            public Calendar GetEditCalendar() { return GetCultureInfo().Calendar; }
+            public Calendar GetDisplayCalendar() { return GetCultureInfo().Calendar; }
+            public bool GetCaseSensitive() { return false; }
+            public FormatTypeEnum GetFormatType() { return FormatTypeEnum.DefaultFormat; }
+            public bool GetCopyWithLiterals() { return false; }
+            public TypeRestrictionEnum GetTypeRestriction() { return TypeRestrictionEnum.AnyType; }
+            public string GetNullText() { return ""; }
+            public bool GetEmptyAsNull() { return false; }
+            public string GetErrorMessage() { return ""; }
+            public bool GetTrimStart() { return false; }
+            public bool GetTrimEnd() { return true; }
+            public string GetCustomFormat() { return ""; }
+            public MaskInfo GetMaskInfo() { return _mask; }
+            public bool IsEditMaskSerialized() { return false; }
+            public Type GetDataType() { return typeof(string); }
+            public string GetText() { return Text; }
+            public void SetText(string text, bool raiseTextChanged = true) { Text = text; }
+            public void InternalSetText(string text) { Text = text; }
+            public int GetSelStart() { return 0; }
+            public int GetSelLength() { return 0; }
+            public void Select(int start, int length) { }
+            public void SelectAll() { }
+            public void StoredValueChanged() { }
+            public ErrorProvider GetErrorProvider() { return null; }
+            public bool IsErrorState() { return false; }
+            public void TabToNextControl(bool forward, bool postpone) { }
+            void IGaldaZoControl.Update() { }
+        }
+    }
+}

@@ -1,0 +1,140 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Globalization;
+using System.Windows.Forms;
+using C1.Win.GaldaZo;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // No input control can be created (the licence check always refuses), so the tests go through the classes
+    // the text box joins to itself (format, parse, mask, post-validation, date input), hosted by a control that
+    // answers their settings as C1TextBox does.
+    public class InputTests
+    {
+        [Fact]
+        public void Licence_RefusesTheEditors()
+        {
+            Assert.Throws<LicenseException>(() => new C1TextBox());
+            Assert.Throws<LicenseException>(() => new C1NumericEdit());
+            Assert.Throws<LicenseException>(() => new C1DateEdit());
+            Assert.Throws<LicenseException>(() => new C1ComboBox());
+            Assert.Throws<LicenseException>(() => new C1RangeSlider());
+            // the navigator's record label and position box are licensed controls
+            Assert.Throws<LicenseException>(() => new C1DbNavigator());
+        }
+
+        [Fact]
+        public void Format_WritesNumbersDatesAndNullTextInTheHostCulture()
+        {
+            using (var host = new Host())
+            {
+                var format = host.NewFormat();
+                format.FormatType = FormatTypeEnum.Currency;
+                Assert.Equal("$1,234.50", format.Format(1234.5m));
+                format.FormatType = FormatTypeEnum.ShortDate;
+                Assert.Equal("2/29/2024", format.Format(new DateTime(2024, 2, 29)));
+                format.FormatType = FormatTypeEnum.CustomFormat;
+                format.CustomFormat = "0.00";
+                Assert.Equal("3.14", format.Format(3.14159));
+                format.NullText = "(none)";
+                Assert.Equal("(none)", format.Format(DBNull.Value));
+            }
+        }
+
+        [Fact]
+        public void Parse_ReadsNumbersAndDatesAndRejectsBadText()
+        {
+            using (var host = new Host())
+            {
+                var parse = host.NewParse();
+                object value;
+                Assert.True(parse.Parse("1,234.5", typeof(decimal), out value, host.Errors));
+                Assert.Equal(1234.5m, value);
+                Assert.True(parse.Parse("2/29/2024", typeof(DateTime), out value, host.Errors));
+                Assert.Equal(new DateTime(2024, 2, 29), value);
+                Assert.False(parse.Parse("12x", typeof(int), out value, host.Errors));
+            }
+        }
+
+        [Fact]
+        public void PostValidation_AcceptsOnlyValuesInItsIntervals()
+        {
+            using (var host = new Host())
+            {
+                var post = host.NewPostValidation();
+                post.SetItemType(typeof(int), false);   // as C1TextBox does for DataType int
+                post.Intervals.Add(new ValueInterval(1, 10, true, false));
+                Assert.True(post.Validate(1, host.Errors));
+                Assert.True(post.Validate(5, host.Errors));
+                Assert.False(post.Validate(10, host.Errors));
+                Assert.False(post.Validate(0, host.Errors));
+            }
+        }
+
+        /// <summary>Hosts the format, parse and validation objects as C1TextBox does, with the settings they read.</summary>
+        private sealed class Host : Control, IGaldaZoControl
+        {
+            private readonly MaskInfo _mask;
+            internal readonly ErrorInfo Errors;
+
+            public Host()
+            {
+                Errors = new ErrorInfo(this);
+                _mask = new MaskInfo(this, false);
+            }
+
+            internal FormatInfo NewFormat()
+            {
+                return new FormatInfo(this, FormatTargetEnum.ForDisplay, e => { }, e => { }, e => { });
+            }
+
+            internal ParseInfo NewParse()
+            {
+                return new ParseInfo(this, e => { }, e => { });
+            }
+
+            internal PostValidation NewPostValidation()
+            {
+                return new PostValidation(this, e => { }, e => { });
+            }
+
+            internal MaskInfo Mask
+            {
+                get { return _mask; }
+            }
+
+            public int GetMaxLength() { return -1; }
+            public CultureInfo GetCultureInfo() { return CultureInfo.GetCultureInfo("en-US"); }
+            public CalendarType GetCalendarType() { return CalendarType.Default; }
+            public Calendar GetEditCalendar() { return GetCultureInfo().Calendar; }
+            public Calendar GetDisplayCalendar() { return GetCultureInfo().Calendar; }
+            public bool GetCaseSensitive() { return false; }
+            public FormatTypeEnum GetFormatType() { return FormatTypeEnum.DefaultFormat; }
+            public bool GetCopyWithLiterals() { return false; }
+            public TypeRestrictionEnum GetTypeRestriction() { return TypeRestrictionEnum.AnyType; }
+            public string GetNullText() { return ""; }
+            public bool GetEmptyAsNull() { return false; }
+            public string GetErrorMessage() { return ""; }
+            public bool GetTrimStart() { return false; }
+            public bool GetTrimEnd() { return true; }
+            public string GetCustomFormat() { return ""; }
+            public MaskInfo GetMaskInfo() { return _mask; }
+            public bool IsEditMaskSerialized() { return false; }
+            public Type GetDataType() { return typeof(string); }
+            public string GetText() { return Text; }
+            public void SetText(string text, bool raiseTextChanged = true) { Text = text; }
+            public void InternalSetText(string text) { Text = text; }
+            public int GetSelStart() { return 0; }
+            public int GetSelLength() { return 0; }
+            public void Select(int start, int length) { }
+            public void SelectAll() { }
+            public void StoredValueChanged() { }
+            public ErrorProvider GetErrorProvider() { return null; }
+            public bool IsErrorState() { return false; }
+            public void TabToNextControl(bool forward, bool postpone) { }
+            void IGaldaZoControl.Update() { }
+        }
+    }
+}
