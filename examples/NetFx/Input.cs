@@ -10,7 +10,8 @@ namespace Examples
     /// 383_C1WinGaldaZo (with 096, 098, 099, 245, 586): the input editors. Each control (C1TextBox, C1NumericEdit,
     /// C1DateEdit, C1ComboBox, C1RangeSlider, and C1DbNavigator, whose record label and position box are licensed
     /// controls) runs its licence check first, and with no licence it refuses. Behind the check, the classes the
-    /// text box joins to itself format and parse values and validate them against intervals.
+    /// text box joins to itself format and parse values, edit dates field by field, apply edit masks and validate
+    /// values against intervals.
     /// </summary>
     public static class Input
     {
@@ -36,6 +37,18 @@ namespace Examples
                 object value;
                 Console.WriteLine("parse \"1,234.5\" as decimal: " + (parse.Parse("1,234.5", typeof(decimal), out value, errors) ? value : errors.ErrorMessage));
                 Console.WriteLine("parse \"12x\" as int: " + (parse.Parse("12x", typeof(int), out value, errors) ? value : "refused"));
+
+                var dates = new DateTimeInputHelper(host);
+                dates.SetFormat(FormatTypeEnum.CustomFormat, "MM/dd/yyyy");
+                dates.SetData(new DateTime(2024, 1, 31), false);
+                dates.UpdateText();
+                string before = host.Text;
+                dates.GoToFirstField(true);
+                dates.Inc();
+                Console.WriteLine("date input: " + before + ", month up: " + host.Text);
+
+                host.GetMaskInfo().EditMask = "(999) 000-0000";
+                Console.WriteLine("edit mask (999) 000-0000: " + host.GetMaskInfo().GetDisplayText("555", false) + " -> " + host.GetMaskInfo().GetDisplayText("5551234567", false));
 
                 var post = new PostValidation(host, e => { }, e => { });
                 post.SetItemType(typeof(int), false);   // as C1TextBox does for DataType int
@@ -88,10 +101,11 @@ namespace Examples
             public string GetText() { return Text; }
             public void SetText(string text, bool raiseTextChanged = true) { Text = text; }
             public void InternalSetText(string text) { Text = text; }
-            public int GetSelStart() { return 0; }
-            public int GetSelLength() { return 0; }
-            public void Select(int start, int length) { }
-            public void SelectAll() { }
+            private int _selStart, _selLength;
+            public int GetSelStart() { return _selStart; }
+            public int GetSelLength() { return _selLength; }
+            public void Select(int start, int length) { _selStart = start; _selLength = length; }
+            public void SelectAll() { Select(0, Text.Length); }
             public void StoredValueChanged() { }
             public ErrorProvider GetErrorProvider() { return null; }
             public bool IsErrorState() { return false; }

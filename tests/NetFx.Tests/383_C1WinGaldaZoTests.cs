@@ -73,6 +73,40 @@ namespace NetFx.Tests
             }
         }
 
+        [Fact]
+        public void DateInput_ShowsTheFormatAndSpinsTheMonthWithinItsDays()
+        {
+            using (var host = new Host())
+            {
+                var dates = new DateTimeInputHelper(host);
+                Assert.True(dates.SetFormat(FormatTypeEnum.CustomFormat, "MM/dd/yyyy"));
+                dates.SetData(new DateTime(2024, 1, 31), false);
+                dates.UpdateText();
+                Assert.Equal("01/31/2024", host.Text);
+                dates.GoToFirstField(true);
+                dates.Inc();
+                Assert.Equal("02/29/2024", host.Text);
+                Assert.Equal(new DateTime(2024, 2, 29), dates.GetData());
+            }
+        }
+
+        [Fact]
+        public void EditMask_ShowsLiteralsAndPromptsAndRequiresItsDigits()
+        {
+            using (var host = new Host())
+            {
+                var mask = host.Mask;
+                mask.EditMask = "(999) 000-0000";
+                Assert.Equal("(555) 123-4567", mask.GetDisplayText("5551234567", false));
+                Assert.Equal("(555) ___-____", mask.GetDisplayText("555", false));
+                string full = mask.GetContent("(555) 123-4567", true, true, mask.PromptChar);
+                Assert.Equal("5551234567", mask.CheckRequiredPositions(full));
+                // the required digits (0) of the number are missing
+                string partial = mask.GetContent("(555) ___-____", true, true, mask.PromptChar);
+                Assert.True(string.IsNullOrEmpty(mask.CheckRequiredPositions(partial)));
+            }
+        }
+
         /// <summary>Hosts the format, parse and validation objects as C1TextBox does, with the settings they read.</summary>
         private sealed class Host : Control, IGaldaZoControl
         {
@@ -126,10 +160,11 @@ namespace NetFx.Tests
             public string GetText() { return Text; }
             public void SetText(string text, bool raiseTextChanged = true) { Text = text; }
             public void InternalSetText(string text) { Text = text; }
-            public int GetSelStart() { return 0; }
-            public int GetSelLength() { return 0; }
-            public void Select(int start, int length) { }
-            public void SelectAll() { }
+            private int _selStart, _selLength;
+            public int GetSelStart() { return _selStart; }
+            public int GetSelLength() { return _selLength; }
+            public void Select(int start, int length) { _selStart = start; _selLength = length; }
+            public void SelectAll() { Select(0, Text.Length); }
             public void StoredValueChanged() { }
             public ErrorProvider GetErrorProvider() { return null; }
             public bool IsErrorState() { return false; }
