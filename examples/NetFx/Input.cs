@@ -10,7 +10,7 @@ namespace Examples
     /// 383_C1WinGaldaZo (with 096, 098, 099, 245, 586): the input editors. Each control (C1TextBox, C1NumericEdit,
     /// C1DateEdit, C1ComboBox, C1RangeSlider, and C1DbNavigator, whose record label and position box are licensed
     /// controls) runs its licence check first, and with no licence it refuses. Behind the check, the classes the
-    /// text box joins to itself format and parse values, edit dates field by field, apply edit masks and validate
+    /// text box joins to itself format and parse values, take typed numbers, edit dates field by field, apply edit masks and validate
     /// values against intervals.
     /// </summary>
     public static class Input
@@ -37,6 +37,14 @@ namespace Examples
                 object value;
                 Console.WriteLine("parse \"1,234.5\" as decimal: " + (parse.Parse("1,234.5", typeof(decimal), out value, errors) ? value : errors.ErrorMessage));
                 Console.WriteLine("parse \"12x\" as int: " + (parse.Parse("12x", typeof(int), out value, errors) ? value : "refused"));
+
+                var numbers = new NumericInputHelper(host);
+                numbers.SetFormat(FormatTypeEnum.StandardNumber, null, typeof(decimal));
+                numbers.SetData(0m);
+                host.SelectAll();
+                foreach (char c in "1234.5-")
+                    numbers.OnKeyPress(new KeyPressEventArgs(c));
+                Console.WriteLine("numeric input \"1234.5-\": " + host.Text + " = " + numbers.GetData());
 
                 var dates = new DateTimeInputHelper(host);
                 dates.SetFormat(FormatTypeEnum.CustomFormat, "MM/dd/yyyy");
@@ -80,7 +88,7 @@ namespace Examples
                 _mask = new MaskInfo(this, false);
             }
 
-            public int GetMaxLength() { return -1; }
+            public int GetMaxLength() { return 32767; }
             public CultureInfo GetCultureInfo() { return CultureInfo.GetCultureInfo("en-US"); }
             public CalendarType GetCalendarType() { return CalendarType.Default; }
             public Calendar GetEditCalendar() { return GetCultureInfo().Calendar; }

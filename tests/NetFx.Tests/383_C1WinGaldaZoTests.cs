@@ -107,6 +107,30 @@ namespace NetFx.Tests
             }
         }
 
+        [Fact]
+        public void NumericInput_GroupsTypedDigitsAndChangesTheSign()
+        {
+            using (var host = new Host())
+            {
+                var numbers = new NumericInputHelper(host);
+                Assert.True(numbers.SetFormat(FormatTypeEnum.StandardNumber, null, typeof(decimal)));
+                numbers.SetData(0m);
+                Assert.Equal("0.00", host.Text);
+                host.SelectAll();
+                foreach (char c in "1234.5")
+                    numbers.OnKeyPress(new KeyPressEventArgs(c));
+                Assert.Equal("1,234.5", host.Text);
+                Assert.Equal(1234.5m, numbers.GetData());
+                numbers.OnKeyPress(new KeyPressEventArgs('-'));
+                Assert.Equal(-1234.5m, numbers.GetData());
+                // a letter is not a digit of the number
+                numbers.OnKeyPress(new KeyPressEventArgs('x'));
+                Assert.Equal("-1,234.5", host.Text);
+                // a date type is no number
+                Assert.False(numbers.SetFormat(FormatTypeEnum.StandardNumber, null, typeof(DateTime)));
+            }
+        }
+
         /// <summary>Hosts the format, parse and validation objects as C1TextBox does, with the settings they read.</summary>
         private sealed class Host : Control, IGaldaZoControl
         {
@@ -139,7 +163,7 @@ namespace NetFx.Tests
                 get { return _mask; }
             }
 
-            public int GetMaxLength() { return -1; }
+            public int GetMaxLength() { return 32767; }
             public CultureInfo GetCultureInfo() { return CultureInfo.GetCultureInfo("en-US"); }
             public CalendarType GetCalendarType() { return CalendarType.Default; }
             public Calendar GetEditCalendar() { return GetCultureInfo().Calendar; }
