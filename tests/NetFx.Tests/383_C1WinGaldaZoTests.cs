@@ -131,6 +131,28 @@ namespace NetFx.Tests
             }
         }
 
+        [Fact]
+        public void PreValidation_ChecksTheTextAgainstListsWildcardsAndPatterns()
+        {
+            using (var host = new Host())
+            {
+                var pre = new PreValidation(host, e => { }, e => { });
+                pre.Validation = PreValidationTypeEnum.ExactList;
+                pre.PatternString = "red|green";
+                Assert.True(pre.Validate("red", host.Errors));
+                Assert.True(pre.Validate("Green", host.Errors));      // not case sensitive
+                Assert.False(pre.Validate("blue", host.Errors));
+                pre.Validation = PreValidationTypeEnum.Wildcards;
+                pre.PatternString = "A##-*";
+                Assert.True(pre.Validate("A12-xy", host.Errors));
+                Assert.False(pre.Validate("A1x-y", host.Errors));
+                pre.Validation = PreValidationTypeEnum.RegexPattern;
+                pre.PatternString = @"^\d{3}$";
+                Assert.True(pre.Validate("123", host.Errors));
+                Assert.False(pre.Validate("12a", host.Errors));
+            }
+        }
+
         /// <summary>Hosts the format, parse and validation objects as C1TextBox does, with the settings they read.</summary>
         private sealed class Host : Control, IGaldaZoControl
         {
