@@ -24,6 +24,23 @@ namespace Examples
             Try("C1RangeSlider", () => new C1RangeSlider());
             Try("C1DbNavigator", () => new C1DbNavigator());
 
+            // design time: the designer host creates the component and its designer (C1TextBoxDesigner)
+            using (var surface = new System.ComponentModel.Design.DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var designerHost = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                try
+                {
+                    var box = (C1TextBox)designerHost.CreateComponent(typeof(C1TextBox));
+                    Console.WriteLine("designer: " + designerHost.GetDesigner(box).GetType().Name);
+                }
+                catch (Exception e)
+                {
+                    while (e.InnerException != null) e = e.InnerException;
+                    Console.WriteLine("design-time C1TextBox refused by the licence check: " + e.GetType().Name);
+                }
+            }
+
             using (var host = new Host())
             {
                 var format = new FormatInfo(host, FormatTargetEnum.ForDisplay, e => { }, e => { }, e => { });
