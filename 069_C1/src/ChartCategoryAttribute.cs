@@ -17,7 +17,7 @@ internal class ChartCategoryAttribute : System.ComponentModel.CategoryAttribute
 		if(localized != null)
 			return localized;
 
-		localized = Localizer.GetString(val);
+		localized = LocalizationManager.GetString(val);
 
 		if(localized == null) localized = val;
 

@@ -29,7 +29,7 @@ internal class ChartDescriptionAttribute : System.ComponentModel.DescriptionAttr
 		{
 			if (undescribed != null)
 			{
-				string localized = Localizer.GetString(undescribed);
+				string localized = LocalizationManager.GetString(undescribed);
 				if (localized != null)
 				{
 					DescriptionValue = localized;

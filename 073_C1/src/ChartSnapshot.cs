@@ -47,18 +47,18 @@ internal class ChartSnapshot
 		string s = "";
 		int[] ints = new int[1] { flags };
 		BitArray f = new BitArray(ints);
-		if (f[0]) s += ResourceStrings.a("Scatter chart");
+		if (f[0]) s += LocalizationManager.GetString("Scatter chart");
 		else
 		{
-			if (f[1]) s += ResourceStrings.a("Bar chart");
-			else s += ResourceStrings.a("Surface chart");
-			if (f.Length > 2 && f[2]) s += ResourceStrings.a(", meshed");
-			if (f.Length > 3 && f[3]) s += ResourceStrings.a(", shaded");
-			if (f.Length > 4 && f[4]) s += ResourceStrings.a(", contoured");
+			if (f[1]) s += LocalizationManager.GetString("Bar chart");
+			else s += LocalizationManager.GetString("Surface chart");
+			if (f.Length > 2 && f[2]) s += LocalizationManager.GetString(", meshed");
+			if (f.Length > 3 && f[3]) s += LocalizationManager.GetString(", shaded");
+			if (f.Length > 4 && f[4]) s += LocalizationManager.GetString(", contoured");
 		}
-		if (f.Length > 5 && f[5]) s += ResourceStrings.a(", zoned");
-		if (f.Length > 6 && f[6]) s += ResourceStrings.a(", drop lines");
-		if (f.Length > 7 && f[7]) s += ResourceStrings.a(", 2D projection");
+		if (f.Length > 5 && f[5]) s += LocalizationManager.GetString(", zoned");
+		if (f.Length > 6 && f[6]) s += LocalizationManager.GetString(", drop lines");
+		if (f.Length > 7 && f[7]) s += LocalizationManager.GetString(", 2D projection");
 		return s + ".";
 	}
 	

@@ -24,7 +24,7 @@ internal class LocalizedDescriptionAttribute : System.ComponentModel.Description
 			// The lookup runs once; nm is then cleared so later reads return the cached value.
 			if (nm != null) 
 			{
-				string s = ResourceStrings.c(nm);
+				string s = LocalizationManager.GetDescription(nm);
 				if (s != null) 
 				{
 					// If no resource is found, the description given to the constructor is kept.
@@ -49,7 +49,7 @@ internal class LocalizedCategoryAttribute : System.ComponentModel.CategoryAttrib
 			return val;
 		}
 		// A missing resource falls back to the key itself, and the result is cached in val.
-		val = ResourceStrings.b(value);
+		val = LocalizationManager.GetCategory(value);
 		if (val == null) 
 		{
 			val = value;

@@ -25,7 +25,7 @@ namespace C1.Win.VeldeRix
 			{
 				if (resourceKey != null)
 				{
-					string text = LocalizationHelper.m(resourceKey);
+					string text = LocalizationManager.GetDescription(resourceKey);
 					// On null, the constructor's text stays.
 					if (text != null) 
 					{ 

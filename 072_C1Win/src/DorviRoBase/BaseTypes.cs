@@ -171,8 +171,10 @@ namespace C1.Win.DorviRoBase
 	/// <summary>Represents the method that handles chart rectangle events.</summary>
 	public delegate void baseChartRectEventHandler(object sender, baseChartRectEventArgs e);
 
+#if REPEATED_TYPE // built from 234_C1's copy
 	/// <summary>Represents the method that handles chart style events.</summary>
 	public delegate void baseChartStyleEventHandler(object sender, baseChartStyleEventArgs e);
+#endif
 
 	/// <summary>Describes a rectangular chart element.</summary>
 	public interface iChartRect

@@ -52,9 +52,10 @@ namespace C1.Win.DorviRoBase
 
             if (_license != null)
             {
-                var pinfo = ProviderInfo.ParseLicenseKey(_license.LicenseKey);
-                _bIsEval = pinfo.SW == ChartPoint.PointX || pinfo.SW == ChartPoint.PointW;
-                _bWantsBranding = pinfo.showBranding;
+                // The assembly's licence provider gives a LicenseInfo: only a valid one runs unbranded.
+                var pinfo = _license as C1.Util.Licensing.LicenseInfo;
+                _bIsEval = pinfo == null || !pinfo.IsValid;
+                _bWantsBranding = _bIsEval;
             }
             else
             {

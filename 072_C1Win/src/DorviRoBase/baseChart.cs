@@ -70,7 +70,7 @@ namespace C1.Win.DorviRoBase
 		/// </summary>
         #region ' Localizable Doc Tags '
 		[
-		LDescription("Gets or sets a value indicating whether to use double buffer when repainting the chart.")
+		ChartDescription("Gets or sets a value indicating whether to use double buffer when repainting the chart.")
 		]
         #endregion
 		[DefaultValue(false)]
@@ -150,7 +150,7 @@ namespace C1.Win.DorviRoBase
 			SetStyle(ControlStyles.DoubleBuffer | ControlStyles.AllPaintingInWmPaint, true);
 			SetStyle(ControlStyles.UserPaint | ControlStyles.SupportsTransparentBackColor, true);
 
-			printer = new ChartPrintHelper(this, new ChartPrintHelper.DrawCallback(Draw));
+			printer = new ChartPrinter(this, delegate(Graphics g, Rectangle r, SizeF pointFactor) { Draw(g, r); });
 
 			// AlignStyle must run before the titles are created, because createTitle receives the
 			// header and footer styles that it builds.
@@ -192,7 +192,7 @@ namespace C1.Win.DorviRoBase
         /// <include file='Doc/Base/baseChart.xml' path='doc/type[@name="basechart"]/m_chartarea/*' />
         protected internal baseChartArea m_chartarea  = null;
 
-		internal ChartPrintHelper printer = null;
+		internal ChartPrinter printer = null;
 		internal baseChartPropBag propBag = null;
 		internal bool paintEnabled = true;
 		internal bool initializing = false;
@@ -691,8 +691,8 @@ namespace C1.Win.DorviRoBase
 		/// </summary>
         #region ' Localizable Doc Tags '
         [
-        LCategory("Appearance"),
-        LDescription("Gets or sets the control style")
+        ChartCategory("Appearance"),
+        ChartDescription("Gets or sets the control style")
         ]
         #endregion
         [RefreshProperties(RefreshProperties.Repaint)]
@@ -785,8 +785,8 @@ namespace C1.Win.DorviRoBase
 		/// </summary>
         #region ' Localizable Doc Tags '
         [
-        LCategory("Titles"),
-        LDescription("Gets the control header object")
+        ChartCategory("Titles"),
+        ChartDescription("Gets the control header object")
         ]
         #endregion
         [RefreshProperties(RefreshProperties.Repaint)]
@@ -804,8 +804,8 @@ namespace C1.Win.DorviRoBase
 		/// </summary>
         #region ' Localizable Doc Tags '
         [
-        LCategory("Titles"),
-        LDescription("Gets the control footer object")
+        ChartCategory("Titles"),
+        ChartDescription("Gets the control footer object")
         ]
         #endregion
         [RefreshProperties(RefreshProperties.Repaint)]
@@ -822,8 +822,8 @@ namespace C1.Win.DorviRoBase
         /// </summary>
         #region ' Localizable Doc Tags '
         [
-        LCategory("Titles"),
-        LDescription("Gets the control legend object")
+        ChartCategory("Titles"),
+        ChartDescription("Gets the control legend object")
         ]
         #endregion
         [RefreshProperties(RefreshProperties.Repaint)]
@@ -840,8 +840,8 @@ namespace C1.Win.DorviRoBase
 		/// </summary>
         #region ' Localizable Doc Tags '
         [
-        LCategory("Misc"),
-        LDescription("Gets the control chart area object")
+        ChartCategory("Misc"),
+        ChartDescription("Gets the control chart area object")
         ]
         #endregion
         [RefreshProperties(RefreshProperties.Repaint)]
@@ -938,15 +938,15 @@ namespace C1.Win.DorviRoBase
 		}//!paintControl
 
 		
-		private ChartImageExporter.ImagePaintCallback getPaintDlg()
+		private ControlImageExporter.DrawCallback getPaintDlg()
 		 {
-			return new ChartImageExporter.ImagePaintCallback(paintControl);
+			return new ControlImageExporter.DrawCallback(paintControl);
 		}//!getPaintDlg
 
 		internal Image RenderImage(System.Drawing.Size s)
 		{
-		    ChartImageExporter imageAdapterLocal = new ChartImageExporter(this, s);
-			Image img = imageAdapterLocal.getImage(getPaintDlg());
+		    ControlImageExporter imageAdapterLocal = new ControlImageExporter(this, s);
+			Image img = imageAdapterLocal.RenderImage(getPaintDlg());
 			// Rendering at a size other than the control's one can leave the on-screen layout
 			// computed for that size, so the control is repainted. A flat base.Invalidate is used,
 			// without a chart-changed notification.
@@ -964,8 +964,8 @@ namespace C1.Win.DorviRoBase
 		
 		internal Image RenderImageFormat(ImageFormat fmt, System.Drawing.Size s)
 		{
-		    ChartImageExporter imageAdapterLocal = new ChartImageExporter(this, s);
-			Image img = imageAdapterLocal.getImage(getPaintDlg(), fmt);
+		    ControlImageExporter imageAdapterLocal = new ControlImageExporter(this, s);
+			Image img = imageAdapterLocal.RenderImage(getPaintDlg(), fmt);
 			if (!s.Equals(this.Size)){
 				base.Invalidate();
 			}
@@ -984,9 +984,9 @@ namespace C1.Win.DorviRoBase
         /// <returns>The metafile representation of the chart.</returns>
         internal Metafile RenderMetafile(System.Drawing.Size s, EmfType t)
 		{
-		    ChartImageExporter imageAdapterLocal = new ChartImageExporter(this, s);
+		    ControlImageExporter imageAdapterLocal = new ControlImageExporter(this, s);
 			imageAdapterLocal.EmfType = t;
-			Image img = imageAdapterLocal.getImage(getPaintDlg(), ImageFormat.Emf);
+			Image img = imageAdapterLocal.RenderImage(getPaintDlg(), ImageFormat.Emf);
 			// Unlike RenderImage, this always goes through the chart's Invalidate, so it also
 			// raises ChartChanged when not suspended.
 			Invalidate();
@@ -999,7 +999,7 @@ namespace C1.Win.DorviRoBase
 			if (fmt.Equals(ImageFormat.Exif)
 				|| fmt.Equals(ImageFormat.Icon)
 				|| fmt.Equals(ImageFormat.MemoryBmp))
-				throw new Exception(Localizer.GetString("ImageFormat not supported"));
+				throw new Exception(LocalizationManager.GetString("ImageFormat not supported"));
 		}
         /// <summary>
         /// Saves the chart as an image to the specified stream; this version
@@ -1012,15 +1012,15 @@ namespace C1.Win.DorviRoBase
 		{
 			ValidateImageFormat(fmt);
 
-		    ChartImageExporter imageAdapterLocal;
+		    ControlImageExporter imageAdapterLocal;
 			System.Drawing.Size def_sz = new System.Drawing.Size();
 			// A default (0x0) size means the current control size.
 			if (def_sz.Equals(size)){
 				size = this.Size;
 			}//!sz?default...
 
-			imageAdapterLocal = new ChartImageExporter(this, size);
-			imageAdapterLocal.saveImage(s, fmt, getPaintDlg());
+			imageAdapterLocal = new ControlImageExporter(this, size);
+			imageAdapterLocal.SaveToStream(s, fmt, getPaintDlg());
 			Invalidate();
 		}//!SaveImageToStream
         /// <summary>
@@ -1038,15 +1038,15 @@ namespace C1.Win.DorviRoBase
 		{
 			ValidateImageFormat(fmt);
 
-		    ChartImageExporter imageAdapterLocal;
+		    ControlImageExporter imageAdapterLocal;
 
 			System.Drawing.Size def_sz = new System.Drawing.Size();
 			if (def_sz.Equals(size)){
 				size = this.Size;
 			}//!sz?default...
 
-			imageAdapterLocal = new ChartImageExporter(this, size);
-			imageAdapterLocal.saveImage(s, fmt, getPaintDlg());
+			imageAdapterLocal = new ControlImageExporter(this, size);
+			imageAdapterLocal.SaveToFile(s, fmt, getPaintDlg());
 			Invalidate();
 
 		}//!SaveImageToFile
@@ -1064,15 +1064,15 @@ namespace C1.Win.DorviRoBase
 		{
 			ValidateImageFormat(fmt);
 
-		    ChartImageExporter imageAdapterLocal;
+		    ControlImageExporter imageAdapterLocal;
 			System.Drawing.Size def_sz = new System.Drawing.Size();
 			if (def_sz.Equals(sz))
 			{
 				sz = Size;
 			}//!sz...
 
-			imageAdapterLocal = new ChartImageExporter(this, sz);
-			imageAdapterLocal.returnImage(ref imgdata, fmt, getPaintDlg());
+			imageAdapterLocal = new ControlImageExporter(this, sz);
+			imageAdapterLocal.SaveToBytes(ref imgdata, fmt, getPaintDlg());
 			Invalidate();
 
 		}//!SaveImageToBytes
@@ -1142,17 +1142,17 @@ namespace C1.Win.DorviRoBase
 
 		internal virtual void PrintToPage(ChartLayer layer, Rectangle r, PageSettings settings)
 		{
-			printer.PrintToPage(layer, r, settings);
+			printer.Print((PrintAlign)layer, r, settings);
 		}//!PrintToPage
 
 		internal virtual void PrintRegion(ChartLayer layer, Rectangle r)
 		{
-			printer.PrintRegion(layer, r);
+			printer.Print((PrintAlign)layer, r);
 		}//!PrintRegion
 
 		internal virtual void PrintWithContext(ChartLayer layer)
 		{
-			printer.PrintWithContext(layer);
+			printer.Print((PrintAlign)layer);
 		}//!PrintWithContext
 
         ///  <summary>
@@ -1160,24 +1160,24 @@ namespace C1.Win.DorviRoBase
 		/// </summary>
 		public virtual void PrintChart()
 		{
-			printer.printChart();
+			printer.PrintDefault();
 		}//!PrintChart
 
         #region ' Localizable Doc Tags '
         [
         DefaultValue(true),
-        LDescription("Gets or sets whether a print dialog is used when printing")
+        ChartDescription("Gets or sets whether a print dialog is used when printing")
         ]
         #endregion
         public virtual bool PrintDialogUsage
 		{
 			get
 			{
-				return printer.PrintDialogUsage;
+				return printer.ShowPrintDialog;
 			}
 			set
 			{
-				printer.PrintDialogUsage = value;
+				printer.ShowPrintDialog = value;
 			}
 
 		}//!PrintDialog usage
@@ -1187,7 +1187,7 @@ namespace C1.Win.DorviRoBase
         /// </summary>
         public virtual void PageSetup()
 		{
-			printer.PageSetup();
+			printer.OpenPageSetupDialog();
 		}//!PageSetup
 
         ///  <summary>
@@ -1195,7 +1195,7 @@ namespace C1.Win.DorviRoBase
 		/// </summary>
 		public virtual void PrintSetup()
 		{
-			printer.PrintSetup();
+			printer.OpenPrintDialog();
 		}//!PrintSetup
 
 		internal string GetFileVersion()
@@ -1341,7 +1341,7 @@ namespace C1.Win.DorviRoBase
         #region chartchangedev 
 		private EventHandler ChartChangedEventHandler;
 		
-		[LDescription("Occurs when the chart has changed.")]
+		[ChartDescription("Occurs when the chart has changed.")]
 		public event System.EventHandler ChartChanged
 		{
 			add
@@ -1379,7 +1379,7 @@ namespace C1.Win.DorviRoBase
 		/// to the same value and ensures that they remain there.
 		/// </summary>
 		[Obsolete("Instead, use UseAntiAliasedText and UseAntiAliasedGraphics to manage text and graphics antialiasing independently.")]
-		[LDescription("Gets or sets a value indicating whether to use anti-aliasing when rendering the chart.")]
+		[ChartDescription("Gets or sets a value indicating whether to use anti-aliasing when rendering the chart.")]
 		[DefaultValue(false)]
 		[ System.ComponentModel.Browsable(false) ]
 		public bool UseAntiAlias
@@ -1401,7 +1401,7 @@ namespace C1.Win.DorviRoBase
 
 
 		[DefaultValue(false)]
-		[LDescription("Gets or sets a value indicating whether to use anti-aliasing while rendering chart text (only).")]
+		[ChartDescription("Gets or sets a value indicating whether to use anti-aliasing while rendering chart text (only).")]
 		[ System.ComponentModel.DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Hidden) ]
 		public bool UseAntiAliasedText
 		{
@@ -1420,7 +1420,7 @@ namespace C1.Win.DorviRoBase
 		}
 
 		[DefaultValue(false)]
-		[LDescription("Gets or sets a value indicating whether to use anti-aliasing while rendering chart graphics (only).")]
+		[ChartDescription("Gets or sets a value indicating whether to use anti-aliasing while rendering chart graphics (only).")]
 		[ System.ComponentModel.DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Hidden) ]
 		public bool UseAntiAliasedGraphics
 		{
@@ -1442,7 +1442,7 @@ namespace C1.Win.DorviRoBase
 		#region ' onLayoutLabels '
         #region ' Localizable Doc Tags '
         [
-        LDescription("Occurs before rendering the labels.")
+        ChartDescription("Occurs before rendering the labels.")
         ]
         #endregion
         public event System.EventHandler LayoutLabels

@@ -59,7 +59,7 @@ namespace C1.Win.DorviRoBase
         #endregion
 
         #region externals
-        [DefaultValue(LegendOrientationEnum.Auto)]
+        [DefaultValue(ChartMode.ModeA)]
         [XmlAttribute]
         internal ChartMode Layout
         {
@@ -242,7 +242,7 @@ namespace C1.Win.DorviRoBase
                 int hmax = GetContentHeightVert(g, 100000);
                 if (m_compass == CompassEnum.North || m_compass == CompassEnum.South)
                 {
-                    height = ScaleMath.adjustHeight(height);
+                    height = ChartDrawing.adjustHeight(height);
                 }
                 string[] labels = s.GetLabels();
 
@@ -280,7 +280,7 @@ namespace C1.Win.DorviRoBase
                             // The header repeats over each column, so only the space below it
                             // counts. For example, hmax 130, header 10 and height 50 give
                             // ceil(120/40)+1 = 4 columns.
-                            m_col = ScaleMath.doDivWithCeiling(hmax - HeaderHeight, height - HeaderHeight) + 1;
+                            m_col = ChartDrawing.doDivWithCeiling(hmax - HeaderHeight, height - HeaderHeight) + 1;
                         }
                         else
                         {
@@ -293,7 +293,7 @@ namespace C1.Win.DorviRoBase
                         {
                             // trih is the most rows that fit in one column. It uses the row height
                             // from the previous measurement pass, so on the first pass it stays 0.
-                            trih = ScaleMath.doDivWithCeiling(height - HeaderHeight, m_rowh);
+                            trih = ChartDrawing.doDivWithCeiling(height - HeaderHeight, m_rowh);
                             if (trih < 1)
                             {
                                 trih = 1;
@@ -301,7 +301,7 @@ namespace C1.Win.DorviRoBase
                         }
                     }
 
-                    m_colser = ScaleMath.doDivWithCeiling(s.Count, m_col);
+                    m_colser = ChartDrawing.doDivWithCeiling(s.Count, m_col);
 
                     if (trih == 0)
                     {
@@ -333,7 +333,7 @@ namespace C1.Win.DorviRoBase
                         else
                         {
                             m_col++;
-                            m_colser = ScaleMath.doDivWithCeiling(s.Count, m_col);
+                            m_colser = ChartDrawing.doDivWithCeiling(s.Count, m_col);
                         }
                     }
                     // Drops a trailing column that the rounding in the loop left empty. For
@@ -487,7 +487,7 @@ namespace C1.Win.DorviRoBase
             int wmax = GetContentWidthHor(g, 100000);
             if (m_compass == CompassEnum.East || m_compass == CompassEnum.West)
             {
-                width = ScaleMath.adjustHeight(width);
+                width = ChartDrawing.adjustHeight(width);
             }
             int res = base.GetContentHeight(g, width);
             IChartSeriesInfo s = GetSeriesInfo();
@@ -525,12 +525,12 @@ namespace C1.Win.DorviRoBase
                     {
                         // The extra row absorbs rounding losses, and the loop below trims the
                         // result. For example, wmax 250 and width 100 give ceil(2.5)+1 = 4 rows.
-                        m_row = ScaleMath.doDivWithCeiling(wmax, width) + 1;
+                        m_row = ChartDrawing.doDivWithCeiling(wmax, width) + 1;
 
                         if (m_colw != 0)
                         {
                             //maximum number of entries (m_rowser) per column if we would have fixed number of rows
-                            trih = ScaleMath.doDivWithCeiling(width - HorizontalOffset, m_colw);
+                            trih = ChartDrawing.doDivWithCeiling(width - HorizontalOffset, m_colw);
                             if (trih < 1)
                             {
                                 trih = 1;
@@ -538,7 +538,7 @@ namespace C1.Win.DorviRoBase
                         }
                     }
                     //number of items in the row
-                    m_rowser = ScaleMath.doDivWithCeiling(s.Count, m_row);
+                    m_rowser = ChartDrawing.doDivWithCeiling(s.Count, m_row);
 
 
                     //!= 0 already calculated number of Legend items ...
@@ -567,7 +567,7 @@ namespace C1.Win.DorviRoBase
                         else
                         {
                             m_row++;
-                            m_rowser = ScaleMath.doDivWithCeiling(s.Count, m_row);
+                            m_rowser = ChartDrawing.doDivWithCeiling(s.Count, m_row);
                         }
                     }
                 }
@@ -678,7 +678,7 @@ namespace C1.Win.DorviRoBase
                             string[] arr2 = series.GetLabels();
                             m_rowh = MeasureMaxHeight(g, all.Width, arr2);
                             m_rowh = AdjustRowHeight(m_rowh);
-                            m_colser = ScaleMath.doDivWithCeiling(h, m_rowh);
+                            m_colser = ChartDrawing.doDivWithCeiling(h, m_rowh);
                             // Continuous legends give up one slot per column.
                             if (IsContinious)
                             {
@@ -815,7 +815,7 @@ namespace C1.Win.DorviRoBase
                             string[] arr2 = series.GetLabels();
                             int w = all.Width;
                             m_colw = MeasureMaxWidth(g, all.Height, arr2);
-                            m_rowser = ScaleMath.doDivWithCeiling(w, m_colw);
+                            m_rowser = ChartDrawing.doDivWithCeiling(w, m_colw);
                             if (IsContinious)
                             {
                                 m_rowser--;

@@ -2,7 +2,6 @@ using System.Xml.Serialization;
 using System.ComponentModel;
 using System.IO;
 using System.Xml;
-using C1.Win.Math;
 
 namespace C1.Win.DorviRoBase
 {

@@ -338,6 +338,7 @@ namespace C1.Win.VeldeRix
 		Rot3D = 2,
 	}
 
+#if REPEATED_TYPE // built from 234_C1's copy (Chart3DView.cs)
 	/// <summary>Specifies the 3D view.</summary>
 	public enum View3DEnum
 	{
@@ -350,6 +351,7 @@ namespace C1.Win.VeldeRix
 		YZ_2D_Neg = 6,
 		Custom = 7,
 	}
+#endif
 
 	/// <summary>Specifies the zone method.</summary>
 	public enum ZoneMethodEnum

@@ -127,6 +127,7 @@ namespace C1.Win.VeldeRix
         }        
 	}
 
+#if REPEATED_TYPE // built from 073_C1's copy (Style.cs)
 	/// <summary>
 	/// Describes the attributes of an area, label, legend, or plot area in the form of a chart object.
 	/// </summary>
@@ -331,4 +332,5 @@ namespace C1.Win.VeldeRix
         }
 
 	}
+#endif
 }

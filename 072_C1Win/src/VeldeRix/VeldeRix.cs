@@ -18,7 +18,7 @@ namespace C1.Win.VeldeRix
 	ToolboxItem(true),
 	ToolboxBitmap(typeof(VeldeRix)),
 	Designer(typeof(ChartDesigner)),
-	LicenseProvider(typeof(ProviderInfo))
+	LicenseProvider(typeof(C1.Util.Licensing.ProviderInfo))
 	]
 	public class VeldeRix : baseChart
 	{

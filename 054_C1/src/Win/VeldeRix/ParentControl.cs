@@ -1,9 +1,8 @@
 using System.Drawing;
 using System.Windows.Forms;
 using System.Design;
-using C1.Win.VeldeRixDesign;
 using C1.Util.Licensing;
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.Xml.Serialization;

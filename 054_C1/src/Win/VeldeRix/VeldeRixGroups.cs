@@ -19,6 +19,7 @@ namespace C1.Win.VeldeRix
 		}
 	}
 
+#if REPEATED_TYPE // built from 234_C1's copy (Chart3DVolume.cs)
 	[TypeConverter(typeof(ExpandableObjectConverter))]
     public class Chart3DGroups : INotifyChanges
 	{
@@ -179,4 +180,5 @@ namespace C1.Win.VeldeRix
 		}
 		
 	}
+#endif
 }

@@ -12,6 +12,7 @@ namespace System.Drawing
 		}
 	}
 
+#if REPEATED_TYPE // built from 234_C1's copy
 	[AttributeUsage(AttributeTargets.Assembly)]
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
 	[SmartAssembly.Attributes.DoNotObfuscateType]
@@ -21,4 +22,5 @@ namespace System.Drawing
 		{
 		}
 	}
+#endif
 }

@@ -87,7 +87,7 @@ namespace C1.Win.DorviRoBase
 			if (info != null)
 			{
 				// Licensed when the result is unrestricted, or restricted but valid.
-				isLicensed = ! (info.IsRestricted()) || info.IsValid();
+				isLicensed = ! (info.IsRestricted()) || info.IsValid;
 				// Runtime here means no entry assembly and not in design mode.
 				isRunningAtRuntime = ((Assembly.GetEntryAssembly() == null) && ! (LicenseManager.UsageMode == LicenseUsageMode.Designtime));
 			}

@@ -8,7 +8,7 @@ using System.Drawing.Imaging;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 
 namespace C1.Win.DorviRoBase
 {

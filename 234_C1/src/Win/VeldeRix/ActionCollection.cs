@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
 using System.Drawing.Design;
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 
 namespace C1.Win.VeldeRix {
 	/// <summary>

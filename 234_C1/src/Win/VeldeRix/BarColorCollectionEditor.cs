@@ -6,7 +6,7 @@ using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.Reflection;
 
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 
 namespace C1.Win.VeldeRix
 {

@@ -14,14 +14,13 @@ using System.Drawing.Printing;
 using System.Drawing.Design;
 using System.Resources;
 using C1.Win.VeldeRix;
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 using C1.Util.Licensing;
 using C1.Win.DorviRoBase;
 using System.Drawing.Drawing2D;
 using C1.Util.Localization;
 using C1.Util.Styles;
 using C1.Util.Styles.Borders;
-using C1.Util.Styles.Colors;
 
 namespace C1.Win.VeldeRix
 {
@@ -122,7 +121,7 @@ namespace C1.Win.VeldeRix
 					// otherwise the border falls back to its defaults.
 					if (bBorder)
 					{
-						newStyle.Border.BorderStyle = (C1.Win.VeldeRixBase.BorderStyleEnum)border.BorderStyle;
+						newStyle.Border.BorderStyle = (C1.Win.DorviRoBase.BorderStyleEnum)border.BorderStyle;
 						newStyle.Border.Color = border.Color;
 						newStyle.Border.Thickness = border.Thickness;
 						newStyle.Border.RadLeftTop = border.m_rad0;
@@ -534,7 +533,7 @@ namespace C1.Win.VeldeRix
 			chart.Invalidate();
 		}
 
-		void OnStyleChanged(object sender, Win.VeldeRixBase.baseChartDataEventArgs e)
+		void OnStyleChanged(object sender, Win.DorviRoBase.baseChartStyleEventArgs e)
 		{
 			NotifyChanges();
 		}
@@ -830,7 +829,7 @@ namespace C1.Win.VeldeRix
 		{
 			// Keep this condition equal to the ones in GetImageWidth and Draw. All three must
 			// agree on when the vertical continuous layout applies.
-			if (GetOrientation() == C1.Win.VeldeRixBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.Points)
+			if (GetOrientation() == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.Points)
 				return 2 * rh;
 			return rh;
 		}
@@ -843,7 +842,7 @@ namespace C1.Win.VeldeRix
 		protected override int GetImageWidth(Graphics g, int height)
 		{
 			int tem = base.GetImageWidth(g, height);
-			if (GetOrientation() == C1.Win.VeldeRixBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.Points)
+			if (GetOrientation() == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.Points)
 				return ChartDrawing.ScaleWidth(tem);
 			return tem;
 		}
@@ -856,11 +855,11 @@ namespace C1.Win.VeldeRix
 		[Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
 		public override void Draw(Graphics g, Rectangle r)
 		{
-			C1.Win.VeldeRixBase.Orientation o = GetOrientation();
+			C1.Win.DorviRoBase.Orientation o = GetOrientation();
 			// Entries are vertically centered except in the vertical continuous grid legend, where
 			// they are top aligned.
 			m_vertAlignment = C1.Util.Styles.AlignVertEnum.Center;
-			if (o == C1.Win.VeldeRixBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.Points)
+			if (o == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.Points)
 				m_vertAlignment = C1.Util.Styles.AlignVertEnum.Top;
 			// Drawing is clipped to the legend bounds, and the caller's clip is put back
 			// afterwards.
@@ -1019,7 +1018,7 @@ namespace C1.Win.VeldeRix
 			}
 			set
 			{
-				base.Orientation = (C1.Win.VeldeRixBase.Orientation)value;
+				base.Orientation = (C1.Win.DorviRoBase.Orientation)value;
 			}
 		}
 
@@ -1035,7 +1034,7 @@ namespace C1.Win.VeldeRix
 			}
 			set
 			{
-				base.Compass = (C1.Win.VeldeRixBase.CompassEnum)value;
+				base.Compass = (C1.Win.DorviRoBase.CompassEnum)value;
 			}
 		}
 

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using C1.Util.Localization;
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 using C1.Win.DorviRoBase;
 
 namespace C1.Win.VeldeRix
@@ -91,7 +91,7 @@ namespace C1.Win.VeldeRix
 
 		#region Base Methods
 
-		internal override void OnStyleChanged(object sender, b e)
+		protected override void OnStyleChanged(object sender, baseChartStyleEventArgs e)
 		{
 			// Skipped while the chart is initializing. The gray brush follows the style back
 			// colour and carries the elevation transparency as its alpha.
@@ -199,7 +199,7 @@ namespace C1.Win.VeldeRix
 
 		internal bool IsInRange(DepthPoint A_0)
 		{
-			return XAxis.IsInRange(A_0.PosX()) && YAxis.IsInRange(A_0.PosY()) && ZAxis.IsInRange(A_0.PosZ());
+			return XAxis.IsInRange(A_0.PosX) && YAxis.IsInRange(A_0.PosY) && ZAxis.IsInRange(A_0.PosZ);
 		}
 
 		internal bool IsInRange(double A_0, double A_1, double A_2)
@@ -223,7 +223,7 @@ namespace C1.Win.VeldeRix
 				
 				for (int index = 0; index < chart3DSGrid.PointData.Length; index++)
 				{
-					if (!chart3DSGrid.IsHole(chart3DSGrid.PointData[index].PosZ()))
+					if (!chart3DSGrid.IsHole(chart3DSGrid.PointData[index].PosZ))
 					{
 						vector.Setup(chart3DSGrid.PointData[index]);
 						vector.Multiply(ChartView.ProjectionMatrix);
@@ -231,14 +231,14 @@ namespace C1.Win.VeldeRix
 						// their depth is set to float.MinValue.
 						if (vector.x < -2.0 || vector.x > 2.0 || vector.y < -2.0 || vector.y > 2.0 || vector.z < -2.0 || vector.z > 2.0)
 						{
-							chart3DSGrid.PointData[index].Depth(float.MinValue);
+							chart3DSGrid.PointData[index].Depth = float.MinValue;
 						}
 						else
 						{
-							chart3DSGrid.PointData[index].Depth(vector.Distance(ChartView.CameraOffset));
+							chart3DSGrid.PointData[index].Depth = vector.Distance(ChartView.CameraOffset);
 							vector.Multiply(ChartView.ViewMatrix);
-							chart3DSGrid.PointData[index].ScreenScale((float)vector.x);
-							chart3DSGrid.PointData[index].ScreenOffset((float)vector.y);
+							chart3DSGrid.PointData[index].ScreenScale = (float)vector.x;
+							chart3DSGrid.PointData[index].ScreenOffset = (float)vector.y;
 						}
 					}
 				}
@@ -282,7 +282,7 @@ namespace C1.Win.VeldeRix
 						{
 							if (rowMeshFilter == 0 || index2 % rowMeshFilter == 0)
 							{
-								if (!chart3DSGrid.IsHole(chart3DSGrid.GetPoint(index1, index2).PosZ()))
+								if (!chart3DSGrid.IsHole(chart3DSGrid.GetPoint(index1, index2).PosZ))
 								{
 									// The last cell in a row or column is clipped to the grid
 									// edge. For example, with xCount 10, index 9 and filter 3 the
@@ -377,8 +377,8 @@ namespace C1.Win.VeldeRix
 				Color outlineColor = A_2.SymbolStyle.OutlineColor;
 				if (outlineColor.A != 0)
 					outlineColor = Color.FromArgb((int)A_1.Elevation.Transparency, outlineColor);
-				marker.OutlineColor(outlineColor);
-				marker.OutlineWidth(A_2.SymbolStyle.OutlineWidth);
+				marker.OutlineColor = outlineColor;
+				marker.OutlineWidth = A_2.SymbolStyle.OutlineWidth;
 			}
 
 			Pen meshPen = new Pen(ChartView.ForeColor, 0.001f);
@@ -393,10 +393,10 @@ namespace C1.Win.VeldeRix
 				{
 					// Reset first so a point that is skipped below is marked as not drawable
 					// instead of keeping a depth from an earlier projection.
-					points[index].Depth(float.MinValue);
-					if (A_2.IsHole(points[index].PosZ()))
+					points[index].Depth = float.MinValue;
+					if (A_2.IsHole(points[index].PosZ))
 						continue;
-					if (A_2 is Chart3DDataSetPoint && (A_2.IsHole(points[index].PosX()) || A_2.IsHole(points[index].PosY())))
+					if (A_2 is Chart3DDataSetPoint && (A_2.IsHole(points[index].PosX) || A_2.IsHole(points[index].PosY)))
 						continue;
 					if (!IsInRange(points[index]))
 						continue;
@@ -405,11 +405,11 @@ namespace C1.Win.VeldeRix
 					vector.Multiply(ChartView.ProjectionMatrix);
 					if (A_1.ChartType == Chart3DTypeEnum.Bar)
 						vector.z = -1.0;
-					points[index].Depth(vector.Distance2(ChartView.CameraOffset));
-					vector.Setup(points[index].PosX(), points[index].PosY(), points[index].PosZ());
+					points[index].Depth = vector.Distance2(ChartView.CameraOffset);
+					vector.Setup(points[index].PosX, points[index].PosY, points[index].PosZ);
 					vector.Multiply(ChartView.FinalMatrix);
-					points[index].ScreenScale((float)vector.x);
-					points[index].ScreenOffset((float)vector.y);
+					points[index].ScreenScale = (float)vector.x;
+					points[index].ScreenOffset = (float)vector.y;
 				}
 				// Points skipped below keep the depth float.MinValue. The drawing loop stops at
 				// the first such point, so it relies on this sort placing every skipped point
@@ -427,7 +427,7 @@ namespace C1.Win.VeldeRix
 			{
 				// Every point from here on was skipped during projection (hole, out of axis range,
 				// or outside the view), so nothing after it is drawn.
-				if (points[index].Depth() == float.MinValue)
+				if (points[index].Depth == float.MinValue)
 					break;
 
 				switch (A_1.ChartType)
@@ -440,12 +440,12 @@ namespace C1.Win.VeldeRix
 					{
 						Chart3DDataSetPoint pointSet = (Chart3DDataSetPoint)A_2;
 						int series = points[index].sortIndex;
-						int pointIndex = points[index].Index();
+						int pointIndex = points[index].Index;
 						visible = pointSet.SeriesCollection[series].Visible;
 						if (pointSet.SeriesCollection[series].Connected && pointIndex + 1 < pointSet.SeriesCollection[series].Count)
 						{
 							nextPoint = (DepthPoint)pointSet.GetPointInternal(series, pointIndex + 1);
-							if (pointSet.IsHole(nextPoint.PosX()) || pointSet.IsHole(nextPoint.ScreenOffset()) || pointSet.IsHole(nextPoint.PosZ()))
+							if (pointSet.IsHole(nextPoint.PosX) || pointSet.IsHole(nextPoint.ScreenOffset) || pointSet.IsHole(nextPoint.PosZ))
 								nextPoint = null;
 						}
 					}
@@ -454,8 +454,8 @@ namespace C1.Win.VeldeRix
 
 					Chart3DLineStyle lineStyle = A_2.GetLStyleByHash(A_2.PointData[index].sortIndex);
 					if (nextPoint != null)
-						DrawLine3D(A_0, lineStyle, points[index].ScreenScale(), points[index].ScreenOffset(), nextPoint.ScreenScale(), nextPoint.ScreenOffset());
-					DrawSymbol(A_0, A_1, points[index], marker, A_2.GetSStyleByHash(points[index].sortIndex), lineStyle, A_2.SymbolStyle.Size, points[index].PosZ(), useContourData);
+						DrawLine3D(A_0, lineStyle, points[index].ScreenScale, points[index].ScreenOffset, nextPoint.ScreenScale, nextPoint.ScreenOffset);
+					DrawSymbol(A_0, A_1, points[index], marker, A_2.GetSStyleByHash(points[index].sortIndex), lineStyle, A_2.SymbolStyle.Size, points[index].PosZ, useContourData);
 					break;
 				}
 				case Chart3DTypeEnum.Bar:
@@ -492,14 +492,14 @@ namespace C1.Win.VeldeRix
 			double cameraDistance = ChartView.CameraPoint.Length();
 			if (A_1.Elevation.DropLines && A_5 != null)
 			{
-				veldeRixVector floorPoint = new veldeRixVector(A_2.PosX(), A_2.PosY(), A_2.PosZ());
+				veldeRixVector floorPoint = new veldeRixVector(A_2.PosX, A_2.PosY, A_2.PosZ);
 				floorPoint.Multiply(ChartView.ProjectionMatrix);
 				floorPoint.z = -1.0;
 				floorPoint.Multiply(ChartView.ViewMatrix);
-				DrawLine3D(A_0, A_5, A_2.ScreenScale(), A_2.ScreenOffset(), (float)floorPoint.x, (float)floorPoint.y);
+				DrawLine3D(A_0, A_5, A_2.ScreenScale, A_2.ScreenOffset, (float)floorPoint.x, (float)floorPoint.y);
 			}
 
-			PointF[] points = new PointF[] { new PointF(A_2.ScreenScale(), A_2.ScreenOffset()) };
+			PointF[] points = new PointF[] { new PointF(A_2.ScreenScale, A_2.ScreenOffset) };
 			// Same as DrawLine3D: the marker is drawn untransformed, so its size is in pixels.
 			A_0.TransformPoints(CoordinateSpace.Page, CoordinateSpace.World, points);
 			GraphicsState state = A_0.Save();
@@ -507,14 +507,14 @@ namespace C1.Win.VeldeRix
 			if (A_4 == null)
 			{
 				if (A_1.Contour.IsZoned)
-					A_3.FillColor(A_1.Contour.a(A_7, A_3.FillColor()));
+					A_3.FillColor = A_1.Contour.a(A_7, A_3.FillColor);
 				if (A_1.Elevation.DepthCue)
 				{
 					// The size is scaled by how close the point is compared with the camera's
 					// distance from the origin. At equal distance scale is 1, so the size becomes
 					// A_6 * 1.5.
 					double scale = cameraDistance / ChartView.CameraPoint.Distance(A_2);
-					A_3.MarkerSize((int)(A_6 * (scale + 0.5)));
+					A_3.MarkerSize = (int)(A_6 * (scale + 0.5));
 				}
 				A_3.DrawMarker(A_0, points[0]);
 			}
@@ -531,8 +531,8 @@ namespace C1.Win.VeldeRix
 					Color outlineColor = A_4.OutlineColor;
 					if (fillColor.A == 255)
 						outlineColor = Color.FromArgb((int)A_1.Elevation.Transparency, outlineColor);
-					marker.OutlineColor(outlineColor);
-					marker.OutlineWidth(A_4.OutlineWidth);
+					marker.OutlineColor = outlineColor;
+					marker.OutlineWidth = A_4.OutlineWidth;
 				}
 				if (A_1.Contour.IsZoned)
 				{
@@ -542,14 +542,14 @@ namespace C1.Win.VeldeRix
 						// The column index is sortIndex % CountY; ContourData is indexed in the
 						// same grid order as the bars.
 						double contourValue = A_1.ChartData.ContourData[ChartDrawing.c(A_2.sortIndex, grid.CountY), A_2.sortIndex % grid.CountY];
-						marker.FillColor(A_1.Contour.a(contourValue, marker.FillColor()));
+						marker.FillColor = A_1.Contour.a(contourValue, marker.FillColor);
 					}
 					else
-						marker.FillColor(A_1.Contour.a(A_2.PosZ(), marker.FillColor()));
+						marker.FillColor = A_1.Contour.a(A_2.PosZ, marker.FillColor);
 				}
 				if (A_1.Elevation.DepthCue)
 				{
-					veldeRixVector rotated = new veldeRixVector(A_2.PosX(), A_2.PosY(), A_2.PosZ());
+					veldeRixVector rotated = new veldeRixVector(A_2.PosX, A_2.PosY, A_2.PosZ);
 					rotated.Multiply(ChartView.ProjectionMatrix);
 					rotated.Multiply(ChartView.RotationMatrix);
 					// Perspective scaling. For example, Perspective 10 and rotated.z 2 give Size *
@@ -557,15 +557,15 @@ namespace C1.Win.VeldeRix
 					double size = A_4.Size * ChartView.Perspective / (ChartView.Perspective - rotated.z);
 					if (size < 1.0)
 						size = 1.0;
-					marker.MarkerSize((int)size);
+					marker.MarkerSize = (int)size;
 					// Hashtable.Add throws on a duplicate key. The table is cleared at the start
 					// of each point-chart pass, so each key must occur once per pass.
 					if (DepthCueTable != null)
 					{
 						if (A_1.ChartData.Set.DataLayout == Chart3DDataLayoutEnum.XYZList)
-							DepthCueTable.Add(A_1.ChartData.SetPoint.GetSeriesPointOffset(A_2.sortIndex, A_2.Index()), marker.MarkerSize());
+							DepthCueTable.Add(A_1.ChartData.SetPoint.GetSeriesPointOffset(A_2.sortIndex, A_2.Index), marker.MarkerSize);
 						else
-							DepthCueTable.Add(A_2.sortIndex, marker.MarkerSize());
+							DepthCueTable.Add(A_2.sortIndex, marker.MarkerSize);
 					}
 				}
 				marker.DrawMarker(A_0, points[0]);
@@ -581,7 +581,7 @@ namespace C1.Win.VeldeRix
 		{
 			Chart3DBar bar = A_1.Bar;
 			Chart3DElevation elevation = A_1.Elevation;
-			veldeRixVector position = new veldeRixVector(A_2.PosX(), A_2.PosY(), A_2.PosZ());
+			veldeRixVector position = new veldeRixVector(A_2.PosX, A_2.PosY, A_2.PosZ);
 			position.Multiply(ChartView.ProjectionMatrix);
 
 			float colOffset = bar.ColumnWidth * 0.5f;
@@ -619,7 +619,7 @@ namespace C1.Win.VeldeRix
 			Color barColor = bar.GetBarColor(ChartDrawing.c(A_2.sortIndex, A_4.CountY), A_2.sortIndex % A_4.CountY);
 			if (barColor.IsEmpty)
 			{
-				if (A_2.PosZ() > A_1.Bar.Origin)
+				if (A_2.PosZ > A_1.Bar.Origin)
 					barColor = elevation.SurfaceTopColor;
 				else
 					barColor = elevation.SurfaceBottomColor;
@@ -637,11 +637,11 @@ namespace C1.Win.VeldeRix
 			// used.
 			if (A_1.Contour.IsZoned)
 			{
-				veldeRixVector top = new veldeRixVector(A_2.PosX(), A_2.PosY(), A_2.PosZ());
+				veldeRixVector top = new veldeRixVector(A_2.PosX, A_2.PosY, A_2.PosZ);
 				double topDistance = top.Distance(ChartView.CameraPoint);
 				top.z = A_1.Bar.Origin;
 				if (top.Distance(ChartView.CameraPoint) > topDistance)
-					barColor = A_1.Contour.a(A_2.PosZ(), baseColor);
+					barColor = A_1.Contour.a(A_2.PosZ, baseColor);
 				else
 					barColor = A_1.Contour.a(A_1.Bar.Origin, baseColor);
 			}
@@ -659,7 +659,7 @@ namespace C1.Win.VeldeRix
 				}
 			}
 
-			if (A_2.PosZ() > A_1.Bar.Origin)
+			if (A_2.PosZ > A_1.Bar.Origin)
 				A_3.Color = elevation.MeshTopColor;
 			else
 				A_3.Color = elevation.MeshBottomColor;

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Serialization;
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 using C1.Win.DorviRoBase;
 using C1.Util.Localization;
 
@@ -799,7 +799,7 @@ namespace C1.Win.VeldeRix
 
 			Matrix2 rotation = new Matrix2(_view.RotationMatrix);
 			rotation.Scale( _view.XScale , _view.YScale , 1.0f );
-			rotation.Translate( center.PosX() , center.PosY() , center.PosZ() );
+			rotation.Translate( center.PosX , center.PosY , center.PosZ );
 
 			Matrix2 inverse = new Matrix2();
 			veldeRixVector camera = new veldeRixVector( _view.CameraOffset );
@@ -817,7 +817,7 @@ namespace C1.Win.VeldeRix
 				inverse.RotateAxis( AxisTypeEnum.AxisY , Math.PI/2 );
 			}
 
-			inverse.Translate( -center.PosX() ,- center.PosY() , -center.PosZ() );
+			inverse.Translate( -center.PosX ,- center.PosY , -center.PosZ );
 			camera.Multiply( inverse );
 
 			bool isShifted = false; 
@@ -839,7 +839,7 @@ namespace C1.Win.VeldeRix
 					inverse.RotateAxis( AxisTypeEnum.AxisY , Math.PI / 2 );
 				}				
 
-				inverse.Translate( -center.PosX() ,- center.PosY() , -center.PosZ() );
+				inverse.Translate( -center.PosX ,- center.PosY , -center.PosZ );
 				camera.Copy( _view.CameraOffset );
 				camera.Multiply( inverse );	
 			}
@@ -1227,7 +1227,7 @@ namespace C1.Win.VeldeRix
 			}
 			set
 			{
-				this.annotation.AnnoFormat = (C1.Win.VeldeRixBase.AnnotationFormatEnum)value;
+				this.annotation.AnnoFormat = (C1.Win.DorviRoBase.AnnotationFormatEnum)value;
 				// The format changes the range rounding and step, so the range is recomputed
 				// before the view matrices are rebuilt.
 				RecalculateRange();
@@ -1767,7 +1767,7 @@ namespace C1.Win.VeldeRix
                 }
 				// deltaX is the smallest time step for the current format. It is the floor for the
 				// major step and the grid for snapping the ends.
-				deltaX = DateTimeAnnotation.getMinDt( 0 , (C1.Win.VeldeRixBase.AnnotationFormatEnum)AnnoFormat, oldNF );
+				deltaX = DateTimeAnnotation.getMinDt( 0 , (C1.Win.DorviRoBase.AnnotationFormatEnum)AnnoFormat, oldNF );
 			}
 
             double currRange = max - min;
@@ -1868,7 +1868,7 @@ namespace C1.Win.VeldeRix
                         if (currRange < deltaX)
                             _delta = deltaX;
                         else
-                            _delta = DateTimeAnnotation.getMinDt(currRange, (C1.Win.VeldeRixBase.AnnotationFormatEnum)AnnoFormat, oldNF);
+                            _delta = DateTimeAnnotation.getMinDt(currRange, (C1.Win.DorviRoBase.AnnotationFormatEnum)AnnoFormat, oldNF);
 					}
 					else
 					{
@@ -2021,7 +2021,7 @@ namespace C1.Win.VeldeRix
 				! annoRotated && 
 				labels.Count == 0 && title.Length == 0 && gridStyle.isDefault && 
 				annoMethod == AnnotationMethodEnum.Values && annoPosition == AnnoPositionEnum.Both 
-                && annotation.AnnoFormat == C1.Win.VeldeRixBase.AnnotationFormatEnum.NumericGeneral && annotation.AnnoFormatString.Length == 0 && annotation.AnnotationRotation == 0))
+                && annotation.AnnoFormat == C1.Win.DorviRoBase.AnnotationFormatEnum.NumericGeneral && annotation.AnnoFormatString.Length == 0 && annotation.AnnotationRotation == 0))
 			{
 				return true;
 			}

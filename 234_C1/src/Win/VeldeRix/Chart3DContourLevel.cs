@@ -8,7 +8,7 @@ namespace C1.Win.VeldeRix
 	/// <summary>
 	/// A class that defines the properties of a level in a Chart3DContour.
 	/// </summary>
-	[TypeConverter(typeof(C1.Win.VeldeRixBase.dorviRoTypeConverter))]
+	[TypeConverter(typeof(C1.Win.DorviRoBase.dorviRoTypeConverter))]
 
 	public class Chart3DContourLevel : IComparable
 	{

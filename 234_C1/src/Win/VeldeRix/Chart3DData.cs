@@ -38,7 +38,7 @@ namespace C1.Win.VeldeRix
             // Unknown types map to an empty string, and StringToType maps unknown names to null.
             return String.Empty;
         }
-        string ICustomSerializer.TypeToString(object member)
+        string ICustomSerializer.GetTypeName(object member)
         {
             return TypeToString(member);
         }
@@ -60,7 +60,7 @@ namespace C1.Win.VeldeRix
                 default: return null;
             }
         }
-        Type ICustomSerializer.StringToType(string member)
+        Type ICustomSerializer.GetTypeByName(string member)
         {
             return StringToType(member);
         }

@@ -214,7 +214,7 @@ namespace C1.Win.VeldeRix
 			get
 			{
 				DepthPoint p =  GetPoint(col, row);
-				return new Chart3DPoint(p.PosX(), p.PosY(), p.PosZ());
+				return new Chart3DPoint(p.PosX, p.PosY, p.PosZ);
 			}
 			set 
 			{

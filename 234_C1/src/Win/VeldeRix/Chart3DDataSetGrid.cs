@@ -640,7 +640,7 @@ namespace C1.Win.VeldeRix
                 this.maxZValue = double.NaN;
                 foreach (DepthPoint p in this.pointData)
                 {
-                    this.UpdateRange(p.PosZ(), ref this.minZValue, ref this.maxZValue);
+                    this.UpdateRange(p.PosZ, ref this.minZValue, ref this.maxZValue);
                 }
 
                 this.syncNeeded = true;
@@ -675,9 +675,9 @@ namespace C1.Win.VeldeRix
                             this.pointData[index] = new DepthPoint();
                         }
 
-                        this.pointData[index].PosX(this.minXValue + i * this.columnDeltaValue);
-                        this.pointData[index].PosY(this.minYValue + j * this.rowDeltaValue);
-                        this.pointData[index].PosZ(this.gridValues[i, j]);
+                        this.pointData[index].PosX = this.minXValue + i * this.columnDeltaValue;
+                        this.pointData[index].PosY = this.minYValue + j * this.rowDeltaValue;
+                        this.pointData[index].PosZ = this.gridValues[i, j];
                         this.pointData[index].sortIndex = i * this.rowCountValue + j;
                         index++;
                     }

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using System.Xml.Serialization;
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 using C1.Util.Localization;
 
 namespace C1.Win.VeldeRix
@@ -614,9 +614,9 @@ namespace C1.Win.VeldeRix
 					// point.
 					if (d == null)
 						return;
-					x = (float)d.PosX();
-					y = (float)d.PosY();
-					z = (float)d.PosZ();
+					x = (float)d.PosX;
+					y = (float)d.PosY;
+					z = (float)d.PosZ;
 					break;
 			}
 			veldeRixVector p = new veldeRixVector(x, y, this.mChart.ChartArea.AxisZ.Max);

@@ -3,7 +3,7 @@ using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using C1.Util.Localization;
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 
 
 namespace C1.Win.VeldeRix

@@ -6,7 +6,7 @@ using System.Globalization;
 using System.ComponentModel;
 using System.Xml.Serialization;
 using C1.Util.Localization;
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 
 namespace C1.Win.VeldeRix
 {
@@ -2273,7 +2273,7 @@ namespace C1.Win.VeldeRix
 		{
 			if (ChartArea != null)
 			{
-				SetViewport(args.HorizontalShift(), args.VerticalShift(), args.Scale());
+				SetViewport(args.HorizontalShift, args.VerticalShift, args.Scale);
 			}
 		}
 

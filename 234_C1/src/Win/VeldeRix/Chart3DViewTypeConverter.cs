@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Reflection;
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 
 
 namespace C1.Win.VeldeRix

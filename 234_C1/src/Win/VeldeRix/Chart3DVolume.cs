@@ -1089,7 +1089,7 @@ namespace C1.Win.VeldeRix
 		internal VeldeRix chartControl;
 
 		#region Events
-		internal event dataChangedHandler DataChanged;
+		internal event ChartEventHandler DataChanged;
 
 		internal void DataChangedHandler(Chart3DGroupsEventArgs e)
 		{

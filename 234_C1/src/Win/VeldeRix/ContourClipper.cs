@@ -65,7 +65,7 @@ namespace C1.Win.VeldeRix
                 case 15:
                     // Every corner is at or above level, so the whole cell is filled and there is
                     // no crossing point.
-                    aList.Polylines().Add(new PointF[]{p0, p1, p2, p3});
+                    aList.Polylines.Add(new PointF[]{p0, p1, p2, p3});
                     break;
 
                 // case 1.0.0.0 //             
@@ -77,11 +77,11 @@ namespace C1.Win.VeldeRix
                         PointF ac = Interpolate(p0, p3, v0, v3, level);
                         PointF ab = Interpolate(p0, p1, v0, v1, level);
 
-                        aList.Points().Add(ac);
-                        aList.Points().Add(ab);
+                        aList.Points.Add(ac);
+                        aList.Points.Add(ab);
                         // Triangle cut off at the one high corner, p0. The crossings on edges 0–3
                         // and 0–1 close it.
-                        aList.Polylines().Add(new PointF[]{ac, ab, p0});
+                        aList.Polylines.Add(new PointF[]{ac, ab, p0});
                         break;
                     }
 
@@ -91,11 +91,11 @@ namespace C1.Win.VeldeRix
                         PointF ac = Interpolate(p0, p3, v0, v3, level);
                         PointF ab = Interpolate(p0, p1, v0, v1, level);
 
-                        aList.Points().Add(ac);
-                        aList.Points().Add(ab);
+                        aList.Points.Add(ac);
+                        aList.Points.Add(ab);
                         // This is the complement of case 1: a pentagon covering everything except
                         // the low corner p0. It uses the same two crossing points as case 1.
-                        aList.Polylines().Add(new PointF[]{ac, ab, p1, p2, p3});
+                        aList.Polylines.Add(new PointF[]{ac, ab, p1, p2, p3});
                         break;
                     }
 
@@ -105,9 +105,9 @@ namespace C1.Win.VeldeRix
                         PointF ab = Interpolate(p0, p1, v0, v1, level);
                         PointF af = Interpolate(p1, p2, v1, v2, level);
 
-                        aList.Points().Add(ab);
-                        aList.Points().Add(af);
-                        aList.Polylines().Add(new PointF[]{ab, af, p1});
+                        aList.Points.Add(ab);
+                        aList.Points.Add(af);
+                        aList.Polylines.Add(new PointF[]{ab, af, p1});
                         break;
                     }
 
@@ -117,9 +117,9 @@ namespace C1.Win.VeldeRix
                         PointF ab = Interpolate(p0, p1, v0, v1, level);
                         PointF af = Interpolate(p1, p2, v1, v2, level);
 
-                        aList.Points().Add(ab);
-                        aList.Points().Add(af);
-                        aList.Polylines().Add(new PointF[]{p0, p3, p2, af, ab});
+                        aList.Points.Add(ab);
+                        aList.Points.Add(af);
+                        aList.Polylines.Add(new PointF[]{p0, p3, p2, af, ab});
                         break;
                     }
 
@@ -129,11 +129,11 @@ namespace C1.Win.VeldeRix
                         PointF ac = Interpolate(p0, p3, v0, v3, level);
                         PointF af = Interpolate(p1, p2, v1, v2, level);
 
-                        aList.Points().Add(ac);
-                        aList.Points().Add(af);
+                        aList.Points.Add(ac);
+                        aList.Points.Add(af);
                         // Two adjacent high corners give a four-sided strip cut off by a line
                         // running from edge 0–3 to edge 1–2.
-                        aList.Polylines().Add(new PointF[]{ac, af, p1, p0});
+                        aList.Polylines.Add(new PointF[]{ac, af, p1, p0});
                         break;
                     }
 
@@ -143,9 +143,9 @@ namespace C1.Win.VeldeRix
                         PointF ad = Interpolate(p3, p2, v3, v2, level);
                         PointF af = Interpolate(p1, p2, v1, v2, level);
 
-                        aList.Points().Add(ad);
-                        aList.Points().Add(af);
-                        aList.Polylines().Add(new PointF[]{af, ad, p2});
+                        aList.Points.Add(ad);
+                        aList.Points.Add(af);
+                        aList.Polylines.Add(new PointF[]{af, ad, p2});
                         break;
                     }
 
@@ -155,9 +155,9 @@ namespace C1.Win.VeldeRix
                         PointF ad = Interpolate(p3, p2, v3, v2, level);
                         PointF af = Interpolate(p1, p2, v1, v2, level);
 
-                        aList.Points().Add(ad);
-                        aList.Points().Add(af);
-                        aList.Polylines().Add(new PointF[]{af, ad, p3, p0, p1});
+                        aList.Points.Add(ad);
+                        aList.Points.Add(af);
+                        aList.Polylines.Add(new PointF[]{af, ad, p3, p0, p1});
                         break;
                     }
 
@@ -167,9 +167,9 @@ namespace C1.Win.VeldeRix
                         PointF ac = Interpolate(p0, p3, v0, v3, level);
                         PointF ad = Interpolate(p3, p2, v3, v2, level);
 
-                        aList.Points().Add(ac);
-                        aList.Points().Add(ad);
-                        aList.Polylines().Add(new PointF[]{ac, ad, p3});
+                        aList.Points.Add(ac);
+                        aList.Points.Add(ad);
+                        aList.Polylines.Add(new PointF[]{ac, ad, p3});
                         break;
                     }
 
@@ -179,9 +179,9 @@ namespace C1.Win.VeldeRix
                         PointF ac = Interpolate(p0, p3, v0, v3, level);
                         PointF ad = Interpolate(p3, p2, v3, v2, level);
 
-                        aList.Points().Add(ac);
-                        aList.Points().Add(ad);
-                        aList.Polylines().Add(new PointF[]{ad, ac, p0, p1, p2});
+                        aList.Points.Add(ac);
+                        aList.Points.Add(ad);
+                        aList.Polylines.Add(new PointF[]{ad, ac, p0, p1, p2});
                         break;
                     }
 
@@ -195,24 +195,24 @@ namespace C1.Win.VeldeRix
                         PointF af = Interpolate(p1, p2, v1, v2, level);
                         PointF ab = Interpolate(p0, p1, v0, v1, level);
 
-                        aList.Points().Add(ac);
-                        aList.Points().Add(ad);
-                        aList.Points().Add(ab);
-                        aList.Points().Add(af);
+                        aList.Points.Add(ac);
+                        aList.Points.Add(ad);
+                        aList.Points.Add(ab);
+                        aList.Points.Add(af);
 
                         if (!isSaddle)
                         {
                             // The centre is at or above level, so the high corners p0 and p2 join
                             // through the middle into one hexagon. The hexagon goes round the cell
                             // and skips the low corners p1 and p3.
-                            aList.Polylines().Add(new PointF[]{p0, ac, ad, p2, af, ab});
+                            aList.Polylines.Add(new PointF[]{p0, ac, ad, p2, af, ab});
                         }
                         else
                         {
                             // Reached only through the swap from num 10 with a low centre. The
                             // high corners p3 and p1 are cut off as two separate triangles.
-                            aList.Polylines().Add(new PointF[]{p3, ac, ad});
-                            aList.Polylines().Add(new PointF[]{p1, af, ab});
+                            aList.Polylines.Add(new PointF[]{p3, ac, ad});
+                            aList.Polylines.Add(new PointF[]{p1, af, ab});
                         }
                         break;
                     }
@@ -223,9 +223,9 @@ namespace C1.Win.VeldeRix
                         PointF ab = Interpolate(p0, p1, v0, v1, level);
                         PointF ad = Interpolate(p3, p2, v3, v2, level);
 
-                        aList.Points().Add(ab);
-                        aList.Points().Add(ad);
-                        aList.Polylines().Add(new PointF[]{ab, ad, p2, p1});
+                        aList.Points.Add(ab);
+                        aList.Points.Add(ad);
+                        aList.Polylines.Add(new PointF[]{ab, ad, p2, p1});
                         break;
                     }
 
@@ -235,9 +235,9 @@ namespace C1.Win.VeldeRix
                         PointF ab = Interpolate(p0, p1, v0, v1, level);
                         PointF ad = Interpolate(p3, p2, v3, v2, level);
 
-                        aList.Points().Add(ab);
-                        aList.Points().Add(ad);
-                        aList.Polylines().Add(new PointF[]{ab, ad, p3, p0});
+                        aList.Points.Add(ab);
+                        aList.Points.Add(ad);
+                        aList.Polylines.Add(new PointF[]{ab, ad, p3, p0});
                         break;
                     }
 
@@ -247,9 +247,9 @@ namespace C1.Win.VeldeRix
                         PointF ac = Interpolate(p0, p3, v0, v3, level);
                         PointF af = Interpolate(p1, p2, v1, v2, level);
 
-                        aList.Points().Add(ac);
-                        aList.Points().Add(af);
-                        aList.Polylines().Add(new PointF[]{ac, af, p2, p3});
+                        aList.Points.Add(ac);
+                        aList.Points.Add(af);
+                        aList.Polylines.Add(new PointF[]{ac, af, p2, p3});
                         break;
                     }
                     // case 0.1.0.1  (SADDLE)
@@ -261,23 +261,23 @@ namespace C1.Win.VeldeRix
                         PointF ac = Interpolate(p0, p3, v0, v3, level);
                         PointF ab = Interpolate(p0, p1, v0, v1, level);
 
-                        aList.Points().Add(ad);
-                        aList.Points().Add(af);
-                        aList.Points().Add(ac);
-                        aList.Points().Add(ab);
+                        aList.Points.Add(ad);
+                        aList.Points.Add(af);
+                        aList.Points.Add(ac);
+                        aList.Points.Add(ab);
 
                         if (!isSaddle)
                         {
                             // The centre is at or above level, so p1 and p3 join into one hexagon
                             // that skips the low corners p0 and p2.
-                            aList.Polylines().Add(new PointF[]{p3, ad, af, p1, ab, ac});
+                            aList.Polylines.Add(new PointF[]{p3, ad, af, p1, ab, ac});
                         }
                         else
                         {
                             // Reached only through the swap from num 5 with a low centre. The high
                             // corners p2 and p0 each get their own triangle.
-                            aList.Polylines().Add(new PointF[]{p2, ad, af});
-                            aList.Polylines().Add(new PointF[]{p0, ab, ac});
+                            aList.Polylines.Add(new PointF[]{p2, ad, af});
+                            aList.Polylines.Add(new PointF[]{p0, ab, ac});
                         }
                         break;
                     }
@@ -334,7 +334,7 @@ namespace C1.Win.VeldeRix
         private static Point3D Interpolate(Point3D from, Point3D to, double v0, double v1, double level)
         {
             double aDl = Fraction(v0, v1, level);
-            return new Point3D(from.X() + aDl*(to.X() - from.X()), from.Y() + aDl*(to.Y() - from.Y()), from.Z() + aDl*(to.Z() - from.Z()));
+            return new Point3D(from.X + aDl*(to.X - from.X), from.Y + aDl*(to.Y - from.Y), from.Z + aDl*(to.Z - from.Z));
         }
         #endregion
 
@@ -393,12 +393,12 @@ namespace C1.Win.VeldeRix
                         // of those corners keeps its own triangle.
                         if (centerCode == '1')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, c3, m4}, new int[]{0, 5, 2, 3}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, c3, m4}, new int[]{0, 5, 2, 3}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m3, c3, m4}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m3, c3, m4}, new int[]{0, 2}));
                         }
                         break;
                     }
@@ -415,12 +415,12 @@ namespace C1.Win.VeldeRix
                         // into one hexagon, and any other centre leaves two corner triangles.
                         if (centerCode == '1')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, m3, m4}, new int[]{1, 2, 4, 5}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, m3, m4}, new int[]{1, 2, 4, 5}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m4}, new int[]{1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m2, c2, m3}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m4}, new int[]{1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m2, c2, m3}, new int[]{0, 2}));
                         }
                         break;
                     }
@@ -437,12 +437,12 @@ namespace C1.Win.VeldeRix
 
                         if (centerCode == '1')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, m3, m4}, new int[]{1, 2, 3, 4}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, m3, m4}, new int[]{1, 2, 3, 4}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m4}, new int[]{1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m2, c2, m3}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m4}, new int[]{1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m2, c2, m3}, new int[]{0, 2}));
                         }
                         break;
                     }
@@ -456,12 +456,12 @@ namespace C1.Win.VeldeRix
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
                         if (centerCode == '1')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, c3, m4}, new int[]{0, 5, 2, 3}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, c3, m4}, new int[]{0, 5, 2, 3}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m3, c3, m4}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m3, c3, m4}, new int[]{0, 2}));
                         }
                         break;
                     }
@@ -483,23 +483,23 @@ namespace C1.Win.VeldeRix
                         // strips.
                         if (centerCode == '1')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, m5, m6, m7, m8}, new int[]{0, 7, 1, 2, 3, 4, 5, 6}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, m5, m6, m7, m8}, new int[]{0, 7, 1, 2, 3, 4, 5, 6}));
                         }
                         else if (centerCode == '2')
                         {
                             // With the centre above high, the strips near c0 and c2 stay separate.
                             // The strips fall between the crossings on edges 0–1 and 0–3, and
                             // between those on 1–2 and 2–3.
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m7, m8}, new int[]{0, 3, 1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m3, m4, m5, m6}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m7, m8}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m3, m4, m5, m6}, new int[]{0, 3, 1, 2}));
                         }
                         else
                         {
                             // With the centre below low, the pairing moves to the strips along
                             // edges 0–1/1–2 and 2–3/0–3. This is the opposite choice from the '2'
                             // branch.
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m5, m6, m7, m8}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m5, m6, m7, m8}, new int[]{0, 3, 1, 2}));
                         }
                         break;
                     }
@@ -517,17 +517,17 @@ namespace C1.Win.VeldeRix
                         Point3D m8 = Interpolate(c0, c3, v0, v3, high);
                         if (centerCode == '1')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, m5, m6, m7, m8}, new int[]{0, 7, 1, 2, 3, 4, 5, 6}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, m5, m6, m7, m8}, new int[]{0, 7, 1, 2, 3, 4, 5, 6}));
                         }
                         else if (centerCode == '0')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m7, m8}, new int[]{0, 3, 1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m3, m4, m5, m6}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m7, m8}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m3, m4, m5, m6}, new int[]{0, 3, 1, 2}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m5, m6, m7, m8}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m5, m6, m7, m8}, new int[]{0, 3, 1, 2}));
                         }
                         break;
                     }
@@ -550,12 +550,12 @@ namespace C1.Win.VeldeRix
                         // low corner.
                         if (centerCode == '1' || centerCode == '0')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4, m7, m8}, new int[]{0, 6, 2, 3, 4, 5}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4, m7, m8}, new int[]{0, 6, 2, 3, 4, 5}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m3, m4, m7, m8}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m3, m4, m7, m8}, new int[]{0, 3, 1, 2}));
                         }
                         break;
                     }
@@ -573,12 +573,12 @@ namespace C1.Win.VeldeRix
                         // low splits the shape.
                         if (centerCode == '1' || centerCode == '2')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4, m7, m8}, new int[]{0, 6, 2, 3, 4, 5}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4, m7, m8}, new int[]{0, 6, 2, 3, 4, 5}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m3, m4, m7, m8}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m3, m4, m7, m8}, new int[]{0, 3, 1, 2}));
                         }
                         break;
                     }
@@ -594,12 +594,12 @@ namespace C1.Win.VeldeRix
                         Point3D m6 = Interpolate(c0, c3, v0, v3, high);
                         if (centerCode == '1' || centerCode == '0')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, m5, c3, m6}, new int[]{0, 6, 1, 2, 3, 4}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, m5, c3, m6}, new int[]{0, 6, 1, 2, 3, 4}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m5, c3, m6}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m5, c3, m6}, new int[]{0, 2}));
                         }
                         break;
                     }
@@ -617,12 +617,12 @@ namespace C1.Win.VeldeRix
                         {
                             // The index array here has five entries, where the mirrored case
                             // "2021" has six.
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, m5, c3, m6}, new int[]{0, 6, 1, 2, 3}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, m5, c3, m6}, new int[]{0, 6, 1, 2, 3}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m5, c3, m6}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m5, c3, m6}, new int[]{0, 2}));
                         }
                         break;
                     }
@@ -638,12 +638,12 @@ namespace C1.Win.VeldeRix
                         Point3D m6 = Interpolate(c0, c3, v0, v3, high);
                         if (centerCode == '1' || centerCode == '0')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4, m5, m6}, new int[]{1, 2, 3, 4, 5, 6}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4, m5, m6}, new int[]{1, 2, 3, 4, 5, 6}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m6}, new int[]{1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m2, m3, m4, m5}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m6}, new int[]{1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m2, m3, m4, m5}, new int[]{0, 3, 1, 2}));
                         }
                         break;
                     }
@@ -659,12 +659,12 @@ namespace C1.Win.VeldeRix
                         Point3D m6 = Interpolate(c0, c3, v0, v3, low);
                         if (centerCode == '1' || centerCode == '2')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4, m5, m6}, new int[]{1, 2, 3, 4, 5, 6}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4, m5, m6}, new int[]{1, 2, 3, 4, 5, 6}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m6}, new int[]{1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m2, m3, m4, m5}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m6}, new int[]{1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m2, m3, m4, m5}, new int[]{0, 3, 1, 2}));
                         }
                         break;
                     }
@@ -680,12 +680,12 @@ namespace C1.Win.VeldeRix
                         Point3D m6 = Interpolate(c0, c3, v0, v3, low);
                         if (centerCode == '1' || centerCode == '0')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, m4, m5, m6}, new int[]{0, 6, 1, 2, 4, 5}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, m4, m5, m6}, new int[]{0, 6, 1, 2, 4, 5}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m5, m6}, new int[]{0, 3, 1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m3, c2, m4}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m5, m6}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m3, c2, m4}, new int[]{0, 2}));
                         }
                         break;
                     }
@@ -701,12 +701,12 @@ namespace C1.Win.VeldeRix
                         Point3D m6 = Interpolate(c0, c3, v0, v3, high);
                         if (centerCode == '1' || centerCode == '2')
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, m4, m5, m6}, new int[]{0, 6, 1, 2, 4, 5}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, m4, m5, m6}, new int[]{0, 6, 1, 2, 4, 5}));
                         }
                         else
                         {
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m5, m6}, new int[]{0, 3, 1, 2}));
-                            result.Polygons().Add(new Polygon3D(new Point3D[]{m3, c2, m4}, new int[]{0, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m5, m6}, new int[]{0, 3, 1, 2}));
+                            result.Polygons.Add(new Polygon3D(new Point3D[]{m3, c2, m4}, new int[]{0, 2}));
                         }
                         break;
                     }
@@ -714,7 +714,7 @@ namespace C1.Win.VeldeRix
                     {
                         // The whole cell is inside the band. It is kept as one quad with no
                         // crossing vertices.
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, c1, c2, c3}, new int[0]));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, c1, c2, c3}, new int[0]));
                         break;
                     }
                 case "2221":
@@ -724,7 +724,7 @@ namespace C1.Win.VeldeRix
 
                         // Only c3 is in the band and the rest lie above high. A triangle is cut at
                         // high on the two edges that meet at c3.
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, c3}, new int[]{0, 1}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, c3}, new int[]{0, 1}));
                         break;
                     }
                 case "2212":
@@ -732,7 +732,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c1, c2, v1, v2, high);
                         Point3D m2 = Interpolate(c3, c2, v3, v2, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c2, m2}, new int[]{0, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c2, m2}, new int[]{0, 2}));
                         break;
                     }
                 case "2122":
@@ -740,7 +740,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c0, c1, v0, v1, high);
                         Point3D m2 = Interpolate(c2, c1, v2, v1, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
                         break;
                     }
                 case "1222":
@@ -751,7 +751,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c1, c0, v1, v0, high);
                         Point3D m2 = Interpolate(c3, c0, v3, v0, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2}, new int[]{1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2}, new int[]{1, 2}));
                         break;
                     }
 
@@ -762,7 +762,7 @@ namespace C1.Win.VeldeRix
 
                         // The same shape as "2221", cut at low because the other corners lie below
                         // the band.
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, c3}, new int[]{0, 1}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, c3}, new int[]{0, 1}));
                         break;
                     }
                 case "0010":
@@ -770,7 +770,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c1, c2, v1, v2, low);
                         Point3D m2 = Interpolate(c3, c2, v3, v2, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c2, m2}, new int[]{0, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c2, m2}, new int[]{0, 2}));
                         break;
                     }
                 case "0100":
@@ -778,7 +778,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c0, c1, v0, v1, low);
                         Point3D m2 = Interpolate(c2, c1, v2, v1, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2}, new int[]{0, 2}));
                         break;
                     }
                 case "1000":
@@ -786,7 +786,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c1, c0, v1, v0, low);
                         Point3D m2 = Interpolate(c3, c0, v3, v0, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2}, new int[]{1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2}, new int[]{1, 2}));
                         break;
                     }
                 // All corners but one are on one side, with the odd corner on the far side. The
@@ -801,7 +801,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c2, c3, v2, v3, low);
                         Point3D m4 = Interpolate(c2, c3, v2, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
                         break;
                     }
                 case "2202":
@@ -812,7 +812,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, high);
                         Point3D m4 = Interpolate(c3, c2, v3, v2, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
                         break;
                     }
                 case "2022":
@@ -823,7 +823,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c2, c1, v2, v1, high);
                         Point3D m4 = Interpolate(c2, c1, v2, v1, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
                         break;
                     }
                 case "0222":
@@ -834,7 +834,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c0, v3, v0, high);
                         Point3D m4 = Interpolate(c3, c0, v3, v0, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
                         break;
                     }
                 case "0011":
@@ -844,7 +844,7 @@ namespace C1.Win.VeldeRix
 
                         // Two adjacent in-band corners, c2 and c3, form a quadrilateral. It is
                         // bounded by the low crossings on edges 0–3 and 1–2.
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, c2, c3}, new int[]{0, 1}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, c2, c3}, new int[]{0, 1}));
                         break;
                     }
                 case "0110":
@@ -852,7 +852,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c0, c1, v0, v1, low);
                         Point3D m2 = Interpolate(c3, c2, v3, v2, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, c2, m2}, new int[]{0, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, c2, m2}, new int[]{0, 3}));
                         break;
                     }
                 case "1100":
@@ -860,7 +860,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c1, c2, v1, v2, low);
                         Point3D m2 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2}, new int[]{2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2}, new int[]{2, 3}));
                         break;
                     }
                 case "1001":
@@ -868,7 +868,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c0, c1, v0, v1, low);
                         Point3D m2 = Interpolate(c3, c2, v3, v2, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, c3}, new int[]{1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, c3}, new int[]{1, 2}));
                         break;
                     }
                 case "2211":
@@ -876,7 +876,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c0, c3, v0, v3, high);
                         Point3D m2 = Interpolate(c1, c2, v1, v2, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, c2, c3}, new int[]{0, 1}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, c2, c3}, new int[]{0, 1}));
                         break;
                     }
                 case "2112":
@@ -884,7 +884,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c0, c1, v0, v1, high);
                         Point3D m2 = Interpolate(c3, c2, v3, v2, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, c2, m2}, new int[]{0, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, c2, m2}, new int[]{0, 3}));
                         break;
                     }
                 case "1122":
@@ -892,7 +892,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c1, c2, v1, v2, high);
                         Point3D m2 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2}, new int[]{2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2}, new int[]{2, 3}));
                         break;
                     }
                 case "1221":
@@ -900,7 +900,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c0, c1, v0, v1, high);
                         Point3D m2 = Interpolate(c3, c2, v3, v2, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, c3}, new int[]{1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, c3}, new int[]{1, 2}));
                         break;
                     }
                 // Corners 0 and 1 are above high and corners 2 and 3 below low. The band is the
@@ -912,7 +912,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c1, c2, v1, v2, low);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 1, 2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 1, 2, 3}));
                         break;
                     }
                 case "2002":
@@ -922,7 +922,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, low);
                         Point3D m4 = Interpolate(c3, c2, v3, v2, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
                         break;
                     }
                 case "0022":
@@ -932,7 +932,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c1, c2, v1, v2, high);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 1, 2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 1, 2, 3}));
                         break;
                     }
                 case "0220":
@@ -942,7 +942,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, high);
                         Point3D m4 = Interpolate(c3, c2, v3, v2, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4}, new int[]{0, 3, 1, 2}));
                         break;
                     }
                 case "0211":
@@ -955,7 +955,7 @@ namespace C1.Win.VeldeRix
                         // The band runs from edge 0–1, where both thresholds are crossed, round
                         // through the in-band corners c2 and c3 and back to the low crossing on
                         // edge 0–3.
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, c3, m4}, new int[]{0, 5, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, c3, m4}, new int[]{0, 5, 1, 2}));
                         break;
                     }
                 case "2110":
@@ -965,7 +965,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c0, c3, v0, v3, low);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, c2, m2, m3, m4}, new int[]{0, 5, 3, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, c2, m2, m3, m4}, new int[]{0, 5, 3, 4}));
                         break;
                     }
                 case "1102":
@@ -975,7 +975,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, high);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2, m3, m4}, new int[]{2, 3, 4, 5}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2, m3, m4}, new int[]{2, 3, 4, 5}));
                         break;
                     }
                 case "1021":
@@ -985,7 +985,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c1, c2, v1, v2, high);
                         Point3D m4 = Interpolate(c3, c2, v3, v2, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4, c3}, new int[]{1, 2, 3, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4, c3}, new int[]{1, 2, 3, 4}));
                         break;
                     }
                 case "2011":
@@ -995,7 +995,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c1, c2, v1, v2, low);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, c3, m4}, new int[]{0, 5, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, c3, m4}, new int[]{0, 5, 1, 2}));
                         break;
                     }
                 case "0112":
@@ -1005,7 +1005,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c0, c3, v0, v3, high);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, c2, m2, m3, m4}, new int[]{0, 5, 3, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, c2, m2, m3, m4}, new int[]{0, 5, 3, 4}));
                         break;
                     }
                 case "1120":
@@ -1015,7 +1015,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, low);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2, m3, m4}, new int[]{2, 3, 4, 5}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2, m3, m4}, new int[]{2, 3, 4, 5}));
                         break;
                     }
                 case "1201":
@@ -1025,7 +1025,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c1, c2, v1, v2, low);
                         Point3D m4 = Interpolate(c3, c2, v3, v2, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4, c3}, new int[]{1, 2, 3, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4, c3}, new int[]{1, 2, 3, 4}));
                         break;
                     }
                 case "2101":
@@ -1035,7 +1035,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, low);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, c3, m4}, new int[]{0, 5, 2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, c3, m4}, new int[]{0, 5, 2, 3}));
                         break;
                     }
                 case "0121":
@@ -1045,7 +1045,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, high);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, c3, m4}, new int[]{0, 5, 2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, c3, m4}, new int[]{0, 5, 2, 3}));
                         break;
                     }
                 case "1012":
@@ -1055,7 +1055,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, high);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, m3, m4}, new int[]{1, 2, 4, 5}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, m3, m4}, new int[]{1, 2, 4, 5}));
                         break;
                     }
                 case "1210":
@@ -1065,7 +1065,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, low);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, m3, m4}, new int[]{1, 2, 4, 5}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, m3, m4}, new int[]{1, 2, 4, 5}));
                         break;
                     }
                 case "1211":
@@ -1075,7 +1075,7 @@ namespace C1.Win.VeldeRix
 
                         // Only c1 is above high. Two high crossings cut its corner off and the
                         // other four points form a pentagon.
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, c3}, new int[]{1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, c3}, new int[]{1, 2}));
                         break;
                     }
                 case "2111":
@@ -1083,7 +1083,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c0, c1, v0, v1, high);
                         Point3D m2 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, c2, c3, m2}, new int[]{0, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, c2, c3, m2}, new int[]{0, 4}));
                         break;
                     }
                 case "1112":
@@ -1091,7 +1091,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c3, c2, v3, v2, high);
                         Point3D m2 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, c1, c2, m1, m2}, new int[]{3, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, c1, c2, m1, m2}, new int[]{3, 4}));
                         break;
                     }
                 case "1121":
@@ -1099,7 +1099,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c1, c2, v1, v2, high);
                         Point3D m2 = Interpolate(c3, c2, v3, v2, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2, c3}, new int[]{2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2, c3}, new int[]{2, 3}));
                         break;
                     }
                 case "1011":
@@ -1107,7 +1107,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c0, c1, v0, v1, low);
                         Point3D m2 = Interpolate(c1, c2, v1, v2, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, c3}, new int[]{1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, c2, c3}, new int[]{1, 2}));
                         break;
                     }
                 case "0111":
@@ -1115,7 +1115,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c0, c1, v0, v1, low);
                         Point3D m2 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, c2, c3, m2}, new int[]{0, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, c2, c3, m2}, new int[]{0, 4}));
                         break;
                     }
                 case "1110":
@@ -1123,7 +1123,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c3, c2, v3, v2, low);
                         Point3D m2 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, c1, c2, m1, m2}, new int[]{3, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, c1, c2, m1, m2}, new int[]{3, 4}));
                         break;
                     }
                 case "1101":
@@ -1131,7 +1131,7 @@ namespace C1.Win.VeldeRix
                         Point3D m1 = Interpolate(c1, c2, v1, v2, low);
                         Point3D m2 = Interpolate(c3, c2, v3, v2, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2, c3}, new int[]{2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, c1, m1, m2, c3}, new int[]{2, 3}));
                         break;
                     }
                 case "1200":
@@ -1143,7 +1143,7 @@ namespace C1.Win.VeldeRix
 
                         // This case lists no vertex positions, though four of its five vertices
                         // are interpolated.
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4}, new int[0]));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4}, new int[0]));
                         break;
                     }
                 case "0120":
@@ -1153,7 +1153,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, high);
                         Point3D m4 = Interpolate(c3, c2, v3, v2, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4}, new int[]{0, 4, 2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4}, new int[]{0, 4, 2, 3}));
                         break;
                     }
                 case "0012":
@@ -1163,7 +1163,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, high);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, c2, m3, m4}, new int[]{0, 1, 3, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, c2, m3, m4}, new int[]{0, 1, 3, 4}));
                         break;
                     }
                 case "2001":
@@ -1173,7 +1173,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, low);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, c3, m4}, new int[]{0, 4, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, c3, m4}, new int[]{0, 4, 1, 2}));
                         break;
                     }
                 case "1022":
@@ -1183,7 +1183,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c1, c2, v1, v2, high);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4}, new int[]{1, 2, 3, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4}, new int[]{1, 2, 3, 4}));
                         break;
                     }
                 case "2102":
@@ -1193,7 +1193,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, low);
                         Point3D m4 = Interpolate(c3, c2, v3, v2, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4}, new int[]{0, 4, 2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4}, new int[]{0, 4, 2, 3}));
                         break;
                     }
                 case "2210":
@@ -1203,7 +1203,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, low);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, c2, m3, m4}, new int[]{0, 1, 3, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, c2, m3, m4}, new int[]{0, 1, 3, 4}));
                         break;
                     }
                 case "0221":
@@ -1213,7 +1213,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, high);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, c3, m4}, new int[]{0, 4, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, c3, m4}, new int[]{0, 4, 1, 2}));
                         break;
                     }
                 case "1002":
@@ -1223,7 +1223,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, high);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4}, new int[]{1, 2, 3, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4}, new int[]{1, 2, 3, 4}));
                         break;
                     }
                 case "2100":
@@ -1233,7 +1233,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c0, c3, v0, v3, low);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4}, new int[]{0, 4, 2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4}, new int[]{0, 4, 2, 3}));
                         break;
                     }
                 case "0210":
@@ -1243,7 +1243,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c1, c2, v1, v2, high);
                         Point3D m4 = Interpolate(c3, c2, v3, v2, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, m4}, new int[]{0, 4, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, m4}, new int[]{0, 4, 1, 2}));
                         break;
                     }
                 case "0021":
@@ -1253,7 +1253,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c1, c2, v1, v2, high);
                         Point3D m4 = Interpolate(c3, c2, v3, v2, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, c3}, new int[]{0, 1, 2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, c3}, new int[]{0, 1, 2, 3}));
                         break;
                     }
                 case "1220":
@@ -1263,7 +1263,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c3, c2, v3, v2, low);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4}, new int[]{1, 2, 3, 4}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{c0, m1, m2, m3, m4}, new int[]{1, 2, 3, 4}));
                         break;
                     }
                 case "0122":
@@ -1273,7 +1273,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c0, c3, v0, v3, high);
                         Point3D m4 = Interpolate(c0, c3, v0, v3, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4}, new int[]{0, 4, 2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, c1, m2, m3, m4}, new int[]{0, 4, 2, 3}));
                         break;
                     }
                 case "2012":
@@ -1283,7 +1283,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c1, c2, v1, v2, low);
                         Point3D m4 = Interpolate(c3, c2, v3, v2, high);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, m4}, new int[]{0, 4, 1, 2}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, c2, m4}, new int[]{0, 4, 1, 2}));
                         break;
                     }
                 case "2201":
@@ -1293,7 +1293,7 @@ namespace C1.Win.VeldeRix
                         Point3D m3 = Interpolate(c1, c2, v1, v2, low);
                         Point3D m4 = Interpolate(c3, c2, v3, v2, low);
 
-                        result.Polygons().Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, c3}, new int[]{0, 1, 2, 3}));
+                        result.Polygons.Add(new Polygon3D(new Point3D[]{m1, m2, m3, m4, c3}, new int[]{0, 1, 2, 3}));
                         break;
                     }
 

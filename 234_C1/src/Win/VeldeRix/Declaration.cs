@@ -6,7 +6,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Xml.Serialization;
 using C1.Util.Localization;
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 using C1.Util.Styles;
 
 namespace C1.Win.VeldeRix
@@ -133,9 +133,9 @@ namespace C1.Win.VeldeRix
 
     public void Setup(DepthPoint p)
     {
-      this.x = p.PosX();
-      this.y = p.PosY();
-      this.z = p.PosZ();
+      this.x = p.PosX;
+      this.y = p.PosY;
+      this.z = p.PosZ;
       this.w = 1.0;
     }
 
@@ -198,9 +198,9 @@ namespace C1.Win.VeldeRix
 
     public double Distance(DepthPoint p)
     {
-      double dx = this.x - p.PosX();
-      double dy = this.y - p.PosY();
-      double dz = this.z - p.PosZ();
+      double dx = this.x - p.PosX;
+      double dy = this.y - p.PosY;
+      double dz = this.z - p.PosZ;
       return Math.Sqrt(dx * dx + dy * dy + dz * dz);
     }
 
@@ -378,6 +378,7 @@ namespace C1.Win.VeldeRix
     }
   }
 
+#if REPEATED_TYPE // built from 072_C1Win's copy (Chart3DPropBag.cs)
   internal class NamedStyle
   {
     private C1.Util.Styles.Style style;
@@ -658,13 +659,15 @@ namespace C1.Win.VeldeRix
       return (object) null;
     }
   }
+#endif
 
+#if REPEATED_TYPE // built from 072_C1Win's copy (Chart3DPropBag.cs)
   internal class NamedStyleCollection : System.Collections.CollectionBase
   {
     private VeldeRix chart;
-    private C1.Win.VeldeRixBase.f styleContext;
+    private C1.Win.DorviRoBase.f styleContext;
 
-    private C1.Win.VeldeRixBase.f CurrentStyleContext
+    private C1.Win.DorviRoBase.f CurrentStyleContext
     {
       get
       {
@@ -680,7 +683,7 @@ namespace C1.Win.VeldeRix
     /// </summary>
     public NamedStyleCollection()
     {
-      this.styleContext = new C1.Win.VeldeRixBase.f();
+      this.styleContext = new C1.Win.DorviRoBase.f();
       C1.Util.Styles.Style defaultStyle = this.styleContext.c();
       defaultStyle.a(StyleAttributesEnum.AlignVert, (object) AlignVertEnum.Center);
       defaultStyle.a(StyleAttributesEnum.AlignHorz, (object) AlignHorzEnum.Center);
@@ -719,7 +722,7 @@ namespace C1.Win.VeldeRix
     /// Works in two passes. Every named style gets its data before any parent link is made, so a
     /// parent may come later in the list than its child.
     /// </summary>
-    public C1.Win.VeldeRixBase.f ResolveStyles()
+    public C1.Win.DorviRoBase.f ResolveStyles()
     {
       foreach (NamedStyle namedStyle in this)
       {
@@ -741,7 +744,9 @@ namespace C1.Win.VeldeRix
       return this.styleContext;
     }
   }
+#endif
 
+#if REPEATED_TYPE // built from 072_C1Win's copy (Chart3DPropBag.cs)
   /// <summary>
   /// The value -1,-1 marks a location or size that is not set. It matches the DefaultValue
   /// attributes, so XmlSerializer leaves such values out.
@@ -759,7 +764,7 @@ namespace C1.Win.VeldeRix
     /// <summary>
     /// Only the default location and size are copied, not the current ones.
     /// </summary>
-    public void LoadFrom(C1.Win.VeldeRixBase.baseChartRect rect)
+    public void LoadFrom(C1.Win.DorviRoBase.baseChartRect rect)
     {
       this.text = rect.Text;
       this.isVisible = rect.Visible;
@@ -768,7 +773,7 @@ namespace C1.Win.VeldeRix
       this.sizeDefault = rect.SizeDefault;
     }
 
-    public void SaveTo(C1.Win.VeldeRixBase.baseChartRect rect)
+    public void SaveTo(C1.Win.DorviRoBase.baseChartRect rect)
     {
       rect.Text = this.text;
       rect.Visible = this.isVisible;
@@ -846,7 +851,9 @@ namespace C1.Win.VeldeRix
       }
     }
   }
+#endif
 
+#if REPEATED_TYPE // built from 072_C1Win's copy (Chart3DPropBag.cs)
   /// <summary>
   /// Type starts as Continuous to match its DefaultValue, so XmlSerializer leaves it out when
   /// unchanged.
@@ -934,7 +941,9 @@ namespace C1.Win.VeldeRix
       }
     }
   }
+#endif
 
+#if REPEATED_TYPE // built from 072_C1Win's copy (Chart3DPropBag.cs)
   /// <summary>
   /// The plot area is visible unless it was hidden. This Visible hides the base property so that
   /// its serializer default is true.
@@ -1001,4 +1010,5 @@ namespace C1.Win.VeldeRix
       return this.isVisible && this.text.Length == 0 && (this.locationDefault.X == -1 && this.locationDefault.Y == -1) && (this.sizeDefault.Width == -1 && this.sizeDefault.Height == -1);
     }
   }
+#endif
 }

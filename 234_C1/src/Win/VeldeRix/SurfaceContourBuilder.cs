@@ -229,8 +229,8 @@ namespace C1.Win.VeldeRix
 					float dx, dy, dist;
 					for (int i = 0; i < v.Corners.Length; i++)
 					{
-						dx = (float)(v.Corners[i].ScreenScale() - x);
-						dy = (float)(v.Corners[i].ScreenOffset() - y);
+						dx = (float)(v.Corners[i].ScreenScale - x);
+						dy = (float)(v.Corners[i].ScreenOffset - y);
 						// Squared distance is enough to find the nearest corner, so no square root
 						// is taken.
 						dist = dx * dx + dy * dy;
@@ -381,17 +381,17 @@ namespace C1.Win.VeldeRix
 		/// </summary>
 		private double getNX(DepthPoint p1, DepthPoint p2, DepthPoint p3)
 		{
-			return p1.PosY() * (p2.PosZ() - p3.PosZ()) + p2.PosY() * (p3.PosZ() - p1.PosZ()) + p3.PosY() * (p1.PosZ() - p2.PosZ());
+			return p1.PosY * (p2.PosZ - p3.PosZ) + p2.PosY * (p3.PosZ - p1.PosZ) + p3.PosY * (p1.PosZ - p2.PosZ);
 		}
 
 		private double getNY(DepthPoint p1, DepthPoint p2, DepthPoint p3)
 		{
-			return p1.PosZ() * (p2.PosX() - p3.PosX()) + p2.PosZ() * (p3.PosX() - p1.PosX()) + p3.PosZ() * (p1.PosX() - p2.PosX());
+			return p1.PosZ * (p2.PosX - p3.PosX) + p2.PosZ * (p3.PosX - p1.PosX) + p3.PosZ * (p1.PosX - p2.PosX);
 		}
 
 		private double getNZ(DepthPoint p1, DepthPoint p2, DepthPoint p3)
 		{
-			return p1.PosX() * (p2.PosY() - p3.PosY()) + p2.PosX() * (p3.PosY() - p1.PosY()) + p3.PosX() * (p1.PosY() - p2.PosY());
+			return p1.PosX * (p2.PosY - p3.PosY) + p2.PosX * (p3.PosY - p1.PosY) + p3.PosX * (p1.PosY - p2.PosY);
 		}
 
 		private void calculatePlane(Triangle c, DepthPoint p1, DepthPoint p2, DepthPoint p3)
@@ -401,12 +401,12 @@ namespace C1.Win.VeldeRix
 			double nZ = getNZ(p1, p2, p3);
 			// d puts p1 on the plane n·P + d = 0; the value at the camera point then tells which
 			// side of the plane faces the camera.
-			double d = -(nX * p1.PosX() + nY * p1.PosY() + nZ * p1.PosZ());
+			double d = -(nX * p1.PosX + nY * p1.PosY + nZ * p1.PosZ);
 			c.SetPlane(nX, nY, nZ, d);
 			double area = nX * this.view.CameraPoint.x + nY * this.view.CameraPoint.y + nZ * this.view.CameraPoint.z + d;
 			// The depth key is the distance from the camera offset to the projected midpoint of
 			// the p1–p3 diagonal, with z flattened.
-			this.pointC.Setup((p1.PosX() + p3.PosX()) * 0.5, (p1.PosY() + p3.PosY()) * 0.5, 0);
+			this.pointC.Setup((p1.PosX + p3.PosX) * 0.5, (p1.PosY + p3.PosY) * 0.5, 0);
 			this.pointC.Multiply(this.view.ProjectionMatrix);
 			this.pointC.z = 0;
 			double distance = this.pointC.Distance2(view.CameraOffset);
@@ -420,11 +420,11 @@ namespace C1.Win.VeldeRix
 			double nX = getNX(p1, p2, p3);
 			double nY = getNY(p1, p2, p3);
 			double nZ = getNZ(p1, p2, p3);
-			double d = -(nX * p1.PosX() + nY * p1.PosY() + nZ * p1.PosZ());
+			double d = -(nX * p1.PosX + nY * p1.PosY + nZ * p1.PosZ);
 
 			sv.SetPlane(nX, nY, nZ, d);
 			double dA = nX * this.view.CameraPoint.x + nY * this.view.CameraPoint.y + nZ * this.view.CameraPoint.z + d;
-			pointC.Setup((p1.PosX() + p3.PosX()) * 0.5, (p1.PosY() + p3.PosY()) * 0.5, 0);
+			pointC.Setup((p1.PosX + p3.PosX) * 0.5, (p1.PosY + p3.PosY) * 0.5, 0);
 			pointC.Multiply(this.view.ProjectionMatrix);
 			pointC.z = 0;
 			double dD = pointC.Distance2(view.CameraOffset);
@@ -435,8 +435,8 @@ namespace C1.Win.VeldeRix
 		{
 			pointC.Setup(p);
 			pointC.Multiply(view.FinalMatrix);
-			p.ScreenScale((float)pointC.x);
-			p.ScreenOffset((float)pointC.y);
+			p.ScreenScale = (float)pointC.x;
+			p.ScreenOffset = (float)pointC.y;
 		}
 
 		/// <summary>
@@ -447,16 +447,16 @@ namespace C1.Win.VeldeRix
 		private void setupCellSides(int nStart, DepthPoint p11, DepthPoint p12, DepthPoint p13, DepthPoint p14)
 		{
 			DepthPoint p2 = p11, p3 = new DepthPoint(), p4 = new DepthPoint(), p5 = new DepthPoint();
-			p3.PosX(0.5 * (p11.PosX() + p12.PosX()));
-			p3.PosY(p11.PosY());
-			p3.PosZ(0.5 * (p11.PosZ() + p12.PosZ()));
-			p4.PosX(0.5 * (p11.PosX() + p12.PosX()));
-			p4.PosY(0.5 * (p11.PosY() + p14.PosY()));
+			p3.PosX = 0.5 * (p11.PosX + p12.PosX);
+			p3.PosY = p11.PosY;
+			p3.PosZ = 0.5 * (p11.PosZ + p12.PosZ);
+			p4.PosX = 0.5 * (p11.PosX + p12.PosX);
+			p4.PosY = 0.5 * (p11.PosY + p14.PosY);
 			// The centre height is the corner mean; for example heights 0, 2, 0, 2 give 1.
-			p4.PosZ(0.25 * (p11.PosZ() + p12.PosZ() + p13.PosZ() + p14.PosZ()));
-			p5.PosX(p11.PosX());
-			p5.PosY(0.5 * (p11.PosY() + p14.PosY()));
-			p5.PosZ(0.5 * (p11.PosZ() + p14.PosZ()));
+			p4.PosZ = 0.25 * (p11.PosZ + p12.PosZ + p13.PosZ + p14.PosZ);
+			p5.PosX = p11.PosX;
+			p5.PosY = 0.5 * (p11.PosY + p14.PosY);
+			p5.PosZ = 0.5 * (p11.PosZ + p14.PosZ);
 
 			transformPoint(p3);
 			transformPoint(p4);
@@ -472,15 +472,15 @@ namespace C1.Win.VeldeRix
 			vertex[nStart + 1].Style = vertex[nStart].Style = 1;
 
 			DepthPoint p6 = new DepthPoint(), p7 = new DepthPoint(), p8 = new DepthPoint(), p9 = p14;
-			p6.PosX(p11.PosX());
-			p6.PosY(0.5 * (p11.PosY() + p14.PosY()));
-			p6.PosZ(0.5 * (p11.PosZ() + p14.PosZ()));
-			p7.PosX(0.5 * (p11.PosX() + p12.PosX()));
-			p7.PosY(0.5 * (p11.PosY() + p14.PosY()));
-			p7.PosZ(0.25 * (p11.PosZ() + p12.PosZ() + p13.PosZ() + p14.PosZ()));
-			p8.PosX(0.5 * (p13.PosX() + p14.PosX()));
-			p8.PosY(p14.PosY());
-			p8.PosZ(0.5 * (p13.PosZ() + p14.PosZ()));
+			p6.PosX = p11.PosX;
+			p6.PosY = 0.5 * (p11.PosY + p14.PosY);
+			p6.PosZ = 0.5 * (p11.PosZ + p14.PosZ);
+			p7.PosX = 0.5 * (p11.PosX + p12.PosX);
+			p7.PosY = 0.5 * (p11.PosY + p14.PosY);
+			p7.PosZ = 0.25 * (p11.PosZ + p12.PosZ + p13.PosZ + p14.PosZ);
+			p8.PosX = 0.5 * (p13.PosX + p14.PosX);
+			p8.PosY = p14.PosY;
+			p8.PosZ = 0.5 * (p13.PosZ + p14.PosZ);
 			transformPoint(p6);
 			transformPoint(p7);
 			transformPoint(p8);
@@ -499,15 +499,15 @@ namespace C1.Win.VeldeRix
 			c2.Style = c1.Style = 4;
 
 			DepthPoint p10 = new DepthPoint(), p11A = new DepthPoint(), p12A = new DepthPoint();
-			p10.PosX(0.5 * (p11.PosX() + p12.PosX()));
-			p10.PosY(0.5 * (p11.PosY() + p12.PosY()));
-			p10.PosZ(0.5 * (p11.PosZ() + p12.PosZ()));
-			p11A.PosX(p12.PosX());
-			p11A.PosY(0.5 * (p12.PosY() + p13.PosY()));
-			p11A.PosZ(0.5 * (p12.PosZ() + p13.PosZ()));
-			p12A.PosX(0.5 * (p11.PosX() + p12.PosX()));
-			p12A.PosY(0.5 * (p11.PosY() + p14.PosY()));
-			p12A.PosZ(0.25 * (p11.PosZ() + p12.PosZ() + p13.PosZ() + p14.PosZ()));
+			p10.PosX = 0.5 * (p11.PosX + p12.PosX);
+			p10.PosY = 0.5 * (p11.PosY + p12.PosY);
+			p10.PosZ = 0.5 * (p11.PosZ + p12.PosZ);
+			p11A.PosX = p12.PosX;
+			p11A.PosY = 0.5 * (p12.PosY + p13.PosY);
+			p11A.PosZ = 0.5 * (p12.PosZ + p13.PosZ);
+			p12A.PosX = 0.5 * (p11.PosX + p12.PosX);
+			p12A.PosY = 0.5 * (p11.PosY + p14.PosY);
+			p12A.PosZ = 0.25 * (p11.PosZ + p12.PosZ + p13.PosZ + p14.PosZ);
 			transformPoint(p10);
 			transformPoint(p11A);
 			transformPoint(p12A);
@@ -526,15 +526,15 @@ namespace C1.Win.VeldeRix
 			c4.Style = c3.Style = 2;
 
 			DepthPoint p10B = new DepthPoint(), p11B = new DepthPoint(), p12B = new DepthPoint();
-			p10B.PosX(0.5 * (p11.PosX() + p12.PosX()));
-			p10B.PosY(0.5 * (p11.PosY() + p14.PosY()));
-			p10B.PosZ(0.25 * (p11.PosZ() + p12.PosZ() + p13.PosZ() + p14.PosZ()));
-			p11B.PosX(p12.PosX());
-			p11B.PosY(0.5 * (p12.PosY() + p13.PosY()));
-			p11B.PosZ(0.5 * (p12.PosZ() + p13.PosZ()));
-			p12B.PosX(0.5 * (p13.PosX() + p14.PosX()));
-			p12B.PosY(p14.PosY());
-			p12B.PosZ(0.5 * (p13.PosZ() + p14.PosZ()));
+			p10B.PosX = 0.5 * (p11.PosX + p12.PosX);
+			p10B.PosY = 0.5 * (p11.PosY + p14.PosY);
+			p10B.PosZ = 0.25 * (p11.PosZ + p12.PosZ + p13.PosZ + p14.PosZ);
+			p11B.PosX = p12.PosX;
+			p11B.PosY = 0.5 * (p12.PosY + p13.PosY);
+			p11B.PosZ = 0.5 * (p12.PosZ + p13.PosZ);
+			p12B.PosX = 0.5 * (p13.PosX + p14.PosX);
+			p12B.PosY = p14.PosY;
+			p12B.PosZ = 0.5 * (p13.PosZ + p14.PosZ);
 			transformPoint(p10B);
 			transformPoint(p11B);
 			transformPoint(p12B);
@@ -564,8 +564,8 @@ namespace C1.Win.VeldeRix
                 // A saddle is a cell whose diagonal corners are both higher, or both lower, than
                 // the other two. Only in that case are the cells split into quarters, and the
                 // method returns early.
-                if (p11.PosZ() > p12.PosZ() && p11.PosZ() > p14.PosZ() && p13.PosZ() > p12.PosZ() && p13.PosZ() > p14.PosZ() ||
-                    p11.PosZ() < p12.PosZ() && p11.PosZ() < p14.PosZ() && p13.PosZ() < p12.PosZ() && p13.PosZ() < p14.PosZ())
+                if (p11.PosZ > p12.PosZ && p11.PosZ > p14.PosZ && p13.PosZ > p12.PosZ && p13.PosZ > p14.PosZ ||
+                    p11.PosZ < p12.PosZ && p11.PosZ < p14.PosZ && p13.PosZ < p12.PosZ && p13.PosZ < p14.PosZ)
                 {
                     this.setupCellSides(nStart, p11, p12, p13, p14);
                     return;
@@ -575,11 +575,11 @@ namespace C1.Win.VeldeRix
 			// The cell is rotated so that the diagonal with the smaller height change becomes the
 			// shared edge p11–p13; this rotation only happens when no corner is a hole.
 			if (group.Contour.ContourMethod == ContourMethodEnum.Triangles &&
-			    !surface.IsHole(p11.PosZ()) &&
-			    !surface.IsHole(p13.PosZ()) &&
-			    !surface.IsHole(p12.PosZ()) &&
-			    !surface.IsHole(p14.PosZ()) &&
-				Math.Abs(p11.PosZ() - p13.PosZ()) < Math.Abs(p12.PosZ() - p14.PosZ())
+			    !surface.IsHole(p11.PosZ) &&
+			    !surface.IsHole(p13.PosZ) &&
+			    !surface.IsHole(p12.PosZ) &&
+			    !surface.IsHole(p14.PosZ) &&
+				Math.Abs(p11.PosZ - p13.PosZ) < Math.Abs(p12.PosZ - p14.PosZ)
 			    )
 			{
 				DepthPoint tmp = p14;
@@ -589,22 +589,22 @@ namespace C1.Win.VeldeRix
 			//  (DataSetX,DataSetY) + (DataSetXStart,DataSetYStart) <= (DataSetXgreatest,DataSetYGreatest)
 			if (iDataSetXInc + iDataSetXStart <= iDataSetX
 				&& iDataSetYInc + iDataSetYStart <= iDataSetZ
-				&& !surface.IsHole(p12.PosZ())
-				&& !surface.IsHole(p14.PosZ())
-				&& !surface.IsHole(p13.PosZ())
-				&& p12.Depth() != 3.4028234663852886E+38 // Float.MaxValue
-				&& p14.Depth() != 3.4028234663852886E+38
-				&& p13.Depth() != 3.4028234663852886E+38)
+				&& !surface.IsHole(p12.PosZ)
+				&& !surface.IsHole(p14.PosZ)
+				&& !surface.IsHole(p13.PosZ)
+				&& p12.Depth != 3.4028234663852886E+38 // Float.MaxValue
+				&& p14.Depth != 3.4028234663852886E+38
+				&& p13.Depth != 3.4028234663852886E+38)
 			{
 
 				double nX = getNX(p11, p12, p13);
 				double nY = getNY(p11, p12, p13);
 				double nZ = getNZ(p11, p12, p13);
-				double d = -(nX * p11.PosX() + nY * p11.PosY() + nZ * p11.PosZ());
+				double d = -(nX * p11.PosX + nY * p11.PosY + nZ * p11.PosZ);
 
 				vertex[nStart].SetPlane(nX, nY, nZ, d);
 				double dArea = nX * this.view.CameraPoint.x + nY * this.view.CameraPoint.y + nZ * this.view.CameraPoint.z + d;
-				this.pointC.Setup((p11.PosX() + p13.PosX()) * 0.5, (p11.PosY() + p13.PosY()) * 0.5, 0);
+				this.pointC.Setup((p11.PosX + p13.PosX) * 0.5, (p11.PosY + p13.PosY) * 0.5, 0);
 				this.pointC.Multiply(this.view.ProjectionMatrix);
 				this.pointC.z = 0;
 				double dDistance = this.pointC.Distance2(view.CameraOffset);
@@ -625,7 +625,7 @@ namespace C1.Win.VeldeRix
 				nX = getNX(p11, p13, p14);
 				nY = getNY(p11, p13, p14);
 				nZ = getNZ(p11, p13, p14);
-				d = -(nX * p11.PosX() + nY * p11.PosY() + nZ * p11.PosZ());
+				d = -(nX * p11.PosX + nY * p11.PosY + nZ * p11.PosZ);
 
 				vertex[nStart + 1].SetPlane(nX, nY, nZ, d);
 				dArea = nX * this.view.CameraPoint.x + nY * this.view.CameraPoint.y + nZ * this.view.CameraPoint.z + d;
@@ -691,9 +691,9 @@ namespace C1.Win.VeldeRix
 		/// </summary>
 		private double createCoplanarDistance(DepthPoint p1, DepthPoint p2, DepthPoint p3)
 		{
-			normalC.Setup((p1.PosX() + p2.PosX() + p3.PosX()) / 3.0,
-				(p1.PosY() + p2.PosY() + p3.PosY()) / 3.0,
-				(p1.PosZ() + p2.PosZ() + p3.PosZ()) / 3.0);
+			normalC.Setup((p1.PosX + p2.PosX + p3.PosX) / 3.0,
+				(p1.PosY + p2.PosY + p3.PosY) / 3.0,
+				(p1.PosZ + p2.PosZ + p3.PosZ) / 3.0);
 			normalC.Multiply(this.view.ProjectionMatrix);
 			return normalC.Distance2(view.CameraOffset);
 		}
@@ -713,23 +713,23 @@ namespace C1.Win.VeldeRix
 			//	(DataSetX,DataSetY) + (DataSetXStart,DataSetYStart) <= (DataSetXgreatest,DataSetYGreatest)
 			if (iDataSetXInc + iDataSetXStart <= iDataSetX
 				&& iDataSetYInc + iDataSetYStart <= iDataSetZ
-				&& !surface.IsHole(p12.PosZ())
-				&& !surface.IsHole(p14.PosZ())
-				&& !surface.IsHole(p13.PosZ())
-				&& p12.Depth() != 3.4028234663852886E+38 // Float.MaxValue
-				&& p14.Depth() != 3.4028234663852886E+38
-				&& p13.Depth() != 3.4028234663852886E+38)
+				&& !surface.IsHole(p12.PosZ)
+				&& !surface.IsHole(p14.PosZ)
+				&& !surface.IsHole(p13.PosZ)
+				&& p12.Depth != 3.4028234663852886E+38 // Float.MaxValue
+				&& p14.Depth != 3.4028234663852886E+38
+				&& p13.Depth != 3.4028234663852886E+38)
 			{
 				DepthPoint p = new DepthPoint();
-				p.PosX((p11.PosX() + p12.PosX()) * 0.5);
-				p.PosY((p11.PosY() + p14.PosY()) * 0.5);
-				p.PosZ((p11.PosZ() + p12.PosZ() + p13.PosZ() + p14.PosZ()) * 0.25);
+				p.PosX = (p11.PosX + p12.PosX) * 0.5;
+				p.PosY = (p11.PosY + p14.PosY) * 0.5;
+				p.PosZ = (p11.PosZ + p12.PosZ + p13.PosZ + p14.PosZ) * 0.25;
 				this.pointC.Setup(p);
 				this.pointC.Multiply(this.view.FinalMatrix);
-				p.ScreenScale((float)this.pointC.x);
-				p.ScreenOffset((float)this.pointC.y);
+				p.ScreenScale = (float)this.pointC.x;
+				p.ScreenOffset = (float)this.pointC.y;
 
-				this.pointC.Setup(p.PosX(), p.PosY(), 0);
+				this.pointC.Setup(p.PosX, p.PosY, 0);
 				this.pointC.Multiply(this.view.ProjectionMatrix);
 				this.pointC.z = 0;
 				double distance = this.pointC.Distance2(view.CameraOffset);
@@ -794,12 +794,12 @@ namespace C1.Win.VeldeRix
 		{
 			DepthPoint result = null;
 
-			double dX1 = n2.PosX() - n1.PosX();
-			double dY1 = n2.PosY() - n1.PosY();
+			double dX1 = n2.PosX - n1.PosX;
+			double dY1 = n2.PosY - n1.PosY;
 			double dX2 = -(l2.x - l1.x);
 			double dY2 = -(l2.y - l1.y);
-			double dX3 = l1.x - n1.PosX();
-			double dY3 = l1.y - n1.PosY();
+			double dX3 = l1.x - n1.PosX;
+			double dY3 = l1.y - n1.PosY;
 			double dDet = dX1 * dY2 - dX2 * dY1;
 			double dT1Num = dX3 * dY2 - dY3 * dX2;
 
@@ -807,14 +807,14 @@ namespace C1.Win.VeldeRix
 			{
 				double dT1 = dT1Num / dDet;
 
-				double a = n1.PosX() + dT1 * (n2.PosX() - n1.PosX());
-				double c = n1.PosY() + dT1 * (n2.PosY() - n1.PosY());
-				double b = n1.PosZ() + dT1 * (n2.PosZ() - n1.PosZ());
+				double a = n1.PosX + dT1 * (n2.PosX - n1.PosX);
+				double c = n1.PosY + dT1 * (n2.PosY - n1.PosY);
+				double b = n1.PosZ + dT1 * (n2.PosZ - n1.PosZ);
 
 				result = new DepthPoint();
-				result.PosX(a);
-				result.PosY(c);
-				result.PosZ(b);
+				result.PosX = a;
+				result.PosY = c;
+				result.PosZ = b;
 			}
 
 			return result;
@@ -829,16 +829,16 @@ namespace C1.Win.VeldeRix
 		{
 			DepthPoint pt = null;
 			bool bP2 = false;
-			PointF Ppt = this.getIntersection(p1.ScreenScale(), p1.ScreenOffset(),
-				p2.ScreenScale(), p2.ScreenOffset(),
-				p3.ScreenScale(), p3.ScreenOffset(),
-				p4.ScreenScale(), p4.ScreenOffset());
+			PointF Ppt = this.getIntersection(p1.ScreenScale, p1.ScreenOffset,
+				p2.ScreenScale, p2.ScreenOffset,
+				p3.ScreenScale, p3.ScreenOffset,
+				p4.ScreenScale, p4.ScreenOffset);
 			if (Ppt.IsEmpty)
 			{
-				Ppt = this.getIntersection(p1.ScreenScale(), p1.ScreenOffset(),
-					p4.ScreenScale(), p4.ScreenOffset(),
-					p2.ScreenScale(), p2.ScreenOffset(),
-					p3.ScreenScale(), p3.ScreenOffset());
+				Ppt = this.getIntersection(p1.ScreenScale, p1.ScreenOffset,
+					p4.ScreenScale, p4.ScreenOffset,
+					p2.ScreenScale, p2.ScreenOffset,
+					p3.ScreenScale, p3.ScreenOffset);
 			}
 			else
 			{
@@ -866,8 +866,8 @@ namespace C1.Win.VeldeRix
 					pt = this.setupCoplanar(p2, p3, this.view.CameraPoint, this.normalC);
 				}
 
-				pt.ScreenScale(Ppt.X); // Uses pixels
-				pt.ScreenOffset(Ppt.Y); // Uses pixels
+				pt.ScreenScale = Ppt.X; // Uses pixels
+				pt.ScreenOffset = Ppt.Y; // Uses pixels
 			}
 
 			return pt;
@@ -883,13 +883,13 @@ namespace C1.Win.VeldeRix
 			if (p == null)
 			{
 				p = new DepthPoint();
-				p.PosX((p1.PosX() + p2.PosX()) * 0.5);
-				p.PosY((p1.PosY() + p4.PosY()) * 0.5);
-				p.PosZ((p1.PosZ() + p2.PosZ() + p3.PosZ() + p4.PosZ()) * 0.25);
+				p.PosX = (p1.PosX + p2.PosX) * 0.5;
+				p.PosY = (p1.PosY + p4.PosY) * 0.5;
+				p.PosZ = (p1.PosZ + p2.PosZ + p3.PosZ + p4.PosZ) * 0.25;
 				pointC.Setup(p);
 				pointC.Multiply(view.FinalMatrix);
-				p.ScreenScale((float)this.pointC.x);
-				p.ScreenOffset((float)this.pointC.y);
+				p.ScreenScale = (float)this.pointC.x;
+				p.ScreenOffset = (float)this.pointC.y;
 			}
 
 			return p;
@@ -906,17 +906,17 @@ namespace C1.Win.VeldeRix
 			//	(DataSetX,DataSetY) + (DataSetXStart,DataSetYStart) <= (DataSetXgreatest,DataSetYGreatest)
 			if (iDataSetXInc + iDataSetXStart <= iDataSetX
 				&& iDataSetYInc + iDataSetYStart <= iDataSetZ
-				&& !surface.IsHole(p12.PosZ())
-				&& !surface.IsHole(p14.PosZ())
-				&& !surface.IsHole(p13.PosZ())
-				&& p12.Depth() != 3.4028234663852886E+38 // Float.MaxValue
-				&& p14.Depth() != 3.4028234663852886E+38
-				&& p13.Depth() != 3.4028234663852886E+38)
+				&& !surface.IsHole(p12.PosZ)
+				&& !surface.IsHole(p14.PosZ)
+				&& !surface.IsHole(p13.PosZ)
+				&& p12.Depth != 3.4028234663852886E+38 // Float.MaxValue
+				&& p14.Depth != 3.4028234663852886E+38
+				&& p13.Depth != 3.4028234663852886E+38)
 			{
 				EdgeCrossingKind chartMethod = EdgeCrossingKind.None;
                 DepthPoint p = this.createNewPointCalc(p11, p12, p13, p14, ref chartMethod);
 
-				this.pointC.Setup((p11.PosX() + p12.PosX()) / 2.0, (p11.PosY() + p14.PosY()) / 2.0, 0);
+				this.pointC.Setup((p11.PosX + p12.PosX) / 2.0, (p11.PosY + p14.PosY) / 2.0, 0);
 				this.pointC.Multiply(this.view.ProjectionMatrix);
 				this.pointC.z = 0;
 				double distance = this.pointC.Distance2(view.CameraOffset);

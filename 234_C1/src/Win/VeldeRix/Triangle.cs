@@ -84,22 +84,22 @@ namespace C1.Win.VeldeRix
         {
             if (setDepths)
             {
-                this.Corners[0].Depth(depth0);
-                this.Corners[1].Depth(depth1);
-                this.Corners[2].Depth(depth2);
+                this.Corners[0].Depth = depth0;
+                this.Corners[1].Depth = depth1;
+                this.Corners[2].Depth = depth2;
                 this.MidDepth = (depth0 + depth1) / 2.0;
             }
             // The first swap orders corners 0 and 1. Corner 2 is then inserted above, between, or
             // left below them.
             DepthPoint swap = this.Corners[0];
-            if (this.Corners[0].Depth() < this.Corners[1].Depth())
+            if (this.Corners[0].Depth < this.Corners[1].Depth)
             {
                 this.Corners[0] = this.Corners[1];
                 this.Corners[1] = swap;
             }
-            if (this.Corners[2].Depth() > this.Corners[1].Depth())
+            if (this.Corners[2].Depth > this.Corners[1].Depth)
             {
-                if (this.Corners[2].Depth() > this.Corners[0].Depth())
+                if (this.Corners[2].Depth > this.Corners[0].Depth)
                 {
                     swap = this.Corners[2];
                     this.Corners[2] = this.Corners[1];
@@ -117,37 +117,37 @@ namespace C1.Win.VeldeRix
 
         public void SetFromSigned(DepthPoint p0, DepthPoint p1, DepthPoint p2, double depth, double sign)
         {
-            this.ScreenPoints[0].X = p0.ScreenScale();
-            this.ScreenPoints[0].Y = p0.ScreenOffset();
-            this.ScreenPoints[1].X = p1.ScreenScale();
-            this.ScreenPoints[1].Y = p1.ScreenOffset();
-            this.ScreenPoints[2].X = p2.ScreenScale();
-            this.ScreenPoints[2].Y = p2.ScreenOffset();
-            this.Corners[0].SetPositionDouble(p0.PosX(), p0.PosY(), p0.PosZ());
-            this.Corners[0].Depth(p0.PosZ());
-            this.Corners[0].ScreenScale(p0.ScreenScale());
-            this.Corners[0].ScreenOffset(p0.ScreenOffset());
+            this.ScreenPoints[0].X = p0.ScreenScale;
+            this.ScreenPoints[0].Y = p0.ScreenOffset;
+            this.ScreenPoints[1].X = p1.ScreenScale;
+            this.ScreenPoints[1].Y = p1.ScreenOffset;
+            this.ScreenPoints[2].X = p2.ScreenScale;
+            this.ScreenPoints[2].Y = p2.ScreenOffset;
+            this.Corners[0].SetPositionDouble(p0.PosX, p0.PosY, p0.PosZ);
+            this.Corners[0].Depth = p0.PosZ;
+            this.Corners[0].ScreenScale = p0.ScreenScale;
+            this.Corners[0].ScreenOffset = p0.ScreenOffset;
             this.Corners[0].sortIndex = p0.sortIndex;
-            this.Corners[1].SetPositionDouble(p1.PosX(), p1.PosY(), p1.PosZ());
-            this.Corners[1].Depth(p1.PosZ());
-            this.Corners[1].ScreenScale(p1.ScreenScale());
-            this.Corners[1].ScreenOffset(p1.ScreenOffset());
+            this.Corners[1].SetPositionDouble(p1.PosX, p1.PosY, p1.PosZ);
+            this.Corners[1].Depth = p1.PosZ;
+            this.Corners[1].ScreenScale = p1.ScreenScale;
+            this.Corners[1].ScreenOffset = p1.ScreenOffset;
             this.Corners[1].sortIndex = p1.sortIndex;
-            this.Corners[2].SetPositionDouble(p2.PosX(), p2.PosY(), p2.PosZ());
-            this.Corners[2].Depth(p2.PosZ());
-            this.Corners[2].ScreenScale(p2.ScreenScale());
-            this.Corners[2].ScreenOffset(p2.ScreenOffset());
+            this.Corners[2].SetPositionDouble(p2.PosX, p2.PosY, p2.PosZ);
+            this.Corners[2].Depth = p2.PosZ;
+            this.Corners[2].ScreenScale = p2.ScreenScale;
+            this.Corners[2].ScreenOffset = p2.ScreenOffset;
             this.Corners[2].sortIndex = p2.sortIndex;
             // Only the sign of sign is kept. A zero makes SideOf return 0 for every point, so
             // CompareTo then treats equal-depth triangles as equal.
             this.orientation = Math.Sign(sign);
             this.Depth = depth;
-            this.MidDepth = (p0.PosZ() + p1.PosZ()) * 0.5;
+            this.MidDepth = (p0.PosZ + p1.PosZ) * 0.5;
             // The third vertex is stored so that other triangles can test which side of this
             // triangle's plane it lies on.
-            this.lastX = p2.PosX();
-            this.lastY = p2.PosY();
-            this.lastZ = p2.PosZ();
+            this.lastX = p2.PosX;
+            this.lastY = p2.PosY;
+            this.lastZ = p2.PosZ;
             // This is twice the signed screen area. For example, (0,0), (1,0), (0,1) gives 1, so
             // Clockwise is true here.
             float area = ((((this.ScreenPoints[0].X * this.ScreenPoints[1].Y) - (this.ScreenPoints[1].X * this.ScreenPoints[0].Y)) + (this.ScreenPoints[1].X * this.ScreenPoints[2].Y)) - (this.ScreenPoints[2].X * this.ScreenPoints[1].Y)) + (this.ScreenPoints[2].X * this.ScreenPoints[0].Y);
@@ -157,30 +157,30 @@ namespace C1.Win.VeldeRix
 
         public void SetFromOutlined(DepthPoint p0, DepthPoint p1, DepthPoint p2, double depth, double secondaryDepth, bool outline)
         {
-            this.ScreenPoints[0].X = p0.ScreenScale();
-            this.ScreenPoints[0].Y = p0.ScreenOffset();
-            this.ScreenPoints[1].X = p1.ScreenScale();
-            this.ScreenPoints[1].Y = p1.ScreenOffset();
-            this.ScreenPoints[2].X = p2.ScreenScale();
-            this.ScreenPoints[2].Y = p2.ScreenOffset();
-            this.Corners[0].SetPositionDouble(p0.PosX(), p0.PosY(), p0.PosZ());
-            this.Corners[0].Depth(p0.PosZ());
-            this.Corners[0].ScreenScale(p0.ScreenScale());
-            this.Corners[0].ScreenOffset(p0.ScreenOffset());
-            this.Corners[1].SetPositionDouble(p1.PosX(), p1.PosY(), p1.PosZ());
-            this.Corners[1].Depth(p1.PosZ());
-            this.Corners[1].ScreenScale(p1.ScreenScale());
-            this.Corners[1].ScreenOffset(p1.ScreenOffset());
-            this.Corners[2].SetPositionDouble(p2.PosX(), p2.PosY(), p2.PosZ());
-            this.Corners[2].Depth(p2.PosZ());
-            this.Corners[2].ScreenScale(p2.ScreenScale());
-            this.Corners[2].ScreenOffset(p2.ScreenOffset());
-            this.MidDepth = p0.PosZ();
+            this.ScreenPoints[0].X = p0.ScreenScale;
+            this.ScreenPoints[0].Y = p0.ScreenOffset;
+            this.ScreenPoints[1].X = p1.ScreenScale;
+            this.ScreenPoints[1].Y = p1.ScreenOffset;
+            this.ScreenPoints[2].X = p2.ScreenScale;
+            this.ScreenPoints[2].Y = p2.ScreenOffset;
+            this.Corners[0].SetPositionDouble(p0.PosX, p0.PosY, p0.PosZ);
+            this.Corners[0].Depth = p0.PosZ;
+            this.Corners[0].ScreenScale = p0.ScreenScale;
+            this.Corners[0].ScreenOffset = p0.ScreenOffset;
+            this.Corners[1].SetPositionDouble(p1.PosX, p1.PosY, p1.PosZ);
+            this.Corners[1].Depth = p1.PosZ;
+            this.Corners[1].ScreenScale = p1.ScreenScale;
+            this.Corners[1].ScreenOffset = p1.ScreenOffset;
+            this.Corners[2].SetPositionDouble(p2.PosX, p2.PosY, p2.PosZ);
+            this.Corners[2].Depth = p2.PosZ;
+            this.Corners[2].ScreenScale = p2.ScreenScale;
+            this.Corners[2].ScreenOffset = p2.ScreenOffset;
+            this.MidDepth = p0.PosZ;
             this.Depth = depth;
             this.SecondaryDepth = secondaryDepth;
-            this.lastX = p2.PosX();
-            this.lastY = p2.PosY();
-            this.lastZ = p2.PosZ();
+            this.lastX = p2.PosX;
+            this.lastY = p2.PosY;
+            this.lastZ = p2.PosZ;
             float area = ((((this.ScreenPoints[0].X * this.ScreenPoints[1].Y) - (this.ScreenPoints[1].X * this.ScreenPoints[0].Y)) + (this.ScreenPoints[1].X * this.ScreenPoints[2].Y)) - (this.ScreenPoints[2].X * this.ScreenPoints[1].Y)) + (this.ScreenPoints[2].X * this.ScreenPoints[0].Y);
             area -= this.ScreenPoints[0].X * this.ScreenPoints[2].Y;
             // The sign test is the reverse of SetFromSigned. The same points (0,0), (1,0), (0,1)
@@ -214,37 +214,37 @@ namespace C1.Win.VeldeRix
                 // match in the order 0-1, 1-2, 0-2.
                 if (SurfaceContourBuilder.triangleMode && gridLinesX || this.outlined)
                 {
-                    if (this.Corners[0].PosX() == this.Corners[1].PosX())
+                    if (this.Corners[0].PosX == this.Corners[1].PosX)
                     {
-                        g.DrawLine(pen, this.Corners[0].ScreenScale(), this.Corners[0].ScreenOffset(), this.Corners[1].ScreenScale(), this.Corners[1].ScreenOffset());
+                        g.DrawLine(pen, this.Corners[0].ScreenScale, this.Corners[0].ScreenOffset, this.Corners[1].ScreenScale, this.Corners[1].ScreenOffset);
                         drawEdge01 = false;
                     }
-                    else if (this.Corners[1].PosX() == this.Corners[2].PosX())
+                    else if (this.Corners[1].PosX == this.Corners[2].PosX)
                     {
-                        g.DrawLine(pen, this.Corners[1].ScreenScale(), this.Corners[1].ScreenOffset(), this.Corners[2].ScreenScale(), this.Corners[2].ScreenOffset());
+                        g.DrawLine(pen, this.Corners[1].ScreenScale, this.Corners[1].ScreenOffset, this.Corners[2].ScreenScale, this.Corners[2].ScreenOffset);
                         drawEdge12 = false;
                     }
-                    else if (this.Corners[0].PosX() == this.Corners[2].PosX())
+                    else if (this.Corners[0].PosX == this.Corners[2].PosX)
                     {
-                        g.DrawLine(pen, this.Corners[0].ScreenScale(), this.Corners[0].ScreenOffset(), this.Corners[2].ScreenScale(), this.Corners[2].ScreenOffset());
+                        g.DrawLine(pen, this.Corners[0].ScreenScale, this.Corners[0].ScreenOffset, this.Corners[2].ScreenScale, this.Corners[2].ScreenOffset);
                         drawEdge02 = false;
                     }
                 }
                 if (gridLinesY)
                 {
-                    if (this.Corners[0].PosY() == this.Corners[1].PosY())
+                    if (this.Corners[0].PosY == this.Corners[1].PosY)
                     {
-                        g.DrawLine(pen, this.Corners[0].ScreenScale(), this.Corners[0].ScreenOffset(), this.Corners[1].ScreenScale(), this.Corners[1].ScreenOffset());
+                        g.DrawLine(pen, this.Corners[0].ScreenScale, this.Corners[0].ScreenOffset, this.Corners[1].ScreenScale, this.Corners[1].ScreenOffset);
                         drawEdge01 = false;
                     }
-                    else if (this.Corners[1].PosY() == this.Corners[2].PosY())
+                    else if (this.Corners[1].PosY == this.Corners[2].PosY)
                     {
-                        g.DrawLine(pen, this.Corners[1].ScreenScale(), this.Corners[1].ScreenOffset(), this.Corners[2].ScreenScale(), this.Corners[2].ScreenOffset());
+                        g.DrawLine(pen, this.Corners[1].ScreenScale, this.Corners[1].ScreenOffset, this.Corners[2].ScreenScale, this.Corners[2].ScreenOffset);
                         drawEdge12 = false;
                     }
-                    else if (this.Corners[0].PosY() == this.Corners[2].PosY())
+                    else if (this.Corners[0].PosY == this.Corners[2].PosY)
                     {
-                        g.DrawLine(pen, this.Corners[0].ScreenScale(), this.Corners[0].ScreenOffset(), this.Corners[2].ScreenScale(), this.Corners[2].ScreenOffset());
+                        g.DrawLine(pen, this.Corners[0].ScreenScale, this.Corners[0].ScreenOffset, this.Corners[2].ScreenScale, this.Corners[2].ScreenOffset);
                         drawEdge02 = false;
                     }
                 }
@@ -252,15 +252,15 @@ namespace C1.Win.VeldeRix
                 {
                     if (drawEdge01)
                     {
-                        g.DrawLine(pen, this.Corners[0].ScreenScale(), this.Corners[0].ScreenOffset(), this.Corners[1].ScreenScale(), this.Corners[1].ScreenOffset());
+                        g.DrawLine(pen, this.Corners[0].ScreenScale, this.Corners[0].ScreenOffset, this.Corners[1].ScreenScale, this.Corners[1].ScreenOffset);
                     }
                     if (drawEdge12)
                     {
-                        g.DrawLine(pen, this.Corners[1].ScreenScale(), this.Corners[1].ScreenOffset(), this.Corners[2].ScreenScale(), this.Corners[2].ScreenOffset());
+                        g.DrawLine(pen, this.Corners[1].ScreenScale, this.Corners[1].ScreenOffset, this.Corners[2].ScreenScale, this.Corners[2].ScreenOffset);
                     }
                     if (drawEdge02)
                     {
-                        g.DrawLine(pen, this.Corners[0].ScreenScale(), this.Corners[0].ScreenOffset(), this.Corners[2].ScreenScale(), this.Corners[2].ScreenOffset());
+                        g.DrawLine(pen, this.Corners[0].ScreenScale, this.Corners[0].ScreenOffset, this.Corners[2].ScreenScale, this.Corners[2].ScreenOffset);
                     }
                 }
             }

@@ -49,7 +49,7 @@ namespace C1.Win.DorviRoBase
 		protected internal int m_rectMarginPercent = 5;	// minimal margin of the inner rectangle from containing rect in percents (0-100)
 		protected internal bool m_sizeWithBorders = true;	// whether the SizeDefault includes the borders
 
-		internal RectMargins MarginInsets = new RectMargins(); // object to represent margin (top, right, etc. margins)
+		internal Margin MarginInsets = new Margin(); // object to represent margin (top, right, etc. margins)
 
 		internal string TooltipValue = "";	// tooltip text of the element
 
@@ -80,7 +80,7 @@ namespace C1.Win.DorviRoBase
 			m_sizeDefault = source.m_sizeDefault;
 			m_visible = source.m_visible;
 			m_compass = source.m_compass;
-			MarginInsets.b(source.MarginInsets);
+			MarginInsets.CopyFrom(source.MarginInsets);
 			TooltipValue = source.TooltipValue;
 		}
 
@@ -89,7 +89,7 @@ namespace C1.Win.DorviRoBase
 		/// </summary>
 		internal baseChartRect()
 		{
-			MarginInsets.a(this);
+			MarginInsets.SetOwner(this);
 		}
 
 		/// <summary>
@@ -97,7 +97,7 @@ namespace C1.Win.DorviRoBase
 		/// </summary>
 		internal baseChartRect(iChartRect owner)
 		{
-			MarginInsets.a(this);
+			MarginInsets.SetOwner(this);
 
 			m_owner = owner;
 		}
@@ -109,22 +109,22 @@ namespace C1.Win.DorviRoBase
 
 		internal int CombineValues(int value1, int value2)
 		{
-			return RoundingHelper.c(value1, value2);
+			return ChartDrawing.c(value1, value2);
 		}
 
 		internal int ToPixel(int value)
 		{
-			return RoundingHelper.a(value);
+			return ChartDrawing.adjustHeight(value);
 		}
 
 		internal int ToInt(float value)
 		{
-			return RoundingHelper.c(value);
+			return ChartDrawing.c(value);
 		}
 
 		internal int ToInt(double value)
 		{
-			return RoundingHelper.e(value);
+			return ChartDrawing.c(value);
 		}
 
 		internal RectangleF ToRectangleF(Rectangle r)
@@ -151,7 +151,7 @@ namespace C1.Win.DorviRoBase
 			if (m_ChartStyle != null)
 				m_ChartStyle.StyleChanged += new baseChartStyleEventHandler(OnStyleChanged);
 
-			MarginInsets.a(this);
+			MarginInsets.SetOwner(this);
 		}
 
 		/// <summary>
@@ -568,7 +568,7 @@ namespace C1.Win.DorviRoBase
 			}
 		}
 
-		internal RectMargins Margins
+		internal Margin Margins
 		{
 			get
 			{
@@ -635,7 +635,7 @@ namespace C1.Win.DorviRoBase
 							break;
 						case AlignVertEnum.Center:// alignment center-center, no sense!
 							// center-center means the text is centered all the time, hence no position occurs
-							throw new Exception(Localizer.a("Cannot return CompassEnum value for Center-Center"));
+							throw new Exception(LocalizationManager.GetString("Cannot return CompassEnum value for Center-Center"));
 						case AlignVertEnum.Bottom:// alignment center-bottom
 							retval = CompassEnum.South;
 							break;
@@ -868,14 +868,14 @@ namespace C1.Win.DorviRoBase
 				hm = ToPixel(r.Width);
 			if (r.Height < 2 * vm)
 				vm = ToPixel(r.Height);
-			RectMargins m = new RectMargins(vm, hm, vm, hm);
+			Margin m = new Margin(vm, hm, vm, hm);
 			// Explicit MarginInsets override the computed uniform margin.
-			m.a(MarginInsets); //set explicit margin overrides if any
-			r.X += m.d();
+			m.MergeFrom(MarginInsets); //set explicit margin overrides if any
+			r.X += m.Left;
 			// The -1 widens the result by one pixel, compared with subtracting both margins.
-			r.Width -= m.d() + m.e() - 1;
-			r.Y += m.a();
-			r.Height -= (m.a() + m.b() - 1);
+			r.Width -= m.Left + m.Right - 1;
+			r.Y += m.Top;
+			r.Height -= (m.Top + m.Bottom - 1);
 		}
 
 		protected virtual void ApplyMargins(ref Rectangle r)

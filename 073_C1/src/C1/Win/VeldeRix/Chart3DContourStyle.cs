@@ -2,9 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Text;
 
-using C1.Util.Base;
-using C1.Util.Agent;
-using C1.Util.Invalidate;
 using System.ComponentModel;
 using C1.Util.Licensing;
 using System.Security.Permissions;
@@ -14,6 +11,7 @@ using C1.Win.DorviRoBase;
 
 namespace C1.Win.VeldeRix
 {
+#if REPEATED_TYPE // built from 234_C1's copy
 	/// <summary>
 	/// Contour zone style.
 	/// </summary>
@@ -110,7 +108,9 @@ namespace C1.Win.VeldeRix
 		#endregion
 
 	}
+#endif
 
+#if REPEATED_TYPE // built from 234_C1's copy
 	/// <summary>
 	/// Contour styles collection. 
 	/// </summary>
@@ -280,8 +280,10 @@ namespace C1.Win.VeldeRix
 			return !ShouldSerializeColors() && !ShouldSerializeStyles() && ColorSet == ColorSetEnum.Custom;
 		}
 	}
+#endif
 
 
+#if REPEATED_TYPE // built from 234_C1's copy
 	/// <summary>
 	/// Collection of contour colors. 
 	/// </summary>
@@ -549,6 +551,7 @@ namespace C1.Win.VeldeRix
 
 		#endregion
 	}
+#endif
 
 	/// <summary>
 	/// Collection of chart 3d contour zones styles. 
@@ -589,9 +592,9 @@ namespace C1.Win.VeldeRix
 			int b1 = color1.B;
 			int b2 = color2.B;
 
-			int r = MathUtil.Round(r1 + (r2 - r1)*pos);
-			int g = MathUtil.Round(g1 + (g2 - g1)*pos);
-			int b = MathUtil.Round(b1 + (b2 - b1)*pos);
+			int r = ChartDrawing.RoundToInt(r1 + (r2 - r1)*pos);
+			int g = ChartDrawing.RoundToInt(g1 + (g2 - g1)*pos);
+			int b = ChartDrawing.RoundToInt(b1 + (b2 - b1)*pos);
 			return Color.FromArgb(r, g, b);
 		}
 
@@ -690,7 +693,7 @@ namespace C1.Win.VeldeRix
 				// This gives the band of style i. With 100 styles and 5 colours, i = 0..24 maps to
 				// band 0 and i = 75..99 to band 3, so colorIndex + 1 never exceeds the last colour
 				// index.
-				int colorIndex = MathUtil.Floor(i*(float)(GradientColors.Count - 1)/styleCount);
+				int colorIndex = ChartDrawing.Floor(i*(float)(GradientColors.Count - 1)/styleCount);
 				if (colorIndex != prevIndex)
 				{
 					innerCount = 0;
@@ -754,7 +757,7 @@ namespace C1.Win.VeldeRix
 				double native = styleCount/(float)(GradientColors.Count - 1);
 				for(int i = 0; i < styleCount; i++)
 				{
-					int colorIndex = MathUtil.Floor(i*(float)(GradientColors.Count - 1)/styleCount);
+					int colorIndex = ChartDrawing.Floor(i*(float)(GradientColors.Count - 1)/styleCount);
 					if (!colorIndex.Equals(prevIndex))
 					{
 						innerCount = 0;
@@ -1024,6 +1027,7 @@ namespace C1.Win.VeldeRix
 		}
 	}
 	#region Custom Editors
+#if REPEATED_TYPE // built from 234_C1's copy
 	/// <summary>
 	/// Summary description for Chart3DContourStylesCollectionEditor.
 	/// </summary>
@@ -1045,5 +1049,6 @@ namespace C1.Win.VeldeRix
 			return base.EditValue(context, provider, value);
 		}
 	}
+#endif
 	#endregion
 }

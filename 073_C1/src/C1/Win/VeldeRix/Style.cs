@@ -59,7 +59,7 @@ namespace C1.Win.VeldeRix
         }
 		
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the backcolor")]
+        [LocalizedDescription("Gets or sets the backcolor")]
         public Color BackColor 
         {
             get 
@@ -93,7 +93,7 @@ namespace C1.Win.VeldeRix
         }
 		
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the forecolor")]
+        [LocalizedDescription("Gets or sets the forecolor")]
         public Color ForeColor 
         {
             get 
@@ -119,7 +119,7 @@ namespace C1.Win.VeldeRix
         }
 
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the font object")]
+        [LocalizedDescription("Gets or sets the font object")]
         public Font Font 
         {
             get 
@@ -150,7 +150,7 @@ namespace C1.Win.VeldeRix
         /// </summary>
         [DefaultValue(true)]
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the whether the background is opaque")]
+        [LocalizedDescription("Gets or sets the whether the background is opaque")]
         public bool Opaque 
         {
             get
@@ -165,7 +165,7 @@ namespace C1.Win.VeldeRix
     
         [DefaultValueAttribute(AlignHorzEnum.Center)]
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the text horizontal alignment")]
+        [LocalizedDescription("Gets or sets the text horizontal alignment")]
         public AlignHorzEnum HorizontalAlignment 
         {
             get 
@@ -182,7 +182,7 @@ namespace C1.Win.VeldeRix
 		
         [DefaultValueAttribute(AlignVertEnum.Center)]
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the text vertical alignment")]
+        [LocalizedDescription("Gets or sets the text vertical alignment")]
         public AlignVertEnum VerticalAlignment 
         {
             get 
@@ -197,7 +197,7 @@ namespace C1.Win.VeldeRix
 
         [DefaultValueAttribute(AlignImageEnum.Center)]
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the image alignment")]
+        [LocalizedDescription("Gets or sets the image alignment")]
         public AlignImageEnum ImageAlignment 
         {
             get 
@@ -212,7 +212,7 @@ namespace C1.Win.VeldeRix
 		
         [DefaultValueAttribute(RotationEnum.Rotate0)]
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the text rotational orientation")]
+        [LocalizedDescription("Gets or sets the text rotational orientation")]
         public RotationEnum Rotation 
         {
             get 
@@ -231,7 +231,7 @@ namespace C1.Win.VeldeRix
         /// </summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets the border object")]
+        [LocalizedDescription("Gets the border object")]
         public Border Border
         {
             get
@@ -250,7 +250,7 @@ namespace C1.Win.VeldeRix
         }
 
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the second backcolor.")]
+        [LocalizedDescription("Gets or sets the second backcolor.")]
 		public Color BackColor2
 		{
 			get
@@ -285,7 +285,7 @@ namespace C1.Win.VeldeRix
         [RefreshProperties(RefreshProperties.Repaint)]
         [DefaultValue(GradientStyleEnum.None)]
         [Editor(typeof(GradientStyleEditor), typeof(UITypeEditor))]
-        [DescriptionText("Gets or sets the type of gradient background filling.")]
+        [LocalizedDescription("Gets or sets the type of gradient background filling.")]
 		public GradientStyleEnum GradientStyle
 		{
 			get
@@ -301,7 +301,7 @@ namespace C1.Win.VeldeRix
         [RefreshProperties(RefreshProperties.Repaint)]
         [DefaultValue(HatchStyleEnum.None)]
         [Editor(typeof(HatchStyleEditor), typeof(UITypeEditor))]
-        [DescriptionText("Gets or sets the type of hatch background filling.")]
+        [LocalizedDescription("Gets or sets the type of hatch background filling.")]
 		public HatchStyleEnum HatchStyle
 		{
 			get
@@ -315,7 +315,7 @@ namespace C1.Win.VeldeRix
 		}
         
 		[RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets whether text automatically wraps")]
+        [LocalizedDescription("Gets or sets whether text automatically wraps")]
 		public bool Autowrap 
 		{
 			get

@@ -20,7 +20,7 @@ namespace C1.Win.VeldeRix
 		#endregion "Constructors/Destructors"
 		#region "Properties"
 		[RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the general positioning of the object")]
+        [LocalizedDescription("Gets or sets the general positioning of the object")]
 		public CompassEnum Compass {
 			get { 
 				return (CompassEnum)_title.Compass; 
@@ -30,7 +30,7 @@ namespace C1.Win.VeldeRix
 			}
 		}
 		[RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the location of the object in chart control client coordinates.  Modifying this value will change LocationDefault")]
+        [LocalizedDescription("Gets or sets the location of the object in chart control client coordinates.  Modifying this value will change LocationDefault")]
 		public Point Location {
 			get { 
 				return _title.Location; 
@@ -40,7 +40,7 @@ namespace C1.Win.VeldeRix
 			}
 		}
 		[RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the size of the object in chart control client coordinates.  Modifying this value will change SizeDefault.")]
+        [LocalizedDescription("Gets or sets the size of the object in chart control client coordinates.  Modifying this value will change SizeDefault.")]
 		public Size Size {
 			get { 
 				return _title.Size; 
@@ -50,7 +50,7 @@ namespace C1.Win.VeldeRix
 			}
 		}
 		[RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the default location of the object.  Negative values will allow autopositioning.")]
+        [LocalizedDescription("Gets or sets the default location of the object.  Negative values will allow autopositioning.")]
 		public Point  LocationDefault  {
 			get { 
 				return _title.LocationDefault; 
@@ -71,7 +71,7 @@ namespace C1.Win.VeldeRix
         }
         
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the default size of the object.  Negative values will allow autopositioning.")]
+        [LocalizedDescription("Gets or sets the default size of the object.  Negative values will allow autopositioning.")]
 		public Size  SizeDefault  {
 			get { 
 				return _title.SizeDefault; 
@@ -92,7 +92,7 @@ namespace C1.Win.VeldeRix
         }
 
 		[RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the primary text of the object")]
+        [LocalizedDescription("Gets or sets the primary text of the object")]
 		public string Text {
 			get { 
 				return _title.Text; 
@@ -102,7 +102,7 @@ namespace C1.Win.VeldeRix
 			}
 		}
 		[RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets the object style.  A object's style usually inherits from its parent object ")]
+        [LocalizedDescription("Gets the object style.  A object's style usually inherits from its parent object ")]
 		public Style Style {
 			// The wrapper is created once and cached, so repeated reads return the same Style
 			// instance; it stays null when the base title has no style.
@@ -123,7 +123,7 @@ namespace C1.Win.VeldeRix
         }
 
         [RefreshProperties(RefreshProperties.Repaint)]
-        [DescriptionText("Gets or sets the object visibility")]
+        [LocalizedDescription("Gets or sets the object visibility")]
 		public bool Visible{
 			get { 
 				return _title.Visible; 

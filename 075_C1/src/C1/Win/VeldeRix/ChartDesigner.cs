@@ -12,7 +12,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Reflection;
 using C1.Util.Localization;
-using C1.Win.VeldeRixBase;
+using C1.Win.DorviRoBase;
 using C1.Win.DorviRoBase;
 
 using C1.Util.Licensing;

@@ -9,7 +9,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
 
-namespace C1.Win.VeldeRixBase.Designer
+namespace C1.Win.DorviRoBase.Designer
 {
 	/// <summary>
 	/// This class defines a rectangle which is drawn with resize handles

@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Drawing;
 
-namespace C1.Win.VeldeRixBase.Designer
+namespace C1.Win.DorviRoBase.Designer
 {
 	/// <summary>
 	/// Owner-drawn menu that lays images out in columns of breakThreshold items, separated by

@@ -9,7 +9,7 @@ namespace C1.Win.VeldeRix.Designer
 	/// User interface (glyphs, toolbar, context toolbar, menus, etc.) for ChartDesigner class.
 	/// This class's interface is not guaranteed to stay constant between versions, so it is not designed to be inherited from.
 	/// </summary>
-	public class DesignerUI : C1.Win.VeldeRixBase.Designer.BaseDesignerUI
+	public class DesignerUI : C1.Win.DorviRoBase.Designer.BaseDesignerUI
 	{
 		#region static data
  		private static string[] _chart_types = { 
@@ -29,8 +29,8 @@ namespace C1.Win.VeldeRix.Designer
 		private bool _mouseInside;
     //chart propertires
 		private C1.Win.VeldeRix.WizardProps _wp;
-		private C1.Win.VeldeRixBase.Designer.ImageContextMenu _chartTypeMenu;
-		private C1.Win.VeldeRixBase.Designer.ImageContextMenu _chartSubTypeMenu;
+		private C1.Win.DorviRoBase.Designer.ImageContextMenu _chartTypeMenu;
+		private C1.Win.DorviRoBase.Designer.ImageContextMenu _chartSubTypeMenu;
 		private ContextMenu _layoutMenu;
 		private ContextMenu _compassMenu;
 		#endregion
@@ -65,7 +65,7 @@ namespace C1.Win.VeldeRix.Designer
 
 		private void Init()
 		{
-			_toolTip = new C1.Win.VeldeRixBase.Designer.BaseDesignerUI.ToolTip(this);
+			_toolTip = new C1.Win.DorviRoBase.Designer.BaseDesignerUI.ToolTip(this);
 			m_timer.Tick+=new System.EventHandler(timer_Tick);
 			m_timer.Interval = PopupTime;
 
@@ -74,7 +74,7 @@ namespace C1.Win.VeldeRix.Designer
 			Chart.ChartChanged+=new System.EventHandler(Chart_Changed);
 		}
 
-		private C1.Win.VeldeRixBase.Designer.ElementAdornment ea = new C1.Win.VeldeRixBase.Designer.ElementAdornment();
+		private C1.Win.DorviRoBase.Designer.ElementAdornment ea = new C1.Win.DorviRoBase.Designer.ElementAdornment();
 		private Rectangle r = Rectangle.Empty;
 
 		internal DesignerUI(C1.Win.VeldeRix.ChartDesigner designer)
@@ -128,7 +128,7 @@ namespace C1.Win.VeldeRix.Designer
 				}
 			}
 
-			C1.Win.VeldeRixBase.baseChartRect crect = Selection;
+			C1.Win.DorviRoBase.baseChartRect crect = Selection;
 			if(crect != null)
 			{
 				// Only titles and the legend edit text in place; clicking the chart area does
@@ -219,31 +219,31 @@ namespace C1.Win.VeldeRix.Designer
 		private void CreateToolbars()
 		{
 			//toolbar
-			_toolBar = new C1.Win.VeldeRixBase.Designer.ChToolBar(Chart);
+			_toolBar = new C1.Win.DorviRoBase.Designer.ChToolBar(Chart);
 			_toolBar.Location = new Point(8, 8);
 
-			C1.Win.VeldeRixBase.Designer.ChToolBarButton btn = new C1.Win.VeldeRixBase.Designer.ChToolBarButton(">");
+			C1.Win.DorviRoBase.Designer.ChToolBarButton btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(">");
 			btn.StatusText = C1Localizer.GetString("Open toolbar");
 			btn.Images = ImageStore.ToolbarButton;
 			btn.ImageIndex = 0;
 			btn.Click += new System.EventHandler(this.toolBar_Click);
 			_toolBar.Buttons.Add(btn);
 
-			btn = new C1.Win.VeldeRixBase.Designer.ChToolBarButton(ImageStore.ChartTypes32x32, true);
+			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.ChartTypes32x32, true);
 			btn.StatusText = C1Localizer.GetString("Chart type");
 			btn.ContextMenu = ChartTypeMenu;
 			btn.ImageSize = new Size(32, 32);
 			btn.Visible = false;
 			_toolBar.Buttons.Add(btn);
 
-			btn = new C1.Win.VeldeRixBase.Designer.ChToolBarButton(ImageStore.Bar32x32, true);
+			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.Bar32x32, true);
 			btn.StatusText = C1Localizer.GetString("Chart sub-type");
 			btn.ContextMenu = ChartSubTypeMenu;
 			btn.ImageSize = new Size(32, 32);
 			btn.Visible = false;
 			_toolBar.Buttons.Add(btn);
 
-			btn = new C1.Win.VeldeRixBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, true);
+			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, true);
 			btn.ImageIndex = 5;
 			btn.ImageSize = new Size(24, 24);
 			btn.StatusText = C1Localizer.GetString("Layout");
@@ -254,37 +254,37 @@ namespace C1.Win.VeldeRix.Designer
 			_toolBar.BeforePaint += new System.EventHandler(this.toolBar_BeforePaint);
 
 			//context toolbar
-			_ctxToolBar = new C1.Win.VeldeRixBase.Designer.ChToolBar(Chart);
+			_ctxToolBar = new C1.Win.DorviRoBase.Designer.ChToolBar(Chart);
 
-			btn = new C1.Win.VeldeRixBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
+			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
 			btn.StatusText = C1Localizer.GetString("Font");
 			btn.ImageIndex = 2;
 			btn.Click += new System.EventHandler(this.ctxToolBar_Click);
 			_ctxToolBar.Buttons.Add(btn);
 
-			btn = new C1.Win.VeldeRixBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
+			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
 			btn.StatusText = C1Localizer.GetString("Background");
 			btn.ImageIndex = 3;
 			btn.Click += new System.EventHandler(this.ctxToolBar_Click);
 			_ctxToolBar.Buttons.Add(btn);
 
-			btn = new C1.Win.VeldeRixBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
+			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
 			btn.StatusText = C1Localizer.GetString("Border");
 			btn.ImageIndex = 4;
 			btn.Click += new System.EventHandler(this.ctxToolBar_Click);
 			_ctxToolBar.Buttons.Add(btn);
 
-			btn = new C1.Win.VeldeRixBase.Designer.ChToolBarButton("", true);
+			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton("", true);
 			btn.ContextMenu = CompassMenu;
 			_ctxToolBar.Buttons.Add(btn);
 
 			// Every button that has a menu also gets menu_Click, which sets where the menu appears
 			// when m_isweb is set.
-			foreach(C1.Win.VeldeRixBase.Designer.ChToolBarButton b in _toolBar.Buttons)
+			foreach(C1.Win.DorviRoBase.Designer.ChToolBarButton b in _toolBar.Buttons)
 				if(b.ContextMenu!=null)
 					b.Click += new System.EventHandler(this.menu_Click);
 
-			foreach(C1.Win.VeldeRixBase.Designer.ChToolBarButton b in _ctxToolBar.Buttons)
+			foreach(C1.Win.DorviRoBase.Designer.ChToolBarButton b in _ctxToolBar.Buttons)
 				if(b.ContextMenu!=null)
 					b.Click += new System.EventHandler(this.menu_Click);
 
@@ -294,7 +294,7 @@ namespace C1.Win.VeldeRix.Designer
 		{
 			if(m_isweb)
 			{
-				C1.Win.VeldeRixBase.Designer.ChToolBarButton b = sender as C1.Win.VeldeRixBase.Designer.ChToolBarButton;
+				C1.Win.DorviRoBase.Designer.ChToolBarButton b = sender as C1.Win.DorviRoBase.Designer.ChToolBarButton;
 				if(b!=null)
 				{
 					// CaptionHeight is subtracted from the button bottom so the menu point lines
@@ -348,7 +348,7 @@ namespace C1.Win.VeldeRix.Designer
 
 		private void toolBar_Click(object sender, System.EventArgs e)
 		{
-			C1.Win.VeldeRixBase.Designer.ChToolBarButton butt = sender as C1.Win.VeldeRixBase.Designer.ChToolBarButton;
+			C1.Win.DorviRoBase.Designer.ChToolBarButton butt = sender as C1.Win.DorviRoBase.Designer.ChToolBarButton;
 			if(butt!=null)
 			{
 				string txt = butt.Text;
@@ -383,7 +383,7 @@ namespace C1.Win.VeldeRix.Designer
 		#region Context Toolbar Ctx Menu's
 		private void ctxToolBar_Click(object sender, System.EventArgs e)
 		{
-			C1.Win.VeldeRixBase.Designer.ChToolBarButton butt = sender as C1.Win.VeldeRixBase.Designer.ChToolBarButton;
+			C1.Win.DorviRoBase.Designer.ChToolBarButton butt = sender as C1.Win.DorviRoBase.Designer.ChToolBarButton;
 			if(butt!=null)
 			{
 				int buttonIndex = _ctxToolBar.Buttons.IndexOf(butt);
@@ -392,7 +392,7 @@ namespace C1.Win.VeldeRix.Designer
 					//font: show font dialog
 					case 0:
 					{
-						C1.Win.VeldeRixBase.baseChartRect crect = Selection;
+						C1.Win.DorviRoBase.baseChartRect crect = Selection;
 						if(crect!=null)
 						{
 							// m_inUI is set while the font dialog is modal, so the click that
@@ -420,7 +420,7 @@ namespace C1.Win.VeldeRix.Designer
 					//background: show background dlg
 					case 1:
 					{
-						C1.Win.VeldeRixBase.baseChartRect crect = Selection;
+						C1.Win.DorviRoBase.baseChartRect crect = Selection;
 						if(crect!=null)
 						{
 							m_inUI = true;
@@ -448,7 +448,7 @@ namespace C1.Win.VeldeRix.Designer
 					//border: show border dlg
 					case 2:
 					{
-						C1.Win.VeldeRixBase.baseChartRect crect = Selection;
+						C1.Win.DorviRoBase.baseChartRect crect = Selection;
 						if(crect!=null)
 						{
 							m_inUI = true;
@@ -529,13 +529,13 @@ namespace C1.Win.VeldeRix.Designer
 			}
 		}
 
-		private C1.Win.VeldeRixBase.Designer.ImageContextMenu ChartTypeMenu
+		private C1.Win.DorviRoBase.Designer.ImageContextMenu ChartTypeMenu
 		{
 			get
 			{
 				if(_chartTypeMenu==null)
 				{
-					_chartTypeMenu = new C1.Win.VeldeRixBase.Designer.ImageContextMenu(ImageStore.ChartTypes,
+					_chartTypeMenu = new C1.Win.DorviRoBase.Designer.ImageContextMenu(ImageStore.ChartTypes,
 						new System.EventHandler(this.ChartTypeMenuClick_Handler),
 						new System.EventHandler(this.ChartTypeMenuSelect_Handler));
 					_chartTypeMenu.ImageSize = new Size(64, 64);
@@ -611,13 +611,13 @@ namespace C1.Win.VeldeRix.Designer
 		#endregion
 
 		#region ChartSubType Context Menu
-		private C1.Win.VeldeRixBase.Designer.ImageContextMenu ChartSubTypeMenu
+		private C1.Win.DorviRoBase.Designer.ImageContextMenu ChartSubTypeMenu
 		{
 			get
 			{
 				if (_chartSubTypeMenu == null)
 				{
-					_chartSubTypeMenu = new C1.Win.VeldeRixBase.Designer.ImageContextMenu(
+					_chartSubTypeMenu = new C1.Win.DorviRoBase.Designer.ImageContextMenu(
 						ImageStore.Bar64x64,
 						new System.EventHandler(this.ChartSubTypeMenuClick_Handler),
 						new System.EventHandler(this.ChartSubTypeMenuSelect_Handler));
@@ -776,16 +776,16 @@ namespace C1.Win.VeldeRix.Designer
 
 				switch(m_rect.Compass)
 				{
-					case C1.Win.VeldeRixBase.CompassEnum.North:
+					case C1.Win.DorviRoBase.CompassEnum.North:
 						CompassMenu.MenuItems[0].Checked = true;
 						break;
-					case C1.Win.VeldeRixBase.CompassEnum.South:
+					case C1.Win.DorviRoBase.CompassEnum.South:
 						CompassMenu.MenuItems[1].Checked = true;
 						break;
-					case C1.Win.VeldeRixBase.CompassEnum.West:
+					case C1.Win.DorviRoBase.CompassEnum.West:
 						CompassMenu.MenuItems[2].Checked = true;
 						break;
-					case C1.Win.VeldeRixBase.CompassEnum.East:
+					case C1.Win.DorviRoBase.CompassEnum.East:
 						CompassMenu.MenuItems[3].Checked = true;
 						break;
 				}
@@ -830,7 +830,7 @@ namespace C1.Win.VeldeRix.Designer
 				{
 					if(m_rect!=null)
 					{
-						m_rect.Compass = C1.Win.VeldeRixBase.CompassEnum.North;
+						m_rect.Compass = C1.Win.DorviRoBase.CompassEnum.North;
 						// After the element is re-docked, the context toolbar is hidden until the
 						// hover timer shows it again at the new place.
 						m_btn_visible = false;
@@ -840,7 +840,7 @@ namespace C1.Win.VeldeRix.Designer
 				{
 					if(m_rect!=null)
 					{
-						m_rect.Compass = C1.Win.VeldeRixBase.CompassEnum.South;
+						m_rect.Compass = C1.Win.DorviRoBase.CompassEnum.South;
 						m_btn_visible = false;
 					}
 				}
@@ -848,7 +848,7 @@ namespace C1.Win.VeldeRix.Designer
 				{
 					if(m_rect!=null)
 					{
-						m_rect.Compass = C1.Win.VeldeRixBase.CompassEnum.West;
+						m_rect.Compass = C1.Win.DorviRoBase.CompassEnum.West;
 						m_btn_visible = false;
 					}
 				}
@@ -856,7 +856,7 @@ namespace C1.Win.VeldeRix.Designer
 				{
 					if(m_rect!=null)
 					{
-						m_rect.Compass = C1.Win.VeldeRixBase.CompassEnum.East;
+						m_rect.Compass = C1.Win.DorviRoBase.CompassEnum.East;
 						m_btn_visible = false;
 					}
 				}
@@ -883,7 +883,7 @@ namespace C1.Win.VeldeRix.Designer
 			//draw selection
 			if(!r.IsEmpty)
 			{
-				C1.Win.VeldeRixBase.baseChartRect crect = Selection;
+				C1.Win.DorviRoBase.baseChartRect crect = Selection;
 				if(crect!=null)
 				{
 					r = crect._rect;
@@ -1184,7 +1184,7 @@ namespace C1.Win.VeldeRix.Designer
 			}
 		}
 
-		private void EditText(C1.Win.VeldeRixBase.baseChartRect crect, Point p)
+		private void EditText(C1.Win.DorviRoBase.baseChartRect crect, Point p)
 		{
 			m_btn_visible = false;
 			m_inUI = true;

@@ -6,7 +6,7 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.IO;
 
-namespace C1.Win.VeldeRixBase.Designer
+namespace C1.Win.DorviRoBase.Designer
 {
 	/// <summary>
 	/// Toolbar button drawn by ChToolBar. It shows text, the image Images[ImageIndex], or both,
