@@ -14,6 +14,7 @@ namespace C1.Win.DorviRoBase
 		KindF = 5,
 	}
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <summary>Specifies the annotation format.</summary>
 	public enum AnnotationFormatEnum
 	{
@@ -43,6 +44,7 @@ namespace C1.Win.DorviRoBase
 		DateUniversal = 20,
 		DateYear = 21,
 	}
+#endif
 
 	internal enum ChartLayer
 	{
@@ -53,6 +55,7 @@ namespace C1.Win.DorviRoBase
 		LayerE = 4,
 	}
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <summary>Specifies the border style.</summary>
 	public enum BorderStyleEnum
 	{
@@ -73,7 +76,9 @@ namespace C1.Win.DorviRoBase
 		Double = 10,
 		Dashed = 11,
 	}
+#endif
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <summary>Specifies the general positioning of an object.</summary>
 	public enum CompassEnum
 	{
@@ -85,6 +90,7 @@ namespace C1.Win.DorviRoBase
 		East = 2,
 		West = 3,
 	}
+#endif
 
 	internal enum ChartMode
 	{
@@ -95,6 +101,7 @@ namespace C1.Win.DorviRoBase
 		ModeE = 4,
 	}
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <summary>Provides information about chart series.</summary>
 	public interface IChartSeriesInfo
 	{
@@ -103,14 +110,18 @@ namespace C1.Win.DorviRoBase
 		string[] GetLabelsUnique();
 		void SetSeriesRect(int series, Rectangle rect);
 	}
+#endif
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <summary>Converts member types to and from strings.</summary>
 	public interface IMemberTypeEncoder
 	{
 		string TypeToString(object member);
 		Type StringToType(string memberType);
 	}
+#endif
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <summary>Notifies about long operations in progress.</summary>
 	public interface IOnLongOpInProgressProvider
 	{
@@ -121,7 +132,9 @@ namespace C1.Win.DorviRoBase
 		void OnLongOpInProgress(out bool cancel);
 		void OnLongOpInProgress();
 	}
+#endif
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <exclude/>
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public interface IRectangleMapProvider
@@ -132,10 +145,14 @@ namespace C1.Win.DorviRoBase
 		int RectCount { get; }
 		Rectangle GetRect(int i);
 	}
+#endif
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <summary>Represents the method that handles long operation notifications.</summary>
 	public delegate void LongOpInProgressHandler(object sender, LongOpInProgressArgs e);
+#endif
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <summary>Specifies the symbol shape.</summary>
 	public enum SymbolShapeEnum
 	{
@@ -156,7 +173,9 @@ namespace C1.Win.DorviRoBase
 		OpenDiamond = 14,
 		OpenInvertedTri = 15,
 	}
+#endif
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <summary>Specifies how types are serialized.</summary>
 	public enum TypeSerialization
 	{
@@ -165,17 +184,21 @@ namespace C1.Win.DorviRoBase
 		AssemblyQualifiedName = 2,
 		Custom = 3,
 	}
+#endif
 
 	internal delegate Font FontResolver(string s);
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <summary>Represents the method that handles chart rectangle events.</summary>
 	public delegate void baseChartRectEventHandler(object sender, baseChartRectEventArgs e);
+#endif
 
 #if REPEATED_TYPE // built from 234_C1's copy
 	/// <summary>Represents the method that handles chart style events.</summary>
 	public delegate void baseChartStyleEventHandler(object sender, baseChartStyleEventArgs e);
 #endif
 
+#if REPEATED_TYPE // built from 069_C1's copy
 	/// <summary>Describes a rectangular chart element.</summary>
 	public interface iChartRect
 	{
@@ -187,4 +210,5 @@ namespace C1.Win.DorviRoBase
 		void Invalidate(Rectangle r);
 		void Draw(Graphics g, Rectangle r);
 	}
+#endif
 }

@@ -388,6 +388,7 @@ namespace C1.Win.DorviRoBase
         }
     }
 
+#if REPEATED_TYPE // built from 069_C1's copy
     /// <summary>
     /// Editor for a fixed, ordered collection: Add, Remove, Up and Down are all hidden, so only
     /// item properties can change.
@@ -500,4 +501,5 @@ namespace C1.Win.DorviRoBase
             return null;
         }
     }
+#endif
 }

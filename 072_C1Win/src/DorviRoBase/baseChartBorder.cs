@@ -134,7 +134,7 @@ namespace C1.Win.DorviRoBase
         /// Gets or sets value for the border style.
         /// </summary>
         [RefreshProperties(RefreshProperties.Repaint)]
-        [ChartCategory("Appearance")]
+        [C1Categorized("Appearance")]
         [C1Description("Gets or sets the border style")]
 		public BorderStyleEnum BorderStyle
 		{
@@ -172,7 +172,7 @@ namespace C1.Win.DorviRoBase
         /// <summary>
         /// Gets or sets value for the border color.
         /// </summary>
-        [ChartCategory("Appearance")]
+        [C1Categorized("Appearance")]
         [C1Description("Gets or sets the border color")]
         [RefreshProperties(RefreshProperties.Repaint)]
         public System.Drawing.Color Color
@@ -197,7 +197,7 @@ namespace C1.Win.DorviRoBase
         /// <summary>
         /// Gets or sets value for the border thickness by pixels.
         /// </summary>
-        [ChartCategory("Appearance")]
+        [C1Categorized("Appearance")]
         [RefreshProperties(RefreshProperties.Repaint)]
         [C1Description("Gets or sets the border thickness")]
 		public int Thickness

@@ -386,7 +386,7 @@ namespace C1.Util.Localization
 					strings= new Hashtable();
 					categories= new Hashtable();
 					forms = new Hashtable();
-					DorviRoLocalizationStrings.GetDefaultLocalization(descriptions, categories, strings, forms, "saveLocalizations");
+					LocalizationTables.FillTranslationTables(descriptions, categories, strings, forms, "saveLocalizations");
 					ClearXMLFile(descriptions);
 					ClearXMLFile(strings);
 					ClearXMLFile(categories);
@@ -626,7 +626,7 @@ namespace C1.Util.Localization
 			stringsHT = new Hashtable();
 			formsHT = new Hashtable();
 
-			DorviRoLocalizationStrings.GetCultureLocalization(descriptionsHT, categoriesHT, stringsHT, formsHT, ci.Name);
+			LocalizationTables.LoadTranslations(descriptionsHT, categoriesHT, stringsHT, formsHT, ci.Name);
 		}
 
 

@@ -38,6 +38,7 @@ namespace C1.Win.DorviRoBase
 	#endregion
 
     #region ** TypeSerializationAttribute
+#if REPEATED_TYPE // built from 069_C1's copy (dorviRoTypeConverter.cs)
     /// <summary>
 	/// Set this attribute for property to serialize type to string.
 	/// </summary>
@@ -70,6 +71,7 @@ namespace C1.Win.DorviRoBase
 			return _TypeSerializationMode.ToString();
 		}
     }
+#endif
     #endregion
     #region ** SerializedTypeAttribute
     /// <summary>

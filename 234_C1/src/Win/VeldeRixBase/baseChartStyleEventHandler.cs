@@ -1,6 +1,6 @@
 using C1.Win.VeldeRix;
 
-namespace C1.Win.DorviRoBase
+namespace C1.Win.VeldeRixBase
 {
     /// <summary>Represents the method that will handle a <see cref="E:ChartStyleChanged"/> event.</summary>
     /// <param name="sender">The chart.</param>

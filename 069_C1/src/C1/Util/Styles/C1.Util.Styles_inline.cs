@@ -87,7 +87,7 @@ public class StyleEventArgs : EventArgs
 		// rejected because lookup falls back to this context's base style.
 		if (context == null)
 		{
-			throw new ArgumentException((Localizer.a("Invalid context")));
+			throw new ArgumentException((LocalizationManager.GetString("Invalid context")));
 		}
 		
 		// Names must be non-empty and unique within the context, but this constructor does not add
@@ -96,13 +96,13 @@ public class StyleEventArgs : EventArgs
 			name.Length == 0 ||
 			context.HasStyle(name))
 		{
-			throw new ArgumentException((Localizer.a("Invalid name")));
+			throw new ArgumentException((LocalizationManager.GetString("Invalid name")));
 		}
 		
 		if (parent != null && 
 			!object.ReferenceEquals(parent.GetContext(), context))
 		{
-			throw new ArgumentException((Localizer.a("Invalid parent style")));
+			throw new ArgumentException((LocalizationManager.GetString("Invalid parent style")));
 		}
 		
 		Context = context;
@@ -236,11 +236,11 @@ public class StyleEventArgs : EventArgs
 		object att = Context.GetBaseStyle().GetAttribute(name);
 		if(att == null)
 		{
-			throw new ArgumentException((Localizer.a("Invalid attribute name")));
+			throw new ArgumentException((LocalizationManager.GetString("Invalid attribute name")));
 		}
 		if (!att.GetType().IsAssignableFrom(attVal.GetType()))
 		{
-			throw new ArgumentException((Localizer.a("Incompatible attribute value for")) + " '" + name + "'");
+			throw new ArgumentException((LocalizationManager.GetString("Incompatible attribute value for")) + " '" + name + "'");
 		}
 		oldAtt = Attributes[name];
 		// The change is reported even when the new value equals the old one.

@@ -147,13 +147,13 @@ namespace C1.Util.Styles
         // add a new style with the given name
         public Style AddStyle(string name)
         {
-            return AddStyle(name, null);
+            return AddStyle(name, (Style)null);
         }
 
         // add a new style with a default name
         public Style AddStyle()
         {
-            return AddStyle(null, null);
+            return AddStyle(null, (Style)null);
         }
 
         // remove a style
@@ -211,7 +211,7 @@ namespace C1.Util.Styles
             // test first.
             Style s = (Style)m_Styles[name];
             if(s == null)
-                throw new ArgumentException(Localizer.GetString("Style") + " '" + name + "' " + Localizer.GetString("not defined"));
+                throw new ArgumentException(LocalizationManager.GetString("Style") + " '" + name + "' " + LocalizationManager.GetString("not defined"));
             return (Style)m_Styles[name];
         }
 

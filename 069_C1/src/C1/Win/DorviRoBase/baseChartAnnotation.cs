@@ -216,7 +216,7 @@ namespace C1.Win.DorviRoBase {
 						DateTime v = DateTime.FromOADate(av);
 						fmt = v.ToString(fmt);
 					} catch (Exception) {
-						fmt = Localizer.a("InvalidDate");
+						fmt = LocalizationManager.GetString("InvalidDate");
 					}
 					break;
 			}

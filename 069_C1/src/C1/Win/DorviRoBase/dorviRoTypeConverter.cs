@@ -4,7 +4,6 @@ using C1.Win.DorviRoBase;
 #pragma warning disable 1591
 namespace C1.Win.DorviRoBase
 {
-#if REPEATED_TYPE // built from 234_C1's copy (WinC1ResourceText.cs)
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
 	public class TypeSerializationAttribute : System.Attribute
 	{
@@ -23,7 +22,6 @@ namespace C1.Win.DorviRoBase
 		}
 
 	}
-#endif
 
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
 	public class CollectionElementTypeAttribute : System.Attribute

@@ -83,17 +83,17 @@ namespace C1.Util.Styles
 		{
 			if (context == null)
 			{
-				throw new ArgumentException(LocalizationManager.GetString("Invalid context"));
+				throw new ArgumentException(Localizer.GetString("Invalid context"));
 			}
 			// Names must be non-empty and unique within the context.
 			if (name == null || name.Length == 0 || context.HasStyle(name))
 			{
-				throw new ArgumentException(LocalizationManager.GetString("Invalid name"));
+				throw new ArgumentException(Localizer.GetString("Invalid name"));
 			}
 			// A parent from another context is refused, so inheritance never leaves the context.
 			if (parent != null && !Object.ReferenceEquals(parent.GetContext(), context))
 			{
-				throw new ArgumentException(LocalizationManager.GetString("Invalid parent style"));
+				throw new ArgumentException(Localizer.GetString("Invalid parent style"));
 			}
 
 			this.context = context;
@@ -207,7 +207,7 @@ namespace C1.Util.Styles
 			// allowed type.
 			if (genericAtt == null)
 			{
-				throw new ArgumentException(LocalizationManager.GetString("Invalid attribute name"));
+				throw new ArgumentException(Localizer.GetString("Invalid attribute name"));
 			}
 
 			// Assignability is based on class, not equality.
@@ -216,7 +216,7 @@ namespace C1.Util.Styles
 			// NullReferenceException here.
 			if (!genType.IsAssignableFrom(attVal.GetType()))
 			{
-				throw new ArgumentException(LocalizationManager.GetString("Incompatible attribute value for") + " '" + name + "'");
+				throw new ArgumentException(Localizer.GetString("Incompatible attribute value for") + " '" + name + "'");
 			}
 
 			object oldValue = attributes[name];

@@ -3,7 +3,6 @@ using System.Drawing.Drawing2D;
 
 namespace C1.Win.DorviRoBase
 {
-#if REPEATED_TYPE // built from 072_C1Win's copy
 	/// <summary>
 	/// Event data carrying a chart rectangle.
 	/// </summary>
@@ -23,7 +22,6 @@ namespace C1.Win.DorviRoBase
 			this.rect = l;
 		}
 	}
-#endif
 
 	/// <summary>
 	/// Args for a long operation in progress.

@@ -1,3 +1,6 @@
+using C1.Util.Base;
+using C1.Util.Agent;
+using C1.Util.Invalidate;
 using System.ComponentModel;
 using C1.Util.Licensing;
 using System.Security.Permissions;

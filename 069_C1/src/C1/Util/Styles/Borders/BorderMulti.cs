@@ -29,7 +29,7 @@ namespace C1.Util.Styles.Borders
 		{
 			// thickness alternates between border and empty space
 			if (thickness.Length < 3)
-				throw new ArgumentException(global::Localizer.GetString("BorderMulti needs an array with at least three values."));
+				throw new ArgumentException(LocalizationManager.GetString("BorderMulti needs an array with at least three values."));
 			m_Outer = new Border(color, thickness[0]);
 			for (int i = 1; i < thickness.Length-1; i += 2)
 			{
@@ -44,7 +44,7 @@ namespace C1.Util.Styles.Borders
 		protected void BuildMultiBorder(Color color, int levels, int thickness, int spacing)
 		{
 			if (levels < 2)
-				throw new ArgumentException(global::Localizer.GetString("BorderMulti needs at least two levels"));
+				throw new ArgumentException(LocalizationManager.GetString("BorderMulti needs at least two levels"));
 			m_Outer = new Border(color, thickness);
 			while (levels > 1)
 			{
