@@ -183,6 +183,8 @@ namespace C1.Win.VeldeRix
 	/// <summary>Specifies the data layout.</summary>
 	public enum DataLayoutEnum
 	{
+		/// <summary>A data set with no layout (the data file writer skips it).</summary>
+		None = -1,
 		PointData = 0,
 		GridData = 1,
 		IrGridData = 2,

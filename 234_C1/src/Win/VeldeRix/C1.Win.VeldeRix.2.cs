@@ -380,7 +380,7 @@ namespace C1.Win.VeldeRix
 		{
 			if (labelStyle != null)
 			{
-				labelStyle.StyleChanged -= new baseChartStyleChangedEventHandler(OnStyleChanged);
+				labelStyle.StyleChanged -= new baseChartStyleEventHandler(OnStyleChanged);
 				labelStyle.SetStyle(s);
 			}
 			else
@@ -388,7 +388,7 @@ namespace C1.Win.VeldeRix
 				// A freshly created style has no handler yet; it is attached below.
 				this.labelStyle = new baseChartStyle(s);
 			}
-			labelStyle.StyleChanged += new baseChartStyleChangedEventHandler(OnStyleChanged);
+			labelStyle.StyleChanged += new baseChartStyleEventHandler(OnStyleChanged);
 		}
 
 		internal Chart3DLabelsCollection labelItems = new Chart3DLabelsCollection();
@@ -405,7 +405,7 @@ namespace C1.Win.VeldeRix
 			// The default label background is transparent, so labels do not hide the plot behind
 			// them.
 			labelStyle.BackColor = Color.Transparent;
-			labelStyle.StyleChanged += new baseChartStyleChangedEventHandler(OnStyleChanged);
+			labelStyle.StyleChanged += new baseChartStyleEventHandler(OnStyleChanged);
 
 			labelItems.owner = this;
 		}
@@ -660,7 +660,7 @@ namespace C1.Win.VeldeRix
 
 			Chart3DDataSet ds = ((VeldeRix)m_owner).ChartGroups[0].ChartData.Set;
 
-			if (ds.DataLayout == DataLayoutEnum.Points)
+			if (ds.DataLayout == DataLayoutEnum.PointData)
 			{
 				// In point layout, legend entry i maps directly to point series i.
 				Chart3DPointSeries ser = ((Chart3DDataSetPoint)ds).SeriesCollection[i];
@@ -788,7 +788,7 @@ namespace C1.Win.VeldeRix
 			int zw = 0;
 			// In a continuous grid legend, extra width is added for the zone column, and the
 			// content offset moves by that column as well.
-			if (legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.Points)
+			if (legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.PointData)
 			{
 				if (m_row > 1)
 				{
@@ -812,7 +812,7 @@ namespace C1.Win.VeldeRix
 		{
 			int tem = base.GetContentHeightVert(g, height);
 			// A zoned continuous legend spanning several columns gets one more row of height.
-			if (legendType == LegendTypeEnum.Continuous && m_col > 1 && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.Points)
+			if (legendType == LegendTypeEnum.Continuous && m_col > 1 && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.PointData)
 			{
 				if (mArea.isLegendZoned)
 					return tem + m_rowh;
@@ -829,7 +829,7 @@ namespace C1.Win.VeldeRix
 		{
 			// Keep this condition equal to the ones in GetImageWidth and Draw. All three must
 			// agree on when the vertical continuous layout applies.
-			if (GetOrientation() == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.Points)
+			if (GetOrientation() == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.PointData)
 				return 2 * rh;
 			return rh;
 		}
@@ -842,7 +842,7 @@ namespace C1.Win.VeldeRix
 		protected override int GetImageWidth(Graphics g, int height)
 		{
 			int tem = base.GetImageWidth(g, height);
-			if (GetOrientation() == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.Points)
+			if (GetOrientation() == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.PointData)
 				return ChartDrawing.ScaleWidth(tem);
 			return tem;
 		}
@@ -859,7 +859,7 @@ namespace C1.Win.VeldeRix
 			// Entries are vertically centered except in the vertical continuous grid legend, where
 			// they are top aligned.
 			m_vertAlignment = C1.Util.Styles.AlignVertEnum.Center;
-			if (o == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.Points)
+			if (o == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.PointData)
 				m_vertAlignment = C1.Util.Styles.AlignVertEnum.Top;
 			// Drawing is clipped to the legend bounds, and the caller's clip is put back
 			// afterwards.
@@ -1093,7 +1093,7 @@ namespace C1.Win.VeldeRix
 					if (chartData.Set != null)
 					{
 						DataLayoutEnum y = chartData.Set.DataLayout;
-						if (y == DataLayoutEnum.Points)
+						if (y == DataLayoutEnum.PointData)
 						{
 							count = ((Chart3DDataSetPoint)chartData.Set).SeriesCollection.Count;
 						}
@@ -1121,7 +1121,7 @@ namespace C1.Win.VeldeRix
 				int n = 0;
 				string[] sl = null;
 				DataLayoutEnum y = chartData.Set.DataLayout;
-				if (y == DataLayoutEnum.Points)
+				if (y == DataLayoutEnum.PointData)
 				{
 					Chart3DDataSetPoint cs = (Chart3DDataSetPoint)chartData.Set;
 					n = cs.SeriesCollection.Count;

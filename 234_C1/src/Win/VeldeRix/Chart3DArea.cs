@@ -189,7 +189,7 @@ namespace C1.Win.VeldeRix
 			if (chart3DType == Chart3DTypeEnum.Surface)
 			{
 				// XYZList data has no grid, so it cannot be drawn as a surface.
-				if (chart3DGroup.ChartData.Layout != Chart3DDataLayoutEnum.XYZList)
+				if (chart3DGroup.ChartData.Layout != DataLayoutEnum.PointData)
 					DrawSurfaceChart(A_0, chart3DGroup, chart3DGroup.ChartData.Set);
 			}
 			else
@@ -213,7 +213,7 @@ namespace C1.Win.VeldeRix
 		/// <param name="A_0">Reference to Graphics object.</param>
 		private void DrawSurfaceChart(Graphics A_0, Chart3DGroup A_1, Chart3DDataSet A_2)
 		{
-			if (A_2.DataLayout == Chart3DDataLayoutEnum.XYZList)
+			if (A_2.DataLayout == DataLayoutEnum.PointData)
 				return;
 			Chart3DDataSetGrid chart3DSGrid = (Chart3DDataSetGrid)A_2;
 			if (View.MatrixChanged)
@@ -352,7 +352,7 @@ namespace C1.Win.VeldeRix
 		private void DrawPointChart(Graphics A_0, Chart3DGroup A_1, Chart3DDataSet A_2)
 		{
 			// Bars need grid data, because DrawBar casts the set to Chart3DDataSetGrid.
-			if (A_2.DataLayout == Chart3DDataLayoutEnum.XYZList && A_1.ChartType == Chart3DTypeEnum.Bar)
+			if (A_2.DataLayout == DataLayoutEnum.PointData && A_1.ChartType == Chart3DTypeEnum.Bar)
 				return;
 			if (A_2.PointData == null)
 				return;
@@ -436,7 +436,7 @@ namespace C1.Win.VeldeRix
 				{
 					bool visible = true;
 					DepthPoint nextPoint = null;
-					if (A_2.DataLayout == Chart3DDataLayoutEnum.XYZList)
+					if (A_2.DataLayout == DataLayoutEnum.PointData)
 					{
 						Chart3DDataSetPoint pointSet = (Chart3DDataSetPoint)A_2;
 						int series = points[index].sortIndex;
@@ -562,7 +562,7 @@ namespace C1.Win.VeldeRix
 					// of each point-chart pass, so each key must occur once per pass.
 					if (DepthCueTable != null)
 					{
-						if (A_1.ChartData.Set.DataLayout == Chart3DDataLayoutEnum.XYZList)
+						if (A_1.ChartData.Set.DataLayout == DataLayoutEnum.PointData)
 							DepthCueTable.Add(A_1.ChartData.SetPoint.GetSeriesPointOffset(A_2.sortIndex, A_2.Index), marker.MarkerSize);
 						else
 							DepthCueTable.Add(A_2.sortIndex, marker.MarkerSize);
@@ -882,7 +882,7 @@ namespace C1.Win.VeldeRix
 					return true;
 				if (ChartGroups[0].ChartData.Set == null)
 					return false;
-				if (ChartGroups[0].ChartData.Set.DataLayout == Chart3DDataLayoutEnum.XYZList)
+				if (ChartGroups[0].ChartData.Set.DataLayout == DataLayoutEnum.PointData)
 					return true;
 				if (ChartGroups[0].Contour == null || ChartGroups[0].Elevation == null)
 					return false;

@@ -205,7 +205,7 @@ namespace C1.Win.VeldeRix
 		
 		private bool isMyData()
 		{	
-			if(_Data == null || _Data.Set == null || _Data.Set.DataLayout==DataLayoutEnum.SeriesAsRows)
+			if(_Data == null || _Data.Set == null || _Data.Set.DataLayout==DataLayoutEnum.PointData)
 				return false;
 			return true;
 		}

@@ -69,7 +69,7 @@ namespace C1.Win.VeldeRix
 
         private Chart3DDataSet mDataSet;
         private double[,] mContourData;
-        private VeldeRix mCtrl;
+        internal VeldeRix mCtrl;
         private double[] mDataArray;
 
         internal VeldeRix ChartControl

@@ -27,7 +27,7 @@ namespace C1.Util.Localization
 			{
 				if (_key != null)
 				{
-					string description = C1Localizer.GetStringDescription(_key);
+					string description = LocalizationManager.GetDescription(_key);
 					if (description != null)
 						base.DescriptionValue = description;
 
@@ -48,7 +48,7 @@ namespace C1.Util.Localization
 		protected override string GetLocalizedString(string value)
 		{
 			// Null from the localizer falls back to the given category name.
-			return C1Localizer.GetStringCategory(value) ?? value;
+			return LocalizationManager.GetCategory(value) ?? value;
 		}
 	}
 }

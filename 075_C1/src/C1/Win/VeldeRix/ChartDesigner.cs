@@ -37,14 +37,14 @@ namespace C1.Win.VeldeRix
 				return;
 
 			OpenFileDialog d = new OpenFileDialog();
-			d.Filter = C1Localizer.GetString("Chart3D xml files(*.chart3dxml)|*.chart3dxml|All files (*.*)|*.*");
+			d.Filter = LocalizationManager.GetString("Chart3D xml files(*.chart3dxml)|*.chart3dxml|All files (*.*)|*.*");
 			d.FilterIndex = 1;
 			d.RestoreDirectory = true;
-			d.Title = C1Localizer.GetString(C1Localizer.GetString("Load chart description from file"));
+			d.Title = LocalizationManager.GetString(LocalizationManager.GetString("Load chart description from file"));
 
 			if (d.ShowDialog() == DialogResult.OK)
 			{
-				string caption = C1Localizer.GetString("Load Chart Template... ");
+				string caption = LocalizationManager.GetString("Load Chart Template... ");
 				// One handler serves both load verbs, so the verb caption decides between a
 				// template and a full chart; this only works while the verb text still contains
 				// the localized caption.
@@ -72,13 +72,13 @@ namespace C1.Win.VeldeRix
 			else
 				return;
 			SaveFileDialog d = new SaveFileDialog();
-			d.Filter = C1Localizer.GetString("Chart3D xml files(*.chart3dxml)|*.chart3dxml|All files (*.*)|*.*");
+			d.Filter = LocalizationManager.GetString("Chart3D xml files(*.chart3dxml)|*.chart3dxml|All files (*.*)|*.*");
 			d.FilterIndex = 1;
 			d.RestoreDirectory = true;
-			d.Title = C1Localizer.GetString(C1Localizer.GetString("Save chart description to file"));
+			d.Title = LocalizationManager.GetString(LocalizationManager.GetString("Save chart description to file"));
 			if (d.ShowDialog() == DialogResult.OK)
 			{
-				string caption = C1Localizer.GetString("Save Chart Template... ");
+				string caption = LocalizationManager.GetString("Save Chart Template... ");
 				// Same caption test as in loading: renaming the template verb would silently route
 				// it to a full chart save.
 				if (((DesignerVerb)sender).Text.Contains(caption))
@@ -156,8 +156,8 @@ namespace C1.Win.VeldeRix
 
 		private bool CheckWithUser()
 		{
-			return MessageBox.Show(C1Localizer.GetString("Current data will be lost. Continue?"), 
-				C1Localizer.GetString("Warning"), MessageBoxButtons.YesNo, 
+			return MessageBox.Show(LocalizationManager.GetString("Current data will be lost. Continue?"), 
+				LocalizationManager.GetString("Warning"), MessageBoxButtons.YesNo, 
 				MessageBoxIcon.Exclamation) == DialogResult.Yes;
 		}
 
@@ -246,31 +246,31 @@ namespace C1.Win.VeldeRix
 			// remaining name.
 			product = product.Replace("VelteNor", "").Trim();
 			this.Verbs.Add(new
-				System.ComponentModel.Design.DesignerVerb(string.Format(C1Localizer.GetString("About {0}..."), product),
+				System.ComponentModel.Design.DesignerVerb(string.Format(LocalizationManager.GetString("About {0}..."), product),
 				new EventHandler(doAbout)));
 			this.Verbs.Add(new
-				System.ComponentModel.Design.DesignerVerb(C1Localizer.GetString("Chart3D Wizard... "),
+				System.ComponentModel.Design.DesignerVerb(LocalizationManager.GetString("Chart3D Wizard... "),
 				new EventHandler(doWizard)));
 			this.Verbs.Add(new
-				System.ComponentModel.Design.DesignerVerb(C1Localizer.GetString("Load Chart... "),
+				System.ComponentModel.Design.DesignerVerb(LocalizationManager.GetString("Load Chart... "),
 				new EventHandler(doLoad)));
 			this.Verbs.Add(new
-				System.ComponentModel.Design.DesignerVerb(C1Localizer.GetString("Load Chart Template... "),
+				System.ComponentModel.Design.DesignerVerb(LocalizationManager.GetString("Load Chart Template... "),
 				new EventHandler(doLoad)));
 			this.Verbs.Add(new
-				System.ComponentModel.Design.DesignerVerb(C1Localizer.GetString("Save Chart... "),
+				System.ComponentModel.Design.DesignerVerb(LocalizationManager.GetString("Save Chart... "),
 				new EventHandler(doSave)));
 			this.Verbs.Add(new
-				System.ComponentModel.Design.DesignerVerb(C1Localizer.GetString("Save Chart Template... "),
+				System.ComponentModel.Design.DesignerVerb(LocalizationManager.GetString("Save Chart Template... "),
 				new EventHandler(doSave)));
 			this.Verbs.Add(new
-				System.ComponentModel.Design.DesignerVerb(C1Localizer.GetString("Chart Properties... "),
+				System.ComponentModel.Design.DesignerVerb(LocalizationManager.GetString("Chart Properties... "),
 				new EventHandler(doPropPages)));
 			this.Verbs.Add(new
-				System.ComponentModel.Design.DesignerVerb(C1Localizer.GetString("Reset Chart..."),
+				System.ComponentModel.Design.DesignerVerb(LocalizationManager.GetString("Reset Chart..."),
 				new EventHandler(doReset)));
 			this.Verbs.Add(new
-				System.ComponentModel.Design.DesignerVerb(C1Localizer.GetString("Reset To Default Chart..."),
+				System.ComponentModel.Design.DesignerVerb(LocalizationManager.GetString("Reset To Default Chart..."),
 				new EventHandler(doResetToDefault)));
 
 			// The chart change handler is attached only on runtime major version 2 or later;
@@ -415,7 +415,7 @@ namespace C1.Win.VeldeRix
 			base.PreFilterProperties(properties);
 
 			properties["EnableUI"] = TypeDescriptor.CreateProperty(typeof(ChartDesigner), "EnableUI", typeof(bool),
-				CategoryAttribute.Design, DesignOnlyAttribute.Yes, new DefaultValueAttribute(true), new DescriptionAttribute(C1Localizer.GetString("Enables Smart Designer")));
+				CategoryAttribute.Design, DesignOnlyAttribute.Yes, new DefaultValueAttribute(true), new DescriptionAttribute(LocalizationManager.GetString("Enables Smart Designer")));
 		}
 
 		#endregion
@@ -450,15 +450,15 @@ namespace C1.Win.VeldeRix
 			DesignerActionItemCollection col = new DesignerActionItemCollection();
 
 			col.AddRange(new DesignerActionItem[]{
-                new DesignerActionPropertyItem("ChartType", C1Localizer.GetString("ChartType"), "ChartType"),
-                new DesignerActionMethodItem(this, "DesignerWizard", C1Localizer.GetString("Wizard..."), "Designer"),
-                new DesignerActionMethodItem(this, "DesignerProperties", C1Localizer.GetString("Properties..."), "Designer"),
-                new DesignerActionPropertyItem("EnableUI", C1Localizer.GetString("Enable Smart Designer"), "Designer")			
+                new DesignerActionPropertyItem("ChartType", LocalizationManager.GetString("ChartType"), "ChartType"),
+                new DesignerActionMethodItem(this, "DesignerWizard", LocalizationManager.GetString("Wizard..."), "Designer"),
+                new DesignerActionMethodItem(this, "DesignerProperties", LocalizationManager.GetString("Properties..."), "Designer"),
+                new DesignerActionPropertyItem("EnableUI", LocalizationManager.GetString("Enable Smart Designer"), "Designer")			
 			});
 
 			string product = ((AssemblyProductAttribute)Attribute.GetCustomAttribute(Assembly.GetAssembly(typeof(ProviderInfo)), typeof(AssemblyProductAttribute))).Product;
 			product = product.Replace("VelteNor", "").Trim();
-			col.Add(new DesignerActionMethodItem(this, "About", string.Format(C1Localizer.GetString("About {0}..."), product), "About"));
+			col.Add(new DesignerActionMethodItem(this, "About", string.Format(LocalizationManager.GetString("About {0}..."), product), "About"));
 			return col;
 		}
 

@@ -13,9 +13,9 @@ namespace C1.Win.VeldeRix.Designer
 	{
 		#region static data
  		private static string[] _chart_types = { 
-				C1Localizer.GetString("Bar"), 
-				C1Localizer.GetString("Scatter"), 
-				C1Localizer.GetString("Surface")	}; 
+				LocalizationManager.GetString("Bar"), 
+				LocalizationManager.GetString("Scatter"), 
+				LocalizationManager.GetString("Surface")	}; 
 		#endregion
 
 		#region private types
@@ -223,21 +223,21 @@ namespace C1.Win.VeldeRix.Designer
 			_toolBar.Location = new Point(8, 8);
 
 			C1.Win.DorviRoBase.Designer.ChToolBarButton btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(">");
-			btn.StatusText = C1Localizer.GetString("Open toolbar");
+			btn.StatusText = LocalizationManager.GetString("Open toolbar");
 			btn.Images = ImageStore.ToolbarButton;
 			btn.ImageIndex = 0;
 			btn.Click += new System.EventHandler(this.toolBar_Click);
 			_toolBar.Buttons.Add(btn);
 
 			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.ChartTypes32x32, true);
-			btn.StatusText = C1Localizer.GetString("Chart type");
+			btn.StatusText = LocalizationManager.GetString("Chart type");
 			btn.ContextMenu = ChartTypeMenu;
 			btn.ImageSize = new Size(32, 32);
 			btn.Visible = false;
 			_toolBar.Buttons.Add(btn);
 
 			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.Bar32x32, true);
-			btn.StatusText = C1Localizer.GetString("Chart sub-type");
+			btn.StatusText = LocalizationManager.GetString("Chart sub-type");
 			btn.ContextMenu = ChartSubTypeMenu;
 			btn.ImageSize = new Size(32, 32);
 			btn.Visible = false;
@@ -246,7 +246,7 @@ namespace C1.Win.VeldeRix.Designer
 			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, true);
 			btn.ImageIndex = 5;
 			btn.ImageSize = new Size(24, 24);
-			btn.StatusText = C1Localizer.GetString("Layout");
+			btn.StatusText = LocalizationManager.GetString("Layout");
 			btn.Visible = false;
 			btn.ContextMenu = LayoutMenu;
 			_toolBar.Buttons.Add(btn);
@@ -257,19 +257,19 @@ namespace C1.Win.VeldeRix.Designer
 			_ctxToolBar = new C1.Win.DorviRoBase.Designer.ChToolBar(Chart);
 
 			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
-			btn.StatusText = C1Localizer.GetString("Font");
+			btn.StatusText = LocalizationManager.GetString("Font");
 			btn.ImageIndex = 2;
 			btn.Click += new System.EventHandler(this.ctxToolBar_Click);
 			_ctxToolBar.Buttons.Add(btn);
 
 			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
-			btn.StatusText = C1Localizer.GetString("Background");
+			btn.StatusText = LocalizationManager.GetString("Background");
 			btn.ImageIndex = 3;
 			btn.Click += new System.EventHandler(this.ctxToolBar_Click);
 			_ctxToolBar.Buttons.Add(btn);
 
 			btn = new C1.Win.DorviRoBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
-			btn.StatusText = C1Localizer.GetString("Border");
+			btn.StatusText = LocalizationManager.GetString("Border");
 			btn.ImageIndex = 4;
 			btn.Click += new System.EventHandler(this.ctxToolBar_Click);
 			_ctxToolBar.Buttons.Add(btn);
@@ -361,7 +361,7 @@ namespace C1.Win.VeldeRix.Designer
 						txt = "<";
 						butt.ImageIndex = 1;
 
-						butt.StatusText = C1Localizer.GetString("Close toolbar");
+						butt.StatusText = LocalizationManager.GetString("Close toolbar");
 						ShowToolbar(true);
 						break;
 					}
@@ -370,7 +370,7 @@ namespace C1.Win.VeldeRix.Designer
 						txt = ">";
 						butt.ImageIndex = 0;
 						ShowToolbar(false);
-						butt.StatusText = C1Localizer.GetString("Open toolbar");
+						butt.StatusText = LocalizationManager.GetString("Open toolbar");
 						break;
 					}
 					default:
@@ -718,9 +718,9 @@ namespace C1.Win.VeldeRix.Designer
 				if(_layoutMenu==null)
 				{
 					_layoutMenu = new ContextMenu();
-					_layoutMenu.MenuItems.Add(C1Localizer.GetString("Header"), new System.EventHandler(this.Menu_Click));
-					_layoutMenu.MenuItems.Add(C1Localizer.GetString("Footer"), new System.EventHandler(this.Menu_Click));
-					_layoutMenu.MenuItems.Add(C1Localizer.GetString("Legend"), new System.EventHandler(this.Menu_Click));
+					_layoutMenu.MenuItems.Add(LocalizationManager.GetString("Header"), new System.EventHandler(this.Menu_Click));
+					_layoutMenu.MenuItems.Add(LocalizationManager.GetString("Footer"), new System.EventHandler(this.Menu_Click));
+					_layoutMenu.MenuItems.Add(LocalizationManager.GetString("Legend"), new System.EventHandler(this.Menu_Click));
 					_layoutMenu.Popup += new System.EventHandler(this.LayoutMenu_Popup);
 				}
 				return _layoutMenu;
@@ -747,10 +747,10 @@ namespace C1.Win.VeldeRix.Designer
 				if(_compassMenu==null)
 				{
 					_compassMenu = new ContextMenu();
-					_compassMenu.MenuItems.Add(C1Localizer.GetString("North"), new System.EventHandler(this.Menu_Click));
-					_compassMenu.MenuItems.Add(C1Localizer.GetString("South"), new System.EventHandler(this.Menu_Click));
-					_compassMenu.MenuItems.Add(C1Localizer.GetString("West"), new System.EventHandler(this.Menu_Click));
-					_compassMenu.MenuItems.Add(C1Localizer.GetString("East"), new System.EventHandler(this.Menu_Click));
+					_compassMenu.MenuItems.Add(LocalizationManager.GetString("North"), new System.EventHandler(this.Menu_Click));
+					_compassMenu.MenuItems.Add(LocalizationManager.GetString("South"), new System.EventHandler(this.Menu_Click));
+					_compassMenu.MenuItems.Add(LocalizationManager.GetString("West"), new System.EventHandler(this.Menu_Click));
+					_compassMenu.MenuItems.Add(LocalizationManager.GetString("East"), new System.EventHandler(this.Menu_Click));
 					foreach(MenuItem mi in _compassMenu.MenuItems)
 						mi.RadioCheck = true;
 					_compassMenu.Popup += new System.EventHandler(this.CompassMenu_Popup);
@@ -807,26 +807,26 @@ namespace C1.Win.VeldeRix.Designer
 			{
 				// Items are matched by localized caption; two items with the same caption would
 				// clash.
-				if(text==C1Localizer.GetString("Header"))
+				if(text==LocalizationManager.GetString("Header"))
 				{
 					// Checked means the item is currently shown, so a click flips visibility. A
 					// title that becomes visible with no text gets its localized name as text, so
 					// it is not invisible while empty.
 					Chart.Header.Visible = !check;
 					if(Chart.Header.Visible && Chart.Header.Text.Length==0)
-						Chart.Header.Text = C1Localizer.GetString("Header");
+						Chart.Header.Text = LocalizationManager.GetString("Header");
 				}
-				else if(text==C1Localizer.GetString("Footer"))
+				else if(text==LocalizationManager.GetString("Footer"))
 				{
 					Chart.Footer.Visible = !check;
 					if(Chart.Footer.Visible && Chart.Footer.Text.Length==0)
-						Chart.Footer.Text = C1Localizer.GetString("Footer");
+						Chart.Footer.Text = LocalizationManager.GetString("Footer");
 				}
-				else if(text==C1Localizer.GetString("Legend"))
+				else if(text==LocalizationManager.GetString("Legend"))
 				{
 					Chart.Legend.Visible = !check;
 				}
-				else if(text==C1Localizer.GetString("North"))
+				else if(text==LocalizationManager.GetString("North"))
 				{
 					if(m_rect!=null)
 					{
@@ -836,7 +836,7 @@ namespace C1.Win.VeldeRix.Designer
 						m_btn_visible = false;
 					}
 				}
-				else if(text==C1Localizer.GetString("South"))
+				else if(text==LocalizationManager.GetString("South"))
 				{
 					if(m_rect!=null)
 					{
@@ -844,7 +844,7 @@ namespace C1.Win.VeldeRix.Designer
 						m_btn_visible = false;
 					}
 				}
-				else if(text==C1Localizer.GetString("West"))
+				else if(text==LocalizationManager.GetString("West"))
 				{
 					if(m_rect!=null)
 					{
@@ -852,7 +852,7 @@ namespace C1.Win.VeldeRix.Designer
 						m_btn_visible = false;
 					}
 				}
-				else if(text==C1Localizer.GetString("East"))
+				else if(text==LocalizationManager.GetString("East"))
 				{
 					if(m_rect!=null)
 					{
@@ -1093,16 +1093,16 @@ namespace C1.Win.VeldeRix.Designer
 				switch(_chartRegion)
 				{
 					case ChartRegionEnum.Header:
-						newText = C1Localizer.GetString("Header");
+						newText = LocalizationManager.GetString("Header");
 						break;
 					case ChartRegionEnum.Footer:
-						newText = C1Localizer.GetString("Footer");
+						newText = LocalizationManager.GetString("Footer");
 						break;
 					case ChartRegionEnum.Legend:
-						newText = C1Localizer.GetString("Legend");
+						newText = LocalizationManager.GetString("Legend");
 						break;
 					case ChartRegionEnum.ChartArea:
-						newText = C1Localizer.GetString("ChartArea");
+						newText = LocalizationManager.GetString("ChartArea");
 						break;
 				}
 			}
@@ -1111,16 +1111,16 @@ namespace C1.Win.VeldeRix.Designer
 				switch(_chartRegion)
 				{
 					case ChartRegionEnum.Header:
-						newText = C1Localizer.GetString("Header") + ": " + C1Localizer.GetString("Click to edit text");
+						newText = LocalizationManager.GetString("Header") + ": " + LocalizationManager.GetString("Click to edit text");
 						break;
 					case ChartRegionEnum.Footer:
-						newText = C1Localizer.GetString("Footer") + ": " + C1Localizer.GetString("Click to edit text");
+						newText = LocalizationManager.GetString("Footer") + ": " + LocalizationManager.GetString("Click to edit text");
 						break;
 					case ChartRegionEnum.Legend:
-						newText = C1Localizer.GetString("Legend") + ": " + C1Localizer.GetString("Click to edit text");
+						newText = LocalizationManager.GetString("Legend") + ": " + LocalizationManager.GetString("Click to edit text");
 						break;
 					case ChartRegionEnum.ChartArea:
-						newText = C1Localizer.GetString("ChartArea");
+						newText = LocalizationManager.GetString("ChartArea");
 						break;
 				}
 			}
