@@ -183,6 +183,8 @@ namespace C1.Win.VeldeRix
 	/// <summary>Specifies the data layout.</summary>
 	public enum DataLayoutEnum
 	{
+		/// <summary>A data set with no layout (the data file writer skips it).</summary>
+		None = -1,
 		PointData = 0,
 		GridData = 1,
 		IrGridData = 2,
@@ -338,6 +340,7 @@ namespace C1.Win.VeldeRix
 		Rot3D = 2,
 	}
 
+#if REPEATED_TYPE // built from 234_C1's copy (Chart3DView.cs)
 	/// <summary>Specifies the 3D view.</summary>
 	public enum View3DEnum
 	{
@@ -350,6 +353,7 @@ namespace C1.Win.VeldeRix
 		YZ_2D_Neg = 6,
 		Custom = 7,
 	}
+#endif
 
 	/// <summary>Specifies the zone method.</summary>
 	public enum ZoneMethodEnum
