@@ -20,7 +20,7 @@ internal interface BarDesignHelper
     /// Remove the link.
     /// </summary>
     /// <param name="parentLink">The parent link of link to remove.</param>
-    bool BarAddInRemove(CalviNixLink parentLink);
+    bool GetCommandVisibility(CalviNixLink parentLink);
 
     /// <summary>
     /// Create a new instance of CommandLink.
@@ -33,7 +33,7 @@ internal interface BarDesignHelper
     /// <param name="text">The text of element.</param>
     /// <param name="toolTip">The tooltip of element.</param>
     /// <param name="image">The image of element.</param>
-    CalviNixLink BarAddInInsert(IBarInternal bar, CalviNixLink targetLink, bool insertBefore, Type type, string name, string text, string toolTip, Image image);
+    CalviNixLink CreateCommandLink(IBarInternal bar, CalviNixLink targetLink, bool insertBefore, Type type, string name, string text, string toolTip, Image image);
 
     /// <summary>
     /// Wrap the item into a CalviNixHolder.
@@ -41,32 +41,32 @@ internal interface BarDesignHelper
     /// <param name="item">The element which should be wrapped.</param>
     /// <param name="transparentMode">If this value sets to true, the element can process user experience.</param>
     /// <returns>CalviNixHolder instance.</returns>
-    CalviNixHolder GetBarToolStripItem(object item, bool transparentMode);
+    CalviNixHolder GetCommandHolder(object item, bool transparentMode);
 
     /// <summary>
     /// Update positions of items inside links.
     /// </summary>
     /// <param name="links">Links whose updated positions in items should be saved.</param>
-    void CommitItemPositions(CalviNixLinks links);
+    void ProcessCommandLinks(CalviNixLinks links);
 
     /// <summary>
     /// Raise the BarMouseDown event.
     /// </summary>
     /// <param name="bar">The bar that processes the event.</param>
     /// <param name="e">The event parametres.</param>
-    void RaiseBarMouseDown(IBarInternal bar, MouseEventArgs e);
+    void HandleBarMouseDown(IBarInternal bar, MouseEventArgs e);
 
     /// <param name="topicBar">TopicBar that holds glyphs.</param>
-    IEnableUIProvider GetTopicBarGllyphStore(C1TopicBar topicBar);
+    IEnableUIProvider GetTopicBarDesigner(C1TopicBar topicBar);
 
     /// <param name="bar">Bar that holds glyphs.</param>
-    IBarDesignerOptions GetBarToolStripGlyphStore(IBarInternal bar);
+    IBarDesignerOptions GetBarDesigner(IBarInternal bar);
     
     /// <param name="tab">The owner.</param>
-    BarDesignerBridge CreateSymbolGlyph(C1DockingTab tab);
+    BarDesignerBridge GetDockingTabDesigner(C1DockingTab tab);
     
     /// <param name="outBar">The owner.</param>
-    IFloatieSupport CreateToolStripGlyph(C1OutBar outBar);
+    IFloatieSupport GetOutBarDesigner(C1OutBar outBar);
 
     /// <summary>
     /// Get the design popup.
@@ -75,12 +75,12 @@ internal interface BarDesignHelper
     /// <param name="link">The parent link.</param>
     /// <param name="clientPoint">The point.</param>
     /// <returns>Returns MenuPopup instance.</returns>
-    MenuPopup GetAddInDesignPopUp(BarAddIn addin, CalviNixLink link, Point clientPoint);
+    MenuPopup GetAddInPopup(BarAddIn addin, CalviNixLink link, Point clientPoint);
 
     /// <summary>
     /// Get the BarDesigner instance for the provided IBar instance. 
     /// </summary>
     /// <param name="bar">The bar.</param>
     /// <returns>Returns IBarDesigner.</returns>
-    C1.Win.CalviNix.Design.IBarDesigner GetBarDesigner(IBarInternal bar);
+    C1.Win.CalviNix.Design.IBarDesigner GetBarDesignerInterface(IBarInternal bar);
 }

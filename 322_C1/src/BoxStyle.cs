@@ -8,7 +8,7 @@ using C1.Win.CalviNix.Docking.Drawing;
 internal class BoxStyle:
     IBoxStyle
 {
-    kv background;
+    ThemeBrush background;
 
     public BoxStyle(string parent, string name)
     {
@@ -26,7 +26,7 @@ internal class BoxStyle:
     public virtual Brush GetBackgroundBrush(Rectangle bounds)
     {
         if (this.background != null)
-            return this.background.bt(bounds);
+            return this.background.CreateBrush(bounds);
         return null;
     }
 
@@ -39,7 +39,7 @@ internal class BoxStyle:
     {
         this.ForeColor = reader.GetColor(string.Format("{0}\\ForeColor", Name), SystemColors.ControlText);
         this.BorderColor = reader.GetColor(string.Format("{0}\\BorderColor", Name), Color.Empty);
-        this.background = reader.u(string.Format("{0}\\Background", Name));
+        this.background = reader.GetNode(string.Format("{0}\\Background", Name));
     }
 
     public override string ToString()

@@ -13,7 +13,7 @@ internal sealed class CaptionStyle:
     IButtonStyles
 {
     readonly IFontOwner fontOwner;
-    kv background;
+    ThemeBrush background;
     Font font;
     readonly IDictionary<State, IBoxStyle> buttonStyles;
 
@@ -67,7 +67,7 @@ internal sealed class CaptionStyle:
 
     public Color BorderColor { get; set; }
 
-    internal kv Background
+    internal ThemeBrush Background
     {
         get
         {
@@ -84,7 +84,7 @@ internal sealed class CaptionStyle:
     public Brush GetBackgroundBrush(Rectangle bounds)
     {
         if (this.background != null)
-            return this.background.bt(bounds);
+            return this.background.CreateBrush(bounds);
         return null;
     }
 
@@ -113,7 +113,7 @@ internal sealed class CaptionStyle:
         // The fallback here is ControlText, while the constructor starts from ActiveBorder.
         this.BorderColor = reader.GetColor(string.Format("{0}\\BorderColor", Name), SystemColors.ControlText);
         // Overwritten on every load, whatever the reader returns.
-        this.background = reader.u(string.Format("{0}\\Background", Name));
+        this.background = reader.GetNode(string.Format("{0}\\Background", Name));
         foreach (IBoxStyle item in this.buttonStyles.Values)
         {
             ((BoxStyle)item).Load(reader);

@@ -18,7 +18,7 @@ internal class DesignHelper : IWindowsFormsEditorService, ITypeDescriptorContext
 	{
 		// Runs once, before the first use of this class, so CalviNix has its designer helper
 		// before any design-time call.
-		CalviNix.BarDesignerHelper = new js();
+		CalviNix.BarDesignerHelper = new DesignerServices();
 	}
 
 	#region CreateMenuPopup

@@ -12,14 +12,14 @@ using C1.Win.CalviNix;
 /// </summary>
 internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
   private readonly IDesignableContainer _owner;
-  private readonly DockTargetLayout _container;
+  private readonly C1.Win.CalviNix.Layout.ControlLayoutTracker _container;
   private readonly C1Stack _stacks = new C1Stack();
   private readonly List<DockLayoutItem> _relayoutedItems = new List<DockLayoutItem>();
   private bool _asNewLayout = false;
 
   public DockingLayoutEngine(IDesignableContainer owner) {
     _owner = owner;
-    _container = new DockTargetLayout(owner);
+    _container = new C1.Win.CalviNix.Layout.ControlLayoutTracker(owner);
   }
 
   #region Private Properties
@@ -68,7 +68,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
   private DockingStyle DockingStyle {
     get {
-      return _owner.DockSide;
+      return _owner.DockingBehavior;
     }
   }
 
@@ -83,7 +83,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
   private bool IsAutoSizingPerformed {
     get {
-      return _owner.IsAutoSizingPerformed;
+      return _owner.IsResizingOrDocking;
     }
   }
 
@@ -98,10 +98,10 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
   private Size NewSize {
     get {
-      return _owner.DockingSize;
+      return _owner.Extent;
     }
     set {
-      _owner.DockingSize = value;
+      _owner.Extent = value;
     }
   }
 
@@ -164,8 +164,8 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     }
 
     //ZChild can be null!
-    Control zChild = _owner.ZChildInitial; 
-    Point zPosition = _owner.ZPositionInitial;
+    Control zChild = _owner.DragControl; 
+    Point zPosition = _owner.DragPoint;
 
     // With no pending dragged child, the first child in z-order keeps its position so that it
     // stays put.
@@ -177,7 +177,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     bool suspendedLayout = this.PerformDockLayout(zChild, zPosition);
 
     // The drag anchor is used once; clearing it stops later passes from pinning it again.
-    _owner.ZChildInitial = null;
+    _owner.DragControl = null;
     _owner.ScrollPosition = this.GetToolStackSize();
 
     base.Layout(container, layoutEvent);
@@ -411,7 +411,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
       stack.Layout();
     }
 
-    _container.CaptureNewState();
+    _container.Capture();
   }
 
   #endregion
@@ -461,7 +461,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
     if (!_owner.DesignMode) {
       if (this.DarkenTheLayout()) {
-        _container.CaptureNewState();
+        _container.Capture();
         this.CaptureChildrenBounds(null);
         AdjustDynamicStack();
         BuildStacks(null, Point.Empty);
@@ -473,7 +473,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
     // Skipped while the owner is updating and while the form or its MDI parent is minimized, as in
     // ArrangeDockedGroups.
-    if (_owner.UpdatingLayout == true) {
+    if (_owner.IsInitializing == true) {
       return false;
     }
 
@@ -511,7 +511,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     // With Fill the host is never resized, so a grown container stack does not force sizing.
     isIncreasedLayout = isIncreasedLayout && !(this.Dock == DockStyle.Fill);  // Optimization.
 
-    if (!IsAutoSizingPerformed || !_owner.ForceOwnLayout || isIncreasedLayout) {
+    if (!IsAutoSizingPerformed || !_owner.HasDockingTabs || isIncreasedLayout) {
       if (this.IsHorizontal) {
         if (maxRoot == 0 && DesignMode) {
           maxRoot = CapturedClientSize.Height;
@@ -525,7 +525,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
             suspendLayout |= maxRoot > originalHeight || maxRoot == 0;
             // An auto-sized Fill host with the default docking style turns into a Top dock once
             // its content no longer matches its height.
-            if (_owner.ForceOwnLayout == false &&
+            if (_owner.HasDockingTabs == false &&
               Dock == DockStyle.Fill && DockingStyle == DockingStyle.Default) {
               Dock = DockStyle.Top;
             }
@@ -563,7 +563,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     }
 
     this.CaptureChildrenBounds(null);
-    _container.CaptureNewState();
+    _container.Capture();
     AdjustDynamicStack();
     return suspendLayout;
   }
@@ -685,7 +685,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
   //Gets first control (in ZOrder terms).
   private Control GetAtZOrderFirstChild() {
-    return _container.GetZChild();
+    return _container.PlaceNewControl();
   }
 
   //To check whether the children fill the container without overlapping.

@@ -32,7 +32,7 @@ internal interface IConfigurationReader
     /// <summary>
     /// Returns the raw node at the path rather than a typed value.
     /// </summary>
-    kv GetNode(string path);
+    ThemeBrush GetNode(string path);
 
     bool GetBool(string path, bool defaultValue);
 

@@ -40,19 +40,19 @@ internal interface IDesignableContainer
     /// <summary>
     /// DockingStyle and Docked are read-only here; only Dock can be set through this contract.
     /// </summary>
-    DockingStyle DockingStyle { get; }
+    DockingStyle DockingBehavior { get; }
 
-    bool Docked { get; }
+    bool IsInitializing { get; }
 
-    bool DockingSupported { get; }
+    bool HasDockingTabs { get; }
 
-    Control ParentInternal { get; set; }
+    Control DragControl { get; set; }
 
-    Point Location { get; set; }
+    Point DragPoint { get; set; }
 
-    bool VisibleOnScreen { get; }
+    bool IsResizingOrDocking { get; }
 
-    Size Size { get; set; }
+    Size Extent { get; set; }
 
     /// <summary>
     /// Controls currently docked inside the container.

@@ -5,7 +5,7 @@ using C1.Win.CalviNix;
 /// </summary>
 internal interface ITooltipHandler
 {
-    void ShowTooltip(IRadialMenuItem item);
+    void OnItemClick(IRadialMenuItem item);
 
     void OnCustomTooltipDisplaying(CustomTooltipDisplayingEventArgs e);
 }

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using C1.Util.Licensing;
 
 /// <summary>
 /// License that records the licensing status of a type.

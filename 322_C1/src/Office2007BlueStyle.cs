@@ -23,7 +23,7 @@ internal class Office2007BlueStyle : VsdOffice2007
 	/// Argument order is outer border, inner border, arrow, arrow shadow, text, then selection
 	/// border stops, face stops and shared positions.
 	/// </summary>
-	protected override void FillBtnColorTable(Dictionary<TOOLBAR, BtnColors> btnColorTable)
+	private protected override void FillBtnColorTable(Dictionary<TOOLBAR, BtnColors> btnColorTable)
 	{
 		// The disabled state reuses the normal gradient and differs only in arrow and text colors.
 		btnColorTable[TOOLBAR.TS_DISABLED] = new BtnColors(

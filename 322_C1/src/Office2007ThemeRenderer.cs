@@ -60,7 +60,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         // control m_themeReader stays null; of the code here, only LoadBrush checks for that.
         if (control is ILicenseInfo)
         {
-            SetThemeReader(((ILicenseInfo)control).dp);
+            SetThemeReader(((ILicenseInfo)control).Reader);
         }
     }
 
@@ -79,7 +79,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
     /// Lets the base fill the toolbar state table first, then applies theme values to BarColors and
     /// to six button states. The states are Normal, Hot, HotChecked, Pressed, Disabled and Checked.
     /// </summary>
-    protected override void FillBtnColorTable(Dictionary<TOOLBAR, BtnColors> dict)
+    private protected override void FillBtnColorTable(Dictionary<TOOLBAR, BtnColors> dict)
     {
         // Must run first. The dictionary lookups below expect the base to have added every TOOLBAR
         // state used here, and dict[...] throws KeyNotFoundException for a missing one.

@@ -711,7 +711,7 @@ internal partial class RadialMenuControl
                     ScreenPoint = location
                 };
                 // Handlers get (0,0) and can set the screen point.
-                _coreMenu.RaiseCustomTooltipDisplaying(eventSetting);
+                _coreMenu.OnCustomTooltipDisplaying(eventSetting);
                 location = eventSetting.ScreenPoint;
                 break;
             case TooltipPlacementMode.Default:
@@ -851,7 +851,7 @@ internal partial class RadialMenuControl
 
                         if (_coreMenu == null) return;
                         // Raises the item click on the owning menu.
-                        _coreMenu.RaiseMenuItemClickInner(itemCore);
+                        _coreMenu.OnItemClick(itemCore);
                     }
                     break;
                 case PopupDroppingDetail.CloseChild:

@@ -13,7 +13,7 @@ internal class RadialMenuThemeProvider : BaseThemeProvider
     /// Fills in every style value from system colors and fonts, so the menu follows the Windows
     /// color settings.
     /// </summary>
-    protected override void CreateEmptyTheme()
+    protected override BaseStyle CreateEmptyTheme()
     {
         var style = new RadialMenuStyle(this);
 
@@ -71,8 +71,7 @@ internal class RadialMenuThemeProvider : BaseThemeProvider
         style.Item.Default.HoveredHighlightWidth = 3;
         // Transparent, so disabled items show no hover highlight.
         style.Item.Disabled.HoveredHighlightColor = Color.Transparent;
-        // Assigned last, so the theme is exposed only once it is fully set.
-        EmptyTheme = style;
+        return style;
     }
     #endregion
 }

@@ -1082,7 +1082,7 @@ internal class ToolBarAddIn : BarAddIn
 			}
 
 			menu.ApplyStyleDescriptor(((IC1StyledControl)_bar).StyleDescriptor);
-			((CalviNix)menu).ServiceFlag = CommandScope.Menu;
+			((CalviNix)menu).ServiceFlag = CommandRole.Service;
 
 			menu.LargeMenuDisplay = LargeMenuDisplayEnum.Scroll;
 			m_moreLink.Command = menu;

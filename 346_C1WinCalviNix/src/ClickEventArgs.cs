@@ -206,24 +206,6 @@ namespace C1.Win.CalviNix
 	} //end of class BeforeSelectWindowEventArgs
 
 	/// <summary>
-	/// This type supports .NET Framework infrastructure and is not intended to be used directly from your code.
-	/// </summary>
-	internal class OwnerChangedEventArgs : EventArgs
-	{
-		/// <summary>
-		/// Either bar may be null where no old or new owner exists.
-		/// </summary>
-		internal IBarInternal OldBar;
-		internal IBarInternal NewBar;
-
-		internal OwnerChangedEventArgs( IBarInternal oldBar, IBarInternal newBar )
-		{
-			OldBar = oldBar;
-			NewBar = newBar;
-		}
-	}
-
-	/// <summary>
 	/// Contains information about the customized toolbar.
 	/// </summary>
 	public class CustomizeToolBarEventArgs : EventArgs

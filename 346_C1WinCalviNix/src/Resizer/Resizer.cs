@@ -52,6 +52,28 @@ namespace C1.Win.CalviNix.Resizer
             get; set;
         }
 
+        /// <summary>
+        /// After a page is dragged into a new dock on the given side, gives that dock the page's extent
+        /// along its axis and, in proportional mode, records the new ratios.
+        /// </summary>
+        internal void ApplySize(System.Drawing.Size size, ResizingMode mode, DockStyle dock)
+        {
+            if (_form == null || mode != ResizingMode.Proportional)
+                return;
+
+            foreach (Control c in _form.Controls)
+            {
+                var target = c as CalviNixDock;
+                if (target == null || target.Dock != dock)
+                    continue;
+                if (dock == DockStyle.Left || dock == DockStyle.Right)
+                    target.Width = size.Width;
+                else if (dock == DockStyle.Top || dock == DockStyle.Bottom)
+                    target.Height = size.Height;
+            }
+            RecordSizes();
+        }
+
         private void Attach(Form form)
         {
             form.ResizeBegin += new System.EventHandler(this.Form_ResizeBegin);

@@ -9,11 +9,11 @@ namespace C1.Util.Licensing
     /// <summary>
     /// No explicit values, so the members are 0, 1 and 2, and Value0 is the default.
     /// </summary>
-    enum LicenseStatus
+    enum LicStatusTypeStatus
     {
 		// Fields
-        Value0,
-        Value1,
-		Value2,
+        LIC_OK,
+        LIC_DAYS0,
+		LIC_BADSIG,
     }
 }

@@ -164,34 +164,6 @@ namespace C1.Win.CalviNix
 		Office2010 = 5,
 	}
 
-	public enum OutlineModeEnum
-	{
-		Transparent = 0,
-		Reversible = 1,
-	}
-
-	public enum TabSizeModeEnum
-	{
-		Normal = 0,
-		Fit = 1,
-		FillToEnd = 2,
-		User = 3,
-	}
-
-	public enum TabTextDirectionEnum
-	{
-		Default = 0,
-		Horizontal = 1,
-		VerticalLeft = 2,
-		VerticalRight = 3,
-	}
-
-	public enum ToolBarStyleEnum
-	{
-		Default = 0,
-		DropDownMenu = 1,
-	}
-
 	public enum TooltipPosition
 	{
 		None = 0,
@@ -231,6 +203,12 @@ namespace C1.Win.CalviNix
 		NavBarAddRemoveMenuText = 21,
 		NavBarCustomizeButtonsToolTipText = 22,
 		NavBarCollapsedBarText = 23,
+		NavBarOptionsMenuLabelText = 24,
+		NavBarOptionsMenuMoveUpButtonText = 25,
+		NavBarOptionsMenuMoveDownButtonText = 26,
+		NavBarOptionsMenuResetButtonText = 27,
+		NavBarOptionsMenuOkButtonText = 28,
+		NavBarOptionsMenuCancelButtonText = 29,
 	}
 
 	/// <summary>

@@ -31,7 +31,7 @@ namespace C1.Win.CalviNix.Design
 	/// extends IInheritanceInfo.
 	/// </summary>
 	[EditorBrowsable(EditorBrowsableState.Never)]
-	internal interface IBarDesigner : IInheritanceInfo
+	public interface IBarDesigner : IInheritanceInfo
 	{
 		bool CanShowContextMenu { get; }
 		/// <summary>
@@ -47,7 +47,7 @@ namespace C1.Win.CalviNix.Design
 		IComponentChangeService ComponentChangeService { get; }
 	}
 
-	internal interface IInheritanceInfo
+	public interface IInheritanceInfo
 	{
 		/// <summary>
 		/// Uses the standard component-model attribute, so designers can tell inherited components

@@ -34,6 +34,22 @@ namespace C1.Win.CalviNix
 		///Tabs will be painted in a rounded shape.
 		///</summary>
 		Rounded = 4,
+		///<summary>
+		///Office 2007 style tabs.
+		///</summary>
+		Office2007 = 5,
+		///<summary>
+		///Office 2010 style tabs.
+		///</summary>
+		Office2010 = 6,
+		///<summary>
+		///Rectangular tabs.
+		///</summary>
+		Rectangle = 7,
+		///<summary>
+		///Office 365 style tabs.
+		///</summary>
+		Office365 = 8,
 	}
 
 
@@ -83,7 +99,7 @@ namespace C1.Win.CalviNix
 		///<summary>
 		///Tabs use their normal size.
 		///</summary>
-		Normal = 0,
+		Default = 0,
 		///<summary>
 		///Tabs are automatically resized to fit in the tab pages.
 		///</summary>
@@ -98,82 +114,4 @@ namespace C1.Win.CalviNix
 		User = 3,
 	}
 
-	///<summary>
-	///Represents strings used in the UI.
-	///</summary>
-	public enum UIStringsEnum
-	{
-		///<summary>
-		///"More".
-		///</summary>
-		More,
-		///<summary>
-		///"Toolbar Options".
-		///</summary>
-		CustomizeToolbarOptions,
-		///<summary>
-		///"Add or Remove Buttons".
-		///</summary>
-		CustomizeAddRemoveItems,
-		///<summary>
-		///"Reset Toolbar".
-		///</summary>
-		CustomizeReset,
-		///<summary>
-		///"Customize...".
-		///</summary>
-		CustomizeCustomize,
-		///<summary>
-		///"Toolbar Name".
-		///</summary>
-		CustomizeRenameToolbarDlg,
-		///<summary>
-		///"The name must be unique".
-		///</summary>
-		CustomizeDuplicateToolbarName,
-		///<summary>
-		///"&More Windows...".
-		///</summary>
-		MoreMdiChildren,
-		///<summary>
-		///"Are you sure you want to delete the toolbar '{0}'?".
-		///</summary>
-		CustomizeDeleteToolbarFmt,
-		///<summary>
-		///"Saving Toolbar and Menu State (2/4)".
-		///</summary>
-		CustomizeStatusSaving,
-		///<summary>
-		///"Restoring Toolbar and Menu State (2/4)".
-		///</summary>
-		CustomizeStatusRestoring,
-		///<summary>
-		///"Resetting Toolbar and Menu State (2/4)".
-		///</summary>
-		CustomizeStatusResetting,
-		///<summary>
-		///"Done".
-		///</summary>
-		CustomizeStatusDone,
-		///<summary>
-		///"Close".
-		///</summary>
-		DockingTabCloseTooltip,
-		///<summary>
-		///"Auto Hide".
-		///</summary>
-		DockingTabPinTooltip,
-		///<summary>
-		///"Scroll Right".
-		///</summary>
-		DockingTabScrollNextTooltip,
-		///<summary>
-		///"Scroll Left".
-		///</summary>
-		DockingTabScrollPrevTooltip,
-		///<summary>
-		///"Active Tabs".
-		///</summary>
-		DockingTabListTooltip,
-	}
 }

@@ -11,11 +11,11 @@ namespace C1.Win.CalviNix.Layout
     /// </summary>
     internal class ControlLayoutTracker
     {
-        private readonly LayoutHost m_Engine;
+        private readonly IDesignableContainer m_Engine;
         private LayoutItemSet m_layoutCollection = new LayoutItemSet();
         private LayoutHistory m_layoutList = new LayoutHistory();
 
-        internal ControlLayoutTracker(LayoutHost engine)
+        internal ControlLayoutTracker(IDesignableContainer engine)
         {
             this.m_Engine = engine;
         }
@@ -37,7 +37,7 @@ namespace C1.Win.CalviNix.Layout
         {
             Control controlMovedLast = null;
 
-            foreach (Control control in this.m_Engine.Controls)
+            foreach (Control control in this.m_Engine.ChildControls)
             {
                 if (control.Visible && !this.m_layoutCollection.ContainsControl(control))
                 {
@@ -48,11 +48,11 @@ namespace C1.Win.CalviNix.Layout
             if (controlMovedLast != null)
             {
                 Point ptReposition;
-                bool doRestoreLayout = this.m_Engine.ShouldRestoreLayout();
+                bool doRestoreLayout = this.m_Engine.HasDockingTabs;
                 // The control is moved only when a stored tiled layout covers exactly the current
                 // visible controls.
                 if (this.m_layoutList.TryGetLayout(controlMovedLast
-                    , this.m_Engine.Controls
+                    , this.m_Engine.ChildControls
                     , doRestoreLayout
                     , out ptReposition))
                 {
@@ -69,13 +69,13 @@ namespace C1.Win.CalviNix.Layout
         public void Capture()
         {
             this.m_layoutCollection = new LayoutItemSet();
-            this.m_layoutCollection.bounds = this.m_Engine.ClientRectangle;
+            this.m_layoutCollection.bounds = this.m_Engine.ClientBounds;
 
-            foreach (Control control in this.m_Engine.Controls)
+            foreach (Control control in this.m_Engine.ChildControls)
             {
                 if (control.Visible)
                 {
-                    this.m_layoutCollection.Add(new LayoutItem(control, control.Bounds, false));
+                    this.m_layoutCollection.Add(new DockLayoutItem(control, control.Bounds, false));
                 }
             }
 
@@ -88,9 +88,9 @@ namespace C1.Win.CalviNix.Layout
                 if (this.m_layoutList[i].Count == this.m_layoutCollection.Count)
                 {
                     isEquals = true;
-                    foreach (LayoutItem layout in this.m_layoutCollection)
+                    foreach (DockLayoutItem layout in this.m_layoutCollection)
                     {
-                        if (!this.m_layoutList[i].ContainsControl(layout.GetControl()))
+                        if (!this.m_layoutList[i].ContainsControl(layout.Control))
                         {
                             isEquals = false;
                         }
@@ -111,7 +111,7 @@ namespace C1.Win.CalviNix.Layout
             this.m_layoutList.Add(this.m_layoutCollection);
         }
 
-        private class LayoutItemSet : List<LayoutItem>
+        private class LayoutItemSet : List<DockLayoutItem>
         {
             public Rectangle bounds;
 
@@ -156,9 +156,9 @@ namespace C1.Win.CalviNix.Layout
 
             public bool ContainsControl(Control control)
             {
-                foreach (LayoutItem layout in this)
+                foreach (DockLayoutItem layout in this)
                 {
-                    if (layout.GetControl() == control)
+                    if (layout.Control == control)
                     {
                         return true;
                     }
@@ -190,9 +190,9 @@ namespace C1.Win.CalviNix.Layout
 
             public Point GetLocationOf(Control control)
             {
-                foreach (LayoutItem layout in this)
+                foreach (DockLayoutItem layout in this)
                 {
-                    if (layout.GetControl() == control)
+                    if (layout.Control == control)
                     {
                         return layout.Bounds.Location;
                     }
@@ -204,9 +204,9 @@ namespace C1.Win.CalviNix.Layout
 
             public void ApplyBounds()
             {
-                foreach (LayoutItem layout in this)
+                foreach (DockLayoutItem layout in this)
                 {
-                    layout.GetControl().Bounds = layout.Bounds;
+                    layout.Control.Bounds = layout.Bounds;
                 }
             }
         }

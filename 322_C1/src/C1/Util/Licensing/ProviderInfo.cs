@@ -15,7 +15,7 @@ namespace C1.Util.Licensing
     /// </summary>
     class ProviderInfo : LicenseProvider
     {
-        private static mc gcLicProvider = new mc();
+        private static C1LicenseProvider gcLicProvider = new C1LicenseProvider();
         private static string _gcLicenseKey = null;
         internal static LicenseRecord _gcLicenseInfo = null;
 
@@ -100,7 +100,7 @@ namespace C1.Util.Licensing
                     }
                     // Setting zero or fewer days forces LIC_DAYS0, even if the trial key is not
                     // marked expired.
-                    licInfo.DaysRemaining = gcLicProvider.TrialDays();
+                    licInfo.DaysRemaining = gcLicProvider.RemainingDays();
                 }
             }
             else
@@ -154,7 +154,7 @@ namespace C1.Util.Licensing
 
         internal static void ShowAboutBox(object instance)
         {
-            if (gcLicProvider.GetLicensedString() == null && LicenseManager.UsageMode == LicenseUsageMode.Designtime)
+            if (gcLicProvider.GetLicenseKey() == null && LicenseManager.UsageMode == LicenseUsageMode.Designtime)
             {
                 // For an instance whose type comes from another assembly, the call is forwarded to
                 // ShowAboutBox(object) of that assembly's own ProviderInfo. If that method is not
@@ -169,19 +169,19 @@ namespace C1.Util.Licensing
                         , null, new Type[] { typeof(object) }, null)?.Invoke(null, new object[] { instance });
                     return;
                 }
-                if (gcLicProvider.GetLicensedString() == null && LicenseManager.UsageMode == LicenseUsageMode.Designtime)
+                if (gcLicProvider.GetLicenseKey() == null && LicenseManager.UsageMode == LicenseUsageMode.Designtime)
                 {
                     gcLicProvider.GetLicense(LicenseManager.CurrentContext, instance.GetType(), instance, false);
                 }
             }
-            gcLicProvider.InvokeAboutBox(instance);
+            gcLicProvider.ShowAboutBox(instance);
         }
 
         private static void ShowAboutBox(Type type, LicenseRecord licInfo)
         {
             // The type must have a public parameterless constructor.
             object instance = type.GetConstructor(Type.EmptyTypes).Invoke(new object[] { });
-            gcLicProvider.InvokeAboutBox(instance);
+            gcLicProvider.ShowAboutBox(instance);
 
         }
 

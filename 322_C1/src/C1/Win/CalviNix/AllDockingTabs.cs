@@ -658,7 +658,7 @@ namespace C1.Win.CalviNix
 				}
 			}
 
-			((IDesignableContainer)dock).Override = null;
+			((IDesignableContainer)dock).DragControl = null;
 
 			dock.ResumeLayout();
 		}

@@ -36,7 +36,7 @@ namespace C1.Win.CalviNix
             return colors;
         }
 
-        protected override void FillBtnColorTable(Dictionary<TOOLBAR, BtnColors> c)
+        private protected override void FillBtnColorTable(Dictionary<TOOLBAR, BtnColors> c)
         {
             // The base call must run first, because the indexer reads below need the hot, checked
             // and pressed entries to exist already in the dictionary.

@@ -1614,7 +1614,7 @@ namespace C1.Win.CalviNix
                 {
                     if (CalviNix.BarDesignerHelper != null)
                     {
-                        CalviNixHolder holder = CalviNix.BarDesignerHelper.aq(bar, false);
+                        CalviNixHolder holder = CalviNix.BarDesignerHelper.GetCommandHolder(bar, false);
                         if (holder != null)
                             return holder;
                     }
@@ -2249,7 +2249,7 @@ namespace C1.Win.CalviNix
         [C1.Win.CalviNix.Localization.C1Category("Behavior")]
         [C1.Win.CalviNix.Localization.C1Description("SuperTooltip", "The external instance of C1SuperTooltip class used to display tooltips.")]
         [System.ComponentModel.DefaultValue(null)]
-        public C1.Win.C1SuperTooltip.C1SuperTooltipBase SuperTooltip
+        public C1.Win.SuperTooltip.C1SuperTooltipBase SuperTooltip
         {
             get { return _superTooltip; }
             set
@@ -2723,7 +2723,7 @@ namespace C1.Win.CalviNix
         private GuardedTimer _timer; // for command states update, if StateUpdateOnIdle is false.
         private bool _showToolbarTooltips = true;
         private bool _showMenuTooltips;
-        private C1.Win.C1SuperTooltip.C1SuperTooltipBase _superTooltip;
+        private C1.Win.SuperTooltip.C1SuperTooltipBase _superTooltip;
         private System.EventHandler _layoutLoadEvent;
         private System.EventHandler _layoutSaveEvent;
         private System.EventHandler _customizationStartedEvent;

@@ -88,9 +88,9 @@ namespace C1.Win.CalviNix
             {
                 // When the host has no theme data, ThemeChanged(null) runs so the menu falls back
                 // to its own style rather than keeping a stale theme.
-                if( themeHost.dp != null )
+                if( themeHost.Reader != null )
                 {
-                    themeHost.dp.d.ApplyThemeToObject(this);
+                    themeHost.Reader.ApplyThemeToObject(this);
                 }
                 else
                 {

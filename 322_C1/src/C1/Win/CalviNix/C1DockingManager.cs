@@ -27,7 +27,7 @@ namespace C1.Win.CalviNix
         /// Initialize, so both constructors must call Initialize before ParentContainer or
         /// ResizingMode is touched.
         /// </summary>
-        private DockingLayout manager;
+        private Resizer.Resizer manager;
 
         /// <summary>
         /// Initializes an instance of a <see cref="C1DockingManager"/>.
@@ -62,7 +62,7 @@ namespace C1.Win.CalviNix
             // the wrong value.
             this.AllowFloat = true;
 
-            this.manager = new DockingLayout();
+            this.manager = new Resizer.Resizer();
             this.FloatingWindowOptions = new Docking.FloatingWindowOptions();
         }
 
@@ -81,7 +81,7 @@ namespace C1.Win.CalviNix
                 if (value != _parentContainer)
                 {
                     Form form = value as Form;
-                    this.manager.associatedForm = form;
+                    this.manager.Form = form;
                 }
 
                 // Assigned even when unchanged, so setting the same value twice is harmless.
@@ -100,7 +100,7 @@ namespace C1.Win.CalviNix
                 // Clearing ParentContainer before the explicit null below keeps
                 // GetManagersForContainer from matching a disposed manager during teardown.
                 this.ParentContainer = null;
-                this.manager.associatedForm = null;
+                this.manager.Form = null;
             }
             base.Dispose(disposing);
         }
@@ -192,11 +192,11 @@ namespace C1.Win.CalviNix
             // it being passed in. DragSizingMode, by contrast, is passed on each call.
             get
             {
-                return this.manager.resizingMode;
+                return this.manager.ResizingMode;
             }
             set
             {
-                this.manager.resizingMode = value;
+                this.manager.ResizingMode = value;
             }
         }
 

@@ -488,7 +488,7 @@ namespace C1.Win.CalviNix
 						_elementPressed = true;
 						if (DesignMode && CalviNix.BarDesignerHelper != null)
 						{
-							BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetComponentDesigner(this);
+							BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetDockingTabDesigner(this);
 							if (designer != null)
 								designer.OnBarMouseDownLeft(idx);
 						}
@@ -540,7 +540,7 @@ namespace C1.Win.CalviNix
 					}
 					else if (DesignMode && CalviNix.BarDesignerHelper != null)
 					{
-						BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetComponentDesigner(this);
+						BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetDockingTabDesigner(this);
 						if (designer != null)
 							designer.OnBarMouseDownLeft(-1);
 					}
@@ -983,7 +983,7 @@ namespace C1.Win.CalviNix
 			// The flag is cleared before redocking, and the counter is raised during it, so the
 			// DockControl call does not re-enter this redock.
 			if (_docking && GlobalFlag && _updatingLayout == 0 && !_suspendLayoutParent)
-				if (_masterDock != null && !((IDesignableContainer)_masterDock).IsLayoutSuspended)
+				if (_masterDock != null && !((IDesignableContainer)_masterDock).IsResizingOrDocking)
 				{
 					GlobalFlag = false;
 					// The counter also makes nested RefreshLayout calls no-ops during DockControl.
@@ -1096,7 +1096,7 @@ namespace C1.Win.CalviNix
 			UpdateLayout();
 			if (this.DesignMode && CalviNix.BarDesignerHelper != null)
 			{
-				BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetComponentDesigner(this);
+				BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetDockingTabDesigner(this);
 				if (designer != null)
 					designer.OnParentChangedCore();
 			}

@@ -1352,11 +1352,11 @@ namespace C1.Win.CalviNix
 		/// Created once when first needed, and cleared in DisposeScrollTimer so it can be made
 		/// again.
 		/// </summary>
-		private fr EnsureScrollTimer()
+		private AdaptiveTimer EnsureScrollTimer()
 		{
 			if (_scrollTimer == null)
 			{
-				_scrollTimer = new fr();
+				_scrollTimer = new AdaptiveTimer();
 				_scrollTimer.Tick += new EventHandler(this.OnScrollTimerTick);
 			}
 			return _scrollTimer;

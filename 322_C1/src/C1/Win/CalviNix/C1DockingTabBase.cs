@@ -318,7 +318,7 @@ namespace C1.Win.CalviNix
 			BackgroundImage = null;
 		}
 
-		void IRefreshable._OnSetThemeChanged()
+		void IRefreshable.Refresh()
 		{
 			RaiseSelectedTabChangedIfNeeded();
 		}
@@ -1000,7 +1000,7 @@ namespace C1.Win.CalviNix
 			}
 		}
 
-		bool ILicenseInfo.UseThemes
+		bool ILicenseInfo.IsValid
 		{
 			get
 			{
@@ -1008,7 +1008,7 @@ namespace C1.Win.CalviNix
 			}
 		}
 
-		ThemeReader ILicenseInfo.ThemeProxy
+		ThemeReader ILicenseInfo.Reader
 		{
 			get
 			{

@@ -1808,12 +1808,12 @@ namespace C1.Win.CalviNix
 		#endregion
     
 	#region IThemeSupport Members
-		bool ILicenseInfo.IC1ThemeControlUse
+		bool ILicenseInfo.IsValid
 		{
 			get { return this._useThemes; } 
 		}
 
-		ThemeReader ILicenseInfo.IC1ThemeProxy
+		ThemeReader ILicenseInfo.Reader
 		{
 			get { return this._themeProxy; }
 		}

@@ -4778,12 +4778,12 @@ namespace C1.Win.CalviNix
 
 		#region themes support
 
-		bool ILicenseInfo.ThemeApplied2
+		bool ILicenseInfo.IsValid
 		{
 			get { return _ambientChanged; }
 		}
 
-		ThemeReader ILicenseInfo.ThemeReader
+		ThemeReader ILicenseInfo.Reader
 		{
 			get { return _stylerTheme; }
 		}
@@ -5006,7 +5006,7 @@ namespace C1.Win.CalviNix
 						return
 							string.Format("{0} ({1})",
 										  C1.Win.CalviNix.VisualStyle.Custom,
-										  (((ILicenseInfo)nb).ThemeApplied2 ? Strings.ThemeApplied : nb.VisualStyleBase.ToString()));
+										  (((ILicenseInfo)nb).IsValid ? Strings.ThemeApplied : nb.VisualStyleBase.ToString()));
 				}
 				return base.ConvertTo(context, culture, value, destType);
 			}

@@ -172,7 +172,7 @@ namespace C1.Win.CalviNix
 		private Color m_foreHiColor;
 		private Color m_backHiColor;
 		private bool m_ShowToolTips;
-		private C1.Win.C1SuperTooltip.C1SuperTooltipBase m_SuperTooltip;
+		private C1.Win.SuperTooltip.C1SuperTooltipBase m_SuperTooltip;
 		private ThemeReader m_renHelper;
 		private Font m_themeFont;
 
@@ -2122,7 +2122,7 @@ namespace C1.Win.CalviNix
 						// changing the selection.
 						if ( DesignMode && CalviNix.BarDesignerHelper != null )
 						{
-							CalviNix.BarDesignerHelper.GetLinkedObject( this ).OnBarMouseUpLeft( page );
+							CalviNix.BarDesignerHelper.GetOutBarDesigner( this ).OnBarMouseUpLeft( page );
 						}
 						else
 						{
@@ -2153,7 +2153,7 @@ namespace C1.Win.CalviNix
 					}
 
 					if ( DesignMode && CalviNix.BarDesignerHelper != null )
-						CalviNix.BarDesignerHelper.GetLinkedObject( this ).OnBarMouseUpLeft( null );
+						CalviNix.BarDesignerHelper.GetOutBarDesigner( this ).OnBarMouseUpLeft( null );
 				}
 			}
 			this.RefreshHotIndex();
@@ -2833,7 +2833,7 @@ namespace C1.Win.CalviNix
 			this.VerifyNewSelectedPage();
 		}
 
-		bool ILicenseInfo.IsExternalized
+		bool ILicenseInfo.IsValid
 		{
 			get
 			{
@@ -2841,7 +2841,7 @@ namespace C1.Win.CalviNix
 			}
 		}
 
-		ThemeReader ILicenseInfo.RenderHelper
+		ThemeReader ILicenseInfo.Reader
 		{
 			get
 			{
@@ -2929,7 +2929,7 @@ namespace C1.Win.CalviNix
 		/// associated with this control.
 		/// </summary>
 		[LocalizableCategory("Behavior"), LocalizationAttribute("SuperTooltip", "The external instance of C1SuperTooltip class used to display tooltips."), DefaultValue(null)]
-		public C1.Win.C1SuperTooltip.C1SuperTooltipBase SuperTooltip
+		public C1.Win.SuperTooltip.C1SuperTooltipBase SuperTooltip
 		{
 			get
 			{

@@ -89,12 +89,12 @@ namespace C1.Win.CalviNix {
 			get { return _theme; }
 		}
 
-		bool ILicenseInfo.IsCustomStyle
+		bool ILicenseInfo.IsValid
 		{
 			get { return _themed; }
 		}
 
-		ThemeReader ILicenseInfo.ThemeReaderInstance
+		ThemeReader ILicenseInfo.Reader
 		{
 			get { return _tbprefDesc; }
 		}
@@ -683,7 +683,7 @@ namespace C1.Win.CalviNix {
 			get
 			{
 				if (CalviNix.BarDesignerHelper != null)
-					return CalviNix.BarDesignerHelper.OnToolBar(this);
+					return CalviNix.BarDesignerHelper.GetBarDesigner(this);
 				return null;
 			}
 		}
@@ -804,7 +804,7 @@ namespace C1.Win.CalviNix {
 			}
 		}
 
-		IValueComparer IComparerProvider.GetValidator(string key)
+		IValueComparer IComparerProvider.GetComparer(string key)
 		{
 			return _updateValidator;
 		}
@@ -1388,7 +1388,7 @@ namespace C1.Win.CalviNix {
 			{
 				// Design-time mouse down goes to the bar designer helper when one is registered.
 				if (CalviNix.BarDesignerHelper != null)
-					CalviNix.BarDesignerHelper.OnToolBar(this).OnBarMouseDown(e);
+					CalviNix.BarDesignerHelper.GetBarDesigner(this).OnBarMouseDown(e);
 			}
 		}
 
@@ -1432,7 +1432,7 @@ namespace C1.Win.CalviNix {
 			else
 			{
 				if (CalviNix.BarDesignerHelper != null)
-					CalviNix.BarDesignerHelper.OnToolBar(this).OnBarMouseLeave();
+					CalviNix.BarDesignerHelper.GetBarDesigner(this).OnBarMouseLeave();
 			}
 		}
 
@@ -2987,7 +2987,7 @@ namespace C1.Win.CalviNix {
 			_locationByUser = false;
 		}
 
-		void IDragTarget.SetLocation(Point location)
+		void IDragTarget.UpdateDrag(Point location)
 		{
 			Location = location;
 		}

@@ -73,7 +73,7 @@ namespace C1.Win.CalviNix
 		#endregion 
 
 		#region ILicenseInfo Members
-		bool ILicenseInfo.CustomStyleActive
+		bool ILicenseInfo.IsValid
 		{
 			get
 			{
@@ -81,7 +81,7 @@ namespace C1.Win.CalviNix
 			}
 		}
 
-		ThemeReader ILicenseInfo.StyleSettings
+		ThemeReader ILicenseInfo.Reader
 		{
 			get
 			{
@@ -1480,7 +1480,7 @@ namespace C1.Win.CalviNix
 			UpdateScrollLayout();
 			// Designer glyphs sit over the content, so they must follow the scroll offset.
 			if (InDesignMode && CalviNix.BarDesignerHelper != null)
-				CalviNix.BarDesignerHelper.GetBIM(this).UpdateGlyphsPositions();
+				CalviNix.BarDesignerHelper.GetTopicBarDesigner(this).UpdateGlyphsPositions();
 		}
 
 		/// <exclude/>
@@ -1680,7 +1680,7 @@ namespace C1.Win.CalviNix
 
 				if (CalviNix.BarDesignerHelper != null)
 				{
-					CalviNix.BarDesignerHelper.GetBIM(this).OnMouseUp(e);
+					CalviNix.BarDesignerHelper.GetTopicBarDesigner(this).OnMouseUp(e);
 				}
 			}
 		}

@@ -94,7 +94,7 @@ namespace C1.Win.CalviNix
             // The base completion runs before the designer glyphs are refreshed, so they reflect
             // the new list.
             if(topicBar != null && topicBar.InDesignMode && CalviNix.BarDesignerHelper != null)
-                CalviNix.BarDesignerHelper.GetRootService(topicBar).RefreshGlyphList();
+                CalviNix.BarDesignerHelper.GetTopicBarDesigner(topicBar).RefreshGlyphList();
 
 		}
 
@@ -111,7 +111,7 @@ namespace C1.Win.CalviNix
 		    base.OnClearComplete();
 
             if(topicBar != null && topicBar.InDesignMode && CalviNix.BarDesignerHelper != null)
-                CalviNix.BarDesignerHelper.GetRootService(topicBar).RefreshGlyphList();
+                CalviNix.BarDesignerHelper.GetTopicBarDesigner(topicBar).RefreshGlyphList();
         }
 
 		protected override void OnRemoveComplete(int index, object value)
@@ -131,7 +131,7 @@ namespace C1.Win.CalviNix
 		    base.OnRemoveComplete(index, value);
 
             if(topicBar != null && topicBar.InDesignMode && CalviNix.BarDesignerHelper != null)
-                CalviNix.BarDesignerHelper.GetRootService(topicBar).RefreshGlyphList();
+                CalviNix.BarDesignerHelper.GetTopicBarDesigner(topicBar).RefreshGlyphList();
         }
 
 		protected override void OnSetComplete(int index, object oldValue, object newValue)

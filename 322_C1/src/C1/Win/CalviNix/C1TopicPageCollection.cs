@@ -175,7 +175,7 @@ namespace C1.Win.CalviNix
             // registered.
             if (_owner != null && _owner.InDesignMode && CalviNix.BarDesignerHelper != null)
             {
-                CalviNix.BarDesignerHelper.GetDesignerService(_owner).RefreshGlyphList();
+                CalviNix.BarDesignerHelper.GetTopicBarDesigner(_owner).RefreshGlyphList();
 			}
 		}
 	}

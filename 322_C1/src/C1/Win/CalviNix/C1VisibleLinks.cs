@@ -205,7 +205,7 @@ namespace C1.Win.CalviNix
             // target.
             CalviNixLink link = null;
             if (CalviNix.BarDesignerHelper != null)
-                CalviNix.BarDesignerHelper.AddLinks(_bar,
+                CalviNix.BarDesignerHelper.CreateCommandLink(_bar,
                     link, true, null, null, null, DesignStrings.DsgnVerbAppend, null);
             return Bar.CommandLinks[Bar.CommandLinks.Count - 1];
         }

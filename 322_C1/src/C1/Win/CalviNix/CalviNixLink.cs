@@ -1118,7 +1118,7 @@ namespace C1.Win.CalviNix
                 // This assumes a bar is set directly; it throws when _bar is null.
                 if (_bar.DesignMode && CalviNix.BarDesignerHelper != null)
                 {
-                    BarDesignerOverlay helper = CalviNix.BarDesignerHelper.ap(_bar);
+                    IBarDesignerOptions helper = CalviNix.BarDesignerHelper.GetBarDesigner(_bar);
                     if (helper != null)
                     {
                         return helper.IsOverLink(this);
@@ -2151,7 +2151,7 @@ namespace C1.Win.CalviNix
                 return false;
 
             if (cl.DesignMode && CalviNix.BarDesignerHelper != null)
-                return CalviNix.BarDesignerHelper.aw(cl);
+                return CalviNix.BarDesignerHelper.GetCommandVisibility(cl);
 
             if (!cl.Visible)
                 return false;

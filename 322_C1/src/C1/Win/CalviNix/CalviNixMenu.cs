@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using C1.Win.CalviNix.Design;
 using C1.Util.Win;
-using C1.Win.CalviNix.Collections;
 using C1.Win.C1SuperTooltip;
 using C1.Win.CalviNix.Localization;
 using C1.Win.C1Themes.Shared;
@@ -99,12 +98,12 @@ namespace C1.Win.CalviNix
 
 		private C1SuperTooltipBase _superTooltip;
 
-		bool ILicenseInfo.dn
+		bool ILicenseInfo.IsValid
 		{
 			get { return _initialized; }
 		}
 
-		ThemeReader ILicenseInfo.dp
+		ThemeReader ILicenseInfo.Reader
 		{
 			get { return _theme; }
 		}
@@ -759,7 +758,7 @@ namespace C1.Win.CalviNix
 			bool refreshPopup = this.DesignMode && CalviNixStack.CurrentStack.Contains(this) && CalviNix.BarDesignerHelper != null;
 			if (refreshPopup)
 			{
-				IBarDesigner designer = CalviNix.BarDesignerHelper.GetBarDesigner(this);
+				IBarDesigner designer = CalviNix.BarDesignerHelper.GetBarDesignerInterface(this);
 				if (designer != null && designer.SuppressRefresh)
 					refreshPopup = false;
 			}
@@ -1033,7 +1032,7 @@ namespace C1.Win.CalviNix
 			get
 			{
 				if (CalviNix.BarDesignerHelper != null)
-					return CalviNix.BarDesignerHelper.GetBarDesigner(this);
+					return CalviNix.BarDesignerHelper.GetBarDesignerInterface(this);
 				return null;
 			}
 		}

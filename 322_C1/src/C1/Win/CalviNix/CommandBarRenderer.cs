@@ -239,7 +239,7 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Gets the SystemImages class containing different system-defined menu icons.
 		/// </summary>
-		public static SysImages SysImages
+		internal static SysImages SysImages
 		{
 			get
 			{
@@ -267,7 +267,7 @@ namespace C1.Win.CalviNix
 					CalviNix.BarDesignerHelper != null
                     )
 				{
-					h = CalviNix.BarDesignerHelper.RegisterInDesigner( c, false );
+					h = CalviNix.BarDesignerHelper.GetCommandHolder( c, false );
 				}
 
 				if ( h != null )

@@ -279,7 +279,7 @@ namespace C1.Win.CalviNix
 					_linkDrag.Dispose();
 
 					if(_bDsgn && CalviNix.BarDesignerHelper != null)
-						CalviNix.BarDesignerHelper.RefreshControlInDesigner_CommandLinks(_barSource.CommandLinks);
+						CalviNix.BarDesignerHelper.ProcessCommandLinks(_barSource.CommandLinks);
 
 					// This runs after Dispose, so the designer is notified about a component that
 					// has already been disposed.
@@ -452,10 +452,10 @@ namespace C1.Win.CalviNix
 
 			if(_bDsgn && CalviNix.BarDesignerHelper != null)
 			{
-				CalviNix.BarDesignerHelper.RefreshControlInDesigner_CommandLinks(_barSource.CommandLinks);
+				CalviNix.BarDesignerHelper.ProcessCommandLinks(_barSource.CommandLinks);
 				if(_barSource != _barTarget && CalviNix.BarDesignerHelper != null)
 				{
-					CalviNix.BarDesignerHelper.RefreshControlInDesigner_CommandLinks(_barTarget.CommandLinks);
+					CalviNix.BarDesignerHelper.ProcessCommandLinks(_barTarget.CommandLinks);
 				}
 			}
 

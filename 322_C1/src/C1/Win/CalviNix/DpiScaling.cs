@@ -1003,7 +1003,7 @@ internal static class DpiScaling
 	}
 
 	/// <summary>
-	/// Multiplies target.dm by the mean of the two scale axes. For example, dm 1.0 and scale (1.5,
+	/// Multiplies target.Factor by the mean of the two scale axes. For example, Factor 1.0 and scale (1.5,
 	/// 1.5) give 1.5. A (1, 1) scale changes nothing.
 	/// </summary>
 	internal static void ApplyScaleFactor(this IOpacityControl target, System.Drawing.SizeF scale) // Calculate new Scaling Factor
@@ -1015,11 +1015,11 @@ internal static class DpiScaling
 			return;
 
 		// A negative dm is treated as 1 before multiplying.
-		if (target.dm < 0)
-			target.dm = 1.0f;
+		if (target.Factor < 0)
+			target.Factor = 1.0f;
 
-		var nLastFactor = target.dm;
-		target.dm = nLastFactor *= (scale.Width + scale.Height) / 2.0f;
+		var nLastFactor = target.Factor;
+		target.Factor = nLastFactor *= (scale.Width + scale.Height) / 2.0f;
 
 		// Results below 1 are raised to 1 before being stored.
 		if (nLastFactor < 1.0f)
@@ -1032,7 +1032,7 @@ internal static class DpiScaling
 			nLastFactor = nFactorQ;
 
 		// This overwrites the unclamped product stored above, so dm ends up at least 1.
-		target.dm = nLastFactor;
+		target.Factor = nLastFactor;
 	}
 
 	/// <summary>
@@ -1047,8 +1047,8 @@ internal static class DpiScaling
 		IOpacityControl ctrl = control as IOpacityControl;
 		if (ctrl != null)
 		{
-			if (ctrl.dm > 0) // Factor is set
-				return (ctrl.dm == 1f) ? value : ScaleIntByRatio(value, 1f, ctrl.dm);
+			if (ctrl.Factor > 0) // Factor is set
+				return (ctrl.Factor == 1f) ? value : ScaleIntByRatio(value, 1f, ctrl.Factor);
 			// Factor is not set - control is not in resizable state - use current DPI as is
 		}
 
@@ -1065,8 +1065,8 @@ internal static class DpiScaling
 		IOpacityControl ctrl = control as IOpacityControl;
 		if (ctrl != null)
 		{
-			if (ctrl.dm > 0) // Factor is set
-				return (ctrl.dm == 1f) ? value : ScaleIntByFactor(value, ctrl.dm);
+			if (ctrl.Factor > 0) // Factor is set
+				return (ctrl.Factor == 1f) ? value : ScaleIntByFactor(value, ctrl.Factor);
 			// Factor is not set - control is not in resizable state - use current DPI as is
 		}
 
@@ -1085,8 +1085,8 @@ internal static class DpiScaling
 		IOpacityControl ctrl = control as IOpacityControl;
 		if (ctrl != null)
 		{
-			if (ctrl.dm > 0) // Factor is set
-				return (ctrl.dm == 1f) ? value : ScalePointByRatio(value, 1f, ctrl.dm);
+			if (ctrl.Factor > 0) // Factor is set
+				return (ctrl.Factor == 1f) ? value : ScalePointByRatio(value, 1f, ctrl.Factor);
 			// Factor is not set - control is not in resizable state - use current DPI as is
 		}
 
@@ -1102,8 +1102,8 @@ internal static class DpiScaling
 		IOpacityControl ctrl = control as IOpacityControl;
 		if (ctrl != null)
 		{
-			if (ctrl.dm > 0) // Factor is set
-				return (ctrl.dm == 1f) ? value : ScalePointByFactor(value, ctrl.dm);
+			if (ctrl.Factor > 0) // Factor is set
+				return (ctrl.Factor == 1f) ? value : ScalePointByFactor(value, ctrl.Factor);
 			// Factor is not set - control is not in resizable state - use current DPI as is
 		}
 
@@ -1119,8 +1119,8 @@ internal static class DpiScaling
 		IOpacityControl ctrl = control as IOpacityControl;
 		if (ctrl != null)
 		{
-			if (ctrl.dm > 0) // Factor is set
-				return (ctrl.dm == 1f) ? value : ScaleSizeByRatio(value, 1f, ctrl.dm);
+			if (ctrl.Factor > 0) // Factor is set
+				return (ctrl.Factor == 1f) ? value : ScaleSizeByRatio(value, 1f, ctrl.Factor);
 			// Factor is not set - control is not in resizable state - use current DPI as is
 		}
 
@@ -1136,8 +1136,8 @@ internal static class DpiScaling
 		IOpacityControl ctrl = control as IOpacityControl;
 		if (ctrl != null)
 		{
-			if (ctrl.dm > 0) // Factor is set
-				return (ctrl.dm == 1f) ? value : ScaleSizeByFactor(value, ctrl.dm);
+			if (ctrl.Factor > 0) // Factor is set
+				return (ctrl.Factor == 1f) ? value : ScaleSizeByFactor(value, ctrl.Factor);
 			// Factor is not set - control is not in resizable state - use current DPI as is
 		}
 
@@ -1153,8 +1153,8 @@ internal static class DpiScaling
 		IOpacityControl ctrl = control as IOpacityControl;
 		if (ctrl != null)
 		{
-			if (ctrl.dm > 0) // Factor is set
-				return (ctrl.dm == 1f) ? value : ScaleRectangleByRatio(value, 1f, ctrl.dm);
+			if (ctrl.Factor > 0) // Factor is set
+				return (ctrl.Factor == 1f) ? value : ScaleRectangleByRatio(value, 1f, ctrl.Factor);
 			// Factor is not set - control is not in resizable state - use current DPI as is
 		}
 
@@ -1170,8 +1170,8 @@ internal static class DpiScaling
 		IOpacityControl ctrl = control as IOpacityControl;
 		if (ctrl != null)
 		{
-			if (ctrl.dm > 0) // Factor is set
-				return (ctrl.dm == 1f) ? value : ScaleRectangleByFactor(value, ctrl.dm);
+			if (ctrl.Factor > 0) // Factor is set
+				return (ctrl.Factor == 1f) ? value : ScaleRectangleByFactor(value, ctrl.Factor);
 			// Factor is not set - control is not in resizable state - use current DPI as is
 		}
 
@@ -1189,8 +1189,8 @@ internal static class DpiScaling
 		IOpacityControl ctrl = control as IOpacityControl;
 		if (ctrl != null)
 		{
-			if (ctrl.dm > 0) // Factor is set
-				return (ctrl.dm == 1f) ? value : ScalePaddingByRatio(value, 1f, ctrl.dm);
+			if (ctrl.Factor > 0) // Factor is set
+				return (ctrl.Factor == 1f) ? value : ScalePaddingByRatio(value, 1f, ctrl.Factor);
 			// Factor is not set - control is not in resizable state - use current DPI as is
 		}
 
@@ -1206,8 +1206,8 @@ internal static class DpiScaling
 		IOpacityControl ctrl = control as IOpacityControl;
 		if (ctrl != null)
 		{
-			if (ctrl.dm > 0) // Factor is set
-				return (ctrl.dm == 1f) ? value : ScalePaddingByFactor(value, ctrl.dm);
+			if (ctrl.Factor > 0) // Factor is set
+				return (ctrl.Factor == 1f) ? value : ScalePaddingByFactor(value, ctrl.Factor);
 			// Factor is not set - control is not in resizable state - use current DPI as is
 		}
 

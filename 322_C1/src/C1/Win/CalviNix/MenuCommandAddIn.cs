@@ -617,7 +617,7 @@ namespace C1.Win.CalviNix
 				{
 					if(CalviNix.BarDesignerHelper != null)
 					{
-						this._popup = CalviNix.BarDesignerHelper.at(this, cl, Point.Empty);
+						this._popup = CalviNix.BarDesignerHelper.GetAddInPopup(this, cl, Point.Empty);
 					}
 				}
 				else
@@ -827,8 +827,8 @@ namespace C1.Win.CalviNix
 			_scrollUpLink = new CalviNixLink(_scrollUpCommand);
 			_scrollDownLink = new CalviNixLink(_scrollDownCommand);
 
-			_scrollUpCommand.ServiceFlag = CommandScope.b;
-			_scrollDownCommand.ServiceFlag = CommandScope.b;
+			_scrollUpCommand.ServiceFlag = CommandRole.Service;
+			_scrollDownCommand.ServiceFlag = CommandRole.Service;
 		}
 
 		private void OnScrollUpClick(object sender, ClickEventArgs e)

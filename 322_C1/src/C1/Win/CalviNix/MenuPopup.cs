@@ -532,7 +532,7 @@ namespace C1.Win.CalviNix
 			{
 				// Raise mouse down on designer 
 				if ( CalviNix.BarDesignerHelper != null )
-					CalviNix.BarDesignerHelper.DesignerMouseDown( _barAddIn.Bar, e );
+					CalviNix.BarDesignerHelper.HandleBarMouseDown( _barAddIn.Bar, e );
 			}
 		}
 

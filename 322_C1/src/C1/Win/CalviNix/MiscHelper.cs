@@ -65,7 +65,7 @@ namespace C1.Win.CalviNix
 
             if (chd == null && CalviNix.BarDesignerHelper != null)
             {
-                chd = CalviNix.BarDesignerHelper.FindCommandHolder(c, false);
+                chd = CalviNix.BarDesignerHelper.GetCommandHolder(c, false);
             }
 
             return chd;

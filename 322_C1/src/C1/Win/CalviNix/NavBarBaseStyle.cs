@@ -97,7 +97,7 @@ namespace C1.Win.CalviNix
 		/// </summary>
 		protected bool ShouldSerialize(System.Drawing.Color field)
 		{
-			return !field.Equals(Color.Empty) && !((ILicenseInfo)Owner).Serializing;
+			return !field.Equals(Color.Empty) && !((ILicenseInfo)Owner).IsValid;
 		}
 
 		#endregion ShouldSerialize methods

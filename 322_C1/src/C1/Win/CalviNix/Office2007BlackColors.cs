@@ -53,7 +53,7 @@ namespace C1.Win.CalviNix
         /// Fills the button color table.
         /// </summary>
         /// <param name="btnColorTable">The button color table.</param>
-        protected override void FillBtnColorTable(Dictionary<TOOLBAR, VsdOffice2007.BtnColors> btnColorTable)
+        private protected override void FillBtnColorTable(Dictionary<TOOLBAR, VsdOffice2007.BtnColors> btnColorTable)
         {
             // Dictionary assignment replaces any entry already stored for the state, so each state
             // here is set exactly once. A state that is left out keeps whatever the table held

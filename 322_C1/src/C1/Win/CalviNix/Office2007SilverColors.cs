@@ -50,7 +50,7 @@ namespace C1.Win.CalviNix
 		/// Fills the button color table.
 		/// </summary>
 		/// <param name="btnColorTable">The button color table.</param>
-		protected override void FillBtnColorTable(Dictionary<TOOLBAR, VsdOffice2007.BtnColors> btnColorTable)
+		private protected override void FillBtnColorTable(Dictionary<TOOLBAR, VsdOffice2007.BtnColors> btnColorTable)
 		{
 			// The four-color gradients use stops at 0, 0.38, 0.42 and 1. Every color array in this
 			// state must have four entries to match.

@@ -131,7 +131,7 @@ namespace C1.Win.CalviNix
 		/// All six states are replaced, not patched. The lines at the end then change some of them
 		/// further.
 		/// </summary>
-		protected override void FillBtnColorTable(Dictionary<C1.Util.Win.TOOLBAR, BtnColors> btnColorTable)
+		private protected override void FillBtnColorTable(Dictionary<C1.Util.Win.TOOLBAR, BtnColors> btnColorTable)
 		{
 
 			// Disabled uses the same four colors in both gradients, so the two gradients look the

@@ -150,7 +150,7 @@ namespace C1.Win.CalviNix
 		/// Every state uses three stops at 0, 0.3 and 1, and every color array here has three
 		/// entries.
 		/// </summary>
-		protected override void FillBtnColorTable(Dictionary<C1.Util.Win.TOOLBAR, BtnColors> btnColorTable)
+		private protected override void FillBtnColorTable(Dictionary<C1.Util.Win.TOOLBAR, BtnColors> btnColorTable)
 		{
 
 			// Disabled and normal use the same gradients. They differ only in the fifth color:

@@ -32,7 +32,7 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Gets the shared system images used to draw arrows.
 		/// </summary>
-		public static SysImages SysImages
+		internal static SysImages SysImages
 		{
 			get	{ return _sysimg; }
 		}

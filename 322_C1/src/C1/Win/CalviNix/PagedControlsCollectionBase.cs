@@ -119,7 +119,7 @@ namespace C1.Win.CalviNix
 		private void resync()
 		{
 			if (owner is IRefreshable)
-				((IRefreshable)owner).ef();
+				((IRefreshable)owner).Refresh();
 		}
 
 		internal void SuspendPage(Control value, bool arg)

@@ -81,7 +81,7 @@ namespace C1.Win.CalviNix
         /// when missing and replaces them otherwise, so this method does not depend on what the
         /// base inserted.
         /// </summary>
-        protected override void FillBtnColorTable(Dictionary<TOOLBAR, BtnColors> colors)
+        private protected override void FillBtnColorTable(Dictionary<TOOLBAR, BtnColors> colors)
         {
             // In each entry the two colour arrays and the final position array have the same
             // length: four stops for most states and six for pressed. The positions run from 0 to

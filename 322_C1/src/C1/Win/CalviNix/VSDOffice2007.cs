@@ -373,7 +373,7 @@ namespace C1.Win.CalviNix
 			}
 		}
 
-		protected abstract void FillBtnColorTable(Dictionary<C1.Util.Win.TOOLBAR, BtnColors> btnColorTable); 
+		private protected abstract void FillBtnColorTable(Dictionary<C1.Util.Win.TOOLBAR, BtnColors> btnColorTable); 
 		protected abstract NavBarColors FillNavBarColorTable();
 		protected abstract MenuColors FillMenuColorTable();
 		protected abstract TabColors FillTabColorTable ();
@@ -381,12 +381,12 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Throws KeyNotFoundException for a state the subclass did not fill.
 		/// </summary>
-		public BtnColors GetBtnColors(C1.Util.Win.TOOLBAR btnState)
+		internal BtnColors GetBtnColors(C1.Util.Win.TOOLBAR btnState)
 		{
 			return m_BtnColorTable[btnState];
 		}
 
-		public BtnColors GetPageColors (C1.Util.Win.TOOLBAR btnState)
+		internal BtnColors GetPageColors (C1.Util.Win.TOOLBAR btnState)
 		{
 			return m_PageColorTable [btnState];
 		}

@@ -20,7 +20,7 @@ namespace C1.Win.CalviNix
 		/// </summary>
 		public static VisualStyleDescriptor CreateStyleDescriptor(IC1StyledControl bar)
 		{
-			if (bar is ILicenseInfo && ((ILicenseInfo)bar).IsDotNETToolBar)
+			if (bar is ILicenseInfo && ((ILicenseInfo)bar).IsValid)
 				return new Office2007ThemeRenderer(bar);
 
 			switch(bar.VisualStyleBase)

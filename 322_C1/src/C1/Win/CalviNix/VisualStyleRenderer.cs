@@ -302,7 +302,7 @@ namespace C1.Win.CalviNix
 		{
             // When the design editor is in use, an Office2007 theme descriptor is kept as it is,
             // whatever the style.
-            if (styledControl.StyleDescriptor is Office2007ThemeRenderer && styledControl is ILicenseInfo && ((ILicenseInfo)styledControl).UseEditor)
+            if (styledControl.StyleDescriptor is Office2007ThemeRenderer && styledControl is ILicenseInfo && ((ILicenseInfo)styledControl).IsValid)
             {
                 return styledControl.StyleDescriptor;
             }

@@ -13,7 +13,7 @@ namespace C1.Win.CalviNix.Design
 	/// <summary>
 	/// Represents the designer for the C1DockingTab control.
 	/// </summary>
-	internal class C1DockingTabDesigner : System.Windows.Forms.Design.ParentControlDesigner, BarDesignerBridge, IBehaviorHost, IFloatieHost, IServiceProvider, IInheritanceInfo
+	internal class C1DockingTabDesigner : System.Windows.Forms.Design.ParentControlDesigner, BarDesignerBridge, IBarDesignerHost, IFloatieHost, IServiceProvider, IInheritanceInfo
 	{
 		internal bool _enableUI = true;
 
@@ -28,7 +28,7 @@ namespace C1.Win.CalviNix.Design
 		private C1DockingTab _dockingTab;
 		private bool _new;
 		private bool _parentChanging;
-		private DesignManager _manager;
+		private GlyphController _manager;
 		private dd.Floaties.MainFloatie _mainFloatie;
 
 		// constructor
@@ -161,7 +161,7 @@ namespace C1.Win.CalviNix.Design
 			{
 				// The floatie counts the control as selected whenever hit testing is allowed; the
 				// glyph argument is not used for that check.
-				return ((IBehaviorHost)this).AllowHitTest(null);
+				return ((IBarDesignerHost)this).AllowHitTest(null);
 			}
 		}
 
@@ -216,24 +216,24 @@ namespace C1.Win.CalviNix.Design
 
 		#endregion
 
-		#region IBehaviorHost
+		#region IBarDesignerHost
 
-		ComponentDesigner IBehaviorHost.Designer
+		ComponentDesigner IBarDesignerHost.Designer
 		{
 			get { return this; }
 		}
 
-		IServiceProvider IBehaviorHost.Provider
+		IServiceProvider IBarDesignerHost.Provider
 		{
 			get { return this; }
 		}
 
-		ISelectionService IBehaviorHost.SelectionService
+		ISelectionService IBarDesignerHost.SelectionService
 		{
 			get { return _selectionService; }
 		}
 
-		bool IBehaviorHost.EnableUI
+		bool IBarDesignerHost.EnableUI
 		{
 			get { return _enableUI; }
 		}
@@ -242,7 +242,7 @@ namespace C1.Win.CalviNix.Design
 		/// Glyphs are inert when the smart designer is turned off or the control is inherited
 		/// read-only.
 		/// </summary>
-		bool IBehaviorHost.AllowHitTest(IDesignGlyph glyph)
+		bool IBarDesignerHost.AllowHitTest(GlyphBase glyph)
 		{
 			if (!_enableUI || this.InheritanceAttribute == InheritanceAttribute.InheritedReadOnly)
 				return false;
@@ -250,14 +250,14 @@ namespace C1.Win.CalviNix.Design
 			return DesignHelpers.AllowHitTest(_dockingTab);
 		}
 
-		BehaviorService IBehaviorHost.BehaviorService
+		BehaviorService IBarDesignerHost.BehaviorService
 		{
 			get { return this.BehaviorService; }
 		}
 
 		#endregion
 
-		internal DesignManager Manager
+		internal GlyphController Manager
 		{
 			get { return _manager; }
 		}
@@ -297,7 +297,7 @@ namespace C1.Win.CalviNix.Design
 
 		private void InitializeFloatieSupport()
 		{
-			_manager = new DesignManager(this);
+			_manager = new GlyphController(this);
 			_manager.ToolWindowShowing += new EventHandler(_manager_BeforeShowForm);
 			_manager.ToolWindowClosed += new EventHandler(_manager_AfterHideForm);
 
@@ -377,19 +377,19 @@ namespace C1.Win.CalviNix.Design
 		{
 			// Drop-downs from the main floatie are not anchored to any glyph, so a null glyph is
 			// passed.
-			IDesignGlyph htb = null;
+			GlyphBase htb = null;
 			_manager.ShowFloatieDropDown(htb, _mainFloatie, sender as ToolStripItem, new DockingTabTabAreaForm(_dockingTab));
 		}
 
 		private void OnBtnBehaviorClick(object sender, EventArgs e)
 		{
-			IDesignGlyph htb = null;
+			GlyphBase htb = null;
 			_manager.ShowFloatieDropDown(htb, _mainFloatie, sender as ToolStripItem, new DockingTabBehaviorForm(_dockingTab));
 		}
 
 		private void OnBtnAppearanceClick(object sender, EventArgs e)
 		{
-			IDesignGlyph htb = null;
+			GlyphBase htb = null;
 			_manager.ShowFloatieDropDown(htb, _mainFloatie, sender as ToolStripItem, new DockingTabAppearanceForm(_dockingTab));
 		}
 

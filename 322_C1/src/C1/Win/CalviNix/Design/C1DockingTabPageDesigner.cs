@@ -19,7 +19,7 @@ namespace C1.Win.CalviNix.Design
 	/// Designer for a docking tab page: shows a floating properties toolbar, shadows TabVisible,
 	/// and allows the page to be parented only to a docking tab designer.
 	/// </summary>
-	internal class C1DockingTabPageDesigner : ParentControlDesigner, IBehaviorHost, IFloatieHost, IServiceProvider, IInheritanceInfo
+	internal class C1DockingTabPageDesigner : ParentControlDesigner, IBarDesignerHost, IFloatieHost, IServiceProvider, IInheritanceInfo
 	{
 		#region Overrides
 		public override void Initialize(IComponent component)
@@ -80,7 +80,7 @@ namespace C1.Win.CalviNix.Design
 			{
 				// The floatie shows only when UI is enabled and either the page itself is primary
 				// selection or its parent tab is selected with this page as its current tab.
-				if (!((IBehaviorHost)this).EnableUI)
+				if (!((IBarDesignerHost)this).EnableUI)
 					return false;
 
 				object obj = null;
@@ -157,8 +157,8 @@ namespace C1.Win.CalviNix.Design
 
 		#endregion
 
-		#region IBehaviorHost Members
-		ComponentDesigner IBehaviorHost.Designer
+		#region IBarDesignerHost Members
+		ComponentDesigner IBarDesignerHost.Designer
 		{
 			get 
 			{
@@ -166,7 +166,7 @@ namespace C1.Win.CalviNix.Design
 			}
 		}
 
-		IServiceProvider IBehaviorHost.Provider
+		IServiceProvider IBarDesignerHost.Provider
 		{
 			get 
 			{
@@ -174,7 +174,7 @@ namespace C1.Win.CalviNix.Design
 			}
 		}
 
-		ISelectionService IBehaviorHost.SelectionService
+		ISelectionService IBarDesignerHost.SelectionService
 		{
 			get 
 			{
@@ -182,7 +182,7 @@ namespace C1.Win.CalviNix.Design
 			}
 		}
 
-		bool IBehaviorHost.EnableUI
+		bool IBarDesignerHost.EnableUI
 		{
 			get
 			{
@@ -195,18 +195,18 @@ namespace C1.Win.CalviNix.Design
 			}
 		}
 	
-		bool IBehaviorHost.AllowHitTest(IDesignGlyph glyph)
+		bool IBarDesignerHost.AllowHitTest(GlyphBase glyph)
 		{
 			// Inherited read-only pages never take glyph hits, so they cannot be edited through
 			// behaviors.
-			if(!((IBehaviorHost)this).EnableUI ||
+			if(!((IBarDesignerHost)this).EnableUI ||
 				InheritanceAttribute == InheritanceAttribute.InheritedReadOnly)
 				return false;
 
 			return DesignHelpers.IsSelectedComponentVisible(_page) || DesignHelpers.IsSelectedComponentVisible(_page.Parent);
 		}
 
-		BehaviorService IBehaviorHost.BehaviorService
+		BehaviorService IBarDesignerHost.BehaviorService
 		{
 			get 
 			{
@@ -236,7 +236,7 @@ namespace C1.Win.CalviNix.Design
 			CreatePopupFloatie();
 		}
 		
-		private DesignManager Manager 
+		private GlyphController Manager 
 		{
 			get
 			{

@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Drawing;
 
 using C1.Win.CalviNix.Design;
-using C1.Util.Design.Commands;
 using C1.Util.Design.Floaties;
 using C1.Win.CalviNix.Localization;
 
@@ -35,7 +34,7 @@ namespace C1.Win.CalviNix.Design
         IComponentChangeService _componentChangeService;
         DesignerVerbCollection _verbs;
         C1OutBar _outbar;
-        DesignManager _manager;
+        GlyphController _manager;
         internal bool _enableUI = true;
         MainFloatie _mainFloatie;
 
@@ -45,7 +44,7 @@ namespace C1.Win.CalviNix.Design
 
         /// <summary>
         /// Order matters here. Base initialization comes first so that GetService works. The
-        /// DesignManager is created before the LoadComplete handler runs, because that handler
+        /// GlyphController is created before the LoadComplete handler runs, because that handler
         /// rebuilds the glyph list through _manager.
         /// </summary>
         public override void Initialize(IComponent component)
@@ -242,7 +241,7 @@ namespace C1.Win.CalviNix.Design
             get { return _enableUI; }
         }
 
-        bool IBarDesignerHost.AllowHitTest(IDesignGlyph glyph)
+        bool IBarDesignerHost.AllowHitTest(GlyphBase glyph)
         {
             // Inherited read-only bars must not be edited, so their glyphs ignore clicks just as
             // they do when the smart designer is turned off.
@@ -269,7 +268,7 @@ namespace C1.Win.CalviNix.Design
         #endregion ** IDesigner
 
         #region ** internal properties
-        internal DesignManager Manager
+        internal GlyphController Manager
         {
             get { return _manager; }
         }
@@ -315,7 +314,7 @@ namespace C1.Win.CalviNix.Design
 
         private void InitializeFloatieSupport()
         {
-            _manager = new DesignManager(this);
+            _manager = new GlyphController(this);
             _manager.ToolWindowShowing += new EventHandler(_manager_BeforeShowForm);
             _manager.ToolWindowClosed += new EventHandler(_manager_AfterHideForm);
 

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Reflection;
 
 using C1.Util.Design.Floaties;
-using C1.Util.Design.Commands;
 using C1.Win.CalviNix.Localization;
 
 namespace C1.Win.CalviNix.Design

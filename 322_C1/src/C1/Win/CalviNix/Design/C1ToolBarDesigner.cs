@@ -5,7 +5,6 @@ using System.Windows.Forms.Design.Behavior;
 using System.ComponentModel.Design;
 using C1.Util.Design.Floaties;
 using System.ComponentModel;
-using C1.Win.CalviNix.Design.BarWrappers;
 
 namespace C1.Win.CalviNix.Design
 {

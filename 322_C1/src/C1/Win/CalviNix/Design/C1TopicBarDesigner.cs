@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Windows.Forms.Design.Behavior;
 using C1.Util.Design.Floaties;
-using C1.Win.CalviNix.Design.BarWrappers;
 
 namespace C1.Win.CalviNix.Design
 {

@@ -15,7 +15,6 @@ using C1.Util;
 using C1.Util.Design;
 using C1.Win.CalviNix;
 using Microsoft.Win32;
-using C1.Win.CalviNix.Wizards;
 using System.Resources;
 using C1.Win.CalviNix.Localization;
 

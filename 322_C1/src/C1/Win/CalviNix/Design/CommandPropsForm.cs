@@ -75,7 +75,7 @@ namespace C1.Win.CalviNix.Design
 			toolTip1.SetToolTip(this.txtText, C1.Win.CalviNix.Localization.DesignStrings.Floaties.CommandProperties.TextToolTip);
 		}
 
-		public override void InitFloatieForm(IBehaviorHost floatieService)
+		public override void InitFloatieForm(IBarDesignerHost floatieService)
 		{
 			// The designer is looked up here rather than in the constructor. It may be null, in
 			// which case Visible shows as checked and is left out of the default check and of the

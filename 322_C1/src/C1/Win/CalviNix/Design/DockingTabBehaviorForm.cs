@@ -52,9 +52,9 @@ namespace C1.Win.CalviNix.Design
 
 		/// <summary>
 		/// The host is kept as a C1DockingTabDesigner for the AutoHiding and SelectedIndex calls.
-		/// The "as" cast leaves it null when the host is some other IBehaviorHost.
+		/// The "as" cast leaves it null when the host is some other IBarDesignerHost.
 		/// </summary>
-		public override void InitFloatieForm(C1.Win.CalviNix.Design.IBehaviorHost floatieService)
+		public override void InitFloatieForm(global::IBarDesignerHost floatieService)
 		{
 			_dtDesigner = floatieService as C1.Win.CalviNix.Design.C1DockingTabDesigner;
 			base.InitFloatieForm(floatieService);

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using C1.Util.Design;
 using C1.Win.CalviNix;
-using C1.Win.CalviNix.Design.Actions;
 
 namespace C1.Win.CalviNix.Design
 {
@@ -31,7 +30,7 @@ namespace C1.Win.CalviNix.Design
 
 		#region Infrastructure methods
 
-		public override void InitFloatieForm(IBehaviorHost floatieService)
+		public override void InitFloatieForm(IBarDesignerHost floatieService)
 		{
 			// The page designer is looked up before the base initialisation runs.
 			_pageDesigner = C1OutPageDesigner.GetOutPageDesigner(_element as C1OutPage);

@@ -15,7 +15,7 @@ namespace C1.Win.CalviNix.Design
 {
   // the RootBarDesigner provides support for links and floaties.
   // you can also drag controls into the bar - they get wrapped in command links.
-  internal abstract class RootBarDesigner : ParentControlDesigner, IBarDesigner, IInheritanceInfo, BarDesignerOverlay, IBehaviorHost, IFloatieHost, IServiceProvider
+  internal abstract class RootBarDesigner : ParentControlDesigner, IBarDesigner, IInheritanceInfo, IBarDesignerOptions, IBarDesignerHost, IFloatieHost, IServiceProvider
   {
     private IBarInternal _bar;
     protected IDesignerHost _designerHost;
@@ -25,7 +25,7 @@ namespace C1.Win.CalviNix.Design
     private IToolboxService _toolboxService;
     private bool _suppressRefresh = false;
     internal bool _enableUI = true;
-    private DesignManager _manager;
+    private GlyphController _manager;
     private MainFloatie _mainFloatie;
 
     protected abstract MainFloatie CreateMainFloatie();
@@ -219,7 +219,7 @@ namespace C1.Win.CalviNix.Design
       get { return _mainFloatie; }
     }
 
-    internal DesignManager GlyphManager
+    internal GlyphController GlyphManager
     {
       get { return _manager; }
     }
@@ -241,7 +241,7 @@ namespace C1.Win.CalviNix.Design
     {
       // A floatie counts as selected only when hit testing is allowed: the UI is enabled, the bar
       // is not inherited read-only, and the bar holds the primary selection.
-      get { return ((IBehaviorHost)this).AllowHitTest(null); }
+      get { return ((IBarDesignerHost)this).AllowHitTest(null); }
     }
 
     Form IFloatieHost.OwnerForm
@@ -283,28 +283,28 @@ namespace C1.Win.CalviNix.Design
     {
     }
 
-    ComponentDesigner IBehaviorHost.Designer
+    ComponentDesigner IBarDesignerHost.Designer
     {
       get { return this; }
     }
-    IServiceProvider IBehaviorHost.Provider
+    IServiceProvider IBarDesignerHost.Provider
     {
       get { return this; }
     }
-    ISelectionService IBehaviorHost.SelectionService
+    ISelectionService IBarDesignerHost.SelectionService
     {
       get { return _selectionService; }
     }
-    BehaviorService IBehaviorHost.BehaviorService
+    BehaviorService IBarDesignerHost.BehaviorService
     {
       get { return BehaviorService; }
     }
-    bool IBehaviorHost.EnableUI
+    bool IBarDesignerHost.EnableUI
     {
       get { return _enableUI; }
     }
 
-    bool IBehaviorHost.AllowHitTest(IDesignGlyph glyph)
+    bool IBarDesignerHost.AllowHitTest(GlyphBase glyph)
     {
       // An inherited read-only bar never accepts glyph hits, so its links cannot be edited through
       // the overlay.
@@ -366,7 +366,7 @@ namespace C1.Win.CalviNix.Design
     }
     internal virtual void InitializeFloatieSupport()
     {
-      _manager = new DesignManager(this);
+      _manager = new GlyphController(this);
       _manager.ToolWindowShowing += new EventHandler(_manager_BeforeShowForm);
       _manager.ToolWindowClosed += new EventHandler(_manager_AfterHideForm);
       
@@ -785,8 +785,8 @@ namespace C1.Win.CalviNix.Design
       s_dragLeaveLink = null; // clear it...
     }
 
-    #region BarDesignerOverlay Members
-    bool BarDesignerOverlay.IsOverLink(CalviNixLink cl)
+    #region IBarDesignerOptions Members
+    bool IBarDesignerOptions.IsOverLink(CalviNixLink cl)
     {
       return IsOverLink(cl);
     }

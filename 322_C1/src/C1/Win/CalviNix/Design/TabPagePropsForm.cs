@@ -92,7 +92,7 @@ namespace C1.Win.CalviNix.Design
 		/// Initializes the floatie (binds it's behavior with the floatie service).
 		/// </summary>
 		/// <param name="floatieService">The floatie service which is providing this floatie with visibility and positioning services.</param>
-		public override void InitFloatieForm(IBehaviorHost floatieService)
+		public override void InitFloatieForm(IBarDesignerHost floatieService)
 		{
 			// The page designer must be resolved before base initialization runs, because
 			// RefreshControlsValues and RefreshControlsState use _pageDesigner and would fail on

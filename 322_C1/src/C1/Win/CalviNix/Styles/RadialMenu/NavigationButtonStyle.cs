@@ -381,8 +381,8 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         /// Excluded from the styled property set, so Parent is never stored or serialized as a
         /// style value.
         /// </summary>
-        [StyledPropertyCollection.ExcludeFromStyledProperty]
-        protected override StyledPropertyCollection Parent
+        [ExcludeFromStyledProperty]
+        protected new StyledPropertyCollection Parent
         {
             // For the Hot, Pressed and Disabled states the parent is the owner's Default state, so
             // their unset values come from Default. The Default state, or a style with no owner,

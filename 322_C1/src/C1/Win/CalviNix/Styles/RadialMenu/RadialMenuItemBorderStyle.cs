@@ -125,8 +125,8 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         /// Each state inherits unset values from the owner's "Default" state. The attribute keeps
         /// Parent out of the styled property set, so it is not handled as a style value.
         /// </summary>
-        [StyledPropertyCollection.ExcludeFromStyledProperty]
-        protected override StyledPropertyCollection Parent
+        [ExcludeFromStyledProperty]
+        protected new StyledPropertyCollection Parent
         {
             get
             {

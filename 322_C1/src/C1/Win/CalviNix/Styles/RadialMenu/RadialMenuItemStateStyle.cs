@@ -185,8 +185,8 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         /// A Hot, Pressed or Disabled state reads any unset property from the owner's "Default"
         /// state. Default and unowned states have no parent.
         /// </summary>
-        [StyledPropertyCollection.ExcludeFromStyledProperty]
-        protected override StyledPropertyCollection Parent
+        [ExcludeFromStyledProperty]
+        protected new StyledPropertyCollection Parent
         {
             get
             {

@@ -60,8 +60,8 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         /// Disabled takes unset BackColor and BorderColor from the owner's "Default" state. Default
         /// itself and unowned styles return null.
         /// </summary>
-        [StyledPropertyCollection.ExcludeFromStyledProperty]
-        protected override StyledPropertyCollection Parent
+        [ExcludeFromStyledProperty]
+        protected new StyledPropertyCollection Parent
         {
             get
             {
