@@ -9,13 +9,22 @@ internal enum DockKind
     None = 0,
     Docked = 1,
     Floating = 2,
+    Bar = 3,
+    Caption = 4,
+    Container = 5,
+    Fill = 6,
+    Lower = 7,
+    Top = 8,
+    Undocked = 9,
+    Upper = 10,
 }
 
 internal enum DockLayoutState
 {
-    Normal = 0,
-    Collapsed = 1,
-    Expanded = 2,
+    None = 0,
+    Holder = 1,
+    Ribbon = 2,
+    Bottom = 3,
 }
 
 internal enum DockRelation
@@ -23,6 +32,10 @@ internal enum DockRelation
     None = 0,
     Before = 1,
     After = 2,
+    MasterEdge = 3,
+    NoShrink = 4,
+    Outside = 5,
+    TabEdge = 6,
 }
 
 internal enum FillMode
@@ -46,6 +59,9 @@ internal enum NavBarThemeKind
     Silver = 2,
     Black = 3,
     Custom = 4,
+    Classic = 5,
+    OliveGreen = 6,
+    Royale = 7,
 }
 
 internal enum CollapsePosition
@@ -74,6 +90,17 @@ internal enum DockGuideZone
     InnerRight = 8,
     InnerBottom = 9,
     Tab = 10,
+    Inside = 11,
+    InsideBottom = 12,
+    InsideLeft = 13,
+    InsideRight = 14,
+    InsideTop = 15,
+    Outer = 16,
+    Screen = 17,
+    TabBottom = 18,
+    TabLeft = 19,
+    TabRight = 20,
+    TabTop = 21,
 }
 
 internal enum EdgeSide
@@ -122,4 +149,7 @@ internal enum GlyphState
     Pressed = 2,
     Selected = 4,
     All = 7,
+    Default = Selected | Paintable,
+    HitTestable = 16,
+    Paintable = 32,
 }

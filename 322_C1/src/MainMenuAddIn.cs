@@ -580,7 +580,7 @@ internal class MainMenuAddIn : BarAddIn
 			}
 
 			cm.ApplyStyleDescriptor(_bar.StyleDescriptor);
-			cm.ServiceFlag = CommandScope.b;
+			cm.ServiceFlag = CommandRole.Service;
 			cm.ShowToolTips = _bar.ShowToolTips;
 			_moreLink.Command = cm;
 		}

@@ -277,16 +277,16 @@ internal class Office2007BarRenderer : CommandBarRenderer
         {
             fillRect = bounds;
             brush = style.CreateTopDownBrush(colors, fillRect, false);
-            // In legacy layout the a and b arrow kinds get one themed border around the whole
-            // item. Only c, the split button, goes on to paint the text and arrow parts apart, and
+            // In legacy layout the button and drop-down arrow kinds get one themed border around the whole
+            // item. Only the split button goes on to paint the text and arrow parts apart, and
             // any other kind draws nothing.
             switch (link.ArrowKind)
             {
-                case FillMode.a:
-                case FillMode.b:
+                case ArrowLayout.Button:
+                case ArrowLayout.Dropdown:
                     CommandBarRenderer.DrawThemedBorder(g, bounds, brush, colors.Border, colors.ThemedCorners);
                     return;
-                case FillMode.c:
+                case ArrowLayout.Split:
                     break;
                 default:
                     return;
@@ -380,11 +380,11 @@ internal class Office2007BarRenderer : CommandBarRenderer
         }
         switch (link.ArrowKind)
         {
-            case FillMode.a:
-            case FillMode.b:
+            case ArrowLayout.Button:
+            case ArrowLayout.Dropdown:
                 g.FillRectangle(brush, bounds);
                 break;
-            case FillMode.c:
+            case ArrowLayout.Split:
                 brushRect = bounds;
                 brushRect.Width -= arrowBounds.Width;
                 if (link.Bar.RightToLeft == RightToLeft.Yes)

@@ -119,8 +119,8 @@ internal partial class RadialMenuControl
             // Assigning the current state raises no events and starts no animation.
             if (value == _subPopupOpened) return;
             var eventArgs = new CancelEventArgs(false);
-            ExpandedChanging?.Invoke(this, eventArgs);
-            // A handler of ExpandedChanging can veto the change, and then no state changes.
+            ExpandedStateChanging?.Invoke(this, eventArgs);
+            // A handler of ExpandedStateChanging can veto the change, and then no state changes.
             if (eventArgs.Cancel) return;
 
             _subPopupOpened = value;
@@ -131,7 +131,7 @@ internal partial class RadialMenuControl
                 SetVisualRect(Radius);
             }
             AnimationStart(false);
-            ExpandedChanged?.Invoke(this, EventArgs.Empty);
+            ExpandedStateChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 

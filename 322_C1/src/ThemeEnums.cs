@@ -137,6 +137,14 @@ internal enum ButtonPart
     CheckBox = 3,
     GroupBox = 4,
     UserButton = 5,
+    Checked = 6,
+    Hot = 7,
+    Normal = 8,
+    Pressed = 9,
+    Selected = 10,
+    ThemeStateHot = 11,
+    ThemeStateNormal = 12,
+    ThemeStatePressed = 13,
 }
 
 /// <summary>

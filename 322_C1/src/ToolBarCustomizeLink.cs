@@ -66,7 +66,7 @@ internal class ToolBarCustomizeLink : CalviNixLink
 		this._commandMenuRecent.CommandLinks.Add(this._cmdLinkAddRemove);
 		this._commandMenuRecent.Popup += new EventHandler(_cmdMenu_AddRemove_Popup);
 		// System scope on the options menu keeps it apart from the toolbar's own commands.
-		this._commandMenuRecent.ServiceFlag = CommandScope.System;
+		this._commandMenuRecent.ServiceFlag = CommandRole.Service;
 		_manager.Commands.Add(this._commandMenuRecent);
 
 		if (this._SaveManager != null)
@@ -175,7 +175,7 @@ internal class ToolBarCustomizeLink : CalviNixLink
 				// Items are disabled unless the toolbar allows item customization, though they are
 				// still listed.
 				cl.Command.Enabled = (this._toolBar.CustomizeOptions & CustomizeOptionsFlags.AllowToolbarItemsCustomization) > 0;
-				cl.Command.ServiceFlag = CommandScope.TaskList;
+				cl.Command.ServiceFlag = CommandRole.Service;
 				cl.ButtonLook = C1.Win.CalviNix.ButtonLookFlags.TextAndImage;
 			}
 		}

@@ -10,6 +10,7 @@ using System.Linq;
 using C1.Win.CalviNix.RadialMenu;
 using C1.Win.C1Themes.Shared;
 using C1.Win.Localization;
+using C1.Win.CalviNix.Localization;
 
 namespace C1.Win.CalviNix
 {
@@ -21,6 +22,45 @@ namespace C1.Win.CalviNix
     public class RadialMenuItemCollection : IList<RadialMenuItemBase>, IList
     {
         List<RadialMenuItemBase> _items = new List<RadialMenuItemBase>();
+
+        /// <summary>
+        /// Returns the item at the index, or null for an index out of range.
+        /// </summary>
+        internal IRadialMenuItem GetItem(int index)
+        {
+            return index >= 0 && index < _items.Count ? _items[index] : null;
+        }
+
+        internal IRadialMenuItem GetAt(int index)
+        {
+            return GetItem(index);
+        }
+
+        internal IRadialMenuItem GetAt(int sector, int sectorCount)
+        {
+            return FindItem(sector, sectorCount);
+        }
+
+        /// <summary>
+        /// Returns the item shown in the sector: the item placed there by its Sector, else the item that the
+        /// items without a Sector reach there in order, each taking its SectorSpan.
+        /// </summary>
+        internal IRadialMenuItem FindItem(int sector, int sectorCount)
+        {
+            foreach (RadialMenuItemBase item in _items)
+                if (item.Sector == sector)
+                    return item;
+            int position = 0;
+            foreach (RadialMenuItemBase item in _items)
+            {
+                if (item.Sector != -1)
+                    continue;
+                if (position == sector)
+                    return item;
+                position += Math.Max(1, item.SectorSpan);
+            }
+            return null;
+        }
 
         #region IList<RadialMenuItemBase>
 
@@ -284,7 +324,7 @@ namespace C1.Win.CalviNix
                 var item = value as RadialMenuItemBase;
                 if (item == null)
                 {
-                    throw new ArgumentException(CommandStrings.Errors.NotRadialMenuItemBase);
+                    throw new ArgumentException(Strings.Errors.NotRadialMenuItemBase);
                 }
 
                 _items[index] = item;

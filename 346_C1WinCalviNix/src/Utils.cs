@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
 using System.Reflection;
-using CommandStrings;
+using C1.Win.CalviNix.Localization;
 using System.ComponentModel.Design.Serialization;
 using System.IO;
 using System.Windows.Forms;

@@ -23,6 +23,7 @@ namespace C1.Win.CalviNix
 		TextOnLeft = 1,
 		TextBelow = 2,
 		TextAbove = 3,
+		Automatic = 4,
 	}
 
 	/// <summary>
@@ -124,6 +125,7 @@ namespace C1.Win.CalviNix
 		Default = 0,
 		FocusLost = 1,
 		Never = 2,
+		Always = 3,
 	}
 
 	public enum HotFrameEnum
@@ -143,6 +145,9 @@ namespace C1.Win.CalviNix
 		Pressed = 2,
 		Open = 3,
 		Dragged = 4,
+		Current = 5,
+		Depressed = 6,
+		MouseOver = 7,
 	}
 
 	public enum LargeMenuDisplayEnum

@@ -1,5 +1,5 @@
 using System;
-using C1.Util.Localization;
+using C1.Win.CalviNix.Localization;
 
 namespace C1.Win.CalviNix
 {

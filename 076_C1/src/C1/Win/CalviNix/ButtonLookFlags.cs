@@ -11,6 +11,7 @@ namespace C1.Win.CalviNix
         Default = 0,
         Text = 1,
         Image = 2,
-        TextAndImage = 3
+        TextAndImage = 3,
+        Control = 4,
     }
 }

@@ -21,6 +21,7 @@ namespace C1.Win.CalviNix
 		///Display a toolbar with only a drop down menu.
 		///</summary>
 		DropDownMenu = 1,
+		HorizontalToolBar = 2,
 	}
 }
 

@@ -16,6 +16,8 @@ namespace C1.Win.CalviNix
         AllowAddItem = 2,
         AllowRemoveItem = 4,
         AllowToggleCustomizeButton = 8,
-        AllowAll = 15
+        AllowAll = 15,
+        AllowToolbarItemsCustomization = 16,
+        HideCustomizeOption = 32,
     }
 }

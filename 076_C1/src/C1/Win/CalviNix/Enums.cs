@@ -74,6 +74,7 @@ namespace C1.Win.CalviNix
 		///Page text is vertical to right.
 		///</summary>
 		VerticalRight = 3,
+		Auto = 4,
 	}
 
 	///<summary>

@@ -30,6 +30,8 @@ namespace C1.Win.CalviNix
         #region Private
 
         private RadialMenuThemeProvider _themeImage;
+        // the window of the menu shown, null while no menu is shown
+        private RadialMenuControl _form;
 
         private RadialMenuItemCollection _menuItems;
         private PropertyChangedEventHandler _propertyChanged;

@@ -1244,7 +1244,7 @@ namespace C1.Win.CalviNix
 					foreach (Control control in calviNixDock.Parent.Controls)
 					{
 						var dock = control as CalviNixDock;
-						if (dock != null && dock.Dock != DockStyle.Fill && dock.bg != DockLayoutState.c)
+						if (dock != null && dock.Dock != DockStyle.Fill && dock.DockKindValue != DockLayoutState.Ribbon)
 						{
 							dock.SendToBack();
 						}

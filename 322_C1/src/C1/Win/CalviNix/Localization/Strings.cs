@@ -91,6 +91,7 @@ namespace C1.Win.CalviNix.Localization
 		public static string OptionsMenuText { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Navigation Pane &Options..."); } }
 		public static string OutBarOutPageOnOutPage { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "A page cannot be placed on a page."); } }
 		public static string OutPageNotOnOutBar { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "A C1OutPage can be placed on a C1OutBar only."); } }
+		public static string ResourceNotFoundMessage { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "The resource '{0}' was not found."); } }
 		public static string PanelDefaultName { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Panel"); } }
 		public static string SelectMdiForm { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Select Window"); } }
 		public static string ShowButtonsMenuText { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Show &More Buttons"); } }

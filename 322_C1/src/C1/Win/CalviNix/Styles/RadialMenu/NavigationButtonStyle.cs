@@ -391,7 +391,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
             {
                 StyledPropertyCollection owner = Owner;
                 object result;
-                if (owner != null && Name != StateName && owner.TryGetProperty(out result, StateName))
+                if (owner != null && Name != StateName && (result = TypeDescriptor.GetProperties(owner)[StateName]?.GetValue(owner)) != null)
                     return result as StyledPropertyCollection;
                 else
                 return null;

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 namespace C1.Win.CalviNix.Styles.RadialMenu
 {
     using System.ComponentModel;
@@ -54,7 +55,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         /// </summary>
         protected void ResetDefault()
         {
-            ((IC1Style)this.Default).Reset();
+            ((BaseStyle)this.Default).Reset();
         }
         [C1Description("Style.Hot", "The style containing display attributes that determine the general appearance of the element in the hot state.")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -69,7 +70,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         }
         protected void ResetHot()
         {
-            ((IC1Style)this.Hot).Reset();
+            ((BaseStyle)this.Hot).Reset();
         }
         [C1Description("Style.Expandable", "The style containing display attributes that determine the general appearance of the element in the expandable state.")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -84,7 +85,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         }
         protected void ResetExpandable()
         {
-            ((IC1Style)this.Expandable).Reset();
+            ((BaseStyle)this.Expandable).Reset();
         }
         /// <summary>
         /// Covers an item that is both hot and expandable, so it can differ from Hot and Expandable
@@ -103,7 +104,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         }
         protected void ResetHotExpandable()
         {
-            ((IC1Style)this.HotExpandable).Reset();
+            ((BaseStyle)this.HotExpandable).Reset();
         }
         [C1Description("Style.Disabled", "The style containing display attributes that determine the general appearance of the disabled element on the screen.")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -118,7 +119,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         }
         protected void ResetDisabled()
         {
-            ((IC1Style)this.Disabled).Reset();
+            ((BaseStyle)this.Disabled).Reset();
         }
 
         /// <summary>
@@ -135,7 +136,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
                 if (this.Owner != null && this.Name != StyleName)
                 {
                     object o;
-                    if (this.Owner.TryGetProperty(out o, StyleName))
+                    if ((o = TypeDescriptor.GetProperties(this.Owner)[StyleName]?.GetValue(this.Owner)) != null)
                     {
                         // If the stored object is not a StyledPropertyCollection, the result is
                         // null and the state has no fallback.

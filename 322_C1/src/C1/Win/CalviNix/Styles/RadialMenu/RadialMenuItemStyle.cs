@@ -75,7 +75,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         /// </summary>
         protected void ResetDefault()
         {
-            ((IC1Style)this.Default).Reset();
+            ((BaseStyle)this.Default).Reset();
         }
         [C1Description("Style.Hot", "The style containing display attributes that determine the general appearance of the element in the hot state.")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -90,7 +90,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         }
         protected void ResetHot()
         {
-            ((IC1Style)this.Hot).Reset();
+            ((BaseStyle)this.Hot).Reset();
         }
         [C1Description("Style.Pressed", "The style containing display attributes that determine the general appearance of the element in the pressed state.")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -105,7 +105,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         }
         protected void ResetPressed()
         {
-            ((IC1Style)this.Pressed).Reset();
+            ((BaseStyle)this.Pressed).Reset();
         }
         [C1Description("Style.Disabled", "The style containing display attributes that determine the general appearance of the disabled element on the screen.")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -120,7 +120,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         }
         protected void ResetDisabled()
         {
-            ((IC1Style)this.Disabled).Reset();
+            ((BaseStyle)this.Disabled).Reset();
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 namespace C1.Win.CalviNix.Styles.RadialMenu
 {
     using System.ComponentModel;
@@ -68,7 +69,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
                 if (this.Owner != null && this.Name != StyleName)
                 {
                     object o;
-                    if (this.Owner.TryGetProperty(out o, StyleName))
+                    if ((o = TypeDescriptor.GetProperties(this.Owner)[StyleName]?.GetValue(this.Owner)) != null)
                     {
                         return (o as StyledPropertyCollection);
                     }

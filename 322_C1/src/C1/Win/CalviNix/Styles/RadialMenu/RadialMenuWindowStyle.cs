@@ -47,7 +47,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         /// </summary>
         protected void ResetDefault()
         {
-            ((IC1Style)this.Default).Reset();
+            ((BaseStyle)this.Default).Reset();
         }
         [C1Description("Style.Disabled", "The style containing display attributes that determine the general appearance of the element in the disabled state.")]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
@@ -62,7 +62,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         }
         protected void ResetDisabled()
         {
-            ((IC1Style)this.Disabled).Reset();
+            ((BaseStyle)this.Disabled).Reset();
         }
 #pragma warning restore 1591
     }
