@@ -267,28 +267,28 @@ internal class DockSplitter : Control
 					rcDock = this.Parent.RectangleToClient(rcDock);
 					if (dock.Dock == DockStyle.Top)
 					{
-						int cy = Math.Min(dock.GetHeaderBarSize().Height, c.Height);
+						int cy = Math.Min(dock.GetDefaultSize().Height, c.Height);
 						r1.Exclude(new Rectangle(parentRect.Left, parentRect.Top, parentRect.Width,
 							rcDock.Top - parentRect.Top + cy));
 					}
 					else if (dock.Dock == DockStyle.Bottom)
 					{
 						int top = dock.Top + c.Bottom;
-						int cy = Math.Min(dock.GetHeaderBarSize().Height, c.Height);
+						int cy = Math.Min(dock.GetDefaultSize().Height, c.Height);
 						int top2 = top - cy;
 						r1.Exclude(new Rectangle(parentRect.Left, top2, parentRect.Width, parentRect.Height - top2));
 					}
 					else if (dock.Dock == DockStyle.Left)
 					{
 						int left = c.Left;
-						int cx = Math.Min(dock.GetHeaderBarSize().Width, c.Width);
+						int cx = Math.Min(dock.GetDefaultSize().Width, c.Width);
 						int right2 = left + cx;
 						r1.Exclude(new Rectangle(parentRect.Left, parentRect.Top, right2 - parentRect.Left, parentRect.Height));
 					}
 					else if (dock.Dock == DockStyle.Right)
 					{
 						int right = dock.Left + c.Right;
-						int cx = Math.Min(dock.GetHeaderBarSize().Width, c.Width);
+						int cx = Math.Min(dock.GetDefaultSize().Width, c.Width);
 						int left2 = right - cx;
 						r1.Exclude(new Rectangle(left2, parentRect.Top, parentRect.Width - left2, parentRect.Height));
 					}
@@ -309,7 +309,7 @@ internal class DockSplitter : Control
 					(_anchor == AnchorStyles.Bottom && c.Bottom == tab.Bottom))
 				{
 					int cy = rcDock.Height;
-					int cy2 = Math.Min(cy, dock.GetHeaderBarSize().Height);
+					int cy2 = Math.Min(cy, dock.GetDefaultSize().Height);
 					r1.Exclude(new Rectangle(parentRect.Left, parentRect.Top, parentRect.Width,
 						c.Top + cy2));
 				}
@@ -317,7 +317,7 @@ internal class DockSplitter : Control
 					(_anchor == AnchorStyles.Bottom && c.Top == tab.Bottom))
 				{
 					int cy = rcDock.Height;
-					int cy2 = Math.Min(cy, dock.GetHeaderBarSize().Height);
+					int cy2 = Math.Min(cy, dock.GetDefaultSize().Height);
 					int top2 = rcDock.Bottom - cy2;
 					r1.Exclude(new Rectangle(parentRect.Left, top2, parentRect.Width, parentRect.Bottom - rcDock.Bottom + cy2));
 				}
@@ -325,14 +325,14 @@ internal class DockSplitter : Control
 					(_anchor == AnchorStyles.Right && c.Right == tab.Right))
 				{
 					int cx = rcDock.Width;
-					int cx2 = Math.Min(cx, dock.GetHeaderBarSize().Width);
+					int cx2 = Math.Min(cx, dock.GetDefaultSize().Width);
 					r1.Exclude(new Rectangle(parentRect.Left, parentRect.Top, c.Left + cx2, parentRect.Height));
 				}
 				if ((_anchor == AnchorStyles.Left && c.Left == tab.Left) ||
 					(_anchor == AnchorStyles.Right && c.Left == tab.Right))
 				{
 					int cx = rcDock.Width;
-					int cx2 = Math.Min(cx, dock.GetHeaderBarSize().Width);
+					int cx2 = Math.Min(cx, dock.GetDefaultSize().Width);
 					int left2 = rcDock.Right - cx2;
 					r1.Exclude(new Rectangle(left2, parentRect.Top, parentRect.Right - rcDock.Right + cx2, parentRect.Height));
 				}

@@ -263,7 +263,7 @@ internal class DockingGuideForm : Form
             Control child = item.Parent.Controls[last];
             // Type names are matched by substring so that menu and ribbon controls from other
             // libraries qualify without referencing their types.
-            bool undockflag = child as CalviNixDock != null && ((CalviNixDock)child).bd;
+            bool undockflag = child as CalviNixDock != null && ((CalviNixDock)child).HasDockContent;
             bool flag = child.GetType().Name.Contains("Menu") || child.GetType().Name.Contains("Ribbon") || (
                (child is StatusStrip || child.GetType().Name.Contains("StatusBar"))
                && (child.Dock == DockStyle.Top || child.Dock == DockStyle.Bottom)) || undockflag;
@@ -332,21 +332,21 @@ internal class DockingGuideForm : Form
                 Control parent = _command.Parent;
                 ret = parent.ClientRectangle;
 
-                CalviNixDock child = _command.q(DockStyle.Left, true);
+                CalviNixDock child = _command.FindOrCreateDock(DockStyle.Left, true);
                 // DockClear is called before each edge dock's bounds are read, so menus, ribbons,
                 // status bars and the docks flagged by bd keep the outermost z-order slots.
                 DockClear(child);
                 if (child != null)
                     ret.X = child.Left;
-                child = _command.q(DockStyle.Right, true);
+                child = _command.FindOrCreateDock(DockStyle.Right, true);
                 DockClear(child);
                 if (child != null)
                     ret.Width = child.Right - ret.X;
-                child = _command.q(DockStyle.Top, true);
+                child = _command.FindOrCreateDock(DockStyle.Top, true);
                 DockClear(child);
                 if (child != null)
                     ret.Y = child.Top;
-                child = _command.q(DockStyle.Bottom, true);
+                child = _command.FindOrCreateDock(DockStyle.Bottom, true);
                 DockClear(child);
                 if (child != null)
                     ret.Height = child.Bottom - ret.Y;

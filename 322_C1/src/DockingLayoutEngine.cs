@@ -197,7 +197,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
   public Point GetAnchorPoint(Control hostEdit) {
     Rectangle progress = Rectangle.Empty;
     foreach (DockGroup stack in _stacks) {
-      if (stack.Kind != DockKind.Bar && stack.Items.Count > 0) {
+      if (stack.Mode != DockKind.Bar && stack.Items.Count > 0) {
         DockLayoutItem lastItem = stack.Items[stack.Items.Count - 1];
         if (lastItem.Control != hostEdit) {
           progress = lastItem.Bounds;
@@ -231,7 +231,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
       foreach (DockGroup stack in _stacks) {
         // Every stack is expected to hold at least one item here.
         if (stack.Items[0].Bounds.Left >= size.Width) {
-          progress = new Point(0, stack.StackRoot);
+          progress = new Point(0, stack.Start);
           break;
         }
         // Try scanning items to find the place where we can place new item.
@@ -250,7 +250,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
         int itemRight = stack.Items[stack.Items.Count - 1].Bounds.Right;
         if (itemRight <= containerSize.Width - size.Width) {
-          progress = new Point(itemRight, stack.StackRoot);
+          progress = new Point(itemRight, stack.Start);
           break;
         }
       }
@@ -258,7 +258,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     else {   // Vertical
       foreach (DockGroup stack in _stacks) {
         if (stack.Items[0].Bounds.Top >= size.Height) {
-          progress = new Point(stack.StackRoot, 0);
+          progress = new Point(stack.Start, 0);
           break;
         }
         // Try scanning items to find the place where we can place a new item.
@@ -277,7 +277,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
         int itemBottom = stack.Items[stack.Items.Count - 1].Bounds.Bottom;
         if (itemBottom <= containerSize.Height - size.Height) {
-          progress = new Point(stack.StackRoot, itemBottom);
+          progress = new Point(stack.Start, itemBottom);
           break;
         }
       }
@@ -317,7 +317,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
         toolsStack = _stacks[_stacks.Count - 1] as DockGroup;
       }
 
-      if (toolsStack != null && toolsStack.Kind == DockKind.Bar) {
+      if (toolsStack != null && toolsStack.Mode == DockKind.Bar) {
 
         bool oldAutoSize = _owner.AutoSize;
         // Changing children while auto-size is on would trigger nested layout passes; the old
@@ -354,9 +354,9 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
           toolsStack.Items.Add(newItem);
         }
 
-        toolsStack.CaptureNewState(CapturedClientSize);
+        toolsStack.SetSize(CapturedClientSize);
 
-        int newRoot = toolsStack.StackRoot;
+        int newRoot = toolsStack.Start;
         switch (_owner.Dock) {
         case DockStyle.Left: newRoot = CapturedBounds.Right; break;
         case DockStyle.Top: newRoot = CapturedBounds.Bottom; break;
@@ -369,15 +369,15 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
         if (Dock == DockStyle.Fill) {
           // With Fill the bar stack is re-laid out only when the area grows past its current root.
-          if (newRoot > toolsStack.StackRoot) {
-            toolsStack.Relayout();
-            toolsStack.Layout();
+          if (newRoot > toolsStack.Start) {
+            toolsStack.ResetItems();
+            toolsStack.ArrangeItems();
           }
         }
         else {
-          toolsStack.StackPosition = newRoot;
-          toolsStack.Relayout();
-          toolsStack.Layout();
+          toolsStack.End = newRoot;
+          toolsStack.ResetItems();
+          toolsStack.ArrangeItems();
         }
 
         _owner.AutoSize = oldAutoSize;
@@ -386,7 +386,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     }
 
     foreach (DockGroup stack in _stacks) {
-      if (stack.Kind == DockKind.Container) {
+      if (stack.Mode == DockKind.Container) {
         foreach (DockLayoutItem item in stack.Items) {
           C1DockingTab tab = item.Control as C1DockingTab;
           if (tab != null) {
@@ -408,7 +408,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     this.UpdateStackLayoutInfo();
 
     foreach (DockGroup stack in _stacks) {
-      stack.Layout();
+      stack.ArrangeItems();
     }
 
     _container.Capture();
@@ -501,9 +501,9 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     foreach (DockGroup stack in _stacks) {
       LayoutStack(stack);
 
-      maxRoot = Math.Max(maxRoot, stack.StackPosition);
+      maxRoot = Math.Max(maxRoot, stack.End);
 
-      if (stack.StackRoot > 0 && stack.Kind == DockKind.Container) {
+      if (stack.Start > 0 && stack.Mode == DockKind.Container) {
         isIncreasedLayout = true;
       }
     }
@@ -570,7 +570,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
   internal int GetSplitterWidth() {
     foreach (DockGroup stack in _stacks) {
-      if (stack.Kind == DockKind.Bar && stack.Items.Count > 0) {
+      if (stack.Mode == DockKind.Bar && stack.Items.Count > 0) {
         C1DockingTab dockingTab = stack.Items[0].Control as C1DockingTab;
         if (dockingTab != null) {
           return dockingTab.SplitterWidth;
@@ -649,7 +649,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
     int maxRoot = 0;
     foreach (DockGroup stack in _stacks) {
-      maxRoot = Math.Max(maxRoot, stack.StackPosition);
+      maxRoot = Math.Max(maxRoot, stack.End);
     }
 
     if (maxRoot != actualScreenSize) {
@@ -657,7 +657,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
       // NaN.
       float ratio = (float)actualScreenSize / maxRoot;
       foreach (DockGroup stack in _stacks) {
-        stack.StackPosition = (int)(stack.StackPosition * ratio);
+        stack.End = (int)(stack.End * ratio);
       }
 
       this.UpdateStackLayoutInfo();
@@ -802,7 +802,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
   private bool IsManageable(Control control) {
     return control != null && (control.Parent is CalviNixDock &&
-        ((CalviNixDock)control.Parent).ControlRatios.ContainsKey(control));
+        ((CalviNixDock)control.Parent).ScaleFactors.ContainsKey(control));
   }
 
   /// <summary>
@@ -816,7 +816,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
       return control.Bounds.Size;
     }
 
-    float ratio = ((CalviNixDock)control.Parent).ControlRatios[control];
+    float ratio = ((CalviNixDock)control.Parent).ScaleFactors[control];
     if (IsHorizontal) {
       return new Size((int)(CapturedBounds.Width * ratio / count - 1), control.Bounds.Height);
     }
@@ -829,29 +829,29 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
 
   private void LayoutStack(DockGroup stack) {
     if (ReferenceEquals(stack, _stacks[_stacks.Count - 1]) && _owner.Dock == DockStyle.Fill) {
-      stack.StackPosition = CapturedBounds.Bottom;
+      stack.End = CapturedBounds.Bottom;
     }
 
-    if (stack.Kind == DockKind.Bar) {
-      stack.Relayout();
+    if (stack.Mode == DockKind.Bar) {
+      stack.ResetItems();
     }
 
-    if (stack.Kind == DockKind.Bar || stack.Kind == DockKind.Container) {
-      stack.OptimizeCaptionSpace();
+    if (stack.Mode == DockKind.Bar || stack.Mode == DockKind.Container) {
+      stack.CloseGaps();
     }
 
-    if (stack.Kind == DockKind.Bar) {
-      stack.OptimizeSplitterSpace();
+    if (stack.Mode == DockKind.Bar) {
+      stack.ApplyWeights();
     }
 
-    stack.Layout();
+    stack.ArrangeItems();
   }
   #endregion LayoutStack
 
   #region RelayoutStacks
   private void RelayoutStacks() {
     foreach (DockGroup stack in _stacks) {
-      stack.OptimizeSplitterSpace();
+      stack.ApplyWeights();
     }
   }
   #endregion
@@ -923,8 +923,8 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
   private void AddToStack(DockLayoutItem newItem) {
     bool wasAdded = false;
     foreach (DockGroup stack in _stacks) {
-      if (stack.Kind == newItem.Kind) {
-        wasAdded = stack.AddItem(newItem);
+      if (stack.Mode == newItem.Kind) {
+        wasAdded = stack.TryAdd(newItem);
       }
       if (wasAdded) {
         break;
@@ -934,7 +934,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     if (!wasAdded) {
       DockGroup newStack = new DockGroup(Dock, this.CapturedClientSize);
       _stacks.Add(newStack);
-      newStack.AddItem(newItem);
+      newStack.TryAdd(newItem);
     }
   }
     
@@ -945,8 +945,8 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     bool wasAdded = false;
     if (!create) {
       foreach (DockGroup stack in _stacks) {
-        if (stack.Kind == newItem.Kind) {
-          wasAdded = stack.AddItem(newItem);
+        if (stack.Mode == newItem.Kind) {
+          wasAdded = stack.TryAdd(newItem);
         }
         if (wasAdded) {
           break;
@@ -957,15 +957,15 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     if (!wasAdded) {
       DockGroup newStack = new DockGroup(Dock, this.CapturedClientSize);
       _stacks.Add(newStack);
-      newStack.AddItem(newItem);
+      newStack.TryAdd(newItem);
     }
   }
 
   private void AddUndockedToStack(DockLayoutItem newItem) {
     bool wasAdded = false;
     foreach (DockGroup stack in _stacks) {
-      if (stack.Kind == newItem.Kind) {
-        wasAdded = stack.AddItem(newItem);
+      if (stack.Mode == newItem.Kind) {
+        wasAdded = stack.TryAdd(newItem);
       }
       if (wasAdded) {
         break;
@@ -975,15 +975,15 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     if (!wasAdded) {
       DockGroup newStack = new DockGroup(Dock, this.CapturedClientSize);
       _stacks.Add(newStack);
-      newStack.AddItem(newItem);
+      newStack.TryAdd(newItem);
     }
   }
 
   private void InsertToStack(DockLayoutItem item) {
     bool wasInserted = false;
     foreach (DockGroup stack in _stacks) {
-      if (stack.Kind == item.Kind) {
-        wasInserted = stack.InsertItem(item);
+      if (stack.Mode == item.Kind) {
+        wasInserted = stack.TryAppend(item);
       }
       if (wasInserted) {
         break;
@@ -993,7 +993,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     if (!wasInserted) {
       DockGroup newStack = new DockGroup(Dock, this.CapturedClientSize);
       _stacks.Add(newStack);
-      newStack.InsertItem(item);
+      newStack.TryAppend(item);
     }
   }
   #endregion
@@ -1006,11 +1006,11 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     // Update stack roots from the top to the bottom.
     int progress = 0;
     foreach (DockGroup stack in _stacks) {
-      int stackRoot = progress - stack.StackRoot;
+      int stackRoot = progress - stack.Start;
 
-      stack.MoveBy(stackRoot);
+      stack.Shift(stackRoot);
 
-      progress = stack.StackPosition;
+      progress = stack.End;
     }
   }
   #endregion UpdateStackLayoutInfo
@@ -1037,13 +1037,13 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     int size = 0;
     foreach (DockGroup stack in _stacks) {
       if (Dock == DockStyle.Left || Dock == DockStyle.Top || Dock == DockStyle.Fill) {
-        if (stack.Kind == DockKind.Bar) {
+        if (stack.Mode == DockKind.Bar) {
           break;
         }
-        size = stack.StackPosition;
+        size = stack.End;
       }
-      else if (stack.Kind != DockKind.Bar) {
-        size = ((DockGroup)_stacks[_stacks.Count - 1]).StackPosition - stack.StackRoot;
+      else if (stack.Mode != DockKind.Bar) {
+        size = ((DockGroup)_stacks[_stacks.Count - 1]).StackPosition - stack.Start;
         break;
       }
     }

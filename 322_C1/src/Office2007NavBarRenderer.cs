@@ -132,9 +132,9 @@ internal class Office2007NavBarRenderer : NavBarRenderer
         if (!onlyBackground)
         {
             if (!navBar.IsHorizontalLayout)
-                BorderPainter.DrawBottomLine(g, r, vs.CreatePen(s.Panel.Border.Color, navBar.LayoutMetrics.dragger_border));
+                BorderPainter.DrawBottomLine(g, r, vs.CreatePen(s.Panel.Border.Color, navBar.LayoutMetrics.BorderWidth));
             else
-                BorderPainter.DrawRightLine(g, r, vs.CreatePen(s.Panel.Border.Color, navBar.LayoutMetrics.dragger_border));
+                BorderPainter.DrawRightLine(g, r, vs.CreatePen(s.Panel.Border.Color, navBar.LayoutMetrics.BorderWidth));
 
         }
     }
@@ -163,7 +163,7 @@ internal class Office2007NavBarRenderer : NavBarRenderer
     #region Panel header
     public override void DrawHeaderBackground(C1NavBar navBar, Graphics g, Rectangle bounds)
     {
-        if (navBar.LayoutMetrics.panel_header < 0)
+        if (navBar.LayoutMetrics.PanelHeaderHeight < 0)
             return;
 
         VsdOffice2007 vs = GetStyleDescriptorAndCheck(navBar) as VsdOffice2007;
@@ -171,16 +171,16 @@ internal class Office2007NavBarRenderer : NavBarRenderer
 
         // A header height of 0 or 1 gets only the bottom line; the gradient and the white
         // highlight need more than one pixel.
-        if (navBar.LayoutMetrics.panel_header > 1)
+        if (navBar.LayoutMetrics.PanelHeaderHeight > 1)
         {
             using (Brush br = vs.NavBarColor.HeaderGradientBrush(bounds))
             {
                 g.FillRectangle(br, bounds);
             }
-            BorderPainter.DrawLeftLine(g, bounds, vs.CreatePen(Color.White, navBar.LayoutMetrics.dragger_border));
-            BorderPainter.DrawTopLine(g, bounds, vs.CreatePen(Color.White, navBar.LayoutMetrics.dragger_border));
+            BorderPainter.DrawLeftLine(g, bounds, vs.CreatePen(Color.White, navBar.LayoutMetrics.BorderWidth));
+            BorderPainter.DrawTopLine(g, bounds, vs.CreatePen(Color.White, navBar.LayoutMetrics.BorderWidth));
         }
-        BorderPainter.DrawBottomLine(g, bounds, vs.CreatePen(style.Panel.Border.Color, navBar.LayoutMetrics.dragger_border));
+        BorderPainter.DrawBottomLine(g, bounds, vs.CreatePen(style.Panel.Border.Color, navBar.LayoutMetrics.BorderWidth));
     }
 
     public override void DrawHeaderText(C1NavBar navBar, Graphics g, Rectangle r)
@@ -253,9 +253,9 @@ internal class Office2007NavBarRenderer : NavBarRenderer
         VsdOffice2007 vs = GetStyleDescriptorAndCheck(navBar) as VsdOffice2007;
         // The size is reduced by one border width so that the pen's right and bottom edges fall
         // inside the control rather than being clipped.
-        rect.Width -= navBar.LayoutMetrics.dragger_border;
-        rect.Height -= navBar.LayoutMetrics.dragger_border;
-        g.DrawRectangle(vs.CreatePen(navBar.Style.Panel.Border.Color, navBar.LayoutMetrics.dragger_border), rect);
+        rect.Width -= navBar.LayoutMetrics.BorderWidth;
+        rect.Height -= navBar.LayoutMetrics.BorderWidth;
+        g.DrawRectangle(vs.CreatePen(navBar.Style.Panel.Border.Color, navBar.LayoutMetrics.BorderWidth), rect);
     }
     #endregion
 
@@ -267,12 +267,12 @@ internal class Office2007NavBarRenderer : NavBarRenderer
         g.FillRectangle(br, r);
         // The white highlight is drawn one border width below the top, just inside the dark frame
         // line.
-        Rectangle rr = new Rectangle(r.X, r.Y + navBar.LayoutMetrics.dragger_border, r.Width, r.Height - navBar.LayoutMetrics.dragger_border);
-        BorderPainter.DrawTopLine(g, rr, vs.CreatePen(Color.White, navBar.LayoutMetrics.dragger_border));
+        Rectangle rr = new Rectangle(r.X, r.Y + navBar.LayoutMetrics.BorderWidth, r.Width, r.Height - navBar.LayoutMetrics.BorderWidth);
+        BorderPainter.DrawTopLine(g, rr, vs.CreatePen(Color.White, navBar.LayoutMetrics.BorderWidth));
         // The rectangle is widened by one pixel on each side so the frame's side lines fall
         // outside the visible width and only the top and bottom show.
         r.Inflate(1, 0);
-        g.DrawRectangle(vs.CreatePen(navBar.Style.Panel.Border.Color, navBar.LayoutMetrics.dragger_border), r);
+        g.DrawRectangle(vs.CreatePen(navBar.Style.Panel.Border.Color, navBar.LayoutMetrics.BorderWidth), r);
     }
     #endregion
 
@@ -292,8 +292,8 @@ internal class Office2007NavBarRenderer : NavBarRenderer
         VsdOffice2007 vs = GetStyleDescriptorAndCheck(navBar) as VsdOffice2007;
         NavBarStyle style = navBar.Style;
 
-        BorderPainter.DrawTopLine(g, rect, vs.CreatePen(style.Separator.LightColor, navBar.LayoutMetrics.dragger_border));
-        BorderPainter.DrawBottomLine(g, rect, vs.CreatePen(style.Separator.NormalColor, navBar.LayoutMetrics.dragger_border));
+        BorderPainter.DrawTopLine(g, rect, vs.CreatePen(style.Separator.LightColor, navBar.LayoutMetrics.BorderWidth));
+        BorderPainter.DrawBottomLine(g, rect, vs.CreatePen(style.Separator.NormalColor, navBar.LayoutMetrics.BorderWidth));
     }
     #endregion
 
@@ -317,9 +317,9 @@ internal class Office2007NavBarRenderer : NavBarRenderer
                 g.FillRectangle(br, r);
             }
         }
-        BorderPainter.DrawLeftLine(g, r, vs.CreatePen(Color.White, navBar.LayoutMetrics.dragger_border));
-        BorderPainter.DrawTopLine(g, r, vs.CreatePen(Color.White, navBar.LayoutMetrics.dragger_border));
-        BorderPainter.DrawBottomLine(g, r, vs.CreatePen(navBar.Style.Separator.LightColor, navBar.LayoutMetrics.dragger_border));
+        BorderPainter.DrawLeftLine(g, r, vs.CreatePen(Color.White, navBar.LayoutMetrics.BorderWidth));
+        BorderPainter.DrawTopLine(g, r, vs.CreatePen(Color.White, navBar.LayoutMetrics.BorderWidth));
+        BorderPainter.DrawBottomLine(g, r, vs.CreatePen(navBar.Style.Separator.LightColor, navBar.LayoutMetrics.BorderWidth));
     }
 
     public override void DrawSectionText(C1NavBar navBar, Control c, Graphics g, Rectangle r, string text)
@@ -331,8 +331,8 @@ internal class Office2007NavBarRenderer : NavBarRenderer
         {
             // The text is indented by section_indent, and the width shrinks by the same amount so
             // the right edge stays put.
-            r.X += navBar.LayoutMetrics.section_indent;
-            r.Width -= navBar.LayoutMetrics.section_indent;
+            r.X += navBar.LayoutMetrics.SectionHeaderIndent;
+            r.Width -= navBar.LayoutMetrics.SectionHeaderIndent;
             VsdOffice2007 vs = GetStyleDescriptorAndCheck(navBar) as VsdOffice2007;
             DrawString(navBar, g, text, navBar.Style.Section.Header.Font, col, r);
         }

@@ -377,7 +377,7 @@ internal class Office2007TabRenderer : DockingTabRenderer
 			{
 				NavBarElementStyle brush = (activeControl) ? descriptor.TabColor.captionActiveBrush : descriptor.TabColor.captionNormalBrush;
 				r.Inflate(-1, -1);
-				Brush brush4 = brush.GetBrush(r);
+				Brush brush4 = brush.CreateBrush(r);
 				if (brush4 != null)
 				{
 					g.FillRectangle(brush4, r);

@@ -118,7 +118,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         // base fill.
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Bar\\TopDownColors\\Background"))
         {
-            barColors.Theme.p = m_themeReader.u(m_internalPath + "Bar\\TopDownColors\\Background");
+            barColors.Theme.Background = m_themeReader.GetBackground(m_internalPath + "Bar\\TopDownColors\\Background");
         }
 
         // The border is read only when the theme defines a Border subtree; otherwise the base
@@ -162,7 +162,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         // Two stops to match the two gradient colours.
         barColors.TopDownPositions = new float[] { 0.0f, 1.0f };
         // Assigned with no emptiness check, unlike the bar background above.
-        barColors.Theme.p = m_themeReader.u(m_internalPath + "Buttons\\Normal\\TopDownColors\\Background");
+        barColors.Theme.Background = m_themeReader.GetBackground(m_internalPath + "Buttons\\Normal\\TopDownColors\\Background");
 
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Buttons\\Normal\\Border"))
         {
@@ -196,7 +196,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         barColors.LightTopDownColors[barColors.LightTopDownColors.Length - 1] = m_themeReader.GetColor(m_internalPath + "Buttons\\Hot\\LightTopDownColors\\BackColor2", barColors.LightTopDownColors[barColors.LightTopDownColors.Length - 1]);
 
         barColors.TopDownPositions = new float[] { 0.0f, 1.0f };
-        barColors.Theme.p = m_themeReader.u(m_internalPath + "Buttons\\Hot\\TopDownColors\\Background");
+        barColors.Theme.Background = m_themeReader.GetBackground(m_internalPath + "Buttons\\Hot\\TopDownColors\\Background");
 
         barColors.Border.a(m_themeReader, m_internalPath + "Buttons\\Hot\\Border");
 
@@ -227,7 +227,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         barColors.LightTopDownColors[barColors.LightTopDownColors.Length - 1] = m_themeReader.GetColor(m_internalPath + "Buttons\\HotChecked\\LightTopDownColors\\BackColor2", barColors.LightTopDownColors[barColors.LightTopDownColors.Length - 1]);
 
         barColors.TopDownPositions = new float[] { 0.0f, 1.0f };
-        barColors.Theme.p = m_themeReader.u(m_internalPath + "Buttons\\Hot\\TopDownColors\\Background");
+        barColors.Theme.Background = m_themeReader.GetBackground(m_internalPath + "Buttons\\Hot\\TopDownColors\\Background");
 
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Buttons\\HotChecked\\Border"))
         {
@@ -261,7 +261,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         barColors.LightTopDownColors[barColors.LightTopDownColors.Length - 1] = m_themeReader.GetColor(m_internalPath + "Buttons\\Pressed\\LightTopDownColors\\BackColor2", barColors.LightTopDownColors[barColors.LightTopDownColors.Length - 1]);
 
         barColors.TopDownPositions = new float[] { 0.0f, 1.0f };
-        barColors.Theme.p = m_themeReader.u(m_internalPath + "Buttons\\Pressed\\TopDownColors\\Background");
+        barColors.Theme.Background = m_themeReader.GetBackground(m_internalPath + "Buttons\\Pressed\\TopDownColors\\Background");
 
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Buttons\\Pressed\\Border"))
         {
@@ -295,7 +295,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         barColors.LightTopDownColors[barColors.LightTopDownColors.Length - 1] = m_themeReader.GetColor(m_internalPath + "Buttons\\Disabled\\LightTopDownColors\\BackColor2", barColors.LightTopDownColors[barColors.LightTopDownColors.Length - 1]);
 
         barColors.TopDownPositions = new float[] { 0.0f, 1.0f };
-        barColors.Theme.p = m_themeReader.u(m_internalPath + "Buttons\\Disabled\\TopDownColors\\Background");
+        barColors.Theme.Background = m_themeReader.GetBackground(m_internalPath + "Buttons\\Disabled\\TopDownColors\\Background");
 
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Buttons\\Disabled\\Border"))
         {
@@ -329,7 +329,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         barColors.LightTopDownColors[barColors.LightTopDownColors.Length - 1] = m_themeReader.GetColor(m_internalPath + "Buttons\\Checked\\LightTopDownColors\\BackColor2", barColors.LightTopDownColors[barColors.LightTopDownColors.Length - 1]);
 
         barColors.TopDownPositions = new float[] { 0.0f, 1.0f };
-        barColors.Theme.p = m_themeReader.u(m_internalPath + "Buttons\\Checked\\TopDownColors\\Background");
+        barColors.Theme.Background = m_themeReader.GetBackground(m_internalPath + "Buttons\\Checked\\TopDownColors\\Background");
 
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Buttons\\Checked\\Border"))
         {
@@ -437,7 +437,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
 
         // Two stops to match TabSelColors and TabHiColors.
         tabColors.TabPositions = new float[] { 0.0f, 1.0f };
-        tabColors.TabTheme.p = m_themeReader.u(m_controlPath + "Tabs\\Selected\\Background");
+        tabColors.TabTheme.Background = m_themeReader.GetBackground(m_controlPath + "Tabs\\Selected\\Background");
 
         tabColors.ArrowColor = m_themeReader.GetColor(m_controlPath + "Tabs\\Default\\ArrowColor", tabColors.ArrowColor);
         tabColors.ArrowColorSelected = m_themeReader.GetColor(m_controlPath + "Tabs\\Selected\\ArrowColor", tabColors.ArrowColorSelected);
@@ -448,12 +448,12 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         tabColors.CaptionInactiveArrowColor = m_themeReader.GetColor(m_controlPath + "Caption\\Inactive\\ArrowColor", tabColors.TabForeColor);
         tabColors.CaptionInactiveForeColor = m_themeReader.GetColor(m_controlPath + "Caption\\Inactive\\ForeColor", tabColors.TabForeColor);
         tabColors.CaptionInactiveBorderColor = m_themeReader.GetColor(m_controlPath + "Caption\\Inactive\\BorderColor", tabColors.TabBorderSelColor);
-        tabColors.TabAreaTheme.p = m_themeReader.u(m_controlPath + "Caption\\Inactive\\Background");
+        tabColors.TabAreaTheme.Background = m_themeReader.GetBackground(m_controlPath + "Caption\\Inactive\\Background");
 
         tabColors.CaptionActiveArrowColor = m_themeReader.GetColor(m_controlPath + "Caption\\Active\\ArrowColor", tabColors.TabForeColor);
         tabColors.CaptionActiveForeColor = m_themeReader.GetColor(m_controlPath + "Caption\\Active\\ForeColor", tabColors.TabForeColor);
         tabColors.CaptionActiveBorderColor = m_themeReader.GetColor(m_controlPath + "Caption\\Active\\BorderColor", tabColors.TabBorderSelColor);
-        tabColors.CaptionInactiveTheme.p = m_themeReader.u(m_controlPath + "Caption\\Active\\Background");
+        tabColors.CaptionInactiveTheme.Background = m_themeReader.GetBackground(m_controlPath + "Caption\\Active\\Background");
 
         // Unpinned tab buttons; Unpinned maps to the normal state and UnpinnedSelected to the
         // selected one.
@@ -464,8 +464,8 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         tabColors.ButtonNormalBorderColor2 = m_themeReader.GetColor(m_controlPath + "Tabs\\Unpinned\\BorderColor2", tabColors.ButtonNormalBorderColor2);
         tabColors.ButtonSelectedBorderColor2 = m_themeReader.GetColor(m_controlPath + "Tabs\\UnpinnedSelected\\BorderColor2", tabColors.ButtonSelectedBorderColor2);
 
-        tabColors.ButtonNormalTheme.p = m_themeReader.u(m_controlPath + "Tabs\\Unpinned\\Background");
-        tabColors.ButtonSelectedTheme.p = m_themeReader.u(m_controlPath + "Tabs\\UnpinnedSelected\\Background");
+        tabColors.ButtonNormalTheme.Background = m_themeReader.GetBackground(m_controlPath + "Tabs\\Unpinned\\Background");
+        tabColors.ButtonSelectedTheme.Background = m_themeReader.GetBackground(m_controlPath + "Tabs\\UnpinnedSelected\\Background");
 
         // Hot-arrow border colours, one per area: default tab, selected tab, tab area, and
         // inactive and active caption.
@@ -475,11 +475,11 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         tabColors.HotArrowCaptionNormalBorderColor = m_themeReader.GetColor(m_controlPath + "Caption\\Inactive\\HotArrowBorderColor", tabColors.HotArrowCaptionNormalBorderColor);
         tabColors.HotArrowCaptionActiveBorderColor = m_themeReader.GetColor(m_controlPath + "Caption\\Active\\HotArrowBorderColor", tabColors.HotArrowCaptionActiveBorderColor);
 
-        tabColors.HotArrowSelectedTheme.p = m_themeReader.u(m_controlPath + "Tabs\\Default\\HotArrowBackground");
-        tabColors.CaptionNormalTheme.p = m_themeReader.u(m_controlPath + "Tabs\\Selected\\HotArrowBackground");
-        tabColors.HotArrowTheme.p = m_themeReader.u(m_controlPath + "Tabs\\TabArea\\HotArrowBackground");
-        tabColors.ButtonTheme.p = m_themeReader.u(m_controlPath + "Caption\\Active\\HotArrowBackground");
-        tabColors.CaptionActiveTheme.p = m_themeReader.u(m_controlPath + "Caption\\Inactive\\HotArrowBackground");
+        tabColors.HotArrowSelectedTheme.Background = m_themeReader.GetBackground(m_controlPath + "Tabs\\Default\\HotArrowBackground");
+        tabColors.CaptionNormalTheme.Background = m_themeReader.GetBackground(m_controlPath + "Tabs\\Selected\\HotArrowBackground");
+        tabColors.HotArrowTheme.Background = m_themeReader.GetBackground(m_controlPath + "Tabs\\TabArea\\HotArrowBackground");
+        tabColors.ButtonTheme.Background = m_themeReader.GetBackground(m_controlPath + "Caption\\Active\\HotArrowBackground");
+        tabColors.CaptionActiveTheme.Background = m_themeReader.GetBackground(m_controlPath + "Caption\\Inactive\\HotArrowBackground");
 
         return tabColors;
     }
@@ -572,7 +572,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
     /// </summary>
     internal static System.Drawing.Brush CreateBrush3(NavBarElementStyle style, System.Drawing.Rectangle bounds)
     {
-        Brush brBrush = style.b(bounds);
+        Brush brBrush = style.CreateBrush(bounds);
         // Mirrored tiling makes a gradient painted outside its bounds repeat flipped instead of
         // restarting with a hard seam.
         if (brBrush is LinearGradientBrush)
@@ -600,7 +600,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
                 return;
             }
             NavBarElementStyle brush = new NavBarElementStyle();
-            brush.p = m_themeReader.u(m_internalPath + acBrushName);
+            brush.Background = m_themeReader.GetBackground(m_internalPath + acBrushName);
             // Indexer assignment overwrites an existing entry for the same name instead of
             // throwing on the duplicate.
             m_dictBrushes[acBrushName] = brush;

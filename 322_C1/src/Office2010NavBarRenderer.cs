@@ -62,8 +62,8 @@ internal class Office2010NavBarRenderer : Office2007NavBarRenderer
         VsdOffice2007 vs = GetStyleDescriptorAndCheck(navBar) as VsdOffice2007;
         // The line runs from the left edge to one border width short of the right edge, along the
         // top of r.
-        g.DrawLine(vs.CreatePen(vs.NavBarColor.DraggerFirstLine, navBar.LayoutMetrics.dragger_border),
-            r.Location, new Point(r.Right - navBar.LayoutMetrics.dragger_border, r.Top));
+        g.DrawLine(vs.CreatePen(vs.NavBarColor.DraggerFirstLine, navBar.LayoutMetrics.BorderWidth),
+            r.Location, new Point(r.Right - navBar.LayoutMetrics.BorderWidth, r.Top));
     }
 
     public override void DrawDraggerBackground(C1NavBar navBar, Graphics g, Rectangle r)
@@ -74,8 +74,8 @@ internal class Office2010NavBarRenderer : Office2007NavBarRenderer
         DrawBackground(navBar, g, r);
         // The gradient band starts one border width below the top and is dragger_height tall,
         // whatever r's own height is.
-        r.Y += navBar.LayoutMetrics.dragger_border;
-        r.Height = navBar.LayoutMetrics.dragger_height;
+        r.Y += navBar.LayoutMetrics.BorderWidth;
+        r.Height = navBar.LayoutMetrics.GripHeight;
         LinearGradientBrush br = new LinearGradientBrush(r,
                 vs.NavBarColor.DraggerGradientBegin,
                 vs.NavBarColor.DraggerGradientEnd,
@@ -88,7 +88,7 @@ internal class Office2010NavBarRenderer : Office2007NavBarRenderer
     public override void DrawHeaderBackground(C1NavBar navBar, Graphics g, Rectangle bounds)
     {
         // A negative header size means no header is shown, so nothing is painted.
-        if (navBar.LayoutMetrics.panel_header < 0)
+        if (navBar.LayoutMetrics.PanelHeaderHeight < 0)
             return;
         using (Brush br = new SolidBrush(navBar.Style.Panel.Header.Background))
         {
@@ -155,17 +155,17 @@ internal class Office2010NavBarRenderer : Office2007NavBarRenderer
         // The border nests inward: outer padding, then one border width for the outer frame and
         // one for the inner frame, and the fill goes inside both. For example, with padding 2 and
         // border 1, a 100x30 rectangle becomes 96x26, then 94x24, then 92x22.
-        r.Inflate(-navBar.LayoutMetrics.btn_outer_padding, -navBar.LayoutMetrics.btn_outer_padding);
+        r.Inflate(-navBar.LayoutMetrics.ButtonMargins.Left, -navBar.LayoutMetrics.ButtonMargins.Left);
         // The rectangle moves down by one border width, so the frame sits one pixel lower than the
         // padded area.
-        r.Y += navBar.LayoutMetrics.dragger_border;
-        using (Pen outer = new Pen(bts.OuterBorder, navBar.LayoutMetrics.dragger_border))
+        r.Y += navBar.LayoutMetrics.BorderWidth;
+        using (Pen outer = new Pen(bts.OuterBorder, navBar.LayoutMetrics.BorderWidth))
         {
             g.DrawRectangle(outer, r);
         }
-        r.Inflate(-navBar.LayoutMetrics.dragger_border, -navBar.LayoutMetrics.dragger_border);
-        g.DrawRectangle(new Pen(bts.InnerBorder, navBar.LayoutMetrics.dragger_border), r);
-        r.Inflate(-navBar.LayoutMetrics.dragger_border, -navBar.LayoutMetrics.dragger_border);
+        r.Inflate(-navBar.LayoutMetrics.BorderWidth, -navBar.LayoutMetrics.BorderWidth);
+        g.DrawRectangle(new Pen(bts.InnerBorder, navBar.LayoutMetrics.BorderWidth), r);
+        r.Inflate(-navBar.LayoutMetrics.BorderWidth, -navBar.LayoutMetrics.BorderWidth);
         g.FillRectangle(new SolidBrush(bts.Background), r);
     }
 

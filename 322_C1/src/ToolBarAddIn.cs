@@ -1145,7 +1145,7 @@ internal class ToolBarAddIn : BarAddIn
 
 		if (m_bar.Parent is CalviNixDock)
 		{
-			((CalviNixDock)m_bar.Parent).BringChildToFront(m_bar);
+			((CalviNixDock)m_bar.Parent).RelayoutChild(m_bar);
 		}
 	}
 	private void DragHandleMove(MouseEventArgs e)
@@ -1190,7 +1190,7 @@ internal class ToolBarAddIn : BarAddIn
 			screenPoint = new Point(newManagerPoint.X - newBarPoint.X, newManagerPoint.Y - newBarPoint.Y);
 			m_bar.CachedLocation = screenPoint;
 			PositionHorizontallyAfterHorizontalMove(m_bar);
-			((CalviNixDock)m_bar.Parent).MergeBarToRectangle(m_bar);
+			((CalviNixDock)m_bar.Parent).RelayoutChild(m_bar);
 		}
 		m_bBeginItemMove = false;
 		if (m_bar.Parent != null)

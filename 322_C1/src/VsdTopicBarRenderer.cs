@@ -375,9 +375,9 @@ internal class CustomTopicBarRenderer : DefaultOffice2007TopicBarRenderer
             string groupState = _appearance.BuildStateKey( special, hot, pressed );
             NavBarElementStyle provider = _appearance.StateBackgrounds[ groupState ];
 
-            // The state fill is skipped when no style or middle color exists for this state, but
+            // The state fill is skipped when no style or background exists for this state, but
             // the border is still drawn.
-            if( provider != null && provider.MiddleColor != null )
+            if( provider != null && provider.Background != null )
             {
                 r.Inflate( -1, -1 );
                 Brush brush = Office2007ThemeRenderer.CreateBrush3( provider, r );

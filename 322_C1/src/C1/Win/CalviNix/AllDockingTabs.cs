@@ -101,7 +101,7 @@ namespace C1.Win.CalviNix
 			_form = form;
 
 			// collect tab controls
-			C1Stack containers = CalviNixDock.GetAllDocks(_form, typeof(C1DockingTab), typeof(CalviNixDock));
+			C1Stack containers = CalviNixDock.CollectDocks(_form, typeof(C1DockingTab), typeof(CalviNixDock));
 
 			// remove unsupported C1DockingTabs
 			for (int i = 0; i < containers.Count; )
@@ -140,7 +140,7 @@ namespace C1.Win.CalviNix
 			}
 
 			// collect dock controls
-			containers = CalviNixDock.GetAllDocks(_form, typeof(CalviNixDock), null);
+			containers = CalviNixDock.CollectDocks(_form, typeof(CalviNixDock), null);
 
 			// remove unsupported C1DockingTabs
 			for (int i = 0; i < containers.Count; )
@@ -197,7 +197,7 @@ namespace C1.Win.CalviNix
 			form.SuspendLayout();
 
 			// collect tab controls
-			C1Stack containers = CalviNixDock.GetAllDocks(form, typeof(C1DockingTab), typeof(CalviNixDock));
+			C1Stack containers = CalviNixDock.CollectDocks(form, typeof(C1DockingTab), typeof(CalviNixDock));
 
 			// create and restore tabs
 			if (containers.Count > 0 && _tabs != null)
@@ -212,7 +212,7 @@ namespace C1.Win.CalviNix
 			}
 
 			// collect dock controls
-			containers = CalviNixDock.GetAllDocks(form, typeof(CalviNixDock), null);
+			containers = CalviNixDock.CollectDocks(form, typeof(CalviNixDock), null);
 
 			// create and restore docks
 			if (containers.Count > 0 && _dock != null)
@@ -226,12 +226,12 @@ namespace C1.Win.CalviNix
 				{
 					// Each dock is looked up by Id and Name first, then by Name alone. A dock that
 					// neither lookup finds is skipped, not created.
-					CalviNixDock dock = ((CalviNixDock)containers[0]).GetOuterDock(this.CommandDocks[i].Id, this.CommandDocks[i].Name);
+					CalviNixDock dock = ((CalviNixDock)containers[0]).FindDockByIdAndName(this.CommandDocks[i].Id, this.CommandDocks[i].Name);
 					if (dock == null)
 					{
 						// This Name-only lookup still finds a dock whose Id differs from the saved
 						// one.
-						dock = ((CalviNixDock)containers[0]).GetOuterDock(this.CommandDocks[i].Name);
+						dock = ((CalviNixDock)containers[0]).FindDockByName(this.CommandDocks[i].Name);
 						if (dock == null)
 						{
 							continue;
@@ -262,10 +262,10 @@ namespace C1.Win.CalviNix
 					int lastIndex = -1;
 					for (int i = 0; i < this.CommandDocks.Length; i++)
 					{
-						CalviNixDock dock = ((CalviNixDock)containers[0]).GetOuterDock(this.CommandDocks[i].Id, this.CommandDocks[i].Name);
+						CalviNixDock dock = ((CalviNixDock)containers[0]).FindDockByIdAndName(this.CommandDocks[i].Id, this.CommandDocks[i].Name);
 						if (dock == null)
 						{
-							dock = ((CalviNixDock)containers[0]).GetOuterDock(this.CommandDocks[i].Name);
+							dock = ((CalviNixDock)containers[0]).FindDockByName(this.CommandDocks[i].Name);
 							if (dock == null)
 							{
 								continue;
@@ -289,10 +289,10 @@ namespace C1.Win.CalviNix
 				// restore docks
 				foreach (CalviNixDockReflector dockReflector in CommandDocks)
 				{
-					CalviNixDock dock = ((CalviNixDock)containers[0]).GetOuterDock(dockReflector.Id, dockReflector.Name);
+					CalviNixDock dock = ((CalviNixDock)containers[0]).FindDockByIdAndName(dockReflector.Id, dockReflector.Name);
 					if (dock == null)
 					{
-						dock = ((CalviNixDock)containers[0]).GetOuterDock(dockReflector.Name);
+						dock = ((CalviNixDock)containers[0]).FindDockByName(dockReflector.Name);
 						if (dock == null)
 						{
 							continue;
@@ -320,7 +320,7 @@ namespace C1.Win.CalviNix
 			System.Collections.Generic.List<Control> menuControls = new System.Collections.Generic.List<Control>();
 			foreach (Control c in control.Controls)
 			{
-				bool isDockingMenu = ((c is CalviNixDock) && ((CalviNixDock)c).handledMenu);
+				bool isDockingMenu = ((c is CalviNixDock) && ((CalviNixDock)c).HasToolBarChild);
 				// Matching is by type name, so any control type whose name contains "Menu" or
 				// "Ribbon" counts. A StatusStrip counts only when docked Top or Bottom.
 				if (c.GetType().Name.Contains("Menu") || c.GetType().Name.Contains("Ribbon") || (c is StatusStrip && (c.Dock == DockStyle.Top || c.Dock == DockStyle.Bottom)) || isDockingMenu)
@@ -487,7 +487,7 @@ namespace C1.Win.CalviNix
 			_dock = dock;
 
 			// get tab controls
-			C1Stack containers = CalviNixDock.GetAllDocks(_dock, typeof(C1DockingTab), typeof(CalviNixDock));
+			C1Stack containers = CalviNixDock.CollectDocks(_dock, typeof(C1DockingTab), typeof(CalviNixDock));
 
 			// remove unsupported C1DockingTabs
 			for (int i = 0; i < containers.Count; )
@@ -521,15 +521,15 @@ namespace C1.Win.CalviNix
 			}
 
 			// tabs currently floating from this dock
-			if (_dock.FloatingForms.Count > 0)
+			if (_dock.FloatingWindows.Count > 0)
 			{
 				// The array is sized to the number of floating forms, but only forms whose first
 				// control is a C1DockingTab fill a slot. Trailing slots can stay null, and Restore
 				// skips null entries.
-				this.DragDockingTabs = new C1DockingTabReflector[_dock.FloatingForms.Count];
+				this.DragDockingTabs = new C1DockingTabReflector[_dock.FloatingWindows.Count];
 
 				int k = 0;
-				foreach (FloatingDockForm floatForm in _dock.FloatingForms)
+				foreach (FloatingDockForm floatForm in _dock.FloatingWindows)
 				{
 					if (floatForm.Controls.Count > 0 && floatForm.Controls[0] is C1DockingTab)
 					{
@@ -978,7 +978,7 @@ namespace C1.Win.CalviNix
 				tabControl.IsInMasterDock = this.IsBand1;
 
 				if (tabControl.MasterDock != null)
-					tabControl.OwnerDock = tabControl.MasterDock.RestoreControlToDock(this.DockToRestoreTo);
+					tabControl.OwnerDock = tabControl.MasterDock.GetOrCreateDock(this.DockToRestoreTo);
 
 				// update
 				tabControl.EndUpdate();

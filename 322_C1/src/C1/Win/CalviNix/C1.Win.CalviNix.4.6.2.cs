@@ -2016,14 +2016,14 @@ namespace C1.Win.CalviNix
                 else if (cdc is CalviNixDock)
                 {
                     CalviNixDock strip = (CalviNixDock)cdc;
-                    foreach (System.Windows.Forms.Control control in strip.k())
+                    foreach (System.Windows.Forms.Control control in strip.GetChildDockStack())
                     {
                         if (control is C1ToolBar)
                             toolBars.Add(control as C1ToolBar); // add toolbars inside strips
                     }
 
                     // be sure to go inside strips in order to get bars developed by the user as well
-                    foreach (FloatingDockForm cthDockTab in strip.bh)
+                    foreach (FloatingDockForm cthDockTab in strip.FloatingWindows)
                     {
                         if (cthDockTab.Controls.Count > 0 && cthDockTab.Controls[0] is C1DockingTab)
                             CollectToolBarsIn(cthDockTab.Controls[0], toolBars, ref mainMenu);
@@ -2046,14 +2046,14 @@ namespace C1.Win.CalviNix
                 else if (cdc is CalviNixDock)
                 {
                     CalviNixDock strip = (CalviNixDock)cdc;
-                    foreach (System.Windows.Forms.Control control in strip.k())
+                    foreach (System.Windows.Forms.Control control in strip.GetChildDockStack())
                     {
                         if (control is IC1StyledControl)
                             controls.Add(control); // add toolbars inside strips
                     }
 
                     // be sure to go inside strips in order to get bars developed by the user as well
-                    foreach (FloatingDockForm cthDockTab in strip.bh)
+                    foreach (FloatingDockForm cthDockTab in strip.FloatingWindows)
                     {
                         if (cthDockTab.Controls.Count > 0 && cthDockTab.Controls[0] is C1DockingTab)
                             CollectStyledControlsIn(cthDockTab.Controls[0], controls);
@@ -2070,7 +2070,7 @@ namespace C1.Win.CalviNix
             if (_owner == null)
                 return;
 
-            CalviNixDock.f(_owner);
+            CalviNixDock.InvalidateDocks(_owner);
         }
 
         /// <include file='Doc/CalviNixHolder.xml' path='CalviNixHolder/ApplySorting/*' />

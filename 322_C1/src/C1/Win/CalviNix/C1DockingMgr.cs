@@ -34,9 +34,9 @@ internal class DockOrder : IComparable
     else if ( sm.Dock.Dock == DockStyle.Fill )
       result = -1;
 
-    if ( this.Dock.LayeredPosition == sm.Dock.LayeredPosition )
+    if ( this.Dock.DockKindValue == sm.Dock.DockKindValue )
       result =  0;
-    else if ( this.Dock.LayeredPosition == DockLayoutState.Bottom )  
+    else if ( this.Dock.DockKindValue == DockLayoutState.Bottom )  
       result = -1;
     else 
       result = 1;
@@ -103,12 +103,12 @@ internal class DockLayoutItem : IComparable
     else
     {
       // Non-tab controls get Dock None and a Top-Left anchor so the positions set here are not
-      // overridden by automatic layout, unless the parent dock is hosted by WinForms. The parent
+      // overridden by automatic layout, unless the parent dock was placed by the user (not auto-created). The parent
       // must be a CalviNixDock or the cast throws.
-      if (control.Dock != DockStyle.None && !((CalviNixDock)control.Parent).IsWinFormsHosted)
+      if (control.Dock != DockStyle.None && ((CalviNixDock)control.Parent).AutoCreated)
         control.Dock = DockStyle.None;
 
-      if (control.Anchor != (AnchorStyles.Top | AnchorStyles.Left) && !((CalviNixDock)control.Parent).IsWinFormsHosted)
+      if (control.Anchor != (AnchorStyles.Top | AnchorStyles.Left) && ((CalviNixDock)control.Parent).AutoCreated)
         control.Anchor = AnchorStyles.Top | AnchorStyles.Left;
     }
     Bounds = rectangle;

@@ -988,7 +988,7 @@ namespace C1.Win.CalviNix
 					GlobalFlag = false;
 					// The counter also makes nested RefreshLayout calls no-ops during DockControl.
 					_updatingLayout++;
-					_masterDock.DockControl(this, Location);
+					_masterDock.DockOrFloatChild(this, Location);
 					_updatingLayout--;
 				}
 

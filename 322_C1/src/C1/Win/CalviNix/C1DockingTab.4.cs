@@ -540,7 +540,7 @@ namespace C1.Win.CalviNix
 			SuppressTabFocus = true;
 
             Bounds = SavedBounds;
-			_masterDock.InvalidateDock();
+			_masterDock.RefreshLayout2();
 
             _updatingLayout--;
 			_masterDock.ResumeLayout();
@@ -567,7 +567,7 @@ namespace C1.Win.CalviNix
 				if (ReferenceEquals(curDock, Parent))
 					return null;
 				if (curDock.Controls.Count > 0 && curDock is CalviNixDock)
-				    if (((CalviNixDock)curDock).CanShowSingleTabs)
+				    if (((CalviNixDock)curDock).HasDockingTabChild)
 					    if (curDock.Dock == Parent.Dock ||
 						    ((curDock.Dock == DockStyle.Top) &&
                              ((Parent.Dock == DockStyle.Fill)||(Parent.Dock == DockStyle.None))))
@@ -637,7 +637,7 @@ namespace C1.Win.CalviNix
 			if(_masterDock != null)
 			{
 				// dock the tab
-				Location = _masterDock.CalculateLocationShowSingle(this);
+				Location = _masterDock.GetChildLocation(this);
 				_masterDock.ResumeLayout();
 			}
 		}
@@ -692,7 +692,7 @@ namespace C1.Win.CalviNix
 			if (Parent != null)
 			{
 				if (Parent is CalviNixDock)
-				    ((CalviNixDock)Parent).UpdateMasterDock();
+				    ((CalviNixDock)Parent).UpdateTabBounds();
 			}
 		}
 

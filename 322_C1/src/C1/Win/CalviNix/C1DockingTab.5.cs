@@ -1218,7 +1218,7 @@ namespace C1.Win.CalviNix
                 return;
             }
 
-            Size maxSize = _masterDock.GetMaxTabAreaSize();
+            Size maxSize = _masterDock.GetEffectiveSize();
             int maxLength = _dockVert ? maxSize.Height : maxSize.Width;
             Point pos = Point.Empty;
             C1DockingTabPage lastPage;

@@ -662,7 +662,7 @@ namespace C1.Win.CalviNix
 				form = form.Owner;
 			if (form != null)
 			{
-				C1Stack tabs = CalviNixDock._GetAllContainedBars(form, typeof(C1DockingTab), null);
+				C1Stack tabs = CalviNixDock.CollectDocks(form, typeof(C1DockingTab), null);
 				if (tabs.Count > 0)
 				{
 					foreach (C1DockingTab tab in tabs)
@@ -1041,7 +1041,7 @@ namespace C1.Win.CalviNix
 				_themeProxy = new ThemeReader(theme);
 				_style._SetThemeProxy(_themeProxy);
 
-				VisualStyle vs = _themeProxy.GetEnumValue("CalviNix\\C1DockingTab\\VisualStyle", VisualStyle.Custom);
+				VisualStyle vs = _themeProxy.GetEnum("CalviNix\\C1DockingTab\\VisualStyle", VisualStyle.Custom);
 				
 				// Custom means the theme draws the control itself. Any other value from the theme
 				// is applied as a plain visual style and drops the theme state.

@@ -987,7 +987,7 @@ namespace C1.Win.CalviNix
 		/// <param name="e">An System.EventArgs that contains the event data. </param>
 		protected virtual void OnVisualStyleChanged(EventArgs e)
 		{
-            CalviNixDock.EnlargeWorkingAreaForMdiForm(FindForm());
+            CalviNixDock.InvalidateDocks(FindForm());
 			if (_visualStyleChangedEvent != null)
 			{
 				_visualStyleChangedEvent(this, e);
@@ -1856,7 +1856,7 @@ namespace C1.Win.CalviNix
 	                }
 	                if (this._themeProxy.HasValue("CalviNix\\C1MainMenu\\Internal\\Menu\\MainArea\\Padding"))
 	                {
-	                    this.Padding = _themeProxy.GetThickness("CalviNix\\C1MainMenu\\Internal\\Menu\\MainArea\\Padding", Padding.Empty);
+	                    this.Padding = _themeProxy.GetPadding("CalviNix\\C1MainMenu\\Internal\\Menu\\MainArea\\Padding", Padding.Empty);
 	                }
 	                else 
 	                {
@@ -1868,7 +1868,7 @@ namespace C1.Win.CalviNix
 				    Padding oldItemsPadding = this._itemsPadding;
 					if (this._themeProxy.HasValue("CalviNix\\C1MainMenu\\Internal\\Buttons\\Normal\\Padding"))
 					{
-						this._itemsPadding = this._themeProxy.GetThickness("CalviNix\\C1MainMenu\\Internal\\Buttons\\Normal\\Padding", Padding.Empty);
+						this._itemsPadding = this._themeProxy.GetPadding("CalviNix\\C1MainMenu\\Internal\\Buttons\\Normal\\Padding", Padding.Empty);
 					}
 					else 
 					{

@@ -4795,26 +4795,26 @@ namespace C1.Win.CalviNix
 			theme.BorderColor = stylerManager.GetColor("CalviNix\\C1NavBar\\BorderColor", theme.BorderColor);
 			theme.ButtonNormalForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Button\\Default\\ForeColor", theme.ButtonNormalForeColor);
 			theme.SharedStyle1 = new NavBarElementStyle();
-			theme.SharedStyle1._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\Button\\Default\\Background");
+			theme.SharedStyle1.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\Button\\Default\\Background");
 			theme.ButtonHighlightedForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Button\\Hot\\ForeColor", theme.ButtonHighlightedForeColor);
 			theme.SharedStyle2 = new NavBarElementStyle();
-			theme.SharedStyle2._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\Button\\Hot\\Background");
+			theme.SharedStyle2.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\Button\\Hot\\Background");
 			theme.ButtonPressedForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Button\\Pressed\\ForeColor", theme.ButtonPressedForeColor);
 			theme.SharedStyle3 = new NavBarElementStyle();
-			theme.SharedStyle3._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\Button\\Pressed\\Background");
+			theme.SharedStyle3.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\Button\\Pressed\\Background");
 			theme.ButtonCheckedForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Button\\Active\\ForeColor", theme.ButtonCheckedForeColor);
 			theme.SharedStyle4 = new NavBarElementStyle();
-			theme.SharedStyle4._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\Button\\Active\\Background");
+			theme.SharedStyle4.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\Button\\Active\\Background");
 			theme.GripGradientBegin = stylerManager.GetColor("CalviNix\\C1NavBar\\Grip\\BackColor", theme.GripGradientBegin);
 			theme.ExtraColor5 = stylerManager.GetColor("CalviNix\\C1NavBar\\Grip\\BorderColor", theme.ExtraColor5);
 			theme.SharedStyle5 = new NavBarElementStyle();
-			theme.SharedStyle5._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\Grip\\Background");
+			theme.SharedStyle5.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\Grip\\Background");
 			theme.PanelHeaderForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\PanelHeader\\ForeColor", theme.PanelHeaderForeColor);
 			theme.SharedStyle6 = new NavBarElementStyle();
-			theme.SharedStyle6._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\PanelHeader\\Background");
+			theme.SharedStyle6.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\PanelHeader\\Background");
 			theme.SectionHeaderForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\SectionHeader\\ForeColor", theme.SectionHeaderForeColor);
 			theme.SharedStyle7 = new NavBarElementStyle();
-			theme.SharedStyle7._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\SectionHeader\\Background");
+			theme.SharedStyle7.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\SectionHeader\\Background");
 			theme.SeparatorNormalColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Separator\\Color", theme.SeparatorNormalColor);
 			theme.SeparatorLightColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Separator\\Color", theme.SeparatorLightColor);
 			theme.ExtraColor1 = stylerManager.GetColor("CalviNix\\C1NavBar\\Button\\Default\\BorderColor", theme.ExtraColor1);
@@ -4876,15 +4876,15 @@ namespace C1.Win.CalviNix
 					}
 
 					// button
-					this.Style.Button.Font = _stylerTheme.GetMergedFont("CalviNix\\C1NavBar\\Button\\Font", this.Font);
+					this.Style.Button.Font = _stylerTheme.GetFont("CalviNix\\C1NavBar\\Button\\Font", this.Font);
 					this.Style.Button.Height = _stylerTheme.GetInt("CalviNix\\C1NavBar\\Button\\Height", this.Style.Button.Height);
 
 					// panel
-					this.Style.Panel.Header.Font = _stylerTheme.GetMergedFont("CalviNix\\C1NavBar\\PanelHeader\\Font", this.Font);
+					this.Style.Panel.Header.Font = _stylerTheme.GetFont("CalviNix\\C1NavBar\\PanelHeader\\Font", this.Font);
 					this.Style.Panel.Header.Height = _stylerTheme.GetInt("CalviNix\\C1NavBar\\PanelHeader\\Height", this.Style.Panel.Header.Height);
 
 					// section
-					this.Style.Section.Header.Font = _stylerTheme.GetMergedFont("CalviNix\\C1NavBar\\SectionHeader\\Font", this.Font);
+					this.Style.Section.Header.Font = _stylerTheme.GetFont("CalviNix\\C1NavBar\\SectionHeader\\Font", this.Font);
 					this.Style.Section.Header.Height = _stylerTheme.GetInt("CalviNix\\C1NavBar\\SectionHeader\\Height", this.Style.Section.Header.Height);
 					this.Style.Section.Header.Indent = _stylerTheme.GetInt("CalviNix\\C1NavBar\\SectionHeader\\Indent", this.Style.Section.Header.Indent);
 

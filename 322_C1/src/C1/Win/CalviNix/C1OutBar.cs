@@ -2873,7 +2873,7 @@ namespace C1.Win.CalviNix
 				// height (28 by default) and font are applied under Custom.
 				this.VisualStyle = VisualStyle.Office2007Blue;
 				m_renHelper = new ThemeReader( theme );
-				VisualStyle style = m_renHelper.GetValue<VisualStyle>( ThemeKeyPrefix + "VisualStyle", VisualStyle.Custom );
+				VisualStyle style = m_renHelper.GetEnum<VisualStyle>( ThemeKeyPrefix + "VisualStyle", VisualStyle.Custom );
 				if ( style == VisualStyle.Custom )
 				{
 					m_isFromManager = true;

@@ -150,7 +150,7 @@ namespace C1.Win.CalviNix {
 				// before the new theme is read. The final style is assigned below.
 				VisualStyle = VisualStyle.Office2007Blue;
 				this._tbprefDesc = new ThemeReader(theme);
-				var vs = this._tbprefDesc.Get("CalviNix\\C1ToolBar\\VisualStyle", VisualStyle.Custom);
+				var vs = this._tbprefDesc.GetEnum("CalviNix\\C1ToolBar\\VisualStyle", VisualStyle.Custom);
 				if (vs == VisualStyle.Custom)
 				{
 					// _themed must be true before VisualStyle is set to Custom. Otherwise the
@@ -188,7 +188,7 @@ namespace C1.Win.CalviNix {
 					Padding oldBtnPadding = this._prefBtnPadding;
 					if (this._tbprefDesc.HasValue("CalviNix\\C1ToolBar\\Internal\\Buttons\\Normal\\Padding"))
 					{
-						this._prefBtnPadding = this._tbprefDesc.GetThickness("CalviNix\\C1ToolBar\\Internal\\Buttons\\Normal\\Padding", this._prefBtnPadding);
+						this._prefBtnPadding = this._tbprefDesc.GetPadding("CalviNix\\C1ToolBar\\Internal\\Buttons\\Normal\\Padding", this._prefBtnPadding);
 					}
 					else
 					{
@@ -2665,7 +2665,7 @@ namespace C1.Win.CalviNix {
 		{
 			_tbint.OnLayout();
 
-			CalviNixDock.InvalidateDock(FindForm());
+			CalviNixDock.InvalidateDocks(FindForm());
 			if (VisualStyleChanged != null)
 				VisualStyleChanged(this, e);
 		}

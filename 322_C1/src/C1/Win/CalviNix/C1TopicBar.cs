@@ -2203,13 +2203,13 @@ namespace C1.Win.CalviNix
 
 				// Link
 				LinkForeColor = reader.GetColor(path + "Link\\Default\\ForeColor", LinkForeColor);
-				LinkFont = reader.GetMergedFont(path + "Link\\Default\\Font", Control.DefaultFont);
+				LinkFont = reader.GetFont(path + "Link\\Default\\Font", Control.DefaultFont);
 				LinkPressedForeColor = reader.GetColor(path + "Link\\Pressed\\ForeColor", LinkPressedForeColor);
-				LinkPressedFont = reader.GetMergedFont(path + "Link\\Pressed\\Font", Control.DefaultFont);
+				LinkPressedFont = reader.GetFont(path + "Link\\Pressed\\Font", Control.DefaultFont);
 				LinkHotForeColor = reader.GetColor(path + "Link\\Hot\\ForeColor", LinkHotForeColor);
-				LinkHotFont = reader.GetMergedFont(path + "Link\\Hot\\Font", Control.DefaultFont);
+				LinkHotFont = reader.GetFont(path + "Link\\Hot\\Font", Control.DefaultFont);
 				LinkDisabledForeColor = reader.GetColor(path + "Link\\Disabled\\ForeColor", LinkDisabledForeColor);
-				LinkDisabledFont = reader.GetMergedFont(path + "Link\\Disabled\\Font", Control.DefaultFont);
+				LinkDisabledFont = reader.GetFont(path + "Link\\Disabled\\Font", Control.DefaultFont);
 
 				// Page glyphs
 				string expandKey = path + "Page\\ExpandGlyph";
@@ -2236,15 +2236,15 @@ namespace C1.Win.CalviNix
 				PageBackColor = reader.GetColor(path + "Page\\Default\\BackColor", PageBackColor);
 				PageBorderColor = reader.GetColor(path + "Page\\Default\\BorderColor", PageBorderColor);
 				PageDefaultArrowColor = reader.GetColor(path + "Page\\Default\\Default\\ArrowColor", PageDefaultArrowColor);
-				PageDefaultFont = reader.GetMergedFont(path + "Page\\Default\\Default\\Font", Control.DefaultFont);
+				PageDefaultFont = reader.GetFont(path + "Page\\Default\\Default\\Font", Control.DefaultFont);
 				PageDefaultForeColor = reader.GetColor(path + "Page\\Default\\Default\\ForeColor", PageDefaultForeColor);
 				PageDefaultBackColor = reader.GetColor(path + "Page\\Default\\Default\\BackColor", PageDefaultBackColor);
 				PageHotArrowColor = reader.GetColor(path + "Page\\Default\\Hot\\ArrowColor", PageHotArrowColor);
-				PageHotFont = reader.GetMergedFont(path + "Page\\Default\\Hot\\Font", Control.DefaultFont);
+				PageHotFont = reader.GetFont(path + "Page\\Default\\Hot\\Font", Control.DefaultFont);
 				PageHotForeColor = reader.GetColor(path + "Page\\Default\\Hot\\ForeColor", PageHotForeColor);
 				PageHotBackColor = reader.GetColor(path + "Page\\Default\\Hot\\BackColor", PageHotBackColor);
 				PagePressedArrowColor = reader.GetColor(path + "Page\\Default\\Pressed\\ArrowColor", PagePressedArrowColor);
-				PagePressedFont = reader.GetMergedFont(path + "Page\\Default\\Pressed\\Font", Control.DefaultFont);
+				PagePressedFont = reader.GetFont(path + "Page\\Default\\Pressed\\Font", Control.DefaultFont);
 				PagePressedForeColor = reader.GetColor(path + "Page\\Default\\Pressed\\ForeColor", PagePressedForeColor);
 				PagePressedBackColor = reader.GetColor(path + "Page\\Default\\Pressed\\BackColor", PagePressedBackColor);
 
@@ -2252,15 +2252,15 @@ namespace C1.Win.CalviNix
 				SpecialBackColor = reader.GetColor(path + "Page\\Special\\BackColor", SpecialBackColor);
 				SpecialBorderColor = reader.GetColor(path + "Page\\Special\\BorderColor", SpecialBorderColor);
 				SpecialDefaultArrowColor = reader.GetColor(path + "Page\\Special\\Default\\ArrowColor", SpecialDefaultArrowColor);
-				SpecialDefaultFont = reader.GetMergedFont(path + "Page\\Special\\Default\\Font", Control.DefaultFont);
+				SpecialDefaultFont = reader.GetFont(path + "Page\\Special\\Default\\Font", Control.DefaultFont);
 				SpecialDefaultForeColor = reader.GetColor(path + "Page\\Special\\Default\\ForeColor", SpecialDefaultForeColor);
 				SpecialDefaultBackColor = reader.GetColor(path + "Page\\Special\\Default\\BackColor", SpecialDefaultBackColor);
 				SpecialHotArrowColor = reader.GetColor(path + "Page\\Special\\Hot\\ArrowColor", SpecialHotArrowColor);
-				SpecialHotFont = reader.GetMergedFont(path + "Page\\Special\\Hot\\Font", Control.DefaultFont);
+				SpecialHotFont = reader.GetFont(path + "Page\\Special\\Hot\\Font", Control.DefaultFont);
 				SpecialHotForeColor = reader.GetColor(path + "Page\\Special\\Hot\\ForeColor", SpecialHotForeColor);
 				SpecialHotBackColor = reader.GetColor(path + "Page\\Special\\Hot\\BackColor", SpecialHotBackColor);
 				SpecialPressedArrowColor = reader.GetColor(path + "Page\\Special\\Pressed\\ArrowColor", SpecialPressedArrowColor);
-				SpecialPressedFont = reader.GetMergedFont(path + "Page\\Special\\Pressed\\Font", Control.DefaultFont);
+				SpecialPressedFont = reader.GetFont(path + "Page\\Special\\Pressed\\Font", Control.DefaultFont);
 				SpecialPressedForeColor = reader.GetColor(path + "Page\\Special\\Pressed\\ForeColor", SpecialPressedForeColor);
 				SpecialPressedBackColor = reader.GetColor(path + "Page\\Special\\Pressed\\BackColor", SpecialPressedBackColor);
 
@@ -2270,7 +2270,7 @@ namespace C1.Win.CalviNix
 					foreach (string pagesMode in PagesModes)
 					{
 						NavBarElementStyle style = new NavBarElementStyle();
-						style.Background = reader.GetMultiColorInterpolation(path + "Page\\"
+						style.Background = reader.GetBackground(path + "Page\\"
 							+ pagesType + "\\" + pagesMode + "\\Background");
 						StateBackgrounds[pagesType + "\\" + pagesMode] = style;
 					}

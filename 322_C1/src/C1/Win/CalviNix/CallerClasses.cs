@@ -25,6 +25,18 @@ namespace C1.Win.CalviNix
 	/// </summary>
 	internal class NavBarElementStyle
 	{
+		/// <summary>
+		/// Gets or sets the theme's background of the element; null when the theme has none.
+		/// </summary>
+		internal ThemeBrush Background { get; set; }
+
+		/// <summary>
+		/// Creates the brush of the background over the bounds, or returns null without a background.
+		/// </summary>
+		internal Brush CreateBrush(Rectangle bounds)
+		{
+			return Background != null ? Background.CreateBrush(bounds) : null;
+		}
 	}
 
 	/// <summary>
@@ -50,5 +62,22 @@ namespace C1.Win.C1SuperTooltip
 	internal interface ISupportSuperTooltip
 	{
 		C1SuperTooltipBase SuperTooltip { get; }
+	}
+}
+
+namespace C1.Win.CalviNix
+{
+	/// <summary>
+	/// The reading of a theme's background that the bars, the nav bar and the menus call, over the shared theme reader.
+	/// </summary>
+	internal static class ThemeReaderExtensions
+	{
+		/// <summary>
+		/// Returns the brush stored at the key, or null when the theme has none.
+		/// </summary>
+		internal static ThemeBrush GetBackground(this ThemeReader reader, string key)
+		{
+			return reader.GetBackgroundBrush(key, null);
+		}
 	}
 }

@@ -69,6 +69,8 @@ namespace C1.Win.CalviNix {
 		// Auto-create parameters
 		private readonly DockSlot autoDock;
 		private int autoId;
+		// the last id given to a dock that the designer creates
+		internal static int _IdSeed;
 
 		// Last drag parameters
 		private Control tmpChildLast;
@@ -486,8 +488,8 @@ namespace C1.Win.CalviNix {
 			this.commandDockMaster.commandDocksAutoCreated.Add(this);
 
 			this.autoDock = thisAutoDock;
-			this.autoId = this.autoDock.id;
-			this.Dock = this.autoDock.dock;
+			this.autoId = this.autoDock.Position;
+			this.Dock = this.autoDock.Dock;
 			// Ids at or below D_FTOP are the floating slots, and those docks hold docking tabs.
 			// Presetting the kind makes OnControlAdded reject a toolbar here.
 			this.workspaceType = this.autoId <= D_FTOP ? DockLayoutState.Ribbon : DockLayoutState.Holder;
@@ -1152,7 +1154,7 @@ namespace C1.Win.CalviNix {
 
 			// Not a standard secondary dock - may be a master dock that was not created yet.
 			foreach (DockSlot a in STATIC_AUTODOCKS) {
-				if (a.id == id)
+				if (a.Position == id)
 					return this.GetOrCreateDock(a);
 			}
 
@@ -1181,7 +1183,7 @@ namespace C1.Win.CalviNix {
 
 			// Not a standard secondary dock - may be a master dock that was not created yet.
 			foreach (DockSlot a in STATIC_AUTODOCKS) {
-				if (a.id == id)
+				if (a.Position == id)
 					return this.GetOrCreateDock(a);
 			}
 
@@ -1290,9 +1292,9 @@ namespace C1.Win.CalviNix {
 					// Floating slots take only docking tabs. The wall slots take toolbars and
 					// other controls. dockToNone never matches here because MatchScreen has no
 					// branch for it.
-					if (slot != null && slot.id <= D_FTOP && ctrlType == DockLayoutState.Ribbon && MatchScreen(master, t, screenPt))
+					if (slot != null && slot.Position <= D_FTOP && ctrlType == DockLayoutState.Ribbon && MatchScreen(master, t, screenPt))
 						return t;
-					else if (slot != null && slot.id > D_FTOP && ctrlType != DockLayoutState.Ribbon && MatchScreen(master, t, screenPt))
+					else if (slot != null && slot.Position > D_FTOP && ctrlType != DockLayoutState.Ribbon && MatchScreen(master, t, screenPt))
 						return t;
 				}
 			}

@@ -1845,7 +1845,7 @@ namespace C1.Win.CalviNix
 				// The theme supplies a full set of menu settings only when its VisualStyle entry
 				// is absent, since the lookup defaults to Custom; any other stored style is
 				// applied directly in the else branch and theme values are dropped.
-				VisualStyle vs = _theme.GetVisualStyle("CalviNix\\CalviNixMenu\\VisualStyle", VisualStyle.Custom);
+				VisualStyle vs = _theme.GetEnum("CalviNix\\CalviNixMenu\\VisualStyle", VisualStyle.Custom);
 				if (vs == VisualStyle.Custom)
 				{
 					_initialized = true;
@@ -1879,7 +1879,7 @@ namespace C1.Win.CalviNix
 					// [4] theme buttons paddings:
 					Padding oldPadding = ButtonPadding;
 					if (_theme.HasValue("CalviNix\\CalviNixMenu\\Internal\\Buttons\\Padding"))
-						ButtonPadding = _theme.GetThickness("CalviNix\\CalviNixMenu\\Internal\\Buttons\\Padding", ButtonPadding);
+						ButtonPadding = _theme.GetPadding("CalviNix\\CalviNixMenu\\Internal\\Buttons\\Padding", ButtonPadding);
 					else
 						ButtonPadding = Padding.Empty;
 					// oldPadding is captured before ButtonPadding is overwritten; without it the
@@ -1899,8 +1899,8 @@ namespace C1.Win.CalviNix
 
 					// [7] theme SideCaption Background:
 					NavBarElementStyle background = new NavBarElementStyle();
-					background.p = _theme.GetBackground("CalviNix\\CalviNixMenu\\Bar\\SideCaption\\Background");
-					this.SideCaption.Painter = background.p;
+					background.Background = _theme.GetBackground("CalviNix\\CalviNixMenu\\Bar\\SideCaption\\Background");
+					this.SideCaption.Painter = background.Background;
 				}
 				else
 				{

@@ -399,7 +399,7 @@ namespace C1.Win.CalviNix
 				var form = Form.ActiveForm;
 				if (form != null)
 				{
-					var floatingDocks = CalviNixDock.g(form, typeof(CalviNixDock), null);
+					var floatingDocks = CalviNixDock.CollectDocks(form, typeof(CalviNixDock), null);
 					if (floatingDocks.Count > 0)
 					{
 						commandDock = floatingDocks[0] as CalviNixDock;
@@ -459,7 +459,7 @@ namespace C1.Win.CalviNix
 					BackColor = commandDock.BackColor;
 				}
 
-				commandDock.ae(this);
+				commandDock.OnChildAddedHook(this);
 			}
 		}
 		#endregion
@@ -581,7 +581,7 @@ namespace C1.Win.CalviNix
 				{
 					tab.TextChanged -= OnTabTextChanged;
 					if (commandDock != null)
-						commandDock.af(this);
+						commandDock.RelayoutChild(this);
 					// When it is closed, the floating tab is handed back to its dock in a hidden
 					// state, provided that dock still exists.
 					if (!tab.DummyFlag && commandDock != null && !commandDock.IsDisposed)
@@ -1071,7 +1071,7 @@ namespace C1.Win.CalviNix
 				{
 					targetDock = (targetTab.Parent as CalviNixDock);
 					targetTab.Visible = true;
-					targetDock.m(targetTab, new Point(0, 0));
+					targetDock.DockOrFloatChild(targetTab, new Point(0, 0));
 				}
 				if (targetTab.ImageList == null)
 				{
@@ -1200,23 +1200,23 @@ namespace C1.Win.CalviNix
 					CalviNixDock calviNixDock = null;
 					if (HorizontalGuide.HotZone == DockGuideZone.Top)
 					{
-						calviNixDock = calviNixDockDest.q(DockStyle.Top, true);
+						calviNixDock = calviNixDockDest.FindOrCreateDock(DockStyle.Top, true);
 					}
 					else if (HorizontalGuide.HotZone == DockGuideZone.Bottom)
 					{
-						calviNixDock = calviNixDockDest.q(DockStyle.Bottom, true);
+						calviNixDock = calviNixDockDest.FindOrCreateDock(DockStyle.Bottom, true);
 					}
 					else if (HorizontalGuide.HotZone == DockGuideZone.Left)
 					{
-						calviNixDock = calviNixDockDest.q(DockStyle.Left, true);
+						calviNixDock = calviNixDockDest.FindOrCreateDock(DockStyle.Left, true);
 					}
 					else if (HorizontalGuide.HotZone == DockGuideZone.Right)
 					{
-						calviNixDock = calviNixDockDest.q(DockStyle.Right, true);
+						calviNixDock = calviNixDockDest.FindOrCreateDock(DockStyle.Right, true);
 					}
 					else if (HorizontalGuide.HotZone == DockGuideZone.Outer || HorizontalGuide.HotZone == DockGuideZone.Center)
 					{
-						calviNixDock = calviNixDockDest.q(DockStyle.Fill, false);
+						calviNixDock = calviNixDockDest.FindOrCreateDock(DockStyle.Fill, false);
 					}
 					if (calviNixDock == null)
 					{
@@ -1287,7 +1287,7 @@ namespace C1.Win.CalviNix
 					}
 
 					tab.ResumeLayout();
-					calviNixDock.m(tab, tab.Location);
+					calviNixDock.DockOrFloatChild(tab, tab.Location);
 					calviNixDock.ResumeLayout(true);
 					calviNixDock.Parent.ResumeLayout();
 					this.DisposeFloatingParent(parent);
@@ -1315,23 +1315,23 @@ namespace C1.Win.CalviNix
 				CalviNixDock calviNixDock2 = null;
 				if (HorizontalGuide.HotZone == DockGuideZone.Top)
 				{
-					calviNixDock2 = calviNixDock.q(DockStyle.Top, true);
+					calviNixDock2 = calviNixDock.FindOrCreateDock(DockStyle.Top, true);
 				}
 				else if (HorizontalGuide.HotZone == DockGuideZone.Bottom)
 				{
-					calviNixDock2 = calviNixDock.q(DockStyle.Bottom, true);
+					calviNixDock2 = calviNixDock.FindOrCreateDock(DockStyle.Bottom, true);
 				}
 				else if (HorizontalGuide.HotZone == DockGuideZone.Left)
 				{
-					calviNixDock2 = calviNixDock.q(DockStyle.Left, true);
+					calviNixDock2 = calviNixDock.FindOrCreateDock(DockStyle.Left, true);
 				}
 				else if (HorizontalGuide.HotZone == DockGuideZone.Right)
 				{
-					calviNixDock2 = calviNixDock.q(DockStyle.Right, true);
+					calviNixDock2 = calviNixDock.FindOrCreateDock(DockStyle.Right, true);
 				}
 				else if (HorizontalGuide.HotZone == DockGuideZone.Outer || HorizontalGuide.HotZone == DockGuideZone.Center)
 				{
-					calviNixDock2 = calviNixDock.q(DockStyle.Fill, false);
+					calviNixDock2 = calviNixDock.FindOrCreateDock(DockStyle.Fill, false);
 				}
 				if (calviNixDock2 == null)
 				{
@@ -1363,7 +1363,7 @@ namespace C1.Win.CalviNix
 					tab.TabPages.b(C1DockingTabPage.PinButtonPosition.Pinned);
 				}
 				tab.ResumeLayout();
-				calviNixDock2.m(tab, tab.Location);
+				calviNixDock2.DockOrFloatChild(tab, tab.Location);
 				calviNixDock2.ResumeLayout(true);
 				calviNixDock2.Parent.ResumeLayout();
 				this.DisposeFloatingParent(parent);
@@ -1394,7 +1394,7 @@ namespace C1.Win.CalviNix
 			var list = new List<Control>();
 			foreach (Control control in parentControl.Controls)
 			{
-				bool condition = control is CalviNixDock && ((CalviNixDock)control).bd;
+				bool condition = control is CalviNixDock && ((CalviNixDock)control).HasDockContent;
 				bool condition2;
 				// Menus, ribbons, and status bars docked at the top or bottom are pushed behind
 				// docks by sending them to the back last, so they end up outermost. Docks with bd
@@ -1509,7 +1509,7 @@ namespace C1.Win.CalviNix
 				{
 					targetDock.SuspendLayout();
 					tab.Bounds = bounds;
-					targetDock.m(tab, bounds.Location);
+					targetDock.DockOrFloatChild(tab, bounds.Location);
 					targetDock.ResumeLayout(true);
 				}
 				tab.Focus();
@@ -1528,7 +1528,7 @@ namespace C1.Win.CalviNix
 				{
 					targetDock = (targetTab.Parent as CalviNixDock);
 					targetTab.Visible = true;
-					targetDock.m(targetTab, new Point(0, 0));
+					targetDock.DockOrFloatChild(targetTab, new Point(0, 0));
 				}
 				if (targetTab.ImageList == null)
 				{
@@ -1942,7 +1942,7 @@ namespace C1.Win.CalviNix
 					{
 						rectangle.Y = 0;
 					}
-					var sizeDest = targetDock.a();
+					var sizeDest = targetDock.GetEffectiveSize();
 					if (rectangle.Width > sizeDest.Width)
 					{
 						rectangle.Width = sizeDest.Width;
@@ -1965,7 +1965,7 @@ namespace C1.Win.CalviNix
 					}
 
 					tab.ResumeLayout();
-					targetDock.m(tab, tab.Location);
+					targetDock.DockOrFloatChild(tab, tab.Location);
 					targetDock.ResumeLayout();
 					this.DisposeFloatingParent(parent);
 				}
@@ -1990,7 +1990,7 @@ namespace C1.Win.CalviNix
 			{
 				targetDock = (targetTab.Parent as CalviNixDock);
 				targetTab.Visible = true;
-				targetDock.m(targetTab, new Point(0, 0));
+				targetDock.DockOrFloatChild(targetTab, new Point(0, 0));
 			}
 			if (targetTab.ImageList == null)
 			{
@@ -2139,7 +2139,7 @@ namespace C1.Win.CalviNix
 				{
 					return false;
 				}
-				var calviNixDock = commandDock.y(point, tab) as CalviNixDock;
+				var calviNixDock = commandDock.HitTestDock(point, tab) as CalviNixDock;
 				// A dock is offered unless it is the tab's own dock and the cursor is moving away
 				// from the drag start.
 				if (calviNixDock != null && (calviNixDock != tab.Parent || !movingAway))

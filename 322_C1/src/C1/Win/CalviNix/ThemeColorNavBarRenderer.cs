@@ -157,9 +157,9 @@ namespace C1.Win.CalviNix
 		public override void DrawButtonBackground(C1NavBar navBar, Graphics g, Rectangle r, int index, bool buttonhead)
 		{
 			C1NavBarTheme theme = navBar.Theme;
-			// Pen width scales with LayoutMetrics.Factor so separators keep their weight at higher
+			// Pen width scales with LayoutMetrics.BorderWidth so separators keep their weight at higher
 			// scaling.
-			Pen pen = new Pen (GetPanelBorderColor(navBar, index == navBar.SelectedButtonIndex, index == navBar.HoverIndex, navBar.PressedIndex == index), navBar.LayoutMetrics.Factor);
+			Pen pen = new Pen (GetPanelBorderColor(navBar, index == navBar.SelectedButtonIndex, index == navBar.HoverIndex, navBar.PressedIndex == index), navBar.LayoutMetrics.BorderWidth);
 			Color color1 = navBar.Style.Button.Normal.Background;
 			Color color2 = navBar.Style.Button.Normal.BackgroundGradientEnd;
             NavBarElementStyle pb = theme.SharedStyle1;
@@ -206,9 +206,9 @@ namespace C1.Win.CalviNix
 
             // draw a button background
             Brush brush = null;
-            // A theme picture takes precedence; the gradient is only the fallback when no picture
+            // A theme background takes precedence; the gradient is only the fallback when no
             // brush is produced.
-            if (pb != null && pb.Picture != null)
+            if (pb != null && pb.Background != null)
             {
                 brush = Office2007ThemeRenderer.CreateBrush3(pb, r);
             }
@@ -234,17 +234,17 @@ namespace C1.Win.CalviNix
 					{
 						g.DrawLine(pen, 
 							r.Left, 
-							r.Bottom - navBar.LayoutMetrics.Factor, 
+							r.Bottom - navBar.LayoutMetrics.BorderWidth, 
 							r.Right, 
-							r.Bottom - navBar.LayoutMetrics.Factor);
+							r.Bottom - navBar.LayoutMetrics.BorderWidth);
 					}
 					else
 					{
 						g.DrawLine(pen, 
-							r.Right - navBar.LayoutMetrics.Factor, 
+							r.Right - navBar.LayoutMetrics.BorderWidth, 
 							r.Top, 
-							r.Right - navBar.LayoutMetrics.Factor, 
-							r.Bottom - navBar.LayoutMetrics.Factor);
+							r.Right - navBar.LayoutMetrics.BorderWidth, 
+							r.Bottom - navBar.LayoutMetrics.BorderWidth);
 					}
 				}
 				else
@@ -252,8 +252,8 @@ namespace C1.Win.CalviNix
 					// DrawRectangle strokes one pen width past Width and Height, so shrinking by
 					// Factor keeps the frame inside the button; with Factor 1 and a 100x30 button
 					// the frame spans 99x29.
-					r.Width = r.Width - navBar.LayoutMetrics.Factor;
-					r.Height = r.Height - navBar.LayoutMetrics.Factor;
+					r.Width = r.Width - navBar.LayoutMetrics.BorderWidth;
+					r.Height = r.Height - navBar.LayoutMetrics.BorderWidth;
 					g.DrawRectangle(pen, r);
 				}
 			}
@@ -320,17 +320,17 @@ namespace C1.Win.CalviNix
 		{
 			C1NavBarTheme theme = navBar.Theme;
 			NavBarStyle style = navBar.Style;
-			Pen pen = new Pen(style.Panel.Border.Color, (float) navBar.LayoutMetrics.Factor);
-			// The bottom border is drawn before the fill, and a Bottom metric smaller than Factor
+			Pen pen = new Pen(style.Panel.Border.Color, (float) navBar.LayoutMetrics.BorderWidth);
+			// The bottom border is drawn before the fill, and a section header height smaller than the border width
 			// skips the fill entirely, leaving only that line.
-			if(navBar.LayoutMetrics.Bottom > 0)
+			if(navBar.LayoutMetrics.SectionHeaderHeight > 0)
 				g.DrawLine(pen, r.Left, r.Bottom, r.Right, r.Bottom);
 
-			if (navBar.LayoutMetrics.Bottom < navBar.LayoutMetrics.Factor)
+			if (navBar.LayoutMetrics.SectionHeaderHeight < navBar.LayoutMetrics.BorderWidth)
 				return;
 
             Brush brush = null;
-            if (theme.SharedStyle6 != null && theme.SharedStyle6.Picture != null)
+            if (theme.SharedStyle6 != null && theme.SharedStyle6.Background != null)
             {
                 brush = Office2007ThemeRenderer.CreateBrush3(theme.SharedStyle6, r);
             }
@@ -391,7 +391,7 @@ namespace C1.Win.CalviNix
 
                 // draw a button background
                 Brush brush = null;
-                if (pb != null && pb.Picture != null)
+                if (pb != null && pb.Background != null)
                 {
                     brush = Office2007ThemeRenderer.CreateBrush3(pb, r);
                 }
@@ -433,7 +433,7 @@ namespace C1.Win.CalviNix
 
                 // draw a button background
                 Brush brush = null;
-                if (pb != null && pb.Picture != null)
+                if (pb != null && pb.Background != null)
                 {
                     brush = Office2007ThemeRenderer.CreateBrush3(pb, r);
                 }
@@ -448,10 +448,10 @@ namespace C1.Win.CalviNix
 		
 		public override void DrawBorder(C1NavBar navBar, Graphics g, Rectangle r)
         {
-			Pen pen = new Pen(navBar.Style.Panel.Border.Color, (float)navBar.LayoutMetrics.Factor);
+			Pen pen = new Pen(navBar.Style.Panel.Border.Color, (float)navBar.LayoutMetrics.BorderWidth);
 			// Width and height shrink by Factor so the stroke stays inside the bar's bounds.
-			g.DrawRectangle(pen, r.X, r.Y, r.Width - navBar.LayoutMetrics.Factor, 
-				r.Height - navBar.LayoutMetrics.Factor);
+			g.DrawRectangle(pen, r.X, r.Y, r.Width - navBar.LayoutMetrics.BorderWidth, 
+				r.Height - navBar.LayoutMetrics.BorderWidth);
 		}
 		
 		public override void DrawDraggerBackground(C1NavBar navBar, Graphics g, Rectangle r)
@@ -460,7 +460,7 @@ namespace C1.Win.CalviNix
 			NavBarStyle style = navBar.Style;
 
             Brush brush = null;
-            if (theme.SharedStyle5 != null && theme.SharedStyle5.Picture != null)
+            if (theme.SharedStyle5 != null && theme.SharedStyle5.Background != null)
             {
                 brush = Office2007ThemeRenderer.CreateBrush3(theme.SharedStyle5, r);
             }
@@ -474,7 +474,7 @@ namespace C1.Win.CalviNix
 			// Only renderers that use a border frame outline the grip, in the theme's ExtraColor5.
 			if (UsesBorderFrame)
 			{
-				Pen pen = new Pen(theme.ExtraColor5, (float)navBar.LayoutMetrics.Factor);
+				Pen pen = new Pen(theme.ExtraColor5, (float)navBar.LayoutMetrics.BorderWidth);
 				g.DrawRectangle(pen, r);
 			}
 		}
@@ -484,11 +484,11 @@ namespace C1.Win.CalviNix
 			C1NavBarTheme theme = navBar.Theme;
 			NavBarStyle style = navBar.Style;
 
-			Pen pen = new Pen(style.Panel.Border.Color, (float)navBar.LayoutMetrics.Factor);
+			Pen pen = new Pen(style.Panel.Border.Color, (float)navBar.LayoutMetrics.BorderWidth);
 			g.DrawLine(pen, r.Left, r.Bottom, r.Right, r.Bottom);
 
             Brush brush = null;
-            if (theme.SharedStyle1 != null && theme.SharedStyle1.Picture != null)
+            if (theme.SharedStyle1 != null && theme.SharedStyle1.Background != null)
             {
                 brush = Office2007ThemeRenderer.CreateBrush3(theme.SharedStyle1, r);
             }
@@ -512,12 +512,12 @@ namespace C1.Win.CalviNix
 			NavBarStyle style = navBar.Style;
 
 			Pen pen = new Pen(style.Panel.Border.Color, 
-				(float) navBar.LayoutMetrics.Factor);
+				(float) navBar.LayoutMetrics.BorderWidth);
 			int x1 = r.X;
-			int x2 = x1 + r.Width - navBar.LayoutMetrics.Factor;
+			int x2 = x1 + r.Width - navBar.LayoutMetrics.BorderWidth;
 			int y = r.Y;
 			// A light separator line tops the section, then the header starts one pixel below it.
-			using (Pen p = new Pen(style.Separator.LightColor, (float) navBar.LayoutMetrics.Factor))
+			using (Pen p = new Pen(style.Separator.LightColor, (float) navBar.LayoutMetrics.BorderWidth))
 			{
 				g.DrawLine(p, x1, y, x2, y);
 			}
@@ -531,7 +531,7 @@ namespace C1.Win.CalviNix
 				r = new Rectangle(x1, y, r.Width, h);
 				Brush brush = null;
 				C1NavBarTheme theme = navBar.Theme;
-                if (theme.SharedStyle7 != null && theme.SharedStyle7.Picture != null)
+                if (theme.SharedStyle7 != null && theme.SharedStyle7.Background != null)
                 {
                     brush = Office2007ThemeRenderer.CreateBrush3(theme.SharedStyle7, r);
                 }
@@ -573,8 +573,8 @@ namespace C1.Win.CalviNix
 			{
 				// Text is indented by the left layout metric, and the width shrinks by the same
 				// amount so the right edge stays put.
-				r.X += navBar.LayoutMetrics.Left;
-				r.Width -= navBar.LayoutMetrics.Left;
+				r.X += navBar.LayoutMetrics.SectionHeaderIndent;
+				r.Width -= navBar.LayoutMetrics.SectionHeaderIndent;
 
 				DrawString(
                     navBar,

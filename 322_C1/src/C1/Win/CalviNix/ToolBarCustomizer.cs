@@ -112,13 +112,13 @@ namespace C1.Win.CalviNix
 			if (_dock != null)
 			{
 				// An empty docking rectangle keeps the toolbar's default bounds.
-				Rectangle bounds = _dock.CalculateDockingRectangle(toolbar.MeasureSize(_dock.Bounds));
+				Rectangle bounds = _dock.GetLayoutBounds(toolbar.MeasureSize(_dock.Bounds));
 				if (!bounds.IsEmpty)
 				{
 					toolbar.Bounds = bounds;
 				}
 				_dock.Controls.Add(toolbar);
-				_dock.RecalcDocking();
+				_dock.RefreshLayout2();
 			}
 			else
 			{
@@ -238,7 +238,7 @@ namespace C1.Win.CalviNix
 			{
 				// With no toolbars to infer a dock from, the dock popped from the container's dock
 				// stack becomes the target for new toolbars.
-				C1Stack docks = CalviNixDock.GetDocksInContainer(_holder.Owner, typeof(CalviNixDock), null);
+				C1Stack docks = CalviNixDock.CollectDocks(_holder.Owner, typeof(CalviNixDock), null);
 				if (docks.Count > 0)
 				{
 					_dock = docks.Pop() as CalviNixDock;

@@ -690,7 +690,7 @@ namespace C1.Win.CalviNix
 
 			// A theme image takes priority; the color stops are used only when no image brush is
 			// made.
-			if(btnColors.Theme != null && btnColors.Theme.image != null)
+			if(btnColors.Theme != null && btnColors.Theme.Background != null)
 			{
 				b = Office2007ThemeRenderer.CreateBrush3(btnColors.Theme, r);
 			}

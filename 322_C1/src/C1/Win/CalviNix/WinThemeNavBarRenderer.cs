@@ -283,15 +283,15 @@ namespace C1.Win.CalviNix
 		
 		public override void DrawBorder(C1NavBar navBar, Graphics g, Rectangle r)
 		{
-			Pen pen = new Pen(navBar.Style.Panel.Border.Color, (float) navBar.LayoutMetrics.Factor);
+			Pen pen = new Pen(navBar.Style.Panel.Border.Color, (float) navBar.LayoutMetrics.BorderWidth);
 			// The area is cleared to the bar's back colour before the frame, so nothing left from
 			// an earlier paint shows through.
 			using (SolidBrush b = new SolidBrush(navBar.BackColor))
 			{
 				g.FillRectangle(b, r);
 			}
-			g.DrawRectangle(pen, r.X, r.Y, r.Width - navBar.LayoutMetrics.Factor, 
-				r.Height - navBar.LayoutMetrics.Factor);
+			g.DrawRectangle(pen, r.X, r.Y, r.Width - navBar.LayoutMetrics.BorderWidth, 
+				r.Height - navBar.LayoutMetrics.BorderWidth);
 		}
 
 		public override void DrawDraggerBackground(C1NavBar navBar, Graphics g, Rectangle r)
@@ -315,13 +315,13 @@ namespace C1.Win.CalviNix
 			Graphics g, Rectangle r)
 		{
 			Pen pen = new Pen(navBar.Style.Panel.Border.Color, 
-				(float) navBar.LayoutMetrics.Factor);
+				(float) navBar.LayoutMetrics.BorderWidth);
 			int x1 = r.X;
-			int x2 = x1 + r.Width - navBar.LayoutMetrics.Factor;
+			int x2 = x1 + r.Width - navBar.LayoutMetrics.BorderWidth;
 			int y = r.Y;
-			// Section header height comes from the top layout metric plus one pixel; a custom back
+			// Section header height plus one pixel; a custom back
 			// colour fills the whole rectangle and the bottom line stays at the top.
-			int h = navBar.LayoutMetrics.Top;
+			int h = navBar.LayoutMetrics.SectionHeaderHeight;
 			if (ctl.BackColor == ctl.Parent.BackColor)
 			{
 				if (h > 0)
@@ -351,8 +351,8 @@ namespace C1.Win.CalviNix
 				theme.SectionHeaderForeColor : ctl.ForeColor;
 			if (s.Length > 0)
 			{
-				r.X += navBar.LayoutMetrics.Left;
-				r.Width -= navBar.LayoutMetrics.Left;
+				r.X += navBar.LayoutMetrics.SectionHeaderIndent;
+				r.Width -= navBar.LayoutMetrics.SectionHeaderIndent;
 
 				DrawString(
 					navBar,

@@ -190,18 +190,183 @@ namespace C1.Win.CalviNix.Localization
 			public static string BackHiColorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Back hi color"); } }
 			public static string BackgroundImageLayoutToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Background image layout"); } }
 			public static string BackgroundImageToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Background image"); } }
-			public static string CommandLinkProperties { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Command link properties"); } }
-			public static string CommandMenuAppearance { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Command menu appearance"); } }
-			public static string CommandProperties { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Command properties"); } }
-			public static string DockingTabAppearance { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Docking tab appearance"); } }
 			public static string ForeColorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Fore color"); } }
 			public static string ForeHiColorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Fore hi color"); } }
-			public static string MainMenuAppearance { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Main menu appearance"); } }
-			public static string MainMenuMisc { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Main menu misc"); } }
-			public static string TabPageProperties { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tab page properties"); } }
-			public static string ToolBarAppearance { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tool bar appearance"); } }
-			public static string ToolBarLayout { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tool bar layout"); } }
-			public static string ToolBarMisc { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tool bar misc"); } }
+
+			/// <summary>
+			/// The tooltips of the command link properties floatie.
+			/// </summary>
+			public static class CommandLinkProperties
+			{
+				public static string AlwaysRecentToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Always recent"); } }
+				public static string ButtonLookToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Button look"); } }
+				public static string CommandToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Command"); } }
+				public static string DefaultItemToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Default item"); } }
+				public static string DelimiterToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Delimiter"); } }
+				public static string MergeOrderToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Merge order"); } }
+				public static string MergeTypeToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Merge type"); } }
+				public static string NewColumnToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "New column"); } }
+				public static string OwnerDrawToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Owner draw"); } }
+				public static string TextToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Text"); } }
+				public static string ToolTipTextToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tool tip text"); } }
+			}
+
+			/// <summary>
+			/// The tooltips of the command menu appearance floatie.
+			/// </summary>
+			public static class CommandMenuAppearance
+			{
+				public static string FontToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Font"); } }
+				public static string ImageBarWidth { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Image bar width"); } }
+				public static string LargeMenuDisplayToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Large menu display"); } }
+			}
+
+			/// <summary>
+			/// The tooltips of the command properties floatie.
+			/// </summary>
+			public static class CommandProperties
+			{
+				public static string CategoryToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Category"); } }
+				public static string CheckAutoToggleToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Check auto toggle"); } }
+				public static string ContextMenuToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Context menu"); } }
+				public static string IconToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Icon"); } }
+				public static string ImageIndexToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Image index"); } }
+				public static string ImageToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Image"); } }
+				public static string ShortcutToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Shortcut"); } }
+				public static string TextToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Text"); } }
+			}
+
+			/// <summary>
+			/// The tooltips of the docking tab appearance floatie.
+			/// </summary>
+			public static class DockingTabAppearance
+			{
+				public static string BorderStyleToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Border style"); } }
+				public static string ImageListToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Image list"); } }
+				public static string SplitterWidthToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Splitter width"); } }
+				public static string TabAreaBackColorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tab area back color"); } }
+			}
+
+			/// <summary>
+			/// The tooltips of the main menu appearance floatie.
+			/// </summary>
+			public static class MainMenuAppearance
+			{
+				public static string BackImageInImageBarToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Back image in image bar"); } }
+				public static string FontToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Font"); } }
+			}
+
+			/// <summary>
+			/// The tooltips of the main menu misc floatie.
+			/// </summary>
+			public static class MainMenuMisc
+			{
+				public static string CursorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Cursor"); } }
+				public static string EnabledToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Enabled"); } }
+				public static string GenerateMemberToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Generate member"); } }
+				public static string LockedToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Locked"); } }
+				public static string MarginBottomToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Margin bottom"); } }
+				public static string MaximumSizeHeightToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Maximum size height"); } }
+				public static string MaximumSizeLabelToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Maximum size label"); } }
+				public static string MaximumSizeWidthToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Maximum size width"); } }
+				public static string MinimumSizeHeightToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Minimum size height"); } }
+				public static string MinimumSizeLabelToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Minimum size label"); } }
+				public static string MinimumSizeWidthToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Minimum size width"); } }
+				public static string ShowInvisibleItemsToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Show invisible items"); } }
+				public static string UseWaitCursorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Use wait cursor"); } }
+				public static string VisibleToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Visible"); } }
+			}
+
+			/// <summary>
+			/// The tooltips of the tab page properties floatie.
+			/// </summary>
+			public static class TabPageProperties
+			{
+				public static string BackColorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Back color"); } }
+				public static string CaptionTextToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Caption text"); } }
+				public static string FontToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Font"); } }
+				public static string ForeColorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Fore color"); } }
+				public static string ImageIndexToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Image index"); } }
+				public static string ImageToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Image"); } }
+				public static string TabBackColorSelectedToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tab back color selected"); } }
+				public static string TabBackColorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tab back color"); } }
+				public static string TabForeColorSelectedToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tab fore color selected"); } }
+				public static string TabForeColorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tab fore color"); } }
+				public static string TextToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Text"); } }
+				public static string ToolTipTextToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tool tip text"); } }
+			}
+
+			/// <summary>
+			/// The tooltips of the tool bar appearance floatie.
+			/// </summary>
+			public static class ToolBarAppearance
+			{
+				public static string BackImageInImageBarToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Back image in image bar"); } }
+				public static string BorderBottomEdgeToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Border bottom edge"); } }
+				public static string BorderLeftEdgeToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Border left edge"); } }
+				public static string BorderRightEdgeToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Border right edge"); } }
+				public static string BorderStyleToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Border style"); } }
+				public static string BorderTopEdgeToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Border top edge"); } }
+				public static string BorderWidthToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Border width"); } }
+				public static string DarkColorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Dark color"); } }
+				public static string EdgesLabelToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Edges label"); } }
+				public static string FontToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Font"); } }
+				public static string LightColorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Light color"); } }
+				public static string TextToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Text"); } }
+			}
+
+			/// <summary>
+			/// The tooltips of the tool bar layout floatie.
+			/// </summary>
+			public static class ToolBarLayout
+			{
+				public static string ButtonAlignToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Button align"); } }
+				public static string ButtonLayoutHorzToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Button layout horz"); } }
+				public static string ButtonLayoutVertToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Button layout vert"); } }
+				public static string ButtonLookEnforceHorzToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Button look enforce horz"); } }
+				public static string ButtonLookEnforceVertToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Button look enforce vert"); } }
+				public static string ButtonLookHorzToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Button look horz"); } }
+				public static string ButtonLookVertToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Button look vert"); } }
+				public static string ButtonWidthToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Button width"); } }
+				public static string HorizontalToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Horizontal"); } }
+				public static string MinButtonSizeToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Min button size"); } }
+				public static string MovableToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Movable"); } }
+				public static string ToolBarStyleToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Tool bar style"); } }
+				public static string WrapTextToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Wrap text"); } }
+				public static string WrapToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Wrap"); } }
+			}
+
+			/// <summary>
+			/// The tooltips of the tool bar misc floatie.
+			/// </summary>
+			public static class ToolBarMisc
+			{
+				public static string AutoSizeToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Auto size"); } }
+				public static string CloseMoreOnItemClickToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Close more on item click"); } }
+				public static string CursorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Cursor"); } }
+				public static string CustomizeButtonToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Customize button"); } }
+				public static string CustomizeOptionsToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Customize options"); } }
+				public static string DockToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Dock"); } }
+				public static string EnabledToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Enabled"); } }
+				public static string GenerateMemberToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Generate member"); } }
+				public static string LockedToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Locked"); } }
+				public static string MarginAllToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Margin all"); } }
+				public static string MarginBottomToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Margin bottom"); } }
+				public static string MarginLeftToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Margin left"); } }
+				public static string MarginRightToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Margin right"); } }
+				public static string MarginTopToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Margin top"); } }
+				public static string MarginsLabelToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Margins label"); } }
+				public static string MaximumSizeHeightToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Maximum size height"); } }
+				public static string MaximumSizeLabelToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Maximum size label"); } }
+				public static string MaximumSizeWidthToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Maximum size width"); } }
+				public static string MinimumSizeHeightToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Minimum size height"); } }
+				public static string MinimumSizeLabelToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Minimum size label"); } }
+				public static string MinimumSizeWidthToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Minimum size width"); } }
+				public static string ShowInvisibleItemsToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Show invisible items"); } }
+				public static string ShowToolTipsToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Show tool tips"); } }
+				public static string UseWaitCursorToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Use wait cursor"); } }
+				public static string VisibleToolTip { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Visible"); } }
+			}
 		}
 	}
 }
