@@ -94,7 +94,7 @@ internal static class DesignHelpers
 	internal static void AddPanelPage(C1NavBarPanel parentPanel)
 	{
 		// get the nav bar host.
-		ISite site = parentPanel.Owner.Site;
+		ISite site = parentPanel.NavBar.Site;
 		if (site == null)
 			return;
 
@@ -147,7 +147,7 @@ internal static class DesignHelpers
 	{
         
         // The owner nav bar is needed twice: for its site and for the header height in its style.
-        C1NavBar navBar = parentPanel.Owner;
+        C1NavBar navBar = parentPanel.NavBar;
         
         // get the nav bar host.
 		ISite site = navBar.Site;
@@ -196,7 +196,7 @@ internal static class DesignHelpers
 	internal static void AddHorizontalRule(C1NavBarPanel parentPanel)
 	{
 		// get the nav bar host.
-		ISite site = parentPanel.Owner.Site;
+		ISite site = parentPanel.NavBar.Site;
 		if (site == null)
 			return;
 

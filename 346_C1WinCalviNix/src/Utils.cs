@@ -91,7 +91,7 @@ namespace C1.Win.CalviNix
 		/// </summary>
 		internal static void CreateDockedPanel( C1NavBarPanel panel )
 		{
-			ISite site = panel.Owner.Site;
+			ISite site = panel.NavBar.Site;
 			if( site != null )
 			{
 				IDesignerHost dh = (IDesignerHost)site.GetService( typeof( IDesignerHost ) );
@@ -136,7 +136,7 @@ namespace C1.Win.CalviNix
 		/// </summary>
 		internal static void CreateSectionHeader( C1NavBarPanel panel )
 		{
-			C1NavBar navBar = panel.Owner;
+			C1NavBar navBar = panel.NavBar;
 			ISite site = navBar.Site;
 			if( site != null )
 			{
@@ -177,7 +177,7 @@ namespace C1.Win.CalviNix
 		/// </summary>
 		internal static void CreateHorizontalRule( C1NavBarPanel panel )
 		{
-			ISite site = panel.Owner.Site;
+			ISite site = panel.NavBar.Site;
 			if( site != null )
 			{
 				IDesignerHost dh = (IDesignerHost)site.GetService( typeof( IDesignerHost ) );

@@ -4955,9 +4955,9 @@ namespace C1.Win.CalviNix
 			{
 				try
 				{
-					_navBar.Panels.fixup(value, false);
+					_navBar.Panels.SuspendPage(value, false);
 					base.Add(value);
-					_navBar.Panels.rebind(value, false);
+					_navBar.Panels.ResumePage(value, false);
 				}
 				catch
 				{
@@ -4975,9 +4975,9 @@ namespace C1.Win.CalviNix
 			public override void Remove(Control value)
 			{
 				int index = this.IndexOf(value);
-				_navBar.Panels.unbind(value, index, false);
+				_navBar.Panels.HidePage(value, index, false);
 				base.Remove(value);
-				_navBar.Panels.restore(value, index, false);
+				_navBar.Panels.ShowPage(value, index, false);
 			}
 		}
 

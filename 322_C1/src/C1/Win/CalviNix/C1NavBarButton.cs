@@ -343,7 +343,7 @@ namespace C1.Win.CalviNix
             get
             {
                 if (panel != null)
-                    return panel.nav;
+                    return panel.NavBar;
                 return null;
             }
         }

@@ -8,15 +8,170 @@ using System.Windows.Forms;
 namespace C1.Win.CalviNix
 {
 	/// <summary>
-	/// Represents a panel of a <see cref="C1NavBar"/>.
+	/// Represents a panel of a <see cref="C1NavBar"/>: the page shown when its button is selected.
 	/// </summary>
-	public class C1NavBarPanel : Panel
+	[ToolboxItem(false)]
+	[Designer(typeof(Design.C1NavBarPanelDesigner))]
+	public class C1NavBarPanel : ContainerControl
 	{
+		private C1NavBarButton _button;
+		private bool _panelVisible = true;
+
 		/// <summary>
-		/// The panels of a nav bar.
+		/// Initializes a new panel with a button of its own.
 		/// </summary>
-		public class PanelCollection
+		public C1NavBarPanel()
 		{
+			_button = new C1NavBarButton(this);
+		}
+
+		internal C1NavBarPanel(C1NavBarButton button)
+		{
+			_button = button;
+			button.Panel = this;
+		}
+
+		/// <summary>
+		/// Gets or sets the identifier of the panel, unique within its nav bar; the button order is saved by it.
+		/// </summary>
+		[Browsable(false)]
+		public int ID { get; set; }
+
+		/// <summary>
+		/// Gets or sets the button that selects the panel.
+		/// </summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public C1NavBarButton Button
+		{
+			get { return _button; }
+			set
+			{
+				_button = value;
+				if (value != null)
+					value.Panel = this;
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets whether the panel's button is shown in the nav bar.
+		/// </summary>
+		[DefaultValue(true)]
+		public bool PanelVisible
+		{
+			get { return _panelVisible; }
+			set
+			{
+				if (_panelVisible != value)
+				{
+					_panelVisible = value;
+					if (NavBar != null)
+						NavBar.Panels.ForceUpdate();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Gets the nav bar that holds the panel.
+		/// </summary>
+		[Browsable(false)]
+		public C1NavBar NavBar
+		{
+			get { return Parent as C1NavBar; }
+		}
+
+		/// <summary>
+		/// The panels of a nav bar: its child panels in their order.
+		/// </summary>
+		public class PanelCollection : PagedControlsCollectionBase
+		{
+			internal PanelCollection(C1NavBar owner) : base(owner)
+			{
+			}
+
+			private C1NavBar NavBar
+			{
+				get { return (C1NavBar)Owner; }
+			}
+
+			public new C1NavBarPanel this[int index]
+			{
+				get { return get_page(index) as C1NavBarPanel; }
+				set { set_page(value, index); }
+			}
+
+			protected internal override Control check_page(object o)
+			{
+				C1NavBarPanel panel = o as C1NavBarPanel;
+				if (panel == null)
+					throw new CalviNixException(Strings.OnlyPanelsAllowedMessage);
+				return panel;
+			}
+
+			protected internal override void OnPageAdded(Control page)
+			{
+				C1NavBarPanel panel = (C1NavBarPanel)page;
+				// a panel without an identifier gets the next one after the highest in the bar
+				if (panel.ID == 0)
+				{
+					int id = 0;
+					for (int i = 0; i < Count; i++)
+						if (this[i] != null)
+							id = Math.Max(id, this[i].ID);
+					panel.ID = id + 1;
+				}
+				NavBar.RefreshLayout(true);
+			}
+
+			protected internal override void OnPageRemoved(Control page, int pageIdx)
+			{
+				C1NavBar bar = NavBar;
+				if (bar.SelectedButtonIndex >= Count)
+					bar.SelectedButtonIndex = Count - 1;
+				bar.RefreshLayout(true);
+			}
+
+			/// <summary>
+			/// Lays the panels of the nav bar out again.
+			/// </summary>
+			internal void ForceUpdate()
+			{
+				NavBar.PerformLayout();
+			}
+
+			internal int IndexOfID(int id)
+			{
+				for (int i = 0; i < Count; i++)
+					if (this[i] != null && this[i].ID == id)
+						return i;
+				return -1;
+			}
+
+			internal C1NavBarPanel GetPanelByButton(C1NavBarButton button)
+			{
+				for (int i = 0; i < Count; i++)
+					if (this[i] != null && this[i].Button == button)
+						return this[i];
+				return null;
+			}
+
+			internal int IndexOfButton(C1NavBarButton button)
+			{
+				C1NavBarPanel panel = GetPanelByButton(button);
+				return panel == null ? -1 : IndexOf(panel);
+			}
+
+			internal bool ContainsButton(C1NavBarButton button)
+			{
+				return GetPanelByButton(button) != null;
+			}
+
+			/// <summary>
+			/// Moves the panel to the position.
+			/// </summary>
+			internal void MoveElement(C1NavBarPanel panel, int index)
+			{
+				Owner.Controls.SetChildIndex(panel, index);
+			}
 		}
 	}
 
