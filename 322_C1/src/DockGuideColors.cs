@@ -1,19 +1,20 @@
 using System.Drawing;
 
 /// <summary>
-/// Size and color settings for a dock guide; Alpha is kept apart from Color.
+/// Size and color settings for a dock guide: the bounds of the diamond's centre column and row in the guide bitmap,
+/// its outer margin, and the colour that covers the arms that are not shown.
 /// </summary>
 internal struct DockGuideColors
 {
-    internal int Size;
+    internal int ContentDimension;
 
-    internal int Margin;
+    internal int ContentDimensionWithButtons;
 
-    internal int Spacing;
+    internal int ContentDialogDimension;
 
-    internal int BorderWidth;
+    internal int ContentDialogDimensionWithButtons;
 
-    internal int Alpha;
+    internal int ContentDialogButtonDimension;
 
-    internal Color Color;
+    internal Color ContentDialogColor;
 }

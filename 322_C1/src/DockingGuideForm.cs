@@ -23,7 +23,7 @@ internal class DockingGuideForm : Form
             if (_command != null)
                 return _command.DockingStyle;
             if (_dockingTab != null)
-                return ((IDockSlideHost)_dockingTab).ar.DockingStyle;
+                return ((IDockSlideHost)_dockingTab).DockHost.DockingStyle;
             return DockingStyle.VS2005;
         }
     }
@@ -1164,39 +1164,39 @@ internal class DockingGuideForm : Form
                 // use transparent to cover.
                 if (!HasAnchor(Anchors.DiamondCenter))
                 {
-                    using (SolidBrush brush = new SolidBrush(zone.f))
+                    using (SolidBrush brush = new SolidBrush(zone.ContentDialogColor))
                     {
-                        // The metrics a..e are bitmap-pixel bounds: a/b are the centre column's
-                        // x-range, c/d the centre row's y-range, and e is the outer margin.
-                        g.FillRectangle(brush, new Rectangle(zone.a, zone.c, zone.b - zone.a, zone.d - zone.c));
+                        // The metrics are bitmap-pixel bounds: ContentDimension/ContentDimensionWithButtons are the centre column's
+                        // x-range, the ContentDialog pair the centre row's y-range, and ContentDialogButtonDimension the outer margin.
+                        g.FillRectangle(brush, new Rectangle(zone.ContentDimension, zone.ContentDialogDimension, zone.ContentDimensionWithButtons - zone.ContentDimension, zone.ContentDialogDimensionWithButtons - zone.ContentDialogDimension));
                     }
                 }
                 if (!HasAnchor(Anchors.DiamondTop))
                 {
-                    using (SolidBrush brush = new SolidBrush(zone.f))
+                    using (SolidBrush brush = new SolidBrush(zone.ContentDialogColor))
                     {
-                        g.FillRectangle(brush, new Rectangle(zone.a, zone.e, zone.b - zone.a, zone.c - zone.e));
+                        g.FillRectangle(brush, new Rectangle(zone.ContentDimension, zone.ContentDialogButtonDimension, zone.ContentDimensionWithButtons - zone.ContentDimension, zone.ContentDialogDimension - zone.ContentDialogButtonDimension));
                     }
                 }
                 if (!HasAnchor(Anchors.DiamondLeft))
                 {
-                    using (SolidBrush brush = new SolidBrush(zone.f))
+                    using (SolidBrush brush = new SolidBrush(zone.ContentDialogColor))
                     {
-                        g.FillRectangle(brush, new Rectangle(zone.e, zone.c, zone.a - zone.e, zone.d - zone.c));
+                        g.FillRectangle(brush, new Rectangle(zone.ContentDialogButtonDimension, zone.ContentDialogDimension, zone.ContentDimension - zone.ContentDialogButtonDimension, zone.ContentDialogDimensionWithButtons - zone.ContentDialogDimension));
                     }
                 }
                 if (!HasAnchor(Anchors.DiamondRight))
                 {
-                    using (SolidBrush brush = new SolidBrush(zone.f))
+                    using (SolidBrush brush = new SolidBrush(zone.ContentDialogColor))
                     {
-                        g.FillRectangle(brush, new Rectangle(zone.b, zone.c, bmp.Width - zone.b - zone.e, zone.d - zone.c));
+                        g.FillRectangle(brush, new Rectangle(zone.ContentDimensionWithButtons, zone.ContentDialogDimension, bmp.Width - zone.ContentDimensionWithButtons - zone.ContentDialogButtonDimension, zone.ContentDialogDimensionWithButtons - zone.ContentDialogDimension));
                     }
                 }
                 if (!HasAnchor(Anchors.DiamondBottom))
                 {
-                    using (SolidBrush brush = new SolidBrush(zone.f))
+                    using (SolidBrush brush = new SolidBrush(zone.ContentDialogColor))
                     {
-                        g.FillRectangle(brush, new Rectangle(zone.a, zone.d, zone.b - zone.a, bmp.Height - zone.d - zone.e));
+                        g.FillRectangle(brush, new Rectangle(zone.ContentDimension, zone.ContentDialogDimensionWithButtons, zone.ContentDimensionWithButtons - zone.ContentDimension, bmp.Height - zone.ContentDialogDimensionWithButtons - zone.ContentDialogButtonDimension));
                     }
                 }
                 g.Dispose();

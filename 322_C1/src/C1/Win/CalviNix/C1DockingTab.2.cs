@@ -508,7 +508,7 @@ namespace C1.Win.CalviNix
           _canCloseTabs = value;
           // Pages show a close button only when CanCloseTabs is on and either CloseBox is 0 or the
           // pages are pinned.
-          _pages.RaiseCloseButtonStateChanged(_canCloseTabs && (CloseBox == 0 || !_locked));
+          _pages.SetPageClosable(_canCloseTabs && (CloseBox == 0 || !_locked));
           this.RefreshLayout(false, false);
 
           OnCanCloseTabsChanged(EventArgs.Empty);
@@ -543,7 +543,7 @@ namespace C1.Win.CalviNix
         if (_showCaption != value)
         {
           _showCaption = value;
-          _pages.RaiseCaptionDisplayStateChanged(_showCaption);
+          _pages.SetCaptionVisible(_showCaption);
           this.RefreshLayout(false, false);
           OnShowCaptionChanged(EventArgs.Empty);
         }
@@ -576,9 +576,9 @@ namespace C1.Win.CalviNix
           // The pin button appears only when auto-hide is allowed and page docking is active; its
           // position reflects whether the pages are pinned.
           if (_canAutoHide && _docking)
-            _pages.RaisePinStateChanged(_locked ? C1DockingTabPage.PinButtonPosition.Pinned : C1DockingTabPage.PinButtonPosition.AutoHide);
+            _pages.SetPageStyle(_locked ? C1DockingTabPage.PinButtonPosition.Pinned : C1DockingTabPage.PinButtonPosition.AutoHide);
           else
-            _pages.RaisePinStateChanged(C1DockingTabPage.PinButtonPosition.None);
+            _pages.SetPageStyle(C1DockingTabPage.PinButtonPosition.None);
           this.RefreshLayout(false, false);
           OnCanAutoHideChanged(EventArgs.Empty);
         }
@@ -1080,7 +1080,7 @@ namespace C1.Win.CalviNix
         if (_showTabList == value)
           return;
         _showTabList = value;
-        _pages.RaiseTabListStateChanged(_showTabList);
+        _pages.SetPageFloatable(_showTabList);
         this.RefreshLayout(false, false);
         OnShowTabListChanged(EventArgs.Empty);
       }

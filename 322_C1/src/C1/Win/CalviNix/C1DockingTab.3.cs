@@ -720,7 +720,7 @@ namespace C1.Win.CalviNix
 						if (SelectedTab != null)
 							invalidate1 = SelectedTab.TabRectangle;
 
-						_pages.SwitchTabPages(SelectedTab, oldIndex);
+						_pages.SetPageIndex(SelectedTab, oldIndex);
 
 						// Capture keeps the move going, and its release in OnMouseCaptureChanged
 						// raises TabPageMoved.

@@ -893,7 +893,7 @@ namespace C1.Win.CalviNix
             {
                 // Close boxes on tabs are hidden while floating. Docked, they show in Default
                 // position, and for unlocked tabs in any position.
-                this._pages.SetCloseBoxesVisible(!this.Floating && this._canCloseTabs && (this.CloseBox == C1.Win.CalviNix.CloseBoxPositionEnum.Default || !this._locked));
+                this._pages.SetPageClosable(!this.Floating && this._canCloseTabs && (this.CloseBox == C1.Win.CalviNix.CloseBoxPositionEnum.Default || !this._locked));
                 this.OnFloatingChanged(System.EventArgs.Empty);
             }
             this._docking = this.Parent is C1.Win.CalviNix.CalviNixDock;
@@ -908,10 +908,10 @@ namespace C1.Win.CalviNix
             // unlocked ones as auto-hide.
             if (this._canAutoHide && this._docking)
             {
-                this._pages.SetPinButtonPosition(this._locked ? C1.Win.CalviNix.C1DockingTabPage.PinButtonPosition.Pinned : C1.Win.CalviNix.C1DockingTabPage.PinButtonPosition.AutoHide);
+                this._pages.SetPageStyle(this._locked ? C1.Win.CalviNix.C1DockingTabPage.PinButtonPosition.Pinned : C1.Win.CalviNix.C1DockingTabPage.PinButtonPosition.AutoHide);
                 return;
             }
-            this._pages.SetPinButtonPosition(C1.Win.CalviNix.C1DockingTabPage.PinButtonPosition.None);
+            this._pages.SetPageStyle(C1.Win.CalviNix.C1DockingTabPage.PinButtonPosition.None);
         }
         internal void CopySettingsToFloatingTab(C1.Win.CalviNix.C1DockingTab tab, C1.Win.CalviNix.C1DockingTabPage page, System.Windows.Forms.Form form)
         {

@@ -49,9 +49,9 @@ namespace C1.Win.CalviNix
 			{
 				try
 				{
-					owner.TabPages.AddToDisplay(ctrl, owner._slideParenting);
+					owner.TabPages.SuspendPage(ctrl, owner._slideParenting);
 					base.Add(ctrl);
-					owner.TabPages.AfterAddToDisplay(ctrl, owner._slideParenting);
+					owner.TabPages.ResumePage(ctrl, owner._slideParenting);
 				}
 				catch
 				{
@@ -68,9 +68,9 @@ namespace C1.Win.CalviNix
 			public override void Remove(Control ctrl)
 			{
 				int index = IndexOf(ctrl);
-				owner.TabPages.BeforeRemoveFromDisplay(ctrl, index, owner._slideParenting);
+				owner.TabPages.HidePage(ctrl, index, owner._slideParenting);
 				base.Remove(ctrl);
-				owner.TabPages.AfterRemoveFromDisplay(ctrl, index, owner._slideParenting);
+				owner.TabPages.ShowPage(ctrl, index, owner._slideParenting);
 			}
 		}
 
@@ -701,9 +701,9 @@ namespace C1.Win.CalviNix
 
 			// Nothing happens unless the page's parent implements IDockSlideHost and has a dock
 			// owner; a parent of another type causes an invalid cast.
-			if (tabPage.Parent == null || ((IDockSlideHost)tabPage.Parent)._DockOwner == null) return;
+			if (tabPage.Parent == null || ((IDockSlideHost)tabPage.Parent).DockHost == null) return;
 
-			CalviNixDock dock = ((IDockSlideHost)tabPage.Parent)._DockOwner;
+			CalviNixDock dock = ((IDockSlideHost)tabPage.Parent).DockHost;
 
 			// With several pages, only this page moves into a new floating window. With one page
 			// the whole tab floats. An already floating tab is just moved and shown again.

@@ -227,8 +227,8 @@ namespace C1.Win.CalviNix
 
 		public FloatingDockForm(C1DockingTab tab, CalviNixDock dock, C1DockingTab lastTab, Point location)
 		{
-			// Double buffering is turned on only for Float-style docks.
-			if (dock.DockingStyle == DockingStyleEnum.Float)
+			// Double buffering is turned on only for Default-style docks (no docking guides).
+			if (dock.DockingStyle == DockingStyle.Default)
 			{
 				SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
 				SetStyle(ControlStyles.UserPaint, true);
@@ -342,7 +342,7 @@ namespace C1.Win.CalviNix
 		{
 			// The Reversible outline is used only for Float-style docks on systems older than
 			// major version 6 without Aero.
-			if (DockHost.DockingStyle == DockingStyleEnum.Float && !ThemeHelper.IsAeroTheme() && Environment.OSVersion.Version.Major < 6)
+			if (DockHost.DockingStyle == DockingStyle.Default && !ThemeHelper.IsAeroTheme() && Environment.OSVersion.Version.Major < 6)
 			{
 				OutlineMode = OutlineModeEnum.Reversible;
 			}
@@ -527,7 +527,7 @@ namespace C1.Win.CalviNix
 
 			// Non-floating docks drop through the docking guides, while Float-style docks drop on
 			// the target picked directly under the cursor.
-			if (commandDock != null && commandDock.DockingStyle != DockingStyleEnum.Float)
+			if (commandDock != null && commandDock.DockingStyle != DockingStyle.Default)
 			{
 				DropWithGuides(dockingFormLocation);
 			}
@@ -601,7 +601,7 @@ namespace C1.Win.CalviNix
 		protected override void CreateHandle()
 		{
 			base.CreateHandle();
-			var isDocking = commandDock != null && commandDock.DockingStyle != DockingStyleEnum.Float;
+			var isDocking = commandDock != null && commandDock.DockingStyle != DockingStyle.Default;
 			// Floating windows that are not docking get their full rectangular region as soon as
 			// their handle exists.
 			if (applyRegionOnCreate && !isDocking)
@@ -733,7 +733,7 @@ namespace C1.Win.CalviNix
 			movingAway = this.DistanceSquared(location, dragStartScreen) >= this.DistanceSquared(lastScreenPoint, dragStartScreen);
 			lastScreenPoint = location;
 
-			if (commandDock.DockingStyle == DockingStyleEnum.Float)
+			if (commandDock.DockingStyle == DockingStyle.Default)
 			{
 				if (commandDock != null && this.TryShowDropOutline(location))
 				{
@@ -1002,7 +1002,7 @@ namespace C1.Win.CalviNix
 				if (captionVisible && onlyTab.SelectedTab != null && onlyTab.SelectedTab.TabVisible)
 				{
 					var selTabpage = onlyTab.SelectedTab;
-					if (selTabpage.CloseTabBehavior == DockingTabCloseEnum.Close)
+					if (selTabpage.CloseTabBehavior == CloseTabBehavior.Close)
 						onlyTab.Close(selTabpage);
 					else
 						selTabpage.TabVisible = false;
@@ -1014,7 +1014,7 @@ namespace C1.Win.CalviNix
 					{
 						if (tabpage.TabVisible)
 						{
-							if (tabpage.CloseTabBehavior == DockingTabCloseEnum.Close)
+							if (tabpage.CloseTabBehavior == CloseTabBehavior.Close)
 								onlyTab.Close(tabpage);
 							else
 								tabpage.TabVisible = false;
@@ -1110,7 +1110,7 @@ namespace C1.Win.CalviNix
 					tab.Dispose();
 				}
 				this.DisposeFloatingParent(parent);
-				targetTab.TabPages.c(targetTab.ShowCaption);
+				targetTab.TabPages.SetCaptionVisible(targetTab.ShowCaption);
 				targetTab.EndUpdate();
 				targetTab.Parent.ResumeLayout(true);
 				// A target tab that is the only control in a docked parent is stretched to fill
@@ -1175,11 +1175,11 @@ namespace C1.Win.CalviNix
 					tab.Bounds = rectangle;
 				}
 				parent.Controls.Add(tab);
-				tab.TabPages.c(tab.ShowCaption);
-				tab.TabPages.d(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
+				tab.TabPages.SetCaptionVisible(tab.ShowCaption);
+				tab.TabPages.SetPageClosable(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
 				if (tab.CanAutoHide)
 				{
-					tab.TabPages.b(C1DockingTabPage.PinButtonPosition.Pinned);
+					tab.TabPages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 				}
 				parent.ResumeLayout(true);
 				this.DisposeFloatingParent(parent2);
@@ -1279,11 +1279,11 @@ namespace C1.Win.CalviNix
 					}
 					tab.Bounds = size;
 					SendBarsToBack(calviNixDock.Parent);
-					tab.TabPages.c(tab.ShowCaption);
-					tab.TabPages.d(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
+					tab.TabPages.SetCaptionVisible(tab.ShowCaption);
+					tab.TabPages.SetPageClosable(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
 					if (tab.CanAutoHide)
 					{
-						tab.TabPages.b(C1DockingTabPage.PinButtonPosition.Pinned);
+						tab.TabPages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 					}
 
 					tab.ResumeLayout();
@@ -1356,11 +1356,11 @@ namespace C1.Win.CalviNix
 				}
 				tab.Bounds = size;
 				SendBarsToBack(calviNixDock2.Parent);
-				tab.TabPages.c(tab.ShowCaption);
-				tab.TabPages.d(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
+				tab.TabPages.SetCaptionVisible(tab.ShowCaption);
+				tab.TabPages.SetPageClosable(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
 				if (tab.CanAutoHide)
 				{
-					tab.TabPages.b(C1DockingTabPage.PinButtonPosition.Pinned);
+					tab.TabPages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 				}
 				tab.ResumeLayout();
 				calviNixDock2.DockOrFloatChild(tab, tab.Location);
@@ -1495,12 +1495,12 @@ namespace C1.Win.CalviNix
 					targetDock.ResumeLayout(true);
 					SendBarsToBack(targetDock.Parent);
 
-					tab.TabPages.c(tab.ShowCaption);
-					tab.TabPages.d(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
+					tab.TabPages.SetCaptionVisible(tab.ShowCaption);
+					tab.TabPages.SetPageClosable(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
 
 					if (tab.CanAutoHide)
 					{
-						tab.TabPages.b(C1DockingTabPage.PinButtonPosition.Pinned);
+						tab.TabPages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 					}
 
 					this.DisposeFloatingParent(parent);
@@ -1576,7 +1576,7 @@ namespace C1.Win.CalviNix
 					tab.Dispose();
 				}
 				this.DisposeFloatingParent(parent);
-				targetTab.TabPages.c(targetTab.ShowCaption);
+				targetTab.TabPages.SetCaptionVisible(targetTab.ShowCaption);
 				targetTab.EndUpdate();
 				targetTab.Parent.ResumeLayout(true);
 				if (targetTab.IsDocking && targetTab.Parent.Controls.Count == 1)
@@ -1957,11 +1957,11 @@ namespace C1.Win.CalviNix
 					}
 					tab.Bounds = rectangle;
 
-					tab.TabPages.c(tab.ShowCaption);
-					tab.TabPages.d(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
+					tab.TabPages.SetCaptionVisible(tab.ShowCaption);
+					tab.TabPages.SetPageClosable(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
 					if (tab.CanAutoHide)
 					{
-						tab.TabPages.b(C1DockingTabPage.PinButtonPosition.Pinned);
+						tab.TabPages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 					}
 
 					tab.ResumeLayout();
@@ -2063,7 +2063,7 @@ namespace C1.Win.CalviNix
 				tab.Dispose();
 			}
 			this.DisposeFloatingParent(parent2);
-			targetTab.TabPages.c(targetTab.ShowCaption);
+			targetTab.TabPages.SetCaptionVisible(targetTab.ShowCaption);
 			targetTab.EndUpdate();
 			targetTab.Parent.ResumeLayout();
 			if (targetTab.IsDocking && targetTab.Parent.Controls.Count == 1)
@@ -2403,7 +2403,7 @@ namespace C1.Win.CalviNix
 			AllowTransparency = true;
 			// Docking drags show a blue outline at 25 percent opacity. Float-style drags keep
 			// their background, made partly see-through by the transparency key.
-			if (commandDock.DockingStyle != DockingStyleEnum.Float)
+			if (commandDock.DockingStyle != DockingStyle.Default)
 			{
 				BackgroundImage = null;
 				savedBackColor = BackColor;
@@ -2424,7 +2424,7 @@ namespace C1.Win.CalviNix
 		void MoveTransparentOutline(int x, int y, int width, int height, bool tabPageMode)
 		{
 			Bounds = new Rectangle(x, y, width, height);
-			var isDocking = commandDock != null && commandDock.DockingStyle != DockingStyleEnum.Float;
+			var isDocking = commandDock != null && commandDock.DockingStyle != DockingStyle.Default;
 			UpdateRegion(width, height, tabPageMode, isDocking);
 		}
 		#endregion
