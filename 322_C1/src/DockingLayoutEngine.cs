@@ -391,7 +391,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
           C1DockingTab tab = item.Control as C1DockingTab;
           if (tab != null) {
             // A tab that is sliding in has its selection cleared instead of being laid out.
-            if (tab.SlideState.IsSliding) {
+            if (tab.SlideState.IsShown) {
               tab.ClearSelection(false, true);
             }
             else {

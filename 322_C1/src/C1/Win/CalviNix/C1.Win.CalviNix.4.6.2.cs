@@ -570,7 +570,7 @@ namespace C1.Win.CalviNix
 
             if (_autoSaveLayout)
             {
-                if (_owner is System.Windows.Forms.Form && ((System.Windows.Forms.Form)_owner).Modal && _layoutKeyName.Length > 0 && _commandXML.b(_layoutKeyName).IndexOf("floating=") > 0)
+                if (_owner is System.Windows.Forms.Form && ((System.Windows.Forms.Form)_owner).Modal && _layoutKeyName.Length > 0 && _commandXML.ReadAppSetting(_layoutKeyName).IndexOf("floating=") > 0)
                 {
                     _modalTimer = new GuardedTimer();
                     _modalTimer.Interval = 100;
@@ -1088,8 +1088,8 @@ namespace C1.Win.CalviNix
 
                 if (!_initializing && !DesignMode)
                 {
-                    _commandXML.ej_ = false;
-                    _commandXML.k(_layout);
+                    _commandXML.ResetOnLoad = false;
+                    _commandXML.Restore(_layout);
                 }
             }
         }
@@ -1896,7 +1896,7 @@ namespace C1.Win.CalviNix
                 if (oldChildHolder != null && oldChildHolder.MainMenu != null)
                     oldChildHolder.MainMenu.CommandLinks.RestoreCommands();
 
-                _mainMenu.MdiHandlerRef.b();
+                _mainMenu.MdiHandlerRef.Detach();
             }
 
             if (_unmergedLinks != null)
@@ -1927,7 +1927,7 @@ namespace C1.Win.CalviNix
 
                         VisualStyle = mergedHolder.VisualStyle;
 
-                        mainBar.StyleDescriptor.e(bar.StyleDescriptor, bar.BackColor, bar.ForeColor, bar.BackHiColor, bar.ForeHiColor, mergedHolder.MainMenu.BackgroundImageLayout, mergedHolder.MainMenu.BackgroundImage);
+                        mainBar.StyleDescriptor.CopyWithOverrides(bar.StyleDescriptor, bar.BackColor, bar.ForeColor, bar.BackHiColor, bar.ForeHiColor, mergedHolder.MainMenu.BackgroundImageLayout, mergedHolder.MainMenu.BackgroundImage);
                         _mainMenu.Font = mergedHolder.MainMenu.Font;
                         _mainMenu.ShowToolTips = mergedHolder.MainMenu.ShowToolTips;
                     }
@@ -1942,12 +1942,12 @@ namespace C1.Win.CalviNix
                 _unmergedLinks.AddRange(_mainMenu.CommandLinks);  // backup
                 _mainMenu.CommandLinks.Clear();
 
-                if (_mainMenu.MdiHandlerRef.o && _mergedChild.ControlBox)
-                    _mainMenu.CommandLinks.Add(_mainMenu.MdiHandlerRef.q);
+                if (_mainMenu.MdiHandlerRef.IsAttached && _mergedChild.ControlBox)
+                    _mainMenu.CommandLinks.Add(_mainMenu.MdiHandlerRef.SysMenuLink);
 
                 ((System.Collections.ArrayList)_mainMenu.CommandLinks).AddRange(mergedLinks);
                 if (_mergedChild.WindowState == System.Windows.Forms.FormWindowState.Maximized)
-                    _mainMenu.MdiHandlerRef.a();
+                    _mainMenu.MdiHandlerRef.Attach();
                 _mergedChild.Resize += new System.EventHandler(OnMergedChildResize);
             }
 
@@ -1991,9 +1991,9 @@ namespace C1.Win.CalviNix
         {
             if (((System.Windows.Forms.Form)sender).Visible && _mainMenu != null)
                 if (((System.Windows.Forms.Form)sender).WindowState == System.Windows.Forms.FormWindowState.Maximized)
-                    _mainMenu.MdiHandlerRef.a();
+                    _mainMenu.MdiHandlerRef.Attach();
                 else
-                    _mainMenu.MdiHandlerRef.b();
+                    _mainMenu.MdiHandlerRef.Detach();
         }
 
         /// <include file='Doc/CalviNixHolder.xml' path='CalviNixHolder/GetToolBars/*' />
@@ -2139,7 +2139,7 @@ namespace C1.Win.CalviNix
             {
                 _layout = _commandXML.ToString();
                 if ((_layout.Length > 0) && (_layoutKeyName.Length > 0))
-                    _commandXML.c(_layoutKeyName, _layout);
+                    _commandXML.WriteAppSetting(_layoutKeyName, _layout);
             }
             catch
             {
@@ -2153,9 +2153,9 @@ namespace C1.Win.CalviNix
             {
                 try
                 {
-                    _layout = _commandXML.b(_layoutKeyName);
-                    _commandXML.ej_ = false;
-                    _commandXML.k(_layout);
+                    _layout = _commandXML.ReadAppSetting(_layoutKeyName);
+                    _commandXML.ResetOnLoad = false;
+                    _commandXML.Restore(_layout);
                 }
                 catch
                 {
@@ -2166,8 +2166,8 @@ namespace C1.Win.CalviNix
         /// <include file='Doc/CalviNixHolder.xml' path='CalviNixHolder/LayoutReset/*' />
         public void LayoutReset()
         {
-            _commandXML.ej_ = true;
-            _commandXML.k(_defaultLayout);
+            _commandXML.ResetOnLoad = true;
+            _commandXML.Restore(_defaultLayout);
 
             foreach (CalviNixHolder commandHolder in _associatedHolders)
                 commandHolder.LayoutReset();
@@ -2176,8 +2176,8 @@ namespace C1.Win.CalviNix
         /// <include file='Doc/CalviNixHolder.xml' path='CalviNixHolder/ResetToolbar/*' />
         public void ResetToolbar(string name)
         {
-            _commandXML.ej_ = true;
-            _commandXML.l(_defaultLayout, name);
+            _commandXML.ResetOnLoad = true;
+            _commandXML.RestoreState(_defaultLayout, name);
         }
 
         internal void RaiseLayoutLoad(System.EventArgs e)

@@ -152,7 +152,7 @@ namespace C1.Win.CalviNix
 
 				if (this._tabPageList != null)
 				{
-					_tabPageList.Cleanup();
+					_tabPageList.Dispose();
 					((IDisposable)_tabPageList).Dispose();
 					_tabPageList = null;
 				}
@@ -536,7 +536,7 @@ namespace C1.Win.CalviNix
 					{
 						_hotList = false;
 						if (ValidateSelectedPage())
-							_tabPageList.OnEnter(this._listRect);
+							_tabPageList.ShowMenu(this._listRect);
 					}
 					else if (DesignMode && CalviNix.BarDesignerHelper != null)
 					{

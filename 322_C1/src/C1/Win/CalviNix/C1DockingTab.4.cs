@@ -391,7 +391,7 @@ namespace C1.Win.CalviNix
 		{
 			// Collapses an open slide, but only in auto-hide mode.
 			if (!_locked) 
-				if (_slide.MouseInside)
+				if (_slide.IsShown)
 					ClearSelection(false, false);
 		}
 
@@ -653,7 +653,7 @@ namespace C1.Win.CalviNix
 			OnAutoHidingChanging(autoHideChangingArgs);
 			if (autoHideChangingArgs.Cancel)
 			{
-				if (_slide.MouseInside || !_locked)
+				if (_slide.IsShown || !_locked)
 					_pages.SetPageStyle(C1DockingTabPage.PinButtonPosition.AutoHide);
 				else
 					_pages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
@@ -664,16 +664,16 @@ namespace C1.Win.CalviNix
 			// Pinning clears the selection, docks the tab again, then reselects the slide page,
 			// falling back to 0 when none was active. It all happens inside a slide transition, so
 			// the intermediate states are not animated.
-			if (_slide.MouseInside || !_locked)
+			if (_slide.IsShown || !_locked)
 			{
-                _slide.StartTransition();
+                _slide.Suspend();
                 SetSelectedIndexCore(-1, true, false, false, true);
                 ApplyLockedLayout();
 				_pages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 				if (activeSlideButtonIdx < 0)
 					activeSlideButtonIdx = 0;
                 SetSelectedIndexCore(activeSlideButtonIdx, true, false, false, true);
-                _slide.EndTransition();
+                _slide.Resume();
                 FocusSelectedTab(false);
 			}
 			else
@@ -1473,7 +1473,7 @@ namespace C1.Win.CalviNix
 
             // There is nothing to retract when the slide is not showing, or when a transition is
             // already running.
-            if (_sliding || !_slide.MouseInside)
+            if (_sliding || !_slide.IsShown)
                 return;
 
             _sliding = true;
@@ -1488,14 +1488,14 @@ namespace C1.Win.CalviNix
 				_slideSize = !_masterDock.Horizontal ? _slide.Width : _slide.Height;
 
                 if (fast)
-                    _slide.FastSlideIn();
+                    _slide.HidePanel();
                 else
-                    _slide.SlowSlideIn();
+                    _slide.AnimateHide();
 
 				_masterDock.SuspendLayout();
 				// parent the tab
 
-                C1DockingTabPage tab = _slide.SelectedTab;
+                C1DockingTabPage tab = _slide.GetTabPage();
                 if (tab != null)
                 {
 					// When animating, the form's active control is cleared so the page's focused
@@ -1534,7 +1534,7 @@ namespace C1.Win.CalviNix
                     _slideParenting = false;
                 }
 
-				_slide.EndSlideIn();
+				_slide.CollapseIfIdle();
 				
 				_masterDock.ResumeLayout();
             }

@@ -165,7 +165,7 @@ namespace C1.Win.CalviNix
 				}
 				if(_tabPageList != null)
 				{
-					_tabPageList.SetVisualStyleBase(_visualStyleBase);
+					_tabPageList.SetVisualStyle(_visualStyleBase);
 				}
 				if (_visualStyle != VisualStyle.Custom &&
 					_visualStyle != _visualStyleBase)
@@ -242,7 +242,7 @@ namespace C1.Win.CalviNix
 
 		void IC1StyledControl.AmbientVisualStyleMonitorUpdateRoot()
 		{
-			_ambientVisualStyleMonitor._UpdateRoot();
+			_ambientVisualStyleMonitor.UpdateAmbientRoot();
 		}
 
 		Control IC1StyledControl.Control
@@ -287,7 +287,7 @@ namespace C1.Win.CalviNix
 			if (_useThemes)
 				return false;
 
-			if (_ambientVisualStyleMonitor.HaveAmbientProperty)
+			if (_ambientVisualStyleMonitor.IsEnabled)
 				return false;
 			
 			return VisualStyle != VisualStyle.System; 
@@ -300,13 +300,13 @@ namespace C1.Win.CalviNix
 			
 			// When an ambient visual style is supplied by the container, only the theme state is
 			// cleared; colors and the style are left to the ambient monitor.
-			if (!_ambientVisualStyleMonitor.HaveAmbientProperty)
+			if (!_ambientVisualStyleMonitor.IsEnabled)
 			{
 				ResetColorsAndBackground();
 				VisualStyle = VisualStyle.System;
 
 				// set back to anticipated default value
-				_ambientVisualStyleMonitor._Reset();
+				_ambientVisualStyleMonitor.Refresh();
 			}
 		}
 

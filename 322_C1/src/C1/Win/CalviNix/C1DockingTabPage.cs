@@ -2347,7 +2347,7 @@ namespace C1.Win.CalviNix
 			buttonRect.Y += Top;
 			if (parent != null)
 			{
-				parent.TabPageList.c(buttonRect);
+				parent.TabPageList.ShowMenu(buttonRect);
 			}
 		}
 

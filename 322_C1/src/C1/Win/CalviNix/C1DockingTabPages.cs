@@ -175,7 +175,7 @@ namespace C1.Win.CalviNix
       // Any slid-out page is collapsed before the collection changes, so the slide state never
       // refers to a page that has gone.
       if (OwnerDockingTab != null && OwnerDockingTab.SlideState != null)
-        OwnerDockingTab.SlideState.Collapse(false);
+        OwnerDockingTab.SlideState.RequestHide(false);
 
       base.RemoveAt( index );
 
@@ -192,7 +192,7 @@ namespace C1.Win.CalviNix
       // Collapses a slid-out page before every page is removed. No per-page removed notification
       // is raised here.
       if (OwnerDockingTab != null && OwnerDockingTab.SlideState != null)
-        OwnerDockingTab.SlideState.Collapse(false);
+        OwnerDockingTab.SlideState.RequestHide(false);
 
       base.Clear();
     }

@@ -214,7 +214,8 @@ namespace C1.Win.C1SuperTooltip
 	/// <summary>
 	/// A control that shows its tooltips through a super tooltip component.
 	/// </summary>
-	internal interface ISupportSuperTooltip
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	public interface ISupportSuperTooltip
 	{
 		C1SuperTooltipBase SuperTooltip { get; }
 	}

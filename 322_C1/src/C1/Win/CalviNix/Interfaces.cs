@@ -13,13 +13,12 @@ namespace C1.Win.CalviNix
 	/// What the holder, the links and the popups ask of a bar (main menu, toolbar, menu popup).
 	/// </summary>
 	[EditorBrowsable(EditorBrowsableState.Never)]
-	public interface IBarInternal : ICalviNixBar
+	public interface IBarInternal : ICalviNixBar, C1.Win.C1SuperTooltip.ISupportSuperTooltip
 	{
 		CalviNixLinks CommandLinks { get; }
 		bool HideFirstDelimiter { get; }
 		RightToLeft RightToLeft { get; }
 		bool ShowToolTips { get; }
-		C1SuperTooltipBase SuperTooltip { get; }
 		C1VisibleLinks VisibleLinks { get; }
 		C1VisibleLinks MoreLinks { get; }
 		void ClearExtension();

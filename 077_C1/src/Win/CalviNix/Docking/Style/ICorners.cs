@@ -6,6 +6,8 @@ namespace C1.Win.CalviNix.Docking.Style
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public interface ICorners
 	{
+		int Outer { get; set; }
+
 		/// <summary>
 		/// Corner values for tabs, unpinned tabs, buttons and captions, set independently of one
 		/// another.

@@ -11,6 +11,14 @@ namespace C1.Win.CalviNix.Docking.Style
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public interface IDockingTabStyle
 	{
+		Image PinOnImage { get; }
+
+		Image PinOffImage { get; }
+
+		Image CloseImage { get; }
+
+		Image ListImage { get; }
+
 		ITabAreaStyle TabArea
 		{
 			get;

@@ -7,6 +7,8 @@ namespace C1.Win.CalviNix.Docking.Style
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public interface ITabStyle : IBoxStyle
 	{
+		Point TabMargin { get; set; }
+
 		Font Font
 		{
 			get;

@@ -7,6 +7,8 @@ namespace C1.Win.CalviNix.Docking.Style
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public interface ITabsStyle
 	{
+		TabStyleEnum TabStyle { get; set; }
+
 		/// <summary>
 		/// Returns the tab style for the given State.
 		/// </summary>
