@@ -172,6 +172,48 @@ internal class DockHost : Form
 		_notContainsActiveForm = contains;
 	}
 
+	/// <summary>
+	/// Stops the timer that hides and shows the window with its owner (before the window is given up).
+	/// </summary>
+	internal void StopTimers()
+	{
+		if (_timer != null)
+			_timer.Stop();
+	}
+
+	/// <summary>
+	/// Keeps the window above all windows (a floating toolbar restored from a saved layout).
+	/// </summary>
+	internal void EnablePermanentTopMost()
+	{
+		TopMost = true;
+	}
+
+	/// <summary>
+	/// Lets the window go back to staying above its owner only.
+	/// </summary>
+	internal void OnShownNotTopMost()
+	{
+		TopMost = false;
+	}
+
+	/// <summary>
+	/// The floating bar turned horizontal or vertical: the window is laid out for it again.
+	/// </summary>
+	internal void OnHorizontalPropertyChanged(bool horizontal)
+	{
+		PerformLayout();
+	}
+
+	/// <summary>
+	/// Lays the window out again and repaints it.
+	/// </summary>
+	internal void UpdateLayout()
+	{
+		PerformLayout();
+		Invalidate();
+	}
+
 	#region Internal	
 	public void ShowWithoutActivate()
 	{

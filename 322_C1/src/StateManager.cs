@@ -202,7 +202,7 @@ internal class LayoutSerializer
 		CalviNixDock dock = null;
 		if((parent is DockHost))
 		{
-			dock = ((DockHost)parent).m_dock;
+			dock = ((DockHost)parent).commandDock;
 			bandElement.SetAttribute("floating", 
 				parent.Left.ToString() + PROPERTY_SEPARATOR + parent.Top.ToString() + PROPERTY_SEPARATOR + parent.Width.ToString() + PROPERTY_SEPARATOR + parent.Height.ToString());
 		}
@@ -491,7 +491,7 @@ internal class LayoutSerializer
 								if(tForm != null)
 								{
 									tForm.StopTimers();
-									CalviNixDock.DockManagerInstance.Remove(tForm);
+									CalviNixDock.DockManagerInstance.Unregister(tForm);
 									tForm.Controls.Remove(bar);
 									tForm.Close();
 									tForm.Dispose();
@@ -655,7 +655,7 @@ internal class LayoutSerializer
 					dockParentForm.MdiParent.Activate();
 				else
 					dockParentForm.Activate();
-				CalviNixDock.DockManagerInstance.Add(parentDock, floatForm);
+				CalviNixDock.DockManagerInstance.Register(parentDock, floatForm);
 			}
 			else
 			{

@@ -370,7 +370,7 @@ internal class ToolBarAddIn : BarAddIn
 				{
 					if (m_bar.Parent is DockHost)
 					{
-						clientArea = ((DockHost)m_bar.Parent).GetClientAreaBounds();
+						clientArea = ((DockHost)m_bar.Parent).GetInnerRectangle();
 					}
 					else
 					{

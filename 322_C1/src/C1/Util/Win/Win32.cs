@@ -276,7 +276,7 @@ namespace C1.Util.Win
 
 		#region shcore
 		[DllImport("shcore.dll")]
-		internal static extern int GetDpiForMonitor(IntPtr hmonitor, MONITOR_DPI_TYPE dpiType, out uint dpiX, out uint dpiY);
+		internal static extern int GetDpiForMonitor(IntPtr hmonitor, MONITOR_DPI_TYPE dpiType, out int dpiX, out int dpiY);
 		#endregion
 	}
 }

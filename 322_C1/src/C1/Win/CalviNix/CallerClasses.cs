@@ -1,9 +1,11 @@
-// Written from their callers: the nav bar's panel, the theme element style of the nav bar and the bars, the painter of
-// a bar's themed parts and the nav bar theme's type converter, which stand in no part.
+// Written from their callers: the nav bar's panel and its collection, the theme element style of the nav bar and the
+// bars, the nav bar theme's type converter, the super tooltip contract and the theme reader's background, which stand in
+// no part.
 using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using C1.Win.CalviNix.Localization;
 
 namespace C1.Win.CalviNix
 {
@@ -192,13 +194,6 @@ namespace C1.Win.CalviNix
 		{
 			return Background != null ? Background.CreateBrush(bounds) : null;
 		}
-	}
-
-	/// <summary>
-	/// Paints the themed parts of a bar.
-	/// </summary>
-	internal class BarThemeBase
-	{
 	}
 
 	/// <summary>

@@ -559,7 +559,7 @@ namespace C1.Win.CalviNix {
 				defaultedControls.Clear();
 
 			// The form mappings are removed before base disposal.
-			DockManagerInstance.RemoveDockFormMapping(this);
+			DockManagerInstance.ClearDock(this);
 
 			FloatingDockForm.ClearDockReferences(this);
 
@@ -705,7 +705,7 @@ namespace C1.Win.CalviNix {
 				
 		internal static C1Stack GetFormDocks(Form form)
 		{
-			return DockManagerInstance.GetDockForms(form);
+			return DockManagerInstance.GetFormControls(form);
 		}
 
 		#region ** Paint
@@ -979,7 +979,7 @@ namespace C1.Win.CalviNix {
 
 		// Get windows for merge/split
 		internal C1Stack GetChildDockStack() {
-			return DockManagerInstance.GetManagedForms(this);
+			return DockManagerInstance.GetDockControls(this);
 		}
 		
 		internal void RefreshLayout2() {
@@ -1385,7 +1385,7 @@ namespace C1.Win.CalviNix {
 					ff.SuspendLayout();
 					ff.Controls.Add(child);
 					ff.ResumeLayout(false);
-					ff.ShowFloating();
+					ff.ShowWithoutActivate();
 
 					// After showing the floating host, the owning form, or its MDI parent, is
 					// activated again.
@@ -1396,7 +1396,7 @@ namespace C1.Win.CalviNix {
 						currentForm.Activate();
 					}   
 	 
-					DockManagerInstance.AddDockFormMapping(targetDockForFloating, ff);   
+					DockManagerInstance.Register(targetDockForFloating, ff);   
 				}
 			}
 			// MoveChild: Move Child to another dock
@@ -1430,8 +1430,8 @@ namespace C1.Win.CalviNix {
 					// Remove from parent container - next layout will disinclude parent container
 					if(child.Parent is DockHost) {
 						DockHost parentAsForm = child.Parent as DockHost;
-						parentAsForm.SetFloatHideTracker();
-						DockManagerInstance.RemoveFormMapping(parentAsForm);
+						parentAsForm.StopTimers();
+						DockManagerInstance.Unregister(parentAsForm);
 						// The child is removed before the host is disposed. Disposing a control
 						// also disposes its children, so the order matters.
 						parentAsForm.Controls.Remove(child);
@@ -1480,13 +1480,13 @@ namespace C1.Win.CalviNix {
 				DockHost commandDockForm = childParent as DockHost;
 				if (commandDockForm != null)
 				{
-					C1Stack dkstack = CollectDocks(commandDockForm.ControlTabsOnMargin, typeof(CalviNixDock), null);
+					C1Stack dkstack = CollectDocks(commandDockForm.CommandDock, typeof(CalviNixDock), null);
 					if (dkstack.Count > 0)
 					{
 						CalviNixDock cDk = (CalviNixDock)dkstack.Top;
 						
-						commandDockForm.SetFloatHideTracker();
-						DockManagerInstance.RemoveFormMapping(commandDockForm);
+						commandDockForm.StopTimers();
+						DockManagerInstance.Unregister(commandDockForm);
 						childParent.Controls.Remove(child);
 						commandDockForm.Close();
 						commandDockForm.Dispose();

@@ -885,7 +885,7 @@ namespace C1.Win.CalviNix
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public bool IsMoreLink
 		{
-			get { return IsServiceLink && !(this is MoreCommandLink) && Command is CalviNixMenu; }
+			get { return IsServiceLink && !(this is ToolBarCustomizeLink) && Command is CalviNixMenu; }
 		}
 		#endregion
 
@@ -1112,8 +1112,8 @@ namespace C1.Win.CalviNix
         {
             get
             {
-                if (DragDropHelper.IsActive)
-                    return DragDropHelper.IsHighlighting(this);
+                if (CommandLinkDragger.IsActive)
+                    return CommandLinkDragger.IsHighlighting(this);
 
                 // This assumes a bar is set directly; it throws when _bar is null.
                 if (_bar.DesignMode && CalviNix.BarDesignerHelper != null)
@@ -1143,7 +1143,7 @@ namespace C1.Win.CalviNix
         {
             get
             {
-                return (DragDropHelper.IsDraggedLink(this) && Bar.AllowDragDrop);
+                return (CommandLinkDragger.IsDraggedLink(this) && Bar.AllowDragDrop);
             }
         }
 
@@ -1999,7 +1999,7 @@ namespace C1.Win.CalviNix
 				}
                    
                 // draw submenu arrow or extension arrow
-				if (this is MoreCommandLink)
+				if (this is ToolBarCustomizeLink)
 				{
                     renderer.DrawToolBarExtension(this, g, _arrowRect);
 				}

@@ -173,19 +173,19 @@ namespace C1.Win.CalviNix
 
         private void LinksChanged(object sender, OwnerChangedEventArgs e)
         {
-            if (e.OldLinks != null && e.OldLinks is CalviNixMenu)
+            if (e.OldBar != null && e.OldBar is CalviNixMenu)
             {
-                ((CalviNixMenu)e.OldLinks).Popup -= new EventHandler(popupHandler);
-                ((CalviNixMenu)e.OldLinks).Closed -= new EventHandler(closedHandler);
-                RemoveInsertedContent((CalviNixMenu)e.OldLinks);
+                ((CalviNixMenu)e.OldBar).Popup -= new EventHandler(popupHandler);
+                ((CalviNixMenu)e.OldBar).Closed -= new EventHandler(closedHandler);
+                RemoveInsertedContent((CalviNixMenu)e.OldBar);
             }
 
-            if (e.NewLinks != null)
+            if (e.NewBar != null)
             {
-                if (e.NewLinks is CalviNixMenu)
+                if (e.NewBar is CalviNixMenu)
                 {
-                    ((CalviNixMenu)e.NewLinks).Popup += new EventHandler(popupHandler);
-                    ((CalviNixMenu)e.NewLinks).Closed += new EventHandler(closedHandler);
+                    ((CalviNixMenu)e.NewBar).Popup += new EventHandler(popupHandler);
+                    ((CalviNixMenu)e.NewBar).Closed += new EventHandler(closedHandler);
                 }
                 else
                     throw new CalviNixException(Strings.MdiListInSubmenusOnly);

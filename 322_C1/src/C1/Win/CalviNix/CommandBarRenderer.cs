@@ -621,9 +621,9 @@ namespace C1.Win.CalviNix
 				// bold part
 				g.FillPolygon( b, pts );
 
-				// Only the filled triangle is drawn for a MoreCommandLink. The double arrow is
+				// Only the filled triangle is drawn for a ToolBarCustomizeLink. The double arrow is
 				// skipped.
-				if ( !( cl is MoreCommandLink ) )
+				if ( !( cl is ToolBarCustomizeLink ) )
 				{
 					// calc size
 					int size = ( r.Width + 2 ) / 4;
@@ -678,7 +678,7 @@ namespace C1.Win.CalviNix
 				g.FillPolygon( b, pts );
 
 				// upper arrow stuff
-				if ( !( cl is MoreCommandLink ) )
+				if ( !( cl is ToolBarCustomizeLink ) )
 				{
 					// smaller size
 					size = r.Height / 4;

@@ -740,13 +740,13 @@ namespace C1.Win.CalviNix
 			}
 		}
 
-		internal BarThemeBase Painter
+		internal ThemeBrush Painter
 		{
 			get { return _barTheme; }
 			set { _barTheme = value; }
 		}
 
-		BarThemeBase _barTheme;
+		ThemeBrush _barTheme;
 
 		internal void Draw(Graphics g)
 		{
@@ -758,7 +758,7 @@ namespace C1.Win.CalviNix
 			// A theme brush takes precedence. The gradient from the two bar colours is used only
 			// when the painter supplies none.
 			if (Painter != null)
-				brush = Painter.GetThemeSideCaptionBrush(_crect);
+				brush = Painter.CreateBrush(_crect);
 			if (brush == null)
 				brush = new LinearGradientBrush(_crect, BarGradientBegin, BarGradientEnd, GradientDirection);
 			CalviNixMenu menu = this._bar as CalviNixMenu;
