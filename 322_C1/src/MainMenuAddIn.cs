@@ -111,7 +111,7 @@ internal class MainMenuAddIn : BarAddIn
 			return;
 		}
 
-		if (_bar.CommandHolder == null || _bar.CommandHolder.cw_)
+		if (_bar.CommandHolder == null || _bar.CommandHolder.IsInitializing)
 		{
 			if (!_bar.DesignMode)
 			{
@@ -141,7 +141,7 @@ internal class MainMenuAddIn : BarAddIn
 			// assignment run on every pass when RightToLeft is not No.
 			bool heightChanged = (_bar).Control.Height != newh ||
 				Bar.RightToLeft != RightToLeft.No;
-			bool change = heightChanged || _lastMoreIndex != _moreIndex || _bar.CommandLinks.h() ||
+			bool change = heightChanged || _lastMoreIndex != _moreIndex || _bar.CommandLinks.AnyUnused() ||
 				arr1.Length != _wrapPositions.Length;
 			if (!change)
 			{
@@ -168,7 +168,7 @@ internal class MainMenuAddIn : BarAddIn
 					EnsureMoreLink(_moreIndex);
 				}
 
-				_bar.CommandLinks.g(true);
+				_bar.CommandLinks.SetAllUsed(true);
 			}
 			_lastMoreIndex = _moreIndex;
 
@@ -558,7 +558,7 @@ internal class MainMenuAddIn : BarAddIn
 			}
 
 			// Runs only when a "More" link already exists.
-			_bar.CommandLinks.j();
+			_bar.CommandLinks.SortIfNeeded();
 		}
 
 		_updatingLayout--;

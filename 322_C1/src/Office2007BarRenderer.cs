@@ -466,14 +466,14 @@ internal class Office2007BarRenderer : CommandBarRenderer
         CalviNixMenu menu = link.Bar as CalviNixMenu;
         // With rounded menu corners and no side caption, the first item rounds the image bar's
         // first corner and the last item its third. Items in between stay square.
-        if (menu != null && !menu.SideCaption.u && menu.Corners > 0)
+        if (menu != null && !menu.SideCaption.HasBounds && menu.Corners > 0)
         {
             Corners corners = default(Corners);
-            if (link.di_[0] == link)
+            if (link.ParentLinks[0] == link)
             {
                 corners = new Corners(menu.Corners, 0, 0, 0);
             }
-            else if (link.di_[link.di_.Count - 1] == link)
+            else if (link.ParentLinks[link.ParentLinks.Count - 1] == link)
             {
                 corners = new Corners(0, 0, menu.Corners, 0);
             }

@@ -332,10 +332,10 @@ internal class LayoutSerializer
 
 	private XmlNode GetXmlNodeByBarName(string recentName, string latestName)
 	{
-		if(MiscHelper.IsEmptyString(_holder.m_restoreInfo))
+		if(MiscHelper.IsEmptyString(_holder.ActualLayout))
 			return null;
 		XmlDocument doc = new XmlDocument();
-		doc.LoadXml(_holder.m_restoreInfo);
+		doc.LoadXml(_holder.ActualLayout);
 		XmlNode barsList;
 		try
 		{
@@ -480,7 +480,7 @@ internal class LayoutSerializer
 						{
 							if(bar.Movable)
 							{
-								bar.VisibleLinksInternal.DoRemove(true);
+								bar.VisibleLinksInternal.UnmergeLinks(true);
 								bar.Dispose();
 							}
 							else if (bar.Floating)
@@ -496,7 +496,7 @@ internal class LayoutSerializer
 									tForm.Close();
 									tForm.Dispose();
 								}
-								bar.VisibleLinksInternal.DoRemove(true);
+								bar.VisibleLinksInternal.UnmergeLinks(true);
 								bar.Dispose();
 							}
 						}
@@ -813,7 +813,7 @@ internal class LayoutSerializer
 							catch{}
 						}
 					}
-					menu.CommandLinks.CheckMenuLinks();
+					menu.CommandLinks.SortIfNeeded();
 				}
 			}
 		}

@@ -346,7 +346,7 @@ internal class ToolBarAddIn : BarAddIn
 			_bar.VisibleLinks.AddRange(_bar.CommandLinks);
 			return;
 		}
-		if (_bar.CommandHolder == null || _bar.CommandHolder.IsDisposing)
+		if (_bar.CommandHolder == null || _bar.CommandHolder.IsDisposed)
 		{
 			if (!_bar.DesignMode)
 				return;
@@ -416,7 +416,7 @@ internal class ToolBarAddIn : BarAddIn
 			{
 				clientArea = m_bar.ClientRectangle;
 			}
-			if (_bar.CommandLinks.HaveHidden() || CustMode)
+			if (_bar.CommandLinks.AnyUnused() || CustMode)
 			{
 				// Setting the old index to -2, which the current index can never equal (it is at
 				// least -1), forces the "more" menu to be rebuilt.
@@ -444,11 +444,11 @@ internal class ToolBarAddIn : BarAddIn
 					// The menu is emptied first, the layout is measured again, and then the menu
 					// is refilled from the new split index.
 					RebuildMoreMenu();
-					m_bar.CommandLinks.SuspendUpdate(true);
+					m_bar.CommandLinks.SetAllUsed(true);
 					prefSize = MeasureLayout(clientArea);
 					if (m_dropDownLinkIndex >= 0)
 						GetMoreCLForBar(m_dropDownLinkIndex);
-					m_bar.CommandLinks.SuspendUpdate(true);
+					m_bar.CommandLinks.SetAllUsed(true);
 				}
 				if (!m_layoutChanged)
 				{
@@ -1053,7 +1053,7 @@ internal class ToolBarAddIn : BarAddIn
 			if (menu != null && menu.CommandLinks.Count > 0)
 			{
 				menu.CommandLinks.ClearAll();
-				this.m_bar.CommandLinks.UpdateCommands();
+				this.m_bar.CommandLinks.RestoreCommands();
 			}
 			if (m_bar.CustomizeButton && m_customizeLink != null)
 			{

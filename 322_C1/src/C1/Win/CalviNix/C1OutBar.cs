@@ -2312,7 +2312,7 @@ namespace C1.Win.CalviNix
 				{
 					if ( page.ToolBar != null )
 					{
-						page.ToolBar.CommandLinks.HandleSizeChange( false );
+						page.ToolBar.CommandLinks.SetAllUsed( false );
 					}
 				}
 			}

@@ -764,7 +764,7 @@ namespace C1.Win.CalviNix {
 			// Adjust vertical toolbar lengths
 			foreach (Control c in this.Controls)
 				if (c is C1ToolBar)
-					((C1ToolBar)c).CommandLinks.DockChange(false);
+					((C1ToolBar)c).CommandLinks.SetAllUsed(false);
 
 			base.OnDockChanged(e);
 			this.ResumeLayout(true);

@@ -2107,7 +2107,7 @@ namespace C1.Win.CalviNix
             CalviNixHolder.s_clickOrder++;
 
             if (Command.Owner != null)
-                Command.Owner.dc_ = false;
+                Command.Owner.ShowNonRecentLinks = false;
 
             if (mb.ParentLink != null)
                 mb.ParentLink.RecordClick();

@@ -69,12 +69,12 @@ namespace C1.Win.CalviNix
         CalviNixLink CheckCircularReferences(object o)
         {
             CalviNixLink link = GetCommandLink(o);
-            CalviNixLinks links = link.Links;
+            CalviNixLinks links = link.ParentLinks;
             // When the link is already in this list, the Remove call re-enters RemoveAt and
             // triggers a bar refresh before the link is added back.
             if (links != null)
                 links.Remove(link);
-            link.Links = this;
+            link.ParentLinks = this;
             return link;
         }
 
@@ -83,9 +83,9 @@ namespace C1.Win.CalviNix
             // Resets a link that is leaving this list: it clears the measured flag and the bounds,
             // and detaches the nested control. Links is cleared only when this list owns the link.
             link.IsMeasured = false;
-            if (link.Links != null)
-                if (link.Links == this)
-                    link.Links = null;
+            if (link.ParentLinks != null)
+                if (link.ParentLinks == this)
+                    link.ParentLinks = null;
             link.SetBounds(Rectangle.Empty);
             link.PositionNestedControl(Rectangle.Empty);
             link.DetachNestedControl(true);
@@ -115,7 +115,7 @@ namespace C1.Win.CalviNix
             _bar.VisibleLinks.Clear();
             for (int i = 0; i < Count; i++)
             {
-                this[i].Links = null;
+                this[i].ParentLinks = null;
                 // Only links cloned for a merge lose their Command; the commands of original links
                 // are left attached.
                 if (this[i].IsClonedForMerge)
@@ -149,7 +149,7 @@ namespace C1.Win.CalviNix
             _bar.VisibleLinks.Clear();
             for (int i = 0; i < Count; i++)
             {
-                this[i].Links = null;
+                this[i].ParentLinks = null;
                 this[i].Command = null;
             }
             base.Clear();

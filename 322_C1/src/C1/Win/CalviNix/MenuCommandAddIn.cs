@@ -125,7 +125,7 @@ namespace C1.Win.CalviNix
 				{
 					this._recentThreshold = 100;
 				}
-				this._showAllRecent = holder.dc_;
+				this._showAllRecent = holder.ShowNonRecentLinks;
 			}
 			base.CalcPadding(g);
 		}
@@ -208,12 +208,12 @@ namespace C1.Win.CalviNix
 			{
 				if(_bar.RightToLeft == RightToLeft.No)
 				{
-					((CalviNixMenu)_bar).SideCaption.b(new Rectangle(layoutPoint.X, layoutPoint.Y, this._sideCaptionWidth, layoutSize.Height));
+					((CalviNixMenu)_bar).SideCaption.LayoutParts(new Rectangle(layoutPoint.X, layoutPoint.Y, this._sideCaptionWidth, layoutSize.Height));
 					layoutPoint.X += this._sideCaptionWidth;
 				}
 				else
 				{
-					((CalviNixMenu)_bar).SideCaption.b(new Rectangle(layoutPoint.X + layoutSize.Width - this._sideCaptionWidth, layoutPoint.Y, this._sideCaptionWidth, layoutSize.Height));
+					((CalviNixMenu)_bar).SideCaption.LayoutParts(new Rectangle(layoutPoint.X + layoutSize.Width - this._sideCaptionWidth, layoutPoint.Y, this._sideCaptionWidth, layoutSize.Height));
 				}
 			}
 			if(((CalviNixMenu)Bar).LargeMenuDisplay == LargeMenuDisplayEnum.Wrap && !this._hideNonRecent)
@@ -294,7 +294,7 @@ namespace C1.Win.CalviNix
 
 			// VisibleLinks is rebuilt, and the scroll states queried again, only when the visible
 			// set has changed.
-			if(!_bar.VisibleLinks.f(this._visibleItems))
+			if(!_bar.VisibleLinks.MatchesLinks(this._visibleItems))
 			{
 				this._bar.VisibleLinks.ClearBase();
 				this._bar.VisibleLinks.AddRange(this._visibleItems);
@@ -321,7 +321,7 @@ namespace C1.Win.CalviNix
 			CalviNixHolder holder = CalviNixHolder.GetHolder(_bar);
 			if(holder != null)
 			{
-				totalRect = holder.dd_;
+				totalRect = holder.ScreenRect;
 			}
 			if(tabVert)
 			{
@@ -612,7 +612,7 @@ namespace C1.Win.CalviNix
 			this._scrollUpShown = this._scrollDownShown = false;
 			if(this._popup == null)
 			{
-				this.Bar.CommandLinks.i();
+				this.Bar.CommandLinks.UpdateRecency();
 				if(this._bar.DesignMode)
 				{
 					if(CalviNix.BarDesignerHelper != null)
@@ -627,10 +627,10 @@ namespace C1.Win.CalviNix
 				if(this._popup != null)
 				{
 					Graphics g = System.Drawing.Graphics.FromHwnd(IntPtr.Zero);
-					this.Bar.VisibleLinks.g();
+					this.Bar.VisibleLinks.ClearLinkState();
 					if(this._layoutFont == null || !this._layoutFont.Equals(((IC1StyledControl)this.Bar).Font))
 					{
-						this.Bar.CommandLinks.g(false);
+						this.Bar.CommandLinks.SetAllUsed(false);
 					}
 					this.LayoutItems(g);
 					g.Dispose();
@@ -697,7 +697,7 @@ namespace C1.Win.CalviNix
 
 			if(this._sideCaptionWidth > 0)
 			{
-				((CalviNixMenu)this._bar).SideCaption.c(e.Graphics);
+				((CalviNixMenu)this._bar).SideCaption.Draw(e.Graphics);
 			}
 
 			foreach(CalviNixLink cl in this._bar.VisibleLinks)
@@ -849,8 +849,8 @@ namespace C1.Win.CalviNix
 			else
 			{
 				CalviNixHolder holder = CalviNixHolder.GetHolder(this._bar);
-				holder.dc_ = true;
-				this._bar.CommandLinks.g(false);
+				holder.ShowNonRecentLinks = true;
+				this._bar.CommandLinks.SetAllUsed(false);
 				this.RecalcRefresh();
 			}
 		}
@@ -888,8 +888,8 @@ namespace C1.Win.CalviNix
 			else
 			{
 				CalviNixHolder holder = CalviNixHolder.GetHolder(this._bar);
-				holder.dc_ = true;
-				this._bar.CommandLinks.g(false);
+				holder.ShowNonRecentLinks = true;
+				this._bar.CommandLinks.SetAllUsed(false);
 				this.RecalcRefresh();
 			}
 		}
@@ -944,9 +944,9 @@ namespace C1.Win.CalviNix
 				{
 					if(this._hoverLink.Command.Owner != null)
 					{
-						this._hoverLink.Command.Owner.dc_ = true;
+						this._hoverLink.Command.Owner.ShowNonRecentLinks = true;
 					}
-					this._hoverBar.CommandLinks.g(false);
+					this._hoverBar.CommandLinks.SetAllUsed(false);
 					this.RecalcRefresh();
 				}
 			}

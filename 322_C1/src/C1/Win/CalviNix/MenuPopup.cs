@@ -190,7 +190,7 @@ namespace C1.Win.CalviNix
 			// Animation settings come only from a focused holder that has no Site, which excludes
 			// holders sited on a design surface.
 			if ( host != null && host.Site == null ) {
-				_animate = host.AnimateMenus;
+				_animate = host.IsMenuAnimationEnabled;
 				_animationFlags = host.MenuAnimationFlags;
 			}
 
@@ -340,7 +340,7 @@ namespace C1.Win.CalviNix
 		{
 			// Item states are reset so no item of this menu still looks hot or pressed if the menu
 			// is shown again.
-			_barAddIn.Bar.VisibleLinks.ResetStates( true );
+			_barAddIn.Bar.VisibleLinks.ClearLinkState();
 
 			if ( _parentCommandLink != null )
 			{

@@ -145,9 +145,9 @@ namespace C1.Win.CalviNix
 
 			// Updates to the visible links are suspended around Dispose and resumed afterwards, so
 			// link changes made while the toolbar is torn down are batched.
-			toolbar.VisibleLinksInternal.BeginUpdate(false);
+			toolbar.VisibleLinksInternal.UnmergeLinks(false);
 			toolbar.Dispose();			
-			toolbar.VisibleLinksInternal.EndUpdate();
+			toolbar.VisibleLinksInternal.MergeLinks();
 
 			// The host popup is captured before disposal and closed afterwards, so a floating
 			// toolbar does not leave an empty window behind.
