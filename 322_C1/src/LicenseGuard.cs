@@ -42,7 +42,7 @@ internal static class LicenseGuard
 		}
 
 		// OR-ed in so that one record that asks for the warning keeps it on for all later calls.
-		_showWarning |= pi.binSerNeedShowWarning;
+		_showWarning |= pi.IsNagSuppressed;
 	}
 
 	/// <summary>
@@ -70,7 +70,7 @@ internal static class LicenseGuard
 			pi = new LicenseRecord( licensee, Assembly.GetExecutingAssembly() );
 		}
 
-		_showWarning |= pi.binSerNeedShowWarning;
+		_showWarning |= pi.IsNagSuppressed;
 	}
 }
 #endregion

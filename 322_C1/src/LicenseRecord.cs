@@ -22,6 +22,14 @@ internal class LicenseRecord : License
         Status = status;
     }
 
+    /// <summary>
+    /// The record kept when the licence provider fails with anything but a licence exception: the assembly's
+    /// signature could not be checked.
+    /// </summary>
+    internal LicenseRecord(Type type, System.Reflection.Assembly assembly) : this(type, LicStatusTypeStatus.LIC_BADSIG)
+    {
+    }
+
     public override void Dispose()
     {
     }

@@ -91,7 +91,7 @@ internal class Office2007TabRenderer : DockingTabRenderer
 		// non-legacy choices below.
 		if (descriptor.IsLegacyLayout)
 		{
-			tabBrush = Office2007ThemeRenderer.CreateBrush3(descriptor.TabColor.tabSelectedBrush, tabRect);
+			tabBrush = Office2007ThemeRenderer.CreateBrush3(descriptor.TabColor.TabTheme, tabRect);
 		}
 
 		if (tabBrush == null)
@@ -375,7 +375,7 @@ internal class Office2007TabRenderer : DockingTabRenderer
 			}
 			else
 			{
-				NavBarElementStyle brush = (activeControl) ? descriptor.TabColor.captionActiveBrush : descriptor.TabColor.captionNormalBrush;
+				NavBarElementStyle brush = (activeControl) ? descriptor.TabColor.CaptionInactiveTheme : descriptor.TabColor.TabAreaTheme;
 				r.Inflate(-1, -1);
 				Brush brush4 = brush.CreateBrush(r);
 				if (brush4 != null)
@@ -441,15 +441,15 @@ internal class Office2007TabRenderer : DockingTabRenderer
 		switch (buttonState)
 		{
 			case HotArrowTarget.TabArea:
-				return descriptor.TabColor.HotArrowTabAreaBackground.GetBrush(rButton);
+				return descriptor.TabColor.HotArrowTheme.CreateBrush(rButton);
 			case HotArrowTarget.Border:
-				return descriptor.TabColor.HotArrowBackground.GetBrush(rButton);
+				return descriptor.TabColor.HotArrowSelectedTheme.CreateBrush(rButton);
 			case HotArrowTarget.Selected:
-				return descriptor.TabColor.HotArrowSelectedBackground.GetBrush(rButton);
+				return descriptor.TabColor.CaptionNormalTheme.CreateBrush(rButton);
 			case HotArrowTarget.CaptionNormal:
-				return descriptor.TabColor.HotArrowCaptionNormalBackground.GetBrush(rButton);
+				return descriptor.TabColor.CaptionActiveTheme.CreateBrush(rButton);
 			case HotArrowTarget.CaptionActive:
-				return descriptor.TabColor.HotArrowCaptionActiveBackground.GetBrush(rButton);
+				return descriptor.TabColor.ButtonTheme.CreateBrush(rButton);
 		}
 		return null;
 	}
@@ -916,7 +916,7 @@ internal class Office2007TabRenderer : DockingTabRenderer
 			else
 			{
 				Rectangle r1 = r;
-				brush = (selected) ? descriptor.TabColor.buttonSelectedBrush.GetBrush(r1) : descriptor.TabColor.buttonNormalBrush.GetBrush(r1);
+				brush = (selected) ? descriptor.TabColor.ButtonSelectedTheme.GetBrush(r1) : descriptor.TabColor.ButtonNormalTheme.GetBrush(r1);
 			}
 			if (brush != null)
 			{

@@ -125,7 +125,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         // border stays.
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Bar\\Border"))
         {
-            barColors.Border.a(m_themeReader, m_internalPath + "Bar\\Border");
+            barColors.Border.LoadFrom(m_themeReader, m_internalPath + "Bar\\Border");
         }
 
         // The corner setting is an integer and is only assigned when present, because GetInt has
@@ -166,7 +166,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
 
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Buttons\\Normal\\Border"))
         {
-            barColors.Border.a(m_themeReader, m_internalPath + "Buttons\\Normal\\Border");
+            barColors.Border.LoadFrom(m_themeReader, m_internalPath + "Buttons\\Normal\\Border");
         }
 
         if (m_themeReader.HasValue(m_internalPath + "Buttons\\Normal\\Corners"))
@@ -198,7 +198,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
         barColors.TopDownPositions = new float[] { 0.0f, 1.0f };
         barColors.Theme.Background = m_themeReader.GetBackground(m_internalPath + "Buttons\\Hot\\TopDownColors\\Background");
 
-        barColors.Border.a(m_themeReader, m_internalPath + "Buttons\\Hot\\Border");
+        barColors.Border.LoadFrom(m_themeReader, m_internalPath + "Buttons\\Hot\\Border");
 
         if (m_themeReader.HasValue(m_internalPath + "Buttons\\Hot\\Corners"))
         {
@@ -231,7 +231,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
 
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Buttons\\HotChecked\\Border"))
         {
-            barColors.Border.a(m_themeReader, m_internalPath + "Buttons\\HotChecked\\Border");
+            barColors.Border.LoadFrom(m_themeReader, m_internalPath + "Buttons\\HotChecked\\Border");
         }
 
         if (m_themeReader.HasValue(m_internalPath + "Buttons\\HotChecked\\Corners"))
@@ -265,7 +265,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
 
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Buttons\\Pressed\\Border"))
         {
-            barColors.Border.a(m_themeReader, m_internalPath + "Buttons\\Pressed\\Border");
+            barColors.Border.LoadFrom(m_themeReader, m_internalPath + "Buttons\\Pressed\\Border");
         }
 
         if (m_themeReader.HasValue(m_internalPath + "Buttons\\Pressed\\Corners"))
@@ -299,7 +299,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
 
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Buttons\\Disabled\\Border"))
         {
-            barColors.Border.a(m_themeReader, m_internalPath + "Buttons\\Disabled\\Border");
+            barColors.Border.LoadFrom(m_themeReader, m_internalPath + "Buttons\\Disabled\\Border");
         }
 
         if (m_themeReader.HasValue(m_internalPath + "Buttons\\Disabled\\Corners"))
@@ -333,7 +333,7 @@ internal class Office2007ThemeRenderer : Office2007BlueStyle
 
         if (!m_themeReader.IsTreeEmpty(m_internalPath + "Buttons\\Checked\\Border"))
         {
-            barColors.Border.a(m_themeReader, m_internalPath + "Buttons\\Checked\\Border");
+            barColors.Border.LoadFrom(m_themeReader, m_internalPath + "Buttons\\Checked\\Border");
         }
 
         if (m_themeReader.HasValue(m_internalPath + "Buttons\\Checked\\Corners"))

@@ -2470,7 +2470,7 @@ namespace C1.Win.CalviNix {
 			{
 				// The validator set up in InitToolBar decides whether the new flags may replace
 				// the current ones. Values it rejects are ignored.
-				if (_updateValidator.IsMatch(this._customizeOptions, value))
+				if (_updateValidator.AreEqual(this._customizeOptions, value))
 				{
 					this._customizeOptions = value;
 				}

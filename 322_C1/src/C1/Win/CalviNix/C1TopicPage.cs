@@ -1481,7 +1481,7 @@ namespace C1.Win.CalviNix
 			get
 			{
 				// A page is animating while the bar's layout engine still holds it.
-				return TopicBar != null && TopicBar.LayoutEngine.Contains(this);
+				return TopicBar != null && TopicBar.LayoutEngine.HasFadeFor(this);
 			}
 		}
 		#endregion
@@ -1520,7 +1520,7 @@ namespace C1.Win.CalviNix
 			else
 			{
 				if (TopicBar != null)
-					TopicBar.LayoutEngine.Add(this, invalidRect);
+					TopicBar.LayoutEngine.StartFade(this, invalidRect);
 			}
 		}
 

@@ -41,6 +41,23 @@ namespace C1.Win.CalviNix
 		#region Constructor
 
 		/// <summary>
+		/// The button styles by the button state that the renderers compute (hot and checked draw as checked).
+		/// </summary>
+		internal System.Collections.Generic.Dictionary<C1.Util.Win.TOOLBAR, NavBarButtonStyle> StateStyles
+		{
+			get
+			{
+				var styles = new System.Collections.Generic.Dictionary<C1.Util.Win.TOOLBAR, NavBarButtonStyle>();
+				styles[C1.Util.Win.TOOLBAR.TS_NORMAL] = Normal;
+				styles[C1.Util.Win.TOOLBAR.TS_HOT] = Highlighted;
+				styles[C1.Util.Win.TOOLBAR.TS_CHECKED] = Checked;
+				styles[C1.Util.Win.TOOLBAR.TS_HOTCHECKED] = Checked;
+				styles[C1.Util.Win.TOOLBAR.TS_PRESSED] = Pressed;
+				return styles;
+			}
+		}
+
+		/// <summary>
 		/// Initializes a new instance of the 
 		/// <see cref="NavBarButtonStyle"/> class.
 		/// </summary>

@@ -468,7 +468,7 @@ namespace C1.Win.CalviNix
 		private void BeginResize()
 		{
 			C1DockingTab.GlobalFlag = true;
-			C1DockingTab.CurrentThreadSplitter.a(this, dockingTab.SplitterWidth, resizeEdge, true);
+			C1DockingTab.CurrentThreadSplitter.Attach(this, dockingTab.SplitterWidth, resizeEdge, true);
 		}
 
 		// Disables animation of any windowless labels, which have the nasty effect of rendering the control's ancestor background image.

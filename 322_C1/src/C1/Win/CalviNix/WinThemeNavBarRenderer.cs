@@ -181,7 +181,7 @@ namespace C1.Win.CalviNix
 			C1NavBarButton button = (C1NavBarButton)navBar.Buttons[index];
 			if (button.Text.Length > 0)
 			{
-				TOOLBAR state = Office2007NavBarRenderer.GetButtonState(navBar, index);
+				TOOLBAR state = Office2007NavBarRenderer.ToTOOLBAR(navBar, index);
 				DrawString(
 					navBar,
 					g, 
