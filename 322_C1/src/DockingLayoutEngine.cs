@@ -286,7 +286,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
     // With auto-size on and no gap found, the item goes after the outer edge of the last stack,
     // starting a new row or column.
     if (progress == null && AutoSize && _stacks.Count > 0) {
-      progress = new Point(((DockGroup)_stacks[_stacks.Count - 1]).StackPosition, 0);
+      progress = new Point(((DockGroup)_stacks[_stacks.Count - 1]).End, 0);
     }
 
     if (progress != null) {
@@ -1024,7 +1024,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
   private int GetOtherStackSize() {
     int lengthAccumulator = 0;
     if (_stacks.Count > 1) {
-      lengthAccumulator = ((DockGroup)_stacks[_stacks.Count - 1]).StackPosition - ((DockGroup)_stacks[1]).StackRoot;
+      lengthAccumulator = ((DockGroup)_stacks[_stacks.Count - 1]).End - ((DockGroup)_stacks[1]).Start;
     }
     return lengthAccumulator;
   }
@@ -1043,7 +1043,7 @@ internal class DockingLayoutEngine : System.Windows.Forms.Layout.LayoutEngine {
         size = stack.End;
       }
       else if (stack.Mode != DockKind.Bar) {
-        size = ((DockGroup)_stacks[_stacks.Count - 1]).StackPosition - stack.Start;
+        size = ((DockGroup)_stacks[_stacks.Count - 1]).End - stack.Start;
         break;
       }
     }

@@ -916,7 +916,7 @@ internal class Office2007TabRenderer : DockingTabRenderer
 			else
 			{
 				Rectangle r1 = r;
-				brush = (selected) ? descriptor.TabColor.ButtonSelectedTheme.GetBrush(r1) : descriptor.TabColor.ButtonNormalTheme.GetBrush(r1);
+				brush = (selected) ? descriptor.TabColor.ButtonSelectedTheme.CreateBrush(r1) : descriptor.TabColor.ButtonNormalTheme.CreateBrush(r1);
 			}
 			if (brush != null)
 			{

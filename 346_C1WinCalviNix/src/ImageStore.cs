@@ -7,51 +7,51 @@ namespace C1.Win.CalviNix
 {
     internal static class ImageStore
     {
-		public static readonly Image ArrowUp                   = Utils.GetImageFromResource("ArrowUp.bmp");
-		public static readonly Image ArrowDown                 = Utils.GetImageFromResource("ArrowDown.bmp");
-		public static readonly Image Blank                     = Utils.GetImageFromResource("Blank.bmp");
-		public static readonly Image BlankSmall                = Utils.GetImageFromResource("BlankSmall.bmp");
-        public static readonly Image NewPage                   = Utils.GetImageFromResource("NewPage.png");
-        public static readonly Image EditPages                 = Utils.GetImageFromResource("EditPages.png");
-        public static readonly Image TabArea                   = Utils.GetImageFromResource("TabArea.png");
-        public static readonly Image AppearanceProp            = Utils.GetImageFromResource("AppearanceProp.png");
-        public static readonly Image BehaviorProp              = Utils.GetImageFromResource("BehaviorProp.png");
-        public static readonly Image ColorProp                 = Utils.GetImageFromResource("ColorProp.png");
-        public static readonly Image Props                     = Utils.GetImageFromResource("Props.png");
-        public static readonly Image NewToolBar                = Utils.GetImageFromResource("NewToolBar.png");
-        public static readonly Image LinkProp                  = Utils.GetImageFromResource("LinkProp.png");
-        public static readonly Image CommandProp               = Utils.GetImageFromResource("CommandProp.png");
-        public static readonly Image Delete                    = Utils.GetImageFromResource("Delete.png");
-        public static readonly Image Layout                    = Utils.GetImageFromResource("Layout.png");
-        public static readonly Image NewLink                   = Utils.GetImageFromResource("NewLink.png");
-		public static readonly Image LinkCommand               = Utils.GetImageFromResource("LinkCommand.png");
-        public static readonly Image EditLinks                 = Utils.GetImageFromResource("EditLinks.png");
-        public static readonly Image DelLink                   = Utils.GetImageFromResource("DelLink.png");
-        public static readonly Image MenuAppearance            = Utils.GetImageFromResource("MenuAppearance.png");
-        public static readonly Image MenuProps                 = Utils.GetImageFromResource("MenuProps.png");
-        public static readonly Image MenuSideBarProps          = Utils.GetImageFromResource("MenuSideBarProps.png");
-		public static readonly Image NewNavSectionHdr          = Utils.GetImageFromResource("NewNavSectionHdr.png");
-		public static readonly Image NewNavHorzRule            = Utils.GetImageFromResource("NewNavHorzRule.png");
-		public static readonly Image NewNavPanel               = Utils.GetImageFromResource("NewNavPanel.png");
+		public static readonly Image ArrowUp                   = DesignHelpers.LoadImageResource("ArrowUp.bmp");
+		public static readonly Image ArrowDown                 = DesignHelpers.LoadImageResource("ArrowDown.bmp");
+		public static readonly Image Blank                     = DesignHelpers.LoadImageResource("Blank.bmp");
+		public static readonly Image BlankSmall                = DesignHelpers.LoadImageResource("BlankSmall.bmp");
+        public static readonly Image NewPage                   = DesignHelpers.LoadImageResource("NewPage.png");
+        public static readonly Image EditPages                 = DesignHelpers.LoadImageResource("EditPages.png");
+        public static readonly Image TabArea                   = DesignHelpers.LoadImageResource("TabArea.png");
+        public static readonly Image AppearanceProp            = DesignHelpers.LoadImageResource("AppearanceProp.png");
+        public static readonly Image BehaviorProp              = DesignHelpers.LoadImageResource("BehaviorProp.png");
+        public static readonly Image ColorProp                 = DesignHelpers.LoadImageResource("ColorProp.png");
+        public static readonly Image Props                     = DesignHelpers.LoadImageResource("Props.png");
+        public static readonly Image NewToolBar                = DesignHelpers.LoadImageResource("NewToolBar.png");
+        public static readonly Image LinkProp                  = DesignHelpers.LoadImageResource("LinkProp.png");
+        public static readonly Image CommandProp               = DesignHelpers.LoadImageResource("CommandProp.png");
+        public static readonly Image Delete                    = DesignHelpers.LoadImageResource("Delete.png");
+        public static readonly Image Layout                    = DesignHelpers.LoadImageResource("Layout.png");
+        public static readonly Image NewLink                   = DesignHelpers.LoadImageResource("NewLink.png");
+		public static readonly Image LinkCommand               = DesignHelpers.LoadImageResource("LinkCommand.png");
+        public static readonly Image EditLinks                 = DesignHelpers.LoadImageResource("EditLinks.png");
+        public static readonly Image DelLink                   = DesignHelpers.LoadImageResource("DelLink.png");
+        public static readonly Image MenuAppearance            = DesignHelpers.LoadImageResource("MenuAppearance.png");
+        public static readonly Image MenuProps                 = DesignHelpers.LoadImageResource("MenuProps.png");
+        public static readonly Image MenuSideBarProps          = DesignHelpers.LoadImageResource("MenuSideBarProps.png");
+		public static readonly Image NewNavSectionHdr          = DesignHelpers.LoadImageResource("NewNavSectionHdr.png");
+		public static readonly Image NewNavHorzRule            = DesignHelpers.LoadImageResource("NewNavHorzRule.png");
+		public static readonly Image NewNavPanel               = DesignHelpers.LoadImageResource("NewNavPanel.png");
 
-		public static readonly Image TransparentGrip           = Utils.GetImageFromResource("Grip.bmp");
+		public static readonly Image TransparentGrip           = DesignHelpers.LoadImageResource("Grip.bmp");
 		/// <summary>
 		/// This loads the same resource as TransparentGrip but must be a separate instance, because
 		/// the static constructor rotates it in place.
 		/// </summary>
-		public static readonly Image TransparentGripHorz       = Utils.GetImageFromResource("Grip.bmp");
-        public static readonly Image TransparentMoreSmall      = Utils.GetImageFromResource("MoreSmall.bmp");
+		public static readonly Image TransparentGripHorz       = DesignHelpers.LoadImageResource("Grip.bmp");
+        public static readonly Image TransparentMoreSmall      = DesignHelpers.LoadImageResource("MoreSmall.bmp");
 
-        public static readonly Image CollapseLeft              = Utils.GetImageFromResource("CollapseLeft.bmp");
-        public static readonly Image CollapseRight             = Utils.GetImageFromResource("CollapseRight.bmp");
-        public static readonly Image CollapseTop               = Utils.GetImageFromResource("CollapseTop.bmp");
-        public static readonly Image CollapseBottom            = Utils.GetImageFromResource("CollapseBottom.bmp");
-        public static readonly Image CollapseLeft2010          = Utils.GetImageFromResource("CollapseLeft2010.bmp");
-        public static readonly Image CollapseRight2010         = Utils.GetImageFromResource("CollapseRight2010.bmp");
-        public static readonly Image CollapseTop2010           = Utils.GetImageFromResource("CollapseTop2010.bmp");
-        public static readonly Image CollapseBottom2010        = Utils.GetImageFromResource("CollapseBottom2010.bmp");
+        public static readonly Image CollapseLeft              = DesignHelpers.LoadImageResource("CollapseLeft.bmp");
+        public static readonly Image CollapseRight             = DesignHelpers.LoadImageResource("CollapseRight.bmp");
+        public static readonly Image CollapseTop               = DesignHelpers.LoadImageResource("CollapseTop.bmp");
+        public static readonly Image CollapseBottom            = DesignHelpers.LoadImageResource("CollapseBottom.bmp");
+        public static readonly Image CollapseLeft2010          = DesignHelpers.LoadImageResource("CollapseLeft2010.bmp");
+        public static readonly Image CollapseRight2010         = DesignHelpers.LoadImageResource("CollapseRight2010.bmp");
+        public static readonly Image CollapseTop2010           = DesignHelpers.LoadImageResource("CollapseTop2010.bmp");
+        public static readonly Image CollapseBottom2010        = DesignHelpers.LoadImageResource("CollapseBottom2010.bmp");
 
-        public static readonly Image Close                     = Utils.GetImageFromResource("Close.bmp");
+        public static readonly Image Close                     = DesignHelpers.LoadImageResource("Close.bmp");
 
         /// <summary>
         /// The cache is per thread, so each UI thread builds its own copies, and nothing is ever
