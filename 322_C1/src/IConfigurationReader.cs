@@ -36,6 +36,8 @@ internal interface IConfigurationReader
 
     bool GetBool(string path, bool defaultValue);
 
+    T GetEnum<T>(string path, T defaultValue);
+
     Padding GetThickness(string path, Padding defaultValue);
 
     Image GetImage(string path);

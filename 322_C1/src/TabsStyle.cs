@@ -101,7 +101,7 @@ internal sealed class TabsStyle:
     internal void Load(IConfigurationReader reader)
     {
         spacing = reader.GetInt(Key + "\\Spacing", -1);
-        TextAlignment = reader.s<StringAlignment>(string.Format("{0}\\TextAlignment", Key), System.Drawing.StringAlignment.Near);
+        TextAlignment = reader.GetEnum<StringAlignment>(string.Format("{0}\\TextAlignment", Key), System.Drawing.StringAlignment.Near);
         TabStyle = reader.s<TabStyleEnum>(string.Format("{0}\\TabStyle", Key), TabStyleEnum.Office2010);
 
         // The cast holds because the constructor only ever stores TabItemStyle instances.

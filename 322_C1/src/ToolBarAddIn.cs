@@ -1462,7 +1462,7 @@ internal class ToolBarAddIn : BarAddIn
 		m_allcontentsRect = new Rectangle(topClientArea, szButIma);
 
 
-		szButIma = m_bar.Border.getBorderedSize(szButIma);
+		szButIma = m_bar.Border.GetOuterSize(szButIma);
 		if (m_bar.Border.IsFrameOff())
 		{
 			szButIma.Width += bp;
@@ -1638,7 +1638,7 @@ internal class ToolBarAddIn : BarAddIn
 
 		m_allcontentsRect = new Rectangle(topClientArea, szButIma);
 
-		szButIma = m_bar.Border.getBorderedSize(szButIma);
+		szButIma = m_bar.Border.GetOuterSize(szButIma);
 		if (m_bar.Border.IsFrameOff())
 		{
 			szButIma.Width += bp;
@@ -1721,7 +1721,7 @@ internal class ToolBarAddIn : BarAddIn
 		{
 			// VisibleLinks is only replaced and re-laid out when the set of links actually
 			// changed, so layout passes that change nothing stay cheap.
-			if (!m_bar.VisibleLinks.MatchesLinks(m_visibleLinkArr))
+			if (!m_bar.VisibleLinksInternal.MatchesLinks(m_visibleLinkArr))
 			{
 				m_bar.VisibleLinks.ClearBase();
 				m_bar.VisibleLinks.AddRange(m_visibleLinkArr);

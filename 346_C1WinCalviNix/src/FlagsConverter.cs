@@ -74,7 +74,7 @@ namespace C1.Win.CalviNix
 					// Sub-properties are offered only if at least one value is meant for the
 					// expandable list, either only there (ExpandableList) or in both places
 					// (None).
-					if (fi == FlagsItem.None || fi == FlagsItem.ExpandableList)
+					if (fi == FlagsItem.Everywhere || fi == FlagsItem.ExpandableList)
 					{
 						return true;
 					}
@@ -155,8 +155,8 @@ namespace C1.Win.CalviNix
 					FlagsItem fi = (FlagsItem)_valueInfo[i, 1];
 
 					// A drop-down is offered only if at least one value is meant for it, either
-					// only there (DropDownList) or in both places (None).
-					if (fi == FlagsItem.None || fi == FlagsItem.DropDownList)
+					// only there (DropDownList) or in both places (Everywhere).
+					if (fi == FlagsItem.Everywhere || fi == FlagsItem.DropDownList)
 					{
 						return true;
 					}
@@ -213,7 +213,7 @@ namespace C1.Win.CalviNix
 						{
 							FlagsItem fi = (FlagsItem)_valueInfo[j, 1];
 
-							if (fi == FlagsItem.None || fi == FlagsItem.DropDownList)
+							if (fi == FlagsItem.Everywhere || fi == FlagsItem.DropDownList)
 							{
 								// orders keeps each value's row in the table so the list can
 								// follow the table's order rather than the enum's declaration

@@ -978,7 +978,7 @@ namespace C1.Win.CalviNix
 				tabControl.IsInMasterDock = this.IsBand1;
 
 				if (tabControl.MasterDock != null)
-					tabControl.OwnerDock = tabControl.MasterDock.GetOrCreateDock(this.DockToRestoreTo);
+					tabControl.OwnerDock = tabControl.MasterDock.FindDockByName(this.DockToRestoreTo);
 
 				// update
 				tabControl.EndUpdate();

@@ -115,7 +115,7 @@ namespace C1.Win.CalviNix
 					{
 						if (cl.IsServiceLink)
 						{
-							((MenuCommandAddIn)ba).ScrollMenu(cl, MenuCommandAddIn.ScrollMenuCommand.ScrollDown);
+							((MenuCommandAddIn)ba).ScrollMenu(cl, 1);
 							// A service link keeps scrolling while hovered, repeating every 20 ms
 							// instead of the normal 200 ms; the interval goes back to 200 at the
 							// start of the next tick.

@@ -43,6 +43,8 @@ namespace C1.Win.CalviNix
         private static CalviNixHolder s_activeHolder = null;
         internal static int s_clickOrder = 0;
         internal static int s_runCount = 0;
+        // whether the recent links have been run more often than RecentLinksRunCount allows (set on a layout restore)
+        internal bool m_runCountExpired;
         private static readonly MergeOrderComparer s_mergeComparer = new MergeOrderComparer();
         private const int c_findFormTimerInterval = 77;
         private const int c_maxCommandsPerIdle = 100;

@@ -136,8 +136,8 @@ namespace C1.Win.CalviNix
 				_disposing = true;
 				if (_pages != null)
 				{
-					_pages.PageAdded -= new TabPageEventHandler(HandleTabPageAdded);
-					_pages.PageRemoved -= new PageChangeHandler(HandleTabPageRemoved);
+					_pages.TabPageAdded -= new TabPageEventHandler(HandleTabPageAdded);
+					_pages.TabPageRemoved -= new PageChangeHandler(HandleTabPageRemoved);
 				}
 				if (_ambientVisualStyleMonitor != null)
 				{
@@ -152,7 +152,7 @@ namespace C1.Win.CalviNix
 
 				if (this._tabPageList != null)
 				{
-					_tabPageList.Dispose();
+					((System.IDisposable)_tabPageList).Dispose();
 					((IDisposable)_tabPageList).Dispose();
 					_tabPageList = null;
 				}

@@ -11,7 +11,7 @@ namespace C1.Win.CalviNix
                 return;
             }
             System.Drawing.Rectangle bounds = page.TabRectangle;
-            System.Drawing.Point margin = DockingTabRenderer2.GetTabMargin(this._tabHeight);
+            System.Drawing.Point margin = TabRenderer.GetTabMargin(this._tabHeight);
             // A locked tab follows its own alignment (_vert); an unlocked one follows the
             // orientation of its dock (_dockVert).
             bool vertical = this._locked && this._vert || !this._locked && this._dockVert;
@@ -301,8 +301,8 @@ namespace C1.Win.CalviNix
                 offset = this.IsRightToLeftLayout ? lastPage.TabRectangle.Left - this._tabsArea.Left : this._tabsArea.Right - lastPage.TabRectangle.Right;
             }
             // A tab-area border adds 2px at each end.
-            int startIndent = DockingTabRenderer2.GetStartIndent(this) + (this._tabAreaBorder ? 2 : 0);
-            int endIndent = DockingTabRenderer2.GetEndIndent(this) + (this._tabAreaBorder ? 2 : 0);
+            int startIndent = TabRenderer.GetStartIndent(this) + (this._tabAreaBorder ? 2 : 0);
+            int endIndent = TabRenderer.GetEndIndent(this) + (this._tabAreaBorder ? 2 : 0);
             // These reservations must match AddReservedButtonWidth and LayoutTabButtons, or
             // aligned tabs would overlap the close and list buttons.
             if (this._canCloseTabs && !this._showCaption)
@@ -446,8 +446,8 @@ namespace C1.Win.CalviNix
         {
             bool rightToLeft = this.IsRightToLeftLayout;
             int border = this._tabAreaBorder ? 2 : 0;
-            int startIndent = DockingTabRenderer2.GetStartIndent(this) + border;
-            int endIndent = this.AddReservedButtonWidth(DockingTabRenderer2.GetEndIndent(this) + border);
+            int startIndent = TabRenderer.GetStartIndent(this) + border;
+            int endIndent = this.AddReservedButtonWidth(TabRenderer.GetEndIndent(this) + border);
             int freeSpace = this._vert ? this._tabsArea.Height - startIndent - endIndent : this._tabsArea.Width - startIndent - endIndent;
             int maxTabSize = 0;
             if (this._vert)
@@ -638,8 +638,8 @@ namespace C1.Win.CalviNix
             {
                 return;
             }
-            int startIndent = DockingTabRenderer2.GetStartIndent(this) + (this._tabAreaBorder ? 2 : 0);
-            int endIndent = DockingTabRenderer2.GetEndIndent(this) + (this._tabAreaBorder ? 2 : 0);
+            int startIndent = TabRenderer.GetStartIndent(this) + (this._tabAreaBorder ? 2 : 0);
+            int endIndent = TabRenderer.GetEndIndent(this) + (this._tabAreaBorder ? 2 : 0);
             int spacing = this.TabsSpacing;
             // Scroll arrows are reserved unless every tab fits from the first one onward, or
             // multi-row mode is on. forceScroll always reserves them.
@@ -1140,11 +1140,11 @@ namespace C1.Win.CalviNix
             }
             if (onMaster)
             {
-                SplitterLayout.Attach(this._masterDock, this._splitterWidth, this._direction, true);
+                CurrentThreadSplitter.Attach(this._masterDock, this._splitterWidth, this._direction, true);
                 return;
             }
             GlobalFlag = true;
-            SplitterLayout.Attach(this, this._splitterWidth, this._direction, true);
+            CurrentThreadSplitter.Attach(this, this._splitterWidth, this._direction, true);
         }
         /// <summary>
         /// Collects, depth first, every other tab whose RootTab is this tab. MdiClient children are

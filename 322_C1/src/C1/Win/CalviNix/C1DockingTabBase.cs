@@ -1039,7 +1039,7 @@ namespace C1.Win.CalviNix
 				VisualStyle = VisualStyle.Office2007Blue;
 
 				_themeProxy = new ThemeReader(theme);
-				_style._SetThemeProxy(_themeProxy);
+				_style.LoadStyle(new ThemeConfigurationReader(_themeProxy));
 
 				VisualStyle vs = _themeProxy.GetEnum("CalviNix\\C1DockingTab\\VisualStyle", VisualStyle.Custom);
 				
@@ -1088,7 +1088,7 @@ namespace C1.Win.CalviNix
 				_useThemes = copy._useThemes;
 				_themeRenderer = new DockingTabPageRenderer(this);
 
-				_style._SetThemeProxy(_themeProxy);
+				_style.LoadStyle(new ThemeConfigurationReader(_themeProxy));
 
 				VisualStyleBase = VisualStyle.Office2007Blue;
 				VisualStyle = VisualStyle.Custom;

@@ -90,7 +90,7 @@ namespace C1.Win.CalviNix
 		private bool _draggerHighlighted;
 		private bool _draggerPressed;
 		private CollapseDirectionEnum _collapseDirection;
-		private CollapseSide _region;
+		private CollapsePosition _region;
 		private Rectangle _prevBounds;
 		private License _licence;
 		private GradientNavBarRenderer _customRenderer;
@@ -869,7 +869,7 @@ namespace C1.Win.CalviNix
 							}
 						}
 
-						_region = CollapseSide.None;
+						_region = CollapsePosition.None;
 					}
 					else
 					{
@@ -2000,7 +2000,7 @@ namespace C1.Win.CalviNix
 			get { return this.LayoutMetrics.ItemHeight; }
 		}
 
-		internal CollapseSide CollapseState
+		internal CollapsePosition CollapseState
 		{
 			get { return _region; }
 		}
@@ -4428,7 +4428,7 @@ namespace C1.Win.CalviNix
 		/// </summary>
 		private void CalculateRegion()
 		{
-			_region = CollapseSide.None;
+			_region = CollapsePosition.None;
 
 			if (this.AllowCollapse == false)
 				return;
@@ -4436,19 +4436,19 @@ namespace C1.Win.CalviNix
 			switch (this.GetIndicatedCollapseDirection())
 			{
 				case CollapseDirectionEnum.ToLeft:
-					_region = (_collapsed ? CollapseSide.Right : CollapseSide.Left);
+					_region = (_collapsed ? CollapsePosition.Right : CollapsePosition.Left);
 					break;
 
 				case CollapseDirectionEnum.ToRight:
-					_region = (_collapsed ? CollapseSide.Left : CollapseSide.Right);
+					_region = (_collapsed ? CollapsePosition.Left : CollapsePosition.Right);
 					break;
 
 				case CollapseDirectionEnum.ToTop:
-					_region = (_collapsed ? CollapseSide.Bottom : CollapseSide.Top);
+					_region = (_collapsed ? CollapsePosition.Bottom : CollapsePosition.Top);
 					break;
 
 				case CollapseDirectionEnum.ToBottom:
-					_region = (_collapsed ? CollapseSide.Top : CollapseSide.Bottom);
+					_region = (_collapsed ? CollapsePosition.Top : CollapsePosition.Bottom);
 					break;
 			}
 		}
@@ -4649,7 +4649,7 @@ namespace C1.Win.CalviNix
 			if (optionForm.ShowDialog() == DialogResult.OK)
 			{
 				string curArrangement = ButtonArrangement;
-				string newArrangement = optionForm.backupButtonArrangement;
+				string newArrangement = optionForm.CurrentArrangement;
 				if (curArrangement != newArrangement)
 				{
 					this.SetButtonArrangement(newArrangement);

@@ -19,7 +19,7 @@ namespace C1.Win.CalviNix {
 	[Designer(typeof(Design.C1ToolBarDesigner))]
 	[DesignerCategory("Form")]
 	[LicenseProvider]
-	public class C1ToolBar : Control, IC1ThemeControl, ILicenseInfo, IBarInternal, ICalviNixBar, IC1StyledControl, ISupportSuperTooltip, IComparerProvider, IDragTarget
+	public class C1ToolBar : Control, IC1ThemeControl, ILicenseInfo, IBarInternal, ICalviNixBar, IC1StyledControl, ISupportSuperTooltip, IFlagsUpdateValidatorHost, IDragTarget
 	{
 		#region fields
 		private bool _themed;
@@ -39,7 +39,7 @@ namespace C1.Win.CalviNix {
 
 		private Point? _cachedLocation;
 
-		private IValueComparer _updateValidator;
+		private IFlagsUpdateValidator _updateValidator;
 
 		private CalviNixHolder _commandHolder;
 
@@ -804,7 +804,7 @@ namespace C1.Win.CalviNix {
 			}
 		}
 
-		IValueComparer IComparerProvider.GetComparer(string key)
+		IFlagsUpdateValidator IFlagsUpdateValidatorHost.GetValidator(string key)
 		{
 			return _updateValidator;
 		}
@@ -2470,7 +2470,7 @@ namespace C1.Win.CalviNix {
 			{
 				// The validator set up in InitToolBar decides whether the new flags may replace
 				// the current ones. Values it rejects are ignored.
-				if (_updateValidator.AreEqual(this._customizeOptions, value))
+				if (_updateValidator.NeedsUpdate(this._customizeOptions, value))
 				{
 					this._customizeOptions = value;
 				}

@@ -70,18 +70,6 @@ namespace C1.Win.CalviNix
 	public delegate void ResizeEventHandler(object sender, ResizeEventArgs e);
 
 	/// <summary>
-	/// The side toward which a nav bar is collapsed.
-	/// </summary>
-	internal enum CollapseSide
-	{
-		None,
-		Left,
-		Top,
-		Right,
-		Bottom,
-	}
-
-	/// <summary>
 	/// The predefined colour sets of the nav bar.
 	/// </summary>
 	internal enum ThemeKind

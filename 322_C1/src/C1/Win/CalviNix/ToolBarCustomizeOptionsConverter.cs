@@ -14,13 +14,13 @@ namespace C1.Win.CalviNix
 		/// its display text, and whether it excludes or includes the others.
 		/// </summary>
 		internal static readonly object[,] s_flagsCustomize = new object[,]{
-		{CustomizeOptionsFlags.AllowNone, FlagsConverter.s_ftBitWise, true, Strings.CustOptionsFlagsNone, FlagsConverter.Exclusive},
-		{CustomizeOptionsFlags.AllowDelete, FlagsConverter.s_ftBitWise, false, Strings.CustOptionsFlagsDelete, null},
-		{CustomizeOptionsFlags.AllowAddItem, FlagsConverter.s_ftBitWise, false, Strings.CustOptionsFlagsAddItem, null},
-		{CustomizeOptionsFlags.AllowRemoveItem, FlagsConverter.s_ftBitWise, false, Strings.CustOptionsFlagsRemoveItem, null},
-		{CustomizeOptionsFlags.AllowToggleCustomizeButton, FlagsConverter.s_ftBitWise, false, Strings.CustOptionsFlagsCustomize, null},
-		{CustomizeOptionsFlags.HideCustomizeOption, FlagsConverter.s_ftBitWise, false, Strings.CustOptionsHideCustomizeOption, null},
-		{CustomizeOptionsFlags.AllowAll, FlagsConverter.s_ftBitWise, true, Strings.CustOptionsFlagsAll, FlagsConverter.Inclusive}
+		{CustomizeOptionsFlags.AllowNone, FlagsItem.Everywhere, true, Strings.CustOptionsFlagsNone, FlagsSpecial.IsNone},
+		{CustomizeOptionsFlags.AllowDelete, FlagsItem.Everywhere, false, Strings.CustOptionsFlagsDelete, null},
+		{CustomizeOptionsFlags.AllowAddItem, FlagsItem.Everywhere, false, Strings.CustOptionsFlagsAddItem, null},
+		{CustomizeOptionsFlags.AllowRemoveItem, FlagsItem.Everywhere, false, Strings.CustOptionsFlagsRemoveItem, null},
+		{CustomizeOptionsFlags.AllowToggleCustomizeButton, FlagsItem.Everywhere, false, Strings.CustOptionsFlagsCustomize, null},
+		{CustomizeOptionsFlags.HideCustomizeOption, FlagsItem.Everywhere, false, Strings.CustOptionsHideCustomizeOption, null},
+		{CustomizeOptionsFlags.AllowAll, FlagsItem.Everywhere, true, Strings.CustOptionsFlagsAll, FlagsSpecial.IsAll}
 		};
 
 	}
