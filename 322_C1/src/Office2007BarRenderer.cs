@@ -225,7 +225,7 @@ internal class Office2007BarRenderer : CommandBarRenderer
         g.DrawString(text, font, brush, rect, bar.TextFormat);
         // The shortcut is drawn into the same rectangle, and the bar's shortcut format decides
         // where it sits.
-        if ((barLikeMenu) && (link.Command.Shortcut != Keys.None) && (link.Command.ShowShortcut))
+        if ((barLikeMenu) && (link.Command.Shortcut != Shortcut.None) && (link.Command.ShowShortcut))
         {
             g.DrawString(ShortcutHelper.GetCommandShortcutText(link.Command), font, brush, rect, bar.ShortcutFormat);
         }

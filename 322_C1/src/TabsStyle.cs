@@ -102,7 +102,7 @@ internal sealed class TabsStyle:
     {
         spacing = reader.GetInt(Key + "\\Spacing", -1);
         TextAlignment = reader.GetEnum<StringAlignment>(string.Format("{0}\\TextAlignment", Key), System.Drawing.StringAlignment.Near);
-        TabStyle = reader.s<TabStyleEnum>(string.Format("{0}\\TabStyle", Key), TabStyleEnum.Office2010);
+        TabStyle = reader.GetEnum<TabStyleEnum>(string.Format("{0}\\TabStyle", Key), TabStyleEnum.Office2010);
 
         // The cast holds because the constructor only ever stores TabItemStyle instances.
         foreach (ITabStyle item in tabStyles.Values)

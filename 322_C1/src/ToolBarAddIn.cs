@@ -144,7 +144,7 @@ internal class ToolBarAddIn : BarAddIn
 		set
 		{
 			base.CustMode = value;
-			m_bar.AllowDrop = base.CustMode && ((m_bar.CustomizeOptions & CustomizeOptionsEnum.AllowDropCustomizationNonMerged) > 0);
+			m_bar.AllowDrop = base.CustMode && ((m_bar.CustomizeOptions & CustomizeOptionsFlags.AllowAddItem) > 0);
 		}
 	}
 
@@ -1230,7 +1230,7 @@ internal class ToolBarAddIn : BarAddIn
 		{
 			return;
 		}
-		if (_bar.DesignMode || ((m_bar.CustomizeOptions & CustomizeOptionsEnum.AllowDragCustomizationNonMerged) > 0))
+		if (_bar.DesignMode || ((m_bar.CustomizeOptions & CustomizeOptionsFlags.AllowRemoveItem) > 0))
 		{
 			CommandLinkDragger.Begin(link);
 		}					
@@ -1723,11 +1723,11 @@ internal class ToolBarAddIn : BarAddIn
 			// changed, so layout passes that change nothing stay cheap.
 			if (!m_bar.VisibleLinksInternal.MatchesLinks(m_visibleLinkArr))
 			{
-				m_bar.VisibleLinks.ClearBase();
-				m_bar.VisibleLinks.AddRange(m_visibleLinkArr);
-				for (int i = 0; i < m_bar.VisibleLinks.Count; ++i)
+				m_bar.VisibleLinksInternal.ClearBase();
+				m_bar.VisibleLinksInternal.AddRange(m_visibleLinkArr);
+				for (int i = 0; i < m_bar.VisibleLinksInternal.Count; ++i)
 				{
-					CalviNixLink curCommandLink = m_bar.VisibleLinks[i];
+					CalviNixLink curCommandLink = m_bar.VisibleLinksInternal[i];
 					curCommandLink.Layout(m_bar);
 					curCommandLink.PositionNestedControl(curCommandLink.Bounds);
 				}

@@ -161,7 +161,7 @@ internal class ToolBarCustomizeLink : CalviNixLink
 		this._commandMenuAll.CommandLinks.ClearAll();
 		this._manager.CustomizeState = this._SaveManager.CustomizeState;
 
-		this._manager.ToolbarLayouts.FillToolbarMenu(_commandMenuAll, this._toolBar.Text, this._toolBar.Name);
+		this._manager.ToolbarLayouts.ApplyBarLinks(_commandMenuAll, this._toolBar.Text, this._toolBar.Name);
 
 		foreach (CalviNixLink cl in this._commandMenuAll.CommandLinks)
 		{
@@ -213,10 +213,10 @@ internal class ToolBarCustomizeLink : CalviNixLink
 		{
 			// A link is reused from the saved layout, then from the command owner's layout, and
 			// only created new if neither has one.
-			CalviNixLink link = this._SaveManager.ToolbarLayouts.FindMatchingLink(_toolBar.Text, _toolBar.Name, _cmd);
+			CalviNixLink link = this._SaveManager.ToolbarLayouts.FindSavedLink(_toolBar.Text, _toolBar.Name, _cmd);
 
 			if (link == null)
-				link = _cmd.Owner?.ToolbarLayouts.FindMatchingLink(_toolBar.Text, _toolBar.Name, _cmd) ?? new CalviNixLink(_cmd);
+				link = _cmd.Owner?.ToolbarLayouts.FindSavedLink(_toolBar.Text, _toolBar.Name, _cmd) ?? new CalviNixLink(_cmd);
 
 			// The insert position counts checked items up to and including the toggled one,
 			// keeping toolbar order equal to menu order. With items A checked, B unchecked, C just

@@ -214,13 +214,13 @@ namespace C1.Win.CalviNix
 			//
 			InitializeComponent();
 
-			label1.Text = CommandStrings.Strings.OptionsFormLabelText;
-			moveUpButton.Text = CommandStrings.Strings.OptionsFormMoveUpButtonText;
-			moveDownButton.Text = CommandStrings.Strings.OptionsFormMoveDownButtonText;
-			resetButton.Text = CommandStrings.Strings.OptionsFormResetButtonText;
-			okButton.Text = CommandStrings.Strings.OptionsFormOkButonText;
-			cancelButton.Text = CommandStrings.Strings.OptionsFormCancelText;
-			this.Text = CommandStrings.Strings.OptionsFormText;
+			label1.Text = C1.Win.CalviNix.Localization.Strings.OptionsFormLabelText;
+			moveUpButton.Text = C1.Win.CalviNix.Localization.Strings.OptionsFormMoveUpButtonText;
+			moveDownButton.Text = C1.Win.CalviNix.Localization.Strings.OptionsFormMoveDownButtonText;
+			resetButton.Text = C1.Win.CalviNix.Localization.Strings.OptionsFormResetButtonText;
+			okButton.Text = C1.Win.CalviNix.Localization.Strings.OptionsFormOkButonText;
+			cancelButton.Text = C1.Win.CalviNix.Localization.Strings.OptionsFormCancelText;
+			this.Text = C1.Win.CalviNix.Localization.Strings.OptionsFormText;
 		}
 
 		internal C1NavBarOptionsForm(C1NavBar NavBar)

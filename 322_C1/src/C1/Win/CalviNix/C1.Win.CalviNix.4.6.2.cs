@@ -45,6 +45,25 @@ namespace C1.Win.CalviNix
         internal static int s_runCount = 0;
         // whether the recent links have been run more often than RecentLinksRunCount allows (set on a layout restore)
         internal bool m_runCountExpired;
+
+        /// <summary>
+        /// Gets or sets the saved layouts of the holder's toolbars; a private holder takes another holder's to build
+        /// its customization menus from.
+        /// </summary>
+        internal LayoutSerializer CustomizeState
+        {
+            get { return _commandXML; }
+            set { _commandXML = value; }
+        }
+
+        /// <summary>
+        /// Gets the saved layouts of the holder's toolbars.
+        /// </summary>
+        internal LayoutSerializer ToolbarLayouts
+        {
+            get { return _commandXML; }
+        }
+
         private static readonly MergeOrderComparer s_mergeComparer = new MergeOrderComparer();
         private const int c_findFormTimerInterval = 77;
         private const int c_maxCommandsPerIdle = 100;

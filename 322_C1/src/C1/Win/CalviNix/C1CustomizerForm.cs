@@ -1009,8 +1009,8 @@ namespace C1.Win.CalviNix
             // This value is overwritten two lines below, and the CustomizeOptions check decides
             // the final state.
             m_chkCustomizeButton.Enabled = (_curtoolbar.Movable || _curtoolbar.Floating);
-            m_btnDelete.Enabled = (_curtoolbar.CustomizeOptions & CustomizeOptionsEnum.DeleteToolbarAllowed) > 0;
-            m_chkCustomizeButton.Enabled = (_curtoolbar.CustomizeOptions & CustomizeOptionsEnum.CustomizeButtonAllowed) > 0;
+            m_btnDelete.Enabled = (_curtoolbar.CustomizeOptions & CustomizeOptionsFlags.AllowDelete) > 0;
+            m_chkCustomizeButton.Enabled = (_curtoolbar.CustomizeOptions & CustomizeOptionsFlags.AllowToggleCustomizeButton) > 0;
             switch (_curtoolbar.ButtonLookCurrent)
             {
                 case ButtonLookFlags.Image:

@@ -1450,7 +1450,7 @@ namespace C1.Win.CalviNix
 
 				// The command holder is used only when it sets a non-default style and is not
 				// owned by this tab, which avoids the tab reading its own ambient style.
-				if (ch != null && ch.VisualStyle != VisualStyle.Default && ch.Owner != this)
+				if (ch != null && ch.VisualStyle != VisualStyle.System && ch.Owner != this)
 					return ch;
 			}
 			return null;

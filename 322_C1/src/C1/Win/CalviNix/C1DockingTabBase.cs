@@ -1055,7 +1055,7 @@ namespace C1.Win.CalviNix
 
 					if (_style.BackColor != Color.Transparent)
 						BackColor = _style.BackColor;
-					if(TabSizeMode == System.Windows.Forms.TabSizeMode.Normal)
+					if(TabSizeMode == TabSizeModeEnum.Default)
 						TabSizeMode = Style.SizeMode;
 					ItemSize = Style.Size;
 

@@ -77,7 +77,7 @@ namespace C1.Win.CalviNix
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public interface IC1StyledControl
 	{
-		VisualStyle VisualStyle { get; }
+		VisualStyle VisualStyle { get; set; }
 		VisualStyle VisualStyleBase { get; }
 		void RecreateStyleDescriptor();
 		Font Font { get; }

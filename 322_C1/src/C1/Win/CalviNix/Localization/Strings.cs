@@ -86,6 +86,7 @@ namespace C1.Win.CalviNix.Localization
 		public static string OptionsFormLabelText { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Display buttons in this order"); } }
 		public static string OptionsFormMoveDownButtonText { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Move &Down"); } }
 		public static string OptionsFormMoveUpButtonText { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Move &Up"); } }
+		public static string OptionsFormText { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Navigation Pane Options"); } }
 		public static string OptionsFormOkButonText { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "OK"); } }
 		public static string OptionsFormResetButtonText { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "&Reset"); } }
 		public static string OptionsMenuText { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Navigation Pane &Options..."); } }
