@@ -384,8 +384,8 @@ internal class DesignHelper : IWindowsFormsEditorService, ITypeDescriptorContext
 
 				if (rootDesigner != null && rootDesigner.GlyphManager != null)
 				{
-					rootDesigner.GlyphManager.k();
-					rootDesigner.GlyphManager.gt_ = rootDesigner.GlyphManager.w(result);
+					rootDesigner.GlyphManager.RefreshGlyphs();
+					rootDesigner.GlyphManager.ActiveGlyph = rootDesigner.GlyphManager.FindCommandLinkGlyph(result);
 				}
 				succeeded = SelectDefaultCommandLink(result);
 			}

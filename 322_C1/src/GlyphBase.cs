@@ -623,6 +623,16 @@ internal class GlyphCollection : CollectionBase
     {
         this.parent = parent;
     }
+
+    public int Add(GlyphBase glyph)
+    {
+        return List.Add(glyph);
+    }
+
+    public void Remove(GlyphBase glyph)
+    {
+        List.Remove(glyph);
+    }
     private void ResetGlyphs()
     {
         if (Owner != null && Owner.Controller != null)

@@ -12,10 +12,15 @@ namespace C1.Util.Design.Floaties
 	internal class FloatieBase : Form
 	{
 		private readonly IFloatieHost _host;
+		private readonly ToolStrip _toolStrip;
 
 		public FloatieBase(IFloatieHost host)
 		{
 			_host = host;
+			_toolStrip = new ToolStrip();
+			_toolStrip.GripStyle = ToolStripGripStyle.Hidden;
+			_toolStrip.Dock = DockStyle.Fill;
+			Controls.Add(_toolStrip);
 			FormBorderStyle = FormBorderStyle.None;
 			ShowInTaskbar = false;
 			StartPosition = FormStartPosition.Manual;
@@ -31,6 +36,35 @@ namespace C1.Util.Design.Floaties
 			get { return _host; }
 		}
 
+		/// <summary>
+		/// Gets the host the floatie belongs to (a glyph, or the designer of the component).
+		/// </summary>
+		internal object FloatieOwner
+		{
+			get { return _host; }
+		}
+
+		/// <summary>
+		/// Gets the tool strip that holds the floatie's commands.
+		/// </summary>
+		internal ToolStrip ToolStrip
+		{
+			get { return _toolStrip; }
+		}
+
+		/// <summary>
+		/// Gets or sets whether a drop-down of the floatie is open.
+		/// </summary>
+		internal bool InOwnerDropDown { get; set; }
+
+		/// <summary>
+		/// Gets whether the floatie follows the mouse: while it is shown or one of its drop-downs is open.
+		/// </summary>
+		internal bool IsTracking
+		{
+			get { return Visible || InOwnerDropDown; }
+		}
+
 		protected override bool ShowWithoutActivation
 		{
 			get { return true; }
@@ -42,14 +76,8 @@ namespace C1.Util.Design.Floaties
 	/// </summary>
 	internal class PopupFloatie : FloatieBase
 	{
-		private readonly ToolStrip _toolStrip;
-
 		public PopupFloatie(IFloatieHost host) : base(host)
 		{
-			_toolStrip = new ToolStrip();
-			_toolStrip.GripStyle = ToolStripGripStyle.Hidden;
-			_toolStrip.Dock = DockStyle.Fill;
-			Controls.Add(_toolStrip);
 		}
 
 		/// <summary>
@@ -57,8 +85,13 @@ namespace C1.Util.Design.Floaties
 		/// </summary>
 		internal ToolStripItemCollection Items
 		{
-			get { return _toolStrip.Items; }
+			get { return ToolStrip.Items; }
 		}
+
+		/// <summary>
+		/// Gets or sets whether the floatie shows a help button.
+		/// </summary>
+		internal bool ShowHelp { get; set; }
 	}
 
 	/// <summary>

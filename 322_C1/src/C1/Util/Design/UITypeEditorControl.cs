@@ -40,6 +40,12 @@ namespace C1.Util.Design
 		}
 
 		/// <summary>
+		/// Gets or sets the context the editor is given; the control itself when not set.
+		/// </summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public ITypeDescriptorContext TypeDescriptorContext { get; set; }
+
+		/// <summary>
 		/// Gets or sets the edited value.
 		/// </summary>
 		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -104,7 +110,7 @@ namespace C1.Util.Design
 			BeginInvoke(new MethodInvoker(delegate
 			{
 				DroppedDown = false;
-				Value = _editor.EditValue(this, this, _value);
+				Value = _editor.EditValue(TypeDescriptorContext ?? this, this, _value);
 			}));
 		}
 

@@ -3,6 +3,7 @@
 // no part.
 using System;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.CalviNix.Localization;
@@ -230,5 +231,158 @@ namespace C1.Win.CalviNix
 		{
 			return reader.GetBackgroundBrush(key, null);
 		}
+	}
+}
+
+namespace C1.Win.CalviNix
+{
+	/// <summary>
+	/// A section header on a nav bar panel: a caption drawn by the nav bar's renderer.
+	/// </summary>
+	[ToolboxItem(false)]
+	[Designer(typeof(Design.C1NavBarSeparatorDesigner))]
+	public class C1NavBarSectionHeader : Control
+	{
+		public C1NavBarSectionHeader()
+		{
+			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint, true);
+			Dock = DockStyle.Top;
+			Height = 19;
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			C1NavBar navBar = NavBarOf(this);
+			if (navBar == null || navBar.Renderer == null)
+			{
+				base.OnPaint(e);
+				return;
+			}
+			navBar.Renderer.DrawSectionBackground(navBar, this, e.Graphics, ClientRectangle);
+			navBar.Renderer.DrawSectionText(navBar, this, e.Graphics, ClientRectangle, Text);
+		}
+
+		protected override void OnTextChanged(EventArgs e)
+		{
+			base.OnTextChanged(e);
+			Invalidate();
+		}
+
+		internal static C1NavBar NavBarOf(Control control)
+		{
+			for (Control c = control.Parent; c != null; c = c.Parent)
+				if (c is C1NavBar)
+					return (C1NavBar)c;
+			return null;
+		}
+	}
+
+	/// <summary>
+	/// A horizontal rule on a nav bar panel: a separator line drawn by the nav bar's renderer.
+	/// </summary>
+	[ToolboxItem(false)]
+	[Designer(typeof(Design.C1NavBarSeparatorDesigner))]
+	public class C1NavBarHorizontalRule : Control
+	{
+		public C1NavBarHorizontalRule()
+		{
+			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint, true);
+			Dock = DockStyle.Top;
+			Height = 2;
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			C1NavBar navBar = C1NavBarSectionHeader.NavBarOf(this);
+			if (navBar == null || navBar.Renderer == null)
+			{
+				base.OnPaint(e);
+				return;
+			}
+			navBar.Renderer.DrawSeparator(navBar, e.Graphics, ClientRectangle);
+		}
+	}
+}
+
+namespace C1.Win.CalviNix.Design
+{
+	/// <summary>
+	/// The smart-tag list that sets a component's VisualStyle.
+	/// </summary>
+	internal class VisualStyleActionList : DesignerActionList
+	{
+		public VisualStyleActionList(IComponent component) : base(component)
+		{
+		}
+
+		public VisualStyle VisualStyle
+		{
+			get { return (VisualStyle)TypeDescriptor.GetProperties(Component)["VisualStyle"].GetValue(Component); }
+			set { TypeDescriptor.GetProperties(Component)["VisualStyle"].SetValue(Component, value); }
+		}
+
+		public override DesignerActionItemCollection GetSortedActionItems()
+		{
+			DesignerActionItemCollection items = new DesignerActionItemCollection();
+			items.Add(new DesignerActionPropertyItem("VisualStyle", "Visual Style"));
+			return items;
+		}
+	}
+
+	/// <summary>
+	/// The settings of the design-time surface: whether glyphs show and whether a floatie may close.
+	/// </summary>
+	internal static class DesignSettings
+	{
+		internal static bool ShowGlyphs = true;
+		internal static bool SuppressFloatieClose;
+	}
+
+	/// <summary>
+	/// A floatie form that edits its component through a property grid.
+	/// </summary>
+	internal class PropertyGridFloatieForm : BaseFloatieForm
+	{
+		private readonly PropertyGrid _grid = new PropertyGrid();
+
+		public PropertyGridFloatieForm(object component) : base(component)
+		{
+			_grid.Dock = DockStyle.Fill;
+			_grid.ToolbarVisible = false;
+			_grid.HelpVisible = false;
+			_grid.SelectedObject = component;
+			panelContent.Controls.Add(_grid);
+			_grid.BringToFront();
+		}
+	}
+
+	/// <summary>The properties floatie of a nav bar button.</summary>
+	internal class NavButtonPropsForm : PropertyGridFloatieForm
+	{
+		public NavButtonPropsForm(C1NavBarButton button) : base(button) { }
+	}
+
+	/// <summary>The properties floatie of a topic page.</summary>
+	internal class TopicPagePropsForm : PropertyGridFloatieForm
+	{
+		public TopicPagePropsForm(C1TopicBar topicBar, C1TopicPage page) : base(page) { }
+	}
+
+	/// <summary>The properties floatie of a topic link.</summary>
+	internal class TopicLinkPropsForm : PropertyGridFloatieForm
+	{
+		public TopicLinkPropsForm(C1TopicBar topicBar, C1TopicLink link) : base(link) { }
+	}
+
+	/// <summary>The tab area floatie of a docking tab.</summary>
+	internal class DockingTabTabAreaForm : PropertyGridFloatieForm
+	{
+		public DockingTabTabAreaForm(C1DockingTab tab) : base(tab) { }
+	}
+
+	/// <summary>The side caption floatie of a menu.</summary>
+	internal class SideCaptionPropsForm : PropertyGridFloatieForm
+	{
+		public SideCaptionPropsForm(object bar) : base(bar is CalviNixMenu ? (object)((CalviNixMenu)bar).SideCaption : bar) { }
 	}
 }

@@ -79,7 +79,7 @@ namespace C1.Win.CalviNix
 			C1ToolBar toolbar = _toolbars[Index] as C1ToolBar;
 			// Visibility changes only when the toolbar's customize options allow it; the result
 			// tells the caller whether anything was applied.
-			bool result = ((toolbar.CustomizeOptions & CustomizeOptionsEnum.Visible) > 0);
+			bool result = ((toolbar.CustomizeOptions & CustomizeOptionsFlags.AllowDelete) > 0);
 			if (result)
 			{
 				toolbar.Visible = value;

@@ -772,11 +772,11 @@ namespace C1.Win.CalviNix.Design
 			{
 				using (DockAlertDialog d = new DockAlertDialog())
 				{
-					d.Key = @"Software\VelteNor\CalviNix\C1DockingTabDockAlert";
-					d.MessageText = DesignStrings.DsgnDockingTabWarning; 
+					d.RegistryKeyPath = @"Software\VelteNor\CalviNix\C1DockingTabDockAlert";
+					d.AlertMessage = DesignStrings.DsgnDockingTabWarning; 
 
 					// only show the dialog if the user did not turn it off
-					if (d.ShouldShow())
+					if (d.IsAlertEnabled())
 					{
 						d.ShowDialog();
 					}

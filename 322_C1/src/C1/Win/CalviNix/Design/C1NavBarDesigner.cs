@@ -120,7 +120,7 @@ using System.Drawing.Imaging;
 
                     _manager.Dispose();
                     _manager = null;
-                    _navBar.Refreshed -= new EventHandler(_navBar_Refreshed);
+                    _navBar.LayoutChanged -= new EventHandler(_navBar_Refreshed);
                 }
             }
 
@@ -170,7 +170,7 @@ using System.Drawing.Imaging;
             // Later refreshes of the bar rebuild the glyphs. This subscription is also made for
             // newly dropped bars in InitializeNewComponent, and removed in Dispose only when the
             // manager exists.
-            _navBar.Refreshed += new EventHandler(_navBar_Refreshed);
+            _navBar.LayoutChanged += new EventHandler(_navBar_Refreshed);
 
             _designerHost.LoadComplete -= new System.EventHandler(DesignerHostLoadComplete);
         }
@@ -301,7 +301,7 @@ using System.Drawing.Imaging;
         {
             // A freshly dropped bar starts with one Notes button and its panel.
             base.InitializeNewComponent(defaultValues);
-            _navBar.Refreshed += new EventHandler(_navBar_Refreshed);
+            _navBar.LayoutChanged += new EventHandler(_navBar_Refreshed);
             AddOutlookButton(C1NavBarOutlookButton.Notes);
 
             // reset visual style on the C1NavBar initialize.

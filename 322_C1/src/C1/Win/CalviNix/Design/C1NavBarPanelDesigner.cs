@@ -143,17 +143,17 @@ namespace C1.Win.CalviNix.Design
 
 		private void OnBtnAddSectClick(object sender, System.EventArgs e)
 		{
-			PanelCommands.AddSectionHeader(_panel);
+			DesignHelpers.AddSectionHeader(_panel);
 		}
 
 		private void OnBtnAddRuleClick(object sender, System.EventArgs e)
 		{
-			PanelCommands.AddHorizontalRule(_panel);
+			DesignHelpers.AddHorizontalRule(_panel);
 		}
 
 		private void OnBtnAddPanelClick(object sender, System.EventArgs e)
 		{
-			PanelCommands.AddPanelPage(_panel);
+			DesignHelpers.AddPanelPage(_panel);
 		}
 
 		#endregion
@@ -409,17 +409,17 @@ namespace C1.Win.CalviNix.Design
 
 		public void CreateDockedPanel()
 		{
-			PanelCommands.AddPanelPage(_parent.Panel);
+			DesignHelpers.AddPanelPage(_parent.Panel);
 		}
 
 		public void CreateSectionHeader()
 		{
-			PanelCommands.AddSectionHeader(_parent.Panel);
+			DesignHelpers.AddSectionHeader(_parent.Panel);
 		}
 
 		public void CreateHorizontalRule()
 		{
-			PanelCommands.AddHorizontalRule(_parent.Panel);
+			DesignHelpers.AddHorizontalRule(_parent.Panel);
 		}
 	}
 	#endregion

@@ -457,9 +457,9 @@ namespace C1.Win.CalviNix.Design
 					{
 						using (DockAlertDialog dlg = new DockAlertDialog())
 						{
-							dlg.RegistryKey = "Software\\VelteNor\\CalviNix\\CommandDockChildDockAnchor";	// #67265
-							dlg.Message = DesignStrings.InvalidChildDockAnchor;
-							if (dlg.CheckShow())
+							dlg.RegistryKeyPath = "Software\\VelteNor\\CalviNix\\CommandDockChildDockAnchor";	// #67265
+							dlg.AlertMessage = DesignStrings.InvalidChildDockAnchor;
+							if (dlg.IsAlertEnabled())
 							{
 								dlg.ShowDialog();
 							}
