@@ -324,7 +324,7 @@ internal abstract class GlyphBase : Glyph, IGlyphHost
         // Cleared before any early return so that a failed test never leaves an earlier index in
         // HitIndex.
         mouseDownIndex = -1;
-        if (!DesignSettings.ShowGlyphs)
+        if (!C1.Win.CalviNix.Design.DesignSettings.ShowGlyphs)
             return null;
 
         if (!ServiceHost.EnableUI)

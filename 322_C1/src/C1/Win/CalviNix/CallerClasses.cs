@@ -386,3 +386,20 @@ namespace C1.Win.CalviNix.Design
 		public SideCaptionPropsForm(object bar) : base(bar is CalviNixMenu ? (object)((CalviNixMenu)bar).SideCaption : bar) { }
 	}
 }
+
+namespace C1.Win.CalviNix.Design
+{
+	/// <summary>
+	/// Builds a smart-tag item collection from its items (the collection has no constructor that takes them).
+	/// </summary>
+	internal static class DesignActionItems
+	{
+		internal static DesignerActionItemCollection Create(params DesignerActionItem[] items)
+		{
+			DesignerActionItemCollection collection = new DesignerActionItemCollection();
+			foreach (DesignerActionItem item in items)
+				collection.Add(item);
+			return collection;
+		}
+	}
+}

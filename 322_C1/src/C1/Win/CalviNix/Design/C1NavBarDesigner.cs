@@ -251,20 +251,20 @@ using System.Drawing.Imaging;
                 }
             }
             ToolStripSplitButton btnAdd = new ToolStripSplitButton();
-            btnAdd.Image = Design.ImageStore.NewPage;
+            btnAdd.Image = ImageStore.NewPage;
             btnAdd.ToolTipText = C1.Win.CalviNix.Localization.DesignStrings.AddNavButtonTip;
             btnAdd.DropDown = dd;
             btnAdd.ButtonClick += new EventHandler(sbtnAddButton_Click);
             _mainFloatie.Items.Add(btnAdd);
 
             ToolStripButton btnAppearance = new ToolStripButton();
-            btnAppearance.Image = Design.ImageStore.AppearanceProp;
+            btnAppearance.Image = ImageStore.AppearanceProp;
             btnAppearance.Click += new EventHandler(OnBtnEditAppearanceClick);
             btnAppearance.ToolTipText = C1.Win.CalviNix.Localization.DesignStrings.EditNavBarAppearanceLayoutTip;
             _mainFloatie.Items.Add(btnAppearance);
 
             ToolStripButton btnMisc = new ToolStripButton();
-            btnMisc.Image = Design.ImageStore.Props;
+            btnMisc.Image = ImageStore.Props;
             btnMisc.Click += new EventHandler(OnBtnEditMiscClick);
             btnMisc.ToolTipText = C1.Win.CalviNix.Localization.DesignStrings.EditNavBarMiscTip;
             _mainFloatie.Items.Add(btnMisc);

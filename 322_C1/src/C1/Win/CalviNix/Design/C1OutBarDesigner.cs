@@ -716,7 +716,7 @@ namespace C1.Win.CalviNix.Design
 
         public override DesignerActionItemCollection GetSortedActionItems()
         {
-            return new DesignerActionItemCollection(
+            return DesignActionItems.Create(
                 new DesignerActionItem[]{
                     new DesignerActionMethodItem(this,"AddPage",DesignStrings.AddOutPageBlankTip,"Verbs",DesignStrings.AddOutPageBlankTip,false),
                     new DesignerActionMethodItem(this,"AddToolbar",DesignStrings.AddOutPageToolbarTip, "Verbs",DesignStrings.AddOutPageToolbarTip,false),

@@ -552,7 +552,7 @@ namespace C1.Win.CalviNix.Design
 		void	OnActiveDesignerChanged (object sender, ActiveDesignerEventArgs e)
 		{
 			// Switching to another designer closes every popup of this add-in, not only this one.
-			this._barAddIn.PopDownAll(false);
+			BarAddIn.PopDownAll(false);
 		}
 
 		/// <summary>

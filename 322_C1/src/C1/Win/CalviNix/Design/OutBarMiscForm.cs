@@ -25,7 +25,7 @@ namespace C1.Win.CalviNix.Design
 			: base(component)
 		{
 			InitializeComponent();
-			StringsManager.LocalizeControl(typeof(DesignStrings), this, typeof(OutBarMiscForm));
+			StringsManager.LocalizeControl(typeof(C1.Win.CalviNix.Localization.DesignStrings), this, typeof(OutBarMiscForm));
 		}
 
 		#endregion
