@@ -141,7 +141,7 @@ internal class CommandLinkAdorner : PopupGlyph, IDesignedComponentHost
             pt1 = HostControl.PointToClient(pt1);
             // The click point is converted from adorner coordinates to the host's client
             // coordinates so the bar's own popup handling sees it as a real click.
-            DesignHelper.PopupMouseDown(_bsite, new MouseEventArgs(button, 1, pt1.X, pt1.Y, 0));
+            DesignHelper.HandleBarMouseDown(_bsite, new MouseEventArgs(button, 1, pt1.X, pt1.Y, 0));
             return true;
         }
         return base.OnMouseDown(button, pt);
@@ -200,7 +200,7 @@ internal class CommandLinkAdorner : PopupGlyph, IDesignedComponentHost
         btnInsert.ToolTipText = DesignStrings.InsertCmdLinkTip;
         fl.Items.Add(btnInsert);
 
-        IDesigner d = DesignHelper.GetIDesigner(_link);
+        IDesigner d = DesignHelper.GetComponentDesigner(_link);
         // The delete button is offered only for links whose designer reports them as not
         // inherited.
         if (d is IInheritanceInfo && (((IInheritanceInfo)d).InheritanceAttribute == InheritanceAttribute.NotInherited))
@@ -248,7 +248,7 @@ internal class CommandLinkAdorner : PopupGlyph, IDesignedComponentHost
         Popup.Hide();
        
 		if(_link != null)
-			DesignHelper.RunInsertLink(_link.Bar, _link, true, null, null, null, DesignStrings.DsgnVerbInsert, null);					        
+			DesignHelper.InsertCommandLink(_link.Bar, _link, true, null, null, null, DesignStrings.DsgnVerbInsert, null);					        
 	}
     
     private void OnRemoveGroup(object sender, EventArgs e)
@@ -256,7 +256,7 @@ internal class CommandLinkAdorner : PopupGlyph, IDesignedComponentHost
         Controller.CloseToolWindows();
         Popup.Hide();
         if (_link != null)
-            DesignHelper.RunRemove(_link.Bar, _link, DesignStrings.DsgnVerbRemoveLink);
+            DesignHelper.RemoveCommandLink(_link.Bar, _link, DesignStrings.DsgnVerbRemoveLink);
     }
      
     private void OnGroupProps(object sender, EventArgs e)
@@ -274,7 +274,7 @@ internal class CommandLinkAdorner : PopupGlyph, IDesignedComponentHost
         Controller.CloseToolWindows();
         if (Popup != null)
             Popup.Hide();
-        DesignHelper.RunChangeCommand(_link);
+        DesignHelper.EditLink(_link);
     }
 
     /// <summary>

@@ -95,7 +95,7 @@ namespace C1.Win.CalviNix.Design
 
         public void EditMenu()
         {
-            DesignHelpers.ShowMenuDialog(_menu);
+            DesignHelper.ShowContextMenuDesign(_menu);
         }
 
         public VisualStyle VisualStyle

@@ -247,7 +247,7 @@ namespace C1.Win.CalviNix.Design
 			if (!_enableUI || this.InheritanceAttribute == InheritanceAttribute.InheritedReadOnly)
 				return false;
 
-			return DesignHelpers.AllowHitTest(_dockingTab);
+			return DesignHelper.IsControlSelected(_dockingTab);
 		}
 
 		BehaviorService IBarDesignerHost.BehaviorService
@@ -370,7 +370,7 @@ namespace C1.Win.CalviNix.Design
 
 		private void OnBtnEditPagesClick(object sender, EventArgs e)
 		{
-			DesignHelpers.EditProperty(this, this.Component, "TabPages");
+			DesignHelper.EditPropertyValue(this, this.Component, "TabPages");
 		}
 
 		private void OnBtnTabAreaPropsClick(object sender, EventArgs e)
@@ -854,7 +854,7 @@ namespace C1.Win.CalviNix.Design
 		// will be invoked
 		public void EditTabs()
 		{
-			DesignHelpers.EditProperty(_designer, Component, "TabPages");
+			DesignHelper.EditPropertyValue(_designer, Component, "TabPages");
 		}
 
 		public bool EnableUI

@@ -203,7 +203,7 @@ namespace C1.Win.CalviNix.Design
 				InheritanceAttribute == InheritanceAttribute.InheritedReadOnly)
 				return false;
 
-			return DesignHelpers.IsSelectedComponentVisible(_page) || DesignHelpers.IsSelectedComponentVisible(_page.Parent);
+			return DesignHelper.IsControlOrChildSelected(_page) || DesignHelper.IsControlOrChildSelected(_page.Parent);
 		}
 
 		BehaviorService IBarDesignerHost.BehaviorService

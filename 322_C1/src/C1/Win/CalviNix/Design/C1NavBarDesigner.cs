@@ -154,7 +154,7 @@ using System.Drawing.Imaging;
         /// Floaties respond only while the smart designer is enabled, the bar is not inherited
         /// read-only, and the bar is selected.
         /// </summary>
-        bool IBarDesignerHost.AllowHitTest(GlyphBase glyph) { if (!_enableUI || this.InheritanceAttribute == InheritanceAttribute.InheritedReadOnly) return false; return DesignHelper.IsComponentSelected(_navBar); }
+        bool IBarDesignerHost.AllowHitTest(GlyphBase glyph) { if (!_enableUI || this.InheritanceAttribute == InheritanceAttribute.InheritedReadOnly) return false; return DesignHelper.IsControlSelected(_navBar); }
         BehaviorService IBarDesignerHost.BehaviorService { get { return base.BehaviorService; } }
         System.ComponentModel.InheritanceAttribute IInheritanceInfo.InheritanceAttribute { get { return this.InheritanceAttribute; } }
         internal GlyphController Manager { get { return this._manager; } }

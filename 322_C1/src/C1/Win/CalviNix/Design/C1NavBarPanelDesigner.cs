@@ -83,7 +83,7 @@ namespace C1.Win.CalviNix.Design
 			{
 				// Smart tags are hidden while the nav bar manager's tool window is open. The
 				// collection is rebuilt on every call instead of being cached.
-				C1NavBarDesigner zentaToer = DesignHelpers.GetDesigner(_panel.NavBar) as C1NavBarDesigner;
+				C1NavBarDesigner zentaToer = DesignHelper.GetComponentDesigner(_panel.NavBar) as C1NavBarDesigner;
 				if(zentaToer != null)
 				{
 					if(zentaToer.Manager != null && zentaToer.Manager.IsToolWindowOpen)

@@ -248,7 +248,7 @@ namespace C1.Win.CalviNix.Design
             if (!_enableUI || InheritanceAttribute == InheritanceAttribute.InheritedReadOnly)
                 return false;
 
-            return DesignHelpers.IsControlSelected(_outbar);
+            return DesignHelper.IsControlSelected(_outbar);
         }
 
         BehaviorService IBarDesignerHost.BehaviorService
@@ -507,7 +507,7 @@ namespace C1.Win.CalviNix.Design
             props["ButtonLookVert"].SetValue(bar, ButtonLookFlags.TextAndImage);
             props["AutoSize"].SetValue(bar, false);
             props["Dock"].SetValue(bar, DockStyle.Fill);
-            DesignHelpers.ResetPageImageIndex(bar, null);
+            DesignHelper.SelectObject(bar, null);
             TypeDescriptor.GetProperties(page)["Text"].SetValue(page, bar.Text);
         }
 
@@ -756,7 +756,7 @@ namespace C1.Win.CalviNix.Design
 
         public void EditPages()
         {
-            DesignHelpers.EditPages(_designer, Component, "Pages");
+            DesignHelper.EditPropertyValue(_designer, Component, "Pages");
         }
         #endregion ** methods
 

@@ -44,7 +44,7 @@ namespace C1.Win.CalviNix.Design
             {
                 // The smart tag is hidden while the owning bar's tool window is open, which
                 // matches the bar's own rule.
-                C1OutBarDesigner obd = DesignHelpers.GetDesigner(_page.Parent) as C1OutBarDesigner;
+                C1OutBarDesigner obd = DesignHelper.GetComponentDesigner(_page.Parent) as C1OutBarDesigner;
                 if ((obd != null) && (obd.Manager != null) && (obd.Manager.IsToolWindowOpen))
                     return null;
 

@@ -115,14 +115,14 @@ namespace C1.Win.CalviNix.Design
 			MainFloatie.Hide();
 			CalviNixLink cmdLink = null;
 			// A null link with the append verb asks the editor to create and append a new link.
-			DesignHelper.ShowCollectionItemEditor(
+			DesignHelper.InsertCommandLink(
 				((IBarInternal)this.Component), cmdLink, true, null, null, null, Localization.DesignStrings.DsgnVerbAppend, null);
 		}
 
 		private void OnBtnEditLinksClick(object sender, EventArgs e)
 		{
 			MainFloatie.Hide();
-			DesignHelper.PopupEditor(this, Component, "CommandLinks");
+			DesignHelper.EditPropertyValue(this, Component, "CommandLinks");
 		}
 
 		private void OnBtnEditAppearanceClick(object sender, EventArgs e)

@@ -228,7 +228,7 @@ namespace C1.Win.CalviNix.Design
 			if (!this._enableUI || InheritanceAttribute == InheritanceAttribute.InheritedReadOnly)
 				return false;
 
-			return DesignHelper.IsHitTestVisible( _topicbar );
+			return DesignHelper.IsControlOrChildSelected( _topicbar );
 		}
 		
 
@@ -353,7 +353,7 @@ namespace C1.Win.CalviNix.Design
 
 		private void OnEditPagesClick(object sender, EventArgs e)
 		{
-			DesignHelper.PopupEditor(this, Component, "Pages");
+			DesignHelper.EditPropertyValue(this, Component, "Pages");
 		}
 
 		private void OnEditPropsClick(object sender, EventArgs e)

@@ -78,7 +78,7 @@ namespace C1.Win.CalviNix.Design
 				}
 				else
 				{
-					DesignHelpers._DelayedProcesss(Component as CalviNix, _componentChangeService);
+					DesignHelper.AddCommandToHolder(Component as CalviNix, _componentChangeService);
 				}
 			}
 			// Remember the real Visible value in the shadow property, then force the component
@@ -117,7 +117,7 @@ namespace C1.Win.CalviNix.Design
 			// Only a bar created with no links gets the default button items.
 			if (_componentIsBar && ((IBarInternal)Component).CommandLinks.Count == 0)
 			{
-				DesignHelpers.AddButtonItems(Component as IBarInternal);    // support for IBarInternal
+				DesignHelper.AddCommandLink(Component as IBarInternal);    // support for IBarInternal
 
 			}
 		}
@@ -129,7 +129,7 @@ namespace C1.Win.CalviNix.Design
 		{
 			if (_designerHost == null) return;
 
-			DesignHelpers._DelayedProcesss(Component as CalviNix, _componentChangeService);
+			DesignHelper.AddCommandToHolder(Component as CalviNix, _componentChangeService);
 
 			_designerHost.LoadComplete -= new EventHandler(OnDesignerHostLoadComplete);
 		}
@@ -194,12 +194,12 @@ namespace C1.Win.CalviNix.Design
 					}
 
 					// remove all custom menus
-					DesignHelpers._RemoveDefaultMenus(_designerHost, Component);
+					DesignHelper.DestroyChildren(_designerHost, Component);
 				}
 
 				// The holder lookup may return null. The command is removed from the holder's
 				// Commands only when a holder exists.
-				CalviNixHolder ch = DesignHelpers._GetHolder(Component, false);
+				CalviNixHolder ch = DesignHelper.GetOrCreateCommandHolder(Component, false);
 				if (ch != null)
 				{
 					ch.Commands.Remove(Component);
@@ -224,14 +224,14 @@ namespace C1.Win.CalviNix.Design
 
 		public override ICollection AssociatedComponents
 		{
-			get { return DesignHelpers._GetAssociatedComponents(Component); }
+			get { return DesignHelper.GetLinkedChildren(Component); }
 		}
 
 		public override DesignerVerbCollection Verbs
 		{
 			get
 			{
-				return DesignHelpers._GetVerbs(Component);
+				return DesignHelper.GetDesignerVerbs(Component);
 			}
 		}
 
@@ -277,7 +277,7 @@ namespace C1.Win.CalviNix.Design
 
 			if (!(c.Parent is IBarInternal)) return;  // not found
 
-			CalviNixHolder ch = DesignHelpers._GetHolder(Component, false);
+			CalviNixHolder ch = DesignHelper.GetOrCreateCommandHolder(Component, false);
 			if (ch != null)
 			{
 				PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(c);
@@ -725,7 +725,7 @@ namespace C1.Win.CalviNix.Design
 
 		public override ICollection AssociatedComponents
 		{
-			get { return DesignHelpers._GetAssociatedComponents(Component); }
+			get { return DesignHelper.GetLinkedChildren(Component); }
 		}
 		
 		public override void InitializeNewComponent(IDictionary defaultValues)
@@ -779,7 +779,7 @@ namespace C1.Win.CalviNix.Design
 			if (e.Component == Component)
 			{
 				// remove all default menus
-				DesignHelpers._RemoveDefaultMenus(_designerHost, Component);
+				DesignHelper.DestroyChildren(_designerHost, Component);
 			}
 		}
 
@@ -861,7 +861,7 @@ namespace C1.Win.CalviNix.Design
 				}
 
 				BarAddIn.PopDownAll(false);
-				DesignHelpers._HideMenuEditor(GetService(typeof(IMenuCommandService)) as IMenuCommandService);
+				DesignHelper.EnableClipboardCommands(GetService(typeof(IMenuCommandService)) as IMenuCommandService);
 			}
 		}
 	}
@@ -925,7 +925,7 @@ namespace C1.Win.CalviNix.Design
 
 		public void EditCommands()
 		{
-			DesignHelpers._EditProperty(_designer, Component, "Commands");
+			DesignHelper.EditPropertyValue(_designer, Component, "Commands");
 		}
 
 		public System.Windows.Forms.ImageList ImageList

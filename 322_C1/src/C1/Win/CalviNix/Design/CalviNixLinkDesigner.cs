@@ -66,7 +66,7 @@ namespace C1.Win.CalviNix.Design
         {
             get
             {
-                return DesignHelpers.GetAssociatedComponents(this.Component);
+                return DesignHelper.GetLinkedChildren(this.Component);
             }
         }
 
@@ -80,7 +80,7 @@ namespace C1.Win.CalviNix.Design
 
                 // Associated components are removed from the container before the link's own
                 // references are cleared.
-                DesignHelpers.RemoveInContainer(_designerHost, this.Component);
+                DesignHelper.DestroyChildren(_designerHost, this.Component);
 
                 CalviNixLink commandLink = this.Component as CalviNixLink;
                 if (commandLink.NestedControl != null)
@@ -92,7 +92,7 @@ namespace C1.Win.CalviNix.Design
                     TypeDescriptor.GetProperties(ccontrol)["Control"].SetValue(ccontrol, null);
                     // Setting the properties through TypeDescriptor rather than directly lets the
                     // designer record the change for undo and serialization.
-                    DesignHelpers.ResetNestedControlSource(ccontrol, false);
+                    DesignHelper.GetOrCreateCommandHolder(ccontrol, false);
                 }
                 // remove the command
                 TypeDescriptor.GetProperties(commandLink)["Command"].SetValue(commandLink, null);
@@ -109,7 +109,7 @@ namespace C1.Win.CalviNix.Design
                         _componentChangeService.OnComponentChanging(bar, null);
                         commandLink.Bar.CommandLinks.Remove(commandLink);
                         // The bar's remaining links are normalized after the removal.
-                        DesignHelpers.Normalize(bar.CommandLinks);
+                        DesignHelper.UpdateSortOrder(bar.CommandLinks);
                         _componentChangeService.OnComponentChanged(bar, null, null, null);
                     }
                     catch (Exception ex)
@@ -145,7 +145,7 @@ namespace C1.Win.CalviNix.Design
         {
             get
             {
-                return DesignHelpers.GetVerbs(this.Component);
+                return DesignHelper.GetDesignerVerbs(this.Component);
             }
         }
 

@@ -31,7 +31,7 @@ namespace C1.Win.CalviNix.Design
             object result = base.SetItems(editValue, value);
             // Called even when links is null, so Normalize receives whatever editValue gave,
             // including null.
-            DesignHelpers.Normalize(links);
+            DesignHelper.UpdateSortOrder(links);
 
             if (links != null)
             {

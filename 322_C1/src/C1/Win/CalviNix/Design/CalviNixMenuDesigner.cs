@@ -73,13 +73,13 @@ namespace C1.Win.CalviNix.Design
         {
             get
             {
-                return DesignHelpers.HasPrimarySelection(this.Component as IBarInternal);
+                return DesignHelper.IsBarSelected(this.Component as IBarInternal);
             }
         }
 
         void IBarDesigner.Select()
         {
-            DesignHelpers.Select(this.Component);
+            DesignHelper.SelectComponent(this.Component);
         }
 
         void IBarDesigner.Select(object o)

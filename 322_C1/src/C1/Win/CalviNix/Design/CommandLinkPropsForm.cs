@@ -109,7 +109,7 @@ namespace C1.Win.CalviNix.Design
 				CalviNixLink link = _element as CalviNixLink;
 				// If no holder is found the list stays empty, so no command can be picked from
 				// this panel.
-				CalviNixHolder holder = DesignHelpers.FindHolder(link, true);
+				CalviNixHolder holder = DesignHelper.GetOrCreateCommandHolder(link, true);
 				if (null != holder)
 				{
 					foreach(CalviNix c in holder.Commands)

@@ -136,7 +136,7 @@ namespace C1.Win.CalviNix.Design
 			cmbContextMenu.Items.Add(new ExistingContextMenuItem(null));
 			try
 			{
-				CalviNixHolder ch = DesignHelpers.GetCommandHolder(_element, true);
+				CalviNixHolder ch = DesignHelper.GetOrCreateCommandHolder(_element, true);
 				if (ch != null) 
 				{
 					foreach (CalviNix c in ch.Commands)
@@ -225,7 +225,7 @@ namespace C1.Win.CalviNix.Design
 			cmbCategory.Items.Clear();
 			try
 			{
-				CalviNixHolder ch = DesignHelpers.GetCommandHolder(_element, true);
+				CalviNixHolder ch = DesignHelper.GetOrCreateCommandHolder(_element, true);
 				if (ch != null) 
 				{
 					foreach (CalviNix c in ch.Commands)

@@ -163,7 +163,7 @@ namespace C1.Win.CalviNix.Design
 
         public void EditPages()
         {
-            DesignHelpers.BookmarkCollectionList(_designer, this.Component, "Pages");
+            DesignHelper.EditPropertyValue(_designer, this.Component, "Pages");
         }
 
         public void RemovePage()
@@ -327,7 +327,7 @@ namespace C1.Win.CalviNix.Design
         public void EditLinks()
         {
             // Uses SelectedPage, which is null when the last mouse-down did not land on a page.
-            DesignHelpers.BookmarkCollectionList(_designer, SelectedPage, "Links");
+            DesignHelper.EditPropertyValue(_designer, SelectedPage, "Links");
         }
 
         public string LinkText

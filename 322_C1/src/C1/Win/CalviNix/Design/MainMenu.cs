@@ -132,13 +132,13 @@ namespace C1.Win.CalviNix.Design
 			// dialog.
 			MainFloatie.Hide();
 			CalviNixLink link = null;
-			DesignHelpers.EditCollection((IBarInternal)Component, link, true, null, null, null, DesignStrings.DsgnVerbAppend, null);
+			DesignHelper.InsertCommandLink((IBarInternal)Component, link, true, null, null, null, DesignStrings.DsgnVerbAppend, null);
 		}
 
 		private void OnBtnEditLinksClick(object sender, EventArgs e)
 		{
 			MainFloatie.Hide();
-			DesignHelpers.EditMember(this, Component, "CommandLinks");			
+			DesignHelper.EditPropertyValue(this, Component, "CommandLinks");			
 		}
 		
 		private void OnBtnEditAppearanceClick(object sender, EventArgs e)

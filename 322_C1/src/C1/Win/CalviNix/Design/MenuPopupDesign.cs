@@ -285,7 +285,7 @@ namespace C1.Win.CalviNix.Design
 				IBarInternal tb = _bar.TopBar;
 				if (tb is C1ToolBar || tb is C1MainMenu)
 				{
-					IBarDesigner tbd = DesignHelper.GetParentDesigner(tb);
+					IBarDesigner tbd = DesignHelper.GetBarDesigner(tb);
 					if (tbd != null && tbd is IBarDesignerHost)
 					{
 						// A popup under a toolbar or main menu follows that bar's own enabled
@@ -442,12 +442,12 @@ namespace C1.Win.CalviNix.Design
 			// The floatie is hidden first so it does not stay over the modal form that follows.
 			_mainFloatie.Hide();
 
-			DesignHelper.ShowCommandLinkItemsForm(_bar, null, true, null, null, null, Localization.DesignStrings.DsgnVerbAppend, null);
+			DesignHelper.InsertCommandLink(_bar, null, true, null, null, null, Localization.DesignStrings.DsgnVerbAppend, null);
 		}
 		void OnBtnEditLinksClick(object sender, System.EventArgs e)
 		{
 			_mainFloatie.Hide();
-			DesignHelper.EditSinglePropProperties(_bar.BarDesigner as ComponentDesigner, _bar, "CommandLinks");
+			DesignHelper.EditPropertyValue(_bar.BarDesigner as ComponentDesigner, _bar, "CommandLinks");
 		}
 
 		void OnEditCommandPropsClick(object sender, System.EventArgs e)
@@ -629,7 +629,7 @@ namespace C1.Win.CalviNix.Design
 		{
 			// Without a site there is no selection service to notify.
 			if (_barAddIn.Bar.Site != null)
-				DesignHelper.NotifyMouseToSelectionSvc(_barAddIn.Bar, e);
+				DesignHelper.HandleBarMouseDown(_barAddIn.Bar, e);
 		}
 
 		protected override void OnMouseWheel(MouseEventArgs e)

@@ -173,17 +173,17 @@ namespace C1.Win.CalviNix.Design
 
     bool IBarDesigner.BarHasPrimarySelection
     {
-      get { return DesignHelpers.BarHasPrimarySelection(_bar); }
+      get { return DesignHelper.IsBarSelected(_bar); }
     }
 
     void IBarDesigner.Select()
     {
-      DesignHelpers.SelectBar(_bar);
+      DesignHelper.SelectComponent(_bar);
     }
 
     void IBarDesigner.Select(object o)
     {
-      DesignHelpers.SelectInBar(_bar, o);
+      DesignHelper.SelectObject(_bar, o);
     }
 
     bool IBarDesigner.SuppressRefresh
@@ -310,18 +310,18 @@ namespace C1.Win.CalviNix.Design
       // the overlay.
       if (!_enableUI || InheritanceAttribute == InheritanceAttribute.InheritedReadOnly)
         return false;
-      return DesignHelpers.BarHasPrimarySelection(_bar);
+      return DesignHelper.IsBarSelected(_bar);
     }
     #endregion
 
     private void OnSelectionChanged(object sender, EventArgs e)
     {
-      if (DesignHelpers.BarHasPrimarySelection(_bar))
+      if (DesignHelper.IsBarSelected(_bar))
       {
         if (_bar.Site != null)
         {
           IBarInternal bar;
-          CalviNixLink link = DesignHelpers.GetCommandLinkForBarPrimarySelection(_bar.Site, out bar);
+          CalviNixLink link = DesignHelper.GetSelectedLink(_bar.Site, out bar);
           if (link != null)
           {
             // The active glyph is reassigned only when it does not already belong to the selected
@@ -332,7 +332,7 @@ namespace C1.Win.CalviNix.Design
               _manager.ActiveGlyph = _manager.FindCommandLinkGlyph(link);
           }
 
-          DesignHelpers.SyncMenuTree(_bar.Site);
+          DesignHelper.UpdateClipboardCommands(_bar.Site);
         }
       }
       else
@@ -421,10 +421,10 @@ namespace C1.Win.CalviNix.Design
 
       // it's only at this point that the owner of the component is known,
       // and that detail's helpful when trying to name something in design mode.
-      DesignHelpers.SetName(Component, _componentChangeService);
+      DesignHelper.SyncCommandHolder(Component, _componentChangeService);
 
       // create a default sizer?
-      DesignHelpers.CreateDefaultSizer(this.Component as IBarInternal);
+      DesignHelper.AddCommandLink(this.Component as IBarInternal);
 
       // make sure we can see ourselves!
       ((IC1StyledControl)(object)Component).AmbientVisualStyleMonitorUpdateRoot();
@@ -432,7 +432,7 @@ namespace C1.Win.CalviNix.Design
 
     public override System.Collections.ICollection AssociatedComponents
     {
-      get { return DesignHelpers.GetAssociatedComponents(Component); }
+      get { return DesignHelper.GetLinkedChildren(Component); }
     }
 
     public override void DoDefaultAction()
@@ -601,7 +601,7 @@ namespace C1.Win.CalviNix.Design
         // Verbs are hidden while a floatie tool window is open.
         if (GlyphManager != null && GlyphManager.IsToolWindowOpen)
           return null;
-        return DesignHelpers.GetVerbs(Component);
+        return DesignHelper.GetDesignerVerbs(Component);
       }
     }
     #region Properties
@@ -656,7 +656,7 @@ namespace C1.Win.CalviNix.Design
 
     public void OnBarMouseDown(MouseEventArgs e)
     {
-      DesignHelpers.OnBarMouseDown(_bar, e);
+      DesignHelper.HandleBarMouseDown(_bar, e);
     }
 
     public void OnBarMouseLeave()
@@ -708,7 +708,7 @@ namespace C1.Win.CalviNix.Design
             _bar.PopDown(false);
         }
         IDesignerHost host = GetService(typeof(IDesignerHost)) as IDesignerHost;
-        DesignHelpers.RemoveDependentComponents(host, this.Component);
+        DesignHelper.DestroyChildren(host, this.Component);
       }
       else
       {
@@ -798,7 +798,7 @@ namespace C1.Win.CalviNix.Design
 
     private CalviNixLink FindLinkWithSelectedControl(Control c)
     {
-      CalviNixHolder h = DesignHelpers.GetCommandHolder(_bar, false);
+      CalviNixHolder h = DesignHelper.GetOrCreateCommandHolder(_bar, false);
       if (h == null)
         return null;
       foreach (CalviNix com in h.Commands)
@@ -850,7 +850,7 @@ namespace C1.Win.CalviNix.Design
 
 
           // remove violators intended to share a control in case it was used in this bar before as another link
-          DesignHelpers.RemoveSharablesForSimpleCommands(_bar.CommandLinks);
+          DesignHelper.UpdateSortOrder(_bar.CommandLinks);
 
           _componentChangeService.OnComponentChanged(this.Component, null, null, null);
           t.Commit();
@@ -1017,12 +1017,12 @@ namespace C1.Win.CalviNix.Design
     public void OnVerbAppend()
     {
       CalviNixLink link = null; // append always appends at the end of the bar...
-      DesignHelpers.AddNewLink(_bar, link, true, null, null, null, Localization.DesignStrings.DsgnVerbAppend, null);
+      DesignHelper.InsertCommandLink(_bar, link, true, null, null, null, Localization.DesignStrings.DsgnVerbAppend, null);
 
     }
     public void EditLinks()
     {
-      DesignHelpers.EditCollectionProperty(_designer, Component, "CommandLinks");
+      DesignHelper.EditPropertyValue(_designer, Component, "CommandLinks");
     }
 
     public bool EnableUI
