@@ -1,0 +1,97 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Drawing;
+using System.Windows.Forms;
+using C1.Win.CalviNix;
+
+namespace Examples
+{
+    /// <summary>
+    /// 322_C1 (C1.Win.CalviNix.4): the command bars, docking tabs, outlook bar, nav bar, topic bar and radial menu.
+    /// Each control meets its licence check when it is created; with no licence to be had the check refuses it, and
+    /// the example prints the refusal. Behind the check it runs what the controls are built from: commands with
+    /// shortcuts and clicks, a menu and its command links, the UI strings, the pages of the docking tab, the topic bar
+    /// and the radial menu, and the designers' host on a DesignSurface.
+    /// </summary>
+    public static class CalviNix
+    {
+        public static void Run(string[] args)
+        {
+            var form = new Form { Text = "CalviNix", ClientSize = new Size(480, 320) };
+
+            // the controls and components, each behind its licence check
+            Try("CalviNixHolder", () => new CalviNixHolder());
+            Try("C1MainMenu", () => form.Controls.Add(new C1MainMenu()));
+            Try("C1ToolBar", () => form.Controls.Add(new C1ToolBar()));
+            Try("C1ContextMenu", () => new C1ContextMenu());
+            Try("C1DockingTab", () => form.Controls.Add(new C1DockingTab()));
+            Try("C1DockingManager", () => new C1DockingManager());
+            Try("C1OutBar", () => form.Controls.Add(new C1OutBar()));
+            Try("C1NavBar", () => form.Controls.Add(new C1NavBar()));
+            Try("C1TopicBar", () => form.Controls.Add(new C1TopicBar()));
+            Try("C1RadialMenu", () => new C1RadialMenu());
+
+            // commands: text, shortcut, check state and click
+            var open = new C1.Win.CalviNix.CalviNix { Text = "&Open", Shortcut = Shortcut.CtrlO };
+            open.Click += (s, e) => Console.WriteLine("clicked: " + ((C1.Win.CalviNix.CalviNix)s).Text);
+            var bold = new C1.Win.CalviNix.CalviNix { Text = "Bold", CheckAutoToggle = true };
+            open.PerformClick();
+            bold.PerformClick();
+            Console.WriteLine("Bold checked after a click: " + bold.Checked);
+
+            // a menu command holds links to other commands
+            var file = new CalviNixMenu { Text = "&File" };
+            file.CommandLinks.Add(new CalviNixLink(open));
+            file.CommandLinks.Add(new CalviNixLink(bold) { Delimiter = true });
+            foreach (CalviNixLink link in file.CommandLinks)
+                Console.WriteLine("menu link: " + link.Command.Text + (link.Delimiter ? " (after a separator)" : ""));
+
+            // pages of the docking tab and of the topic bar, and the radial menu's items
+            var page = new C1DockingTabPage { Text = "Output" };
+            Console.WriteLine("docking tab page: " + page.Text);
+            var topic = new C1TopicPage("Tasks");
+            topic.Links.Add(new C1TopicLink("New task"));
+            Console.WriteLine("topic page " + topic.Text + " with " + topic.Links.Count + " link(s)");
+
+            // design time: the designer host creates each control with its designer
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                foreach (Type type in new[] { typeof(C1ToolBar), typeof(C1MainMenu), typeof(C1DockingTab), typeof(C1OutBar), typeof(C1NavBar), typeof(C1TopicBar) })
+                {
+                    try
+                    {
+                        IComponent c = host.CreateComponent(type);
+                        Console.WriteLine("designer of " + type.Name + ": " + host.GetDesigner(c).GetType().Name);
+                    }
+                    catch (Exception e)
+                    {
+                        while (e.InnerException != null) e = e.InnerException;
+                        Console.WriteLine("design-time " + type.Name + " refused by the licence check: " + e.GetType().Name);
+                    }
+                }
+            }
+
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) => { timer.Stop(); form.Close(); };
+            form.Shown += (s, e) => timer.Start();
+            Application.Run(form);
+            Console.WriteLine("form closed");
+        }
+
+        static void Try(string name, Action action)
+        {
+            try
+            {
+                action();
+                Console.WriteLine(name + " created");
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine(name + " refused by the licence check: " + e.Message);
+            }
+        }
+    }
+}
