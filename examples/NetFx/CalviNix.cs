@@ -59,7 +59,8 @@ namespace Examples
             {
                 surface.BeginLoad(typeof(Form));
                 var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
-                foreach (Type type in new[] { typeof(C1ToolBar), typeof(C1MainMenu), typeof(C1DockingTab), typeof(C1OutBar), typeof(C1NavBar), typeof(C1TopicBar) })
+                foreach (Type type in new[] { typeof(C1ToolBar), typeof(C1MainMenu), typeof(C1DockingTab), typeof(C1OutBar), typeof(C1NavBar), typeof(C1TopicBar),
+                    typeof(C1.Win.CalviNix.CalviNix), typeof(C1DockingTabPage), typeof(C1OutPage), typeof(C1NavBarPanel), typeof(C1NavBarSectionHeader) })
                 {
                     try
                     {

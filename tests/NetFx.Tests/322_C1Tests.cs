@@ -1,0 +1,107 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Windows.Forms;
+using C1.Win.CalviNix;
+using Xunit;
+using Command = C1.Win.CalviNix.CalviNix;
+
+namespace NetFx.Tests
+{
+    public class CalviNixTests
+    {
+        [Theory]
+        [InlineData(typeof(CalviNixHolder))]
+        [InlineData(typeof(C1MainMenu))]
+        [InlineData(typeof(C1ToolBar))]
+        [InlineData(typeof(C1ContextMenu))]
+        [InlineData(typeof(C1DockingTab))]
+        [InlineData(typeof(C1DockingManager))]
+        [InlineData(typeof(C1OutBar))]
+        [InlineData(typeof(C1NavBar))]
+        [InlineData(typeof(C1TopicBar))]
+        [InlineData(typeof(C1RadialMenu))]
+        public void LicenceCheckRefusesTheControlsWithoutALicence(Type type)
+        {
+            Exception e = Record.Exception(() => Activator.CreateInstance(type));
+            while (e is System.Reflection.TargetInvocationException) e = e.InnerException;
+            Assert.IsType<LicenseException>(e);
+        }
+
+        [Fact]
+        public void DesignerHostRefusesTheBarsAndCreatesThePagesWithTheirDesigners()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                Exception e = Record.Exception(() => host.CreateComponent(typeof(C1ToolBar)));
+                while (e != null && e.InnerException != null) e = e.InnerException;
+                Assert.IsType<LicenseException>(e);
+
+                Assert.Equal("C1DockingTabPageDesigner", host.GetDesigner(host.CreateComponent(typeof(C1DockingTabPage))).GetType().Name);
+                Assert.Equal("C1OutPageDesigner", host.GetDesigner(host.CreateComponent(typeof(C1OutPage))).GetType().Name);
+                Assert.Equal("C1NavBarPanelDesigner", host.GetDesigner(host.CreateComponent(typeof(C1NavBarPanel))).GetType().Name);
+            }
+        }
+
+        [Fact]
+        public void ClickTogglesAnAutoToggleCommandBeforeItsClickHandlersRun()
+        {
+            var command = new Command { Text = "Bold", CheckAutoToggle = true, Shortcut = Shortcut.CtrlB };
+            bool checkedInHandler = false;
+            command.Click += (s, e) => checkedInHandler = command.Checked;
+            command.PerformClick();
+            Assert.True(checkedInHandler);
+            Assert.True(command.Checked);
+            Assert.Equal(Shortcut.CtrlB, command.Shortcut);
+        }
+
+        [Fact]
+        public void DisabledCommandIgnoresAClick()
+        {
+            var command = new Command { Enabled = false };
+            int clicks = 0;
+            command.Click += (s, e) => clicks++;
+            command.PerformClick();
+            Assert.Equal(0, clicks);
+        }
+
+        [Fact]
+        public void EmptyCommandIsReadOnly()
+        {
+            Assert.Throws<CalviNixException>(() => Command.Empty.Text = "x");
+        }
+
+        [Fact]
+        public void MenuCommandKeepsItsLinksInOrder()
+        {
+            var open = new Command { Text = "Open" };
+            var close = new Command { Text = "Close" };
+            var file = new CalviNixMenu { Text = "File" };
+            file.CommandLinks.Add(new CalviNixLink(open));
+            file.CommandLinks.Add(new CalviNixLink(close) { Delimiter = true });
+            Assert.Equal(2, file.CommandLinks.Count);
+            Assert.Same(open, file.CommandLinks[0].Command);
+            Assert.True(file.CommandLinks[1].Delimiter);
+        }
+
+        [Fact]
+        public void TopicPageHoldsItsLinks()
+        {
+            var page = new C1TopicPage("Tasks");
+            page.Links.Add(new C1TopicLink("New task"));
+            Assert.Single(page.Links);
+            Assert.Equal("New task", page.Links[0].Text);
+        }
+
+        [Fact]
+        public void RadialMenuItemSpansAtLeastOneSector()
+        {
+            var item = new RadialMenuItem();
+            Assert.Throws<ArgumentOutOfRangeException>(() => item.SectorSpan = 0);
+            item.SectorSpan = 2;
+            Assert.Equal(2, item.SectorSpan);
+        }
+    }
+}
