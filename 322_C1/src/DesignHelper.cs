@@ -18,7 +18,7 @@ internal class DesignHelper : IWindowsFormsEditorService, ITypeDescriptorContext
 	{
 		// Runs once, before the first use of this class, so CalviNix has its designer helper
 		// before any design-time call.
-		CalviNix.BarDesignerHelper = new js();
+		CalviNix.BarDesignerHelper = new DesignerServices();
 	}
 
 	#region CreateMenuPopup
@@ -384,8 +384,8 @@ internal class DesignHelper : IWindowsFormsEditorService, ITypeDescriptorContext
 
 				if (rootDesigner != null && rootDesigner.GlyphManager != null)
 				{
-					rootDesigner.GlyphManager.k();
-					rootDesigner.GlyphManager.gt_ = rootDesigner.GlyphManager.w(result);
+					rootDesigner.GlyphManager.RefreshGlyphs();
+					rootDesigner.GlyphManager.ActiveGlyph = rootDesigner.GlyphManager.FindCommandLinkGlyph(result);
 				}
 				succeeded = SelectDefaultCommandLink(result);
 			}

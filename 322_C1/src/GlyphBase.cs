@@ -324,7 +324,7 @@ internal abstract class GlyphBase : Glyph, IGlyphHost
         // Cleared before any early return so that a failed test never leaves an earlier index in
         // HitIndex.
         mouseDownIndex = -1;
-        if (!DesignSettings.ShowGlyphs)
+        if (!C1.Win.CalviNix.Design.DesignSettings.ShowGlyphs)
             return null;
 
         if (!ServiceHost.EnableUI)
@@ -622,6 +622,16 @@ internal class GlyphCollection : CollectionBase
     public GlyphCollection(IGlyphHost parent)
     {
         this.parent = parent;
+    }
+
+    public int Add(GlyphBase glyph)
+    {
+        return List.Add(glyph);
+    }
+
+    public void Remove(GlyphBase glyph)
+    {
+        List.Remove(glyph);
     }
     private void ResetGlyphs()
     {

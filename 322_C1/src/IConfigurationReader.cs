@@ -32,9 +32,11 @@ internal interface IConfigurationReader
     /// <summary>
     /// Returns the raw node at the path rather than a typed value.
     /// </summary>
-    kv GetNode(string path);
+    ThemeBrush GetNode(string path);
 
     bool GetBool(string path, bool defaultValue);
+
+    T GetEnum<T>(string path, T defaultValue);
 
     Padding GetThickness(string path, Padding defaultValue);
 

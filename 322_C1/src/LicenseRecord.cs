@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using C1.Util.Licensing;
 
 /// <summary>
 /// License that records the licensing status of a type.
@@ -19,6 +20,14 @@ internal class LicenseRecord : License
     {
         LicensedType = type;
         Status = status;
+    }
+
+    /// <summary>
+    /// The record kept when the licence provider fails with anything but a licence exception: the assembly's
+    /// signature could not be checked.
+    /// </summary>
+    internal LicenseRecord(Type type, System.Reflection.Assembly assembly) : this(type, LicStatusTypeStatus.LIC_BADSIG)
+    {
     }
 
     public override void Dispose()

@@ -225,7 +225,7 @@ internal class Office2007BarRenderer : CommandBarRenderer
         g.DrawString(text, font, brush, rect, bar.TextFormat);
         // The shortcut is drawn into the same rectangle, and the bar's shortcut format decides
         // where it sits.
-        if ((barLikeMenu) && (link.Command.Shortcut != Keys.None) && (link.Command.ShowShortcut))
+        if ((barLikeMenu) && (link.Command.Shortcut != Shortcut.None) && (link.Command.ShowShortcut))
         {
             g.DrawString(ShortcutHelper.GetCommandShortcutText(link.Command), font, brush, rect, bar.ShortcutFormat);
         }
@@ -277,16 +277,16 @@ internal class Office2007BarRenderer : CommandBarRenderer
         {
             fillRect = bounds;
             brush = style.CreateTopDownBrush(colors, fillRect, false);
-            // In legacy layout the a and b arrow kinds get one themed border around the whole
-            // item. Only c, the split button, goes on to paint the text and arrow parts apart, and
+            // In legacy layout the button and drop-down arrow kinds get one themed border around the whole
+            // item. Only the split button goes on to paint the text and arrow parts apart, and
             // any other kind draws nothing.
             switch (link.ArrowKind)
             {
-                case FillMode.a:
-                case FillMode.b:
+                case ArrowLayout.Button:
+                case ArrowLayout.Dropdown:
                     CommandBarRenderer.DrawThemedBorder(g, bounds, brush, colors.Border, colors.ThemedCorners);
                     return;
-                case FillMode.c:
+                case ArrowLayout.Split:
                     break;
                 default:
                     return;
@@ -380,11 +380,11 @@ internal class Office2007BarRenderer : CommandBarRenderer
         }
         switch (link.ArrowKind)
         {
-            case FillMode.a:
-            case FillMode.b:
+            case ArrowLayout.Button:
+            case ArrowLayout.Dropdown:
                 g.FillRectangle(brush, bounds);
                 break;
-            case FillMode.c:
+            case ArrowLayout.Split:
                 brushRect = bounds;
                 brushRect.Width -= arrowBounds.Width;
                 if (link.Bar.RightToLeft == RightToLeft.Yes)
@@ -466,14 +466,14 @@ internal class Office2007BarRenderer : CommandBarRenderer
         CalviNixMenu menu = link.Bar as CalviNixMenu;
         // With rounded menu corners and no side caption, the first item rounds the image bar's
         // first corner and the last item its third. Items in between stay square.
-        if (menu != null && !menu.SideCaption.u && menu.Corners > 0)
+        if (menu != null && !menu.SideCaption.HasBounds && menu.Corners > 0)
         {
             Corners corners = default(Corners);
-            if (link.di_[0] == link)
+            if (link.ParentLinks[0] == link)
             {
                 corners = new Corners(menu.Corners, 0, 0, 0);
             }
-            else if (link.di_[link.di_.Count - 1] == link)
+            else if (link.ParentLinks[link.ParentLinks.Count - 1] == link)
             {
                 corners = new Corners(0, 0, menu.Corners, 0);
             }

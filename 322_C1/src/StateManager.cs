@@ -202,7 +202,7 @@ internal class LayoutSerializer
 		CalviNixDock dock = null;
 		if((parent is DockHost))
 		{
-			dock = ((DockHost)parent).m_dock;
+			dock = ((DockHost)parent).commandDock;
 			bandElement.SetAttribute("floating", 
 				parent.Left.ToString() + PROPERTY_SEPARATOR + parent.Top.ToString() + PROPERTY_SEPARATOR + parent.Width.ToString() + PROPERTY_SEPARATOR + parent.Height.ToString());
 		}
@@ -332,10 +332,10 @@ internal class LayoutSerializer
 
 	private XmlNode GetXmlNodeByBarName(string recentName, string latestName)
 	{
-		if(MiscHelper.IsEmptyString(_holder.m_restoreInfo))
+		if(MiscHelper.IsEmptyString(_holder.ActualLayout))
 			return null;
 		XmlDocument doc = new XmlDocument();
-		doc.LoadXml(_holder.m_restoreInfo);
+		doc.LoadXml(_holder.ActualLayout);
 		XmlNode barsList;
 		try
 		{
@@ -480,7 +480,7 @@ internal class LayoutSerializer
 						{
 							if(bar.Movable)
 							{
-								bar.VisibleLinksInternal.DoRemove(true);
+								bar.VisibleLinksInternal.UnmergeLinks(true);
 								bar.Dispose();
 							}
 							else if (bar.Floating)
@@ -491,12 +491,12 @@ internal class LayoutSerializer
 								if(tForm != null)
 								{
 									tForm.StopTimers();
-									CalviNixDock.DockManagerInstance.Remove(tForm);
+									CalviNixDock.DockManagerInstance.Unregister(tForm);
 									tForm.Controls.Remove(bar);
 									tForm.Close();
 									tForm.Dispose();
 								}
-								bar.VisibleLinksInternal.DoRemove(true);
+								bar.VisibleLinksInternal.UnmergeLinks(true);
 								bar.Dispose();
 							}
 						}
@@ -655,7 +655,7 @@ internal class LayoutSerializer
 					dockParentForm.MdiParent.Activate();
 				else
 					dockParentForm.Activate();
-				CalviNixDock.DockManagerInstance.Add(parentDock, floatForm);
+				CalviNixDock.DockManagerInstance.Register(parentDock, floatForm);
 			}
 			else
 			{
@@ -813,7 +813,7 @@ internal class LayoutSerializer
 							catch{}
 						}
 					}
-					menu.CommandLinks.CheckMenuLinks();
+					menu.CommandLinks.SortIfNeeded();
 				}
 			}
 		}

@@ -144,7 +144,7 @@ internal class ToolBarAddIn : BarAddIn
 		set
 		{
 			base.CustMode = value;
-			m_bar.AllowDrop = base.CustMode && ((m_bar.CustomizeOptions & CustomizeOptionsEnum.AllowDropCustomizationNonMerged) > 0);
+			m_bar.AllowDrop = base.CustMode && ((m_bar.CustomizeOptions & CustomizeOptionsFlags.AllowAddItem) > 0);
 		}
 	}
 
@@ -346,7 +346,7 @@ internal class ToolBarAddIn : BarAddIn
 			_bar.VisibleLinks.AddRange(_bar.CommandLinks);
 			return;
 		}
-		if (_bar.CommandHolder == null || _bar.CommandHolder.IsDisposing)
+		if (_bar.CommandHolder == null || _bar.CommandHolder.IsDisposed)
 		{
 			if (!_bar.DesignMode)
 				return;
@@ -370,7 +370,7 @@ internal class ToolBarAddIn : BarAddIn
 				{
 					if (m_bar.Parent is DockHost)
 					{
-						clientArea = ((DockHost)m_bar.Parent).GetClientAreaBounds();
+						clientArea = ((DockHost)m_bar.Parent).GetInnerRectangle();
 					}
 					else
 					{
@@ -416,7 +416,7 @@ internal class ToolBarAddIn : BarAddIn
 			{
 				clientArea = m_bar.ClientRectangle;
 			}
-			if (_bar.CommandLinks.HaveHidden() || CustMode)
+			if (_bar.CommandLinks.AnyUnused() || CustMode)
 			{
 				// Setting the old index to -2, which the current index can never equal (it is at
 				// least -1), forces the "more" menu to be rebuilt.
@@ -444,11 +444,11 @@ internal class ToolBarAddIn : BarAddIn
 					// The menu is emptied first, the layout is measured again, and then the menu
 					// is refilled from the new split index.
 					RebuildMoreMenu();
-					m_bar.CommandLinks.SuspendUpdate(true);
+					m_bar.CommandLinks.SetAllUsed(true);
 					prefSize = MeasureLayout(clientArea);
 					if (m_dropDownLinkIndex >= 0)
 						GetMoreCLForBar(m_dropDownLinkIndex);
-					m_bar.CommandLinks.SuspendUpdate(true);
+					m_bar.CommandLinks.SetAllUsed(true);
 				}
 				if (!m_layoutChanged)
 				{
@@ -1053,7 +1053,7 @@ internal class ToolBarAddIn : BarAddIn
 			if (menu != null && menu.CommandLinks.Count > 0)
 			{
 				menu.CommandLinks.ClearAll();
-				this.m_bar.CommandLinks.UpdateCommands();
+				this.m_bar.CommandLinks.RestoreCommands();
 			}
 			if (m_bar.CustomizeButton && m_customizeLink != null)
 			{
@@ -1082,7 +1082,7 @@ internal class ToolBarAddIn : BarAddIn
 			}
 
 			menu.ApplyStyleDescriptor(((IC1StyledControl)_bar).StyleDescriptor);
-			((CalviNix)menu).ServiceFlag = CommandScope.Menu;
+			((CalviNix)menu).ServiceFlag = CommandRole.Service;
 
 			menu.LargeMenuDisplay = LargeMenuDisplayEnum.Scroll;
 			m_moreLink.Command = menu;
@@ -1145,7 +1145,7 @@ internal class ToolBarAddIn : BarAddIn
 
 		if (m_bar.Parent is CalviNixDock)
 		{
-			((CalviNixDock)m_bar.Parent).BringChildToFront(m_bar);
+			((CalviNixDock)m_bar.Parent).RelayoutChild(m_bar);
 		}
 	}
 	private void DragHandleMove(MouseEventArgs e)
@@ -1190,7 +1190,7 @@ internal class ToolBarAddIn : BarAddIn
 			screenPoint = new Point(newManagerPoint.X - newBarPoint.X, newManagerPoint.Y - newBarPoint.Y);
 			m_bar.CachedLocation = screenPoint;
 			PositionHorizontallyAfterHorizontalMove(m_bar);
-			((CalviNixDock)m_bar.Parent).MergeBarToRectangle(m_bar);
+			((CalviNixDock)m_bar.Parent).RelayoutChild(m_bar);
 		}
 		m_bBeginItemMove = false;
 		if (m_bar.Parent != null)
@@ -1230,7 +1230,7 @@ internal class ToolBarAddIn : BarAddIn
 		{
 			return;
 		}
-		if (_bar.DesignMode || ((m_bar.CustomizeOptions & CustomizeOptionsEnum.AllowDragCustomizationNonMerged) > 0))
+		if (_bar.DesignMode || ((m_bar.CustomizeOptions & CustomizeOptionsFlags.AllowRemoveItem) > 0))
 		{
 			CommandLinkDragger.Begin(link);
 		}					
@@ -1462,7 +1462,7 @@ internal class ToolBarAddIn : BarAddIn
 		m_allcontentsRect = new Rectangle(topClientArea, szButIma);
 
 
-		szButIma = m_bar.Border.getBorderedSize(szButIma);
+		szButIma = m_bar.Border.GetOuterSize(szButIma);
 		if (m_bar.Border.IsFrameOff())
 		{
 			szButIma.Width += bp;
@@ -1638,7 +1638,7 @@ internal class ToolBarAddIn : BarAddIn
 
 		m_allcontentsRect = new Rectangle(topClientArea, szButIma);
 
-		szButIma = m_bar.Border.getBorderedSize(szButIma);
+		szButIma = m_bar.Border.GetOuterSize(szButIma);
 		if (m_bar.Border.IsFrameOff())
 		{
 			szButIma.Width += bp;
@@ -1721,13 +1721,13 @@ internal class ToolBarAddIn : BarAddIn
 		{
 			// VisibleLinks is only replaced and re-laid out when the set of links actually
 			// changed, so layout passes that change nothing stay cheap.
-			if (!m_bar.VisibleLinks.MatchesLinks(m_visibleLinkArr))
+			if (!m_bar.VisibleLinksInternal.MatchesLinks(m_visibleLinkArr))
 			{
-				m_bar.VisibleLinks.ClearBase();
-				m_bar.VisibleLinks.AddRange(m_visibleLinkArr);
-				for (int i = 0; i < m_bar.VisibleLinks.Count; ++i)
+				m_bar.VisibleLinksInternal.ClearBase();
+				m_bar.VisibleLinksInternal.AddRange(m_visibleLinkArr);
+				for (int i = 0; i < m_bar.VisibleLinksInternal.Count; ++i)
 				{
-					CalviNixLink curCommandLink = m_bar.VisibleLinks[i];
+					CalviNixLink curCommandLink = m_bar.VisibleLinksInternal[i];
 					curCommandLink.Layout(m_bar);
 					curCommandLink.PositionNestedControl(curCommandLink.Bounds);
 				}

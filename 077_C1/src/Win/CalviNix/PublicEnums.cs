@@ -23,6 +23,7 @@ namespace C1.Win.CalviNix
 		TextOnLeft = 1,
 		TextBelow = 2,
 		TextAbove = 3,
+		Automatic = 4,
 	}
 
 	/// <summary>
@@ -124,6 +125,7 @@ namespace C1.Win.CalviNix
 		Default = 0,
 		FocusLost = 1,
 		Never = 2,
+		Always = 3,
 	}
 
 	public enum HotFrameEnum
@@ -143,6 +145,9 @@ namespace C1.Win.CalviNix
 		Pressed = 2,
 		Open = 3,
 		Dragged = 4,
+		Current = 5,
+		Depressed = 6,
+		MouseOver = 7,
 	}
 
 	public enum LargeMenuDisplayEnum
@@ -162,34 +167,6 @@ namespace C1.Win.CalviNix
 		Office2003 = 3,
 		Office2007 = 4,
 		Office2010 = 5,
-	}
-
-	public enum OutlineModeEnum
-	{
-		Transparent = 0,
-		Reversible = 1,
-	}
-
-	public enum TabSizeModeEnum
-	{
-		Normal = 0,
-		Fit = 1,
-		FillToEnd = 2,
-		User = 3,
-	}
-
-	public enum TabTextDirectionEnum
-	{
-		Default = 0,
-		Horizontal = 1,
-		VerticalLeft = 2,
-		VerticalRight = 3,
-	}
-
-	public enum ToolBarStyleEnum
-	{
-		Default = 0,
-		DropDownMenu = 1,
 	}
 
 	public enum TooltipPosition
@@ -231,6 +208,12 @@ namespace C1.Win.CalviNix
 		NavBarAddRemoveMenuText = 21,
 		NavBarCustomizeButtonsToolTipText = 22,
 		NavBarCollapsedBarText = 23,
+		NavBarOptionsMenuLabelText = 24,
+		NavBarOptionsMenuMoveUpButtonText = 25,
+		NavBarOptionsMenuMoveDownButtonText = 26,
+		NavBarOptionsMenuResetButtonText = 27,
+		NavBarOptionsMenuOkButtonText = 28,
+		NavBarOptionsMenuCancelButtonText = 29,
 	}
 
 	/// <summary>

@@ -21,6 +21,7 @@ namespace C1.Win.CalviNix
 		///Display a toolbar with only a drop down menu.
 		///</summary>
 		DropDownMenu = 1,
+		HorizontalToolBar = 2,
 	}
 }
 
@@ -31,7 +32,7 @@ namespace C1.Win.CalviNix.Design
 	/// extends IInheritanceInfo.
 	/// </summary>
 	[EditorBrowsable(EditorBrowsableState.Never)]
-	internal interface IBarDesigner : IInheritanceInfo
+	public interface IBarDesigner : IInheritanceInfo
 	{
 		bool CanShowContextMenu { get; }
 		/// <summary>
@@ -47,7 +48,7 @@ namespace C1.Win.CalviNix.Design
 		IComponentChangeService ComponentChangeService { get; }
 	}
 
-	internal interface IInheritanceInfo
+	public interface IInheritanceInfo
 	{
 		/// <summary>
 		/// Uses the standard component-model attribute, so designers can tell inherited components

@@ -43,6 +43,27 @@ namespace C1.Win.CalviNix
         private static CalviNixHolder s_activeHolder = null;
         internal static int s_clickOrder = 0;
         internal static int s_runCount = 0;
+        // whether the recent links have been run more often than RecentLinksRunCount allows (set on a layout restore)
+        internal bool m_runCountExpired;
+
+        /// <summary>
+        /// Gets or sets the saved layouts of the holder's toolbars; a private holder takes another holder's to build
+        /// its customization menus from.
+        /// </summary>
+        internal LayoutSerializer CustomizeState
+        {
+            get { return _commandXML; }
+            set { _commandXML = value; }
+        }
+
+        /// <summary>
+        /// Gets the saved layouts of the holder's toolbars.
+        /// </summary>
+        internal LayoutSerializer ToolbarLayouts
+        {
+            get { return _commandXML; }
+        }
+
         private static readonly MergeOrderComparer s_mergeComparer = new MergeOrderComparer();
         private const int c_findFormTimerInterval = 77;
         private const int c_maxCommandsPerIdle = 100;
@@ -570,7 +591,7 @@ namespace C1.Win.CalviNix
 
             if (_autoSaveLayout)
             {
-                if (_owner is System.Windows.Forms.Form && ((System.Windows.Forms.Form)_owner).Modal && _layoutKeyName.Length > 0 && _commandXML.b(_layoutKeyName).IndexOf("floating=") > 0)
+                if (_owner is System.Windows.Forms.Form && ((System.Windows.Forms.Form)_owner).Modal && _layoutKeyName.Length > 0 && _commandXML.ReadAppSetting(_layoutKeyName).IndexOf("floating=") > 0)
                 {
                     _modalTimer = new GuardedTimer();
                     _modalTimer.Interval = 100;
@@ -1088,8 +1109,8 @@ namespace C1.Win.CalviNix
 
                 if (!_initializing && !DesignMode)
                 {
-                    _commandXML.ej_ = false;
-                    _commandXML.k(_layout);
+                    _commandXML.ResetOnLoad = false;
+                    _commandXML.Restore(_layout);
                 }
             }
         }
@@ -1614,7 +1635,7 @@ namespace C1.Win.CalviNix
                 {
                     if (CalviNix.BarDesignerHelper != null)
                     {
-                        CalviNixHolder holder = CalviNix.BarDesignerHelper.aq(bar, false);
+                        CalviNixHolder holder = CalviNix.BarDesignerHelper.GetCommandHolder(bar, false);
                         if (holder != null)
                             return holder;
                     }
@@ -1896,7 +1917,7 @@ namespace C1.Win.CalviNix
                 if (oldChildHolder != null && oldChildHolder.MainMenu != null)
                     oldChildHolder.MainMenu.CommandLinks.RestoreCommands();
 
-                _mainMenu.MdiHandlerRef.b();
+                _mainMenu.MdiHandlerRef.Detach();
             }
 
             if (_unmergedLinks != null)
@@ -1927,7 +1948,7 @@ namespace C1.Win.CalviNix
 
                         VisualStyle = mergedHolder.VisualStyle;
 
-                        mainBar.StyleDescriptor.e(bar.StyleDescriptor, bar.BackColor, bar.ForeColor, bar.BackHiColor, bar.ForeHiColor, mergedHolder.MainMenu.BackgroundImageLayout, mergedHolder.MainMenu.BackgroundImage);
+                        mainBar.StyleDescriptor.CopyWithOverrides(bar.StyleDescriptor, bar.BackColor, bar.ForeColor, bar.BackHiColor, bar.ForeHiColor, mergedHolder.MainMenu.BackgroundImageLayout, mergedHolder.MainMenu.BackgroundImage);
                         _mainMenu.Font = mergedHolder.MainMenu.Font;
                         _mainMenu.ShowToolTips = mergedHolder.MainMenu.ShowToolTips;
                     }
@@ -1942,12 +1963,12 @@ namespace C1.Win.CalviNix
                 _unmergedLinks.AddRange(_mainMenu.CommandLinks);  // backup
                 _mainMenu.CommandLinks.Clear();
 
-                if (_mainMenu.MdiHandlerRef.o && _mergedChild.ControlBox)
-                    _mainMenu.CommandLinks.Add(_mainMenu.MdiHandlerRef.q);
+                if (_mainMenu.MdiHandlerRef.IsAttached && _mergedChild.ControlBox)
+                    _mainMenu.CommandLinks.Add(_mainMenu.MdiHandlerRef.SysMenuLink);
 
                 ((System.Collections.ArrayList)_mainMenu.CommandLinks).AddRange(mergedLinks);
                 if (_mergedChild.WindowState == System.Windows.Forms.FormWindowState.Maximized)
-                    _mainMenu.MdiHandlerRef.a();
+                    _mainMenu.MdiHandlerRef.Attach();
                 _mergedChild.Resize += new System.EventHandler(OnMergedChildResize);
             }
 
@@ -1991,9 +2012,9 @@ namespace C1.Win.CalviNix
         {
             if (((System.Windows.Forms.Form)sender).Visible && _mainMenu != null)
                 if (((System.Windows.Forms.Form)sender).WindowState == System.Windows.Forms.FormWindowState.Maximized)
-                    _mainMenu.MdiHandlerRef.a();
+                    _mainMenu.MdiHandlerRef.Attach();
                 else
-                    _mainMenu.MdiHandlerRef.b();
+                    _mainMenu.MdiHandlerRef.Detach();
         }
 
         /// <include file='Doc/CalviNixHolder.xml' path='CalviNixHolder/GetToolBars/*' />
@@ -2016,14 +2037,14 @@ namespace C1.Win.CalviNix
                 else if (cdc is CalviNixDock)
                 {
                     CalviNixDock strip = (CalviNixDock)cdc;
-                    foreach (System.Windows.Forms.Control control in strip.k())
+                    foreach (System.Windows.Forms.Control control in strip.GetChildDockStack())
                     {
                         if (control is C1ToolBar)
                             toolBars.Add(control as C1ToolBar); // add toolbars inside strips
                     }
 
                     // be sure to go inside strips in order to get bars developed by the user as well
-                    foreach (FloatingDockForm cthDockTab in strip.bh)
+                    foreach (FloatingDockForm cthDockTab in strip.FloatingWindows)
                     {
                         if (cthDockTab.Controls.Count > 0 && cthDockTab.Controls[0] is C1DockingTab)
                             CollectToolBarsIn(cthDockTab.Controls[0], toolBars, ref mainMenu);
@@ -2046,14 +2067,14 @@ namespace C1.Win.CalviNix
                 else if (cdc is CalviNixDock)
                 {
                     CalviNixDock strip = (CalviNixDock)cdc;
-                    foreach (System.Windows.Forms.Control control in strip.k())
+                    foreach (System.Windows.Forms.Control control in strip.GetChildDockStack())
                     {
                         if (control is IC1StyledControl)
                             controls.Add(control); // add toolbars inside strips
                     }
 
                     // be sure to go inside strips in order to get bars developed by the user as well
-                    foreach (FloatingDockForm cthDockTab in strip.bh)
+                    foreach (FloatingDockForm cthDockTab in strip.FloatingWindows)
                     {
                         if (cthDockTab.Controls.Count > 0 && cthDockTab.Controls[0] is C1DockingTab)
                             CollectStyledControlsIn(cthDockTab.Controls[0], controls);
@@ -2070,7 +2091,7 @@ namespace C1.Win.CalviNix
             if (_owner == null)
                 return;
 
-            CalviNixDock.f(_owner);
+            CalviNixDock.InvalidateDocks(_owner);
         }
 
         /// <include file='Doc/CalviNixHolder.xml' path='CalviNixHolder/ApplySorting/*' />
@@ -2139,7 +2160,7 @@ namespace C1.Win.CalviNix
             {
                 _layout = _commandXML.ToString();
                 if ((_layout.Length > 0) && (_layoutKeyName.Length > 0))
-                    _commandXML.c(_layoutKeyName, _layout);
+                    _commandXML.WriteAppSetting(_layoutKeyName, _layout);
             }
             catch
             {
@@ -2153,9 +2174,9 @@ namespace C1.Win.CalviNix
             {
                 try
                 {
-                    _layout = _commandXML.b(_layoutKeyName);
-                    _commandXML.ej_ = false;
-                    _commandXML.k(_layout);
+                    _layout = _commandXML.ReadAppSetting(_layoutKeyName);
+                    _commandXML.ResetOnLoad = false;
+                    _commandXML.Restore(_layout);
                 }
                 catch
                 {
@@ -2166,8 +2187,8 @@ namespace C1.Win.CalviNix
         /// <include file='Doc/CalviNixHolder.xml' path='CalviNixHolder/LayoutReset/*' />
         public void LayoutReset()
         {
-            _commandXML.ej_ = true;
-            _commandXML.k(_defaultLayout);
+            _commandXML.ResetOnLoad = true;
+            _commandXML.Restore(_defaultLayout);
 
             foreach (CalviNixHolder commandHolder in _associatedHolders)
                 commandHolder.LayoutReset();
@@ -2176,8 +2197,8 @@ namespace C1.Win.CalviNix
         /// <include file='Doc/CalviNixHolder.xml' path='CalviNixHolder/ResetToolbar/*' />
         public void ResetToolbar(string name)
         {
-            _commandXML.ej_ = true;
-            _commandXML.l(_defaultLayout, name);
+            _commandXML.ResetOnLoad = true;
+            _commandXML.RestoreState(_defaultLayout, name);
         }
 
         internal void RaiseLayoutLoad(System.EventArgs e)
@@ -2249,7 +2270,7 @@ namespace C1.Win.CalviNix
         [C1.Win.CalviNix.Localization.C1Category("Behavior")]
         [C1.Win.CalviNix.Localization.C1Description("SuperTooltip", "The external instance of C1SuperTooltip class used to display tooltips.")]
         [System.ComponentModel.DefaultValue(null)]
-        public C1.Win.C1SuperTooltip.C1SuperTooltipBase SuperTooltip
+        public C1.Win.SuperTooltip.C1SuperTooltipBase SuperTooltip
         {
             get { return _superTooltip; }
             set
@@ -2723,7 +2744,7 @@ namespace C1.Win.CalviNix
         private GuardedTimer _timer; // for command states update, if StateUpdateOnIdle is false.
         private bool _showToolbarTooltips = true;
         private bool _showMenuTooltips;
-        private C1.Win.C1SuperTooltip.C1SuperTooltipBase _superTooltip;
+        private C1.Win.SuperTooltip.C1SuperTooltipBase _superTooltip;
         private System.EventHandler _layoutLoadEvent;
         private System.EventHandler _layoutSaveEvent;
         private System.EventHandler _customizationStartedEvent;

@@ -136,8 +136,8 @@ namespace C1.Win.CalviNix
 				_disposing = true;
 				if (_pages != null)
 				{
-					_pages.PageAdded -= new TabPageEventHandler(HandleTabPageAdded);
-					_pages.PageRemoved -= new PageChangeHandler(HandleTabPageRemoved);
+					_pages.TabPageAdded -= new TabPageEventHandler(HandleTabPageAdded);
+					_pages.TabPageRemoved -= new PageChangeHandler(HandleTabPageRemoved);
 				}
 				if (_ambientVisualStyleMonitor != null)
 				{
@@ -152,7 +152,7 @@ namespace C1.Win.CalviNix
 
 				if (this._tabPageList != null)
 				{
-					_tabPageList.Cleanup();
+					((System.IDisposable)_tabPageList).Dispose();
 					((IDisposable)_tabPageList).Dispose();
 					_tabPageList = null;
 				}
@@ -488,7 +488,7 @@ namespace C1.Win.CalviNix
 						_elementPressed = true;
 						if (DesignMode && CalviNix.BarDesignerHelper != null)
 						{
-							BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetComponentDesigner(this);
+							BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetDockingTabDesigner(this);
 							if (designer != null)
 								designer.OnBarMouseDownLeft(idx);
 						}
@@ -536,11 +536,11 @@ namespace C1.Win.CalviNix
 					{
 						_hotList = false;
 						if (ValidateSelectedPage())
-							_tabPageList.OnEnter(this._listRect);
+							_tabPageList.ShowMenu(this._listRect);
 					}
 					else if (DesignMode && CalviNix.BarDesignerHelper != null)
 					{
-						BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetComponentDesigner(this);
+						BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetDockingTabDesigner(this);
 						if (designer != null)
 							designer.OnBarMouseDownLeft(-1);
 					}
@@ -720,7 +720,7 @@ namespace C1.Win.CalviNix
 						if (SelectedTab != null)
 							invalidate1 = SelectedTab.TabRectangle;
 
-						_pages.SwitchTabPages(SelectedTab, oldIndex);
+						_pages.SetPageIndex(SelectedTab, oldIndex);
 
 						// Capture keeps the move going, and its release in OnMouseCaptureChanged
 						// raises TabPageMoved.
@@ -983,12 +983,12 @@ namespace C1.Win.CalviNix
 			// The flag is cleared before redocking, and the counter is raised during it, so the
 			// DockControl call does not re-enter this redock.
 			if (_docking && GlobalFlag && _updatingLayout == 0 && !_suspendLayoutParent)
-				if (_masterDock != null && !((IDesignableContainer)_masterDock).IsLayoutSuspended)
+				if (_masterDock != null && !((IDesignableContainer)_masterDock).IsResizingOrDocking)
 				{
 					GlobalFlag = false;
 					// The counter also makes nested RefreshLayout calls no-ops during DockControl.
 					_updatingLayout++;
-					_masterDock.DockControl(this, Location);
+					_masterDock.DockOrFloatChild(this, Location);
 					_updatingLayout--;
 				}
 
@@ -1096,7 +1096,7 @@ namespace C1.Win.CalviNix
 			UpdateLayout();
 			if (this.DesignMode && CalviNix.BarDesignerHelper != null)
 			{
-				BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetComponentDesigner(this);
+				BarDesignerBridge designer = CalviNix.BarDesignerHelper.GetDockingTabDesigner(this);
 				if (designer != null)
 					designer.OnParentChangedCore();
 			}
@@ -1450,7 +1450,7 @@ namespace C1.Win.CalviNix
 
 				// The command holder is used only when it sets a non-default style and is not
 				// owned by this tab, which avoids the tab reading its own ambient style.
-				if (ch != null && ch.VisualStyle != VisualStyle.Default && ch.Owner != this)
+				if (ch != null && ch.VisualStyle != VisualStyle.System && ch.Owner != this)
 					return ch;
 			}
 			return null;

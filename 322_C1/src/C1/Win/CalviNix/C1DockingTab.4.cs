@@ -391,7 +391,7 @@ namespace C1.Win.CalviNix
 		{
 			// Collapses an open slide, but only in auto-hide mode.
 			if (!_locked) 
-				if (_slide.MouseInside)
+				if (_slide.IsShown)
 					ClearSelection(false, false);
 		}
 
@@ -540,7 +540,7 @@ namespace C1.Win.CalviNix
 			SuppressTabFocus = true;
 
             Bounds = SavedBounds;
-			_masterDock.InvalidateDock();
+			_masterDock.RefreshLayout2();
 
             _updatingLayout--;
 			_masterDock.ResumeLayout();
@@ -567,7 +567,7 @@ namespace C1.Win.CalviNix
 				if (ReferenceEquals(curDock, Parent))
 					return null;
 				if (curDock.Controls.Count > 0 && curDock is CalviNixDock)
-				    if (((CalviNixDock)curDock).CanShowSingleTabs)
+				    if (((CalviNixDock)curDock).HasDockingTabChild)
 					    if (curDock.Dock == Parent.Dock ||
 						    ((curDock.Dock == DockStyle.Top) &&
                              ((Parent.Dock == DockStyle.Fill)||(Parent.Dock == DockStyle.None))))
@@ -637,7 +637,7 @@ namespace C1.Win.CalviNix
 			if(_masterDock != null)
 			{
 				// dock the tab
-				Location = _masterDock.CalculateLocationShowSingle(this);
+				Location = _masterDock.GetChildLocation(this);
 				_masterDock.ResumeLayout();
 			}
 		}
@@ -653,7 +653,7 @@ namespace C1.Win.CalviNix
 			OnAutoHidingChanging(autoHideChangingArgs);
 			if (autoHideChangingArgs.Cancel)
 			{
-				if (_slide.MouseInside || !_locked)
+				if (_slide.IsShown || !_locked)
 					_pages.SetPageStyle(C1DockingTabPage.PinButtonPosition.AutoHide);
 				else
 					_pages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
@@ -664,16 +664,16 @@ namespace C1.Win.CalviNix
 			// Pinning clears the selection, docks the tab again, then reselects the slide page,
 			// falling back to 0 when none was active. It all happens inside a slide transition, so
 			// the intermediate states are not animated.
-			if (_slide.MouseInside || !_locked)
+			if (_slide.IsShown || !_locked)
 			{
-                _slide.StartTransition();
+                _slide.Suspend();
                 SetSelectedIndexCore(-1, true, false, false, true);
                 ApplyLockedLayout();
 				_pages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 				if (activeSlideButtonIdx < 0)
 					activeSlideButtonIdx = 0;
                 SetSelectedIndexCore(activeSlideButtonIdx, true, false, false, true);
-                _slide.EndTransition();
+                _slide.Resume();
                 FocusSelectedTab(false);
 			}
 			else
@@ -692,7 +692,7 @@ namespace C1.Win.CalviNix
 			if (Parent != null)
 			{
 				if (Parent is CalviNixDock)
-				    ((CalviNixDock)Parent).UpdateMasterDock();
+				    ((CalviNixDock)Parent).UpdateTabBounds();
 			}
 		}
 
@@ -1352,11 +1352,11 @@ namespace C1.Win.CalviNix
 		/// Created once when first needed, and cleared in DisposeScrollTimer so it can be made
 		/// again.
 		/// </summary>
-		private fr EnsureScrollTimer()
+		private AdaptiveTimer EnsureScrollTimer()
 		{
 			if (_scrollTimer == null)
 			{
-				_scrollTimer = new fr();
+				_scrollTimer = new AdaptiveTimer();
 				_scrollTimer.Tick += new EventHandler(this.OnScrollTimerTick);
 			}
 			return _scrollTimer;
@@ -1473,7 +1473,7 @@ namespace C1.Win.CalviNix
 
             // There is nothing to retract when the slide is not showing, or when a transition is
             // already running.
-            if (_sliding || !_slide.MouseInside)
+            if (_sliding || !_slide.IsShown)
                 return;
 
             _sliding = true;
@@ -1488,14 +1488,14 @@ namespace C1.Win.CalviNix
 				_slideSize = !_masterDock.Horizontal ? _slide.Width : _slide.Height;
 
                 if (fast)
-                    _slide.FastSlideIn();
+                    _slide.HidePanel();
                 else
-                    _slide.SlowSlideIn();
+                    _slide.AnimateHide();
 
 				_masterDock.SuspendLayout();
 				// parent the tab
 
-                C1DockingTabPage tab = _slide.SelectedTab;
+                C1DockingTabPage tab = _slide.GetTabPage();
                 if (tab != null)
                 {
 					// When animating, the form's active control is cleared so the page's focused
@@ -1534,7 +1534,7 @@ namespace C1.Win.CalviNix
                     _slideParenting = false;
                 }
 
-				_slide.EndSlideIn();
+				_slide.CollapseIfIdle();
 				
 				_masterDock.ResumeLayout();
             }

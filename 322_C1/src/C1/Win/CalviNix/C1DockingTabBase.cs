@@ -49,9 +49,9 @@ namespace C1.Win.CalviNix
 			{
 				try
 				{
-					owner.TabPages.AddToDisplay(ctrl, owner._slideParenting);
+					owner.TabPages.SuspendPage(ctrl, owner._slideParenting);
 					base.Add(ctrl);
-					owner.TabPages.AfterAddToDisplay(ctrl, owner._slideParenting);
+					owner.TabPages.ResumePage(ctrl, owner._slideParenting);
 				}
 				catch
 				{
@@ -68,9 +68,9 @@ namespace C1.Win.CalviNix
 			public override void Remove(Control ctrl)
 			{
 				int index = IndexOf(ctrl);
-				owner.TabPages.BeforeRemoveFromDisplay(ctrl, index, owner._slideParenting);
+				owner.TabPages.HidePage(ctrl, index, owner._slideParenting);
 				base.Remove(ctrl);
-				owner.TabPages.AfterRemoveFromDisplay(ctrl, index, owner._slideParenting);
+				owner.TabPages.ShowPage(ctrl, index, owner._slideParenting);
 			}
 		}
 
@@ -165,7 +165,7 @@ namespace C1.Win.CalviNix
 				}
 				if(_tabPageList != null)
 				{
-					_tabPageList.SetVisualStyleBase(_visualStyleBase);
+					_tabPageList.SetVisualStyle(_visualStyleBase);
 				}
 				if (_visualStyle != VisualStyle.Custom &&
 					_visualStyle != _visualStyleBase)
@@ -242,7 +242,7 @@ namespace C1.Win.CalviNix
 
 		void IC1StyledControl.AmbientVisualStyleMonitorUpdateRoot()
 		{
-			_ambientVisualStyleMonitor._UpdateRoot();
+			_ambientVisualStyleMonitor.UpdateAmbientRoot();
 		}
 
 		Control IC1StyledControl.Control
@@ -287,7 +287,7 @@ namespace C1.Win.CalviNix
 			if (_useThemes)
 				return false;
 
-			if (_ambientVisualStyleMonitor.HaveAmbientProperty)
+			if (_ambientVisualStyleMonitor.IsEnabled)
 				return false;
 			
 			return VisualStyle != VisualStyle.System; 
@@ -300,13 +300,13 @@ namespace C1.Win.CalviNix
 			
 			// When an ambient visual style is supplied by the container, only the theme state is
 			// cleared; colors and the style are left to the ambient monitor.
-			if (!_ambientVisualStyleMonitor.HaveAmbientProperty)
+			if (!_ambientVisualStyleMonitor.IsEnabled)
 			{
 				ResetColorsAndBackground();
 				VisualStyle = VisualStyle.System;
 
 				// set back to anticipated default value
-				_ambientVisualStyleMonitor._Reset();
+				_ambientVisualStyleMonitor.Refresh();
 			}
 		}
 
@@ -318,7 +318,7 @@ namespace C1.Win.CalviNix
 			BackgroundImage = null;
 		}
 
-		void IRefreshable._OnSetThemeChanged()
+		void IRefreshable.Refresh()
 		{
 			RaiseSelectedTabChangedIfNeeded();
 		}
@@ -662,7 +662,7 @@ namespace C1.Win.CalviNix
 				form = form.Owner;
 			if (form != null)
 			{
-				C1Stack tabs = CalviNixDock._GetAllContainedBars(form, typeof(C1DockingTab), null);
+				C1Stack tabs = CalviNixDock.CollectDocks(form, typeof(C1DockingTab), null);
 				if (tabs.Count > 0)
 				{
 					foreach (C1DockingTab tab in tabs)
@@ -701,9 +701,9 @@ namespace C1.Win.CalviNix
 
 			// Nothing happens unless the page's parent implements IDockSlideHost and has a dock
 			// owner; a parent of another type causes an invalid cast.
-			if (tabPage.Parent == null || ((IDockSlideHost)tabPage.Parent)._DockOwner == null) return;
+			if (tabPage.Parent == null || ((IDockSlideHost)tabPage.Parent).DockHost == null) return;
 
-			CalviNixDock dock = ((IDockSlideHost)tabPage.Parent)._DockOwner;
+			CalviNixDock dock = ((IDockSlideHost)tabPage.Parent).DockHost;
 
 			// With several pages, only this page moves into a new floating window. With one page
 			// the whole tab floats. An already floating tab is just moved and shown again.
@@ -1000,7 +1000,7 @@ namespace C1.Win.CalviNix
 			}
 		}
 
-		bool ILicenseInfo.UseThemes
+		bool ILicenseInfo.IsValid
 		{
 			get
 			{
@@ -1008,7 +1008,7 @@ namespace C1.Win.CalviNix
 			}
 		}
 
-		ThemeReader ILicenseInfo.ThemeProxy
+		ThemeReader ILicenseInfo.Reader
 		{
 			get
 			{
@@ -1039,9 +1039,9 @@ namespace C1.Win.CalviNix
 				VisualStyle = VisualStyle.Office2007Blue;
 
 				_themeProxy = new ThemeReader(theme);
-				_style._SetThemeProxy(_themeProxy);
+				_style.LoadStyle(new ThemeConfigurationReader(_themeProxy));
 
-				VisualStyle vs = _themeProxy.GetEnumValue("CalviNix\\C1DockingTab\\VisualStyle", VisualStyle.Custom);
+				VisualStyle vs = _themeProxy.GetEnum("CalviNix\\C1DockingTab\\VisualStyle", VisualStyle.Custom);
 				
 				// Custom means the theme draws the control itself. Any other value from the theme
 				// is applied as a plain visual style and drops the theme state.
@@ -1055,7 +1055,7 @@ namespace C1.Win.CalviNix
 
 					if (_style.BackColor != Color.Transparent)
 						BackColor = _style.BackColor;
-					if(TabSizeMode == System.Windows.Forms.TabSizeMode.Normal)
+					if(TabSizeMode == TabSizeModeEnum.Default)
 						TabSizeMode = Style.SizeMode;
 					ItemSize = Style.Size;
 
@@ -1088,7 +1088,7 @@ namespace C1.Win.CalviNix
 				_useThemes = copy._useThemes;
 				_themeRenderer = new DockingTabPageRenderer(this);
 
-				_style._SetThemeProxy(_themeProxy);
+				_style.LoadStyle(new ThemeConfigurationReader(_themeProxy));
 
 				VisualStyleBase = VisualStyle.Office2007Blue;
 				VisualStyle = VisualStyle.Custom;

@@ -90,7 +90,7 @@ namespace C1.Win.CalviNix
 		private bool _draggerHighlighted;
 		private bool _draggerPressed;
 		private CollapseDirectionEnum _collapseDirection;
-		private CollapseSide _region;
+		private CollapsePosition _region;
 		private Rectangle _prevBounds;
 		private License _licence;
 		private GradientNavBarRenderer _customRenderer;
@@ -869,7 +869,7 @@ namespace C1.Win.CalviNix
 							}
 						}
 
-						_region = CollapseSide.None;
+						_region = CollapsePosition.None;
 					}
 					else
 					{
@@ -2000,7 +2000,7 @@ namespace C1.Win.CalviNix
 			get { return this.LayoutMetrics.ItemHeight; }
 		}
 
-		internal CollapseSide CollapseState
+		internal CollapsePosition CollapseState
 		{
 			get { return _region; }
 		}
@@ -4428,7 +4428,7 @@ namespace C1.Win.CalviNix
 		/// </summary>
 		private void CalculateRegion()
 		{
-			_region = CollapseSide.None;
+			_region = CollapsePosition.None;
 
 			if (this.AllowCollapse == false)
 				return;
@@ -4436,19 +4436,19 @@ namespace C1.Win.CalviNix
 			switch (this.GetIndicatedCollapseDirection())
 			{
 				case CollapseDirectionEnum.ToLeft:
-					_region = (_collapsed ? CollapseSide.Right : CollapseSide.Left);
+					_region = (_collapsed ? CollapsePosition.Right : CollapsePosition.Left);
 					break;
 
 				case CollapseDirectionEnum.ToRight:
-					_region = (_collapsed ? CollapseSide.Left : CollapseSide.Right);
+					_region = (_collapsed ? CollapsePosition.Left : CollapsePosition.Right);
 					break;
 
 				case CollapseDirectionEnum.ToTop:
-					_region = (_collapsed ? CollapseSide.Bottom : CollapseSide.Top);
+					_region = (_collapsed ? CollapsePosition.Bottom : CollapsePosition.Top);
 					break;
 
 				case CollapseDirectionEnum.ToBottom:
-					_region = (_collapsed ? CollapseSide.Top : CollapseSide.Bottom);
+					_region = (_collapsed ? CollapsePosition.Top : CollapsePosition.Bottom);
 					break;
 			}
 		}
@@ -4649,7 +4649,7 @@ namespace C1.Win.CalviNix
 			if (optionForm.ShowDialog() == DialogResult.OK)
 			{
 				string curArrangement = ButtonArrangement;
-				string newArrangement = optionForm.backupButtonArrangement;
+				string newArrangement = optionForm.CurrentArrangement;
 				if (curArrangement != newArrangement)
 				{
 					this.SetButtonArrangement(newArrangement);
@@ -4778,12 +4778,12 @@ namespace C1.Win.CalviNix
 
 		#region themes support
 
-		bool ILicenseInfo.ThemeApplied2
+		bool ILicenseInfo.IsValid
 		{
 			get { return _ambientChanged; }
 		}
 
-		ThemeReader ILicenseInfo.ThemeReader
+		ThemeReader ILicenseInfo.Reader
 		{
 			get { return _stylerTheme; }
 		}
@@ -4795,26 +4795,26 @@ namespace C1.Win.CalviNix
 			theme.BorderColor = stylerManager.GetColor("CalviNix\\C1NavBar\\BorderColor", theme.BorderColor);
 			theme.ButtonNormalForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Button\\Default\\ForeColor", theme.ButtonNormalForeColor);
 			theme.SharedStyle1 = new NavBarElementStyle();
-			theme.SharedStyle1._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\Button\\Default\\Background");
+			theme.SharedStyle1.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\Button\\Default\\Background");
 			theme.ButtonHighlightedForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Button\\Hot\\ForeColor", theme.ButtonHighlightedForeColor);
 			theme.SharedStyle2 = new NavBarElementStyle();
-			theme.SharedStyle2._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\Button\\Hot\\Background");
+			theme.SharedStyle2.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\Button\\Hot\\Background");
 			theme.ButtonPressedForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Button\\Pressed\\ForeColor", theme.ButtonPressedForeColor);
 			theme.SharedStyle3 = new NavBarElementStyle();
-			theme.SharedStyle3._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\Button\\Pressed\\Background");
+			theme.SharedStyle3.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\Button\\Pressed\\Background");
 			theme.ButtonCheckedForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Button\\Active\\ForeColor", theme.ButtonCheckedForeColor);
 			theme.SharedStyle4 = new NavBarElementStyle();
-			theme.SharedStyle4._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\Button\\Active\\Background");
+			theme.SharedStyle4.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\Button\\Active\\Background");
 			theme.GripGradientBegin = stylerManager.GetColor("CalviNix\\C1NavBar\\Grip\\BackColor", theme.GripGradientBegin);
 			theme.ExtraColor5 = stylerManager.GetColor("CalviNix\\C1NavBar\\Grip\\BorderColor", theme.ExtraColor5);
 			theme.SharedStyle5 = new NavBarElementStyle();
-			theme.SharedStyle5._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\Grip\\Background");
+			theme.SharedStyle5.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\Grip\\Background");
 			theme.PanelHeaderForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\PanelHeader\\ForeColor", theme.PanelHeaderForeColor);
 			theme.SharedStyle6 = new NavBarElementStyle();
-			theme.SharedStyle6._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\PanelHeader\\Background");
+			theme.SharedStyle6.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\PanelHeader\\Background");
 			theme.SectionHeaderForeColor = stylerManager.GetColor("CalviNix\\C1NavBar\\SectionHeader\\ForeColor", theme.SectionHeaderForeColor);
 			theme.SharedStyle7 = new NavBarElementStyle();
-			theme.SharedStyle7._nav_background = stylerManager.GetColors("CalviNix\\C1NavBar\\SectionHeader\\Background");
+			theme.SharedStyle7.Background = stylerManager.GetBackground("CalviNix\\C1NavBar\\SectionHeader\\Background");
 			theme.SeparatorNormalColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Separator\\Color", theme.SeparatorNormalColor);
 			theme.SeparatorLightColor = stylerManager.GetColor("CalviNix\\C1NavBar\\Separator\\Color", theme.SeparatorLightColor);
 			theme.ExtraColor1 = stylerManager.GetColor("CalviNix\\C1NavBar\\Button\\Default\\BorderColor", theme.ExtraColor1);
@@ -4876,15 +4876,15 @@ namespace C1.Win.CalviNix
 					}
 
 					// button
-					this.Style.Button.Font = _stylerTheme.GetMergedFont("CalviNix\\C1NavBar\\Button\\Font", this.Font);
+					this.Style.Button.Font = _stylerTheme.GetFont("CalviNix\\C1NavBar\\Button\\Font", this.Font);
 					this.Style.Button.Height = _stylerTheme.GetInt("CalviNix\\C1NavBar\\Button\\Height", this.Style.Button.Height);
 
 					// panel
-					this.Style.Panel.Header.Font = _stylerTheme.GetMergedFont("CalviNix\\C1NavBar\\PanelHeader\\Font", this.Font);
+					this.Style.Panel.Header.Font = _stylerTheme.GetFont("CalviNix\\C1NavBar\\PanelHeader\\Font", this.Font);
 					this.Style.Panel.Header.Height = _stylerTheme.GetInt("CalviNix\\C1NavBar\\PanelHeader\\Height", this.Style.Panel.Header.Height);
 
 					// section
-					this.Style.Section.Header.Font = _stylerTheme.GetMergedFont("CalviNix\\C1NavBar\\SectionHeader\\Font", this.Font);
+					this.Style.Section.Header.Font = _stylerTheme.GetFont("CalviNix\\C1NavBar\\SectionHeader\\Font", this.Font);
 					this.Style.Section.Header.Height = _stylerTheme.GetInt("CalviNix\\C1NavBar\\SectionHeader\\Height", this.Style.Section.Header.Height);
 					this.Style.Section.Header.Indent = _stylerTheme.GetInt("CalviNix\\C1NavBar\\SectionHeader\\Indent", this.Style.Section.Header.Indent);
 
@@ -4955,9 +4955,9 @@ namespace C1.Win.CalviNix
 			{
 				try
 				{
-					_navBar.Panels.fixup(value, false);
+					_navBar.Panels.SuspendPage(value, false);
 					base.Add(value);
-					_navBar.Panels.rebind(value, false);
+					_navBar.Panels.ResumePage(value, false);
 				}
 				catch
 				{
@@ -4975,9 +4975,9 @@ namespace C1.Win.CalviNix
 			public override void Remove(Control value)
 			{
 				int index = this.IndexOf(value);
-				_navBar.Panels.unbind(value, index, false);
+				_navBar.Panels.HidePage(value, index, false);
 				base.Remove(value);
-				_navBar.Panels.restore(value, index, false);
+				_navBar.Panels.ShowPage(value, index, false);
 			}
 		}
 
@@ -5006,7 +5006,7 @@ namespace C1.Win.CalviNix
 						return
 							string.Format("{0} ({1})",
 										  C1.Win.CalviNix.VisualStyle.Custom,
-										  (((ILicenseInfo)nb).ThemeApplied2 ? Strings.ThemeApplied : nb.VisualStyleBase.ToString()));
+										  (((ILicenseInfo)nb).IsValid ? Strings.ThemeApplied : nb.VisualStyleBase.ToString()));
 				}
 				return base.ConvertTo(context, culture, value, destType);
 			}

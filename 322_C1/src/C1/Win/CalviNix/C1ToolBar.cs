@@ -19,7 +19,7 @@ namespace C1.Win.CalviNix {
 	[Designer(typeof(Design.C1ToolBarDesigner))]
 	[DesignerCategory("Form")]
 	[LicenseProvider]
-	public class C1ToolBar : Control, IC1ThemeControl, ILicenseInfo, IBarInternal, ICalviNixBar, IC1StyledControl, ISupportSuperTooltip, IComparerProvider, IDragTarget
+	public class C1ToolBar : Control, IC1ThemeControl, ILicenseInfo, IBarInternal, ICalviNixBar, IC1StyledControl, ISupportSuperTooltip, IFlagsUpdateValidatorHost, IDragTarget
 	{
 		#region fields
 		private bool _themed;
@@ -39,7 +39,7 @@ namespace C1.Win.CalviNix {
 
 		private Point? _cachedLocation;
 
-		private IValueComparer _updateValidator;
+		private IFlagsUpdateValidator _updateValidator;
 
 		private CalviNixHolder _commandHolder;
 
@@ -89,12 +89,12 @@ namespace C1.Win.CalviNix {
 			get { return _theme; }
 		}
 
-		bool ILicenseInfo.IsCustomStyle
+		bool ILicenseInfo.IsValid
 		{
 			get { return _themed; }
 		}
 
-		ThemeReader ILicenseInfo.ThemeReaderInstance
+		ThemeReader ILicenseInfo.Reader
 		{
 			get { return _tbprefDesc; }
 		}
@@ -150,7 +150,7 @@ namespace C1.Win.CalviNix {
 				// before the new theme is read. The final style is assigned below.
 				VisualStyle = VisualStyle.Office2007Blue;
 				this._tbprefDesc = new ThemeReader(theme);
-				var vs = this._tbprefDesc.Get("CalviNix\\C1ToolBar\\VisualStyle", VisualStyle.Custom);
+				var vs = this._tbprefDesc.GetEnum("CalviNix\\C1ToolBar\\VisualStyle", VisualStyle.Custom);
 				if (vs == VisualStyle.Custom)
 				{
 					// _themed must be true before VisualStyle is set to Custom. Otherwise the
@@ -188,7 +188,7 @@ namespace C1.Win.CalviNix {
 					Padding oldBtnPadding = this._prefBtnPadding;
 					if (this._tbprefDesc.HasValue("CalviNix\\C1ToolBar\\Internal\\Buttons\\Normal\\Padding"))
 					{
-						this._prefBtnPadding = this._tbprefDesc.GetThickness("CalviNix\\C1ToolBar\\Internal\\Buttons\\Normal\\Padding", this._prefBtnPadding);
+						this._prefBtnPadding = this._tbprefDesc.GetPadding("CalviNix\\C1ToolBar\\Internal\\Buttons\\Normal\\Padding", this._prefBtnPadding);
 					}
 					else
 					{
@@ -683,7 +683,7 @@ namespace C1.Win.CalviNix {
 			get
 			{
 				if (CalviNix.BarDesignerHelper != null)
-					return CalviNix.BarDesignerHelper.OnToolBar(this);
+					return CalviNix.BarDesignerHelper.GetBarDesigner(this);
 				return null;
 			}
 		}
@@ -804,7 +804,7 @@ namespace C1.Win.CalviNix {
 			}
 		}
 
-		IValueComparer IComparerProvider.GetValidator(string key)
+		IFlagsUpdateValidator IFlagsUpdateValidatorHost.GetValidator(string key)
 		{
 			return _updateValidator;
 		}
@@ -1388,7 +1388,7 @@ namespace C1.Win.CalviNix {
 			{
 				// Design-time mouse down goes to the bar designer helper when one is registered.
 				if (CalviNix.BarDesignerHelper != null)
-					CalviNix.BarDesignerHelper.OnToolBar(this).OnBarMouseDown(e);
+					CalviNix.BarDesignerHelper.GetBarDesigner(this).OnBarMouseDown(e);
 			}
 		}
 
@@ -1432,7 +1432,7 @@ namespace C1.Win.CalviNix {
 			else
 			{
 				if (CalviNix.BarDesignerHelper != null)
-					CalviNix.BarDesignerHelper.OnToolBar(this).OnBarMouseLeave();
+					CalviNix.BarDesignerHelper.GetBarDesigner(this).OnBarMouseLeave();
 			}
 		}
 
@@ -2470,7 +2470,7 @@ namespace C1.Win.CalviNix {
 			{
 				// The validator set up in InitToolBar decides whether the new flags may replace
 				// the current ones. Values it rejects are ignored.
-				if (_updateValidator.IsMatch(this._customizeOptions, value))
+				if (_updateValidator.NeedsUpdate(this._customizeOptions, value))
 				{
 					this._customizeOptions = value;
 				}
@@ -2665,7 +2665,7 @@ namespace C1.Win.CalviNix {
 		{
 			_tbint.OnLayout();
 
-			CalviNixDock.InvalidateDock(FindForm());
+			CalviNixDock.InvalidateDocks(FindForm());
 			if (VisualStyleChanged != null)
 				VisualStyleChanged(this, e);
 		}
@@ -2987,7 +2987,7 @@ namespace C1.Win.CalviNix {
 			_locationByUser = false;
 		}
 
-		void IDragTarget.SetLocation(Point location)
+		void IDragTarget.UpdateDrag(Point location)
 		{
 			Location = location;
 		}

@@ -69,6 +69,8 @@ namespace C1.Win.CalviNix {
 		// Auto-create parameters
 		private readonly DockSlot autoDock;
 		private int autoId;
+		// the last id given to a dock that the designer creates
+		internal static int _IdSeed;
 
 		// Last drag parameters
 		private Control tmpChildLast;
@@ -486,8 +488,8 @@ namespace C1.Win.CalviNix {
 			this.commandDockMaster.commandDocksAutoCreated.Add(this);
 
 			this.autoDock = thisAutoDock;
-			this.autoId = this.autoDock.id;
-			this.Dock = this.autoDock.dock;
+			this.autoId = this.autoDock.Position;
+			this.Dock = this.autoDock.Dock;
 			// Ids at or below D_FTOP are the floating slots, and those docks hold docking tabs.
 			// Presetting the kind makes OnControlAdded reject a toolbar here.
 			this.workspaceType = this.autoId <= D_FTOP ? DockLayoutState.Ribbon : DockLayoutState.Holder;
@@ -557,7 +559,7 @@ namespace C1.Win.CalviNix {
 				defaultedControls.Clear();
 
 			// The form mappings are removed before base disposal.
-			DockManagerInstance.RemoveDockFormMapping(this);
+			DockManagerInstance.ClearDock(this);
 
 			FloatingDockForm.ClearDockReferences(this);
 
@@ -703,7 +705,7 @@ namespace C1.Win.CalviNix {
 				
 		internal static C1Stack GetFormDocks(Form form)
 		{
-			return DockManagerInstance.GetDockForms(form);
+			return DockManagerInstance.GetFormControls(form);
 		}
 
 		#region ** Paint
@@ -762,7 +764,7 @@ namespace C1.Win.CalviNix {
 			// Adjust vertical toolbar lengths
 			foreach (Control c in this.Controls)
 				if (c is C1ToolBar)
-					((C1ToolBar)c).CommandLinks.DockChange(false);
+					((C1ToolBar)c).CommandLinks.SetAllUsed(false);
 
 			base.OnDockChanged(e);
 			this.ResumeLayout(true);
@@ -977,7 +979,7 @@ namespace C1.Win.CalviNix {
 
 		// Get windows for merge/split
 		internal C1Stack GetChildDockStack() {
-			return DockManagerInstance.GetManagedForms(this);
+			return DockManagerInstance.GetDockControls(this);
 		}
 		
 		internal void RefreshLayout2() {
@@ -1152,7 +1154,7 @@ namespace C1.Win.CalviNix {
 
 			// Not a standard secondary dock - may be a master dock that was not created yet.
 			foreach (DockSlot a in STATIC_AUTODOCKS) {
-				if (a.id == id)
+				if (a.Position == id)
 					return this.GetOrCreateDock(a);
 			}
 
@@ -1181,7 +1183,7 @@ namespace C1.Win.CalviNix {
 
 			// Not a standard secondary dock - may be a master dock that was not created yet.
 			foreach (DockSlot a in STATIC_AUTODOCKS) {
-				if (a.id == id)
+				if (a.Position == id)
 					return this.GetOrCreateDock(a);
 			}
 
@@ -1290,9 +1292,9 @@ namespace C1.Win.CalviNix {
 					// Floating slots take only docking tabs. The wall slots take toolbars and
 					// other controls. dockToNone never matches here because MatchScreen has no
 					// branch for it.
-					if (slot != null && slot.id <= D_FTOP && ctrlType == DockLayoutState.Ribbon && MatchScreen(master, t, screenPt))
+					if (slot != null && slot.Position <= D_FTOP && ctrlType == DockLayoutState.Ribbon && MatchScreen(master, t, screenPt))
 						return t;
-					else if (slot != null && slot.id > D_FTOP && ctrlType != DockLayoutState.Ribbon && MatchScreen(master, t, screenPt))
+					else if (slot != null && slot.Position > D_FTOP && ctrlType != DockLayoutState.Ribbon && MatchScreen(master, t, screenPt))
 						return t;
 				}
 			}
@@ -1383,7 +1385,7 @@ namespace C1.Win.CalviNix {
 					ff.SuspendLayout();
 					ff.Controls.Add(child);
 					ff.ResumeLayout(false);
-					ff.ShowFloating();
+					ff.ShowWithoutActivate();
 
 					// After showing the floating host, the owning form, or its MDI parent, is
 					// activated again.
@@ -1394,7 +1396,7 @@ namespace C1.Win.CalviNix {
 						currentForm.Activate();
 					}   
 	 
-					DockManagerInstance.AddDockFormMapping(targetDockForFloating, ff);   
+					DockManagerInstance.Register(targetDockForFloating, ff);   
 				}
 			}
 			// MoveChild: Move Child to another dock
@@ -1428,8 +1430,8 @@ namespace C1.Win.CalviNix {
 					// Remove from parent container - next layout will disinclude parent container
 					if(child.Parent is DockHost) {
 						DockHost parentAsForm = child.Parent as DockHost;
-						parentAsForm.SetFloatHideTracker();
-						DockManagerInstance.RemoveFormMapping(parentAsForm);
+						parentAsForm.StopTimers();
+						DockManagerInstance.Unregister(parentAsForm);
 						// The child is removed before the host is disposed. Disposing a control
 						// also disposes its children, so the order matters.
 						parentAsForm.Controls.Remove(child);
@@ -1478,13 +1480,13 @@ namespace C1.Win.CalviNix {
 				DockHost commandDockForm = childParent as DockHost;
 				if (commandDockForm != null)
 				{
-					C1Stack dkstack = CollectDocks(commandDockForm.ControlTabsOnMargin, typeof(CalviNixDock), null);
+					C1Stack dkstack = CollectDocks(commandDockForm.CommandDock, typeof(CalviNixDock), null);
 					if (dkstack.Count > 0)
 					{
 						CalviNixDock cDk = (CalviNixDock)dkstack.Top;
 						
-						commandDockForm.SetFloatHideTracker();
-						DockManagerInstance.RemoveFormMapping(commandDockForm);
+						commandDockForm.StopTimers();
+						DockManagerInstance.Unregister(commandDockForm);
 						childParent.Controls.Remove(child);
 						commandDockForm.Close();
 						commandDockForm.Dispose();

@@ -885,7 +885,7 @@ namespace C1.Win.CalviNix
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public bool IsMoreLink
 		{
-			get { return IsServiceLink && !(this is MoreCommandLink) && Command is CalviNixMenu; }
+			get { return IsServiceLink && !(this is ToolBarCustomizeLink) && Command is CalviNixMenu; }
 		}
 		#endregion
 
@@ -1112,13 +1112,13 @@ namespace C1.Win.CalviNix
         {
             get
             {
-                if (DragDropHelper.IsActive)
-                    return DragDropHelper.IsHighlighting(this);
+                if (CommandLinkDragger.IsActive)
+                    return CommandLinkDragger.IsHighlighting(this);
 
                 // This assumes a bar is set directly; it throws when _bar is null.
                 if (_bar.DesignMode && CalviNix.BarDesignerHelper != null)
                 {
-                    BarDesignerOverlay helper = CalviNix.BarDesignerHelper.ap(_bar);
+                    IBarDesignerOptions helper = CalviNix.BarDesignerHelper.GetBarDesigner(_bar);
                     if (helper != null)
                     {
                         return helper.IsOverLink(this);
@@ -1143,7 +1143,7 @@ namespace C1.Win.CalviNix
         {
             get
             {
-                return (DragDropHelper.IsDraggedLink(this) && Bar.AllowDragDrop);
+                return (CommandLinkDragger.IsDraggedLink(this) && Bar.AllowDragDrop);
             }
         }
 
@@ -1999,7 +1999,7 @@ namespace C1.Win.CalviNix
 				}
                    
                 // draw submenu arrow or extension arrow
-				if (this is MoreCommandLink)
+				if (this is ToolBarCustomizeLink)
 				{
                     renderer.DrawToolBarExtension(this, g, _arrowRect);
 				}
@@ -2107,7 +2107,7 @@ namespace C1.Win.CalviNix
             CalviNixHolder.s_clickOrder++;
 
             if (Command.Owner != null)
-                Command.Owner.dc_ = false;
+                Command.Owner.ShowNonRecentLinks = false;
 
             if (mb.ParentLink != null)
                 mb.ParentLink.RecordClick();
@@ -2151,7 +2151,7 @@ namespace C1.Win.CalviNix
                 return false;
 
             if (cl.DesignMode && CalviNix.BarDesignerHelper != null)
-                return CalviNix.BarDesignerHelper.aw(cl);
+                return CalviNix.BarDesignerHelper.GetCommandVisibility(cl);
 
             if (!cl.Visible)
                 return false;

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using C1.Win.CalviNix.Design;
 using C1.Util.Win;
-using C1.Win.CalviNix.Collections;
 using C1.Win.C1SuperTooltip;
 using C1.Win.CalviNix.Localization;
 using C1.Win.C1Themes.Shared;
@@ -99,12 +98,12 @@ namespace C1.Win.CalviNix
 
 		private C1SuperTooltipBase _superTooltip;
 
-		bool ILicenseInfo.dn
+		bool ILicenseInfo.IsValid
 		{
 			get { return _initialized; }
 		}
 
-		ThemeReader ILicenseInfo.dp
+		ThemeReader ILicenseInfo.Reader
 		{
 			get { return _theme; }
 		}
@@ -759,7 +758,7 @@ namespace C1.Win.CalviNix
 			bool refreshPopup = this.DesignMode && CalviNixStack.CurrentStack.Contains(this) && CalviNix.BarDesignerHelper != null;
 			if (refreshPopup)
 			{
-				IBarDesigner designer = CalviNix.BarDesignerHelper.GetBarDesigner(this);
+				IBarDesigner designer = CalviNix.BarDesignerHelper.GetBarDesignerInterface(this);
 				if (designer != null && designer.SuppressRefresh)
 					refreshPopup = false;
 			}
@@ -1033,7 +1032,7 @@ namespace C1.Win.CalviNix
 			get
 			{
 				if (CalviNix.BarDesignerHelper != null)
-					return CalviNix.BarDesignerHelper.GetBarDesigner(this);
+					return CalviNix.BarDesignerHelper.GetBarDesignerInterface(this);
 				return null;
 			}
 		}
@@ -1846,7 +1845,7 @@ namespace C1.Win.CalviNix
 				// The theme supplies a full set of menu settings only when its VisualStyle entry
 				// is absent, since the lookup defaults to Custom; any other stored style is
 				// applied directly in the else branch and theme values are dropped.
-				VisualStyle vs = _theme.GetVisualStyle("CalviNix\\CalviNixMenu\\VisualStyle", VisualStyle.Custom);
+				VisualStyle vs = _theme.GetEnum("CalviNix\\CalviNixMenu\\VisualStyle", VisualStyle.Custom);
 				if (vs == VisualStyle.Custom)
 				{
 					_initialized = true;
@@ -1880,7 +1879,7 @@ namespace C1.Win.CalviNix
 					// [4] theme buttons paddings:
 					Padding oldPadding = ButtonPadding;
 					if (_theme.HasValue("CalviNix\\CalviNixMenu\\Internal\\Buttons\\Padding"))
-						ButtonPadding = _theme.GetThickness("CalviNix\\CalviNixMenu\\Internal\\Buttons\\Padding", ButtonPadding);
+						ButtonPadding = _theme.GetPadding("CalviNix\\CalviNixMenu\\Internal\\Buttons\\Padding", ButtonPadding);
 					else
 						ButtonPadding = Padding.Empty;
 					// oldPadding is captured before ButtonPadding is overwritten; without it the
@@ -1900,8 +1899,8 @@ namespace C1.Win.CalviNix
 
 					// [7] theme SideCaption Background:
 					NavBarElementStyle background = new NavBarElementStyle();
-					background.p = _theme.GetBackground("CalviNix\\CalviNixMenu\\Bar\\SideCaption\\Background");
-					this.SideCaption.Painter = background.p;
+					background.Background = _theme.GetBackground("CalviNix\\CalviNixMenu\\Bar\\SideCaption\\Background");
+					this.SideCaption.Painter = background.Background;
 				}
 				else
 				{

@@ -239,7 +239,7 @@ namespace C1.Win.CalviNix
 		/// <summary>
 		/// Gets the SystemImages class containing different system-defined menu icons.
 		/// </summary>
-		public static SysImages SysImages
+		internal static SysImages SysImages
 		{
 			get
 			{
@@ -267,7 +267,7 @@ namespace C1.Win.CalviNix
 					CalviNix.BarDesignerHelper != null
                     )
 				{
-					h = CalviNix.BarDesignerHelper.RegisterInDesigner( c, false );
+					h = CalviNix.BarDesignerHelper.GetCommandHolder( c, false );
 				}
 
 				if ( h != null )
@@ -621,9 +621,9 @@ namespace C1.Win.CalviNix
 				// bold part
 				g.FillPolygon( b, pts );
 
-				// Only the filled triangle is drawn for a MoreCommandLink. The double arrow is
+				// Only the filled triangle is drawn for a ToolBarCustomizeLink. The double arrow is
 				// skipped.
-				if ( !( cl is MoreCommandLink ) )
+				if ( !( cl is ToolBarCustomizeLink ) )
 				{
 					// calc size
 					int size = ( r.Width + 2 ) / 4;
@@ -678,7 +678,7 @@ namespace C1.Win.CalviNix
 				g.FillPolygon( b, pts );
 
 				// upper arrow stuff
-				if ( !( cl is MoreCommandLink ) )
+				if ( !( cl is ToolBarCustomizeLink ) )
 				{
 					// smaller size
 					size = r.Height / 4;

@@ -227,8 +227,8 @@ namespace C1.Win.CalviNix
 
 		public FloatingDockForm(C1DockingTab tab, CalviNixDock dock, C1DockingTab lastTab, Point location)
 		{
-			// Double buffering is turned on only for Float-style docks.
-			if (dock.DockingStyle == DockingStyleEnum.Float)
+			// Double buffering is turned on only for Default-style docks (no docking guides).
+			if (dock.DockingStyle == DockingStyle.Default)
 			{
 				SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
 				SetStyle(ControlStyles.UserPaint, true);
@@ -342,7 +342,7 @@ namespace C1.Win.CalviNix
 		{
 			// The Reversible outline is used only for Float-style docks on systems older than
 			// major version 6 without Aero.
-			if (DockHost.DockingStyle == DockingStyleEnum.Float && !ThemeHelper.IsAeroTheme() && Environment.OSVersion.Version.Major < 6)
+			if (DockHost.DockingStyle == DockingStyle.Default && !ThemeHelper.IsAeroTheme() && Environment.OSVersion.Version.Major < 6)
 			{
 				OutlineMode = OutlineModeEnum.Reversible;
 			}
@@ -399,7 +399,7 @@ namespace C1.Win.CalviNix
 				var form = Form.ActiveForm;
 				if (form != null)
 				{
-					var floatingDocks = CalviNixDock.g(form, typeof(CalviNixDock), null);
+					var floatingDocks = CalviNixDock.CollectDocks(form, typeof(CalviNixDock), null);
 					if (floatingDocks.Count > 0)
 					{
 						commandDock = floatingDocks[0] as CalviNixDock;
@@ -459,7 +459,7 @@ namespace C1.Win.CalviNix
 					BackColor = commandDock.BackColor;
 				}
 
-				commandDock.ae(this);
+				commandDock.OnChildAddedHook(this);
 			}
 		}
 		#endregion
@@ -527,7 +527,7 @@ namespace C1.Win.CalviNix
 
 			// Non-floating docks drop through the docking guides, while Float-style docks drop on
 			// the target picked directly under the cursor.
-			if (commandDock != null && commandDock.DockingStyle != DockingStyleEnum.Float)
+			if (commandDock != null && commandDock.DockingStyle != DockingStyle.Default)
 			{
 				DropWithGuides(dockingFormLocation);
 			}
@@ -581,7 +581,7 @@ namespace C1.Win.CalviNix
 				{
 					tab.TextChanged -= OnTabTextChanged;
 					if (commandDock != null)
-						commandDock.af(this);
+						commandDock.RelayoutChild(this);
 					// When it is closed, the floating tab is handed back to its dock in a hidden
 					// state, provided that dock still exists.
 					if (!tab.DummyFlag && commandDock != null && !commandDock.IsDisposed)
@@ -601,7 +601,7 @@ namespace C1.Win.CalviNix
 		protected override void CreateHandle()
 		{
 			base.CreateHandle();
-			var isDocking = commandDock != null && commandDock.DockingStyle != DockingStyleEnum.Float;
+			var isDocking = commandDock != null && commandDock.DockingStyle != DockingStyle.Default;
 			// Floating windows that are not docking get their full rectangular region as soon as
 			// their handle exists.
 			if (applyRegionOnCreate && !isDocking)
@@ -733,7 +733,7 @@ namespace C1.Win.CalviNix
 			movingAway = this.DistanceSquared(location, dragStartScreen) >= this.DistanceSquared(lastScreenPoint, dragStartScreen);
 			lastScreenPoint = location;
 
-			if (commandDock.DockingStyle == DockingStyleEnum.Float)
+			if (commandDock.DockingStyle == DockingStyle.Default)
 			{
 				if (commandDock != null && this.TryShowDropOutline(location))
 				{
@@ -1002,7 +1002,7 @@ namespace C1.Win.CalviNix
 				if (captionVisible && onlyTab.SelectedTab != null && onlyTab.SelectedTab.TabVisible)
 				{
 					var selTabpage = onlyTab.SelectedTab;
-					if (selTabpage.CloseTabBehavior == DockingTabCloseEnum.Close)
+					if (selTabpage.CloseTabBehavior == CloseTabBehavior.Close)
 						onlyTab.Close(selTabpage);
 					else
 						selTabpage.TabVisible = false;
@@ -1014,7 +1014,7 @@ namespace C1.Win.CalviNix
 					{
 						if (tabpage.TabVisible)
 						{
-							if (tabpage.CloseTabBehavior == DockingTabCloseEnum.Close)
+							if (tabpage.CloseTabBehavior == CloseTabBehavior.Close)
 								onlyTab.Close(tabpage);
 							else
 								tabpage.TabVisible = false;
@@ -1071,7 +1071,7 @@ namespace C1.Win.CalviNix
 				{
 					targetDock = (targetTab.Parent as CalviNixDock);
 					targetTab.Visible = true;
-					targetDock.m(targetTab, new Point(0, 0));
+					targetDock.DockOrFloatChild(targetTab, new Point(0, 0));
 				}
 				if (targetTab.ImageList == null)
 				{
@@ -1110,7 +1110,7 @@ namespace C1.Win.CalviNix
 					tab.Dispose();
 				}
 				this.DisposeFloatingParent(parent);
-				targetTab.TabPages.c(targetTab.ShowCaption);
+				targetTab.TabPages.SetCaptionVisible(targetTab.ShowCaption);
 				targetTab.EndUpdate();
 				targetTab.Parent.ResumeLayout(true);
 				// A target tab that is the only control in a docked parent is stretched to fill
@@ -1175,11 +1175,11 @@ namespace C1.Win.CalviNix
 					tab.Bounds = rectangle;
 				}
 				parent.Controls.Add(tab);
-				tab.TabPages.c(tab.ShowCaption);
-				tab.TabPages.d(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
+				tab.TabPages.SetCaptionVisible(tab.ShowCaption);
+				tab.TabPages.SetPageClosable(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
 				if (tab.CanAutoHide)
 				{
-					tab.TabPages.b(C1DockingTabPage.PinButtonPosition.Pinned);
+					tab.TabPages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 				}
 				parent.ResumeLayout(true);
 				this.DisposeFloatingParent(parent2);
@@ -1200,23 +1200,23 @@ namespace C1.Win.CalviNix
 					CalviNixDock calviNixDock = null;
 					if (HorizontalGuide.HotZone == DockGuideZone.Top)
 					{
-						calviNixDock = calviNixDockDest.q(DockStyle.Top, true);
+						calviNixDock = calviNixDockDest.FindOrCreateDock(DockStyle.Top, true);
 					}
 					else if (HorizontalGuide.HotZone == DockGuideZone.Bottom)
 					{
-						calviNixDock = calviNixDockDest.q(DockStyle.Bottom, true);
+						calviNixDock = calviNixDockDest.FindOrCreateDock(DockStyle.Bottom, true);
 					}
 					else if (HorizontalGuide.HotZone == DockGuideZone.Left)
 					{
-						calviNixDock = calviNixDockDest.q(DockStyle.Left, true);
+						calviNixDock = calviNixDockDest.FindOrCreateDock(DockStyle.Left, true);
 					}
 					else if (HorizontalGuide.HotZone == DockGuideZone.Right)
 					{
-						calviNixDock = calviNixDockDest.q(DockStyle.Right, true);
+						calviNixDock = calviNixDockDest.FindOrCreateDock(DockStyle.Right, true);
 					}
 					else if (HorizontalGuide.HotZone == DockGuideZone.Outer || HorizontalGuide.HotZone == DockGuideZone.Center)
 					{
-						calviNixDock = calviNixDockDest.q(DockStyle.Fill, false);
+						calviNixDock = calviNixDockDest.FindOrCreateDock(DockStyle.Fill, false);
 					}
 					if (calviNixDock == null)
 					{
@@ -1244,7 +1244,7 @@ namespace C1.Win.CalviNix
 					foreach (Control control in calviNixDock.Parent.Controls)
 					{
 						var dock = control as CalviNixDock;
-						if (dock != null && dock.Dock != DockStyle.Fill && dock.bg != DockLayoutState.c)
+						if (dock != null && dock.Dock != DockStyle.Fill && dock.DockKindValue != DockLayoutState.Ribbon)
 						{
 							dock.SendToBack();
 						}
@@ -1279,15 +1279,15 @@ namespace C1.Win.CalviNix
 					}
 					tab.Bounds = size;
 					SendBarsToBack(calviNixDock.Parent);
-					tab.TabPages.c(tab.ShowCaption);
-					tab.TabPages.d(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
+					tab.TabPages.SetCaptionVisible(tab.ShowCaption);
+					tab.TabPages.SetPageClosable(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
 					if (tab.CanAutoHide)
 					{
-						tab.TabPages.b(C1DockingTabPage.PinButtonPosition.Pinned);
+						tab.TabPages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 					}
 
 					tab.ResumeLayout();
-					calviNixDock.m(tab, tab.Location);
+					calviNixDock.DockOrFloatChild(tab, tab.Location);
 					calviNixDock.ResumeLayout(true);
 					calviNixDock.Parent.ResumeLayout();
 					this.DisposeFloatingParent(parent);
@@ -1315,23 +1315,23 @@ namespace C1.Win.CalviNix
 				CalviNixDock calviNixDock2 = null;
 				if (HorizontalGuide.HotZone == DockGuideZone.Top)
 				{
-					calviNixDock2 = calviNixDock.q(DockStyle.Top, true);
+					calviNixDock2 = calviNixDock.FindOrCreateDock(DockStyle.Top, true);
 				}
 				else if (HorizontalGuide.HotZone == DockGuideZone.Bottom)
 				{
-					calviNixDock2 = calviNixDock.q(DockStyle.Bottom, true);
+					calviNixDock2 = calviNixDock.FindOrCreateDock(DockStyle.Bottom, true);
 				}
 				else if (HorizontalGuide.HotZone == DockGuideZone.Left)
 				{
-					calviNixDock2 = calviNixDock.q(DockStyle.Left, true);
+					calviNixDock2 = calviNixDock.FindOrCreateDock(DockStyle.Left, true);
 				}
 				else if (HorizontalGuide.HotZone == DockGuideZone.Right)
 				{
-					calviNixDock2 = calviNixDock.q(DockStyle.Right, true);
+					calviNixDock2 = calviNixDock.FindOrCreateDock(DockStyle.Right, true);
 				}
 				else if (HorizontalGuide.HotZone == DockGuideZone.Outer || HorizontalGuide.HotZone == DockGuideZone.Center)
 				{
-					calviNixDock2 = calviNixDock.q(DockStyle.Fill, false);
+					calviNixDock2 = calviNixDock.FindOrCreateDock(DockStyle.Fill, false);
 				}
 				if (calviNixDock2 == null)
 				{
@@ -1356,14 +1356,14 @@ namespace C1.Win.CalviNix
 				}
 				tab.Bounds = size;
 				SendBarsToBack(calviNixDock2.Parent);
-				tab.TabPages.c(tab.ShowCaption);
-				tab.TabPages.d(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
+				tab.TabPages.SetCaptionVisible(tab.ShowCaption);
+				tab.TabPages.SetPageClosable(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
 				if (tab.CanAutoHide)
 				{
-					tab.TabPages.b(C1DockingTabPage.PinButtonPosition.Pinned);
+					tab.TabPages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 				}
 				tab.ResumeLayout();
-				calviNixDock2.m(tab, tab.Location);
+				calviNixDock2.DockOrFloatChild(tab, tab.Location);
 				calviNixDock2.ResumeLayout(true);
 				calviNixDock2.Parent.ResumeLayout();
 				this.DisposeFloatingParent(parent);
@@ -1394,7 +1394,7 @@ namespace C1.Win.CalviNix
 			var list = new List<Control>();
 			foreach (Control control in parentControl.Controls)
 			{
-				bool condition = control is CalviNixDock && ((CalviNixDock)control).bd;
+				bool condition = control is CalviNixDock && ((CalviNixDock)control).HasDockContent;
 				bool condition2;
 				// Menus, ribbons, and status bars docked at the top or bottom are pushed behind
 				// docks by sending them to the back last, so they end up outermost. Docks with bd
@@ -1495,12 +1495,12 @@ namespace C1.Win.CalviNix
 					targetDock.ResumeLayout(true);
 					SendBarsToBack(targetDock.Parent);
 
-					tab.TabPages.c(tab.ShowCaption);
-					tab.TabPages.d(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
+					tab.TabPages.SetCaptionVisible(tab.ShowCaption);
+					tab.TabPages.SetPageClosable(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
 
 					if (tab.CanAutoHide)
 					{
-						tab.TabPages.b(C1DockingTabPage.PinButtonPosition.Pinned);
+						tab.TabPages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 					}
 
 					this.DisposeFloatingParent(parent);
@@ -1509,7 +1509,7 @@ namespace C1.Win.CalviNix
 				{
 					targetDock.SuspendLayout();
 					tab.Bounds = bounds;
-					targetDock.m(tab, bounds.Location);
+					targetDock.DockOrFloatChild(tab, bounds.Location);
 					targetDock.ResumeLayout(true);
 				}
 				tab.Focus();
@@ -1528,7 +1528,7 @@ namespace C1.Win.CalviNix
 				{
 					targetDock = (targetTab.Parent as CalviNixDock);
 					targetTab.Visible = true;
-					targetDock.m(targetTab, new Point(0, 0));
+					targetDock.DockOrFloatChild(targetTab, new Point(0, 0));
 				}
 				if (targetTab.ImageList == null)
 				{
@@ -1576,7 +1576,7 @@ namespace C1.Win.CalviNix
 					tab.Dispose();
 				}
 				this.DisposeFloatingParent(parent);
-				targetTab.TabPages.c(targetTab.ShowCaption);
+				targetTab.TabPages.SetCaptionVisible(targetTab.ShowCaption);
 				targetTab.EndUpdate();
 				targetTab.Parent.ResumeLayout(true);
 				if (targetTab.IsDocking && targetTab.Parent.Controls.Count == 1)
@@ -1942,7 +1942,7 @@ namespace C1.Win.CalviNix
 					{
 						rectangle.Y = 0;
 					}
-					var sizeDest = targetDock.a();
+					var sizeDest = targetDock.GetEffectiveSize();
 					if (rectangle.Width > sizeDest.Width)
 					{
 						rectangle.Width = sizeDest.Width;
@@ -1957,15 +1957,15 @@ namespace C1.Win.CalviNix
 					}
 					tab.Bounds = rectangle;
 
-					tab.TabPages.c(tab.ShowCaption);
-					tab.TabPages.d(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
+					tab.TabPages.SetCaptionVisible(tab.ShowCaption);
+					tab.TabPages.SetPageClosable(tab.CanCloseTabs && tab.CloseBox == CloseBoxPositionEnum.Default);
 					if (tab.CanAutoHide)
 					{
-						tab.TabPages.b(C1DockingTabPage.PinButtonPosition.Pinned);
+						tab.TabPages.SetPageStyle(C1DockingTabPage.PinButtonPosition.Pinned);
 					}
 
 					tab.ResumeLayout();
-					targetDock.m(tab, tab.Location);
+					targetDock.DockOrFloatChild(tab, tab.Location);
 					targetDock.ResumeLayout();
 					this.DisposeFloatingParent(parent);
 				}
@@ -1990,7 +1990,7 @@ namespace C1.Win.CalviNix
 			{
 				targetDock = (targetTab.Parent as CalviNixDock);
 				targetTab.Visible = true;
-				targetDock.m(targetTab, new Point(0, 0));
+				targetDock.DockOrFloatChild(targetTab, new Point(0, 0));
 			}
 			if (targetTab.ImageList == null)
 			{
@@ -2063,7 +2063,7 @@ namespace C1.Win.CalviNix
 				tab.Dispose();
 			}
 			this.DisposeFloatingParent(parent2);
-			targetTab.TabPages.c(targetTab.ShowCaption);
+			targetTab.TabPages.SetCaptionVisible(targetTab.ShowCaption);
 			targetTab.EndUpdate();
 			targetTab.Parent.ResumeLayout();
 			if (targetTab.IsDocking && targetTab.Parent.Controls.Count == 1)
@@ -2139,7 +2139,7 @@ namespace C1.Win.CalviNix
 				{
 					return false;
 				}
-				var calviNixDock = commandDock.y(point, tab) as CalviNixDock;
+				var calviNixDock = commandDock.HitTestDock(point, tab) as CalviNixDock;
 				// A dock is offered unless it is the tab's own dock and the cursor is moving away
 				// from the drag start.
 				if (calviNixDock != null && (calviNixDock != tab.Parent || !movingAway))
@@ -2403,7 +2403,7 @@ namespace C1.Win.CalviNix
 			AllowTransparency = true;
 			// Docking drags show a blue outline at 25 percent opacity. Float-style drags keep
 			// their background, made partly see-through by the transparency key.
-			if (commandDock.DockingStyle != DockingStyleEnum.Float)
+			if (commandDock.DockingStyle != DockingStyle.Default)
 			{
 				BackgroundImage = null;
 				savedBackColor = BackColor;
@@ -2424,7 +2424,7 @@ namespace C1.Win.CalviNix
 		void MoveTransparentOutline(int x, int y, int width, int height, bool tabPageMode)
 		{
 			Bounds = new Rectangle(x, y, width, height);
-			var isDocking = commandDock != null && commandDock.DockingStyle != DockingStyleEnum.Float;
+			var isDocking = commandDock != null && commandDock.DockingStyle != DockingStyle.Default;
 			UpdateRegion(width, height, tabPageMode, isDocking);
 		}
 		#endregion

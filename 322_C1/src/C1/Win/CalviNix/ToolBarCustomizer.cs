@@ -79,7 +79,7 @@ namespace C1.Win.CalviNix
 			C1ToolBar toolbar = _toolbars[Index] as C1ToolBar;
 			// Visibility changes only when the toolbar's customize options allow it; the result
 			// tells the caller whether anything was applied.
-			bool result = ((toolbar.CustomizeOptions & CustomizeOptionsEnum.Visible) > 0);
+			bool result = ((toolbar.CustomizeOptions & CustomizeOptionsFlags.AllowDelete) > 0);
 			if (result)
 			{
 				toolbar.Visible = value;
@@ -112,13 +112,13 @@ namespace C1.Win.CalviNix
 			if (_dock != null)
 			{
 				// An empty docking rectangle keeps the toolbar's default bounds.
-				Rectangle bounds = _dock.CalculateDockingRectangle(toolbar.MeasureSize(_dock.Bounds));
+				Rectangle bounds = _dock.GetLayoutBounds(toolbar.MeasureSize(_dock.Bounds));
 				if (!bounds.IsEmpty)
 				{
 					toolbar.Bounds = bounds;
 				}
 				_dock.Controls.Add(toolbar);
-				_dock.RecalcDocking();
+				_dock.RefreshLayout2();
 			}
 			else
 			{
@@ -145,9 +145,9 @@ namespace C1.Win.CalviNix
 
 			// Updates to the visible links are suspended around Dispose and resumed afterwards, so
 			// link changes made while the toolbar is torn down are batched.
-			toolbar.VisibleLinksInternal.BeginUpdate(false);
+			toolbar.VisibleLinksInternal.UnmergeLinks(false);
 			toolbar.Dispose();			
-			toolbar.VisibleLinksInternal.EndUpdate();
+			toolbar.VisibleLinksInternal.MergeLinks();
 
 			// The host popup is captured before disposal and closed afterwards, so a floating
 			// toolbar does not leave an empty window behind.
@@ -238,7 +238,7 @@ namespace C1.Win.CalviNix
 			{
 				// With no toolbars to infer a dock from, the dock popped from the container's dock
 				// stack becomes the target for new toolbars.
-				C1Stack docks = CalviNixDock.GetDocksInContainer(_holder.Owner, typeof(CalviNixDock), null);
+				C1Stack docks = CalviNixDock.CollectDocks(_holder.Owner, typeof(CalviNixDock), null);
 				if (docks.Count > 0)
 				{
 					_dock = docks.Pop() as CalviNixDock;

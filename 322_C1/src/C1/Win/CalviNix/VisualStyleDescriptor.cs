@@ -20,7 +20,7 @@ namespace C1.Win.CalviNix
 		/// </summary>
 		public static VisualStyleDescriptor CreateStyleDescriptor(IC1StyledControl bar)
 		{
-			if (bar is ILicenseInfo && ((ILicenseInfo)bar).IsDotNETToolBar)
+			if (bar is ILicenseInfo && ((ILicenseInfo)bar).IsValid)
 				return new Office2007ThemeRenderer(bar);
 
 			switch(bar.VisualStyleBase)
@@ -690,7 +690,7 @@ namespace C1.Win.CalviNix
 
 			// A theme image takes priority; the color stops are used only when no image brush is
 			// made.
-			if(btnColors.Theme != null && btnColors.Theme.image != null)
+			if(btnColors.Theme != null && btnColors.Theme.Background != null)
 			{
 				b = Office2007ThemeRenderer.CreateBrush3(btnColors.Theme, r);
 			}

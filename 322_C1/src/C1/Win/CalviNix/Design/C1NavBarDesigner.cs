@@ -120,7 +120,7 @@ using System.Drawing.Imaging;
 
                     _manager.Dispose();
                     _manager = null;
-                    _navBar.Refreshed -= new EventHandler(_navBar_Refreshed);
+                    _navBar.LayoutChanged -= new EventHandler(_navBar_Refreshed);
                 }
             }
 
@@ -154,7 +154,7 @@ using System.Drawing.Imaging;
         /// Floaties respond only while the smart designer is enabled, the bar is not inherited
         /// read-only, and the bar is selected.
         /// </summary>
-        bool IBarDesignerHost.AllowHitTest(GlyphBase glyph) { if (!_enableUI || this.InheritanceAttribute == InheritanceAttribute.InheritedReadOnly) return false; return DesignHelper.IsComponentSelected(_navBar); }
+        bool IBarDesignerHost.AllowHitTest(GlyphBase glyph) { if (!_enableUI || this.InheritanceAttribute == InheritanceAttribute.InheritedReadOnly) return false; return DesignHelper.IsControlSelected(_navBar); }
         BehaviorService IBarDesignerHost.BehaviorService { get { return base.BehaviorService; } }
         System.ComponentModel.InheritanceAttribute IInheritanceInfo.InheritanceAttribute { get { return this.InheritanceAttribute; } }
         internal GlyphController Manager { get { return this._manager; } }
@@ -170,7 +170,7 @@ using System.Drawing.Imaging;
             // Later refreshes of the bar rebuild the glyphs. This subscription is also made for
             // newly dropped bars in InitializeNewComponent, and removed in Dispose only when the
             // manager exists.
-            _navBar.Refreshed += new EventHandler(_navBar_Refreshed);
+            _navBar.LayoutChanged += new EventHandler(_navBar_Refreshed);
 
             _designerHost.LoadComplete -= new System.EventHandler(DesignerHostLoadComplete);
         }
@@ -251,20 +251,20 @@ using System.Drawing.Imaging;
                 }
             }
             ToolStripSplitButton btnAdd = new ToolStripSplitButton();
-            btnAdd.Image = Design.ImageStore.NewPage;
+            btnAdd.Image = ImageStore.NewPage;
             btnAdd.ToolTipText = C1.Win.CalviNix.Localization.DesignStrings.AddNavButtonTip;
             btnAdd.DropDown = dd;
             btnAdd.ButtonClick += new EventHandler(sbtnAddButton_Click);
             _mainFloatie.Items.Add(btnAdd);
 
             ToolStripButton btnAppearance = new ToolStripButton();
-            btnAppearance.Image = Design.ImageStore.AppearanceProp;
+            btnAppearance.Image = ImageStore.AppearanceProp;
             btnAppearance.Click += new EventHandler(OnBtnEditAppearanceClick);
             btnAppearance.ToolTipText = C1.Win.CalviNix.Localization.DesignStrings.EditNavBarAppearanceLayoutTip;
             _mainFloatie.Items.Add(btnAppearance);
 
             ToolStripButton btnMisc = new ToolStripButton();
-            btnMisc.Image = Design.ImageStore.Props;
+            btnMisc.Image = ImageStore.Props;
             btnMisc.Click += new EventHandler(OnBtnEditMiscClick);
             btnMisc.ToolTipText = C1.Win.CalviNix.Localization.DesignStrings.EditNavBarMiscTip;
             _mainFloatie.Items.Add(btnMisc);
@@ -301,7 +301,7 @@ using System.Drawing.Imaging;
         {
             // A freshly dropped bar starts with one Notes button and its panel.
             base.InitializeNewComponent(defaultValues);
-            _navBar.Refreshed += new EventHandler(_navBar_Refreshed);
+            _navBar.LayoutChanged += new EventHandler(_navBar_Refreshed);
             AddOutlookButton(C1NavBarOutlookButton.Notes);
 
             // reset visual style on the C1NavBar initialize.

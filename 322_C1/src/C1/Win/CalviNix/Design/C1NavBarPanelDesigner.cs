@@ -83,7 +83,7 @@ namespace C1.Win.CalviNix.Design
 			{
 				// Smart tags are hidden while the nav bar manager's tool window is open. The
 				// collection is rebuilt on every call instead of being cached.
-				C1NavBarDesigner zentaToer = DesignHelpers.GetDesigner(_panel.NavBar) as C1NavBarDesigner;
+				C1NavBarDesigner zentaToer = DesignHelper.GetComponentDesigner(_panel.NavBar) as C1NavBarDesigner;
 				if(zentaToer != null)
 				{
 					if(zentaToer.Manager != null && zentaToer.Manager.IsToolWindowOpen)
@@ -143,17 +143,17 @@ namespace C1.Win.CalviNix.Design
 
 		private void OnBtnAddSectClick(object sender, System.EventArgs e)
 		{
-			PanelCommands.AddSectionHeader(_panel);
+			DesignHelpers.AddSectionHeader(_panel);
 		}
 
 		private void OnBtnAddRuleClick(object sender, System.EventArgs e)
 		{
-			PanelCommands.AddHorizontalRule(_panel);
+			DesignHelpers.AddHorizontalRule(_panel);
 		}
 
 		private void OnBtnAddPanelClick(object sender, System.EventArgs e)
 		{
-			PanelCommands.AddPanelPage(_panel);
+			DesignHelpers.AddPanelPage(_panel);
 		}
 
 		#endregion
@@ -409,17 +409,17 @@ namespace C1.Win.CalviNix.Design
 
 		public void CreateDockedPanel()
 		{
-			PanelCommands.AddPanelPage(_parent.Panel);
+			DesignHelpers.AddPanelPage(_parent.Panel);
 		}
 
 		public void CreateSectionHeader()
 		{
-			PanelCommands.AddSectionHeader(_parent.Panel);
+			DesignHelpers.AddSectionHeader(_parent.Panel);
 		}
 
 		public void CreateHorizontalRule()
 		{
-			PanelCommands.AddHorizontalRule(_parent.Panel);
+			DesignHelpers.AddHorizontalRule(_parent.Panel);
 		}
 	}
 	#endregion

@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Drawing;
 
 using C1.Win.CalviNix.Design;
-using C1.Util.Design.Commands;
 using C1.Util.Design.Floaties;
 using C1.Win.CalviNix.Localization;
 
@@ -35,7 +34,7 @@ namespace C1.Win.CalviNix.Design
         IComponentChangeService _componentChangeService;
         DesignerVerbCollection _verbs;
         C1OutBar _outbar;
-        DesignManager _manager;
+        GlyphController _manager;
         internal bool _enableUI = true;
         MainFloatie _mainFloatie;
 
@@ -45,7 +44,7 @@ namespace C1.Win.CalviNix.Design
 
         /// <summary>
         /// Order matters here. Base initialization comes first so that GetService works. The
-        /// DesignManager is created before the LoadComplete handler runs, because that handler
+        /// GlyphController is created before the LoadComplete handler runs, because that handler
         /// rebuilds the glyph list through _manager.
         /// </summary>
         public override void Initialize(IComponent component)
@@ -242,14 +241,14 @@ namespace C1.Win.CalviNix.Design
             get { return _enableUI; }
         }
 
-        bool IBarDesignerHost.AllowHitTest(IDesignGlyph glyph)
+        bool IBarDesignerHost.AllowHitTest(GlyphBase glyph)
         {
             // Inherited read-only bars must not be edited, so their glyphs ignore clicks just as
             // they do when the smart designer is turned off.
             if (!_enableUI || InheritanceAttribute == InheritanceAttribute.InheritedReadOnly)
                 return false;
 
-            return DesignHelpers.IsControlSelected(_outbar);
+            return DesignHelper.IsControlSelected(_outbar);
         }
 
         BehaviorService IBarDesignerHost.BehaviorService
@@ -269,7 +268,7 @@ namespace C1.Win.CalviNix.Design
         #endregion ** IDesigner
 
         #region ** internal properties
-        internal DesignManager Manager
+        internal GlyphController Manager
         {
             get { return _manager; }
         }
@@ -315,7 +314,7 @@ namespace C1.Win.CalviNix.Design
 
         private void InitializeFloatieSupport()
         {
-            _manager = new DesignManager(this);
+            _manager = new GlyphController(this);
             _manager.ToolWindowShowing += new EventHandler(_manager_BeforeShowForm);
             _manager.ToolWindowClosed += new EventHandler(_manager_AfterHideForm);
 
@@ -508,7 +507,7 @@ namespace C1.Win.CalviNix.Design
             props["ButtonLookVert"].SetValue(bar, ButtonLookFlags.TextAndImage);
             props["AutoSize"].SetValue(bar, false);
             props["Dock"].SetValue(bar, DockStyle.Fill);
-            DesignHelpers.ResetPageImageIndex(bar, null);
+            DesignHelper.SelectObject(bar, null);
             TypeDescriptor.GetProperties(page)["Text"].SetValue(page, bar.Text);
         }
 
@@ -717,7 +716,7 @@ namespace C1.Win.CalviNix.Design
 
         public override DesignerActionItemCollection GetSortedActionItems()
         {
-            return new DesignerActionItemCollection(
+            return DesignActionItems.Create(
                 new DesignerActionItem[]{
                     new DesignerActionMethodItem(this,"AddPage",DesignStrings.AddOutPageBlankTip,"Verbs",DesignStrings.AddOutPageBlankTip,false),
                     new DesignerActionMethodItem(this,"AddToolbar",DesignStrings.AddOutPageToolbarTip, "Verbs",DesignStrings.AddOutPageToolbarTip,false),
@@ -757,7 +756,7 @@ namespace C1.Win.CalviNix.Design
 
         public void EditPages()
         {
-            DesignHelpers.EditPages(_designer, Component, "Pages");
+            DesignHelper.EditPropertyValue(_designer, Component, "Pages");
         }
         #endregion ** methods
 

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Reflection;
 
 using C1.Util.Design.Floaties;
-using C1.Util.Design.Commands;
 using C1.Win.CalviNix.Localization;
 
 namespace C1.Win.CalviNix.Design
@@ -45,7 +44,7 @@ namespace C1.Win.CalviNix.Design
             {
                 // The smart tag is hidden while the owning bar's tool window is open, which
                 // matches the bar's own rule.
-                C1OutBarDesigner obd = DesignHelpers.GetDesigner(_page.Parent) as C1OutBarDesigner;
+                C1OutBarDesigner obd = DesignHelper.GetComponentDesigner(_page.Parent) as C1OutBarDesigner;
                 if ((obd != null) && (obd.Manager != null) && (obd.Manager.IsToolWindowOpen))
                     return null;
 
@@ -190,7 +189,7 @@ namespace C1.Win.CalviNix.Design
 
         public override DesignerActionItemCollection GetSortedActionItems()
         {
-            return new DesignerActionItemCollection(
+            return DesignActionItems.Create(
                 new DesignerActionItem[]{
                     new DesignerActionMethodItem(this,"AddPage",DesignStrings.AddOutPageBlankTip,"Verbs",DesignStrings.AddOutPageBlankTip,false),
                     new DesignerActionMethodItem(this,"AddToolbar",DesignStrings.AddOutPageToolbarTip, "Verbs",DesignStrings.AddOutPageToolbarTip,false),

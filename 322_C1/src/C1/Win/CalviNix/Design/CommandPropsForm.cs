@@ -75,7 +75,7 @@ namespace C1.Win.CalviNix.Design
 			toolTip1.SetToolTip(this.txtText, C1.Win.CalviNix.Localization.DesignStrings.Floaties.CommandProperties.TextToolTip);
 		}
 
-		public override void InitFloatieForm(IBehaviorHost floatieService)
+		public override void InitFloatieForm(IBarDesignerHost floatieService)
 		{
 			// The designer is looked up here rather than in the constructor. It may be null, in
 			// which case Visible shows as checked and is left out of the default check and of the
@@ -136,7 +136,7 @@ namespace C1.Win.CalviNix.Design
 			cmbContextMenu.Items.Add(new ExistingContextMenuItem(null));
 			try
 			{
-				CalviNixHolder ch = DesignHelpers.GetCommandHolder(_element, true);
+				CalviNixHolder ch = DesignHelper.GetOrCreateCommandHolder(_element, true);
 				if (ch != null) 
 				{
 					foreach (CalviNix c in ch.Commands)
@@ -225,7 +225,7 @@ namespace C1.Win.CalviNix.Design
 			cmbCategory.Items.Clear();
 			try
 			{
-				CalviNixHolder ch = DesignHelpers.GetCommandHolder(_element, true);
+				CalviNixHolder ch = DesignHelper.GetOrCreateCommandHolder(_element, true);
 				if (ch != null) 
 				{
 					foreach (CalviNix c in ch.Commands)

@@ -15,7 +15,7 @@ namespace C1.Win.CalviNix.Design
 {
   // the RootBarDesigner provides support for links and floaties.
   // you can also drag controls into the bar - they get wrapped in command links.
-  internal abstract class RootBarDesigner : ParentControlDesigner, IBarDesigner, IInheritanceInfo, BarDesignerOverlay, IBehaviorHost, IFloatieHost, IServiceProvider
+  internal abstract class RootBarDesigner : ParentControlDesigner, IBarDesigner, IInheritanceInfo, IBarDesignerOptions, IBarDesignerHost, IFloatieHost, IServiceProvider
   {
     private IBarInternal _bar;
     protected IDesignerHost _designerHost;
@@ -25,7 +25,7 @@ namespace C1.Win.CalviNix.Design
     private IToolboxService _toolboxService;
     private bool _suppressRefresh = false;
     internal bool _enableUI = true;
-    private DesignManager _manager;
+    private GlyphController _manager;
     private MainFloatie _mainFloatie;
 
     protected abstract MainFloatie CreateMainFloatie();
@@ -173,17 +173,17 @@ namespace C1.Win.CalviNix.Design
 
     bool IBarDesigner.BarHasPrimarySelection
     {
-      get { return DesignHelpers.BarHasPrimarySelection(_bar); }
+      get { return DesignHelper.IsBarSelected(_bar); }
     }
 
     void IBarDesigner.Select()
     {
-      DesignHelpers.SelectBar(_bar);
+      DesignHelper.SelectComponent(_bar);
     }
 
     void IBarDesigner.Select(object o)
     {
-      DesignHelpers.SelectInBar(_bar, o);
+      DesignHelper.SelectObject(_bar, o);
     }
 
     bool IBarDesigner.SuppressRefresh
@@ -219,7 +219,7 @@ namespace C1.Win.CalviNix.Design
       get { return _mainFloatie; }
     }
 
-    internal DesignManager GlyphManager
+    internal GlyphController GlyphManager
     {
       get { return _manager; }
     }
@@ -241,7 +241,7 @@ namespace C1.Win.CalviNix.Design
     {
       // A floatie counts as selected only when hit testing is allowed: the UI is enabled, the bar
       // is not inherited read-only, and the bar holds the primary selection.
-      get { return ((IBehaviorHost)this).AllowHitTest(null); }
+      get { return ((IBarDesignerHost)this).AllowHitTest(null); }
     }
 
     Form IFloatieHost.OwnerForm
@@ -283,45 +283,45 @@ namespace C1.Win.CalviNix.Design
     {
     }
 
-    ComponentDesigner IBehaviorHost.Designer
+    ComponentDesigner IBarDesignerHost.Designer
     {
       get { return this; }
     }
-    IServiceProvider IBehaviorHost.Provider
+    IServiceProvider IBarDesignerHost.Provider
     {
       get { return this; }
     }
-    ISelectionService IBehaviorHost.SelectionService
+    ISelectionService IBarDesignerHost.SelectionService
     {
       get { return _selectionService; }
     }
-    BehaviorService IBehaviorHost.BehaviorService
+    BehaviorService IBarDesignerHost.BehaviorService
     {
       get { return BehaviorService; }
     }
-    bool IBehaviorHost.EnableUI
+    bool IBarDesignerHost.EnableUI
     {
       get { return _enableUI; }
     }
 
-    bool IBehaviorHost.AllowHitTest(IDesignGlyph glyph)
+    bool IBarDesignerHost.AllowHitTest(GlyphBase glyph)
     {
       // An inherited read-only bar never accepts glyph hits, so its links cannot be edited through
       // the overlay.
       if (!_enableUI || InheritanceAttribute == InheritanceAttribute.InheritedReadOnly)
         return false;
-      return DesignHelpers.BarHasPrimarySelection(_bar);
+      return DesignHelper.IsBarSelected(_bar);
     }
     #endregion
 
     private void OnSelectionChanged(object sender, EventArgs e)
     {
-      if (DesignHelpers.BarHasPrimarySelection(_bar))
+      if (DesignHelper.IsBarSelected(_bar))
       {
         if (_bar.Site != null)
         {
           IBarInternal bar;
-          CalviNixLink link = DesignHelpers.GetCommandLinkForBarPrimarySelection(_bar.Site, out bar);
+          CalviNixLink link = DesignHelper.GetSelectedLink(_bar.Site, out bar);
           if (link != null)
           {
             // The active glyph is reassigned only when it does not already belong to the selected
@@ -332,7 +332,7 @@ namespace C1.Win.CalviNix.Design
               _manager.ActiveGlyph = _manager.FindCommandLinkGlyph(link);
           }
 
-          DesignHelpers.SyncMenuTree(_bar.Site);
+          DesignHelper.UpdateClipboardCommands(_bar.Site);
         }
       }
       else
@@ -366,7 +366,7 @@ namespace C1.Win.CalviNix.Design
     }
     internal virtual void InitializeFloatieSupport()
     {
-      _manager = new DesignManager(this);
+      _manager = new GlyphController(this);
       _manager.ToolWindowShowing += new EventHandler(_manager_BeforeShowForm);
       _manager.ToolWindowClosed += new EventHandler(_manager_AfterHideForm);
       
@@ -421,10 +421,10 @@ namespace C1.Win.CalviNix.Design
 
       // it's only at this point that the owner of the component is known,
       // and that detail's helpful when trying to name something in design mode.
-      DesignHelpers.SetName(Component, _componentChangeService);
+      DesignHelper.SyncCommandHolder(Component, _componentChangeService);
 
       // create a default sizer?
-      DesignHelpers.CreateDefaultSizer(this.Component as IBarInternal);
+      DesignHelper.AddCommandLink(this.Component as IBarInternal);
 
       // make sure we can see ourselves!
       ((IC1StyledControl)(object)Component).AmbientVisualStyleMonitorUpdateRoot();
@@ -432,7 +432,7 @@ namespace C1.Win.CalviNix.Design
 
     public override System.Collections.ICollection AssociatedComponents
     {
-      get { return DesignHelpers.GetAssociatedComponents(Component); }
+      get { return DesignHelper.GetLinkedChildren(Component); }
     }
 
     public override void DoDefaultAction()
@@ -601,7 +601,7 @@ namespace C1.Win.CalviNix.Design
         // Verbs are hidden while a floatie tool window is open.
         if (GlyphManager != null && GlyphManager.IsToolWindowOpen)
           return null;
-        return DesignHelpers.GetVerbs(Component);
+        return DesignHelper.GetDesignerVerbs(Component);
       }
     }
     #region Properties
@@ -656,7 +656,7 @@ namespace C1.Win.CalviNix.Design
 
     public void OnBarMouseDown(MouseEventArgs e)
     {
-      DesignHelpers.OnBarMouseDown(_bar, e);
+      DesignHelper.HandleBarMouseDown(_bar, e);
     }
 
     public void OnBarMouseLeave()
@@ -708,7 +708,7 @@ namespace C1.Win.CalviNix.Design
             _bar.PopDown(false);
         }
         IDesignerHost host = GetService(typeof(IDesignerHost)) as IDesignerHost;
-        DesignHelpers.RemoveDependentComponents(host, this.Component);
+        DesignHelper.DestroyChildren(host, this.Component);
       }
       else
       {
@@ -785,8 +785,8 @@ namespace C1.Win.CalviNix.Design
       s_dragLeaveLink = null; // clear it...
     }
 
-    #region BarDesignerOverlay Members
-    bool BarDesignerOverlay.IsOverLink(CalviNixLink cl)
+    #region IBarDesignerOptions Members
+    bool IBarDesignerOptions.IsOverLink(CalviNixLink cl)
     {
       return IsOverLink(cl);
     }
@@ -798,7 +798,7 @@ namespace C1.Win.CalviNix.Design
 
     private CalviNixLink FindLinkWithSelectedControl(Control c)
     {
-      CalviNixHolder h = DesignHelpers.GetCommandHolder(_bar, false);
+      CalviNixHolder h = DesignHelper.GetOrCreateCommandHolder(_bar, false);
       if (h == null)
         return null;
       foreach (CalviNix com in h.Commands)
@@ -850,7 +850,7 @@ namespace C1.Win.CalviNix.Design
 
 
           // remove violators intended to share a control in case it was used in this bar before as another link
-          DesignHelpers.RemoveSharablesForSimpleCommands(_bar.CommandLinks);
+          DesignHelper.UpdateSortOrder(_bar.CommandLinks);
 
           _componentChangeService.OnComponentChanged(this.Component, null, null, null);
           t.Commit();
@@ -1017,12 +1017,12 @@ namespace C1.Win.CalviNix.Design
     public void OnVerbAppend()
     {
       CalviNixLink link = null; // append always appends at the end of the bar...
-      DesignHelpers.AddNewLink(_bar, link, true, null, null, null, Localization.DesignStrings.DsgnVerbAppend, null);
+      DesignHelper.InsertCommandLink(_bar, link, true, null, null, null, Localization.DesignStrings.DsgnVerbAppend, null);
 
     }
     public void EditLinks()
     {
-      DesignHelpers.EditCollectionProperty(_designer, Component, "CommandLinks");
+      DesignHelper.EditPropertyValue(_designer, Component, "CommandLinks");
     }
 
     public bool EnableUI

@@ -381,8 +381,8 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         /// Excluded from the styled property set, so Parent is never stored or serialized as a
         /// style value.
         /// </summary>
-        [StyledPropertyCollection.ExcludeFromStyledProperty]
-        protected override StyledPropertyCollection Parent
+        [ExcludeFromStyledProperty]
+        protected new StyledPropertyCollection Parent
         {
             // For the Hot, Pressed and Disabled states the parent is the owner's Default state, so
             // their unset values come from Default. The Default state, or a style with no owner,
@@ -391,7 +391,7 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
             {
                 StyledPropertyCollection owner = Owner;
                 object result;
-                if (owner != null && Name != StateName && owner.TryGetProperty(out result, StateName))
+                if (owner != null && Name != StateName && (result = TypeDescriptor.GetProperties(owner)[StateName]?.GetValue(owner)) != null)
                     return result as StyledPropertyCollection;
                 else
                 return null;

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 namespace C1.Win.CalviNix.Styles.RadialMenu
 {
     using System.ComponentModel;
@@ -185,15 +186,15 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         /// A Hot, Pressed or Disabled state reads any unset property from the owner's "Default"
         /// state. Default and unowned states have no parent.
         /// </summary>
-        [StyledPropertyCollection.ExcludeFromStyledProperty]
-        protected override StyledPropertyCollection Parent
+        [ExcludeFromStyledProperty]
+        protected new StyledPropertyCollection Parent
         {
             get
             {
                 if (this.Owner != null && this.Name != StyleName)
                 {
                     object o;
-                    if (this.Owner.TryGetProperty(out o, StyleName))
+                    if ((o = TypeDescriptor.GetProperties(this.Owner)[StyleName]?.GetValue(this.Owner)) != null)
                     {
                         return (o as StyledPropertyCollection);
                     }

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 namespace C1.Win.CalviNix.Styles.RadialMenu
 {
     using System.ComponentModel;
@@ -60,15 +61,15 @@ namespace C1.Win.CalviNix.Styles.RadialMenu
         /// Disabled takes unset BackColor and BorderColor from the owner's "Default" state. Default
         /// itself and unowned styles return null.
         /// </summary>
-        [StyledPropertyCollection.ExcludeFromStyledProperty]
-        protected override StyledPropertyCollection Parent
+        [ExcludeFromStyledProperty]
+        protected new StyledPropertyCollection Parent
         {
             get
             {
                 if (this.Owner != null && this.Name != StyleName)
                 {
                     object o;
-                    if (this.Owner.TryGetProperty(out o, StyleName))
+                    if ((o = TypeDescriptor.GetProperties(this.Owner)[StyleName]?.GetValue(this.Owner)) != null)
                     {
                         return (o as StyledPropertyCollection);
                     }
