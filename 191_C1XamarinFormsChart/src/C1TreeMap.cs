@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using _Point = Xamarin.Forms.Point;
 using System;
 using System.Linq.Expressions;
 using Xamarin.Forms;

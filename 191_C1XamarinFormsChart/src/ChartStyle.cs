@@ -189,6 +189,27 @@ namespace C1.Xamarin.Forms.Chart
         }
 
         /// <summary>
+        /// A style with the values of a drawing style (as the Android chart's ChartStyle makes it): its font, dash
+        /// pattern (copied), thickness, and its fill and stroke where they are colours.
+        /// </summary>
+        internal ChartStyle(_Style style)
+        {
+            if (style.Font is C1Font font)
+            {
+                FontSize = font.FontSize;
+                FontFamily = font.FontFamily;
+                FontAttributes = font.FontAttributes ?? global::Xamarin.Forms.FontAttributes.None;
+            }
+            if (style.StrokePattern != null)
+                StrokeDashArray = style.StrokePattern.ToArray();
+            StrokeThickness = style.StrokeThickness;
+            if (style.Fill is Color fill)
+                Fill = fill;
+            if (style.Stroke is Color stroke)
+                Stroke = stroke;
+        }
+
+        /// <summary>
         /// Font settings are not copied into the result. The dash array is copied with ToArray, so
         /// later edits to the bound array do not change a style already produced; a null array
         /// stays null.

@@ -99,8 +99,8 @@ namespace C1.Xamarin.Forms.Chart
         void NotifyingCollection_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
 
-            // Only removals are handled, detaching removed items so they stop raising
-            // CollectionChanged. Items are attached through AttachPropertyChangedEvent.
+            // Removed items are detached, so they stop raising CollectionChanged (items are attached
+            // through AttachPropertyChangedEvent); every change of the collection is then passed on.
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Remove:
@@ -114,6 +114,7 @@ namespace C1.Xamarin.Forms.Chart
                     }
                     break;
             }
+            FireCollectionChanged();
         }
 
         void NotifyingProperty_PropertyChanged(object sender, PropertyChangedEventArgs e)

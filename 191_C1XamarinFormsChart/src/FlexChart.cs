@@ -166,6 +166,9 @@ namespace C1.Xamarin.Forms.Chart
             // Always replaces Options, which fires OptionsChanged and links the new options to
             // this chart.
             Options = new ChartOptions();
+
+            // Each series added takes this chart as its owner (its bindings and source fall back to the chart's).
+            _series.CollectionChanged += Series_CollectionChanged;
         }
 
         /// <summary>

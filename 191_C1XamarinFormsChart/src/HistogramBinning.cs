@@ -10,6 +10,11 @@ namespace C1.Xamarin.Forms.Chart
         /// </summary>
         Automatic,
         /// <summary>
+        /// The name under which the histogram calculator (linked from the Android chart) reads <see cref="Automatic"/>.
+        /// </summary>
+        [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+        Auto = Automatic,
+        /// <summary>
         /// Specifies that data will be plotted using a static bin width that specified by <see cref="FlexChart.BindingX"/>.
         /// </summary>
         BinWidth,

@@ -11,7 +11,7 @@ namespace C1.Xamarin.Forms.Chart
     /// <summary>
     /// Represents the series of points plotted on the <see cref="C1FlexChartBase"/>.
     /// </summary>
-    public partial class ChartSeries : BindableObject, IChartSeries, C1.Xamarin.Forms.Core.IStyleProvider, IDisposable
+    public partial class ChartSeries : BindableObject, IChartSeries, IStyleProvider, IDisposable
     {
         /// <summary>
         /// Created by the first GetValues call that has member paths and a source. It is rebound

@@ -2,11 +2,13 @@ using System;
 using System.Windows;
 using Xamarin.Forms;
 using C1.Xamarin.Forms.Core;
-using C1.Xamarin.Forms.Chart.Extended;
 using System.ComponentModel;
 
 namespace C1.Xamarin.Forms.Chart
 {
+    // The three enums below repeat ChartTickMarkType.cs, AxisLabelAlignment.cs and ChartOverlappingLabels.cs (with a
+    // converter that stands in no part); the build takes those.
+#if REPEATED_ENUMS
     /// <summary>
     /// Specifies position of axis tick marks.
     /// </summary>
@@ -66,6 +68,7 @@ namespace C1.Xamarin.Forms.Chart
         /// </summary>
         Stacked
     }
+#endif
 
     /// <summary>
     /// Provides data for the <see cref="ChartAxis.LabelLoading"/> event.

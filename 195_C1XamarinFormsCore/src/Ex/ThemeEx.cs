@@ -15,6 +15,8 @@ namespace C1.Xamarin.Forms.Core
 
         public static Color ForegroundColor => IsDark ? Color.White : Color.Black;
 
+        public static Color HeaderBackgroundColor => IsDark ? Color.FromRgb(0x2B, 0x2B, 0x2B) : Color.FromRgb(0xE6, 0xE6, 0xE6);
+
         public static Color SecondBackgroundColor => IsDark ? Color.FromRgb(0x33, 0x33, 0x33) : Color.FromRgb(0xF2, 0xF2, 0xF2);
 
         /// <summary>

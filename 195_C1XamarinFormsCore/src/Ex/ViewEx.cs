@@ -40,7 +40,28 @@ namespace C1.Xamarin.Forms.Core
 
         public static void SetLineBreakMode(this Label label, LineBreakMode mode) => label.LineBreakMode = mode;
 
+        public static void SetVisible(this VisualElement view, bool visible) => view.IsVisible = visible;
+
         public static void SetDataContext(this BindableObject view, object dataContext) => view.BindingContext = dataContext;
+    }
+
+    internal static class DeviceEx
+    {
+        /// <summary>
+        /// The device's orientation as the platform reports it (Device.Info).
+        /// </summary>
+        public static DeviceOrientation DeviceOrientation
+        {
+            get
+            {
+                var o = Device.Info?.CurrentOrientation ?? global::Xamarin.Forms.Internals.DeviceOrientation.Other;
+                if (global::Xamarin.Forms.Internals.DeviceOrientationExtensions.IsPortrait(o))
+                    return DeviceOrientation.Portrait;
+                if (global::Xamarin.Forms.Internals.DeviceOrientationExtensions.IsLandscape(o))
+                    return DeviceOrientation.Landscape;
+                return DeviceOrientation.Undefined;
+            }
+        }
     }
 
     internal static class DateTimeEx

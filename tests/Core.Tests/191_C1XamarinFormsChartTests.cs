@@ -1,0 +1,48 @@
+using System;
+using System.Collections.ObjectModel;
+using C1.Xamarin.Forms.Chart;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Core.Tests
+{
+    public class C1XamarinFormsChartTests
+    {
+        public C1XamarinFormsChartTests()
+        {
+            XamarinFormsPlatform.PlatformServices.Init();
+        }
+
+        [Fact]
+        public void FlexChartOnAPageTakesItsBoundSeriesAndFollowsTheSource()
+        {
+            var data = new ObservableCollection<Sale>
+            {
+                new Sale { Month = new DateTime(2024, 1, 1), Amount = 10 },
+                new Sale { Month = new DateTime(2024, 2, 1), Amount = 25 },
+            };
+            var chart = new FlexChart { ItemsSource = data, BindingX = nameof(Sale.Month), ChartType = ChartType.Column };
+            var series = new ChartSeries { SeriesName = "Sales", Binding = nameof(Sale.Amount) };
+            chart.Series.Add(series);
+            chart.AxisY.Title = "Amount";
+            var page = new ContentPage { Content = chart };
+            XamarinFormsPlatform.PlatformServices.Show(page);
+            page.Layout(new Rectangle(0, 0, 400, 300));
+
+            Assert.Equal(new double[] { 10, 25 }, series.GetValues(0));
+            Assert.Equal(DataType.Date, series.GetDataType(1));
+
+            data.Add(new Sale { Month = new DateTime(2024, 3, 1), Amount = 5 });
+            Assert.Equal(new double[] { 10, 25, 5 }, series.GetValues(0));
+            Assert.Equal(new Rectangle(0, 0, 400, 300), chart.Bounds);
+            Assert.Equal("Amount", chart.AxisY.Title);
+        }
+
+        public class Sale
+        {
+            public DateTime Month { get; set; }
+            public double Amount { get; set; }
+            public string Name { get; set; }
+        }
+    }
+}
