@@ -1,5 +1,5 @@
 // Written from its callers, as the Android and UWP cores hold it (003_C1AndroidCore, 039_C1UWPCore), over the
-// C1.Core deferrals (023_C1CollectionView's AsyncEventArgsDeferral.cs, linked).
+// C1.Core deferrals that 023_C1CollectionView builds.
 using System;
 using System.Threading.Tasks;
 
