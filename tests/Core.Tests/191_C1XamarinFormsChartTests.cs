@@ -38,6 +38,22 @@ namespace Core.Tests
             Assert.Equal("Amount", chart.AxisY.Title);
         }
 
+        [Fact]
+        public void ChangingABindingRereadsOnlyThatDimensionAndNoBindingGivesNoValues()
+        {
+            var data = new[] { new Sale { Month = new DateTime(2024, 1, 1), Amount = 2, Name = "x" } };
+            var chart = new FlexChart { ItemsSource = data, BindingX = nameof(Sale.Month) };
+            var series = new ChartSeries { Binding = nameof(Sale.Amount) };
+            chart.Series.Add(series);
+            Assert.Equal(new double[] { 2 }, series.GetValues(0));
+
+            series.Binding = nameof(Sale.Month);
+            Assert.Equal(new[] { new DateTime(2024, 1, 1).ToOADate() }, series.GetValues(0));
+
+            series.Binding = "";
+            Assert.Null(series.GetValues(0));
+        }
+
         public class Sale
         {
             public DateTime Month { get; set; }
