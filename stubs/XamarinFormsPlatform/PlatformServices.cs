@@ -15,19 +15,23 @@ namespace XamarinFormsPlatform
 {
     public class PlatformServices : IPlatformServices
     {
+        static readonly object _lock = new object();
+        static bool _done;
+
         /// <summary>
         /// Sets up the platform once: Device.PlatformServices, Device.Info and the system resources.
         /// </summary>
-        static bool _done;
-
         public static void Init()
         {
-            if (_done)
-                return;
-            _done = true;
-            Device.PlatformServices = new PlatformServices();
-            Device.Info = new DeviceInfo();
-            DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
+            lock (_lock)
+            {
+                if (_done)
+                    return;
+                Device.PlatformServices = new PlatformServices();
+                Device.Info = new DeviceInfo();
+                DependencyService.Register<ISystemResourcesProvider, SystemResourcesProvider>();
+                _done = true;
+            }
         }
 
         /// <summary>
