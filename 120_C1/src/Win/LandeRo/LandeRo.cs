@@ -928,7 +928,7 @@ namespace C1.Win.LandeRo
 		]
 		public void AddIgnoreAll(string word)
 		{
-			FileNameFormatter.AddWord(m_ignoreAllWordList, word, true);
+			FileNameFormatter.AddSorted(m_ignoreAllWordList, word, true);
 		} 
 		#endregion
 
@@ -1755,7 +1755,7 @@ namespace C1.Win.LandeRo
 					{
 						// Detaches the suggestion handler before closing the dictionaries so no
 						// events reach this disposed component.
-						m_dict.Suggestion2(new SuggestionEventHandler(this._OnSpellSuggesting));
+						m_dict.Suggestion -= new SuggestionEventHandler(this._OnSpellSuggesting);
 						m_dict.CloseDictionaries();
 						m_dict = null;
 					}
@@ -1835,7 +1835,7 @@ namespace C1.Win.LandeRo
 		void InitializeUIStrings()
 		{
 			m_dict.CommonWordCache = CommonWordCacheEnum.EnglishCommonCache;
-			m_dict.Suggestion(new SuggestionEventHandler(this._OnSpellSuggesting));
+			m_dict.Suggestion += new SuggestionEventHandler(this._OnSpellSuggesting);
 			uiStrings = new UIStrings();
 			this.uiStringsEnabled = false;
 			uiStrings.AddInOrder(UIStringsEnum.SSpellingCheck, "Spelling Check", "The title of the spell dialog");
@@ -2313,7 +2313,7 @@ namespace C1.Win.LandeRo
 			// wordIn -> word
 			this.m_suggestionWords.Clear();
 
-			string word = FileNameFormatter.Trim(wordIn);
+			string word = FileNameFormatter.NormalizeWord(wordIn);
 			// Lookup order is IgnoreAll, then ChangeAll, then the dictionaries; a word in
 			// IgnoreAll is never replaced by a ChangeAll pair.
 			if (!IsInIgnoreAll(word))
@@ -2396,7 +2396,7 @@ namespace C1.Win.LandeRo
 			// The main dictionary must open before any word is checked; unknown error types are
 			// still reported, with an empty message.
 			ErrorTypeEnum et = m_dict.OpenMainDictionary();
-			if (et != ErrorTypeEnum.NoError)
+			if (et != ErrorTypeEnum.NoErrors)
 			{
 				string strTemp = string.Empty;
 

@@ -247,10 +247,10 @@ namespace C1.Win.LandeRo
 			while (start < adapter.GetControl().Text.Length && start != -1 && !done)
 			{
 				int paired;
-                start = LandeRoBase.FileNameFormatter.a(adapter.GetControl().Text, start, separators, charPairs, out paired);
+                start = LandeRoBase.FileNameFormatter.FindWordStart(adapter.GetControl().Text, start, separators, charPairs, out paired);
 				if (start != -1)
 				{
-                    start2 = LandeRoBase.FileNameFormatter.a(adapter.GetControl().Text, start, separators, charPairs, paired);
+                    start2 = LandeRoBase.FileNameFormatter.FindWordEnd(adapter.GetControl().Text, start, separators, charPairs, paired);
 					if (start2 == -1)
 						start = -1;
 					else if (paired != -1)
@@ -299,7 +299,7 @@ namespace C1.Win.LandeRo
 							// newWord exactly as given.
 							if (String.Compare(word, oldWord, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
 							{
-                                SpellOptions wordOption = LandeRoBase.FileNameFormatter.d(word);
+                                SpellOptions wordOption = LandeRoBase.FileNameFormatter.GetPattern(word);
                                 // A match is left untouched when the options derived from the word
                                 // say to skip it under the current ignore settings.
                                 if ((wordOption & SpellOptions.Option2) != 0 ||
@@ -336,10 +336,10 @@ namespace C1.Win.LandeRo
 			while (start < adapter.GetControl().Text.Length && start != -1)
 			{
                 int paired;
-				start = LandeRoBase.FileNameFormatter.a(adapter.GetControl().Text, start, separators, charPairs, out paired);
+				start = LandeRoBase.FileNameFormatter.FindWordStart(adapter.GetControl().Text, start, separators, charPairs, out paired);
 				if (start != -1)
 				{
-                    start2 = LandeRoBase.FileNameFormatter.a(adapter.GetControl().Text, start, separators, charPairs, paired);
+                    start2 = LandeRoBase.FileNameFormatter.FindWordEnd(adapter.GetControl().Text, start, separators, charPairs, paired);
 
 					if (start2 == -1)
 						start = -1;
@@ -350,7 +350,7 @@ namespace C1.Win.LandeRo
 						word = adapter.GetControl().Text.Substring(start, start2 - start);
 						if (String.Compare(word, oldWord, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
 						{
-                            SpellOptions wordOption = LandeRoBase.FileNameFormatter.d(word);
+                            SpellOptions wordOption = LandeRoBase.FileNameFormatter.GetPattern(word);
                             if ((wordOption & SpellOptions.Option2) != 0 ||
 								(ignoreNumbers && (wordOption & SpellOptions.Option1) != 0) ||
                                 (ignoreAllCaps && (wordOption & SpellOptions.Option3) == 0) ||

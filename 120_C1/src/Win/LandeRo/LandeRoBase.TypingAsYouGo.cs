@@ -82,7 +82,7 @@ namespace C1.Win.LandeRo
 				int mntPos = adapter.GetCharIndexAt(pPos);
                 // Also sets wordStart and wordLength, which the menu handlers later use to replace
                 // the word.
-                checkedWord = LandeRoBase.FileNameFormatter.a(adapter.GetControl().Text, mntPos, spell.SeparateChars, out wordStart, out wordLength);
+                checkedWord = LandeRoBase.FileNameFormatter.GetWordAt(adapter.GetControl().Text, mntPos, spell.SeparateChars, out wordStart, out wordLength);
                 if (!spell.IsWordCorrect(checkedWord))
 				{
                     spell.currentWord = checkedWord;
@@ -131,7 +131,7 @@ namespace C1.Win.LandeRo
 				done = false;
 				while (end > 0 && !done)
 				{
-					if (LandeRoBase.FileNameFormatter.a(spell.SeparateChars, adapter.GetControl().Text[end - 1]))
+					if (LandeRoBase.FileNameFormatter.IsContain(spell.SeparateChars, adapter.GetControl().Text[end - 1]))
 						end = end - 1;
 					else
 						done = true;
@@ -143,7 +143,7 @@ namespace C1.Win.LandeRo
 				done = false;
 				while (position > 0 && !done)
 				{
-					if (!LandeRoBase.FileNameFormatter.a(spell.SeparateChars, adapter.GetControl().Text[position - 1]))
+					if (!LandeRoBase.FileNameFormatter.IsContain(spell.SeparateChars, adapter.GetControl().Text[position - 1]))
 						position = position - 1;
 					else
 						done = true;
@@ -198,7 +198,7 @@ namespace C1.Win.LandeRo
 
             TypingErrorEventArgs eventArgError = new TypingErrorEventArgs(checkedWord, position, end - position, false);
             spell.OnTypingError(eventArgError);
-			if (!eventArgError.Cancel && spell.TypingErrorAction != TypingErrorActionEnum.None)
+			if (!eventArgError.Cancel && spell.TypingErrorAction != TypingErrorActionEnum.NoAction)
 			{
                 if (spell.TypingErrorAction == TypingErrorActionEnum.BeepAndUnderline || spell.TypingErrorAction == TypingErrorActionEnum.Underline)
 				{
@@ -331,7 +331,7 @@ namespace C1.Win.LandeRo
 			spell.hintStart = wordStart;
             spell.hintLength = wordLength;
             spell.OnPopupDialog(new EventArgs());
-            if (spell.BadWordDialog != BadWordDialogEnum.Off)
+            if (spell.BadWordDialog != BadWordDialogEnum.NoDialog)
 			{
                 SpellCheckDialog dialog = new SpellCheckDialog();
                 dialog.SetSpellChecker(spell);

@@ -375,7 +375,7 @@ namespace C1.Win.LandeRo
 				// The list shows a display name built from each path. The list and
 				// m_setting.CustomDictionaries must stay index-aligned, because the path box and
 				// Remove look up entries by list index.
-				ckDictList.Items.Add(LandeRoBase.FileNameFormatter.ConvertToName(item.Item));
+				ckDictList.Items.Add(LandeRoBase.FileNameFormatter.GetFileName(item.Item));
 			}
 			tbPath.Text = "";
 			if (ckDictList.Items.Count > 0)
@@ -519,7 +519,7 @@ namespace C1.Win.LandeRo
 					m_setting.CustomDictionaries.Add(item);
 					// The item is added to the setting and to the list together, so their indexes
 					// stay aligned.
-					int index = ckDictList.Items.Add(LandeRoBase.FileNameFormatter.ConvertToName(item.Item));
+					int index = ckDictList.Items.Add(LandeRoBase.FileNameFormatter.GetFileName(item.Item));
 					// The new entry is auto-selected only when nothing was selected before.
 					if (ckDictList.SelectedIndex == -1)
 					{

@@ -1000,7 +1000,7 @@ namespace C1.Win.LandeRo
 		}
 
 		/// <summary>
-		/// Raises the DialogAction event before a button does its work. Retry leaves the dialog
+		/// Raises the DialogAction event before a button does its work. NoAction leaves the dialog
 		/// open. Cancel closes it as a cancellation of the whole spelling run. In both cases it
 		/// returns false, so the caller must stop.
 		/// </summary>
@@ -1008,7 +1008,7 @@ namespace C1.Win.LandeRo
 		{
 			DialogActionEventArgs args = new DialogActionEventArgs(dAct);
 			ltSpell.OnDialogAction(args);
-			if(args.Action == DialogActionEnum.Retry)
+			if(args.Action == DialogActionEnum.NoAction)
 			{
 				return false;
 			}

@@ -255,7 +255,7 @@ namespace C1.Win.LandeRo.LandeRoBase {
 				// A word is added only when the search does not find it. It goes in at the index
 				// the search reports, which keeps the list sorted without a separate sort. For
 				// example, with ["apple", "pear"], reading "mango" inserts it at index 1.
-				if (FileNameFormatter.BinarySearch(this._words_already_displayed, szNextWord,
+				if (FileNameFormatter.FindSorted(this._words_already_displayed, szNextWord,
 					true, out nInsertHere) == false) {
 					this._words_already_displayed.Insert(nInsertHere,
 						szNextWord);

@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-namespace Win.LandeRo.LandeRoBase
+namespace C1.Win.LandeRo.LandeRoBase
 {
 	/// <summary>
 	/// Ordering uses only the word text, so ranges sort and search by word and never by position.
@@ -83,7 +83,7 @@ namespace Win.LandeRo.LandeRoBase
 
 		public int CompareWord(WordRange anotherRange)
 		{
-			return WordComparer.CompareWords(this.Text, anotherRange.Text);
+			return IgnoreCaseComparer.CompareIgnoreCase(this.Text, anotherRange.Text);
 		}
 
 		int IComparable.CompareTo(Object obj)
@@ -92,12 +92,12 @@ namespace Win.LandeRo.LandeRoBase
 		}
 	}
 
-	internal class WordList
+	internal class DictionaryIndex
 	{
 		protected int Size;
 		protected WordRange[] Items;
 
-		public WordList()
+		public DictionaryIndex()
 		{
 			Size			= 0;
 			Items			= null;
@@ -107,7 +107,7 @@ namespace Win.LandeRo.LandeRoBase
 		/// Every slot is filled with an empty range so SetRange, SetText, SetStart and SetEnd can
 		/// change it in place.
 		/// </summary>
-		public WordList(int iSize)
+		public DictionaryIndex(int iSize)
 		{
 			if(iSize<0)
 				throw(new ArgumentException("Augument Out of Range"));
@@ -128,7 +128,7 @@ namespace Win.LandeRo.LandeRoBase
 				throw(new ArgumentException("Augument Out of Range"));
 			return Items[iPos];
 		}
-		public string GetText(int iPos)
+		public string GetWord(int iPos)
 		{
 			if(iPos<0 || iPos>=Size)
 				throw(new ArgumentException("Augument Out of Range"));
@@ -156,7 +156,7 @@ namespace Win.LandeRo.LandeRoBase
 				throw(new ArgumentException("Augument Out of Range"));
 			Items[iPos]= range;
 		}
-		public void SetRange(int iPos, string sWord, 
+		public void SetEntry(int iPos, string sWord, 
 							 long iStartUserDictPos, long iEndUserDictPos)
 		{
 			if(iPos<0 || iPos>=Size)

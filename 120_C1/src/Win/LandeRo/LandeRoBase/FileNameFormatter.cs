@@ -4,12 +4,12 @@ using System.Globalization;
 using System.Text;
 
 
-namespace Win.LandeRo.LandeRoBase
+namespace C1.Win.LandeRo.LandeRoBase
 {
     /// <summary>
     /// Text helper methods.
     /// </summary>
-	internal sealed class TextHelper
+	internal sealed class FileNameFormatter
 	{
 		/// <summary>
 		/// Determines whether a character is whitespace using given chars.
@@ -26,7 +26,7 @@ namespace Win.LandeRo.LandeRoBase
 		/// </summary>
 		/// <param name="s">Input string.</param>
 		/// <returns>String with plain apostrophes.</returns>
-		public static string NormalizeApostrophes(string s)
+		public static string NormalizeWord(string s)
 		{
 			if (s == null) return null;
 			// The typographic right single quote is mapped to the plain apostrophe that the
@@ -37,7 +37,7 @@ namespace Win.LandeRo.LandeRoBase
 		/// Returns the index of the first word character, or the index just past a tag opener with
 		/// index set to that tag; -1 when only delimiters remain.
 		/// </summary>
-		public static int FindOpenDelimiter(string s, int beginIndex, char[] extArray, CharPairCollection htmlTags, out int index)
+		public static int FindWordStart(string s, int beginIndex, char[] extArray, CharPairCollection htmlTags, out int index)
 		{
 			index = -1;
 			int strLength = s.Length;
@@ -55,7 +55,7 @@ namespace Win.LandeRo.LandeRoBase
 					}
 				}
 
-				if (!ContainsChar(extArray, s[j]))
+				if (!IsContain(extArray, s[j]))
 				{								
 					return (j);
 				}
@@ -67,7 +67,7 @@ namespace Win.LandeRo.LandeRoBase
 		/// With a tag, returns the index of its closing char, trying other pairs that share the
 		/// opener; without one, returns the first delimiter after the word, or the length.
 		/// </summary>
-		public static int FindCloseDelimiter(string s, int beginIndex, char[] extArray, CharPairCollection htmlTags, int index)
+		public static int FindWordEnd(string s, int beginIndex, char[] extArray, CharPairCollection htmlTags, int index)
 		{
 			int result = 0;
 			if (index != -1)
@@ -94,7 +94,7 @@ namespace Win.LandeRo.LandeRoBase
 				result = beginIndex;
 				for (; result < strLength; result++)
 				{
-					if (ContainsChar(extArray, s[result]))
+					if (IsContain(extArray, s[result]))
 					{
 						break;
 					}
@@ -128,7 +128,7 @@ namespace Win.LandeRo.LandeRoBase
 						return beginIndex;
 					}
 
-					if (ContainsChar(unWantedChars, s[beginIndex]))
+					if (IsContain(unWantedChars, s[beginIndex]))
 					{
 						IsWantedChar = true;
 						wantedChar = s[beginIndex];
@@ -139,9 +139,9 @@ namespace Win.LandeRo.LandeRoBase
 
 			return -1;
 		}
-		public static WordCase GetWordCase(string s)
+		public static SpellOptions GetPattern(string s)
 		{
-			WordCase result = WordCase.None;
+			SpellOptions result = SpellOptions.None;
 			int digitsCount = 0;
 			int upperCaseCount = 0;
 			int lowerCaseCount = 0;
@@ -163,26 +163,26 @@ namespace Win.LandeRo.LandeRoBase
 			}
 			if (digitsCount > 0)
 			{
-				result |= WordCase.HasDigits;
+				result |= SpellOptions.Option1;
 			}
 			// An empty string has zero digits and zero length, so it is flagged DigitsOnly.
 			if (digitsCount == strLength)
 			{
-				result |= WordCase.DigitsOnly;
+				result |= SpellOptions.Option2;
 			}
 			if (upperCaseCount > 0)
 			{
-				result |= WordCase.HasUpperCase;
+				result |= SpellOptions.Option5;
 			}
 			if (lowerCaseCount > 0)
 			{
-				result |= WordCase.HasLowerCase;
+				result |= SpellOptions.Option3;
 			}
 			// Mixed case is two or more capitals with any lower-case letter, or any capital after
 			// a lower-case first letter, e.g. "McDonald" or "iPhone"; "Paris" is not mixed.
 			if (((upperCaseCount > 1) && (lowerCaseCount > 0)) || ((upperCaseCount > 0) && Char.IsLower(s[0])))
 			{
-				result |= WordCase.MixedCase;
+				result |= SpellOptions.Option4;
 			}
 			return result;
 		}
@@ -223,7 +223,7 @@ namespace Win.LandeRo.LandeRoBase
 				for (int i = 1; i < charLen && A1 != false; A1 = Char.IsUpper(theOriginal[i]), i++) ;
 				if (!A1)
 				{
-					return TextHelper.CapitalizeFirst(toFit);
+					return CapitalizeFirst(toFit);
 				}
 				return toFit.ToUpper();
 			}
@@ -236,7 +236,7 @@ namespace Win.LandeRo.LandeRoBase
 		    return result;
 		}
 		//algorithm for getting clear html string with using html tags map
-		public static string ReplaceWordsInHtml(char[] extArray, string htmlString, int startPos, string wordToReplace,
+		public static string ReplaceWordsSkipHtml(char[] extArray, string htmlString, int startPos, string wordToReplace,
 										 string replacement, CharPairCollection htmlTags, bool ignoreMixedCase, bool ignoreUpperCase,
 										 bool ignoreDigits)
 		{
@@ -252,11 +252,11 @@ namespace Win.LandeRo.LandeRoBase
 				int wordPos = startPos;
 				int tagBeginPos = 0;
 
-				startPos = FindOpenDelimiter(htmlString, startPos, extArray, htmlTags, out tagBeginPos); //after skipping html
+				startPos = FindWordStart(htmlString, startPos, extArray, htmlTags, out tagBeginPos); //after skipping html
 				if (startPos != -1)
 				{
 					result.Append(htmlString.Substring(wordPos, startPos - wordPos));
-					htmlTagEndPos = FindCloseDelimiter(htmlString, startPos, extArray, htmlTags, tagBeginPos);//find end of html tag
+					htmlTagEndPos = FindWordEnd(htmlString, startPos, extArray, htmlTags, tagBeginPos);//find end of html tag
 					//if it is end of html we just return string after last html tage as last word
 					if (htmlTagEndPos == -1)
 					{
@@ -328,8 +328,8 @@ namespace Win.LandeRo.LandeRoBase
 							bool toFitString = String.Compare(wordBuf, wordToReplace, true, CultureInfo.InvariantCulture) == 0;
 							if (toFitString)
 							{
-								WordCase sT = GetWordCase(wordBuf);
-								if ((((sT & WordCase.DigitsOnly) != 0) || (ignoreDigits && ((sT & WordCase.HasDigits) != 0)) || (ignoreUpperCase && ((sT & WordCase.HasLowerCase) == 0)) || (ignoreMixedCase && ((sT & WordCase.MixedCase) != 0))))
+								SpellOptions sT = GetPattern(wordBuf);
+								if ((((sT & SpellOptions.Option2) != 0) || (ignoreDigits && ((sT & SpellOptions.Option1) != 0)) || (ignoreUpperCase && ((sT & SpellOptions.Option3) == 0)) || (ignoreMixedCase && ((sT & SpellOptions.Option4) != 0))))
 								{
 									toFitString = false;
 								}
@@ -350,7 +350,7 @@ namespace Win.LandeRo.LandeRoBase
 			return result.ToString();
 		}
 		//algorithm for not html string processing
-		public static string ReplaceWordsInText(char[] extArray, string htmlString, int startPos, string wordToReplace,
+		public static string ReplaceWords(char[] extArray, string htmlString, int startPos, string wordToReplace,
 										 string replacement, CharPairCollection htmlTags, bool ignoreMixedCase, bool ignoreUpperCase,
 										 bool ignoreDigits)
 		{
@@ -362,11 +362,11 @@ namespace Win.LandeRo.LandeRoBase
 			{
 				int wordPos = startPos;
 				int tagBeginPos;
-				startPos = FindOpenDelimiter(htmlString, startPos, extArray, htmlTags, out tagBeginPos); //after skipping html
+				startPos = FindWordStart(htmlString, startPos, extArray, htmlTags, out tagBeginPos); //after skipping html
 				if (startPos != -1)
 				{
 					result.Append(htmlString.Substring(wordPos, startPos - wordPos));
-					htmlTagEndPos = FindCloseDelimiter(htmlString, startPos, extArray, htmlTags, tagBeginPos);//find end of html tag
+					htmlTagEndPos = FindWordEnd(htmlString, startPos, extArray, htmlTags, tagBeginPos);//find end of html tag
 					//if it is end of html we just return string after last html tag as last word
 					if (htmlTagEndPos == -1)
 					{
@@ -385,8 +385,8 @@ namespace Win.LandeRo.LandeRoBase
 						bool toFitString = String.Compare(wordBuf, wordToReplace, true, CultureInfo.InvariantCulture) == 0;
 						if (toFitString)
 						{
-							WordCase sT = GetWordCase(wordBuf);
-							if ((((sT & WordCase.DigitsOnly) != 0) || (ignoreDigits && ((sT & WordCase.HasDigits) != 0)) || (ignoreUpperCase && ((sT & WordCase.HasLowerCase) == 0)) || (ignoreMixedCase && ((sT & WordCase.MixedCase) != 0))))
+							SpellOptions sT = GetPattern(wordBuf);
+							if ((((sT & SpellOptions.Option2) != 0) || (ignoreDigits && ((sT & SpellOptions.Option1) != 0)) || (ignoreUpperCase && ((sT & SpellOptions.Option3) == 0)) || (ignoreMixedCase && ((sT & SpellOptions.Option4) != 0))))
 							{
 								toFitString = false;
 							}
@@ -406,7 +406,7 @@ namespace Win.LandeRo.LandeRoBase
 			return result.ToString();
 		}
 
-		public static bool AddUnique(StringCollection list, string newPair, bool ignoreCase)
+		public static bool AddSorted(StringCollection list, string newPair, bool ignoreCase)
 		{
 			bool wordExist = false;
 			if (ignoreCase)
@@ -432,7 +432,7 @@ namespace Win.LandeRo.LandeRoBase
 			}
 			return (!wordExist);
 		}
-		public static bool ContainsSorted(string[] vector, int nCommonWords, string inputWord)
+		public static bool ContainsCommonWord(string[] vector, int nCommonWords, string inputWord)
 		{
 		    // Upper-casing matches the upper-case sort of the common-word arrays.
 		    string searchWord = inputWord.ToUpper(new CultureInfo(""));
@@ -451,7 +451,7 @@ namespace Win.LandeRo.LandeRoBase
 		/// <param name="ignoreCase">Specifies whether or not to ignore case.</param>
 		/// <param name="findIndex">Index of the word, or the index to insert it at.</param>
 		/// <returns>Boolean value of whether the word was found.</returns>
-		public static bool BinarySearchWord(StringCollection wordList, string wordToFind, bool ignoreCase , out int findIndex)
+		public static bool FindSorted(StringCollection wordList, string wordToFind, bool ignoreCase , out int findIndex)
 		{
 			bool result = false;
 			findIndex = 0;
@@ -487,7 +487,7 @@ namespace Win.LandeRo.LandeRoBase
 		/// <param name="wordToFind">Word to find.</param>
 		/// <param name="ignoreCase">Specifies whether or not to ignore case.</param>
 		/// <returns>True if word existing.</returns>
-		public static bool ContainsWord(StringCollection wordList, string wordToFind, bool ignoreCase)
+		public static bool SearchWord(StringCollection wordList, string wordToFind, bool ignoreCase)
 		{
 			if(wordList != null)
 			{
@@ -505,7 +505,7 @@ namespace Win.LandeRo.LandeRoBase
 		}
 		public static string GetFileName(string path)
 		{
-			int charPos = path.LastIndexOf('\\');
+			int charPos = path.LastIndexOfAny(new char[] { '\\', System.IO.Path.DirectorySeparatorChar });
 			return path.Substring(charPos + 1);
 		}
 		/// <summary>
@@ -526,14 +526,14 @@ namespace Win.LandeRo.LandeRoBase
 				a = source.Length;
 			}
 
-			while (((oFirstIndex > 0) && !ContainsChar(arrayToCheck, source[oFirstIndex])))
+			while (((oFirstIndex > 0) && !IsContain(arrayToCheck, source[oFirstIndex])))
 			{
 				oFirstIndex--;
 			}
 
 			// Steps off the delimiter found by the backward scan; at index 0 a non-delimiter is
 			// kept as the word start.
-			if (ContainsChar(arrayToCheck, source[oFirstIndex]))
+			if (IsContain(arrayToCheck, source[oFirstIndex]))
 			{
 				oFirstIndex++;
 			}
@@ -546,7 +546,7 @@ namespace Win.LandeRo.LandeRoBase
 
 			return source.Substring(oFirstIndex, oLength);
 		}
-		public static bool ContainsChar(char[] extArray, char checkChar)
+		public static bool IsContain(char[] extArray, char checkChar)
 		{
 			int extArrayLength = extArray.Length;
 			for(int i = 0; i < extArrayLength; i++)
@@ -559,20 +559,20 @@ namespace Win.LandeRo.LandeRoBase
 			return (false);
 		}
 		//cuts the file name from the end of the path
-		public static string GetDirectory(string path)
+		public static string GetDriveName(string path)
 		{
-			// With no backslash, LastIndexOf gives -1 and Substring throws.
-			int charPos = path.LastIndexOf('\\');
+			// With no separator, LastIndexOfAny gives -1 and Substring throws.
+			int charPos = path.LastIndexOfAny(new char[] { '\\', System.IO.Path.DirectorySeparatorChar });
 			return path.Substring(0, charPos);
 		}
 		//gives back path to assemblies
-		public static string GetAssemblyDirectory(object obj)
+		public static string GetLibDir(object obj)
 		{
 			System.Reflection.Assembly assembly = System.Reflection.Assembly .GetAssembly(obj .GetType ());
-			return GetDirectory(assembly.Location );
+			return GetDriveName(assembly.Location );
 		}
 		#region		Constructors
-		public TextHelper()
+		public FileNameFormatter()
 		{
 
 		}
