@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.IO;
+using System.Windows.Forms;
 using C1.Win.LandeRo;
 using C1.Win.LandeRo.LandeRoBase;
 
@@ -9,7 +11,7 @@ namespace Examples
 {
     /// <summary>
     /// 120_C1 (with 119_Win): the LandeRo spell checker. The component runs its licence check first, and
-    /// with no licence it refuses; behind it, its Speller opens the main dictionary C1SP_AE.dct, walks
+    /// with no licence it refuses, at run time and on a DesignSurface; behind it, its Speller opens the main dictionary C1SP_AE.dct, walks
     /// the words of a text (args[0], or a sample) as the component does, prints each misspelling with
     /// its suggestions, and adds a word to a user dictionary.
     /// </summary>
@@ -24,6 +26,23 @@ namespace Examples
             catch (LicenseException e)
             {
                 Console.WriteLine("LandeRo refused by the licence check: " + e.Message);
+            }
+
+            // design time: the designer host creates the component (and its LandeRoDesigner)
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                try
+                {
+                    var spell = (C1.Win.LandeRo.LandeRo)host.CreateComponent(typeof(C1.Win.LandeRo.LandeRo));
+                    Console.WriteLine("designer: " + host.GetDesigner(spell).GetType().Name);
+                }
+                catch (Exception e)
+                {
+                    while (e.InnerException != null) e = e.InnerException;
+                    Console.WriteLine("design-time LandeRo refused by the licence check: " + e.GetType().Name);
+                }
             }
 
             string user = Path.Combine(Path.GetTempPath(), "landero-example-user.txt");
