@@ -15,16 +15,14 @@ namespace C1.Win
 
 	/// <summary>
 	/// The licence provider of LandeRo (its LicenseProviderAttribute): asks the maker's licence
-	/// service (C1LicenseProvider) for the licence and shows its about box.
+	/// service (C1LicenseProvider) for the licence, and LicenseManager.Validate refuses the
+	/// component when none is given; About shows the service's about box.
 	/// </summary>
 	internal class ProviderInfo : LicenseProvider
 	{
 		public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
 		{
-			License license = new C1LicenseProvider().GetLicense(context, type, instance, allowExceptions);
-			if (license == null && allowExceptions)
-				throw new LicenseException(type, instance, "No valid licence was found for " + type.FullName + ".");
-			return license;
+			return new C1LicenseProvider().GetLicense(context, type, instance, allowExceptions);
 		}
 
 		internal static void About(object instance)
