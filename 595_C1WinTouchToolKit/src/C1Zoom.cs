@@ -8,7 +8,6 @@ using C1.Win.TouchToolKit.Design;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
-using C1.Win.TouchToolKit.Win32;
 using C1.Util.Licensing;
 using C1.Win.TouchToolKit.Common;
 

@@ -30,7 +30,7 @@ namespace C1.Win.TouchToolKit
 		{
 			// The licence is validated before the zoom processor is built, so an invalid licence
 			// stops construction before any event wiring takes place.
-			Util.Licensing.ProviderInfo.Validate(typeof(C1ZoomPanel), this);
+			C1.Util.Licensing.ProviderInfo.Validate(typeof(C1ZoomPanel), this);
 
 			_pinchZoomer = new PinchZoomProcessor();
 			// The panel receives font and bounds zooming callbacks through the interface rather
@@ -1129,7 +1129,7 @@ namespace C1.Win.TouchToolKit
 		/// </summary>
 		public void AboutBox()
 		{
-			Util.Licensing.ProviderInfo.ShowAboutBox(this);
+			C1.Util.Licensing.ProviderInfo.ShowAboutBox(this);
 		}
 	}
 }

@@ -92,36 +92,36 @@ namespace C1.Win.TouchToolKit
 
                 // Used to zoom only styles whose Font was set explicitly, so inherited fonts are
                 // not scaled twice.
-                PropertyDescriptor dd = TypeDescriptor.GetProperties(typeof(DataGridViewSellaRex))["Font"];
+                PropertyDescriptor dd = TypeDescriptor.GetProperties(typeof(DataGridViewCellStyle))["Font"];
 
-                if (dgv.AlternatingRowsDefaultSellaRex != null)
+                if (dgv.AlternatingRowsDefaultCellStyle != null)
                 {
-                    dgv.AlternatingRowsDefaultSellaRex.Font = infos.Zoom(dgv.AlternatingRowsDefaultSellaRex.Font);
+                    dgv.AlternatingRowsDefaultCellStyle.Font = infos.Zoom(dgv.AlternatingRowsDefaultCellStyle.Font);
                 }
 
                 // A header style sharing the grid's own font is skipped because that font is
                 // scaled by base.ZoomFont.
-                if (dgv.ColumnHeadersDefaultSellaRex != null
-                    && dgv.Font != dgv.ColumnHeadersDefaultSellaRex.Font)
+                if (dgv.ColumnHeadersDefaultCellStyle != null
+                    && dgv.Font != dgv.ColumnHeadersDefaultCellStyle.Font)
                 {
-                    dgv.ColumnHeadersDefaultSellaRex.Font = infos.Zoom(dgv.ColumnHeadersDefaultSellaRex.Font);
+                    dgv.ColumnHeadersDefaultCellStyle.Font = infos.Zoom(dgv.ColumnHeadersDefaultCellStyle.Font);
                 }
 
-                if (dgv.DefaultSellaRex != null
-                    && dgv.Font != dgv.DefaultSellaRex.Font)
+                if (dgv.DefaultCellStyle != null
+                    && dgv.Font != dgv.DefaultCellStyle.Font)
                 {
-                    dgv.DefaultSellaRex.Font = infos.Zoom(dgv.DefaultSellaRex.Font);
+                    dgv.DefaultCellStyle.Font = infos.Zoom(dgv.DefaultCellStyle.Font);
                 }
 
-                if (dgv.RowHeadersDefaultSellaRex != null
-                    && dgv.Font != dgv.RowHeadersDefaultSellaRex.Font)
+                if (dgv.RowHeadersDefaultCellStyle != null
+                    && dgv.Font != dgv.RowHeadersDefaultCellStyle.Font)
                 {
-                    dgv.RowHeadersDefaultSellaRex.Font = infos.Zoom(dgv.RowHeadersDefaultSellaRex.Font);
+                    dgv.RowHeadersDefaultCellStyle.Font = infos.Zoom(dgv.RowHeadersDefaultCellStyle.Font);
                 }
 
-                if (dgv.RowsDefaultSellaRex != null)
+                if (dgv.RowsDefaultCellStyle != null)
                 {
-                    dgv.RowsDefaultSellaRex.Font = infos.Zoom(dgv.RowsDefaultSellaRex.Font);
+                    dgv.RowsDefaultCellStyle.Font = infos.Zoom(dgv.RowsDefaultCellStyle.Font);
                 }
 
                 // Shared rows appear at many indexes; each distinct row object is zoomed once, and
@@ -137,10 +137,10 @@ namespace C1.Win.TouchToolKit
 
                     if (already.ContainsKey(row) == false)
                     {
-                        if (row.HasDefaultSellaRex
-                            && dd.ShouldSerializeValue(row.DefaultSellaRex))
+                        if (row.HasDefaultCellStyle
+                            && dd.ShouldSerializeValue(row.DefaultCellStyle))
                         {
-                            row.DefaultSellaRex.Font = infos.Zoom(row.DefaultSellaRex.Font);
+                            row.DefaultCellStyle.Font = infos.Zoom(row.DefaultCellStyle.Font);
                         }
 
                         already.Add(row, 0);
@@ -150,11 +150,11 @@ namespace C1.Win.TouchToolKit
                 // Zoom the column and cell style fonts.
                 for (int columnIndex = 0; columnIndex < columnCount; columnIndex++)
                 {
-                    if (dgv.Columns[columnIndex].HasDefaultSellaRex
-                        && dd.ShouldSerializeValue(dgv.Columns[columnIndex].DefaultSellaRex))
+                    if (dgv.Columns[columnIndex].HasDefaultCellStyle
+                        && dd.ShouldSerializeValue(dgv.Columns[columnIndex].DefaultCellStyle))
                     {
-                        dgv.Columns[columnIndex].DefaultSellaRex.Font = infos.Zoom(
-                            dgv.Columns[columnIndex].DefaultSellaRex.Font);
+                        dgv.Columns[columnIndex].DefaultCellStyle.Font = infos.Zoom(
+                            dgv.Columns[columnIndex].DefaultCellStyle.Font);
                     }
 
                     foreach (DataGridViewRow rw in already.Keys)

@@ -1,5 +1,4 @@
 using GrapeCity.Manipulation.Container;
-using GrapeCity.Manipulation.Pointer;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -599,7 +598,7 @@ namespace C1.Win.TouchToolKit
                     ZoomFactor = newZoomFactor;
                 }
             }
-            else if (_zoomPreviewMode == ZoomPreviewMode.BitMap || _zoomPreviewMode == ZoomPreviewMode.AlternativeContent)
+            else if (_zoomPreviewMode == ZoomPreviewMode.Bitmap || _zoomPreviewMode == ZoomPreviewMode.AlternativeContent)
             {
                 Point position = _containerControl.PointToClient(Control.MousePosition);
                 StartPreview(_zoomPanel, Point.Empty, true);
@@ -900,7 +899,7 @@ namespace C1.Win.TouchToolKit
                     OnZoomFactorChanged(EventArgs.Empty);
                 }
             }
-            else if (_zoomPreviewMode == ZoomPreviewMode.AlternativeContent || _zoomPreviewMode == ZoomPreviewMode.BitMap)
+            else if (_zoomPreviewMode == ZoomPreviewMode.AlternativeContent || _zoomPreviewMode == ZoomPreviewMode.Bitmap)
             {
 
                 if (e.Delta.Scale != 1f)
@@ -1024,7 +1023,7 @@ namespace C1.Win.TouchToolKit
             if (_zoomPreviewMode != ZoomPreviewMode.NoPreview && !_zoomPanel.IsMdiForm && (_allowPinchZoom || forcePrevew) && _previewPanel.PreviewImage == null)
             {
                 bool isSuccess = true;
-                if (_zoomPreviewMode == ZoomPreviewMode.BitMap)
+                if (_zoomPreviewMode == ZoomPreviewMode.Bitmap)
                 {
                     isSuccess = GetSnapShotToPreViewPanel();
                 }
@@ -1695,7 +1694,7 @@ namespace C1.Win.TouchToolKit
         {
             if (_scrollPanel != null)
             {
-                if (_zoomPreviewMode == ZoomPreviewMode.BitMap || _zoomPreviewMode == ZoomPreviewMode.AlternativeContent)
+                if (_zoomPreviewMode == ZoomPreviewMode.Bitmap || _zoomPreviewMode == ZoomPreviewMode.AlternativeContent)
                 {
                     // The preview panel is recreated if it was disposed or moved to another
                     // parent.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using C1.Win.TouchToolKit10.Internal.Base;
 using System.ComponentModel.Design.Serialization;
 using System.ComponentModel.Design;
 using System.Reflection;
