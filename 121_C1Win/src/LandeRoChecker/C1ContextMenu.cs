@@ -37,9 +37,9 @@ namespace C1.Win.LandeRoChecker
 
 			ToolStripItem ti;
 			// Suggestions and the repeat-word action appear only when a word sits under the mouse.
-			if (! range.Empty)
+			if (!string.IsNullOrEmpty(range.Text))
 			{
-				if (_WordUnderMouse.RepeatingWord)
+				if (_WordUnderMouse.Duplicate)
 				{
 					ti = this.Items.Add("Delete repeated word", null, 
 						new EventHandler(this.OnDeleteRepeatedClick));
@@ -87,7 +87,7 @@ namespace C1.Win.LandeRoChecker
 				}
 			}
 
-			if (! _WordUnderMouse.RepeatingWord)
+			if (! _WordUnderMouse.Duplicate)
 			{
 				ti = this.Items.Add("Ignore", null, 
 					new EventHandler(this.OnIgnoreClick));
@@ -105,7 +105,7 @@ namespace C1.Win.LandeRoChecker
 				}
 			}
 
-			if (! range.Empty)
+			if (!string.IsNullOrEmpty(range.Text))
 			{
 				ti = this.Items.Add("Spell", _Monitor.GetSpellChecker().GetToolboxImage(), 
 					new EventHandler(this.OnSpellClick));
@@ -244,7 +244,7 @@ namespace C1.Win.LandeRoChecker
 
 		private void OnDeleteRepeatedClick(object sender, EventArgs e)
 		{
-			_WordUnderMouse.DeleteRepeatedWord();
+			_WordUnderMouse.DeleteDuplicate();
 			this._Monitor.ClearMarks();
 		}
 		
@@ -256,7 +256,7 @@ namespace C1.Win.LandeRoChecker
 		private void OnSuggestionClick(object sender, EventArgs e)
 		{
 			ToolStripMenuItem menuItem = sender as ToolStripMenuItem;
-			_WordUnderMouse.Replace(menuItem.Text);
+			_WordUnderMouse.Correct(menuItem.Text);
 		}
 
 		private void OnIgnoreAllClick(object sender, EventArgs e)
@@ -455,16 +455,16 @@ namespace C1.Win.LandeRoChecker
         }
         #endregion ISpellCheckableEditor implementation
 
-        void ISpellCheckableEditorEx.CompleteCheck()
+        void ISpellCheckableEditorEx.IgnoreCurrentError()
         {
             if (this.Current is ISpellCheckableEditorEx)
-                ((ISpellCheckableEditorEx)this.Current).CompleteCheck();
+                ((ISpellCheckableEditorEx)this.Current).IgnoreCurrentError();
         }
 
-        bool ISpellCheckableEditorEx.HasAbility2CompleteCheck()
+        bool ISpellCheckableEditorEx.IsCurrentErrorIgnored()
         {
             return this.Current is ISpellCheckableEditorEx && 
-                ((ISpellCheckableEditorEx)this.Current).HasAbility2CompleteCheck();
+                ((ISpellCheckableEditorEx)this.Current).IsCurrentErrorIgnored();
         }
 
         bool NoMoreDocuments()
@@ -494,7 +494,7 @@ namespace C1.Win.LandeRoChecker
 
 			Interfaces.IOleContainer container = document as Interfaces.IOleContainer;
 			Interfaces.IEnumUnknown enumerator = null;
-			container.EnumObjects(Interfaces.OleConstants.OLECONTF_EMBEDDINGS, out enumerator);
+			container.EnumObjects(Interfaces.OleConstants.Embeddings, out enumerator);
 			Marshal.ReleaseComObject(container);
 
 			uint fetched;

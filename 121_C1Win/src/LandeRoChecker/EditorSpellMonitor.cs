@@ -234,7 +234,7 @@ namespace C1.Win.LandeRoChecker
                 string cultureString = _SpellChecker.Options.DialogCultureString;
                 if (!string.IsNullOrEmpty(cultureString) && cultureString != "en")
                 {
-                    C1.Util.Localization.LocalizationHelper.SetControlText(contextMenu.Items,
+                    C1.Util.Localization.XmlLocalizer.LocalizeToolStripItems(contextMenu.Items,
                         "LandeRoMenu.Localize.xml", cultureString);
                 }
 
@@ -276,12 +276,12 @@ namespace C1.Win.LandeRoChecker
 
 		#region ISpellMonitor Members
 
-		void ISpellMonitor.RefreshAll(bool localizing)
+		void ISpellMonitor.Start(bool localizing)
 		{
 			this.HandleSpellingChanged(localizing);
 		}
 
-		void ISpellMonitor.FullRefresh()
+		void ISpellMonitor.Stop()
 		{
 			this.RefreshSpelling();
 		}

@@ -197,6 +197,11 @@ namespace C1.Win.LandeRoChecker
 			get { return ctl; }
 		}
 
+		internal Control GetControl()
+		{
+			return ctl;
+		}
+
 		bool ISpellCheckableEditor.HideSelection
 		{
 			get
@@ -514,7 +519,7 @@ namespace C1.Win.LandeRoChecker
 			QueueCorrection(new SpellTarget(range.text, range, MarkupService, false));
 		}
 
-		void ISpellCheckableEditorEx.Select()
+		void ISpellCheckableEditorEx.IgnoreCurrentError()
 		{
 			QueueSelectionForSpelling();
 		}
@@ -528,7 +533,7 @@ namespace C1.Win.LandeRoChecker
 			return MatchesQueued(range.text, start);
 		}
 
-		bool ISpellCheckableEditorEx.SelectIfMatches()
+		bool ISpellCheckableEditorEx.IsCurrentErrorIgnored()
 		{
 			return IsSelectionMisspelled();
 		}
@@ -545,7 +550,7 @@ namespace C1.Win.LandeRoChecker
 
 		private bool MatchesRange(SpellTarget target, string text, IMarkupPointer pos)
 		{
-			return string.Compare(target.GetText(), text, false) == 0 && target.RangeEquals(pos);
+			return string.Compare(target.Text, text, false) == 0 && target.CompareWordStart(pos);
 		}
 
 		private bool MatchesQueued(string text, IMarkupPointer pos)

@@ -126,9 +126,9 @@ namespace C1.Win.LandeRoChecker
         {
             if (!(control is RichTextBox))
             {
-                return new TextBoxEditor(control);
+                return new TextBoxBaseSpellWrapper(control);
             }
-            return new RichTextBoxEditor(control);
+            return new RichTextBoxSpellWrapper(control);
         }
 
 
@@ -405,7 +405,7 @@ namespace C1.Win.LandeRoChecker
                 // cultures.
                 if (!string.IsNullOrEmpty(loc) && loc != "en")
                 {
-                    C1.Util.Localization.LocalizationHelper.Localize((Form)dlg, "LandeRoDialog.Localize.xml", loc);
+                    C1.Util.Localization.XmlLocalizer.LocalizeForm((Form)dlg, "LandeRoDialog.Localize.xml", loc);
                 }
             }
 
@@ -512,7 +512,7 @@ namespace C1.Win.LandeRoChecker
                 if (spellChecking)
                 {
                     ISpellCheckableRichEditor editor = CreateEditor(textBox);
-                    ISpellMonitor monitor = new RichTextMonitor(this, editor);
+                    ISpellMonitor monitor = new SpellMonitor(this, editor);
                     Monitors[textBox] = monitor;
                     // The monitor is registered in the map before it starts, so anything it does
                     // on start can already find it through Monitors.
@@ -539,7 +539,7 @@ namespace C1.Win.LandeRoChecker
             {
                 if (spellChecking)
                 {
-                    ISpellMonitor monitor = new RichTextMonitor(this, editor);
+                    ISpellMonitor monitor = new SpellMonitor(this, editor);
                     Monitors[editor.Control] = monitor;
                     monitor.Start(true);
                 }

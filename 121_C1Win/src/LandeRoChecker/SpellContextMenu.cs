@@ -12,16 +12,16 @@ namespace C1.Win.LandeRoChecker
 	internal class SpellContextMenu : ContextMenuStrip
 	{
         private ContextMenuStrip m_orgMenu;
-        private RichTextMonitor m_monitor;
+        private SpellMonitor m_monitor;
         private CharRange m_range;
 		private List<ToolStripItem> m_replaceItems = new List<ToolStripItem>();
 
-        public SpellContextMenu(RichTextMonitor monitor, CharRangeList ranges, int spellRangeIndex)
+        public SpellContextMenu(SpellMonitor monitor, CharRangeList ranges, int spellRangeIndex)
         {
 			m_monitor = monitor;
-			m_orgMenu = monitor.GetEditor().Control.ContextMenuStrip;
+			m_orgMenu = monitor.Editor.Control.ContextMenuStrip;
 			m_range = ranges[spellRangeIndex];
-			LandeRoChecker checker = monitor.GetSpellChecker();
+			LandeRoChecker checker = monitor.SpellChecker;
 
 			ToolStripItem item;
 
@@ -72,7 +72,7 @@ namespace C1.Win.LandeRoChecker
 				item = this.Items.Add("Ignore All", null, OnContextIgnore);
 				item.Name = "_mnIgnoreAll";
 
-				if (m_monitor.GetSpellChecker().UserDictionary.Enabled)
+				if (m_monitor.SpellChecker.UserDictionary.Enabled)
 				{
 					// add
 					item = this.Items.Add("Add to Dictionary", null, OnContextAdd);
@@ -81,7 +81,7 @@ namespace C1.Win.LandeRoChecker
 			}
 
 			// spell
-			item = this.Items.Add("Spell", m_monitor.GetSpellChecker().GetToolboxImage(), OnContextSpell);
+			item = this.Items.Add("Spell", m_monitor.SpellChecker.GetToolboxImage(), OnContextSpell);
 			item.Name = "_mnSpell";
 
             if (m_orgMenu != null)
@@ -105,7 +105,7 @@ namespace C1.Win.LandeRoChecker
 				m_orgMenu.Items.AddRange(m_replaceItems.ToArray());
             }
             m_replaceItems.Clear();
-            m_monitor.GetEditor().Control.ContextMenuStrip = m_orgMenu;
+            m_monitor.Editor.Control.ContextMenuStrip = m_orgMenu;
 			base.OnClosed(e);
 		}
 
@@ -120,7 +120,7 @@ namespace C1.Win.LandeRoChecker
 
 		private void OnContextDelete(object sender, EventArgs e)
 		{
-			ISpellCheckableEditor editor = m_monitor.GetEditor();
+			ISpellCheckableEditor editor = m_monitor.Editor;
 			// Selects the surrounding whitespace as well so removing the repeated word does not
 			// leave a double space.
 			CharRange range = CharRange.ExpandOverWhitespace(editor.Text, m_range);
@@ -130,7 +130,7 @@ namespace C1.Win.LandeRoChecker
 
 		private void OnContextChangeWord(object sender, EventArgs e)
 		{
-			ISpellCheckableEditor editor = m_monitor.GetEditor();
+			ISpellCheckableEditor editor = m_monitor.Editor;
             ToolStripMenuItem menuItem = sender as ToolStripMenuItem;
 			editor.Select(m_range.Start, m_range.Text.Length);
 			editor.SelectedText = menuItem.Text;
@@ -138,7 +138,7 @@ namespace C1.Win.LandeRoChecker
 
 		private void OnContextIgnore(object sender, EventArgs e)
 		{
-			m_monitor.GetSpellChecker().IgnoreList.Add(m_range.Text);
+			m_monitor.SpellChecker.IgnoreList.Add(m_range.Text);
 		}
 
 		private void OnContextAdd(object sender, EventArgs e)
@@ -147,7 +147,7 @@ namespace C1.Win.LandeRoChecker
 			try
 			{
 				Cursor = Cursors.WaitCursor;
-				m_monitor.GetSpellChecker().UserDictionary.AddWord(m_range.Text);
+				m_monitor.SpellChecker.UserDictionary.AddWord(m_range.Text);
 			}
 			finally
 			{
@@ -157,7 +157,7 @@ namespace C1.Win.LandeRoChecker
 
 		private void OnContextSpell(object sender, EventArgs e)
 		{
-			m_monitor.GetSpellChecker().CheckControl(m_monitor.GetEditor(), true);
+			m_monitor.SpellChecker.CheckControl(m_monitor.Editor, true);
 		}
 
         private void OnReplaceItemClicked(object sender, EventArgs e)

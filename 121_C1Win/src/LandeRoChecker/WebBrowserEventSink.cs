@@ -81,6 +81,10 @@ namespace C1.Win.LandeRoChecker
 		{
 		}
 
+		void DWebBrowserEvents2.NavigateComplete2([MarshalAs(UnmanagedType.IDispatch)]object pDisp, [In]ref object url)
+		{
+		}
+
 		void DWebBrowserEvents2.DocumentComplete([MarshalAs(UnmanagedType.IDispatch)]object pDisp, [In]ref object url)
 		{
 			this.ReloadDocuments((IWebBrowser2)pDisp);
@@ -101,7 +105,7 @@ namespace C1.Win.LandeRoChecker
 		{
 		}
 
-		void ISpellMonitor.RefreshAll(bool localizing)
+		void ISpellMonitor.Start(bool localizing)
 		{
 			this.ApplyRefresh(localizing);
 		}
@@ -110,16 +114,12 @@ namespace C1.Win.LandeRoChecker
 		{
 		}
 
-		void ISpellMonitor.FullRefresh()
-		{
-			this.Stop();
-		}
 
 		private void ReloadDocuments(IWebBrowser2 webBrowser)
 		{
 			// Documents are scanned only once the browser reports complete, since earlier bodies
 			// may be missing.
-			if (webBrowser.ReadyState != ReadyState.READYSTATE_COMPLETE)
+			if (webBrowser.ReadyState != ReadyState.Complete)
 				return;
 
 			this.Check(webBrowser, true);
@@ -184,7 +184,7 @@ namespace C1.Win.LandeRoChecker
 
 			Interfaces.IOleContainer container = document as Interfaces.IOleContainer;
 			Interfaces.IEnumUnknown enumerator = null;
-			container.EnumObjects(Interfaces.OleConstants.OLECONTF_EMBEDDINGS, out enumerator);
+			container.EnumObjects(Interfaces.OleConstants.Embeddings, out enumerator);
 			// The container is released before enumeration, leaving only the enumerator to walk
 			// embedded objects.
 			Marshal.ReleaseComObject(container);

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-namespace mshtml
+namespace C1.Win.LandeRoChecker.Interfaces
 {
     // mshtml TLB definitions
     #region TLB
@@ -14,7 +14,7 @@ namespace mshtml
     [ComImport()]
     [Guid("332C4425-26CB-11D0-B483-00C04FD90119")]
     [TypeIdentifier]
-    public interface IHTMLDocument2 : mshtml.IHTMLDocument
+    public interface IHTMLDocument2 : IHTMLDocument
     {
         // We want skip all members except first 2 - we have to skip IDispatch members first.
         new void _VtblGap1_2();
@@ -25,7 +25,7 @@ namespace mshtml
         /// count, makes the call land on a different native method.
         /// </summary>
         [DispId(1004)]
-        mshtml.IHTMLElement body
+        IHTMLElement body
         {
             [MethodImpl(MethodImplOptions.InternalCall)]
             [DispId(1004)]
@@ -41,7 +41,7 @@ namespace mshtml
         /// adjacent and in this order.
         /// </summary>
         [DispId(1017)]
-        mshtml.IHTMLSelectionObject selection
+        IHTMLSelectionObject selection
         {
             [MethodImpl(MethodImplOptions.InternalCall)]
             [DispId(1017)]
@@ -70,7 +70,7 @@ namespace mshtml
         /// an unrelated method unless the count is reduced by the same amount.
         /// </summary>
         [DispId(1034)]
-        mshtml.IHTMLWindow2 parentWindow
+        IHTMLWindow2 parentWindow
         {
             [MethodImpl(MethodImplOptions.InternalCall)]
             [DispId(1034)]
@@ -81,7 +81,7 @@ namespace mshtml
 
     #endregion
 
-    #region mshtml.IHTMLDocument4
+    #region IHTMLDocument4
 
     /// <summary>
     /// Only createRenderStyle is declared. The ten slots before it are reserved with a placeholder
@@ -103,12 +103,12 @@ namespace mshtml
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(1096)]
         [return: MarshalAs(UnmanagedType.Interface)]
-        mshtml.IHTMLRenderStyle createRenderStyle([In][MarshalAs(UnmanagedType.BStr)] string v);
+        IHTMLRenderStyle createRenderStyle([In][MarshalAs(UnmanagedType.BStr)] string v);
     }
 
     #endregion
 
-    #region mshtml.IHTMLDocumentEvents2
+    #region IHTMLDocumentEvents2
 
     /// <summary>
     /// This is a dispinterface, so events reach it through IDispatch::Invoke by DispId. Here the
@@ -126,15 +126,15 @@ namespace mshtml
         /// </summary>
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418102)]
-        bool onhelp([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool onhelp([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-600)]
-        bool onclick([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool onclick([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-601)]
-        bool ondblclick([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool ondblclick([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         /// <summary>
         /// Key and mouse handlers return void, so they give no value back to the document that
@@ -142,67 +142,67 @@ namespace mshtml
         /// </summary>
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-602)]
-        void onkeydown([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onkeydown([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-604)]
-        void onkeyup([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onkeyup([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-603)]
-        bool onkeypress([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool onkeypress([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-605)]
-        void onmousedown([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onmousedown([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-606)]
-        void onmousemove([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onmousemove([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-607)]
-        void onmouseup([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onmouseup([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418103)]
-        void onmouseout([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onmouseout([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418104)]
-        void onmouseover([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onmouseover([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-609)]
-        void onreadystatechange([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onreadystatechange([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418108)]
-        bool onbeforeupdate([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool onbeforeupdate([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418107)]
-        void onafterupdate([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onafterupdate([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418106)]
-        bool onrowexit([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool onrowexit([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418105)]
-        void onrowenter([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onrowenter([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418101)]
-        bool ondragstart([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool ondragstart([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418100)]
-        bool onselectstart([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool onselectstart([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
 
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418099)]
-        bool onerrorupdate([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool onerrorupdate([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         /// <summary>
         /// This DispId is positive, unlike the standard negative ones above, so it has to be copied
@@ -210,75 +210,75 @@ namespace mshtml
         /// </summary>
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1023)]
-        bool oncontextmenu([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool oncontextmenu([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1026)]
-        bool onstop([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool onstop([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418080)]
-        void onrowsdelete([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onrowsdelete([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418079)]
-        void onrowsinserted([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onrowsinserted([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418078)]
-        void oncellchange([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void oncellchange([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418093)]
-        void onpropertychange([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onpropertychange([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418098)]
-        void ondatasetchanged([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void ondatasetchanged([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
        
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418097)]
-        void ondataavailable([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void ondataavailable([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(-2147418096)]
-        void ondatasetcomplete([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void ondatasetcomplete([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1027)]
-        void onbeforeeditfocus([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onbeforeeditfocus([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
 
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1037)]
-        void onselectionchange([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onselectionchange([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
        
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1036)]
-        bool oncontrolselect([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool oncontrolselect([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1033)]
-        bool onmousewheel([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool onmousewheel([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1048)]
-        void onfocusin([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onfocusin([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1049)]
-        void onfocusout([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onfocusout([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1044)]
-        void onactivate([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void onactivate([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1045)]
-        void ondeactivate([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        void ondeactivate([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1047)]
-        bool onbeforeactivate([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool onbeforeactivate([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
         
         /// <summary>
         /// DispId 1034 also appears on parentWindow in IHTMLDocument2. That causes no clash,
@@ -286,14 +286,14 @@ namespace mshtml
         /// </summary>
         [MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         [DispId(1034)]
-        bool onbeforedeactivate([In, MarshalAs(UnmanagedType.Interface)] mshtml.IHTMLEventObj pEvtObj);
+        bool onbeforedeactivate([In, MarshalAs(UnmanagedType.Interface)] IHTMLEventObj pEvtObj);
 
     }
 
 
     #endregion
 
-    #region mshtml.IHTMLChangeSink
+    #region IHTMLChangeSink
 
 
     /// <summary>
@@ -316,7 +316,7 @@ namespace mshtml
     }
     #endregion
 
-    #region mshtml.IHTMLCurrentStyle
+    #region IHTMLCurrentStyle
 
     /// <summary>
     /// Thirty-five slots come before display. The display and visibility getters must stay
@@ -328,7 +328,7 @@ namespace mshtml
     public interface IHTMLCurrentStyle
     {
         // We planned to implement only one member from biglist, skip all members
-        // before "display" (mshtml.IHTMLCurrentStyle::_VtblGap1_35 )
+        // before "display" (IHTMLCurrentStyle::_VtblGap1_35 )
         new void _VtblGap1_35();
 
         /// <summary>
@@ -355,7 +355,7 @@ namespace mshtml
 
     #endregion
 
-    #region mshtml.IDisplayPointer
+    #region IDisplayPointer
 
     /// <summary>
     /// This interface is IUnknown-based, so the vtable order here is the only binding. DispIds play
@@ -381,7 +381,7 @@ namespace mshtml
         /// One slot between moveToPoint and this method is reserved by the gap above.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void PositionMarkupPointer([In, MarshalAs(UnmanagedType.Interface)] mshtml.IMarkupPointer pMarkupPointer);
+        void PositionMarkupPointer([In, MarshalAs(UnmanagedType.Interface)] IMarkupPointer pMarkupPointer);
 
         // Skip members before SetPointerGravity
         new void _VtblGap2_1();
@@ -403,7 +403,7 @@ namespace mshtml
         /// pointer.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void MoveToMarkupPointer([In, MarshalAs(UnmanagedType.Interface)] mshtml.IMarkupPointer pPointer, [In, MarshalAs(UnmanagedType.Interface)] IDisplayPointer pDispLineContext);
+        void MoveToMarkupPointer([In, MarshalAs(UnmanagedType.Interface)] IMarkupPointer pPointer, [In, MarshalAs(UnmanagedType.Interface)] IDisplayPointer pDispLineContext);
 
         /// <summary>
         /// One slot is skipped, so GetLineInfo comes two slots after MoveToMarkupPointer.
@@ -416,12 +416,12 @@ namespace mshtml
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
         void GetLineInfo(
-            [MarshalAs(UnmanagedType.Interface)]out mshtml.ILineInfo ppLineInfo);
+            [MarshalAs(UnmanagedType.Interface)]out ILineInfo ppLineInfo);
     }
 
     #endregion
 
-    #region mshtml.IDisplayServices
+    #region IDisplayServices
     
     /// <summary>
     /// This interface is IUnknown-based. CreateDisplayPointer is the first slot after IUnknown, and
@@ -438,7 +438,7 @@ namespace mshtml
         /// exception.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void CreateDisplayPointer([MarshalAs(UnmanagedType.Interface)] out mshtml.IDisplayPointer ppDispPointer);
+        void CreateDisplayPointer([MarshalAs(UnmanagedType.Interface)] out IDisplayPointer ppDispPointer);
 
         // Skip members before IDisplayServices.GetCaret
         new void _VtblGap1_2();
@@ -448,14 +448,14 @@ namespace mshtml
         /// pointers at the caret.
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
-        void GetCaret([MarshalAs(UnmanagedType.Interface)] out mshtml.IHTMLCaret ppCaret);
+        void GetCaret([MarshalAs(UnmanagedType.Interface)] out IHTMLCaret ppCaret);
     }
 
 
 
     #endregion
 
-    #region mshtml.IHTMLBodyElement
+    #region IHTMLBodyElement
     
     /// <summary>
     /// Thirty-four slots, counting the IDispatch ones, come before createTextRange.
@@ -475,13 +475,13 @@ namespace mshtml
         [MethodImpl(MethodImplOptions.InternalCall)]
         [DispId(2013)]
         [return: MarshalAs(UnmanagedType.Interface)]
-        mshtml.IHTMLTxtRange createTextRange();
+        IHTMLTxtRange createTextRange();
     }
 
 
     #endregion
 
-    #region mshtml.IHTMLCaret
+    #region IHTMLCaret
     /// <summary>
     /// Two slots come before MoveMarkupPointerToCaret. That method and MoveDisplayPointerToCaret
     /// are then consecutive.
@@ -500,7 +500,7 @@ namespace mshtml
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
         void MoveMarkupPointerToCaret([In, MarshalAs(UnmanagedType.Interface)]
-			mshtml.IMarkupPointer pIMarkupPointer);
+			IMarkupPointer pIMarkupPointer);
 
         /// <summary>
         /// The display pointer has to come from IDisplayServices.CreateDisplayPointer before it is
@@ -508,7 +508,7 @@ namespace mshtml
         /// </summary>
         [MethodImpl(MethodImplOptions.InternalCall)]
         void MoveDisplayPointerToCaret([In, MarshalAs(UnmanagedType.Interface)]
-			mshtml.IDisplayPointer pDispPointer);
+			IDisplayPointer pDispPointer);
 
         new void _VtblGap2_5();
 
@@ -522,7 +522,7 @@ namespace mshtml
 
     #endregion
 
-    #region mshtml.IEnumUnknown
+    #region IEnumUnknown
 
     /// <summary>
     /// This is the standard IEnumUnknown identity. Only the first method after IUnknown is

@@ -1,18 +1,20 @@
 namespace C1.Win.LandeRoChecker
 {
-    internal class WebError
+    using C1.Win.LandeRoChecker.Interfaces;
+
+    internal class SpellTarget
     {
         private string name;
 
-        private mshtml.IHTMLTxtRange range;
+        private IHTMLTxtRange range;
 
         private bool duplicate;
 
-        private mshtml.IMarkupServices markupServices;
+        private IMarkupServices markupServices;
 
-        public WebError(string text,
-                        mshtml.IHTMLTxtRange range,
-                        mshtml.IMarkupServices markupServices,
+        public SpellTarget(string text,
+                        IHTMLTxtRange range,
+                        IMarkupServices markupServices,
                         bool duplicate)
         {
             this.name = text;
@@ -33,7 +35,7 @@ namespace C1.Win.LandeRoChecker
         {
             get
             {
-                mshtml.IHTMLElement p = this.range.parentElement();
+                IHTMLElement p = this.range.parentElement();
                 if (p != null)
                 {
                     return !this.IsContentEditable(p);
@@ -69,11 +71,11 @@ namespace C1.Win.LandeRoChecker
             this.range.select();
         }
 
-        public bool CompareWordStart(mshtml.IMarkupPointer start)
+        public bool CompareWordStart(IMarkupPointer start)
         {
             // get one-step wider range to determine that range matched start completely
-            mshtml.IMarkupPointer wide_start;
-            mshtml.IMarkupPointer wide_end;
+            IMarkupPointer wide_start;
+            IMarkupPointer wide_end;
             try
             {
                 this.markupServices.CreateMarkupPointer(out wide_start);
@@ -97,14 +99,14 @@ namespace C1.Win.LandeRoChecker
             }
         }
 
-        internal bool IsContentEditable(mshtml.IHTMLElement element)
+        internal bool IsContentEditable(IHTMLElement element)
         {
             if (element == null)
             {
                 return false;
             }
 
-            mshtml.IHTMLElement3 iHTMLElement3 = (mshtml.IHTMLElement3)element;
+            IHTMLElement3 iHTMLElement3 = (IHTMLElement3)element;
             if (iHTMLElement3 != null)
             {
                 return iHTMLElement3.isContentEditable;
@@ -118,7 +120,7 @@ namespace C1.Win.LandeRoChecker
             string content = element.getAttribute("contentEditable", 0);
             if (content == null || (content != "true" && content != "false"))
             {
-                mshtml.IHTMLElement parent = element.parentElement;
+                IHTMLElement parent = element.parentElement;
                 return this.IsContentEditable(parent);
             }
 
@@ -133,9 +135,9 @@ namespace C1.Win.LandeRoChecker
                 return;
             }
 
-            mshtml.IMarkupPointer range_start;
-            mshtml.IMarkupPointer range_end;
-            mshtml.IMarkupPointer temp;
+            IMarkupPointer range_start;
+            IMarkupPointer range_end;
+            IMarkupPointer temp;
             try
             {
                 this.markupServices.CreateMarkupPointer(out range_start);
@@ -152,7 +154,7 @@ namespace C1.Win.LandeRoChecker
             try
             {
                 // Adjust range to capture tags on the beginning if any
-                range_start.MoveUnit(mshtml._MOVEUNIT_ACTION.MOVEUNIT_PREVCHAR);
+                range_start.MoveUnit(_MOVEUNIT_ACTION.MOVEUNIT_PREVCHAR);
             }
             catch
             {
@@ -164,7 +166,7 @@ namespace C1.Win.LandeRoChecker
             // Adjust range to expand word selection to whole word if \n is captured
             if (this.range.text.IndexOf("\r\n") >= 0)
             {
-                range_start.MoveUnit(mshtml._MOVEUNIT_ACTION.MOVEUNIT_NEXTWORDBEGIN);
+                range_start.MoveUnit(_MOVEUNIT_ACTION.MOVEUNIT_NEXTWORDBEGIN);
                 this.markupServices.MoveRangeToPointers(range_start, range_end, this.range);
             }
         }
@@ -254,7 +256,7 @@ namespace C1.Win.LandeRoChecker
         {
             if (this.baseSpell != null)
             {
-                this.baseSpell.RefreshAllMonitors(true);
+                this.baseSpell.RefreshMonitors(true);
             }
         }
     }

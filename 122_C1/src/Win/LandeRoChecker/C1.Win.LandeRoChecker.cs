@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using C1.Spelling;
 using C1.Win.Localization;
 namespace C1.Win.LandeRoChecker
 {

@@ -8,13 +8,13 @@ namespace C1.Win.LandeRoChecker
 	interface ISpellMonitor : IDisposable
 	{
 		/// <summary>
-		/// Clears
+		/// Checks the text again and shows its errors.
 		/// </summary>
-		void Clear();
+		void Start(bool spellChecking);
 
 		/// <summary>
-		/// Scans text.
+		/// Clears the errors shown.
 		/// </summary>
-		void CheckAll(bool spellChecking);
+		void Stop();
 	}
 }

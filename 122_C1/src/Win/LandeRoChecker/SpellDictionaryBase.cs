@@ -23,7 +23,7 @@ namespace C1.Win.LandeRoChecker
 
         /// <summary>
         /// Starts out as the default value; only Load or a setter of State moves it away from
-        /// Unloaded.
+        /// Empty.
         /// </summary>
         protected DictionaryState m_state;
 
@@ -76,13 +76,13 @@ namespace C1.Win.LandeRoChecker
         }
 
         /// <summary>
-        /// Loads at most once: after a failed Load the state is no longer Unloaded, so later calls
+        /// Loads at most once: after a failed Load the state is no longer Empty, so later calls
         /// do not retry and return false. Loading is skipped while the checker is sited in a
         /// designer.
         /// </summary>
         public bool EnsureLoaded()
         {
-            if (State == DictionaryState.Unloaded && Enabled &&
+            if (State == DictionaryState.Empty && Enabled &&
                 (m_spell.Site == null || !m_spell.Site.DesignMode))
             {
                 return Load();

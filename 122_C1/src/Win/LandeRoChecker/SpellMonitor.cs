@@ -157,6 +157,10 @@ namespace C1.Win.LandeRoChecker
             m_recheck = true;
         }
 
+        void ISpellMonitor.Start(bool checkSpelling) { CheckAll(checkSpelling); }
+
+        void ISpellMonitor.Stop() { Clear(); }
+
         #endregion
 
         #region Handles
@@ -276,9 +280,9 @@ namespace C1.Win.LandeRoChecker
                 int selStart = m_editor.SelectionStart;
                 int index = m_errorList.GetRangeIndexFromPosition(selStart);
                 // Not shown while a spell menu is already attached to the control.
-                if (index > -1 && !(m_editor.Control.ContextMenuStrip is SpellMenu))
+                if (index > -1 && !(m_editor.Control.ContextMenuStrip is SpellContextMenu))
                 {
-                    ContextMenuStrip subMenu = new SpellMenu(this, m_errorList, index);
+                    ContextMenuStrip subMenu = new SpellContextMenu(this, m_errorList, index);
 
                     string lang = m_spell.Options.DialogCultureString;
                     if (!string.IsNullOrEmpty(lang) && lang != "en")
@@ -319,9 +323,9 @@ namespace C1.Win.LandeRoChecker
             {
                 int charIndex = m_editor.GetCharIndexFromPosition(new Point(e.X, e.Y));
                 int index = m_errorList.GetRangeIndexFromPosition(charIndex);
-                if (index > -1 && !(m_editor.Control.ContextMenuStrip is SpellMenu))
+                if (index > -1 && !(m_editor.Control.ContextMenuStrip is SpellContextMenu))
                 {
-                    ContextMenuStrip subMenu = new SpellMenu(this, m_errorList, index);
+                    ContextMenuStrip subMenu = new SpellContextMenu(this, m_errorList, index);
                     string lang = m_spell.Options.DialogCultureString;
                     if (!string.IsNullOrEmpty(lang) && lang != "en")
                     {

@@ -258,11 +258,11 @@ namespace C1.Win.LandeRoChecker
 			// When active spelling is off, the monitors are only invalidated, not refreshed.
 			if (_activeSpellingEnabled)
 			{
-				_owner.RefreshAllMonitors(alwaysActive);
+				_owner.RefreshMonitors(alwaysActive);
 			}
 			else
 			{
-				_owner.InvalidateAllMonitors();
+				_owner.StopMonitors();
 			}
 		}
 		#endregion

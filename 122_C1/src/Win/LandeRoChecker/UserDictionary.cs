@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Security.Permissions;
 using C1.Win.Localization;
-using C1.C1Zip;
+using C1.Zip;
 
 namespace C1.Win.LandeRoChecker
 {
@@ -158,7 +158,7 @@ namespace C1.Win.LandeRoChecker
 			}
 			// Monitors are refreshed even if writing failed, because the in-memory list has
 			// already changed.
-			m_spell.RefreshAllMonitors(true);
+			m_spell.RefreshMonitors(true);
 			return (_saveError == null);
 		}
 
@@ -212,7 +212,7 @@ namespace C1.Win.LandeRoChecker
 			_realName = file;
 
 			m_state = DictionaryState.Loaded;
-			m_spell.RefreshAllMonitors(true);
+			m_spell.RefreshMonitors(true);
 			return true;
 		}
 
@@ -350,7 +350,7 @@ namespace C1.Win.LandeRoChecker
 			{
 				// A zipped file keeps its folder-to-words map so that Save can write the words
 				// back into the same entries.
-				if (C1ZipFile.IsZipFileNoException(fileName))
+				if (IsZipFile(fileName))
 				{
 					_folder2words = new Dictionary<string, List<string>>();
 					C1ZipFile zip = new C1ZipFile(fileName, false);
@@ -374,6 +374,20 @@ namespace C1.Win.LandeRoChecker
 			}
 
 			return DictionaryState.Loaded;
+		}
+
+		/// <summary>Whether the file opens as a zip archive.</summary>
+		private static bool IsZipFile(string fileName)
+		{
+			try
+			{
+				new C1ZipFile(fileName, false);
+				return true;
+			}
+			catch
+			{
+				return false;
+			}
 		}
 
 		private DictionaryState ReadZippedDictionary(Dictionary<string, List<string>> folder2words, C1ZipFile zip)
@@ -441,7 +455,7 @@ namespace C1.Win.LandeRoChecker
 
 			// _folder2words is only set by a zipped Load, so this branch expects that the same
 			// instance loaded this zip.
-			if (File.Exists(fileName) && C1ZipFile.IsZipFile(fileName))
+			if (File.Exists(fileName) && IsZipFile(fileName))
 			{
 				C1ZipFile zip = new C1ZipFile(fileName, false);
 

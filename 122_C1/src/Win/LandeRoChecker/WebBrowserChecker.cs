@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using C1.Win.LandeRoChecker.Interfaces;
-using mshtml;
 using System.Runtime.InteropServices;
 
 namespace C1.Win.LandeRoChecker
@@ -157,7 +156,7 @@ namespace C1.Win.LandeRoChecker
 				docs.Add(html);
 			IOleContainer oc = html as IOleContainer;
 			IEnumUnknown enumObjects = null;
-			oc.EnumObjects(tagOLECONTF.OLECONTF_EMBEDDINGS, out enumObjects);
+			oc.EnumObjects(OleConstants.Embeddings, out enumObjects);
 			System.Runtime.InteropServices.Marshal.ReleaseComObject(oc);
 
 			object o;

@@ -8,7 +8,6 @@ using System.Security;
 using System.Security.Permissions;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using mshtml;
 
 using C1.Win.LandeRoChecker.Interfaces;
 using VARIANT_BOOL = System.Boolean;
@@ -41,17 +40,17 @@ namespace C1.Win.LandeRoChecker
 	/// <exclude/>
 	internal class ErrorContextMenuArgs:EventArgs
 	{
-		private WebError _desc;
+		private SpellTarget _desc;
 		private int _X;
 		private int _Y;
-		public ErrorContextMenuArgs(WebError error, int x, int y)
+		public ErrorContextMenuArgs(SpellTarget error, int x, int y)
 		{
 			this._desc = error;
 			this._X = x;
 			this._Y = y;
 		}
 
-		public WebError Error
+		public SpellTarget Error
 		{
 			get { return _desc; }
 		}
@@ -145,6 +144,10 @@ namespace C1.Win.LandeRoChecker
 			OnNavigateComplete2((IWebBrowser2)pDisp);
 		}
 
+		void DWebBrowserEvents2.DownloadComplete([In, MarshalAs(UnmanagedType.IDispatch)] object pDisp, [In] ref object URL)
+		{
+		}
+
 		void DWebBrowserEvents2.DocumentComplete(
 			[In, MarshalAs(UnmanagedType.IDispatch)] object pDisp,
 			[In] ref object URL)
@@ -167,6 +170,10 @@ namespace C1.Win.LandeRoChecker
 		public void CheckAll(bool spellChecking)
 		{
 		}
+
+		void ISpellMonitor.Start(bool spellChecking) { CheckAll(spellChecking); }
+
+		void ISpellMonitor.Stop() { Clear(); }
 		#endregion
 
 		#region Clear
@@ -180,7 +187,7 @@ namespace C1.Win.LandeRoChecker
 		{
 			// The first call can come before the page has loaded; in that case nothing is
 			// collected yet.
-			if (browser.ReadyState != tagREADYSTATE.READYSTATE_COMPLETE) return;
+			if (browser.ReadyState != ReadyState.Complete) return;
 			OnNavigateComplete2(browser, true);
 		}
 
@@ -238,7 +245,7 @@ namespace C1.Win.LandeRoChecker
 			// Find all child IFRAMES:
 			IOleContainer olecontainer = doc as IOleContainer;
 			IEnumUnknown enumunknown = null;
-			olecontainer.EnumObjects(tagOLECONTF.OLECONTF_EMBEDDINGS, out enumunknown);
+			olecontainer.EnumObjects(OleConstants.Embeddings, out enumunknown);
 			// The enumerator has already been obtained, so releasing the container here does not
 			// affect the enumeration.
 			Marshal.ReleaseComObject(olecontainer);
@@ -360,6 +367,10 @@ namespace C1.Win.LandeRoChecker
 		{
 			Validate();
 		}
+
+		void ISpellMonitor.Start(bool spellChecking) { CheckAll(spellChecking); }
+
+		void ISpellMonitor.Stop() { Clear(); }
 		#endregion
 
 		#region Clear
@@ -381,7 +392,7 @@ namespace C1.Win.LandeRoChecker
 		#endregion
 
 		#region LandeRo public methods
-		public void Ignore(WebError error)
+		public void Ignore(SpellTarget error)
 		{
 			m_wrapper.Ignore(error);
 		}
@@ -564,9 +575,9 @@ namespace C1.Win.LandeRoChecker
 	{
 		private ContextMenuStrip _orginalMenu;
 		private SpellHtmlDocumentMonitor _spellWebMonitor;
-		private WebError _webError;
+		private SpellTarget _webError;
 
-		public SpellWebMenu(SpellHtmlDocumentMonitor owner, WebError error)
+		public SpellWebMenu(SpellHtmlDocumentMonitor owner, SpellTarget error)
 		{
 			_spellWebMonitor = owner;
 			_orginalMenu = owner.Editor.Control.ContextMenuStrip;
@@ -583,7 +594,7 @@ namespace C1.Win.LandeRoChecker
 					SuggestionList list = new SuggestionList();
 
 					string word = _webError.Text;
-					owner.SpellChecker.GetCustomSuggestions(word, list, limit);
+					owner.SpellChecker.CollectSuggestions(word, list, limit);
 
 					SuggestionsEventArgs args = new SuggestionsEventArgs(word, list);
 					owner.SpellChecker.OnShowSuggestions(args);
@@ -619,7 +630,7 @@ namespace C1.Win.LandeRoChecker
 			}
 
 			if (!error.ReadOnly)
-				Items.Add("Spell", owner.SpellChecker.GetSpellIcon(), new System.EventHandler(On_SpellOnly)).Name = "_mnSpell";
+				Items.Add("Spell", owner.SpellChecker.GetToolboxImage(), new System.EventHandler(On_SpellOnly)).Name = "_mnSpell";
 
 			if (_orginalMenu != null)
 			{

@@ -7,7 +7,7 @@ using System.Runtime.InteropServices.ComTypes;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using mshtml;
+using C1.Win.LandeRoChecker.Interfaces;
 
 namespace C1.Win.LandeRoChecker
 {
@@ -468,7 +468,7 @@ namespace C1.Win.LandeRoChecker
 		public void IgnoreCurrentError()
 		{
 			IHTMLTxtRange range = _GetCursorRange();
-			Ignore(new WebError(range.text, range, MarkupServices, false));
+			Ignore(new SpellTarget(range.text, range, MarkupServices, false));
 		}
 
 		public bool IsCurrentErrorIgnored()
@@ -480,15 +480,15 @@ namespace C1.Win.LandeRoChecker
 			return _WeakIsIgnored(range.text, left);
 		}
 
-		public void Ignore(WebError error)
+		public void Ignore(SpellTarget error)
 		{
 			if (m_tmpIgnoreWords == null)
-				m_tmpIgnoreWords = new List<WebError>();
+				m_tmpIgnoreWords = new List<SpellTarget>();
 			m_tmpIgnoreWords.Add(error);
 			_ChangePopup(true, _SetEdgeMarkersWholeBody, true);
 		}
 
-		private bool _ErrorMatches(WebError err,
+		private bool _ErrorMatches(SpellTarget err,
 			string item, IMarkupPointer start)
 		{
 			return (string.Compare(err.Text, item, false) == 0)
@@ -499,7 +499,7 @@ namespace C1.Win.LandeRoChecker
 		{
 			if (m_tmpIgnoreWords != null)
 			{
-				foreach (WebError err in m_tmpIgnoreWords)
+				foreach (SpellTarget err in m_tmpIgnoreWords)
 				{
 					if (_ErrorMatches(err, item, start))
 						return true;
@@ -1546,7 +1546,7 @@ namespace C1.Win.LandeRoChecker
 				if (range!=null)
 				{
 					m_ignoreNextEvent = true;
-					WebError wordError = new WebError(range.text, range, MarkupServices, isError);
+					SpellTarget wordError = new SpellTarget(range.text, range, MarkupServices, isError);
 					ErrorContextMenu.Invoke(this, new ErrorContextMenuArgs(wordError, e.screenX, e.screenY));
 				}
 			}
@@ -1597,7 +1597,7 @@ namespace C1.Win.LandeRoChecker
 					{
 						p = m_control.PointToScreen(new Point(peerposition.x, peerposition.y));
 					}
-					WebError wordError = new WebError(range.text, range, MarkupServices, isError);
+					SpellTarget wordError = new SpellTarget(range.text, range, MarkupServices, isError);
 					ErrorContextMenu(this, new ErrorContextMenuArgs(wordError, p.X, p.Y));
 				}
 			}
@@ -2063,7 +2063,7 @@ namespace C1.Win.LandeRoChecker
 		private List<object> m_notCursor = new List<object>();
 		private DirtyInterval m_dirtyInterval;
 		private CheckWordEventHandler m_checkWordEventHandler;
-		private List<WebError> m_tmpIgnoreWords;
+		private List<SpellTarget> m_tmpIgnoreWords;
 		private Color m_currentForeColor = Color.Empty;
 		private Regex m_expr = new Regex("&([a-z]+)|(#dd+);", RegexOptions.Compiled);
 		private Regex m_urlExpr = new Regex(@"(((?:(?:[a-z]+)://|www\.|ftp\.)[-A-Z0-9+&@#/%=~_|$?!:,.]*[A-Z0-9+&@#/%=~_|$])|(((?:mailto:)?[A-Z0-9._%+-]+@[A-Z0-9._%-]+\.[A-Z]{2,4})))|([A-Z0-9._%+-]+\.(com|net|org))",
