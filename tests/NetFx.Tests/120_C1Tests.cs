@@ -2,6 +2,7 @@ using System;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using C1.Win.LandeRo;
 using C1.Win.LandeRo.LandeRoBase;
 using Xunit;
@@ -37,9 +38,9 @@ namespace NetFx.Tests
                 Assert.True(speller.CheckSpelling("gymnast", null, false));
                 var suggestions = new StringCollection();
                 Assert.False(speller.CheckSpelling("galxy", suggestions, true));
-                Assert.Contains("galaxy", suggestions.Cast());
+                Assert.Contains("galaxy", suggestions.Cast<string>());
                 Assert.False(speller.CheckSpelling("Dinosuar", suggestions, true));
-                Assert.Contains("Dinosaur", suggestions.Cast());
+                Assert.Contains("Dinosaur", suggestions.Cast<string>());
 
                 Assert.False(speller.CheckSpelling("the", null, false));
                 speller.CommonWordCache = CommonWordCacheEnum.EnglishCommonCache;
@@ -122,14 +123,6 @@ namespace NetFx.Tests
             Assert.Equal("<b>cat</b> x", FileNameFormatter.ReplaceWordsSkipHtml(separators, "<b>cat</b> b", 0, "b", "x", null, false, false, false));
             Assert.Equal("Hello", FileNameFormatter.MatchCase("hello", "World"));
             Assert.Equal("HELLO", FileNameFormatter.MatchCase("hello", "WORLD"));
-        }
-    }
-
-    static class StringCollectionExtensions
-    {
-        public static System.Collections.Generic.IEnumerable<string> Cast(this StringCollection c)
-        {
-            foreach (string s in c) yield return s;
         }
     }
 }
