@@ -45,7 +45,7 @@ namespace Examples
 
             var form = new Form { Text = "Zoom", ClientSize = new Size(400, 300), Font = new Font(FontFamily.GenericSansSerif, 8f) };
             var button = new Button { Text = "Button", Bounds = new Rectangle(10, 10, 100, 30) };
-            var list = new ListBox { Bounds = new Rectangle(10, 50, 120, 80) };
+            var list = new System.Windows.Forms.ListBox { Bounds = new Rectangle(10, 50, 120, 80) };
             list.Items.AddRange(new object[] { "one", "two", "three" });
             var title = new Label { Text = "Title", Bounds = new Rectangle(150, 10, 120, 24), Font = new Font(FontFamily.GenericSansSerif, 12f, FontStyle.Bold) };
             form.Controls.AddRange(new Control[] { button, list, title });
