@@ -2,7 +2,6 @@ using System;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Text;
 using System.Runtime.InteropServices.WindowsRuntime;
-using C1.UWP.DX;
 
 namespace C1.UWP.Core
 {

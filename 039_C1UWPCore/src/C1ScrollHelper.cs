@@ -51,6 +51,12 @@ namespace C1.UWP.Core
             _element.PointerWheelChanged += OnPointerWheelChanged;
         }
 
+        public void FinalizeHelper()
+        {
+            if (_element != null)
+                _element.PointerWheelChanged -= OnPointerWheelChanged;
+        }
+
         [Obsolete("Use FinalizeHelper method instead")]
         public void FinalizeScroll()
         {

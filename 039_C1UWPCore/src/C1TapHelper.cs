@@ -87,6 +87,25 @@ namespace C1.UWP.Core
 			_element.AddHandler(UIElement.PointerCaptureLostEvent, new PointerEventHandler(OnPointerCaptureLost), true);
 		}
 
+		private void FinalizeTap()
+		{
+			if (_element == null)
+				return;
+			_element.RemoveHandler(UIElement.PointerPressedEvent, new PointerEventHandler(OnPointerPressed));
+			_element.RemoveHandler(UIElement.TappedEvent, new TappedEventHandler(OnTapped));
+			_element.RemoveHandler(UIElement.RightTappedEvent, new RightTappedEventHandler(OnRightTapped));
+			_element.RemoveHandler(UIElement.DoubleTappedEvent, new DoubleTappedEventHandler(OnDoubleTapped));
+			_element.PointerPressed -= OnLongPressDown;
+			_element.PointerMoved -= OnLongPressMove;
+			_element.PointerReleased -= OnLongPressUp;
+			_element.PointerCanceled -= OnLongPressCanceled;
+			_element.PointerExited -= OnLongPressExited;
+			_element.RemoveHandler(UIElement.PointerReleasedEvent, new PointerEventHandler(OnPointerReleased));
+			_element.RemoveHandler(UIElement.PointerCanceledEvent, new PointerEventHandler(OnPointerCanceled));
+			_element.RemoveHandler(UIElement.PointerExitedEvent, new PointerEventHandler(OnPointerExited));
+			_element.RemoveHandler(UIElement.PointerCaptureLostEvent, new PointerEventHandler(OnPointerCaptureLost));
+		}
+
 		private void OnPointerPressed(object sender, PointerRoutedEventArgs e)
 		{
 			if (_pointers.IndexOf(e.Pointer.PointerId) == -1)

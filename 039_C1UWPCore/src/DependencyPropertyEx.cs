@@ -10,10 +10,10 @@ namespace C1.UWP.Core
         /// Takes the property name from the expression, so the name follows renames of the CLR
         /// property.
         /// </summary>
-        public static DependencyProperty Register<C, P>(Expression<Func<C, P>> expr, P defaultValue, Action<C, P, P> propertyChanging = null, Action<C, P, P> propertyChanged = null)
+        public static DependencyProperty Register<C, P>(Expression<Func<C, P>> property, P defaultValue, Action<C, P, P> propertyChanging = null, Action<C, P, P> propertyChanged = null)
             where C : DependencyObject
         {
-            var propertyName = expr.GetPropertyPath<C, P>();
+            var propertyName = property.GetPropertyPath<C, P>();
             return Register(propertyName, defaultValue, propertyChanging, propertyChanged);
         }
 
