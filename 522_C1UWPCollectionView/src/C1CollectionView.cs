@@ -20,6 +20,14 @@ namespace C1.UWP.CollectionView
     public class C1CollectionView<T> : C1.CollectionView.C1CollectionView<T>, ICollectionView, IObservableVector<object>
         where T : class
     {
+        /// <summary>
+        /// Wraps the source in the filter, sort and group chain of <see cref="C1.CollectionView.C1CollectionView{T}"/>.
+        /// </summary>
+        public C1CollectionView(IEnumerable source)
+            : base(source)
+        {
+        }
+
         #region WRC
 
         /// <summary>
@@ -97,7 +105,7 @@ namespace C1.UWP.CollectionView
         {
             add
             {
-                return EventRegistrationTokenTable<EventHandler<object>>.GetOrCreateEventRegistrationTokenTable(ref _currentChangedTable).AddEventHandler(value);
+                EventRegistrationTokenTable<EventHandler<object>>.GetOrCreateEventRegistrationTokenTable(ref _currentChangedTable).AddEventHandler(value);
             }
 
             remove
@@ -110,7 +118,7 @@ namespace C1.UWP.CollectionView
         {
             add
             {
-                return EventRegistrationTokenTable<CurrentChangingEventHandler>.GetOrCreateEventRegistrationTokenTable(ref _currentChangingTable).AddEventHandler(value);
+                EventRegistrationTokenTable<CurrentChangingEventHandler>.GetOrCreateEventRegistrationTokenTable(ref _currentChangingTable).AddEventHandler(value);
             }
 
             remove
@@ -132,7 +140,7 @@ namespace C1.UWP.CollectionView
         /// A new CurrentChangingEventArgs is built from the incoming Cancel flag. A cancel set by a
         /// handler on that new object is not copied back to e.
         /// </summary>
-        protected override void OnCurrentChanging(C1.CollectionView.CancelEventArgs e)
+        protected override void OnCurrentChanging(System.ComponentModel.CancelEventArgs e)
         {
             EventRegistrationTokenTable<CurrentChangingEventHandler>.GetOrCreateEventRegistrationTokenTable(ref _currentChangingTable).InvocationList?.Invoke(this, new CurrentChangingEventArgs(e.Cancel));
         }
@@ -234,7 +242,7 @@ namespace C1.UWP.CollectionView
         {
             add
             {
-                return EventRegistrationTokenTable<VectorChangedEventHandler<object>>.GetOrCreateEventRegistrationTokenTable(ref _vectorChangedTable).AddEventHandler(value);
+                EventRegistrationTokenTable<VectorChangedEventHandler<object>>.GetOrCreateEventRegistrationTokenTable(ref _vectorChangedTable).AddEventHandler(value);
             }
 
             remove

@@ -122,7 +122,7 @@ namespace C1.UWP.CollectionView
         /// Raises the <see cref="ICollectionView.CurrentChanging">CurrentChanging</see> event if current item changed
         /// </summary>
         /// <param name="e">Pass CancellableEventArgs.Cancel=true to cancel operation</param>
-        protected override void OnCurrentChanging(CancelEventArgs e)
+        protected override void OnCurrentChanging(System.ComponentModel.CancelEventArgs e)
         {
             // The event args passed to Windows Runtime handlers are built from e.Cancel.
             EventRegistrationTokenTable<CurrentChangingEventHandler>

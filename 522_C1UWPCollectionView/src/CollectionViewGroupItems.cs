@@ -71,7 +71,7 @@ namespace C1.UWP.CollectionView
         {
             add
             {
-                return EventRegistrationTokenTable<VectorChangedEventHandler<object>>.GetOrCreateEventRegistrationTokenTable(ref _vectorChangedTable).AddEventHandler(value);
+                EventRegistrationTokenTable<VectorChangedEventHandler<object>>.GetOrCreateEventRegistrationTokenTable(ref _vectorChangedTable).AddEventHandler(value);
             }
 
             remove
