@@ -572,7 +572,7 @@ namespace C1.Xaml
 
         protected override void OnItemsChanged(object sender, C1ItemsChangedEventArgs args)
         {
-            switch (args.Action)
+            switch ((NotifyCollectionChangedAction)args.Action)
             {
                 // Adding or removing items changes the count, so the table is rebuilt on next use.
                 case NotifyCollectionChangedAction.Add:

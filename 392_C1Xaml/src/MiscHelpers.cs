@@ -91,7 +91,27 @@ namespace C1.Xaml
 
         #endregion
 
-        public static VectorChangedEventArgs AsVectorChanged(NotifyCollectionChangedEventArgs args)
+        /// <summary>
+        /// The collection change that a vector change makes, its item read from the view (a removed item is gone from
+        /// it, so its change carries none).
+        /// </summary>
+        public static NotifyCollectionChangedEventArgs ToNotifyCollectionChanged<T>(this IVectorChangedEventArgs args, System.Collections.Generic.IList<T> view)
+        {
+            int index = (int)args.Index;
+            switch (args.CollectionChange)
+            {
+                case CollectionChange.ItemInserted:
+                    return new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, view[index], index);
+                case CollectionChange.ItemRemoved:
+                    return new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, null, index);
+                case CollectionChange.ItemChanged:
+                    return new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, view[index], null, index);
+            }
+            return new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset);
+        }
+
+
+        public static VectorChangedEventArgs AsVectorChanged(this NotifyCollectionChangedEventArgs args)
         {
             // && binds tighter than ||, so any add or remove of more than one item becomes Reset.
             if (args.NewItems != null && args.NewItems.Count > 1 || args.OldItems != null && args.OldItems.Count > 1)

@@ -550,7 +550,7 @@ namespace C1.Xaml
 		/// </summary>
 		public IList<string> GetTextSymbols(MaskFormat maskFormat, bool promptsAsSpaces)
 		{
-			bool includePrompt = maskFormat == MaskFormat.ExcludeLiterals || maskFormat == MaskFormat.IncludePromptAndLiterals;
+			bool includePrompt = maskFormat == MaskFormat.IncludePrompt || maskFormat == MaskFormat.IncludePromptAndLiterals;
 			bool includeLiteral = maskFormat == MaskFormat.IncludeLiterals || maskFormat == MaskFormat.IncludePromptAndLiterals;
 
 			var result = new List<string>(Tokens.Count);

@@ -9,7 +9,6 @@ using Windows.UI.Xaml.Data;
 using System.Globalization;
 using System.ComponentModel;
 using Windows.UI.Xaml.Input;
-using C1.Xaml.Utilities.Primitives;
 using System.Linq.Expressions;
 using Windows.System;
 
@@ -199,7 +198,7 @@ namespace C1.Xaml
 			{
 				// Dragging the bar focuses the slider itself, while a thumb drag focuses the
 				// thumb. The drag starts from the current LowerValue.
-				Focus();
+				this.Focus();
 				_middleDragValue = LowerValue;
 			};
 			_elementMiddleThumb.DragDelta += (s, e) =>
@@ -213,7 +212,7 @@ namespace C1.Xaml
 			_elementVerticalMiddleThumb.ManipulationMode = Windows.UI.Xaml.Input.ManipulationModes.TranslateX | Windows.UI.Xaml.Input.ManipulationModes.TranslateY;
 			_elementVerticalMiddleThumb.DragStarted += (s, e) =>
 			{
-				Focus();
+				this.Focus();
 				_middleDragValue = LowerValue;
 			};
 			_elementVerticalMiddleThumb.DragDelta += (s, e) =>

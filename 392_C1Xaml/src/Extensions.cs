@@ -1,0 +1,44 @@
+// Joined from the WPF copy (618_C1WPF Extensions.2.cs, C1.WPF.Extensions): the members this assembly calls, on UWP's
+// bindings.
+using System;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Data;
+
+namespace C1.Xaml
+{
+    internal static class Extensions
+    {
+        /// <summary>
+        /// Binds to the property that the expression names on the source.
+        /// </summary>
+        internal static Binding From<T>(this Binding binding, T source, Expression<Func<T, object>> expr, IValueConverter converter = null)
+        {
+            binding.Source = source;
+            binding.Path = new PropertyPath(expr.GetPropertyPath());
+            if (converter != null)
+                binding.Converter = converter;
+            return binding;
+        }
+
+        /// <summary>
+        /// Sets only the path; Source is left as it is.
+        /// </summary>
+        internal static Binding From<T>(this Binding binding, Expression<Func<T, object>> expr)
+        {
+            binding.Path = new PropertyPath(expr.GetPropertyPath());
+            return binding;
+        }
+
+        public static bool ContainsAny<T>(this List<T> list, params T[] values)
+        {
+            foreach (T value in values)
+            {
+                if (list.Contains(value))
+                    return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using System.Linq;
+using C1.Xaml;
+using Xunit;
+
+public class C1XamlTests
+{
+    static TokenizedMask Mask(string mask)
+    {
+        var m = new TokenizedMask();
+        m.UpdateMask(CompositeTextUtils.ConvertToSymbolList(mask), false);
+        return m;
+    }
+
+    static bool Type(TokenizedMask mask, string text)
+    {
+        int position;
+        return mask.ProcessTextChange(0, null, CompositeTextUtils.ConvertToSymbolList(text), 0, false, out position);
+    }
+
+    static string Text(TokenizedMask mask, MaskFormat format) => string.Concat(mask.GetTextSymbols(format));
+
+    // The masked input's engine (what C1MaskedTextBox runs): typed digits fill the prompts around the literal, and the
+    // text reads back in each mask format.
+    [Fact]
+    public void MaskFillsPromptsAndFormats()
+    {
+        var mask = Mask("000-0000");
+        Assert.True(Type(mask, "12"));
+        Assert.False(mask.GetIsValid());
+        Assert.Equal("12_-____", Text(mask, MaskFormat.IncludePromptAndLiterals));
+        Assert.Equal("12_____", Text(mask, MaskFormat.IncludePrompt));
+        Assert.Equal("12-", Text(mask, MaskFormat.IncludeLiterals));
+        Assert.Equal("12", Text(mask, MaskFormat.ExcludePromptAndLiterals));
+
+        mask = Mask("000-0000");
+        Assert.True(Type(mask, "1234567"));
+        Assert.True(mask.GetIsValid());
+        Assert.Equal("123-4567", Text(mask, MaskFormat.IncludePromptAndLiterals));
+    }
+
+    // A character that its prompt does not take is dropped; the next one goes on into the same prompt.
+    [Fact]
+    public void MaskDropsWhatItsPromptDoesNotTake()
+    {
+        var mask = Mask("LL00");
+        Assert.True(Type(mask, "A1B2"));
+        Assert.Equal("AB2_", Text(mask, MaskFormat.IncludePromptAndLiterals));
+        Assert.False(mask.GetIsValid());
+    }
+
+    // With AutoConvert, a full-width digit typed into a half-width digit prompt is converted.
+    [Fact]
+    public void MaskAutoConvertsFullWidthDigits()
+    {
+        var mask = Mask("00");
+        mask.AutoConvert = true;
+        Assert.True(Type(mask, "１2"));
+        Assert.Equal("12", Text(mask, MaskFormat.IncludePromptAndLiterals));
+    }
+
+    // Kana fold to one key whatever their form: half-width with its sound mark, full-width katakana, small kana.
+    [Fact]
+    public void KanaFoldToOneKey()
+    {
+        Assert.Equal('が', new KanaConvertedCharSet('ｶ', 'ﾞ').Key);
+        Assert.Equal('が', new KanaConvertedCharSet('ガ').Key);
+        Assert.Equal('あ', new KanaConvertedCharSet('ァ').Key);
+        // A half-width kana and a mark that does not join it: only the kana is kept.
+        Assert.Equal(new[] { 'ｱ' }, new KanaConvertedCharSet('ｱ', 'ﾞ').Seed);
+    }
+
+    // The selection set keeps integers as ranges: adding joins neighbours, removing splits a range.
+    [Fact]
+    public void OrderedSetJoinsAndSplitsRanges()
+    {
+        var set = new C1OrderedSet();
+        set.Add(1);
+        set.Add(2);
+        set.AddRange(3, 5);
+        set.Add(9);
+        Assert.Equal(new[] { 1, 2, 3, 4, 5, 9 }, set.ToArray());
+        Assert.Equal(9, set[5]);
+        Assert.True(set.RemoveRange(2, 3));
+        Assert.Equal(new[] { 1, 4, 5, 9 }, set.ToArray());
+        Assert.False(set.Contains(3));
+    }
+}
