@@ -1,3 +1,4 @@
+using C1.ComponentModel;
 using System;
 using System.ComponentModel;
 using System.Globalization;
