@@ -1,5 +1,5 @@
 using System;
-using C1.C1Zip;
+using C1.Zip;
 using System.IO;
 using System.Text;
 using System.Collections.Generic;

@@ -566,9 +566,9 @@ namespace C1.Xaml.SpellChecker
         }
 
         /// <summary>
-        /// checkSpelling is not used here. Every refresh just raises DictionaryChanged.
+        /// dictChanged is not used here. Every refresh just raises DictionaryChanged.
         /// </summary>
-        internal void RefreshAllMonitors(bool checkSpelling)
+        internal void RefreshAllMonitors(bool dictChanged)
         {
             OnDictionaryChanged(EventArgs.Empty);
         }

@@ -96,7 +96,7 @@ namespace C1.Xaml.SpellChecker
                     {
                         // The stream is read through the compressed reader, matching the writer
                         // used in SaveToIsolatedStorageAsync.
-                        var zstm = new C1.C1Zip.C1ZStreamReader(stream);
+                        var zstm = new C1.Zip.C1ZStreamReader(stream);
                         Load(zstm);
                     }
                 }
@@ -118,7 +118,7 @@ namespace C1.Xaml.SpellChecker
                 {
                     using (var stream = await file.OpenStreamForWriteAsync())
                     {
-                        var zstm = new C1.C1Zip.C1ZStreamWriter(stream);
+                        var zstm = new C1.Zip.C1ZStreamWriter(stream);
                         Save(zstm);
                     }
                 }
