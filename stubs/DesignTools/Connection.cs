@@ -36,6 +36,8 @@ namespace Microsoft.DotNet.DesignTools.Protocol
 
         public IReadOnlyCollection<string> EndpointNames => _endpoints.Keys;
 
+        public IEnumerable<Endpoint> Endpoints => _endpoints.Values;
+
         public TEndpoint GetEndpoint<TEndpoint>() where TEndpoint : Endpoint
             => _endpoints.Values.OfType<TEndpoint>().Single();
 

@@ -256,6 +256,8 @@ namespace Microsoft.DotNet.DesignTools.Protocol.DataPipe
 
         public void WriteObject(string name, object value)
         {
+            if (value is IRemoteObject remote)
+                value = remote.Target;
             if (value == null) { Begin(name, EntryKind.Null); return; }
             Begin(name, EntryKind.Object).Write(_objects.GetHandle(value));
         }
