@@ -1,0 +1,66 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Linq;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using C1.Win.Design.Client.Editors.Themes;
+using C1.Win.Design.Protocol.Endpoints.Themes;
+using Microsoft.DotNet.DesignTools.Client;
+using Microsoft.DotNet.DesignTools.Client.Proxies;
+using Microsoft.DotNet.DesignTools.Protocol;
+
+namespace Examples
+{
+    /// <summary>
+    /// 067_C1: the design client's theme property editor edits a component's theme: it asks the design server (a
+    /// handler in this process) for the theme names through the protocol, shows them in its drop-down list, and the
+    /// example, playing the property grid's drop-down host, picks one.
+    /// </summary>
+    public static class DesignClient
+    {
+        sealed class DropDownHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                var list = (ThemeListBox)control;
+                Console.WriteLine("the drop-down shows: " + string.Join(" | ", list.Items.Cast<object>().Select(i => i.GetType().GetProperty("ThemeName").GetValue(i))));
+                Console.WriteLine("selected: " + list.SelectedThemeName);
+                list.SelectedIndex = list.Items.Count - 1;
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        sealed class Context : ITypeDescriptorContext
+        {
+            public IDesignerHost Host;
+            public object Instance { get; set; }
+            public PropertyDescriptor PropertyDescriptor => null;
+            public IContainer Container => Host.Container;
+            public object GetService(Type serviceType) => serviceType == typeof(IDesignerHost) ? Host : null;
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+        }
+
+        public static void Run(string[] args)
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetThemeNamesEndpoint).Assembly });
+            connection.RegisterHandler<GetThemeNamesRequest, GetThemeNamesResponse>("Themes/GetThemeNames", r =>
+            {
+                Console.WriteLine("server: theme names asked for " + r.Instance.GetType().Name);
+                return new GetThemeNamesResponse(new[] { "Office2016Colorful", "VS2013Light" }, new[] { "Corporate" },
+                    "(none)", "(default)", "Built-in themes", "Custom themes");
+            });
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var button = host.CreateComponent(typeof(Button), "button1");
+                var context = new Context { Host = host, Instance = new ObjectProxy(new InProcessClient(connection), button) };
+                var value = new ThemePropertyEditor().EditValue(context, new DropDownHost(), "VS2013Light");
+                Console.WriteLine("the editor returns: " + value);
+            }
+        }
+    }
+}
