@@ -7,7 +7,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Reflection;
+using Microsoft.DotNet.DesignTools.Client.Proxies;
 using Microsoft.DotNet.DesignTools.Protocol;
+using Microsoft.DotNet.DesignTools.Protocol.Types;
 using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
 using Microsoft.DotNet.DesignTools.Protocol.Values;
 
@@ -26,11 +28,51 @@ namespace Microsoft.DotNet.DesignTools.Client
     public sealed class InProcessClient : IDesignToolsClient
     {
         private readonly InProcessConnection _connection;
-        private readonly MethodInfo _send = typeof(InProcessConnection).GetMethod(nameof(InProcessConnection.SendRequest));
+        private readonly MethodInfo _send = typeof(InProcessConnection).GetMethods()
+            .Single(m => m.Name == nameof(InProcessConnection.SendRequest) && m.GetParameters().Length == 3);
 
-        public InProcessClient(InProcessConnection connection)
+        private readonly Dictionary<object, ObjectProxy> _proxies = new Dictionary<object, ObjectProxy>();
+        private readonly List<ProxyAspectFactory> _aspectFactories = new List<ProxyAspectFactory>();
+
+        /// <summary>The aspect factories are those that the client assemblies export ([ExportProxyAspectFactory]).</summary>
+        public InProcessClient(InProcessConnection connection, params Assembly[] clientAssemblies)
         {
             _connection = connection ?? throw new ArgumentNullException(nameof(connection));
+            if (clientAssemblies.Length > 0)
+                using (var container = new System.Composition.Hosting.ContainerConfiguration().WithAssemblies(clientAssemblies).CreateContainer())
+                    _aspectFactories.AddRange(container.GetExports<ProxyAspectFactory>());
+            connection.NotificationSent += OnNotification;
+            Current = this;
+        }
+
+        /// <summary>The client made last: the one proxies are made by where a call names no client.</summary>
+        public static InProcessClient Current { get; private set; }
+
+        /// <summary>The proxy of a server object (one per object); values cross as they are.</summary>
+        public object Wrap(object value)
+        {
+            if (value == null || value is ObjectProxy || value is string || value is Enum || value.GetType().IsPrimitive
+                || value is decimal || value is DateTime)
+                return value;
+            return GetProxy(value);
+        }
+
+        public ObjectProxy GetProxy(object target)
+        {
+            if (_proxies.TryGetValue(target, out ObjectProxy proxy))
+                return proxy;
+            proxy = target is System.Windows.Forms.Control control ? new ControlProxy(this, control)
+                : target is IComponent component ? new ComponentProxy(this, component)
+                : new ObjectProxy(this, target);
+            _proxies[target] = proxy;
+            proxy.SetAspects(_aspectFactories.Select(f => f.TryCreate(proxy)).Where(a => a != null).ToList());
+            return proxy;
+        }
+
+        private void OnNotification(object target, string name, Protocol.Notifications.NotificationData data)
+        {
+            if (target != null && _proxies.TryGetValue(target, out ObjectProxy proxy))
+                proxy.Notify(name, data);
         }
 
         public ValueSerialization ValueSerialization => ValueSerialization.Default;
@@ -42,7 +84,7 @@ namespace Microsoft.DotNet.DesignTools.Client
             try
             {
                 return (TResponse)_send.MakeGenericMethod(endpoint.RequestType, endpoint.ResponseType)
-                    .Invoke(_connection, new object[] { endpoint.Name, request });
+                    .Invoke(_connection, new object[] { endpoint.Name, request, (Func<object, object>)Wrap });
             }
             catch (TargetInvocationException e) when (e.InnerException != null)
             {
@@ -65,10 +107,14 @@ namespace Microsoft.DotNet.DesignTools.Client.Proxies
 {
     /// <summary>
     /// Names an object of the design server in the client. The server stands in this process, so the proxy holds the
-    /// object itself, and the pipe hands the server that object.
+    /// object itself, and the pipe hands the server that object. Its aspects (the client's own code for the object's
+    /// type) are made by the exported aspect factories that support it.
     /// </summary>
     public class ObjectProxy : IRemoteObject
     {
+        private readonly Dictionary<string, List<Delegate>> _handlers = new Dictionary<string, List<Delegate>>();
+        private List<ProxyAspect> _aspects;
+
         public ObjectProxy(IDesignToolsClient client, object target)
         {
             Client = client;
@@ -77,7 +123,121 @@ namespace Microsoft.DotNet.DesignTools.Client.Proxies
 
         public IDesignToolsClient Client { get; }
         public object Target { get; }
+        public TypeIdentity TypeIdentity => TypeIdentity.From(Target.GetType());
+        public TypeIdentity GetTypeIdentity() => TypeIdentity;
+
+        public event EventHandler Disposed;
+
+        public object GetPropertyValue(string name)
+        {
+            var property = TypeDescriptor.GetProperties(Target)[name]
+                ?? throw new ArgumentException($"{Target.GetType().Name} has no property {name}.", nameof(name));
+            return Wrap(property.GetValue(Target));
+        }
+
+        public T GetPropertyValue<T>(string name) => (T)GetPropertyValue(name);
+
+        public object GetData(string name) => GetPropertyValue(name);
+
+        private object Wrap(object value) => Client is InProcessClient c ? c.Wrap(value) : value;
+
+        public void AddHandler(string notificationName, Delegate handler)
+        {
+            if (!_handlers.TryGetValue(notificationName, out List<Delegate> list))
+                _handlers[notificationName] = list = new List<Delegate>();
+            list.Add(handler);
+        }
+
+        public void RemoveHandler(string notificationName, Delegate handler)
+        {
+            if (_handlers.TryGetValue(notificationName, out List<Delegate> list))
+                list.Remove(handler);
+        }
+
+        internal void Notify(string notificationName, object data)
+        {
+            if (_handlers.TryGetValue(notificationName, out List<Delegate> list))
+                foreach (var handler in list.ToArray())
+                    handler.DynamicInvoke(this, notificationName, data);
+        }
+
+        internal void SetAspects(List<ProxyAspect> aspects) => _aspects = aspects;
+
+        public bool TryGetAspect<TAspect>(out TAspect aspect) where TAspect : class
+        {
+            aspect = _aspects?.OfType<TAspect>().FirstOrDefault();
+            return aspect != null;
+        }
+
+        public TAspect GetAspect<TAspect>() where TAspect : class
+            => TryGetAspect(out TAspect aspect) ? aspect : null;
+
+        public void Dispose() => Disposed?.Invoke(this, EventArgs.Empty);
+
+        public override string ToString() => Target.ToString();
     }
+
+    public class ComponentProxy : ObjectProxy
+    {
+        public ComponentProxy(IDesignToolsClient client, IComponent target) : base(client, target) { }
+        public ISite Site => ((IComponent)Target).Site;
+    }
+
+    public class ControlProxy : ComponentProxy
+    {
+        public ControlProxy(IDesignToolsClient client, System.Windows.Forms.Control target) : base(client, target) { }
+    }
+
+    public static class ObjectProxyExtensions
+    {
+        public static ObjectProxy ToObjectProxy(this object value)
+            => value as ObjectProxy ?? (value == null ? null : InProcessClient.Current?.GetProxy(value));
+        public static ComponentProxy ToComponentProxy(this object value) => value.ToObjectProxy() as ComponentProxy;
+        public static ObjectProxy ToProxy(this object value) => value.ToObjectProxy();
+    }
+
+    /// <summary>The client's code for the proxies of some type.</summary>
+    public abstract class ProxyAspect
+    {
+        internal abstract bool Supports(ObjectProxy proxy);
+    }
+
+    public abstract class ProxyAspect<TProxy> : ProxyAspect where TProxy : ObjectProxy
+    {
+        protected ProxyAspect(TProxy proxy) { Proxy = proxy; }
+
+        public TProxy Proxy { get; }
+
+        internal override bool Supports(ObjectProxy proxy) => true;
+
+        /// <summary>Makes the aspect for the proxies it supports.</summary>
+        public abstract class Factory<TAspect> : ProxyAspectFactory where TAspect : ProxyAspect<TProxy>
+        {
+            protected abstract TAspect CreateProxyAspect(TProxy proxy);
+            protected virtual bool SupportsProxy(TProxy proxy) => true;
+
+            internal override ProxyAspect TryCreate(ObjectProxy proxy)
+                => proxy is TProxy p && SupportsProxy(p) ? CreateProxyAspect(p) : null;
+        }
+    }
+
+    public abstract class ProxyAspectFactory
+    {
+        internal abstract ProxyAspect TryCreate(ObjectProxy proxy);
+    }
+
+    /// <summary>Exports an aspect factory, so that the client finds it through composition.</summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
+    public sealed class ExportProxyAspectFactoryAttribute : System.Composition.ExportAttribute
+    {
+        public ExportProxyAspectFactoryAttribute() : base(typeof(ProxyAspectFactory)) { }
+    }
+}
+
+namespace Microsoft.DotNet.DesignTools.Client.Notifications
+{
+    public delegate void NotificationHandler<TData>(object sender, string name, TData data)
+        where TData : Microsoft.DotNet.DesignTools.Protocol.Notifications.NotificationData;
 }
 
 namespace Microsoft.DotNet.DesignTools.Protocol

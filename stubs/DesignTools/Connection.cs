@@ -54,6 +54,12 @@ namespace Microsoft.DotNet.DesignTools.Protocol
         public TResponse SendRequest<TRequest, TResponse>(string endpointName, TRequest request)
             where TRequest : Request
             where TResponse : Response
+            => SendRequest<TRequest, TResponse>(endpointName, request, null);
+
+        /// <summary>Sends a request; the client sees the objects of the answer through <paramref name="wrapObject"/>.</summary>
+        public TResponse SendRequest<TRequest, TResponse>(string endpointName, TRequest request, Func<object, object> wrapObject)
+            where TRequest : Request
+            where TResponse : Response
         {
             if (!_endpoints.TryGetValue(endpointName, out Endpoint endpoint))
                 throw new InvalidOperationException($"No endpoint is named '{endpointName}'.");
@@ -62,7 +68,17 @@ namespace Microsoft.DotNet.DesignTools.Protocol
 
             var received = endpoint.ReadRequest(new DataPipeReader(DataPipeWriter.Serialize(request, _objects), _objects));
             var response = handler(received);
-            return (TResponse)endpoint.ReadResponse(new DataPipeReader(DataPipeWriter.Serialize(response, _objects), _objects));
+            return (TResponse)endpoint.ReadResponse(new DataPipeReader(DataPipeWriter.Serialize(response, _objects), _objects, wrapObject));
+        }
+
+        /// <summary>Raised when the server sends a notification, with the object it concerns and the data as read back.</summary>
+        public event Action<object, string, Notifications.NotificationData> NotificationSent;
+
+        /// <summary>The server's side of a notification: its data crosses the pipe to the client's handlers.</summary>
+        public void SendNotification(object target, Notifications.Notification notification, Notifications.NotificationData data)
+        {
+            var read = notification.ReadData(new DataPipeReader(DataPipeWriter.Serialize(data, _objects), _objects));
+            NotificationSent?.Invoke(target, notification.Name, read);
         }
     }
 }

@@ -302,15 +302,19 @@ namespace Microsoft.DotNet.DesignTools.Protocol.DataPipe
         private readonly BinaryReader _reader;
         private readonly Stream _stream;
         private readonly ObjectTable _objects;
+        private readonly Func<object, object> _wrapObject;
 
-        public DataPipeReader(Stream stream, ObjectTable objects = null)
+        /// <param name="wrapObject">what the reading end sees for an object of the other end (its proxy); none: the object</param>
+        public DataPipeReader(Stream stream, ObjectTable objects = null, Func<object, object> wrapObject = null)
         {
             _stream = stream;
             _reader = new BinaryReader(stream, System.Text.Encoding.UTF8, leaveOpen: true);
             _objects = objects ?? ObjectTable.Shared;
+            _wrapObject = wrapObject;
         }
 
-        public DataPipeReader(byte[] bytes, ObjectTable objects = null) : this(new MemoryStream(bytes), objects) { }
+        public DataPipeReader(byte[] bytes, ObjectTable objects = null, Func<object, object> wrapObject = null)
+            : this(new MemoryStream(bytes), objects, wrapObject) { }
 
         /// <summary>Whether an entry under this name comes next (any entry, for an unnamed read).</summary>
         private bool Has(string name)
@@ -360,7 +364,7 @@ namespace Microsoft.DotNet.DesignTools.Protocol.DataPipe
                 return null;
             Expect(kind, expected, name);
             int length = _reader.ReadInt32();
-            return new DataPipeReader(_reader.ReadBytes(length), _objects);
+            return new DataPipeReader(_reader.ReadBytes(length), _objects, _wrapObject);
         }
 
         public string ReadString(string name) => Read(name, EntryKind.String, r => r.ReadString(), true);
@@ -418,10 +422,18 @@ namespace Microsoft.DotNet.DesignTools.Protocol.DataPipe
                 return new TypeIdentity(fullName, assembly.Length == 0 ? null : assembly);
             }, true);
 
-        public object ReadObject(string name) => Read(name, EntryKind.Object, r => _objects.GetObject(r.ReadInt32()), true);
+        public object ReadObject(string name)
+        {
+            var value = Read(name, EntryKind.Object, r => _objects.GetObject(r.ReadInt32()), true);
+            return _wrapObject == null ? value : _wrapObject(value);
+        }
         public object ReadObject() => ReadObject(null);
         public object ReadObjectOrNull(string name) => Has(name) ? ReadObject(name) : null;
-        public IComponent ReadComponent(string name) => (IComponent)ReadObject(name);
+        public IComponent ReadComponent(string name)
+        {
+            var value = ReadObject(name);
+            return value is IRemoteObject remote && !(value is IComponent) ? (IComponent)remote.Target : (IComponent)value;
+        }
         public IComponent ReadComponentOrNull(string name) => Has(name) ? ReadComponent(name) : null;
 
         public T ReadDataPipeObject<T>(string name) where T : IDataPipeObject, new()

@@ -5,7 +5,10 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using C1.Win.Design.Client.Editors.Themes;
+using System.Collections.Generic;
+using C1.Win.Design.Protocol.Endpoints.Sizer;
 using C1.Win.Design.Protocol.Endpoints.Themes;
+using C1.Win.Design.Protocol.Notifications.Sizer;
 using Microsoft.DotNet.DesignTools.Client;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using Microsoft.DotNet.DesignTools.Protocol;
@@ -78,6 +81,68 @@ namespace NetFx.Tests
                 // without a proxy of a server object the editor sends nothing and keeps the value
                 context.Instance = controller;
                 Assert.Equal("VS2013Dark", new ThemePropertyEditor().EditValue(context, service, "VS2013Dark"));
+            }
+        }
+
+        // The server asks for the sizer's grid editor: the control's aspect opens the editor, which reads the grid's
+        // rows and columns from the server through the protocol, lists them, and inserts a row through it.
+        [Fact]
+        public void The_sizer_grid_editor_opens_on_the_server_notice_and_edits_the_grid_through_the_protocol()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetRowsEndpoint).Assembly });
+            var rows = new List<Band> { new Band { Size = 30 }, new Band { Size = 50, IsFixedSize = true } };
+            var cols = new List<Band> { new Band { Size = 100 } };
+            var selected = new List<int>();
+            connection.RegisterHandler<GetRowsRequest, GetRowsResponse>("Sizer/GetRows", r => new GetRowsResponse(rows.ToArray()));
+            connection.RegisterHandler<GetColsRequest, GetColsResponse>("Sizer/GetCols", r => new GetColsResponse(cols.ToArray()));
+            connection.RegisterHandler<SetSelectedObjectsRequest, SetSelectedObjectsResponse>("Sizer/SetSelectedObjects", r =>
+            {
+                selected.Clear();
+                if (r.IsRows) selected.AddRange(r.SelectedIndexes);
+                return SetSelectedObjectsResponse.Empty;
+            });
+            connection.RegisterHandler<InsertRowRequest, InsertRowResponse>("Sizer/InsertRow", r =>
+            {
+                rows.Insert(r.Param, new Band { Size = rows[r.Param].Size });
+                return InsertRowResponse.Empty;
+            });
+            object updated = null;
+            connection.RegisterHandler<UpdateGridRequest, UpdateGridResponse>("Sizer/UpdateGrid", r =>
+            {
+                updated = r.Instance;
+                return UpdateGridResponse.Empty;
+            });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            using (var sizer = new Panel())
+            {
+                client.GetProxy(sizer);
+                string[] before = null, after = null;
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "GridEditorForm");
+                    if (form == null) return;
+                    timer.Stop();
+                    var list = (ListBox)form.Controls.Find("_listRows", true).Single();
+                    before = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                    list.ClearSelected();
+                    list.SelectedIndex = 1;
+                    ((Button)form.Controls.Find("_btnInsert", true).Single()).PerformClick();
+                    after = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                    form.Close();
+                };
+                timer.Start();
+                connection.SendNotification(sizer, new GridEditorNotification(), new GridEditorNotification.Data(
+                    "Insert", "Delete", "Even", "Clear", "Auto", "Add", "", "", "", "", "", "", "OK",
+                    "Row", "Rows", "Column", "Columns", "Grid editor", "Clear all?"));
+                timer.Dispose();
+
+                Assert.Equal(2, before.Length);
+                Assert.Equal(3, after.Length);
+                Assert.Equal(new[] { 30, 50, 50 }, rows.Select(b => b.Size));
+                Assert.Contains(1, selected);
+                // closing the editor asks the server to lay out the grid anew
+                Assert.Same(sizer, updated);
             }
         }
     }
