@@ -65,7 +65,12 @@ namespace Microsoft.DotNet.DesignTools.Client
                 : target is IComponent component ? new ComponentProxy(this, component)
                 : new ObjectProxy(this, target);
             _proxies[target] = proxy;
-            proxy.SetAspects(_aspectFactories.Select(f => f.TryCreate(proxy)).Where(a => a != null).ToList());
+            var aspects = _aspectFactories.Select(f => f.TryCreate(proxy)).Where(a => a != null).ToList();
+            if (target is System.Drawing.Image)
+                aspects.Add(new Proxies.Aspects.ImageAspect(proxy));
+            if (target is System.Drawing.Font)
+                aspects.Add(new Proxies.Aspects.FontAspect(proxy));
+            proxy.SetAspects(aspects);
             return proxy;
         }
 
@@ -231,6 +236,23 @@ namespace Microsoft.DotNet.DesignTools.Client.Proxies
     public sealed class ExportProxyAspectFactoryAttribute : System.Composition.ExportAttribute
     {
         public ExportProxyAspectFactoryAttribute() : base(typeof(ProxyAspectFactory)) { }
+    }
+}
+
+namespace Microsoft.DotNet.DesignTools.Client.Proxies.Aspects
+{
+    /// <summary>The client's view of a server image: the image itself, the server standing in this process.</summary>
+    public sealed class ImageAspect : ProxyAspect<ObjectProxy>
+    {
+        public ImageAspect(ObjectProxy proxy) : base(proxy) { }
+        public System.Drawing.Image AsImage() => Proxy.Target as System.Drawing.Image;
+    }
+
+    /// <summary>The client's view of a server font.</summary>
+    public sealed class FontAspect : ProxyAspect<ObjectProxy>
+    {
+        public FontAspect(ObjectProxy proxy) : base(proxy) { }
+        public System.Drawing.Font AsFont() => Proxy.Target as System.Drawing.Font;
     }
 }
 

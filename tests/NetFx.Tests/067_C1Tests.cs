@@ -6,7 +6,9 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using C1.Win.Design.Client.Editors.Themes;
 using System.Collections.Generic;
+using C1.Win.Design.Protocol.Endpoints.DataFilter;
 using C1.Win.Design.Protocol.Endpoints.Sizer;
+using C1.Win.Design.Protocol.Notifications.DataFilter;
 using C1.Win.Design.Protocol.Endpoints.Themes;
 using C1.Win.Design.Protocol.Notifications.Sizer;
 using Microsoft.DotNet.DesignTools.Client;
@@ -143,6 +145,44 @@ namespace NetFx.Tests
                 Assert.Contains(1, selected);
                 // closing the editor asks the server to lay out the grid anew
                 Assert.Same(sizer, updated);
+            }
+        }
+
+        // The server asks the data filter's client to generate filters: the user confirms in a message box, and the
+        // client's request goes back to the server's endpoint for the control; "No" sends nothing.
+        [Fact]
+        public void The_data_filter_asks_before_it_has_the_server_generate_filters()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GenerateFiltersEndpoint).Assembly });
+            var generated = new List<object>();
+            connection.RegisterHandler<GenerateFiltersRequest, GenerateFiltersResponse>("DataFilter/GenerateFilters", r =>
+            {
+                generated.Add(r.Component);
+                return GenerateFiltersResponse.Empty;
+            });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            using (var filter = new Panel())
+            {
+                client.GetProxy(filter);
+                foreach (var answer in new[] { "Yes", "No" })
+                {
+                    string shown = null;
+                    var timer = new Timer { Interval = 200 };
+                    timer.Tick += (s, e) =>
+                    {
+                        var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Data filter");
+                        if (box == null) return;
+                        timer.Stop();
+                        shown = string.Join("|", box.Controls.Cast<Control>().Select(c => c.Text));
+                        box.Controls.OfType<Button>().Single(b => b.Text.Replace("&", "") == answer).PerformClick();
+                    };
+                    timer.Start();
+                    connection.SendNotification(filter, new GenerateFiltersNotification(),
+                        new GenerateFiltersNotification.Data("Generate the filters from the data source?", "Data filter", true));
+                    timer.Dispose();
+                    Assert.NotNull(shown);
+                }
+                Assert.Equal(new object[] { filter }, generated);
             }
         }
     }
