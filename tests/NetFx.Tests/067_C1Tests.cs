@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using C1.Win.Design.Client.Editors.Themes;
 using System.Collections.Generic;
+using C1.Win.Design.Protocol.Endpoints.Calendar;
 using C1.Win.Design.Protocol.Endpoints.DataFilter;
 using C1.Win.Design.Protocol.Endpoints.Sizer;
 using C1.Win.Design.Protocol.Notifications.DataFilter;
@@ -184,6 +185,55 @@ namespace NetFx.Tests
                 }
                 Assert.Equal(new object[] { filter }, generated);
             }
+        }
+
+        sealed class CheckListHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string[] Shown;
+            public int[] Checked;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                var list = (CheckedListBox)control;
+                Shown = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                Checked = list.CheckedIndices.Cast<int>().ToArray();
+                list.SetItemChecked(6, true);
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The calendar's work days editor lists the server's week days with the work days checked, and the server
+        // makes the new value from the days checked in the list.
+        [Fact]
+        public void The_work_days_editor_lists_the_server_days_and_has_it_make_the_new_value()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetWorkDaysEndpoint).Assembly });
+            var week = Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().ToArray();
+            connection.RegisterHandler<GetWorkDaysRequest, GetWorkDaysResponse>("Calendar/GetWorkDays", r =>
+            {
+                var days = (DayOfWeek[])r.Value;
+                return new GetWorkDaysResponse(week.Select(d => (object)d.ToString()).ToArray(),
+                    Enumerable.Range(0, 7).Where(i => days.Contains(week[i])).ToArray());
+            });
+            connection.RegisterHandler<CreateWorkDaysRequest, CreateWorkDaysResponse>("Calendar/CreateWorkDays",
+                r => new CreateWorkDaysResponse(r.CheckedIndices.Select(i => week[i]).ToArray()));
+            var client = new InProcessClient(connection);
+            var calendar = new Panel();
+            var context = new Context { Instance = client.GetProxy(calendar) };
+            var host = new CheckListHost();
+            var weekdays = new[] { DayOfWeek.Monday, DayOfWeek.Tuesday, DayOfWeek.Wednesday, DayOfWeek.Thursday, DayOfWeek.Friday };
+
+            // the editor is internal: Visual Studio makes it by the name its routing gives
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                typeof(ThemePropertyEditor).Assembly.GetType("C1.Win.Design.Client.Editors.Calendar.WorkDaysEditor"), true);
+            var result = editor.EditValue(context, host, weekdays);
+
+            Assert.Equal(week.Select(d => d.ToString()), host.Shown);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, host.Checked);
+            // the new value stays on the server; the client holds its proxy
+            Assert.Equal(new[] { DayOfWeek.Monday, DayOfWeek.Tuesday, DayOfWeek.Wednesday, DayOfWeek.Thursday, DayOfWeek.Friday, DayOfWeek.Saturday },
+                (DayOfWeek[])((ObjectProxy)result).Target);
         }
     }
 }
