@@ -1,0 +1,239 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Linq;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using C1.Win.Design.Client.Editors.Themes;
+using System.Collections.Generic;
+using C1.Win.Design.Protocol.Endpoints.Calendar;
+using C1.Win.Design.Protocol.Endpoints.DataFilter;
+using C1.Win.Design.Protocol.Endpoints.Sizer;
+using C1.Win.Design.Protocol.Notifications.DataFilter;
+using C1.Win.Design.Protocol.Endpoints.Themes;
+using C1.Win.Design.Protocol.Notifications.Sizer;
+using Microsoft.DotNet.DesignTools.Client;
+using Microsoft.DotNet.DesignTools.Client.Proxies;
+using Microsoft.DotNet.DesignTools.Protocol;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class DesignClientTests
+    {
+        // Plays the drop-down host of Visual Studio's property grid: it records what the editor shows and picks a theme.
+        sealed class EditorService : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string[] Shown;
+            public string Preselected;
+            public string Pick;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                var list = (ThemeListBox)control;
+                Shown = list.Items.Cast<object>().Select(i => i.GetType().GetProperty("ThemeName").GetValue(i) as string).ToArray();
+                Preselected = list.SelectedThemeName;
+                list.SelectedThemeName = Pick;
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        sealed class Context : ITypeDescriptorContext
+        {
+            public IDesignerHost Host;
+            public object Instance { get; set; }
+            public PropertyDescriptor PropertyDescriptor { get; set; }
+            public IContainer Container => Host.Container;
+            public object GetService(Type serviceType) => serviceType == typeof(IDesignerHost) ? Host : null;
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+        }
+
+        // The theme property editor asks the design server for the theme names through the protocol, shows them in
+        // its list and returns the one picked.
+        [Fact]
+        public void The_theme_editor_shows_the_server_answer_and_returns_the_pick()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetThemeNamesEndpoint).Assembly });
+            var controller = new Component();
+            object asked = null;
+            connection.RegisterHandler<GetThemeNamesRequest, GetThemeNamesResponse>("Themes/GetThemeNames", r =>
+            {
+                asked = r.Instance;
+                return new GetThemeNamesResponse(new[] { "Office2016Black", "VS2013Dark" }, new[] { "Mine" },
+                    "(none)", "(default)", "Built-in themes", "Custom themes");
+            });
+            var client = new InProcessClient(connection);
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var context = new Context
+                {
+                    Host = (IDesignerHost)surface.GetService(typeof(IDesignerHost)),
+                    Instance = new ObjectProxy(client, controller),
+                    PropertyDescriptor = TypeDescriptor.GetProperties(typeof(Control))["Name"],
+                };
+                var service = new EditorService { Pick = "Mine" };
+                var result = new ThemePropertyEditor().EditValue(context, service, "VS2013Dark");
+
+                Assert.Same(controller, asked);
+                Assert.Equal(new[] { "(none)", "(default)", "Office2016Black", "VS2013Dark", "Mine" }, service.Shown);
+                Assert.Equal("VS2013Dark", service.Preselected);
+                Assert.Equal("Mine", result);
+
+                // without a proxy of a server object the editor sends nothing and keeps the value
+                context.Instance = controller;
+                Assert.Equal("VS2013Dark", new ThemePropertyEditor().EditValue(context, service, "VS2013Dark"));
+            }
+        }
+
+        // The server asks for the sizer's grid editor: the control's aspect opens the editor, which reads the grid's
+        // rows and columns from the server through the protocol, lists them, and inserts a row through it.
+        [Fact]
+        public void The_sizer_grid_editor_opens_on_the_server_notice_and_edits_the_grid_through_the_protocol()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetRowsEndpoint).Assembly });
+            var rows = new List<Band> { new Band { Size = 30 }, new Band { Size = 50, IsFixedSize = true } };
+            var cols = new List<Band> { new Band { Size = 100 } };
+            var selected = new List<int>();
+            connection.RegisterHandler<GetRowsRequest, GetRowsResponse>("Sizer/GetRows", r => new GetRowsResponse(rows.ToArray()));
+            connection.RegisterHandler<GetColsRequest, GetColsResponse>("Sizer/GetCols", r => new GetColsResponse(cols.ToArray()));
+            connection.RegisterHandler<SetSelectedObjectsRequest, SetSelectedObjectsResponse>("Sizer/SetSelectedObjects", r =>
+            {
+                selected.Clear();
+                if (r.IsRows) selected.AddRange(r.SelectedIndexes);
+                return SetSelectedObjectsResponse.Empty;
+            });
+            connection.RegisterHandler<InsertRowRequest, InsertRowResponse>("Sizer/InsertRow", r =>
+            {
+                rows.Insert(r.Param, new Band { Size = rows[r.Param].Size });
+                return InsertRowResponse.Empty;
+            });
+            object updated = null;
+            connection.RegisterHandler<UpdateGridRequest, UpdateGridResponse>("Sizer/UpdateGrid", r =>
+            {
+                updated = r.Instance;
+                return UpdateGridResponse.Empty;
+            });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            using (var sizer = new Panel())
+            {
+                client.GetProxy(sizer);
+                string[] before = null, after = null;
+                var timer = new Timer { Interval = 200 };
+                timer.Tick += (s, e) =>
+                {
+                    var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "GridEditorForm");
+                    if (form == null) return;
+                    timer.Stop();
+                    var list = (ListBox)form.Controls.Find("_listRows", true).Single();
+                    before = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                    list.ClearSelected();
+                    list.SelectedIndex = 1;
+                    ((Button)form.Controls.Find("_btnInsert", true).Single()).PerformClick();
+                    after = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                    form.Close();
+                };
+                timer.Start();
+                connection.SendNotification(sizer, new GridEditorNotification(), new GridEditorNotification.Data(
+                    "Insert", "Delete", "Even", "Clear", "Auto", "Add", "", "", "", "", "", "", "OK",
+                    "Row", "Rows", "Column", "Columns", "Grid editor", "Clear all?"));
+                timer.Dispose();
+
+                Assert.Equal(2, before.Length);
+                Assert.Equal(3, after.Length);
+                Assert.Equal(new[] { 30, 50, 50 }, rows.Select(b => b.Size));
+                Assert.Contains(1, selected);
+                // closing the editor asks the server to lay out the grid anew
+                Assert.Same(sizer, updated);
+            }
+        }
+
+        // The server asks the data filter's client to generate filters: the user confirms in a message box, and the
+        // client's request goes back to the server's endpoint for the control; "No" sends nothing.
+        [Fact]
+        public void The_data_filter_asks_before_it_has_the_server_generate_filters()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GenerateFiltersEndpoint).Assembly });
+            var generated = new List<object>();
+            connection.RegisterHandler<GenerateFiltersRequest, GenerateFiltersResponse>("DataFilter/GenerateFilters", r =>
+            {
+                generated.Add(r.Component);
+                return GenerateFiltersResponse.Empty;
+            });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            using (var filter = new Panel())
+            {
+                client.GetProxy(filter);
+                foreach (var answer in new[] { "Yes", "No" })
+                {
+                    string shown = null;
+                    var timer = new Timer { Interval = 200 };
+                    timer.Tick += (s, e) =>
+                    {
+                        var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Data filter");
+                        if (box == null) return;
+                        timer.Stop();
+                        shown = string.Join("|", box.Controls.Cast<Control>().Select(c => c.Text));
+                        box.Controls.OfType<Button>().Single(b => b.Text.Replace("&", "") == answer).PerformClick();
+                    };
+                    timer.Start();
+                    connection.SendNotification(filter, new GenerateFiltersNotification(),
+                        new GenerateFiltersNotification.Data("Generate the filters from the data source?", "Data filter", true));
+                    timer.Dispose();
+                    Assert.NotNull(shown);
+                }
+                Assert.Equal(new object[] { filter }, generated);
+            }
+        }
+
+        sealed class CheckListHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string[] Shown;
+            public int[] Checked;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                var list = (CheckedListBox)control;
+                Shown = list.Items.Cast<object>().Select(i => i.ToString()).ToArray();
+                Checked = list.CheckedIndices.Cast<int>().ToArray();
+                list.SetItemChecked(6, true);
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The calendar's work days editor lists the server's week days with the work days checked, and the server
+        // makes the new value from the days checked in the list.
+        [Fact]
+        public void The_work_days_editor_lists_the_server_days_and_has_it_make_the_new_value()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetWorkDaysEndpoint).Assembly });
+            var week = Enum.GetValues(typeof(DayOfWeek)).Cast<DayOfWeek>().ToArray();
+            connection.RegisterHandler<GetWorkDaysRequest, GetWorkDaysResponse>("Calendar/GetWorkDays", r =>
+            {
+                var days = (DayOfWeek[])r.Value;
+                return new GetWorkDaysResponse(week.Select(d => (object)d.ToString()).ToArray(),
+                    Enumerable.Range(0, 7).Where(i => days.Contains(week[i])).ToArray());
+            });
+            connection.RegisterHandler<CreateWorkDaysRequest, CreateWorkDaysResponse>("Calendar/CreateWorkDays",
+                r => new CreateWorkDaysResponse(r.CheckedIndices.Select(i => week[i]).ToArray()));
+            var client = new InProcessClient(connection);
+            var calendar = new Panel();
+            var context = new Context { Instance = client.GetProxy(calendar) };
+            var host = new CheckListHost();
+            var weekdays = new[] { DayOfWeek.Monday, DayOfWeek.Tuesday, DayOfWeek.Wednesday, DayOfWeek.Thursday, DayOfWeek.Friday };
+
+            // the editor is internal: Visual Studio makes it by the name its routing gives
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                typeof(ThemePropertyEditor).Assembly.GetType("C1.Win.Design.Client.Editors.Calendar.WorkDaysEditor"), true);
+            var result = editor.EditValue(context, host, weekdays);
+
+            Assert.Equal(week.Select(d => d.ToString()), host.Shown);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, host.Checked);
+            // the new value stays on the server; the client holds its proxy
+            Assert.Equal(new[] { DayOfWeek.Monday, DayOfWeek.Tuesday, DayOfWeek.Wednesday, DayOfWeek.Thursday, DayOfWeek.Friday, DayOfWeek.Saturday },
+                (DayOfWeek[])((ObjectProxy)result).Target);
+        }
+    }
+}
