@@ -1,0 +1,67 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.ExpressionEditor.Engine;
+using C1.Win.ExpressionEditor;
+
+namespace Examples
+{
+    /// <summary>
+    /// 498_C1WinExpressionEditor: the expression editor. Its licence check refuses it first; then the editor
+    /// as the expression dialog makes it (behind that check) is put on a form, bound to a table of orders,
+    /// given expressions to evaluate for a row and over all rows, and shows where a wrong one fails.
+    /// </summary>
+    public static class ExpressionEditor
+    {
+        public static void Run(string[] args)
+        {
+            try
+            {
+                new C1ExpressionEditor();
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine("C1ExpressionEditor refused by the licence check: " + e.Message);
+            }
+
+            var orders = new DataTable("Orders");
+            orders.Columns.Add("Product", typeof(string));
+            orders.Columns.Add("Price", typeof(decimal));
+            orders.Columns.Add("Qty", typeof(int));
+            orders.Rows.Add("Tea", 4m, 10);
+            orders.Rows.Add("Coffee", 6.5m, 4);
+
+            var editor = (C1ExpressionEditor)Activator.CreateInstance(typeof(C1ExpressionEditor),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null);
+            using (var form = new Form { Text = "C1ExpressionEditor", ClientSize = new Size(400, 80) })
+            {
+                editor.Dock = DockStyle.Fill;
+                form.Controls.Add(editor);
+                form.Show();
+                editor.DataSource = orders;
+                foreach (ExpressionItem item in editor.GetExpressionItems())
+                    if (item.ItemType == ItemType.Field)
+                        Console.WriteLine("field: " + item.Name);
+
+                editor.Text = "[Product] & ': ' & [Price] * [Qty]";
+                foreach (DataRowView row in orders.DefaultView)
+                {
+                    editor.ItemContext = row;
+                    Console.WriteLine(editor.Expression + " = " + editor.Evaluate());
+                }
+                editor.ItemContext = null;
+                editor.Text = "Sum([Price] * [Qty])";
+                Console.WriteLine(editor.Expression + " = " + editor.Evaluate());
+
+                editor.Text = "[Price] * [Weight]";
+                foreach (ErrorInfo error in editor.GetErrors())
+                    Console.WriteLine(editor.Expression + ": " + error.FullMessage);
+                Application.DoEvents();
+                form.Close();
+            }
+        }
+    }
+}

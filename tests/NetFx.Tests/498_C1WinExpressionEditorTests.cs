@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using C1.ExpressionEditor.Engine;
+using C1.Win;
+using C1.Win.ExpressionEditor;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class C1ExpressionEditorTests
+    {
+        // the editor as the expression dialog makes it, behind the licence check
+        private static C1ExpressionEditor Editor()
+        {
+            return (C1ExpressionEditor)Activator.CreateInstance(typeof(C1ExpressionEditor),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null);
+        }
+
+        private static DataTable Orders()
+        {
+            var t = new DataTable("Orders");
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Price", typeof(decimal));
+            t.Columns.Add("Qty", typeof(int));
+            t.Rows.Add("Tea", 4m, 10);
+            t.Rows.Add("Coffee", 6.5m, 4);
+            t.Rows.Add("Cocoa", 3m, 0);
+            return t;
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheEditorWithoutALicence()
+        {
+            Assert.Throws<LicenseException>(() => new C1ExpressionEditor());
+        }
+
+        [Fact]
+        public void EvaluatesAnExpressionForAnItemAndAggregatesOverTheDataSource()
+        {
+            using (var editor = Editor())
+            {
+                var table = Orders();
+                editor.DataSource = table;
+                editor.Expression = "[Price] * [Qty]";
+                Assert.True(editor.IsValid);
+                editor.ItemContext = table.DefaultView[1];
+                Assert.Equal(26.0, editor.Evaluate());
+
+                editor.ItemContext = null;
+                editor.Expression = "Sum([Price] * [Qty]) & ' for ' & Count([Product]) & ' lines'";
+                Assert.Equal("66 for 3 lines", editor.Evaluate());
+
+                // the fields of the bound table are offered beside the operators and functions
+                var items = editor.GetExpressionItems();
+                Assert.Contains(items, i => i.ItemType == ItemType.Field && i.Name == "Qty");
+                Assert.Contains(items, i => i.ItemType == ItemType.AggregateFuncs && i.Name == "Sum");
+            }
+        }
+
+        [Fact]
+        public void OperatorsKeepTheirPrecedenceAndCompareByType()
+        {
+            using (var editor = Editor())
+            {
+                var cases = new Dictionary<string, object>
+                {
+                    { "1 + 2 * 3 - 4 / 2", 5.0 },
+                    { "(1 + 2) * 3", 9.0 },
+                    { "7 \\ 2 + 7 Mod 2", 4.0 },
+                    { "-2 * -3", 6.0 },
+                    { "1 < 2 And Not 2 < 1", true },
+                    { "1 > 2 Or 'b' > 'a'", true },
+                    { "'Coffee' Like 'C*e' And 'Tea' Like 'T_a'", true },
+                    { "3 In (1, 2, 3)", true },
+                    { "#2024-03-01# > #2024-02-28#", true },
+                    { "Iif(Len('abc') = 3, Upper('x'), 'no')", "X" },
+                    { "Round(2.345, 2)", 2.35 },
+                };
+                foreach (var c in cases)
+                {
+                    editor.Expression = c.Key;
+                    Assert.True(editor.IsValid, c.Key);
+                    Assert.Equal(c.Value, editor.Evaluate());
+                }
+            }
+        }
+
+        [Fact]
+        public void ReportsWhereAndWhyAnExpressionIsWrong()
+        {
+            using (var editor = Editor())
+            {
+                editor.DataSource = Orders();
+                var cases = new Dictionary<string, ErrorType>
+                {
+                    { "[Price] * [Weight]", ErrorType.FieldOrVariableDidNotFound },
+                    { "([Price] + 1", ErrorType.UnbalancedParenthesis },
+                    { "[Price] + 1)", ErrorType.UnbalancedParenthesis },
+                    { "'abc", ErrorType.CanNotFindFinalQuote },
+                    { "[Price", ErrorType.CanNotFindFinalSquareBracket },
+                    { "#2024-01-01", ErrorType.CanNotFindFinalDateDelimiter },
+                    { "#not a date#", ErrorType.IncorrectDateFormat },
+                    { "Len('a', 'b')", ErrorType.TooManyParameters },
+                    { "Left('a')", ErrorType.TooFewParameters },
+                    { "Nothing(1)", ErrorType.UnexpectedIdentifier },
+                    { "1 +", ErrorType.ExpressionExpected },
+                };
+                foreach (var c in cases)
+                {
+                    editor.Expression = c.Key;
+                    Assert.False(editor.IsValid, c.Key);
+                    var error = (ScriptErrorInfo)editor.GetErrors().Single();
+                    Assert.Equal(c.Value, error.Type);
+                    object result;
+                    Assert.False(editor.TryEvaluate(out result));
+                }
+                editor.Expression = "[Price] * [Weight]";
+                var e = editor.GetErrors()[0];
+                Assert.Equal(10, e.Position);
+                Assert.Equal("Position 10: Field or variable not found.", e.FullMessage);
+                Assert.Throws<InvalidOperationException>(() => editor.Evaluate());
+            }
+        }
+
+        [Fact]
+        public void BindsTheDataMemberOfADataSetAndRejectsAMemberItHasNot()
+        {
+            using (var editor = Editor())
+            {
+                var set = new DataSet();
+                set.Tables.Add(Orders());
+                editor.DataSource = set;
+                editor.DataMember = "Orders";
+                editor.Expression = "Max([Price])";
+                Assert.Equal(6.5m, editor.Evaluate());
+
+                Assert.Throws<DataBindingException>(() => editor.DataMember = "Customers");
+                Assert.Equal("Orders", editor.DataMember);
+            }
+        }
+
+        [Fact]
+        public void AddedFunctionsAndAliasesJoinTheExpressions()
+        {
+            using (var editor = Editor())
+            {
+                var table = Orders();
+                editor.DataSource = table;
+                editor.AddAlias("Qty", "Quantity");
+                editor.AddFunction(new ExpressionItem("Twice", "Twice(x)", "doubles x", ItemType.MathFuncs),
+                    args => Convert.ToDouble(args[0]) * 2, 1, 1);
+                editor.ItemContext = table.DefaultView[0];
+                editor.Expression = "Twice([Quantity])";
+                Assert.Equal(20.0, editor.Evaluate());
+                Assert.Contains(editor.GetExpressionItems(), i => i.Name == "Twice");
+
+                // a new engine keeps the expression but not what was added to the old one
+                editor.ResetEngine();
+                Assert.Equal("Twice([Quantity])", editor.Expression);
+                Assert.False(editor.IsValid);
+            }
+        }
+    }
+}
