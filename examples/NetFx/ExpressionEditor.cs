@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Data;
 using System.Drawing;
 using System.Reflection;
@@ -10,7 +11,8 @@ using C1.Win.ExpressionEditor;
 namespace Examples
 {
     /// <summary>
-    /// 498_C1WinExpressionEditor: the expression editor. Its licence check refuses it first; then the editor
+    /// 498_C1WinExpressionEditor: the expression editor. Its licence check refuses it first, at run time and in the
+    /// designer host; then the editor
     /// as the expression dialog makes it (behind that check) is put on a form, bound to a table of orders,
     /// given expressions to evaluate for a row and over all rows, and shows where a wrong one fails.
     /// </summary>
@@ -25,6 +27,22 @@ namespace Examples
             catch (LicenseException e)
             {
                 Console.WriteLine("C1ExpressionEditor refused by the licence check: " + e.Message);
+            }
+            // design time: the designer host creates the component (and its C1ExpressionEditorDesigner)
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                try
+                {
+                    var designed = host.CreateComponent(typeof(C1ExpressionEditor));
+                    Console.WriteLine("designer: " + host.GetDesigner(designed).GetType().Name);
+                }
+                catch (Exception e)
+                {
+                    while (e.InnerException != null) e = e.InnerException;
+                    Console.WriteLine("design-time C1ExpressionEditor refused by the licence check: " + e.GetType().Name);
+                }
             }
 
             var orders = new DataTable("Orders");
