@@ -14,7 +14,8 @@ namespace Examples
     /// 498_C1WinExpressionEditor: the expression editor. Its licence check refuses it first, at run time and in the
     /// designer host; then the editor
     /// as the expression dialog makes it (behind that check) is put on a form, bound to a table of orders,
-    /// given expressions to evaluate for a row and over all rows, and shows where a wrong one fails.
+    /// given expressions to evaluate for a row and over all rows, and shows where a wrong one fails; an
+    /// ExpressionEditorCollection evaluates named expression columns for each row.
     /// </summary>
     public static class ExpressionEditor
     {
@@ -79,6 +80,20 @@ namespace Examples
                     Console.WriteLine(editor.Expression + ": " + error.FullMessage);
                 Application.DoEvents();
                 form.Close();
+            }
+
+            // the named expressions (expression columns) of a bound control, as a tree view drives them
+            using (var columns = (ExpressionEditorCollection)Activator.CreateInstance(typeof(ExpressionEditorCollection),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null))
+            {
+                columns.DataSource = orders;
+                columns.Update("Total", "[Price] * [Qty]");
+                columns.Update("Discounted", "Iif([Qty] >= 10, Round([Price] * [Qty] * 0.9, 2), [Price] * [Qty])");
+                foreach (DataRowView row in orders.DefaultView)
+                {
+                    columns.ItemContext = row;
+                    Console.WriteLine(row["Product"] + ": Total = " + columns.Evaluate("Total") + ", Discounted = " + columns.Evaluate("Discounted"));
+                }
             }
         }
     }

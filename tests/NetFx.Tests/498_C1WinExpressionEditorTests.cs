@@ -36,6 +36,7 @@ namespace NetFx.Tests
         public void LicenceCheckRefusesTheEditorWithoutALicence()
         {
             Assert.Throws<LicenseException>(() => new C1ExpressionEditor());
+            Assert.Throws<LicenseException>(() => new ExpressionEditorCollection());
         }
 
         [Fact]
@@ -162,6 +163,41 @@ namespace NetFx.Tests
                 editor.ResetEngine();
                 Assert.Equal("Twice([Quantity])", editor.Expression);
                 Assert.False(editor.IsValid);
+            }
+        }
+
+        [Fact]
+        public void NamedExpressionsEvaluateForTheItemOfABoundControl()
+        {
+            // the collection as the tree view's model makes and drives it, behind the licence check
+            using (var columns = (ExpressionEditorCollection)Activator.CreateInstance(typeof(ExpressionEditorCollection),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null))
+            {
+                var set = new DataSet();
+                set.Tables.Add(Orders());
+                columns.DataSource = set;
+                columns.DataMember = "Orders";
+                columns.Update("Total", "[Price] * [Qty]");
+                columns.Update("Label", "Upper([Product])");
+                columns.ItemContext = set.Tables[0].DefaultView[1];
+                Assert.Equal(26.0, columns.Evaluate("Total"));
+                Assert.Equal("COFFEE", columns.Evaluate("Label"));
+
+                // an update replaces the expression; a wrong one or an unknown name gives null
+                columns.Update("Total", "[Qty] + 1");
+                Assert.Equal(5.0, columns.Evaluate("Total"));
+                columns.Update("Total", "[Qty] +");
+                Assert.Null(columns.Evaluate("Total"));
+                Assert.Null(columns.Evaluate("Missing"));
+
+                Assert.True(columns.Rename("Label", "Name"));
+                Assert.False(columns.Rename("Label", "Other"));
+                Assert.False(columns.Rename("Name", "Total"));
+                Assert.Equal("COFFEE", columns.Evaluate("Name"));
+                Assert.True(columns.Remove("Name"));
+                Assert.False(columns.Remove("Name"));
+                columns.Clear();
+                Assert.Empty(columns.Names);
             }
         }
     }
