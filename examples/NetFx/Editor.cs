@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text;
+
+namespace Examples
+{
+    /// <summary>
+    /// The XHTML editor's document layer (C1.Win.NormeRel.4): an HTML document is loaded as XHTML through the
+    /// editor's converter and saved as an XHTML file with its head, title and required attributes. The editor
+    /// control itself is not built yet (its MSHTML interop is in no part); the converter is internal and is
+    /// reached by name. "Editor [file.html]" converts the given file in place.
+    /// </summary>
+    static class Editor
+    {
+        public static void Run(string[] args)
+        {
+            var asm = Assembly.Load("C1.Win.NormeRel.4");
+            var converter = asm.GetType("C1.Win.Xhtml.XHTMLConverter", true);
+            const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static;
+
+            string html = "<P>Hello <B>bold<BR><I>world</B><UL><LI>one<LI>two</UL></i></P>";
+            var flags = converter.GetNestedType("ConvertFlags", any);
+            int analyze = (int)flags.GetField("AnalyzeResults").GetValue(null);
+            object instance = Activator.CreateInstance(converter, new object[] { analyze });
+            string xhtml = (string)converter.GetMethod("Convert", new[] { typeof(string) }).Invoke(instance, new object[] { html });
+            Console.WriteLine("HTML:  " + html);
+            Console.WriteLine("XHTML: " + xhtml);
+            Console.WriteLine("significant changes: " + converter.GetProperty("HasSignificantChanges").GetValue(instance));
+
+            string file = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "editor-example.html");
+            if (args.Length == 0)
+                File.WriteAllText(file, "<html><body><h1>Title</h1><p>text<img src=logo.png></body></html>", Encoding.UTF8);
+            converter.GetMethod("Convert", any, null, new[] { typeof(string), typeof(bool) }, null).Invoke(null, new object[] { file, false });
+            Console.WriteLine("saved " + file + ":");
+            Console.WriteLine(File.ReadAllText(file));
+        }
+    }
+}
