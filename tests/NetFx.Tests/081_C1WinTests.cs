@@ -108,11 +108,27 @@ namespace NetFx.Tests
         }
 
         [Fact]
-        public void CharactersACodePageLacksAreWrittenAsNumericReferences()
+        public void AFileIsSavedInItsDeclaredCodePageWithNumericReferencesForWhatItLacks()
         {
-            var fallback = Asm.GetType("C1.Win.Xhtml.NumberEntityEncoderFallback", true);
-            var encoding = (Encoding)fallback.GetMethod("GetEncoding", Any).Invoke(null, new object[] { 20127 });
-            Assert.Equal("caf&#233; &#128512;", Encoding.ASCII.GetString(encoding.GetBytes("caf\u00e9 \U0001F600")));
+            string file = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllText(file, "<html><head><meta http-equiv=\"Content-Type\" content=\"text/html; charset=us-ascii\"></head>" +
+                    "<body><p>caf&eacute; &#x1F600;</p></body></html>", Encoding.ASCII);
+                Converter.GetMethod("Convert", Any, null, new[] { typeof(string), typeof(bool) }, null).Invoke(null, new object[] { file, false });
+
+                byte[] bytes = File.ReadAllBytes(file);
+                Assert.All(bytes, b => Assert.True(b < 0x80));
+                string saved = Encoding.ASCII.GetString(bytes);
+                Assert.Contains("&#233;", saved);
+                var doc = new XmlDocument();
+                doc.LoadXml(saved);
+                Assert.Equal("caf\u00e9 \U0001F600", doc.DocumentElement.LastChild.InnerText);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
 
         [Fact]
