@@ -10,8 +10,9 @@ namespace NetFx.Tests
 {
     // The editor control itself is not built yet (its MSHTML interop is in no part); what runs of C1.Win.NormeRel.4
     // is the XHTML layer the editor loads and saves documents through: the HTML to XHTML converter over the SGML
-    // reader, the file conversion with its head/body/title fix-up, and the encoder that writes characters a code
-    // page lacks as numeric references. Its classes are internal, so they are reached by name.
+    // reader, the file conversion with its head/body/title fix-up, the encoder that writes characters a code page
+    // lacks as numeric references, and the XHTML schema that repairs the structure of the markup the formatting,
+    // list and table commands produce. Its classes are internal, so they are reached by name.
     public class NormeRelXhtmlTests
     {
         static readonly Assembly Asm = Assembly.Load("C1.Win.NormeRel.4");
@@ -145,6 +146,37 @@ namespace NetFx.Tests
                 new object[] { new StringReader("<p>\n<a name=\"Top\"/>\n<a name=\"top\"/>\n<a name=\"other\"/></p>"), handler }, null);
             while (reader.Read()) { }
             Assert.Equal("Warning:3;", log.ToString());
+        }
+
+        static string CheckText(string xml, out bool corrected)
+        {
+            var validator = Activator.CreateInstance(Asm.GetType("C1.Win.Xhtml.XmlValidator", true), new object[] { "" });
+            var customTags = Activator.CreateInstance(Asm.GetType("C1.Win.Xhtml.CustomTagSupport", true), true);
+            var schemaType = Asm.GetType("C1.Win.Xhtml.XHTMLSchema", true);
+            var schema = Activator.CreateInstance(schemaType, Any, null, new object[] { validator, customTags, true }, null);
+            var args = new object[] { xml, false, true };
+            var node = (XmlNode)schemaType.GetMethod("CheckText").Invoke(schema, args);
+            corrected = (bool)args[1];
+            // the ids the schema gives the elements it touched are left out
+            return System.Text.RegularExpressions.Regex.Replace(node.InnerXml, " id=\"c1-id-[0-9]+\"", "");
+        }
+
+        [Fact]
+        public void TheSchemaRepairsMarkupThatBreaksTheXhtmlRules()
+        {
+            Assert.Equal("<p>a</p><div><p>b</p></div><p>c</p>", CheckText("<p>a<div>b</div>c</p>", out bool corrected));
+            Assert.True(corrected);
+            Assert.Equal("<p><b>x</b></p>", CheckText("<b><p>x</p></b>", out _));
+            Assert.Equal("<ul><li>text</li><li>a</li></ul>", CheckText("<ul>text<li>a</li></ul>", out _));
+            Assert.Equal("<table><colgroup /><tbody><tr><td><p>1</p></td></tr></tbody></table>", CheckText("<table><td>1</td></table>", out _));
+            Assert.Equal("<p>z</p>", CheckText("<p><foo>z</foo></p>", out _));
+        }
+
+        [Fact]
+        public void TheSchemaLeavesValidMarkupAsItIs()
+        {
+            Assert.Equal("plain <i>text</i>", CheckText("plain <i>text</i>", out bool corrected));
+            Assert.False(corrected);
         }
     }
 }

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Security;
 using System.Security.Permissions;
 using System.Windows.Forms;
+using C1.Win.NormeRel.Resources;
 
 namespace C1.Win.Xhtml
 {
