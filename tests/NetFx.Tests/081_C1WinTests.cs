@@ -178,5 +178,24 @@ namespace NetFx.Tests
             Assert.Equal("plain <i>text</i>", CheckText("plain <i>text</i>", out bool corrected));
             Assert.False(corrected);
         }
+
+        static string ParseLength(string css)
+        {
+            var number = Asm.GetType("C1.Win.NormeRel.Internal.Number", true);
+            var unitType = Asm.GetType("C1.Win.NormeRel.Internal.StyleUnitType", true);
+            var args = new object[] { css, null, Enum.Parse(unitType, "px") };
+            bool ok = (bool)number.GetMethod("TryParse").Invoke(null, args);
+            return ok ? args[1].ToString() : "invalid:" + (args[1] == null ? "null" : args[1].ToString());
+        }
+
+        [Fact]
+        public void StyleLengthsParseWithTheirCssUnits()
+        {
+            Assert.Equal("12pt", ParseLength("12pt"));
+            Assert.Equal("50%", ParseLength("50%"));
+            Assert.Equal("2in", ParseLength("2IN"));
+            Assert.Equal("7px", ParseLength("7"));
+            Assert.Equal("invalid:0%", ParseLength("wide"));
+        }
     }
 }
