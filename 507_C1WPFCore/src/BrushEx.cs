@@ -1,4 +1,3 @@
-using C1.WPF.Api;
 
 using System;
 using System.Linq;
@@ -9,7 +8,6 @@ using System.Windows.Media;
 
 using C1.WPF;
 using C1.WPF.Core;
-using C1.WPF.Media;
 
 namespace C1.WPF.Core
 {

@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using System.Windows.Media;
-using C1.WPF.Core.Primitives;
 
 namespace C1.WPF.Core
 {
@@ -287,10 +286,10 @@ namespace C1.WPF.Core
 			// An infinite size is passed through so the content can size to itself. A finite size
 			// is reduced by the reserved space, and goes no lower than zero when the reserved
 			// space exceeds it.
-			var contentAvailableWidth = double.IsFinite(availableSize.Width) ? Math.Max(0, availableSize.Width - padding.Left - padding.Right) : availableSize.Width;
-			var contentAvailableHeight = double.IsFinite(availableSize.Height) ? Math.Max(0, availableSize.Height - padding.Top - padding.Bottom) : availableSize.Height;
+			var contentAvailableWidth = DoubleEx.IsFinite(availableSize.Width) ? Math.Max(0, availableSize.Width - padding.Left - padding.Right) : availableSize.Width;
+			var contentAvailableHeight = DoubleEx.IsFinite(availableSize.Height) ? Math.Max(0, availableSize.Height - padding.Top - padding.Bottom) : availableSize.Height;
 			var contentAvailableSize = new Size(contentAvailableWidth, contentAvailableHeight);
-			var contentSize = GetContentMeasureSize(contentAvailableSize, double.IsFinite(contentAvailableWidth), double.IsFinite(contentAvailableHeight));
+			var contentSize = GetContentMeasureSize(contentAvailableSize, DoubleEx.IsFinite(contentAvailableWidth), DoubleEx.IsFinite(contentAvailableHeight));
 
 			return new Size(
 				MathEx.Between(0, availableSize.Width, contentSize.Width + padding.Left + padding.Right, true),

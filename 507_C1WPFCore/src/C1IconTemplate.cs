@@ -1,4 +1,3 @@
-using C1.WPF.Theming.Implementation;
 using System;
 using System.Windows;
 using static System.Net.Mime.MediaTypeNames;

@@ -332,7 +332,7 @@ namespace C1.WPF.Core
                                 // Only setters that split into exactly two parts are kept, so a
                                 // value containing ':' is dropped. Names and values are not
                                 // trimmed.
-                                var setterParts = setterCapture.ToString().Split(":", StringSplitOptions.RemoveEmptyEntries);
+                                var setterParts = setterCapture.ToString().Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
 
                                 if (setterParts.Length == 2)
                                 {

@@ -231,8 +231,8 @@ namespace C1.WPF.Core {
 			var currentViewHeight = (this.ViewportHeight / zoomFactor) - this.FrozenHeight - this.FrozenBottomHeight;
 			var currentHorizontalOffset = this.HorizontalOffset / zoomFactor;
 			var currentVerticalOffset = this.VerticalOffset / zoomFactor;
-			var horizontalOffset = MathEx.Between(rect.Right - currentViewWidth, rect.Left, currentHorizontalOffset, includeEdges: true);
-			var verticalOffset = MathEx.Between(rect.Bottom - currentViewHeight, rect.Top, currentVerticalOffset, includeEdges: true);
+			var horizontalOffset = MathEx.Between(rect.Right - currentViewWidth, rect.Left, currentHorizontalOffset, maxPriority: true);
+			var verticalOffset = MathEx.Between(rect.Bottom - currentViewHeight, rect.Top, currentVerticalOffset, maxPriority: true);
 			ChangeView(horizontalOffset * zoomFactor, verticalOffset * zoomFactor, null, disableAnimation);
 		}
 

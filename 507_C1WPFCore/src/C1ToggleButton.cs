@@ -5,7 +5,6 @@ using global::System.Windows.Controls;
 using global::System.Windows.Media;
 using C1.CodeGeneration;
 using C1.Util.Licensing;
-using C1.Util.Localization;
 
 namespace C1.WPF.Core
 {

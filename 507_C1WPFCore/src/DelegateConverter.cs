@@ -1,4 +1,3 @@
-using C1.WPF.Api;
 
 using System;
 using System.Globalization;

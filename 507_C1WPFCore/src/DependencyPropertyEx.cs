@@ -23,5 +23,33 @@ namespace C1.WPF.Core
                 return validateCallback?.Invoke((P)o) ?? true;
             });
         }
+
+        // The forms the other copies' callers use (no default value; onChanged/onValidate; a coerce callback
+        // and a changed callback), each handing on to the registration above.
+
+        public static DependencyProperty Register<C, P>(string propertyName)
+            where C : DependencyObject
+        {
+            return Register<C, P>(propertyName, default(P), null, null, null, false);
+        }
+
+        public static DependencyProperty Register<C, P>(string propertyName, P defaultValue, Action<C, P, P> onChanged)
+            where C : DependencyObject
+        {
+            return Register<C, P>(propertyName, defaultValue, null, onChanged, null, false);
+        }
+
+        public static DependencyProperty Register<C, P>(string propertyName, P defaultValue, Action<C, P, P> onChanged, Func<P, bool> onValidate)
+            where C : DependencyObject
+        {
+            return Register<C, P>(propertyName, defaultValue, null, onChanged, onValidate, false);
+        }
+
+        public static DependencyProperty Register<C, P>(string propertyName, P defaultValue, CoerceValueCallback defaultCoerceValueCallback, Action<C, P, P> propertyChangedCallback)
+            where C : DependencyObject
+        {
+            return DependencyProperty.Register(propertyName, typeof(P), typeof(C), new PropertyMetadata(defaultValue,
+                (d, e) => propertyChangedCallback?.Invoke(d as C, (P)e.OldValue, (P)e.NewValue), defaultCoerceValueCallback));
+        }
     }
 }

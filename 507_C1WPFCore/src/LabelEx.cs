@@ -21,14 +21,14 @@ namespace C1.WPF.Core
             label.Text = text;
         }
 
-        public static void SetLineBreakMode(this TextBlock label, LineBreakModeEx lineBreakMode)
+        public static void SetLineBreakMode(this TextBlock label, C1LineBreakMode lineBreakMode)
         {
-            label.TextWrapping = lineBreakMode == LineBreakModeEx.WordWrap
+            label.TextWrapping = lineBreakMode == C1LineBreakMode.WordWrap
                 ? TextWrapping.Wrap
                 : TextWrapping.NoWrap;
             // Only TailTruncation trims, and it trims at word boundaries; every mode except
             // WordWrap disables wrapping.
-            label.TextTrimming = lineBreakMode == LineBreakModeEx.TailTruncation
+            label.TextTrimming = lineBreakMode == C1LineBreakMode.TailTruncation
                 ? TextTrimming.WordEllipsis
                 : TextTrimming.None;
         }

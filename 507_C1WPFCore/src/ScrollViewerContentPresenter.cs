@@ -20,15 +20,15 @@ namespace C1.WPF.Core
         {
             get
             {
-                // Only content implementing IScollViewerLargeScrolling can take a layout offset
+                // Only content implementing IScrollViewerLargeScrolling can take a layout offset
                 // through this presenter.
-                return Content is IScollViewerLargeScrolling;
+                return Content is IScrollViewerLargeScrolling;
             }
         }
 
         public void SetLayoutOffset(double offsetX, double offsetY)
         {
-            IScollViewerLargeScrolling scollViewerLargeScrolling = Content as IScollViewerLargeScrolling;
+            IScrollViewerLargeScrolling scollViewerLargeScrolling = Content as IScrollViewerLargeScrolling;
             if (scollViewerLargeScrolling != null)
             {
                 // Skips the assignment when the offset already matches, so repeated calls with the
@@ -45,7 +45,7 @@ namespace C1.WPF.Core
         {
             get
             {
-                IScollViewerLargeScrolling scollViewerLargeScrolling = Content as IScollViewerLargeScrolling;
+                IScrollViewerLargeScrolling scollViewerLargeScrolling = Content as IScrollViewerLargeScrolling;
                 if (scollViewerLargeScrolling != null)
                 {
                     return scollViewerLargeScrolling.ExtentWidth;
@@ -61,7 +61,7 @@ namespace C1.WPF.Core
         {
             get
             {
-                IScollViewerLargeScrolling scollViewerLargeScrolling = Content as IScollViewerLargeScrolling;
+                IScrollViewerLargeScrolling scollViewerLargeScrolling = Content as IScrollViewerLargeScrolling;
                 if (scollViewerLargeScrolling != null)
                 {
                     return scollViewerLargeScrolling.ExtentHeight;

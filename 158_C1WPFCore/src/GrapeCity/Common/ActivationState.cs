@@ -10,6 +10,10 @@ namespace GrapeCity.Common
         ProductActivated,
         ProductExpired,
         TrialActivated,
-        TrialExpired
+        TrialExpired,
+        // the states that the licence data (359_C1WebMvc's LicenseData) and the beta licence dialog set, which
+        // this list lacked
+        TrialOnline,
+        EvaluationLicense
     }
 }

@@ -94,7 +94,8 @@ namespace C1.Util.Licensing
 
         private static ILicenseData<C1Product> CheckRunTimeLicense()
         {
-            C1GCLicenseManager.ValidProductCodes = _product.ValidProductCodes;
+            // the codes that license this product: its own code (the product classes have no other list)
+            C1GCLicenseManager.ValidProductCodes = _product.C1Code;
             ILicenseData<C1Product> licData = GrapeCity.Common.C1GCLicenseManager.GetRuntimeLicense(_product);
 
             // 製品キーが存在する
