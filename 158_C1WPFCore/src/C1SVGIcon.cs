@@ -329,7 +329,7 @@ namespace C1.WPF.Core
                             {
                                 // "fill:red" gives two parts. A setter with no colon, or more than
                                 // one, is dropped.
-                                string[] nameValuePair = ((Capture)setterCapture).Value.Split(":", StringSplitOptions.RemoveEmptyEntries);
+                                string[] nameValuePair = ((Capture)setterCapture).Value.Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
                                 if (nameValuePair.Length == 2)
                                 {
                                     style.Add(nameValuePair[0], nameValuePair[1]);
@@ -379,12 +379,12 @@ namespace C1.WPF.Core
                     // Each stop needs both an offset and a style attribute. The offset must be a
                     // plain number, since "50%" does not parse.
                     double offsetValue = double.Parse(gradientStopElement.Attribute("offset").Value, CultureInfo.InvariantCulture);
-                    string[] styleParts = gradientStopElement.Attribute("style").Value.Split(";", StringSplitOptions.RemoveEmptyEntries);
+                    string[] styleParts = gradientStopElement.Attribute("style").Value.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                     // A stop with no stop-color is black.
                     string color = "rgb(0,0,0)";
                     foreach (string stylePart in styleParts)
                     {
-                        string[] keyValue = stylePart.Split(":", StringSplitOptions.RemoveEmptyEntries);
+                        string[] keyValue = stylePart.Split(new[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
                         if (keyValue.Length == 2)
                         {
                             // Keys are compared case-insensitively but are not trimmed, so "
@@ -501,10 +501,10 @@ namespace C1.WPF.Core
             // For style "fill:red; stroke:blue" and property "fill", the result is "red". The
             // property must be followed directly by ':' with no space. Only the text between the
             // first and second colon is returned.
-            string stylePart = style.Split(";", StringSplitOptions.RemoveEmptyEntries).Select(str => str.Trim()).ToList().FirstOrDefault(part => part.StartsWith(property + ":"));
+            string stylePart = style.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(str => str.Trim()).ToList().FirstOrDefault(part => part.StartsWith(property + ":"));
             if (stylePart != null)
             {
-                return stylePart.Split(":")?[1].Trim();
+                return stylePart.Split(':')?[1].Trim();
             }
 
             return null;

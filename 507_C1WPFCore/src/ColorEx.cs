@@ -369,6 +369,16 @@ namespace C1.WPF.Core
         }
 
         /// <summary>
+        /// Reads a color in the forms the overload below accepts (the SVG icon's fill and stop colors call it).
+        /// </summary>
+        public static bool TryParse(string c, out Color color)
+        {
+            var ok = TryParse(c, out byte a, out byte r, out byte g, out byte b);
+            color = ok ? Color.FromArgb(a, r, g, b) : default(Color);
+            return ok;
+        }
+
+        /// <summary>
         /// Accepts #rgb, #rrggbb, #aarrggbb, rgb(r,g,b[,a]) and hsl(h,s%,l%[,a]). Case is folded
         /// first. Malformed numbers throw rather than returning false, and a null string throws.
         /// </summary>
