@@ -154,7 +154,7 @@ namespace C1.WPF.DataCollection
 				{
 					if (index == 0)
 					{
-						return CollectionView.NewItemPlaceholder;
+						return System.Windows.Data.CollectionView.NewItemPlaceholder;
 					}
 
 					return CurrentAddItem!;
@@ -188,7 +188,7 @@ namespace C1.WPF.DataCollection
 						return CurrentAddItem!;
 					}
 
-					return CollectionView.NewItemPlaceholder;
+					return System.Windows.Data.CollectionView.NewItemPlaceholder;
 				}
 
 				throw new IndexOutOfRangeException();
@@ -271,7 +271,7 @@ namespace C1.WPF.DataCollection
 		#region Filtering, Grouping, Sorting
 
 		/// <inheritdoc />
-		public bool CanFilter => DataCollection.CanFilter(new FilterPredicateExpression(null!));
+		public bool CanFilter => DataCollection.CanFilter(new FilterPredicateExpression((Func<object, bool>)null!));
 
 		/// <inheritdoc />
 		public Predicate<object> Filter
@@ -287,7 +287,8 @@ namespace C1.WPF.DataCollection
 				// Otherwise the result is null.
 				if (DataCollection.GetFilterExpression() is FilterPredicateExpression fpe)
 				{
-					return o => fpe.Predicate((object)o);
+					// a view predicate sees no index: the source predicate is asked with none (-1)
+					return o => fpe.Predicate((object)o, -1);
 				}
 
 				return null!;
@@ -502,10 +503,10 @@ namespace C1.WPF.DataCollection
 		#region Editing
 
 		/// <inheritdoc/>
-		public bool CanAddNew => !IsGrouping && DataCollection.CanInsert(0);
+		public bool CanAddNew => !IsGrouping && DataCollection.CanInsert(0, null);
 
 		/// <inheritdoc />
-		public bool CanAddNewItem => !IsGrouping && DataCollection.CanInsert(0);
+		public bool CanAddNewItem => !IsGrouping && DataCollection.CanInsert(0, null);
 
 		/// <inheritdoc/>
 		public bool IsAddingNew => _addingItem != null;
@@ -670,11 +671,11 @@ namespace C1.WPF.DataCollection
 		{
 			if (level == 1)
 			{
-				return new C1SelectManyDataCollection<object, object>(dataCollection, (index, item) => item as IDataCollectionGroup<object, object>);
+				return new C1SelectManyDataCollection<object, object>(dataCollection, (items, index) => items[index] as IDataCollectionGroup<object, object>);
 			}
 			else
 			{
-				return new C1SelectManyDataCollection<object, object>(dataCollection, (index, item) => GetPlainGroupItems(item as IDataCollectionGroup<object, object>, level - 1));
+				return new C1SelectManyDataCollection<object, object>(dataCollection, (items, index) => GetPlainGroupItems(items[index] as IDataCollectionGroup<object, object>, level - 1));
 			}
 		}
 
