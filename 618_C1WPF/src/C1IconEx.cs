@@ -1,3 +1,4 @@
+using C1.WPF.Core;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;

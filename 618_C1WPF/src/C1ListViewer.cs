@@ -106,7 +106,7 @@ namespace C1.WPF
             // The panel starts with the current Zoom, because OnZoomChanged only pushes later
             // changes.
             Panel.Zoom = Zoom;
-            Panel.SetBinding(Panel.BackgroundProperty, this, x => x.Background);
+            Panel.SetBinding(System.Windows.Controls.Panel.BackgroundProperty, this, x => x.Background);
 
             var scrollHelper = new C1ScrollHelper(Panel);
             scrollHelper.ScrollDelta += OnScrollDelta;

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using C1.WPF.TimeLine;
 
 namespace C1.WPF
 {

@@ -215,7 +215,7 @@ namespace C1.WPF
 			LostFocus += new RoutedEventHandler(OnLostFocus);
 			GotFocus += new RoutedEventHandler(OnGotFocus);
 
-			InitializePresenter(this);
+			InitializePresenter(this, null);
 			this.IsEnabledChanged += new DependencyPropertyChangedEventHandler(OnIsEnabledChanged);
 
 			if (!PlatformIndependent.IsInDesignMode(this))
@@ -722,7 +722,7 @@ namespace C1.WPF
 
 						// Direct children are registered too; the cast assumes every entry that
 						// ToList returns is a C1MenuItem.
-						foreach (C1MenuItem childItem in checkGroupMenuItem.ToList())
+						foreach (C1MenuItem childItem in checkGroupMenuItem.ToList<C1MenuItem>())
 						{
 							MoveToGroupName(childItem.GroupName, childItem.GroupName, childItem);
 							UpdateGroupChecks(childItem);

@@ -1604,7 +1604,7 @@ namespace C1.WPF
 
             // A drag with the left button held counts as a press, so releasing over this item
             // still clicks it.
-            if (GaldaZoEventArgs.GetPointerType(e) == C1PointerType.Mouse && e.LeftButton == MouseButtonState.Pressed)
+            if (GaldaZoEventArgs.GetPointerType(e) == C1PointerDeviceType.Mouse && e.LeftButton == MouseButtonState.Pressed)
             {
                 _menu.isLeftMouseButtonDown = true;
             }
@@ -1646,7 +1646,7 @@ namespace C1.WPF
 
         protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
         {
-            if (GaldaZoEventArgs.GetPointerType(e) == C1PointerType.Mouse && e.LeftButton == MouseButtonState.Pressed)
+            if (GaldaZoEventArgs.GetPointerType(e) == C1PointerDeviceType.Mouse && e.LeftButton == MouseButtonState.Pressed)
             {
                 _menu.isLeftMouseButtonDown = true;
             }
@@ -1664,7 +1664,7 @@ namespace C1.WPF
             // button held. A null event comes from the Enter key path and always passes the press
             // check.
             if (!HasContent || 
-                (e != null && GaldaZoEventArgs.GetPointerType(e) == C1PointerType.Mouse && !_menu.isLeftMouseButtonDown))
+                (e != null && GaldaZoEventArgs.GetPointerType(e) == C1PointerDeviceType.Mouse && !_menu.isLeftMouseButtonDown))
             {
                 // ignore PointerReleased without PointerPressed on an empty item
                 return;

@@ -326,7 +326,7 @@ namespace C1.WPF
         {
             // A left-button drag with the mouse disables the menu's navigation button. Button up
             // and mouse leave enable it again.
-            if (e.GetPointerType() == MouseInputDevice.PointerTypeMouse &&
+            if (GaldaZoEventArgs.GetPointerType(e) == C1PointerDeviceType.Mouse &&
                 e.LeftButton == MouseButtonState.Pressed)
             {
                 Menu._elementNavigationButton.IsEnabled = false;

@@ -480,7 +480,7 @@ namespace C1.WPF
         /// <summary>
         /// Binds the source's dependency property two-way to the path on target.
         /// </summary>
-        internal static void Bind(FrameworkElement source,
+        internal static void Bind(this FrameworkElement source,
                                   DependencyProperty sourceDProperty,
                                   FrameworkElement target,
                                   string targetPropertyPath)
@@ -624,7 +624,8 @@ namespace C1.WPF
         public static Matrix Multiply(this Matrix left, Matrix right)
         {
             var result = default(Matrix);
-            left.Multiply(ref right, out result);
+            // named through its class: C1.WPF.Core holds a C1.WPF.Extensions with the same method
+            Extensions.Multiply(left, ref right, out result);
             return result;
         }
 

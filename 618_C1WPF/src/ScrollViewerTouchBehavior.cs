@@ -179,7 +179,7 @@ namespace C1.WPF
                     // The gesture must move GESTURE_THRESHOLD (20) units before it counts as a
                     // drag.
                     _dragHelper = new C1DragHelper(_scrollViewerContent, mode, GESTURE_THRESHOLD, false, true, false, false);
-                    _dragHelper.DragStarting += OnDragStarting;
+                    _dragHelper.DragPreview += OnDragStarting;
                     _dragHelper.DragStarted += OnDragStarted;
                     _dragHelper.DragDelta += OnDragDelta;
                 }
@@ -215,7 +215,7 @@ namespace C1.WPF
             }
         }
 
-        private void OnDragStarting(object sender, C1DragStartingEventArgs e)
+        private void OnDragStarting(object sender, C1DragPreviewEventArgs e)
         {
             if (e.PointerDeviceType != C1PointerDeviceType.Touch)
             {

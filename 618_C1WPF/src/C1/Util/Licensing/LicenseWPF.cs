@@ -15,7 +15,7 @@ namespace C1.Util.Licensing
         /// </summary>
         static bool _isLicensed = false;
 
-        internal static LicenseInfo Validate(Type type, FrameworkElement instance)
+        internal static LicenseResult Validate(Type type, FrameworkElement instance)
         {
             return Validate(type, instance, true, true);
         }
@@ -26,21 +26,21 @@ namespace C1.Util.Licensing
             // check runs again each time.
             if (_isLicensed && LicenseManager.UsageMode == LicenseUsageMode.Runtime)
                 return;
-            LicenseInfo info = null;
+            LicenseResult info = null;
 
             try
             {
-                info = ProviderInfo.Validate(type, instance, false, true);
+                info = LicenseDisplay.Validate(type, instance, false, true);
             }
             catch
             {
                 // Any failure while validating counts as unlicensed and is never passed to the
                 // caller.
-                info = new LicenseInfo(type, LicenseStatus.Unlicensed);
+                info = new LicenseResult(type, LicenseStatus.Unlicensed);
             }
 
             // Consider control validated if it's licensed or was once validated.
-            _isLicensed |= info.IsValid;
+            _isLicensed |= info.IsValid();
 
             if (!_isLicensed)
             {
@@ -55,26 +55,26 @@ namespace C1.Util.Licensing
                     // Use the designer to determine nag response.
                     bool inDesigner = DesignerProperties.GetIsInDesignMode(instance);
 
-                    ProviderInfo.Nag(type, info, inDesigner);
+                    LicenseDisplay.Nag(type, info, inDesigner);
                 };
             }
         }
 
-        internal static LicenseInfo Validate(Type type, FrameworkElement instance, bool testDomain, bool showNag = true)
+        internal static LicenseResult Validate(Type type, FrameworkElement instance, bool testDomain, bool showNag = true)
         {
-            LicenseInfo info = null;
+            LicenseResult info = null;
 
             try
             {
-                info = ProviderInfo.Validate(type, instance, false, testDomain);
+                info = LicenseDisplay.Validate(type, instance, false, testDomain);
             }
             catch
             {
-                info = new LicenseInfo(type, LicenseStatus.Unlicensed);
+                info = new LicenseResult(type, LicenseStatus.Unlicensed);
             }
 
             // Consider control validated if it's licensed or was once validated.
-            _isLicensed |= info.IsValid;
+            _isLicensed |= info.IsValid();
 
             // Unlike ValidateInternal, the handler is attached even when already licensed. It then
             // returns at once.
@@ -91,7 +91,7 @@ namespace C1.Util.Licensing
                 // false and show its own reminder.
                 if (showNag)
                 {
-                    ProviderInfo.Nag(type, info, inDesigner);
+                    LicenseDisplay.Nag(type, info, inDesigner);
                 }
             };
 
@@ -112,17 +112,17 @@ namespace C1.Util.Licensing
         /// </summary>
         static bool _isLicensed = false;
 
-        internal static LicenseInfo Validate(Type type, FrameworkElement instance)
+        internal static LicenseResult Validate(Type type, FrameworkElement instance)
         {
             return Validate(type, instance, true);
         }
 
-        internal static LicenseInfo Validate(Type type, FrameworkElement instance, bool testDomain)
+        internal static LicenseResult Validate(Type type, FrameworkElement instance, bool testDomain)
         {
-            LicenseInfo info = ProviderInfoWPF.Validate(type, instance, testDomain, false);
+            LicenseResult info = ProviderInfoWPF.Validate(type, instance, testDomain, false);
 
             // consider control validated if it's licensed or was once validated
-            _isLicensed |= info.IsValid;
+            _isLicensed |= info.IsValid();
 
             instance.Loaded += (s, e) =>
             {
@@ -133,7 +133,7 @@ namespace C1.Util.Licensing
                 // use the designer to determine nag response
                 bool inDesigner = DesignerProperties.GetIsInDesignMode(instance);
 
-                ProviderInfo.Nag(type, info, inDesigner);
+                LicenseDisplay.Nag(type, info, inDesigner);
             };
 
             return info;

@@ -1,0 +1,31 @@
+using System.Linq;
+using C1.WPF;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // C1.WPF.4 on Mono: its controls need PresentationFramework, which Mono lacks (FileNotFoundException); the
+    // ordered set that the selections (tree view, menus) keep their indexes in runs without it.
+    public class C1WPFTests
+    {
+        [Fact]
+        public void OrderedSetJoinsTouchingRangesAndSplitsOnRemove()
+        {
+            var set = new C1OrderedSet();
+            set.AddRange(1, 3);
+            set.Add(5);
+            set.Add(4);
+            set.AddRange(9, 7);
+            Assert.Equal(new[] { 1, 2, 3, 4, 5, 7, 8, 9 }, set.ToArray());
+            Assert.Equal(8, set.Count);
+            Assert.Equal(7, set[5]);
+
+            Assert.True(set.Remove(3));
+            Assert.True(set.RemoveRange(8, 20));
+            Assert.Equal(new[] { 1, 2, 4, 5, 7 }, set.ToArray());
+            Assert.Contains(4, set);
+            Assert.DoesNotContain(3, set);
+            Assert.Equal("[1,2,4,5,7]", set.ToString());
+        }
+    }
+}
