@@ -1,0 +1,111 @@
+// The core's context, view, object and formatted-text helpers, written from their callers: they stand in no part in
+// their Android form.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Android.Content;
+using Android.Graphics;
+using Android.Text;
+using Android.Text.Style;
+using Android.Util;
+using AView = global::Android.Views.View;
+using AViewGroup = global::Android.Views.ViewGroup;
+
+namespace C1.Android.Core
+{
+    internal static class ContextEx
+    {
+        /// <summary>Device-independent units to pixels at the context's density (the system's without a context).</summary>
+        public static float ConvertDipsToPixels(this Context context, float dips)
+        {
+            var metrics = context?.Resources.DisplayMetrics ?? global::Android.Content.Res.Resources.System.DisplayMetrics;
+            return TypedValue.ApplyDimension(ComplexUnitType.Dip, dips, metrics);
+        }
+
+        public static float ConvertPixelsToDips(this Context context, float pixels)
+        {
+            var metrics = context?.Resources.DisplayMetrics ?? global::Android.Content.Res.Resources.System.DisplayMetrics;
+            return pixels / metrics.Density;
+        }
+    }
+
+    internal static class ViewEx
+    {
+        /// <summary>The laid out size of the view, in pixels.</summary>
+        public static int GetActualWidth(this AView view) => view.Width;
+
+        public static int GetActualHeight(this AView view) => view.Height;
+
+        /// <summary>The view's top left corner on the screen.</summary>
+        public static C1Point GetPosition(this AView view)
+        {
+            var location = new int[2];
+            view.GetLocationOnScreen(location);
+            return new C1Point(location[0], location[1]);
+        }
+
+        /// <summary>The innermost visible view under a point given on the screen, at a zoom scale.</summary>
+        public static AView HitTest(this AView view, C1Point point, double zoomScale = 1)
+        {
+            var origin = view.GetPosition();
+            double x = (point.X - origin.X) / zoomScale, y = (point.Y - origin.Y) / zoomScale;
+            if (view.Visibility != global::Android.Views.ViewStates.Visible || x < 0 || y < 0 || x >= view.Width || y >= view.Height)
+                return null;
+            if (view is AViewGroup group)
+            {
+                for (int i = group.ChildCount - 1; i >= 0; i--)
+                {
+                    var hit = group.GetChildAt(i).HitTest(point, zoomScale);
+                    if (hit != null)
+                        return hit;
+                }
+            }
+            return view;
+        }
+
+        /// <summary>The view's parents from the nearest, with the view itself first when includeSelf is set.</summary>
+        public static List<AView> GetParents(this AView view, bool includeSelf)
+        {
+            var parents = new List<AView>();
+            if (includeSelf)
+                parents.Add(view);
+            for (var p = view.Parent as AView; p != null; p = p.Parent as AView)
+                parents.Add(p);
+            return parents;
+        }
+    }
+
+    internal static class SpannableStringBuilderEx
+    {
+        /// <summary>Appends text, coloured and sized by the font when they are given.</summary>
+        public static void AddSpan(this SpannableStringBuilder builder, string text, Color? color = null, C1Font font = null)
+        {
+            int start = builder.Length();
+            builder.Append(text);
+            int end = builder.Length();
+            if (color.HasValue)
+                builder.SetSpan(new ForegroundColorSpan(color.Value), start, end, SpanTypes.ExclusiveExclusive);
+            if (font != null)
+            {
+                if (font.FontSize.IsFinite())
+                    builder.SetSpan(new AbsoluteSizeSpan((int)font.FontSize, true), start, end, SpanTypes.ExclusiveExclusive);
+                if (font.Typeface != null)
+                    builder.SetSpan(new StyleSpan(font.Typeface.Style), start, end, SpanTypes.ExclusiveExclusive);
+            }
+        }
+    }
+
+    internal static partial class ObjectSetEx
+    {
+        /// <summary>Writes a dotted property path of an object (the last property of the path).</summary>
+        internal static void SetPropertyValue(this object target, string path, object value)
+        {
+            var names = (path ?? string.Empty).Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
+            object owner = target;
+            for (int i = 0; i < names.Length - 1 && owner != null; i++)
+                owner = owner.GetType().GetRuntimeProperty(names[i])?.GetValue(owner);
+            if (owner != null && names.Length > 0)
+                owner.GetType().GetRuntimeProperty(names[names.Length - 1])?.SetValue(owner, value);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+// A plain stand-in for the Java.* types of the device platform (Mono.Android) that the Xamarin.Android parts call.
+using System;
+
+namespace Java.Lang
+{
+    public class Object : IDisposable
+    {
+        public IntPtr Handle => IntPtr.Zero;
+        public virtual void Dispose() { }
+    }
+    public static class Math
+    {
+        public static float Max(float a, float b) => System.Math.Max(a, b);
+        public static float Min(float a, float b) => System.Math.Min(a, b);
+        public static double Max(double a, double b) => System.Math.Max(a, b);
+        public static double Min(double a, double b) => System.Math.Min(a, b);
+        public static int Max(int a, int b) => System.Math.Max(a, b);
+        public static int Min(int a, int b) => System.Math.Min(a, b);
+    }
+    public interface IRunnable { void Run(); }
+    public interface ICharSequence { }
+}
+
+namespace Java.Lang
+{
+    public abstract class Number : Object
+    {
+        public abstract long LongValue();
+        public abstract double DoubleValue();
+    }
+}
+
+namespace Java.Util
+{
+    public class Date : Java.Lang.Object
+    {
+        public Date(long time) { Time = time; }
+        public long Time { get; set; }
+        public override string ToString() => Time.ToString();
+    }
+}

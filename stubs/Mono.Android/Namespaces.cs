@@ -1,0 +1,9 @@
+// A plain stand-in for namespaces of the device platform (Mono.Android) that the Xamarin.Android parts import without
+// calling into them: one empty type each, so that their using directives resolve.
+namespace Android.OS { public sealed class Build { } }
+namespace Android.Appwidget { public sealed class AppWidgetManager { } }
+namespace Android.Media { public sealed class AudioManager { } }
+namespace Android.Webkit { public sealed class WebView { } }
+namespace Android.Icu.Text { public sealed class DecimalFormat { } }
+namespace Android.Hardware.Display { public sealed class DisplayManager { } }
+namespace Java.Text { public sealed class SimpleDateFormat { } }

@@ -1,0 +1,149 @@
+// A plain stand-in for Android.Widget, Android.Text and Android.Text.Style of the device platform (Mono.Android):
+// text views and editors keep their text, colours, font, alignment and padding; a text view draws its text.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using Android.Content;
+using Android.Graphics;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Text
+{
+    public interface ISpannable { }
+
+    public class TextPaint : Paint
+    {
+        public TextPaint() { }
+        public TextPaint(PaintFlags flags) : base(flags) { }
+    }
+
+    public static class TextUtils
+    {
+        public enum TruncateAt { Start, Middle, End, Marquee }
+
+        /// <summary>Cuts text that is wider than avail at its end and marks the cut with "…".</summary>
+        public static string Ellipsize(string text, TextPaint paint, float avail, TruncateAt where)
+        {
+            if (paint.MeasureText(text) <= avail)
+                return text;
+            var s = text;
+            while (s.Length > 0 && paint.MeasureText(s + "\u2026") > avail)
+                s = s.Substring(0, s.Length - 1);
+            return s + "\u2026";
+        }
+        public static string Ellipsize(string text, TextPaint paint, float avail, TruncateAt where, bool preserveLength, object callback)
+            => Ellipsize(text, paint, avail, where);
+    }
+
+    /// <summary>Formatted text: the text and its spans (start, end, span object).</summary>
+    public class SpannableStringBuilder : Java.Lang.Object, ISpannable
+    {
+        readonly StringBuilder _text = new StringBuilder();
+        public readonly List<Tuple<int, int, object>> Spans = new List<Tuple<int, int, object>>();
+        public int Length() => _text.Length;
+        public SpannableStringBuilder Append(string text) { _text.Append(text); return this; }
+        public void SetSpan(object what, int start, int end, SpanTypes flags) => Spans.Add(Tuple.Create(start, end, what));
+        public override string ToString() => _text.ToString();
+    }
+
+    [Flags]
+    public enum SpanTypes { ExclusiveExclusive = 33 }
+
+    public class ClipboardManager : Java.Lang.Object
+    {
+        static readonly ClipboardManager Instance = new ClipboardManager();
+        public static ClipboardManager FromContext(Context context) => Instance;
+        public string Text { get; set; }
+        public bool HasText => !string.IsNullOrEmpty(Text);
+    }
+}
+
+namespace Android.Text.Style
+{
+    public class ForegroundColorSpan : Java.Lang.Object
+    {
+        public ForegroundColorSpan(Color color) { ForegroundColor = color; }
+        public Color ForegroundColor { get; }
+    }
+    public class AbsoluteSizeSpan : Java.Lang.Object
+    {
+        public AbsoluteSizeSpan(int size, bool dip) { Size = size; Dip = dip; }
+        public int Size { get; }
+        public bool Dip { get; }
+    }
+    public class StyleSpan : Java.Lang.Object
+    {
+        public StyleSpan(TypefaceStyle style) { Style = style; }
+        public TypefaceStyle Style { get; }
+    }
+}
+
+namespace Android.Widget
+{
+    public class FrameLayout : ViewGroup
+    {
+        public FrameLayout(Context context) : base(context) { }
+        public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public new class LayoutParams : ViewGroup.LayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height) { }
+        }
+    }
+
+    public class TextView : View
+    {
+        public TextView(Context context) : base(context) { }
+        public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        string _text;
+        public string Text { get => _text; set { _text = value; TextFormatted = null; } }
+        public Text.SpannableStringBuilder TextFormatted { get; set; }
+        public float TextSize { get; set; } = 14;
+        public Typeface Typeface { get; set; }
+        public Color CurrentTextColor { get; private set; } = Color.Black;
+        public GravityFlags Gravity { get; set; }
+        public new TextAlignment TextAlignment { get; set; }
+        public Text.TextUtils.TruncateAt? Ellipsize { get; set; }
+        public bool SingleLine { get; private set; }
+        public void SetTextColor(Color color) => CurrentTextColor = color;
+        public void SetSingleLine(bool singleLine) => SingleLine = singleLine;
+        protected override void OnDraw(Canvas canvas)
+        {
+            var paint = new Paint { Color = CurrentTextColor, TextSize = TypedValue.ApplyDimension(ComplexUnitType.Sp, TextSize, Content.Res.Resources.System.DisplayMetrics) };
+            paint.SetTypeface(Typeface);
+            canvas.DrawText(TextFormatted?.ToString() ?? Text ?? string.Empty, PaddingLeft, PaddingTop + paint.TextSize, paint);
+        }
+    }
+
+    public class EditText : TextView
+    {
+        public EditText(Context context) : base(context) { }
+        public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public int SelectionStart { get; private set; }
+        public int SelectionEnd { get; private set; }
+        public void SetSelection(int start, int stop) { SelectionStart = start; SelectionEnd = stop; }
+        public void SetSelection(int index) => SetSelection(index, index);
+    }
+
+    public class CompoundButton : TextView
+    {
+        public CompoundButton(Context context) : base(context) { }
+        bool _checked;
+        public bool Checked
+        {
+            get => _checked;
+            set { if (_checked == value) return; _checked = value; CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value)); }
+        }
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+        public class CheckedChangeEventArgs : EventArgs
+        {
+            public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
+            public bool IsChecked { get; }
+        }
+    }
+
+    public class CheckBox : CompoundButton
+    {
+        public CheckBox(Context context) : base(context) { }
+    }
+}
