@@ -106,6 +106,8 @@ namespace Android.Content.Res
         public int GetResourceId(int index, int defValue) => index < _attrs.Length ? _attrs[index] : defValue;
         public bool HasValue(int index) => false;
         public int GetInt(int index, int defValue) => defValue;
+        public int GetInteger(int index, int defValue) => defValue;
+        public int GetDimensionPixelSize(int index, int defValue) => defValue;
         public float GetFloat(int index, float defValue) => defValue;
         public bool GetBoolean(int index, bool defValue) => defValue;
         public string GetString(int index) => null;
@@ -161,7 +163,17 @@ namespace Android.App
         public static Context Context { get; set; }
     }
 
-    public class Activity : Context { }
+    /// <summary>An activity: its content view is attached to the window when it is set, and detached when replaced.</summary>
+    public class Activity : Context
+    {
+        public Android.Views.View ContentView { get; private set; }
+        public void SetContentView(Android.Views.View view)
+        {
+            ContentView?.DispatchDetachedFromWindow();
+            ContentView = view;
+            view.DispatchAttachedToWindow();
+        }
+    }
 
     /// <summary>An alert dialog; Show() keeps the shown dialog in AlertDialog.Shown, whose buttons a test may press.</summary>
     public class AlertDialog
@@ -193,10 +205,35 @@ namespace Android.Graphics.Drawables
     public class Drawable : Java.Lang.Object
     {
         public virtual Drawable Current => this;
+        /// <summary>Draws the drawable over a view's bounds.</summary>
+        public virtual void Draw(Canvas canvas, int width, int height) { }
     }
     public class ColorDrawable : Drawable
     {
         public ColorDrawable(Color color) { Color = color; }
         public Color Color { get; set; }
+        public override void Draw(Canvas canvas, int width, int height) => canvas.DrawColor(Color);
+    }
+    /// <summary>A filled shape with a stroke: keeps its colour, stroke and corner radius.</summary>
+    public class GradientDrawable : Drawable
+    {
+        public Color? Color { get; private set; }
+        public int StrokeWidth { get; private set; }
+        public Color? StrokeColor { get; private set; }
+        public float CornerRadius { get; set; }
+        public void SetColor(Color color) => Color = color;
+        public void SetStroke(int width, Color color) { StrokeWidth = width; StrokeColor = color; }
+        public void SetCornerRadius(float radius) => CornerRadius = radius;
+        public override void Draw(Canvas canvas, int width, int height)
+        {
+            if (Color.HasValue)
+                canvas.DrawRect(0, 0, width, height, new Paint { Color = Color.Value });
+            if (StrokeColor.HasValue && StrokeWidth > 0)
+            {
+                var paint = new Paint { Color = StrokeColor.Value, StrokeWidth = StrokeWidth };
+                paint.SetStyle(Paint.Style.Stroke);
+                canvas.DrawRect(0, 0, width, height, paint);
+            }
+        }
     }
 }

@@ -61,6 +61,9 @@ namespace Android.Graphics
     public class Typeface
     {
         public static readonly Typeface Default = new Typeface(null, TypefaceStyle.Normal);
+        public static readonly Typeface SansSerif = new Typeface("sans-serif", TypefaceStyle.Normal);
+        public static readonly Typeface Serif = new Typeface("serif", TypefaceStyle.Normal);
+        public static readonly Typeface Monospace = new Typeface("monospace", TypefaceStyle.Normal);
         public Typeface(string family, TypefaceStyle style) { Family = family; Style = style; }
         public string Family { get; }
         public TypefaceStyle Style { get; }

@@ -6,7 +6,8 @@ namespace Java.Lang
     public class Object : IDisposable
     {
         public IntPtr Handle => IntPtr.Zero;
-        public virtual void Dispose() { }
+        public void Dispose() { Dispose(true); }
+        protected virtual void Dispose(bool disposing) { }
     }
     public static class Math
     {

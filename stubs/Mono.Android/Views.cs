@@ -36,6 +36,7 @@ namespace Android.Views
 
     public enum TextAlignment { Inherit, Gravity, TextStart, TextEnd, Center, ViewStart, ViewEnd }
     public enum LayerType { None, Software, Hardware }
+    public enum SoundEffects { Click = 0, NavigationLeft = 1, NavigationUp = 2, NavigationRight = 3, NavigationDown = 4 }
     public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
     public enum LayoutDirection { Ltr = 0, Rtl = 1 }
     public enum MeasureSpecMode { Unspecified = 0, AtMost = int.MinValue, Exactly = 1 << 30 }
@@ -121,6 +122,12 @@ namespace Android.Views
         public float TranslationY { get; set; }
         public float ScaleX { get; set; } = 1;
         public float ScaleY { get; set; } = 1;
+        public float Rotation { get; set; }
+        public bool IsHardwareAccelerated => false;
+        public ViewGroup.LayoutParams LayoutParameters { get; set; }
+        public Android.Graphics.Drawables.Drawable Background { get; set; }
+        public readonly List<SoundEffects> PlayedSoundEffects = new List<SoundEffects>();
+        public void PlaySoundEffect(SoundEffects effect) => PlayedSoundEffects.Add(effect);
         public bool Enabled { get; set; } = true;
         public bool Focusable { get; set; }
         public bool FocusableInTouchMode { get; set; }
@@ -138,14 +145,14 @@ namespace Android.Views
         public void PostInvalidate() => Invalidate();
         public virtual void RequestLayout() => IsLayoutRequested = true;
         public void SetLayerType(LayerType type, Paint paint) => LayerType = type;
-        public virtual void SetBackgroundColor(Color color) => BackgroundColor = color;
+        public virtual void SetBackgroundColor(Color color) { BackgroundColor = color; Background = new Android.Graphics.Drawables.ColorDrawable(color); }
         public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
         public void SetPaddingRelative(int start, int top, int end, int bottom) => SetPadding(start, top, end, bottom);
         public void GetLocationOnScreen(int[] location)
         {
-            int x = Left, y = Top;
-            for (var p = Parent as View; p != null; p = p.Parent as View) { x += p.Left; y += p.Top; }
-            location[0] = x; location[1] = y;
+            float x = Left + TranslationX, y = Top + TranslationY;
+            for (var p = Parent as View; p != null; p = p.Parent as View) { x += p.Left + p.TranslationX; y += p.Top + p.TranslationY; }
+            location[0] = (int)Math.Round(x); location[1] = (int)Math.Round(y);
         }
         public void GetLocationInWindow(int[] location) => GetLocationOnScreen(location);
 
@@ -169,16 +176,32 @@ namespace Android.Views
 
         public virtual void Draw(Canvas canvas)
         {
-            if (BackgroundColor.HasValue)
-                canvas.DrawColor(BackgroundColor.Value);
+            if (Background is Android.Graphics.Drawables.Drawable background)
+                background.Draw(canvas, Width, Height);
             OnDraw(canvas);
             DispatchDraw(canvas);
         }
         protected virtual void OnDraw(Canvas canvas) { }
         protected virtual void DispatchDraw(Canvas canvas) { }
 
+        public bool IsAttachedToWindow { get; private set; }
         protected virtual void OnAttachedToWindow() { }
         protected virtual void OnDetachedFromWindow() { }
+
+        /// <summary>Attaches the view (and, for a group, its children) to the window, as an activity's content is.</summary>
+        internal virtual void DispatchAttachedToWindow()
+        {
+            if (IsAttachedToWindow) return;
+            IsAttachedToWindow = true;
+            OnAttachedToWindow();
+        }
+
+        internal virtual void DispatchDetachedFromWindow()
+        {
+            if (!IsAttachedToWindow) return;
+            IsAttachedToWindow = false;
+            OnDetachedFromWindow();
+        }
 
         /// <summary>Hands a touch to the Touch handlers, then to OnTouchEvent when none handled it.</summary>
         public virtual bool DispatchTouchEvent(MotionEvent e)
@@ -226,17 +249,43 @@ namespace Android.Views
         public int ChildCount => _children.Count;
         public View GetChildAt(int index) => _children[index];
         public virtual void AddView(View child) => AddView(child, _children.Count);
-        public virtual void AddView(View child, int index) { _children.Insert(index, child); child.Parent = this; }
-        public virtual void RemoveView(View child) { if (_children.Remove(child)) child.Parent = null; }
-        public virtual void RemoveAllViews() { foreach (var c in _children) c.Parent = null; _children.Clear(); }
+        public virtual void AddView(View child, int index)
+        {
+            _children.Insert(index, child);
+            child.Parent = this;
+            if (IsAttachedToWindow) child.DispatchAttachedToWindow();
+        }
+        public virtual void AddView(View child, LayoutParams layoutParams) { child.LayoutParameters = layoutParams; AddView(child); }
+        public virtual void RemoveView(View child)
+        {
+            if (_children.Remove(child)) { child.Parent = null; child.DispatchDetachedFromWindow(); }
+        }
+        public virtual void RemoveAllViews()
+        {
+            foreach (var c in _children.ToArray()) RemoveView(c);
+        }
+        internal override void DispatchAttachedToWindow()
+        {
+            if (IsAttachedToWindow) return;
+            base.DispatchAttachedToWindow();
+            foreach (var c in _children.ToArray()) c.DispatchAttachedToWindow();
+        }
+        internal override void DispatchDetachedFromWindow()
+        {
+            if (!IsAttachedToWindow) return;
+            foreach (var c in _children.ToArray()) c.DispatchDetachedFromWindow();
+            base.DispatchDetachedFromWindow();
+        }
         public int IndexOfChild(View child) => _children.IndexOf(child);
+        public bool ClipChildren { get; private set; } = true;
+        public void SetClipChildren(bool clipChildren) => ClipChildren = clipChildren;
         protected override void DispatchDraw(Canvas canvas)
         {
             foreach (var child in _children)
             {
                 if (child.Visibility != ViewStates.Visible) continue;
                 canvas.Save();
-                canvas.Translate(child.Left, child.Top);
+                canvas.Translate(child.Left + child.TranslationX, child.Top + child.TranslationY);
                 child.Draw(canvas);
                 canvas.Restore();
             }

@@ -107,10 +107,32 @@ namespace Android.Widget
         public bool SingleLine { get; private set; }
         public void SetTextColor(Color color) => CurrentTextColor = color;
         public void SetSingleLine(bool singleLine) => SingleLine = singleLine;
-        protected override void OnDraw(Canvas canvas)
+        Paint TextPaint()
         {
             var paint = new Paint { Color = CurrentTextColor, TextSize = TypedValue.ApplyDimension(ComplexUnitType.Sp, TextSize, Content.Res.Resources.System.DisplayMetrics) };
             paint.SetTypeface(Typeface);
+            return paint;
+        }
+        /// <summary>Its text on one line, with its padding; within what the specs allow.</summary>
+        protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+        {
+            var paint = TextPaint();
+            int w = (int)Math.Ceiling(paint.MeasureText(TextFormatted?.ToString() ?? Text ?? string.Empty)) + PaddingLeft + PaddingRight;
+            int h = (int)Math.Ceiling(paint.TextSize * 1.25f) + PaddingTop + PaddingBottom;
+            SetMeasuredDimension(Resolve(widthMeasureSpec, w), Resolve(heightMeasureSpec, h));
+        }
+        static int Resolve(int spec, int desired)
+        {
+            switch (MeasureSpec.GetMode(spec))
+            {
+                case MeasureSpecMode.Exactly: return MeasureSpec.GetSize(spec);
+                case MeasureSpecMode.AtMost: return Math.Min(desired, MeasureSpec.GetSize(spec));
+                default: return desired;
+            }
+        }
+        protected override void OnDraw(Canvas canvas)
+        {
+            var paint = TextPaint();
             canvas.DrawText(TextFormatted?.ToString() ?? Text ?? string.Empty, PaddingLeft, PaddingTop + paint.TextSize, paint);
         }
     }
@@ -123,6 +145,21 @@ namespace Android.Widget
         public int SelectionEnd { get; private set; }
         public void SetSelection(int start, int stop) { SelectionStart = start; SelectionEnd = stop; }
         public void SetSelection(int index) => SetSelection(index, index);
+    }
+
+    public class Button : TextView
+    {
+        public Button(Context context) : base(context) { }
+        public Button(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public event EventHandler Click;
+        /// <summary>A touch lifted on the button clicks it.</summary>
+        public override bool OnTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Up && Enabled)
+                Click?.Invoke(this, EventArgs.Empty);
+            return true;
+        }
+        public bool PerformClick() { Click?.Invoke(this, EventArgs.Empty); return true; }
     }
 
     public class CompoundButton : TextView

@@ -22,7 +22,13 @@ namespace C1.Android.Core
 
         public event EventHandler Changed;
 
-        public double FontSize => _getFontSize?.Invoke() ?? double.NaN;
+        /// <summary>The size a text takes when no font gives one (a label's default, in sp).</summary>
+        public const double DefaultFontSize = 14;
+
+        /// <summary>The size the getter gives, or the default size when it gives none.</summary>
+        public double FontSize => RawFontSize.IsFinite() ? RawFontSize : DefaultFontSize;
+
+        internal double RawFontSize => _getFontSize?.Invoke() ?? double.NaN;
         public Typeface Typeface => _getTypeface?.Invoke();
         public string FontFamily => Typeface?.Family;
         public bool? IsBold => Typeface?.IsBold;
@@ -44,7 +50,7 @@ namespace C1.Android.Core
         public static C1Font Cascade(params C1Font[] fonts)
         {
             var font = new C1Font(
-                () => fonts.Select(f => f?.FontSize ?? double.NaN).FirstOrDefault(s => s.IsFinite()),
+                () => fonts.Select(f => f?.RawFontSize ?? double.NaN).Where(s => s.IsFinite()).DefaultIfEmpty(double.NaN).First(),
                 () => fonts.Select(f => f?.Typeface).FirstOrDefault(t => t != null));
             foreach (var f in fonts.Where(f => f != null))
                 f.Changed += (s, e) => font.OnChanged();

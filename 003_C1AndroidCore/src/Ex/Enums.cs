@@ -10,5 +10,5 @@ namespace C1.Android.Core
     internal enum DeviceOrientation { Undefined, Landscape, Portrait }
     internal enum TruncateType { NONE, ELLIPSIZE, CLIPRECT }
     /// <summary>The line break modes of a label (LabelEx.SetLineBreakMode).</summary>
-    internal enum LineBreakModeEx { NoWrap, WordWrap, TailTruncation }
+    internal enum LineBreakModeEx { NoWrap, WordWrap, TailTruncation, Clip }
 }

@@ -36,6 +36,77 @@ namespace C1.Android.Core
 
         public static int GetActualHeight(this AView view) => view.Height;
 
+        public static bool IsDesignTime(this AView view) => view.IsInEditMode;
+
+        public static void SetVisible(this AView view, bool visible) => view.Visibility = visible ? global::Android.Views.ViewStates.Visible : global::Android.Views.ViewStates.Gone;
+
+        public static void SetAlpha(this AView view, double alpha) => view.Alpha = (float)alpha;
+
+        public static void SetUserInteractionEnabled(this AView view, bool enabled) => view.Enabled = enabled;
+
+        public static void SetBackground(this AView view, Color color) => view.SetBackgroundColor(color);
+
+        public static void SetRenderRotation(this AView view, double angle) => view.Rotation = (float)angle;
+
+        public static void SetRenderScale(this AView view, double scaleX, double scaleY)
+        {
+            view.ScaleX = (float)scaleX;
+            view.ScaleY = (float)scaleY;
+        }
+
+        public static double GetRenderTranslateX(this AView view) => view.TranslationX;
+
+        public static double GetRenderTranslateY(this AView view) => view.TranslationY;
+
+        public static void SetRenderTranslateX(this AView view, double x) => view.TranslationX = (float)x;
+
+        public static void SetRenderTranslateY(this AView view, double y) => view.TranslationY = (float)y;
+
+        /// <summary>Lays the view out again at once, in the frame it has.</summary>
+        public static void UpdateLayout(this AView view)
+        {
+            view.Measure(global::Android.Views.MeasureSpec.MakeMeasureSpec(view.Width, global::Android.Views.MeasureSpecMode.Exactly), global::Android.Views.MeasureSpec.MakeMeasureSpec(view.Height, global::Android.Views.MeasureSpecMode.Exactly));
+            view.Layout(view.Left, view.Top, view.Right, view.Bottom);
+        }
+
+        public static IEnumerable<AView> Children(AViewGroup group)
+        {
+            for (int i = 0; i < group.ChildCount; i++)
+                yield return group.GetChildAt(i);
+        }
+
+        public static void AddChild(AViewGroup group, AView child) => group.AddView(child);
+
+        public static void ClearChildren(AViewGroup group) => group.RemoveAllViews();
+
+        public static void InvalidateArrange(AView view) => view.RequestLayout();
+
+        /// <summary>The size a measure spec allows: infinite when it leaves the size open.</summary>
+        public static double DoubleFromMeasureSpec(int measureSpec)
+        {
+            return global::Android.Views.MeasureSpec.GetMode(measureSpec) == global::Android.Views.MeasureSpecMode.Unspecified
+                ? double.PositiveInfinity : global::Android.Views.MeasureSpec.GetSize(measureSpec);
+        }
+
+        /// <summary>Measures a view within a size (at most; an infinite side is left open) and gives its measured size.</summary>
+        public static C1Size GetMeasureSize(AView view, C1Size size)
+        {
+            view.Measure(MeasureSpecFromDouble(size.Width), MeasureSpecFromDouble(size.Height));
+            return new C1Size(view.MeasuredWidth, view.MeasuredHeight);
+        }
+
+        private static int MeasureSpecFromDouble(double size)
+        {
+            return double.IsInfinity(size) || double.IsNaN(size)
+                ? global::Android.Views.MeasureSpec.MakeMeasureSpec(0, global::Android.Views.MeasureSpecMode.Unspecified)
+                : global::Android.Views.MeasureSpec.MakeMeasureSpec((int)size, global::Android.Views.MeasureSpecMode.AtMost);
+        }
+
+        public static void Arrange(AView view, C1Rect rect)
+        {
+            view.Layout((int)Math.Round(rect.Left), (int)Math.Round(rect.Top), (int)Math.Round(rect.Right), (int)Math.Round(rect.Bottom));
+        }
+
         /// <summary>The view's top left corner on the screen.</summary>
         public static C1Point GetPosition(this AView view)
         {
