@@ -195,7 +195,7 @@ namespace Android.App
             public Builder SetMessage(string message) { _dialog.Message = message; return this; }
             public Builder SetCancelable(bool cancelable) { _dialog.Cancelable = cancelable; return this; }
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { _dialog.NeutralButtonText = text; _dialog._neutral = handler; return this; }
-            public AlertDialog Show() { Shown.Add(_dialog); return _dialog; }
+            public AlertDialog Show() { lock (Shown) Shown.Add(_dialog); return _dialog; }
         }
     }
 }

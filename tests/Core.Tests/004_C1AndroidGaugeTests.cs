@@ -52,12 +52,13 @@ namespace Core.Tests
         [Fact]
         public void DrawingWithoutALicenceKeyShowsTheRefusalWhoseOkThrows()
         {
-            AlertDialog.Shown.Clear();
+            var shown = AlertDialog.Shown.Count;
             var gauge = LaidOut(new C1RadialGauge(Application.Context), 300, 300);
 
             Drawn(gauge);
 
-            var dialog = Assert.Single(AlertDialog.Shown);
+            Assert.True(AlertDialog.Shown.Count > shown);
+            var dialog = AlertDialog.Shown.Last();
             Assert.Equal("VelteNor", dialog.Title);
             Assert.Contains("invalid or missing", dialog.Message);
             Assert.False(dialog.Cancelable);

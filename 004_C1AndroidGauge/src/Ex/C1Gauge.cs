@@ -2,8 +2,8 @@
 // GaugeRangeCollection) after the shape of the iOS gauge's base: it stands in no part in its Android form. It keeps
 // the scale, value, face, pointer, ranges, fonts and colours as dependency properties, measures itself through the
 // gauges' MeasureControlSize, checks the licence and draws through the render engine onto the view's canvas, and
-// takes a tap as a new value. The load and update animations of the iOS base are left out: their animation class
-// stands in no Android part.
+// takes a tap as a new value. The load and update animations of the iOS base are left out: nothing in the Android
+// gauges names them.
 using System;
 using System.ComponentModel;
 using Android.Content;
