@@ -58,7 +58,7 @@ namespace C1.Android.Gauge
         public const GaugeShowText DefaultShowText = GaugeShowText.All;
         public const float DefaultStep = 1;
         public const float DefaultThickness = 0.8f;
-        public const float DefaultOrigin = float.NaN;
+        public const float DefaultOrigin = 0;
         public const bool DefaultReadonly = false;
         public const float DefaultPointerThickness = 1;
         public const int DefaultFaceBorderWidth = 0;
