@@ -78,5 +78,22 @@ namespace Core.Tests
             Assert.Contains("|2024 April|", texts);
             Assert.DoesNotContain("|2024 January|", texts);
         }
+    
+        [Fact]
+        public void SwipingPastHalfAMonthSnapsToTheNextOneOnTheFollowingFrames()
+        {
+            var calendar = Shown(new C1Calendar(Application.Context) { DisplayDate = new DateTime(2024, 2, 10) });
+
+            calendar.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 300, 240));
+            calendar.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, 200, 240));
+            calendar.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, 80, 240));
+            calendar.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 80, 240));
+            Assert.Equal(2, calendar.DisplayDate.Month);
+
+            for (int frame = 0; frame < 200 && calendar.DisplayDate.Month == 2; frame++)
+                Choreographer.Instance.DoFrame(frame * 16_000_000L);
+
+            Assert.Equal(3, calendar.DisplayDate.Month);
+        }
     }
 }
