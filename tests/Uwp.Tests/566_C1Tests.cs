@@ -1,0 +1,84 @@
+using System;
+using System.Linq;
+using C1.Silverlight.Data;
+using Xunit;
+
+// The schedule's storage keeps its rows in the UWP data table (C1.Silverlight.Data, 309_C1's files): the tests
+// follow a table through row states, change sets, keys, auto-numbers and its constraints.
+public class ScheduleDataTableTests
+{
+    static DataTable Table()
+    {
+        var table = new DataTable("Appointments");
+        var id = table.Columns.Add("Id", typeof(int));
+        id.AutoIncrement = true;
+        id.AutoIncrementSeed = 5;
+        id.AutoIncrementStep = 2;
+        table.Columns.Add("Subject", typeof(string));
+        table.PrimaryKey = id;
+        return table;
+    }
+
+    // New rows are numbered and Added; accepted they are Unchanged with no changes left; an edit makes a row
+    // Modified and a removed row comes back in the change set as Deleted.
+    [Fact]
+    public void RowsCarryTheirStateIntoTheChangeSet()
+    {
+        var table = Table();
+        var first = table.NewRow();
+        first["Subject"] = "Meeting";
+        table.Rows.Add(first);
+        var second = table.NewRow();
+        second["Subject"] = "Lunch";
+        table.Rows.Add(second);
+        Assert.Equal(5, first["Id"]);
+        Assert.Equal(7, second["Id"]);
+        Assert.Equal(DataRowState.Added, first.RowState);
+        Assert.Equal(2, table.GetChanges().Rows.Count);
+        Assert.Same(second, table.Rows.Find(7));
+
+        table.AcceptChanges();
+        Assert.Equal(DataRowState.Unchanged, first.RowState);
+        Assert.Null(table.GetChanges());
+
+        first["Subject"] = "Review";
+        second.Delete();
+        Assert.Equal(DataRowState.Modified, first.RowState);
+        Assert.Single(table.Rows);
+        var changes = table.GetChanges();
+        Assert.Equal(new[] { DataRowState.Modified, DataRowState.Deleted }, changes.Rows.Select(r => r.RowState));
+        Assert.Equal("Lunch", changes.Rows[1]["Subject"]);
+    }
+
+    // With constraints on, a repeated key, a null in a column that allows none and a too long text are refused;
+    // turning them on over rows that break them throws and leaves them off.
+    [Fact]
+    public void ConstraintsRefuseBadRows()
+    {
+        var table = Table();
+        table.Columns["Subject"].MaxLength = 4;
+        table.EnforceConstraints = true;
+        table.Rows.Add(1, "Call");
+        Assert.Throws<ArgumentException>(() => table.Rows.Add(1, "Mail"));
+        Assert.Throws<ArgumentException>(() => table.Rows[0]["Subject"] = "Too long");
+
+        table.EnforceConstraints = false;
+        table.Rows.Add(1, "Mail");
+        table.Columns["Subject"].AllowDBNull = false;
+        Assert.Throws<ArgumentException>(() => table.EnforceConstraints = true);
+        Assert.False(table.EnforceConstraints);
+    }
+
+    // ColumnChanging comes before the value is stored and ColumnChanged after, with the row, column and value.
+    [Fact]
+    public void ColumnChangeEventsWrapAnEdit()
+    {
+        var table = Table();
+        var row = table.Rows.Add(null, "A");
+        var seen = "";
+        table.ColumnChanging += (s, e) => seen += "changing:" + e.Row[e.Column] + ">" + e.ProposedValue + ";";
+        table.ColumnChanged += (s, e) => seen += "changed:" + e.Row[e.Column] + ";";
+        row["Subject"] = "B";
+        Assert.Equal("changing:A>B;changed:B;", seen);
+    }
+}
