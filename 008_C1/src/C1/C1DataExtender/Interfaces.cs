@@ -114,25 +114,6 @@ internal interface ICollectionChangeListener
 	void Rollback();
 }
 
-namespace antlr
-{
-	using antlr.collections;
-
-
-	/// <summary>Strictly speaking, a visitor</summary>
-	public interface ASTVisitor
-	{
-		void visit( AST node );
-	}
-	/// <summary>
-	/// High-level interface to token streams, for any lexer
-	/// </summary>
-	public interface TokenStream
-	{
-		Token nextToken();
-	}
-}
-
 namespace antlr.debug
 {
 	/// <summary>Since grammars are dynamically specified, so too must be the debugger interface</summary>
