@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using antlr;
 using antlr.collections;
 using antlr.debug.misc;
+using C1.C1DataExtender;
 using C1.C1DataExtender.Parser.ViewDefinitionLanguage;
 using Xunit;
 
@@ -83,6 +84,46 @@ namespace NetFx.Tests
                 node.Nodes[0].Expand();
                 Assert.Equal(2, node.Nodes[0].Nodes.Count);
             }
+        }
+
+        // the column references that ViewModelColumnResolver makes from its view model, here from a fixed type
+        class Column : EomColumnRef
+        {
+            public string Name;
+            public override string ColumnNameTarget { get { return Name; } }
+            internal override bool ResolveOperandType(CompilerSettings exprHost) { OperandType = typeof(int); return true; }
+        }
+
+        class Builder : ExpressionBuilder
+        {
+            protected override EomColumnRef ResolveColumnRef(AST colAst)
+            {
+                return new Column { Name = colAst.getFirstChild().getText() };
+            }
+
+            public bool Build(string text)
+            {
+                ExpressionText = text;
+                return TryParse() && TryBuildElements() && TryBuildTree();
+            }
+        }
+
+        [Fact]
+        public void ExpressionBuildsTypesAndGeneratesCode()
+        {
+            var b = new Builder();
+            Assert.True(b.Build("Qty * 2 + 1 > 10 and not IsNull(Qty)"));
+            Assert.True(b.OperandTree2.ResolveOperandType(CompilerSettings.GetDefault()));
+            Assert.Equal(typeof(bool), b.OperandTree2.OperandType);
+            Assert.True(b.TryGenerateCode());
+            Assert.StartsWith("return ", b.GeneratedCode2);
+            Assert.Contains("C1.C1DataExtender.VDLExprFuncImpl.IsNull(", b.GeneratedCode2);
+            Assert.Contains("Row[\"Qty\"]", b.GeneratedCode2);
+
+            Assert.False(b.Build("Qty +"));
+            Assert.False(b.Build("  "));
+            Assert.True(b.Build("NoSuchFunction(Qty)"));
+            Assert.False(b.OperandTree2.ResolveOperandType(CompilerSettings.GetDefault()));
         }
     }
 }

@@ -228,6 +228,29 @@ namespace antlr
 			return create(tr.Type, tr.getText());
 		}
 
+		/// <summary>A copy of the tree t and of all its next siblings.</summary>
+		public virtual AST dupList(AST t)
+		{
+			AST result = dupTree(t);
+			AST nt = result;
+			while (t != null)
+			{
+				t = t.getNextSibling();
+				nt.setNextSibling(dupTree(t));
+				nt = nt.getNextSibling();
+			}
+			return result;
+		}
+
+		/// <summary>A copy of the node t with copies of its children.</summary>
+		public virtual AST dupTree(AST t)
+		{
+			AST result = create(t);
+			if (t != null)
+				result.setFirstChild(dupList(t.getFirstChild()));
+			return result;
+		}
+
 		/// <summary>Appends child to the current tree: under the root, or as the next of its last child.</summary>
 		public virtual void addASTChild(ASTPair currentAST, AST child)
 		{
