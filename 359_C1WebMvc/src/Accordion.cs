@@ -2,7 +2,7 @@ using System.ComponentModel;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 
 namespace C1.Web.Mvc
 {

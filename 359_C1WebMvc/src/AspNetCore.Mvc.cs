@@ -711,19 +711,6 @@ namespace C1.Web.Mvc.TagHelpers
 	internal delegate void UpdatingCancelEventHandler(System.Object sender, UpdatingCancelEventArgs e);
 }
 
-namespace GrapeCity.Common
-{
-	internal enum ActivationState
-	{
-		NoLicense = 0,
-		InvalidLicense = 1,
-		ProductActivated = 2,
-		ProductExpired = 3,
-		TrialActivated = 4,
-		TrialExpired = 5
-	}
-}
-
 namespace System.Reflection
 {
 	internal interface INestedPropertyInfo

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 
 namespace C1.Web.Mvc
 {

@@ -1,8 +1,8 @@
 using System;
 using System.ComponentModel;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.Definitions;
-using C1.Web.Mvc.WebResources.GridExDefinitions;
+using static C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.GridExDefinitions;
 
 namespace C1.Web.Mvc
 {

@@ -1,3 +1,4 @@
+using System.CodeDom.Compiler;
 using SmartAssembly.Attributes;
 using System;
 

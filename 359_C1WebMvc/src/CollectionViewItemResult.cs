@@ -1,3 +1,4 @@
+using System.CodeDom.Compiler;
 using System;
 using SmartAssembly.Attributes;
 using C1.JsonNet;

@@ -1,3 +1,4 @@
+using System.CodeDom.Compiler;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -4,7 +4,7 @@ using C1.JsonNet;
 using C1.Web.Mvc.Serialization;
 using System.IO;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 using System.Text.Encodings.Web;
 
 namespace C1.Web.Mvc

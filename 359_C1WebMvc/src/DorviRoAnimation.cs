@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.ChartExDefinitions;
+using static C1.Web.Mvc.WebResources.ChartExDefinitions;
 
 namespace C1.Web.Mvc
 {

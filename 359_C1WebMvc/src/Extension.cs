@@ -1,4 +1,3 @@
-using C1.Web.Mvc.Fields;
 using System.Collections.Generic;
 
 namespace C1.Web.Mvc

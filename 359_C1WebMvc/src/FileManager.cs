@@ -1,7 +1,7 @@
 using System;
 using C1.JsonNet;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 using Microsoft.AspNetCore.Html;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System.ComponentModel;

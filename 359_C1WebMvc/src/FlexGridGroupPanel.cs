@@ -1,4 +1,4 @@
-using C1.Web.Mvc.WebResources.GridExDefinitions;
+using static C1.Web.Mvc.WebResources.GridExDefinitions;
 using System;
 using System.ComponentModel;
 using System.IO;

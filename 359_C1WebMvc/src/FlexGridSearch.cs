@@ -1,4 +1,4 @@
-using C1.Web.Mvc.WebResources.GridExDefinitions;
+using static C1.Web.Mvc.WebResources.GridExDefinitions;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System.ComponentModel;
 using C1.Web.Mvc.WebResources;

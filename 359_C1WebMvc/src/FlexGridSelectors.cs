@@ -1,5 +1,5 @@
 using System;
-using C1.Web.Mvc.WebResources.GridExDefinitions;
+using static C1.Web.Mvc.WebResources.GridExDefinitions;
 using C1.Web.Mvc.WebResources;
 
 namespace C1.Web.Mvc

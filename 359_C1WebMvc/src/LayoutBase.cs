@@ -4,7 +4,7 @@ using C1.JsonNet;
 using System.Text.Encodings.Web;
 using System.IO;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 
 namespace C1.Web.Mvc
 {

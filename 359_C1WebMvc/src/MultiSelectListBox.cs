@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System.ComponentModel;
 

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 using C1.Web.Mvc.Serialization;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Html;

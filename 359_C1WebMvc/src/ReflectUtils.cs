@@ -37,7 +37,7 @@ namespace C1.Web.Mvc
         /// The constructor is called with the helper first and null for each remaining parameter,
         /// e.g. a constructor with 3 parameters gets (helper, null, null).
         /// </summary>
-        public static object GetInstanceWithHtmlHelper(Type objType, IHtmlHelper helper)
+        public static object GetInstanceWithHtmlHelper(this Type objType, IHtmlHelper helper)
         {
             int pcount = 0;
             var ctor = GetConstructor(objType, typeof(IHtmlHelper), out pcount);

@@ -1,5 +1,5 @@
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -1,7 +1,7 @@
 using C1.JsonNet;
 using C1.Web.Mvc.Serialization;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using System.Collections;
 using System.Collections.Generic;

@@ -9,9 +9,20 @@ namespace C1.JsonNet
                   AttributeTargets.Field)]
   public sealed class JsonAttribute : C1NameAttribute
   {
+    public JsonAttribute()
+      : this(null, -1, null)
+    {
+    }
+
     public JsonAttribute(int order)
       : this(null, order, null)
     {
+    }
+
+    public JsonAttribute(JsonMode mode)
+      : this(null, -1, null)
+    {
+      this.Mode = mode;
     }
 
     public JsonAttribute(bool skipIfDefault)
@@ -55,6 +66,11 @@ namespace C1.JsonNet
     /// </summary>
     public bool? SkipIfDefault { get; internal set; }
 
+    /// <summary>
+    /// Which client the member is meant for, where the attribute names one.
+    /// </summary>
+    public JsonMode? Mode { get; private set; }
+
     [Obsolete("Use Name instead.")]
     [EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     public string PropertyName 
@@ -62,6 +78,16 @@ namespace C1.JsonNet
       get { return Name; }
       internal set { Name = value; }
     }
+  }
+
+  /// <summary>
+  /// The client a member is written for (JsonAttribute(JsonMode)), as the controls' members name it.
+  /// </summary>
+  public enum JsonMode
+  {
+    Wijmo,
+    C1WebMvc,
+    Array
   }
 
   [AttributeUsage(AttributeTargets.Property |

@@ -352,7 +352,7 @@ namespace GrapeCity.Common
             var left_info = leftDays == int.MaxValue ? "" : string.Format(CultureInfo.InvariantCulture, " ({0} days left)", leftDays);
             if ((innerData.Trial))
             {
-                state = out_date ? ActivationState.TrialExpired : ActivationState.TrialOnline;
+                state = out_date ? ActivationState.TrialExpired : ActivationState.TrialActivated;
                 licenseText = out_date ? "Trial License, Expired" : ("Trial License, Activated" + left_info);
             }
             else

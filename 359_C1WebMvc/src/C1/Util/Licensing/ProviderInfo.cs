@@ -13,7 +13,7 @@ namespace C1.Util.Licensing
         internal static LicenseInfo Validate(Type type)
         {
             // Product codes come from attributes on the detector's own assembly.
-            var productAssembly = type.Assembly();
+            var productAssembly = type.Assembly;
 
             var infos = C1ProductInfoAttribute.GetProductInfos(productAssembly);
 

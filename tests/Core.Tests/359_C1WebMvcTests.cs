@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using C1.JsonNet;
+using C1.Web.Mvc;
+using C1.Web.Mvc.TagHelpers;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Abstractions;
+using Microsoft.AspNetCore.Mvc.ModelBinding;
+using Microsoft.AspNetCore.Mvc.Rendering;
+using Microsoft.AspNetCore.Mvc.ViewFeatures;
+using Microsoft.AspNetCore.Mvc.ViewEngines;
+using Microsoft.AspNetCore.Razor.TagHelpers;
+using Microsoft.AspNetCore.Routing;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+using LicenseManager = C1.Web.Mvc.LicenseManager;
+
+namespace Core.Tests
+{
+    // The MVC controls' tag helpers as a Razor page runs them (attributes set, then Process with the page's view
+    // context), their options' serialization, and the licence check in front of every render.
+    public class WebMvcTests
+    {
+        // the services of a web application with MVC views, as the page's request has them
+        static readonly Lazy<IServiceProvider> Services = new Lazy<IServiceProvider>(() =>
+        {
+            var builder = Microsoft.AspNetCore.Builder.WebApplication.CreateBuilder();
+            builder.Services.AddControllersWithViews();
+            return builder.Build().Services;
+        });
+
+        static ViewContext NewViewContext()
+        {
+            var http = new DefaultHttpContext { RequestServices = Services.Value };
+            http.Request.Host = new HostString("localhost");
+            var actionContext = new ActionContext(http, new RouteData(), new ActionDescriptor());
+            var viewData = new ViewDataDictionary(new EmptyModelMetadataProvider(), new ModelStateDictionary());
+            return new ViewContext(actionContext, NullView.Instance, viewData, new TempDataDictionary(http, NullTempDataProvider.Instance), TextWriter.Null, new HtmlHelperOptions());
+        }
+
+        static TagHelperOutput Run(TagHelper tagHelper, string tagName, IDictionary<object, object> items,
+            Func<IDictionary<object, object>, Task> children = null)
+        {
+            var context = new TagHelperContext(tagName, new TagHelperAttributeList(), items, Guid.NewGuid().ToString("N"));
+            var output = new TagHelperOutput(tagName, new TagHelperAttributeList(), async (useCached, encoder) =>
+            {
+                if (children != null)
+                {
+                    // a nested tag sees a copy of its parent's items, as Razor gives it
+                    await children(new Dictionary<object, object>(items));
+                }
+                return new DefaultTagHelperContent();
+            });
+            tagHelper.Init(context);
+            tagHelper.Process(context, output);
+            return output;
+        }
+
+        [Fact]
+        public void ControlTagIsRefusedWithoutALicenceKey()
+        {
+            LicenseManager.Key = null;
+            var tag = new InputNumberTagHelper { ViewContext = NewViewContext() };
+            tag.Id = "amount";
+            tag.Value = 3;
+            var e = Assert.ThrowsAny<Exception>(() => Run(tag, "galdazo-number", new Dictionary<object, object>()));
+            // the licence detector is made by reflection, which wraps what its constructor throws
+            e = e is System.Reflection.TargetInvocationException ? e.InnerException : e;
+            Assert.Equal("LicenseException", e.GetType().Name);
+            Assert.Contains("No license key", e.Message);
+        }
+
+        [Fact]
+        public void AKeyThatCannotBeReadIsRefusedToo()
+        {
+            LicenseManager.Key = "not-a-key";
+            try
+            {
+                var tag = new InputNumberTagHelper { ViewContext = NewViewContext() };
+                var e = Assert.ThrowsAny<Exception>(() => Run(tag, "galdazo-number", new Dictionary<object, object>()));
+                e = e is System.Reflection.TargetInvocationException ? e.InnerException : e;
+                Assert.Equal("LicenseException", e.GetType().Name);
+                Assert.DoesNotContain("No license key", e.Message);
+            }
+            finally
+            {
+                LicenseManager.Key = null;
+            }
+        }
+
+        [Fact]
+        public void NestedSettingTagJoinsItsParentsCollection()
+        {
+            var viewContext = NewViewContext();
+            var accordion = new AccordionTagHelper { ViewContext = viewContext };
+            Accordion parent = null;
+            var pane = new AccordionPaneTagHelper { ViewContext = viewContext, Header = "First" };
+            // the accordion's own render stops at the licence check, after its panes have been taken
+            Assert.ThrowsAny<Exception>(() => Run(accordion, "c1-accordion", new Dictionary<object, object>(), items =>
+            {
+                parent = items.Values.OfType<Accordion>().Single();
+                var output = Run(pane, "c1-accordion-pane", items);
+                Assert.True(output.IsContentModified || output.TagName == null);
+                return Task.CompletedTask;
+            }));
+            Assert.Equal("First", Assert.Single(parent.Panes).Header);
+        }
+
+        public class Options
+        {
+            public string Title { get; set; }
+            [DefaultValue(10)]
+            public int Size { get; set; } = 10;
+            [Ignore]
+            public string Secret { get; set; }
+            public double Ratio { get; set; }
+            public IList<int> Items { get; set; }
+            public IDictionary<string, object> Extra { get; set; }
+            [Json("display")]
+            public bool Visible { get; set; }
+        }
+
+        [Fact]
+        public void OptionsAreWrittenAsJsonByTheSettingsRules()
+        {
+            var options = new Options
+            {
+                Title = "a \"b\"", Secret = "s", Ratio = 2, Items = new List<int> { 1, 2 },
+                Extra = new Dictionary<string, object> { { "Key", "v" } }, Visible = true
+            };
+            var json = JsonHelper.SerializeObject(options, new JsonSetting { IsPropertyNameCamel = true });
+            Assert.Contains("\"title\":\"a \\\"b\\\"\"", json);
+            Assert.DoesNotContain("size", json);          // its default value
+            Assert.DoesNotContain("secret", json);        // ignored
+            Assert.Contains("\"ratio\":2.0", json);
+            Assert.Contains("\"items\":[1,2]", json);
+            Assert.Contains("\"extra\":{\"Key\":\"v\"}", json); // dictionary keys stay as they are
+            Assert.Contains("\"display\":true", json);
+            options.Size = 20;
+            Assert.Contains("\"size\":20", JsonHelper.SerializeObject(options, new JsonSetting { IsPropertyNameCamel = true }));
+        }
+
+        [Fact]
+        public void JsonIsReadBackIntoObjects()
+        {
+            var read = JsonHelper.DeserializeObject<Options>("{\"title\":\"x\",\"size\":5,\"ratio\":1.5,\"items\":[3,4]}");
+            Assert.Equal("x", read.Title);
+            Assert.Equal(5, read.Size);
+            Assert.Equal(1.5, read.Ratio);
+            Assert.Equal(new[] { 3, 4 }, read.Items);
+            Assert.Throws<FormatException>(() => JsonHelper.DeserializeObject<Options>("{\"title\":"));
+        }
+
+        class NullView : IView
+        {
+            public static readonly NullView Instance = new NullView();
+            public string Path => "";
+            public Task RenderAsync(ViewContext context) => Task.CompletedTask;
+        }
+
+        class NullTempDataProvider : ITempDataProvider
+        {
+            public static readonly NullTempDataProvider Instance = new NullTempDataProvider();
+            public IDictionary<string, object> LoadTempData(HttpContext context) => new Dictionary<string, object>();
+            public void SaveTempData(HttpContext context, IDictionary<string, object> values) { }
+        }
+    }
+}
