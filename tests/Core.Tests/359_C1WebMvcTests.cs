@@ -111,6 +111,29 @@ namespace Core.Tests
             Assert.Equal("First", Assert.Single(parent.Panes).Header);
         }
 
+        public class Row
+        {
+            public string Name { get; set; }
+            public int? Score { get; set; }
+        }
+
+        [Fact]
+        public void ServerSideItemsAreFilteredSortedAndPaged()
+        {
+            var html = Services.Value.GetRequiredService<IHtmlHelper>();
+            ((IViewContextAware)html).Contextualize(NewViewContext());
+            var rows = new[] { new Row { Name = "a", Score = 3 }, new Row { Name = "b", Score = null },
+                new Row { Name = "c", Score = 7 }, new Row { Name = "d", Score = 5 }, new Row { Name = "e", Score = 1 } };
+            var service = new CollectionViewService<Row>(html, rows);
+            service.SortDescriptions.Add(new SortDescription { Property = "Score", Ascending = false });
+            service.Filter = r => r.Name != "e";
+            service.PageSize = 2;
+            Assert.Equal(new[] { "c", "d" }, service.Items.Select(r => r.Name));
+            service.PageIndex = 1;
+            // nulls sort as the smallest value: last when descending
+            Assert.Equal(new[] { "a", "b" }, service.Items.Select(r => r.Name));
+        }
+
         public class Options
         {
             public string Title { get; set; }
