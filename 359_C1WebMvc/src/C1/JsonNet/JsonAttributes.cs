@@ -25,6 +25,12 @@ namespace C1.JsonNet
       this.Mode = mode;
     }
 
+    public JsonAttribute(JsonConverterLevel level)
+      : this(null, -1, null)
+    {
+      this.Level = level;
+    }
+
     public JsonAttribute(bool skipIfDefault)
       : this(skipIfDefault, -1, null)
     {
@@ -71,6 +77,11 @@ namespace C1.JsonNet
     /// </summary>
     public JsonMode? Mode { get; private set; }
 
+    /// <summary>
+    /// At which level of the control the member is written, where the attribute names one.
+    /// </summary>
+    public JsonConverterLevel? Level { get; private set; }
+
     [Obsolete("Use Name instead.")]
     [EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     public string PropertyName 
@@ -88,6 +99,14 @@ namespace C1.JsonNet
     Wijmo,
     C1WebMvc,
     Array
+  }
+
+  /// <summary>
+  /// The level a member is written at (JsonAttribute(JsonConverterLevel)), as the controls' members name it.
+  /// </summary>
+  public enum JsonConverterLevel
+  {
+    Child
   }
 
   [AttributeUsage(AttributeTargets.Property |
