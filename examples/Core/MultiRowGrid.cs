@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Encodings.Web;
+using System.Collections.Generic;
+using C1.Web.Mvc;
+using C1.Web.Mvc.MultiRow;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.AspNetCore.Http;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.Mvc.Abstractions;
+using Microsoft.AspNetCore.Mvc.ModelBinding;
+using Microsoft.AspNetCore.Mvc.Rendering;
+using Microsoft.AspNetCore.Mvc.ViewEngines;
+using Microsoft.AspNetCore.Mvc.ViewFeatures;
+using Microsoft.AspNetCore.Routing;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Examples
+{
+    /// <summary>
+    /// The MultiRow grid on Kestrel (127.0.0.1, a free port): a request renders a MultiRow bound to a few orders through
+    /// the page's HtmlHelper, as a view does; its markup is written, then its licence check answers.
+    /// </summary>
+    public static class MultiRowGrid
+    {
+        public static void Run(string[] args)
+        {
+            var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseUrls("http://127.0.0.1:0");
+            builder.Services.AddControllersWithViews();
+            using var app = builder.Build();
+            app.MapGet("/", (HttpContext http) =>
+            {
+                var writer = new StringWriter();
+                var viewContext = new ViewContext(new ActionContext(http, new RouteData(), new ActionDescriptor()), new NoView(),
+                    new ViewDataDictionary(new EmptyModelMetadataProvider(), new ModelStateDictionary()),
+                    http.RequestServices.GetRequiredService<ITempDataDictionaryFactory>().GetTempData(http), writer, new HtmlHelperOptions());
+                var html = http.RequestServices.GetRequiredService<IHtmlHelper>();
+                ((IViewContextAware)html).Contextualize(viewContext);
+                var grid = new MultiRow<Order>(html) { Id = "orders" };
+                grid.ItemsSource = new CollectionViewService<Order>(html, new List<Order>
+                {
+                    new Order { Id = 1, Customer = "Ana", Amount = 120.5 },
+                    new Order { Id = 2, Customer = "Ben", Amount = 80 }
+                });
+                try
+                {
+                    grid.WriteTo(writer, HtmlEncoder.Default);
+                }
+                catch (Exception e)
+                {
+                    writer.Write("\n<!-- refused: " + (e.InnerException ?? e).Message + " -->");
+                }
+                return Results.Content(writer.ToString(), "text/html");
+            });
+            app.StartAsync().Wait();
+            try
+            {
+                var url = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+                using var client = new HttpClient();
+                Console.WriteLine("GET " + url + "/");
+                Console.WriteLine(client.GetStringAsync(url + "/").Result);
+            }
+            finally
+            {
+                app.StopAsync().Wait();
+            }
+        }
+
+        public class Order
+        {
+            public int Id { get; set; }
+            public string Customer { get; set; }
+            public double Amount { get; set; }
+        }
+
+        class NoView : IView
+        {
+            public string Path => "";
+            public System.Threading.Tasks.Task RenderAsync(ViewContext context) => System.Threading.Tasks.Task.CompletedTask;
+        }
+    }
+}
