@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 
-// The interfaces and event data that the controls name and no part declares, written from their callers: the
-// controls implement them and nothing calls a member through them.
+// The interfaces, event data and enums that the controls name and no part declares, written from their callers:
+// the controls implement the interfaces and nothing calls a member through them.
 namespace C1.Web.Mvc
 {
     /// <summary>
@@ -67,5 +67,13 @@ namespace C1.Web.Mvc
         IList<SortDescription> SortDescriptions { get; }
 
         IList<GroupDescription> GroupDescriptions { get; }
+    }
+
+    /// <summary>
+    /// The shape of a radial gauge's needle; only the value that the gauge names.
+    /// </summary>
+    public enum NeedleShape
+    {
+        None = 0
     }
 }

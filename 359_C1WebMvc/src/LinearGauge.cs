@@ -1,4 +1,3 @@
-using C1.Web.Mvc.Gauge;
 using Microsoft.AspNetCore.Html;
 using Microsoft.AspNetCore.Mvc.Rendering;
 

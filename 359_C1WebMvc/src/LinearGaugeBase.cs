@@ -1,5 +1,4 @@
 using C1.JsonNet;
-using C1.Web.Mvc.Gauge;
 using Microsoft.AspNetCore.Mvc.Rendering;
 
 namespace C1.Web.Mvc

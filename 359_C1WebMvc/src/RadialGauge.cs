@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Linq;
 using C1.JsonNet;
-using C1.Web.Mvc.Gauge;
 using Microsoft.AspNetCore.Mvc.Rendering;
 
 namespace C1.Web.Mvc
