@@ -1,7 +1,6 @@
 using System.ComponentModel;
 
 using C1.JsonNet;
-using C1.Web.Mvc.Input;
 using Microsoft.AspNetCore.Html;
 using Microsoft.AspNetCore.Mvc.Rendering;
 

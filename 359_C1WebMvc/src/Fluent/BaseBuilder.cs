@@ -6,10 +6,9 @@ namespace C1.Web.Mvc.Fluent
     /// The base of every builder: it holds the object that its methods set (written from its callers).
     /// </summary>
     /// <typeparam name="TObject">The type of the object built.</typeparam>
-    /// <typeparam name="TBuilder">The builder's own type, which each method returns.</typeparam>
+    /// <typeparam name="TBuilder">The type each method returns (the builder's own type, or what it builds into).</typeparam>
     [EditorBrowsable(EditorBrowsableState.Never)]
     public abstract class BaseBuilder<TObject, TBuilder> : HideObjectMembers
-        where TBuilder : BaseBuilder<TObject, TBuilder>
     {
         protected BaseBuilder(TObject obj)
         {

@@ -1,6 +1,5 @@
 using System;
 using C1.Web.Mvc.WebResources;
-using CellType = C1.Framework.CellType;
 
 namespace C1.Web.Mvc.Fluent
 {

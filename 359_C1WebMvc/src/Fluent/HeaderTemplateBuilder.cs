@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 
 using C1.Web.Mvc.Localization;
-using C1.Framework;
 using C1.Web.Mvc.Grid;
 
 namespace C1.Web.Mvc.Fluent

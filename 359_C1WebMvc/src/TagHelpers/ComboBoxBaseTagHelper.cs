@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using Microsoft.AspNetCore.Html;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Microsoft.AspNetCore.Razor.TagHelpers;
-using C1.Web.Mvc.Globalization;
 using C1.Web.Mvc.Serialization;
 using C1.Web.Mvc.TagHelpers;
 using C1.Web.Mvc.Localization;
