@@ -29,8 +29,7 @@ namespace Core.Tests
             var viewContext = new ViewContext(new ActionContext(http, new RouteData(), new ActionDescriptor()), new NoView(),
                 new ViewDataDictionary(new EmptyModelMetadataProvider(), new ModelStateDictionary()),
                 new TempDataDictionary(http, new NoTempData()), TextWriter.Null, new HtmlHelperOptions());
-            // no key is set for the grid or for the MultiRow
-            C1.Web.Mvc.LicenseManager.Key = null;
+            // no key is set for the MultiRow
             C1.Web.Mvc.MultiRow.LicenseManager.Key = null;
             var tag = new MultiRowTagHelper { ViewContext = viewContext };
             tag.Id = "orders";
