@@ -96,7 +96,7 @@ namespace C1.Web.Mvc.TagHelpers
             // the nested tags run in GetChildContentAsync, with this tag's object as their parent
             context.Items[ParentKey] = TObject;
             var childContent = output.GetChildContentAsync().GetAwaiter().GetResult();
-            ProcessChildContent(parent, childContent);
+            ProcessChildContent(childContent, output, parent);
         }
 
         /// <summary>
@@ -104,6 +104,14 @@ namespace C1.Web.Mvc.TagHelpers
         /// </summary>
         protected virtual void ProcessAttributes(TagHelperContext context, object parent)
         {
+        }
+
+        /// <summary>
+        /// Takes the tag's content and output, once its nested tags have run.
+        /// </summary>
+        internal virtual void ProcessChildContent(TagHelperContent childContent, TagHelperOutput output, object parent)
+        {
+            ProcessChildContent(parent, childContent);
         }
 
         /// <summary>
