@@ -111,6 +111,29 @@ namespace Core.Tests
             Assert.Equal("First", Assert.Single(parent.Panes).Header);
         }
 
+        [Fact]
+        public void NestedLayoutAndTileTagsBuildTheDashboard()
+        {
+            var viewContext = NewViewContext();
+            var dashboard = new DashboardLayoutTagHelper { ViewContext = viewContext };
+            var layout = new FlowLayoutTagHelper { ViewContext = viewContext };
+            var tile = new FlowTileTagHelper { ViewContext = viewContext, HeaderText = "Sales", Content = "#sales" };
+            DashboardLayout parent = null;
+            // the dashboard's own render stops at the licence check, after its layout has been built
+            Assert.ThrowsAny<Exception>(() => Run(dashboard, "c1-dashboard-layout", new Dictionary<object, object>(), items =>
+            {
+                parent = items.Values.OfType<DashboardLayout>().Single();
+                Run(layout, "c1-flow-layout", items, inner =>
+                {
+                    Run(tile, "c1-flow-tile", inner);
+                    return Task.CompletedTask;
+                });
+                return Task.CompletedTask;
+            }));
+            var flow = Assert.IsType<FlowLayout>(parent.Layout);
+            Assert.Equal("Sales", Assert.Single(flow.Items).HeaderText);
+        }
+
         public class Row
         {
             public string Name { get; set; }
