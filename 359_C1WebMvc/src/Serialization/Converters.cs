@@ -108,4 +108,15 @@ namespace C1.Web.Mvc.Serialization
             return JsonHelper.DeserializeObject(JsonHelper.SerializeObject(reader.Current), objectType);
         }
     }
+
+    /// <summary>
+    /// Writes a control's item source given as a plain collection (TreeView's Source) as the array of its items.
+    /// </summary>
+    internal sealed class ItemsSourceConverter : JsonConverter
+    {
+        protected override void WriteJson(JsonWriter writer, object value)
+        {
+            writer.WriteValue(value, false);
+        }
+    }
 }
