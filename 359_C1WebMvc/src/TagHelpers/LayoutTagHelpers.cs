@@ -1,6 +1,7 @@
 namespace C1.Web.Mvc.TagHelpers
 {
-    // The bases of the dashboard's layout, group and tile tags, written from the tags that derive from them.
+    // The bases of the dashboard's layout, group and tile tags and of the group description tags, written from the tags
+    // that derive from them.
 
     /// <summary>
     /// A layout tag: a service whose object goes to its dashboard's Layout.
@@ -28,6 +29,13 @@ namespace C1.Web.Mvc.TagHelpers
     /// A tile tag of a grid layout.
     /// </summary>
     public abstract class GridTileTagHelper<TControl> : TileTagHelper<TControl> where TControl : GridTile
+    {
+    }
+
+    /// <summary>
+    /// A group description tag: its description joins its parent source's collection.
+    /// </summary>
+    public abstract class GroupDescriptionTagHelper<TControl> : SettingTagHelper<TControl> where TControl : GroupDescription
     {
     }
 }
