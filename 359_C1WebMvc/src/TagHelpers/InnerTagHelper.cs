@@ -40,7 +40,7 @@ namespace C1.Web.Mvc.TagHelpers
         /// </summary>
         public string DefaultPropertyName { get; private set; }
 
-        public TValue GetPropertyValue<TValue>(string name, TValue defaultValue)
+        public TValue GetPropertyValue<TValue>(string name, TValue defaultValue = default(TValue))
         {
             var index = IndexOf(name);
             return index < 0 ? defaultValue : (TValue)_values[index].Value;
