@@ -9,9 +9,26 @@ namespace C1.JsonNet
                   AttributeTargets.Field)]
   public sealed class JsonAttribute : C1NameAttribute
   {
+    public JsonAttribute()
+      : this(null, -1, null)
+    {
+    }
+
     public JsonAttribute(int order)
       : this(null, order, null)
     {
+    }
+
+    public JsonAttribute(JsonMode mode)
+      : this(null, -1, null)
+    {
+      this.Mode = mode;
+    }
+
+    public JsonAttribute(JsonConverterLevel level)
+      : this(null, -1, null)
+    {
+      this.Level = level;
     }
 
     public JsonAttribute(bool skipIfDefault)
@@ -55,6 +72,16 @@ namespace C1.JsonNet
     /// </summary>
     public bool? SkipIfDefault { get; internal set; }
 
+    /// <summary>
+    /// Which client the member is meant for, where the attribute names one.
+    /// </summary>
+    public JsonMode? Mode { get; private set; }
+
+    /// <summary>
+    /// At which level of the control the member is written, where the attribute names one.
+    /// </summary>
+    public JsonConverterLevel? Level { get; private set; }
+
     [Obsolete("Use Name instead.")]
     [EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
     public string PropertyName 
@@ -62,6 +89,24 @@ namespace C1.JsonNet
       get { return Name; }
       internal set { Name = value; }
     }
+  }
+
+  /// <summary>
+  /// The client a member is written for (JsonAttribute(JsonMode)), as the controls' members name it.
+  /// </summary>
+  public enum JsonMode
+  {
+    Wijmo,
+    C1WebMvc,
+    Array
+  }
+
+  /// <summary>
+  /// The level a member is written at (JsonAttribute(JsonConverterLevel)), as the controls' members name it.
+  /// </summary>
+  public enum JsonConverterLevel
+  {
+    Child
   }
 
   [AttributeUsage(AttributeTargets.Property |
