@@ -1,0 +1,186 @@
+// Stand-in for Xamarin.iOS's Foundation: the objects, strings, numbers, dates and attributed strings that the iOS
+// parts call; text is measured from the font's size (no font engine here).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using CoreGraphics;
+using UIKit;
+
+namespace Foundation
+{
+    public class NSObject : IDisposable, IEquatable<NSObject>
+    {
+        public NSObject() { }
+        public virtual void Dispose() { Dispose(true); }
+        protected virtual void Dispose(bool disposing) { }
+        public bool Equals(NSObject o) => ReferenceEquals(this, o);
+        public virtual void AwakeFromNib() { }
+        public void BeginInvokeOnMainThread(Action action) => action();
+        public void InvokeOnMainThread(Action action) => action();
+        public virtual void SetValueForKey(NSObject value, NSString key) { }
+    }
+
+    public class NSString : NSObject, IComparable<NSString>
+    {
+        private readonly string _s;
+        public NSString(string s) { _s = s; }
+        public nint Length => _s.Length;
+        public static explicit operator NSString(string s) => s == null ? null : new NSString(s);
+        public static implicit operator string(NSString s) => s?._s;
+        public static bool operator ==(NSString a, NSString b) => (string)a == (string)b;
+        public static bool operator !=(NSString a, NSString b) => !(a == b);
+        public override bool Equals(object o) => o is NSString s && s._s == _s;
+        public override int GetHashCode() => _s?.GetHashCode() ?? 0;
+        public int CompareTo(NSString o) => string.CompareOrdinal(_s, o?._s);
+        public override string ToString() => _s;
+        /// <summary>The size from the attributes' font: an average glyph is 0.6 of the point size wide.</summary>
+        public CGSize GetSizeUsingAttributes(UIStringAttributes attributes) => Measure(_s, attributes?.Font);
+        public CGSize StringSize(UIFont font) => Measure(_s, font);
+        internal static CGSize Measure(string s, UIFont font)
+        {
+            var size = font?.PointSize ?? UIFont.LabelFontSize;
+            var lines = (s ?? "").Split('\n');
+            return new CGSize(lines.Max(l => l.Length) * size * 0.6, lines.Length * size * 1.2);
+        }
+        public void WeakDrawString(CGPoint point, NSDictionary attributes) => DrawString(point, new UIStringAttributes(attributes));
+        public void DrawString(CGPoint point, UIStringAttributes attributes) => UIGraphics.GetCurrentContext()?.Operations.Add(new CGContextOperation("DrawString", new object[] { _s, point }));
+        public void DrawString(CGRect rect, UIStringAttributes attributes) => UIGraphics.GetCurrentContext()?.Operations.Add(new CGContextOperation("DrawString", new object[] { _s, rect }));
+    }
+
+    /// <summary>Bytes (an image's here is only the PNG signature's start: nothing is rasterised).</summary>
+    public class NSData : NSObject
+    {
+        private readonly byte[] _bytes;
+        public NSData(byte[] bytes) { _bytes = bytes; }
+        public byte[] ToArray() => (byte[])_bytes.Clone();
+        public nuint Length => (nuint)_bytes.Length;
+    }
+
+    public class NSNumber : NSObject
+    {
+        private readonly double _v;
+        public NSNumber(double v) { _v = v; }
+        public NSNumber(int v) { _v = v; }
+        public NSNumber(nfloat v) { _v = v; }
+        public static NSNumber FromDouble(double v) => new NSNumber(v);
+        public static NSNumber FromInt32(int v) => new NSNumber(v);
+        public static NSNumber FromFloat(float v) => new NSNumber(v);
+        public static NSNumber FromNFloat(nfloat v) => new NSNumber(v);
+        public static NSNumber FromBoolean(bool v) => new NSNumber(v ? 1 : 0);
+        public double DoubleValue => _v;
+        public float FloatValue => (float)_v;
+        public int Int32Value => (int)_v;
+        public nint LongValue => (long)_v;
+        public static NSNumber FromUInt32(uint v) => new NSNumber(v);
+        public nfloat NFloatValue => (nfloat)_v;
+        public bool BoolValue => _v != 0;
+        public override bool Equals(object o) => o is NSNumber n && n._v == _v;
+        public override int GetHashCode() => _v.GetHashCode();
+        public override string ToString() => _v.ToString();
+    }
+
+    public class NSDate : NSObject
+    {
+        private static readonly DateTime Reference = new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        public NSDate(double secondsSinceReferenceDate) { SecondsSinceReferenceDate = secondsSinceReferenceDate; }
+        public double SecondsSinceReferenceDate { get; }
+        public static NSDate Now => new NSDate((DateTime.UtcNow - Reference).TotalSeconds);
+        public static NSDate FromTimeIntervalSinceReferenceDate(double seconds) => new NSDate(seconds);
+        internal DateTime ToUniversal() => Reference.AddSeconds(SecondsSinceReferenceDate);
+        public static explicit operator DateTime(NSDate d) => d.ToUniversal();
+        public static explicit operator NSDate(DateTime d) => new NSDate((d.ToUniversalTime() - Reference).TotalSeconds);
+    }
+
+    public enum NSCalendarType { Gregorian }
+
+    [Flags]
+    public enum NSCalendarUnit : ulong { Era = 2, Year = 4, Month = 8, Day = 16, Hour = 32, Minute = 64, Second = 128 }
+
+    public class NSDateComponents : NSObject
+    {
+        public nint Year { get; set; }
+        public nint Month { get; set; }
+        public nint Day { get; set; }
+        public nint Hour { get; set; }
+        public nint Minute { get; set; }
+        public nint Second { get; set; }
+    }
+
+    /// <summary>The Gregorian calendar in the machine's time zone.</summary>
+    public class NSCalendar : NSObject
+    {
+        public NSCalendar(NSCalendarType type) { }
+        public NSDateComponents Components(NSCalendarUnit units, NSDate date)
+        {
+            var d = date.ToUniversal().ToLocalTime();
+            return new NSDateComponents { Year = d.Year, Month = d.Month, Day = d.Day, Hour = d.Hour, Minute = d.Minute, Second = d.Second };
+        }
+    }
+
+    public class NSSet : NSObject, IEnumerable<NSObject>
+    {
+        private readonly List<NSObject> _items;
+        public NSSet(params NSObject[] items) { _items = items.ToList(); }
+        public nuint Count => (nuint)_items.Count;
+        public NSObject AnyObject => _items.FirstOrDefault();
+        public T[] ToArray<T>() where T : NSObject => _items.OfType<T>().ToArray();
+        public IEnumerator<NSObject> GetEnumerator() => _items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class NSDictionary : NSObject
+    {
+        internal readonly Dictionary<NSObject, NSObject> Items = new Dictionary<NSObject, NSObject>();
+        public NSDictionary() { }
+        public NSDictionary(NSDictionary other) { foreach (var kv in other.Items) Items[kv.Key] = kv.Value; }
+        public NSObject this[NSObject key] { get => Items.TryGetValue(key, out var v) ? v : null; set => Items[key] = value; }
+        public NSObject ObjectForKey(NSObject key) => this[key];
+        public nuint Count => (nuint)Items.Count;
+    }
+
+    public class NSMutableDictionary : NSDictionary
+    {
+        public void SetValueForKey(NSObject value, NSObject key) => Items[key] = value;
+        public void Add(NSObject key, NSObject value) => Items[key] = value;
+        public void Remove(NSObject key) => Items.Remove(key);
+    }
+
+    public class NSAttributedString : NSObject
+    {
+        protected readonly List<(string Text, UIStringAttributes Attributes)> Runs = new List<(string, UIStringAttributes)>();
+        public NSAttributedString() { }
+        public NSAttributedString(string text) { Runs.Add((text, null)); }
+        public NSAttributedString(string text, UIStringAttributes attributes) { Runs.Add((text, attributes)); }
+        public string Value => string.Concat(Runs.Select(r => r.Text));
+        public nint Length => Value.Length;
+        /// <summary>The runs, each with its attributes (null: the defaults).</summary>
+        public IReadOnlyList<(string Text, UIStringAttributes Attributes)> Spans => Runs;
+        public CGSize Size => new CGSize(Runs.Sum(r => (double)NSString.Measure(r.Text, r.Attributes?.Font).Width), Runs.Count == 0 ? 0 : Runs.Max(r => (double)NSString.Measure(r.Text, r.Attributes?.Font).Height));
+        public override string ToString() => Value;
+        public void DrawString(CGPoint point) => UIGraphics.GetCurrentContext()?.Operations.Add(new CGContextOperation("DrawString", new object[] { Value, point }));
+        public void DrawString(CGRect rect) => UIGraphics.GetCurrentContext()?.Operations.Add(new CGContextOperation("DrawString", new object[] { Value, rect }));
+    }
+
+    public class NSMutableAttributedString : NSAttributedString
+    {
+        public NSMutableAttributedString() { }
+        public NSMutableAttributedString(string text) : base(text) { }
+        public void Append(NSAttributedString s) => Runs.AddRange(s.Spans);
+    }
+
+    public enum NSRunLoopMode { Default, Common, UITracking }
+
+    public class NSRunLoop : NSObject
+    {
+        public static NSRunLoop Main { get; } = new NSRunLoop();
+        public static NSRunLoop Current => Main;
+    }
+
+    public class NSTimer : NSObject
+    {
+        public static NSTimer CreateScheduledTimer(TimeSpan interval, Action<NSTimer> action) { var t = new NSTimer(); action(t); return t; }
+        public void Invalidate() { }
+    }
+}
