@@ -632,7 +632,7 @@ namespace C1.iOS.Gauge
             drag.DragDelta += HandleDragDelta;
 
             // Create the converter used to format the displayed values.
-            ValueConverter = new C1.iOS.Core.C1ValueConverter(C1DataType.Double);
+            ValueConverter = new C1.iOS.Core.C1ValueConverter(C1DataType.Number);
 
             // Attach event handler functions for tap input event. 
             var tap = new C1TapHelper(this, false, false, true);

@@ -46,15 +46,23 @@ namespace CoreAnimation
         public nfloat LineWidth { get; set; }
     }
 
+    /// <summary>Calls its action each frame (60 a second, on a timer thread here) from AddToRunLoop until Invalidate.</summary>
     public class CADisplayLink : NSObject
     {
         private Action _action;
+        private System.Threading.Timer _timer;
+        private int _busy;
         public static CADisplayLink Create(Action action) => new CADisplayLink { _action = action };
-        public void AddToRunLoop(NSRunLoop runloop, NSRunLoopMode mode) => _action?.Invoke();
-        public void AddToRunLoop(NSRunLoop runloop, NSString mode) => _action?.Invoke();
-        public void RemoveFromRunLoop(NSRunLoop runloop, NSRunLoopMode mode) { }
-        public void RemoveFromRunLoop(NSRunLoop runloop, NSString mode) { }
-        public void Invalidate() { _action = null; }
+        public void AddToRunLoop(NSRunLoop runloop, NSRunLoopMode mode) => _timer = _timer ?? new System.Threading.Timer(_ => Tick(), null, 16, 16);
+        public void AddToRunLoop(NSRunLoop runloop, NSString mode) => AddToRunLoop(runloop, NSRunLoopMode.Default);
+        private void Tick()
+        {
+            if (Paused || System.Threading.Interlocked.Exchange(ref _busy, 1) == 1) return;
+            try { _action?.Invoke(); } catch { } finally { _busy = 0; }
+        }
+        public void RemoveFromRunLoop(NSRunLoop runloop, NSRunLoopMode mode) => Invalidate();
+        public void RemoveFromRunLoop(NSRunLoop runloop, NSString mode) => Invalidate();
+        public void Invalidate() { _action = null; _timer?.Dispose(); _timer = null; }
         public bool Paused { get; set; }
     }
 }

@@ -22,6 +22,20 @@ namespace Foundation
         public virtual void SetValueForKey(NSObject value, NSString key) { }
     }
 
+    public class NSNotification : NSObject { }
+
+    public class NSNotificationEventArgs : EventArgs
+    {
+        public NSNotificationEventArgs(NSNotification notification) { Notification = notification; }
+        public NSNotification Notification { get; }
+    }
+
+    public class NSNotificationCenter : NSObject
+    {
+        public static NSNotificationCenter DefaultCenter { get; } = new NSNotificationCenter();
+        public void RemoveObserver(NSObject observer) { }
+    }
+
     public class NSString : NSObject, IComparable<NSString>
     {
         private readonly string _s;

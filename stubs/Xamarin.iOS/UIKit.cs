@@ -48,6 +48,14 @@ namespace UIKit
 
     public class UIFontDescriptor : NSObject
     {
+        public UIFontDescriptor() { }
+        /// <summary>Reads the family name and the symbolic traits of the descriptor's attributes.</summary>
+        public UIFontDescriptor(NSDictionary attributes)
+        {
+            Family = attributes[CoreText.CTFontDescriptorAttributeKey.FamilyName]?.ToString();
+            if (attributes[CoreText.CTFontDescriptorAttributeKey.Traits] is NSDictionary traits && traits[CoreText.CTFontTraitKey.Symbolic] is NSNumber n)
+                Traits = (UIFontDescriptorSymbolicTraits)n.Int32Value;
+        }
         public string Family { get; internal set; } internal nfloat Size; internal UIFontDescriptorSymbolicTraits Traits;
         public UIFontDescriptorSymbolicTraits SymbolicTraits => Traits;
         public UIFontDescriptor CreateWithTraits(UIFontDescriptorSymbolicTraits traits) => new UIFontDescriptor { Family = Family, Size = Size, Traits = traits };
@@ -178,6 +186,11 @@ namespace UIKit
         public UIUserInterfaceIdiom UserInterfaceIdiom { get; set; } = UIUserInterfaceIdiom.Phone;
         public string SystemVersion { get; set; } = "13.0";
         public bool CheckSystemVersion(int major, int minor) => true;
+        /// <summary>The device's notifications; nothing rotates here, so observers are kept and never called.</summary>
+        public static class Notifications
+        {
+            public static NSObject ObserveOrientationDidChange(EventHandler<NSNotificationEventArgs> handler) => new NSObject();
+        }
     }
 
     public class UIScreen : NSObject

@@ -212,6 +212,26 @@ namespace UIKit
         public UIViewController PresentedViewController { get; private set; }
     }
 
+    public enum UIAlertControllerStyle { ActionSheet, Alert }
+    public enum UIAlertActionStyle { Default, Cancel, Destructive }
+
+    public class UIAlertAction : NSObject
+    {
+        public string Title { get; private set; }
+        public Action<UIAlertAction> Handler { get; private set; }
+        public static UIAlertAction Create(string title, UIAlertActionStyle style, Action<UIAlertAction> handler) => new UIAlertAction { Title = title, Handler = handler };
+    }
+
+    /// <summary>An alert: presenting it records it on the presenter; a test presses a button by running its Handler.</summary>
+    public class UIAlertController : UIViewController
+    {
+        public string Title { get; private set; }
+        public string Message { get; private set; }
+        public System.Collections.Generic.List<UIAlertAction> Actions { get; } = new System.Collections.Generic.List<UIAlertAction>();
+        public static UIAlertController Create(string title, string message, UIAlertControllerStyle style) => new UIAlertController { Title = title, Message = message };
+        public void AddAction(UIAlertAction action) => Actions.Add(action);
+    }
+
     public class UIControl : UIView
     {
         private readonly List<(UIControlEvent Events, EventHandler Handler)> _handlers = new List<(UIControlEvent, EventHandler)>();

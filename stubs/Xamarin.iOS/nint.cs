@@ -10,6 +10,7 @@ namespace System
         public static implicit operator long(nint n) => n.v;
         public static explicit operator int(nint n) => (int)n.v;
         public static implicit operator double(nint n) => n.v;
+        public static implicit operator IntPtr(nint n) => new IntPtr(n.v);
         public static implicit operator nfloat(nint n) => (nfloat)(double)n.v;
         public int CompareTo(nint o) => v.CompareTo(o.v);
         public bool Equals(nint o) => v == o.v;
