@@ -2321,7 +2321,7 @@ namespace C1.iOS.Calendar
                 UIView slot = null;
                 if (slot == null)
                 {
-                    var text = dayOfWeek.ToString(DayOfWeekFormat, DateTimeFormat);
+                    var text = DayOfWeekEx.ToString(dayOfWeek, DayOfWeekFormat, DateTimeFormat);
                     var label = new UILabel();
                     label.SetText(text);
                     label.SetLineBreakMode(LineBreakModeEx.NoWrap);

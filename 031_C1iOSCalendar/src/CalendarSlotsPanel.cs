@@ -98,7 +98,7 @@ namespace C1.iOS.Calendar
 		{
 			get
 			{
-				return Calendar.Orientation == Orientation.Horizontal ? (double)Overflow.Left : (double)Overflow.Top;
+				return Calendar.Orientation == CalendarOrientation.Horizontal ? (double)Overflow.Left : (double)Overflow.Top;
 			}
 		}
 
@@ -109,7 +109,7 @@ namespace C1.iOS.Calendar
 		{
 			get
 			{
-				return Calendar.Orientation == Orientation.Horizontal ? (double)Overflow.Right : (double)Overflow.Bottom;
+				return Calendar.Orientation == CalendarOrientation.Horizontal ? (double)Overflow.Right : (double)Overflow.Bottom;
 			}
 		}
 

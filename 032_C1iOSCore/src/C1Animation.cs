@@ -10,7 +10,7 @@ namespace C1.iOS.Core
     /// <summary>
     /// Describes an animation: its delay, duration and easing.
     /// </summary>
-    public class C1Animation
+    public class C1Animation : IDependencyObject
     {
         /// <summary>
         /// Gets or sets the delay before the animation starts.

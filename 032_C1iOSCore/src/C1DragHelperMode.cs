@@ -32,5 +32,13 @@ namespace C1.iOS.Core
         /// Translate the target on the range of [minY, maxY].
         /// </summary>
         TranslateRailY = 16,
+        /// <summary>
+        /// Translate the target vertically (the calendar's name for <see cref="TranslateY"/>).
+        /// </summary>
+        Vertical = TranslateY,
+        /// <summary>
+        /// Translate the target horizontally (the calendar's name for <see cref="TranslateX"/>).
+        /// </summary>
+        Horizontal = TranslateX,
     }
 }

@@ -9,7 +9,7 @@ namespace C1.iOS.Core
 		/// Adapts typed callbacks to the untyped ones DependencyProperty takes. A null callback is
 		/// skipped, and the casts throw if the owner or the values are not C and P.
 		/// </summary>
-		public static DependencyProperty Register<C, P>(Expression<Func<C,P>> expr, P defaultValue, Action<C,P,P> propertyChanging = null, Action<C, P, P> onChanged = null) where C : IDependencyObject
+		public static DependencyProperty Register<C, P>(Expression<Func<C,P>> expr, P defaultValue = default(P), Action<C,P,P> propertyChanging = null, Action<C, P, P> onChanged = null) where C : IDependencyObject
 		{
 			return new DependencyProperty(defaultValue,
 				(b, o, n) => {
@@ -20,7 +20,7 @@ namespace C1.iOS.Core
 				});
 		}
 
-		public static DependencyProperty Register<C, P>(string propertyName,P defaultValue, Action<C, P, P> propertyChanging = null, Action<C, P, P> onChanged = null) where C : IDependencyObject
+		public static DependencyProperty Register<C, P>(string propertyName,P defaultValue = default(P), Action<C, P, P> propertyChanging = null, Action<C, P, P> onChanged = null) where C : IDependencyObject
 		{
 			return new DependencyProperty(defaultValue,
 				(b, o, n) => {

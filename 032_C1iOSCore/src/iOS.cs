@@ -424,7 +424,7 @@ namespace C1.iOS.Core
         /// Result lies in [0, m) for positive m, e.g. x = -7, m = 3: -7 % 3 is -1, plus 3 gives 2.
         /// m = 0 throws DivideByZeroException.
         /// </summary>
-        public static int AbsMod(int x, int m)
+        public static int AbsMod(this int x, int m)
         {
             int r = x % m;
             return r < 0 ? r + m : r;

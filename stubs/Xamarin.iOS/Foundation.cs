@@ -126,6 +126,8 @@ namespace Foundation
     public class NSCalendar : NSObject
     {
         public NSCalendar(NSCalendarType type) { }
+        public static NSCalendar CurrentCalendar { get; } = new NSCalendar(NSCalendarType.Gregorian);
+        public string Identifier => "gregorian";
         public NSDateComponents Components(NSCalendarUnit units, NSDate date)
         {
             var d = date.ToUniversal().ToLocalTime();

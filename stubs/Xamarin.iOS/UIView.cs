@@ -181,6 +181,7 @@ namespace UIKit
         }
         public virtual bool EndEditing(bool force) { foreach (var v in _subviews) v.EndEditing(force); return ResignFirstResponder(); }
 
+        public static bool AnimationsEnabled { get; set; } = true;
         public static void Animate(double duration, Action animation) => animation();
         public static void Animate(double duration, Action animation, Action completion) { animation(); completion?.Invoke(); }
         public static void Animate(double duration, double delay, UIViewAnimationOptions options, Action animation, Action completion) { animation(); completion?.Invoke(); }
