@@ -123,6 +123,7 @@ namespace CoreGraphics
         
         public override bool Equals(object o) => o is CGColor c && c.Components.SequenceEqual(Components);
         public override int GetHashCode() => Components.Aggregate(0, (h, c) => h * 31 + c.GetHashCode());
+        public override string ToString() => "CGColor(" + string.Join(",", Components) + ")";
     }
 
     /// <summary>A path as the list of its figures' pieces (the operation and its values).</summary>
