@@ -23,6 +23,17 @@ namespace C1.iOS.Core
         }
 
         /// <summary>
+        /// Reads the value along the path, through the converter when one is given.
+        /// </summary>
+        internal static T GetPropertyValue<T>(this object target, string path, IValueConverter converter)
+        {
+            var value = target.GetPropertyValue<object>(path);
+            if (converter != null)
+                value = converter.Convert(value, typeof(T), null, null);
+            return value == null ? default(T) : (T)value;
+        }
+
+        /// <summary>
         /// Sets the last property of the path on the object that the rest of the path reads.
         /// </summary>
         internal static void SetPropertyValue(this object target, string path, object value)

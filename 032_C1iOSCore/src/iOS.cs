@@ -207,7 +207,7 @@ namespace C1.iOS.Core
         /// Depth-first, parent before its children. Nothing runs until enumerated, and a null view
         /// yields nothing.
         /// </summary>
-        internal static IEnumerable<UIView> GetChildren(this UIView view, bool includeSelf = true, bool recursive = true)
+        internal static IEnumerable<UIView> GetChildren(this UIView view, bool includeSelf = true, bool traverseChildren = true)
         {
             if (view == null)
             {
@@ -220,7 +220,7 @@ namespace C1.iOS.Core
             foreach (var child in view.Children())
             {
                 yield return child;
-                if (recursive)
+                if (traverseChildren)
                 {
                     // includeSelf is false because the child was already yielded just above.
                     foreach (var element in child.GetChildren(false))

@@ -11,6 +11,11 @@ namespace C1.iOS.Input
         Default = 0,
 
         /// <summary>
+        /// The name the combo box reads for <see cref="Default"/>.
+        /// </summary>
+        System = Default,
+
+        /// <summary>
         /// Indicates that the drop down panel will be displayed in full screen mode.
         /// </summary>
         FullScreen = 1,

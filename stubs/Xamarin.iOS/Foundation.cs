@@ -22,7 +22,16 @@ namespace Foundation
         public virtual void SetValueForKey(NSObject value, NSString key) { }
     }
 
-    public class NSNotification : NSObject { }
+    public class NSNotification : NSObject
+    {
+        public NSObject Object { get; set; }
+    }
+
+    public struct NSRange
+    {
+        public nint Location, Length;
+        public NSRange(nint location, nint length) { Location = location; Length = length; }
+    }
 
     public class NSNotificationEventArgs : EventArgs
     {
@@ -34,6 +43,9 @@ namespace Foundation
     {
         public static NSNotificationCenter DefaultCenter { get; } = new NSNotificationCenter();
         public void RemoveObserver(NSObject observer) { }
+        public void RemoveObserver(NSObject observer, NSString name, NSObject obj) { }
+        public void AddObserver(NSObject observer, ObjCRuntime.Selector selector, NSString name, NSObject obj) { }
+        public NSObject AddObserver(NSString name, Action<NSNotification> action) => new NSObject();
     }
 
     public class NSString : NSObject, IComparable<NSString>
@@ -52,6 +64,7 @@ namespace Foundation
         /// <summary>The size from the attributes' font: an average glyph is 0.6 of the point size wide.</summary>
         public CGSize GetSizeUsingAttributes(UIStringAttributes attributes) => Measure(_s, attributes?.Font);
         public CGSize StringSize(UIFont font) => Measure(_s, font);
+        public NSString Replace(NSRange range, NSString replacement) => new NSString(_s.Substring(0, (int)range.Location) + (string)replacement + _s.Substring((int)range.Location + (int)range.Length));
         internal static CGSize Measure(string s, UIFont font)
         {
             var size = font?.PointSize ?? UIFont.LabelFontSize;
@@ -108,6 +121,37 @@ namespace Foundation
     }
 
     public enum NSCalendarType { Gregorian }
+
+    public class NSLocale : NSObject
+    {
+        public static NSLocale CurrentLocale { get; } = new NSLocale();
+        public string LocaleIdentifier => System.Globalization.CultureInfo.CurrentCulture.Name;
+        public string DecimalSeparator => System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+        public string GroupingSeparator => System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator;
+        public string CurrencySymbol => System.Globalization.CultureInfo.CurrentCulture.NumberFormat.CurrencySymbol;
+    }
+
+    public enum NSDateFormatterStyle { None, Short, Medium, Long, Full }
+
+    /// <summary>Formats dates by the current culture's patterns.</summary>
+    public class NSDateFormatter : NSObject
+    {
+        public NSDateFormatterStyle DateStyle { get; set; }
+        public NSDateFormatterStyle TimeStyle { get; set; }
+        public NSLocale Locale { get; set; }
+        public string DateFormat
+        {
+            get
+            {
+                var f = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat;
+                var d = DateStyle == NSDateFormatterStyle.None ? "" : DateStyle == NSDateFormatterStyle.Short ? f.ShortDatePattern : f.LongDatePattern;
+                var t = TimeStyle == NSDateFormatterStyle.None ? "" : TimeStyle == NSDateFormatterStyle.Short ? f.ShortTimePattern : f.LongTimePattern;
+                return (d + " " + t).Trim();
+            }
+            set { }
+        }
+        public string ToString(NSDate date) => ((DateTime)date).ToLocalTime().ToString(DateFormat);
+    }
 
     [Flags]
     public enum NSCalendarUnit : ulong { Era = 2, Year = 4, Month = 8, Day = 16, Hour = 32, Minute = 64, Second = 128 }

@@ -30,7 +30,7 @@ namespace Foundation
         private readonly List<nuint> _indexes;
         private NSIndexSet(IEnumerable<nuint> indexes) { _indexes = indexes.ToList(); }
         public static NSIndexSet FromIndex(nint index) => new NSIndexSet(new[] { (nuint)(int)index });
-        public static NSIndexSet FromNSRange(UIKit.NSRange range) => new NSIndexSet(Enumerable.Range((int)range.Location, (int)range.Length).Select(i => (nuint)i));
+        public static NSIndexSet FromNSRange(NSRange range) => new NSIndexSet(Enumerable.Range((int)range.Location, (int)range.Length).Select(i => (nuint)i));
         public nuint Count => (nuint)_indexes.Count;
         public nuint[] ToArray() => _indexes.ToArray();
     }
@@ -76,6 +76,9 @@ namespace UIKit
         public UILabel TextLabel { get; } = new UILabel();
         public UILabel DetailTextLabel { get; } = new UILabel();
         public UIImageView ImageView { get; } = new UIImageView();
+        public UIView SelectedBackgroundView { get; set; }
+        public UIEdgeInsets SeparatorInset { get; set; }
+        public bool PreservesSuperviewLayoutMargins { get; set; }
     }
 
     public abstract class UITableViewSource : NSObject
@@ -85,6 +88,7 @@ namespace UIKit
         public abstract UITableViewCell GetCell(UITableView tableView, NSIndexPath indexPath);
         public virtual string TitleForHeader(UITableView tableView, nint section) => null;
         public virtual void RowSelected(UITableView tableView, NSIndexPath indexPath) { }
+        public virtual void WillDisplay(UITableView tableView, UITableViewCell cell, NSIndexPath indexPath) { }
         public virtual void Scrolled(UIScrollView scrollView) { }
     }
 
@@ -102,6 +106,10 @@ namespace UIKit
         public List<string> HeaderTitles { get; } = new List<string>();
         public int Reloads { get; private set; }
         public UITableViewCell DequeueReusableCell(string identifier) => null;
+        public bool Editing { get; set; }
+        public NSIndexPath IndexPathForSelectedRow { get; private set; }
+        public void SelectRow(NSIndexPath indexPath, bool animated, UITableViewScrollPosition scrollPosition) => IndexPathForSelectedRow = indexPath;
+        public void DeselectRow(NSIndexPath indexPath, bool animated) { if (Equals(IndexPathForSelectedRow, indexPath)) IndexPathForSelectedRow = null; }
         public UITableViewCell DequeueReusableCell(NSString identifier) => null;
         public void ReloadData()
         {

@@ -36,6 +36,7 @@ namespace UIKit
         public CGColor CGColor => new CGColor(R, G, B, A);
         public UIColor ColorWithAlpha(nfloat alpha) => new UIColor(R, G, B, alpha);
         public void GetRGBA(out nfloat red, out nfloat green, out nfloat blue, out nfloat alpha) { red = R; green = G; blue = B; alpha = A; }
+        public void SetColor() { SetFill(); SetStroke(); }
         public void SetFill() => UIGraphics.GetCurrentContext()?.SetFillColor(CGColor);
         public void SetStroke() => UIGraphics.GetCurrentContext()?.SetStrokeColor(CGColor);
         public override bool Equals(object o) => o is UIColor c && c.R == R && c.G == G && c.B == B && c.A == A;
@@ -186,6 +187,7 @@ namespace UIKit
         public UIUserInterfaceIdiom UserInterfaceIdiom { get; set; } = UIUserInterfaceIdiom.Phone;
         public string SystemVersion { get; set; } = "13.0";
         public bool CheckSystemVersion(int major, int minor) => true;
+        public static NSString OrientationDidChangeNotification { get; } = new NSString("UIDeviceOrientationDidChangeNotification");
         /// <summary>The device's notifications; nothing rotates here, so observers are kept and never called.</summary>
         public static class Notifications
         {
@@ -206,6 +208,8 @@ namespace UIKit
         public string PreferredContentSizeCategory { get; set; } = UIContentSizeCategory.Large;
         public UIWindow KeyWindow { get; set; }
         public bool IsIgnoringInteractionEvents { get; set; }
+        public UIInterfaceOrientation StatusBarOrientation { get; set; } = UIInterfaceOrientation.Portrait;
+        public CGRect StatusBarFrame { get; set; } = new CGRect(0, 0, 375, 20);
     }
 
     public class UIEvent : NSObject { }
@@ -231,6 +235,10 @@ namespace UIKit
         public virtual void TouchesEnded(NSSet touches, UIEvent evt) { }
         public virtual void TouchesCancelled(NSSet touches, UIEvent evt) { }
         public virtual UIResponder NextResponder => null;
+        public virtual void Cut(NSObject sender) { }
+        public virtual void Copy(NSObject sender) { }
+        public virtual void Paste(NSObject sender) { }
+        public virtual bool CanPerform(ObjCRuntime.Selector action, NSObject withSender) => false;
     }
 
     public class UIKeyCommand : NSObject

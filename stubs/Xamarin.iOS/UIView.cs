@@ -141,6 +141,9 @@ namespace UIKit
         }
         public virtual void MovedToSuperview() { }
         public virtual void MovedToWindow() { }
+        public virtual void WillMoveToWindow(UIWindow window) { }
+        public virtual bool CanBecomeFocused => false;
+        public virtual bool RespondsToSelector(Selector sel) => false;
         public virtual void WillMoveToSuperview(UIView newsuper) { }
         public bool IsDescendantOfView(UIView view) { for (var v = this; v != null; v = v.Superview) if (v == view) return true; return false; }
         public UIView ViewWithTag(nint tag) => (long)Tag == (long)tag ? this : _subviews.Select(s => s.ViewWithTag(tag)).FirstOrDefault(v => v != null);
@@ -197,6 +200,7 @@ namespace UIKit
 
     public class UIWindow : UIView
     {
+        public UIScreen Screen { get; set; } = UIScreen.MainScreen;
         public UIWindow() { }
         public UIWindow(CGRect frame) : base(frame) { }
         public UIViewController RootViewController { get; set; }
@@ -211,6 +215,7 @@ namespace UIKit
         public void PresentViewController(UIViewController controller, bool animated, Action completion) { PresentedViewController = controller; completion?.Invoke(); }
         public void DismissViewController(bool animated, Action completion) { PresentedViewController = null; completion?.Invoke(); }
         public UIViewController PresentedViewController { get; private set; }
+        public UINavigationController NavigationController { get; set; }
     }
 
     public enum UIAlertControllerStyle { ActionSheet, Alert }
@@ -282,6 +287,7 @@ namespace UIKit
         private readonly Dictionary<UIControlState, UIImage> _images = new Dictionary<UIControlState, UIImage>();
         public UIButton() { }
         public UIButton(UIButtonType type) { ButtonType = type; }
+        public UIButton(IntPtr handle) { }
         public UIButton(CGRect frame) : base(frame) { }
         public UIButtonType ButtonType { get; }
         public static UIButton FromType(UIButtonType type) => new UIButton(type);
@@ -335,11 +341,16 @@ namespace UIKit
         public virtual bool Editing => IsFirstResponder;
         public UITextField(IntPtr handle) { }
         public virtual CGRect TextRect(CGRect forBounds) => forBounds;
+        public virtual void DrawPlaceholder(CGRect rect) { }
+        public UITextFieldDelegate Delegate { get; set; }
         /// <summary>The selection as offsets in the text (collapsed at the end by default).</summary>
         public UITextRange SelectedTextRange { get; set; }
         public UITextPosition BeginningOfDocument => new UITextPosition(0);
         public UITextPosition EndOfDocument => new UITextPosition(Text.Length);
         public nint GetOffsetFromPosition(UITextPosition from, UITextPosition toPosition) => toPosition.Offset - from.Offset;
+        public UITextPosition GetPosition(UITextPosition from, nint offset) => new UITextPosition((int)Math.Max(0, Math.Min(Text.Length, from.Offset + (long)offset)));
+        public UITextRange GetTextRange(UITextPosition from, UITextPosition to) => new UITextRange(from, to);
+        public static NSString TextDidBeginEditingNotification { get; } = new NSString("UITextFieldTextDidBeginEditingNotification");
         public void SelectAll(NSObject sender) => SelectedTextRange = new UITextRange(BeginningOfDocument, EndOfDocument);
         public virtual CGRect EditingRect(CGRect forBounds) => forBounds;
         public virtual CGRect PlaceholderRect(CGRect forBounds) => forBounds;
@@ -353,6 +364,42 @@ namespace UIKit
         public override CGSize IntrinsicContentSize => NSString.Measure(string.IsNullOrEmpty(Text) ? Placeholder : Text, Font);
         public override CGSize SizeThatFits(CGSize size) => IntrinsicContentSize;
         public override void Draw(CGRect rect) => UIGraphics.GetCurrentContext()?.Operations.Add(new CGContextOperation("DrawText", new object[] { Text, rect }));
+    }
+
+    /// <summary>Drawing of plain strings into the current context (recorded).</summary>
+    public static class UIStringDrawing
+    {
+        public static CGSize DrawString(this string s, CGRect rect, UIFont font) { UIGraphics.GetCurrentContext()?.Operations.Add(new CGContextOperation("DrawString", new object[] { s, rect })); return NSString.Measure(s, font); }
+        public static CGSize DrawString(this string s, CGPoint point, UIFont font) { UIGraphics.GetCurrentContext()?.Operations.Add(new CGContextOperation("DrawString", new object[] { s, point })); return NSString.Measure(s, font); }
+        public static CGSize StringSize(this string s, UIFont font) => NSString.Measure(s, font);
+    }
+
+    /// <summary>The general pasteboard, kept in memory.</summary>
+    public class UIPasteboard : NSObject
+    {
+        public static UIPasteboard General { get; } = new UIPasteboard();
+        public string String { get; set; }
+    }
+
+    public enum UIInterfaceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeRight = 3, LandscapeLeft = 4 }
+    public enum UITableViewScrollPosition { None, Top, Middle, Bottom }
+
+    public class UINavigationController : UIViewController
+    {
+        public UINavigationBar NavigationBar { get; } = new UINavigationBar();
+    }
+
+    public class UINavigationBar : UIView { }
+
+    public class UITextView : UIScrollView
+    {
+        public UITextView() { }
+        public UITextView(CGRect frame) : base(frame) { }
+        public string Text { get; set; } = "";
+        public UIFont Font { get; set; } = UIFont.SystemFontOfSize(17);
+        public UIColor TextColor { get; set; } = UIColor.Black;
+        public bool Editable { get; set; } = true;
+        public static NSString TextDidBeginEditingNotification { get; } = new NSString("UITextViewTextDidBeginEditingNotification");
     }
 
     public class UITextPosition : NSObject
@@ -371,11 +418,39 @@ namespace UIKit
 
     public delegate bool UITextFieldChange(UITextField textField, NSRange range, string replacementString);
 
-    public struct NSRange
+    public class UITextFieldDelegate : NSObject
     {
-        public nint Location, Length;
-        public NSRange(nint location, nint length) { Location = location; Length = length; }
+        public virtual bool ShouldBeginEditing(UITextField textField) => true;
+        public virtual bool ShouldChangeCharacters(UITextField textField, NSRange range, string replacementString) => true;
+        public virtual bool ShouldReturn(UITextField textField) => true;
+        public virtual void EditingStarted(UITextField textField) { }
+        public virtual void EditingEnded(UITextField textField) { }
     }
+
+    public class UIGestureRecognizerDelegate : NSObject
+    {
+        public virtual bool ShouldReceiveTouch(UIGestureRecognizer recognizer, UITouch touch) => true;
+    }
+
+    public class UIKeyboardEventArgs : NSNotificationEventArgs
+    {
+        public UIKeyboardEventArgs(NSNotification notification) : base(notification) { }
+    }
+
+    /// <summary>The on-screen keyboard: nothing shows it here, so observers are kept and never called.</summary>
+    public static class UIKeyboard
+    {
+        public static CGRect FrameBeginFromNotification(NSNotification notification) => CGRect.Empty;
+        public static CGRect FrameEndFromNotification(NSNotification notification) => CGRect.Empty;
+        public static class Notifications
+        {
+            public static NSObject ObserveWillShow(EventHandler<UIKeyboardEventArgs> handler) => new NSObject();
+            public static NSObject ObserveDidShow(EventHandler<UIKeyboardEventArgs> handler) => new NSObject();
+            public static NSObject ObserveWillHide(EventHandler<UIKeyboardEventArgs> handler) => new NSObject();
+            public static NSObject ObserveDidHide(EventHandler<UIKeyboardEventArgs> handler) => new NSObject();
+        }
+    }
+
 
     public class UIScrollView : UIView
     {
@@ -451,6 +526,7 @@ namespace UIKit
         public UIGestureRecognizer() { }
         public UIGestureRecognizer(Action action) { if (action != null) _targets.Add(action); }
         public UIGestureRecognizer(NSObject target, Selector action) { }
+        public UIGestureRecognizerDelegate Delegate { get; set; }
         public UIView View { get; internal set; }
         public virtual UIGestureRecognizerState State { get; set; }
         public virtual bool Enabled { get; set; } = true;
@@ -489,6 +565,7 @@ namespace UIKit
     {
         public UITapGestureRecognizer() { }
         public UITapGestureRecognizer(Action action) : base(action) { }
+        public UITapGestureRecognizer(NSObject target, Selector action) : base(target, action) { }
         public UITapGestureRecognizer(Action<UITapGestureRecognizer> action) { AddTargetFor(action); }
         public virtual nuint NumberOfTapsRequired { get; set; } = 1;
         public virtual nuint NumberOfTouchesRequired { get; set; } = 1;

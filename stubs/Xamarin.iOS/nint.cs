@@ -11,6 +11,7 @@ namespace System
         public static explicit operator int(nint n) => (int)n.v;
         public static implicit operator double(nint n) => n.v;
         public static implicit operator IntPtr(nint n) => new IntPtr(n.v);
+        public static implicit operator nint(IntPtr p) => new nint(p.ToInt64());
         public static implicit operator nfloat(nint n) => (nfloat)(double)n.v;
         public int CompareTo(nint o) => v.CompareTo(o.v);
         public bool Equals(nint o) => v == o.v;
