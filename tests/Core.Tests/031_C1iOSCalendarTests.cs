@@ -53,5 +53,21 @@ namespace Core.Tests
             Assert.Contains("2026 April", texts);
             Assert.DoesNotContain("2026 January", texts);
         }
+    
+        [Fact]
+        public async Task DraggingAPageMoreThanHalfWayLeftSettlesOnTheNextMonth()
+        {
+            var calendar = Make();
+            var pan = calendar.GestureRecognizers.OfType<UIPanGestureRecognizer>().Single();
+
+            pan.Fire(UIGestureRecognizerState.Began, new CGPoint(300, 200));
+            pan.Translation = new CGPoint(-300, 5);
+            pan.Fire(UIGestureRecognizerState.Changed, new CGPoint(0, 205));
+            pan.Fire(UIGestureRecognizerState.Ended);
+
+            for (int i = 0; i < 100 && calendar.DisplayDate.Month == 2; i++)
+                await Task.Delay(30);
+            Assert.Equal(3, calendar.DisplayDate.Month);
+        }
     }
 }
