@@ -207,7 +207,7 @@ namespace C1.iOS.Core
         /// Depth-first, parent before its children. Nothing runs until enumerated, and a null view
         /// yields nothing.
         /// </summary>
-        internal static IEnumerable<UIView> GetChildren(this UIView view, bool includeSelf = true, bool recursive = true)
+        internal static IEnumerable<UIView> GetChildren(this UIView view, bool includeSelf = true, bool traverseChildren = true)
         {
             if (view == null)
             {
@@ -220,7 +220,7 @@ namespace C1.iOS.Core
             foreach (var child in view.Children())
             {
                 yield return child;
-                if (recursive)
+                if (traverseChildren)
                 {
                     // includeSelf is false because the child was already yielded just above.
                     foreach (var element in child.GetChildren(false))
@@ -424,7 +424,7 @@ namespace C1.iOS.Core
         /// Result lies in [0, m) for positive m, e.g. x = -7, m = 3: -7 % 3 is -1, plus 3 gives 2.
         /// m = 0 throws DivideByZeroException.
         /// </summary>
-        public static int AbsMod(int x, int m)
+        public static int AbsMod(this int x, int m)
         {
             int r = x % m;
             return r < 0 ? r + m : r;
