@@ -3,7 +3,6 @@ using System.Web.UI;
 using System.Web.UI.Design;
 using System.Web.UI.WebControls;
 using C1.Web.UI.Utils;
-using C1.Web.UI.WebControls;
 
 namespace C1.Web.UI
 {

@@ -4,7 +4,6 @@ using System.Web.UI.Design;
 using System.Web.UI.WebControls;
 
 using C1.Web.UI.Collections;
-using C1.Web.UI.Design;
 
 namespace C1.Web.UI.Interfaces
 {
