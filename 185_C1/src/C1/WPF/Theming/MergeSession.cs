@@ -67,7 +67,9 @@ namespace C1.WPF.Theming
 						_mergedDictionaries.Add(Copy(dict, declarations, renames));
 					continue;
 				}
-				var key = KeyOf(child);
+				// the key of the copy, so a type is named with its assembly
+				var copy = Copy(child, declarations, renames);
+				var key = KeyOf(copy);
 				if (key == null)
 				{
 					_errors.Add(string.Format("{0}: a {1} has no key", sourceName, child.Name.LocalName));
@@ -75,7 +77,7 @@ namespace C1.WPF.Theming
 				}
 				if (!_resources.ContainsKey(key))
 					_order.Add(key);
-				_resources[key] = Copy(child, declarations, renames);
+				_resources[key] = copy;
 			}
 		}
 
