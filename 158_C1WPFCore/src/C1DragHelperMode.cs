@@ -33,6 +33,11 @@ namespace C1.WPF.Core
         /// <summary>
         /// Translates mouse along the restricted vertical axis according to the drag distance.
         /// </summary>
-        TranslateRailY = 16
+        TranslateRailY = 16,
+
+        /// <summary>
+        /// Translates mouse along the restricted horizontal and vertical axes according to the drag distance.
+        /// </summary>
+        TranslateRailsXY = TranslateRailX | TranslateRailY
     }
 }

@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Runtime.CompilerServices;
 using C1.DataCollection;
-using C1.Utilities;
 
 namespace C1.WPF.ListView
 {

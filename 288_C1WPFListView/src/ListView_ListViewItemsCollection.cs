@@ -102,6 +102,21 @@ namespace C1.WPF.ListView
 
 
         /// <summary>
+        /// The index of an entry, or of the entry that holds the given content (Add wraps plain objects); -1 if none.
+        /// </summary>
+        public int IndexOf(object item)
+        {
+            if (item is ListViewItem lvItem)
+                return base.IndexOf(lvItem);
+            for (int i = 0; i < Count; i++)
+            {
+                if (Equals(this[i].Content, item))
+                    return i;
+            }
+            return -1;
+        }
+
+        /// <summary>
         /// 'Clear' method for C1ListViewBase.Items.
         /// </summary>
         public void Clear()

@@ -202,38 +202,73 @@ namespace C1.DataCollection
     }
 
     /// <summary>
-    /// Presents a data collection as a list; edits go through the data collection's editing.
+    /// Presents a data collection as a list; edits go through the data collection's editing. Without a source
+    /// (null given, or SetSource(null)) the list works on the collection that DataCollection gives.
     /// </summary>
     public class C1DataCollectionList<T> : IList<T>, IReadOnlyList<T>, INotifyCollectionChanged where T : class
     {
-        private readonly IDataCollection<T> _collection;
+        private IDataCollection<T> _collection;
 
         public C1DataCollectionList(IDataCollection<T> collection)
         {
-            _collection = collection;
+            Attach(collection);
         }
 
-        public event NotifyCollectionChangedEventHandler CollectionChanged
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
+
+        /// <summary>
+        /// The collection the list works on when it has no source.
+        /// </summary>
+        protected virtual IDataCollection<T> DataCollection => null;
+
+        private IDataCollection<T> Collection
         {
-            add { _collection.CollectionChanged += value; }
-            remove { _collection.CollectionChanged -= value; }
+            get
+            {
+                if (_collection == null)
+                    Attach(DataCollection);
+                return _collection;
+            }
         }
+
+        /// <summary>
+        /// Puts the list on another source (null: on DataCollection's) and tells the listeners it was reset.
+        /// </summary>
+        protected void SetSource(IDataCollection<T> source)
+        {
+            if (_collection != null)
+                _collection.CollectionChanged -= OnSourceCollectionChanged;
+            _collection = null;
+            Attach(source);
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+
+        private void Attach(IDataCollection<T> collection)
+        {
+            _collection = collection;
+            if (collection != null)
+                collection.CollectionChanged += OnSourceCollectionChanged;
+        }
+
+        private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e) => OnCollectionChanged(e);
+
+        protected virtual void OnCollectionChanged(NotifyCollectionChangedEventArgs e) => CollectionChanged?.Invoke(this, e);
 
         public T this[int index]
         {
-            get => _collection[index];
-            set => _collection.ReplaceAsync(index, value).GetAwaiter().GetResult();
+            get => Collection[index];
+            set => Collection.ReplaceAsync(index, value).GetAwaiter().GetResult();
         }
 
-        public int Count => _collection.Count;
+        public int Count => Collection.Count;
 
         public bool IsReadOnly => false;
 
-        public void Add(T item) => _collection.AddAsync(item).GetAwaiter().GetResult();
+        public void Add(T item) => Collection.AddAsync(item).GetAwaiter().GetResult();
 
-        public void Insert(int index, T item) => _collection.InsertAsync(index, item).GetAwaiter().GetResult();
+        public void Insert(int index, T item) => Collection.InsertAsync(index, item).GetAwaiter().GetResult();
 
-        public void RemoveAt(int index) => _collection.RemoveAsync(index).GetAwaiter().GetResult();
+        public void RemoveAt(int index) => Collection.RemoveAsync(index).GetAwaiter().GetResult();
 
         public bool Remove(T item)
         {
@@ -244,11 +279,11 @@ namespace C1.DataCollection
             return true;
         }
 
-        public void Move(int fromIndex, int toIndex) => _collection.MoveAsync(fromIndex, toIndex).GetAwaiter().GetResult();
+        public void Move(int fromIndex, int toIndex) => Collection.MoveAsync(fromIndex, toIndex).GetAwaiter().GetResult();
 
-        public void Clear() => _collection.RemoveRangeAsync(0, Count).GetAwaiter().GetResult();
+        public void Clear() => Collection.RemoveRangeAsync(0, Count).GetAwaiter().GetResult();
 
-        public int IndexOf(T item) => _collection.IndexOf(item);
+        public int IndexOf(T item) => Collection.IndexOf(item);
 
         public bool Contains(T item) => IndexOf(item) >= 0;
 
@@ -258,7 +293,7 @@ namespace C1.DataCollection
                 array[arrayIndex + i] = this[i];
         }
 
-        public IEnumerator<T> GetEnumerator() => _collection.GetEnumerator();
+        public IEnumerator<T> GetEnumerator() => Collection.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -20,6 +20,14 @@ namespace C1.DataCollection
       SelectMany = selectMany;
     }
 
+    /// <summary>
+    /// The same with a projection that takes a source item's index and the item itself.
+    /// </summary>
+    public C1SelectManyDataCollection(IEnumerable source, Func<int, S, IReadOnlyList<T>> selectMany)
+      : this(source, (items, index) => selectMany(index, items[index]))
+    {
+    }
+
     protected C1SelectManyDataCollection(IEnumerable source)
     {
       Source = source;

@@ -3,3 +3,4 @@ using System.Runtime.CompilerServices;
 // The control assemblies built on C1.WPF.Core call its internal helpers (DependencyPropertyEx, ThemeEx,
 // ViewEx, the licence check LicenseHelper...): the core lets them, one line an assembly that calls them.
 [assembly: InternalsVisibleTo("C1.WPF.Accordion")]
+[assembly: InternalsVisibleTo("C1.WPF.ListView")]

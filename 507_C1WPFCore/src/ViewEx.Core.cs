@@ -90,6 +90,7 @@ namespace C1.WPF.Core
     internal static class KeyboardUtil
     {
         public static bool Ctrl => (Keyboard.Modifiers & ModifierKeys.Control) != 0;
+        public static bool Shift => (Keyboard.Modifiers & ModifierKeys.Shift) != 0;
     }
 
     /// <summary>

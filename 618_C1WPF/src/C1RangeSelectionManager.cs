@@ -48,6 +48,14 @@ namespace C1.WPF
 
         public void HandleSelectionChange(int index, bool isSelected)
         {
+            HandleSelectionChange(index, isSelected, KeyboardUtil.Ctrl, KeyboardUtil.Shift);
+        }
+
+        /// <summary>
+        /// As above, with the modifier keys given by the caller (a tap or a key handler that read them).
+        /// </summary>
+        public void HandleSelectionChange(int index, bool isSelected, bool ctrl, bool shift)
+        {
             if (_isProcessing)
             {
                 return;
@@ -66,7 +74,7 @@ namespace C1.WPF
                     break;
 
                 case C1SelectionMode.Extended:
-                    HandleExtendedSelection(index, isSelected);
+                    HandleExtendedSelection(index, isSelected, ctrl, shift);
                     break;
             }
 
@@ -89,17 +97,17 @@ namespace C1.WPF
 
         #region Private Methods
 
-        private void HandleExtendedSelection(int index, bool isSelected)
+        private void HandleExtendedSelection(int index, bool isSelected, bool ctrl, bool shift)
         {
-            if (KeyboardUtil.Ctrl && KeyboardUtil.Shift)
+            if (ctrl && shift)
             {
                 HandleMultipleRangeSelection(index);
             }
-            else if (KeyboardUtil.Ctrl)
+            else if (ctrl)
             {
                 HandleNonConsecutiveSelection(index, isSelected);
             }
-            else if (KeyboardUtil.Shift)
+            else if (shift)
             {
                 HandleConsecutiveSelection(index);
             }

@@ -164,5 +164,35 @@ namespace NetFx.Tests
             Assert.False(sorted.CanSort(new SortDescription("Missing")));
             Assert.ThrowsAny<Exception>(() => { sorted.SortAsync(new[] { new SortDescription("Missing") }).GetAwaiter().GetResult(); });
         }
+
+        // a list with no source of its own, as the WPF list view's items are: it works on DataCollection's
+        // collection, and SetSource puts it on another source, or back on a fresh default with null
+        class Items : C1DataCollectionList<P>
+        {
+            public Items() : base(null) { }
+            protected override IDataCollection<P> DataCollection => new ObservableCollection<P>().AsDataCollection();
+            public void Set(IDataCollection<P> source) => SetSource(source);
+        }
+
+        [Fact]
+        public void ListWithoutSourceAndSelectMany()
+        {
+            var items = new Items();
+            var events = new List<NotifyCollectionChangedAction>();
+            items.CollectionChanged += (s, e) => { Assert.Same(items, s); events.Add(e.Action); };
+            items.Add(new P { Name = "Ann" });
+            items.Add(new P { Name = "Bob" });
+            Assert.Equal("Ann,Bob", Names(items));
+            items.Set(null);
+            Assert.Empty(items);
+            // grouped rows as the list view flattens them: each group's key, then its members, by (index, item)
+            var groups = new C1GroupDataCollection<P>(People());
+            groups.GroupAsync(new GroupDescription("City")).GetAwaiter().GetResult();
+            items.Set(new C1SelectManyDataCollection<object, P>(groups, (int index, object group) =>
+                new[] { new P { Name = index + ":" + ((IDataCollectionGroup<object, object>)group).Group } }
+                    .Concat(((IDataCollectionGroup<object, object>)group).Cast<P>()).ToList()));
+            Assert.Equal("0:Oslo,Ann,Cid,1:Rome,Bob,2:Lima,Dan", Names(items));
+            Assert.Equal(new[] { NotifyCollectionChangedAction.Add, NotifyCollectionChangedAction.Add, NotifyCollectionChangedAction.Reset, NotifyCollectionChangedAction.Reset }, events.ToArray());
+        }
     }
 }

@@ -508,7 +508,7 @@ namespace C1.WPF.Core
     [DoNotObfuscateType]
     internal static class VisualStateManagerEx
     {
-        public static void GoToState(Control control, string stateName, bool useTransitions)
+        public static void GoToState(this Control control, string stateName, bool useTransitions)
         {
             try
             {
