@@ -25,7 +25,7 @@ namespace C1.Android.Chart
 
 	internal interface IHierachicalDataRender
 	{
-		void UpdateValue (object value, int index, object itemsSource, object item);
+		void UpdateValue (object value, int index, object itemsSource = null, object item = null);
 	}
 
 	public interface IHistogramSeries

@@ -636,7 +636,7 @@ namespace C1.Android.Chart
 
                 if (customElement != null)
                 {
-                    if (args.PieLabelPosition != PieLabelPositionEnum.None)
+                    if (args.PieLabelPosition != PieLabelPosition.None)
                     {
 
                         // A view is added to the custom layer only once, when it has no parent
@@ -943,7 +943,7 @@ namespace C1.Android.Chart
         {
             FlexPie chart = (FlexPie)this.Chart;
 
-            if (chart.AnimationMode != AnimationModeEnum.None)
+            if (chart.AnimationMode != AnimationMode.None)
             {
                 if (chart.LoadAnimation != null || chart.UpdateAnimation != null)
                 {

@@ -357,7 +357,7 @@ namespace C1.Android.Chart
             base.OnPointerPressed(e);
             // With SelectionMode set to None, taps are left to Tree_Tapped, which drills down
             // instead of selecting.
-            if (SelectionMode != TreeMapSelectionMode.None)
+            if (SelectionMode != ChartSelectionModeType.None)
             {
                 HandleSelection(GetTappedPoint(e));
             }
@@ -506,7 +506,7 @@ namespace C1.Android.Chart
         /// </summary>
         private void Tree_Tapped(object sender, C1TappedEventArgs e)
         {
-            if (SelectionMode != TreeMapSelectionMode.None) return;
+            if (SelectionMode != ChartSelectionModeType.None) return;
             var hti = this.HitTest(e.GetPosition(this));
             if (hti.Distance < 2)
             {

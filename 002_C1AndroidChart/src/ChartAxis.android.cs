@@ -16,6 +16,8 @@ namespace C1.Android.Chart
     //     It is recommended that you do not use overlapping labels along the axis, since
     //     such labels can become unreadable at times. C1FlexChart automatically calculates
     //     which labels can overlap.
+// A repeat of the declaration in ChartInterface.cs, which the chart engine and its callers use; out of the compile.
+#if CHART_REPEAT
     public enum ChartOverlappingLabels
     {
         //
@@ -32,10 +34,13 @@ namespace C1.Android.Chart
         //     axis.
         None = 2
     }
+#endif
 
 	//
 	// Summary:
 	//     Type of C1FlexChart chart tick marks.
+// A repeat of the declaration in ChartInterface.cs, which the chart engine and its callers use; out of the compile.
+#if CHART_REPEAT
 	[Flags]
 	public enum ChartTickMarkType
 	{
@@ -56,6 +61,7 @@ namespace C1.Android.Chart
 		//     Cross tick marks.
 		Cross = 3
 	}
+#endif
 
     /// <summary>Event argument associated with the FlexChart.LabelLoading event.</summary>
     public class AxisLabelLoadingEventArgs : BaseRenderEventArgs
@@ -786,6 +792,8 @@ namespace C1.Android.Chart
 	/// <summary>
 	/// Defines the position of the C1FlexChart chart axis relative to the plot area.
 	/// </summary>
+// A repeat of the declaration in ChartInterface.cs, which the chart engine and its callers use; out of the compile.
+#if CHART_REPEAT
 	public enum ChartPositionType
     {
         //
@@ -830,10 +838,13 @@ namespace C1.Android.Chart
         //     the axis appears at the top of the chart.
         BottomLeft = 7
     }
+#endif
 
     /// <summary>
     /// The contract the chart engine uses for layout, range, formatting and drawing of an axis.
     /// </summary>
+// A repeat of the declaration in ChartInterface.cs, which the chart engine and its callers use; out of the compile.
+#if CHART_REPEAT
     public interface IChartAxis
     {
         /// <summary>
@@ -887,4 +898,5 @@ namespace C1.Android.Chart
         /// </summary>
         List<double> GetValues();
     }
+#endif
 }

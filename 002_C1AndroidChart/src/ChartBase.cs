@@ -334,7 +334,7 @@ namespace C1.Android.Chart
             if (!ViewEx.IsDesignTime(this))
             {
                 // Validation runs on every layout pass, except in the designer.
-                LicenseManager.Validate(Context);
+                C1.Android.Core.LicenseManager.Validate(Context);
             }
             
            

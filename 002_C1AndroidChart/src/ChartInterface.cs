@@ -447,6 +447,11 @@ namespace C1.Android.Chart
         /// </summary>
         Automatic,
         /// <summary>
+        /// The name under which the histogram calculator reads <see cref="Automatic"/>.
+        /// </summary>
+        [EditorBrowsableAttribute(EditorBrowsableState.Never)]
+        Auto = Automatic,
+        /// <summary>
         /// One bin for each value.
         /// </summary>
         BinWidth,

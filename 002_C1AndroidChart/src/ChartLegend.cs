@@ -37,7 +37,7 @@ namespace C1.Android.Chart
                 // the stored value, so setting Auto again does nothing.
                 if (_position == ChartPositionType.Auto)
                 {
-                    if (!ViewEx.IsDesignTime(_chart) && DeviceEx.DeviceOrientation == DeviceOrientation.Horizontal)
+                    if (!ViewEx.IsDesignTime(_chart) && DeviceEx.DeviceOrientation == DeviceOrientation.Landscape)
                     {
                         // we perfer the right legend in these cases
                         return ChartPositionType.Right;

@@ -1533,10 +1533,10 @@ namespace C1.Android.Chart
             int len = lbls.Count;
 
             // allow overlaps if center of label is inside another label
-            var allowOverlapsInsideLabels = (options & ChartLabelOverlappingOptions.AllowOverlapsInsideLabels) <= 0;
+            var allowOverlapsInsideLabels = (options & ChartLabelOverlappingOptions.OverlapDataPoints) <= 0;
 
             // allow overlaps outside plot area
-            var allowOverlapsOutsidePlot = (options & ChartLabelOverlappingOptions.AllowOverlapsOutsidePlot) <= 0;
+            var allowOverlapsOutsidePlot = (options & ChartLabelOverlappingOptions.OutsidePlotArea) <= 0;
 
             // check all labels
             for (int i = 0; i < len; i++)

@@ -50,7 +50,7 @@ namespace C1.Android.Chart
 		/// VerticalAlign and Engine stay at their defaults until the chart assigns them through the
 		/// internal setters.
 		/// </summary>
-		internal DataLabelLoadingEventArgs(ChartDataPoint dataPoint, View view, ChartLabelPosition position)
+		internal DataLabelLoadingEventArgs(ChartDataPoint dataPoint, View view, ChartLabelPosition position = ChartLabelPosition.None)
         {
             DataPoint = dataPoint;
             // A handler may replace View. The chart reads whatever View holds after the handler

@@ -877,7 +877,7 @@ namespace C1.Android.Chart
                     // The items source has changed, so every cached custom symbol view is detached
                     // and unloaded. The cache is then cleared, so LoadCustomPlotElements rebuilds
                     // all of them on the next layout.
-                    if (series.HasCustomSymbol)
+                    if (((IChartSeries)series).HasCustomSymbol)
                     {
                         List<SymbolEventArgs> argsCache = series.SymbolEventArgsCache;
                         if (argsCache != null && argsCache.Count > 0)
@@ -886,7 +886,7 @@ namespace C1.Android.Chart
                             {
                                 var view = args.PlotElement.Content;
                                 ViewEx.RemoveChild(customElementsLayer, view);
-                                series.OnSymbolUnloaded(args);
+                                ((IChartSeries)series).OnSymbolUnloaded(args);
                             }
                             argsCache.Clear();
                             ViewEx.InvalidateMeasure(this); //trigger LoadCustomPlotElements again
@@ -904,7 +904,7 @@ namespace C1.Android.Chart
                 {
                     series.HandleItemsSourceChanged();
 
-                    if (series.HasCustomSymbol && e.Action == NotifyCollectionChangedAction.Remove)
+                    if (((IChartSeries)series).HasCustomSymbol && e.Action == NotifyCollectionChangedAction.Remove)
                     {
                         List<SymbolEventArgs> argsCache = series.SymbolEventArgsCache;
 
@@ -915,7 +915,7 @@ namespace C1.Android.Chart
                             var args = argsCache[e.OldStartingIndex];
                             var view = args.PlotElement.Content;
                             ViewEx.RemoveChild(customElementsLayer, view);
-                            series.OnSymbolUnloaded(args);
+                            ((IChartSeries)series).OnSymbolUnloaded(args);
                             argsCache.Remove(args);
                         }
                     }
@@ -1010,9 +1010,9 @@ namespace C1.Android.Chart
                 LoadDesignTimeData();
             LoadCustomPlotElements();
 
-            if (AxisX.HasCustomLabel)
+            if (((IChartAxis)AxisX).HasCustomLabel)
                 AxisX.HandleCustomAxisLabels(_engine);
-            if (AxisY.HasCustomLabel)
+            if (((IChartAxis)AxisY).HasCustomLabel)
                 AxisY.HandleCustomAxisLabels(_engine);
         }
         #endregion

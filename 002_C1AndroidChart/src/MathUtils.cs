@@ -7,8 +7,8 @@ using _Size = Windows.Foundation.Size;
 using _Rect = Windows.Foundation.Rect;
 #else
 using _Point = global::Android.Graphics.PointF;
-using _Size = C1.Android.Core.C1SizeF;
-using _Rect = C1.Android.Core.C1RectF;
+using _Size = C1.Android.Core.C1Size;
+using _Rect = C1.Android.Core.C1Rect;
 namespace C1.Android.Chart
 #endif
 {

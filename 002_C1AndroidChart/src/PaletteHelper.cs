@@ -1,6 +1,6 @@
 using System;
-using IPalette = C1.Android.Chart.Interaction.IPalette;
-using C1.DorviRo;
+using IPalette = C1.Android.Chart.IPalette;
+using DorviRo;
 using C1.Android.Core;
 #if !XFORMS
 #endif
@@ -52,7 +52,7 @@ using UIImage = System.Object;
 using NImage = System.Object;
 using NColor = System.Object;
 using AttachedObject = System.Object;
-using PointF = C1.Android.Core.PointD;
+using PointF = C1.Android.Core.C1Point;
 #else
 using NSOutputType = System.Double;
 #endif
@@ -66,7 +66,7 @@ using Colors = System.Windows.Media.Colors;
 #if XFORMS
 using Brushes = C1.Xamarin.Forms.Chart.Brushes;
 #elif ANDROID || __IOS__
-using Brushes = C1.Android.Core.Colors;
+using Brushes = Android.Graphics.Color;
 #else
 using Brushes = System.Windows.Media.Brushes;
 #endif
@@ -225,7 +225,7 @@ namespace C1.Android.Chart
             float h, s, v;
             C1.Android.Core.ColorEx.RGBtoHSV(fr, fg, fb, out h, out s, out v);
             v *= 0.9f;
-            C1.Android.Core.ColorEx.HSVtoRGB(ref fr, ref fg, ref fb, h, s, v);
+            C1.Android.Core.ColorEx.HSVtoRGB(out fr, out fg, out fb, h, s, v);
 
             r = (int)(fr * 255);
             g = (int)(fg * 255);

@@ -257,7 +257,7 @@ namespace C1.Android.Chart
 						vAlign = 2 - vAlign;
 					}
 				}
-				angle *= MathUtils.Deg2Rad;
+				angle *= MathUtils.ToRadians;
 
 				double r1 = r;
 				if (pos == PieLabelPosition.Outside)
@@ -422,7 +422,7 @@ namespace C1.Android.Chart
 					angle = MathUtils.ClampAngle(angle);
 					angle0 = angle;
 				}
-				angle *= MathUtils.Deg2Rad;
+				angle *= MathUtils.ToRadians;
 
 				double r1 = r;
 				if (pos == PieLabelPosition.Outside)
@@ -472,7 +472,7 @@ namespace C1.Android.Chart
 							engine.DrawLine(pt.X, pt.Y, pt1.X, pt1.Y);
 						}
 						var ds = seg as DonutSegment;
-						if (dl.Overlapping != PieLabelOverlapping.Show)
+						if (dl.Overlapping != PieLabelOverlapping.Default)
 						{
 							if (pos == PieLabelPosition.Radial)
 								content = HandleOverlappingRadial(engine, content, dl.Overlapping, seg);
@@ -528,7 +528,7 @@ namespace C1.Android.Chart
 				r = 0.5 * (seg.Radius + ((DonutSegment)seg).InnerRadius);
 			// Arc length at mid-radius: r × sweep in radians. A 90° sweep at r = 40 allows about
 			// 62.8 pixels.
-			double maxw = r * seg.Sweep * MathUtils.Deg2Rad;
+			double maxw = r * seg.Sweep * MathUtils.ToRadians;
 
 			if (over == PieLabelOverlapping.Hide)
 			{
@@ -554,8 +554,8 @@ namespace C1.Android.Chart
 			pt.Y += (1 - va) * 0.5 * size.Height;
 			// Angles here are in degrees; both edges are found by stepping Sweep either way from
 			// Angle.
-			var ar = (seg.Angle - seg.Sweep) * MathUtils.Deg2Rad;
-			var aa = (seg.Angle + seg.Sweep) * MathUtils.Deg2Rad;
+			var ar = (seg.Angle - seg.Sweep) * MathUtils.ToRadians;
+			var aa = (seg.Angle + seg.Sweep) * MathUtils.ToRadians;
 			var x0 = seg.Center.X;
 			var y0 = seg.Center.Y;
 			var x1 = seg.Center.X + seg.Radius * Math.Cos(ar);

@@ -98,7 +98,7 @@ namespace C1.Android.Chart
                 }
                 
                 var isRotated = chartInterface.IsRotated();
-                StackingType stacking = chartInterface.Stacking;
+                ChartStackingType stacking = chartInterface.Stacking;
                 var plotElementToDrawList = ((ChartSeries)series).GetRealPlotElementToDrawList();
                 for (int i = 0; i < plotElementToDrawList.Count; i++)
                 {
@@ -108,11 +108,11 @@ namespace C1.Android.Chart
                                                             (ChartRenderEngine)engine,
                                                             fc.collectionChangedEventArgs,
                                                             isRotated,
-                                                            stacking != StackingType.None);
+                                                            stacking != ChartStackingType.None);
                     }
                     else
                     {
-                        plotElementToDrawList[i].Draw(series, (ChartRenderEngine)engine, chart.AnimationMode, isRotated, stacking != StackingType.None);
+                        plotElementToDrawList[i].Draw(series, (ChartRenderEngine)engine, chart.AnimationMode, isRotated, stacking != ChartStackingType.None);
                     }
                     
                 }
@@ -149,7 +149,7 @@ namespace C1.Android.Chart
         {
             // With stacking on, the list is returned unchanged, so draw order matches stack order.
             IList<IChartSeries> sortedSeriesList = seriesList;
-            if (chart.Stacking == C1.Android.Chart.StackingType.None)
+            if (chart.Stacking == ChartStackingType.None)
             {
                 sortedSeriesList = new List<IChartSeries>();
                 var selectedIseriesIndex = -1;

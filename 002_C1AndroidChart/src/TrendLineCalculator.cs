@@ -50,7 +50,7 @@ using UIImage = System.Object;
 using NImage = System.Object;
 using NColor = System.Object;
 using AttachedObject = System.Object;
-using PointF = C1.Android.Core.PointD;
+using PointF = C1.Android.Core.C1Point;
 #else
 using NSOutputType = System.Double;
 #endif
@@ -64,7 +64,7 @@ using Colors = System.Windows.Media.Colors;
 #if XFORMS
 using Brushes = C1.Xamarin.Forms.Chart.Brushes;
 #elif ANDROID || __IOS__
-using Brushes = C1.Android.Core.Colors;
+using Brushes = Android.Graphics.Color;
 #else
 using Brushes = System.Windows.Media.Brushes;
 #endif

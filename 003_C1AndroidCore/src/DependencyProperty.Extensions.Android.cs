@@ -13,28 +13,28 @@ namespace C1.Android.Core
 		/// <param name="expr">Lambda expression that specify which property need to register.</param>
 		/// <param name="defaultValue">Default value for this property.</param>
 		/// <param name="propertyChanging">Changing handler.</param>
-		/// <param name="propertyChanged">Changed handler.</param>
+		/// <param name="onPropertyChanged">Changed handler.</param>
 		/// <returns>DependencyProperty</returns>
-		public static DependencyProperty Register<C, P>(Expression<Func<C, P>> expr, P defaultValue,
-			Action<C, P, P> propertyChanging = null, Action<C, P, P> propertyChanged = null) where C : IDependencyObject
+		public static DependencyProperty Register<C, P>(Expression<Func<C, P>> expr, P defaultValue = default(P),
+			Action<C, P, P> propertyChanging = null, Action<C, P, P> onPropertyChanged = null) where C : IDependencyObject
 		{
 			// The expression only fixes C and P for type inference and is not inspected. Missing
 			// handlers become no-op wrappers. Old and new values are cast to P, so they must be of
 			// that type.
 			return new DependencyProperty(defaultValue,
 				(b, o, n) => { if (propertyChanging != null) propertyChanging((C)b, (P)o, (P)n); },
-				(b, o, n) => { if (propertyChanged != null) propertyChanged((C)b, (P)o, (P)n); });
+				(b, o, n) => { if (onPropertyChanged != null) onPropertyChanged((C)b, (P)o, (P)n); });
 		}
 
 		/// <summary>
 		/// propertyName is not used; this registers exactly like the expression overload.
 		/// </summary>
-		public static DependencyProperty Register<C, P>(string propertyName, P defaultValue,
-			Action<C, P, P> propertyChanging = null, Action<C, P, P> propertyChanged = null) where C : IDependencyObject
+		public static DependencyProperty Register<C, P>(string propertyName, P defaultValue = default(P),
+			Action<C, P, P> propertyChanging = null, Action<C, P, P> onPropertyChanged = null) where C : IDependencyObject
 		{
 			return new DependencyProperty(defaultValue,
 				(b, o, n) => { if (propertyChanging != null) propertyChanging((C)b, (P)o, (P)n); },
-				(b, o, n) => { if (propertyChanged != null) propertyChanged((C)b, (P)o, (P)n); });
+				(b, o, n) => { if (onPropertyChanged != null) onPropertyChanged((C)b, (P)o, (P)n); });
 		}
 	}
 }

@@ -111,6 +111,7 @@ namespace Android.Content.Res
         public float GetFloat(int index, float defValue) => defValue;
         public bool GetBoolean(int index, bool defValue) => defValue;
         public string GetString(int index) => null;
+        public string[] GetTextArray(int index) => null;
         public Color GetColor(int index, int defValue) => new Color(defValue);
         public float GetDimension(int index, float defValue) => defValue;
         public void Recycle() { }

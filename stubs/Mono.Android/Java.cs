@@ -3,6 +3,12 @@ using System;
 
 namespace Java.Lang
 {
+    public class Exception : System.Exception
+    {
+        public Exception() { }
+        public Exception(string message) : base(message) { }
+    }
+
     public class Object : IDisposable
     {
         public IntPtr Handle => IntPtr.Zero;
@@ -38,5 +44,16 @@ namespace Java.Util
         public Date(long time) { Time = time; }
         public long Time { get; set; }
         public override string ToString() => Time.ToString();
+    }
+}
+
+namespace Android.OS
+{
+    /// <summary>A thread's message loop: here only the main one, that of the thread that first asks for it.</summary>
+    public sealed class Looper
+    {
+        readonly int _threadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
+        public static Looper MainLooper { get; } = new Looper();
+        public static Looper MyLooper() => System.Threading.Thread.CurrentThread.ManagedThreadId == MainLooper._threadId ? MainLooper : null;
     }
 }

@@ -7,3 +7,5 @@ namespace Android.Webkit { public sealed class WebView { } }
 namespace Android.Icu.Text { public sealed class DecimalFormat { } }
 namespace Android.Hardware.Display { public sealed class DisplayManager { } }
 namespace Java.Text { public sealed class SimpleDateFormat { } }
+namespace Java.Lang.Annotation { public interface IAnnotation { } }
+namespace Android.Graphics.Drawables.Shapes { public abstract class Shape { } }

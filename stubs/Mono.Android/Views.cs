@@ -155,6 +155,20 @@ namespace Android.Views
             location[0] = (int)Math.Round(x); location[1] = (int)Math.Round(y);
         }
         public void GetLocationInWindow(int[] location) => GetLocationOnScreen(location);
+        public bool WillNotDraw { get; private set; }
+        public void SetWillNotDraw(bool willNotDraw) => WillNotDraw = willNotDraw;
+        /// <summary>Places the view at x (or y) in its parent: the translation from its laid-out position.</summary>
+        public void SetX(float x) => TranslationX = x - Left;
+        public void SetY(float y) => TranslationY = y - Top;
+        /// <summary>Moves the view to the end of its parent's children, so it is drawn last (on top).</summary>
+        public void BringToFront() { if (Parent is ViewGroup group) group.MoveToEnd(this); }
+
+        public static class MeasureSpec
+        {
+            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => global::Android.Views.MeasureSpec.MakeMeasureSpec(size, mode);
+            public static MeasureSpecMode GetMode(int spec) => global::Android.Views.MeasureSpec.GetMode(spec);
+            public static int GetSize(int spec) => global::Android.Views.MeasureSpec.GetSize(spec);
+        }
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
@@ -174,8 +188,12 @@ namespace Android.Views
         protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
         protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
 
+        public Rect ClipBounds { get; set; }
+
         public virtual void Draw(Canvas canvas)
         {
+            if (ClipBounds != null)
+                canvas.ClipRect(ClipBounds);
             if (Background is Android.Graphics.Drawables.Drawable background)
                 background.Draw(canvas, Width, Height);
             OnDraw(canvas);
@@ -277,6 +295,7 @@ namespace Android.Views
             base.DispatchDetachedFromWindow();
         }
         public int IndexOfChild(View child) => _children.IndexOf(child);
+        internal void MoveToEnd(View child) { if (_children.Remove(child)) _children.Add(child); }
         public bool ClipChildren { get; private set; } = true;
         public void SetClipChildren(bool clipChildren) => ClipChildren = clipChildren;
         protected override void DispatchDraw(Canvas canvas)
@@ -293,6 +312,7 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
+            public const int FillParent = -1;
             public const int WrapContent = -2;
             public LayoutParams(int width, int height) { Width = width; Height = height; }
             public int Width;

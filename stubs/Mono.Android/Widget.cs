@@ -85,6 +85,54 @@ namespace Android.Widget
     {
         public FrameLayout(Context context) : base(context) { }
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        /// <summary>Measures each shown child (match parent, the default, takes the frame's size; wrap content at most
+        /// that), then takes the spec's size, or the largest child's where the spec leaves it open.</summary>
+        protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
+        {
+            int maxWidth = 0, maxHeight = 0;
+            for (int i = 0; i < ChildCount; i++)
+            {
+                var child = GetChildAt(i);
+                if (child.Visibility == ViewStates.Gone) continue;
+                child.Measure(ChildSpec(widthMeasureSpec, child.LayoutParameters?.Width ?? LayoutParams.MatchParent),
+                    ChildSpec(heightMeasureSpec, child.LayoutParameters?.Height ?? LayoutParams.MatchParent));
+                maxWidth = Math.Max(maxWidth, child.MeasuredWidth);
+                maxHeight = Math.Max(maxHeight, child.MeasuredHeight);
+            }
+            SetMeasuredDimension(Resolve(maxWidth, widthMeasureSpec), Resolve(maxHeight, heightMeasureSpec));
+        }
+
+        /// <summary>Places each child at the frame's top left corner (inside its padding), at its measured size.</summary>
+        protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
+            for (int i = 0; i < ChildCount; i++)
+            {
+                var child = GetChildAt(i);
+                if (child.Visibility == ViewStates.Gone) continue;
+                child.Layout(PaddingLeft, PaddingTop, PaddingLeft + child.MeasuredWidth, PaddingTop + child.MeasuredHeight);
+            }
+        }
+
+        static int ChildSpec(int parentSpec, int dimension)
+        {
+            int size = MeasureSpec.GetSize(parentSpec);
+            if (dimension >= 0) return MeasureSpec.MakeMeasureSpec(dimension, MeasureSpecMode.Exactly);
+            if (dimension == LayoutParams.MatchParent && MeasureSpec.GetMode(parentSpec) != MeasureSpecMode.Unspecified)
+                return MeasureSpec.MakeMeasureSpec(size, MeasureSpecMode.Exactly);
+            return MeasureSpec.MakeMeasureSpec(size, MeasureSpec.GetMode(parentSpec) == MeasureSpecMode.Unspecified ? MeasureSpecMode.Unspecified : MeasureSpecMode.AtMost);
+        }
+
+        static int Resolve(int size, int spec)
+        {
+            switch (MeasureSpec.GetMode(spec))
+            {
+                case MeasureSpecMode.Exactly: return MeasureSpec.GetSize(spec);
+                case MeasureSpecMode.AtMost: return Math.Min(size, MeasureSpec.GetSize(spec));
+                default: return size;
+            }
+        }
+
         public new class LayoutParams : ViewGroup.LayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }

@@ -531,7 +531,7 @@ namespace C1.Android.Chart.Interaction
         void InitializeContent()
         {
             _elementContent.Touch += OnElementContentPointerMove;
-            _contentDragHelper = new C1DragHelper(_elementContent, C1DragHelperMode.Translation);
+            _contentDragHelper = new C1DragHelper(_elementContent, C1DragHelperMode.Translate);
             InitializeDragHelper(_contentDragHelper);
         }
         #endregion Initialize Element
@@ -725,7 +725,7 @@ namespace C1.Android.Chart.Interaction
 
             // A separate drag helper on the chart handles line drags. The content drag helper
             // created in InitializeContent handles content drags.
-            _dragHelper = new C1DragHelper(chart, C1DragHelperMode.Translation);
+            _dragHelper = new C1DragHelper(chart, C1DragHelperMode.Translate);
             InitializeDragHelper(_dragHelper);
             chart.Touch += Chart_Touch;
             chart.Rendered += Chart_Rendered;
@@ -751,7 +751,7 @@ namespace C1.Android.Chart.Interaction
         {
             // prevent the Layer from moving in the Element
             ChartHitTestInfo hitTestInfo = ParentChart.HitTest(pt);
-            if (hitTestInfo.ChartElement == ChartElement.None && _currentPosition != pt)
+            if (hitTestInfo.ChartElement == ChartElementType.None && _currentPosition != pt)
             {
                 pt = GetActualPosition(pt);
                 _currentPosition = pt;

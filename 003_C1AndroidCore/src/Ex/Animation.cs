@@ -62,8 +62,10 @@ namespace C1.Android.Core
     public class C1DragDeltaEventArgs : EventArgs
     {
         private readonly Action _complete;
-        public C1DragDeltaEventArgs(C1Point delta, C1Point cumulative, bool isInertial, Action complete)
+        private readonly C1Point _position;
+        public C1DragDeltaEventArgs(C1Point delta, C1Point cumulative, bool isInertial, Action complete, C1Point position = default(C1Point))
         {
+            _position = position;
             DeltaTranslation = delta;
             CumulativeTranslation = cumulative;
             IsInertial = isInertial;
@@ -74,6 +76,12 @@ namespace C1.Android.Core
         public bool IsInertial { get; }
         /// <summary>Ends the drag at once.</summary>
         public void Complete() => _complete();
+        /// <summary>Where the pointer is, relative to the view (the touch's position less the view's on the screen).</summary>
+        public C1Point GetPosition(AView relativeTo)
+        {
+            var origin = relativeTo != null ? relativeTo.GetPosition() : new C1Point();
+            return new C1Point(_position.X - origin.X, _position.Y - origin.Y);
+        }
     }
 
     public class C1DragInertiaStartedEventArgs : EventArgs
@@ -100,7 +108,7 @@ namespace C1.Android.Core
         private C1Point _last;
         private bool _dragging;
 
-        public C1DragHelper(AView element, C1DragHelperMode mode, object ancestor, bool handledEventsToo, bool captureElementOnPointerPressed, bool useManipulationEvents, bool useRightButton)
+        public C1DragHelper(AView element, C1DragHelperMode mode, object ancestor = null, bool handledEventsToo = false, bool captureElementOnPointerPressed = false, bool useManipulationEvents = false, bool useRightButton = false)
         {
             _element = element;
             _mode = mode;
@@ -144,7 +152,7 @@ namespace C1.Android.Core
                     if (_dragging)
                     {
                         var delta = Along(pos.X - _last.X, pos.Y - _last.Y);
-                        DragDelta?.Invoke(_element, new C1DragDeltaEventArgs(delta, total, false, Complete));
+                        DragDelta?.Invoke(_element, new C1DragDeltaEventArgs(delta, total, false, Complete, pos));
                         e.Handled = true;
                     }
                     _last = pos;

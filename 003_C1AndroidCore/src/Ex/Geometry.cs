@@ -9,12 +9,18 @@ namespace C1.Android.Core
         public C1Point(double x, double y) { X = x; Y = y; }
         public double X { get; set; }
         public double Y { get; set; }
+        public static bool operator ==(C1Point a, C1Point b) => a.X == b.X && a.Y == b.Y;
+        public static bool operator !=(C1Point a, C1Point b) => !(a == b);
+        public override bool Equals(object o) => o is C1Point p && p == this;
+        public override int GetHashCode() => X.GetHashCode() ^ Y.GetHashCode();
         public override string ToString() => $"{X},{Y}";
     }
 
     public struct C1Size
     {
         public C1Size(double width, double height) { Width = width; Height = height; }
+        /// <summary>No size at all (the default value).</summary>
+        public bool IsEmpty => Width == 0 && Height == 0;
         public double Width { get; set; }
         public double Height { get; set; }
         public override string ToString() => $"{Width},{Height}";
@@ -52,6 +58,7 @@ namespace C1.Android.Core
     public struct C1Thickness : IEquatable<C1Thickness>
     {
         public C1Thickness(double left, double top, double right, double bottom) { Left = left; Top = top; Right = right; Bottom = bottom; }
+        public C1Thickness(double uniform) : this(uniform, uniform, uniform, uniform) { }
         public double Left { get; set; }
         public double Top { get; set; }
         public double Right { get; set; }

@@ -151,7 +151,7 @@ namespace DorviRo.Plotters
             // A relative cluster size is a percentage of the slot width, for example 70 gives 0.7.
             // An absolute size is in pixels and is applied after conversion, through clsWidth.
             var clsSz = GetOption<ElementSize>("ClusterSize");
-            if (clsSz.SizeType == ElementSizeType.Relative)
+            if (clsSz.SizeType == ElementSizeType.Percentage)
             {
                 clsWidth = 0;
                 width = clsSz.Value / 100;

@@ -109,7 +109,7 @@ namespace DorviRo.Plotters
 
 			object tempSeries = this.Chart.SelectedSeries;
 
-			if (SeriesIsEqual(tempSeries, series))
+			if (SeriesIsEqual(tempSeries as IChartSeries, series))
 			{
 				selIndex = this.Chart.SelectedIndex;
 			}
