@@ -62,6 +62,24 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void PieBoundToAListDrawsOneSliceAnItemSweepingItsShare()
+        {
+            var pie = new FlexPie(Application.Context)
+            {
+                ItemsSource = new[] { new Sale { Month = "Jan", Amount = 1 }, new Sale { Month = "Feb", Amount = 3 } },
+                BindingName = "Month", Binding = "Amount",
+            };
+
+            var calls = LaidOutAndDrawn(pie, 300, 300).Calls;
+
+            // the recording canvas writes an arc as "A left top right bottom start sweep": a quarter and three quarters
+            var slices = calls.Where(c => c.Method == "DrawPath" && c.Text.StartsWith("A ")).Select(c => c.Text.Split(' ')).ToList();
+            Assert.Equal(2, slices.Count);
+            Assert.Equal(new[] { "90", "270" }, slices.Select(a => a[6]));
+            Assert.Equal(new[] { "Jan", "Feb" }, calls.Where(c => c.Method == "DrawText").Select(c => c.Text));
+        }
+
+        [Fact]
         public void DrawingWithoutALicenceKeyShowsTheRefusal()
         {
             var shown = AlertDialog.Shown.Count;
