@@ -86,6 +86,7 @@ namespace C1.Android.Core
         /// <summary>Asks for a new measure (and so a new arrange) of the view.</summary>
         public static void InvalidateMeasure(this AView view) => view.RequestLayout();
 
+        public static void InvalidateArrange(this AView view) => view.RequestLayout();
 
         public static void InvalidateDrawing(this AView view) => view.Invalidate();
 
@@ -98,8 +99,6 @@ namespace C1.Android.Core
         /// <summary>Clips the view's drawing to the rectangle (in its own coordinates).</summary>
         public static void SetClipToRect(this AView view, C1Rect rect)
             => view.ClipBounds = new Rect((int)rect.Left, (int)rect.Top, (int)Math.Ceiling(rect.Left + rect.Width), (int)Math.Ceiling(rect.Top + rect.Height));
-
-        public static void InvalidateArrange(this AView view) => view.RequestLayout();
 
         /// <summary>The size a measure spec allows: infinite when it leaves the size open.</summary>
         public static double DoubleFromMeasureSpec(int measureSpec)
