@@ -30,6 +30,14 @@ namespace C1.Xaml
         }
 
         /// <summary>
+        /// The element and its ancestors as a list (WPF 618_C1WPF's Extensions.GetAllParents).
+        /// </summary>
+        internal static IList<FrameworkElement> GetAllParents(this FrameworkElement elem)
+        {
+            return elem.GetParents().ToList();
+        }
+
+        /// <summary>
         /// The element itself is included when it is a T.
         /// </summary>
         internal static IEnumerable<T> GetChildren<T>(this FrameworkElement elem) where T : FrameworkElement
