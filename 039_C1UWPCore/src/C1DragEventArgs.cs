@@ -5,7 +5,9 @@ using Windows.UI.Xaml;
 using System.Windows;
 #endif
 
-#if NETFX_CORE
+#if UWP
+namespace C1.Xaml
+#elif NETFX_CORE
 namespace C1.UWP.Core
 #else
 namespace C1.Silverlight.Core
@@ -17,7 +19,11 @@ namespace C1.Silverlight.Core
 	public abstract class C1DragEventArgs : GaldaZoEventArgs
 	{
 		internal C1DragEventArgs(C1DragHelper dragHelper, RoutedEventArgs originalArgs, C1PointerDeviceType pointerType)
+#if UWP
+			: base(originalArgs, pointerType)
+#else
 			: base(dragHelper._element, originalArgs, pointerType)
+#endif
 		{
 			DragHelper = dragHelper;
 		}

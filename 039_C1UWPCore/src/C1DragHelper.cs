@@ -1,12 +1,17 @@
 // Ported to UWP from C1.WPF.Core's copy (507_C1WPFCore/src/C1DragHelper.cs, written from its callers): no UWP part
 // holds this class. Pointer events stand for the mouse events; with manipulation events (touch) the element's own
-// translation manipulation is followed instead. Only the members UWP callers use are kept.
+// translation manipulation is followed instead. Only the members UWP callers use are kept. C1.UWP (392_C1Xaml, where
+// UWP is defined) compiles it too, in its own namespace C1.Xaml.
 using System;
 using Windows.Foundation;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Input;
 
+#if UWP
+namespace C1.Xaml
+#else
 namespace C1.UWP.Core
+#endif
 {
     /// <summary>
     /// Turns a pressed pointer moved over one element into drag events: DragPreview when the pointer is
@@ -73,6 +78,9 @@ namespace C1.UWP.Core
         /// <summary>Occurs when the pointer is pressed, before a drag starts; the drag may be cancelled.</summary>
         public event EventHandler<C1DragPreviewEventArgs> DragPreview;
 
+        /// <summary>Occurs when the pointer is pressed, after DragPreview, with the same data.</summary>
+        public event EventHandler<C1DragStartingEventArgs> DragStarting;
+
         /// <summary>Occurs when the pointer has moved past the threshold.</summary>
         public event EventHandler<C1DragStartedEventArgs> DragStarted;
 
@@ -127,9 +135,10 @@ namespace C1.UWP.Core
         private void OnPointerPressed(object sender, PointerRoutedEventArgs e)
         {
             var pointerType = GaldaZoEventArgs.ToC1(e.Pointer.PointerDeviceType);
-            var preview = new C1DragPreviewEventArgs(this, e, pointerType, _mode, _captureElementOnPointerPressed,
+            var preview = new C1DragStartingEventArgs(this, e, pointerType, _mode, _captureElementOnPointerPressed,
                 _initialThreshold ?? GaldaZoEventArgs.GetDefaultThreshold(pointerType));
             DragPreview?.Invoke(this, preview);
+            DragStarting?.Invoke(this, preview);
             if (preview.Cancel)
                 return;
             _mode = preview.Mode;

@@ -43,7 +43,20 @@ namespace C1.Xaml
         /// Sets vertical transformation using rail.
         /// <see cref="C1DragHelper">C1DragHelper</see> modifies translation matrix property.
         /// </summary>
-        TranslateRailY = 0x10
+        TranslateRailY = 0x10,
+        /// <summary>
+        /// The list box's name for <see cref="TranslateX"/>.
+        /// </summary>
+        Horizontal = TranslateX,
+        /// <summary>
+        /// The list box's name for <see cref="TranslateY"/>.
+        /// </summary>
+        Vertical = TranslateY,
+        /// <summary>
+        /// Named by the list box beside its drags: taps are left to the element (the helper marks no tap handled),
+        /// so the helper does nothing more for it.
+        /// </summary>
+        Tap = 0x20
 
     }
 
