@@ -66,6 +66,7 @@ namespace C1.Android.Input
             OldText = TextField.Text;
         }
 
+#if C1DROPDOWN // the drop-down (C1DropDown.cs) is not in the build yet; nothing calls this constructor: it returns with it
         private MaskTextFieldDelegate(MaskHandler maskHandler, C1MaskedTextView textField, C1DropDown parent)
         {
             MaskHandler = maskHandler;
@@ -73,6 +74,7 @@ namespace C1.Android.Input
             TextField = textField;
             OldText = TextField.Text;
         }
+#endif
 
         public void AfterTextChanged(IEditable s)
         {

@@ -74,6 +74,7 @@ namespace Android.Content.Res
     public class Configuration
     {
         public float FontScale = 1f;
+        public Android.Views.LayoutDirection LayoutDirection { get; set; }
     }
 
     /// <summary>The resources: the screen, and the colours of the theme by resource id.</summary>
@@ -206,6 +207,10 @@ namespace Android.Graphics.Drawables
     public class Drawable : Java.Lang.Object
     {
         public virtual Drawable Current => this;
+        public Rect Bounds { get; } = new Rect();
+        public void SetBounds(int left, int top, int right, int bottom) { Bounds.Left = left; Bounds.Top = top; Bounds.Right = right; Bounds.Bottom = bottom; }
+        public void InvalidateSelf() { }
+        public virtual void Draw(Canvas canvas) { }
         /// <summary>Draws the drawable over a view's bounds.</summary>
         public virtual void Draw(Canvas canvas, int width, int height) { }
     }
@@ -218,17 +223,20 @@ namespace Android.Graphics.Drawables
     /// <summary>A filled shape with a stroke: keeps its colour, stroke and corner radius.</summary>
     public class GradientDrawable : Drawable
     {
-        public Color? Color { get; private set; }
+        public Color? FillColor { get; private set; }
         public int StrokeWidth { get; private set; }
         public Color? StrokeColor { get; private set; }
         public float CornerRadius { get; set; }
-        public void SetColor(Color color) => Color = color;
+        public void SetColor(Color color) => FillColor = color;
+        public void SetColor(int argb) => FillColor = new Color(argb);
+        public float[] CornerRadii { get; private set; }
+        public void SetCornerRadii(float[] radii) => CornerRadii = radii;
         public void SetStroke(int width, Color color) { StrokeWidth = width; StrokeColor = color; }
         public void SetCornerRadius(float radius) => CornerRadius = radius;
         public override void Draw(Canvas canvas, int width, int height)
         {
-            if (Color.HasValue)
-                canvas.DrawRect(0, 0, width, height, new Paint { Color = Color.Value });
+            if (FillColor.HasValue)
+                canvas.DrawRect(0, 0, width, height, new Paint { Color = FillColor.Value });
             if (StrokeColor.HasValue && StrokeWidth > 0)
             {
                 var paint = new Paint { Color = StrokeColor.Value, StrokeWidth = StrokeWidth };
@@ -236,5 +244,17 @@ namespace Android.Graphics.Drawables
                 canvas.DrawRect(0, 0, width, height, paint);
             }
         }
+    }
+}
+
+namespace Android.Graphics.Drawables
+{
+    /// <summary>A drawable inset within its bounds: draws the drawable it wraps.</summary>
+    public class InsetDrawable : Drawable
+    {
+        public InsetDrawable(Drawable drawable, int inset) { Drawable = drawable; Inset = inset; }
+        public Drawable Drawable { get; }
+        public int Inset { get; }
+        public override void Draw(Canvas canvas, int width, int height) { Drawable.Draw(canvas, width, height); Drawable.Draw(canvas); }
     }
 }

@@ -41,6 +41,7 @@ namespace Java.Util
 {
     public class Date : Java.Lang.Object
     {
+        public Date() : this(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) { }
         public Date(long time) { Time = time; }
         public long Time { get; set; }
         public override string ToString() => Time.ToString();

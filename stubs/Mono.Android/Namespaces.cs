@@ -6,6 +6,6 @@ namespace Android.Media { public sealed class AudioManager { } }
 namespace Android.Webkit { public sealed class WebView { } }
 namespace Android.Icu.Text { public sealed class DecimalFormat { } }
 namespace Android.Hardware.Display { public sealed class DisplayManager { } }
-namespace Java.Text { public sealed class SimpleDateFormat { } }
 namespace Java.Lang.Annotation { public interface IAnnotation { } }
 namespace Android.Graphics.Drawables.Shapes { public abstract class Shape { } }
+namespace Android.OS { public interface IBinder { } }

@@ -132,6 +132,7 @@ namespace Android.Views
         public bool Focusable { get; set; }
         public bool FocusableInTouchMode { get; set; }
         public virtual bool IsInEditMode => false;
+        public Android.OS.IBinder WindowToken => null;
         public LayoutDirection LayoutDirection { get; set; }
         public LayerType LayerType { get; private set; }
         public Color? BackgroundColor { get; private set; }
@@ -146,7 +147,7 @@ namespace Android.Views
         public virtual void RequestLayout() => IsLayoutRequested = true;
         public void SetLayerType(LayerType type, Paint paint) => LayerType = type;
         public virtual void SetBackgroundColor(Color color) { BackgroundColor = color; Background = new Android.Graphics.Drawables.ColorDrawable(color); }
-        public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
+        public virtual void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
         public void SetPaddingRelative(int start, int top, int end, int bottom) => SetPadding(start, top, end, bottom);
         public void GetLocationOnScreen(int[] location)
         {
@@ -362,7 +363,16 @@ namespace Android.Views.Animations
 
 namespace Android.Views.InputMethods
 {
-    public class InputMethodManager : Java.Lang.Object { }
+    public enum ImeAction { Unspecified = 0, None = 1, Go = 2, Search = 3, Send = 4, Next = 5, Done = 6 }
+    [System.Flags] public enum ShowFlags { Implicit = 1, Forced = 2 }
+    [System.Flags] public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
+    /// <summary>The soft keyboard: whether it is shown.</summary>
+    public class InputMethodManager : Java.Lang.Object
+    {
+        public bool Shown { get; private set; }
+        public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) => Shown = !Shown;
+        public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags) { Shown = false; return true; }
+    }
 }
 
 namespace Android.Animation

@@ -143,14 +143,71 @@ namespace Android.Widget
     {
         public TextView(Context context) : base(context) { }
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public TextView(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(null) { }
         string _text;
-        public string Text { get => _text; set { _text = value; TextFormatted = null; } }
+        /// <summary>Setting the text tells the watchers and the change events, as the device does.</summary>
+        public string Text
+        {
+            get => _text ?? string.Empty;
+            set
+            {
+                var old = _text ?? string.Empty;
+                var now = value ?? string.Empty;
+                foreach (var w in _watchers.ToArray()) w.BeforeTextChanged(new Java.Lang.String(old), 0, old.Length, now.Length);
+                BeforeTextChanged?.Invoke(this, new Text.TextChangedEventArgs(new Java.Lang.String(old), 0, old.Length, now.Length));
+                _text = value; TextFormatted = null;
+                OnTextChanged(new Java.Lang.String(now), 0, old.Length, now.Length);
+                foreach (var w in _watchers.ToArray()) w.OnTextChanged(new Java.Lang.String(now), 0, old.Length, now.Length);
+                TextChanged?.Invoke(this, new Text.TextChangedEventArgs(new Java.Lang.String(now), 0, old.Length, now.Length));
+                foreach (var w in _watchers.ToArray()) w.AfterTextChanged(EditableText);
+                AfterTextChanged?.Invoke(this, new Text.AfterTextChangedEventArgs(EditableText));
+            }
+        }
+        readonly List<Text.ITextWatcher> _watchers = new List<Text.ITextWatcher>();
+        public void AddTextChangedListener(Text.ITextWatcher watcher) => _watchers.Add(watcher);
+        public event EventHandler<Text.TextChangedEventArgs> BeforeTextChanged;
+        public event EventHandler<Text.TextChangedEventArgs> TextChanged;
+        public event EventHandler<Text.AfterTextChangedEventArgs> AfterTextChanged;
+        public event EventHandler<EditorActionEventArgs> EditorAction;
+        protected virtual void OnTextChanged(Java.Lang.ICharSequence text, int start, int lengthBefore, int lengthAfter) { }
+        public virtual void OnEditorAction(Android.Views.InputMethods.ImeAction actionCode) => EditorAction?.Invoke(this, new EditorActionEventArgs(false, actionCode, null));
+        public class EditorActionEventArgs : EventArgs
+        {
+            public EditorActionEventArgs(bool handled, Android.Views.InputMethods.ImeAction actionId, KeyEvent e) { Handled = handled; ActionId = actionId; Event = e; }
+            public bool Handled { get; set; }
+            public Android.Views.InputMethods.ImeAction ActionId { get; }
+            public KeyEvent Event { get; }
+        }
+        public string Hint { get; set; }
+        public Color CurrentHintTextColor { get; private set; } = Color.Gray;
+        public void SetHintTextColor(Color color) => CurrentHintTextColor = color;
+        public Text.InputTypes InputType { get; set; }
+        public void SetRawInputType(Text.InputTypes type) => InputType = type;
+        public virtual void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
+        public void Append(string text) => Replace(Text.Length, Text.Length, text);
+        /// <summary>The text as an editor edits it: what the keyboard types goes in through it.</summary>
+        public Text.IEditable EditableText => new Text.Editable(this);
+        /// <summary>Replaces the characters from start to end with text, the watchers and change events told where and how much.</summary>
+        internal void Replace(int start, int end, string text)
+        {
+            var old = Text;
+            var now = old.Substring(0, start) + text + old.Substring(end);
+            foreach (var w in _watchers.ToArray()) w.BeforeTextChanged(new Java.Lang.String(old), start, end - start, text.Length);
+            BeforeTextChanged?.Invoke(this, new Text.TextChangedEventArgs(new Java.Lang.String(old), start, end - start, text.Length));
+            _text = now; TextFormatted = null;
+            if (this is EditText edit) edit.SetSelection(start + text.Length);
+            OnTextChanged(new Java.Lang.String(now), start, end - start, text.Length);
+            foreach (var w in _watchers.ToArray()) w.OnTextChanged(new Java.Lang.String(now), start, end - start, text.Length);
+            TextChanged?.Invoke(this, new Text.TextChangedEventArgs(new Java.Lang.String(now), start, end - start, text.Length));
+            foreach (var w in _watchers.ToArray()) w.AfterTextChanged(EditableText);
+            AfterTextChanged?.Invoke(this, new Text.AfterTextChangedEventArgs(EditableText));
+        }
         public Text.SpannableStringBuilder TextFormatted { get; set; }
         public float TextSize { get; set; } = 14;
         public Typeface Typeface { get; set; }
         public Color CurrentTextColor { get; private set; } = Color.Black;
         public GravityFlags Gravity { get; set; }
-        public new TextAlignment TextAlignment { get; set; }
+        public virtual new TextAlignment TextAlignment { get; set; }
         public Text.TextUtils.TruncateAt? Ellipsize { get; set; }
         public bool SingleLine { get; private set; }
         public void SetTextColor(Color color) => CurrentTextColor = color;
@@ -189,6 +246,7 @@ namespace Android.Widget
     {
         public EditText(Context context) : base(context) { }
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public EditText(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public int SelectionStart { get; private set; }
         public int SelectionEnd { get; private set; }
         public void SetSelection(int start, int stop) { SelectionStart = start; SelectionEnd = stop; }
