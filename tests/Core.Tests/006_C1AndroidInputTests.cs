@@ -57,6 +57,21 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void TextBoxOffersTheCompletionItsHandlerGivesAndDoneAcceptsIt()
+        {
+            var box = new C1TextBox(Application.Context);
+            box.AutoComplete += (s, e) => e.AutoComplete = e.Text == "Hel" ? "lo" : null;
+
+            box.Text = "Hel";
+            Assert.Equal("lo", box.AutoCompleteText);
+
+            box.OnEditorAction(Android.Views.InputMethods.ImeAction.Done);
+            Assert.Equal("Hello", box.Text);
+            Assert.Equal("", box.AutoCompleteText);
+            Assert.Equal(5, box.SelectionStart);
+        }
+
+        [Fact]
         public void LayingOutWithoutALicenceKeyShowsTheRefusalWhoseOkThrows()
         {
             var shown = AlertDialog.Shown.Count;
