@@ -176,7 +176,7 @@ namespace C1.Win.Calendar
             if (themeProxy.HasValue(owner.DefaultThemeCalendarBackgroundImageLayoutPath))
             {
                 // AutoSize is passed as the fallback, the same value ResetProperties uses.
-                BackImageScaling = themeProxy.GetEnum<ImageScaling>(owner.DefaultThemeCalendarBackgroundImageLayoutPath, ImageScaling.AutoSize);
+                BackImageScaling = themeProxy.GetEnum<C1.Framework.ImageScaling>(owner.DefaultThemeCalendarBackgroundImageLayoutPath, C1.Framework.ImageScaling.Clip);
             }
 
             if (themeProxy.HasValue(owner.DefaultThemeCalendarBorderColorPath))
@@ -262,7 +262,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Gets the BackImageScaling of the Calendar.
         /// </summary>
-        public ImageScaling BackImageScaling { get; protected set; }
+        public C1.Framework.ImageScaling BackImageScaling { get; protected set; }
 
         /// <summary>
         /// Gets the height of the title of the Calendar.
@@ -279,7 +279,7 @@ namespace C1.Win.Calendar
         {
             BackColor = Color.Empty;
             BackImage = null;
-            BackImageScaling = ImageScaling.AutoSize;
+            BackImageScaling = C1.Framework.ImageScaling.Clip;
             BorderColor = Color.Empty;
             ForeColor = Color.Black;
             SelectionBackColor = SolidColor(0xFBC84F);

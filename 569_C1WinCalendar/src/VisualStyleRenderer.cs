@@ -109,7 +109,7 @@ namespace C1.Win.Calendar
             // only the getters, which read Vsd instead.
             BackColor = Color.Empty;
             BackImage = null;
-            BackImageScaling = ImageScaling.AutoSize;
+            BackImageScaling = ImageScaling.Clip;
             BorderColor = Color.Empty;
             ForeColor = Color.Empty;
             SelectionBackColor = Color.Empty;
@@ -673,7 +673,7 @@ namespace C1.Win.Calendar
             VisualStyle = VisualStyle.System;
             BackColor = SystemColors.Window;
             BackImage = null;
-            BackImageScaling = ImageScaling.AutoSize;
+            BackImageScaling = ImageScaling.Clip;
             BorderColor = SystemColors.Window;
             ForeColor = SystemColors.WindowText;
             SelectionBackColor = SystemColors.Highlight;

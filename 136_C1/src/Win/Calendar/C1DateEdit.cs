@@ -78,7 +78,7 @@ namespace C1.Win.Calendar
 					_calendarSettings.MinDateChangedInternal -= _calendarSettings_MinDateChangedInternal;
 					_calendarSettings.MaxDateChangedInternal -= _calendarSettings_MaxDateChangedInternal;
 					_calendarSettings.CalendarDimensionsChangedInternal -= _calendarSettings_CalendarDimensionsChangedInternal;
-					_calendarSettings.Dispose();
+					((IDisposable)_calendarSettings).Dispose();
 				}
 			}
 			base.Dispose(disposing);
@@ -137,7 +137,7 @@ namespace C1.Win.Calendar
 		/// Gets or sets the date-time field position when a control receives input focus.
 		/// </summary>
 		[C1Category("Behavior")]
-		[DefaultValue(DateTimeField.Days)]
+		[DefaultValue(DateTimeField.DayOfMonth)]
 		[Localizable(true)]
 		[C1Description("C1DateEdit.InitialField", "Gets or sets the date-time field position when a control receives input focus.")]
 		public DateTimeField InitialField { get; set; }
@@ -179,7 +179,7 @@ namespace C1.Win.Calendar
 		/// </summary>
 		public override C1.Win.GaldaZo.TypeRestrictionEnum TypeRestriction
 		{
-			get { return TypeRestrictionEnum.Date; }
+			get { return TypeRestrictionEnum.DateTime; }
 		}
 		/// <summary>
 		/// Gets or sets the options which determine the display and behavior of the calendar.
@@ -1066,7 +1066,7 @@ namespace C1.Win.Calendar
 					if (themeProxy.HasValue(DefaultThemeCalendarBackgroundImagePath))
 						this.Calendar.BackImage = themeProxy.GetImage(DefaultThemeCalendarBackgroundImagePath);
 					if (themeProxy.HasValue(DefaultThemeCalendarBackgroundImageLayoutPath))
-						this.Calendar.BackImageScaling = themeProxy.GetEnum<ImageScaling>(DefaultThemeCalendarBackgroundImageLayoutPath, ImageScaling.Clip);
+						this.Calendar.BackImageScaling = themeProxy.GetEnum<C1.Framework.ImageScaling>(DefaultThemeCalendarBackgroundImageLayoutPath, C1.Framework.ImageScaling.Clip);
 					if (themeProxy.HasValue(DefaultThemeCalendarBorderColorPath))
 						this.Calendar.BorderColor = themeProxy.GetColor(DefaultThemeCalendarBorderColorPath);
 					if (themeProxy.HasValue(DefaultThemeCalendarForeColorPath))

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.GaldaZo;
 using C1.Win.Calendar.Localization;
-using C1.Win.Calendar.Localization.Strings;
+using static C1.Win.Calendar.Localization.Strings;
 
 namespace C1.Win.Calendar
 {
@@ -389,7 +389,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the BackColor property to its default value.
         /// </summary>
-        protected void ResetBackColor()
+        protected internal void ResetBackColor()
         {
             // Resets to the active renderer's value, not to a fixed constant, so the result
             // depends on the VisualStyleBaseStyle in effect.
@@ -567,7 +567,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the ForeColor property to its default value.
         /// </summary>
-        protected void ResetForeColor()
+        protected internal void ResetForeColor()
         {
             _foreColor = _visualStyleRenderer.ForeColor;
         }
@@ -611,7 +611,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the SelectionBackColor property to its default value.
         /// </summary>
-        protected void ResetSelectionBackColor()
+        protected internal void ResetSelectionBackColor()
         {
             _selectionBackColor = _visualStyleRenderer.SelectionBackColor;
         }
@@ -656,7 +656,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the SelectionForeColor property to its default value.
         /// </summary>
-        protected void ResetSelectionForeColor()
+        protected internal void ResetSelectionForeColor()
         {
             _selectionForeColor = _visualStyleRenderer.SelectionForeColor;
         }
@@ -700,7 +700,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the LineColor property to its default value.
         /// </summary>
-        protected void ResetLineColor()
+        protected internal void ResetLineColor()
         {
             _lineColor = _visualStyleRenderer.LineColor;
         }
@@ -745,7 +745,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the ArrowColor property to its default value.
         /// </summary>
-        protected void ResetArrowColor()
+        protected internal void ResetArrowColor()
         {
             _arrowColor = _visualStyleRenderer.ArrowColor;
         }
@@ -790,7 +790,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the TodayBorderColor property to its default value.
         /// </summary>
-        protected void ResetTodayBorderColor()
+        protected internal void ResetTodayBorderColor()
         {
             _todayBorderColor = _visualStyleRenderer.TodayBorderColor;
         }
@@ -835,7 +835,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the TrailingForeColor property to its default value.
         /// </summary>
-        protected void ResetTrailingForeColor()
+        protected internal void ResetTrailingForeColor()
         {
             _trailingForeColor = _visualStyleRenderer.TrailingForeColor;
         }
@@ -879,7 +879,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the DayNamesColor property to its default value.
         /// </summary>
-        protected void ResetDayNamesColor()
+        protected internal void ResetDayNamesColor()
         {
             _dayNamesColor = _visualStyleRenderer.DayNamesColor;
         }
@@ -923,7 +923,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the TitleBackColor property to its default value.
         /// </summary>
-        protected void ResetTitleBackColor()
+        protected internal void ResetTitleBackColor()
         {
             _titleBackColor = _visualStyleRenderer.TitleBackColor;
         }
@@ -968,7 +968,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the TitleForeColor property to its default value.
         /// </summary>
-        protected void ResetTitleForeColor()
+        protected internal void ResetTitleForeColor()
         {
             _titleForeColor = _visualStyleRenderer.TitleForeColor;
         }
@@ -1245,7 +1245,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the DayNameLength property to its default value.
         /// </summary>
-        protected void ResetDayNameLength()
+        protected internal void ResetDayNameLength()
         {
             _dayNameLength = _visualStyleRenderer.DayNameLength;
         }
@@ -1290,7 +1290,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the TitleHeight property to its default value.
         /// </summary>
-        protected void ResetTitleHeight()
+        protected internal void ResetTitleHeight()
         {
             _titleHeight = _visualStyleRenderer.TitleHeight;
         }
@@ -1344,7 +1344,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the Font property to its default value.
         /// </summary>
-        protected void ResetFont()
+        protected internal void ResetFont()
         {
             _font = _visualStyleRenderer.Font;
         }
@@ -1394,7 +1394,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the TitleFont property to its default value.
         /// </summary>
-        protected void ResetTitleFont()
+        protected internal void ResetTitleFont()
         {
             _titleFont = _visualStyleRenderer.TitleFont;
         }
@@ -1443,7 +1443,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the WeekNumbersFont property to its default value.
         /// </summary>
-        protected void ResetWeekNumbersFont()
+        protected internal void ResetWeekNumbersFont()
         {
             _weekNumbersFont = _visualStyleRenderer.WeekNumbersFont;
         }
@@ -1492,7 +1492,7 @@ namespace C1.Win.Calendar
         /// <summary>
         /// Resets the DayNamesFont property to its default value.
         /// </summary>
-        protected void ResetDayNamesFont()
+        protected internal void ResetDayNamesFont()
         {
             _dayNamesFont = _visualStyleRenderer.DayNamesFont;
         }

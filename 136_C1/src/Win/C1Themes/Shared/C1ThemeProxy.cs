@@ -56,7 +56,7 @@ namespace C1.Win.C1Themes.Shared
             return HasValue(path) ? _theme.GetString(path) : defaultValue;
         }
 
-        public Font GetFont(string path, Font defaultValue)
+        public Font GetFont(string path, Font defaultValue = null)
         {
             return HasValue(path) ? _theme.GetFont(path, defaultValue) : defaultValue;
         }
