@@ -136,5 +136,27 @@ namespace NetFx.Tests
             themes.GetType().GetMethod("ApplyTheme").Invoke(themes, new object[] { null });
             Assert.Equal(before.ToArgb(), borderColor().ToArgb());
         }
+    
+        [Fact]
+        public void DateEditIsRefusedAndItsCalendarSettingsFollowTheVisualStyle()
+        {
+            Assert.Throws<System.ComponentModel.LicenseException>(() => new C1DateEdit());
+
+            // behind the check: the settings the date editor hands to its drop-down calendar
+            var settings = (CalendarSettings)New("C1.Win.Calendar.CalendarSettings");
+            Color system = settings.SelectionBackColor, systemTitle = settings.TitleBackColor;
+            settings.VisualStyle = C1.Win.GaldaZo.VisualStyle.Office2010Blue;
+            Assert.NotEqual(system.ToArgb(), settings.SelectionBackColor.ToArgb());
+            Assert.NotEqual(systemTitle.ToArgb(), settings.TitleBackColor.ToArgb());
+
+            // a colour the style would not give switches the settings to Custom and stays; the next style
+            // gives all its colours again
+            settings.SelectionBackColor = Color.Orange;
+            Assert.Equal(C1.Win.GaldaZo.VisualStyle.Custom, settings.VisualStyle);
+            Assert.Equal(Color.Orange, settings.SelectionBackColor);
+            settings.VisualStyle = C1.Win.GaldaZo.VisualStyle.System;
+            Assert.Equal(system.ToArgb(), settings.SelectionBackColor.ToArgb());
+            Assert.Equal(systemTitle.ToArgb(), settings.TitleBackColor.ToArgb());
+        }
     }
 }
