@@ -16,7 +16,8 @@ namespace Examples
     /// model, the view model, the day view model, the theme provider, the calendar element in an XView)
     /// and runs them: the calendar element builds its month, a range of dates is selected, days are
     /// bolded and disabled, and the grid of the month is printed with each day's state. (On Mono the
-    /// control itself stops in its XView, whose scroll bars need user32's SetScrollInfo.)
+    /// control itself stops in its XView, whose scroll bars need user32's SetScrollInfo.) The date editor C1DateEdit
+    /// is refused too; its drop-down calendar's settings are shown taking a visual style's colours.
     /// </summary>
     public static class CalendarView
     {
@@ -91,6 +92,17 @@ namespace Examples
 
             // the elements the calendar draws: one month element with its title, day names and days
             Console.WriteLine("calendar element: " + element.GetType().Name + " with " + element.Children.Count + " child element(s)");
+
+            // the date editor (on the input library's drop-down control) meets its licence check too; behind
+            // it, the settings it hands to its drop-down calendar take the colours of a visual style
+            try { new C1DateEdit(); }
+            catch (LicenseException e) { Console.WriteLine("C1DateEdit refused by the licence check: " + e.Message); }
+            var settings = (CalendarSettings)New("C1.Win.Calendar.CalendarSettings");
+            foreach (var style in new[] { C1.Win.GaldaZo.VisualStyle.System, C1.Win.GaldaZo.VisualStyle.Office2010Blue })
+            {
+                settings.VisualStyle = style;
+                Console.WriteLine("date editor calendar, " + style + ": title " + settings.TitleBackColor + ", selection " + settings.SelectionBackColor);
+            }
         }
 
         static object New(string type, params object[] args)
