@@ -1,0 +1,40 @@
+// Stand-in for the LightSwitch designer's property pages API (Microsoft.LightSwitch.Designers.PropertyPages
+// and .UI): the property entry the designer hands to an editor, the editor and editor provider interfaces, and
+// the attributes that name an editor. Written from the callers; the property sheet itself is not rebuilt.
+using System;
+using System.Windows;
+
+namespace Microsoft.LightSwitch.Designers.PropertyPages
+{
+    public interface IPropertyEntry
+    {
+    }
+}
+
+namespace Microsoft.LightSwitch.Designers.PropertyPages.UI
+{
+    public interface IPropertyValueEditor
+    {
+        object Context { get; }
+        DataTemplate GetEditorTemplate(IPropertyEntry entry);
+    }
+
+    public interface IPropertyValueEditorProvider
+    {
+        IPropertyValueEditor GetEditor(IPropertyEntry entry);
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class PropertyValueEditorNameAttribute : Attribute
+    {
+        public PropertyValueEditorNameAttribute(string name) { Name = name; }
+        public string Name { get; private set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class PropertyValueEditorTypeAttribute : Attribute
+    {
+        public PropertyValueEditorTypeAttribute(string typeName) { TypeName = typeName; }
+        public string TypeName { get; private set; }
+    }
+}
