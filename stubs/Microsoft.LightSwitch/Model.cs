@@ -12,6 +12,7 @@ namespace Microsoft.LightSwitch.Model
 
     public interface IDataType : IModelItem
     {
+        string Name { get; }
         IEnumerable<IPropertyDefinition> Properties { get; }
     }
 
@@ -42,6 +43,21 @@ namespace Microsoft.LightSwitch.Model
     {
         string Name { get; }
         IDataType PropertyType { get; }
+    }
+
+    // A module's metadata loader: hands the designer the module's model fragments (.lsml) and the resource
+    // manager that the fragments' display strings are read from.
+    public interface IModuleDefinitionLoader
+    {
+        System.Resources.ResourceManager GetModelResourceManager();
+        IEnumerable<System.IO.Stream> LoadModelFragments();
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ModuleDefinitionLoaderAttribute : Attribute
+    {
+        public ModuleDefinitionLoaderAttribute(string moduleName) { ModuleName = moduleName; }
+        public string ModuleName { get; private set; }
     }
 
     public interface IContentItemDefinition : IModelItem

@@ -80,6 +80,7 @@ namespace NetFx.Tests
         class Nullable_ : INullableType
         {
             public string Id { get; set; }
+            public string Name { get; set; }
             public IEnumerable<IPropertyDefinition> Properties { get; set; }
             public ISimpleType UnderlyingType { get; set; }
         }
@@ -87,6 +88,7 @@ namespace NetFx.Tests
         class Semantic_ : ISemanticType
         {
             public string Id { get; set; }
+            public string Name { get; set; }
             public IEnumerable<IPropertyDefinition> Properties { get; set; }
             public ISimpleType UnderlyingType { get; set; }
         }
@@ -94,6 +96,7 @@ namespace NetFx.Tests
         class Primitive_ : IPrimitiveType
         {
             public string Id { get; set; }
+            public string Name { get; set; }
             public IEnumerable<IPropertyDefinition> Properties { get; set; }
             public Type ClrType { get; set; }
         }
@@ -101,6 +104,7 @@ namespace NetFx.Tests
         class Entity_ : IEntityType
         {
             public string Id { get; set; }
+            public string Name { get; set; }
             public IEnumerable<IPropertyDefinition> Properties { get; set; }
         }
 

@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Linq;
+using C1.LightSwitch.Chart;
+using Microsoft.LightSwitch.Model;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // The chart extension's model helpers (C1.LightSwitch.Chart.Common): the choices that the designer offers and
+    // the data types a chart series takes, as the chart's client reads them.
+    public class C1LightSwitchChartCommonTests
+    {
+        class DataType : IDataType
+        {
+            public DataType(string name) { Name = name; }
+            public string Id { get { return "Microsoft.LightSwitch:" + Name; } }
+            public string Name { get; private set; }
+            public IEnumerable<IPropertyDefinition> Properties { get { return Enumerable.Empty<IPropertyDefinition>(); } }
+        }
+
+        [Fact]
+        public void SeriesTakeNumericTypesNullableOrNotAndStringsGetAnEmptyStringWhenNull()
+        {
+            Assert.True(Util.IsLsTypeGoodForDataSeries(new DataType("Int32?")));
+            Assert.True(Util.IsLsTypeGoodForDataSeries(new DataType("Money")));
+            Assert.False(Util.IsLsTypeGoodForDataSeries(new DataType("String")));
+            Assert.False(Util.IsLsTypeGoodForDataSeries(new DataType("Customer")));
+
+            Assert.Equal(string.Empty, Util.GetTargetNullValue(new DataType("String?")));
+            Assert.Null(Util.GetTargetNullValue(new DataType("Double")));
+            Assert.Null(Util.GetTargetNullValue(new DataType("Customer")));
+        }
+
+        [Fact]
+        public void ChartTypesLeaveDefaultOutOnRequest()
+        {
+            Assert.Equal("Default", Util.GetChartTypes(true).First());
+            Assert.DoesNotContain("Default", Util.GetChartTypes(false));
+            Assert.Equal(Util.GetChartTypes(true).Count() - 1, Util.GetChartTypes(false).Count());
+        }
+    }
+}
