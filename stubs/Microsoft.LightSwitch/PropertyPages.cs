@@ -1,6 +1,8 @@
 // Stand-in for the LightSwitch designer's property pages API (Microsoft.LightSwitch.Designers.PropertyPages
 // and .UI): the property entry the designer hands to an editor, the editor and editor provider interfaces, and
-// the attributes that name an editor. Written from the callers; the property sheet itself is not rebuilt.
+// the attributes that name an editor; and their runtime-edit twins (Microsoft.LightSwitch.RuntimeEdit), which
+// the Silverlight client's screen customization mode looks up. Written from the callers; the property sheets
+// themselves are not rebuilt.
 using System;
 using System.Windows;
 
@@ -8,11 +10,43 @@ namespace Microsoft.LightSwitch.Designers.PropertyPages
 {
     public interface IPropertyEntry
     {
+        string DisplayName { get; }
+        string Description { get; }
     }
 }
 
 namespace Microsoft.LightSwitch.Designers.PropertyPages.UI
 {
+    public interface IPropertyValueEditor
+    {
+        object Context { get; }
+        DataTemplate GetEditorTemplate(IPropertyEntry entry);
+    }
+
+    public interface IPropertyValueEditorProvider
+    {
+        IPropertyValueEditor GetEditor(IPropertyEntry entry);
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class PropertyValueEditorNameAttribute : Attribute
+    {
+        public PropertyValueEditorNameAttribute(string name) { Name = name; }
+        public string Name { get; private set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class PropertyValueEditorTypeAttribute : Attribute
+    {
+        public PropertyValueEditorTypeAttribute(string typeName) { TypeName = typeName; }
+        public string TypeName { get; private set; }
+    }
+}
+
+namespace Microsoft.LightSwitch.RuntimeEdit
+{
+    using Microsoft.LightSwitch.Designers.PropertyPages;
+
     public interface IPropertyValueEditor
     {
         object Context { get; }
