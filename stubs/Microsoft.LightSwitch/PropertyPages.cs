@@ -49,7 +49,6 @@ namespace Microsoft.LightSwitch.RuntimeEdit
 
     public interface IPropertyValueEditor
     {
-        object Context { get; }
         DataTemplate GetEditorTemplate(IPropertyEntry entry);
     }
 
