@@ -12,6 +12,13 @@ namespace Microsoft.LightSwitch.Designers.PropertyPages
     {
         string DisplayName { get; }
         string Description { get; }
+        IPropertyValue PropertyValue { get; }
+    }
+
+    // The value of the property that an entry edits.
+    public interface IPropertyValue
+    {
+        object Value { get; set; }
     }
 }
 
