@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using C1.LightSwitch.Chart;
+using Microsoft.LightSwitch.Model;
+
+namespace Examples
+{
+    /// <summary>
+    /// The chart extension's model helpers (C1.LightSwitch.Chart.Common), as the designer and the chart's client
+    /// call them: the chart types, themes, aggregates, palettes and legend positions offered, and for a few
+    /// LightSwitch data types whether a data series takes them and the value that stands in for an empty one.
+    /// </summary>
+    public static class LightSwitchChart
+    {
+        class DataType : IDataType
+        {
+            public DataType(string name) { Name = name; }
+            public string Id { get { return "Microsoft.LightSwitch:" + Name; } }
+            public string Name { get; private set; }
+            public IEnumerable<IPropertyDefinition> Properties { get { return Enumerable.Empty<IPropertyDefinition>(); } }
+        }
+
+        public static void Run(string[] args)
+        {
+            Console.WriteLine("chart types: " + string.Join(", ", Util.GetChartTypes(false)));
+            Console.WriteLine("themes: " + string.Join(", ", Util.GetChartThemes()));
+            Console.WriteLine("aggregates: " + string.Join(", ", Util.GetAggregates()));
+            Console.WriteLine("palettes: " + string.Join(", ", Util.GetPalettes()));
+            Console.WriteLine("legend: " + string.Join(", ", Util.GetLegendPositions()));
+            foreach (var name in new[] { "Int32?", "Money", "String", "DateTime", "Customer" })
+            {
+                var type = new DataType(name);
+                var empty = Util.GetTargetNullValue(type);
+                Console.WriteLine("{0}: {1} data series, empty value {2}", name,
+                    Util.IsLsTypeGoodForDataSeries(type) ? "feeds a" : "feeds no",
+                    empty == null ? "null" : "\"" + empty + "\"");
+            }
+        }
+    }
+}
