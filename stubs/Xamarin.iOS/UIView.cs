@@ -118,6 +118,8 @@ namespace UIKit
             SetNeedsLayout();
         }
         public void AddSubviews(params UIView[] views) { foreach (var v in views) AddSubview(v); }
+        public void Add(UIView view) => AddSubview(view);
+        public System.Collections.Generic.IEnumerator<UIView> GetEnumerator() => ((System.Collections.Generic.IEnumerable<UIView>)Subviews).GetEnumerator();
         public virtual void InsertSubview(UIView view, nint index)
         {
             view.RemoveFromSuperview();

@@ -139,9 +139,9 @@ namespace DorviRo.Plotters {
 			var axisY = GetAxisY(series);
 
 			var sizeInEngine = GetOption<ElementSize>("ClusterSize");
-			if (sizeInEngine.SizeType == ElementSizeType.Relative) {
+			if (sizeInEngine.SizeType == ElementSizeType.Percentage) {
 				widthPx = 0;
-				// A relative ClusterSize is a percentage, so a value of 70 gives 0.7 of the slot.
+				// A percentage ClusterSize, so a value of 70 gives 0.7 of the slot.
 				widthPc = sizeInEngine.Value / 100;
 			} else {
 				widthPx = sizeInEngine.Value;

@@ -140,7 +140,7 @@ namespace DorviRo.Plotters
                 return;
 
             // get current symbol size
-            var symbolSize = series.SymbolSize;
+            double symbolSize = series.SymbolSize;
             var markSymbols = (Flags & PlotterFlags.Symbols) != 0;
 
             object stroke = styleNormal.Stroke;
@@ -280,7 +280,7 @@ namespace DorviRo.Plotters
                 var addSymbol = true;
                 // Per-point symbol size is used only when the plotter draws symbols alone; a zero
                 // or negative size then leaves out the hit area.
-                if (this.Flags == C1.iOS.Chart.PlotterFlags.Symbols)
+                if (this.Flags == PlotterFlags.Symbols)
                 {
                     symbolSize = GetSymbolSize(series, i);
                     addSymbol = symbolSize > 0;

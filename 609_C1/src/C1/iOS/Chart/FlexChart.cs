@@ -195,7 +195,7 @@ namespace C1.iOS.Chart
             this._dataChanged = true;
             // An update animation runs only when animation is enabled and something is subscribed
             // to UpdateAnimation.
-            if (AnimationMode != AnimationModeType.None && UpdateAnimation != null)
+            if (AnimationMode != AnimationMode.None && UpdateAnimation != null)
             {
                 this.animationProcessType = AnimationProcessType.Update_Series;
             }

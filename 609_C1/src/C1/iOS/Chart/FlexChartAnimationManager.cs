@@ -159,7 +159,7 @@ namespace C1.iOS.Chart
         internal override void StartUpdateAnimation()
         {
             IsAnimating = true;
-            bool isRotated = chart.IsRotated();
+            bool isRotated = ((IChart)chart).IsRotated();
             var eventArgs = ((FlexChart)chart).collectionChangedEventArgs;
             var processType = ((FlexChart)chart).animationProcessType;
             var animationSeries = new List<ChartSeries>();

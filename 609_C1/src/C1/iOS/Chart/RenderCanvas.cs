@@ -79,8 +79,8 @@ namespace C1.iOS.Chart
                     }
                 }
 
-                var isRotated = (Chart as FlexChart).IsRotated();
-                var isStacked = (Chart as FlexChart).Stacking != Stacking.None;
+                var isRotated = ((IChart)Chart).IsRotated();
+                var isStacked = (Chart as FlexChart).Stacking != ChartStackingType.None;
 
                 // Draw order sets paint order: a series drawn later paints over the ones before
                 // it.
@@ -156,7 +156,7 @@ namespace C1.iOS.Chart
         {
             IList<IChartSeries> list = seriesList;
 
-            if (chart.Stacking == Stacking.None)
+            if (chart.Stacking == ChartStackingType.None)
             {
                 // This list is rebuilt from chart.Series, so removed series appended by the caller
                 // are dropped when Stacking is None.

@@ -12,7 +12,7 @@ namespace C1.iOS.Chart.Annotation
 	    /// Identifies the <see cref="Source"/> dependency property.
 	    /// </summary>
 	    public static readonly DependencyProperty SourceProperty =
-			DependencyPropertyEx.Register<Image, UIImage>(p => p.Source, null, changed: (s, o, n) => s.OnPropertyChanged());
+			DependencyPropertyEx.Register<Image, UIImage>(p => p.Source, null, onChanged: (s, o, n) => s.OnPropertyChanged());
 
 	    /// <summary>
 	    /// Identifies the <see cref="Width"/> dependency property.

@@ -18,7 +18,7 @@ namespace C1.iOS.Chart.Annotation
         /// Identifies the <see cref="Points"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty PointsProperty =
-            DependencyPropertyEx.Register<Polygon, ObservableCollection<CGPoint>>(p => p.Points, null, changed: null);
+            DependencyPropertyEx.Register<Polygon, ObservableCollection<CGPoint>>(p => p.Points, null, onChanged: null);
 
         /// <summary>
         /// Starts with an empty collection, so GetSize and IPolygon.Points can enumerate it without

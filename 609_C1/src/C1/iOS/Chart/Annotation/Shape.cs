@@ -13,7 +13,7 @@ namespace C1.iOS.Chart.Annotation
 	    /// Identifies the <see cref="Content"/> dependency property.
 	    /// </summary>
 	    public static readonly DependencyProperty ContentProperty =
-			DependencyPropertyEx.Register<Shape, string>(p => p.Content, string.Empty, changed: (s, o, n) => s.OnPropertyChanged());
+			DependencyPropertyEx.Register<Shape, string>(p => p.Content, string.Empty, onChanged: (s, o, n) => s.OnPropertyChanged());
 
 	    /// <summary>
 	    /// Identifies the <see cref="ContentStyle"/> dependency property.

@@ -506,7 +506,7 @@ namespace C1.iOS.Chart.Interaction
                         break;
                     }
 
-                case LineMarkerAlignment.Right | LineMarkerAlignment.Top:
+                case LineMarkerAlignment.Left | LineMarkerAlignment.Bottom:
                     {
                         x = pt.X - threashold1 - contentCx;
                         y = y + threashold2;
@@ -595,7 +595,7 @@ namespace C1.iOS.Chart.Interaction
         private void Move(CGPoint pt, bool reset)
         {
             var element = this.ParentChart.HitTest(pt).ChartElement ;
-            if (element == ChartElement.PlotArea)
+            if (element == ChartElementType.PlotArea)
             {
                 if (this._currentPosition != pt)
                 {

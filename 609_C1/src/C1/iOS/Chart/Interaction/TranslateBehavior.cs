@@ -75,7 +75,7 @@ namespace C1.iOS.Chart.Interaction
                         break;
                     case GestureMode.None:
                     case GestureMode.XY:
-                        _dragHelper = new C1DragHelper(ParentChart, C1DragHelperMode.TranslateXY | C1DragHelperMode.Inertia | C1DragHelperMode.TranslateRailXY);
+                        _dragHelper = new C1DragHelper(ParentChart, C1DragHelperMode.TranslateXY | C1DragHelperMode.Inertia | C1DragHelperMode.TranslateRailX | C1DragHelperMode.TranslateRailY);
                         break;
                 }
                 _dragHelper.DragStarted += HandleDragStarted;
