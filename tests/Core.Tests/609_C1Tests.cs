@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+using System.Linq;
+using C1.iOS.Chart;
+using CoreGraphics;
+using UIKit;
+using Xunit;
+
+namespace Core.Tests
+{
+    public class C1iOSChartTests
+    {
+        public class Sale
+        {
+            public string Name { get; set; }
+            public double Sales { get; set; }
+        }
+
+        private static (FlexChart chart, UIViewController root, CGContext ctx) DrawColumns()
+        {
+            var root = new UIViewController();
+            var window = new UIWindow(new CGRect(0, 0, 320, 480)) { RootViewController = root };
+            window.MakeKeyAndVisible();
+            var chart = new FlexChart { BindingX = "Name", ChartType = ChartType.Column, Frame = new CGRect(0, 0, 300, 200) };
+            chart.Series.Add(new ChartSeries { SeriesName = "Sales", Binding = "Sales" });
+            chart.ItemsSource = new List<Sale> { new Sale { Name = "North", Sales = 10 }, new Sale { Name = "South", Sales = 30 } };
+            root.View.AddSubview(chart);
+            chart.LayoutIfNeeded();
+            var ctx = new CGContext();
+            chart.Render(ctx);
+            return (chart, root, ctx);
+        }
+
+        [Fact]
+        public void FlexChartDrawsTheBoundSeriesAsColumnsWithItsCategoryLabels()
+        {
+            var (_, _, ctx) = DrawColumns();
+
+            var texts = ctx.Find("DrawString").Select(o => o.Args[0]?.ToString()).ToArray();
+            Assert.Contains("North", texts);
+            Assert.Contains("South", texts);
+            Assert.Contains("Sales", texts);
+            // the two columns, after the legend's swatch: South (30) is the taller, both stand on the same base line
+            var columns = ctx.Find("FillRect").Select(o => (CGRect)o.Args[0]).Where(r => r.Width > 20).ToArray();
+            Assert.Equal(2, columns.Length);
+            Assert.True(columns[1].Height > columns[0].Height);
+            Assert.Equal((double)columns[0].Bottom, (double)columns[1].Bottom, 3);
+        }
+
+        [Fact]
+        public void DrawingWithoutAValidKeyPresentsTheLicenceAlertWhoseOkRefuses()
+        {
+            var (_, root, _) = DrawColumns();
+
+            var alert = Assert.IsType<UIAlertController>(root.PresentedViewController);
+            Assert.Contains("invalid or missing", alert.Message);
+            Assert.Throws<System.UnauthorizedAccessException>(() => alert.Actions.Single().Handler(alert.Actions[0]));
+        }
+    }
+}
