@@ -4,7 +4,6 @@ using Xamarin.Forms.Platform.Android;
 
 using NBrush = Android.Graphics.Color;
 using NContext = Android.Content.Context;
-using NLinearLayout = Android.Widget.LinearLayout;
 using NView = Android.Views.View;
 
 namespace C1.Xamarin.Forms.Core.Platform.Android

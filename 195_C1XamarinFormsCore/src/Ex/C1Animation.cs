@@ -29,6 +29,8 @@ namespace C1.Xamarin.Forms.Core
 
         public double Ease(double input) => _function(input);
 
+        public Func<double, double> GetEasingFunction() => _function;
+
         public static implicit operator C1Easing(Easing easing) => new C1Easing(easing.Ease);
 
         public static implicit operator Easing(C1Easing easing) => new Easing(easing.Ease);

@@ -17,6 +17,14 @@ namespace C1.Xamarin.Forms.Core
 
         public static Color HeaderBackgroundColor => IsDark ? Color.FromRgb(0x2B, 0x2B, 0x2B) : Color.FromRgb(0xE6, 0xE6, 0xE6);
 
+        public static Color HeaderForegroundColor => ForegroundColor;
+
+        public static Color EditorBackgroundColor => BackgroundColor;
+
+        public static Color EditorForegroundColor => ForegroundColor;
+
+        public static Color BorderColor => IsDark ? Color.FromRgb(0x55, 0x55, 0x55) : Color.FromRgb(0xC8, 0xC8, 0xC8);
+
         public static Color SecondBackgroundColor => IsDark ? Color.FromRgb(0x33, 0x33, 0x33) : Color.FromRgb(0xF2, 0xF2, 0xF2);
 
         /// <summary>
