@@ -564,7 +564,7 @@ namespace C1.WPF.RichTextBox
                     // Line numbers are skipped for lines that end inside table cells.
                     if (!line.End.Element.GetLazyParents().Any(t => t is Documents.C1TableCell))
                     {
-                        context.Presenter.PaintLineNumber(line, context, list.Contains(line) && context.ViewManager.LineNumberMode != LineNumberMode.None && shouldPaint);
+                        context.Presenter.PaintLineNumber(line, context, list.Contains(line) && context.ViewManager.LineNumberMode != TextLineNumberMode.None && shouldPaint);
                     }
                 }
             }

@@ -350,7 +350,7 @@ namespace C1.WPF.RichTextBox
             while (transforms != null)
             {
                 transforms.Transform(ref id, ref StartOffset, false);
-                transforms = transforms.Next;
+                transforms = transforms.Next.Transform;
             }
             // If a transform moved the fragment into another element, the view is replaced with
             // the view of that element.

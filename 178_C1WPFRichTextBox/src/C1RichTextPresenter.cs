@@ -1,7 +1,5 @@
 using C1.CodeGeneration;
 using C1.WPF.Core;
-using C1.WPF.RichText;
-using C1.WPF.RichText.Document;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -156,7 +154,7 @@ namespace C1.WPF.RichTextBox
                         // least the viewport. In other modes only the horizontal extent is widened
                         // and the vertical clip is kept. Example: a visible width of 200 with a
                         // ViewportWidth of 500 gives a width of 500.
-                        if (richBox.ViewMode == ViewMode.Relocating)
+                        if (richBox.ViewMode == TextViewMode.Draft)
                         {
                             offsetPoint = richBox.TransformToVisual(this).Transform(new Point(richBox.HorizontalOffset, richBox.VerticalOffset));
                             bounds = new Rect(Math.Min(bounds.X, offsetPoint.X), Math.Min(bounds.Y, offsetPoint.Y), 

@@ -397,7 +397,7 @@ namespace C1.WPF.RichTextBox
         /// </summary>
         internal void Paint(C1PaintingContext context)
         {
-            if (Element.Visibility == System.Windows.Visibility.Visible)
+            if (Element.Visibility == C1Visibility.Visible)
             {
                 PaintOverride(context);
             }
@@ -413,7 +413,7 @@ namespace C1.WPF.RichTextBox
 
         internal void PaintInline(C1PaintingContext context, C1Line line, int start)
         {
-            if (Element.Visibility == System.Windows.Visibility.Visible)
+            if (Element.Visibility == C1Visibility.Visible)
             {
                 PaintInlineOverride(context, line, start);
             }

@@ -9,6 +9,8 @@ namespace C1.WPF.RichTextBox
         Remove,
         Replace,
         StyleChange,
-        Reset
+        Reset,
+        Split,
+        Group
     }
 }

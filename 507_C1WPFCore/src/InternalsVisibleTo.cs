@@ -4,3 +4,4 @@ using System.Runtime.CompilerServices;
 // ViewEx, the licence check LicenseHelper...): the core lets them, one line an assembly that calls them.
 [assembly: InternalsVisibleTo("C1.WPF.Accordion")]
 [assembly: InternalsVisibleTo("C1.WPF.ListView")]
+[assembly: InternalsVisibleTo("C1.WPF.RichTextBox")]

@@ -11,12 +11,12 @@ namespace C1.WPF.RichTextBox.Documents
         /// <summary>
         /// Identifies the TextAlignment dependency property.
         /// </summary>
-        public static readonly StyleProperty TextAlignmentProperty = new StyleProperty(C1TextAlignment.Left, inheritable: true);
+        public static readonly StyleProperty TextAlignmentProperty = new StyleProperty(C1TextAlignment.Left, inherited: true);
 
         /// <summary>
         /// Identifies the TextIndent dependency property.
         /// </summary>
-        public static readonly StyleProperty TextIndentProperty = new StyleProperty(0.0, inheritable: true);
+        public static readonly StyleProperty TextIndentProperty = new StyleProperty(0.0, inherited: true);
 
         /// <summary>
         /// Identifies the PageBreakBefore dependency property.
@@ -31,7 +31,7 @@ namespace C1.WPF.RichTextBox.Documents
         /// <summary>
         /// Identifies the LineSpacing dependency property.
         /// </summary>
-        public static readonly StyleProperty LineSpacingProperty = new StyleProperty(1.0, inheritable: true);
+        public static readonly StyleProperty LineSpacingProperty = new StyleProperty(1.0, inherited: true);
 
         /// <summary>
         /// Gets or sets the text alignment of the block.

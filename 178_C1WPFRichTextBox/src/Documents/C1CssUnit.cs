@@ -13,6 +13,7 @@ namespace C1.WPF.RichTextBox.Documents
         Mm = 5,
         Pt = 6,
         Pc = 7,
-        Percent = 8
+        Percent = 8,
+        None = 9
     }
 }

@@ -13,17 +13,17 @@ namespace C1.WPF.RichTextBox.Documents
         /// <summary>
         /// Identifies the MarkerStyle dependency property.
         /// </summary>
-        public static readonly StyleProperty MarkerStyleProperty = new StyleProperty(TextMarkerStyle.Disc, inheritable: true);
+        public static readonly StyleProperty MarkerStyleProperty = new StyleProperty(TextMarkerStyle.Disc, inherited: true);
 
         /// <summary>
         /// Identifies the MarkerImage dependency property.
         /// </summary>
-        public static readonly StyleProperty MarkerImageProperty = new StyleProperty(null, inheritable: true);
+        public static readonly StyleProperty MarkerImageProperty = new StyleProperty(null, inherited: true);
 
         /// <summary>
         /// Identifies the MarkerTemplate dependency property.
         /// </summary>
-        public static readonly StyleProperty MarkerTemplateProperty = new StyleProperty(null, inheritable: true);
+        public static readonly StyleProperty MarkerTemplateProperty = new StyleProperty(null, inherited: true);
 
         /// <summary>
         /// Identifies the StartIndex dependency property.

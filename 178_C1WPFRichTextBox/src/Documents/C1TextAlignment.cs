@@ -21,6 +21,7 @@ namespace C1.WPF.RichTextBox.Documents
         /// Text is evenly spaced, so that each line's left and right edges are
         /// aligned.
         /// </summary>
-        Justify = 3
+        Justify = 3,
+        Distribute = 4
     }
 }

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows;
+using System.Windows.Documents;
 using System.Windows.Media;
 using SmartAssembly.Attributes;
 
@@ -134,7 +135,7 @@ namespace C1.WPF.RichTextBox.Documents
                     // Walks every position from Start, tracking the first and last editable leaf
                     // positions since the last non-editable element; each run of editable leaves
                     // becomes one yielded range.
-                    foreach (var pos in this.Start.Enumerate())
+                    foreach (var pos in this.Start.Enumerate(LogicalDirection.Forward))
                     {
                         if (pos == End)
                         {
@@ -344,7 +345,7 @@ namespace C1.WPF.RichTextBox.Documents
             {
                 // Start's own element is prepended because Enumerate yields only the elements that
                 // follow it.
-                return new C1TextElement[] { Start.Element }.Concat(Start.Element.Enumerate())
+                return new C1TextElement[] { Start.Element }.Concat(Start.Element.Enumerate(LogicalDirection.Forward))
                     .TakeWhile(el => el.ContentStart < End 
                         || (el.ContentStart.Element == End.Element && !End.Element.HasContent))
                     .Where(el => el.ContentEnd > Start 
@@ -357,7 +358,7 @@ namespace C1.WPF.RichTextBox.Documents
         {
             get
             {
-                return new C1TextElement[] { Start.Element }.Concat(Start.Element.Enumerate())
+                return new C1TextElement[] { Start.Element }.Concat(Start.Element.Enumerate(LogicalDirection.Forward))
                     .TakeWhile(el => el.ContentStart < End)
                     .Where(el => el.ContentStart > Start && el.ContentEnd < End);
             }
@@ -580,7 +581,7 @@ namespace C1.WPF.RichTextBox.Documents
                 {
                     text.Append(symbol as string);
                 }
-                else if (symbol is C1TextRange.Tag)
+                else if (symbol is Tag)
                 {
                     // Each run start tag inside the range adds the marker of its list item when
                     // markers are requested.
@@ -593,7 +594,7 @@ namespace C1.WPF.RichTextBox.Documents
                         }                        
                     }
                     // A block end tag that the filter rejects stands for a paragraph break.
-                    if (!C1TextRange.TextTagFilter((C1TextRange.Tag)symbol))
+                    if (!C1TextRange.TextTagFilter((Tag)symbol))
                         text.Append('\n');
                 }
                 else

@@ -32,6 +32,7 @@ namespace C1.WPF.RichTextBox.Documents
         /// Text appears as a subscript. The font size will be accommodated by the
         /// other elements on the same line.
         /// </summary>
-        Sub = 5
+        Sub = 5,
+        Auto = 6
     }
 }

@@ -1361,8 +1361,8 @@ namespace C1.WPF.RichTextBox.Documents
             switch (markerStyle)
             {
                 case TextMarkerStyle.Decimal:
-                case TextMarkerStyle.LowerAlpha:
-                case TextMarkerStyle.UpperAlpha:
+                case TextMarkerStyle.LowerLatin:
+                case TextMarkerStyle.UpperLatin:
                 case TextMarkerStyle.LowerRoman:
                 case TextMarkerStyle.UpperRoman:
                     htmlElement = new C1HtmlElement("ol");

@@ -31,6 +31,11 @@ namespace C1.WPF.RichTextBox.Documents
             Inherited = inherited;
         }
 
+        /// <summary>A property whose values are coerced (e.g. clamped) as they are stored.</summary>
+        internal StyleProperty(object defaultValue, Func<object, object> coerce) : this(defaultValue, coerce, v => v)
+        {
+        }
+
         internal StyleProperty(object defaultValue, Func<object, object> encode, Func<object, object> decode)
         {
             // The default is stored in its encoded form, so encode runs once here; DefaultValue

@@ -1,0 +1,39 @@
+// Written from its caller (ScrollPresenter, which re-measures it with the presenters when the text wraps
+// anew): the panel of the print view, in which each page's presenter stands. It stands in no part. It stacks
+// its pages from top to bottom, centred across its width, with a gap around each.
+using System;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace C1.WPF.RichTextBox
+{
+    public class C1PagesPanel : Panel
+    {
+        /// <summary>Gets or sets the gap around each page.</summary>
+        public double PageGap { get; set; } = 10;
+
+        protected override Size MeasureOverride(Size availableSize)
+        {
+            double width = 0, height = PageGap;
+            foreach (UIElement page in InternalChildren)
+            {
+                page.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+                width = Math.Max(width, page.DesiredSize.Width);
+                height += page.DesiredSize.Height + PageGap;
+            }
+            return new Size(width + 2 * PageGap, height);
+        }
+
+        protected override Size ArrangeOverride(Size finalSize)
+        {
+            double top = PageGap;
+            foreach (UIElement page in InternalChildren)
+            {
+                var size = page.DesiredSize;
+                page.Arrange(new Rect(Math.Max(PageGap, (finalSize.Width - size.Width) / 2), top, size.Width, size.Height));
+                top += size.Height + PageGap;
+            }
+            return finalSize;
+        }
+    }
+}

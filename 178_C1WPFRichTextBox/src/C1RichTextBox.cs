@@ -1,0 +1,241 @@
+// Written from its callers: the rich text box control, which stands in no part (neither WPF's nor UWP's). Its
+// document (BeldaTor: DefaultParagraphMargin, the watermark, IsTextFocused), its history (BeginTextChanged,
+// EndTextChanged), the RTF export (Document, ViewManager), the presenter (the scroll offsets, the viewport, the
+// view mode), the line layout (LastFlowDirection, GetSpecialLanguageStartPoint) and the as-you-type spell check
+// (Selection, the change events, StyleOverrides, GetPositionFromPoint) call it; it has those members. It hosts
+// the document in its view manager and shows it through the presenter of its template (Themes/generic.xaml).
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Documents;
+using C1.WPF.RichTextBox.Documents;
+
+namespace C1.WPF.RichTextBox
+{
+    /// <summary>
+    /// A control that shows and edits a rich text document (<see cref="BeldaTor"/>).
+    /// </summary>
+    [TemplatePart(Name = "ScrollPresenter", Type = typeof(ScrollPresenter))]
+    [TemplatePart(Name = "Presenter", Type = typeof(C1RichTextPresenter))]
+    [TemplatePart(Name = "Watermark", Type = typeof(UIElement))]
+    public class C1RichTextBox : Control
+    {
+        private readonly C1RichTextViewManager _viewManager = new C1RichTextViewManager();
+        private readonly C1StyleOverrideMerger _styleOverrides = new C1StyleOverrideMerger();
+        private readonly List<C1TextChangedEventArgs> _pendingChanges = new List<C1TextChangedEventArgs>();
+        private BeldaTor _document;
+        private C1TextRange _selection;
+        private DocumentHistory _history;
+        private int _textChangedLevel;
+        private ScrollPresenter _scrollPresenter;
+        private C1RichTextPresenter _presenter;
+        private UIElement _watermark;
+        private TextViewMode _viewMode;
+
+        static C1RichTextBox()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(C1RichTextBox), new FrameworkPropertyMetadata(typeof(C1RichTextBox)));
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="C1RichTextBox"/> class, with an empty document.
+        /// </summary>
+        public C1RichTextBox()
+        {
+            C1.Util.Licensing.LicenseHelper.Validate(typeof(C1RichTextBox), this);
+            _viewManager.StyleOverride = _styleOverrides;
+            Document = new BeldaTor();
+        }
+
+        /// <summary>Gets or sets the document shown; null sets a new empty one.</summary>
+        public BeldaTor Document
+        {
+            get { return _document; }
+            set
+            {
+                if (value == null) value = new BeldaTor();
+                if (_document != null)
+                {
+                    _document.TextChanged -= OnDocumentTextChanged;
+                    _document.RichTextBox = null;
+                    _history.Dispose();
+                }
+                _document = value;
+                _viewManager.Document = value;
+                _document.TextChanged += OnDocumentTextChanged;
+                _history = new DocumentHistory(value, () => Selection, r => Selection = r);
+                _selection = new C1TextRange(value.ContentStart, value.ContentStart);
+                _document.RichTextBox = this;
+                if (DocumentChanged != null) DocumentChanged(this, EventArgs.Empty);
+                if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Gets the view manager that lays out and paints the document.</summary>
+        public C1RichTextViewManager ViewManager
+        {
+            get { return _viewManager; }
+        }
+
+        /// <summary>Gets the history of the document's changes, for undo and redo.</summary>
+        public DocumentHistory DocumentHistory
+        {
+            get { return _history; }
+        }
+
+        /// <summary>Gets or sets the selected range.</summary>
+        public C1TextRange Selection
+        {
+            get { return _selection; }
+            set
+            {
+                _selection = value ?? new C1TextRange(_document.ContentStart, _document.ContentStart);
+                if (SelectionChanged != null) SelectionChanged(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Gets the style overrides (spell check errors, highlights) drawn over the document.</summary>
+        public Collection<IStyleOverride> StyleOverrides
+        {
+            get { return _styleOverrides.Overrides; }
+        }
+
+        /// <summary>Gets or sets the margin that paragraphs without one of their own get.</summary>
+        public Thickness DefaultParagraphMargin { get; set; }
+
+        /// <summary>Gets or sets whether the document is shown as pages (print) or as one flow (draft).</summary>
+        public TextViewMode ViewMode
+        {
+            get { return _viewMode; }
+            set
+            {
+                _viewMode = value;
+                InvalidateMeasure();
+            }
+        }
+
+        /// <summary>Occurs after the text of the document changed (once a group of changes ended).</summary>
+        public event EventHandler<C1TextChangedEventArgs> TextChanged;
+
+        /// <summary>Occurs when the selection changed.</summary>
+        public event EventHandler SelectionChanged;
+
+        /// <summary>Occurs when another document is set.</summary>
+        public event EventHandler DocumentChanged;
+
+        internal FlowDirection LastFlowDirection { get; set; }
+
+        internal bool IsTextFocused
+        {
+            get { return IsKeyboardFocusWithin; }
+        }
+
+        public double HorizontalOffset
+        {
+            get { return _scrollPresenter != null ? _scrollPresenter.HorizontalOffset : 0; }
+        }
+
+        public double VerticalOffset
+        {
+            get { return _scrollPresenter != null ? _scrollPresenter.VerticalOffset : 0; }
+        }
+
+        public double ViewportWidth
+        {
+            get { return _scrollPresenter != null ? _scrollPresenter.ViewportWidth : ActualWidth; }
+        }
+
+        public double ViewportHeight
+        {
+            get { return _scrollPresenter != null ? _scrollPresenter.ViewportHeight : ActualHeight; }
+        }
+
+        /// <summary>Gets the document position at a point of this control.</summary>
+        public C1TextPointer GetPositionFromPoint(Point point)
+        {
+            return _viewManager.GetPositionFromPoint(_viewManager.GetRelativePointFromPoint(this, point));
+        }
+
+        /// <summary>Shows the watermark of the template while the document is empty and <paramref name="show"/>.</summary>
+        internal void SetWatermark(bool show)
+        {
+            if (_watermark != null)
+                _watermark.Visibility = show && !_document.HasContent ? Visibility.Visible : Visibility.Collapsed;
+        }
+
+        /// <summary>
+        /// Starts a group of changes (undo, redo): the TextChanged events of its changes wait for the end of the group.
+        /// </summary>
+        internal void BeginTextChanged()
+        {
+            _textChangedLevel++;
+        }
+
+        internal void EndTextChanged()
+        {
+            if (_textChangedLevel == 0 || --_textChangedLevel > 0) return;
+            var changes = _pendingChanges.ToArray();
+            _pendingChanges.Clear();
+            foreach (var change in changes)
+                RaiseTextChanged(change);
+        }
+
+        private void OnDocumentTextChanged(object sender, C1TextChangedEventArgs e)
+        {
+            if (_textChangedLevel > 0)
+                _pendingChanges.Add(e);
+            else
+                RaiseTextChanged(e);
+        }
+
+        private void RaiseTextChanged(C1TextChangedEventArgs e)
+        {
+            SetWatermark(!IsTextFocused);
+            if (TextChanged != null) TextChanged(this, e);
+        }
+
+        /// <summary>
+        /// Thai's SARA AM (U+0E33) and the marks above and below a consonant join the character before them: the
+        /// start of the cluster that <paramref name="position"/> ends, looking in <paramref name="direction"/>.
+        /// </summary>
+        internal static C1TextPointer GetSpecialLanguageStartPoint(C1TextPointer position, LogicalDirection direction)
+        {
+            var result = position;
+            if (direction == LogicalDirection.Backward)
+            {
+                while (true)
+                {
+                    var previous = result.GetPositionAtOffset(-1);
+                    if (previous == null) return result;
+                    result = previous;
+                    if (!(result.Symbol is char) || !IsThaiJoiner((char)result.Symbol)) return result;
+                }
+            }
+            while (result.Symbol is char && IsThaiJoiner((char)result.Symbol))
+            {
+                var next = result.GetPositionAtOffset(1);
+                if (next == null) break;
+                result = next;
+            }
+            return result;
+        }
+
+        private static bool IsThaiJoiner(char c)
+        {
+            return c == '\u0E31' || c >= '\u0E33' && c <= '\u0E3A' || c >= '\u0E47' && c <= '\u0E4E';
+        }
+
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            _scrollPresenter = GetTemplateChild("ScrollPresenter") as ScrollPresenter;
+            _presenter = GetTemplateChild("Presenter") as C1RichTextPresenter;
+            _watermark = GetTemplateChild("Watermark") as UIElement;
+            if (_presenter != null)
+                _presenter.Source = _viewManager.Presenters[0];
+            SetWatermark(!IsTextFocused);
+        }
+    }
+}
