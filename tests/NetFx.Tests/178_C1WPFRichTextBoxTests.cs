@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Linq;
+using C1.WPF.RichTextBox.Documents;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // C1.WPF.RichTextBox on Mono: the document model (C1TextElement, CssProperty and all that read them: the
+    // filters' conversions, the history, the views) needs PresentationCore, which Mono lacks (its type initializers
+    // fail). What the HTML, CSS and RTF import read through runs without it: the HTML parser into C1HtmlDocument
+    // and its HTML writer, the CSS tokenizer and selectors, the RTF tokenizer and the code pages of its \'hh escapes.
+    public class C1WPFRichTextBoxTests
+    {
+        static IEnumerable<C1HtmlElement> Elements(C1HtmlElement e)
+        {
+            return new[] { e }.Concat(e.Children.OfType<C1HtmlElement>().SelectMany(Elements));
+        }
+
+        static CssSelector Selector(string css)
+        {
+            int i = 0;
+            return CssSelector.Parse(CssTokenizer.Tokenize(css), ref i);
+        }
+
+        [Fact]
+        public void HtmlIsParsedIntoABrowserTreeAndWrittenBack()
+        {
+            var doc = HtmlDocumentBuilder.Parse("<title>T</title><p class='a b' id=x>Hi &amp; <b>there</b><br>x</p><ul><li>1<li>2</ul>");
+
+            Assert.Equal("<html><head><title>T</title></head><body><p class=\"a b\" id=\"x\">Hi &amp; <b>there</b><br/>x</p>"
+                + "<ul><li>1</li><li>2</li></ul></body></html>", doc.ToString());
+            var p = Elements(doc.Root).Single(e => e.Name == "p");
+            Assert.Equal("a b", p.Attributes["CLASS"]);
+            Assert.Equal("Hi & ", ((C1HtmlText)p.Children.First()).Text);
+            Assert.Same(p, Elements(doc.Root).Single(e => e.Name == "b").Parent);
+        }
+
+        [Fact]
+        public void CssSelectorsMatchTheElementsOfAnHtmlDocument()
+        {
+            var doc = HtmlDocumentBuilder.Parse("<div><p class='Intro main' id='x-1' lang=en-US>a <b>b</b></p><ul><li>1</li><li class=c>2</li><li>3</li></ul></div>");
+            var all = Elements(doc.Root).ToList();
+            var p = all.Single(e => e.Name == "p");
+            var b = all.Single(e => e.Name == "b");
+            string[] Names(CssSelector s) => all.Where(s.Match).Select(e => e.Name + (e.Attributes.ContainsKey("class") ? "." + e.Attributes["class"] : "")).ToArray();
+
+            Assert.Equal(new[] { "b" }, Names(Selector("div b")));
+            Assert.Empty(Names(Selector("div > b")));
+            Assert.Equal(new[] { "p.Intro main" }, Names(Selector(".intro")));
+            Assert.Empty(Names(Selector(".intr")));
+            Assert.Equal(new[] { "li.c", "li" }, Names(Selector("li + li")));
+            Assert.Equal(new[] { "li" }, Names(Selector("li.c ~ li")));
+            Assert.True(Selector("[lang|=en]").Match(p));
+            Assert.False(Selector("[lang|=e]").Match(p));
+            Assert.True(Selector("p[id^=x][id$='1']").Match(p));
+            Assert.False(Selector("[title]").Match(p));
+
+            var tokens = CssTokenizer.Tokenize("p { color: #f00 } /* note */ b{width:50%}", true);
+            Assert.Equal(new[] { CssToken.Ident, CssToken.S, CssToken.Char, CssToken.S, CssToken.Ident, CssToken.Char, CssToken.S,
+                CssToken.Hash, CssToken.S, CssToken.Char, CssToken.S, CssToken.S, CssToken.Ident, CssToken.Char, CssToken.Ident,
+                CssToken.Char, CssToken.Number, CssToken.Char, CssToken.Char, CssToken.Eof }, tokens.Select(t => t.Token).ToArray());
+        }
+
+        [Fact]
+        public void RtfIsReadAsGroupsControlWordsAndTextWithTheCodePageOfItsEscapes()
+        {
+            var parser = new RtfParser(@"{\rtf1\ansi{\fonttbl{\f0 Arial;}}\pard\b bold\b0  \'80\li-120 x\par}");
+            var tokens = new List<string>();
+            for (var t = parser.GetToken(); t.Type != RtfTokenType.Eof; t = parser.GetToken())
+                tokens.Add(t.Type + ":" + t.Value + (t.HasParameter ? t.Parameter.ToString() : "") + "@" + parser.Level);
+
+            Assert.Equal(new[] { "GroupStart:@1", "Keyword:rtf1@1", "Keyword:ansi@1", "GroupStart:@2", "Keyword:fonttbl@2",
+                "GroupStart:@3", "Keyword:f0@3", "Text:Arial;@3", "GroupEnd:@2", "GroupEnd:@1", "Keyword:pard@1", "Keyword:b@1",
+                "Text:bold@1", "Keyword:b0@1", "Text: @1", "Control:'128@1", "Keyword:li-120@1", "Text:x@1", "Keyword:par@1",
+                "GroupEnd:@0" }, tokens);
+
+            // \'80 is a byte of the document's code page (\ansicpg, 1252 unless it says otherwise)
+            Assert.Equal('\u20AC', CodePage.GetCodePage("1252")[0x80]);
+            Assert.Equal('\u0416', CodePage.GetCodePage("1251")[0xC6]);
+            Assert.Null(CodePage.GetCodePage("65001"));
+        }
+    }
+}
