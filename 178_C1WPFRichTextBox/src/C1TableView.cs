@@ -39,9 +39,15 @@ namespace C1.WPF.RichTextBox
             get { return (C1Table)Element; }
         }
 
+        /// <summary>Gets the columns as laid out; a table not laid out yet (a box not shown) gets them computed now.</summary>
         internal IEnumerable<Column> Columns
         {
-            get { return _columns; }
+            get
+            {
+                if (_columns.Count == 0)
+                    ComputeColumns();
+                return _columns;
+            }
         }
 
         private IEnumerable<C1TableCellView> CellViews
@@ -141,7 +147,12 @@ namespace C1.WPF.RichTextBox
             return span;
         }
 
-        internal override void Layout(LayoutContext context)
+        /// <summary>
+        /// The column widths: the columns' own widths (absolute, or percent of the room), the cells' preferred widths
+        /// else; a table wider than the room gives up what its free columns have above their minimum, a table with a
+        /// width of its own fills it.
+        /// </summary>
+        private C1TableHelper ComputeColumns()
         {
             var minimum = MeasureColumns(v => v.MinimumWidth);
             var preferred = MeasureColumns(v => v.PreferredWidth);
@@ -202,6 +213,14 @@ namespace C1.WPF.RichTextBox
                 _columns.Add(new Column { Left = left, CalcWidth = (int)Math.Round(widths[j]) });
                 left += _columns[j].CalcWidth + _spacing.Width;
             }
+            return helper;
+        }
+
+        internal override void Layout(LayoutContext context)
+        {
+            var helper = ComputeColumns();
+            int n = helper.ColumnCount;
+            var left = n > 0 ? _columns[n - 1].Left + _columns[n - 1].CalcWidth + _spacing.Width : _spacing.Width;
 
             // Cells are laid out in their columns; each row is as tall as its tallest one-row cell, a row
             // span's cell makes its last row taller when it needs more.
