@@ -2,7 +2,8 @@
 // document (BeldaTor: DefaultParagraphMargin, the watermark, IsTextFocused), its history (BeginTextChanged,
 // EndTextChanged), the RTF export (Document, ViewManager), the presenter (the scroll offsets, the viewport, the
 // view mode), the line layout (LastFlowDirection, GetSpecialLanguageStartPoint) and the as-you-type spell check
-// (Selection, the change events, StyleOverrides, GetPositionFromPoint) call it; it has those members. It hosts
+// (Selection, the change events, StyleOverrides, GetPositionFromPoint) call it; it has those members, and the
+// SpellChecker that starts the as-you-type spell check (which nothing else creates). It hosts
 // the document in its view manager and shows it through the presenter of its template (Themes/generic.xaml).
 using System;
 using System.Collections.Generic;
@@ -10,6 +11,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
+using C1.WPF.Core;
 using C1.WPF.RichTextBox.Documents;
 
 namespace C1.WPF.RichTextBox
@@ -33,6 +35,8 @@ namespace C1.WPF.RichTextBox
         private C1RichTextPresenter _presenter;
         private UIElement _watermark;
         private TextViewMode _viewMode;
+        private ISpellChecker _spellChecker;
+        private AsYouTypeSpellCheck _asYouTypeSpellCheck;
 
         static C1RichTextBox()
         {
@@ -100,6 +104,21 @@ namespace C1.WPF.RichTextBox
         public Collection<IStyleOverride> StyleOverrides
         {
             get { return _styleOverrides.Overrides; }
+        }
+
+        /// <summary>
+        /// Gets or sets the spell checker that checks the text as it is typed (its errors are underlined); null stops
+        /// the checking.
+        /// </summary>
+        public ISpellChecker SpellChecker
+        {
+            get { return _spellChecker; }
+            set
+            {
+                if (_asYouTypeSpellCheck != null) _asYouTypeSpellCheck.Detach();
+                _spellChecker = value;
+                _asYouTypeSpellCheck = value != null ? new AsYouTypeSpellCheck(this, value) : null;
+            }
         }
 
         /// <summary>Gets or sets the margin that paragraphs without one of their own get.</summary>
