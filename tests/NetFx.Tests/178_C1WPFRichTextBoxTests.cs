@@ -59,6 +59,11 @@ namespace NetFx.Tests
             Assert.Equal(new[] { CssToken.Ident, CssToken.S, CssToken.Char, CssToken.S, CssToken.Ident, CssToken.Char, CssToken.S,
                 CssToken.Hash, CssToken.S, CssToken.Char, CssToken.S, CssToken.S, CssToken.Ident, CssToken.Char, CssToken.Ident,
                 CssToken.Char, CssToken.Number, CssToken.Char, CssToken.Char, CssToken.Eof }, tokens.Select(t => t.Token).ToArray());
+
+            // a sheet of more than 300 rule sets is tokenized in chunks on the thread pool, joined in order
+            var rules = Enumerable.Range(0, 700).Select(n => ".c" + n + "{width:" + n + "px}").ToList();
+            var chunked = CssTokenizer.Tokenize(string.Concat(rules)).Where(t => t.Token != CssToken.Eof).Select(t => t.Value);
+            Assert.Equal(rules.SelectMany(r => CssTokenizer.Tokenize(r)).Where(t => t.Token != CssToken.Eof).Select(t => t.Value), chunked);
         }
 
         [Fact]
