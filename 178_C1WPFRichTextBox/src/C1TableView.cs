@@ -27,6 +27,7 @@ namespace C1.WPF.RichTextBox
         private double[] _rowTops = new double[0];
         private double[] _rowHeights = new double[0];
         private Size _spacing;
+        private C1TableHelper _helper;
 
         public C1TableView(C1RichTextViewManager viewManager, C1TextElement element)
             : base(viewManager, element)
@@ -91,7 +92,7 @@ namespace C1.WPF.RichTextBox
         /// </summary>
         private C1TableHelper PlaceCells()
         {
-            var helper = new C1TableHelper(Table, false);
+            var helper = _helper = new C1TableHelper(Table, false);
             var views = CellViews.ToDictionary(v => v.Element);
             for (int row = 0; row < helper.RowCount; row++)
             {
@@ -261,7 +262,7 @@ namespace C1.WPF.RichTextBox
         {
             if (cell.Column >= _columns.Count || cell.Row >= _rowTops.Length)
                 return new Size();
-            var helper = new C1TableHelper(Table, false);
+            var helper = _helper ?? PlaceCells();
             var columnSpan = Span(cell, helper);
             var rowSpan = RowSpan(cell, helper);
             var last = _columns[Math.Min(cell.Column + columnSpan, _columns.Count) - 1];
@@ -275,7 +276,7 @@ namespace C1.WPF.RichTextBox
             var cell = child as C1TableCellView;
             if (cell == null || cell.Column >= _columns.Count)
                 return base.GetChildAvailableSize(child, height);
-            var helper = new C1TableHelper(Table, false);
+            var helper = _helper ?? PlaceCells();
             var last = _columns[Math.Min(cell.Column + Span(cell, helper), _columns.Count) - 1];
             return new Size(last.Left + last.CalcWidth - _columns[cell.Column].Left, GetAvailableSize(height).Height);
         }
