@@ -1,15 +1,22 @@
 // C1ThemeableControl: the base of the themed controls (318_C1WebUIControls) stands in no part; written here
-// with the members that this part calls (Common.SetVisualStyleForThemeableControls sets the three below).
+// from its callers: the visual style settings (Common.SetVisualStyleForThemeableControls sets three of them),
+// the theme helper the controls register their style sheets through, and the script control the controls
+// register with the page's ScriptManager (their GetScriptDescriptors/GetScriptReferences extend the base's).
+using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using C1.Web.UI.Interfaces;
+using C1.Web.UI.Utils;
 
 namespace C1.Web.UI
 {
     /// <summary>
-    /// A web control that carries a visual style.
+    /// A web control that carries a visual style and runs as a script control.
     /// </summary>
-    public abstract class C1ThemeableControl : WebControl
+    public abstract class C1ThemeableControl : WebControl, IC1ThemeSupport, IScriptControl
     {
+        private C1ThemeHelper _themeHelper;
+
         protected C1ThemeableControl() : base(HtmlTextWriterTag.Div)
         {
         }
@@ -22,7 +29,7 @@ namespace C1.Web.UI
         public virtual string VisualStyle
         {
             get { return (string)ViewState["VisualStyle"] ?? ""; }
-            set { ViewState["VisualStyle"] = value; }
+            set { ViewState["VisualStyle"] = value; OnVisualStyleChanged(); }
         }
 
         /// <summary>Whether the visual style is taken from the styles embedded in the assembly.</summary>
@@ -37,6 +44,85 @@ namespace C1.Web.UI
         {
             get { return (string)ViewState["VisualStylePath"] ?? ""; }
             set { ViewState["VisualStylePath"] = value; }
+        }
+
+        /// <summary>The visual styles embedded in the assembly for this control.</summary>
+        public virtual string[] EmbeddedVisualStyles
+        {
+            get { return new string[0]; }
+        }
+
+        /// <summary>The name of a visual style's style sheet.</summary>
+        public virtual string StyleSheetFileName
+        {
+            get { return "styles.css"; }
+        }
+
+        /// <summary>The control's name in the visual style folders and resource names.</summary>
+        public virtual string ControlName
+        {
+            get { return C1ThemeHelper.GetControlName(this); }
+        }
+
+        /// <summary>Format of an embedded style's resource name: {0} control name, {1} style, {2} file.</summary>
+        public virtual string ResourceNameFormatInternal
+        {
+            get { return "C1.Web.UI.Controls.{0}.VisualStyles.{1}.{2}"; }
+        }
+
+        /// <summary>Registers the control's own style sheets at run time, before or after the visual style.</summary>
+        public virtual void RegisterRunTimeStyleSheets(bool beforeVisualStyle)
+        {
+        }
+
+        /// <summary>Renders the control's own style sheets on the design surface, before or after the visual style.</summary>
+        public virtual void RenderDesignTimeStyleSheets(HtmlTextWriter writer, bool beforeVisualStyle)
+        {
+        }
+
+        /// <summary>Called when the visual style changes.</summary>
+        public virtual void OnVisualStyleChanged()
+        {
+        }
+
+        /// <summary>The helper that registers and renders the visual style.</summary>
+        protected internal C1ThemeHelper ThemeHelper
+        {
+            get { return _themeHelper ?? (_themeHelper = new C1ThemeHelper(this)); }
+        }
+
+        /// <summary>True when the control is rendered without a request (the design surface).</summary>
+        public bool IsDesignMode
+        {
+            get { return Common.IsDesignMode; }
+        }
+
+        /// <summary>The page's ScriptManager.</summary>
+        protected ScriptManager CurrentScriptManager
+        {
+            get { return ScriptManager.GetCurrent(Page); }
+        }
+
+        /// <summary>The client component and properties of the control; derived controls add theirs.</summary>
+        protected virtual List<ScriptDescriptor> GetScriptDescriptors()
+        {
+            return new List<ScriptDescriptor>();
+        }
+
+        /// <summary>The client scripts of the control; derived controls add theirs.</summary>
+        protected virtual List<ScriptReference> GetScriptReferences()
+        {
+            return new List<ScriptReference>();
+        }
+
+        IEnumerable<ScriptDescriptor> IScriptControl.GetScriptDescriptors()
+        {
+            return GetScriptDescriptors();
+        }
+
+        IEnumerable<ScriptReference> IScriptControl.GetScriptReferences()
+        {
+            return GetScriptReferences();
         }
     }
 }

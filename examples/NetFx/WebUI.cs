@@ -8,7 +8,7 @@ using C1.Web.UI.Utils.Json;
 namespace Examples
 {
     /// <summary>
-    /// 570_C1WebUI (C1.Web.UI.Controls.3, the framework of the web UI controls): renders a ScrollPanel around a
+    /// 318_C1WebUIControls (C1.Web.UI.Controls.3, the web UI controls over the framework of 570_C1WebUI): renders a ScrollPanel around a
     /// content panel to an HtmlTextWriter, as a page would, and prints its markup and the JSON of its client
     /// properties. Without a request it renders as on the design surface.
     /// </summary>

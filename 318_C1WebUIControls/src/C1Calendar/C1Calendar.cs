@@ -15,7 +15,6 @@ using System.IO;
 using System.Reflection;
 using C1.Util.Licensing;
 using C1.Web.UI.Controls.Licensing;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Interfaces;
 using C1.Web.UI.Localization;
 using C1.Web.UI.Utils;

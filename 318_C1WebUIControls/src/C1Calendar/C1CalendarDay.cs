@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Collections;
 using System.Web.UI.WebControls;
 using System.Security.Permissions;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1Calendar
 {

@@ -4,7 +4,7 @@ using System.Text;
 using System.Collections;
 using System.Web.UI;
 using System.Drawing.Design;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1Calendar
 {

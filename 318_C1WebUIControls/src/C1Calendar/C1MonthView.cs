@@ -5,7 +5,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.ComponentModel;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1Calendar
 {

@@ -13,7 +13,6 @@ using System.Reflection;
 using System.IO;
 using System.Collections.Specialized;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Utils.Json;
 using C1.Web.UI.Utils.Design;
 using C1.Web.UI.Interfaces;

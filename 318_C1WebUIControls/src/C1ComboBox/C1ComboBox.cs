@@ -8,7 +8,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 namespace C1.Web.UI.Controls.C1ComboBox
 {
     public partial class C1ComboBox

@@ -6,7 +6,6 @@ using System.Web.UI;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Web.UI.WebControls;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Localization;
 using C1.Web.UI.Collections;
 using System.Text;

@@ -6,7 +6,7 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.ComponentModel;
 using System.Web.UI.WebControls;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 using C1.Web.UI.Controls.Licensing;
 using C1.Util.Licensing;
 using System.ComponentModel.Design;

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Text;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using C1.Util.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1GridView
 {

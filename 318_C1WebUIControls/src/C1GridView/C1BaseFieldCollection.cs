@@ -8,7 +8,7 @@ using System.Collections;
 using C1.Web.UI.Controls.C1GridView.Data;
 using C1.Web.UI.Design.C1Grid;
 using C1.Web.UI.Design;
-using C1.Util.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1GridView
 {

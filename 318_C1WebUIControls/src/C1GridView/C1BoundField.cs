@@ -10,7 +10,7 @@ using System.Web.UI.WebControls;
 using System.ComponentModel;
 using C1.Web.UI.Controls.C1GridView.Controls;
 using C1.Web.UI.Controls.C1GridView.Data;
-using C1.Util.Localization;
+using C1.Web.UI.Localization;
 using System.CodeDom;
 
 namespace C1.Web.UI.Controls.C1GridView

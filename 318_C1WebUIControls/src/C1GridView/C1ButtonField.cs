@@ -7,7 +7,7 @@ using System.Reflection;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing.Design;
-using C1.Util.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1GridView
 {

@@ -6,7 +6,7 @@ using System.Web.UI;
 using System.Web.UI.Design;
 using System.Web.UI.WebControls;
 using System.Drawing.Design;
-using C1.Util.Localization;
+using C1.Web.UI.Localization;
 using C1.Web.UI.Controls.C1GridView.Data;
 
 namespace C1.Web.UI.Controls.C1GridView

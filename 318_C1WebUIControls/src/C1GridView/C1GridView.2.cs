@@ -14,7 +14,6 @@ using System.Web.UI.Adapters;
 using C1.Web.UI.Control;
 using System.Web.Script.Serialization;
 using System.Data;
-using C1.Util.Localization;
 namespace C1.Web.UI.Controls.C1GridView{
      /// <summary>
     /// Represents the table element that displays data from a

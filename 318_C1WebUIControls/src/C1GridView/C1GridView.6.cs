@@ -10,7 +10,7 @@ using System.Reflection;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using C1.Util.Localization;
+using C1.Web.UI.Localization;
 using C1.Web.UI.Controls.C1GridView.Data;
 using Resources = C1.Util.Localization.C1Localizer;
 

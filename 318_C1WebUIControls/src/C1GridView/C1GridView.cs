@@ -14,7 +14,7 @@ namespace C1.Web.UI.Controls.C1GridView
 	using System.Security.Permissions;
 	using System.Collections.Generic;
 	using System.Web;
-	using C1.Util.Localization;
+	using C1.Web.UI.Localization;
 	using C1.Web.UI.Controls.C1GridView.Data;
 	using C1.Web.UI.Interfaces;
 	using C1.Web.UI.Forms.Design;

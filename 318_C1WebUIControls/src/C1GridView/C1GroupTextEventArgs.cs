@@ -1,6 +1,6 @@
 using System;
 using C1.Util.Licensing;
-using C1.Util.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1GridView
 {

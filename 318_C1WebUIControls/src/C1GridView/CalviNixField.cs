@@ -1,6 +1,6 @@
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using C1.Util.Localization;
+using C1.Web.UI.Localization;
 using System.ComponentModel;
 using System.Web.UI.Design;
 using System.Drawing.Design;

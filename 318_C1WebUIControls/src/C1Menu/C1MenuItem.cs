@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 using System.ComponentModel;
 using System.Web.UI.WebControls;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Utils;
 using System.IO;
 

@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Drawing;
 using C1.Web.UI.Interfaces;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 using C1.Util.Licensing;
 using C1.Web.UI.Controls.Licensing;
 using System.Collections.Specialized;

@@ -10,7 +10,7 @@ using System.Web.UI.Design;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using C1.Web.UI.Attributes;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1MultiPage
 {

@@ -14,7 +14,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using C1.Web.UI;
 using C1.Web.UI.Design;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 using System.Windows.Forms.Design;
 using System.ComponentModel.Design.Serialization;
 using C1.Web.UI.Controls.C1Accordion;

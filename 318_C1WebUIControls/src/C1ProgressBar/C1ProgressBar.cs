@@ -18,7 +18,6 @@ namespace C1.Web.UI.Controls.C1ProgressBar
 	using C1.Web.UI;
 	using C1.Web.UI.Controls;
 	using C1.Web.UI.Controls.Licensing;
-	using C1.Web.UI.Controls.Localization;
 	using C1.Web.UI.Localization;
 	using C1.Util.Licensing;
 	using DrawingImage = System.Drawing.Image;

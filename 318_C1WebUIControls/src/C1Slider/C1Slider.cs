@@ -15,7 +15,7 @@ namespace C1.Web.UI.Controls.C1Slider {
 
 	using C1.Util.Licensing;
 	using C1.Web.UI.Interfaces;
-	using C1.Web.UI.Controls.Localization;
+	using C1.Web.UI.Localization;
 	using C1.Web.UI.Controls.Licensing;
 	using C1CategoryAttribute = C1.Web.UI.Localization.C1CategoryAttribute;
 

@@ -7,7 +7,6 @@ using System.Web.UI.Design;
 using C1.Web.UI.Design;
 using System.Security.Permissions;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 
 namespace C1.Web.UI.Controls.C1Slider
 {

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Web.UI;
 using System;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 
 namespace C1.Web.UI.Controls.C1Splitter
 {

@@ -6,7 +6,6 @@ using System.Web.UI.HtmlControls;
 using System.Drawing;
 using System.Web.UI.WebControls;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 
 #endregion
 

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Web.UI;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 
 namespace C1.Web.UI.Controls.C1TabControl
 {

@@ -16,7 +16,6 @@ using C1.Web.UI.Controls.Licensing;
 using C1.Web.UI.Controls.C1TabControl;
 using System.Web;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Controls.C1TabStrip;
 using C1.Web.UI.Controls.C1MultiPage;
 namespace C1.Web.UI.Controls.C1TabControl

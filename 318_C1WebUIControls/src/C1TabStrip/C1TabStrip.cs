@@ -14,7 +14,6 @@ using System.Text;
 using System.Reflection;
 using System.Collections.Specialized;
 using System.Diagnostics.CodeAnalysis;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1TabStrip

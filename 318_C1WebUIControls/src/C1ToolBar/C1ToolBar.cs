@@ -17,7 +17,6 @@ using C1.Util.Licensing;
 using C1.Web.UI.Controls.Licensing;
 
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 using System.Reflection;
 using C1.Web.UI.Interfaces;
 using System.Globalization;

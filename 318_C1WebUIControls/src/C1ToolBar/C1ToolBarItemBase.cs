@@ -7,7 +7,6 @@ using System.Drawing.Design;
 using C1.Web.UI;
 using C1.Web.UI.Controls;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 using System.Web;
 
 namespace C1.Web.UI.Controls.C1ToolBar

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.Design;
 using System.ComponentModel;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 
 namespace C1.Web.UI.Controls.C1ToolBar
 {

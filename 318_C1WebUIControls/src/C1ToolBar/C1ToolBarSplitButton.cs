@@ -6,7 +6,6 @@ namespace C1.Web.UI.Controls.C1ToolBar
     using System.Web.UI;
     using System.Web.UI.WebControls;
     using C1.Util.Licensing;
-    using C1.Web.UI.Controls.Localization;
     using C1.Web.UI.Localization;
 
     /// <summary>

@@ -12,7 +12,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.Design;
 using System.Web.UI.WebControls;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Localization;
 using C1.Web.UI.Controls;
 using C1.Web.UI.Controls.C1ToolBar;

@@ -16,7 +16,6 @@ using System.Web.UI.WebControls;
 using C1.Util;
 using C1.Web.UI.Controls.C1ComboBox;
 using C1.Web.UI.Controls.Licensing;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Interfaces;
 using C1.Web.UI.Localization;
 using C1.Web.UI.Rendering;

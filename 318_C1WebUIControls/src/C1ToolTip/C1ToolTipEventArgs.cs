@@ -1,6 +1,6 @@
 using System;
 using System.Web.UI;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1ToolTip
 {

@@ -1,4 +1,4 @@
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1ToolTip
 {

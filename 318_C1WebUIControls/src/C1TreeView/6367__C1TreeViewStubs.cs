@@ -13,7 +13,6 @@ namespace C1.Web.UI.Controls.C1TreeView
 	using C1.Web.UI.Collections;
 	using C1.Web.UI.Controls;
 	using C1.Web.UI.Localization;
-	using C1.Web.UI.Controls.Localization;
     using System.Drawing.Design;
 
 	/// <summary>

@@ -91,7 +91,7 @@ namespace C1.Web.UI.Controls.C1Upload
 			// int makes the getter return null.
 			if (obj is int) return (int) obj;
 			if (obj == null || !(obj is C1FileInfo))
-				throw new ArgumentException( C1.Web.UI.Controls.Localization.C1Localizer.GetString("Only a C1FileInfo or an integer is allowed.") );
+				throw new ArgumentException( C1.Web.UI.Localization.C1Localizer.GetString("Only a C1FileInfo or an integer is allowed.") );
 			for (int i = 0; i < List.Count; i++)
 				if (object.Equals(List[i], obj))
 					return i;

@@ -13,7 +13,6 @@ using System.IO;
 using C1.Web.UI.Controls.C1ProgressBar;
 using C1.Util.Licensing;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Controls;
 using System.Reflection;
 using System.Web.UI.Design;

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Web;
 using System.Threading;
 using System.Collections;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 
 
 namespace C1.Web.UI.Controls.C1Upload

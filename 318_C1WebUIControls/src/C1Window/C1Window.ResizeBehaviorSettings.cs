@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 
 namespace C1.Web.UI.Controls.C1Window
 {

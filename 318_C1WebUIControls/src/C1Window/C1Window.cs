@@ -16,7 +16,7 @@ namespace C1.Web.UI.Controls.C1Window
 
 	using C1.Web.UI;
 	using C1.Web.UI.Controls;
-	using C1.Web.UI.Controls.Localization;
+	using C1.Web.UI.Localization;
 	using C1.Web.UI.Controls.Licensing;
 	using C1.Web.UI.Interfaces;
 	using C1.Util.Licensing;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1Window
 {

@@ -3,7 +3,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Drawing.Design;
 using System.Drawing;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.GaldaZo

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Security.Permissions;
 using System.Drawing;
 using System.Drawing.Design;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Localization;
 using ControlResources = C1.Web.UI.Controls.Localization.C1Localizer;
 using Utils = C1.Web.UI.Utils;

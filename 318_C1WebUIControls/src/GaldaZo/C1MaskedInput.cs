@@ -11,7 +11,6 @@ using System.Web.UI.WebControls;
 using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using System.Web.UI.HtmlControls;
-using C1.Web.UI.Controls.Localization;
 
 	/// <summary>
 	/// Represents the masked input control. This is the input

@@ -5,7 +5,6 @@ using System.Drawing.Design;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.GaldaZo

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Web.UI;
 using System.Drawing;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.GaldaZo

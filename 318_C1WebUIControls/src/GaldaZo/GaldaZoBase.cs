@@ -14,7 +14,6 @@ namespace C1.Web.UI.Controls.GaldaZo
     using System.Reflection;
     using System.Globalization;
     using C1.Web.UI.Localization;
-    using C1.Web.UI.Controls.Localization;
 
     [LicenseProvider()]
     [Designer("C1.Web.UI.Design.GaldaZoDesigner, C1.Web.UI.Design.3")]

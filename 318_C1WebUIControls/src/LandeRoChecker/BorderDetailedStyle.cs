@@ -6,7 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
 using C1.Util.Licensing;
-using C1.Util.Localization;
+using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.LandeRoChecker
 {

@@ -7,7 +7,7 @@ namespace C1.Web.UI.Controls.LandeRoChecker
 	using System.Web.UI.WebControls;
 
 	using C1.Util;
-	using C1.Util.Localization;
+	using C1.Web.UI.Localization;
 
 	#region ExtendedItemStyle
 

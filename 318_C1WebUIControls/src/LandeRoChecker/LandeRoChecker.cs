@@ -10,7 +10,7 @@ using System.Web.UI.WebControls;
 
 using C1.Web.UI;
 using C1.Web.UI.Controls;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 using C1.Web.UI.Controls.C1Window;
 using C1.Web.UI.Resources;
 using C1.Web.UI.Interfaces;

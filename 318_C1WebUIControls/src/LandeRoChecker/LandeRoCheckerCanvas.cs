@@ -3,7 +3,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 using SLO = System.Globalization;
 
 namespace C1.Web.UI.Controls.LandeRoChecker

@@ -4,7 +4,7 @@ using System.Web.UI.WebControls;
 
 namespace C1.Web.UI.Controls.LandeRoChecker
 {
-	using C1.Util.Localization;
+	using C1.Web.UI.Localization;
 
 	/// <summary>
 	/// Holds the text, input and button styles of the spell checker and persists them as one unit:

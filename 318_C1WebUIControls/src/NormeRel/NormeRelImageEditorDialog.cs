@@ -3,7 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Web;
 using System.Text.RegularExpressions;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 using System.Web.UI;
 
 namespace C1.Web.UI.Controls.NormeRel

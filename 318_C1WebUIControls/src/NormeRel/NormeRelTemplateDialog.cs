@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using System.Text.RegularExpressions;
-using C1.Web.UI.Controls.Localization;
+using C1.Web.UI.Localization;
 using System.IO;
 using System.Web;
 using System.Web.UI;

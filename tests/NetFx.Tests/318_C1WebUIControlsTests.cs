@@ -1,0 +1,119 @@
+using System.Collections;
+using System.IO;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using C1.Web.UI;
+using C1.Web.UI.Utils.Json;
+using C1.Web.UI.Controls.C1Upload;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class WebUIControlsTests
+    {
+        static string Render(Control control)
+        {
+            var sw = new StringWriter();
+            control.RenderControl(new HtmlTextWriter(sw));
+            return sw.ToString();
+        }
+
+        [Fact]
+        public void ScrollPanelRendersItsContentClippedAndPositionedAtRunTime()
+        {
+            // a request without a web host: the client ids are fixed so that no web.config is looked up
+            var content = new Panel { ID = "content", ClientIDMode = ClientIDMode.Static };
+            var panel = new ScrollPanel(content) { ID = "scroll", Width = Unit.Pixel(200), ClientIDMode = ClientIDMode.Static };
+            var sw = new StringWriter();
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(sw));
+            try
+            {
+                string html = Render(panel);
+                Assert.StartsWith("<div id=\"scroll\"", html);
+                Assert.Contains("overflow:hidden", html);
+                Assert.Contains("position:relative", html);
+                Assert.Contains("<div id=\"content\" style=\"position:relative;\">", html);
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        [Fact]
+        public void ScrollPanelWithoutRequestOrSizeNeitherClipsNorPositions()
+        {
+            string html = Render(new ScrollPanel(new Panel()));
+            Assert.DoesNotContain("overflow", html);
+            Assert.DoesNotContain("position", html);
+        }
+
+        [Fact]
+        public void JsonHelperWritesTheJsonPropertiesAndReadsThemBack()
+        {
+            var panel = new ScrollPanel(new Panel { ID = "content" }) { ID = "scroll" };
+            string json = JsonHelper.ObjectToString(panel, panel);
+            Hashtable data = JsonHelper.StringToObject(json);
+            Assert.Equal("scroll", data["ClientID"]);
+            Assert.Equal("content", data["ScrollContentID"]);
+            Assert.Null(JsonHelper.StringToObject("[1,2]"));
+            Assert.Equal("\u00e9", JsonHelper.StringToObject("{\"a\":\"\\u00e9\"}")["a"]);
+        }
+
+        static T InRequest<T>(System.Func<T> job)
+        {
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
+            try { return job(); }
+            finally { HttpContext.Current = null; }
+        }
+
+        static void PreRender(Control control)
+        {
+            try
+            {
+                typeof(Control).GetMethod("OnPreRender", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(control, new object[] { System.EventArgs.Empty });
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        [Fact]
+        public void UploadRendersItsProgressPaneWithItsProgressBarAndTheFrameworkStyles()
+        {
+            var upload = new C1Upload { ID = "up", Width = Unit.Pixel(300) };
+            string html = Render(upload);
+            Assert.StartsWith("<div id=\"up\" class=\"C1Upload\" style=\"width:300px;\">", html);
+            Assert.Contains("<div id=\"up_ProgressPane\" class=\"C1ProgressPane\"", html);
+            Assert.Contains("<div id=\"up_ProgressBar\"", html);
+            Assert.Contains("id=\"up_ProgressBar_ProgressIndicator\"", html);
+            Assert.Contains("<span id=\"up_ProgressText\" class=\"C1ProgressText\">", html);
+            Assert.Contains("<style type=\"text/css\">", html);
+        }
+
+        [Fact]
+        public void UploadTakesItsPostedClientStateForItsJsonPropertiesOnly()
+        {
+            var upload = new C1Upload { ID = "up", ClientIDMode = ClientIDMode.Static, MaximumFiles = 3 };
+            var form = new NameValueCollection { { "up_data", "{\"EmptyText\":\"dropped\",\"UploadId\":\"x\",\"Nope\":1}" } };
+            Assert.False(upload.LoadPostData("up", form));
+            Assert.Equal("dropped", upload.EmptyText);
+            // a form without the control's field changes nothing
+            upload.LoadPostData("up", new NameValueCollection());
+            Assert.Equal("dropped", upload.EmptyText);
+        }
+
+        [Fact]
+        public void AnUnlicensedControlIsRefusedOnAServedPage()
+        {
+            var upload = new C1Upload { ID = "up" };
+            upload.Page = new Page();
+            Assert.Throws<LicenseException>(() => InRequest(() => { PreRender(upload); return 0; }));
+        }
+    }
+}
