@@ -249,7 +249,19 @@ namespace C1.Web.UI
 		/// <summary>
 		/// Ease linear - constant speed.
 		/// </summary>
-		EaseLinear
+		EaseLinear,
+		/// <summary>
+		/// Linear (the client's "linear").
+		/// </summary>
+		Linear,
+		/// <summary>
+		/// Swing (the client's default, "swing").
+		/// </summary>
+		Swing,
+		/// <summary>
+		/// Ease in and out, quadratic (the client's "easeInOutQuad").
+		/// </summary>
+		InOutQuad
 	}
 
 	#endregion
@@ -338,7 +350,11 @@ namespace C1.Web.UI
 		/// <summary>
 		/// Tells widget to use the mouse position over the element to automatically scroll it.
 		/// </summary>
-		Hover
+		Hover,
+		/// <summary>
+		/// The content is clipped to the control's size and scrolled as the widget decides.
+		/// </summary>
+		Auto = 6
 	}
 
 	/// <summary>
@@ -365,7 +381,11 @@ namespace C1.Web.UI
 		/// <summary>
 		/// Tells widget to render scroll bars instead of scrollbuttons.
 		/// </summary>
-		ScrollBar = Hover + 1
+		ScrollBar = Hover + 1,
+		/// <summary>
+		/// The content is clipped to the control's size and scrolled as the widget decides.
+		/// </summary>
+		Auto = ScrollMode.Auto
 	}
 
 	/// <summary>
@@ -424,9 +444,49 @@ namespace C1.Web.UI
 		/// </summary>
 		Accessibility = 18,
 		/// <summary>
+		/// Appearance and style settings.
+		/// </summary>
+		AppearanceStyles = Appearance | Styles,
+		/// <summary>
+		/// Size settings (as the controls name them).
+		/// </summary>
+		Sizing = Sizes,
+		/// <summary>
+		/// Data settings.
+		/// </summary>
+		Data = 32,
+		/// <summary>
+		/// Data binding settings.
+		/// </summary>
+		DataBinding = 64,
+		/// <summary>
+		/// Client event handlers.
+		/// </summary>
+		Events = 128,
+		/// <summary>
+		/// Inline settings.
+		/// </summary>
+		Inline = 256,
+		/// <summary>
+		/// Expando settings.
+		/// </summary>
+		Expando = 512,
+		/// <summary>
+		/// Layout settings.
+		/// </summary>
+		Layout = 1024,
+		/// <summary>
+		/// Paging settings.
+		/// </summary>
+		Paging = 2048,
+		/// <summary>
+		/// Bindings.
+		/// </summary>
+		Bindings = 4096,
+		/// <summary>
 		/// All parts.
 		/// </summary>
-		All = 31
+		All = 8191
 	}
 	#endregion
 }

@@ -12,6 +12,11 @@ namespace C1.Web.UI
     /// </summary>
     public class UIElement : WebControl
     {
+        /// <summary>An element rendered as the tag its TagKey names (a span unless overridden).</summary>
+        public UIElement()
+        {
+        }
+
         public UIElement(string tag) : base(tag)
         {
         }

@@ -6,6 +6,7 @@ using System.Web.UI.WebControls;
 using C1.Web.UI;
 using C1.Web.UI.Utils.Json;
 using C1.Web.UI.Controls.C1Upload;
+using C1.Web.UI.Controls.C1ToolBar;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using Xunit;
@@ -114,6 +115,21 @@ namespace NetFx.Tests
             var upload = new C1Upload { ID = "up" };
             upload.Page = new Page();
             Assert.Throws<LicenseException>(() => InRequest(() => { PreRender(upload); return 0; }));
+        }
+
+        [Fact]
+        public void ToolBarRendersItsItemsInOrderWithTheirKindsClasses()
+        {
+            var bar = new C1ToolBar { ID = "bar" };
+            bar.Items.Add(new C1ToolBarButton { Text = "Open" });
+            bar.Items.Add(new C1ToolBarSeparator());
+            bar.Items.Add(new C1ToolBarCheckButton { Text = "Bold", CheckState = CheckState.Checked });
+            string html = Render(bar);
+            Assert.Contains("<ul id=\"bar_tcr_sf\" class=\"C1FlowHorizontal\">", html);
+            Assert.Contains("<li class=\"C1tbListItem C1tbFirstItem \">", html);
+            Assert.True(html.IndexOf(">Open<") < html.IndexOf("C1tbSeparator"));
+            Assert.True(html.IndexOf("C1tbSeparator") < html.IndexOf(">Bold<"));
+            Assert.Contains("C1tbCheckButton C1tbChecked", html);
         }
     }
 }

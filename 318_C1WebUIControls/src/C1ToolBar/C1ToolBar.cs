@@ -20,7 +20,6 @@ using C1.Web.UI.Localization;
 using System.Reflection;
 using C1.Web.UI.Interfaces;
 using System.Globalization;
-using C1.Web.UI.Controls.Collections;
 using System.ComponentModel.Design.Serialization;
 
 namespace C1.Web.UI.Controls.C1ToolBar
@@ -425,10 +424,10 @@ namespace C1.Web.UI.Controls.C1ToolBar
 				if (_scrollSettings == null)
 				{
 					_scrollSettings = new DOMScrollBehaviorSettings();
-					_scrollSettings.ScrollOrientation = DOMScrollOrientation.Horizontal;
+					_scrollSettings.ScrollOrientation = Orientation.Horizontal;
 					if (this.Orientation == Orientation.Vertical)
 					{
-						_scrollSettings.ScrollOrientation = DOMScrollOrientation.Vertical;
+						_scrollSettings.ScrollOrientation = Orientation.Vertical;
 					}
 					if (this.IsTrackingViewState)
 					{
@@ -443,7 +442,7 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		/// Gets or sets the toolbar's dock to at borders of screen.
 		/// </summary>
 		[C1Description("C1ToolBar.Dock")]
-		[DefaultValue(DockStyle.None)]
+		[DefaultValue(Dock.None)]
 		[Json(true)]
 		[RefreshProperties(RefreshProperties.All)]
 		public Dock Dock

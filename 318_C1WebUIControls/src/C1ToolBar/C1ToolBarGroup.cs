@@ -267,7 +267,7 @@ namespace C1.Web.UI.Controls.C1ToolBar
 				if (childControl == null)					
 					return;
 				
-				if (cie.Status == ChangeStatus.ItemInsert)
+				if (cie.Status == ChangeStatus.ItemAdd)
 				{
 					//render inserted item
 					nestedItems.Controls.AddAt(cie.Item.Index, childControl);

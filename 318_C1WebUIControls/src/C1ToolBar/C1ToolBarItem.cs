@@ -354,7 +354,7 @@ namespace C1.Web.UI.Controls.C1ToolBar
 				bool enabled = Enabled;
 				if(Owner is C1ToolBarGroup)
 				{
-					enabled = enabled && (Owner as C1ToolBarGroup).Enabled && ((Owner as C1ToolBarGroup).Owner as C1ToolBar).Enabled;
+					enabled = enabled && (Owner as C1ToolBarGroup).Enabled && (((IC1ToolBarItemCollectionOwner)Owner).Owner as C1ToolBar).Enabled;
 				}
 				else if(Owner is C1ToolBar)
 				{
@@ -371,7 +371,7 @@ namespace C1.Web.UI.Controls.C1ToolBar
 				bool showFlag = ShowRoundedCorner;
 				if(Owner is C1ToolBarGroup)
 				{
-					showFlag = showFlag && (Owner as C1ToolBarGroup).ShowRoundedCorner && ((Owner as C1ToolBarGroup).Owner as C1ToolBar).ShowRoundedCorner;
+					showFlag = showFlag && (Owner as C1ToolBarGroup).ShowRoundedCorner && (((IC1ToolBarItemCollectionOwner)Owner).Owner as C1ToolBar).ShowRoundedCorner;
 				}
 				else if(Owner is C1ToolBar)
 				{
