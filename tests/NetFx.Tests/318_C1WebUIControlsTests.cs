@@ -7,6 +7,7 @@ using C1.Web.UI;
 using C1.Web.UI.Utils.Json;
 using C1.Web.UI.Controls.C1Upload;
 using C1.Web.UI.Controls.C1ToolBar;
+using C1.Web.UI.Controls.C1Slider;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using Xunit;
@@ -130,6 +131,24 @@ namespace NetFx.Tests
             Assert.True(html.IndexOf(">Open<") < html.IndexOf("C1tbSeparator"));
             Assert.True(html.IndexOf("C1tbSeparator") < html.IndexOf(">Bold<"));
             Assert.Contains("C1tbCheckButton C1tbChecked", html);
+        }
+
+        [Fact]
+        public void SliderTakesThePostedValueSnappedToItsStepsAndRaisesValueChanged()
+        {
+            var slider = new C1Slider { ID = "s", ClientIDMode = ClientIDMode.Static, MinimumValue = 0, MaximumValue = 100, Step = 10 };
+            int changes = 0;
+            slider.ValueChanged += (o, e) => changes++;
+            var handler = (IPostBackDataHandler)(object)slider;
+            Assert.True(handler.LoadPostData("s", new NameValueCollection { { "s_data", "{\"Value\":47}" } }));
+            Assert.Equal(50, slider.Value);
+            Assert.Equal(1, changes);
+            // out of range: held at the maximum
+            handler.LoadPostData("s", new NameValueCollection { { "s_data", "{\"Value\":400}" } });
+            Assert.Equal(100, slider.Value);
+            // the same value again is no change
+            Assert.False(handler.LoadPostData("s", new NameValueCollection { { "s_data", "{\"Value\":100}" } }));
+            Assert.Equal(2, changes);
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Web.UI.WebControls;
 using System.Drawing.Design;
 using System.ComponentModel;
 using System.Web.UI.Design;
-using C1.Web.UI.Design;
 using System.Security.Permissions;
 using C1.Web.UI.Localization;
 

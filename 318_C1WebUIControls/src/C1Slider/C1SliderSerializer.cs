@@ -7,7 +7,7 @@ namespace C1.Web.UI.Controls.C1Slider
 	/// Binds the shared base serializer to C1Slider; the two object type arguments leave the
 	/// remaining base slots untyped.
 	/// </summary>
-	public class C1SliderSerializer : Serializer.C1BaseSerializer<C1Slider, object, object>
+	public class C1SliderSerializer : C1BaseSerializer<C1Slider, object, object>
 	{
 		/// <summary>
 		/// Constructor.
