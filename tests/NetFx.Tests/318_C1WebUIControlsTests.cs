@@ -8,6 +8,8 @@ using C1.Web.UI.Utils.Json;
 using C1.Web.UI.Controls.C1Upload;
 using C1.Web.UI.Controls.C1ToolBar;
 using C1.Web.UI.Controls.C1Slider;
+using C1.Web.UI.Controls.C1GridView;
+using System.Data;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using Xunit;
@@ -149,6 +151,42 @@ namespace NetFx.Tests
             // the same value again is no change
             Assert.False(handler.LoadPostData("s", new NameValueCollection { { "s_data", "{\"Value\":100}" } }));
             Assert.Equal(2, changes);
+        }
+
+        // the page's ScriptManager (System.Web.Extensions), registered with the control as its PreRender does
+        static void OnPageWithScriptManager(Control control)
+        {
+            var page = new Page();
+            var smType = System.Type.GetType("System.Web.UI.ScriptManager, System.Web.Extensions, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true);
+            var sm = (Control)System.Activator.CreateInstance(smType);
+            sm.Page = page;
+            typeof(Control).GetMethod("OnInit", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(sm, new object[] { System.EventArgs.Empty });
+            control.Page = page;
+            var register = System.Linq.Enumerable.First(smType.GetMethods(), m => m.Name == "RegisterScriptControl");
+            register.MakeGenericMethod(control.GetType()).Invoke(sm, new object[] { control });
+        }
+
+        static DataTable People()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Age", typeof(int));
+            foreach (var p in new[] { ("Ann", 31), ("Bob", 25), ("Cid", 47), ("Dee", 19), ("Eve", 52) })
+                table.Rows.Add(p.Item1, p.Item2);
+            return table;
+        }
+
+        [Fact]
+        public void GridViewBindsADataTableAndRendersItsRows()
+        {
+            var grid = new C1GridView { ID = "grid", ClientIDMode = ClientIDMode.Static, DataSource = People() };
+            OnPageWithScriptManager(grid);
+            grid.DataBind();
+            Assert.Equal(5, grid.Rows.Count);
+            string html = Render(grid);
+            Assert.Contains(">Ann<", html);
+            Assert.Contains(">52<", html);
         }
     }
 }

@@ -1,4 +1,3 @@
-using C1.Web.UI.Design.C1Grid;
 using System.Collections.Generic;
 using System;
 

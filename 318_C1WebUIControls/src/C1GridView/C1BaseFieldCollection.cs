@@ -6,8 +6,6 @@ using System.Drawing.Design;
 using System.Web.UI;
 using System.Collections;
 using C1.Web.UI.Controls.C1GridView.Data;
-using C1.Web.UI.Design.C1Grid;
-using C1.Web.UI.Design;
 using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1GridView

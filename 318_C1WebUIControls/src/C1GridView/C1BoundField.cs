@@ -445,7 +445,7 @@ namespace C1.Web.UI.Controls.C1GridView
 
 		internal override object getRawValues()
 		{
-			bool isAggregateSet = Aggregate != C1Aggregate.None;
+			bool isAggregateSet = Aggregate != AggregateEnum.None;
 			if ((isAggregateSet && DataFormatString.Length > 0) ||
 				(Grouped && !Visible))
 				return _values;

@@ -9,9 +9,7 @@ using System.Web.UI.Design;
 using System.Web;
 using C1.Web.UI.Localization;
 using C1.Web.UI.Controls;
-using C1.Web.UI.Controls.C1GridView.ImportExport;
 using System.Web.UI.Adapters;
-using C1.Web.UI.Control;
 using System.Web.Script.Serialization;
 using System.Data;
 namespace C1.Web.UI.Controls.C1GridView{

@@ -605,7 +605,7 @@ namespace C1.Web.UI.Controls.C1GridView
 			{
 				// Clears cached field values only up to the first leaf whose ColumnState is not
 				// None, because the loop condition stops there.
-				for (int i = 0; i < _leaves.Count && _leaves[i].ColumnState == C1.Web.UI.Controls.C1GridView.C1ColumnState.None; i++)
+				for (int i = 0; i < _leaves.Count && _leaves[i].ColumnState == ColumnState.None; i++)
 				{
 					C1Field field = _leaves[i] as C1Field;
 					if (field != null)
@@ -874,7 +874,7 @@ namespace C1.Web.UI.Controls.C1GridView
 			}
 
 			var columnsInfo = _c1dataSource.ColumnsInfo;
-			foreach (var info in columnsInfo)
+			foreach (Data.ColumnInfo info in columnsInfo)
 			{
 				C1BaseField f = _leaves[columnIndex];
 				if (f is C1BoundField && (f as C1BoundField).DataField.Equals(info.ColumnName))

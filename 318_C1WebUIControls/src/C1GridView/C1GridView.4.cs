@@ -16,13 +16,10 @@ using System.Web.UI.HtmlControls;
 using System.Globalization;
 using System.Data;
 using System.Text;
-using C1.Web.UI.Controls.C1GridView.Json;
-using C1.Json;
 using C1.Web.UI.Controls.C1GridView.Data;
 using C1.Web.UI.Localization;
 using System.Security.Cryptography;
 using System.Diagnostics;
-using C1.Web.UI.Controls.C1GridView.Commands;
 
 namespace C1.Web.UI.Controls.C1GridView
 {
@@ -30,13 +27,7 @@ namespace C1.Web.UI.Controls.C1GridView
 	/// Provides a grid with an advanced feature set that allows you to edit, filter, hide, freeze, print, nest, sort, and page grid data with rich clean client and server API. 
 	/// Enabled by all-new accessibility features and Smart Styling it complies with accessibility policies.
 	/// </summary>
-	[ToolboxData("<{0}:C1GridView runat=\"server\"></{0}:C1GridView>")]
-	[DefaultProperty("DataSource")]
-	[ToolboxBitmap(typeof(C1GridView), "C1GridView.png")]
-	[DefaultEvent("SelectedIndexChanged")]
-	[Designer("C1.Web.UI.Design.C1GridViewDesigner, C1.Web.UI.Design.3")]
-	[Localizable(true)]
-	[LicenseProvider()]
+	// the class attributes stand once, in C1GridView.cs
     public partial class C1GridView : C1ThemeableCompositeDataBoundControl, IPostBackDataHandler, IPostBackEventHandler, ICallbackEventHandler, IPostBackContainer, IOwnerable, ICallbackContainer, IJsonRestore
 	{
 		#region pager things
@@ -559,7 +550,7 @@ namespace C1.Web.UI.Controls.C1GridView
 							int j;
 							for (j = colIndex; j < _leaves.Count; j++)
 							{
-								if ((_leaves[j] as C1Field) != null && (_leaves[j] as C1Field).Aggregate != C1AggregateEnum.None)
+								if ((_leaves[j] as C1Field) != null && (_leaves[j] as C1Field).Aggregate != AggregateEnum.None)
 									break;
 							}
 							colspan = j - rowHeaderLength;
@@ -579,7 +570,7 @@ namespace C1.Web.UI.Controls.C1GridView
 							if (newRowType == C1GridViewRowType.GroupHeader || newRowType == C1GridViewRowType.GroupFooter)
 							{
 								C1Field fld = field as C1Field;
-								if (fld != null && fld.Aggregate != C1AggregateEnum.None)
+								if (fld != null && fld.Aggregate != AggregateEnum.None)
 									newRowType = C1GridViewRowType.DataRow;
 							}
 							field.PrepareCell(inCell, originalColIndex, gridRow, newRowType, gridRow.RowState);
@@ -956,7 +947,7 @@ namespace C1.Web.UI.Controls.C1GridView
 				{
 					GroupInfo gi = field._groupInfo;
 					if (gi != null &&
-						gi.Position != HeaderAreaEnum.None &&
+						gi.Position != GroupPosition.None &&
 						gi.OutlineMode != OutlineMode.None)
 						return true;
                 

@@ -17,7 +17,6 @@ using C1.Util.Licensing;
 using C1.Web.UI;
 using C1.Web.UI.Controls.C1GridView.Data;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Resources;
 using C1.Web.UI.Utils.Json;
 
 namespace C1.Web.UI.Controls.C1GridView
@@ -27,13 +26,7 @@ namespace C1.Web.UI.Controls.C1GridView
 	/// multi-dimensional grid that supports paging, sorting, in-line
 	/// editing, and many more.
 	/// </summary>
-	[ToolboxData("<{0}:C1GridView runat=\"server\"></{0}:C1GridView>")]
-	[DefaultProperty("DataSource")]
-	[ToolboxBitmap(typeof(C1GridView), "C1GridView.png")]
-	[DefaultEvent("SelectedIndexChanged")]
-	[Designer("C1.Web.UI.Design.C1GridViewDesigner, C1.Web.UI.Design.3")]
-	[Localizable(true)]
-	[LicenseProvider()]
+	// the class attributes stand once, in C1GridView.cs
 	public partial class C1GridView : 
 		C1.Web.UI.Controls.C1ThemeableCompositeDataBoundControl,
 		IPostBackDataHandler, IPostBackEventHandler, ICallbackEventHandler
@@ -347,7 +340,7 @@ namespace C1.Web.UI.Controls.C1GridView
 			for (int i = 0; i < _leaves.Count; i++)
 			{
 				C1BaseField col = _leaves[i];
-				if (col.ColumnState != C1GridViewColumnState.Cached)
+				if (col.ColumnState != ColumnState.Cached)
 				{
 					break;
 				}
@@ -889,7 +882,7 @@ namespace C1.Web.UI.Controls.C1GridView
 				{
 					for (int i = 0; i < _leaves.Count; i++)
 					{
-						if (_leaves[i].ColumnState != C1GridViewColumnState.Cached) break;
+						if (_leaves[i].ColumnState != ColumnState.Cached) break;
 						C1Field field = _leaves[i] as C1Field;
 						if (field != null)
 						{

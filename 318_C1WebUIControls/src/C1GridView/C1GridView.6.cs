@@ -12,7 +12,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using C1.Web.UI.Localization;
 using C1.Web.UI.Controls.C1GridView.Data;
-using Resources = C1.Util.Localization.C1Localizer;
+using Resources = C1.Web.UI.Localization.C1Localizer;
 
 namespace C1.Web.UI.Controls.C1GridView
 {
@@ -604,7 +604,7 @@ namespace C1.Web.UI.Controls.C1GridView
       if (keys == null || idx >= keys.Count)
         throw new Exception(Resources.GetString("Row key value not found in DataKeys"));
       C1GridViewRow row = Rows[idx];
-      C1GridViewCellCollection cells = row.Cells;
+      TableCellCollection cells = row.Cells;
 
       object dataSrc = GetDataSourceList();
       if (dataSrc == null)

@@ -11,23 +11,11 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.Design;
 using System.Web.UI.WebControls;
-using C1.Web.UI.Controls.C1GridView.Utils;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Localization.Design;
 using System.ComponentModel.Design.Serialization;
 using System.Collections.Specialized;
-using C1.Web.UI.Controls.Filters;
-using C1.Web.UI.Controls.C1GridView.Osm;
-using C1.Web.UI.Controls.C1GridView.Json;
-using C1.Web.UI.Json;
-using C1.Web.UI.Json.Converters;
 using System.Web.UI.WebControls.Adapters;
-using C1.Web.UI.Controls.C1GridView.Objects;
-using C1.Web.UI.Controls.C1GridView.Objects.RowTemplate;
-using C1.Web.UI.WebControlAdapters;
-using C1.Web.UI.Controls.Util;
 using C1.Web.UI.Utils;
-using C1.Web.UI.Utils.Json.Converters;
 using C1.Web.UI.Utils.Json;
 
 namespace C1.Web.UI.Controls.C1GridView {

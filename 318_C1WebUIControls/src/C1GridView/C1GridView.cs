@@ -17,7 +17,6 @@ namespace C1.Web.UI.Controls.C1GridView
 	using C1.Web.UI.Localization;
 	using C1.Web.UI.Controls.C1GridView.Data;
 	using C1.Web.UI.Interfaces;
-	using C1.Web.UI.Forms.Design;
 	using System.Drawing.Design;
 	#endregion
 

@@ -435,7 +435,7 @@ namespace C1.Web.UI.Controls.C1GridView
 			if (!String.IsNullOrEmpty(HeaderText))
 				return HeaderText;
 			else
-				return C1.Util.Localization.C1Localizer.GetString("Template Column");
+				return C1.Web.UI.Localization.C1Localizer.GetString("Template Column");
 		}
 		#endregion
 

@@ -8,7 +8,7 @@ using System.Security.Permissions;
 using System.Drawing;
 using System.Drawing.Design;
 using C1.Web.UI.Localization;
-using ControlResources = C1.Web.UI.Controls.Localization.C1Localizer;
+using ControlResources = C1.Web.UI.Localization.C1Localizer;
 using Utils = C1.Web.UI.Utils;
 using System.ComponentModel.Design;
 

@@ -173,9 +173,9 @@ namespace C1.Web.UI.Controls.C1GridView.Data
 							}
 						}
 						// Reached when the member is missing or its value is not enumerable.
-						throw new Exception(Util.Localization.C1Localizer.GetString("Missing DataMember"));
+						throw new Exception(C1.Web.UI.Localization.C1Localizer.GetString("Missing DataMember"));
 					}
-					throw new Exception(Util.Localization.C1Localizer.GetString("Missing DataMember"));
+					throw new Exception(C1.Web.UI.Localization.C1Localizer.GetString("Missing DataMember"));
 				}
 			}
 			if (this._dataSource is IEnumerable)
