@@ -188,5 +188,49 @@ namespace NetFx.Tests
             Assert.Contains(">Ann<", html);
             Assert.Contains(">52<", html);
         }
+
+        static string FirstCell(C1GridView grid)
+        {
+            return grid.Rows[0].Cells[0].Text;
+        }
+
+        [Fact]
+        public void GridViewPagesThroughItsPostBackAndTheHandlersNewIndex()
+        {
+            var grid = new C1GridView { ID = "grid", DataSource = People(), AllowPaging = true, PageSize = 2 };
+            grid.PageIndexChanging += (o, e) => grid.PageIndex = e.NewPageIndex;
+            grid.DataBind();
+            Assert.Equal(2, grid.Rows.Count);
+            Assert.Equal(3, grid.PageCount);
+            grid.RaisePostBackEvent("Page:next");
+            grid.DataBind();
+            Assert.Equal(1, grid.PageIndex);
+            Assert.Equal("Cid", FirstCell(grid));
+            grid.RaisePostBackEvent("Page:last");
+            grid.DataBind();
+            Assert.Single(grid.Rows);
+            Assert.Equal("Eve", FirstCell(grid));
+            grid.RaisePostBackEvent("Page:1");
+            grid.DataBind();
+            Assert.Equal("Ann", FirstCell(grid));
+        }
+
+        [Fact]
+        public void GridViewSortsByTheColumnItsPostBackNamesAndTogglesTheDirection()
+        {
+            var grid = new C1GridView { ID = "grid", DataSource = People().DefaultView, AllowSorting = true, AutoGenerateColumns = false };
+            grid.Columns.Add(new C1BoundField { DataField = "Name" });
+            grid.Columns.Add(new C1BoundField { DataField = "Age" });
+            var directions = new System.Collections.Generic.List<C1SortDirection>();
+            grid.Sorting += (o, e) => directions.Add(e.SortDirection);
+            grid.DataBind();
+            grid.RaisePostBackEvent("Sort:1:Age");
+            grid.DataBind();
+            Assert.Equal("Dee", FirstCell(grid));
+            grid.RaisePostBackEvent("Sort:1:Age");
+            grid.DataBind();
+            Assert.Equal("Eve", FirstCell(grid));
+            Assert.Equal(new[] { C1SortDirection.Ascending, C1SortDirection.Descending }, directions.ToArray());
+        }
     }
 }

@@ -87,8 +87,8 @@ namespace C1.Web.UI.Controls.C1GridView
 		NotSet = 0,
 		Ascending = 1,
 		Descending = 2,
-		/// <summary>Not sorted.</summary>
-		None = 3
+		/// <summary>Not sorted (another name of NotSet: the sort condition leaves out the columns that have it).</summary>
+		None = NotSet
 	}
 
 	/// <summary>Where a group shows its header and footer rows.</summary>
