@@ -56,6 +56,42 @@ namespace C1.Web.UI
 		{
 		}
 
+		/// <summary>
+		/// A serialized property whose settings are given by name (the header content control's form).
+		/// </summary>
+		public JsonAttribute()
+			: this(true)
+		{
+		}
+
+		/// <summary>
+		/// Whether the value is written even when it equals the default (the opposite of IsSkipIfEmpty).
+		/// </summary>
+		public bool IncludeDefaultValue
+		{
+			get { return !_skipIfEmpty; }
+			set { _skipIfEmpty = !value; }
+		}
+
+		/// <summary>
+		/// Whether DefaultValue holds the property's default.
+		/// </summary>
+		public bool HasDefaultValue { get; set; }
+
+		/// <summary>
+		/// The property's default (the value EmptyValue names).
+		/// </summary>
+		public object DefaultValue
+		{
+			get { return _emptyValue; }
+			set { _emptyValue = value; }
+		}
+
+		/// <summary>
+		/// Whether the value is only written to the client, never read back from it.
+		/// </summary>
+		public bool IsReadOnly { get; set; }
+
 		public bool IsSerializableToJson
 		{
 			get

@@ -16,8 +16,6 @@ using System.Web;
 using System.Web.UI.Design.WebControls;
 
 using C1.Web.UI;
-using C1.Web.UI.License;
-using C1.Web.UI.Design;
 
 namespace C1.Web.UI.Controls.C1Accordion
 {
@@ -28,7 +26,7 @@ namespace C1.Web.UI.Controls.C1Accordion
 	[ToolboxData("<{0}:C1Accordion runat=\"server\" Width=\"300px\" Height=\"300px\"></{0}:C1Accordion>")]
 	[ParseChildren(true)]
 	[LicenseProvider()]
-	[ToolboxBitmap(typeof(C1Accordion), "C1Accordion.png")]
+	[System.Drawing.ToolboxBitmap(typeof(C1Accordion), "C1Accordion.png")]
 	[Designer("C1.Web.UI.Design.C1AccordionDesigner, C1.Web.UI.Design.3")]
 	public class C1Accordion : C1ThemeableDataBoundControl, IPostBackDataHandler, IPostBackEventHandler, INamingContainer, ICompositeControlDesignerAccessor, C1.Web.UI.Interfaces.IC1Serializable, IUrlResolutionService
 	{

@@ -9,7 +9,6 @@ using System.Web.UI;
 using System.Web.UI.Design;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using C1.Web.UI.Attributes;
 using C1.Web.UI.Localization;
 
 namespace C1.Web.UI.Controls.C1MultiPage

@@ -80,7 +80,12 @@ namespace C1.Web.UI.Controls.C1MultiPage
 		/// Gets or sets <see cref="C1PageView"/> in specified index.
 		/// </summary>
 		/// <param name="index">The zero-based index of the item to get or set.</param>
-		public new object this[int index]
+		public new C1PageView this[int index]
+		{
+			get { return (C1PageView)base[index]; }
+		}
+
+		object IList.this[int index]
 		{
 			get { return base[index]; }
 			// The setter discards the value, so indexed assignment through IList never replaces a

@@ -106,7 +106,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets or sets a value indicating whether the splitter expand to whole document area or not.
 		/// </summary>
         [C1Category("Category.Appearance")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.FullSplit", "Sets or retrieves a value that indicates whether or not the control is full of document.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.FullSplit", "Sets or retrieves a value that indicates whether or not the control is full of document.")]
 		[DefaultValue(false)]
 		[Json(true)]
 		public bool FullSplit
@@ -178,7 +178,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets a SplitterBar object that defines the information for splitter bar.
 		/// </summary>
         [C1Category("Category.Style")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.Bar", "Gets a SplitterBar object that defines the information for splitter bar.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.Bar", "Gets a SplitterBar object that defines the information for splitter bar.")]
 		[Json(true)]
 		[NotifyParentProperty(true), PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public SplitterBar Bar
@@ -203,7 +203,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets the SplitterPanel object that defines the information for top or left panel of splitter.
 		/// </summary>
         [C1Category("Category.Style")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.Panel1", "Gets the SplitterPanel object that defines the information for top or left panel of splitter.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.Panel1", "Gets the SplitterPanel object that defines the information for top or left panel of splitter.")]
 		[Json(true)]
 		[NotifyParentProperty(true), PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public SplitterPanel Panel1
@@ -229,7 +229,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets the SplitterPanel object that defines the information for bottom or right panel of splitter.
 		/// </summary>
         [C1Category("Category.Style")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.Panel2", "Gets the SplitterPanel object that defines the information for bottom or right panel of splitter.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.Panel2", "Gets the SplitterPanel object that defines the information for bottom or right panel of splitter.")]
 		[Json(true)]
 		[NotifyParentProperty(true), PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public SplitterPanel Panel2
@@ -255,7 +255,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets the ResizeBehaviorSettings object that defines the animation while the bar of splitter is beeing dragged.
 		/// </summary>
         [C1Category("Category.Style")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.ResizeSettings", "Gets the ResizeBehaviorSettings object that defines the animation while the bar of splitter is beeing dragged.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.ResizeSettings", "Gets the ResizeBehaviorSettings object that defines the animation while the bar of splitter is beeing dragged.")]
 		[Json(true)]
 		[NotifyParentProperty(true), PersistenceMode(PersistenceMode.InnerProperty), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public ResizeBehaviorSettings ResizeSettings
@@ -279,7 +279,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets or sets the location of the splitter, in pixels, from the left or top edge of the splitter.
 		/// </summary>
         [C1Category("Category.Appearance")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.SplitterDistance", "Gets or sets the location of the splitter, in pixels, from the left or top edge of the splitter.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.SplitterDistance", "Gets or sets the location of the splitter, in pixels, from the left or top edge of the splitter.")]
 		[NotifyParentProperty(true)]
 		[DefaultValue(100)]
 		[Json(true)]
@@ -317,7 +317,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets or sets a value indicating the horizontal or vertical orientation of the splitter panels.
 		/// </summary>
         [C1Category("Category.Appearance")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.Orientation", "Gets or sets a value indicating the horizontal or vertical orientation of the splitter panels.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.Orientation", "Gets or sets a value indicating the horizontal or vertical orientation of the splitter panels.")]
 		[DefaultValue(System.Web.UI.WebControls.Orientation.Vertical)]
 		[Json(true)]
 		public System.Web.UI.WebControls.Orientation Orientation
@@ -347,7 +347,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets or sets the visual style of C1Splitter.
 		/// </summary>
         [C1Category("Category.Appearance")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.SplitterStyle", "The splitter style for the Web control.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.SplitterStyle", "The splitter style for the Web control.")]
 		[DefaultValue(SplitterStyle.Thin)]
 		[Json(true)]
 		public SplitterStyle SplitterStyle
@@ -379,7 +379,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets or sets the client-side event handler that is called when the splitter is initialized.
 		/// </summary>
         [C1Category("Category.ClientSideEvents")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.OnClientLoad", "Raised when the splitter is initialized.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.OnClientLoad", "Raised when the splitter is initialized.")]
 		[ClientSideHandlerArgs("sender, eventargs")]
 		[DefaultValue("")]
 		[Json(true, true, "")]
@@ -404,7 +404,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets or sets the client-side event handler that is called when dragging the splitter.
 		/// </summary>
         [C1Category("Category.ClientSideEvents")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.OnClientSizing", "Gets or sets the javascript function name that would be called at client side when dragging the splitter.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.OnClientSizing", "Gets or sets the javascript function name that would be called at client side when dragging the splitter.")]
 		[ClientSideHandlerArgs("sender, eventargs")]
 		[DefaultValue("")]
 		[Json(true, true, "")]
@@ -430,7 +430,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets or sets the client-side event handler that is called when start dragging the splitter.
 		/// </summary>
         [C1Category("Category.ClientSideEvents")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.OnClientSize", "Gets or sets the javascript function name that would be called at client side when start dragging the splitter.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.OnClientSize", "Gets or sets the javascript function name that would be called at client side when start dragging the splitter.")]
 		[ClientSideHandlerArgs("sender, eventargs")]
 		[DefaultValue("")]
 		[Json(true, true, "")]
@@ -456,7 +456,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets or sets the client-side event handler that is called when finish dragging the splitter.
 		/// </summary>
         [C1Category("Category.ClientSideEvents")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.OnClientSized", "Gets or sets the javascript function name that would be called at client side when finish dragging the splitter.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.OnClientSized", "Gets or sets the javascript function name that would be called at client side when finish dragging the splitter.")]
 		[ClientSideHandlerArgs("sender, eventargs")]
 		[DefaultValue("")]
 		[Json(true, true, "")]
@@ -486,7 +486,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		[Json(true, true, "")]
 		[C1.Web.UI.Localization.C1Category("Category.ClientSideEvents")]
 		[DefaultValue("")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.OnClientCollapse", "Gets or sets the javascript function name that would be called before panel1 is collapsed.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.OnClientCollapse", "Gets or sets the javascript function name that would be called before panel1 is collapsed.")]
 		[Editor("C1.Web.UI.Design.UITypeEditors.C1ClientHandlerUITypeEditor, C1.Web.UI.Design.3", typeof(UITypeEditor))]
 		[ClientSideHandlerArgs("sender, eventargs")]
 		public string OnClientCollapse
@@ -510,7 +510,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets or sets the client-side event handler that is called when panel1 is collapsed out.
 		/// </summary>
         [C1Category("Category.ClientSideEvents")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.OnClientCollapsed", "Gets or sets the javascript function name that would be called when panel1 is collapsed by clicking the collapse/expand image.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.OnClientCollapsed", "Gets or sets the javascript function name that would be called when panel1 is collapsed by clicking the collapse/expand image.")]
 		[ClientSideHandlerArgs("sender, eventargs")]
 		[DefaultValue("")]
 		[Json(true, true, "")]
@@ -538,7 +538,7 @@ namespace C1.Web.UI.Controls.C1Splitter
         /// It will also raise the event when calls the toggle method of the C1Splitter client object.
 		/// </summary>
         [C1Category("Category.ClientSideEvents")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.OnClientExpand", "Gets or sets the javascript function name that would be called before panel1 is expanded out.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.OnClientExpand", "Gets or sets the javascript function name that would be called before panel1 is expanded out.")]
 		[ClientSideHandlerArgs("sender, eventargs")]
 		[DefaultValue("")]
 		[Json(true, true, "")]
@@ -564,7 +564,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets or sets the client-side event handler that is called when panel1 is expanded out.
 		/// </summary>
         [C1Category("Category.ClientSideEvents")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.OnClientExpanded", "Gets or sets the javascript function name that would be called when panel1 is expanded out by clicking the collapse/expand image.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.OnClientExpanded", "Gets or sets the javascript function name that would be called when panel1 is expanded out by clicking the collapse/expand image.")]
 		[ClientSideHandlerArgs("sender, eventargs")]
 		[DefaultValue("")]
 		[Json(true, true, "")]
@@ -612,7 +612,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// This takes effect only when the VisualStylePath is specified.
 		/// </summary>
         [C1Category("Category.Appearance")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.VisualStyle", "The visual style name used by the control.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.VisualStyle", "The visual style name used by the control.")]
 		[Bindable(true)]
 		[DefaultValue("ArcticFox")]
 		[Json(true)]
@@ -670,7 +670,7 @@ namespace C1.Web.UI.Controls.C1Splitter
 		/// Gets or sets whether the control is enabled.
 		/// </summary>
         [C1Category("Category.Behavior")]
-		[C1.Web.UI.Controls.Localization.C1Description("C1Splitter.Enabled", "Gets or sets if C1Splitter is Enabled.")]
+		[C1.Web.UI.Localization.C1Description("C1Splitter.Enabled", "Gets or sets if C1Splitter is Enabled.")]
 		[Json(true)]
 		[Layout(LayoutType.Behavior)]
 		public override bool Enabled

@@ -21,7 +21,6 @@ namespace C1.Web.UI.Controls.C1Window
 	using C1.Web.UI.Interfaces;
 	using C1.Util.Licensing;
 	using System.Security.Permissions;
-	using C1.Web.UI.Resources;
 	using System.Drawing;
 	using C1.Web.UI.Controls.C1Slider;
 

@@ -3,7 +3,7 @@ using System.ComponentModel.Design.Serialization;
 
 namespace C1.Web.UI.Controls.C1Window
 {
-	internal class C1WindowSerializer : Serializer.C1BaseSerializer<C1Window, object, object>
+	internal class C1WindowSerializer : C1BaseSerializer<C1Window, object, object>
 	{
 		public C1WindowSerializer(object serializableObject) : base(serializableObject)
 		{

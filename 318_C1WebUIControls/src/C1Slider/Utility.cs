@@ -1,8 +1,8 @@
-// Utility: stands in no part; written here from its callers (the slider lays its container out for the Visual
+// Utility: stands in no part; written here from its callers (the slider and the splitter lay their containers out for the Visual
 // Studio 2008 designer). Only the member the built controls call.
 using System.Diagnostics;
 
-namespace C1.Web.UI
+namespace C1.Web.UI.Controls.C1Slider
 {
 	internal static class Utility
 	{
