@@ -115,7 +115,11 @@ namespace C1.Web.UI
 		/// <summary>
 		/// Drop item to left.
 		/// </summary>
-		DropOutToLeft
+		DropOutToLeft,
+		/// <summary>
+		/// The client's default effect (the tooltip's show and hide animation).
+		/// </summary>
+		Apply
 	}
 
 	/// <summary>

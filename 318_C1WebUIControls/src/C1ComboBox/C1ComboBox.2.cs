@@ -14,7 +14,6 @@ using System.IO;
 using System.Collections.Specialized;
 using C1.Web.UI.Localization;
 using C1.Web.UI.Utils.Json;
-using C1.Web.UI.Utils.Design;
 using C1.Web.UI.Interfaces;
 namespace C1.Web.UI.Controls.C1ComboBox
 {

@@ -18,9 +18,7 @@ using C1.Web.UI.Controls.C1ComboBox;
 using C1.Web.UI.Controls.Licensing;
 using C1.Web.UI.Interfaces;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Rendering;
 using C1.Web.UI.Utils;
-using C1.Web.UI.Behaviors;
 
 [assembly: WebResource("C1.Web.UI.Controls.C1ToolTip.Resources.C1ToolTipClient.js", "application/x-javascript")]
 [assembly: WebResource("C1.Web.UI.Controls.Shared.C1StaticResource.js", "application/x-javascript", PerformSubstitution = true)]
@@ -34,7 +32,7 @@ namespace C1.Web.UI.Controls.C1ToolTip
 	[ParseChildren(true)]
 	[Designer("C1.Web.UI.Design.C1ToolTipDesigner, C1.Web.UI.Design.3")]
     [ToolboxBitmap(typeof(C1ToolTip), "C1ToolTip.png")]
-	public class C1ToolTip : C1.Web.UI.Controls.C1ThemeableControl, INamingContainer, IPostBackDataHandler
+	public class C1ToolTip : C1.Web.UI.C1ThemeableControl, INamingContainer, IPostBackDataHandler
 	{
 		// <div class="C1ToolTip C1ToolTip_{VisualStyle}">
 		const string CONST_CSS_POSITION = "C1ttPosition";

@@ -17,6 +17,7 @@ namespace C1.Web.Util
 		private static MethodInfo s_registerStartupScriptMethod;
 		private static MethodInfo s_registerHiddenFieldMethod;
 		private static MethodInfo s_registerClientScriptIncludeMethod;
+		private static MethodInfo s_getCurrentMethod;
 
 		// find necessary methods in the System.Web.Extensions assembly.
 		// this allows our C1CS assemblies to not have a dependency on System.Web.Extensions/Microsoft.Web.Extensions
@@ -76,6 +77,7 @@ namespace C1.Web.Util
 								new Type[] { typeof(Control), typeof(string), typeof(string) } );
 							s_registerClientScriptIncludeMethod = scriptManagerType.GetMethod("RegisterClientScriptInclude",
                                 new Type[] { typeof(Control), typeof(Type), typeof(string), typeof(string) });
+							s_getCurrentMethod = scriptManagerType.GetMethod("GetCurrent", new Type[] { typeof(Page) });
 						}
 
 						// mark that we're done
@@ -83,6 +85,19 @@ namespace C1.Web.Util
 					}
 				}
 			}
+		}
+
+		// Whether the page of the control is in a partial (asynchronous) postback of its ScriptManager; without
+		// the AJAX assembly or a ScriptManager there is none.
+		public static bool IsInAsyncPostback(Control control)
+		{
+			InitializeReflection();
+			if (s_getCurrentMethod == null || control.Page == null)
+			{
+				return false;
+			}
+			object manager = s_getCurrentMethod.Invoke(null, new object[] { control.Page });
+			return manager != null && (bool)manager.GetType().GetProperty("IsInAsyncPostBack").GetValue(manager, null);
 		}
 
 		public static void RegisterClientScriptResource(Control control, Type type, string resourceName)
