@@ -232,5 +232,62 @@ namespace NetFx.Tests
             Assert.Equal("Eve", FirstCell(grid));
             Assert.Equal(new[] { C1SortDirection.Ascending, C1SortDirection.Descending }, directions.ToArray());
         }
+
+        [Fact]
+        public void UploadParserWritesThePostedFilesToTemporaryFilesChunkByChunk()
+        {
+            var big = new byte[40000];
+            for (int i = 0; i < big.Length; i++) big[i] = (byte)('a' + i % 26);
+            var text = System.Text.Encoding.ASCII;
+            var body = new MemoryStream();
+            void Put(string s) { var b = text.GetBytes(s); body.Write(b, 0, b.Length); }
+            Put("--XyZ\r\nContent-Disposition: form-data; name=\"note\"\r\n\r\nnot a file\r\n");
+            Put("--XyZ\r\nContent-Disposition: form-data; name=\"f1\"; filename=\"C:\\docs\\big.txt\"\r\nContent-Type: text/plain\r\n\r\n");
+            body.Write(big, 0, big.Length);
+            Put("\r\n--XyZ\r\nContent-Disposition: form-data; name=\"f2\"; filename=\"small.csv\"\r\nContent-Type: text/csv\r\n\r\na,b\n--XyZ");
+            Put("\r\n--XyZ--\r\n");
+
+            var assembly = typeof(C1Upload).Assembly;
+            var sessionType = assembly.GetType("C1.Web.UI.Controls.C1Upload.UploadSession", true);
+            var session = System.Activator.CreateInstance(sessionType, true);
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            sessionType.GetField("Boundary", flags).SetValue(session, "--XyZ");
+            // Mono's HttpWorkerRequest never reports an entity body, so the upload module stops before its parser
+            // there: the parser is driven here as the module drives it, in 32 KB chunks
+            var parserType = assembly.GetType("C1.Web.UI.Controls.C1Upload.UploadParser", true);
+            var parser = System.Activator.CreateInstance(parserType, true);
+            byte[] all = body.ToArray();
+            sessionType.GetField("TotalBytes").SetValue(session, all.Length);
+            parserType.GetMethod("StartProcess", flags).Invoke(parser, new object[] { all.Length });
+            for (int start = 0; start < all.Length; start += 32768)
+            {
+                int n = System.Math.Min(32768, all.Length - start);
+                var chunk = new byte[32768];
+                System.Array.Copy(all, start, chunk, 0, n);
+                sessionType.GetField("ReceivedBytes").SetValue(session, start + n);
+                parserType.GetMethod("ProcessChunk", flags).Invoke(parser, new object[] { session, chunk, n });
+            }
+            parserType.GetMethod("FinishProcess", flags).Invoke(parser, new object[] { session });
+            var files = (System.Collections.ArrayList)sessionType.GetField("UploadedFiles", flags).GetValue(session);
+            Assert.Equal(2, files.Count);
+            var first = (C1FileInfo)files[0];
+            var second = (C1FileInfo)files[1];
+            try
+            {
+                Assert.Equal("big.txt", first.FileName);
+                Assert.Equal(".txt", first.Extension);
+                Assert.Equal("text/plain", first.ContentType);
+                Assert.Equal(big, File.ReadAllBytes(first.TempFileName));
+                Assert.Equal("small.csv", second.FileName);
+                // a boundary not led by CRLF is content
+                Assert.Equal("a,b\n--XyZ", File.ReadAllText(second.TempFileName));
+                Assert.Equal(1d, (double)sessionType.GetField("Progress", flags).GetValue(session));
+            }
+            finally
+            {
+                first.Delete();
+                second.Delete();
+            }
+        }
     }
 }
