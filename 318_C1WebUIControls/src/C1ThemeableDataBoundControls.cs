@@ -1,7 +1,8 @@
 // The themed data-bound control bases of the controls stand in no part; written here from their callers, as
 // C1ThemeableControl (570_C1WebUI) is for the plain controls: the same visual style settings, theme helper and
 // script control, over ASP.NET's DataBoundControl (accordion, combo box, tab strip), CompositeDataBoundControl
-// (the grid view) and HierarchicalDataBoundControl (the toolbar).
+// (the grid view) and HierarchicalDataBoundControl (the toolbar); the first is a state manager, as the tab strip
+// takes it.
 using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -13,8 +14,14 @@ namespace C1.Web.UI.Controls
 	/// <summary>
 	/// A data-bound control that carries a visual style and runs as a script control.
 	/// </summary>
-	public abstract class C1ThemeableDataBoundControl : DataBoundControl, IC1ThemeSupport, IScriptControl
+	public abstract class C1ThemeableDataBoundControl : DataBoundControl, IC1ThemeSupport, IScriptControl, IStateManager
 	{
+		// the tab strip starts tracking its view state through this interface before it binds
+		bool IStateManager.IsTrackingViewState { get { return IsTrackingViewState; } }
+		void IStateManager.LoadViewState(object state) { LoadViewState(state); }
+		object IStateManager.SaveViewState() { return SaveViewState(); }
+		void IStateManager.TrackViewState() { TrackViewState(); }
+
 		private C1ThemeHelper _themeHelper;
 
 		/// <summary>Name of the visual style.</summary>

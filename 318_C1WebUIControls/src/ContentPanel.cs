@@ -39,6 +39,16 @@ namespace C1.Web.UI.Controls
 		/// <summary>The class of the element that holds the content.</summary>
 		public string ContentElementClassName { get; set; }
 
+		/// <summary>The URL of a page the client loads as the panel's content (the tab control hands its pages' URLs to
+		/// the multi page's views).</summary>
+		[Json(true, true, "")]
+		[System.ComponentModel.DefaultValue("")]
+		public string ContentUrl
+		{
+			get { return (string)ViewState["ContentUrl"] ?? ""; }
+			set { ViewState["ContentUrl"] = value; }
+		}
+
 		/// <summary>Further attributes of the element that holds the content (the splitter's designer region and sizes).</summary>
 		public AttributeCollection ContentElementAttributes
 		{

@@ -292,6 +292,10 @@ namespace C1.Web.UI
 		/// Text above image.
 		/// </summary>
 		TextAboveImage,
+		/// <summary>
+		/// As the control lays its items out by default (the tab strip's).
+		/// </summary>
+		Default,
 	}
 	#endregion
 
@@ -490,7 +494,11 @@ namespace C1.Web.UI
 		/// <summary>
 		/// All parts.
 		/// </summary>
-		All = 8191
+		All = 8191,
+		/// <summary>
+		/// Every part but the behavior, appearance and data settings.
+		/// </summary>
+		MiscAll = All & ~(Behavior | Appearance | Data)
 	}
 	#endregion
 }

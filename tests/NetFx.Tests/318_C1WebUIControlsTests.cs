@@ -9,6 +9,7 @@ using C1.Web.UI.Controls.C1Upload;
 using C1.Web.UI.Controls.C1ToolBar;
 using C1.Web.UI.Controls.C1Slider;
 using C1.Web.UI.Controls.C1GridView;
+using C1.Web.UI.Controls.C1TabStrip;
 using System.Data;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -288,6 +289,27 @@ namespace NetFx.Tests
                 first.Delete();
                 second.Delete();
             }
+        }
+
+        [Fact]
+        public void TabStripBindsItsTabsFromDataRendersThemInOneListAndTakesThePostedSelection()
+        {
+            var strip = new C1TabStrip { ID = "tabs", ClientIDMode = ClientIDMode.Static, DataSource = People().DefaultView, DataTextField = "Name", DataValueField = "Age" };
+            strip.DataBind();
+            Assert.Equal(5, strip.Tabs.Count);
+            Assert.Equal("31", strip.Tabs[0].Value);
+            string html = Render(strip);
+            Assert.Contains("<ul class=\"C1List\">", html);
+            Assert.True(html.IndexOf(">Ann<") < html.IndexOf(">Eve<"));
+            Assert.Contains("class=\"C1ListItem C1FirstItem\"", html);
+            Assert.Contains("class=\"C1ListItem C1LastItem\"", html);
+
+            int changes = 0;
+            strip.SelectionChanged += (o, e) => changes++;
+            strip.LoadPostData("tabs", new NameValueCollection { { "tabs_data", "{\"SelectedIndex\":2}" } });
+            Assert.Equal(2, strip.SelectedIndex);
+            Assert.Equal("Cid", strip.SelectedTab.Text);
+            Assert.Equal(1, changes);
         }
     }
 }

@@ -508,7 +508,7 @@ namespace C1.Web.UI.Controls.C1TabControl
 		/// when the control is rendered in client-side mode.
 		/// </summary>
 		/// <value>The easing function to use when animating views.</value>
-		[DefaultValue(Easing.swing)]
+		[DefaultValue(Easing.Swing)]
 		[Layout(LayoutType.Behavior)]
 		[C1Category("Category.Behavior")]
 		[C1Description("C1TabControl.Easing")]
@@ -521,7 +521,7 @@ namespace C1.Web.UI.Controls.C1TabControl
 				{
 					return ((Easing)(ViewState["Easing"]));
 				}
-				return Easing.swing;
+				return Easing.Swing;
 			}
 			set
 			{

@@ -510,7 +510,7 @@ namespace C1.Web.UI.Controls.C1TabStrip
 					_scrollSettings = new ScrollBehaviorSettings();
 					if (base.IsTrackingViewState)
 					{
-						_scrollSettings.TrackViewState();
+						((IStateManager)_scrollSettings).TrackViewState();
 					}
 				}
 
