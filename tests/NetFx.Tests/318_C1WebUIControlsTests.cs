@@ -10,6 +10,8 @@ using C1.Web.UI.Controls.C1ToolBar;
 using C1.Web.UI.Controls.C1Slider;
 using C1.Web.UI.Controls.C1GridView;
 using C1.Web.UI.Controls.C1TabStrip;
+using C1.Web.UI.Controls.C1Calendar;
+using C1.Web.UI.Controls.GaldaZo;
 using System.Data;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -310,6 +312,32 @@ namespace NetFx.Tests
             Assert.Equal(2, strip.SelectedIndex);
             Assert.Equal("Cid", strip.SelectedTab.Text);
             Assert.Equal(1, changes);
+        }
+
+        [Fact]
+        public void CalendarRendersTheMonthOfItsDisplayDate()
+        {
+            var calendar = new C1Calendar { ID = "cal", ClientIDMode = ClientIDMode.Static, DisplayDate = new System.DateTime(2024, 2, 10) };
+            string html = Render(calendar);
+            Assert.Contains("<td id=\"GroupTitle\" class=\"GroupTitle\">February 2024</td>", html);
+            // the weeks start on Sunday: the first row begins with January's last days, the leap day is this month's
+            Assert.Contains("title=\"Sunday, January 28, 2024\" class=\"Day WeekEndDay OtherMonthDay\"", html);
+            Assert.Contains("title=\"Thursday, February 29, 2024\" class=\"Day\"", html);
+        }
+
+        [Fact]
+        public void NumericInputTakesThePostedValueHeldWithinItsRange()
+        {
+            var input = new C1NumericInput { ID = "num", ClientIDMode = ClientIDMode.Static, MinValue = 0, MaxValue = 100 };
+            var handler = (IPostBackDataHandler)(object)input;
+            Assert.True(handler.LoadPostData("num", new NameValueCollection { { "num_data", "{\"InternalValue\":42.5}" } }));
+            Assert.Equal(42.5, input.Value);
+            // the same value again is no change
+            Assert.False(handler.LoadPostData("num", new NameValueCollection { { "num_data", "{\"InternalValue\":42.5}" } }));
+            handler.LoadPostData("num", new NameValueCollection { { "num_data", "{\"InternalValue\":250}" } });
+            Assert.Equal(100, input.Value);
+            // the edit box shows the held value with the input's decimal places
+            Assert.Contains("<input type=\"text\" value=\"100.00\" name=\"num_C1TextBox\" id=\"num_C1TextBox\"", Render(input));
         }
     }
 }
