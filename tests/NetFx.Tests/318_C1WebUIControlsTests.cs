@@ -12,6 +12,7 @@ using C1.Web.UI.Controls.C1GridView;
 using C1.Web.UI.Controls.C1TabStrip;
 using C1.Web.UI.Controls.C1Calendar;
 using C1.Web.UI.Controls.GaldaZo;
+using C1.Web.UI.Controls.C1ComboBox;
 using System.Data;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -338,6 +339,20 @@ namespace NetFx.Tests
             Assert.Equal(100, input.Value);
             // the edit box shows the held value with the input's decimal places
             Assert.Contains("<input type=\"text\" value=\"100.00\" name=\"num_C1TextBox\" id=\"num_C1TextBox\"", Render(input));
+        }
+
+        [Fact]
+        public void ComboBoxBindsItsItemsFromDataAndRendersThem()
+        {
+            var combo = new C1ComboBox { ID = "combo", ClientIDMode = ClientIDMode.Static, DataSource = People().DefaultView, DataTextField = "Name", DataValueField = "Age" };
+            combo.DataBind();
+            Assert.Equal(5, combo.Items.Count);
+            Assert.Equal("47", combo.Items[2].Value);
+            string html = Render(combo);
+            Assert.Contains("<ul class=\"C1cmbList\"", html);
+            Assert.True(html.IndexOf(">Ann</a></li>") < html.IndexOf(">Eve</a></li>"));
+            // the client gets the items in the control's data field
+            Assert.Contains("{&quot;Text&quot;: &quot;Cid&quot;, &quot;Value&quot;: &quot;47&quot;}", html);
         }
     }
 }
