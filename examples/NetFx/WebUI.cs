@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using System.Data;
+using System.Linq;
 using C1.Web.UI;
+using C1.Web.UI.Controls.C1GridView;
 using C1.Web.UI.Controls.C1ToolBar;
 using C1.Web.UI.Controls.C1Upload;
 using C1.Web.UI.Utils.Json;
@@ -10,9 +13,10 @@ using C1.Web.UI.Utils.Json;
 namespace Examples
 {
     /// <summary>
-    /// 318_C1WebUIControls (C1.Web.UI.Controls.3, the web UI controls over the framework of 570_C1WebUI): renders a
-    /// toolbar with a button, a separator and a checked check button, an upload control and a ScrollPanel around a
-    /// content panel to an HtmlTextWriter, as a page would, and prints their markup and the JSON of the panel's client
+    /// 318_C1WebUIControls (C1.Web.UI.Controls.3, the web UI controls over the framework of 570_C1WebUI): binds a grid
+    /// view to a DataTable, pages it to its second page and renders it on a page with a ScriptManager; renders a toolbar
+    /// with a button, a separator and a checked check button, an upload control and a ScrollPanel around a content
+    /// panel to an HtmlTextWriter, as a page would, and prints their markup and the JSON of the panel's client
     /// properties. Without a request they render as on the design surface.
     /// </summary>
     public static class WebUI
@@ -24,8 +28,37 @@ namespace Examples
             Console.WriteLine(sw.ToString());
         }
 
+        // the page and its ScriptManager (System.Web.Extensions) the grid registers its client script with
+        static void OnPage(Control control)
+        {
+            // rendered outside the page's own Render, so the pager links skip the page's event validation
+            var page = new Page { EnableEventValidation = false };
+            Type smType = Type.GetType("System.Web.UI.ScriptManager, System.Web.Extensions, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true);
+            var sm = (Control)Activator.CreateInstance(smType);
+            sm.Page = page;
+            typeof(Control).GetMethod("OnInit", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(sm, new object[] { EventArgs.Empty });
+            control.Page = page;
+            smType.GetMethods().First(m => m.Name == "RegisterScriptControl").MakeGenericMethod(control.GetType())
+                .Invoke(sm, new object[] { control });
+        }
+
         public static void Run(string[] args)
         {
+            var table = new DataTable();
+            table.Columns.Add("Product", typeof(string));
+            table.Columns.Add("Price", typeof(decimal));
+            for (int i = 1; i <= 7; i++)
+                table.Rows.Add("Item " + i, i * 2.5m);
+            var grid = new C1GridView { ID = "grid", DataSource = table, AllowPaging = true, PageSize = 3 };
+            grid.PageIndexChanging += (o, e) => grid.PageIndex = e.NewPageIndex;
+            OnPage(grid);
+            grid.DataBind();
+            grid.RaisePostBackEvent("Page:next");
+            grid.DataBind();
+            Console.WriteLine("grid page " + (grid.PageIndex + 1) + " of " + grid.PageCount + ", " + grid.Rows.Count + " rows");
+            Print(grid);
+
             var bar = new C1ToolBar { ID = "bar" };
             bar.Items.Add(new C1ToolBarButton { Text = "Open" });
             bar.Items.Add(new C1ToolBarSeparator());
