@@ -13,6 +13,8 @@ using C1.Web.UI.Controls.C1TabStrip;
 using C1.Web.UI.Controls.C1Calendar;
 using C1.Web.UI.Controls.GaldaZo;
 using C1.Web.UI.Controls.C1ComboBox;
+using C1.Web.UI.Controls.C1Window;
+using C1.Web.UI.Controls.C1Expander;
 using System.Data;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -353,6 +355,28 @@ namespace NetFx.Tests
             Assert.True(html.IndexOf(">Ann</a></li>") < html.IndexOf(">Eve</a></li>"));
             // the client gets the items in the control's data field
             Assert.Contains("{&quot;Text&quot;: &quot;Cid&quot;, &quot;Value&quot;: &quot;47&quot;}", html);
+        }
+
+        [Fact]
+        public void WindowRendersItsHeadingWithCaptionButtonsItsContentAndStatusBar()
+        {
+            string html = Render(new C1Window { ID = "win" });
+            Assert.StartsWith("<div accesskey=\"\" id=\"win\" class=\"C1Window\" style=\"width:300px;height:150px;", html);
+            Assert.True(html.IndexOf("id=\"win_heading\"") < html.IndexOf("id=\"win_content\""));
+            Assert.Contains("id=\"win_captioncloser\" class=\"C1wListItem C1wLink C1wCloser C1wLastItem\"", html);
+            Assert.Contains("<div id=\"win_statusbar\" class=\"C1wStatusBar\">", html);
+        }
+
+        [Fact]
+        public void ExpanderWrapsItsHeaderAndContentAndHidesTheContentWhenCollapsed()
+        {
+            string open = Render(new C1Expander { ID = "ex" });
+            // each panel stands in its outer, inner and content elements; the content panel scrolls
+            Assert.Contains("<div id=\"ex_cnt\" class=\"C1eContentPanel C1Opened-C1eContentPanel C1FlowVerticalItem\" style=\"overflow:auto;", open);
+            Assert.Contains("<div class=\"C1eOuter\">", open);
+            Assert.DoesNotContain("display:none", open);
+            string closed = Render(new C1Expander { ID = "ex", Expanded = false });
+            Assert.Contains("display:none", closed);
         }
     }
 }
