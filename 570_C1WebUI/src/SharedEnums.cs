@@ -358,11 +358,7 @@ namespace C1.Web.UI
 		/// <summary>
 		/// Tells widget to use the mouse position over the element to automatically scroll it.
 		/// </summary>
-		Hover,
-		/// <summary>
-		/// The content is clipped to the control's size and scrolled as the widget decides.
-		/// </summary>
-		Auto = 6
+		Hover
 	}
 
 	/// <summary>
@@ -393,7 +389,11 @@ namespace C1.Web.UI
 		/// <summary>
 		/// The content is clipped to the control's size and scrolled as the widget decides.
 		/// </summary>
-		Auto = ScrollMode.Auto
+		Auto = ScrollBar + 1,
+		/// <summary>
+		/// The content scrolls inside the browser's window, clipped to the control's size.
+		/// </summary>
+		InsideBrowser = Auto + 1
 	}
 
 	/// <summary>

@@ -424,10 +424,10 @@ namespace C1.Web.UI.Controls.C1ToolBar
 				if (_scrollSettings == null)
 				{
 					_scrollSettings = new DOMScrollBehaviorSettings();
-					_scrollSettings.ScrollOrientation = Orientation.Horizontal;
+					_scrollSettings.ScrollOrientation = DOMScrollOrientation.Horizontal;
 					if (this.Orientation == Orientation.Vertical)
 					{
-						_scrollSettings.ScrollOrientation = Orientation.Vertical;
+						_scrollSettings.ScrollOrientation = DOMScrollOrientation.Vertical;
 					}
 					if (this.IsTrackingViewState)
 					{

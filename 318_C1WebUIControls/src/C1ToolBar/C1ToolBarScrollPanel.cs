@@ -101,7 +101,7 @@ namespace C1.Web.UI.Controls.C1ToolBar
                     if (tb.Height != Unit.Empty)
                         this.Height = Unit.Parse((tb.Height.Value - 10D).ToString() + "px");
                     
-                    if (tb.ScrollSettings.ScrollMode == ScrollMode.Auto)
+                    if (tb.ScrollSettings.ScrollMode == DOMScrollMode.Auto)
                     {
                         // Overflow is hidden only when the toolbar has an explicit width or height
                         // to clip against.
