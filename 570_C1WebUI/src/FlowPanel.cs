@@ -1,5 +1,5 @@
-// FlowPanel: stands in no part; written here from its callers (the toolbar's scroll panel lays its items out in
-// one, the accordion and header controls set their children's flow classes through its static helpers).
+// FlowPanel: stands in no part; written here from its callers (the toolbar's scroll panel and the menu's group panel
+// lay their items out in one, the accordion and header controls set their children's flow classes through its static helpers).
 // An element whose children flow in one direction, set by the CSS classes it renders.
 using System.Collections.Generic;
 using System.Web.UI;
@@ -23,16 +23,23 @@ namespace C1.Web.UI
 			set { ViewState["Orientation"] = value; }
 		}
 
-		/// <summary>The class that makes children flow in a direction (right to left when flowRight is false).</summary>
+		/// <summary>Whether the children flow to the right side of the panel.</summary>
+		public bool FlowRight
+		{
+			get { object o = ViewState["FlowRight"]; return o != null && (bool)o; }
+			set { ViewState["FlowRight"] = value; }
+		}
+
+		/// <summary>The classes that make children flow in a direction, to the right side when flowRight.</summary>
 		internal static string GetFlowCssClass(Orientation orientation, bool flowRight)
 		{
-			return orientation == Orientation.Vertical ? "C1FlowVertical" : (flowRight ? "C1FlowHorizontal" : "C1FlowHorizontalRtl");
+			return (orientation == Orientation.Vertical ? "C1FlowVertical" : "C1FlowHorizontal") + (flowRight ? " C1FlowRight" : "");
 		}
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
 			string cssClass = CssClass;
-			CssClass = (GetFlowCssClass(Orientation, true) + " " + cssClass).Trim();
+			CssClass = (GetFlowCssClass(Orientation, FlowRight) + " " + cssClass).Trim();
 			base.AddAttributesToRender(writer);
 			CssClass = cssClass;
 		}

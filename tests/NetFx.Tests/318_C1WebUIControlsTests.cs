@@ -15,6 +15,7 @@ using C1.Web.UI.Controls.GaldaZo;
 using C1.Web.UI.Controls.C1ComboBox;
 using C1.Web.UI.Controls.C1Window;
 using C1.Web.UI.Controls.C1Expander;
+using C1.Web.UI.Controls.C1Menu;
 using System.Data;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -377,6 +378,44 @@ namespace NetFx.Tests
             Assert.DoesNotContain("display:none", open);
             string closed = Render(new C1Expander { ID = "ex", Expanded = false });
             Assert.Contains("display:none", closed);
+        }
+
+        [Fact]
+        public void MenuRendersItsItemsWithHiddenSubmenusAndRaisesItemClickForThePostedItem()
+        {
+            var menu = new C1Menu { ID = "menu" };
+            var file = new C1MenuItem("File");
+            file.Items.Add(new C1MenuItem("Open"));
+            file.Items.Add(new C1MenuItem("Save"));
+            menu.Items.Add(file);
+            menu.Items.Add(new C1MenuItem("Help") { NavigateUrl = "help.htm" });
+            string html = Render(menu);
+            Assert.StartsWith("<div id=\"menu\" class=\"C1Menu C1Menu-C1Horizontal\">", html);
+            Assert.Contains("<ul class=\"C1FlowHorizontal C1List\">", html);
+            // a submenu is one level down, drops down vertically and starts hidden
+            Assert.Contains("<div class=\"C1Level2 C1SubMenu C1SubMenu-C1Vertical\" style=\"display:none;\">", html);
+            Assert.True(html.IndexOf(">File<") < html.IndexOf(">Open<") && html.IndexOf(">Save<") < html.IndexOf(">Help<"));
+            Assert.Contains("<a class=\"C1Link C1Closed\" href=\"javascript:void(0);\"><span class=\"C1TextNode\">File</span></a>", html);
+            Assert.Contains("<a class=\"C1Link\" href=\"help.htm\">", html);
+
+            string clicked = null;
+            menu.ItemClick += (o, e) => clicked = ((C1MenuItem)e.Item).Text;
+            ((IPostBackEventHandler)(object)menu).RaisePostBackEvent("0:1");
+            Assert.Equal("Save", clicked);
+        }
+
+        [Fact]
+        public void MenuBindsItsItemsFromHierarchicalDataThroughItsBindings()
+        {
+            var xml = new XmlDataSource { ID = "xml", EnableCaching = false, Data = "<m><i t=\"File\"><i t=\"Open\" u=\"open.aspx\"/></i><i t=\"Help\"/></m>", XPath = "/m/i" };
+            var menu = new C1Menu { ID = "menu", DataSource = xml };
+            menu.DataBindings.Add(new C1MenuItemBinding { TextField = "t", NavigateUrlField = "u" });
+            menu.DataBind();
+            Assert.Equal(2, menu.Items.Count);
+            var file = (C1MenuItem)menu.Items[0];
+            Assert.Equal("File", file.Text);
+            Assert.Equal("Open", ((C1MenuItem)file.Items[0]).Text);
+            Assert.Equal("open.aspx", ((C1MenuItem)file.Items[0]).NavigateUrl);
         }
     }
 }
