@@ -6,6 +6,7 @@ using System.Data;
 using System.Linq;
 using C1.Web.UI;
 using C1.Web.UI.Controls.C1GridView;
+using C1.Web.UI.Controls.C1Menu;
 using C1.Web.UI.Controls.C1ToolBar;
 using C1.Web.UI.Controls.C1Upload;
 using C1.Web.UI.Utils.Json;
@@ -14,10 +15,10 @@ namespace Examples
 {
     /// <summary>
     /// 318_C1WebUIControls (C1.Web.UI.Controls.3, the web UI controls over the framework of 570_C1WebUI): binds a grid
-    /// view to a DataTable, pages it to its second page and renders it on a page with a ScriptManager; renders a toolbar
-    /// with a button, a separator and a checked check button, an upload control and a ScrollPanel around a content
-    /// panel to an HtmlTextWriter, as a page would, and prints their markup and the JSON of the panel's client
-    /// properties. Without a request they render as on the design surface.
+    /// view to a DataTable, pages it to its second page and renders it on a page with a ScriptManager; renders a menu
+    /// with a submenu, a toolbar with a button, a separator and a checked check button, an upload control and a
+    /// ScrollPanel around a content panel to an HtmlTextWriter, as a page would, and prints their markup and the JSON
+    /// of the panel's client properties. Without a request they render as on the design surface.
     /// </summary>
     public static class WebUI
     {
@@ -59,6 +60,13 @@ namespace Examples
             Console.WriteLine("grid page " + (grid.PageIndex + 1) + " of " + grid.PageCount + ", " + grid.Rows.Count + " rows");
             Print(grid);
 
+            var menu = new C1Menu { ID = "menu" };
+            var file = new C1MenuItem("File");
+            file.Items.Add(new C1MenuItem("Open"));
+            file.Items.Add(new C1MenuItem("Save"));
+            menu.Items.Add(file);
+            menu.Items.Add(new C1MenuItem("Help") { NavigateUrl = "help.htm" });
+            Print(menu);
             var bar = new C1ToolBar { ID = "bar" };
             bar.Items.Add(new C1ToolBarButton { Text = "Open" });
             bar.Items.Add(new C1ToolBarSeparator());
