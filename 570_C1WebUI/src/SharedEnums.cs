@@ -115,7 +115,11 @@ namespace C1.Web.UI
 		/// <summary>
 		/// Drop item to left.
 		/// </summary>
-		DropOutToLeft
+		DropOutToLeft,
+		/// <summary>
+		/// The client's default effect (the tooltip's show and hide animation).
+		/// </summary>
+		Apply
 	}
 
 	/// <summary>
@@ -249,7 +253,19 @@ namespace C1.Web.UI
 		/// <summary>
 		/// Ease linear - constant speed.
 		/// </summary>
-		EaseLinear
+		EaseLinear,
+		/// <summary>
+		/// Linear (the client's "linear").
+		/// </summary>
+		Linear,
+		/// <summary>
+		/// Swing (the client's default, "swing").
+		/// </summary>
+		Swing,
+		/// <summary>
+		/// Ease in and out, quadratic (the client's "easeInOutQuad").
+		/// </summary>
+		InOutQuad
 	}
 
 	#endregion
@@ -276,6 +292,10 @@ namespace C1.Web.UI
 		/// Text above image.
 		/// </summary>
 		TextAboveImage,
+		/// <summary>
+		/// As the control lays its items out by default (the tab strip's).
+		/// </summary>
+		Default,
 	}
 	#endregion
 
@@ -365,7 +385,15 @@ namespace C1.Web.UI
 		/// <summary>
 		/// Tells widget to render scroll bars instead of scrollbuttons.
 		/// </summary>
-		ScrollBar = Hover + 1
+		ScrollBar = Hover + 1,
+		/// <summary>
+		/// The content is clipped to the control's size and scrolled as the widget decides.
+		/// </summary>
+		Auto = ScrollBar + 1,
+		/// <summary>
+		/// The content scrolls inside the browser's window, clipped to the control's size.
+		/// </summary>
+		InsideBrowser = Auto + 1
 	}
 
 	/// <summary>
@@ -424,9 +452,53 @@ namespace C1.Web.UI
 		/// </summary>
 		Accessibility = 18,
 		/// <summary>
+		/// Appearance and style settings.
+		/// </summary>
+		AppearanceStyles = Appearance | Styles,
+		/// <summary>
+		/// Size settings (as the controls name them).
+		/// </summary>
+		Sizing = Sizes,
+		/// <summary>
+		/// Data settings.
+		/// </summary>
+		Data = 32,
+		/// <summary>
+		/// Data binding settings.
+		/// </summary>
+		DataBinding = 64,
+		/// <summary>
+		/// Client event handlers.
+		/// </summary>
+		Events = 128,
+		/// <summary>
+		/// Inline settings.
+		/// </summary>
+		Inline = 256,
+		/// <summary>
+		/// Expando settings.
+		/// </summary>
+		Expando = 512,
+		/// <summary>
+		/// Layout settings.
+		/// </summary>
+		Layout = 1024,
+		/// <summary>
+		/// Paging settings.
+		/// </summary>
+		Paging = 2048,
+		/// <summary>
+		/// Bindings.
+		/// </summary>
+		Bindings = 4096,
+		/// <summary>
 		/// All parts.
 		/// </summary>
-		All = 31
+		All = 8191,
+		/// <summary>
+		/// Every part but the behavior, appearance and data settings.
+		/// </summary>
+		MiscAll = All & ~(Behavior | Appearance | Data)
 	}
 	#endregion
 }

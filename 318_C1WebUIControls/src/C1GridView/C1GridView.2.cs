@@ -9,12 +9,9 @@ using System.Web.UI.Design;
 using System.Web;
 using C1.Web.UI.Localization;
 using C1.Web.UI.Controls;
-using C1.Web.UI.Controls.C1GridView.ImportExport;
 using System.Web.UI.Adapters;
-using C1.Web.UI.Control;
 using System.Web.Script.Serialization;
 using System.Data;
-using C1.Util.Localization;
 namespace C1.Web.UI.Controls.C1GridView{
      /// <summary>
     /// Represents the table element that displays data from a

@@ -4,10 +4,8 @@ using System.Web.UI.WebControls;
 using System.Drawing.Design;
 using System.ComponentModel;
 using System.Web.UI.Design;
-using C1.Web.UI.Design;
 using System.Security.Permissions;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 
 namespace C1.Web.UI.Controls.C1Slider
 {

@@ -16,7 +16,6 @@ using C1.Web.UI.Controls.Licensing;
 using C1.Web.UI.Controls.C1TabControl;
 using System.Web;
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 using C1.Web.UI.Controls.C1TabStrip;
 using C1.Web.UI.Controls.C1MultiPage;
 namespace C1.Web.UI.Controls.C1TabControl
@@ -509,7 +508,7 @@ namespace C1.Web.UI.Controls.C1TabControl
 		/// when the control is rendered in client-side mode.
 		/// </summary>
 		/// <value>The easing function to use when animating views.</value>
-		[DefaultValue(Easing.swing)]
+		[DefaultValue(Easing.Swing)]
 		[Layout(LayoutType.Behavior)]
 		[C1Category("Category.Behavior")]
 		[C1Description("C1TabControl.Easing")]
@@ -522,7 +521,7 @@ namespace C1.Web.UI.Controls.C1TabControl
 				{
 					return ((Easing)(ViewState["Easing"]));
 				}
-				return Easing.swing;
+				return Easing.Swing;
 			}
 			set
 			{

@@ -17,11 +17,9 @@ using C1.Util.Licensing;
 using C1.Web.UI.Controls.Licensing;
 
 using C1.Web.UI.Localization;
-using C1.Web.UI.Controls.Localization;
 using System.Reflection;
 using C1.Web.UI.Interfaces;
 using System.Globalization;
-using C1.Web.UI.Controls.Collections;
 using System.ComponentModel.Design.Serialization;
 
 namespace C1.Web.UI.Controls.C1ToolBar
@@ -444,7 +442,7 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		/// Gets or sets the toolbar's dock to at borders of screen.
 		/// </summary>
 		[C1Description("C1ToolBar.Dock")]
-		[DefaultValue(DockStyle.None)]
+		[DefaultValue(Dock.None)]
 		[Json(true)]
 		[RefreshProperties(RefreshProperties.All)]
 		public Dock Dock

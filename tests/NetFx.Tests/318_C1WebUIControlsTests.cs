@@ -1,0 +1,421 @@
+using System.Collections;
+using System.IO;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using C1.Web.UI;
+using C1.Web.UI.Utils.Json;
+using C1.Web.UI.Controls.C1Upload;
+using C1.Web.UI.Controls.C1ToolBar;
+using C1.Web.UI.Controls.C1Slider;
+using C1.Web.UI.Controls.C1GridView;
+using C1.Web.UI.Controls.C1TabStrip;
+using C1.Web.UI.Controls.C1Calendar;
+using C1.Web.UI.Controls.GaldaZo;
+using C1.Web.UI.Controls.C1ComboBox;
+using C1.Web.UI.Controls.C1Window;
+using C1.Web.UI.Controls.C1Expander;
+using C1.Web.UI.Controls.C1Menu;
+using System.Data;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class WebUIControlsTests
+    {
+        static string Render(Control control)
+        {
+            var sw = new StringWriter();
+            control.RenderControl(new HtmlTextWriter(sw));
+            return sw.ToString();
+        }
+
+        [Fact]
+        public void ScrollPanelRendersItsContentClippedAndPositionedAtRunTime()
+        {
+            // a request without a web host: the client ids are fixed so that no web.config is looked up
+            var content = new Panel { ID = "content", ClientIDMode = ClientIDMode.Static };
+            var panel = new ScrollPanel(content) { ID = "scroll", Width = Unit.Pixel(200), ClientIDMode = ClientIDMode.Static };
+            var sw = new StringWriter();
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(sw));
+            try
+            {
+                string html = Render(panel);
+                Assert.StartsWith("<div id=\"scroll\"", html);
+                Assert.Contains("overflow:hidden", html);
+                Assert.Contains("position:relative", html);
+                Assert.Contains("<div id=\"content\" style=\"position:relative;\">", html);
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        [Fact]
+        public void ScrollPanelWithoutRequestOrSizeNeitherClipsNorPositions()
+        {
+            string html = Render(new ScrollPanel(new Panel()));
+            Assert.DoesNotContain("overflow", html);
+            Assert.DoesNotContain("position", html);
+        }
+
+        [Fact]
+        public void JsonHelperWritesTheJsonPropertiesAndReadsThemBack()
+        {
+            var panel = new ScrollPanel(new Panel { ID = "content" }) { ID = "scroll" };
+            string json = JsonHelper.ObjectToString(panel, panel);
+            Hashtable data = JsonHelper.StringToObject(json);
+            Assert.Equal("scroll", data["ClientID"]);
+            Assert.Equal("content", data["ScrollContentID"]);
+            Assert.Null(JsonHelper.StringToObject("[1,2]"));
+            Assert.Equal("\u00e9", JsonHelper.StringToObject("{\"a\":\"\\u00e9\"}")["a"]);
+        }
+
+        static T InRequest<T>(System.Func<T> job)
+        {
+            HttpContext.Current = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
+            try { return job(); }
+            finally { HttpContext.Current = null; }
+        }
+
+        static void PreRender(Control control)
+        {
+            try
+            {
+                typeof(Control).GetMethod("OnPreRender", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(control, new object[] { System.EventArgs.Empty });
+            }
+            catch (System.Reflection.TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
+        }
+
+        [Fact]
+        public void UploadRendersItsProgressPaneWithItsProgressBarAndTheFrameworkStyles()
+        {
+            var upload = new C1Upload { ID = "up", Width = Unit.Pixel(300) };
+            string html = Render(upload);
+            Assert.StartsWith("<div id=\"up\" class=\"C1Upload\" style=\"width:300px;\">", html);
+            Assert.Contains("<div id=\"up_ProgressPane\" class=\"C1ProgressPane\"", html);
+            Assert.Contains("<div id=\"up_ProgressBar\"", html);
+            Assert.Contains("id=\"up_ProgressBar_ProgressIndicator\"", html);
+            Assert.Contains("<span id=\"up_ProgressText\" class=\"C1ProgressText\">", html);
+            Assert.Contains("<style type=\"text/css\">", html);
+        }
+
+        [Fact]
+        public void UploadTakesItsPostedClientStateForItsJsonPropertiesOnly()
+        {
+            var upload = new C1Upload { ID = "up", ClientIDMode = ClientIDMode.Static, MaximumFiles = 3 };
+            var form = new NameValueCollection { { "up_data", "{\"EmptyText\":\"dropped\",\"UploadId\":\"x\",\"Nope\":1}" } };
+            Assert.False(upload.LoadPostData("up", form));
+            Assert.Equal("dropped", upload.EmptyText);
+            // a form without the control's field changes nothing
+            upload.LoadPostData("up", new NameValueCollection());
+            Assert.Equal("dropped", upload.EmptyText);
+        }
+
+        [Fact]
+        public void AnUnlicensedControlIsRefusedOnAServedPage()
+        {
+            var upload = new C1Upload { ID = "up" };
+            upload.Page = new Page();
+            Assert.Throws<LicenseException>(() => InRequest(() => { PreRender(upload); return 0; }));
+        }
+
+        [Fact]
+        public void ToolBarRendersItsItemsInOrderWithTheirKindsClasses()
+        {
+            var bar = new C1ToolBar { ID = "bar" };
+            bar.Items.Add(new C1ToolBarButton { Text = "Open" });
+            bar.Items.Add(new C1ToolBarSeparator());
+            bar.Items.Add(new C1ToolBarCheckButton { Text = "Bold", CheckState = CheckState.Checked });
+            string html = Render(bar);
+            Assert.Contains("<ul id=\"bar_tcr_sf\" class=\"C1FlowHorizontal\">", html);
+            Assert.Contains("<li class=\"C1tbListItem C1tbFirstItem \">", html);
+            Assert.True(html.IndexOf(">Open<") < html.IndexOf("C1tbSeparator"));
+            Assert.True(html.IndexOf("C1tbSeparator") < html.IndexOf(">Bold<"));
+            Assert.Contains("C1tbCheckButton C1tbChecked", html);
+        }
+
+        [Fact]
+        public void SliderTakesThePostedValueSnappedToItsStepsAndRaisesValueChanged()
+        {
+            var slider = new C1Slider { ID = "s", ClientIDMode = ClientIDMode.Static, MinimumValue = 0, MaximumValue = 100, Step = 10 };
+            int changes = 0;
+            slider.ValueChanged += (o, e) => changes++;
+            var handler = (IPostBackDataHandler)(object)slider;
+            Assert.True(handler.LoadPostData("s", new NameValueCollection { { "s_data", "{\"Value\":47}" } }));
+            Assert.Equal(50, slider.Value);
+            Assert.Equal(1, changes);
+            // out of range: held at the maximum
+            handler.LoadPostData("s", new NameValueCollection { { "s_data", "{\"Value\":400}" } });
+            Assert.Equal(100, slider.Value);
+            // the same value again is no change
+            Assert.False(handler.LoadPostData("s", new NameValueCollection { { "s_data", "{\"Value\":100}" } }));
+            Assert.Equal(2, changes);
+        }
+
+        // the page's ScriptManager (System.Web.Extensions), registered with the control as its PreRender does
+        static void OnPageWithScriptManager(Control control)
+        {
+            var page = new Page();
+            var smType = System.Type.GetType("System.Web.UI.ScriptManager, System.Web.Extensions, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", true);
+            var sm = (Control)System.Activator.CreateInstance(smType);
+            sm.Page = page;
+            typeof(Control).GetMethod("OnInit", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(sm, new object[] { System.EventArgs.Empty });
+            control.Page = page;
+            var register = System.Linq.Enumerable.First(smType.GetMethods(), m => m.Name == "RegisterScriptControl");
+            register.MakeGenericMethod(control.GetType()).Invoke(sm, new object[] { control });
+        }
+
+        static DataTable People()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Age", typeof(int));
+            foreach (var p in new[] { ("Ann", 31), ("Bob", 25), ("Cid", 47), ("Dee", 19), ("Eve", 52) })
+                table.Rows.Add(p.Item1, p.Item2);
+            return table;
+        }
+
+        [Fact]
+        public void GridViewBindsADataTableAndRendersItsRows()
+        {
+            var grid = new C1GridView { ID = "grid", ClientIDMode = ClientIDMode.Static, DataSource = People() };
+            OnPageWithScriptManager(grid);
+            grid.DataBind();
+            Assert.Equal(5, grid.Rows.Count);
+            string html = Render(grid);
+            Assert.Contains(">Ann<", html);
+            Assert.Contains(">52<", html);
+        }
+
+        static string FirstCell(C1GridView grid)
+        {
+            return grid.Rows[0].Cells[0].Text;
+        }
+
+        [Fact]
+        public void GridViewPagesThroughItsPostBackAndTheHandlersNewIndex()
+        {
+            var grid = new C1GridView { ID = "grid", DataSource = People(), AllowPaging = true, PageSize = 2 };
+            grid.PageIndexChanging += (o, e) => grid.PageIndex = e.NewPageIndex;
+            grid.DataBind();
+            Assert.Equal(2, grid.Rows.Count);
+            Assert.Equal(3, grid.PageCount);
+            grid.RaisePostBackEvent("Page:next");
+            grid.DataBind();
+            Assert.Equal(1, grid.PageIndex);
+            Assert.Equal("Cid", FirstCell(grid));
+            grid.RaisePostBackEvent("Page:last");
+            grid.DataBind();
+            Assert.Single(grid.Rows);
+            Assert.Equal("Eve", FirstCell(grid));
+            grid.RaisePostBackEvent("Page:1");
+            grid.DataBind();
+            Assert.Equal("Ann", FirstCell(grid));
+        }
+
+        [Fact]
+        public void GridViewSortsByTheColumnItsPostBackNamesAndTogglesTheDirection()
+        {
+            var grid = new C1GridView { ID = "grid", DataSource = People().DefaultView, AllowSorting = true, AutoGenerateColumns = false };
+            grid.Columns.Add(new C1BoundField { DataField = "Name" });
+            grid.Columns.Add(new C1BoundField { DataField = "Age" });
+            var directions = new System.Collections.Generic.List<C1SortDirection>();
+            grid.Sorting += (o, e) => directions.Add(e.SortDirection);
+            grid.DataBind();
+            grid.RaisePostBackEvent("Sort:1:Age");
+            grid.DataBind();
+            Assert.Equal("Dee", FirstCell(grid));
+            grid.RaisePostBackEvent("Sort:1:Age");
+            grid.DataBind();
+            Assert.Equal("Eve", FirstCell(grid));
+            Assert.Equal(new[] { C1SortDirection.Ascending, C1SortDirection.Descending }, directions.ToArray());
+        }
+
+        [Fact]
+        public void UploadParserWritesThePostedFilesToTemporaryFilesChunkByChunk()
+        {
+            var big = new byte[40000];
+            for (int i = 0; i < big.Length; i++) big[i] = (byte)('a' + i % 26);
+            var text = System.Text.Encoding.ASCII;
+            var body = new MemoryStream();
+            void Put(string s) { var b = text.GetBytes(s); body.Write(b, 0, b.Length); }
+            Put("--XyZ\r\nContent-Disposition: form-data; name=\"note\"\r\n\r\nnot a file\r\n");
+            Put("--XyZ\r\nContent-Disposition: form-data; name=\"f1\"; filename=\"C:\\docs\\big.txt\"\r\nContent-Type: text/plain\r\n\r\n");
+            body.Write(big, 0, big.Length);
+            Put("\r\n--XyZ\r\nContent-Disposition: form-data; name=\"f2\"; filename=\"small.csv\"\r\nContent-Type: text/csv\r\n\r\na,b\n--XyZ");
+            Put("\r\n--XyZ--\r\n");
+
+            var assembly = typeof(C1Upload).Assembly;
+            var sessionType = assembly.GetType("C1.Web.UI.Controls.C1Upload.UploadSession", true);
+            var session = System.Activator.CreateInstance(sessionType, true);
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            sessionType.GetField("Boundary", flags).SetValue(session, "--XyZ");
+            // Mono's HttpWorkerRequest never reports an entity body, so the upload module stops before its parser
+            // there: the parser is driven here as the module drives it, in 32 KB chunks
+            var parserType = assembly.GetType("C1.Web.UI.Controls.C1Upload.UploadParser", true);
+            var parser = System.Activator.CreateInstance(parserType, true);
+            byte[] all = body.ToArray();
+            sessionType.GetField("TotalBytes").SetValue(session, all.Length);
+            parserType.GetMethod("StartProcess", flags).Invoke(parser, new object[] { all.Length });
+            for (int start = 0; start < all.Length; start += 32768)
+            {
+                int n = System.Math.Min(32768, all.Length - start);
+                var chunk = new byte[32768];
+                System.Array.Copy(all, start, chunk, 0, n);
+                sessionType.GetField("ReceivedBytes").SetValue(session, start + n);
+                parserType.GetMethod("ProcessChunk", flags).Invoke(parser, new object[] { session, chunk, n });
+            }
+            parserType.GetMethod("FinishProcess", flags).Invoke(parser, new object[] { session });
+            var files = (System.Collections.ArrayList)sessionType.GetField("UploadedFiles", flags).GetValue(session);
+            Assert.Equal(2, files.Count);
+            var first = (C1FileInfo)files[0];
+            var second = (C1FileInfo)files[1];
+            try
+            {
+                Assert.Equal("big.txt", first.FileName);
+                Assert.Equal(".txt", first.Extension);
+                Assert.Equal("text/plain", first.ContentType);
+                Assert.Equal(big, File.ReadAllBytes(first.TempFileName));
+                Assert.Equal("small.csv", second.FileName);
+                // a boundary not led by CRLF is content
+                Assert.Equal("a,b\n--XyZ", File.ReadAllText(second.TempFileName));
+                Assert.Equal(1d, (double)sessionType.GetField("Progress", flags).GetValue(session));
+            }
+            finally
+            {
+                first.Delete();
+                second.Delete();
+            }
+        }
+
+        [Fact]
+        public void TabStripBindsItsTabsFromDataRendersThemInOneListAndTakesThePostedSelection()
+        {
+            var strip = new C1TabStrip { ID = "tabs", ClientIDMode = ClientIDMode.Static, DataSource = People().DefaultView, DataTextField = "Name", DataValueField = "Age" };
+            strip.DataBind();
+            Assert.Equal(5, strip.Tabs.Count);
+            Assert.Equal("31", strip.Tabs[0].Value);
+            string html = Render(strip);
+            Assert.Contains("<ul class=\"C1List\">", html);
+            Assert.True(html.IndexOf(">Ann<") < html.IndexOf(">Eve<"));
+            Assert.Contains("class=\"C1ListItem C1FirstItem\"", html);
+            Assert.Contains("class=\"C1ListItem C1LastItem\"", html);
+
+            int changes = 0;
+            strip.SelectionChanged += (o, e) => changes++;
+            strip.LoadPostData("tabs", new NameValueCollection { { "tabs_data", "{\"SelectedIndex\":2}" } });
+            Assert.Equal(2, strip.SelectedIndex);
+            Assert.Equal("Cid", strip.SelectedTab.Text);
+            Assert.Equal(1, changes);
+        }
+
+        [Fact]
+        public void CalendarRendersTheMonthOfItsDisplayDate()
+        {
+            var calendar = new C1Calendar { ID = "cal", ClientIDMode = ClientIDMode.Static, DisplayDate = new System.DateTime(2024, 2, 10) };
+            string html = Render(calendar);
+            Assert.Contains("<td id=\"GroupTitle\" class=\"GroupTitle\">February 2024</td>", html);
+            // the weeks start on Sunday: the first row begins with January's last days, the leap day is this month's
+            Assert.Contains("title=\"Sunday, January 28, 2024\" class=\"Day WeekEndDay OtherMonthDay\"", html);
+            Assert.Contains("title=\"Thursday, February 29, 2024\" class=\"Day\"", html);
+        }
+
+        [Fact]
+        public void NumericInputTakesThePostedValueHeldWithinItsRange()
+        {
+            var input = new C1NumericInput { ID = "num", ClientIDMode = ClientIDMode.Static, MinValue = 0, MaxValue = 100 };
+            var handler = (IPostBackDataHandler)(object)input;
+            Assert.True(handler.LoadPostData("num", new NameValueCollection { { "num_data", "{\"InternalValue\":42.5}" } }));
+            Assert.Equal(42.5, input.Value);
+            // the same value again is no change
+            Assert.False(handler.LoadPostData("num", new NameValueCollection { { "num_data", "{\"InternalValue\":42.5}" } }));
+            handler.LoadPostData("num", new NameValueCollection { { "num_data", "{\"InternalValue\":250}" } });
+            Assert.Equal(100, input.Value);
+            // the edit box shows the held value with the input's decimal places
+            Assert.Contains("<input type=\"text\" value=\"100.00\" name=\"num_C1TextBox\" id=\"num_C1TextBox\"", Render(input));
+        }
+
+        [Fact]
+        public void ComboBoxBindsItsItemsFromDataAndRendersThem()
+        {
+            var combo = new C1ComboBox { ID = "combo", ClientIDMode = ClientIDMode.Static, DataSource = People().DefaultView, DataTextField = "Name", DataValueField = "Age" };
+            combo.DataBind();
+            Assert.Equal(5, combo.Items.Count);
+            Assert.Equal("47", combo.Items[2].Value);
+            string html = Render(combo);
+            Assert.Contains("<ul class=\"C1cmbList\"", html);
+            Assert.True(html.IndexOf(">Ann</a></li>") < html.IndexOf(">Eve</a></li>"));
+            // the client gets the items in the control's data field
+            Assert.Contains("{&quot;Text&quot;: &quot;Cid&quot;, &quot;Value&quot;: &quot;47&quot;}", html);
+        }
+
+        [Fact]
+        public void WindowRendersItsHeadingWithCaptionButtonsItsContentAndStatusBar()
+        {
+            string html = Render(new C1Window { ID = "win" });
+            Assert.StartsWith("<div accesskey=\"\" id=\"win\" class=\"C1Window\" style=\"width:300px;height:150px;", html);
+            Assert.True(html.IndexOf("id=\"win_heading\"") < html.IndexOf("id=\"win_content\""));
+            Assert.Contains("id=\"win_captioncloser\" class=\"C1wListItem C1wLink C1wCloser C1wLastItem\"", html);
+            Assert.Contains("<div id=\"win_statusbar\" class=\"C1wStatusBar\">", html);
+        }
+
+        [Fact]
+        public void ExpanderWrapsItsHeaderAndContentAndHidesTheContentWhenCollapsed()
+        {
+            string open = Render(new C1Expander { ID = "ex" });
+            // each panel stands in its outer, inner and content elements; the content panel scrolls
+            Assert.Contains("<div id=\"ex_cnt\" class=\"C1eContentPanel C1Opened-C1eContentPanel C1FlowVerticalItem\" style=\"overflow:auto;", open);
+            Assert.Contains("<div class=\"C1eOuter\">", open);
+            Assert.DoesNotContain("display:none", open);
+            string closed = Render(new C1Expander { ID = "ex", Expanded = false });
+            Assert.Contains("display:none", closed);
+        }
+
+        [Fact]
+        public void MenuRendersItsItemsWithHiddenSubmenusAndRaisesItemClickForThePostedItem()
+        {
+            var menu = new C1Menu { ID = "menu" };
+            var file = new C1MenuItem("File");
+            file.Items.Add(new C1MenuItem("Open"));
+            file.Items.Add(new C1MenuItem("Save"));
+            menu.Items.Add(file);
+            menu.Items.Add(new C1MenuItem("Help") { NavigateUrl = "help.htm" });
+            string html = Render(menu);
+            Assert.StartsWith("<div id=\"menu\" class=\"C1Menu C1Menu-C1Horizontal\">", html);
+            Assert.Contains("<ul class=\"C1FlowHorizontal C1List\">", html);
+            // a submenu is one level down, drops down vertically and starts hidden
+            Assert.Contains("<div class=\"C1Level2 C1SubMenu C1SubMenu-C1Vertical\" style=\"display:none;\">", html);
+            Assert.True(html.IndexOf(">File<") < html.IndexOf(">Open<") && html.IndexOf(">Save<") < html.IndexOf(">Help<"));
+            Assert.Contains("<a class=\"C1Link C1Closed\" href=\"javascript:void(0);\"><span class=\"C1TextNode\">File</span></a>", html);
+            Assert.Contains("<a class=\"C1Link\" href=\"help.htm\">", html);
+
+            string clicked = null;
+            menu.ItemClick += (o, e) => clicked = ((C1MenuItem)e.Item).Text;
+            ((IPostBackEventHandler)(object)menu).RaisePostBackEvent("0:1");
+            Assert.Equal("Save", clicked);
+        }
+
+        [Fact]
+        public void MenuBindsItsItemsFromHierarchicalDataThroughItsBindings()
+        {
+            var xml = new XmlDataSource { ID = "xml", EnableCaching = false, Data = "<m><i t=\"File\"><i t=\"Open\" u=\"open.aspx\"/></i><i t=\"Help\"/></m>", XPath = "/m/i" };
+            var menu = new C1Menu { ID = "menu", DataSource = xml };
+            menu.DataBindings.Add(new C1MenuItemBinding { TextField = "t", NavigateUrlField = "u" });
+            menu.DataBind();
+            Assert.Equal(2, menu.Items.Count);
+            var file = (C1MenuItem)menu.Items[0];
+            Assert.Equal("File", file.Text);
+            Assert.Equal("Open", ((C1MenuItem)file.Items[0]).Text);
+            Assert.Equal("open.aspx", ((C1MenuItem)file.Items[0]).NavigateUrl);
+        }
+    }
+}
