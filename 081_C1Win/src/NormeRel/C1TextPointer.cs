@@ -9,7 +9,7 @@ using ILegacyMarkupPointer = C1.Win.NormeRel.Internal.HTML.IMarkupPointer;
 using Common = C1.Win.NormeRel.Internal.Common;
 using XhtmlCommon = C1.Win.Xhtml.Common;
 using C1.Win.Xhtml;
-using C1.Win.Xhtml.Const;
+using static C1.Win.Xhtml.Const;
 using C1.Win.NormeRel.Internal.HTML;
 
 namespace C1.Win.NormeRel
@@ -325,7 +325,7 @@ namespace C1.Win.NormeRel
 
             switch (moveUnitAction)
             {
-                case MoveUnit.Distance:
+                case MoveUnit.Character:
                     if (XmlNodeHelper.IsTextNode(_currentScope))
                     {
                         // Inside a text node the offset only moves within 0..Value.Length. Only at

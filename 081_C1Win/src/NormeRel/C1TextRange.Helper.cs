@@ -6,7 +6,6 @@ using System.Xml;
 
 using C1.Win.NormeRel.Internal.HTML;
 using C1.Win.NormeRel.Internal;
-using C1.Win.NormeRel.Modification;
 using C1.Win.Xhtml;
 using System.Xml.XPath;
 

@@ -18,6 +18,8 @@ using C1.Win.NormeRel.Internal.HTML;
 using C1.Win.Xhtml;
 using C1.Win.Util;
 using C1.Win.Localization;
+using Common = C1.Win.NormeRel.Internal.Common;
+using StringResources = C1.Win.NormeRel.Internal.StringResources;
 
 namespace C1.Win.NormeRel
 {

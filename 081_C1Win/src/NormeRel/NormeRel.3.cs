@@ -10,11 +10,13 @@ namespace C1.Win.NormeRel
     using C1.Win.NormeRel.Internal;
     using HTML = C1.Win.NormeRel.Internal.HTML;
     using Win.Xhtml;
-    using Win.Xhtml.CustomTagSupport;
+    using static Win.Xhtml.CustomTagSupport;
     using C1.Win.NormeRel.UICustomization;
     using HorizontalAlignment = C1.Win.NormeRel.UICustomization.HorizontalAlignment;
     using VerticalAlignment = C1.Win.NormeRel.UICustomization.VerticalAlignment;
     using XHTMLSchema = Win.Xhtml.XHTMLSchema;
+    using Common = C1.Win.NormeRel.Internal.Common;
+    using StringResources = C1.Win.NormeRel.Internal.StringResources;
 
     /// <summary>
     /// Represents an XHTML content editor in both design and source code modes.
@@ -286,7 +288,7 @@ namespace C1.Win.NormeRel
             return browser != null && Common.GetHTMLDataObject(
                 data,
                 this,
-                browser.IsTextOnlyBrowser ? HTMLDataObjectMode.Text : HTMLDataObjectMode.XHTML,
+                browser.IsTextOnlyBrowser ? HTMLDataObjectMode.Text : HTMLDataObjectMode.HTML,
                 out isImageFile) != null;
         }
 

@@ -11,10 +11,11 @@ namespace C1.Win.NormeRel
 	using C1.Win.NormeRel.Internal.HTML;
 	using C1.Win.NormeRel.UICustomization;
 	using C1.Win.Xhtml;
-	using C1.Win.Xhtml.Const;
+	using static C1.Win.Xhtml.Const;
 	using Common = C1.Win.NormeRel.Internal.Common;
 	using HorizontalAlignment = C1.Win.NormeRel.UICustomization.HorizontalAlignment;
 	using VerticalAlignment = C1.Win.NormeRel.UICustomization.VerticalAlignment;
+	using StringResources = C1.Win.NormeRel.Internal.StringResources;
 
 	public partial class NormeRel : UserControl, ISupportInitialize, INotifyPropertyChanged
 	{

@@ -12,6 +12,8 @@ using C1.Win.NormeRel.UICustomization;
 using C1.Win.Localization;
 using System.Xml;
 using C1.Win.NormeRel.Internal.HTML;
+using Common = C1.Win.NormeRel.Internal.Common;
+using Const = C1.Win.NormeRel.Internal.Const;
 
 namespace C1.Win.NormeRel
 {
@@ -30,7 +32,7 @@ namespace C1.Win.NormeRel
 			NormeRel _editor;
 			StringBuilder _clipboardData = new StringBuilder();
 			XmlDocument _xmlDocument = new XmlDocument();
-			XHTMLConverter _converterHtmlToXml = new XHTMLConverter( XHTMLValidationRules.SkipValidationChecks );
+			XHTMLConverter _converterHtmlToXml = new XHTMLConverter(0);
 			List<string> _customInlineTags = null;
 			List<string> _customBlockContainerTags = null;
 

@@ -14,13 +14,10 @@ using System.Windows.Forms.Design;
 using C1.Win.Localization;
 using C1.Win.NormeRel.Internal;
 using C1.Win.NormeRel.Internal.HTML;
-using C1.Win.NormeRel.Internal.IPersist;
 using C1.Win.NormeRel.Resources;
 using CM = C1.Win.NormeRel.Internal.HTML.MSHTML_COMMAND_IDS;
 using Const = C1.Win.Xhtml.Const;
 using DispId = C1.Win.NormeRel.Internal.HTML.DispId_Const;
-using HC = C1.Win.NormeRel.Internal.HTML.HTMLElementsNameConst;
-using HMC = C1.Win.NormeRel.Internal.Const.HtmlAttributesConst;
 using Resources = C1.Win.NormeRel.Resources.Resources;
 using XmlNodeHelper = C1.Win.Xhtml.XmlNodeHelper;
 

@@ -14,6 +14,7 @@ using C1.Win.NormeRel.UICustomization;
 using C1.Win.NormeRel.Internal.HTML;
 using C1.Win.Xhtml;
 using C1.Win.Localization;
+using StringResources = C1.Win.NormeRel.Internal.StringResources;
 
 namespace C1.Win.NormeRel
 {

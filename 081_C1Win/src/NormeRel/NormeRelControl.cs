@@ -12,6 +12,7 @@ using System.Xml;
 using System.Diagnostics.CodeAnalysis;
 using System.Security;
 using System.Security.Permissions;
+using Const = C1.Win.NormeRel.Internal.Const;
 
 namespace C1.Win.NormeRel
 {

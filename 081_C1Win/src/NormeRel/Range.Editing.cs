@@ -3122,7 +3122,7 @@ namespace C1.Win.NormeRel
 
 				// Encoding keeps characters such as < and & literal when the text is parsed as
 				// markup.
-				text = HttpUtility.HtmlEncode(text);
+				text = System.Web.HttpUtility.HtmlEncode(text);
 				transactionSucceeded = SetHtmlTextForRange(text, withTransaction);
 			}
 			finally

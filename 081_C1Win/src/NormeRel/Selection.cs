@@ -7,6 +7,7 @@ using C1.Win.NormeRel;
 using C1.Win.NormeRel.Internal;
 using C1.Win.NormeRel.UICustomization;
 using Xml = System.Xml;
+using StringResources = C1.Win.NormeRel.Internal.StringResources;
 
 namespace C1.Win.NormeRel
 {
@@ -289,7 +290,7 @@ namespace C1.Win.NormeRel
             get
             {
                 bool res = false;
-                if (Editor.Mode == EditorMode.WYSIWYG && this.Count == 1)
+                if (Editor.Mode == EditorMode.Design && this.Count == 1)
                 {
                     // The scope is walked from the innermost node outwards: an hr blocks anchors,
                     // and the first inline or paragraph element allows one.
@@ -1520,7 +1521,7 @@ namespace C1.Win.NormeRel
         /// </summary>
         public bool CanExecute(Action action)
         {
-            if (_editor.Mode != EditorMode.WYSIWYG)
+            if (_editor.Mode != EditorMode.Design)
             {
                 return false;
             }

@@ -8,7 +8,7 @@ using System.Xml;
 
 namespace C1.Win.Xhtml
 {
-	internal static class Common
+	internal class Common
 	{
 		/// <summary>
 		/// The non-breaking space that stands in empty paragraphs and cells.
@@ -143,6 +143,25 @@ namespace C1.Win.Xhtml
 			return !string.IsNullOrEmpty(id) &&
 				(id.StartsWith(Const.IDs.CommentMarkerPrefix, StringComparison.Ordinal) ||
 				 id.StartsWith(Const.IDs.CommentMarkerEndPrefix, StringComparison.Ordinal));
+		}
+
+		public static bool IsCommentStartMarkerElementID(string id)
+		{
+			return !string.IsNullOrEmpty(id) && id.StartsWith(Const.IDs.CommentMarkerPrefix, StringComparison.Ordinal);
+		}
+
+		public static bool IsCommentEndMarkerElementID(string id)
+		{
+			return !string.IsNullOrEmpty(id) && id.StartsWith(Const.IDs.CommentMarkerEndPrefix, StringComparison.Ordinal);
+		}
+
+		/// <summary>The local path of a file URI (a document's url); other URIs as they are.</summary>
+		public static string ConvertUriToPath(string uri)
+		{
+			Uri result;
+			if (!string.IsNullOrEmpty(uri) && Uri.TryCreate(uri, UriKind.Absolute, out result) && result.IsFile)
+				return result.LocalPath;
+			return uri;
 		}
 
 		/// <summary>

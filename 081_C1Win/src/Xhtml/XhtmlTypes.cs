@@ -15,6 +15,7 @@ namespace C1.Win.Xhtml
 		InverseTransitional,
 		Xhtml,
 		HTML,
+		HTML5,
 	}
 
 	/// <summary>

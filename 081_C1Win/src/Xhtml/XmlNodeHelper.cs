@@ -368,7 +368,7 @@ namespace C1.Win.Xhtml
 		/// </summary>
 		/// <param name="node"></param>
 		/// <returns></returns>
-		public static bool IsTextNode(XmlNode node)
+		public static bool IsTextNode(this XmlNode node)
 		{
 			return node != null
 				&& (node.NodeType == XmlNodeType.Text || node.NodeType == XmlNodeType.Whitespace 
@@ -380,7 +380,7 @@ namespace C1.Win.Xhtml
 		/// </summary>
 		/// <param name="node"></param>
 		/// <returns></returns>
-		public static bool IsSpecialVisibleElement(XmlNode node)
+		public static bool IsSpecialVisibleElement(this XmlNode node)
 		{
 			return node != null && (IsObjectTag(node.Name) || node.Name == "br");
 		}
@@ -556,7 +556,7 @@ namespace C1.Win.Xhtml
 		}
 
 
-		public static XmlNode GetNextXmlNode(XmlNode currentNode, XmlNode lastNode, bool iterateThroughChildNodes)
+		public static XmlNode GetNextXmlNode(this XmlNode currentNode, XmlNode lastNode, bool iterateThroughChildNodes)
 		{
 			return GetNextXmlNode(currentNode, lastNode, iterateThroughChildNodes, /*stepOnElementsOnly*/ false);
 		}
@@ -570,7 +570,7 @@ namespace C1.Win.Xhtml
         /// The iterateThroughChildNodes doesn't mean that all child node will be processed. This parameter just allow 'jumpping' 
         /// over child nodes.
         /// </remarks>
-		public static XmlNode GetNextXmlNode(XmlNode currentNode, XmlNode lastNode, bool iterateThroughChildNodes, bool elementsOnly)
+		public static XmlNode GetNextXmlNode(this XmlNode currentNode, XmlNode lastNode, bool iterateThroughChildNodes, bool elementsOnly)
 		{
 			XmlNode nextNode = null;
 			bool found = false;
@@ -618,7 +618,7 @@ namespace C1.Win.Xhtml
 		/// <remarks>
 		/// The iterateThroughChildNodes doesn't mean that all child node will be processed. This parameter just allow 'jumpping' over child nodes.
 		/// </remarks>
-		public static XmlNode GetPreviousXmlNode(XmlNode currentNode, XmlNode lastNode, bool iterateThroughChildNodes)
+		public static XmlNode GetPreviousXmlNode(this XmlNode currentNode, XmlNode lastNode, bool iterateThroughChildNodes)
 		{
 			XmlNode previousNode = null;
 
@@ -651,7 +651,7 @@ namespace C1.Win.Xhtml
 		/// It's necessary to call this method only for text, cdata and element nodes.
 		/// The indexing always starts from zero
 		/// </remarks>
-		public static long GetNodeIndex(XmlNode node)
+		public static long GetNodeIndex(this XmlNode node)
 		{
 			long result = 0;
 			XmlNode currentNode = node;
@@ -1248,7 +1248,7 @@ namespace C1.Win.Xhtml
 		/// </summary>
 		/// <param name="document"></param>
 		/// <returns></returns>
-		public static XmlElement GetBodyElement(XmlDocument document)
+		public static XmlElement GetBodyElement(this XmlDocument document)
 		{
 			return GetElementByName(document, "body");
 		}

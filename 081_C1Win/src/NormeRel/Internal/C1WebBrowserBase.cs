@@ -51,7 +51,7 @@ using IHTMLBodyElement = C1.Win.NormeRel.Internal.HTML.IHTMLBodyElement;
 using IHTMLEventObj = C1.Win.NormeRel.Internal.HTML.IHTMLEventObj;
 using IHTMLEventObj2 = C1.Win.NormeRel.Internal.HTML.IHTMLEventObj2;
 using IHTMLEditHost = C1.Win.NormeRel.Internal.HTML.IHTMLEditHost;
-using HTMLDataObjectMode = C1.Win.NormeRel.Internal.HTML.HTMLDataObjectMode;
+using HTMLDataObjectMode = C1.Win.NormeRel.Internal.HTMLDataObjectMode;
 using LoadHTMLMoniker = C1.Win.NormeRel.Internal.HTML.LoadHTMLMoniker;
 using ISegmentList = C1.Win.NormeRel.Internal.HTML.ISegmentList;
 using ISegmentListIterator = C1.Win.NormeRel.Internal.HTML.ISegmentListIterator;
@@ -1795,7 +1795,7 @@ namespace C1.Win.NormeRel.Internal
 			bool isExternalClibboardContent = false;
 			// The wrapped data object is kept for the whole drag. DragOver and Drop forward it
 			// instead of the caller's object.
-			this._savedDataObject = Common.GetHTMLDataObject(pDataObj, this._editor, this._isTextOnlyBrowser ? HTMLDataObjectMode.Text : HTMLDataObjectMode.Html, out isExternalClibboardContent);
+			this._savedDataObject = Common.GetHTMLDataObject(pDataObj, this._editor, this._isTextOnlyBrowser ? HTMLDataObjectMode.Text : HTMLDataObjectMode.HTML, out isExternalClibboardContent);
 
 			if (this._savedDataObject != null)
 			{
@@ -2169,7 +2169,7 @@ namespace C1.Win.NormeRel.Internal
 		{
 			// In design mode, selecting a comment or marker opens the comment editor. Returning
 			// false cancels the control selection.
-			if ((pEvtObj.SrcElement != null) && (this._editor.Mode == C1Xhtmleditor.EditingMode.Design)
+			if ((pEvtObj.SrcElement != null) && (this._editor.Mode == EditorMode.Design)
 				&& CommentSupport.IsCommentOrMarkerElement(pEvtObj.SrcElement))
 			{
 				this._editor.CommentSupport.Edit(pEvtObj.SrcElement);

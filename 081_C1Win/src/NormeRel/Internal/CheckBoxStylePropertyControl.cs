@@ -19,7 +19,7 @@ namespace C1.Win.NormeRel.Internal
 		private static char[] _valueSeparator = new char[] { ' ' };
 		private System.ComponentModel.IContainer components;
 		private InheritedStylePropertyStateBox _inheritedStylePropertyStateBox;
-		[Localization.EndUserLocalizeOptions(true)]
+		[C1.Win.Localization.EndUserLocalizeOptions(true)]
 		private CheckBox _checkBox;		
 		#endregion
 				

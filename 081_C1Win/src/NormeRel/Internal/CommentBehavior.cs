@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using C1.Win.NormeRel.Internal.HTML;
-using C1.Win.Xhtml.Const;
+using static C1.Win.Xhtml.Const;
 
 namespace C1.Win.NormeRel.Internal
 {

@@ -216,7 +216,7 @@ namespace C1.Win.NormeRel.Internal
 		/// <param name="xml">Xml representing the initial comment.</param>
 		public void Add(int start, int length, string xml)
 		{
-			if ((!Enabled) || (_editor.Mode != NormeRelMode.HTMLEditor))
+			if ((!Enabled) || (_editor.Mode != EditorMode.Design))
 				return;
 				
 			Activate();
@@ -231,7 +231,7 @@ namespace C1.Win.NormeRel.Internal
 		/// </summary>
 		public void Add()
 		{
-			if ((!Enabled) || (_editor.Mode != NormeRelMode.HTMLEditor))
+			if ((!Enabled) || (_editor.Mode != EditorMode.Design))
 				return;
 				
 			Activate();
@@ -245,7 +245,7 @@ namespace C1.Win.NormeRel.Internal
 		/// </summary>
 		public void Reply()
 		{
-			if ((!Enabled) || (_editor.Mode != NormeRelMode.HTMLEditor))
+			if ((!Enabled) || (_editor.Mode != EditorMode.Design))
 				return;
 
 			XmlElement comment = GetCurrentComment(false, true);
@@ -263,7 +263,7 @@ namespace C1.Win.NormeRel.Internal
 		/// </summary>
 		public void Edit()
 		{
-			if ((!Enabled) || (_editor.Mode != NormeRelMode.HTMLEditor))
+			if ((!Enabled) || (_editor.Mode != EditorMode.Design))
 				return;
 
 			XmlElement comment = GetCurrentComment(false, true);
@@ -278,7 +278,7 @@ namespace C1.Win.NormeRel.Internal
 		/// </summary>
 		public void Delete()
 		{
-			if ((!Enabled) || (_editor.Mode != NormeRelMode.HTMLEditor))
+			if ((!Enabled) || (_editor.Mode != EditorMode.Design))
 				return;
 
 			C1TextRange affectedText = null;
@@ -382,7 +382,7 @@ namespace C1.Win.NormeRel.Internal
 		/// </summary>
 		public void DeleteAll()
 		{
-			if ((!Enabled) || (_editor.Mode != NormeRelMode.HTMLEditor))
+			if ((!Enabled) || (_editor.Mode != EditorMode.Design))
 				return;
 				
 			bool existingTransaction = _editor.HasOpenTransaction();
@@ -536,7 +536,7 @@ namespace C1.Win.NormeRel.Internal
 		/// </summary>
 		public void Reply(IHTMLElement comment)
 		{
-			if (_editor.Mode != NormeRelMode.HTMLEditor)
+			if (_editor.Mode != EditorMode.Design)
 				return;
 				
 			Activate();
@@ -550,7 +550,7 @@ namespace C1.Win.NormeRel.Internal
 		/// </summary>
 		internal void Edit(IHTMLElement commentOrMarker)
 		{
-			if ((!Enabled) || (_editor.Mode != NormeRelMode.HTMLEditor))
+			if ((!Enabled) || (_editor.Mode != EditorMode.Design))
 				return;
 				
 			string id = commentOrMarker.id;
@@ -1261,7 +1261,7 @@ namespace C1.Win.NormeRel.Internal
 			commentToMove = null;
 			
 			// do not move when not in the HTML editor mode:
-			if (_editor.Mode != NormeRelMode.HTMLEditor || this.EnabledAndHasComments == false)
+			if (_editor.Mode != EditorMode.Design || this.EnabledAndHasComments == false)
 				return false;
 		
 			// get current comment element

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace C1.Win.NormeRel.Internal
 {
-  internal class Const
+  internal class Const : C1.Win.Xhtml.Const
   {
     #region Common Constants
 

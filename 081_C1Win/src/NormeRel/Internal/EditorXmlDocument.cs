@@ -357,7 +357,7 @@ namespace C1.Win.NormeRel.Internal
 					{
 						_locked = true;
 						bool invalid = false;
-						string newValue = Sgml.Entity.GetValidString(e.Node.Value, out invalid);
+						string newValue = C1.Win.Xhtml.Sgml.Entity.GetValidString(e.Node.Value, out invalid);
 						if (invalid)
 						{
 							// Setting Value fires NodeChanging again, which the lock makes this

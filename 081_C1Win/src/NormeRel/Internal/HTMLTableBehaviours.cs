@@ -4,6 +4,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using C1.Win.NormeRel.Internal.HTML;
 using System.Xml;
+using DispId = C1.Win.NormeRel.Internal.HTML.DispId_Const;
 
 namespace C1.Win.NormeRel.Internal
 {
@@ -967,7 +968,7 @@ namespace C1.Win.NormeRel.Internal
 
     private void OnSimpleSelectionChanged(object sender, EventArgs e)
     {
-      if (_editor.Mode == DesignMode.Design && !_keyboardTableSelection.IsActive)
+      if (_editor.Mode == EditorMode.Design && !_keyboardTableSelection.IsActive)
       {
         _tableSelectionVisualizer.ProcessSimpleSelectionChanged();
       }
@@ -1007,7 +1008,7 @@ namespace C1.Win.NormeRel.Internal
     }
     private void OnDocumentChanged(object sender, EventArgs e)
     {
-      if (_editor.Mode == DesignMode.Design && !_keyboardTableSelection.IsActive)
+      if (_editor.Mode == EditorMode.Design && !_keyboardTableSelection.IsActive)
       {
         _tableSelectionVisualizer.ProcessSimpleSelectionChanged();
       }

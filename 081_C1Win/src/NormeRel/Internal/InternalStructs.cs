@@ -3,6 +3,7 @@ namespace C1.Win.NormeRel.Internal
     using System; 
     using System.Windows.Forms;
     using C1.Win.NormeRel.Internal.HTML;
+    using IDropTarget = C1.Win.NormeRel.Internal.HTML.IDropTarget;
 
     /// <summary>
     /// Carries an MSHTML drop notification to handlers. Only PdwEffect and Canceled can be written,

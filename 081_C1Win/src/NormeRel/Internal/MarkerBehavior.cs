@@ -81,7 +81,7 @@ namespace C1.Win.NormeRel.Internal
             CalcOffset(elem, out left, out top);
             left += leftBounds;
             top += topBounds;
-            if (info.Placement == MarkerInfo.MarkerPlacement.Before || info.Placement == MarkerInfo.MarkerPlacement.BeforeAndAfter)
+            if (info.Placement == MarkerInfo.MarkerPlacement.Before || info.Placement == MarkerInfo.MarkerPlacement.Both)
             {
                 // The opening tag ends Margin pixels left of the element. Its drawn width is Width
                 // minus two margins, which leaves a gap on each side.
@@ -92,7 +92,7 @@ namespace C1.Win.NormeRel.Internal
                 RectangleF rectN = new RectangleF(rect.Left, rect.Top, rect.Width, rect.Height);
                 g.DrawString(info.OutputText(true, elem), info.TextFont, Brushes.Black, rectN);
             }
-            if (info.Placement == MarkerInfo.MarkerPlacement.After || info.Placement == MarkerInfo.MarkerPlacement.BeforeAndAfter)
+            if (info.Placement == MarkerInfo.MarkerPlacement.After || info.Placement == MarkerInfo.MarkerPlacement.Both)
             {
                 IHTMLDOMNode node = elem as IHTMLDOMNode;
                 // For a non-image element with no next sibling, the closing tag is moved left by

@@ -49,7 +49,7 @@ namespace C1.Win.NormeRel.Internal
 		{			
 			try
 			{
-				XHTMLConverter converter = new XHTMLConverter();
+				XHTMLConverter converter = new XHTMLConverter(0);
 				// Markup is run through the XHTML converter before it is put back, so the view
 				// reloads converted markup rather than the text passed in.
 				html = converter.Convert(html);
@@ -288,7 +288,7 @@ namespace C1.Win.NormeRel.Internal
 		{			
 			// The hot-key interceptor is registered on each loaded document before listeners hear
 			// of the load, so keys are handled from the first event.
-			Common.RegisterDesigner(_editor.Document, new SourceModeHotKeyInterceptor(_parent, _editor));
+			Common.RegisterDesigner(_editor.Document, new NormeRel.SourceModeHotKeyInterceptor(_parent, _editor));
 			OnDocumentLoaded(e);
 		}
 

@@ -961,7 +961,7 @@ namespace C1.Win.NormeRel.Internal
 			{
 				if (_node != null)
 					XmlNodeHelper.SetAttribute(_node, "align",
-						value != HorizontalAlignment.Normal ? value.ToString().ToLowerInvariant() : string.Empty);
+						value != HorizontalAlignment.Default ? value.ToString().ToLowerInvariant() : string.Empty);
 			}
 		}
 
@@ -977,7 +977,7 @@ namespace C1.Win.NormeRel.Internal
 			{
 				if (_node != null)
 					XmlNodeHelper.SetAttribute(_node, "valign",
-						value != VerticalAlignment.Normal ? value.ToString().ToLowerInvariant() : string.Empty);
+						value != VerticalAlignment.Default ? value.ToString().ToLowerInvariant() : string.Empty);
 			}
 		}
 

@@ -866,7 +866,7 @@ namespace C1.Win.NormeRel.Internal
 					}
 
 
-					range.ApplyFormatting(command);
+					range.ApplyFormatting(command, null, new Range.ApplyListBehaviour());
 
 					// Only a single range is merged, using the nearest list that holds its node.
 					if (range.Count == 1)

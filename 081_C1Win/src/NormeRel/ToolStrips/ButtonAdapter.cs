@@ -1202,7 +1202,7 @@ namespace C1.Win.NormeRel.ToolStrips
 		{
 			// Unchecking sets NotBulleted. The same value is used when a numbered list is
 			// unchecked.
-			editor.Selection.List.Type = value ? List.ListType.Bulleted : List.ListType.NotBulleted;
+			editor.Selection.List.Type = value ? List.ListType.Bulleted : List.ListType.None;
 		}
 
 		/// <summary>
@@ -1228,7 +1228,7 @@ namespace C1.Win.NormeRel.ToolStrips
 		{
 			// Unchecking a numbered list also sets NotBulleted, the same value the bulleted button
 			// uses.
-			editor.Selection.List.Type = value ? List.ListType.Numbered : List.ListType.NotBulleted;
+			editor.Selection.List.Type = value ? List.ListType.Numbered : List.ListType.None;
 		}
 
 		/// <summary>

@@ -7,6 +7,7 @@ using System.Xml;
 using C1.Win.NormeRel.Internal;
 using C1.Win.NormeRel.Resources;
 using C1.Win.Xhtml;
+using StringResources = C1.Win.NormeRel.Internal.StringResources;
 
 namespace C1.Win.NormeRel.ToolStrips
 {

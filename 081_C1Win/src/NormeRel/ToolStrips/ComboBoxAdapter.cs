@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-using C1.Win.NormeRel.Internal.Const;
+using static C1.Win.NormeRel.Internal.Const;
 using C1.Win.NormeRel.Resources;
 
 namespace C1.Win.NormeRel.ToolStrips
@@ -427,7 +427,7 @@ namespace C1.Win.NormeRel.ToolStrips
             {
                 // The existing font-family is cleared first so the new one does not stack on it.
                 // Choosing the default entry (compared ignoring case) just leaves it cleared.
-                editor.Selection.RemoveStyle(HTMLStyleAttributes.FontFamily);
+                editor.Selection.RemoveStyle(HTMLStyleAttributes.FontFamily, null);
                 if (String.Compare(value, Strings.ToolStrips.Style.DefaultFontFamily, true) != 0)
                     editor.Selection.ApplyStyle(HTMLStyleAttributes.FontFamily, value);
                 editor.CommitTransaction();
@@ -447,7 +447,7 @@ namespace C1.Win.NormeRel.ToolStrips
                 // The existing size is always cleared. A preset label maps to its style constant,
                 // any other non-empty text is applied as typed, and empty text only clears the
                 // size.
-                editor.Selection.RemoveStyle(HTMLStyleAttributes.FontSize);
+                editor.Selection.RemoveStyle(HTMLStyleAttributes.FontSize, null);
                 if (String.Compare(value, Strings.ToolStrips.Style.FontSize8pt, true) == 0)
                     editor.Selection.ApplyStyle(HTMLStyleAttributes.FontSize, HTMLStyleAttributeValue.Width8pt);
                 else if (String.Compare(value, Strings.ToolStrips.Style.FontSize10pt, true) == 0)

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.NormeRel.Internal;
-using C1.Win.NormeRel.Internal.Const;
+using static C1.Win.NormeRel.Internal.Const;
 using System.ComponentModel;
 
 namespace C1.Win.NormeRel.ToolStrips

@@ -6,10 +6,11 @@ using System.Reflection;
 using System.Windows.Forms;
 
 using C1.Win.NormeRel.Internal;
-using C1.Win.NormeRel.Internal.Const;
+using static C1.Win.NormeRel.Internal.Const;
 using C1.Win.Util;
 
 using SmartAssembly.Attributes;
+using Common = C1.Win.NormeRel.Internal.Common;
 
 namespace C1.Win.NormeRel.UICustomization
 {

@@ -5,6 +5,8 @@ using System.Xml;
 using C1.Win.NormeRel.Internal;
 using C1.Win.Util;
 using C1.Win.Xhtml;
+using Common = C1.Win.NormeRel.Internal.Common;
+using StringResources = C1.Win.NormeRel.Internal.StringResources;
 
 namespace C1.Win.NormeRel.UICustomization
 {

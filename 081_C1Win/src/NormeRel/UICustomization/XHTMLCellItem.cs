@@ -2,6 +2,8 @@ using System;
 using C1.Win.NormeRel.Internal;
 namespace C1.Win.NormeRel.UICustomization
 {
+	using Table = C1.Win.NormeRel.Internal.Table;
+
 	/// <summary>
 	/// Tag attributes common to every table cell item.
 	/// </summary>

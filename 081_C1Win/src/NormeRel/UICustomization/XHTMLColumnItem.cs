@@ -2,6 +2,8 @@ using System;
 using C1.Win.NormeRel.Internal;
 namespace C1.Win.NormeRel.UICustomization
 {
+	using Table = C1.Win.NormeRel.Internal.Table;
+
 	/// <summary>
 	/// Column dialog item; it may be opened on a cell and is then redirected to that cell's col
 	/// element.

@@ -7,6 +7,8 @@ using C1.Win.NormeRel.Internal;
 using C1.Win.Util;
 using C1.Win.Xhtml;
 using System.IO;
+using Common = C1.Win.NormeRel.Internal.Common;
+using StringResources = C1.Win.NormeRel.Internal.StringResources;
 
 namespace C1.Win.NormeRel.UICustomization
 {

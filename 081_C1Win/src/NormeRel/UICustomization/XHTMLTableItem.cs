@@ -4,6 +4,8 @@ using C1.Win.NormeRel.Internal;
 
 namespace C1.Win.NormeRel.UICustomization
 {
+	using Table = C1.Win.NormeRel.Internal.Table;
+
 	/// <summary>
 	/// Represents the attributes of the actual table tag
 	/// </summary>

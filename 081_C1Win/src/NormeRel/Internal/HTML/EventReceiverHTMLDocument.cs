@@ -173,7 +173,7 @@ namespace C1.Win.NormeRel.Internal.HTML
                 // returns anything other than S_OK, including when no connections are left.
                 int result = enumConnections.Next(1, connectData, fetched);
 
-                while (result == Const.S_OK)
+                while (result == Result.S_OK)
                 {
                     try
                     {

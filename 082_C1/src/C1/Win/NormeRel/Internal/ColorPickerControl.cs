@@ -72,7 +72,7 @@ namespace C1.Win.NormeRel.Internal
         }
 
         private Color _clr = Color.Transparent;
-        DialogsColorPickerForm _colorPickerForm = null;
+        ToolstripColorPickerForm _colorPickerForm = null;
 
         protected override void OnClick(EventArgs e)
         {
@@ -85,11 +85,11 @@ namespace C1.Win.NormeRel.Internal
             }
             else
             {
-                _colorPickerForm = new DialogsColorPickerForm();
+                _colorPickerForm = new ToolstripColorPickerForm();
                 _colorPickerForm.Color = _clr;
 
                 // Puts the picker under the combo box, shifted to stay inside the working area.
-                Rectangle rc = ComHelper.AdjustToWorkingArea(this.Parent.RectangleToScreen(this.Bounds), this.Parent.FindForm() as Form, _colorPickerForm.Width);
+                Rectangle rc = Common.GetCorrectedRectangle(this.Parent.RectangleToScreen(this.Bounds), this.Parent.FindForm() as Form, _colorPickerForm.Width);
                 _colorPickerForm.Location = new Point(rc.X, rc.Y + rc.Height);
                 _colorPickerForm.Width = rc.Width;
 

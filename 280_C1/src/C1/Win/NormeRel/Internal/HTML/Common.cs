@@ -2,6 +2,7 @@ namespace C1.Win.NormeRel.Internal.HTML
 {
     using System;
     using System.Drawing;
+    using System.Runtime.InteropServices.ComTypes;
 
     /// <summary>
     /// Sequential interop layout: the two 16-bit fields come before the array, so reordering fields
