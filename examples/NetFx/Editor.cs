@@ -6,10 +6,12 @@ using System.Text;
 namespace Examples
 {
     /// <summary>
-    /// The XHTML editor's document layer (C1.Win.NormeRel.4): an HTML document is loaded as XHTML through the
-    /// editor's converter, markup is repaired by its XHTML schema, and a document is saved as an XHTML file with its head, title and required attributes. The editor
-    /// control itself is not built yet (its MSHTML interop is in no part); the converter is internal and is
-    /// reached by name. "Editor [file.html]" converts the given file in place.
+    /// The XHTML editor (C1.Win.NormeRel.4): an HTML document is loaded as XHTML through the editor's converter,
+    /// checked against the editor's XHTML DTD by its validator, repaired by its XHTML schema, and saved as an XHTML
+    /// file with its head, title and required attributes. The editor control and its tool strips are started too:
+    /// the tool strips' licence check refuses, and the control's web-browser base finds no browser engine on Mono.
+    /// The document classes are internal and are reached by name. "Editor [file.html]" converts the given file in
+    /// place.
     /// </summary>
     static class Editor
     {
@@ -37,6 +39,23 @@ namespace Examples
             var checkArgs = new object[] { broken, false, true };
             var fixedNode = (System.Xml.XmlNode)schemaType.GetMethod("CheckText").Invoke(schema, checkArgs);
             Console.WriteLine("schema: " + broken + " -> " + fixedNode.InnerXml + " (corrected: " + checkArgs[1] + ")");
+
+            // the validator checks a loaded document against the XHTML DTD and names what breaks it, with the line
+            var mode = Enum.Parse(asm.GetType("C1.Win.Xhtml.ConvertExtraWhitespacesMode", true), "Remove");
+            var doc = new System.Xml.XmlDocument();
+            validator.GetType().GetMethod("LoadXmlDocument", new[] { typeof(System.Xml.XmlDocument), typeof(string), typeof(bool), typeof(bool), mode.GetType() })
+                .Invoke(validator, new object[] { doc, "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>t</title></head><body><p>valid</p></body></html>", true, true, mode });
+            var validateArgs = new object[] { "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>t</title></head><body>\n<li>loose</li></body></html>", null };
+            bool valid = (bool)validator.GetType().GetMethod("Validate", any | BindingFlags.Instance).Invoke(validator, validateArgs);
+            Console.WriteLine("valid: " + valid);
+            foreach (object error in (System.Collections.IEnumerable)validateArgs[1])
+                Console.WriteLine("  line " + error.GetType().GetField("Line").GetValue(error) + ": " + error.GetType().GetField("Message").GetValue(error));
+
+            foreach (Func<object> start in new Func<object>[] { () => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripMain(), () => new C1.Win.NormeRel.NormeRel() })
+            {
+                try { start(); }
+                catch (Exception e) { Console.WriteLine("start: " + e.GetType().Name + ": " + e.Message + (e.InnerException != null ? " (" + e.InnerException.Message + ")" : "")); }
+            }
 
             string file = args.Length > 0 ? args[0] : Path.Combine(Path.GetTempPath(), "editor-example.html");
             if (args.Length == 0)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Linq.Expressions;
 using System.Reflection;
 using System.Text;
@@ -8,11 +9,14 @@ using Xunit;
 
 namespace NetFx.Tests
 {
-    // The editor control itself is not built yet (its MSHTML interop is in no part); what runs of C1.Win.NormeRel.4
-    // is the XHTML layer the editor loads and saves documents through: the HTML to XHTML converter over the SGML
-    // reader, the file conversion with its head/body/title fix-up, the encoder that writes characters a code page
-    // lacks as numeric references, and the XHTML schema that repairs the structure of the markup the formatting,
-    // list and table commands produce. Its classes are internal, so they are reached by name.
+    // The editor control, its tool strips and dialogs are built; the control and the tool strips check their licence
+    // in their constructors, and with no licence to be had they refuse, so their own jobs are tested behind that
+    // refusal. What runs of C1.Win.NormeRel.4 is the XHTML layer the editor loads and saves documents through: the
+    // HTML to XHTML converter over the SGML reader, the validator with its XHTML DTDs, the file conversion with its
+    // head/body/title fix-up, the encoder that writes characters a code page lacks as numeric references, the XHTML
+    // schema that repairs the structure of the markup the formatting, list and table commands produce, and the
+    // helpers of saving (file name checks, media URIs) and formatting (CSS value lists). Its classes are internal,
+    // so they are reached by name.
     public class NormeRelXhtmlTests
     {
         static readonly Assembly Asm = Assembly.Load("C1.Win.NormeRel.4");
@@ -196,6 +200,130 @@ namespace NetFx.Tests
             Assert.Equal("2in", ParseLength("2IN"));
             Assert.Equal("7px", ParseLength("7"));
             Assert.Equal("invalid:0%", ParseLength("wide"));
+        }
+
+        [Fact]
+        public void TheToolStripsRefuseToStartWithoutALicence()
+        {
+            Assert.Throws<System.ComponentModel.LicenseException>(() => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripMain());
+            Assert.Throws<System.ComponentModel.LicenseException>(() => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripTable());
+        }
+
+        static object NewValidator(out Type type)
+        {
+            type = Asm.GetType("C1.Win.Xhtml.XmlValidator", true);
+            return Activator.CreateInstance(type, new object[] { "" });
+        }
+
+        static System.Collections.IList Validate(string xml, out bool valid)
+        {
+            // the editor validates a document it has loaded, so the validator has written its DTD
+            var validator = NewValidator(out Type type);
+            type.GetMethod("GetSchemaElement").Invoke(validator, new object[] { "p" });
+            var args = new object[] { xml, null };
+            valid = (bool)type.GetMethod("Validate", Any).Invoke(validator, args);
+            return (System.Collections.IList)args[1];
+        }
+
+        const string Head = "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>t</title></head><body>";
+
+        [Fact]
+        public void TheValidatorChecksADocumentAgainstTheXhtmlDtd()
+        {
+            var errors = Validate(Head + "<p>a&nbsp;<b>b</b></p><table><tr><td>1</td></tr></table></body></html>", out bool valid);
+            Assert.True(valid);
+            Assert.Empty(errors);
+
+            // a list item outside a list and an unknown element break the DTD: each is reported with its line
+            errors = Validate(Head + "<p>x</p>\n<li>loose</li><blink>y</blink></body></html>", out valid);
+            Assert.False(valid);
+            Assert.NotEmpty(errors);
+            var line = errors[0].GetType().GetField("Line", Any);
+            Assert.Contains(errors.Cast<object>(), e => (int)line.GetValue(e) == 2);
+        }
+
+        [Fact]
+        public void LoadingWithAutofixRepairsWhatTheDtdRejects()
+        {
+            var validator = NewValidator(out Type type);
+            var doc = new XmlDocument();
+            var mode = Enum.Parse(Asm.GetType("C1.Win.Xhtml.ConvertExtraWhitespacesMode", true), "Remove");
+            var load = type.GetMethod("LoadXmlDocument", new[] { typeof(XmlDocument), typeof(string), typeof(bool), typeof(bool), mode.GetType() });
+            string broken = Head + "<p>one<div>two</div></p><table><td>cell</td></table></body></html>";
+
+            Assert.False((bool)load.Invoke(validator, new object[] { doc, broken, false, true, mode }));
+            Assert.True((bool)load.Invoke(validator, new object[] { doc = new XmlDocument(), broken, true, true, mode }));
+            var ns = new XmlNamespaceManager(doc.NameTable);
+            ns.AddNamespace("h", "http://www.w3.org/1999/xhtml");
+            Assert.Null(doc.SelectSingleNode("//h:p/h:div", ns));
+            Assert.NotNull(doc.SelectSingleNode("//h:table/h:tbody/h:tr/h:td", ns));
+            Assert.Empty(Validate(doc.OuterXml, out bool valid));
+            Assert.True(valid);
+        }
+
+        static bool FileNameIsAccepted(string name, out Exception error)
+        {
+            var args = new object[] { name, null };
+            bool ok = (bool)Asm.GetType("C1.Win.NormeRel.Internal.IO", true).GetMethod("IsWellFormedFileName", Any, null,
+                new[] { typeof(string), typeof(Exception).MakeByRefType() }, null).Invoke(null, args);
+            error = (Exception)args[1];
+            return ok;
+        }
+
+        [Fact]
+        public void ASaveFileNameIsCheckedBeforeTheDocumentIsWritten()
+        {
+            Assert.True(FileNameIsAccepted("page.htm", out Exception error));
+            Assert.Null(error);
+            Assert.False(FileNameIsAccepted("CON.htm", out error));
+            Assert.Equal("FileNameIsDeviceException", error.GetType().Name);
+            Assert.False(FileNameIsAccepted("pages" + Path.DirectorySeparatorChar + "a.htm", out error));
+            Assert.Equal("FileNameContainsDirectoryException", error.GetType().Name);
+        }
+
+        [Fact]
+        public void MediaOfTheDocumentIsReferencedRelativeToItsFolder()
+        {
+            var works = Asm.GetType("C1.Win.NormeRel.Internal.FileWorks", true);
+            string dir = Path.Combine(Path.GetTempPath(), "normerel doc");
+            string image = Path.Combine(dir, "img", "a b.png");
+            Assert.Equal("img/a%20b.png", works.GetMethod("GetUriFromPath", new[] { typeof(string), typeof(string) }).Invoke(null, new object[] { dir, image }));
+            Assert.Equal(image, works.GetMethod("GetPathFromUri").Invoke(null, new object[] { Path.Combine(dir, "page.htm"), "img/a%20b.png" }));
+            Assert.Null(works.GetMethod("GetPathFromUri").Invoke(null, new object[] { Path.Combine(dir, "page.htm"), "http://example.org/a.png" }));
+            Assert.True((bool)works.GetMethod("IsPathWithinPath").Invoke(null, new object[] { image, dir }));
+            Assert.False((bool)works.GetMethod("IsPathWithinPath").Invoke(null, new object[] { Path.GetTempPath(), dir }));
+        }
+
+        static string EditProperty(string method, string property, string value)
+        {
+            var args = new object[] { property, value };
+            Asm.GetType("C1.Win.NormeRel.Internal.Common", true).GetMethod(method, Any).Invoke(null, args);
+            return (string)args[0];
+        }
+
+        [Fact]
+        public void TextDecorationValuesAreAddedAndRemovedOneByOne()
+        {
+            // the underline and strikethrough buttons keep the other's value in text-decoration
+            Assert.Equal("underline", EditProperty("AddValueToProperty", "none", "underline"));
+            Assert.Equal("underline line-through", EditProperty("AddValueToProperty", "underline", "line-through"));
+            Assert.Equal("underline", EditProperty("AddValueToProperty", "underline", "underline"));
+            Assert.Equal("line-through", EditProperty("RemoveValueFromProperty", "underline line-through", "underline"));
+            Assert.Null(EditProperty("RemoveValueFromProperty", "underline", "underline"));
+        }
+
+        [Fact]
+        public void TheFileFormatAndXhtmlTypeFollowTheFileAndItsDoctype()
+        {
+            var common = Asm.GetType("C1.Win.NormeRel.Internal.Common", true);
+            Assert.Equal("RTF", common.GetMethod("GetDocumentFormat", Any).Invoke(null, new object[] { "letter.RTF" }).ToString());
+            Assert.Equal("XHTML", common.GetMethod("GetDocumentFormat", Any).Invoke(null, new object[] { "page.html" }).ToString());
+            var xhtmlType = Asm.GetType("C1.Win.Xhtml.XhtmlType", true);
+            var detect = common.GetMethod("DetectXhtmlType", Any);
+            object strict = Enum.Parse(xhtmlType, "Strict");
+            Assert.Equal("Transitional", detect.Invoke(null, new object[] {
+                "<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Transitional//EN\" \"x.dtd\"><html/>", strict }).ToString());
+            Assert.Equal("Strict", detect.Invoke(null, new object[] { "<html/>", strict }).ToString());
         }
     }
 }

@@ -35,11 +35,12 @@ namespace C1.Win.NormeRel.Internal
 		{
 			if (string.IsNullOrEmpty(uri))
 				return null;
-			string folder = Common.AddBackSlashIfNeeded(Path.GetDirectoryName(Path.GetFullPath(documentFileName)));
-			Uri result;
-			if (!Uri.TryCreate(new Uri(folder), uri, out result) || !result.IsFile)
-				return null;
-			return result.LocalPath;
+			Uri absolute;
+			if (Uri.TryCreate(uri, UriKind.Absolute, out absolute))
+				return absolute.IsFile ? absolute.LocalPath : null;
+			string folder = Path.GetDirectoryName(Path.GetFullPath(documentFileName));
+			string relative = Uri.UnescapeDataString(uri).Replace('/', Path.DirectorySeparatorChar);
+			return Path.GetFullPath(Path.Combine(folder, relative));
 		}
 
 		/// <summary>Whether the text is an absolute URI of the web (http, https or ftp).</summary>
