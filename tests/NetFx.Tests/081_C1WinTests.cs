@@ -325,5 +325,26 @@ namespace NetFx.Tests
                 "<!DOCTYPE html PUBLIC \"-//W3C//DTD XHTML 1.0 Transitional//EN\" \"x.dtd\"><html/>", strict }).ToString());
             Assert.Equal("Strict", detect.Invoke(null, new object[] { "<html/>", strict }).ToString());
         }
+
+        [Fact]
+        public void TheTableDialogReadsTheTableAndTellsWhenItsPropertiesChange()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<html xmlns=\"http://www.w3.org/1999/xhtml\"><body><table border=\"2\" cellpadding=\"3\" width=\"50%\">" +
+                "<caption>Prices</caption><tbody><tr><td>a</td><td>b</td><td>c</td></tr><tr><td colspan=\"3\">d</td></tr></tbody></table></body></html>");
+            var itemType = typeof(C1.Win.NormeRel.UICustomization.XHTMLTableItem);
+            var item = (C1.Win.NormeRel.UICustomization.XHTMLTableItem)Activator.CreateInstance(itemType, Any, null, new object[] { null }, null);
+            itemType.GetMethod("LoadXml", Any).Invoke(item, new object[] { doc.GetElementsByTagName("table")[0] });
+
+            Assert.Equal(2, item.RowCount);
+            Assert.Equal(3, item.ColumnCount);
+            Assert.Equal(2, item.Border);
+            Assert.Equal(3, item.CellPadding);
+            Assert.Equal("Prices", item.Caption);
+            var changed = itemType.GetProperty("DataChanged", Any);
+            Assert.False((bool)changed.GetValue(item));
+            item.RowCount = 4;
+            Assert.True((bool)changed.GetValue(item));
+        }
     }
 }
