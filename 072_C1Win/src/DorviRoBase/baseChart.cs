@@ -1222,19 +1222,19 @@ namespace C1.Win.DorviRoBase
 			// Hit testing runs from the chart area through the legend, footer and header, and the
 			// first nonzero result wins. A point inside the control that hits no element returns
 			// 1, and a point outside returns 0.
-			int rv = m_chartarea.IsOnHitTest(x, y);
+			int rv = m_chartarea.getRegionCode(x, y);
 
 			if (rv == 0)
 			{
-				rv = chartLegend.IsOnHitTest(x, y);
+				rv = chartLegend.getRegionCode(x, y);
 
 				if (rv == 0)
 				{
-					rv = m_footer.IsOnHitTest(x, y);
+					rv = m_footer.getRegionCode(x, y);
 
 					if (rv == 0)
 					{
-						rv = m_header.IsOnHitTest(x, y);
+						rv = m_header.getRegionCode(x, y);
 
 						// The bounds test is inclusive, so x == Width and y == Height still count
 						// as inside.
@@ -1612,7 +1612,7 @@ namespace C1.Win.DorviRoBase
 					// Bounds are the element rectangle converted to screen coordinates, and empty
 					// while the element is hidden.
 					if (m_rect != null && m_rect.Visible && m_chart != null)
-						return m_chart.RectangleToScreen(m_rect.m_rect);
+						return m_chart.RectangleToScreen(m_rect._rect);
 					return Rectangle.Empty;
 				}
 			}//Bounds

@@ -31,7 +31,7 @@ namespace C1.Win.DorviRoBase
 			
 			m_compass=CompassEnum.West;		// default
 			m_visible=true;
-            regionCode = 5;
+            RegionCode = 5;
             if (m_ChartStyle != null)
             {
                 m_ChartStyle.setAsDefaultStyle();

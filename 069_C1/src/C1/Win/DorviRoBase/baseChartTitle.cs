@@ -139,11 +139,11 @@ namespace C1.Win.DorviRoBase
 				if (dy <= 0)
 				{
 					// automatic size; calculate 
-					RtfRenderer.SetRtf(_rtf);
+					RtfRenderer.Rtf = _rtf;
 					// Adds whatever the base reports for null text on top of the measured RTF
 					// height.
 					SizeF sze = base.GetContentSize(g, rsz, null);
-					dy = RtfRenderer.MeasureTextHeight(g, dx) + (int)sze.Height;
+					dy = RtfRenderer.MeasureHeight(g, dx) + (int)sze.Height;
 					int height = rsz.Height;
 					// limit height of chart title in N and S positions to chart height/3!
 					if (Compass == CompassEnum.North || Compass == CompassEnum.South)
@@ -178,11 +178,11 @@ namespace C1.Win.DorviRoBase
 					return;
 
 				m_ChartStyle.Draw(g, r1, null, null);
-				RtfRenderer.SetRtf(_rtf);
-				RtfRenderer.SetBackColor(m_ChartStyle.BackColor);
+				RtfRenderer.Rtf = _rtf;
+				RtfRenderer.BackgroundColor = m_ChartStyle.BackColor;
 				Rectangle r2 = _innerRect;
-				RtfRenderer.DrawRtfMetafile(g, r2.X, r2.Y, r2.Width, r2.Height);
-				RtfRenderer.ResetFormatRange();
+				RtfRenderer.DrawMetafile(g, r2.X, r2.Y, r2.Width, r2.Height);
+				RtfRenderer.ClearFormatCache();
 			}
 			else
 			{

@@ -52,6 +52,21 @@ namespace C1.Win.DorviRoBase
 		internal Margin MarginInsets = new Margin(); // object to represent margin (top, right, etc. margins)
 
 		internal string TooltipValue = "";	// tooltip text of the element
+		internal int m_zOrder;	// drawing order the chart gives its header and footer
+		internal int m_hAlign;	// horizontal alignment code the legend starts with
+
+		// right edge of the chart control that holds this element (no limit while it has none)
+		internal int ChartRight
+		{
+			get
+			{
+				iChartRect cr = m_owner;
+				while (cr is baseChartRect)
+					cr = ((baseChartRect)cr).m_owner;
+				baseChart chart = cr as baseChart;
+				return chart != null ? chart.ClientSize.Width : int.MaxValue;
+			}
+		}
 
 		[DefaultValue("")]
 		public string TooltipText
@@ -173,7 +188,7 @@ namespace C1.Win.DorviRoBase
 		internal virtual void replaceContext(baseChartStyle styleInNewContext)
 		{
 			// replace context also needs to transfer values since the two objects may be sitting in different style contexts (e.g. client contexts)
-			m_ChartStyle.b( styleInNewContext.utilStyle() );
+			m_ChartStyle.RebindStyle( styleInNewContext.utilStyle() );
 		}
 		#endregion
 
@@ -428,9 +443,9 @@ namespace C1.Win.DorviRoBase
 			if (cr != null)
 			{
 				baseChart owner = (baseChart)cr;
-				// Repositions only for non-web charts, when f is set or the control is sited. Any
+				// Repositions only for non-web charts whose control is sited. Any
 				// exception is swallowed, and the Graphics object is always disposed.
-				if (!owner.m_isWeb && (owner.f || owner.Site != null)) 
+				if (!owner.m_isWeb && owner.Site != null) 
 					// perform method ONLY in DESIGNER mode (return without doing anything)
 				{
 					// force the other properties to auto-position

@@ -1,0 +1,20 @@
+// Written from its callers (the 2D chart's members carry [Localized("description")]): the description attribute
+// whose text is looked up in the localization tables, as LocalizedDescriptionAttribute does.
+namespace C1.Util.Localization
+{
+	using System;
+
+	/// <summary>
+	/// Internal, do not use.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.All)]
+	internal class LocalizedAttribute : LocalizedDescriptionAttribute
+	{
+		/// <summary>
+		/// Internal, do not use.
+		/// </summary>
+		public LocalizedAttribute(string description) : base(description)
+		{
+		}
+	}
+}
