@@ -1617,7 +1617,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		return m_Id;
 	}
 
-	public override string GetDisplayName()
+	public virtual string GetDisplayName()
 	{
 		return string.Concat("Axis", m_Id);
 	}

@@ -9,7 +9,7 @@ using C1.Win.DorviRo;
 /// Caches the pie slices of a grid of pies, one pie per point laid out in rows and columns, with
 /// one slice per series in each pie.
 /// </summary>
-internal class PiePlotCache : PlotCacheBase
+internal class PiePlotCache : PlotCacheBase, C1.Win.DorviRo.iPlotCache
 {
 	private RectangleF bounds = RectangleF.Empty;
 	private int rowCount;

@@ -148,12 +148,9 @@ internal abstract class PlotCacheBase : C1.Win.DorviRo.iPlotCache
 		return cds.Display == SeriesDisplayEnum.Show || cds.Display == SeriesDisplayEnum.ExcludeHoles;
 	}
 
-	virtual protected bool HasPendingEntries
+	virtual protected bool HasPendingEntries()
 	{
-		get
-		{
-			return this.PendingEntries != null;
-		}
+		return this.PendingEntries != null;
 	}
 
 	public virtual PointD GetCoordinate(int nSeries, int nPoint)

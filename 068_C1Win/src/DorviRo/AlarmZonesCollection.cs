@@ -99,7 +99,7 @@ namespace C1.Win.DorviRo
 
 #region Private fields...
 		
-		private ChartLayer m_chartGroup = null;
+		private ChartPanel m_chartGroup = null;
 
 #endregion
 
@@ -111,7 +111,7 @@ namespace C1.Win.DorviRo
 			m_chartGroup = null;
 		}
 		
-		internal AlarmZonesCollection(ChartLayer cg)
+		internal AlarmZonesCollection(ChartPanel cg)
 		{
 			m_chartGroup = cg;
 		}
@@ -130,7 +130,7 @@ namespace C1.Win.DorviRo
 			}
 		}
 
-		internal ChartLayer _parent
+		internal ChartPanel _parent
 		{
 			get
 			{

@@ -46,9 +46,9 @@ namespace C1.Win.DorviRo
 	] 
 	public class AxesCollection : ReadOnlyCollectionBase
 	{
-		private ChartArea3D chartArea = null;
+		private ChartAreaWithAxes chartArea = null;
 
-		internal AxesCollection( ChartArea3D chartArea )
+		internal AxesCollection( ChartAreaWithAxes chartArea )
 		{
 			this.chartArea = chartArea;
 			Area area = Area.a( this.chartArea );

@@ -246,12 +246,12 @@ namespace C1.Win.DorviRo
 		{
 			if (_chart != null)
 			{
-				// This detaches graphics from all three axes of the 3D area. It does nothing when
+				// This detaches graphics from all three axes of the area. It does nothing when
 				// the group is not attached to a chart.
-				ChartArea3D area = _chart.ChartArea._area;
-				area.GetXAxis().SetGraphics(null);
-				area.GetYAxis().SetGraphics(null);
-				area.GetZAxis().SetGraphics(null);
+				ChartAreaWithAxes area = _chart.ChartArea.NativeArea;
+				area.GetAxisX().SetGraphics(null);
+				area.GetAxisY().SetGraphics(null);
+				area.GetAxisY2().SetGraphics(null);
 			}
 		}
 		#endregion

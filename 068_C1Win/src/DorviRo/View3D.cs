@@ -100,8 +100,8 @@ namespace C1.Win.DorviRo
 		private float m_RelLightnessF = 0.3f;	//coefficient of dependancy of Light color from Base color
 		private float m_RelLightnessD = 0.1f;	//coefficient of dependancy of Dark color from Base color
 		private ShadingEnum m_Shading = ShadingEnum.ColorDark;
-		internal ChartLayer host = null;
-		internal View3D(ChartLayer ch)
+		internal ChartPanel host = null;
+		internal View3D(ChartPanel ch)
 		{
 			host = ch;
 		}

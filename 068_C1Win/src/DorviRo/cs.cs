@@ -942,7 +942,7 @@ namespace C1.Win.DorviRo {
     }
 
     internal class FunctionsCollectionEditor : C1.Win.DorviRoBase.c1CollectionEditor {
-        protected override System.Type[] CreateNewTypes()
+        protected override System.Type[] CreateNewItemTypes()
         {
             System.Type[] arr = new System.Type[2];
             arr[0] = typeof(YFunction);

@@ -18,3 +18,23 @@ namespace C1.Util.Localization
 		}
 	}
 }
+
+namespace C1.Win.Localization
+{
+	using System;
+
+	/// <summary>
+	/// Internal, do not use. The same attribute, under the name that the chart's classes in C1.Win.DorviRo reach as
+	/// Localization.Localized.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.All)]
+	internal class LocalizedAttribute : C1.Util.Localization.LocalizedAttribute
+	{
+		/// <summary>
+		/// Internal, do not use.
+		/// </summary>
+		public LocalizedAttribute(string description) : base(description)
+		{
+		}
+	}
+}

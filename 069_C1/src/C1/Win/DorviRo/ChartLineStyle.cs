@@ -8,8 +8,6 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 
-using System.Drawing.Design.C1DesignUITypeEditors;
-using C1.Win.DorviRoBase.UITypEditors;
 using C1.Win.DorviRoBase;
 using C1.Win.DorviRo;
 

@@ -6,9 +6,7 @@ using System.Xml.Serialization;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
 using System.Drawing.Design;
-using System.Drawing.Design.C1DesignUITypeEditors;
 using C1.Win.DorviRoBase;
-using C1.Win.DorviRoBase.UITypEditors;
 using C1.Win.DorviRo;
 
 namespace C1.Win.DorviRo

@@ -9,7 +9,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.ComponentModel.Design.Serialization;
-using System.Drawing.Design.C1DesignUITypeEditors;
 
 
 namespace C1.Win.DorviRo

@@ -1,0 +1,301 @@
+// Written from its callers: the 2D chart control DorviRo, which no part holds. Its pieces stand in the parts (the
+// chart area ChartAreaWithAxes with its plot area and axes, the legend LegendBase, the chart groups, the labels and
+// the public wrappers Area, Legend, Title and Style); this class creates them on the chart base (baseChart) as the
+// 3D chart's control does and hands them out, with the members the other classes call on it.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+
+using C1.Win.DorviRoBase;
+
+namespace C1.Win.DorviRo
+{
+	/// <summary>
+	/// Two-dimensional chart control.
+	/// </summary>
+	[
+	ToolboxItem(true),
+	LicenseProvider(typeof(C1.Util.Licensing.ProviderInfo))
+	]
+	public class DorviRo : baseChart
+	{
+		private Style m_Style;
+		private Style m_AreaStyle;
+		private Style m_HeaderStyle;
+		private Style m_FooterStyle;
+		private Style m_LegendStyle;
+		private Title header;
+		private Title footer;
+		private Legend legend;
+		private Area area;
+		private ChartGroups m_groups;
+		private ChartLabels m_labels;
+		private Interaction m_interaction;
+		private ChartToolTip m_toolTip;
+		private object m_dataSource;
+
+		internal LicenseGuard runtimeSupport = null;
+		private Assembly m_callingAsm = Assembly.GetCallingAssembly();
+		private bool _designer = false;
+
+		/// <summary>
+		/// Creates a chart; its licence is checked unless this assembly creates it.
+		/// </summary>
+		public DorviRo()
+		{
+			if (!Assembly.GetCallingAssembly().Equals(Assembly.GetExecutingAssembly()))
+			{
+				runtimeSupport = new LicenseGuard();
+				runtimeSupport.ValidateLicense(typeof(DorviRo), this);
+			}
+			else
+			{
+				runtimeSupport = new LicenseGuard(false);
+			}
+			Init();
+		}
+
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		protected DorviRo(string info)
+			: base(info)
+		{
+			runtimeSupport = new LicenseGuard(info);
+			runtimeSupport.ValidateLicense(typeof(DorviRo), this);
+			Init();
+		}
+
+		private void Init()
+		{
+			m_groups = new ChartGroups(this);
+			ChartAreaWithAxes chartArea = new ChartAreaWithAxes(m_areaStyle, this);
+			m_chartarea = chartArea;
+			chartLegend = new LegendBase(m_legendStyle, this);
+			m_labels = new ChartLabels(this);
+			m_interaction = new Interaction(chartArea);
+
+			m_Style = new Style(m_ctrlStyle);
+			m_AreaStyle = new Style(m_areaStyle);
+			m_HeaderStyle = new Style(m_headerStyle);
+			m_FooterStyle = new Style(m_footerStyle);
+			m_LegendStyle = new Style(m_legendStyle);
+
+			header = new Title(base.Header);
+			footer = new Title(base.Footer);
+			legend = new Legend((LegendBase)chartLegend);
+			area = Area.FromNativeArea(chartArea);
+		}
+
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public override string GetRuntimeSupportInfo()
+		{
+			return runtimeSupport.GetRuntimeInfo();
+		}
+
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public override Assembly GetCallingAssembly()
+		{
+			return m_callingAsm;
+		}
+
+		internal baseStyleContext StyleContext
+		{
+			get { return m_styles; }
+		}
+
+		internal ChartAreaWithAxes _chartarea
+		{
+			get { return (ChartAreaWithAxes)m_chartarea; }
+		}
+
+		internal bool IsDesignOrWizardActive
+		{
+			get { return DesignMode || _designer; }
+		}
+
+		/// <summary>
+		/// Gets the chart area: the plot area, the axes and their style.
+		/// </summary>
+		[Localization.Localized("Gets the ChartArea object")]
+		public new Area ChartArea
+		{
+			get { return area; }
+		}
+
+		/// <summary>
+		/// Gets the chart groups that hold the data and the chart types.
+		/// </summary>
+		[Localization.Localized("Gets the ChartGroups object")]
+		public ChartGroups ChartGroups
+		{
+			get { return m_groups; }
+		}
+
+		/// <summary>
+		/// Gets the labels of the chart.
+		/// </summary>
+		[Localization.Localized("Gets the ChartLabels object")]
+		public ChartLabels ChartLabels
+		{
+			get { return m_labels; }
+		}
+
+		/// <summary>
+		/// Gets the legend.
+		/// </summary>
+		[Localization.Localized("Gets the Legend object")]
+		public new Legend Legend
+		{
+			get { return legend; }
+		}
+
+		/// <summary>
+		/// Gets the header title.
+		/// </summary>
+		[Localization.Localized("Gets the Header object")]
+		public new Title Header
+		{
+			get { return header; }
+		}
+
+		/// <summary>
+		/// Gets the footer title.
+		/// </summary>
+		[Localization.Localized("Gets the Footer object")]
+		public new Title Footer
+		{
+			get { return footer; }
+		}
+
+		/// <summary>
+		/// Gets the style of the control.
+		/// </summary>
+		[Localization.Localized("Gets the Style object of the control")]
+		public new Style Style
+		{
+			get { return m_Style; }
+		}
+
+		/// <summary>
+		/// Gets the interaction settings (zoom, scale, translate and rotate by mouse).
+		/// </summary>
+		[Localization.Localized("Gets the Interaction object")]
+		public Interaction Interaction
+		{
+			get { return m_interaction; }
+		}
+
+		/// <summary>
+		/// Gets the tooltip settings.
+		/// </summary>
+		[Localization.Localized("Gets the ToolTip object")]
+		public ChartToolTip ToolTip
+		{
+			get { return m_toolTip; }
+		}
+
+		/// <summary>
+		/// Gets or sets the data source the chart groups bind their series to.
+		/// </summary>
+		[Localization.Localized("Gets or sets the data source")]
+		public object DataSource
+		{
+			get { return m_dataSource; }
+			set
+			{
+				m_dataSource = value;
+				Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Saves the chart layout (styles, groups, data) as a string.
+		/// </summary>
+		public override string SaveChartToString()
+		{
+			return PropBag;
+		}
+
+		/// <summary>
+		/// Loads a layout that SaveChartToString made.
+		/// </summary>
+		public override void LoadChartFromString(string str)
+		{
+			PropBag = str;
+		}
+
+		/// <summary>
+		/// Saves the chart layout to a file.
+		/// </summary>
+		public void SaveChartToFile(string filename)
+		{
+			using (StreamWriter sw = new StreamWriter(filename))
+				sw.Write(SaveChartToString());
+		}
+
+		/// <summary>
+		/// Loads a layout from a file that SaveChartToFile wrote.
+		/// </summary>
+		public void LoadChartFromFile(string filename)
+		{
+			using (StreamReader sr = new StreamReader(filename))
+				LoadChartFromString(sr.ReadToEnd());
+		}
+
+		/// <summary>
+		/// Draws the chart into a new image of the control's size.
+		/// </summary>
+		public Image GetImage()
+		{
+			return GetImage(Size);
+		}
+
+		/// <summary>
+		/// Draws the chart into a new image of the given size.
+		/// </summary>
+		public Image GetImage(Size sz)
+		{
+			return RenderImage(sz);
+		}
+
+		/// <summary>
+		/// Draws the chart into an image of the given format and size.
+		/// </summary>
+		public Image GetImage(ImageFormat imgFmt, Size sz)
+		{
+			MemoryStream ms = new MemoryStream();
+			SaveImage(ms, imgFmt, sz);
+			ms.Position = 0;
+			return Image.FromStream(ms);
+		}
+
+		/// <summary>
+		/// Saves an image of the chart to a stream.
+		/// </summary>
+		public void SaveImage(Stream stream, ImageFormat imgFmt, Size sz)
+		{
+			using (Image img = RenderImage(sz))
+				img.Save(stream, imgFmt);
+		}
+
+		/// <summary>
+		/// Saves an image of the chart to a file.
+		/// </summary>
+		public void SaveImage(string filename, ImageFormat imgFmt, Size sz)
+		{
+			using (Image img = RenderImage(sz))
+				img.Save(filename, imgFmt);
+		}
+
+		/// <summary>
+		/// Saves an image of the chart, of the control's size, to a file.
+		/// </summary>
+		public void SaveImage(string filename, ImageFormat imgFmt)
+		{
+			SaveImage(filename, imgFmt, Size);
+		}
+	}
+}
