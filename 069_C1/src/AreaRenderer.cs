@@ -26,8 +26,8 @@ internal class AreaRenderer : SeriesRenderer
 			fitTmp[1] = new PointD(0.0, aZeroY);
 			fitTmp[2] = new PointD(0.0, aZeroY);
 			fitTmp[0] = fitPts[fitPts.Length - 1];
-			fitTmp[1].X(fitTmp[0].X());
-			fitTmp[2].X(fitPts[0].X());
+			fitTmp[1].X = fitTmp[0].X;
+			fitTmp[2].X = fitPts[0].X;
 			aTrans.TransformInPlace(fitTmp);
 			aPath.AddLines(PointD.ToPointFArray(fitTmp));
 		}
@@ -57,11 +57,11 @@ internal class AreaRenderer : SeriesRenderer
 			PointD[] fitTmp;
 			// When this segment ends right of where the snapshot starts, the path drops to the
 			// baseline and runs along it to bridge the gap.
-			if (fitNum > 1 && fitPts[fitNum - 1].X() > fitAdd[0].X())
+			if (fitNum > 1 && fitPts[fitNum - 1].X > fitAdd[0].X)
 			{
 				fitTmp = new PointD[3];
-				fitTmp[0] = new PointD(fitPts[fitNum - 1].X(), aZeroY);
-				fitTmp[1] = new PointD(fitAdd[0].X(), aZeroY);
+				fitTmp[0] = new PointD(fitPts[fitNum - 1].X, aZeroY);
+				fitTmp[1] = new PointD(fitAdd[0].X, aZeroY);
 				fitTmp[2] = fitAdd[0];
 				aTrans.TransformInPlace(fitTmp);
 				aPath.AddLines(PointD.ToPointFArray(fitTmp));
@@ -80,11 +80,11 @@ internal class AreaRenderer : SeriesRenderer
 
 			// When the snapshot ends right of this segment's start, a baseline bridge closes the
 			// gap at the left.
-			if (fitAddNum > 1 && fitPts[0].X() < fitAdd[fitAddNum - 1].X())
+			if (fitAddNum > 1 && fitPts[0].X < fitAdd[fitAddNum - 1].X)
 			{
 				fitTmp = new PointD[3];
-				fitTmp[0] = new PointD(fitAdd[fitAddNum - 1].X(), aZeroY);
-				fitTmp[1] = new PointD(fitPts[0].X(), aZeroY);
+				fitTmp[0] = new PointD(fitAdd[fitAddNum - 1].X, aZeroY);
+				fitTmp[1] = new PointD(fitPts[0].X, aZeroY);
 				fitTmp[2] = fitPts[0];
 				aTrans.TransformInPlace(fitTmp);
 				aPath.AddLines(PointD.ToPointFArray(fitTmp));
@@ -459,8 +459,8 @@ internal class AreaRenderer : SeriesRenderer
 								{
 									for (k = 0; k < segment.Length; k++)
 									{
-										totals[pos++] = segment[k].Y();
-										segment[k].Y(1.0);
+										totals[pos++] = segment[k].Y;
+										segment[k].Y = 1.0;
 									}
 								}
 							}
@@ -474,7 +474,7 @@ internal class AreaRenderer : SeriesRenderer
 										{
 											if (totals[pos] != 0.0)
 											{
-												segment[k].Y(segment[k].Y() / totals[pos]);
+												segment[k].Y = segment[k].Y / totals[pos];
 											}
 											pos++;
 										}
@@ -716,13 +716,13 @@ internal class AreaRenderer : SeriesRenderer
 									PointD pseudoPoint = new PointD();
 									if (lessSides == true)
 									{
-										pseudoPoint.X(element[0].X());
+										pseudoPoint.X = element[0].X;
 									}
 									else
 									{
-										pseudoPoint.X(element[nPointsCount - 1].X());
+										pseudoPoint.X = element[nPointsCount - 1].X;
 									}
-									pseudoPoint.Y(yBase);
+									pseudoPoint.Y = yBase;
 									float yTmp0 = ScaleUtil.Map(pSeuds[0].Y, ClipTop, ClipBottom);
 									float yTmp1 = ScaleUtil.Map(pSeuds[nPointsCount - 1].Y, ClipTop, ClipBottom);
 									float xTmp0 = ScaleUtil.Map(pSeuds[0].X, ClipLeft, ClipRight);
@@ -749,8 +749,8 @@ internal class AreaRenderer : SeriesRenderer
 									srcPoint[2].X = srcPoint[3].X - rX;
 									srcPoint[2].Y = srcPoint[3].Y - rY;
 
-									pseudoPoint.X(element[0].X());
-									pseudoPoint.Y(yBase);
+									pseudoPoint.X = element[0].X;
+									pseudoPoint.Y = yBase;
 									svPoint[0] = trans.TransformToPointF(pseudoPoint);
 									svPoint[0].X = ScaleUtil.Map(svPoint[0].X, ClipLeft, ClipRight);
 									svPoint[0].Y = ScaleUtil.Map(svPoint[0].Y, ClipTop, ClipBottom);
@@ -776,8 +776,8 @@ internal class AreaRenderer : SeriesRenderer
 										promise = false;
 									}
 
-									pseudoPoint.X(element[nPointsCount - 1].X());
-									pseudoPoint.Y(yBase);
+									pseudoPoint.X = element[nPointsCount - 1].X;
+									pseudoPoint.Y = yBase;
 									svPoint[3] = trans.TransformToPointF(pseudoPoint);
 									svPoint[3].X = ScaleUtil.Map(svPoint[3].X, ClipLeft, ClipRight);
 									svPoint[3].Y = ScaleUtil.Map(svPoint[3].Y, ClipTop, ClipBottom);
@@ -961,38 +961,38 @@ internal class AreaRenderer : SeriesRenderer
 		{
 			// With KeepOverflow set, only the starting side changes. The pairs then bound the
 			// stretches below aMin, or above it when aReverse is set.
-			if ((aPoint[0].Y() < aMin) && (!aReverse)
-				|| ((aPoint[0].Y() >= aMin) && (aReverse == true)))
+			if ((aPoint[0].Y < aMin) && (!aReverse)
+				|| ((aPoint[0].Y >= aMin) && (aReverse == true)))
 			{
-				aXValue = aPoint[0].X();
+				aXValue = aPoint[0].X;
 				numList.Add(aXValue);
 			}
 		}
 		else
 		{
-			if (aPoint[0].Y() >= aMin)
+			if (aPoint[0].Y >= aMin)
 			{
-				aXValue = aPoint[0].X();
+				aXValue = aPoint[0].X;
 				numList.Add(aXValue);
 			}
 		}
 		for (int i = 0; i < (numPoints - 1); i++)
 		{
-			if ((aPoint[i].Y() >= aMin) && (aPoint[i + 1].Y() < aMin))
+			if ((aPoint[i].Y >= aMin) && (aPoint[i + 1].Y < aMin))
 			{
-				double xInt = aPoint[i].X() + (aPoint[i + 1].X() - aPoint[i].X()) * (aMin - aPoint[i].Y()) / (aPoint[i + 1].Y() - aPoint[i].Y());
+				double xInt = aPoint[i].X + (aPoint[i + 1].X - aPoint[i].X) * (aMin - aPoint[i].Y) / (aPoint[i + 1].Y - aPoint[i].Y);
 				numList.Add(xInt);
 			}
 
-			if ((aPoint[i].Y() < aMin) && (aPoint[i + 1].Y() >= aMin))
+			if ((aPoint[i].Y < aMin) && (aPoint[i + 1].Y >= aMin))
 			{
-				double xInt = aPoint[i].X() + (aPoint[i + 1].X() - aPoint[i].X()) * (aMin - aPoint[i].Y()) / (aPoint[i + 1].Y() - aPoint[i].Y());
+				double xInt = aPoint[i].X + (aPoint[i + 1].X - aPoint[i].X) * (aMin - aPoint[i].Y) / (aPoint[i + 1].Y - aPoint[i].Y);
 				numList.Add(xInt);
 			}
 		}
 		if ((numList.Count % 2) != 0)
 		{
-			aXValue = aPoint[numPoints - 1].X();
+			aXValue = aPoint[numPoints - 1].X;
 			numList.Add(aXValue);
 		}
 		return (double[])numList.ToArray(typeof(double));
@@ -1012,14 +1012,14 @@ internal class AreaRenderer : SeriesRenderer
 
 		for (int i = 0; i < numPolys; i++)
 		{
-			seqTmp.X(XCoords[i * 2]);
-			seqTmp.Y(aMin);
+			seqTmp.X = XCoords[i * 2];
+			seqTmp.Y = aMin;
 			seqForPolygon[0] = aTrans.TransformToPointF(seqTmp);
 			seqForPolygon[0].X = ScaleUtil.Map(seqForPolygon[0].X, ClipLeft, ClipRight);
 			seqForPolygon[0].Y = ScaleUtil.Map(seqForPolygon[0].Y, ClipTop, ClipBottom);
 
-			seqTmp.X(XCoords[i * 2 + 1]);
-			seqTmp.Y(aMin);
+			seqTmp.X = XCoords[i * 2 + 1];
+			seqTmp.Y = aMin;
 			seqForPolygon[3] = aTrans.TransformToPointF(seqTmp);
 			seqForPolygon[3].X = ScaleUtil.Map(seqForPolygon[3].X, ClipLeft, ClipRight);
 			seqForPolygon[3].Y = ScaleUtil.Map(seqForPolygon[3].Y, ClipTop, ClipBottom);
@@ -1069,8 +1069,8 @@ internal class AreaRenderer : SeriesRenderer
 			YValues = new double[theSize];
 			for (int i = 0; i < aPoints.Length; i++)
 			{
-				XValues[i] = aPoints[i].X();
-				YValues[i] = aPoints[i].Y();
+				XValues[i] = aPoints[i].X;
+				YValues[i] = aPoints[i].Y;
 			}
 
 			if (reverseDim == true)

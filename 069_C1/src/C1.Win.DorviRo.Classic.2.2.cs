@@ -353,20 +353,20 @@ internal class ChartSeriesData
 
         // A list too short for the index is padded with holes up to the series length only when
         // the new value is not a hole.
-        if (index >= this.xValues.Length && !this.series.IsHole(point.X()))
+        if (index >= this.xValues.Length && !this.series.IsHole(point.X))
         {
             this.xValues = ((double[])ExtendArrayOrNull(((double[])this.xValues),
                 length, hole));
         }
 
-        this.xValues[index] = point.X();
-        if (index >= this.yValues.Length && !this.series.IsHole(point.Y()))
+        this.xValues[index] = point.X;
+        if (index >= this.yValues.Length && !this.series.IsHole(point.Y))
         {
             this.yValues = ((double[])ExtendArrayOrNull(((double[])this.yValues),
                 length, hole));
         }
 
-        this.yValues[index] = point.Y();
+        this.yValues[index] = point.Y;
     }
 
     internal Type GetValueType(ValueSlot slot)
@@ -789,8 +789,8 @@ internal class ChartSeriesData
         for (int i = 0; i
             < count; i++)
         {
-            xs[i] = points[i].X();
-            ys[i] = points[i].Y();
+            xs[i] = points[i].X;
+            ys[i] = points[i].Y;
         }
         this.xValues = xs;
         this.yValues = ys;
@@ -875,20 +875,20 @@ internal class ChartSeriesData
             if (i < xCount && xs[i]
                 != xHole)
             {
-                points[i].X(xs[i]);
+                points[i].X = xs[i];
             }
             else
             {
-                points[i].X(hole);
+                points[i].X = hole;
             }
 
             if (i < yCount && ys[i] != yHole)
             {
-                points[i].Y(ys[i]);
+                points[i].Y = ys[i];
             }
             else
             {
-                points[i].Y(hole);
+                points[i].Y = hole;
             }
         }
         return points;

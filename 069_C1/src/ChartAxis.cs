@@ -3664,7 +3664,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		double angle = 0d;
 		double x = 0d;
 		double y = 0d;
-		PointD point = PointD.Zero();
+		PointD point = PointD.Zero;
 		for (int i = 0; i < count; i++)
 		{
 			if (major && radar)
@@ -3684,8 +3684,8 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					y = -y;
 			}
 			point = new PointD(center);
-			point.X(point.X() + x);
-			point.Y(point.Y() - y);
+			point.X = point.X + x;
+			point.Y = point.Y - y;
 			points[i] = point.ToPoint();
 		}
 		return points;

@@ -207,7 +207,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 			return GetEmptyPoint();
 		}
 		// Points outside the axis range get an empty point unless the group flag r allows them.
-		if (!Group.r && !IsInBounds(coord.X(), coord.Y()))
+		if (!Group.r && !IsInBounds(coord.X, coord.Y))
 		{
 			return GetEmptyPoint();
 		}
@@ -220,16 +220,16 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 			for (; index < count; index++)
 			{
 				CoordinateEntry entry = PendingEntries.a(index);
-				if (entry.SeriesIndex == series && entry.X == coord.X())
+				if (entry.SeriesIndex == series && entry.X == coord.X)
 				{
-					coord.Y(entry.Y);
+					coord.Y = entry.Y;
 					break;
 				}
 			}
 			if (index == count)
 				return GetEmptyPoint();
 		}
-		System.Drawing.Point result = DataToPoint(coord.X(), coord.Y());
+		System.Drawing.Point result = DataToPoint(coord.X, coord.Y);
 		if (Host.view3D.Is3D)
 		{
 			if (Group.Is3DPlot)
@@ -331,7 +331,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		}
 		// Gives the unit direction between the point and the centre of the panel.
 		PointD center = new PointD((panel._left + panel._right) / 2, (panel._top + panel._bottom) / 2);
-		center = PlotCacheBase.ComputeUnitDirection(coord.X(),coord.Y(),center.X(),center.Y());
+		center = PlotCacheBase.ComputeUnitDirection(coord.X,coord.Y,center.X,center.Y);
 		return center;
 	}
 	/// <summary>
@@ -366,10 +366,10 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		{
 			next = current;
 		}
-		next.X(next.X() - previous.X());
-		next.Y(next.Y() - previous.Y());
-		double angle = System.Math.Atan2(next.Y(),next.X());
-		double currentAngle = System.Math.Atan2(current.Y() - previous.Y(),current.X() - previous.X());
+		next.X = next.X - previous.X;
+		next.Y = next.Y - previous.Y;
+		double angle = System.Math.Atan2(next.Y,next.X);
+		double currentAngle = System.Math.Atan2(current.Y - previous.Y,current.X - previous.X);
 		// The quarter turn is taken toward the side where the point lies relative to the line from
 		// previous to next.
 		if (currentAngle >= angle)
@@ -380,8 +380,8 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		{
 			angle -= 1.5707963267948966; //1.5707963267948966 = Π/2=90°
 		}
-		current.X(System.Math.Cos(angle));
-		current.Y(System.Math.Sin(angle));
+		current.X = System.Math.Cos(angle);
+		current.Y = System.Math.Sin(angle);
 		return current;
 	}
 
@@ -415,62 +415,62 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 							{
 								if (xLogarithmic)
 								{
-									delta.X((entry.Y - ToXPixel(data.Y())) * xScale);
+									delta.X = (entry.Y - ToXPixel(data.Y)) * xScale;
 								}
 								else
 								{
-									delta.X((entry.Y - data.Y()) * xScale);
+									delta.X = (entry.Y - data.Y) * xScale;
 								}
 								if (yLogarithmic)
 								{
-									delta.Y((entry.X - ToYPixel(data.X())) * yScale);
+									delta.Y = (entry.X - ToYPixel(data.X)) * yScale;
 								}
 								else
 								{
-									delta.Y((entry.X - data.X()) * yScale);
+									delta.Y = (entry.X - data.X) * yScale;
 								}
 							}
 							else
 							{
 								if (xLogarithmic)
 								{
-									delta.X((entry.X - ToXPixel(data.X())) * xScale);
+									delta.X = (entry.X - ToXPixel(data.X)) * xScale;
 								}
 								else
 								{
-									delta.X((entry.X - data.X()) * xScale);
+									delta.X = (entry.X - data.X) * xScale;
 								}
 								if (yLogarithmic)
 								{
-									delta.Y((entry.Y - ToYPixel(data.Y())) * yScale);
+									delta.Y = (entry.Y - ToYPixel(data.Y)) * yScale;
 								}
 								else
 								{
-									delta.Y((entry.Y - data.Y()) * yScale);
+									delta.Y = (entry.Y - data.Y) * yScale;
 								}
 							}
 							// XandY compares squared pixel distances; the square root is taken
 							// once at the end.
-							current = delta.X() * delta.X() + delta.Y() * delta.Y();
+							current = delta.X * delta.X + delta.Y * delta.Y;
 							break;
 						case CoordinateFocusEnum.XCoord:
 							if (xLogarithmic)
 							{
-								current = System.Math.Abs(entry.X - ToXPixel(data.X()));
+								current = System.Math.Abs(entry.X - ToXPixel(data.X));
 							}
 							else
 							{
-								current = System.Math.Abs(entry.X - data.X());
+								current = System.Math.Abs(entry.X - data.X);
 							}
 							break;
 						case CoordinateFocusEnum.YCoord:
 							if (yLogarithmic)
 							{
-								current = System.Math.Abs(entry.Y - ToYPixel(data.Y()));
+								current = System.Math.Abs(entry.Y - ToYPixel(data.Y));
 							}
 							else
 							{
-								current = System.Math.Abs(entry.Y - data.Y());
+								current = System.Math.Abs(entry.Y - data.Y);
 							}
 							break;
 					}
@@ -526,7 +526,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		int length = points.Length;
 		for (bestIndex = 0; bestIndex < length; bestIndex++)
 		{
-			if (points[bestIndex].X() == entry.X && IsInBounds(entry.X, entry.Y))
+			if (points[bestIndex].X == entry.X && IsInBounds(entry.X, entry.Y))
 			{
 				point = bestIndex;
 				break;
@@ -567,9 +567,9 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 				for (int pointIndex = 0; pointIndex < length; ++pointIndex)
 				{
 					PointD candidate = points[pointIndex];
-					if (!dataSeries.IsHole(candidate.X()) &&
-						!dataSeries.IsHole(candidate.Y()) &&
-						IsInBounds(candidate.X(), candidate.Y()))
+					if (!dataSeries.IsHole(candidate.X) &&
+						!dataSeries.IsHole(candidate.Y) &&
+						IsInBounds(candidate.X, candidate.Y))
 					{
 						switch (focus)
 						{
@@ -581,60 +581,60 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 										// On a log axis the ratio of the two values stands in for
 										// their difference, so the log of that ratio gives the
 										// pixel gap.
-										delta.X(ToXPixel(candidate.Y() / data.Y()) * xScale);
+										delta.X = ToXPixel(candidate.Y / data.Y) * xScale;
 									}
 									else
 									{
-										delta.X((candidate.Y() - data.Y()) * xScale);
+										delta.X = (candidate.Y - data.Y) * xScale;
 									}
 									if (yLogarithmic)
 									{
-										delta.Y(ToYPixel(candidate.X() / data.X()) * yScale);
+										delta.Y = ToYPixel(candidate.X / data.X) * yScale;
 									}
 									else
 									{
-										delta.Y((candidate.X() - data.X()) * yScale);
+										delta.Y = (candidate.X - data.X) * yScale;
 									}
 								}
 								else
 								{
 									if (xLogarithmic)
 									{
-										delta.X(ToXPixel(candidate.X() / data.X()) * xScale);
+										delta.X = ToXPixel(candidate.X / data.X) * xScale;
 									}
 									else
 									{
-										delta.X((candidate.X() - data.X()) * xScale);
+										delta.X = (candidate.X - data.X) * xScale;
 									}
 									if (yLogarithmic)
 									{
-										delta.Y(ToYPixel(candidate.Y() / data.Y()) * yScale);
+										delta.Y = ToYPixel(candidate.Y / data.Y) * yScale;
 									}
 									else
 									{
-										delta.Y((candidate.Y() - data.Y()) * yScale);
+										delta.Y = (candidate.Y - data.Y) * yScale;
 									}
 								}
-								current = delta.X() * delta.X() + delta.Y() * delta.Y();
+								current = delta.X * delta.X + delta.Y * delta.Y;
 								break;
 							case CoordinateFocusEnum.XCoord:
 								if (xLogarithmic)
 								{
-									current = System.Math.Abs(ToXPixel(candidate.X() / data.X()));
+									current = System.Math.Abs(ToXPixel(candidate.X / data.X));
 								}
 								else
 								{
-									current = System.Math.Abs(candidate.X() - data.X());
+									current = System.Math.Abs(candidate.X - data.X);
 								}
 								break;
 							case CoordinateFocusEnum.YCoord:
 								if (yLogarithmic)
 								{
-									current = System.Math.Abs(ToYPixel(candidate.Y() / data.Y()));
+									current = System.Math.Abs(ToYPixel(candidate.Y / data.Y));
 								}
 								else
 								{
-									current = System.Math.Abs(candidate.Y() - data.Y());
+									current = System.Math.Abs(candidate.Y - data.Y);
 								}
 								break;
 						}
@@ -701,59 +701,59 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		{
 			PointD start = points[index];
 			PointD end = points[index + 1];
-			if (!dataSeries.IsHole(start.X()) &&
-				!dataSeries.IsHole(start.Y()) &&
-				!dataSeries.IsHole(end.X()) &&
-				!dataSeries.IsHole(end.Y()))
+			if (!dataSeries.IsHole(start.X) &&
+				!dataSeries.IsHole(start.Y) &&
+				!dataSeries.IsHole(end.X) &&
+				!dataSeries.IsHole(end.Y))
 			{
 				if (isTransposed)
 				{
 					if (xLogarithmic)
 					{
-						start.X(ToXPixel(start.Y()) * xScale + xOffset);
-						end.X(ToXPixel(end.Y()) * xScale + xOffset);
+						start.X = ToXPixel(start.Y) * xScale + xOffset;
+						end.X = ToXPixel(end.Y) * xScale + xOffset;
 					}
 					else
 					{
-						start.X(start.Y() * xScale + xOffset);
-						end.X(end.Y() * xScale + xOffset);
+						start.X = start.Y * xScale + xOffset;
+						end.X = end.Y * xScale + xOffset;
 					}
 					if (yLogarithmic)
 					{
-						start.Y(ToYPixel(start.X()) * yScale + yOffset);
-						end.Y(ToYPixel(end.X()) * yScale + yOffset);
+						start.Y = ToYPixel(start.X) * yScale + yOffset;
+						end.Y = ToYPixel(end.X) * yScale + yOffset;
 					}
 					else
 					{
-						start.Y(start.X() * yScale + yOffset);
-						end.Y(end.X() * yScale + yOffset);
+						start.Y = start.X * yScale + yOffset;
+						end.Y = end.X * yScale + yOffset;
 					}
 				}
 				else
 				{
 					if (xLogarithmic)
 					{
-						start.X(ToXPixel(start.X()) * xScale + xOffset);
-						end.X(ToXPixel(end.X()) * xScale + xOffset);
+						start.X = ToXPixel(start.X) * xScale + xOffset;
+						end.X = ToXPixel(end.X) * xScale + xOffset;
 					}
 					else
 					{
-						start.X(start.X() * xScale + xOffset);
-						end.X(end.X() * xScale + xOffset);
+						start.X = start.X * xScale + xOffset;
+						end.X = end.X * xScale + xOffset;
 					}
 					if (yLogarithmic)
 					{
-						start.Y(ToYPixel(start.Y()) * yScale + yOffset);
-						end.Y(ToYPixel(end.Y()) * yScale + yOffset);
+						start.Y = ToYPixel(start.Y) * yScale + yOffset;
+						end.Y = ToYPixel(end.Y) * yScale + yOffset;
 					}
 					else
 					{
-						start.Y(start.Y() * yScale + yOffset);
-						end.Y(end.Y() * yScale + yOffset);
+						start.Y = start.Y * yScale + yOffset;
+						end.Y = end.Y * yScale + yOffset;
 					}
 				}
 				// Both segment ends are in pixels here, so the distance is measured in pixels.
-				double segmentDistance = global::d.a(start.X(), start.Y(), end.X(), end.Y(), x, y);
+				double segmentDistance = global::d.a(start.X, start.Y, end.X, end.Y, x, y);
 				if (segmentDistance < distance)
 				{
 					distance = segmentDistance;
@@ -794,55 +794,55 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 						!dataSeries.IsHole(nextEntry.X) &&
 						!dataSeries.IsHole(nextEntry.Y))
 					{
-						PointD start = PointD.Zero();
-						PointD end = PointD.Zero();
+						PointD start = PointD.Zero;
+						PointD end = PointD.Zero;
 						if (isTransposed)
 						{
 							if (xLogarithmic)
 							{
-								start.X(entry.Y * xScale + xOffset);
-								end.X(nextEntry.Y * xScale + xOffset);
+								start.X = entry.Y * xScale + xOffset;
+								end.X = nextEntry.Y * xScale + xOffset;
 							}
 							else
 							{
-								start.X(entry.Y * xScale + xOffset);
-								end.X(nextEntry.Y * xScale + xOffset);
+								start.X = entry.Y * xScale + xOffset;
+								end.X = nextEntry.Y * xScale + xOffset;
 							}
 							if (yLogarithmic)
 							{
-								start.Y(entry.X * yScale + yOffset);
-								end.Y(nextEntry.X * yScale + yOffset);
+								start.Y = entry.X * yScale + yOffset;
+								end.Y = nextEntry.X * yScale + yOffset;
 							}
 							else
 							{
-								start.Y(entry.X * yScale + yOffset);
-								end.Y(nextEntry.X * yScale + yOffset);
+								start.Y = entry.X * yScale + yOffset;
+								end.Y = nextEntry.X * yScale + yOffset;
 							}
 						}
 						else
 						{
 							if (xLogarithmic)
 							{
-								start.X(entry.X * xScale + xOffset);
-								end.X(nextEntry.X * xScale + xOffset);
+								start.X = entry.X * xScale + xOffset;
+								end.X = nextEntry.X * xScale + xOffset;
 							}
 							else
 							{
-								start.X(entry.X * xScale + xOffset);
-								end.X(nextEntry.X * xScale + xOffset);
+								start.X = entry.X * xScale + xOffset;
+								end.X = nextEntry.X * xScale + xOffset;
 							}
 							if (yLogarithmic)
 							{
-								start.Y(entry.Y * yScale + yOffset);
-								end.Y(nextEntry.Y * yScale + yOffset);
+								start.Y = entry.Y * yScale + yOffset;
+								end.Y = nextEntry.Y * yScale + yOffset;
 							}
 							else
 							{
-								start.Y(entry.Y * yScale + yOffset);
-								end.Y(nextEntry.Y * yScale + yOffset);
+								start.Y = entry.Y * yScale + yOffset;
+								end.Y = nextEntry.Y * yScale + yOffset;
 							}
 						}
-						current = global::d.a(start.X(), start.Y(), end.X(), end.Y(), x, y);
+						current = global::d.a(start.X, start.Y, end.X, end.Y, x, y);
 						if (current < best)
 						{
 							series = entry.SeriesIndex;
@@ -901,8 +901,8 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 			int depth = Host.view3D.Num3DGroups - Host.GetGroupDepthIndex(Group) - 1;
 			float deltaX = Host.view3D.DeltaXG * depth;
 			float deltaY = Host.view3D.DeltaYG * depth;
-			point.X(point.X() + deltaX);
-			point.Y(point.Y() - deltaY);
+			point.X = point.X + deltaX;
+			point.Y = point.Y - deltaY;
 		}
 		return point;
 	}

@@ -138,15 +138,15 @@ internal class PiePlotCache : PlotCacheBase, C1.Win.DorviRo.iPlotCache
 			double middle = (start + end) / 2;
 			if (unitVector)
 			{
-				result.X(result.X() + Math.Cos(middle));
+				result.X = result.X + Math.Cos(middle);
 				// The Y component is scaled by the axis ratio so the direction follows the
 				// ellipse's shape.
-				result.Y(result.Y() + (radiusY / radiusX) * Math.Sin(middle));
+				result.Y = result.Y + (radiusY / radiusX) * Math.Sin(middle);
 			}
 			else
 			{
-				result.X(result.X() + radiusX * Math.Cos(middle));
-				result.Y(result.Y() + radiusY * Math.Sin(middle));
+				result.X = result.X + radiusX * Math.Cos(middle);
+				result.Y = result.Y + radiusY * Math.Sin(middle);
 			}
 		}
 		else
@@ -155,8 +155,8 @@ internal class PiePlotCache : PlotCacheBase, C1.Win.DorviRo.iPlotCache
 			// sweep 60 give 60 degrees.
 			double angle = slice.Width + slice.Height / 2;
 			angle *= (Math.PI / 180);
-			result.X(result.X() + radius * Math.Cos(angle));
-			result.Y(result.Y() + radius * Math.Sin(angle));
+			result.X = result.X + radius * Math.Cos(angle);
+			result.Y = result.Y + radius * Math.Sin(angle);
 		}
 		return result;
 	}

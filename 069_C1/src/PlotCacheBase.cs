@@ -110,12 +110,12 @@ internal abstract class PlotCacheBase : C1.Win.DorviRo.iPlotCache
 
 	internal System.Drawing.Point GetEmptyPoint()
 	{
-		return PointD.EmptyPoint();
+		return PointD.EmptyPoint;
 	}
 
 	internal PointD GetEmptyCoordinate()
 	{
-		return PointD.Empty();
+		return PointD.Empty;
 	}
 
 	internal int ClampToPixels(int x, int y)

@@ -67,8 +67,8 @@ internal class PointRunList : System.Collections.ArrayList {
 			for (int index = 0; index < length; index++) {
 				map[index] = start + index;
 				run[index] = source[start + index];
-				if (zeroingMissing && this.IsMissing(run[index].Y())) {
-					run[index].Y(0.0);
+				if (zeroingMissing && this.IsMissing(run[index].Y)) {
+					run[index].Y = 0.0;
 					if (flags != null) {
 						flags[index] = true;
 					}
@@ -78,8 +78,8 @@ internal class PointRunList : System.Collections.ArrayList {
 		} else {
 			for (int index = 0; index < length; index++) {
 				run[index] = source[start + index];
-				if (zeroingMissing && this.IsMissing(run[index].Y())) {
-					run[index].Y(0.0);
+				if (zeroingMissing && this.IsMissing(run[index].Y)) {
+					run[index].Y = 0.0;
 					if (flags != null) {
 						flags[index] = true;
 					}
@@ -108,7 +108,7 @@ internal class PointRunList : System.Collections.ArrayList {
 			for (int index = 0; index < count; index++) {
 				// This count must match the copy loops below exactly, or the run array keeps
 				// trailing default points.
-				if (this.IsMissing(points[index].X()) || !trimTrailing && this.IsMissing(points[index].Y())) {
+				if (this.IsMissing(points[index].X) || !trimTrailing && this.IsMissing(points[index].Y)) {
 					kept--;
 				}
 			}
@@ -122,14 +122,14 @@ internal class PointRunList : System.Collections.ArrayList {
 			if (this.IsIndexMapped()) {
 				int[] map = new int[kept];
 				for (int index = 0; index < count; index++) {
-					if (!this.IsMissing(points[index].X())) {
-						if (trimTrailing || !this.IsMissing(points[index].Y())) {
+					if (!this.IsMissing(points[index].X)) {
+						if (trimTrailing || !this.IsMissing(points[index].Y)) {
 							map[position] = index;
 							run[position] = points[index];
 							// With trimTrailing a missing y is kept as zero and flagged, not
 							// dropped.
-							if (trimTrailing && this.IsMissing(run[position].Y())) {
-								run[position].Y(0.0);
+							if (trimTrailing && this.IsMissing(run[position].Y)) {
+								run[position].Y = 0.0;
 								if (flags != null) {
 									flags[position] = true;
 								}
@@ -141,11 +141,11 @@ internal class PointRunList : System.Collections.ArrayList {
 				indexMaps.Add(map);
 			} else {
 				for (int index = 0; index < count; index++) {
-					if (!this.IsMissing(points[index].X())) {
-						if (trimTrailing || !this.IsMissing(points[index].Y())) {
+					if (!this.IsMissing(points[index].X)) {
+						if (trimTrailing || !this.IsMissing(points[index].Y)) {
 							run[position] = points[index];
-							if (trimTrailing && this.IsMissing(run[position].Y())) {
-								run[position].Y(0.0);
+							if (trimTrailing && this.IsMissing(run[position].Y)) {
+								run[position].Y = 0.0;
 								if (flags != null) {
 									flags[position] = true;
 								}
@@ -164,7 +164,7 @@ internal class PointRunList : System.Collections.ArrayList {
 			for (index = 0; index < count; index++) {
 				// With zeroingMissing only a missing x splits a run; a missing y stays and AddRun
 				// sets it to zero.
-				if (this.IsMissing(points[index].X()) || this.IsMissing(points[index].Y()) && !zeroingMissing) {
+				if (this.IsMissing(points[index].X) || this.IsMissing(points[index].Y) && !zeroingMissing) {
 					// Consecutive missing points only advance the run start, so no empty runs are
 					// added.
 					if (index <= runStart) {

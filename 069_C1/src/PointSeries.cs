@@ -21,21 +21,21 @@ internal class PointSeries
 		
 		// Despite its name, isMonotonic is true when the x values are not strictly ordered: fewer
 		// than two points, a repeated x, or a change of direction.
-		isMonotonic = (count <= 1) || (points[0].X() == points[1].X());
+		isMonotonic = (count <= 1) || (points[0].X == points[1].X);
 		if (!isMonotonic)
 		{
-			if (points[0].X() < points[1].X())
+			if (points[0].X < points[1].X)
 			{
 				//find position of first element with x >= x of previous one
 				for (index = 2; index < count; ++index)
-					if (points[index - 1].X() >= points[index].X())
+					if (points[index - 1].X >= points[index].X)
 						break;
 			}
 			else
 			{
 				//find position of first element with x <= x of previous one
 				for (index = 2; index < count; ++index)
-					if (points[index - 1].X() <= points[index].X())
+					if (points[index - 1].X <= points[index].X)
 						break;
 			}
 			isMonotonic = (index != count);
@@ -315,13 +315,13 @@ internal class PointSeries
 		}
 		public DataPoint(PointD point)
 		{
-			XValue = point.X();
-			YValue = point.Y();
+			XValue = point.X;
+			YValue = point.Y;
 		}
 		public DataPoint(PointD point, int position)
 		{
-			XValue = point.X();
-			YValue = point.Y();
+			XValue = point.X;
+			YValue = point.Y;
 			order = position;
 		}
 

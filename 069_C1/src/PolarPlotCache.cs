@@ -17,7 +17,7 @@ internal class PolarPlotCache : PlotCacheBase
 	protected Circular circularSettings;
 	protected double originRadius, angleOffset;
 	protected bool isAngleSnapped, isReversed;
-	protected PointD center = PointD.Zero();
+	protected PointD center = PointD.Zero;
 	protected double scale = 1;
 	protected double maxLimit = double.NaN;
 	protected double minLimit = double.NaN;
@@ -93,17 +93,17 @@ internal class PolarPlotCache : PlotCacheBase
 		{
 			radius = y - originRadius;
 		}
-		result.X = (int)Math.Round((radius * Math.Cos(angle)) * scale + center.X());
+		result.X = (int)Math.Round((radius * Math.Cos(angle)) * scale + center.X);
 		// Screen Y points down, so directionSign decides the visual direction of rotation.
-		result.Y = (int)Math.Round(((radius * Math.Sin(angle)) * directionSign) * scale + center.Y());
+		result.Y = (int)Math.Round(((radius * Math.Sin(angle)) * directionSign) * scale + center.Y);
 		return result;
 	}
 
 	public override PointD GetScreenPoint(int x, int y)
 	{
 		// nomalize x,y
-		double dx = x - center.X();
-		double dy = y - center.Y();
+		double dx = x - center.X;
+		double dy = y - center.Y;
 		double distance = Math.Sqrt(dx * dx + dy * dy);
 		if (distance != 0)
 		{
@@ -158,9 +158,9 @@ internal class PolarPlotCache : PlotCacheBase
 		for (; index < count; index++)
 		{
 			PlotCacheBase.CoordinateEntry entry = PendingEntries.GetEntry(index);
-			if (entry.SeriesIndex == series && entry.X == coordinate.X())
+			if (entry.SeriesIndex == series && entry.X == coordinate.X)
 			{
-				coordinate.Y(entry.Y);
+				coordinate.Y = entry.Y;
 				break;
 			}
 		}
@@ -180,16 +180,16 @@ internal class PolarPlotCache : PlotCacheBase
 			return GetEmptyPoint();
 		if (HasPendingEntries())
 			coordinate = FindMatchingPoint(series, point, coordinate);
-		else if (coordinate.Y() < minLimit || coordinate.Y() > maxLimit)
+		else if (coordinate.Y < minLimit || coordinate.Y > maxLimit)
 			return GetEmptyPoint();
-		return DataToPoint(coordinate.X(), coordinate.Y());
+		return DataToPoint(coordinate.X, coordinate.Y);
 	}
 
 	public override PointD GetAnchorPoint(int series, int point)
 	{
 		PointD position = GetPointCoordinate(series, point);
 		PointD origin = center;
-		return PlotCacheBase.ComputeUnitDirection(origin.X(), origin.Y(), position.X(), position.Y());
+		return PlotCacheBase.ComputeUnitDirection(origin.X, origin.Y, position.X, position.Y);
 	}
 
 	public override PointD GetDirectionPoint(int series, int point)
@@ -209,7 +209,7 @@ internal class PolarPlotCache : PlotCacheBase
 			case (CoordinateFocusEnum.XCoord) :
 				probe = GetScreenPoint(x, y);
 				target = GetCoordinate(series, point);
-				distance = Math.Abs(target.X() - probe.X());
+				distance = Math.Abs(target.X - probe.X);
 				break;
 
 			case (CoordinateFocusEnum.YCoord) :
@@ -217,15 +217,15 @@ internal class PolarPlotCache : PlotCacheBase
 				target = GetCoordinate(series, point);
 				if (HasPendingEntries())
 					target = FindMatchingPoint(series, point, target);
-				distance = Math.Abs(target.Y() - probe.Y());
+				distance = Math.Abs(target.Y - probe.Y);
 				break;
 
 			// This case is in pixel space. Both points are screen positions.
 			case (CoordinateFocusEnum.XandYCoord) :
 				target = GetPointCoordinate(series, point);
-				probe.X(target.X() - x);
-				probe.Y(target.Y() - y);
-			   	distance = Math.Sqrt(probe.X() * probe.X() + probe.Y() * probe.Y());
+				probe.X = target.X - x;
+				probe.Y = target.Y - y;
+			   	distance = Math.Sqrt(probe.X * probe.X + probe.Y * probe.Y);
 				break;
 		}
 		return distance;
@@ -256,7 +256,7 @@ internal class PolarPlotCache : PlotCacheBase
 			{
 				PointD value = points[index];
 				// Hole values are skipped.
-				if (!data.IsHole(value.X()) && !data.IsHole(value.Y()))
+				if (!data.IsHole(value.X) && !data.IsHole(value.Y))
 				{
 					current = MeasureDistance(x, y, focus, seriesIndex, index);
 					if (current < best)
@@ -302,12 +302,12 @@ internal class PolarPlotCache : PlotCacheBase
 			{
 				PointD first = points[index];
 				PointD second = points[index + 1];
-				if (!data.IsHole(first.X()) && !data.IsHole(first.Y()) &&
-					!data.IsHole(second.X()) && !data.IsHole(second.Y()))
+				if (!data.IsHole(first.X) && !data.IsHole(first.Y) &&
+					!data.IsHole(second.X) && !data.IsHole(second.Y))
 				{
 					first = GetPointCoordinate(seriesIndex, index);
 					second = GetPointCoordinate(seriesIndex, index + 1);
-					current = Geometry.DistanceToSegment(first.X(), first.Y(), second.X(), second.Y(), x, y);
+					current = Geometry.DistanceToSegment(first.X, first.Y, second.X, second.Y, x, y);
 					if (current < best)
 					{
 						series = seriesIndex;

@@ -67,33 +67,33 @@ internal class PolarRenderer : SeriesRenderer
 							// The extents hold start and end pairs, not size. A 0/0 pair means the
 							// whole axis range, and a reversed pair is swapped so start is never
 							// greater than end.
-							if (extents.Left() == 0 && extents.Width() == 0)
+							if (extents.Left == 0 && extents.Width == 0)
 							{
-								extents.X(xMin);
-								extents.Width(xMax);
+								extents.X = xMin;
+								extents.Width = xMax;
 							}
-							else if (extents.Left() > extents.Width())
+							else if (extents.Left > extents.Width)
 							{
-								temp = extents.Width();
-								extents.Width(extents.X());
-								extents.X(temp);
+								temp = extents.Width;
+								extents.Width = extents.X;
+								extents.X = temp;
 							}
 							// The end becomes a width: start 30, end 90 gives a sweep of 60.
 							// Height keeps the end value, which the radius code below reads.
-							extents.Width(extents.Width() - extents.X());
-							if (extents.Top() == 0 && extents.Height() == 0)
+							extents.Width = extents.Width - extents.X;
+							if (extents.Top == 0 && extents.Height == 0)
 							{
-								extents.Y(yMin);
-								extents.Height(yMax);
+								extents.Y = yMin;
+								extents.Height = yMax;
 							}
-							else if (extents.Top() > extents.Height())
+							else if (extents.Top > extents.Height)
 							{
-								temp = extents.Height();
-								extents.Height(extents.Y());
-								extents.Y(temp);
+								temp = extents.Height;
+								extents.Height = extents.Y;
+								extents.Y = temp;
 							}
-							double startAngle = extents.X() + xAxis.StartAngle();
-							double sweepAngle = extents.Width();
+							double startAngle = extents.X + xAxis.StartAngle();
+							double sweepAngle = extents.Width;
 							// AddArc takes degrees, so angles from an axis not in degrees go
 							// through b first.
 							if (!xAxis.IsDegrees())
@@ -107,26 +107,26 @@ internal class PolarRenderer : SeriesRenderer
 							// start below yMin is treated as yMin.
 							if (yReversed)
 							{
-								innerRadius = (yMax - extents.Height()) * yScale;
+								innerRadius = (yMax - extents.Height) * yScale;
 								outerRadius = yScale;
-								if (extents.Y() < yMin)
+								if (extents.Y < yMin)
 								{
 									outerRadius *= yMax - yMin;
 								}
 								else
 								{
-									outerRadius *= yMax - extents.Y();
+									outerRadius *= yMax - extents.Y;
 								}
 							}
 							else
 							{
 								// Radii are measured from yMin. A start below yMin keeps the inner
 								// radius at 0, which gives a full pie wedge.
-								outerRadius = (extents.Height() - yAxis.Minimum()) * yScale;
+								outerRadius = (extents.Height - yAxis.Minimum()) * yScale;
 								innerRadius = 0;
-								if (extents.Y() >= yMin)
+								if (extents.Y >= yMin)
 								{
-									innerRadius = (extents.Y() - yMin) * yScale;
+									innerRadius = (extents.Y - yMin) * yScale;
 								}
 							}
 							// Zones with no outer radius are skipped. Because of this the ratio
@@ -135,12 +135,12 @@ internal class PolarRenderer : SeriesRenderer
 							{
 								// The extents are reused as the square that bounds the outer
 								// circle, centred on the plot.
-								extents.Width(outerRadius * 2);
-								extents.Height(extents.Width());
+								extents.Width = outerRadius * 2;
+								extents.Height = extents.Width;
 								System.Drawing.Point centerForX = xAxis.PlotCenter();
-								extents.X(centerForX.X - extents.Width() / 2);
+								extents.X = centerForX.X - extents.Width / 2;
 								System.Drawing.Point centerForY = xAxis.PlotCenter();
-								extents.Y(centerForY.Y - extents.Width() / 2);
+								extents.Y = centerForY.Y - extents.Width / 2;
 								path = new System.Drawing.Drawing2D.GraphicsPath();
 								path.StartFigure();
 								path.AddArc(extents.ToRectangleF(), (float)(direction * startAngle), (float)(direction * sweepAngle));
@@ -165,10 +165,10 @@ internal class PolarRenderer : SeriesRenderer
 								{
 									outerX = outerRadius - innerRadius;
 									innerX = outerX * 2;
-									extents.X(extents.X() + outerX);
-									extents.Y(extents.Y() + outerX);
-									extents.Width(extents.Width() - innerX);
-									extents.Height(extents.Height() - innerX);
+									extents.X = extents.X + outerX;
+									extents.Y = extents.Y + outerX;
+									extents.Width = extents.Width - innerX;
+									extents.Height = extents.Height - innerX;
 									path.AddArc(extents.ToRectangleF(), (float)(direction * startAngle), (float)(-direction * sweepAngle));
 								}
 								path.CloseFigure();
@@ -316,27 +316,27 @@ internal class PolarRenderer : SeriesRenderer
 										{
 											// Angle is offset by the axis start. Radius is
 											// distance from yMin, or from yMax when reversed.
-											double angle = points[i].X() + xAxis.StartAngle();
+											double angle = points[i].X + xAxis.StartAngle();
 											double radius;
 											if (yReversed)
 											{
-												radius = yMax - points[i].Y();
+												radius = yMax - points[i].Y;
 											}
 											else
 											{
-												radius = points[i].Y() - yMin;
+												radius = points[i].Y - yMin;
 											}
 											angle = Group.Polar.e(angle);
 											// The range test uses absolute values: with range
 											// 0..10, a Y of -5 is not flagged.
-											outOfRange[i] = System.Math.Abs(points[i].Y()) > yMax || System.Math.Abs(points[i].Y()) < yMin;
-											points[i].X(radius * System.Math.Cos(angle));
+											outOfRange[i] = System.Math.Abs(points[i].Y) > yMax || System.Math.Abs(points[i].Y) < yMin;
+											points[i].X = radius * System.Math.Cos(angle);
 											// Screen Y grows downward, hence the negation. A
 											// reversed X axis mirrors the plot vertically.
-											points[i].Y(-(radius * System.Math.Sin(angle)));
+											points[i].Y = -(radius * System.Math.Sin(angle));
 											if (xReversed)
 											{
-												points[i].Y(-points[i].Y());
+												points[i].Y = -points[i].Y;
 											}
 											i++;
 										}

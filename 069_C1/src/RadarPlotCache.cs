@@ -67,16 +67,16 @@ internal class RadarPlotCache : PolarPlotCache
 		{
 			radius = y - originRadius;
 		}
-		result.X = (int)Math.Round(-directionSign * radius * Math.Cos(angle) * scale + center.X());
-		result.Y = (int)Math.Round(-radius * Math.Sin(angle) * scale + center.Y());
+		result.X = (int)Math.Round(-directionSign * radius * Math.Cos(angle) * scale + center.X);
+		result.Y = (int)Math.Round(-radius * Math.Sin(angle) * scale + center.Y);
 		return result;
 	}
 	
 	public override PointD GetScreenPoint(int x, int y)
 	{
 		// nomalize x,y
-		double dx = x - center.X();
-		double dy = y - center.Y();
+		double dx = x - center.X;
+		double dy = y - center.Y;
 		double distance = Math.Sqrt(dx * dx + dy * dy);
 		if (distance != 0)
 		{
@@ -129,7 +129,7 @@ internal class RadarPlotCache : PolarPlotCache
 	
 	public override PointD FindMatchingPoint(int series, int point, PointD coordinate)
 	{
-		SeriesPointIndex.PointGroup group = categoryIndex.FindGroup(coordinate.X());
+		SeriesPointIndex.PointGroup group = categoryIndex.FindGroup(coordinate.X);
 		if (group == null)
 		{
 			return GetEmptyCoordinate();
@@ -141,7 +141,7 @@ internal class RadarPlotCache : PolarPlotCache
 		}
 		// The matched entry's XValue becomes the radius Y. It is rejected when it is out of the
 		// limits or a hole.
-		coordinate.Y(entry.XValue);
+		coordinate.Y = entry.XValue;
 		return coordinate;
 	}
 
@@ -157,9 +157,9 @@ internal class RadarPlotCache : PolarPlotCache
 		if (HasPendingEntries())
 			coordinate = FindMatchingPoint(series, point, coordinate);
 		// Don't bother with points where y is beyond the acceptable range
-		if (coordinate.Y() < minLimit || coordinate.Y() > maxLimit)
+		if (coordinate.Y < minLimit || coordinate.Y > maxLimit)
 			return GetEmptyPoint();
-		return DataToPoint(coordinate.X(), coordinate.Y());
+		return DataToPoint(coordinate.X, coordinate.Y);
 	}
 
 	#region Slab Series Stuff

@@ -143,27 +143,27 @@ internal class RadarRenderer : SeriesRenderer
 								{
 									// A series with no point in this group is marked Empty. The
 									// filter below drops entries whose X is NaN.
-									values[groupIndex] = PointD.Empty();
+									values[groupIndex] = PointD.Empty;
 								}
 								else
 								{
-									values[groupIndex].X(groupIndex * angleStep);
+									values[groupIndex].X = groupIndex * angleStep;
 									// In a filled radar, a hole collapses to the centre (yMin, or
 									// yMax when reversed), so the area stays closed.
 									if (filled && series.Display != C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles && series.IsHole(point.XValue))
 									{
 										if (yReversed)
 										{
-											values[groupIndex].Y(yMax);
+											values[groupIndex].Y = yMax;
 										}
 										else
 										{
-											values[groupIndex].Y(yMin);
+											values[groupIndex].Y = yMin;
 										}
 									}
 									else
 									{
-										values[groupIndex].Y(point.XValue);
+										values[groupIndex].Y = point.XValue;
 									}
 									valueCount++;
 								}
@@ -172,10 +172,10 @@ internal class RadarRenderer : SeriesRenderer
 							int validIndex = 0;
 							for (groupIndex = 0; groupIndex < groupCount; groupIndex++)
 							{
-								if (!double.IsNaN(values[groupIndex].X()))
+								if (!double.IsNaN(values[groupIndex].X))
 								{
-									validValues[validIndex].X(values[groupIndex].X());
-									validValues[validIndex].Y(values[groupIndex].Y());
+									validValues[validIndex].X = values[groupIndex].X;
+									validValues[validIndex].Y = values[groupIndex].Y;
 									validIndex++;
 								}
 							}
@@ -185,16 +185,16 @@ internal class RadarRenderer : SeriesRenderer
 							{
 								for (i = 0; i < validValues.Length; i++)
 								{
-									if (validValues[i].X() == 0)
+									if (validValues[i].X == 0)
 									{
-										validValues[i].X(double.Epsilon);
+										validValues[i].X = double.Epsilon;
 									}
 								}
 							}
 							PointRunList runs = new PointRunList(data.Hole, validValues, series.Display == C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles, hasPointStyles);
 							bool firstHidden = false;
 							bool lastHidden = false;
-							PointD firstPoint = PointD.Empty();
+							PointD firstPoint = PointD.Empty;
 							PointD lastPoint = firstPoint;
 							int runIndex = 0;
 							if (!cancelled)
@@ -211,39 +211,39 @@ internal class RadarRenderer : SeriesRenderer
 									outOfRange.Initialize();
 									for (i = 0; i < count; i++)
 									{
-										double angle = points[i].X() + startAngle;
+										double angle = points[i].X + startAngle;
 										double radius;
 										if (yReversed)
 										{
-											radius = yMax - points[i].Y();
+											radius = yMax - points[i].Y;
 										}
 										else
 										{
-											radius = points[i].Y() - yMin;
+											radius = points[i].Y - yMin;
 										}
 										// Unlike polar, the range test here uses signed values.
-										outOfRange[i] = points[i].Y() > yMax || points[i].Y() < yMin;
-										points[i].X(radius * System.Math.Cos(angle));
+										outOfRange[i] = points[i].Y > yMax || points[i].Y < yMin;
+										points[i].X = radius * System.Math.Cos(angle);
 										// Here a reversed X axis mirrors the plot horizontally.
 										if (xReversed)
 										{
-											points[i].X(-points[i].X());
+											points[i].X = -points[i].X;
 										}
-										points[i].Y(-(radius * System.Math.Sin(angle)));
+										points[i].Y = -(radius * System.Math.Sin(angle));
 									}
 									// For unfilled radars the first point is taken from the first
 									// run with two or more points, and the last point from the
 									// latest such run. They are used below to close the loop.
-									if (count > 1 && double.IsNaN(firstPoint.X()) && !filled)
+									if (count > 1 && double.IsNaN(firstPoint.X) && !filled)
 									{
-										firstPoint.X(points[0].X());
-										firstPoint.Y(points[0].Y());
+										firstPoint.X = points[0].X;
+										firstPoint.Y = points[0].Y;
 										firstHidden = outOfRange[0];
 									}
 									if (count > 1 && !filled)
 									{
-										lastPoint.X(points[count - 1].X());
-										lastPoint.Y(points[count - 1].Y());
+										lastPoint.X = points[count - 1].X;
+										lastPoint.Y = points[count - 1].Y;
 										lastHidden = outOfRange[count - 1];
 									}
 									System.Drawing.PointF[] pixels = transform.TransformToPointFs(points);
@@ -346,7 +346,7 @@ internal class RadarRenderer : SeriesRenderer
 							// For straight lines only, the loop is closed with a segment from the
 							// first point to the last. Style indices 0 and valueCount - 1 match
 							// these ends.
-							if (!filled && !double.IsNaN(firstPoint.X()) && !firstPoint.IsSamePoint(lastPoint))
+							if (!filled && !double.IsNaN(firstPoint.X) && !firstPoint.IsSamePoint(lastPoint))
 							{
 								System.Drawing.PointF firstPixel = transform.TransformToPointF(firstPoint);
 								System.Drawing.PointF lastPixel = transform.TransformToPointF(lastPoint);

@@ -233,22 +233,22 @@ internal class SeriesAligner {
 			}
 			// Points built here carry only x; y stays as PointD.Empty leaves it and is filled in
 			// the final NaN pass.
-			PointD empty = PointD.Empty();
+			PointD empty = PointD.Empty;
 			while (addedIndex < addedCount && currentIndex < currentCount) {
 				PointD point = empty;
 				bool keep = true;
 				if (addedX[addedIndex] < currentX[currentIndex]) {
 					keep = this.ApplyKeepMask(true, keepMask, addedIndex);
-					point.X(addedX[addedIndex]);
+					point.X = addedX[addedIndex];
 					addedIndex++;
 				} else if (addedX[addedIndex] > currentX[currentIndex]) {
-					point.X(currentX[currentIndex]);
+					point.X = currentX[currentIndex];
 					// A current-only point is kept only in overlapping data, when it repeats the
 					// previous x and steps up in y.
 					keep = overlapping && currentIndex > 0 && currentX[currentIndex - 1] == currentX[currentIndex] && series.sortedPoints[currentIndex - 1].b < series.sortedPoints[currentIndex].b;
 					currentIndex++;
 				} else {
-					point.X(addedX[addedIndex]);
+					point.X = addedX[addedIndex];
 					keep = this.ApplyKeepMask(true, keepMask, addedIndex);
 					// On an equal x, a following duplicate x with larger y in the current series
 					// drops the added point.
@@ -302,9 +302,9 @@ internal class SeriesAligner {
 			// the pointwise total.
 			int length = points.Length;
 			for (int index = 0; index < length; index++) {
-				double x = points[index].X();
-				if (double.IsNaN(points[index].Y())) {
-					points[index].Y(series.Interpolate(x) + added.Interpolate(x));
+				double x = points[index].X;
+				if (double.IsNaN(points[index].Y)) {
+					points[index].Y = series.Interpolate(x) + added.Interpolate(x);
 				}
 			}
 		}

@@ -61,7 +61,7 @@ internal class SeriesPointIndex
 		// values from other series and share a group.
 		if (cds.X.DataType == typeof(float) )
 			for (int i=0; i<sd.Length; i++)
-				sd[i].X(Math.Round(sd[i].X(), 6));					
+				sd[i].X = Math.Round(sd[i].X, 6);
 
 		PointGroup itm = null;
 
@@ -86,37 +86,37 @@ internal class SeriesPointIndex
 			if (first)
 			{
 				first = false;
-				prevX = sd[point].X();
+				prevX = sd[point].X;
 			}
 			else
 			{
 				// Flags a point whose X equals the X of the point just before it in the same
 				// series.
-				if (prevX == sd[point].X())
+				if (prevX == sd[point].X)
 					coincedX = true;
 				else
 					coincedX = false;
 				
-				prevX = sd[point].X();
+				prevX = sd[point].X;
 			}
 			
 			// Check to see if the point should be used (not hidden or surrounded by holes in series).
-			if ( ! cds.IsHole( sd[point].X() ) )
+			if ( ! cds.IsHole( sd[point].X ) )
 			{
 				// With ExcludeHoles, points whose Y is a hole value are left out of the index.
-				if (cds.Display == SeriesDisplayEnum.ExcludeHoles && cds.IsHole(sd[point].Y()))
+				if (cds.Display == SeriesDisplayEnum.ExcludeHoles && cds.IsHole(sd[point].Y))
 					continue;
 
 				// If we have an existing item, does the value equal the existing X value?
-				while (dataIndex<itemCount && _item(dataIndex).XValue < sd[point].X())
+				while (dataIndex<itemCount && _item(dataIndex).XValue < sd[point].X)
 					dataIndex++;
 
 				if (dataIndex<itemCount)
 				{
-					if (_item(dataIndex).XValue != sd[point].X())
+					if (_item(dataIndex).XValue != sd[point].X)
 					{
 						// new item
-						itm = new PointGroup(sd[point].X(), _seriesCount);
+						itm = new PointGroup(sd[point].X, _seriesCount);
 						_dataArray.Insert(dataIndex, itm);
 						// After an insert the count grows, so it is refreshed to keep the bound
 						// right for later points.
@@ -128,12 +128,12 @@ internal class SeriesPointIndex
 				else
 				{
 					// We have no match, must append
-					itm = new PointGroup(sd[point].X(), _seriesCount);
+					itm = new PointGroup(sd[point].X, _seriesCount);
 					_dataArray.Add(itm);
 				}
 
 				// Save the y parameter
-				itm.Points.Add(new SeriesPoint(sd[point].Y(), series, point, coincedX));
+				itm.Points.Add(new SeriesPoint(sd[point].Y, series, point, coincedX));
 			}
 		}
 	}

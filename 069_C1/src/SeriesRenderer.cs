@@ -187,50 +187,50 @@ internal class SeriesRenderer
                             // size. Zero for both means the full axis span; otherwise the bounds
                             // are ordered and then turned into a width. For example, bounds 8 and
                             // 3 become X=3, Width=5.
-                            if (((extents.Left() == 0) && (extents.Width() == 0)))
+                            if (((extents.Left == 0) && (extents.Width == 0)))
                             {
-                                extents.X(axisX.Minimum());
-                                extents.Width(axisX.Maximum());
+                                extents.X = axisX.Minimum();
+                                extents.Width = axisX.Maximum();
                             }
-                            else if ((extents.Left() > extents.Width()))
+                            else if ((extents.Left > extents.Width))
                             {
-                                temp = extents.Width();
-                                extents.Width(extents.X());
-                                extents.X(temp);
+                                temp = extents.Width;
+                                extents.Width = extents.X;
+                                extents.X = temp;
                             }
-                            extents.Width((extents.Width() - extents.X()));
-                            if (((extents.Top() == 0) && (extents.Height() == 0)))
+                            extents.Width = (extents.Width - extents.X);
+                            if (((extents.Top == 0) && (extents.Height == 0)))
                             {
-                                extents.Y(axisY.Minimum());
-                                extents.Height(axisY.Maximum());
+                                extents.Y = axisY.Minimum();
+                                extents.Height = axisY.Maximum();
                             }
-                            else if ((extents.Top() > extents.Height()))
+                            else if ((extents.Top > extents.Height))
                             {
-                                temp = extents.Height();
-                                extents.Height(extents.Y());
-                                extents.Y(temp);
+                                temp = extents.Height;
+                                extents.Height = extents.Y;
+                                extents.Y = temp;
                             }
-                            extents.Height((extents.Height() - extents.Y()));
+                            extents.Height = (extents.Height - extents.Y);
                             // Clipping is done in data units, before the log transform and the
                             // screen mapping. A zone wholly off an axis comes back as an empty
                             // rectangle and is skipped.
                             extents = this.ClipToAxes(extents, axisX, axisY);
-                            if ((extents.IsEmpty() == false))
+                            if ((extents.IsEmpty == false))
                             {
                                 // Under a log scale the right edge is transformed first, while X
                                 // still holds the linear value, and the width is then rebuilt from
                                 // both transformed edges.
                                 if (axisX.IsLogScale())
                                 {
-                                    extents.Width(axisX.LogTransform(extents.Right()));
-                                    extents.X(axisX.LogTransform(extents.X()));
-                                    extents.Width((extents.Width() - extents.X()));
+                                    extents.Width = axisX.LogTransform(extents.Right);
+                                    extents.X = axisX.LogTransform(extents.X);
+                                    extents.Width = (extents.Width - extents.X);
                                 }
                                 if (axisY.IsLogScale())
                                 {
-                                    extents.Height(axisY.LogTransform(extents.Bottom()));
-                                    extents.Y(axisY.LogTransform(extents.Y()));
-                                    extents.Height((extents.Height() - extents.Y()));
+                                    extents.Height = axisY.LogTransform(extents.Bottom);
+                                    extents.Y = axisY.LogTransform(extents.Y);
+                                    extents.Height = (extents.Height - extents.Y);
                                 }
                                 extents = transform.TransformBounds(extents);
                                 if (this.View.Is3DActive())
@@ -238,11 +238,11 @@ internal class SeriesRenderer
                                     View3D view3D = this.View.view3D;
                                     int shiftX = this.ToPixel(view3D.DeltaX);
                                     int shiftY = this.ToPixel(view3D.DeltaY);
-                                    extents.X((extents.X() + shiftX));
-                                    extents.Y((extents.Y() + shiftY));
+                                    extents.X = (extents.X + shiftX);
+                                    extents.Y = (extents.Y + shiftY);
                                 }
-                                g.FillRectangle(brush, ((float) extents.X()), ((float) extents.Y()), ((float) extents.Width()), ((float) extents.Height()));
-                                g.DrawRectangle(pen, ((float) extents.X()), ((float) extents.Y()), ((float) extents.Width()), ((float) extents.Height()));
+                                g.FillRectangle(brush, ((float) extents.X), ((float) extents.Y), ((float) extents.Width), ((float) extents.Height));
+                                g.DrawRectangle(pen, ((float) extents.X), ((float) extents.Y), ((float) extents.Width), ((float) extents.Height));
                             }
                         }
                         // The zone returns a new brush and pen on each call; both are disposed
@@ -274,50 +274,50 @@ internal class SeriesRenderer
     private RectangleD ClipToAxes(RectangleD rect, ChartAxis axisX, ChartAxis axisY)
     {
         bool visible = true;
-        if ((rect.Left() < axisX.Minimum()))
+        if ((rect.Left < axisX.Minimum()))
         {
-            if ((rect.Right() < axisX.Minimum()))
+            if ((rect.Right < axisX.Minimum()))
             {
                 visible = false;
             }
             else
             {
-                rect.Width((rect.Width() - (axisX.Minimum() - rect.X())));
-                rect.X(axisX.Minimum());
+                rect.Width = (rect.Width - (axisX.Minimum() - rect.X));
+                rect.X = axisX.Minimum();
             }
         }
-        if ((rect.Right() > axisX.Maximum()))
+        if ((rect.Right > axisX.Maximum()))
         {
-            if ((rect.Left() > axisX.Maximum()))
+            if ((rect.Left > axisX.Maximum()))
             {
                 visible = false;
             }
             else
             {
-                rect.Width((rect.Width() - (rect.Right() - axisX.Maximum())));
+                rect.Width = (rect.Width - (rect.Right - axisX.Maximum()));
             }
         }
-        if ((rect.Top() < axisY.Minimum()))
+        if ((rect.Top < axisY.Minimum()))
         {
-            if ((rect.Bottom() < axisY.Minimum()))
+            if ((rect.Bottom < axisY.Minimum()))
             {
                 visible = false;
             }
             else
             {
-                rect.Height((rect.Height() - (axisY.Minimum() - rect.Top())));
-                rect.Y(axisY.Minimum());
+                rect.Height = (rect.Height - (axisY.Minimum() - rect.Top));
+                rect.Y = axisY.Minimum();
             }
         }
-        if ((rect.Bottom() > axisY.Maximum()))
+        if ((rect.Bottom > axisY.Maximum()))
         {
-            if ((rect.Top() > axisY.Maximum()))
+            if ((rect.Top > axisY.Maximum()))
             {
                 visible = false;
             }
             else
             {
-                rect.Height((rect.Height() - (rect.Bottom() - axisY.Maximum())));
+                rect.Height = (rect.Height - (rect.Bottom - axisY.Maximum()));
             }
         }
         if (visible)
@@ -337,24 +337,24 @@ internal class SeriesRenderer
         {
             if (axisX.IsLogScale())
             {
-                if (((this.Group.ChartData.IsHole(points[i].X()) == false) && (points[i].X() > 0)))
+                if (((this.Group.ChartData.IsHole(points[i].X) == false) && (points[i].X > 0)))
                 {
-                    points[i].X(axisX.LogTransform(points[i].X()));
+                    points[i].X = axisX.LogTransform(points[i].X);
                 }
                 else
                 {
-                    points[i].X(defaultValue);
+                    points[i].X = defaultValue;
                 }
             }
             if (axisY.IsLogScale())
             {
-                if (((this.Group.ChartData.IsHole(points[i].Y()) == false) && (points[i].Y() > 0)))
+                if (((this.Group.ChartData.IsHole(points[i].Y) == false) && (points[i].Y > 0)))
                 {
-                    points[i].Y(axisY.LogTransform(points[i].Y()));
+                    points[i].Y = axisY.LogTransform(points[i].Y);
                 }
                 else
                 {
-                    points[i].Y(defaultValue);
+                    points[i].Y = defaultValue;
                 }
             }
         }
@@ -365,24 +365,24 @@ internal class SeriesRenderer
     {
         if (axisX.IsLogScale())
         {
-            if (((this.Group.ChartData.IsHole(point.X()) == false) && (point.X() > 0)))
+            if (((this.Group.ChartData.IsHole(point.X) == false) && (point.X > 0)))
             {
-                point.X(axisX.LogTransform(point.X()));
+                point.X = axisX.LogTransform(point.X);
             }
             else
             {
-                point.X(defaultValue);
+                point.X = defaultValue;
             }
         }
         if (axisY.IsLogScale())
         {
-            if (((this.Group.ChartData.IsHole(point.Y()) == false) && (point.Y() > 0)))
+            if (((this.Group.ChartData.IsHole(point.Y) == false) && (point.Y > 0)))
             {
-                point.Y(axisY.LogTransform(point.Y()));
+                point.Y = axisY.LogTransform(point.Y);
             }
             else
             {
-                point.Y(defaultValue);
+                point.Y = defaultValue;
             }
         }
         return point;
@@ -396,13 +396,13 @@ internal class SeriesRenderer
     {
         for (int i = 0; (i < points.Length); i++)
         {
-            if ((checkX && ((this.Group.ChartData.IsHole(points[i].X()) == false) && (points[i].X() <= 0))))
+            if ((checkX && ((this.Group.ChartData.IsHole(points[i].X) == false) && (points[i].X <= 0))))
             {
-                points[i].X(value);
+                points[i].X = value;
             }
-            if ((checkY && ((this.Group.ChartData.IsHole(points[i].Y()) == false) && (points[i].Y() <= 0))))
+            if ((checkY && ((this.Group.ChartData.IsHole(points[i].Y) == false) && (points[i].Y <= 0))))
             {
-                points[i].Y(value);
+                points[i].Y = value;
             }
         }
         return points;
@@ -1332,10 +1332,10 @@ internal class SeriesRenderer
         {
             PointD start = points[i];
             PointD end = points[(i + 1)];
-            double x1 = start.X();
-            double y1 = start.Y();
-            double x2 = end.X();
-            double y2 = end.Y();
+            double x1 = start.X;
+            double y1 = start.Y;
+            double x2 = end.X;
+            double y2 = end.Y;
             if (d.a(clip, ref x1, ref y1, ref x2, ref y2))
             {
                 ArrayList target = list;

@@ -395,21 +395,21 @@ namespace C1.Win.DorviRo
 					{
 						PointD ofPoint = theSegments[i];
 						//xpoints
-						if (!IsPositiveX || (IsPositiveX && ofPoint.X() > 0))
+						if (!IsPositiveX || (IsPositiveX && ofPoint.X > 0))
 						{
-							if (ofPoint.X() < minX)
-								minX = ofPoint.X();
-							if (ofPoint.X() > maxX)
-								maxX = ofPoint.X();
+							if (ofPoint.X < minX)
+								minX = ofPoint.X;
+							if (ofPoint.X > maxX)
+								maxX = ofPoint.X;
 						}
 
 						//yPoints
-						if (!IsPositiveY || (IsPositiveY && ofPoint.Y() > 0))
+						if (!IsPositiveY || (IsPositiveY && ofPoint.Y > 0))
 						{
-							if (ofPoint.Y() < minY)
-								minY = ofPoint.Y();
-							if (ofPoint.Y() > maxY)
-								maxY = ofPoint.Y();
+							if (ofPoint.Y < minY)
+								minY = ofPoint.Y;
+							if (ofPoint.Y > maxY)
+								maxY = ofPoint.Y;
 						}
 					}
 				}
@@ -441,24 +441,24 @@ namespace C1.Win.DorviRo
 					//
 					for (int theIndex = 0; theIndex < theData.Length; theIndex++)
 					{
-						if(!this.IsHole(theData[theIndex].X()))
+						if(!this.IsHole(theData[theIndex].X))
 						{
-							if (!IsPositiveX || (IsPositiveX && theData[theIndex].X() > 0))
+							if (!IsPositiveX || (IsPositiveX && theData[theIndex].X > 0))
 							{
-								if (theData[theIndex].X() < minX)
-									minX = theData[theIndex].X();
-								if (theData[theIndex].X() > maxX)
-									maxX = theData[theIndex].X();
+								if (theData[theIndex].X < minX)
+									minX = theData[theIndex].X;
+								if (theData[theIndex].X > maxX)
+									maxX = theData[theIndex].X;
 							}
 						}
-						if(!this.IsHole(theData[theIndex].Y()))
+						if(!this.IsHole(theData[theIndex].Y))
 						{
-							if (!IsPositiveY || (IsPositiveY && theData[theIndex].Y() > 0))
+							if (!IsPositiveY || (IsPositiveY && theData[theIndex].Y > 0))
 							{
-								if (theData[theIndex].Y() < minY)
-									minY = theData[theIndex].Y();
-								if (theData[theIndex].Y() > maxY)
-									maxY = theData[theIndex].Y();
+								if (theData[theIndex].Y < minY)
+									minY = theData[theIndex].Y;
+								if (theData[theIndex].Y > maxY)
+									maxY = theData[theIndex].Y;
 							}
 						}
 						if (theHighs != null)
@@ -581,14 +581,14 @@ namespace C1.Win.DorviRo
 			for(int i = 0; i < len; i++)
 			{
 				PointD ofPoint = theSegments[i];
-				if (ofPoint.X() > maxX)
-					maxX = ofPoint.X();
-				if (ofPoint.X() < minX)
-					minX = ofPoint.X();
-				if (ofPoint.Y() > maxY)
-					maxY = ofPoint.Y();
-				if (ofPoint.Y() < minY)
-					minY = ofPoint.Y();
+				if (ofPoint.X > maxX)
+					maxX = ofPoint.X;
+				if (ofPoint.X < minX)
+					minX = ofPoint.X;
+				if (ofPoint.Y > maxY)
+					maxY = ofPoint.Y;
+				if (ofPoint.Y < minY)
+					minY = ofPoint.Y;
 			}
 			return true;
 		}

@@ -160,7 +160,7 @@ namespace C1.Win.DorviRo
 
 		internal string labelName;
 		
-		internal System.Drawing.Point[] connectorPoints = new Point[] { PointD.EmptyPoint(), PointD.EmptyPoint() }; 
+		internal System.Drawing.Point[] connectorPoints = new Point[] { PointD.EmptyPoint, PointD.EmptyPoint }; 
 		private bool positioned = true;
 		private LabelCompassEnum compass = LabelCompassEnum.East;
 		private string styleName = string.Empty; 
@@ -257,7 +257,7 @@ namespace C1.Win.DorviRo
 		internal System.Drawing.Point nopoint
 		{ 
 			get {
-				return PointD.EmptyPoint(); 
+				return PointD.EmptyPoint; 
 			} 
 		}
 
@@ -266,7 +266,7 @@ namespace C1.Win.DorviRo
 		{ 
 			get 
 			{
-				return PointD.EmptyF();
+				return PointD.EmptyF;
 			} 
 		}
 
@@ -523,7 +523,7 @@ namespace C1.Win.DorviRo
                         return;
                     }
 
-					d4 = this.ToPointF(mCache.DataToPoint(d.X(), attachData.Y));
+					d4 = this.ToPointF(mCache.DataToPoint(d.X, attachData.Y));
 				}
 				else
 				{
@@ -584,7 +584,7 @@ namespace C1.Win.DorviRo
 			}
 			// don't justify anything to the outside by default
             PointF deltaXYDefault = PointF.Empty;
-			PointD deltaXY = PointD.Zero();
+			PointD deltaXY = PointD.Zero;
 			
 			switch (compass)
 			{
@@ -601,7 +601,7 @@ namespace C1.Win.DorviRo
 					}
 
 
-				if (!double.IsNaN(deltaXY.X()) && !double.IsNaN(deltaXY.Y()))
+				if (!double.IsNaN(deltaXY.X) && !double.IsNaN(deltaXY.Y))
 				{
 					deltaXYDefault = deltaXY.ToPointF();
 				}
@@ -619,7 +619,7 @@ namespace C1.Win.DorviRo
 
 					}
 
-					if (!double.IsNaN(deltaXY.X()) && !double.IsNaN(deltaXY.Y()))
+					if (!double.IsNaN(deltaXY.X) && !double.IsNaN(deltaXY.Y))
 					{
 						deltaXYDefault = deltaXY.ToPointF();
 					}
