@@ -32,7 +32,7 @@ internal class BorderEditor : EditorButton
         this.rightTop = style.Border.Rounding.RightTop;
         this.rightBottom = style.Border.Rounding.RightBottom;
         this.leftBottom = style.Border.Rounding.LeftBottom;
-        this.Text = Localizer.GetString("Border: ") + this.borderStyle.ToString();
+        this.Text = C1.Util.Localization.LocalizationManager.GetString("Border: ") + this.borderStyle.ToString();
     }
 
     /// <summary>
@@ -99,7 +99,7 @@ internal class BorderEditor : EditorButton
         this.rightBottom = picker.R2;
         this.leftBottom = picker.R3;
         this.thickness = picker.Thickness;
-        this.Text = Localizer.GetString("Border: ") + this.borderStyle.ToString();
+        this.Text = C1.Util.Localization.LocalizationManager.GetString("Border: ") + this.borderStyle.ToString();
         base.OnClick(e);
         this.isEditing = false;
     }

@@ -415,7 +415,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 	public void SetLogBase(double value)
 	{
 		if (value < 0d || value > (double)float.MaxValue)
-			throw new Exception(Localizer.a("Any value in the range 0 <= value <= float.MaxValue can be specified.  Less than or equal to 1 specifies natural logs."));
+			throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Any value in the range 0 <= value <= float.MaxValue can be specified.  Less than or equal to 1 specifies natural logs."));
 		this.LogBase = value;
 		if (this.m_owner != null)
 			UpdateScale(null);
@@ -1494,7 +1494,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 
 	private ArgumentException UnsupportedValue()
 	{
-		return new ArgumentException(Localizer.a("Arrays cannot be used for min and max axis values"));
+		return new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Arrays cannot be used for min and max axis values"));
 	}
 
 	public void SetRange(double min, double max)

@@ -323,70 +323,70 @@ internal class ChartTypeSpec
 		switch (Type)
 		{
 			case Chart2DTypeEnum.XYPlot:
-				ret = Localizer.GetString("X-Y chart");
+				ret = C1.Util.Localization.LocalizationManager.GetString("X-Y chart");
 				if (Lines)
 				{
 					if (FitType == FitTypeEnum.Spline)
-						ret += Localizer.GetString(", smooth lines");
+						ret += C1.Util.Localization.LocalizationManager.GetString(", smooth lines");
 					else
-						ret += Localizer.GetString(", lines");
+						ret += C1.Util.Localization.LocalizationManager.GetString(", lines");
 				}
 				if (Symbols)
-					ret += Localizer.GetString(", symbols");
+					ret += C1.Util.Localization.LocalizationManager.GetString(", symbols");
 				if (stacked)
-					ret += Localizer.GetString(", stacked");
+					ret += C1.Util.Localization.LocalizationManager.GetString(", stacked");
 				if (use3D)
-					ret += Localizer.GetString(", 3D");
+					ret += C1.Util.Localization.LocalizationManager.GetString(", 3D");
 				break;
 			case Chart2DTypeEnum.Area:
-				ret = Localizer.GetString("Area chart");
+				ret = C1.Util.Localization.LocalizationManager.GetString("Area chart");
 				if (stacked)
-					ret += Localizer.GetString(", stacked");
+					ret += C1.Util.Localization.LocalizationManager.GetString(", stacked");
 				if (use3D)
-					ret += Localizer.GetString(", 3D");
+					ret += C1.Util.Localization.LocalizationManager.GetString(", 3D");
 				break;
 			case Chart2DTypeEnum.Bar:
-				ret = Localizer.GetString("Bar chart");
+				ret = C1.Util.Localization.LocalizationManager.GetString("Bar chart");
 				if (stacked)
-					ret += Localizer.GetString(", stacked");
+					ret += C1.Util.Localization.LocalizationManager.GetString(", stacked");
 				if (use3D)
-					ret += Localizer.GetString(", 3D");
+					ret += C1.Util.Localization.LocalizationManager.GetString(", 3D");
 				break;
 			case Chart2DTypeEnum.Bubble:
-				ret = Localizer.GetString("Bubble chart");
+				ret = C1.Util.Localization.LocalizationManager.GetString("Bubble chart");
 				if (Lines)
-					ret += Localizer.GetString(", lines");
+					ret += C1.Util.Localization.LocalizationManager.GetString(", lines");
 				break;
 			case Chart2DTypeEnum.Candle:
-				ret = Localizer.GetString("Candle chart");
+				ret = C1.Util.Localization.LocalizationManager.GetString("Candle chart");
 				break;
 			case Chart2DTypeEnum.HiLo:
-				ret = Localizer.GetString("Hi-low chart");
+				ret = C1.Util.Localization.LocalizationManager.GetString("Hi-low chart");
 				break;
 			case Chart2DTypeEnum.HiLoOpenClose:
-				ret = Localizer.GetString("Hi-low-open-close chart");
+				ret = C1.Util.Localization.LocalizationManager.GetString("Hi-low-open-close chart");
 				break;
 			case Chart2DTypeEnum.Pie:
-				ret = Localizer.GetString("Pie chart");
+				ret = C1.Util.Localization.LocalizationManager.GetString("Pie chart");
 				break;
 			case Chart2DTypeEnum.Polar:
-				ret = Localizer.GetString("Polar chart");
+				ret = C1.Util.Localization.LocalizationManager.GetString("Polar chart");
 				if (Lines)
-					ret += Localizer.GetString(", lines");
+					ret += C1.Util.Localization.LocalizationManager.GetString(", lines");
 				if (Symbols)
-					ret += Localizer.GetString(", symbols");
+					ret += C1.Util.Localization.LocalizationManager.GetString(", symbols");
 				break;
 			case Chart2DTypeEnum.Radar:
-				ret = Localizer.GetString("Radar chart");
+				ret = C1.Util.Localization.LocalizationManager.GetString("Radar chart");
 				// A filled radar is described only as filled, whatever its line and symbol flags.
 				if (Fill)
-					ret += Localizer.GetString(", filled");
+					ret += C1.Util.Localization.LocalizationManager.GetString(", filled");
 				else
 				{
 					if (Lines)
-						ret += Localizer.GetString(", lines");
+						ret += C1.Util.Localization.LocalizationManager.GetString(", lines");
 					if (Symbols)
-						ret += Localizer.GetString(", symbols");
+						ret += C1.Util.Localization.LocalizationManager.GetString(", symbols");
 				}
 				break;
 		}

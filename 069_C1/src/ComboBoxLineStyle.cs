@@ -63,8 +63,8 @@ internal class LinePatternComboBox : LineStyleComboBase
     {
         if (NoLine == null)
         {
-            NoLine = Localizer.GetString("No line");
-            Line = Localizer.GetString("Line");
+            NoLine = C1.Util.Localization.LocalizationManager.GetString("No line");
+            Line = C1.Util.Localization.LocalizationManager.GetString("Line");
         }
         this.AddItems(Enum.GetValues(typeof(C1.Win.DorviRo.LinePatternEnum)));
         comboBox.SelectedIndex = 0;
@@ -144,8 +144,8 @@ internal class SymbolShapeComboBox : IBindable
     {
         if (NoSymbol == null)
         {
-            NoSymbol = Localizer.GetString("No symbol");
-            Symbol = Localizer.GetString("Symbol");
+            NoSymbol = C1.Util.Localization.LocalizationManager.GetString("No symbol");
+            Symbol = C1.Util.Localization.LocalizationManager.GetString("Symbol");
         }
 
         this.AddItems(Enum.GetValues(typeof(C1.Win.DorviRo.SymbolShapeEnum)));

@@ -71,11 +71,11 @@ internal class FillEditor : EditorButton
         this.opaque = value;
         if (this.opaque)
         {
-            this.Text = Localizer.GetString("Fill");
+            this.Text = C1.Util.Localization.LocalizationManager.GetString("Fill");
         }
         else
         {
-            this.Text = Localizer.GetString("No fill");
+            this.Text = C1.Util.Localization.LocalizationManager.GetString("No fill");
         }
     }
 

@@ -49,11 +49,11 @@ internal class PiePlotCache : PlotCacheBase, C1.Win.DorviRo.iPlotCache
 	{
 		if (series < 0 || series >= seriesCount)
 		{
-			throw new ArgumentException(Localizer.GetString("Invalid series index specified"));
+			throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Invalid series index specified"));
 		}
 		if (point < 0 || point >= pointCount)
 		{
-			throw new ArgumentException(Localizer.GetString("Invalid point index specified"));
+			throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Invalid point index specified"));
 		}
 		// Slices are stored point-major: the slices of one pie are contiguous. With 3 series,
 		// point 2 series 1 maps to slot 7.
@@ -68,7 +68,7 @@ internal class PiePlotCache : PlotCacheBase, C1.Win.DorviRo.iPlotCache
 	{
 		if (index < 0 || index >= seriesCount * pointCount)
 		{
-			throw new ArgumentException(Localizer.GetString("Invalid index specified"));
+			throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Invalid index specified"));
 		}
 		int point = ClampToPixels(index, seriesCount);
 		series = index - (point * seriesCount);
@@ -109,7 +109,7 @@ internal class PiePlotCache : PlotCacheBase, C1.Win.DorviRo.iPlotCache
 		// coordinate.
 		if (slice.Equals(RectangleF.Empty))
 		{
-			throw (new System.ArgumentException(Localizer.GetString("Pie slice does not exist")));
+			throw (new System.ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Pie slice does not exist")));
 		}
 		double radius;
 		PointD result;

@@ -70,7 +70,7 @@ internal class CompassSelectorButton : ComboStyleButton
 		{
 			m_compass = value;
 			// The caption shows the localized prefix and the enum name, repainted right away.
-			Text = Localizer.a("Position: ") + m_compass.ToString();
+			Text = C1.Util.Localization.LocalizationManager.GetString("Position: ") + m_compass.ToString();
 			Invalidate();
 		}
 	}

@@ -380,7 +380,7 @@ namespace C1.Win.DorviRo
 		{
 			if (value < 0d || value > float.MaxValue)
 			{
-				throw new Exception(C1.Util.Localization.Localizer.a("Any value in the range 0 <= value <= float.MaxValue can be specified.  Less than or equal to 1 specifies natural logs."));
+				throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Any value in the range 0 <= value <= float.MaxValue can be specified.  Less than or equal to 1 specifies natural logs."));
 			}
 			this.LogBaseValue = value;
 			if (m_owner != null)
@@ -1374,7 +1374,7 @@ namespace C1.Win.DorviRo
 		}
 		private ArgumentException ArraysNotAllowed() 
 		{
-			return new ArgumentException(C1.Util.Localization.Localizer.a("Arrays cannot be used for min and max axis values"));
+			return new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Arrays cannot be used for min and max axis values"));
 		}
 		public void SetRange(double minimum, double maximum)
 		{

@@ -195,7 +195,7 @@ namespace C1.Win.DorviRo
 			}
 			if (_isPointData)
 			{
-				throw new ArgumentException(Localizer.GetString("Point data does not return double"));
+				throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Point data does not return double"));
 			}
 
 			double rv = 0.0;
@@ -231,13 +231,13 @@ namespace C1.Win.DorviRo
 				}
 				if (value is Array)
 				{
-					throw new ArgumentException(Localizer.GetString("Array types are not valid in this case"));
+					throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Array types are not valid in this case"));
 				}
 				if (_isPointData)
 				{
 					if (!(value is System.Drawing.PointF))
 					{
-						throw new ArgumentException(Localizer.GetString("PointF required"));
+						throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("PointF required"));
 					}
 					PointD p = new PointD(
 						(System.Drawing.PointF)value);
@@ -271,7 +271,7 @@ namespace C1.Win.DorviRo
 			// A null value is allowed and clears the data; anything else must be an array.
 			if (!(o is System.Array) && o != null)
 			{
-				throw new ArgumentException(Localizer.GetString("An array is required"));
+				throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("An array is required"));
 			}
 			if (_isPointData)
 			{
@@ -280,7 +280,7 @@ namespace C1.Win.DorviRo
 				{
 					if (!(o is System.Drawing.PointF[]))
 					{
-						throw new ArgumentException(Localizer.GetString("PointF array required"));
+						throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("PointF array required"));
 					}
 					pta = (System.Drawing.PointF[])o;
 				}
@@ -332,7 +332,7 @@ namespace C1.Win.DorviRo
 			{
 				if (!t.Equals(typeof(System.Drawing.PointF)) && !t.Equals(typeof(System.Drawing.PointF[])))
 				{
-					throw new ArgumentException(Localizer.GetString("PointF or PointF array type required"));
+					throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("PointF or PointF array type required"));
 				}
 				return _CoordData.GetPointFs();
 			}

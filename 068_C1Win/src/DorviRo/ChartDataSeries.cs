@@ -206,9 +206,9 @@ namespace C1.Win.DorviRo
 		{
 			get
 			{
-				if (ReturnsDoubleArray != null && ElementCount > 0) return Localizer.Translate("Available");
-				if (ReturnsDoubleArrayXY != null && ElementCount > 0) return Localizer.Translate("XY available");
-				return Localizer.Translate("Not available");
+				if (ReturnsDoubleArray != null && ElementCount > 0) return C1.Util.Localization.LocalizationManager.GetString("Available");
+				if (ReturnsDoubleArrayXY != null && ElementCount > 0) return C1.Util.Localization.LocalizationManager.GetString("XY available");
+				return C1.Util.Localization.LocalizationManager.GetString("Not available");
 			}
 		}
 
@@ -455,7 +455,7 @@ namespace C1.Win.DorviRo
 				throw new ArgumentOutOfRangeException();
 
 			if (_isPointData)
-				throw new ArgumentException(Localizer.Translate("Point data does not return double"));
+				throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Point data does not return double"));
 
 			double x=0;
 			OwnerSeries.seriesCalculator.TryGetValue(DataIndex, index, ref x);
@@ -525,11 +525,11 @@ namespace C1.Win.DorviRo
 			{
 				if (index < 0 || index > OwnerSeries.Length) throw new ArgumentOutOfRangeException();
 				// Arrays are rejected here; whole arrays go through CopyDataIn.
-				if (value is System.Array) throw new ArgumentException(Localizer.Translate("Array types are not valid in this case"));
+				if (value is System.Array) throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Array types are not valid in this case"));
 				if (_isPointData)
 				{
 					if (!(value is System.Drawing.PointF))
-						throw new ArgumentException(Localizer.Translate("PointF required"));
+						throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("PointF required"));
 					PointD pd = new PointD((System.Drawing.PointF)value);
 					OwnerSeries.seriesCalculator.SetPoint(pd, index);
 				}
@@ -561,13 +561,13 @@ namespace C1.Win.DorviRo
 		public bool CopyDataIn(object o)
 		{
 			// Null is accepted and clears the data. Any other non-array value is an error.
-			if (!(o is System.Array) && o != null) throw new ArgumentException(Localizer.Translate("An array is required"));
+			if (!(o is System.Array) && o != null) throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("An array is required"));
 			if (_isPointData)
 			{
 				System.Drawing.PointF[] pdA = null;
 				if (o != null)
 				{
-					if (!(o is System.Drawing.PointF[])) throw new ArgumentException(Localizer.Translate("PointF array required"));
+					if (!(o is System.Drawing.PointF[])) throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("PointF array required"));
 					pdA = (System.Drawing.PointF[])o;
 				}
 				OwnerSeries.seriesCalculator.SetPointsFromPointFs(pdA);
@@ -657,7 +657,7 @@ namespace C1.Win.DorviRo
 				// Point data can only be returned as PointF, whatever the caller asks for. Either
 				// the element type or the array type is accepted.
 				if (!t.Equals(typeof(System.Drawing.PointF)) && !t.Equals(typeof(System.Drawing.PointF[]))) 
-					throw new ArgumentException(Localizer.Translate("PointF or PointF array type required"));
+					throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("PointF or PointF array type required"));
 				System.Drawing.PointF[] pdA = OwnerSeries.seriesCalculator.GetPointFs();
 				return pdA;
 			}

@@ -94,11 +94,11 @@ namespace C1.Win.DorviRo
 			}
 			OpenFileDialog opendialog = new OpenFileDialog();
 			opendialog.Filter = 
-				global::C1.Util.Localization.Localizer.a("Chart xml files(*.chart2dxml)|*.chart2dxml|All files (*.*)|*.*");
+				global::C1.Util.Localization.LocalizationManager.GetString("Chart xml files(*.chart2dxml)|*.chart2dxml|All files (*.*)|*.*");
 			opendialog.FilterIndex = 1;
 			opendialog.RestoreDirectory = true;
 			opendialog.Title = 
-				global::C1.Util.Localization.Localizer.a("Load chart description from file");
+				global::C1.Util.Localization.LocalizationManager.GetString("Load chart description from file");
 			if(opendialog.ShowDialog() == DialogResult.OK)
 			{
 				isValid = false;
@@ -124,11 +124,11 @@ namespace C1.Win.DorviRo
 			}
 			SaveFileDialog savedialog = new SaveFileDialog();
 			savedialog.Filter = 
-				global::C1.Util.Localization.Localizer.a("Chart xml files(*.chart2dxml)|*.chart2dxml|All files (*.*)|*.*");
+				global::C1.Util.Localization.LocalizationManager.GetString("Chart xml files(*.chart2dxml)|*.chart2dxml|All files (*.*)|*.*");
 			savedialog.FilterIndex = 1;
 			savedialog.RestoreDirectory = true;
 			savedialog.Title = 
-				global::C1.Util.Localization.Localizer.a("Save chart description to file");
+				global::C1.Util.Localization.LocalizationManager.GetString("Save chart description to file");
 			if(savedialog.ShowDialog() == DialogResult.OK)
 			{
 				linkedChart.SaveChartToFile(savedialog.FileName);
@@ -137,8 +137,8 @@ namespace C1.Win.DorviRo
 		private bool isUserOK()
 		{
 			bool isOk = MessageBox.Show(
-				global::C1.Util.Localization.Localizer.a("Current data will be lost. Continue?"), 
-				global::C1.Util.Localization.Localizer.a("Warning"),
+				global::C1.Util.Localization.LocalizationManager.GetString("Current data will be lost. Continue?"), 
+				global::C1.Util.Localization.LocalizationManager.GetString("Warning"),
 				MessageBoxButtons.YesNo, 
 				MessageBoxIcon.Warning) == DialogResult.Yes;
 			return isOk;
@@ -232,39 +232,39 @@ namespace C1.Win.DorviRo
 				typeof(System.Reflection.AssemblyProductAttribute))).Product;
 			this.Verbs.Add(
 				new DesignerVerb(
-				string.Format(global::C1.Util.Localization.Localizer.a("About {0}..."), strProduct), 
+				string.Format(global::C1.Util.Localization.LocalizationManager.GetString("About {0}..."), strProduct), 
 				new EventHandler(this.OnVerbAbout)));
 			this.Verbs.Add(
 				new DesignerVerb(
-				global::C1.Util.Localization.Localizer.a("Chart Wizard... "), 
+				global::C1.Util.Localization.LocalizationManager.GetString("Chart Wizard... "), 
 				new EventHandler(this.ShowChartWizard)));
 			this.Verbs.Add(
 				new DesignerVerb(
-				global::C1.Util.Localization.Localizer.a("Load Chart... "), 
+				global::C1.Util.Localization.LocalizationManager.GetString("Load Chart... "), 
 				new EventHandler(this.OnVerbLoadXml)));
 			this.Verbs.Add(
 				new DesignerVerb(
-				global::C1.Util.Localization.Localizer.a("Save Chart... "), 
+				global::C1.Util.Localization.LocalizationManager.GetString("Save Chart... "), 
 				new EventHandler(this.OnVerbSaveXml)));
 			this.Verbs.Add(
 				new DesignerVerb(
-				global::C1.Util.Localization.Localizer.a("Chart Properties... "), 
+				global::C1.Util.Localization.LocalizationManager.GetString("Chart Properties... "), 
 				new EventHandler(this.ShowChartProperties)));
 			this.Verbs.Add(
 				new DesignerVerb(
-				global::C1.Util.Localization.Localizer.a("Reset Chart..."), 
+				global::C1.Util.Localization.LocalizationManager.GetString("Reset Chart..."), 
 				new EventHandler(this.OnVerbReset)));
 			this.Verbs.Add(
 				new DesignerVerb(
-				global::C1.Util.Localization.Localizer.a("Reset To Default Chart..."), 
+				global::C1.Util.Localization.LocalizationManager.GetString("Reset To Default Chart..."), 
 				new EventHandler(this.OnVerbResetDefault)));
 			this.Verbs.Add(
 				new DesignerVerb(
-				global::C1.Util.Localization.Localizer.a("Edit Data Binding..."), 
+				global::C1.Util.Localization.LocalizationManager.GetString("Edit Data Binding..."), 
 				new EventHandler(this.OnEditDataBindingClick)));
 			this.Verbs.Add(
 				new DesignerVerb(
-					global::C1.Util.Localization.Localizer.a("Visual Effects") + "... ", 
+					global::C1.Util.Localization.LocalizationManager.GetString("Visual Effects") + "... ", 
 				new EventHandler(this.OnVisualEffectsClick)));
 
 			DorviRo linkedChart = component as DorviRo;

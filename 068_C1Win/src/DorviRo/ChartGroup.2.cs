@@ -286,7 +286,7 @@ namespace C1.Win.DorviRo
 						{
 							if (String.Equals(group.Name,value))
 							{
-								throw new ArgumentException(Localizer.GetString("Groups must have unique names."));
+								throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Groups must have unique names."));
 							}
 						}
 					}

@@ -306,77 +306,77 @@ namespace C1.Win.DorviRo
 			switch(chartType)
 			{
 				case Chart2DTypeEnum.XYPlot:
-					tmpstr =C1.Util.Localization.Localizer.a("X-Y chart");
+					tmpstr =C1.Util.Localization.LocalizationManager.GetString("X-Y chart");
 					if(lines)
 					{
 						if(fitType == FitTypeEnum.Spline)
 						{
-							tmpstr += C1.Util.Localization.Localizer.a(", smooth lines");
+							tmpstr += C1.Util.Localization.LocalizationManager.GetString(", smooth lines");
 						}
 						else
 						{
-							tmpstr += C1.Util.Localization.Localizer.a(", lines");
+							tmpstr += C1.Util.Localization.LocalizationManager.GetString(", lines");
 						}
 					}
 					if(symbols)
-						tmpstr +=C1.Util.Localization.Localizer.a(", symbols");
+						tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", symbols");
 					if(stacked)
-						tmpstr +=C1.Util.Localization.Localizer.a(", stacked");
+						tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", stacked");
 					if(use3D)
-						tmpstr +=C1.Util.Localization.Localizer.a(", 3D");
+						tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", 3D");
 					break;
 				case Chart2DTypeEnum.Area:
-					tmpstr = C1.Util.Localization.Localizer.a("Area chart");
+					tmpstr = C1.Util.Localization.LocalizationManager.GetString("Area chart");
 					if(stacked)
-						tmpstr += C1.Util.Localization.Localizer.a(", stacked");
+						tmpstr += C1.Util.Localization.LocalizationManager.GetString(", stacked");
 					if(use3D)
-						tmpstr +=C1.Util.Localization.Localizer.a(", 3D");
+						tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", 3D");
 					break;
 				case Chart2DTypeEnum.Bar:
-					tmpstr = C1.Util.Localization.Localizer.a("Bar chart");
+					tmpstr = C1.Util.Localization.LocalizationManager.GetString("Bar chart");
 					if(stacked)
-						tmpstr +=C1.Util.Localization.Localizer.a(", stacked");
+						tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", stacked");
 					if(use3D)
-						tmpstr +=C1.Util.Localization.Localizer.a(", 3D");
+						tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", 3D");
 					break;
 				case Chart2DTypeEnum.Bubble:
-					tmpstr = C1.Util.Localization.Localizer.a("Bubble chart");
+					tmpstr = C1.Util.Localization.LocalizationManager.GetString("Bubble chart");
 					if(lines)
-						tmpstr +=C1.Util.Localization.Localizer.a(", lines");
+						tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", lines");
 					break;
 				case Chart2DTypeEnum.Candle:
-					tmpstr =C1.Util.Localization.Localizer.a("Candle chart");
+					tmpstr =C1.Util.Localization.LocalizationManager.GetString("Candle chart");
 					break;
 				case Chart2DTypeEnum.HiLo:
-					tmpstr = C1.Util.Localization.Localizer.a("Hi-low chart");
+					tmpstr = C1.Util.Localization.LocalizationManager.GetString("Hi-low chart");
 					break;
 				case Chart2DTypeEnum.HiLoOpenClose:
-					tmpstr = C1.Util.Localization.Localizer.a("Hi-low-open-close chart");
+					tmpstr = C1.Util.Localization.LocalizationManager.GetString("Hi-low-open-close chart");
 					break;
 				case Chart2DTypeEnum.Pie:
-					tmpstr = C1.Util.Localization.Localizer.a("Pie chart");
+					tmpstr = C1.Util.Localization.LocalizationManager.GetString("Pie chart");
 					break;
 				case Chart2DTypeEnum.Polar:
-					tmpstr = C1.Util.Localization.Localizer.a("Polar chart");
+					tmpstr = C1.Util.Localization.LocalizationManager.GetString("Polar chart");
 					if(lines)
-						tmpstr +=C1.Util.Localization.Localizer.a(", lines");
+						tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", lines");
 					if(symbols)
-						tmpstr +=C1.Util.Localization.Localizer.a(", symbols");
+						tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", symbols");
 					break;
 				case Chart2DTypeEnum.Radar:
-					tmpstr = C1.Util.Localization.Localizer.a("Radar chart");
+					tmpstr = C1.Util.Localization.LocalizationManager.GetString("Radar chart");
 					// A filled radar shows only ", filled", whatever the line and symbol flags
 					// are.
 					if(filled)
 					{
-						tmpstr +=C1.Util.Localization.Localizer.a(", filled");
+						tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", filled");
 					}
 					else
 					{
 						if(lines)
-							tmpstr +=C1.Util.Localization.Localizer.a(", lines");
+							tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", lines");
 						if(symbols)
-							tmpstr +=C1.Util.Localization.Localizer.a(", symbols");
+							tmpstr +=C1.Util.Localization.LocalizationManager.GetString(", symbols");
 					}
 					break;
 			}

@@ -57,9 +57,9 @@ namespace C1.Win.DorviRo
 		internal int GetSliceIndex(int s, int p)
 		{
 			if (s < 0 || s >= _series)
-				throw new ArgumentException(Localizer.GetString("Invalid series index specified"));
+				throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Invalid series index specified"));
 			if (p < 0 || p >= _points)
-				throw new ArgumentException(Localizer.GetString("Invalid point index specified"));
+				throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Invalid point index specified"));
 
 			// Slices are laid out point-major: all series of point 0 come first, then all series
 			// of point 1. For example, with 3 series, s=1 and p=2 gives index 7.
@@ -69,7 +69,7 @@ namespace C1.Win.DorviRo
         internal int SplitSliceIndex(int index, out int seriesIdx)
         {
             if (index < 0 || index >= _series * _points)
-                throw new ArgumentException(Localizer.GetString("Invalid index specified"));
+                throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Invalid index specified"));
             // Recovers the point index by dividing by the series count, and the remainder gives
             // the series. For example, index 7 with 3 series gives point 2 and series 1. This
             // assumes ToPixelPair returns the floor of the quotient.
@@ -119,7 +119,7 @@ namespace C1.Win.DorviRo
 			int i = GetSliceIndex(r, c);
 			RectangleF slice = _rcslices[i];
 			if (slice.Equals(RectangleF.Empty))
-				throw new ArgumentException(Localizer.GetString("Pie slice does not exist"));
+				throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Pie slice does not exist"));
 			double valueToOffset;
 			if (WantDataPoint)
 			{

@@ -152,7 +152,7 @@ namespace C1.Win.DorviRo
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.FormBorderStyle = FormBorderStyle.FixedDialog;
-			this.Text = Localizer.GetString("Visual Effects");
+			this.Text = C1.Util.Localization.LocalizationManager.GetString("Visual Effects");
 			
 			//
 			// Display it on the right side of chart
@@ -202,14 +202,14 @@ namespace C1.Win.DorviRo
 			Button cancelBtn = new Button();
 			cancelBtn.Location = new Point(291, this.ClientSize.Height - 27);
 			cancelBtn.Size = new Size(60, 22);
-			cancelBtn.Text = Localizer.GetString("Cancel");
+			cancelBtn.Text = C1.Util.Localization.LocalizationManager.GetString("Cancel");
 			cancelBtn.DialogResult = DialogResult.Cancel;
 			this.Controls.Add(cancelBtn);
 			
 			Button resetBtn = new Button();
 			resetBtn.Location = new Point(361, this.ClientSize.Height - 27);
 			resetBtn.Size = new Size(60, 22);
-			resetBtn.Text = Localizer.GetString("Reset");
+			resetBtn.Text = C1.Util.Localization.LocalizationManager.GetString("Reset");
 			resetBtn.Click +=new EventHandler(resetBtn_Click);
 			this.Controls.Add(resetBtn);
 			
@@ -355,9 +355,9 @@ namespace C1.Win.DorviRo
 		{
 			string elementName = (sender as string);
 			if(elementName != null && elementName.Length > 0)
-				this.Text = string.Format(Localizer.GetString("Visual Effects") + " - {0}", elementName);
+				this.Text = string.Format(C1.Util.Localization.LocalizationManager.GetString("Visual Effects") + " - {0}", elementName);
 			else
-                this.Text = Localizer.GetString("Visual Effects");
+                this.Text = C1.Util.Localization.LocalizationManager.GetString("Visual Effects");
 		}
 
 		private void m_editorCtrl_SampleInfo(object sender, PropertyFilterEventArgs e)
@@ -390,8 +390,8 @@ namespace C1.Win.DorviRo
 		{
 			// Reset happens only after the user confirms; the engine is reset first, then the form
 			// redraws from it.
-			if(MessageBox.Show(this, Localizer.GetString("Current settings will be lost. Continue?"), 
-											Localizer.GetString("Warning"),
+			if(MessageBox.Show(this, C1.Util.Localization.LocalizationManager.GetString("Current settings will be lost. Continue?"), 
+											C1.Util.Localization.LocalizationManager.GetString("Warning"),
 											MessageBoxButtons.OKCancel, MessageBoxIcon.Warning) == DialogResult.OK &&
 				m_engine != null	)
 			{

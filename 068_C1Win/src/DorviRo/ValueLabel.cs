@@ -786,7 +786,7 @@ namespace C1.Win.DorviRo
 		        if (v.owner == null)
 			        v.owner = _owner;
 			    else if (!ReferenceEquals(v.owner,  _owner))
-				    throw new ArgumentException(Localizer.GetString("The value label can not be inserted because it belongs to another axis."));
+				    throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("The value label can not be inserted because it belongs to another axis."));
 				// Items that are not ValueLabel instances skip base.OnInsert.
 				base.OnInsert(index, value);
 			}

@@ -113,7 +113,7 @@ namespace C1.Win.DorviRo.DataEditor
             ChartCoordArray coords = (ChartCoordArray)value;
             string indexName = coords.IndexName;
 
-            ((Control)dlg).Text = indexName + C1.Util.Localization.Localizer.a(" data for ") + coords.data.Label;
+            ((Control)dlg).Text = indexName + C1.Util.Localization.LocalizationManager.GetString(" data for ") + coords.data.Label;
 
             // Point coordinates are edited as two float columns, X and Y, taken from the owning
             // series rather than from this array.
@@ -178,7 +178,7 @@ namespace C1.Win.DorviRo.DataEditor
                 ChartCoordTypeEditor.CreateColumn("Y", holder.Y)
             };
 
-            ((Control)dlg).Text = C1.Util.Localization.Localizer.a("Coordinate data for ") + holder.Label;
+            ((Control)dlg).Text = C1.Util.Localization.LocalizationManager.GetString("Coordinate data for ") + holder.Label;
             // Columns are X then Y; SaveHolderData depends on that order.
             dlg.editorColumnData = columns;
         }

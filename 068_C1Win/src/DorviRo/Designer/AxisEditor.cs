@@ -83,11 +83,11 @@ namespace C1.Win.DorviRo.Designer
 
 			if (opaque)
 			{
-				Text = Localizer.GetString("Fill");
+				Text = C1.Util.Localization.LocalizationManager.GetString("Fill");
 			}
 			else
 			{
-				Text = Localizer.GetString("No fill");
+				Text = C1.Util.Localization.LocalizationManager.GetString("No fill");
 			}
 		}
 

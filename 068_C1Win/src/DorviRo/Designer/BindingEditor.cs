@@ -163,7 +163,7 @@ namespace C1.Win.DorviRo.Designer
 		{
 			// noneText is localized before the buttons are filled, and every check against the
 			// none entry compares with this same string.
-			noneText = C1.Util.Localization.Localizer.GetString("(none)");
+			noneText = C1.Util.Localization.LocalizationManager.GetString("(none)");
 			InitializeComponent();
 
 			// Both arrays use the same X, Y, Y1, Y2, Y3 order, so index i of a label always

@@ -36,7 +36,7 @@ namespace C1.Win.DorviRo.Designer
 			_r2 = value.Border.Rounding.RightBottom;
 			_r3 = value.Border.Rounding.LeftBottom;
 
-			Text = Localizer.a("Border: ") + _borderStyle.ToString();
+			Text = C1.Util.Localization.LocalizationManager.GetString("Border: ") + _borderStyle.ToString();
 		}
 
 		/// <summary>
@@ -101,7 +101,7 @@ namespace C1.Win.DorviRo.Designer
 			_r3 = form.R3;
 			_thickness = form.Thickness;
 
-			Text = Localizer.a("Border: ") + _borderStyle.ToString();
+			Text = C1.Util.Localization.LocalizationManager.GetString("Border: ") + _borderStyle.ToString();
 
 			// Raised after the fields and text are updated, so click handlers see the picked
 			// values.

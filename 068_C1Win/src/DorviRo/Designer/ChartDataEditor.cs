@@ -467,7 +467,7 @@ namespace C1.Win.DorviRo.Designer
 				StringFormat fmt = new StringFormat();
 				fmt.Alignment = StringAlignment.Center;
 				fmt.LineAlignment = StringAlignment.Center;
-				string s = string.Format(Localizer.GetString("Group{0} does not have any data series.\nUse Data page to add new series."), groupIndex);
+				string s = string.Format(C1.Util.Localization.LocalizationManager.GetString("Group{0} does not have any data series.\nUse Data page to add new series."), groupIndex);
 				e.Graphics.DrawString(s,dataGrid.Font,foreBrush,clientRect,fmt);
 			}
 

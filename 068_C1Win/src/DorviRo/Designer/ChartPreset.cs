@@ -917,47 +917,47 @@ namespace C1.Win.DorviRo.Designer
 			{
 				// X-Y chart.
 				case Chart2DTypeEnum.XYPlot:
-					text_loc_ = Localizer.a("X-Y chart");
+					text_loc_ = C1.Util.Localization.LocalizationManager.GetString("X-Y chart");
 					if (lines)
 					{
 						// A Spline fit gives the "smooth lines" wording; every other fit type is
 						// described as plain lines.
 						if (fitType == FitTypeEnum.Spline)
 						{
-							text_loc_ += Localizer.a(", smooth lines");
+							text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", smooth lines");
 						}
 						else
 						{
-							text_loc_ += Localizer.a(", lines");
+							text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", lines");
 						}
 					}
 					if (symbols)
 					{
-						text_loc_ += Localizer.a(", symbols");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", symbols");
 					}
 					if (stacked)
 					{
-						text_loc_ += Localizer.a(", stacked");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", stacked");
 					}
 					if (use3D)
 					{
-						text_loc_ += Localizer.a(", 3D");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", 3D");
 					}
 					break;
 				// Area chart.
 				case Chart2DTypeEnum.Area:
-					text_loc_ = Localizer.a("Area chart");
+					text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Area chart");
 					if (stacked)
 					{
-						text_loc_ += Localizer.a(", stacked");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", stacked");
 					}
 					if (use3D)
 					{
-						text_loc_ += Localizer.a(", 3D");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", 3D");
 					}
 					if (percent100)
 					{
-						text_loc_ += Localizer.a(", 100 %");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", 100 %");
 					}
 					break;
 				// Bar chart.
@@ -966,128 +966,128 @@ namespace C1.Win.DorviRo.Designer
 					// would start with the suffix, for example ", stacked".
 					if (barAppearance == BarAppearanceEnum.Default)
 					{
-						text_loc_ = Localizer.a("Bar chart");
+						text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Bar chart");
 					}
 					else if (barAppearance == BarAppearanceEnum.Cylinder)
 					{
-						text_loc_ = Localizer.a("Cylindric chart");
+						text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Cylindric chart");
 					}
 					else if (barAppearance == BarAppearanceEnum.Cone)
 					{
-						text_loc_ = Localizer.a("Cone chart");
+						text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Cone chart");
 					}
 					else if (barAppearance == BarAppearanceEnum.Pyramid)
 					{
-						text_loc_ = Localizer.a("Pyramidal chart");
+						text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Pyramidal chart");
 					}
 					// Suffixes are appended in a fixed order. A stacked 100% 3D cone reads "Cone
 					// chart, stacked, 3D, 100 %".
 					if (stacked)
 					{
-						text_loc_ += Localizer.a(", stacked");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", stacked");
 					}
 					if (use3D)
 					{
-						text_loc_ += Localizer.a(", 3D");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", 3D");
 					}
 					if (percent100)
 					{
-						text_loc_ += Localizer.a(", 100 %");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", 100 %");
 					}
 					break;
 				// Bubble chart.
 				case Chart2DTypeEnum.Bubble:
-					text_loc_ = Localizer.a("Bubble chart");
+					text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Bubble chart");
 					// Bubble descriptions mention lines only. The symbols flag is not described
 					// for this type.
 					if (lines)
 					{
-						text_loc_ += Localizer.a(", lines");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", lines");
 					}
 					break;
 				// Candle chart.
 				case Chart2DTypeEnum.Candle:
-					text_loc_ = Localizer.a("Candle chart");
+					text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Candle chart");
 					break;
 				// High-low chart.
 				case Chart2DTypeEnum.HiLo:
-					text_loc_ = Localizer.a("Hi-low chart");
+					text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Hi-low chart");
 					break;
 				// High-low-open-close chart.
 				case Chart2DTypeEnum.HiLoOpenClose:
-					text_loc_ = Localizer.a("Hi-low-open-close chart");
+					text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Hi-low-open-close chart");
 					break;
 				// Pie chart.
 				case Chart2DTypeEnum.Pie:
-					text_loc_ = Localizer.a("Pie chart");
+					text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Pie chart");
 					if (sliced)
 					{
-						text_loc_ += Localizer.a(", sliced");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", sliced");
 					}
 					if (innerRadius > 0)
 					{
-						text_loc_ += Localizer.a(", with hole");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", with hole");
 					}
 					if (use3D)
 					{
-						text_loc_ += Localizer.a(", 3D");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", 3D");
 					}
 					break;
 				// Polar chart.
 				case Chart2DTypeEnum.Polar:
-					text_loc_ = Localizer.a("Polar chart");
+					text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Polar chart");
 					if (lines)
 					{
-						text_loc_ += Localizer.a(", lines");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", lines");
 					}
 					if (symbols)
 					{
-						text_loc_ += Localizer.a(", symbols");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", symbols");
 					}
 					break;
 				// Radar chart.
 				case Chart2DTypeEnum.Radar:
-					text_loc_ = Localizer.a("Radar chart");
+					text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Radar chart");
 					// A filled radar shows only ", filled". Lines and symbols are described only
 					// for unfilled radars.
 					if (filled)
 					{
-						text_loc_ += Localizer.a(", filled");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", filled");
 					}
 					else
 					{
 						if (lines)
 						{
-							text_loc_ += Localizer.a(", lines");
+							text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", lines");
 						}
 						if (symbols)
 						{
-							text_loc_ += Localizer.a(", symbols");
+							text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", symbols");
 						}
 					}
 					break;
 				// Gantt chart.
 				case Chart2DTypeEnum.Gantt:
-					text_loc_ = Localizer.a("Gantt chart");
+					text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Gantt chart");
 					if (use3D)
 					{
-						text_loc_ += Localizer.a(", 3D");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", 3D");
 					}
 					break;
 				// Step chart.
 				case Chart2DTypeEnum.Step:
-					text_loc_ = Localizer.a("Step chart");
+					text_loc_ = C1.Util.Localization.LocalizationManager.GetString("Step chart");
 					if (symbols)
 					{
-						text_loc_ += Localizer.a(", symbols");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", symbols");
 					}
 					if (stacked)
 					{
-						text_loc_ += Localizer.a(", stacked");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", stacked");
 					}
 					if (use3D)
 					{
-						text_loc_ += Localizer.a(", 3D");
+						text_loc_ += C1.Util.Localization.LocalizationManager.GetString(", 3D");
 					}
 					break;
 			}

@@ -458,7 +458,7 @@ namespace C1.Win.DorviRo.Designer
 					{
 						pagesToShow[count++] = galleryTab;
 					}
-					galleryTab.Text = Localizer.a("Axis") + " X";
+					galleryTab.Text = C1.Util.Localization.LocalizationManager.GetString("Axis") + " X";
 					Axis = chart.ChartArea.AxisX;
 					break;
 				case PropertyPageFlags.AxisY:
@@ -478,7 +478,7 @@ namespace C1.Win.DorviRo.Designer
 					{
 						pagesToShow[count++] = galleryTab;
 					}
-					galleryTab.Text = Localizer.a("Axis") + " Y";
+					galleryTab.Text = C1.Util.Localization.LocalizationManager.GetString("Axis") + " Y";
 					Axis = chart.ChartArea.AxisY;
 
 					break;
@@ -499,56 +499,56 @@ namespace C1.Win.DorviRo.Designer
 					{
 						pagesToShow[count++] = galleryTab;
 					}
-					galleryTab.Text = Localizer.a("Axis") + " Y2";
+					galleryTab.Text = C1.Util.Localization.LocalizationManager.GetString("Axis") + " Y2";
 					Axis = chart.ChartArea.AxisY2;
 					break;
 				case PropertyPageFlags.AxisXGridLines:
-					axisTab.Text = string.Format(Localizer.a("Gridlines - [Axis {0}]"), "X");
+					axisTab.Text = string.Format(C1.Util.Localization.LocalizationManager.GetString("Gridlines - [Axis {0}]"), "X");
 
 					Axis = chart.ChartArea.AxisX;
 					SyncGridControls(true);
 					pagesToShow[0] = axisTab;
 					break;
 				case PropertyPageFlags.AxisYGridLines:
-					axisTab.Text = string.Format(Localizer.a("Gridlines - [Axis {0}]"), "Y");
+					axisTab.Text = string.Format(C1.Util.Localization.LocalizationManager.GetString("Gridlines - [Axis {0}]"), "Y");
 					Axis = chart.ChartArea.AxisY;
 					SyncGridControls(true);
 					pagesToShow[0] = axisTab;
 
 					break;
 				case PropertyPageFlags.AxisY2GridLines:
-					axisTab.Text = string.Format(Localizer.a("Gridlines - [Axis {0}]"), "Y2");
+					axisTab.Text = string.Format(C1.Util.Localization.LocalizationManager.GetString("Gridlines - [Axis {0}]"), "Y2");
 					Axis = chart.ChartArea.AxisY2;
 					SyncGridControls(true);
 					pagesToShow[0] = axisTab;
 					break;
 				case PropertyPageFlags.Appearance:
 					Style = chart.Style;
-					bindingTab.Text = Localizer.a("Appearance");
+					bindingTab.Text = C1.Util.Localization.LocalizationManager.GetString("Appearance");
 					pagesToShow[0] = bindingTab;
 					break;
 				case PropertyPageFlags.AppearanceHeader:
 					Style = chart.Header.Style;
-					bindingTab.Text = Localizer.a("Appearance [Header]");
+					bindingTab.Text = C1.Util.Localization.LocalizationManager.GetString("Appearance [Header]");
 					pagesToShow[0] = bindingTab;
 					break;
 				case PropertyPageFlags.AppearanceFooter:
 					Style = chart.Footer.Style;
-					bindingTab.Text = Localizer.a("Appearance [Footer]");
+					bindingTab.Text = C1.Util.Localization.LocalizationManager.GetString("Appearance [Footer]");
 					pagesToShow[0] = bindingTab;
 					break;
 				case PropertyPageFlags.AppearanceLegend:
 					Style = chart.Legend.Style;
-					bindingTab.Text = Localizer.a("Appearance [Legend]");
+					bindingTab.Text = C1.Util.Localization.LocalizationManager.GetString("Appearance [Legend]");
 					pagesToShow[0] = bindingTab;
 					break;
 				case PropertyPageFlags.AppearanceChartArea:
 					Style = chart.ChartArea.Style;
-					bindingTab.Text = Localizer.a("Appearance [ChartArea]");
+					bindingTab.Text = C1.Util.Localization.LocalizationManager.GetString("Appearance [ChartArea]");
 					pagesToShow[0] = bindingTab;
 					break;
 				case PropertyPageFlags.AppearancePlotArea:
-					appearanceTab.Text = Localizer.a("Appearance [PlotArea]");
+					appearanceTab.Text = C1.Util.Localization.LocalizationManager.GetString("Appearance [PlotArea]");
 					SyncPlotArea(true);
 					pagesToShow[0] = appearanceTab;
 
@@ -1043,19 +1043,19 @@ namespace C1.Win.DorviRo.Designer
 
 			pageTree.Nodes.Clear();
 			pageTree.ImageList = null;
-			TreeNode node1 = new TreeNode(Localizer.a("Step 1"));
-			TreeNode node2 = new TreeNode(Localizer.a("Choose chart type"));
+			TreeNode node1 = new TreeNode(C1.Util.Localization.LocalizationManager.GetString("Step 1"));
+			TreeNode node2 = new TreeNode(C1.Util.Localization.LocalizationManager.GetString("Choose chart type"));
 			node2.NodeFont = normalFont;
 			node1.Nodes.Add(node2);
 			pageTree.Nodes.Add(node1);
-			TreeNode node3 = new TreeNode(Localizer.a("Step 2"));
-			TreeNode node4 = new TreeNode(Localizer.a("Setup chart"));
+			TreeNode node3 = new TreeNode(C1.Util.Localization.LocalizationManager.GetString("Step 2"));
+			TreeNode node4 = new TreeNode(C1.Util.Localization.LocalizationManager.GetString("Setup chart"));
 			node4.NodeFont = normalFont;
 			node3.Nodes.Add(node4);
 			pageTree.Nodes.Add(node3);
 
-			TreeNode node5 = new TreeNode(Localizer.a("Step 3"));
-			TreeNode node6 = new TreeNode(Localizer.a("Edit chart data"));
+			TreeNode node5 = new TreeNode(C1.Util.Localization.LocalizationManager.GetString("Step 3"));
+			TreeNode node6 = new TreeNode(C1.Util.Localization.LocalizationManager.GetString("Edit chart data"));
 			node6.NodeFont = normalFont;
 			node5.Nodes.Add(node6);
 			pageTree.Nodes.Add(node5);

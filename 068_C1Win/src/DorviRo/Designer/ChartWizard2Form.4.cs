@@ -20,7 +20,7 @@ namespace C1.Win.DorviRo.Designer
 			cancelButton.Location = new Point(okButton.Right + xPad, cancelButton.Location.Y);
 			refreshButton.Location = new Point(cancelButton.Right + xPad, refreshButton.Location.Y);
 			refreshButton.Visible = true;
-			refreshButton.Text = Localizer.a("Apply");
+			refreshButton.Text = C1.Util.Localization.LocalizationManager.GetString("Apply");
 
 			refreshButton.Enabled = false; 
 
@@ -46,8 +46,8 @@ namespace C1.Win.DorviRo.Designer
 			refreshButton.Visible = true;
 			pageTabs.Appearance = TabAppearance.Normal;
 			pageTabs.HotTrack = false;
-			Text = Localizer.a("Chart Wizard");
-			okButton.Text = Localizer.a("Finish");
+			Text = C1.Util.Localization.LocalizationManager.GetString("Chart Wizard");
+			okButton.Text = C1.Util.Localization.LocalizationManager.GetString("Finish");
 			headerPanel.Visible = true;
 		}
 
@@ -534,11 +534,11 @@ namespace C1.Win.DorviRo.Designer
 			else if(isForm)
 			{
 				gridVisibleCheck.Checked = chart.UseAntiAlias;
-				gridVisibleCheck.Text = Localizer.a("Antialiasing");	
+				gridVisibleCheck.Text = C1.Util.Localization.LocalizationManager.GetString("Antialiasing");	
 			}
 			else if(isChartArea)
 			{
-				gridVisibleCheck.Text = Localizer.a("Inverted");
+				gridVisibleCheck.Text = C1.Util.Localization.LocalizationManager.GetString("Inverted");
 				gridVisibleCheck.Checked = chart.ChartArea.Inverted;
 			}
 
@@ -680,7 +680,7 @@ namespace C1.Win.DorviRo.Designer
 							axisY2Node.Expand();
 						}
 					}
-					axisNode.Text = Localizer.a("Data") + " [Group0]";
+					axisNode.Text = C1.Util.Localization.LocalizationManager.GetString("Data") + " [Group0]";
 				}
 				else
 				{
@@ -692,7 +692,7 @@ namespace C1.Win.DorviRo.Designer
 					{
 						pageTree.Nodes.Remove(axisY2Node);
 					}
-					axisNode.Text = Localizer.a("Data");
+					axisNode.Text = C1.Util.Localization.LocalizationManager.GetString("Data");
 				}
 				// A node may have just been removed from the tree, so the selection is moved back
 				// into view.

@@ -765,19 +765,19 @@ namespace C1.Win.DorviRo.Designer
 				{
 					// Group 0 and group 1 share one localized format, so the text is looked up
 					// once and only the number changes.
-					error = String.Format(Localizer.GetString("Group{0} does not have any data series.\nUse Data page to add new series."), 0);
+					error = String.Format(C1.Util.Localization.LocalizationManager.GetString("Group{0} does not have any data series.\nUse Data page to add new series."), 0);
 				}
 				else if (A_0 == this.chartStyleCombo)
 				{
-					error = String.Format(Localizer.GetString("Group{0} does not have any data series.\nUse Data page to add new series."), 1);
+					error = String.Format(C1.Util.Localization.LocalizationManager.GetString("Group{0} does not have any data series.\nUse Data page to add new series."), 1);
 				}
 				else if (A_0 == this.seriesInfoLabel)
 				{
-					error = Localizer.GetString("This series does not have any data.\nUse data table page to add data.");
+					error = C1.Util.Localization.LocalizationManager.GetString("This series does not have any data.\nUse data table page to add data.");
 				}
 				else if (A_0 == this.axisTypeCombo)
 				{
-					error = Localizer.GetString("Set data source to enable data binding.");
+					error = C1.Util.Localization.LocalizationManager.GetString("Set data source to enable data binding.");
 				}
 			}
 			// An empty string clears any error already shown on the control.

@@ -387,8 +387,8 @@ namespace C1.Win.DorviRo.Designer
 
 			Localizer.LocalizeControl(this, components);
 			// localize labels, check boxes.
-			this.headerPanel.SetCaption(Localizer.GetString("Show small chart"));
-			noneLabel = Localizer.GetString("None");
+			this.headerPanel.SetCaption(C1.Util.Localization.LocalizationManager.GetString("Show small chart"));
+			noneLabel = C1.Util.Localization.LocalizationManager.GetString("None");
 
 			// localize first tab item tree
 			if (!compactLayout)
@@ -396,27 +396,27 @@ namespace C1.Win.DorviRo.Designer
 				// These indices depend on the node order built by InitializeComponent: gallery,
 				// data, data for group 1, axes X, Y and Y2, then appearance. Adding or reordering
 				// nodes means updating both this block and the tag block below.
-				pageTree.Nodes[0].Text = Localizer.GetString("Gallery");
-				pageTree.Nodes[1].Text = Localizer.GetString("Data");
-				pageTree.Nodes[1].Nodes[0].Text = Localizer.GetString("Binding");
-				pageTree.Nodes[1].Nodes[1].Text = Localizer.GetString("DataTable");
-				pageTree.Nodes[2].Text = Localizer.GetString("Data [Group1]");
-				pageTree.Nodes[2].Nodes[0].Text = Localizer.GetString("Binding");
-				pageTree.Nodes[2].Nodes[1].Text = Localizer.GetString("DataTable");
+				pageTree.Nodes[0].Text = C1.Util.Localization.LocalizationManager.GetString("Gallery");
+				pageTree.Nodes[1].Text = C1.Util.Localization.LocalizationManager.GetString("Data");
+				pageTree.Nodes[1].Nodes[0].Text = C1.Util.Localization.LocalizationManager.GetString("Binding");
+				pageTree.Nodes[1].Nodes[1].Text = C1.Util.Localization.LocalizationManager.GetString("DataTable");
+				pageTree.Nodes[2].Text = C1.Util.Localization.LocalizationManager.GetString("Data [Group1]");
+				pageTree.Nodes[2].Nodes[0].Text = C1.Util.Localization.LocalizationManager.GetString("Binding");
+				pageTree.Nodes[2].Nodes[1].Text = C1.Util.Localization.LocalizationManager.GetString("DataTable");
 				// The axis name is added to the localized word rather than translated, so "X", "Y"
 				// and "Y2" stay the same in every language.
-				pageTree.Nodes[3].Text = Localizer.GetString("Axis") + "X";
-				pageTree.Nodes[3].Nodes[0].Text = Localizer.GetString("Gridlines");
-				pageTree.Nodes[4].Text = Localizer.GetString("Axis") + "Y";
-				pageTree.Nodes[4].Nodes[0].Text = Localizer.GetString("Gridlines");
-				pageTree.Nodes[5].Text = Localizer.GetString("Axis") + "Y2";
-				pageTree.Nodes[5].Nodes[0].Text = Localizer.GetString("Gridlines");
-				pageTree.Nodes[6].Text = Localizer.GetString("Appearance");
-				pageTree.Nodes[6].Nodes[0].Text = Localizer.GetString("Header");
-				pageTree.Nodes[6].Nodes[1].Text = Localizer.GetString("Footer");
-				pageTree.Nodes[6].Nodes[2].Text = Localizer.GetString("Legend");
-				pageTree.Nodes[6].Nodes[3].Text = Localizer.GetString("ChartArea");
-				pageTree.Nodes[6].Nodes[3].Nodes[0].Text = Localizer.GetString("PlotArea");
+				pageTree.Nodes[3].Text = C1.Util.Localization.LocalizationManager.GetString("Axis") + "X";
+				pageTree.Nodes[3].Nodes[0].Text = C1.Util.Localization.LocalizationManager.GetString("Gridlines");
+				pageTree.Nodes[4].Text = C1.Util.Localization.LocalizationManager.GetString("Axis") + "Y";
+				pageTree.Nodes[4].Nodes[0].Text = C1.Util.Localization.LocalizationManager.GetString("Gridlines");
+				pageTree.Nodes[5].Text = C1.Util.Localization.LocalizationManager.GetString("Axis") + "Y2";
+				pageTree.Nodes[5].Nodes[0].Text = C1.Util.Localization.LocalizationManager.GetString("Gridlines");
+				pageTree.Nodes[6].Text = C1.Util.Localization.LocalizationManager.GetString("Appearance");
+				pageTree.Nodes[6].Nodes[0].Text = C1.Util.Localization.LocalizationManager.GetString("Header");
+				pageTree.Nodes[6].Nodes[1].Text = C1.Util.Localization.LocalizationManager.GetString("Footer");
+				pageTree.Nodes[6].Nodes[2].Text = C1.Util.Localization.LocalizationManager.GetString("Legend");
+				pageTree.Nodes[6].Nodes[3].Text = C1.Util.Localization.LocalizationManager.GetString("ChartArea");
+				pageTree.Nodes[6].Nodes[3].Nodes[0].Text = C1.Util.Localization.LocalizationManager.GetString("PlotArea");
 			}
 			// Each tab is tagged with its WizardPage value, so a page can be found from the tab
 			// itself and not from its position in pageTabs.

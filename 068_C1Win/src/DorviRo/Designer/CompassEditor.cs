@@ -207,7 +207,7 @@ namespace C1.Win.DorviRo.Designer
 		{
 			compassValue = value;
 			// The caption is the localized prefix plus the enum name, such as "Position: East".
-			Text=Localizer.GetString("Position: ")+compassValue;
+			Text=C1.Util.Localization.LocalizationManager.GetString("Position: ")+compassValue;
 			Invalidate();
 		}
 		protected override void OnClick(EventArgs e)
@@ -291,8 +291,8 @@ namespace C1.Win.DorviRo.Designer
 		{
             if(TYPENAME == null)
             {
-                TYPENAME = Localizer.GetString("No line");
-                STYLENAME = Localizer.GetString("Line");
+                TYPENAME = C1.Util.Localization.LocalizationManager.GetString("No line");
+                STYLENAME = C1.Util.Localization.LocalizationManager.GetString("Line");
             }
             SetItems(Enum.GetValues(typeof(LinePatternEnum)));
 			itemList.SelectedIndex=0;
@@ -369,8 +369,8 @@ namespace C1.Win.DorviRo.Designer
 		{
             if(TYPENAME == null)
             {
-                TYPENAME = Localizer.GetString("No symbol");
-                STYLENAME = Localizer.GetString("Symbol");
+                TYPENAME = C1.Util.Localization.LocalizationManager.GetString("No symbol");
+                STYLENAME = C1.Util.Localization.LocalizationManager.GetString("Symbol");
             }
 			SetItems(Enum.GetValues(typeof(SymbolShapeEnum)));
 			itemList.DrawItem+=new DrawItemEventHandler(this.OnDrawItem);
@@ -802,9 +802,9 @@ namespace C1.Win.DorviRo.Designer
         public CollectionEditorForm()
         {
             InitializeComponent();
-            this.Text = Localizer.GetString("Edit labels");
-            btnAdd.Text = Localizer.GetString("Add");
-            btnRemove.Text = Localizer.GetString("Remove");
+            this.Text = C1.Util.Localization.LocalizationManager.GetString("Edit labels");
+            btnAdd.Text = C1.Util.Localization.LocalizationManager.GetString("Add");
+            btnRemove.Text = C1.Util.Localization.LocalizationManager.GetString("Remove");
         }
 
         /// <summary>

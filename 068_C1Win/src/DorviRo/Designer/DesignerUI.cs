@@ -766,9 +766,9 @@ namespace C1.Win.DorviRo.Designer
 				if ( m_contextmenu_layout == null )
 				{
 					m_contextmenu_layout = new ContextMenu();
-					m_contextmenu_layout.MenuItems.Add(Localizer.GetString("Header"), new EventHandler(ContextMenu_OnClick));
-					m_contextmenu_layout.MenuItems.Add(Localizer.GetString("Footer"), new EventHandler(ContextMenu_OnClick));
-                    m_contextmenu_layout.MenuItems.Add(Localizer.GetString("Legend"), new EventHandler(ContextMenu_OnClick));
+					m_contextmenu_layout.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("Header"), new EventHandler(ContextMenu_OnClick));
+					m_contextmenu_layout.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("Footer"), new EventHandler(ContextMenu_OnClick));
+                    m_contextmenu_layout.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("Legend"), new EventHandler(ContextMenu_OnClick));
 					m_contextmenu_layout.Popup +=new EventHandler(ContextMenu_Popup);
 				}
 				return m_contextmenu_layout;
@@ -795,9 +795,9 @@ namespace C1.Win.DorviRo.Designer
                 if (this.m_contextmenu_data == null)
                 {
                     this.m_contextmenu_data = new ContextMenu();
-                    this.m_contextmenu_data.MenuItems.Add(Localizer.GetString("Edit data series..."), new EventHandler(ContextMenu_OnClick));
-                    this.m_contextmenu_data.MenuItems.Add(Localizer.GetString("Edit data table..."), new EventHandler(ContextMenu_OnClick));
-                    this.m_contextmenu_data.MenuItems.Add(Localizer.GetString("Edit data binding..."), new EventHandler(ContextMenu_OnClick));
+                    this.m_contextmenu_data.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("Edit data series..."), new EventHandler(ContextMenu_OnClick));
+                    this.m_contextmenu_data.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("Edit data table..."), new EventHandler(ContextMenu_OnClick));
+                    this.m_contextmenu_data.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("Edit data binding..."), new EventHandler(ContextMenu_OnClick));
                 }
                 return this.m_contextmenu_data;
             }
@@ -816,33 +816,33 @@ namespace C1.Win.DorviRo.Designer
 			{
 				// Menu items are matched by localized caption, so every caption compared here must
 				// match the string used when the menu item was built.
-				if (caption == Localizer.GetString("Header"))
+				if (caption == C1.Util.Localization.LocalizationManager.GetString("Header"))
 				{
 					// This toggles from the checked state shown at popup. Showing an empty title
 					// gives it the default caption text.
 					Chart.Header.Visible = !check;
 					if (Chart.Header.Visible && Chart.Header.Text.Length == 0)
-						Chart.Header.Text = Localizer.GetString("Header");
+						Chart.Header.Text = C1.Util.Localization.LocalizationManager.GetString("Header");
 				}
-				else if (caption == Localizer.GetString("Footer"))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("Footer"))
 				{
 					Chart.Footer.Visible = !check;
 					if (Chart.Footer.Visible && Chart.Footer.Text.Length == 0)
-						Chart.Footer.Text = Localizer.GetString("Footer");
+						Chart.Footer.Text = C1.Util.Localization.LocalizationManager.GetString("Footer");
 				}
-				else if (caption == Localizer.GetString("Legend"))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("Legend"))
 				{
 					Chart.Legend.Visible = !check;
 				}
-				else if (caption == Localizer.GetString("Edit data series..."))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("Edit data series..."))
 				{
 					this.ShowOnePage(PropertyPageFlags.Group0Data);
 				}
-				else if (caption == Localizer.GetString("Edit data table..."))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("Edit data table..."))
 				{
 					this.ShowOnePage(PropertyPageFlags.Group0DataTable);
 				}
-				else if (caption == Localizer.GetString("Edit data binding..."))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("Edit data binding..."))
 				{
 					// m_inUI is held while the binding dialog is modal so that hit testing and
 					// clicks are suppressed.
@@ -857,7 +857,7 @@ namespace C1.Win.DorviRo.Designer
 					}
 					m_inUI = false;
 				}
-				else if (caption == Localizer.GetString("North"))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("North"))
 				{
 					// Axis selection takes precedence. m_rect and x_axis are captured in the
 					// compass popup handler and cleared at the end of this method.
@@ -870,7 +870,7 @@ namespace C1.Win.DorviRo.Designer
 						m_rect.Compass = C1.Win.DorviRoBase.CompassEnum.North;
 					}
 				}
-				else if (caption == Localizer.GetString("South"))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("South"))
 				{
 					if (x_axis != null)
 					{
@@ -881,7 +881,7 @@ namespace C1.Win.DorviRo.Designer
 						m_rect.Compass = C1.Win.DorviRoBase.CompassEnum.South;
 					}
 				}
-				else if (caption == Localizer.GetString("West"))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("West"))
 				{
 					if (x_axis != null)
 					{
@@ -892,7 +892,7 @@ namespace C1.Win.DorviRo.Designer
 						m_rect.Compass = C1.Win.DorviRoBase.CompassEnum.West;
 					}
 				}
-				else if (caption == Localizer.GetString("East"))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("East"))
 				{
 					if (x_axis != null)
 					{
@@ -903,32 +903,32 @@ namespace C1.Win.DorviRo.Designer
 						m_rect.Compass = C1.Win.DorviRoBase.CompassEnum.East;
 					}
 				}
-				else if (caption == Localizer.GetString("Inverted"))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("Inverted"))
 				{
 					this.Chart.ChartArea.Inverted = !item.Checked;
 				}
-				else if (caption == Localizer.GetString("Add/Edit labels..."))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("Add/Edit labels..."))
 				{
 					LabelDialog dialog = new LabelDialog();
 					dialog.SetLabelsCollection(this.Chart.ChartLabels.LabelsCollection);
 					PlaceDialog(dialog);
 					dialog.ShowDialog();
 				}
-				else if (caption == Localizer.GetString("Attached By Coordinate"))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("Attached By Coordinate"))
 				{
 					if (m_label != null)
 					{
 						this.SetAnchorMethod(m_label, AttachMethodEnum.Coordinate);
 					}
 				}
-				else if (caption == Localizer.GetString("Attached By Data Coordinate"))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("Attached By Data Coordinate"))
 				{
 					if (m_label != null)
 					{
 						this.SetAnchorMethod(m_label, AttachMethodEnum.DataCoordinate);
 					}
 				}
-				else if (caption == Localizer.GetString("Attached By Data Index"))
+				else if (caption == C1.Util.Localization.LocalizationManager.GetString("Attached By Data Index"))
 				{
 					if (m_label != null)
 					{
@@ -1110,20 +1110,20 @@ namespace C1.Win.DorviRo.Designer
         /// </summary>
         private static string[] __ChartTypeNames = new string[]
             {
-                Localizer.GetString("Line"),
-            	Localizer.GetString("X-Y"),
-            	Localizer.GetString("Step"),
-            	Localizer.GetString("Column"),
-            	Localizer.GetString("Bar"),
-            	Localizer.GetString("Area"),
-            	Localizer.GetString("Pie"),
-            	Localizer.GetString("Doughnut"),
-            	Localizer.GetString("Financial"),
-            	Localizer.GetString("Polar/Radar"),
-            	Localizer.GetString("Gantt"),
-            	Localizer.GetString("Cylindric"),
-            	Localizer.GetString("Cone"),
-            	Localizer.GetString("Pyramid"),
+                C1.Util.Localization.LocalizationManager.GetString("Line"),
+            	C1.Util.Localization.LocalizationManager.GetString("X-Y"),
+            	C1.Util.Localization.LocalizationManager.GetString("Step"),
+            	C1.Util.Localization.LocalizationManager.GetString("Column"),
+            	C1.Util.Localization.LocalizationManager.GetString("Bar"),
+            	C1.Util.Localization.LocalizationManager.GetString("Area"),
+            	C1.Util.Localization.LocalizationManager.GetString("Pie"),
+            	C1.Util.Localization.LocalizationManager.GetString("Doughnut"),
+            	C1.Util.Localization.LocalizationManager.GetString("Financial"),
+            	C1.Util.Localization.LocalizationManager.GetString("Polar/Radar"),
+            	C1.Util.Localization.LocalizationManager.GetString("Gantt"),
+            	C1.Util.Localization.LocalizationManager.GetString("Cylindric"),
+            	C1.Util.Localization.LocalizationManager.GetString("Cone"),
+            	C1.Util.Localization.LocalizationManager.GetString("Pyramid"),
             };
 
 		/// <summary>
@@ -1223,10 +1223,10 @@ namespace C1.Win.DorviRo.Designer
 				if (m_contextmenu_compass == null)
 				{
 					m_contextmenu_compass = new ContextMenu();
-					m_contextmenu_compass.MenuItems.Add(Localizer.GetString("North"), new EventHandler(ContextMenu_OnClick));
-					m_contextmenu_compass.MenuItems.Add(Localizer.GetString("South"), new EventHandler(ContextMenu_OnClick));
-					m_contextmenu_compass.MenuItems.Add(Localizer.GetString("West"), new EventHandler(ContextMenu_OnClick));
-					m_contextmenu_compass.MenuItems.Add(Localizer.GetString("East"), new EventHandler(ContextMenu_OnClick));
+					m_contextmenu_compass.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("North"), new EventHandler(ContextMenu_OnClick));
+					m_contextmenu_compass.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("South"), new EventHandler(ContextMenu_OnClick));
+					m_contextmenu_compass.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("West"), new EventHandler(ContextMenu_OnClick));
+					m_contextmenu_compass.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("East"), new EventHandler(ContextMenu_OnClick));
 					foreach (MenuItem item in m_contextmenu_compass.MenuItems)
 					{
 						item.RadioCheck = true;
@@ -1292,9 +1292,9 @@ namespace C1.Win.DorviRo.Designer
 				if (m_contextmenu_plotarea == null)
 				{
 					m_contextmenu_plotarea = new ContextMenu();
-					m_contextmenu_plotarea.MenuItems.Add(Localizer.GetString("Inverted"), new EventHandler(ContextMenu_OnClick));
+					m_contextmenu_plotarea.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("Inverted"), new EventHandler(ContextMenu_OnClick));
 					m_contextmenu_plotarea.MenuItems.Add("-");
-					m_contextmenu_plotarea.MenuItems.Add(Localizer.GetString("Add/Edit labels..."), new EventHandler(ContextMenu_OnClick));
+					m_contextmenu_plotarea.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("Add/Edit labels..."), new EventHandler(ContextMenu_OnClick));
 					m_contextmenu_plotarea.Popup +=new EventHandler(ContextMenu_PlotArea_Popup);
 				}
 				return m_contextmenu_plotarea;
@@ -1314,9 +1314,9 @@ namespace C1.Win.DorviRo.Designer
 				if (m_contextmenu_label == null)
 				{
 					m_contextmenu_label = new ContextMenu();
-					m_contextmenu_label.MenuItems.Add(Localizer.GetString("Attached By Coordinate"), new EventHandler(ContextMenu_OnClick));
-					m_contextmenu_label.MenuItems.Add(Localizer.GetString("Attached By Data Coordinate"), new EventHandler(ContextMenu_OnClick));
-					m_contextmenu_label.MenuItems.Add(Localizer.GetString("Attached By Data Index"), new EventHandler(ContextMenu_OnClick));
+					m_contextmenu_label.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("Attached By Coordinate"), new EventHandler(ContextMenu_OnClick));
+					m_contextmenu_label.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("Attached By Data Coordinate"), new EventHandler(ContextMenu_OnClick));
+					m_contextmenu_label.MenuItems.Add(C1.Util.Localization.LocalizationManager.GetString("Attached By Data Index"), new EventHandler(ContextMenu_OnClick));
 					foreach (MenuItem item in m_contextmenu_label.MenuItems)
 					{
 						item.RadioCheck = true;
@@ -2080,72 +2080,72 @@ namespace C1.Win.DorviRo.Designer
                 switch (this.m_hittest)
                 {
                     case ChartRegionEnum.XAxis:
-                        tip = Localizer.GetString("Axis") + "X";
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Axis") + "X";
                         break;
                     case ChartRegionEnum.YAxis:
-                        tip = Localizer.GetString("Axis") + "Y";
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Axis") + "Y";
                         break;
                     case ChartRegionEnum.Y2Axis:
-                        tip = Localizer.GetString("Axis") + "Y2";
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Axis") + "Y2";
                         break;
                     case ChartRegionEnum.PlotArea:
-                        tip = Localizer.GetString("PlotArea");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("PlotArea");
                         break;
                     case ChartRegionEnum.Header:
-                        tip = Localizer.GetString("Header");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Header");
                         break;
                     case ChartRegionEnum.Footer:
-                        tip = Localizer.GetString("Footer");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Footer");
                         break;
                     case ChartRegionEnum.Legend:
-                        tip = Localizer.GetString("Legend");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Legend");
                         break;
                     case ChartRegionEnum.ChartArea:
-                        tip = Localizer.GetString("ChartArea");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("ChartArea");
                         break;
                     case ChartRegionEnum.ChartLabel:
-                        tip = Localizer.GetString("Label");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Label");
                         break;
                 }
             }
             else if (_anchor.hoverLabel != null)
             {
-                tip = Localizer.GetString("LabelAnchor: Drag to move label");
+                tip = C1.Util.Localization.LocalizationManager.GetString("LabelAnchor: Drag to move label");
             }
             else if (_selector.HasSelection)
             {
-                tip = Localizer.GetString("Data") + ": " + Localizer.GetString("Click to edit");
+                tip = C1.Util.Localization.LocalizationManager.GetString("Data") + ": " + C1.Util.Localization.LocalizationManager.GetString("Click to edit");
             }
             else 
             {
                 switch (m_hittest)
 				{
 					case ChartRegionEnum.XAxis :
-						tip = Localizer.GetString("Axis") + "X: " + Localizer.GetString("Click to edit text");
+						tip = C1.Util.Localization.LocalizationManager.GetString("Axis") + "X: " + C1.Util.Localization.LocalizationManager.GetString("Click to edit text");
 						break;
                     case ChartRegionEnum.YAxis:
-                        tip = Localizer.GetString("Axis") + "Y: " + Localizer.GetString("Click to edit text");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Axis") + "Y: " + C1.Util.Localization.LocalizationManager.GetString("Click to edit text");
                         break;
                     case ChartRegionEnum.Y2Axis:
-                        tip = Localizer.GetString("Axis") + "Y2: " + Localizer.GetString("Click to edit text");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Axis") + "Y2: " + C1.Util.Localization.LocalizationManager.GetString("Click to edit text");
                         break;
 					case ChartRegionEnum.PlotArea :
-                        tip = Localizer.GetString("PlotArea");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("PlotArea");
 						break;
 					case ChartRegionEnum.Header :
-                        tip = Localizer.GetString("Header") + ": " + Localizer.GetString("Click to edit text");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Header") + ": " + C1.Util.Localization.LocalizationManager.GetString("Click to edit text");
 						break;
 					case ChartRegionEnum.Footer :
-                        tip = Localizer.GetString("Footer") + ": " + Localizer.GetString("Click to edit text");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Footer") + ": " + C1.Util.Localization.LocalizationManager.GetString("Click to edit text");
 						break;
 					case ChartRegionEnum.Legend :
-                        tip = Localizer.GetString("Legend") + ": " + Localizer.GetString("Click to edit text");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Legend") + ": " + C1.Util.Localization.LocalizationManager.GetString("Click to edit text");
 						break;
 					case ChartRegionEnum.ChartArea :
-                        tip = Localizer.GetString("ChartArea");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("ChartArea");
 						break;
 					case ChartRegionEnum.ChartLabel :
-                        tip = Localizer.GetString("Label: Drag to change compass and offset");
+                        tip = C1.Util.Localization.LocalizationManager.GetString("Label: Drag to change compass and offset");
 						break;
 				}
 			}
@@ -2540,7 +2540,7 @@ namespace C1.Win.DorviRo.Designer
 
 			// Simple is always visible.
 			ToolbarButton toolbtn = new ToolbarButton(">");
-			toolbtn.SetTipText(Localizer.GetString("Open toolbar"));
+			toolbtn.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Open toolbar"));
 			toolbtn.SetImages(ChartImageResources.ToolbarButtonImages());
 			toolbtn.SetImageIndex(0);
 			toolbtn.AddClickHandler(new EventHandler(Toolbtn_Click));
@@ -2548,14 +2548,14 @@ namespace C1.Win.DorviRo.Designer
 
 			// Main
 			toolbtn = new ToolbarButton(ChartImageResources.ChartTypeImages(), true);
-			toolbtn.SetTipText(Localizer.GetString("Chart type"));
+			toolbtn.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Chart type"));
 			toolbtn.SetMenu(this.ChartTypeMenu);
 			toolbtn.SetCustomImageSize(new Size(24, 24));
 			toolbtn.SetVisible(false);
 			PrimaryToolbar.GetItems().Add(toolbtn);
 
 			toolbtn = new ToolbarButton(ChartImageResources.LineImages(), true);
-			toolbtn.SetTipText(Localizer.GetString("Chart sub-type"));
+			toolbtn.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Chart sub-type"));
 			toolbtn.SetMenu(this.ChartSubTypeMenu);
 			toolbtn.SetCustomImageSize(new Size(24, 24));
 			toolbtn.SetVisible(false);
@@ -2564,7 +2564,7 @@ namespace C1.Win.DorviRo.Designer
 			// Appearance
 			toolbtn = new ToolbarButton(ChartImageResources.ToolbarImages(), true);
 			toolbtn.SetImageIndex(5);
-			toolbtn.SetTipText(Localizer.GetString("Layout"));
+			toolbtn.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Layout"));
 			toolbtn.SetVisible(false);
 			toolbtn.SetMenu(this.LayoutMenu);
 			PrimaryToolbar.GetItems().Add(toolbtn);
@@ -2572,7 +2572,7 @@ namespace C1.Win.DorviRo.Designer
 			// Data
             toolbtn = new ToolbarButton(ChartImageResources.ToolbarImages(), true);
             toolbtn.SetImageIndex(6);
-            toolbtn.SetTipText(Localizer.GetString("Data"));
+            toolbtn.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Data"));
             toolbtn.SetVisible(false);
             toolbtn.SetMenu(this.DataMenu);
             PrimaryToolbar.GetItems().Add(toolbtn);
@@ -2587,31 +2587,31 @@ namespace C1.Win.DorviRo.Designer
 			ToolbarButton menuitem;
 
             menuitem = new ToolbarButton(ChartImageResources.ToolbarImages(), false);
-			menuitem.SetTipText(Localizer.GetString("Properties"));
+			menuitem.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Properties"));
 			menuitem.SetImageIndex(0);
 			menuitem.AddClickHandler(new EventHandler(m_contextmenu_PerformHandler));
 			SecondaryToolbar.GetItems().Add(menuitem);
 
 			menuitem = new ToolbarButton(ChartImageResources.ToolbarImages(), false);
-			menuitem.SetTipText(Localizer.GetString("Edit text"));
+			menuitem.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Edit text"));
 			menuitem.SetImageIndex(1);
 			menuitem.AddClickHandler(new EventHandler(m_contextmenu_PerformHandler));
 			SecondaryToolbar.GetItems().Add(menuitem);
 
 			menuitem = new ToolbarButton(ChartImageResources.ToolbarImages(), false);
-			menuitem.SetTipText(Localizer.GetString("Font"));
+			menuitem.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Font"));
 			menuitem.SetImageIndex(2);
 			menuitem.AddClickHandler(new EventHandler(m_contextmenu_PerformHandler));
 			SecondaryToolbar.GetItems().Add(menuitem);
 
 			menuitem = new ToolbarButton(ChartImageResources.ToolbarImages(), false);
-			menuitem.SetTipText(Localizer.GetString("Background"));
+			menuitem.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Background"));
 			menuitem.SetImageIndex(3);
 			menuitem.AddClickHandler(new EventHandler(m_contextmenu_PerformHandler));
 			SecondaryToolbar.GetItems().Add(menuitem);
 
 			menuitem = new ToolbarButton(ChartImageResources.ToolbarImages(), false);
-			menuitem.SetTipText(Localizer.GetString("Border"));
+			menuitem.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Border"));
 			menuitem.SetImageIndex(4);
 			menuitem.AddClickHandler(new EventHandler(m_contextmenu_PerformHandler));
 			SecondaryToolbar.GetItems().Add(menuitem);
@@ -2673,12 +2673,12 @@ namespace C1.Win.DorviRo.Designer
                         item.SetText(">");
                         item.SetImageIndex(0);
                         this.ShowToolbar(false);
-                        item.SetTipText(Localizer.GetString("Open toolbar"));
+                        item.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Open toolbar"));
                         break;
                     case ">":
                         item.SetText("<");
                         item.SetImageIndex(1);
-                        item.SetTipText(Localizer.GetString("Close toolbar"));
+                        item.SetTipText(C1.Util.Localization.LocalizationManager.GetString("Close toolbar"));
                         this.ShowToolbar(true);
                         break;
                 }

@@ -291,18 +291,18 @@ namespace C1.Win.DorviRo.Designer
 			// defaults in place. Gantt and Unknown labels are never localized.
 			if(!_axesLabelsUpdated)
 			{
-				XYDataLabels[2] = string.Format("Y1 ({0})", C1.Util.Localization.Localizer.Get("Size"));
-				HiLoDataLabels[1] = string.Format("Y ({0})", C1.Util.Localization.Localizer.Get("High"));
-				HiLoDataLabels[2] = string.Format("Y1 ({0})", C1.Util.Localization.Localizer.Get("Low"));
+				XYDataLabels[2] = string.Format("Y1 ({0})", C1.Util.Localization.LocalizationManager.GetString("Size"));
+				HiLoDataLabels[1] = string.Format("Y ({0})", C1.Util.Localization.LocalizationManager.GetString("High"));
+				HiLoDataLabels[2] = string.Format("Y1 ({0})", C1.Util.Localization.LocalizationManager.GetString("Low"));
 				// HiLoOpenClose reuses the High and Low texts, so the HiLo entries must be set
 				// before these lines.
 				HiLoOpenCloseDataLabels[1] = HiLoDataLabels[1];
 				HiLoOpenCloseDataLabels[2] = HiLoDataLabels[2];
-				HiLoOpenCloseDataLabels[3] = string.Format("Y2 ({0})", C1.Util.Localization.Localizer.Get("Open"));
-				HiLoOpenCloseDataLabels[4] = string.Format("Y3 ({0})", C1.Util.Localization.Localizer.Get("Close"));
-				RadarDataLabels[0] = string.Format("X ({0})", C1.Util.Localization.Localizer.Get("Item"));
-				RadarDataLabels[1] = string.Format("Y ({0})", C1.Util.Localization.Localizer.Get("Radius"));
-				PolarDataLabels[0] = string.Format("X ({0})", C1.Util.Localization.Localizer.Get("Angle"));
+				HiLoOpenCloseDataLabels[3] = string.Format("Y2 ({0})", C1.Util.Localization.LocalizationManager.GetString("Open"));
+				HiLoOpenCloseDataLabels[4] = string.Format("Y3 ({0})", C1.Util.Localization.LocalizationManager.GetString("Close"));
+				RadarDataLabels[0] = string.Format("X ({0})", C1.Util.Localization.LocalizationManager.GetString("Item"));
+				RadarDataLabels[1] = string.Format("Y ({0})", C1.Util.Localization.LocalizationManager.GetString("Radius"));
+				PolarDataLabels[0] = string.Format("X ({0})", C1.Util.Localization.LocalizationManager.GetString("Angle"));
 				PolarDataLabels[1] = RadarDataLabels[1];
 				_axesLabelsUpdated = true;
 			}

@@ -28,7 +28,7 @@ namespace C1.Win.DorviRo.Designer
 			if(c!=null)
 				ChartDesignerUtilities.PositionFormBelowControl(c,this);
 			DockSuspendable();
-			C1.Util.Localization.Localizer.Translate(this, this.components);
+			C1.Util.Localization.LocalizationManager.GetString(this, this.components);
 		}
 
 		protected override void Dispose( bool disposing )

@@ -30,8 +30,8 @@ namespace C1.Win.DorviRo.Designer
 		{
 			if(noLine==null)
 			{
-				noLine = C1.Util.Localization.Localizer.GetString("No line");
-				hasLine = C1.Util.Localization.Localizer.GetString("Line");
+				noLine = C1.Util.Localization.LocalizationManager.GetString("No line");
+				hasLine = C1.Util.Localization.LocalizationManager.GetString("Line");
 			}
 			myBrush = new SolidBrush(lineColor);
 		}

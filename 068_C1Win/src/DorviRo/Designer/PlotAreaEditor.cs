@@ -30,8 +30,8 @@ namespace C1.Win.DorviRo.Designer
 		{
 			if(HasSymbol==null)
 			{
-				HasSymbol = C1.Util.Localization.Localizer.GetString("Symbol");
-				NoSymbol = C1.Util.Localization.Localizer.GetString("No symbol");
+				HasSymbol = C1.Util.Localization.LocalizationManager.GetString("Symbol");
+				NoSymbol = C1.Util.Localization.LocalizationManager.GetString("No symbol");
 			}
 		}
 

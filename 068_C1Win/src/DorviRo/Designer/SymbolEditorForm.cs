@@ -35,7 +35,7 @@ namespace C1.Win.DorviRo.Designer
 				ChartDesignerUtilities.PositionFormBelowControl(c,this);
 
 			DockSuspendable();
-			C1.Util.Localization.Localizer.Translate(this, this.components);
+			C1.Util.Localization.LocalizationManager.GetString(this, this.components);
 
 		}
 

@@ -204,7 +204,7 @@ namespace C1.Win.DorviRo
 
 			if ( _isPointData )
 			{
-				throw new ArgumentException(Localizer.GetString("Point data does not return double"));
+				throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Point data does not return double"));
 			}
 
 			var val = (double) 0;
@@ -249,13 +249,13 @@ namespace C1.Win.DorviRo
 
 				if ( value is Array )
 				{
-					throw new ArgumentException(Localizer.GetString("Array types are not valid in this case"));
+					throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Array types are not valid in this case"));
 				}
 				
 				if ( _isPointData )
 				{
 					if ( value is PointF == false )
-						throw new ArgumentException(Localizer.GetString("PointF required"));
+						throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("PointF required"));
 		
 					// Convert item data to internal data format.
 					PointD val = new PointD( (PointF) value );
@@ -296,7 +296,7 @@ namespace C1.Win.DorviRo
 		public bool CopyDataIn( object o )
 		{
 			if ( ( o is Array ) == false && o != null )
-				throw new ArgumentException(Localizer.GetString("An array is required"));
+				throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("An array is required"));
 
 			if ( _isPointData )
 			{
@@ -304,7 +304,7 @@ namespace C1.Win.DorviRo
 				if ( o != null )
 				{
 					if ( o is PointF[] == false )
-						throw new ArgumentException(Localizer.GetString("PointF array required"));
+						throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("PointF array required"));
 
 					pfa = (PointF[])o ;
 				}
@@ -409,7 +409,7 @@ namespace C1.Win.DorviRo
 			{
 				if ( !t.Equals( typeof( PointF ) ) && !t.Equals( typeof( PointF[] ) ) )
 				{
-					throw new ArgumentException(Localizer.GetString("PointF or PointF array type required"));
+					throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("PointF or PointF array type required"));
 				}
 
 				var pf = series.SeriesPoints.ToPointFs();

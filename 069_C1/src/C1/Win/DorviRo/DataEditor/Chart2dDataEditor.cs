@@ -175,7 +175,7 @@ namespace C1.Win.DorviRo.DataEditor
 					mColumnData = new ChartDataColumn[] { (ChartDataColumn)value };
 				}
 				else
-					throw new Exception(Localizer.GetString("editorColumnData setting invalid"));
+					throw new Exception(C1.Util.Localization.LocalizationManager.GetString("editorColumnData setting invalid"));
 			}
 		}
 		#endregion
@@ -429,7 +429,7 @@ namespace C1.Win.DorviRo.DataEditor
 				// value is valid.
 				_rejectCell = dataGrid1.CurrentCell;
 				_cellHasInvalidValue = true;
-				lblMessage.Text = Localizer.GetString("Invalid input for cell.  Original data restored.");
+				lblMessage.Text = C1.Util.Localization.LocalizationManager.GetString("Invalid input for cell.  Original data restored.");
 				lblMessage.Visible = true;
 				return;
 			}

@@ -60,7 +60,7 @@ namespace C1.Win.DorviRo.DataEditor
 			ChartDataArray cda = (ChartDataArray)value;
 			string dataIdxName = cda.IndexName;
 			editor.Text = dataIdxName +
-				Localizer.GetString(" data for series: ") +
+				C1.Util.Localization.LocalizationManager.GetString(" data for series: ") +
 				cda.series.Label;
 			// Point data is edited as paired float X and Y columns from the series, not as the
 			// array itself.
@@ -105,7 +105,7 @@ namespace C1.Win.DorviRo.DataEditor
 			Chart2DTypeEnum chartType = s._group.ChartType;
 			ChartDataColumn[] columns = null;
 			editor.Text = chartType.ToString() +
-				Localizer.GetString(" data for series: ") +
+				C1.Util.Localization.LocalizationManager.GetString(" data for series: ") +
 				s.Label;
 			// Chart types not listed leave columns null, and the editor setter then throws on it.
 			switch (chartType)
@@ -123,15 +123,15 @@ namespace C1.Win.DorviRo.DataEditor
 				case Chart2DTypeEnum.Radar:
 					columns = new ChartDataColumn[]
 					{
-						_ArrayConvertEdit("X(" + Localizer.GetString("Item") + ")", s.X),
-						_ArrayConvertEdit("Y(" + Localizer.GetString("Radius") + ")", s.Y)
+						_ArrayConvertEdit("X(" + C1.Util.Localization.LocalizationManager.GetString("Item") + ")", s.X),
+						_ArrayConvertEdit("Y(" + C1.Util.Localization.LocalizationManager.GetString("Radius") + ")", s.Y)
 					};
 					break;
 				case Chart2DTypeEnum.Polar:
 					columns = new ChartDataColumn[]
 					{
-						_ArrayConvertEdit("X(" + Localizer.GetString("Angle") + ")", s.X),
-						_ArrayConvertEdit("Y(" + Localizer.GetString("Radius") + ")", s.Y)
+						_ArrayConvertEdit("X(" + C1.Util.Localization.LocalizationManager.GetString("Angle") + ")", s.X),
+						_ArrayConvertEdit("Y(" + C1.Util.Localization.LocalizationManager.GetString("Radius") + ")", s.Y)
 					};
 					break;
 				case Chart2DTypeEnum.Bubble:
@@ -146,15 +146,15 @@ namespace C1.Win.DorviRo.DataEditor
 					columns = new ChartDataColumn[]
 					{
 						_ArrayConvertEdit("X", s.X),
-						_ArrayConvertEdit("Y(" + Localizer.GetString("High") + ")", s.Y),
-						_ArrayConvertEdit("Y1(" + Localizer.GetString("Low") + ")", s.Y1)
+						_ArrayConvertEdit("Y(" + C1.Util.Localization.LocalizationManager.GetString("High") + ")", s.Y),
+						_ArrayConvertEdit("Y1(" + C1.Util.Localization.LocalizationManager.GetString("Low") + ")", s.Y1)
 					};
 					break;
 				case Chart2DTypeEnum.Gantt:
 					columns = new ChartDataColumn[]
 					{
-						_ArrayConvertEdit("Y(" + Localizer.GetString("Start") + ")", s.Y),
-						_ArrayConvertEdit("Y1(" + Localizer.GetString("Finish") + ")", s.Y1)
+						_ArrayConvertEdit("Y(" + C1.Util.Localization.LocalizationManager.GetString("Start") + ")", s.Y),
+						_ArrayConvertEdit("Y1(" + C1.Util.Localization.LocalizationManager.GetString("Finish") + ")", s.Y1)
 					};
 					break;
 				case Chart2DTypeEnum.HiLoOpenClose:
@@ -162,10 +162,10 @@ namespace C1.Win.DorviRo.DataEditor
 					columns = new ChartDataColumn[]
 					{
 						_ArrayConvertEdit("X", s.X),
-						_ArrayConvertEdit("Y(" + Localizer.GetString("High") + ")", s.Y),
-						_ArrayConvertEdit("Y1(" + Localizer.GetString("Low") + ")", s.Y1),
-						_ArrayConvertEdit("Y2(" + Localizer.GetString("Open") + ")", s.Y2),
-						_ArrayConvertEdit("Y3(" + Localizer.GetString("Close") + ")", s.Y3)
+						_ArrayConvertEdit("Y(" + C1.Util.Localization.LocalizationManager.GetString("High") + ")", s.Y),
+						_ArrayConvertEdit("Y1(" + C1.Util.Localization.LocalizationManager.GetString("Low") + ")", s.Y1),
+						_ArrayConvertEdit("Y2(" + C1.Util.Localization.LocalizationManager.GetString("Open") + ")", s.Y2),
+						_ArrayConvertEdit("Y3(" + C1.Util.Localization.LocalizationManager.GetString("Close") + ")", s.Y3)
 					};
 					break;
 				default:

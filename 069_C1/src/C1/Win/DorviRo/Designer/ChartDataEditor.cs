@@ -481,7 +481,7 @@ namespace C1.Win.DorviRo.Designer
 			}
 			else
 			{
-				string s = Localizer.Translate("The ChartGroup does not have any data series.\n Use Data page to add data series");
+				string s = C1.Util.Localization.LocalizationManager.GetString("The ChartGroup does not have any data series.\n Use Data page to add data series");
 
 				StringFormat format = new StringFormat();
 				format.Alignment = StringAlignment.Center;
