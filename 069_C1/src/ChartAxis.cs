@@ -415,7 +415,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 	public void SetLogBase(double value)
 	{
 		if (value < 0d || value > (double)float.MaxValue)
-			throw new Exception(Localizer.a("Any value in the range 0 <= value <= float.MaxValue can be specified.  Less than or equal to 1 specifies natural logs."));
+			throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Any value in the range 0 <= value <= float.MaxValue can be specified.  Less than or equal to 1 specifies natural logs."));
 		this.LogBase = value;
 		if (this.m_owner != null)
 			UpdateScale(null);
@@ -1494,7 +1494,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 
 	private ArgumentException UnsupportedValue()
 	{
-		return new ArgumentException(Localizer.a("Arrays cannot be used for min and max axis values"));
+		return new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Arrays cannot be used for min and max axis values"));
 	}
 
 	public void SetRange(double min, double max)
@@ -1617,7 +1617,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		return m_Id;
 	}
 
-	public override string GetDisplayName()
+	public virtual string GetDisplayName()
 	{
 		return string.Concat("Axis", m_Id);
 	}
@@ -3664,7 +3664,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		double angle = 0d;
 		double x = 0d;
 		double y = 0d;
-		PointD point = PointD.Zero();
+		PointD point = PointD.Zero;
 		for (int i = 0; i < count; i++)
 		{
 			if (major && radar)
@@ -3684,8 +3684,8 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					y = -y;
 			}
 			point = new PointD(center);
-			point.X(point.X() + x);
-			point.Y(point.Y() - y);
+			point.X = point.X + x;
+			point.Y = point.Y - y;
 			points[i] = point.ToPoint();
 		}
 		return points;

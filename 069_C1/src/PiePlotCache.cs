@@ -9,7 +9,7 @@ using C1.Win.DorviRo;
 /// Caches the pie slices of a grid of pies, one pie per point laid out in rows and columns, with
 /// one slice per series in each pie.
 /// </summary>
-internal class PiePlotCache : PlotCacheBase
+internal class PiePlotCache : PlotCacheBase, C1.Win.DorviRo.iPlotCache
 {
 	private RectangleF bounds = RectangleF.Empty;
 	private int rowCount;
@@ -49,11 +49,11 @@ internal class PiePlotCache : PlotCacheBase
 	{
 		if (series < 0 || series >= seriesCount)
 		{
-			throw new ArgumentException(Localizer.GetString("Invalid series index specified"));
+			throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Invalid series index specified"));
 		}
 		if (point < 0 || point >= pointCount)
 		{
-			throw new ArgumentException(Localizer.GetString("Invalid point index specified"));
+			throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Invalid point index specified"));
 		}
 		// Slices are stored point-major: the slices of one pie are contiguous. With 3 series,
 		// point 2 series 1 maps to slot 7.
@@ -68,7 +68,7 @@ internal class PiePlotCache : PlotCacheBase
 	{
 		if (index < 0 || index >= seriesCount * pointCount)
 		{
-			throw new ArgumentException(Localizer.GetString("Invalid index specified"));
+			throw new ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Invalid index specified"));
 		}
 		int point = ClampToPixels(index, seriesCount);
 		series = index - (point * seriesCount);
@@ -109,7 +109,7 @@ internal class PiePlotCache : PlotCacheBase
 		// coordinate.
 		if (slice.Equals(RectangleF.Empty))
 		{
-			throw (new System.ArgumentException(Localizer.GetString("Pie slice does not exist")));
+			throw (new System.ArgumentException(C1.Util.Localization.LocalizationManager.GetString("Pie slice does not exist")));
 		}
 		double radius;
 		PointD result;
@@ -138,15 +138,15 @@ internal class PiePlotCache : PlotCacheBase
 			double middle = (start + end) / 2;
 			if (unitVector)
 			{
-				result.X(result.X() + Math.Cos(middle));
+				result.X = result.X + Math.Cos(middle);
 				// The Y component is scaled by the axis ratio so the direction follows the
 				// ellipse's shape.
-				result.Y(result.Y() + (radiusY / radiusX) * Math.Sin(middle));
+				result.Y = result.Y + (radiusY / radiusX) * Math.Sin(middle);
 			}
 			else
 			{
-				result.X(result.X() + radiusX * Math.Cos(middle));
-				result.Y(result.Y() + radiusY * Math.Sin(middle));
+				result.X = result.X + radiusX * Math.Cos(middle);
+				result.Y = result.Y + radiusY * Math.Sin(middle);
 			}
 		}
 		else
@@ -155,8 +155,8 @@ internal class PiePlotCache : PlotCacheBase
 			// sweep 60 give 60 degrees.
 			double angle = slice.Width + slice.Height / 2;
 			angle *= (Math.PI / 180);
-			result.X(result.X() + radius * Math.Cos(angle));
-			result.Y(result.Y() + radius * Math.Sin(angle));
+			result.X = result.X + radius * Math.Cos(angle);
+			result.Y = result.Y + radius * Math.Sin(angle);
 		}
 		return result;
 	}
