@@ -73,14 +73,14 @@ namespace GrapeCity.Documents.PostScript
                                 if (obj is PsName name)
                                 {
                                     int nameID = name.NameID;
-                                    // IDs below -10 map to operators. For example, ID -11 gives
-                                    // Operators[0] and ID -12 gives Operators[1].
-                                    if (nameID < -10) //valid operator
+                                    // IDs below the system values map to operators. For example, ID -9
+                                    // gives Operators[0] and ID -10 gives Operators[1].
+                                    if (nameID < PsContext.LastSysValueID) //valid operator
                                     {
-                                        stack.Set(PsContext.Operators[-(nameID + 10 + 1)]);
+                                        stack.Set(PsContext.Operators[-(nameID + PsContext.SysValueCount + 1)]);
                                         break;
                                     }
-                                    // IDs from -1 to -10 map to system values. For example, ID -1
+                                    // IDs from -1 to -8 map to system values. For example, ID -1
                                     // gives SysValueTokens[0].
                                     if (nameID < 0) //sysvalue
                                     {

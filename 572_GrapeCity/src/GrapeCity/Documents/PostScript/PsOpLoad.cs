@@ -23,8 +23,8 @@ namespace GrapeCity.Documents.PostScript
             if (tk1.ObjType == PsObjectType.String) key = ctx.GetName((PsString)key);
             var stack = ctx.DictStack;
             int nameId = 0;
-            // A negative NameID marks a built-in name. Values from -1 to -10 are system values,
-            // and values below -10 index the operator table.
+            // A negative NameID marks a built-in name. Values from -1 to -8 are system values,
+            // and values below -8 index the operator table.
             if (key.ObjType == PsObjectType.Name) nameId = ((PsName)key).NameID;
             for (var i = stack.Count - 1; i >= 0; i--)
             {
@@ -32,7 +32,7 @@ namespace GrapeCity.Documents.PostScript
                 {
                     // System values found in systemdict are read from the live per-context tokens
                     // rather than from the stored entry.
-                    if(nameId < 0 && nameId >= -10 && stack[i] == PsContext.SystemDict) 
+                    if(nameId < 0 && nameId >= PsContext.LastSysValueID && stack[i] == PsContext.SystemDict) 
                         tk2 = ctx.SysValueTokens[-(nameId+1)];
                     ctx.Stack.Set(tk2);
                     return;
@@ -45,10 +45,10 @@ namespace GrapeCity.Documents.PostScript
             {
                 if (nameId < 0)
                 {
-                    // As an example, nameId -11 maps to Operators[0] and nameId -1 maps to
+                    // As an example, nameId -9 maps to Operators[0] and nameId -1 maps to
                     // SysValueTokens[0].
-                    if (nameId < -10)
-                        tk2 = PsContext.Operators[-(nameId + 10 + 1)];
+                    if (nameId < PsContext.LastSysValueID)
+                        tk2 = PsContext.Operators[-(nameId + PsContext.SysValueCount + 1)];
                     else
                         tk2 = ctx.SysValueTokens[-(nameId + 1)];
                 }

@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.Numerics;
+using System.Text;
+using GrapeCity.Documents.PostScript;
+using Xunit;
+
+// The PostScript interpreter of the UWP document library (C1.UWP.Document): a context runs PostScript source (as the
+// Type 1 font reader hands it the font program, with its eexec-encrypted part) on its operand and dictionary stacks,
+// and draws paths through its renderer.
+public class PostScriptInterpreterTests
+{
+    static PsContext Run(string program)
+    {
+        var ctx = new PsContext();
+        ctx.Exec(program);
+        return ctx;
+    }
+
+    static List<object> Stack(PsContext ctx)
+    {
+        var items = new List<object>();
+        while (ctx.Stack.Count > 0)
+        {
+            var t = ctx.Stack.Pop();
+            items.Insert(0, t.ObjType switch
+            {
+                PsObjectType.Integer => t.AsInt(),
+                PsObjectType.Real => t.AsReal(),
+                PsObjectType.Boolean => t.AsBool(),
+                PsObjectType.String => t.AsStr(),
+                _ => t.ToString(),
+            });
+        }
+        return items;
+    }
+
+    class PathRecorder : PsContext.IPsRenderer
+    {
+        public readonly List<string> Ops = new List<string>();
+        public void MoveTo(float x, float y) => Ops.Add($"M {x} {y}");
+        public void LineTo(float x, float y) => Ops.Add($"L {x} {y}");
+        public void CurveTo(float x1, float y1, float x2, float y2, float x3, float y3) => Ops.Add($"C {x1} {y1} {x2} {y2} {x3} {y3}");
+    }
+
+    // A program runs: procedures defined and called, loops, conditionals, integer and real arithmetic (an integer sum
+    // that overflows becomes a real), arrays built with [ ] and read back.
+    [Fact]
+    public void RunsAProgram()
+    {
+        var ctx = Run(@"
+            /sq { dup mul } def                 % a procedure
+            0 1 1 4 { sq add } for              % 1+4+9+16
+            7 2 idiv 7 2 mod 1 2 div
+            3 4 gt { (gt) } { (le) } ifelse
+            [ 1 2 3 ] dup length exch 2 get
+            2147483647 1 add
+            0 3 { 1 add } repeat
+            1 1 atan");
+        Assert.Equal(new object[] { 30, 3, 1, 0.5f, "le", 3, 3, 2147483648f, 3, 45f }, Stack(ctx));
+    }
+
+    // Names, strings and dictionaries: a key given as a string finds the name's entry, search splits a string, cvs
+    // writes a number into a string, type names an object's kind, systemdict holds the operators and the system values.
+    [Fact]
+    public void WorksWithStringsNamesAndDictionaries()
+    {
+        var ctx = Run(@"
+            << /a 1 /b 2 >> (b) get
+            (hello world) (o w) search
+            42 10 string cvs
+            /x type  {1} type  1.5 type
+            systemdict /add get 1 2 3 -1 roll exec  /sub load 9 exch 4 exch exec
+            userdict /z 5 put z
+            /abc (abc) eq");
+        Assert.Equal(new object[] { 2, "orld", "o w", "hell", true, "42", "/nametype", "/arraytype", "/realtype", 3, 5, 5, true },
+            Stack(ctx));
+    }
+
+    // Paths go to the renderer through the current transformation matrix; gsave/grestore keep the matrix and the
+    // current point; a relative move starts from the current point in user space.
+    [Fact]
+    public void DrawsPathsThroughTheTransformation()
+    {
+        var ctx = new PsContext();
+        var rec = new PathRecorder();
+        ctx.Renderer = rec;
+        ctx.Exec(@"10 20 translate 2 2 scale
+            0 0 moveto 5 0 rlineto 1 1 2 2 3 3 curveto
+            gsave [1 0 0 1 0 0] setmatrix 1 1 moveto grestore
+            currentpoint");
+        Assert.Equal(new[] { "M 10 20", "L 20 20", "C 12 22 14 24 16 26", "M 1 1" }, rec.Ops);
+        Assert.Equal(new object[] { 3f, 3f }, Stack(ctx));
+
+        var bare = new PsContext();
+        var ex = Assert.Throws<PsException>(() => bare.Exec("0 0 moveto"));
+        Assert.Equal(PsError.NoPsRenderer, ex.Error);
+    }
+
+    // A font program's eexec part: the bytes after the clear text are decrypted (key 55665, four seed bytes) and run
+    // with it, in binary and in hex form.
+    [Fact]
+    public void RunsTheEexecEncryptedPartOfAFontProgram()
+    {
+        var clear = Encoding.ASCII.GetBytes("/n 6 def ");
+        var secret = Encoding.ASCII.GetBytes("/n n 7 mul def");
+        var encrypted = Eexec(secret);
+
+        var binary = Concat(clear, encrypted);
+        var ctx = new PsContext();
+        ctx.Exec(binary, 0, clear.Length, encrypted.Length);
+        Assert.Equal(42, ctx.UserDict.Dict[ctx.GetName("n")].AsInt());
+
+        var hex = Concat(clear, Encoding.ASCII.GetBytes(Convert.ToHexString(encrypted)));
+        ctx = new PsContext();
+        ctx.Exec(hex, 0, clear.Length, hex.Length - clear.Length);
+        Assert.Equal(42, ctx.UserDict.Dict[ctx.GetName("n")].AsInt());
+    }
+
+    static byte[] Eexec(byte[] plain)
+    {
+        var data = Concat(new byte[] { 1, 2, 3, 4 }, plain);
+        var r = 55665;
+        var cipher = new byte[data.Length];
+        for (int i = 0; i < data.Length; i++)
+        {
+            cipher[i] = (byte)(data[i] ^ (r >> 8));
+            r = ((cipher[i] + r) * 52845 + 22719) & 0xFFFF;
+        }
+        return cipher;
+    }
+
+    static byte[] Concat(byte[] a, byte[] b)
+    {
+        var c = new byte[a.Length + b.Length];
+        a.CopyTo(c, 0);
+        b.CopyTo(c, a.Length);
+        return c;
+    }
+
+    // Errors: each is thrown as its PostScript error and leaves the context failed until Reset; stop inside stopped is
+    // caught by the program, exit ends the innermost loop, an exit outside a loop and an unclosed procedure are errors.
+    [Theory]
+    [InlineData("1 (a) add", "TypeCheck")]
+    [InlineData("pop", "StackUnderflow")]
+    [InlineData("nosuchname", "Undefined")]
+    [InlineData("[ 1 2 ] 5 get", "RangeCheck")]
+    [InlineData("exit", "InvalidExit")]
+    [InlineData("{ 1 2", "SyntaxError")]
+    [InlineData("/f { f } def f", "ExecStackOverflow")]
+    public void RaisesPostScriptErrors(string program, string errorName)
+    {
+        var error = Enum.Parse<PsError>(errorName);
+        var ctx = new PsContext();
+        var ex = Assert.Throws<PsException>(() => ctx.Exec(program));
+        Assert.Equal(error, ex.Error);
+        Assert.Same(ex, ctx.LastException);
+        Assert.Equal(PsError.ContextInFailState, Assert.Throws<PsException>(() => ctx.Exec("1")).Error);
+
+        ctx.Reset();
+        ctx.Exec("1 2 add");
+        Assert.Equal(new object[] { 3 }, Stack(ctx));
+    }
+
+    [Fact]
+    public void StopAndExitEndTheirProcedures()
+    {
+        var ctx = Run("{ 1 stop 2 } stopped  { 3 } stopped  0 { 1 add dup 5 eq { exit } if } loop");
+        Assert.Equal(new object[] { 1, true, 3, false, 5 }, Stack(ctx));
+    }
+}
