@@ -60,6 +60,36 @@ public class PostScriptInterpreterTests
         Assert.Equal(new object[] { 30, 3, 1, 0.5f, "le", 3, 3, 2147483648f, 3, 45f }, Stack(ctx));
     }
 
+    // A PDF PostScript calculator function (type 4), run as the PDF library's function does: the body is parsed once
+    // and bound, then each evaluation pushes the inputs and the compiled procedure and executes it.
+    [Fact]
+    public void EvaluatesAPdfCalculatorFunction()
+    {
+        var ctx = new PsContext();
+        ctx.Exec("{ dup 0.5 gt { 1 exch sub } if 100 mul dup sqrt }");
+        PsOpBind.Instance.Execute(ctx);
+        var compiled = ctx.Stack.Pop();
+
+        float[] Calculate(float input)
+        {
+            ctx.Stack.Push(new PsToken(input));
+            ctx.Stack.Push(compiled);
+            PsOpExec.Instance.Execute(ctx);
+            var second = ctx.Stack.Pop().AsNum();
+            return new[] { ctx.Stack.Pop().AsNum(), second };
+        }
+
+        Assert.Equal(new[] { 25f, 5f }, Calculate(0.25f));
+        Assert.Equal(new[] { 16f, 4f }, Calculate(0.84f), new FloatComparer());
+        Assert.Equal(0, ctx.Stack.Count);
+    }
+
+    class FloatComparer : IEqualityComparer<float>
+    {
+        public bool Equals(float a, float b) => Math.Abs(a - b) < 1e-4;
+        public int GetHashCode(float f) => 0;
+    }
+
     // Names, strings and dictionaries: a key given as a string finds the name's entry, search splits a string, cvs
     // writes a number into a string, type names an object's kind, systemdict holds the operators and the system values.
     [Fact]
