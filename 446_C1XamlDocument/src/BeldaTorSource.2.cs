@@ -1679,7 +1679,7 @@ namespace C1.Xaml.Document
             C1Page page = GetPage(pageIndex);
             // draws using global coordinates;
             // note that standard order of base draw attributes is used
-            page.Draw(graphics, Utils.ZeroPoint);
+            page.Draw(graphics, Utils.ZeroPoint, null, null, DrawAttrs.Default);
         }
     }
 }

@@ -1,6 +1,5 @@
 using C1.Xaml;
 using C1.Xaml.Document;
-using C1.Xaml.Document.Export.Ssrs;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
 

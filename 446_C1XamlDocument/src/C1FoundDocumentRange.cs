@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Windows.Foundation;
-using C1.Xaml.Document.Core;
 
 namespace C1.Xaml.Document
 {

@@ -3,7 +3,6 @@ using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.Foundation;
 using C1.Xaml;
-using C1.Xaml.BarCode;
 using System.ComponentModel;
 
 namespace C1.Xaml.Document

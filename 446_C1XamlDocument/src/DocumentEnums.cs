@@ -40,7 +40,8 @@ namespace C1.Xaml.Document
     {
         Default = 0,
         TalleRen = 1,
-        Rdl = 2
+        Rdl = 2,
+        BoundsWithBorders = 3
     }
 
     public enum BordersSplitMode

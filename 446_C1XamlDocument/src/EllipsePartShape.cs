@@ -84,7 +84,7 @@ namespace C1.Xaml.Document
       ArcSegment v = new ArcSegment();
       v.Point = GetPointsByAngle(bounds, toAngle);
       v.Size = new Size(bounds.Width / 2, bounds.Height / 2);
-      v.SweepDirection = sweepAngle > 0 ? SweepDirection.Clockwise : SweepDirection.Counterclockwise;
+      v.SweepDirection = sweepAngle > 0 ? SweepDirection.Clockwise : SweepDirection.CounterClockwise;
       v.RotationAngle = 0;
       v.ArcSize = Math.Abs(sweepAngle) >= 180 ? ArcSize.Large : ArcSize.Small;
       return v;

@@ -197,10 +197,6 @@ namespace C1.Xaml.Document
             get { return _parent; }
         }
 
-        int IPageObject.Index
-        {
-            get { return _index; }
-        }
         #endregion
     }
 }

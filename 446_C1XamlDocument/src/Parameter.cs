@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
-using C1.Serialization;
 
 namespace C1.Xaml.Document
 {

@@ -72,13 +72,13 @@ namespace C1.Xaml.Document
       // An inner edge, where the object was split across fragments, gets a border only when the
       // split mode is not NoSplit. With NoSplit the border appears only on the fragment that holds
       // the outer edge.
-      if (this.IsLeftEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit)
+      if (this.IsLeftEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.None)
         fdp.Borders.Left = BorderSide.Create(border.Left, graphics.DpiX, units);
-      if (this.IsTopEdge || this.RenderObject.BordersSplitVertMode != BordersSplitMode.NoSplit)
+      if (this.IsTopEdge || this.RenderObject.BordersSplitVertMode != BordersSplitMode.None)
         fdp.Borders.Top = BorderSide.Create(border.Top, graphics.DpiY, units);
-      if (this.IsRightEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit)
+      if (this.IsRightEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.None)
         fdp.Borders.Right = BorderSide.Create(border.Right, graphics.DpiX, units);
-      if (this.IsBottomEdge || this.RenderObject.BordersSplitVertMode != BordersSplitMode.NoSplit)
+      if (this.IsBottomEdge || this.RenderObject.BordersSplitVertMode != BordersSplitMode.None)
         fdp.Borders.Bottom = BorderSide.Create(border.Bottom, graphics.DpiY, units);
       var bgOffs = graphics.ToPixels(_backgroundOffset, units);
       var contOffs = graphics.ToPixels(_contentOffset, units);
@@ -383,16 +383,16 @@ namespace C1.Xaml.Document
     {
       Thickness result = RenderObject.Style.Padding;
       if ((!IsLeftEdge)
-        && (this.RenderObject.BordersSplitHorzMode == BordersSplitMode.NoSplit))
+        && (this.RenderObject.BordersSplitHorzMode == BordersSplitMode.None))
         result.Left = 0.0;
       if ((!IsTopEdge)
-        && (this.RenderObject.BordersSplitVertMode == BordersSplitMode.NoSplit))
+        && (this.RenderObject.BordersSplitVertMode == BordersSplitMode.None))
         result.Top = 0.0;
       if ((!IsRightEdge)
-        && (this.RenderObject.BordersSplitHorzMode == BordersSplitMode.NoSplit))
+        && (this.RenderObject.BordersSplitHorzMode == BordersSplitMode.None))
         result.Right = 0.0;
       if ((!IsBottomEdge)
-        && (this.RenderObject.BordersSplitVertMode == BordersSplitMode.NoSplit))
+        && (this.RenderObject.BordersSplitVertMode == BordersSplitMode.None))
         result.Bottom = 0.0;
       return result;
     }
@@ -402,34 +402,34 @@ namespace C1.Xaml.Document
       Border border = RenderObject.Style.GetBorder();
       Thickness borders = new Thickness();
 
-      if (border.Left.Style != BorderStyleEnum.None)
+      if (border.Left.Style != DashStyle.None)
       {
         if (IsLeftEdge ||
-          RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit)
+          RenderObject.BordersSplitHorzMode != BordersSplitMode.None)
         {
           borders.Left = border.Left.Width;
         }
       }
-      if (border.Top.Style != BorderStyleEnum.None)
+      if (border.Top.Style != DashStyle.None)
       {
         if (IsTopEdge ||
-          RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit)
+          RenderObject.BordersSplitHorzMode != BordersSplitMode.None)
         {
           borders.Top = border.Top.Width;
         }
       }
-      if (border.Right.Style != BorderStyleEnum.None)
+      if (border.Right.Style != DashStyle.None)
       {
         if (IsRightEdge ||
-          RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit)
+          RenderObject.BordersSplitHorzMode != BordersSplitMode.None)
         {
           borders.Right = border.Right.Width;
         }
       }
-      if (border.Bottom.Style != BorderStyleEnum.None)
+      if (border.Bottom.Style != DashStyle.None)
       {
         if (IsBottomEdge ||
-          RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit)
+          RenderObject.BordersSplitHorzMode != BordersSplitMode.None)
         {
           borders.Bottom = border.Bottom.Width;
         }
@@ -481,7 +481,7 @@ namespace C1.Xaml.Document
         tl.X = spacing.Left;
         tl.X += padding.Left;
       }
-      else if (RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit)
+      else if (RenderObject.BordersSplitHorzMode != BordersSplitMode.None)
       {
         tl.X = padding.Left;
       }
@@ -490,7 +490,7 @@ namespace C1.Xaml.Document
         tl.Y = spacing.Top;
         tl.Y += padding.Top;
       }
-      else if (RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit)
+      else if (RenderObject.BordersSplitHorzMode != BordersSplitMode.None)
       {
         tl.Y = padding.Top;
       }
@@ -502,22 +502,22 @@ namespace C1.Xaml.Document
         switch (bordersMode)
         {
           case BordersModeEnum.TalleRen:
-            if (border.Left.Style != BorderStyleEnum.None &&
-              (IsLeftEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit))
+            if (border.Left.Style != DashStyle.None &&
+              (IsLeftEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.None))
               tl.X += border.Left.Width / 2.0;
-            if (border.Top.Style != BorderStyleEnum.None &&
-              (IsTopEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit))
+            if (border.Top.Style != DashStyle.None &&
+              (IsTopEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.None))
               tl.Y += border.Top.Width / 2.0;
             break;
           // In this mode borders take no room from the children.
           case BordersModeEnum.BoundsWithBorders:
             break;
           default:
-            if (border.Left.Style != BorderStyleEnum.None &&
-              (IsLeftEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit))
+            if (border.Left.Style != DashStyle.None &&
+              (IsLeftEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.None))
               tl.X += border.Left.Width;
-            if (border.Top.Style != BorderStyleEnum.None &&
-              (IsTopEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit))
+            if (border.Top.Style != DashStyle.None &&
+              (IsTopEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.None))
               tl.Y += border.Top.Width;
             break;
         }

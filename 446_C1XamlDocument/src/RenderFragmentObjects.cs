@@ -38,7 +38,7 @@ namespace C1.Xaml.Document
             // visible, so nothing needs to be drawn for it.
             if (WidthPx <= 0)
                 return true;
-            if (Line.Style == BorderStyleEnum.None)
+            if (Line.Style == DashStyle.None)
                 return true;
             return !C1Colors.IsVisible(Line.Color);
         }
@@ -67,7 +67,7 @@ namespace C1.Xaml.Document
         {
             // A null line or a None style gives Empty, whose WidthPx is zero, so IsEmpty is true
             // for it.
-            if (line == null || line.Style == BorderStyleEnum.None)
+            if (line == null || line.Style == DashStyle.None)
                 return Empty;
             return new BorderSide
             {

@@ -1,5 +1,6 @@
 using Windows.Foundation;
 using System.ComponentModel;
+using C1.Xaml.Document.Util;
 using Windows.Graphics.Imaging;
 
 namespace C1.Xaml.Document

@@ -56,7 +56,7 @@ namespace C1.Xaml.Document
         /// </summary>
         /// <param name="name">The name of object</param>
         /// <returns>RenderObject with specified name.</returns>
-        public override RenderObject GetChildObject(string name)
+        public override RenderObject FindChildObject(string name)
         {
             // Search order: paragraphs by name, then floaters by name, then each floater's own
             // children. Paragraph contents are not searched further.
@@ -76,7 +76,7 @@ namespace C1.Xaml.Document
 
                 foreach (RenderObject floator in Floaters)
                 {
-                    retVal = floator.GetChildObject(name);
+                    retVal = floator.FindChildObject(name);
                     if (retVal != null)
                         return retVal;
                 }

@@ -11,7 +11,6 @@ using Windows.UI.Xaml.Media.Imaging;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Animation;
 using Windows.UI.Text;
-using C1.DX;
 using System.Text;
 using System.Collections.Generic;
 using System.Globalization;
@@ -477,6 +476,12 @@ namespace C1.Xaml.Document
 		public static bool IsEnum(Type type)
 		{
 			return type.GetTypeInfo().IsEnum;
+		}
+
+		// The constructor without parameters, public or not, that the serializer creates objects with; null if none.
+		internal static ConstructorInfo GetParameterlessCtor(Type type)
+		{
+			return type.GetTypeInfo().DeclaredConstructors.FirstOrDefault(c => !c.IsStatic && c.GetParameters().Length == 0);
 		}
 
 		public static bool IsValueType(Type type)

@@ -5,7 +5,7 @@ using System.IO;
 using Windows.Foundation;
 using Windows.Storage;
 using Windows.Storage.Streams;
-using C1.C1Zip;
+using C1.Zip;
 
 namespace C1.Xaml.Document.Export
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Text;
 using C1.Xaml.Document.Serialization;
-using C1.Xaml.Flexgrid;
 using Windows.Foundation;
 using Windows.UI;
 
@@ -102,6 +101,12 @@ namespace C1.Xaml.Document.Serialization
             if (dv == null)
                 throw new Exception(string.Format(Strings.InvalidString, typeof(Type)));
             return dv;
+        }
+
+        // Reads into an existing object, of its own type.
+        public object ReadObject(object v)
+        {
+            return ReadObject(v, null, null);
         }
 
         public object ReadObject(object v, Type type)

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Reflection;
 using System.Text;
 using C1.Xaml.Document.Serialization;
-using C1.Xaml.Flexgrid;
 using Windows.Foundation;
 using Windows.UI;
 
@@ -79,6 +78,12 @@ namespace C1.Xaml.Document.Serialization
             WriteStartProp(name, false, null, null, C1TypeNameEncodingMode.None, base.Serializer.GetRefId(v));
             v.Serialize(this);
             WriteEndProp();
+        }
+
+        // An owned sub-object (a border's side, a bar code's options): written in full, without its type.
+        internal void WriteObject(string name, IC1Serializable v)
+        {
+            WriteObject(name, v, false, false);
         }
 
         internal void WriteObject(string name, IC1Serializable v, bool canBeReferenced, bool writeType)

@@ -64,8 +64,8 @@ namespace C1.Xaml.Document.Serialization
 			if (!string.IsNullOrEmpty(sys))
 				_xmlWriter.WriteAttributeString(c_SysAttrName, sys);
 
-			// Disable leaves the type out; the reader then needs a known type or a fallback name.
-			if (type != null && typeNameEncoding != C1TypeNameEncodingMode.Disable)
+			// None leaves the type out; the reader then needs a known type or a fallback name.
+			if (type != null && typeNameEncoding != C1TypeNameEncodingMode.None)
 				_xmlWriter.WriteAttributeString(c_TypeAttrName, Serializer.EncodeTypeName(type, typeNameEncoding));
 		}
 

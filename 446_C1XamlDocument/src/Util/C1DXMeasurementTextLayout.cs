@@ -5,10 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Globalization;
 
-using C1.Util.DX.Framework;
-using C1.Util.DX.Direct2D;
-using C1.Util.DX.Direct3D;
-using C1.Util.DX.Dxgi;
+using C1.Util.DX;
 using C1.Util.DX.DirectWrite;
 using DirectWrite = C1.Util.DX.DirectWrite;
 
@@ -18,6 +15,10 @@ namespace C1.Xaml.Document.Util
 	public class C1DXMeasurementTextLayout : C1TextLayout
 	{
 		protected TextLayout m_TextLayout;
+
+		// The measuring layout neither draws nor holds inline objects: the drawing layout (C1DXTextLayout) does.
+		public override void Draw(C1Graphics graphics, double x, double y) { throw new NotSupportedException(); }
+		public override void SetInlineObject(int firstIndex, int length, RenderParagraphInlineContainer pio, IList<C1FragmentHighlight> highlight) { throw new NotSupportedException(); }
 
 		private float _maxHeight;
 		private string _defFontName;
@@ -86,7 +87,7 @@ namespace C1.Xaml.Document.Util
 			try
 			{
 				// horizontal or vertical layout
-				if(!C1DXGraphics.IsWindows8_1OrHigher || textFormat.WritingMode == WritingMode.Horizontal)
+				if(!Utils.IsWindows8_1OrHigher() || textFormat.WritingMode == WritingMode.Horizontal)
 				{
 					tf.SetFlowDirection(DirectWrite.FlowDirection.TopToBottom);
 
@@ -133,13 +134,13 @@ namespace C1.Xaml.Document.Util
 			// horizontal align
 			switch (textFormat.TextAlignHorz)
 			{
-				case AlignHorzEnum.Left:
+				case AlignHorzEnum.Near:
 					m_TextLayout.SetTextAlignment(TextAlignment.Leading);
 					break;
 				case AlignHorzEnum.Center:
 					m_TextLayout.SetTextAlignment(TextAlignment.Center);
 					break;
-				case AlignHorzEnum.Right:
+				case AlignHorzEnum.Far:
 					m_TextLayout.SetTextAlignment(TextAlignment.Trailing);
 					break;
 				case AlignHorzEnum.Justify:
@@ -311,7 +312,7 @@ namespace C1.Xaml.Document.Util
 			Bool isInside;
 			HitTestMetrics hitTest = m_TextLayout.HitTestPoint((float)x, (float)y, out isTrailingHit, out isInside);
 
-			HitTestInfo res;
+			HitTestInfo res = new HitTestInfo();
 			res.StartPosition = hitTest.TextPosition;
 			res.Length = hitTest.Length;
 			res.BidiLevel = hitTest.BidiLevel;

@@ -70,10 +70,10 @@ namespace C1.Xaml.Document
                     else
                         g.DrawLine(bounds.Left, bounds.Top, bounds.Left, bounds.Bottom, lineColor, lineWidthPx, lineStyle);
                     break;
-                case LineSlantEnum.LeftSlant:
+                case LineSlantEnum.Down:
                     g.DrawLine(bounds.Left, bounds.Top, bounds.Right, bounds.Bottom, lineColor, lineWidthPx, lineStyle);
                     break;
-                case LineSlantEnum.RightSlant:
+                case LineSlantEnum.Up:
                     g.DrawLine(bounds.Left, bounds.Bottom, bounds.Right, bounds.Top, lineColor, lineWidthPx, lineStyle);
                     break;
             }

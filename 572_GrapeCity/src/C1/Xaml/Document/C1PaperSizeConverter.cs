@@ -4,7 +4,6 @@ using System.Text;
 using Windows.Graphics.Printing;
 using System.Collections.ObjectModel;
 using Windows.Foundation;
-using C1.Xaml.FlexReport;
 
 namespace C1.Xaml.Document
 {
@@ -16,7 +15,7 @@ namespace C1.Xaml.Document
         /// </summary>
         public static readonly PaperSizeCollection PaperSizes;
         // Custom mapping to Windows specific PrintMediaSize.Other item
-        public const PrintMediaSize CustomPaperSize = PrintMediaSize.Other;
+        public const PrintMediaSize CustomPaperSize = PrintMediaSize.PrinterCustom;
 
         #region Paper setups
 

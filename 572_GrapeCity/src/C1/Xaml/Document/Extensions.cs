@@ -1,0 +1,50 @@
+using Windows.Foundation;
+using Windows.UI.Xaml;
+
+namespace C1.Xaml.Document
+{
+    // Written from its callers (RenderFragment, C1Page, C1Graphics): the comparison, flag and rectangle helpers the
+    // document's layout calls as extension methods. The comparisons are FC's (equal within its precision).
+    internal static class Extensions
+    {
+        public static bool EQ(this double v1, double v2) => FC.EQ(v1, v2);
+
+        public static bool L(this double v1, double v2) => FC.L(v1, v2);
+
+        public static bool G(this double v1, double v2) => FC.G(v1, v2);
+
+        public static bool LEQ(this double v1, double v2) => FC.LEQ(v1, v2);
+
+        public static bool GEQ(this double v1, double v2) => FC.GEQ(v1, v2);
+
+        public static bool GetFlag(this int flags, int flagMask) => Utils.GetFlag(flags, flagMask);
+
+        public static void SetFlag(ref this int flags, int flagMask, bool value) => Utils.SetFlag(ref flags, flagMask, value);
+
+        /// <summary>Shrinks a rectangle by a thickness on each side, never below an empty size.</summary>
+        public static void Deflate(ref this Rect rect, Thickness thickness)
+        {
+            if (rect.IsEmpty)
+                return;
+            double width = rect.Width - thickness.Left - thickness.Right;
+            double height = rect.Height - thickness.Top - thickness.Bottom;
+            rect = new Rect(rect.X + thickness.Left, rect.Y + thickness.Top, width > 0 ? width : 0, height > 0 ? height : 0);
+        }
+
+        /// <summary>Whether two rectangles share any point.</summary>
+        public static bool IntersectsWith(this Rect rect, Rect other)
+        {
+            if (rect.IsEmpty || other.IsEmpty)
+                return false;
+            return other.Left <= rect.Right && other.Right >= rect.Left && other.Top <= rect.Bottom && other.Bottom >= rect.Top;
+        }
+
+        /// <summary>Whether a rectangle contains another whole.</summary>
+        public static bool Contains(this Rect rect, Rect other)
+        {
+            if (rect.IsEmpty || other.IsEmpty)
+                return false;
+            return rect.Left <= other.Left && rect.Top <= other.Top && rect.Right >= other.Right && rect.Bottom >= other.Bottom;
+        }
+    }
+}
