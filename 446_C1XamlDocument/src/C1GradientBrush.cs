@@ -131,6 +131,11 @@ namespace C1.Xaml.Document
 		{
 			const string c_GradientStops = "GradientStops";
 
+			public PropsTable()
+			{
+				RegisterProp(c_GradientStops, WriteGradientStops, ReadGradientStops);
+			}
+
 			private static void WriteGradientStops(C1WriterBase w, T o)
 			{
 				// Only the stops are written. Reading fills the existing collection, which raises

@@ -199,3 +199,85 @@ public class PostScriptInterpreterTests
         Assert.Equal(new object[] { 1, true, 3, false, 5 }, Stack(ctx));
     }
 }
+
+// The document object model of C1.UWP.Document (namespace C1.Xaml.Document): a document is built in code from
+// sections, areas and paragraphs and its objects found by name, its measures given in units, its brushes saved to
+// XML, its images identified from their bytes. (Styles take their default colours from Windows.UI.Colors, which needs
+// the Windows runtime: the style cascade does not run here.)
+public class DocumentModelTests
+{
+    static (C1.Xaml.Document.BeldaTor doc, C1.Xaml.Document.RenderArea area, C1.Xaml.Document.RenderParagraph para) BuildDocument()
+    {
+        var doc = new C1.Xaml.Document.BeldaTor();
+        var section = new C1.Xaml.Document.RenderSection { Name = "Section" };
+        doc.Body.Sections.Add(section);
+        var area = new C1.Xaml.Document.RenderArea { Name = "Area" };
+        section.Children.Add(area);
+        var para = new C1.Xaml.Document.RenderParagraph { Name = "Greeting" };
+        area.Children.Add(para);
+        para.Content.Add(new C1.Xaml.Document.RenderParagraphText { Text = "Hello" });
+        return (doc, area, para);
+    }
+
+    // A document built in code: each object reaches its document through its owners and is found by name from the
+    // document; a copy made through CreateSame/AssignFrom holds the same content.
+    [Fact]
+    public void BuildsADocumentInCode()
+    {
+        var (doc, area, para) = BuildDocument();
+        Assert.Same(doc, para.Document);
+        Assert.Same(para, doc.FindRenderObject("Greeting"));
+        Assert.Same(area, doc.FindRenderObject("Area"));
+        Assert.Null(doc.FindRenderObject("Missing"));
+
+        var copy = (C1.Xaml.Document.RenderParagraph)para.CreateSame();
+        copy.AssignFrom(para);
+        Assert.Equal("Hello", ((C1.Xaml.Document.RenderParagraphText)copy.Content[0]).Text);
+    }
+
+    // Measures: a unit string is parsed into a value and unit and converted through inches.
+    [Fact]
+    public void ParsesAndConvertsUnits()
+    {
+        Assert.True(C1.Xaml.Document.Unit.TryParse("72pt", out C1.Xaml.Document.Unit pt));
+        Assert.Equal(1, pt.Convert(C1.Xaml.Document.UnitTypeEnum.Inch), 6);
+        C1.Xaml.Document.Unit mm = "2.54mm";
+        Assert.Equal(0.254, mm.Convert(C1.Xaml.Document.UnitTypeEnum.Cm), 6);
+        Assert.Equal(96, new C1.Xaml.Document.Unit(1, C1.Xaml.Document.UnitTypeEnum.Inch).Convert(C1.Xaml.Document.UnitTypeEnum.Dip), 6);
+        Assert.Equal("2.54mm", mm.ToString());
+        Assert.False(C1.Xaml.Document.Unit.TryParse("12parsecs", out _));
+    }
+
+    // A brush is saved with the document's XML serializer: its gradient stops and the points that differ from their
+    // defaults are written as properties.
+    // (Reading back goes through the Windows runtime's XML DOM, which does not run here.)
+    [Fact]
+    public void SavesABrushAsXml()
+    {
+        var brush = new C1.Xaml.Document.C1LinearBrush { StartPoint = new Windows.Foundation.Point(0, 0.5), EndPoint = new Windows.Foundation.Point(1, 1) };
+        brush.GradientStops.Add(new C1.Xaml.Document.GradientStop(0, Windows.UI.Color.FromArgb(255, 255, 0, 0)));
+        brush.GradientStops.Add(new C1.Xaml.Document.GradientStop(1, Windows.UI.Color.FromArgb(255, 0, 0, 255)));
+
+        var sw = new System.IO.StringWriter();
+        using (var w = System.Xml.XmlWriter.Create(sw))
+            new C1.Xaml.Document.Serialization.C1Serializer { Aliases = new C1.Xaml.Document.Serialization.TypeAliases() }.Serialize(w, brush, "Brush");
+        var xml = new System.Xml.XmlDocument();
+        xml.LoadXml(sw.ToString());
+        Assert.Equal("Brush", xml.DocumentElement.Name);
+        Assert.Equal("1,1", xml.DocumentElement["EndPoint"].InnerText);
+        Assert.Null(xml.DocumentElement["StartPoint"]);
+        Assert.Equal(2, xml.DocumentElement["GradientStops"].ChildNodes.Count);
+    }
+
+    // An image added to a document is identified from its bytes (format, size in pixels); bytes no decoder knows are
+    // refused.
+    [Fact]
+    public void IdentifiesImagesFromTheirBytes()
+    {
+        var png = new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 5, 0, 0, 0, 7, 8, 6, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0 };
+        using var helper = C1.Xaml.Document.C1ImageHelper.FromStream(new System.IO.MemoryStream(png));
+        Assert.Equal(C1.Xaml.Document.C1ImageFormat.Png, helper.Format);
+        Assert.Equal((5, 7), (helper.Width, helper.Height));
+        Assert.ThrowsAny<Exception>(() => C1.Xaml.Document.C1ImageHelper.FromStream(new System.IO.MemoryStream(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 })));
+    }
+}
