@@ -38,7 +38,7 @@ namespace C1.MisaVia
 		//
 		bool _saved;
 
-		internal ICalEventData snapshot;
+		internal ICalImportInfo _iCalTempInfo;
 
 		DateTime _startTime;
 
@@ -808,6 +808,12 @@ namespace C1.MisaVia
 				_isBeginEditReminder = true;
 		}
 
+		// the name the iCal reader (ICalExchanger, ICalUtils) gives CreateReminder
+		internal void SetReminder()
+		{
+			CreateReminder();
+		}
+
 		/// <summary>
 		/// Gets or sets unsigned value indicating whether to add a reminder for the event or not.
 		/// </summary>
@@ -1134,7 +1140,7 @@ namespace C1.MisaVia
 					{
 						// then fill it with the items
 						_resourceCollection.Clear();
-						_resourceCollection.AddReferences(_resources, _resourcesIndices);
+						_resourceCollection.AddItems(_resources, _resourcesIndices);
 						_resourcesIndices = null;
 						_resources = null;
 					}
@@ -1175,7 +1181,7 @@ namespace C1.MisaVia
 					{
 						// then fill it with the items
 						_linkCollection.Clear();
-						_linkCollection.AddReferences(_links, _linksIndices);
+						_linkCollection.AddItems(_links, _linksIndices);
 						_linksIndices = null;
 						_links = null;
 					}
@@ -1263,7 +1269,7 @@ namespace C1.MisaVia
 					{
 						// then fill it with the items
 						_categoryCollection.Clear();
-						_categoryCollection.AddReferences(_categories, _categoriesIndices);
+						_categoryCollection.AddItems(_categories, _categoriesIndices);
 						_categoriesIndices = null;
 						_categories = null;
 					}
@@ -1425,7 +1431,7 @@ namespace C1.MisaVia
 				_isBeginEditSyncNeeded = false;
 				_isEndEditSyncNeeded = true;
 				if (canRaiseChangeNotification && isAttached)
-					_parentCollection.OnRecurrenceStateChanged(this, new AppointmentEventArgs(this));
+					_parentCollection.OnAppointmentRecurrenceStateChanged(this, new AppointmentEventArgs(this));
 			}
 			if (_isEndEditSyncNeeded)
 			{
@@ -1464,7 +1470,7 @@ namespace C1.MisaVia
 					if (_action != null)
 						_parentCollection.Actions.Add(_action);
 					if (canRaiseChangeNotification)
-						_parentCollection.HandleAppointmentChanged(this, new AppointmentEventArgs(this));
+						_parentCollection.OnAppointmentChanged(this, new AppointmentEventArgs(this));
 				}
 			}
 			else
@@ -1816,7 +1822,7 @@ namespace C1.MisaVia
 
 			// The lists are stored as id and index arrays, so they resolve against this
 			// appointment's collection on the next read.
-			if (!BaseList<Category>.AreEquivalent(Categories, app.Categories))
+			if (!BaseList<Category>.IsEquals(Categories, app.Categories))
 			{
 				RaiseItemPropertyChanged("Categories", Categories);
 				_categoryCollection = null;
@@ -1824,7 +1830,7 @@ namespace C1.MisaVia
 				_categoriesIndices = GetIndices(app.Categories);
 				RaisePropertyChanged("Categories");
 			}
-			if (!BaseList<Resource>.AreEquivalent(Resources, app.Resources))
+			if (!BaseList<Resource>.IsEquals(Resources, app.Resources))
 			{
 				RaiseItemPropertyChanged("Resources", Resources);
 				_resourceCollection = null;
@@ -1832,7 +1838,7 @@ namespace C1.MisaVia
 				_resourcesIndices = GetIndices(app.Resources);
 				RaisePropertyChanged("Resources");
 			}
-			if (!BaseList<Contact>.AreEquivalent(Links, app.Links))
+			if (!BaseList<Contact>.IsEquals(Links, app.Links))
 			{
 				RaiseItemPropertyChanged("Links", Links);
 				_linkCollection = null;
@@ -1867,12 +1873,12 @@ namespace C1.MisaVia
 			{
 				case RecurrenceStateEnum.Occurrence:
 					_parentRecurrence.GetRecurrencePattern().RemovedOccurrences.Add(this);
-					_parentCollection.HandleAppointmentRemoved(this, new AppointmentEventArgs(this));
+					_parentCollection.OnAppointmentRemoved(this, new AppointmentEventArgs(this));
 					break;
 				case RecurrenceStateEnum.Exception:
 					_parentRecurrence.GetRecurrencePattern().Exceptions.Remove(this);
 					_parentRecurrence.GetRecurrencePattern().RemovedOccurrences.Add(this);
-					_parentCollection.HandleAppointmentRemoved(this, new AppointmentEventArgs(this));
+					_parentCollection.OnAppointmentRemoved(this, new AppointmentEventArgs(this));
 					break;
 				default:
 					if (isAttached)
@@ -2924,7 +2930,7 @@ namespace C1.MisaVia
 					case "Categories":
 						foreach (Appointment exc in _recurrencePattern.Exceptions)
 						{
-							if (BaseList<Category>.AreEquivalent(this.Categories, exc.Categories))
+							if (BaseList<Category>.IsEquals(this.Categories, exc.Categories))
 							{
 								_Register_ExceptionsToUpdate(propertyName);
 								_exceptionsToUpdate[propertyName].Add(exc);
@@ -2934,7 +2940,7 @@ namespace C1.MisaVia
 					case "Resources":
 						foreach (Appointment exc in _recurrencePattern.Exceptions)
 						{
-							if (BaseList<Resource>.AreEquivalent(this.Resources, exc.Resources))
+							if (BaseList<Resource>.IsEquals(this.Resources, exc.Resources))
 							{
 								_Register_ExceptionsToUpdate(propertyName);
 								_exceptionsToUpdate[propertyName].Add(exc);
@@ -2944,7 +2950,7 @@ namespace C1.MisaVia
 					case "Links":
 						foreach (Appointment exc in _recurrencePattern.Exceptions)
 						{
-							if (BaseList<Contact>.AreEquivalent(this.Links, exc.Links))
+							if (BaseList<Contact>.IsEquals(this.Links, exc.Links))
 							{
 								_Register_ExceptionsToUpdate(propertyName);
 								_exceptionsToUpdate[propertyName].Add(exc);
@@ -3116,7 +3122,7 @@ namespace C1.MisaVia
 							if (canRaiseChangeNotification)
 							{
 								if (isAttached || _parentRecurrence != null && _parentRecurrence.isAttached)
-									_parentCollection.HandleAppointmentChanged(this, new AppointmentEventArgs(this));
+									_parentCollection.OnAppointmentChanged(this, new AppointmentEventArgs(this));
 							}
 							return false;
 						}
@@ -3273,7 +3279,7 @@ namespace C1.MisaVia
 							{
 								_startTime = originalStartDate;
 								if (isAttached || _parentRecurrence != null && _parentRecurrence.isAttached)
-									_parentCollection.HandleAppointmentChanged(this, new AppointmentEventArgs(this));
+									_parentCollection.OnAppointmentChanged(this, new AppointmentEventArgs(this));
 								ClearDictionary();
 								base.OnPropertyChanged(propertyName);
 								base.OnPropertyChanged(recStatePropName);
@@ -3340,7 +3346,7 @@ namespace C1.MisaVia
 						// add the current action
 						if (_action != null)
 							_parentCollection.Actions.Add(_action);
-						_parentCollection.HandleAppointmentChanged(this, new AppointmentEventArgs(this));
+						_parentCollection.OnAppointmentChanged(this, new AppointmentEventArgs(this));
 					}
 				}
 				// Queued exception updates are applied now that the master holds its new value.
@@ -3365,7 +3371,7 @@ namespace C1.MisaVia
 			if (!IsEdit && isAttached)
 			{
 				_isBeginEditSyncNeeded = false;
-				_parentCollection.OnRecurrenceStateChanged(this, new AppointmentEventArgs(this));
+				_parentCollection.OnAppointmentRecurrenceStateChanged(this, new AppointmentEventArgs(this));
 			}
 		}
 

@@ -39,7 +39,7 @@ namespace C1.MisaVia
 			// The call to j runs inside a BeginEdit/EndEdit pair so the pending changes are
 			// committed as one edit rather than field by field.
 			item.BeginEdit();
-			item.j();
+			item.MarkChanged();
 			item.EndEdit();
 		}
 	}

@@ -64,11 +64,11 @@ namespace C1.MisaVia
 			bool params_change = false;
 			// Text is read without an IsMapped check, unlike caption and colour, so it is always
 			// taken from the bound object.
-			params_change |= internalObject.a((string)m_TextMapping.GetPropertyValue(boundObject));
+			params_change |= internalObject.SetText((string)m_TextMapping.GetPropertyValue(boundObject));
 			// Caption and colour are read only when mapped, so an unmapped field keeps the item's
 			// current value.
 			if (m_CaptionMapping.IsMapped)
-				params_change |= internalObject.b((string)m_CaptionMapping.GetPropertyValue(boundObject));
+				params_change |= internalObject.SetMenuCaption((string)m_CaptionMapping.GetPropertyValue(boundObject));
 			if (m_ColorMapping.IsMapped)
 			{
 				// The bound value is cast to string, so a colour field of any other type fails

@@ -101,25 +101,25 @@ namespace C1.MisaVia
          {
             case StatusTypeEnum.Busy:
                this.Color = ColorUtil.ColorFromArgb(0xFF0000FF);
-               this.Text = this.MenuCaption = C1.Win.MisaVia.Localization.Strings.Statuses["Busy", culture];
+               this.Text = this.MenuCaption = C1.Win.MisaVia.Localization.Strings.Statuses.Item("Busy", culture);
                this.Brush = new C1Brush(this.Color);
                this.Id = new System.Guid("{ED87F852-8590-4aab-B728-A02203730791}");
                break;
             case StatusTypeEnum.Free:
                this.Color = ColorUtil.ColorFromArgb(0xFFFFFFFF);
-               this.Text = this.MenuCaption = C1.Win.MisaVia.Localization.Strings.Statuses["Free", culture];
+               this.Text = this.MenuCaption = C1.Win.MisaVia.Localization.Strings.Statuses.Item("Free", culture);
                this.Brush = new C1Brush(this.Color);
                this.Id = new System.Guid("{BDA8B713-2EB9-4f34-AE9C-5D0C7ABC22D7}");
                break;
             case StatusTypeEnum.OutOfOffice:
                this.Color = ColorUtil.ColorFromArgb(0xFF800080);
-               this.Text = this.MenuCaption = C1.Win.MisaVia.Localization.Strings.Statuses["OutOfOffice", culture];
+               this.Text = this.MenuCaption = C1.Win.MisaVia.Localization.Strings.Statuses.Item("OutOfOffice", culture);
                this.Brush = new C1Brush(ColorUtil.ColorFromArgb(0xFFEE82EE));
                this.Id = new System.Guid("{7A18315F-8290-4c2c-AB0C-60FB527DC3E8}");
                break;
             case StatusTypeEnum.Tentative:
                this.Color = ColorUtil.ColorFromArgb(0xFF0000FF);
-               this.Text = this.MenuCaption = C1.Win.MisaVia.Localization.Strings.Statuses["Tentative", culture];
+               this.Text = this.MenuCaption = C1.Win.MisaVia.Localization.Strings.Statuses.Item("Tentative", culture);
                this.Brush = new C1Brush(this.Color, ColorUtil.ColorFromArgb(0xFFFFFFFF), C1BrushStyleEnum.BackwardDiagonal);
                this.Id = new System.Guid("{E6569EEF-845E-41fe-8772-C7A252D467F9}");
                break;

@@ -160,7 +160,7 @@ namespace C1.MisaVia
                    found = storage.Objects[single.Id];
                else if (storage.Mappings.IndexMapping.IsMapped &&
                    single.Index != -1 && storage.Objects.Contains(single.Index))
-                   found = storage.Objects.GetAt(single.Index);
+                   found = storage.Objects.FindByIndex(single.Index);
                else
                {
                    foreach (T t in storage.Objects)
@@ -208,7 +208,7 @@ namespace C1.MisaVia
                  existing = Storage.AppointmentStorage.Appointments[app.Id];
              else if (Storage.AppointmentStorage.Mappings.IndexMapping.IsMapped && 
                       app.Index != -1 && Storage.AppointmentStorage.Appointments.Contains(app.Index))
-                 existing = Storage.AppointmentStorage.Appointments.GetAt(app.Index);
+                 existing = Storage.AppointmentStorage.Appointments.FindByIndex(app.Index);
                  
              if (existing != null)
              {

@@ -579,7 +579,7 @@ namespace C1.MisaVia
 			base.RemoveItem(index);
 			// The flag is cleared before the notification so handlers see the item as already
 			// gone.
-			apt._inCollection = false;
+			apt.isAttached = false;
 			// call OnAppointmentRemoved() after removed
 			this.OnAppointmentRemoved(this, new AppointmentEventArgs(apt));
 		}
@@ -591,7 +591,7 @@ namespace C1.MisaVia
 		protected override void InsertItem(int index, Appointment item)
 		{
 			item.ParentCollection = this;
-			item._inCollection = true;
+			item.isAttached = true;
 
 			// Day data and occurrences are prepared before the base insert, so listeners notified
 			// by the base insert see them current.

@@ -1499,9 +1499,9 @@ namespace C1.MisaVia
 
             object instance = source;
 
-            PropertyDescriptorCollection props = GetListOrTypeItemProperties(source);
             if (!string.IsNullOrEmpty(dataMember))
             {
+                PropertyDescriptorCollection props = GetListOrTypeItemProperties(source);
                 PropertyDescriptor member = props.Find(dataMember, true);
                 if (member == null)
                     return typeof(object);

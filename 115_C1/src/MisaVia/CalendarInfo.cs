@@ -865,19 +865,19 @@ namespace C1.MisaVia
 			switch (instance)
 			{
 				case WeekOfMonthEnum.First:
-					res = Strings.MisaVia.Strings["First", culture];
+					res = Strings.MisaVia.Strings.Item("First", culture);
 					break;
 				case WeekOfMonthEnum.Second:
-					res = Strings.MisaVia.Strings["Second", culture];
+					res = Strings.MisaVia.Strings.Item("Second", culture);
 					break;
 				case WeekOfMonthEnum.Third:
-					res = Strings.MisaVia.Strings["Third", culture];
+					res = Strings.MisaVia.Strings.Item("Third", culture);
 					break;
 				case WeekOfMonthEnum.Fourth:
-					res = Strings.MisaVia.Strings["Fourth", culture];
+					res = Strings.MisaVia.Strings.Item("Fourth", culture);
 					break;
 				case WeekOfMonthEnum.Last:
-					res = Strings.MisaVia.Strings["Last", culture];
+					res = Strings.MisaVia.Strings.Item("Last", culture);
 					break;
 			}
 			// In French this exact resource text is returned as it is, skipping the numeric
@@ -941,6 +941,18 @@ namespace C1.MisaVia
 
 		#endregion
 
+		#region xml dates (Appointment writes UTC dates in the "r" format, local ones in the invariant format)
+		internal static DateTime XmlConvertToDateTime(string value)
+		{
+			// an "r" (RFC 1123, GMT) date is given back as local time
+			return DateTime.Parse(value, CultureInfo.InvariantCulture);
+		}
+
+		internal DateTime ToUniversalTime(DateTime time)
+		{
+			return time.Kind == DateTimeKind.Utc ? time : DateTime.SpecifyKind(time, DateTimeKind.Local).ToUniversalTime();
+		}
+		#endregion
 	}
 
 	public class WorkDays : List<DayOfWeek>

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 
 using C1.Win.MisaVia.Localization;
-using MisaVia.DataBinding;
 
 #endregion
 

@@ -414,6 +414,12 @@ namespace C1.MisaVia
 		/// <summary>
 		/// A new exchanger is created for every call; none is cached.
 		/// </summary>
+		// registers the reminders and actions of the appointments (after an import)
+		internal void SetReminders()
+		{
+			_appointmentStorage.Appointments.RefreshData(true);
+		}
+
 		private MisaViaExchanger GetExchanger(FileFormatEnum format)
 		{
 			MisaViaExchanger exchanger = null;

@@ -70,12 +70,12 @@ namespace C1.MisaVia
             sw.WriteLine("METHOD:PUBLISH");
             // The time zone must come before the events that refer to it.
             if (_tzNeeded)
-                ICalTimeZoneInfo.WriteTimeZone(sw);
+                ICalTimeZoneWriter.WriteTimeZone(sw);
         }
 
         private void ThrowInalidVCalInfo()
         {
-            throw new ApplicationException(Strings.MisaVia.Exceptions["InvalidVCALInformation", _storage.Info.CultureInfo]);
+            throw new ApplicationException(Strings.MisaVia.Exceptions.Item("InvalidVCALInformation", _storage.Info.CultureInfo));
         }
 
         #region Reading methods
@@ -159,7 +159,7 @@ namespace C1.MisaVia
             // Any event that failed to parse aborts the import here, before series are built from
             // the events that were read.
             if (_importErrorPresent)
-                throw new ApplicationException(Strings.MisaVia.Exceptions["NotAllInforImported", _storage.Info.CultureInfo]);
+                throw new ApplicationException(Strings.MisaVia.Exceptions.Item("NotAllInforImported", _storage.Info.CultureInfo));
             // Versions are grouped by UID. An appointment without a UID gets a fresh Guid, so it
             // always forms a group of its own.
             Dictionary<string, List<Appointment>> apps = new Dictionary<string,List<Appointment>>();
@@ -338,7 +338,7 @@ namespace C1.MisaVia
                 foreach (RecurrencePattern rpt1 in rpts)
                     if (rpt1.IsValid(date, _storage.Info))
                     {
-                        Appointment ap2 = rpt1.ParentAppointment.CopyForPattern();
+                        Appointment ap2 = rpt1.ParentAppointment.CloneForException();
                         ap2.SetStart(date);
                         ap2.ParentRecurrence = rpt1.ParentAppointment;
                         ap2.RecurrenceState = RecurrenceStateEnum.Removed;
@@ -351,7 +351,7 @@ namespace C1.MisaVia
                 foreach (DateTime date in info._rdates)
                     if (rpt.IsValid(date, _storage.Info) == false)
                     {
-                        Appointment ap2 = master.CopyForPattern();
+                        Appointment ap2 = master.CloneForException();
                         ap2.SetStart(date);
                         ap2.SetDuration(master.Duration);
                         ap2.ParentRecurrence = master;
@@ -370,7 +370,7 @@ namespace C1.MisaVia
                         // removed. Otherwise the pattern would still produce it there.
                         if (app._iCalTempInfo._recurrenceId.Date != app.Start.Date)
                         {
-                            Appointment ap = master.CopyForPattern();
+                            Appointment ap = master.CloneForException();
                             ap.SetStart(app._iCalTempInfo._recurrenceId);
                             ap.ParentRecurrence = master;
                             ap.RecurrenceState = RecurrenceStateEnum.Removed;
@@ -387,7 +387,7 @@ namespace C1.MisaVia
                 //RDate based
                 foreach (DateTime date in info._rdates)
                 {
-                    Appointment ap = master.CopyForPattern();
+                    Appointment ap = master.CloneForException();
                     ap.SetStart(date.Add(master.Start.TimeOfDay));
                     ap.SetDuration(master.Duration);
                     ap.RecurrenceState = RecurrenceStateEnum.NotRecurring;

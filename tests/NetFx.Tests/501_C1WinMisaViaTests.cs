@@ -1,0 +1,245 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using C1.MisaVia;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    /// <summary>
+    /// The scheduler's data layer (C1.MisaVia in C1.Win.MisaVia.4): the storage that the MisaVia control creates
+    /// behind its licence check (its constructor is internal, as the control alone makes it), its appointments,
+    /// recurrence, binding to a data source and its XML and iCal exchange.
+    /// </summary>
+    public class MisaViaStorageTests
+    {
+        static MisaViaStorage NewStorage()
+        {
+            var storage = (MisaViaStorage)Activator.CreateInstance(typeof(MisaViaStorage), true);
+            // the control fills the calendar's days when it binds its storage
+            storage.AppointmentStorage.Appointments.GetType()
+                .GetMethod("RefreshData", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(bool) }, null)
+                .Invoke(storage.AppointmentStorage.Appointments, new object[] { true });
+            return storage;
+        }
+
+        static readonly DateTime Monday = DateTime.Today.AddDays(7 - ((int)DateTime.Today.DayOfWeek + 6) % 7).AddHours(9);
+
+        [Fact]
+        public void AppointmentAddedToTheStorageIsFoundInItsRange()
+        {
+            MisaViaStorage storage = NewStorage();
+            Appointment app = storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromHours(2), "Review");
+            app.Label = storage.LabelStorage.Labels.First(l => l.Text == "Business");
+
+            AppointmentList found = storage.AppointmentStorage.Appointments.GetOccurrences(Monday.Date, Monday.Date.AddDays(1));
+            Assert.Same(app, found.Single());
+            Assert.Equal(Monday.AddHours(2), app.End);
+            Assert.Empty(storage.AppointmentStorage.Appointments.GetOccurrences(Monday.Date.AddDays(1), Monday.Date.AddDays(2)));
+            // the built-in statuses are there from the start
+            Assert.Equal(4, storage.StatusStorage.Statuses.Count);
+        }
+
+        [Fact]
+        public void WeeklyPatternExpandsIntoOccurrencesWithExceptionsAndEnd()
+        {
+            MisaViaStorage storage = NewStorage();
+            Appointment master = storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromHours(1), "Standup");
+            RecurrencePattern pattern = master.GetRecurrencePattern();
+            pattern.RecurrenceType = RecurrenceTypeEnum.Weekly;
+            pattern.DayOfWeekMask = WeekDaysEnum.Monday | WeekDaysEnum.Wednesday;
+            pattern.Occurrences = 5;
+
+            var list = storage.AppointmentStorage.Appointments.GetOccurrences(Monday.Date, Monday.Date.AddDays(28));
+            var starts = list.Select(a => a.Start).OrderBy(d => d).ToArray();
+            Assert.Equal(new[] { 0, 2, 7, 9, 14 }.Select(d => Monday.AddDays(d)), starts);
+            Assert.All(list, a => Assert.Equal(RecurrenceStateEnum.Occurrence, a.RecurrenceState));
+            Assert.Equal(Monday.Date.AddDays(14), pattern.PatternEndDate);
+
+            // an occurrence that is changed becomes an exception and keeps its own subject
+            Appointment second = list.OrderBy(a => a.Start).ElementAt(1);
+            second.Subject = "Moved standup";
+            Assert.Equal(RecurrenceStateEnum.Exception, second.RecurrenceState);
+            Assert.Contains(second, pattern.Exceptions);
+            var again = storage.AppointmentStorage.Appointments.GetOccurrences(Monday.Date, Monday.Date.AddDays(28));
+            Assert.Equal("Moved standup", again.Single(a => a.Start == Monday.AddDays(2)).Subject);
+        }
+
+        [Theory]
+        [InlineData(RecurrenceTypeEnum.Monthly, 31, 0, WeekDaysEnum.None, WeekOfMonthEnum.First, "2027-01-31,2027-02-28,2027-03-31")]
+        [InlineData(RecurrenceTypeEnum.MonthlyNth, 0, 0, WeekDaysEnum.Friday, WeekOfMonthEnum.Last, "2027-01-29,2027-02-26,2027-03-26")]
+        [InlineData(RecurrenceTypeEnum.YearlyNth, 0, 11, WeekDaysEnum.Thursday, WeekOfMonthEnum.Fourth, "2027-11-25,2028-11-23,2029-11-22")]
+        [InlineData(RecurrenceTypeEnum.Workdays, 0, 0, WeekDaysEnum.None, WeekOfMonthEnum.First, "2027-01-01,2027-01-04,2027-01-05")]
+        public void PatternKindsGiveTheirDays(RecurrenceTypeEnum type, int day, int month, WeekDaysEnum mask, WeekOfMonthEnum instance, string expected)
+        {
+            MisaViaStorage storage = NewStorage();
+            Appointment master = new Appointment(new DateTime(2027, 1, 1, 8, 0, 0), TimeSpan.FromHours(1));
+            RecurrencePattern pattern = master.GetRecurrencePattern();
+            pattern.RecurrenceType = type;
+            if (day > 0) pattern.DayOfMonth = day;
+            if (month > 0) pattern.MonthOfYear = month;
+            pattern.DayOfWeekMask = mask;
+            pattern.Instance = instance;
+            var dates = typeof(RecurrencePattern).GetMethod("GetValidDates", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(pattern, new object[] { new DateTime(2027, 1, 1), new DateTime(2030, 1, 1), null });
+            var first3 = ((System.Collections.Generic.List<DateTime>)dates).Take(3).Select(d => d.ToString("yyyy-MM-dd"));
+            Assert.Equal(expected, string.Join(",", first3));
+        }
+
+        static DataTable Table()
+        {
+            var table = new DataTable("Appointments");
+            table.Columns.Add("Id", typeof(Guid));
+            table.Columns.Add("Subject", typeof(string));
+            table.Columns.Add("Body", typeof(string));
+            table.Columns.Add("Location", typeof(string));
+            table.Columns.Add("Start", typeof(DateTime));
+            table.Columns.Add("End", typeof(DateTime));
+            return table;
+        }
+
+        static void Map(AppointmentStorage apps, bool withLocation)
+        {
+            apps.Mappings.IdMapping.MappingName = "Id";
+            apps.Mappings.Subject.MappingName = "Subject";
+            apps.Mappings.Body.MappingName = "Body";
+            if (withLocation)
+                apps.Mappings.Location.MappingName = "Location";
+            apps.Mappings.Start.MappingName = "Start";
+            apps.Mappings.End.MappingName = "End";
+        }
+
+        [Fact]
+        public void StorageBoundToATableReadsAndWritesItsRows()
+        {
+            DataTable table = Table();
+            Guid id = Guid.NewGuid();
+            table.Rows.Add(id, "From the table", "", "Hall", Monday, Monday.AddHours(1));
+
+            MisaViaStorage storage = NewStorage();
+            AppointmentStorage apps = storage.AppointmentStorage;
+            Map(apps, true);
+            apps.DataSource = table;
+
+            Appointment read = apps.Appointments.Single();
+            Assert.Equal(id, read.Id);
+            Assert.Equal("From the table", read.Subject);
+            Assert.Equal("Hall", read.Location);
+            Assert.Equal(Monday, read.Start);
+
+            // a change made in the storage goes back to the row, a new appointment adds one
+            read.Subject = "Changed";
+            Assert.Equal("Changed", table.Rows[0]["Subject"]);
+            apps.Appointments.Add(Monday.AddDays(1), TimeSpan.FromHours(1), "New");
+            Assert.Equal(2, table.Rows.Count);
+            Assert.Equal("New", table.Rows[1]["Subject"]);
+            // and a row added to the table becomes an appointment
+            table.Rows.Add(Guid.NewGuid(), "Row", "", "", Monday.AddDays(2), Monday.AddDays(2).AddHours(1));
+            Assert.Contains(apps.Appointments, a => a.Subject == "Row");
+        }
+
+        [Fact]
+        public void BindingWithoutARequiredMappingIsRefused()
+        {
+            DataTable table = Table();
+            table.Rows.Add(Guid.NewGuid(), "x", "", "", Monday, Monday.AddHours(1));
+            AppointmentStorage apps = NewStorage().AppointmentStorage;
+            Map(apps, false);
+            var e = Assert.Throws<ArgumentNullException>(() => apps.DataSource = table);
+            Assert.Equal("Location", e.ParamName);
+        }
+
+        [Fact]
+        public void XmlExportImportKeepsAppointmentsPatternsAndReferences()
+        {
+            MisaViaStorage storage = NewStorage();
+            Appointment app = storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromHours(1), "Weekly");
+            app.Location = "Room 1";
+            app.Label = storage.LabelStorage.Labels.First(l => l.Text == "Important");
+            RecurrencePattern pattern = app.GetRecurrencePattern();
+            pattern.RecurrenceType = RecurrenceTypeEnum.Daily;
+            pattern.Interval = 2;
+            pattern.PatternEndDate = Monday.Date.AddDays(6);
+
+            var stream = new MemoryStream();
+            storage.Export(stream, FileFormatEnum.XML);
+            string xml = Encoding.UTF8.GetString(stream.ToArray());
+            Assert.StartsWith("<MisaVia", xml.TrimStart('\uFEFF'));
+
+            MisaViaStorage other = NewStorage();
+            other.Import(new MemoryStream(stream.ToArray()), FileFormatEnum.XML);
+            Appointment copy = other.AppointmentStorage.Appointments.Single();
+            Assert.Equal(app.Id, copy.Id);
+            Assert.Equal("Room 1", copy.Location);
+            Assert.Equal("Important", copy.Label.Text);
+            Assert.Same(other.LabelStorage.Labels[copy.Label.Id], copy.Label);
+            Assert.True(copy.IsRecurring);
+            var days = other.AppointmentStorage.Appointments.GetOccurrences(Monday.Date, Monday.Date.AddDays(14));
+            Assert.Equal(new[] { 0, 2, 4, 6 }.Select(d => Monday.AddDays(d)), days.Select(a => a.Start).OrderBy(d => d));
+        }
+
+        [Fact]
+        public void XmlImportRefusesAFileWithoutTheScheduleElement()
+        {
+            MisaViaStorage storage = NewStorage();
+            var bad = new MemoryStream(Encoding.UTF8.GetBytes("<Other/>"));
+            Assert.Throws<ApplicationException>(() => storage.Import(bad, FileFormatEnum.XML));
+        }
+
+        [Fact]
+        public void ICalExportImportRoundTripsARecurringAppointment()
+        {
+            MisaViaStorage storage = NewStorage();
+            Appointment app = storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromMinutes(30), "Call; then, notes");
+            RecurrencePattern pattern = app.GetRecurrencePattern();
+            pattern.RecurrenceType = RecurrenceTypeEnum.Weekly;
+            pattern.DayOfWeekMask = WeekDaysEnum.Monday;
+            pattern.Occurrences = 3;
+
+            var stream = new MemoryStream();
+            storage.Export(stream, FileFormatEnum.iCal);
+            string ical = Encoding.UTF8.GetString(stream.ToArray());
+            Assert.Contains("BEGIN:VCALENDAR", ical);
+            Assert.Contains("RRULE:FREQ=WEEKLY", ical);
+            Assert.Contains("COUNT=3", ical);
+
+            MisaViaStorage other = NewStorage();
+            other.Import(new MemoryStream(stream.ToArray()), FileFormatEnum.iCal);
+            Appointment copy = other.AppointmentStorage.Appointments.Single(a => a.IsRecurring);
+            Assert.Equal("Call; then, notes", copy.Subject);
+            var days = other.AppointmentStorage.Appointments.GetOccurrences(Monday.Date, Monday.Date.AddDays(35));
+            Assert.Equal(3, days.Count);
+        }
+
+        [Fact]
+        public void ICalImportRefusesTextThatIsNoCalendar()
+        {
+            MisaViaStorage storage = NewStorage();
+            var bad = new MemoryStream(Encoding.UTF8.GetBytes("BEGIN:VCARD\r\nEND:VCARD\r\n"));
+            Assert.Throws<ApplicationException>(() => storage.Import(bad, FileFormatEnum.iCal));
+        }
+
+        [Fact]
+        public void ReminderFiresWhenItsTimeComes()
+        {
+            MisaViaStorage storage = NewStorage();
+            Reminder fired = null;
+            var ev = typeof(ReminderCollection).GetEvent("ReminderFire", BindingFlags.Instance | BindingFlags.NonPublic);
+            EventHandler<ReminderEventArgs> handler = (s, e) => fired = e.Reminder;
+            ev.GetAddMethod(true).Invoke(storage.Reminders, new object[] { handler });
+
+            // due five minutes ago: it fires at once
+            Appointment app = storage.AppointmentStorage.Appointments.Add(DateTime.Now.AddMinutes(10), TimeSpan.FromHours(1), "Soon");
+            app.ReminderTimeBeforeStart = TimeSpan.FromMinutes(15);
+            app.ReminderSet = true;
+            Assert.Contains(app.Reminder, storage.Reminders);
+            var until = DateTime.Now.AddSeconds(5);
+            while (fired == null && DateTime.Now < until)
+                System.Threading.Thread.Sleep(20);
+            Assert.Same(app.Reminder, fired);
+        }
+    }
+}
