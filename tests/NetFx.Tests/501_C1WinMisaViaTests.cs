@@ -68,6 +68,44 @@ namespace NetFx.Tests
             Assert.Equal("Moved standup", again.Single(a => a.Start == Monday.AddDays(2)).Subject);
         }
 
+        [Fact]
+        public void DeletedOccurrenceLeavesItsDayEmpty()
+        {
+            MisaViaStorage storage = NewStorage();
+            Appointment master = storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromHours(1), "Daily");
+            RecurrencePattern pattern = master.GetRecurrencePattern();
+            pattern.RecurrenceType = RecurrenceTypeEnum.Daily;
+            pattern.PatternEndDate = Monday.Date.AddDays(4);
+
+            var list = storage.AppointmentStorage.Appointments.GetOccurrences(Monday.Date, Monday.Date.AddDays(7));
+            Assert.Equal(5, list.Count);
+            list.Single(a => a.Start == Monday.AddDays(2)).Delete();
+
+            var after = storage.AppointmentStorage.Appointments.GetOccurrences(Monday.Date, Monday.Date.AddDays(7));
+            Assert.Equal(new[] { 0, 1, 3, 4 }.Select(d => Monday.AddDays(d)), after.Select(a => a.Start).OrderBy(d => d));
+            Assert.Single(pattern.RemovedOccurrences);
+        }
+
+        [Fact]
+        public void BinaryExportImportKeepsTheStorage()
+        {
+            MisaViaStorage storage = NewStorage();
+            Appointment app = storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromHours(3), "Binary");
+            app.BusyStatus = storage.StatusStorage.Statuses[StatusTypeEnum.OutOfOffice];
+            app.GetRecurrencePattern().RecurrenceType = RecurrenceTypeEnum.Workdays;
+
+            var stream = new MemoryStream();
+            storage.Export(stream, FileFormatEnum.Binary);
+            MisaViaStorage other = NewStorage();
+            other.Import(new MemoryStream(stream.ToArray()), FileFormatEnum.Binary);
+
+            Appointment copy = other.AppointmentStorage.Appointments.Single();
+            Assert.Equal("Binary", copy.Subject);
+            Assert.Equal(StatusTypeEnum.OutOfOffice, copy.BusyStatus.StatusType);
+            Assert.Equal(RecurrenceTypeEnum.Workdays, copy.GetRecurrencePattern().RecurrenceType);
+            Assert.Equal(5, other.AppointmentStorage.Appointments.GetOccurrences(Monday.Date, Monday.Date.AddDays(7)).Count);
+        }
+
         [Theory]
         [InlineData(RecurrenceTypeEnum.Monthly, 31, 0, WeekDaysEnum.None, WeekOfMonthEnum.First, "2027-01-31,2027-02-28,2027-03-31")]
         [InlineData(RecurrenceTypeEnum.MonthlyNth, 0, 0, WeekDaysEnum.Friday, WeekOfMonthEnum.Last, "2027-01-29,2027-02-26,2027-03-26")]

@@ -391,8 +391,8 @@ namespace C1.MisaVia
 		}
 
 		/// <summary>
-		/// Returns the series' appointment on the day of <paramref name="date"/>: an exception moved to that day,
-		/// a removed occurrence, or the occurrence the pattern gives; null when there is none.
+		/// Returns the series' appointment on the day of <paramref name="date"/>: an exception moved to that day
+		/// or the occurrence the pattern gives; null when there is none or it was deleted.
 		/// </summary>
 		internal Appointment GetOccurrence(DateTime date, CalendarInfo info)
 		{
@@ -400,9 +400,10 @@ namespace C1.MisaVia
 			foreach (Appointment exc in _exceptions)
 				if (exc.Start.Date == day)
 					return exc;
+			// a deleted occurrence leaves its day empty
 			foreach (Appointment rem in _removedOccurrences)
 				if (rem.Start.Date == day)
-					return rem;
+					return null;
 			if (_owner == null || !IsValid(day, info))
 				return null;
 			// an exception moved away from this day leaves no occurrence behind
