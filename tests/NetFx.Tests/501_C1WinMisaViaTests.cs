@@ -190,6 +190,36 @@ namespace NetFx.Tests
             Assert.Equal("Location", e.ParamName);
         }
 
+        public class Room
+        {
+            public Guid Id { get; set; }
+            public string Name { get; set; }
+            public string Argb { get; set; }
+        }
+
+        [Fact]
+        public void ResourceStorageBoundToObjectsReadsTextAndColour()
+        {
+            var rooms = new System.ComponentModel.BindingList<Room>
+            {
+                new Room { Id = Guid.NewGuid(), Name = "Hall", Argb = "255, 255, 0, 0" },
+            };
+            ResourceStorage resources = NewStorage().ResourceStorage;
+            resources.Mappings.IdMapping.MappingName = "Id";
+            resources.Mappings.TextMapping.MappingName = "Name";
+            resources.Mappings.ColorMapping.MappingName = "Argb";
+            resources.DataSource = rooms;
+
+            Resource hall = resources.Resources.Single();
+            Assert.Equal(rooms[0].Id, hall.Id);
+            Assert.Equal("Hall", hall.Text);
+            Assert.Equal(System.Drawing.Color.FromArgb(255, 255, 0, 0).ToArgb(), hall.Color.ToArgb());
+
+            // a colour set on the resource is written back in the same ARGB form
+            hall.Color = System.Drawing.Color.FromArgb(255, 0, 128, 0);
+            Assert.Equal("255, 0, 128, 0", rooms[0].Argb);
+        }
+
         [Fact]
         public void XmlExportImportKeepsAppointmentsPatternsAndReferences()
         {
