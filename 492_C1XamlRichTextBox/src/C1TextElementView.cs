@@ -402,7 +402,7 @@ namespace C1.Xaml.RichTextBox
 
         internal void Paint(C1PaintingContext context)
         {
-            if (this.Element.Visibility == Visibility.Visible)
+            if (this.Element.Visibility == C1Visibility.Visible)
             {
                 this.PaintOverride(context);
             }
@@ -418,7 +418,7 @@ namespace C1.Xaml.RichTextBox
 
         internal void PaintInline(C1PaintingContext context, C1Line line, int start)
         {
-            if (this.Element.Visibility == Visibility.Visible)
+            if (this.Element.Visibility == C1Visibility.Visible)
             {
                 this.PaintInlineOverride(context, line, start);
             }

@@ -1,9 +1,85 @@
 using System.Collections.Generic;
+using System.Linq;
 using C1.Xaml.RichTextBox.Documents;
 using Xunit;
 
-// The rich text box's RTF import (RtfFilter) reads its input through RtfParser's tokens; the filter and the document
-// model it fills are not built (see 373_C1.csproj), so the tests reach the tokenizer.
+// C1.UWP.RichTextBox on Linux: the document model (C1TextElement: its style properties' defaults are brushes, a WinRT
+// activation) and all that reads it (the filters' conversions, the history, the views, the control) need the Windows
+// runtime. What the HTML, CSS and RTF import read through runs without it: the HTML parser into C1HtmlDocument and its
+// HTML writer, the CSS tokenizer, selectors and style sheets, the RTF tokenizer and the code pages of its \'hh escapes.
+public class HtmlCssImportTests
+{
+    static IEnumerable<C1HtmlElement> Elements(C1HtmlElement e)
+    {
+        return new[] { e }.Concat(e.Children.OfType<C1HtmlElement>().SelectMany(Elements));
+    }
+
+    static CssSelector Selector(string css)
+    {
+        int i = 0;
+        return CssSelector.Parse(CssTokenizer.Tokenize(css), ref i);
+    }
+
+    // The HTML import's first step: the browser tree (implied html/head/body, closed list items, entities), written
+    // back as the HTML export writes it.
+    [Fact]
+    public void HtmlIsParsedIntoABrowserTreeAndWrittenBack()
+    {
+        var doc = HtmlDocumentBuilder.Parse("<title>T</title><p class='a b' id=x>Hi &amp; <b>there</b><br>x</p><ul><li>1<li>2</ul>");
+
+        Assert.Equal("<html><head><title>T</title></head><body><p class=\"a b\" id=\"x\">Hi &amp; <b>there</b><br/>x</p>"
+            + "<ul><li>1</li><li>2</li></ul></body></html>", doc.ToString());
+        var p = Elements(doc.Root).Single(e => e.Name == "p");
+        Assert.Equal("Hi & ", ((C1HtmlText)p.Children.First()).Text);
+        Assert.Same(p, Elements(doc.Root).Single(e => e.Name == "b").Parent);
+    }
+
+    // The style sheets of an HTML document apply by selector: descendants and children, classes (case-insensitive),
+    // siblings, attribute operators.
+    [Fact]
+    public void CssSelectorsMatchTheElementsOfAnHtmlDocument()
+    {
+        var doc = HtmlDocumentBuilder.Parse("<div><p class='Intro main' id='x-1' lang=en-US>a <b>b</b></p><ul><li>1</li><li class=c>2</li><li>3</li></ul></div>");
+        var all = Elements(doc.Root).ToList();
+        var p = all.Single(e => e.Name == "p");
+        string[] Names(CssSelector s) => all.Where(s.Match).Select(e => e.Name + (e.Attributes.ContainsKey("class") ? "." + e.Attributes["class"] : "")).ToArray();
+
+        Assert.Equal(new[] { "b" }, Names(Selector("div b")));
+        Assert.Empty(Names(Selector("div > b")));
+        Assert.Equal(new[] { "p.Intro main" }, Names(Selector(".intro")));
+        Assert.Equal(new[] { "li.c", "li" }, Names(Selector("li + li")));
+        Assert.Equal(new[] { "li" }, Names(Selector("li.c ~ li")));
+        Assert.True(Selector("[lang|=en]").Match(p));
+        Assert.False(Selector("[lang|=e]").Match(p));
+        Assert.True(Selector("p[id^=x][id$='1']").Match(p));
+        Assert.False(Selector("[title]").Match(p));
+    }
+
+    // Comments are dropped when asked; a sheet of more than 300 rule sets is tokenized in chunks, joined in order.
+    [Fact]
+    public void CssIsTokenized()
+    {
+        var tokens = CssTokenizer.Tokenize("p { color: #f00 } /* note */ b{width:50%}", true);
+        Assert.Equal(new[] { CssToken.Ident, CssToken.S, CssToken.Char, CssToken.S, CssToken.Ident, CssToken.Char, CssToken.S,
+            CssToken.Hash, CssToken.S, CssToken.Char, CssToken.S, CssToken.S, CssToken.Ident, CssToken.Char, CssToken.Ident,
+            CssToken.Char, CssToken.Number, CssToken.Char, CssToken.Char, CssToken.Eof }, tokens.Select(t => t.Token).ToArray());
+
+        var rules = Enumerable.Range(0, 700).Select(n => ".c" + n + "{width:" + n + "px}").ToList();
+        var chunked = CssTokenizer.Tokenize(string.Concat(rules)).Where(t => t.Token != CssToken.Eof).Select(t => t.Value);
+        Assert.Equal(rules.SelectMany(r => CssTokenizer.Tokenize(r)).Where(t => t.Token != CssToken.Eof).Select(t => t.Value), chunked);
+    }
+
+    // \'hh in RTF is a byte of the document's code page (\ansicpg, 1252 unless it says otherwise).
+    [Fact]
+    public void RtfEscapesReadThroughTheCodePage()
+    {
+        Assert.Equal('\u20AC', CodePage.GetCodePage("1252")[0x80]);
+        Assert.Equal('\u0416', CodePage.GetCodePage("1251")[0xC6]);
+        Assert.Null(CodePage.GetCodePage("65001"));
+    }
+}
+
+// The rich text box's RTF import (RtfFilter) reads its input through RtfParser's tokens.
 public class RtfParserTests
 {
     static List<RtfToken> Tokens(string rtf)

@@ -33,7 +33,7 @@ namespace C1.Xaml.RichTextBox
 
         // Binary search to find a value between the starts of 2 items directly *after* the end of an item. 
         // Returns the index for the upper item.
-        public static int FindValue<T, T2>(IList<T> list, Func<T, T2> itemStart, Func<T, T2> itemEnd, T2 value)
+        public static int FindValue<T, T2>(this IList<T> list, Func<T, T2> itemStart, Func<T, T2> itemEnd, T2 value)
             where T2 : IComparable<T2>
         {
             // On an empty list this is the default value, but the Count check below short-circuits

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows;
-using System.Windows.Media.Animation;
 using Windows.UI.Xaml.Controls;
 using C1.Xaml.RichTextBox.Documents;
 using Windows.Foundation;
@@ -14,7 +13,6 @@ using Windows.UI.Xaml.Media.Animation;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Imaging;
 using Windows.UI.Xaml.Navigation;
-using System.Windows.Threading;
 using Windows.UI.Xaml.Input;
 
 namespace C1.Xaml.RichTextBox

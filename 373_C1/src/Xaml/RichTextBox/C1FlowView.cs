@@ -302,7 +302,7 @@ namespace C1.Xaml.RichTextBox
             double prevMaxHeight = top;
             var availableSize = GetAvailableSize(top + Origin.Y);
 
-            bool justify = Element.GetValue(C1Block.TextAlignmentProperty) == C1TextAlignment.Justify;
+            bool justify = Element.GetValue<C1TextAlignment>(C1Block.TextAlignmentProperty) == C1TextAlignment.Justify;
             var presenterSource = context.ViewManager.Presenters.LastOrDefault();
             var presenter = presenterSource != null ? presenterSource.Instance : null;
             while (position != null && position < Element.ContentEnd)
@@ -500,7 +500,7 @@ namespace C1.Xaml.RichTextBox
 
         private void Indent(C1Line line)
         {
-            double indent = this.Element.GetValue(C1Block.TextIndentProperty);
+            double indent = this.Element.GetValue<double>(C1Block.TextIndentProperty);
             if (indent > 0 && this.Element.Children.FirstOrDefault() is C1Inline)
             {
                 // The indent is a fixed-width margin fragment. NoBreakAfter keeps it on the same
@@ -574,7 +574,7 @@ namespace C1.Xaml.RichTextBox
 
                 if (line.Canvas.Children.Count > 0)
                 {
-                    double indent = this.Element.GetValue(C1Block.TextIndentProperty);
+                    double indent = this.Element.GetValue<double>(C1Block.TextIndentProperty);
                     double bottom = line.Top + (line.Height * line.LineSpacing);
 
                     // A negative indent is recorded on the first visible line for the presenter.

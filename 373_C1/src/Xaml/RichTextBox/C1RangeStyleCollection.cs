@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using C1.Xaml.RichTextBox.Documents;
-using C1.Xaml.RichTextBox.Utilities;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 

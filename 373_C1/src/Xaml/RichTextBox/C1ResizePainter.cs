@@ -96,7 +96,7 @@ namespace C1.Xaml.RichTextBox
             {
                 _resize = (FrameworkElement)ResizeTemplate.LoadContent();
                 var h = new C1DragHelper(_resize,
-                    C1DragHelperMode.TranslationDelta, 1, true, false, false, false);
+                    C1DragHelperMode.TranslateXY, 1, true, false, false, false);
                 _resize.PointerPressed += OnDragButtonDown;
                 _resize.ManipulationMode = ManipulationModes.TranslateY | ManipulationModes.TranslateX;
                 h.DragStarted += OnDragStarted;

@@ -93,11 +93,11 @@ namespace C1.Xaml.RichTextBox
                                 // In Draft view both axes are widened to at least the viewport;
                                 // otherwise only the horizontal one is, and the vertical clip
                                 // stays as measured.
-                                if (rtb.ViewMode == RichTextBoxView.Draft)
+                                if (rtb.ViewMode == TextViewMode.Draft)
                                 {
                                     contentOffset = rtb
                                     .TransformToVisual(this)
-                                    .Transform(new Point(rtb.HorizontalOffset, rtb.VerticalOffset));
+                                    .TransformPoint(new Point(rtb.HorizontalOffset, rtb.VerticalOffset));
 
                                     size = new Rect(Math.Min(size.X, contentOffset.X), Math.Min(size.Y, contentOffset.Y),
                                                     Math.Max(size.Width, rtb.ViewportWidth),

@@ -468,7 +468,7 @@ namespace C1.Xaml.RichTextBox
 		/// <param name="range">Range to be replaced.</param>
 		/// <param name="text">The text to replace content in range.</param>
 		/// <returns>Range of newly inserted text.</returns>
-		public static C1TextRange ReplaceText(C1TextRange range, string text)
+		public static C1TextRange ReplaceText(this C1TextRange range, string text)
 		{
 			if (range == null)
 			{

@@ -27,7 +27,7 @@ namespace C1.Xaml.RichTextBox
                 if (double.IsNaN(_baseline))
                 {
                     var tb = new TextBlock();
-                    tb = TextHelper.CreateTextBlock(" ", FontFamily ?? tb.FontFamily, FontWeights.Normal, FontStyle.Normal, 100.0);
+                    tb = TextHelper.CreateTextBlock(" ", FontFamily ?? tb.FontFamily, FontWeights.Normal, FontStyle.Normal, 100.0, Windows.UI.Xaml.LineStackingStrategy.MaxHeight, null);
                     tb.Measure(new Windows.Foundation.Size(double.PositiveInfinity, double.PositiveInfinity));
                     // Dividing by the measured height gives a size-independent ratio, e.g. an
                     // offset of 90 over a height of 120 gives 0.75.

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.WindowsRuntime;
 using C1.Xaml.RichTextBox.Documents;
 using Windows.Foundation;
 using Windows.UI.Xaml;

@@ -442,11 +442,11 @@ namespace C1.Xaml.RichTextBox
             return first != '\0' && second != '\0'
                 && _thaiDiphthongs.Contains(first.ToString() + second);
         }
-        internal static bool IsJapanesePunctuation(char ch)
+        internal static bool IsJapanesePunctuation(this char ch)
         {
             return ch >= 0x3000 && ch <= 0x303F;
         }
-        internal static bool IsJapaneseCharacter(char ch)
+        internal static bool IsJapaneseCharacter(this char ch)
         {
             return IsJapanesePunctuation(ch) || (ch >= 0x3040 && ch <= 0x309F) || (ch >= 0x30A0 && ch <= 0x30FF)
                 || (ch >= 0xFF00 && ch <= 0xFFEF) || (ch >= 0x4E00 && ch <= 0x9FAF) || (ch >= 0x3400 && ch <= 0x4DBF);
@@ -577,12 +577,12 @@ namespace C1.Xaml.RichTextBox
             return new Size(textBlock.ActualWidth, textBlock.DesiredSize.Height);
         }
 
-        internal static bool IsArabicCharacter(char c)
+        internal static bool IsArabicCharacter(this char c)
         {
             // Arabic block: 0x0600 - 0x06FF
             return (c > 0x05FF && c < 0x0700);
         }
-        internal static bool IsHebrewCharacter(char c)
+        internal static bool IsHebrewCharacter(this char c)
         {
             return c > 0x0590 && c < 0x05FF || c > 0xFB1D && c < 0xFB4F;
         }

@@ -14,6 +14,7 @@ namespace C1.Xaml.RichTextBox.Documents
     Mm,
     Pt,
     Pc,
-    Percent
+    Percent,
+    Number
   }
 }

@@ -468,7 +468,7 @@ namespace C1.Xaml.RichTextBox.Documents
 
         private static bool Editable(C1TextElement e)
         {
-            return e.IsEditable && e.Visibility == Visibility.Visible && !e.IsCollapsed;
+            return e.IsEditable && e.Visibility == C1Visibility.Visible && !e.IsCollapsed;
         }
 
         /// <summary>

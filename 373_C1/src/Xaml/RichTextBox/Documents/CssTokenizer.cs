@@ -54,7 +54,7 @@ namespace C1.Xaml.RichTextBox.Documents
       
       new KeyValuePair<CssToken, Regex>(CssToken.Uri,
         //	url	{U}{R}{L}\({w}{string}{w}\)|{U}{R}{L}\({w}{url}{w}\)
-        new Regex(@"\Gurl\(" + wc + @"*((" + string_ + @"|" + urlchar + @"*)" + wc + @"*\)", RegexOptions.None, TimeSpan.FromSeconds(5))),
+        new Regex(@"\Gurl\(" + wc + @"*((" + string_ + @")|" + urlchar + @"*)" + wc + @"*\)", RegexOptions.None, TimeSpan.FromSeconds(5))),
         new KeyValuePair<CssToken, Regex>(CssToken.Function,new Regex(@"\G" + ident + @"\(")),
         new KeyValuePair<CssToken, Regex>(CssToken.Ident, new Regex(@"\G" + ident)),
         new KeyValuePair<CssToken, Regex>(CssToken.AtKeyword, new Regex(@"\G@" + ident)),

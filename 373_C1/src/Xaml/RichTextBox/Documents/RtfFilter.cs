@@ -2376,8 +2376,8 @@ namespace C1.Xaml.RichTextBox.Documents
                         break;
 
                     case TextMarkerStyle.Decimal:
-                    case TextMarkerStyle.LowerAlpha:
-                    case TextMarkerStyle.UpperAlpha:
+                    case TextMarkerStyle.LowerLatin:
+                    case TextMarkerStyle.UpperLatin:
                     case TextMarkerStyle.LowerRoman:
                     case TextMarkerStyle.UpperRoman:
                         // Numbered items are written as plain "n." text; alpha and roman styles

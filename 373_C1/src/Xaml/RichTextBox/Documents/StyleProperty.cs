@@ -71,6 +71,11 @@ namespace C1.Xaml.RichTextBox.Documents
             Inherited = inherited;
         }
 
+        /// <summary>A property whose values are coerced (e.g. clamped) as they are stored.</summary>
+        internal StyleProperty(object defaultValue, Func<object, object> coerce) : this(defaultValue, coerce, v => v)
+        {
+        }
+
         internal StyleProperty(object defaultValue, Func<object, object> encode, Func<object, object> decode)
         {
             // The default is encoded once here; later reads decode it.

@@ -28,6 +28,10 @@ namespace C1.Xaml.RichTextBox.Documents
     /// <summary>
     /// Specifies that the content changed.
     /// </summary>
-    Reset
+    Reset,
+
+    Insert,
+
+    Format
   }
 }
