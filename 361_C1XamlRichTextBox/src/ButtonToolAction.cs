@@ -21,7 +21,7 @@ namespace C1.Xaml.RichTextBox {
                     action(range);
                     // Focus returns to the editor, so typing continues there after the button is
                     // pressed.
-                    rtb.Focus();
+                    rtb.Focus(Windows.UI.Xaml.FocusState.Programmatic);
                 }
             }
         }

@@ -115,7 +115,7 @@ namespace C1.Xaml.RichTextBox
                     foreach (C1TextRange r in range.EditRanges)
                         this.SetValue(r, value);
                 // Focus goes back to the editor after the bar button takes it.
-                this.RichTextBox.Focus();
+                this.RichTextBox.Focus(FocusState.Programmatic);
             }
         }
 

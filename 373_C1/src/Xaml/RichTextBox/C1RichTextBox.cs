@@ -7,7 +7,8 @@
 // FocusState, the licence helper of the UWP assemblies), and what UWP's callers add was written from them: the
 // painters drawn over the document (Painters: the resize painter's drop target), PaintThumbs (the presenter calls it
 // after painting; the plain template has no selection thumbs), IsInput (the selection painter's right-to-left input),
-// Text (the automation peer) and GetWord (the spell check's context menu).
+// Text (the automation peer), GetWord (the spell check's context menu), and for the application bar tools
+// (361_C1XamlRichTextBox) IsReadOnly and the IsReadOnlyChanged and ViewModeChanged events.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -43,6 +44,7 @@ namespace C1.Xaml.RichTextBox
         private C1RichTextPresenter _presenter;
         private UIElement _watermark;
         private TextViewMode _viewMode;
+        private bool _isReadOnly;
         private ISpellChecker _spellChecker;
         private AsYouTypeSpellCheck _asYouTypeSpellCheck;
 
@@ -135,10 +137,31 @@ namespace C1.Xaml.RichTextBox
             get { return _viewMode; }
             set
             {
+                var old = _viewMode;
                 _viewMode = value;
                 InvalidateMeasure();
+                if (old != value && ViewModeChanged != null)
+                    ViewModeChanged(this, new PropertyChangedEventArgs<TextViewMode> { OldValue = old, NewValue = value });
             }
         }
+
+        /// <summary>Occurs when the view mode changed.</summary>
+        public event EventHandler<PropertyChangedEventArgs<TextViewMode>> ViewModeChanged;
+
+        /// <summary>Gets or sets whether the document can't be edited through the control's tools.</summary>
+        public bool IsReadOnly
+        {
+            get { return _isReadOnly; }
+            set
+            {
+                if (_isReadOnly == value) return;
+                _isReadOnly = value;
+                if (IsReadOnlyChanged != null) IsReadOnlyChanged(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Occurs when IsReadOnly changed.</summary>
+        public event EventHandler IsReadOnlyChanged;
 
         /// <summary>Occurs after the text of the document changed (once a group of changes ended).</summary>
         public event EventHandler<C1TextChangedEventArgs> TextChanged;
