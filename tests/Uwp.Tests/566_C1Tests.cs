@@ -82,3 +82,25 @@ public class ScheduleDataTableTests
         Assert.Equal("changing:A>B;changed:B;", seen);
     }
 }
+
+// A recurrence's dates (its exceptions, the bolded days) are kept in a DateList: one entry a day, in order, with the
+// nearest day before and after a date.
+public class ScheduleDateListTests
+{
+    [Fact]
+    public void DaysAreKeptOnceInOrderWithTheirNeighbours()
+    {
+        var list = new C1.MisaVia.DateList();
+        list.Add(new DateTime(2024, 3, 5, 17, 0, 0));
+        list.Add(new DateTime(2024, 3, 1, 9, 0, 0));
+        list.Add(new DateTime(2024, 3, 5, 9, 0, 0));
+
+        Assert.Equal(new[] { new DateTime(2024, 3, 1), new DateTime(2024, 3, 5) }, list.Items);
+        Assert.True(list.Contains(new DateTime(2024, 3, 5, 12, 0, 0)));
+        Assert.Equal(new DateTime(2024, 3, 1), list.GetPreviousDate(new DateTime(2024, 3, 5)));
+        Assert.Equal(new DateTime(2024, 3, 1), list.GetPreviousDate(new DateTime(2024, 3, 3)));
+        Assert.Equal(DateTime.MinValue, list.GetPreviousDate(new DateTime(2024, 3, 1)));
+        Assert.Equal(new DateTime(2024, 3, 5), list.GetNextDate(new DateTime(2024, 3, 1, 10, 0, 0)));
+        Assert.Equal(DateTime.MaxValue, list.GetNextDate(new DateTime(2024, 3, 5)));
+    }
+}
