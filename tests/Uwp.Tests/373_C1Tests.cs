@@ -6,7 +6,8 @@ using Xunit;
 // C1.UWP.RichTextBox on Linux: the document model (C1TextElement: its style properties' defaults are brushes, a WinRT
 // activation) and all that reads it (the filters' conversions, the history, the views, the control) need the Windows
 // runtime. What the HTML, CSS and RTF import read through runs without it: the HTML parser into C1HtmlDocument and its
-// HTML writer, the CSS tokenizer, selectors and style sheets, the RTF tokenizer and the code pages of its \'hh escapes.
+// HTML writer, the CSS tokenizer and selectors (the style sheet's declarations are read through CssProperty, whose
+// type initializer makes WinRT objects), the RTF tokenizer and the code pages of its \'hh escapes.
 public class HtmlCssImportTests
 {
     static IEnumerable<C1HtmlElement> Elements(C1HtmlElement e)
