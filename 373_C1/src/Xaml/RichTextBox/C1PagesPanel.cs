@@ -1,4 +1,4 @@
-// Taken across from the WPF copy (178_C1WPFRichTextBox/src/C1PagesPanel.cs): no UWP part holds this class. Only the namespace and the WPF usings were
+// Taken across from the WPF copy (178_C1WPFRichTextBox/src/C1PagesPanel.cs): no UWP part holds this class. The namespace and the WPF usings were
 // changed to UWP's (Windows.UI.Xaml). Panel.InternalChildren reads as UWP's Children.
 // Written from its caller (ScrollPresenter, which re-measures it with the presenters when the text wraps
 // anew): the panel of the print view, in which each page's presenter stands. It stands in no part. It stacks

@@ -1,5 +1,5 @@
-// Taken across from the WPF copy (178_C1WPFRichTextBox/src/Documents/C1BlockUIContainer.cs): no UWP part holds this class. Only the namespace and the WPF usings were
-// changed to UWP's (Windows.UI.Xaml). BitmapImage.DownloadCompleted reads as UWP's ImageOpened.
+// Taken across from the WPF copy (178_C1WPFRichTextBox/src/Documents/C1BlockUIContainer.cs): no UWP part holds this class. The namespace and the WPF usings were
+// changed to UWP's (Windows.UI.Xaml), the [ContentProperty] attribute to UWP's form (Name = ...). BitmapImage.DownloadCompleted reads as UWP's ImageOpened.
 using System;
 using Windows.UI.Xaml;
 using Windows.Foundation;

@@ -1,5 +1,5 @@
-// Taken across from the WPF copy (178_C1WPFRichTextBox/src/Documents/C1TableCell.cs): no UWP part holds this class. Only the namespace and the WPF usings were
-// changed to UWP's (Windows.UI.Xaml).
+// Taken across from the WPF copy (178_C1WPFRichTextBox/src/Documents/C1TableCell.cs): no UWP part holds this class. The namespace and the WPF usings were
+// changed to UWP's (Windows.UI.Xaml), the [ContentProperty] attribute to UWP's form (Name = ...).
 using System;
 using Windows.UI.Xaml.Markup;
 

@@ -1,4 +1,4 @@
-// Taken across from the WPF copy (178_C1WPFRichTextBox/src/Documents/CodePage.cs): no UWP part holds this class. Only the namespace and the WPF usings were
+// Taken across from the WPF copy (178_C1WPFRichTextBox/src/Documents/CodePage.cs): no UWP part holds this class. The namespace and the WPF usings were
 // changed to UWP's (Windows.UI.Xaml); on .NET the code pages are registered first (CodePagesEncodingProvider), as
 // the runtime knows none but Unicode's without them.
 // Written from its callers (the RTF import's \ansicpg and its default, 1252): the characters of a code page's

@@ -1,4 +1,4 @@
-// Taken across from the WPF copy (178_C1WPFRichTextBox/src/Documents/ColorTranslator.cs): no UWP part holds this class. Only the namespace and the WPF usings were
+// Taken across from the WPF copy (178_C1WPFRichTextBox/src/Documents/ColorTranslator.cs): no UWP part holds this class. The namespace and the WPF usings were
 // changed to UWP's (Windows.UI.Xaml). Color.FromRgb reads as UWP's Color.FromArgb(255, ...).
 // Written from its callers (CssProperty's color parser and its CSS writer): reads a CSS color from the CSS
 // tokens (#rgb, #rgba, #rrggbb, #rrggbbaa, rgb()/rgba() with numbers or percentages, a color name, transparent)
