@@ -1,4 +1,3 @@
-using C1.MisaVia.Localization;
 using System;
 using Windows.Foundation;
 using Windows.UI.Xaml;

@@ -1,4 +1,3 @@
-using C1.MisaVia.Localization;
 using System;
 
 namespace C1.Xaml.Schedule
