@@ -1,6 +1,6 @@
-// Finds a type by its full name, for the find dialog's form class (FindDialog). No part declares it under C1.Util,
-// where its caller names it: written from that caller (077_C1 holds another in C1.Win.CalviNix, which also loads the
-// executing assembly's references).
+// Finds a type by its full name, for the form class a dialog is asked to show (the print document's C1BaseDialog and
+// the preview's find dialog, C1FindTextForm). No part declares it under C1.Util, where its callers name it: written
+// from those callers (077_C1 holds another in C1.Win.CalviNix, which also loads the executing assembly's references).
 using System;
 using System.Reflection;
 
