@@ -17,8 +17,67 @@ namespace NetFx.Tests
         public TextBox ManagerBox { get { return m_txtManager; } }
     }
 
+    // a PDF options form of the user's own class: the test types into the confirmation boxes and presses OK
+    public class PrintDocTestPdfForm : PdfOptionsForm
+    {
+        public void ConfirmOwner(string text) { m_txtSecurityConfirmOwnerPassword.Text = text; }
+        public void PressOK() { m_btnOK.PerformClick(); }
+    }
+
     public class PrintDocumentTests
     {
+        // presses OK in the PDF options form and answers the message box it shows (modal) with the given result; gives
+        // the box's caption
+        static string PressOKAnswering(PrintDocTestPdfForm form, DialogResult answer)
+        {
+            string shown = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form && f.Modal);
+                if (box == null)
+                    return;
+                timer.Stop();
+                shown = box.Text;
+                box.DialogResult = answer;
+            };
+            timer.Start();
+            form.PressOK();
+            timer.Stop();
+            timer.Dispose();
+            return shown;
+        }
+
+        // the PDF export's security options: a password typed twice differently is refused; restrictions without an
+        // owner password are accepted only once the user agrees
+        [Fact]
+        public void PdfOptionsRefuseMismatchedPasswordsAndAskBeforeUnprotectedRestrictions()
+        {
+            var dialog = new PdfOptionsDialog(typeof(PrintDocTestPdfForm).FullName);
+            var form = (PrintDocTestPdfForm)dialog.DialogForm;
+            form.Show();
+            try
+            {
+                dialog.SecurityOwnerPassword = "secret";
+                form.ConfirmOwner("secrte");
+                string shown = PressOKAnswering(form, DialogResult.OK);
+                Assert.Equal("Error", shown);
+                Assert.Equal(DialogResult.None, form.DialogResult);
+
+                dialog.SecurityOwnerPassword = "";
+                dialog.SecurityAllowPrint = false;
+                shown = PressOKAnswering(form, DialogResult.No);
+                Assert.Equal("Warning", shown);
+                Assert.Equal(DialogResult.None, form.DialogResult);
+                Assert.Equal("Warning", PressOKAnswering(form, DialogResult.Yes));
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
         // the print document's own find dialog, modeless: Find asks the owner to search and keeps a history without repeats
         [Fact]
         public void FindInTheModelessFindDialogRaisesFindRequestAndKeepsTheHistory()

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using C1.Win.C1PrintPreview;
 using System.Security;
 
 namespace C1.C1PrintDocument.Export
@@ -348,7 +347,7 @@ namespace C1.C1PrintDocument.Export
                 if( null != UIStrings )
                 return  UIStrings[UIStringsEnum.PdfExportErrorCaption];
                 #pragma warning restore 618 // "Obsolete"
-                return C1.C1PrintDocument.FallbackStrings.PdfExportErrorCaption;
+                return C1DefaultUIStrings.ErrorCaption;
             }
         }
 
@@ -363,7 +362,7 @@ namespace C1.C1PrintDocument.Export
                 if ( null != UIStrings)
                 return UIStrings[UIStringsEnum.PdfExportErrorOwnerPwdMismatch];
                 #pragma warning restore 618 // "Obsolete"
-                return C1.C1PrintDocument.FallbackStrings.PdfExportErrorOwnerPwdMismatch;
+                return C1DefaultUIStrings.OwnerPasswordsMismatch;
             }
         }
 
@@ -378,7 +377,7 @@ namespace C1.C1PrintDocument.Export
                 if ( null != UIStrings)
                     return UIStrings[UIStringsEnum.PdfExportErrorUserPwdMismatch];
                 #pragma warning restore 618 // "Obsolete"
-                return C1.C1PrintDocument.FallbackStrings.PdfExportErrorUserPwdMismatch;
+                return C1DefaultUIStrings.UserPasswordsMismatch;
             }
         }
 
@@ -393,7 +392,7 @@ namespace C1.C1PrintDocument.Export
                 if ( null != UIStrings)
                     return UIStrings[UIStringsEnum.PdfExportWarningCaption];
                 #pragma warning restore 618 // "Obsolete"
-                return C1.C1PrintDocument.FallbackStrings.PdfExportWarningCaption;
+                return C1DefaultUIStrings.WarningCaption;
             }
         }
 
@@ -408,7 +407,7 @@ namespace C1.C1PrintDocument.Export
                 if ( null != UIStrings)
                     return UIStrings[UIStringsEnum.PdfExportRestrictionsWarning];
                 #pragma warning restore 618 // "Obsolete"
-                return C1.C1PrintDocument.FallbackStrings.PdfExportRestrictionsWarning;
+                return C1DefaultUIStrings.NoOwnerPasswordWarning;
             }
         }
 
