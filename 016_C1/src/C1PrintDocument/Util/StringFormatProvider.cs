@@ -2,7 +2,7 @@ namespace C1.C1PrintDocument.Util
 {
 	using System.ComponentModel;
 	using System.Drawing;
-	using C1.C1PrintDocument.DocEngine.Src.Names;
+	using static C1.C1PrintDocument.DocEngine.Src.Names;
 	using System.Drawing.Drawing2D;
 
 	/// <summary>This type is not intended to be used directly from your code.</summary>
@@ -31,10 +31,10 @@ namespace C1.C1PrintDocument.Util
 			StringAlignment stringAlignment;
 			switch (hAlign)
 			{
-				case HorzTextAlignment.Center:
+				case HorzTextAlignment.center:
 					stringAlignment = StringAlignment.Center;
 					break;
-				case HorzTextAlignment.Right:
+				case HorzTextAlignment.right:
 					stringAlignment = StringAlignment.Far;
 					break;
 				default:
@@ -44,10 +44,10 @@ namespace C1.C1PrintDocument.Util
 			stringFormat.Alignment = stringAlignment;
 			switch (vAlign)
 			{
-				case VertTextAlignment.Center:
+				case VertTextAlignment.center:
 					stringAlignment = StringAlignment.Center;
 					break;
-				case VertTextAlignment.Down:
+				case VertTextAlignment.bottom:
 					stringAlignment = StringAlignment.Far;
 					break;
 				default:
