@@ -1,14 +1,17 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Xml;
+using C1.Win.Ribbon;
 using System.Windows.Forms;
 using Xunit;
 
 namespace NetFx.Tests
 {
-    // The ribbon control and its items stand in no part; what runs of C1.Win.Ribbon.4.8 is the designer's
-    // property grid with its reset/description menu, here over a component on a DesignSurface.
+    // The designer's property grid with its reset/description menu, over a component on a DesignSurface.
     public class RibbonDesignTests
     {
         static PropertyGrid NewGrid()
@@ -90,6 +93,133 @@ namespace NetFx.Tests
                 menu.Items[2].PerformClick();
                 Assert.Equal(!help, grid.HelpVisible);
             }
+        }
+    }
+
+    // The ribbon (C1Ribbon) and the status bar check their licence first, and it refuses; what runs behind it is
+    // the item model they show: tabs, groups, buttons and the other items, their clicks, lists and XML.
+    public class RibbonItemTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static string SaveXml(RibbonItem item)
+        {
+            var sw = new StringWriter();
+            using (var w = XmlWriter.Create(sw, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                typeof(RibbonItem).GetMethod("Save", All).Invoke(item, new object[] { w });
+            return sw.ToString();
+        }
+
+        static RibbonItem LoadXml(string xml)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(xml);
+            var create = typeof(RibbonItemCollectionBase).GetMethod("CreateItem", BindingFlags.Static | BindingFlags.NonPublic);
+            return (RibbonItem)create.Invoke(null, new object[] { doc.DocumentElement, null });
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheRibbonAndTheStatusBarAlsoAtDesignTime()
+        {
+            Assert.Throws<LicenseException>(() => new C1Ribbon());
+            Assert.Throws<LicenseException>(() => new C1StatusBar());
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var e = Record.Exception(() => host.CreateComponent(typeof(C1Ribbon)));
+                while (e?.InnerException != null) e = e.InnerException;
+                Assert.IsType<LicenseException>(e);
+            }
+        }
+
+        [Fact]
+        public void ButtonInAGroupOfATabRaisesClickUnlessDisabled()
+        {
+            var tab = new RibbonTab("Home");
+            var group = tab.Groups.Add("Clipboard");
+            var paste = group.Items.Add("Paste");
+            Assert.Same(tab, group.Tab);
+            paste.Name = "paste";
+            Assert.Same(paste, group.Items["paste"]);
+            int clicks = 0;
+            paste.Click += (s, e) => clicks++;
+            paste.PerformClick();
+            Assert.Equal(1, clicks);
+            paste.Enabled = false;
+            paste.PerformClick();
+            Assert.Equal(1, clicks);
+            Assert.Throws<ArgumentOutOfRangeException>(() => group.Items["Cut"]);
+        }
+
+        [Fact]
+        public void ToggleButtonsFlipAndOnlyOneOfAToggleGroupStaysPressed()
+        {
+            var group = new RibbonToggleGroup();
+            var left = new RibbonToggleButton("Left");
+            var right = new RibbonToggleButton("Right");
+            group.Items.AddRange(new RibbonItem[] { left, right });
+            int changes = 0;
+            left.PressedChanged += (s, e) => changes++;
+            left.PerformClick();
+            Assert.True(left.Pressed);
+            right.PerformClick();
+            Assert.True(right.Pressed);
+            Assert.False(left.Pressed);
+            Assert.Equal(2, changes);
+            right.PerformClick();
+            Assert.Null(group.PressedButton);
+            group.AllowNoneSelected = false;
+            left.PerformClick();
+            left.PerformClick();
+            Assert.Same(left, group.PressedButton);
+
+            var box = new RibbonCheckBox();
+            box.PerformClick();
+            Assert.True(box.Checked);
+        }
+
+        [Fact]
+        public void AnItemStandsInOneListAndTheListsTakeOnlyTheirKind()
+        {
+            var tab = new RibbonTab("Home");
+            var first = tab.Groups.Add("First");
+            var second = tab.Groups.Add("Second");
+            var button = first.Items.Add("Bold");
+            second.Items.Add(button);
+            Assert.Empty(first.Items);
+            Assert.Same(second, ((RibbonItem)button).GetType().GetProperty("Owner", All).GetValue(button));
+            Assert.Throws<ArgumentException>(() => ((System.Collections.IList)tab.Groups).Add(new RibbonButton("x")));
+            Assert.Throws<ArgumentException>(() => second.Items.Add(button));
+            button.Dispose();
+            Assert.Empty(second.Items);
+
+            var bar = new RibbonTrackBar { Maximum = 10 };
+            bar.Value = 20;
+            Assert.Equal(10, bar.Value);
+        }
+
+        [Fact]
+        public void TabSavesToXmlAndLoadsBackWithItsGroupsAndItems()
+        {
+            var tab = new RibbonTab("Home") { Name = "home" };
+            var group = tab.Groups.Add("Font");
+            group.Items.Add(new RibbonToggleButton("Bold") { Name = "bold", Pressed = true });
+            group.Items.Add(new RibbonSeparator());
+            group.Items.Add(new RibbonTrackBar { Name = "zoom", Maximum = 50, Value = 30, Enabled = false });
+            string xml = SaveXml(tab);
+
+            var copy = (RibbonTab)LoadXml(xml);
+            Assert.Equal("home", copy.Name);
+            Assert.Equal("Home", copy.Text);
+            var items = copy.Groups[0].Items;
+            Assert.Equal("Font", copy.Groups[0].Text);
+            Assert.True(((RibbonToggleButton)items[0]).Pressed);
+            Assert.IsType<RibbonSeparator>(items[1]);
+            var zoom = (RibbonTrackBar)items[2];
+            Assert.Equal(30, zoom.Value);
+            Assert.False(zoom.Enabled);
+            Assert.Equal(xml, SaveXml(copy));
         }
     }
 }

@@ -1,0 +1,49 @@
+// Written from its callers: the run-time strings of the ribbon (class Strings with MiscStrings and
+// WindowButtons) and the localized category and description attributes of its properties stood in no part of
+// this namespace (388_C1 holds the older ribbon's). Each string is looked up by its getter's name through the
+// framework's StringsManager, with the text its name gives as the fallback; the members are those the built
+// files call.
+using System;
+using System.Reflection;
+using C1.Win.Localization;
+
+namespace C1.Win.Ribbon.Localization
+{
+	/// <summary>The ribbon's run-time strings.</summary>
+	public static class Strings
+	{
+		/// <summary>Texts of the ribbon's editors and messages.</summary>
+		public static class MiscStrings
+		{
+			public static string ConfigToolBarItemsCE
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Configuration ToolBar Items Collection Editor"); }
+			}
+		}
+	}
+
+	/// <summary>The category of a ribbon property, looked up in <see cref="Strings"/>.</summary>
+	[AttributeUsage(AttributeTargets.All)]
+	internal class C1CategoryAttribute : C1.Win.Localization.C1CategoryAttribute
+	{
+		public C1CategoryAttribute(string categoryName)
+			: base(typeof(Strings), categoryName)
+		{
+		}
+
+		public C1CategoryAttribute(string key, string categoryName)
+			: base(typeof(Strings), key, categoryName)
+		{
+		}
+	}
+
+	/// <summary>The description of a ribbon property, looked up in <see cref="Strings"/>.</summary>
+	[AttributeUsage(AttributeTargets.All)]
+	internal class C1DescriptionAttribute : C1.Win.Localization.C1DescriptionAttribute
+	{
+		public C1DescriptionAttribute(string key, string description)
+			: base(typeof(Strings), key, description)
+		{
+		}
+	}
+}
