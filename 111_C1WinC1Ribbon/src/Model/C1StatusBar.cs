@@ -1,0 +1,169 @@
+// Written from its callers (as the newer ribbon of 486_C1 has it): the older ribbon's status bar stood in no part.
+// It holds the items of its left and right panes, lays them out from either edge, paints them and clicks the item
+// under the mouse. Like the assembly's other controls it checks its licence first
+// (C1.Util.Licensing.ProviderInfo).
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace C1.Win.C1Ribbon
+{
+	/// <summary>A status bar with a left and a right pane of ribbon items.</summary>
+	[ToolboxItem(true)]
+	[LicenseProvider(typeof(LicenseProvider))]
+	public class C1StatusBar : Control, IRibbonControl, IRibbonItem, ISupportInitialize
+	{
+		private readonly RibbonItemCollection _leftPaneItems;
+		private readonly RibbonItemCollection _rightPaneItems;
+		private readonly List<XRibbonElement> _elements = new List<XRibbonElement>();
+		private int _initCount;
+
+		public C1StatusBar()
+		{
+			C1.Util.Licensing.ProviderInfo.Validate(typeof(C1StatusBar), this);
+			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw
+				| ControlStyles.UserPaint, true);
+			_leftPaneItems = new RibbonItemCollection(this, ItemListType.Items);
+			_rightPaneItems = new RibbonItemCollection(this, ItemListType.RightPaneItems);
+			Dock = DockStyle.Bottom;
+			Height = 23;
+		}
+
+		/// <summary>Gets the items of the left pane, laid out from the left edge.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public RibbonItemCollection LeftPaneItems
+		{
+			get { return _leftPaneItems; }
+		}
+
+		/// <summary>Gets the items of the right pane, laid out from the right edge.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public RibbonItemCollection RightPaneItems
+		{
+			get { return _rightPaneItems; }
+		}
+
+		internal bool Initializing
+		{
+			get { return _initCount > 0; }
+		}
+
+		bool IRibbonControl.Initializing
+		{
+			get { return Initializing; }
+		}
+
+		internal void UpdateState(bool layout, bool repaint)
+		{
+			if (Initializing)
+				return;
+			if (layout)
+				PerformItemLayout();
+			if (repaint)
+				Invalidate();
+		}
+
+		void IRibbonControl.UpdateState(bool layout, bool repaint)
+		{
+			UpdateState(layout, repaint);
+		}
+
+		IRibbonItem IRibbonItem.Owner
+		{
+			get { return null; }
+		}
+
+		RibbonItemCollectionBase IRibbonItem.GetItems(ItemListType listType)
+		{
+			return listType == ItemListType.Items ? _leftPaneItems : listType == ItemListType.RightPaneItems ? _rightPaneItems : null;
+		}
+
+		XRibbonElement IRibbonItem.XRibbonElement
+		{
+			get { return null; }
+		}
+
+		public void BeginInit()
+		{
+			_initCount++;
+		}
+
+		public void EndInit()
+		{
+			if (_initCount > 0 && --_initCount == 0)
+				UpdateState(true, true);
+		}
+
+		/// <summary>Places the left pane's items from the left edge and the right pane's from the right edge.</summary>
+		internal void PerformItemLayout()
+		{
+			foreach (XRibbonElement e in _elements)
+				e.Bounds = Rectangle.Empty;
+			_elements.Clear();
+			using (Graphics g = CreateGraphics())
+			{
+				int x = 2;
+				foreach (RibbonItem item in _leftPaneItems)
+					if (item.Visible)
+					{
+						Size s = item.XRibbonElement.Measure(g, Font);
+						item.XRibbonElement.Bounds = new Rectangle(x, 0, s.Width, Height);
+						_elements.Add(item.XRibbonElement);
+						x += s.Width + 2;
+					}
+				x = ClientSize.Width - 2;
+				for (int i = _rightPaneItems.Count - 1; i >= 0; i--)
+				{
+					RibbonItem item = _rightPaneItems[i];
+					if (!item.Visible)
+						continue;
+					Size s = item.XRibbonElement.Measure(g, Font);
+					x -= s.Width;
+					item.XRibbonElement.Bounds = new Rectangle(x, 0, s.Width, Height);
+					_elements.Add(item.XRibbonElement);
+					x -= 2;
+				}
+			}
+		}
+
+		/// <summary>The element under a point of the client area, or null.</summary>
+		internal XRibbonElement HitTest(Point pt)
+		{
+			foreach (XRibbonElement e in _elements)
+				if (e.Bounds.Contains(pt))
+					return e;
+			return null;
+		}
+
+		protected override void OnHandleCreated(EventArgs e)
+		{
+			base.OnHandleCreated(e);
+			UpdateState(true, true);
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			UpdateState(true, true);
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			base.OnPaint(e);
+			e.Graphics.Clear(SystemColors.Control);
+			e.Graphics.DrawLine(SystemPens.ControlDark, 0, 0, Width, 0);
+			foreach (XRibbonElement el in _elements)
+				el.Paint(e.Graphics, Font, false);
+		}
+
+		protected override void OnMouseClick(MouseEventArgs e)
+		{
+			base.OnMouseClick(e);
+			XRibbonElement el = e.Button == MouseButtons.Left ? HitTest(e.Location) : null;
+			if (el != null)
+				el.OnClick();
+		}
+	}
+}

@@ -1,0 +1,384 @@
+// Written from its callers (as the newer ribbon of 486_C1 has it): the older ribbon's item model (RibbonItem, the
+// owner and deserialization interfaces, the item list kinds) stood in no part. Members are those the ribbon's
+// files call; the behaviour is the ribbon's own: each item knows its owner, raises Click, has a view element and
+// saves itself to and loads itself from XML.
+using System;
+using System.ComponentModel;
+using System.Xml;
+using C1.Framework;
+
+namespace C1.Win.C1Ribbon
+{
+	/// <summary>The item lists that an item can hold.</summary>
+	internal enum ItemListType
+	{
+		Items,
+		RightPaneItems,
+		ExtraItems
+	}
+
+	/// <summary>The kind of an item, as its XML element and the designers know it.</summary>
+	internal enum RibbonItemTypeCode
+	{
+		Unknown,
+		Tab,
+		Group,
+		ContextualTabGroup,
+		Button,
+		ToggleButton,
+		SplitButton,
+		Menu,
+		Separator,
+		Label,
+		CheckBox,
+		ComboBox,
+		TextBox,
+		Gallery,
+		ToggleGroup,
+		ToolBar,
+		TopToolBar,
+		BottomToolBar,
+		Qat,
+		ApplicationMenu,
+		ControlHost,
+		TrackBar,
+		RadioButton,
+		ProgressBar
+	}
+
+	/// <summary>What an item needs from the control that loads it: the items loaded so far, by name.</summary>
+	internal interface ISupportDeserialization
+	{
+		/// <summary>Notes an item read from XML so that later references to its name find it.</summary>
+		void RegisterItem(RibbonItem item);
+
+		/// <summary>The item read under the given name, or null.</summary>
+		RibbonItem FindItem(string name);
+	}
+
+	/// <summary>A node of the ribbon's item tree.</summary>
+	internal interface IRibbonItem
+	{
+		/// <summary>The item or control that holds this one.</summary>
+		IRibbonItem Owner { get; }
+
+		/// <summary>The list of the given kind, or null if the item has none.</summary>
+		RibbonItemCollectionBase GetItems(ItemListType listType);
+
+		/// <summary>The item's view element.</summary>
+		XRibbonElement XRibbonElement { get; }
+	}
+
+	/// <summary>The control (ribbon or status bar) at the root of an item tree.</summary>
+	internal interface IRibbonControl
+	{
+		/// <summary>Lays the items out again (and repaints them).</summary>
+		void UpdateState(bool layout, bool repaint);
+
+		/// <summary>True while the control is being initialized or loaded.</summary>
+		bool Initializing { get; }
+	}
+
+	/// <summary>
+	/// The base class of everything a ribbon or status bar shows: tabs, groups, buttons and the other items.
+	/// </summary>
+	[ToolboxItem(false)]
+	[DesignTimeVisible(false)]
+	public abstract class RibbonItem : Component, IRibbonItem
+	{
+		private string _name = string.Empty;
+		private string _text = string.Empty;
+		private string _toolTip = string.Empty;
+		private bool _enabled = true;
+		private bool _visible = true;
+		private object _tag;
+		private XRibbonElement _element;
+		internal IRibbonItem _owner;
+
+		/// <summary>Occurs when the item is clicked.</summary>
+		public event EventHandler Click;
+
+		/// <summary>Gets or sets the name by which the item is found in its collection and in XML.</summary>
+		[DefaultValue("")]
+		public string Name
+		{
+			get
+			{
+				// On a design surface the site names the component.
+				if (Site != null && !string.IsNullOrEmpty(Site.Name))
+					return Site.Name;
+				return _name;
+			}
+			set { _name = value ?? string.Empty; }
+		}
+
+		/// <summary>Gets or sets the text that the item shows.</summary>
+		[DefaultValue("")]
+		public virtual string Text
+		{
+			get { return _text; }
+			set
+			{
+				value = value ?? string.Empty;
+				if (_text != value)
+				{
+					_text = value;
+					Refresh(true);
+				}
+			}
+		}
+
+		/// <summary>Gets or sets the tooltip text of the item.</summary>
+		[DefaultValue("")]
+		public string ToolTip
+		{
+			get { return _toolTip; }
+			set { _toolTip = value ?? string.Empty; }
+		}
+
+		/// <summary>Gets or sets whether the item answers the user.</summary>
+		[DefaultValue(true)]
+		public virtual bool Enabled
+		{
+			get { return _enabled; }
+			set
+			{
+				if (_enabled != value)
+				{
+					_enabled = value;
+					Refresh(false);
+				}
+			}
+		}
+
+		/// <summary>Gets or sets whether the item is shown.</summary>
+		[DefaultValue(true)]
+		public virtual bool Visible
+		{
+			get { return _visible; }
+			set
+			{
+				if (_visible != value)
+				{
+					_visible = value;
+					Refresh(true);
+				}
+			}
+		}
+
+		/// <summary>Gets or sets data the program keeps with the item.</summary>
+		[DefaultValue(null)]
+		public object Tag
+		{
+			get { return _tag; }
+			set { _tag = value; }
+		}
+
+		/// <summary>Gets the ribbon that shows the item, or null.</summary>
+		[Browsable(false)]
+		public C1Ribbon Ribbon
+		{
+			get { return RibbonControl as C1Ribbon; }
+		}
+
+		/// <summary>Gets the control at the root of the item's tree, or null.</summary>
+		internal IRibbonControl RibbonControl
+		{
+			get
+			{
+				IRibbonItem o = _owner;
+				while (o != null && !(o is IRibbonControl))
+					o = o.Owner;
+				return o as IRibbonControl;
+			}
+		}
+
+		/// <summary>The item or control that holds this one.</summary>
+		internal IRibbonItem Owner
+		{
+			get { return _owner; }
+		}
+
+		IRibbonItem IRibbonItem.Owner
+		{
+			get { return _owner; }
+		}
+
+		/// <summary>True while the control that holds the item is being initialized.</summary>
+		internal bool Initializing
+		{
+			get
+			{
+				IRibbonControl rc = RibbonControl;
+				return rc == null || rc.Initializing;
+			}
+		}
+
+		/// <summary>The item's view element, made on first use.</summary>
+		internal XRibbonElement XRibbonElement
+		{
+			get
+			{
+				if (_element == null)
+					CreateElement();
+				return _element;
+			}
+			set { _element = value; }
+		}
+
+		XRibbonElement IRibbonItem.XRibbonElement
+		{
+			get { return XRibbonElement; }
+		}
+
+		/// <summary>Makes the item's view element.</summary>
+		internal virtual void CreateElement()
+		{
+			XRibbonElement = new XRibbonElement(this);
+		}
+
+		/// <summary>Raises <see cref="Click"/> as the user's click does, if the item is enabled.</summary>
+		public void PerformClick()
+		{
+			if (Enabled)
+				OnClick(EventArgs.Empty);
+		}
+
+		/// <summary>Raises the <see cref="Click"/> event.</summary>
+		protected virtual void OnClick(EventArgs e)
+		{
+			EventHandler h = Click;
+			if (h != null)
+				h(this, e);
+		}
+
+		internal void RaiseClick()
+		{
+			OnClick(EventArgs.Empty);
+		}
+
+		/// <summary>The item's kind.</summary>
+		internal virtual RibbonItemTypeCode GetRibbonItemTypeCode()
+		{
+			return RibbonItemTypeCode.Unknown;
+		}
+
+		/// <summary>The caption of the collection editor for one of the item's lists.</summary>
+		internal virtual string GetEditorCaption(ItemListType listType)
+		{
+			return null;
+		}
+
+		/// <summary>The item's list of the given kind; plain items hold none.</summary>
+		internal virtual RibbonItemCollectionBase GetItems(ItemListType listType)
+		{
+			return null;
+		}
+
+		RibbonItemCollectionBase IRibbonItem.GetItems(ItemListType listType)
+		{
+			return GetItems(listType);
+		}
+
+		/// <summary>Lays out (or repaints) the control that shows the item, unless it is being initialized.</summary>
+		internal void Refresh(bool layout)
+		{
+			IRibbonControl rc = RibbonControl;
+			if (rc != null && !rc.Initializing)
+				rc.UpdateState(layout, true);
+		}
+
+		/// <summary>Reads the item's properties from its XML element.</summary>
+		internal virtual void Load(XmlNode node, ISupportDeserialization rc)
+		{
+			if (string.IsNullOrEmpty(_name))
+				Name = XmlUtil.Read(node, "id", string.Empty);
+			Text = XmlUtil.Read(node, "text", string.Empty);
+			ToolTip = XmlUtil.Read(node, "toolTip", string.Empty);
+			Enabled = XmlUtil.Read(node, "enabled", true);
+			Visible = XmlUtil.Read(node, "visible", true);
+			if (rc != null)
+				rc.RegisterItem(this);
+		}
+
+		/// <summary>Writes the item's properties as attributes of its XML element (opened by the caller).</summary>
+		internal virtual void Save(XmlWriter writer)
+		{
+			SaveBase(writer);
+		}
+
+		/// <summary>Writes the properties every item has.</summary>
+		internal void SaveBase(XmlWriter writer)
+		{
+			XmlUtil.Write(writer, "id", Name, string.Empty);
+			XmlUtil.Write(writer, "text", Text, string.Empty);
+			XmlUtil.Write(writer, "toolTip", ToolTip, string.Empty);
+			XmlUtil.Write(writer, "enabled", Enabled, true);
+			XmlUtil.Write(writer, "visible", Visible, true);
+		}
+
+		/// <summary>Takes the item out of the collection that holds it.</summary>
+		internal void Detach()
+		{
+			RibbonItemContainer container = _owner as RibbonItemContainer;
+			if (container != null)
+				container.Items.Remove(this);
+			_owner = null;
+		}
+
+		/// <summary>Shows the item's type and text.</summary>
+		public override string ToString()
+		{
+			return string.IsNullOrEmpty(Text) ? GetType().Name : GetType().Name + ": " + Text;
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && _owner != null)
+				Detach();
+			base.Dispose(disposing);
+		}
+	}
+
+	/// <summary>An item that holds other items.</summary>
+	public abstract class RibbonItemContainer : RibbonItem
+	{
+		private RibbonItemCollection _items;
+
+		/// <summary>Gets the items this one holds.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public RibbonItemCollection Items
+		{
+			get
+			{
+				if (_items == null)
+					_items = new RibbonItemCollection(this, ItemListType.Items);
+				return _items;
+			}
+		}
+
+		internal override RibbonItemCollectionBase GetItems(ItemListType listType)
+		{
+			return listType == ItemListType.Items ? Items : null;
+		}
+
+		internal override void Load(XmlNode node, ISupportDeserialization rc)
+		{
+			base.Load(node, rc);
+			Items.Clear();
+			foreach (XmlNode child in node.ChildNodes)
+			{
+				RibbonItem item = RibbonItemCollectionBase.CreateItem(child, rc);
+				if (item != null)
+					Items.Add(item);
+			}
+		}
+
+		internal override void Save(XmlWriter writer)
+		{
+			base.Save(writer);
+			foreach (RibbonItem item in Items)
+				item.Save(writer);
+		}
+	}
+}

@@ -1,0 +1,289 @@
+// Written from its callers: the older ribbon's item collections (but RibbonItemCollection, which 393 holds) stood
+// in no part. An item added to a collection takes the collection's owner as its own (the quick access toolbar's
+// lists only refer to items that stand elsewhere), and each change lays the control out again.
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Xml;
+
+namespace C1.Win.C1Ribbon
+{
+	/// <summary>The base of the ribbon's item lists.</summary>
+	[ListBindable(false)]
+	public abstract class RibbonItemCollectionBase : CollectionBase
+	{
+		private readonly IRibbonItem _owner;
+		private readonly ItemListType _listType;
+
+		internal RibbonItemCollectionBase(IRibbonItem owner, ItemListType listType)
+		{
+			_owner = owner;
+			_listType = listType;
+		}
+
+		/// <summary>The item or control that holds the list.</summary>
+		internal IRibbonItem Owner
+		{
+			get { return _owner; }
+		}
+
+		/// <summary>Which of its owner's lists this is.</summary>
+		internal ItemListType ListType
+		{
+			get { return _listType; }
+		}
+
+		/// <summary>False for lists that only refer to items that another list holds.</summary>
+		internal virtual bool OwnsItems
+		{
+			get { return true; }
+		}
+
+		/// <summary>The type of item the list takes.</summary>
+		internal virtual Type ItemType
+		{
+			get { return typeof(RibbonItem); }
+		}
+
+		/// <summary>Gets the item at the given index.</summary>
+		public RibbonItem this[int index]
+		{
+			get { return (RibbonItem)InnerList[index]; }
+		}
+
+		/// <summary>Adds an item and returns its index.</summary>
+		public int Add(RibbonItem item)
+		{
+			return List.Add(item);
+		}
+
+		/// <summary>Adds items in order.</summary>
+		public void AddRange(RibbonItem[] items)
+		{
+			foreach (RibbonItem item in items)
+				List.Add(item);
+		}
+
+		/// <summary>Inserts an item at the given index.</summary>
+		public void Insert(int index, RibbonItem item)
+		{
+			List.Insert(index, item);
+		}
+
+		/// <summary>Removes an item.</summary>
+		public void Remove(RibbonItem item)
+		{
+			List.Remove(item);
+		}
+
+		/// <summary>True if the list holds the item.</summary>
+		public bool Contains(RibbonItem item)
+		{
+			return InnerList.Contains(item);
+		}
+
+		/// <summary>The index of the item, or -1.</summary>
+		public int IndexOf(RibbonItem item)
+		{
+			return InnerList.IndexOf(item);
+		}
+
+		/// <summary>The first item of the given name, or null.</summary>
+		public RibbonItem GetItemByName(string name)
+		{
+			foreach (RibbonItem item in InnerList)
+				if (item.Name == name)
+					return item;
+			return null;
+		}
+
+		protected override void OnValidate(object value)
+		{
+			base.OnValidate(value);
+			if (!ItemType.IsInstanceOfType(value))
+				throw new ArgumentException(string.Format("This collection takes {0} items.", ItemType.Name), "value");
+		}
+
+		protected override void OnInsert(int index, object value)
+		{
+			base.OnInsert(index, value);
+			if (InnerList.Contains(value))
+				throw new ArgumentException("The item is already in this collection.", "value");
+		}
+
+		protected override void OnInsertComplete(int index, object value)
+		{
+			RibbonItem item = (RibbonItem)value;
+			if (OwnsItems)
+			{
+				// An item stands in one list: it leaves the one that held it.
+				RibbonItemContainer old = item._owner as RibbonItemContainer;
+				if (old != null && old != _owner && old.Items.Contains(item))
+					old.Items.Remove(item);
+				item._owner = _owner;
+			}
+			Changed();
+		}
+
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			RibbonItem item = (RibbonItem)value;
+			if (OwnsItems && item._owner == _owner)
+				item._owner = null;
+			Changed();
+		}
+
+		protected override void OnSetComplete(int index, object oldValue, object newValue)
+		{
+			OnRemoveComplete(index, oldValue);
+			OnInsertComplete(index, newValue);
+		}
+
+		protected override void OnClear()
+		{
+			if (OwnsItems)
+				foreach (RibbonItem item in InnerList)
+					if (item._owner == _owner)
+						item._owner = null;
+		}
+
+		protected override void OnClearComplete()
+		{
+			Changed();
+		}
+
+		private void Changed()
+		{
+			RibbonItem owner = _owner as RibbonItem;
+			if (owner != null)
+				owner.Refresh(true);
+			else
+			{
+				IRibbonControl rc = _owner as IRibbonControl;
+				if (rc != null && !rc.Initializing)
+					rc.UpdateState(true, true);
+			}
+		}
+
+		/// <summary>Makes the item that an XML element describes and loads it; null for unknown elements.</summary>
+		internal static RibbonItem CreateItem(XmlNode node, ISupportDeserialization rc)
+		{
+			if (node.NodeType != XmlNodeType.Element)
+				return null;
+			RibbonItem item;
+			switch (node.Name)
+			{
+				case "tab": item = new RibbonTab(); break;
+				case "group": item = new RibbonGroup(); break;
+				case "contextualTabGroup": item = new RibbonContextualTabGroup(); break;
+				case "button": item = new RibbonButton(); break;
+				case "toggleButton": item = new RibbonToggleButton(); break;
+				case "splitButton": item = new RibbonSplitButton(); break;
+				case "menu": item = new RibbonMenu(); break;
+				case "separator": item = new RibbonSeparator(); break;
+				case "label": item = new RibbonLabel(); break;
+				case "checkBox": item = new RibbonCheckBox(); break;
+				case "comboBox": item = new RibbonComboBox(); break;
+				case "textBox": item = new RibbonTextBox(); break;
+				case "gallery": item = new RibbonGallery(); break;
+				case "toggleGroup": item = new RibbonToggleGroup(); break;
+				case "toolBar": item = new RibbonToolBar(); break;
+				case "trackBar": item = new RibbonTrackBar(); break;
+				case "radioButton": item = new RibbonRadioButton(); break;
+				case "progressBar": item = new RibbonProgressBar(); break;
+				default: return null;
+			}
+			item.Load(node, rc);
+			return item;
+		}
+	}
+
+	/// <summary>The ribbon's tabs.</summary>
+	public class RibbonTabCollection : RibbonItemCollectionBase
+	{
+		internal RibbonTabCollection(IRibbonItem owner) : base(owner, ItemListType.Items)
+		{
+		}
+
+		internal override Type ItemType
+		{
+			get { return typeof(RibbonTab); }
+		}
+
+		/// <summary>Gets the tab at the given index.</summary>
+		public new RibbonTab this[int index]
+		{
+			get { return (RibbonTab)InnerList[index]; }
+		}
+
+		/// <summary>Adds a tab with the given text and returns it.</summary>
+		public RibbonTab Add(string text)
+		{
+			RibbonTab tab = new RibbonTab(text);
+			List.Add(tab);
+			return tab;
+		}
+	}
+
+	/// <summary>A tab's groups.</summary>
+	public class RibbonGroupCollection : RibbonItemCollectionBase
+	{
+		internal RibbonGroupCollection(IRibbonItem owner) : base(owner, ItemListType.Items)
+		{
+		}
+
+		internal override Type ItemType
+		{
+			get { return typeof(RibbonGroup); }
+		}
+
+		/// <summary>Gets the group at the given index.</summary>
+		public new RibbonGroup this[int index]
+		{
+			get { return (RibbonGroup)InnerList[index]; }
+		}
+
+		/// <summary>Adds a group with the given text and returns it.</summary>
+		public RibbonGroup Add(string text)
+		{
+			RibbonGroup group = new RibbonGroup(text);
+			List.Add(group);
+			return group;
+		}
+	}
+
+	/// <summary>The ribbon's contextual tab groups.</summary>
+	public class RibbonContextualTabGroupCollection : RibbonItemCollectionBase
+	{
+		internal RibbonContextualTabGroupCollection(IRibbonItem owner) : base(owner, ItemListType.Items)
+		{
+		}
+
+		internal override Type ItemType
+		{
+			get { return typeof(RibbonContextualTabGroup); }
+		}
+
+		/// <summary>Gets the contextual tab group at the given index.</summary>
+		public new RibbonContextualTabGroup this[int index]
+		{
+			get { return (RibbonContextualTabGroup)InnerList[index]; }
+		}
+	}
+
+	/// <summary>
+	/// The quick access toolbar's lists: they refer to items that stand in the ribbon's tabs (or in its holder
+	/// of QAT-only items), and do not take them from there.
+	/// </summary>
+	public class RibbonQatItemCollection : RibbonItemCollectionBase
+	{
+		internal RibbonQatItemCollection(IRibbonItem owner, ItemListType listType) : base(owner, listType)
+		{
+		}
+
+		internal override bool OwnsItems
+		{
+			get { return false; }
+		}
+	}
+}

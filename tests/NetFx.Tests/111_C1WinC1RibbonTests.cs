@@ -1,0 +1,40 @@
+using System;
+using System.ComponentModel;
+using C1.Win.C1Ribbon;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // The older ribbon (C1.Win.C1Ribbon.4): the ribbon and the status bar check their licence first, and it
+    // refuses; behind it runs the item model, with the item collection of 393_C1WinC1Ribbon.
+    public class OlderRibbonTests
+    {
+        [Fact]
+        public void LicenceCheckRefusesTheRibbonAndTheStatusBar()
+        {
+            Assert.Throws<LicenseException>(() => new C1Ribbon());
+            Assert.Throws<LicenseException>(() => new C1StatusBar());
+        }
+
+        [Fact]
+        public void GroupItemsFoundByTextAndNameAndClicked()
+        {
+            var tab = new RibbonTab("Home");
+            var group = tab.Groups.Add("Clipboard");
+            var cut = group.Items.Add("Cut");
+            var copy = group.Items.Add("Copy");
+            copy.Name = "copy";
+            Assert.IsType<RibbonButton>(cut);
+            Assert.Equal(1, group.Items.IndexOf("Copy"));
+            Assert.Same(copy, group.Items["copy"]);
+            var e = Assert.Throws<ArgumentOutOfRangeException>(() => group.Items["paste"]);
+            Assert.Contains("paste", e.Message);
+            group.Items.Remove("Cut");
+            Assert.Equal(-1, group.Items.IndexOf("Cut"));
+            int clicks = 0;
+            copy.Click += (s, a) => clicks++;
+            copy.PerformClick();
+            Assert.Equal(1, clicks);
+        }
+    }
+}
