@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Drawing.Design;
+using System.Windows.Forms.Design;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -220,6 +222,126 @@ namespace NetFx.Tests
             Assert.Equal(30, zoom.Value);
             Assert.False(zoom.Enabled);
             Assert.Equal(xml, SaveXml(copy));
+        }
+
+        [Fact]
+        public void QuickAccessToolbarShowsCopiesThatClickTheirItemsAndLeaveWithThem()
+        {
+            var qat = (RibbonQat)Activator.CreateInstance(typeof(RibbonQat), All, null, new object[] { null }, null);
+            var tab = new RibbonTab("Home");
+            var group = tab.Groups.Add("Clipboard");
+            var paste = group.Items.Add("Paste");
+            int clicks = 0;
+            paste.Click += (s, e) => clicks++;
+
+            qat.Items.Add(paste);
+            qat.Items.Add(group);
+            Assert.True(qat.Items.Contains(paste));
+            var copy = qat.Items[0];
+            Assert.NotSame(paste, copy);
+            Assert.Same(group, typeof(RibbonItem).GetProperty("Owner", All).GetValue(paste));
+            Assert.Single(group.Items);
+            Assert.Equal("Paste", copy.Text);
+            copy.PerformClick();
+            Assert.Equal(1, clicks);
+            paste.Text = "Paste Special";
+            Assert.Equal("Paste Special", copy.Text);
+            Assert.Equal("Clipboard", qat.Items[1].Text);
+
+            typeof(RibbonQat).GetMethod("RemoveCopiesOf", All).Invoke(qat, new object[] { group });
+            Assert.Empty(qat.Items);
+            Assert.True(copy.IsDisposed);
+            Assert.False(paste.IsDisposed);
+        }
+    }
+
+    // The item designers and collection editors on a design surface (items are components with no licence check).
+    public class RibbonDesignSurfaceTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static object Call(object o, string name, params object[] args) =>
+            o.GetType().GetMethods(All).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
+
+        /// <summary>The context an editor is opened in: the property of a component on the design surface.</summary>
+        class EditorContext : ITypeDescriptorContext
+        {
+            readonly IServiceProvider _host;
+            public EditorContext(IServiceProvider host, object instance, PropertyDescriptor pd) { _host = host; Instance = instance; PropertyDescriptor = pd; }
+            public IContainer Container => null;
+            public object Instance { get; }
+            public PropertyDescriptor PropertyDescriptor { get; }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+            public object GetService(Type t) => _host.GetService(t);
+        }
+
+        /// <summary>
+        /// Puts the editor in the state its EditValue gives it before it shows its form (Mono's collection form asks
+        /// for the item kinds before any context is set, so the form itself is not opened).
+        /// </summary>
+        static void Open(UITypeEditor editor, EditorContext context)
+        {
+            foreach (var f in typeof(CollectionEditor).GetFields(All))
+                if (f.FieldType == typeof(ITypeDescriptorContext) || f.FieldType == typeof(IServiceProvider))
+                    f.SetValue(editor, context);
+        }
+
+        [Fact]
+        public void GroupItemsEditorOffersCommandKindsMakesSitedItemsAndCommitsTheList()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var group = (RibbonGroup)host.CreateComponent(typeof(RibbonGroup));
+                var cut = (RibbonButton)host.CreateComponent(typeof(RibbonButton));
+                group.Items.Add(cut);
+                var pd = TypeDescriptor.GetProperties(group)["Items"];
+                var editor = (UITypeEditor)pd.GetEditor(typeof(UITypeEditor));
+                Assert.Equal("RibbonItemCollectionEditor", editor.GetType().Name);
+                Open(editor, new EditorContext(host, group, pd));
+
+                var kinds = (Type[])Call(editor, "CreateNewItemTypes");
+                Assert.Contains(typeof(RibbonToggleButton), kinds);
+                Assert.DoesNotContain(typeof(RibbonTab), kinds);
+                var made = (RibbonItem)Call(editor, "CreateInstance", typeof(RibbonToggleButton));
+                Assert.NotNull(made.Site);
+                Assert.Contains(made, host.Container.Components.Cast<IComponent>());
+                Assert.False(string.IsNullOrEmpty(made.Text));
+                Assert.Equal(made.Text, Call(editor, "GetDisplayText", made));
+
+                Call(editor, "SetItems", group.Items, new object[] { made });
+                Assert.Equal(new RibbonItem[] { made }, group.Items.Cast<RibbonItem>());
+            }
+        }
+
+        [Fact]
+        public void ItemDesignersCarryTheirChildrenAndTheQatFlag()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var tab = (RibbonTab)host.CreateComponent(typeof(RibbonTab));
+                var group = (RibbonGroup)host.CreateComponent(typeof(RibbonGroup));
+                var menu = (RibbonMenu)host.CreateComponent(typeof(RibbonMenu));
+                var open = (RibbonButton)host.CreateComponent(typeof(RibbonButton));
+                tab.Groups.Add(group);
+                group.Items.Add(menu);
+                menu.Items.Add(open);
+                menu.Items.Add(new RibbonButton("not sited"));
+
+                Assert.Equal(new object[] { group }, ((ComponentDesigner)host.GetDesigner(tab)).AssociatedComponents.Cast<object>());
+                Assert.Equal(new object[] { menu }, ((ComponentDesigner)host.GetDesigner(group)).AssociatedComponents.Cast<object>());
+                Assert.Equal(new object[] { open }, ((ComponentDesigner)host.GetDesigner(menu)).AssociatedComponents.Cast<object>());
+
+                var flag = TypeDescriptor.GetProperties(open)["CanBeAddedToQat"];
+                Assert.True((bool)flag.GetValue(open));
+                flag.SetValue(open, false);
+                Assert.False((bool)typeof(RibbonItem).GetProperty("CanBeAddedToQat", All).GetValue(open));
+                Assert.True(TypeDescriptor.GetProperties(open)["ShowInQat"].DesignTimeOnly);
+            }
         }
     }
 }

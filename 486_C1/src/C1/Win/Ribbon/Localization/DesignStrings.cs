@@ -12,9 +12,69 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 	/// </summary>
 	public static class MiscStrings
 	{
+		public static string ClassNameOfControlHost
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Class name of the control host:"); }
+		}
+
+		public static string Ok
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "OK"); }
+		}
+
+		public static string Cancel
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Cancel"); }
+		}
+
+		public static string AddingControlHost
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Adding Control Host"); }
+		}
+
+		public static string ClassNameCantBeEmpty
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The class name can't be empty."); }
+		}
+
+		public static string ClassNameMustIncludeNamespace
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The class name must include the namespace."); }
+		}
+
+		public static string TypeResolutionNotAvailable
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The type resolution service is not available."); }
+		}
+
+		public static string TypeNotFound
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The type '{0}' was not found."); }
+		}
+
+		public static string TypeDoesntDeriveFromControlHost
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The type doesn't derive from RibbonControlHost."); }
+		}
+
+		public static string NoCtorWithoutParameters
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The type has no constructor without parameters."); }
+		}
+
 		public static string AmpReset
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "&Reset"); }
+		}
+
+		public static string AmpCategorized
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "&Categorized"); }
+		}
+
+		public static string AmpAlphabetic
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "&Alphabetic"); }
 		}
 
 		public static string AmpDescription

@@ -4,8 +4,10 @@
 // item under the mouse, can be minimized to its tab row, and saves its items to and loads them from XML.
 // Like the assembly's other controls it checks its licence first (C1.Util.Licensing.ProviderInfo).
 using System;
+using C1.Win.Ribbon.Design;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -204,6 +206,14 @@ namespace C1.Win.Ribbon
 			UpdateState(layout, true);
 		}
 
+		/// <summary>Lets the designer, if any, rebuild its glyphs over the items.</summary>
+		internal void ResetGlyphs()
+		{
+			IRibbonClientDesigner designer = ClientDesigner;
+			if (designer != null)
+				designer.ResetGlyphsIfNotHovered();
+		}
+
 		void IRibbonControl.UpdateState(bool layout, bool repaint)
 		{
 			UpdateState(layout, repaint);
@@ -223,6 +233,31 @@ namespace C1.Win.Ribbon
 		XRibbonElement IRibbonItem.XRibbonElement
 		{
 			get { return null; }
+		}
+
+		string IRibbonItem.GetEditorCaption(ItemListType listType)
+		{
+			return null;
+		}
+
+		Type[] IRibbonItem.GetEditorNewItemTypes(ItemListType listType)
+		{
+			return ((IRibbonItem)this).GetItems(listType) == null ? null : RibbonItemCollectionBase.CommandItemTypes;
+		}
+
+		/// <summary>The control's designer, when the control stands on a design surface.</summary>
+		internal IRibbonClientDesigner ClientDesigner
+		{
+			get
+			{
+				IDesignerHost host = Site == null ? null : (IDesignerHost)Site.GetService(typeof(IDesignerHost));
+				return host == null ? null : host.GetDesigner(this) as IRibbonClientDesigner;
+			}
+		}
+
+		IRibbonClientDesigner IRibbonControl.ClientDesigner
+		{
+			get { return ClientDesigner; }
 		}
 
 		public void BeginInit()

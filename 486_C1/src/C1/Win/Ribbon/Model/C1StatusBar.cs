@@ -2,8 +2,10 @@
 // lays them out from either edge, paints them and clicks the item under the mouse. Like the assembly's other
 // controls it checks its licence first (C1.Util.Licensing.ProviderInfo).
 using System;
+using C1.Win.Ribbon.Design;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -82,6 +84,31 @@ namespace C1.Win.Ribbon
 		XRibbonElement IRibbonItem.XRibbonElement
 		{
 			get { return null; }
+		}
+
+		string IRibbonItem.GetEditorCaption(ItemListType listType)
+		{
+			return null;
+		}
+
+		Type[] IRibbonItem.GetEditorNewItemTypes(ItemListType listType)
+		{
+			return ((IRibbonItem)this).GetItems(listType) == null ? null : RibbonItemCollectionBase.CommandItemTypes;
+		}
+
+		/// <summary>The control's designer, when the control stands on a design surface.</summary>
+		internal IRibbonClientDesigner ClientDesigner
+		{
+			get
+			{
+				IDesignerHost host = Site == null ? null : (IDesignerHost)Site.GetService(typeof(IDesignerHost));
+				return host == null ? null : host.GetDesigner(this) as IRibbonClientDesigner;
+			}
+		}
+
+		IRibbonClientDesigner IRibbonControl.ClientDesigner
+		{
+			get { return ClientDesigner; }
 		}
 
 		public void BeginInit()

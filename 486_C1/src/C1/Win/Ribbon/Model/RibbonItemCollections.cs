@@ -1,7 +1,9 @@
 // Written from its callers: the ribbon's item collections stood in no part. An item added to a collection
-// takes the collection's owner as its own (the quick access toolbar's lists only refer to items that stand
-// elsewhere), and each change lays the control out again.
+// takes the collection's owner as its own, and an item taken out of one leaves the quick access toolbar too
+// (unless the toolbar is held, as the collection editors do while they rebuild a list). The toolbar's lists
+// hold copies of the items they show (a group shows as a group button). Each change lays the control out again.
 using System;
+using C1.Win.Ribbon.Design;
 using System.Collections;
 using System.ComponentModel;
 using System.Xml;
@@ -37,6 +39,49 @@ namespace C1.Win.Ribbon
 		internal virtual bool OwnsItems
 		{
 			get { return true; }
+		}
+
+		/// <summary>While true, items taken out of the list stay on the quick access toolbar.</summary>
+		internal bool HoldQatItems { get; set; }
+
+		/// <summary>The list's items, as they stand.</summary>
+		internal ArrayList GetInnerList()
+		{
+			return new ArrayList(InnerList);
+		}
+
+		internal void InnerListCopyTo(RibbonItem[] array)
+		{
+			InnerList.CopyTo(array);
+		}
+
+		/// <summary>The kinds of command item the collection editors offer.</summary>
+		internal static readonly Type[] CommandItemTypes = new Type[]
+		{
+			typeof(RibbonButton), typeof(RibbonToggleButton), typeof(RibbonSplitButton), typeof(RibbonMenu),
+			typeof(RibbonCheckBox), typeof(RibbonRadioButton), typeof(RibbonComboBox), typeof(RibbonTextBox),
+			typeof(RibbonLabel), typeof(RibbonGallery), typeof(RibbonToggleGroup), typeof(RibbonToolBar),
+			typeof(RibbonSeparator), typeof(RibbonTrackBar), typeof(RibbonProgressBar), typeof(RibbonControlHost)
+		};
+
+		/// <summary>The ribbon the list's owner stands on, or null.</summary>
+		internal C1Ribbon OwnerRibbon
+		{
+			get
+			{
+				IRibbonItem o = _owner;
+				while (o != null && !(o is C1Ribbon))
+					o = o.Owner;
+				return o as C1Ribbon;
+			}
+		}
+
+		/// <summary>Takes the copies of an item (and of the items it holds) off the ribbon's quick access toolbar.</summary>
+		internal void RemoveItemFromQat(RibbonItem item)
+		{
+			C1Ribbon ribbon = OwnerRibbon;
+			if (ribbon != null)
+				ribbon.Qat.RemoveCopiesOf(item);
 		}
 
 		/// <summary>The type of item the list takes.</summary>
@@ -125,6 +170,13 @@ namespace C1.Win.Ribbon
 			Changed();
 		}
 
+		protected override void OnRemove(int index, object value)
+		{
+			base.OnRemove(index, value);
+			if (OwnsItems && !HoldQatItems && !(this is RibbonQatItemCollection))
+				RemoveItemFromQat((RibbonItem)value);
+		}
+
 		protected override void OnRemoveComplete(int index, object value)
 		{
 			RibbonItem item = (RibbonItem)value;
@@ -200,6 +252,7 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>A list of ribbon items of any kind.</summary>
+	[Editor(typeof(C1.Win.Ribbon.Design.RibbonItemCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
 	public class RibbonItemCollection : RibbonItemCollectionBase
 	{
 		internal RibbonItemCollection(IRibbonItem owner, ItemListType listType) : base(owner, listType)
@@ -234,6 +287,12 @@ namespace C1.Win.Ribbon
 		{
 		}
 
+		/// <summary>The ribbon the tabs stand on, or null.</summary>
+		internal C1Ribbon Ribbon
+		{
+			get { return OwnerRibbon; }
+		}
+
 		internal override Type ItemType
 		{
 			get { return typeof(RibbonTab); }
@@ -255,10 +314,23 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>A tab's groups.</summary>
+	[Editor(typeof(C1.Win.Ribbon.Design.RibbonGroupCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
 	public class RibbonGroupCollection : RibbonItemCollectionBase
 	{
 		internal RibbonGroupCollection(IRibbonItem owner) : base(owner, ItemListType.Items)
 		{
+		}
+
+		/// <summary>The tab that holds the groups.</summary>
+		internal RibbonTab Tab
+		{
+			get { return (RibbonTab)Owner; }
+		}
+
+		/// <summary>Takes a group's button and its items' copies off the ribbon's quick access toolbar.</summary>
+		internal void RemoveGroupFromQat(RibbonGroup group)
+		{
+			RemoveItemFromQat(group);
 		}
 
 		internal override Type ItemType
@@ -301,8 +373,8 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>
-	/// The quick access toolbar's lists: they refer to items that stand in the ribbon's tabs (or in its holder
-	/// of QAT-only items), and do not take them from there.
+	/// The quick access toolbar's lists. An item of the ribbon added here is shown by a copy of it (a group by a
+	/// group button); the list finds the copy under the item it stands for.
 	/// </summary>
 	public class RibbonQatItemCollection : RibbonItemCollectionBase
 	{
@@ -310,9 +382,54 @@ namespace C1.Win.Ribbon
 		{
 		}
 
-		internal override bool OwnsItems
+		/// <summary>Adds an item: one that stands elsewhere is added as a copy, a group as its group button.</summary>
+		public new int Add(RibbonItem item)
 		{
-			get { return false; }
+			return List.Add(ToEntry(item));
+		}
+
+		/// <summary>The entry the toolbar shows for an item.</summary>
+		private RibbonItem ToEntry(RibbonItem item)
+		{
+			RibbonGroup group = item as RibbonGroup;
+			if (group != null)
+				return new RibbonQatGroupButton(group._original as RibbonGroup ?? group);
+			if (item._original == null && item._owner != null && item._owner != Owner)
+				return item.Clone();
+			return item;
+		}
+
+		/// <summary>The index of the entry that is the item or stands for it, or -1.</summary>
+		public new int IndexOf(RibbonItem item)
+		{
+			for (int i = 0; i < InnerList.Count; i++)
+				if (StandsFor((RibbonItem)InnerList[i], item))
+					return i;
+			return -1;
+		}
+
+		/// <summary>True if an entry is the item or stands for it.</summary>
+		public new bool Contains(RibbonItem item)
+		{
+			return IndexOf(item) >= 0;
+		}
+
+		internal static bool StandsFor(RibbonItem entry, RibbonItem item)
+		{
+			RibbonQatGroupButton button = entry as RibbonQatGroupButton;
+			return entry == item || (entry._original != null && entry._original == item)
+				|| (button != null && button.InnerGroup == item);
+		}
+
+		/// <summary>Empties the list, disposing the copies it held.</summary>
+		internal void ClearAndDisposeItemsDirect()
+		{
+			RibbonItem[] entries = new RibbonItem[Count];
+			InnerListCopyTo(entries);
+			Clear();
+			foreach (RibbonItem entry in entries)
+				if (entry._original != null || entry is RibbonQatGroupButton)
+					entry.Dispose();
 		}
 	}
 }
