@@ -1,19 +1,64 @@
 using System;
+using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Linq;
 using System.Windows.Forms;
+using C1.Win.Ribbon;
 
 namespace Examples
 {
     /// <summary>
-    /// 486_C1 (C1.Win.Ribbon.4.8): the ribbon control and its items stand in no part, so no ribbon is shown.
-    /// What runs is the ribbon designer's property grid (PropertyGridWithContextMenu): a component is created
-    /// on a DesignSurface, a property is changed, and the grid's context menu resets it, telling the
+    /// 486_C1 (C1.Win.Ribbon.4.8): the ribbon (C1Ribbon) checks its licence, which refuses, so no ribbon is shown.
+    /// Behind it runs the ribbon's item tree: a tab with groups of buttons, a toggle group and a check box, whose
+    /// clicks raise their events; then the items on a DesignSurface, with their designers and the group's item
+    /// collection editor; then the ribbon designer's property grid (PropertyGridWithContextMenu): a component is
+    /// created on a DesignSurface, a property is changed, and the grid's context menu resets it, telling the
     /// designer's change service.
     /// </summary>
     public static class Ribbon
     {
         public static void Run(string[] args)
         {
+            try
+            {
+                new C1Ribbon();
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine("C1Ribbon: " + e.Message);
+            }
+
+            var home = new RibbonTab("Home");
+            var clipboard = home.Groups.Add("Clipboard");
+            foreach (string text in new[] { "Paste", "Cut", "Copy" })
+                clipboard.Items.Add(text).Click += (s, e) => Console.WriteLine("clicked " + ((RibbonItem)s).Text);
+            var align = new RibbonToggleGroup { AllowNoneSelected = false };
+            align.Items.AddRange(new RibbonItem[] { new RibbonToggleButton("Left"), new RibbonToggleButton("Center") });
+            var ruler = new RibbonCheckBox { Text = "Ruler" };
+            var paragraph = home.Groups.Add("Paragraph");
+            paragraph.Items.AddRange(new RibbonItem[] { align, ruler });
+            clipboard.Items[0].PerformClick();
+            align.Items[1].PerformClick();
+            ruler.PerformClick();
+            Console.WriteLine("pressed: " + align.PressedButton.Text + ", ruler checked: " + ruler.Checked);
+
+            using (var design = new DesignSurface())
+            {
+                design.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)design.GetService(typeof(IDesignerHost));
+                var group = (RibbonGroup)host.CreateComponent(typeof(RibbonGroup));
+                var open = (RibbonButton)host.CreateComponent(typeof(RibbonButton));
+                group.Items.Add(open);
+                var designer = (ComponentDesigner)host.GetDesigner(group);
+                Console.WriteLine("group designer: " + designer.GetType().Name + ", carries "
+                    + string.Join(", ", designer.AssociatedComponents.Cast<IComponent>().Select(c => c.GetType().Name)));
+                var editor = TypeDescriptor.GetProperties(group)["Items"].GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+                Console.WriteLine("items editor: " + editor.GetType().Name);
+                Console.WriteLine("button properties from its designer: "
+                    + string.Join(", ", TypeDescriptor.GetProperties(open).Cast<PropertyDescriptor>()
+                        .Where(p => p.Name.Contains("Qat")).Select(p => p.Name)));
+            }
+
             using (var surface = new DesignSurface())
             {
                 surface.BeginLoad(typeof(Form));
