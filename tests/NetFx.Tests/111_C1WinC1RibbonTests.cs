@@ -1,5 +1,8 @@
 using System;
 using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Linq;
+using System.Windows.Forms;
 using C1.Win.C1Ribbon;
 using Xunit;
 
@@ -35,6 +38,24 @@ namespace NetFx.Tests
             copy.Click += (s, a) => clicks++;
             copy.PerformClick();
             Assert.Equal(1, clicks);
+        }
+
+        [Fact]
+        public void TabAndTabGroupDesignersCarryTheirSitedChildren()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var tabGroup = (RibbonContextualTabGroup)host.CreateComponent(typeof(RibbonContextualTabGroup));
+                var tab = (RibbonTab)host.CreateComponent(typeof(RibbonTab));
+                var group = (RibbonGroup)host.CreateComponent(typeof(RibbonGroup));
+                tabGroup.Tabs.Add(tab);
+                tab.Groups.Add(group);
+                tab.Groups.Add(new RibbonGroup("not sited"));
+                Assert.Equal(new object[] { group }, ((ComponentDesigner)host.GetDesigner(tab)).AssociatedComponents.Cast<object>());
+                Assert.Equal(new object[] { tab }, ((ComponentDesigner)host.GetDesigner(tabGroup)).AssociatedComponents.Cast<object>());
+            }
         }
     }
 }

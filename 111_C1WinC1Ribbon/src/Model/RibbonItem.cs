@@ -317,12 +317,20 @@ namespace C1.Win.C1Ribbon
 			XmlUtil.Write(writer, "visible", Visible, true);
 		}
 
-		/// <summary>Takes the item out of the collection that holds it.</summary>
+		/// <summary>Takes the item out of the list of its owner that holds it.</summary>
 		internal void Detach()
 		{
-			RibbonItemContainer container = _owner as RibbonItemContainer;
-			if (container != null)
-				container.Items.Remove(this);
+			IRibbonItem owner = _owner;
+			if (owner != null)
+				foreach (ItemListType listType in new[] { ItemListType.Items, ItemListType.RightPaneItems, ItemListType.ExtraItems })
+				{
+					RibbonItemCollectionBase list = owner.GetItems(listType);
+					if (list != null && list.Contains(this))
+					{
+						list.Remove(this);
+						break;
+					}
+				}
 			_owner = null;
 		}
 

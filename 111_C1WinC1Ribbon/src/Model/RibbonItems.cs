@@ -13,6 +13,7 @@ using C1.Framework;
 namespace C1.Win.C1Ribbon
 {
 	/// <summary>A tab of the ribbon: a page of groups.</summary>
+	[Designer(typeof(C1.Win.C1Ribbon.Design.RibbonTabDesigner))]
 	public class RibbonTab : RibbonItem
 	{
 		private RibbonGroupCollection _groups;
@@ -140,6 +141,7 @@ namespace C1.Win.C1Ribbon
 	}
 
 	/// <summary>A set of tabs that the ribbon shows only in a given context, under a coloured header.</summary>
+	[Designer(typeof(C1.Win.C1Ribbon.Design.RibbonTabGroupDesigner))]
 	public class RibbonContextualTabGroup : RibbonItem
 	{
 		private RibbonTabCollection _tabs;
