@@ -248,9 +248,19 @@ namespace NetFx.Tests
             Assert.Equal("Paste Special", copy.Text);
             Assert.Equal("Clipboard", qat.Items[1].Text);
 
+            // as the item designers take a copy off: detach it, remove it, dispose of it
+            int index = qat.Items.IndexOf(paste);
+            typeof(RibbonItem).GetMethod("Detach", All).Invoke(copy, null);
+            qat.Items.RemoveAt(index);
+            copy.Dispose();
+            Assert.Single(qat.Items);
+            Assert.False(qat.Items.Contains(paste));
+            Assert.Single(group.Items);
+            Assert.False(paste.IsDisposed);
+
+            qat.Items.Add(paste);
             typeof(RibbonQat).GetMethod("RemoveCopiesOf", All).Invoke(qat, new object[] { group });
             Assert.Empty(qat.Items);
-            Assert.True(copy.IsDisposed);
             Assert.False(paste.IsDisposed);
         }
     }

@@ -318,7 +318,7 @@ namespace C1.Win.C1Ribbon
 		}
 
 		/// <summary>Takes the item out of the list of its owner that holds it.</summary>
-		internal void Detach()
+		private void RemoveFromOwner()
 		{
 			IRibbonItem owner = _owner;
 			if (owner != null)
@@ -343,7 +343,7 @@ namespace C1.Win.C1Ribbon
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && _owner != null)
-				Detach();
+				RemoveFromOwner();
 			base.Dispose(disposing);
 		}
 	}

@@ -462,15 +462,28 @@ namespace C1.Win.Ribbon
 			XmlUtil.Write(writer, "visible", Visible, true);
 		}
 
-		/// <summary>Takes the item out of the list of its owner that holds it.</summary>
+		/// <summary>
+		/// Lets a copy go of the item it stands for (keeping the text and state it showed), as the designers do
+		/// before they take the copy off the quick access toolbar and dispose of it; other items are tied to nothing.
+		/// </summary>
 		internal void Detach()
+		{
+			if (_original == null)
+				return;
+			_text = _original.Text;
+			_enabled = _original.Enabled;
+			_original = null;
+		}
+
+		/// <summary>Takes the item out of the list of its owner that holds it.</summary>
+		private void RemoveFromOwner()
 		{
 			IRibbonItem owner = _owner;
 			if (owner != null)
 				foreach (ItemListType listType in new[] { ItemListType.Items, ItemListType.RightPaneItems, ItemListType.ExtraItems })
 				{
 					RibbonItemCollectionBase list = owner.GetItems(listType);
-					if (list != null && list.Contains(this))
+					if (list != null && list.InnerListContains(this))
 					{
 						list.Remove(this);
 						break;
@@ -492,7 +505,7 @@ namespace C1.Win.Ribbon
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && _owner != null)
-				Detach();
+				RemoveFromOwner();
 			IsDisposed = true;
 			base.Dispose(disposing);
 		}

@@ -121,16 +121,26 @@ namespace C1.Win.Ribbon
 			List.Remove(item);
 		}
 
-		/// <summary>True if the list holds the item.</summary>
+		/// <summary>True if the list holds the item (or, on the quick access toolbar, a copy of it).</summary>
 		public bool Contains(RibbonItem item)
 		{
-			return InnerList.Contains(item);
+			return FindIndex(item) >= 0;
 		}
 
-		/// <summary>The index of the item, or -1.</summary>
+		/// <summary>The index of the item (or, on the quick access toolbar, of its copy), or -1.</summary>
 		public int IndexOf(RibbonItem item)
 		{
+			return FindIndex(item);
+		}
+
+		internal virtual int FindIndex(RibbonItem item)
+		{
 			return InnerList.IndexOf(item);
+		}
+
+		internal bool InnerListContains(RibbonItem item)
+		{
+			return InnerList.Contains(item);
 		}
 
 		/// <summary>The first item of the given name, or null.</summary>
@@ -400,18 +410,12 @@ namespace C1.Win.Ribbon
 		}
 
 		/// <summary>The index of the entry that is the item or stands for it, or -1.</summary>
-		public new int IndexOf(RibbonItem item)
+		internal override int FindIndex(RibbonItem item)
 		{
 			for (int i = 0; i < InnerList.Count; i++)
 				if (StandsFor((RibbonItem)InnerList[i], item))
 					return i;
 			return -1;
-		}
-
-		/// <summary>True if an entry is the item or stands for it.</summary>
-		public new bool Contains(RibbonItem item)
-		{
-			return IndexOf(item) >= 0;
 		}
 
 		internal static bool StandsFor(RibbonItem entry, RibbonItem item)
