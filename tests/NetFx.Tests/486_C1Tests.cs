@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms.Design;
 using System.IO;
@@ -262,6 +263,47 @@ namespace NetFx.Tests
             typeof(RibbonQat).GetMethod("RemoveCopiesOf", All).Invoke(qat, new object[] { group });
             Assert.Empty(qat.Items);
             Assert.False(paste.IsDisposed);
+        }
+    }
+
+    // The ribbon's style: its sets of brushes, colours, constants, flags and fonts (RibbonStyle.cs) and the change
+    // notification the ribbon repaints on.
+    public class RibbonStyleTests
+    {
+        [Fact]
+        public void StyleRaisesChangedOncePerChangeOrUpdateAndBrushesFollowTheirColours()
+        {
+            var style = new RibbonStyle();
+            int changes = 0;
+            style.StyleChanged += (s, e) => changes++;
+            style.ColorSet[StyleColor.FormBackground] = Color.Red;
+            style.ColorSet[StyleColor.FormBackground] = Color.Red;
+            Assert.Equal(1, changes);
+            Assert.Equal(Color.Red, ((SolidBrush)style.ColorSet.GetBrush(StyleColor.FormBackground)).Color);
+            style.ColorSet[StyleColor.FormBackground] = Color.Green;
+            Assert.Equal(Color.Green, ((SolidBrush)style.ColorSet.GetBrush(StyleColor.FormBackground)).Color);
+
+            style.BeginUpdate();
+            style.ConstSet[StyleConst.FormTitleHeight] = 30;
+            style.FlagSet[StyleFlag.TooltipShadow] = true;
+            style.BrushSet.SetColor(StyleBrush.FormActive, Color.Blue);
+            style.BrushSet.SetColor(StyleBrush.None, Color.Blue);
+            Assert.Equal(2, changes);
+            style.EndUpdate();
+            Assert.Equal(3, changes);
+            Assert.Equal(30, style.ConstSet[StyleConst.FormTitleHeight]);
+            Assert.True(style.FlagSet[StyleFlag.TooltipShadow]);
+            Assert.Equal(Color.Blue, style.BrushSet.GetColor(StyleBrush.FormActive));
+            Assert.Equal(Color.Empty, style.BrushSet.GetColor(StyleBrush.None));
+
+            style.FontSet[StyleFont.FormTitle].Bold = true;
+            Assert.Equal(4, changes);
+            using (var font = style.FontSet[StyleFont.FormTitle].GetFont(new Font(FontFamily.GenericSansSerif, 9f)))
+                Assert.True(font.Bold);
+
+            style.Dispose();
+            style.ColorSet[StyleColor.FormBackground] = Color.Red;
+            Assert.Equal(4, changes);
         }
     }
 
