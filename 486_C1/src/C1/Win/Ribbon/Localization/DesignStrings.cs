@@ -62,6 +62,11 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The type has no constructor without parameters."); }
 		}
 
+		public static string QatMenuCustomButtonsCE
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "QAT Menu Custom Buttons Collection Editor"); }
+		}
+
 		public static string AmpReset
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "&Reset"); }
