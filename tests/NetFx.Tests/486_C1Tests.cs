@@ -307,6 +307,36 @@ namespace NetFx.Tests
         }
     }
 
+    // The design-time main floatie: a button that opens it to its commands and one that closes it again.
+    public class RibbonFloatieTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        [Fact]
+        public void MainFloatieOpensToItsCommandsAndClosesBackToItsOpenButton()
+        {
+            var type = typeof(C1Ribbon).Assembly.GetType("C1.Util.Design.Floaties.MainFloatie", true);
+            using (var floatie = (Form)Activator.CreateInstance(type, All, null, new object[] { null }, null))
+            {
+                var strip = (ToolStrip)type.GetProperty("ToolStrip").GetValue(floatie);
+                var isOpen = type.GetProperty("IsOpen");
+                ToolStripItem open = strip.Items[0], close = strip.Items[1];
+                strip.Items.Add(new ToolStripButton("Edit"));
+
+                open.PerformClick();
+                Assert.True((bool)isOpen.GetValue(floatie));
+                Assert.False(open.Available);
+                Assert.True(close.Available && strip.Items[2].Available);
+
+                close.PerformClick();
+                Assert.False((bool)isOpen.GetValue(floatie));
+                Assert.True(open.Available);
+                Assert.False(close.Available || strip.Items[2].Available);
+                Assert.False((bool)type.GetProperty("ShowHelp").GetValue(floatie));
+            }
+        }
+    }
+
     // The item designers and collection editors on a design surface (items are components with no licence check).
     public class RibbonDesignSurfaceTests
     {
