@@ -10,7 +10,7 @@ namespace Examples
     /// <summary>
     /// 486_C1 (C1.Win.Ribbon.4.8): the ribbon (C1Ribbon) checks its licence, which refuses, so no ribbon is shown.
     /// Behind it runs the ribbon's item tree: a tab with groups of buttons, a toggle group and a check box, whose
-    /// clicks raise their events; then the items on a DesignSurface, with their designers and the group's item
+    /// clicks raise their events; a ribbon style changed in one update; then the items on a DesignSurface, with their designers and the group's item
     /// collection editor; then the ribbon designer's property grid (PropertyGridWithContextMenu): a component is
     /// created on a DesignSurface, a property is changed, and the grid's context menu resets it, telling the
     /// designer's change service.
@@ -41,6 +41,17 @@ namespace Examples
             align.Items[1].PerformClick();
             ruler.PerformClick();
             Console.WriteLine("pressed: " + align.PressedButton.Text + ", ruler checked: " + ruler.Checked);
+
+            using (var style = new RibbonStyle())
+            {
+                style.StyleChanged += (s, e) => Console.WriteLine("style changed");
+                style.BeginUpdate();
+                style.ColorSet[StyleColor.FormBackground] = System.Drawing.Color.LightSteelBlue;
+                style.ConstSet[StyleConst.FormTitleHeight] = 30;
+                style.EndUpdate();
+                Console.WriteLine("form background brush: "
+                    + ((System.Drawing.SolidBrush)style.ColorSet.GetBrush(StyleColor.FormBackground)).Color.Name);
+            }
 
             using (var design = new DesignSurface())
             {
