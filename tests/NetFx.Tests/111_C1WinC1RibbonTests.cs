@@ -41,7 +41,7 @@ namespace NetFx.Tests
         }
 
         [Fact]
-        public void TabAndTabGroupDesignersCarryTheirSitedChildren()
+        public void ItemDesignersCarryTheirSitedChildrenAndTheQatFlag()
         {
             using (var surface = new DesignSurface())
             {
@@ -55,6 +55,17 @@ namespace NetFx.Tests
                 tab.Groups.Add(new RibbonGroup("not sited"));
                 Assert.Equal(new object[] { group }, ((ComponentDesigner)host.GetDesigner(tab)).AssociatedComponents.Cast<object>());
                 Assert.Equal(new object[] { tab }, ((ComponentDesigner)host.GetDesigner(tabGroup)).AssociatedComponents.Cast<object>());
+
+                var menu = (RibbonMenu)host.CreateComponent(typeof(RibbonMenu));
+                var open = (RibbonButton)host.CreateComponent(typeof(RibbonButton));
+                group.Items.Add(menu);
+                menu.Items.Add(open);
+                Assert.Equal(new object[] { menu }, ((ComponentDesigner)host.GetDesigner(group)).AssociatedComponents.Cast<object>());
+                Assert.Equal(new object[] { open }, ((ComponentDesigner)host.GetDesigner(menu)).AssociatedComponents.Cast<object>());
+                var flag = TypeDescriptor.GetProperties(open)["CanBeAddedToQat"];
+                flag.SetValue(open, false);
+                Assert.False((bool)flag.GetValue(open));
+                Assert.True(TypeDescriptor.GetProperties(open)["ShowInQat"].DesignTimeOnly);
             }
         }
     }

@@ -5,8 +5,10 @@
 // loads them from XML. Like the assembly's other controls it checks its licence first
 // (C1.Util.Licensing.ProviderInfo).
 using System;
+using C1.Win.C1Ribbon.Design;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -17,7 +19,7 @@ namespace C1.Win.C1Ribbon
 	/// <summary>The ribbon: tabs of grouped commands under a quick access toolbar.</summary>
 	[ToolboxItem(true)]
 	[LicenseProvider(typeof(LicenseProvider))]
-	public class C1Ribbon : Control, IRibbonControl, IRibbonItem, ISupportInitialize, ISupportDeserialization
+	public class C1Ribbon : Control, IRibbonControl, IRibbonItem, ISupportInitialize, ISupportDeserialization, RibbonQatHost
 	{
 		private const int RowHeight = 24;
 		private const int GroupsHeight = 76;
@@ -224,6 +226,26 @@ namespace C1.Win.C1Ribbon
 		XRibbonElement IRibbonItem.XRibbonElement
 		{
 			get { return null; }
+		}
+
+		string IRibbonItem.GetEditorCaption(ItemListType listType)
+		{
+			return null;
+		}
+
+		Type[] IRibbonItem.GetEditorNewItemTypes(ItemListType listType)
+		{
+			return ((IRibbonItem)this).GetItems(listType) == null ? null : RibbonItemCollectionBase.CommandItemTypes;
+		}
+
+		private QatTracker _qatTracker;
+
+		/// <summary>The record of the quick access toolbar's entries selected on a design surface.</summary>
+		QatTracker RibbonQatHost.GetQatTracker()
+		{
+			if (_qatTracker == null)
+				_qatTracker = new QatTracker();
+			return _qatTracker;
 		}
 
 		public void BeginInit()

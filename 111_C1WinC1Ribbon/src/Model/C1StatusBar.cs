@@ -3,8 +3,10 @@
 // under the mouse. Like the assembly's other controls it checks its licence first
 // (C1.Util.Licensing.ProviderInfo).
 using System;
+using C1.Win.C1Ribbon.Design;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -83,6 +85,16 @@ namespace C1.Win.C1Ribbon
 		XRibbonElement IRibbonItem.XRibbonElement
 		{
 			get { return null; }
+		}
+
+		string IRibbonItem.GetEditorCaption(ItemListType listType)
+		{
+			return null;
+		}
+
+		Type[] IRibbonItem.GetEditorNewItemTypes(ItemListType listType)
+		{
+			return ((IRibbonItem)this).GetItems(listType) == null ? null : RibbonItemCollectionBase.CommandItemTypes;
 		}
 
 		public void BeginInit()

@@ -17,6 +17,14 @@ namespace C1.Win.C1Ribbon
 		ExtraItems
 	}
 
+	/// <summary>The item lists as the older designers name them.</summary>
+	internal enum ElementKind
+	{
+		Items,
+		MenuItems,
+		OwnerEdit
+	}
+
 	/// <summary>The kind of an item, as its XML element and the designers know it.</summary>
 	internal enum RibbonItemTypeCode
 	{
@@ -67,6 +75,12 @@ namespace C1.Win.C1Ribbon
 
 		/// <summary>The item's view element.</summary>
 		XRibbonElement XRibbonElement { get; }
+
+		/// <summary>The caption of the collection editor for one of the item's lists.</summary>
+		string GetEditorCaption(ItemListType listType);
+
+		/// <summary>The kinds of item the collection editor offers for one of the item's lists.</summary>
+		Type[] GetEditorNewItemTypes(ItemListType listType);
 	}
 
 	/// <summary>The control (ribbon or status bar) at the root of an item tree.</summary>
@@ -84,6 +98,7 @@ namespace C1.Win.C1Ribbon
 	/// </summary>
 	[ToolboxItem(false)]
 	[DesignTimeVisible(false)]
+	[Designer(typeof(C1.Win.C1Ribbon.Design.RibbonItemDesigner))]
 	public abstract class RibbonItem : Component, IRibbonItem
 	{
 		private string _name = string.Empty;
@@ -93,7 +108,10 @@ namespace C1.Win.C1Ribbon
 		private bool _visible = true;
 		private object _tag;
 		private XRibbonElement _element;
+		private bool? _canBeAddedToQat;
 		internal IRibbonItem _owner;
+		/// <summary>For a copy (one the quick access toolbar shows), the item it stands for.</summary>
+		internal RibbonItem _original;
 
 		/// <summary>Occurs when the item is clicked.</summary>
 		public event EventHandler Click;
@@ -116,7 +134,7 @@ namespace C1.Win.C1Ribbon
 		[DefaultValue("")]
 		public virtual string Text
 		{
-			get { return _text; }
+			get { return _original != null ? _original.Text : _text; }
 			set
 			{
 				value = value ?? string.Empty;
@@ -140,7 +158,7 @@ namespace C1.Win.C1Ribbon
 		[DefaultValue(true)]
 		public virtual bool Enabled
 		{
-			get { return _enabled; }
+			get { return _original != null ? _original.Enabled : _enabled; }
 			set
 			{
 				if (_enabled != value)
@@ -174,6 +192,24 @@ namespace C1.Win.C1Ribbon
 			set { _tag = value; }
 		}
 
+		/// <summary>Gets or sets whether the ribbon's quick access toolbar shows the item.</summary>
+		[DefaultValue(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public bool ShowInQat
+		{
+			get { return Ribbon != null && Ribbon.Qat.Items.Contains(this); }
+			set
+			{
+				C1Ribbon ribbon = Ribbon;
+				if (ribbon == null || value == ShowInQat)
+					return;
+				if (value)
+					ribbon.Qat.Items.Add(this);
+				else
+					ribbon.Qat.RemoveCopiesOf(this);
+			}
+		}
+
 		/// <summary>Gets the ribbon that shows the item, or null.</summary>
 		[Browsable(false)]
 		public C1Ribbon Ribbon
@@ -202,6 +238,72 @@ namespace C1.Win.C1Ribbon
 		IRibbonItem IRibbonItem.Owner
 		{
 			get { return _owner; }
+		}
+
+		/// <summary>The item or control that holds this one (as the designers walk up the tree).</summary>
+		internal IRibbonItem Parent
+		{
+			get { return _owner; }
+		}
+
+		/// <summary>The control that shows the item, or null.</summary>
+		internal System.Windows.Forms.Control OwnerControl
+		{
+			get { return RibbonControl as System.Windows.Forms.Control; }
+		}
+
+		/// <summary>For a copy on the quick access toolbar, the item it stands for; else null.</summary>
+		internal RibbonItem Original
+		{
+			get { return _original; }
+		}
+
+		/// <summary>Gets or sets whether the item may be put on the quick access toolbar (by default: if it is clicked).</summary>
+		internal bool CanBeAddedToQat
+		{
+			get { return _canBeAddedToQat ?? XRibbonElement.CanBeAddedToQat; }
+			set { _canBeAddedToQat = value; }
+		}
+
+		/// <summary>
+		/// A copy of the item for another place (the quick access toolbar): it shows the item's text and state and
+		/// a click on it clicks the item.
+		/// </summary>
+		internal RibbonItem Clone()
+		{
+			RibbonItem copy = (RibbonItem)Activator.CreateInstance(GetType(), true);
+			RibbonItem original = _original ?? this;
+			copy._original = original;
+			copy._name = original.Name;
+			copy._toolTip = original.ToolTip;
+			copy._visible = original.Visible;
+			copy._tag = original.Tag;
+			RibbonItemContainer from = original as RibbonItemContainer;
+			if (from != null)
+				foreach (RibbonItem child in from.Items)
+					((RibbonItemContainer)copy).Items.Add(child.Clone());
+			return copy;
+		}
+
+		/// <summary>Gives an item just made by a designer its first text, from its kind.</summary>
+		internal virtual void InitializeNew(RibbonItemCollectionBase collection)
+		{
+			if (_text.Length == 0 && XRibbonElement.CanBeAddedToQat)
+			{
+				string kind = GetType().Name;
+				Text = kind.StartsWith("Ribbon") ? kind.Substring(6) : kind;
+			}
+		}
+
+		internal void InitializeNew()
+		{
+			InitializeNew(null);
+		}
+
+		/// <summary>The text the collection editor lists the item under; empty to let it use the name and kind.</summary>
+		internal virtual string GetCollectionEditorDisplayText()
+		{
+			return Text;
 		}
 
 		/// <summary>True while the control that holds the item is being initialized.</summary>
@@ -237,10 +339,12 @@ namespace C1.Win.C1Ribbon
 			XRibbonElement = new XRibbonElement(this);
 		}
 
-		/// <summary>Raises <see cref="Click"/> as the user's click does, if the item is enabled.</summary>
+		/// <summary>Raises <see cref="Click"/> as the user's click does, if the item is enabled; a copy clicks its item.</summary>
 		public void PerformClick()
 		{
-			if (Enabled)
+			if (_original != null)
+				_original.PerformClick();
+			else if (Enabled)
 				OnClick(EventArgs.Empty);
 		}
 
@@ -254,7 +358,10 @@ namespace C1.Win.C1Ribbon
 
 		internal void RaiseClick()
 		{
-			OnClick(EventArgs.Empty);
+			if (_original != null)
+				_original.PerformClick();
+			else
+				OnClick(EventArgs.Empty);
 		}
 
 		/// <summary>The item's kind.</summary>
@@ -278,6 +385,22 @@ namespace C1.Win.C1Ribbon
 		RibbonItemCollectionBase IRibbonItem.GetItems(ItemListType listType)
 		{
 			return GetItems(listType);
+		}
+
+		string IRibbonItem.GetEditorCaption(ItemListType listType)
+		{
+			return GetEditorCaption(listType);
+		}
+
+		/// <summary>The kinds of item the collection editor offers for one of the item's lists.</summary>
+		internal virtual Type[] GetEditorNewItemTypes(ItemListType listType)
+		{
+			return GetItems(listType) == null ? null : RibbonItemCollectionBase.CommandItemTypes;
+		}
+
+		Type[] IRibbonItem.GetEditorNewItemTypes(ItemListType listType)
+		{
+			return GetEditorNewItemTypes(listType);
 		}
 
 		/// <summary>Lays out (or repaints) the control that shows the item, unless it is being initialized.</summary>
@@ -317,6 +440,39 @@ namespace C1.Win.C1Ribbon
 			XmlUtil.Write(writer, "visible", Visible, true);
 		}
 
+		/// <summary>
+		/// Lets a copy go of the item it stands for (keeping the text and state it showed), as the designers do
+		/// before they take the copy off the quick access toolbar and dispose of it; other items are tied to nothing.
+		/// </summary>
+		internal void Detach()
+		{
+			if (_original == null)
+				return;
+			_text = _original.Text;
+			_enabled = _original.Enabled;
+			_original = null;
+		}
+
+		/// <summary>The older designers' name for <see cref="Detach"/>: a copy lets go of its item before it is removed.</summary>
+		internal void CancelPendingWork()
+		{
+			Detach();
+		}
+
+		/// <summary>
+		/// The item's list of the given kind, as the older designers ask for it: the items, or the extra (menu) items;
+		/// the items have no separate owner-edit list.
+		/// </summary>
+		internal RibbonItemCollectionBase GetItemCollection(ElementKind kind)
+		{
+			switch (kind)
+			{
+				case ElementKind.Items: return GetItems(ItemListType.Items);
+				case ElementKind.MenuItems: return GetItems(ItemListType.ExtraItems);
+				default: return null;
+			}
+		}
+
 		/// <summary>Takes the item out of the list of its owner that holds it.</summary>
 		private void RemoveFromOwner()
 		{
@@ -325,7 +481,7 @@ namespace C1.Win.C1Ribbon
 				foreach (ItemListType listType in new[] { ItemListType.Items, ItemListType.RightPaneItems, ItemListType.ExtraItems })
 				{
 					RibbonItemCollectionBase list = owner.GetItems(listType);
-					if (list != null && list.Contains(this))
+					if (list != null && list.InnerListContains(this))
 					{
 						list.Remove(this);
 						break;
@@ -340,10 +496,15 @@ namespace C1.Win.C1Ribbon
 			return string.IsNullOrEmpty(Text) ? GetType().Name : GetType().Name + ": " + Text;
 		}
 
+		/// <summary>True once the item is disposed.</summary>
+		[Browsable(false)]
+		public bool IsDisposed { get; private set; }
+
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && _owner != null)
 				RemoveFromOwner();
+			IsDisposed = true;
 			base.Dispose(disposing);
 		}
 	}

@@ -1,6 +1,8 @@
-// Written from its callers: the older ribbon's item collections (but RibbonItemCollection, which 393 holds) stood
-// in no part. An item added to a collection takes the collection's owner as its own (the quick access toolbar's
-// lists only refer to items that stand elsewhere), and each change lays the control out again.
+// Written from its callers (as the newer ribbon of 486_C1 has them): the older ribbon's item collections (but
+// RibbonItemCollection, which 393 holds) stood in no part. An item added to a collection takes the collection's
+// owner as its own, and an item taken out of one leaves the quick access toolbar too (unless the toolbar is held,
+// as the collection editors do while they rebuild a list). The toolbar's lists hold copies of the items they show
+// (a group shows as a group button). Each change lays the control out again.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -37,6 +39,49 @@ namespace C1.Win.C1Ribbon
 		internal virtual bool OwnsItems
 		{
 			get { return true; }
+		}
+
+		/// <summary>While true, items taken out of the list stay on the quick access toolbar.</summary>
+		internal bool HoldQatItems { get; set; }
+
+		/// <summary>The list's items, as they stand.</summary>
+		internal ArrayList GetInnerList()
+		{
+			return new ArrayList(InnerList);
+		}
+
+		internal void InnerListCopyTo(RibbonItem[] array)
+		{
+			InnerList.CopyTo(array);
+		}
+
+		/// <summary>The kinds of command item the collection editors offer.</summary>
+		internal static readonly Type[] CommandItemTypes = new Type[]
+		{
+			typeof(RibbonButton), typeof(RibbonToggleButton), typeof(RibbonSplitButton), typeof(RibbonMenu),
+			typeof(RibbonCheckBox), typeof(RibbonRadioButton), typeof(RibbonComboBox), typeof(RibbonTextBox),
+			typeof(RibbonLabel), typeof(RibbonGallery), typeof(RibbonToggleGroup), typeof(RibbonToolBar),
+			typeof(RibbonSeparator), typeof(RibbonTrackBar), typeof(RibbonProgressBar), typeof(RibbonControlHost)
+		};
+
+		/// <summary>The ribbon the list's owner stands on, or null.</summary>
+		internal C1Ribbon OwnerRibbon
+		{
+			get
+			{
+				IRibbonItem o = _owner;
+				while (o != null && !(o is C1Ribbon))
+					o = o.Owner;
+				return o as C1Ribbon;
+			}
+		}
+
+		/// <summary>Takes the copies of an item (and of the items it holds) off the ribbon's quick access toolbar.</summary>
+		internal void RemoveItemFromQat(RibbonItem item)
+		{
+			C1Ribbon ribbon = OwnerRibbon;
+			if (ribbon != null)
+				ribbon.Qat.RemoveCopiesOf(item);
 		}
 
 		/// <summary>The type of item the list takes.</summary>
@@ -76,16 +121,26 @@ namespace C1.Win.C1Ribbon
 			List.Remove(item);
 		}
 
-		/// <summary>True if the list holds the item.</summary>
+		/// <summary>True if the list holds the item (or, on the quick access toolbar, a copy of it).</summary>
 		public bool Contains(RibbonItem item)
 		{
-			return InnerList.Contains(item);
+			return FindIndex(item) >= 0;
 		}
 
-		/// <summary>The index of the item, or -1.</summary>
+		/// <summary>The index of the item (or, on the quick access toolbar, of its copy), or -1.</summary>
 		public int IndexOf(RibbonItem item)
 		{
+			return FindIndex(item);
+		}
+
+		internal virtual int FindIndex(RibbonItem item)
+		{
 			return InnerList.IndexOf(item);
+		}
+
+		internal bool InnerListContains(RibbonItem item)
+		{
+			return InnerList.Contains(item);
 		}
 
 		/// <summary>The first item of the given name, or null.</summary>
@@ -123,6 +178,13 @@ namespace C1.Win.C1Ribbon
 				item._owner = _owner;
 			}
 			Changed();
+		}
+
+		protected override void OnRemove(int index, object value)
+		{
+			base.OnRemove(index, value);
+			if (OwnsItems && !HoldQatItems && !(this is RibbonQatItemCollection))
+				RemoveItemFromQat((RibbonItem)value);
 		}
 
 		protected override void OnRemoveComplete(int index, object value)
@@ -205,6 +267,12 @@ namespace C1.Win.C1Ribbon
 		{
 		}
 
+		/// <summary>The ribbon the tabs stand on, or null.</summary>
+		internal C1Ribbon Ribbon
+		{
+			get { return OwnerRibbon; }
+		}
+
 		internal override Type ItemType
 		{
 			get { return typeof(RibbonTab); }
@@ -230,6 +298,18 @@ namespace C1.Win.C1Ribbon
 	{
 		internal RibbonGroupCollection(IRibbonItem owner) : base(owner, ItemListType.Items)
 		{
+		}
+
+		/// <summary>The tab that holds the groups.</summary>
+		internal RibbonTab Tab
+		{
+			get { return (RibbonTab)Owner; }
+		}
+
+		/// <summary>Takes a group's button and its items' copies off the ribbon's quick access toolbar.</summary>
+		internal void RemoveGroupFromQat(RibbonGroup group)
+		{
+			RemoveItemFromQat(group);
 		}
 
 		internal override Type ItemType
@@ -272,8 +352,8 @@ namespace C1.Win.C1Ribbon
 	}
 
 	/// <summary>
-	/// The quick access toolbar's lists: they refer to items that stand in the ribbon's tabs (or in its holder
-	/// of QAT-only items), and do not take them from there.
+	/// The quick access toolbar's lists. An item of the ribbon added here is shown by a copy of it (a group by a
+	/// group button); the list finds the copy under the item it stands for.
 	/// </summary>
 	public class RibbonQatItemCollection : RibbonItemCollectionBase
 	{
@@ -281,9 +361,48 @@ namespace C1.Win.C1Ribbon
 		{
 		}
 
-		internal override bool OwnsItems
+		/// <summary>Adds an item: one that stands elsewhere is added as a copy, a group as its group button.</summary>
+		public new int Add(RibbonItem item)
 		{
-			get { return false; }
+			return List.Add(ToEntry(item));
+		}
+
+		/// <summary>The entry the toolbar shows for an item.</summary>
+		private RibbonItem ToEntry(RibbonItem item)
+		{
+			RibbonGroup group = item as RibbonGroup;
+			if (group != null)
+				return new RibbonQatGroupButton(group._original as RibbonGroup ?? group);
+			if (item._original == null && item._owner != null && item._owner != Owner)
+				return item.Clone();
+			return item;
+		}
+
+		/// <summary>The index of the entry that is the item or stands for it, or -1.</summary>
+		internal override int FindIndex(RibbonItem item)
+		{
+			for (int i = 0; i < InnerList.Count; i++)
+				if (StandsFor((RibbonItem)InnerList[i], item))
+					return i;
+			return -1;
+		}
+
+		internal static bool StandsFor(RibbonItem entry, RibbonItem item)
+		{
+			RibbonQatGroupButton button = entry as RibbonQatGroupButton;
+			return entry == item || (entry._original != null && entry._original == item)
+				|| (button != null && button.InnerGroup == item);
+		}
+
+		/// <summary>Empties the list, disposing the copies it held.</summary>
+		internal void ClearAndDisposeItemsDirect()
+		{
+			RibbonItem[] entries = new RibbonItem[Count];
+			InnerListCopyTo(entries);
+			Clear();
+			foreach (RibbonItem entry in entries)
+				if (entry._original != null || entry is RibbonQatGroupButton)
+					entry.Dispose();
 		}
 	}
 }

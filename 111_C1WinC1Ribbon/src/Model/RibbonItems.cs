@@ -96,6 +96,7 @@ namespace C1.Win.C1Ribbon
 	}
 
 	/// <summary>A group of items on a tab, under a caption.</summary>
+	[Designer(typeof(C1.Win.C1Ribbon.Design.RibbonGroupDesigner))]
 	public class RibbonGroup : RibbonItemContainer
 	{
 		private IconSet _iconSet;
@@ -202,8 +203,25 @@ namespace C1.Win.C1Ribbon
 		}
 	}
 
+	/// <summary>An item that shows an icon beside (or above) its text.</summary>
+	public abstract class RibbonIconItem : RibbonItem
+	{
+		private IconSet _iconSet;
+
+		/// <summary>Gets the item's icons, in the sizes it is shown in.</summary>
+		public IconSet IconSet
+		{
+			get
+			{
+				if (_iconSet == null)
+					_iconSet = new IconSet();
+				return _iconSet;
+			}
+		}
+	}
+
 	/// <summary>A button.</summary>
-	public class RibbonButton : RibbonItem
+	public class RibbonButton : RibbonIconItem
 	{
 		public RibbonButton()
 		{
@@ -558,6 +576,11 @@ namespace C1.Win.C1Ribbon
 		}
 	}
 
+	/// <summary>A combo box that lists the installed fonts.</summary>
+	public class RibbonFontComboBox : RibbonComboBox
+	{
+	}
+
 	/// <summary>A gallery of items shown as a grid, with more in its drop-down.</summary>
 	public class RibbonGallery : RibbonItemContainer
 	{
@@ -869,10 +892,58 @@ namespace C1.Win.C1Ribbon
 		{
 			if (!MenuItems.Contains(item))
 				throw new ArgumentException("The item is not in the toolbar's menu.", "item");
-			if (Items.Contains(item))
-				Items.Remove(item);
+			int index = Items.IndexOf(item);
+			if (index >= 0)
+				RemoveEntry(Items, index);
 			else
 				Items.Add(item);
+		}
+
+		/// <summary>Takes the entries that stand for an item, or for an item it holds, off both lists.</summary>
+		internal void RemoveCopiesOf(RibbonItem item)
+		{
+			foreach (RibbonQatItemCollection list in new[] { Items, MenuItems })
+				for (int i = list.Count - 1; i >= 0; i--)
+					if (StandsForPartOf(list[i], item))
+						RemoveEntry(list, i);
+		}
+
+		private static bool StandsForPartOf(RibbonItem entry, RibbonItem item)
+		{
+			if (RibbonQatItemCollection.StandsFor(entry, item))
+				return true;
+			RibbonItemCollectionBase children = item.GetItems(ItemListType.Items);
+			if (children != null && children.OwnsItems)
+				foreach (RibbonItem child in children)
+					if (StandsForPartOf(entry, child))
+						return true;
+			return false;
+		}
+
+		private static void RemoveEntry(RibbonQatItemCollection list, int index)
+		{
+			RibbonItem entry = list[index];
+			list.RemoveAt(index);
+			if (entry._original != null || entry is RibbonQatGroupButton)
+				entry.Dispose();
+		}
+
+		/// <summary>Shows each copy as its item is shown; true if any copy changed.</summary>
+		internal bool UpdateQatItemsVisibility(bool layout)
+		{
+			bool changed = false;
+			foreach (RibbonItem entry in Items)
+			{
+				RibbonItem item = entry._original ?? (entry is RibbonQatGroupButton ? ((RibbonQatGroupButton)entry).InnerGroup : null);
+				if (item != null && entry.Visible != item.Visible)
+				{
+					entry.Visible = item.Visible;
+					changed = true;
+				}
+			}
+			if (changed && layout && Ribbon != null)
+				Ribbon.UpdateState(true, true);
+			return changed;
 		}
 
 		internal override RibbonItemCollectionBase GetItems(ItemListType listType)
@@ -897,6 +968,11 @@ namespace C1.Win.C1Ribbon
 				RibbonItem item = rc.FindItem(XmlUtil.Read(child, "idref", string.Empty));
 				if (item == null)
 					continue;
+				if (child.Name == "groupRef" && item is RibbonGroup)
+				{
+					Items.Add(item);
+					continue;
+				}
 				if (child.Name == "item")
 					Items.Add(item);
 				else if (child.Name == "menuItem")
@@ -909,17 +985,98 @@ namespace C1.Win.C1Ribbon
 			writer.WriteStartElement("qat");
 			foreach (RibbonItem item in Items)
 			{
-				writer.WriteStartElement("item");
-				writer.WriteAttributeString("idref", item.Name);
+				RibbonQatGroupButton button = item as RibbonQatGroupButton;
+				writer.WriteStartElement(button != null ? "groupRef" : "item");
+				writer.WriteAttributeString("idref", button != null ? button.InnerGroup.Name : (item._original ?? item).Name);
 				writer.WriteEndElement();
 			}
 			foreach (RibbonItem item in MenuItems)
 			{
 				writer.WriteStartElement("menuItem");
-				writer.WriteAttributeString("idref", item.Name);
+				writer.WriteAttributeString("idref", (item._original ?? item).Name);
 				writer.WriteEndElement();
 			}
 			writer.WriteEndElement();
+		}
+	}
+
+	/// <summary>The tool bar right of the tab headers.</summary>
+	public class RibbonTopToolBar : RibbonItemContainer
+	{
+		internal override RibbonItemTypeCode GetRibbonItemTypeCode()
+		{
+			return RibbonItemTypeCode.TopToolBar;
+		}
+
+		internal override void Save(XmlWriter writer)
+		{
+			writer.WriteStartElement("topToolBar");
+			base.Save(writer);
+			writer.WriteEndElement();
+		}
+	}
+
+	/// <summary>The tool bar at the bottom of the application menu.</summary>
+	public class RibbonBottomToolBar : RibbonItemContainer
+	{
+		internal override RibbonItemTypeCode GetRibbonItemTypeCode()
+		{
+			return RibbonItemTypeCode.BottomToolBar;
+		}
+
+		internal override void Save(XmlWriter writer)
+		{
+			writer.WriteStartElement("bottomToolBar");
+			base.Save(writer);
+			writer.WriteEndElement();
+		}
+	}
+
+	/// <summary>A button of the quick access toolbar that stands for a whole group and drops it down.</summary>
+	public class RibbonQatGroupButton : RibbonItem
+	{
+		private readonly RibbonGroup _innerGroup;
+
+		internal RibbonQatGroupButton(RibbonGroup innerGroup)
+		{
+			_innerGroup = innerGroup;
+		}
+
+		/// <summary>The group the button stands for.</summary>
+		internal RibbonGroup InnerGroup
+		{
+			get { return _innerGroup; }
+		}
+
+		/// <summary>The button shows the group's text.</summary>
+		public override string Text
+		{
+			get { return _innerGroup.Text; }
+			set { _innerGroup.Text = value; }
+		}
+	}
+
+	/// <summary>An item of a gallery.</summary>
+	public class RibbonGalleryItem : RibbonIconItem
+	{
+	}
+
+	/// <summary>The items of a gallery.</summary>
+	public class RibbonGalleryItemCollection : RibbonItemCollectionBase
+	{
+		internal RibbonGalleryItemCollection(IRibbonItem owner) : base(owner, ItemListType.Items)
+		{
+		}
+
+		internal override Type ItemType
+		{
+			get { return typeof(RibbonGalleryItem); }
+		}
+
+		/// <summary>Gets the gallery item at the given index.</summary>
+		public new RibbonGalleryItem this[int index]
+		{
+			get { return (RibbonGalleryItem)InnerList[index]; }
 		}
 	}
 }
