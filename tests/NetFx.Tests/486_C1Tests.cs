@@ -1,14 +1,20 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Drawing;
+using System.Drawing.Design;
+using System.Windows.Forms.Design;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Xml;
+using C1.Win.Ribbon;
 using System.Windows.Forms;
 using Xunit;
 
 namespace NetFx.Tests
 {
-    // The ribbon control and its items stand in no part; what runs of C1.Win.Ribbon.4.8 is the designer's
-    // property grid with its reset/description menu, here over a component on a DesignSurface.
+    // The designer's property grid with its reset/description menu, over a component on a DesignSurface.
     public class RibbonDesignTests
     {
         static PropertyGrid NewGrid()
@@ -89,6 +95,334 @@ namespace NetFx.Tests
                 bool help = grid.HelpVisible;
                 menu.Items[2].PerformClick();
                 Assert.Equal(!help, grid.HelpVisible);
+            }
+        }
+    }
+
+    // The ribbon (C1Ribbon) and the status bar check their licence first, and it refuses; what runs behind it is
+    // the item model they show: tabs, groups, buttons and the other items, their clicks, lists and XML.
+    public class RibbonItemTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static string SaveXml(RibbonItem item)
+        {
+            var sw = new StringWriter();
+            using (var w = XmlWriter.Create(sw, new XmlWriterSettings { OmitXmlDeclaration = true }))
+                typeof(RibbonItem).GetMethod("Save", All).Invoke(item, new object[] { w });
+            return sw.ToString();
+        }
+
+        static RibbonItem LoadXml(string xml)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(xml);
+            var create = typeof(RibbonItemCollectionBase).GetMethod("CreateItem", BindingFlags.Static | BindingFlags.NonPublic);
+            return (RibbonItem)create.Invoke(null, new object[] { doc.DocumentElement, null });
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheRibbonAndTheStatusBarAlsoAtDesignTime()
+        {
+            Assert.Throws<LicenseException>(() => new C1Ribbon());
+            Assert.Throws<LicenseException>(() => new C1StatusBar());
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var e = Record.Exception(() => host.CreateComponent(typeof(C1Ribbon)));
+                while (e?.InnerException != null) e = e.InnerException;
+                Assert.IsType<LicenseException>(e);
+            }
+        }
+
+        [Fact]
+        public void ButtonInAGroupOfATabRaisesClickUnlessDisabled()
+        {
+            var tab = new RibbonTab("Home");
+            var group = tab.Groups.Add("Clipboard");
+            var paste = group.Items.Add("Paste");
+            Assert.Same(tab, group.Tab);
+            paste.Name = "paste";
+            Assert.Same(paste, group.Items["paste"]);
+            int clicks = 0;
+            paste.Click += (s, e) => clicks++;
+            paste.PerformClick();
+            Assert.Equal(1, clicks);
+            paste.Enabled = false;
+            paste.PerformClick();
+            Assert.Equal(1, clicks);
+            Assert.Throws<ArgumentOutOfRangeException>(() => group.Items["Cut"]);
+        }
+
+        [Fact]
+        public void ToggleButtonsFlipAndOnlyOneOfAToggleGroupStaysPressed()
+        {
+            var group = new RibbonToggleGroup();
+            var left = new RibbonToggleButton("Left");
+            var right = new RibbonToggleButton("Right");
+            group.Items.AddRange(new RibbonItem[] { left, right });
+            int changes = 0;
+            left.PressedChanged += (s, e) => changes++;
+            left.PerformClick();
+            Assert.True(left.Pressed);
+            right.PerformClick();
+            Assert.True(right.Pressed);
+            Assert.False(left.Pressed);
+            Assert.Equal(2, changes);
+            right.PerformClick();
+            Assert.Null(group.PressedButton);
+            group.AllowNoneSelected = false;
+            left.PerformClick();
+            left.PerformClick();
+            Assert.Same(left, group.PressedButton);
+
+            var box = new RibbonCheckBox();
+            box.PerformClick();
+            Assert.True(box.Checked);
+        }
+
+        [Fact]
+        public void AnItemStandsInOneListAndTheListsTakeOnlyTheirKind()
+        {
+            var tab = new RibbonTab("Home");
+            var first = tab.Groups.Add("First");
+            var second = tab.Groups.Add("Second");
+            var button = first.Items.Add("Bold");
+            second.Items.Add(button);
+            Assert.Empty(first.Items);
+            Assert.Same(second, ((RibbonItem)button).GetType().GetProperty("Owner", All).GetValue(button));
+            Assert.Throws<ArgumentException>(() => ((System.Collections.IList)tab.Groups).Add(new RibbonButton("x")));
+            Assert.Throws<ArgumentException>(() => second.Items.Add(button));
+            button.Dispose();
+            Assert.Empty(second.Items);
+
+            var bar = new RibbonTrackBar { Maximum = 10 };
+            bar.Value = 20;
+            Assert.Equal(10, bar.Value);
+        }
+
+        [Fact]
+        public void TabSavesToXmlAndLoadsBackWithItsGroupsAndItems()
+        {
+            var tab = new RibbonTab("Home") { Name = "home" };
+            var group = tab.Groups.Add("Font");
+            group.Items.Add(new RibbonToggleButton("Bold") { Name = "bold", Pressed = true });
+            group.Items.Add(new RibbonSeparator());
+            group.Items.Add(new RibbonTrackBar { Name = "zoom", Maximum = 50, Value = 30, Enabled = false });
+            string xml = SaveXml(tab);
+
+            var copy = (RibbonTab)LoadXml(xml);
+            Assert.Equal("home", copy.Name);
+            Assert.Equal("Home", copy.Text);
+            var items = copy.Groups[0].Items;
+            Assert.Equal("Font", copy.Groups[0].Text);
+            Assert.True(((RibbonToggleButton)items[0]).Pressed);
+            Assert.IsType<RibbonSeparator>(items[1]);
+            var zoom = (RibbonTrackBar)items[2];
+            Assert.Equal(30, zoom.Value);
+            Assert.False(zoom.Enabled);
+            Assert.Equal(xml, SaveXml(copy));
+        }
+
+        [Fact]
+        public void QuickAccessToolbarShowsCopiesThatClickTheirItemsAndLeaveWithThem()
+        {
+            var qat = (RibbonQat)Activator.CreateInstance(typeof(RibbonQat), All, null, new object[] { null }, null);
+            var tab = new RibbonTab("Home");
+            var group = tab.Groups.Add("Clipboard");
+            var paste = group.Items.Add("Paste");
+            int clicks = 0;
+            paste.Click += (s, e) => clicks++;
+
+            qat.Items.Add(paste);
+            qat.Items.Add(group);
+            Assert.True(qat.Items.Contains(paste));
+            var copy = qat.Items[0];
+            Assert.NotSame(paste, copy);
+            Assert.Same(group, typeof(RibbonItem).GetProperty("Owner", All).GetValue(paste));
+            Assert.Single(group.Items);
+            Assert.Equal("Paste", copy.Text);
+            copy.PerformClick();
+            Assert.Equal(1, clicks);
+            paste.Text = "Paste Special";
+            Assert.Equal("Paste Special", copy.Text);
+            Assert.Equal("Clipboard", qat.Items[1].Text);
+
+            // as the item designers take a copy off: detach it, remove it, dispose of it
+            int index = qat.Items.IndexOf(paste);
+            typeof(RibbonItem).GetMethod("Detach", All).Invoke(copy, null);
+            qat.Items.RemoveAt(index);
+            copy.Dispose();
+            Assert.Single(qat.Items);
+            Assert.False(qat.Items.Contains(paste));
+            Assert.Single(group.Items);
+            Assert.False(paste.IsDisposed);
+
+            qat.Items.Add(paste);
+            typeof(RibbonQat).GetMethod("RemoveCopiesOf", All).Invoke(qat, new object[] { group });
+            Assert.Empty(qat.Items);
+            Assert.False(paste.IsDisposed);
+        }
+    }
+
+    // The ribbon's style: its sets of brushes, colours, constants, flags and fonts (RibbonStyle.cs) and the change
+    // notification the ribbon repaints on.
+    public class RibbonStyleTests
+    {
+        [Fact]
+        public void StyleRaisesChangedOncePerChangeOrUpdateAndBrushesFollowTheirColours()
+        {
+            var style = new RibbonStyle();
+            int changes = 0;
+            style.StyleChanged += (s, e) => changes++;
+            style.ColorSet[StyleColor.FormBackground] = Color.Red;
+            style.ColorSet[StyleColor.FormBackground] = Color.Red;
+            Assert.Equal(1, changes);
+            Assert.Equal(Color.Red, ((SolidBrush)style.ColorSet.GetBrush(StyleColor.FormBackground)).Color);
+            style.ColorSet[StyleColor.FormBackground] = Color.Green;
+            Assert.Equal(Color.Green, ((SolidBrush)style.ColorSet.GetBrush(StyleColor.FormBackground)).Color);
+
+            style.BeginUpdate();
+            style.ConstSet[StyleConst.FormTitleHeight] = 30;
+            style.FlagSet[StyleFlag.TooltipShadow] = true;
+            style.BrushSet.SetColor(StyleBrush.FormActive, Color.Blue);
+            style.BrushSet.SetColor(StyleBrush.None, Color.Blue);
+            Assert.Equal(2, changes);
+            style.EndUpdate();
+            Assert.Equal(3, changes);
+            Assert.Equal(30, style.ConstSet[StyleConst.FormTitleHeight]);
+            Assert.True(style.FlagSet[StyleFlag.TooltipShadow]);
+            Assert.Equal(Color.Blue, style.BrushSet.GetColor(StyleBrush.FormActive));
+            Assert.Equal(Color.Empty, style.BrushSet.GetColor(StyleBrush.None));
+
+            style.FontSet[StyleFont.FormTitle].Bold = true;
+            Assert.Equal(4, changes);
+            using (var font = style.FontSet[StyleFont.FormTitle].GetFont(new Font(FontFamily.GenericSansSerif, 9f)))
+                Assert.True(font.Bold);
+
+            style.Dispose();
+            style.ColorSet[StyleColor.FormBackground] = Color.Red;
+            Assert.Equal(4, changes);
+        }
+    }
+
+    // The design-time main floatie: a button that opens it to its commands and one that closes it again.
+    public class RibbonFloatieTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        [Fact]
+        public void MainFloatieOpensToItsCommandsAndClosesBackToItsOpenButton()
+        {
+            var type = typeof(C1Ribbon).Assembly.GetType("C1.Util.Design.Floaties.MainFloatie", true);
+            using (var floatie = (Form)Activator.CreateInstance(type, All, null, new object[] { null }, null))
+            {
+                var strip = (ToolStrip)type.GetProperty("ToolStrip").GetValue(floatie);
+                var isOpen = type.GetProperty("IsOpen");
+                ToolStripItem open = strip.Items[0], close = strip.Items[1];
+                strip.Items.Add(new ToolStripButton("Edit"));
+
+                open.PerformClick();
+                Assert.True((bool)isOpen.GetValue(floatie));
+                Assert.False(open.Available);
+                Assert.True(close.Available && strip.Items[2].Available);
+
+                close.PerformClick();
+                Assert.False((bool)isOpen.GetValue(floatie));
+                Assert.True(open.Available);
+                Assert.False(close.Available || strip.Items[2].Available);
+                Assert.False((bool)type.GetProperty("ShowHelp").GetValue(floatie));
+            }
+        }
+    }
+
+    // The item designers and collection editors on a design surface (items are components with no licence check).
+    public class RibbonDesignSurfaceTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static object Call(object o, string name, params object[] args) =>
+            o.GetType().GetMethods(All).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(o, args);
+
+        /// <summary>The context an editor is opened in: the property of a component on the design surface.</summary>
+        class EditorContext : ITypeDescriptorContext
+        {
+            readonly IServiceProvider _host;
+            public EditorContext(IServiceProvider host, object instance, PropertyDescriptor pd) { _host = host; Instance = instance; PropertyDescriptor = pd; }
+            public IContainer Container => null;
+            public object Instance { get; }
+            public PropertyDescriptor PropertyDescriptor { get; }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+            public object GetService(Type t) => _host.GetService(t);
+        }
+
+        /// <summary>
+        /// Puts the editor in the state its EditValue gives it before it shows its form (Mono's collection form asks
+        /// for the item kinds before any context is set, so the form itself is not opened).
+        /// </summary>
+        static void Open(UITypeEditor editor, EditorContext context)
+        {
+            foreach (var f in typeof(CollectionEditor).GetFields(All))
+                if (f.FieldType == typeof(ITypeDescriptorContext) || f.FieldType == typeof(IServiceProvider))
+                    f.SetValue(editor, context);
+        }
+
+        [Fact]
+        public void GroupItemsEditorOffersCommandKindsMakesSitedItemsAndCommitsTheList()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var group = (RibbonGroup)host.CreateComponent(typeof(RibbonGroup));
+                var cut = (RibbonButton)host.CreateComponent(typeof(RibbonButton));
+                group.Items.Add(cut);
+                var pd = TypeDescriptor.GetProperties(group)["Items"];
+                var editor = (UITypeEditor)pd.GetEditor(typeof(UITypeEditor));
+                Assert.Equal("RibbonItemCollectionEditor", editor.GetType().Name);
+                Open(editor, new EditorContext(host, group, pd));
+
+                var kinds = (Type[])Call(editor, "CreateNewItemTypes");
+                Assert.Contains(typeof(RibbonToggleButton), kinds);
+                Assert.DoesNotContain(typeof(RibbonTab), kinds);
+                var made = (RibbonItem)Call(editor, "CreateInstance", typeof(RibbonToggleButton));
+                Assert.NotNull(made.Site);
+                Assert.Contains(made, host.Container.Components.Cast<IComponent>());
+                Assert.False(string.IsNullOrEmpty(made.Text));
+                Assert.Equal(made.Text, Call(editor, "GetDisplayText", made));
+
+                Call(editor, "SetItems", group.Items, new object[] { made });
+                Assert.Equal(new RibbonItem[] { made }, group.Items.Cast<RibbonItem>());
+            }
+        }
+
+        [Fact]
+        public void ItemDesignersCarryTheirChildrenAndTheQatFlag()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var tab = (RibbonTab)host.CreateComponent(typeof(RibbonTab));
+                var group = (RibbonGroup)host.CreateComponent(typeof(RibbonGroup));
+                var menu = (RibbonMenu)host.CreateComponent(typeof(RibbonMenu));
+                var open = (RibbonButton)host.CreateComponent(typeof(RibbonButton));
+                tab.Groups.Add(group);
+                group.Items.Add(menu);
+                menu.Items.Add(open);
+                menu.Items.Add(new RibbonButton("not sited"));
+
+                Assert.Equal(new object[] { group }, ((ComponentDesigner)host.GetDesigner(tab)).AssociatedComponents.Cast<object>());
+                Assert.Equal(new object[] { menu }, ((ComponentDesigner)host.GetDesigner(group)).AssociatedComponents.Cast<object>());
+                Assert.Equal(new object[] { open }, ((ComponentDesigner)host.GetDesigner(menu)).AssociatedComponents.Cast<object>());
+
+                var flag = TypeDescriptor.GetProperties(open)["CanBeAddedToQat"];
+                Assert.True((bool)flag.GetValue(open));
+                flag.SetValue(open, false);
+                Assert.False((bool)typeof(RibbonItem).GetProperty("CanBeAddedToQat", All).GetValue(open));
+                Assert.True(TypeDescriptor.GetProperties(open)["ShowInQat"].DesignTimeOnly);
             }
         }
     }
