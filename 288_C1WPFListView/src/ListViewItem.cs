@@ -150,7 +150,7 @@ namespace C1.WPF.ListView
         /// <param name="field">The field.</param>
         /// <param name="value">The value.</param>
         /// <param name="propertyName">The name of the property that has changed.</param>
-        protected internal bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
+        protected internal virtual bool SetField<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {
             // Equal values return false with no event and no refresh.
             if (EqualityComparer<T>.Default.Equals(field, value))

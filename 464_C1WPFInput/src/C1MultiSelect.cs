@@ -2709,7 +2709,7 @@ namespace C1.WPF.Input
 		/// <summary>
 		/// An edit whose text matches no item's display text is cancelled.
 		/// </summary>
-		private void Editor_TagUpdating(object sender, CancelEventArgs e)
+		private void Editor_TagUpdating(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			var tag = sender as C1Tag;
 			if (tag is not null)
@@ -2729,7 +2729,7 @@ namespace C1.WPF.Input
 		/// as Tag and other items store their Content, matching what ContainsInTags and MyIndexOf
 		/// compare against.
 		/// </summary>
-		private void Editor_TagInserting(object sender, CancelEventArgs e)
+		private void Editor_TagInserting(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			var tag = sender as C1Tag;
 			if (tag is not null)

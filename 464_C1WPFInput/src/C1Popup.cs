@@ -2,7 +2,6 @@ namespace C1.WPF.Input
 {
     using C1.WPF.Core;
     using C1.CodeGeneration;
-    using C1.WPF.Input.Properties;
 
     using System;
     using System.Collections;

@@ -3,7 +3,6 @@ namespace C1.WPF.Input
     using System;
     using System.Windows;
     using C1.WPF.Core;
-    using C1.WPF.Theming;
     using C1.CodeGeneration;
 
     /// <summary>

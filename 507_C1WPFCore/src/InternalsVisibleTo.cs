@@ -5,3 +5,8 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.Accordion")]
 [assembly: InternalsVisibleTo("C1.WPF.ListView")]
 [assembly: InternalsVisibleTo("C1.WPF.RichTextBox")]
+[assembly: InternalsVisibleTo("C1.WPF.Input")]
+[assembly: InternalsVisibleTo("C1.WPF.Menu")]
+[assembly: InternalsVisibleTo("C1.WPF.TabControl")]
+[assembly: InternalsVisibleTo("C1.WPF.ColorPicker")]
+[assembly: InternalsVisibleTo("C1.WPF.Ribbon")]

@@ -54,4 +54,18 @@ namespace C1.CodeGeneration
         public string GroupName { get; set; }
         public string Condition { get; set; }
     }
+
+    /// <summary>
+    /// Names the string converter that the generated code converts a property's XAML or designer text with.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)]
+    public sealed class StringConverterAttribute : Attribute
+    {
+        public StringConverterAttribute(Type converterType)
+        {
+            ConverterType = converterType;
+        }
+
+        public Type ConverterType { get; }
+    }
 }

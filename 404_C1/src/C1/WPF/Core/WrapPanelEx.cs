@@ -44,6 +44,14 @@ namespace C1.WPF.Core
     /// </summary>
     public class C1WrapPanel : Panel
     {
+        /// <summary>
+        /// Releases the panel's children (the tag editor of C1.WPF.Input disposes its tag container so).
+        /// </summary>
+        public void Dispose()
+        {
+            Children.Clear();
+        }
+
         public static readonly DependencyProperty OrientationProperty = DependencyPropertyEx.Register<C1WrapPanel, Orientation>(
                                                                             nameof(Orientation), 
                                                                             Orientation.Horizontal, 
