@@ -604,6 +604,21 @@ namespace C1.WPF.Menu
 
 
         /// <summary>
+        /// Handles a tap on the header: clicks act on the press rather than the release, and the press is marked
+        /// handled (the tiles menu item overrides it).
+        /// </summary>
+        protected virtual void OnTapped(object sender, C1TappedEventArgs e)
+        {
+            if (e.IsDown)
+            {
+                e.Handled = true;
+                // OnMouseClick does not read its event argument, so a null from the cast has
+                // no effect.
+                OnMouseClick(sender, e.OriginalEventArgs as MouseEventArgs);
+            }
+        }
+
+        /// <summary>
         /// Mouse click event handler.
         /// </summary>
         internal virtual void OnMouseClick(object sender, MouseEventArgs e)
@@ -1032,18 +1047,7 @@ namespace C1.WPF.Menu
             hoverHelper.PointerExited += OnMouseLeave;
 
             var tapHelper = new C1TapHelper(_elementHeaderPanel, false, true, true);
-            tapHelper.Tapped += (s, e) =>
-            {
-                // Clicks act on the press rather than the release, and the press is marked
-                // handled.
-                if (e.IsDown)
-                {
-                    e.Handled = true;
-                    // OnMouseClick does not read its event argument, so a null from the cast has
-                    // no effect.
-                    OnMouseClick(s, e.OriginalEventArgs as MouseEventArgs);
-                }
-            };
+            tapHelper.Tapped += OnTapped;
 
             // Any exception while wiring the pop-up is swallowed, for example when there is no
             // SubItemsPopup part or no parent list. The remaining setup, including the open icon,

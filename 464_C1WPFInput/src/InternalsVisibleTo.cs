@@ -2,3 +2,6 @@ using System.Runtime.CompilerServices;
 
 // The tests reach the stops slider's stop collection, which only the slider creates.
 [assembly: InternalsVisibleTo("NetFx.Tests")]
+// C1.WPF.Menu and C1.WPF.TabControl place their popups through the element helpers written here.
+[assembly: InternalsVisibleTo("C1.WPF.Menu")]
+[assembly: InternalsVisibleTo("C1.WPF.TabControl")]

@@ -27,6 +27,16 @@ namespace C1.WPF.Core
         // The forms the other copies' callers use (no default value; onChanged/onValidate; a coerce callback
         // and a changed callback), each handing on to the registration above.
 
+        /// <summary>
+        /// Registers a property with its changing and changed callbacks and whether it binds two-way by default (the
+        /// menus' call, with no validation).
+        /// </summary>
+        public static DependencyProperty Register<C, P>(string propertyName, P defaultValue, Action<C, P, P> propertyChanging, Action<C, P, P> propertyChanged, bool bindsTwoWayByDefault)
+            where C : DependencyObject
+        {
+            return Register<C, P>(propertyName, defaultValue, propertyChanging, propertyChanged, null, bindsTwoWayByDefault);
+        }
+
         public static DependencyProperty Register<C, P>(string propertyName)
             where C : DependencyObject
         {
