@@ -38,6 +38,12 @@ namespace C1.WPF.Core
         /// <summary>
         /// Translates mouse along the restricted horizontal and vertical axes according to the drag distance.
         /// </summary>
-        TranslateRailsXY = TranslateRailX | TranslateRailY
+        TranslateRailsXY = TranslateRailX | TranslateRailY,
+
+        /// <summary>
+        /// Drags an item to a new place among its siblings (the tab control's tab reordering): it follows the
+        /// pointer along both axes.
+        /// </summary>
+        Reordering = 32 | TranslateXY
     }
 }

@@ -23,6 +23,7 @@ namespace C1.WPF.Core
         public static C1IconTemplate ChevronUp { get; private set; } = CreateSVGIconTemplate("chevron-up.svg");
         public static C1IconTemplate ChevronDown { get; private set; } = CreateSVGIconTemplate("chevron-down.svg");
         public static C1IconTemplate ChevronLeft { get; private set; } = CreateSVGIconTemplate("chevron-left.svg");
+        public static C1IconTemplate UnorganizedList { get; private set; } = CreateSVGIconTemplate("unorganized-list.svg");
         public static C1IconTemplate ChevronRight { get; private set; } = CreateSVGIconTemplate("chevron-right.svg");
         public static C1IconTemplate TriangleNorth { get; private set; } = CreateSVGIconTemplate("triangle-north.svg");
         public static C1IconTemplate TriangleNorthEast { get; private set; } = CreateSVGIconTemplate("triangle-north-east.svg");
