@@ -10,4 +10,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.TabControl")]
 [assembly: InternalsVisibleTo("C1.WPF.ColorPicker")]
 [assembly: InternalsVisibleTo("C1.WPF.Ribbon")]
+[assembly: InternalsVisibleTo("C1.WPF.TreeView")]
 [assembly: InternalsVisibleTo("C1.WPF.Docking")]
