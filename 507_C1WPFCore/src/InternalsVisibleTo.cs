@@ -8,7 +8,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.Input")]
 [assembly: InternalsVisibleTo("C1.WPF.Menu")]
 [assembly: InternalsVisibleTo("C1.WPF.TabControl")]
-[assembly: InternalsVisibleTo("C1.WPF.ColorPicker")]
-[assembly: InternalsVisibleTo("C1.WPF.Ribbon")]
 [assembly: InternalsVisibleTo("C1.WPF.TreeView")]
-[assembly: InternalsVisibleTo("C1.WPF.Docking")]
