@@ -228,7 +228,7 @@ namespace C1.Win.C1Gauge
             XmlAttribute att = node.Attributes["viewTag"];
             return (att != null && att.Value.Length > 0)
                 ? long.Parse(att.Value, NumberStyles.HexNumber, CultureInfo.InvariantCulture)
-                : GaugeUtil.GenerateViewTag();
+                : GaugeUtils.NextUniqueId();
         }
         internal static void Write(XmlWriter writer, string attName, bool value, bool defVal)
         {

@@ -1205,7 +1205,7 @@ namespace C1.Win.C1Gauge
 			IHitTarget element = null;
 
 			using (Graphics g = this.CreateGraphics())
-				element = _core.Painter().GetItemInternal(x, y, g);
+				element = _core.Painter().HitTest(x, y, g);
 
 			return element;
 		}
@@ -1410,7 +1410,7 @@ namespace C1.Win.C1Gauge
 					core.UseAutoScale(false);
 					core.IsBatched(false);
 					core.ClearDirtyGauges();
-					core.Painter().ClearCache();
+					core.Painter().ClearList(default(GaugeMenuCommand));
 				}
 				core.Invalidate(true);
 			}
@@ -1521,7 +1521,7 @@ namespace C1.Win.C1Gauge
 					IShapeRenderer root = element.GetHost();
 					if (root != null)
 					{
-						root.OnItemLeave(element);
+						root.OnMouseLeave(element);
 						core.QueuePaint(root, element, false);
 					}
 				}
@@ -1610,7 +1610,7 @@ namespace C1.Win.C1Gauge
 						IShapeRenderer root = element3.GetHost();
 						if (root != null)
 						{
-							root.OnItemLeave(element3);
+							root.OnMouseLeave(element3);
 							core.QueuePaint(root, element3, false);
 						}
 					}
@@ -2196,7 +2196,7 @@ namespace C1.Win.C1Gauge
 					IShapeRenderer root = lastElement.GetHost();
 					if (root != null)
 					{
-						root.OnItemLeave(lastElement);
+						root.OnMouseLeave(lastElement);
 						core.QueuePaint(root, lastElement, true);
 					}
 				}

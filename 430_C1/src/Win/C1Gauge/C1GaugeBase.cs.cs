@@ -2292,7 +2292,7 @@ namespace C1.Win.C1Gauge
                             else
                             {
                                 _gaugeContainer.RemoveDirtyGauge(this);
-                                _gaugeContainer.Painter().CleanUpGauge(this);
+                                _gaugeContainer.Painter().RaiseItemsFor(this);
                             }
                         }
                     }
@@ -2697,7 +2697,7 @@ namespace C1.Win.C1Gauge
         {
             // A dummy element has no attributes or children, so every read falls back to its
             // default value and every collection ends up empty.
-            this.LoadXmlNode(GaugeXmlHelper.GetDummyElement());
+            this.LoadXmlNode(GaugeXmlHelper.GetDummyElement);
         }
 
         /// <summary>

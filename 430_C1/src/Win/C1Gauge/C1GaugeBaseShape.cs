@@ -969,7 +969,7 @@ namespace C1.Win.C1Gauge
         }
         internal void ExportTo(HitRegion region)
         {
-            ((IGaugeNode)_owner).GetHost().Painter().Add(region);
+            ((IGaugeNode)_owner).GetHost().Painter().AddItem(region);
         }
         /// <summary>
         /// Changes to a hidden or detached shape do not notify the owner.

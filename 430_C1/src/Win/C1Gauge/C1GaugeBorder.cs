@@ -251,14 +251,14 @@ namespace C1.Win.C1Gauge
 			string sCommonBorderName = this.CommonBorderName;
 			if (sCommonBorderName.Length > 0)
 			{
-                C1GaugeBase gauge = this.owner.NotifyOwner;
+                C1GaugeBase gauge = this.owner.NotifyOwner();
                 if (gauge != null)
                 {
                     commonBorder = gauge.CommonBorders[sCommonBorderName];
                 }
                 if (commonBorder == null)
                 {
-                    commonBorder = this.owner.GetHost.CommonBorders[sCommonBorderName];
+                    commonBorder = this.owner.GetHost().CommonBorders()[sCommonBorderName];
                 }
 			}
 			double thickness;
@@ -282,7 +282,7 @@ namespace C1.Win.C1Gauge
 			}
 			if (color.IsEmpty)
 			{
-				color = this.owner.GetHost.OwnerForeColor;
+				color = this.owner.GetHost().OwnerForeColor();
 			}
 			// determines width that does not depend on the logical size of the Gauge
 			if (thickness < 0.0)

@@ -87,8 +87,8 @@ namespace C1.Win.C1Gauge
         internal void LoadChildren(XmlNode node)
 		{
 			this.Border.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "border"));
-			this.Filling.Load(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
-			this.Gradient.Load(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
+			this.Filling.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
+			this.Gradient.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
 			this.CustomImage.ReadXml(GaugeXmlHelper.SelectNodeOrDummy(node, "customImage"));
 			this.Shadow.LoadXml(GaugeXmlHelper.SelectNodeOrDummy(node, "shadow"));
 			this.MoreCircles.Clear();
@@ -141,11 +141,11 @@ namespace C1.Win.C1Gauge
 			}
 			if (this.ShouldSerializeFilling())
 			{
-				this.Filling.Save(writer, "filling");
+				this.Filling.SaveToXml(writer, "filling");
 			}
 			if (this.ShouldSerializeGradient())
 			{
-				this.Gradient.Save(writer, "gradient");
+				this.Gradient.SaveToXml(writer, "gradient");
 			}
 			if (this.ShouldSerializeCustomImage())
 			{
@@ -186,8 +186,8 @@ namespace C1.Win.C1Gauge
             this.behindPointers = source.behindPointers;
             this.radius = source.radius;
             this.border.CopyFrom(source.border);
-			this.filling.Assign(source.filling);
-			this.gradient.Assign(source.gradient);
+			this.filling.CopyFrom(source.filling);
+			this.gradient.CopyFrom(source.gradient);
 			this.customImage.CopyFrom(source.customImage);
 			this.shadow.CopyFrom(source.shadow);
 			foreach (C1GaugeCapCircle capCircle in source.moreCircles)
@@ -222,47 +222,35 @@ namespace C1.Win.C1Gauge
 		/// Gets hittestable filling source.
 		/// </summary>
 		/// <returns>The hittestable filling source.</returns>
-		C1GaugeFilling IFillProvider.GetFilling
+		C1GaugeFilling IFillProvider.GetFilling()
 		{
-			get
-			{
 				return this.Filling;
 			}
-		}
 		
 		/// <summary>
 		/// Gets hittestable gradient source.
 		/// </summary>
 		/// <returns>The hittestable gradient source.</returns>
-		C1GaugeGradient IFillProvider.GetGradient
+		C1GaugeGradient IFillProvider.GetGradient()
         {
-            get
-            {
                 return this.Gradient;
             }
-        }
         
 		/// <summary>
 		/// Gets the Gauge object owner of the feature.
 		/// </summary>
-		C1GaugeBase IGaugeNode.NotifyOwner
+		C1GaugeBase IGaugeNode.NotifyOwner()
 		{
-			get
-			{
                 return this.owner;
 			}
-		}
 		
 		/// <summary>
 		/// Gets the container of the feature.
 		/// </summary>
-		GaugeContainer2 IGaugeNode.GetHost
+		GaugeContainer2 IGaugeNode.GetHost()
         {
-            get
-            {
 				return this.owner.GaugeContainer;
             }
-        }
 
 		/// <summary>
 		/// Invalidates the feature.
@@ -447,7 +435,7 @@ namespace C1.Win.C1Gauge
 			{
 				if (value != null)
 				{
-					this.filling.Assign(value);
+					this.filling.CopyFrom(value);
 					this.NotifyOwner();
 				}
 			}
@@ -488,7 +476,7 @@ namespace C1.Win.C1Gauge
 			{
 				if (value != null)
 				{
-					this.gradient.Assign(value);
+					this.gradient.CopyFrom(value);
 					this.NotifyOwner();
 				}
 			}

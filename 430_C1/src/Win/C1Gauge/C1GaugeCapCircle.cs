@@ -33,8 +33,8 @@ namespace C1.Win.C1Gauge
         internal virtual void Load(XmlNode node)
 		{
             this.Radius = GaugeXmlHelper.ReadDoubleAttribute(node, "radius", 10.0);
-			this.Filling.Load(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
-			this.Gradient.Load(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
+			this.Filling.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
+			this.Gradient.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
 		}
 
         internal virtual void Save(XmlWriter writer)
@@ -43,11 +43,11 @@ namespace C1.Win.C1Gauge
             GaugeXmlHelper.WriteDoubleAttribute(writer, "radius", this.Radius, 10.0);
 			if (this.ShouldSerializeFilling())
 			{
-				this.Filling.Save(writer, "filling");
+				this.Filling.SaveToXml(writer, "filling");
 			}
 			if (this.ShouldSerializeGradient())
 			{
-				this.Gradient.Save(writer, "gradient");
+				this.Gradient.SaveToXml(writer, "gradient");
 			}
 			writer.WriteEndElement();
         }
@@ -60,40 +60,34 @@ namespace C1.Win.C1Gauge
 		{
 			C1GaugeCapCircle result = new C1GaugeCapCircle();
 			result.radius = this.radius;
-			result.filling.Assign(this.filling);
-			result.gradient.Assign(this.gradient);
+			result.filling.CopyFrom(this.filling);
+			result.gradient.CopyFrom(this.gradient);
 			return result;
 		}
 
 		/// <summary>
 		/// Gets the Gauge object the object is owned by.
 		/// </summary>
-		C1GaugeBase IGaugeNode.NotifyOwner
+		C1GaugeBase IGaugeNode.NotifyOwner()
 		{
-			get
-			{
 				if (this.owner == null)
 				{
 					return null;
 				}
-				return ((IGaugeNode) this.owner).NotifyOwner;
+				return ((IGaugeNode) this.owner).NotifyOwner();
 			}
-		}
 
 		/// <summary>
 		/// Gets the container of the feature
 		/// </summary>
-		GaugeContainer2 IGaugeNode.GetHost
+		GaugeContainer2 IGaugeNode.GetHost()
 		{
-			get
-			{
 				if (this.owner == null)
 				{
 					return null;
 				}
-				return ((IGaugeNode) this.owner).GetHost;
+				return ((IGaugeNode) this.owner).GetHost();
 			}
-		}
 
 		/// <summary>
 		/// Invalidates the feature
@@ -109,24 +103,18 @@ namespace C1.Win.C1Gauge
         /// <summary>
         /// Hittestable filling source
         /// </summary>
-        C1GaugeFilling IFillProvider.GetFilling
+        C1GaugeFilling IFillProvider.GetFilling()
         {
-            get
-            {
                 return this.Filling;
             }
-        }
 
 		/// <summary>
 		/// Hittestable gradient source
 		/// </summary>
-		C1GaugeGradient IFillProvider.GetGradient
+		C1GaugeGradient IFillProvider.GetGradient()
 		{
-			get
-			{
 				return this.Gradient;
 			}
-		}
 
 		/// <summary>
 		/// Gets the owner that the object is defined in the context of.
@@ -182,7 +170,7 @@ namespace C1.Win.C1Gauge
 			{
 				if (value != null)
 				{
-					this.filling.Assign(value);
+					this.filling.CopyFrom(value);
 					this.NotifyOwnerChanged();
 				}
 			}
@@ -223,7 +211,7 @@ namespace C1.Win.C1Gauge
 			{
 				if (value != null)
 				{
-					this.gradient.Assign(value);
+					this.gradient.CopyFrom(value);
 					this.NotifyOwnerChanged();
 				}
 			}

@@ -595,9 +595,9 @@ namespace C1.Win.C1Gauge
             if (OwnerInner == null) return;
             C1GaugeBase g = ((IGaugeNode)OwnerInner).NotifyOwner();
             // Names from the gauge's own templates come first, then the host's.
-            if (g != null) g.CommonFonts.FillNames(list);
+            if (g != null) g.CommonFonts.CopyNamesTo(list);
             GaugeContainer2 p = ((IGaugeNode)OwnerInner).GetHost();
-            if (p != null) p.CommonFonts().FillNames(list);
+            if (p != null) p.CommonFonts().CopyNamesTo(list);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace C1.Win.C1Gauge
 		private C1GaugeClipOperation _clipOperation;
 		private double _scale = 1;
 
-		private i _owner;
+		private IGaugeNode _owner;
 
 		#endregion
 
@@ -221,7 +221,7 @@ namespace C1.Win.C1Gauge
 			return s;
 		}
 
-		internal i OwnerInner
+		internal IGaugeNode OwnerInner
 		{
 			get { return _owner; }
 			set { _owner = value; }

@@ -18,7 +18,7 @@ namespace C1.Win.C1Gauge
 		//-----------------------------------------------
 		#region ** fields
 
-		private i _owner;
+		private IGaugeNode _owner;
 		private string _sharedImageName = string.Empty;
 		/// <summary>
 		/// NaN width or height means the image's own pixel size is used; see TryGetSize.
@@ -66,7 +66,7 @@ namespace C1.Win.C1Gauge
 		{
 		}
 
-		internal C1GaugeCustomImage(i owner)
+		internal C1GaugeCustomImage(IGaugeNode owner)
 		{
 			_owner = owner;
 		}
@@ -392,7 +392,7 @@ namespace C1.Win.C1Gauge
 				return this._readyImage;
 			}
 		}
-		internal i OwnerInner
+		internal IGaugeNode OwnerInner
 		{
 			get { return _owner; }
 		}

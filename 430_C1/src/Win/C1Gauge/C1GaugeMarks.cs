@@ -124,8 +124,8 @@ namespace C1.Win.C1Gauge
             }
 
             Border.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "border"));
-            Filling.Load(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
-            Gradient.Load(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
+            Filling.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
+            Gradient.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
             CustomImage.ReadXml(GaugeXmlHelper.SelectNodeOrDummy(node, "customImage"));
 
             // Loading replaces the value images. Each image is added before it is loaded, so it is
@@ -185,11 +185,11 @@ namespace C1.Win.C1Gauge
             }
             if (ShouldSerializeFilling())
             {
-                Filling.Save(writer, "filling");
+                Filling.SaveToXml(writer, "filling");
             }
             if (ShouldSerializeGradient())
             {
-                Gradient.Save(writer, "gradient");
+                Gradient.SaveToXml(writer, "gradient");
             }
             if (ShouldSerializeCustomImage())
             {
@@ -257,8 +257,8 @@ namespace C1.Win.C1Gauge
             }
 
             Border.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "border"));
-            Filling.Load(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
-            Gradient.Load(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
+            Filling.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
+            Gradient.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
             CustomImage.ReadXml(GaugeXmlHelper.SelectNodeOrDummy(node, "customImage"));
 
             // View data is matched to existing value images by view tag. Tags with no matching
@@ -320,11 +320,11 @@ namespace C1.Win.C1Gauge
             }
             if (ShouldSerializeFilling())
             {
-                Filling.Save(writer, "filling");
+                Filling.SaveToXml(writer, "filling");
             }
             if (ShouldSerializeGradient())
             {
-                Gradient.Save(writer, "gradient");
+                Gradient.SaveToXml(writer, "gradient");
             }
             if (ShouldSerializeCustomImage())
             {
@@ -367,8 +367,8 @@ namespace C1.Win.C1Gauge
             _shape = src._shape;
             _customShape.CopyFrom(src._customShape);
             _border.CopyFrom(src._border);
-            _filling.Assign(src._filling);
-            _gradient.Assign(src._gradient);
+            _filling.CopyFrom(src._filling);
+            _gradient.CopyFrom(src._gradient);
             _customImage.CopyFrom(src._customImage);
             foreach (C1GaugeValueImage item in src._valueImages)
             {
@@ -686,7 +686,7 @@ namespace C1.Win.C1Gauge
             {
                 if (value != null)
                 {
-                    _filling.Assign(value);
+                    _filling.CopyFrom(value);
                     NotifyOwner();
                 }
             }
@@ -714,7 +714,7 @@ namespace C1.Win.C1Gauge
             {
                 if (value != null)
                 {
-                    _gradient.Assign(value);
+                    _gradient.CopyFrom(value);
                     NotifyOwner();
                 }
             }
@@ -1035,7 +1035,7 @@ namespace C1.Win.C1Gauge
                 }
                 else if (brushType != C1GaugeBrushType.Gradient)
                 {
-                    fillingBrush = Filling.GetBrush(null);
+                    fillingBrush = Filling.CreateBrush(null);
                 }
                 borderPen = Border.CreatePen(pi.scale);
             }
@@ -1424,7 +1424,7 @@ namespace C1.Win.C1Gauge
                                     {
                                         fillingBrush.Dispose();
                                     }
-                                    fillingBrush = Filling.GetBrush(path, valueColorLast);
+                                    fillingBrush = Filling.CreateBrushFromArgb(path, valueColorLast);
                                     lastColorFilled = valueColorLast;
                                 }
                             }
@@ -1440,7 +1440,7 @@ namespace C1.Win.C1Gauge
                                     {
                                         fillingBrush.Dispose();
                                     }
-                                    fillingBrush = Filling.GetBrush(path);
+                                    fillingBrush = Filling.CreateBrush(path);
                                 }
                             }
                             if (fillingBrush != null)
@@ -1629,7 +1629,7 @@ namespace C1.Win.C1Gauge
                 }
                 else if (brushType != C1GaugeBrushType.Gradient)
                 {
-                    fillingBrush = Filling.GetBrush(null);
+                    fillingBrush = Filling.CreateBrush(null);
                 }
                 borderPen = Border.CreatePen(pi.trackLength);
             }
@@ -1981,7 +1981,7 @@ namespace C1.Win.C1Gauge
                                     {
                                         fillingBrush.Dispose();
                                     }
-                                    fillingBrush = Filling.GetBrush(path, valueColorLast);
+                                    fillingBrush = Filling.CreateBrushFromArgb(path, valueColorLast);
                                     lastColorFilled = valueColorLast;
                                 }
                             }
@@ -1993,7 +1993,7 @@ namespace C1.Win.C1Gauge
                                     {
                                         fillingBrush.Dispose();
                                     }
-                                    fillingBrush = Filling.GetBrush(path);
+                                    fillingBrush = Filling.CreateBrush(path);
                                 }
                             }
                             if (fillingBrush != null)

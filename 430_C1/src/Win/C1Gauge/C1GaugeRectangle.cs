@@ -391,13 +391,13 @@ namespace C1.Win.C1Gauge
 			// The brush bounds match the unrotated rectangle in the same local coordinates as the
 			// path, so gradients rotate with the shape.
 			GaugeRect b = new GaugeRect(-w * 0.5, -h * 0.5, w, h);
-			Brush fillBrush = this.Filling.GetBrush(b);
+			Brush fillBrush = this.Filling.CreateBrush(b);
 			if (fillBrush != null)
 			{
 				g.FillPath(fillBrush, path);
 				fillBrush.Dispose();
 			}
-			Pen pen = this.Border.GetPen(spi.scale);
+			Pen pen = this.Border.CreatePen(spi.scale);
 			if (pen != null)
 			{
 				g.DrawPath(pen, path);

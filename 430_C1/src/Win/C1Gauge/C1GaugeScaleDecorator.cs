@@ -1048,7 +1048,7 @@ namespace C1.Win.C1Gauge
                 // This rescales the sweep to degrees per unit of value within the range. Transform
                 // is assumed to map onto the 0 to 1 scale fraction. For example, a 270° sweep, a
                 // range covering half the scale, and a value span of 50 give 2.7° per unit.
-                sweepAngle = sweepAngle * (Owner.Transform(newMaxValue, minScaleValue, maxScaleValue) - Owner.Transform(newMinValue, minScaleValue, maxScaleValue)) 
+                sweepAngle = sweepAngle * (Owner.GetFraction(newMaxValue, minScaleValue, maxScaleValue) - Owner.GetFraction(newMinValue, minScaleValue, maxScaleValue)) 
                     / (newMaxValue - newMinValue);
 
                 // The radius changes linearly across the range, from startRadius at newMinValue to
@@ -1481,7 +1481,7 @@ namespace C1.Win.C1Gauge
 
             if (startOffset != endOffset)
             {
-                double scaleLength = (Owner.Transform(newMaxValue, minScaleValue, maxScaleValue) - Owner.Transform(newMinValue, minScaleValue, maxScaleValue)) * length;
+                double scaleLength = (Owner.GetFraction(newMaxValue, minScaleValue, maxScaleValue) - Owner.GetFraction(newMinValue, minScaleValue, maxScaleValue)) * length;
                 if (scaleLength > 0.00000000001)
                 {
                     // On a slanted scale the interval shrinks by the cosine of the slant, so the

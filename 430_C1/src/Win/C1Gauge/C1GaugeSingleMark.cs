@@ -152,8 +152,8 @@ namespace C1.Win.C1Gauge
 				this.CustomShape.LoadXml(GaugeXmlHelper.SelectNodeOrDummy(node, "customShape"));
 			}
 			this.Border.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "border"));
-			this.Filling.LoadFromXmlNode(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
-			this.Gradient.LoadFromXmlNode(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
+			this.Filling.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
+			this.Gradient.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
 			this.CustomImage.ReadXml(GaugeXmlHelper.SelectNodeOrDummy(node, "customImage"));
 			// Existing value images are disposed before reloading, so loading replaces the list
 			// and does not merge into it.
@@ -224,11 +224,11 @@ namespace C1.Win.C1Gauge
 			}
 			if (this.ShouldSerializeFilling())
 			{
-				this.Filling.SaveToXmlWriter(writer, "filling");
+				this.Filling.SaveToXml(writer, "filling");
 			}
 			if (this.ShouldSerializeGradient())
 			{
-				this.Gradient.SaveToXmlWriter(writer, "gradient");
+				this.Gradient.SaveToXml(writer, "gradient");
 			}
 			if (this.ShouldSerializeCustomImage())
 			{
@@ -296,8 +296,8 @@ namespace C1.Win.C1Gauge
 				this.CustomShape.LoadXml(GaugeXmlHelper.SelectNodeOrDummy(node, "customShape"));
 			}
 			this.Border.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "border"));
-			this.Filling.LoadFromXmlNode(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
-			this.Gradient.LoadFromXmlNode(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
+			this.Filling.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "filling"));
+			this.Gradient.LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(node, "gradient"));
 			this.CustomImage.ReadXml(GaugeXmlHelper.SelectNodeOrDummy(node, "customImage"));
 			
 			// View data is matched to existing value images by view tag; entries with no match are
@@ -361,11 +361,11 @@ namespace C1.Win.C1Gauge
 			}
 			if (this.ShouldSerializeFilling())
 			{
-				this.Filling.SaveToXmlWriter(writer, "filling");
+				this.Filling.SaveToXml(writer, "filling");
 			}
 			if (this.ShouldSerializeGradient())
 			{
-				this.Gradient.SaveToXmlWriter(writer, "gradient");
+				this.Gradient.SaveToXml(writer, "gradient");
 			}
 			if (this.ShouldSerializeCustomImage())
 			{
@@ -465,7 +465,7 @@ namespace C1.Win.C1Gauge
 		{
 			this.shape = C1GaugeMarkShape.Custom;
 		}
-		bool IToggleable.IsFlipShape()
+		bool IToggleable.GetFlipShape()
 		{
 			return this.FlipShape;
 		}
@@ -1524,7 +1524,7 @@ namespace C1.Win.C1Gauge
 											nextColor,
 											falloffMode);
 									}
-									br = this.Filling.GetBrush(rect, colorInt);
+									br = this.Filling.CreateBrushFromArgb(rect, colorInt);
 								}
 							}
 						}
@@ -1533,7 +1533,7 @@ namespace C1.Win.C1Gauge
 						// may be null for a filling that paints nothing.
 						if (vc == null)
 						{
-							br = this.Filling.GetBrush(rect);
+							br = this.Filling.CreateBrush(rect);
 						}
 						if (br != null)
 						{
@@ -1982,13 +1982,13 @@ namespace C1.Win.C1Gauge
 											nextColor,
 											falloffMode);
 									}
-									br = this.Filling.GetBrush(rect, colorInt);
+									br = this.Filling.CreateBrushFromArgb(rect, colorInt);
 								}
 							}
 						}
 						if (vc == null)
 						{
-							br = this.Filling.GetBrush(rect);
+							br = this.Filling.CreateBrush(rect);
 						}
 						if (br != null)
 						{

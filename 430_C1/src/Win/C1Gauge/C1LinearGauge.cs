@@ -608,7 +608,7 @@ namespace C1.Win.C1Gauge
                         offset = -length;
                         break;
                 }
-                GraphicsPath path = pointer.CustomShape.a(ext, offset, length, paintInfo.trackLength);
+                GraphicsPath path = pointer.CustomShape.BuildPath(ext, offset, length, paintInfo.trackLength);
                 Brush brush;
                 if (shadow)
                 {
@@ -618,13 +618,13 @@ namespace C1.Win.C1Gauge
                 }
                 else
                 {
-                    brush = pointer.Filling.a(ext);
+                    brush = pointer.Filling.CreateBrush(ext);
                     if (brush != null)
                     {
                         g.FillPath(brush, path);
                         brush.Dispose();
                     }
-                    Pen pen = pointer.Border.a(paintInfo.trackLength);
+                    Pen pen = pointer.Border.CreatePen(paintInfo.trackLength);
                     if (pen != null)
                     {
                         g.DrawPath(pen, path);

@@ -838,7 +838,7 @@ namespace C1.Win.C1Gauge {
 						break;
 				}
 				
-				GraphicsPath path = pointer.CustomShape._createPath(interpolation, offset, length, info.scale);
+				GraphicsPath path = pointer.CustomShape.BuildPath(interpolation, offset, length, info.scale);
 
 				g.TranslateTransform((float)x, (float)y);
 				g.RotateTransform((float)angle);
@@ -852,11 +852,11 @@ namespace C1.Win.C1Gauge {
 				}
 				else
 				{
-					using(Brush brush = pointer.Filling._create(interpolation))
+					using(Brush brush = pointer.Filling.CreateBrush(interpolation))
 					{
 						if (brush != null) g.FillPath(brush, path);
 					}
-					using (Pen pen = pointer.Border._create(info.scale))
+					using (Pen pen = pointer.Border.CreatePen(info.scale))
 					{
 						if (pen != null) g.DrawPath(pen, path);
 					}
@@ -986,7 +986,7 @@ namespace C1.Win.C1Gauge {
 				}
 				else
 				{
-					using (Brush brush = cap.Filling._create(drawingInfo))
+					using (Brush brush = cap.Filling.CreateBrush(drawingInfo))
 					{
 						if (brush != null) g.FillEllipse(brush, drawingInfo.ToRectangleF());
 					}
@@ -998,7 +998,7 @@ namespace C1.Win.C1Gauge {
 						c.Draw(g, info);
 					}
 
-					using (Pen pen = cap.Border._create(info.scale))
+					using (Pen pen = cap.Border.CreatePen(info.scale))
 					{
 						if (pen != null) g.DrawEllipse(pen, drawingInfo.ToRectangleF());
 					}

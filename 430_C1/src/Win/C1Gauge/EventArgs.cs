@@ -162,7 +162,7 @@ namespace C1.Win.C1Gauge
 				{
 					return null;
 				}
-				return (C1Gauge)this._container.OwnerObject;
+				return (C1Gauge)this._container.OwnerObject();
 			}
 		}
 
@@ -193,7 +193,7 @@ namespace C1.Win.C1Gauge
 			get
 			{
 				GaugeContainer2 container = this._container;
-				return container != null && container.IsScaling && container.SecondaryStyle == this._item;
+				return container != null && container.IsScaling() && container.SecondaryStyle() == this._item;
 			}
 		}
 
@@ -201,7 +201,7 @@ namespace C1.Win.C1Gauge
 		{
 			get
 			{
-				return this._container != null && this._container.PrimaryStyle == this._item;
+				return this._container != null && this._container.PrimaryStyle() == this._item;
 			}
 		}
 	}

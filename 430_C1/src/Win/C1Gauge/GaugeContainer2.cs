@@ -251,7 +251,7 @@ namespace C1.Win.C1Gauge
 		{
 			// A missing element is replaced by a dummy node, so defaults are applied instead of
 			// keeping old values.
-			this.HotBrush().a(GaugeXmlHelper.SelectNodeOrDummy(
+			this.HotBrush().LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(
                 node, "hotBrush")); // 128256
 
 			this.Viewport().ReadXml(GaugeXmlHelper.SelectNodeOrDummy(node, "viewport"));
@@ -349,7 +349,7 @@ namespace C1.Win.C1Gauge
 		{
 			if (this.HasHotBrush())
 			{
-				this.HotBrush().a(writer, "hotBrush");
+				this.HotBrush().SaveToXml(writer, "hotBrush");
 			}
 
 			if (this.HasViewport())
@@ -579,7 +579,7 @@ namespace C1.Win.C1Gauge
 
 		private void ReadViewElements(XmlNode container, IComponentChangeService designer)
 		{
-			this.HotBrush().a(GaugeXmlHelper.SelectNodeOrDummy(container, "hotBrush"));
+			this.HotBrush().LoadFromXml(GaugeXmlHelper.SelectNodeOrDummy(container, "hotBrush"));
 			this.Viewport().ReadXml(GaugeXmlHelper.SelectNodeOrDummy(container, "viewport"));
 			this.Shadow().LoadXml(GaugeXmlHelper.SelectNodeOrDummy(container, "shadow"));
 
@@ -690,7 +690,7 @@ namespace C1.Win.C1Gauge
 		{
 			if (this.HasHotBrush())
 			{
-				this.HotBrush().a(writer, "hotBrush");
+				this.HotBrush().SaveToXml(writer, "hotBrush");
 			}
 
 			if (this.HasViewport())
@@ -906,17 +906,17 @@ namespace C1.Win.C1Gauge
 
 		internal Font OwnerFont() // 77857
 		{
-			return this.owner.get_Font();
+			return this.owner.Font;
 		}
 
 		internal Color OwnerForeColor()
 		{
-			return this.owner.get_ForeColor();
+			return this.owner.ForeColor;
 		}
 
 		internal Color OwnerBackColor()
 		{
-			return this.owner.get_BackColor();
+			return this.owner.BackColor;
 		}
 
 		internal ISite OwnerSite() // 78879
@@ -1610,7 +1610,7 @@ namespace C1.Win.C1Gauge
 
 		internal void LoadDefaultContainer()
 		{
-			LoadContainerNode((XmlNode)GaugeXmlHelper.GetDummyElement());
+			LoadContainerNode((XmlNode)GaugeXmlHelper.GetDummyElement);
 		}
 
 		internal void ApplyClipping(System.Drawing.Graphics graphics, IShapeRenderer gaugeContainerWrapper, C1GaugeFilledShape shape, ClippingCollection clipping)
@@ -1883,8 +1883,8 @@ namespace C1.Win.C1Gauge
 				gauge.InnerEnabled = false;
 				if (gauge.Visible)
 				{
-					gauge.PaintInfo.a();
-					if (!gauge.PaintInfo.c())
+					gauge.PaintInfo.Update();
+					if (!gauge.PaintInfo.IsEmpty())
 					{
 						gauges.Add(gauge);
 

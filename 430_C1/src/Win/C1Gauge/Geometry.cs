@@ -228,7 +228,7 @@ namespace C1.Win.C1Gauge
 
 			double pX = this.gauge.PointerOriginX;
 			double pY = this.gauge.PointerOriginY;
-			ViewportLayout pRect = this.gauge.GaugeContainer.PixelRect;
+			ViewportLayout pRect = this.gauge.GaugeContainer.IsVisible();
 			// The pointer origin is passed as the anchor; ComputeLayout writes the viewport box
 			// into this object's fields, which are read back just below.
 			this.gauge.Viewport.ComputeLayout(pRect, this, pX, pY);
@@ -313,7 +313,7 @@ namespace C1.Win.C1Gauge
 				this.isVertical = false;
 			}
 
-			ViewportLayout pRect = this.gauge.GaugeContainer.PixelRect;
+			ViewportLayout pRect = this.gauge.GaugeContainer.IsVisible();
 			this.gauge.Viewport.ComputeLayout(pRect, this, baseX, baseY);
 			double pixX = this.x;
 			double pixY = this.y;

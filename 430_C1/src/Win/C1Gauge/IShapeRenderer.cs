@@ -26,7 +26,7 @@ namespace C1.Win.C1Gauge
 
     void OnClick(object item);
 
-    void OnDoubleClick(object item);
+    void OnMouseLeave(object item);
 
     void OnMouseDown(object item, MouseEventArgs e);
 

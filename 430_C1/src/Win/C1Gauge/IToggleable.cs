@@ -9,6 +9,6 @@ namespace C1.Win.C1Gauge
 
     void SetActive(bool active);
 
-    bool CanToggle();
+    bool GetFlipShape();
   }
 }

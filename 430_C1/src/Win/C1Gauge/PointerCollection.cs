@@ -236,7 +236,7 @@ namespace C1.Win.C1Gauge
                 // Move(1, 0) on [a,b] gives [b,a].
                 _inner.RemoveAt(fromIndex);
                 _inner.Insert(toIndex, m);
-                m.GetFilling();
+                m.NotifyOwner();
             }
         }
 

@@ -258,7 +258,7 @@ namespace C1.Win.C1Gauge
 			float deviceY = GetScreenY(spi);
 			g.TranslateTransform(deviceX, deviceY);
 			GaugeRect newRect = new GaugeRect(-newR, -newR, newR * 2, newR * 2);
-			Brush fillingBrush = Filling.GetBrush(newRect);
+			Brush fillingBrush = Filling.CreateBrush(newRect);
 			if (fillingBrush != null)
 			{
 				g.FillPath(fillingBrush, path);

@@ -1,0 +1,125 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using C1.Win.C1Gauge;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class GaugeTests
+    {
+        // C1Gauge meets its licence check before it creates its drawing container; the tests host that
+        // container the way C1Gauge does (a control that gives it font and colours), behind the check
+        class Host : Control, IStyledElement
+        {
+        }
+
+        static GaugeContainer2 NewContainer()
+        {
+            return new GaugeContainer2(new Host());
+        }
+
+        static Bitmap Draw(GaugeContainer2 core, int w, int h)
+        {
+            var bmp = new Bitmap(w, h);
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                core.PaintWithBackground(g, w, h, true, null, C1GaugeImageLayout.None);
+            }
+            return bmp;
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheGaugeWithoutALicence()
+        {
+            Assert.Throws<LicenseException>(() => new C1Gauge());
+        }
+
+        static bool IsColour(Bitmap bmp, int x, int y, Color c)
+        {
+            return bmp.GetPixel(x, y).ToArgb() == c.ToArgb();
+        }
+
+        // a radial gauge from -135 (value 0) to +135 degrees (value 100), its pointer red from the centre out
+        static C1RadialGauge NewRadial(GaugeContainer2 core)
+        {
+            var gauge = new C1RadialGauge();
+            core.Gauges().Add(gauge);
+            gauge.Minimum = 0;
+            gauge.Maximum = 100;
+            gauge.StartAngle = -135;
+            gauge.SweepAngle = 270;
+            gauge.Pointer.Filling.Color = Color.Red;
+            gauge.Pointer.Length = 90;
+            gauge.Pointer.Alignment = C1GaugeAlignment.Out;
+            return gauge;
+        }
+
+        // the point at distance r from the centre of a 200 x 200 gauge, at the angle (clockwise from up)
+        static Point At(double degrees, double r)
+        {
+            double a = degrees * Math.PI / 180;
+            return new Point((int)Math.Round(100 + r * Math.Sin(a)), (int)Math.Round(100 - r * Math.Cos(a)));
+        }
+
+        [Fact]
+        public void RadialGaugeDrawsItsPointerAtTheValuesAngleAndMapsPointsBackToValues()
+        {
+            var core = NewContainer();
+            var gauge = NewRadial(core);
+            gauge.Value = 50;
+            var bmp = Draw(core, 200, 200);
+            Point up = At(0, 50), end = At(135, 50);
+            Assert.True(IsColour(bmp, up.X, up.Y, Color.Red));
+            Assert.False(IsColour(bmp, end.X, end.Y, Color.Red));
+
+            gauge.Value = 100;
+            bmp = Draw(core, 200, 200);
+            Assert.True(IsColour(bmp, end.X, end.Y, Color.Red));
+            Assert.False(IsColour(bmp, up.X, up.Y, Color.Red));
+
+            Assert.Equal(50, gauge.GetValueAt(up.X, up.Y), 0);
+            Assert.Equal(25, gauge.GetValueAt(At(-67.5, 60).X, At(-67.5, 60).Y), 0);
+        }
+
+        [Fact]
+        public void RangeMarksAndLabelsDecorateTheScale()
+        {
+            var core = NewContainer();
+            var gauge = NewRadial(core);
+            gauge.Value = double.NaN;
+            var range = new C1GaugeRange();
+            range.From = 0;
+            range.To = 30;
+            range.Location = 80;
+            range.Width = 10;
+            range.Filling.Color = Color.Lime;
+            var marks = new C1GaugeMarks();
+            marks.Interval = 25;
+            marks.Location = 60;
+            marks.Length = 10;
+            marks.Width = 10;
+            marks.Filling.Color = Color.Blue;
+            var labels = new C1GaugeLabels();
+            labels.Interval = 50;
+            labels.Location = 40;
+            labels.Color = Color.Black;
+            gauge.Decorators.Add(range);
+            gauge.Decorators.Add(marks);
+            gauge.Decorators.Add(labels);
+            var bmp = Draw(core, 200, 200);
+            
+            // (the gauge is drawn at 0.92 pixels a logical unit: location 80 lies 74 pixels out)
+            // the range covers the values 0 to 30 at its location, not 80
+            Point inRange = At(-135 + 270 * 0.15, 74), outOfRange = At(-135 + 270 * 0.8, 74);
+            Assert.True(IsColour(bmp, inRange.X, inRange.Y, Color.Lime));
+            Assert.False(IsColour(bmp, outOfRange.X, outOfRange.Y, Color.Lime));
+            // a mark at every 25, none between
+            Point mark = At(-135 + 270 * 0.75, 55), between = At(-135 + 270 * 0.62, 55);
+            Assert.True(IsColour(bmp, mark.X, mark.Y, Color.Blue));
+            Assert.False(IsColour(bmp, between.X, between.Y, Color.Blue));
+        }
+    }
+}
