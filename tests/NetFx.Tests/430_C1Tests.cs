@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using C1.Win.C1Gauge;
 using Xunit;
@@ -120,6 +121,70 @@ namespace NetFx.Tests
             Point mark = At(-135 + 270 * 0.75, 55), between = At(-135 + 270 * 0.62, 55);
             Assert.True(IsColour(bmp, mark.X, mark.Y, Color.Blue));
             Assert.False(IsColour(bmp, between.X, between.Y, Color.Blue));
+        }
+
+        // the columns of a row where the colour is
+        static int[] Columns(Bitmap bmp, int y, Color c)
+        {
+            var xs = new System.Collections.Generic.List<int>();
+            for (int x = 0; x < bmp.Width; x++)
+                if (IsColour(bmp, x, y, c)) xs.Add(x);
+            return xs.ToArray();
+        }
+
+        [Fact]
+        public void LinearGaugeMovesItsPointerAlongTheAxisInProportionToTheValue()
+        {
+            var core = NewContainer();
+            var gauge = new C1LinearGauge();
+            core.Gauges().Add(gauge);
+            gauge.Orientation = C1GaugeOrientation.Horizontal;
+            gauge.Minimum = 0;
+            gauge.Maximum = 200;
+            gauge.Pointer.Filling.Color = Color.Red;
+            gauge.Pointer.CustomShape.StartWidth = 20;
+            gauge.Pointer.CustomShape.EndWidth = 20;
+            gauge.Value = 50;
+            var quarter = Columns(Draw(core, 400, 60), 10, Color.Red);
+            gauge.Value = 150;
+            var threeQuarters = Columns(Draw(core, 400, 60), 10, Color.Red);
+            Assert.NotEmpty(quarter);
+            Assert.NotEmpty(threeQuarters);
+            // the pointer moves by half the axis for half the scale
+            double moved = threeQuarters.Average() - quarter.Average();
+            Assert.InRange(moved, gauge.AxisLengthInPixels / 2.0 - 1, gauge.AxisLengthInPixels / 2.0 + 1);
+        }
+
+        [Fact]
+        public void GaugeSavedAsXmlLoadsBackWithItsPointerAndDecorators()
+        {
+            var core = NewContainer();
+            var gauge = NewRadial(core);
+            gauge.Value = 42;
+            var range = new C1GaugeRange();
+            range.From = 10;
+            range.To = 20;
+            range.Filling.Color = Color.Lime;
+            gauge.Decorators.Add(range);
+            var marks = new C1GaugeMarks();
+            marks.Interval = 5;
+            gauge.Decorators.Add(marks);
+
+            var stream = new System.IO.MemoryStream();
+            gauge.Save(stream);
+            stream.Position = 0;
+            var copy = new C1RadialGauge();
+            NewContainer().Gauges().Add(copy);
+            copy.Load(stream);
+
+            Assert.Equal(42, copy.Value);
+            Assert.Equal(-135, copy.StartAngle);
+            Assert.Equal(2, copy.Decorators.Count);
+            var range2 = Assert.IsType<C1GaugeRange>(copy.Decorators[0]);
+            Assert.Equal(10, range2.From);
+            Assert.Equal(20, range2.To);
+            Assert.Equal(Color.Lime.ToArgb(), range2.Filling.Color.ToArgb());
+            Assert.Equal(5, Assert.IsType<C1GaugeMarks>(copy.Decorators[1]).Interval);
         }
     }
 }
