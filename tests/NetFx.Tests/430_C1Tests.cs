@@ -164,6 +164,7 @@ namespace NetFx.Tests
             var range = new C1GaugeRange();
             range.From = 10;
             range.To = 20;
+            range.Width = 8;
             range.Filling.Color = Color.Lime;
             gauge.Decorators.Add(range);
             var marks = new C1GaugeMarks();
@@ -183,6 +184,7 @@ namespace NetFx.Tests
             var range2 = Assert.IsType<C1GaugeRange>(copy.Decorators[0]);
             Assert.Equal(10, range2.From);
             Assert.Equal(20, range2.To);
+            Assert.Equal(8, range2.Width);
             Assert.Equal(Color.Lime.ToArgb(), range2.Filling.Color.ToArgb());
             Assert.Equal(5, Assert.IsType<C1GaugeMarks>(copy.Decorators[1]).Interval);
         }

@@ -109,14 +109,15 @@ namespace C1.Win.C1Gauge
 		{
 			Name = GaugeXmlHelper.ReadStringAttribute(node, "name", string.Empty);
 			_viewTag = GaugeXmlHelper.ReadViewTag(node);
-			LoadViewAttributes(node);
+			// the base's view settings belong to its full settings too (each subclass repeats its own)
+			ReadViewSettings(node);
 		}
 
 		internal virtual void SaveAttributes(XmlWriter writer)
 		{
 			GaugeXmlHelper.WriteStringAttribute(writer, "name", Name, string.Empty);
 			GaugeXmlHelper.WriteViewTag(writer, _viewTag);
-			SaveViewAttributes(writer);
+			WriteViewSettings(writer);
 		}
 
 		internal virtual void LoadElements(XmlNode node)
@@ -163,6 +164,11 @@ namespace C1.Win.C1Gauge
 
 		internal virtual void LoadViewAttributes(XmlNode node)
 		{
+			ReadViewSettings(node);
+		}
+
+		private void ReadViewSettings(XmlNode node)
+		{
 			Visible = GaugeXmlHelper.ReadBoolAttribute(node, "visible", true);
 			HitTestable = GaugeXmlHelper.ReadBoolAttribute(node, "hitTestable", true);
 			Location = GaugeXmlHelper.ReadDoubleAttribute(node, "location", double.NaN);
@@ -175,6 +181,11 @@ namespace C1.Win.C1Gauge
 		}
 
 		internal virtual void SaveViewAttributes(XmlWriter writer)
+		{
+			WriteViewSettings(writer);
+		}
+
+		private void WriteViewSettings(XmlWriter writer)
 		{
 			GaugeXmlHelper.WriteBoolAttribute(writer, "visible", Visible, true);
 			GaugeXmlHelper.WriteBoolAttribute(writer, "hitTestable", HitTestable, true);
