@@ -188,5 +188,23 @@ namespace NetFx.Tests
             Assert.Equal(Color.Lime.ToArgb(), range2.Filling.Color.ToArgb());
             Assert.Equal(5, Assert.IsType<C1GaugeMarks>(copy.Decorators[1]).Interval);
         }
+
+        [Fact]
+        public void DraggedValuesSnapToTheIntervalWithinTheScale()
+        {
+            var gauge = NewRadial(NewContainer());
+            Assert.Equal(45, gauge.RoundValueToSnaps(47, 5));
+            Assert.Equal(46, gauge.RoundValueToSnaps(47, 5, 1));
+            Assert.Equal(100, gauge.RoundValueToSnaps(103, 5));
+            Assert.Equal(50, gauge.IncValueToSnaps(47, 1, 5));
+            Assert.Equal(35, gauge.IncValueToSnaps(45, -2, 5));
+            Assert.Equal(0, gauge.IncValueToSnaps(5, -3, 5));
+
+            gauge.Minimum = 1;
+            gauge.Maximum = 1000;
+            gauge.IsLogarithmic = true;
+            Assert.Equal(100, gauge.RoundValueToSnaps(300, 1), 6);
+            Assert.Equal(1000, gauge.IncValueToSnaps(100, 1, 1), 6);
+        }
     }
 }
