@@ -1,0 +1,210 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Win.C1Gauge;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class GaugeTests
+    {
+        // C1Gauge meets its licence check before it creates its drawing container; the tests host that
+        // container the way C1Gauge does (a control that gives it font and colours), behind the check
+        class Host : Control, IStyledElement
+        {
+        }
+
+        static GaugeContainer2 NewContainer()
+        {
+            return new GaugeContainer2(new Host());
+        }
+
+        static Bitmap Draw(GaugeContainer2 core, int w, int h)
+        {
+            var bmp = new Bitmap(w, h);
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                core.PaintWithBackground(g, w, h, true, null, C1GaugeImageLayout.None);
+            }
+            return bmp;
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheGaugeWithoutALicence()
+        {
+            Assert.Throws<LicenseException>(() => new C1Gauge());
+        }
+
+        static bool IsColour(Bitmap bmp, int x, int y, Color c)
+        {
+            return bmp.GetPixel(x, y).ToArgb() == c.ToArgb();
+        }
+
+        // a radial gauge from -135 (value 0) to +135 degrees (value 100), its pointer red from the centre out
+        static C1RadialGauge NewRadial(GaugeContainer2 core)
+        {
+            var gauge = new C1RadialGauge();
+            core.Gauges().Add(gauge);
+            gauge.Minimum = 0;
+            gauge.Maximum = 100;
+            gauge.StartAngle = -135;
+            gauge.SweepAngle = 270;
+            gauge.Pointer.Filling.Color = Color.Red;
+            gauge.Pointer.Length = 90;
+            gauge.Pointer.Alignment = C1GaugeAlignment.Out;
+            return gauge;
+        }
+
+        // the point at distance r from the centre of a 200 x 200 gauge, at the angle (clockwise from up)
+        static Point At(double degrees, double r)
+        {
+            double a = degrees * Math.PI / 180;
+            return new Point((int)Math.Round(100 + r * Math.Sin(a)), (int)Math.Round(100 - r * Math.Cos(a)));
+        }
+
+        [Fact]
+        public void RadialGaugeDrawsItsPointerAtTheValuesAngleAndMapsPointsBackToValues()
+        {
+            var core = NewContainer();
+            var gauge = NewRadial(core);
+            gauge.Value = 50;
+            var bmp = Draw(core, 200, 200);
+            Point up = At(0, 50), end = At(135, 50);
+            Assert.True(IsColour(bmp, up.X, up.Y, Color.Red));
+            Assert.False(IsColour(bmp, end.X, end.Y, Color.Red));
+
+            gauge.Value = 100;
+            bmp = Draw(core, 200, 200);
+            Assert.True(IsColour(bmp, end.X, end.Y, Color.Red));
+            Assert.False(IsColour(bmp, up.X, up.Y, Color.Red));
+
+            Assert.Equal(50, gauge.GetValueAt(up.X, up.Y), 0);
+            Assert.Equal(25, gauge.GetValueAt(At(-67.5, 60).X, At(-67.5, 60).Y), 0);
+        }
+
+        [Fact]
+        public void RangeMarksAndLabelsDecorateTheScale()
+        {
+            var core = NewContainer();
+            var gauge = NewRadial(core);
+            gauge.Value = double.NaN;
+            var range = new C1GaugeRange();
+            range.From = 0;
+            range.To = 30;
+            range.Location = 80;
+            range.Width = 10;
+            range.Filling.Color = Color.Lime;
+            var marks = new C1GaugeMarks();
+            marks.Interval = 25;
+            marks.Location = 60;
+            marks.Length = 10;
+            marks.Width = 10;
+            marks.Filling.Color = Color.Blue;
+            var labels = new C1GaugeLabels();
+            labels.Interval = 50;
+            labels.Location = 40;
+            labels.Color = Color.Black;
+            gauge.Decorators.Add(range);
+            gauge.Decorators.Add(marks);
+            gauge.Decorators.Add(labels);
+            var bmp = Draw(core, 200, 200);
+            
+            // (the gauge is drawn at 0.92 pixels a logical unit: location 80 lies 74 pixels out)
+            // the range covers the values 0 to 30 at its location, not 80
+            Point inRange = At(-135 + 270 * 0.15, 74), outOfRange = At(-135 + 270 * 0.8, 74);
+            Assert.True(IsColour(bmp, inRange.X, inRange.Y, Color.Lime));
+            Assert.False(IsColour(bmp, outOfRange.X, outOfRange.Y, Color.Lime));
+            // a mark at every 25, none between
+            Point mark = At(-135 + 270 * 0.75, 55), between = At(-135 + 270 * 0.62, 55);
+            Assert.True(IsColour(bmp, mark.X, mark.Y, Color.Blue));
+            Assert.False(IsColour(bmp, between.X, between.Y, Color.Blue));
+        }
+
+        // the columns of a row where the colour is
+        static int[] Columns(Bitmap bmp, int y, Color c)
+        {
+            var xs = new System.Collections.Generic.List<int>();
+            for (int x = 0; x < bmp.Width; x++)
+                if (IsColour(bmp, x, y, c)) xs.Add(x);
+            return xs.ToArray();
+        }
+
+        [Fact]
+        public void LinearGaugeMovesItsPointerAlongTheAxisInProportionToTheValue()
+        {
+            var core = NewContainer();
+            var gauge = new C1LinearGauge();
+            core.Gauges().Add(gauge);
+            gauge.Orientation = C1GaugeOrientation.Horizontal;
+            gauge.Minimum = 0;
+            gauge.Maximum = 200;
+            gauge.Pointer.Filling.Color = Color.Red;
+            gauge.Pointer.CustomShape.StartWidth = 20;
+            gauge.Pointer.CustomShape.EndWidth = 20;
+            gauge.Value = 50;
+            var quarter = Columns(Draw(core, 400, 60), 10, Color.Red);
+            gauge.Value = 150;
+            var threeQuarters = Columns(Draw(core, 400, 60), 10, Color.Red);
+            Assert.NotEmpty(quarter);
+            Assert.NotEmpty(threeQuarters);
+            // the pointer moves by half the axis for half the scale
+            double moved = threeQuarters.Average() - quarter.Average();
+            Assert.InRange(moved, gauge.AxisLengthInPixels / 2.0 - 1, gauge.AxisLengthInPixels / 2.0 + 1);
+        }
+
+        [Fact]
+        public void GaugeSavedAsXmlLoadsBackWithItsPointerAndDecorators()
+        {
+            var core = NewContainer();
+            var gauge = NewRadial(core);
+            gauge.Value = 42;
+            var range = new C1GaugeRange();
+            range.From = 10;
+            range.To = 20;
+            range.Width = 8;
+            range.Filling.Color = Color.Lime;
+            gauge.Decorators.Add(range);
+            var marks = new C1GaugeMarks();
+            marks.Interval = 5;
+            gauge.Decorators.Add(marks);
+
+            var stream = new System.IO.MemoryStream();
+            gauge.Save(stream);
+            stream.Position = 0;
+            var copy = new C1RadialGauge();
+            NewContainer().Gauges().Add(copy);
+            copy.Load(stream);
+
+            Assert.Equal(42, copy.Value);
+            Assert.Equal(-135, copy.StartAngle);
+            Assert.Equal(2, copy.Decorators.Count);
+            var range2 = Assert.IsType<C1GaugeRange>(copy.Decorators[0]);
+            Assert.Equal(10, range2.From);
+            Assert.Equal(20, range2.To);
+            Assert.Equal(8, range2.Width);
+            Assert.Equal(Color.Lime.ToArgb(), range2.Filling.Color.ToArgb());
+            Assert.Equal(5, Assert.IsType<C1GaugeMarks>(copy.Decorators[1]).Interval);
+        }
+
+        [Fact]
+        public void DraggedValuesSnapToTheIntervalWithinTheScale()
+        {
+            var gauge = NewRadial(NewContainer());
+            Assert.Equal(45, gauge.RoundValueToSnaps(47, 5));
+            Assert.Equal(46, gauge.RoundValueToSnaps(47, 5, 1));
+            Assert.Equal(100, gauge.RoundValueToSnaps(103, 5));
+            Assert.Equal(50, gauge.IncValueToSnaps(47, 1, 5));
+            Assert.Equal(35, gauge.IncValueToSnaps(45, -2, 5));
+            Assert.Equal(0, gauge.IncValueToSnaps(5, -3, 5));
+
+            gauge.Minimum = 1;
+            gauge.Maximum = 1000;
+            gauge.IsLogarithmic = true;
+            Assert.Equal(100, gauge.RoundValueToSnaps(300, 1), 6);
+            Assert.Equal(1000, gauge.IncValueToSnaps(100, 1, 1), 6);
+        }
+    }
+}
