@@ -225,7 +225,8 @@ namespace C1.Win.BrateTra
         ColRemoved = 19,
         ColSelected = 20,
         BeforeSelChange = 21,
-        AfterSelChange = 22
+        AfterSelChange = 22,
+        CellChanged = 23
     }
     public enum HighLightEnum
     {
@@ -401,6 +402,9 @@ namespace C1.Win.BrateTra
         Office2007Blue = 2,
         Office2007Silver = 3,
         Office2007Black = 4,
+        Office2010Blue = 5,
+        Office2010Silver = 6,
+        Office2010Black = 7,
     }
     /// <summary>
     /// Backed by short, so only bits 0x1 through 0x4000 fit; this enum is cast from a stored 16-bit

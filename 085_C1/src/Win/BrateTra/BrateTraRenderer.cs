@@ -117,7 +117,7 @@ namespace C1.Win.BrateTra
 			Graphics g = e.Graphics;
 			DrawCellFlags flags = DrawCellFlags.All;
 
-			Style style = flex.StyleManager.GetStyle((Style)null, e.Row, e.Col);
+			Style style = flex.ResolveSellaRex(e.Row, e.Col);
 			// A copy of the resolved style is used so the flag checks below and e.Style never
 			// touch the shared style; null means the cell has no style of its own.
 			SellaRex cs = style != null ? new SellaRex(style) : null;
@@ -219,13 +219,13 @@ namespace C1.Win.BrateTra
 		// check whether the style sets a custom background
 		bool HasBackground(SellaRex cs)
 		{
-			return (cs != null && (cs._flags.test("BackColor", true) || cs._flags.test("BackImage", true)));
+			return (cs != null && (cs.nativeStyle.HasAttribute("BackColor") || cs.nativeStyle.HasAttribute("BackImage")));
 		}
 
 		// check whether the style sets a custom border
 		bool HasBorder(SellaRex cs)
 		{
-			return cs != null && cs._flags.test("Border", true);
+			return cs != null && cs.nativeStyle.HasAttribute("Border");
 		}
 		#endregion
 

@@ -25,7 +25,15 @@ namespace C1.Win.BrateTra {
     /// <summary>
     /// Exclude hidden rows or columns from the aggregation.
     /// </summary>
-    ExcludeHiddenCells = 0x08
+    ExcludeHiddenCells = 0x08,
+    /// <summary>
+    /// Exclude hidden rows from the aggregation.
+    /// </summary>
+    ExcludeHiddenRows = 0x10,
+    /// <summary>
+    /// Exclude the cells of collapsed nodes from the aggregation.
+    /// </summary>
+    ExcludeCollapsedCells = 0x20
   }
   /// <summary>
   /// Defines control behavior when an entire row or column, or a contiguous block of cells, can be dragged with the mouse.

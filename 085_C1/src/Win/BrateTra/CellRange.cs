@@ -19,13 +19,13 @@ namespace C1.Win.BrateTra
         /// <summary>
         /// Builds a single-cell range where both corners are the same row and column.
         /// </summary>
-        internal CellRange(GridPanel panel, int r, int c)
+        internal CellRange(GridCore panel, int r, int c)
         {
             this.grid = panel;
             this.StartRow = this.EndRow = r;
             this.StartCol = this.EndCol = c;
         }
-        internal CellRange(GridPanel panel, int r1, int c1, int r2, int c2)
+        internal CellRange(GridCore panel, int r1, int c1, int r2, int c2)
         {
             this.grid = panel;
 
@@ -68,7 +68,7 @@ namespace C1.Win.BrateTra
                     return false;
 
                 // verify rows and cols exist
-                if (grid.IsRemovedRange(this.StartRow, this.StartCol) || grid.IsRemovedRange(this.EndRow, this.EndCol))
+                if (grid.IsCellOutOfRange(this.StartRow, this.StartCol) || grid.IsCellOutOfRange(this.EndRow, this.EndCol))
                     return false;
 
                 // valid!
@@ -190,7 +190,7 @@ namespace C1.Win.BrateTra
             get
             {
                 this.ThrowIfInvalid();
-                return grid.GetData(this.StartRow, this.StartCol);
+                return grid.GetCellValue(this.StartRow, this.StartCol);
             }
             set
             {
@@ -199,7 +199,7 @@ namespace C1.Win.BrateTra
                 // when the range runs backwards.
                 for (int r = this.TopRow; r <= this.BottomRow; r++)
                     for (int c = this.LeftCol; c <= this.RightCol; c++)
-                        grid.SetData(r, c, value);
+                        grid.SetCellValue(r, c, value);
             }
         }
 
@@ -212,7 +212,7 @@ namespace C1.Win.BrateTra
             {
                 this.ThrowIfInvalid();
                 // Like Data, this formats only the start cell.
-                return grid.GetDataDisplay(this.StartRow, this.StartCol);
+                return grid.GetCellText(this.StartRow, this.StartCol);
             }
         }
 
@@ -226,7 +226,7 @@ namespace C1.Win.BrateTra
                 this.ThrowIfInvalid();
 
                 // get the style of first cell
-                Util.Styles.Style s = grid.GetStyle(this.StartRow, this.StartCol);
+                Util.Styles.Style s = grid.GetCellOwnStyle(this.StartRow, this.StartCol);
 
                 // and make sure all cells have it
                 for (int r = this.TopRow; r <= this.BottomRow; r++)
@@ -234,7 +234,7 @@ namespace C1.Win.BrateTra
                     {
                         // Skips the start cell, which already holds s.
                         if (r != this.StartRow || c != this.StartCol)
-                            grid.SetStyle(r, c, s);
+                            grid.SetSellaRex(r, c, s);
                     }
 
                 // Wraps the shared internal style, so edits through the returned SellaRex reach
@@ -245,10 +245,10 @@ namespace C1.Win.BrateTra
             {
                 // A null value clears the style from every cell. This setter, unlike the others,
                 // does not call ThrowIfInvalid first.
-                Util.Styles.Style s = value != null ? value.InternalStyle : null;
+                Util.Styles.Style s = value != null ? value.nativeStyle : null;
                 for (int r = this.TopRow; r <= this.BottomRow; r++)
                     for (int c = this.LeftCol; c <= this.RightCol; c++)
-                        grid.SetStyle(r, c, s);
+                        grid.SetSellaRex(r, c, s);
             }
         }
 
@@ -275,7 +275,7 @@ namespace C1.Win.BrateTra
                 SellaRex cs = this.Style;
                 if (cs == null)
                 {
-                    Util.Styles.Style style = grid.StyleManager._GetStyle();
+                    Util.Styles.Style style = grid.SellaRexs.CreateUnnamedStyle();
                     cs = new SellaRex(style);
                     // Assigning through Style puts the same new internal style on all cells, so
                     // later changes to cs apply to the whole range.
@@ -295,7 +295,7 @@ namespace C1.Win.BrateTra
                 this.ThrowIfInvalid();
                 // Returns the resolved display style of the start cell only, always wrapped and
                 // never null.
-                Util.Styles.Style st = grid.GetDisplayStyle(this.StartRow, this.StartCol);
+                Util.Styles.Style st = grid.ResolveSellaRex(this.StartRow, this.StartCol);
                 return new SellaRex(st);
             }
         }
@@ -311,14 +311,14 @@ namespace C1.Win.BrateTra
                 this.ThrowIfInvalid();
                 // The getter reads the start cell, while the setter writes the same state to every
                 // cell in the range.
-                return grid.GetCellCheck(this.StartRow, this.StartCol);
+                return grid.GetCheckState(this.StartRow, this.StartCol);
             }
             set
             {
                 this.ThrowIfInvalid();
                 for (int r = this.TopRow; r <= this.BottomRow; r++)
                     for (int c = this.LeftCol; c <= this.RightCol; c++)
-                        grid.SetCellCheck(r, c, value);
+                        grid.SetCheckState(r, c, value);
             }
         }
 
@@ -354,14 +354,14 @@ namespace C1.Win.BrateTra
                 this.ThrowIfInvalid();
                 // Reads user data from the start cell only. The setter stores the same object in
                 // every cell.
-                return grid.GetUserData(this.StartRow, this.StartCol);
+                return grid.GetCellUserData(this.StartRow, this.StartCol);
             }
             set
             {
                 this.ThrowIfInvalid();
                 for (int r = this.TopRow; r <= this.BottomRow; r++)
                     for (int c = this.LeftCol; c <= this.RightCol; c++)
-                        grid.SetUserData(r, c, value);
+                        grid.SetCellUserData(r, c, value);
             }
         }
 
@@ -375,14 +375,14 @@ namespace C1.Win.BrateTra
             {
                 this.ThrowIfInvalid();
                 // Copies data only, with no formatting, as a delimited string.
-                return grid.RangeToString(this, ClipboardCopyModeEnum.DataOnly, false);
+                return grid.GetRangeClipboardText(this, ClipboardCopyModeEnum.DataOnly, false);
             }
             set
             {
                 this.ThrowIfInvalid();
                 // The paste is aimed at this range with no source grid. The meaning of the two
                 // flags is defined by Paste.
-                grid.Paste(null, this, value, false, true);
+                grid.PasteText(null, this, value, false, true);
             }
         }
 
@@ -396,7 +396,7 @@ namespace C1.Win.BrateTra
             // Clears each cell with the given flags, in either corner order.
             for (int r = this.TopRow; r <= this.BottomRow; r++)
                 for (int c = this.LeftCol; c <= this.RightCol; c++)
-                    grid.Clear(r, c, clearFlags);
+                    grid.ClearCell(r, c, clearFlags);
         }
 
         /// <summary>
@@ -422,7 +422,7 @@ namespace C1.Win.BrateTra
         internal void ClearExcept(CellRange except)
         {
             // get flex
-            BrateTraBase flex = grid.Grid;
+            BrateTraBase flex = grid.Owner;
             // Nothing is cleared when the grid is gone or editing is disabled.
             if (flex == null || !flex.AllowEditing) return;
 
@@ -434,7 +434,7 @@ namespace C1.Win.BrateTra
                     if (except.Contains(r, c)) continue;
 
                     // don't clear readonly cells
-                    if (!flex.CanEditRowCol(r, c))
+                    if (!flex.CanEditCell2(r, c))
                         continue;
 
                     // start editing the cell
@@ -446,7 +446,7 @@ namespace C1.Win.BrateTra
                     // if allowed, clear cell and get after edit
                     if (!e.Cancel)
                     {
-                        flex.SendEditingStart(e);
+                        flex.StartEdit2(e);
                         if (!e.Cancel)
                         {
                             flex.SetData(r, c, null);
@@ -565,11 +565,16 @@ namespace C1.Win.BrateTra
 
         #region ** fields
 
-        internal GridPanel grid;
-        public int StartRow;
-        public int StartCol;
-        public int EndRow;
-        public int EndCol;
+        internal GridCore grid;
+        public int r1;
+        public int c1;
+        public int r2;
+        public int c2;
+        // the corners under the names the grid's code gives them (r1, c1, r2, c2)
+        public int StartRow { get { return r1; } set { r1 = value; } }
+        public int StartCol { get { return c1; } set { c1 = value; } }
+        public int EndRow { get { return r2; } set { r2 = value; } }
+        public int EndCol { get { return c2; } set { c2 = value; } }
 
         /// <summary>
         /// A shared range with no panel and negative corners, used to mean "no range". Its IsValid

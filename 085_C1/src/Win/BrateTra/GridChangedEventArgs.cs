@@ -16,6 +16,11 @@ public class GridChangedEventArgs : EventArgs
 {
         public readonly GridChangedTypeEnum GridChangedType;
         public readonly int Row1, Col1, Row2, Col2;
+        // the range under the names the grid's code reads
+        internal int r1 { get { return Row1; } }
+        internal int c1 { get { return Col1; } }
+        internal int r2 { get { return Row2; } }
+        internal int c2 { get { return Col2; } }
 
         internal GridChangedEventArgs(GridChangedTypeEnum type)
         {

@@ -64,7 +64,7 @@ namespace C1.Win.BrateTra
 			// draw with visual styles
 			if (si != 0)
 			{
-				((ScrollableControl)flex).DrawButton(e.Graphics, e.Bounds, si);
+				((ScrollableControl)flex).DrawButton(e.Graphics, e.Bounds, (System.Windows.Forms.ButtonState)si);
 				// The button supplies background and border, so only content is drawn over it.
 				e.DrawCell(DrawCellFlags.Content);
 			}

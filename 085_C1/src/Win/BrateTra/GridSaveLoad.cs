@@ -10,7 +10,7 @@ using System.Drawing;
 using C1.Util.Localization;
 using C1.Win.BrateTra.Util;
 using C1.Win.BrateTra.Util.Styles;
-using C1.Win.BrateTra.Util.Data;
+
 using C1.ZenraFen;
 
 namespace C1.Win.BrateTra
@@ -44,7 +44,7 @@ namespace C1.Win.BrateTra
 					sepCell = flex.ClipSeparators[0];
 					break;
 				default:
-					string msg = C1Localizer.GetString("Invalid file format.");
+					string msg = Localizer.GetString("Invalid file format.");
 					throw new ArgumentException(msg, "fileFormat");
 			}
 			LoadGridText(flex, fileName, flags, sepCell, encoding);
@@ -74,7 +74,7 @@ namespace C1.Win.BrateTra
 					sepRow = "\r\n";
 					break;
 				default:
-					throw new ArgumentException(C1Localizer.GetString("Invalid file format."), "fileFormat");
+					throw new ArgumentException(Localizer.GetString("Invalid file format."), "fileFormat");
 			}
 			SaveGridText(flex, fileName, flags, sepCell, sepRow, encoding);
 		}
@@ -182,7 +182,7 @@ namespace C1.Win.BrateTra
 			// removed.
 			if (col >= flex.Cols.Count) flex.Cols.Count = col + 1;
 			if (row >= flex.Rows.Count) flex.Rows.Count = row + 1;
-			Type t = flex._grid.GetCellDataType(row, col);
+			Type t = flex.Core.GetCellDataType(row, col);
             // An empty string cannot be stored in a numeric or boolean column, so it is stored as
             // null.
             if (cell.Length == 0)
@@ -443,7 +443,7 @@ namespace C1.Win.BrateTra
             if (style.Rotation == 180)
                 cs.TextDirection = TextDirectionEnum.Down;
             if (style.Format != null && style.Format.Length > 0)
-                cs.Format = XLStyle.FormatXLToDotNet(style.Format);
+                cs.Format = ExcelFormat.ToDotNet(style.Format);
 
             // Every branch copies WordWrap and picks the vertical alignment. Any vertical value
             // other than Top or Center maps to Bottom.
@@ -511,7 +511,7 @@ namespace C1.Win.BrateTra
             if (sheetName == null || sheetName.Length == 0)
                 sheetName = "Sheet1";
             if (book.Sheets.Contains(sheetName))
-                book.Sheets.Remove(sheetName);
+                book.Sheets.Remove(book.Sheets[sheetName]);
             XLSheet sheet           = book.Sheets.Add(sheetName);
 
             // copy page settings (be sure to do that before merged ranges and switiching to landscape)
@@ -815,7 +815,7 @@ namespace C1.Win.BrateTra
             // style has none, to choose the Excel number format.
             if (dataType == null && value != null)
                 dataType            = value.GetType();
-            xlstyle.Format          = XLStyle.FormatDotNetToXL(style.Format, dataType);
+            xlstyle.Format          = ExcelFormat.FromDotNet(style.Format, dataType);
 
             // return the style and cache it
             styles[key] = xlstyle;
@@ -829,8 +829,8 @@ namespace C1.Win.BrateTra
         {
             // The key pairs the style with its parent. Two styles give the same key only when both
             // hashes match, which avoids building an XLStyle for every cell.
-            Style s                 = style._style;
-            Style s1                = s._parent != null ? s._parent : s; // base of all derived cell style
+            Style s                 = style.nativeStyle;
+            Style s1                = s.GetParent() != null ? s.GetParent() : s; // base of all derived cell style
             return new Point(s.GetHashCode(), s1.GetHashCode());
         }
         #endregion

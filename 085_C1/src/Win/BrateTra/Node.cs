@@ -34,21 +34,21 @@ namespace C1.Win.BrateTra
 		[DefaultValue(0)]
 		public int Level
 		{
-			get { return _row._level; }
+			get { return _row.level; }
 			set 
 			{ 
 				// The comparison is made on the truncated short, so a value that truncates to the
 				// stored level is treated as unchanged.
-				if (_row._level == (short)value)
+				if (_row.level == (short)value)
 					return;
-				_row._level = (short)value;
-				GridBase grid = _row._collection.ownerGrid;
+				_row.level = (short)value;
+				GridCore grid = _row.OwnerGrid;
 				// While a batch update is active, the bounds recalculation and repaint are left to
 				// whoever ends the batch.
-				if (grid.GetBatchUpdate()<=0)
+				if (grid.GetUpdateDepth()<=0)
 				{
-					_row._collection.RecalcBounds();
-					_row._collection.NotifyChange(GridChangedTypeEnum.RepaintGrid);
+					_row.MarkLayoutDirty();
+					_row.NotifyChanged(GridChangedTypeEnum.RepaintGrid);
 				}
 			}
 		}
@@ -61,20 +61,20 @@ namespace C1.Win.BrateTra
 		{
 			get
 			{ 
-				return (_row._flags & GridOptionFlags.Flag256) != 0;
+				return (_row.flags & RowFlags.Collapsed) != 0;
 			}
 			set
 			{
 				if (Collapsed == value) return;
 
 				int topRow = _row.SafeIndex;
-				GridBase grid = _row._collection.ownerGrid;
+				GridCore grid = _row.OwnerGrid;
 
 				// fire a BeforeCollapse event and check for validity
-                grid.NotifyChange(GridChangedTypeEnum.BeforeCollapse, topRow, -1);
+                grid.NotifyChangedCell(GridChangedTypeEnum.BeforeCollapse, topRow, -1);
 				// A BeforeCollapse handler can cancel the change through the tree's cancel flag,
 				// and then nothing is modified.
-				if (grid.Tree._cancelCollapse) return;
+				if (grid.Tree.IsSuspended) return;
 
 				// get the range to set
 				Point r = GetSubtreeRange();
@@ -84,18 +84,18 @@ namespace C1.Win.BrateTra
 				{
 					if (Collapsed)
 					{
-						_row._setFlag(GridOptionFlags.Flag256, false);
-						grid.NotifyChange(GridChangedTypeEnum.RepaintGrid);
+						_row.SetFlag(RowFlags.Collapsed, false);
+						grid.NotifyChangedType(GridChangedTypeEnum.RepaintGrid);
 					}
 					return;
 				}
 				
 				// set collapsed flag of node row
-				_row._setFlag(GridOptionFlags.Flag256, value);
-				RowCollection rows = _row._collection.ownerGrid.Rows;
+				_row.SetFlag(RowFlags.Collapsed, value);
+				RowCollection rows = _row.OwnerGrid.Rows;
 
 				// set visible flags of the nodes cells
-				if (grid.GetIndentDir() == 0)
+				if ((int)grid.GetSubtotalPosition() == 0)
 				{
 					// On expand, the subtrees of nested collapsed nodes are skipped, so their rows
 					// stay hidden. For example, with node A at row 2 and a collapsed child B at
@@ -104,10 +104,10 @@ namespace C1.Win.BrateTra
 					for (int i=r.X; i<=r.Y; i++)
 					{
 						Row rw = rows[i];
-						rw._setFlag(GridOptionFlags.Flag512, value);
+						rw.SetFlag(RowFlags.ParentCollapsed, value);
 
 						// if we are expanding, and the row found is a node that is collapsed, skip its children.
-						if (!value && rw.IsNode && (rw._flags & GridOptionFlags.Flag256) != 0)
+						if (!value && rw.IsNode && (rw.flags & RowFlags.Collapsed) != 0)
 						{
 							Point rg = rw.Node.GetSubtreeRange();
 							if (rg.Y >= 0) // avoid i++
@@ -123,8 +123,8 @@ namespace C1.Win.BrateTra
 					for (int i=r.Y; i>=r.X; i--)
 					{
 						Row rw = rows[i];
-						rw._setFlag(GridOptionFlags.Flag512, value);
-						if (!value && rw.IsNode && (rw._flags & GridOptionFlags.Flag256) != 0)
+						rw.SetFlag(RowFlags.ParentCollapsed, value);
+						if (!value && rw.IsNode && (rw.flags & RowFlags.Collapsed) != 0)
 						{
 							Point rg = rw.Node.GetSubtreeRange();
 							if (rg.X >= 0) // avoid i--
@@ -134,11 +134,11 @@ namespace C1.Win.BrateTra
 				}
 
 				// recalc grid if needed:
-				if (grid.GetBatchUpdate() <= 0)
-					rows.RecalcBounds();
+				if (grid.GetUpdateDepth() <= 0)
+					rows.MarkDirty();
 
 				// fire an AfterCollapse event
-				grid.NotifyChange(GridChangedTypeEnum.AfterCollapse, topRow, -1);
+				grid.NotifyChangedCell(GridChangedTypeEnum.AfterCollapse, topRow, -1);
 			}
 		}
 
@@ -164,12 +164,12 @@ namespace C1.Win.BrateTra
 				Point r = GetOrderedSubtreeRange(true);
 				if (r.X < 0 || r.Y < 0) return 0;
 				int count = 0;
-				int level = _row._level+1;
-				RowCollection rows = _row._collection.ownerGrid.Rows;
+				int level = _row.level+1;
+				RowCollection rows = _row.OwnerGrid.Rows;
 
 				for (int i = r.X; i <= r.Y; i++)
 				{
-					if (rows[i].IsNode && rows[i]._level == level)
+					if (rows[i].IsNode && rows[i].level == level)
 						count++;
 				}
 				return count;
@@ -184,7 +184,7 @@ namespace C1.Win.BrateTra
 		{
 			get
 			{ 
-				GridBase grid = _row._collection.ownerGrid;
+				GridCore grid = _row.OwnerGrid;
 				int r = _row.SafeIndex;
 				int c = GetColumnIndex();
 				CellRange rg = new CellRange(grid, r, c);
@@ -192,7 +192,7 @@ namespace C1.Win.BrateTra
 			}
 			set
 			{ 
-                GridBase grid = _row._collection.ownerGrid;
+                GridCore grid = _row.OwnerGrid;
 				int r = _row.SafeIndex;
 				int c = GetColumnIndex();
 				CellRange rg = new CellRange(grid, r, c);
@@ -217,17 +217,17 @@ namespace C1.Win.BrateTra
 		{
 			get
 			{ 
-				GridBase grid = _row._collection.ownerGrid;
+				GridCore grid = _row.OwnerGrid;
 				int r = _row.SafeIndex;
 				int c = GetColumnIndex();
-				return grid.GetData(r, c);
+				return grid.GetCellValue(r, c);
 			}
 			set
 			{ 
-				GridBase grid = _row._collection.ownerGrid;
+				GridCore grid = _row.OwnerGrid;
 				int r = _row.SafeIndex;
 				int c = GetColumnIndex();
-				grid.SetData(r, c, value);
+				grid.SetCellValue(r, c, value);
 			}
 		}
 
@@ -239,17 +239,17 @@ namespace C1.Win.BrateTra
 		{
 			get
 			{ 
-                GridBase grid = _row._collection.ownerGrid;
+                GridCore grid = _row.OwnerGrid;
 				int r = _row.SafeIndex;
 				int c = GetColumnIndex();
-				return grid.GetCellCheck(r, c);
+				return grid.GetCheckState(r, c);
 			}
 			set
 			{ 
-				GridBase grid = _row._collection.ownerGrid;
+				GridCore grid = _row.OwnerGrid;
 				int r = _row.SafeIndex;
 				int c = GetColumnIndex();
-				grid.SetCellCheck(r, c, value);
+				grid.SetCheckState(r, c, value);
 			}
 		}
 
@@ -267,7 +267,7 @@ namespace C1.Win.BrateTra
 		/// </summary>
 		public CellRange GetCellRange()
 		{
-			GridBase grid = _row._collection.ownerGrid;
+			GridCore grid = _row.OwnerGrid;
 			Point rg = GetSubtreeRange();
 			int r = _row.SafeIndex;
 			
@@ -275,7 +275,7 @@ namespace C1.Win.BrateTra
 			if (rg.X < 0 || rg.X > r) rg.X = r;
 			if (rg.Y < 0 || rg.Y < r) rg.Y = r;
 			
-			CellRange cr = new CellRange(grid, rg.X,0, rg.Y,grid.Cols.Count-1);
+			CellRange cr = new CellRange(grid, rg.X,0, rg.Y,grid.Columns.Count-1);
 			return cr;
 		}
 		
@@ -284,7 +284,7 @@ namespace C1.Win.BrateTra
 		/// </summary>
         public Node GetNode(NodeTypeEnum position)
         {
-            GridBase grid = _row._collection.ownerGrid;
+            GridCore grid = _row.OwnerGrid;
             int pos = FindNodeIndex(position);
             if (pos < 0) return null;
             return new Node(grid.Rows[pos]);
@@ -347,8 +347,8 @@ namespace C1.Win.BrateTra
             if (position == NodeTypeEnum.Root || position == NodeTypeEnum.Parent)
                 throw new ArgumentException(Localizer.Format("Cannot add Parent/Root nodes."));
 			
-            GridBase grid = _row._collection.ownerGrid;
-			int level = _row._level;
+            GridCore grid = _row.OwnerGrid;
+			int level = _row.level;
 			if (position == NodeTypeEnum.LastChild || position == NodeTypeEnum.FirstChild)
 				level++;
 			bool nextPos = false;
@@ -381,7 +381,7 @@ namespace C1.Win.BrateTra
 				break;
 			}
 			// now, insert a node row at the found position:
-			Row r = grid.Rows.CreateRow(pos, false, GridOptionFlags.Flag128, level);
+			Row r = grid.Rows.InsertRowInternal(pos, false, RowFlags.Node, level);
 			Node n = r.Node;
 			n.Data = data;
 			if (img != null) n.Image = img;
@@ -412,19 +412,19 @@ namespace C1.Win.BrateTra
 			// The number of rows to remove, including the node's own row. Removing at the same
 			// index repeatedly works because later rows shift up after each removal.
 			int hrnew = rg.BottomRow - rg.TopRow + 1;
-			GridBase grid = _row._collection.ownerGrid;
+			GridCore grid = _row.OwnerGrid;
 
 			try
 			{
 				// suspend updates
-				grid.SetBatchUpdate(grid.GetBatchUpdate() + 1);
+				grid.SetUpdateDepth(grid.GetUpdateDepth() + 1);
 				for (int i = 0; i < hrnew; i++)
 					grid.Rows.RemoveRowAt(r, false);
 			}
 			finally
 			{
 				// resume updates
-				grid.SetBatchUpdate(grid.GetBatchUpdate() - 1);
+				grid.SetUpdateDepth(grid.GetUpdateDepth() - 1);
 			}
 		}
 
@@ -447,7 +447,7 @@ namespace C1.Win.BrateTra
 		public bool Move(NodeMoveEnum moveTo, Node targetNode)
 		{
 			Point r;
-			RowCollection rows = _row._collection.ownerGrid.Rows;
+			RowCollection rows = _row.OwnerGrid.Rows;
 			int i, pos, n;
 
 			switch (moveTo)
@@ -466,7 +466,7 @@ namespace C1.Win.BrateTra
 					for (i = r.X; i <= r.Y && r.Y > -1; i++)
 					{
 						if (rows[i].IsNode)
-							rows[i]._level++;
+							rows[i].level++;
 					}
 					// update this node
 					Level++;
@@ -481,7 +481,7 @@ namespace C1.Win.BrateTra
 					for (i = r.X; i <= r.Y && r.Y > -1; i++)
 					{
 						if (rows[i].IsNode)
-							rows[i]._level--;
+							rows[i].level--;
 					}
 					// update this node
 					Level--;
@@ -563,7 +563,7 @@ namespace C1.Win.BrateTra
 					for (n = r.X; n<=r.Y; n++)
 					{
 						if (rows[n].IsNode)
-							rows[n]._level += lvladd;
+							rows[n].level += lvladd;
 						if (collapse)
 							rows[n].Visible = false;
 					}
@@ -596,10 +596,10 @@ namespace C1.Win.BrateTra
 			}
 
 			// raise notification event for derivatives to act on
-			GridBase grid = _row._collection.ownerGrid;
+			GridCore grid = _row.OwnerGrid;
 			int r = _row.SafeIndex;
 			int c = grid.Tree.Column;
-			grid.NotifyChange(GridChangedTypeEnum.EnsureVisible, r, c);
+			grid.NotifyChangedCell(GridChangedTypeEnum.EnsureVisible, r, c);
         }
 
 		/// <summary>
@@ -610,10 +610,10 @@ namespace C1.Win.BrateTra
 			EnsureVisible();
 
 			// raise notification event for derivatives to act on
-			GridBase grid = _row._collection.ownerGrid;
+			GridCore grid = _row.OwnerGrid;
 			int r = _row.SafeIndex;
 			int c = grid.Tree.Column;
-			grid.NotifyChange(GridChangedTypeEnum.Select, r, c);
+			grid.NotifyChangedCell(GridChangedTypeEnum.Select, r, c);
 		}
 
 		/// <summary>
@@ -632,7 +632,7 @@ namespace C1.Win.BrateTra
 		/// </summary>
 		public void Sort(SortFlags order)
 		{
-			GridBase grid = _row._collection.ownerGrid;
+			GridCore grid = _row.OwnerGrid;
 			int c = grid.Tree.Column;
 			Sort(order, c, c);
 		}
@@ -652,11 +652,11 @@ namespace C1.Win.BrateTra
 
 		internal int GetColumnIndex() // "Column" version of SafeIndex
 		{
-			GridBase grid = _row._collection.ownerGrid;
+			GridCore grid = _row.OwnerGrid;
             int c = grid.Tree.Column;
             // Data, Image and Checked all address the tree column. An out-of-range Tree.Column
             // fails here with a clear message rather than deeper inside the grid.
-            if (c < 0 || c >= grid.Cols.Count)
+            if (c < 0 || c >= grid.Columns.Count)
             {
                 throw new ArgumentException(Localizer.Format("Tree.Column property is not set to a valid column index."));
             }
@@ -665,7 +665,7 @@ namespace C1.Win.BrateTra
 
         internal Point GetSubtreeRange() // get a node's range, including children
         {
-            return ComputeSubtreeRange(_row._collection.ownerGrid, _row.SafeIndex);
+            return ComputeSubtreeRange(_row.OwnerGrid, _row.SafeIndex);
         }
 
         internal Point GetOrderedSubtreeRange(bool primary)
@@ -684,7 +684,7 @@ namespace C1.Win.BrateTra
         /// there are none. Non-node rows are counted as children until the first node at the same
         /// or a shallower level.
         /// </summary>
-        static internal Point ComputeSubtreeRange(GridBase grid, int t) // get a node's range, including children
+        static internal Point ComputeSubtreeRange(GridCore grid, int t) // get a node's range, including children
         {
             Point CR = new Point(-1, -1); // meaning no children
             RowCollection rows = grid.Rows;
@@ -692,19 +692,19 @@ namespace C1.Win.BrateTra
             if (!rows[t].IsNode) 
                 return CR;
 
-            if (grid._indentDir == 0)
+            if ((int)grid.GetSubtotalPosition() == 0)
             {
                 if (t >= rows.Count - 1) // row is last in grid, can't have children
                     return CR;
 
-                int lvl = rows[t]._level;
-                if (rows[t + 1].IsNode && rows[t + 1]._level <= lvl)
+                int lvl = rows[t].level;
+                if (rows[t + 1].IsNode && rows[t + 1].level <= lvl)
                     return CR; // current row has no children
 
                 CR.X = CR.Y = t + 1;
                 for (int n = CR.X; n < rows.Count; n++)
                 {
-                    if (rows[n].IsNode && rows[n]._level <= lvl)
+                    if (rows[n].IsNode && rows[n].level <= lvl)
                         return CR; // found 1st row that is not a child, return range
                     CR.Y = n;
                 }
@@ -716,14 +716,14 @@ namespace C1.Win.BrateTra
                 if (t <= rows.Fixed) // row is first row, can't have children
                     return CR;
 
-                int lvl = rows[t]._level;
-                if (rows[t - 1].IsNode && rows[t - 1]._level <= lvl)
+                int lvl = rows[t].level;
+                if (rows[t - 1].IsNode && rows[t - 1].level <= lvl)
                     return CR; // current row has no children
 
                 CR.X = CR.Y = t - 1;
                 for (int n = CR.X; n >= rows.Fixed; n--)
                 {
-                    if (rows[n].IsNode && rows[n]._level <= lvl)
+                    if (rows[n].IsNode && rows[n].level <= lvl)
                         return CR; // found 1st row that is not a child, return range
                     CR.X = n;
                 }
@@ -735,24 +735,24 @@ namespace C1.Win.BrateTra
 
 		internal int FindAncestorIndex(bool first) // get root/parent of node from safeindex
 		{
-			GridBase grid = _row._collection.ownerGrid;
+			GridCore grid = _row.OwnerGrid;
             RowCollection rows = grid.Rows;
-            int level = _row._level;
+            int level = _row.level;
             
-			if (grid.GetIndentDir() == 0)
+			if ((int)grid.GetSubtotalPosition() == 0)
             {
                 for (int n = _row.SafeIndex - 1; n >= 0; n--)
                 {
                     if (rows[n].IsNode)
                     {
-                        int lvl = rows[n]._level;
+                        int lvl = rows[n].level;
                         if (lvl < level)
                         {
                             if (!first)
                                 return n;
                             // For the root, the scan keeps going past shallower ancestors until it
                             // reaches a node at the lowest level present in the grid.
-                            if (lvl == rows.lowestNodeLevel)
+                            if (lvl == rows.minNodeLevel)
                                 return n;
                         }
                     }
@@ -764,12 +764,12 @@ namespace C1.Win.BrateTra
 				{
 					if (rows[n].IsNode)
 					{
-						int lvl = rows[n]._level;
+						int lvl = rows[n].level;
 						if (lvl < level)
 						{
 							if (!first)
 								return n;
-							if (lvl == rows.lowestNodeLevel)
+							if (lvl == rows.minNodeLevel)
 								return n;
 						}
 					}
@@ -780,15 +780,15 @@ namespace C1.Win.BrateTra
 
         internal int FindChildIndex(int index) // get the n-th child of the current node
 		{
-			RowCollection rows = _row._collection.ownerGrid.Rows;
-			int level = _row._level+1;
+			RowCollection rows = _row.OwnerGrid.Rows;
+			int level = _row.level+1;
 			Point r = GetSubtreeRange();
 			if (r.X < 0) return -1;
 			for (int i = r.X; i <= r.Y; i++)
 			{
 				if (rows[i].IsNode)
 				{
-					int lvl = (rows[i]._level);
+					int lvl = (rows[i].level);
 					// Any node at this level or shallower inside the subtree is counted as a child
 					// index. Deeper grandchildren are skipped.
 					if (lvl <= level)
@@ -803,8 +803,8 @@ namespace C1.Win.BrateTra
 
 		internal int FindSiblingIndex(NodeTypeEnum wantedType) // get a sibling node from safeindex
 		{
-			RowCollection rows = _row._collection.ownerGrid.Rows;
-			int level = _row._level;
+			RowCollection rows = _row.OwnerGrid.Rows;
+			int level = _row.level;
 			int pos = _row.SafeIndex;
 			int first = -1;
 			int lvl;
@@ -817,7 +817,7 @@ namespace C1.Win.BrateTra
                     {
 						if (rows[pos].IsNode) 
 						{
-							lvl = rows[pos]._level;
+							lvl = rows[pos].level;
 							if (lvl <= level)
 							{
 								// Meeting a shallower node first means the parent's block has
@@ -834,7 +834,7 @@ namespace C1.Win.BrateTra
 					{
 						if (rows[pos].IsNode)
 						{
-							lvl = rows[pos]._level;
+							lvl = rows[pos].level;
 							if (lvl <= level)
 							{
 								if (lvl < level) return -1; // no siblings
@@ -849,7 +849,7 @@ namespace C1.Win.BrateTra
 					{
                         if (rows[pos].IsNode)
 						{
-							lvl = rows[pos]._level;
+							lvl = rows[pos].level;
 							if (lvl <= level)
 							{
 								if (lvl < level) break; // no more siblings
@@ -866,7 +866,7 @@ namespace C1.Win.BrateTra
 					{
 						if (rows[pos].IsNode)
 						{
-							lvl = rows[pos]._level;
+							lvl = rows[pos].level;
 							if (lvl <= level)
 							{
 								if (lvl < level) break; // no more siblings
@@ -904,10 +904,10 @@ namespace C1.Win.BrateTra
 
 		static internal void SortSiblings(Node n, IComparer comparer)
 		{
-			GridBase grid = n.Row._collection.ownerGrid;
+			GridCore grid = n.Row.OwnerGrid;
 
             // cancel editing before sorting
-            grid.FinishEditing();
+            grid.Owner.FinishEditing();
 
 			CellRange range = n.GetCellRange();
 
@@ -948,18 +948,18 @@ namespace C1.Win.BrateTra
 			
 			// move rows
 			grid.Rows.items = rnew;
-			grid.Rows.RecalcBounds();
+			grid.Rows.MarkDirty();
 			
 			// notify observers
-			grid.NotifyChange(GridChangedTypeEnum.RowMoved);
+			grid.NotifyChangedType(GridChangedTypeEnum.RowMoved);
 		}
 	
 		static internal void SortSiblings(Node n, SortFlags order, int col1, int col2)
 		{
-			GridBase CT = n.Row._collection.ownerGrid;
-            CT.FinishEditing();
+			GridCore CT = n.Row.OwnerGrid;
+            CT.Owner.FinishEditing();
 
-			RowComparer nc = new RowComparer(CT, order, col1, col2);
+			RowComparer nc = new RowComparer(CT.Owner, order, col1, col2);
 			SortSiblings(n, nc);
 		}
 

@@ -68,7 +68,7 @@ namespace C1.Win.BrateTra
 				// With UseColSort, each column's own Sort flags replace the global flags. Columns
 				// whose flags give neither Ascending nor Descending are skipped.
 				if ((_sort & SortFlags.UseColSort) != 0)
-					ApplyFlags(Grid._cols[c].Sort);
+					ApplyFlags(Grid.Cols[c].Sort);
 
 				if (_defSort)
 					continue;
@@ -90,8 +90,8 @@ namespace C1.Win.BrateTra
 				}
 				else
 				{
-					object val1 = Grid.GetDataDisplay(rowx.Index, c, true),
-						val2 = Grid.GetDataDisplay(rowy.Index, c, true);
+					object val1 = Grid.GetData(rowx.Index, c, true),
+						val2 = Grid.GetData(rowy.Index, c, true);
 
 					result = (val1 is string && val2 is string ? string.Compare((string)val1, (string)val2, _ignoreCase, CultureInfo.CurrentCulture) : ValueConverter.CompareValues(val1, val2));
 
@@ -114,7 +114,7 @@ namespace C1.Win.BrateTra
 
 			// Ties are broken by row id, which gives equal rows a fixed order.
 			if (result == 0)
-				result = rowx._id - rowy._id;
+				result = rowx.SortIndex - rowy.SortIndex;
 
 			return result;
 		}

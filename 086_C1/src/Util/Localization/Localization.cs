@@ -125,14 +125,14 @@ namespace C1.Util.Localization {
                     {
                         // The provider may replace the resource text, receiving the raw text, the
                         // target name, the control and the component found.
-                        string text = provider != null ? provider.GetText(textAttribute.Value, name, control, wrapper.Target) : textAttribute.Value;
+                        string text = provider != null ? provider.GetLocalizedString(textAttribute.Value, name, control, wrapper.Target) : textAttribute.Value;
                         wrapper.Text = text;
                     }
 
                     textAttribute = childNode.Attributes["items"];
                     if (textAttribute != null)
                     {
-                        string text = provider != null ? provider.GetText(textAttribute.Value, name, control, wrapper.Target) : textAttribute.Value;
+                        string text = provider != null ? provider.GetLocalizedString(textAttribute.Value, name, control, wrapper.Target) : textAttribute.Value;
                         wrapper.SetItems(text);
 
                     }

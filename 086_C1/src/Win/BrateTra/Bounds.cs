@@ -169,8 +169,8 @@ namespace C1.Win.BrateTra {
 			get {
 				// The row value is the data-only clipboard text of every column in that row, fixed
 				// columns included.
-				CellRange range = new CellRange(this.GetGrid().alt, this.RowIndex, 0, this.RowIndex, this.GetGrid().Cols.Count - 1);
-				return this.GetGrid().alt.GetRangeClipboardText(range, ClipboardCopyModeEnum.DataOnly, true);
+				CellRange range = new CellRange(this.GetGrid().Core, this.RowIndex, 0, this.RowIndex, this.GetGrid().Cols.Count - 1);
+				return this.GetGrid().Core.GetRangeClipboardText(range, ClipboardCopyModeEnum.DataOnly, true);
 			}
 		}
 
@@ -355,13 +355,13 @@ namespace C1.Win.BrateTra {
 				break;
 			case AccessibleRole.ColumnHeader:
 				if (this.GetGrid().AllowSorting != AllowSortingEnum.None && this.GetGrid().Cols[this.colIndex].AllowSorting) {
-					this.GetGrid().a(this.colIndex);
+					this.GetGrid().GetScrollPosition(this.colIndex);
 				} else if (this.GetGrid().SelectionMode == SelectionModeEnum.Default || this.GetGrid().SelectionMode == SelectionModeEnum.Column || this.GetGrid().SelectionMode == SelectionModeEnum.ColumnRange) {
 					this.GetGrid().Cols[this.colIndex].Selected = true;
 				}
 				break;
 			case AccessibleRole.Cell:
-				if (this.GetGrid().o(this.rowIndex, this.colIndex)) {
+				if (this.GetGrid().CanEditCell2(this.rowIndex, this.colIndex)) {
 					this.GetGrid().StartEditing(this.rowIndex, this.colIndex);
 					return;
 				}
@@ -461,7 +461,7 @@ namespace C1.Win.BrateTra {
 		}
 	}
 
-	internal class NewRowManager {
+	internal partial class NewRowManager {
 		internal GridCore Owner;
 		internal bool AddAllowed;
 		internal bool DeleteAllowed;
@@ -505,7 +505,7 @@ namespace C1.Win.BrateTra {
 				return false;
 			}
 			if (this.Owner.IsDataBound()) {
-				System.ComponentModel.IBindingList list = this.Owner.Binding.aom;
+				System.ComponentModel.IBindingList list = this.Owner.Binding.BindingList;
 				if (list == null || !list.AllowNew) {
 					return false;
 				}
@@ -518,7 +518,7 @@ namespace C1.Win.BrateTra {
 				return false;
 			}
 			if (this.Owner.IsDataBound()) {
-				System.ComponentModel.IBindingList list = this.Owner.Binding.aom;
+				System.ComponentModel.IBindingList list = this.Owner.Binding.BindingList;
 				if (list == null || !list.AllowRemove) {
 					return false;
 				}
@@ -534,7 +534,7 @@ namespace C1.Win.BrateTra {
 			}
 			// Building or removing the placeholder row is skipped while the grid reports either of
 			// these flags; NewRowIndex stays -1 in that case.
-			if (this.Owner.Owner.f() || this.Owner.Owner.aa) {
+			if (this.Owner.Owner.IsLoading || this.Owner.Owner.InitializingFlag) {
 				return false;
 			}
 			bool canAdd = this.CanAddRow();
@@ -711,7 +711,7 @@ namespace C1.Win.BrateTra {
 			if (!this.Owner.IsDataBound()) {
 				row.Selected = false;
 				row.Style = null;
-				row.a(RowFlags.NewRow, false);
+				row.SetFlag(RowFlags.NewRow, false);
 				rows.MarkDirty();
 				rows.RebuildLayout(rows.Count - 1);
 				grid.SelHandler.ClearRowBounds();

@@ -43,7 +43,7 @@ namespace C1.Win.BrateTra
 		public BrateTra() : base()
 		{
 			ProviderInfo.Validate(typeof(BrateTra), this);
-			Initialize();
+			InitializeGrid();
 		}
 
 		/// <summary>
@@ -59,7 +59,7 @@ namespace C1.Win.BrateTra
 		{
 			ProviderInfo.Validate(typeof(BrateTra), this, Assembly.GetCallingAssembly(), runtimeKey);
 
-			Initialize();
+			InitializeGrid();
 		}
 
 		#endregion ** ctors
@@ -80,13 +80,13 @@ namespace C1.Win.BrateTra
             // The current styles are saved as XML before Clear and parsed back after the theme is
             // applied. Custom styles survive a theme change, and styles the user already defined
             // override the theme values.
-            string stylesXml = Styles.ToString(true, true);
+            string stylesXml = Styles.BuildStyleString(true, true);
             //
             ShowThemedHeaders = ShowThemedHeadersEnum.None;
             // Styles.Clear resets text rendering and RTL, so both are saved first and put back.
             bool useCompatibleTextRendering = this.UseCompatibleTextRendering;
             Styles.Clear();
-            Styles.SellaRex.Rtl = this.Rtl;
+            Styles.Context.Rtl = this.Rtl;
             this.UseCompatibleTextRendering = useCompatibleTextRendering;
             C1.Win.BrateTra.VisualStyle visualStyle = helper.GetValue<VisualStyle>(
                 "BrateTra\\VisualStyle", C1.Win.BrateTra.VisualStyle.Custom);
@@ -129,15 +129,15 @@ namespace C1.Win.BrateTra
         }
         private void UpdateStyleFromTheme(SellaRex sellaRex, ThemeReader helper, string path)
         {
-            var background = helper.GetValue(path + "\\Background", (ThemeFallback)null) as ThemeBackground;
+            var background = helper.GetValue(path + "\\Background", (object)null) as C1.Win.C1Themes.ThemeBackground;
             if (background != null)
             {
-                sellaRex.BackColor = background.GetSolidColor();
+                sellaRex.BackColor = background.GetSolidColor() ?? sellaRex.BackColor;
             }
 
             // Older theme files store the image under Background, with separate alignment and
             // scaling keys. Current ones use BackImage and BackImageLayout directly.
-            if (helper.GetVersion() < ThemeLevel.Current)
+            if (helper.GetVersion() < C1.Win.C1Themes.C1Theme.FormatVersion)
             {
                 if (helper.StyleHasValue(path + "\\Background\\BackImage"))
                 {
@@ -349,9 +349,9 @@ namespace C1.Win.BrateTra
             // view handler can also claim the cell through HandleGetMergedRange and force a single
             // cell.
             if (merge == AllowMergingEnum.None)
-                return new CellRange(_alv, row, col);
-            if (_alv.HandleGetMergedRange(row, col))
-                return new CellRange(_alv, row, col);
+                return new CellRange(Core, row, col);
+            if (Core.IsCellOutOfRange(row, col))
+                return new CellRange(Core, row, col);
 
             // get from cached range
             CellRange rg;
@@ -364,7 +364,7 @@ namespace C1.Win.BrateTra
                 rg = (CellRange)cres;
                 // A cached range built for a different grid view invalidates the whole cache. Only
                 // the current key is kept, and it is still returned as is.
-                if (rg._grid != _alv)
+                if (rg.grid != Core)
                 {
                     _mergedCache.Clear();
                     _mergedCache[key] = rg;
@@ -409,7 +409,7 @@ namespace C1.Win.BrateTra
             if (!rg.IsValid)
             {
                 _mergedCache.Clear();
-                rg = new CellRange(_alv, row, col);
+                rg = new CellRange(Core, row, col);
             }
 
             //
@@ -430,7 +430,7 @@ namespace C1.Win.BrateTra
         CellRange GetMergedRange2(int row, int col)
         {
             // make cell range
-            CellRange rc = new CellRange(_alv, row, col);
+            CellRange rc = new CellRange(Core, row, col);
 
             // bail if no row/column
             if (!rc.IsValid || !IsMergedVert(row, col) && !IsMergedHorz(row, col))
@@ -460,7 +460,7 @@ namespace C1.Win.BrateTra
                 return MergeHorz(rc, false);
 
             // use generic merge
-            if (flags == AllowMergingEnum.FixedOnly && !_alv.IsCellFixed(row, col))
+            if (flags == AllowMergingEnum.FixedOnly && !Core.IsFixedCell(row, col))
                 return rc;
             return Merge(rc, true, true);
         }
@@ -526,7 +526,7 @@ namespace C1.Win.BrateTra
                     if (rg.r2 > rg.r1 && c > 0 && c != this.Cols.Fixed
                         && IsMergedVertRestricted(r, c))
                     {
-                        CellRange rgn = new CellRange(_alv, r, c - 1);
+                        CellRange rgn = new CellRange(Core, r, c - 1);
                         rgn = Merge(rgn, true, false);
                         if (rg.r1 < rgn.r1)
                             rg.r1 = rgn.r1;
@@ -645,7 +645,7 @@ namespace C1.Win.BrateTra
             // check alignment (right-aligned and numeric cells do not spill)
             if (!cols[c].Visible)
                 return rg;
-            Style style = _alv.GetStyleInfo(r, c);
+            Style style = Core.ResolveSellaRex(r, c);
             HorzAlignKind align = (HorzAlignKind)style.GetAttribute("AlignHorz");
             // Right-aligned text, and numbers under General alignment, never spill. Their text
             // would run away from the cell they belong to.
@@ -693,7 +693,7 @@ namespace C1.Win.BrateTra
                 }
                 // The tree indent is added, because in the tree column the text starts after the
                 // tree lines.
-                wid += _alv._trh.GetTreeWidth(c);
+                wid += Core.Tree.GetColumnIndent(c);
             }
             int dwid = cols[c].WidthDisplay;
             // Empty columns are added one at a time until their combined display width covers the
@@ -825,7 +825,7 @@ namespace C1.Win.BrateTra
             {
                 for (col = rg.c1; col <= rg.c2; col++)
                 {
-                    this._alv.SetCheck(row, col, check);
+                    this.Core.SetCheckState(row, col, check);
                 }
             }
         }
@@ -853,17 +853,17 @@ namespace C1.Win.BrateTra
             // expand for rows
             for (int r = rg.r1; r <= rg.r2; r++)
             {
-                rg = rg.BoundingRange(GetMergedRange(r, rg.c1, true));
+                rg = rg.Union(GetMergedRange(r, rg.c1, true));
                 if (rg.c1 != rg.c2)
-                    rg = rg.BoundingRange(GetMergedRange(r, rg.c2, true));
+                    rg = rg.Union(GetMergedRange(r, rg.c2, true));
             }
 
             // expand for top/bottom rows
             for (int c = rg.c1 + 1; c <= rg.c2 - 1; c++)
             {
-                rg = rg.BoundingRange(GetMergedRange(rg.r1, c, true));
+                rg = rg.Union(GetMergedRange(rg.r1, c, true));
                 if (rg.r1 != rg.r2)
-                    rg = rg.BoundingRange(GetMergedRange(rg.r2, c, true));
+                    rg = rg.Union(GetMergedRange(rg.r2, c, true));
             }
 
             // done, invalidate expanded range
@@ -920,7 +920,7 @@ namespace C1.Win.BrateTra
         protected internal override bool StartEditing(int row, int col, char key, bool force)
         {
             // convert expanded row/column into resting edit cell
-            if (IsMerged(row, col) && this.EditHandler.EditCellType(row, col) != CellEditorType.CheckBox)
+            if (IsMerged(row, col) && this.EditHandler.GetEditStyle(row, col) != CellEditorType.CheckBox)
             {
                 CellRange rg = GetMergedRange(row, col, false);
                 row = rg.r1;
@@ -935,7 +935,7 @@ namespace C1.Win.BrateTra
         protected internal override bool StartEditing(int row, int col, Point ptMouse, bool dblClick)
         {
             // convert expanded row/column into resting edit cell
-            if (IsMerged(row, col) && this.EditHandler.EditCellType(row, col) != CellEditorType.CheckBox)
+            if (IsMerged(row, col) && this.EditHandler.GetEditStyle(row, col) != CellEditorType.CheckBox)
             {
                 CellRange rg = GetMergedRange(row, col, false);
                 row = rg.r1;
@@ -995,7 +995,7 @@ namespace C1.Win.BrateTra
             }
 
             // do not highlight fixed cells
-            if (_alv.IsCellFixed(row, col))
+            if (Core.IsFixedCell(row, col))
             {
                 return false;
             }
@@ -1092,7 +1092,7 @@ namespace C1.Win.BrateTra
             }
 
             // get row rectangle
-            Rectangle rc = _alv.GetCellRectNoClip(row, 0);
+            Rectangle rc = Core.GetCellRectangle(row, 0);
             int rff = this.Rows.Fixed + this.Rows.Frozen;
             // Scrollable rows are moved back into unscrolled coordinates before the height test. A
             // zero-height row draws nothing.
@@ -1186,12 +1186,12 @@ namespace C1.Win.BrateTra
             Image img;
             CheckEnum checkVal;
             string txt = GetDataDisplay(row, col, out img, out checkVal);
-            Style style = SellaRexNew(row, col);
+            Style style = ResolveSellaRex(row, col);
 
-            DrawCellBackground(e.Graphics, row, col, style, rc, txt, img, checkVal);
+            DrawCellContent(e.Graphics, row, col, style, rc, txt, img, checkVal);
             // The border is drawn from the bottom-right cell of the range, so its right and bottom
             // edges line up with the whole block.
-            DrawCellRange(e.Graphics, rg.r2, rg.c2, rc);
+            DrawFrozenEdges(e.Graphics, rg.r2, rg.c2, rc);
 
             // keep other cells from painting over merged fixed/frozen cells
             if (col < this.Cols.Fixed + this.Cols.Frozen)
@@ -1224,9 +1224,9 @@ namespace C1.Win.BrateTra
                 return;
 
             // draw the merged cell, but only if it's visible
-            Rectangle rc = _alv.GetCellRectNoClip(rg.r1, rg.c1);
+            Rectangle rc = Core.GetCellRectangle(rg.r1, rg.c1);
             if (rg.r2 > rg.r1 || rg.c2 > rg.c1)
-                rc = Rectangle.Union(rc, _alv.GetCellRectNoClip(rg.r2, rg.c2));
+                rc = Rectangle.Union(rc, Core.GetCellRectangle(rg.r2, rg.c2));
 
             rc.Intersect(rcBounds);
             if (rc.Width == 0)
@@ -1238,9 +1238,9 @@ namespace C1.Win.BrateTra
             Image img;
             CheckEnum checkVal;
             string txt = GetDataDisplay(row, col, out img, out checkVal);
-            Style style = SellaRexNew(rg.r1, rg.c1);
+            Style style = ResolveSellaRex(rg.r1, rg.c1);
 
-            DrawCellBackground(g, rg.r1, rg.c1, style, rc, txt, img, checkVal);
+            DrawCellContent(g, rg.r1, rg.c1, style, rc, txt, img, checkVal);
         }
 
 		// overridden to match extended selection
@@ -1255,7 +1255,7 @@ namespace C1.Win.BrateTra
             }
 
             // move selection cursor to align with merged cell boundaries
-            CellRange rg = SelHandler.GetCursorCell();
+            CellRange rg = SelHandler.GetFocusRange();
             // The selection end that moves is aligned to the edge of its merged range in the
             // direction of movement, so a single step leaves the merged block instead of landing
             // inside it.
@@ -1298,14 +1298,14 @@ namespace C1.Win.BrateTra
                 Column col = Cols[c];
 
                 // treeColumn: adjust cell width
-                GridTree gdt = _alv._trh;
-                int widTree = gdt.GetTreeWidth(c);
+                GridTree gdt = Core.Tree;
+                int widTree = gdt.GetColumnIndent(c);
                 // In a tree column with the button bar, the tree width plus indent is the starting
                 // width, with extra subtracted because extra is added back when the width is
                 // assigned.
-                if (widTree > 0 && (gdt.TreeStyle & TreeStyleFlags.ButtonBar) != 0)
+                if (widTree > 0 && (gdt.StyleFlags & TreeStyleFlags.ButtonBar) != 0)
                 {
-                    wid = widTree + gdt._ind - extra;
+                    wid = widTree + gdt.IndentWidth - extra;
                 }
 
                 // get sorting/filtering magnitudes
@@ -1322,7 +1322,7 @@ namespace C1.Win.BrateTra
                     Image img;
                     CheckEnum check;
                     string txt = GetDataDisplay(r, c, out img, out check);
-                    Style style = SellaRexNew(r, c);
+                    Style style = ResolveSellaRex(r, c);
 
                     // check for ownerdraw cells
                     if (DrawMode == DrawModeEnum.OwnerDraw
@@ -1338,7 +1338,7 @@ namespace C1.Win.BrateTra
 
                     // get the current cell width
                     if (img == null && check != CheckEnum.None)
-                        img = base.GetCheckImage(check);
+                        img = base.GetCheckGlyph(check);
                     if (img != null || (txt != null && txt.Length > 0))
                     {
                         int tmp = style.MeasureText(g, txt, img);
@@ -1408,7 +1408,7 @@ namespace C1.Win.BrateTra
                     Image img;
                     CheckEnum check;
                     string txt = GetDataDisplay(r, c, out img, out check);
-                    Style style = SellaRexNew(r, c);
+                    Style style = ResolveSellaRex(r, c);
 
                     // check for ownerdraw cells
                     if (DrawMode == DrawModeEnum.OwnerDraw
@@ -1424,10 +1424,10 @@ namespace C1.Win.BrateTra
 
                     // get the current cell height
                     if (img == null && check != CheckEnum.None)
-                        img = base.GetCheckImage(check);
+                        img = base.GetCheckGlyph(check);
                     if (img != null || (txt != null && txt.Length > 0))
                     {
-                        int indent = _alv._trh.GetTreeWidth(c);
+                        int indent = Core.Tree.GetColumnIndent(c);
                         Rectangle rc = GetCellRectDisplay(r, c, false, false);
                         // Height is measured at the current display width of the cell, less the
                         // tree indent, so wrapped text is counted.
@@ -1500,7 +1500,7 @@ namespace C1.Win.BrateTra
                     break;
                 case GridChangedTypeEnum.StyleChanged:
                     // Style changes during data binding are ignored and leave the cache as it is.
-                    if (this._inDataBinding)
+                    if (this.Core.Binding.ListChangeNotifying)
                         break;
 
                     _mergedCache.Clear();
@@ -1713,9 +1713,9 @@ namespace C1.Win.BrateTra
             object valCell = GetData(row, col);
             // A custom comparer assigned to the grid replaces every rule below, including the
             // empty-cell rule, and merges whenever it returns 0.
-            if (_alv._cm != null)
+            if (Core.SortComparer != null)
             {
-                return _alv._cm.Compare(valCell, val) == 0;
+                return Core.SortComparer.Compare(valCell, val) == 0;
             }
 
             // do not merge ranges with empty cells
@@ -1773,8 +1773,8 @@ namespace C1.Win.BrateTra
             {
                 for (col = rg.c1; col <= rg.c2; col++)
                 {
-                    if (_alv.IsCellSelected(row, col)) headerOnly = true;
-                    if (_alv.IsCellCursor(row, col)) cursorCell = true;
+                    if (Core.IsCellInSelection(row, col)) headerOnly = true;
+                    if (Core.IsCellHighlighted(row, col)) cursorCell = true;
                     if (headerOnly && cursorCell) break;
                 }
                 if (headerOnly && cursorCell)

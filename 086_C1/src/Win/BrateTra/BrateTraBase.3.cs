@@ -209,8 +209,8 @@ namespace C1.Win.BrateTra
         // fires the events LeaveCell, BeforeRowColChange, RowValidating, RowValidated, BeforeSelChange.
         internal void CheckSelectionChange()
         {
-            CellRange oldRange = SelHandler.OldRange;
-            CellRange newRange = SelHandler.SelectionRange;
+            CellRange oldRange = SelHandler.PreviousSelection;
+            CellRange newRange = SelHandler.PendingSelection;
 
             bool bCellChange = oldRange.r1 != newRange.r1 || oldRange.c1 != newRange.c1;
             bool bRangeChange = oldRange.r2 != newRange.r2 || oldRange.c2 != newRange.c2;
@@ -224,20 +224,20 @@ namespace C1.Win.BrateTra
             // FiringEvent doubles as the cancel flag for the pending selection change. It is
             // cleared first so an earlier cancellation does not carry over, and any handler below
             // that cancels sets it back to true.
-            SelHandler.FiringEvent = false;
+            SelHandler.IsSelectionLocked = false;
             if (bCellChange)
             {
                 OnLeaveCell(EventArgs.Empty);
 
                 RangeEventArgs args = new RangeEventArgs(oldRange, newRange);
                 OnBeforeRowColChange(args);
-                SelHandler.FiringEvent = args.Cancel;
+                SelHandler.IsSelectionLocked = args.Cancel;
                 // validate the row that is being left
                 if (!args.Cancel && oldRange.r1 != newRange.r1 && oldRange.r1 > -1)
                 {
                     RowColEventArgs e = new RowColEventArgs(oldRange.r1, oldRange.c1);
                     OnRowValidating(e);
-                    SelHandler.FiringEvent = e.Cancel;
+                    SelHandler.IsSelectionLocked = e.Cancel;
                     // RowValidated fires only when no RowValidating handler cancelled.
                     if (!e.Cancel)
                         OnRowValidated(e);
@@ -245,21 +245,21 @@ namespace C1.Win.BrateTra
             }
             // Once a cancel is recorded, BeforeSelChange is not raised, so a refused row or column
             // change never reaches selection handlers.
-            if (SelHandler.FiringEvent)
+            if (SelHandler.IsSelectionLocked)
                 return;
             if (bCellChange || bRangeChange)
             {
                 RangeEventArgs args = new RangeEventArgs(oldRange, newRange);
                 OnBeforeSelChange(args);
-                SelHandler.FiringEvent = args.Cancel;
+                SelHandler.IsSelectionLocked = args.Cancel;
             }
         }
 
         // fires the events EnterCell, RowColChange, SelChange
         internal void RaiseSelectionChanged()
         {
-            CellRange oldRange = SelHandler.OldRange;
-            CellRange newRange = SelHandler.SelectionRange;
+            CellRange oldRange = SelHandler.PreviousSelection;
+            CellRange newRange = SelHandler.PendingSelection;
 
             bool bCellChange = oldRange.r1 != newRange.r1 || oldRange.c1 != newRange.c1;
             bool bRangeChange = oldRange.r2 != newRange.r2 || oldRange.c2 != newRange.c2;
@@ -621,7 +621,7 @@ namespace C1.Win.BrateTra
                 if (value != AllowResizingMode)
                 {
                     AllowResizingMode = value;
-                    Cols.OnAllowResizingChanged();
+                    Cols.MarkDirty();
                     Invalidate();
                 }
             }
@@ -698,7 +698,7 @@ namespace C1.Win.BrateTra
                 if (FocusRect2 == value) return;
                 FocusRect2 = value;
                 // Only the area around the focus cell is refreshed, not the whole grid.
-                Refresh_SelectionFocus(SelHandler.GetFocusRange());
+                Invalidate(SelHandler.GetFocusRange());
             }
         }
 

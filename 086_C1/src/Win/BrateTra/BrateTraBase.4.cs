@@ -189,7 +189,7 @@ namespace C1.Win.BrateTra
 
                 // When data-bound, the editing row is committed once, after all cells are written.
                 if (Core.IsDataBound())
-                    Core.Binding.CommitEditingRow();
+                    Core.Binding.CommitPendingEdit();
                 
                 // resume layout
                 this.EndUpdate();
@@ -450,7 +450,7 @@ namespace C1.Win.BrateTra
         /// <param name="show">Whether to scroll the specified cell into view or not.</param>
 	    public void Select(CellRange rg, bool show)
 	    {
-            SelHandler.Select(this, rg, show, false);
+            SelHandler.SelectRange(this, rg, show, false);
 	    }
 
         /// <summary>
@@ -529,7 +529,7 @@ namespace C1.Win.BrateTra
         {
             // The raw selection range is used, so r1/c1 is the anchor and stays fixed. Only the
             // moving end changes.
-            CellRange rg = SelHandler.GetSelRange();
+            CellRange rg = SelHandler.GetSelection();
             // The selection is reapplied only when the moving end actually changes, which avoids a
             // redundant select and repaint.
             if (rg.r2 != rowSel || rg.c2 != colSel)
@@ -545,12 +545,12 @@ namespace C1.Win.BrateTra
 
 		internal void ApplySelection(int r, int c, bool fClearArray, RowCollection rows)
 		{
-			SelHandler.UpdateSelection(this, r, c, fClearArray, rows);
+			SelHandler.SelectCell(this, r, c, fClearArray, rows);
 		}
 
         internal bool IsSelectionActive()
         {
-            return SelHandler.EndSelecting();
+            return SelHandler.IsCurrentCellSelectable();
         }
 
         /// <summary>
@@ -651,7 +651,7 @@ namespace C1.Win.BrateTra
             {
                 // A normalized copy is returned, so r1 <= r2 and c1 <= c2 whatever direction the
                 // user dragged.
-                CellRange rg = SelHandler.GetSelRange();
+                CellRange rg = SelHandler.GetSelection();
                 rg.Normalize();
 				return rg;
 			}
@@ -671,7 +671,7 @@ namespace C1.Win.BrateTra
             {
                 // The raw range is not normalized, so r1/c1 is the anchor. Collapsing r2/c2 onto
                 // it yields the single anchor cell.
-                CellRange rg = SelHandler.GetSelRange();
+                CellRange rg = SelHandler.GetSelection();
                 rg.r2 = rg.r1;
                 rg.c2 = rg.c1;
                 return rg;
@@ -905,7 +905,7 @@ namespace C1.Win.BrateTra
                     // Parsing comes before the Rtl flag is applied to the parser, and before the
                     // saved UseCompatibleTextRendering is restored. The Normal style's font then
                     // becomes the control font.
-                    Styles.Parser.Rtl = this.Rtl;
+                    Styles.Context.Rtl = this.Rtl;
 
                     // restore this in case it changed during ParseStyles
                     this.UseCompatibleTextRendering = prevh;
@@ -1295,13 +1295,13 @@ namespace C1.Win.BrateTra
                 if (SelectionMode == SelectionModeEnum.ListBox)
                     return Core.GetClipboardText(ClipboardCopyMode, false);
                 else
-                    return Core.GetRangeClipboardText(SelHandler.GetClipRange(), ClipboardCopyMode, false);
+                    return Core.GetRangeClipboardText(SelHandler.GetExpandedSelection(), ClipboardCopyMode, false);
             }
             set 
             {
                 // Pastes into the current clip range without type checks, coercing values. The
                 // returned size is discarded.
-                MeasureText(SelHandler.GetClipRange(), value, false, true);
+                MeasureText(SelHandler.GetExpandedSelection(), value, false, true);
             }
         }
 
@@ -1613,14 +1613,14 @@ namespace C1.Win.BrateTra
         ]
         public Control Editor
         {
-            get { return EditHandler.GetActiveEditor(); }
+            get { return EditHandler.EditorControl; }
             set
             {
                 // The editor can be replaced only while LayoutPending is true. Otherwise
                 // ApplicationException is thrown.
                 if (!LayoutPending)
                     throw new ApplicationException(ERR.EditorCannotBeSet);
-                EditHandler.SetActiveEditor(value);
+                EditHandler.EditorControl = value;
             }
         }
 
@@ -1714,7 +1714,7 @@ namespace C1.Win.BrateTra
         /// <returns><b>True</b> if editing finished successfully, or <b>False</b> otherwise.</returns>
         public bool FinishEditing(bool cancel)
         {
-            return EditHandler.FinishEditing(cancel);
+            return EditHandler.EndEdit(cancel);
         }
 
         /// <summary>
@@ -1734,7 +1734,7 @@ namespace C1.Win.BrateTra
             if (!Selection.Contains(row, col))
                 Select(row, col);
 
-            return EditHandler.StartEditing(row, col, key, force, Point.Empty, false);
+            return EditHandler.BeginEdit(row, col, key, force, Point.Empty, false);
         }
 
         /// <summary>
@@ -1751,7 +1751,7 @@ namespace C1.Win.BrateTra
         {
             // Mouse-started edits pass no key (char 0) and no force, and leave the selection
             // unchanged.
-            return EditHandler.StartEditing(row, col, (char)0, false, ptMouse, dblClick);
+            return EditHandler.BeginEdit(row, col, (char)0, false, ptMouse, dblClick);
         }
 
 		#endregion

@@ -166,7 +166,7 @@ namespace C1.Win.BrateTra
                 case AggregateEnum.Percent:
                     throw new ArgumentException(RuntimeStrings.Errors.InvalidAggregateEnumValue, "aggType");
                 default:
-                    return Core.ComputeAggregate(aggType, rg, flags);
+                    return (double)Core.ComputeAggregate(aggType, rg, flags);
             }
         }
 
@@ -566,7 +566,7 @@ namespace C1.Win.BrateTra
         /// <param name="encoding">An object that specifies the encoding format.</param>
         public void SaveGrid(string fileName, FileFormatEnum format, FileFlags flags, Encoding encoding)
         {
-            GridFileIO.SaveFile(this, fileName, format, flags, encoding);
+            GridSaveLoad.SaveGrid(this, fileName, format, flags, encoding);
         }
 
         /// <summary>
@@ -601,7 +601,7 @@ namespace C1.Win.BrateTra
         /// <param name="encoding">An object that specifies the encoding format.</param>
         public void LoadGrid(string fileName, FileFormatEnum format, FileFlags flags, Encoding encoding)
         {
-            GridFileIO.OpenFile(this, fileName, format, flags, encoding);
+            GridSaveLoad.LoadGrid(this, fileName, format, flags, encoding);
         }
 
         /// <summary>
@@ -614,7 +614,7 @@ namespace C1.Win.BrateTra
         {
             // Loading also defaults to ASCII, so bytes above 127 are not read as their original
             // characters.
-            GridFileIO.OpenFile(this, fileName, format, flags, Encoding.ASCII);
+            GridSaveLoad.LoadGrid(this, fileName, format, flags, Encoding.ASCII);
         }
 
         /// <summary>
@@ -624,7 +624,7 @@ namespace C1.Win.BrateTra
         /// <param name="format">An value in the <see cref="T:C1.Win.BrateTra.FileFormatEnum">FileFormatEnum</see> that specifies the data format.</param>
         public void LoadGrid(string fileName, FileFormatEnum format)
         {
-            GridFileIO.OpenFile(this, fileName, format, FileFlags.None, Encoding.ASCII);
+            GridSaveLoad.LoadGrid(this, fileName, format, FileFlags.None, Encoding.ASCII);
         }
 
         /// <summary>
@@ -636,7 +636,7 @@ namespace C1.Win.BrateTra
         /// <param name="ps">A <see cref="T:System.Drawing.Printing.PrinterSettings" /> object that specifies page layout information for Excel file.</param>
         public void SaveExcel(string fileName, string sheetName, FileFlags flags, PrinterSettings ps)
         {
-            GridFileIO.WriteExcelFile(this, fileName, sheetName, flags, ps);
+            GridSaveLoad.SaveGridExcel(this, fileName, sheetName, flags, ps);
         }
 
         /// <summary>
@@ -647,7 +647,7 @@ namespace C1.Win.BrateTra
         /// <param name="flags">A value that specifies information to include in the file.</param>
         public void SaveExcel(string fileName, string sheetName, FileFlags flags)
         {
-            GridFileIO.WriteExcelFile(this, fileName, sheetName, flags, null);
+            GridSaveLoad.SaveGridExcel(this, fileName, sheetName, flags, null);
         }
 
         /// <summary>
@@ -657,7 +657,7 @@ namespace C1.Win.BrateTra
         /// <param name="sheetName">The name of sheet to save in Excel file.</param>
         public void SaveExcel(string fileName, string sheetName)
         {
-            GridFileIO.WriteExcelFile(this, fileName, sheetName, FileFlags.None, null);
+            GridSaveLoad.SaveGridExcel(this, fileName, sheetName, FileFlags.None, null);
         }
 
         /// <summary>
@@ -667,7 +667,7 @@ namespace C1.Win.BrateTra
         /// <param name="flags">A value that specifies information to include in the file.</param>
         public void SaveExcel(string fileName, FileFlags flags)
         {
-            GridFileIO.WriteExcelFile(this, fileName, null, flags, null);
+            GridSaveLoad.SaveGridExcel(this, fileName, null, flags, null);
         }
         
         /// <summary>
@@ -676,7 +676,7 @@ namespace C1.Win.BrateTra
         /// <param name="fileName">Name of the Excel file.</param>
         public void SaveExcel(string fileName)
         {
-            GridFileIO.WriteExcelFile(this, fileName, null, FileFlags.None, null);
+            GridSaveLoad.SaveGridExcel(this, fileName, null, FileFlags.None, null);
         }
 
         /// <summary>
@@ -687,7 +687,7 @@ namespace C1.Win.BrateTra
         /// <param name="flags">A value that specifies information to include in the file.</param>
         public void LoadExcel(string fileName, string sheetName, FileFlags flags)
         {
-            GridFileIO.ReadExcelFile(this, fileName, sheetName, flags);
+            GridSaveLoad.LoadGridExcel(this, fileName, sheetName, flags);
         }
 
         /// <summary>
@@ -725,7 +725,7 @@ namespace C1.Win.BrateTra
         /// <param name="fileName">Name of the Excel file.</param>
         public string[] LoadExcelSheetNames(string fileName)
         {
-            return GridFileIO.GetSheetNames(fileName);
+            return GridSaveLoad.LoadExcelSheetNames(fileName);
         }
 
         #endregion import/export
@@ -742,11 +742,11 @@ namespace C1.Win.BrateTra
         {
             set
             {
-                AddNewHandler.AllowAddNew = value;
+                AddNewHandler.SetAddAllowed(value);
             }
             get
             {
-                return AddNewHandler.AllowAddNew;
+                return AddNewHandler.IsAddAllowed();
             }
         }
 
@@ -760,11 +760,11 @@ namespace C1.Win.BrateTra
         {
             set
             {
-                AddNewHandler.AllowDelete = value;
+                AddNewHandler.SetDeleteAllowed(value);
             }
             get
             {
-                return AddNewHandler.AllowDelete;
+                return AddNewHandler.IsDeleteAllowed();
             }
         }
 
@@ -927,11 +927,11 @@ namespace C1.Win.BrateTra
             {
                 // The value is stored inverted on the Normal style. True draws text with GDI+
                 // Graphics, and false draws it with TextRenderer.
-                return !Styles.Normal.UseTextRenderer;
+                return !Styles.Context.UseTextRenderer;
             }
             set
             {
-                Styles.Normal.UseTextRenderer = !value;
+                Styles.Context.UseTextRenderer = !value;
             }
         }
 
@@ -1155,7 +1155,7 @@ namespace C1.Win.BrateTra
                     // collapse.
                     RowColEventArgs rce = new RowColEventArgs(e.r1, Core.Tree.Column);
                     OnBeforeCollapse(rce);
-                    Core.Tree.CollapseCancelled = rce.Cancel;
+                    Core.Tree.IsSuspended = rce.Cancel;
                     break;
                 case GridChangedTypeEnum.AfterCollapse:
                     // Scroll sizes are recomputed before AfterCollapse is raised, so handlers see
@@ -1213,7 +1213,7 @@ namespace C1.Win.BrateTra
                     // BeginUpdate. Otherwise the work is deferred.
                     if (Visible && UpdateCount <= 0 && IsHandleCreated)
                     {
-                        AddNewHandler.RecalcBehavior();
+                        AddNewHandler.SyncNewRow();
                         UpdateScrollSizes();
                         Invalidate();
                     }
@@ -1331,7 +1331,7 @@ namespace C1.Win.BrateTra
         protected override void OnRightToLeftChanged(EventArgs e)
         {
             // The Normal style takes the new direction before RightToLeftChanged handlers run.
-            Styles.Normal.Rtl = Rtl;
+            Styles.Context.Rtl = Rtl;
             base.OnRightToLeftChanged(e);
         }
 

@@ -468,7 +468,7 @@ namespace C1.Win.BrateTra {
                 case MoveCursorEnum.CellLeft:
                     tmp = Cols.GetPrevious(col);
                     if (tmp == col) {
-                        row = Core.Tree.a(row, MoveCursorEnum.CellLeft);
+                        row = Core.Tree.MoveCursorByTree(row, MoveCursorEnum.CellLeft);
                     }
                     else {
                         col = tmp;
@@ -478,7 +478,7 @@ namespace C1.Win.BrateTra {
                 case MoveCursorEnum.CellRight:
                     tmp = Cols.GetNext(col);
                     if (tmp == col) {
-                        row = Core.Tree.a(row, MoveCursorEnum.CellRight);
+                        row = Core.Tree.MoveCursorByTree(row, MoveCursorEnum.CellRight);
                     }
                     else {
                         col = tmp;
@@ -695,7 +695,7 @@ namespace C1.Win.BrateTra {
             SellaRex sellaRex = this.GetSellaRexDisplay(row, col);
             rect = sellaRex.GetContentRectangle(rect);
 
-            int indent = this.Core.Tree.a(row, col);
+            int indent = this.Core.Tree.GetRowIndent(row, col);
             // The indent is applied only when more than 12 px are available. In right-to-left
             // layouts X stays put and only the width shrinks.
             if (indent > 0 && rect.Width > 12) {
@@ -754,8 +754,8 @@ namespace C1.Win.BrateTra {
             else {
                 // Pending edits are finished before the bound source is reordered.
                 this.FinishEditing();
-                this.Core.Binding.f();
-                this.Core.Binding.c(SortFlags.UseColSort, colStart, col);
+                this.Core.Binding.CommitPendingEdit();
+                this.Core.Binding.ApplySort(SortFlags.UseColSort, colStart, col);
             }
             // Column -1 scrolls only vertically, keeping the current row in view after the
             // reorder.
@@ -818,8 +818,8 @@ namespace C1.Win.BrateTra {
                     if (this.Editor != null) {
                         this.EditHandler.UpdateEditorBounds();
                     }
-                    if (this.Core.Binding.aoo != null) {
-                        this.Core.Binding.aoo.b();
+                    if (this.Core.Binding.ListTracker != null) {
+                        this.Core.Binding.ListTracker.NotifyScrolled(this.Core.Binding.GetTopRowIndex());
                     }
                 }
                 finally {
@@ -833,7 +833,7 @@ namespace C1.Win.BrateTra {
         #region Painting
         internal Brush SkipBrush {
             get {
-                return Core.SellaRexs.arg.e();
+                return Core.SellaRexs.Context.GetBackgroundBrush();
             }
             set {
                 // Only a fully opaque solid brush is kept. Any other brush, or null, clears the
@@ -841,7 +841,7 @@ namespace C1.Win.BrateTra {
                 SolidBrush br = value as SolidBrush;
                 if (br == null || br.Color.A != 0xFF)
                     value = null;
-                Core.SellaRexs.arg.a(value);
+                Core.SellaRexs.Context.SetBackgroundBrush(value);
             }
         }
 
@@ -882,7 +882,7 @@ namespace C1.Win.BrateTra {
                 return;
             }
             this.ThemedRows = ThemedColumns = false;
-            if (GlyphRenderer.oj()) {
+            if (ThemeRenderer.IsVisualStyleEnabled) {
                 switch (this.ShowThemedHeadersMode) {
                     case ShowThemedHeadersEnum.Auto:
                         if (this.BorderStyle == Util.BaseControls.BorderStyleEnum.XpThemes) {

@@ -182,11 +182,11 @@ namespace C1.Win.BrateTra
 					}
 					break;
 				case FocusRectEnum.Inset:
-					GridControlHelper.DrawBorder3D(g,
+					ControlPaint.DrawBorder3D(g,
 						rc, Border3DStyle.SunkenInner);
 					break;
 				case FocusRectEnum.Raised:
-					GridControlHelper.DrawBorder3D(g,
+					ControlPaint.DrawBorder3D(g,
 						rc, Border3DStyle.RaisedOuter);
 					break;
 			}

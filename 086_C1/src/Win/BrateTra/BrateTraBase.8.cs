@@ -64,7 +64,7 @@ namespace C1.Win.BrateTra {
 				// The amount Core.Tree.a returns for this column is added to every measured width.
 				// AutoSizeRows subtracts the same amount from the available width, which keeps the
 				// two methods consistent.
-				int extraWid = Core.Tree.a(c);
+				int extraWid = Core.Tree.GetColumnIndent(c);
 				int extraBtn = col.AllowEditing && (!string.IsNullOrEmpty(col.ComboList) || col.DataMap != null) ? SystemInformation.VerticalScrollBarWidth : 0;
 
 				for (int r = row1; r <= row2; r++) {
@@ -161,7 +161,7 @@ namespace C1.Win.BrateTra {
 
 					// calculate height
 					if ((img != null) || (text != null && text.Length > 0)) {
-						int extraWid = Core.Tree.a(c);
+						int extraWid = Core.Tree.GetColumnIndent(c);
 						// Height is measured against the displayed column width minus the
 						// Core.Tree.a amount. A hidden column has a WidthDisplay of 0.
 						int wid = Cols[c].WidthDisplay - extraWid;
@@ -238,7 +238,7 @@ namespace C1.Win.BrateTra {
 			if (HighLight == HighLightEnum.WithFocus)
 				Invalidate();
 			else
-				this.a(SelHandler.g());
+				this.Invalidate(SelHandler.GetSelection());
 
 			// fire base
 			base.OnGotFocus(e);
@@ -274,10 +274,10 @@ namespace C1.Win.BrateTra {
 			if (HighLight == HighLightEnum.WithFocus)
 				Invalidate();
 			else
-				this.a(SelHandler.g());
+				this.Invalidate(SelHandler.GetSelection());
 
 			if (Core.IsDataBound()) {
-				Core.Binding.f();
+				Core.Binding.CommitPendingEdit();
 			}
 
 			base.OnLostFocus(e);
@@ -525,7 +525,7 @@ namespace C1.Win.BrateTra {
 
 				// get display row at average y
 				int y = (this.Rows[r].Top + this.Rows[r].Bottom) / 2 + newValue;
-				r = this.Rows.e(y);
+				r = this.Rows.FindIndexAt(y);
 				// Collapsed rows advance the index to the next displayed row, stopping at the last
 				// row even if that row is also hidden.
 				for (; r < this.Rows.Count - 1 && this.Rows[r].HeightDisplay == 0; r++) ; // skip collapsed rows / subtotals
@@ -632,10 +632,10 @@ namespace C1.Win.BrateTra {
 		[C1Description(typeof(RuntimeStrings), "VisualStyle", "Gets or sets a value that determines the overall appearance of the control.")]
 		public VisualStyle VisualStyle {
 			get {
-				return visualStyleStore.atp(this);
+				return visualStyleStore.GetValue(this);
 			}
 			set {
-				visualStyleStore.atp(this, value);
+				visualStyleStore.SetValue(this, value);
 				ApplyRenderer();
 			}
 		}
@@ -646,13 +646,13 @@ namespace C1.Win.BrateTra {
 		/// </summary>
 		/// <returns>Return <see langword="true"/> if the properity should be persisted, otherwisw <see langword="false"/>.</returns>
 		protected virtual bool ShouldSerializeVisualStyle() {
-			return visualStyleStore.b();
+			return visualStyleStore.IsModified();
 		}
 		/// <summary>
 		/// Resets the VisualStyle property back to it's default value.
 		/// </summary>
 		public void ResetVisualStyle() {
-			visualStyleStore.atp();
+			visualStyleStore.Reset();
 			ApplyRenderer();
 		}
 		/// <summary>
@@ -772,7 +772,7 @@ namespace C1.Win.BrateTra {
 		public void Copy() {
 			string s = (SelectionMode == SelectionModeEnum.ListBox)
 				? Core.GetClipboardText(ClipboardCopyMode, true)
-				: Core.GetRangeClipboardText(SelHandler.d(), ClipboardCopyMode, true);
+				: Core.GetRangeClipboardText(SelHandler.GetExpandedSelection(), ClipboardCopyMode, true);
 
 			// Paste strips one trailing CRLF, so text copied and pasted within the grid comes back
 			// unchanged.
@@ -787,7 +787,7 @@ namespace C1.Win.BrateTra {
 		/// and columns.</remarks>
 		public void Cut() {
 			Copy();
-			Selection.b();
+			Selection.Clear(ClearFlags.Content);
 		}
 
 		/// <summary>
@@ -825,10 +825,10 @@ namespace C1.Win.BrateTra {
 		[C1Description(typeof(RuntimeStrings), "AllowFiltering", "Gets or sets whether the user is allowed to filter the data.")]
 		public bool AllowFiltering {
 			get {
-				return FilterManager.FiltersActive();
+				return FilterManager.FiltersActive;
 			}
 			set {
-				FilterManager.b(value);
+				FilterManager.FiltersActive = value;
 			}
 		}
 		/// <summary>
@@ -845,10 +845,10 @@ namespace C1.Win.BrateTra {
 		[C1Description(typeof(RuntimeStrings), "IgnoreDiacritics", "Gets or sets whether the filter should ignore diacritics (accents).")]
 		public bool IgnoreDiacritics {
 			get {
-				return FilterManager.FilterEditorEnabled();
+				return FilterManager.FilterEditorEnabled;
 			}
 			set {
-				FilterManager.a(value);
+				FilterManager.FilterEditorEnabled = value;
 			}
 		}
 		/// <summary>

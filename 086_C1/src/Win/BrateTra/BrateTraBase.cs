@@ -86,7 +86,7 @@ namespace C1.Win.BrateTra
 		// paint
 		internal ScrollFlags ScrollFlags;
 
-		private C1.Util.Win.VisualStyleCache<VisualStyle>	visualStyleStore;	// visual styles
+		private C1.Util.Win.AmbientProperty<VisualStyle>	visualStyleStore;	// visual styles
 		private BrateTraRenderer					defaultRenderer;
 		private BrateTraRenderer					customRenderer;
 		private C1.Util.Localization.Language		language;
@@ -250,7 +250,7 @@ namespace C1.Win.BrateTra
 
 			// The visual style cache is keyed on the "VisualStyle" property and uses
 			// VisualStyle.Custom as its default value.
-			visualStyleStore = new C1.Util.Win.VisualStyleCache<VisualStyle>(this, "VisualStyle", VisualStyle.Custom);
+			visualStyleStore = new C1.Util.Win.AmbientProperty<VisualStyle>(this, "VisualStyle", VisualStyle.Custom);
 
 			// The Normal style takes the control's font before the default and scroll sizes are
 			// recomputed below, so those updates run against that font.
@@ -304,7 +304,7 @@ namespace C1.Win.BrateTra
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public void ShowAboutBox()
 		{
-			C1.Util.Licensing.ProviderInfo.Show(this);
+			C1.Util.Licensing.ProviderInfo.ShowAboutBox(this);
 		}
 
 
@@ -405,7 +405,7 @@ namespace C1.Win.BrateTra
 			//------------------------------------------
 			// AddNew Template initial apply
 			if (this.AllowAddNew)
-				this.AddNewHandler.InitTemplate();
+				this.AddNewHandler.SyncNewRow();
 
 			// Scroll sizes are recomputed last, after columns, selection and the AddNew template
 			// may have changed the layout.
@@ -507,7 +507,7 @@ namespace C1.Win.BrateTra
 				if (this.UpdateCount <= 0 &&
 					this.AddNewHandler != null)
 				{
-					this.AddNewHandler.InitTemplate();
+					this.AddNewHandler.SyncNewRow();
 					this.UpdateScrollSizes();
 					Invalidate();
 				}

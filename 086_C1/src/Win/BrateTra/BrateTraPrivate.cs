@@ -110,7 +110,7 @@ namespace C1.Win.BrateTra
 			rg.c2 = _g.Cols.Count - 1;
 
 			// in ListBox selection mode all pasting is by row
-			if (Object.Equals(e.Data.GetData(DragModeHandler.SourceFormat), _g.c1fgClip))
+			if (Object.Equals(e.Data.GetData(DragModeHandler.SourceFormat), _g.Core))
 			{
 				SelectionModeEnum selMode = _g.SelectionMode;
 				if (selMode == SelectionModeEnum.ListBox)
@@ -125,7 +125,7 @@ namespace C1.Win.BrateTra
 				return;
 			
 			// expand ending range to fit
-			System.Drawing.Size siz = _g.PasteWidthUnlimited(rg, data, true, false);
+			System.Drawing.Size siz = _g.Core.PasteText(_g, rg, data, true, false);
 			rg.c2 = rg.c1 + siz.Width - 1;
 			rg.r2 = rg.r1 + siz.Height - 1;
 
@@ -133,7 +133,7 @@ namespace C1.Win.BrateTra
 			_g.Select(rg, false);
 			// Tells the source grid the drop landed here; failures are ignored because the data
 			// object may not accept extra formats.
-			try { e.Data.SetData(DragModeHandler.DestFormat, _g.c1fgClip); } 
+			try { e.Data.SetData(DragModeHandler.DestFormat, _g.Core); } 
 			catch {}
 		}
 
@@ -320,7 +320,7 @@ namespace C1.Win.BrateTra
 				return false;
 
 			// get hit-test information
-			System.Drawing.Point pt = _g.HitTestCell(e.X, e.Y);
+			System.Drawing.Point pt = _g.GetCellAt(e.X, e.Y, true);
 			if (pt.Y < _g.Rows.Fixed || pt.X < _g.Cols.Fixed)
 				return false;
 
@@ -377,17 +377,17 @@ namespace C1.Win.BrateTra
 			// create data object
 			CellRange   sel = _g.Selection;
 			string      data = (_g.SelectionMode == SelectionModeEnum.ListBox)
-                ? _g.c1fgClip.GetClipString(ClipboardCopyModeEnum.DataOnly, true)
-                : _g.c1fgClip.GetClipString(sel, ClipboardCopyModeEnum.DataOnly, true);
+                ? _g.Core.GetClipboardText(ClipboardCopyModeEnum.DataOnly, true)
+                : _g.Core.GetRangeClipboardText(sel, ClipboardCopyModeEnum.DataOnly, true);
 			System.Windows.Forms.IDataObject dataObject = new DataObject(data);
 
 			// can we handle this?
-			_g.OnBeforeDrag(dataObject, ref efx);
+			_g.RaiseStartDrag(dataObject, ref efx);
 			if (efx == DragDropEffects.None)
 				return;
 
 			// OK, ready to start drag-drop operation
-			dataObject.SetData(SourceFormat, _g.c1fgClip);
+			dataObject.SetData(SourceFormat, _g.Core);
 
 			// execute drag/drop
 			DragDropEffects ok = _g.DoDragDrop(dataObject, efx);
@@ -403,13 +403,13 @@ namespace C1.Win.BrateTra
 				object dstId = dataObject.GetData(DestFormat);
 				// For a drop within this grid, only the source cells outside the new selection are
 				// cleared, so the moved data isn't erased.
-				if (Object.Equals(dstId, _g.c1fgClip))
+				if (Object.Equals(dstId, _g.Core))
 				{
 					rgDst = _g.Selection;
 				}
 
 				// destination overwrites source
-				sel.Clip(rgDst);
+				sel.ClearExcept(rgDst);
 			}
 		}
 	}	
@@ -714,7 +714,7 @@ namespace C1.Win.BrateTra
                 C1.Win.BrateTra.Util.Styles.Style q = s.GetParent();
 
                 // style the grid picks for this cell
-                C1.Win.BrateTra.Util.Styles.Style c = _view.c1fgPickStyle(this.Row, this.Col);
+                C1.Win.BrateTra.Util.Styles.Style c = _view.ResolveSellaRex(this.Row, this.Col);
 
                 // same style: just keep what we got.
                 if (c.Equals(s) || c.Equals(q))
@@ -851,7 +851,7 @@ namespace C1.Win.BrateTra
                 System.Drawing.Point ptHot = grid.HotTrack;
                 // The editor glyph shows only when the hot-tracked cell and the cell at the first
                 // visible row fall in this merged range.
-                if (rgMerged.Contains(ptHot.Y, grid.HotTrack.X) && rgMerged.Contains(grid.Rows.Visible, col))
+                if (rgMerged.Contains(ptHot.Y, grid.HotTrack.X) && rgMerged.Contains(grid.Rows.FirstVisibleIndex(), col))
 				{
 					return GlyphEnum.FilterEditor;
 				}

@@ -1,4 +1,4 @@
-using System;using System.Reflection;using System.Runtime;using System.Collections;using System.Collections.Generic;using System.ComponentModel;using System.Data;using System.Diagnostics;using System.Drawing;using System.IO.IsolatedStorage;using System.Security.Permissions;using System.Windows.Forms.VisualStyles;using C1.Win.Localization;using C1.Util.Common;using C1.Util.Localization;using C1.Util.Win;using System.Drawing.Design;using C1.Util.Licensing;
+using System;using System.Reflection;using System.Runtime;using System.Collections;using System.Collections.Generic;using System.ComponentModel;using System.Data;using System.Diagnostics;using System.Drawing;using System.IO.IsolatedStorage;using System.Security.Permissions;using System.Windows.Forms.VisualStyles;using C1.Win.Localization;using C1.Util.Localization;using C1.Util.Win;using System.Drawing.Design;using C1.Util.Licensing;
 namespace C1.Win.BrateTra
 {public abstract partial class BrateTraBase:Util.BaseControls.ScrollableControl,C1.Util.Localization.ILocalizableGrid,System.ComponentModel.ISupportInitialize
 {
@@ -55,7 +55,7 @@ namespace C1.Win.BrateTra
         {
             // AddNewHandler.b runs before subscribers are notified, and it runs even when no one
             // is subscribed. Moving it below the invoke would change what handlers observe.
-            AddNewHandler.b();
+            AddNewHandler.Reset();
             if (this.beforeSubtotalHandler != null) { this.beforeSubtotalHandler(this, e); }
         }
 	/// <summary>

@@ -69,7 +69,7 @@ namespace C1.Win.BrateTra
 			Rectangle rc = _g.GetCellRect(row, col, false);
 			SellaRex cs = _g.GetSellaRexDisplay(row, col);
 
-			if (cs.TextDirection != TextDirectionEnum.Horizontal)
+			if (cs.TextDirection != TextDirectionEnum.Normal)
 			{
 				Visible = false; return;
 			}
@@ -98,7 +98,7 @@ namespace C1.Win.BrateTra
 			// respect word-wrap style, including multi-line text
 			rc = cs.GetContentRectangle(rc); // get inside padding, border, etc.;
 
-			int indent = _g.Tree.AreaOf(row, col);
+			int indent = _g.Core.Tree.GetRowIndent(row, col);
 			// Tree indentation is only subtracted when the content rectangle still starts within
 			// 12 pixels of the cell edge, that is when padding has not already cleared the tree
 			// area.

@@ -21,7 +21,7 @@ namespace C1.Win.BrateTra
 
 		internal Column(ColumnCollection columns, int index)
 		{
-			collection = columns;
+			parentCollection = columns;
 			dataIndex = index;
 		}
 
@@ -111,7 +111,7 @@ namespace C1.Win.BrateTra
 				{
 					return grid.Binding.GetPropertyIndex(columnName);
 				}
-				int index = Index - collection.fixedCount;
+				int index = Index - parentCollection.fixedCount;
 				if (index >= 0)
 				{
 					return index;
@@ -257,11 +257,11 @@ namespace C1.Win.BrateTra
 		{
 			get
 			{
-				if (collection == null || collection.owner == null)
+				if (parentCollection == null || parentCollection.owner == null)
 				{
 					return -1;
 				}
-				return collection.owner.Columns.items.IndexOf(this);
+				return parentCollection.owner.Columns.items.IndexOf(this);
 			}
 		}
 
@@ -291,7 +291,7 @@ namespace C1.Win.BrateTra
 		/// </summary>
 		public override void Invalidate()
 		{
-			if (collection != null && collection.owner != null && collection.owner.GetUpdateDepth() <= 0)
+			if (parentCollection != null && parentCollection.owner != null && parentCollection.owner.GetUpdateDepth() <= 0)
 			{
 				NotifyChanged(GridChangedTypeEnum.RepaintRange, -1, Index);
 			}
@@ -406,7 +406,7 @@ namespace C1.Win.BrateTra
 				string styleText = GridValues.QuoteField(Style.BuildString());
 				sb.AppendFormat(CultureInfo.InvariantCulture, "Style:{0};", styleText);
 			}
-			if (styleFixed != null)
+			if (fixedStyle != null)
 			{
 				string styleFixedText = GridValues.QuoteField(StyleFixed.BuildString());
 				sb.AppendFormat(CultureInfo.InvariantCulture, "StyleFixed:{0};", styleFixedText);

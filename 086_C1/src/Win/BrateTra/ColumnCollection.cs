@@ -344,7 +344,7 @@ namespace C1.Win.BrateTra
 		internal void DeleteColumnAt(int index)
 		{
 			Column col = this[index];
-			int indexScrollable = col.ScrollableIndex;
+			int indexScrollable = col.dataIndex;
 			if (indexScrollable > -1)
 			{
 				// remove element from rows
@@ -356,10 +356,10 @@ namespace C1.Win.BrateTra
 						// Each row keeps per-column data in inner and outer lists addressed by
 						// scrollable index; an entry is removed only when the list is long enough
 						// to hold it, since rows may hold shorter lists.
-						arr = row.inner;
+						arr = row.CellValues;
 						if (arr != null && arr.Count > indexScrollable)
 							arr.RemoveAt(indexScrollable);
-						arr = row.outer;
+						arr = row.CellNodes;
 						if (arr != null && arr.Count > indexScrollable)
 							arr.RemoveAt(indexScrollable);
 					}
@@ -369,14 +369,14 @@ namespace C1.Win.BrateTra
 				{
 					foreach (Column column in items)
 					{
-						if (column.ScrollableIndex > indexScrollable)
-							column.ScrollableIndex--;
+						if (column.dataIndex > indexScrollable)
+							column.dataIndex--;
 					}
 				}
 			}
 			items.RemoveAt(index);
 			// The removed column is detached from this collection so it no longer refers to it.
-			col.m_list = null;
+			col.parentCollection = null;
 		}
 
 		internal void SetCount(int value)
@@ -638,7 +638,7 @@ namespace C1.Win.BrateTra
 				res = -res;
 			// values are equal: keep the rows' original order
 			if (res == 0)
-				res = r1.lo - r2.lo;
+				res = r1.SortIndex - r2.SortIndex;
 
 			return res;
 		}

@@ -86,7 +86,7 @@ namespace C1.Win.BrateTra
         {
             var rc = ClientRectangle;
             rc.Inflate(10, 10);
-            GlyphRenderer.DrawBorder3D(e.Graphics, rc, SystemBrushes.Control, default(Border3DStyle), 1, false);
+            ThemeRenderer.DrawHeaderCell(e.Graphics, rc, SystemBrushes.Control, default(Border3DStyle), 1, false);
             base.OnPaint(e);
         }
 

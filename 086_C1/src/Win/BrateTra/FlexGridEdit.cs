@@ -618,14 +618,14 @@ namespace C1.Win.BrateTra
 		void IC1EmbeddedEditor.NormeRelInitialize(object value, IDictionary atts)
 		{
 			_editorWidthSubTract = 0;
-			var row = _g.EditManager.Row;
-			var col = _g.EditManager.Col;
-			var editorType = _g.EditHandler.GetEditorType(row, col);
+			var row = _g.EditState.editRow;
+			var col = _g.EditState.editCol;
+			var editorType = _g.EditHandler.GetEditStyle(row, col);
 
 			if (editorType == CellEditorType.EditButton)
 			{
 				Rectangle rc = _g.GetCellRectDisplay(row, col);
-				rc = _g.EditManager.GetControlArea(rc);
+				rc = _g.EditHandler.GetButtonRect(rc, _g.ResolveSellaRex(row, col));
 				// Button cells leave room for the button: the width of its area is taken off the
 				// editor.
 				_editorWidthSubTract = rc.Width;

@@ -279,7 +279,7 @@ namespace C1.Win.BrateTra
 			{
 				ReadProperties( node.ChildNodes, grid.Tree );
 			}
-			grid.Tree.a( true );
+			grid.Core.Tree.RefreshLayout(true);
 #pragma warning disable 618
 			node = doc.SelectSingleNode( "BrateTra/PrintParameters" );
 			if ( node != null )
@@ -736,7 +736,7 @@ namespace C1.Win.BrateTra
 				if ( target is CellRange && prop.Name == "Data" )	// set this way to ensure map is used (if exists) and data formatting is not broken
 				{
 					CellRange r = (CellRange) target;
-					Type type = r.aod.s( r.r1, r.c1 );
+					Type type = r.grid.GetCellDataType( r.r1, r.c1 );
 					object val = ReadValue( node );
 					if ( type != null && type != typeof( object ) && node.Attributes["type"] == null )
 					{

@@ -10,7 +10,7 @@ using System.Globalization;
 namespace C1.Win.BrateTra
 {
 	[EditorBrowsable(EditorBrowsableState.Never)]
-	internal class GridComboBoxEditor : C1.Win.BrateTra.Util.BaseControls.BaseEditorAdapter, IC1EmbeddedEditor
+	internal partial class GridComboBoxEditor : C1.Win.BrateTra.Util.BaseControls.EditComboBoxBase, IC1EmbeddedEditor
 	{
 		internal BrateTraBase OwnerGrid;
 		internal int EditRow;
@@ -57,14 +57,14 @@ namespace C1.Win.BrateTra
 			caretAtEnd = caretAtStart = false;
 			FinishedEdit = false;
 			MessageHandled = false;
-			EditRow = OwnerGrid.alw.akr;
-			EditCol = OwnerGrid.alw.aks;
+			EditRow = OwnerGrid.EditState.editRow;
+			EditCol = OwnerGrid.EditState.editCol;
 
 			Font = (Font)C1EmbeddedEditor.GetAttribute(attributes, "Font", (Parent != null) ? Parent.Font : Font);
 			BackColor = (Color)C1EmbeddedEditor.GetAttribute(attributes, "BackColor", Parent.BackColor);
 			ForeColor = (Color)C1EmbeddedEditor.GetAttribute(attributes, "ForeColor", Parent.ForeColor);
 			
-			this.a((string)C1EmbeddedEditor.GetAttribute(attributes, "EditMask", null));
+			this.SetEditorText((string)C1EmbeddedEditor.GetAttribute(attributes, "EditMask", null));
 
 			DrawMode = System.Windows.Forms.DrawMode.Normal;
 			// Items are loaded in Normal draw mode inside BeginUpdate/EndUpdate, and owner draw is
@@ -106,7 +106,7 @@ namespace C1.Win.BrateTra
 		}
 		bool IC1EmbeddedEditor.NormeRelValueIsValid()
 		{
-			return j();
+			return HasExplicitText();
 		}
 		void IC1EmbeddedEditor.NormeRelUpdateBounds(Rectangle bounds)
 		{
@@ -216,7 +216,7 @@ namespace C1.Win.BrateTra
 		protected override void OnSelectedIndexChanged(EventArgs e)
 		{
 			base.OnSelectedIndexChanged(e);
-			if (!f())
+			if (!IsEditable())
 			{
 				OnTextChanged(e);
 			}
@@ -245,7 +245,7 @@ namespace C1.Win.BrateTra
 			// the grid gets its close-up notification here.
 			if (Visible && this.DropDownOpened && !DroppedDown)
 			{
-				if (!g())	// not in the dropdown area
+				if (!IsMouseInDropDown())	// not in the dropdown area
 				{
 					this.DropDownOpened = false;
 					RowColEventArgs args = new RowColEventArgs(EditRow, EditCol);
@@ -256,15 +256,15 @@ namespace C1.Win.BrateTra
 		protected override void OnSelectionChangeCommitted(EventArgs e)
 		{
 			base.OnSelectionChangeCommitted(e);
-			if (!f())
+			if (!IsEditable())
 			{
 				OnTextChanged(e);
 			}
 			// A commit made with the list open ends the edit, unless a key already finished it or
 			// the handled-message flag is set.
-			if (Visible && this.DropDownOpened && !g() && !FinishedEdit && !MessageHandled)
+			if (Visible && this.DropDownOpened && !IsMouseInDropDown() && !FinishedEdit && !MessageHandled)
 			{
-				if (f() && SelectedItem != null)
+				if (IsEditable() && SelectedItem != null)
 					Text = SelectedItem.ToString();
 				this.DropDownOpened = false;
 				RowColEventArgs args = new RowColEventArgs(EditRow, EditCol);
@@ -289,7 +289,7 @@ namespace C1.Win.BrateTra
 			if (e.Handled)
 				return;
 			// AutoSearch support
-			if (OwnerGrid.a(EditFlags.AutoSearch))
+			if (OwnerGrid.HasEditFlag(EditFlags.AutoSearch))
 				e.Handled = HandleAutoSearch(e.KeyChar);
 		}
 		protected override void OnMeasureItem(MeasureItemEventArgs e)
@@ -314,7 +314,7 @@ namespace C1.Win.BrateTra
 
 			var style = OwnerGrid.GetSellaRexDisplay(EditRow, EditCol).nativeStyle;
 			if ((e.State & DrawItemState.Selected) != 0)
-				style = OwnerGrid.alt.a(SellaRexEnum.Highlight).SetParent(style, false);
+				style = OwnerGrid.Core.GetSellaRex(SellaRexEnum.Highlight).SetParent(style, false);
 
 			Brush backBrush = (Brush)style.GetAttribute("BackColor");
 
@@ -326,7 +326,7 @@ namespace C1.Win.BrateTra
 
 			object itemValue = this.GetItemValue(e.Index);
 			Image image = null;
-			IDictionary imageMap = OwnerGrid.alt.d(EditRow, EditCol);
+			IDictionary imageMap = OwnerGrid.Core.GetCellImageMap(EditRow, EditCol);
 			if (imageMap != null && itemValue != null && itemValue != DBNull.Value)
 				image = (Image)imageMap[itemValue];
 
@@ -384,7 +384,7 @@ namespace C1.Win.BrateTra
 			}
 
 			// Leaving with no selected item after setup cancels the edit.
-			if (!f() && SelectedIndex < 0 && InitDepth == 0)
+			if (!IsEditable() && SelectedIndex < 0 && InitDepth == 0)
 			{
 				OwnerGrid.FinishEditing(true);	// try to cancel editing
 			}
@@ -426,8 +426,8 @@ namespace C1.Win.BrateTra
 							// shift the dropdown window to conform the screen
 							Util.GridControlHelper.LayoutRect rect = new Util.GridControlHelper.LayoutRect();
 							Util.GridControlHelper.GetWindowRect(m.LParam, ref rect);
-							rect.of = screenRect.Width - DropDownWidth;
-							Util.GridControlHelper.SetWindowPos(m.LParam, IntPtr.Zero, rect.of, rect.og, 0, 0,
+							rect.left = screenRect.Width - DropDownWidth;
+							Util.GridControlHelper.SetWindowPos(m.LParam, IntPtr.Zero, rect.left, rect.top, 0, 0,
 								1);	// SWP_NOSIZE
 						}
 					}
@@ -437,7 +437,7 @@ namespace C1.Win.BrateTra
 		}		
 		private bool HandleAutoSearch(char keyChar)
 		{
-			if (OwnerGrid.a(EditFlags.AutoSearch))
+			if (OwnerGrid.HasEditFlag(EditFlags.AutoSearch))
 			{
 				switch (DropDownStyle)
 				{
@@ -535,7 +535,7 @@ namespace C1.Win.BrateTra
 			EnumType = null;
 			Items.Clear();
 			// if specified, set the options that are listed in the dropdown list
-			string list = OwnerGrid.alt.y(EditRow, EditCol);
+			string list = OwnerGrid.Core.GetCellComboList(EditRow, EditCol);
 			if (list != null && list.Length > 0)
 			{
 				// Empty segments are skipped. A leading '|' makes the text editable, so "|a|b"
@@ -552,7 +552,7 @@ namespace C1.Win.BrateTra
 			// if not set, get the set of possible values for this column from the dictionary
 			if (Items.Count == 0)
 			{
-				ValueMap = OwnerGrid.alt.t(EditRow, EditCol);
+				ValueMap = OwnerGrid.Core.GetCellDataMap(EditRow, EditCol);
 				if (ValueMap != null)
 				{
 					DisplayToKey = new Hashtable(ValueMap.Count);
@@ -591,7 +591,7 @@ namespace C1.Win.BrateTra
 			// if not set, get the set of possible values for this column from the enumerator type
 			if (Items.Count == 0)
 			{
-				Type enumType = OwnerGrid.alt.s(EditRow, EditCol);
+				Type enumType = OwnerGrid.Core.GetCellDataType(EditRow, EditCol);
 				if (enumType != null && enumType.IsEnum)
 				{
 					EnumType = enumType;
@@ -647,7 +647,7 @@ namespace C1.Win.BrateTra
 			ColumnWidths = (int[])widths.ToArray(typeof(int));
 
 			// get width required to include images (images are painted in first column)
-			IDictionary imageMap = OwnerGrid.alt.d(EditRow, EditCol);
+			IDictionary imageMap = OwnerGrid.Core.GetCellImageMap(EditRow, EditCol);
 			if (imageMap != null)
 			{
 				int imageWidth = 0;
@@ -673,7 +673,7 @@ namespace C1.Win.BrateTra
 		private object GetItemValue(int index)
 		{
 			if (index < 0)
-				return e();
+				return GetDisplayText();
 			object item = Items[index];
 			// Enum items are returned as they are. Map items return their key by display text, and
 			// fixed-list items return their text.
@@ -776,8 +776,8 @@ namespace C1.Win.BrateTra
 
 		void IC1EmbeddedEditor.NormeRelInitialize(object value, IDictionary attributes)
 		{
-			EditRow = OwnerGrid.alw.akr;
-			EditCol = OwnerGrid.alw.aks;
+			EditRow = OwnerGrid.EditState.editRow;
+			EditCol = OwnerGrid.EditState.editCol;
 			ShowUpDown = false;
 			SellaRex highlight = OwnerGrid.Styles.Highlight;
 			CalendarTitleBackColor = Color.FromArgb(255, highlight.BackColor);
@@ -904,12 +904,12 @@ namespace C1.Win.BrateTra
 				case Keys.Tab:
 					if (OwnerGrid.FinishEditing())
 					{
-						OwnerGrid.alv.HandleEnterKey(e);
+						OwnerGrid.KeyHandler.HandleEnterKey(e);
 					}
 					return;
 				case Keys.Return:
 					if (OwnerGrid.FinishEditing())
-						OwnerGrid.alv.HandleEnterKey(e);
+						OwnerGrid.KeyHandler.HandleEnterKey(e);
 					return;
 			}
 			base.OnKeyDown(e);

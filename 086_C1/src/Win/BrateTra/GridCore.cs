@@ -16,7 +16,7 @@ namespace C1.Win.BrateTra
 {
 	// Grid core: holds rows, cols, cell styles, alternate faces,
 	//            data bindings, edit, etc...
-	internal class GridCore
+	internal partial class GridCore
 	{
 		// basic style stuff
 		internal static StyleContext DefaultStyles;
@@ -46,6 +46,7 @@ namespace C1.Win.BrateTra
 
 		internal bool ShowSampleData;				// Test feature (fill grid with data samples)
 		internal bool IsStructureLocked;			// True while the grid structure is locked
+		internal bool AllowUnfocusedSelection;		// True to let the mouse select while the grid has no focus
 		internal int UpdateDepth;					// > 0 while updating --> do not send repaint events
 
 		/// <summary>
@@ -594,8 +595,8 @@ namespace C1.Win.BrateTra
 			// The variable names are swapped: cr holds the column's style and cc holds the row's.
 			// The column style is chosen by row region, fixed or normal, and the row style by
 			// column region.
-			Style cr = row >= Rows.Fixed ? Columns[col].NormalStyle : Columns[col].FixedStyle;
-			Style cc = col >= Columns.Fixed ? Rows[row].NormalStyle : Rows[row].FixedStyle;
+			Style cr = row >= Rows.Fixed ? Columns[col].style : Columns[col].fixedStyle;
+			Style cc = col >= Columns.Fixed ? Rows[row].style : Rows[row].fixedStyle;
 
 			// merge row, col and cell styles with grid style
 			if (cc != null) pStyle = cc.SetParent(pStyle, false);
@@ -613,8 +614,8 @@ namespace C1.Win.BrateTra
 		{
 			// Cell data is looked up by the column's CellIndex, not its display position, so
 			// moving a column does not move its data.
-			int j = Columns[col].CellIndex;
-			ArrayList cells = Rows[row].CellInfo;
+			int j = Columns[col].dataIndex;
+			ArrayList cells = Rows[row].CellNodes;
 			// Without bCreate, a missing list, a short list or a null slot all return null, and
 			// nothing is allocated.
 			if (cells != null && j < cells.Count && cells[j] != null)
@@ -627,7 +628,7 @@ namespace C1.Win.BrateTra
 			if (cells == null)
 			{
 				cells = new ArrayList();
-				Rows[row].CellInfo = cells;
+				Rows[row].CellNodes = cells;
 			}
 
 			// expand columns
@@ -824,7 +825,7 @@ namespace C1.Win.BrateTra
 			if (!Object.Equals(BackgroundImage, value))
 			{
 				BackgroundImage = value;
-				if (!Owner.IsInitializing)
+				if (!Owner.InitializingFlag)
 					NotifyChangedType(GridChangedTypeEnum.RepaintGrid);
 			}
 		}
@@ -863,8 +864,8 @@ namespace C1.Win.BrateTra
 				// retrieve value from data source
 				return Binding.GetCellValue(row, col);
 			}
-			int j = Columns[col].CellIndex;
-			ArrayList cells = Rows[row].Values;
+			int j = Columns[col].dataIndex;
+			ArrayList cells = Rows[row].CellValues;
 			// An index past the end of the list means the value was never set, so null is
 			// returned.
 			if (cells != null && (j < cells.Count))
@@ -953,15 +954,15 @@ namespace C1.Win.BrateTra
 			}
 
 			// get info, delete if exp value is null
-			int j = Columns[col].CellIndex;
-			ArrayList cells = Rows[row].Values;
+			int j = Columns[col].dataIndex;
+			ArrayList cells = Rows[row].CellValues;
 			// Writing null to a row with no value list allocates nothing.
 			if (cells == null && oNewValue == null)
 				return true;
 			if (cells == null)
 			{
 				cells = new ArrayList(Columns.Count);
-				Rows[row].Values = cells;
+				Rows[row].CellValues = cells;
 			}
 
 			// adjust capacity
@@ -1470,7 +1471,7 @@ namespace C1.Win.BrateTra
 						g.OnBeforeEdit(e);
 						if (!e.Cancel)
 						{
-							g.ValidateStartEdit(e);
+							g.StartEdit2(e);
 							if (!e.Cancel)
 							{
 								// paste text if there is room for a new row
@@ -1713,7 +1714,7 @@ namespace C1.Win.BrateTra
                 return 0;
 
             // prepare aggregate accumulator
-            Aggregator ac = new Aggregator();
+            AggregateAccumulator ac = new AggregateAccumulator();
 
             // check grouping flags for regions
             bool bSelOnly = false;
@@ -1958,7 +1959,7 @@ namespace C1.Win.BrateTra
             if (posIsBefore)
             {
                 // go up to the 1st node after non-tree rows...
-                while (insPos > 0 && Rows[insPos - 1].IsNode && Rows[insPos - 1].NodeLevel >= nLevel)
+                while (insPos > 0 && Rows[insPos - 1].IsNode && Rows[insPos - 1].level >= nLevel)
                     insPos--;
             }
             else
@@ -1969,16 +1970,16 @@ namespace C1.Win.BrateTra
                     insPos--;
                 }
                 // ...and position below data
-                while (insPos > 0 && Rows[insPos - 1].IsNode && Rows[insPos - 1].NodeLevel >= nLevel)
+                while (insPos > 0 && Rows[insPos - 1].IsNode && Rows[insPos - 1].level >= nLevel)
                     insPos--;
 
                 // ...from there, go down to the right position
-                while (insPos < Rows.Count && Rows[insPos].IsNode && Rows[insPos].NodeLevel > nLevel)
+                while (insPos < Rows.Count && Rows[insPos].IsNode && Rows[insPos].level > nLevel)
                     insPos++;
             }
 
             // check if we're at the insertion point ot not
-            bool bInsert = insPos < Rows.Count && Rows[insPos].IsNode && Rows[insPos].NodeLevel == nLevel;
+            bool bInsert = insPos < Rows.Count && Rows[insPos].IsNode && Rows[insPos].level == nLevel;
 
             // create a subtotal even 
             int styleLevel = nLevel;

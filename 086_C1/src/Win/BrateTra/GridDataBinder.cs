@@ -77,7 +77,7 @@ namespace C1.Win.BrateTra
             }
             catch (Exception ex)
             {
-                Grid.a(-1, -1, ex, true);
+                Grid.HandleGridError(-1, -1, ex, true);
                 BindingMember = oldMember;
             }
         }
@@ -97,7 +97,7 @@ namespace C1.Win.BrateTra
             }
             catch (Exception ex)
             {
-                Grid.a(-1, -1, ex, true);
+                Grid.HandleGridError(-1, -1, ex, true);
                 DataSource = oldSource;
                 BindingMember = oldMember;
             }
@@ -187,7 +187,7 @@ namespace C1.Win.BrateTra
                         // the previous pair only if an exception reaches them, and this path does
                         // not raise one.
                         isApplying = false;
-                        Grid.a(-1, -1, ex, true);
+                        Grid.HandleGridError(-1, -1, ex, true);
                         return;
                     }
                     list = manager.List as IBindingList;
@@ -197,10 +197,10 @@ namespace C1.Win.BrateTra
                 ListTracker = null;
                 if (list != null)
                 {
-                    ListTracker = C1.Data.c.a(list);
+                    ListTracker = C1.Data.BindingListTracker.For(list);
                     if (ListTracker != null)
                     {
-                        ListTracker.a(this, Grid.Name);
+                        ListTracker.Attach(this, Grid.Name);
                     }
                 }
                 // Handlers are moved only when the manager or the list really changes.
@@ -251,7 +251,7 @@ namespace C1.Win.BrateTra
                 if (PositionManager == null && Grid != null)
                 {
                     this.Grid.FilterDefinition = null;
-                    Grid.alt.NotifyChangedType(GridChangedTypeEnum.GridChanged);
+                    Grid.Core.NotifyChangedType(GridChangedTypeEnum.GridChanged);
                 }
             }
             finally
@@ -275,7 +275,7 @@ namespace C1.Win.BrateTra
                     Grid.Clear(ClearFlags.Content);
                     // Column names, types and styles came from the old item properties, so they
                     // are cleared to keep stale bindings from matching a later source.
-                    if (Grid.f())
+                    if (Grid.AutoGenerateColumnsEnabled)
                     {
                         foreach (Column column in Grid.Cols)
                         {
@@ -305,15 +305,15 @@ namespace C1.Win.BrateTra
                 Grid.Rows.ResizeTo(Grid.Rows.Fixed + this.PositionManager.Count, false);
                 Grid.Rows.Frozen = frozen;
                 this.LastRowCount = PositionManager.Count;
-                if (Grid.ac)
+                if (Grid.AutoGenerateColumnsEnabled)
                 {
-                    if (!Grid.aa)
+                    if (!Grid.InitializingFlag)
                     {
                         frozen = Grid.Cols.Frozen;
                         // Scrollable columns are removed before the properties are added, so the
                         // column order follows the property order. The frozen count is restored
                         // the same way as for rows.
-                        Grid.Cols.a(Grid.Cols.Fixed, false);
+                        Grid.Cols.ResizeColumns(Grid.Cols.Fixed, false);
                         foreach (PropertyDescriptor property in ItemProperties)
                         {
                             this.AddColumn(property);
@@ -349,7 +349,7 @@ namespace C1.Win.BrateTra
                     Grid.LeftCol = 0;
                 }
                 this.SyncSortToGrid();
-                if (!Grid.aa && Grid.AutoResize)
+                if (!Grid.InitializingFlag && Grid.AutoResize)
                 {
                     Grid.AutoSizeCols();
                 }
@@ -575,7 +575,7 @@ namespace C1.Win.BrateTra
         /// </summary>
         internal bool SyncSortToGrid()
         {
-            GridCore core = Grid.alt;
+            GridCore core = Grid.Core;
             core.SortedColumn = null;
             if (BindingList == null || !BindingList.SupportsSorting || !BindingList.IsSorted)
             {
@@ -657,7 +657,7 @@ namespace C1.Win.BrateTra
             }
             catch (Exception ex)
             {
-                Grid.a(row, col, ex, true);
+                Grid.HandleGridError(row, col, ex, true);
             }
             return null;
         }
@@ -768,7 +768,7 @@ namespace C1.Win.BrateTra
                     }
                     catch (Exception ex)
                     {
-                        Grid.a(row, col, ex, true);
+                        Grid.HandleGridError(row, col, ex, true);
                     }
                 }
             }
@@ -812,7 +812,7 @@ namespace C1.Win.BrateTra
             }
             catch (Exception ex)
             {
-                Grid.a(Grid.Row, Grid.Col, ex, true);
+                Grid.HandleGridError(Grid.Row, Grid.Col, ex, true);
             }
         }
 
@@ -825,7 +825,7 @@ namespace C1.Win.BrateTra
             }
             catch (Exception ex)
             {
-                Grid.a(-1, -1, ex, true);
+                Grid.HandleGridError(-1, -1, ex, true);
             }
         }
 
@@ -845,7 +845,7 @@ namespace C1.Win.BrateTra
             }
             catch (Exception ex)
             {
-                Grid.a(-1, -1, ex, true);
+                Grid.HandleGridError(-1, -1, ex, true);
             }
         }
 
@@ -879,7 +879,7 @@ namespace C1.Win.BrateTra
             }
             catch (Exception ex)
             {
-                Grid.a(-1, -1, ex, true);
+                Grid.HandleGridError(-1, -1, ex, true);
                 return false;
             }
         }
@@ -1015,7 +1015,7 @@ namespace C1.Win.BrateTra
                     {
                         col = Grid.Cols.IndexOf(e.PropertyDescriptor.Name);
                     }
-                    Grid.alt.NotifyChangedCell(GridChangedTypeEnum.RepaintRange, row, col);
+                    Grid.Core.NotifyChangedCell(GridChangedTypeEnum.RepaintRange, row, col);
                     handled = true;
                     break;
                 case ListChangedType.ItemAdded:
@@ -1107,7 +1107,7 @@ namespace C1.Win.BrateTra
                 case ListChangedType.Reset:
                     // Any pending edit belonged to items that may no longer exist.
                     this.PendingEdit = false;
-                    Grid.alu.apx();
+                    Grid.HitTester.ResetOperation();
                     try
                     {
                         Grid.BeginUpdate();
@@ -1132,7 +1132,7 @@ namespace C1.Win.BrateTra
                         this.OnPositionChanged(this, null);
                         if (Grid.Row >= 0 && Grid.SelectionMode == SelectionModeEnum.ListBox)
                         {
-                            rows[Grid.Row].a(RowFlags.Selected, true);
+                            rows[Grid.Row].SetFlag(RowFlags.Selected, true);
                         }
                         bool hasRows = rows.Count > rows.Fixed;
                         // Columns are autosized only when the grid goes from empty to having rows.
@@ -1255,7 +1255,7 @@ namespace C1.Win.BrateTra
         /// </summary>
         private void OnPositionChanged(object sender, EventArgs e)
         {
-            if (Grid.SelHandler.k)
+            if (Grid.SelHandler.SelectingInternally)
             {
                 return;
             }
@@ -1320,8 +1320,8 @@ namespace C1.Win.BrateTra
                 catch (Exception ex)
                 {
                     this.OnPositionChanged(this, null);
-                    Grid.alu.apx();
-                    Grid.a(Grid.Row, Grid.Col, ex, true);
+                    Grid.HitTester.ResetOperation();
+                    Grid.HandleGridError(Grid.Row, Grid.Col, ex, true);
                 }
             }
         }
@@ -1343,7 +1343,7 @@ namespace C1.Win.BrateTra
             rows.Update();
             for (int i = dataIndex + rows.Fixed; i < rows.Count; i++)
             {
-                if (rows[i].aqi == dataIndex)
+                if (rows[i].dataIndex == dataIndex)
                 {
                     return i;
                 }

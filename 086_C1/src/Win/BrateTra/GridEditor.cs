@@ -73,7 +73,7 @@ namespace C1.Win.BrateTra
 			editCol = col;
 			cellArgs = new RowColEventArgs(row, col);
 
-			bool canEdit = grid.o(row, col);
+			bool canEdit = grid.CanEditCell2(row, col);
 
 			if (!selAll && !canEdit)
 			{
@@ -94,7 +94,7 @@ namespace C1.Win.BrateTra
 					return false;
 			}
 
-			if (grid.q == HighLightEnum.Never)
+			if (grid.HighLightMode == HighLightEnum.Never)
 			{
 				// invalidate so it shows
 				grid.Invalidate(row, col);
@@ -123,7 +123,7 @@ namespace C1.Win.BrateTra
                 // With no editor control, the only ways forward are the editor-less actions
                 // (check, toggle, button) or a stock editor, and both need the add-new check to
                 // pass.
-                bool allowAddNewCell = grid.AddNewHandler.b(row, col);
+                bool allowAddNewCell = grid.AddNewHandler.HandleRowEnter(row, col);
                 if (!allowAddNewCell)
                 {
                     activeControl = null;
@@ -137,7 +137,7 @@ namespace C1.Win.BrateTra
                     startAdding = TryStartAddingNewItem(ch, pos, fromMouse);
                     if (startAdding)
                     {
-                        grid.AddNewHandler.a(row, col);
+                        grid.AddNewHandler.ResetState(row, col);
                         return true;
                     }
                 }
@@ -159,7 +159,7 @@ namespace C1.Win.BrateTra
 			}
 
 			// raise starting event
-			grid.a(cellArgs);
+			grid.StartEdit2(cellArgs);
 			// Handlers of the starting event can cancel the edit or end it, which clears
 			// activeControl; both cases leave no editor shown.
 			if (cellArgs.Cancel || activeControl == null)
@@ -178,11 +178,11 @@ namespace C1.Win.BrateTra
 		{
 			// The grid may be disposed or torn down while focus leaves the editor; returning true
 			// reports "not editing" so callers do not try to keep an editor open.
-			if (grid == null || grid.IsDisposed || grid.AddNewHandler == null || grid.alt == null)
+			if (grid == null || grid.IsDisposed || grid.AddNewHandler == null || grid.Core == null)
 				return true;
 
 			// prevent recursion
-			if (grid.AddNewHandler.aoa)
+			if (grid.AddNewHandler.Reentrant)
 				return true;
 			
 			stayInEdit = false;
@@ -191,7 +191,7 @@ namespace C1.Win.BrateTra
 				return true;
 
 			// see if the cell wants to cancel editing
-			if (grid.alt.r(editRow, editCol))
+			if (grid.Core.IsCellOutOfRange(editRow, editCol))
 				cancel = true;
 
 			// ask user if we should accept unfinished changes
@@ -200,7 +200,7 @@ namespace C1.Win.BrateTra
 				bool uvalid = embeddedEditor != null ? embeddedEditor.NormeRelValueIsValid() : true;
 				// A true result means the validation handler wants focus back in the editor; the
 				// edit stays open and false tells the caller it did not end.
-				bool restoreFocus = grid.a(editRow, editCol, uvalid);
+				bool restoreFocus = grid.ValidateCellEdit(editRow, editCol, uvalid);
 				if (restoreFocus)
 				{
 					grid.ShowCell(editRow, editCol);
@@ -264,7 +264,7 @@ namespace C1.Win.BrateTra
 				// the same way as a cancel.
 				if (grid.SetDataEdit(editRow, editCol, val, true))
 				{
-					grid.AddNewHandler.a(editRow, editCol);
+					grid.AddNewHandler.ResetState(editRow, editCol);
 					grid.OnAfterEdit(cellArgs);
 				}
 				else
@@ -274,15 +274,15 @@ namespace C1.Win.BrateTra
 			}
          
             // event handlers may have released the grid's internals
-            if (grid.alt == null)
+            if (grid.Core == null)
                 return false;
 
-			grid.AddNewHandler.c(cancel);			            
+			grid.AddNewHandler.ResetEditing(cancel);			            
 			// If the editor took focus away, focus is handed back through the grid's internals,
 			// but only when the grid is not already focused.
-			if (!grid.Focused && grid.alt.h())
+			if (!grid.Focused && grid.CanFocus)
 			{
-				grid.alt.anb.f();
+				grid.Focus();
 			}
 
 			return true;
@@ -294,24 +294,24 @@ namespace C1.Win.BrateTra
 		internal bool EditCurrentCell()
 		{
 			if (!grid.AllowEditing || !grid.Focused || !grid.Selection.IsValid || grid.IsCellFixed(grid.Row, grid.Col)
-				|| grid.a(EditFlags.EditOnRequest))
+				|| grid.HasEditFlag(EditFlags.EditOnRequest))
 				return false;
 
-			switch (grid.alu.d())
+			switch (grid.HitTester.DragState)
 			{
 				// Editing from the keyboard is refused while any of these drag modes is active.
-				case DragMode.d:
-				case DragMode.f:
-				case DragMode.g:
-				case DragMode.h:
-				case DragMode.j:
+				case DragMode.Resizing:
+				case DragMode.Freezing:
+				case DragMode.Dragging:
+				case DragMode.SelectingRows:
+				case DragMode.SelectingColumns:
 					return false;
 			}
 
 			int nr = grid.Row;
 			int nc = grid.Col;
 
-			if (!grid.o(nr, nc))
+			if (!grid.CanEditCell2(nr, nc))
 				return false;
 
 			if (grid.Rows[nr].IsNew)
@@ -342,7 +342,7 @@ namespace C1.Win.BrateTra
 		/// </summary>
 		internal Control FindEditorControl(int row, int col)
 		{
-			return grid.alt.f(row, col);
+			return grid.Core.GetCellEditor(row, col);
 		}
 
 		/// <summary>
@@ -368,7 +368,7 @@ namespace C1.Win.BrateTra
 				return CellEditorType.CheckBox;
 
 			// drop-down buttons
-			string buttonAction = grid.alt.y(row, col);
+			string buttonAction = grid.Core.GetCellComboList(row, col);
 			if (buttonAction != null && buttonAction.Length > 0)
 			{
 				// The button string holds the markers "..." for a modal button only and "|..." for
@@ -384,17 +384,17 @@ namespace C1.Win.BrateTra
 			}
             
 			// use drop-down list editor for cells with lookup tables
-			if (grid.alt.t(row, col) != null)
+			if (grid.Core.GetCellDataMap(row, col) != null)
 			{
 				return CellEditorType.ComboList;
 			}
 
-			Type dt = grid.alt.s(row, col); // enum types use a drop-down list
+			Type dt = grid.Core.GetCellDataType(row, col); // enum types use a drop-down list
 			if (dt != null && dt.IsEnum)
 				return CellEditorType.ComboList;
 
 			// get EditMask or guess type by data type
-			string mask = grid.alt.ano(row, col);
+			string mask = grid.Core.GetCellEditMask(row, col);
 			// A cell mask takes priority over the grid-wide mask. With either mask set, type-based
 			// editor choices are skipped and a plain text box is used.
 			if (string.IsNullOrEmpty(mask))
@@ -402,12 +402,12 @@ namespace C1.Win.BrateTra
 			
 			if (string.IsNullOrEmpty(mask))
 			{
-				if (GridValues.IsNumericType(dt) && grid.a(EditFlags.UseNumericEditor))
+				if (GridValues.IsNumericType(dt) && grid.HasEditFlag(EditFlags.UseNumericEditor))
 				{
 					// When the column is bound to a DataColumn, its AllowDBNull decides whether
 					// the numeric editor accepts empty input. Unbound columns use Nullable<T> for
 					// that instead.
-					DataColumn dc = grid.Cols[col].a();
+					DataColumn dc = grid.Cols[col].GetDataColumn();
 					if (dc != null)
 						return (dc.AllowDBNull) ? CellEditorType.DataBoundNumericNull : CellEditorType.DataBoundNumeric;
 					else if (Nullable.GetUnderlyingType(dt) != null)
@@ -417,7 +417,7 @@ namespace C1.Win.BrateTra
 				}
 				else if (dt == typeof(DateTime))
 				{
-					DataColumn dc = grid.Cols[col].a();
+					DataColumn dc = grid.Cols[col].GetDataColumn();
 					if (dc == null || !dc.AllowDBNull)
 						return CellEditorType.DropDownCalendar;
 					else
@@ -434,7 +434,7 @@ namespace C1.Win.BrateTra
 			{
 				// A bool cell with a non-empty combo string is toggled in place by DoComboEdit
 				// instead of being edited.
-				string cs = grid.alt.g(row, col);
+				string cs = grid.Core.GetCellComboList(row, col);
 				if (!string.IsNullOrEmpty(cs))
 					return CellEditorType.DataBoundCombo;
 			}
@@ -469,7 +469,7 @@ namespace C1.Win.BrateTra
 		{
 			if (embeddedEditor != null)
 			{
-				if (grid.alt.r(editRow, editCol))
+				if (grid.Core.IsCellOutOfRange(editRow, editCol))
 				{
 					grid.FinishEditing(true);
 				}
@@ -611,12 +611,12 @@ namespace C1.Win.BrateTra
 		{
 			// The target state is worked out once from the clicked cell and then applied to every
 			// affected cell, so mixed selections end up all the same.
-			CheckEnum newState = grid.l(row, col);
+			CheckEnum newState = grid.GetToggledCheck(row, col);
 			if (newState == CheckEnum.None)
 				return false;
 
 			RowColEventArgs args;
-			if (grid.a(EditFlags.MultiCheck))
+			if (grid.HasEditFlag(EditFlags.MultiCheck))
 			{
 				bool listBoxMode = grid.SelectionMode == SelectionModeEnum.ListBox;
 				if (listBoxMode && grid.Rows[row].Selected)
@@ -628,7 +628,7 @@ namespace C1.Win.BrateTra
 						if (grid.Cols[col].AllowEditing && grid.Rows[rowIndex].AllowEditing && grid.Rows[rowIndex].Selected && grid.GetCellCheck(rowIndex, col) != CheckEnum.None)
 						{
 							args = new RowColEventArgs(rowIndex, col);
-							if (grid.b(args))
+							if (grid.ValidateCurrentCell(args))
 							{
 								grid.SetCellCheckEdit(rowIndex, col, newState);
 								grid.OnCellChecked(args);
@@ -661,7 +661,7 @@ namespace C1.Win.BrateTra
 									args = new RowColEventArgs(rowIndex, colIndex);
 									// Validity is checked again because event handlers can change
 									// the grid, for example by removing rows.
-									if (grid.a(args, newState) && grid.IsCellValid(rowIndex, colIndex))
+									if (grid.ValidateRowEdit(args, newState) && grid.IsCellValid(rowIndex, colIndex))
 									{
 										grid.SetCellCheckEdit(rowIndex, colIndex, newState);
 										grid.OnCellChecked(args);
@@ -676,7 +676,7 @@ namespace C1.Win.BrateTra
 			}
 
 			args = new RowColEventArgs(row, col);
-			if (!grid.b(args))
+			if (!grid.ValidateCurrentCell(args))
 				return false;
 
 			if (grid.IsCellValid(row, col))
@@ -692,7 +692,7 @@ namespace C1.Win.BrateTra
 		bool DoComboEdit(int row, int col)
 		{
 			RowColEventArgs args = new RowColEventArgs(row, col);
-			if (!grid.b(args))
+			if (!grid.ValidateCurrentCell(args))
 				return false;
 
 			object value = grid.GetData(row, col);
@@ -771,7 +771,7 @@ namespace C1.Win.BrateTra
 
 			// The add-new check runs before the value is read, presumably so the cell can be
 			// prepared first.
-			grid.AddNewHandler.b(editRow, editCol);
+			grid.AddNewHandler.HandleRowEnter(editRow, editCol);
 			Object oVal = grid[editRow, editCol];
             
 			// store styles in editor params
@@ -830,7 +830,7 @@ namespace C1.Win.BrateTra
 				grid.Capture = false;
 			// This runs before the editor is shown and focused; the reason cannot be seen from the
 			// code here.
-			grid.alu.apx();
+			grid.HitTester.ResetOperation();
 			activeControl.Visible = true;
 			activeControl.Focus();
 			grid.Invalidate(editRow, editCol);
@@ -838,7 +838,7 @@ namespace C1.Win.BrateTra
 			// special case: cycle combo box with double-click
 			if (fromMouse)
 			{
-				if (grid.a(EditFlags.CycleOnDoubleClick))
+				if (grid.HasEditFlag(EditFlags.CycleOnDoubleClick))
 				{
 					ComboBox cb = activeControl as ComboBox;
 					if (cb != null && cb.Items.Count > 0)
@@ -880,14 +880,14 @@ namespace C1.Win.BrateTra
                     {
                         // The character is flipped when that helper returns true, presumably to
                         // undo a keyboard state before sending it.
-                        if (GridControlHelper.a())
+                        if (GridControlHelper.IsCapsLockOn())
                             ch = char.IsUpper(ch) ? char.ToLower(ch) : char.ToUpper(ch);
-                        GridControlHelper.a(ch);
+                        GridControlHelper.SendChar(ch);
                     }
                     else
                     {
                         // send keystroke directly to the internal control
-                        GridControlHelper.a(focused, WM_CHAR, ch);
+                        GridControlHelper.SendCharMessage(focused, WM_CHAR, ch);
                     }
                 }
 
@@ -914,8 +914,8 @@ namespace C1.Win.BrateTra
                 {
                     if (activeControl.Bounds.Contains(pos))
                     {
-                        GridControlHelper.a(activeControl, WM_LBUTTONDOWN, 0, pt);
-                        GridControlHelper.a(activeControl, WM_LBUTTONUP, 0, pt);
+                        GridControlHelper.SendMouseMessage(activeControl, WM_LBUTTONDOWN, 0, pt);
+                        GridControlHelper.SendMouseMessage(activeControl, WM_LBUTTONUP, 0, pt);
                     }
                 }
             }
@@ -951,7 +951,7 @@ namespace C1.Win.BrateTra
 			try
 			{
 				GridControlHelper.EnumChildCallback ecd = new GridControlHelper.EnumChildCallback(this.EnumChildrenCallback);
-				GridControlHelper.a(activeControl, ecd, h);
+				GridControlHelper.EnumChildWindows(activeControl, ecd, h);
 			}
 			finally
 			{
@@ -1058,7 +1058,7 @@ namespace C1.Win.BrateTra
 			{
 				case Keys.Left:
 				case Keys.Right:
-					if (!grid.a(EditFlags.ExitOnLeftRightKeys))
+					if (!grid.HasEditFlag(EditFlags.ExitOnLeftRightKeys))
 						finishEdit = false;
 					break;
 			}
@@ -1074,7 +1074,7 @@ namespace C1.Win.BrateTra
 					// The key is passed to the grid's own key handling only when the edit really
 					// ended, for example so Enter or an arrow moves the cursor.
 					if (!e.Handled)
-						grid.alv.b(e);
+						grid.KeyHandler.ProcessKeyDown(e);
 					e.Handled = true;
 					// This flag makes OnEditorKeyPress drop the character that follows this key,
 					// so the editor does not receive it.

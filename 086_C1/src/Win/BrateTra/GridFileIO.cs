@@ -172,7 +172,7 @@ namespace C1.Win.BrateTra
             s = s.Replace("\n", "\r\n");
 
             // empty numeric/bool:
-            Type tp = grid.alt.GetCellDataType(r, c);
+            Type tp = grid.Core.GetCellDataType(r, c);
             if (s.Length == 0)
             {
                 // An empty string cannot be converted to a number or a bool, so such cells get

@@ -129,11 +129,11 @@ namespace C1.Win.BrateTra
 			// embedded images.
 			if (Application.RenderWithVisualStyles)
 			{
-				DefaultGlyphs[GlyphEnum.Checked] = Util.GlyphRenderer.GetCheckGlyph(GlyphEnum.Checked);
-				DefaultGlyphs[GlyphEnum.Unchecked] = Util.GlyphRenderer.GetCheckGlyph(GlyphEnum.Unchecked);
-				DefaultGlyphs[GlyphEnum.Grayed] = Util.GlyphRenderer.GetCheckGlyph(GlyphEnum.Grayed);
-				DefaultGlyphs[GlyphEnum.Collapsed] = Util.GlyphRenderer.GetTreeGlyph(GlyphEnum.Collapsed);
-				DefaultGlyphs[GlyphEnum.Expanded] = Util.GlyphRenderer.GetTreeGlyph(GlyphEnum.Expanded);
+				DefaultGlyphs[GlyphEnum.Checked] = Util.ThemeRenderer.GetCheckBoxGlyph(GlyphEnum.Checked);
+				DefaultGlyphs[GlyphEnum.Unchecked] = Util.ThemeRenderer.GetCheckBoxGlyph(GlyphEnum.Unchecked);
+				DefaultGlyphs[GlyphEnum.Grayed] = Util.ThemeRenderer.GetCheckBoxGlyph(GlyphEnum.Grayed);
+				DefaultGlyphs[GlyphEnum.Collapsed] = Util.ThemeRenderer.GetTreeGlyph(GlyphEnum.Collapsed);
+				DefaultGlyphs[GlyphEnum.Expanded] = Util.ThemeRenderer.GetTreeGlyph(GlyphEnum.Expanded);
 			}
 		}
 	}

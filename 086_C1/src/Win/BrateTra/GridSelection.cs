@@ -5,12 +5,12 @@ namespace C1.Win.BrateTra {
  using System.Drawing.Design;
  using System.ComponentModel.Design;
  using System.Windows.Forms; using System.Windows.Forms.VisualStyles;
- using C1.Win.BrateTra.Util.Events;
+
  /// <summary>
  /// Tracks the grid's current selection per selection mode, with the row and column objects at its
  /// edges so the range can be re-found after rows or columns move.
  /// </summary>
- internal class GridSelection {
+ internal partial class GridSelection {
   internal GridSelection( GridCore grid ) {
    Grid = grid;
    SelectionMode = SelectionModeEnum.Default;
@@ -19,7 +19,7 @@ namespace C1.Win.BrateTra {
   }
   internal GridCore Grid = null;
   internal SelectionModeEnum SelectionMode = SelectionModeEnum.Default;
-  internal CellRange Selection = null;
+  internal CellRange Selection;
   internal CellRange PreviousSelection;
   internal CellRange PendingSelection;
   /// <summary>
@@ -138,7 +138,7 @@ namespace C1.Win.BrateTra {
     // The selection and edge objects must be updated before the AfterSelChange notification so
     // that handlers see the new range.
     this.SetSelection( range );
-    Grid.Merger.SetCurrentCell( newRange.r1, newRange.c1 );
+    Grid.Merger.HandleRowEnter( newRange.r1, newRange.c1 );
     Grid.NotifyChangedType( GridChangedTypeEnum.AfterSelChange );
     // The old area is repainted before ShowCell can scroll, and the new area after it.
     Grid.NotifyChangedRange( GridChangedTypeEnum.RepaintRange, oldRange );

@@ -154,10 +154,10 @@ namespace C1.Win.BrateTra
 		[C1Description(typeof(RuntimeStrings), "T.NodeImageCollapsed", "Gets or sets the image displayed next to collapsed nodes.")]
 		public Image NodeImageCollapsed
 		{
-			get { return Grid.Glyphs.Get(GlyphEnum.Collapsed); }
+			get { return Grid.Glyphs.GetGlyph(GlyphEnum.Collapsed); }
 			set 
 			{
-				Grid.Glyphs.Set(GlyphEnum.Collapsed, value);
+				Grid.Glyphs.SetGlyph(GlyphEnum.Collapsed, value);
 				RefreshLayout(true);
 			}
 		}
@@ -168,10 +168,10 @@ namespace C1.Win.BrateTra
 		[C1Description(typeof(RuntimeStrings), "T.NodeImageExpanded", "Gets or sets the image displayed next to expanded nodes.")]
 		public Image NodeImageExpanded
 		{
-			get { return Grid.Glyphs.Get(GlyphEnum.Expanded); }
+			get { return Grid.Glyphs.GetGlyph(GlyphEnum.Expanded); }
 			set 
 			{
-				Grid.Glyphs.Set(GlyphEnum.Expanded, value);
+				Grid.Glyphs.SetGlyph(GlyphEnum.Expanded, value);
 				RefreshLayout(true);
 			}
 		}
@@ -222,7 +222,7 @@ namespace C1.Win.BrateTra
                         int lvl = rows[r].level;
                         if (lvl >= 0 && lvl <= level)
                         {
-                            rows._updating = false;
+                            rows.needsUpdate = false;
 
                             // collapse or expand the node
                             Node nd = rows[r].Node;
@@ -230,7 +230,7 @@ namespace C1.Win.BrateTra
                             // collapsed, and deeper nodes keep their state. Show(1) expands level
                             // 0 and collapses level 1.
                             nd.Collapsed = lvl == level;
-                            rows._updating = true;
+                            rows.needsUpdate = true;
                         }
                     }
                 }
@@ -304,11 +304,11 @@ namespace C1.Win.BrateTra
 						Node nd = rows[r].Node;
 						if (comparer != null)
 						{
-							Node.Sort(nd, comparer);
+							Node.SortSiblings(nd, comparer);
 						}
 						else
 						{
-							Node.Sort(nd, flags, col1, col2);
+							Node.SortSiblings(nd, flags, col1, col2);
 						}
 						nd = nd.GetNode(NodeTypeEnum.LastSibling);
 						CellRange cr = nd.GetCellRange();
@@ -395,7 +395,7 @@ namespace C1.Win.BrateTra
 				// invalidate to redraw collapsed/expanded signs
 				if (Grid.GetUpdateDepth() <= 0)
 				{
-					row.parentCollection.InvalidateLayout(); // defer until next row enumeration
+					row.parentCollection.MarkDirty(); // defer until next row enumeration
 					Grid.NotifyChangedType(GridChangedTypeEnum.RepaintGrid);
 				}
 			}
@@ -708,7 +708,7 @@ namespace C1.Win.BrateTra
 					// the cursor to its first visible child.
 					if (!nd.Collapsed) return c;
 				}
-				nd = nd.GetNode(NodeTypeEnum.FirstVisibleChild);
+				nd = nd.GetNode(NodeTypeEnum.FirstChild);
 				if (nd != null && nd.Row.IsVisible)
 				{
 					c = nd.Row.Index;

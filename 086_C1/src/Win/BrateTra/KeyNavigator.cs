@@ -31,7 +31,7 @@ namespace C1.Win.BrateTra
 		internal KeyNavigator(BrateTraBase grid)
 		{
 			Grid = grid;
-			_gi = grid._gridInfo;
+			_gi = grid.Core;
 			SearchTimer = new Timer();
 			SearchTimer.Tick += new EventHandler(OnSearchTimerTick);
 			EnterKeyAction = KeyActionEnum.MoveDown;
@@ -102,8 +102,8 @@ namespace C1.Win.BrateTra
 						// Shift+Tab on the first visible cell, or Tab on the last, is left to the
 						// form so focus moves to the next control.
 						bool finalCell = shift 
-							? Grid.Row == Grid.Rows.FirstVisibleIndex && Grid.Col == Grid.Cols.FirstVisibleIndex
-							: Grid.Row == Grid.Rows.LastVisibleIndex && Grid.Col == Grid.Cols.LastVisibleIndex;
+							? Grid.Row == Grid.Rows.FirstVisibleIndex() && Grid.Col == Grid.Cols.FirstVisibleIndex()
+							: Grid.Row == Grid.Rows.LastVisibleIndex() && Grid.Col == Grid.Cols.LastVisibleIndex();
 						if (finalCell) return false;
 					}
 					return TabKeyAction != KeyActionEnum.None;
@@ -160,7 +160,7 @@ namespace C1.Win.BrateTra
 					// Delete does not wipe check box cells.
 					if (Grid.AllowEditing && sel.IsValid && 
 						Grid.GetCellCheck(sel.TopRow, sel.LeftCol) == CheckEnum.None)
-						Grid.Selection.Clear();
+						Grid.Selection.Clear(ClearFlags.Content);
 				
 					return true;
 				}
@@ -175,7 +175,7 @@ namespace C1.Win.BrateTra
 			{
 				int r = Grid.Row;
 				int c = Grid.Col;
-				switch (Grid.EditHandler.GetCellType(r, c))
+				switch (Grid.EditHandler.GetEditStyle(r, c))
 				{
 					case CellEditorType.ComboBox:
 					case CellEditorType.EditDropDownList:
@@ -249,16 +249,16 @@ namespace C1.Win.BrateTra
 							break;
 
 						case KeyActionEnum.MoveAcross:
-							mce = shift ? MoveCursorEnum.CellPrevious : MoveCursorEnum.CellNext;
+							mce = shift ? MoveCursorEnum.CellPrev : MoveCursorEnum.CellNext;
 							break;
 
 						case KeyActionEnum.MoveAcrossOut:
 							bool finalCell = shift 
-								? Grid.Row == Grid.Rows.FirstVisibleIndex && Grid.Col == Grid.Cols.FirstVisibleIndex
-								: Grid.Row == Grid.Rows.LastVisibleIndex && Grid.Col == Grid.Cols.LastVisibleIndex;
+								? Grid.Row == Grid.Rows.FirstVisibleIndex() && Grid.Col == Grid.Cols.FirstVisibleIndex()
+								: Grid.Row == Grid.Rows.LastVisibleIndex() && Grid.Col == Grid.Cols.LastVisibleIndex();
 							if (!finalCell)
 							{
-								mce = shift ? MoveCursorEnum.CellPrevious : MoveCursorEnum.CellNext;
+								mce = shift ? MoveCursorEnum.CellPrev : MoveCursorEnum.CellNext;
 								break;
 							}
 							if (Grid.Focused && Application.MessageLoop && !ctrl && !alt && !_inTab)
@@ -273,7 +273,7 @@ namespace C1.Win.BrateTra
 				}
 					
 				case Keys.Down:
-					mce = ctrl ? MoveCursorEnum.RowDownMost : MoveCursorEnum.CellDown;
+					mce = ctrl ? MoveCursorEnum.EndDown : MoveCursorEnum.CellDown;
 					break;
 	
 				case Keys.Next:			// PageDown
@@ -281,7 +281,7 @@ namespace C1.Win.BrateTra
 					break;
 
 				case Keys.Up:
-					mce = ctrl ? MoveCursorEnum.RowUpMost : MoveCursorEnum.CellUp;
+					mce = ctrl ? MoveCursorEnum.HomeUp : MoveCursorEnum.CellUp;
 					break;
 				
 				case Keys.Prior:		// PageUp
@@ -291,21 +291,21 @@ namespace C1.Win.BrateTra
 				case Keys.Right:
 					// In right-to-left layout the arrow keys swap so the cursor moves the way it
 					// looks on screen.
-					if (Grid.Rtl) mce = ctrl ? MoveCursorEnum.CellLeftMost : MoveCursorEnum.CellLeft;
-					else mce = ctrl ? MoveCursorEnum.CellRightMost : MoveCursorEnum.CellRight;
+					if (Grid.Rtl) mce = ctrl ? MoveCursorEnum.HomeLeft : MoveCursorEnum.CellLeft;
+					else mce = ctrl ? MoveCursorEnum.EndRight : MoveCursorEnum.CellRight;
 					break;
 			
 				case Keys.Left:
-					if (Grid.Rtl) mce = ctrl ? MoveCursorEnum.CellRightMost : MoveCursorEnum.CellRight;
-					else mce = ctrl ? MoveCursorEnum.CellLeftMost : MoveCursorEnum.CellLeft;
+					if (Grid.Rtl) mce = ctrl ? MoveCursorEnum.EndRight : MoveCursorEnum.CellRight;
+					else mce = ctrl ? MoveCursorEnum.HomeLeft : MoveCursorEnum.CellLeft;
 					break;
 
 				case Keys.Home:
-					mce = ctrl ? MoveCursorEnum.RowUpMost : MoveCursorEnum.CellLeftMost;
+					mce = ctrl ? MoveCursorEnum.HomeUp : MoveCursorEnum.HomeLeft;
 					break;
 
 				case Keys.End:
-					mce = ctrl ? MoveCursorEnum.RowDownMost : MoveCursorEnum.CellRightMost;
+					mce = ctrl ? MoveCursorEnum.EndDown : MoveCursorEnum.EndRight;
 					break;
 			}
 
@@ -371,10 +371,10 @@ namespace C1.Win.BrateTra
 				{
                     TextEditor flex = ctl as TextEditor;
                     if (flex != null)
-                        flex.SendWindowMessage(Msg.WM_CHAR, key);
+                        flex.SendWindowMessage(0x102 /* WM_CHAR */, key);
                     GridComboBoxEditor dd = ctl as GridComboBoxEditor;
                     if (dd != null)
-                        ((Util.BaseControls.BaseEditorAdapter)dd).SendWindowMessage(Msg.WM_CHAR, key);
+                        ((Util.BaseControls.EditComboBoxBase)dd).SendWindowMessage(0x102 /* WM_CHAR */, key);
                     if (flex == null && dd == null)
     					try { ctl.Text += key; } catch { }
                 }
@@ -406,7 +406,7 @@ namespace C1.Win.BrateTra
 					case KeyActionEnum.MoveAcross:
 					case KeyActionEnum.MoveAcrossOut:
 						Grid.MoveSelection(
-							e.Shift ? MoveCursorEnum.CellPrevious : MoveCursorEnum.CellNext, 
+							e.Shift ? MoveCursorEnum.CellPrev : MoveCursorEnum.CellNext, 
 							false);
 						return;
 					case KeyActionEnum.MoveDown:
@@ -441,7 +441,7 @@ namespace C1.Win.BrateTra
 			// a search.
 			if (ch == ' ' && !HasSearchText() && Grid.AllowEditing)
 			{
-                if (Grid.EditHandler.GetCellType(cr.Y, cr.X) == CellEditorType.CheckBox)
+                if (Grid.EditHandler.GetEditStyle(cr.Y, cr.X) == CellEditorType.CheckBox)
 					return false;  // will be ctl-space feature
 			}
 			if (!HasSearchText() && ch > ' ')

@@ -174,18 +174,18 @@ namespace C1.Win.BrateTra
 					case HitTestTypeEnum.RowHeader:
 
 						// check if on cell checkbox or edit button
-						CellEditorType ctT = _grid.EditHandler.GetCellType(row, col);
+						CellEditorType ctT = _grid.EditHandler.GetEditStyle(row, col);
 						switch (ctT)
 						{
 							case CellEditorType.CheckBox:
 							{
-								var s = _grid.GetDisplayStyle(row, col);
+								var s = _grid.ResolveSellaRex(row, col);
 								var rc = _grid.GetCellRectDisplay(row, col);
 								// A merged or spanning cell can be taller than its row; the
 								// checkbox is then placed against a narrower rectangle.
 								if (rc.Height > _grid.Rows[row].HeightDisplay)
 									rc = _grid.GetCellRectDisplay(row, col, false, true);
-								rc = _grid.GetCellRectangle(row, col, s, rc);
+								rc = _grid.GetCheckRect(row, col, s, rc);
 								if (rc.Contains(x, y))
 									hitType = HitTestTypeEnum.Checkbox;
 								break;
@@ -197,10 +197,10 @@ namespace C1.Win.BrateTra
 							case CellEditorType.DateTime:
 							{
 								if (hitType == HitTestTypeEnum.Cell
-									&& _grid.ShowsEditButton(row, col, ctT))
+									&& _grid.ShouldShowButton(row, col, ctT))
 								{
 									var rc = _grid.GetCellRectDisplay(row, col);
-									rc = _grid._editButtonHandler.GetEditButtonRect(rc);
+									rc = _grid.EditHandler.GetButtonRect(rc, _grid.ResolveSellaRex(row, col));
 									if (rc.Contains(x, y))
 										hitType = HitTestTypeEnum.EditButton;
 								}
@@ -220,7 +220,7 @@ namespace C1.Win.BrateTra
 				// if on column header, check if on column filter icon
 				if (hitType == HitTestTypeEnum.ColumnHeader)
 				{
-					var filter = _grid._filter.GetColumnFilter(col);
+					var filter = _grid.FilterManager.GetColumnFilter(col);
 					if (filter != null)
 					{
 						CellRange mergedRange = (this._grid as BrateTra).GetMergedRange(row, col);
@@ -318,40 +318,40 @@ namespace C1.Win.BrateTra
 				case HitTestTypeEnum.ColumnResize:
 					_ptClick.X = ht.Column;
 					_state = DragMode.ResizeHover;
-					_grid.SetDragCursor(RefreshScope.ColumnResize);
+					_grid.SetCursorKind(RefreshScope.ColumnResize);
 					return true;
 
 				case HitTestTypeEnum.RowResize:
 					_ptClick.Y = ht.Row;
 					_state = DragMode.ResizeHover;
-					_grid.SetDragCursor(RefreshScope.RowResize);
+					_grid.SetCursorKind(RefreshScope.RowResize);
 					return true;
 
 				// frozen cells?
 				case HitTestTypeEnum.ColumnFreeze:
 					_ptClick.X = ht.Column;
 					_state = DragMode.FreezeHover;
-					_grid.SetDragCursor(RefreshScope.ColumnFreeze);
+					_grid.SetCursorKind(RefreshScope.ColumnFreeze);
 					return true;
 
 				case HitTestTypeEnum.RowFreeze:
 					_ptClick.Y = ht.Row;
 					_state = DragMode.FreezeHover;
-					_grid.SetDragCursor(RefreshScope.RowFreeze);
+					_grid.SetCursorKind(RefreshScope.RowFreeze);
 					return true;
 
 				default:
 
 					// drag and drop?
-					if (_grid._dragModeHandler.CanStartDrag(e))
+					if (_grid.DragModeSettings.CanStartDrag(e))
 					{
 						_state = DragMode.OleDrag;
-						_grid.SetDragCursor(RefreshScope.OleDrag);
+						_grid.SetCursorKind(RefreshScope.OleDrag);
 						return true;
 					}
 
 					// error tooltips?
-					if (_grid.ErrorTipsEnabled)
+					if (_grid.ShowErrors)
 					{
 						this.UpdateErrorToolTip(e, ht.Row, ht.Column);
 					}
@@ -423,7 +423,7 @@ namespace C1.Win.BrateTra
 			if (_state == DragMode.OleDrag)
 			{
 				ResetOperation();
-				_grid._dragModeHandler.StartDrag(e);
+				_grid.DragModeSettings.StartDrag(e);
 				return true;
 			}
 
@@ -451,7 +451,7 @@ namespace C1.Win.BrateTra
 				return true;
 
 			// clicked on cell
-			return this.BeginSelection(e) && !_grid.SelHandler.IsLocked;
+			return this.BeginSelection(e) && !_grid.SelHandler.IsSelectionLocked;
 		}
 
 		// start resizing a row or column
@@ -546,7 +546,7 @@ namespace C1.Win.BrateTra
 
 				case HitTestTypeEnum.FilterIcon:
 					ResetOperation();
-					_grid._filter.ShowFilterEditor(_hit);
+					_grid.FilterManager.ShowFilterEditor(_hit);
 					return true;
 			}
 			return false;
@@ -555,8 +555,8 @@ namespace C1.Win.BrateTra
 		// get the outline level of the button bar button at a point (-1 if none)
 		internal int HitTestOutlineButton(int x, int y, int row, int col)
 		{
-			GridTree tree = _grid._edtData.Tree;
-			if (tree.GetIndent(col) == 0)
+			GridTree tree = _grid.Core.Tree;
+			if (tree.GetColumnIndent(col) == 0)
 				return -1;
 			if (!tree.HasStyle(TreeStyleFlags.ButtonBar) || _grid.Rows.Fixed == 0)
 				return -1;
@@ -574,7 +574,7 @@ namespace C1.Win.BrateTra
 			// look for the button
 			for (int level = 0; level <= maxLevel + 1; level++)
 			{
-				if (tree.GetButtonRect(rc, level, _grid.Rtl).Contains(x, y))
+				if (tree.GetSymbolRect(rc, level, _grid.Rtl).Contains(x, y))
 					return level;
 			}
 			return -1;
@@ -583,8 +583,8 @@ namespace C1.Win.BrateTra
 		// check whether a point is on a node's +/- symbol
 		internal bool IsOnOutlineSymbol(int x, int y, int row, int col)
 		{
-			GridTree tree = _grid._edtData.Tree;
-			if (tree.GetIndent(col) == 0)
+			GridTree tree = _grid.Core.Tree;
+			if (tree.GetColumnIndent(col) == 0)
 				return false;
 			if (!tree.HasStyle(TreeStyleFlags.Symbols))
 				return false;
@@ -619,7 +619,7 @@ namespace C1.Win.BrateTra
 			int collapseLevel = HitTestOutlineButton(e.X, e.Y, r, c);
 			if (collapseLevel > -1)
 			{
-				_grid._edtData.Tree.Show(collapseLevel);
+				_grid.Core.Tree.Show(collapseLevel);
 				return true;
 			}
 
@@ -633,7 +633,7 @@ namespace C1.Win.BrateTra
 				{
 					collapseLevel = nod.Level;
 					if (nod.Collapsed) collapseLevel++;
-					_grid._edtData.Tree.Show(collapseLevel);
+					_grid.Core.Tree.Show(collapseLevel);
 				}
 				else
 				{
@@ -648,7 +648,7 @@ namespace C1.Win.BrateTra
 		// mouse selection treatment
 		internal bool BeginSelection(MouseEventArgs mevt)
 		{
-			if (!_grid.IsInDesignMode() && !_grid._edtData.AllowUnfocusedSelection)
+			if (!_grid.IsInDesignMode() && !_grid.Core.AllowUnfocusedSelection)
 			{
 				if (!_grid.Focused)
 					return false;
@@ -657,7 +657,7 @@ namespace C1.Win.BrateTra
 			}
 
 			// get current position
-			CellRange gcur = new CellRange(_grid._edtData, _hit.Row, _hit.Column);
+			CellRange gcur = new CellRange(_grid.Core, _hit.Row, _hit.Column);
 			if (gcur.r1 < 0 || gcur.c1 < 0)
 				return false;
 
@@ -733,14 +733,14 @@ namespace C1.Win.BrateTra
 			}
 
 			// list box selection
-			if (ctrl && _grid.SelectionMode == SelectionModeEnum.ListBox && !_grid.SelHandler.IsLocked)
+			if (ctrl && _grid.SelectionMode == SelectionModeEnum.ListBox && !_grid.SelHandler.IsSelectionLocked)
 			{
 				_state = DragMode.ListBoxSelecting;
 				_selectedRows = _grid.Rows.Selected;
 				// Ctrl-click flips the clicked row, and the drag then applies the same on/off
 				// state to each row it passes.
 				_selecting = !_grid.Rows[_hit.Row].Selected;
-				_grid.SelectCellInMouse(_hit.Row, _grid.Col, _selecting, null);
+				_grid.ApplySelection(_hit.Row, _grid.Col, _selecting, null);
 				return true;
 			}
 
@@ -759,7 +759,7 @@ namespace C1.Win.BrateTra
 				gcur.c1 = gcur.c2 = -1;
 
 			// mouse selection 
-			if (shift && _grid.SelHandler.CanExtendSelection())
+			if (shift && _grid.SelHandler.AllowsRangeSelection())
 			{
 				this.ContinueSelection(mevt);
 			}
@@ -769,10 +769,10 @@ namespace C1.Win.BrateTra
 				// The retry is skipped while a lock, edit trimming, pending add or pending edit
 				// could have vetoed the first select.
 				if (!object.Equals(_grid.Selection, gcur)
-					&& _grid.SelHandler.IsLocked == false
-					&& _grid._alloweditTrimming == false
-					&& _grid.pendingAdd == false
-					&& _grid.pendingEdit == false)
+					&& _grid.SelHandler.IsSelectionLocked == false
+					&& _grid.InBeforeEdit == false
+					&& _grid.AddNewHandler.AddPending == false
+					&& _grid.Core.Binding.PendingEdit == false)
 				{
 					_grid.Select(gcur, false);
 				}
@@ -910,25 +910,25 @@ namespace C1.Win.BrateTra
 			}
 
 			// extend type options
-			bool multiSel = _grid.SelHandler.CanExtendSelection();
+			bool multiSel = _grid.SelHandler.AllowsRangeSelection();
 
 			// adjust range differently depending on selection type
 			switch (_state)
 			{
 				case DragMode.Selecting:
 					if (multiSel)
-						_grid.SelectAndShowCellWithoutEdit(hit, true);
+						_grid.SelectPoint(hit, true);
 					else
-						_grid.SelectAndShowCell(hit, true);
+						_grid.SelectPoint(hit, true);
 					return true;
 
 				case DragMode.ListBoxSelecting:
-					_grid.SelectCellInMouse(hit.Y, hit.X, _selecting, _selectedRows);
+					_grid.ApplySelection(hit.Y, hit.X, _selecting, _selectedRows);
 					return true;
 
 				case DragMode.SelectingRows:
 					if (multiSel)
-						_grid.ExtendSelection(hit.Y, _grid.ColSel, false);
+						_grid.ExtendSelectionTo(hit.Y, _grid.ColSel, false);
 					else
 						_grid.Select(hit.Y, _grid.Col, true);
 					_grid.ShowCell(_grid.RowSel, -1);
@@ -936,7 +936,7 @@ namespace C1.Win.BrateTra
  
 				case DragMode.SelectingColumns:
 					if (multiSel)
-						_grid.ExtendSelection(_grid.RowSel, hit.X, false);
+						_grid.ExtendSelectionTo(_grid.RowSel, hit.X, false);
 					else
 						_grid.Select(_grid.Row, hit.X, true);
 					_grid.ShowCell(-1, _grid.ColSel);
@@ -1076,12 +1076,12 @@ namespace C1.Win.BrateTra
 			// sorting?
 			if (_state == DragMode.HeaderClick && !_grid.IsInDesignMode())
 			{
-				Point pt = _grid.GetCellFromPoint(e.X, e.Y);
+				Point pt = _grid.GetCellAtIncludingFixed(e.X, e.Y);
 				// Sort only when the button goes up on the same column's header where it went
 				// down.
-				if (_ptClick.X == pt.X && this._CanSortCol(_ptClick.X) && _grid._edtData.IsFixed(pt.Y, pt.X))
+				if (_ptClick.X == pt.X && this._CanSortCol(_ptClick.X) && _grid.Core.IsFixedCell(pt.Y, pt.X))
 				{
-					_grid.DoSort(_ptClick.X);
+					_grid.GetScrollPosition(_ptClick.X);
 					this.ResetOperation();
 					return true;
 				}
@@ -1090,7 +1090,7 @@ namespace C1.Win.BrateTra
 			// done with selection
 			if (_state == DragMode.Selecting)
 			{
-				if (_grid.SelHandler.IsLocked == false)
+				if (_grid.SelHandler.IsSelectionLocked == false)
 				{
 					var sel = _grid.SelHandler.GetSelection();
 					_grid.ShowCell(sel.r2, sel.c2);
@@ -1307,7 +1307,7 @@ namespace C1.Win.BrateTra
 		internal void ClearOperation(bool invalidate)
 		{
 			_drawing.Hide();
-			_grid.SetDragCursor(RefreshScope.None);
+			_grid.SetCursorKind(RefreshScope.None);
 			_state = DragMode.None;
 			_scrollTimer.Enabled = false;
 			_ptClick.X = _ptClick.Y = -1;
@@ -1346,14 +1346,14 @@ namespace C1.Win.BrateTra
 			}
 
 			// check valid cell
-			if (_grid._edtData.IsReadOnly(r, c) || !_grid._allowEditing(r, c))
+			if (_grid.Core.IsCellOutOfRange(r, c) || !_grid.CanEditCell2(r, c))
 				return false;
-			CellEditorType ct = _grid.EditHandler.GetCellType(r, c);
+			CellEditorType ct = _grid.EditHandler.GetEditStyle(r, c);
 			if (ct != CellEditorType.CheckBox)
 			{
-				if (_grid._edtData.IsFixed(r, c))
+				if (_grid.Core.IsFixedCell(r, c))
 					return false;
-				if (forceEdit == false && !_grid.ShowsEditButton(r, c, ct))
+				if (forceEdit == false && !_grid.ShouldShowButton(r, c, ct))
 					return false;
 			}
 
@@ -1410,7 +1410,7 @@ namespace C1.Win.BrateTra
 				return -1;
 
 			// resize only in fixed rows
-			var cell = _grid.GetCellFromPoint(x, y);
+			var cell = _grid.GetCellAtIncludingFixed(x, y);
 			if (cell.X < 0 || cell.Y < 0 || cell.Y >= _grid.Rows.Fixed)
 				return -1;
 
@@ -1447,7 +1447,7 @@ namespace C1.Win.BrateTra
 				return -1;
 
 			// resize only in fixed columns
-			var cell = _grid.GetCellFromPoint(x, y);
+			var cell = _grid.GetCellAtIncludingFixed(x, y);
 			if (cell.X < 0 || cell.Y < 0 || cell.X >= _grid.Cols.Fixed)
 				return -1;
 
@@ -1481,8 +1481,8 @@ namespace C1.Win.BrateTra
 
 			// column splitter runs between cells
 			int width = _grid.Rtl ? -1 : +1;
-			var cell1 = _grid.GetCellFromPoint(x - width, y);
-			var cell2 = _grid.GetCellFromPoint(x + width, y);
+			var cell1 = _grid.GetCellAtIncludingFixed(x - width, y);
+			var cell2 = _grid.GetCellAtIncludingFixed(x + width, y);
 
 			// get crossover column
 			var ci = _grid.Cols.Fixed + _grid.Cols.Frozen;
@@ -1511,8 +1511,8 @@ namespace C1.Win.BrateTra
 			// row splitter runs between cells
 			int height = 1;
 			var ri = _grid.Rows.Fixed + _grid.Rows.Frozen;
-			var cell1 = _grid.GetCellFromPoint(x, y - height);
-			var cell2 = _grid.GetCellFromPoint(x, y + height);
+			var cell1 = _grid.GetCellAtIncludingFixed(x, y - height);
+			var cell2 = _grid.GetCellAtIncludingFixed(x, y + height);
 
 			// get crossover row
 			if (cell1.Y < ri && cell2.Y >= ri)
@@ -1606,7 +1606,7 @@ namespace C1.Win.BrateTra
 					return;
 
 				_state = DragMode.Dragging;
-				_grid.SetDragCursor(RefreshScope.ColumnDrag);
+				_grid.SetCursorKind(RefreshScope.ColumnDrag);
 
 				// highlight the column header being dragged
 				rc = _grid.GetCellRectDisplay(0, _ptClick.X);
@@ -1645,7 +1645,7 @@ namespace C1.Win.BrateTra
 			if (init)
 			{
 				_state = DragMode.Dragging;
-				_grid.SetDragCursor(RefreshScope.RowDrag);
+				_grid.SetCursorKind(RefreshScope.RowDrag);
 				_dragTo = _dragFrom = _ptClick.Y;
 				while (_dragFrom > _grid.Rows.Fixed && _CanDragRow(_dragFrom - 1))
 					_dragFrom--;
@@ -1733,7 +1733,7 @@ namespace C1.Win.BrateTra
 			// With no frozen columns the lowest edge is the first column in view, so the marker
 			// never lands on a scrolled-off column.
 			int left = (useScrollablePosition && _grid.Cols.Frozen == 0) ? _grid.LeftCol : _grid.Cols.Fixed;
-			int col = _grid.GetCellFromPoint(e.X, 0).X;
+			int col = _grid.GetCellAtIncludingFixed(e.X, 0).X;
 			// A negative result means the point lies past the last column, so the last column is
 			// used.
 			if (col < 0) col = _grid.Cols.Count - 1;
@@ -1760,7 +1760,7 @@ namespace C1.Win.BrateTra
 		private int _EdgeRow(MouseEventArgs e, bool useScrollablePosition)
 		{
 			int top = (useScrollablePosition && _grid.Rows.Frozen == 0) ? _grid.TopRow : _grid.Rows.Fixed;
-			int row = _grid.GetCellFromPoint(0, e.Y).Y;
+			int row = _grid.GetCellAtIncludingFixed(0, e.Y).Y;
 			if (row < 0) row = _grid.Rows.Count - 1;
 			if (row < top) row = top;
 

@@ -21,7 +21,7 @@ namespace C1.Win.BrateTra
 	/// <seealso cref="Row"/>
 	/// <seealso cref="Column"/>
 	/// <seealso cref="RowColCollection"/>
-	public abstract class RowCol
+	public abstract partial class RowCol
 	{
 		#region ** fields
 		internal int size;
@@ -63,6 +63,7 @@ namespace C1.Win.BrateTra
 			set {
 				if (SetFlag(RowFlags.Visible, !value))
 				{ 
+					if (parentCollection != null) parentCollection.VisibleChanged = true;
 					MarkLayoutDirty();
 					NotifyChanged(GridChangedTypeEnum.GridChanged);
 				}
@@ -440,7 +441,7 @@ namespace C1.Win.BrateTra
 			// Any display mode other than ImageOnly reads as true. Setting true always selects
 			// ImageAndText.
 			get { return StyleDisplay.Display != DisplayEnum.ImageOnly; }
-			set { StyleNew.Display = value ? DisplayEnum.ImageAndText : DisplayEnum.ImageOnly; }
+			set { StyleNew.Display = value ? DisplayEnum.Stack : DisplayEnum.ImageOnly; }
 		}
 
 		/// <summary>
@@ -712,7 +713,7 @@ namespace C1.Win.BrateTra
 	/// <seealso cref="RowCol"/>
 	/// <seealso cref="Column"/>
 	/// <seealso cref="RowCollection"/>
-	public class Row : RowCol
+	public partial class Row : RowCol
 	{
 		#region ** fields
 		internal ArrayList CellValues;
@@ -891,7 +892,7 @@ namespace C1.Win.BrateTra
 				// Unbound grids have no data object for a row.
 				if (!grid.IsDataBound())
 					return null;
-				return grid.Binding.GetDataObjectForRow(Index);
+				return grid.Binding.GetRowItem(Index);
 			}
 		}
 
@@ -951,7 +952,7 @@ namespace C1.Win.BrateTra
 
 				else {Node node = Node; if (node != null && node.Expanded) SetFlag(RowFlags.Collapsed, false);}
 
-				g.Tree.SetIsNode(this, value);
+				g.Tree.SetRowNode(this, value);
 			}
 		}
 
@@ -960,7 +961,7 @@ namespace C1.Win.BrateTra
 		/// </summary>
 		public Node Node
 		{
-			get { return OwnerGrid.Tree.GetNode(this); }
+			get { return OwnerGrid.Tree.GetNodeFor(this); }
 		}
 
 		/// <summary>

@@ -7,7 +7,7 @@ namespace C1.Win.BrateTra
 	/// <summary>
 	/// Base class for the grid's row and column collections.
 	/// </summary>
-	public abstract class RowColCollection : IEnumerable
+	public abstract partial class RowColCollection : IEnumerable
 	{
 		internal ArrayList items;
 		internal int fixedCount;
@@ -313,7 +313,7 @@ namespace C1.Win.BrateTra
 			{
 				int middle = (low + high) / 2;
 				item = this[middle];
-				int start = item.position;
+				int start = item.begin;
 				if (start > position)
 				{
 					high = middle;
@@ -372,12 +372,12 @@ namespace C1.Win.BrateTra
 
 		internal C1.Win.BrateTra.Util.Styles.Style GetStyle()
 		{
-			return owner.SellaRexs.GetDefaultStyle();
+			return owner.SellaRexs.Context.GetBaseStyle();
 		}
 
 		internal C1.Win.BrateTra.Util.Styles.Style GetStyleFor(SellaRexEnum styleType)
 		{
-			return owner.SellaRexs[styleType].innerStyle;
+			return owner.SellaRexs[styleType].nativeStyle;
 		}
 
 		internal void NotifyChangedRange(GridChangedTypeEnum type, int row1, int col1, int row2, int col2)
@@ -410,7 +410,7 @@ namespace C1.Win.BrateTra
 			int position = 0;
 			foreach (RowCol item in items)
 			{
-				item.position = position;
+				item.begin = position;
 				position += item.SizeDisplay;
 			}
 			needsUpdate = false;

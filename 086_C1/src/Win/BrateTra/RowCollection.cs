@@ -240,7 +240,7 @@ namespace C1.Win.BrateTra
 			owner.RefreshDataBinding();
 			for (int i = 0; i < count; i++)
 			{
-				this[index].collection = null;
+				this[index].parentCollection = null;
 				items.RemoveAt(index);
 			}
 			MarkDirty();
@@ -368,7 +368,7 @@ namespace C1.Win.BrateTra
 				if (row.DataIndex > -1)
 				{
 					owner.Binding.RemoveRow(row.DataIndex);
-					row.collection = null;
+					row.parentCollection = null;
 					return row;
 				}
 				if (index < frozenCount)
@@ -381,7 +381,7 @@ namespace C1.Win.BrateTra
 				}
 			}
 			items.RemoveAt(index);
-			row.collection = null;
+			row.parentCollection = null;
 			MarkDirty();
 			NotifyChangedAt(GridChangedTypeEnum.RowRemoved, index, -1);
 			return row;
@@ -425,7 +425,7 @@ namespace C1.Win.BrateTra
 			else
 			{
 				Row previous = (Row)items[start - 1];
-				position = previous.position + previous.SizeDisplay;
+				position = previous.begin + previous.SizeDisplay;
 				dataIndex = previous.dataIndex;
 				if (dataIndex < 0)
 				{
@@ -439,8 +439,8 @@ namespace C1.Win.BrateTra
 			for (int i = start; i < items.Count; i++)
 			{
 				Row row = (Row)items[i];
-				row.rowIndex = i;
-				row.position = position;
+				row.cachedIndex = i;
+				row.begin = position;
 				position += row.SizeDisplay;
 				if (row.IsNode)
 				{

@@ -11,7 +11,7 @@ namespace C1.Win.BrateTra {
  using System.Text;
  using C1.Win.BrateTra.Util.Styles;
  using C1.Win.BrateTra.Util;
- using C1.Win.BrateTra.Util.Events;
+
  [Editor( "C1.Win.BrateTra.Design.GridStyleEditor, C1.Win.BrateTra.4.Design", typeof( UITypeEditor ) ), TypeConverter( "C1.Win.BrateTra.Design.GridStyleConverter, C1.Win.BrateTra.4.Design" )]
  public class SellaRexCollection : ICollection {
   internal SellaRexCollection( GridCore grid )
@@ -225,13 +225,13 @@ namespace C1.Win.BrateTra {
    // Every row, column and cell reference to the style is cleared before it is removed, so nothing
    // keeps pointing at a deleted style.
    for( ; row < this.Grid.Rows.Count; row++ ) {
-    if ( (Style) this.Grid.Rows[ row ].OwnStyle == style )
-     this.Grid.Rows[ row ].OwnStyle = null;
+    if ( (Style) this.Grid.Rows[ row ].style == style )
+     this.Grid.Rows[ row ].style = null;
    }
    int col = 0;
    for( ; col < this.Grid.Columns.Count; col++ ) {
-    if ( (Style) this.Grid.Columns[ col ].OwnStyle == style )
-     this.Grid.Columns[ col ].OwnStyle = null;
+    if ( (Style) this.Grid.Columns[ col ].style == style )
+     this.Grid.Columns[ col ].style = null;
    }
    row = 0;
    for( ; row < this.Grid.Rows.Count; row++ ) {
@@ -438,11 +438,11 @@ namespace C1.Win.BrateTra {
  }
   internal void AttachGrid( GridCore grid ) {
    if ( this.Grid != null && this.Context != null ) {
-    this.Context.StyleChanged -= new StyleChangedHandler( this.Grid.OnStyleChanged );
+    this.Context.StyleChanged -= new StyleChangedEvent( this.Grid.OnStyleChanged );
    }
    this.Grid = grid;
    if ( this.Grid != null && this.Context != null ) {
-    this.Context.StyleChanged += new StyleChangedHandler( this.Grid.OnStyleChanged );
+    this.Context.StyleChanged += new StyleChangedEvent( this.Grid.OnStyleChanged );
     this.Grid.NotifyChangedType( GridChangedTypeEnum.RepaintGrid );
     if ( this.Grid.Owner != null ) {
      // Normal takes the owner's font, so cells match the control's Font.

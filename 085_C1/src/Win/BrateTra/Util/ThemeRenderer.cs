@@ -188,7 +188,7 @@ namespace C1.Win.BrateTra.Util
 					g.FillRectangle(brush, r);
 
 				if (borderStyle != Border3DStyle.Adjust && borderStyle != 0)
-					NativeMethods.DrawBorder3D(g, r, borderStyle);
+					ControlPaint.DrawBorder3D(g, r, borderStyle);
 			}
 		}
 

@@ -51,7 +51,7 @@ namespace C1.Win.BrateTra
         /// Splits the localized condition list on '|' and loads one item per entry into a ComboBox
         /// or ListBox, replacing what was there; any other control type is left untouched.
         /// </summary>
-        internal static void FillItemsFromLocalizedString(Control control, string strName, LanguageProvider language)
+        internal static void FillItemsFromLocalizedString(Control control, string strName, C1.Util.Localization.ILocalizableGrid language)
         {
             // The culture comes from the language provider, so captions may differ from the
             // thread's current UI culture.
@@ -133,7 +133,7 @@ namespace C1.Win.BrateTra
         /// when the provider names a known language; an unlisted language keeps the current UI
         /// culture.
         /// </summary>
-        internal static CultureInfo GetCultureForLanguage(LanguageProvider language)
+        internal static CultureInfo GetCultureForLanguage(C1.Util.Localization.ILocalizableGrid language)
         {
             string cultureInfo = CultureInfo.CurrentUICulture.Name;
             // Traditional Chinese regions collapse to zh-TW so they share one resource set when no

@@ -10,32 +10,32 @@ namespace C1.Win.BrateTra.Util.BaseControls
     [EditorBrowsable(EditorBrowsableState.Never)]
     internal abstract class EditComboBoxBase : ComboBox
     {
-        private TextEditHelper msgr;
+        private MaskEditor msgr;
 
         public EditComboBoxBase()
         {
-            this.msgr = new TextEditHelper(this);
+            this.msgr = new MaskEditor(this);
         }
 
         public string GetEditorText()
         {
-            return this.msgr.EditMask;
+            return this.msgr.Mask;
         }
 
         public void SetEditorText(string value)
         {
             // Raised by hand with null args so listeners see the new mask applied at once.
-            this.msgr.EditMask = value; OnTextChanged(null);
+            this.msgr.Mask = value; OnTextChanged(null);
         }
 
         public string GetTypedText()
         {
-            return this.msgr.EditMaskTIP;
+            return this.msgr.GetRawText();
         }
 
         public string GetDisplayText()
         {
-            string t = this.msgr.Text;
+            string t = this.msgr.GetUnmaskedText();
             // A null helper text means no explicit text is set, so the control's own Text is shown
             // instead.
             if (t == null) return this.Text;
@@ -44,22 +44,22 @@ namespace C1.Win.BrateTra.Util.BaseControls
 
         public bool HasExplicitText()
         {
-            return this.msgr.Text != null;
+            return this.msgr.GetUnmaskedText() != null;
         }
 
         public char GetMaskChar()
         {
-            return this.msgr.PromptChar;
+            return this.msgr.PlaceHolder;
         }
 
         public void SetMaskChar(char value)
         {
-            this.msgr.PromptChar = value; OnTextChanged(null);
+            this.msgr.PlaceHolder = value; OnTextChanged(null);
         }
 
         public int GetItemLength(int code)
         {
-            return msgr.GetProperty(code);
+            return msgr.ToMaskIndex(code);
         }
 
         protected bool IsEditable()
@@ -71,7 +71,7 @@ namespace C1.Win.BrateTra.Util.BaseControls
         {
             // In DropDownList style the mask is bypassed and the key always reaches the base
             // handler; otherwise it does only if the helper accepts it.
-            bool bHandled = !IsEditable() || msgr.OnKeyPress(e);
+            bool bHandled = !IsEditable() || msgr.ProcessKeyPress(e);
             if (bHandled) base.OnKeyPress(e);
         }
 
@@ -84,13 +84,13 @@ namespace C1.Win.BrateTra.Util.BaseControls
         {
             // Same gating as key presses: TextChanged is only raised when the helper lets the
             // change through or the box is not editable.
-            bool bHandled = !IsEditable() || msgr.OnTextChanged(e);
+            bool bHandled = !IsEditable() || msgr.ProcessTextChanged(e);
             if (bHandled) base.OnTextChanged(e);
         }
 
         protected bool HasPendingChange()
         {
-            return msgr.OverMarginMask;
+            return msgr.IsUpdating();
         }
 
         /// <summary>

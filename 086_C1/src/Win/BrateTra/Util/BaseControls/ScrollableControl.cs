@@ -325,17 +325,17 @@ namespace C1.Win.BrateTra.Util.BaseControls
 
 		internal void DrawButtonBackground(Graphics buff, Rectangle invalidRect, ButtonState state)
 		{
-			GlyphRenderer.DrawButtonBackground(buff, invalidRect, state);
+			ThemeRenderer.DrawPushButton(buff, invalidRect, state);
 		}
 
 		internal void DrawButton(Graphics buff, Rectangle invalidRect, ButtonState state)
 		{
-			GlyphRenderer.DrawButton(buff, invalidRect, state);
+			ThemeRenderer.DrawComboButton(buff, invalidRect, state);
 		}
 
 		internal void DrawFlatBorder(Graphics buff, Rectangle invalidRect, int flatBits)
 		{
-			GlyphRenderer.DrawFlatBorder(buff, invalidRect, SystemBrushes.Control, Border3DStyle.Flat, flatBits, Rtl);
+			ThemeRenderer.DrawHeaderCell(buff, invalidRect, SystemBrushes.Control, Border3DStyle.Flat, flatBits, Rtl);
 		}
 
 		// Called when the system theme has changed.
@@ -526,14 +526,14 @@ namespace C1.Win.BrateTra.Util.BaseControls
         void DrawBorder(ref Message m)
         {
             IntPtr dc = m.WParam;
-            IntPtr hdc = GridControlHelper.GetDCEx(m.HWnd, dc, DCX_WINDOW | DCX_CLIPSIBLINGS | DCX_PARENTCLIP | DCX_INTERSECTRGN);
+            IntPtr hdc = GridControlHelper.GetDCEx(m.HWnd, dc, (int)(DCX_WINDOW | DCX_CLIPSIBLINGS | DCX_PARENTCLIP | DCX_INTERSECTRGN));
             if (hdc != IntPtr.Zero)
             {
                 using (Graphics g = Graphics.FromHdc(hdc))
                 {
                     UpdateBounds();
                     Rectangle r = new Rectangle(Point.Empty, Size);
-                    GlyphRenderer.DrawBorder(g, r, Enabled);
+                    ThemeRenderer.DrawTextBoxBorder(g, r, Enabled);
                 }
                 // Marks WM_NCPAINT as handled; the DC from GetDCEx is released after the Graphics
                 // is disposed.

@@ -1,0 +1,102 @@
+// Written from their callers: members the grid's classes call that no part holds (KeyNavigator, MouseHandler and
+// RowCollection call them on the grid and its add-new handler).
+using System;
+using System.Drawing;
+
+namespace C1.Win.BrateTra
+{
+    public abstract partial class BrateTraBase
+    {
+        /// <summary>Whether the grid handles keys itself (not while it is designed).</summary>
+        internal bool AcceptsKey()
+        {
+            return Enabled && !IsInDesignMode();
+        }
+
+        /// <summary>Repaints the cell (column X, row Y) that showed the auto-search highlight.</summary>
+        internal void InvalidateAutoSearch(Point cell)
+        {
+            if (cell.Y >= 0 && cell.X >= 0 && cell.Y < Rows.Count && cell.X < Cols.Count)
+                Invalidate(cell.Y, cell.X);
+        }
+
+        /// <summary>
+        /// Whether the right edge of the column lies inside a cell merged across the fixed rows, where it
+        /// can't be dragged.
+        /// </summary>
+        internal bool ColInTouchCell(int col)
+        {
+            BrateTra flex = this as BrateTra;
+            if (flex == null || flex.AllowMerging == AllowMergingEnum.None)
+                return false;
+            for (int r = 0; r < Rows.Fixed; r++)
+            {
+                CellRange rg = flex.GetMergedRange(r, col, false);
+                if (rg.c2 > col)
+                    return true;
+            }
+            return false;
+        }
+
+        /// <summary>The error text the GetCellErrorInfo handlers give for a cell (null when none).</summary>
+        internal string GetErrorInfo(int row, int col)
+        {
+            if (!ShowErrors || row < 0 || col < 0)
+                return null;
+            GetErrorInfoEventArgs e = new GetErrorInfoEventArgs(row, col);
+            OnGetCellErrorInfo(e);
+            return string.IsNullOrEmpty(e.ErrorText) ? null : e.ErrorText;
+        }
+    }
+
+    internal partial class NewRowManager
+    {
+        /// <summary>After the rows were laid out anew: finds the placeholder row again.</summary>
+        internal void ClearCache()
+        {
+            RowCollection rows = this.Owner.Rows;
+            int last = rows != null ? rows.Count - 1 : -1;
+            this.NewRowIndex = last >= rows.Fixed && this.AddAllowed && rows[last].IsNew ? last : -1;
+        }
+    }
+}
+
+namespace C1.Win.BrateTra
+{
+    internal partial class GridSelection
+    {
+        /// <summary>The range of the focus (cursor) cell of the selection.</summary>
+        internal CellRange GetFocusRange()
+        {
+            return new CellRange(Grid, Selection.r1, Selection.c1);
+        }
+    }
+}
+
+namespace C1.Win.BrateTra
+{
+    public partial class Row
+    {
+        internal int SortIndex;         // the row's place before a sort, so equal rows keep their order
+        internal object dataItem;       // the list item a new row was added for
+    }
+
+    public abstract partial class RowColCollection
+    {
+        internal bool VisibleChanged;   // a row or column was shown or hidden since the last selection events
+    }
+}
+
+namespace C1.Win.BrateTra
+{
+    internal partial class GridComboBoxEditor
+    {
+        /// <summary>Whether the mouse is over the open (or just closed) drop-down list below the editor.</summary>
+        bool IsMouseInDropDown()
+        {
+            Point pt = PointToClient(MousePosition);
+            Rectangle list = new Rectangle(0, Height, Math.Max(Width, DropDownWidth), DropDownHeight);
+            return list.Contains(pt);
+        }
+    }
+}
