@@ -1,47 +1,254 @@
 using System;
+using System.ComponentModel;
 using System.Data;
+using System.Drawing;
+using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.BrateTra;
+using C1.ZenraFen;
 using Xunit;
 
 namespace NetFx.Tests.Grid
 {
     public class BrateTraTests
     {
-        // the grid as its constructor makes it once the licence check has passed: the check stays in force
-        // (new BrateTra() refuses here), the test starts behind it
-        internal static BrateTra NewGrid()
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        // Runs the constructor on an object whose constructor refuses (the licence check stays in force):
+        // the field initializers and the base constructors have run when the check refuses; the test goes on behind it.
+        static T BehindLicence<T>(object[] args = null) where T : class
         {
-            var grid = (BrateTra)FormatterServices.GetUninitializedObject(typeof(BrateTra));
-            // BrateTra's own field initializers run in its constructor, after the check
-            var f = BindingFlags.Instance | BindingFlags.NonPublic;
-            typeof(BrateTra).GetField("_mergedCache", f).SetValue(grid,
-                Activator.CreateInstance(typeof(BrateTra).GetNestedType("PointKeyedDictionary", BindingFlags.NonPublic), true));
-            typeof(BrateTra).GetField("_allowMergingFixed", f).SetValue(grid, AllowMergingEnum.Default);
-            typeof(BrateTraBase).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null)
-                .Invoke(grid, null);
-            typeof(BrateTraBase).GetMethod("InitializeGrid", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, null);
+            var o = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            var ctor = typeof(T).GetConstructor(BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+            var e = Assert.Throws<TargetInvocationException>(() => ctor.Invoke(o, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            return o;
+        }
+
+        // the grid as its constructor makes it once the licence check has passed, on a form
+        internal static BrateTra NewGrid(Form form)
+        {
+            var grid = BehindLicence<BrateTra>();
+            typeof(BrateTraBase).GetMethod("InitializeGrid", Private).Invoke(grid, null);
+            form.Controls.Add(grid);
             return grid;
         }
 
+        static DataTable Orders()
+        {
+            var t = new DataTable("Orders");
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Qty", typeof(int));
+            t.Columns.Add("Price", typeof(decimal));
+            t.Rows.Add("Tea", 10, 4m);
+            t.Rows.Add("Coffee", 4, 6.5m);
+            t.Rows.Add("Cocoa", 7, 3m);
+            return t;
+        }
+
+        static void Fill(BrateTra grid)
+        {
+            grid.Rows.Count = 4;
+            grid.Cols.Count = 3;
+            string[] names = { "Tea", "Coffee", "Cocoa" };
+            int[] qty = { 10, 4, 7 };
+            grid[0, 1] = "Product";
+            grid[0, 2] = "Qty";
+            for (int i = 0; i < 3; i++)
+            {
+                grid[i + 1, 1] = names[i];
+                grid[i + 1, 2] = qty[i];
+            }
+        }
+
         [Fact]
-        public void Smoke()
+        public void SortsRowsByAColumn()
         {
             using (var form = new Form())
-            using (var grid = NewGrid())
+            using (var grid = NewGrid(form))
             {
-                form.Controls.Add(grid);
-                var t = new DataTable();
-                t.Columns.Add("Name", typeof(string));
-                t.Columns.Add("Qty", typeof(int));
-                t.Rows.Add("Tea", 10);
-                t.Rows.Add("Coffee", 4);
+                Fill(grid);
+                grid.Sort(SortFlags.Ascending, 1);
+                Assert.Equal(new object[] { "Cocoa", "Coffee", "Tea" }, new[] { grid[1, 1], grid[2, 1], grid[3, 1] });
+                grid.Sort(SortFlags.Descending, 2);
+                Assert.Equal(new object[] { 10, 7, 4 }, new[] { grid[1, 2], grid[2, 2], grid[3, 2] });
+                Assert.Equal("Product", grid[0, 1]);    // the fixed row stays
+
+                // a bound grid sorts its view
+                var t = Orders();
                 grid.DataSource = t;
-                Assert.Equal(3, grid.Rows.Count);
-                Assert.Equal("Name", grid.Cols[1].Name);
-                Assert.Equal("Tea", grid[1, 1]);
+                grid.Sort(SortFlags.Ascending, grid.Cols["Price"].Index);
+                Assert.Equal("Cocoa", grid[1, "Product"]);
+                Assert.Equal("Coffee", grid[3, "Product"]);
+            }
+        }
+
+        [Fact]
+        public void EditsACellThroughItsEditor()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                form.Show();
+                int before = 0, after = 0;
+                grid.BeforeEdit += (s, e) => before++;
+                grid.AfterEdit += (s, e) => after++;
+                Assert.True(grid.StartEditing(2, 1));
+                Assert.NotNull(grid.Editor);
+                grid.Editor.Text = "Green tea";
+                Assert.True(grid.FinishEditing());
+                Assert.Null(grid.Editor);
+                Assert.Equal("Green tea", grid[2, 1]);
+                Assert.Equal(1, after);
+
+                // a cancelled edit keeps the value
+                Assert.True(grid.StartEditing(3, 1));
+                grid.Editor.Text = "x";
+                grid.FinishEditing(true);
+                Assert.Equal("Cocoa", grid[3, 1]);
+                Assert.Equal(1, after);
+            }
+        }
+
+        [Fact]
+        public void StylesCells()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                SellaRex red = grid.Styles.Add("Alert");
+                red.BackColor = Color.Red;
+                red.Format = "N2";
+                grid.SetSellaRex(2, 2, red);
+                Assert.Equal(Color.Red, grid.GetSellaRexDisplay(2, 2).BackColor);
+                Assert.Equal("4.00", grid.GetDataDisplay(2, 2));
+                Assert.NotEqual(Color.Red, grid.GetSellaRexDisplay(1, 2).BackColor);
+
+                // a column's format applies to its cells; the styles round-trip through their text form
+                grid.Cols[2].Format = "0.0";
+                Assert.Equal("10.0", grid.GetDataDisplay(1, 2));
+                string text = grid.Styles.BuildString(false);
+                Assert.Contains("Alert", text);
+                grid.Styles.Remove("Alert");
+                Assert.True(grid.Styles.ParseString(text));
+                Assert.Equal(Color.Red, grid.Styles["Alert"].BackColor);
+            }
+        }
+
+        [Fact]
+        public void SavesAndLoadsText()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid() + ".csv");
+            try
+            {
+                using (var form = new Form())
+                using (var grid = NewGrid(form))
+                {
+                    Fill(grid);
+                    grid.SaveGrid(path, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells);
+                    Assert.Contains("Coffee,4", File.ReadAllText(path));
+                }
+                using (var form = new Form())
+                using (var grid = NewGrid(form))
+                {
+                    grid.Rows.Count = 1;
+                    grid.LoadGrid(path, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells);
+                    Assert.Equal(4, grid.Rows.Count);
+                    Assert.Equal("Qty", grid[0, 2]);
+                    Assert.Equal("Coffee", grid[2, 1]);
+                    Assert.Throws<ArgumentException>(() => grid.LoadGrid(path, (FileFormatEnum)99));
+                }
+            }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
+        public void SavesItsContentsAsXml()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid() + ".xml");
+            try
+            {
+                using (var form = new Form())
+                using (var grid = NewGrid(form))
+                {
+                    Fill(grid);
+                    grid.Cols[2].Width = 77;
+                    grid.WriteXml(path);
+                    var doc = new System.Xml.XmlDocument();
+                    doc.Load(path);
+                    Assert.Equal("BrateTra", doc.DocumentElement.Name);
+                    Assert.Contains("Cocoa", doc.DocumentElement.InnerXml);
+                    Assert.Contains("77", doc.DocumentElement.InnerXml);
+
+                    // reading starts from a fresh grid, which meets the licence check
+                    Assert.Throws<LicenseException>(() => grid.ReadXml(path));
+                }
+            }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
+        public void ExportsToExcelThroughTheWorkbook()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid() + ".xlsx");
+            try
+            {
+                using (var form = new Form())
+                using (var grid = NewGrid(form))
+                {
+                    Fill(grid);
+                    // the grid saves through the workbook library, whose licence check refuses here
+                    Assert.Throws<LicenseException>(() => grid.SaveExcel(path));
+
+                    // behind that check: the grid fills a sheet of a workbook, which saves and loads it
+                    var book = BehindLicence<C1XLBook>();
+                    book.Clear();
+                    XLSheet sheet = book.Sheets[0];
+                    typeof(BrateTra).Assembly.GetType("C1.Win.BrateTra.GridSaveLoad")
+                        .GetMethod("SaveSheet", BindingFlags.Static | BindingFlags.NonPublic)
+                        .Invoke(null, new object[] { grid, sheet, FileFlags.IncludeFixedCells });
+                    book.Save(path);
+
+                    var back = BehindLicence<C1XLBook>();
+                    back.Clear();
+                    back.Load(path);
+                    Assert.Equal("Coffee", back.Sheets[0][2, 1].Value);
+                    Assert.Equal(4.0, Convert.ToDouble(back.Sheets[0][2, 2].Value));
+                }
+            }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
+        public void Licence_IsRefused()
+        {
+            Assert.Throws<LicenseException>(() => new BrateTra());
+            Assert.Throws<LicenseException>(() => new BrateTra("key"));
+        }
+
+        [Fact]
+        public void BindsADataTable()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                var t = Orders();
+                grid.DataSource = t;
+                Assert.Equal(4, grid.Rows.Count);
+                Assert.Equal("Product", grid.Cols[1].Name);
+                Assert.Equal(typeof(int), grid.Cols[2].DataType);
+                Assert.Equal("Coffee", grid[2, 1]);
+                Assert.Equal(6.5m, grid[2, "Price"]);
+
+                // changes of the table reach the grid and the grid writes to the table
+                t.Rows.Add("Milk", 1, 1m);
+                Assert.Equal(5, grid.Rows.Count);
+                grid[1, "Qty"] = 11;
+                Assert.Equal(11, t.Rows[0]["Qty"]);
             }
         }
     }

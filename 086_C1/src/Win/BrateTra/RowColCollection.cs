@@ -372,7 +372,7 @@ namespace C1.Win.BrateTra
 
 		internal C1.Win.BrateTra.Util.Styles.Style GetStyle()
 		{
-			return owner.SellaRexs.Context.GetBaseStyle();
+			return owner.SellaRexs.CreateUnnamedStyle();
 		}
 
 		internal C1.Win.BrateTra.Util.Styles.Style GetStyleFor(SellaRexEnum styleType)
