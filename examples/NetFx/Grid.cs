@@ -1,0 +1,94 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using C1.Win.BrateTra;
+
+namespace Examples
+{
+    /// <summary>
+    /// 086_C1: the grid. Its constructor meets the licence check, which refuses here; the example goes on behind
+    /// the check (the constructor's fields and base constructors have run when it refuses) and sets the grid going
+    /// on a form: binds a DataTable, sorts it, edits a cell through the editor, styles a cell and saves the grid as
+    /// text, printing what the grid shows after each step.
+    /// </summary>
+    public static class Grid
+    {
+        public static void Run(string[] args)
+        {
+            try
+            {
+                new BrateTra();
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine("grid refused: " + e.Message);
+            }
+
+            using (var form = new Form { Text = "BrateTra", Size = new Size(400, 300) })
+            using (var grid = BehindLicence())
+            {
+                grid.Dock = DockStyle.Fill;
+                form.Controls.Add(grid);
+                form.Show();
+
+                var table = new DataTable("Orders");
+                table.Columns.Add("Product", typeof(string));
+                table.Columns.Add("Qty", typeof(int));
+                table.Rows.Add("Tea", 10);
+                table.Rows.Add("Coffee", 4);
+                table.Rows.Add("Cocoa", 7);
+                grid.DataSource = table;
+                Print("bound", grid);
+
+                grid.Sort(SortFlags.Descending, grid.Cols["Qty"].Index);
+                Print("sorted by Qty", grid);
+
+                grid.StartEditing(1, 1);
+                grid.Editor.Text = "Green tea";
+                grid.FinishEditing();
+                Print("edited", grid);
+
+                SellaRex alert = grid.Styles.Add("Alert");
+                alert.BackColor = Color.MistyRose;
+                grid.SetSellaRex(3, 2, alert);
+                Console.WriteLine("cell 3,2 back colour: " + grid.GetSellaRexDisplay(3, 2).BackColor.Name);
+
+                string path = Path.Combine(Path.GetTempPath(), "grid-example.csv");
+                grid.SaveGrid(path, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells);
+                Console.WriteLine("saved " + path + ":" + Environment.NewLine + File.ReadAllText(path).TrimEnd());
+                File.Delete(path);
+            }
+        }
+
+        static BrateTra BehindLicence()
+        {
+            var grid = (BrateTra)FormatterServices.GetUninitializedObject(typeof(BrateTra));
+            try
+            {
+                typeof(BrateTra).GetConstructor(Type.EmptyTypes).Invoke(grid, null);
+            }
+            catch (TargetInvocationException e) when (e.InnerException is LicenseException)
+            {
+            }
+            typeof(BrateTraBase).GetMethod("InitializeGrid", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, null);
+            return grid;
+        }
+
+        static void Print(string title, BrateTra grid)
+        {
+            Console.WriteLine(title + ":");
+            for (int r = 0; r < grid.Rows.Count; r++)
+            {
+                var cells = new string[grid.Cols.Count - 1];
+                for (int c = 1; c < grid.Cols.Count; c++)
+                    cells[c - 1] = grid.GetDataDisplay(r, c);
+                Console.WriteLine("  " + string.Join(" | ", cells));
+            }
+        }
+    }
+}
