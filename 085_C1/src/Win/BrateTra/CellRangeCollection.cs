@@ -8,7 +8,7 @@ namespace C1.Win.BrateTra
     /// <summary>
     /// Represents a collection of <see cref="CellRange"/> objects.
     /// </summary>
-    public class CellRangeCollection : System.Collections.IEnumerable
+    public partial class CellRangeCollection : System.Collections.IEnumerable
     {
         /// <summary>
         /// Holds boxed CellRange values. Indexing returns a copy, so mutating a returned range does

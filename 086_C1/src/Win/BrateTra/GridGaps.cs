@@ -100,3 +100,15 @@ namespace C1.Win.BrateTra
         }
     }
 }
+
+namespace C1.Win.BrateTra
+{
+    public partial class CellRangeCollection
+    {
+        /// <summary>Adds the range of cells between two corners (the Word add-in's table import merges cells so).</summary>
+        public int Add(int topRow, int leftCol, int bottomRow, int rightCol)
+        {
+            return Add(this.parent.GetCellRange(topRow, leftCol, bottomRow, rightCol));
+        }
+    }
+}
