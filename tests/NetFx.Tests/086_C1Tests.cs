@@ -140,6 +140,30 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void FiltersRowsByColumnFilters()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.AllowFiltering = true;
+                grid.Cols[1].Filter = new ValueFilter { ShowValues = new object[] { "Tea", "Cocoa" } };
+                grid.ApplyFilters();
+                Assert.Equal(new[] { true, false, true }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+
+                // a condition on another column narrows it further; clearing the filters shows every row
+                var cf = new ConditionFilter();
+                cf.Condition1.Operator = ConditionOperator.GreaterThan;
+                cf.Condition1.Parameter = 8;
+                grid.Cols[2].Filter = cf;
+                grid.ApplyFilters();
+                Assert.Equal(new[] { true, false, false }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+                grid.ClearFilter();
+                Assert.True(grid.Rows[2].Visible && grid.Rows[3].Visible);
+            }
+        }
+
+        [Fact]
         public void SavesAndLoadsText()
         {
             var path = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid() + ".csv");

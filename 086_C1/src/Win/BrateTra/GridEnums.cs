@@ -112,7 +112,7 @@ namespace C1.Win.BrateTra
         NoResizing = 0x200,
         AllowMerging = 0x400,
         RowColNotEditable = 0x800,
-        Visible = 0x1000,
+        Visible = Hidden,       // RowCol.Visible keeps the hidden state in this bit
     }
 
     /// <summary>The cursor the grid shows for what the mouse is over or is doing.</summary>
