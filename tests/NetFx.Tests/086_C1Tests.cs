@@ -164,6 +164,46 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void GroupsWithSubtotalsAndMergesCells()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                grid.Rows.Count = 5;
+                grid.Cols.Count = 3;
+                object[,] data = { { "Tea", 10 }, { "Tea", 5 }, { "Coffee", 4 }, { "Coffee", 6 } };
+                for (int r = 0; r < 4; r++)
+                {
+                    grid[r + 1, 1] = data[r, 0];
+                    grid[r + 1, 2] = data[r, 1];
+                }
+
+                // equal neighbours merge when merging is on
+                grid.AllowMerging = AllowMergingEnum.Free;
+                grid.Cols[1].AllowMerging = true;
+                CellRange rg = grid.GetMergedRange(1, 1, false);
+                Assert.Equal(new[] { 1, 2 }, new[] { rg.r1, rg.r2 });
+                Assert.True(grid.GetMergedRange(1, 2, false).IsSingleCell);
+                grid.AllowMerging = AllowMergingEnum.None;
+
+                // a subtotal row for each group, with the sum of its quantities, as a node of the outline
+                grid.Subtotal(AggregateEnum.Sum, 0, 1, 2, "Total {0}");
+                Assert.Equal(7, grid.Rows.Count);
+                int sums = 0;
+                for (int r = 1; r < grid.Rows.Count; r++)
+                {
+                    if (!grid.Rows[r].IsNode) continue;
+                    sums++;
+                    double total = Convert.ToDouble(grid[r, 2]);
+                    Assert.True(total == 15 || total == 10, "subtotal " + total);
+                }
+                Assert.Equal(2, sums);
+                grid.Subtotal(AggregateEnum.Clear);
+                Assert.Equal(5, grid.Rows.Count);
+            }
+        }
+
+        [Fact]
         public void SavesAndLoadsText()
         {
             var path = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid() + ".csv");
