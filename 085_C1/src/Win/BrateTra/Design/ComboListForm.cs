@@ -18,7 +18,7 @@ namespace C1.Win.BrateTra.Design
 			InitializeComponent();
 			// Localizer.ff runs after InitializeComponent, so the controls it receives already
 			// exist.
-			C1.Util.Localization.Localizer.ff(this, components);
+			C1.Util.Localization.C1Localizer.LocalizeForm(this, components);
 		}
 
 		public string ComboList

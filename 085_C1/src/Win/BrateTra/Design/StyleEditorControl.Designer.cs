@@ -144,7 +144,7 @@ namespace C1.Win.BrateTra.Design
                 _style = null;
                 if (value != null)
                 {
-                    _style = (SellaRex)value.InternalClone();
+                    _style = (SellaRex)value.Clone();
                 }
                 UpdateUI();
             }

@@ -27,7 +27,7 @@ namespace C1.Win.BrateTra.Design
 		public StyleEditorForm(SellaRex cs)
 		{
 			InitializeComponent();
-			C1.Util.Localization.Localizer.ff(this, this.components);
+			C1.Util.Localization.C1Localizer.LocalizeForm(this, this.components);
 			_cs = cs;
 			
 			// Names starting with '{' are left out of the title.

@@ -40,8 +40,8 @@ namespace C1.Win.BrateTra.Design
 			_flex.AfterDragColumn += (s, e) => SyncColumnCombo(true);
 
 			// font family combo:
-			var toolFontName = new ToolStripFontComboBox();
-			_comboFontName = toolFontName.ComboBox;
+			var toolFontName = new C1.Design.Util.FontComboHost();
+			_comboFontName = toolFontName.FontComboBox;
 			toolStripText.Items.Insert(0, toolFontName);
 
 			// colors:
