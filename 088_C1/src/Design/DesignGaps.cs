@@ -129,7 +129,10 @@ namespace C1.Win.BrateTra.Design
             }
         }
     }
+}
 
+namespace C1.Design
+{
     /// <summary>Picks a .NET format string.</summary>
     internal class C1FormatStringPickerForm : Form
     {
