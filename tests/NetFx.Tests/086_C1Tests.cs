@@ -204,6 +204,28 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void SearchesItsCells()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid[2, 1] = "Green tea";
+                // the search panel's search: rows without the text are hidden, the cells with it drawn in the Search style
+                grid.ApplySearch("TEA", true, true, false);
+                Assert.Equal(new[] { true, true, false }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+                Assert.True(grid.IsSearchMatch(2, 1));
+                Assert.False(grid.IsSearchMatch(2, 2));
+                Assert.Equal(grid.Styles.Search.BackColor, grid.GetSellaRexDisplay(2, 1).BackColor);
+
+                // an empty search shows the rows again
+                grid.ApplySearch("", true, true, false);
+                Assert.True(grid.Rows[3].Visible);
+                Assert.False(grid.IsSearchMatch(2, 1));
+            }
+        }
+
+        [Fact]
         public void SavesAndLoadsText()
         {
             var path = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid() + ".csv");

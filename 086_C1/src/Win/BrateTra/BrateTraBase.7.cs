@@ -644,7 +644,7 @@ namespace C1.Win.BrateTra
 				this.Core.ResolveSellaRex(row, col);
 			// Style priority: search text, then highlight, then selected headers; Focus and Editor
 			// styles stack on top of the rest.
-			if (this.KeyHandler.HasSearchText() && this.IsCellCursor(row, col))
+			if (this.KeyHandler.HasSearchText() && this.IsCellCursor(row, col) || this.IsSearchMatch(row, col))
 			{
 				return this.Core.GetSellaRex(SellaRexEnum.Search).SetParent(style, false);
 			}

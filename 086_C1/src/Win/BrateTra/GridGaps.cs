@@ -112,3 +112,57 @@ namespace C1.Win.BrateTra
         }
     }
 }
+
+namespace C1.Win.BrateTra
+{
+    public abstract partial class BrateTraBase
+    {
+        string _searchText;         // the text the search panel looks for (null: no search)
+        bool _searchHighlight;      // whether the cells that hold it are drawn in the Search style
+
+        /// <summary>
+        /// Searches the grid's cells for a text (written from its caller, the search panel): the cells that hold it
+        /// are drawn in the Search style when asked, and the rows without it are hidden when asked; an empty text
+        /// ends the search and shows the rows the column filters let through.
+        /// </summary>
+        public void ApplySearch(string search, bool highlight, bool filter, bool onlyVisibleColumns)
+        {
+            _searchText = string.IsNullOrEmpty(search) || search.Trim().Length == 0 ? null : search.Trim();
+            _searchHighlight = highlight && _searchText != null;
+            ApplyFilters();
+            if (filter && _searchText != null)
+            {
+                bool changed = false;
+                for (int r = Rows.Fixed; r < Rows.Count; r++)
+                {
+                    Row row = Rows[r];
+                    if (row.IsNew || row.IsNode || !row.Visible)
+                        continue;
+                    bool match = false;
+                    for (int c = Cols.Fixed; c < Cols.Count && !match; c++)
+                        match = (!onlyVisibleColumns || Cols[c].Visible) && CellHoldsSearch(r, c);
+                    if (!match)
+                        changed |= row.SetFlag(RowFlags.Hidden, true);
+                }
+                if (changed)
+                {
+                    Rows.MarkDirty();
+                    Core.NotifyChangedType(GridChangedTypeEnum.GridChanged);
+                }
+            }
+            Invalidate();
+        }
+
+        /// <summary>Whether the cell is drawn as a search match.</summary>
+        internal bool IsSearchMatch(int row, int col)
+        {
+            return _searchHighlight && row >= Rows.Fixed && col >= Cols.Fixed && !Core.IsCellOutOfRange(row, col) && CellHoldsSearch(row, col);
+        }
+
+        bool CellHoldsSearch(int row, int col)
+        {
+            string text = GetDataDisplay(row, col);
+            return text != null && text.IndexOf(_searchText, StringComparison.CurrentCultureIgnoreCase) >= 0;
+        }
+    }
+}
