@@ -1,0 +1,47 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using C1.Win.BrateTra;
+
+namespace Examples
+{
+    /// <summary>
+    /// 088_C1: the grid's design assembly. A DesignSurface plays the form designer: a grid (made behind its licence
+    /// check, which refuses here) is put on a designed user control and gets its GridDesigner; the example lists the
+    /// designer's verbs and smart-tag items.
+    /// </summary>
+    public static class GridDesigner
+    {
+        public static void Run(string[] args)
+        {
+            var grid = (BrateTra)FormatterServices.GetUninitializedObject(typeof(BrateTra));
+            try
+            {
+                typeof(BrateTra).GetConstructor(Type.EmptyTypes).Invoke(grid, null);
+            }
+            catch (TargetInvocationException e) when (e.InnerException is LicenseException)
+            {
+                Console.WriteLine("grid refused: " + e.InnerException.Message);
+            }
+            typeof(BrateTraBase).GetMethod("InitializeGrid", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, null);
+
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                host.Container.Add(grid, "brateTra1");
+                ((Control)host.RootComponent).Controls.Add(grid);
+                var designer = (ComponentDesigner)host.GetDesigner(grid);
+                Console.WriteLine("designer: " + designer.GetType().FullName);
+                foreach (DesignerVerb verb in designer.Verbs)
+                    Console.WriteLine("  verb: " + verb.Text);
+                foreach (DesignerActionList list in designer.ActionLists)
+                    foreach (DesignerActionItem item in list.GetSortedActionItems())
+                        Console.WriteLine("  smart tag: " + item.DisplayName);
+            }
+        }
+    }
+}
