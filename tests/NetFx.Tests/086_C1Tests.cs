@@ -226,6 +226,23 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void ScrollsToARow()
+        {
+            using (var form = new Form { Size = new Size(300, 200) })
+            using (var grid = NewGrid(form))
+            {
+                grid.Dock = DockStyle.Fill;
+                grid.Rows.Count = 200;
+                form.Show();
+                Assert.Equal(1, grid.TopRow);
+                grid.TopRow = 50;
+                Assert.Equal(50, grid.TopRow);
+                grid.ShowCell(150, 1);
+                Assert.True(grid.TopRow > 50 && grid.TopRow <= 150 && grid.BottomRow >= 150, grid.TopRow + ".." + grid.BottomRow);
+            }
+        }
+
+        [Fact]
         public void SavesAndLoadsText()
         {
             var path = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid() + ".csv");
