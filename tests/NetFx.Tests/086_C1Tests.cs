@@ -243,6 +243,28 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void MovesTheCursorAndStartsEditingFromTheKeyboard()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                form.Show();
+                grid.Focus();
+                grid.Select(1, 1);
+                var keyDown = typeof(Control).GetMethod("OnKeyDown", Private);
+                keyDown.Invoke(grid, new object[] { new KeyEventArgs(Keys.Down) });
+                keyDown.Invoke(grid, new object[] { new KeyEventArgs(Keys.Right) });
+                Assert.Equal(new[] { 2, 2 }, new[] { grid.Row, grid.Col });
+
+                // F2 opens the editor on the cursor cell
+                keyDown.Invoke(grid, new object[] { new KeyEventArgs(Keys.F2) });
+                Assert.NotNull(grid.Editor);
+                grid.FinishEditing(true);
+            }
+        }
+
+        [Fact]
         public void SavesAndLoadsText()
         {
             var path = Path.Combine(Path.GetTempPath(), "grid-" + Guid.NewGuid() + ".csv");
