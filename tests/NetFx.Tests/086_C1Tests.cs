@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
@@ -261,6 +262,40 @@ namespace NetFx.Tests.Grid
                 keyDown.Invoke(grid, new object[] { new KeyEventArgs(Keys.F2) });
                 Assert.NotNull(grid.Editor);
                 grid.FinishEditing(true);
+            }
+        }
+
+        [Fact]
+        public void EditsAColumnFilterInItsEditor()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.AllowFiltering = true;
+                form.Show();
+
+                // the filter glyph's editor opens under the column header, with the value list of the column
+                grid.EditFilter(1);
+                var editor = Application.OpenForms.OfType<FilterEditorForm>().Single();
+                var values = FindAll<ValueFilterEditor>(editor).Single();
+                var list = FindAll<CheckedListBox>(values).Single();
+                Assert.Equal(new object[] { "Tea", "Coffee", "Cocoa" }, list.Items.Cast<object>().ToArray());
+
+                // unchecking a value and applying hides its row
+                list.SetItemChecked(1, false);
+                FindAll<ToolStrip>(editor).SelectMany(t => t.Items.OfType<ToolStripItem>()).First(i => i.Name == "_btnApplyFilter").PerformClick();
+                Assert.False(grid.Rows[2].Visible);
+                Assert.True(grid.Rows[1].Visible && grid.Rows[3].Visible);
+            }
+        }
+
+        static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control c) where T : Control
+        {
+            foreach (Control child in c.Controls)
+            {
+                if (child is T) yield return (T)child;
+                foreach (var t in FindAll<T>(child)) yield return t;
             }
         }
 
