@@ -170,7 +170,7 @@ namespace C1.Win.BrateTra
                 sheetName = "Sheet1";
             // A sheet with the same name is replaced rather than duplicated.
             if (book.Sheets.Contains(sheetName))
-                book.Sheets.Remove(sheetName);
+                book.Sheets.Remove(book.Sheets[sheetName]);
 
             XLSheet sheet = book.Sheets.Add(sheetName);
             FillSheet(sheet, flags, ps);
@@ -388,7 +388,7 @@ namespace C1.Win.BrateTra
                     {
                         string strTemp = o == null ? string.Empty : o.ToString();
                         OwnerDrawCellEventArgs ea = new OwnerDrawCellEventArgs(_grid, null, r, c, cs, Rectangle.Empty, strTemp, null);
-                        _grid.RiseOwnerDrawCell(ea);
+                        _grid.RaiseOwnerDrawCell(ea);
                         if (ea.Text != strTemp)
                             o = ea.Text;
                         // A reference comparison is used to tell whether the handler replaced the
@@ -530,7 +530,7 @@ namespace C1.Win.BrateTra
                 using (Graphics gr = _grid.CreateGraphics())
                 {
                     OwnerDrawCellEventArgs ea = new OwnerDrawCellEventArgs(_grid, gr, r, c, cs, Rectangle.Empty, s, null);
-                    _grid.RiseOwnerDrawCell(ea);
+                    _grid.RaiseOwnerDrawCell(ea);
                     // A style changed by the handler is new, so any cached entry under its id is
                     // dropped to avoid reuse of a stale XLStyle.
                     if ((object)ea.Style != (object)cs)
@@ -563,7 +563,7 @@ namespace C1.Win.BrateTra
             if (styles.ContainsKey(id))
             {
                 Dictionary<Util.Styles.Style, XLStyle> dic = styles[id];
-                Util.Styles.Style style = cs.Style;
+                Util.Styles.Style style = cs.nativeStyle;
                 foreach (KeyValuePair<Util.Styles.Style, XLStyle> kp in dic)
                 {
                     Util.Styles.Style style2 = kp.Key;
@@ -571,8 +571,8 @@ namespace C1.Win.BrateTra
                     // Cached styles match only when every attribute is equal. Brushes are compared
                     // by their value instead of by reference, because separate brush objects can
                     // be equal. The context and parent must also be the same.
-                    Hashtable ht1 = style.GetAttributeHashTable();
-                    Hashtable ht2 = style2.GetAttributeHashTable();
+                    Hashtable ht1 = style.attributes;
+                    Hashtable ht2 = style2.attributes;
                     bool equal = ht1.Count == ht2.Count;
                     if (equal)
                     {
@@ -676,7 +676,7 @@ namespace C1.Win.BrateTra
             // Bool columns get no number format. A format that ends in ";" would leave the text
             // section empty, so "@" is added to show text values.
             string format = dtype == typeof(bool) ? string.Empty : cs.Format; 
-            xls.Format = XLStyle.FormatDotNetToXL(format, dtype);
+            xls.Format = ExcelFormat.FromDotNet(format, dtype);
             if (xls.Format.EndsWith(";"))
                 xls.Format += "@";
 
@@ -684,7 +684,7 @@ namespace C1.Win.BrateTra
                 styles[id] = new Dictionary<Util.Styles.Style, XLStyle>();
             // A deep clone is stored, so later changes to the grid style cannot change the cache
             // key.
-            styles[id].Add(cs.Style.DeepClone(), xls);
+            styles[id].Add(cs.nativeStyle.DeepCopy(), xls);
             return xls;
         }
 
@@ -695,7 +695,7 @@ namespace C1.Win.BrateTra
         /// </summary>
         private static Point GetStyleID(SellaRex style)
         {
-            Util.Styles.Style s = style.Style;
+            Util.Styles.Style s = style.nativeStyle;
             Util.Styles.Style sParent = s.GetParent();
             Util.Styles.Style tmps = sParent != null ? sParent : s;
             return new Point(s.GetHashCode(), tmps.GetHashCode());
@@ -731,13 +731,13 @@ namespace C1.Win.BrateTra
                 // Tile modes draw a new bitmap that is the size of the cell. The other modes keep
                 // the image and only set its alignment and scaling.
                 img = GetImageByImageAlign(img, cs.ImageAlign, width, height, out alignment, out imageScaling);
-                XLPictureShape pictureShape = new XLPictureShape(img, size, alignment, imageScaling);
+                XLPictureShape pictureShape = CellPicture.Create(img, size, alignment, imageScaling);
                 pictureShape.Row = sheetRow;
                 pictureShape.Column = sheetCol;
                 sheet.Shapes.Add(pictureShape);
 
                 //to normal display image with text
-                if (cs.Display == DisplayEnum.ImageAndText)
+                if (cs.Display == DisplayEnum.Stack)
                     cell.Style.Indent = C1XLBook.PixelsToTwips(img.Width) / tweepsInIndent;
 
             }

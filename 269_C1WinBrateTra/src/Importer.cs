@@ -467,7 +467,7 @@ namespace C1.Win.BrateTra
 						object
 							xval = cell.Value;
 						if(xval is string)
-							xval = cell.Text;
+							xval = Convert.ToString(cell.Value);
 						
 						// fix date problem
 						if(xval is DateTime?)
@@ -632,7 +632,7 @@ namespace C1.Win.BrateTra
 
 			if(style.Format != null && style.Format.Length > 0)
 			{
-				sellaRex.Format = XLStyle.FormatXLToDotNet(style.Format as string);
+				sellaRex.Format = ExcelFormat.ToDotNet(style.Format as string);
 			}
 
 			switch(style.AlignHorz)

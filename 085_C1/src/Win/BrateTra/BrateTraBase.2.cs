@@ -164,7 +164,9 @@ namespace C1.Win.BrateTra
         OpenXml = 0x80,
         SaveMergedRanges = 0x10,
         SelectedRowsOnly = 4,
-        VisibleOnly = 2
+        VisibleOnly = 2,
+        Outline = 0x100,
+        ExcludeEmptyRows = 0x200
     }
     public enum FileFormatEnum
     {

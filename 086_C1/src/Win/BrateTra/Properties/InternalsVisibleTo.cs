@@ -3,3 +3,4 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("C1.Win.BrateTra.4.Design")]
 [assembly: InternalsVisibleTo("NetFx.Tests")]
+[assembly: InternalsVisibleTo("C1.Win.BrateTra.ImportExport")]

@@ -1,0 +1,89 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Windows.Forms;
+using C1.Win.BrateTra;
+using C1.ZenraFen;
+using Xunit;
+
+namespace NetFx.Tests.GridImportExport
+{
+    public class ImportExportTests
+    {
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        // an object whose constructor meets a licence check, which refuses here: the test goes on behind it
+        static T BehindLicence<T>() where T : class
+        {
+            var o = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(o, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            return o;
+        }
+
+        static BrateTra NewGrid(Form form)
+        {
+            var grid = BehindLicence<BrateTra>();
+            typeof(BrateTraBase).GetMethod("InitializeGrid", Private).Invoke(grid, null);
+            form.Controls.Add(grid);
+            grid.Rows.Count = 3;
+            grid.Cols.Count = 3;
+            grid[0, 1] = "Product";
+            grid[0, 2] = "Qty";
+            grid[1, 1] = "Tea";
+            grid[1, 2] = 10;
+            grid[2, 1] = "Coffee";
+            grid[2, 2] = 4;
+            return grid;
+        }
+
+        [Fact]
+        public void SavesAndLoadsTextThroughStreams()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            using (var target = NewGrid(new Form()))
+            {
+                var stream = new MemoryStream();
+                Extensions.SaveGrid(grid, stream, FileFormatEnum.TextTab, FileFlags.IncludeFixedCells, Encoding.UTF8);
+                string text = Encoding.UTF8.GetString(stream.ToArray());
+                Assert.Contains("Coffee\t4", text);
+
+                target.Clear(ClearFlags.Content);
+                Extensions.LoadGrid(target, new MemoryStream(stream.ToArray()), FileFormatEnum.TextTab, FileFlags.IncludeFixedCells, Encoding.UTF8);
+                Assert.Equal("Coffee", target[2, 1]);
+                Assert.Equal("Qty", target[0, 2]);
+            }
+        }
+
+        [Fact]
+        public void ExportsASheetThroughTheWorkbook()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                // the export makes a workbook, whose licence check refuses here
+                Assert.Throws<LicenseException>(() => Extensions.SaveExcel(grid, new MemoryStream(), "Orders", FileFlags.None));
+
+                // behind that check: the exporter fills a sheet, which the workbook saves and loads back
+                var book = BehindLicence<C1XLBook>();
+                book.Clear();
+                XLSheet sheet = book.Sheets[0];
+                var exporter = Activator.CreateInstance(typeof(Extensions).Assembly.GetType("C1.Win.BrateTra.Exporter"),
+                    Private, null, new object[] { grid }, null);
+                exporter.GetType().GetMethod("FillSheet", Private).Invoke(exporter, new object[] { sheet, FileFlags.IncludeFixedCells, null });
+                var stream = new MemoryStream();
+                book.Save(stream, FileFormat.OpenXml);
+
+                var back = BehindLicence<C1XLBook>();
+                back.Clear();
+                back.Load(new MemoryStream(stream.ToArray()), FileFormat.OpenXml);
+                Assert.Equal("Coffee", back.Sheets[0][2, 1].Value);
+                Assert.Equal(4.0, Convert.ToDouble(back.Sheets[0][2, 2].Value));
+            }
+        }
+    }
+}
