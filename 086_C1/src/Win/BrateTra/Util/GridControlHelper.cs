@@ -61,9 +61,14 @@ namespace C1.Win.BrateTra.Util
         {
             if (IsWin32)
                 return NativeGetKeyState(virtualKey);
-            // without user32 a key reads as down only for the modifiers Windows Forms tracks itself
-            Keys k = (Keys)virtualKey;
-            return (Control.ModifierKeys & k) == k && k != Keys.None && (k == Keys.ShiftKey || k == Keys.ControlKey || k == Keys.Menu) ? (short)-1 : (short)0;
+            // without user32 only the modifier keys' state is known
+            switch ((Keys)virtualKey)
+            {
+                case Keys.ShiftKey: return (Control.ModifierKeys & Keys.Shift) != 0 ? (short)-1 : (short)0;
+                case Keys.ControlKey: return (Control.ModifierKeys & Keys.Control) != 0 ? (short)-1 : (short)0;
+                case Keys.Menu: return (Control.ModifierKeys & Keys.Alt) != 0 ? (short)-1 : (short)0;
+                default: return 0;
+            }
         }
 
         internal static bool IsCapsLockOn()
