@@ -1,11 +1,20 @@
 // Written from its caller (ScrollPresenter, which re-measures it with the presenters when the text wraps
 // anew): the panel of the print view, in which each page's presenter stands. It stands in no part. It stacks
 // its pages from top to bottom, centred across its width, with a gap around each.
+// 373_C1 (UWP) links this file too: what differs there stands under WINDOWS_UWP.
 using System;
+#if WINDOWS_UWP
+using Windows.Foundation;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+
+namespace C1.Xaml.RichTextBox
+#else
 using System.Windows;
 using System.Windows.Controls;
 
 namespace C1.WPF.RichTextBox
+#endif
 {
     public class C1PagesPanel : Panel
     {
@@ -15,7 +24,7 @@ namespace C1.WPF.RichTextBox
         protected override Size MeasureOverride(Size availableSize)
         {
             double width = 0, height = PageGap;
-            foreach (UIElement page in InternalChildren)
+            foreach (UIElement page in Children)
             {
                 page.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
                 width = Math.Max(width, page.DesiredSize.Width);
@@ -27,7 +36,7 @@ namespace C1.WPF.RichTextBox
         protected override Size ArrangeOverride(Size finalSize)
         {
             double top = PageGap;
-            foreach (UIElement page in InternalChildren)
+            foreach (UIElement page in Children)
             {
                 var size = page.DesiredSize;
                 page.Arrange(new Rect(Math.Max(PageGap, (finalSize.Width - size.Width) / 2), top, size.Width, size.Height));

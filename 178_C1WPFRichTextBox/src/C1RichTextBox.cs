@@ -1,13 +1,31 @@
-// Written from its callers: the rich text box control, which stands in no part (neither WPF's nor UWP's). Its
+// Written from its callers: the rich text box control, which stands in no part (neither WPF's nor UWP's); this one
+// file builds it for both (373_C1 links it for UWP, the framework's differences under WINDOWS_UWP). Its
 // document (BeldaTor: DefaultParagraphMargin, the watermark, IsTextFocused), its history (BeginTextChanged,
 // EndTextChanged), the RTF export (Document, ViewManager), the presenter (the scroll offsets, the viewport, the
 // view mode), the line layout (LastFlowDirection, GetSpecialLanguageStartPoint) and the as-you-type spell check
 // (Selection, the change events, StyleOverrides, GetPositionFromPoint) call it; it has those members, and the
 // SpellChecker that starts the as-you-type spell check (which nothing else creates). It hosts
 // the document in its view manager and shows it through the presenter of its template (Themes/generic.xaml).
+// What UWP's callers add: the painters drawn over the document (Painters, UWP only: the resize painter's drop
+// target), PaintThumbs (the presenter calls it after painting; the plain template has no selection thumbs),
+// IsInput (the selection painter's right-to-left input), Text (the automation peer), GetWord (the spell check's
+// context menu), and for the toolbars (UWP's 361_C1XamlRichTextBox, WPF's ribbon) IsReadOnly and the
+// IsReadOnlyChanged and ViewModeChanged events.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
+#if WINDOWS_UWP
+using Windows.Foundation;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Documents;
+using C1.Util.Licensing;
+using C1.Xaml;
+using C1.Xaml.RichTextBox.Documents;
+
+namespace C1.Xaml.RichTextBox
+#else
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -15,6 +33,7 @@ using C1.WPF.Core;
 using C1.WPF.RichTextBox.Documents;
 
 namespace C1.WPF.RichTextBox
+#endif
 {
     /// <summary>
     /// A control that shows and edits a rich text document (<see cref="BeldaTor"/>).
@@ -37,18 +56,30 @@ namespace C1.WPF.RichTextBox
         private TextViewMode _viewMode;
         private ISpellChecker _spellChecker;
         private AsYouTypeSpellCheck _asYouTypeSpellCheck;
+        private bool _isReadOnly;
+#if WINDOWS_UWP
+        private readonly C1PainterMerger _painters = new C1PainterMerger();
+#endif
 
+#if !WINDOWS_UWP
         static C1RichTextBox()
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(C1RichTextBox), new FrameworkPropertyMetadata(typeof(C1RichTextBox)));
         }
+#endif
 
         /// <summary>
         /// Initializes a new instance of the <see cref="C1RichTextBox"/> class, with an empty document.
         /// </summary>
         public C1RichTextBox()
         {
+#if WINDOWS_UWP
+            DefaultStyleKey = typeof(C1RichTextBox);
+            LicenseHelper.License(typeof(C1RichTextBox), this);
+            _viewManager.Painter = _painters;
+#else
             C1.Util.Licensing.LicenseHelper.Validate(typeof(C1RichTextBox), this);
+#endif
             _viewManager.StyleOverride = _styleOverrides;
             Document = new BeldaTor();
         }
@@ -130,10 +161,31 @@ namespace C1.WPF.RichTextBox
             get { return _viewMode; }
             set
             {
+                var old = _viewMode;
                 _viewMode = value;
                 InvalidateMeasure();
+                if (old != value && ViewModeChanged != null)
+                    ViewModeChanged(this, new PropertyChangedEventArgs<TextViewMode> { OldValue = old, NewValue = value });
             }
         }
+
+        /// <summary>Occurs when the view mode changed.</summary>
+        public event EventHandler<PropertyChangedEventArgs<TextViewMode>> ViewModeChanged;
+
+        /// <summary>Gets or sets whether the document can't be edited through the control's tools.</summary>
+        public bool IsReadOnly
+        {
+            get { return _isReadOnly; }
+            set
+            {
+                if (_isReadOnly == value) return;
+                _isReadOnly = value;
+                if (IsReadOnlyChanged != null) IsReadOnlyChanged(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>Occurs when IsReadOnly changed.</summary>
+        public event EventHandler IsReadOnlyChanged;
 
         /// <summary>Occurs after the text of the document changed (once a group of changes ended).</summary>
         public event EventHandler<C1TextChangedEventArgs> TextChanged;
@@ -148,7 +200,52 @@ namespace C1.WPF.RichTextBox
 
         internal bool IsTextFocused
         {
+#if WINDOWS_UWP
+            get { return FocusState != FocusState.Unfocused; }
+#else
             get { return IsKeyboardFocusWithin; }
+#endif
+        }
+
+        /// <summary>
+        /// Gets or sets whether text is being typed in (the selection of right-to-left text is then drawn from the
+        /// line's start).
+        /// </summary>
+        internal bool IsInput { get; set; }
+
+#if WINDOWS_UWP
+        /// <summary>Gets the painters drawn over the document, after the style overrides.</summary>
+        public Collection<IRichTextPainter> Painters
+        {
+            get { return _painters.Painters; }
+        }
+#endif
+
+        /// <summary>Gets or sets the document's plain text; setting it replaces the whole content.</summary>
+        public string Text
+        {
+            get { return _document.ContentRange.Text; }
+            set { _document.ContentRange.Text = value ?? string.Empty; }
+        }
+
+        /// <summary>
+        /// Places the selection's thumbs (the touch handles) after the presenter painted; the plain template has none,
+        /// so there is nothing to place.
+        /// </summary>
+        internal void PaintThumbs()
+        {
+        }
+
+        /// <summary>
+        /// The word around <paramref name="position"/>: from the word start at or before it to the word end at or after
+        /// it (an empty range where there is no word).
+        /// </summary>
+        internal static C1TextRange GetWord(C1TextPointer position)
+        {
+            var start = position.IsWordStart ? position
+                : position.Enumerate(LogicalDirection.Backward).FirstOrDefault(p => p.IsWordStart) ?? position;
+            var end = position.Enumerate(LogicalDirection.Forward).FirstOrDefault(p => p.IsWordEnd && p != start) ?? position;
+            return new C1TextRange(start, end);
         }
 
         public double HorizontalOffset
@@ -246,7 +343,11 @@ namespace C1.WPF.RichTextBox
             return c == '\u0E31' || c >= '\u0E33' && c <= '\u0E3A' || c >= '\u0E47' && c <= '\u0E4E';
         }
 
+#if WINDOWS_UWP
+        protected override void OnApplyTemplate()
+#else
         public override void OnApplyTemplate()
+#endif
         {
             base.OnApplyTemplate();
             _scrollPresenter = GetTemplateChild("ScrollPresenter") as ScrollPresenter;

@@ -4,15 +4,25 @@
 // cells on the grid that C1TableHelper builds (spans included): column widths from the columns' own widths
 // (absolute or percent), else from the cells' preferred and minimum widths within the available width; row
 // heights from the tallest cell of each row (a row's absolute height is its minimum); the border spacing
-// between cells unless the table collapses its borders.
+// between cells unless the table collapses its borders. It keeps the grid and the rows of the last layout (CellGrid, Rows),
+// which UWP's descriptive painter draws the gridlines of. 373_C1 (UWP) links this file.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+#if WINDOWS_UWP
+using Windows.Foundation;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Documents;
+using C1.Xaml.RichTextBox.Documents;
+
+namespace C1.Xaml.RichTextBox
+#else
 using System.Windows;
 using System.Windows.Documents;
 using C1.WPF.RichTextBox.Documents;
 
 namespace C1.WPF.RichTextBox
+#endif
 {
     public class C1TableView : C1TextElementView
     {
@@ -21,6 +31,13 @@ namespace C1.WPF.RichTextBox
         {
             public double Left { get; set; }
             public int CalcWidth { get; set; }
+        }
+
+        /// <summary>A laid-out row: its top (from the table's top) and its height in pixels.</summary>
+        internal class Row
+        {
+            public double Top { get; set; }
+            public int CalcHeight { get; set; }
         }
 
         private readonly List<Column> _columns = new List<Column>();
@@ -48,6 +65,22 @@ namespace C1.WPF.RichTextBox
                 if (_columns.Count == 0)
                     ComputeColumns();
                 return _columns;
+            }
+        }
+
+        /// <summary>Gets the grid of cells of the last layout (null before one); the descriptive painter draws its gridlines.</summary>
+        internal C1TableHelper CellGrid
+        {
+            get { return _helper; }
+        }
+
+        /// <summary>Gets the rows as laid out.</summary>
+        internal IEnumerable<Row> Rows
+        {
+            get
+            {
+                for (int i = 0; i < _rowTops.Length; i++)
+                    yield return new Row { Top = _rowTops[i], CalcHeight = (int)Math.Round(_rowHeights[i]) };
             }
         }
 

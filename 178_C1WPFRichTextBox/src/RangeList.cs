@@ -1,11 +1,16 @@
 // Written from its callers (the view managers' deferred layout invalidation): a set of ranges kept as disjoint
 // ranges, ordered by start; a range added over others (or touching them) is merged with them into one. It stands
 // in no part.
+// 373_C1 (UWP) links this file too: what differs there stands under WINDOWS_UWP.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox
+#else
 namespace C1.WPF.RichTextBox
+#endif
 {
     internal class RangeList<TRange, TPointer> : IEnumerable<TRange> where TPointer : IComparable<TPointer>
     {

@@ -1,7 +1,15 @@
 using System.CodeDom;
+#if WINDOWS_UWP
+using Windows.UI.Xaml.Controls;
+#else
 using System.Windows.Controls;
+#endif
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     /// <summary>
     /// Represents a base class that define a content that the Document object is to contain.

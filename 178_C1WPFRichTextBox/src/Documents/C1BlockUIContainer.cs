@@ -1,14 +1,28 @@
 using System;
+#if WINDOWS_UWP
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Media.Imaging;
+#else
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
+#endif
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     /// <summary>
     /// Represents a C1TextElement that serves as a container for user interface (UI) elements and residing at the block level in content.
     /// </summary>
+#if WINDOWS_UWP
+    [Windows.UI.Xaml.Markup.ContentProperty(Name = "Child")]
+#else
     [System.Windows.Markup.ContentProperty("Child")]
+#endif
     public class C1BlockUIContainer : C1Block
     {
         /// <summary>
@@ -85,7 +99,11 @@ namespace C1.WPF.RichTextBox.Documents
             // to the shared source, and exceptions inside the handler are swallowed.
             if (Content is BitmapImage source)
             {
+#if WINDOWS_UWP
+                source.ImageOpened += (object sender, RoutedEventArgs e) =>
+#else
                 source.DownloadCompleted += (object sender, EventArgs e) =>
+#endif
                 {
                     try
                     {

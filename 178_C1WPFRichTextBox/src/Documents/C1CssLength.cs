@@ -1,9 +1,18 @@
 // Joined from 603_C1SilverlightRichTextBox's copy of this class (the same rich text box on another platform): it stands in no WPF part.
+// 373_C1 (UWP) links this file too: what differs there stands under WINDOWS_UWP.
 using System;
+#if WINDOWS_UWP
+using Windows.UI.Xaml;
+#else
 using System.Windows;
+#endif
 using System.Globalization;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents {
+#else
 namespace C1.WPF.RichTextBox.Documents {
+#endif
 	internal class C1CssLength {
 		public C1CssLength(double value , C1CssUnit unit) {
 			Value = value;

@@ -1,13 +1,26 @@
 using System;
+#if WINDOWS_UWP
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Media.Imaging;
+#else
 using System.Windows;
 using System.Windows.Media.Imaging;
+#endif
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     /// <summary>
     /// Represents a C1TextElement that displays bulleted, numbered, or similarly enumerated items.
     /// </summary>
+#if WINDOWS_UWP
+    [Windows.UI.Xaml.Markup.ContentProperty(Name = "ListItems")]
+#else
     [System.Windows.Markup.ContentProperty("ListItems")]
+#endif
     public class C1List : C1Block
     {
         /// <summary>

@@ -1,11 +1,19 @@
 using System;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     /// <summary>
     /// Represents a container element for items of C1List.
     /// </summary>
+#if WINDOWS_UWP
+    [Windows.UI.Xaml.Markup.ContentProperty(Name = "Blocks")]
+#else
     [System.Windows.Markup.ContentPropertyAttribute("Blocks")]
+#endif
     public class C1ListItem : C1Block
     {
         /// <summary>

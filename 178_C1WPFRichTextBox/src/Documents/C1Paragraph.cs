@@ -1,12 +1,25 @@
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
+#if WINDOWS_UWP
+    using Windows.UI.Xaml;
+    using Windows.UI.Xaml.Markup;
+#else
     using System.Windows;
     using System.Windows.Markup;
+#endif
 
     /// <summary>
     /// Represents a paragraph element.
     /// </summary>
+#if WINDOWS_UWP
+    [Windows.UI.Xaml.Markup.ContentProperty(Name = "Inlines")]
+#else
     [ContentProperty("Inlines")]
+#endif
     public class C1Paragraph : C1Block
     {
         #region Constructor

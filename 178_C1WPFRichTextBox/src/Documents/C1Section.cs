@@ -1,11 +1,23 @@
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
+#if WINDOWS_UWP
+    using Windows.UI.Xaml.Markup;
+#else
     using System.Windows.Markup;
+#endif
 
     /// <summary>
     /// Represents a container for other <see cref="C1Block"/>.
     /// </summary>
+#if WINDOWS_UWP
+    [Windows.UI.Xaml.Markup.ContentProperty(Name = "Blocks")]
+#else
     [ContentProperty("Blocks")]
+#endif
     public class C1Section : C1Block
     {
         /// <summary>

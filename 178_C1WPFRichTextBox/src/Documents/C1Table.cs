@@ -1,18 +1,36 @@
+#if WINDOWS_UWP
+using C1.Xaml;
+#else
 using C1.WPF.Core;
+#endif
 using System;
 using System.Collections.Generic;
 using System.Linq;
+#if WINDOWS_UWP
+using Windows.Foundation;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Markup;
+#else
 using System.Windows;
 using System.Windows.Markup;
+#endif
 using System.Collections.ObjectModel;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     /// <summary>
     /// Child elements declared in markup are added through RowGroups, which is a view over
     /// Children.
     /// </summary>
+#if WINDOWS_UWP
+    [Windows.UI.Xaml.Markup.ContentProperty(Name = "RowGroups")]
+#else
     [ContentProperty("RowGroups")]
+#endif
     public class C1Table : C1Block
     {
         public static readonly StyleProperty ColumnsProperty = new StyleProperty(null, false);

@@ -1,9 +1,21 @@
 using System;
+#if WINDOWS_UWP
+using Windows.UI.Xaml.Markup;
+#else
 using System.Windows.Markup;
+#endif
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
+#if WINDOWS_UWP
+    [Windows.UI.Xaml.Markup.ContentProperty(Name = "Blocks")]
+#else
     [ContentProperty("Blocks")]
+#endif
     public class C1TableCell : C1Block
     {
         /// <summary>

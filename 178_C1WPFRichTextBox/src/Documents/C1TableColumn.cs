@@ -1,6 +1,14 @@
+#if WINDOWS_UWP
+using Windows.UI.Xaml.Media;
+#else
 using System.Windows.Media;
+#endif
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     /// <summary>
     /// Represents a column in an <see cref="C1Table"/>.

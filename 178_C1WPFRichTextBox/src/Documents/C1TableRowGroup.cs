@@ -1,11 +1,23 @@
+#if WINDOWS_UWP
+using Windows.UI.Xaml.Markup;
+#else
 using System.Windows.Markup;
+#endif
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     /// <summary>
     /// Groups <see cref="C1TableRow"/> elements to apply common properties.
     /// </summary>
+#if WINDOWS_UWP
+    [Windows.UI.Xaml.Markup.ContentProperty(Name = "Rows")]
+#else
     [ContentProperty("Rows")]
+#endif
     public class C1TableRowGroup : C1Block
     {
         /// <summary>

@@ -1,12 +1,22 @@
 // Written from its callers (CssProperty's color parser and its CSS writer): reads a CSS color from the CSS
 // tokens (#rgb, #rgba, #rrggbb, #rrggbbaa, rgb()/rgba() with numbers or percentages, a color name, transparent)
 // and writes a brush's color back as CSS. It stands in no part.
+// 373_C1 (UWP) links this file too: what differs there stands under WINDOWS_UWP.
 using System;
 using System.Globalization;
 using System.Reflection;
+#if WINDOWS_UWP
+using Windows.UI;
+using Windows.UI.Xaml.Media;
+#else
 using System.Windows.Media;
+#endif
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     internal static class ColorTranslator
     {
@@ -85,7 +95,7 @@ namespace C1.WPF.RichTextBox.Documents
                 || !uint.TryParse(hex, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out v))
                 return null;
             if (hex.Length == 6)
-                return Color.FromRgb((byte)(v >> 16), (byte)(v >> 8), (byte)v);
+                return Color.FromArgb(255, (byte)(v >> 16), (byte)(v >> 8), (byte)v);
             return Color.FromArgb((byte)v, (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8));
         }
 

@@ -1,9 +1,14 @@
 // Written from their callers (HtmlFilter.Convert, both ways): the data of the filter's converting and converted
 // events. They stand in no part.
+// 373_C1 (UWP) links this file too: what differs there stands under WINDOWS_UWP.
 using System;
 using System.Collections.Generic;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     /// <summary>
     /// Data of <see cref="HtmlFilter.ConvertingHtmlNode"/>: set <see cref="Handled"/> to skip the default conversion

@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents {
+#else
 namespace C1.WPF.RichTextBox.Documents {
+#endif
     internal class CssRuleset
     {
         public List<CssSelector> Selectors { get; private set; }

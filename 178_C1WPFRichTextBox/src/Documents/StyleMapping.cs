@@ -1,8 +1,13 @@
 // Written from its callers (HtmlFilter's style mappings): one document style property and the CSS properties it
 // is read from and written to. It stands in no part.
+// 373_C1 (UWP) links this file too: what differs there stands under WINDOWS_UWP.
 using System;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     internal class StyleMapping
     {

@@ -5,10 +5,15 @@
 // A position is the element's UniqueId and an offset: a child index, or a character index in a run. A transform
 // is made before its change is applied, so it reads what it needs from the tree then. InsertBefore (true on a
 // range's end) moves a position that sits exactly where content is inserted after that content.
+// 373_C1 (UWP) links this file too: what differs there stands under WINDOWS_UWP.
 using System.Collections.Generic;
 using System.Linq;
 
+#if WINDOWS_UWP
+namespace C1.Xaml.RichTextBox.Documents
+#else
 namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     internal abstract class TextTransform
     {
