@@ -3,7 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
+#if WINDOWS_UWP
 namespace C1.Xaml.RichTextBox.Documents
+#else
+namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     /// <summary>
     /// Settings are stored encoded and handed back decoded; equality compares the stored encoded

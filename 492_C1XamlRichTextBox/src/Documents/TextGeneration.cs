@@ -1,4 +1,8 @@
+#if WINDOWS_UWP
 namespace C1.Xaml.RichTextBox.Documents
+#else
+namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     /// <summary>
     /// Holds the root of a text tree for text generation.

@@ -9,7 +9,11 @@ using System.Windows;
 using System.Windows.Documents;
 #endif
 
+#if WINDOWS_UWP
 namespace C1.Xaml.RichTextBox.Documents
+#else
+namespace C1.WPF.RichTextBox.Documents
+#endif
 {
     [System.Diagnostics.DebuggerDisplay("{_element}, {_offset}")]
     public class C1TextPointer : IComparable<C1TextPointer>
