@@ -3,7 +3,7 @@ using System.Web.Mvc;
 using System.ComponentModel;
 using C1.JsonNet;
 using C1.Web.Mvc.Localization;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 
 namespace C1.Web.Mvc
 {

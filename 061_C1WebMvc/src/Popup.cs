@@ -8,7 +8,7 @@ using System.Web.UI;
 using C1.Web.Mvc.Localization;
 using C1.Web.Mvc.Serialization;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 
 namespace C1.Web.Mvc
 {

@@ -1,3 +1,6 @@
+using System;
+using System.Collections;
+using System.Reflection;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Web.Mvc;
@@ -140,4 +143,86 @@ namespace C1.Web.Mvc
 
         #endregion
     }
+
+    #region "converter"
+    internal sealed class TemplateBindingsConverter : JsonConverter
+    {
+        public override bool CanConvert(Type objectType)
+        {
+            return objectType == typeof(TemplateBindings);
+        }
+
+        /// <summary>
+        /// The existing dictionary is refilled in place, cleared first so keys from an earlier read
+        /// do not stay behind.
+        /// </summary>
+        protected override object ReadJson(JsonReader reader, Type objectType, object existedValue)
+        {
+            var dict = existedValue as TemplateBindings;
+            if (dict == null)
+            {
+                throw new ArgumentNullException("existedValue");
+            }
+            dict.Clear();
+
+            var src = reader.Current as Hashtable;
+            if (src == null || src.Count == 0)
+                return dict;
+
+            // Keys coming from the client use serialized JSON names, but they are stored under the
+            // CLR property names; properties whose value is missing or null are skipped.
+            var pis = dict.Control.GetType().GetProperties();
+            foreach (var pi in pis)
+            {
+                var name = JsonUtility.GetSerializedName(pi, null, reader.JsonSetting);
+                if (src.ContainsKey(name) && src[name] != null)
+                    dict.Add(pi.Name, src[name].ToString());
+            }
+
+            return dict;
+        }
+
+        protected override void WriteJson(JsonWriter writer, object value)
+        {
+            var dict = value as TemplateBindings;
+            if (dict == null)
+            {
+                writer.WriteValue(null);
+                return;
+            }
+            writer.StartObjectScope(dict);
+
+            var pis = dict.Control.GetType().GetProperties();
+            foreach (var kv in dict)
+            {
+                // A binding whose key matches no property of the control is left out of the
+                // output.
+                var pi = GetProperty(kv.Key, pis);
+                if (pi == null)
+                    continue;
+
+                writer.WriteRawName(JsonUtility.GetSerializedName(pi, null, writer.JsonSetting));
+                writer.WriteValue(kv.Value);
+            }
+            writer.EndScope();
+        }
+
+        PropertyInfo GetProperty(string name, PropertyInfo[] pis)
+        {
+            if (pis != null)
+            {
+                var count = pis.Length;
+                for (var i = 0; i < count; i++)
+                {
+                    var pi = pis[i];
+                    // Names are compared case-sensitively.
+                    if (string.Compare(name, pi.Name, false) == 0)
+                        return pi;
+                }
+            }
+
+            return null;
+        }
+    }
+    #endregion
 }

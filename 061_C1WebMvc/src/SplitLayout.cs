@@ -6,7 +6,7 @@ using C1.Web.Mvc.Serialization;
 using C1.Web.Mvc.Localization;
 using C1.JsonNet;
 using System.Web.UI;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 using C1.Web.Mvc.WebResources;
 
 

@@ -1,5 +1,5 @@
 using System.Web.Mvc;
-using C1.Web.Mvc.WebResources.Definitions;
+using static C1.Web.Mvc.WebResources.Definitions;
 using C1.Web.Mvc.Localization;
 
 namespace C1.Web.Mvc

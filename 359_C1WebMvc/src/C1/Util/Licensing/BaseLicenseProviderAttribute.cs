@@ -47,6 +47,9 @@ namespace C1.Util.Licensing
 
                 // check for Keys (embedded keys) under Resources folder.
                 var assembly = Assembly.GetEntryAssembly();
+                // a host with no entry assembly (ASP.NET on System.Web, a test runner) embeds no keys
+                if (assembly == null)
+                    return result;
 
                 // Changed the name of embedded keys from Keys to BELSANIXLicenses for dotnet core.
                 // Resource folders are configured into url parh now, not into name, so we should not

@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Web;
+using System.Web.Routing;
+using C1.Util.Licensing;
+using C1.Web.Mvc;
+using C1.Web.Mvc.Fluent;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class WebMvc5Tests
+    {
+        // the HtmlHelper of a view, as MVC 5 hands it to a Razor page, for a request to the given host;
+        // made by reflection: the tests project names no MVC 5 assembly
+        static object Helper(string host)
+        {
+            var mvc = Assembly.Load("System.Web.Mvc, Version=5.2.6.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
+            var viewContext = Activator.CreateInstance(mvc.GetType("System.Web.Mvc.ViewContext"));
+            var http = new HttpContextWrapper(new HttpContext(new HttpRequest("", "http://" + host + "/", ""), new HttpResponse(new StringWriter())));
+            Set(viewContext, "HttpContext", http);
+            Set(viewContext, "RouteData", new RouteData());
+            Set(viewContext, "Writer", new StringWriter());
+            Set(viewContext, "ViewData", Activator.CreateInstance(mvc.GetType("System.Web.Mvc.ViewDataDictionary")));
+            var page = Activator.CreateInstance(mvc.GetType("System.Web.Mvc.ViewPage"));
+            return Activator.CreateInstance(mvc.GetType("System.Web.Mvc.HtmlHelper"), viewContext, page);
+        }
+
+        static void Set(object target, string name, object value)
+        {
+            target.GetType().GetProperty(name).SetValue(target, value);
+        }
+
+        static T Create<T>(params object[] args)
+        {
+            return (T)Activator.CreateInstance(typeof(T), BindingFlags.Public | BindingFlags.Instance | BindingFlags.OptionalParamBinding, null, args, null);
+        }
+
+        [Fact]
+        public void InputNumberRendersUpToTheLicenceCheckWhichRefuses()
+        {
+            var builder = new InputNumberBuilder(Create<InputNumber>(Helper("example.org"), Type.Missing));
+            var e = Assert.ThrowsAny<Exception>(() => builder.ToHtmlString());
+            // the detector is made by reflection, which wraps what its check throws
+            e = e is TargetInvocationException ? e.InnerException : e;
+            Assert.IsType<LicenseException>(e);
+        }
+
+        [Fact]
+        public void AnIdThatNoElementCanCarryIsRefusedBeforeAnythingIsWritten()
+        {
+            var input = Create<InputNumber>(Helper("example.org"), Type.Missing);
+            input.Id = "no spaces";
+            Assert.Throws<FormatException>(() => input.ToHtmlString());
+        }
+
+        [Fact]
+        public void ControlsOfOneRequestGetDistinctIds()
+        {
+            var helper = Helper("example.org");
+            var first = Create<InputNumber>(helper, Type.Missing);
+            var second = Create<InputNumber>(helper, Type.Missing);
+            Assert.Equal("_C1MVCCtrl1", first.Id);
+            Assert.Equal("_C1MVCCtrl2", second.Id);
+        }
+    }
+}
