@@ -1,0 +1,8 @@
+// The MVC 5 add-on assemblies override this assembly's internal members (licence detector, client module, resource
+// definitions), as the ASP.NET Core ones do with 359's (its InternalsVisibleTo.cs): written from those callers.
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("C1.Web.Mvc.Viewer")]
+[assembly: InternalsVisibleTo("C1.Web.Mvc.MultiRow")]
+[assembly: InternalsVisibleTo("C1.Web.Mvc.Finance")]
+[assembly: InternalsVisibleTo("C1.Web.Mvc.Sheet")]
