@@ -6,7 +6,6 @@ using System.Linq;
 using System.Web.Mvc;
 using C1.JsonNet;
 using C1.JsonNet.Converters;
-using C1.Web.Mvc.Rendering;
 using C1.Web.Mvc.Serialization;
 using C1.Web.Mvc.WebResources;
 
