@@ -47,6 +47,24 @@ namespace NetFx.Tests
             Assert.IsType<LicenseException>(e);
         }
 
+        public class Product
+        {
+            public string Name { get; set; }
+            public int Price { get; set; }
+        }
+
+        [Fact]
+        public void AComboBoxBoundToAListWritesTheSortedPageOfItsService()
+        {
+            var combo = Create<ComboBox<Product>>(Helper("example.org"), Type.Missing);
+            var products = new[] { new Product { Name = "pear", Price = 3 }, new Product { Name = "apple", Price = 5 }, new Product { Name = "fig", Price = 1 } };
+            new ComboBoxBuilder<Product>(combo).Bind(b => b.Bind(products).OrderBy("Name").PageSize(2));
+            var service = Assert.IsType<CollectionViewService<Product>>(combo.ItemsSource);
+            Assert.Equal(new[] { "apple", "fig" }, System.Linq.Enumerable.Select(service.Items, p => p.Name));
+            // a combo box keeps its items on the client: its service never reads from the server
+            Assert.True(service.DisableServerRead);
+        }
+
         [Fact]
         public void AnIdThatNoElementCanCarryIsRefusedBeforeAnythingIsWritten()
         {
