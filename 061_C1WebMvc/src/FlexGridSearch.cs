@@ -1,7 +1,7 @@
 #if SCRIPTS
 using System.Web.Mvc;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.GridExDefinitions;
+using static C1.Web.Mvc.WebResources.GridExDefinitions;
 
 namespace C1.Web.Mvc
 {

@@ -4,7 +4,7 @@ using System;
 using System.Web.Mvc;
 using System.Web.UI;
 using C1.Web.Mvc.WebResources;
-using C1.Web.Mvc.WebResources.GridExDefinitions;
+using static C1.Web.Mvc.WebResources.GridExDefinitions;
 
 namespace C1.Web.Mvc
 {
