@@ -6,7 +6,6 @@ using C1.JsonNet;
 using C1.JsonNet.Converters;
 using C1.Web.Mvc.Grid;
 using C1.Web.Mvc.Serialization;
-using Json = C1.JsonNet.JsonAttribute;
 
 namespace C1.Web.Mvc
 {
