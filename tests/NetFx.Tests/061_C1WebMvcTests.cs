@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Web;
 using System.Web.Routing;
-using C1.Util.Licensing;
 using C1.Web.Mvc;
 using C1.Web.Mvc.Fluent;
 using Xunit;
@@ -44,7 +43,7 @@ namespace NetFx.Tests
             var e = Assert.ThrowsAny<Exception>(() => builder.ToHtmlString());
             // the detector is made by reflection, which wraps what its check throws
             e = e is TargetInvocationException ? e.InnerException : e;
-            Assert.IsType<LicenseException>(e);
+            Assert.Equal("LicenseException", e.GetType().Name);
         }
 
         public class Product

@@ -3,7 +3,6 @@ using System.IO;
 using System.Reflection;
 using System.Web;
 using System.Web.Routing;
-using C1.Util.Licensing;
 using C1.Web.Mvc.Viewer;
 using Xunit;
 
@@ -68,7 +67,7 @@ namespace NetFx.Tests
         {
             var e = Assert.ThrowsAny<Exception>(() => Create<PdfViewer>().ToHtmlString());
             e = e is TargetInvocationException ? e.InnerException : e;
-            Assert.IsType<LicenseException>(e);
+            Assert.Equal("LicenseException", e.GetType().Name);
         }
     }
 }
