@@ -14,6 +14,7 @@ using C1.Data.Designer.Gui;
 using C1.Data.SchemaObjects;
 using C1.Util.Licensing;
 using Xunit;
+using LicenseException = System.ComponentModel.LicenseException;
 
 namespace NetFx.Tests
 {
