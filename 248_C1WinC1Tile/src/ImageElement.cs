@@ -907,21 +907,21 @@ namespace C1.Win.C1Tile
                     control = tile.TileControl;
                     if (control != null)
                     {
-                        image = control.CommonImage1.GetImage(this.GetRowIndex(tile), this.GetColumnIndex(tile));
+                        image = control.CommonImage1.GetCellImage(this.GetRowIndex(tile), this.GetColumnIndex(tile));
                     }
                     break;
                 case ImageSelector.CommonImage2:
                     control = tile.TileControl;
                     if (control != null)
                     {
-                        image = control.CommonImage2.GetImage(this.GetRowIndex(tile), this.GetColumnIndex(tile));
+                        image = control.CommonImage2.GetCellImage(this.GetRowIndex(tile), this.GetColumnIndex(tile));
                     }
                     break;
                 case ImageSelector.CommonImage3:
                     control = tile.TileControl;
                     if (control != null)
                     {
-                        image = control.CommonImage3.GetImage(this.GetRowIndex(tile), this.GetColumnIndex(tile));
+                        image = control.CommonImage3.GetCellImage(this.GetRowIndex(tile), this.GetColumnIndex(tile));
                     }
                     break;
                 case ImageSelector.Image1:

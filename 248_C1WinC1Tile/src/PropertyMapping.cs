@@ -394,7 +394,7 @@ namespace C1.Win.C1Tile
         internal void SetTileControl(C1TileControl tc)
         {
             _tc = tc;
-            _lookup.UpdateCurrencyManager(false);
+            _lookup.RebindList(false);
             UpdateDescriptor();
         }
 
@@ -410,8 +410,8 @@ namespace C1.Win.C1Tile
                 dataObj = _dataDescriptor.GetValue(dataObj);
 
             // Null is not sent to the lookup; a null value goes straight on as null.
-            if (_lookup.Active && dataObj != null)
-                dataObj = _lookup.FindMappedValue(dataObj);
+            if (_lookup.IsBound && dataObj != null)
+                dataObj = _lookup.FindItemByValue(dataObj);
 
             // DBNull is turned into null so the Get* converters below treat missing data like an
             // absent value.
@@ -454,7 +454,7 @@ namespace C1.Win.C1Tile
         /// </summary>
         internal void OnBindingContextChanged()
         {
-            _lookup.UpdateCurrencyManager(false);
+            _lookup.RebindList(false);
             UpdateDescriptor();
         }
 

@@ -134,7 +134,7 @@ namespace C1.Win.C1Tile
 				this.Font = null;
 			}
 
-			this.FontSize = XmlUtil.Read(node, "fontSize", 0.0f);
+			this.FontSize = (float)XmlUtil.Read(node, "fontSize", 0.0f);
 
 			s = XmlUtil.Read(node, "fontBold", string.Empty);
 			if (s.Length > 0)

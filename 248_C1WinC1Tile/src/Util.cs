@@ -737,6 +737,21 @@ namespace C1.Win.C1Tile
 		{
             throw new ApplicationException(string.Format(Localization.Strings.AlreadyAdded, className));
 		}
+		/// <summary>
+		/// Cuts cell (col, row) out of an image split into cols by rows equal cells; the caller owns the copy.
+		/// </summary>
+		internal static Image CropImage(Image image, int col, int cols, int row, int rows)
+		{
+			int w = image.Width / cols;
+			int h = image.Height / rows;
+			Bitmap bmp = new Bitmap(w, h, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+			using (Graphics g = Graphics.FromImage(bmp))
+			{
+				g.DrawImage(image, new Rectangle(0, 0, w, h), col * w, row * h, w, h, GraphicsUnit.Pixel);
+			}
+			return bmp;
+		}
+
 		internal static void ConstraintGE(string propertyName, int value, int minValue)
 		{
 			throw new ArgumentException(string.Format(Localization.Strings.MustBeGreaterOrEqual, value, propertyName, minValue), "value");

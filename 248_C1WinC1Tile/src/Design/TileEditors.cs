@@ -12,6 +12,7 @@ using System.Windows.Forms.Design;
 using C1.Win.C1Tile.Localization;
 using C1.Win.Localization;
 using SmartAssembly.Attributes;
+using DesignStrings = C1.Win.C1Tile.Localization.DesignStrings;
 
 namespace C1.Win.C1Tile.Design
 {

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Xml;
 using System.Drawing;
 
+using C1.Framework;
 using C1.Win.C1Tile.Localization;
 namespace C1.Win.C1Tile
 {
@@ -63,20 +64,20 @@ namespace C1.Win.C1Tile
         /// </summary>
         internal void ReadXml(XmlNode node)
         {
-            ImageRows = XmlHelper.ParseInt(node, "imageRows", 1);
-            ImageColumns = XmlHelper.ParseInt(node, "imageColumns", 1);
-            Image = XmlHelper.ParseImage(node, "image");
+            ImageRows = XmlUtil.Read(node, "imageRows", 1);
+            ImageColumns = XmlUtil.Read(node, "imageColumns", 1);
+            Image = XmlUtil.ReadImage(node, "image");
         }
 
         internal void WriteXml(XmlWriter writer, string name)
         {
             writer.WriteStartElement(name);
 
-            // The trailing 1 is passed as the default value for XmlHelper.WriteInt, matching the
+            // The trailing 1 is passed as the default value for XmlUtil.Write, matching the
             // default used by ReadXml.
-            XmlHelper.WriteInt(writer, "imageRows", ImageRows, 1);
-            XmlHelper.WriteInt(writer, "imageColumns", ImageColumns, 1);
-            XmlHelper.WriteImage(writer, "image", Image);
+            XmlUtil.Write(writer, "imageRows", ImageRows, 1);
+            XmlUtil.Write(writer, "imageColumns", ImageColumns, 1);
+            XmlUtil.WriteImage(writer, "image", Image);
 
             writer.WriteEndElement();
         }
@@ -122,9 +123,9 @@ namespace C1.Win.C1Tile
             {
                 // Range is 1..1000. A 1x1 grid means the whole image is used as is.
                 if (value < 1)
-                    TileHelpers.ThrowMinArgEx("ImageRows", value, 1);
+                    Util.ConstraintGE("ImageRows", value, 1);
                 if (value > 1000)
-                    TileHelpers.ThrowMaxArgEx("ImageRows", value, 1000);
+                    Util.ConstraintLE("ImageRows", value, 1000);
 
                 if (_rows != value)
                 {
@@ -153,9 +154,9 @@ namespace C1.Win.C1Tile
             {
                 // Same 1..1000 range and cache rule as ImageRows.
                 if (value < 1)
-                    TileHelpers.ThrowMinArgEx("ImageColumns", value, 1);
+                    Util.ConstraintGE("ImageColumns", value, 1);
                 if (value > 1000)
-                    TileHelpers.ThrowMaxArgEx("ImageColumns", value, 1000);
+                    Util.ConstraintLE("ImageColumns", value, 1000);
 
                 if (_columns != value)
                 {
@@ -222,7 +223,7 @@ namespace C1.Win.C1Tile
 
             if (newImage == null)
             {
-                newImage = TileHelpers.CropImage(image, row, imageColumns, column, imageCount);
+                newImage = Util.CropImage(image, row, imageColumns, column, imageCount);
                 _images[imageIndex] = newImage;
             }
 
