@@ -16,7 +16,7 @@ namespace C1.Win.C1Tile
 {
     /// <summary>A control that shows tiles in groups, laid out in cells, with templates, slides and data binding.</summary>
     [LicenseProvider(typeof(LicenseProvider))]
-    [Designer("C1.Win.C1Tile.Design.TileControlDesigner")]
+    [Designer(typeof(Design.TileControlDesigner))]
     public class C1TileControl : Control
     {
         private readonly GroupCollection _groups;
