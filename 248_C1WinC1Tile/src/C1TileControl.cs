@@ -741,6 +741,13 @@ namespace C1.Win.C1Tile
             if (t != null) { FocusedTile = t; e.Handled = true; }
         }
 
+        /// <summary>Starts the slide show timer for the tiles that registered before the window existed.</summary>
+        protected override void OnHandleCreated(EventArgs e)
+        {
+            base.OnHandleCreated(e);
+            if (_transitions.Count > 0 && !DesignMode) _timer.Start();
+        }
+
         /// <summary>Stops the slide show timer.</summary>
         protected override void Dispose(bool disposing)
         {
