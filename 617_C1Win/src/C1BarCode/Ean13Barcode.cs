@@ -161,10 +161,11 @@ namespace C1.Win.C1BarCode
 		protected char ComputeCheckDigit (string text)
 		{
 			int sum=0;
-			int multiplier=1;
+			// The last data digit weighs 3: EAN-8's seven digits start at 3 (7351353 gives 7), twelve at 1.
+			int multiplier = text.Length % 2 == 0 ? 1 : 3;
 			
-			// Weights alternate 1, 3, 1, 3 from the first character, since 4 - 1 = 3 and 4 - 3 =
-			// 1. For "400638133393" the sum is 61, so 10 - 1 gives a check digit of 9.
+			// Weights then alternate, since 4 - 1 = 3 and 4 - 3 = 1. For "400638133393" the sum is 89,
+			// so 10 - 9 gives a check digit of 1.
 			for (int i=0;i<text.Length ; i++)
 			{
 				sum += multiplier*(text[i]-'0');
