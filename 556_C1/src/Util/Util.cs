@@ -96,7 +96,7 @@ namespace C1.Util
         /// <summary>
         /// Enumerates over all the descendant UIElements of the parameter, which is of a certain type.
         /// </summary>
-        public static IEnumerable<T> GetChildrenOfType<T>(DependencyObject e) where T : DependencyObject
+        public static IEnumerable<T> GetChildrenOfType<T>(this DependencyObject e) where T : DependencyObject
         {
             // Depth-first, pre-order: each match is yielded before its own descendants. A null
             // root yields nothing.
@@ -114,7 +114,7 @@ namespace C1.Util
         /// <summary>
         /// Gets the first UIElement that is of type T in the visual tree
         /// </summary>
-        public static T GetFirstChildOfType<T>(FrameworkElement e) where T : DependencyObject
+        public static T GetFirstChildOfType<T>(this FrameworkElement e) where T : DependencyObject
         {
             // The element itself counts as a match before any descendant is searched.
             T target = e as T;
@@ -128,7 +128,7 @@ namespace C1.Util
         /// <summary>
         /// Starts at the parent, so the element itself is never returned even if it is a T.
         /// </summary>
-        public static T GetParentOfType<T>(DependencyObject e) where T : DependencyObject
+        public static T GetParentOfType<T>(this DependencyObject e) where T : DependencyObject
         {
             while (e != null)
             {
@@ -146,7 +146,7 @@ namespace C1.Util
             return t != null && (t == typeof(string) || t == typeof(decimal) || t.GetTypeInfo().IsPrimitive);
         }
 
-        public static bool ContainsFocus(FrameworkElement e)
+        public static bool ContainsFocus(this FrameworkElement e)
         {
             FrameworkElement f = FocusManager.GetFocusedElement() as FrameworkElement;
             // Walks up from the focused element; reaching e means focus is inside it.
@@ -317,7 +317,7 @@ namespace C1.Util
         /// Removes every binding from e's descendants by clearing the bound properties; e's own
         /// bindings are left alone.
         /// </summary>
-        public static void CancelBindings(FrameworkElement e)
+        public static void CancelBindings(this FrameworkElement e)
         {
             foreach (FrameworkElement fe in GetChildrenOfType<FrameworkElement>(e))
             {
@@ -380,7 +380,7 @@ namespace C1.Util
             return CultureInfo.CurrentCulture;      // equivalent tags not supported
         }
 
-        public static bool SetFocus(Control ctl)
+        public static bool SetFocus(this Control ctl)
         {
             return ctl.Focus(FocusState.Programmatic);
         }

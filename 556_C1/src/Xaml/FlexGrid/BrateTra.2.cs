@@ -21,6 +21,7 @@ using Windows.Foundation.Collections;
 using System.Runtime.InteropServices.WindowsRuntime;
 
 namespace C1.Xaml.FlexGrid {
+    using Util = C1.Util.Util;
     ///<summary>A control that represents a flexible, powerful, customizable grid designed to display large data sets.</summary>
     ///<remarks>You can use the <see cref="BrateTra"/> to display data using columns and rows.
     /// <see cref="BrateTra"/> offers a rich set of features such as: binding, virtualized rendering, grouping, row details, tree hierarchy, sorting, editing, total, clipboard support, conditional formatting, etc.

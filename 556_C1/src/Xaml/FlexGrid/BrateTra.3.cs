@@ -11,9 +11,7 @@ using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Data;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Shapes;
-using C1.Xaml.FlexGrid.Resources;
 using Windows.UI.Xaml.Input;
-using C1.Xaml.Util;
 
 namespace C1.Xaml.FlexGrid
 {

@@ -94,7 +94,6 @@ namespace C1.Xaml.FlexGrid
 
         AddNewHandler _addNewHandler;
         KeyboardHandler _kbdHandler;
-        System.Reflection.PropertyInfo _piChildItems;
 
         // printing
         const int ROWHEIGHT = 22;

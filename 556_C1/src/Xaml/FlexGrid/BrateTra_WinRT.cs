@@ -11,7 +11,6 @@ using Windows.UI.Xaml.Data;
 using Windows.UI.Xaml.Input;
 using Windows.ApplicationModel.DataTransfer;
 using Windows.UI.Xaml;
-using C1.Xaml.FlexGrid.Editor;
 
 
 namespace C1.Xaml.FlexGrid

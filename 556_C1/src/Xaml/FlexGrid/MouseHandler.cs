@@ -18,7 +18,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using DragHelper = C1.Util.C1DragHelper;
+using DragHelper = C1.Xaml.C1DragHelper;
 using Image = Windows.UI.Xaml.Controls.Image;
 using Windows.UI.Xaml.Media.Animation;
 
