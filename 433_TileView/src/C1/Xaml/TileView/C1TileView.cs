@@ -266,6 +266,7 @@ namespace C1.Xaml.TileView
         {
             
             get { return _panel;}
+            set { _panel = value; }
         }
         #endregion
 
@@ -949,7 +950,7 @@ namespace C1.Xaml.TileView
                     // Items inserted at or before the grabbed tile push it further along by the
                     // number added.
                     if (GrabbedIndex != -1 && e.NewStartingIndex <= GrabbedIndex) GrabbedIndex += e.NewItems.Count;
-                    Ranking.OnAdded(e.NewStartingIndex, e.NewItems.Count);
+                    Ranking.OnAdded(e.NewStartingIndex, e.NewItems.Count, Items.Count);
                 }
                 break;
 
