@@ -117,19 +117,14 @@ namespace C1.Xaml.Gauge
             }
         }
 
-        /// <summary>Drops the kept data and the drawn elements (a new template was applied) and places the canvases again.</summary>
+        /// <summary>
+        /// A new template was applied: the decorators' canvases, with what they drew, move to the new decorators
+        /// layer, and the decorators lay themselves out again.
+        /// </summary>
         internal void Reset()
         {
-            _customData.Clear();
-            if (Gauge != null && Gauge._elementDecoratorsLayer != null)
-            {
-                foreach (var dec in Gauge.Decorators)
-                {
-                    dec.Canvas.Children.Clear();
-                }
-                Gauge._elementDecoratorsLayer.Children.Clear();
-            }
             FixDecoratorPanels();
+            OnLayoutChanged();
         }
 
         Panel GetPanel(UIElement element)
