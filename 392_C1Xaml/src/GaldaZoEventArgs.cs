@@ -48,6 +48,14 @@ namespace C1.Xaml
         public C1PointerDeviceType PointerDeviceType { get; private set; }
 
         /// <summary>
+        /// Gets the element the original event came from (joined from C1.UWP.Core's copy, 039_C1UWPCore).
+        /// </summary>
+        public object OriginalSource
+        {
+            get { return OriginalEventArgs == null ? null : OriginalEventArgs.OriginalSource; }
+        }
+
+        /// <summary>
         /// Returns the point relative to a particular element
         /// </summary>
         public Point GetPosition(UIElement relativeTo)

@@ -1,4 +1,4 @@
-// Joined from the WPF copy (152_C1, C1.WPF.TypeEx): the members this assembly calls.
+// Joined from the WPF copies (152_C1, 507_C1WPFCore: C1.WPF.TypeEx): the members the C1.Xaml assemblies call.
 using System;
 
 namespace C1.Xaml
@@ -17,6 +17,30 @@ namespace C1.Xaml
         public static Type GetNonNullableType(this Type type)
         {
             return type.IsNullableType() ? Nullable.GetUnderlyingType(type) : type;
+        }
+
+        public static bool IsNumeric(this Type type)
+        {
+            return type.IsNumericIntegral() || type.IsNumericNonIntegral();
+        }
+
+        public static bool IsNumericIntegral(this Type type)
+        {
+            return type == typeof(int)
+                || type == typeof(uint)
+                || type == typeof(long)
+                || type == typeof(ulong)
+                || type == typeof(short)
+                || type == typeof(ushort)
+                || type == typeof(sbyte)
+                || type == typeof(byte);
+        }
+
+        public static bool IsNumericNonIntegral(this Type type)
+        {
+            return type == typeof(double)
+                || type == typeof(float)
+                || type == typeof(decimal);
         }
     }
 }

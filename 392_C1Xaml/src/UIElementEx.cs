@@ -13,7 +13,7 @@ namespace C1.Xaml
     /// </summary>
     static internal class UIElementEx
     {
-        public static GeneralTransform C1TransformToVisual(UIElement element, UIElement visual)
+        public static GeneralTransform C1TransformToVisual(this UIElement element, UIElement visual)
         {
             // A null visual means the window content. If the transform can't be made, an identity
             // transform is returned, so callers get unchanged coordinates instead of an exception.
@@ -66,7 +66,7 @@ namespace C1.Xaml
         /// Lazily yields ancestors, nearest first, starting with the element itself when
         /// includeSelf is set.
         /// </summary>
-        internal static IEnumerable<DependencyObject> GetParents(DependencyObject element, bool includeSelf = true, bool walkPopupParent = true)
+        internal static IEnumerable<DependencyObject> GetParents(this DependencyObject element, bool includeSelf, bool walkPopupParent)
         {
             if (element == null)
             {

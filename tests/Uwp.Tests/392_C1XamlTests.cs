@@ -85,4 +85,65 @@ public class C1XamlTests
         Assert.Equal(new[] { 1, 4, 5, 9 }, set.ToArray());
         Assert.False(set.Contains(3));
     }
+
+    public class Person
+    {
+        public string Name { get; set; }
+        public string City { get; set; }
+        public int Age { get; set; }
+    }
+
+    // Groups by city, as a PropertyGroupDescription("City") does (that one reads through a DependencyObject).
+    class ByCity : GroupDescription
+    {
+        public override object GroupNameFromItem(object item, int level, System.Globalization.CultureInfo culture) => ((Person)item).City;
+    }
+
+    static List<Person> People() => new List<Person>
+    {
+        new Person { Name = "Ann", City = "Oslo", Age = 31 },
+        new Person { Name = "Bob", City = "Rome", Age = 25 },
+        new Person { Name = "Cid", City = "Oslo", Age = 47 },
+    };
+
+    // The collection view the grid shows a plain list through: it sorts by the grid's sort descriptions, filters,
+    // and groups the items, keeping the items of each group together.
+    [Fact]
+    public void ViewSortsFiltersAndGroups()
+    {
+        var view = new C1CollectionView(People());
+        view.SortDescriptions.Add(new SortDescription("Age", ListSortDirection.Descending));
+        Assert.Equal(new[] { "Cid", "Ann", "Bob" }, view.Cast<Person>().Select(p => p.Name));
+        view.Filter = o => ((Person)o).Age > 30;
+        Assert.Equal(new[] { "Cid", "Ann" }, view.Cast<Person>().Select(p => p.Name));
+        view.Filter = null;
+        view.GroupDescriptions.Add(new ByCity());
+        var groups = view.CollectionGroups.Cast<CollectionViewGroup>().ToList();
+        Assert.Equal(new object[] { "Oslo", "Rome" }, groups.Select(g => g.Name));
+        Assert.Equal(2, groups[0].ItemCount);
+        Assert.Equal(new[] { "Cid", "Ann", "Bob" }, view.Cast<Person>().Select(p => p.Name));
+    }
+
+    // Adding a row: the new item joins the source and shows last until it is committed, then takes its sorted place;
+    // a cancelled new item leaves the source.
+    [Fact]
+    public void ViewAddsNewItemsInTransactions()
+    {
+        var people = People();
+        var view = new C1CollectionView(people);
+        view.SortDescriptions.Add(new SortDescription("Name", ListSortDirection.Ascending));
+        Assert.True(view.CanAddNew);
+        var added = (Person)view.AddNew();
+        added.Name = "Abe";
+        Assert.Same(added, view[3]);
+        Assert.True(view.IsAddingNew);
+        view.CommitNew();
+        Assert.Same(added, view[0]);
+        Assert.Equal(4, people.Count);
+        view.AddNew();
+        view.CancelNew();
+        Assert.Equal(4, people.Count);
+        Assert.Equal(4, view.Count);
+        Assert.Throws<System.InvalidOperationException>(() => new C1CollectionView(new Person[0]).AddNew());
+    }
 }

@@ -274,7 +274,7 @@ namespace C1.Xaml.FlexGrid {
             // during commits and while selection is being set by the grid, which prevents
             // re-entrant loops.
             if (_view != null && !IsCommitting && !_updatingSelection && IsSynchronizedWithCurrentItem && Rows.Count != 0) {
-                UpdateSelectedItems();
+                UpdateSelectedItems(true);
                 var rng = Selection;
                 int row = GetRowIndex(_view.CurrentPosition);
                 if (row != rng.Row) {
@@ -358,7 +358,7 @@ namespace C1.Xaml.FlexGrid {
             } else {
                 foreach (var pd in props.Values) {
                     var c = new Column();
-                    c.BindAutoColumn(pd, _defaultColumnValueConverter);
+                    c.BindAutoColumn(pd, _defaultColumnValueConverter, ShowErrors);
                     var e = new AutoGeneratingColumnEventArgs(pd.PropertyInfo, c);
                     OnAutoGeneratingColumn(e);
                     if (!e.Cancel) {

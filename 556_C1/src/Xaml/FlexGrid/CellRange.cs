@@ -100,6 +100,12 @@ namespace C1.Xaml.FlexGrid
             }
         }
 
+        /// <summary>Makes the range a single cell.</summary>
+        public void SetRange(int row, int column)
+        {
+            SetRange(row, column, row, column);
+        }
+
         /// <summary>Sets all four indices.</summary>
         public void SetRange(int row, int column, int row2, int column2)
         {

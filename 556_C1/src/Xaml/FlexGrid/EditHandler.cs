@@ -314,6 +314,123 @@ namespace C1.Xaml.FlexGrid
                 }
             }
         }
+        // Joined from 459_C1's copy of this class (the earlier version), which alone holds FinishEditing.
+        /// <summary>
+        /// Returns true when no editor is open. A range that became invalid, or a cancel from
+        /// CellEditEnding, restores the saved value instead of committing.
+        /// </summary>
+        public bool FinishEditing(bool cancel = false)
+        {
+            bool needCVRefresh = false;
+
+            // check we're editing
+            if (_editor == null)
+            {
+                return true;
+            }
+
+            // invalid ranges should be canceled
+            if(!_grid.IsRangeValid(_editRange))
+            {
+                cancel = true;
+            }
+
+            // notify (and maybe cancel)
+            var e = new CellEditEventArgs(_grid.Cells, _editRange, _editor, cancel);
+            _grid.OnCellEditEnding(e);
+            // A handler may turn a commit into a cancel, but can never turn a cancel back into a
+            // commit.
+            cancel |= e.Cancel;
+
+            // get value from editing control
+            if (cancel)
+            {
+                if(_grid.IsRangeValid(_editRange))
+                {
+                    _grid.Rows[e.Row].UpdateErrors();
+                    if (_editRange.IsSingleCell)
+                    {
+                        _grid[e.Row, e.Column] = _editCellOriginalValue;
+                    }
+                }
+            }
+            else
+            {
+                object value;
+                // One value is written to every cell of a merged range, each converted for its own
+                // column.
+                if (!_editRange.IsSingleCell)
+                {
+                    // apply single edited value to all cells in range...
+                    value = Util.Util.GetValueFromBindings(_editor);
+                    foreach (var rcell in _editRange.Cells)
+                    {
+                        _grid[rcell.Row, rcell.Column] = _grid.StringToNumber(value, rcell.Column);
+                    }
+
+                    // Checked before _editRange is cleared below, because NeedGroupRefresh reads
+                    // its columns.
+                    needCVRefresh = NeedGroupRefresh();
+                }
+                else if(_grid.Columns[e.Column].Binding == null || _grid.Rows[e.Row].DataItem == null)
+                {
+                    // standalone editor always accepts changes
+                    value = Util.Util.GetValueFromBindings(_editor);
+                    _grid[e.Row, e.Column] = _grid.StringToNumber(value, e.Column); // can fail...
+                }
+                else
+                {
+                    // get value from editor/binding to validate validation rules in time
+                    Util.Util.UpdateBindingSource(_editor);
+                    _grid.Rows[e.Row].UpdateErrors();
+                }
+            }
+
+            // clear original value we saved, we will not restore them anymore (if it was restored, it should be equal to the current value)
+            _editCellOriginalValue = null;
+
+            // done with event
+            _grid.OnCellEditEnded(e);
+            if (_editor != null)
+            {
+                _editor.KeyDown -= _editor_KeyDown;
+            }
+            // clear editor reference & invalidate old editor range
+            _editor = null;
+            // The old range is invalidated before it is cleared, so the cells redraw without the
+            // editor.
+            _grid.Cells.Invalidate(_editRange);
+            _editRange = CellRange.Empty;
+
+            // no longer edited (if any modifications are pending, update CV)
+            var col = e.Column < 0 || e.Column >= _grid.Columns.Count ? null : _grid.Columns[e.Column];
+            _grid.UpdateAggregates(col, false);
+
+            var cvChanged = _grid.CollectionView as IC1CollectionView;
+            if(needCVRefresh && cvChanged != null)
+            {
+                var editable = _grid.CollectionView as IEditableCollectionView;
+                // The view is refreshed only when no item is still being edited or added;
+                // otherwise the refresh waits for the row commit.
+                if(editable == null || !editable.IsAddingNew && !editable.IsEditingItem)
+                {
+                    // IsCommitting marks the refresh as coming from this handler while it runs.
+                    _grid.IsCommitting = true;
+                    try
+                    {
+                        cvChanged.Refresh();
+                    }
+                    catch {
+                        // catch any exceptions when SourceCollection is snapshot.
+                    }
+                    
+                    _grid.IsCommitting = false;
+                }
+            }
+
+            // done
+            return true;
+        }
         /// <summary>
         /// Triggers the row events.
         /// </summary>

@@ -124,12 +124,25 @@ namespace C1.Xaml.FlexGrid
         /// <summary>Gets the size of the item at an index (0 when it is hidden).</summary>
         public double GetItemSize(int index)
         {
+            return GetItemSize(index, true);
+        }
+
+        /// <summary>
+        /// Gets the size of the item at an index (0 when it is hidden), within the collection's limits or, when
+        /// applyLimits is false, the size the item asks for.
+        /// </summary>
+        internal double GetItemSize(int index, bool applyLimits)
+        {
             if (index < 0 || index >= Count)
             {
                 return 0;
             }
             var item = this[index];
-            return item.IsVisible ? Clamp(GetSize(item)) : 0;
+            if (!item.IsVisible)
+            {
+                return 0;
+            }
+            return applyLimits ? Clamp(GetSize(item)) : GetSize(item);
         }
 
         /// <summary>Gets the position of the item at an index (the total size past the last one).</summary>
@@ -183,9 +196,24 @@ namespace C1.Xaml.FlexGrid
         }
 
         /// <summary>
+        /// Enumerates the indices from first to last, both included, of the visible items of an extra (frozen)
+        /// collection whose items follow a panel's own offset items: index i stands for this[i - offset].
+        /// </summary>
+        public IEnumerable<int> EnumerateVisibleFrozenElements(int first, int last, int offset)
+        {
+            for (int i = Math.Max(offset, first); i <= last && i - offset < Count; i++)
+            {
+                if (this[i - offset].IsVisible)
+                {
+                    yield return i;
+                }
+            }
+        }
+
+        /// <summary>
         /// Gets the visible item a move from an index lands on; the index itself when no visible item lies that way.
         /// </summary>
-        internal int FindVisibleCell(int index, SelMove move, int pageSize)
+        internal int FindVisibleCell(int index, SelMove move, double pageSize)
         {
             switch (move)
             {
@@ -197,13 +225,13 @@ namespace C1.Xaml.FlexGrid
                     return FindVisible(index - 1, -1, index);
                 case SelMove.NextPage:
                     {
-                        int target = Math.Min(Count - 1, index + Math.Max(1, pageSize));
+                        int target = Math.Min(Count - 1, index + Math.Max(1, (int)pageSize));
                         int found = FindVisible(target, -1, -1);
                         return found > index ? found : FindVisible(index + 1, 1, index);
                     }
                 case SelMove.PreviousPage:
                     {
-                        int target = Math.Max(0, index - Math.Max(1, pageSize));
+                        int target = Math.Max(0, index - Math.Max(1, (int)pageSize));
                         int found = FindVisible(target, 1, -1);
                         return found > -1 && found < index ? found : FindVisible(index - 1, -1, index);
                     }
@@ -323,6 +351,12 @@ namespace C1.Xaml.FlexGrid
                 size = _maxSize;
             }
             return size;
+        }
+
+        /// <summary>Tells the panel that rows or columns changed (a group collapsed, details shown).</summary>
+        internal void OnCollectionChanged()
+        {
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         /// <summary>Marks the layout as changed and tells the panel.</summary>

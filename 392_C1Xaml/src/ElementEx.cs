@@ -1,18 +1,17 @@
-// Written from the gauge's callers, after the same helpers of the WPF library (618_C1WPF's Extensions): no C1.Xaml
-// part holds RemoveFromParent or Visibility.ToBool.
+// Written from the C1.Xaml controls' callers (the gauge, the tile view and the FlexGrid), after the same helpers of the
+// WPF library (618_C1WPF's Extensions) and of C1.UWP.Core (039_C1UWPCore's GetVisualOrLogicalParent): no C1.Xaml part
+// holds them. Internal: each C1.Xaml assembly that calls them compiles this file, as it does UIElementEx.
 using System;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Primitives;
 using Windows.UI.Xaml.Media;
 
-namespace C1.Xaml.Gauge
+namespace C1.Xaml
 {
     internal static class ElementEx
     {
-        /// <summary>
-        /// Detaches the element from its visual parent; nothing happens when it has none.
-        /// </summary>
+        /// <summary>Detaches the element from the panel, content control, border or popup that holds it.</summary>
         internal static void RemoveFromParent(this FrameworkElement elem)
         {
             if (elem == null) return;
@@ -44,10 +43,26 @@ namespace C1.Xaml.Gauge
             }
         }
 
+        /// <summary>Gets the visual parent, or the logical one off the visual tree.</summary>
+        internal static DependencyObject GetVisualOrLogicalParent(this DependencyObject obj)
+        {
+            var parent = VisualTreeHelper.GetParent(obj);
+            if (parent != null)
+                return parent;
+            var fe = obj as FrameworkElement;
+            return fe == null ? null : fe.Parent;
+        }
+
         /// <summary>Gets whether a visibility shows the element.</summary>
         internal static bool ToBool(this Visibility v)
         {
             return v == Visibility.Visible;
+        }
+
+        /// <summary>Gets the other orientation.</summary>
+        internal static Orientation Opposite(this Orientation value)
+        {
+            return value == Orientation.Horizontal ? Orientation.Vertical : Orientation.Horizontal;
         }
     }
 }
