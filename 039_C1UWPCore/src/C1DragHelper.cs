@@ -250,6 +250,15 @@ namespace C1.UWP.Core
         }
 
         /// <summary>
+        /// Ends the current drag from code (the FlexGrid does when a header drag is dropped or cancelled), raising
+        /// DragCompleted if it had started.
+        /// </summary>
+        public void Complete()
+        {
+            Complete(null);
+        }
+
+        /// <summary>
         /// Ends the current drag, raising DragCompleted if it had started.
         /// </summary>
         internal void Complete(RoutedEventArgs originalArgs)

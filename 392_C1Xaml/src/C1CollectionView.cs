@@ -526,7 +526,7 @@ namespace C1.Xaml
         }
 
         /// <summary>A group of the view: its data items at the bottom level, else its subgroups.</summary>
-        sealed class ViewGroup : CollectionViewGroup, ICollectionViewGroup
+        sealed class ViewGroup : CollectionViewGroup
         {
             readonly bool _bottom;
             readonly ObservableVector _groupItems = new ObservableVector(new object[0]);
@@ -539,9 +539,7 @@ namespace C1.Xaml
 
             public override bool IsBottomLevel { get { return _bottom; } }
 
-            public object Group { get { return this; } }
-
-            public IObservableVector<object> GroupItems { get { return _groupItems; } }
+            public override IObservableVector<object> GroupItems { get { return _groupItems; } }
 
             internal void Fill(IEnumerable<object> items)
             {

@@ -56,7 +56,16 @@ namespace C1.Xaml
         /// Named by the list box beside its drags: taps are left to the element (the helper marks no tap handled),
         /// so the helper does nothing more for it.
         /// </summary>
-        Tap = 0x20
+        Tap = 0x20,
+        /// <summary>
+        /// A drag that follows the pointer in both directions (written from its caller, the FlexGrid's header drags).
+        /// </summary>
+        Pointer = TranslateXY,
+        /// <summary>
+        /// A pointer drag in both directions that also reports a touch gesture's inertia (written from its caller,
+        /// the FlexGrid's row header drags).
+        /// </summary>
+        PointerAndManipulation = TranslateXY | Inertia
 
     }
 

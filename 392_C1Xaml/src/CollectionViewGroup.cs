@@ -1,6 +1,8 @@
 // Written from its callers (the FlexGrid's group rows and group header converter): no part holds C1.Xaml's
 // CollectionViewGroup.
 using System.Collections.ObjectModel;
+using Windows.Foundation.Collections;
+using Windows.UI.Xaml.Data;
 
 namespace C1.Xaml
 {
@@ -8,7 +10,7 @@ namespace C1.Xaml
     /// A group of a collection view: its name, its items (data items, or subgroups above the bottom level) and how
     /// many data items it holds in all.
     /// </summary>
-    public abstract class CollectionViewGroup
+    public abstract class CollectionViewGroup : ICollectionViewGroup
     {
         readonly ObservableCollection<object> _items = new ObservableCollection<object>();
 
@@ -29,5 +31,11 @@ namespace C1.Xaml
 
         /// <summary>Gets whether the group's items are data items.</summary>
         public abstract bool IsBottomLevel { get; }
+
+        /// <summary>Gets the group itself, as WinRT's group interface hands it to the controls.</summary>
+        public virtual object Group { get { return this; } }
+
+        /// <summary>Gets the group's items as a WinRT vector.</summary>
+        public abstract IObservableVector<object> GroupItems { get; }
     }
 }

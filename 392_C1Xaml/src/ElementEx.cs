@@ -53,6 +53,12 @@ namespace C1.Xaml
             return fe == null ? null : fe.Parent;
         }
 
+        /// <summary>Transforms a point (WPF's GeneralTransform.Transform, UWP's TransformPoint).</summary>
+        internal static Windows.Foundation.Point Transform(this GeneralTransform transform, Windows.Foundation.Point point)
+        {
+            return transform.TransformPoint(point);
+        }
+
         /// <summary>Gets whether a visibility shows the element.</summary>
         internal static bool ToBool(this Visibility v)
         {

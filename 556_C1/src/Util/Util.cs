@@ -88,7 +88,7 @@ namespace C1.Util
             return p;
         }
 
-        public static Point GetPosition(RoutedEventArgs e, UIElement element)
+        public static Point GetPosition(this RoutedEventArgs e, UIElement element)
         {
             return C1.Xaml.GaldaZoEventArgs.GetPosition(e, element);
         }

@@ -282,7 +282,7 @@ namespace C1.Xaml.FlexGrid
 
                 // Any zoom value other than ActualSize or PageWidth, including null, maps to
                 // SinglePage.
-                _scaleMode = zoomOption == "ActualSize" ? ScaleMode.ActualSize : zoomOption == "PageWidth" ? ScaleMode.FitToWidth : ScaleMode.SinglePage;
+                _scaleMode = zoomOption == "ActualSize" ? ScaleMode.ActualSize : zoomOption == "PageWidth" ? ScaleMode.PageWidth : ScaleMode.SinglePage;
 
                 // Get the page description to deterimine how big the page is.
                 var pageDescription = e.PrintTaskOptions.GetPageDescription(0);

@@ -13,6 +13,16 @@ namespace C1.Xaml.FlexGrid
     {
         private BrateTraEditorFlyoutPresenter _flyoutPresenter;
 
+        /// <summary>
+        /// Creates a flyout that shows a presenter (written from its caller, CellFactory: no part holds the constructor).
+        /// </summary>
+        public BrateTraEditorFlyout(BrateTraEditorFlyoutPresenter presenter)
+        {
+            _flyoutPresenter = presenter;
+            Opened += OnOpened;
+            Closed += OnClosed;
+        }
+
         private void OnOpened(object sender, object e)
         {
             this._flyoutPresenter.BindingItemsSource();

@@ -95,7 +95,7 @@ namespace C1.Xaml.FlexGrid
 
             if (_textBox != null)
             {
-                _textBox.Focus();
+                _textBox.Focus(FocusState.Programmatic);
                 _textBox.SelectAll();
             }
         }

@@ -294,11 +294,11 @@ namespace C1.Xaml.FlexGrid
 				}
 				if (doRow)
 				{
-					_gRowHdr.Invalidate(CellRange.Empty, doUnbound ? GridPanel.GridPanelPart.All : GridPanel.GridPanelPart.RowHeader);
+					_gRowHdr.Invalidate(CellRange.Empty, doUnbound ? GridPanel.GridPanelPart.All : GridPanel.GridPanelPart.BoundRows);
 				}
 				if (doCells)
 				{
-					_gCells.Invalidate(CellRange.Empty, doUnbound ? GridPanel.GridPanelPart.All : GridPanel.GridPanelPart.RowHeader);
+					_gCells.Invalidate(CellRange.Empty, doUnbound ? GridPanel.GridPanelPart.All : GridPanel.GridPanelPart.BoundRows);
 				}
 				if (doTopLeft)
 				{

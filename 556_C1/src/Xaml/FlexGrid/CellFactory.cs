@@ -549,7 +549,7 @@ namespace C1.Xaml.FlexGrid
 
             // Tapping a button collapses groups to that level; marking the tap handled keeps the
             // header from also treating it as a click for sort or selection.
-            new C1TapHelper(bdr, false, false).Tapped += (s, e) => 
+            new C1TapHelper(bdr, false).Tapped += (s, e) => 
             {
                 e.Handled = true;
                 grid.CollapseGroupsToLevel(level);
@@ -557,8 +557,8 @@ namespace C1.Xaml.FlexGrid
 
             // The hover handlers assume the child is still the TextBlock set below; the label dims
             // to 0.4 opacity when the pointer is not over it.
-            bdr.PointerEntered += (s, e) => ((bdr.Child as TextBlock).Opacity = 1);
-            bdr.PointerExited += (s, e) => ((bdr.Child as TextBlock).Opacity = .4);
+            bdr.PointerEntered += (s, e) => (bdr.Child as TextBlock).Opacity = 1;
+            bdr.PointerExited += (s, e) => (bdr.Child as TextBlock).Opacity = .4;
 
             var tb = new TextBlock();
             tb.Opacity = .4;

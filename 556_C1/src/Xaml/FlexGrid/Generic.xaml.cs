@@ -713,7 +713,12 @@ namespace C1.Xaml.FlexGrid
 		/// <summary>
 		/// The grid includes only the selected cells, as opposed to all existing grid cells.
 		/// </summary>
-		Selection
+		Selection,
+		/// <summary>
+		/// Prints the range at its actual size, split into as many pages across and down as it needs (the mode the
+		/// printing code splits both ways by, written from its callers).
+		/// </summary>
+		RangePerPage
 	}
 
 	/// <summary>

@@ -233,7 +233,7 @@ namespace C1.Xaml.FlexGrid
             if (v == null)
             {
                 var grid = Grid;
-                if (grid != null && col.GroupAggregate != AggregateType.None && !IncludeInAggregate)
+                if (grid != null && col.GroupAggregate != Aggregate.None && !IncludeInAggregate)
                 {
                     // In the cell panel the group's own range is totalled; in other panels the
                     // first column of all grid rows is used, then narrowed to this column.

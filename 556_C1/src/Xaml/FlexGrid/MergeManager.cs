@@ -102,13 +102,13 @@ namespace C1.Xaml.FlexGrid
             // cells, staying on the same frozen side as the start cell.
             if (row is GroupRow)
             {
-                while (rng.Column > 0 && columns[rng.Column - 1].GroupAggregate == GroupAggregateType.None
+                while (rng.Column > 0 && columns[rng.Column - 1].GroupAggregate == Aggregate.None
                                         && columns.IsFrozen(rng.Column - 1) == fLeft
                                         && panel[r, rng.Column] == null)
                     rng.Column--;
                 while (rng.Column2 < panel.Columns.Count - 1
-                                        && columns[rng.Column2].GroupAggregate == GroupAggregateType.None
-                                        && columns[rng.Column2 + 1].GroupAggregate == GroupAggregateType.None
+                                        && columns[rng.Column2].GroupAggregate == Aggregate.None
+                                        && columns[rng.Column2 + 1].GroupAggregate == Aggregate.None
                                         && columns.IsFrozen(rng.Column2 + 1) == fLeft
                                         && panel[r, rng.Column2 + 1] == null)
                     rng.Column2++;

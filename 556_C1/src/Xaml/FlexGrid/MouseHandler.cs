@@ -29,7 +29,7 @@ namespace C1.Xaml.FlexGrid
     /// row/column drag-reordering, sorting and selection. One instance serves one grid; drag state
     /// lives in the fields below and is cleared by ResetMouseState.
     /// </summary>
-    internal class MouseHandler
+    internal partial class MouseHandler
     {
         private BrateTra _grid;
         private HitTestInfo _htMove;

@@ -426,7 +426,7 @@ namespace C1.Xaml.FlexGrid
         {
         }
 
-        /// <summary>Gets the column bound to a property, or null.</summary>
+        /// <summary>Gets the column with a name, else the column bound to a property of that name, or null.</summary>
         public Column this[string columnName]
         {
             get
@@ -438,8 +438,21 @@ namespace C1.Xaml.FlexGrid
                         return c;
                     }
                 }
+                foreach (var c in this)
+                {
+                    if (c.BoundPropertyName == columnName)
+                    {
+                        return c;
+                    }
+                }
                 return null;
             }
+        }
+
+        /// <summary>Gets whether a column has a name, or is bound to a property of that name.</summary>
+        public bool Contains(string columnName)
+        {
+            return this[columnName] != null;
         }
 
         /// <summary>Gets or sets the indent of the tree of group rows in the first column.</summary>

@@ -425,9 +425,9 @@ namespace C1.Xaml.FlexGrid
         {
             switch (ha)
             {
-                case HorizontalAlignment.Center:
+                case Windows.UI.Xaml.HorizontalAlignment.Center:
                     return TextAlignment.Center;
-                case HorizontalAlignment.Right:
+                case Windows.UI.Xaml.HorizontalAlignment.Right:
                     return TextAlignment.Right;
                 default:
                     return TextAlignment.Left;
