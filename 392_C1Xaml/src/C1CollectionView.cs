@@ -455,7 +455,7 @@ namespace C1.Xaml
             var item = _items[index];
             _addItem = item == _addItem ? null : _addItem;
             _items.RemoveAt(index);
-            var ncc = _source as INotifyCollectionChanged;
+            // the source's own change notice must not refresh the view again
             _deferLevel++;
             try
             {

@@ -33,7 +33,7 @@ namespace C1.Xaml.FlexGrid
             _dragHelper.DragDelta += OnDragDelta;
             _dragHelper.DragCompleted += OnDragCompleted;
 
-            var tap = new C1TapHelper(_grid, true);
+            var tap = new C1TapHelper(_grid, false);
             tap.Tapped += OnTapped;
             tap.DoubleTapped += OnDoubleTapped;
 
