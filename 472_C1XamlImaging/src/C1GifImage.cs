@@ -278,7 +278,7 @@ using Windows.UI.Xaml.Media.Animation;
         /// <param name="uri">The URI.</param>
         public async Task LoadAsync(Uri uri)
         {
-            StorageFile storageFile = await ResourceLoader.GetResourceAsync(uri);
+            StorageFile storageFile = await ImageResources.GetResourceAsync(uri);
 
             if (storageFile != null)
             {
