@@ -35,7 +35,7 @@ namespace C1.Xaml.Automation
         /// <param name="panel">A Panel containing all rows.</param>
         /// <param name="row">The index of the represented row.</param>
         public BrateTraRowAutomationPeer(dynamic grid, dynamic panel, int row)
-            : base(grid, panel)
+            : base((object)grid, (object)panel)
         {
             _row = row;
             // The row object is captured once here. Later changes to the grid's row collection are

@@ -38,7 +38,7 @@ namespace C1.Xaml.Automation
         /// <param name="rowPeer">The row peer.</param>
         /// <param name="cellControl">The cell control.</param>
         public BrateTraCellAutomationPeer(dynamic grid, dynamic panel, int row, int col, AutomationPeer rowPeer, FrameworkElement cellControl)
-            : base(grid, panel)
+            : base((object)grid, (object)panel)
         {
             _row = row;
             _col = col;
