@@ -1986,11 +1986,11 @@ namespace C1.Xaml
                     {
                         // If the drop lands above or below the viewport, the top or bottom row of
                         // the control becomes the target.
-                        targetItem = GetNode(Extensions.C1TransformToVisual(this, rootVisual).Transform(new Point(0, 1)));
+                        targetItem = GetNode(UIElementEx.C1TransformToVisual(this, rootVisual).Transform(new Point(0, 1)));
                     }
                     else if (relativeToScrollPt.Y >= ScrollViewer.ActualHeight)
                     {
-                        targetItem = GetNode(Extensions.C1TransformToVisual(this, rootVisual).Transform(new Point(0, ActualHeight)));
+                        targetItem = GetNode(UIElementEx.C1TransformToVisual(this, rootVisual).Transform(new Point(0, ActualHeight)));
                     }
                 }
                 else

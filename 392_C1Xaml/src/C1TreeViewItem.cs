@@ -750,7 +750,7 @@ namespace C1.Xaml
             if (TreeView.SelectedItem == null)
             {
                 IsSelected = true;
-                Focus();
+                Focus(FocusState.Programmatic);
             }
 
             TreeView.OnKeyDown(args);
