@@ -1,4 +1,3 @@
-using C1.ComponentModel;
 using System;
 using System.ComponentModel;
 using System.Globalization;

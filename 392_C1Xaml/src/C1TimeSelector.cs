@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
-using System.Utilities;
 using Windows.Foundation;
 using Windows.System;
 using Windows.UI.Xaml;
