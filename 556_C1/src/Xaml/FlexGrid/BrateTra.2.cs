@@ -21,6 +21,7 @@ using Windows.Foundation.Collections;
 using System.Runtime.InteropServices.WindowsRuntime;
 
 namespace C1.Xaml.FlexGrid {
+    using Util = C1.Util.Util;
     ///<summary>A control that represents a flexible, powerful, customizable grid designed to display large data sets.</summary>
     ///<remarks>You can use the <see cref="BrateTra"/> to display data using columns and rows.
     /// <see cref="BrateTra"/> offers a rich set of features such as: binding, virtualized rendering, grouping, row details, tree hierarchy, sorting, editing, total, clipboard support, conditional formatting, etc.
@@ -273,7 +274,7 @@ namespace C1.Xaml.FlexGrid {
             // during commits and while selection is being set by the grid, which prevents
             // re-entrant loops.
             if (_view != null && !IsCommitting && !_updatingSelection && IsSynchronizedWithCurrentItem && Rows.Count != 0) {
-                UpdateSelectedItems();
+                UpdateSelectedItems(true);
                 var rng = Selection;
                 int row = GetRowIndex(_view.CurrentPosition);
                 if (row != rng.Row) {
@@ -357,7 +358,7 @@ namespace C1.Xaml.FlexGrid {
             } else {
                 foreach (var pd in props.Values) {
                     var c = new Column();
-                    c.BindAutoColumn(pd, _defaultColumnValueConverter);
+                    c.BindAutoColumn(pd, _defaultColumnValueConverter, ShowErrors);
                     var e = new AutoGeneratingColumnEventArgs(pd.PropertyInfo, c);
                     OnAutoGeneratingColumn(e);
                     if (!e.Cancel) {

@@ -18,7 +18,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using DragHelper = C1.Util.C1DragHelper;
+using DragHelper = C1.Xaml.C1DragHelper;
 using Image = Windows.UI.Xaml.Controls.Image;
 using Windows.UI.Xaml.Media.Animation;
 
@@ -29,7 +29,7 @@ namespace C1.Xaml.FlexGrid
     /// row/column drag-reordering, sorting and selection. One instance serves one grid; drag state
     /// lives in the fields below and is cleared by ResetMouseState.
     /// </summary>
-    internal class MouseHandler
+    internal partial class MouseHandler
     {
         private BrateTra _grid;
         private HitTestInfo _htMove;
