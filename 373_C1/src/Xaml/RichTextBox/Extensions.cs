@@ -76,11 +76,6 @@ namespace C1.Xaml
             return UIElementEx.GetParents(element, false, true).OfType<FrameworkElement>().ToList();
         }
 
-        public static GeneralTransform C1TransformToVisual(this UIElement element, UIElement visual)
-        {
-            return UIElementEx.C1TransformToVisual(element, visual);
-        }
-
         /// <summary>The nearest visual parent of the element that is a <typeparamref name="T"/>, or null.</summary>
         public static T FindParent<T>(this FrameworkElement element) where T : FrameworkElement
         {
