@@ -12,7 +12,7 @@ namespace Examples
     /// Each control meets its licence check when it is created; with no licence to be had the check refuses it, and
     /// the example prints the refusal. Behind the check it runs what the controls are built from: commands with
     /// shortcuts and clicks, a menu and its command links, the UI strings, the pages of the docking tab, the topic bar
-    /// and the radial menu, and the designers' host on a DesignSurface.
+    /// and the radial menu, the MDI select-window dialog, and the designers' host on a DesignSurface.
     /// </summary>
     public static class CalviNix
     {
@@ -74,6 +74,20 @@ namespace Examples
                     }
                 }
             }
+
+            // the select-window dialog of the MDI window list: lists the MDI children, the pick is activated
+            var mdi = new Form { Text = "MDI", IsMdiContainer = true };
+            var report = new Form { Text = "Report", MdiParent = mdi };
+            var chart = new Form { Text = "Chart", MdiParent = mdi };
+            mdi.Show(); report.Show(); chart.Show();
+            var dialog = new C1SelectMdiChildForm { ChildForms = new[] { report, chart } };
+            var pick = new Timer { Interval = 100 };
+            pick.Tick += (s, e) => { pick.Stop(); dialog.WindowsList.SelectedIndex = 0; dialog.ButtonOk.PerformClick(); };
+            pick.Start();
+            if (dialog.ShowDialog(mdi) == DialogResult.OK && dialog.SelectedForm != null)
+                dialog.SelectedForm.Activate();
+            Console.WriteLine("select window: " + dialog.WindowsList.Items.Count + " windows listed, active: " + mdi.ActiveMdiChild.Text);
+            mdi.Close();
 
             var timer = new Timer { Interval = 300 };
             timer.Tick += (s, e) => { timer.Stop(); form.Close(); };

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Linq;
 using System.Windows.Forms;
 using C1.Win.CalviNix;
 using Xunit;
@@ -93,6 +94,37 @@ namespace NetFx.Tests
             page.Links.Add(new C1TopicLink("New task"));
             Assert.Single(page.Links);
             Assert.Equal("New task", page.Links[0].Text);
+        }
+
+        [Fact]
+        public void SelectWindowDialogListsTheMdiChildrenAndReturnsThePickedOne()
+        {
+            using (var parent = new Form { IsMdiContainer = true })
+            {
+                var first = new Form { Text = "First", MdiParent = parent };
+                var second = new Form { Text = "Second", MdiParent = parent };
+                parent.Show();
+                first.Show();
+                second.Show();
+                second.Activate();
+                using (var dialog = new C1SelectMdiChildForm { ChildForms = new[] { first, second } })
+                {
+                    Form preselected = null;
+                    var timer = new Timer { Interval = 50 };
+                    timer.Tick += (s, e) =>
+                    {
+                        timer.Stop();
+                        preselected = dialog.SelectedForm;
+                        dialog.WindowsList.SelectedIndex = 0;
+                        dialog.ButtonOk.PerformClick();
+                    };
+                    timer.Start();
+                    Assert.Equal(DialogResult.OK, dialog.ShowDialog(parent));
+                    Assert.Equal(new[] { "First", "Second" }, dialog.WindowsList.Items.Cast<object>().Select(i => i.ToString()));
+                    Assert.Same(second, preselected);
+                    Assert.Same(first, dialog.SelectedForm);
+                }
+            }
         }
 
         [Fact]
