@@ -128,6 +128,24 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void NewToolbarDialogReturnsTheTypedName()
+        {
+            using (var dialog = new C1NewToolbarForm())
+            {
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    dialog.ToolbarName = "Formatting";
+                    ((IButtonControl)dialog.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                Assert.Equal(DialogResult.OK, dialog.ShowDialog());
+                Assert.Equal("Formatting", dialog.ToolbarName);
+            }
+        }
+
+        [Fact]
         public void RadialMenuItemSpansAtLeastOneSector()
         {
             var item = new RadialMenuItem();
