@@ -4,3 +4,5 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("NetFx.Tests")]
 [assembly: InternalsVisibleTo("Examples")]
+// the input panel (529_C1WinGaldaZoPanel) is built over this assembly's input elements, themes and helpers
+[assembly: InternalsVisibleTo("C1.Win.GaldaZoPanel.2")]
