@@ -50,12 +50,12 @@ namespace C1.MellaTro
             // renaming a placeholder in one place only leaves it shown literally.
             this._lblProduct.Text = _lblProduct.Text.Replace("[PRODUCT]", "VelteNor IntelliSpell");
             this.Text = this.Text.Replace("[PRODUCT]", "VelteNor IntelliSpell");
-            this._lblVersion.Text = _lblVersion.Text.Replace("[VERSION]", AssemblyInfo.AssemblyVersion);
+            this._lblVersion.Text = _lblVersion.Text.Replace("[VERSION]", AsmInfo.Version);
 
 
             // The year is taken from the first four characters of the third version component, so
             // that component must start with a four-digit year; a shorter component throws here.
-            string copyright_year = AssemblyInfo.AssemblyVersion.Split('.')[2].Substring(0,4);
+            string copyright_year = AsmInfo.Version.Split('.')[2].Substring(0,4);
             // A single year is shown when the build year equals the first year; otherwise it
             // becomes a range, e.g. "2007 - 2012".
             if (copyright_year != "2007")
@@ -246,14 +246,14 @@ namespace C1.MellaTro
             // browser.
             System.Diagnostics.Process.Start(
                 string.Format("http://www.veltenor.com/CheckForUpdates.aspx?Product=IntelliSpell&Version=\"{0}\"",
-                AssemblyInfo.AssemblyVersion));
+                AsmInfo.Version));
         }
 
         private void _btnReportProblem_Click(object sender, System.EventArgs e)
         {
             System.Diagnostics.Process.Start(
                     string.Format("http://www.veltenor.com/Support/SubmitIncident.aspx?Product=IntelliSpell&Version=\"{0}\"",
-                    AssemblyInfo.AssemblyVersion));
+                    AsmInfo.Version));
         }
 
 

@@ -235,7 +235,7 @@ namespace C1.MellaTro
 		public virtual bool IsWordCharacter(int pos)
 		{
 			char ch = _text[pos];
-            if ((_ignoreOptions & IgnoreOptions.IgnoreUrls) != 0)
+            if ((_ignoreOptions & IgnoreOptions.Urls) != 0)
                 return char.IsLetterOrDigit(ch) || ":\\/.?=@&%'`_".IndexOf(ch) > -1;
             else
                 return char.IsLetterOrDigit(ch) || "'`_".IndexOf(ch) > -1;
@@ -317,7 +317,7 @@ namespace C1.MellaTro
 						s = s.Substring(0, idx);
 					}
 				}
-				if (_breakMixedCase && (_ignoreOptions & IgnoreOptions.IgnoreMixedCaseWords) == 0)
+				if (_breakMixedCase && (_ignoreOptions & IgnoreOptions.MixedCase) == 0)
 				{
 					for (int i = 1; i < s.Length; i++)
 					{

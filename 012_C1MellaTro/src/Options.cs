@@ -10,8 +10,8 @@ using Microsoft.Win32.SafeHandles;
 using System.Security.Permissions;
 using System.ComponentModel.Design;
 using EnvDTE;
-using C1.IO;
 using C1.MellaTro.Settings;
+using CodeElements = C1.MellaTro.Settings.CodeElements;
 using C1.Win.LandeRoChecker;
 using System.IO;
 

@@ -69,7 +69,7 @@ namespace C1.MellaTro
 			Options options = Helper.GetOptions(true);
 			// This snapshot is taken before the property grid edits the options, so Saved can
 			// report the values as they were when the dialog opened.
-			_storedOptions = (Options)options.Clone();
+			_storedOptions = (Options)((ICloneable)options).Clone();
 			LoadSettings(options);
 			EnableControls(!MellaTro.Lic.IsTrialExpired);
 		}
@@ -104,9 +104,9 @@ namespace C1.MellaTro
 			_tbUser.Text = options.UserDictionary;
 			_chkMultiLingual.Checked = options.MultiLingual;
 			_chkTyping.Checked = options.CheckTyping;
-			_chkUpper.Checked = (options.IgnoreOptions & IgnoreOptions.UpperCaseWords) != 0;
-			_chkMixed.Checked = (options.IgnoreOptions & IgnoreOptions.MixedCaseWords) != 0;
-			_chkNumbers.Checked = (options.IgnoreOptions & IgnoreOptions.WordsWithNumbers) != 0;
+			_chkUpper.Checked = (options.IgnoreOptions & IgnoreOptions.UpperCase) != 0;
+			_chkMixed.Checked = (options.IgnoreOptions & IgnoreOptions.MixedCase) != 0;
+			_chkNumbers.Checked = (options.IgnoreOptions & IgnoreOptions.Numbers) != 0;
 			_chkUrls.Checked = (options.IgnoreOptions & IgnoreOptions.Urls) != 0;
 			_chkBreakMixed.Checked = (options.BreakOptions & BreakOptions.MixedCase) != 0;
 			_chkBreakUnderscores.Checked = (options.BreakOptions & BreakOptions.Underscore) != 0;
@@ -157,27 +157,27 @@ namespace C1.MellaTro
 			options.UserDictionary = _tbUser.Text;
 			if (_chkUpper.Checked)
 			{
-				options.IgnoreOptions |= IgnoreOptions.UpperCaseWords;
+				options.IgnoreOptions |= IgnoreOptions.UpperCase;
 			}
 			else
 			{
-				options.IgnoreOptions &= ~IgnoreOptions.UpperCaseWords;
+				options.IgnoreOptions &= ~IgnoreOptions.UpperCase;
 			}
 			if (_chkMixed.Checked)
 			{
-				options.IgnoreOptions |= IgnoreOptions.MixedCaseWords;
+				options.IgnoreOptions |= IgnoreOptions.MixedCase;
 			}
 			else
 			{
-				options.IgnoreOptions &= ~IgnoreOptions.MixedCaseWords;
+				options.IgnoreOptions &= ~IgnoreOptions.MixedCase;
 			}
 			if (_chkNumbers.Checked)
 			{
-				options.IgnoreOptions |= IgnoreOptions.WordsWithNumbers;
+				options.IgnoreOptions |= IgnoreOptions.Numbers;
 			}
 			else
 			{
-				options.IgnoreOptions &= ~IgnoreOptions.WordsWithNumbers;
+				options.IgnoreOptions &= ~IgnoreOptions.Numbers;
 			}
 			if (_chkUrls.Checked)
 			{
@@ -319,7 +319,7 @@ namespace C1.MellaTro
 		{
 			Options options = Helper.GetOptions(false);
 			// A new snapshot is taken so Saved reports the state just before the reset.
-			_storedOptions = (Options)options.Clone();
+			_storedOptions = (Options)((ICloneable)options).Clone();
 			Dictionary<string, object> defaults = new Dictionary<string, object>();
 			// Defaults are copied through a dictionary round trip. Nothing is saved until OK is
 			// clicked.

@@ -392,7 +392,7 @@ namespace C1.MellaTro
                     // so "Teh" also removes "teh".
                     Helper.SpellChecker.IgnoreList.Add(task.Word);
                     string b = task.Word.ToLower();
-                    using (IEnumerator<string> enumerator = Helper.TaskProvider.Tasks.Keys.GetEnumerator())
+                    using (IEnumerator<string> enumerator = System.Linq.Enumerable.Cast<string>(Helper.TaskProvider.Tasks.Keys).GetEnumerator())
                     {
                         while (enumerator.MoveNext())
                         {

@@ -104,7 +104,7 @@ namespace C1.MellaTro
         {
             // Opened from the tool window, the selected task is used. Otherwise the task under the
             // editor caret is used.
-            Task task = (_source == CommandSource.ToolWindow)
+            Task task = (_source == CommandSource.TaskList)
                 ? Helper.TaskProvider.GetSelectedTask()
                 : Helper.TaskProvider.GetTaskByDocCaret();
 

@@ -22,6 +22,12 @@ namespace C1.Util.Licensing
 			Validate(type, instance);
 		}
 
+		/// <summary>Checks the licence installed for design time; with no licence to be had, the result is never valid.</summary>
+		public static LicenseInfo ValidateDesigntime(Type type, LicenseContext context)
+		{
+			return new LicenseInfo(type);
+		}
+
 		/// <summary>The about box of a component; this stand-in has no licence information to show.</summary>
 		public static void ShowAboutBox(object instance)
 		{

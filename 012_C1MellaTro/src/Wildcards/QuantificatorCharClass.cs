@@ -1,5 +1,4 @@
 using System;
-using C1.LandeRoCheck.Checking;
 using C1.MellaTro;
 
 namespace C1.MellaTro.Wildcards
@@ -186,7 +185,7 @@ namespace C1.MellaTro.Wildcards
                 res = TestResult.AcceptedSwallow;
             }
 
-            if (res == TestResult.Accepted)
+            if (res == TestResult.AcceptedSwallow)
             {
                 if (((Valid.Categories & test.Category) != 0) || Valid.FindChar(Valid.Chars, test.Char))
                 {

@@ -1,0 +1,40 @@
+// Stand-in for the maker's design-time licence result (C1.Util.Licensing.LicenseInfo) that ProviderInfo.ValidateDesigntime
+// hands back to the Visual Studio extension. No licence can be had here: it is never valid, carries no installed
+// licence, and no evaluation has been recorded, so the elapsed evaluation days are past any trial.
+using System;
+using System.ComponentModel;
+
+namespace C1.Util.Licensing
+{
+	public class LicenseInfo : License
+	{
+		private readonly Type _type;
+
+		internal LicenseInfo(Type type)
+		{
+			_type = type;
+		}
+
+		/// <summary>Always false: this stand-in holds no licence.</summary>
+		public bool IsValid { get { return false; } }
+
+		/// <summary>No evaluation start is recorded, so all the evaluation time counts as spent.</summary>
+		public int EvaluationDaysElapsed { get { return int.MaxValue; } }
+
+		/// <summary>The installed licence: none.</summary>
+		public InstalledLicense License { get { return null; } }
+
+		public override string LicenseKey { get { return null; } }
+
+		public override void Dispose()
+		{
+		}
+	}
+
+	/// <summary>The owner of an installed licence, as the about boxes show it.</summary>
+	public class InstalledLicense
+	{
+		public string UserName { get; set; }
+		public string CompanyName { get; set; }
+	}
+}
