@@ -53,6 +53,17 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void WordsMatchingAWildcardAreNotChecked()
+        {
+            var parser = new PlainTextParser(null) { Wildcards = new[] { "*.dll", "x??" } };
+            Assert.Null(parser.FilterWord("System.dll"));
+            Assert.Null(parser.FilterWord("xyz"));
+            Assert.Equal("xylophone", parser.FilterWord("xylophone"));
+            var e = Assert.Throws<C1.MellaTro.Wildcards.WildcardFormatException>(() => C1.MellaTro.Wildcards.Validator.Validate("abc", "a(b"));
+            Assert.Contains("Right bracket is not found", e.Message);
+        }
+
+        [Fact]
         public void OptionsSurviveTheirPersistedForm()
         {
             var options = new Options(null);
