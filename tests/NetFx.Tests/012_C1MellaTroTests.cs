@@ -46,6 +46,18 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AMisspeltWordIsPlacedAtItsLineAndColumn()
+        {
+            string text = "first line\r\nsecond\nthe wrod";
+            var positions = new CachedAbsPosConverter(text, false);
+            LineColPosition at = positions.Convert(text.IndexOf("wrod"));
+            Assert.Equal(2, at.Line);
+            Assert.Equal(4, at.Column);
+            Assert.Equal(1, positions.Convert(text.IndexOf("second")).Line);
+            Assert.Equal(-1, positions.Convert(text.Length).Line);
+        }
+
+        [Fact]
         public void AnAborterStopsTheParser()
         {
             var parser = new CsCodeParser(() => true) { CheckComments = true };
