@@ -131,6 +131,15 @@ namespace Microsoft.DotNet.DesignTools.Client.Proxies
         public TypeIdentity TypeIdentity => TypeIdentity.From(Target.GetType());
         public TypeIdentity GetTypeIdentity() => TypeIdentity;
 
+        /// <summary>Whether the object is of the named type: its class, a base class or an interface.</summary>
+        public bool Is(string typeFullName)
+        {
+            for (Type t = Target.GetType(); t != null; t = t.BaseType)
+                if (t.FullName == typeFullName)
+                    return true;
+            return Target.GetType().GetInterfaces().Any(i => i.FullName == typeFullName);
+        }
+
         public event EventHandler Disposed;
 
         public object GetPropertyValue(string name)

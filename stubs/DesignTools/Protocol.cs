@@ -35,6 +35,8 @@ namespace Microsoft.DotNet.DesignTools.Protocol.Types
             AssemblyName = assemblyName;
         }
         public string FullName { get; }
+        /// <summary>The type's name without its namespace.</summary>
+        public string Name => FullName.Substring(FullName.LastIndexOfAny(new[] { '.', '+' }) + 1);
         public string AssemblyName { get; }
         public static TypeIdentity From(Type type) => new TypeIdentity(type.FullName, type.Assembly.GetName().Name);
         public bool Equals(TypeIdentity other) => other != null && other.FullName == FullName && other.AssemblyName == AssemblyName;

@@ -1,5 +1,6 @@
 using C1.Win.Design.Client.Proxies.GanttView;
 using C1.Win.Design.Protocol.Endpoints.GanttView;
+using Microsoft.DotNet.DesignTools.Client;
 using Microsoft.DotNet.DesignTools.Client.Editors;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using Microsoft.DotNet.DesignTools.Client.Proxies.Aspects;

@@ -24,7 +24,7 @@ namespace C1.Win.Design.Client.Editors.Tile
 	[System.Runtime.Versioning.UnsupportedOSPlatform("ios")]
 	[System.Runtime.Versioning.UnsupportedOSPlatform("maccatalyst")]
 	[System.Runtime.Versioning.UnsupportedOSPlatform("tvos")]
-	internal abstract class BaseCollectionEditor : CollectionEditor
+	internal abstract class BaseCollectionEditor : Microsoft.DotNet.DesignTools.Client.Editors.CollectionEditor
 	{
 		/// <summary>
 		/// Shared by every editor instance, so the grid sort order and help pane chosen in one

@@ -34,7 +34,7 @@ namespace C1.Win.Design.Client.Proxies.GanttView
         {
             // Sends the given instance in the request, not Proxy; the call blocks until the
             // response arrives and returns its ViewModel.
-            return Proxy.Client.SendRequest(new BaseCollectionEditorViewModelRequest(instance)).ViewModel;
+            return Proxy.Client.SendRequest<BaseCollectionEditorViewModelResponse>(new BaseCollectionEditorViewModelRequest(instance)).ViewModel;
         }
 
         #endregion
