@@ -235,5 +235,77 @@ namespace NetFx.Tests
             Assert.Equal(new[] { DayOfWeek.Monday, DayOfWeek.Tuesday, DayOfWeek.Wednesday, DayOfWeek.Thursday, DayOfWeek.Friday, DayOfWeek.Saturday },
                 (DayOfWeek[])((ObjectProxy)result).Target);
         }
+
+        // Plays the property grid's dialog host for a collection editor: it adds an item and closes with OK.
+        sealed class CollectionDialogHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string Caption;
+            public IDesignerHost Host;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                Caption = dialog.Text;
+                // as the dialog's Add button does (the client's duplicate button calls the same method)
+                dialog.GetType().GetMethod("PerformAdd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(dialog, new object[] { typeof(Component) });
+                return DialogResult.OK;
+            }
+            public object GetService(Type serviceType) =>
+                serviceType == typeof(IWindowsFormsEditorService) ? this : serviceType == typeof(IDesignerHost) ? (object)Host : null;
+        }
+
+        // The edited collection property as the client's context names it: read from the proxy's target.
+        sealed class ListProperty : PropertyDescriptor
+        {
+            readonly System.Collections.IList _list;
+            public ListProperty(System.Collections.IList list) : base("BarStyles", null) { _list = list; }
+            public override Type ComponentType => typeof(ObjectProxy);
+            public override bool IsReadOnly => true;
+            public override Type PropertyType => _list.GetType();
+            public override bool CanResetValue(object component) => false;
+            public override object GetValue(object component) => _list;
+            public override void ResetValue(object component) { }
+            public override void SetValue(object component, object value) { }
+            public override bool ShouldSerializeValue(object component) => false;
+        }
+
+        // A Gantt view collection editor, made from its type name as an Editor attribute names it, asks the server
+        // for its view model through the protocol, captions its dialog with it, and after the dialog asks whether the
+        // edit was cancelled and lets the server drop the previous items; the item added in the dialog is written back.
+        [Fact]
+        public void A_gantt_collection_editor_round_trips_its_view_model_and_writes_back_the_items()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetThemeNamesEndpoint).Assembly });
+            var sent = new List<string>();
+            var styles = new List<Component> { new Component() };
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.GanttView.BaseCollectionEditorViewModelRequest, C1.Win.Design.Protocol.Endpoints.GanttView.BaseCollectionEditorViewModelResponse>(
+                "GanttView/BaseCollectionEditorViewModel", r =>
+                {
+                    sent.Add("view model of " + r.Collection.GetType().Name);
+                    return new C1.Win.Design.Protocol.Endpoints.GanttView.BaseCollectionEditorViewModelResponse(
+                        new C1.Win.Design.Protocol.Endpoints.GanttView.BaseCollectionEditorViewModel { CollectionEditorFormat = "{0}.{1} Collection Editor" });
+                });
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.GanttView.GetIsCanceledStateRequest, C1.Win.Design.Protocol.Endpoints.GanttView.GetIsCanceledStateResponse>(
+                "GanttView/GetIsCanceledState", r => { sent.Add("canceled?"); return new C1.Win.Design.Protocol.Endpoints.GanttView.GetIsCanceledStateResponse(false); });
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.GanttView.DestroyPrevItemsRequest, C1.Win.Design.Protocol.Endpoints.GanttView.DestroyPrevItemsResponse>(
+                "GanttView/DestroyPrevItems", r => { sent.Add("destroy previous"); return C1.Win.Design.Protocol.Endpoints.GanttView.DestroyPrevItemsResponse.Empty; });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var context = new Context { Host = host, Instance = client.GetProxy(new Component()), PropertyDescriptor = new ListProperty(styles) };
+                var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                    Type.GetType("C1.Win.Design.Client.Editors.GanttView.BarStyleCollectionEditor, C1.Win.Design.Client", true),
+                    typeof(List<Component>));
+                var dialogHost = new CollectionDialogHost { Host = host };
+
+                editor.EditValue(context, dialogHost, styles);
+
+                Assert.Equal("Component.BarStyles Collection Editor", dialogHost.Caption);
+                Assert.Equal(new[] { "view model of List`1", "canceled?", "destroy previous" }, sent);
+                Assert.Equal(2, styles.Count);
+            }
+        }
     }
 }
