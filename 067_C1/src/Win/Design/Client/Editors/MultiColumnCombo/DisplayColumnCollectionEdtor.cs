@@ -1,7 +1,6 @@
 using Microsoft.DotNet.DesignTools.Client;
 using Microsoft.DotNet.DesignTools.Client.Editors;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
-using Microsoft.DotNet.DesignTools.Extensions;
 using System;
 using System.Windows.Forms.Design;
 
