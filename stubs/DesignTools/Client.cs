@@ -98,6 +98,13 @@ namespace Microsoft.DotNet.DesignTools.Client
         }
     }
 
+    /// <summary>The designer session Visual Studio hands its editors as a service: the client of the design server.</summary>
+    public sealed class DesignerSession
+    {
+        public DesignerSession(IDesignToolsClient client) { Client = client; }
+        public IDesignToolsClient Client { get; }
+    }
+
     public static class ServiceProviderExtensions
     {
         public static T GetService<T>(this IServiceProvider provider) where T : class

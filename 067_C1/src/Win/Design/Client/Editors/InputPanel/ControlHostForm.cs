@@ -1,3 +1,4 @@
+using C1.Win.Design.Client.Editors.Generic;
 using Microsoft.DotNet.DesignTools.Client;
 using C1.Win.Design.Protocol.Endpoints.Common;
 using C1.Win.Design.Protocol.Endpoints.InputPanel;

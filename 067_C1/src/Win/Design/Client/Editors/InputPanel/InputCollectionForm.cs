@@ -13,6 +13,7 @@ using Microsoft.DotNet.DesignTools.Client.Proxies;
 using C1.Win.Design.Client.Enums.InputPanel;
 using C1.Win.Design.Client.Proxies.InputPanel;
 using C1.Win.Design.Protocol.Endpoints.InputPanel;
+using C1.Win.Design.Client.Editors.Generic;
 
 namespace C1.Win.Design.Client.Editors.InputPanel
 {
