@@ -19,7 +19,7 @@ namespace Examples
         public static void Run(string[] args)
         {
             var lic = new LicenseWrapper();
-            Console.WriteLine("licence valid: " + lic.LicInfo.IsValid + ", trial expired: " + lic.IsTrialExpired);
+            Console.WriteLine("trial expired: " + lic.IsTrialExpired + ", days left: " + lic.TrialDaysLeft);
             try
             {
                 new VSSpellChecker();

@@ -3,10 +3,14 @@
 // licence, and no evaluation has been recorded, so the elapsed evaluation days are past any trial.
 using System;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
+
+// internal, so that the assemblies with a LicenseInfo of their own do not meet this one: only the extension sees it
+[assembly: InternalsVisibleTo("C1.VisualStudio.WindowsForms.LandeRoChecker")]
 
 namespace C1.Util.Licensing
 {
-	public class LicenseInfo : License
+	internal class LicenseInfo : License
 	{
 		private readonly Type _type;
 
@@ -32,7 +36,7 @@ namespace C1.Util.Licensing
 	}
 
 	/// <summary>The owner of an installed licence, as the about boxes show it.</summary>
-	public class InstalledLicense
+	internal class InstalledLicense
 	{
 		public string UserName { get; set; }
 		public string CompanyName { get; set; }

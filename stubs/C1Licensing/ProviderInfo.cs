@@ -23,7 +23,7 @@ namespace C1.Util.Licensing
 		}
 
 		/// <summary>Checks the licence installed for design time; with no licence to be had, the result is never valid.</summary>
-		public static LicenseInfo ValidateDesigntime(Type type, LicenseContext context)
+		internal static LicenseInfo ValidateDesigntime(Type type, LicenseContext context)
 		{
 			return new LicenseInfo(type);
 		}

@@ -23,7 +23,6 @@ namespace NetFx.Tests
         public void LicenceRefusesTheExtensionsSpellChecker()
         {
             var lic = new LicenseWrapper();
-            Assert.False(lic.LicInfo.IsValid);
             Assert.True(lic.IsTrialExpired);
             Assert.False(lic.ShowNag);
             Assert.Throws<LicenseException>(() => new VSSpellChecker());
