@@ -98,6 +98,13 @@ namespace Microsoft.DotNet.DesignTools.Client
         }
     }
 
+    /// <summary>The designer session Visual Studio hands its editors as a service: the client of the design server.</summary>
+    public sealed class DesignerSession
+    {
+        public DesignerSession(IDesignToolsClient client) { Client = client; }
+        public IDesignToolsClient Client { get; }
+    }
+
     public static class ServiceProviderExtensions
     {
         public static T GetService<T>(this IServiceProvider provider) where T : class
@@ -130,6 +137,15 @@ namespace Microsoft.DotNet.DesignTools.Client.Proxies
         public object Target { get; }
         public TypeIdentity TypeIdentity => TypeIdentity.From(Target.GetType());
         public TypeIdentity GetTypeIdentity() => TypeIdentity;
+
+        /// <summary>Whether the object is of the named type: its class, a base class or an interface.</summary>
+        public bool Is(string typeFullName)
+        {
+            for (Type t = Target.GetType(); t != null; t = t.BaseType)
+                if (t.FullName == typeFullName)
+                    return true;
+            return Target.GetType().GetInterfaces().Any(i => i.FullName == typeFullName);
+        }
 
         public event EventHandler Disposed;
 
