@@ -346,5 +346,47 @@ namespace NetFx.Tests
             Assert.Single(parser.Pages);
             Assert.Throws<PdfParserException>(() => new PdfParser().Parse(new MemoryStream(Encoding.ASCII.GetBytes("%PDF-1.4 no table"))));
         }
+
+        // one character of a line: each 6 wide, 10 high, at x on the line whose top is y
+        static CharObject Ch(char c, double x, double y)
+        {
+            var ch = new CharObjectT(c, new ushort[] { c });
+            ch.BoundingRect = new C1.Win.Interop.Rect(x, y, 6, 10);
+            return ch;
+        }
+
+        static CharObject[] Run(string text, double x, double y)
+        {
+            return text.Select((c, i) => Ch(c, x + 6 * i, y)).ToArray();
+        }
+
+        [Fact]
+        public void TextPageJoinsCharactersIntoLinesAndWords()
+        {
+            var page = new PdfTextPage();
+            page.Add(Run("Hello world.", 0, 100));
+            // a new line (its box lies below), then a gap of 10 between "Next" and "Line": a space is put in
+            page.Add(Run("Next", 0, 130).Concat(Run("Line", 34, 130)));
+            page.Finish();
+            Assert.Equal("Hello world. Next Line", page.Text);
+            Assert.Equal(2, page.Lines.Count);
+            // the line break takes one index, the inserted space another
+            Assert.Equal(13, page.Lines[1].FirstIndex);
+            Assert.Equal(" ", page.CharObjects[17].UnicodeString);
+            Assert.Equal("L", page.CharObjects[18].UnicodeString);
+            // words split at blanks and where punctuation begins
+            Assert.Equal("world", page.GetWordFromPosition(new C1.Win.Interop.Point(40, 105)).ToString());
+            Assert.Equal(".", page.GetWordFromPosition(new C1.Win.Interop.Point(68, 105)).ToString());
+            Assert.Null(page.GetWordFromPosition(new C1.Win.Interop.Point(33, 105)));
+            // a point's index: the left half of a character gives its own index, the right half the next
+            Assert.Equal(1, page.GetIndexFromPage(new C1.Win.Interop.Point(7, 105)));
+            Assert.Equal(2, page.GetIndexFromPage(new C1.Win.Interop.Point(10, 105)));
+            Assert.Equal(14, page.GetIndexFromPage(new C1.Win.Interop.Point(4, 135)));
+            // a point off every line goes to the nearest one
+            Assert.Equal(13, page.GetIndexFromPage(new C1.Win.Interop.Point(0, 200)));
+            // once finished, more characters are ignored
+            page.Add(Run("x", 0, 160));
+            Assert.Equal(21, page.CharObjects.Count);
+        }
     }
 }
