@@ -388,5 +388,28 @@ namespace NetFx.Tests
             page.Add(Run("x", 0, 160));
             Assert.Equal(21, page.CharObjects.Count);
         }
+
+        [Fact]
+        public void HtmlTextIsLaidOutToTheWidthInPoints()
+        {
+            var html = new PdfHtml();
+            using (var font = new Font("Arial", 10))
+            {
+                string text = "<b>Hello</b> world, this is <i>HTML</i> text that wraps within the width it is given";
+                html.Layout(text, font, Brushes.Black, 600);
+                float oneLine = html.Height;
+                Assert.True(oneLine > 0);
+                html.Layout(text, font, Brushes.Black, 100);
+                // the width is kept in pixels at 96 dpi: 100 points are 133 pixels
+                Assert.Equal(133, html.Width);
+                Assert.True(html.Height > 2 * oneLine, oneLine + " " + html.Height);
+                // a slice of 30 points (40 pixels) ends above the line it would cut through
+                using (var img = html.GetImage(new RectangleF(0, 0, 100, 30), 0, out int bottom))
+                {
+                    Assert.NotNull(img);
+                    Assert.True(bottom > 0 && bottom < 40, bottom.ToString());
+                }
+            }
+        }
     }
 }

@@ -38,7 +38,7 @@ namespace C1.TorveRex
 				var style = CreateStyle(font, brush);
 
 				// create parser
-				_e = new HtmlElement(style, text);
+				_e = new HtmlElement(style, text, false);
 
 				// set width                
 				if (width > 0)

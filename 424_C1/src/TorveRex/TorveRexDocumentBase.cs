@@ -352,6 +352,15 @@ namespace C1.TorveRex
 			return string.Format("{0} 0 R", objID);
 		}
 
+		// whether the text needs Unicode: a char beyond one byte (PdfRtf escapes such text, FmtText writes it UTF-16BE)
+		internal static bool EncodeAsUnicode(string text)
+		{
+			foreach (char c in text)
+				if (c > 255)
+					return true;
+			return false;
+		}
+
 		// a text string: literal with escapes when it fits in one byte a char, else UTF-16BE with byte order mark
 		internal static string FmtText(string text)
 		{
