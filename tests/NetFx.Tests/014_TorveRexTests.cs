@@ -411,5 +411,34 @@ namespace NetFx.Tests
                 }
             }
         }
+
+        [Fact]
+        public void GlyphOutlineIsMappedByItsMatrix()
+        {
+            var figure = new C1.TorveRex.Reader.Font.Shape.C1PathFigure { StartPoint = new C1.Win.Interop.Point(1, 2) };
+            figure.Segments.Add(new C1.TorveRex.Reader.Font.Shape.C1QuadraticBezierSegment
+                { Point1 = new C1.Win.Interop.Point(3, 4), Point2 = new C1.Win.Interop.Point(5, 0) });
+            var geometry = new C1.TorveRex.Reader.Font.Shape.C1PathGeometry();
+            geometry.Figures.Add(figure);
+            var m = new C1.TorveRex.Reader.Font.C1Matrix(2, 0, 0, 2, 10, 20);
+            geometry.SetTransforMatrix(m);
+            Assert.Equal(new C1.Win.Interop.Point(12, 24), figure.StartPoint);
+            var q = (C1.TorveRex.Reader.Font.Shape.C1QuadraticBezierSegment)figure.Segments[0];
+            Assert.Equal(new C1.Win.Interop.Point(16, 28), q.Point1);
+            Assert.Equal(new C1.Win.Interop.Point(20, 20), q.Point2);
+            // the inverse maps back; a singular matrix has none
+            Assert.True(m.Invert());
+            Assert.Equal(new C1.Win.Interop.Point(1, 2), m.Transform(new C1.Win.Interop.Point(12, 24)));
+            var flat = new C1.TorveRex.Reader.Font.C1Matrix(1, 2, 2, 4, 0, 0);
+            Assert.False(flat.Invert());
+            // setting a scale on the identity makes it a scaling, which maps points
+            var s = C1.TorveRex.Reader.Font.C1Matrix.Identity;
+            Assert.True(s.IsIdentity);
+            s.M11 = 3;
+            Assert.False(s.IsIdentity);
+            Assert.Equal(new C1.Win.Interop.Point(3, 1), s.Transform(new C1.Win.Interop.Point(1, 1)));
+            s.OffsetY = 5;
+            Assert.Equal(new C1.Win.Interop.Point(3, 6), s.Transform(new C1.Win.Interop.Point(1, 1)));
+        }
     }
 }
