@@ -62,6 +62,15 @@ namespace Examples
             var first = root.GetPdfObject("/Outlines").GetPdfObject("/First");
             Console.WriteLine("read back " + parser.Pages.Count + " page(s) with " + parser.Pages[0].GetList("/Annots").Count + " annotation(s), "
                 + root.GetPdfObject("/AcroForm").GetList("/Fields").Count + " field(s), first bookmark \"" + Encoding.ASCII.GetString((byte[])first.GetValue("/Title")) + "\"");
+
+            // HTML text laid out for a page 200 points wide, and its first slice of 15 points as a picture
+            var html = new PdfHtml();
+            using (var font = new Font("DejaVu Sans", 10f))
+            {
+                html.Layout("<p>Some <b>bold</b> and <i>italic</i> HTML text, laid out by the markup library to fit the width it is given.</p>", font, Brushes.Black, 200);
+                using (var img = html.GetImage(new RectangleF(0, 0, 200, 15), 0, out int bottom))
+                    Console.WriteLine("HTML text " + html.Width + " x " + html.Height + " pixels; a slice of 15 points (20 pixels) ends above the line it would cut, at pixel " + bottom);
+            }
         }
     }
 }
