@@ -346,5 +346,99 @@ namespace NetFx.Tests
             Assert.Single(parser.Pages);
             Assert.Throws<PdfParserException>(() => new PdfParser().Parse(new MemoryStream(Encoding.ASCII.GetBytes("%PDF-1.4 no table"))));
         }
+
+        // one character of a line: each 6 wide, 10 high, at x on the line whose top is y
+        static CharObject Ch(char c, double x, double y)
+        {
+            var ch = new CharObjectT(c, new ushort[] { c });
+            ch.BoundingRect = new C1.Win.Interop.Rect(x, y, 6, 10);
+            return ch;
+        }
+
+        static CharObject[] Run(string text, double x, double y)
+        {
+            return text.Select((c, i) => Ch(c, x + 6 * i, y)).ToArray();
+        }
+
+        [Fact]
+        public void TextPageJoinsCharactersIntoLinesAndWords()
+        {
+            var page = new PdfTextPage();
+            page.Add(Run("Hello world.", 0, 100));
+            // a new line (its box lies below), then a gap of 10 between "Next" and "Line": a space is put in
+            page.Add(Run("Next", 0, 130).Concat(Run("Line", 34, 130)));
+            page.Finish();
+            Assert.Equal("Hello world. Next Line", page.Text);
+            Assert.Equal(2, page.Lines.Count);
+            // the line break takes one index, the inserted space another
+            Assert.Equal(13, page.Lines[1].FirstIndex);
+            Assert.Equal(" ", page.CharObjects[17].UnicodeString);
+            Assert.Equal("L", page.CharObjects[18].UnicodeString);
+            // words split at blanks and where punctuation begins
+            Assert.Equal("world", page.GetWordFromPosition(new C1.Win.Interop.Point(40, 105)).ToString());
+            Assert.Equal(".", page.GetWordFromPosition(new C1.Win.Interop.Point(68, 105)).ToString());
+            Assert.Null(page.GetWordFromPosition(new C1.Win.Interop.Point(33, 105)));
+            // a point's index: the left half of a character gives its own index, the right half the next
+            Assert.Equal(1, page.GetIndexFromPage(new C1.Win.Interop.Point(7, 105)));
+            Assert.Equal(2, page.GetIndexFromPage(new C1.Win.Interop.Point(10, 105)));
+            Assert.Equal(14, page.GetIndexFromPage(new C1.Win.Interop.Point(4, 135)));
+            // a point off every line goes to the nearest one
+            Assert.Equal(13, page.GetIndexFromPage(new C1.Win.Interop.Point(0, 200)));
+            // once finished, more characters are ignored
+            page.Add(Run("x", 0, 160));
+            Assert.Equal(21, page.CharObjects.Count);
+        }
+
+        [Fact]
+        public void HtmlTextIsLaidOutToTheWidthInPoints()
+        {
+            var html = new PdfHtml();
+            using (var font = new Font("Arial", 10))
+            {
+                string text = "<b>Hello</b> world, this is <i>HTML</i> text that wraps within the width it is given";
+                html.Layout(text, font, Brushes.Black, 600);
+                float oneLine = html.Height;
+                Assert.True(oneLine > 0);
+                html.Layout(text, font, Brushes.Black, 100);
+                // the width is kept in pixels at 96 dpi: 100 points are 133 pixels
+                Assert.Equal(133, html.Width);
+                Assert.True(html.Height > 2 * oneLine, oneLine + " " + html.Height);
+                // a slice of 30 points (40 pixels) ends above the line it would cut through
+                using (var img = html.GetImage(new RectangleF(0, 0, 100, 30), 0, out int bottom))
+                {
+                    Assert.NotNull(img);
+                    Assert.True(bottom > 0 && bottom < 40, bottom.ToString());
+                }
+            }
+        }
+
+        [Fact]
+        public void GlyphOutlineIsMappedByItsMatrix()
+        {
+            var figure = new C1.TorveRex.Reader.Font.Shape.C1PathFigure { StartPoint = new C1.Win.Interop.Point(1, 2) };
+            figure.Segments.Add(new C1.TorveRex.Reader.Font.Shape.C1QuadraticBezierSegment
+                { Point1 = new C1.Win.Interop.Point(3, 4), Point2 = new C1.Win.Interop.Point(5, 0) });
+            var geometry = new C1.TorveRex.Reader.Font.Shape.C1PathGeometry();
+            geometry.Figures.Add(figure);
+            var m = new C1.TorveRex.Reader.Font.C1Matrix(2, 0, 0, 2, 10, 20);
+            geometry.SetTransforMatrix(m);
+            Assert.Equal(new C1.Win.Interop.Point(12, 24), figure.StartPoint);
+            var q = (C1.TorveRex.Reader.Font.Shape.C1QuadraticBezierSegment)figure.Segments[0];
+            Assert.Equal(new C1.Win.Interop.Point(16, 28), q.Point1);
+            Assert.Equal(new C1.Win.Interop.Point(20, 20), q.Point2);
+            // the inverse maps back; a singular matrix has none
+            Assert.True(m.Invert());
+            Assert.Equal(new C1.Win.Interop.Point(1, 2), m.Transform(new C1.Win.Interop.Point(12, 24)));
+            var flat = new C1.TorveRex.Reader.Font.C1Matrix(1, 2, 2, 4, 0, 0);
+            Assert.False(flat.Invert());
+            // setting a scale on the identity makes it a scaling, which maps points
+            var s = C1.TorveRex.Reader.Font.C1Matrix.Identity;
+            Assert.True(s.IsIdentity);
+            s.M11 = 3;
+            Assert.False(s.IsIdentity);
+            Assert.Equal(new C1.Win.Interop.Point(3, 1), s.Transform(new C1.Win.Interop.Point(1, 1)));
+            s.OffsetY = 5;
+            Assert.Equal(new C1.Win.Interop.Point(3, 6), s.Transform(new C1.Win.Interop.Point(1, 1)));
+        }
     }
 }
