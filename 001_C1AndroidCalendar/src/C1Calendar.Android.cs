@@ -1356,6 +1356,22 @@ namespace C1.Android.Calendar
 		}
 
 		/// <summary>
+		/// Identifies the <see cref="FlowDirection"/> property (set by the Xamarin.Forms renderer): the view's layout
+		/// direction follows it.
+		/// </summary>
+		public static readonly DependencyProperty FlowDirectionProperty = DependencyPropertyEx.Register<C1Calendar, FlowDirection>("FlowDirection", FlowDirection.Default, null,
+			(c, o, n) => c.LayoutDirection = n == FlowDirection.RightToLeft ? global::Android.Views.LayoutDirection.Rtl : global::Android.Views.LayoutDirection.Ltr);
+
+		/// <summary>
+		/// Gets or sets the direction the calendar flows in.
+		/// </summary>
+		public FlowDirection FlowDirection
+		{
+			get { return (FlowDirection)GetValue(FlowDirectionProperty); }
+			set { SetValue(FlowDirectionProperty, value); }
+		}
+
+		/// <summary>
 		/// Identifies the <see cref="TodayBackgroundColor"/> property.
 		/// </summary>
 		public static readonly DependencyProperty TodayBackgroundColorProperty = DependencyPropertyEx.Register<C1Calendar, Color?>("TodayBackgroundColor", ColorEx.Default, null, null);

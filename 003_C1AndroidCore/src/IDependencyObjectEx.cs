@@ -33,6 +33,15 @@ namespace C1.Android.Core
         }
 
         /// <summary>
+        /// Setting the Binding of <see cref="IDependencyObject"/>, <see cref="DependencyProperty"/>, converting the values
+        /// with delegates (the renderers of the Xamarin.Forms controls).
+        /// </summary>
+        public static void SetBinding<T>(this IDependencyObject target, DependencyProperty dp, T source, Expression<Func<T, object>> expr, Func<object, object> convert, Func<object, object> convertBack = null, BindingMode mode = BindingMode.OneWay)
+        {
+            target.SetBinding(dp, source, expr, new DelegateConverter(convert, convertBack), mode: mode);
+        }
+
+        /// <summary>
         /// Remove the Binding from <see cref="IDependencyObject"/>, <see cref="DependencyProperty"/>.
         /// </summary>
         /// <typeparam name="T">Type of source object</typeparam>

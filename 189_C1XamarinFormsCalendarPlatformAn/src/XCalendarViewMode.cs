@@ -1,7 +1,7 @@
 namespace C1.Xamarin.Forms.Calendar.Platform.Android
 {
     /// <summary>
-    /// Converts view modes both ways; Current on the shared side pairs with Day on the native side.
+    /// Converts view modes both ways, each mode to the native mode of its name.
     /// </summary>
     static class XCalendarViewMode
     {
@@ -9,31 +9,29 @@ namespace C1.Xamarin.Forms.Calendar.Platform.Android
         {
             switch (mode)
             {
-                case CalendarViewMode.Current:
-                    // Current has no native member of its own and is shown as the Day view.
-                    return global::C1.Android.Calendar.CalendarViewMode.Day;
+                case CalendarViewMode.Decade:
+                    return global::C1.Android.Calendar.CalendarViewMode.Decade;
                 case CalendarViewMode.Month:
                     return global::C1.Android.Calendar.CalendarViewMode.Month;
                 case CalendarViewMode.Year:
                     return global::C1.Android.Calendar.CalendarViewMode.Year;
             }
-            // Unmatched values fall back to Day, the same view Current maps to.
-            return global::C1.Android.Calendar.CalendarViewMode.Day;
+            // Unmatched values fall back to Decade.
+            return global::C1.Android.Calendar.CalendarViewMode.Decade;
         }
         public static CalendarViewMode FromNative(this global::C1.Android.Calendar.CalendarViewMode mode)
         {
             switch (mode)
             {
-                case global::C1.Android.Calendar.CalendarViewMode.Day:
-                    return CalendarViewMode.Current;
+                case global::C1.Android.Calendar.CalendarViewMode.Decade:
+                    return CalendarViewMode.Decade;
                 case global::C1.Android.Calendar.CalendarViewMode.Month:
                     return CalendarViewMode.Month;
                 case global::C1.Android.Calendar.CalendarViewMode.Year:
                     return CalendarViewMode.Year;
             }
-            // Unmatched native values fall back to Current, so Day and Current round-trip to each
-            // other.
-            return CalendarViewMode.Current;
+            // Unmatched native values fall back to Decade.
+            return CalendarViewMode.Decade;
         }
     }
 }

@@ -1,8 +1,8 @@
 namespace C1.Xamarin.Forms.Calendar.Platform.Android
 {
     /// <summary>
-    /// Converts the view-switch animation setting both ways; only DeviceDefault and None are
-    /// matched.
+    /// Converts the view-switch animation setting both ways; Zoom and ZoomOutIn are matched by
+    /// name.
     /// </summary>
     static class XCalendarViewModeAnimationMode
     {
@@ -10,26 +10,25 @@ namespace C1.Xamarin.Forms.Calendar.Platform.Android
         {
             switch (mode)
             {
-                case CalendarViewModeAnimationMode.DeviceDefault:
-                    return global::C1.Android.Calendar.CalendarViewModeAnimationMode.DeviceDefault;
-                case CalendarViewModeAnimationMode.None:
-                    return global::C1.Android.Calendar.CalendarViewModeAnimationMode.None;
+                case CalendarViewModeAnimationMode.Zoom:
+                    return global::C1.Android.Calendar.CalendarViewModeAnimationMode.Zoom;
+                case CalendarViewModeAnimationMode.ZoomOutIn:
+                    return global::C1.Android.Calendar.CalendarViewModeAnimationMode.ZoomOutIn;
             }
-            // Any unmatched value falls back to DeviceDefault, so switching views stays animated
-            // the device's way.
-            return global::C1.Android.Calendar.CalendarViewModeAnimationMode.DeviceDefault;
+            // Any unmatched value falls back to Zoom, the default animation.
+            return global::C1.Android.Calendar.CalendarViewModeAnimationMode.Zoom;
         }
         public static CalendarViewModeAnimationMode FromNative(this global::C1.Android.Calendar.CalendarViewModeAnimationMode mode)
         {
             switch (mode)
             {
-                case global::C1.Android.Calendar.CalendarViewModeAnimationMode.DeviceDefault:
-                    return CalendarViewModeAnimationMode.DeviceDefault;
-                case global::C1.Android.Calendar.CalendarViewModeAnimationMode.None:
-                    return CalendarViewModeAnimationMode.None;
+                case global::C1.Android.Calendar.CalendarViewModeAnimationMode.Zoom:
+                    return CalendarViewModeAnimationMode.Zoom;
+                case global::C1.Android.Calendar.CalendarViewModeAnimationMode.ZoomOutIn:
+                    return CalendarViewModeAnimationMode.ZoomOutIn;
             }
-            // Unmatched native values fall back to DeviceDefault, the same default as ToNative.
-            return CalendarViewModeAnimationMode.DeviceDefault;
+            // Unmatched native values fall back to Zoom, the same default as ToNative.
+            return CalendarViewModeAnimationMode.Zoom;
         }
     }
 }

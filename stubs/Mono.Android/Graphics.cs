@@ -48,7 +48,7 @@ namespace Android.Graphics
     }
 
     [Flags]
-    public enum PaintFlags { AntiAlias = 1 }
+    public enum PaintFlags { AntiAlias = 1, UnderlineText = 8, StrikeThruText = 16, DevKernText = 256, EmbeddedBitmapText = 1024 }
 
     public class PathEffect { }
     public class DashPathEffect : PathEffect

@@ -163,6 +163,7 @@ namespace Android.Widget
                 AfterTextChanged?.Invoke(this, new Text.AfterTextChangedEventArgs(EditableText));
             }
         }
+        public PaintFlags PaintFlags { get; set; } = PaintFlags.AntiAlias;
         readonly List<Text.ITextWatcher> _watchers = new List<Text.ITextWatcher>();
         public void AddTextChangedListener(Text.ITextWatcher watcher) => _watchers.Add(watcher);
         public event EventHandler<Text.TextChangedEventArgs> BeforeTextChanged;

@@ -46,6 +46,13 @@ namespace C1.Android.Core
             return new C1Font(() => fontSize ?? double.NaN, () => typeface);
         }
 
+        /// <summary>A font read through the getters on every use (the Xamarin.Forms renderers' fonts).</summary>
+        public static C1Font Create(Func<double> getFontSize, Func<string> getFontFamily, Func<bool?> getIsBold, Func<bool?> getIsItalic)
+        {
+            return new C1Font(getFontSize, () => Typeface.Create(getFontFamily(),
+                (getIsBold() == true ? TypefaceStyle.Bold : TypefaceStyle.Normal) | (getIsItalic() == true ? TypefaceStyle.Italic : TypefaceStyle.Normal)));
+        }
+
         /// <summary>Each value comes from the first font that gives one (a finite size, a typeface).</summary>
         public static C1Font Cascade(params C1Font[] fonts)
         {

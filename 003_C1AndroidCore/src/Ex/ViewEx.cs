@@ -46,6 +46,13 @@ namespace C1.Android.Core
 
         public static void SetBackground(this AView view, Color color) => view.SetBackgroundColor(color);
 
+        /// <summary>A null colour leaves the background untouched.</summary>
+        public static void SetBackground(this AView view, Color? color)
+        {
+            if (color.HasValue)
+                view.SetBackgroundColor(color.Value);
+        }
+
         public static void SetRenderRotation(this AView view, double angle) => view.Rotation = (float)angle;
 
         public static void SetRenderScale(this AView view, double scaleX, double scaleY)
@@ -101,7 +108,7 @@ namespace C1.Android.Core
             => view.ClipBounds = new Rect((int)rect.Left, (int)rect.Top, (int)Math.Ceiling(rect.Left + rect.Width), (int)Math.Ceiling(rect.Top + rect.Height));
 
         /// <summary>The size a measure spec allows: infinite when it leaves the size open.</summary>
-        public static double DoubleFromMeasureSpec(int measureSpec)
+        public static double DoubleFromMeasureSpec(this int measureSpec)
         {
             return global::Android.Views.MeasureSpec.GetMode(measureSpec) == global::Android.Views.MeasureSpecMode.Unspecified
                 ? double.PositiveInfinity : global::Android.Views.MeasureSpec.GetSize(measureSpec);

@@ -40,6 +40,13 @@ namespace C1.Xamarin.Forms.Core
         /// </summary>
         public FontAttributes? FontAttributes => _getFontAttributes?.Invoke();
 
+        /// <summary>
+        /// Null when no attribute is set.
+        /// </summary>
+        public bool? IsBold => FontAttributes is global::Xamarin.Forms.FontAttributes a ? (a & global::Xamarin.Forms.FontAttributes.Bold) != 0 : (bool?)null;
+
+        public bool? IsItalic => FontAttributes is global::Xamarin.Forms.FontAttributes a ? (a & global::Xamarin.Forms.FontAttributes.Italic) != 0 : (bool?)null;
+
         protected internal virtual void OnChanged()
         {
             Changed?.Invoke(this, EventArgs.Empty);
@@ -52,6 +59,23 @@ namespace C1.Xamarin.Forms.Core
         {
             return new C1Font(() => fontSize ?? double.NaN, () => fontFamily, () =>
             {
+                if (isBold == null && isItalic == null)
+                    return null;
+                var a = global::Xamarin.Forms.FontAttributes.None;
+                if (isBold == true) a |= global::Xamarin.Forms.FontAttributes.Bold;
+                if (isItalic == true) a |= global::Xamarin.Forms.FontAttributes.Italic;
+                return a;
+            });
+        }
+
+        /// <summary>
+        /// A font read through the getters on every use (the platform renderers' fonts).
+        /// </summary>
+        public static C1Font Create(Func<double> getFontSize, Func<string> getFontFamily, Func<bool?> getIsBold, Func<bool?> getIsItalic)
+        {
+            return new C1Font(getFontSize, getFontFamily, () =>
+            {
+                bool? isBold = getIsBold(), isItalic = getIsItalic();
                 if (isBold == null && isItalic == null)
                     return null;
                 var a = global::Xamarin.Forms.FontAttributes.None;
