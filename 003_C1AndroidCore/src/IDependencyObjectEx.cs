@@ -42,6 +42,24 @@ namespace C1.Android.Core
         }
 
         /// <summary>
+        /// Setting the Binding of <see cref="IDependencyObject"/>, <see cref="DependencyProperty"/> to the property that
+        /// the expression reads (<c>() => model.Value</c>: source model, path Value), converting with the delegate;
+        /// <paramref name="convert"/> also converts the target's changes back to the source (a two-way binding).
+        /// </summary>
+        public static void SetBinding<T>(this IDependencyObject target, DependencyProperty dp, Expression<Func<T>> expr, Func<object, object> converter = null, bool convert = false)
+        {
+            var body = expr.Body is UnaryExpression u ? u.Operand : expr.Body;
+            var member = (MemberExpression)body;
+            dp.SetBinding(target, new Binding()
+            {
+                Source = Expression.Lambda(member.Expression).Compile().DynamicInvoke(),
+                Path = member.Member.Name,
+                Converter = converter == null ? null : new DelegateConverter(converter),
+                Mode = convert ? BindingMode.TwoWay : BindingMode.OneWay
+            });
+        }
+
+        /// <summary>
         /// Remove the Binding from <see cref="IDependencyObject"/>, <see cref="DependencyProperty"/>.
         /// </summary>
         /// <typeparam name="T">Type of source object</typeparam>

@@ -7,21 +7,21 @@ namespace C1.Xamarin.Forms.Gauge.Platform.Android
     {
         public static AX.LinearGaugeDirection ToNative(this XF.LinearGaugeDirection direction)
         {
-            // Values with no matching case map to RightToLeft, not LeftToRight.
-            AX.LinearGaugeDirection result = AX.LinearGaugeDirection.RightToLeft;
+            // Values with no matching case map to Left, not Right.
+            AX.LinearGaugeDirection result = AX.LinearGaugeDirection.Left;
             switch (direction)
             {
-                case XF.LinearGaugeDirection.LeftToRight:
-                    result = AX.LinearGaugeDirection.LeftToRight;
+                case XF.LinearGaugeDirection.Right:
+                    result = AX.LinearGaugeDirection.Right;
                     break;
-                case XF.LinearGaugeDirection.BottomToTop:
-                    result = AX.LinearGaugeDirection.BottomToTop;
+                case XF.LinearGaugeDirection.Up:
+                    result = AX.LinearGaugeDirection.Up;
                     break;
-                case XF.LinearGaugeDirection.RightToLeft:
-                    result = AX.LinearGaugeDirection.RightToLeft;
+                case XF.LinearGaugeDirection.Left:
+                    result = AX.LinearGaugeDirection.Left;
                     break;
-                case XF.LinearGaugeDirection.TopToBottom:
-                    result = AX.LinearGaugeDirection.TopToBottom;
+                case XF.LinearGaugeDirection.Down:
+                    result = AX.LinearGaugeDirection.Down;
                     break;
             }
             return result;

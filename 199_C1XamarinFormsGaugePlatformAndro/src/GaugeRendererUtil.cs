@@ -9,6 +9,8 @@ using C1.Xamarin.Forms.Core.Platform.Android;
 
 namespace C1.Xamarin.Forms.Gauge.Platform.Android
 {
+	using C1Animation = C1.Xamarin.Forms.Core.C1Animation;
+
 	/// <summary>
 	/// Links one shared gauge model to one native gauge. OnElementChanged must run before Dispose
 	/// or any event handler, since they all read the stored fields.

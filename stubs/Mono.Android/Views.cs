@@ -98,6 +98,7 @@ namespace Android.Views
 
     public class View : Java.Lang.Object, IViewParent
     {
+        public Java.Lang.Object Tag { get; set; }
         public View(Context context) { Context = context; }
         public View(Context context, IAttributeSet attrs) : this(context) { }
         public View(Context context, IAttributeSet attrs, int defStyleAttr) : this(context) { }

@@ -77,6 +77,10 @@ namespace C1.Android.Gauge
         public static readonly DependencyProperty StepProperty = DependencyPropertyEx.Register<C1Gauge, double>(nameof(Step), DefaultStep);
         public static readonly DependencyProperty ThicknessProperty = DependencyPropertyEx.Register<C1Gauge, double>(nameof(Thickness), DefaultThickness, null, (g, o, n) => g.OnPropertyChanged(ThicknessPropertyName, o, n, true));
         public static readonly DependencyProperty OriginProperty = DependencyPropertyEx.Register<C1Gauge, double>(nameof(Origin), DefaultOrigin, null, (g, o, n) => g.OnPropertyChanged(OriginPropertyName, o, n, true));
+        /// <summary>Whether value changes move the pointer through the load and update animations.</summary>
+        public static readonly DependencyProperty IsAnimatedProperty = DependencyPropertyEx.Register<C1Gauge, bool>(nameof(IsAnimated), false, null, null);
+        public static readonly DependencyProperty LoadAnimationProperty = DependencyPropertyEx.Register<C1Gauge, C1Animation>(nameof(LoadAnimation), null, null, null);
+        public static readonly DependencyProperty UpdateAnimationProperty = DependencyPropertyEx.Register<C1Gauge, C1Animation>(nameof(UpdateAnimation), null, null, null);
         public static readonly DependencyProperty ValueProperty = DependencyPropertyEx.Register<C1Gauge, double>(nameof(Value), 0.0, null, (g, o, n) => g.OnPropertyChanged(ValuePropertyName, o, n, true));
         public static readonly DependencyProperty IsReadOnlyProperty = DependencyPropertyEx.Register<C1Gauge, bool>(nameof(IsReadOnly), DefaultReadonly);
         public static readonly DependencyProperty FaceProperty = DependencyPropertyEx.Register<C1Gauge, GaugeRange>(nameof(Face), null, null, (g, o, n) => g.OnPropertyChanged(FacePropertyName, o, n, true));
@@ -155,6 +159,16 @@ namespace C1.Android.Gauge
         public double[] FaceBorderDashes { get { return (double[])GetValue(FaceBorderDashesProperty); } set { SetValue(FaceBorderDashesProperty, value); } }
         public Color? PointerColor { get { return (Color?)GetValue(PointerColorProperty); } set { SetValue(PointerColorProperty, value); } }
         public IValueConverter ValueConverter { get; set; }
+        public bool IsAnimated { get { return (bool)GetValue(IsAnimatedProperty); } set { SetValue(IsAnimatedProperty, value); } }
+        /// <summary>The animation of the first value shown, from the pointer's start.</summary>
+        public C1Animation LoadAnimation { get { return (C1Animation)GetValue(LoadAnimationProperty); } set { SetValue(LoadAnimationProperty, value); } }
+        /// <summary>The animation of later value changes, from the value shown.</summary>
+        public C1Animation UpdateAnimation { get { return (C1Animation)GetValue(UpdateAnimationProperty); } set { SetValue(UpdateAnimationProperty, value); } }
+
+        /// <summary>Set by the renderer that owns the gauge when it is disposed: a running animation stops.</summary>
+        internal bool isDisposed;
+        bool _valueShown;
+        double? _animatedTo;
 
         /// <summary>Whether a change is laid out (Render) at once; the gauges render only when it is set.</summary>
         public bool RefreshImmediately { get; set; } = true;
@@ -170,7 +184,7 @@ namespace C1.Android.Gauge
         {
             var value = e.Value;
             // NaN and the value already shown are ignored.
-            if (!double.IsNaN(value) && !DoubleEx.ApproximateEquals(Pointer.Max, value))
+            if (!double.IsNaN(value) && !DoubleEx.ApproximateEquals(_animatedTo ?? Pointer.Max, value))
             {
                 // A positive Step below Max snaps the value to it, then it is clamped into the scale; the shown value
                 // lives in Pointer.Max, while Value keeps what was set.
@@ -179,10 +193,35 @@ namespace C1.Android.Gauge
                     value = Math.Round(value / Step) * Step;
                 }
                 value = MathEx.Between(Min, Max, value, true);
+                var first = !_valueShown;
+                var animation = first ? LoadAnimation : UpdateAnimation;
+                _valueShown = true;
+                if (IsAnimated && animation != null && !isDisposed)
+                {
+                    // the first value grows from the pointer's start (UpdateRange), later ones from the value shown
+                    Animate(animation, first ? (double.IsNaN(Origin) ? ((Min < 0 && Max > 0) ? 0 : Min) : Origin) : Pointer.Max, value);
+                    ValueChanged?.Invoke(this, e);
+                    return;
+                }
                 Pointer.Max = value;
                 ValueChanged?.Invoke(this, e);
                 Refresh();
             }
+        }
+
+        /// <summary>Moves the shown value (Pointer.Max) from one value to another; a later change or disposal ends it.</summary>
+        private async void Animate(C1Animation animation, double from, double to)
+        {
+            _animatedTo = to;
+            await C1Animation.AnimateAsync(animation.Duration, animation.StartDelay, animation.Easing, p =>
+            {
+                if (isDisposed || _animatedTo != to)
+                    return;
+                Pointer.Max = from + (to - from) * p;
+                Refresh();
+            });
+            if (_animatedTo == to)
+                _animatedTo = null;
         }
 
         private void OnTapped(object sender, C1TappedEventArgs e)
