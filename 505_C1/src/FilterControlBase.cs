@@ -9,6 +9,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using C1.DataCollection;
 using C1.DataFilter;
+using CancelEventArgs = System.ComponentModel.CancelEventArgs;
 
 internal abstract class FilterControlBase : IDisposable, INotifyPropertyChanged, ISupportInitialize
 {

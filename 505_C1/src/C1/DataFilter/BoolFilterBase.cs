@@ -126,7 +126,7 @@ namespace C1.DataFilter
                 // This matches rows whose property equals Value, for true and false alike.
                 var expr = new OperationExpression();
                 expr.Value = Value;
-                expr.FilterOperation = C1.DataCollection.FilterOperation.Equals;
+                expr.FilterOperation = C1.DataCollection.FilterOperation.Equal;
                 expr.PropertyName = PropertyName;
                 return expr;
             }

@@ -164,7 +164,7 @@ namespace C1.DataFilter
                 {
                     group.Expressions.Add(new OperationExpression
                     {
-                        FilterOperation = C1.DataCollection.FilterOperation.Equals,
+                        FilterOperation = C1.DataCollection.FilterOperation.Equal,
                         Value = contained,
                         PropertyName = PropertyName
                     });

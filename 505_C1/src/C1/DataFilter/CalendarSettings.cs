@@ -64,7 +64,7 @@ namespace C1.DataFilter
 
         private CalendarType _currentType;
         [C1Description("CalendarSettings.CalendarType", "Calendar that defines the date and time scale.")]
-        [DefaultValue(CalendarType.System)]
+        [DefaultValue(CalendarType.Default)]
         public CalendarType CalendarType
         {
             get

@@ -227,14 +227,14 @@ namespace C1.DataFilter
                     {
                         Not = true,
                         PropertyName = PropertyName,
-                        FilterOperation = C1.DataCollection.FilterOperation.IsListedValue,
+                        FilterOperation = C1.DataCollection.FilterOperation.IsOneOf,
                         Value = Items.Select(x => x.Value).ToArray()
                     };
                 }
                 return new OperationExpression
                 {
                     PropertyName = PropertyName,
-                    FilterOperation = C1.DataCollection.FilterOperation.IsListedValue,
+                    FilterOperation = C1.DataCollection.FilterOperation.IsOneOf,
                     Value = SelectedItems.Select(x => x.Value).ToArray()
                 };
             }

@@ -227,8 +227,8 @@ namespace C1.DataFilter
                     FilterCombination = C1.DataCollection.FilterCombination.And,
                     Expressions =
                     {
-                        new OperationExpression{ FilterOperation = C1.DataCollection.FilterOperation.GreaterEquals, Value = LowerValue, PropertyName = PropertyName},
-                        new OperationExpression{ FilterOperation = C1.DataCollection.FilterOperation.LesserEquals, Value = UpperValue, PropertyName = PropertyName}
+                        new OperationExpression{ FilterOperation = C1.DataCollection.FilterOperation.GreaterThanOrEqual, Value = LowerValue, PropertyName = PropertyName},
+                        new OperationExpression{ FilterOperation = C1.DataCollection.FilterOperation.LessThanOrEqual, Value = UpperValue, PropertyName = PropertyName}
                     }
                 };
             }
@@ -239,9 +239,9 @@ namespace C1.DataFilter
                 // with the current culture. Each setter then clamps against the other bound as it
                 // stands at that moment.
                 var cexpr = (CombinationExpression)value;
-                var opexpr = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.LesserEquals);
+                var opexpr = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.LessThanOrEqual);
                 this.UpperValue = Convert.ToDateTime(opexpr.Value, System.Globalization.CultureInfo.CurrentCulture);
-                var opexpr2 = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.GreaterEquals);
+                var opexpr2 = cexpr.Expressions.Cast<OperationExpression>().FirstOrDefault(x => x.FilterOperation == C1.DataCollection.FilterOperation.GreaterThanOrEqual);
                 this.LowerValue = Convert.ToDateTime(opexpr2.Value, System.Globalization.CultureInfo.CurrentCulture);
             }
         }

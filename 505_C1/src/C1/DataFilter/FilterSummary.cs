@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
+using C1.DataCollection;
 using C1.Win.DataFilter.Localization;
 
 namespace C1.DataFilter

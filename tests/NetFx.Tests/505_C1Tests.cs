@@ -1,0 +1,160 @@
+using System;
+using System.Collections;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using C1.DataFilter;
+using C1.Win.DataFilter;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class DataFilterTests
+    {
+        // no message loop runs here: a control must not install the Windows Forms context, or the awaited
+        // filtering would wait for that loop
+        static DataFilterTests() => System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
+
+        public class Person
+        {
+            public string Name { get; set; }
+            public string City { get; set; }
+            public int Age { get; set; }
+            public bool Member { get; set; }
+            public DateTime Joined { get; set; }
+        }
+
+        static ObservableCollection<Person> People() => new ObservableCollection<Person>
+        {
+            new Person { Name = "Ann", City = "Oslo", Age = 31, Member = true, Joined = new DateTime(2020, 1, 5) },
+            new Person { Name = "Bob", City = "Rome", Age = 25, Member = false, Joined = new DateTime(2021, 3, 9) },
+            new Person { Name = "Cid", City = "Oslo", Age = 47, Member = true, Joined = new DateTime(2019, 7, 1) },
+            new Person { Name = "Dan", City = "Lima", Age = 19, Member = false, Joined = new DateTime(2022, 11, 20) },
+        };
+
+        // past the licence check, as the designer's and the tests' internal constructor does
+        static PriteVel NewFilter() => (PriteVel)Activator.CreateInstance(typeof(PriteVel),
+            BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null);
+
+        static string Names(IEnumerable items) => string.Join(",", items.Cast<Person>().Select(p => p.Name));
+
+        // the data collection filters asynchronously: waits until the items show the expected names, 5 s at most
+        static async Task<string> Settled(PriteVel filter, string expected)
+        {
+            for (int i = 0; i < 100 && Names(filter.FilteredItems) != expected; i++)
+                await Task.Delay(50);
+            return Names(filter.FilteredItems);
+        }
+
+        [Fact]
+        public void PublicConstructorMeetsTheLicenceCheck()
+        {
+            Assert.Throws<LicenseException>(() => new PriteVel());
+        }
+
+        [Fact]
+        public async Task GeneratesAFilterForEachPropertyAndAppliesTheCheckedValues()
+        {
+            using (var filter = NewFilter())
+            {
+                filter.DataSource = People();
+                Assert.Equal(new[] { "Name:ChecklistFilter", "City:ChecklistFilter", "Age:RangeFilter", "Member:BoolFilter", "Joined:DateRangeFilter" },
+                    filter.Filters.Select(f => f.PropertyName + ":" + f.GetType().Name));
+
+                // a Boolean filter applies its value (false) while IgnoreDefault is on: it is removed here
+                filter.Filters.Remove(filter.Filters.First(f => f.PropertyName == "Member"));
+                var city = (ChecklistFilter)filter.Filters.First(f => f.PropertyName == "City");
+                Assert.Equal(new[] { "Oslo", "Rome", "Lima" }, city.Items.Select(i => i.DisplayValue));
+                // AutoApply: checking a value with applyFilter filters the source at once
+                city.Items.First(i => (string)i.Value == "Oslo").SetSelected(true, true);
+                Assert.Equal("Ann,Cid", await Settled(filter, "Ann,Cid"));
+            }
+        }
+
+        [Fact]
+        public async Task FiltersCombineWithAndAndResetRemovesTheFilter()
+        {
+            using (var filter = NewFilter())
+            {
+                filter.AutoApply = false;
+                var people = People();
+                filter.DataSource = people;
+                var age = (RangeFilter)filter.Filters.First(f => f.PropertyName == "Age");
+                age.Maximum = 100;
+                age.UpperValue = 100;
+                Assert.False(age.IsApplied);
+                age.SetLowerValue(20, false);
+                age.SetUpperValue(40, false);
+                var member = (BoolFilter)filter.Filters.First(f => f.PropertyName == "Member");
+                member.SetValue(true, false);
+                await filter.ApplyFilterAsync();
+                Assert.Equal("Ann", Names(filter.FilteredItems));
+
+                // reset filters let every item through (a Boolean one takes no part once it no longer ignores its
+                // default; a date range spans all dates)
+                member.IgnoreDefault = false;
+                foreach (var f in filter.Filters)
+                    f.Reset();
+                Assert.DoesNotContain(filter.Filters, f => f.IsApplied && !(f is DateRangeFilter));
+                await filter.ApplyFilterAsync();
+                Assert.Equal("Ann,Bob,Cid,Dan", Names(filter.FilteredItems));
+            }
+        }
+
+        [Fact]
+        public async Task RangeBoundsStayWithinTheLimitsAndDateRangesKeepWholeDays()
+        {
+            using (var filter = NewFilter())
+            {
+                filter.AutoApply = false;
+                filter.DataSource = People();
+                var age = (RangeFilter)filter.Filters.First(f => f.PropertyName == "Age");
+                age.Maximum = 50;
+                age.SetUpperValue(80, false);
+                Assert.Equal(50, age.UpperValue);
+                age.SetLowerValue(60, false);
+                Assert.Equal(50, age.LowerValue);
+
+                var joined = (DateRangeFilter)filter.Filters.First(f => f.PropertyName == "Joined");
+                joined.SetLowerValue(new DateTime(2020, 1, 1, 15, 30, 0), false);
+                joined.SetUpperValue(new DateTime(2021, 12, 31), false);
+                age.Reset();
+                // the Boolean filter applies its value false: members are left out
+                await filter.ApplyFilterAsync();
+                Assert.Equal("Bob", Names(filter.FilteredItems));
+            }
+        }
+
+        [Fact]
+        public async Task ACancelledFilterChangeLeavesTheItemsAndASingleChecklistKeepsOneValue()
+        {
+            using (var filter = NewFilter())
+            {
+                filter.AutoApply = false;
+                filter.DataSource = People();
+                var name = (ChecklistFilter)filter.Filters.First(f => f.PropertyName == "Name");
+                name.SelectionMode = SelectionMode.Single;
+                name.Items[0].Selected = true;
+                name.Items[1].Selected = true;
+                Assert.Equal(new[] { "Bob" }, name.SelectedItems.Select(i => i.DisplayValue));
+
+                filter.FilterChanging += (s, e) => e.Cancel = true;
+                await filter.ApplyFilterAsync();
+                Assert.Equal("Ann,Bob,Cid,Dan", Names(filter.FilteredItems));
+            }
+        }
+
+        [Fact]
+        public void AutoGenerationCanBeCancelledPerProperty()
+        {
+            using (var filter = NewFilter())
+            {
+                filter.FilterAutoGenerating += (s, e) => e.Cancel = e.Property.Name != "Age";
+                filter.DataSource = People();
+                Assert.Equal(new[] { "Age" }, filter.Filters.Select(f => f.PropertyName));
+            }
+        }
+    }
+}
