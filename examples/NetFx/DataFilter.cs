@@ -1,0 +1,83 @@
+using System;
+using System.Collections;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.DataFilter;
+using C1.Win.DataFilter;
+
+namespace Examples
+{
+    /// <summary>
+    /// 505_C1: the data filter. Its licence check refuses it first; then the control (behind that check, as the
+    /// internal constructor makes it) is put on a form and given a list of people: it generates a filter for each
+    /// property (checklists for the strings, a range for the age, a Boolean filter, a date range), and checking
+    /// values, narrowing the range and setting the Boolean value filter the list, printed after each step.
+    /// </summary>
+    public static class DataFilter
+    {
+        public class Person
+        {
+            public string Name { get; set; }
+            public string City { get; set; }
+            public int Age { get; set; }
+            public bool Member { get; set; }
+            public DateTime Joined { get; set; }
+        }
+
+        public static void Run(string[] args)
+        {
+            // no message loop runs: a control must not install the Windows Forms context, or awaited filtering would
+            // wait for that loop
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            try
+            {
+                new PriteVel();
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine("PriteVel refused by the licence check: " + e.Message);
+            }
+            var people = new ObservableCollection<Person>
+            {
+                new Person { Name = "Ann", City = "Oslo", Age = 31, Member = true, Joined = new DateTime(2020, 1, 5) },
+                new Person { Name = "Bob", City = "Rome", Age = 25, Member = false, Joined = new DateTime(2021, 3, 9) },
+                new Person { Name = "Cid", City = "Oslo", Age = 47, Member = true, Joined = new DateTime(2019, 7, 1) },
+                new Person { Name = "Dan", City = "Lima", Age = 19, Member = false, Joined = new DateTime(2022, 11, 20) },
+            };
+            using (var form = new Form())
+            using (var filter = (PriteVel)Activator.CreateInstance(typeof(PriteVel),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null))
+            {
+                form.Controls.Add(filter);
+                filter.AutoApply = false;
+                filter.FilterChanged += (s, e) => Console.WriteLine("  changed: " + e.Filter.PropertyName);
+                filter.DataSource = people;
+                foreach (var f in filter.Filters)
+                    Console.WriteLine("filter " + f.HeaderText + ": " + f.GetType().Name);
+                Print(filter, "at first (the Boolean filter ignores its default and applies its value false)");
+
+                var member = (BoolFilter)filter.Filters.First(f => f.PropertyName == "Member");
+                member.SetValue(true, false);
+                var city = (ChecklistFilter)filter.Filters.First(f => f.PropertyName == "City");
+                Console.WriteLine("City values: " + string.Join(", ", city.Items.Select(i => i.DisplayValue)));
+                city.Items.First(i => (string)i.Value == "Oslo").Selected = true;
+                Print(filter, "members in Oslo");
+
+                var age = (RangeFilter)filter.Filters.First(f => f.PropertyName == "Age");
+                age.Maximum = 100;
+                age.SetUpperValue(40, false);
+                Print(filter, "members in Oslo up to 40");
+                Console.WriteLine("expression: " + filter.GetFilterExpression());
+            }
+        }
+
+        static void Print(PriteVel filter, string title)
+        {
+            filter.ApplyFilterAsync().Wait();
+            Console.WriteLine(title + ": " + string.Join(", ", filter.FilteredItems.Cast<Person>().Select(p => p.Name)));
+        }
+    }
+}
