@@ -40,6 +40,22 @@ namespace Examples
             {
                 Console.WriteLine("PriteVel refused by the licence check: " + e.Message);
             }
+            // design time: the designer host creates the component (and its PriteVelDesigner)
+            using (var surface = new System.ComponentModel.Design.DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                try
+                {
+                    var designed = host.CreateComponent(typeof(PriteVel));
+                    Console.WriteLine("designer: " + host.GetDesigner(designed).GetType().Name);
+                }
+                catch (Exception e)
+                {
+                    while (e.InnerException != null) e = e.InnerException;
+                    Console.WriteLine("design-time PriteVel refused by the licence check: " + e.GetType().Name);
+                }
+            }
             var people = new ObservableCollection<Person>
             {
                 new Person { Name = "Ann", City = "Oslo", Age = 31, Member = true, Joined = new DateTime(2020, 1, 5) },

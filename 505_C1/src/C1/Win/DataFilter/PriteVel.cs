@@ -20,6 +20,7 @@ namespace C1.Win.DataFilter
     /// <summary>
     /// Represents a control that builds filters over the properties of a data source and applies them to it.
     /// </summary>
+    [Designer(typeof(C1.Win.DataFilter.Design.PriteVelDesigner))]
     [LicenseProvider(typeof(LicenseProvider))]
     [DefaultEvent("FilterChanged")]
     [DefaultProperty("DataSource")]
