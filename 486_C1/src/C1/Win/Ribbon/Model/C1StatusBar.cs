@@ -1,15 +1,23 @@
-// Written from its callers: the status bar stood in no part. It holds the items of its left and right panes,
+// Written from its callers (compiled by 486_C1 and, under C1RIBBON, by the older ribbon 111_C1WinC1Ribbon): the status bar stood in no part. It holds the items of its left and right panes,
 // lays them out from either edge, paints them and clicks the item under the mouse. Like the assembly's other
 // controls it checks its licence first (C1.Util.Licensing.ProviderInfo).
 using System;
+#if C1RIBBON
+using C1.Win.C1Ribbon.Design;
+#else
 using C1.Win.Ribbon.Design;
+#endif
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
 using System.Windows.Forms;
 
+#if C1RIBBON
+namespace C1.Win.C1Ribbon
+#else
 namespace C1.Win.Ribbon
+#endif
 {
 	/// <summary>A status bar with a left and a right pane of ribbon items.</summary>
 	[ToolboxItem(true)]
@@ -96,6 +104,7 @@ namespace C1.Win.Ribbon
 			return ((IRibbonItem)this).GetItems(listType) == null ? null : RibbonItemCollectionBase.CommandItemTypes;
 		}
 
+#if !C1RIBBON
 		/// <summary>The control's designer, when the control stands on a design surface.</summary>
 		internal IRibbonClientDesigner ClientDesigner
 		{
@@ -110,6 +119,7 @@ namespace C1.Win.Ribbon
 		{
 			get { return ClientDesigner; }
 		}
+#endif
 
 		public void BeginInit()
 		{

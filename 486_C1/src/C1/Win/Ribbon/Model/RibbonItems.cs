@@ -1,4 +1,4 @@
-// Written from their callers: the ribbon's item kinds (tabs, groups, buttons, toggle and split buttons, menus,
+// Written from their callers (compiled by 486_C1 and, under C1RIBBON, by the older ribbon 111_C1WinC1Ribbon): the ribbon's item kinds (tabs, groups, buttons, toggle and split buttons, menus,
 // galleries, tool bars, the application menu, the quick access toolbar, ...) stood in no part. Each has the
 // members the ribbon's files call and its own behaviour: a toggle button flips on click and, in a toggle group,
 // releases the others; a check box flips; a track bar keeps its value in range; each saves itself to XML.
@@ -9,10 +9,14 @@ using System.Windows.Forms;
 using System.Xml;
 using C1.Framework;
 
+#if C1RIBBON
+namespace C1.Win.C1Ribbon
+#else
 namespace C1.Win.Ribbon
+#endif
 {
 	/// <summary>A tab of the ribbon: a page of groups.</summary>
-	[Designer(typeof(C1.Win.Ribbon.Design.RibbonTabDesigner))]
+	[Designer(typeof(Design.RibbonTabDesigner))]
 	public class RibbonTab : RibbonItem
 	{
 		private RibbonGroupCollection _groups;
@@ -95,7 +99,7 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>A group of items on a tab, under a caption.</summary>
-	[Designer(typeof(C1.Win.Ribbon.Design.RibbonGroupDesigner))]
+	[Designer(typeof(Design.RibbonGroupDesigner))]
 	public class RibbonGroup : RibbonItemContainer
 	{
 		private IconSet _iconSet;
@@ -141,7 +145,7 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>A set of tabs that the ribbon shows only in a given context, under a coloured header.</summary>
-	[Designer(typeof(C1.Win.Ribbon.Design.RibbonTabGroupDesigner))]
+	[Designer(typeof(Design.RibbonTabGroupDesigner))]
 	public class RibbonContextualTabGroup : RibbonItem
 	{
 		private RibbonTabCollection _tabs;

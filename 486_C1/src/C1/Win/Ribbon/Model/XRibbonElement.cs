@@ -1,9 +1,13 @@
-// Written from its callers: the view element of a ribbon item stood in no part. It holds the place the
+// Written from its callers (compiled by 486_C1 and, under C1RIBBON, by the older ribbon 111_C1WinC1Ribbon): the view element of a ribbon item stood in no part. It holds the place the
 // control's layout gave the item, paints it there and passes the user's click on to the item.
 using System.Drawing;
 using System.Windows.Forms;
 
+#if C1RIBBON
+namespace C1.Win.C1Ribbon
+#else
 namespace C1.Win.Ribbon
+#endif
 {
 	/// <summary>The view of one ribbon item: where it stands, how it paints, what a click on it does.</summary>
 	internal class XRibbonElement
@@ -85,6 +89,7 @@ namespace C1.Win.Ribbon
 		}
 	}
 
+#if !C1RIBBON
 	/// <summary>The view of the configuration tool bar: a holder of commands, not itself a command.</summary>
 	internal class XRibbonConfigToolBar : XRibbonElement
 	{
@@ -92,4 +97,5 @@ namespace C1.Win.Ribbon
 		{
 		}
 	}
+#endif
 }
