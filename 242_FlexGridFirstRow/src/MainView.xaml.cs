@@ -4,5 +4,10 @@ namespace FlexGridFirstRow
 {
     public partial class MainView : Window
     {
+        public MainView(MainViewModel vm)
+        {
+            InitializeComponent();
+            DataContext = vm;
+        }
     }
 }

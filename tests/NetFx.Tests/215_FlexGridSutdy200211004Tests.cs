@@ -1,0 +1,25 @@
+using FlexGridSutdy200211004;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // The program's main view model (its window does not run on Mono): the command fills the model's rows.
+    public class FlexGridSutdy200211004Tests
+    {
+        [Fact]
+        public void ShowGridCommandFillsTheModelAndDisposeEndsTheSubscription()
+        {
+            var vm = new MainViewModel(new MainModel());
+            vm.ButtonShowGrid.Execute();
+            var rows = vm.Model.ItemList;
+            Assert.Equal(100000, rows.Count);
+            Assert.Equal(6, rows[3].Order);
+            Assert.EndsWith("30", rows[3].Title);
+
+            vm.Dispose();
+            vm.Model.ItemList = null;
+            vm.ButtonShowGrid.Execute();
+            Assert.Null(vm.Model.ItemList);
+        }
+    }
+}
