@@ -4,6 +4,11 @@ using System.Windows.Forms;
 using C1.C1PrintDocument;
 using C1.C1PrintDocument.Export;
 using C1.C1PrintDocument.Util;
+using C1.C1PrintDocument.DocEngine;
+using C1.C1PrintDocument.DocEngine.Src;
+using Render = C1.C1PrintDocument.DocEngine.Render;
+using LengthUnit = C1.C1PrintDocument.Util.LengthUnit;
+using SrcUnits = C1.C1PrintDocument.DocEngine.Src.LengthUnit.Units;
 using Xunit;
 
 namespace NetFx.Tests
@@ -182,6 +187,163 @@ namespace NetFx.Tests
         {
             Assert.Throws<ArgumentException>(() => new DocumentInfoDialog("No.Such.Form"));
             Assert.Throws<ArgumentException>(() => new DocumentInfoDialog(typeof(Form).FullName));
+        }
+    }
+
+    // the document engine: a drawel tree laid out into pages (DocEngine/DocDoc.cs) and rendered (RenderEngine.cs)
+    public class PrintDocumentEngineTests
+    {
+        const float Inch = 1440f;
+
+        static string Para(int i)
+        {
+            return "Paragraph " + i + ": " + string.Join(" ", Enumerable.Repeat("text", 60));
+        }
+
+        static DrawelText Text(string text)
+        {
+            return new DrawelText(text) { Font = new System.Drawing.Font("Arial", 10) };
+        }
+
+        static System.Collections.Generic.List<Render.Drawel> Drawels(Render.Page page)
+        {
+            return page.Layers.Cast<Render.Layer>().SelectMany(l => l.Drawels.Cast<Render.Drawel>()).ToList();
+        }
+
+        static Render.Root Build(DrawelRoot root)
+        {
+            return new DocumentRenderer(root, null).Build();
+        }
+
+        // paragraphs flow down the body and go on on new pages; each page has the frame's header and footer, the
+        // header's page tags give the page and (after the last page) the page count
+        [Fact]
+        public void ParagraphsFlowIntoPagesWithHeaderAndFooter()
+        {
+            var root = new DrawelRoot();
+            var frame = root;
+            var head = Text("Page [p] of [t]");
+            head.TagPageNo = "[p]";
+            head.TagTotalPages = "[t]";
+            frame.PageHeader = head;
+            frame.PageFooter = Text("Footer");
+            for (int i = 0; i < 40; i++)
+                frame.Children.Add(Text(Para(i)));
+
+            var changed = new System.Collections.Generic.List<int>();
+            var renderer = new DocumentRenderer(root, null);
+            renderer.PageChanged += (s, e) => changed.Add(e.PageNo);
+            Render.Root doc = renderer.Build();
+
+            int n = doc.Pages.Count;
+            Assert.True(n > 2, "pages: " + n);
+            float bodyTop = Inch, bodyBottom = 10 * Inch;
+            var seen = new System.Collections.Generic.List<string>();
+            foreach (Render.Page page in doc.Pages)
+            {
+                var all = Drawels(page);
+                var header = (Render.TextDrawel)all.Single(d => d.Source == head);
+                Assert.Equal("Page " + page.PageNo + " of " + n, header.Text);
+                Assert.Equal(bodyTop, header.RectAll.Top, 1);
+                var footer = all.Single(d => d.Source == frame.PageFooter);
+                Assert.Equal(bodyBottom, footer.RectAll.Bottom, 1);
+                var body = all.OfType<Render.TextDrawel>().Where(d => d.SrcPagePart == PageInfo.PagePart.Body).ToList();
+                Assert.NotEmpty(body);
+                Assert.True(body.All(d => d.RectAll.Top >= header.RectAll.Bottom - 0.5f && d.RectAll.Bottom <= footer.RectAll.Top + 0.5f));
+                // stacked top to bottom
+                for (int i = 1; i < body.Count; i++)
+                    Assert.Equal(body[i - 1].RectAll.Bottom, body[i].RectAll.Top, 1);
+                seen.AddRange(body.Select(d => d.Text));
+            }
+            // every word once, in order, though paragraphs are split at the page ends
+            Assert.Equal(string.Join(" ", Enumerable.Range(0, 40).Select(Para)).Split(' '),
+                string.Join(" ", seen).Split(new[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            // each page's header text waited for the page count: each page is reported changed once it is known
+            Assert.Equal(Enumerable.Range(1, n), changed.Distinct().OrderBy(p => p));
+        }
+
+        // a text taller than a page is split at a line and goes on on the next pages
+        [Fact]
+        public void ALongTextIsSplitAcrossPages()
+        {
+            var root = new DrawelRoot();
+            string text = string.Join(" ", Enumerable.Range(0, 3000).Select(i => "w" + i));
+            var t = Text(text);
+            root.Children.Add(t);
+            Render.Root doc = Build(root);
+            Assert.True(doc.Pages.Count > 1);
+            var parts = doc.Pages.Cast<Render.Page>().Select(p => t.FetchText(p.PageId)).ToList();
+            Assert.Equal(text.Split(' '), string.Join(" ", parts).Split(new[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            foreach (Render.Page p in doc.Pages)
+                Assert.True(Drawels(p).Single().RectAll.Bottom <= 10 * Inch + 0.5f);
+        }
+
+        // a new-page drawel ends the page; one that sets a page number base starts a new section, whose pages count
+        // from it
+        [Fact]
+        public void NewPageBreaksAndStartsASection()
+        {
+            var root = new DrawelRoot();
+            root.Children.Add(Text("first"));
+            root.Children.Add(new DrawelNewPage());
+            root.Children.Add(Text("second"));
+            root.Children.Add(new DrawelNewPage { PageNoBase = 10 });
+            root.Children.Add(Text("third"));
+            root.Children.Add(new DrawelNewPage());
+            root.Children.Add(Text("fourth"));
+            Render.Root doc = Build(root);
+            var pages = doc.Pages.Cast<Render.Page>().ToList();
+            Assert.Equal(new[] { "first", "second", "third", "fourth" }, pages.Select(p => ((Render.TextDrawel)Drawels(p).Single()).Text));
+            Assert.Equal(new[] { 1, 2, 10, 11 }, pages.Select(p => p.CustomPageNo));
+            Assert.Equal(new[] { 2, 2, 11, 11 }, pages.Select(p => p.CustomPageCount));
+            Assert.Equal(new[] { false, false, true, false }, pages.Select(p => p.NewSection));
+        }
+
+        // a drawel of a fixed height taller than the page never fits: the layout stops instead of adding pages
+        [Fact]
+        public void ADrawelTallerThanAPageCannotBeResolved()
+        {
+            var root = new DrawelRoot();
+            var tall = new DrawelArea { Height = new RelativeLength(12, SrcUnits.inch) };
+            tall.Children.Add(Text("x"));
+            root.Children.Add(tall);
+            var e = Assert.Throws<CannotResolveDrawelException>(() => Build(root));
+            Assert.Same(tall, e.Drawel);
+        }
+
+        // a table's header row is laid out again at the top of each page the table goes on, and not after it
+        [Fact]
+        public void ARepeatedRowIsLaidOutOnEachPageOfItsTable()
+        {
+            var root = new DrawelRoot();
+            var table = new DrawelArea();
+            var header = new DrawelArea { Stacking = Names.StackDirection.ltr, Repeat = RepeatType.EveryPage };
+            header.Children.Add(new DrawelText("Name") { Width = new RelativeLength(2, SrcUnits.inch) });
+            header.Children.Add(new DrawelText("Value") { Width = new RelativeLength(2, SrcUnits.inch) });
+            table.Children.Add(header);
+            for (int i = 0; i < 150; i++)
+            {
+                var row = new DrawelArea { Stacking = Names.StackDirection.ltr };
+                row.Children.Add(new DrawelText("item " + i) { Width = new RelativeLength(2, SrcUnits.inch) });
+                row.Children.Add(new DrawelText((i * 7).ToString()) { Width = new RelativeLength(2, SrcUnits.inch) });
+                table.Children.Add(row);
+            }
+            root.Children.Add(table);
+            root.Children.Add(new DrawelNewPage());
+            root.Children.Add(Text("after the table"));
+            Render.Root doc = Build(root);
+            var pages = doc.Pages.Cast<Render.Page>().ToList();
+            Assert.True(pages.Count > 3);
+            for (int i = 0; i < pages.Count - 1; i++)
+            {
+                var texts = Drawels(pages[i]).OfType<Render.TextDrawel>().OrderBy(d => d.RectAll.Top).ThenBy(d => d.RectAll.Left).ToList();
+                Assert.Equal("Name", texts[0].Text);
+                Assert.Equal("Value", texts[1].Text);
+                Assert.Equal(texts[0].RectAll.Top, texts[1].RectAll.Top);
+                Assert.Equal(2 * Inch, texts[1].RectAll.Left - texts[0].RectAll.Left, 1);
+                Assert.StartsWith("item ", texts[2].Text);
+            }
+            Assert.Equal(new[] { "after the table" }, Drawels(pages.Last()).OfType<Render.TextDrawel>().Select(d => d.Text));
         }
     }
 }

@@ -362,9 +362,9 @@ namespace C1.C1PrintDocument.DocEngine
 				ar.X = (C1.C1PrintDocument.DocEngine.Src.RelLength)0f;
 				ar.Y = (C1.C1PrintDocument.DocEngine.Src.RelLength)0f;
 				ar.Width = new C1.C1PrintDocument.DocEngine.Src.RelLength(
-					pg.PageSizeDrawel.Width.ToLpix(C1.C1PrintDocument.DocEngine.Src.LengthUnit.Units));
+					pg.PageSizeDrawel.Width.ToLpix(C1.C1PrintDocument.DocEngine.Src.LengthUnit.Units.twips));
 				ar.Height = new C1.C1PrintDocument.DocEngine.Src.RelLength(
-					pg.PageSizeDrawel.Height.ToLpix(C1.C1PrintDocument.DocEngine.Src.LengthUnit.Units) - pg.PageHeaderHeight - pg.PageFooterHeight);
+					pg.PageSizeDrawel.Height.ToLpix(C1.C1PrintDocument.DocEngine.Src.LengthUnit.Units.twips) - pg.PageHeaderHeight - pg.PageFooterHeight);
 				pg.PageSizeDrawel = ar;
 			}
 			

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 
 using C1.C1PrintDocument.DocEngine.Formats;
-using C1.C1PrintDocument.DocEngine.Theme;
-using C1.C1PrintDocument.DocEngine.Serializing;
 using C1.Util;
 
 namespace C1.C1PrintDocument.DocEngine.Src

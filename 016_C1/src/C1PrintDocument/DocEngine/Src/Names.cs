@@ -48,7 +48,12 @@ namespace C1.C1PrintDocument.DocEngine.Src
 			up,
 			page,
 			refParent,
-			refOther
+			refOther,
+			// the element's inner box: PageLayout.ComputeReferenceValue takes its side widths off
+			Border,
+			Borders,
+			Whole,
+			Padding
 		}
 
 		/// <summary>

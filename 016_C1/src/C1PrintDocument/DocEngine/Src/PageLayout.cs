@@ -233,27 +233,27 @@ namespace C1.C1PrintDocument.DocEngine.Src
             // With no reference dimension given, the length type picks one. When borders are
             // subtracted, X resolves to the inner width and Y to the inner height rather than to a
             // coordinate.
-            if(refDim == Names.RefDim.None)
+            if(refDim == Names.RefDim.none)
             {
                 switch(lengthType)
                 {
                     case DrawelBase.LengthTypeEnum.X:
                         if (borders)
-                            refDim = Names.RefDim.walWidth;
+                            refDim = Names.RefDim.width;
                         else
-                            refDim = Names.RefDim.walX;
+                            refDim = Names.RefDim.left;
                         break;
                     case DrawelBase.LengthTypeEnum.Y:
                         if (borders)
-                            refDim = Names.RefDim.walHeight;
+                            refDim = Names.RefDim.height;
                         else
-                            refDim = Names.RefDim.walY;
+                            refDim = Names.RefDim.top;
                         break;
                     case DrawelBase.LengthTypeEnum.Width:
-                        refDim = Names.RefDim.walWidth;
+                        refDim = Names.RefDim.width;
                         break;
                     case DrawelBase.LengthTypeEnum.Height:
-                        refDim = Names.RefDim.walHeight;
+                        refDim = Names.RefDim.height;
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();
@@ -263,34 +263,34 @@ namespace C1.C1PrintDocument.DocEngine.Src
             {
                 // Edge coordinates move inward when borders are subtracted: X 10 with Left 5 gives
                 // 15, and the right edge X + Width = 110 with Right 7 gives 103.
-                case Names.RefDim.walX:
+                case Names.RefDim.left:
                     position = X;
                     if (borders)
                         position += grportel.GetSideWidths().Left;
                     break;
-                case Names.RefDim.walY:
+                case Names.RefDim.top:
                     position = Y;
                     if (borders)
                         position += grportel.GetSideWidths().Top;
                     break;
-                case Names.RefDim.walRight:
+                case Names.RefDim.right:
                     position = X + Width;
                     if (borders)
                         position -= grportel.GetSideWidths().Right;
                     break;
-                case Names.RefDim.walBottom:
+                case Names.RefDim.bottom:
                     position = Y + Height;
                     if (borders)
                         position -= grportel.GetSideWidths().Bottom;
                     break;
                 // Inner width example: Width 100, Left 5, Right 7 gives 100 - (5 + 7) = 88. The
                 // result can go negative when the borders exceed the stored size.
-                case Names.RefDim.walWidth:
+                case Names.RefDim.width:
                     position = Width;
                     if (borders)
                         position -= grportel.GetSideWidths().Left + grportel.GetSideWidths().Right;
                     break;
-                case Names.RefDim.walHeight:
+                case Names.RefDim.height:
                     position = Height;
                     if (borders)
                         position -= grportel.GetSideWidths().Top + grportel.GetSideWidths().Bottom;

@@ -1,0 +1,207 @@
+// The rendered document of the print document's engine (C1.C1PrintDocument.DocEngine.Render: Root, Page, Layer,
+// Drawel and its kinds), its side widths (C1.C1PrintDocument.Util.C1DSides), the draw mode and the layout's error.
+// No part declares them: written from their callers, DocEngine/RenderEngine.cs (which fills pages with drawels on
+// layers) and DocEngine/DocumentRenderer.cs (which numbers the pages of each section).
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Drawing.Printing;
+using C1.Util;
+
+namespace C1.C1PrintDocument.DocEngine.Render
+{
+	public class Root
+	{
+		public readonly ArrayList Pages = new ArrayList();
+	}
+
+	public class Page
+	{
+		private readonly int pageId;
+		private readonly PageSettings pageSettings;
+		private readonly ArrayList layers = new ArrayList();
+
+		public Page(int pageId, PageSettings pageSettings)
+		{
+			this.pageId = pageId;
+			this.pageSettings = pageSettings;
+		}
+
+		public int PageId { get { return pageId; } }
+		public PageSettings PageSettings { get { return pageSettings; } }
+		/// <summary>The number printed on the page.</summary>
+		public int CustomPageNo;
+		/// <summary>The page count printed on the pages of its section.</summary>
+		public int CustomPageCount;
+		// the page starts a new section
+		public bool epz;
+
+		public bool NewSection { get { return epz; } }
+		public int PageNo { get { return CustomPageNo; } }
+
+		/// <summary>The layers, lowest first.</summary>
+		public ArrayList Layers { get { return layers; } }
+
+		internal Layer ProvideLayer(int index)
+		{
+			int i = 0;
+			for (; i < layers.Count; i++)
+			{
+				Layer l = (Layer)layers[i];
+				if (l.Index == index)
+					return l;
+				if (l.Index > index)
+					break;
+			}
+			Layer nl = new Layer(this, index);
+			layers.Insert(i, nl);
+			return nl;
+		}
+	}
+
+	public class Layer
+	{
+		private readonly Page page;
+		private readonly int index;
+		private readonly DrawelCollection drawels;
+
+		internal Layer(Page page, int index)
+		{
+			this.page = page;
+			this.index = index;
+			drawels = new DrawelCollection(page);
+		}
+
+		public Page Page { get { return page; } }
+		public int Index { get { return index; } }
+		public DrawelCollection Drawels { get { return drawels; } }
+	}
+
+	public class DrawelCollection : C1Stack
+	{
+		private readonly Page page;
+
+		internal DrawelCollection(Page page)
+		{
+			this.page = page;
+		}
+
+		public override int Add(object value)
+		{
+			((Drawel)value).Page = page;
+			return base.Add(value);
+		}
+	}
+
+	public class Drawel
+	{
+		public Src.Drawel Source;
+		public Page Page;
+		public RectangleF RectAll;
+		public RectangleF RectBorder;
+		public RectangleF RectPadding;
+		public RectangleF RectContent;
+		public float Rotation;
+		public Src.PageInfo.PagePart SrcPagePart;
+		public int[] SrcRootPath;
+		public C1.C1PrintDocument.Util.C1DSides BorderWidths = new C1.C1PrintDocument.Util.C1DSides();
+
+		private static RectangleF Deflate(RectangleF r, C1.C1PrintDocument.Util.C1DSides s)
+		{
+			return new RectangleF(r.X + s.Left, r.Y + s.Top,
+				Math.Max(0, r.Width - s.Left - s.Right), Math.Max(0, r.Height - s.Top - s.Bottom));
+		}
+
+		// the border, padding and content rectangles from RectAll and the source's sides
+		public void epm()
+		{
+			RectBorder = Deflate(RectAll, Source.Margins);
+			RectPadding = Deflate(RectBorder, Source.Borders);
+			RectContent = Deflate(RectPadding, Source.Padding);
+			BorderWidths = Source.Borders;
+		}
+	}
+
+	public class TextDrawel : Drawel
+	{
+		public string Text;
+	}
+
+	public class MarkupDrawel : Drawel
+	{
+	}
+
+	public class ImageDrawel : Drawel
+	{
+	}
+
+	public class ShapeDrawel : Drawel
+	{
+	}
+
+	public class OwnerDrawDrawel : Drawel
+	{
+	}
+
+	public class RichTextDrawel : Drawel
+	{
+	}
+
+	public class InputDrawel : Drawel
+	{
+	}
+}
+
+namespace C1.C1PrintDocument.DocEngine
+{
+	/// <summary>
+	/// A drawel that does not fit even on a new page.
+	/// </summary>
+	public class CannotResolveDrawelException : Exception
+	{
+		private readonly Src.Drawel drawel;
+
+		public CannotResolveDrawelException(Src.Drawel drawel)
+			: base("The drawel '" + drawel.Name + "' does not fit on a page.")
+		{
+			this.drawel = drawel;
+		}
+
+		public Src.Drawel Drawel { get { return drawel; } }
+	}
+}
+
+namespace C1.C1PrintDocument
+{
+	public enum DocumentDrawMode
+	{
+		Normal = 0,
+		ShowControls
+	}
+}
+
+namespace C1.C1PrintDocument.Util
+{
+	/// <summary>
+	/// The widths of four sides.
+	/// </summary>
+	public class C1DSides
+	{
+		public float Left;
+		public float Top;
+		public float Right;
+		public float Bottom;
+
+		public C1DSides()
+		{
+		}
+
+		public C1DSides(float left, float top, float right, float bottom)
+		{
+			Left = left;
+			Top = top;
+			Right = right;
+			Bottom = bottom;
+		}
+	}
+}

@@ -1,0 +1,101 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using C1.C1PrintDocument.DocEngine;
+using C1.C1PrintDocument.DocEngine.Src;
+using Render = C1.C1PrintDocument.DocEngine.Render;
+using Units = C1.C1PrintDocument.DocEngine.Src.LengthUnit.Units;
+
+namespace Examples
+{
+    /// <summary>
+    /// 016_C1 (C1.C1PrintDocument, its document engine): lays a document's drawels out into pages - a page header with
+    /// page tags and a footer, a title, paragraphs that go on over the page ends, a table whose header row is repeated
+    /// on each of its pages, an image, a page break that starts a new section - and prints each page's drawels with
+    /// their positions (in inches), then draws the first page into a PNG (the file named as the first argument).
+    /// </summary>
+    public static class PrintDocumentPages
+    {
+        public static void Run(string[] args)
+        {
+            var font = new Font("Arial", 10);
+            var root = new DrawelRoot();
+            var head = new DrawelText("Report - page [p] of [t]") { Font = font, HAlign = Names.HorzTextAlignment.right, TagPageNo = "[p]", TagTotalPages = "[t]" };
+            root.PageHeader = head;
+            root.PageFooter = new DrawelText("Confidential") { Font = font, HAlign = Names.HorzTextAlignment.center };
+
+            root.Children.Add(new DrawelText("Quarterly report") { Font = new Font("Arial", 18, FontStyle.Bold) });
+            for (int i = 1; i <= 6; i++)
+                root.Children.Add(new DrawelText("Paragraph " + i + ". " + string.Join(" ", Enumerable.Repeat("The figures of the quarter are listed below.", 12))) { Font = font });
+
+            var table = new DrawelArea();
+            var header = new DrawelArea { Stacking = Names.StackDirection.ltr, Repeat = RepeatType.EveryPage };
+            foreach (var title in new[] { "Item", "Units", "Price" })
+                header.Children.Add(new DrawelText(title) { Font = new Font("Arial", 10, FontStyle.Bold), Width = new RelativeLength(2, Units.inch) });
+            table.Children.Add(header);
+            for (int i = 1; i <= 80; i++)
+            {
+                var row = new DrawelArea { Stacking = Names.StackDirection.ltr };
+                row.Children.Add(new DrawelText("Item " + i) { Font = font, Width = new RelativeLength(2, Units.inch) });
+                row.Children.Add(new DrawelText((i * 3).ToString()) { Font = font, Width = new RelativeLength(2, Units.inch) });
+                row.Children.Add(new DrawelText((i * 1.25).ToString("0.00")) { Font = font, Width = new RelativeLength(2, Units.inch) });
+                table.Children.Add(row);
+            }
+            root.Children.Add(table);
+
+            var bmp = new Bitmap(96, 48);
+            using (var g = Graphics.FromImage(bmp))
+                g.FillEllipse(Brushes.SteelBlue, 0, 0, 96, 48);
+            bmp.SetResolution(96, 96);
+            root.Children.Add(new DrawelImage { Image = bmp });
+            root.Children.Add(new DrawelNewPage { PageNoBase = 1 });
+            root.Children.Add(new DrawelText("Appendix") { Font = font });
+
+            var renderer = new DocumentRenderer(root, null);
+            renderer.PageAdded += (s, e) => Console.WriteLine("page added: {0}", e.RenderPage.PageId + 1);
+            Render.Root doc = renderer.Build();
+            Console.WriteLine("{0} pages", doc.Pages.Count);
+            foreach (Render.Page page in doc.Pages)
+            {
+                Console.WriteLine("page {0} (number {1} of {2}{3}):", page.PageId + 1, page.CustomPageNo, page.CustomPageCount, page.NewSection ? ", new section" : "");
+                var drawels = page.Layers.Cast<Render.Layer>().SelectMany(l => l.Drawels.Cast<Render.Drawel>()).ToList();
+                foreach (var d in drawels.Where(d => !(d.Source is DrawelArea)).Take(6))
+                    Console.WriteLine("  {0,-6} {1,-5} at ({2:0.00}in, {3:0.00}in) {4:0.00}x{5:0.00}in {6}", d.Source.Name, d.SrcPagePart,
+                        d.RectAll.X / 1440, d.RectAll.Y / 1440, d.RectAll.Width / 1440, d.RectAll.Height / 1440, Show(d));
+                if (drawels.Count > 6)
+                    Console.WriteLine("  ... {0} drawels", drawels.Count);
+            }
+
+            if (args.Length > 0)
+            {
+                // a page's drawels drawn as the preview would: each by its source in its rectangle
+                var first = (Render.Page)doc.Pages[0];
+                using (var page = new Bitmap(816, 1056))
+                using (var g = Graphics.FromImage(page))
+                {
+                    g.Clear(Color.White);
+                    foreach (Render.Layer layer in first.Layers)
+                        foreach (Render.Drawel d in layer.Drawels)
+                        {
+                            var text = d as Render.TextDrawel;
+                            if (text != null)
+                                ((DrawelText)d.Source).DrawText(g, text.Text, d.RectContent);
+                            else
+                                d.Source.Draw(g, first.PageId, first.PageNo, doc.Pages.Count, d.RectContent, C1.C1PrintDocument.DocumentDrawMode.Normal);
+                        }
+                    page.Save(args[0]);
+                }
+                Console.WriteLine("page 1 drawn into {0}", args[0]);
+            }
+        }
+
+        static string Show(Render.Drawel d)
+        {
+            var text = d as Render.TextDrawel;
+            if (text == null)
+                return "";
+            string t = text.Text.Replace("\n", " ");
+            return "\"" + (t.Length > 40 ? t.Substring(0, 40) + "..." : t) + "\"";
+        }
+    }
+}
