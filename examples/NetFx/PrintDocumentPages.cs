@@ -12,7 +12,8 @@ namespace Examples
     /// 016_C1 (C1.C1PrintDocument, its document engine): lays a document's drawels out into pages - a page header with
     /// page tags and a footer, a title, paragraphs that go on over the page ends, a table whose header row is repeated
     /// on each of its pages, an image, a page break that starts a new section - and prints each page's drawels with
-    /// their positions (in inches), then draws the first page into a PNG (the file named as the first argument).
+    /// their positions (in inches); reads a text file into a document and lays it out; draws the first page into a PNG
+    /// (the file named as the first argument).
     /// </summary>
     public static class PrintDocumentPages
     {
@@ -29,7 +30,7 @@ namespace Examples
                 root.Children.Add(new DrawelText("Paragraph " + i + ". " + string.Join(" ", Enumerable.Repeat("The figures of the quarter are listed below.", 12))) { Font = font });
 
             var table = new DrawelArea();
-            var header = new DrawelArea { Stacking = Names.StackDirection.ltr, Repeat = RepeatType.EveryPage };
+            var header = new DrawelArea { Stacking = Names.StackDirection.ltr, Repeat = RepeatType.EveryPage, Borders = new C1.C1PrintDocument.Util.C1DSides(0, 0, 0, 20) };
             foreach (var title in new[] { "Item", "Units", "Price" })
                 header.Children.Add(new DrawelText(title) { Font = new Font("Arial", 10, FontStyle.Bold), Width = new RelativeLength(2, Units.inch) });
             table.Children.Add(header);
@@ -66,23 +67,21 @@ namespace Examples
                     Console.WriteLine("  ... {0} drawels", drawels.Count);
             }
 
+            // a text file read into a document, a line a paragraph (the print document's FileUtil)
+            string file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllLines(file, Enumerable.Range(1, 120).Select(i => "line " + i));
+            var engine = C1.C1PrintDocument.FileUtil.MakeDocEngineFromFile(file, true);
+            System.IO.File.Delete(file);
+            Console.WriteLine("a text file of 120 lines: {0} pages", engine.RenderTree.Pages.Count);
+
             if (args.Length > 0)
             {
-                // a page's drawels drawn as the preview would: each by its source in its rectangle
                 var first = (Render.Page)doc.Pages[0];
                 using (var page = new Bitmap(816, 1056))
                 using (var g = Graphics.FromImage(page))
                 {
                     g.Clear(Color.White);
-                    foreach (Render.Layer layer in first.Layers)
-                        foreach (Render.Drawel d in layer.Drawels)
-                        {
-                            var text = d as Render.TextDrawel;
-                            if (text != null)
-                                ((DrawelText)d.Source).DrawText(g, text.Text, d.RectContent);
-                            else
-                                d.Source.Draw(g, first.PageId, first.PageNo, doc.Pages.Count, d.RectContent, C1.C1PrintDocument.DocumentDrawMode.Normal);
-                        }
+                    first.Draw(g, true, C1.C1PrintDocument.DocumentDrawMode.Normal);
                     page.Save(args[0]);
                 }
                 Console.WriteLine("page 1 drawn into {0}", args[0]);

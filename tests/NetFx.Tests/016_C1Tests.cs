@@ -345,5 +345,27 @@ namespace NetFx.Tests
             }
             Assert.Equal(new[] { "after the table" }, Drawels(pages.Last()).OfType<Render.TextDrawel>().Select(d => d.Text));
         }
+
+        // a text file read into a document (FileUtil): a line a markup at the full width, laid out into pages
+        [Fact]
+        public void ATextFileIsMadeIntoADocumentAndLaidOut()
+        {
+            string path = System.IO.Path.GetTempFileName();
+            try
+            {
+                System.IO.File.WriteAllLines(path, Enumerable.Range(1, 150).Select(i => "line " + i));
+                C1DocEngine engine = FileUtil.MakeDocEngineFromFile(path, true);
+                var pages = engine.RenderTree.Pages.Cast<Render.Page>().ToList();
+                Assert.True(pages.Count > 1);
+                var lines = pages.SelectMany(p => Drawels(p).OfType<Render.MarkupDrawel>()).ToList();
+                Assert.Equal(Enumerable.Range(1, 150).Select(i => "line " + i), lines.Select(d => ((DrawelMarkup)d.Source).FetchText(d.Page.PageId)));
+                Assert.True(lines.All(d => Math.Abs(d.RectAll.Width - 6.5f * Inch) < 1 && d.RectAll.Bottom <= 10 * Inch + 0.5f));
+                Assert.Null(FileUtil.MakeDocEngineFromFile(path, false).RenderTree);
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+        }
     }
 }

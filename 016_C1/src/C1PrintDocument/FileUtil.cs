@@ -183,7 +183,7 @@ namespace C1.C1PrintDocument
 			DrawelRoot root = new DrawelRoot();
 
 			DrawelArea area = new DrawelArea();
-			area.Width = new RelLength(100, Names.RefSource.Parent, Names.RefDim.Width);
+			area.Width = new RelLength(100, Names.RefSource.parent, Names.RefDim.width);
 			root.AppendChild(area);
 
 			// Byte order marks are detected, so the encoding follows the file. An empty file
@@ -196,7 +196,7 @@ namespace C1.C1PrintDocument
 					// Each text line becomes its own markup element at the full width of the area,
 					// and the lines keep file order.
 					DrawelMarkup markup = new DrawelMarkup();
-					markup.Width = new RelLength(100, Names.RefSource.Parent, Names.RefDim.Width);
+					markup.Width = new RelLength(100, Names.RefSource.parent, Names.RefDim.width);
 					markup.Text = line;
 					area.AppendChild(markup);
 				}

@@ -46,6 +46,11 @@ namespace C1.Util
 			}
 		}
 
+		public void AppendChild(C1TreeNode child)
+		{
+			Children.Add(child);
+		}
+
 		public bool IsLeaf
 		{
 			get { return _children == null || _children.IsEmpty; }

@@ -277,7 +277,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		}
 
 		// a rectangle in lpix in the graphics' page unit
-		protected static RectangleF ToGraphics(Graphics g, RectangleF rect)
+		internal static RectangleF ToGraphics(Graphics g, RectangleF rect)
 		{
 			float k;
 			switch (g.PageUnit)
@@ -345,15 +345,15 @@ namespace C1.C1PrintDocument.DocEngine.Src
 					y = prl.Y + prl.Height;
 			}
 			if (X != null)
-				x = X.ToLpix(u, parentW);
+				x = X.ToLpix(u, parentW, parentH, pg, true);
 			if (Y != null)
-				y = Y.ToLpix(u, parentH);
+				y = Y.ToLpix(u, parentW, parentH, pg, false);
 
 			PageLayout l = ProvideLayout(pg.PageId);
 			l.X = x;
 			l.Y = y;
 			if (Width != null)
-				l.Width = Width.ToLpix(u, parentW);
+				l.Width = Width.ToLpix(u, parentW, parentH, pg, true);
 			else
 			{
 				RelLength aw = GetAutoWidth(pg);
@@ -387,7 +387,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 			float h;
 			if (!IsLeaf)
 			{
-				h = Height != null ? Height.ToLpix(u, parentH) : sides.Top + sides.Bottom;
+				h = Height != null ? Height.ToLpix(u, parentW, parentH, pg, false) : sides.Top + sides.Bottom;
 				if (body && (space <= 0 || (Height != null && h > space)))
 				{
 					RemoveLayout(pg.PageId);
@@ -400,7 +400,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 			}
 
 			if (Height != null)
-				h = Height.ToLpix(u, parentH);
+				h = Height.ToLpix(u, parentW, parentH, pg, false);
 			else
 				h = (HasSelfContent ? GetAutoHeight(pg).ToLpix(u) : 0) + sides.Top + sides.Bottom;
 
@@ -563,7 +563,25 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// A text in one font, split at a line where the page ends.
 	/// </summary>
-	public class DrawelText : DrawelBaseText
+	public class DrawelText : DrawelFlowText
+	{
+		public DrawelText()
+			: base("text")
+		{
+		}
+
+		public DrawelText(string text)
+			: base("text")
+		{
+			Text = text;
+		}
+	}
+
+	/// <summary>
+	/// What the text drawels share: the text in one font, measured in the width it gets, split at a line where the
+	/// page ends (the render engine tells the kinds apart).
+	/// </summary>
+	public abstract class DrawelFlowText : DrawelBaseText
 	{
 		private string text = string.Empty;
 		private Font font = SystemFonts.DefaultFont;
@@ -573,15 +591,9 @@ namespace C1.C1PrintDocument.DocEngine.Src
 
 		private static Graphics measureGraphics;
 
-		public DrawelText()
-			: base("text")
+		protected DrawelFlowText(string name)
+			: base(name)
 		{
-		}
-
-		public DrawelText(string text)
-			: base("text")
-		{
-			this.text = text;
 		}
 
 		public override string Text { get { return text; } set { text = value; } }
@@ -701,11 +713,12 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	}
 
 	/// <summary>
-	/// A text whose tags depend on the page count.
+	/// A text of the document's markup (a line of a text file, FileUtil.cs), drawn with its tags as they are.
 	/// </summary>
-	public class DrawelMarkup : DrawelText
+	public class DrawelMarkup : DrawelFlowText
 	{
 		public DrawelMarkup()
+			: base("markup")
 		{
 		}
 

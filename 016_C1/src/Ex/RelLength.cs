@@ -40,7 +40,8 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	}
 
 	/// <summary>
-	/// A length in the drawel's units, in a unit of its own, or in percent of the parent's length.
+	/// A length in the drawel's units, in a unit of its own, in percent of the parent's length, or in percent of a
+	/// dimension of another box (the parent's content, the page's body).
 	/// </summary>
 	public class RelLength
 	{
@@ -48,6 +49,8 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		private readonly bool hasUnits;
 		private readonly Units units;
 		private readonly bool percent;
+		private readonly Names.RefSource refSource = Names.RefSource.none;
+		private readonly Names.RefDim refDim = Names.RefDim.none;
 
 		public RelLength(float value)
 		{
@@ -65,6 +68,34 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		{
 			this.value = value;
 			this.percent = percent;
+		}
+
+		public RelLength(float value, Names.RefSource refSource, Names.RefDim refDim)
+		{
+			this.value = value;
+			this.refSource = refSource;
+			this.refDim = refDim;
+		}
+
+		/// <summary>
+		/// A length as written in a document: a number with an optional unit (tw, pt, in, mm, cm) or a percent.
+		/// </summary>
+		public static explicit operator RelLength(string text)
+		{
+			string t = text.Trim().ToLowerInvariant();
+			if (t.EndsWith("%"))
+				return Percent(ParseNumber(t.Substring(0, t.Length - 1)));
+			string[] names = { "tw", "pt", "in", "mm", "cm" };
+			Units[] unitsOf = { Units.twips, Units.pt, Units.inch, Units.mm, Units.cm };
+			for (int i = 0; i < names.Length; i++)
+				if (t.EndsWith(names[i]))
+					return new RelLength(ParseNumber(t.Substring(0, t.Length - names[i].Length)), unitsOf[i]);
+			return new RelLength(ParseNumber(t));
+		}
+
+		private static float ParseNumber(string s)
+		{
+			return float.Parse(s.Trim(), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public static RelLength Percent(float value)
@@ -95,6 +126,26 @@ namespace C1.C1PrintDocument.DocEngine.Src
 			if (percent)
 				throw new InvalidOperationException("A percent length needs the parent's length.");
 			return LengthUnit.ToTwips(value, hasUnits ? units : defaultUnits);
+		}
+
+		/// <summary>
+		/// As ToLpix(Units); a length that refers to a box is taken of that box's dimension on the page, a percent one
+		/// of the parent's content width (horizontal) or height.
+		/// </summary>
+		public float ToLpix(Units defaultUnits, float parentWidth, float parentHeight, PageInfo pg, bool horizontal)
+		{
+			if (refSource == Names.RefSource.none)
+				return ToLpix(defaultUnits, horizontal ? parentWidth : parentHeight);
+			bool width = refDim == Names.RefDim.none ? horizontal
+				: refDim == Names.RefDim.width || refDim == Names.RefDim.left || refDim == Names.RefDim.right;
+			float of;
+			switch (refSource)
+			{
+				case Names.RefSource.parent: of = width ? parentWidth : parentHeight; break;
+				case Names.RefSource.page: of = width ? pg.CurrPageWidth : pg.CurrPageHeight; break;
+				default: throw new NotSupportedException("A length referring to " + refSource + " is not laid out.");
+			}
+			return of * value / 100f;
 		}
 
 		/// <summary>

@@ -42,6 +42,25 @@ namespace C1.C1PrintDocument.DocEngine.Render
 		/// <summary>The layers, lowest first.</summary>
 		public ArrayList Layers { get { return layers; } }
 
+		/// <summary>
+		/// Draws the page's drawels layer by layer (with their borders when drawBorders), each by its source in its
+		/// content rectangle (lpix from the paper's top left corner).
+		/// </summary>
+		public void Draw(Graphics graphics, bool drawBorders, DocumentDrawMode drawMode)
+		{
+			foreach (Layer layer in layers)
+				foreach (Drawel d in layer.Drawels)
+				{
+					if (drawBorders)
+						d.DrawBorders(graphics);
+					TextDrawel text = d as TextDrawel;
+					if (text != null)
+						((Src.DrawelFlowText)d.Source).DrawText(graphics, text.Text, d.RectContent);
+					else
+						d.Source.Draw(graphics, pageId, PageNo, CustomPageCount, d.RectContent, drawMode);
+				}
+		}
+
 		internal Layer ProvideLayer(int index)
 		{
 			int i = 0;
@@ -112,6 +131,23 @@ namespace C1.C1PrintDocument.DocEngine.Render
 				Math.Max(0, r.Width - s.Left - s.Right), Math.Max(0, r.Height - s.Top - s.Bottom));
 		}
 
+		// the border's sides drawn as lines inside RectBorder
+		internal void DrawBorders(Graphics graphics)
+		{
+			C1.C1PrintDocument.Util.C1DSides b = BorderWidths;
+			if (b.Left <= 0 && b.Top <= 0 && b.Right <= 0 && b.Bottom <= 0)
+				return;
+			RectangleF r = Src.Drawel.ToGraphics(graphics, RectBorder);
+			RectangleF w = Src.Drawel.ToGraphics(graphics, new RectangleF(b.Left, b.Top, b.Right, b.Bottom));
+			using (Brush brush = new SolidBrush(Color.Black))
+			{
+				graphics.FillRectangle(brush, r.Left, r.Top, w.X, r.Height);
+				graphics.FillRectangle(brush, r.Left, r.Top, r.Width, w.Y);
+				graphics.FillRectangle(brush, r.Right - w.Width, r.Top, w.Width, r.Height);
+				graphics.FillRectangle(brush, r.Left, r.Bottom - w.Height, r.Width, w.Height);
+			}
+		}
+
 		// the border, padding and content rectangles from RectAll and the source's sides
 		public void epm()
 		{
@@ -173,10 +209,11 @@ namespace C1.C1PrintDocument.DocEngine
 
 namespace C1.C1PrintDocument
 {
+	[Flags]
 	public enum DocumentDrawMode
 	{
 		Normal = 0,
-		ShowControls
+		ShowControls = 1
 	}
 }
 

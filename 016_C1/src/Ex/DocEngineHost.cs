@@ -1,0 +1,131 @@
+// What the print document's file utility (C1PrintDocument/FileUtil.cs) and its print and export callers start the
+// engine through: C1DocEngine (a source tree and the pages rendered from it), PrintHelper and PrintPageRange (print
+// the pages), and the document's metafile type (C1PrintDocument.EmfType). No part declares them: written from their
+// callers, with only the members these call (the document class C1PrintDocument itself, its render objects and styles
+// stand in no part; only its static metafile type is called by a built file).
+using System;
+using System.Drawing.Imaging;
+using System.Drawing.Printing;
+using C1.C1PrintDocument.DocEngine;
+using C1.C1PrintDocument.DocEngine.Src;
+
+namespace C1.C1PrintDocument
+{
+	/// <summary>
+	/// A document's drawels and the pages laid out from them.
+	/// </summary>
+	public class C1DocEngine
+	{
+		private DrawelRoot sourceTree = null;
+		private DocEngine.Render.Root renderTree = null;
+
+		public DrawelRoot SourceTree
+		{
+			get { return sourceTree; }
+			set
+			{
+				sourceTree = value;
+				renderTree = null;
+			}
+		}
+
+		/// <summary>
+		/// The pages; null until Render is called.
+		/// </summary>
+		public DocEngine.Render.Root RenderTree
+		{
+			get { return renderTree; }
+		}
+
+		public void Render()
+		{
+			renderTree = new DocumentRenderer(sourceTree, null).Build();
+		}
+	}
+
+	public class C1PrintDocument
+	{
+		private static EmfType emfType = EmfType.EmfPlusDual;
+
+		/// <summary>
+		/// The kind of the metafiles the document's pages are drawn into.
+		/// </summary>
+		public static EmfType EmfType
+		{
+			get { return emfType; }
+			set { emfType = value; }
+		}
+	}
+
+	/// <summary>
+	/// The pages to print, numbered from 1.
+	/// </summary>
+	public class PrintPageRange
+	{
+		private int minPage = 1;
+		private int maxPage = int.MaxValue;
+		private int fromPage = 1;
+		private int toPage = int.MaxValue;
+
+		public PrintPageRange(PrinterSettings printerSettings)
+		{
+			if (printerSettings.PrintRange == PrintRange.SomePages)
+			{
+				fromPage = printerSettings.FromPage;
+				toPage = printerSettings.ToPage;
+			}
+		}
+
+		public int MaxPage { get { return maxPage; } set { maxPage = value; } }
+		public int FromPage { get { return Math.Max(minPage, fromPage); } }
+		public int ToPage { get { return Math.Min(maxPage, toPage); } }
+	}
+
+	/// <summary>
+	/// Prints a rendered document's pages.
+	/// </summary>
+	public class PrintHelper
+	{
+		private readonly C1DocEngine engine;
+		private PageSettings defaultPageSettings = null;
+		private PrinterSettings printerSettings = null;
+		private PrintPageRange pageRange = null;
+
+		public PrintHelper(C1DocEngine engine)
+		{
+			this.engine = engine;
+		}
+
+		public PageSettings DefaultPageSettings { get { return defaultPageSettings; } set { defaultPageSettings = value; } }
+		public PrinterSettings PrinterSettings { get { return printerSettings; } set { printerSettings = value; } }
+		public PrintPageRange PageRange { get { return pageRange; } set { pageRange = value; } }
+
+		public void Print()
+		{
+			System.Collections.ArrayList pages = engine.RenderTree.Pages;
+			int from = pageRange == null ? 1 : pageRange.FromPage;
+			int to = Math.Min(pages.Count, pageRange == null ? int.MaxValue : pageRange.ToPage);
+			if (from > to)
+				return;
+			using (PrintDocument pd = new PrintDocument())
+			{
+				if (printerSettings != null)
+					pd.PrinterSettings = printerSettings;
+				if (defaultPageSettings != null)
+					pd.DefaultPageSettings = defaultPageSettings;
+				pd.OriginAtMargins = false;
+				int next = from - 1;
+				pd.PrintPage += delegate(object sender, PrintPageEventArgs e)
+				{
+					// the page's drawels are placed from the paper's corner, the graphics' origin is its printable corner
+					e.Graphics.PageUnit = System.Drawing.GraphicsUnit.Point;
+					e.Graphics.TranslateTransform(-e.PageSettings.HardMarginX * 0.72f, -e.PageSettings.HardMarginY * 0.72f);
+					((DocEngine.Render.Page)pages[next]).Draw(e.Graphics, true, DocumentDrawMode.Normal);
+					next++;
+					e.HasMorePages = next < to;
+				};
+				pd.Print();
+			}
+		}
+	}
+}
