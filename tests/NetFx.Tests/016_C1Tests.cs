@@ -367,5 +367,34 @@ namespace NetFx.Tests
                 System.IO.File.Delete(path);
             }
         }
+
+        // the EMF exporter (found through the providers) takes a document engine, a document's engine or a list of
+        // metafiles, and keeps what it had for a list with other things in it; the pages themselves are written
+        // through gdi32, which Mono lacks
+        [Fact]
+        public void TheEmfExporterTakesOnlyWhatItsProviderCanExport()
+        {
+            IExportProvider provider = ExportProviders.AvailableProviders[typeof(EmfExportProvider)];
+            Assert.Equal("emf", provider.DefaultExtension);
+            var exporter = (EmfExporter)provider.NewExporter();
+            Assert.Same(provider, exporter.ExportProvider);
+
+            var engine = new C1DocEngine();
+            exporter.Document = engine;
+            Assert.Same(engine, exporter.Document);
+            var document = new C1.C1PrintDocument.C1PrintDocument();
+            exporter.Document = document;
+            Assert.Same(document.DocEngine, exporter.Document);
+
+            var metafiles = new System.Collections.ArrayList();
+            exporter.Document = metafiles;
+            Assert.Same(metafiles, exporter.Document);
+            var mixed = new System.Collections.ArrayList { new System.Drawing.Bitmap(1, 1) };
+            Assert.False(provider.CanExportDocumentObject(mixed));
+            exporter.Document = mixed;
+            Assert.Same(metafiles, exporter.Document);
+            exporter.Document = null;
+            Assert.Null(exporter.Document);
+        }
     }
 }

@@ -1,8 +1,9 @@
 // What the print document's file utility (C1PrintDocument/FileUtil.cs) and its print and export callers start the
 // engine through: C1DocEngine (a source tree and the pages rendered from it), PrintHelper and PrintPageRange (print
-// the pages), and the document's metafile type (C1PrintDocument.EmfType). No part declares them: written from their
-// callers, with only the members these call (the document class C1PrintDocument itself, its render objects and styles
-// stand in no part; only its static metafile type is called by a built file).
+// the pages), the document's engine and metafile settings (C1PrintDocument: DocEngine, EmfType, UsePrinterDC), and
+// CancelledException. No part declares them: written from their callers (FileUtil.cs, Export/MetafileExporter.cs),
+// with only the members these call (the document's render objects and styles, which would fill its engine's source
+// tree, stand in no part).
 using System;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
@@ -46,6 +47,25 @@ namespace C1.C1PrintDocument
 	public class C1PrintDocument
 	{
 		private static EmfType emfType = EmfType.EmfPlusDual;
+		private static bool usePrinterDC = false;
+		private readonly C1DocEngine docEngine = new C1DocEngine();
+
+		/// <summary>
+		/// The engine that lays the document's drawels out into pages.
+		/// </summary>
+		public C1DocEngine DocEngine
+		{
+			get { return docEngine; }
+		}
+
+		/// <summary>
+		/// Whether exported pages are drawn against the best printer's resolution instead of the screen's.
+		/// </summary>
+		public static bool UsePrinterDC
+		{
+			get { return usePrinterDC; }
+			set { usePrinterDC = value; }
+		}
 
 		/// <summary>
 		/// The kind of the metafiles the document's pages are drawn into.
@@ -54,6 +74,17 @@ namespace C1.C1PrintDocument
 		{
 			get { return emfType; }
 			set { emfType = value; }
+		}
+	}
+
+	/// <summary>
+	/// The user cancelled a long operation.
+	/// </summary>
+	public class CancelledException : Exception
+	{
+		public CancelledException()
+			: base("The operation was cancelled.")
+		{
 		}
 	}
 

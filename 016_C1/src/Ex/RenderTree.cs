@@ -37,6 +37,19 @@ namespace C1.C1PrintDocument.DocEngine.Render
 		public bool epz;
 
 		public bool NewSection { get { return epz; } }
+
+		/// <summary>
+		/// The paper's size (as its settings give it, turned for landscape).
+		/// </summary>
+		public SizeF PageSizeInPoints
+		{
+			get
+			{
+				PaperSize paper = pageSettings.PaperSize;
+				SizeF size = new SizeF(paper.Width * 0.72f, paper.Height * 0.72f);
+				return pageSettings.Landscape ? new SizeF(size.Height, size.Width) : size;
+			}
+		}
 		public int PageNo { get { return CustomPageNo; } }
 
 		/// <summary>The layers, lowest first.</summary>
@@ -213,7 +226,9 @@ namespace C1.C1PrintDocument
 	public enum DocumentDrawMode
 	{
 		Normal = 0,
-		ShowControls = 1
+		ShowControls = 1,
+		/// <summary>Drawn for an export file.</summary>
+		Export = 2
 	}
 }
 

@@ -1,10 +1,13 @@
 // The Win32 calls and metafile helpers that the print document's file utility (C1PrintDocument/FileUtil.cs) makes a
-// page's metafile with: C1.Win32.NativeMethods (the screen's device context and its resolution), GraphicsUtil
-// (a printer's information context) and C1MetafileInfo (the page size and resolution written into the metafile as a
+// page's metafile with and the metafile exporters write it with: C1.Win32.NativeMethods (the screen's device context
+// and its resolution, a metafile's bits), GraphicsUtil (a printer's information context, the default printer, an
+// image's size, EMF+ to EMF) and C1MetafileInfo (the page size and resolution written into the metafile as a
 // comment; 019_C1 holds a later version under C1.FenleVel). No part declares them under the names FileUtil uses:
 // written from that caller. On Mono the user32/gdi32 entry points are missing, so a page metafile is made on Windows.
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.Drawing.Printing;
 using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Security.Permissions;
@@ -36,6 +39,9 @@ namespace C1.Win32
 
 		[DllImport("gdi32.dll", CharSet = CharSet.Auto)]
 		public static extern IntPtr CreateIC(string driver, string device, string output, IntPtr initData);
+
+		[DllImport("gdi32.dll")]
+		public static extern uint GetEnhMetaFileBits(IntPtr hemf, uint size, byte[] bits);
 	}
 }
 
@@ -43,6 +49,44 @@ namespace C1.C1PrintDocument.Util
 {
 	internal static class GraphicsUtil
 	{
+		/// <summary>
+		/// The default printer to draw against, or null when there is none.
+		/// </summary>
+		public static string FindOptimalPrinter()
+		{
+			PrinterSettings ps = new PrinterSettings();
+			return ps.IsValid ? ps.PrinterName : null;
+		}
+
+		public static SizeF CalcImageSizeInPoints(Image image)
+		{
+			return new SizeF(image.Width * 72f / image.HorizontalResolution, image.Height * 72f / image.VerticalResolution);
+		}
+
+		/// <summary>
+		/// The metafile drawn again into a plain EMF (without its EMF+ records).
+		/// </summary>
+		public static Metafile ConvertToEmf(Metafile metafile)
+		{
+			using (Bitmap reference = new Bitmap(1, 1))
+			using (Graphics rg = Graphics.FromImage(reference))
+			{
+				IntPtr dc = rg.GetHdc();
+				Metafile emf;
+				try
+				{
+					emf = new Metafile(dc, EmfType.EmfOnly);
+				}
+				finally
+				{
+					rg.ReleaseHdc(dc);
+				}
+				using (Graphics g = Graphics.FromImage(emf))
+					g.DrawImage(metafile, new Rectangle(Point.Empty, metafile.Size));
+				return emf;
+			}
+		}
+
 		/// <summary>
 		/// An information context of the named printer, or IntPtr.Zero when it can't be made.
 		/// </summary>
@@ -68,6 +112,22 @@ namespace C1.C1PrintDocument.Util
 			this.heightMm = heightMm;
 			this.dpiX = dpiX;
 			this.dpiY = dpiY;
+		}
+
+		/// <summary>
+		/// The info of a comment's tag, or null when it is not one.
+		/// </summary>
+		public static C1MetafileInfo FromTag(string tag)
+		{
+			float[] v = new float[4];
+			string[] names = { "w", "h", "dpiX", "dpiY" };
+			for (int i = 0; i < 4; i++)
+			{
+				System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(tag, "\\b" + names[i] + "=\"([^\"]*)\"");
+				if (!m.Success || !float.TryParse(m.Groups[1].Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v[i]))
+					return null;
+			}
+			return new C1MetafileInfo(v[0], v[1], v[2], v[3]);
 		}
 
 		public void WriteToMetafile(Graphics graphics)

@@ -15,6 +15,7 @@ namespace C1.C1PrintDocument.Export
 		bool CanExportOutline	{ get; }
 		bool CanExportSomePages	{ get; }
 		bool CanExportDocumentObject(object o);
+		bool CanShowOptions		{ get; }
 	}
 
 	public interface IExporter
