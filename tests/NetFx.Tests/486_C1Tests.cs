@@ -7,6 +7,7 @@ using System.Windows.Forms.Design;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Xml;
 using C1.Win.Ribbon;
 using System.Windows.Forms;
@@ -263,6 +264,129 @@ namespace NetFx.Tests
             typeof(RibbonQat).GetMethod("RemoveCopiesOf", All).Invoke(qat, new object[] { group });
             Assert.Empty(qat.Items);
             Assert.False(paste.IsDisposed);
+        }
+    }
+
+    // The ribbon control behind its licence check: the constructor is run on a blank object, the check refuses,
+    // and the test goes on with what the constructor does after it (InitializeRibbon).
+    public class RibbonControlTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        internal static C1Ribbon NewRibbon()
+        {
+            var ribbon = (C1Ribbon)FormatterServices.GetUninitializedObject(typeof(C1Ribbon));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1Ribbon).GetConstructor(Type.EmptyTypes).Invoke(ribbon, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(C1Ribbon).GetMethod("InitializeRibbon", All).Invoke(ribbon, null);
+            return ribbon;
+        }
+
+        static Rectangle BoundsOf(RibbonItem item)
+        {
+            var el = typeof(RibbonItem).GetProperty("XRibbonElement", All).GetValue(item);
+            return (Rectangle)el.GetType().GetProperty("Bounds", All).GetValue(el);
+        }
+
+        static void Click(C1Ribbon ribbon, Point pt)
+        {
+            typeof(C1Ribbon).GetMethod("OnMouseClick", All).Invoke(ribbon, new object[] { new MouseEventArgs(MouseButtons.Left, 1, pt.X, pt.Y, 0) });
+        }
+
+        static Point Centre(Rectangle r) => new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+
+        [Fact]
+        public void TabIsLaidOutInRowsAndAClickFindsItsItemByHitTesting()
+        {
+            using (var form = new Form { Width = 600, Height = 300 })
+            {
+                var ribbon = NewRibbon();
+                var home = ribbon.Tabs.Add("Home");
+                var insert = ribbon.Tabs.Add("Insert");
+                var clipboard = home.Groups.Add("Clipboard");
+                var paste = clipboard.Items.Add("Paste");
+                var cut = clipboard.Items.Add("Cut");
+                var font = home.Groups.Add("Font");
+                var bold = font.Items.Add("Bold");
+                var table = insert.Groups.Add("Tables").Items.Add("Table");
+                int clicks = 0;
+                paste.Click += (s, e) => clicks++;
+                form.Controls.Add(ribbon);
+                form.Show();
+
+                Assert.Same(home, ribbon.SelectedTab);
+                Rectangle h = BoundsOf(home), i = BoundsOf(insert), p = BoundsOf(paste), c = BoundsOf(cut), b = BoundsOf(bold);
+                Assert.True(h.Right <= i.Left && h.Top == i.Top);           // tab headers side by side
+                Assert.True(p.Top >= h.Bottom && c.Top >= p.Bottom);       // the group's items below, in a column
+                Assert.True(b.Left > Math.Max(p.Right, c.Right));          // the next group to the right
+                Assert.True(BoundsOf(table).IsEmpty);                      // the other tab's items are not laid out
+
+                Click(ribbon, Centre(p));
+                Assert.Equal(1, clicks);
+                Click(ribbon, new Point(ribbon.Width - 2, ribbon.Height - 2));
+                Assert.Equal(1, clicks);
+                paste.Enabled = false;
+                Click(ribbon, Centre(p));
+                Assert.Equal(1, clicks);
+
+                // a click on a tab header selects the tab and lays its groups out in place of the other's
+                Click(ribbon, Centre(i));
+                Assert.Same(insert, ribbon.SelectedTab);
+                Assert.True(BoundsOf(paste).IsEmpty);
+                Assert.Equal(p.Location, BoundsOf(table).Location);
+
+                // minimized, only the tab row stays
+                int height = ribbon.Height;
+                ribbon.Minimized = true;
+                Assert.True(ribbon.Height < height);
+                Assert.True(BoundsOf(table).IsEmpty);
+                Assert.False(BoundsOf(home).IsEmpty);
+            }
+        }
+
+        [Fact]
+        public void RibbonSavesToAFileAndLoadsItBackInPlaceOfItsItems()
+        {
+            var file = Path.GetTempFileName();
+            try
+            {
+                var ribbon = NewRibbon();
+                var home = ribbon.Tabs.Add("Home");
+                home.Name = "home";
+                var group = home.Groups.Add("Clipboard");
+                var paste = group.Items.Add("Paste");
+                paste.Name = "paste";
+                var toggle = new RibbonToggleButton { Name = "bold", Text = "Bold", Pressed = true };
+                group.Items.Add(toggle);
+                ribbon.Qat.Items.Add(paste);
+                ribbon.Minimized = true;
+                ribbon.Save(file);
+
+                var other = NewRibbon();
+                other.Tabs.Add("Old");
+                Assert.True(other.Load(file));
+                Assert.True(other.Minimized);
+                var tab = Assert.Single(other.Tabs.Cast<RibbonTab>());
+                Assert.Equal("home", tab.Name);
+                var items = tab.Groups[0].Items;
+                Assert.Equal(new[] { "Paste", "Bold" }, items.Cast<RibbonItem>().Select(x => x.Text));
+                Assert.True(((RibbonToggleButton)items[1]).Pressed);
+                // the toolbar's copy points at the loaded item, not at a new one
+                int clicks = 0;
+                items[0].Click += (s, e) => clicks++;
+                other.Qat.Items[0].PerformClick();
+                Assert.Equal(1, clicks);
+
+                File.WriteAllText(file, "<notRibbon/>");
+                Assert.False(other.Load(file));
+                File.WriteAllText(file, "<ribbon");
+                Assert.False(other.Load(file));
+                Assert.Equal("home", Assert.Single(other.Tabs.Cast<RibbonTab>()).Name);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
         }
     }
 

@@ -24,14 +24,20 @@ namespace C1.Win.Ribbon
 	[LicenseProvider(typeof(LicenseProvider))]
 	public class C1StatusBar : Control, IRibbonControl, IRibbonItem, ISupportInitialize
 	{
-		private readonly RibbonItemCollection _leftPaneItems;
-		private readonly RibbonItemCollection _rightPaneItems;
+		private RibbonItemCollection _leftPaneItems;
+		private RibbonItemCollection _rightPaneItems;
 		private readonly List<XRibbonElement> _elements = new List<XRibbonElement>();
 		private int _initCount;
 
 		public C1StatusBar()
 		{
 			C1.Util.Licensing.ProviderInfo.Validate(typeof(C1StatusBar), this);
+			InitializeStatusBar();
+		}
+
+		/// <summary>What the constructor does once the licence check has passed.</summary>
+		private void InitializeStatusBar()
+		{
 			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw
 				| ControlStyles.UserPaint, true);
 			_leftPaneItems = new RibbonItemCollection(this, ItemListType.Items);
