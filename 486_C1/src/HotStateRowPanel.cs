@@ -15,7 +15,7 @@ internal class HotStateRowPanel : RowPanel
 		base.OnStateChanged(flags);
 		// When the hot flag differs from the incoming flags, the owner restyles itself and its
 		// children.
-		if (base.IsHot != ((flags & ElementFlags.IsHot) == ElementFlags.IsHot))
+		if (base.IsHot != ((flags & ElementFlags.Hot) == ElementFlags.Hot))
 		{
 			this.owner.InvalidateStyle(true);
 		}

@@ -67,7 +67,7 @@ namespace C1.Win.Ribbon
         {
             RibbonStyle rs = ((XStyleSet)ds.Owner).RibbonStyle;
             StyleColorSet colors = rs.ColorSet;
-            switch (ds.Name)
+            switch (XStyleSet.KeyOf(ds))
             {
                 case XMenuStyles.StackScrollButton:
                     // The one-pixel border is scaled by DPI so it stays visible on high-scaling
@@ -81,10 +81,10 @@ namespace C1.Win.Ribbon
                 case XMenuStyles.StackScrollArrowHPrev:
                     // The arrow color follows the hot state of its own button, not of the arrow
                     // element passed in.
-                    ds.BackImage = rs.GlyphSet.GetColored(StyleGlyph.SmallArrowLeft, colors[ButtonPrevious.IsHot ? StyleColor.ScrollArrowHot : StyleColor.ScrollArrow], false);
+                    ds.BackImage = rs.GlyphSet.GetColored(StyleGlyph.SmallArrowLeft, colors[ButtonPrevious.IsHot ? StyleColor.StackScrollHotArrow : StyleColor.StackScrollArrow], false);
                     return true;
                 case XMenuStyles.StackScrollArrowHNext:
-                    ds.BackImage = rs.GlyphSet.GetColored(StyleGlyph.SmallArrowRight, colors[ButtonNext.IsHot ? StyleColor.ScrollArrowHot : StyleColor.ScrollArrow], false);
+                    ds.BackImage = rs.GlyphSet.GetColored(StyleGlyph.SmallArrowRight, colors[ButtonNext.IsHot ? StyleColor.StackScrollHotArrow : StyleColor.StackScrollArrow], false);
                     return true;
             }
             return false;

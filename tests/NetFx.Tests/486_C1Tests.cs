@@ -285,7 +285,7 @@ namespace NetFx.Tests
         static Rectangle BoundsOf(RibbonItem item)
         {
             var el = typeof(RibbonItem).GetProperty("XRibbonElement", All).GetValue(item);
-            return (Rectangle)el.GetType().GetProperty("Bounds", All).GetValue(el);
+            return (Rectangle)el.GetType().GetProperty("ClientBounds", All).GetValue(el);
         }
 
         static void Click(C1Ribbon ribbon, Point pt)

@@ -12,6 +12,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
+using C1.Framework;
 
 namespace C1.Win.Ribbon
 {
@@ -406,8 +407,14 @@ namespace C1.Win.Ribbon
 
 		#region layout, painting, mouse
 
-		/// <summary>The elements of the last layout, in painting order.</summary>
+		/// <summary>The elements of the last layout that paint and take clicks, in painting order.</summary>
 		private readonly List<XRibbonElement> _elements = new List<XRibbonElement>();
+
+		/// <summary>
+		/// The root of the element tree: the toolbar's items and the tab headers at their places in the client area,
+		/// and the selected tab's content area, whose page holds the group elements, which hold their items.
+		/// </summary>
+		private readonly BasePanel _root = new BasePanel();
 
 		/// <summary>Places the toolbar's items, the tab headers and the selected tab's groups and items.</summary>
 		internal void PerformItemLayout()
@@ -416,6 +423,17 @@ namespace C1.Win.Ribbon
 				e.Bounds = Rectangle.Empty;
 			_elements.Clear();
 			_groupCaptions.Clear();
+			foreach (Element e in _root.Children)
+			{
+				XTabContentArea area = e as XTabContentArea;
+				if (area != null)
+					foreach (Element group in area.ContentPanel.Children)
+						group.Children.Clear();
+				if (area != null)
+					area.ContentPanel.Children.Clear();
+			}
+			_root.Children.Clear();
+			_root.Bounds = new Rectangle(Point.Empty, ClientSize);
 			using (Graphics g = CreateGraphics())
 			{
 				// the application menu button and the quick access toolbar
@@ -430,58 +448,61 @@ namespace C1.Win.Ribbon
 					x = Place(g, tab, x, RowHeight, RowHeight);
 				if (_minimized || _selectedTab == null)
 					return;
-				// the groups: their items in a column that wraps, the caption below
-				x = 2;
-				int top = 2 * RowHeight;
+				// the groups, side by side in the tab's content area (which scrolls them if they are wider)
+				XTabContentArea content = ((XRibbonTab)_selectedTab.XRibbonElement).ContentArea;
+				content.Orientation = Orientation.Horizontal;
 				foreach (RibbonGroup group in _selectedTab.Groups)
 				{
 					if (!group.Visible)
 						continue;
-					int left = x, y = top + 2, colWidth = 0, right = x;
-					foreach (RibbonItem item in group.Items)
+					XRibbonGroup xg = (XRibbonGroup)group.XRibbonElement;
+					xg.ItemsHeight = GroupsHeight;
+					xg.CaptionHeight = CaptionHeight;
+					xg.ItemFont = Font;
+					content.ContentPanel.Children.Add(xg);
+				}
+				_root.Children.Add(content);
+				// a fixed size (not sized to the groups): the area shows its scroll buttons when the groups are wider
+				content.Location = new Point(2, 2 * RowHeight);
+				content.Width = Math.Max(0, ClientSize.Width - 4);
+				content.Height = GroupsHeight + CaptionHeight;
+				content.SetDirty();
+				content.Layout(g);
+				foreach (XRibbonGroup xg in content.ContentPanel.Children)
+				{
+					foreach (Element child in xg.Children)
 					{
-						if (!item.Visible)
-							continue;
-						Size s = item.XRibbonElement.Measure(g, Font);
-						if (y + s.Height > top + GroupsHeight && y > top + 2)
-						{
-							x += colWidth + 2;
-							y = top + 2;
-							colWidth = 0;
-						}
-						Place(item, new Rectangle(x, y, s.Width, s.Height));
-						y += s.Height;
-						colWidth = Math.Max(colWidth, s.Width);
-						right = Math.Max(right, x + s.Width);
+						XRibbonElement el = child as XRibbonElement;
+						if (el != null)
+							_elements.Add(el);
 					}
-					int captionWidth = TextRenderer.MeasureText(g, group.Text, Font).Width + 8;
-					right = Math.Max(right, left + captionWidth);
-					_groupCaptions.Add(new KeyValuePair<RibbonGroup, Rectangle>(group,
-						new Rectangle(left, top + GroupsHeight, right - left, CaptionHeight)));
-					x = right + 6;
+					Rectangle caption = xg.LabelElement.Bounds;
+					for (Element p = xg; p != null; p = p.Parent)
+						caption.Offset(p.Bounds.Location);
+					_groupCaptions.Add(new KeyValuePair<RibbonGroup, Rectangle>((RibbonGroup)xg.Item, caption));
 				}
 			}
 		}
 
 		private int Place(Graphics g, RibbonItem item, int x, int y, int height)
 		{
-			Size s = item.XRibbonElement.Measure(g, Font);
-			Place(item, new Rectangle(x, y, s.Width, height));
+			XRibbonElement el = item.XRibbonElement;
+			Size s = el.Measure(g, Font);
+			_root.Children.Add(el);
+			el.Bounds = new Rectangle(x, y, s.Width, height);
+			_elements.Add(el);
 			return x + s.Width + 2;
 		}
 
-		private void Place(RibbonItem item, Rectangle r)
-		{
-			item.XRibbonElement.Bounds = r;
-			_elements.Add(item.XRibbonElement);
-		}
-
-		/// <summary>The element under a point of the client area, or null.</summary>
+		/// <summary>The element under a point of the client area, found through the element tree, or null.</summary>
 		internal XRibbonElement HitTest(Point pt)
 		{
-			for (int i = _elements.Count - 1; i >= 0; i--)
-				if (_elements[i].Bounds.Contains(pt))
-					return _elements[i];
+			for (Element e = _root.HitTest(pt); e != null; e = e.Parent)
+			{
+				XRibbonElement el = e as XRibbonElement;
+				if (el != null)
+					return _elements.Contains(el) ? el : null;
+			}
 			return null;
 		}
 
@@ -489,6 +510,13 @@ namespace C1.Win.Ribbon
 		{
 			base.OnHandleCreated(e);
 			UpdateState(true, true);
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			if (IsHandleCreated)
+				UpdateState(true, true);
 		}
 
 		protected override void OnFontChanged(EventArgs e)

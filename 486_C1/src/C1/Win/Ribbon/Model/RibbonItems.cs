@@ -31,6 +31,13 @@ namespace C1.Win.Ribbon
 			Text = text;
 		}
 
+#if !C1RIBBON
+		internal override void CreateElement()
+		{
+			XRibbonElement = new XRibbonTab(this);
+		}
+#endif
+
 		/// <summary>Gets the tab's groups.</summary>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public RibbonGroupCollection Groups
@@ -112,6 +119,13 @@ namespace C1.Win.Ribbon
 		{
 			Text = text;
 		}
+
+#if !C1RIBBON
+		internal override void CreateElement()
+		{
+			XRibbonElement = new XRibbonGroup(this);
+		}
+#endif
 
 		/// <summary>Gets the icons the group shows when it is collapsed.</summary>
 		public IconSet IconSet

@@ -1,7 +1,9 @@
-// Written from its callers (compiled by 486_C1 and, under C1RIBBON, by the older ribbon 111_C1WinC1Ribbon): the view element of a ribbon item stood in no part. It holds the place the
-// control's layout gave the item, paints it there and passes the user's click on to the item.
+// Written from its callers (compiled by 486_C1 and, under C1RIBBON, by the older ribbon 111_C1WinC1Ribbon): the view element of a ribbon item stood in no part. It is a
+// C1.Framework element (the element files of 486/527 derive from it): it holds the place the control's layout gave the
+// item within its parent element, paints it there and passes the user's click on to the item.
 using System.Drawing;
 using System.Windows.Forms;
+using C1.Framework;
 
 #if C1RIBBON
 namespace C1.Win.C1Ribbon
@@ -10,19 +12,22 @@ namespace C1.Win.Ribbon
 #endif
 {
 	/// <summary>The view of one ribbon item: where it stands, how it paints, what a click on it does.</summary>
-	internal class XRibbonElement
+	internal class XRibbonElement : BasePanel
 	{
+		private readonly IRibbonItem _ribbonItem;
 		private readonly RibbonItem _item;
 		private readonly bool _clickable;
 
-		internal XRibbonElement(RibbonItem item) : this(item, true)
+		internal XRibbonElement(IRibbonItem item) : this(item, true)
 		{
 		}
 
-		internal XRibbonElement(RibbonItem item, bool clickable)
+		internal XRibbonElement(IRibbonItem item, bool clickable)
 		{
-			_item = item;
+			_ribbonItem = item;
+			_item = item as RibbonItem;
 			_clickable = clickable;
+			HitTestable = _item != null;
 		}
 
 		/// <summary>The item this element shows.</summary>
@@ -31,11 +36,49 @@ namespace C1.Win.Ribbon
 			get { return _item; }
 		}
 
-		/// <summary>The element's place in the control's client area (empty when not laid out).</summary>
-		internal Rectangle Bounds { get; set; }
+		/// <summary>The item, tab, ribbon or status bar this element shows.</summary>
+		internal IRibbonItem RibbonItem
+		{
+			get { return _ribbonItem; }
+		}
+
+		/// <summary>The element's place in the control's client area: its bounds moved by those of its parents.</summary>
+		internal Rectangle ClientBounds
+		{
+			get
+			{
+				Rectangle r = Bounds;
+				for (Element p = Parent; p != null; p = p.Parent)
+					r.Offset(p.Bounds.Location);
+				return r;
+			}
+		}
 
 		/// <summary>True while the mouse is over the element.</summary>
-		internal bool Hot { get; set; }
+		internal bool Hot
+		{
+			get { return IsHot; }
+			set { IsHot = value; }
+		}
+
+		/// <summary>Whether the designer may drag the element; the elements of items can be dragged.</summary>
+		public virtual bool IsDraggable
+		{
+			get { return _item != null; }
+		}
+
+#if !C1RIBBON
+		/// <summary>Applies the named styles of the ribbon's style set to the element.</summary>
+		internal virtual void ApplyStyle(XStyleSet styles)
+		{
+		}
+#endif
+
+		/// <summary>Marks the element (and, if <paramref name="children"/>, its children) for a new style and layout.</summary>
+		internal void InvalidateStyle(bool children)
+		{
+			SetDirty(true, !children);
+		}
 
 		/// <summary>Whether the item can be put on the quick access toolbar: items the user clicks can.</summary>
 		internal virtual bool CanBeAddedToQat
@@ -66,8 +109,8 @@ namespace C1.Win.Ribbon
 		/// <summary>Paints the element in its bounds.</summary>
 		internal virtual void Paint(Graphics g, Font font, bool selected)
 		{
-			Rectangle r = Bounds;
-			if (r.IsEmpty)
+			Rectangle r = ClientBounds;
+			if (Bounds.IsEmpty)
 				return;
 			bool pressed = selected
 				|| (_item is RibbonToggleButton && ((RibbonToggleButton)_item).Pressed)
