@@ -1,13 +1,20 @@
-// Written from its callers: the ribbon's item model (RibbonItem, the owner and deserialization interfaces, the
+// Written from its callers (compiled by 486_C1 and, under C1RIBBON, by the older ribbon 111_C1WinC1Ribbon, with the
+// older names its designers call): the ribbon's item model (RibbonItem, the owner and deserialization interfaces, the
 // item list kinds) stood in no part. Members are those the ribbon's files call; the behaviour is the ribbon's own:
 // each item knows its owner, raises Click, has a view element and saves itself to and loads itself from XML.
 using System;
+#if !C1RIBBON
 using C1.Win.Ribbon.Design;
+#endif
 using System.ComponentModel;
 using System.Xml;
 using C1.Framework;
 
+#if C1RIBBON
+namespace C1.Win.C1Ribbon
+#else
 namespace C1.Win.Ribbon
+#endif
 {
 	/// <summary>The item lists that an item can hold.</summary>
 	internal enum ItemListType
@@ -16,6 +23,16 @@ namespace C1.Win.Ribbon
 		RightPaneItems,
 		ExtraItems
 	}
+#if C1RIBBON
+
+	/// <summary>The item lists as the older designers name them.</summary>
+	internal enum ElementKind
+	{
+		Items,
+		MenuItems,
+		OwnerEdit
+	}
+#endif
 
 	/// <summary>The kind of an item, as its XML element and the designers know it.</summary>
 	internal enum RibbonItemTypeCode
@@ -36,7 +53,9 @@ namespace C1.Win.Ribbon
 		Gallery,
 		ToggleGroup,
 		ToolBar,
+#if !C1RIBBON
 		ConfigToolBar,
+#endif
 		TopToolBar,
 		BottomToolBar,
 		Qat,
@@ -85,8 +104,10 @@ namespace C1.Win.Ribbon
 		/// <summary>True while the control is being initialized or loaded.</summary>
 		bool Initializing { get; }
 
+#if !C1RIBBON
 		/// <summary>The designer of the control on a design surface, or null.</summary>
 		IRibbonClientDesigner ClientDesigner { get; }
+#endif
 	}
 
 	/// <summary>
@@ -94,7 +115,11 @@ namespace C1.Win.Ribbon
 	/// </summary>
 	[ToolboxItem(false)]
 	[DesignTimeVisible(false)]
+#if C1RIBBON
+	[Designer(typeof(C1.Win.C1Ribbon.Design.RibbonItemDesigner))]
+#else
 	[Designer(typeof(C1.Win.Ribbon.Design.RibbonItemDesigner))]
+#endif
 	public abstract class RibbonItem : Component, IRibbonItem
 	{
 		private string _name = string.Empty;
@@ -302,6 +327,7 @@ namespace C1.Win.Ribbon
 			return Text;
 		}
 
+#if !C1RIBBON
 		/// <summary>
 		/// Before the item is deleted on a design surface, deletes the items it holds there too (their designers
 		/// clear tabs and groups).
@@ -328,6 +354,7 @@ namespace C1.Win.Ribbon
 				}
 			}
 		}
+#endif
 		/// <summary>True while the control that holds the item is being initialized.</summary>
 		internal bool Initializing
 		{
@@ -475,6 +502,28 @@ namespace C1.Win.Ribbon
 			_original = null;
 		}
 
+#if C1RIBBON
+		/// <summary>The older designers' name for <see cref="Detach"/>: a copy lets go of its item before it is removed.</summary>
+		internal void CancelPendingWork()
+		{
+			Detach();
+		}
+
+		/// <summary>
+		/// The item's list of the given kind, as the older designers ask for it: the items, or the extra (menu) items;
+		/// the items have no separate owner-edit list.
+		/// </summary>
+		internal RibbonItemCollectionBase GetItemCollection(ElementKind kind)
+		{
+			switch (kind)
+			{
+				case ElementKind.Items: return GetItems(ItemListType.Items);
+				case ElementKind.MenuItems: return GetItems(ItemListType.ExtraItems);
+				default: return null;
+			}
+		}
+
+#endif
 		/// <summary>Takes the item out of the list of its owner that holds it.</summary>
 		private void RemoveFromOwner()
 		{

@@ -1,14 +1,21 @@
-// Written from its callers: the ribbon's item collections stood in no part. An item added to a collection
+// Written from its callers (compiled by 486_C1 and, under C1RIBBON, by the older ribbon 111_C1WinC1Ribbon, where
+// RibbonItemCollection is 393's): the ribbon's item collections stood in no part. An item added to a collection
 // takes the collection's owner as its own, and an item taken out of one leaves the quick access toolbar too
 // (unless the toolbar is held, as the collection editors do while they rebuild a list). The toolbar's lists
 // hold copies of the items they show (a group shows as a group button). Each change lays the control out again.
 using System;
+#if !C1RIBBON
 using C1.Win.Ribbon.Design;
+#endif
 using System.Collections;
 using System.ComponentModel;
 using System.Xml;
 
+#if C1RIBBON
+namespace C1.Win.C1Ribbon
+#else
 namespace C1.Win.Ribbon
+#endif
 {
 	/// <summary>The base of the ribbon's item lists.</summary>
 	[ListBindable(false)]
@@ -250,7 +257,9 @@ namespace C1.Win.Ribbon
 				case "gallery": item = new RibbonGallery(); break;
 				case "toggleGroup": item = new RibbonToggleGroup(); break;
 				case "toolBar": item = new RibbonToolBar(); break;
+#if !C1RIBBON
 				case "configToolBar": item = new RibbonConfigToolBar(); break;
+#endif
 				case "trackBar": item = new RibbonTrackBar(); break;
 				case "radioButton": item = new RibbonRadioButton(); break;
 				case "progressBar": item = new RibbonProgressBar(); break;
@@ -261,6 +270,7 @@ namespace C1.Win.Ribbon
 		}
 	}
 
+#if !C1RIBBON
 	/// <summary>A list of ribbon items of any kind.</summary>
 	[Editor(typeof(C1.Win.Ribbon.Design.RibbonItemCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
 	public class RibbonItemCollection : RibbonItemCollectionBase
@@ -289,6 +299,7 @@ namespace C1.Win.Ribbon
 			return button;
 		}
 	}
+#endif
 
 	/// <summary>The ribbon's tabs.</summary>
 	public class RibbonTabCollection : RibbonItemCollectionBase
@@ -324,7 +335,9 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>A tab's groups.</summary>
+#if !C1RIBBON
 	[Editor(typeof(C1.Win.Ribbon.Design.RibbonGroupCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
+#endif
 	public class RibbonGroupCollection : RibbonItemCollectionBase
 	{
 		internal RibbonGroupCollection(IRibbonItem owner) : base(owner, ItemListType.Items)
