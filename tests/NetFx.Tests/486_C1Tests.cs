@@ -211,6 +211,9 @@ namespace NetFx.Tests
             group.Items.Add(new RibbonToggleButton("Bold") { Name = "bold", Pressed = true });
             group.Items.Add(new RibbonSeparator());
             group.Items.Add(new RibbonTrackBar { Name = "zoom", Maximum = 50, Value = 30, Enabled = false });
+            var colours = new RibbonGallery { Text = "Colours" };
+            colours.Items.Add(new RibbonGalleryItem { Name = "red", Text = "Red" });
+            group.Items.Add(colours);
             string xml = SaveXml(tab);
 
             var copy = (RibbonTab)LoadXml(xml);
@@ -223,6 +226,7 @@ namespace NetFx.Tests
             var zoom = (RibbonTrackBar)items[2];
             Assert.Equal(30, zoom.Value);
             Assert.False(zoom.Enabled);
+            Assert.Equal("Red", Assert.IsType<RibbonGalleryItem>(Assert.Single(((RibbonGallery)items[3]).Items.Cast<RibbonItem>())).Text);
             Assert.Equal(xml, SaveXml(copy));
         }
 
@@ -519,6 +523,37 @@ namespace NetFx.Tests
 
                 Call(editor, "SetItems", group.Items, new object[] { made });
                 Assert.Equal(new RibbonItem[] { made }, group.Items.Cast<RibbonItem>());
+            }
+        }
+
+        [Fact]
+        public void GalleryItemsEditorOffersGalleryItemsOnlyAndNamesUntitledOnesByTheirKind()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var gallery = (RibbonGallery)host.CreateComponent(typeof(RibbonGallery));
+                var pd = TypeDescriptor.GetProperties(gallery)["Items"];
+                var editor = (UITypeEditor)pd.GetEditor(typeof(UITypeEditor));
+                Assert.Equal("RibbonGalleryItemCollectionEditor", editor.GetType().Name);
+                Open(editor, new EditorContext(host, gallery, pd));
+
+                Assert.Equal(new[] { typeof(RibbonGalleryItem) }, (Type[])Call(editor, "CreateNewItemTypes"));
+                var made = (RibbonGalleryItem)Call(editor, "CreateInstance", typeof(RibbonGalleryItem));
+                Assert.Contains(made, host.Container.Components.Cast<IComponent>());
+                made.Text = "";
+                made.Name = "";
+                Assert.Equal("GalleryItem", Call(editor, "GetDisplayText", made));
+                made.Name = "red";
+                Assert.Equal("red [GalleryItem]", Call(editor, "GetDisplayText", made));
+                made.Text = "Red";
+                Assert.Equal("Red", Call(editor, "GetDisplayText", made));
+                Assert.Null(Call(editor, "GetObjectsFromInstance", new object[] { null }));
+
+                Call(editor, "SetItems", gallery.Items, new object[] { made });
+                Assert.Same(made, Assert.Single(gallery.Items.Cast<RibbonItem>()));
+                Assert.Throws<ArgumentException>(() => gallery.Items.Add(new RibbonButton("Paste")));
             }
         }
 

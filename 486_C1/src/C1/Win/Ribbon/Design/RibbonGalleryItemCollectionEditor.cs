@@ -84,11 +84,11 @@ namespace C1.Win.Ribbon.Design
 				}
 				else
 				{
-					using (ControlHostPickerDialog dlg = new ControlHostPickerDialog(host, false))
+					using (ControlHostForm dlg = new ControlHostForm(host, false))
 					{
 						if (dlg.ShowDialog() == DialogResult.OK)
 						{
-							instance = dlg.SelectedControl;
+							instance = dlg.Result;
 						}
 					}
 				}

@@ -585,19 +585,20 @@ namespace C1.Win.Ribbon
 		internal override void Load(XmlNode node, ISupportDeserialization rc)
 		{
 			base.Load(node, rc);
-			Items.Clear();
+			RibbonItemCollectionBase items = GetItems(ItemListType.Items);
+			items.Clear();
 			foreach (XmlNode child in node.ChildNodes)
 			{
 				RibbonItem item = RibbonItemCollectionBase.CreateItem(child, rc);
 				if (item != null)
-					Items.Add(item);
+					items.Add(item);
 			}
 		}
 
 		internal override void Save(XmlWriter writer)
 		{
 			base.Save(writer);
-			foreach (RibbonItem item in Items)
+			foreach (RibbonItem item in GetItems(ItemListType.Items))
 				item.Save(writer);
 		}
 	}

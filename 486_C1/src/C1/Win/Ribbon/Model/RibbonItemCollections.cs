@@ -255,6 +255,7 @@ namespace C1.Win.Ribbon
 				case "comboBox": item = new RibbonComboBox(); break;
 				case "textBox": item = new RibbonTextBox(); break;
 				case "gallery": item = new RibbonGallery(); break;
+				case "galleryItem": item = new RibbonGalleryItem(); break;
 				case "toggleGroup": item = new RibbonToggleGroup(); break;
 				case "toolBar": item = new RibbonToolBar(); break;
 #if !C1RIBBON

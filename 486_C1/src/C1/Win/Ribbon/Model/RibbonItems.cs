@@ -601,6 +601,31 @@ namespace C1.Win.Ribbon
 	/// <summary>A gallery of items shown as a grid, with more in its drop-down.</summary>
 	public class RibbonGallery : RibbonItemContainer
 	{
+		private RibbonGalleryItemCollection _galleryItems;
+
+		/// <summary>Gets the gallery's items.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public new RibbonGalleryItemCollection Items
+		{
+			get
+			{
+				if (_galleryItems == null)
+					_galleryItems = new RibbonGalleryItemCollection(this);
+				return _galleryItems;
+			}
+		}
+
+		internal override RibbonItemCollectionBase GetItems(ItemListType listType)
+		{
+			return listType == ItemListType.Items ? Items : null;
+		}
+
+		/// <summary>The gallery's editor offers gallery items only.</summary>
+		internal override Type[] GetEditorNewItemTypes(ItemListType listType)
+		{
+			return listType == ItemListType.Items ? new Type[] { typeof(RibbonGalleryItem) } : null;
+		}
+
 		internal override RibbonItemTypeCode GetRibbonItemTypeCode()
 		{
 			return RibbonItemTypeCode.Gallery;
@@ -1076,9 +1101,18 @@ namespace C1.Win.Ribbon
 	/// <summary>An item of a gallery.</summary>
 	public class RibbonGalleryItem : RibbonIconItem
 	{
+		internal override void Save(XmlWriter writer)
+		{
+			writer.WriteStartElement("galleryItem");
+			base.Save(writer);
+			writer.WriteEndElement();
+		}
 	}
 
 	/// <summary>The items of a gallery.</summary>
+#if !C1RIBBON
+	[Editor(typeof(Design.RibbonGalleryItemCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
+#endif
 	public class RibbonGalleryItemCollection : RibbonItemCollectionBase
 	{
 		internal RibbonGalleryItemCollection(IRibbonItem owner) : base(owner, ItemListType.Items)
