@@ -31,6 +31,13 @@ namespace C1.Win.Ribbon
 			Text = text;
 		}
 
+#if !C1RIBBON
+		internal override void CreateElement()
+		{
+			XRibbonElement = new XRibbonTab(this);
+		}
+#endif
+
 		/// <summary>Gets the tab's groups.</summary>
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public RibbonGroupCollection Groups
@@ -112,6 +119,13 @@ namespace C1.Win.Ribbon
 		{
 			Text = text;
 		}
+
+#if !C1RIBBON
+		internal override void CreateElement()
+		{
+			XRibbonElement = new XRibbonGroup(this);
+		}
+#endif
 
 		/// <summary>Gets the icons the group shows when it is collapsed.</summary>
 		public IconSet IconSet
@@ -587,6 +601,31 @@ namespace C1.Win.Ribbon
 	/// <summary>A gallery of items shown as a grid, with more in its drop-down.</summary>
 	public class RibbonGallery : RibbonItemContainer
 	{
+		private RibbonGalleryItemCollection _galleryItems;
+
+		/// <summary>Gets the gallery's items.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public new RibbonGalleryItemCollection Items
+		{
+			get
+			{
+				if (_galleryItems == null)
+					_galleryItems = new RibbonGalleryItemCollection(this);
+				return _galleryItems;
+			}
+		}
+
+		internal override RibbonItemCollectionBase GetItems(ItemListType listType)
+		{
+			return listType == ItemListType.Items ? Items : null;
+		}
+
+		/// <summary>The gallery's editor offers gallery items only.</summary>
+		internal override Type[] GetEditorNewItemTypes(ItemListType listType)
+		{
+			return listType == ItemListType.Items ? new Type[] { typeof(RibbonGalleryItem) } : null;
+		}
+
 		internal override RibbonItemTypeCode GetRibbonItemTypeCode()
 		{
 			return RibbonItemTypeCode.Gallery;
@@ -1062,9 +1101,18 @@ namespace C1.Win.Ribbon
 	/// <summary>An item of a gallery.</summary>
 	public class RibbonGalleryItem : RibbonIconItem
 	{
+		internal override void Save(XmlWriter writer)
+		{
+			writer.WriteStartElement("galleryItem");
+			base.Save(writer);
+			writer.WriteEndElement();
+		}
 	}
 
 	/// <summary>The items of a gallery.</summary>
+#if !C1RIBBON
+	[Editor(typeof(Design.RibbonGalleryItemCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
+#endif
 	public class RibbonGalleryItemCollection : RibbonItemCollectionBase
 	{
 		internal RibbonGalleryItemCollection(IRibbonItem owner) : base(owner, ItemListType.Items)
