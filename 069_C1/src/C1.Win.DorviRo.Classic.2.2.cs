@@ -33,13 +33,13 @@ internal class ChartSeriesData
 
     private float ToSingle(double value)
     {
-        return C1.Win.DorviRo.DorviRoDataConverter.f(value,
+        return C1.Win.DorviRo.DorviRoDataConverter.ToSingle(value,
             true, false);
     }
 
     private double ToDouble(float value)
     {
-        return C1.Win.DorviRo.DorviRoDataConverter.a((float)value,
+        return C1.Win.DorviRo.DorviRoDataConverter.ToDouble((float)value,
             true, false);
     }
 

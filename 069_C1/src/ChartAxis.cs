@@ -525,7 +525,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				{
 					// digits is used as the Math.Round precision, which only accepts 0..15, so
 					// anything outside that is reset to 0.
-					digits = global::d.b(adjustedRange) + 1;
+					digits = C1.Win.DorviRoBase.ChartDrawing.GetPrecision(adjustedRange) + 1;
 					if(digits < 0 || digits > 15)
 						digits = 0;
 
@@ -591,7 +591,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					if(double.IsInfinity(projectedGap))
 						numAnnosFit = 0;
 					else
-						numAnnosFit = ToPixels(projectedGap);
+						numAnnosFit = ToInt(projectedGap);
 				}
 				else
 				{
@@ -599,7 +599,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					if(double.IsInfinity(projectedGap))
 						numAnnosFit = 0;
 					else
-						numAnnosFit = ToPixels(projectedGap);
+						numAnnosFit = ToInt(projectedGap);
 				}
 
 				projectedGap = adjustedRange;
@@ -623,12 +623,12 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					else
 					{
 						// force a good division
-						DivisionCount = global::d.b(adjustedRange);
-						projectedGap = global::d.a(2d * adjustedRange, -DecimalPlaces, true);
+						DivisionCount = C1.Win.DorviRoBase.ChartDrawing.GetPrecision(adjustedRange);
+						projectedGap = C1.Win.DorviRoBase.ChartDrawing.getGradation(2d * adjustedRange, -DecimalPlaces, true);
 						if(projectedGap < adjustedRange)
-							projectedGap = global::d.a(adjustedRange, -DecimalPlaces + 1, false);
+							projectedGap = C1.Win.DorviRoBase.ChartDrawing.getGradation(adjustedRange, -DecimalPlaces + 1, false);
 						if(projectedGap < adjustedRange)
-							projectedGap = global::d.a(adjustedRange);
+							projectedGap = C1.Win.DorviRoBase.ChartDrawing.getGradation(adjustedRange);
 
 						if(AutoMajorStep)
 							MajorStep = projectedGap;
@@ -710,7 +710,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 
 		// The digit count is taken from the unrounded range and is later used both to round the
 		// bounds and to pick the step size.
-		DecimalPlaces = global::d.b(range);
+		DecimalPlaces = C1.Win.DorviRoBase.ChartDrawing.GetPrecision(range);
 
 		if(AutoMinimum)
 		{
@@ -732,7 +732,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			}
 			else
 			{
-				double rounded = global::d.b(-DecimalPlaces, UpperBound);
+				double rounded = ScaleUtil.CeilTo(-DecimalPlaces, UpperBound);
 				if(!double.IsInfinity(rounded) && !double.IsNaN(rounded))
 					UpperBound = rounded;
 			}
@@ -756,7 +756,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			}
 			else
 			{
-				double rounded = global::d.a(-DecimalPlaces, LowerBound);
+				double rounded = ScaleUtil.FloorTo(-DecimalPlaces, LowerBound);
 				if(!double.IsInfinity(rounded) && !double.IsNaN(rounded))
 					LowerBound = rounded;
 			}
@@ -789,7 +789,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				if(range != 0d)
 				{
 					UpperBound += MajorStep - range;
-					UpperBound = global::d.b(-DecimalPlaces, UpperBound);
+					UpperBound = ScaleUtil.CeilTo(-DecimalPlaces, UpperBound);
 				}
 			}
 
@@ -804,7 +804,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					if(range < 0d)
 						range += MajorStep;
 					LowerBound -= Math.Abs(range);
-					LowerBound = global::d.a(-DecimalPlaces, LowerBound);
+					LowerBound = ScaleUtil.FloorTo(-DecimalPlaces, LowerBound);
 				}
 			}
 		}
@@ -907,14 +907,14 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		}
 
 		double adjustedRange = UpperBound - LowerBound;
-		DecimalPlaces = global::d.b(adjustedRange);
+		DecimalPlaces = C1.Win.DorviRoBase.ChartDrawing.GetPrecision(adjustedRange);
 
 		if(!isX)
 		{
 			if(AutoMinimum)
-				UpperBound = global::d.b(-DecimalPlaces, UpperBound);
+				UpperBound = ScaleUtil.CeilTo(-DecimalPlaces, UpperBound);
 			if(AutoMaximum)
-				LowerBound = global::d.a(-DecimalPlaces, LowerBound);
+				LowerBound = ScaleUtil.FloorTo(-DecimalPlaces, LowerBound);
 		}
 
 		if(AutoMajorStep || AutoMinorStep)
@@ -958,7 +958,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 
 				double adjustedSize = adjustedRange;
 				// numDivsFit comes from how many label heights fit into the plot height.
-				int numDivsFit = ToPixels(PlotRect.Height / szMax.Height);
+				int numDivsFit = ToInt(PlotRect.Height / szMax.Height);
 				if(numDivsFit > 0)
 				{
 					if(isX) // only do partitions on the R not the angle in a polar chart
@@ -994,7 +994,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 							if(numDivsFit > 5)
 							{
 								numDivsFit = 5;
-								int width = ToPixels(PlotRect.Width / szMax.Width);
+								int width = ToInt(PlotRect.Width / szMax.Width);
 								if(width > 5)
 								{
 									numDivsFit = width;
@@ -1020,7 +1020,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					{
 						if(m_compass == AxisCompass.East || m_compass == AxisCompass.West)
 						{
-							numDivsFit = ToPixels(PlotRect.Width / szMax.Width);
+							numDivsFit = ToInt(PlotRect.Width / szMax.Width);
 						}
 						// Radius axes use only a quarter of the labels that fit, which keeps the
 						// rings spread out.
@@ -1039,12 +1039,12 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					}
 					else
 					{
-						DivisionCount = global::d.b(adjustedRange);
-						adjustedSize = global::d.a(2d * adjustedRange, -DecimalPlaces, true);
+						DivisionCount = C1.Win.DorviRoBase.ChartDrawing.GetPrecision(adjustedRange);
+						adjustedSize = C1.Win.DorviRoBase.ChartDrawing.getGradation(2d * adjustedRange, -DecimalPlaces, true);
 						if(adjustedSize < adjustedRange)
-							adjustedSize = global::d.a(adjustedRange, -DecimalPlaces + 1, false);
+							adjustedSize = C1.Win.DorviRoBase.ChartDrawing.getGradation(adjustedRange, -DecimalPlaces + 1, false);
 						if(adjustedSize < adjustedRange)
-							adjustedSize = global::d.a(adjustedRange);
+							adjustedSize = C1.Win.DorviRoBase.ChartDrawing.getGradation(adjustedRange);
 					}
 
 					if(AutoMajorStep)
@@ -1566,7 +1566,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		if(t == null)
 			t = typeof(double);
 		DorviRoDataConverter cdcMin = new DorviRoDataConverter(LowerBound);
-		return cdcMin.a(t);
+		return cdcMin.ConvertTo(t);
 	}
 
 	public object GetMaximumValue(Type t)
@@ -1574,7 +1574,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		if(t == null)
 			t = typeof(double);
 		DorviRoDataConverter cdcMax = new DorviRoDataConverter(UpperBound);
-		return cdcMax.a(t);
+		return cdcMax.ConvertTo(t);
 	}
 
 	private Type GetValueType()
@@ -2054,7 +2054,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			range = GetChartRectArea().GetAxisY().UpperBound - GetChartRectArea().GetAxisY().LowerBound;
 			if (range == 0d)
 				range = 1d;
-			size = ToPixels(PlotRect.Width);
+			size = ToInt(PlotRect.Width);
 		}
 		size /= range;
 		return size;
@@ -2073,7 +2073,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			{
 				offset = m_location.Y;
 				if (m_depthShifted)
-					offset -= global::d.c(GetChartRectArea().GetPlotAreaCore().view3D.DeltaY);
+					offset -= C1.Win.DorviRoBase.ChartDrawing.c(GetChartRectArea().GetPlotAreaCore().view3D.DeltaY);
 				if (LogScale)
 				{
 					if (Reversed)
@@ -2090,7 +2090,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			{
 				offset = m_location.X;
 				if (m_depthShifted)
-					offset -= global::d.c(GetChartRectArea().GetPlotAreaCore().view3D.DeltaX);
+					offset -= C1.Win.DorviRoBase.ChartDrawing.c(GetChartRectArea().GetPlotAreaCore().view3D.DeltaX);
 				if (!LogScale)
 				{
 					if (Reversed)
@@ -2303,8 +2303,8 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			m_locationTemp = m_location;
 			m_sizeTemp = m_size;
 			View3D view = GetChartRectArea().GetPlotAreaCore().view3D;
-			int dx = ToPixels(view.DeltaX);
-			int dy = ToPixels(view.DeltaY);
+			int dx = ToInt(view.DeltaX);
+			int dy = ToInt(view.DeltaY);
 			switch (m_compass)
 			{
 				case AxisCompass.North:
@@ -2404,9 +2404,9 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 						// crossing point lies inside the plot, so the labels go with the moved
 						// axis line.
 						if (m_compass == AxisCompass.South && !opposite.Reversed || m_compass == AxisCompass.North && opposite.Reversed)
-							offset = global::d.e((m_crossingValue - opposite.LowerBound) / (opposite.UpperBound - opposite.LowerBound) * rc.Height);
+							offset = C1.Win.DorviRoBase.ChartDrawing.RoundToInt((m_crossingValue - opposite.LowerBound) / (opposite.UpperBound - opposite.LowerBound) * rc.Height);
 						else
-							offset = global::d.e((opposite.UpperBound - m_crossingValue) / (opposite.UpperBound - opposite.LowerBound) * rc.Height);
+							offset = C1.Win.DorviRoBase.ChartDrawing.RoundToInt((opposite.UpperBound - m_crossingValue) / (opposite.UpperBound - opposite.LowerBound) * rc.Height);
 						if (m_sizeDefault.Height == -1)
 							height -= offset;
 					}
@@ -2458,9 +2458,9 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					{
 						int offset = 0;
 						if (m_compass == AxisCompass.West && !opposite.Reversed || m_compass == AxisCompass.East && opposite.Reversed)
-							offset = global::d.e((m_crossingValue - opposite.LowerBound) / (opposite.UpperBound - opposite.LowerBound) * rc.Width);
+							offset = C1.Win.DorviRoBase.ChartDrawing.RoundToInt((m_crossingValue - opposite.LowerBound) / (opposite.UpperBound - opposite.LowerBound) * rc.Width);
 						else
-							offset = global::d.e((opposite.UpperBound - m_crossingValue) / (opposite.UpperBound - opposite.LowerBound) * rc.Width);
+							offset = C1.Win.DorviRoBase.ChartDrawing.RoundToInt((opposite.UpperBound - m_crossingValue) / (opposite.UpperBound - opposite.LowerBound) * rc.Width);
 						if (m_sizeDefault.Width == -1)
 							width -= offset;
 					}
@@ -2559,7 +2559,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		{
 			// Polar angles run from 0 up to one step short of the full circle, so 0 and 360 do not
 			// both get a label.
-			values = global::d.a(CircularMax() - MajorStep, 0d, MajorStep, DivisionCount);
+			values = ScaleUtil.LinearTicks(CircularMax() - MajorStep, 0d, MajorStep, DivisionCount);
 		}
 		else if (this.IsRadar() && this.IsXAxis())
 		{
@@ -2578,11 +2578,11 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		}
 		else if (LogScale && this.IsCartesian())
 		{
-			values = global::d.a(UpperBound, LowerBound, MajorStep, LogBase);
+			values = ScaleUtil.LogTicks(UpperBound, LowerBound, MajorStep, LogBase);
 		}
 		else
 		{
-			values = global::d.a(UpperBound, lower, MajorStep, DivisionCount, !nonNumeric);
+			values = ScaleUtil.LinearTicks(UpperBound, lower, MajorStep, DivisionCount, !nonNumeric);
 		}
 		return values;
 	}
@@ -2591,7 +2591,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 	{
 		double[] values;
 		if (LogScale && this.IsCartesian())
-			values = global::d.a(UpperBound, LowerBound, MinorStep, LogBase);
+			values = ScaleUtil.LogTicks(UpperBound, LowerBound, MinorStep, LogBase);
 		else
 			values = GetTickValues(MinorStep, false);
 		return values;
@@ -2606,7 +2606,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			double max = CircularMax();
 			if (major)
 				max -= step;
-			values = global::d.a(max, 0d, step, DivisionCount);
+			values = ScaleUtil.LinearTicks(max, 0d, step, DivisionCount);
 		}
 		else if (this.IsRadar() && this.IsXAxis())
 		{
@@ -2614,11 +2614,11 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		}
 		else if (LogScale && this.IsCartesian())
 		{
-			values = global::d.a(UpperBound, LowerBound, step, LogBase);
+			values = ScaleUtil.LogTicks(UpperBound, LowerBound, step, LogBase);
 		}
 		else
 		{
-			values = global::d.a(UpperBound, LowerBound, step, DivisionCount, !nonNumeric);
+			values = ScaleUtil.LinearTicks(UpperBound, LowerBound, step, DivisionCount, !nonNumeric);
 		}
 		return values;
 	}
@@ -2904,9 +2904,9 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				{
 					int pos = ToPixel(value);
 					if (vertical)
-						tickRect.X = pos - ToPixels(tickRect.Width);
+						tickRect.X = pos - ToInt(tickRect.Width);
 					else
-						tickRect.Y = pos - ToPixels(tickRect.Height);
+						tickRect.Y = pos - ToInt(tickRect.Height);
 
 					RectangleF rcLabel = RectangleF.Empty;
 					if (UseValueLabels())
@@ -2919,7 +2919,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					if (bounds.IsEmpty)
 						bounds = rcLabel;
 					else
-						global::d.a(ref bounds, ref rcLabel);
+						bounds = RectangleF.Union(bounds, rcLabel);
 				}
 			}
 		}
@@ -2958,15 +2958,15 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 	internal Point PlotCenter()
 	{
 		return new Point(
-			ToPixels(PlotRect.Left + PlotRect.Right),
-			ToPixels(PlotRect.Top + PlotRect.Bottom));
+			ToInt(PlotRect.Left + PlotRect.Right),
+			ToInt(PlotRect.Top + PlotRect.Bottom));
 	}
 
 	internal PointF PlotCenterF()
 	{
 		return new PointF(
-			(float)ToPixels(PlotRect.Left + PlotRect.Right),
-			(float)ToPixels(PlotRect.Top + PlotRect.Bottom));
+			(float)ToInt(PlotRect.Left + PlotRect.Right),
+			(float)ToInt(PlotRect.Top + PlotRect.Bottom));
 	}
 
 	internal Rectangle PlotRectangle()
@@ -3027,8 +3027,8 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					sin = -sin;
 
 				Point center = PlotCenter();
-				Size end1 = new Size(ToPixels(radius * cos), ToPixels(radius * sin));
-				Size end2 = new Size(ToPixels(-radius * cos), ToPixels(-radius * sin));
+				Size end1 = new Size(ToInt(radius * cos), ToInt(radius * sin));
+				Size end2 = new Size(ToInt(-radius * cos), ToInt(-radius * sin));
 				g.DrawLine(pen, center.X + end1.Width, center.Y + end1.Height, center.X + end2.Width, center.Y + end2.Height);
 
 				int w = end1.Width;
@@ -3065,16 +3065,16 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				switch (m_compass)
 				{
 					case AxisCompass.North:
-						m_location.Y = global::d.e(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset()) - m_size.Height;
+						m_location.Y = C1.Win.DorviRoBase.ChartDrawing.RoundToInt(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset()) - m_size.Height;
 						break;
 					case AxisCompass.South:
-						m_location.Y = global::d.e(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset());
+						m_location.Y = C1.Win.DorviRoBase.ChartDrawing.RoundToInt(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset());
 						break;
 					case AxisCompass.East:
-						m_location.X = global::d.e(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset());
+						m_location.X = C1.Win.DorviRoBase.ChartDrawing.RoundToInt(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset());
 						break;
 					case AxisCompass.West:
-						m_location.X = global::d.e(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset()) - m_size.Width;
+						m_location.X = C1.Win.DorviRoBase.ChartDrawing.RoundToInt(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset()) - m_size.Width;
 						break;
 				}
 			}
@@ -3332,15 +3332,15 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		{
 			while(iPointsIdx % 2 == 0)
 			{
-				iPointsIdx = ToPixels(iPointsIdx);
-				iPoints = ToPixels(iPoints);
+				iPointsIdx = ToInt(iPointsIdx);
+				iPoints = ToInt(iPoints);
 			}
 			if(iPointsIdx != iPoints)
 				sAnno = iPointsIdx.ToString() + "/" + iPoints.ToString();
 
 			sAnno += " ";
 			SizeF	szPi		= g.MeasureString(sAnno, Style.Font);
-			iPoints				= ToPixels(szPi.Width + 1f);
+			iPoints				= ToInt(szPi.Width + 1f);
 			// The "p" drawn in the Symbol font is the pi sign. It goes right after the fraction
 			// text, shifted up a quarter line.
 			szPi				= g.MeasureString(sAnno + "p", Style.Font);
@@ -3386,7 +3386,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			this.PlotRect = rc;
 			AdjustContainingRect(ref this.PlotRect, m_location, m_size);
 
-			int lenTick			=	ToPixels((1f + LineWidth) * 3f);
+			int lenTick			=	ToInt((1f + LineWidth) * 3f);
 			Size szAnno			=	GetMaxAnnotationSize(g);
 			szAnno.Width		=	-(szAnno.Width + lenTick);
 			szAnno.Height		=	-(szAnno.Height + lenTick);
@@ -3538,7 +3538,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				tickLength = 3;
 			else
 				tickLength = 2;
-			tickLength = ToPixels(LineWidth * (tickLength + 0.5));
+			tickLength = ToInt(LineWidth * (tickLength + 0.5));
 		}
 
 		int sign;
@@ -4065,11 +4065,11 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				{
 					case AxisCompass.North:
 					case AxisCompass.South:
-						y = global::d.e(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset());
+						y = C1.Win.DorviRoBase.ChartDrawing.RoundToInt(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset());
 						break;
 					case AxisCompass.East:
 					case AxisCompass.West:
-						x = global::d.e(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset());
+						x = C1.Win.DorviRoBase.ChartDrawing.RoundToInt(m_crossingValue * opposite.ScaleFactor() + opposite.ScreenOffset());
 						break;
 				}
 			}
@@ -4181,12 +4181,12 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 						if (LogScale)
 						{
 							value = majorGridValues[i];
-							pixel = ToPixelWithOffset(value, halfWidth) + ToPixels(MajorGrid.Thickness);
+							pixel = ToPixelWithOffset(value, halfWidth) + ToInt(MajorGrid.Thickness);
 						}
 						else
 						{
 							value = majorGridValues[i] - halfWidth;
-							pixel = ToPixel(value) + ToPixels(MajorGrid.Thickness);
+							pixel = ToPixel(value) + ToInt(MajorGrid.Thickness);
 						}
 						majorGridPixels[i] = pixel;
 					}
@@ -4230,12 +4230,12 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 								{
 									if (LogScale)
 									{
-										pixel = ToPixelWithOffset(value, halfWidth) + ToPixels(MinorGrid.Thickness);
+										pixel = ToPixelWithOffset(value, halfWidth) + ToInt(MinorGrid.Thickness);
 									}
 									else
 									{
 										value -= halfWidth;
-										pixel = ToPixel(value) + ToPixels(MinorGrid.Thickness);
+										pixel = ToPixel(value) + ToInt(MinorGrid.Thickness);
 									}
 
 									if (this.IsHorizontal())
@@ -4326,12 +4326,12 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				if (LogScale)
 				{
 					value = annoValues[i];
-					pixel = ToPixelWithOffset(value, halfWidth) + ToPixels(LineWidth);
+					pixel = ToPixelWithOffset(value, halfWidth) + ToInt(LineWidth);
 				}
 				else
 				{
 					value = annoValues[i] - halfWidth;
-					pixel = ToPixel(value) + ToPixels(LineWidth);
+					pixel = ToPixel(value) + ToInt(LineWidth);
 				}
 
 				if (is3D && m_depthShifted)
@@ -4379,7 +4379,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 
 						// Minor pixels have the line width added so they compare with majorPixels,
 						// which store the same offset.
-						pixel += ToPixels(GetLineWidth());
+						pixel += ToInt(GetLineWidth());
 						if (majorPixels == null || Array.BinarySearch<int>(majorPixels, pixel) < 0)
 						{
 							if (!empty)
@@ -4395,7 +4395,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			bool stacked = Is100PercentStacked();
 			for (i = 0; i < majorPixels.Length; i++)
 			{
-				pixel = majorPixels[i] - ToPixels(LineWidth);
+				pixel = majorPixels[i] - ToInt(LineWidth);
 				if (vertical)
 					majorTick.X = pixel;
 				else

@@ -66,13 +66,13 @@ internal class ExtrudedArc : ShapeBase
 		PointF endPoint = bn.a(this.arcBounds, endAngle);
 		if (x < endPoint.X)
 		{
-			distance = global::d.a((double) endPoint.X, (double) endPoint.Y, (double) endPoint.X, (double) (endPoint.Y + this.depth), (double) x, (double) y);
+			distance = C1.Win.DorviRoBase.ChartPainter.DistanceFromLine2((double) endPoint.X, (double) endPoint.Y, (double) endPoint.X, (double) (endPoint.Y + this.depth), (double) x, (double) y);
 		}
 		else
 		{
 			if (x > startPoint.X)
 			{
-				distance = global::d.a((double) startPoint.X, (double) startPoint.Y, (double) startPoint.X, (double) (startPoint.Y + this.depth), (double) x, (double) y);
+				distance = C1.Win.DorviRoBase.ChartPainter.DistanceFromLine2((double) startPoint.X, (double) startPoint.Y, (double) startPoint.X, (double) (startPoint.Y + this.depth), (double) x, (double) y);
 			}
 			else
 			{
@@ -105,13 +105,13 @@ internal class ExtrudedArc : ShapeBase
 	}
 	public override PointF[] GetOutline()
 	{
-		int x = global::d.c(this.arcBounds.X + this.arcBounds.Width * 0.5f);
-		int y = global::d.c(this.arcBounds.Y + this.arcBounds.Height * 0.5f);
-		int width = global::d.c(this.arcBounds.Width * 0.5f);
-		int height = global::d.c(this.arcBounds.Height * 0.5f);
-		int start = global::d.c(this.startAngle);
-		int end = global::d.c(this.startAngle + this.sweepAngle);
-		Point[] array = global::d.a(new Point(x, y), start, end, width, height);
+		int x = C1.Win.DorviRoBase.ChartDrawing.c(this.arcBounds.X + this.arcBounds.Width * 0.5f);
+		int y = C1.Win.DorviRoBase.ChartDrawing.c(this.arcBounds.Y + this.arcBounds.Height * 0.5f);
+		int width = C1.Win.DorviRoBase.ChartDrawing.c(this.arcBounds.Width * 0.5f);
+		int height = C1.Win.DorviRoBase.ChartDrawing.c(this.arcBounds.Height * 0.5f);
+		int start = C1.Win.DorviRoBase.ChartDrawing.c(this.startAngle);
+		int end = C1.Win.DorviRoBase.ChartDrawing.c(this.startAngle + this.sweepAngle);
+		Point[] array = C1.Win.DorviRoBase.ChartPainter.getEllipsePoints(new Point(x, y), start, end, width, height);
 		// Holds the arc points except the first (n-1 points) and a copy moved down by depth, in
 		// reverse order, forming a closed loop of 2n-2 points.
 		PointF[] array2 = (PointF[])Array.CreateInstance(typeof(PointF), 2 * array.Length - 2);

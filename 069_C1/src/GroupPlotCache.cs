@@ -753,7 +753,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 					}
 				}
 				// Both segment ends are in pixels here, so the distance is measured in pixels.
-				double segmentDistance = global::d.a(start.X, start.Y, end.X, end.Y, x, y);
+				double segmentDistance = C1.Win.DorviRoBase.ChartPainter.DistanceFromLine2(start.X, start.Y, end.X, end.Y, x, y);
 				if (segmentDistance < distance)
 				{
 					distance = segmentDistance;
@@ -842,7 +842,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 								end.Y = nextEntry.Y * yScale + yOffset;
 							}
 						}
-						current = global::d.a(start.X, start.Y, end.X, end.Y, x, y);
+						current = C1.Win.DorviRoBase.ChartPainter.DistanceFromLine2(start.X, start.Y, end.X, end.Y, x, y);
 						if (current < best)
 						{
 							series = entry.SeriesIndex;
@@ -920,7 +920,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 	public virtual Point GetPoint(int index)
 	{
 		if (plotPoints != null)
-			return plotPoints.a(index).b();
+			return plotPoints.GetShape(index).GetHitPoint();
 		return Point.Empty;
 	}
 	/// <summary>
@@ -929,7 +929,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 	PointF[] iPlotCache.GetSeriesPoints(int index)
 	{
 		if (plotPoints != null && index >= 0 && index < plotPoints.Count)
-			return plotPoints.a(index).a();
+			return plotPoints.GetShape(index).GetOutline();
 		return null;
 	}
 	int iPlotCache.CountPoints(int series)

@@ -120,22 +120,22 @@ internal abstract class PlotCacheBase : C1.Win.DorviRo.iPlotCache
 
 	internal int ClampToPixels(int x, int y)
 	{
-		return global::d.c(x, y);
+		return C1.Win.DorviRoBase.ChartDrawing.c(x, y);
 	}
 
 	internal int RoundToPixel(float y)
 	{
-		return global::d.c(y);
+		return C1.Win.DorviRoBase.ChartDrawing.c(y);
 	}
 
 	internal int ScaleToPixel(double pos)
 	{
-		return global::d.e(pos);
+		return C1.Win.DorviRoBase.ChartDrawing.RoundToInt(pos);
 	}
 
 	internal int ScaleIndex(int v)
 	{
-		return global::d.a(v);
+		return C1.Win.DorviRoBase.ChartDrawing.adjustHeight(v);
 	}
 
 	internal System.Drawing.PointF PointToPointF(System.Drawing.Point p)
@@ -277,7 +277,7 @@ internal abstract class PlotCacheBase : C1.Win.DorviRo.iPlotCache
 
 	public double ComputeScaledValue(double dataX, double dataY, double x, double y, double cx, double cy)
 	{
-		return global::d.a(dataX, dataY, x, y, cx, cy);
+		return C1.Win.DorviRoBase.ChartPainter.DistanceFromLine2(dataX, dataY, x, y, cx, cy);
 	}
 
 	virtual public int GetPointCount()

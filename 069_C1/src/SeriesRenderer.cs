@@ -62,22 +62,22 @@ internal class SeriesRenderer
 
     internal int ToPixel(int first, int second)
     {
-        return d.c(first, second);
+        return C1.Win.DorviRoBase.ChartDrawing.c(first, second);
     }
 
     internal int ToPixel(int value)
     {
-        return d.a(value);
+        return C1.Win.DorviRoBase.ChartDrawing.adjustHeight(value);
     }
 
     internal int ToPixel(float value)
     {
-        return d.c(value);
+        return C1.Win.DorviRoBase.ChartDrawing.c(value);
     }
 
     internal int ToPixel(double value)
     {
-        return d.e(value);
+        return C1.Win.DorviRoBase.ChartDrawing.RoundToInt(value);
     }
 
     internal RectangleF ToRectangleF(Rectangle rect)
@@ -615,24 +615,24 @@ internal class SeriesRenderer
         {
             if (useEnd)
             {
-                float y = (d.a(segment[1].Y, this.ClipTop, this.ClipBottom) + offsetY);
-                g.DrawLine(pen, (d.a(segment[1].X, this.ClipLeft, this.ClipRight) + offsetX), y, (this.Origin.X + offsetX), y);
+                float y = (ScaleUtil.Map(segment[1].Y, this.ClipTop, this.ClipBottom) + offsetY);
+                g.DrawLine(pen, (ScaleUtil.Map(segment[1].X, this.ClipLeft, this.ClipRight) + offsetX), y, (this.Origin.X + offsetX), y);
             }
             else
             {
-                float y = (d.a(segment[0].Y, this.ClipTop, this.ClipBottom) + offsetY);
-                g.DrawLine(pen, (d.a(segment[0].X, this.ClipLeft, this.ClipRight) + offsetX), y, (this.Origin.X + offsetX), y);
+                float y = (ScaleUtil.Map(segment[0].Y, this.ClipTop, this.ClipBottom) + offsetY);
+                g.DrawLine(pen, (ScaleUtil.Map(segment[0].X, this.ClipLeft, this.ClipRight) + offsetX), y, (this.Origin.X + offsetX), y);
             }
         }
         else if (useEnd)
         {
-            float x = (d.a(segment[1].X, this.ClipLeft, this.ClipRight) + offsetX);
-            g.DrawLine(pen, x, (d.a(segment[1].Y, this.ClipTop, this.ClipBottom) + offsetY), x, (this.Origin.Y + offsetY));
+            float x = (ScaleUtil.Map(segment[1].X, this.ClipLeft, this.ClipRight) + offsetX);
+            g.DrawLine(pen, x, (ScaleUtil.Map(segment[1].Y, this.ClipTop, this.ClipBottom) + offsetY), x, (this.Origin.Y + offsetY));
         }
         else
         {
-            float x = (d.a(segment[0].X, this.ClipLeft, this.ClipRight) + offsetX);
-            g.DrawLine(pen, x, (d.a(segment[0].Y, this.ClipTop, this.ClipBottom) + offsetY), x, (this.Origin.Y + offsetY));
+            float x = (ScaleUtil.Map(segment[0].X, this.ClipLeft, this.ClipRight) + offsetX);
+            g.DrawLine(pen, x, (ScaleUtil.Map(segment[0].Y, this.ClipTop, this.ClipBottom) + offsetY), x, (this.Origin.Y + offsetY));
         }
         this.NeedsEdge = false;
     }
@@ -715,8 +715,8 @@ internal class SeriesRenderer
             {
                 // The overflow face is clamped to the clip band across the axis and pinned to the
                 // origin line plus the 3D offset.
-                result[0].Y = d.a(result[0].Y, this.ClipTop, this.ClipBottom) + offsetY;
-                result[1].Y = d.a(result[1].Y, this.ClipTop, this.ClipBottom) + offsetY;
+                result[0].Y = ScaleUtil.Map(result[0].Y, this.ClipTop, this.ClipBottom) + offsetY;
+                result[1].Y = ScaleUtil.Map(result[1].Y, this.ClipTop, this.ClipBottom) + offsetY;
                 result[0].X = this.Origin.X + offsetX;
                 result[1].X = this.Origin.X + offsetX;
             }
@@ -784,8 +784,8 @@ internal class SeriesRenderer
             }
             if ((result != null))
             {
-                result[0].X = d.a(result[0].X, this.ClipLeft, this.ClipRight) + offsetX;
-                result[1].X = d.a(result[1].X, this.ClipLeft, this.ClipRight) + offsetX;
+                result[0].X = ScaleUtil.Map(result[0].X, this.ClipLeft, this.ClipRight) + offsetX;
+                result[1].X = ScaleUtil.Map(result[1].X, this.ClipLeft, this.ClipRight) + offsetX;
                 result[0].Y = this.Origin.Y + offsetY;
                 result[1].Y = this.Origin.Y + offsetY;
             }
@@ -979,11 +979,11 @@ internal class SeriesRenderer
                         if (this.IsHorizontal())
                         {
                             endEdge[1].X = segment[1].X + offsetX;
-                            endEdge[1].Y = d.a(points[(index + 1)].Y, this.ClipTop, this.ClipBottom) + offsetY;
+                            endEdge[1].Y = ScaleUtil.Map(points[(index + 1)].Y, this.ClipTop, this.ClipBottom) + offsetY;
                         }
                         else
                         {
-                            endEdge[1].X = d.a(points[(index + 1)].X, this.ClipLeft, this.ClipRight) + offsetX;
+                            endEdge[1].X = ScaleUtil.Map(points[(index + 1)].X, this.ClipLeft, this.ClipRight) + offsetX;
                             endEdge[1].Y = segment[1].Y + offsetY;
                         }
                         hasEndEdge = true;
@@ -1010,11 +1010,11 @@ internal class SeriesRenderer
                         if (this.IsHorizontal())
                         {
                             startEdge[0].X = segment[0].X + offsetX;
-                            startEdge[0].Y = d.a(points[index].Y, this.ClipTop, this.ClipBottom) + offsetY;
+                            startEdge[0].Y = ScaleUtil.Map(points[index].Y, this.ClipTop, this.ClipBottom) + offsetY;
                         }
                         else
                         {
-                            startEdge[0].X = d.a(points[index].X, this.ClipLeft, this.ClipRight) + offsetX;
+                            startEdge[0].X = ScaleUtil.Map(points[index].X, this.ClipLeft, this.ClipRight) + offsetX;
                             startEdge[0].Y = segment[0].Y + offsetY;
                         }
                         startEdge[1].X = segment[0].X + offsetX;
@@ -1312,7 +1312,7 @@ internal class SeriesRenderer
             PointF[] pair = new PointF[2];
             pair[0] = start;
             pair[1] = end;
-            clipped = d.a(clipRect, pair);
+            clipped = C1.Win.DorviRoBase.ChartPainter.ClipSegment(clipRect, pair);
             if (clipped != null)
             {
                 list.AddRange(clipped);
@@ -1336,7 +1336,7 @@ internal class SeriesRenderer
             double y1 = start.Y;
             double x2 = end.X;
             double y2 = end.Y;
-            if (d.a(clip, ref x1, ref y1, ref x2, ref y2))
+            if (C1.Win.DorviRoBase.ChartPainter.ClipLine(clip, ref x1, ref y1, ref x2, ref y2))
             {
                 ArrayList target = list;
                 PointF[] pair = new PointF[2];

@@ -212,6 +212,59 @@ namespace C1.Win.DorviRo
 		}
 
 		/// <summary>
+		/// Occurs before a data series is drawn: a handler may give it another brush or pen.
+		/// </summary>
+		public event DrawDataSeriesEventHandler DrawDataSeries;
+
+		internal bool HasDrawDataSeries
+		{
+			get { return DrawDataSeries != null; }
+		}
+
+		internal void OnDrawDataSeries(object sender, DrawDataSeriesEventArgs e)
+		{
+			if (DrawDataSeries != null)
+				DrawDataSeries(sender, e);
+		}
+
+		/// <summary>
+		/// Occurs when the mouse interaction (zoom, scale, translate) sets new axis limits; a handler may change
+		/// them or cancel them.
+		/// </summary>
+		public event TransformEventHandler Transform;
+
+		/// <summary>
+		/// Raises Transform and, unless a handler cancels it, applies the limits to the axes.
+		/// </summary>
+		internal void OnTransform(object sender, TransformEventArgs e)
+		{
+			if (Transform != null)
+				Transform(sender, e);
+			if (e.Cancel)
+				return;
+			area.AxisX.Min = e.MinX;
+			area.AxisX.Max = e.MaxX;
+			area.AxisY.Min = e.MinY;
+			area.AxisY.Max = e.MaxY;
+			area.AxisY2.Min = e.MinY2;
+			area.AxisY2.Max = e.MaxY2;
+			Repaint = true;
+		}
+
+		/// <summary>
+		/// Set to true to have the chart drawn again.
+		/// </summary>
+		internal bool Repaint
+		{
+			get { return false; }
+			set
+			{
+				if (value)
+					Invalidate();
+			}
+		}
+
+		/// <summary>
 		/// Saves the chart layout (styles, groups, data) as a string.
 		/// </summary>
 		public override string SaveChartToString()

@@ -706,11 +706,11 @@ namespace C1.Win.DorviRo
 					break;
 			}
 
-			int left = this.ToPixels(deltaXYDefault.X * offset);
+			int left = this.ToInt(deltaXYDefault.X * offset);
 			m_location.X += left;
 			connectorPoints[1].X += left;
 
-			int top = this.ToPixels(deltaXYDefault.Y * offset);
+			int top = this.ToInt(deltaXYDefault.Y * offset);
 			m_location.Y += top;
 			connectorPoints[1].Y += top;
 
