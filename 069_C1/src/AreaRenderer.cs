@@ -115,15 +115,15 @@ internal class AreaRenderer : SeriesRenderer
 
 			ChartData cd = Group.ChartData;
 
-			ChartAxis xAxis = GetPlotArea().GetHorizontalAxis();
+			ChartAxis xAxis = GetPlotArea().GetAxisX();
 			ChartAxis baseAxis;
-			if (Group.DrawingOrder == DrawingOrderEnum.XBase)
+			if (Group.DrawingOrder == 1)
 			{
-				baseAxis = GetPlotArea().GetXBaseAxis();
+				baseAxis = GetPlotArea().GetAxisY2();
 			}
 			else
 			{
-				baseAxis = GetPlotArea().GetVerticalAxis();
+				baseAxis = GetPlotArea().GetAxisY();
 			}
 			double yBase = 0.0;
 			// The baseline is zero unless the axis range lies wholly on one side of zero. Then it
@@ -298,7 +298,7 @@ internal class AreaRenderer : SeriesRenderer
 									}
 									if (elementBrush == null)
 									{
-										elementBrush = cds.FillStyle.CreateBrush(renderRect);
+										elementBrush = cds.FillStyle.GetBrush(renderRect);
 									}
 								}
 
@@ -509,7 +509,7 @@ internal class AreaRenderer : SeriesRenderer
 									}
 									if (seriesBrush == null)
 									{
-										seriesBrush = series.FillStyle.CreateBrush(Bounds);
+										seriesBrush = series.FillStyle.GetBrush(Bounds);
 									}
 									FitTypeEnum seriesFit = series.FitType;
 									foreach (PointD[] segment in storeArray[i])
@@ -575,7 +575,7 @@ internal class AreaRenderer : SeriesRenderer
 					float rY = 0;
 					Pen linePen = null;
 					SolidBrush fillBrush = null;
-					RenderedPolygon storage = null;
+					PolygonElement storage = null;
 
 					double minX;
 					double maxX;
@@ -617,7 +617,7 @@ internal class AreaRenderer : SeriesRenderer
 
 					if (newCache.AreasShiftedArray == null)
 					{
-						newCache.AreasShiftedArray = new RenderedItems();
+						newCache.AreasShiftedArray = new ElementList();
 					}
 
 					// Each shown series gets an equal share of the group's depth, e.g. a DeltaXG
@@ -681,7 +681,7 @@ internal class AreaRenderer : SeriesRenderer
 								}
 								if (elementBrush == null)
 								{
-									elementBrush = cds.FillStyle.CreateBrush(Bounds);
+									elementBrush = cds.FillStyle.GetBrush(Bounds);
 								}
 
 								if (lessSides == true)
@@ -824,7 +824,7 @@ internal class AreaRenderer : SeriesRenderer
 										{
 											DrawPolygon(aGR, fillBrush, linePen, trans, element, yBase, tuX, tuY, rX, rY, promise);
 
-											storage = new RenderedPolygon(dataIndex, -1, (PointF[])svPoint.Clone());
+											storage = new PolygonElement(dataIndex, -1, (PointF[])svPoint.Clone());
 											newCache.AreasShiftedArray.Add(storage);
 										}
 									}
@@ -898,7 +898,7 @@ internal class AreaRenderer : SeriesRenderer
 										{
 											aGR.DrawPolygon(linePen, srcPoint);
 										}
-										storage = new RenderedPolygon(dataIndex, -1, (PointF[])srcPoint.Clone());
+										storage = new PolygonElement(dataIndex, -1, (PointF[])srcPoint.Clone());
 										newCache.AreasShiftedArray.Add(storage);
 									}
 									pathBody.Dispose();

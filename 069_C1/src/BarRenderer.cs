@@ -60,22 +60,22 @@ internal class BarRenderer : SeriesRenderer
 
 		ChartData chData = this.Group.ChartData;
 
-		ChartAxis XAxis = this.GetPlotArea().FirstXAxis();
+		ChartAxis XAxis = this.GetPlotArea().GetAxisX();
 
 		ChartAxis YAxis;
 		// DrawingOrder 0 plots against the first Y axis; any other value uses the second.
 		YAxis = this.Group.DrawingOrder == 0
-			? this.GetPlotArea().FirstYAxis() : this.GetPlotArea().SecondYAxis();
+			? this.GetPlotArea().GetAxisY() : this.GetPlotArea().GetAxisY2();
 
 		BarPlotCache plotCache = new BarPlotCache(this.View, this.Group);
 		Group._plotCache = plotCache;
 
 		int count = chData.SeriesList.Count;
 
-		double xScale = XAxis.ScaleFactor;
-		double yScale = YAxis.ScaleFactor;
-		double xOffset = XAxis.ScreenOffset;
-		double yOffset = YAxis.ScreenOffset;
+		double xScale = XAxis.ScaleFactor();
+		double yScale = YAxis.ScaleFactor();
+		double xOffset = XAxis.ScreenOffset();
+		double yOffset = YAxis.ScreenOffset();
 
 		plotCache.SetTransform(this.IsHorizontal(), xScale, yScale, xOffset, yOffset);
 
@@ -102,7 +102,7 @@ internal class BarRenderer : SeriesRenderer
 
 			plotCache.Series = seriesItems;
 
-			int seriesCount = seriesItems.GroupCount;
+			int seriesCount = seriesItems.GroupCount();
 
 			double width = seriesItems.GetMinimumXStep();
 			double _width = width * this.getWidth();
@@ -124,8 +124,8 @@ internal class BarRenderer : SeriesRenderer
 				undefWidth = undefWidth / (noncluster * (1 - overlap) + overlap);
 			}
 
-			bool isXLog = XAxis.IsLogScale;
-			bool isYLog = YAxis.IsLogScale;
+			bool isXLog = XAxis.IsLogScale();
+			bool isYLog = YAxis.IsLogScale();
 			bool is3dRightToLeft = false;
 			bool is3dOverlap = false;
 
@@ -133,7 +133,7 @@ internal class BarRenderer : SeriesRenderer
 			{
 				if(plotCache.UnSortedGeometry == null)
 				{
-					plotCache.UnSortedGeometry = new RenderedItems();
+					plotCache.UnSortedGeometry = new ElementList();
 				}
 				else
 				{
@@ -141,7 +141,7 @@ internal class BarRenderer : SeriesRenderer
 				}
 
 				is3dRightToLeft = this.View.view3D.IsReverseOrder;
-				is3dOverlap = this.View.view3D.CheckAxis(YAxis);
+				is3dOverlap = this.View.view3D.IsReverseFor(YAxis);
 			}
 
 			// A Draw handler returning true removes that series from drawing and from PostDraw.
@@ -322,11 +322,11 @@ internal class BarRenderer : SeriesRenderer
 								
 							// Corners are clamped to the axis range before log scaling and the
 							// screen transform.
-							r[0].X = ScaleUtil.Clamp(r[0].X, XAxis.Minimum, XAxis.Maximum);
-							r[0].Y = ScaleUtil.Clamp(r[0].Y, YAxis.Minimum, YAxis.Maximum);
+							r[0].X = ScaleUtil.Clamp(r[0].X, XAxis.Minimum(), XAxis.Maximum());
+							r[0].Y = ScaleUtil.Clamp(r[0].Y, YAxis.Minimum(), YAxis.Maximum());
 								
-							r[1].X = ScaleUtil.Clamp(r[1].X, XAxis.Minimum, XAxis.Maximum);
-							r[1].Y = ScaleUtil.Clamp(r[1].Y, YAxis.Minimum, YAxis.Maximum);
+							r[1].X = ScaleUtil.Clamp(r[1].X, XAxis.Minimum(), XAxis.Maximum());
+							r[1].Y = ScaleUtil.Clamp(r[1].Y, YAxis.Minimum(), YAxis.Maximum());
 							
 							if(isXLog || isYLog)
 							{
@@ -375,7 +375,7 @@ internal class BarRenderer : SeriesRenderer
 								}
 								else
 								{
-									PointStyle ps = chData.PointStylesList.GetStyle(values[index].SeriesIndex, values[index].PointIndex);
+									PointStyle ps = chData.PointStylesList.FindSelectedStyle(values[index].SeriesIndex, values[index].PointIndex);
 									if(ps != null) { fs = ps.FillStyle; }
 
 									brush = fs.GetBrush(rFl);
@@ -383,7 +383,7 @@ internal class BarRenderer : SeriesRenderer
 							}
 							else
 							{
-								PointStyle ps = chData.PointStylesList.GetStyle(values[index].SeriesIndex, values[index].PointIndex);
+								PointStyle ps = chData.PointStylesList.FindSelectedStyle(values[index].SeriesIndex, values[index].PointIndex);
 								if(ps != null) { fs = ps.FillStyle;}
 
 								brush = fs.GetBrush(rFl);
@@ -407,7 +407,7 @@ internal class BarRenderer : SeriesRenderer
 
 								Brush _brush = new SolidBrush(fs.AlphaColor1);
 
-								RenderedPolygon[] geoms = this.View.view3D.Draw3DItem(gr, pen, _brush, rFl, first3DItem);
+								PolygonElement[] geoms = this.View.view3D.Draw3DItem(gr, pen, _brush, rFl, first3DItem);
 
 								_brush.Dispose();
 								

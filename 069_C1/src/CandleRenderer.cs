@@ -46,7 +46,7 @@ internal class CandleRenderer : SeriesRenderer
 	}
 	internal bool HasReversedAxis
 	{
-		get { return GetPlotArea().AxisX.IsReversed; }
+		get { return GetPlotArea().GetAxisX().IsReversed(); }
 	}
 	#endregion
 
@@ -123,27 +123,27 @@ internal class CandleRenderer : SeriesRenderer
 
 			ChartData data = Group.ChartData;
 	
-			ChartAxis xAxis = GetPlotArea().AxisX;
+			ChartAxis xAxis = GetPlotArea().GetAxisX();
 			ChartAxis yAxis; 
-			if (Group.DrawingOrder == DrawingOrderEnum.HorizontalScaling)
-				yAxis = GetPlotArea().AxisY2;
+			if (Group.DrawingOrder == 1)
+				yAxis = GetPlotArea().GetAxisY2();
 			else
-				yAxis = GetPlotArea().AxisY;
+				yAxis = GetPlotArea().GetAxisY();
 
 			HiLoPlotCache cache = new HiLoPlotCache(View, Group);
 			Group._plotCache = cache;
 
-			bool xAxisIsLog = xAxis.IsLogScale;
-			bool yAxisIsLog = yAxis.IsLogScale;
+			bool xAxisIsLog = xAxis.IsLogScale();
+			bool yAxisIsLog = yAxis.IsLogScale();
 
-			double xScale = xAxis.ScaleFactor;
-			double yScale = yAxis.ScaleFactor;
-			double xOffset = xAxis.ScreenOffset;
-			double yOffset = yAxis.ScreenOffset;
+			double xScale = xAxis.ScaleFactor();
+			double yScale = yAxis.ScaleFactor();
+			double xOffset = xAxis.ScreenOffset();
+			double yOffset = yAxis.ScreenOffset();
 
 			// Raw bounds: x is compared with them before its log transform.
-			double xmin_tmp = xAxis.Minimum;
-			double xmax_tmp = xAxis.Maximum;
+			double xmin_tmp = xAxis.Minimum();
+			double xmax_tmp = xAxis.Maximum();
 
 			cache.SetTransform(IsHorizontal, xScale, yScale, xOffset, yOffset);
 
@@ -195,7 +195,7 @@ internal class CandleRenderer : SeriesRenderer
 									// A point style's pen serves this point only; the series pen
 									// is restored after.
 									Pen p1 = p;
-									PointStyle ps = data.PointStylesList.GetPointStyle(data.SeriesList.IndexOf(cds), np);
+									PointStyle ps = data.PointStylesList.FindSelectedStyle(data.SeriesList.IndexOf(cds), np);
 									if (ps != null) 
 										p = ps.LineStyle._createPen();
 

@@ -122,7 +122,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				this.m_ChartStyle.HorizontalAlignment = AlignHorzEnum.Center;
 				this.m_ChartStyle.VerticalAlignment = AlignVertEnum.Bottom;
 				this.m_compass				= AxisCompass.South;
-				this.regionCode				= 6;
+				this.RegionCode				= 6;
 				this.m_Id	= "X";
 				break;
 			case AxisIdEnum.Y:
@@ -130,7 +130,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				this.m_ChartStyle.HorizontalAlignment = AlignHorzEnum.Near;
 				this.m_ChartStyle.VerticalAlignment = AlignVertEnum.Center;
 				this.m_compass				= AxisCompass.West;
-				this.regionCode				= 7;
+				this.RegionCode				= 7;
 				this.m_Id	= "Y";
 				break;
 			case AxisIdEnum.Y2:
@@ -138,7 +138,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				this.m_ChartStyle.HorizontalAlignment = AlignHorzEnum.Far;
 				this.m_ChartStyle.VerticalAlignment = AlignVertEnum.Center;
 				this.m_compass				= AxisCompass.East;
-				this.regionCode				= 8;
+				this.RegionCode				= 8;
 				this.m_Id	= "Y2";
 				break;
 		}
@@ -2381,7 +2381,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				m_location.X = left;
 				m_size.Width = width;
 				UpdateScale(g);
-				m_sb.a(false);
+				m_sb.ApplyRangeToAxis(false);
 				annoRect = MeasureAnnotations(g, axisRect);
 				if (m_sizeDefault.Height == -1)
 					height += annoRect.Height;
@@ -2440,7 +2440,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				m_location.Y = top;
 				m_size.Height = height;
 				UpdateScale(g);
-				m_sb.a(false);
+				m_sb.ApplyRangeToAxis(false);
 				annoRect = MeasureAnnotations(g, axisRect);
 				if (m_sizeDefault.Width == -1)
 					width += annoRect.Width;
@@ -3128,13 +3128,13 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				}
 			}
 
-			this.h(g, new Rectangle(m_location, m_size));
+			base.Draw(g, new Rectangle(m_location, m_size));
 			m_location = savedLocation;
 			m_size = savedSize;
 		}
 		else
 		{
-			this.h(g, rc);
+			base.Draw(g, rc);
 		}
 
 		m_size.Width -= 1;
@@ -4535,8 +4535,8 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			}
 
 			m_sb.pj = this.IsHorizontal();
-			m_sb.a(rcBar);
-			m_sb.a(g);
+			m_sb.ApplyRangeToAxis(rcBar);
+			m_sb.ApplyRangeToAxis(g);
 		}
 	}
 

@@ -14,7 +14,7 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 		m_visible = true;
 		ownerChart = chart;
 		chartHost = host;
-		regionCode = 9;
+		RegionCode = 9;
 		view3D = new C1.Win.DorviRo.View3D(this);
 	}
 
@@ -56,7 +56,7 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 					// is not shown here.
 					limit = this.ToIntPair((plot.Width + 1) * (plot.Width + 1), 4);
 					if (distance < limit) {
-						code = regionCode;
+						code = RegionCode;
 					}
 				}
 			} else {

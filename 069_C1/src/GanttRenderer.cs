@@ -38,15 +38,15 @@ internal class GanttRenderer : SeriesRenderer
             return ;
         }
         ChartData cd = Group.ChartData;
-        ChartAxis hf = GetPlotArea().AxisX;
+        ChartAxis hf = GetPlotArea().GetAxisX();
         ChartAxis jf;
         if (Group.DrawingOrder == 0)
         {
-            jf = GetPlotArea().AxisY;
+            jf = GetPlotArea().GetAxisY();
         }
         else
         {
-            jf = GetPlotArea().AxisY2;
+            jf = GetPlotArea().GetAxisY2();
         }
 
         GanttPlotCache c = new GanttPlotCache(View, Group);
@@ -78,7 +78,7 @@ internal class GanttRenderer : SeriesRenderer
             if (m3D)
             {
                 if (c.r3d == null)
-                    c.r3d = new RenderedItems();
+                    c.r3d = new ElementList();
                 else
                     c.r3d.Clear();
                 series_reverse_order = View.view3D.IsReverseOrder;
@@ -196,7 +196,7 @@ internal class GanttRenderer : SeriesRenderer
                         // color processing
                         FillStyle fs = null;
                         // A per-point style overrides the series fill.
-                        PointStyle s = cd.PointStylesList.GetPointStyle(i_cds, j_li);
+                        PointStyle s = cd.PointStylesList.FindSelectedStyle(i_cds, j_li);
                         if (s!=null)
                             fs = s.FillStyle;
                         else
@@ -231,7 +231,7 @@ internal class GanttRenderer : SeriesRenderer
                             int nmrg = View.view3D.Num3DGroups;
                             int groupz = nmrg - group - 1;
                             rc.Offset(groupz * View.view3D.DeltaXG, groupz * View.view3D.DeltaYG);
-                            RenderedPolygon[] r3d = View.view3D._CalcRectangle3D(gr, pen, sb, rc, true);
+                            PolygonElement[] r3d = View.view3D._CalcRectangle3D(gr, pen, sb, rc, true);
                             sb.Dispose();
 
                             r3d[0].SeriesIndex = i_cds;

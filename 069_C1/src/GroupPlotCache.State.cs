@@ -21,4 +21,8 @@ internal partial class GroupPlotCache
 	// the symbol sizes of each series' points, and the shapes drawn for the points
 	private int[][] pointSizes;
 	private ShapeList plotPoints;
+
+	// the polygons drawn for the series (3D lines and areas), kept for hit testing
+	internal C1.Win.DorviRo.ElementList Rendered;
+	internal C1.Win.DorviRo.ElementList AreasShiftedArray;
 }

@@ -54,22 +54,22 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 	}
 	internal void UpdateBounds()
 	{
-		xMin = Host.GetChartHost().l().ad();
-		xMax = Host.GetChartHost().l().a8();
-		xLogarithmic = Host.GetChartHost().l().ac();
+		xMin = Host.GetChartHost().GetAxisX().Minimum();
+		xMax = Host.GetChartHost().GetAxisX().Maximum();
+		xLogarithmic = Host.GetChartHost().GetAxisX().IsLogScale();
 		// The first group takes its Y limits from one axis and every other group from a second
 		// axis.
 		if (GetChartData()._group.Equals(GetChartData()._chart.ChartGroups.Group1))
 		{
-			yMin = Host.GetChartHost().c().ad();
-			yMax = Host.GetChartHost().c().a8();
-			yLogarithmic = Host.GetChartHost().c().ac();
+			yMin = Host.GetChartHost().GetAxisY().Minimum();
+			yMax = Host.GetChartHost().GetAxisY().Maximum();
+			yLogarithmic = Host.GetChartHost().GetAxisY().IsLogScale();
 		}
 		else
 		{
-			yMin = Host.GetChartHost().h().ad();
-			yMax = Host.GetChartHost().h().a8();
-			yLogarithmic = Host.GetChartHost().h().ac();
+			yMin = Host.GetChartHost().GetAxisY2().Minimum();
+			yMax = Host.GetChartHost().GetAxisY2().Maximum();
+			yLogarithmic = Host.GetChartHost().GetAxisY2().IsLogScale();
 		}
 	}
 	internal bool IsInBounds(double x,double y)
@@ -219,7 +219,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 			int count = PendingEntries.Count;
 			for (; index < count; index++)
 			{
-				CoordinateEntry entry = PendingEntries.a(index);
+				CoordinateEntry entry = PendingEntries[index];
 				if (entry.SeriesIndex == series && entry.X == coord.X)
 				{
 					coord.Y = entry.Y;
@@ -275,7 +275,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 				result.X = (int)(result.X + deltaX);
 				result.Y = (int)(result.Y + deltaY);
 			}
-			else if (Group._chart.ChartGroups.ChartGroupsCollection.a(Group) != 0)
+			else if (Group._chart.ChartGroups.ChartGroupsCollection.IndexOf(Group) != 0)
 			{
 				result.X = (int)(result.X + Host.view3D.DeltaX);
 				result.Y = (int)(result.Y + Host.view3D.DeltaY);
@@ -403,7 +403,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		int index;
 		for (index = 0; index < count; ++index)
 		{
-			entry = PendingEntries.a(index);
+			entry = PendingEntries[index];
 			if (series < 0 || entry.SeriesIndex == series)
 			{
 				if (IsDataInBounds(entry.X, entry.Y))
@@ -522,7 +522,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		entry = PendingEntries.a(bestIndex);
 		series = entry.SeriesIndex;
 		ChartDataSeries dataSeries = GetSeriesList()[series];
-		PointD[] points = dataSeries.PointData.f();
+		PointD[] points = dataSeries.PointData.GetPointArray();
 		int length = points.Length;
 		for (bestIndex = 0; bestIndex < length; bestIndex++)
 		{
@@ -562,7 +562,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 			ChartDataSeries dataSeries = GetSeriesList()[seriesIndex];
 			if (IsSeriesDisplayed(dataSeries))
 			{
-				PointD[] points = dataSeries.PointData.f();
+				PointD[] points = dataSeries.PointData.GetPointArray();
 				int length = points.Length;
 				for (int pointIndex = 0; pointIndex < length; ++pointIndex)
 				{
@@ -694,7 +694,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		{
 			return found;
 		}
-		PointD[] points = dataSeries.PointData.f();
+		PointD[] points = dataSeries.PointData.GetPointArray();
 		int length = points.Length;
 		// Series with fewer than two points have no segment and return false.
 		for (int index = 0; index < length - 1; ++index)
@@ -782,7 +782,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		CoordinateEntry nextEntry = null;
 		for (int index = 0; index < count - 1; ++index)
 		{
-			entry = PendingEntries.a(index);
+			entry = PendingEntries[index];
 			nextEntry = PendingEntries.a(index + 1);
 			if (entry.SeriesIndex == nextEntry.SeriesIndex)
 			{

@@ -149,7 +149,7 @@ internal class LegendBase : C1.Win.DorviRoBase.baseChartLegend
         Chart2DTypeEnum ct = cds._group.ChartType;
         // A 3D XY plot under this chart-area condition, or a filled radar, gets the filled-box
         // swatch of an area chart.
-        if (ct == Chart2DTypeEnum.XYPlot && cds._group.Is3DPlot && cds._group._chart._chartarea.b().c() || ct == Chart2DTypeEnum.Radar && cds._group.Radar.Filled)
+        if (ct == Chart2DTypeEnum.XYPlot && cds._group.Is3DPlot && cds._group._chart._chartarea.GetPlotArea().Is3DActive() || ct == Chart2DTypeEnum.Radar && cds._group.Radar.Filled)
             ct = Chart2DTypeEnum.Area;
         DrawDataSeriesEventArgs e = null;
         switch (ct)
@@ -399,7 +399,7 @@ internal class LegendBase : C1.Win.DorviRoBase.baseChartLegend
     private void DrawLegendPoint(Graphics gr, Rectangle r2, ChartGroup g, ChartLineStyle lineStyle, ChartSymbolStyle symbolStyle)
     {
         Chart2DTypeEnum ct = g.ChartType;
-        if (ct == Chart2DTypeEnum.XYPlot && g.Is3DPlot && g._chart._chartarea.b().c() || ct == Chart2DTypeEnum.Radar && g.Radar.Filled)
+        if (ct == Chart2DTypeEnum.XYPlot && g.Is3DPlot && g._chart._chartarea.GetPlotArea().Is3DActive() || ct == Chart2DTypeEnum.Radar && g.Radar.Filled)
             ct = Chart2DTypeEnum.Area;
 
         switch (ct)

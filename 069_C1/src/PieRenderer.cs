@@ -295,7 +295,7 @@ internal class PieRenderer : SeriesRenderer
 				double _startAngle = startAngle - this.GetStart();
 				Rectangle _rPos = rPos;
 				
-				PointStyle ps = chData.PointStylesList.GetStyle(count, i);
+				PointStyle ps = chData.PointStylesList.FindSelectedStyle(count, i);
 				int offset = (ps != null) ? ps.Offset : sd.Offset;
 
 				if(offset > 0)

@@ -74,13 +74,13 @@ internal abstract class PlotCacheBase : C1.Win.DorviRo.iPlotCache
 	{
 		this.Host = renderer;
 		this.Group = gr;
-		this.XScale = renderer.GetChartHost().l();
+		this.XScale = renderer.GetChartHost().GetAxisX();
 		// The first chart group is scaled against one vertical axis and every other group against
 		// a different one.
 		if (Group.Equals(Group._chart.ChartGroups.Group1))
-			this.YScale = renderer.GetChartHost().c();
+			this.YScale = renderer.GetChartHost().GetAxisY();
 		else
-			this.YScale = renderer.GetChartHost().h();
+			this.YScale = renderer.GetChartHost().GetAxisY2();
 	}
 
 	internal ChartData GetChartData()

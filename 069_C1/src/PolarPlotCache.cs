@@ -251,7 +251,7 @@ internal class PolarPlotCache : PlotCacheBase
 		for (; seriesIndex < seriesEnd; seriesIndex++)
 		{
 			ChartDataSeries data = GetSeriesList()[seriesIndex];
-			PointD[] points = data.PointData.GetPoints();
+			PointD[] points = data.PointData.GetPointArray();
 			for (int count = points.Length, index = 0; index < count; index++)
 			{
 				PointD value = points[index];
@@ -295,7 +295,7 @@ internal class PolarPlotCache : PlotCacheBase
 		for (; seriesIndex < seriesEnd; seriesIndex++)
 		{
 			ChartDataSeries data = GetSeriesList()[seriesIndex];
-			PointD[] points = data.PointData.GetPoints();
+			PointD[] points = data.PointData.GetPointArray();
 			// Each consecutive pair of points forms one segment. A series with fewer than two
 			// points contributes nothing.
 			for (int count = points.Length, index = 0; index < count - 1; index++)

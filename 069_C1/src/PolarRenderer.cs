@@ -20,14 +20,14 @@ internal class PolarRenderer : SeriesRenderer
 	/// </summary>
 	public override void DrawAlarmZones(System.Drawing.Graphics graphics, System.Drawing.Rectangle rect)
 	{
-		ChartAxis xAxis = this.GetPlotArea().l();
+		ChartAxis xAxis = this.GetPlotArea().GetAxisX();
 		if (xAxis.IsPolar())
 		{
 			C1.Win.DorviRo.AlarmZonesCollection zones = View.GetAlarmZones();
 			int zoneCount = zones.Count;
 			if (zoneCount > 0)
 			{
-				ChartAxis yAxis = this.GetPlotArea().h();
+				ChartAxis yAxis = this.GetPlotArea().GetAxisY2();
 				double yMin = yAxis.Minimum();
 				double yMax = yAxis.Maximum();
 				double xMin = xAxis.Minimum();
@@ -199,8 +199,8 @@ internal class PolarRenderer : SeriesRenderer
 		Group._plotCache = null;
 		if (View.Visible)
 		{
-			ChartAxis xAxis = this.GetPlotArea().l();
-			ChartAxis yAxis = this.GetPlotArea().h();
+			ChartAxis xAxis = this.GetPlotArea().GetAxisX();
+			ChartAxis yAxis = this.GetPlotArea().GetAxisY2();
 			if (xAxis.CircularChart() == null)
 			{
 				return;
@@ -269,7 +269,7 @@ internal class PolarRenderer : SeriesRenderer
 										symbol.BorderWidth(series.SymbolStyle.OutlineWidth);
 									}
 								}
-								PointRunList runs = new PointRunList(data.Hole, series.PointData.f());
+								PointRunList runs = new PointRunList(data.Hole, series.PointData.GetPointArray());
 								runs.SetTrimLeading(series.Display == C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles);
 								runs.SetIndexMapped(hasPointStyles);
 								if (aligner != null)
@@ -425,11 +425,11 @@ internal class PolarRenderer : SeriesRenderer
 															// The style is looked up by the series' list
 															// position, which can differ from seriesIndex after
 															// skipped series.
-															style = data.PointStylesList.a(data.SeriesList.IndexOf(series), styleIndices[i]);
+															style = data.PointStylesList.FindSelectedStyle(data.SeriesList.IndexOf(series), styleIndices[i]);
 														}
 														if (style != null)
 														{
-															style.a(graphics, pixels[i]);
+															style.Draw(graphics, pixels[i]);
 														}
 														else if (symbol != null)
 														{

@@ -276,8 +276,8 @@ internal struct RectangleD
 	{
 		m_rectX			= ptLocation.X;
 		m_rectY			= ptLocation.Y;
-		m_rectWidth		= size.Width;
-		m_rectHeight	= size.Height;
+		m_rectWidth		= size.Width();
+		m_rectHeight	= size.Height();
 	}
 	public static RectangleD Empty
 	{
@@ -363,7 +363,7 @@ internal struct RectangleD
 
 	public void Inflate(DoubleSize size)
 	{
-		Inflate(size.Width,size.Height);
+		Inflate(size.Width(),size.Height());
 	}
 	/// <summary>
 	/// Р‘РѕР»РµРµ СЌС„С„РµРєС‚РёРІРЅР°СЏ РІРµСЂСЃРёСЏ СЃРјРµС‰РµРЅРёСЏ,

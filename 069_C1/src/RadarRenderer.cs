@@ -20,8 +20,8 @@ internal class RadarRenderer : SeriesRenderer
 		Group._plotCache = null;
 		if (View.Visible)
 		{
-			ChartAxis xAxis = this.GetPlotArea().l();
-			ChartAxis yAxis = this.GetPlotArea().h();
+			ChartAxis xAxis = this.GetPlotArea().GetAxisX();
+			ChartAxis yAxis = this.GetPlotArea().GetAxisY2();
 			if (xAxis.CircularChart() == null)
 			{
 				return;
@@ -325,11 +325,11 @@ internal class RadarRenderer : SeriesRenderer
 												C1.Win.DorviRo.PointStyle style = null;
 												if (styleIndices != null)
 												{
-													style = data.PointStylesList.a(seriesIndex, styleIndices[styleIndex]);
+													style = data.PointStylesList.FindSelectedStyle(seriesIndex, styleIndices[styleIndex]);
 												}
 												if (style != null)
 												{
-													style.a(graphics, pixel);
+													style.Draw(graphics, pixel);
 												}
 												else if (symbol != null)
 												{
@@ -366,11 +366,11 @@ internal class RadarRenderer : SeriesRenderer
 										C1.Win.DorviRo.PointStyle firstStyle = null;
 										if (hasPointStyles)
 										{
-											firstStyle = data.PointStylesList.a(seriesIndex, 0);
+											firstStyle = data.PointStylesList.FindSelectedStyle(seriesIndex, 0);
 										}
 										if (firstStyle != null)
 										{
-											firstStyle.a(graphics, firstPixel);
+											firstStyle.Draw(graphics, firstPixel);
 										}
 										else if (symbol != null)
 										{
@@ -382,11 +382,11 @@ internal class RadarRenderer : SeriesRenderer
 										C1.Win.DorviRo.PointStyle lastStyle = null;
 										if (hasPointStyles)
 										{
-											lastStyle = data.PointStylesList.a(seriesIndex, valueCount - 1);
+											lastStyle = data.PointStylesList.FindSelectedStyle(seriesIndex, valueCount - 1);
 										}
 										if (lastStyle != null)
 										{
-											lastStyle.a(graphics, lastPixel);
+											lastStyle.Draw(graphics, lastPixel);
 										}
 										else if (symbol != null)
 										{

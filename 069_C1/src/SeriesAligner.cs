@@ -139,12 +139,12 @@ internal class SeriesAligner {
 			// A leading gap exists when one series starts earlier and the other's first y is
 			// nonzero, so a bridging point at the later start is needed.
 			if (currentCount > 0 && addedCount > 0) {
-				leadingGap = addedX[0] < currentX[0] && series.sortedPoints[0].b != 0.0 || currentX[0] < addedX[0] && !(added.sortedPoints[0].b == 0.0);
+				leadingGap = addedX[0] < currentX[0] && series.sortedPoints[0].YValue != 0.0 || currentX[0] < addedX[0] && !(added.sortedPoints[0].YValue == 0.0);
 			} else {
 				leadingGap = false;
 			}
 			if (currentCount > 0 && addedCount > 0) {
-				trailingGap = addedX[addedCount - 1] > currentX[currentCount - 1] && series.sortedPoints[currentCount - 1].b != 0.0 || currentX[currentCount - 1] > addedX[addedCount - 1] && !(added.sortedPoints[addedCount - 1].b == 0.0);
+				trailingGap = addedX[addedCount - 1] > currentX[currentCount - 1] && series.sortedPoints[currentCount - 1].YValue != 0.0 || currentX[currentCount - 1] > addedX[addedCount - 1] && !(added.sortedPoints[addedCount - 1].YValue == 0.0);
 			} else {
 				trailingGap = false;
 			}
@@ -187,13 +187,13 @@ internal class SeriesAligner {
 					while (addedIndex < addedCount) {
 						if (addedX[addedIndex] < currentX[0]) {
 							keepFlags[position] = this.ApplyKeepMask(true, keepMask, addedIndex);
-							points[position] = new PointD(addedX[addedIndex], added.sortedPoints[addedIndex].b);
+							points[position] = new PointD(addedX[addedIndex], added.sortedPoints[addedIndex].YValue);
 							position++;
 							addedIndex++;
 						} else {
 							if (addedX[addedIndex] == currentX[0]) {
 								keepFlags[position] = false;
-								points[position] = new PointD(addedX[addedIndex], added.sortedPoints[addedIndex].b);
+								points[position] = new PointD(addedX[addedIndex], added.sortedPoints[addedIndex].YValue);
 								position++;
 							} else {
 								// No point at the shared start, so one is interpolated there; the
@@ -211,13 +211,13 @@ internal class SeriesAligner {
 					while (currentIndex < currentCount) {
 						if (currentX[currentIndex] < addedX[0]) {
 							keepFlags[position] = false;
-							points[position] = new PointD(currentX[currentIndex], series.sortedPoints[currentIndex].b);
+							points[position] = new PointD(currentX[currentIndex], series.sortedPoints[currentIndex].YValue);
 							position++;
 							currentIndex++;
 						} else {
 							if (currentX[currentIndex] == addedX[0]) {
 								keepFlags[position] = false;
-								points[position] = new PointD(currentX[currentIndex], series.sortedPoints[currentIndex].b);
+								points[position] = new PointD(currentX[currentIndex], series.sortedPoints[currentIndex].YValue);
 								position++;
 							} else {
 								keepFlags[position] = false;
@@ -245,14 +245,14 @@ internal class SeriesAligner {
 					point.X = currentX[currentIndex];
 					// A current-only point is kept only in overlapping data, when it repeats the
 					// previous x and steps up in y.
-					keep = overlapping && currentIndex > 0 && currentX[currentIndex - 1] == currentX[currentIndex] && series.sortedPoints[currentIndex - 1].b < series.sortedPoints[currentIndex].b;
+					keep = overlapping && currentIndex > 0 && currentX[currentIndex - 1] == currentX[currentIndex] && series.sortedPoints[currentIndex - 1].YValue < series.sortedPoints[currentIndex].YValue;
 					currentIndex++;
 				} else {
 					point.X = addedX[addedIndex];
 					keep = this.ApplyKeepMask(true, keepMask, addedIndex);
 					// On an equal x, a following duplicate x with larger y in the current series
 					// drops the added point.
-					if (keep && overlapping && currentIndex < currentCount - 1 && currentX[currentIndex] == currentX[currentIndex + 1] && series.sortedPoints[currentIndex].b < series.sortedPoints[currentIndex + 1].b) {
+					if (keep && overlapping && currentIndex < currentCount - 1 && currentX[currentIndex] == currentX[currentIndex + 1] && series.sortedPoints[currentIndex].YValue < series.sortedPoints[currentIndex + 1].YValue) {
 						keep = false;
 					}
 					addedIndex++;

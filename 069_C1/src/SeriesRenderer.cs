@@ -27,7 +27,7 @@ internal class SeriesRenderer
     {
         this.View = view;
         this.Group = group;
-        this.GroupIndex = this.GetChart().ChartGroups.ChartGroupsCollection.a(this.Group);
+        this.GroupIndex = this.GetChart().ChartGroups.ChartGroupsCollection.IndexOf(this.Group);
         this.Bounds = new RectangleF(((float) this.View.Location.X), ((float) this.View.Location.Y), ((float) this.View.Size.Width), ((float) this.View.Size.Height));
     }
 
@@ -132,7 +132,7 @@ internal class SeriesRenderer
         // Only non-first groups of a flat (non-3D-plot) group set in a 3D view are pushed back by
         // the view depth, so they sit behind group 0. In horizontal charts the delta pair is
         // swapped to match the swapped axes.
-        if (!this.Group.Is3DPlot && (this.View.view3D.Is3D && (this.GetChart().ChartGroups.ChartGroupsCollection.a(this.Group) != 0)))
+        if (!this.Group.Is3DPlot && (this.View.view3D.Is3D && (this.GetChart().ChartGroups.ChartGroupsCollection.IndexOf(this.Group) != 0)))
         {
             float deltaX = this.View.view3D.DeltaX;
             float deltaY = this.View.view3D.DeltaY;
@@ -799,7 +799,7 @@ internal class SeriesRenderer
         return result;
     }
 
-    protected void DrawSeriesPolygons(Graphics g, Brush brush, Pen pen, PointF[] points, float offsetX, float offsetY, float depthX, float depthY, bool reverse, int seriesIndex, int[] pointIndices, RenderedItems renderedItems, bool forceShade)
+    protected void DrawSeriesPolygons(Graphics g, Brush brush, Pen pen, PointF[] points, float offsetX, float offsetY, float depthX, float depthY, bool reverse, int seriesIndex, int[] pointIndices, ElementList renderedItems, bool forceShade)
     {
         // The reused segment array holds the quad: points 0 and 1 are the offset data segment,
         // points 2 and 3 are that segment pushed back by the depth. Fewer than two points draws
@@ -1199,14 +1199,14 @@ internal class SeriesRenderer
             // is given.
             if (renderedItems != null)
             {
-                RenderedPolygon item = null;
+                PolygonElement item = null;
                 if (pointIndices != null)
                 {
-                    item = new RenderedPolygon(seriesIndex, pointIndices[index], ((PointF[]) segment.Clone()));
+                    item = new PolygonElement(seriesIndex, pointIndices[index], ((PointF[]) segment.Clone()));
                 }
                 else
                 {
-                    item = new RenderedPolygon(seriesIndex, -1, ((PointF[]) segment.Clone()));
+                    item = new PolygonElement(seriesIndex, -1, ((PointF[]) segment.Clone()));
                 }
                 renderedItems.Add(item);
             }

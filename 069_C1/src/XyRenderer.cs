@@ -149,57 +149,57 @@ internal class XyRenderer : SeriesRenderer
 
 		GraphicsState state = g.Save();
 
-		Rectangle rcClip = GetPlotArea().GetWorkingArea(View._rect);
+		Rectangle rcClip = GetPlotArea().AdjustRect(View._rect);
 		rcClip.Inflate(2,2);
 	
 		g.SetClip(rcClip);
 
 		ChartData data = Group.ChartData;
 
-		ChartAxis xAxis = GetPlotArea().AxisX;
+		ChartAxis xAxis = GetPlotArea().GetAxisX();
 		ChartAxis yAxis;
-		if (Group.DrawingOrder == DrawingOrderEnum.HorizontalScaling)
-			yAxis = GetPlotArea().AxisY2;
+		if (Group.DrawingOrder == 1)
+			yAxis = GetPlotArea().GetAxisY2();
 		else
-			yAxis = GetPlotArea().AxisY;
+			yAxis = GetPlotArea().GetAxisY();
 
-		bool xAxisIsLog = xAxis.IsLogScale;
-		bool yAxisIsLog = yAxis.IsLogScale;
+		bool xAxisIsLog = xAxis.IsLogScale();
+		bool yAxisIsLog = yAxis.IsLogScale();
 
 		double xmin, xmax;
 		// Bounds go into log space because series points are log-transformed before the marker
 		// loop compares them with these.
 		if (xAxisIsLog) 
 		{
-			xmin = xAxis.LogTransform(xAxis.Minimum);
-			xmax = xAxis.LogTransform(xAxis.Maximum);
+			xmin = xAxis.LogTransform(xAxis.Minimum());
+			xmax = xAxis.LogTransform(xAxis.Maximum());
 		} 
 		else 
 		{
-			xmin = xAxis.Minimum;
-			xmax = xAxis.Maximum;
+			xmin = xAxis.Minimum();
+			xmax = xAxis.Maximum();
 		}
 		
 
 		double ymin, ymax;
 		if (yAxisIsLog) 
 		{
-			ymin = yAxis.LogTransform(yAxis.Minimum);
-			ymax = yAxis.LogTransform(yAxis.Maximum);
+			ymin = yAxis.LogTransform(yAxis.Minimum());
+			ymax = yAxis.LogTransform(yAxis.Maximum());
 		} 
 		else 
 		{
-			ymin = yAxis.Minimum;
-			ymax = yAxis.Maximum;
+			ymin = yAxis.Minimum();
+			ymax = yAxis.Maximum();
 		}
 
 		GroupPlotCache cache = new GroupPlotCache(View, Group);
 		Group._plotCache = cache;
-		double xScale = xAxis.ScaleFactor;
-		double yScale = yAxis.ScaleFactor;
-		double xOffset = xAxis.ScreenOffset;
-		double yOffset = yAxis.ScreenOffset;
-		cache.SetTransform(IsHorizontal, xScale, yScale, xOffset, yOffset);
+		double xScale = xAxis.ScaleFactor();
+		double yScale = yAxis.ScaleFactor();
+		double xOffset = xAxis.ScreenOffset();
+		double yOffset = yAxis.ScreenOffset();
+		cache.SetTransform(IsHorizontal(), xScale, yScale, xOffset, yOffset);
 
 		// Drawn with false before the series and with true after them.
 		data.FunctionsList.Draw(g, false);
@@ -293,7 +293,7 @@ internal class XyRenderer : SeriesRenderer
 								}
 							}
 
-							PointD[] points = cds.PointData.GetPoints();
+							PointD[] points = cds.PointData.GetPointArray();
 							// Stacked points only have non-positive values turned into holes, so
 							// stack sums stay linear; the log transform follows the merge.
 							if ((xAxisIsLog) || (yAxisIsLog)) 
@@ -438,7 +438,7 @@ internal class XyRenderer : SeriesRenderer
 										  {
 											mk.Size = this.GetBubbleSize(n2Array[annotIndex]);
 											mk.Render(g, point);
-											b2Array[annotIndex] = mk.Extent;
+											b2Array[annotIndex] = mk.Extent();
 										  }
 										}
 										if (rawIndices != null)
@@ -475,7 +475,7 @@ internal class XyRenderer : SeriesRenderer
 										{
 										  PointStyle ps = null;
 										  if (drawPointStyles)
-											ps = data.PointStylesList.GetPointStyle(seriesCount, ptStyleIndices[annotIndex]);
+											ps = data.PointStylesList.FindSelectedStyle(seriesCount, ptStyleIndices[annotIndex]);
 										  if (ps != null) 
 										  {
 											ps.Draw(g, fArray[annotIndex]);
@@ -555,7 +555,7 @@ internal class XyRenderer : SeriesRenderer
 				}
 
 				if (cache.Rendered == null)
-					cache.Rendered = new RenderedItems(totalValues);
+					cache.Rendered = new ElementList();
 
 				offsetX = View.view3D.DeltaXG / visSeriesRank;
 				offsetY = View.view3D.DeltaYG /	visSeriesRank;

@@ -300,7 +300,7 @@ internal class ChartImageHelper
 			case Chart2DTypeEnum.XYPlot:
 				// In an XYPlot, filled symbols are used only when 3D is on and the chart area
 				// condition also holds.
-				if (grpx.Use3D && grpx._chart._chartarea.b().c())
+				if (grpx.Use3D && grpx._chart._chartarea.GetPlotArea().Is3DActive())
 					visible = true;
 				break;
 

@@ -74,7 +74,7 @@ namespace C1.Win.DorviRo
 					C1.Win.DorviRo.AlarmZonesCollection azs = (AlarmZonesCollection)value;
 					// The chart is remembered here because OnCancelButtonClick needs it to restore
 					// images after the dialog closes.
-					m_chart = azs._parent.GetChart();
+					m_chart = azs._parent.GetOwnerChart();
                     // Images are captured before editing starts so Cancel can put back the state
                     // the dialog opened with.
                     m_oldBitmaps = C1.Win.DorviRo.Designer.ChartDesignerUtilities.GetChartImages((DorviRo)m_chart);

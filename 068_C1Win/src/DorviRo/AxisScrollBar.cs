@@ -818,13 +818,13 @@ namespace C1.Win.DorviRo
 				{
 					// The bar is hidden when there is no visible plot, on pie groups, and on
 					// logarithmic or non-Cartesian axes.
-					if (!_axis.Chart()._chartarea.HasVisiblePlot())
+					if (!_axis.ParentChart()._chartarea.HasVisiblePlot())
 						return false;
-					if (_axis.IsYAxis() && _axis.Chart().ChartGroups[0].ChartType == Chart2DTypeEnum.Pie)
+					if (_axis.IsYAxis() && _axis.ParentChart().ChartGroups[0].ChartType == Chart2DTypeEnum.Pie)
 						return false;
-					if (_axis.IsY2Axis() && _axis.Chart().ChartGroups[1].ChartType == Chart2DTypeEnum.Pie)
+					if (_axis.IsY2Axis() && _axis.ParentChart().ChartGroups[1].ChartType == Chart2DTypeEnum.Pie)
 						return false;
-					return (_visible && !_axis.Logarithmic() && _axis.IsCartesian());
+					return (_visible && !_axis.IsLogScale()() && _axis.IsCartesian());
 				}
 				else
 					return _visible;
@@ -862,7 +862,7 @@ namespace C1.Win.DorviRo
 				if (modifyMinMax)
 					_axis.SetRange(min, max);
 				else
-					_axis.SetRangeSilent(min, max);
+					_axis.SetRangeSilently(min, max);
 			}
 		}
 

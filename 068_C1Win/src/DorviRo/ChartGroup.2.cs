@@ -249,9 +249,9 @@ namespace C1.Win.DorviRo
 				// This detaches graphics from all three axes of the area. It does nothing when
 				// the group is not attached to a chart.
 				ChartAreaWithAxes area = _chart.ChartArea.NativeArea;
-				area.GetAxisX().SetGraphics(null);
-				area.GetAxisY().SetGraphics(null);
-				area.GetAxisY2().SetGraphics(null);
+				area.GetAxisX().UpdateScale(null);
+				area.GetAxisY().UpdateScale(null);
+				area.GetAxisY2().UpdateScale(null);
 			}
 		}
 		#endregion

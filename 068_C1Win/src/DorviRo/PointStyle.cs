@@ -47,7 +47,7 @@ namespace C1.Win.DorviRo
 			if(m_SymbolStyle != null)
 			{
 				ps.m_SymbolStyle = (ChartSymbolStyle)(((ICloneable)(this.m_SymbolStyle)).Clone());
-				ps.m_SymbolStyle.SetNotifier(ps);
+				ps.m_SymbolStyle.setNotifyChanges(ps);
 			}
 
 			ps.m_offset = this.m_offset;
@@ -55,7 +55,7 @@ namespace C1.Win.DorviRo
 			if(m_LineStyle != null)
 			{
 				ps.m_LineStyle = (ChartLineStyle)(((ICloneable)(this.m_LineStyle)).Clone());
-				ps.m_LineStyle.SetNotifier(ps);
+				ps.m_LineStyle.SetChangeListener(ps);
 			}
 
 			ps.m_Style = this.m_Style;
@@ -220,7 +220,7 @@ namespace C1.Win.DorviRo
 				{ 
 					m_SymbolStyle = value;
 					if(m_SymbolStyle != null)
-						m_SymbolStyle.SetNotifier(this);
+						m_SymbolStyle.setNotifyChanges(this);
 					NotifyChanges();
 				}
 			}
@@ -243,7 +243,7 @@ namespace C1.Win.DorviRo
 				{
 					m_LineStyle = value;
 					if(m_LineStyle != null)
-						m_LineStyle.SetNotifier(this);
+						m_LineStyle.SetChangeListener(this);
 					NotifyChanges();
 				}
 			}
@@ -363,12 +363,12 @@ namespace C1.Win.DorviRo
 			// default symbol style
 			this.m_SymbolStyle.Color = SystemColors.ControlText;
 			this.m_SymbolStyle.Shape = SymbolShapeEnum.Dot;
-			this.m_SymbolStyle.SetNotifier(this);
+			this.m_SymbolStyle.setNotifyChanges(this);
 			// default line style
 			this.m_LineStyle.Color = SystemColors.ControlText;
 			this.m_LineStyle.pattern = LinePatternEnum.Solid;
 			this.m_LineStyle.Pattern = LinePatternEnum.Solid;
-			this.m_LineStyle.SetNotifier(this);
+			this.m_LineStyle.SetChangeListener(this);
 			m_fillStyle.changeNotifier = this;
 		}
 

@@ -74,7 +74,7 @@ namespace C1.Win.DorviRo
 			this._regressOptions = new RegressionOptions(this);
 
 			//subscribe on notification if line style is changed
-			this._lineStyle.SubscribeObjectProperty(this);
+			this._lineStyle.SetChangeListener(this);
 		}
 		#endregion
 
@@ -97,7 +97,7 @@ namespace C1.Win.DorviRo
 				// not the source.
 				tl._lineStyle = (ChartLineStyle)((ICloneable)_lineStyle).Clone();
 				// subscribe on notifications
-				tl._lineStyle.SubscribeObjectProperty(tl);
+				tl._lineStyle.SetChangeListener(tl);
 			}
 			tl._plotLinesMethod = this._plotLinesMethod;
 			tl._plotNumPnts = this._plotNumPnts;
@@ -220,7 +220,7 @@ namespace C1.Win.DorviRo
 					if (_lineStyle != null)
 					{
 						// Subscribe on LineStyle changes notifications from LineStyle.
-						_lineStyle.SubscribeObjectProperty(this);
+						_lineStyle.SetChangeListener(this);
 					}
 					this.NotifyChanges();
 				}

@@ -20,7 +20,7 @@ namespace C1.Win.DorviRo
 			{
 				// A pie needs only depth to look 3D. Other charts also need a non-zero tilt or
 				// turn, or the depth shift would be zero.
-				if(this.host.GetChart().ChartGroups[0].ChartType == Chart2DTypeEnum.Pie)
+				if(this.host.GetOwnerChart().ChartGroups[0].ChartType == Chart2DTypeEnum.Pie)
 				{
 					return(m_Depth > 0);
 				}
@@ -40,9 +40,9 @@ namespace C1.Win.DorviRo
 				}
 				// Whether series are drawn back to front depends on the depth direction, and the
 				// axis used flips when the plot area or chart rectangle is swapped.
-				if(this.host.GetPlotArea().Swapped)
+				if(this.host.GetChartHost().GetInverted())
 				{
-					if(this.host.GetPlotArea().GetChartRect().Swapped)
+					if(this.host.GetChartHost().GetChartRect().Swapped)
 					{
 						return m_deltaY < 0;
 					}
@@ -53,7 +53,7 @@ namespace C1.Win.DorviRo
 				}
 				else
 				{
-					if(this.host.GetPlotArea().GetChartRect().Swapped)
+					if(this.host.GetChartHost().GetChartRect().Swapped)
 					{
 						return m_deltaX > 0;
 					}
@@ -70,9 +70,9 @@ namespace C1.Win.DorviRo
 			{
 				return false;
 			}
-			if(this.host.GetPlotArea().Swapped)
+			if(this.host.GetChartHost().GetInverted())
 			{
-				if(axis.IsReversed)
+				if(axis.IsReversed())
 				{
 					return m_deltaX > 0;
 				}
@@ -83,7 +83,7 @@ namespace C1.Win.DorviRo
 			}
 			else
 			{
-				if(axis.IsReversed)
+				if(axis.IsReversed())
 				{
 					return m_deltaY < 0;
 				}
@@ -141,7 +141,7 @@ namespace C1.Win.DorviRo
 			}
 			//computing of delta for retangle of 3D group
 			//and number of 3D groups
-			ChartGroups cgs = host.GetChart().ChartGroups;
+			ChartGroups cgs = host.GetOwnerChart().ChartGroups;
 			int num3DGroups=0;
 			foreach(ChartGroup cg in cgs.ChartGroupsCollection)
 			{
@@ -172,12 +172,12 @@ namespace C1.Win.DorviRo
 		{
 			if(host != null)
 			{
-				DorviRo chart = host.GetChart();
+				DorviRo chart = host.GetOwnerChart();
 				if(chart.ChartLabels != null)
 				{
 					chart.ChartLabels.Invalidate();
 				}
-				((C1.Win.DorviRoBase.baseChartRect)host.GetPlotArea()).NotifyChanges();
+				((C1.Win.DorviRoBase.baseChartRect)host.GetChartHost()).NotifyChanges();
 				((C1.Win.DorviRoBase.baseChart)chart).chartArea.NotifyChanges();
 			}
 		}
@@ -187,7 +187,7 @@ namespace C1.Win.DorviRo
 		{
 			// Pie charts need an elevation of at least 5 degrees, so the ellipse and its side
 			// show. This reads ChartGroups[1], so at least two groups must exist here.
-			if(host.GetChart().ChartGroups[0].ChartType == Chart2DTypeEnum.Pie || host.GetChart().ChartGroups[1].ChartType == Chart2DTypeEnum.Pie)
+			if(host.GetOwnerChart().ChartGroups[0].ChartType == Chart2DTypeEnum.Pie || host.GetOwnerChart().ChartGroups[1].ChartType == Chart2DTypeEnum.Pie)
 			{
 				m_Elevation = AdjustInt(m_Elevation, 5, 85);
 				return;
@@ -421,7 +421,7 @@ namespace C1.Win.DorviRo
 			polyPoints[1].Y = stPoint.Y + dY;
 			// The horizontal (top/bottom) face. Its copy goes in the last slot because polyPoints
 			// is reused for the side face below.
-			if(needResult || host.GetPlotArea().Swapped)
+			if(needResult || host.GetChartHost().GetInverted())
 			{
 				if(m_deltaX >= 0)
 				{
@@ -456,7 +456,7 @@ namespace C1.Win.DorviRo
 				// vertical face.
 				resPoly[polysCount-1] = new PolygonElement(polyPoints.Clone() as PointF[]);
 			}
-			if(needResult || !host.GetPlotArea().Swapped)
+			if(needResult || !host.GetChartHost().GetInverted())
 			{
 				if(m_deltaY >= 0)
 				{
@@ -503,7 +503,7 @@ namespace C1.Win.DorviRo
 			}
 			// With a swapped plot area the corner depends only on the sign of deltaX; otherwise
 			// only on the sign of deltaY.
-			if(host.GetPlotArea().Swapped)
+			if(host.GetChartHost().GetInverted())
 			{
 				if(m_deltaX >= 0 && m_deltaY < 0)
 				{
@@ -553,7 +553,7 @@ namespace C1.Win.DorviRo
 			{
 				return null;
 			}
-			if(host.GetPlotArea().Swapped)
+			if(host.GetChartHost().GetInverted())
 			{
 				if(m_deltaX >= 0 && m_deltaY < 0)
 				{

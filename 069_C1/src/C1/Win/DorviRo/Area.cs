@@ -66,7 +66,7 @@ namespace C1.Win.DorviRo
 			get 
 			{ 
 				if (axisX == null)
-					axisX = Axis.a(nativeArea.GetAxisX());
+					axisX = Axis.FromCore(nativeArea.GetAxisX());
 				
 				return axisX; 
 			}
@@ -83,7 +83,7 @@ namespace C1.Win.DorviRo
 			get 
 			{ 
 				if (axisY == null)
-					axisY = Axis.a(nativeArea.GetAxisY());
+					axisY = Axis.FromCore(nativeArea.GetAxisY());
 				
 				return axisY; 
 			}
@@ -100,7 +100,7 @@ namespace C1.Win.DorviRo
 			get 
 			{ 
 				if (axisY2 == null)
-					axisY2 = Axis.a(nativeArea.GetAxisY2());
+					axisY2 = Axis.FromCore(nativeArea.GetAxisY2());
 				
 				return axisY2; 
 			}

@@ -49,5 +49,8 @@ namespace C1.Win.DorviRo
 		/// Gantt chart type.
 		/// </summary>
 		Gantt,
+		// the types the chart groups of 068 also handle
+		Step,
+		Histogram,
 	}
 }

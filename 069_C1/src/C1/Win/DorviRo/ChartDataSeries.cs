@@ -1039,7 +1039,7 @@ namespace C1.Win.DorviRo
 
 			// Colours are only assigned when the line colour or the symbol colour is still unset.
 			// A cloned series has both flags set, so it keeps its colours.
-			bool bAdjustStyles = s.LineStyle.colorSet && s.SymbolStyle._usercolor;
+			bool bAdjustStyles = s.LineStyle.colorSet && s.SymbolStyle.m_colorModified;
 			// Adjust if necessary
 			if (!bAdjustStyles)
 			{
@@ -1056,14 +1056,14 @@ namespace C1.Win.DorviRo
 						s.LineStyle.lineColor = GetPaletteColor(count+7);
 						s.LineStyle.colorSet = true;
 					}
-					if (!s.SymbolStyle._usercolor)
+					if (!s.SymbolStyle.m_colorModified)
 					{
 						s.SymbolStyle._color = GetPaletteColor(count);
-						s.SymbolStyle._usercolor = true;
+						s.SymbolStyle.m_colorModified = true;
 					}
 					
 					bool newcolorisBackColor = (!s.LineStyle.colorSet) && (s.LineStyle.Color.Equals(chartareacolor) || s.LineStyle.Color.Equals(chartcolor));
-					bool newSymbColorIsBackColor = (!s.SymbolStyle._usercolor) && (s.SymbolStyle.Color.Equals(chartareacolor) || s.SymbolStyle.Color.Equals(chartcolor));
+					bool newSymbColorIsBackColor = (!s.SymbolStyle.m_colorModified) && (s.SymbolStyle.Color.Equals(chartareacolor) || s.SymbolStyle.Color.Equals(chartcolor));
 
 					if ( newcolorisBackColor || newSymbColorIsBackColor)
 					{
@@ -1073,7 +1073,7 @@ namespace C1.Win.DorviRo
 					{
 						bAdjustStyles = true;
 						s.LineStyle.colorSet = true;
-						s.SymbolStyle._usercolor = true;
+						s.SymbolStyle.m_colorModified = true;
 					}
 				}
 			}

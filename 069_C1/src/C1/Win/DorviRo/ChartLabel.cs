@@ -150,7 +150,7 @@ namespace C1.Win.DorviRo
 
 		private void InitDefaults()
 		{
-			regionCode = 10;
+			RegionCode = 10;
 		}
 
 		private AttachMethodEnum attachMethod;

@@ -487,36 +487,36 @@ namespace C1.Win.DorviRo
 			// Clearing first stops tags such as #IPOINT or #XVAL from a previous point showing in
 			// series text.
 			_parser.Clear();
-			_parser.UpdateTable("#TEXT", series.Label);
-			_parser.UpdateTable("#ISERIES", i);
+			_parser["#TEXT"] = series.Label;
+			_parser["#ISERIES"] = i;
 		}
 		void SetTooltipPointInfo(ChartDataSeries series, int i, int j)
 		{
 			_parser.Clear();
-			_parser.UpdateTable("#TEXT", series.Label);
-			_parser.UpdateTable("#ISERIES", i);
-			_parser.UpdateTable("#IPOINT", j);
+			_parser["#TEXT"] = series.Label;
+			_parser["#ISERIES"] = i;
+			_parser["#IPOINT"] = j;
 			// Value arrays can be shorter than the point index. Tags for missing values are not
 			// added.
 			if(j < series.X.Length)
-				_parser.UpdateTable("#XVAL", series.X[j]);
+				_parser["#XVAL"] = series.X[j];
 			if(j < series.Y.Length)
-				_parser.UpdateTable("#YVAL", series.Y[j]);
+				_parser["#YVAL"] = series.Y[j];
 			if(j < series.Y1.Length)
-				_parser.UpdateTable("#Y1VAL", series.Y1[j]);
+				_parser["#Y1VAL"] = series.Y1[j];
 			if(j < series.Y2.Length)
-				_parser.UpdateTable("#Y2VAL", series.Y2[j]);
+				_parser["#Y2VAL"] = series.Y2[j];
 			if(j < series.Y3.Length)
-				_parser.UpdateTable("#Y3VAL", series.Y3[j]);
+				_parser["#Y3VAL"] = series.Y3[j];
 		}
 
 		void SetTooltipLabelInfo(Label l)
 		{
-			_parser.UpdateTable("#TEXT", l.Text);
-			_parser.UpdateTable("#XVAL", l.AttachMethodData.X);
-			_parser.UpdateTable("#YVAL", l.AttachMethodData.Y);
-			_parser.UpdateTable("#ISERIES", l.AttachMethodData.SeriesIndex);
-			_parser.UpdateTable("#IPOINT", l.AttachMethodData.PointIndex);
+			_parser["#TEXT"] = l.Text;
+			_parser["#XVAL"] = l.AttachMethodData.X;
+			_parser["#YVAL"] = l.AttachMethodData.Y;
+			_parser["#ISERIES"] = l.AttachMethodData.SeriesIndex;
+			_parser["#IPOINT"] = l.AttachMethodData.PointIndex;
 		}
 		#endregion
 	}

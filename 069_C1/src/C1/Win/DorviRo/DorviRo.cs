@@ -783,7 +783,7 @@ namespace C1.Win.DorviRo
 		{
 			// Uses the title style's current font, so the appended text matches the font at call
 			// time, not later changes.
-			this.baseTitle.AppendRtfText(Text, Color, this.Style.Font);
+			this.baseTitle.AppendText(Text, Color, this.Style.Font);
 		}
 		/// <summary>
 		/// Appends the formatted text to the title.
@@ -793,7 +793,7 @@ namespace C1.Win.DorviRo
 		public void AppendRtfText(string Text, System.Drawing.Font Font)
 		{
 			// Uses the title style's current fore color at call time.
-			this.baseTitle.AppendRtfText(Text, this.Style.ForeColor, Font);
+			this.baseTitle.AppendText(Text, this.Style.ForeColor, Font);
 		}
 		/// <summary>
 		/// Appends the formatted text to the title.
@@ -803,7 +803,7 @@ namespace C1.Win.DorviRo
 		/// <param name="Font">Font of the text.</param>
 		public void AppendRtfText(string Text, System.Drawing.Color Color, System.Drawing.Font Font)
 		{
-			this.baseTitle.AppendRtfText(Text, Color, Font);
+			this.baseTitle.AppendText(Text, Color, Font);
 		}
 
 		/// <summary>

@@ -209,23 +209,23 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		private TransformEventArgs SaveOldScales()
 		{			
-			m_oldMinX = m_area.GetAxisX().GetMin();
-			m_oldMaxX = m_area.GetAxisX().GetMax();
-			m_oldMinY = m_area.GetAxisY().GetMin();
-			m_oldMaxY = m_area.GetAxisY().GetMax();
-			m_oldMinY2 = m_area.GetAxisY2().GetMin();
-			m_oldMaxY2 = m_area.GetAxisY2().GetMax();
+			m_oldMinX = m_area.GetAxisX().Minimum();
+			m_oldMaxX = m_area.GetAxisX().Maximum();
+			m_oldMinY = m_area.GetAxisY().Minimum();
+			m_oldMaxY = m_area.GetAxisY().Maximum();
+			m_oldMinY2 = m_area.GetAxisY2().Minimum();
+			m_oldMaxY2 = m_area.GetAxisY2().Maximum();
 			return new TransformEventArgs(m_oldMinX, m_oldMinY, m_oldMinY2, m_oldMaxX, m_oldMaxY, m_oldMaxY2);
 		}
 
 		private void RestoreOldScales()
 		{
-			m_area.GetAxisX().SetMin(m_oldMinX);
-			m_area.GetAxisX().SetMax(m_oldMaxX);
-			m_area.GetAxisY().SetMin(m_oldMinY);
-			m_area.GetAxisY().SetMax(m_oldMaxY);
-			m_area.GetAxisY2().SetMin(m_oldMinY2);
-			m_area.GetAxisY2().SetMax(m_oldMaxY2);
+			m_area.GetAxisX().SetMinimum(m_oldMinX);
+			m_area.GetAxisX().SetMaximum(m_oldMaxX);
+			m_area.GetAxisY().SetMinimum(m_oldMinY);
+			m_area.GetAxisY().SetMaximum(m_oldMaxY);
+			m_area.GetAxisY2().SetMinimum(m_oldMinY2);
+			m_area.GetAxisY2().SetMaximum(m_oldMaxY2);
 		}
 
 		private void chartBase_MouseDown(object sender, MouseEventArgs e)
@@ -643,31 +643,31 @@ namespace C1.Win.DorviRo
 								{
 									if (applyToAxisX)
 									{
-										oldYup = m_area.GetAxisX().GetMax() - m_area.GetAxisX().GetMin();
+										oldYup = m_area.GetAxisX().Maximum() - m_area.GetAxisX().Minimum();
 										// This is the pivot's fraction of the span above the
 										// minimum. The new minimum keeps the pivot at that same
 										// fraction.
-										double ytoZero = (tempCurX - m_area.GetAxisX().GetMin())/oldYup;
+										double ytoZero = (tempCurX - m_area.GetAxisX().Minimum())/oldYup;
 										tempYup = oldYup * ratio;
 										// The span never shrinks below the minimum computed at
 										// action start.
 										if (tempYup < (double)m_rangeX)
 											tempYup = m_rangeX;
 										double newYmin = tempCurX - ytoZero * tempYup;
-										double newYmax = m_area.GetAxisX().GetMin() + tempYup;
+										double newYmax = m_area.GetAxisX().Minimum() + tempYup;
 										te.MinX = newYmin;
 										te.MaxX = newYmax;
 									}
 
 									if (applyToAxisY)
 									{
-										oldYup = m_area.GetAxisY().GetMax() - m_area.GetAxisY().GetMin();
-										double ytoZero = (tempCurY - m_area.GetAxisY().GetMin())/oldYup;
+										oldYup = m_area.GetAxisY().Maximum() - m_area.GetAxisY().Minimum();
+										double ytoZero = (tempCurY - m_area.GetAxisY().Minimum())/oldYup;
 										tempYup = oldYup * ratio;
 										if (tempYup < (double)m_rangeY)
 											tempYup = m_rangeY;
 										double newYmin = tempCurY - ytoZero * tempYup;
-										double newYmax = m_area.GetAxisY().GetMin() + tempYup;
+										double newYmax = m_area.GetAxisY().Minimum() + tempYup;
 										te.MinY = newYmin;
 										te.MaxY = newYmax;
 									}
@@ -678,13 +678,13 @@ namespace C1.Win.DorviRo
 							{
 								if (m_area.GetChart().ChartGroups[1].CoordToDataCoord(m_multipPos.X, m_multipPos.Y, ref tempCurX, ref tempCurY))
 								{
-									oldYup = (m_area.GetAxisY2().GetMax() - m_area.GetAxisY2().GetMin());
-									double ytoZero = (tempCurY - m_area.GetAxisY2().GetMin())/oldYup;
+									oldYup = (m_area.GetAxisY2().Maximum() - m_area.GetAxisY2().Minimum());
+									double ytoZero = (tempCurY - m_area.GetAxisY2().Minimum())/oldYup;
 									tempYup = oldYup * ratio;
 									if (tempYup < (double)m_rangeY2)
 										tempYup = m_rangeY2;
 									double newYmin = tempCurY - ytoZero * tempYup;
-									double newYmax = m_area.GetAxisY2().GetMin() + tempYup;
+									double newYmax = m_area.GetAxisY2().Minimum() + tempYup;
 									te.MinY2 = newYmin;
 									te.MaxY2 = newYmax;
 								}
@@ -1003,4 +1003,32 @@ namespace C1.Win.DorviRo
 		#endregion
 	}
 	#endregion
+	// the four kinds of action, joined from 068's copy (dorviro.cs)
+	internal class TranslateAction : Action
+	{
+		public TranslateAction(MouseButtons button, Keys modifier) : base("Translate", button, modifier, ActionKind.Translate)
+		{
+		}
+	}
+
+	internal class ScaleAction : Action
+	{
+		public ScaleAction(MouseButtons button, Keys modifier) : base("Scale", button, modifier, ActionKind.Scale)
+		{
+		}
+	}
+
+	internal class ZoomAction : Action
+	{
+		public ZoomAction(MouseButtons button, Keys modifier) : base("Zoom", button, modifier, ActionKind.Zoom)
+		{
+		}
+	}
+
+	internal class RotateAction : Action
+	{
+		public RotateAction(MouseButtons button, Keys modifier) : base("Rotate", button, modifier, ActionKind.Rotate)
+		{
+		}
+	}
 }
