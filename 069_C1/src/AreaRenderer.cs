@@ -153,13 +153,13 @@ internal class AreaRenderer : SeriesRenderer
 			newCache.SetTransform(IsHorizontal(), xMin, yMin, xMax, yMax);
 
 			// Functions and trends are drawn again with true after the series.
-			cd.FunctionsList.Draw(aGR, false);
+			cd.FunctionsList.DrawFiltered(aGR, false);
 
 			int numSeries = cd.SeriesList.Count;
 
 			if (numSeries > 0)
 			{
-				cd.TrendsList.Draw(aGR, Group, false);
+				cd.TrendsList.DrawFiltered(aGR, Group, false);
 
 				AffineTransform trans = CreateTransform(xMin, yMin, xMax, yMax);
 
@@ -940,8 +940,8 @@ internal class AreaRenderer : SeriesRenderer
 					xAxis.ScreenOffset(), baseAxis.ScreenOffset());
 			}
 
-			cd.TrendsList.Draw(aGR, Group, true);
-			cd.FunctionsList.Draw(aGR, true);
+			cd.TrendsList.DrawFiltered(aGR, Group, true);
+			cd.FunctionsList.DrawFiltered(aGR, true);
 			aGR.Restore(gs);
 		}
 	}

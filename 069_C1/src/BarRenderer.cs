@@ -81,14 +81,14 @@ internal class BarRenderer : SeriesRenderer
 
 		// Functions and trends are drawn in two passes around the bars, with the flag selecting
 		// the pass.
-		chData.FunctionsList.Draw(gr, false);
+		chData.FunctionsList.DrawFiltered(gr, false);
 
 		//--------------------------------------------------
 		// draw series
 		#region -- draw series --
 		if(count > 0)
 		{
-			chData.TrendsList.Draw(gr, this.Group, false);
+			chData.TrendsList.DrawFiltered(gr, this.Group, false);
 
 			AffineTransform transform = this.CreateTransform(xScale, yScale, xOffset, yOffset);
 
@@ -468,9 +468,9 @@ internal class BarRenderer : SeriesRenderer
 				XAxis.ScreenOffset, YAxis.ScreenOffset);
 		}
 
-		chData.TrendsList.Draw(gr, this.Group, true);
+		chData.TrendsList.DrawFiltered(gr, this.Group, true);
 		
-		chData.FunctionsList.Draw(gr, true);
+		chData.FunctionsList.DrawFiltered(gr, true);
 
 		gr.Restore(gs);
 	}

@@ -147,12 +147,12 @@ internal class CandleRenderer : SeriesRenderer
 
 			cache.SetTransform(IsHorizontal, xScale, yScale, xOffset, yOffset);
 
-			data.FunctionsList.Draw(g, false);
+			data.FunctionsList.DrawFiltered(g, false);
 
 			int nSeries = data.SeriesList.Count;
 			if (nSeries > 0) 
 			{
-				data.TrendsList.Draw(g, Group, false);
+				data.TrendsList.DrawFiltered(g, Group, false);
 
 				SeriesPainter fftd = new SeriesPainter(g, CreateTransform(xScale, yScale, xOffset, yOffset));
 
@@ -161,7 +161,7 @@ internal class CandleRenderer : SeriesRenderer
 				  {
 					if (cds.PointData.Length > 0) 
 					{
-						if ((cds.Display == SeriesDisplayEnum.Normal) || (cds.Display == SeriesDisplayEnum.ExcludeHoles)) 
+						if ((cds.Display == SeriesDisplayEnum.Show) || (cds.Display == SeriesDisplayEnum.ExcludeHoles)) 
 						{
 							Pen p = null;
 
@@ -340,8 +340,8 @@ internal class CandleRenderer : SeriesRenderer
 				cache.SetTransform(IsHorizontal, xAxis.ScaleFactor, yAxis.ScaleFactor, xAxis.ScreenOffset, yAxis.ScreenOffset);
 			}
 
-			data.TrendsList.Draw(g, Group, true);
-			data.FunctionsList.Draw(g, true);
+			data.TrendsList.DrawFiltered(g, Group, true);
+			data.FunctionsList.DrawFiltered(g, true);
 			g.Restore(state);
 		}
 	}

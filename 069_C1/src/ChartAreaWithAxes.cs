@@ -772,7 +772,7 @@ internal class ChartAreaWithAxes : baseChartArea, iChartRect
 		this.m_visible = serializer.Visible;
 		this.GetPlotArea().a(serializer.PlotVisible);
 		this.inverted = serializer.Inverted;
-		this.GetPlotArea().view3D.a(serializer.Depth, serializer.Elevation, serializer.Rotation, serializer.Shading);
+		this.GetPlotArea().view3D.ApplyConfiguration(serializer.Depth, serializer.Elevation, serializer.Rotation, serializer.Shading);
 		this.margins.b(serializer.Margin);
 	}
 

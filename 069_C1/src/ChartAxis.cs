@@ -358,8 +358,8 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 
 	internal bool HasAreaFill()
 	{
-		bool isFilled = this.GetChartGroups().a(Chart2DTypeEnum.Area)
-			|| this.GetChartGroups().a(Chart2DTypeEnum.Radar) && this.GetChartGroups()[0].Radar.Filled;
+		bool isFilled = this.GetChartGroups().HasChartType(Chart2DTypeEnum.Area)
+			|| this.GetChartGroups().HasChartType(Chart2DTypeEnum.Radar) && this.GetChartGroups()[0].Radar.Filled;
 		return isFilled;
 	}
 
@@ -813,7 +813,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		// last bars are not cut by the axis ends. BaseValue keeps the unpadded lower bound.
 		if(this.IsXAxis() && !LogScale)
 		{
-			if(GetChartGroups().a(Chart2DTypeEnum.Bar))
+			if(GetChartGroups().HasChartType(Chart2DTypeEnum.Bar))
 			{
 				// Groups 0 and 1 are always indexed, so at least two chart groups must exist. The
 				// padding is snapped down to a whole multiple of the minor step when it is larger
@@ -839,8 +839,8 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				return;
 			}
 
-			if(GetChartGroups().a(Chart2DTypeEnum.HiLoOpenClose)
-				|| GetChartGroups().a(Chart2DTypeEnum.Candle))
+			if(GetChartGroups().HasChartType(Chart2DTypeEnum.HiLoOpenClose)
+				|| GetChartGroups().HasChartType(Chart2DTypeEnum.Candle))
 			{
 				if(AutoMaximum)
 				{
@@ -858,7 +858,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		{
 			if(AutoMinimum || AutoMaximum)
 			{
-				if(GetChartGroups().a(Chart2DTypeEnum.Bar))
+				if(GetChartGroups().HasChartType(Chart2DTypeEnum.Bar))
 				{
 					// On a log X axis with bars, a bound is widened by one power of the base when
 					// the data reaches too close to it.
@@ -2518,7 +2518,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		if (m_annoMethod == AnnotationMethodEnum.ValueLabels)
 			return true;
 
-		if (this.IsXAxis() && GetChartGroups() != null && GetChartGroups().a(Chart2DTypeEnum.Gantt))
+		if (this.IsXAxis() && GetChartGroups() != null && GetChartGroups().HasChartType(Chart2DTypeEnum.Gantt))
 		{
 			if (GetChartGroups()[0].ChartType == Chart2DTypeEnum.Gantt && GetChartGroups()[0].Gantt.AxisLabelsSource != AxisLabelsSourceEnum.XValues)
 				return true;
@@ -2542,7 +2542,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		}
 
 		bool labelsLoaded;
-		if (this.IsXAxis() && GetChartGroups() != null && GetChartGroups().a(Chart2DTypeEnum.Gantt))
+		if (this.IsXAxis() && GetChartGroups() != null && GetChartGroups().HasChartType(Chart2DTypeEnum.Gantt))
 		{
 			labelsLoaded = false;
 			if (GetChartGroups()[0].ChartType == Chart2DTypeEnum.Gantt)

@@ -236,7 +236,7 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 			if (ownerChart.HasPaintPlotArea) {
 				System.Windows.Forms.PaintEventArgs args = new System.Windows.Forms.PaintEventArgs(graphics, plot);
 				object plotArea = ownerChart.ChartArea.PlotArea;
-				ownerChart.a(plotArea, args);
+				ownerChart.OnPaintPlotArea(plotArea, args);
 			}
 			this.DrawGroupAlarmZones(graphics, bounds);
 		}

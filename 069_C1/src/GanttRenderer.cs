@@ -61,7 +61,7 @@ internal class GanttRenderer : SeriesRenderer
 
         c.SetTransform(IsHorizontal(), hfScale, jfScale, hfOffset, jfOffset);
         // Functions are drawn twice: once before the bars (false) and once after them (true).
-        cd.FunctionsList.Draw(gr, false);
+        cd.FunctionsList.DrawFiltered(gr, false);
 
         if (cnt > 0)
         {
@@ -316,7 +316,7 @@ internal class GanttRenderer : SeriesRenderer
         {
             c.SetTransform(IsHorizontal(), hf.ScaleFactor(), jf.ScaleFactor(), hf.ScreenOffset(), jf.ScreenOffset());
         }
-        cd.FunctionsList.Draw(gr, true);
+        cd.FunctionsList.DrawFiltered(gr, true);
     }
 
     private class IndexedValues

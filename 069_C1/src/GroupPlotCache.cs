@@ -275,7 +275,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 				result.X = (int)(result.X + deltaX);
 				result.Y = (int)(result.Y + deltaY);
 			}
-			else if (Group._chart.ChartGroups.ChartGroupsCollection.IndexOf(Group) != 0)
+			else if (Group._chart.ChartGroups.ChartGroupsCollection.IndexOfItem(Group) != 0)
 			{
 				result.X = (int)(result.X + Host.view3D.DeltaX);
 				result.Y = (int)(result.Y + Host.view3D.DeltaY);

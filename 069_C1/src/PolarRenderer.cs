@@ -346,7 +346,7 @@ internal class PolarRenderer : SeriesRenderer
 											System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
 											// Fewer than four pixels are always joined with
 											// straight lines.
-											if (fitType == C1.Win.DorviRo.FitTypeEnum.None || pixels.Length < 4)
+											if (fitType == C1.Win.DorviRo.FitTypeEnum.Line || pixels.Length < 4)
 											{
 												path.AddLines(pixels);
 											}

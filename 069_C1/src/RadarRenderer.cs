@@ -259,7 +259,7 @@ internal class RadarRenderer : SeriesRenderer
 										{
 											path.StartFigure();
 										}
-										if (fitType == C1.Win.DorviRo.FitTypeEnum.None || pixels.Length < 4)
+										if (fitType == C1.Win.DorviRo.FitTypeEnum.Line || pixels.Length < 4)
 										{
 											path.AddLines(pixels);
 										}
@@ -350,7 +350,7 @@ internal class RadarRenderer : SeriesRenderer
 							{
 								System.Drawing.PointF firstPixel = transform.TransformToPointF(firstPoint);
 								System.Drawing.PointF lastPixel = transform.TransformToPointF(lastPoint);
-								if (fitType == C1.Win.DorviRo.FitTypeEnum.None)
+								if (fitType == C1.Win.DorviRo.FitTypeEnum.Line)
 								{
 									System.Drawing.Drawing2D.GraphicsPath linePath = new System.Drawing.Drawing2D.GraphicsPath();
 									linePath.AddLine(firstPixel, lastPixel);

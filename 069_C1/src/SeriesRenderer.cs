@@ -27,7 +27,7 @@ internal class SeriesRenderer
     {
         this.View = view;
         this.Group = group;
-        this.GroupIndex = this.GetChart().ChartGroups.ChartGroupsCollection.IndexOf(this.Group);
+        this.GroupIndex = this.GetChart().ChartGroups.ChartGroupsCollection.IndexOfItem(this.Group);
         this.Bounds = new RectangleF(((float) this.View.Location.X), ((float) this.View.Location.Y), ((float) this.View.Size.Width), ((float) this.View.Size.Height));
     }
 
@@ -132,7 +132,7 @@ internal class SeriesRenderer
         // Only non-first groups of a flat (non-3D-plot) group set in a 3D view are pushed back by
         // the view depth, so they sit behind group 0. In horizontal charts the delta pair is
         // swapped to match the swapped axes.
-        if (!this.Group.Is3DPlot && (this.View.view3D.Is3D && (this.GetChart().ChartGroups.ChartGroupsCollection.IndexOf(this.Group) != 0)))
+        if (!this.Group.Is3DPlot && (this.View.view3D.Is3D && (this.GetChart().ChartGroups.ChartGroupsCollection.IndexOfItem(this.Group) != 0)))
         {
             float deltaX = this.View.view3D.DeltaX;
             float deltaY = this.View.view3D.DeltaY;

@@ -202,8 +202,8 @@ internal class XyRenderer : SeriesRenderer
 		cache.SetTransform(IsHorizontal(), xScale, yScale, xOffset, yOffset);
 
 		// Drawn with false before the series and with true after them.
-		data.FunctionsList.Draw(g, false);
-		data.TrendsList.Draw(g, Group, false);
+		data.FunctionsList.DrawFiltered(g, false);
+		data.TrendsList.DrawFiltered(g, Group, false);
 
 		bool drawPointStyles = (data.PointStylesList.Count > 0);
 
@@ -251,7 +251,7 @@ internal class XyRenderer : SeriesRenderer
 
 				if (cds.PointData.Length > 0) 
 				{
-					if ((cds.Display == SeriesDisplayEnum.Normal) || (cds.Display == SeriesDisplayEnum.ExcludeHoles)) 
+					if ((cds.Display == SeriesDisplayEnum.Show) || (cds.Display == SeriesDisplayEnum.ExcludeHoles)) 
 					{
 						FitTypeEnum myFitType = cds.FitType;
 						// A stacked series with Beziers fit is neither drawn nor added to the
@@ -637,8 +637,8 @@ internal class XyRenderer : SeriesRenderer
 			sb.Commit();
 		}
 
-		data.TrendsList.Draw(g, Group, true);
-		data.FunctionsList.Draw(g, true);
+		data.TrendsList.DrawFiltered(g, Group, true);
+		data.FunctionsList.DrawFiltered(g, true);
 
 		g.Restore(state);
 	}

@@ -865,7 +865,7 @@ namespace C1.Win.DorviRo
 				YDataCoord = Double.MinValue;
 				return false;
 			}
-			DataPoint pt = _plotCache._transformTo(XCoord, YCoord);
+			DataPoint pt = _plotCache.HitTest(XCoord, YCoord);
 			XDataCoord = pt.GetX();
 			YDataCoord = pt.GetY();
 			return true;
@@ -891,7 +891,7 @@ namespace C1.Win.DorviRo
 				YCoord = -1;
 				return false;
 			}
-			Point coord = _plotCache._transformFrom(XDataCoord,YDataCoord);
+			Point coord = _plotCache.DataToPoint(XDataCoord,YDataCoord);
 			XCoord = coord.X;
 			YCoord = coord.Y;
 
@@ -944,7 +944,7 @@ namespace C1.Win.DorviRo
 			}
 			else
 			{
-				Point coord = _plotCache._transformFrom(XDataCoord,YDataCoord);
+				Point coord = _plotCache.DataToPoint(XDataCoord,YDataCoord);
 				XCoord = coord.X;
 				YCoord = coord.Y;
 			}
@@ -977,7 +977,7 @@ namespace C1.Win.DorviRo
 			}
 			else
 			{
-				return _plotCache._transformTo(XCoord,YCoord,focus,ref SeriesIndex,out PointIndex,out Distance);
+				return _plotCache.HitTest(XCoord,YCoord,focus,ref SeriesIndex,out PointIndex,out Distance);
 			}
 		}
 		#endregion
@@ -1001,7 +1001,7 @@ namespace C1.Win.DorviRo
 				YCoord = -1;
 				return false;
 			}
-			Point coords = _plotCache._transformFrom(SeriesIndex, PointIndex);
+			Point coords = _plotCache.GetScreenPoint(SeriesIndex, PointIndex);
 			XCoord = coords.X;
 			YCoord = coords.Y;
 			return true;
@@ -1020,7 +1020,7 @@ namespace C1.Win.DorviRo
 			Rectangle rc = Rectangle.Empty;
 			if (_plotCache != null)
 			{
-				rc = Rectangle.Round(_plotCache.GetBarBound(SeriesIndex, PointIndex));
+				rc = Rectangle.Round(_plotCache.GetPointBounds(SeriesIndex, PointIndex));
 			}
 			return rc;
 		}
@@ -1031,7 +1031,7 @@ namespace C1.Win.DorviRo
 			RectangleF rc = RectangleF.Empty;
 			if (_plotCache != null)
 			{
-				rc = _plotCache.GetBarBound(SeriesIndex, PointIndex);
+				rc = _plotCache.GetPointBounds(SeriesIndex, PointIndex);
 			}
 			return rc;
 		}
@@ -1051,7 +1051,7 @@ namespace C1.Win.DorviRo
 			get
 			{
 				// This is the group's position in the owner's collection, so it needs an owner.
-				return owner.ChartGroupsCollection.IndexOf(this);
+				return owner.ChartGroupsCollection.IndexOfItem(this);
 			}
 			set
 			{
@@ -1157,11 +1157,11 @@ namespace C1.Win.DorviRo
 				if (element == PlotElementEnum.LabelText)
 				{
 					int PointIndex;
-					return _plotCache._transformTo(XCoord,YCoord,CoordinateFocusEnum.XOnly,ref SeriesIndex,out PointIndex,out Distance);
+					return _plotCache.HitTest(XCoord,YCoord,CoordinateFocusEnum.XOnly,ref SeriesIndex,out PointIndex,out Distance);
 				}
 				else
 				{
-					return _plotCache._transformTo(XCoord,YCoord,ref SeriesIndex,out Distance);
+					return _plotCache.HitTestLine(XCoord,YCoord,ref SeriesIndex,out Distance);
 				}
 			}
 		}
@@ -1192,11 +1192,11 @@ namespace C1.Win.DorviRo
 				{
 					// The caller's SeriesIndex is passed by ref, so the hit test may change it as
 					// well as PointIndex.
-					return _plotCache._transformTo(XCoord,YCoord,CoordinateFocusEnum.XandYCoord,ref SeriesIndex,out PointIndex,out Distance);
+					return _plotCache.HitTest(XCoord,YCoord,CoordinateFocusEnum.XandYCoord,ref SeriesIndex,out PointIndex,out Distance);
 				}
 				else
 				{
-					return _plotCache._transformTo(XCoord,YCoord,ref SeriesIndex,out Distance);
+					return _plotCache.HitTestLine(XCoord,YCoord,ref SeriesIndex,out Distance);
 				}
 			}
 		}

@@ -259,9 +259,78 @@ namespace C1.Win.DorviRo
 			get { return false; }
 			set
 			{
-				if (value)
+				if (value && _delayrendererrefcount == 0)
 					Invalidate();
 			}
+		}
+
+		// while a user handler draws a series, requests to repaint are held back
+		internal int _delayrendererrefcount;
+
+		internal void BeginDelayRenderer()
+		{
+			_delayrendererrefcount++;
+		}
+
+		internal bool isDesignTime
+		{
+			get { return DesignMode; }
+		}
+
+		internal bool IsDesign
+		{
+			get { return DesignMode; }
+		}
+
+		/// <summary>
+		/// Occurs before the tooltip is shown: a handler may change its text.
+		/// </summary>
+		public event ShowTooltipEventHandler ShowTooltip;
+
+		internal void OnShowTooltip(object sender, ShowTooltipEventArgs e)
+		{
+			if (ShowTooltip != null)
+				ShowTooltip(sender, e);
+		}
+
+		/// <summary>
+		/// Occurs before a legend entry is drawn.
+		/// </summary>
+		public event DrawLegendEntryEventHandler DrawLegendEntry;
+
+		internal bool HasDrawLegendEntry
+		{
+			get { return DrawLegendEntry != null; }
+		}
+
+		internal void OnDrawLegendEntry(object sender, DrawLegendEntryEventArgs e)
+		{
+			if (DrawLegendEntry != null)
+				DrawLegendEntry(sender, e);
+		}
+
+		/// <summary>
+		/// Occurs after the plot area is drawn, so that an application can draw on it.
+		/// </summary>
+		public event PaintEventHandler PaintPlotArea;
+
+		internal bool HasPaintPlotArea
+		{
+			get { return PaintPlotArea != null; }
+		}
+
+		internal void OnPaintPlotArea(object sender, PaintEventArgs e)
+		{
+			if (PaintPlotArea != null)
+				PaintPlotArea(sender, e);
+		}
+
+		/// <summary>
+		/// The part of the chart at the given point of the control.
+		/// </summary>
+		public ChartRegionEnum ChartRegionFromCoord(int x, int y)
+		{
+			return (ChartRegionEnum)HitTest(x, y);
 		}
 
 		/// <summary>

@@ -467,20 +467,20 @@ namespace C1.Win.DorviRo {
                 }
                 if ((test == -1))
                 {
-                    pts[(n - 1)].SetX(double.NaN);
-                    pts[(n - 1)].SetY(double.NaN);
+                    pts[(n - 1)].X = double.NaN;
+                    pts[(n - 1)].Y = double.NaN;
                 }
                 if (((
                             (IsInHole(px2) 
                             || IsInHole(py2)) || (test == 1)) == true))
                 {
-                    pts[n].SetX(double.NaN);
-                    pts[n].SetY(double.NaN);
+                    pts[n].X = double.NaN;
+                    pts[n].Y = double.NaN;
                 }
                 else
                 {
-                    pts[n].SetX(px2);
-                    pts[n].SetY(py2);
+                    pts[n].X = px2;
+                    pts[n].Y = py2;
                 }
                 px = i;
                 py = px2;

@@ -49,7 +49,7 @@ namespace C1.Win.DorviRo
 			get 
 			{ 
 				if (plotArea == null)
-					plotArea = PlotArea.a(nativeArea.GetPlotArea());
+					plotArea = PlotArea.FromPlotCore(nativeArea.GetPlotArea());
 				
 				return plotArea; 
 			}

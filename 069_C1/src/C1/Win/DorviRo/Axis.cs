@@ -89,14 +89,14 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		public bool ShouldSerializeForeColor()
 		{
-			return this.Core.Style.IsFontColorSet();
+			return this.Core.Style.HasForeColor();
 		}
 
 		public void ResetForeColor()
 		{
 			// Unsets the colour instead of assigning one, so inheritance from the ChartArea takes
 			// over again.
-			this.Core.Style.UnsetFontColor();
+			this.Core.Style.ResetForeColor();
 
 		}
 
@@ -120,13 +120,13 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		public bool ShouldSerializeFont()
 		{
-			return this.Core.Style.IsFontSet();
+			return this.Core.Style.HasFont();
 
 		}
 
 		public void ResetFont()
 		{
-			this.Core.Style.UnsetFont();
+			this.Core.Style.ResetFont();
 		}
 
 		[RefreshProperties(RefreshProperties.Repaint)]

@@ -1043,8 +1043,8 @@ namespace C1.Win.DorviRo
 			// Adjust if necessary
 			if (!bAdjustStyles)
 			{
-				Color chartareacolor = _parent._chart._chartarea.ChartArea.Style.BackColor;
-				Color chartcolor = _parent._chart._baseColor.Style.BackColor;
+				Color chartareacolor = _parent._chart.ChartArea.Style.BackColor;
+				Color chartcolor = _parent._chart.Style.BackColor;
 			
 				while(!bAdjustStyles)
 				{

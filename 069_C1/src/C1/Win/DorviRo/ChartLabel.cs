@@ -418,7 +418,7 @@ namespace C1.Win.DorviRo
 			connectorPoints[1] = nopoint;
 
 			// No cache found
-            if (mCache == null && attachMethod != AttachMethodEnum.Default)
+            if (mCache == null && attachMethod != AttachMethodEnum.Coordinate)
             {
 				positioned = false;
                 return;

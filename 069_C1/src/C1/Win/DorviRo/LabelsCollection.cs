@@ -416,7 +416,7 @@ namespace C1.Win.DorviRo
 			m_chart = chart;			
 			// This constructor needs a non-null chart; the parameterless one leaves the chart and
 			// default style null.
-			m_defaultLabelStyle = new C1.Win.DorviRoBase.baseChartStyle (m_chart.Get ("LabelStyleDefault", m_chart.Style._style));
+			m_defaultLabelStyle = new C1.Win.DorviRoBase.baseChartStyle (m_chart.AddChildStyle ("LabelStyleDefault", m_chart.Style._style));
 			m_defaultLabelStyle.BackColor = System.Drawing.Color.Transparent;			
 
 			m_defaultLabelStyle.setAsDefaultStyle();

@@ -142,12 +142,12 @@ namespace C1.Win.DorviRo
 
 		public bool ShouldSerializeBackColor()
 		{
-			return this.PlotCore.Style.IsBackColorSet();
+			return this.PlotCore.Style.HasBackColor();
 		}
 
 		public void ResetBackColor()
 		{
-			this.PlotCore.Style.UnsetBackColor();
+			this.PlotCore.Style.ResetBackColor();
 		}
 
 		[ChartDescription("Gets or sets the forecolor of the PlotArea.  Inherits from the ChartArea.")]
@@ -170,14 +170,14 @@ namespace C1.Win.DorviRo
 
 		public bool ShouldSerializeForeColor()
 		{
-			return this.PlotCore.Style.IsFontColorSet();
+			return this.PlotCore.Style.HasForeColor();
 		}
 
 		public void ResetForeColor()
 		{
 			// Unset first, then read ForeColor, so the border takes the inherited colour.
 			// Reversing the order would copy the old explicit colour.
-			this.PlotCore.Style.UnsetFontColor();
+			this.PlotCore.Style.ResetForeColor();
 			this.PlotCore.Style.Border.Color = this.PlotCore.Style.ForeColor;
 		}
 
@@ -198,12 +198,12 @@ namespace C1.Win.DorviRo
 
 		public bool ShouldSerializeOpaque()
 		{
-			return this.PlotCore.Style.GetIsOpaqueSet();
+			return this.PlotCore.Style.HasOpaque();
 		}
 
 		public void ResetOpaque()
 		{
-			this.PlotCore.Style.UnSetIsOpaqueSet();
+			this.PlotCore.Style.ResetOpaque();
 		}
 
 		[RefreshProperties(RefreshProperties.Repaint)]

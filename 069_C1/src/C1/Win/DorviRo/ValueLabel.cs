@@ -603,7 +603,7 @@ namespace C1.Win.DorviRo
 						// returned without opening the editor.
 						if(ca.AnnotationMethod() == AnnotationMethodEnum.Values && ca.ParentChart().ChartGroups[0].ChartType == Chart2DTypeEnum.Gantt)
 						{
-							if(ca.ParentChart().ChartGroups[0].Gantt.AxisLabelsSource == AxisLabelsSourceEnum.Dates)
+							if(ca.ParentChart().ChartGroups[0].Gantt.AxisLabelsSource == AxisLabelsSourceEnum.XValues)
 							{
 								return value;
 							}

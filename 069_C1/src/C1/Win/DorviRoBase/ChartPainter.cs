@@ -7,6 +7,9 @@ namespace C1.Win.DorviRoBase
 {
 	internal static class ChartPainter
 	{
+		/// <summary>Degrees to radians.</summary>
+		internal const double DEG2RAD = Math.PI / 180.0;
+
 		internal static int Round(float value)
 		{
 			return (int)Math.Round(value);
