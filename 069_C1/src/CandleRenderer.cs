@@ -186,7 +186,7 @@ internal class CandleRenderer : SeriesRenderer
 									dx = (cds.SymbolStyle.Size + 0.5f * (cds.LineStyle.Thickness + 1)) / xScale;
 								// Flipped when exactly one of horizontal layout and reversed axis
 								// holds.
-								if (IsHorizontal != HasReversedAxis) 
+								if (IsHorizontal() != HasReversedAxis) 
 									dx = -dx;
 								int nPoints = cds.SeriesPoints.GetCount();
 

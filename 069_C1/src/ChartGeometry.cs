@@ -94,7 +94,7 @@ internal class ChartGeometry
     public static bool IsRangeExceeded(double x0, double y0, double x1, double y1, ChartAxis horizAxis, ChartAxis vertAxis)
     {
         // Only a positive span counts, and a zero axis range divides to infinity or NaN.
-        return ((x1 - x0) / (horizAxis.Maximum - horizAxis.Minimum)) > 10000 ||
-               ((y1 - y0) / (vertAxis.Maximum - vertAxis.Minimum)) > 10000;
+        return ((x1 - x0) / (horizAxis.Maximum() - horizAxis.Minimum())) > 10000 ||
+               ((y1 - y0) / (vertAxis.Maximum() - vertAxis.Minimum())) > 10000;
     }
 }

@@ -220,7 +220,7 @@ internal class ChartTypeSpec
 		{
 			cs.ChartGroups.Group0.Use3D = false;
 		}
-		cs.Draw();
+		cs.Invalidate();
 	}
 
 	public bool Matches(DorviRo cs)

@@ -123,8 +123,8 @@ internal class GanttRenderer : SeriesRenderer
                         ss = new SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)cds.SymbolStyle.Shape, cds.SymbolStyle.Color, cds.SymbolStyle.Size, null);
                         if (!cds.SymbolStyle.OutlineColor.IsEmpty)
                         {
-                            ss.BorderColor = cds.SymbolStyle.OutlineColor;
-                            ss.BorderWidth = cds.SymbolStyle.OutlineWidth;
+                            ss.BorderColor(cds.SymbolStyle.OutlineColor);
+                            ss.BorderWidth(cds.SymbolStyle.OutlineWidth);
                         }
                     }
 

@@ -184,8 +184,8 @@ internal struct PointD
 	}
 	public void Offset(DoubleSize size)
 	{
-		m_nPointX += size.Width;
-		m_nPointY += size.Height;
+		m_nPointX += size.Width();
+		m_nPointY += size.Height();
 	}
 	public void Offset(System.Drawing.SizeF size)
 	{

@@ -288,8 +288,8 @@ internal class XyRenderer : SeriesRenderer
 								Color color = cds.SymbolStyle.OutlineColor;
 								if (!color.IsEmpty) 
 								{
-									mk.BorderColor = cds.SymbolStyle.OutlineColor;
-									mk.BorderWidth = cds.SymbolStyle.OutlineWidth;
+									mk.BorderColor(cds.SymbolStyle.OutlineColor);
+									mk.BorderWidth(cds.SymbolStyle.OutlineWidth);
 								}
 							}
 
@@ -436,7 +436,7 @@ internal class XyRenderer : SeriesRenderer
 										  annotIndex2++;
 										  if ((annotIndex < n2Array.Length) && !cds.IsHole(n2Array[annotIndex])) 
 										  {
-											mk.Size = this.GetBubbleSize(n2Array[annotIndex]);
+											mk.Size(this.GetBubbleSize(n2Array[annotIndex]));
 											mk.Render(g, point);
 											b2Array[annotIndex] = mk.Extent();
 										  }

@@ -358,13 +358,13 @@ internal class ChartImageHelper
 					cds.SymbolStyle.Size);
 				if (!cds.SymbolStyle.OutlineColor.IsEmpty)
 				{
-					symbol.BorderColor = cds.SymbolStyle.OutlineColor;
-					symbol.BorderWidth = cds.SymbolStyle.OutlineWidth;
+					symbol.BorderColor(cds.SymbolStyle.OutlineColor);
+					symbol.BorderWidth(cds.SymbolStyle.OutlineWidth);
 				}
 				// The symbol is capped at 12 pixels with a border of at most 2, so large series
 				// symbols still fit the legend cell.
-				if (symbol.Size > 12) symbol.Size = 12;
-				if (symbol.BorderWidth > 2) symbol.BorderWidth = 2;
+				if (symbol.Size() > 12) symbol.Size(12);
+				if (symbol.BorderWidth() > 2) symbol.BorderWidth(2);
 
 				// we draw two symbols instead of only one
 				symbol.Render (g, new PointF (rc.X + rc.Width/3, rc.Y + rc.Height / 2));

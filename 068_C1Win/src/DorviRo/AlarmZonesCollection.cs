@@ -12,6 +12,10 @@ namespace C1.Win.DorviRo
 	{	
 		public class Editor : C1.Win.DorviRoBase.c1CollectionEditor
 		{	
+			public Editor(System.Type type) : base(type)
+			{
+			}
+
 #region Private fields...
 
 			private System.Drawing.Image[] m_oldBitmaps;

@@ -51,7 +51,7 @@ namespace C1.Win.DorviRo
 		internal AxesCollection( ChartAreaWithAxes chartArea )
 		{
 			this.chartArea = chartArea;
-			Area area = Area.a( this.chartArea );
+			Area area = Area.FromNativeArea( this.chartArea );
 			// Order fixes the positions the indexers rely on: 0 is AxisX, 1 is AxisY, 2 is AxisY2.
 			this.InnerList.AddRange( new Axis[] { area.AxisX, area.AxisY, area.AxisY2 } );
 			// The list never grows after construction, so spare capacity is released.
@@ -109,6 +109,10 @@ namespace C1.Win.DorviRo
 
 		public class ReadOnlyCollectionEditor : DorviRoBase.c1PreorderedReadOnlyCollectionEditor
 		{
+			public ReadOnlyCollectionEditor(System.Type type) : base(type)
+			{
+			}
+
 			Image[] oldImgs;
 
 			public override object EditValue( ITypeDescriptorContext context, IServiceProvider provider, object value )
@@ -116,7 +120,7 @@ namespace C1.Win.DorviRo
 				if (value is AxesCollection)
 				{
 					AxesCollection axesCollection = value as AxesCollection;
-					this.m_chart = axesCollection.chartArea.GetOwnerChart();
+					this.m_chart = axesCollection.chartArea.GetChart();
 					// Images are captured before the base editor opens so Cancel can restore them.
 					oldImgs = C1.Win.DorviRo.Designer.ChartDesignerUtilities.GetChartImages((DorviRo)(object)this.m_chart);
 				}

@@ -1723,6 +1723,10 @@ namespace C1.Win.DorviRo
 		Browsable(false)]
 		public class ScaleMenuItemCollectionEditor : c1CollectionEditor
 		{
+			public ScaleMenuItemCollectionEditor(System.Type type) : base(type)
+			{
+			}
+
 			/// <summary>
 			/// Method. (internal use)
 			/// </summary>

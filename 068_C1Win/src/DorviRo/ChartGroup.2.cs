@@ -865,9 +865,9 @@ namespace C1.Win.DorviRo
 				YDataCoord = Double.MinValue;
 				return false;
 			}
-			DataPoint pt = _plotCache.HitTest(XCoord, YCoord);
-			XDataCoord = pt.GetX();
-			YDataCoord = pt.GetY();
+			PointD pt = _plotCache.PixelToData(XCoord, YCoord);
+			XDataCoord = pt.X;
+			YDataCoord = pt.Y;
 			return true;
 		}
 		#endregion

@@ -44,7 +44,7 @@ namespace C1.Win.DorviRo {
             set {
                 // The upper bound passed is the angle reduced modulo 360. For example, 370 gives
                 // 10. For negative input C# % keeps the sign, so -30 gives -30.
-                if( SetValue( ref startAngle, value, 0, value % 360))
+                if( ClampAndAssign( ref startAngle, value, 0, value % 360))
                     NotifyChanges();
             }
         }
@@ -56,7 +56,7 @@ namespace C1.Win.DorviRo {
                 return otherOffset;
             }
             set {
-                if( SetValue( ref otherOffset, value,0,100))
+                if( ClampAndAssign( ref otherOffset, value,0,100))
                     NotifyChanges();
             }
         }
@@ -68,7 +68,7 @@ namespace C1.Win.DorviRo {
                 return doughnutRadius;
             }
             set {
-                if( SetValue( ref doughnutRadius, value,0,90))
+                if( ClampAndAssign( ref doughnutRadius, value,0,90))
                     NotifyChanges();
             }
         }
@@ -118,7 +118,7 @@ namespace C1.Win.DorviRo {
             set {
                 // A negative overlap is allowed, down to -100; the width below is limited to 0 to
                 // 100.
-                if (SetValue(ref clusterOverlap, value, -100, 100))
+                if (ClampAndAssign(ref clusterOverlap, value, -100, 100))
                     NotifyChanges();
             }
         }
@@ -130,7 +130,7 @@ namespace C1.Win.DorviRo {
                 return clusterWidth;
             }
             set {
-                if (SetValue(ref clusterWidth, value, 0, 100))
+                if (ClampAndAssign(ref clusterWidth, value, 0, 100))
                     NotifyChanges();
             }
         }
@@ -209,7 +209,7 @@ namespace C1.Win.DorviRo {
                 return m_width;
             }
             set {
-                if ( SetValue(ref m_width, value,0,100))
+                if ( ClampAndAssign(ref m_width, value,0,100))
                     NotifyChanges();
             }
         }
@@ -573,7 +573,7 @@ namespace C1.Win.DorviRo {
             set {
                 // The upper bound passed is the value wrapped by the current full turn, which is
                 // 360 in degrees or 2π in radians. For example, 400 degrees gives 40.
-                if( SetValue(ref m_start, value,0, value % _circularMax))
+                if( ClampAndAssign(ref m_start, value,0, value % _circularMax))
                     NotifyChanges();
             } 
         }
@@ -1015,7 +1015,7 @@ namespace C1.Win.DorviRo {
                 // because the grid shows different values afterwards.
                 m_normalized=value;
                 if(m_group!=null)
-                    m_group.HistInit();
+                    m_group.ResetSeriesData();
 
                 NotifyChanges();
             }
@@ -1039,7 +1039,7 @@ namespace C1.Win.DorviRo {
                 m_normalizationInterval = value;
                 if(this.m_normalized) {
                     if(m_group!=null)
-                        m_group.HistInit();
+                        m_group.ResetSeriesData();
                     NotifyChanges();
                 }
             }

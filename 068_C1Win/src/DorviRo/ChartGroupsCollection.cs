@@ -82,6 +82,10 @@ namespace C1.Win.DorviRo
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public class ReadOnlyCollectionEditor : global::C1.Win.DorviRoBase.c1ReadOnlyCollectionEditor
 		{
+			public ReadOnlyCollectionEditor(System.Type type) : base(type)
+			{
+			}
+
 			private global::System.Drawing.Image[] m_preImages;
 			void OnPropertyChanged()
 			{

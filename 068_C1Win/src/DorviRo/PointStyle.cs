@@ -12,7 +12,7 @@ namespace C1.Win.DorviRo
 	/// <summary>
 	/// Represents a style for a point in the chart.
 	/// </summary>
-	public class PointStyle : iNotifyChanges, IChartElement, ICloneable
+	public class PointStyle : iNotifyChanges, ILabeled, ICloneable
 	{
 		#region precalculated data
 
@@ -392,7 +392,7 @@ namespace C1.Win.DorviRo
 				smb.BorderColor(SymbolStyle.OutlineColor);
 				smb.BorderWidth(SymbolStyle.OutlineWidth);
 			}
-			smb.Draw(gr, pos);
+			smb.Render(gr, pos);
 			// The renderer is created for each call, and its resources are released right after
 			// the single symbol is drawn.
 			smb.ReleaseResources();
@@ -655,7 +655,7 @@ namespace C1.Win.DorviRo
 						if(series.Display != SeriesDisplayEnum.Exclude &&
 							series.Display != SeriesDisplayEnum.Hide)
 						{
-							double y = series.cacheMaxY;
+							double y = series.MaxY;
 							if(!m_cdata.IsHole(y) && y > this.m_MaxY)
 								this.m_MaxY = y;
 						}
@@ -676,7 +676,7 @@ namespace C1.Win.DorviRo
 						if(series.Display != SeriesDisplayEnum.Exclude &&
 							series.Display != SeriesDisplayEnum.Hide)
 						{
-							double y = series.cacheMinY;
+							double y = series.MinY;
 							if(!m_cdata.IsHole(y) && y < this.m_MinY)
 								this.m_MinY = y;
 						}
@@ -774,22 +774,22 @@ namespace C1.Win.DorviRo
 							break;
 						case PointStyleSelectionEnum.SeriesMaxX:
 							if( seriesIndex == ps.SeriesIndex && 
-								this.MatchesValue(seriesIndex, pointIndex, m_cdata[seriesIndex].cacheMaxX, 0))
+								this.MatchesValue(seriesIndex, pointIndex, m_cdata[seriesIndex].MaxX, 0))
 								return ps;
 							break;
 						case PointStyleSelectionEnum.SeriesMinX:
 							if(	seriesIndex == ps.SeriesIndex && 
-								this.MatchesValue(seriesIndex, pointIndex, m_cdata[seriesIndex].cacheMinX, 0))
+								this.MatchesValue(seriesIndex, pointIndex, m_cdata[seriesIndex].MinX, 0))
 								return ps;
 							break;
 						case PointStyleSelectionEnum.SeriesMaxY:
 							if(	seriesIndex == ps.SeriesIndex && 
-								this.MatchesValue(seriesIndex, pointIndex, m_cdata[seriesIndex].cacheMaxY, 1))
+								this.MatchesValue(seriesIndex, pointIndex, m_cdata[seriesIndex].MaxY, 1))
 								return ps;
 							break;
 						case PointStyleSelectionEnum.SeriesMinY:
 							if(	seriesIndex == ps.SeriesIndex && 
-								this.MatchesValue(seriesIndex, pointIndex, m_cdata[seriesIndex].cacheMinY, 1))
+								this.MatchesValue(seriesIndex, pointIndex, m_cdata[seriesIndex].MinY, 1))
 								return ps;
 							break;
 					}
@@ -859,6 +859,10 @@ namespace C1.Win.DorviRo
 
 	internal class PointStylesCollectionEditor : c1CollectionEditor
 	{
+		public PointStylesCollectionEditor(System.Type type) : base(type)
+		{
+		}
+
 		protected override bool CanRemoveInstance(object instance)
 		{
 			// On runtimes before major version 2 the item is removed from the collection here; the

@@ -17,7 +17,7 @@ namespace C1.Win.DorviRo
 	/// <summary>
 	/// Trendline object.
 	/// </summary>
-	public sealed class TrendLine : ChartItem, iNotifyChanges, ICloneable
+	public sealed class TrendLine : ILabeled, iNotifyChanges, ICloneable
 	{
 		#region Fields
 
@@ -736,7 +736,7 @@ namespace C1.Win.DorviRo
 		{
 			// The forecast extends past the data but is capped at the X axis maximum, so the line
 			// never goes beyond the axis.
-			return System.Math.Min(_ds.cacheMaxX + _forecastFwd, currCG._chart.ChartArea.AxisX.Max);
+			return System.Math.Min(_ds.MaxX + _forecastFwd, currCG._chart.ChartArea.AxisX.Max);
 		}
 
 		/// <summary>
@@ -747,7 +747,7 @@ namespace C1.Win.DorviRo
 		private double GetStartPoint(ChartGroup currCG)
 		{
 			// Capped at the X axis minimum in the same way.
-			return System.Math.Max(_ds.cacheMinX - _forecastBwd, currCG._chart.ChartArea.AxisX.Min);
+			return System.Math.Max(_ds.MinX - _forecastBwd, currCG._chart.ChartArea.AxisX.Min);
 		}
 
         #region GetRelPointCached

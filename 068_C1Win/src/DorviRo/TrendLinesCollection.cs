@@ -7,6 +7,10 @@ namespace C1.Win.DorviRo
 	// Editor to edit the TrendLinesCollection at design mode.
 	internal class TrendLinesCollectionEditor : C1.Win.DorviRoBase.c1CollectionEditor 
 	{
+		public TrendLinesCollectionEditor(System.Type type) : base(type)
+		{
+		}
+
 		// Override this method to create the instance of specified type.
 		override protected object CreateInstance(Type itemType) 
 		{

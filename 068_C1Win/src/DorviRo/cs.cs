@@ -256,7 +256,7 @@ namespace C1.Win.DorviRo {
                 yf.m_lstyle = ((ChartLineStyle)(((System.ICloneable)m_lstyle).Clone()));
                 // The cloned line style is re-parented so its change notifications reach the clone
                 // and not the source.
-                yf.m_lstyle.SetParent(yf);
+                yf.m_lstyle.SetChangeListener(yf);
             }
             yf.m_method = m_method;
             yf.m_npoints = m_npoints;
@@ -942,6 +942,10 @@ namespace C1.Win.DorviRo {
     }
 
     internal class FunctionsCollectionEditor : C1.Win.DorviRoBase.c1CollectionEditor {
+    	public FunctionsCollectionEditor(System.Type type) : base(type)
+    	{
+    	}
+
         protected override System.Type[] CreateNewItemTypes()
         {
             System.Type[] arr = new System.Type[2];

@@ -153,7 +153,7 @@ namespace C1.Win.DorviRo.Designer
 						is3d = true;
 					break;
 				case Chart2DTypeEnum.XYPlot:
-					if(group.Use3D && group._chart._chartarea.GetView3D().Get3dSupport())
+					if(group.Use3D && group._chart._chartarea.GetPlotArea().view3D.Is3D)
 						is3d = true;
 					break;
 			}
@@ -194,23 +194,23 @@ namespace C1.Win.DorviRo.Designer
 			}
 			if((int)series.SymbolStyle.Shape != 0)
 			{
-				C1.Win.DorviRoBase.SymbolRenderer symbol = new C1.Win.DorviRoBase.SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)series.SymbolStyle.Shape,
+				global::SymbolRenderer symbol = new global::SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)series.SymbolStyle.Shape,
 					series.SymbolStyle.Color, series.SymbolStyle.Size);
 				if(!series.SymbolStyle.OutlineColor.IsEmpty)
 				{
-					symbol.BorderColor = series.SymbolStyle.OutlineColor;
-					symbol.BorderWidth = series.SymbolStyle.OutlineWidth;
+					symbol.BorderColor(series.SymbolStyle.OutlineColor);
+					symbol.BorderWidth(series.SymbolStyle.OutlineWidth);
 				}
 				// we are small
-				if(symbol.Size > 12)
-					symbol.Size = 12;
-				if(symbol.BorderWidth > 2)
-					symbol.BorderWidth = 2;
+				if(symbol.Size() > 12)
+					symbol.Size(12);
+				if(symbol.BorderWidth() > 2)
+					symbol.BorderWidth(2);
 
 				// Two symbols are drawn, at one third and two thirds of the width, on the center
 				// line.
-				symbol.Draw(g, new PointF(rect.X + rect.Width/3, rect.Y + rect.Height/2));
-				symbol.Draw(g, new PointF(rect.X + rect.Width * 2/3, rect.Y + rect.Height/2));
+				symbol.Render(g, new PointF(rect.X + rect.Width/3, rect.Y + rect.Height/2));
+				symbol.Render(g, new PointF(rect.X + rect.Width * 2/3, rect.Y + rect.Height/2));
 				symbol.ReleaseResources();
 			}
 		}

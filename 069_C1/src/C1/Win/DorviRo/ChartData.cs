@@ -351,7 +351,7 @@ namespace C1.Win.DorviRo
 			}
 			// Functions are folded in after the series, and the hole-aware variant is used because
 			// the non-stacked bounds may still be NaN here.
-			FunctionsList.GetMinMaxWithHoles(ref minX, ref minY, ref maxX, ref maxY);
+			FunctionsList.GetDataRangeWithDefaults(ref minX, ref minY, ref maxX, ref maxY);
 		}
 
 		/// <summary>
@@ -503,7 +503,7 @@ namespace C1.Win.DorviRo
 					}
 				}
 			}
-			FunctionsList.GetMinMax(ref minX, ref minY, ref maxX, ref maxY);
+			FunctionsList.GetDataRange(ref minX, ref minY, ref maxX, ref maxY);
 			// Series and functions may have left a bound at its sentinel when no point qualified;
 			// any bound still at double.MaxValue or double.MinValue is reset to 0, so an empty
 			// chart reports a range of 0 to 0.

@@ -190,12 +190,12 @@ namespace C1.Win.DorviRo
 			ChartGroup cg0 = m_area.GetChart().ChartGroups[0];
 			ChartGroup cg1 = m_area.GetChart().ChartGroups[1];
 			double minX, maxX, minY, maxY, minY2, maxY2;
-			minX = cg0.ChartData.GetMinX(true);
-			maxX = cg0.ChartData.GetMaxX(true);
-			minY = cg0.ChartData.GetMinY(true);
-			maxY = cg0.ChartData.GetMaxY(true);
-			minY2 = cg1.ChartData.GetMinY(true);
-			maxY2 = cg1.ChartData.GetMaxY(true);
+			minX = cg0.ChartData.DelimitedValues(true);
+			maxX = cg0.ChartData.GetMaxXValue(true);
+			minY = cg0.ChartData.GetMinYValue(true);
+			maxY = cg0.ChartData.GetMaxYValue(true);
+			minY2 = cg1.ChartData.GetMinYValue(true);
+			maxY2 = cg1.ChartData.GetMaxYValue(true);
 			m_zoomRatio = (cg0.ChartType == Chart2DTypeEnum.XYPlot && cg1.ChartType == Chart2DTypeEnum.XYPlot);
 			m_rangeX = CalcMinRange(minX, maxX);
 			m_rangeY = CalcMinRange(minY, maxY);
