@@ -812,7 +812,7 @@ internal class AreaRenderer : SeriesRenderer
 										}
 									}
 
-									fillBrush.Color = View.view3D.ApplyBrightness(cds.FillStyle.AlphaColor1, Visibility.Shown);
+									fillBrush.Color = View.view3D.ShadeColor(cds.FillStyle.AlphaColor1, ShadeDirection.Y);
 
 									if (promise == true)
 									{
@@ -892,7 +892,7 @@ internal class AreaRenderer : SeriesRenderer
 
 										// End caps use the hidden-face brightness, so they read as
 										// side faces.
-										fillBrush.Color = View.view3D.ApplyBrightness(cds.FillStyle.AlphaColor1, Visibility.Hidden);
+										fillBrush.Color = View.view3D.ShadeColor(cds.FillStyle.AlphaColor1, ShadeDirection.X);
 										aGR.FillPolygon(fillBrush, srcPoint);
 										if (linePen != null)
 										{

@@ -413,13 +413,13 @@ internal class BarRenderer : SeriesRenderer
 								
 								// Tags every returned polygon with the series and point for hit
 								// testing.
-								geoms[0].hitX = values[index].SeriesIndex;
-								geoms[0].hitY = values[index].PointIndex;
+								geoms[0].anchorX = values[index].SeriesIndex;
+								geoms[0].anchorY = values[index].PointIndex;
 
 								if(geoms.Length == 2)
 								{
-									geoms[1].hitX = values[index].SeriesIndex;
-									geoms[1].hitY = values[index].PointIndex;
+									geoms[1].anchorX = values[index].SeriesIndex;
+									geoms[1].anchorY = values[index].PointIndex;
 								}
 
 								plotCache.UnSortedGeometry.AddRange(geoms);
@@ -464,8 +464,8 @@ internal class BarRenderer : SeriesRenderer
 		else
 		{
 			// Without series the transform is still set, so the cache can map coordinates.
-			plotCache.SetTransform(this.IsHorizontal(), XAxis.ScaleFactor, YAxis.ScaleFactor,
-				XAxis.ScreenOffset, YAxis.ScreenOffset);
+			plotCache.SetTransform(this.IsHorizontal(), XAxis.ScaleFactor(), YAxis.ScaleFactor(),
+				XAxis.ScreenOffset(), YAxis.ScreenOffset());
 		}
 
 		chData.TrendsList.DrawFiltered(gr, this.Group, true);

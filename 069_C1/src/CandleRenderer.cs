@@ -145,7 +145,7 @@ internal class CandleRenderer : SeriesRenderer
 			double xmin_tmp = xAxis.Minimum();
 			double xmax_tmp = xAxis.Maximum();
 
-			cache.SetTransform(IsHorizontal, xScale, yScale, xOffset, yOffset);
+			cache.SetTransform(IsHorizontal(), xScale, yScale, xOffset, yOffset);
 
 			data.FunctionsList.DrawFiltered(g, false);
 
@@ -337,7 +337,7 @@ internal class CandleRenderer : SeriesRenderer
 			}
 			else 
 			{
-				cache.SetTransform(IsHorizontal, xAxis.ScaleFactor, yAxis.ScaleFactor, xAxis.ScreenOffset, yAxis.ScreenOffset);
+				cache.SetTransform(IsHorizontal(), xAxis.ScaleFactor(), yAxis.ScaleFactor(), xAxis.ScreenOffset(), yAxis.ScreenOffset());
 			}
 
 			data.TrendsList.DrawFiltered(g, Group, true);

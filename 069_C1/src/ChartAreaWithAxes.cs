@@ -404,7 +404,7 @@ internal class ChartAreaWithAxes : baseChartArea, iChartRect
 			int xExtent = int.MinValue;
 			// All three extents are reset to automatic before the loops so sizes from the previous
 			// draw do not carry over.
-			this.GetPlotAreaCore().view3D.k();
+			this.GetPlotAreaCore().view3D.ResetDelta();
 			this.SetAxisExtent(this.axisX, -1);
 			this.SetAxisExtent(this.axisY, -1);
 			this.SetAxisExtent(this.axisY2, -1);
@@ -641,7 +641,7 @@ internal class ChartAreaWithAxes : baseChartArea, iChartRect
 			}
 			while (passes > 0);
 			this.plotArea.AutoPosition(g, rect);
-			this.GetPlotAreaCore().view3D.e();
+			this.GetPlotAreaCore().view3D.UpdateOffsets();
 			this.axisX.ApplyDepthOffset();
 			this.axisY.ApplyDepthOffset();
 			this.axisY2.ApplyDepthOffset();

@@ -3274,7 +3274,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		if(IsRadar())
 		{
 			dAngleRad = Math.Atan2(-dirY, dirX);
-			dAngleDeg = CircularChart().c(dAngleRad);
+			dAngleDeg = CircularChart().RadiansToDegrees(dAngleRad);
 		}
 		else
 		{
@@ -3288,12 +3288,12 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			if(IsDegrees())
 			{
 				dAngleDeg = dCoord;
-				dAngleRad = CircularChart().a(dAngleDeg);
+				dAngleRad = CircularChart().DegreesToRadians(dAngleDeg);
 			}
 			else
 			{
 				dAngleRad = dCoord;
-				dAngleDeg = CircularChart().c(dAngleRad);
+				dAngleDeg = CircularChart().RadiansToDegrees(dAngleRad);
 			}
 		}
 
@@ -3673,7 +3673,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				value = values[i];
 
 			angle = value + start;
-			angle = CircularChart().e(angle);
+			angle = CircularChart().ToRadiansIfDegrees(angle);
 			x = radius * Math.Cos(angle);
 			y = radius * Math.Sin(angle);
 			if (Reversed)

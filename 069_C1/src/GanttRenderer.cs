@@ -234,14 +234,14 @@ internal class GanttRenderer : SeriesRenderer
                             PolygonElement[] r3d = View.view3D._CalcRectangle3D(gr, pen, sb, rc, true);
                             sb.Dispose();
 
-                            r3d[0].SeriesIndex = i_cds;
-                            r3d[0].PointIndex = j_li;
+                            r3d[0].anchorX = i_cds;
+                            r3d[0].anchorY = j_li;
                             // _CalcRectangle3D may return one or two polygons. Each one is tagged
                             // so hit testing can map it back to its point.
                             if (r3d.Length == 2)
                             {
-                                r3d[1].SeriesIndex = i_cds;
-                                r3d[1].PointIndex = j_li;
+                                r3d[1].anchorX = i_cds;
+                                r3d[1].anchorY = j_li;
                             }
                             c.r3d.AddRange(r3d);
                         }

@@ -26,3 +26,36 @@ internal partial class GroupPlotCache
 	internal C1.Win.DorviRo.ElementList Rendered;
 	internal C1.Win.DorviRo.ElementList AreasShiftedArray;
 }
+
+// Written from their callers (the bar, candle and Gantt renderers), in no part: the plot caches of those chart types,
+// which keep beside the group's entries what their renderers record for hit testing.
+
+/// <summary>The plot cache of a bar chart: its series' points and, in 3D, the bars' polygons.</summary>
+internal class BarPlotCache : GroupPlotCache
+{
+	internal BarPlotCache(ChartPanel panel, C1.Win.DorviRo.ChartGroup group) : base(panel, group)
+	{
+	}
+
+	internal SeriesPointIndex Series;
+	internal C1.Win.DorviRo.ElementList UnSortedGeometry;
+}
+
+/// <summary>The plot cache of the high-low and candle charts.</summary>
+internal class HiLoPlotCache : GroupPlotCache
+{
+	internal HiLoPlotCache(ChartPanel panel, C1.Win.DorviRo.ChartGroup group) : base(panel, group)
+	{
+	}
+}
+
+/// <summary>The plot cache of a Gantt chart: the bars' bounds and, in 3D, their polygons.</summary>
+internal class GanttPlotCache : GroupPlotCache
+{
+	internal GanttPlotCache(ChartPanel panel, C1.Win.DorviRo.ChartGroup group) : base(panel, group)
+	{
+	}
+
+	internal BoundsList ChartLabelsStyles;
+	internal C1.Win.DorviRo.ElementList r3d;
+}

@@ -519,7 +519,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		// when no X matches, point stays -1 even though found is true.
 		if (bestIndex < 0 || bestIndex >= PendingEntries.Count)
 			return found;
-		entry = PendingEntries.a(bestIndex);
+		entry = PendingEntries[bestIndex];
 		series = entry.SeriesIndex;
 		ChartDataSeries dataSeries = GetSeriesList()[series];
 		PointD[] points = dataSeries.PointData.GetPointArray();
@@ -783,7 +783,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		for (int index = 0; index < count - 1; ++index)
 		{
 			entry = PendingEntries[index];
-			nextEntry = PendingEntries.a(index + 1);
+			nextEntry = PendingEntries[index + 1];
 			if (entry.SeriesIndex == nextEntry.SeriesIndex)
 			{
 				if (wanted < 0 || entry.SeriesIndex == wanted)
@@ -939,7 +939,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		{
 			foreach (AreaRenderer.ChartDataEntry entry in Items)
 			{
-				if (entry.c == series)
+				if (entry.SeriesIndex == series)
 				{
 					count++;
 				}
@@ -958,7 +958,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		{
 			foreach (AreaRenderer.ChartDataEntry entry in Items)
 			{
-				if (entry.c == series && entry.d == point)
+				if (entry.SeriesIndex == series && entry.MathHelper == point)
 				{
 					return entry;
 				}
@@ -971,7 +971,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 	{
 		AreaRenderer.ChartDataEntry entry = FindEntry(series, point);
 		if (entry != null)
-			return entry.acq;
+			return entry.XValues;
 		return null;
 	}
 
@@ -979,7 +979,7 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 	{
 		AreaRenderer.ChartDataEntry entry = FindEntry(series, point);
 		if (entry != null)
-			return entry.b;
+			return entry.YValues;
 		return null;
 	}
 	#endregion

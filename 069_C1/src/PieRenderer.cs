@@ -188,7 +188,7 @@ internal class PieRenderer : SeriesRenderer
 		r.Width = radius;
 		r.Height = radius;
 
-		PieLayoutCache plotCache = new PieLayoutCache(this.View, this.Group,
+		PiePlotCache plotCache = new PiePlotCache(this.View, this.Group,
 			this.ToRectangleF(plotRect), seriesPerColumn, seriesPerRow, objCount, maxY);
 		Group._plotCache = plotCache;
 
@@ -328,7 +328,7 @@ internal class PieRenderer : SeriesRenderer
 					ev = new DrawDataSeriesEventArgs(this.GroupIndex, count, rFl);
 				}
 
-				if(sd.Display == SeriesDisplayEnum.Include || sd.Display == SeriesDisplayEnum.ExcludeHoles)
+				if(sd.Display == SeriesDisplayEnum.Show || sd.Display == SeriesDisplayEnum.ExcludeHoles)
 				{
 					// In 3D the per-slice event is raised later, when the top faces are drawn.
 					if(!use3d)

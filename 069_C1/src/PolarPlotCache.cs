@@ -83,7 +83,7 @@ internal class PolarPlotCache : PlotCacheBase
 	public override Point DataToPoint(double x, double y)
 	{
 		Point result = GetEmptyPoint();
-		double angle = circularSettings.ToRadians(x + angleOffset);
+		double angle = circularSettings.ToRadiansIfDegrees(x + angleOffset);
 		double radius;
 		if (isReversed)
 		{
@@ -130,7 +130,7 @@ internal class PolarPlotCache : PlotCacheBase
 		// Undo the effects of CircularUnits in radius
 		if (isAngleSnapped)
 		{
-			angle = circularSettings.FromRadians(angle);
+			angle = circularSettings.FromRadiansInput(angle);
 		}
 
 		// getting y from pixels
@@ -157,7 +157,7 @@ internal class PolarPlotCache : PlotCacheBase
 		int count = (PendingEntries.Count);
 		for (; index < count; index++)
 		{
-			PlotCacheBase.CoordinateEntry entry = PendingEntries.GetEntry(index);
+			PlotCacheBase.CoordinateEntry entry = PendingEntries[index];
 			if (entry.SeriesIndex == series && entry.X == coordinate.X)
 			{
 				coordinate.Y = entry.Y;

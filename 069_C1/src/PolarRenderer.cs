@@ -98,8 +98,8 @@ internal class PolarRenderer : SeriesRenderer
 							// through b first.
 							if (!xAxis.IsDegrees())
 							{
-								startAngle = xAxis.CircularChart().b(startAngle);
-								sweepAngle = xAxis.CircularChart().b(sweepAngle);
+								startAngle = xAxis.CircularChart().RadiansToDegrees(startAngle);
+								sweepAngle = xAxis.CircularChart().RadiansToDegrees(sweepAngle);
 							}
 							double outerRadius = 0;
 							double innerRadius = 0;
@@ -145,7 +145,7 @@ internal class PolarRenderer : SeriesRenderer
 								path.StartFigure();
 								path.AddArc(extents.ToRectangleF(), (float)(direction * startAngle), (float)(direction * sweepAngle));
 								startAngle = startAngle + sweepAngle;
-								double radians = xAxis.CircularChart().a(startAngle);
+								double radians = xAxis.CircularChart().DegreesToRadians(startAngle);
 								double outerX = outerRadius * System.Math.Cos(radians);
 								double outerY = direction * outerRadius * System.Math.Sin(radians);
 								// The inner end lies on the same ray, scaled by the ratio of the
@@ -214,7 +214,7 @@ internal class PolarRenderer : SeriesRenderer
 			clipPath.Dispose();
 			clipPath = null;
 			// The cache is attached before drawing, so hit-testing sees the points of this pass.
-			PlotCacheRecorder plotCache = new PlotCacheRecorder(View, Group);
+			PolarPlotCache plotCache = new PolarPlotCache(View, Group);
 			Group._plotCache = plotCache;
 			int seriesCount = data.SeriesList.Count;
 			if (seriesCount > 0)
@@ -244,7 +244,7 @@ internal class PolarRenderer : SeriesRenderer
 						seriesIndex++;
 						if (series.PointData.Length > 0)
 						{
-							if (series.Display == C1.Win.DorviRo.SeriesDisplayEnum.IncludeData || series.Display == C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles)
+							if (series.Display == C1.Win.DorviRo.SeriesDisplayEnum.Show || series.Display == C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles)
 							{
 								System.Drawing.Pen pen = null;
 								C1.Win.DorviRo.FitTypeEnum fitType = series.FitType;
@@ -326,7 +326,7 @@ internal class PolarRenderer : SeriesRenderer
 											{
 												radius = points[i].Y - yMin;
 											}
-											angle = Group.Polar.e(angle);
+											angle = Group.Polar.ToRadiansIfDegrees(angle);
 											// The range test uses absolute values: with range
 											// 0..10, a Y of -5 is not flagged.
 											outOfRange[i] = System.Math.Abs(points[i].Y) > yMax || System.Math.Abs(points[i].Y) < yMin;

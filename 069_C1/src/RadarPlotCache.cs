@@ -57,7 +57,7 @@ internal class RadarPlotCache : PolarPlotCache
 		// With a full circle of 360 and 4 categories, index 1 gives 90 + 90 = 180. The 0.25 offset
 		// together with the negated cosine starts the first category at the top.
 		x = 0.25 * x + (index * x / count);
-		double angle = circularSettings.ToRadians(x + angleOffset);
+		double angle = circularSettings.ToRadiansIfDegrees(x + angleOffset);
 		double radius;
 		if (isReversed)
 		{

@@ -61,7 +61,7 @@ internal class RadarRenderer : SeriesRenderer
 				int groupCount = pointIndex.GroupCount();
 				// Spokes are evenly spaced: a circular maximum of 360 over 6 groups gives 60 per
 				// step, passed through e.
-				double angleStep = xAxis.CircularChart().e(xAxis.CircularMax() / groupCount);
+				double angleStep = xAxis.CircularChart().ToRadiansIfDegrees(xAxis.CircularMax() / groupCount);
 				// A quarter turn is added, so with -sin for Y a start of 0 puts the first spoke
 				// straight up.
 				double startAngle = xAxis.CircularChart().GetStartRadians() + System.Math.PI / 2;
@@ -85,7 +85,7 @@ internal class RadarRenderer : SeriesRenderer
 					}
 					if (series.PointData.Length > 0)
 					{
-						if (series.Display == C1.Win.DorviRo.SeriesDisplayEnum.IncludeData || series.Display == C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles)
+						if (series.Display == C1.Win.DorviRo.SeriesDisplayEnum.Show || series.Display == C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles)
 						{
 							C1.Win.DorviRo.FitTypeEnum fitType = series.FitType;
 							C1.Win.DorviRo.DrawDataSeriesEventArgs args = null;

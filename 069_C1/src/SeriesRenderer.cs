@@ -43,7 +43,7 @@ internal class SeriesRenderer
 
     internal bool ShouldSyncPen()
     {
-        return this.Group.q;
+        return this.Group.outlineEnabled;
     }
 
     internal Color GetForeColor()
@@ -469,7 +469,7 @@ internal class SeriesRenderer
         {
             if ((solidBrush != null))
             {
-                solidBrush.Color = this.View.view3D.a(baseColor, Visibility.Shown);
+                solidBrush.Color = this.View.view3D.ShadeColor(baseColor, ShadeDirection.Y);
                 if ((this.ShouldSyncPen() == false))
                 {
                     pen.Color = solidBrush.Color;
@@ -574,7 +574,7 @@ internal class SeriesRenderer
         {
             if ((solidBrush != null))
             {
-                solidBrush.Color = this.View.view3D.a(baseColor, Visibility.Shown);
+                solidBrush.Color = this.View.view3D.ShadeColor(baseColor, ShadeDirection.Y);
                 if ((this.ShouldSyncPen() == false))
                 {
                     pen.Color = solidBrush.Color;
@@ -1148,11 +1148,11 @@ internal class SeriesRenderer
                 {
                     if (forceShade)
                     {
-                        solidBrush.Color = this.View.view3D.a(baseColor, Visibility.Shown);
+                        solidBrush.Color = this.View.view3D.ShadeColor(baseColor, ShadeDirection.Y);
                     }
                     else
                     {
-                        solidBrush.Color = this.View.view3D.a(baseColor, Visibility.Hidden);
+                        solidBrush.Color = this.View.view3D.ShadeColor(baseColor, ShadeDirection.X);
                     }
                     if (this.ShouldSyncPen() == false)
                     {

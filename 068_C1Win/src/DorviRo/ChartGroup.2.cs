@@ -185,7 +185,7 @@ namespace C1.Win.DorviRo
 				((baseChart)_chart).Dirty = true;
 				if (_chart.ChartLabels != null)
 				{
-					_chart.ChartLabels.Clear();
+					_chart.ChartLabels.InvalidateChart();
 				}
 				_chart.Invalidate();
 			}
@@ -442,7 +442,7 @@ namespace C1.Win.DorviRo
 						owner.RefreshCustomLabels();
 						if (owner.ChartLabels != null)
 						{
-							owner.ChartLabels.Clear();
+							owner.ChartLabels.InvalidateChart();
 						}
 					}
 					ClearAreaBounds();

@@ -175,10 +175,10 @@ namespace C1.Win.DorviRo
 				DorviRo chart = host.GetOwnerChart();
 				if(chart.ChartLabels != null)
 				{
-					chart.ChartLabels.Invalidate();
+					chart.ChartLabels.InvalidateChart();
 				}
 				((C1.Win.DorviRoBase.baseChartRect)host.GetChartHost()).NotifyChanges();
-				((C1.Win.DorviRoBase.baseChart)chart).chartArea.NotifyChanges();
+				chart._chartarea.NotifyChanges();
 			}
 		}
 

@@ -29,7 +29,7 @@ namespace C1.Win.DorviRo
 				if (fs != null)
 				{
 					// Create a brush based on the fill style.
-					Brush fsBrush = fs.CreateFillBrush(new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height));
+					Brush fsBrush = fs.GetBrush(new RectangleF(e.Bounds.X, e.Bounds.Y, e.Bounds.Width, e.Bounds.Height));
 					// Draw a filled interior for the bounds.
 					if (fsBrush != null)
 						e.Graphics.FillRectangle(fsBrush, e.Bounds);

@@ -63,6 +63,14 @@ namespace C1.Win.DorviRo
         /// </summary>
         /// <param name="group">ChartGroup that uses this data.</param>
         /// <returns>This object.</returns>
+		/// <summary>
+		/// A copy of these settings for another chart group (called when a group is copied).
+		/// </summary>
+		internal c1SpecialData Clone(ChartGroup group)
+		{
+			return ((c1SpecialData)MemberwiseClone()).SetGroup(group);
+		}
+
 		internal c1SpecialData SetGroup(ChartGroup group)
 		{
 			// Returns this so a caller can attach the group and use the object in one expression.
@@ -80,7 +88,7 @@ namespace C1.Win.DorviRo
 			// another chart type can change without triggering a group update.
 			if (m_group != null && isChartType(m_group.ChartType))
 			{
-                m_group._specialDataChanged();
+                m_group.RefreshChart();
 			}
 		}
 
