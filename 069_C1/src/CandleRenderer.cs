@@ -46,7 +46,7 @@ internal class CandleRenderer : SeriesRenderer
 	}
 	internal bool HasReversedAxis
 	{
-		get { return GetPlotArea().AxisX.IsReversed; }
+		get { return GetPlotArea().GetAxisX().IsReversed(); }
 	}
 	#endregion
 
@@ -123,36 +123,36 @@ internal class CandleRenderer : SeriesRenderer
 
 			ChartData data = Group.ChartData;
 	
-			ChartAxis xAxis = GetPlotArea().AxisX;
+			ChartAxis xAxis = GetPlotArea().GetAxisX();
 			ChartAxis yAxis; 
-			if (Group.DrawingOrder == DrawingOrderEnum.HorizontalScaling)
-				yAxis = GetPlotArea().AxisY2;
+			if (Group.DrawingOrder == 1)
+				yAxis = GetPlotArea().GetAxisY2();
 			else
-				yAxis = GetPlotArea().AxisY;
+				yAxis = GetPlotArea().GetAxisY();
 
 			HiLoPlotCache cache = new HiLoPlotCache(View, Group);
 			Group._plotCache = cache;
 
-			bool xAxisIsLog = xAxis.IsLogScale;
-			bool yAxisIsLog = yAxis.IsLogScale;
+			bool xAxisIsLog = xAxis.IsLogScale();
+			bool yAxisIsLog = yAxis.IsLogScale();
 
-			double xScale = xAxis.ScaleFactor;
-			double yScale = yAxis.ScaleFactor;
-			double xOffset = xAxis.ScreenOffset;
-			double yOffset = yAxis.ScreenOffset;
+			double xScale = xAxis.ScaleFactor();
+			double yScale = yAxis.ScaleFactor();
+			double xOffset = xAxis.ScreenOffset();
+			double yOffset = yAxis.ScreenOffset();
 
 			// Raw bounds: x is compared with them before its log transform.
-			double xmin_tmp = xAxis.Minimum;
-			double xmax_tmp = xAxis.Maximum;
+			double xmin_tmp = xAxis.Minimum();
+			double xmax_tmp = xAxis.Maximum();
 
-			cache.SetTransform(IsHorizontal, xScale, yScale, xOffset, yOffset);
+			cache.SetTransform(IsHorizontal(), xScale, yScale, xOffset, yOffset);
 
-			data.FunctionsList.Draw(g, false);
+			data.FunctionsList.DrawFiltered(g, false);
 
 			int nSeries = data.SeriesList.Count;
 			if (nSeries > 0) 
 			{
-				data.TrendsList.Draw(g, Group, false);
+				data.TrendsList.DrawFiltered(g, Group, false);
 
 				SeriesPainter fftd = new SeriesPainter(g, CreateTransform(xScale, yScale, xOffset, yOffset));
 
@@ -161,7 +161,7 @@ internal class CandleRenderer : SeriesRenderer
 				  {
 					if (cds.PointData.Length > 0) 
 					{
-						if ((cds.Display == SeriesDisplayEnum.Normal) || (cds.Display == SeriesDisplayEnum.ExcludeHoles)) 
+						if ((cds.Display == SeriesDisplayEnum.Show) || (cds.Display == SeriesDisplayEnum.ExcludeHoles)) 
 						{
 							Pen p = null;
 
@@ -186,7 +186,7 @@ internal class CandleRenderer : SeriesRenderer
 									dx = (cds.SymbolStyle.Size + 0.5f * (cds.LineStyle.Thickness + 1)) / xScale;
 								// Flipped when exactly one of horizontal layout and reversed axis
 								// holds.
-								if (IsHorizontal != HasReversedAxis) 
+								if (IsHorizontal() != HasReversedAxis) 
 									dx = -dx;
 								int nPoints = cds.SeriesPoints.GetCount();
 
@@ -195,7 +195,7 @@ internal class CandleRenderer : SeriesRenderer
 									// A point style's pen serves this point only; the series pen
 									// is restored after.
 									Pen p1 = p;
-									PointStyle ps = data.PointStylesList.GetPointStyle(data.SeriesList.IndexOf(cds), np);
+									PointStyle ps = data.PointStylesList.FindSelectedStyle(data.SeriesList.IndexOf(cds), np);
 									if (ps != null) 
 										p = ps.LineStyle._createPen();
 
@@ -337,11 +337,11 @@ internal class CandleRenderer : SeriesRenderer
 			}
 			else 
 			{
-				cache.SetTransform(IsHorizontal, xAxis.ScaleFactor, yAxis.ScaleFactor, xAxis.ScreenOffset, yAxis.ScreenOffset);
+				cache.SetTransform(IsHorizontal(), xAxis.ScaleFactor(), yAxis.ScaleFactor(), xAxis.ScreenOffset(), yAxis.ScreenOffset());
 			}
 
-			data.TrendsList.Draw(g, Group, true);
-			data.FunctionsList.Draw(g, true);
+			data.TrendsList.DrawFiltered(g, Group, true);
+			data.FunctionsList.DrawFiltered(g, true);
 			g.Restore(state);
 		}
 	}

@@ -14,7 +14,7 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 		m_visible = true;
 		ownerChart = chart;
 		chartHost = host;
-		regionCode = 9;
+		RegionCode = 9;
 		view3D = new C1.Win.DorviRo.View3D(this);
 	}
 
@@ -56,7 +56,7 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 					// is not shown here.
 					limit = this.ToIntPair((plot.Width + 1) * (plot.Width + 1), 4);
 					if (distance < limit) {
-						code = regionCode;
+						code = RegionCode;
 					}
 				}
 			} else {
@@ -148,14 +148,14 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 		points[3].X = x - deltaX;
 		points[3].Y = y - deltaY;
 		System.Drawing.Color color = brush.Color;
-		brush.Color = view3D.a(color, Visibility.Hidden);
+		brush.Color = view3D.ShadeColor(color, ShadeDirection.X);
 		graphics.FillPolygon(brush, points);
 		graphics.DrawPolygon(pen, points);
 		points[1].X = x + width;
 		points[1].Y = y;
 		points[2].X = x + width - deltaX;
 		points[2].Y = y - deltaY;
-		brush.Color = view3D.a(color, Visibility.Shown);
+		brush.Color = view3D.ShadeColor(color, ShadeDirection.Y);
 		graphics.FillPolygon(brush, points);
 		graphics.DrawPolygon(pen, points);
 		brush.Color = color;
@@ -236,7 +236,7 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 			if (ownerChart.HasPaintPlotArea) {
 				System.Windows.Forms.PaintEventArgs args = new System.Windows.Forms.PaintEventArgs(graphics, plot);
 				object plotArea = ownerChart.ChartArea.PlotArea;
-				ownerChart.a(plotArea, args);
+				ownerChart.OnPaintPlotArea(plotArea, args);
 			}
 			this.DrawGroupAlarmZones(graphics, bounds);
 		}

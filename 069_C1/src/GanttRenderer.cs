@@ -38,15 +38,15 @@ internal class GanttRenderer : SeriesRenderer
             return ;
         }
         ChartData cd = Group.ChartData;
-        ChartAxis hf = GetPlotArea().AxisX;
+        ChartAxis hf = GetPlotArea().GetAxisX();
         ChartAxis jf;
         if (Group.DrawingOrder == 0)
         {
-            jf = GetPlotArea().AxisY;
+            jf = GetPlotArea().GetAxisY();
         }
         else
         {
-            jf = GetPlotArea().AxisY2;
+            jf = GetPlotArea().GetAxisY2();
         }
 
         GanttPlotCache c = new GanttPlotCache(View, Group);
@@ -61,7 +61,7 @@ internal class GanttRenderer : SeriesRenderer
 
         c.SetTransform(IsHorizontal(), hfScale, jfScale, hfOffset, jfOffset);
         // Functions are drawn twice: once before the bars (false) and once after them (true).
-        cd.FunctionsList.Draw(gr, false);
+        cd.FunctionsList.DrawFiltered(gr, false);
 
         if (cnt > 0)
         {
@@ -78,7 +78,7 @@ internal class GanttRenderer : SeriesRenderer
             if (m3D)
             {
                 if (c.r3d == null)
-                    c.r3d = new RenderedItems();
+                    c.r3d = new ElementList();
                 else
                     c.r3d.Clear();
                 series_reverse_order = View.view3D.IsReverseOrder;
@@ -123,8 +123,8 @@ internal class GanttRenderer : SeriesRenderer
                         ss = new SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)cds.SymbolStyle.Shape, cds.SymbolStyle.Color, cds.SymbolStyle.Size, null);
                         if (!cds.SymbolStyle.OutlineColor.IsEmpty)
                         {
-                            ss.BorderColor = cds.SymbolStyle.OutlineColor;
-                            ss.BorderWidth = cds.SymbolStyle.OutlineWidth;
+                            ss.BorderColor(cds.SymbolStyle.OutlineColor);
+                            ss.BorderWidth(cds.SymbolStyle.OutlineWidth);
                         }
                     }
 
@@ -196,7 +196,7 @@ internal class GanttRenderer : SeriesRenderer
                         // color processing
                         FillStyle fs = null;
                         // A per-point style overrides the series fill.
-                        PointStyle s = cd.PointStylesList.GetPointStyle(i_cds, j_li);
+                        PointStyle s = cd.PointStylesList.FindSelectedStyle(i_cds, j_li);
                         if (s!=null)
                             fs = s.FillStyle;
                         else
@@ -231,17 +231,17 @@ internal class GanttRenderer : SeriesRenderer
                             int nmrg = View.view3D.Num3DGroups;
                             int groupz = nmrg - group - 1;
                             rc.Offset(groupz * View.view3D.DeltaXG, groupz * View.view3D.DeltaYG);
-                            RenderedPolygon[] r3d = View.view3D._CalcRectangle3D(gr, pen, sb, rc, true);
+                            PolygonElement[] r3d = View.view3D._CalcRectangle3D(gr, pen, sb, rc, true);
                             sb.Dispose();
 
-                            r3d[0].SeriesIndex = i_cds;
-                            r3d[0].PointIndex = j_li;
+                            r3d[0].anchorX = i_cds;
+                            r3d[0].anchorY = j_li;
                             // _CalcRectangle3D may return one or two polygons. Each one is tagged
                             // so hit testing can map it back to its point.
                             if (r3d.Length == 2)
                             {
-                                r3d[1].SeriesIndex = i_cds;
-                                r3d[1].PointIndex = j_li;
+                                r3d[1].anchorX = i_cds;
+                                r3d[1].anchorY = j_li;
                             }
                             c.r3d.AddRange(r3d);
                         }
@@ -316,7 +316,7 @@ internal class GanttRenderer : SeriesRenderer
         {
             c.SetTransform(IsHorizontal(), hf.ScaleFactor(), jf.ScaleFactor(), hf.ScreenOffset(), jf.ScreenOffset());
         }
-        cd.FunctionsList.Draw(gr, true);
+        cd.FunctionsList.DrawFiltered(gr, true);
     }
 
     private class IndexedValues

@@ -20,14 +20,14 @@ internal class PolarRenderer : SeriesRenderer
 	/// </summary>
 	public override void DrawAlarmZones(System.Drawing.Graphics graphics, System.Drawing.Rectangle rect)
 	{
-		ChartAxis xAxis = this.GetPlotArea().l();
+		ChartAxis xAxis = this.GetPlotArea().GetAxisX();
 		if (xAxis.IsPolar())
 		{
 			C1.Win.DorviRo.AlarmZonesCollection zones = View.GetAlarmZones();
 			int zoneCount = zones.Count;
 			if (zoneCount > 0)
 			{
-				ChartAxis yAxis = this.GetPlotArea().h();
+				ChartAxis yAxis = this.GetPlotArea().GetAxisY2();
 				double yMin = yAxis.Minimum();
 				double yMax = yAxis.Maximum();
 				double xMin = xAxis.Minimum();
@@ -98,8 +98,8 @@ internal class PolarRenderer : SeriesRenderer
 							// through b first.
 							if (!xAxis.IsDegrees())
 							{
-								startAngle = xAxis.CircularChart().b(startAngle);
-								sweepAngle = xAxis.CircularChart().b(sweepAngle);
+								startAngle = xAxis.CircularChart().RadiansToDegrees(startAngle);
+								sweepAngle = xAxis.CircularChart().RadiansToDegrees(sweepAngle);
 							}
 							double outerRadius = 0;
 							double innerRadius = 0;
@@ -145,7 +145,7 @@ internal class PolarRenderer : SeriesRenderer
 								path.StartFigure();
 								path.AddArc(extents.ToRectangleF(), (float)(direction * startAngle), (float)(direction * sweepAngle));
 								startAngle = startAngle + sweepAngle;
-								double radians = xAxis.CircularChart().a(startAngle);
+								double radians = xAxis.CircularChart().DegreesToRadians(startAngle);
 								double outerX = outerRadius * System.Math.Cos(radians);
 								double outerY = direction * outerRadius * System.Math.Sin(radians);
 								// The inner end lies on the same ray, scaled by the ratio of the
@@ -199,8 +199,8 @@ internal class PolarRenderer : SeriesRenderer
 		Group._plotCache = null;
 		if (View.Visible)
 		{
-			ChartAxis xAxis = this.GetPlotArea().l();
-			ChartAxis yAxis = this.GetPlotArea().h();
+			ChartAxis xAxis = this.GetPlotArea().GetAxisX();
+			ChartAxis yAxis = this.GetPlotArea().GetAxisY2();
 			if (xAxis.CircularChart() == null)
 			{
 				return;
@@ -214,7 +214,7 @@ internal class PolarRenderer : SeriesRenderer
 			clipPath.Dispose();
 			clipPath = null;
 			// The cache is attached before drawing, so hit-testing sees the points of this pass.
-			PlotCacheRecorder plotCache = new PlotCacheRecorder(View, Group);
+			PolarPlotCache plotCache = new PolarPlotCache(View, Group);
 			Group._plotCache = plotCache;
 			int seriesCount = data.SeriesList.Count;
 			if (seriesCount > 0)
@@ -244,7 +244,7 @@ internal class PolarRenderer : SeriesRenderer
 						seriesIndex++;
 						if (series.PointData.Length > 0)
 						{
-							if (series.Display == C1.Win.DorviRo.SeriesDisplayEnum.IncludeData || series.Display == C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles)
+							if (series.Display == C1.Win.DorviRo.SeriesDisplayEnum.Show || series.Display == C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles)
 							{
 								System.Drawing.Pen pen = null;
 								C1.Win.DorviRo.FitTypeEnum fitType = series.FitType;
@@ -269,7 +269,7 @@ internal class PolarRenderer : SeriesRenderer
 										symbol.BorderWidth(series.SymbolStyle.OutlineWidth);
 									}
 								}
-								PointRunList runs = new PointRunList(data.Hole, series.PointData.f());
+								PointRunList runs = new PointRunList(data.Hole, series.PointData.GetPointArray());
 								runs.SetTrimLeading(series.Display == C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles);
 								runs.SetIndexMapped(hasPointStyles);
 								if (aligner != null)
@@ -326,7 +326,7 @@ internal class PolarRenderer : SeriesRenderer
 											{
 												radius = points[i].Y - yMin;
 											}
-											angle = Group.Polar.e(angle);
+											angle = Group.Polar.ToRadiansIfDegrees(angle);
 											// The range test uses absolute values: with range
 											// 0..10, a Y of -5 is not flagged.
 											outOfRange[i] = System.Math.Abs(points[i].Y) > yMax || System.Math.Abs(points[i].Y) < yMin;
@@ -346,7 +346,7 @@ internal class PolarRenderer : SeriesRenderer
 											System.Drawing.Drawing2D.GraphicsPath path = new System.Drawing.Drawing2D.GraphicsPath();
 											// Fewer than four pixels are always joined with
 											// straight lines.
-											if (fitType == C1.Win.DorviRo.FitTypeEnum.None || pixels.Length < 4)
+											if (fitType == C1.Win.DorviRo.FitTypeEnum.Line || pixels.Length < 4)
 											{
 												path.AddLines(pixels);
 											}
@@ -425,11 +425,11 @@ internal class PolarRenderer : SeriesRenderer
 															// The style is looked up by the series' list
 															// position, which can differ from seriesIndex after
 															// skipped series.
-															style = data.PointStylesList.a(data.SeriesList.IndexOf(series), styleIndices[i]);
+															style = data.PointStylesList.FindSelectedStyle(data.SeriesList.IndexOf(series), styleIndices[i]);
 														}
 														if (style != null)
 														{
-															style.a(graphics, pixels[i]);
+															style.Draw(graphics, pixels[i]);
 														}
 														else if (symbol != null)
 														{

@@ -20,8 +20,8 @@ internal class RadarRenderer : SeriesRenderer
 		Group._plotCache = null;
 		if (View.Visible)
 		{
-			ChartAxis xAxis = this.GetPlotArea().l();
-			ChartAxis yAxis = this.GetPlotArea().h();
+			ChartAxis xAxis = this.GetPlotArea().GetAxisX();
+			ChartAxis yAxis = this.GetPlotArea().GetAxisY2();
 			if (xAxis.CircularChart() == null)
 			{
 				return;
@@ -61,7 +61,7 @@ internal class RadarRenderer : SeriesRenderer
 				int groupCount = pointIndex.GroupCount();
 				// Spokes are evenly spaced: a circular maximum of 360 over 6 groups gives 60 per
 				// step, passed through e.
-				double angleStep = xAxis.CircularChart().e(xAxis.CircularMax() / groupCount);
+				double angleStep = xAxis.CircularChart().ToRadiansIfDegrees(xAxis.CircularMax() / groupCount);
 				// A quarter turn is added, so with -sin for Y a start of 0 puts the first spoke
 				// straight up.
 				double startAngle = xAxis.CircularChart().GetStartRadians() + System.Math.PI / 2;
@@ -85,7 +85,7 @@ internal class RadarRenderer : SeriesRenderer
 					}
 					if (series.PointData.Length > 0)
 					{
-						if (series.Display == C1.Win.DorviRo.SeriesDisplayEnum.IncludeData || series.Display == C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles)
+						if (series.Display == C1.Win.DorviRo.SeriesDisplayEnum.Show || series.Display == C1.Win.DorviRo.SeriesDisplayEnum.ExcludeHoles)
 						{
 							C1.Win.DorviRo.FitTypeEnum fitType = series.FitType;
 							C1.Win.DorviRo.DrawDataSeriesEventArgs args = null;
@@ -259,7 +259,7 @@ internal class RadarRenderer : SeriesRenderer
 										{
 											path.StartFigure();
 										}
-										if (fitType == C1.Win.DorviRo.FitTypeEnum.None || pixels.Length < 4)
+										if (fitType == C1.Win.DorviRo.FitTypeEnum.Line || pixels.Length < 4)
 										{
 											path.AddLines(pixels);
 										}
@@ -325,11 +325,11 @@ internal class RadarRenderer : SeriesRenderer
 												C1.Win.DorviRo.PointStyle style = null;
 												if (styleIndices != null)
 												{
-													style = data.PointStylesList.a(seriesIndex, styleIndices[styleIndex]);
+													style = data.PointStylesList.FindSelectedStyle(seriesIndex, styleIndices[styleIndex]);
 												}
 												if (style != null)
 												{
-													style.a(graphics, pixel);
+													style.Draw(graphics, pixel);
 												}
 												else if (symbol != null)
 												{
@@ -350,7 +350,7 @@ internal class RadarRenderer : SeriesRenderer
 							{
 								System.Drawing.PointF firstPixel = transform.TransformToPointF(firstPoint);
 								System.Drawing.PointF lastPixel = transform.TransformToPointF(lastPoint);
-								if (fitType == C1.Win.DorviRo.FitTypeEnum.None)
+								if (fitType == C1.Win.DorviRo.FitTypeEnum.Line)
 								{
 									System.Drawing.Drawing2D.GraphicsPath linePath = new System.Drawing.Drawing2D.GraphicsPath();
 									linePath.AddLine(firstPixel, lastPixel);
@@ -366,11 +366,11 @@ internal class RadarRenderer : SeriesRenderer
 										C1.Win.DorviRo.PointStyle firstStyle = null;
 										if (hasPointStyles)
 										{
-											firstStyle = data.PointStylesList.a(seriesIndex, 0);
+											firstStyle = data.PointStylesList.FindSelectedStyle(seriesIndex, 0);
 										}
 										if (firstStyle != null)
 										{
-											firstStyle.a(graphics, firstPixel);
+											firstStyle.Draw(graphics, firstPixel);
 										}
 										else if (symbol != null)
 										{
@@ -382,11 +382,11 @@ internal class RadarRenderer : SeriesRenderer
 										C1.Win.DorviRo.PointStyle lastStyle = null;
 										if (hasPointStyles)
 										{
-											lastStyle = data.PointStylesList.a(seriesIndex, valueCount - 1);
+											lastStyle = data.PointStylesList.FindSelectedStyle(seriesIndex, valueCount - 1);
 										}
 										if (lastStyle != null)
 										{
-											lastStyle.a(graphics, lastPixel);
+											lastStyle.Draw(graphics, lastPixel);
 										}
 										else if (symbol != null)
 										{

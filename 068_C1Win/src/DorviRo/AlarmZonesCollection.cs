@@ -12,6 +12,10 @@ namespace C1.Win.DorviRo
 	{	
 		public class Editor : C1.Win.DorviRoBase.c1CollectionEditor
 		{	
+			public Editor(System.Type type) : base(type)
+			{
+			}
+
 #region Private fields...
 
 			private System.Drawing.Image[] m_oldBitmaps;
@@ -74,7 +78,7 @@ namespace C1.Win.DorviRo
 					C1.Win.DorviRo.AlarmZonesCollection azs = (AlarmZonesCollection)value;
 					// The chart is remembered here because OnCancelButtonClick needs it to restore
 					// images after the dialog closes.
-					m_chart = azs._parent.GetChart();
+					m_chart = azs._parent.GetOwnerChart();
                     // Images are captured before editing starts so Cancel can put back the state
                     // the dialog opened with.
                     m_oldBitmaps = C1.Win.DorviRo.Designer.ChartDesignerUtilities.GetChartImages((DorviRo)m_chart);

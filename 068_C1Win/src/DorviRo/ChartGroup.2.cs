@@ -185,7 +185,7 @@ namespace C1.Win.DorviRo
 				((baseChart)_chart).Dirty = true;
 				if (_chart.ChartLabels != null)
 				{
-					_chart.ChartLabels.Clear();
+					_chart.ChartLabels.InvalidateChart();
 				}
 				_chart.Invalidate();
 			}
@@ -249,9 +249,9 @@ namespace C1.Win.DorviRo
 				// This detaches graphics from all three axes of the area. It does nothing when
 				// the group is not attached to a chart.
 				ChartAreaWithAxes area = _chart.ChartArea.NativeArea;
-				area.GetAxisX().SetGraphics(null);
-				area.GetAxisY().SetGraphics(null);
-				area.GetAxisY2().SetGraphics(null);
+				area.GetAxisX().UpdateScale(null);
+				area.GetAxisY().UpdateScale(null);
+				area.GetAxisY2().UpdateScale(null);
 			}
 		}
 		#endregion
@@ -442,7 +442,7 @@ namespace C1.Win.DorviRo
 						owner.RefreshCustomLabels();
 						if (owner.ChartLabels != null)
 						{
-							owner.ChartLabels.Clear();
+							owner.ChartLabels.InvalidateChart();
 						}
 					}
 					ClearAreaBounds();
@@ -865,9 +865,9 @@ namespace C1.Win.DorviRo
 				YDataCoord = Double.MinValue;
 				return false;
 			}
-			DataPoint pt = _plotCache._transformTo(XCoord, YCoord);
-			XDataCoord = pt.GetX();
-			YDataCoord = pt.GetY();
+			PointD pt = _plotCache.PixelToData(XCoord, YCoord);
+			XDataCoord = pt.X;
+			YDataCoord = pt.Y;
 			return true;
 		}
 		#endregion
@@ -891,7 +891,7 @@ namespace C1.Win.DorviRo
 				YCoord = -1;
 				return false;
 			}
-			Point coord = _plotCache._transformFrom(XDataCoord,YDataCoord);
+			Point coord = _plotCache.DataToPoint(XDataCoord,YDataCoord);
 			XCoord = coord.X;
 			YCoord = coord.Y;
 
@@ -944,7 +944,7 @@ namespace C1.Win.DorviRo
 			}
 			else
 			{
-				Point coord = _plotCache._transformFrom(XDataCoord,YDataCoord);
+				Point coord = _plotCache.DataToPoint(XDataCoord,YDataCoord);
 				XCoord = coord.X;
 				YCoord = coord.Y;
 			}
@@ -977,7 +977,7 @@ namespace C1.Win.DorviRo
 			}
 			else
 			{
-				return _plotCache._transformTo(XCoord,YCoord,focus,ref SeriesIndex,out PointIndex,out Distance);
+				return _plotCache.HitTest(XCoord,YCoord,focus,ref SeriesIndex,out PointIndex,out Distance);
 			}
 		}
 		#endregion
@@ -1001,7 +1001,7 @@ namespace C1.Win.DorviRo
 				YCoord = -1;
 				return false;
 			}
-			Point coords = _plotCache._transformFrom(SeriesIndex, PointIndex);
+			Point coords = _plotCache.GetScreenPoint(SeriesIndex, PointIndex);
 			XCoord = coords.X;
 			YCoord = coords.Y;
 			return true;
@@ -1020,7 +1020,7 @@ namespace C1.Win.DorviRo
 			Rectangle rc = Rectangle.Empty;
 			if (_plotCache != null)
 			{
-				rc = Rectangle.Round(_plotCache.GetBarBound(SeriesIndex, PointIndex));
+				rc = Rectangle.Round(_plotCache.GetPointBounds(SeriesIndex, PointIndex));
 			}
 			return rc;
 		}
@@ -1031,7 +1031,7 @@ namespace C1.Win.DorviRo
 			RectangleF rc = RectangleF.Empty;
 			if (_plotCache != null)
 			{
-				rc = _plotCache.GetBarBound(SeriesIndex, PointIndex);
+				rc = _plotCache.GetPointBounds(SeriesIndex, PointIndex);
 			}
 			return rc;
 		}
@@ -1051,7 +1051,7 @@ namespace C1.Win.DorviRo
 			get
 			{
 				// This is the group's position in the owner's collection, so it needs an owner.
-				return owner.ChartGroupsCollection.IndexOf(this);
+				return owner.ChartGroupsCollection.IndexOfItem(this);
 			}
 			set
 			{
@@ -1157,11 +1157,11 @@ namespace C1.Win.DorviRo
 				if (element == PlotElementEnum.LabelText)
 				{
 					int PointIndex;
-					return _plotCache._transformTo(XCoord,YCoord,CoordinateFocusEnum.XOnly,ref SeriesIndex,out PointIndex,out Distance);
+					return _plotCache.HitTest(XCoord,YCoord,CoordinateFocusEnum.XOnly,ref SeriesIndex,out PointIndex,out Distance);
 				}
 				else
 				{
-					return _plotCache._transformTo(XCoord,YCoord,ref SeriesIndex,out Distance);
+					return _plotCache.HitTestLine(XCoord,YCoord,ref SeriesIndex,out Distance);
 				}
 			}
 		}
@@ -1192,11 +1192,11 @@ namespace C1.Win.DorviRo
 				{
 					// The caller's SeriesIndex is passed by ref, so the hit test may change it as
 					// well as PointIndex.
-					return _plotCache._transformTo(XCoord,YCoord,CoordinateFocusEnum.XandYCoord,ref SeriesIndex,out PointIndex,out Distance);
+					return _plotCache.HitTest(XCoord,YCoord,CoordinateFocusEnum.XandYCoord,ref SeriesIndex,out PointIndex,out Distance);
 				}
 				else
 				{
-					return _plotCache._transformTo(XCoord,YCoord,ref SeriesIndex,out Distance);
+					return _plotCache.HitTestLine(XCoord,YCoord,ref SeriesIndex,out Distance);
 				}
 			}
 		}

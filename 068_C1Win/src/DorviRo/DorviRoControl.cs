@@ -212,6 +212,128 @@ namespace C1.Win.DorviRo
 		}
 
 		/// <summary>
+		/// Occurs before a data series is drawn: a handler may give it another brush or pen.
+		/// </summary>
+		public event DrawDataSeriesEventHandler DrawDataSeries;
+
+		internal bool HasDrawDataSeries
+		{
+			get { return DrawDataSeries != null; }
+		}
+
+		internal void OnDrawDataSeries(object sender, DrawDataSeriesEventArgs e)
+		{
+			if (DrawDataSeries != null)
+				DrawDataSeries(sender, e);
+		}
+
+		/// <summary>
+		/// Occurs when the mouse interaction (zoom, scale, translate) sets new axis limits; a handler may change
+		/// them or cancel them.
+		/// </summary>
+		public event TransformEventHandler Transform;
+
+		/// <summary>
+		/// Raises Transform and, unless a handler cancels it, applies the limits to the axes.
+		/// </summary>
+		internal void OnTransform(object sender, TransformEventArgs e)
+		{
+			if (Transform != null)
+				Transform(sender, e);
+			if (e.Cancel)
+				return;
+			area.AxisX.Min = e.MinX;
+			area.AxisX.Max = e.MaxX;
+			area.AxisY.Min = e.MinY;
+			area.AxisY.Max = e.MaxY;
+			area.AxisY2.Min = e.MinY2;
+			area.AxisY2.Max = e.MaxY2;
+			Repaint = true;
+		}
+
+		/// <summary>
+		/// Set to true to have the chart drawn again.
+		/// </summary>
+		internal bool Repaint
+		{
+			get { return false; }
+			set
+			{
+				if (value && _delayrendererrefcount == 0)
+					Invalidate();
+			}
+		}
+
+		// while a user handler draws a series, requests to repaint are held back
+		internal int _delayrendererrefcount;
+
+		internal void BeginDelayRenderer()
+		{
+			_delayrendererrefcount++;
+		}
+
+		internal bool isDesignTime
+		{
+			get { return DesignMode; }
+		}
+
+		internal bool IsDesign
+		{
+			get { return DesignMode; }
+		}
+
+		/// <summary>
+		/// Occurs before the tooltip is shown: a handler may change its text.
+		/// </summary>
+		public event ShowTooltipEventHandler ShowTooltip;
+
+		internal void OnShowTooltip(object sender, ShowTooltipEventArgs e)
+		{
+			if (ShowTooltip != null)
+				ShowTooltip(sender, e);
+		}
+
+		/// <summary>
+		/// Occurs before a legend entry is drawn.
+		/// </summary>
+		public event DrawLegendEntryEventHandler DrawLegendEntry;
+
+		internal bool HasDrawLegendEntry
+		{
+			get { return DrawLegendEntry != null; }
+		}
+
+		internal void OnDrawLegendEntry(object sender, DrawLegendEntryEventArgs e)
+		{
+			if (DrawLegendEntry != null)
+				DrawLegendEntry(sender, e);
+		}
+
+		/// <summary>
+		/// Occurs after the plot area is drawn, so that an application can draw on it.
+		/// </summary>
+		public event PaintEventHandler PaintPlotArea;
+
+		internal bool HasPaintPlotArea
+		{
+			get { return PaintPlotArea != null; }
+		}
+
+		internal void OnPaintPlotArea(object sender, PaintEventArgs e)
+		{
+			if (PaintPlotArea != null)
+				PaintPlotArea(sender, e);
+		}
+
+		/// <summary>
+		/// The part of the chart at the given point of the control.
+		/// </summary>
+		public ChartRegionEnum ChartRegionFromCoord(int x, int y)
+		{
+			return (ChartRegionEnum)HitTest(x, y);
+		}
+
+		/// <summary>
 		/// Saves the chart layout (styles, groups, data) as a string.
 		/// </summary>
 		public override string SaveChartToString()

@@ -256,7 +256,7 @@ namespace C1.Win.DorviRo {
                 yf.m_lstyle = ((ChartLineStyle)(((System.ICloneable)m_lstyle).Clone()));
                 // The cloned line style is re-parented so its change notifications reach the clone
                 // and not the source.
-                yf.m_lstyle.SetParent(yf);
+                yf.m_lstyle.SetChangeListener(yf);
             }
             yf.m_method = m_method;
             yf.m_npoints = m_npoints;
@@ -467,20 +467,20 @@ namespace C1.Win.DorviRo {
                 }
                 if ((test == -1))
                 {
-                    pts[(n - 1)].SetX(double.NaN);
-                    pts[(n - 1)].SetY(double.NaN);
+                    pts[(n - 1)].X = double.NaN;
+                    pts[(n - 1)].Y = double.NaN;
                 }
                 if (((
                             (IsInHole(px2) 
                             || IsInHole(py2)) || (test == 1)) == true))
                 {
-                    pts[n].SetX(double.NaN);
-                    pts[n].SetY(double.NaN);
+                    pts[n].X = double.NaN;
+                    pts[n].Y = double.NaN;
                 }
                 else
                 {
-                    pts[n].SetX(px2);
-                    pts[n].SetY(py2);
+                    pts[n].X = px2;
+                    pts[n].Y = py2;
                 }
                 px = i;
                 py = px2;
@@ -942,6 +942,10 @@ namespace C1.Win.DorviRo {
     }
 
     internal class FunctionsCollectionEditor : C1.Win.DorviRoBase.c1CollectionEditor {
+    	public FunctionsCollectionEditor(System.Type type) : base(type)
+    	{
+    	}
+
         protected override System.Type[] CreateNewItemTypes()
         {
             System.Type[] arr = new System.Type[2];

@@ -150,7 +150,7 @@ namespace C1.Win.DorviRo
 
 		private void InitDefaults()
 		{
-			regionCode = 10;
+			RegionCode = 10;
 		}
 
 		private AttachMethodEnum attachMethod;
@@ -418,7 +418,7 @@ namespace C1.Win.DorviRo
 			connectorPoints[1] = nopoint;
 
 			// No cache found
-            if (mCache == null && attachMethod != AttachMethodEnum.Default)
+            if (mCache == null && attachMethod != AttachMethodEnum.Coordinate)
             {
 				positioned = false;
                 return;
@@ -706,11 +706,11 @@ namespace C1.Win.DorviRo
 					break;
 			}
 
-			int left = this.ToPixels(deltaXYDefault.X * offset);
+			int left = this.ToInt(deltaXYDefault.X * offset);
 			m_location.X += left;
 			connectorPoints[1].X += left;
 
-			int top = this.ToPixels(deltaXYDefault.Y * offset);
+			int top = this.ToInt(deltaXYDefault.Y * offset);
 			m_location.Y += top;
 			connectorPoints[1].Y += top;
 
