@@ -281,3 +281,177 @@ public class DocumentModelTests
         Assert.ThrowsAny<Exception>(() => C1.Xaml.Document.C1ImageHelper.FromStream(new System.IO.MemoryStream(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 })));
     }
 }
+
+// The PDF library's reader (GrapeCity.Documents.Pdf), as the PDF document source loads a file through it: the header,
+// the cross-reference table or stream (with object streams and the Flate predictor), the trailer, the encryption
+// dictionary opened with a password, the catalog and the document information; a damaged table is rebuilt by
+// scanning the file.
+public class PdfReaderTests
+{
+    /// <summary>
+    /// Writes the objects (bodies of "N 0 obj") with a classic cross-reference table; badOffsets shifts them.
+    /// </summary>
+    static byte[] BuildPdf(string version, string trailerExtra, int badOffsets, params object[] bodies)
+    {
+        var ms = new System.IO.MemoryStream();
+        void W(string s) { var b = Encoding.Latin1.GetBytes(s); ms.Write(b, 0, b.Length); }
+        W($"%PDF-{version}\n%\u00e2\u00e3\u00cf\u00d3\n");
+        var offsets = new long[bodies.Length];
+        for (int i = 0; i < bodies.Length; i++)
+        {
+            offsets[i] = ms.Position;
+            W($"{i + 1} 0 obj\n");
+            if (bodies[i] is byte[] raw) ms.Write(raw, 0, raw.Length); else W((string)bodies[i]);
+            W("\nendobj\n");
+        }
+        long xref = ms.Position;
+        W($"xref\n0 {bodies.Length + 1}\n0000000000 65535 f\r\n");
+        foreach (var o in offsets) W($"{o + badOffsets:D10} 00000 n\r\n");
+        W($"trailer\n<< /Size {bodies.Length + 1} /Root 1 0 R {trailerExtra} >>\nstartxref\n{xref}\n%%EOF\n");
+        return ms.ToArray();
+    }
+
+    static GrapeCity.Documents.Pdf.GcPdfDocument Load(byte[] pdf, string password = null)
+    {
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(pdf), password);
+        return doc;
+    }
+
+    static readonly object[] Catalog =
+    {
+        "<< /Type /Catalog /Pages 2 0 R >>",
+        "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+        "<< /Type /Page /Parent 2 0 R >>",
+    };
+
+    [Fact]
+    public void LoadsTheStructureAndDocumentInformation()
+    {
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /Title (Annual \\(draft\\) report\\051) /Author <FEFF004A00F60072006700200160> /Keywords (a,b)\n" +
+            "   /CreationDate (D:20240131120000+01'00') /ModDate (yesterday) >>",
+        };
+        var doc = Load(BuildPdf("1.7", "/Info 4 0 R", 0, bodies.ToArray()));
+
+        Assert.Equal("1.7", doc.PdfVersion);
+        Assert.Equal("Annual (draft) report)", doc.DocumentInfo.Title);
+        Assert.Equal("J\u00f6rg \u0160", doc.DocumentInfo.Author);
+        Assert.Equal(new[] { "a", "b" }, doc.DocumentInfo.Keywords.Split(','));
+        var created = doc.DocumentInfo.CreationDate.Value;
+        Assert.False(created.IsString);
+        Assert.Equal(new DateTimeOffset(2024, 1, 31, 12, 0, 0, TimeSpan.FromHours(1)), created.DateTimeOffsetValue);
+        Assert.True(doc.DocumentInfo.ModifyDate.Value.IsString);
+        // The catalog's page tree is reached through its reference; the inherited media box stands in the node.
+        Assert.Equal("Pages", doc.PagesDict.Value["Type"]);
+        Assert.True(GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetRect(doc.PagesDict, "MediaBox", out var box));
+        Assert.Equal(new System.Drawing.RectangleF(0, 0, 612, 792), box);
+        var kids = (GrapeCity.Documents.Pdf.Spec.IPdfArrayHolder)doc.PagesDict.Value["Kids"];
+        var page = GrapeCity.Documents.Pdf.Spec.IPdfArrayHolderExt.GetDict(kids, 0);
+        Assert.Equal(3, page.ObjID.ObjID);
+        Assert.Equal("Page", page.Value["Type"]);
+    }
+
+    static byte[] Deflate(byte[] data)
+    {
+        var ms = new System.IO.MemoryStream();
+        using (var z = new System.IO.Compression.ZLibStream(ms, System.IO.Compression.CompressionLevel.Optimal, true))
+            z.Write(data, 0, data.Length);
+        return ms.ToArray();
+    }
+
+    [Fact]
+    public void ReadsCompressedObjectsThroughACrossReferenceStream()
+    {
+        // Objects 1..3 (catalog, pages, info) packed in object stream 4; object 5 is the cross-reference stream,
+        // its rows (type, offset or stream number, generation or index; widths 1 2 1) under the PNG Up predictor.
+        string[] packed = { "<< /Type /Catalog /Pages 2 0 R >>", "<< /Type /Pages /Kids [] /Count 0 >>", "<< /Title (Packed) >>" };
+        var header = new StringBuilder();
+        var body = new StringBuilder();
+        for (int i = 0; i < packed.Length; i++)
+        {
+            header.Append($"{i + 1} {body.Length} ");
+            body.Append(packed[i]).Append(' ');
+        }
+        var objStm = Deflate(Encoding.ASCII.GetBytes(header.ToString() + body));
+        var ms = new System.IO.MemoryStream();
+        void W(string s) { var b = Encoding.ASCII.GetBytes(s); ms.Write(b, 0, b.Length); }
+        W("%PDF-1.5\n");
+        long obj4 = ms.Position;
+        W($"4 0 obj\n<< /Type /ObjStm /N 3 /First {header.Length} /Filter /FlateDecode /Length {objStm.Length} >>\nstream\n");
+        ms.Write(objStm, 0, objStm.Length);
+        W("\nendstream\nendobj\n");
+        long obj5 = ms.Position;
+        var rows = new List<byte[]>
+        {
+            new byte[] { 0, 0, 0, 255 },
+            new byte[] { 2, 0, 4, 0 }, new byte[] { 2, 0, 4, 1 }, new byte[] { 2, 0, 4, 2 },
+            new byte[] { 1, (byte)(obj4 >> 8), (byte)obj4, 0 },
+            new byte[] { 1, (byte)(obj5 >> 8), (byte)obj5, 0 },
+        };
+        var predicted = new List<byte>();
+        var prev = new byte[4];
+        foreach (var row in rows)
+        {
+            predicted.Add(2);
+            for (int i = 0; i < 4; i++) predicted.Add((byte)(row[i] - prev[i]));
+            prev = row;
+        }
+        var xref = Deflate(predicted.ToArray());
+        W($"5 0 obj\n<< /Type /XRef /Size 6 /W [1 2 1] /Root 1 0 R /Info 3 0 R /Filter /FlateDecode " +
+          $"/DecodeParms << /Predictor 12 /Columns 4 >> /Length {xref.Length} >>\nstream\n");
+        ms.Write(xref, 0, xref.Length);
+        W($"\nendstream\nendobj\nstartxref\n{obj5}\n%%EOF\n");
+
+        var doc = Load(ms.ToArray());
+
+        Assert.Equal("1.5", doc.PdfVersion);
+        Assert.Equal("Packed", doc.DocumentInfo.Title);
+        Assert.Equal("Catalog", doc.Root.Value["Type"]);
+        Assert.Equal(0, GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetInt(doc.PagesDict, "Count"));
+    }
+
+    [Fact]
+    public void RebuildsADamagedCrossReferenceTableByScanningTheFile()
+    {
+        var bodies = new List<object>(Catalog) { "<< /Title (Found) >>" };
+        // Every offset points 7 bytes off: the catalog is not found there, so the objects are searched for.
+        var doc = Load(BuildPdf("1.4", "/Info 4 0 R", 7, bodies.ToArray()));
+
+        Assert.Equal("Found", doc.DocumentInfo.Title);
+        Assert.Equal("Catalog", doc.Root.Value["Type"]);
+    }
+
+    [Fact]
+    public void RefusesAFileWithoutItsEndMarker()
+    {
+        var pdf = BuildPdf("1.4", "", 0, Catalog);
+        Array.Resize(ref pdf, pdf.Length - 7);
+        Assert.Throws<GrapeCity.Documents.Pdf.Parser.PdfParserException>(() => Load(pdf));
+    }
+
+    [Fact]
+    public void OpensAnRc4EncryptedFileWithItsPassword()
+    {
+        // The standard security handler (revision 3, 128-bit RC4) computes the O and U entries from the passwords
+        // and encrypts the title string of object 4 with the file key.
+        var id = Encoding.ASCII.GetBytes("0123456789abcdef");
+        var author = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        author.FileID = new GrapeCity.Documents.Pdf.FileID { PermanentID = id, ChangingID = id };
+        var handler = new GrapeCity.Documents.Pdf.Security.StandardSecurityHandlerRev3 { UserPassword = "user", OwnerPassword = "owner" };
+        handler.InitializeEncrypt(author);
+        string Hex(byte[] b) => "<" + Convert.ToHexString(b) + ">";
+        var title = handler.EncryptString(Encoding.ASCII.GetBytes("Secret plans"), 4, 0);
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /Title " + Hex(title) + " >>",
+            "<< /Filter /Standard /V 2 /R 3 /Length 128 /P -4 /O " + Hex(handler.OwnerKey) + " /U " + Hex(handler.UserKey) + " >>",
+        };
+        var pdf = BuildPdf("1.4", "/Info 4 0 R /Encrypt 5 0 R /ID [" + Hex(id) + Hex(id) + "]", 0, bodies.ToArray());
+
+        Assert.Equal("Secret plans", Load(pdf, "user").DocumentInfo.Title);
+        Assert.Equal("Secret plans", Load(pdf, "owner").DocumentInfo.Title);
+        Assert.Throws<GrapeCity.Documents.Pdf.PdfPasswordException>(() => Load(pdf, "guess"));
+    }
+}

@@ -196,7 +196,7 @@ namespace GrapeCity.Documents.Pdf.Parser
       }
 
       // Unknown keywords are logged and read as null instead of failing the whole parse.
-      GcPdfDocument.ParserLog?.AddItem( new Log.LogEntry( Log.LogEntrySeverity.Warning, "Unknown ident [{0}] when parsing dictionary.", ident ) );
+      GcPdfDocument.ParserLog?.AddItem( new Log.LogEntry( Log.LogEntrySeverity.Warning, string.Format( "Unknown ident [{0}] when parsing dictionary.", ident ) ) );
       return PdfNull.Instance;
     }
   }

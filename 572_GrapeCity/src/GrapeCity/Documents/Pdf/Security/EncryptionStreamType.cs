@@ -1,5 +1,4 @@
 using GrapeCity.Documents.Pdf.Spec;
-using GrapeCity.Documents.Pdf.Utilities;
 using GrapeCity.Documents.Pdf.Filters;
 using System.Security.Cryptography;
 

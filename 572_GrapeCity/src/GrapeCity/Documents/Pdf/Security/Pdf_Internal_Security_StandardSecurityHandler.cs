@@ -541,28 +541,28 @@ namespace GrapeCity.Documents.Pdf.Security
             {
                 if (IsUserPassword(id, paddedOwnerPassword))
                 {
-                    m_AccessType = AccessType.User;
+                    m_AccessType = Security.AccessType.User;
                 }
                 else
                 {
-                    m_AccessType = AccessType.InvalidPassword;
+                    m_AccessType = Security.AccessType.InvalidPassword;
                     throw new PdfPasswordException();
                 }
             }
             else if (IsUserPassword(id, paddedOwnerPassword))
             {
-                m_AccessType = AccessType.User;
+                m_AccessType = Security.AccessType.User;
             }
             else if (IsOwnerPassword(id, paddedOwnerPassword, out bs))
             {
-                m_AccessType = AccessType.Owner;
+                m_AccessType = Security.AccessType.Owner;
                 // For the owner, the key is derived from the recovered user password, not from the
                 // owner password as typed.
                 paddedOwnerPassword = bs;
             }
             else
             {
-                m_AccessType = AccessType.InvalidPassword;
+                m_AccessType = Security.AccessType.InvalidPassword;
                 throw new PdfPasswordException();
             }
 

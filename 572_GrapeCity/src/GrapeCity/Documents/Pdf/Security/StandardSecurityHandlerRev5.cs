@@ -204,9 +204,9 @@ namespace GrapeCity.Documents.Pdf.Security
 			}
 			// The owner password is tried first, so a password that matches both grants owner
 			// access.
-			if (Util.AreBytesEqual(tempKey, 0, m_OwnerKey, 0, 32))
+			if (GrapeCity.Documents.Common.Util.AreBytesEqual(tempKey, 0, m_OwnerKey, 0, 32))
 			{
-				m_AccessType = AccessType.Owner;
+				m_AccessType = Security.AccessType.Owner;
 				byte[] key;
 				using (SHA256 sha = System.Security.Cryptography.SHA256.Create())
 				{
@@ -238,9 +238,9 @@ namespace GrapeCity.Documents.Pdf.Security
 				// The user hash uses only the password and the salt, without U appended.
 				tempKey = sha.ComputeHash(m_Buf, 0, pwdBytes.Length + 8);
 			}
-			if (Util.AreBytesEqual(tempKey, 0, m_UserKey, 0, 32))
+			if (GrapeCity.Documents.Common.Util.AreBytesEqual(tempKey, 0, m_UserKey, 0, 32))
 			{
-				m_AccessType = AccessType.User;
+				m_AccessType = Security.AccessType.User;
 				byte[] key;
 				using (SHA256 sha = System.Security.Cryptography.SHA256.Create())
 				{
@@ -262,7 +262,7 @@ namespace GrapeCity.Documents.Pdf.Security
 				}
 			}
 			// Neither hash matched, so the access type is marked invalid before throwing.
-			m_AccessType = AccessType.InvalidPassword;
+			m_AccessType = Security.AccessType.InvalidPassword;
 			throw new PdfPasswordException();
 		}
 

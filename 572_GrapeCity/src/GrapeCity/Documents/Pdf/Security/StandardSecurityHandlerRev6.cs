@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Numerics;
 using System.Security.Cryptography;
-using GrapeCity.Documents.Pdf.Internal.FileFormat.Filters;
 using GrapeCity.Documents.Pdf.Localization;
 using GrapeCity.Documents.Common;
 
@@ -247,9 +246,9 @@ namespace GrapeCity.Documents.Pdf.Security
 			Array.Copy(ukey, 0, m_Buf, key.Length + 8, ukey.Length);
 			// The owner password is tried first. If it matches, the user check is skipped and
 			// access is Owner even if the same password would also pass as the user password.
-			if (Util.AreBytesEqual(GetHash(m_Buf, 0, key.Length + 8 + ukey.Length, key, ukey), 0, m_OwnerKey, 0, 32))
+			if (GrapeCity.Documents.Common.Util.AreBytesEqual(GetHash(m_Buf, 0, key.Length + 8 + ukey.Length, key, ukey), 0, m_OwnerKey, 0, 32))
 			{
-				m_AccessType = AccessType.Owner;
+				m_AccessType = Security.AccessType.Owner;
 				Array.Copy(key, 0, m_Buf, 0, key.Length);
 				Array.Copy(m_OwnerKey, 40, m_Buf, key.Length, 8);
 				Array.Copy(ukey, 0, m_Buf, key.Length + 8, ukey.Length);
@@ -270,9 +269,9 @@ namespace GrapeCity.Documents.Pdf.Security
 			{
 				Array.Copy(key, 0, m_Buf, 0, key.Length);
 				Array.Copy(m_UserKey, 32, m_Buf, key.Length, 8);
-				if (Util.AreBytesEqual(GetHash(m_Buf, 0, key.Length + 8, key, null), 0, m_UserKey, 0, 32))
+				if (GrapeCity.Documents.Common.Util.AreBytesEqual(GetHash(m_Buf, 0, key.Length + 8, key, null), 0, m_UserKey, 0, 32))
 				{
-					m_AccessType = AccessType.User;
+					m_AccessType = Security.AccessType.User;
 
 					Array.Copy(key, 0, m_Buf, 0, key.Length);
 					Array.Copy(m_UserKey, 40, m_Buf, key.Length, 8);
@@ -293,7 +292,7 @@ namespace GrapeCity.Documents.Pdf.Security
 				{
 					// Neither hash matched, so the password is rejected before any key is
 					// recovered.
-					m_AccessType = AccessType.InvalidPassword;
+					m_AccessType = Security.AccessType.InvalidPassword;
 					throw new PdfPasswordException();
 				}
 			}

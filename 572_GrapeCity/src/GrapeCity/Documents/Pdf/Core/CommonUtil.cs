@@ -1,0 +1,159 @@
+// GrapeCity.Documents.Common's helpers that the PDF library's parser, writer and log call: stream copies, byte
+// comparison and search, and the serializable descriptions of a logged value and exception; the four offsets the
+// token writer writes. Written from their callers.
+using System;
+using System.IO;
+
+namespace GrapeCity.Documents.Common
+{
+    internal static class Util
+    {
+        /// <summary>
+        /// Copies the rest of src to dst; with resetPosition, from src's start.
+        /// </summary>
+        public static void CopyStream(Stream src, Stream dst, bool resetPosition)
+        {
+            if (resetPosition)
+                src.Seek(0, SeekOrigin.Begin);
+            src.CopyTo(dst);
+        }
+
+        /// <summary>
+        /// Copies count bytes (fewer when src ends first).
+        /// </summary>
+        public static void CopyStream(Stream src, Stream dst, int count)
+        {
+            var buf = new byte[Math.Min(Math.Max(count, 1), 81920)];
+            while (count > 0)
+            {
+                int n = src.Read(buf, 0, Math.Min(buf.Length, count));
+                if (n <= 0)
+                    break;
+                dst.Write(buf, 0, n);
+                count -= n;
+            }
+        }
+
+        public static bool AreBytesEqual(byte[] a, int aOffset, byte[] b, int bOffset, int count)
+        {
+            if (aOffset + count > a.Length || bOffset + count > b.Length)
+                return false;
+            for (int i = 0; i < count; i++)
+                if (a[aOffset + i] != b[bOffset + i])
+                    return false;
+            return true;
+        }
+
+        /// <summary>
+        /// Searches the stream forward from its position for the first of the tokens; returns its offset and, in
+        /// tokenIndex, which token it is, or -1 when none follows. The stream's position is left after the search.
+        /// </summary>
+        public static long FindToken(Stream stream, out int tokenIndex, byte[][] tokens)
+        {
+            var matched = new int[tokens.Length];
+            long pos = stream.Position;
+            int c;
+            while ((c = stream.ReadByte()) >= 0)
+            {
+                for (int t = 0; t < tokens.Length; t++)
+                {
+                    var token = tokens[t];
+                    if (token[matched[t]] == c)
+                        matched[t]++;
+                    else
+                        matched[t] = token[0] == c ? 1 : 0;
+                    if (matched[t] == token.Length)
+                    {
+                        tokenIndex = t;
+                        return pos + 1 - token.Length;
+                    }
+                }
+                pos++;
+            }
+            tokenIndex = -1;
+            return -1;
+        }
+    }
+
+    /// <summary>
+    /// A logged value: its type and how it reads.
+    /// </summary>
+    internal class ValueInfo
+    {
+        public string TypeName;
+        public string Text;
+
+        public ValueInfo()
+        {
+        }
+
+        public ValueInfo(object value)
+        {
+            TypeName = value?.GetType().FullName;
+            Text = GrapeCity.Documents.Pdf.Util.PdfUtil.FormatValue(value);
+        }
+
+        public static bool IsSame(ValueInfo v1, ValueInfo v2)
+        {
+            if (v1 == null || v2 == null)
+                return v1 == v2;
+            return v1.TypeName == v2.TypeName && v1.Text == v2.Text;
+        }
+
+        public override string ToString() => Text;
+    }
+
+    /// <summary>
+    /// A logged exception: its type, message and stack trace.
+    /// </summary>
+    internal class ExceptionInfo
+    {
+        public string TypeName;
+        public string Message;
+        public string StackTrace;
+
+        public ExceptionInfo()
+        {
+        }
+
+        public ExceptionInfo(Exception exception)
+        {
+            TypeName = exception.GetType().FullName;
+            Message = exception.Message;
+            StackTrace = exception.StackTrace;
+        }
+
+        public static bool IsSame(ExceptionInfo v1, ExceptionInfo v2)
+        {
+            if (v1 == null || v2 == null)
+                return v1 == v2;
+            return v1.TypeName == v2.TypeName && v1.Message == v2.Message;
+        }
+
+        public override string ToString() => Message;
+    }
+
+    /// <summary>
+    /// Four edge distances.
+    /// </summary>
+    internal struct Offsets
+    {
+        public float Left;
+        public float Top;
+        public float Right;
+        public float Bottom;
+    }
+}
+
+namespace GrapeCity.Documents.Common
+{
+    /// <summary>
+    /// A collection that can hold its change notifications while it is filled.
+    /// </summary>
+    internal interface IObservableCollectionEx
+    {
+        void BeginUpdate();
+
+        void EndUpdate();
+    }
+}

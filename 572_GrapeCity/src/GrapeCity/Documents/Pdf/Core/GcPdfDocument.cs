@@ -1,0 +1,83 @@
+// The PDF document as the library's reader and the document source (C1.Xaml.Document.TorveRexDocumentSource)
+// use it: loaded from a stream (with a password for encrypted files), its parser, security, file id, document
+// information and version. Written from its callers; only the members they use.
+using System;
+using System.IO;
+using GrapeCity.Documents.Pdf.Parser;
+using GrapeCity.Documents.Pdf.Security;
+using GrapeCity.Documents.Pdf.Spec;
+
+namespace GrapeCity.Documents.Pdf
+{
+    internal class GcPdfDocument
+    {
+        /// <summary>
+        /// Numbers are written with at most five decimals and no exponent.
+        /// </summary>
+        public const string FloatFormat = "0.#####";
+
+        private readonly string _licenseKey;
+        private PdfParser _parser;
+        private readonly SecurityParams _security = new SecurityParams();
+        private DocumentInfo _documentInfo;
+
+        /// <summary>
+        /// When set, the parser logs what it could not read (unknown tokens, bad values, unresolved references).
+        /// </summary>
+        public static Log.Log ParserLog { get; set; }
+
+        public GcPdfDocument()
+        {
+        }
+
+        public GcPdfDocument(string licenseKey)
+        {
+            _licenseKey = licenseKey;
+        }
+
+        internal PdfParser Parser => _parser;
+
+        public SecurityParams Security => _security;
+
+        internal FileID FileID { get; set; }
+
+        /// <summary>
+        /// The version in the file's header ("1.4" for "%PDF-1.4").
+        /// </summary>
+        public string PdfVersion { get; private set; }
+
+        public bool Linearized { get; private set; }
+
+        public DocumentInfo DocumentInfo => _documentInfo;
+
+        /// <summary>
+        /// The document catalog and the root of its page tree, as read.
+        /// </summary>
+        internal IPdfDictHolder Root { get; private set; }
+
+        internal IPdfDictHolder PagesDict { get; private set; }
+
+        /// <summary>
+        /// Reads the document's structure: header, cross-reference sections (tables and streams), trailer, the
+        /// encryption dictionary (the password opens it), the catalog and the document information. Objects are
+        /// read from the stream when they are asked for, so the stream must stay open while the document is used.
+        /// </summary>
+        public void Load(Stream stream, string password = null)
+        {
+            if (stream == null)
+                throw new ArgumentNullException(nameof(stream));
+            _security.Reset();
+            FileID = null;
+            _parser = new PdfParser(this, stream);
+            _parser.ReadStructure(PdfPassword.Create(password), out var root, out var info, out var pages,
+                out bool linearized, out string version);
+            Root = root;
+            PagesDict = pages;
+            Linearized = linearized;
+            PdfVersion = version;
+            _documentInfo = new DocumentInfo();
+            if (info != null)
+                _documentInfo.Read(this, info);
+        }
+    }
+}
