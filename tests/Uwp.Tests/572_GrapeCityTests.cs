@@ -454,4 +454,46 @@ public class PdfReaderTests
         Assert.Equal("Secret plans", Load(pdf, "owner").DocumentInfo.Title);
         Assert.Throws<GrapeCity.Documents.Pdf.PdfPasswordException>(() => Load(pdf, "guess"));
     }
+
+    static float[] Eval(GrapeCity.Documents.Pdf.Functions.Function f, int outCount, params float[] input)
+    {
+        var result = new float[outCount];
+        f.GetCalculator(outCount).Calculate(input, 0, result, 0, outCount);
+        return result;
+    }
+
+    [Fact]
+    public void EvaluatesTheFunctionsOfALoadedFile()
+    {
+        // A shading's colour functions as a file holds them: a calculator (type 4) stream, an exponential
+        // interpolation (type 2) and a stitching function (type 3) joining two sampled (type 0) ones.
+        string calc = "{ 2 copy add 3 1 roll sub }";
+        var bodies = new List<object>(Catalog)
+        {
+            $"<< /FunctionType 4 /Domain [0 1 0 1] /Range [0 2 -1 1] /Length {calc.Length} >>\nstream\n{calc}\nendstream",
+            "<< /FunctionType 2 /Domain [0 1] /C0 [1 0 0] /C1 [0 0 1] /N 2 >>",
+            "<< /FunctionType 3 /Domain [0 1] /Functions [7 0 R 8 0 R] /Bounds [0.5] /Encode [0 1 0 1] >>",
+            "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 8 /Length 5 /Filter /ASCIIHexDecode >>\nstream\n00FF>\nendstream",
+            "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 8 /Length 2 >>\nstream\n\u00ff\u0000\nendstream",
+        };
+        var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
+        GrapeCity.Documents.Pdf.Functions.Function Fn(int id) =>
+            GrapeCity.Documents.Pdf.Functions.Function.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Functions.Function>(
+                doc.Parser, new GrapeCity.Documents.Pdf.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
+
+        var sumDiff = Fn(4);
+        Assert.Equal(GrapeCity.Documents.Pdf.Functions.FunctionType.PostScriptCalculator, sumDiff.GetFunctionType());
+        Assert.Equal(new[] { 1f, -0.5f }, Eval(sumDiff, 2, 0.25f, 0.75f));
+
+        var exp = Fn(5);
+        var mid = Eval(exp, 3, 0.5f);
+        Assert.Equal(0.75f, mid[0], 3);
+        Assert.Equal(0.25f, mid[2], 3);
+
+        // The first half rises 0..1, the second falls 1..0 (sampled data read through the ASCII hex filter and raw).
+        var stitched = Fn(6);
+        Assert.Equal(0.5f, Eval(stitched, 1, 0.25f)[0], 2);
+        Assert.Equal(0.5f, Eval(stitched, 1, 0.75f)[0], 2);
+        Assert.Equal(1f, Eval(stitched, 1, 0.5f)[0], 2);
+    }
 }

@@ -2,6 +2,7 @@
 // comparison and search, and the serializable descriptions of a logged value and exception; the four offsets the
 // token writer writes. Written from their callers.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace GrapeCity.Documents.Common
@@ -32,6 +33,34 @@ namespace GrapeCity.Documents.Common
                 dst.Write(buf, 0, n);
                 count -= n;
             }
+        }
+
+        /// <summary>
+        /// Two lists are equal when both are null or they hold equal items in the same order.
+        /// </summary>
+        public static bool AreListsEqual<T>(this IList<T> a, IList<T> b)
+        {
+            if (a == null || b == null)
+                return a == b;
+            if (a.Count != b.Count)
+                return false;
+            var cmp = EqualityComparer<T>.Default;
+            for (int i = 0; i < a.Count; i++)
+                if (!cmp.Equals(a[i], b[i]))
+                    return false;
+            return true;
+        }
+
+        public static bool AreListsEqual<T>(this IList<T> a, IList<T> b, Func<T, T, bool> equals)
+        {
+            if (a == null || b == null)
+                return a == b;
+            if (a.Count != b.Count)
+                return false;
+            for (int i = 0; i < a.Count; i++)
+                if (!equals(a[i], b[i]))
+                    return false;
+            return true;
         }
 
         public static bool AreBytesEqual(byte[] a, int aOffset, byte[] b, int bOffset, int count)

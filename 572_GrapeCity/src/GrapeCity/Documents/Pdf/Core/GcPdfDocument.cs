@@ -22,6 +22,11 @@ namespace GrapeCity.Documents.Pdf
         private DocumentInfo _documentInfo;
 
         /// <summary>
+        /// The PostScript context that the document's calculator functions run on, made by the first of them.
+        /// </summary>
+        internal PostScript.PsContext mi_PsContext;
+
+        /// <summary>
         /// When set, the parser logs what it could not read (unknown tokens, bad values, unresolved references).
         /// </summary>
         public static Log.Log ParserLog { get; set; }

@@ -268,10 +268,10 @@ namespace GrapeCity.Documents.Pdf.Spec
             throw new PdfInvalidDictValueTypeException(key, v, PdfTypeName.IntArray);
         }
 
-        public static bool TryGetFloatArray(this IPdfDictHolder pdh, string key, out float[] value)
+        public static bool TryGetFloatArray(this IPdfDictHolder pdh, string key, out float[] value, bool addWarning = true)
         {
             value = null;
-            if (pdh.TryGetArray(key, out var a))
+            if (pdh.TryGetArray(key, out var a, addWarning))
                 value = a.TryToFloatArray();
             return value != null;
         }

@@ -357,7 +357,7 @@ namespace GrapeCity.Documents.Pdf
     /// A stream object: its dictionary and the offset of its data in the file; the data is read (and decrypted
     /// and decoded) by the parser on demand.
     /// </summary>
-    internal class PdfStreamObject : PdfDictObject
+    internal class PdfStreamObject : PdfDictObject, IPdfStreamProvider
     {
         private readonly GcPdfDocument _doc;
         private readonly long _offset;
@@ -386,6 +386,61 @@ namespace GrapeCity.Documents.Pdf
         public PdfMemoryStream GetStream(bool decode = true)
         {
             return _doc.Parser.GetObjectStream(this, Security.EncryptionStreamType.Default, decode);
+        }
+
+        IPdfStream IPdfStreamProvider.GetPdfStream() => GetStream(false);
+
+        Stream IPdfStreamProvider.GetStream() => GetStream(true);
+    }
+
+    /// <summary>
+    /// Stream data held in memory (such as a sample table made in code), unencoded.
+    /// </summary>
+    internal class PdfMemoryStreamProvider : IPdfStreamProvider
+    {
+        private readonly byte[] _data;
+
+        public PdfMemoryStreamProvider(byte[] data)
+        {
+            _data = data;
+        }
+
+        public IPdfStream GetPdfStream()
+        {
+            var s = new PdfMemoryStream(_data.Length) { FilterType = "Raw" };
+            s.Write(_data, 0, _data.Length);
+            s.Seek(0, SeekOrigin.Begin);
+            return s;
+        }
+
+        public Stream GetStream() => new MemoryStream(_data, false);
+    }
+
+    internal static class PdfStreamProviderExt
+    {
+        /// <summary>
+        /// Two providers are the same when they are one object or their decoded data are equal.
+        /// </summary>
+        public static bool IsSame(this IPdfStreamProvider a, IPdfStreamProvider b)
+        {
+            if (ReferenceEquals(a, b))
+                return true;
+            if (a == null || b == null)
+                return false;
+            using (var sa = a.GetStream())
+            using (var sb = b.GetStream())
+            {
+                int ca, cb;
+                do
+                {
+                    ca = sa.ReadByte();
+                    cb = sb.ReadByte();
+                    if (ca != cb)
+                        return false;
+                }
+                while (ca >= 0);
+            }
+            return true;
         }
     }
 
