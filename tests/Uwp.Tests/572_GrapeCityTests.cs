@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Numerics;
 using System.Text;
 using GrapeCity.Documents.PostScript;
@@ -495,5 +496,26 @@ public class PdfReaderTests
         Assert.Equal(0.5f, Eval(stitched, 1, 0.25f)[0], 2);
         Assert.Equal(0.5f, Eval(stitched, 1, 0.75f)[0], 2);
         Assert.Equal(1f, Eval(stitched, 1, 0.5f)[0], 2);
+    }
+
+    [Fact]
+    public void ReadsTheLayersOfAFile()
+    {
+        var bodies = new List<object>
+        {
+            "<< /Type /Catalog /Pages 2 0 R /OCProperties << /OCGs [4 0 R 5 0 R] /D << /Order [4 0 R 5 0 R] /OFF [5 0 R] /ListMode /VisiblePages " +
+            "/AS [<< /Event /Print /Category /Print /OCGs [5 0 R] >>] >> >> >>",
+            Catalog[1], Catalog[2],
+            "<< /Type /OCG /Name (Drawing) >>",
+            "<< /Type /OCG /Name <FEFF004E006F007400650073> /Usage << /Print << /PrintState /OFF >> >> >>",
+        };
+        var layers = Load(BuildPdf("1.5", "", 0, bodies.ToArray())).OptionalContent;
+
+        Assert.Equal(new[] { "Drawing", "Notes" }, layers.Groups.Select(g => g.Name));
+        Assert.True(layers.GetLayerDefaultState("Drawing"));
+        Assert.False(layers.GetLayerDefaultState("Notes"));
+        Assert.Equal(GrapeCity.Documents.Pdf.Layers.LayersListMode.VisiblePages, layers.DefaultConfig.ListMode.Value);
+        Assert.Equal(GrapeCity.Documents.Pdf.Layers.LayerPrintState.Never, layers.GetLayerPrintState("Notes"));
+        Assert.Equal(GrapeCity.Documents.Pdf.Layers.LayerPrintState.PrintIfVisible, layers.GetLayerPrintState("Drawing"));
     }
 }

@@ -63,6 +63,11 @@ namespace GrapeCity.Documents.Pdf
         internal IPdfDictHolder PagesDict { get; private set; }
 
         /// <summary>
+        /// The document's layers (the catalog's OCProperties); empty when it has none.
+        /// </summary>
+        public Layers.OptionalContentProperties OptionalContent { get; private set; }
+
+        /// <summary>
         /// Reads the document's structure: header, cross-reference sections (tables and streams), trailer, the
         /// encryption dictionary (the password opens it), the catalog and the document information. Objects are
         /// read from the stream when they are asked for, so the stream must stay open while the document is used.
@@ -83,6 +88,9 @@ namespace GrapeCity.Documents.Pdf
             _documentInfo = new DocumentInfo();
             if (info != null)
                 _documentInfo.Read(this, info);
+            OptionalContent = new Layers.OptionalContentProperties(this);
+            if (root != null && root.TryGetDict("OCProperties", out var ocProperties))
+                OptionalContent.Read(_parser, ocProperties);
         }
     }
 }

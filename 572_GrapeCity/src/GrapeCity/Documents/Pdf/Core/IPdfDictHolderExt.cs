@@ -319,5 +319,69 @@ namespace GrapeCity.Documents.Pdf.Spec
         {
             return pdh.TryGetRect(key, out RectangleF r) ? r : defValue;
         }
+    
+        public static void Clear(this IPdfDictHolder pdh)
+        {
+            pdh.Value.Clear();
+        }
+
+        public static void SetName(this IPdfDictHolder pdh, string key, string value)
+        {
+            pdh.Value[key] = value;
+        }
+
+        /// <summary>
+        /// A null or empty name removes the entry.
+        /// </summary>
+        public static void SetNameNotEmpty(this IPdfDictHolder pdh, string key, string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                pdh.Value.Remove(key);
+            else
+                pdh.Value[key] = value;
+        }
+
+        /// <summary>
+        /// A null or empty string removes the entry.
+        /// </summary>
+        public static void SetNonEmptyString(this IPdfDictHolder pdh, string key, string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                pdh.Value.Remove(key);
+            else
+                pdh.Value[key] = new PdfString(value);
+        }
+
+        /// <summary>
+        /// A single name reads as an array of one; null when the entry is missing or holds no names. An inheritable
+        /// entry missing here is looked for in the Parent dictionaries.
+        /// </summary>
+        public static string[] GetNameArray(this IPdfDictHolder pdh, string key, bool inheritable = false)
+        {
+            object v;
+            var d = pdh;
+            var seen = new HashSet<IPdfDictHolder>();
+            while (!TryResolve(d, key, out v))
+            {
+                if (!inheritable || !seen.Add(d) || !d.TryGetDict("Parent", out d, false))
+                    return null;
+            }
+            if (v is string name)
+                return new[] { name };
+            return (v as IPdfArrayHolder)?.TryToNameArray();
+        }
+
+        /// <summary>
+        /// Null removes the entry; one name is written as a name, more as an array.
+        /// </summary>
+        public static void SetNameArray(this IPdfDictHolder pdh, string key, string[] value)
+        {
+            if (value == null || value.Length == 0)
+                pdh.Value.Remove(key);
+            else if (value.Length == 1)
+                pdh.Value[key] = value[0];
+            else
+                pdh.Value[key] = new PdfArray(value);
+        }
     }
 }

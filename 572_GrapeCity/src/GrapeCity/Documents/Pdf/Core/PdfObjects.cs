@@ -141,6 +141,8 @@ namespace GrapeCity.Documents.Pdf
         }
 
         public override string ToString() => AsString();
+
+        public static implicit operator string(PdfString s) => s?.AsString();
     }
 
     /// <summary>

@@ -45,7 +45,12 @@ namespace GrapeCity.Documents.Pdf.Layers
         /// <summary>
         /// Always saves the layer state so that when the PDF document is viewed, the layer is visible.
         /// </summary>
-        Always
+        Always,
+
+        /// <summary>
+        /// No usage entry: the layer keeps the viewer's default.
+        /// </summary>
+        Default
     }
 
     /// <summary>
@@ -75,7 +80,12 @@ namespace GrapeCity.Documents.Pdf.Layers
         /// Always saves the layer state so that when the PDF document is viewed, the layer is always displayed.
         /// In this case, the layer is written in the PDF document as an ON layer and is displayed in the Viewer application.
         /// </summary>
-        Always
+        Always,
+
+        /// <summary>
+        /// No usage entry: the layer keeps the viewer's default.
+        /// </summary>
+        Default
     }
 
     /// <summary>
@@ -105,7 +115,12 @@ namespace GrapeCity.Documents.Pdf.Layers
         /// Always saves the layer state so that when the PDF document is viewed, the layer is always visible.
         /// In this case, the layer is written in the PDF document as an ON layer and is displayed in the Viewer application.
         /// </summary>
-        Always
+        Always,
+
+        /// <summary>
+        /// No usage entry: the layer keeps the viewer's default.
+        /// </summary>
+        Default
     }
 
     /// <summary>
