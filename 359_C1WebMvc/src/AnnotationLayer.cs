@@ -1,10 +1,10 @@
+using C1.Web.Mvc.Chart;
 using C1.Web.Mvc.WebResources;
 using System.Collections.Generic;
 
 namespace C1.Web.Mvc
 {
     using ChartExDefinitions = C1.Web.Mvc.WebResources.ChartExDefinitions;
-    using Serialization = Web.Mvc.Serialization;
 
     /// <summary>
     /// Annotations are passed to the client constructor as a serialized array, not as options.

@@ -8,7 +8,7 @@ namespace C1.Web.Mvc
     /// <summary>
     /// Base class of the C1 MVC controls which implement <see cref="IC1CollectionView" />.
     /// </summary>
-    [Scripts(typeof(CollectionView))]
+    [Scripts(typeof(Definitions.CollectionView))]
     [EditorBrowsable(EditorBrowsableState.Never)]
     [Obsolete("Please use ScriptsBuilder instead.")]
     public abstract class C1CollectionView

@@ -9,7 +9,7 @@ namespace C1.Web.Mvc
     ///<summary>
     /// Base class of the C1 MVC controls which implement grid controls.
     ///</summary>
-    [Scripts(typeof(Grid), typeof(Detail))]
+    [Scripts(typeof(Definitions.Grid), typeof(Detail))]
     [EditorBrowsable(EditorBrowsableState.Never)]
     [Obsolete("Please use ScriptsBuilder instead.")]
     public abstract class C1Grid

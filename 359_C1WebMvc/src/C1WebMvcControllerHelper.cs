@@ -130,7 +130,7 @@ namespace C1.Web.Mvc
 
         private static IEnumerable<WebResourceInfo> GetRequestedResources(IEnumerable<int> keys)
         {
-            return keys.Select(k => WebResourcesHelper.GetResInfo(k));
+            return keys.Select(k => WebResourcesHelper.GetResInfo(k)).Where(r => r != null);
         }
 
         #endregion

@@ -61,15 +61,15 @@ namespace C1.Web.Mvc
 		/// The owner chart uses this constructor for its X and Y axes; the orientation chosen here
 		/// decides which values count as defaults when serializing.
 		/// </summary>
-		internal ChartAxis(FlexChartCore<T> owner, bool isHorizontal)
+		internal ChartAxis(FlexChartCore<T> owner, bool isX)
 			: this()
 		{
 			this._owner = owner;
-			this._isHorizontal = isHorizontal;
+			this._isHorizontal = isX;
 
 			// These settings must stay in step with IsDefault and the _ShouldSerialize helpers,
 			// which take these values as each orientation's defaults.
-			if (isHorizontal)
+			if (isX)
 			{
 				this.Position = Chart.Position.Bottom;
 				this.MajorTickMarks = AxisTickMark.Outside;

@@ -9,7 +9,7 @@ namespace C1.Web.Mvc
     ///<summary>
     /// Base class of the C1 MVC controls which implement chart controls.
     ///</summary>
-    [Scripts(typeof(Chart), typeof(LineMarker), typeof(ChartInteraction))]
+    [Scripts(typeof(Definitions.Chart), typeof(LineMarker), typeof(ChartInteraction))]
     [EditorBrowsable(EditorBrowsableState.Never)]
     [Obsolete("Please use ScriptsBuilder instead.")]
     public abstract class DorviRo

@@ -38,7 +38,7 @@ namespace C1.Web.Mvc
         {
             // Reading Funnel here creates the lazy FunnelOptions if it does not exist yet, so even
             // this check allocates one.
-            return Funnel.NeckWidth != 0.2f || Funnel.NeckHeight != 0 || Funnel.Type != C1.Web.Mvc.Chart.FunnelType.Default;
+            return Funnel.NeckWidth != 0.2f || Funnel.NeckHeight != 0 || Funnel.Type != C1.Web.Mvc.FunnelType.Default;
         }
 
         private StepOptions _GetStep()

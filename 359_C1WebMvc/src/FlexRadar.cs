@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Mvc.Rendering;
 
-using C1.Web.Mvc.ClientModule;
 using C1.Web.Mvc.Serialization;
 
 using C1.Web.Mvc.Chart;

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Mvc.Rendering;
 
 using C1.Web.Mvc.Chart;
-using C1.Web.Mvc.ClientModule;
 
 using C1.Web.Mvc.Serialization;
 

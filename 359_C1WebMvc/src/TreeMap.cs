@@ -1,3 +1,5 @@
+using C1.Web.Mvc.Serialization;
+using C1.Web.Mvc.Chart;
 using C1.JsonNet;
 using C1.Web.Mvc.WebResources;
 using Microsoft.AspNetCore.Mvc.Rendering;

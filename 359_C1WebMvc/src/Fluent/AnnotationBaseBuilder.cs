@@ -1,3 +1,4 @@
+using C1.Web.Mvc.Chart;
 using System;
 using System.Drawing;
 using System.Linq;
@@ -19,7 +20,7 @@ namespace C1.Web.Mvc.Fluent
         /// Sets the container's Style.
         /// </summary>
         /// <param name="style">The Style value.</param>
-        public TBuilder Style(C1.Web.Mvc.Chart.SVGStyle style)
+        public TBuilder Style(C1.Web.Mvc.SVGStyle style)
         {
             // This overload replaces the whole Style object, which discards any earlier edits made
             // through the delegate overload.
@@ -39,7 +40,7 @@ namespace C1.Web.Mvc.Fluent
         /// Configures the  <see cref="AnnotationLayer{T}"/> attachment.
         /// </summary>
         /// <param name="value">A valid AnnotationAttachment value.</param>
-        public TBuilder Attachment(C1.Web.Mvc.Chart.AnnotationAttachment value)
+        public TBuilder Attachment(C1.Web.Mvc.AnnotationAttachment value)
         {
             Object.Attachment = value;
             return this as TBuilder;
@@ -79,7 +80,7 @@ namespace C1.Web.Mvc.Fluent
         /// Gets or sets the point position of the annotation.
         /// </summary>
         /// <param name="value">The point position of the annotation.</param>
-        public TBuilder Point(C1.Web.Mvc.Chart.DataPoint value)
+        public TBuilder Point(C1.Web.Mvc.DataPoint value)
         {
             Object.Point = value;
             return this as TBuilder;

@@ -6,14 +6,14 @@ namespace C1.Web.Mvc.Fluent
     /// Represents the AnnotationLayer builder.
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    /// <seealso cref="C1.Web.Mvc.Fluent.ExtenderBuilder&lt;C1.Web.Mvc.Chart.AnnotationLayer&lt;T&gt;, C1.Web.Mvc.Fluent.AnnotationLayerBuilder&lt;T&gt;&gt;" />
-    public class AnnotationLayerBuilder<T> : ExtenderBuilder<C1.Web.Mvc.Chart.AnnotationLayer<T>, AnnotationLayerBuilder<T>>
+    /// <seealso cref="C1.Web.Mvc.Fluent.ExtenderBuilder&lt;C1.Web.Mvc.AnnotationLayer&lt;T&gt;, C1.Web.Mvc.Fluent.AnnotationLayerBuilder&lt;T&gt;&gt;" />
+    public class AnnotationLayerBuilder<T> : ExtenderBuilder<C1.Web.Mvc.AnnotationLayer<T>, AnnotationLayerBuilder<T>>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="AnnotationLayerBuilder{T}"/> class.
         /// </summary>
-        /// <param name="extender">The <see cref="C1.Web.Mvc.Chart.AnnotationLayer{T}" /> instance.</param>
-        public AnnotationLayerBuilder(C1.Web.Mvc.Chart.AnnotationLayer<T> extender) : base(extender)
+        /// <param name="extender">The <see cref="C1.Web.Mvc.AnnotationLayer{T}" /> instance.</param>
+        public AnnotationLayerBuilder(C1.Web.Mvc.AnnotationLayer<T> extender) : base(extender)
         {
         }
 

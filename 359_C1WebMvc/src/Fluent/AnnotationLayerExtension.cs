@@ -89,7 +89,7 @@ namespace C1.Web.Mvc.Fluent
         public static FlexChartBuilder<T> AddAnnotationLayer<T>(this FlexChartBuilder<T> flexChartBuilder, Action<AnnotationLayerBuilder<T>> annotationLayerBuilder)
         {
             FlexChart<T> chart = flexChartBuilder.Object;
-            C1.Web.Mvc.Chart.AnnotationLayer<T> animation = new C1.Web.Mvc.Chart.AnnotationLayer<T>(chart);
+            C1.Web.Mvc.AnnotationLayer<T> animation = new C1.Web.Mvc.AnnotationLayer<T>(chart);
             // The delegate is required here; passing null throws before the layer is added to the
             // chart.
             annotationLayerBuilder(new AnnotationLayerBuilder<T>(animation));

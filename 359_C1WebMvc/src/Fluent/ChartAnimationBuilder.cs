@@ -7,14 +7,14 @@ namespace C1.Web.Mvc.Fluent
     /// Represents the Chart animation builder.
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    /// <seealso cref="C1.Web.Mvc.Fluent.ExtenderBuilder&lt;C1.Web.Mvc.Chart.ChartAnimation&lt;T&gt;, C1.Web.Mvc.Fluent.ChartAnimationBuilder&lt;T&gt;&gt;" />
-    public class ChartAnimationBuilder<T> : ExtenderBuilder<C1.Web.Mvc.Chart.ChartAnimation<T>, ChartAnimationBuilder<T>>
+    /// <seealso cref="C1.Web.Mvc.Fluent.ExtenderBuilder&lt;C1.Web.Mvc.ChartAnimation&lt;T&gt;, C1.Web.Mvc.Fluent.ChartAnimationBuilder&lt;T&gt;&gt;" />
+    public class ChartAnimationBuilder<T> : ExtenderBuilder<C1.Web.Mvc.ChartAnimation<T>, ChartAnimationBuilder<T>>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="ChartAnimationBuilder{T}"/> class.
         /// </summary>
         /// <param name="extender">The animation instance.</param>
-        public ChartAnimationBuilder(C1.Web.Mvc.Chart.ChartAnimation<T> extender) : base(extender)
+        public ChartAnimationBuilder(C1.Web.Mvc.ChartAnimation<T> extender) : base(extender)
         {
         }
 
@@ -22,7 +22,7 @@ namespace C1.Web.Mvc.Fluent
         /// Gets or sets a value indicating how the series animates.
         /// </summary>
         /// <param name="value">The animation scope.</param>
-        public ChartAnimationBuilder<T> AnimationMode(C1.Web.Mvc.Chart.AnimationMode value)
+        public ChartAnimationBuilder<T> AnimationMode(C1.Web.Mvc.AnimationMode value)
         {
             // Each setter writes straight through to the wrapped extender, and a later call to the
             // same method replaces the earlier value.
@@ -75,7 +75,7 @@ namespace C1.Web.Mvc.Fluent
         /// )
         /// </code>
         /// </example>
-        public ChartAnimationBuilder<T> Easing(C1.Web.Mvc.Chart.Easing value)
+        public ChartAnimationBuilder<T> Easing(C1.Web.Mvc.Easing value)
         {
             Object.Easing = value;
             return this;

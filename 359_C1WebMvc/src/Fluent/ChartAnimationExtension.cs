@@ -41,7 +41,7 @@ namespace C1.Web.Mvc.Fluent
             // The animation is bound to this chart instance, so it must be created from the
             // builder's own Object.
             TControl chart = chartBuilder.Object;
-            C1.Web.Mvc.Chart.ChartAnimation<T> aniamtion = new C1.Web.Mvc.Chart.ChartAnimation<T>(chart);
+            C1.Web.Mvc.ChartAnimation<T> aniamtion = new C1.Web.Mvc.ChartAnimation<T>(chart);
             // A null delegate is allowed and leaves every animation option at its default.
             if (animationBuilder != null)
             {

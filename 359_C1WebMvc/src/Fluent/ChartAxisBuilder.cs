@@ -7,7 +7,7 @@ namespace C1.Web.Mvc.Fluent
     /// <summary>
     /// <see cref="ChartAxisBuilder{T}"/> provides the options for configuring the <see cref="ChartAxis{T}"/>.
     /// </summary>
-    public class ChartAxisBuilder<T> : BaseBuilder<C1.Web.Mvc.Chart.ChartAxis<T>, ChartAxisBuilder<T>>
+    public class ChartAxisBuilder<T> : BaseBuilder<C1.Web.Mvc.ChartAxis<T>, ChartAxisBuilder<T>>
     {
         /// <summary>
         /// Gets or sets a value that determines whether axis labels are positioned to the Axis.
@@ -58,7 +58,7 @@ namespace C1.Web.Mvc.Fluent
         {
             // GetDataSource is typed, so the axis uses a CollectionViewService; switching to an
             // OData bind later changes the source type.
-            Object.GetDataSource<C1.Web.Mvc.Chart.CollectionViewService<T>>().ReadActionUrl = readActionUrl;
+            Object.GetDataSource<C1.Web.Mvc.CollectionViewService<T>>().ReadActionUrl = readActionUrl;
             return this;
         }
 
@@ -84,7 +84,7 @@ namespace C1.Web.Mvc.Fluent
         public ChartAxisBuilder<T> Bind(IEnumerable<T> sourceCollection)
         {
             // A null collection is allowed and leaves the data to be loaded through a read action.
-            Object.GetDataSource<C1.Web.Mvc.Chart.CollectionViewService<T>>().SourceCollection = sourceCollection;
+            Object.GetDataSource<C1.Web.Mvc.CollectionViewService<T>>().SourceCollection = sourceCollection;
             return this;
         }
 
@@ -164,7 +164,7 @@ namespace C1.Web.Mvc.Fluent
         {
             // This requests an OData service from the axis, which replaces any plain collection
             // source bound earlier.
-            build(new ODataCollectionViewServiceBuilder<T>(Object.GetDataSource<C1.Web.Mvc.Chart.ODataCollectionViewService<T>>()));
+            build(new ODataCollectionViewServiceBuilder<T>(Object.GetDataSource<C1.Web.Mvc.ODataCollectionViewService<T>>()));
             return this;
         }
 
@@ -190,7 +190,7 @@ namespace C1.Web.Mvc.Fluent
         {
             // The virtual OData source is a further service type; only the last Bind variant
             // called remains in effect.
-            build(new ODataVirtualCollectionViewServiceBuilder<T>(Object.GetDataSource<C1.Web.Mvc.Chart.ODataVirtualCollectionViewService<T>>()));
+            build(new ODataVirtualCollectionViewServiceBuilder<T>(Object.GetDataSource<C1.Web.Mvc.ODataVirtualCollectionViewService<T>>()));
             return this;
         }
 
@@ -198,7 +198,7 @@ namespace C1.Web.Mvc.Fluent
         /// Initializes a new instance of the <see cref="ChartAxisBuilder{T}"/> class.
         /// </summary>
         /// <param name="obj">The instance to configure.</param>
-        public ChartAxisBuilder(C1.Web.Mvc.Chart.ChartAxis<T> obj) : base(obj)
+        public ChartAxisBuilder(C1.Web.Mvc.ChartAxis<T> obj) : base(obj)
         {
         }
 
@@ -330,7 +330,7 @@ namespace C1.Web.Mvc.Fluent
         /// <param name="value">A JavaScript function.</param>
         /// <remarks>
         /// This option is an alternative to
-        /// <see cref="C1.Web.Mvc.Chart.ChartAxis{T}.Labels"/>. Using this option is like adding the contents of 'div'
+        /// <see cref="C1.Web.Mvc.ChartAxis{T}.Labels"/>. Using this option is like adding the contents of 'div'
         /// tag to each label using the 'innerhtml' property and then you can style the label using css.All the attributes of
         /// a 'div' are supported, except the 'style' attribute. The label contents are rendered as follows:
         /// &lt;div class='{this.css}'&gt;

@@ -7,14 +7,14 @@ namespace C1.Web.Mvc.Fluent
     /// Represents the Chart gestures builder.
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    /// <seealso cref="C1.Web.Mvc.Fluent.ExtenderBuilder&lt;C1.Web.Mvc.Chart.ChartGestures&lt;T&gt;, C1.Web.Mvc.Fluent.ChartGesturesBuilder&lt;T&gt;&gt;" />
-    public class ChartGesturesBuilder<T> : ExtenderBuilder<C1.Web.Mvc.Chart.ChartGestures<T>, ChartGesturesBuilder<T>>
+    /// <seealso cref="C1.Web.Mvc.Fluent.ExtenderBuilder&lt;C1.Web.Mvc.ChartGestures&lt;T&gt;, C1.Web.Mvc.Fluent.ChartGesturesBuilder&lt;T&gt;&gt;" />
+    public class ChartGesturesBuilder<T> : ExtenderBuilder<C1.Web.Mvc.ChartGestures<T>, ChartGesturesBuilder<T>>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="ChartGesturesBuilder{T}"/> class.
         /// </summary>
         /// <param name="extender">The gestures instance.</param>
-        public ChartGesturesBuilder(C1.Web.Mvc.Chart.ChartGestures<T> extender) : base(extender)
+        public ChartGesturesBuilder(C1.Web.Mvc.ChartGestures<T> extender) : base(extender)
         {
         }
 
@@ -32,7 +32,7 @@ namespace C1.Web.Mvc.Fluent
         /// Gets or sets a value that determines the interactive axes of the chart.
         /// </summary>
         /// <param name="value">The interactive axes.</param>
-        public ChartGesturesBuilder<T> InteractiveAxes(C1.Web.Mvc.Chart.InteractiveAxes value)
+        public ChartGesturesBuilder<T> InteractiveAxes(C1.Web.Mvc.InteractiveAxes value)
         {
             Object.InteractiveAxes = value;
             return this;
@@ -42,7 +42,7 @@ namespace C1.Web.Mvc.Fluent
         /// Gets or sets a value that determines the mouse action to be used to pan or zoom the plot area.
         /// </summary>
         /// <param name="value">The mouse action type.</param>
-        public ChartGesturesBuilder<T> MouseAction(C1.Web.Mvc.Chart.MouseAction value)
+        public ChartGesturesBuilder<T> MouseAction(C1.Web.Mvc.MouseAction value)
         {
             Object.MouseAction = value;
             return this;

@@ -35,7 +35,7 @@ namespace C1.Web.Mvc.Fluent
                 where TBuilder : FlexChartCoreBuilder<T, TControl, TBuilder>
         {
             TControl chart = chartBuilder.Object;
-            C1.Web.Mvc.Chart.ChartGestures<T> gesture = new C1.Web.Mvc.Chart.ChartGestures<T>(chart);
+            C1.Web.Mvc.ChartGestures<T> gesture = new C1.Web.Mvc.ChartGestures<T>(chart);
             // The delegate is required; unlike ShowAnimation, a null delegate is not tolerated.
             chartGestureBuilder(new ChartGesturesBuilder<T>(gesture));
             chart.Extenders.Add(gesture);

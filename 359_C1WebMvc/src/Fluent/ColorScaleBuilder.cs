@@ -5,9 +5,9 @@ using System.Linq;
 namespace C1.Web.Mvc.Fluent
 {
     /// <summary>
-    /// Represents the <see cref="ColorScaleBuilder"/> that configures <see cref="C1.Web.Mvc.Chart.ColorScale" />.
+    /// Represents the <see cref="ColorScaleBuilder"/> that configures <see cref="C1.Web.Mvc.ColorScale" />.
     /// </summary>
-    public class ColorScaleBuilder : BaseBuilder<C1.Web.Mvc.Chart.ColorScale, ColorScaleBuilder>
+    public class ColorScaleBuilder : BaseBuilder<C1.Web.Mvc.ColorScale, ColorScaleBuilder>
     {
         /// <summary>
         /// Configures the colors list used in continuous color scale.
@@ -98,7 +98,7 @@ namespace C1.Web.Mvc.Fluent
         /// Initializes a new instance of the <see cref="ColorScaleBuilder"/> class.
         /// </summary>
         /// <param name="obj">The instance to configure.</param>
-        public ColorScaleBuilder(C1.Web.Mvc.Chart.ColorScale obj) : base(obj)
+        public ColorScaleBuilder(C1.Web.Mvc.ColorScale obj) : base(obj)
         {
         }
 

@@ -14,11 +14,11 @@ namespace C1.Web.Mvc.Fluent
         /// <param name="build"> Build function.
         /// Accepts parameter of type <see cref="MapLayerListFactory{T, TOwner, TMapLayer}"/> from which you can access predefined embedded map layers. 
         /// </param>
-        public FlexMapBuilder<T> Layers(Action<C1.Web.Mvc.Fluent.MapLayerListFactory<T, FlexMap<T>, C1.Web.Mvc.Chart.MapLayerBase<T>>> build)
+        public FlexMapBuilder<T> Layers(Action<C1.Web.Mvc.Fluent.MapLayerListFactory<T, FlexMap<T>, C1.Web.Mvc.MapLayerBase<T>>> build)
         {
             // The factory writes into the map's own Layers list and gets the map as owner, so
             // added layers are linked to this map.
-            build(new C1.Web.Mvc.Fluent.MapLayerListFactory<T, FlexMap<T>, C1.Web.Mvc.Chart.MapLayerBase<T>>(this.Object.Layers, this.Object));
+            build(new C1.Web.Mvc.Fluent.MapLayerListFactory<T, FlexMap<T>, C1.Web.Mvc.MapLayerBase<T>>(this.Object.Layers, this.Object));
             return this;
         }
 
@@ -40,7 +40,7 @@ namespace C1.Web.Mvc.Fluent
         /// &lt;div class="example_box"&gt;
         ///     @(Html.C1().FlexMap&lt;Country&gt;()
         ///     .Bind("_NAME", Model.Counties)
-        ///    .Center(new C1.Web.Mvc.Chart.DataPoint(77, 22))
+        ///    .Center(new C1.Web.Mvc.DataPoint(77, 22))
         ///    .Zoom(2)
         ///     .Layers(layers =>
         ///     {
@@ -58,16 +58,16 @@ namespace C1.Web.Mvc.Fluent
         }
 
         /// <summary>
-        /// Gets or sets a <see cref="C1.Web.Mvc.Chart.DataPoint" /> that indicates the center of displaying map.
+        /// Gets or sets a <see cref="C1.Web.Mvc.DataPoint" /> that indicates the center of displaying map.
         /// </summary>
-        /// <param name="value">A <see cref="C1.Web.Mvc.Chart.DataPoint" /> that indicates the center of displaying map.
+        /// <param name="value">A <see cref="C1.Web.Mvc.DataPoint" /> that indicates the center of displaying map.
         /// </param>
         /// <example>
         /// <code lang="CS">
         /// &lt;div class="example_box"&gt;
         ///     @(Html.C1().FlexMap&lt;Country&gt;()
         ///     .Bind("_NAME", Model.Counties)
-        ///    .Center(new C1.Web.Mvc.Chart.DataPoint(77, 22))
+        ///    .Center(new C1.Web.Mvc.DataPoint(77, 22))
         ///    .Zoom(2)
         ///     .Layers(layers =>
         ///     {
@@ -77,7 +77,7 @@ namespace C1.Web.Mvc.Fluent
         /// &lt;/div&gt;
         /// </code>
         /// </example>
-        public FlexMapBuilder<T> Center(C1.Web.Mvc.Chart.DataPoint value)
+        public FlexMapBuilder<T> Center(C1.Web.Mvc.DataPoint value)
         {
             Object.Center = value;
             return this;

@@ -7,14 +7,14 @@ namespace C1.Web.Mvc.Fluent
     /// Represents LineMarker builder.
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    /// <seealso cref="C1.Web.Mvc.Fluent.ExtenderBuilder&lt;C1.Web.Mvc.Chart.LineMarker&lt;T&gt;, C1.Web.Mvc.Fluent.LineMarkerBuilder&lt;T&gt;&gt;" />
-    public class LineMarkerBuilder<T> : ExtenderBuilder<C1.Web.Mvc.Chart.LineMarker<T>, LineMarkerBuilder<T>>
+    /// <seealso cref="C1.Web.Mvc.Fluent.ExtenderBuilder&lt;C1.Web.Mvc.LineMarker&lt;T&gt;, C1.Web.Mvc.Fluent.LineMarkerBuilder&lt;T&gt;&gt;" />
+    public class LineMarkerBuilder<T> : ExtenderBuilder<C1.Web.Mvc.LineMarker<T>, LineMarkerBuilder<T>>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="LineMarkerBuilder{T}"/> class.
         /// </summary>
         /// <param name="extender">The LineMarker instance.</param>
-        public LineMarkerBuilder(C1.Web.Mvc.Chart.LineMarker<T> extender) : base(extender)
+        public LineMarkerBuilder(C1.Web.Mvc.LineMarker<T> extender) : base(extender)
         {
         }
 

@@ -31,7 +31,7 @@ namespace C1.Web.Mvc.Fluent
         public static FlexChartBuilder<T> AddLineMarker<T>(this FlexChartBuilder<T> flexChartBuilder, Action<LineMarkerBuilder<T>> lineMarkerBuilder)
         {
             FlexChart<T> chart = flexChartBuilder.Object;
-            C1.Web.Mvc.Chart.LineMarker<T> lineMarker = new C1.Web.Mvc.Chart.LineMarker<T>(chart);
+            C1.Web.Mvc.LineMarker<T> lineMarker = new C1.Web.Mvc.LineMarker<T>(chart);
             // The delegate is required here; use the parameterless overload to get default
             // settings.
             lineMarkerBuilder(new LineMarkerBuilder<T>(lineMarker));
@@ -60,7 +60,7 @@ namespace C1.Web.Mvc.Fluent
         public static FlexChartBuilder<T> AddLineMarker<T>(this FlexChartBuilder<T> flexChartBuilder)
         {
             FlexChart<T> chart = flexChartBuilder.Object;
-            C1.Web.Mvc.Chart.LineMarker<T> lineMarker = new C1.Web.Mvc.Chart.LineMarker<T>(chart);
+            C1.Web.Mvc.LineMarker<T> lineMarker = new C1.Web.Mvc.LineMarker<T>(chart);
             // A marker with all defaults is added; calling both overloads adds two markers.
             chart.Extenders.Add(lineMarker);
 

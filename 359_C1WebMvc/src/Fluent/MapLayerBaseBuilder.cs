@@ -96,7 +96,7 @@ namespace C1.Web.Mvc.Fluent
             // resetting it.
             if (this.Object.ColorScale == null)
             {
-                this.Object.ColorScale = new C1.Web.Mvc.Chart.ColorScale();
+                this.Object.ColorScale = new C1.Web.Mvc.ColorScale();
             }
             // The builder wraps the stored instance, so edits made by the delegate land directly
             // on the layer.
@@ -194,7 +194,7 @@ namespace C1.Web.Mvc.Fluent
         /// &lt;div class="example_box"&gt;
         ///     @(Html.C1().FlexMap&lt;Country&gt;()
         ///     .Bind("_NAME", Model.Counties)
-        ///    .Center(new C1.Web.Mvc.Chart.DataPoint(77, 22))
+        ///    .Center(new C1.Web.Mvc.DataPoint(77, 22))
         ///    .Zoom(2)
         ///     .Layers(layers =>
         ///     {

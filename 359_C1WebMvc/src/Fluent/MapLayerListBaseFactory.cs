@@ -11,7 +11,7 @@ namespace C1.Web.Mvc.Fluent
     /// <typeparam name="TOwner">The type of Map being configured.</typeparam>
     /// <typeparam name="TMapLayer">The type of MapLayer being configured.</typeparam>
     /// <seealso cref="C1.Web.Mvc.Fluent.BaseBuilder&lt;System.Collections.Generic.IList&lt;DorviRo.MapLayerBase&lt;T&gt;&gt;, C1.Web.Mvc.Fluent.MapLayerListFactory&lt;T, TOwner, TMapLayer&gt;&gt;" />
-    public class MapLayerListBaseFactory<T, TOwner, TMapLayer> : BaseBuilder<IList<C1.Web.Mvc.Chart.MapLayerBase<T>>, MapLayerListFactory<T, TOwner, TMapLayer>> where TOwner : FlexMap<T> where TMapLayer : C1.Web.Mvc.Chart.MapLayerBase<T>
+    public class MapLayerListBaseFactory<T, TOwner, TMapLayer> : BaseBuilder<IList<C1.Web.Mvc.MapLayerBase<T>>, MapLayerListFactory<T, TOwner, TMapLayer>> where TOwner : FlexMap<T> where TMapLayer : C1.Web.Mvc.MapLayerBase<T>
     {
         /// <summary>
         /// The owner is kept so that each new layer is constructed against the map it belongs to.
@@ -22,7 +22,7 @@ namespace C1.Web.Mvc.Fluent
         /// </summary>
         /// <param name="list">List of objects.</param>
         /// <param name="owner">The owner.</param>
-        public MapLayerListBaseFactory(IList<C1.Web.Mvc.Chart.MapLayerBase<T>> list, TOwner owner) : base(list) 
+        public MapLayerListBaseFactory(IList<C1.Web.Mvc.MapLayerBase<T>> list, TOwner owner) : base(list) 
         {
             this._owner = owner;
         }
@@ -34,12 +34,12 @@ namespace C1.Web.Mvc.Fluent
         /// <param name="createBuilder">Function creating new MapLayer builder instance.</param>
         /// <returns>The builder of the added map layer.</returns>
         protected TBuilder Add<TControl, TBuilder>(Func<TOwner, TControl> createControl,
-            Func<TControl, TBuilder> createBuilder) where TControl : C1.Web.Mvc.Chart.MapLayerBase<T> where TBuilder : MapLayerBaseBuilder<T, TControl, TBuilder>
+            Func<TControl, TBuilder> createBuilder) where TControl : C1.Web.Mvc.MapLayerBase<T> where TBuilder : MapLayerBaseBuilder<T, TControl, TBuilder>
         {
             // The layer is built from the owner first, then added, and only then wrapped in a
             // builder, so it is already in the list while the caller configures it.
             TControl layer = createControl(this._owner);
-            ((ICollection<C1.Web.Mvc.Chart.MapLayerBase<T>>)this.Object).Add((C1.Web.Mvc.Chart.MapLayerBase<T>)layer);
+            ((ICollection<C1.Web.Mvc.MapLayerBase<T>>)this.Object).Add((C1.Web.Mvc.MapLayerBase<T>)layer);
             TBuilder ret = createBuilder(layer);
             return ret;
         }

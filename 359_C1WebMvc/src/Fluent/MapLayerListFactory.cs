@@ -6,7 +6,7 @@ namespace C1.Web.Mvc.Fluent
     /// <summary>
     /// Represents the A helper class to create various map layers.
     /// </summary>
-    public class MapLayerListFactory<T, TOwner, TMapLayer> : MapLayerListBaseFactory<T, TOwner, TMapLayer> where TOwner : FlexMap<T> where TMapLayer : C1.Web.Mvc.Chart.MapLayerBase<T>
+    public class MapLayerListFactory<T, TOwner, TMapLayer> : MapLayerListBaseFactory<T, TOwner, TMapLayer> where TOwner : FlexMap<T> where TMapLayer : C1.Web.Mvc.MapLayerBase<T>
     {
         /// <summary>
         /// This field shadows the base class's private copy; both hold the same owner.
@@ -18,7 +18,7 @@ namespace C1.Web.Mvc.Fluent
         /// </summary>
         /// <param name="list">The list.</param>
         /// <param name="owner">The owner.</param>
-        public MapLayerListFactory(IList<C1.Web.Mvc.Chart.MapLayerBase<T>> list, TOwner owner) : base(list, owner)
+        public MapLayerListFactory(IList<C1.Web.Mvc.MapLayerBase<T>> list, TOwner owner) : base(list, owner)
         {
             this._owner = owner;
         }
@@ -31,7 +31,7 @@ namespace C1.Web.Mvc.Fluent
         {
             // The lambda parameter receives the owner that the base Add method passes in, not this
             // class's field.
-            GeoGridLayerBuilder<T> ret = Add<C1.Web.Mvc.Chart.GeoGridLayer<T>, GeoGridLayerBuilder<T>>((TOwner _owner) => new C1.Web.Mvc.Chart.GeoGridLayer<T>(_owner), (C1.Web.Mvc.Chart.GeoGridLayer<T> item) => new GeoGridLayerBuilder<T>(item));
+            GeoGridLayerBuilder<T> ret = Add<C1.Web.Mvc.GeoGridLayer<T>, GeoGridLayerBuilder<T>>((TOwner _owner) => new C1.Web.Mvc.GeoGridLayer<T>(_owner), (C1.Web.Mvc.GeoGridLayer<T> item) => new GeoGridLayerBuilder<T>(item));
             return ret;
         }
 
@@ -41,7 +41,7 @@ namespace C1.Web.Mvc.Fluent
         /// <returns>The <see cref="GeoMapLayerBuilder{T}" />.</returns>
         public GeoMapLayerBuilder<T> AddGeoMapLayer()
         {
-            GeoMapLayerBuilder<T> ret = Add<C1.Web.Mvc.Chart.GeoMapLayer<T>, GeoMapLayerBuilder<T>>((TOwner _owner) => new C1.Web.Mvc.Chart.GeoMapLayer<T>(_owner), (C1.Web.Mvc.Chart.GeoMapLayer<T> item) => new GeoMapLayerBuilder<T>(item));
+            GeoMapLayerBuilder<T> ret = Add<C1.Web.Mvc.GeoMapLayer<T>, GeoMapLayerBuilder<T>>((TOwner _owner) => new C1.Web.Mvc.GeoMapLayer<T>(_owner), (C1.Web.Mvc.GeoMapLayer<T> item) => new GeoMapLayerBuilder<T>(item));
             return ret;
         }
 
@@ -51,7 +51,7 @@ namespace C1.Web.Mvc.Fluent
         /// <returns>The <see cref="ScatterMapLayerBuilder{T}" />.</returns>
         public ScatterMapLayerBuilder<T> AddScatterMapLayer() 
         {
-            ScatterMapLayerBuilder<T> ret = Add<C1.Web.Mvc.Chart.ScatterMapLayer<T>, ScatterMapLayerBuilder<T>>((TOwner _owner) => new C1.Web.Mvc.Chart.ScatterMapLayer<T>(_owner), (C1.Web.Mvc.Chart.ScatterMapLayer<T> item) => new ScatterMapLayerBuilder<T>(item));
+            ScatterMapLayerBuilder<T> ret = Add<C1.Web.Mvc.ScatterMapLayer<T>, ScatterMapLayerBuilder<T>>((TOwner _owner) => new C1.Web.Mvc.ScatterMapLayer<T>(_owner), (C1.Web.Mvc.ScatterMapLayer<T> item) => new ScatterMapLayerBuilder<T>(item));
             return ret;
         }
     }

@@ -6,13 +6,13 @@ namespace C1.Web.Mvc.Fluent
     /// <summary>
     /// <see cref="RangeSelectorBuilder{T}" /> configures the <see cref="RangeSelector{T}" />.
     /// </summary>
-    public class RangeSelectorBuilder<T> : ExtenderBuilder<C1.Web.Mvc.Chart.RangeSelector<T>, RangeSelectorBuilder<T>>
+    public class RangeSelectorBuilder<T> : ExtenderBuilder<C1.Web.Mvc.RangeSelector<T>, RangeSelectorBuilder<T>>
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="RangeSelectorBuilder{T}"/> class.
         /// </summary>
-        /// <param name="extender">The <see cref="C1.Web.Mvc.Chart.RangeSelector{T}" /> instance.</param>
-        public RangeSelectorBuilder(C1.Web.Mvc.Chart.RangeSelector<T> extender) : base(extender)
+        /// <param name="extender">The <see cref="C1.Web.Mvc.RangeSelector{T}" /> instance.</param>
+        public RangeSelectorBuilder(C1.Web.Mvc.RangeSelector<T> extender) : base(extender)
         {
         }
 

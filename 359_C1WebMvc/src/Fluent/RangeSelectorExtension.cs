@@ -31,7 +31,7 @@ namespace C1.Web.Mvc.Fluent
         public static FlexChartBuilder<T> AddRangeSelector<T>(this FlexChartBuilder<T> flexChartBuilder, Action<RangeSelectorBuilder<T>> rangeSelectorBuilder)
         {
             FlexChart<T> chart = flexChartBuilder.Object;
-            C1.Web.Mvc.Chart.RangeSelector<T> rangeSelector = new C1.Web.Mvc.Chart.RangeSelector<T>(chart);
+            C1.Web.Mvc.RangeSelector<T> rangeSelector = new C1.Web.Mvc.RangeSelector<T>(chart);
             // The delegate is required here; the parameterless overload adds a selector with
             // defaults.
             rangeSelectorBuilder(new RangeSelectorBuilder<T>(rangeSelector));
@@ -55,7 +55,7 @@ namespace C1.Web.Mvc.Fluent
         public static FlexChartBuilder<T> AddRangeSelector<T>(this FlexChartBuilder<T> flexChartBuilder)
         {
             FlexChart<T> chart = flexChartBuilder.Object;
-            C1.Web.Mvc.Chart.RangeSelector<T> rangeSelector = new C1.Web.Mvc.Chart.RangeSelector<T>(chart);
+            C1.Web.Mvc.RangeSelector<T> rangeSelector = new C1.Web.Mvc.RangeSelector<T>(chart);
             // Each call adds another selector; no check is made for an existing one.
             chart.Extenders.Add(rangeSelector);
             return flexChartBuilder;

@@ -1,3 +1,4 @@
+using C1.Web.Mvc.Chart;
 namespace C1.Web.Mvc.Fluent
 {
   /// <summary>

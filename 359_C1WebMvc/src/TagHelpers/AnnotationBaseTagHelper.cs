@@ -1,3 +1,4 @@
+using C1.Web.Mvc.Chart;
 using C1.Web.Mvc.Serialization;
 using Microsoft.AspNetCore.Razor.TagHelpers;
 using System.Drawing;

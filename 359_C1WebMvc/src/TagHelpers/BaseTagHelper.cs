@@ -19,6 +19,8 @@ namespace C1.Web.Mvc.TagHelpers
         // the key under which a tag hands its object to the tags nested in it (TagHelperContext.Items is copied into
         // each nested tag's context)
         internal static readonly object ParentKey = typeof(BaseTagHelper<>);
+        // the key under which a detail template tells the tags nested in it that they stand in a template
+        internal const string C1_TEMPLATE = "C1Template";
 
         private TControl _tObject;
         private IHtmlHelper _htmlHelper;

@@ -1,3 +1,4 @@
+using C1.Web.Mvc.Chart;
 using Microsoft.AspNetCore.Razor.TagHelpers;
 
 namespace C1.Web.Mvc.TagHelpers
