@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.Encodings.Web;
 using C1.Web.Mvc;
+using C1.Web.Mvc.Fluent;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -21,8 +22,10 @@ using Microsoft.Extensions.DependencyInjection;
 namespace Examples
 {
     /// <summary>
-    /// The MVC controls on Kestrel (127.0.0.1, a free port): a request renders an InputNumber through the page's
-    /// HtmlHelper, as a view does; its markup is written, then the licence check in front of its script answers.
+    /// The MVC controls on Kestrel (127.0.0.1, a free port): a request renders an InputNumber and a FlexChart with two
+    /// series through the page's HtmlHelper and its builder factory (Html.C1()), as a view does; the licence check in
+    /// front of each control's script answers. The controls' script and style resources are served by the
+    /// C1WebMvc/WebResources action (the keys of the first two resources asked for here).
     /// </summary>
     public static class WebMvc
     {
@@ -30,8 +33,9 @@ namespace Examples
         {
             var builder = WebApplication.CreateBuilder();
             builder.WebHost.UseUrls("http://127.0.0.1:0");
-            builder.Services.AddControllersWithViews();
+            builder.Services.AddControllersWithViews().AddApplicationPart(typeof(C1WebMvcController).Assembly);
             using var app = builder.Build();
+            app.MapControllers();
             app.MapGet("/", (HttpContext http) =>
             {
                 var writer = new StringWriter();
@@ -49,6 +53,17 @@ namespace Examples
                 {
                     writer.Write("\n<!-- refused: " + (e.InnerException ?? e).Message + " -->");
                 }
+                var chart = html.C1().FlexChart<Sale>().Id("sales").Header("Sales").BindingX("Month")
+                    .Bind(new[] { new Sale { Month = "Jan", Amount = 3, Cost = 2 }, new Sale { Month = "Feb", Amount = 5, Cost = 3 } })
+                    .Series(s => { s.Add().Binding("Amount").Name("Amount"); s.Add().Binding("Cost").Name("Cost"); });
+                try
+                {
+                    chart.WriteTo(writer, HtmlEncoder.Default);
+                }
+                catch (Exception e)
+                {
+                    writer.Write("\n<!-- chart refused: " + (e.InnerException ?? e).Message + " -->");
+                }
                 return Results.Content(writer.ToString(), "text/html");
             });
             app.StartAsync().Wait();
@@ -58,11 +73,22 @@ namespace Examples
                 using var client = new HttpClient();
                 Console.WriteLine("GET " + url + "/");
                 Console.WriteLine(client.GetStringAsync(url + "/").Result);
+                var resources = url + "/C1WebMvc/WebResources?r=" + Uri.EscapeDataString(Convert.ToBase64String(new byte[] { 0, 1 }));
+                var response = client.GetAsync(resources).Result;
+                Console.WriteLine("GET " + resources + ": " + (int)response.StatusCode + " " + response.Content.Headers.ContentType
+                    + ", " + response.Headers.CacheControl + ", Last-Modified " + response.Content.Headers.LastModified);
             }
             finally
             {
                 app.StopAsync().Wait();
             }
+        }
+
+        public class Sale
+        {
+            public string Month { get; set; }
+            public double Amount { get; set; }
+            public double Cost { get; set; }
         }
 
         class NoView : IView

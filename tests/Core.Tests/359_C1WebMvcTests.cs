@@ -6,6 +6,8 @@ using System.Linq;
 using System.Threading.Tasks;
 using C1.JsonNet;
 using C1.Web.Mvc;
+using C1.Web.Mvc.Chart;
+using C1.Web.Mvc.Fluent;
 using C1.Web.Mvc.TagHelpers;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
@@ -17,6 +19,8 @@ using Microsoft.AspNetCore.Mvc.ViewEngines;
 using Microsoft.AspNetCore.Razor.TagHelpers;
 using Microsoft.AspNetCore.Routing;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.TestHost;
 using Xunit;
 using LicenseManager = C1.Web.Mvc.LicenseManager;
 
@@ -200,6 +204,103 @@ namespace Core.Tests
             Assert.Equal(1.5, read.Ratio);
             Assert.Equal(new[] { 3, 4 }, read.Items);
             Assert.Throws<FormatException>(() => JsonHelper.DeserializeObject<Options>("{\"title\":"));
+        }
+
+        static IHtmlHelper NewHtmlHelper()
+        {
+            var html = Services.Value.GetRequiredService<IHtmlHelper>();
+            ((IViewContextAware)html).Contextualize(NewViewContext());
+            return html;
+        }
+
+        static Exception Refusal(Action render)
+        {
+            var e = Assert.ThrowsAny<Exception>(render);
+            return e is System.Reflection.TargetInvocationException ? e.InnerException : e;
+        }
+
+        [Fact]
+        public void ChartBuiltThroughTheHelperFactoryIsRefusedWithoutALicenceKey()
+        {
+            LicenseManager.Key = null;
+            var rows = new[] { new Row { Name = "a", Score = 3 }, new Row { Name = "b", Score = 5 } };
+            // as a view writes @(Html.C1().FlexChart<Row>()...)
+            var chart = NewHtmlHelper().C1().FlexChart<Row>().Id("sales").Header("Scores").Bind(rows).BindingX("Name")
+                .Series(s => s.Add().Binding("Score").Name("Score"));
+            var e = Refusal(() => chart.WriteTo(TextWriter.Null, System.Text.Encodings.Web.HtmlEncoder.Default));
+            Assert.Equal("LicenseException", e.GetType().Name);
+        }
+
+        [Fact]
+        public void SeriesAddedByTheChartBuilderBelongToTheChartAndAreWrittenAsOptions()
+        {
+            var html = NewHtmlHelper();
+            var chart = new FlexChart<Row>(html);
+            new FlexChartBuilder<Row>(chart).BindingX("Name")
+                .Series(s =>
+                {
+                    s.Add().Binding("Score").Name("Score");
+                    s.Add().Binding("Score").Name("Trend").SymbolMarker(Marker.Box).AxisY(Position.Right);
+                });
+            Assert.Equal(2, chart.Series.Count);
+            var first = Assert.IsType<ChartSeries<Row>>(chart.Series[0]);
+            // a series made for its chart makes its own (empty) items source with the chart's helper
+            Assert.NotNull(first.ItemsSource);
+            Assert.False(first.ShouldSerializeItemsSource());
+            Assert.Equal(Position.Right, chart.Series[1].AxisY.Position);
+            first.Style.Fill = "red";
+            var json = JsonHelper.SerializeObject(chart.Series, new JsonSetting { IsPropertyNameCamel = true });
+            Assert.Contains("\"binding\":\"Score\"", json);
+            Assert.Contains("\"name\":\"Trend\"", json);
+            Assert.Contains("\"fill\":\"red\"", json);
+            // an empty style, an empty items source and default values are not written
+            Assert.DoesNotContain("altStyle", json);
+            Assert.DoesNotContain("itemsSource", json);
+            Assert.DoesNotContain("visibility", json);
+        }
+
+        [Theory]
+        [InlineData("5", "\"plotMargin\":5")]
+        [InlineData("10 20 10 20", "\"plotMargin\":\"10 20 10 20\"")]
+        public void PlotMarginIsWrittenAsANumberOrAsItsText(string margin, string expected)
+        {
+            var chart = new FlexChart<Row>(NewHtmlHelper()) { PlotMargin = margin };
+            Assert.Contains(expected, JsonHelper.SerializeObject(chart, new JsonSetting { IsPropertyNameCamel = true }));
+        }
+
+        [Fact]
+        public void ScriptsAndStylesAreServedByTheResourceController()
+        {
+            var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseTestServer();
+            builder.Services.AddControllersWithViews().AddApplicationPart(typeof(C1WebMvcController).Assembly);
+            using var app = builder.Build();
+            app.MapControllers();
+            app.StartAsync().Wait();
+            try
+            {
+                var client = app.GetTestClient();
+                // the keys of the resources, one byte each, in Base64: key 0 is the first of the assembly's resources
+                var response = client.GetAsync("/C1WebMvc/WebResources?r=" + Uri.EscapeDataString(Convert.ToBase64String(new byte[] { 0, 1 }))).Result;
+                Assert.Equal(200, (int)response.StatusCode);
+                Assert.StartsWith("text/", response.Content.Headers.ContentType.MediaType);
+                Assert.Equal("public,max-age=31536000", response.Headers.CacheControl.ToString().Replace(", ", ","));
+                var lastModified = response.Content.Headers.LastModified;
+                Assert.NotNull(lastModified);
+                // a browser that has them is told they did not change
+                var again = new System.Net.Http.HttpRequestMessage(System.Net.Http.HttpMethod.Get,
+                    "/C1WebMvc/WebResources?r=" + Uri.EscapeDataString(Convert.ToBase64String(new byte[] { 0, 1 })));
+                again.Headers.TryAddWithoutValidation("If-Modified-Since", lastModified.Value.ToString("R"));
+                Assert.Equal(304, (int)client.SendAsync(again).Result.StatusCode);
+                // a key that cannot be read serves nothing
+                var none = client.GetAsync("/C1WebMvc/WebResources?r=not-base64!").Result;
+                Assert.Equal(200, (int)none.StatusCode);
+                Assert.Empty(none.Content.ReadAsByteArrayAsync().Result);
+            }
+            finally
+            {
+                app.StopAsync().Wait();
+            }
         }
 
         class NullView : IView
