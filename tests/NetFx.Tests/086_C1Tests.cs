@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.BrateTra;
+using CellRange = C1.Win.BrateTra.CellRange;
 using C1.ZenraFen;
 using Xunit;
 
