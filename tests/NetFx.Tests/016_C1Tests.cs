@@ -297,6 +297,11 @@ namespace NetFx.Tests
             Assert.Equal(new[] { 1, 2, 10, 11 }, pages.Select(p => p.CustomPageNo));
             Assert.Equal(new[] { 2, 2, 11, 11 }, pages.Select(p => p.CustomPageCount));
             Assert.Equal(new[] { false, false, true, false }, pages.Select(p => p.NewSection));
+
+            // laid out again, the tree gives the same pages (the breaks bind to the new pages)
+            var again = Build(root).Pages.Cast<Render.Page>().ToList();
+            Assert.Equal(pages.Select(p => ((Render.TextDrawel)Drawels(p).Single()).Text), again.Select(p => ((Render.TextDrawel)Drawels(p).Single()).Text));
+            Assert.Equal(new[] { 1, 2, 10, 11 }, again.Select(p => p.CustomPageNo));
         }
 
         // a drawel of a fixed height taller than the page never fits: the layout stops instead of adding pages

@@ -429,7 +429,6 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		// a parent with no height of its own grows to hold the drawel on the page
 		private void GrowParents(PageInfo pg)
 		{
-			DrawelBase child = this;
 			PageLayout cl = faq(pg.PageId);
 			DrawelBase parent = Parent as DrawelBase;
 			while (parent != null && parent.Height == null)
@@ -442,7 +441,6 @@ namespace C1.C1PrintDocument.DocEngine.Src
 				if (pl.Height >= need)
 					break;
 				pl.Height = need;
-				child = parent;
 				cl = pl;
 				parent = parent.Parent as DrawelBase;
 			}
@@ -554,7 +552,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		{
 			// the first page of a layout: what an earlier layout left in the body is cleared (the page header and footer
 			// are prepared on each page they are laid out on)
-			if (pg.PageId == 0 && pg.CurrPagePart == PageInfo.PagePart.Body && !ResolveComplete && faq(0) == null)
+			if (pg.PageId == 0 && pg.CurrPagePart == PageInfo.PagePart.Body)
 				ResetGenerationInfoOfSubTree();
 			return base.ResolveLengths(pg, out infoChanged);
 		}
