@@ -401,5 +401,44 @@ namespace NetFx.Tests
             exporter.Document = null;
             Assert.Null(exporter.Document);
         }
+
+        // a rendered page draws its drawels in place: an owner-drawn drawel is asked to draw in its rectangle (in the
+        // graphics' pixels) with the page's number and count, a text paints inside its rectangle only
+        [Fact]
+        public void ARenderedPageDrawsItsDrawelsInPlace()
+        {
+            var root = new DrawelRoot();
+            var text = Text("Total");
+            root.Children.Add(text);
+            var box = new DrawelOwnerDraw { Height = new RelativeLength(1, SrcUnits.inch), Width = new RelativeLength(2, SrcUnits.inch) };
+            DrawelOwnerDrawArgs drawn = null;
+            box.OwnerDraw += (s, e) => drawn = e;
+            root.Children.Add(box);
+            var page = (Render.Page)Build(root).Pages[0];
+
+            using (var bmp = new System.Drawing.Bitmap(816, 1056))
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.Clear(System.Drawing.Color.White);
+                page.Draw(g, true, DocumentDrawMode.Normal);
+                Assert.NotNull(drawn);
+                Assert.Equal(1, drawn.PageNo);
+                Assert.Equal(1, drawn.TotalPages);
+                float k = g.DpiX / Inch;
+                var textRect = Drawels(page).Single(d => d.Source == text).RectContent;
+                Assert.Equal(textRect.Bottom * k, drawn.Rect.Top, 1);
+                Assert.Equal(2 * Inch * k, drawn.Rect.Width, 1);
+                Func<int, int, bool> dark = (x, y) => bmp.GetPixel(x, y).GetBrightness() < 0.5f;
+                int inside = 0, outside = 0;
+                for (int y = 0; y < bmp.Height; y += 2)
+                    for (int x = 0; x < bmp.Width; x += 2)
+                        if (dark(x, y))
+                        {
+                            if (textRect.Contains(x / k, y / k)) inside++; else outside++;
+                        }
+                Assert.True(inside > 0);
+                Assert.Equal(0, outside);
+            }
+        }
     }
 }

@@ -270,7 +270,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		}
 
 		/// <summary>
-		/// Draws the drawel's content on the page in the rectangle (in lpix).
+		/// Draws the drawel's content on the page in the rectangle (in the graphics' page unit).
 		/// </summary>
 		public virtual void Draw(Graphics graphics, long pageId, int pageNo, int pageCount, RectangleF rect, C1.C1PrintDocument.DocumentDrawMode drawMode)
 		{
@@ -694,12 +694,11 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		}
 
 		/// <summary>
-		/// Draws a text (the page's part, its page tags replaced) in the rectangle, in the drawel's font and
-		/// alignment.
+		/// Draws a text (the page's part, its page tags replaced) in the rectangle (in the graphics' page unit), in the
+		/// drawel's font and alignment.
 		/// </summary>
 		public void DrawText(Graphics graphics, string t, RectangleF rect)
 		{
-			rect = ToGraphics(graphics, rect);
 			StringFormat sf = MakeFormat();
 			sf.Alignment = HAlign == Names.HorzTextAlignment.center ? StringAlignment.Center :
 				HAlign == Names.HorzTextAlignment.right ? StringAlignment.Far : StringAlignment.Near;
@@ -768,7 +767,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		public override void Draw(Graphics graphics, long pageId, int pageNo, int pageCount, RectangleF rect, C1.C1PrintDocument.DocumentDrawMode drawMode)
 		{
 			if (image != null)
-				graphics.DrawImage(image, ToGraphics(graphics, rect));
+				graphics.DrawImage(image, rect);
 		}
 	}
 

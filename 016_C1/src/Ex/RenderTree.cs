@@ -57,7 +57,7 @@ namespace C1.C1PrintDocument.DocEngine.Render
 
 		/// <summary>
 		/// Draws the page's drawels layer by layer (with their borders when drawBorders), each by its source in its
-		/// content rectangle (lpix from the paper's top left corner).
+		/// content rectangle (laid out in lpix from the paper's top left corner, drawn in the graphics' page unit).
 		/// </summary>
 		public void Draw(Graphics graphics, bool drawBorders, DocumentDrawMode drawMode)
 		{
@@ -66,11 +66,12 @@ namespace C1.C1PrintDocument.DocEngine.Render
 				{
 					if (drawBorders)
 						d.DrawBorders(graphics);
+					RectangleF rect = Src.Drawel.ToGraphics(graphics, d.RectContent);
 					TextDrawel text = d as TextDrawel;
 					if (text != null)
-						((Src.DrawelFlowText)d.Source).DrawText(graphics, text.Text, d.RectContent);
+						((Src.DrawelFlowText)d.Source).DrawText(graphics, text.Text, rect);
 					else
-						d.Source.Draw(graphics, pageId, PageNo, CustomPageCount, d.RectContent, drawMode);
+						d.Source.Draw(graphics, pageId, PageNo, CustomPageCount, rect, drawMode);
 				}
 		}
 
