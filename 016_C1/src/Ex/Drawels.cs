@@ -270,7 +270,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		}
 
 		/// <summary>
-		/// Draws the drawel's content on the page in the rectangle (in lpix).
+		/// Draws the drawel's content on the page in the rectangle (in the graphics' page unit).
 		/// </summary>
 		public virtual void Draw(Graphics graphics, long pageId, int pageNo, int pageCount, RectangleF rect, C1.C1PrintDocument.DocumentDrawMode drawMode)
 		{
@@ -429,7 +429,6 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		// a parent with no height of its own grows to hold the drawel on the page
 		private void GrowParents(PageInfo pg)
 		{
-			DrawelBase child = this;
 			PageLayout cl = faq(pg.PageId);
 			DrawelBase parent = Parent as DrawelBase;
 			while (parent != null && parent.Height == null)
@@ -442,7 +441,6 @@ namespace C1.C1PrintDocument.DocEngine.Src
 				if (pl.Height >= need)
 					break;
 				pl.Height = need;
-				child = parent;
 				cl = pl;
 				parent = parent.Parent as DrawelBase;
 			}
@@ -554,7 +552,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		{
 			// the first page of a layout: what an earlier layout left in the body is cleared (the page header and footer
 			// are prepared on each page they are laid out on)
-			if (pg.PageId == 0 && pg.CurrPagePart == PageInfo.PagePart.Body && !ResolveComplete && faq(0) == null)
+			if (pg.PageId == 0 && pg.CurrPagePart == PageInfo.PagePart.Body)
 				ResetGenerationInfoOfSubTree();
 			return base.ResolveLengths(pg, out infoChanged);
 		}
@@ -696,12 +694,11 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		}
 
 		/// <summary>
-		/// Draws a text (the page's part, its page tags replaced) in the rectangle, in the drawel's font and
-		/// alignment.
+		/// Draws a text (the page's part, its page tags replaced) in the rectangle (in the graphics' page unit), in the
+		/// drawel's font and alignment.
 		/// </summary>
 		public void DrawText(Graphics graphics, string t, RectangleF rect)
 		{
-			rect = ToGraphics(graphics, rect);
 			StringFormat sf = MakeFormat();
 			sf.Alignment = HAlign == Names.HorzTextAlignment.center ? StringAlignment.Center :
 				HAlign == Names.HorzTextAlignment.right ? StringAlignment.Far : StringAlignment.Near;
@@ -770,7 +767,7 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		public override void Draw(Graphics graphics, long pageId, int pageNo, int pageCount, RectangleF rect, C1.C1PrintDocument.DocumentDrawMode drawMode)
 		{
 			if (image != null)
-				graphics.DrawImage(image, ToGraphics(graphics, rect));
+				graphics.DrawImage(image, rect);
 		}
 	}
 
