@@ -349,6 +349,39 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void GroupsWiderThanTheRibbonScrollWithTheContentAreasButtons()
+        {
+            using (var form = new Form { Width = 220, Height = 300 })
+            {
+                var ribbon = NewRibbon();
+                var home = ribbon.Tabs.Add("Home");
+                var items = Enumerable.Range(1, 4).Select(n => home.Groups.Add("Group " + n).Items.Add("A long command " + n)).ToList();
+                int clicks = 0;
+                items[3].Click += (s, e) => clicks++;
+                form.Controls.Add(ribbon);
+                form.Show();
+
+                Rectangle first = BoundsOf(items[0]), last = BoundsOf(items[3]);
+                Assert.True(last.Right > ribbon.Width);
+                // the right end of the groups' row is the next button: a click there scrolls, it clicks no item
+                var next = new Point(ribbon.Width - 4, first.Top + 4);
+                for (int i = 0; i < 50 && BoundsOf(items[3]).Right > ribbon.Width; i++)
+                    Click(ribbon, next);
+                Assert.Equal(0, clicks);
+                Assert.True(BoundsOf(items[0]).Left < first.Left);
+                Click(ribbon, Centre(BoundsOf(items[3])));
+                Assert.Equal(1, clicks);
+                using (var bitmap = new Bitmap(ribbon.Width, ribbon.Height))
+                    ribbon.DrawToBitmap(bitmap, new Rectangle(Point.Empty, ribbon.Size));   // paints, clipped, with both scroll buttons
+                // a click where the first item was, now scrolled out of view, clicks nothing
+                int before = clicks;
+                items[0].Click += (s, e) => clicks++;
+                Click(ribbon, new Point(first.Left + 2, first.Top + 2));
+                Assert.Equal(before, clicks);
+            }
+        }
+
+        [Fact]
         public void RibbonSavesToAFileAndLoadsItBackInPlaceOfItsItems()
         {
             var file = Path.GetTempFileName();

@@ -24,6 +24,7 @@ namespace C1.Win.Ribbon
 		private const int RowHeight = 24;
 		private const int GroupsHeight = 76;
 		private const int CaptionHeight = 16;
+		private const int ScrollButtonWidth = 12;
 
 		private RibbonTabCollection _tabs;
 		private RibbonContextualTabGroupCollection _contextualTabGroups;
@@ -35,8 +36,8 @@ namespace C1.Win.Ribbon
 		private int _initCount;
 		private Dictionary<string, RibbonItem> _loaded;
 		private XRibbonElement _hot;
-		/// <summary>The group captions of the last layout, with their places.</summary>
-		private readonly List<KeyValuePair<RibbonGroup, Rectangle>> _groupCaptions = new List<KeyValuePair<RibbonGroup, Rectangle>>();
+		/// <summary>The selected tab's content area of the last layout (null when the groups are not shown).</summary>
+		private XTabContentArea _content;
 
 		/// <summary>Occurs when another tab is selected.</summary>
 		public event EventHandler SelectedTabChanged;
@@ -422,7 +423,7 @@ namespace C1.Win.Ribbon
 			foreach (XRibbonElement e in _elements)
 				e.Bounds = Rectangle.Empty;
 			_elements.Clear();
-			_groupCaptions.Clear();
+			_content = null;
 			foreach (Element e in _root.Children)
 			{
 				XTabContentArea area = e as XTabContentArea;
@@ -451,6 +452,8 @@ namespace C1.Win.Ribbon
 				// the groups, side by side in the tab's content area (which scrolls them if they are wider)
 				XTabContentArea content = ((XRibbonTab)_selectedTab.XRibbonElement).ContentArea;
 				content.Orientation = Orientation.Horizontal;
+				content.ButtonSize = ScrollButtonWidth;
+				content.ScrollStep = RowHeight;
 				foreach (RibbonGroup group in _selectedTab.Groups)
 				{
 					if (!group.Visible)
@@ -466,21 +469,17 @@ namespace C1.Win.Ribbon
 				content.Location = new Point(2, 2 * RowHeight);
 				content.Width = Math.Max(0, ClientSize.Width - 4);
 				content.Height = GroupsHeight + CaptionHeight;
+				content.ButtonPrevious.Height = content.ButtonNext.Height = content.Height;
 				content.SetDirty();
 				content.Layout(g);
 				foreach (XRibbonGroup xg in content.ContentPanel.Children)
-				{
 					foreach (Element child in xg.Children)
 					{
 						XRibbonElement el = child as XRibbonElement;
 						if (el != null)
 							_elements.Add(el);
 					}
-					Rectangle caption = xg.LabelElement.Bounds;
-					for (Element p = xg; p != null; p = p.Parent)
-						caption.Offset(p.Bounds.Location);
-					_groupCaptions.Add(new KeyValuePair<RibbonGroup, Rectangle>((RibbonGroup)xg.Item, caption));
-				}
+				_content = content;
 			}
 		}
 
@@ -536,13 +535,33 @@ namespace C1.Win.Ribbon
 				g.DrawRectangle(SystemPens.ControlDark, r);
 			}
 			foreach (XRibbonElement el in _elements)
-				el.Paint(g, Font, el.Item == _selectedTab);
-			foreach (KeyValuePair<RibbonGroup, Rectangle> c in _groupCaptions)
+				if (el.Parent == _root)
+					el.Paint(g, Font, el.Item == _selectedTab);
+			if (_content == null)
+				return;
+			// the groups, clipped to the part of the content area that the scroll buttons leave
+			Element view = _content.ContentPanel.Parent;
+			g.SetClip(XRibbonElement.ToClient(view));
+			foreach (XRibbonElement el in _elements)
+				if (el.Parent != _root)
+					el.Paint(g, Font, false);
+			foreach (XRibbonGroup xg in _content.ContentPanel.Children)
 			{
-				TextRenderer.DrawText(g, c.Key.Text, Font, c.Value, SystemColors.GrayText,
+				Rectangle c = XRibbonElement.ToClient(xg.LabelElement);
+				TextRenderer.DrawText(g, xg.Item.Text, Font, c, SystemColors.GrayText,
 					TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
-				g.DrawLine(SystemPens.ControlDark, c.Value.Right + 2, 2 * RowHeight + 2, c.Value.Right + 2, c.Value.Bottom - 2);
+				g.DrawLine(SystemPens.ControlDark, c.Right - 1, 2 * RowHeight + 2, c.Right - 1, c.Bottom - 2);
 			}
+			g.ResetClip();
+			PaintScrollButton(g, _content.ButtonPrevious, ScrollButton.Left);
+			PaintScrollButton(g, _content.ButtonNext, ScrollButton.Right);
+		}
+
+		private static void PaintScrollButton(Graphics g, Element button, ScrollButton kind)
+		{
+			if (button.Visible)
+				ControlPaint.DrawScrollButton(g, XRibbonElement.ToClient(button), kind,
+					button.IsEnabled ? ButtonState.Normal : ButtonState.Inactive);
 		}
 
 		protected override void OnMouseMove(MouseEventArgs e)
@@ -579,7 +598,16 @@ namespace C1.Win.Ribbon
 				return;
 			XRibbonElement el = HitTest(e.Location);
 			if (el == null)
+			{
+				// the content area's scroll buttons move the groups
+				ButtonElement button = _root.HitTest(e.Location) as ButtonElement;
+				if (button != null && button.IsEnabled)
+				{
+					button.PerformClick();
+					UpdateState(true, true);
+				}
 				return;
+			}
 			RibbonTab tab = el.Item as RibbonTab;
 			if (tab != null)
 				SelectedTab = tab;

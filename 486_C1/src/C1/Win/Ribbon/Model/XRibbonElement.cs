@@ -45,13 +45,16 @@ namespace C1.Win.Ribbon
 		/// <summary>The element's place in the control's client area: its bounds moved by those of its parents.</summary>
 		internal Rectangle ClientBounds
 		{
-			get
-			{
-				Rectangle r = Bounds;
-				for (Element p = Parent; p != null; p = p.Parent)
-					r.Offset(p.Bounds.Location);
-				return r;
-			}
+			get { return ToClient(this); }
+		}
+
+		/// <summary>An element's place in the client area of the control at the root of its tree.</summary>
+		internal static Rectangle ToClient(Element e)
+		{
+			Rectangle r = e.Bounds;
+			for (Element p = e.Parent; p != null; p = p.Parent)
+				r.Offset(p.Bounds.Location);
+			return r;
 		}
 
 		/// <summary>True while the mouse is over the element.</summary>
