@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.Ribbon;
 
@@ -9,7 +11,9 @@ namespace Examples
 {
     /// <summary>
     /// 486_C1 (C1.Win.Ribbon.4.8): the ribbon (C1Ribbon) checks its licence, which refuses, so no ribbon is shown.
-    /// Behind it runs the ribbon's item tree: a tab with groups of buttons, a toggle group and a check box, whose
+    /// Behind the check (its constructor run on a blank ribbon, then the set-up that follows the check) a ribbon on a
+    /// form lays its tab out into elements, a click at a button's place is hit-tested to the button, and the ribbon is
+    /// saved to a file and loaded into another. Behind it also runs the ribbon's item tree: a tab with groups of buttons, a toggle group and a check box, whose
     /// clicks raise their events; a ribbon style changed in one update; then the items on a DesignSurface, with their designers and the group's item
     /// collection editor; then the ribbon designer's property grid (PropertyGridWithContextMenu): a component is
     /// created on a DesignSurface, a property is changed, and the grid's context menu resets it, telling the
@@ -26,6 +30,42 @@ namespace Examples
             catch (LicenseException e)
             {
                 Console.WriteLine("C1Ribbon: " + e.Message);
+            }
+
+            const BindingFlags inner = BindingFlags.Instance | BindingFlags.NonPublic;
+            Func<C1Ribbon> behindTheCheck = () =>
+            {
+                var blank = (C1Ribbon)FormatterServices.GetUninitializedObject(typeof(C1Ribbon));
+                try
+                {
+                    typeof(C1Ribbon).GetConstructor(Type.EmptyTypes).Invoke(blank, null);
+                }
+                catch (TargetInvocationException e)
+                {
+                    Console.WriteLine("behind the check (" + e.InnerException.GetType().Name + ")");
+                }
+                typeof(C1Ribbon).GetMethod("InitializeRibbon", inner).Invoke(blank, null);
+                return blank;
+            };
+            var ribbon = behindTheCheck();
+            var write = ribbon.Tabs.Add("Write").Groups.Add("Clipboard").Items.Add("Paste");
+            write.Name = "paste";
+            write.Click += (s, e) => Console.WriteLine("hit-tested click: " + ((RibbonItem)s).Text);
+            using (var form = new Form { Width = 400, Height = 200 })
+            {
+                form.Controls.Add(ribbon);
+                form.Show();
+                var element = typeof(RibbonItem).GetProperty("XRibbonElement", inner).GetValue(write);
+                var r = (System.Drawing.Rectangle)element.GetType().GetProperty("ClientBounds", inner).GetValue(element);
+                Console.WriteLine("Paste laid out at " + r);
+                typeof(C1Ribbon).GetMethod("OnMouseClick", inner).Invoke(ribbon,
+                    new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
+                string file = System.IO.Path.GetTempFileName();
+                ribbon.Save(file);
+                var loaded = behindTheCheck();
+                Console.WriteLine("loaded: " + loaded.Load(file) + ", tab " + loaded.Tabs[0].Text + ", group "
+                    + loaded.Tabs[0].Groups[0].Text + ", item " + loaded.Tabs[0].Groups[0].Items["paste"].Text);
+                System.IO.File.Delete(file);
             }
 
             var home = new RibbonTab("Home");
