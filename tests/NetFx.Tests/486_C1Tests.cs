@@ -382,6 +382,40 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void StatusBarPanesStandAtTheirEdgesAndAClickFindsTheirItem()
+        {
+            using (var form = new Form { Width = 400, Height = 200 })
+            {
+                var bar = (C1StatusBar)FormatterServices.GetUninitializedObject(typeof(C1StatusBar));
+                var e = Assert.Throws<TargetInvocationException>(() => typeof(C1StatusBar).GetConstructor(Type.EmptyTypes).Invoke(bar, null));
+                Assert.IsType<LicenseException>(e.InnerException);
+                typeof(C1StatusBar).GetMethod("InitializeStatusBar", All).Invoke(bar, null);
+                var ready = new RibbonLabel { Text = "Ready" };
+                var page = new RibbonButton("Page 1");
+                var zoom = new RibbonButton("100%");
+                bar.LeftPaneItems.AddRange(new RibbonItem[] { ready, page });
+                bar.RightPaneItems.Add(zoom);
+                int clicks = 0;
+                zoom.Click += (s, a) => clicks++;
+                page.Click += (s, a) => clicks += 10;
+                form.Controls.Add(bar);
+                form.Show();
+
+                Rectangle r = BoundsOf(ready), p = BoundsOf(page), z = BoundsOf(zoom);
+                Assert.True(r.Left < 4 && p.Left > r.Right - 1);
+                Assert.True(z.Right > bar.ClientSize.Width - 4 && z.Right <= bar.ClientSize.Width);
+                typeof(C1StatusBar).GetMethod("OnMouseClick", All).Invoke(bar, new object[] { new MouseEventArgs(MouseButtons.Left, 1, z.X + 2, z.Y + 2, 0) });
+                Assert.Equal(1, clicks);
+                typeof(C1StatusBar).GetMethod("OnMouseClick", All).Invoke(bar, new object[] { new MouseEventArgs(MouseButtons.Left, 1, (p.Right + z.Left) / 2, 2, 0) });
+                Assert.Equal(1, clicks);
+                page.Visible = false;
+                Assert.True(BoundsOf(page).IsEmpty);
+                form.Width = 500;
+                Assert.True(BoundsOf(zoom).Left > z.Left);
+            }
+        }
+
+        [Fact]
         public void RibbonSavesToAFileAndLoadsItBackInPlaceOfItsItems()
         {
             var file = Path.GetTempFileName();

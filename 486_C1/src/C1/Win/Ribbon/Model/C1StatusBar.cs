@@ -12,6 +12,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
 using System.Windows.Forms;
+using C1.Framework;
 
 #if C1RIBBON
 namespace C1.Win.C1Ribbon
@@ -138,45 +139,34 @@ namespace C1.Win.Ribbon
 				UpdateState(true, true);
 		}
 
-		/// <summary>Places the left pane's items from the left edge and the right pane's from the right edge.</summary>
-		internal void PerformItemLayout()
+		/// <summary>The status bar's root element, which holds the two panes and their items.</summary>
+		internal XStatusBar XStatusBar
 		{
-			foreach (XRibbonElement e in _elements)
-				e.Bounds = Rectangle.Empty;
-			_elements.Clear();
-			using (Graphics g = CreateGraphics())
+			get
 			{
-				int x = 2;
-				foreach (RibbonItem item in _leftPaneItems)
-					if (item.Visible)
-					{
-						Size s = item.XRibbonElement.Measure(g, Font);
-						item.XRibbonElement.Bounds = new Rectangle(x, 0, s.Width, Height);
-						_elements.Add(item.XRibbonElement);
-						x += s.Width + 2;
-					}
-				x = ClientSize.Width - 2;
-				for (int i = _rightPaneItems.Count - 1; i >= 0; i--)
-				{
-					RibbonItem item = _rightPaneItems[i];
-					if (!item.Visible)
-						continue;
-					Size s = item.XRibbonElement.Measure(g, Font);
-					x -= s.Width;
-					item.XRibbonElement.Bounds = new Rectangle(x, 0, s.Width, Height);
-					_elements.Add(item.XRibbonElement);
-					x -= 2;
-				}
+				if (_xStatusBar == null)
+					_xStatusBar = new XStatusBar(this);
+				return _xStatusBar;
 			}
 		}
 
-		/// <summary>The element under a point of the client area, or null.</summary>
+		private XStatusBar _xStatusBar;
+
+		/// <summary>Places the left pane's items from the left edge and the right pane's from the right edge.</summary>
+		internal void PerformItemLayout()
+		{
+			_elements.Clear();
+			using (Graphics g = CreateGraphics())
+				XStatusBar.LayoutPanes(g, Font, new Rectangle(Point.Empty, ClientSize), _leftPaneItems, _rightPaneItems);
+			foreach (Element pane in new Element[] { XStatusBar.LeftPaneArea, XStatusBar.RightPaneArea })
+				foreach (XRibbonElement el in pane.Children)
+					_elements.Add(el);
+		}
+
+		/// <summary>The element under a point of the client area, found through the element tree, or null.</summary>
 		internal XRibbonElement HitTest(Point pt)
 		{
-			foreach (XRibbonElement e in _elements)
-				if (e.Bounds.Contains(pt))
-					return e;
-			return null;
+			return XStatusBar.HitTest(pt) as XRibbonElement;
 		}
 
 		protected override void OnHandleCreated(EventArgs e)

@@ -135,6 +135,65 @@ namespace C1.Win.Ribbon
 		}
 	}
 
+	/// <summary>The status bar's root element: its left pane's items from the left edge, its right pane's from the right.</summary>
+	internal class XStatusBar : XRibbonElement
+	{
+		private readonly BasePanel _leftPaneArea = new BasePanel();
+		private readonly BasePanel _rightPaneArea = new BasePanel();
+
+		internal XStatusBar(C1StatusBar statusBar) : base(statusBar, false)
+		{
+			HitTestable = false;
+			Children.Add(_leftPaneArea);
+			Children.Add(_rightPaneArea);
+		}
+
+		/// <summary>The element that holds the left pane's items.</summary>
+		internal Element LeftPaneArea
+		{
+			get { return _leftPaneArea; }
+		}
+
+		/// <summary>The element that holds the right pane's items.</summary>
+		internal Element RightPaneArea
+		{
+			get { return _rightPaneArea; }
+		}
+
+		/// <summary>
+		/// Places the visible items of both panes side by side (bounds within their pane) and the panes in
+		/// <paramref name="bounds"/>: the left one from its left edge, the right one against its right edge.
+		/// </summary>
+		internal void LayoutPanes(Graphics g, Font font, Rectangle bounds, RibbonItemCollection left, RibbonItemCollection right)
+		{
+			Bounds = bounds;
+			int width = FillPane(g, font, _leftPaneArea, left, bounds.Height);
+			_leftPaneArea.Bounds = new Rectangle(0, 0, width, bounds.Height);
+			width = FillPane(g, font, _rightPaneArea, right, bounds.Height);
+			_rightPaneArea.Bounds = new Rectangle(bounds.Width - width, 0, width, bounds.Height);
+		}
+
+		private static int FillPane(Graphics g, Font font, BasePanel pane, RibbonItemCollection items, int height)
+		{
+			pane.Children.Clear();
+			int x = 2;
+			foreach (RibbonItem item in items)
+			{
+				XRibbonElement el = item.XRibbonElement;
+				if (!item.Visible)
+				{
+					el.Bounds = Rectangle.Empty;
+					continue;
+				}
+				Size s = el.Measure(g, font);
+				pane.Children.Add(el);
+				el.Bounds = new Rectangle(x, 0, s.Width, height);
+				x += s.Width + 2;
+			}
+			return x;
+		}
+	}
+
 #if !C1RIBBON
 	/// <summary>The view of the configuration tool bar: a holder of commands, not itself a command.</summary>
 	internal class XRibbonConfigToolBar : XRibbonElement
