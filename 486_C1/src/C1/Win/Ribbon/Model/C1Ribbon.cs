@@ -426,12 +426,13 @@ namespace C1.Win.Ribbon
 			_content = null;
 			foreach (Element e in _root.Children)
 			{
+				// the previous content area lets go of its groups, and they of their items
 				XTabContentArea area = e as XTabContentArea;
-				if (area != null)
-					foreach (Element group in area.ContentPanel.Children)
-						group.Children.Clear();
-				if (area != null)
-					area.ContentPanel.Children.Clear();
+				if (area == null)
+					continue;
+				foreach (Element group in area.ContentPanel.Children)
+					group.Children.Clear();
+				area.ContentPanel.Children.Clear();
 			}
 			_root.Children.Clear();
 			_root.Bounds = new Rectangle(Point.Empty, ClientSize);
