@@ -1,0 +1,574 @@
+// Written from its callers (the RDL object model of C1.FendaRio.Rdl2008 and its RdlSerializer): the XML serializer of
+// the print-document framework and the attributes that steer it, which stand in none of this engine's parts.
+// Members marked [XmlElement]/[XmlAttribute] (fields or properties, public or not) are written and read; names of
+// the elements of collection items come from the registered type aliases or [C1CollectionSerialization].
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Xml;
+using System.Xml.Serialization;
+
+namespace C1.FenleVel.Serialization
+{
+    /// <summary>Marks a class whose members are serialized by the <see cref="Serializer"/>.</summary>
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, Inherited = true)]
+    public sealed class C1ClassSerializationAttribute : Attribute
+    {
+        private readonly bool _serialize;
+
+        public C1ClassSerializationAttribute(bool serialize)
+        {
+            _serialize = serialize;
+        }
+
+        public bool Serialize
+        {
+            get { return _serialize; }
+        }
+    }
+
+    /// <summary>How a member's value is written: <see cref="C1TypeSerializationEnum"/>.</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public sealed class C1TypeSerializationAttribute : Attribute
+    {
+        private readonly C1TypeSerializationEnum _value;
+
+        public C1TypeSerializationAttribute(C1TypeSerializationEnum value)
+        {
+            _value = value;
+        }
+
+        public C1TypeSerializationEnum Value
+        {
+            get { return _value; }
+        }
+    }
+
+    /// <summary>A field that gets the object holding this one when it is read.</summary>
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class C1ParentReferenceAttribute : Attribute
+    {
+    }
+
+    /// <summary>The element name and type of the items of a collection member.</summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true)]
+    public sealed class C1CollectionSerializationAttribute : Attribute
+    {
+        private readonly string _itemName;
+        private readonly Type _itemType;
+
+        public C1CollectionSerializationAttribute(string itemName, Type itemType)
+        {
+            _itemName = itemName;
+            _itemType = itemType;
+        }
+
+        public string ItemName
+        {
+            get { return _itemName; }
+        }
+
+        public Type ItemType
+        {
+            get { return _itemType; }
+        }
+    }
+
+    /// <summary>An object told of its reading: its parent, its element's text, and the end of its reading.</summary>
+    public interface IC1SerializableObject
+    {
+        void SetParent(object parent);
+        void AfterDeserialization(SerializerBase serializer);
+        string Text { get; set; }
+    }
+
+    /// <summary>
+    /// Writes objects to XML and reads them back into existing objects.
+    /// </summary>
+    public class Serializer : SerializerBase
+    {
+        private sealed class MemberEntry
+        {
+            public MemberInfo Member;
+            public Type Type;
+            public string Name;
+            public bool IsAttribute;
+            public bool HasDefault;
+            public object Default;
+            public C1TypeSerializationEnum TypeSerialization = C1TypeSerializationEnum.Default;
+            public C1CollectionSerializationAttribute[] ItemNames;
+            public MethodInfo ShouldSerialize;
+
+            public object GetValue(object o)
+            {
+                FieldInfo f = Member as FieldInfo;
+                return f != null ? f.GetValue(o) : ((PropertyInfo)Member).GetValue(o, null);
+            }
+
+            public void SetValue(object o, object value)
+            {
+                FieldInfo f = Member as FieldInfo;
+                if (f != null)
+                    f.SetValue(o, value);
+                else if (((PropertyInfo)Member).CanWrite)
+                    ((PropertyInfo)Member).SetValue(o, value, null);
+            }
+        }
+
+        private const BindingFlags c_Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        private static readonly Dictionary<Type, List<MemberEntry>> s_Members = new Dictionary<Type, List<MemberEntry>>();
+        private readonly Dictionary<Type, string> _aliasByType = new Dictionary<Type, string>();
+        private readonly Dictionary<string, Type> _typeByAlias = new Dictionary<string, Type>();
+
+        private Formatting _formatting = Formatting.None;
+        private int _indentation = 2;
+        private bool _skipUnknownAttributes;
+        private bool _skipUnknownElements;
+        private bool _serializeRefAttrForRoot = true;
+
+        public Formatting Formatting
+        {
+            get { return _formatting; }
+            set { _formatting = value; }
+        }
+
+        public int Indentation
+        {
+            get { return _indentation; }
+            set { _indentation = value; }
+        }
+
+        public bool SkipUknownAttributes
+        {
+            get { return _skipUnknownAttributes; }
+            set { _skipUnknownAttributes = value; }
+        }
+
+        public bool SkipUknownElements
+        {
+            get { return _skipUnknownElements; }
+            set { _skipUnknownElements = value; }
+        }
+
+        public bool SerializeRefAttrForRoot
+        {
+            get { return _serializeRefAttrForRoot; }
+            set { _serializeRefAttrForRoot = value; }
+        }
+
+        /// <summary>Names the elements of objects of this type (and finds the type of such elements).</summary>
+        public void RegisterTypeAlias(Type type, string name)
+        {
+            _aliasByType[type] = name;
+            _typeByAlias[name] = type;
+        }
+
+        /// <summary>Writes the type of a value whose member does not fix it; this serializer writes none.</summary>
+        protected virtual void SerializeTypeName(XmlTextWriter writer, object o, C1TypeSerializationEnum typeSerialization)
+        {
+        }
+
+        protected virtual TypeConverter GetTypeConverter(Type type)
+        {
+            return TypeDescriptor.GetConverter(type);
+        }
+
+        #region members
+
+        private static string MemberKey(string name)
+        {
+            if (name.StartsWith("m_"))
+                name = name.Substring(2);
+            name = name.TrimStart('_');
+            if (name.StartsWith("Serialize") && name.Length > "Serialize".Length)
+                name = name.Substring("Serialize".Length);
+            return name.Length == 0 ? name : char.ToUpperInvariant(name[0]) + name.Substring(1);
+        }
+
+        private static List<MemberEntry> GetMembers(Type type)
+        {
+            lock (s_Members)
+            {
+                List<MemberEntry> result;
+                if (s_Members.TryGetValue(type, out result))
+                    return result;
+                result = type.BaseType != null && type.BaseType != typeof(object) ? new List<MemberEntry>(GetMembers(type.BaseType)) : new List<MemberEntry>();
+                List<MemberInfo> members = new List<MemberInfo>(type.GetFields(c_Flags));
+                members.AddRange(type.GetProperties(c_Flags));
+                foreach (MemberInfo m in members)
+                {
+                    XmlElementAttribute xe = (XmlElementAttribute)Attribute.GetCustomAttribute(m, typeof(XmlElementAttribute));
+                    XmlAttributeAttribute xa = (XmlAttributeAttribute)Attribute.GetCustomAttribute(m, typeof(XmlAttributeAttribute));
+                    if (xe == null && xa == null)
+                        continue;
+                    MemberEntry e = new MemberEntry();
+                    e.Member = m;
+                    e.Type = m is FieldInfo ? ((FieldInfo)m).FieldType : ((PropertyInfo)m).PropertyType;
+                    e.IsAttribute = xa != null;
+                    e.Name = xa != null ? (string.IsNullOrEmpty(xa.AttributeName) ? m.Name : xa.AttributeName)
+                        : (string.IsNullOrEmpty(xe.ElementName) ? m.Name : xe.ElementName);
+                    DefaultValueAttribute dv = (DefaultValueAttribute)Attribute.GetCustomAttribute(m, typeof(DefaultValueAttribute));
+                    if (dv != null)
+                    {
+                        e.HasDefault = true;
+                        e.Default = dv.Value;
+                    }
+                    C1TypeSerializationAttribute ts = (C1TypeSerializationAttribute)Attribute.GetCustomAttribute(m, typeof(C1TypeSerializationAttribute));
+                    if (ts != null)
+                        e.TypeSerialization = ts.Value;
+                    e.ItemNames = (C1CollectionSerializationAttribute[])Attribute.GetCustomAttributes(m, typeof(C1CollectionSerializationAttribute));
+                    e.ShouldSerialize = type.GetMethod("ShouldSerialize" + MemberKey(m.Name), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+                    result.Add(e);
+                }
+                s_Members[type] = result;
+                return result;
+            }
+        }
+
+        private static IEnumerable<FieldInfo> GetParentFields(Type type)
+        {
+            for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(c_Flags))
+                    if (Attribute.IsDefined(f, typeof(C1ParentReferenceAttribute)))
+                        yield return f;
+        }
+
+        #endregion
+
+        #region values as text
+
+        private bool IsText(Type type)
+        {
+            if (type == typeof(string) || type.IsPrimitive || type.IsEnum || type == typeof(decimal) || type == typeof(DateTime))
+                return true;
+            if (typeof(IList).IsAssignableFrom(type) || typeof(IC1SerializableObject).IsAssignableFrom(type))
+                return false;
+            TypeConverter tc = GetTypeConverter(type);
+            return tc != null && tc.CanConvertFrom(typeof(string));
+        }
+
+        private string ToText(object value)
+        {
+            if (value == null)
+                return null;
+            Type type = value.GetType();
+            if (value is string)
+                return (string)value;
+            if (value is bool)
+                return (bool)value ? "true" : "false";
+            if (type.IsEnum)
+                return value.ToString();
+            TypeConverter tc = GetTypeConverter(type);
+            if (tc != null && !type.IsPrimitive && type != typeof(decimal) && tc.CanConvertTo(typeof(string)))
+                return tc.ConvertToString(null, CultureInfo.InvariantCulture, value);
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        private object FromText(Type type, string text)
+        {
+            Type t = Nullable.GetUnderlyingType(type) ?? type;
+            if (t == typeof(string))
+                return text;
+            if (t.IsEnum)
+                return Enum.Parse(t, text.Trim(), true);
+            if (t == typeof(bool))
+                return XmlConvert.ToBoolean(text.Trim().ToLowerInvariant());
+            if (t.IsPrimitive || t == typeof(decimal))
+                return Convert.ChangeType(text.Trim(), t, CultureInfo.InvariantCulture);
+            TypeConverter tc = GetTypeConverter(t);
+            return tc.ConvertFrom(null, CultureInfo.InvariantCulture, text);
+        }
+
+        #endregion
+
+        #region writing
+
+        public void Serialize(Stream stream, object o)
+        {
+            XmlTextWriter writer = new XmlTextWriter(stream, new UTF8Encoding(false));
+            writer.Formatting = _formatting;
+            writer.Indentation = _indentation;
+            writer.WriteStartDocument();
+            string ns = null;
+            foreach (MemberEntry e in GetMembers(o.GetType()))
+                if (e.IsAttribute && e.Name == "xmlns")
+                    ns = ToText(e.GetValue(o));
+            writer.WriteStartElement(GetElementName(o.GetType()), ns);
+            WriteContent(writer, o, null);
+            writer.WriteEndElement();
+            writer.WriteEndDocument();
+            writer.Flush();
+        }
+
+        private string GetElementName(Type type)
+        {
+            string name;
+            for (Type t = type; t != null; t = t.BaseType)
+                if (_aliasByType.TryGetValue(t, out name))
+                    return name;
+            return type.Name;
+        }
+
+        private bool ShouldWrite(MemberEntry e, object o, object value)
+        {
+            if (e.ShouldSerialize != null)
+                return (bool)e.ShouldSerialize.Invoke(o, null);
+            if (value == null)
+                return false;
+            if (e.HasDefault && Equals(value, e.Default))
+                return false;
+            return true;
+        }
+
+        private void WriteContent(XmlTextWriter writer, object o, C1CollectionSerializationAttribute[] names)
+        {
+            List<MemberEntry> members = GetMembers(o.GetType());
+            foreach (MemberEntry e in members)
+            {
+                if (!e.IsAttribute || e.Name == "xmlns")
+                    continue;
+                object value = e.GetValue(o);
+                if (ShouldWrite(e, o, value))
+                    writer.WriteAttributeString(e.Name, ToText(value));
+            }
+            IC1SerializableObject so = o as IC1SerializableObject;
+            string text = so != null ? so.Text : null;
+            if (text != null)
+                writer.WriteString(text);
+            IList list = o as IList;
+            if (list != null)
+                WriteItems(writer, list, names);
+            foreach (MemberEntry e in members)
+            {
+                if (e.IsAttribute)
+                    continue;
+                object value = e.GetValue(o);
+                if (!ShouldWrite(e, o, value) || value == null)
+                    continue;
+                writer.WriteStartElement(e.Name);
+                if (e.TypeSerialization == C1TypeSerializationEnum.Default && value.GetType() != e.Type)
+                    SerializeTypeName(writer, value, e.TypeSerialization);
+                if (IsText(value.GetType()))
+                    writer.WriteString(ToText(value));
+                else
+                    WriteContent(writer, value, e.ItemNames);
+                writer.WriteEndElement();
+            }
+        }
+
+        private void WriteItems(XmlTextWriter writer, IList list, C1CollectionSerializationAttribute[] names)
+        {
+            foreach (object item in list)
+            {
+                if (item == null)
+                    continue;
+                string name = null;
+                if (names != null)
+                    foreach (C1CollectionSerializationAttribute a in names)
+                        if (a.ItemType.IsInstanceOfType(item))
+                        {
+                            name = a.ItemName;
+                            break;
+                        }
+                writer.WriteStartElement(name ?? GetElementName(item.GetType()));
+                if (IsText(item.GetType()))
+                    writer.WriteString(ToText(item));
+                else
+                    WriteContent(writer, item, null);
+                writer.WriteEndElement();
+            }
+        }
+
+        #endregion
+
+        #region reading
+
+        /// <summary>Reads the XML of the stream into the given object (the root element's content).</summary>
+        public void Deserialize(Stream stream, object o)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.XmlResolver = null;
+            XmlReaderSettings settings = new XmlReaderSettings();
+            settings.DtdProcessing = DtdProcessing.Prohibit;
+            settings.XmlResolver = null;
+            using (XmlReader reader = XmlReader.Create(stream, settings))
+                doc.Load(reader);
+            ReadContent(doc.DocumentElement, o, null, null);
+        }
+
+        private object Create(Type type, object parent)
+        {
+            ConstructorInfo ci = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            if (ci != null)
+                return ci.Invoke(null);
+            if (parent != null)
+                foreach (ConstructorInfo c in type.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    ParameterInfo[] ps = c.GetParameters();
+                    if (ps.Length == 1 && ps[0].ParameterType.IsInstanceOfType(parent))
+                        return c.Invoke(new object[] { parent });
+                }
+            throw new SerializationException(string.Format("Cannot create an object of type {0}.", type.FullName));
+        }
+
+        private void ReadContent(XmlElement element, object o, object parent, C1CollectionSerializationAttribute[] names)
+        {
+            foreach (FieldInfo f in GetParentFields(o.GetType()))
+                if (parent != null && f.GetValue(o) == null && f.FieldType.IsInstanceOfType(parent))
+                    f.SetValue(o, parent);
+            IC1SerializableObject so = o as IC1SerializableObject;
+            if (so != null)
+                so.SetParent(parent);
+            List<MemberEntry> members = GetMembers(o.GetType());
+            foreach (XmlAttribute a in element.Attributes)
+            {
+                if (a.Name == "xmlns" || a.Prefix == "xmlns")
+                    continue;
+                MemberEntry e = members.Find(m => m.IsAttribute && m.Name == a.LocalName);
+                if (e == null)
+                {
+                    if (!_skipUnknownAttributes)
+                        throw new SerializationException(string.Format("Unknown attribute {0} of element {1}.", a.LocalName, element.LocalName));
+                    continue;
+                }
+                e.SetValue(o, FromText(e.Type, a.Value));
+            }
+            IList list = o as IList;
+            StringBuilder text = null;
+            foreach (XmlNode node in element.ChildNodes)
+            {
+                if (node.NodeType == XmlNodeType.Text || node.NodeType == XmlNodeType.CDATA || node.NodeType == XmlNodeType.SignificantWhitespace)
+                {
+                    if (text == null)
+                        text = new StringBuilder();
+                    text.Append(node.Value);
+                    continue;
+                }
+                XmlElement child = node as XmlElement;
+                if (child == null)
+                    continue;
+                MemberEntry e = members.Find(m => !m.IsAttribute && m.Name == child.LocalName);
+                if (e != null)
+                {
+                    ReadMember(child, o, e);
+                    continue;
+                }
+                Type itemType = list != null ? GetItemType(list, child.LocalName, names) : null;
+                if (itemType != null)
+                {
+                    AddItem(list, ReadValue(child, itemType, null, list, null));
+                    continue;
+                }
+                if (!_skipUnknownElements)
+                    throw new SerializationException(string.Format("Unknown element {0} in element {1}.", child.LocalName, element.LocalName));
+            }
+            if (so != null)
+            {
+                if (text != null)
+                    so.Text = text.ToString();
+                so.AfterDeserialization(this);
+            }
+        }
+
+        private Type GetItemType(IList list, string name, C1CollectionSerializationAttribute[] names)
+        {
+            if (names != null)
+                foreach (C1CollectionSerializationAttribute a in names)
+                    if (a.ItemName == name)
+                        return a.ItemType;
+            Type t;
+            OwnedCollection oc = list as OwnedCollection;
+            Type itemType = oc != null ? oc.GetItemType() : null;
+            if (_typeByAlias.TryGetValue(name, out t) && (itemType == null || itemType.IsAssignableFrom(t)))
+                return t;
+            if (itemType != null && itemType.Name == name)
+                return itemType;
+            return null;
+        }
+
+        private static void AddItem(IList list, object item)
+        {
+            OwnedCollection oc = list as OwnedCollection;
+            if (oc != null)
+                oc.AddWhenDeserialize(item);
+            else
+                list.Add(item);
+        }
+
+        private object ReadValue(XmlElement element, Type type, object existing, object parent, C1CollectionSerializationAttribute[] names)
+        {
+            if (IsText(type))
+                return FromText(type, element.InnerText);
+            object o = existing ?? Create(type, parent);
+            ReadContent(element, o, parent, names);
+            return o;
+        }
+
+        private void ReadMember(XmlElement element, object o, MemberEntry e)
+        {
+            object existing = e.TypeSerialization == C1TypeSerializationEnum.Content ? e.GetValue(o) : null;
+            object value = ReadValue(element, e.Type, existing, o, e.ItemNames);
+            if (existing == null)
+                e.SetValue(o, value);
+        }
+
+        #endregion
+    }
+
+    /// <summary>A fault in the XML that the <see cref="Serializer"/> reads.</summary>
+    public class SerializationException : Exception
+    {
+        public SerializationException(string message)
+            : base(message)
+        {
+        }
+    }
+}
+
+namespace C1.FenleVel
+{
+    /// <summary>The base of the serializers: what an object being read is told of.</summary>
+    public abstract class SerializerBase
+    {
+    }
+
+    /// <summary>
+    /// A type converter between a value and its text, the two directions given by the derived class.
+    /// </summary>
+    public abstract class TypeConverterBase : TypeConverter
+    {
+        protected abstract object ObjFromString(ITypeDescriptorContext context, string str);
+
+        protected abstract string StringFromObj(ITypeDescriptorContext context, object o);
+
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+        {
+            return sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+        }
+
+        public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
+        {
+            return destinationType == typeof(string) || base.CanConvertTo(context, destinationType);
+        }
+
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+        {
+            string s = value as string;
+            if (s != null)
+                return ObjFromString(context, s);
+            return base.ConvertFrom(context, culture, value);
+        }
+
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+        {
+            if (destinationType == typeof(string))
+                return value == null ? string.Empty : StringFromObj(context, value);
+            return base.ConvertTo(context, culture, value, destinationType);
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using System.Text;
+using C1.FendaRio.Rdl2008;
+using C1.FenleVel.Serialization;
+
+namespace Examples
+{
+    /// <summary>
+    /// The RDL 2008 model's pieces that build (155_C1, C1.TalleRen.4): a report's embedded images and a data source's
+    /// connection properties are read from their RDL elements and written back through the framework's serializer.
+    /// </summary>
+    public static class RdlModel
+    {
+        public static void Run(string[] args)
+        {
+            const string png = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8DwHwAFBQIAX8jx0gAAAABJRU5ErkJggg==";
+            var serializer = new Serializer { SkipUknownAttributes = true, SkipUknownElements = true, Formatting = System.Xml.Formatting.Indented };
+
+            var images = new EmbeddedImages(null);
+            serializer.Deserialize(new MemoryStream(Encoding.UTF8.GetBytes(
+                "<EmbeddedImages xmlns=\"http://schemas.microsoft.com/sqlserver/reporting/2008/01/reportdefinition\">" +
+                "<EmbeddedImage Name=\"dot\"><MIMEType>image/png</MIMEType><ImageData>" + png + "</ImageData></EmbeddedImage>" +
+                "</EmbeddedImages>")), images);
+            foreach (EmbeddedImage image in images)
+                using (var img = image.GetImage())
+                    Console.WriteLine("{0}: {1}, {2}x{3}", image.Name, image.MIMEType, img.Width, img.Height);
+
+            var cp = new ConnectionProperties { DataProvider = "SQLITE", ConnectString = "Data Source=nwind.db", IntegratedSecurity = false };
+            var ms = new MemoryStream();
+            serializer.Serialize(ms, cp);
+            Console.WriteLine(Encoding.UTF8.GetString(ms.ToArray()));
+        }
+    }
+}

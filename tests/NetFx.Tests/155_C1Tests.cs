@@ -1,0 +1,103 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Text;
+using C1.FendaRio.Rdl2008;
+using C1.FenleVel.Serialization;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // the RDL 2008 model's pieces that build (C1.TalleRen.4): reading and writing them through the framework's serializer
+    public class RdlModelSerializationTests
+    {
+        private const string Ns = "http://schemas.microsoft.com/sqlserver/reporting/2008/01/reportdefinition";
+
+        private static Serializer RdlSerializer()
+        {
+            // configured as the RDL serializer configures its base
+            return new Serializer { SkipUknownAttributes = true, SkipUknownElements = true, SerializeRefAttrForRoot = false };
+        }
+
+        private static string Png()
+        {
+            using (var bmp = new Bitmap(3, 2))
+            using (var ms = new MemoryStream())
+            {
+                bmp.Save(ms, ImageFormat.Png);
+                return Convert.ToBase64String(ms.ToArray());
+            }
+        }
+
+        private static MemoryStream Xml(string s)
+        {
+            return new MemoryStream(Encoding.UTF8.GetBytes(s));
+        }
+
+        [Fact]
+        public void EmbeddedImagesLoadAndSaveBack()
+        {
+            string png = Png();
+            string rdl = "<EmbeddedImages xmlns=\"" + Ns + "\">" +
+                         "<EmbeddedImage Name=\"logo\"><MIMEType>image/png</MIMEType><ImageData>" + png + "</ImageData></EmbeddedImage>" +
+                         "<EmbeddedImage Name=\"empty\"><MIMEType>image/png</MIMEType><Unknown>1</Unknown></EmbeddedImage>" +
+                         "</EmbeddedImages>";
+            var images = new EmbeddedImages(null);
+            RdlSerializer().Deserialize(Xml(rdl), images);
+
+            Assert.Equal(2, images.Count);
+            Assert.Same(images[0], images.FindByName("LOGO"));
+            Assert.Same(images, images[0].Collection);
+            Assert.Equal("image/png", images[0].MIMEType);
+            using (var img = images[0].GetImage())
+                Assert.Equal(new Size(3, 2), img.Size);
+            Assert.Null(images[1].GetImage());
+
+            var saved = new MemoryStream();
+            RdlSerializer().Serialize(saved, images);
+            var again = new EmbeddedImages(null);
+            RdlSerializer().Deserialize(new MemoryStream(saved.ToArray()), again);
+            Assert.Equal(new[] { "logo", "empty" }, new[] { again[0].Name, again[1].Name });
+            Assert.Equal(png, again[0].ImageData);
+            Assert.Null(again[1].ImageData);
+        }
+
+        [Fact]
+        public void ADuplicateNameOrAnUnknownElementIsRefused()
+        {
+            string rdl = "<EmbeddedImages><EmbeddedImage Name=\"a\"/><EmbeddedImage Name=\"A\"/></EmbeddedImages>";
+            Assert.Throws<Exception>(() => RdlSerializer().Deserialize(Xml(rdl), new EmbeddedImages(null)));
+
+            var strict = new Serializer();
+            var images = new EmbeddedImages(null);
+            Assert.Throws<SerializationException>(() =>
+                strict.Deserialize(Xml("<EmbeddedImages><EmbeddedImage Name=\"a\"><Unknown/></EmbeddedImage></EmbeddedImages>"), images));
+            // an item belongs to one collection only
+            var other = new EmbeddedImages(null);
+            RdlSerializer().Deserialize(Xml("<EmbeddedImages><EmbeddedImage Name=\"b\"/></EmbeddedImages>"), other);
+            Assert.Throws<Exception>(() => images.Add(other[0]));
+        }
+
+        [Fact]
+        public void DefaultValuesAreNotWritten()
+        {
+            var cp = new ConnectionProperties();
+            RdlSerializer().Deserialize(Xml("<ConnectionProperties><DataProvider>SQLITE</DataProvider>" +
+                                            "<ConnectString>Data Source=:memory:</ConnectString></ConnectionProperties>"), cp);
+            Assert.Equal("SQLITE", cp.DataProvider);
+            Assert.True(cp.IntegratedSecurity);
+
+            var ms = new MemoryStream();
+            RdlSerializer().Serialize(ms, cp);
+            string xml = Encoding.UTF8.GetString(ms.ToArray());
+            Assert.Contains("<ConnectString>Data Source=:memory:</ConnectString>", xml);
+            Assert.DoesNotContain("IntegratedSecurity", xml);
+
+            cp.IntegratedSecurity = false;
+            ms = new MemoryStream();
+            RdlSerializer().Serialize(ms, cp);
+            Assert.Contains("<IntegratedSecurity>false</IntegratedSecurity>", Encoding.UTF8.GetString(ms.ToArray()));
+        }
+    }
+}
