@@ -224,7 +224,8 @@ namespace C1.FenleVel
     }
 
     /// <summary>
-    /// An item of a <see cref="NamedCollection"/>: its name is unique in the collection.
+    /// An item of a <see cref="NamedCollection"/>: its name is unique in the collection. (017_C1's LayoutChange.cs
+    /// holds an older copy of this class and of NamedCollection, without FindByName; this one joins its members.)
     /// </summary>
     public abstract class NamedCollectionItem : IOwnedCollectionItem, INamedItem, ICloneable
     {
@@ -244,22 +245,36 @@ namespace C1.FenleVel
         public string Name
         {
             get { return _name; }
-            set
+            set { SetName(value); }
+        }
+
+        /// <summary>Sets the name without the check for a name already used.</summary>
+        protected void SetNameInt(string newName)
+        {
+            _name = newName;
+        }
+
+        protected virtual void SetName(string newName)
+        {
+            if (_name == newName)
+                return;
+            if (_collection != null && !string.IsNullOrEmpty(newName))
             {
-                if (_name == value)
-                    return;
-                if (_collection != null && value != null)
-                {
-                    NamedCollectionItem other = _collection.FindByName(value);
-                    if (other != null && other != this)
-                        throw new Exception(string.Format("An item with the name \"{0}\" already exists.", value));
-                }
-                _name = value;
+                NamedCollectionItem other = _collection.FindByName(newName);
+                if (other != null && other != this)
+                    throw new Exception(string.Format("An item with the name \"{0}\" already exists.", newName));
             }
+            _name = newName;
         }
 
         [Browsable(false)]
         public NamedCollection Collection
+        {
+            get { return _collection; }
+        }
+
+        [Browsable(false)]
+        public NamedCollection Owner
         {
             get { return _collection; }
         }
@@ -335,6 +350,11 @@ namespace C1.FenleVel
                 if (string.Compare(item.Name, name, StringComparison.OrdinalIgnoreCase) == 0)
                     return item;
             return null;
+        }
+
+        public int IndexOfName(string name)
+        {
+            return string.IsNullOrEmpty(name) ? -1 : IndexOf(name);
         }
 
         public int IndexOf(string name)
