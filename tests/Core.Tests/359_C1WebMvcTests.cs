@@ -138,6 +138,32 @@ namespace Core.Tests
             Assert.Equal("Sales", Assert.Single(flow.Items).HeaderText);
         }
 
+        [Fact]
+        public void NestedSeriesTagsJoinTheirChart()
+        {
+            var viewContext = NewViewContext();
+            var chart = new FlexChartTagHelper { ViewContext = viewContext, BindingX = "Name" };
+            var sales = new ChartSeriesTagHelper { ViewContext = viewContext, Binding = "Score", Name = "Score" };
+            var trend = new MovingAverageTagHelper { ViewContext = viewContext, Binding = "Score", Period = 2 };
+            FlexChart<object> parent = null;
+            // the chart's own render stops at the licence check, after its series have been taken
+            var refused = Assert.ThrowsAny<Exception>(() => Run(chart, "c1-flex-chart", new Dictionary<object, object>(), items =>
+            {
+                parent = items.Values.OfType<FlexChart<object>>().Single();
+                // sibling tags each see a copy of their parent's items, as Razor gives them
+                Run(sales, "c1-flex-chart-series", new Dictionary<object, object>(items));
+                Run(trend, "c1-flex-chart-movingaverage", new Dictionary<object, object>(items));
+                return Task.CompletedTask;
+            }));
+            Assert.Equal("LicenseException", (refused.InnerException ?? refused).GetType().Name);
+            Assert.Equal("Name", parent.BindingX);
+            Assert.Collection(parent.Series,
+                s => Assert.Equal("Score", Assert.IsType<ChartSeries<object>>(s).Name),
+                s => Assert.Equal(2, Assert.IsType<MovingAverage<object>>(s).Period));
+            // each series belongs to the chart that holds it
+            Assert.NotNull(parent.Series[0].ItemsSource);
+        }
+
         public class Row
         {
             public string Name { get; set; }

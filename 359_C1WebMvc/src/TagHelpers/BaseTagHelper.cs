@@ -87,7 +87,8 @@ namespace C1.Web.Mvc.TagHelpers
         /// </summary>
         protected virtual TControl GetObjectInstance(object parent = null)
         {
-            return Activator.CreateInstance(typeof(TControl)) as TControl;
+            // the series, indicators and other settings made by tags have an internal parameterless constructor
+            return Activator.CreateInstance(typeof(TControl), nonPublic: true) as TControl;
         }
 
         public override void Process(TagHelperContext context, TagHelperOutput output)
