@@ -6,7 +6,7 @@ using C1.Web.Mvc.Sheet;
 using C1.Web.Mvc.Serialization;
 using C1.Web.Mvc.WebResources;
 using Microsoft.AspNetCore.Mvc.Rendering;
-using C1.Web.Mvc.Sheet.WebResources.Definitions;
+using C1.Web.Mvc.Sheet.WebResources.ResourceDefinitions;
 
 namespace C1.Web.Mvc.Sheet
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using C1.Util.Licensing;
-using C1.Web.Mvc.Sheet.WebResources.Definitions;
+using C1.Web.Mvc.Sheet.WebResources.ResourceDefinitions;
 using C1.Web.Mvc.WebResources;
 
 namespace C1.Web.Mvc.Sheet
@@ -55,7 +55,7 @@ namespace C1.Web.Mvc.Sheet
 
     namespace WebResources
     {
-        namespace Definitions
+        namespace ResourceDefinitions
         {
 
             /// <summary>

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using C1.Web.Mvc.Sheet.WebResources.Definitions;
+using C1.Web.Mvc.Sheet.WebResources.ResourceDefinitions;
 using C1.Web.Mvc.WebResources;
 
 

@@ -67,6 +67,9 @@ namespace C1.Web.Mvc
         IList<SortDescription> SortDescriptions { get; }
 
         IList<GroupDescription> GroupDescriptions { get; }
+
+        // the FlexSheet's bound sheet turns the server read off on the source it makes
+        bool DisableServerRead { get; set; }
     }
 
     /// <summary>
