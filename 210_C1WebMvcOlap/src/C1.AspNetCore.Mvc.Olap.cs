@@ -32,7 +32,7 @@ namespace C1.Web.Mvc.Olap
     /// Scanning the assembly runs once, on first access to Value, and the result is shared
     /// afterwards.
     /// </summary>
-    public static readonly Lazy<IEnumerable<Type>> AllScriptOwnerTypes = new Lazy<IEnumerable<Type>>(() => WebResources.WebResourcesHelper.GetAssemblyResTypes<WebResources.AssemblyScriptsAttribute>(typeof(OlapWebResourcesHelper).Assembly()));
+    public static readonly Lazy<IEnumerable<Type>> AllScriptOwnerTypes = new Lazy<IEnumerable<Type>>(() => C1.Web.Mvc.WebResources.WebResourcesHelper.GetAssemblyResTypes<C1.Web.Mvc.WebResources.AssemblyScriptsAttribute>(typeof(OlapWebResourcesHelper).Assembly()));
   }
   #endregion
 
