@@ -5,7 +5,9 @@ using System.Net.Http;
 using System.Text.Encodings.Web;
 using System.Collections.Generic;
 using C1.Web.Mvc;
+using C1.Web.Mvc.Fluent;
 using C1.Web.Mvc.MultiRow;
+using C1.Web.Mvc.MultiRow.Fluent;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Hosting.Server;
@@ -24,7 +26,7 @@ namespace Examples
 {
     /// <summary>
     /// The MultiRow grid on Kestrel (127.0.0.1, a free port): a request renders a MultiRow bound to a few orders through
-    /// the page's HtmlHelper, as a view does; its markup is written, then its licence check answers.
+    /// the page's HtmlHelper and Html.C1(), as a view does; its markup is written, then its licence check answers.
     /// </summary>
     public static class MultiRowGrid
     {
@@ -42,8 +44,8 @@ namespace Examples
                     http.RequestServices.GetRequiredService<ITempDataDictionaryFactory>().GetTempData(http), writer, new HtmlHelperOptions());
                 var html = http.RequestServices.GetRequiredService<IHtmlHelper>();
                 ((IViewContextAware)html).Contextualize(viewContext);
-                var grid = new MultiRow<Order>(html) { Id = "orders" };
-                grid.ItemsSource = new CollectionViewService<Order>(html, new List<Order>
+                // as a view writes @(Html.C1().MultiRow<Order>()...)
+                var grid = html.C1().MultiRow<Order>().Id("orders").Bind(new List<Order>
                 {
                     new Order { Id = 1, Customer = "Ana", Amount = 120.5 },
                     new Order { Id = 2, Customer = "Ben", Amount = 80 }

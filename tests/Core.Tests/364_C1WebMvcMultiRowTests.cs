@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using C1.Web.Mvc.MultiRow;
 using System.Threading.Tasks;
 using C1.Web.Mvc.MultiRow.TagHelpers;
 using Microsoft.AspNetCore.Http;
@@ -17,7 +19,8 @@ using Xunit;
 
 namespace Core.Tests
 {
-    // The MultiRow tag as a Razor page runs it: its own licence check (its own key) stands in front of its render.
+    // The MultiRow tag as a Razor page runs it: its own licence check (its own key) stands in front of its render; its
+    // layout is made of the cell group and cell tags nested in it.
     public class MultiRowTests
     {
         [Fact]
@@ -39,6 +42,56 @@ namespace Core.Tests
             var e = Assert.ThrowsAny<Exception>(() => tag.Process(context, output));
             e = e is System.Reflection.TargetInvocationException ? e.InnerException : e;
             Assert.Equal("LicenseException", e.GetType().Name);
+        }
+
+        static TagHelperOutput Run(TagHelper tag, string name, IDictionary<object, object> items,
+            Func<IDictionary<object, object>, Task> children = null)
+        {
+            var context = new TagHelperContext(name, new TagHelperAttributeList(), items, Guid.NewGuid().ToString("N"));
+            var output = new TagHelperOutput(name, new TagHelperAttributeList(), async (useCached, encoder) =>
+            {
+                if (children != null)
+                {
+                    // a nested tag sees a copy of its parent's items, as Razor gives it
+                    await children(new Dictionary<object, object>(items));
+                }
+                return new DefaultTagHelperContent();
+            });
+            tag.Init(context);
+            tag.Process(context, output);
+            return output;
+        }
+
+        [Fact]
+        public void CellGroupAndCellTagsMakeTheLayout()
+        {
+            var builder = Microsoft.AspNetCore.Builder.WebApplication.CreateBuilder();
+            builder.Services.AddControllersWithViews();
+            var http = new DefaultHttpContext { RequestServices = builder.Build().Services };
+            var viewContext = new ViewContext(new ActionContext(http, new RouteData(), new ActionDescriptor()), new NoView(),
+                new ViewDataDictionary(new EmptyModelMetadataProvider(), new ModelStateDictionary()),
+                new TempDataDictionary(http, new NoTempData()), TextWriter.Null, new HtmlHelperOptions());
+            var grid = new MultiRowTagHelper { ViewContext = viewContext };
+            var group = new CellGroupTagHelper { ViewContext = viewContext, Header = "Order", Colspan = 2 };
+            var id = new CellTagHelper { ViewContext = viewContext, Binding = "Id" };
+            var customer = new CellTagHelper { ViewContext = viewContext, Binding = "Customer", Colspan = 2 };
+            MultiRow<object> parent = null;
+            // the grid's own render stops at the licence check, after its layout has been built
+            Assert.ThrowsAny<Exception>(() => Run(grid, "c1-multi-row", new Dictionary<object, object>(), items =>
+            {
+                parent = items.Values.OfType<MultiRow<object>>().Single();
+                Run(group, "c1-multi-row-cell-group", items, inner =>
+                {
+                    Run(id, "c1-multi-row-cell", new Dictionary<object, object>(inner));
+                    Run(customer, "c1-multi-row-cell", new Dictionary<object, object>(inner));
+                    return Task.CompletedTask;
+                });
+                return Task.CompletedTask;
+            }));
+            var cellGroup = Assert.Single(parent.LayoutDefinition);
+            Assert.Equal("Order", cellGroup.Header);
+            Assert.Equal(new[] { "Id", "Customer" }, cellGroup.Cells.Select(c => c.Binding));
+            Assert.Equal(2, cellGroup.Cells[1].Colspan);
         }
 
         class NoView : IView
