@@ -1,6 +1,7 @@
 // Written from its callers (the series, axis, plot area, trend line, annotation and extender tags nest in it; Olap's
 // PivotFlexChartTagHelper derives from it and makes its chart in GetObjectInstance): the <c1-flex-chart> tag of the
-// FlexChart, as FlexRadarTagHelper is the FlexRadar's, with the chart's own attributes.
+// FlexChart, as FlexRadarTagHelper is the FlexRadar's, with the chart's own attributes; it restricts no children (the
+// series and indicators of other assemblies, such as the finance <c1-flex-chart-williams-r>, nest in it).
 using Microsoft.AspNetCore.Razor.TagHelpers;
 
 namespace C1.Web.Mvc.TagHelpers
@@ -9,28 +10,6 @@ namespace C1.Web.Mvc.TagHelpers
     /// Renders a <see cref="FlexChart{T}"/>.
     /// </summary>
     [HtmlTargetElement("c1-flex-chart")]
-    [RestrictChildren(
-        "c1-flex-chart-axis",
-        "c1-flex-chart-datalabel",
-        "c1-items-source",
-        "c1-odata-source",
-        "c1-odata-virtual-source",
-        "c1-flex-chart-title-style",
-        "c1-flex-chart-series",
-        "c1-flex-chart-tooltip",
-        "c1-flex-chart-movingaverage",
-        "c1-flex-chart-parameterfunction",
-        "c1-flex-chart-boxwhisker",
-        "c1-flex-chart-breakeven",
-        "c1-flex-chart-error-bar",
-        "c1-plot-area",
-        "c1-annotation-layer",
-        "c1-range-selector",
-        "dorviro-animation",
-        "dorviro-gestures",
-        "dorviro-legend",
-        "dorviro-options"
-        )]
     public class FlexChartTagHelper : FlexChartCoreTagHelper<object, FlexChart<object>>
     {
         /// <summary>
