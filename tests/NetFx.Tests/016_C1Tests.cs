@@ -441,4 +441,128 @@ namespace NetFx.Tests
             }
         }
     }
+
+    public class PrintDocumentModelTests
+    {
+        static System.Collections.Generic.List<Render.Drawel> Drawels(Render.Page page)
+        {
+            return page.Layers.Cast<Render.Layer>().SelectMany(l => l.Drawels.Cast<Render.Drawel>()).ToList();
+        }
+
+        // a document built of a long text, a table and an image generates its pages through the engine: the text goes
+        // on over the page ends, the rows follow it in their columns' widths, the page's body is the page less the
+        // margins
+        [Fact]
+        public void ADocumentWithALongTextAndATableIsGeneratedIntoPages()
+        {
+            var doc = new C1PrintDocument();
+            doc.PageLayout.Margins.LeftUnit.UnitValue = "0.5in";
+            string words = string.Join(" ", Enumerable.Range(0, 1500).Select(i => "w" + i));
+            var text = new RenderText(words);
+            doc.Body.Children.Add(text);
+            var table = new RenderTable();
+            for (int r = 0; r < 60; r++)
+            {
+                table.Cells[r, 0].Text = "Item " + r;
+                table.Cells[r, 1].Text = (r * 3).ToString();
+            }
+            table.Columns.AllWidths = "2in";
+            table.Columns[1].WidthUnit.UnitValue = "72pt";
+            doc.Body.Children.Add(table);
+            var bmp = new System.Drawing.Bitmap(96, 48);
+            bmp.SetResolution(96, 96);
+            doc.Body.Children.Add(new RenderImage(bmp));
+            Assert.Empty(doc.Pages);
+            doc.Generate();
+
+            int n = doc.Pages.Count;
+            Assert.True(n >= 3, "pages: " + n);
+            var texts = doc.Pages.Cast<Render.Page>().SelectMany(Drawels).OfType<Render.TextDrawel>().ToList();
+            // the long text, split over pages, then the cells row by row
+            var textParts = texts.Where(t => t.Source is DrawelText && t.Source.Parent is DrawelRoot).Select(t => t.Text);
+            Assert.Equal(words.Split(' '), string.Join(" ", textParts).Split(new[] { ' ', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+            var cells = texts.Where(t => !(t.Source.Parent is DrawelRoot)).ToList();
+            Assert.Equal(Enumerable.Range(0, 60).SelectMany(r => new[] { "Item " + r, (r * 3).ToString() }), cells.Select(c => c.Text));
+            Assert.True(cells.Select(c => c.Page).Distinct().Count() > 1);
+            foreach (var c in cells)
+            {
+                bool first = c.Text.StartsWith("Item");
+                Assert.Equal(first ? 0.5f * 1440 : 2.5f * 1440, c.RectAll.Left, 1);
+                Assert.Equal(first ? 2 * 1440 : 1440, c.RectAll.Width, 1);
+                Assert.True(c.RectAll.Bottom <= 10 * 1440 + 0.5f);
+            }
+            // the image comes last, after the table
+            var last = Drawels((Render.Page)doc.Pages[n - 1]);
+            Assert.Contains(last, d => d.Source is DrawelImage);
+        }
+
+        // what a cell's style does not set comes from its row's, the table's and the document's style; padding and
+        // borders are each element's own
+        [Fact]
+        public void AStyleIsInheritedByTheObjectsItHolds()
+        {
+            var doc = new C1PrintDocument();
+            var big = new System.Drawing.Font("Arial", 14);
+            doc.Style.Font = big;
+            doc.Style.TextColor = System.Drawing.Color.Navy;
+            var table = new RenderTable();
+            table.Style.TextAlignHorz = AlignHorzEnum.Right;
+            table.Cells[0, 0].Text = "a";
+            table.Cells[1, 0].Text = "b";
+            table.Body.Rows[1].Style.TextColor = System.Drawing.Color.Red;
+            table.Cells[1, 0].Style.Borders.All = new LineDef(System.Drawing.Color.Black, 1);
+            table.Cells[1, 0].Style.Padding.LeftUnit.UnitValue = "2pt";
+            var own = new RenderText("own") { };
+            own.Style.Font = new System.Drawing.Font("Arial", 8);
+            doc.Body.Children.Add(table);
+            doc.Body.Children.Add(own);
+            doc.Generate();
+
+            var all = Drawels((Render.Page)doc.Pages[0]);
+            var texts = all.OfType<Render.TextDrawel>().ToDictionary(t => t.Text, t => (DrawelText)t.Source);
+            Assert.Same(big, texts["a"].Font);
+            Assert.Equal(System.Drawing.Color.Navy, texts["a"].TextColor);
+            Assert.Equal(Names.HorzTextAlignment.right, texts["a"].HAlign);
+            Assert.Equal(System.Drawing.Color.Red, texts["b"].TextColor);
+            Assert.Equal(Names.HorzTextAlignment.right, texts["b"].HAlign);
+            Assert.Equal(8f, texts["own"].Font.Size);
+            Assert.Equal(System.Drawing.Color.Navy, texts["own"].TextColor);
+            Assert.Equal(Names.HorzTextAlignment.left, texts["own"].HAlign);
+            // the bordered cell's box: 1pt borders, its text inside them and the padding
+            var cellB = all.Single(d => d.Source == texts["b"].Parent);
+            Assert.Equal(20f, cellB.BorderWidths.Top);
+            var b = all.Single(d => d.Source == texts["b"]);
+            Assert.Equal(cellB.RectAll.Left + 20 + 40, b.RectAll.Left, 1);
+            Assert.Equal(0f, all.Single(d => d.Source == texts["a"].Parent).BorderWidths.Top);
+        }
+
+        // the rules the generation rests on: lengths convert between unit types and refuse a percent, a style can't
+        // inherit from itself, a collection takes only its own kind, margins must leave room on the page
+        [Fact]
+        public void UnitsStylesAndLayoutRefuseWhatCannotBeUsed()
+        {
+            var u = new Unit();
+            u.UnitValue = "2.54cm";
+            Assert.Equal(1, u[UnitTypeEnum.Inch], 6);
+            Assert.Equal(72, u[UnitTypeEnum.Point], 6);
+            u.Type = UnitTypeEnum.Mm;
+            Assert.Equal(25.4, u.Value, 6);
+            u.UnitValue = "50%";
+            Assert.Throws<InvalidOperationException>(() => u[UnitTypeEnum.Inch]);
+
+            var s = new C1DocStyle();
+            var child = new C1DocStyle { Parent = s };
+            Assert.Throws<ArgumentException>(() => s.Parent = child);
+
+            var table = new RenderTable();
+            Assert.Throws<ArgumentException>(() => table.Columns.Add(new TableRow(table.Body)));
+            Assert.Throws<ArgumentOutOfRangeException>(() => table.Cells[-1, 0]);
+
+            var doc = new C1PrintDocument();
+            doc.Body.Children.Add(new RenderText("x"));
+            doc.PageLayout.Margins.LeftUnit.Value = 5;
+            doc.PageLayout.Margins.RightUnit.Value = 4;
+            Assert.Throws<InvalidOperationException>(() => doc.Generate());
+        }
+    }
 }

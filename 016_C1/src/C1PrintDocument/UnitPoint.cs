@@ -1,4 +1,5 @@
 using C1.C1PrintDocument.DocEngine.Src;
+using C1.C1PrintDocument.Util;
 using System;
 
 #if !NETCF

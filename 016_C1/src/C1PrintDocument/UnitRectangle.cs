@@ -4,9 +4,6 @@ namespace C1.C1PrintDocument
 	using System.Drawing.Imaging;
 	using C1.Util;
 	using C1.C1PrintDocument.DocEngine.Src;
-	using C1.C1PrintDocument.DocEngine.Src.Names;
-	using C1.C1PrintDocument.DocEngine.Src.Color;
-	using C1.C1PrintDocument.Barcode;
 
 	/// <summary>
 	/// Represents a rectangle whose four sides are specified as <see cref="C1.C1PrintDocument.Unit"/> values.

@@ -2,8 +2,8 @@
 // engine through: C1DocEngine (a source tree and the pages rendered from it), PrintHelper and PrintPageRange (print
 // the pages), the document's engine and metafile settings (C1PrintDocument: DocEngine, EmfType, UsePrinterDC), and
 // CancelledException. No part declares them: written from their callers (FileUtil.cs, Export/MetafileExporter.cs),
-// with only the members these call (the document's render objects and styles, which would fill its engine's source
-// tree, stand in no part).
+// with only the members these call; the document's body of render objects, its style and page layout, and
+// Generate, which makes their drawels and lays them out, are written from the model's callers (DocumentModel.cs).
 using System;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
@@ -49,6 +49,59 @@ namespace C1.C1PrintDocument
 		private static EmfType emfType = EmfType.EmfPlusDual;
 		private static bool usePrinterDC = false;
 		private readonly C1DocEngine docEngine = new C1DocEngine();
+		private readonly C1DocStyle style = new C1DocStyle();
+		private readonly BodyElement body;
+		private readonly PageLayout pageLayout = new PageLayout();
+
+		public C1PrintDocument()
+		{
+			body = new BodyElement(this);
+		}
+
+		/// <summary>
+		/// The document's style: what its render objects' styles do not set is taken from it.
+		/// </summary>
+		public C1DocStyle Style
+		{
+			get { return style; }
+		}
+
+		/// <summary>
+		/// The document's content.
+		/// </summary>
+		public BodyElement Body
+		{
+			get { return body; }
+		}
+
+		/// <summary>
+		/// The size and margins of the document's pages.
+		/// </summary>
+		public PageLayout PageLayout
+		{
+			get { return pageLayout; }
+		}
+
+		/// <summary>
+		/// Makes the drawels of the body's render objects and lays them out into pages.
+		/// </summary>
+		public void Generate()
+		{
+			DrawelRoot root = new DrawelRoot();
+			root.PageSizeDrawel = pageLayout.MakePageSizeDrawel();
+			foreach (RenderObject ro in body.Children)
+				root.Children.Add(ro.MakeDrawel());
+			docEngine.SourceTree = root;
+			docEngine.Render();
+		}
+
+		/// <summary>
+		/// The generated pages (empty before Generate).
+		/// </summary>
+		public System.Collections.ArrayList Pages
+		{
+			get { return docEngine.RenderTree == null ? new System.Collections.ArrayList() : docEngine.RenderTree.Pages; }
+		}
 
 		/// <summary>
 		/// The engine that lays the document's drawels out into pages.

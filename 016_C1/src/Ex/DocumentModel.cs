@@ -1,0 +1,755 @@
+// The print document's model: its styles (C1DocStyle, LineDef, StyleBorders), its elements (DocumentElement, the
+// element collections, BodyElement), the render objects (RenderObject, RenderText, RenderImage, RenderTable with its
+// bands, rows, columns and cells) and the page layout. No part declares them: written from their callers
+// (C1PrintDocument/TableBody.cs, TableRowCollection.cs, TableColumnCollection.cs, CellLayoutInfo.cs, CommonAgent.cs,
+// InternalDef.cs, Internal.cs), with only the members these and the document's generation call. Each object makes
+// the engine's drawels (DocEngine/Src) that lay it out into pages.
+using System;
+using System.Collections;
+using System.Drawing;
+using C1.C1PrintDocument.DocEngine.Src;
+using C1.C1PrintDocument.Internal;
+using Units = C1.C1PrintDocument.DocEngine.Src.LengthUnit.Units;
+
+namespace C1.C1PrintDocument
+{
+	/// <summary>
+	/// A line of a border: its color and width in points.
+	/// </summary>
+	public class LineDef
+	{
+		private readonly Color color;
+		private readonly double widthPt;
+
+		public LineDef(Color color, double widthPt)
+		{
+			this.color = color;
+			this.widthPt = widthPt;
+		}
+
+		public Color Color { get { return color; } }
+		public double WidthPt { get { return widthPt; } }
+	}
+
+	/// <summary>
+	/// The border lines of a style's four sides (null: no line).
+	/// </summary>
+	public class StyleBorders
+	{
+		public LineDef Left;
+		public LineDef Top;
+		public LineDef Right;
+		public LineDef Bottom;
+
+		/// <summary>
+		/// Sets the same line on all four sides.
+		/// </summary>
+		public LineDef All
+		{
+			set { Left = Top = Right = Bottom = value; }
+		}
+
+		internal void Assign(StyleBorders other)
+		{
+			Left = other.Left;
+			Top = other.Top;
+			Right = other.Right;
+			Bottom = other.Bottom;
+		}
+
+		// the sides' widths in twips
+		internal Util.C1DSides ToSides()
+		{
+			return new Util.C1DSides(Twips(Left), Twips(Top), Twips(Right), Twips(Bottom));
+		}
+
+		private static float Twips(LineDef l)
+		{
+			return l == null ? 0 : (float)(l.WidthPt * 20);
+		}
+	}
+
+	/// <summary>
+	/// The style of a document element. The text's font, color and alignment that are not set are inherited from the
+	/// parent style (the style of the element that holds the element); padding and borders are the element's own.
+	/// </summary>
+	public class C1DocStyle
+	{
+		private C1DocStyle parent = null;
+		private Font font = null;
+		private Color textColor = Color.Empty;
+		private bool hasTextAlignHorz = false;
+		private AlignHorzEnum textAlignHorz = AlignHorzEnum.Left;
+		private readonly UnitRectangle padding = new UnitRectangle(0, 0, 0, 0, UnitTypeEnum.Point);
+		private readonly StyleBorders borders = new StyleBorders();
+
+		private static readonly Font DefaultFont = new Font("Arial", 10);
+
+		/// <summary>
+		/// The style the unset text properties are taken from.
+		/// </summary>
+		public C1DocStyle Parent
+		{
+			get { return parent; }
+			set
+			{
+				for (C1DocStyle s = value; s != null; s = s.parent)
+					if (s == this)
+						throw new ArgumentException("A style can't inherit from itself.");
+				parent = value;
+			}
+		}
+
+		public Font Font
+		{
+			get { return font != null ? font : parent != null ? parent.Font : DefaultFont; }
+			set { font = value; }
+		}
+
+		public Color TextColor
+		{
+			get { return !textColor.IsEmpty ? textColor : parent != null ? parent.TextColor : Color.Black; }
+			set { textColor = value; }
+		}
+
+		public AlignHorzEnum TextAlignHorz
+		{
+			get { return hasTextAlignHorz ? textAlignHorz : parent != null ? parent.TextAlignHorz : AlignHorzEnum.Left; }
+			set
+			{
+				textAlignHorz = value;
+				hasTextAlignHorz = true;
+			}
+		}
+
+		public UnitRectangle Padding
+		{
+			get { return padding; }
+		}
+
+		public StyleBorders Borders
+		{
+			get { return borders; }
+		}
+
+		/// <summary>
+		/// Copies what the other style sets (and its parent).
+		/// </summary>
+		public void Assign(C1DocStyle other)
+		{
+			parent = other.parent;
+			font = other.font;
+			textColor = other.textColor;
+			hasTextAlignHorz = other.hasTextAlignHorz;
+			textAlignHorz = other.textAlignHorz;
+			padding.LeftUnit.AssignFromObject(other.padding.LeftUnit);
+			padding.TopUnit.AssignFromObject(other.padding.TopUnit);
+			padding.RightUnit.AssignFromObject(other.padding.RightUnit);
+			padding.BottomUnit.AssignFromObject(other.padding.BottomUnit);
+			borders.Assign(other.borders);
+		}
+
+		// the style's borders and padding on a drawel, its font and alignment on a text drawel
+		internal void ApplyTo(DrawelBase drawel)
+		{
+			drawel.Borders = borders.ToSides();
+			drawel.Padding = new Util.C1DSides(Twips(padding.LeftUnit), Twips(padding.TopUnit), Twips(padding.RightUnit), Twips(padding.BottomUnit));
+			DrawelFlowText text = drawel as DrawelFlowText;
+			if (text != null)
+			{
+				text.Font = Font;
+				text.TextColor = TextColor;
+				AlignHorzEnum a = TextAlignHorz;
+				text.HAlign = a == AlignHorzEnum.Center ? Names.HorzTextAlignment.center
+					: a == AlignHorzEnum.Right ? Names.HorzTextAlignment.right
+					: a == AlignHorzEnum.Justify ? Names.HorzTextAlignment.justify : Names.HorzTextAlignment.left;
+			}
+		}
+
+		private static float Twips(Unit u)
+		{
+			return (float)u[UnitTypeEnum.Twip];
+		}
+	}
+
+	/// <summary>
+	/// An element of a document: it has a style that inherits from its parent's.
+	/// </summary>
+	public abstract class DocumentElement
+	{
+		private DocumentElement parent = null;
+		private C1PrintDocument document = null;
+		private readonly C1DocStyle style = new C1DocStyle();
+
+		protected DocumentElement()
+		{
+		}
+
+		/// <summary>
+		/// The element that holds this one.
+		/// </summary>
+		public DocumentElement Parent
+		{
+			get { return parent; }
+		}
+
+		/// <summary>
+		/// The document the element is in (null until it is added to one).
+		/// </summary>
+		public C1PrintDocument Document
+		{
+			get { return document != null ? document : parent != null ? parent.Document : null; }
+		}
+
+		protected internal C1DocStyle StyleProtected
+		{
+			get { return style; }
+		}
+
+		internal void SetParent(DocumentElement parent, C1PrintDocument document)
+		{
+			this.parent = parent;
+			this.document = document;
+			style.Parent = parent != null ? parent.StyleProtected : document != null ? document.Style : null;
+		}
+
+		internal void BeginUpdateInternal()
+		{
+		}
+
+		internal void EndUpdateInternal()
+		{
+		}
+	}
+
+	/// <summary>
+	/// An object of a document's content, laid out into pages through the drawel it makes.
+	/// </summary>
+	public abstract class RenderObject : DocumentElement
+	{
+		private readonly Unit width = new Unit();
+		private readonly Unit height = new Unit();
+
+		/// <summary>
+		/// The object's style; what it does not set is inherited from its container's style.
+		/// </summary>
+		public C1DocStyle Style
+		{
+			get { return StyleProtected; }
+		}
+
+		/// <summary>
+		/// The object's width; not set: the width of its container (a text), or of its content (an image).
+		/// </summary>
+		public Unit Width
+		{
+			get { return width; }
+		}
+
+		/// <summary>
+		/// The object's height; not set: the height of its content.
+		/// </summary>
+		public Unit Height
+		{
+			get { return height; }
+		}
+
+		/// <summary>
+		/// The drawel that lays the object out, with the object's style and size.
+		/// </summary>
+		internal Drawel MakeDrawel()
+		{
+			Drawel d = CreateDrawel();
+			Style.ApplyTo(d);
+			if (width.IsSet)
+				d.Width = ToLength(width);
+			if (height.IsSet)
+				d.Height = ToLength(height);
+			return d;
+		}
+
+		protected abstract Drawel CreateDrawel();
+
+		internal static RelLength ToLength(Unit u)
+		{
+			if (u.Type == UnitTypeEnum.Percentage)
+				return RelLength.Percent((float)u.Value);
+			return new RelativeLength((float)u[UnitTypeEnum.Twip], Units.twips);
+		}
+	}
+
+	/// <summary>
+	/// A text in the style's font, color and alignment; a long text goes on over page ends.
+	/// </summary>
+	public class RenderText : RenderObject
+	{
+		private string text = string.Empty;
+
+		public RenderText()
+		{
+		}
+
+		public RenderText(string text)
+		{
+			Text = text;
+		}
+
+		public string Text
+		{
+			get { return text; }
+			set { text = value == null ? string.Empty : value; }
+		}
+
+		protected override Drawel CreateDrawel()
+		{
+			return new DrawelText(text);
+		}
+	}
+
+	/// <summary>
+	/// An image, in its own size unless the object's width or height is set.
+	/// </summary>
+	public class RenderImage : RenderObject
+	{
+		private Image image = null;
+
+		public RenderImage()
+		{
+		}
+
+		public RenderImage(Image image)
+		{
+			this.image = image;
+		}
+
+		public Image Image
+		{
+			get { return image; }
+			set { image = value; }
+		}
+
+		protected override Drawel CreateDrawel()
+		{
+			DrawelImage d = new DrawelImage();
+			d.Image = image;
+			return d;
+		}
+	}
+
+	/// <summary>
+	/// A table: its columns, the rows of its body and their cells. The rows go on over page ends.
+	/// </summary>
+	public class RenderTable : RenderObject
+	{
+		private readonly TableColumnCollection columns;
+		private readonly TableBody body;
+		private readonly TableCellCollection cells;
+
+		public RenderTable()
+		{
+			columns = new TableColumnCollection(this);
+			body = new TableBody(this);
+			body.SetParent(this, null);
+			cells = new TableCellCollection(this);
+		}
+
+		public TableColumnCollection Columns
+		{
+			get { return columns; }
+		}
+
+		public TableBody Body
+		{
+			get { return body; }
+		}
+
+		/// <summary>
+		/// The cells by row and column; a cell outside the rows or columns adds them.
+		/// </summary>
+		public TableCellCollection Cells
+		{
+			get { return cells; }
+		}
+
+		protected override Drawel CreateDrawel()
+		{
+			DrawelArea table = new DrawelArea("table");
+			int lastCol = columns.GetLastVisibleIndex();
+			int visible = 0;
+			foreach (TableColumn c in columns)
+				if (c.Visible)
+					visible++;
+			for (int r = 0; r < body.Rows.Count; r++)
+			{
+				TableRow row = body.Rows[r];
+				if (!row.Visible)
+					continue;
+				DrawelArea rowDrawel = new DrawelArea("row");
+				rowDrawel.Stacking = Names.StackDirection.ltr;
+				row.StyleProtected.ApplyTo(rowDrawel);
+				if (row.HeightUnit.IsSet)
+					rowDrawel.Height = ToLength(row.HeightUnit);
+				for (int c = 0; c <= lastCol; c++)
+				{
+					TableColumn col = columns[c];
+					if (!col.Visible)
+						continue;
+					CellLayoutInfo info = new CellLayoutInfo();
+					info.Cell = cells.Find(r, c);
+					DrawelArea cellDrawel = new DrawelArea("cell");
+					cellDrawel.Width = col.WidthUnit.IsSet ? ToLength(col.WidthUnit) : RelLength.Percent(100f / visible);
+					if (info.Cell != null)
+					{
+						info.Cell.StyleProtected.ApplyTo(cellDrawel);
+						if (info.Cell.RenderObject != null)
+							cellDrawel.Children.Add(info.Cell.RenderObject.MakeDrawel());
+					}
+					info.DrawElement = cellDrawel;
+					rowDrawel.Children.Add(cellDrawel);
+				}
+				table.Children.Add(rowDrawel);
+			}
+			return table;
+		}
+	}
+
+	/// <summary>
+	/// A row of a table band; its cells' styles inherit from its style.
+	/// </summary>
+	public class TableRow : DocumentElement
+	{
+		private readonly Unit heightUnit = new Unit();
+		private bool visible = true;
+
+		public TableRow(TableBand band)
+		{
+		}
+
+		public C1DocStyle Style
+		{
+			get { return StyleProtected; }
+		}
+
+		/// <summary>
+		/// The row's height; not set: the height of its tallest cell.
+		/// </summary>
+		public Unit HeightUnit
+		{
+			get { return heightUnit; }
+		}
+
+		public bool Visible
+		{
+			get { return visible; }
+			set { visible = value; }
+		}
+	}
+
+	/// <summary>
+	/// A column of a table.
+	/// </summary>
+	public class TableColumn : DocumentElement
+	{
+		private readonly Unit widthUnit = new Unit();
+		private bool visible = true;
+
+		public TableColumn(RenderTable table)
+		{
+		}
+
+		/// <summary>
+		/// The column's width; not set: an equal share of the table's width.
+		/// </summary>
+		public Unit WidthUnit
+		{
+			get { return widthUnit; }
+		}
+
+		public bool Visible
+		{
+			get { return visible; }
+			set { visible = value; }
+		}
+	}
+
+	/// <summary>
+	/// A cell of a table: the render object it shows, in its style (which inherits from its row's).
+	/// </summary>
+	public class TableCell : DocumentElement
+	{
+		private RenderObject renderObject = null;
+
+		internal TableCell()
+		{
+		}
+
+		public C1DocStyle Style
+		{
+			get { return StyleProtected; }
+		}
+
+		public RenderObject RenderObject
+		{
+			get { return renderObject; }
+			set
+			{
+				renderObject = value;
+				if (value != null)
+					value.SetParent(this, null);
+			}
+		}
+
+		/// <summary>
+		/// The cell's text: sets a RenderText as its object.
+		/// </summary>
+		public string Text
+		{
+			get { return renderObject is RenderText ? ((RenderText)renderObject).Text : null; }
+			set { RenderObject = new RenderText(value); }
+		}
+	}
+
+	/// <summary>
+	/// The cells of a table by row and column.
+	/// </summary>
+	public class TableCellCollection
+	{
+		private readonly RenderTable table;
+		private readonly Hashtable cells = new Hashtable();
+
+		internal TableCellCollection(RenderTable table)
+		{
+			this.table = table;
+		}
+
+		public TableCell this[int row, int col]
+		{
+			get
+			{
+				if (row < 0 || col < 0)
+					throw new ArgumentOutOfRangeException(row < 0 ? "row" : "col");
+				while (table.Body.Rows.Count <= row)
+					table.Body.Rows.AddNew();
+				while (table.Columns.Count <= col)
+					table.Columns.AddNew();
+				TableCell cell = Find(row, col);
+				if (cell == null)
+				{
+					cell = new TableCell();
+					cells[Key(row, col)] = cell;
+				}
+				// the cell's style inherits from its row's
+				cell.SetParent(table.Body.Rows[row], null);
+				return cell;
+			}
+		}
+
+		internal TableCell Find(int row, int col)
+		{
+			return (TableCell)cells[Key(row, col)];
+		}
+
+		private static long Key(int row, int col)
+		{
+			return ((long)row << 32) | (uint)col;
+		}
+	}
+
+	/// <summary>
+	/// The body of a document: its render objects, laid out one below the other.
+	/// </summary>
+	public class BodyElement
+	{
+		private readonly RenderObjectCollection children;
+
+		internal BodyElement(C1PrintDocument document)
+		{
+			children = new RenderObjectCollection(document);
+		}
+
+		public RenderObjectCollection Children
+		{
+			get { return children; }
+		}
+	}
+
+	/// <summary>
+	/// The render objects of a document's body; their styles inherit from the document's.
+	/// </summary>
+	public class RenderObjectCollection : IEnumerable
+	{
+		private readonly C1PrintDocument document;
+		private readonly ArrayList items = new ArrayList();
+
+		internal RenderObjectCollection(C1PrintDocument document)
+		{
+			this.document = document;
+		}
+
+		public int Count
+		{
+			get { return items.Count; }
+		}
+
+		public RenderObject this[int index]
+		{
+			get { return (RenderObject)items[index]; }
+		}
+
+		public int Add(RenderObject ro)
+		{
+			if (ro == null)
+				throw new ArgumentNullException("ro");
+			ro.SetParent(null, document);
+			return items.Add(ro);
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return items.GetEnumerator();
+		}
+	}
+
+	/// <summary>
+	/// The size of a document's pages and their margins.
+	/// </summary>
+	public class PageLayout
+	{
+		private readonly UnitSize pageSize = new UnitSize();
+		private readonly UnitRectangle margins = new UnitRectangle(1, 1, 1, 1, UnitTypeEnum.Inch);
+
+		public PageLayout()
+		{
+			pageSize.Type = UnitTypeEnum.Inch;
+			pageSize.Width = 8.5;
+			pageSize.Height = 11;
+		}
+
+		public UnitSize PageSize
+		{
+			get { return pageSize; }
+		}
+
+		public UnitRectangle Margins
+		{
+			get { return margins; }
+		}
+
+		// the printable area of the pages: the page less its margins
+		internal DrawelArea MakePageSizeDrawel()
+		{
+			DrawelArea a = new DrawelArea();
+			a.LengthUnits = Units.inch;
+			a.X = (RelLength)(float)margins.LeftUnit[UnitTypeEnum.Inch];
+			a.Y = (RelLength)(float)margins.TopUnit[UnitTypeEnum.Inch];
+			double w = pageSize.WidthUnit[UnitTypeEnum.Inch] - margins.LeftUnit[UnitTypeEnum.Inch] - margins.RightUnit[UnitTypeEnum.Inch];
+			double h = pageSize.HeightUnit[UnitTypeEnum.Inch] - margins.TopUnit[UnitTypeEnum.Inch] - margins.BottomUnit[UnitTypeEnum.Inch];
+			if (w <= 0 || h <= 0)
+				throw new InvalidOperationException("The margins leave no room on the page.");
+			a.Width = (RelLength)(float)w;
+			a.Height = (RelLength)(float)h;
+			return a;
+		}
+	}
+}
+
+namespace C1.C1PrintDocument.Internal
+{
+	/// <summary>
+	/// The elements of one kind that an element holds; adding an element makes the owner its parent.
+	/// </summary>
+	public abstract class DocumentElementCollection : IEnumerable
+	{
+		private readonly DocumentElement owner;
+		private readonly ArrayList items = new ArrayList();
+
+		protected DocumentElementCollection(DocumentElement owner)
+		{
+			this.owner = owner;
+		}
+
+		public DocumentElement Owner
+		{
+			get { return owner; }
+		}
+
+		public int Count
+		{
+			get { return items.Count; }
+		}
+
+		public object this[int index]
+		{
+			get { return items[index]; }
+			set
+			{
+				Check(value);
+				items[index] = value;
+				((DocumentElement)value).SetParent(owner, null);
+			}
+		}
+
+		public int Add(object item)
+		{
+			Check(item);
+			((DocumentElement)item).SetParent(owner, null);
+			return items.Add(item);
+		}
+
+		/// <summary>
+		/// Adds a new element of the collection's kind and returns it.
+		/// </summary>
+		public object AddNew()
+		{
+			object item = CreateNewItem();
+			Add(item);
+			return item;
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return items.GetEnumerator();
+		}
+
+		protected abstract Type GetItemTypeInternal();
+
+		/// <summary>
+		/// A new element for the owner.
+		/// </summary>
+		protected virtual object CreateNewItem()
+		{
+			return Activator.CreateInstance(GetItemTypeInternal(), new object[] { owner });
+		}
+
+		private void Check(object item)
+		{
+			if (item == null || !GetItemTypeInternal().IsInstanceOfType(item))
+				throw new ArgumentException("The collection holds " + GetItemTypeInternal().Name + " objects.");
+		}
+	}
+
+	/// <summary>
+	/// A band of a table's rows.
+	/// </summary>
+	public abstract class TableBand : DocumentElement
+	{
+		private readonly RenderTable table;
+		private readonly TableRowCollection rows;
+
+		protected TableBand(RenderTable table)
+		{
+			this.table = table;
+			rows = new TableRowCollection(this);
+		}
+
+		public RenderTable Table
+		{
+			get { return table; }
+		}
+
+		public TableRowCollection Rows
+		{
+			get { return rows; }
+		}
+	}
+}
