@@ -13,7 +13,8 @@ namespace Examples
     /// page tags and a footer, a title, paragraphs that go on over the page ends, a table whose header row is repeated
     /// on each of its pages, an image, a page break that starts a new section - and prints each page's drawels with
     /// their positions (in inches); reads a text file into a document and lays it out; draws the first page into a PNG
-    /// (the file named as the first argument).
+    /// (the file named as the first argument). Then builds a C1PrintDocument of render objects (a title, a long text, a
+    /// table with a right-aligned style and a bordered cell, an image) and generates its pages through the engine.
     /// </summary>
     public static class PrintDocumentPages
     {
@@ -73,6 +74,32 @@ namespace Examples
             var engine = C1.C1PrintDocument.FileUtil.MakeDocEngineFromFile(file, true);
             System.IO.File.Delete(file);
             Console.WriteLine("a text file of 120 lines: {0} pages", engine.RenderTree.Pages.Count);
+
+            // the same kind of document built of the print document's render objects, generated through the engine
+            var pd = new C1.C1PrintDocument.C1PrintDocument();
+            pd.Style.Font = font;
+            var heading = new C1.C1PrintDocument.RenderText("Quarterly report (render objects)");
+            heading.Style.Font = new Font("Arial", 18, FontStyle.Bold);
+            pd.Body.Children.Add(heading);
+            pd.Body.Children.Add(new C1.C1PrintDocument.RenderText(string.Join(" ", Enumerable.Repeat("The figures of the quarter are listed below.", 150))));
+            var rt = new C1.C1PrintDocument.RenderTable();
+            rt.Style.TextAlignHorz = C1.C1PrintDocument.AlignHorzEnum.Right;
+            for (int i = 0; i < 80; i++)
+            {
+                rt.Cells[i, 0].Text = "Item " + (i + 1);
+                rt.Cells[i, 1].Text = ((i + 1) * 1.25).ToString("0.00");
+            }
+            rt.Columns.AllWidths = "2in";
+            rt.Cells[0, 0].Style.Borders.All = new C1.C1PrintDocument.LineDef(Color.Black, 1);
+            pd.Body.Children.Add(rt);
+            pd.Body.Children.Add(new C1.C1PrintDocument.RenderImage(bmp));
+            pd.Generate();
+            Console.WriteLine("a C1PrintDocument of a text, a table of 80 rows and an image: {0} pages", pd.Pages.Count);
+            foreach (Render.Page page in pd.Pages)
+            {
+                var texts = page.Layers.Cast<Render.Layer>().SelectMany(l => l.Drawels.Cast<Render.Drawel>()).OfType<Render.TextDrawel>().ToList();
+                Console.WriteLine("  page {0}: {1} texts, first {2}", page.PageId + 1, texts.Count, texts.Count == 0 ? "" : Show(texts[0]));
+            }
 
             if (args.Length > 0)
             {
