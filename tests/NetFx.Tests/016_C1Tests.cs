@@ -536,6 +536,62 @@ namespace NetFx.Tests
             Assert.Equal(0f, all.Single(d => d.Source == texts["a"].Parent).BorderWidths.Top);
         }
 
+        // a style's back color and border lines reach the page through the document's drawel layout: drawn inside
+        // and on the element's box
+        [Fact]
+        public void AStylesBackgroundAndBordersAreDrawnOnThePage()
+        {
+            var doc = new C1PrintDocument();
+            var text = new RenderText("boxed");
+            text.Style.BackColor = System.Drawing.Color.Yellow;
+            text.Style.Borders.All = new LineDef(System.Drawing.Color.Red, 3);
+            text.Style.Padding.LeftUnit.UnitValue = "20pt";
+            text.Height.UnitValue = "1in";
+            doc.Body.Children.Add(text);
+            doc.Generate();
+            var page = (Render.Page)doc.Pages[0];
+            var box = Drawels(page).Single();
+            Assert.Equal(60f, box.BorderWidths.Left);
+            using (var bmp = new System.Drawing.Bitmap(816, 1056))
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.PageUnit = System.Drawing.GraphicsUnit.Inch;
+                g.Clear(System.Drawing.Color.White);
+                page.Draw(g, true, DocumentDrawMode.Normal);
+                float dpi = g.DpiX;
+                // 1in margins: the border from 1in, 3pt wide; the padding, filled, after it
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), bmp.GetPixel((int)(dpi * (1 + 1.5 / 72)), (int)(dpi * 1.5)).ToArgb());
+                Assert.Equal(System.Drawing.Color.Yellow.ToArgb(), bmp.GetPixel((int)(dpi * (1 + 12.0 / 72)), (int)(dpi * 1.5)).ToArgb());
+                Assert.Equal(System.Drawing.Color.White.ToArgb(), bmp.GetPixel((int)(dpi * 0.9), (int)(dpi * 1.5)).ToArgb());
+            }
+        }
+
+        // the document's alignment of a drawel in its container: right and bottom in the room the container leaves;
+        // an alignment in the parent of Default keeps the element's own
+        [Fact]
+        public void DrawelsAreAlignedInTheirContainer()
+        {
+            var root = new DrawelRoot();
+            var box = new DrawelArea { Height = new RelativeLength(2, SrcUnits.inch) };
+            var right = new DrawelText("r") { Width = new RelativeLength(1, SrcUnits.inch), Height = new RelativeLength(0.5f, SrcUnits.inch) };
+            var own = new DrawelText("c") { Width = new RelativeLength(1, SrcUnits.inch) };
+            box.Children.Add(right);
+            box.Children.Add(own);
+            root.Children.Add(box);
+            DrawelLayout.ApplyHorzAlignment(right, box, AlignHorzEnum.Right);
+            DrawelLayout.ApplyVertAlignment(right, box, AlignVertEnum.Bottom);
+            DrawelLayout.ApplyParentHorzAlignment(own, box, AlignInParentHorzEnum.Default, AlignHorzEnum.Center);
+            Assert.Throws<ArgumentException>(() => AlignEnumConverter.ToHorzAlign(AlignInParentHorzEnum.Default));
+            var doc = new DocumentRenderer(root, null).Build();
+            var all = Drawels((Render.Page)doc.Pages[0]);
+            var b = all.Single(d => d.Source == box).RectAll;
+            var r = all.Single(d => d.Source == right).RectAll;
+            var c = all.Single(d => d.Source == own).RectAll;
+            Assert.Equal(b.Right, r.Right, 1);
+            Assert.Equal(b.Bottom, r.Bottom, 1);
+            Assert.Equal(b.Left + (b.Width - 1440) / 2, c.Left, 1);
+        }
+
         // the rules the generation rests on: lengths convert between unit types and refuse a percent, a style can't
         // inherit from itself, a collection takes only its own kind, margins must leave room on the page
         [Fact]

@@ -2,14 +2,15 @@ using System;
 using System.Drawing;
 using C1.Util;
 using C1.C1PrintDocument.DocEngine.Src;
-using C1.C1PrintDocument.DocEngine.Src.Names;
-using C1.C1PrintDocument.DocEngine.Src.Color;
-using C1.C1PrintDocument.DocEngine.Src.Painter;
+using C1.C1PrintDocument.Util;
+using RefSource = C1.C1PrintDocument.DocEngine.Src.Names.RefSource;
+using RefDim = C1.C1PrintDocument.DocEngine.Src.Names.RefDim;
+using LengthUnit = C1.C1PrintDocument.Util.LengthUnit;
 
 namespace C1.C1PrintDocument
 {
 	/// <summary>
-	/// Maps alignment-in-parent values onto plain alignment values; callers handle the Parent value
+	/// Maps alignment-in-parent values onto plain alignment values; callers handle the Default value
 	/// first, because it has no mapping here.
 	/// </summary>
 	internal class AlignEnumConverter
@@ -27,7 +28,7 @@ namespace C1.C1PrintDocument
 				case AlignInParentHorzEnum.Justify:
 					return AlignHorzEnum.Justify;
 				default:
-					// Parent and any unlisted value end up here and throw.
+					// Default (the element's own alignment) and any unlisted value end up here and throw.
 					throw new ArgumentException();
 			}
 		}
@@ -42,10 +43,10 @@ namespace C1.C1PrintDocument
 					return AlignVertEnum.Bottom;
 				case AlignInParentVertEnum.Center:
 					return AlignVertEnum.Center;
-				case AlignInParentVertEnum.AlignText:
-					return AlignVertEnum.AlignText;
+				case AlignInParentVertEnum.Justify:
+					return AlignVertEnum.Justify;
 				default:
-					// Parent and any unlisted value end up here and throw.
+					// Default (the element's own alignment) and any unlisted value end up here and throw.
 					throw new ArgumentException();
 			}
 		}
@@ -78,17 +79,17 @@ namespace C1.C1PrintDocument
 			switch(align)
 			{
 				case AlignHorzEnum.Left:
-					return DocEngine.Src.Names.HorzTextAlignment.Left;
+					return DocEngine.Src.Names.HorzTextAlignment.left;
 				case AlignHorzEnum.Right:
-					return DocEngine.Src.Names.HorzTextAlignment.Right;
+					return DocEngine.Src.Names.HorzTextAlignment.right;
 				case AlignHorzEnum.Center:
-					return DocEngine.Src.Names.HorzTextAlignment.Center;
+					return DocEngine.Src.Names.HorzTextAlignment.center;
 				case AlignHorzEnum.Justify:
-					return DocEngine.Src.Names.HorzTextAlignment.Justify;
+					return DocEngine.Src.Names.HorzTextAlignment.justify;
 				default:
 					// Unlisted values fall back to Left instead of throwing, unlike
 					// AlignEnumConverter.
-					return DocEngine.Src.Names.HorzTextAlignment.Left;
+					return DocEngine.Src.Names.HorzTextAlignment.left;
 			}
 		}
 
@@ -97,16 +98,16 @@ namespace C1.C1PrintDocument
 			switch(align)
 			{
 				case AlignVertEnum.Top:
-					return DocEngine.Src.Names.VertTextAlignment.Top;
+					return DocEngine.Src.Names.VertTextAlignment.top;
 				case AlignVertEnum.Bottom:
-					return DocEngine.Src.Names.VertTextAlignment.Bottom;
+					return DocEngine.Src.Names.VertTextAlignment.bottom;
 				case AlignVertEnum.Center:
 					// Center maps onto the engine's Middle.
-					return DocEngine.Src.Names.VertTextAlignment.Middle;
-				case AlignVertEnum.AlignText:
-					return DocEngine.Src.Names.VertTextAlignment.AlignText;
+					return DocEngine.Src.Names.VertTextAlignment.center;
+				case AlignVertEnum.Justify:
+					return DocEngine.Src.Names.VertTextAlignment.justify;
 				default:
-					return DocEngine.Src.Names.VertTextAlignment.Top;
+					return DocEngine.Src.Names.VertTextAlignment.top;
 			}
 		}
 
@@ -116,10 +117,10 @@ namespace C1.C1PrintDocument
 		/// </summary>
 		public static void BindRelativeBounds(DocEngine.Src.DrawelBase drawelRef, DocEngine.Src.DrawelBase drawel)
 		{
-			drawel.X = new RelativeLength(100, RefSource.AsElement, drawelRef.Id, RefDim.X);
-			drawel.Y = new RelativeLength(100, RefSource.AsElement, drawelRef.Id, RefDim.Y);
-			drawel.Width = new RelativeLength(100, RefSource.AsElement, drawelRef.Id, RefDim.Width);
-			drawel.Height = new RelativeLength(100, RefSource.AsElement, drawelRef.Id, RefDim.Height);
+			drawel.X = new RelativeLength(100, RefSource.id, drawelRef.Id, RefDim.left);
+			drawel.Y = new RelativeLength(100, RefSource.id, drawelRef.Id, RefDim.top);
+			drawel.Width = new RelativeLength(100, RefSource.id, drawelRef.Id, RefDim.width);
+			drawel.Height = new RelativeLength(100, RefSource.id, drawelRef.Id, RefDim.height);
 		}
 
 		public static void CopyBorders(DocEngine.Src.Drawel drawel, DocumentElement elem)
@@ -192,8 +193,8 @@ namespace C1.C1PrintDocument
 
 		public static void ApplyParentHorzAlignment(DocEngine.Src.Drawel drawel, DocEngine.Src.Drawel container, AlignInParentHorzEnum alignHorzInParent, AlignHorzEnum alignHorz)
 		{
-			// Parent means the element's own alignment is used; any other value overrides it.
-			AlignHorzEnum align = (alignHorzInParent == AlignInParentHorzEnum.Parent ? alignHorz : AlignEnumConverter.ToHorzAlign(alignHorzInParent) );
+			// Default means the element's own alignment is used; any other value overrides it.
+			AlignHorzEnum align = (alignHorzInParent == AlignInParentHorzEnum.Default ? alignHorz : AlignEnumConverter.ToHorzAlign(alignHorzInParent) );
 			ApplyHorzAlignment(drawel, container, align);
 		}
 
@@ -217,8 +218,8 @@ namespace C1.C1PrintDocument
 
 		public static void ApplyParentVertAlignment(DocEngine.Src.Drawel drawel, DocEngine.Src.Drawel container, AlignInParentVertEnum alignVertInParent, AlignVertEnum alignVert)
 		{
-			// Parent means the element's own alignment is used; any other value overrides it.
-			AlignVertEnum align = (alignVertInParent == AlignInParentVertEnum.Parent ? alignVert : AlignEnumConverter.ToVertAlign(alignVertInParent) );
+			// Default means the element's own alignment is used; any other value overrides it.
+			AlignVertEnum align = (alignVertInParent == AlignInParentVertEnum.Default ? alignVert : AlignEnumConverter.ToVertAlign(alignVertInParent) );
 			ApplyVertAlignment(drawel, container, align);
 		}
 

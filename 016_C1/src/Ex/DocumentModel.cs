@@ -27,6 +27,9 @@ namespace C1.C1PrintDocument
 			this.widthPt = widthPt;
 		}
 
+		/// <summary>No line: no width.</summary>
+		public static readonly LineDef Empty = new LineDef(Color.Empty, 0);
+
 		public Color Color { get { return color; } }
 		public double WidthPt { get { return widthPt; } }
 	}
@@ -36,17 +39,17 @@ namespace C1.C1PrintDocument
 	/// </summary>
 	public class StyleBorders
 	{
-		public LineDef Left;
-		public LineDef Top;
-		public LineDef Right;
-		public LineDef Bottom;
+		public LineDef Left = LineDef.Empty;
+		public LineDef Top = LineDef.Empty;
+		public LineDef Right = LineDef.Empty;
+		public LineDef Bottom = LineDef.Empty;
 
 		/// <summary>
 		/// Sets the same line on all four sides.
 		/// </summary>
 		public LineDef All
 		{
-			set { Left = Top = Right = Bottom = value; }
+			set { Left = Top = Right = Bottom = value == null ? LineDef.Empty : value; }
 		}
 
 		internal void Assign(StyleBorders other)
@@ -55,17 +58,6 @@ namespace C1.C1PrintDocument
 			Top = other.Top;
 			Right = other.Right;
 			Bottom = other.Bottom;
-		}
-
-		// the sides' widths in twips
-		internal Util.C1DSides ToSides()
-		{
-			return new Util.C1DSides(Twips(Left), Twips(Top), Twips(Right), Twips(Bottom));
-		}
-
-		private static float Twips(LineDef l)
-		{
-			return l == null ? 0 : (float)(l.WidthPt * 20);
 		}
 	}
 
@@ -82,6 +74,9 @@ namespace C1.C1PrintDocument
 		private AlignHorzEnum textAlignHorz = AlignHorzEnum.Left;
 		private readonly UnitRectangle padding = new UnitRectangle(0, 0, 0, 0, UnitTypeEnum.Point);
 		private readonly StyleBorders borders = new StyleBorders();
+		private Color backColor = Color.Empty;
+		private Image backgroundImage = null;
+		private ImageAlignDef backgroundImageAlign = ImageAlignDef.Default;
 
 		private static readonly Font DefaultFont = new Font("Arial", 10);
 
@@ -133,6 +128,27 @@ namespace C1.C1PrintDocument
 		}
 
 		/// <summary>
+		/// The color that fills the element inside its border (not inherited).
+		/// </summary>
+		public Color BackColor
+		{
+			get { return backColor; }
+			set { backColor = value; }
+		}
+
+		public Image BackgroundImage
+		{
+			get { return backgroundImage; }
+			set { backgroundImage = value; }
+		}
+
+		public ImageAlignDef BackgroundImageAlign
+		{
+			get { return backgroundImageAlign; }
+			set { backgroundImageAlign = value == null ? ImageAlignDef.Default : value; }
+		}
+
+		/// <summary>
 		/// Copies what the other style sets (and its parent).
 		/// </summary>
 		public void Assign(C1DocStyle other)
@@ -147,22 +163,22 @@ namespace C1.C1PrintDocument
 			padding.RightUnit.AssignFromObject(other.padding.RightUnit);
 			padding.BottomUnit.AssignFromObject(other.padding.BottomUnit);
 			borders.Assign(other.borders);
+			backColor = other.backColor;
+			backgroundImage = other.backgroundImage;
+			backgroundImageAlign = other.backgroundImageAlign;
 		}
 
-		// the style's borders and padding on a drawel, its font and alignment on a text drawel
+		// the style's padding on a drawel, its font, color and alignment on a text drawel (the borders and background
+		// are copied by DrawelLayout)
 		internal void ApplyTo(DrawelBase drawel)
 		{
-			drawel.Borders = borders.ToSides();
 			drawel.Padding = new Util.C1DSides(Twips(padding.LeftUnit), Twips(padding.TopUnit), Twips(padding.RightUnit), Twips(padding.BottomUnit));
 			DrawelFlowText text = drawel as DrawelFlowText;
 			if (text != null)
 			{
 				text.Font = Font;
 				text.TextColor = TextColor;
-				AlignHorzEnum a = TextAlignHorz;
-				text.HAlign = a == AlignHorzEnum.Center ? Names.HorzTextAlignment.center
-					: a == AlignHorzEnum.Right ? Names.HorzTextAlignment.right
-					: a == AlignHorzEnum.Justify ? Names.HorzTextAlignment.justify : Names.HorzTextAlignment.left;
+				text.HAlign = DrawelLayout.ToHorzTextAlignment(TextAlignHorz);
 			}
 		}
 
@@ -175,7 +191,7 @@ namespace C1.C1PrintDocument
 	/// <summary>
 	/// An element of a document: it has a style that inherits from its parent's.
 	/// </summary>
-	public abstract class DocumentElement
+	public abstract class DocumentElement : IDocumentElement
 	{
 		private DocumentElement parent = null;
 		private C1PrintDocument document = null;
@@ -211,6 +227,38 @@ namespace C1.C1PrintDocument
 			this.parent = parent;
 			this.document = document;
 			style.Parent = parent != null ? parent.StyleProtected : document != null ? document.Style : null;
+		}
+
+		/// <summary>
+		/// True when the image is no background to draw.
+		/// </summary>
+		public static bool IsEmptyBackgroundImage(Image image)
+		{
+			return image == null || image.Width <= 0 || image.Height <= 0;
+		}
+
+		// the element's own size in millimetres (0 when its content gives it)
+		double IDocumentElement.GetContentWidthMm()
+		{
+			return GetSizeMm(true);
+		}
+
+		double IDocumentElement.GetContentHeightMm()
+		{
+			return GetSizeMm(false);
+		}
+
+		protected virtual double GetSizeMm(bool width)
+		{
+			return 0;
+		}
+
+		// the style's borders and background on the element's drawel, through the document's drawel layout
+		internal void ApplyStyle(Drawel drawel)
+		{
+			style.ApplyTo(drawel);
+			DrawelLayout.CopyBorders(drawel, this);
+			DrawelLayout.CopyBackground(drawel, this);
 		}
 
 		internal void BeginUpdateInternal()
@@ -260,7 +308,7 @@ namespace C1.C1PrintDocument
 		internal Drawel MakeDrawel()
 		{
 			Drawel d = CreateDrawel();
-			Style.ApplyTo(d);
+			ApplyStyle(d);
 			if (width.IsSet)
 				d.Width = ToLength(width);
 			if (height.IsSet)
@@ -269,6 +317,42 @@ namespace C1.C1PrintDocument
 		}
 
 		protected abstract Drawel CreateDrawel();
+
+		protected override double GetSizeMm(bool width)
+		{
+			Unit u = width ? this.width : height;
+			return u.IsSet && u.Type != UnitTypeEnum.Percentage ? u[UnitTypeEnum.Mm] : 0;
+		}
+
+		/// <summary>
+		/// The engine's alignment of a background image in an element of the size (in millimetres; 0: not known): a
+		/// stretched side fills the element, keeping the aspect ratio fits the image in it.
+		/// </summary>
+		internal static Util.C1DImageAlign MakeAlignMode(Image image, ImageAlignDef def, double widthMm, double heightMm)
+		{
+			Util.C1DImageAlign a = new Util.C1DImageAlign();
+			a.AlignHorz = def.StretchHorz ? Names.ImageAlignment.stretch
+				: def.AlignHorz == ImageAlignHorzEnum.Center ? Names.ImageAlignment.center
+				: def.AlignHorz == ImageAlignHorzEnum.Right ? Names.ImageAlignment.right : Names.ImageAlignment.left;
+			a.AlignVert = def.StretchVert ? Names.ImageAlignment.stretch
+				: def.AlignVert == ImageAlignVertEnum.Center ? Names.ImageAlignment.center
+				: def.AlignVert == ImageAlignVertEnum.Bottom ? Names.ImageAlignment.bottom : Names.ImageAlignment.top;
+			if (def.KeepAspectRatio && (def.StretchHorz || def.StretchVert))
+			{
+				a.AlignHorz = a.AlignHorz == Names.ImageAlignment.stretch ? Names.ImageAlignment.center : a.AlignHorz;
+				a.AlignVert = a.AlignVert == Names.ImageAlignment.stretch ? Names.ImageAlignment.center : a.AlignVert;
+				if (widthMm > 0 && heightMm > 0)
+				{
+					double iw = image.Width * 25.4 / image.HorizontalResolution, ih = image.Height * 25.4 / image.VerticalResolution;
+					a.Zoom = (float)(100 * Math.Min(widthMm / iw, heightMm / ih));
+				}
+				else
+					a.Fit = true;
+			}
+			a.TileHorz = def.TileHorz;
+			a.TileVert = def.TileVert;
+			return a;
+		}
 
 		internal static RelLength ToLength(Unit u)
 		{
@@ -386,7 +470,7 @@ namespace C1.C1PrintDocument
 					continue;
 				DrawelArea rowDrawel = new DrawelArea("row");
 				rowDrawel.Stacking = Names.StackDirection.ltr;
-				row.StyleProtected.ApplyTo(rowDrawel);
+				row.ApplyStyle(rowDrawel);
 				if (row.HeightUnit.IsSet)
 					rowDrawel.Height = ToLength(row.HeightUnit);
 				for (int c = 0; c <= lastCol; c++)
@@ -400,7 +484,7 @@ namespace C1.C1PrintDocument
 					cellDrawel.Width = col.WidthUnit.IsSet ? ToLength(col.WidthUnit) : RelLength.Percent(100f / visible);
 					if (info.Cell != null)
 					{
-						info.Cell.StyleProtected.ApplyTo(cellDrawel);
+						info.Cell.ApplyStyle(cellDrawel);
 						if (info.Cell.RenderObject != null)
 							cellDrawel.Children.Add(info.Cell.RenderObject.MakeDrawel());
 					}
@@ -650,6 +734,59 @@ namespace C1.C1PrintDocument
 			a.Height = (RelLength)(float)h;
 			return a;
 		}
+	}
+}
+
+namespace C1.C1PrintDocument
+{
+	/// <summary>
+	/// What the document's drawel layout asks of an element.
+	/// </summary>
+	public interface IDocumentElement
+	{
+		double GetContentWidthMm();
+		double GetContentHeightMm();
+	}
+
+	/// <summary>
+	/// The layer of a page an element is drawn on.
+	/// </summary>
+	public enum DocumentPageLayerEnum
+	{
+		Main = 0,
+		Background,
+		Overlay
+	}
+
+	/// <summary>
+	/// How a background image is placed in its element.
+	/// </summary>
+	public class ImageAlignDef
+	{
+		public static readonly ImageAlignDef Default = new ImageAlignDef(ImageAlignHorzEnum.Left, ImageAlignVertEnum.Top, false, false, false, false, false);
+
+		private readonly ImageAlignHorzEnum alignHorz;
+		private readonly ImageAlignVertEnum alignVert;
+		private readonly bool stretchHorz, stretchVert, keepAspectRatio, tileHorz, tileVert;
+
+		public ImageAlignDef(ImageAlignHorzEnum alignHor, ImageAlignVertEnum alignVert, bool stretchHor, bool stretchVert, bool keepAspectRatio, bool tileHor, bool tileVert)
+		{
+			this.alignHorz = alignHor;
+			this.alignVert = alignVert;
+			this.stretchHorz = stretchHor;
+			this.stretchVert = stretchVert;
+			this.keepAspectRatio = keepAspectRatio;
+			this.tileHorz = tileHor;
+			this.tileVert = tileVert;
+		}
+
+		public ImageAlignHorzEnum AlignHorz { get { return alignHorz; } }
+		public ImageAlignVertEnum AlignVert { get { return alignVert; } }
+		public bool StretchHorz { get { return stretchHorz; } }
+		public bool StretchVert { get { return stretchVert; } }
+		public bool KeepAspectRatio { get { return keepAspectRatio; } }
+		public bool TileHorz { get { return tileHorz; } }
+		public bool TileVert { get { return tileVert; } }
 	}
 }
 

@@ -42,6 +42,9 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		private C1DSides margins = new C1DSides();
 		private C1DSides borders = new C1DSides();
 		private C1DSides padding = new C1DSides();
+		private C1.C1PrintDocument.Util.Widths borderWidths = null;
+		private static long lastId = 0;
+		private readonly long id = System.Threading.Interlocked.Increment(ref lastId);
 		private readonly Hashtable layouts = new Hashtable();
 		private bool resolveComplete = false;
 
@@ -69,7 +72,27 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		public Names.StackDirection Stacking { get { return stacking; } set { stacking = value; } }
 		/// <summary>The side widths, in lpix: outside the border, the border, inside the border.</summary>
 		public C1DSides Margins { get { return margins; } set { margins = value; } }
-		public C1DSides Borders { get { return borders; } set { borders = value; } }
+		/// <summary>The border's widths; when BorderWidths is set, taken from it.</summary>
+		public C1DSides Borders
+		{
+			get { return borderWidths != null ? ToLpix(borderWidths) : borders; }
+			set { borders = value; borderWidths = null; }
+		}
+		/// <summary>The border's widths in their own units (points when none), as the document's styles give them.</summary>
+		public C1.C1PrintDocument.Util.Widths BorderWidths { get { return borderWidths; } set { borderWidths = value; } }
+		/// <summary>A number that tells the drawel apart from the others (for lengths that refer to it).</summary>
+		public long Id { get { return id; } }
+
+		private static C1DSides ToLpix(C1.C1PrintDocument.Util.Widths w)
+		{
+			return new C1DSides(Twips(w.Left), Twips(w.Top), Twips(w.Right), Twips(w.Bottom));
+		}
+
+		private static float Twips(C1.C1PrintDocument.Util.LengthInUnits l)
+		{
+			C1.C1PrintDocument.Util.LengthUnit.Units u = l.Units == C1.C1PrintDocument.Util.LengthUnit.Units.None ? C1.C1PrintDocument.Util.LengthUnit.Units.Pt : l.Units;
+			return C1.C1PrintDocument.Util.LengthUnit.Convert(l.Length, u, C1.C1PrintDocument.Util.LengthUnit.Units.Tw);
+		}
 		public C1DSides Padding { get { return padding; } set { padding = value; } }
 
 		public bool ResolveComplete { get { return resolveComplete; } set { resolveComplete = value; } }
@@ -99,11 +122,12 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		/// </summary>
 		public C1DSides GetSideWidths()
 		{
+			C1DSides b = Borders;
 			return new C1DSides(
-				margins.Left + borders.Left + padding.Left,
-				margins.Top + borders.Top + padding.Top,
-				margins.Right + borders.Right + padding.Right,
-				margins.Bottom + borders.Bottom + padding.Bottom);
+				margins.Left + b.Left + padding.Left,
+				margins.Top + b.Top + padding.Top,
+				margins.Right + b.Right + padding.Right,
+				margins.Bottom + b.Bottom + padding.Bottom);
 		}
 
 		// the layout on a page, or null when the drawel is not on it
@@ -192,6 +216,10 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		private int borderLayerShift = 0;
 		private RepeatType repeat = RepeatType.None;
 		private bool selfResolved = false;
+		private C1.C1PrintDocument.Util.C1DColors borderColors = null;
+		private Color backColor = Color.Empty;
+		private Image backgroundImage = null;
+		private C1.C1PrintDocument.Util.C1DImageAlign backgroundImageAlign = null;
 
 		protected Drawel(string name)
 			: base(name)
@@ -203,6 +231,12 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		/// <summary>When not 0, the border is drawn on the layer this far from the content's.</summary>
 		public int BorderLayerShift { get { return borderLayerShift; } set { borderLayerShift = value; } }
 		public RepeatType Repeat { get { return repeat; } set { repeat = value; } }
+		/// <summary>The colors of the border's sides (black when not set).</summary>
+		public C1.C1PrintDocument.Util.C1DColors BorderColors { get { return borderColors; } set { borderColors = value; } }
+		/// <summary>The color that fills the drawel inside its border (none when empty or transparent).</summary>
+		public Color BackColor { get { return backColor; } set { backColor = value; } }
+		public Image BackgroundImage { get { return backgroundImage; } set { backgroundImage = value; } }
+		public C1.C1PrintDocument.Util.C1DImageAlign BackgroundImageAlign { get { return backgroundImageAlign; } set { backgroundImageAlign = value; } }
 
 		/// <summary>
 		/// True once all of the drawel's own content is placed.
@@ -344,9 +378,9 @@ namespace C1.C1PrintDocument.DocEngine.Src
 				else
 					y = prl.Y + prl.Height;
 			}
-			if (X != null)
+			if (X != null && !X.IsAlignment)
 				x = X.ToLpix(u, parentW, parentH, pg, true);
-			if (Y != null)
+			if (Y != null && !Y.IsAlignment)
 				y = Y.ToLpix(u, parentW, parentH, pg, false);
 
 			PageLayout l = ProvideLayout(pg.PageId);
@@ -360,6 +394,11 @@ namespace C1.C1PrintDocument.DocEngine.Src
 				C1DSides s0 = GetSideWidths();
 				l.Width = aw != null ? aw.ToLpix(u) + s0.Left + s0.Right : Math.Max(0, parentW - x);
 			}
+			// aligned in the room the parent leaves: horizontally now, vertically (in a parent of a set height) once
+			// the height is known
+			if (X != null && X.IsAlignment)
+				l.X = x + Math.Max(0, parentW - x - l.Width) * X.AlignmentFactor;
+			bool alignV = Y != null && Y.IsAlignment && parent != null && parent.Height != null;
 
 			C1DSides sides = GetSideWidths();
 			bool body = pg.CurrPagePart == PageInfo.PagePart.Body && !pg.joq;
@@ -395,6 +434,8 @@ namespace C1.C1PrintDocument.DocEngine.Src
 					return false;
 				}
 				l.Height = h;
+				if (alignV)
+					l.Y = y + Math.Max(0, parentH - y - l.Height) * Y.AlignmentFactor;
 				GrowParents(pg);
 				return true;
 			}
@@ -408,6 +449,8 @@ namespace C1.C1PrintDocument.DocEngine.Src
 			{
 				l.Height = h;
 				SetSelfResolved(pg.PageId);
+				if (alignV)
+					l.Y = y + Math.Max(0, parentH - y - l.Height) * Y.AlignmentFactor;
 				GrowParents(pg);
 				return true;
 			}
@@ -422,6 +465,8 @@ namespace C1.C1PrintDocument.DocEngine.Src
 			l.Height = (float)part.First + sides.Top + sides.Bottom;
 			if (part.Second == null)
 				SetSelfResolved(pg.PageId);
+			if (alignV)
+				l.Y = y + Math.Max(0, parentH - y - l.Height) * Y.AlignmentFactor;
 			GrowParents(pg);
 			return true;
 		}

@@ -51,6 +51,8 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		private readonly bool percent;
 		private readonly Names.RefSource refSource = Names.RefSource.none;
 		private readonly Names.RefDim refDim = Names.RefDim.none;
+		private readonly long refId = 0;
+		private readonly float alignment = -1;
 
 		public RelLength(float value)
 		{
@@ -75,6 +77,57 @@ namespace C1.C1PrintDocument.DocEngine.Src
 			this.value = value;
 			this.refSource = refSource;
 			this.refDim = refDim;
+		}
+
+		/// <summary>
+		/// A percent of a dimension of the drawel with the id (RefSource.id).
+		/// </summary>
+		public RelLength(float value, Names.RefSource refSource, long refId, Names.RefDim refDim)
+			: this(value, refSource, refDim)
+		{
+			this.refId = refId;
+		}
+
+		/// <summary>
+		/// A position aligned in the room the parent leaves ("align-left", "align-hcenter", "align-right", "align-top",
+		/// "align-vcenter", "align-bottom"); another text is a length as the string conversion reads it.
+		/// </summary>
+		public RelLength(string text)
+		{
+			int i = Array.IndexOf(AlignmentNames, text.Trim().ToLowerInvariant());
+			if (i >= 0)
+				alignment = (i % 3) / 2f;
+			else
+			{
+				RelLength l = (RelLength)text;
+				value = l.value;
+				hasUnits = l.hasUnits;
+				units = l.units;
+				percent = l.percent;
+			}
+		}
+
+		private static readonly string[] AlignmentNames = { "align-left", "align-hcenter", "align-right", "align-top", "align-vcenter", "align-bottom" };
+
+		/// <summary>
+		/// True for a position aligned in the parent's room.
+		/// </summary>
+		public bool IsAlignment
+		{
+			get { return alignment >= 0; }
+		}
+
+		/// <summary>
+		/// The part of the room before the aligned drawel: 0 left or top, 0.5 centered, 1 right or bottom.
+		/// </summary>
+		public float AlignmentFactor
+		{
+			get { return alignment; }
+		}
+
+		public long RefId
+		{
+			get { return refId; }
 		}
 
 		/// <summary>
@@ -166,6 +219,11 @@ namespace C1.C1PrintDocument.DocEngine.Src
 
 		public RelativeLength(float value, Units units)
 			: base(value, units)
+		{
+		}
+
+		public RelativeLength(float value, Names.RefSource refSource, long refId, Names.RefDim refDim)
+			: base(value, refSource, refId, refDim)
 		{
 		}
 	}

@@ -64,6 +64,7 @@ namespace C1.C1PrintDocument.DocEngine.Render
 			foreach (Layer layer in layers)
 				foreach (Drawel d in layer.Drawels)
 				{
+					d.DrawBackground(graphics);
 					if (drawBorders)
 						d.DrawBorders(graphics);
 					RectangleF rect = Src.Drawel.ToGraphics(graphics, d.RectContent);
@@ -153,12 +154,76 @@ namespace C1.C1PrintDocument.DocEngine.Render
 				return;
 			RectangleF r = Src.Drawel.ToGraphics(graphics, RectBorder);
 			RectangleF w = Src.Drawel.ToGraphics(graphics, new RectangleF(b.Left, b.Top, b.Right, b.Bottom));
-			using (Brush brush = new SolidBrush(Color.Black))
+			C1.C1PrintDocument.Util.C1DColors c = Source.BorderColors;
+			FillSide(graphics, c == null ? Color.Black : c.Left, r.Left, r.Top, w.X, r.Height);
+			FillSide(graphics, c == null ? Color.Black : c.Top, r.Left, r.Top, r.Width, w.Y);
+			FillSide(graphics, c == null ? Color.Black : c.Right, r.Right - w.Width, r.Top, w.Width, r.Height);
+			FillSide(graphics, c == null ? Color.Black : c.Bottom, r.Left, r.Bottom - w.Height, r.Width, w.Height);
+		}
+
+		private static void FillSide(Graphics graphics, Color color, float x, float y, float width, float height)
+		{
+			if (width <= 0 || height <= 0 || color.IsEmpty)
+				return;
+			using (Brush brush = new SolidBrush(color))
+				graphics.FillRectangle(brush, x, y, width, height);
+		}
+
+		// the source's back color and background image inside the border
+		internal void DrawBackground(Graphics graphics)
+		{
+			RectangleF r = Src.Drawel.ToGraphics(graphics, RectPadding);
+			if (!Source.BackColor.IsEmpty && Source.BackColor.A > 0)
+				using (Brush brush = new SolidBrush(Source.BackColor))
+					graphics.FillRectangle(brush, r);
+			Image image = Source.BackgroundImage;
+			if (image == null || r.Width <= 0 || r.Height <= 0)
+				return;
+			C1.C1PrintDocument.Util.C1DImageAlign a = Source.BackgroundImageAlign != null ? Source.BackgroundImageAlign : C1.C1PrintDocument.Util.C1DImageAlign.DefaultImageAlign;
+			// the image's own size in the graphics' unit, zoomed, stretched or fitted
+			RectangleF own = Src.Drawel.ToGraphics(graphics, new RectangleF(0, 0, image.Width * 1440f / image.HorizontalResolution, image.Height * 1440f / image.VerticalResolution));
+			float w = own.Width * a.Zoom / 100f, h = own.Height * a.Zoom / 100f;
+			if (a.Fit)
 			{
-				graphics.FillRectangle(brush, r.Left, r.Top, w.X, r.Height);
-				graphics.FillRectangle(brush, r.Left, r.Top, r.Width, w.Y);
-				graphics.FillRectangle(brush, r.Right - w.Width, r.Top, w.Width, r.Height);
-				graphics.FillRectangle(brush, r.Left, r.Bottom - w.Height, r.Width, w.Height);
+				float k = Math.Min(r.Width / own.Width, r.Height / own.Height);
+				w = own.Width * k;
+				h = own.Height * k;
+			}
+			if (a.AlignHorz == Src.Names.ImageAlignment.stretch)
+				w = r.Width;
+			if (a.AlignVert == Src.Names.ImageAlignment.stretch)
+				h = r.Height;
+			if (w <= 0 || h <= 0)
+				return;
+			float x = Place(a.AlignHorz, r.Left, r.Width, w), y = Place(a.AlignVert, r.Top, r.Height, h);
+			if (a.TileHorz)
+				while (x > r.Left) x -= w;
+			if (a.TileVert)
+				while (y > r.Top) y -= h;
+			System.Drawing.Drawing2D.GraphicsState state = graphics.Save();
+			graphics.IntersectClip(r);
+			for (float ty = y; ty < r.Bottom; ty += h)
+			{
+				for (float tx = x; tx < r.Right; tx += w)
+				{
+					graphics.DrawImage(image, tx, ty, w, h);
+					if (!a.TileHorz)
+						break;
+				}
+				if (!a.TileVert)
+					break;
+			}
+			graphics.Restore(state);
+		}
+
+		private static float Place(Src.Names.ImageAlignment align, float start, float room, float size)
+		{
+			switch (align)
+			{
+				case Src.Names.ImageAlignment.center: return start + (room - size) / 2;
+				case Src.Names.ImageAlignment.right:
+				case Src.Names.ImageAlignment.bottom: return start + room - size;
+				default: return start;
 			}
 		}
 
