@@ -13,7 +13,7 @@ namespace Examples
     /// page tags and a footer, a title, paragraphs that go on over the page ends, a table whose header row is repeated
     /// on each of its pages, an image, a page break that starts a new section - and prints each page's drawels with
     /// their positions (in inches); reads a text file into a document and lays it out; draws the first page into a PNG
-    /// (the file named as the first argument). Then builds a C1PrintDocument of render objects (a title, a long text, a
+    /// (the file named as the first argument). Then builds a C1PrintDocument of render objects (a page header, a title, a long text, a
     /// table with a right-aligned style and a bordered cell, an image) and generates its pages through the engine.
     /// </summary>
     public static class PrintDocumentPages
@@ -78,6 +78,9 @@ namespace Examples
             // the same kind of document built of the print document's render objects, generated through the engine
             var pd = new C1.C1PrintDocument.C1PrintDocument();
             pd.Style.Font = font;
+            pd.PageHeader.RenderObjects.Add(new C1.C1PrintDocument.RenderText("Report"));
+            pd.PageHeader.Height = 0.3;
+            pd.PageHeader.StyleNested.TextAlignHorz = C1.C1PrintDocument.AlignHorzEnum.Right;
             var heading = new C1.C1PrintDocument.RenderText("Quarterly report (render objects)");
             heading.Style.Font = new Font("Arial", 18, FontStyle.Bold);
             pd.Body.Children.Add(heading);

@@ -592,6 +592,37 @@ namespace NetFx.Tests
             Assert.Equal(b.Left + (b.Width - 1440) / 2, c.Left, 1);
         }
 
+        // a page header and footer are laid out on each page, the body between them; they take none of the
+        // document's style, their objects take the header's nested style
+        [Fact]
+        public void ThePageHeaderAndFooterAreOnEveryPage()
+        {
+            var doc = new C1PrintDocument();
+            doc.Style.Font = new System.Drawing.Font("Arial", 14);
+            doc.PageHeader.RenderObjects.Add(new RenderText("Report"));
+            doc.PageHeader.Height = 0.5;
+            doc.PageHeader.StyleNested.TextAlignHorz = AlignHorzEnum.Center;
+            doc.PageFooter.RenderObjects.Add(new RenderText("Footer"));
+            doc.PageFooter.HeightUnit.UnitValue = "36pt";
+            doc.Body.Children.Add(new RenderText(string.Join(" ", Enumerable.Range(0, 1500).Select(i => "w" + i))));
+            doc.Generate();
+            Assert.True(doc.Pages.Count > 1);
+            foreach (Render.Page page in doc.Pages)
+            {
+                var texts = Drawels(page).OfType<Render.TextDrawel>().ToList();
+                var head = texts.Single(t => t.Text == "Report");
+                var foot = texts.Single(t => t.Text == "Footer");
+                var body = texts.Single(t => t.SrcPagePart == PageInfo.PagePart.Body);
+                Assert.Equal(1440f, head.RectAll.Top, 1);
+                Assert.Equal(1.5f * 1440, body.RectAll.Top, 1);
+                Assert.True(body.RectAll.Bottom <= 9.5f * 1440 + 0.5f);
+                Assert.Equal(9.5f * 1440, foot.RectAll.Top, 1);
+                Assert.Equal(Names.HorzTextAlignment.center, ((DrawelText)head.Source).HAlign);
+                Assert.NotEqual(14f, ((DrawelText)head.Source).Font.Size);
+                Assert.Equal(14f, ((DrawelText)body.Source).Font.Size);
+            }
+        }
+
         // the rules the generation rests on: lengths convert between unit types and refuse a percent, a style can't
         // inherit from itself, a collection takes only its own kind, margins must leave room on the page
         [Fact]

@@ -53,9 +53,38 @@ namespace C1.C1PrintDocument
 		private readonly BodyElement body;
 		private readonly PageLayout pageLayout = new PageLayout();
 
+		private readonly PageHeader pageHeader;
+		private readonly PageFooter pageFooter;
+
 		public C1PrintDocument()
 		{
 			body = new BodyElement(this);
+			pageHeader = new PageHeader(this);
+			pageFooter = new PageFooter(this);
+		}
+
+		/// <summary>
+		/// What is shown at the top of each page (nothing while it holds no render objects).
+		/// </summary>
+		public PageHeader PageHeader
+		{
+			get { return pageHeader; }
+		}
+
+		/// <summary>
+		/// What is shown at the bottom of each page (nothing while it holds no render objects).
+		/// </summary>
+		public PageFooter PageFooter
+		{
+			get { return pageFooter; }
+		}
+
+		/// <summary>
+		/// The size of the pages less their margins, in millimetres.
+		/// </summary>
+		public System.Drawing.SizeF GetPrintableAreaSizeMm()
+		{
+			return pageLayout.GetPrintableAreaSizeMm();
 		}
 
 		/// <summary>
@@ -89,6 +118,10 @@ namespace C1.C1PrintDocument
 		{
 			DrawelRoot root = new DrawelRoot();
 			root.PageSizeDrawel = pageLayout.MakePageSizeDrawel();
+			if (pageHeader.RenderObjects.Count > 0)
+				root.PageHeader = pageHeader.MakeDrawel();
+			if (pageFooter.RenderObjects.Count > 0)
+				root.PageFooter = pageFooter.MakeDrawel();
 			foreach (RenderObject ro in body.Children)
 				root.Children.Add(ro.MakeDrawel());
 			docEngine.SourceTree = root;

@@ -52,6 +52,19 @@ namespace C1.C1PrintDocument
 			set { Left = Top = Right = Bottom = value == null ? LineDef.Empty : value; }
 		}
 
+		/// <summary>
+		/// True removes the lines of all four sides.
+		/// </summary>
+		public bool AllEmpty
+		{
+			get { return Left.WidthPt <= 0 && Top.WidthPt <= 0 && Right.WidthPt <= 0 && Bottom.WidthPt <= 0; }
+			set
+			{
+				if (value)
+					All = LineDef.Empty;
+			}
+		}
+
 		internal void Assign(StyleBorders other)
 		{
 			Left = other.Left;
@@ -72,7 +85,8 @@ namespace C1.C1PrintDocument
 		private Color textColor = Color.Empty;
 		private bool hasTextAlignHorz = false;
 		private AlignHorzEnum textAlignHorz = AlignHorzEnum.Left;
-		private readonly UnitRectangle padding = new UnitRectangle(0, 0, 0, 0, UnitTypeEnum.Point);
+		private readonly UnitSides padding = new UnitSides();
+		private readonly UnitSides spacing = new UnitSides();
 		private readonly StyleBorders borders = new StyleBorders();
 		private Color backColor = Color.Empty;
 		private Image backgroundImage = null;
@@ -117,9 +131,25 @@ namespace C1.C1PrintDocument
 			}
 		}
 
-		public UnitRectangle Padding
+		public UnitSides Padding
 		{
 			get { return padding; }
+		}
+
+		/// <summary>
+		/// The room around the element, outside its border (not inherited).
+		/// </summary>
+		public UnitSides Spacing
+		{
+			get { return spacing; }
+		}
+
+		/// <summary>
+		/// Inherits nothing: what the style does not set takes the defaults.
+		/// </summary>
+		public void InheritNone()
+		{
+			parent = null;
 		}
 
 		public StyleBorders Borders
@@ -158,10 +188,8 @@ namespace C1.C1PrintDocument
 			textColor = other.textColor;
 			hasTextAlignHorz = other.hasTextAlignHorz;
 			textAlignHorz = other.textAlignHorz;
-			padding.LeftUnit.AssignFromObject(other.padding.LeftUnit);
-			padding.TopUnit.AssignFromObject(other.padding.TopUnit);
-			padding.RightUnit.AssignFromObject(other.padding.RightUnit);
-			padding.BottomUnit.AssignFromObject(other.padding.BottomUnit);
+			padding.Assign(other.padding);
+			spacing.Assign(other.spacing);
 			borders.Assign(other.borders);
 			backColor = other.backColor;
 			backgroundImage = other.backgroundImage;
@@ -172,7 +200,8 @@ namespace C1.C1PrintDocument
 		// are copied by DrawelLayout)
 		internal void ApplyTo(DrawelBase drawel)
 		{
-			drawel.Padding = new Util.C1DSides(Twips(padding.LeftUnit), Twips(padding.TopUnit), Twips(padding.RightUnit), Twips(padding.BottomUnit));
+			drawel.Padding = padding.ToLpix();
+			drawel.Margins = spacing.ToLpix();
 			DrawelFlowText text = drawel as DrawelFlowText;
 			if (text != null)
 			{
@@ -182,9 +211,36 @@ namespace C1.C1PrintDocument
 			}
 		}
 
-		private static float Twips(Unit u)
+	}
+
+	/// <summary>
+	/// The four sides of a style's padding or spacing, in points unless given otherwise.
+	/// </summary>
+	public class UnitSides : UnitRectangle
+	{
+		public UnitSides()
+			: base(0, 0, 0, 0, UnitTypeEnum.Point)
 		{
-			return (float)u[UnitTypeEnum.Twip];
+		}
+
+		/// <summary>
+		/// Sets the four sides to the same value (in the sides' type).
+		/// </summary>
+		public double All
+		{
+			set { Left = Top = Right = Bottom = value; }
+		}
+
+		internal void Assign(UnitSides other)
+		{
+			AssignFrom(other);
+		}
+
+		// the sides in lpix (twips)
+		internal Util.C1DSides ToLpix()
+		{
+			return new Util.C1DSides((float)LeftUnit[UnitTypeEnum.Twip], (float)TopUnit[UnitTypeEnum.Twip],
+				(float)RightUnit[UnitTypeEnum.Twip], (float)BottomUnit[UnitTypeEnum.Twip]);
 		}
 	}
 
@@ -196,6 +252,8 @@ namespace C1.C1PrintDocument
 		private DocumentElement parent = null;
 		private C1PrintDocument document = null;
 		private readonly C1DocStyle style = new C1DocStyle();
+		private bool autoWidth = true;
+		private bool autoHeight = true;
 
 		protected DocumentElement()
 		{
@@ -217,16 +275,52 @@ namespace C1.C1PrintDocument
 			get { return document != null ? document : parent != null ? parent.Document : null; }
 		}
 
+		/// <summary>
+		/// The element's style; setting it copies what the given style sets.
+		/// </summary>
 		protected internal C1DocStyle StyleProtected
 		{
 			get { return style; }
+			set { style.Assign(value); }
+		}
+
+		/// <summary>
+		/// The style the elements this one holds inherit from.
+		/// </summary>
+		protected internal virtual C1DocStyle StyleForChildren
+		{
+			get { return style; }
+		}
+
+		/// <summary>
+		/// Whether the element's width (height) is worked out from its content and container.
+		/// </summary>
+		public virtual bool AutoWidth
+		{
+			get { return autoWidth; }
+			set { autoWidth = value; }
+		}
+
+		public virtual bool AutoHeight
+		{
+			get { return autoHeight; }
+			set { autoHeight = value; }
+		}
+
+		/// <summary>
+		/// True for an element whose style does not come from a parent (the document, a page header or footer).
+		/// </summary>
+		protected virtual bool IDocumentElement_IsRootElement
+		{
+			get { return false; }
 		}
 
 		internal void SetParent(DocumentElement parent, C1PrintDocument document)
 		{
 			this.parent = parent;
 			this.document = document;
-			style.Parent = parent != null ? parent.StyleProtected : document != null ? document.Style : null;
+			if (!IDocumentElement_IsRootElement)
+				style.Parent = parent != null ? parent.StyleForChildren : document != null ? document.Style : null;
 		}
 
 		/// <summary>
@@ -663,11 +757,17 @@ namespace C1.C1PrintDocument
 	public class RenderObjectCollection : IEnumerable
 	{
 		private readonly C1PrintDocument document;
+		private readonly DocumentElement owner;
 		private readonly ArrayList items = new ArrayList();
 
 		internal RenderObjectCollection(C1PrintDocument document)
 		{
 			this.document = document;
+		}
+
+		internal RenderObjectCollection(DocumentElement owner)
+		{
+			this.owner = owner;
 		}
 
 		public int Count
@@ -684,7 +784,7 @@ namespace C1.C1PrintDocument
 		{
 			if (ro == null)
 				throw new ArgumentNullException("ro");
-			ro.SetParent(null, document);
+			ro.SetParent(owner, document);
 			return items.Add(ro);
 		}
 
@@ -717,6 +817,16 @@ namespace C1.C1PrintDocument
 		public UnitRectangle Margins
 		{
 			get { return margins; }
+		}
+
+		/// <summary>
+		/// The size of the page less its margins, in millimetres.
+		/// </summary>
+		internal SizeF GetPrintableAreaSizeMm()
+		{
+			return new SizeF(
+				(float)(pageSize.WidthUnit[UnitTypeEnum.Mm] - margins.LeftUnit[UnitTypeEnum.Mm] - margins.RightUnit[UnitTypeEnum.Mm]),
+				(float)(pageSize.HeightUnit[UnitTypeEnum.Mm] - margins.TopUnit[UnitTypeEnum.Mm] - margins.BottomUnit[UnitTypeEnum.Mm]));
 		}
 
 		// the printable area of the pages: the page less its margins
@@ -787,6 +897,116 @@ namespace C1.C1PrintDocument
 		public bool KeepAspectRatio { get { return keepAspectRatio; } }
 		public bool TileHorz { get { return tileHorz; } }
 		public bool TileVert { get { return tileVert; } }
+	}
+}
+
+namespace C1.C1PrintDocument
+{
+	/// <summary>
+	/// What an element with a height of its own shows (page headers and footers).
+	/// </summary>
+	public interface IDocumentElementBase
+	{
+		double Height { get; set; }
+	}
+
+	public interface IPageHeader : IDocumentElementBase
+	{
+	}
+
+	public interface IPageFooter : IDocumentElementBase
+	{
+	}
+
+	/// <summary>
+	/// An element that holds render objects, stacked top to bottom, in the nested style (which inherits from the
+	/// element's style).
+	/// </summary>
+	public abstract class DocumentElementWithRO : DocumentElement
+	{
+		private readonly C1DocStyle styleNested = new C1DocStyle();
+		private readonly RenderObjectCollection renderObjects;
+		private readonly Unit height = new Unit(0, UnitTypeEnum.Inch);
+
+		protected DocumentElementWithRO(C1PrintDocument document)
+		{
+			SetParent(null, document);
+			styleNested.Parent = StyleProtected;
+			renderObjects = new RenderObjectCollection(this);
+		}
+
+		/// <summary>
+		/// The render objects the element shows.
+		/// </summary>
+		public RenderObjectCollection RenderObjects
+		{
+			get { return renderObjects; }
+		}
+
+		/// <summary>
+		/// The element's height in HeightUnit's type (inches unless given otherwise).
+		/// </summary>
+		public double Height
+		{
+			get { return height.Value; }
+			set { height.Value = value; }
+		}
+
+		public Unit HeightUnit
+		{
+			get { return height; }
+		}
+
+		protected internal C1DocStyle StyleNestedProtected
+		{
+			get { return styleNested; }
+			set { styleNested.Assign(value); }
+		}
+
+		protected internal override C1DocStyle StyleForChildren
+		{
+			get { return styleNested; }
+		}
+
+		/// <summary>
+		/// The styles in force in the element: its own and the nested one, by name.
+		/// </summary>
+		protected IDictionary DocStylesActive
+		{
+			get
+			{
+				Hashtable styles = new Hashtable();
+				styles[""] = StyleProtected;
+				styles["nested"] = styleNested;
+				return styles;
+			}
+		}
+
+		/// <summary>
+		/// The element's size in millimetres: an auto width is left 0 (the container's), the height is the element's
+		/// own unless it is auto.
+		/// </summary>
+		protected virtual void CalcContentAutoSizeMm(out double widthMm, out double heightMm, object customCookie)
+		{
+			widthMm = 0;
+			heightMm = AutoHeight ? 0 : height[UnitTypeEnum.Mm];
+		}
+
+		// the element's drawel: its render objects' drawels stacked in a box of the element's size
+		internal Drawel MakeDrawel()
+		{
+			DrawelArea area = new DrawelArea("element");
+			ApplyStyle(area);
+			double w, h;
+			CalcContentAutoSizeMm(out w, out h, null);
+			if (w > 0)
+				area.Width = new RelativeLength((float)w, Units.mm);
+			if (!AutoHeight)
+				area.Height = new RelativeLength((float)h, Units.mm);
+			foreach (RenderObject ro in renderObjects)
+				area.Children.Add(ro.MakeDrawel());
+			return area;
+		}
 	}
 }
 
