@@ -845,10 +845,7 @@ namespace C1.C1PrintDocument
 			return a;
 		}
 	}
-}
 
-namespace C1.C1PrintDocument
-{
 	/// <summary>
 	/// What the document's drawel layout asks of an element.
 	/// </summary>
@@ -898,10 +895,7 @@ namespace C1.C1PrintDocument
 		public bool TileHorz { get { return tileHorz; } }
 		public bool TileVert { get { return tileVert; } }
 	}
-}
 
-namespace C1.C1PrintDocument
-{
 	/// <summary>
 	/// What an element with a height of its own shows (page headers and footers).
 	/// </summary>
