@@ -93,7 +93,7 @@ namespace C1.C1PrintDocument
 				string t = value.Trim().ToLowerInvariant();
 				for (int i = 0; i < Suffixes.Length; i++)
 				{
-					if (Suffixes[i].Length > 0 && t.EndsWith(Suffixes[i]) && (i != (int)UnitTypeEnum.Em || !t.EndsWith("mm")))
+					if (t.EndsWith(Suffixes[i]))
 					{
 						this.type = (UnitTypeEnum)i;
 						Value = double.Parse(t.Substring(0, t.Length - Suffixes[i].Length), CultureInfo.InvariantCulture);
