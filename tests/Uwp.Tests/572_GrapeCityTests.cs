@@ -518,4 +518,41 @@ public class PdfReaderTests
         Assert.Equal(GrapeCity.Documents.Pdf.Layers.LayerPrintState.Never, layers.GetLayerPrintState("Notes"));
         Assert.Equal(GrapeCity.Documents.Pdf.Layers.LayerPrintState.PrintIfVisible, layers.GetLayerPrintState("Drawing"));
     }
+
+    [Fact]
+    public void ReadsActionsWithTheirScriptsAndFiles()
+    {
+        // A link's or outline's actions as a file holds them: a URI, a script kept in a compressed stream, a form
+        // submission to a URL file specification with its field list, and a data import from an embedded file.
+        var script = Deflate(Encoding.ASCII.GetBytes("app.alert('hi');"));
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /S /URI /URI (https://example.org/a) /IsMap true >>",
+            Encoding.Latin1.GetBytes($"<< /Length {script.Length} /Filter /FlateDecode >>\nstream\n").Concat(script).Concat(Encoding.ASCII.GetBytes("\nendstream")).ToArray(),
+            "<< /S /JavaScript /JS 5 0 R >>",
+            "<< /S /SubmitForm /F << /FS /URL /F (https://example.org/post) >> /Fields [(name) (mail)] /Flags 4 >>",
+            "<< /S /ImportData /F << /Type /Filespec /F (data.fdf) /UF <FEFF00640061007400610020006400E900660064002E006600640066> /EF << /F 9 0 R >> >> >>",
+            "<< /Length 11 >>\nstream\nFDF content\nendstream",
+            "<< /S /Launch /F (x.exe) >>",
+        };
+        var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
+        GrapeCity.Documents.Pdf.Actions.ActionBase Action(int id) =>
+            GrapeCity.Documents.Pdf.Actions.ActionBase.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Actions.ActionBase>(
+                doc.Parser, new GrapeCity.Documents.Pdf.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
+
+        var uri = Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionURI>(Action(4));
+        Assert.Equal("https://example.org/a", uri.URI);
+        Assert.True(uri.IsMap);
+        Assert.Equal("app.alert('hi');", Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionJavaScript>(Action(6)).JavaScript);
+        var submit = Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionSubmitForm>(Action(7));
+        Assert.Equal("URL", submit.URI.FileSystem);
+        Assert.Equal("https://example.org/post", submit.URI.File.FileName);
+        Assert.Equal(new[] { "name", "mail" }, submit.FieldNames);
+        var import = Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionImportData>(Action(8));
+        Assert.Equal("data d\u00e9fd.fdf", import.File.UnicodeFile.FileName);
+        using (var reader = new System.IO.StreamReader(import.File.GetStream()))
+            Assert.Equal("FDF content", reader.ReadToEnd());
+        // A kind without a class of its own is not read.
+        Assert.Null(Action(10));
+    }
 }

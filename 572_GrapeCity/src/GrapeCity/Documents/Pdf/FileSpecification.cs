@@ -2,11 +2,9 @@ using System.Collections.Generic;
 using System.IO;
 using GrapeCity.Documents.Common;
 using GrapeCity.Documents.Pdf.Parser;
-using GrapeCity.Documents.Pdf.Resources;
 using GrapeCity.Documents.Pdf.Spec;
 using GrapeCity.Documents.Pdf.Writer;
 using GrapeCity.Documents.Pdf._Internal;
-using GrapeCity.Documents.Pdf._Internal.PdfObjects.DocCatalog;
 
 namespace GrapeCity.Documents.Pdf
 {
@@ -328,7 +326,7 @@ namespace GrapeCity.Documents.Pdf
         }
       }
 
-      pdh.CopyToExcluding(ref _unknownProps, s_KnownProps);
+      pdh.Value.CopyToExcluding(ref _unknownProps, s_KnownProps);
     }
     #endregion Internal Methods
     #region Private Methods
@@ -509,12 +507,12 @@ namespace GrapeCity.Documents.Pdf
       }
 
       FileSpecification fs = new FileSpecification();
-      if (string.IsNullOrEmpty(fileName) || Util.IsAscii(fileName))
+      if (string.IsNullOrEmpty(fileName) || GrapeCity.Documents.Common.Util.IsAscii(fileName))
         fs.File.FileName = fileName;
       else
       {
         const string unsupportedNameSymbol = ".";
-        fs.File.FileName = Util.ReplaceNonAscii(
+        fs.File.FileName = GrapeCity.Documents.Common.Util.ReplaceNonAscii(
           fileName,
           unsupportedNameSymbol[0]);
         fs.UnicodeFile.FileName = fileName;
@@ -527,13 +525,13 @@ namespace GrapeCity.Documents.Pdf
       fs.Desc = description;
 
       const string unsupportedNameSymbol = ".";
-      string name8len = Util.ReplaceNonAscii(
+      string name8len = GrapeCity.Documents.Common.Util.ReplaceNonAscii(
                   fileName,
                   unsupportedNameSymbol[0]);
 
       fs.File.EmbeddedFileStream = embeddedFileStream;
       fs.File.FileName = name8len;
-      if (!string.IsNullOrEmpty(fileName) && !Util.IsAscii(fileName))
+      if (!string.IsNullOrEmpty(fileName) && !GrapeCity.Documents.Common.Util.IsAscii(fileName))
       {
         fs.UnicodeFile.EmbeddedFileStream = embeddedFileStream;
         fs.UnicodeFile.FileName = fileName;
@@ -551,13 +549,13 @@ namespace GrapeCity.Documents.Pdf
       string fileName = stm?.FileName;
 
       const string unsupportedNameSymbol = ".";
-      string name8len = Util.ReplaceNonAscii(
+      string name8len = GrapeCity.Documents.Common.Util.ReplaceNonAscii(
                   fileName,
                   unsupportedNameSymbol[0]);
 
       fs.File.EmbeddedFileStream = embeddedFileStream;
       fs.File.FileName = name8len;
-      if (!string.IsNullOrEmpty(fileName) && !Util.IsAscii(fileName))
+      if (!string.IsNullOrEmpty(fileName) && !GrapeCity.Documents.Common.Util.IsAscii(fileName))
       {
         fs.UnicodeFile.EmbeddedFileStream = embeddedFileStream;
         fs.UnicodeFile.FileName = fileName;
@@ -569,7 +567,7 @@ namespace GrapeCity.Documents.Pdf
     {
       var res = new FileSpecification();
       res.FileSystem = "URI";
-      if (Util.IsAscii(uri))
+      if (GrapeCity.Documents.Common.Util.IsAscii(uri))
         res.File.FileName = uri;
       else
         res.UnicodeFile.FileName = uri;

@@ -63,6 +63,28 @@ namespace GrapeCity.Documents.Common
             return true;
         }
 
+        public static bool IsAscii(string s)
+        {
+            foreach (char c in s)
+                if (c > 127)
+                    return false;
+            return true;
+        }
+
+        /// <summary>
+        /// The string with each character above 127 replaced by replacement; null stays null.
+        /// </summary>
+        public static string ReplaceNonAscii(string s, char replacement)
+        {
+            if (s == null)
+                return null;
+            var chars = s.ToCharArray();
+            for (int i = 0; i < chars.Length; i++)
+                if (chars[i] > 127)
+                    chars[i] = replacement;
+            return new string(chars);
+        }
+
         public static bool AreBytesEqual(byte[] a, int aOffset, byte[] b, int bOffset, int count)
         {
             if (aOffset + count > a.Length || bOffset + count > b.Length)

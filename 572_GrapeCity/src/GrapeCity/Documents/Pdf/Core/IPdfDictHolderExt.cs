@@ -284,6 +284,15 @@ namespace GrapeCity.Documents.Pdf.Spec
             return value != null;
         }
 
+        public static bool TryGetPdfStreamObject(this IPdfDictHolder pdh, string key, out PdfStreamObject value)
+        {
+            value = null;
+            if (!TryResolve(pdh, key, out object v))
+                return false;
+            value = v as PdfStreamObject;
+            return value != null;
+        }
+
         public static bool TryGetRef(this IPdfDictHolder pdh, string key, out PdfRef value)
         {
             value = null;

@@ -84,6 +84,14 @@ namespace GrapeCity.Documents.Pdf
         /// <summary>
         /// Null when the value is no array of two strings.
         /// </summary>
+        /// <summary>
+        /// The identifier under key; null when it is missing or invalid.
+        /// </summary>
+        public static FileID Create(GcPdfDocument doc, IPdfDictHolder pdh, string key)
+        {
+            return pdh.Value.TryGetValue(key, out object value) ? Parse(doc, value) : null;
+        }
+
         public static FileID Parse(GcPdfDocument doc, object value)
         {
             if (value is PdfRef r && !r.TryGetValue(out value))

@@ -68,6 +68,15 @@ namespace GrapeCity.Documents.Pdf.Util
             return v;
         }
 
+        /// <summary>
+        /// Text bytes as a PDF string decodes them (UTF-16BE with FE FF, UTF-8 with its marker, else one byte a
+        /// character).
+        /// </summary>
+        public static string BytesToString(byte[] bytes)
+        {
+            return new PdfString(bytes).AsString();
+        }
+
         public static bool IsStringContainsUnicodeChars(string s)
         {
             foreach (char c in s)
