@@ -555,4 +555,35 @@ public class PdfReaderTests
         // A kind without a class of its own is not read.
         Assert.Null(Action(10));
     }
+
+    [Fact]
+    public void ParsesFormDataFiles()
+    {
+        // An FDF file (form data to import): its objects, references inlined one level deep, and the catalog found
+        // through the trailer's Root, else by its type; a file without a catalog is refused.
+        var fdf = Encoding.Latin1.GetBytes(
+            "%FDF-1.2\n%\u00e2\u00e3\n1 0 obj\n<< /FDF << /Fields [2 0 R] /F (form.pdf) >> /Info 2 0 R >>\nendobj\n" +
+            "2 0 obj\n<< /T (name) /V (Jane) /Kids 3 0 R >>\nendobj\n3 0 obj\n<< /T (first) >>\nendobj\n" +
+            "trailer\n<< /Root 1 0 R >>\n%%EOF\n");
+        var parser = new GrapeCity.Documents.Pdf.Parser.FdfParser(new System.IO.MemoryStream(fdf));
+        parser.Parse();
+
+        Assert.Equal("1.2", parser.Version);
+        Assert.Equal(3, parser.Objects.Count);
+        Assert.True(GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(parser.CatalogObject, "FDF", out var body));
+        Assert.Equal("form.pdf", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(body, "F", (string)null));
+        // The catalog's and the field's own references are replaced by their objects; the nested array keeps its one.
+        var field = (GrapeCity.Documents.Pdf.PdfDict)parser.CatalogObject.Value["Info"];
+        Assert.Equal("Jane", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(field, "V", (string)null));
+        Assert.IsType<GrapeCity.Documents.Pdf.PdfDict>(field["Kids"]);
+        Assert.IsType<GrapeCity.Documents.Pdf.PdfRef>(((GrapeCity.Documents.Pdf.PdfArray)body.Value["Fields"])[0]);
+
+        var typed = Encoding.Latin1.GetBytes("%FDF-1.2\n1 0 obj\n<< /Type /Catalog /FDF << >> >>\nendobj\n%%EOF\n");
+        var byType = new GrapeCity.Documents.Pdf.Parser.FdfParser(new System.IO.MemoryStream(typed));
+        byType.Parse();
+        Assert.Same(byType.Objects[1], byType.CatalogObject);
+
+        var none = new GrapeCity.Documents.Pdf.Parser.FdfParser(new System.IO.MemoryStream(Encoding.Latin1.GetBytes("%FDF-1.2\n1 0 obj\n[1 2]\nendobj\n")));
+        Assert.Throws<GrapeCity.Documents.Pdf.Parser.FdfParserException>(() => none.Parse());
+    }
 }
