@@ -432,22 +432,30 @@ public class PdfReaderTests
         Assert.Throws<GrapeCity.Documents.Pdf.Parser.PdfParserException>(() => Load(pdf));
     }
 
-    [Fact]
-    public void OpensAnRc4EncryptedFileWithItsPassword()
+    [Theory]
+    [InlineData(3)]
+    [InlineData(4)]
+    public void OpensAnEncryptedFileWithItsPassword(int revision)
     {
-        // The standard security handler (revision 3, 128-bit RC4) computes the O and U entries from the passwords
-        // and encrypts the title string of object 4 with the file key.
+        // The standard security handler (revision 3: 128-bit RC4; 4: AES-128 through the StdCF crypt filter)
+        // computes the O and U entries from the passwords and encrypts the title string of object 4 with the file key.
         var id = Encoding.ASCII.GetBytes("0123456789abcdef");
         var author = new GrapeCity.Documents.Pdf.GcPdfDocument();
         author.FileID = new GrapeCity.Documents.Pdf.FileID { PermanentID = id, ChangingID = id };
-        var handler = new GrapeCity.Documents.Pdf.Security.StandardSecurityHandlerRev3 { UserPassword = "user", OwnerPassword = "owner" };
+        GrapeCity.Documents.Pdf.Security.StandardSecurityHandler handler = revision == 3
+            ? new GrapeCity.Documents.Pdf.Security.StandardSecurityHandlerRev3()
+            : new GrapeCity.Documents.Pdf.Security.StandardSecurityHandlerRev4();
+        handler.UserPassword = "user";
+        handler.OwnerPassword = "owner";
         handler.InitializeEncrypt(author);
         string Hex(byte[] b) => "<" + Convert.ToHexString(b) + ">";
         var title = handler.EncryptString(Encoding.ASCII.GetBytes("Secret plans"), 4, 0);
+        string filter = revision == 3 ? "/V 2 /R 3 /Length 128"
+            : "/V 4 /R 4 /Length 128 /CF << /StdCF << /CFM /AESV2 /Length 16 >> >> /StmF /StdCF /StrF /StdCF";
         var bodies = new List<object>(Catalog)
         {
             "<< /Title " + Hex(title) + " >>",
-            "<< /Filter /Standard /V 2 /R 3 /Length 128 /P -4 /O " + Hex(handler.OwnerKey) + " /U " + Hex(handler.UserKey) + " >>",
+            "<< /Filter /Standard " + filter + " /P -4 /O " + Hex(handler.OwnerKey) + " /U " + Hex(handler.UserKey) + " >>",
         };
         var pdf = BuildPdf("1.4", "/Info 4 0 R /Encrypt 5 0 R /ID [" + Hex(id) + Hex(id) + "]", 0, bodies.ToArray());
 
