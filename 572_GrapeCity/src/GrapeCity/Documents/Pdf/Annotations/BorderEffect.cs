@@ -7,7 +7,6 @@ using GrapeCity.Documents.Pdf.Util;
 using GrapeCity.Documents.Pdf.Text;
 using System;
 using GrapeCity.Documents.Pdf.Spec;
-using B = GrapeCity.Documents.Pdf.Util.CoreBridge;
 
 namespace GrapeCity.Documents.Pdf.Annotations
 {

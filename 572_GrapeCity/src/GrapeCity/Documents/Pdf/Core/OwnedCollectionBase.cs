@@ -108,3 +108,21 @@ namespace GrapeCity.Documents.Pdf.Graphics
     {
     }
 }
+
+namespace GrapeCity.Documents.Common
+{
+    /// <summary>
+    /// An object that tells of its property changes (the annotation border and its effect, the form field
+    /// appearance and icon scaling).
+    /// </summary>
+    internal class NotifyObject : INotifyPropertyChanged
+    {
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+    }
+}
+

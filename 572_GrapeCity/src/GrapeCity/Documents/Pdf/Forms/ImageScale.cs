@@ -1,5 +1,6 @@
 using GrapeCity.Documents.Common;
 using GrapeCity.Documents.Pdf.Spec;
+using GrapeCity.Documents.Pdf.Annotations;
 using System.Drawing;
 
 namespace GrapeCity.Documents.Pdf.Forms
