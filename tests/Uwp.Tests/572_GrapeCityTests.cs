@@ -334,9 +334,13 @@ public class PdfReaderTests
             "<< /Title (Annual \\(draft\\) report\\051) /Author <FEFF004A00F60072006700200160> /Keywords (a,b)\n" +
             "   /CreationDate (D:20240131120000+01'00') /ModDate (yesterday) >>",
         };
+        bodies[0] = "<< /Type /Catalog /Pages 2 0 R /MarkInfo << /Marked true /Suspects (no) >> >>";
         var doc = Load(BuildPdf("1.7", "/Info 4 0 R", 0, bodies.ToArray()));
 
         Assert.Equal("1.7", doc.PdfVersion);
+        // A tagged PDF; a flag of the wrong type reads as unspecified.
+        Assert.True(doc.MarkInfo.Marked);
+        Assert.Null(doc.MarkInfo.Suspects);
         Assert.Equal("Annual (draft) report)", doc.DocumentInfo.Title);
         Assert.Equal("J\u00f6rg \u0160", doc.DocumentInfo.Author);
         Assert.Equal(new[] { "a", "b" }, doc.DocumentInfo.Keywords.Split(','));

@@ -63,6 +63,13 @@ namespace GrapeCity.Documents.Common
             return true;
         }
 
+        public static void Swap<T>(ref T a, ref T b)
+        {
+            T t = a;
+            a = b;
+            b = t;
+        }
+
         public static bool IsAscii(string s)
         {
             foreach (char c in s)

@@ -68,6 +68,11 @@ namespace GrapeCity.Documents.Pdf
         public Layers.OptionalContentProperties OptionalContent { get; private set; }
 
         /// <summary>
+        /// The catalog's MarkInfo: whether the document is a tagged PDF.
+        /// </summary>
+        public Structure.MarkInfo MarkInfo { get; } = new Structure.MarkInfo();
+
+        /// <summary>
         /// Reads the document's structure: header, cross-reference sections (tables and streams), trailer, the
         /// encryption dictionary (the password opens it), the catalog and the document information. Objects are
         /// read from the stream when they are asked for, so the stream must stay open while the document is used.
@@ -88,6 +93,9 @@ namespace GrapeCity.Documents.Pdf
             _documentInfo = new DocumentInfo();
             if (info != null)
                 _documentInfo.Read(this, info);
+            MarkInfo.Reset();
+            if (root != null && root.TryGetDict("MarkInfo", out var markInfo))
+                MarkInfo.Read(markInfo);
             OptionalContent = new Layers.OptionalContentProperties(this);
             if (root != null && root.TryGetDict("OCProperties", out var ocProperties))
                 OptionalContent.Read(_parser, ocProperties);

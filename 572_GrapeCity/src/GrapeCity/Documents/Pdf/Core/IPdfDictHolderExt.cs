@@ -152,6 +152,14 @@ namespace GrapeCity.Documents.Pdf.Spec
             return false;
         }
 
+        /// <summary>
+        /// Null when the entry is missing or no boolean.
+        /// </summary>
+        public static bool? GetBool(this IPdfDictHolder pdh, string key)
+        {
+            return pdh.TryGetBool(key, out bool ret) ? ret : (bool?)null;
+        }
+
         public static bool GetBool(this IPdfDictHolder pdh, string key, bool defValue)
         {
             return pdh.TryGetBool(key, out bool ret) ? ret : defValue;
