@@ -105,11 +105,6 @@ namespace GrapeCity.Documents.Pdf.Spec
             return pdh.TryGetInt(key, out int ret) ? ret : defValue;
         }
 
-        public static int? GetInt(this IPdfDictHolder pdh, string key, bool nullable = true)
-        {
-            return pdh.GetInt(key, default(int?));
-        }
-
         public static bool TryGetInt(this IPdfDictHolder pdh, string key, out int value, bool addWarning = true)
         {
             value = 0;
@@ -135,7 +130,7 @@ namespace GrapeCity.Documents.Pdf.Spec
             return pdh.TryGetFloat(key, out float ret) ? ret : defValue;
         }
 
-        public static float? GetFloat(this IPdfDictHolder pdh, string key, float? defValue = null)
+        public static float? GetFloat(this IPdfDictHolder pdh, string key, float? defValue)
         {
             return pdh.TryGetFloat(key, out float ret) ? ret : defValue;
         }
