@@ -478,16 +478,18 @@ public class PdfReaderTests
     [Fact]
     public void EvaluatesTheFunctionsOfALoadedFile()
     {
-        // A shading's colour functions as a file holds them: a calculator (type 4) stream, an exponential
+        // A shading's colour functions as a file holds them: a calculator (type 4) stream (its length in another
+        // object, as writers often leave it), an exponential
         // interpolation (type 2) and a stitching function (type 3) joining two sampled (type 0) ones.
         string calc = "{ 2 copy add 3 1 roll sub }";
         var bodies = new List<object>(Catalog)
         {
-            $"<< /FunctionType 4 /Domain [0 1 0 1] /Range [0 2 -1 1] /Length {calc.Length} >>\nstream\n{calc}\nendstream",
+            "<< /FunctionType 4 /Domain [0 1 0 1] /Range [0 2 -1 1] /Length 9 0 R >>\nstream\n" + calc + "\nendstream",
             "<< /FunctionType 2 /Domain [0 1] /C0 [1 0 0] /C1 [0 0 1] /N 2 >>",
             "<< /FunctionType 3 /Domain [0 1] /Functions [7 0 R 8 0 R] /Bounds [0.5] /Encode [0 1 0 1] >>",
             "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 8 /Length 5 /Filter /ASCIIHexDecode >>\nstream\n00FF>\nendstream",
             "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 8 /Length 2 >>\nstream\n\u00ff\u0000\nendstream",
+            calc.Length.ToString(),
         };
         var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
         GrapeCity.Documents.Pdf.Functions.Function Fn(int id) =>
