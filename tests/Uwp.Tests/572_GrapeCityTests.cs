@@ -334,9 +334,13 @@ public class PdfReaderTests
             "<< /Title (Annual \\(draft\\) report\\051) /Author <FEFF004A00F60072006700200160> /Keywords (a,b)\n" +
             "   /CreationDate (D:20240131120000+01'00') /ModDate (yesterday) >>",
         };
+        bodies[0] = "<< /Type /Catalog /Pages 2 0 R /MarkInfo << /Marked true /Suspects (no) >> >>";
         var doc = Load(BuildPdf("1.7", "/Info 4 0 R", 0, bodies.ToArray()));
 
         Assert.Equal("1.7", doc.PdfVersion);
+        // A tagged PDF; a flag of the wrong type reads as unspecified.
+        Assert.True(doc.MarkInfo.Marked);
+        Assert.Null(doc.MarkInfo.Suspects);
         Assert.Equal("Annual (draft) report)", doc.DocumentInfo.Title);
         Assert.Equal("J\u00f6rg \u0160", doc.DocumentInfo.Author);
         Assert.Equal(new[] { "a", "b" }, doc.DocumentInfo.Keywords.Split(','));
@@ -432,22 +436,30 @@ public class PdfReaderTests
         Assert.Throws<GrapeCity.Documents.Pdf.Parser.PdfParserException>(() => Load(pdf));
     }
 
-    [Fact]
-    public void OpensAnRc4EncryptedFileWithItsPassword()
+    [Theory]
+    [InlineData(3)]
+    [InlineData(4)]
+    public void OpensAnEncryptedFileWithItsPassword(int revision)
     {
-        // The standard security handler (revision 3, 128-bit RC4) computes the O and U entries from the passwords
-        // and encrypts the title string of object 4 with the file key.
+        // The standard security handler (revision 3: 128-bit RC4; 4: AES-128 through the StdCF crypt filter)
+        // computes the O and U entries from the passwords and encrypts the title string of object 4 with the file key.
         var id = Encoding.ASCII.GetBytes("0123456789abcdef");
         var author = new GrapeCity.Documents.Pdf.GcPdfDocument();
         author.FileID = new GrapeCity.Documents.Pdf.FileID { PermanentID = id, ChangingID = id };
-        var handler = new GrapeCity.Documents.Pdf.Security.StandardSecurityHandlerRev3 { UserPassword = "user", OwnerPassword = "owner" };
+        GrapeCity.Documents.Pdf.Security.StandardSecurityHandler handler = revision == 3
+            ? new GrapeCity.Documents.Pdf.Security.StandardSecurityHandlerRev3()
+            : new GrapeCity.Documents.Pdf.Security.StandardSecurityHandlerRev4();
+        handler.UserPassword = "user";
+        handler.OwnerPassword = "owner";
         handler.InitializeEncrypt(author);
         string Hex(byte[] b) => "<" + Convert.ToHexString(b) + ">";
         var title = handler.EncryptString(Encoding.ASCII.GetBytes("Secret plans"), 4, 0);
+        string filter = revision == 3 ? "/V 2 /R 3 /Length 128"
+            : "/V 4 /R 4 /Length 128 /CF << /StdCF << /CFM /AESV2 /Length 16 >> >> /StmF /StdCF /StrF /StdCF";
         var bodies = new List<object>(Catalog)
         {
             "<< /Title " + Hex(title) + " >>",
-            "<< /Filter /Standard /V 2 /R 3 /Length 128 /P -4 /O " + Hex(handler.OwnerKey) + " /U " + Hex(handler.UserKey) + " >>",
+            "<< /Filter /Standard " + filter + " /P -4 /O " + Hex(handler.OwnerKey) + " /U " + Hex(handler.UserKey) + " >>",
         };
         var pdf = BuildPdf("1.4", "/Info 4 0 R /Encrypt 5 0 R /ID [" + Hex(id) + Hex(id) + "]", 0, bodies.ToArray());
 
@@ -466,16 +478,18 @@ public class PdfReaderTests
     [Fact]
     public void EvaluatesTheFunctionsOfALoadedFile()
     {
-        // A shading's colour functions as a file holds them: a calculator (type 4) stream, an exponential
+        // A shading's colour functions as a file holds them: a calculator (type 4) stream (its length in another
+        // object, as writers often leave it), an exponential
         // interpolation (type 2) and a stitching function (type 3) joining two sampled (type 0) ones.
         string calc = "{ 2 copy add 3 1 roll sub }";
         var bodies = new List<object>(Catalog)
         {
-            $"<< /FunctionType 4 /Domain [0 1 0 1] /Range [0 2 -1 1] /Length {calc.Length} >>\nstream\n{calc}\nendstream",
+            "<< /FunctionType 4 /Domain [0 1 0 1] /Range [0 2 -1 1] /Length 9 0 R >>\nstream\n" + calc + "\nendstream",
             "<< /FunctionType 2 /Domain [0 1] /C0 [1 0 0] /C1 [0 0 1] /N 2 >>",
             "<< /FunctionType 3 /Domain [0 1] /Functions [7 0 R 8 0 R] /Bounds [0.5] /Encode [0 1 0 1] >>",
             "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 8 /Length 5 /Filter /ASCIIHexDecode >>\nstream\n00FF>\nendstream",
             "<< /FunctionType 0 /Domain [0 1] /Range [0 1] /Size [2] /BitsPerSample 8 /Length 2 >>\nstream\n\u00ff\u0000\nendstream",
+            calc.Length.ToString(),
         };
         var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
         GrapeCity.Documents.Pdf.Functions.Function Fn(int id) =>
@@ -517,5 +531,73 @@ public class PdfReaderTests
         Assert.Equal(GrapeCity.Documents.Pdf.Layers.LayersListMode.VisiblePages, layers.DefaultConfig.ListMode.Value);
         Assert.Equal(GrapeCity.Documents.Pdf.Layers.LayerPrintState.Never, layers.GetLayerPrintState("Notes"));
         Assert.Equal(GrapeCity.Documents.Pdf.Layers.LayerPrintState.PrintIfVisible, layers.GetLayerPrintState("Drawing"));
+    }
+
+    [Fact]
+    public void ReadsActionsWithTheirScriptsAndFiles()
+    {
+        // A link's or outline's actions as a file holds them: a URI, a script kept in a compressed stream, a form
+        // submission to a URL file specification with its field list, and a data import from an embedded file.
+        var script = Deflate(Encoding.ASCII.GetBytes("app.alert('hi');"));
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /S /URI /URI (https://example.org/a) /IsMap true >>",
+            Encoding.Latin1.GetBytes($"<< /Length {script.Length} /Filter /FlateDecode >>\nstream\n").Concat(script).Concat(Encoding.ASCII.GetBytes("\nendstream")).ToArray(),
+            "<< /S /JavaScript /JS 5 0 R >>",
+            "<< /S /SubmitForm /F << /FS /URL /F (https://example.org/post) >> /Fields [(name) (mail)] /Flags 4 >>",
+            "<< /S /ImportData /F << /Type /Filespec /F (data.fdf) /UF <FEFF00640061007400610020006400E900660064002E006600640066> /EF << /F 9 0 R >> >> >>",
+            "<< /Length 11 >>\nstream\nFDF content\nendstream",
+            "<< /S /Launch /F (x.exe) >>",
+        };
+        var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
+        GrapeCity.Documents.Pdf.Actions.ActionBase Action(int id) =>
+            GrapeCity.Documents.Pdf.Actions.ActionBase.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Actions.ActionBase>(
+                doc.Parser, new GrapeCity.Documents.Pdf.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
+
+        var uri = Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionURI>(Action(4));
+        Assert.Equal("https://example.org/a", uri.URI);
+        Assert.True(uri.IsMap);
+        Assert.Equal("app.alert('hi');", Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionJavaScript>(Action(6)).JavaScript);
+        var submit = Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionSubmitForm>(Action(7));
+        Assert.Equal("URL", submit.URI.FileSystem);
+        Assert.Equal("https://example.org/post", submit.URI.File.FileName);
+        Assert.Equal(new[] { "name", "mail" }, submit.FieldNames);
+        var import = Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionImportData>(Action(8));
+        Assert.Equal("data d\u00e9fd.fdf", import.File.UnicodeFile.FileName);
+        using (var reader = new System.IO.StreamReader(import.File.GetStream()))
+            Assert.Equal("FDF content", reader.ReadToEnd());
+        // A kind without a class of its own is not read.
+        Assert.Null(Action(10));
+    }
+
+    [Fact]
+    public void ParsesFormDataFiles()
+    {
+        // An FDF file (form data to import): its objects, references inlined one level deep, and the catalog found
+        // through the trailer's Root, else by its type; a file without a catalog is refused.
+        var fdf = Encoding.Latin1.GetBytes(
+            "%FDF-1.2\n%\u00e2\u00e3\n1 0 obj\n<< /FDF << /Fields [2 0 R] /F (form.pdf) >> /Info 2 0 R >>\nendobj\n" +
+            "2 0 obj\n<< /T (name) /V (Jane) /Kids 3 0 R >>\nendobj\n3 0 obj\n<< /T (first) >>\nendobj\n" +
+            "trailer\n<< /Root 1 0 R >>\n%%EOF\n");
+        var parser = new GrapeCity.Documents.Pdf.Parser.FdfParser(new System.IO.MemoryStream(fdf));
+        parser.Parse();
+
+        Assert.Equal("1.2", parser.Version);
+        Assert.Equal(3, parser.Objects.Count);
+        Assert.True(GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(parser.CatalogObject, "FDF", out var body));
+        Assert.Equal("form.pdf", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(body, "F", (string)null));
+        // The catalog's and the field's own references are replaced by their objects; the nested array keeps its one.
+        var field = (GrapeCity.Documents.Pdf.PdfDict)parser.CatalogObject.Value["Info"];
+        Assert.Equal("Jane", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(field, "V", (string)null));
+        Assert.IsType<GrapeCity.Documents.Pdf.PdfDict>(field["Kids"]);
+        Assert.IsType<GrapeCity.Documents.Pdf.PdfRef>(((GrapeCity.Documents.Pdf.PdfArray)body.Value["Fields"])[0]);
+
+        var typed = Encoding.Latin1.GetBytes("%FDF-1.2\n1 0 obj\n<< /Type /Catalog /FDF << >> >>\nendobj\n%%EOF\n");
+        var byType = new GrapeCity.Documents.Pdf.Parser.FdfParser(new System.IO.MemoryStream(typed));
+        byType.Parse();
+        Assert.Same(byType.Objects[1], byType.CatalogObject);
+
+        var none = new GrapeCity.Documents.Pdf.Parser.FdfParser(new System.IO.MemoryStream(Encoding.Latin1.GetBytes("%FDF-1.2\n1 0 obj\n[1 2]\nendobj\n")));
+        Assert.Throws<GrapeCity.Documents.Pdf.Parser.FdfParserException>(() => none.Parse());
     }
 }

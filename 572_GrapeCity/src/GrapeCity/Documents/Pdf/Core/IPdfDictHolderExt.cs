@@ -105,11 +105,6 @@ namespace GrapeCity.Documents.Pdf.Spec
             return pdh.TryGetInt(key, out int ret) ? ret : defValue;
         }
 
-        public static int? GetInt(this IPdfDictHolder pdh, string key, bool nullable = true)
-        {
-            return pdh.GetInt(key, default(int?));
-        }
-
         public static bool TryGetInt(this IPdfDictHolder pdh, string key, out int value, bool addWarning = true)
         {
             value = 0;
@@ -135,7 +130,7 @@ namespace GrapeCity.Documents.Pdf.Spec
             return pdh.TryGetFloat(key, out float ret) ? ret : defValue;
         }
 
-        public static float? GetFloat(this IPdfDictHolder pdh, string key, float? defValue = null)
+        public static float? GetFloat(this IPdfDictHolder pdh, string key, float? defValue)
         {
             return pdh.TryGetFloat(key, out float ret) ? ret : defValue;
         }
@@ -150,6 +145,14 @@ namespace GrapeCity.Documents.Pdf.Spec
             if (addWarning)
                 GcPdfDocument.ParserLog?.AddItem(new LogEntryInvalidDictValueType(key, v, PdfTypeName.Float));
             return false;
+        }
+
+        /// <summary>
+        /// Null when the entry is missing or no boolean.
+        /// </summary>
+        public static bool? GetBool(this IPdfDictHolder pdh, string key)
+        {
+            return pdh.TryGetBool(key, out bool ret) ? ret : (bool?)null;
         }
 
         public static bool GetBool(this IPdfDictHolder pdh, string key, bool defValue)
@@ -281,6 +284,15 @@ namespace GrapeCity.Documents.Pdf.Spec
             value = null;
             if (pdh.TryGetArray(key, out var a))
                 value = a.TryToNameArray();
+            return value != null;
+        }
+
+        public static bool TryGetPdfStreamObject(this IPdfDictHolder pdh, string key, out PdfStreamObject value)
+        {
+            value = null;
+            if (!TryResolve(pdh, key, out object v))
+                return false;
+            value = v as PdfStreamObject;
             return value != null;
         }
 
