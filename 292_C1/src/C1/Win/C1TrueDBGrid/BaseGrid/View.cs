@@ -18,6 +18,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 	{
 		#region ** Methods
 
+#if VIEW_OLDER_COPY // another copy of ComputeColumnPositions, built from the fuller one
 		/// <summary>
 		/// Lays the column into physical positions
 		/// </summary>
@@ -95,7 +96,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				}
 			}
 		}
+#endif
 
+#if VIEW_OLDER_COPY // another copy of ComputeRowPositions, built from the fuller one
 		/// <summary>
 		/// Lays the row into physical positions
 		/// </summary>
@@ -124,6 +127,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Grab total visible column width and record it for springing changes
@@ -155,6 +159,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			}
 		}
 
+#if VIEW_OLDER_COPY // another copy of SpringColumns, built from the fuller one
 		/// <summary>
 		/// This sizes all the columns based on the distance the splitter (>) is moved
 		/// This is used to calculate new column sizes based on their spring ratio
@@ -199,7 +204,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			}
 			this.InvalidateHost();
 		}
+#endif
 
+#if VIEW_OLDER_COPY // another copy of ClipRecordSelectors, built from the fuller one
 		/// <summary>
 		/// Clips the record selectors if the viewing area is small enough.
 		/// </summary>
@@ -216,7 +223,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			
 			e.Graphics.SetClip(r);
 		}
+#endif
 
+#if VIEW_OLDER_COPY // another copy of DrawEmptyRecSelectors, built from the fuller one
 		/// <summary>
 		/// Draws the empty record selectors (the empty space below the records)
 		/// </summary>
@@ -262,6 +271,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				r.Offset(0, RowHeight);
 			}
 		}
+#endif
 
 		internal void DrawRecordSelectorBackground(Graphics g, Rectangle r)
 		{
@@ -376,6 +386,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			}
 		}
 
+#if VIEW_OLDER_COPY // another copy of DrawVisibleRecordSelectors, built from the fuller one
 		/// <summary>
 		/// Draws all visible record selectors
 		/// </summary>
@@ -406,7 +417,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				// ignore the error and go on.
 			}
 		}
+#endif
 
+#if VIEW_OLDER_COPY // another copy of DrawCaption, built from the fuller one
 		private void DrawCaption(PaintEventArgs A_0)
 		{
 			// If you don't want a caption, don't draw it.
@@ -426,6 +439,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				}
 			}
 		}
+#endif
 
 		/// <summary>
 		/// Gets the add-new record image, falling back to the default image set.
@@ -584,6 +598,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			ControlPaint.DrawBorder3D(A_0.Graphics, r, style, this.BorderSide);
 		}
 
+#if VIEW_OLDER_COPY // another copy of IsRTL, built from the fuller one
 		/// <summary>
 		/// Whether or not we are in RTL mode
 		/// </summary>
@@ -591,7 +606,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		{
 			get { return Grid != null && Grid.IsRTL; }
 		}
+#endif
 
+#if VIEW_OLDER_COPY // another copy of GetColumnHeaderStyle, built from the fuller one
 		/// <summary>
 		/// Called before a column header is drawn, allowing us to modify the appearance as needed.
 		/// </summary>
@@ -600,6 +617,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			// make a copy
 			return dc.HeadingStyle.f();
 		}
+#endif
 
 		/// <summary>
 		/// Gets the width of our headers: depends on sort and snap.
@@ -637,6 +655,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			return d;
 		}
 
+#if VIEW_OLDER_COPY // another copy of DrawColumnHeader, built from the fuller one
 		/// <summary>
 		/// Draws the specified column header.
 		/// </summary>
@@ -774,7 +793,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				}
 			}
 		}
+#endif
 
+#if VIEW_OLDER_COPY // another copy of DrawColumnHeaders, built from the fuller one
 		/// <summary>
 		/// Draws the column headers.
 		/// </summary>
@@ -801,7 +822,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				}
 			}
 		}
+#endif
 
+#if VIEW_OLDER_COPY // another copy of DrawColumnFooter, built from the fuller one
 		/// <summary>
 		/// Draws the specified footer
 		/// </summary>
@@ -864,7 +887,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				}
 			}
 		}
+#endif
 
+#if VIEW_OLDER_COPY // another copy of DrawColumnFooters, built from the fuller one
 		/// <summary>
 		/// Draws the column footers.
 		/// </summary>
@@ -887,6 +912,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				}
 			}
 		}
+#endif
 
  		internal int GetScrollBarAllowance(int A_0, int A_1, bool A_2, bool A_3, bool A_4)
 		{
@@ -900,6 +926,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			return size;
 		}
 
+#if VIEW_OLDER_COPY // another copy of DrawMarquee, built from the fuller one
 		/// <summary>
 		/// Draws the cell marquee (focus indicator)
 		/// </summary>
@@ -989,11 +1016,14 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				}
 			}
 		}
+#endif
 
+#if VIEW_OLDER_COPY // another copy of GetRowMarqueeOffset, built from the fuller one
 		internal virtual int GetRowMarqueeOffset()
 		{
 			return 0;
 		}
+#endif
 
 		/// <summary>
 		/// Draws the scrollbar boxes created by the double scrollbars feature.
@@ -1035,6 +1065,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			}
 		}
 
+#if VIEW_OLDER_COPY // another copy of DrawCellLines, built from the fuller one
 		/// <summary>
 		/// Draw horizontal and vertical cell seperator lines from the display column.
 		/// </summary>
@@ -1046,6 +1077,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			RowDivider.a(e.Graphics, r);
 			c.ColumnDivider.a(e.Graphics, r, IsRTL);
 		}
+#endif
 
 		/// <summary>
 		/// Gets the style a particular column would use for a row cell.
@@ -1085,10 +1117,12 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			return this.ResolveSellaRex(row, col, celltext, false, false, false);
 		}
 
+#if VIEW_OLDER_COPY // another copy of activeMarqueeCol, built from the fuller one
 		internal virtual bool activeMarqueeCol(int col)
 		{
 			return (col == CurrentCol);
 		}
+#endif
 
 		/// <summary>
 		/// Gets the style a particular column would use for a row cell.
@@ -1223,10 +1257,12 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			return CS;
 		}
 
+#if VIEW_OLDER_COPY // another copy of RenderButtonOnRow, built from the fuller one
 		internal virtual bool RenderButtonOnRow(int row)
 		{
 			return true;
 		}
+#endif
 		#endregion
 	}
 }
