@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
+using System.Windows.Forms;
 using C1.Win.C1TrueDBGrid;
 using C1.Win.C1TrueDBGrid.Util;
 using Xunit;
@@ -86,6 +87,47 @@ namespace NetFx.Tests
             Assert.Equal(LineStyleEnum.Double, back.Style);
             // empty text gives the default lines
             Assert.Equal(new GridLines().Style, ((GridLines)conv.ConvertFromString("")).Style);
+        }
+
+        private static object ValueEditor(Control control, Type type)
+        {
+            Type t = typeof(GridLines).Assembly.GetType("C1.Win.C1TrueDBGrid.ConditionValueEditor");
+            return Activator.CreateInstance(t, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { control, type }, null);
+        }
+
+        private static object Get(object editor)
+        {
+            try { return editor.GetType().GetMethod("GetValue").Invoke(editor, null); }
+            catch (TargetInvocationException e) { throw e.InnerException; }
+        }
+
+        [Fact]
+        public void ConditionFilterOperandsAreReadInTheColumnsTypeFromAValuePropertyOrTheText()
+        {
+            // a text box: the operand goes through its text, converted to the column's type
+            var box = new TextBox();
+            object ed = ValueEditor(box, typeof(int));
+            ed.GetType().GetMethod("SetValue").Invoke(ed, new object[] { 42 });
+            Assert.Equal("42", box.Text);
+            box.Text = "17";
+            Assert.Equal(17, Get(ed));
+            box.Text = "abc";
+            Assert.Throws<FormatException>(() => Get(ed));
+            // enums parse without regard to case
+            box.Text = "monday";
+            Assert.Equal(DayOfWeek.Monday, Get(ValueEditor(box, typeof(DayOfWeek))));
+
+            // a picker whose Value has the column's type is read and written through Value
+            var picker = new DateTimePicker();
+            var day = new DateTime(2021, 3, 4);
+            object pe = ValueEditor(picker, typeof(DateTime));
+            pe.GetType().GetMethod("SetValue").Invoke(pe, new object[] { day });
+            Assert.Equal(day, picker.Value);
+            Assert.Equal(day, Get(pe));
+            // a Value of another type (decimal for an int column) is passed over for the text
+            var spin = new NumericUpDown { Value = 5 };
+            spin.Text = "8";
+            Assert.Equal(8, Get(ValueEditor(spin, typeof(int))));
         }
     }
 }
