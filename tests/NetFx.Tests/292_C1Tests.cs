@@ -129,5 +129,30 @@ namespace NetFx.Tests
             spin.Text = "8";
             Assert.Equal(8, Get(ValueEditor(spin, typeof(int))));
         }
+
+        [Fact]
+        public void CellNumberFormatsFormatByNameOrPatternAndMarkValuesThatDoNotConvert()
+        {
+            Type nf = typeof(GridLines).Assembly.GetType("C1.Win.C1TrueDBGrid.Util.NumberFormat");
+            MethodInfo doFormat = nf.GetMethod("DoFormat", BindingFlags.Static | BindingFlags.NonPublic);
+            Func<object, string, PropertyDescriptor, string> format = (v, f, pd) => (string)doFormat.Invoke(null, new object[] { v, f, pd });
+
+            Assert.Equal("Yes", format(true, "Yes/No", null));
+            Assert.Equal("Off", format(false, "On/Off", null));
+            Assert.Equal(1.5.ToString("f"), format(1.5, "Fixed", null));
+            Assert.Equal(0.256.ToString("0.00%"), format(0.256, "0.00%", null));
+            // a time span under a time format is that time of today
+            Assert.Equal(DateTime.Today.AddHours(13.5).ToString("t"), format(TimeSpan.FromHours(13.5), "Short Time", null));
+            // a pattern that is no format name formats the number, or the field's value when its descriptor is given
+            Assert.Equal(3.14159.ToString("0.0"), format(3.14159, "0.0", null));
+            PropertyDescriptor when = TypeDescriptor.GetProperties(typeof(Holder))["When"];
+            Assert.Equal(new DateTime(2020, 2, 1).ToString("yyyy/MM"), format(new DateTime(2020, 2, 1).ToString(), "yyyy/MM", when));
+            // null, DBNull and empty text show as nothing; text that does not convert as ???
+            Assert.Equal("", format(DBNull.Value, "Fixed", null));
+            Assert.Equal("???", format("abc", "Currency", null));
+            Assert.Equal("???", format("abc", "0.0", null));
+        }
+
+        private class Holder { public DateTime When { get; set; } }
     }
 }
