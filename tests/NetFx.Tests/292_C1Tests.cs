@@ -1,0 +1,158 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.C1TrueDBGrid;
+using C1.Win.C1TrueDBGrid.Util;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class C1TrueDBGridTests
+    {
+        private static readonly Type Aggregator =
+            typeof(GridLines).Assembly.GetType("C1.Win.C1TrueDBGrid.ColumnAggregator");
+
+        private static object Aggregate(params string[] cells)
+        {
+            object agg = Activator.CreateInstance(Aggregator, true);
+            MethodInfo add = Aggregator.GetMethod("AddValue");
+            foreach (string c in cells)
+                add.Invoke(agg, new object[] { c });
+            return agg;
+        }
+
+        private static double Calc(object agg, AggregateEnum a)
+        {
+            return (double)Aggregator.GetMethod("Calculate").Invoke(agg, new object[] { a });
+        }
+
+        private static string Format(object agg, AggregateEnum a)
+        {
+            return (string)Aggregator.GetMethod("FormatResult").Invoke(agg, new object[] { a });
+        }
+
+        [Fact]
+        public void GroupFooterAggregatesSumAverageAndSpreadTheNumbersOfAColumn()
+        {
+            // the cell texts of one group's column, as the group footer hands them in
+            object agg = Aggregate("2", "4", "", null, "50%");
+            Assert.Equal(6.5, Calc(agg, AggregateEnum.Sum), 10);
+            Assert.Equal(3.0, Calc(agg, AggregateEnum.Count));
+            Assert.Equal(6.5 / 3, Calc(agg, AggregateEnum.Average), 10);
+            Assert.Equal(0.5, Calc(agg, AggregateEnum.Min));
+            Assert.Equal(4.0, Calc(agg, AggregateEnum.Max));
+
+            object two = Aggregate("2", "4");
+            Assert.Equal(1.0, Calc(two, AggregateEnum.VarPop), 10);
+            Assert.Equal(2.0, Calc(two, AggregateEnum.Var), 10);
+            Assert.Equal(Math.Sqrt(2.0), Calc(two, AggregateEnum.Std), 10);
+            // one value has no spread
+            Assert.Equal(0.0, Calc(Aggregate("7"), AggregateEnum.Var));
+            Assert.Equal(string.Format("{0:#,##0.00}", 6.5), Format(agg, AggregateEnum.Sum));
+            Assert.Equal("3", Format(agg, AggregateEnum.Count));
+        }
+
+        [Fact]
+        public void GroupFooterAggregatesOfTextAndDatesGiveOnlyMinMaxAndCount()
+        {
+            object text = Aggregate("pear", "apple", "fig");
+            Assert.Equal("apple", Format(text, AggregateEnum.Min));
+            Assert.Equal("pear", Format(text, AggregateEnum.Max));
+            Assert.Equal("3", Format(text, AggregateEnum.Count));
+            Assert.Equal("", Format(text, AggregateEnum.Sum));
+
+            var d1 = new DateTime(2020, 5, 1);
+            var d2 = new DateTime(2021, 1, 2);
+            object dates = Aggregate(d2.ToString(), d1.ToString());
+            Assert.Equal(string.Format("{0:d}", d1), Format(dates, AggregateEnum.Min));
+            Assert.Equal(string.Format("{0:d}", d2), Format(dates, AggregateEnum.Max));
+            // an empty group shows nothing
+            Assert.Equal("", Format(Aggregate(), AggregateEnum.Max));
+        }
+
+        [Fact]
+        public void ColumnDividerLinesGoToTextAndBackForTheSavedLayout()
+        {
+            TypeConverter conv = TypeDescriptor.GetConverter(typeof(GridLines));
+            Assert.IsType<GridLinesTypeConverter>(conv);
+
+            var lines = new GridLines { Color = Color.FromArgb(64, 64, 64), Style = LineStyleEnum.Double };
+            string text = conv.ConvertToString(lines);
+            Assert.Equal("64, 64, 64,Double", text);
+
+            var back = (GridLines)conv.ConvertFromString(text);
+            Assert.Equal(Color.FromArgb(64, 64, 64).ToArgb(), back.Color.ToArgb());
+            Assert.Equal(LineStyleEnum.Double, back.Style);
+            // empty text gives the default lines
+            Assert.Equal(new GridLines().Style, ((GridLines)conv.ConvertFromString("")).Style);
+        }
+
+        private static object ValueEditor(Control control, Type type)
+        {
+            Type t = typeof(GridLines).Assembly.GetType("C1.Win.C1TrueDBGrid.ConditionValueEditor");
+            return Activator.CreateInstance(t, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { control, type }, null);
+        }
+
+        private static object Get(object editor)
+        {
+            try { return editor.GetType().GetMethod("GetValue").Invoke(editor, null); }
+            catch (TargetInvocationException e) { throw e.InnerException; }
+        }
+
+        [Fact]
+        public void ConditionFilterOperandsAreReadInTheColumnsTypeFromAValuePropertyOrTheText()
+        {
+            // a text box: the operand goes through its text, converted to the column's type
+            var box = new TextBox();
+            object ed = ValueEditor(box, typeof(int));
+            ed.GetType().GetMethod("SetValue").Invoke(ed, new object[] { 42 });
+            Assert.Equal("42", box.Text);
+            box.Text = "17";
+            Assert.Equal(17, Get(ed));
+            box.Text = "abc";
+            Assert.Throws<FormatException>(() => Get(ed));
+            // enums parse without regard to case
+            box.Text = "monday";
+            Assert.Equal(DayOfWeek.Monday, Get(ValueEditor(box, typeof(DayOfWeek))));
+
+            // a picker whose Value has the column's type is read and written through Value
+            var picker = new DateTimePicker();
+            var day = new DateTime(2021, 3, 4);
+            object pe = ValueEditor(picker, typeof(DateTime));
+            pe.GetType().GetMethod("SetValue").Invoke(pe, new object[] { day });
+            Assert.Equal(day, picker.Value);
+            Assert.Equal(day, Get(pe));
+            // a Value of another type (decimal for an int column) is passed over for the text
+            var spin = new NumericUpDown { Value = 5 };
+            spin.Text = "8";
+            Assert.Equal(8, Get(ValueEditor(spin, typeof(int))));
+        }
+
+        [Fact]
+        public void CellNumberFormatsFormatByNameOrPatternAndMarkValuesThatDoNotConvert()
+        {
+            Type nf = typeof(GridLines).Assembly.GetType("C1.Win.C1TrueDBGrid.Util.NumberFormat");
+            MethodInfo doFormat = nf.GetMethod("DoFormat", BindingFlags.Static | BindingFlags.NonPublic);
+            Func<object, string, PropertyDescriptor, string> format = (v, f, pd) => (string)doFormat.Invoke(null, new object[] { v, f, pd });
+
+            Assert.Equal("Yes", format(true, "Yes/No", null));
+            Assert.Equal("Off", format(false, "On/Off", null));
+            Assert.Equal(1.5.ToString("f"), format(1.5, "Fixed", null));
+            Assert.Equal(0.256.ToString("0.00%"), format(0.256, "0.00%", null));
+            // a time span under a time format is that time of today
+            Assert.Equal(DateTime.Today.AddHours(13.5).ToString("t"), format(TimeSpan.FromHours(13.5), "Short Time", null));
+            // a pattern that is no format name formats the number, or the field's value when its descriptor is given
+            Assert.Equal(3.14159.ToString("0.0"), format(3.14159, "0.0", null));
+            PropertyDescriptor when = TypeDescriptor.GetProperties(typeof(Holder))["When"];
+            Assert.Equal(new DateTime(2020, 2, 1).ToString("yyyy/MM"), format(new DateTime(2020, 2, 1).ToString(), "yyyy/MM", when));
+            // null, DBNull and empty text show as nothing; text that does not convert as ???
+            Assert.Equal("", format(DBNull.Value, "Fixed", null));
+            Assert.Equal("???", format("abc", "Currency", null));
+            Assert.Equal("???", format("abc", "0.0", null));
+        }
+
+        private class Holder { public DateTime When { get; set; } }
+    }
+}
