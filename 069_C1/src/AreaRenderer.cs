@@ -107,7 +107,7 @@ internal class AreaRenderer : SeriesRenderer
 			bool do3DSeries = (View.view3D.Is3D && Group.Use3D);
 
 			GraphicsState gs = aGR.Save();
-			Rectangle r = GetPlotArea().ToPlotRectangle(View._rect);
+			Rectangle r = GetPlotArea().AdjustRect(View._rect);
 			// The clip is one pixel larger than the plot area, so edges lying on its border still
 			// show.
 			r.Inflate(1, 1);

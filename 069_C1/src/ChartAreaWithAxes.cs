@@ -770,7 +770,7 @@ internal class ChartAreaWithAxes : baseChartArea, iChartRect
 		this.m_locationDefault = serializer.LocationDefault;
 		this.m_sizeDefault = serializer.SizeDefault;
 		this.m_visible = serializer.Visible;
-		this.GetPlotArea().a(serializer.PlotVisible);
+		this.GetPlotArea().SetVisible(serializer.PlotVisible);
 		this.inverted = serializer.Inverted;
 		this.GetPlotArea().view3D.ApplyConfiguration(serializer.Depth, serializer.Elevation, serializer.Rotation, serializer.Shading);
 		this.margins.b(serializer.Margin);

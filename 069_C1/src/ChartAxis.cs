@@ -224,10 +224,10 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		{
 			m_sb = a.m_sb;
 			m_sb.Axis = this;
-			m_sb.e();
+			m_sb.ApplyScrollPosition();
 			return;
 		}
-		m_sb.l();
+		m_sb.ResetToDefaults();
 	}
 	#endregion
 
@@ -617,7 +617,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 						if(adjustedRange < minStep)
 							MajorStep = minStep;
 						else
-							MajorStep = global::u.a(adjustedRange,
+							MajorStep = C1.Win.DorviRoBase.DateTimeAnnotation.getMinDt(adjustedRange,
 								(AnnotationFormatEnum)AnnotationFormat(), annoFormat);
 					}
 					else
@@ -702,10 +702,10 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			annoFormat = AnnotationFormatString();
 			if(AnnotationFormat() == FormatEnum.DateManual && annoFormat.Length == 0)
 			{
-				annoFormat = global::u.a(UpperBound, LowerBound);
+				annoFormat = C1.Win.DorviRoBase.DateTimeAnnotation.getDefDateFormatString(UpperBound, LowerBound);
 				Annotation.DefaultAnnoFormatString = annoFormat;
 			}
-			minStep = global::u.a(0d, (AnnotationFormatEnum)AnnotationFormat(), annoFormat);
+			minStep = C1.Win.DorviRoBase.DateTimeAnnotation.getMinDt(0d, (AnnotationFormatEnum)AnnotationFormat(), annoFormat);
 		}
 
 		// The digit count is taken from the unrounded range and is later used both to round the
@@ -724,7 +724,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			{
 				// The date value is rounded to a multiple of minStep; if it rounded down, one step
 				// is added so the data maximum stays inside the axis.
-				double rounded = global::u.a(UpperBound, minStep, true);
+				double rounded = C1.Win.DorviRoBase.DateTimeAnnotation.getClosestTime(UpperBound, minStep, true);
 				if(rounded < UpperBound)
 					UpperBound = rounded + minStep;
 				else
@@ -748,7 +748,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			}
 			else if(nonNumeric)
 			{
-				double rounded = global::u.a(LowerBound, minStep, false);
+				double rounded = C1.Win.DorviRoBase.DateTimeAnnotation.getClosestTime(LowerBound, minStep, false);
 				if(rounded > LowerBound)
 					LowerBound = rounded - minStep;
 				else
@@ -3049,7 +3049,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			return;
 
 		if (m_ChartStyle != null)
-			m_ChartStyle.utilStyle().d["Opaque"] = false;
+			m_ChartStyle.Opaque = false;
 
 		ChartAxis opposite;
 		bool is3D, farScrollBar;
@@ -4534,15 +4534,15 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				}
 			}
 
-			m_sb.pj = this.IsHorizontal();
-			m_sb.ApplyRangeToAxis(rcBar);
-			m_sb.ApplyRangeToAxis(g);
+			m_sb.IsVertical = !this.IsHorizontal();
+			m_sb.LayoutParts(rcBar);
+			m_sb.Paint(g);
 		}
 	}
 
 	internal bool HasActiveScrollBar()
 	{
-		return m_sb != null && m_sb.ScrollKeys != ScrollKeysEnum.None && m_sb.IsVisible;
+		return m_sb != null && m_sb.ScrollKeys != ScrollKeyFlags.None && m_sb.IsVisible;
 	}
 
 	#endregion

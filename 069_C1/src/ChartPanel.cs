@@ -54,7 +54,7 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 					distance = distance * distance + limit * limit;
 					// The limit comes from ToIntPair on (width+1)^2 and 4; what that helper does
 					// is not shown here.
-					limit = this.ToIntPair((plot.Width + 1) * (plot.Width + 1), 4);
+					limit = this.CombineValues((plot.Width + 1) * (plot.Width + 1), 4);
 					if (distance < limit) {
 						code = RegionCode;
 					}
@@ -225,7 +225,7 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 				// Inflating by one pixel keeps the border outside the plot area.
 				plot.Inflate(1, 1);
 				plot = this.DrawDepthFrame(graphics, plot);
-				m_ChartStyle.Border.a(this.Style.ForeColor);
+				m_ChartStyle.Border.SetColor(this.Style.ForeColor);
 				m_ChartStyle.Draw(graphics, plot, m_text, null);
 			} else if (this.Is3DActive()) {
 				plot = this.DrawDepthFrame(graphics, plot);

@@ -183,7 +183,7 @@ internal class LegendBase : C1.Win.DorviRoBase.baseChartLegend
                 }
                 // Symbol size comes from 60% of the legend font height, e.g. a 15 px font gives
                 // 9.0 to CalcPointSize.
-                int symbol_size = CalcPointSize(Style.Font.GetHeight() * 0.6);
+                int symbol_size = ToInt(Style.Font.GetHeight() * 0.6);
                 SymbolRenderer symbol = new SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)cds.SymbolStyle.Shape, cds.SymbolStyle.Color, symbol_size);
                 if (!cds.SymbolStyle.OutlineColor.IsEmpty)
                 {
@@ -227,7 +227,7 @@ internal class LegendBase : C1.Win.DorviRoBase.baseChartLegend
                 }
                 else
                 {
-                    brush = cds.FillStyle.GetFillBrush(r2f);
+                    brush = cds.FillStyle.GetBrush(r2f);
                 }
                 Pen linePen = new Pen(m_ChartStyle.ForeColor);
                 // With no brush only the outline is drawn.
@@ -354,7 +354,7 @@ internal class LegendBase : C1.Win.DorviRoBase.baseChartLegend
     /// </summary>
     internal void CopyFrom(LegendBase s)
     {
-        base.CopyLegendFrom((C1.Win.DorviRoBase.baseChartLegend)s);
+        base.CopyFrom((C1.Win.DorviRoBase.baseChartLegend)s);
         _multiColumn = s._multiColumn;
     }
 
@@ -416,7 +416,7 @@ internal class LegendBase : C1.Win.DorviRoBase.baseChartLegend
                     Point p2 = new Point(r2.X + r2.Width - symbolMargin, r2.Y + r2.Height / 2);
                     gr.DrawLine(pen, p1, p2);
                 }
-                int symbol_size = CalcPointSize(Style.Font.GetHeight() * 0.6);
+                int symbol_size = ToInt(Style.Font.GetHeight() * 0.6);
                 SymbolRenderer symbol = new SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)symbolStyle.Shape, symbolStyle.Color, symbol_size);
                 if (!symbolStyle.OutlineColor.IsEmpty)
                 {

@@ -118,7 +118,7 @@ internal class RadarRenderer : SeriesRenderer
 								}
 								else
 								{
-									fillBrush = series.FillStyle.a(Bounds);
+									fillBrush = series.FillStyle.GetBrush(Bounds);
 								}
 							}
 							SymbolRenderer symbol = null;

@@ -818,13 +818,13 @@ namespace C1.Win.DorviRo
 				{
 					// The bar is hidden when there is no visible plot, on pie groups, and on
 					// logarithmic or non-Cartesian axes.
-					if (!_axis.ParentChart()._chartarea.HasVisiblePlot())
+					if (!_axis.ParentChart()._chartarea.GetPlotArea().Visible)
 						return false;
 					if (_axis.IsYAxis() && _axis.ParentChart().ChartGroups[0].ChartType == Chart2DTypeEnum.Pie)
 						return false;
 					if (_axis.IsY2Axis() && _axis.ParentChart().ChartGroups[1].ChartType == Chart2DTypeEnum.Pie)
 						return false;
-					return (_visible && !_axis.IsLogScale()() && _axis.IsCartesian());
+					return (_visible && !_axis.IsLogScale() && _axis.IsCartesian());
 				}
 				else
 					return _visible;
@@ -1527,7 +1527,7 @@ namespace C1.Win.DorviRo
 		}
 		private void _handleKeyDown(object sender, KeyEventArgs e)
 		{
-			if ((_scrollKeys & ScrollKeyFlags.Arrow) > 0)
+			if ((_scrollKeys & ScrollKeyFlags.Cursor) > 0)
 			{
 				switch (e.KeyCode)
 				{

@@ -136,7 +136,7 @@ namespace C1.Win.DorviRo
 			// not reapply it.
 			if (group.cachedDataSerializer != null)
 			{
-				group.cachedDataSerializer.SaveTo(chartdata);
+				group.cachedDataSerializer.WriteTo(chartdata);
 				group.cachedDataSerializer = null;
 			}
 
@@ -1057,7 +1057,7 @@ namespace C1.Win.DorviRo
 			{
 				// The bounds are cleared before reordering so that layout reflects the new order.
 				ClearAreaBounds();
-				owner.ChartGroupsCollection.SetGroupIndex(this,value);
+				owner.ChartGroupsCollection.MoveItem(this,value);
 			}
 		}
 
@@ -1154,10 +1154,10 @@ namespace C1.Win.DorviRo
 			{
 				// For label text only the X position is matched. The point index found is
 				// discarded.
-				if (element == PlotElementEnum.LabelText)
+				if (element == PlotElementEnum.Points)
 				{
 					int PointIndex;
-					return _plotCache.HitTest(XCoord,YCoord,CoordinateFocusEnum.XOnly,ref SeriesIndex,out PointIndex,out Distance);
+					return _plotCache.HitTest(XCoord,YCoord,CoordinateFocusEnum.XCoord,ref SeriesIndex,out PointIndex,out Distance);
 				}
 				else
 				{
@@ -1188,7 +1188,7 @@ namespace C1.Win.DorviRo
 			}
 			else
 			{
-				if (element == PlotElementEnum.LabelText)
+				if (element == PlotElementEnum.Points)
 				{
 					// The caller's SeriesIndex is passed by ref, so the hit test may change it as
 					// well as PointIndex.

@@ -819,8 +819,8 @@ namespace C1.Win.DorviRo {
         /// </summary>
         private void DefaultStyles() {
             lineStyle = new ChartLineStyle(this);
-            lineStyle.m_color = Color.Black;
-            lineStyle.m_dashed = false;
+            lineStyle.lineColor = Color.Black;
+            lineStyle.linePattern = LinePatternEnum.Solid;
             fillStyle = new FillStyle(this);
             fillStyle.Color1 = Color.Transparent;
         }
@@ -879,7 +879,7 @@ namespace C1.Win.DorviRo {
             // notification. A null value throws on SetOwner.
             set {
                 lineStyle = value;
-                lineStyle.SetOwner(this);
+                lineStyle.SetChangeListener(this);
                 NotifyChanges();
             }
         }
@@ -892,7 +892,7 @@ namespace C1.Win.DorviRo {
         public bool ShouldSerializeLineStyle() {
             // A line counts as changed when its color differs from black, its width from 1, or its
             // pattern from solid. The dashed flag set in DefaultStyles is not compared.
-            return lineStyle.m_color != Color.Black || lineStyle.m_width != 1 || lineStyle.m_pattern!=LinePatternEnum.Solid;
+            return lineStyle.lineColor != Color.Black || lineStyle.lineThickness != 1 || lineStyle.linePattern!=LinePatternEnum.Solid;
         }
         /// <summary>
         /// Gets or sets the appearance of the area below the normal curve using a FillStyle object.

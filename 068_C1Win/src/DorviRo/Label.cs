@@ -161,11 +161,11 @@ namespace C1.Win.DorviRo
 		}
         public bool ShouldSerializeStyle()
         {
-            return (this.Style._style.i());
+            return (this.Style._style.HasAttributes());
         }
         public void ResetStyle()
         {
-            this.Style._style.d();
+            this.Style._style.ClearAttributes();
         }
 		#endregion
 		#region internal properties

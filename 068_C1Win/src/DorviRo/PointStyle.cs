@@ -366,7 +366,7 @@ namespace C1.Win.DorviRo
 			this.m_SymbolStyle.setNotifyChanges(this);
 			// default line style
 			this.m_LineStyle.Color = SystemColors.ControlText;
-			this.m_LineStyle.pattern = LinePatternEnum.Solid;
+			this.m_LineStyle.linePattern = LinePatternEnum.Solid;
 			this.m_LineStyle.Pattern = LinePatternEnum.Solid;
 			this.m_LineStyle.SetChangeListener(this);
 			m_fillStyle.changeNotifier = this;

@@ -42,7 +42,7 @@ namespace C1.Win.DorviRo
 				// axis used flips when the plot area or chart rectangle is swapped.
 				if(this.host.GetChartHost().GetInverted())
 				{
-					if(this.host.GetChartHost().GetChartRect().Swapped)
+					if(this.host.GetChartHost().GetAxisX().IsReversed())
 					{
 						return m_deltaY < 0;
 					}
@@ -53,7 +53,7 @@ namespace C1.Win.DorviRo
 				}
 				else
 				{
-					if(this.host.GetChartHost().GetChartRect().Swapped)
+					if(this.host.GetChartHost().GetAxisX().IsReversed())
 					{
 						return m_deltaX > 0;
 					}

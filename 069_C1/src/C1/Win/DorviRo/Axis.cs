@@ -855,7 +855,7 @@ namespace C1.Win.DorviRo
 		public bool ShouldSerializeSB()
 		{
 			// Writes nothing when no scroll bar exists or when it still has default settings.
-			return (this.ScrollBarInternal != null && !this.ScrollBarInternal.IsDefault);
+			return (this.ScrollBarInternal != null && !this.ScrollBarInternal.HasDefaultSettings());
 		}
 		[DefaultValue("")]
 		public string TooltipText

@@ -172,7 +172,7 @@ namespace C1.Win.DorviRo
 		{
 			if (onDataChanged != null)
 				onDataChanged(this, e);
-			trendLines.SetValueChger();
+			trendLines.Reset();
 			if (_chart != null)
 			{
 				_chart.Dirty = true;
@@ -207,7 +207,7 @@ namespace C1.Win.DorviRo
 		internal int GetChartPointCount()
 		{
 			if (_chart != null)
-				return _chart.GetCurrentGroupIndex();
+				return _chart.ChartGroups.TotalSeriesCount();
 			return 0;
 		}
 		/// <summary>
@@ -1062,7 +1062,7 @@ namespace C1.Win.DorviRo
 				sr.LineStyleState.changeListener = sr;
 			sr.SymbolStyleState = this.symbolStyle; 
 			if (sr.SymbolStyleState != null)
-				sr.SymbolStyleState.series = sr;
+				sr.SymbolStyleState.m_notify = sr;
 			sr.OffsetValue = this.offset;
 			sr.ShowInLegend = this.legendEntry; 
 			sr.DisplayMode = this.display;
@@ -1088,7 +1088,7 @@ namespace C1.Win.DorviRo
 			if (fillStyle != null)
 			{
 				sr.FillStyleState = fillStyle;
-				sr.FillStyleState.changeListener = sr;
+				sr.FillStyleState.changeNotifier = sr;
 			}
 
 		}
@@ -1302,11 +1302,11 @@ namespace C1.Win.DorviRo
 	
 		private string ToSerialString(double[] arr)
 		{
-			return SerialArrayConverter.ToSerialString(arr, ';');
+			return C1.Win.DorviRoBase.ChartDrawing.GetString(arr, ';', "R");
 		}
 		private double[] FromSerialString(string str)
 		{
-			return SerialArrayConverter.FromSerialString(str, ';');
+			return C1.Win.DorviRoBase.ChartDrawing.GetSArray(str, ';');
 		}
 		/// <summary>
 		/// These arrays are stored as ';'-separated strings. Every get parses again and returns a

@@ -110,12 +110,12 @@ namespace C1.Win.DorviRo
                     // series.
                     if (FillStyleState != null)
                     {
-                        FillStyleState.parent = null;
+                        FillStyleState.changeNotifier = null;
                     }
                     FillStyleState = value; 
                     if (FillStyleState != null)
                     {
-                        FillStyleState.parent = this;
+                        FillStyleState.changeNotifier = this;
                     }
                     this.NotifyChanges();
                 }
@@ -666,12 +666,12 @@ namespace C1.Win.DorviRo
 					{
 						// The old symbol style's parent is cleared before the new style is
 						// attached.
-						SymbolStyleState.parent = null;
+						SymbolStyleState.m_notify = null;
 					}
 					SymbolStyleState = value;
 					if (SymbolStyleState != null)
 					{
-						SymbolStyleState.parent = this;
+						SymbolStyleState.m_notify = this;
 					}
 					NotifyChanges();				
 				}
@@ -801,7 +801,7 @@ namespace C1.Win.DorviRo
 			s.OffsetValue = OffsetValue;
 			s.DisplayMode = DisplayMode;
 			s.AutoEnumerateEnabled = AutoEnumerateEnabled;
-			s.FillStyleState.Assign(this.FillStyleState);
+			s.FillStyleState.CopyFrom(this.FillStyleState);
 			return s;
 		}
 #endregion
@@ -1027,14 +1027,14 @@ namespace C1.Win.DorviRo
 			if (s._parent == null)
 				s._parent = _owner;
 			if (s.Label.Length == 0)
-				s.LabelText = _owner._chart.ChartGroups.NextUntitled();
+				s.LabelText = _owner._chart.ChartGroups.NextSeriesName();
 			// set symbol style color and shape
-            if (!s.SymbolStyle._usershape)
+            if (!s.SymbolStyle.m_shapeModified)
 			{
 				// The shape is chosen from the chart's point count and then marked as user-set, so
 				// re-inserting the same series keeps its shape.
-				s.SymbolStyle._shape = (SymbolShapeEnum)GetEnumValueIndex(s.SymbolStyle.Shape.GetType(), count);
-				s.SymbolStyle._usershape = true;
+				s.SymbolStyle.m_shape = (SymbolShapeEnum)GetEnumValueIndex(s.SymbolStyle.Shape.GetType(), count);
+				s.SymbolStyle.m_shapeModified = true;
 			}
 
 			// Colours are only assigned when the line colour or the symbol colour is still unset.
@@ -1058,7 +1058,7 @@ namespace C1.Win.DorviRo
 					}
 					if (!s.SymbolStyle.m_colorModified)
 					{
-						s.SymbolStyle._color = GetPaletteColor(count);
+						s.SymbolStyle.m_color = GetPaletteColor(count);
 						s.SymbolStyle.m_colorModified = true;
 					}
 					

@@ -868,7 +868,7 @@ namespace C1.Win.DorviRo
 		/// <returns>True if the coordinates are on a series within the legend.</returns>
 		public bool SeriesFromCoord(int XCoord, int YCoord, ref int GroupIndex, ref int SeriesIndex)
 		{
-			return baseLegend.SeriesFromCoord(XCoord, YCoord, ref GroupIndex, ref SeriesIndex);
+			return baseLegend.HitTestSeries(XCoord, YCoord, ref GroupIndex, ref SeriesIndex);
 		}
 
 		/// <summary>
@@ -877,7 +877,7 @@ namespace C1.Win.DorviRo
 		/// <returns>The bounding rectangle of the swatch.</returns>
 		public Rectangle RectFromSeries(int GroupIndex, int SeriesIndex)
 		{
-			return baseLegend.RectFromSeries(GroupIndex, SeriesIndex);
+			return baseLegend.GetSeriesRect(GroupIndex, SeriesIndex);
 		}
 
 		/// <summary>
@@ -890,8 +890,8 @@ namespace C1.Win.DorviRo
 		public bool Reversed
 		{
 			// Reverses group order only; series order within a group is set per group.
-			get	{ return baseLegend.GetReversed(); }
-			set	{ baseLegend.SetReversed(value); }
+			get	{ return baseLegend.GetShowSeriesEntries(); }
+			set	{ baseLegend.SetShowSeriesEntries(value); }
 		}
 		/// <summary>
 		/// Gets or sets where the legend will be aligned within DorviRo control borders.
@@ -1063,10 +1063,10 @@ namespace C1.Win.DorviRo
 		[RefreshProperties(RefreshProperties.Repaint)]
 		public LegendOrientationEnum Orientation
 		{
-			get { return (LegendOrientationEnum) baseLegend.Orientation; }
+			get { return (LegendOrientationEnum) baseLegend.Layout; }
 			// The setter goes through the baseChartLegend type, so baseLegend must be a
 			// baseChartLegend or the cast throws InvalidCastException.
-			set	{ ((baseChartLegend)baseLegend).Orientation = (Dock) value; }
+			set	{ ((baseChartLegend)baseLegend).Layout = (ChartMode) value; }
 		}
 		/// <summary>
 		/// Returns whether this object should be serialized.
@@ -1077,7 +1077,7 @@ namespace C1.Win.DorviRo
 		public bool ShouldSerializeOrientation()
 		{
 			// Dock.None is the unset orientation; ResetOrientation writes the same value.
-			return (baseLegend.Orientation != Dock.None);
+			return (baseLegend.Layout != ChartMode.ModeA);
 		}
 		/// <summary>
 		/// Resets the Orientation property.
@@ -1086,7 +1086,7 @@ namespace C1.Win.DorviRo
 		[Browsable(false)]
 		public void ResetOrientation()
 		{
-			((baseChartLegend)baseLegend).Orientation = Dock.None;
+			((baseChartLegend)baseLegend).Layout = ChartMode.ModeA;
 		}
 		/// <summary>
 		/// Gets or sets the tooltip text displayed by this <see cref="C1.Win.DorviRo.Legend"/> object.  Set the

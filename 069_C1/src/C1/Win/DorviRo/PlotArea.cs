@@ -215,13 +215,13 @@ namespace C1.Win.DorviRo
 			{
 				// Boxed is derived from the border style and has no flag of its own. Any border
 				// style other than None counts as boxed.
-				return (this.PlotCore.Style.Border.BorderStyle != BorderStyleEnum.None);
+				return (this.PlotCore.Style.Border.BorderStyle != C1.Win.DorviRoBase.BorderStyleEnum.None);
 			}
 			set
 			{
 				baseChartBorder border = this.PlotCore.Style.Border;
 				
-				bool bold = border.BorderStyle != BorderStyleEnum.None;
+				bool bold = border.BorderStyle != C1.Win.DorviRoBase.BorderStyleEnum.None;
 				// A write that does not change the boxed state does nothing, so an existing
 				// border's thickness, style and colour survive.
 				if (value != bold)
@@ -231,14 +231,14 @@ namespace C1.Win.DorviRo
 						// Turning the box on always resets the border to 1 pixel, solid, in the
 						// current ForeColor, replacing any earlier border settings.
 						border.Thickness = 1;
-						border.BorderStyle = BorderStyleEnum.Solid;
+						border.BorderStyle = C1.Win.DorviRoBase.BorderStyleEnum.Solid;
 						border.Color = this.PlotCore.Style.ForeColor;
 					}
 					else
 					{
 						// Turning it off changes only the style. Thickness and colour stay as they
 						// were, but the next switch to boxed overwrites them.
-						this.PlotCore.Style.Border.BorderStyle = BorderStyleEnum.None;
+						this.PlotCore.Style.Border.BorderStyle = C1.Win.DorviRoBase.BorderStyleEnum.None;
 					}
 				}
 			}
