@@ -18,21 +18,21 @@ namespace C1.Win.DorviRo
 		/// <summary>
 		/// Copies the current area and plot settings so they can be written as XML attributes.
 		/// </summary>
-		internal AreaSerializer(AxisContainer area)
+		internal AreaSerializer(ChartAreaWithAxes area)
 		{
 			this.LocationDefault = area.LocationDefault;
 			this.SizeDefault = area.SizeDefault;
 			this.Visible = area.Visible;
-			this.PlotVisible = area.l().Visible;
+			this.PlotVisible = area.GetPlotArea().Visible;
 
-			this.Inverted = area.o();
-			this.PlotAntiAlias = area.l().aly;
-			this.Elevation = area.l().alx.Elevation;
-			this.Rotation = area.l().alx.Rotation;
-			this.Depth = area.l().alx.Depth;
-			this.Shading = area.l().alx.Shading;
-			this.PlotLocation = area.l().LocationDefault;
-			this.PlotSize = area.l().SizeDefault;
+			this.Inverted = area.GetInverted();
+			this.PlotAntiAlias = area.GetPlotArea().aly;
+			this.Elevation = area.GetPlotArea().view3D.Elevation;
+			this.Rotation = area.GetPlotArea().view3D.Rotation;
+			this.Depth = area.GetPlotArea().view3D.Depth;
+			this.Shading = area.GetPlotArea().view3D.Shading;
+			this.PlotLocation = area.GetPlotArea().LocationDefault;
+			this.PlotSize = area.GetPlotArea().SizeDefault;
 			// Margin is copied into the serializer's own instance rather than shared with the
 			// area.
 			this.Margin.CopyFrom(area.zx);
@@ -208,7 +208,7 @@ namespace C1.Win.DorviRo
 		private ShadingEnum __Shading = ShadingEnum.ColorDark;
 		
 		[XmlAttribute]
-		[DefaultValue(C1.Win.DorviRoBase.ShadingEnum.ColorDark)]
+		[DefaultValue(ShadingEnum.ColorDark)]
 		public ShadingEnum Shading
 		{
 			get
