@@ -15,8 +15,8 @@ internal partial class GroupPlotCache
 	private double xMax;
 	private double yMin;
 	private double yMax;
-	private bool xLogarithmic;
-	private bool yLogarithmic;
+	internal bool xLogarithmic;
+	internal bool yLogarithmic;
 
 	// the symbol sizes of each series' points, and the shapes drawn for the points
 	private int[][] pointSizes;

@@ -895,11 +895,11 @@ namespace C1.Win.DorviRo
 			XCoord = coord.X;
 			YCoord = coord.Y;
 
-			PointHitTester cache = _plotCache as PointHitTester;
+			GroupPlotCache cache = _plotCache as GroupPlotCache;
 			// This returns false when the X value is zero or less and the X graph's _isBelowX()
 			// reports true, or likewise for Y. The pixel coordinates have already been written by
 			// then, so the caller gets a position together with a false result.
-			if (cache != null && ((XDataCoord <= 0 && cache.xgraph != null && cache.xgraph._isBelowX()) || (YDataCoord <= 0 && cache.ygraph != null && cache.ygraph._isBelowX())))
+			if (cache != null && ((XDataCoord <= 0 && cache.xLogarithmic) || (YDataCoord <= 0 && cache.yLogarithmic)))
 			{
 				return false;
 			}
@@ -927,18 +927,18 @@ namespace C1.Win.DorviRo
 			// result here leaves XCoord and YCoord exactly as the caller passed them. When the
 			// cache is a PointHitTester, the fractional PointF position is used instead of the
 			// rounded Point.
-			PointHitTester cache = _plotCache as PointHitTester;
+			GroupPlotCache cache = _plotCache as GroupPlotCache;
 			if (cache != null)
 			{
-				if (XDataCoord <= 0 && cache.xgraph != null && cache.xgraph._isBelowX())
+				if (XDataCoord <= 0 && cache.xLogarithmic)
 				{
 					return false;
 				}
-				if (YDataCoord <= 0 && cache.ygraph != null && cache.ygraph._isBelowX())
+				if (YDataCoord <= 0 && cache.yLogarithmic)
 				{
 					return false;
 				}
-				PointF coord = cache.ToPointF(XDataCoord,YDataCoord);
+				PointF coord = cache.DataToPointF(XDataCoord,YDataCoord);
 				XCoord = coord.X;
 				YCoord = coord.Y;
 			}

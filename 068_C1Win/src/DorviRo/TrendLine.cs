@@ -641,7 +641,7 @@ namespace C1.Win.DorviRo
 				{
 					// A group whose drawing order is not the default is plotted against the second
 					// Y axis.
-					if (_ds._group.DrawingOrder == DrawingOrder.Default)
+					if (_ds._group.DrawingOrder == 0)
 					{
 						return _ds._group._chart._chartarea.GetAxisY();
 					}
@@ -757,10 +757,10 @@ namespace C1.Win.DorviRo
         {
             // Uses the group's cached transform when available; otherwise it falls back to
             // converting through integer coordinates.
-            if (chartGroup._plotCache is PointHitTester)
+            if (chartGroup._plotCache is GroupPlotCache)
             {
-                PointHitTester cacheData = (PointHitTester)chartGroup._plotCache;
-                point = cacheData.ToPointF(axisX, axisY);
+                GroupPlotCache cacheData = (GroupPlotCache)chartGroup._plotCache;
+                point = cacheData.DataToPointF(axisX, axisY);
             }
             else
             {
@@ -883,7 +883,7 @@ namespace C1.Win.DorviRo
 				this.GetRelPointCached(_ds._group, ref ptValues[i], values_Xs[i], values_Ys[i]);
 			}
 
-			isLimited = ChartGeometry.IsOutOfRange( axisXmin, axisYmin,
+			isLimited = ChartGeometry.IsRangeExceeded( axisXmin, axisYmin,
 				axisXmax, axisYmax, AxisX, AxisY );
 
 			return ptValues;
@@ -1027,7 +1027,7 @@ namespace C1.Win.DorviRo
 								this.GetRelPointCached(currCG, ref ptsPolinom[i], x, y);
 							}
 
-							isLimited = ChartGeometry.IsOutOfRange(xMin, ymMin,
+							isLimited = ChartGeometry.IsRangeExceeded(xMin, ymMin,
 								xMax, ymMax,
 								currCG._chart._chartarea.GetAxisX(),
 								currCG._chart._chartarea.GetAxisY());
@@ -1346,7 +1346,7 @@ namespace C1.Win.DorviRo
 				return;
 
 			Pen linePen = new Pen(this._lineStyle.Color, (float)this._lineStyle.Thickness);
-			linePen.DashStyle = this._lineStyle.Pattern;
+			linePen.DashStyle = (DashStyle)this._lineStyle.Pattern;
 			linePen.LineJoin = LineJoin.Round;
 
 			// Only out-of-range lines are clipped to the plot area; the clip can split them into
@@ -1354,7 +1354,7 @@ namespace C1.Win.DorviRo
 			if (isLimited)
 			{
 				Array arrPointsTrimmed = ChartGeometry.ClipPolyline(
-					currCG._chart.ChartArea._area.GetPaintRect()._rect, points);
+					currCG._chart._chartarea.GetPlotArea()._rect, points);
 
 				if (arrPointsTrimmed != null)
 				{

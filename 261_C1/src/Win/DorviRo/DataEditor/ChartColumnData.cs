@@ -46,7 +46,7 @@ namespace C1.Win.DorviRo.DataEditor {
 			if (type.IsArray) {
 				type=type.GetElementType();
 			} else {
-				throw new Exception(LocalizationStrings.GetString("DataEditor:  dataArray is not an array"));
+				throw new Exception(C1.Util.Localization.LocalizationManager.GetString("DataEditor:  dataArray is not an array"));
 			}
 			this._isHole=editFunc;
 			this.hole=hole;

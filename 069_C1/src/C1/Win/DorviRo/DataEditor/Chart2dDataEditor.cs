@@ -154,7 +154,7 @@ namespace C1.Win.DorviRo.DataEditor
 		}
 		
 		#region Data property
-		private ChartDataColumn[] mColumnData;
+		private ChartColumnData[] mColumnData;
 
 		/// <summary>
 		/// Takes either one column or an array of columns; a single column is wrapped in a one-item
@@ -166,13 +166,13 @@ namespace C1.Win.DorviRo.DataEditor
 			set
 			{
 				Type t = value.GetType();
-				if (t.IsArray && t.GetElementType().Equals(typeof(ChartDataColumn)))
+				if (t.IsArray && t.GetElementType().Equals(typeof(ChartColumnData)))
 				{
-					mColumnData = (ChartDataColumn[])value;
+					mColumnData = (ChartColumnData[])value;
 				}
-				else if (t.Equals(typeof(ChartDataColumn)))
+				else if (t.Equals(typeof(ChartColumnData)))
 				{
-					mColumnData = new ChartDataColumn[] { (ChartDataColumn)value };
+					mColumnData = new ChartColumnData[] { (ChartColumnData)value };
 				}
 				else
 					throw new Exception(C1.Util.Localization.LocalizationManager.GetString("editorColumnData setting invalid"));
@@ -199,7 +199,7 @@ namespace C1.Win.DorviRo.DataEditor
 			bool haveAnyColValue = false;
 			for (int j = 0; j < columnCount; j++)
 			{
-				ChartDataColumn c2 = this.mColumnData[j];
+				ChartColumnData c2 = this.mColumnData[j];
 				Array data = c2.GetData();
 				if (iRow >= data.Length)
 				{
@@ -209,7 +209,7 @@ namespace C1.Win.DorviRo.DataEditor
 				haveAnyColValue = true;
 				value = data.GetValue(iRow);
 				// Hole values become null so the grid shows them with its null text.
-				if (value != null && c2.IsHole(value))
+				if (value != null && c2.Accepts(value))
 					value = null;
 				row[j] = value;
 			}
@@ -242,9 +242,9 @@ namespace C1.Win.DorviRo.DataEditor
 			int totalWidth = tabStyle.RowHeaderWidth;
 			for (int i = 0; i < nCol; i++)
 			{
-				ChartDataColumn c2 = this.mColumnData[i];
+				ChartColumnData c2 = this.mColumnData[i];
 
-				DataColumn dc = new DataColumn(c2.GetName(), c2.GetDataType());
+				DataColumn dc = new DataColumn(c2.GetColumnName(), c2.GetElementType());
 				_dataTable.Columns.Add(dc);
 
 				// The commit hook lets each edited cell be checked before the grid writes it back.
@@ -461,13 +461,13 @@ namespace C1.Win.DorviRo.DataEditor
 		private void buttonOK_Click(object sender, System.EventArgs e)
 		{
 			// commit columns to array of Chart data to caller later
-			ChartDataColumn[] dataLists = this.mColumnData;
+			ChartColumnData[] dataLists = this.mColumnData;
 			int nCols = dataLists.Length;
 			int nRows = this._dataTable.Rows.Count;
 			for (int colI = 0; colI < nCols; colI++)
 			{
 				Array arr = Array.CreateInstance(
-					dataLists[colI].GetDataType(),
+					dataLists[colI].GetElementType(),
 					nRows);
 				for (int rowI = 0; rowI < nRows; rowI++)
 				{
@@ -478,7 +478,7 @@ namespace C1.Win.DorviRo.DataEditor
 						DorviRoDataConverter c1conv =
 							new DorviRoDataConverter(
 							dataLists[colI].GetHole());
-						value = c1conv.GetHoleValue(dataLists[colI].GetDataType());
+						value = c1conv.ConvertTo(dataLists[colI].GetElementType());
 					}
 					arr.SetValue(value, rowI);
 				}

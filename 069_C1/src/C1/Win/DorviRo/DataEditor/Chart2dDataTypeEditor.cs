@@ -35,10 +35,10 @@ namespace C1.Win.DorviRo.DataEditor
 		/// The column uses the array's own hole test and hole value; with no data it starts as an
 		/// empty array of the given type.
 		/// </summary>
-		private static ChartDataColumn _ArrayConvertEdit(string name, Type type, ChartDataArray array)
+		private static ChartColumnData _ArrayConvertEdit(string name, Type type, ChartDataArray array)
 		{
-			ChartDataColumn.HoleChecker checker = new ChartDataColumn.HoleChecker(array.IsHole);
-			ChartDataColumn column = new ChartDataColumn(name, type, array.Hole, checker);
+			ChartColumnData.ValueFilter checker = new ChartColumnData.ValueFilter(array.IsHole);
+			ChartColumnData column = new ChartColumnData(name, type, array.Hole, checker);
 			object data = array.CopyDataOut(type);
 			if (data == null)
 				data = Array.CreateInstance(type, 0);
@@ -46,13 +46,13 @@ namespace C1.Win.DorviRo.DataEditor
 			return column;
 		}
 
-		private static ChartDataColumn _ArrayConvertEdit(string name, ChartDataArray array)
+		private static ChartColumnData _ArrayConvertEdit(string name, ChartDataArray array)
 		{
-			ChartDataColumn.HoleChecker checker = new ChartDataColumn.HoleChecker(array.IsHole);
+			ChartColumnData.ValueFilter checker = new ChartColumnData.ValueFilter(array.IsHole);
 			object data = array.CopyDataOut();
 			if (data == null)
 				data = Array.CreateInstance(array.DataType, 0);
-			return new ChartDataColumn(name, data, array.Hole, checker);
+			return new ChartColumnData(name, data, array.Hole, checker);
 		}
 
 		internal static void LoadArrayData(object value, Chart2dDataEditor editor)
@@ -66,7 +66,7 @@ namespace C1.Win.DorviRo.DataEditor
 			// array itself.
 			if (cda.dataKind.Equals(ChartSeriesData.ValueSlot.Point))
 			{
-				ChartDataColumn[] data = new ChartDataColumn[]
+				ChartColumnData[] data = new ChartColumnData[]
 					{
 						_ArrayConvertEdit("X", typeof(float), cda.series.X),
 						_ArrayConvertEdit("Y", typeof(float), cda.series.Y)
@@ -86,7 +86,7 @@ namespace C1.Win.DorviRo.DataEditor
 		/// </summary>
 		internal static void SaveArrayData(object value, Chart2dDataEditor editor)
 		{
-			ChartDataColumn[] colData = (ChartDataColumn[])editor.editorColumnData;
+			ChartColumnData[] colData = (ChartColumnData[])editor.editorColumnData;
 			ChartDataArray cda = (ChartDataArray)value;
 			if (cda.dataKind.Equals(ChartSeriesData.ValueSlot.Point))
 			{
@@ -103,7 +103,7 @@ namespace C1.Win.DorviRo.DataEditor
 		{
 			ChartDataSeries s = (ChartDataSeries)value;
 			Chart2DTypeEnum chartType = s._group.ChartType;
-			ChartDataColumn[] columns = null;
+			ChartColumnData[] columns = null;
 			editor.Text = chartType.ToString() +
 				C1.Util.Localization.LocalizationManager.GetString(" data for series: ") +
 				s.Label;
@@ -114,28 +114,28 @@ namespace C1.Win.DorviRo.DataEditor
 				case Chart2DTypeEnum.Pie:
 				case Chart2DTypeEnum.Bar:
 				case Chart2DTypeEnum.Area:
-					columns = new ChartDataColumn[]
+					columns = new ChartColumnData[]
 					{
 						_ArrayConvertEdit("X", s.X),
 						_ArrayConvertEdit("Y", s.Y)
 					};
 					break;
 				case Chart2DTypeEnum.Radar:
-					columns = new ChartDataColumn[]
+					columns = new ChartColumnData[]
 					{
 						_ArrayConvertEdit("X(" + C1.Util.Localization.LocalizationManager.GetString("Item") + ")", s.X),
 						_ArrayConvertEdit("Y(" + C1.Util.Localization.LocalizationManager.GetString("Radius") + ")", s.Y)
 					};
 					break;
 				case Chart2DTypeEnum.Polar:
-					columns = new ChartDataColumn[]
+					columns = new ChartColumnData[]
 					{
 						_ArrayConvertEdit("X(" + C1.Util.Localization.LocalizationManager.GetString("Angle") + ")", s.X),
 						_ArrayConvertEdit("Y(" + C1.Util.Localization.LocalizationManager.GetString("Radius") + ")", s.Y)
 					};
 					break;
 				case Chart2DTypeEnum.Bubble:
-					columns = new ChartDataColumn[]
+					columns = new ChartColumnData[]
 					{
 						_ArrayConvertEdit("X", s.X),
 						_ArrayConvertEdit("Y", s.Y),
@@ -143,7 +143,7 @@ namespace C1.Win.DorviRo.DataEditor
 					};
 					break;
 				case Chart2DTypeEnum.HiLo:
-					columns = new ChartDataColumn[]
+					columns = new ChartColumnData[]
 					{
 						_ArrayConvertEdit("X", s.X),
 						_ArrayConvertEdit("Y(" + C1.Util.Localization.LocalizationManager.GetString("High") + ")", s.Y),
@@ -151,7 +151,7 @@ namespace C1.Win.DorviRo.DataEditor
 					};
 					break;
 				case Chart2DTypeEnum.Gantt:
-					columns = new ChartDataColumn[]
+					columns = new ChartColumnData[]
 					{
 						_ArrayConvertEdit("Y(" + C1.Util.Localization.LocalizationManager.GetString("Start") + ")", s.Y),
 						_ArrayConvertEdit("Y1(" + C1.Util.Localization.LocalizationManager.GetString("Finish") + ")", s.Y1)
@@ -159,7 +159,7 @@ namespace C1.Win.DorviRo.DataEditor
 					break;
 				case Chart2DTypeEnum.HiLoOpenClose:
 				case Chart2DTypeEnum.Candle:
-					columns = new ChartDataColumn[]
+					columns = new ChartColumnData[]
 					{
 						_ArrayConvertEdit("X", s.X),
 						_ArrayConvertEdit("Y(" + C1.Util.Localization.LocalizationManager.GetString("High") + ")", s.Y),
@@ -176,7 +176,7 @@ namespace C1.Win.DorviRo.DataEditor
 
 		internal static void SaveSeriesData(object value, Chart2dDataEditor editor)
 		{
-			ChartDataColumn[] colData = (ChartDataColumn[])editor.editorColumnData;
+			ChartColumnData[] colData = (ChartColumnData[])editor.editorColumnData;
 			ChartDataSeries s = (ChartDataSeries)value;
 			int size = colData.Length;
 			// Gantt columns hold only Y and Y1, so the X column layout below would not match.
