@@ -351,7 +351,7 @@ internal class ChartImageHelper
 			}
 
 			// the symbol
-			if (cds.SymbolStyle.Shape != SymbolShapeEnum.NoSymbol)
+			if (cds.SymbolStyle.Shape != SymbolShapeEnum.None)
 			{
 				SymbolRenderer symbol = new SymbolRenderer ((C1.Win.DorviRoBase.SymbolShapeEnum)cds.SymbolStyle.Shape, 
 					cds.SymbolStyle.Color, 

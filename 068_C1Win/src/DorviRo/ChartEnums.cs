@@ -77,4 +77,36 @@ namespace C1.Win.DorviRo
 		Thumb,
 		ScaleButton
 	}
+	/// <summary>
+	/// When data is highlighted: never, when the mouse is over it, or when it is clicked.
+	/// </summary>
+	public enum HighlightActivationEnum
+	{
+		Disabled,
+		MouseOver,
+		Click
+	}
+
+	/// <summary>
+	/// The parts of a series' or point's appearance that a highlight changes (combinable).
+	/// </summary>
+	[System.Flags]
+	public enum DataAppearanceEnum
+	{
+		SymbolSize = 0x1,
+		SymbolColor = 0x2,
+		SymbolShape = 0x4,
+		SymbolOutlineColor = 0x8,
+		LineColor = 0x10,
+		LineThickness = 0x20,
+		LinePattern = 0x40,
+		FillColor1 = 0x80,
+		FillColor2 = 0x100,
+		FillAlpha = 0x200,
+		FillType = 0x400,
+		FillGradientStyle = 0x800,
+		FillHatchStyle = 0x1000,
+		FillImage = 0x2000,
+		Offset = 0x4000
+	}
 }

@@ -326,6 +326,17 @@ namespace C1.Win.DorviRo
 		}
 
 		/// <summary>
+		/// Occurs when the highlighted series or point changes.
+		/// </summary>
+		public event EventHandler<HighlightChangedEventArgs> DataHighlightChanged;
+
+		internal void _OnDataHighlightChanged(object sender, HighlightChangedEventArgs e)
+		{
+			if (DataHighlightChanged != null)
+				DataHighlightChanged(sender, e);
+		}
+
+		/// <summary>
 		/// The part of the chart at the given point of the control.
 		/// </summary>
 		public ChartRegionEnum ChartRegionFromCoord(int x, int y)

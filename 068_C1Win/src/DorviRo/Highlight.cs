@@ -91,8 +91,8 @@ namespace C1.Win.DorviRo
 			// The active point fill is detached from change notification, so the copying in
 			// setupStyles does not raise repaint requests.
 			_ps.FillStyle.changeNotifier = null;
-			_symb.SetParent(this);
-			_line.SetParent(this);
+			_symb.setNotifyChanges(this);
+			_line.SetChangeListener(this);
 			// Edits to the highlight fill notify this object, which repaints through
 			// NotifyChanges.
 			_fs.changeNotifier = this;
@@ -197,7 +197,7 @@ namespace C1.Win.DorviRo
 			// These values match the ones the constructor sets. A symbol style still at them is
 			// not serialized.
 			if(_symb.Color == highlightColor && _symb.OutlineColor.IsEmpty && _symb.OutlineWidth == 1 
-				&& _symb.Shape == SymbolShapeEnum.NoSymbol && _symb.Size == 10)
+				&& _symb.Shape == SymbolShapeEnum.None && _symb.Size == 10)
 				return false;
 			return true;
 		}
@@ -223,7 +223,7 @@ namespace C1.Win.DorviRo
 		{
 			if(_line == null)
 				return false;
-			if(_line.Color == highlightColor && _line.Pattern == DashPatternEnum.Solid 
+			if(_line.Color == highlightColor && _line.Pattern == LinePatternEnum.Solid 
 				&& _line.Thickness == 2)
 				return false;
 			return true;
@@ -253,7 +253,7 @@ namespace C1.Win.DorviRo
 			// The fill counts as default only while every one of these fields matches. Changing
 			// any one of them makes it serialized.
 			if(_fs.Alpha == 255 && _fs.Color1 == highlightColor && _fs.Color2 == Color.White && 
-				_fs.FillType == FillTypeEnum.Solid && _fs.GradientStyle == GradientStyleEnum.Horizontal
+				_fs.FillType == FillTypeEnum.SolidColor && _fs.GradientStyle == GradientStyleEnum.Horizontal
 				&& _fs.HatchStyle == HatchStyleEnum.Horizontal )
 				return false;
 			
@@ -344,7 +344,7 @@ namespace C1.Win.DorviRo
 		{
 			if(_ch != null)
 			{
-				_ch.NotifyReset -= new EventHandler(this.OnOwnerReset);
+				_ch.ResetRequested -= new EventHandler(this.OnOwnerReset);
 				_ch.MouseMove -= new MouseEventHandler(this.OnOwnerMouseMove);
 				_ch.Click -= new EventHandler(this.OnOwnerMouseClick);
 			}
@@ -363,10 +363,10 @@ namespace C1.Win.DorviRo
 				if(_ch != _g._chart)
 				{
 					if(_ch != null)
-						_ch.NotifyReset -= new EventHandler(this.OnOwnerReset);
+						_ch.ResetRequested -= new EventHandler(this.OnOwnerReset);
 					_ch = _g._chart;
 					if(_ch != null)
-						_ch.NotifyReset += new EventHandler(this.OnOwnerReset);
+						_ch.ResetRequested += new EventHandler(this.OnOwnerReset);
 				}
 
 				setupStyles(); 
@@ -448,11 +448,11 @@ namespace C1.Win.DorviRo
 			setupStyles();
 			// Updates are suspended so that handlers changing the chart in the event trigger a
 			// single redraw when updates resume.
-			_ch.SuspendUpdates();
+			_ch.SuspendUpdate();
 			HighlightChangedEventArgs e = new HighlightChangedEventArgs(_g, _idxSeries, _idxPoint);
 			_ch._OnDataHighlightChanged(this, e);
 			_ch.Dirty = true;
-			_ch.ResumeUpdates();		
+			_ch.ResumeAndInvalidate();		
 		}
 
 		// Calculate the highlighting point, using the indicated mouse coordinates

@@ -713,7 +713,7 @@ namespace C1.Win.DorviRo
 			if(m_cdata != null && m_cdata.highlight != null && m_cdata.highlight.Enabled)
 			{
 				PointStyle skin = m_cdata.highlight.PointStyleActive;
-				if(m_cdata.highlight.PlotElement == PlotElementEnum.Point)
+				if(m_cdata.highlight.PlotElement == PlotElementEnum.Points)
 				{
 					if(skin.SeriesIndex == seriesIndex && skin.PointIndex == pointIndex)
 						return skin;

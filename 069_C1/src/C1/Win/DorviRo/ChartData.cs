@@ -33,6 +33,8 @@ namespace C1.Win.DorviRo
 		internal TrendLinesCollection trendLines = new TrendLinesCollection();
 		internal FunctionsCollection functions = new FunctionsCollection();
 		internal PointStylesCollection pointStyles = new PointStylesCollection();
+		// joined from 068's copy: the data highlight the point styles read
+		internal DataHighlight highlight = new DataHighlight();
 
 		// EVENTS
 		private ChartDataEventHandler		onDataChanged;
@@ -73,6 +75,15 @@ namespace C1.Win.DorviRo
 			}
 		}
 
+		/// <summary>
+		/// Gets the DataHighlight object which controls data highlighting.
+		/// </summary>
+		[ChartDescription("Gets the DataHighlight object which controls data highlighting.")]
+		public DataHighlight HighLight
+		{
+			get { return highlight; }
+		}
+
 		internal void SetTrendLines(TrendLinesCollection collTrend)
 		{
 			trendLines = collTrend;
@@ -87,6 +98,7 @@ namespace C1.Win.DorviRo
 		{
 			pointStyles = collPointStyle;
 			pointStyles.ChartData = this;
+			highlight.ChartData = this;
 		}
 		private ChartData()
 		{
@@ -94,6 +106,7 @@ namespace C1.Win.DorviRo
 			trendLines.ChartData = this;
 			functions.ChartData = this;
 			pointStyles.ChartData = this;
+			highlight.ChartData = this;
 		}
 
 		/// <summary>
@@ -107,6 +120,7 @@ namespace C1.Win.DorviRo
 			trendLines.ChartData = this;
 			functions.ChartData = this;
 			pointStyles.ChartData = this;
+			highlight.ChartData = this;
 		}
 
 		/// <summary>
