@@ -212,7 +212,7 @@ internal class AreaRenderer : SeriesRenderer
 							// next series stacks on the one before it.
 							if (holeArray == null || fitType != FitTypeEnum.Beziers)
 							{
-								PointD[] theData = cds.PointData.ToPointArray();
+								PointD[] theData = cds.PointData.GetPointArray();
 
 								if (xLogScale || baseLogScale)
 								{
@@ -812,7 +812,7 @@ internal class AreaRenderer : SeriesRenderer
 										}
 									}
 
-									fillBrush.Color = View.view3D.ShadeColor(cds.FillStyle.AlphaColor1, ShadeDirection.Y);
+									fillBrush.Color = View.view3D.ShadeColor(cds.FillStyle.AlphaColor1, C1.Win.DorviRo.ShadeDirection.Y);
 
 									if (promise == true)
 									{
@@ -892,7 +892,7 @@ internal class AreaRenderer : SeriesRenderer
 
 										// End caps use the hidden-face brightness, so they read as
 										// side faces.
-										fillBrush.Color = View.view3D.ShadeColor(cds.FillStyle.AlphaColor1, ShadeDirection.X);
+										fillBrush.Color = View.view3D.ShadeColor(cds.FillStyle.AlphaColor1, C1.Win.DorviRo.ShadeDirection.X);
 										aGR.FillPolygon(fillBrush, srcPoint);
 										if (linePen != null)
 										{

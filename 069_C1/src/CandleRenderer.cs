@@ -188,7 +188,7 @@ internal class CandleRenderer : SeriesRenderer
 								// holds.
 								if (IsHorizontal() != HasReversedAxis) 
 									dx = -dx;
-								int nPoints = cds.SeriesPoints.GetCount();
+								int nPoints = cds.SeriesPoints.GetLength();
 
 								for (int np = 0; np < nPoints; np++) 
 								{ // draw each value
@@ -201,7 +201,7 @@ internal class CandleRenderer : SeriesRenderer
 
 									// d[0] is x, d[1] and d[2] high and low in either order, d[3]
 									// open, d[4] close.
-									double[] d = cds.SeriesPoints.GetValues(np);
+									double[] d = cds.SeriesPoints.GetPointValues(np);
 
 									// Non-positive values cannot go on a log axis, so they become
 									// holes.

@@ -29,7 +29,7 @@ internal class ChartGeometry
 
             PointF pt1 = pt[i + 1];
 
-            PointF[] cl = PolyLineClipping.ClipPolyline(rect, new PointF[]{ pt0, pt1 });
+            PointF[] cl = C1.Win.DorviRoBase.ChartPainter.ClipSegment(rect, new PointF[]{ pt0, pt1 });
             if (cl != null)
                 res.AddRange(cl);
         }

@@ -148,14 +148,14 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 		points[3].X = x - deltaX;
 		points[3].Y = y - deltaY;
 		System.Drawing.Color color = brush.Color;
-		brush.Color = view3D.ShadeColor(color, ShadeDirection.X);
+		brush.Color = view3D.ShadeColor(color, C1.Win.DorviRo.ShadeDirection.X);
 		graphics.FillPolygon(brush, points);
 		graphics.DrawPolygon(pen, points);
 		points[1].X = x + width;
 		points[1].Y = y;
 		points[2].X = x + width - deltaX;
 		points[2].Y = y - deltaY;
-		brush.Color = view3D.ShadeColor(color, ShadeDirection.Y);
+		brush.Color = view3D.ShadeColor(color, C1.Win.DorviRo.ShadeDirection.Y);
 		graphics.FillPolygon(brush, points);
 		graphics.DrawPolygon(pen, points);
 		brush.Color = color;

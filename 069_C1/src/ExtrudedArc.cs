@@ -56,14 +56,14 @@ internal class ExtrudedArc : ShapeBase
 	public override double GetDistance(float x, float y)
 	{
 		double distance = System.Double.MaxValue;
-		PointF startPoint = bn.a(this.arcBounds, this.startAngle);
+		PointF startPoint = C1.Win.DorviRo.PieSegment.GetPointOnEllipse(this.arcBounds, this.startAngle);
 		float endAngle = this.startAngle + this.sweepAngle;
 		// The end angle is wrapped once, so a start of 300 and a sweep of 90 gives 30.
 		if (endAngle > 360f)
 		{
 			endAngle -= 360f;
 		}
-		PointF endPoint = bn.a(this.arcBounds, endAngle);
+		PointF endPoint = C1.Win.DorviRo.PieSegment.GetPointOnEllipse(this.arcBounds, endAngle);
 		if (x < endPoint.X)
 		{
 			distance = C1.Win.DorviRoBase.ChartPainter.DistanceFromLine2((double) endPoint.X, (double) endPoint.Y, (double) endPoint.X, (double) (endPoint.Y + this.depth), (double) x, (double) y);

@@ -130,9 +130,9 @@ internal class GanttRenderer : SeriesRenderer
 
                     al.Clear();
                     int cnt_li;
-                    for (cnt_li = 0; cnt_li < cds.SeriesPoints.Count; cnt_li++)
+                    for (cnt_li = 0; cnt_li < cds.SeriesPoints.GetLength(); cnt_li++)
                     {
-                        double[] coord = cds.SeriesPoints.GetPoint(cnt_li);
+                        double[] coord = cds.SeriesPoints.GetPointValues(cnt_li);
                         // A point whose start or end value is a hole gets no bar, symbol or
                         // hit-test bounds.
                         if (cd.IsHole(coord[1]) || cd.IsHole(coord[2]))

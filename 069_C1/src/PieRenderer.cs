@@ -116,14 +116,14 @@ internal class PieRenderer : SeriesRenderer
 		GraphicsState gs = gr.Save();
 
 		bool use3d = false;
-		PieDepthBuffer dChart3D = null;
+		System.Collections.ArrayList dChart3D = null;
 
 		use3d = (this.View.view3D.Is3D && this.Group.Use3D);
 
 		if(use3d)
 		{
-			dChart3D = new PieDepthBuffer();
-			this.View.view3D.PrepareMatrix();
+			dChart3D = new System.Collections.ArrayList();
+			this.View.view3D.UpdateOffsets();
 		}
 
 		//-----------------------------------------------------------
@@ -161,7 +161,7 @@ internal class PieRenderer : SeriesRenderer
 			if(sd.Offset > start) { start = sd.Offset; }
 		}
 
-		int pseudo = chData.PointStylesList.GetMaxIndex();
+		int pseudo = chData.PointStylesList.GetMaxOffset();
 		if(pseudo > start){ start = pseudo; }
 		#endregion
 
@@ -416,7 +416,7 @@ internal class PieRenderer : SeriesRenderer
 
 				plotCache.SetEllipseRadii(rPos.Width * scaleY / 2.0, (float)(height * scaleY / 2));
 
-				SegmentList bcList = new SegmentList();
+				ShapeList bcList = new ShapeList();
 
 				foreach(PieSliceInfo bc in dChart3D)
 				{
@@ -451,7 +451,7 @@ internal class PieRenderer : SeriesRenderer
 
 					if(bc.color.IsEmpty == false)
 					{
-						Color color = this.View.view3D.GetFillColor(bc.color, Visibility.Hidden);
+						Color color = this.View.view3D.ShadeColor(bc.color, C1.Win.DorviRo.ShadeDirection.X);
 						
 						bc.SetColor(color);
 

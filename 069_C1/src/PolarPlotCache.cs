@@ -307,7 +307,7 @@ internal class PolarPlotCache : PlotCacheBase
 				{
 					first = GetPointCoordinate(seriesIndex, index);
 					second = GetPointCoordinate(seriesIndex, index + 1);
-					current = Geometry.DistanceToSegment(first.X, first.Y, second.X, second.Y, x, y);
+					current = C1.Win.DorviRoBase.ChartPainter.DistanceFromLine2(first.X, first.Y, second.X, second.Y, x, y);
 					if (current < best)
 					{
 						series = seriesIndex;

@@ -184,7 +184,7 @@ internal class RadarPlotCache : PolarPlotCache
 		{
 			foreach (AreaRenderer.ChartDataEntry entry in Items)
 			{
-				if (entry.SeriesIndex == series && entry.PointIndex == point)
+				if (entry.SeriesIndex == series && entry.MathHelper == point)
 				{
 					return entry;
 				}

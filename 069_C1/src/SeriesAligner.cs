@@ -277,7 +277,7 @@ internal class SeriesAligner {
 					keepFlags[position] = this.ApplyKeepMask(true, keepMask, addedIndex);
 					// Tail points are copied zeroed, presumably with y reset, so the NaN pass
 					// below can sum them again.
-					points[position] = added.sortedPoints[addedIndex].Zero();
+					points[position] = new PointD(added.sortedPoints[addedIndex].XValue, 0);
 					position++;
 					addedIndex++;
 				}
@@ -293,7 +293,7 @@ internal class SeriesAligner {
 				}
 				while (currentIndex < currentCount) {
 					keepFlags[position] = false;
-					points[position] = series.sortedPoints[currentIndex].Zero();
+					points[position] = new PointD(series.sortedPoints[currentIndex].XValue, 0);
 					position++;
 					currentIndex++;
 				}

@@ -469,7 +469,7 @@ internal class SeriesRenderer
         {
             if ((solidBrush != null))
             {
-                solidBrush.Color = this.View.view3D.ShadeColor(baseColor, ShadeDirection.Y);
+                solidBrush.Color = this.View.view3D.ShadeColor(baseColor, C1.Win.DorviRo.ShadeDirection.Y);
                 if ((this.ShouldSyncPen() == false))
                 {
                     pen.Color = solidBrush.Color;
@@ -574,7 +574,7 @@ internal class SeriesRenderer
         {
             if ((solidBrush != null))
             {
-                solidBrush.Color = this.View.view3D.ShadeColor(baseColor, ShadeDirection.Y);
+                solidBrush.Color = this.View.view3D.ShadeColor(baseColor, C1.Win.DorviRo.ShadeDirection.Y);
                 if ((this.ShouldSyncPen() == false))
                 {
                     pen.Color = solidBrush.Color;
@@ -1148,11 +1148,11 @@ internal class SeriesRenderer
                 {
                     if (forceShade)
                     {
-                        solidBrush.Color = this.View.view3D.ShadeColor(baseColor, ShadeDirection.Y);
+                        solidBrush.Color = this.View.view3D.ShadeColor(baseColor, C1.Win.DorviRo.ShadeDirection.Y);
                     }
                     else
                     {
-                        solidBrush.Color = this.View.view3D.ShadeColor(baseColor, ShadeDirection.X);
+                        solidBrush.Color = this.View.view3D.ShadeColor(baseColor, C1.Win.DorviRo.ShadeDirection.X);
                     }
                     if (this.ShouldSyncPen() == false)
                     {

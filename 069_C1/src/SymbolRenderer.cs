@@ -92,12 +92,12 @@ internal class SymbolRenderer
 
     internal int ToPixel(float value)
     {
-        return MathHelper.Round(value);
+        return C1.Win.DorviRoBase.ChartPainter.Round(value);
     }
 
     internal int ToPixel(double value)
     {
-        return MathHelper.Round(value);
+        return C1.Win.DorviRoBase.ChartPainter.Round(value);
     }
 
     public Color FillColor()
