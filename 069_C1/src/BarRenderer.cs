@@ -407,7 +407,7 @@ internal class BarRenderer : SeriesRenderer
 
 								Brush _brush = new SolidBrush(fs.AlphaColor1);
 
-								PolygonElement[] geoms = this.View.view3D.Draw3DItem(gr, pen, _brush, rFl, first3DItem);
+								PolygonElement[] geoms = this.View.view3D.BuildSurfaces(gr, pen, _brush, rFl, first3DItem, 1f);
 
 								_brush.Dispose();
 								

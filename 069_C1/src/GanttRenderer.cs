@@ -82,7 +82,7 @@ internal class GanttRenderer : SeriesRenderer
                 else
                     c.r3d.Clear();
                 series_reverse_order = View.view3D.IsReverseOrder;
-                hxm = View.view3D.GetHighLow1IndexOrder(jf);
+                hxm = View.view3D.IsReverseFor(jf);
             }
 
             ChartDataSeries cds = null;
@@ -231,7 +231,7 @@ internal class GanttRenderer : SeriesRenderer
                             int nmrg = View.view3D.Num3DGroups;
                             int groupz = nmrg - group - 1;
                             rc.Offset(groupz * View.view3D.DeltaXG, groupz * View.view3D.DeltaYG);
-                            PolygonElement[] r3d = View.view3D._CalcRectangle3D(gr, pen, sb, rc, true);
+                            PolygonElement[] r3d = View.view3D.BuildSurfaces(gr, pen, sb, rc, true, 1f);
                             sb.Dispose();
 
                             r3d[0].anchorX = i_cds;

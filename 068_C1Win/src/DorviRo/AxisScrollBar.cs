@@ -504,7 +504,7 @@ namespace C1.Win.DorviRo
 		private void _updateXpTheme()
 		{
 			if (_appearance == ScrollBarAppearanceEnum.XP
-				&& _owner != null && _owner.XpTheme != null && XpScrollBarRenderer.ThemesEnabled())
+				&& _owner != null && _owner.XpTheme != null && XpScrollBarRenderer.ThemesEnabled)
 				_xpThemes = true;
 			else
 				_xpThemes = false;
@@ -1486,6 +1486,37 @@ namespace C1.Win.DorviRo
 					return false;
 			}
 			return true;
+		}
+
+		// Written from its callers (the mouse-down and mouse-up handlers below): a left press on a button or on the
+		// track scrolls once and starts the repeat timer (which scrolls on while the button stays down over the
+		// same part), a press on the thumb starts dragging it (see _OnMouseMove); the release ends both.
+		private void _OnMouseButton(MouseEventArgs e, bool up)
+		{
+			if (e.Button != MouseButtons.Left)
+				return;
+			if (up)
+			{
+				Timer.Stop();
+				_timerHitArea = ScrollHitArea.None;
+				_chunkPoint = Point.Empty;
+				return;
+			}
+			ScrollHitArea hit = HitTest(e.X, e.Y);
+			switch (hit)
+			{
+				case ScrollHitArea.Thumb:
+					_chunkPoint = new Point(e.X, e.Y);
+					break;
+				case ScrollHitArea.DecreaseButton:
+				case ScrollHitArea.IncreaseButton:
+				case ScrollHitArea.LargeDecrease:
+				case ScrollHitArea.LargeIncrease:
+					_doScroll(hit);
+					_timerHitArea = hit;
+					Timer.Start();
+					break;
+			}
 		}
 
 		private void DorviRo_MouseDown(object sender, MouseEventArgs e)

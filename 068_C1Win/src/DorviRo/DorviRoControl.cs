@@ -272,6 +272,41 @@ namespace C1.Win.DorviRo
 			_delayrendererrefcount++;
 		}
 
+		/// <summary>
+		/// What the chart's designer, while it edits the chart, lets the data editors report: that the design has
+		/// changed. Null outside the designer.
+		/// </summary>
+		internal class DesignChanges
+		{
+			internal bool changed;
+		}
+
+		internal DesignChanges m_Designer;
+
+		/// <summary>
+		/// Drops the plot caches of all groups, so the next layout rebuilds them.
+		/// </summary>
+		internal void _cleanCache()
+		{
+			if (m_groups != null)
+				m_groups.ClearPlotCaches();
+		}
+
+		private C1.Win.XpThemes.XpScrollBarRenderer m_xpTheme;
+
+		/// <summary>
+		/// The renderer the axis scroll bars draw with in the XP look, when visual styles are on (else null).
+		/// </summary>
+		internal C1.Win.XpThemes.XpScrollBarRenderer XpTheme
+		{
+			get
+			{
+				if (m_xpTheme == null && C1.Win.XpThemes.XpScrollBarRenderer.ThemesEnabled)
+					m_xpTheme = new C1.Win.XpThemes.XpScrollBarRenderer(this);
+				return m_xpTheme;
+			}
+		}
+
 		internal bool isDesignTime
 		{
 			get { return DesignMode; }

@@ -595,6 +595,25 @@ namespace C1.Win.DorviRo
 			return null;
 		}
 		
+		// the faces of a bar seen from the given corner (written from the callers above: the corner-specific form of
+		// BuildSurfacesAuto and BuildShadedSurfaces, over BuildSurfaces)
+		private PolygonElement[] BuildSurfacesAuto(Graphics g, Pen pen, Brush brush, RectangleF rect, int where,
+			float commonRatio)
+		{
+			return BuildSurfaces(g, pen, brush, rect, where, true, commonRatio);
+		}
+
+		// the faces of one segment of a stacked bar: the segment starts at top along the bar and has the given
+		// width and height; swapped bars run along X
+		private PolygonElement[] BuildShadedSurfaces(Graphics g, Pen pen, Brush brush, RectangleF unitedRect,
+			int where, float top, float width, float height, bool shouldSwap, bool hoverBarInverted)
+		{
+			RectangleF segment = shouldSwap
+				? new RectangleF(top, unitedRect.Y, width, height)
+				: new RectangleF(unitedRect.X, top, width, height);
+			return BuildSurfaces(g, pen, brush, segment, where, true, 1f);
+		}
+
 		private RectangleF AdjustRect(RectangleF rect)
 		{
 			if(rect.Width < 1f)

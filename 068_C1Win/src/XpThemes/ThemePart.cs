@@ -9,6 +9,7 @@ namespace C1.Win.XpThemes
       Border = 2,
       Text = 3,
       Highlight = 4,
-      Accent = 5
+      Accent = 5,
+      Foreground = 6
    }
 }

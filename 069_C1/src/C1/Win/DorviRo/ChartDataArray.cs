@@ -1002,9 +1002,9 @@ namespace C1.Win.DorviRo
 			DorviRo chart = series._group._chart;
 			// Flagging designerInfo tells the designer the chart changed, even when no editor form
 			// was passed in.
-			if ( chart != null && chart.designerInfo != null )
+			if ( chart != null && chart.m_Designer != null )
 			{
-				chart.designerInfo.changed = true;
+				chart.m_Designer.changed = true;
 			}
 		}
 

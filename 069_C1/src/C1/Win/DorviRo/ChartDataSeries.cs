@@ -846,8 +846,8 @@ namespace C1.Win.DorviRo
 			// Requires the series to belong to a group and a chart, because _group is dereferenced
 			// before the null check.
 			DorviRo c = this._group._chart;
-			if (c != null && c._d != null)
-				c._d.changed = true;
+			if (c != null && c.m_Designer != null)
+				c.m_Designer.changed = true;
 		}
 
 		/// <summary>

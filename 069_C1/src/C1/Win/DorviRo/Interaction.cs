@@ -309,7 +309,7 @@ namespace C1.Win.DorviRo
 		{
 			get
 			{
-				return m_area.GetAxisX().AllowsInteraction();
+				return m_area.GetAxisX().IsCartesian();
 			}
 		}
 
