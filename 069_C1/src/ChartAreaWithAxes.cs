@@ -773,7 +773,7 @@ internal class ChartAreaWithAxes : baseChartArea, iChartRect
 		this.GetPlotArea().SetVisible(serializer.PlotVisible);
 		this.inverted = serializer.Inverted;
 		this.GetPlotArea().view3D.ApplyConfiguration(serializer.Depth, serializer.Elevation, serializer.Rotation, serializer.Shading);
-		this.margins.b(serializer.Margin);
+		this.Margins.CopyFrom(new C1.Win.DorviRoBase.Margin(serializer.Margin.Top, serializer.Margin.Left, serializer.Margin.Bottom, serializer.Margin.Right));
 	}
 
 	/// <summary>

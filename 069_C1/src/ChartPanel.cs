@@ -310,6 +310,9 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 		return this.AreCompatibleTypes(groups[0].ChartType, groups[1].ChartType);
 	}
 
+	// the plot's anti-alias setting, which the area serializer saves
+	internal bool AntiAlias;
+
 	internal bool Is3DActive() {
 		if (!view3D.Is3D) {
 			return false;

@@ -242,6 +242,16 @@ namespace C1.Win.DorviRo
 			}
 		}
 
+		/// <summary>
+		/// Written from its caller (ChartGroups.ResetGroup0): makes the group current again, its axes' scales and
+		/// the chart recomputed and drawn anew.
+		/// </summary>
+		internal void _activate()
+		{
+			ClearAreaCaches();
+			RefreshChart();
+		}
+
 		internal void ClearAreaCaches()
 		{
 			if (_chart != null)
@@ -1203,14 +1213,14 @@ namespace C1.Win.DorviRo
 		#endregion
 	
 		/// <summary>
-		/// Nulling the bounds makes the chart area recompute them on the next layout. It is skipped
-		/// when there is no chart or chart area.
+		/// Dropping the plot caches (which hold the groups' data bounds) makes the chart area recompute them on the
+		/// next layout. It is skipped when there is no chart or chart area.
 		/// </summary>
 		private void ClearAreaBounds()
 		{
 			if (_chart != null && _chart._chartarea != null)
 			{
-				_chart._chartarea.bounds = null;
+				_chart._cleanCache();
 			}
 		}
 

@@ -307,6 +307,25 @@ namespace C1.Win.DorviRo
 			}
 		}
 
+		/// <summary>
+		/// After a group's chart type changed: its plot caches are dropped (the new type draws through another
+		/// renderer) and the chart is drawn again.
+		/// </summary>
+		internal void OnChartTypeChanged()
+		{
+			_cleanCache();
+			Invalidate();
+		}
+
+		/// <summary>
+		/// Lays the custom chart labels out again (before a group's chart type changes).
+		/// </summary>
+		internal void RefreshCustomLabels()
+		{
+			if (m_labels != null)
+				m_labels.InvalidateChart();
+		}
+
 		internal bool isDesignTime
 		{
 			get { return DesignMode; }

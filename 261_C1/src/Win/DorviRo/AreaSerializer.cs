@@ -26,7 +26,7 @@ namespace C1.Win.DorviRo
 			this.PlotVisible = area.GetPlotArea().Visible;
 
 			this.Inverted = area.GetInverted();
-			this.PlotAntiAlias = area.GetPlotArea().aly;
+			this.PlotAntiAlias = area.GetPlotArea().AntiAlias;
 			this.Elevation = area.GetPlotArea().view3D.Elevation;
 			this.Rotation = area.GetPlotArea().view3D.Rotation;
 			this.Depth = area.GetPlotArea().view3D.Depth;
@@ -35,7 +35,7 @@ namespace C1.Win.DorviRo
 			this.PlotSize = area.GetPlotArea().SizeDefault;
 			// Margin is copied into the serializer's own instance rather than shared with the
 			// area.
-			this.Margin.CopyFrom(area.zx);
+			this.Margin.CopyFrom(new C1.Win.DorviRoBase.baseChartMargin(area.Margins.Top, area.Margins.Left, area.Margins.Bottom, area.Margins.Right));
 		}
 
 		private Point __LocationDefault = new Point(-1,-1);

@@ -210,8 +210,8 @@ namespace C1.Win.DorviRo
 		/// </returns>
 		public bool ShouldSerializeMargins()
 		{
-			DorviRoBase.baseChartMargin m = nativeArea.Margins;
-			return  ! (m.isDefault);
+			DorviRoBase.Margin m = nativeArea.Margins;
+			return  ! (m.IsEmpty);
 		}
 		
 		/// <summary>

@@ -187,12 +187,26 @@ namespace C1.Win.DorviRo
 			if (onDataChanged != null)
 				onDataChanged(this, e);
 			trendLines.Reset();
+			dataChanged = true;
 			if (_chart != null)
 			{
 				_chart.Dirty = true;
 				_chart.Invalidate();
 			}
 		}
+		// set when the data changes, reported and cleared by _cleanCache
+		private bool dataChanged;
+
+		/// <summary>
+		/// Whether the data changed since the last call (the group then drops the chart's plot caches).
+		/// </summary>
+		internal bool _cleanCache()
+		{
+			bool changed = dataChanged;
+			dataChanged = false;
+			return changed;
+		}
+
 		internal virtual void NotifyChanges()
 		{
 			ChartDataEventArgs e = new ChartDataEventArgs();

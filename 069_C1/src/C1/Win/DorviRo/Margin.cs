@@ -16,14 +16,14 @@ namespace C1.Win.DorviRo
 	public class Margin
 	{
 		#region Fields
-		internal DorviRoBase.baseChartMargin chartMargin;
+		internal DorviRoBase.Margin chartMargin;
 		#endregion
 		#region .Ctors
 
 		internal Margin()
 		{
 		}
-		internal Margin(DorviRoBase.baseChartMargin margin)
+		internal Margin(DorviRoBase.Margin margin)
 		{
 			chartMargin = margin;
 		}
@@ -84,10 +84,10 @@ namespace C1.Win.DorviRo
 		
 		internal bool IsDefault() 
 		{
-			return chartMargin.isDefault;
+			return chartMargin.IsEmpty;
 		}
 
-		internal static Margin FromChartMargin(DorviRoBase.baseChartMargin margin)
+		internal static Margin FromChartMargin(DorviRoBase.Margin margin)
 		{
 			if (margin == null)
 				return null;
