@@ -206,8 +206,8 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		{
 			return GetEmptyPoint();
 		}
-		// Points outside the axis range get an empty point unless the group flag r allows them.
-		if (!Group.r && !IsInBounds(coord.X, coord.Y))
+		// Points outside the axis range get an empty point unless the group is drawn in 3D.
+		if (!Group.Is3DPlot && !IsInBounds(coord.X, coord.Y))
 		{
 			return GetEmptyPoint();
 		}

@@ -648,10 +648,10 @@ internal class FormEditorContext : IWindowsFormsEditorService, ITypeDescriptorCo
 internal class DesignerTypeContext : ITypeDescriptorContext
 {
 	System.ComponentModel.IComponent owner;
-	ChartDesigner parent;
+	System.IServiceProvider parent;
 
 	#region Constructors
-	public DesignerTypeContext (ChartDesigner parent)
+	public DesignerTypeContext (System.IServiceProvider parent)
 	{ 
 		this.parent = parent;
 	}
@@ -688,7 +688,7 @@ internal class DesignerTypeContext : ITypeDescriptorContext
 	public object GetService(Type serviceType)
 	{
 		// Services come only from the designer. A context built from a component provides none.
-		return parent != null ? parent.a (serviceType) : null;
+		return parent != null ? parent.GetService(serviceType) : null;
 	}
 
 

@@ -477,16 +477,15 @@ namespace C1.Win.DorviRo
 			{
 				if(_idxSeries != x || _idxPoint != y)
 				{
-					PieSeries cgsi = _g.Plotter as PieSeries;
+					PiePlotCache cgsi = _g._plotCache as PiePlotCache;
 					if(cgsi != null)
 					{
 						if(_idxSeries != -1 && _idxPoint != -1)
 						{
 							// For overlapping pie slices, the current slice is kept unless the new
 							// one is strictly closer to the cursor.
-							int oldDist = cgsi.GetSliceDistance(_idxSeries, _idxPoint, mx, my, true);
-							int currDist = cgsi.GetSliceDistance(x, y, mx, my, true); 
-							if(oldDist <= currDist)
+							double nearestDist;
+							if(cgsi.FindNearestSlice(mx, my, out nearestDist) == cgsi.GetPointBounds(_idxSeries, _idxPoint))
 								return;
 						}
 					}
@@ -496,15 +495,16 @@ namespace C1.Win.DorviRo
 			}
 			else
 			{
-				PieSeries cgsi = _g.Plotter as PieSeries;
+				PiePlotCache cgsi = _g._plotCache as PiePlotCache;
 				if(cgsi != null)
 				{
 					if(_idxSeries != -1  && _idxPoint != -1)
 					{
-						int currDist = cgsi.GetSliceDistance(_idxSeries, _idxPoint, mx, my, true); 
+						double currDist;
+						int nearest = cgsi.FindNearestSlice(mx, my, out currDist);
 						// A distance of 0 is treated as the cursor still being on the current
 						// slice, so the highlight is kept even though the hit test missed.
-						if(currDist == 0)
+						if(currDist == 0 && nearest == cgsi.GetPointBounds(_idxSeries, _idxPoint))
 							return;
 					}
 				}

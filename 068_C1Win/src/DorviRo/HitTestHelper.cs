@@ -14,7 +14,7 @@ namespace C1.Win.DorviRo
 			int dist = -1;
 			if (g.CoordToDataIndex(x, y, CoordinateFocusEnum.XandYCoord, ref seriesIndex, ref pointIndex, ref dist))
 			{
-				global::Util.VisualEffects.SmartPainter2 ep = g._chart.SmartPainterEngine;
+				// the visual effects painter (SmartPainter2) is not built: sizes are not scaled by it, as when its effects are off
 				ChartDataSeries series = null;
 				switch (g.ChartType)
 				{
@@ -25,7 +25,7 @@ namespace C1.Win.DorviRo
 						series = g.ChartData[seriesIndex];
 						// Line-like charts count a hit within the scaled symbol size of the
 						// nearest point.
-						return dist <= ep.ScaleValue(series.SymbolStyle.Size);
+						return dist <= series.SymbolStyle.Size;
 					case Chart2DTypeEnum.Bar:
 					case Chart2DTypeEnum.Pie:
 					case Chart2DTypeEnum.Gantt:
@@ -61,7 +61,7 @@ namespace C1.Win.DorviRo
 			int dist = -1;
 			if (g.CoordToSeriesIndex(x, y, PlotElementEnum.Series, ref seriesIndex, ref dist))
 			{
-				global::Util.VisualEffects.SmartPainter2 ep = g._chart.SmartPainterEngine;
+				// the visual effects painter (SmartPainter2) is not built: sizes are not scaled by it, as when its effects are off
 				switch (g.ChartType)
 				{
 					case Chart2DTypeEnum.XYPlot:
@@ -70,7 +70,7 @@ namespace C1.Win.DorviRo
 					case Chart2DTypeEnum.Step:
 						ChartDataSeries series = g.ChartData[seriesIndex];
 						// Allows the scaled line thickness plus 2 pixels of slack.
-						return dist <= ep.ScaleValue(series.LineStyle.Thickness) + 2;
+						return dist <= series.LineStyle.Thickness + 2;
 					case Chart2DTypeEnum.Bar:
 					case Chart2DTypeEnum.Pie:
 					case Chart2DTypeEnum.Bubble:

@@ -580,10 +580,10 @@ namespace C1.Win.DorviRo.Designer
 	// Fake type converter context
 	class DesignerTypeDescriptorContext : ITypeDescriptorContext
 	{
-		private ChartDesigner _designer = null;
+		private IServiceProvider _designer = null;
 		private IComponent _component = null;
 
-		public DesignerTypeDescriptorContext(ChartDesigner designer)
+		public DesignerTypeDescriptorContext(IServiceProvider designer)
 		{
 			_designer = designer;
 		}
@@ -635,7 +635,7 @@ namespace C1.Win.DorviRo.Designer
 		public object GetService(Type serviceType)
 		{
 			if(_designer != null)
-				return _designer.GetDesignService(serviceType);
+				return _designer.GetService(serviceType);
 
 			return null;
 		}

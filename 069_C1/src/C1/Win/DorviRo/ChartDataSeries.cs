@@ -82,6 +82,9 @@ namespace C1.Win.DorviRo
 		internal ChartSymbolStyle SymbolStyleState;
 		internal ChartSeriesData SeriesPoints;
 		internal ChartDataArray PointDataArray;
+		// the intervals a histogram group caches for the series (the histogram engine that fills them stands in no
+		// part); the group drops them when its type switches to or from Histogram
+		internal object histogramIntervals;
 		internal ChartDataArray XDataArray;
 		internal ChartDataArray YDataArray;
 		internal ChartDataArray Y1DataArray;

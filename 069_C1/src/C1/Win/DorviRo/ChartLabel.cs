@@ -513,7 +513,7 @@ namespace C1.Win.DorviRo
                 PointF d4 = this.nopointf;
                 
 				// swap order 
-				if (_chart._chartarea.GetAxisX().q())
+				if (_chart._chartarea.GetAxisX().IsLogScale())
 				{
 			        PointD d = mCache.PixelToData(attachData.SeriesIndex, attachData.PointIndex);
                     if (!PointD.IsValid(d))
@@ -547,7 +547,7 @@ namespace C1.Win.DorviRo
 					return;
 				}
 
-				if (_chart._chartarea.GetAxisX().ar())
+				if (!_chart._chartarea.GetAxisX().IsLogScale())
 				{
 					if (_chart._chartarea.GetInverted())
 					{

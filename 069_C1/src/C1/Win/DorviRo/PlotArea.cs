@@ -40,8 +40,8 @@ namespace C1.Win.DorviRo
 						// Filtering applies when the extender reports IsDorviRo, or when the
 						// owner's type is not exactly DorviRo. In every other case, all properties
 						// are returned unchanged.
-						if (area.NativeArea._pgr().Extender().IsDorviRo()
-							|| !area.NativeArea._pgr().GetType().Equals(typeof(DorviRo)))
+						if (area.NativeArea.GetChart() is DorviRo
+							|| !area.NativeArea.GetChart().GetType().Equals(typeof(DorviRo)))
 						{
 						PropertyDescriptorCollection orig = new PropertyDescriptorCollection(null);
 						PropertyDescriptorCollection props = TypeDescriptor.GetProperties(value,attributes);
