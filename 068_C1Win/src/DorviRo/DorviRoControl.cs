@@ -70,18 +70,19 @@ namespace C1.Win.DorviRo
 
 		private void Init()
 		{
+			// the public styles first: the labels derive their default style from the control's
+			m_Style = new Style(m_ctrlStyle);
+			m_AreaStyle = new Style(m_areaStyle);
+			m_HeaderStyle = new Style(m_headerStyle);
+			m_FooterStyle = new Style(m_footerStyle);
+			m_LegendStyle = new Style(m_legendStyle);
+
 			m_groups = new ChartGroups(this);
 			ChartAreaWithAxes chartArea = new ChartAreaWithAxes(m_areaStyle, this);
 			m_chartarea = chartArea;
 			chartLegend = new LegendBase(m_legendStyle, this);
 			m_labels = new ChartLabels(this);
 			m_interaction = new Interaction(chartArea);
-
-			m_Style = new Style(m_ctrlStyle);
-			m_AreaStyle = new Style(m_areaStyle);
-			m_HeaderStyle = new Style(m_headerStyle);
-			m_FooterStyle = new Style(m_footerStyle);
-			m_LegendStyle = new Style(m_legendStyle);
 
 			header = new Title(base.Header);
 			footer = new Title(base.Footer);
@@ -453,10 +454,7 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		public Image GetImage(ImageFormat imgFmt, Size sz)
 		{
-			MemoryStream ms = new MemoryStream();
-			SaveImage(ms, imgFmt, sz);
-			ms.Position = 0;
-			return Image.FromStream(ms);
+			return RenderImageFormat(imgFmt, sz);
 		}
 
 		/// <summary>
@@ -464,8 +462,19 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		public void SaveImage(Stream stream, ImageFormat imgFmt, Size sz)
 		{
-			using (Image img = RenderImage(sz))
+			if (IsMetafileFormat(imgFmt))
+			{
+				SaveImageToStream(stream, imgFmt, sz);
+				return;
+			}
+			// raster formats are drawn into a bitmap of the format and saved as it is
+			using (Image img = RenderImageFormat(imgFmt, sz))
 				img.Save(stream, imgFmt);
+		}
+
+		private static bool IsMetafileFormat(ImageFormat imgFmt)
+		{
+			return imgFmt.Equals(ImageFormat.Emf) || imgFmt.Equals(ImageFormat.Wmf);
 		}
 
 		/// <summary>
@@ -473,7 +482,12 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		public void SaveImage(string filename, ImageFormat imgFmt, Size sz)
 		{
-			using (Image img = RenderImage(sz))
+			if (IsMetafileFormat(imgFmt))
+			{
+				SaveImageToFile(filename, imgFmt, sz);
+				return;
+			}
+			using (Image img = RenderImageFormat(imgFmt, sz))
 				img.Save(filename, imgFmt);
 		}
 

@@ -1,0 +1,99 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using C1.Win.DorviRo;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // The 2D chart DorviRo checks its licence in its constructor; with no licence to be had it refuses, so its jobs
+    // are tested behind that refusal: the constructor runs (the chart base and its styles are made) up to the check,
+    // then the chart's own Init builds the area, legend, groups and labels as it does once the check has passed.
+    public class DorviRoTests
+    {
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        static DorviRo NewChart()
+        {
+            var chart = (DorviRo)FormatterServices.GetUninitializedObject(typeof(DorviRo));
+            var ctor = typeof(DorviRo).GetConstructor(Type.EmptyTypes);
+            var e = Assert.Throws<TargetInvocationException>(() => ctor.Invoke(chart, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(DorviRo).GetMethod("Init", Private).Invoke(chart, null);
+            chart.Size = new Size(400, 300);
+            return chart;
+        }
+
+        static ChartDataSeries AddSeries(DorviRo chart, double[] x, double[] y, Color color)
+        {
+            ChartDataSeries s = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+            s.X.CopyDataIn(x);
+            s.Y.CopyDataIn(y);
+            s.LineStyle.Color = color;
+            s.LineStyle.Thickness = 3;
+            return s;
+        }
+
+        static int CountPixels(Bitmap bmp, Func<Color, bool> match)
+        {
+            int n = 0;
+            for (int y = 0; y < bmp.Height; y++)
+                for (int x = 0; x < bmp.Width; x++)
+                    if (match(bmp.GetPixel(x, y)))
+                        n++;
+            return n;
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheChart()
+        {
+            Assert.Throws<LicenseException>(() => new DorviRo());
+        }
+
+        [Fact]
+        public void ChartWithDataIsLaidOutAndDrawnIntoABitmap()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3, 4, 5 }, new double[] { 10, 30, 20, 50, 40 }, Color.Red);
+                chart.Header.Text = "Sales";
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                {
+                    Assert.Equal(new Size(400, 300), bmp.Size);
+                    // the series' line is drawn in its color inside the plot area
+                    Assert.True(CountPixels(bmp, c => c.R > 200 && c.G < 60 && c.B < 60) > 50);
+                }
+                // the axes were scaled to the data
+                Assert.True(chart.ChartArea.AxisY.Max >= 50 && chart.ChartArea.AxisY.Min <= 10);
+                Assert.True(chart.ChartArea.AxisX.Max >= 5 && chart.ChartArea.AxisX.Min <= 1);
+            }
+        }
+
+        [Fact]
+        public void ImageIsExportedInTheGivenFormat()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 0, 1, 2 }, new double[] { 1, 4, 9 }, Color.Blue);
+                string file = Path.Combine(Path.GetTempPath(), "dorviro-" + Guid.NewGuid().ToString("N") + ".png");
+                try
+                {
+                    chart.SaveImage(file, ImageFormat.Png, new Size(320, 240));
+                    using (var img = Image.FromFile(file))
+                    {
+                        Assert.Equal(ImageFormat.Png.Guid, img.RawFormat.Guid);
+                        Assert.Equal(new Size(320, 240), img.Size);
+                    }
+                }
+                finally
+                {
+                    File.Delete(file);
+                }
+            }
+        }
+    }
+}
