@@ -73,6 +73,30 @@ namespace NetFx.Tests
             }
         }
 
+        [Theory]
+        [InlineData(Chart2DTypeEnum.Bar)]
+        [InlineData(Chart2DTypeEnum.Area)]
+        [InlineData(Chart2DTypeEnum.Pie)]
+        [InlineData(Chart2DTypeEnum.Bubble)]
+        [InlineData(Chart2DTypeEnum.HiLo)]
+        [InlineData(Chart2DTypeEnum.Candle)]
+        [InlineData(Chart2DTypeEnum.Gantt)]
+        public void EachChartTypeDrawsItsData(Chart2DTypeEnum type)
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ChartGroups[0].ChartType = type;
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3, 4 }, new double[] { 3, 5, 2, 4 }, Color.Red);
+                s.Y1.CopyDataIn(new double[] { 1, 2, 1, 2 });
+                s.Y2.CopyDataIn(new double[] { 2, 4, 1, 3 });
+                s.Y3.CopyDataIn(new double[] { 2.5, 3, 1.5, 3.5 });
+                s.FillStyle.Color1 = Color.Red;
+                s.SymbolStyle.Color = Color.Red;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.True(CountPixels(bmp, c => c.R > 200 && c.G < 60 && c.B < 60) > 20);
+            }
+        }
+
         [Fact]
         public void ImageIsExportedInTheGivenFormat()
         {

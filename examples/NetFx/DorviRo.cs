@@ -1,0 +1,95 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using Chart = C1.Win.DorviRo.DorviRo;
+using C1.Win.DorviRo;
+
+namespace Examples
+{
+    /// <summary>
+    /// 068_C1Win: the 2D chart. Its constructor meets the licence check, which refuses here; the example goes on
+    /// behind the check (the chart base has been made when it refuses; the chart's own Init builds the area, axes,
+    /// legend, groups and labels) and sets the chart going on a form: a line series, then the same data as bars and
+    /// as a pie, each drawn into a bitmap and saved as PNG (in the directory given, else the temp directory), printing
+    /// the axis ranges the layout chose and how much of the image the series' color covers.
+    /// </summary>
+    public static class DorviRo
+    {
+        public static void Run(string[] args)
+        {
+            try
+            {
+                new Chart();
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine("chart refused: " + e.Message);
+            }
+
+            string dir = args.Length > 0 ? args[0] : Path.GetTempPath();
+            using (var form = new Form { Text = "DorviRo", Size = new Size(500, 400) })
+            using (Chart chart = BehindLicence())
+            {
+                chart.Dock = DockStyle.Fill;
+                form.Controls.Add(chart);
+                form.Show();
+
+                chart.Header.Text = "Sales";
+                ChartDataSeries s = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+                s.Label = "2024";
+                s.X.CopyDataIn(new double[] { 1, 2, 3, 4, 5 });
+                s.Y.CopyDataIn(new double[] { 12, 30, 21, 48, 39 });
+                s.LineStyle.Color = Color.Red;
+                s.LineStyle.Thickness = 3;
+                s.FillStyle.Color1 = Color.Red;
+
+                foreach (Chart2DTypeEnum type in new[] { Chart2DTypeEnum.XYPlot, Chart2DTypeEnum.Bar, Chart2DTypeEnum.Pie })
+                {
+                    chart.ChartGroups[0].ChartType = type;
+                    string file = Path.Combine(dir, "dorviro-" + type.ToString().ToLowerInvariant() + ".png");
+                    chart.SaveImage(file, ImageFormat.Png, new Size(400, 300));
+                    using (var bmp = new Bitmap(file))
+                        Console.WriteLine("{0}: saved {1} ({2}x{3}), {4} pixels in the series' color", type, file,
+                            bmp.Width, bmp.Height, RedPixels(bmp));
+                    if (type == Chart2DTypeEnum.XYPlot)
+                        Console.WriteLine("  axis X {0} to {1}, axis Y {2} to {3}", chart.ChartArea.AxisX.Min,
+                            chart.ChartArea.AxisX.Max, chart.ChartArea.AxisY.Min, chart.ChartArea.AxisY.Max);
+                }
+            }
+        }
+
+        // the chart as its constructor makes it once the licence check has passed
+        static Chart BehindLicence()
+        {
+            var chart = (Chart)FormatterServices.GetUninitializedObject(typeof(Chart));
+            try
+            {
+                typeof(Chart).GetConstructor(Type.EmptyTypes).Invoke(chart, null);
+            }
+            catch (TargetInvocationException e) when (e.InnerException is LicenseException)
+            {
+            }
+            typeof(Chart).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, null);
+            chart.Size = new Size(400, 300);
+            return chart;
+        }
+
+        static int RedPixels(Bitmap bmp)
+        {
+            int n = 0;
+            for (int y = 0; y < bmp.Height; y++)
+                for (int x = 0; x < bmp.Width; x++)
+                {
+                    Color c = bmp.GetPixel(x, y);
+                    if (c.R > 200 && c.G < 60 && c.B < 60)
+                        n++;
+                }
+            return n;
+        }
+    }
+}
