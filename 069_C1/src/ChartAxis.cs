@@ -591,7 +591,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					if(double.IsInfinity(projectedGap))
 						numAnnosFit = 0;
 					else
-						numAnnosFit = ToInt(projectedGap);
+						numAnnosFit = ToPixels(projectedGap);
 				}
 				else
 				{
@@ -599,7 +599,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					if(double.IsInfinity(projectedGap))
 						numAnnosFit = 0;
 					else
-						numAnnosFit = ToInt(projectedGap);
+						numAnnosFit = ToPixels(projectedGap);
 				}
 
 				projectedGap = adjustedRange;
@@ -958,7 +958,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 
 				double adjustedSize = adjustedRange;
 				// numDivsFit comes from how many label heights fit into the plot height.
-				int numDivsFit = ToInt(PlotRect.Height / szMax.Height);
+				int numDivsFit = ToPixels(PlotRect.Height / szMax.Height);
 				if(numDivsFit > 0)
 				{
 					if(isX) // only do partitions on the R not the angle in a polar chart
@@ -994,7 +994,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 							if(numDivsFit > 5)
 							{
 								numDivsFit = 5;
-								int width = ToInt(PlotRect.Width / szMax.Width);
+								int width = ToPixels(PlotRect.Width / szMax.Width);
 								if(width > 5)
 								{
 									numDivsFit = width;
@@ -1020,7 +1020,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					{
 						if(m_compass == AxisCompass.East || m_compass == AxisCompass.West)
 						{
-							numDivsFit = ToInt(PlotRect.Width / szMax.Width);
+							numDivsFit = ToPixels(PlotRect.Width / szMax.Width);
 						}
 						// Radius axes use only a quarter of the labels that fit, which keeps the
 						// rings spread out.
@@ -2054,7 +2054,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			range = GetChartRectArea().GetAxisY().UpperBound - GetChartRectArea().GetAxisY().LowerBound;
 			if (range == 0d)
 				range = 1d;
-			size = ToInt(PlotRect.Width);
+			size = ToPixels(PlotRect.Width);
 		}
 		size /= range;
 		return size;
@@ -2303,8 +2303,8 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			m_locationTemp = m_location;
 			m_sizeTemp = m_size;
 			View3D view = GetChartRectArea().GetPlotAreaCore().view3D;
-			int dx = ToInt(view.DeltaX);
-			int dy = ToInt(view.DeltaY);
+			int dx = ToPixels(view.DeltaX);
+			int dy = ToPixels(view.DeltaY);
 			switch (m_compass)
 			{
 				case AxisCompass.North:
@@ -2904,9 +2904,9 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				{
 					int pos = ToPixel(value);
 					if (vertical)
-						tickRect.X = pos - ToInt(tickRect.Width);
+						tickRect.X = pos - ToPixels(tickRect.Width);
 					else
-						tickRect.Y = pos - ToInt(tickRect.Height);
+						tickRect.Y = pos - ToPixels(tickRect.Height);
 
 					RectangleF rcLabel = RectangleF.Empty;
 					if (UseValueLabels())
@@ -2955,18 +2955,30 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		return Rectangle.Ceiling(bounds);
 	}
 
+	// Written from its callers (in no part): an integer length halved, as for a center (the sum of two edges) or
+	// for centering on a line (a width or a thickness), the other lengths truncated to whole pixels.
+	internal int ToPixels(int value)
+	{
+		return base.ToPixel(value);
+	}
+
+	internal int ToPixels(double value)
+	{
+		return ToInt(value);
+	}
+
 	internal Point PlotCenter()
 	{
 		return new Point(
-			ToInt(PlotRect.Left + PlotRect.Right),
-			ToInt(PlotRect.Top + PlotRect.Bottom));
+			ToPixels(PlotRect.Left + PlotRect.Right),
+			ToPixels(PlotRect.Top + PlotRect.Bottom));
 	}
 
 	internal PointF PlotCenterF()
 	{
 		return new PointF(
-			(float)ToInt(PlotRect.Left + PlotRect.Right),
-			(float)ToInt(PlotRect.Top + PlotRect.Bottom));
+			(float)ToPixels(PlotRect.Left + PlotRect.Right),
+			(float)ToPixels(PlotRect.Top + PlotRect.Bottom));
 	}
 
 	internal Rectangle PlotRectangle()
@@ -3027,8 +3039,8 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 					sin = -sin;
 
 				Point center = PlotCenter();
-				Size end1 = new Size(ToInt(radius * cos), ToInt(radius * sin));
-				Size end2 = new Size(ToInt(-radius * cos), ToInt(-radius * sin));
+				Size end1 = new Size(ToPixels(radius * cos), ToPixels(radius * sin));
+				Size end2 = new Size(ToPixels(-radius * cos), ToPixels(-radius * sin));
 				g.DrawLine(pen, center.X + end1.Width, center.Y + end1.Height, center.X + end2.Width, center.Y + end2.Height);
 
 				int w = end1.Width;
@@ -3332,15 +3344,15 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 		{
 			while(iPointsIdx % 2 == 0)
 			{
-				iPointsIdx = ToInt(iPointsIdx);
-				iPoints = ToInt(iPoints);
+				iPointsIdx = ToPixels(iPointsIdx);
+				iPoints = ToPixels(iPoints);
 			}
 			if(iPointsIdx != iPoints)
 				sAnno = iPointsIdx.ToString() + "/" + iPoints.ToString();
 
 			sAnno += " ";
 			SizeF	szPi		= g.MeasureString(sAnno, Style.Font);
-			iPoints				= ToInt(szPi.Width + 1f);
+			iPoints				= ToPixels(szPi.Width + 1f);
 			// The "p" drawn in the Symbol font is the pi sign. It goes right after the fraction
 			// text, shifted up a quarter line.
 			szPi				= g.MeasureString(sAnno + "p", Style.Font);
@@ -3386,7 +3398,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			this.PlotRect = rc;
 			AdjustContainingRect(ref this.PlotRect, m_location, m_size);
 
-			int lenTick			=	ToInt((1f + LineWidth) * 3f);
+			int lenTick			=	ToPixels((1f + LineWidth) * 3f);
 			Size szAnno			=	GetMaxAnnotationSize(g);
 			szAnno.Width		=	-(szAnno.Width + lenTick);
 			szAnno.Height		=	-(szAnno.Height + lenTick);
@@ -3538,7 +3550,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				tickLength = 3;
 			else
 				tickLength = 2;
-			tickLength = ToInt(LineWidth * (tickLength + 0.5));
+			tickLength = ToPixels(LineWidth * (tickLength + 0.5));
 		}
 
 		int sign;
@@ -4181,12 +4193,12 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 						if (LogScale)
 						{
 							value = majorGridValues[i];
-							pixel = ToPixelWithOffset(value, halfWidth) + ToInt(MajorGrid.Thickness);
+							pixel = ToPixelWithOffset(value, halfWidth) + ToPixels(MajorGrid.Thickness);
 						}
 						else
 						{
 							value = majorGridValues[i] - halfWidth;
-							pixel = ToPixel(value) + ToInt(MajorGrid.Thickness);
+							pixel = ToPixel(value) + ToPixels(MajorGrid.Thickness);
 						}
 						majorGridPixels[i] = pixel;
 					}
@@ -4230,12 +4242,12 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 								{
 									if (LogScale)
 									{
-										pixel = ToPixelWithOffset(value, halfWidth) + ToInt(MinorGrid.Thickness);
+										pixel = ToPixelWithOffset(value, halfWidth) + ToPixels(MinorGrid.Thickness);
 									}
 									else
 									{
 										value -= halfWidth;
-										pixel = ToPixel(value) + ToInt(MinorGrid.Thickness);
+										pixel = ToPixel(value) + ToPixels(MinorGrid.Thickness);
 									}
 
 									if (this.IsHorizontal())
@@ -4326,12 +4338,12 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				if (LogScale)
 				{
 					value = annoValues[i];
-					pixel = ToPixelWithOffset(value, halfWidth) + ToInt(LineWidth);
+					pixel = ToPixelWithOffset(value, halfWidth) + ToPixels(LineWidth);
 				}
 				else
 				{
 					value = annoValues[i] - halfWidth;
-					pixel = ToPixel(value) + ToInt(LineWidth);
+					pixel = ToPixel(value) + ToPixels(LineWidth);
 				}
 
 				if (is3D && m_depthShifted)
@@ -4379,7 +4391,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 
 						// Minor pixels have the line width added so they compare with majorPixels,
 						// which store the same offset.
-						pixel += ToInt(GetLineWidth());
+						pixel += ToPixels(GetLineWidth());
 						if (majorPixels == null || Array.BinarySearch<int>(majorPixels, pixel) < 0)
 						{
 							if (!empty)
@@ -4395,7 +4407,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 			bool stacked = Is100PercentStacked();
 			for (i = 0; i < majorPixels.Length; i++)
 			{
-				pixel = majorPixels[i] - ToInt(LineWidth);
+				pixel = majorPixels[i] - ToPixels(LineWidth);
 				if (vertical)
 					majorTick.X = pixel;
 				else

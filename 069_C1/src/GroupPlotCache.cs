@@ -61,15 +61,15 @@ internal partial class GroupPlotCache : PlotCacheBase, iPlotCache
 		// axis.
 		if (GetChartData()._group.Equals(GetChartData()._chart.ChartGroups.Group1))
 		{
-			yMin = Host.GetChartHost().GetAxisY().Minimum();
-			yMax = Host.GetChartHost().GetAxisY().Maximum();
-			yLogarithmic = Host.GetChartHost().GetAxisY().IsLogScale();
-		}
-		else
-		{
 			yMin = Host.GetChartHost().GetAxisY2().Minimum();
 			yMax = Host.GetChartHost().GetAxisY2().Maximum();
 			yLogarithmic = Host.GetChartHost().GetAxisY2().IsLogScale();
+		}
+		else
+		{
+			yMin = Host.GetChartHost().GetAxisY().Minimum();
+			yMax = Host.GetChartHost().GetAxisY().Maximum();
+			yLogarithmic = Host.GetChartHost().GetAxisY().IsLogScale();
 		}
 	}
 	internal bool IsInBounds(double x,double y)

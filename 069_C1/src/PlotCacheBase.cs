@@ -78,9 +78,9 @@ internal abstract class PlotCacheBase : C1.Win.DorviRo.iPlotCache
 		// The first chart group is scaled against one vertical axis and every other group against
 		// a different one.
 		if (Group.Equals(Group._chart.ChartGroups.Group1))
-			this.YScale = renderer.GetChartHost().GetAxisY();
-		else
 			this.YScale = renderer.GetChartHost().GetAxisY2();
+		else
+			this.YScale = renderer.GetChartHost().GetAxisY();
 	}
 
 	internal ChartData GetChartData()

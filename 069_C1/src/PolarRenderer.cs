@@ -27,7 +27,7 @@ internal class PolarRenderer : SeriesRenderer
 			int zoneCount = zones.Count;
 			if (zoneCount > 0)
 			{
-				ChartAxis yAxis = this.GetPlotArea().GetAxisY2();
+				ChartAxis yAxis = this.GetPlotArea().GetAxisY();
 				double yMin = yAxis.Minimum();
 				double yMax = yAxis.Maximum();
 				double xMin = xAxis.Minimum();
@@ -200,7 +200,7 @@ internal class PolarRenderer : SeriesRenderer
 		if (View.Visible)
 		{
 			ChartAxis xAxis = this.GetPlotArea().GetAxisX();
-			ChartAxis yAxis = this.GetPlotArea().GetAxisY2();
+			ChartAxis yAxis = this.GetPlotArea().GetAxisY();
 			if (xAxis.CircularChart() == null)
 			{
 				return;

@@ -21,7 +21,7 @@ internal class RadarRenderer : SeriesRenderer
 		if (View.Visible)
 		{
 			ChartAxis xAxis = this.GetPlotArea().GetAxisX();
-			ChartAxis yAxis = this.GetPlotArea().GetAxisY2();
+			ChartAxis yAxis = this.GetPlotArea().GetAxisY();
 			if (xAxis.CircularChart() == null)
 			{
 				return;

@@ -77,6 +77,8 @@ namespace NetFx.Tests
         [InlineData(Chart2DTypeEnum.Bar)]
         [InlineData(Chart2DTypeEnum.Area)]
         [InlineData(Chart2DTypeEnum.Pie)]
+        [InlineData(Chart2DTypeEnum.Polar)]
+        [InlineData(Chart2DTypeEnum.Radar)]
         [InlineData(Chart2DTypeEnum.Bubble)]
         [InlineData(Chart2DTypeEnum.HiLo)]
         [InlineData(Chart2DTypeEnum.Candle)]
