@@ -100,6 +100,44 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TrendLineFitsTheSeriesAndIsDrawn()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                // y = 2x + 1, and y = 3 * e^(0.5x) for the exponential fit
+                AddSeries(chart, new double[] { 1, 2, 3, 4, 5 }, new double[] { 3, 5, 7, 9, 11 }, Color.Gray);
+                TrendLine line = chart.ChartGroups[0].ChartData.TrendsList.AddNewTrendLine();
+                line.SeriesIndex = 0;
+                line.LineStyle.Color = Color.Blue;
+                line.LineStyle.Thickness = 3;
+                Assert.Equal(21, line.GetY(10), 6);
+                Assert.Equal(1.0, line.RegressionStatistics.Rsq, 6);
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.True(CountPixels(bmp, c => c.B > 200 && c.R < 60 && c.G < 60) > 50);
+
+                var xs = new double[] { 0, 1, 2, 3 };
+                var ys = new double[4];
+                for (int i = 0; i < 4; i++) ys[i] = 3 * Math.Exp(0.5 * xs[i]);
+                chart.ChartGroups[0].ChartData.SeriesList[0].X.CopyDataIn(xs);
+                chart.ChartGroups[0].ChartData.SeriesList[0].Y.CopyDataIn(ys);
+                line.TrendLineType = TrendLineTypeEnum.Exponent;
+                Assert.Equal(3 * Math.Exp(2.5), line.GetY(5), 4);
+            }
+        }
+
+        [Fact]
+        public void HolesAreLeftOutOfTheAxisRange()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 10, float.MaxValue, 20 }, Color.Red);
+                Assert.True(s.Y.IsHole(float.MaxValue));
+                Assert.Equal(20, chart.ChartGroups[0].ChartData.MaxY);
+                Assert.Equal(10, chart.ChartGroups[0].ChartData.MinY);
+            }
+        }
+
+        [Fact]
         public void ImageIsExportedInTheGivenFormat()
         {
             using (DorviRo chart = NewChart())
