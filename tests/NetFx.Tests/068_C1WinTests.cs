@@ -38,6 +38,19 @@ namespace NetFx.Tests
             return s;
         }
 
+        static int RightmostRed(DorviRo chart)
+        {
+            using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                for (int x = bmp.Width - 1; x >= 0; x--)
+                    for (int y = 0; y < bmp.Height; y++)
+                    {
+                        Color c = bmp.GetPixel(x, y);
+                        if (c.R > 200 && c.G < 60 && c.B < 60)
+                            return x;
+                    }
+            return -1;
+        }
+
         static int CountPixels(Bitmap bmp, Func<Color, bool> match)
         {
             int n = 0;
@@ -70,6 +83,15 @@ namespace NetFx.Tests
                 // the axes were scaled to the data
                 Assert.True(chart.ChartArea.AxisY.Max >= 50 && chart.ChartArea.AxisY.Min <= 10);
                 Assert.True(chart.ChartArea.AxisX.Max >= 5 && chart.ChartArea.AxisX.Min <= 1);
+
+                // a visible legend takes the right side: the plot shrinks, so the series' color (line and legend
+                // swatch) no longer reaches the right edge
+                int rightmostBefore = RightmostRed(chart);
+                chart.Legend.Visible = true;
+                chart.ChartGroups[0].ChartData.SeriesList[0].Label = "Sales 2024";
+                int rightmostAfter = RightmostRed(chart);
+                Assert.True(rightmostBefore > 350);
+                Assert.True(rightmostAfter < rightmostBefore - 20);
             }
         }
 
