@@ -122,6 +122,25 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ThreeDViewDrawsTheBarsDepthInAShade()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ChartGroups[0].ChartType = Chart2DTypeEnum.Bar;
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 3, 5, 4 }, Color.Red);
+                s.FillStyle.Color1 = Color.Red;
+                Func<Color, bool> shade = c => c.R > 100 && c.R < 220 && c.G < 40 && c.B < 40;
+                using (var flat = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.Equal(0, CountPixels(flat, shade));
+                chart.ChartArea.PlotArea.View3D.Depth = 20;
+                chart.ChartArea.PlotArea.View3D.Elevation = 30;
+                chart.ChartArea.PlotArea.View3D.Rotation = 30;
+                using (var deep = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.True(CountPixels(deep, shade) > 100);
+            }
+        }
+
+        [Fact]
         public void TrendLineFitsTheSeriesAndIsDrawn()
         {
             using (DorviRo chart = NewChart())
