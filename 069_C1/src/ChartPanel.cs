@@ -54,7 +54,7 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 					distance = distance * distance + limit * limit;
 					// The limit comes from ToIntPair on (width+1)^2 and 4; what that helper does
 					// is not shown here.
-					limit = this.ToIntPair((plot.Width + 1) * (plot.Width + 1), 4);
+					limit = this.CombineValues((plot.Width + 1) * (plot.Width + 1), 4);
 					if (distance < limit) {
 						code = RegionCode;
 					}
@@ -148,14 +148,14 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 		points[3].X = x - deltaX;
 		points[3].Y = y - deltaY;
 		System.Drawing.Color color = brush.Color;
-		brush.Color = view3D.ShadeColor(color, ShadeDirection.X);
+		brush.Color = view3D.ShadeColor(color, C1.Win.DorviRo.ShadeDirection.X);
 		graphics.FillPolygon(brush, points);
 		graphics.DrawPolygon(pen, points);
 		points[1].X = x + width;
 		points[1].Y = y;
 		points[2].X = x + width - deltaX;
 		points[2].Y = y - deltaY;
-		brush.Color = view3D.ShadeColor(color, ShadeDirection.Y);
+		brush.Color = view3D.ShadeColor(color, C1.Win.DorviRo.ShadeDirection.Y);
 		graphics.FillPolygon(brush, points);
 		graphics.DrawPolygon(pen, points);
 		brush.Color = color;
@@ -225,7 +225,7 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 				// Inflating by one pixel keeps the border outside the plot area.
 				plot.Inflate(1, 1);
 				plot = this.DrawDepthFrame(graphics, plot);
-				m_ChartStyle.Border.a(this.Style.ForeColor);
+				m_ChartStyle.Border.SetColor(this.Style.ForeColor);
 				m_ChartStyle.Draw(graphics, plot, m_text, null);
 			} else if (this.Is3DActive()) {
 				plot = this.DrawDepthFrame(graphics, plot);
@@ -309,6 +309,9 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 		C1.Win.DorviRo.ChartGroups groups = this.GetOwnerChart().ChartGroups;
 		return this.AreCompatibleTypes(groups[0].ChartType, groups[1].ChartType);
 	}
+
+	// the plot's anti-alias setting, which the area serializer saves
+	internal bool AntiAlias;
 
 	internal bool Is3DActive() {
 		if (!view3D.Is3D) {

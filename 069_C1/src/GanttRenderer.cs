@@ -82,7 +82,7 @@ internal class GanttRenderer : SeriesRenderer
                 else
                     c.r3d.Clear();
                 series_reverse_order = View.view3D.IsReverseOrder;
-                hxm = View.view3D.GetHighLow1IndexOrder(jf);
+                hxm = View.view3D.IsReverseFor(jf);
             }
 
             ChartDataSeries cds = null;
@@ -130,9 +130,9 @@ internal class GanttRenderer : SeriesRenderer
 
                     al.Clear();
                     int cnt_li;
-                    for (cnt_li = 0; cnt_li < cds.SeriesPoints.Count; cnt_li++)
+                    for (cnt_li = 0; cnt_li < cds.SeriesPoints.GetLength(); cnt_li++)
                     {
-                        double[] coord = cds.SeriesPoints.GetPoint(cnt_li);
+                        double[] coord = cds.SeriesPoints.GetPointValues(cnt_li);
                         // A point whose start or end value is a hole gets no bar, symbol or
                         // hit-test bounds.
                         if (cd.IsHole(coord[1]) || cd.IsHole(coord[2]))
@@ -231,7 +231,7 @@ internal class GanttRenderer : SeriesRenderer
                             int nmrg = View.view3D.Num3DGroups;
                             int groupz = nmrg - group - 1;
                             rc.Offset(groupz * View.view3D.DeltaXG, groupz * View.view3D.DeltaYG);
-                            PolygonElement[] r3d = View.view3D._CalcRectangle3D(gr, pen, sb, rc, true);
+                            PolygonElement[] r3d = View.view3D.BuildSurfaces(gr, pen, sb, rc, true, 1f);
                             sb.Dispose();
 
                             r3d[0].anchorX = i_cds;

@@ -21,7 +21,7 @@ internal class RadarRenderer : SeriesRenderer
 		if (View.Visible)
 		{
 			ChartAxis xAxis = this.GetPlotArea().GetAxisX();
-			ChartAxis yAxis = this.GetPlotArea().GetAxisY2();
+			ChartAxis yAxis = this.GetPlotArea().GetAxisY();
 			if (xAxis.CircularChart() == null)
 			{
 				return;
@@ -118,7 +118,7 @@ internal class RadarRenderer : SeriesRenderer
 								}
 								else
 								{
-									fillBrush = series.FillStyle.a(Bounds);
+									fillBrush = series.FillStyle.GetBrush(Bounds);
 								}
 							}
 							SymbolRenderer symbol = null;

@@ -504,7 +504,7 @@ namespace C1.Win.DorviRo
 		private void _updateXpTheme()
 		{
 			if (_appearance == ScrollBarAppearanceEnum.XP
-				&& _owner != null && _owner.XpTheme != null && XpScrollBarRenderer.ThemesEnabled())
+				&& _owner != null && _owner.XpTheme != null && XpScrollBarRenderer.ThemesEnabled)
 				_xpThemes = true;
 			else
 				_xpThemes = false;
@@ -818,13 +818,13 @@ namespace C1.Win.DorviRo
 				{
 					// The bar is hidden when there is no visible plot, on pie groups, and on
 					// logarithmic or non-Cartesian axes.
-					if (!_axis.ParentChart()._chartarea.HasVisiblePlot())
+					if (!_axis.ParentChart()._chartarea.GetPlotArea().Visible)
 						return false;
 					if (_axis.IsYAxis() && _axis.ParentChart().ChartGroups[0].ChartType == Chart2DTypeEnum.Pie)
 						return false;
 					if (_axis.IsY2Axis() && _axis.ParentChart().ChartGroups[1].ChartType == Chart2DTypeEnum.Pie)
 						return false;
-					return (_visible && !_axis.IsLogScale()() && _axis.IsCartesian());
+					return (_visible && !_axis.IsLogScale() && _axis.IsCartesian());
 				}
 				else
 					return _visible;
@@ -1488,6 +1488,37 @@ namespace C1.Win.DorviRo
 			return true;
 		}
 
+		// Written from its callers (the mouse-down and mouse-up handlers below): a left press on a button or on the
+		// track scrolls once and starts the repeat timer (which scrolls on while the button stays down over the
+		// same part), a press on the thumb starts dragging it (see _OnMouseMove); the release ends both.
+		private void _OnMouseButton(MouseEventArgs e, bool up)
+		{
+			if (e.Button != MouseButtons.Left)
+				return;
+			if (up)
+			{
+				Timer.Stop();
+				_timerHitArea = ScrollHitArea.None;
+				_chunkPoint = Point.Empty;
+				return;
+			}
+			ScrollHitArea hit = HitTest(e.X, e.Y);
+			switch (hit)
+			{
+				case ScrollHitArea.Thumb:
+					_chunkPoint = new Point(e.X, e.Y);
+					break;
+				case ScrollHitArea.DecreaseButton:
+				case ScrollHitArea.IncreaseButton:
+				case ScrollHitArea.LargeDecrease:
+				case ScrollHitArea.LargeIncrease:
+					_doScroll(hit);
+					_timerHitArea = hit;
+					Timer.Start();
+					break;
+			}
+		}
+
 		private void DorviRo_MouseDown(object sender, MouseEventArgs e)
 		{
 			if (!IsVisible) return;
@@ -1527,7 +1558,7 @@ namespace C1.Win.DorviRo
 		}
 		private void _handleKeyDown(object sender, KeyEventArgs e)
 		{
-			if ((_scrollKeys & ScrollKeyFlags.Arrow) > 0)
+			if ((_scrollKeys & ScrollKeyFlags.Cursor) > 0)
 			{
 				switch (e.KeyCode)
 				{

@@ -136,7 +136,7 @@ namespace C1.Win.DorviRo
 			// not reapply it.
 			if (group.cachedDataSerializer != null)
 			{
-				group.cachedDataSerializer.SaveTo(chartdata);
+				group.cachedDataSerializer.WriteTo(chartdata);
 				group.cachedDataSerializer = null;
 			}
 
@@ -240,6 +240,16 @@ namespace C1.Win.DorviRo
 				}
 				return ret;
 			}
+		}
+
+		/// <summary>
+		/// Written from its caller (ChartGroups.ResetGroup0): makes the group current again, its axes' scales and
+		/// the chart recomputed and drawn anew.
+		/// </summary>
+		internal void _activate()
+		{
+			ClearAreaCaches();
+			RefreshChart();
 		}
 
 		internal void ClearAreaCaches()
@@ -895,11 +905,11 @@ namespace C1.Win.DorviRo
 			XCoord = coord.X;
 			YCoord = coord.Y;
 
-			PointHitTester cache = _plotCache as PointHitTester;
+			GroupPlotCache cache = _plotCache as GroupPlotCache;
 			// This returns false when the X value is zero or less and the X graph's _isBelowX()
 			// reports true, or likewise for Y. The pixel coordinates have already been written by
 			// then, so the caller gets a position together with a false result.
-			if (cache != null && ((XDataCoord <= 0 && cache.xgraph != null && cache.xgraph._isBelowX()) || (YDataCoord <= 0 && cache.ygraph != null && cache.ygraph._isBelowX())))
+			if (cache != null && ((XDataCoord <= 0 && cache.xLogarithmic) || (YDataCoord <= 0 && cache.yLogarithmic)))
 			{
 				return false;
 			}
@@ -927,18 +937,18 @@ namespace C1.Win.DorviRo
 			// result here leaves XCoord and YCoord exactly as the caller passed them. When the
 			// cache is a PointHitTester, the fractional PointF position is used instead of the
 			// rounded Point.
-			PointHitTester cache = _plotCache as PointHitTester;
+			GroupPlotCache cache = _plotCache as GroupPlotCache;
 			if (cache != null)
 			{
-				if (XDataCoord <= 0 && cache.xgraph != null && cache.xgraph._isBelowX())
+				if (XDataCoord <= 0 && cache.xLogarithmic)
 				{
 					return false;
 				}
-				if (YDataCoord <= 0 && cache.ygraph != null && cache.ygraph._isBelowX())
+				if (YDataCoord <= 0 && cache.yLogarithmic)
 				{
 					return false;
 				}
-				PointF coord = cache.ToPointF(XDataCoord,YDataCoord);
+				PointF coord = cache.DataToPointF(XDataCoord,YDataCoord);
 				XCoord = coord.X;
 				YCoord = coord.Y;
 			}
@@ -1057,7 +1067,7 @@ namespace C1.Win.DorviRo
 			{
 				// The bounds are cleared before reordering so that layout reflects the new order.
 				ClearAreaBounds();
-				owner.ChartGroupsCollection.SetGroupIndex(this,value);
+				owner.ChartGroupsCollection.MoveItem(this,value);
 			}
 		}
 
@@ -1154,10 +1164,10 @@ namespace C1.Win.DorviRo
 			{
 				// For label text only the X position is matched. The point index found is
 				// discarded.
-				if (element == PlotElementEnum.LabelText)
+				if (element == PlotElementEnum.Points)
 				{
 					int PointIndex;
-					return _plotCache.HitTest(XCoord,YCoord,CoordinateFocusEnum.XOnly,ref SeriesIndex,out PointIndex,out Distance);
+					return _plotCache.HitTest(XCoord,YCoord,CoordinateFocusEnum.XCoord,ref SeriesIndex,out PointIndex,out Distance);
 				}
 				else
 				{
@@ -1188,7 +1198,7 @@ namespace C1.Win.DorviRo
 			}
 			else
 			{
-				if (element == PlotElementEnum.LabelText)
+				if (element == PlotElementEnum.Points)
 				{
 					// The caller's SeriesIndex is passed by ref, so the hit test may change it as
 					// well as PointIndex.
@@ -1203,14 +1213,14 @@ namespace C1.Win.DorviRo
 		#endregion
 	
 		/// <summary>
-		/// Nulling the bounds makes the chart area recompute them on the next layout. It is skipped
-		/// when there is no chart or chart area.
+		/// Dropping the plot caches (which hold the groups' data bounds) makes the chart area recompute them on the
+		/// next layout. It is skipped when there is no chart or chart area.
 		/// </summary>
 		private void ClearAreaBounds()
 		{
 			if (_chart != null && _chart._chartarea != null)
 			{
-				_chart._chartarea.bounds = null;
+				_chart._cleanCache();
 			}
 		}
 

@@ -70,18 +70,19 @@ namespace C1.Win.DorviRo
 
 		private void Init()
 		{
+			// the public styles first: the labels derive their default style from the control's
+			m_Style = new Style(m_ctrlStyle);
+			m_AreaStyle = new Style(m_areaStyle);
+			m_HeaderStyle = new Style(m_headerStyle);
+			m_FooterStyle = new Style(m_footerStyle);
+			m_LegendStyle = new Style(m_legendStyle);
+
 			m_groups = new ChartGroups(this);
 			ChartAreaWithAxes chartArea = new ChartAreaWithAxes(m_areaStyle, this);
 			m_chartarea = chartArea;
 			chartLegend = new LegendBase(m_legendStyle, this);
 			m_labels = new ChartLabels(this);
 			m_interaction = new Interaction(chartArea);
-
-			m_Style = new Style(m_ctrlStyle);
-			m_AreaStyle = new Style(m_areaStyle);
-			m_HeaderStyle = new Style(m_headerStyle);
-			m_FooterStyle = new Style(m_footerStyle);
-			m_LegendStyle = new Style(m_legendStyle);
 
 			header = new Title(base.Header);
 			footer = new Title(base.Footer);
@@ -272,6 +273,60 @@ namespace C1.Win.DorviRo
 			_delayrendererrefcount++;
 		}
 
+		/// <summary>
+		/// What the chart's designer, while it edits the chart, lets the data editors report: that the design has
+		/// changed. Null outside the designer.
+		/// </summary>
+		internal class DesignChanges
+		{
+			internal bool changed;
+		}
+
+		internal DesignChanges m_Designer;
+
+		/// <summary>
+		/// Drops the plot caches of all groups, so the next layout rebuilds them.
+		/// </summary>
+		internal void _cleanCache()
+		{
+			if (m_groups != null)
+				m_groups.ClearPlotCaches();
+		}
+
+		private C1.Win.XpThemes.XpScrollBarRenderer m_xpTheme;
+
+		/// <summary>
+		/// The renderer the axis scroll bars draw with in the XP look, when visual styles are on (else null).
+		/// </summary>
+		internal C1.Win.XpThemes.XpScrollBarRenderer XpTheme
+		{
+			get
+			{
+				if (m_xpTheme == null && C1.Win.XpThemes.XpScrollBarRenderer.ThemesEnabled)
+					m_xpTheme = new C1.Win.XpThemes.XpScrollBarRenderer(this);
+				return m_xpTheme;
+			}
+		}
+
+		/// <summary>
+		/// After a group's chart type changed: its plot caches are dropped (the new type draws through another
+		/// renderer) and the chart is drawn again.
+		/// </summary>
+		internal void OnChartTypeChanged()
+		{
+			_cleanCache();
+			Invalidate();
+		}
+
+		/// <summary>
+		/// Lays the custom chart labels out again (before a group's chart type changes).
+		/// </summary>
+		internal void RefreshCustomLabels()
+		{
+			if (m_labels != null)
+				m_labels.InvalidateChart();
+		}
+
 		internal bool isDesignTime
 		{
 			get { return DesignMode; }
@@ -323,6 +378,17 @@ namespace C1.Win.DorviRo
 		{
 			if (PaintPlotArea != null)
 				PaintPlotArea(sender, e);
+		}
+
+		/// <summary>
+		/// Occurs when the highlighted series or point changes.
+		/// </summary>
+		public event EventHandler<HighlightChangedEventArgs> DataHighlightChanged;
+
+		internal void _OnDataHighlightChanged(object sender, HighlightChangedEventArgs e)
+		{
+			if (DataHighlightChanged != null)
+				DataHighlightChanged(sender, e);
 		}
 
 		/// <summary>
@@ -388,10 +454,7 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		public Image GetImage(ImageFormat imgFmt, Size sz)
 		{
-			MemoryStream ms = new MemoryStream();
-			SaveImage(ms, imgFmt, sz);
-			ms.Position = 0;
-			return Image.FromStream(ms);
+			return RenderImageFormat(imgFmt, sz);
 		}
 
 		/// <summary>
@@ -399,8 +462,19 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		public void SaveImage(Stream stream, ImageFormat imgFmt, Size sz)
 		{
-			using (Image img = RenderImage(sz))
+			if (IsMetafileFormat(imgFmt))
+			{
+				SaveImageToStream(stream, imgFmt, sz);
+				return;
+			}
+			// raster formats are drawn into a bitmap of the format and saved as it is
+			using (Image img = RenderImageFormat(imgFmt, sz))
 				img.Save(stream, imgFmt);
+		}
+
+		private static bool IsMetafileFormat(ImageFormat imgFmt)
+		{
+			return imgFmt.Equals(ImageFormat.Emf) || imgFmt.Equals(ImageFormat.Wmf);
 		}
 
 		/// <summary>
@@ -408,7 +482,12 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		public void SaveImage(string filename, ImageFormat imgFmt, Size sz)
 		{
-			using (Image img = RenderImage(sz))
+			if (IsMetafileFormat(imgFmt))
+			{
+				SaveImageToFile(filename, imgFmt, sz);
+				return;
+			}
+			using (Image img = RenderImageFormat(imgFmt, sz))
 				img.Save(filename, imgFmt);
 		}
 

@@ -366,7 +366,7 @@ namespace C1.Win.DorviRo
 			this.m_SymbolStyle.setNotifyChanges(this);
 			// default line style
 			this.m_LineStyle.Color = SystemColors.ControlText;
-			this.m_LineStyle.pattern = LinePatternEnum.Solid;
+			this.m_LineStyle.linePattern = LinePatternEnum.Solid;
 			this.m_LineStyle.Pattern = LinePatternEnum.Solid;
 			this.m_LineStyle.SetChangeListener(this);
 			m_fillStyle.changeNotifier = this;
@@ -713,7 +713,7 @@ namespace C1.Win.DorviRo
 			if(m_cdata != null && m_cdata.highlight != null && m_cdata.highlight.Enabled)
 			{
 				PointStyle skin = m_cdata.highlight.PointStyleActive;
-				if(m_cdata.highlight.PlotElement == PlotElementEnum.Point)
+				if(m_cdata.highlight.PlotElement == PlotElementEnum.Points)
 				{
 					if(skin.SeriesIndex == seriesIndex && skin.PointIndex == pointIndex)
 						return skin;

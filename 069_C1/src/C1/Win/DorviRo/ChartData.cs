@@ -33,6 +33,8 @@ namespace C1.Win.DorviRo
 		internal TrendLinesCollection trendLines = new TrendLinesCollection();
 		internal FunctionsCollection functions = new FunctionsCollection();
 		internal PointStylesCollection pointStyles = new PointStylesCollection();
+		// joined from 068's copy: the data highlight the point styles read
+		internal DataHighlight highlight = new DataHighlight();
 
 		// EVENTS
 		private ChartDataEventHandler		onDataChanged;
@@ -73,6 +75,15 @@ namespace C1.Win.DorviRo
 			}
 		}
 
+		/// <summary>
+		/// Gets the DataHighlight object which controls data highlighting.
+		/// </summary>
+		[ChartDescription("Gets the DataHighlight object which controls data highlighting.")]
+		public DataHighlight HighLight
+		{
+			get { return highlight; }
+		}
+
 		internal void SetTrendLines(TrendLinesCollection collTrend)
 		{
 			trendLines = collTrend;
@@ -87,6 +98,7 @@ namespace C1.Win.DorviRo
 		{
 			pointStyles = collPointStyle;
 			pointStyles.ChartData = this;
+			highlight.ChartData = this;
 		}
 		private ChartData()
 		{
@@ -94,6 +106,7 @@ namespace C1.Win.DorviRo
 			trendLines.ChartData = this;
 			functions.ChartData = this;
 			pointStyles.ChartData = this;
+			highlight.ChartData = this;
 		}
 
 		/// <summary>
@@ -107,6 +120,7 @@ namespace C1.Win.DorviRo
 			trendLines.ChartData = this;
 			functions.ChartData = this;
 			pointStyles.ChartData = this;
+			highlight.ChartData = this;
 		}
 
 		/// <summary>
@@ -172,13 +186,27 @@ namespace C1.Win.DorviRo
 		{
 			if (onDataChanged != null)
 				onDataChanged(this, e);
-			trendLines.SetValueChger();
+			trendLines.Reset();
+			dataChanged = true;
 			if (_chart != null)
 			{
 				_chart.Dirty = true;
 				_chart.Invalidate();
 			}
 		}
+		// set when the data changes, reported and cleared by _cleanCache
+		private bool dataChanged;
+
+		/// <summary>
+		/// Whether the data changed since the last call (the group then drops the chart's plot caches).
+		/// </summary>
+		internal bool _cleanCache()
+		{
+			bool changed = dataChanged;
+			dataChanged = false;
+			return changed;
+		}
+
 		internal virtual void NotifyChanges()
 		{
 			ChartDataEventArgs e = new ChartDataEventArgs();
@@ -207,7 +235,7 @@ namespace C1.Win.DorviRo
 		internal int GetChartPointCount()
 		{
 			if (_chart != null)
-				return _chart.GetCurrentGroupIndex();
+				return _chart.ChartGroups.TotalSeriesCount();
 			return 0;
 		}
 		/// <summary>
@@ -1062,7 +1090,7 @@ namespace C1.Win.DorviRo
 				sr.LineStyleState.changeListener = sr;
 			sr.SymbolStyleState = this.symbolStyle; 
 			if (sr.SymbolStyleState != null)
-				sr.SymbolStyleState.series = sr;
+				sr.SymbolStyleState.m_notify = sr;
 			sr.OffsetValue = this.offset;
 			sr.ShowInLegend = this.legendEntry; 
 			sr.DisplayMode = this.display;
@@ -1088,7 +1116,7 @@ namespace C1.Win.DorviRo
 			if (fillStyle != null)
 			{
 				sr.FillStyleState = fillStyle;
-				sr.FillStyleState.changeListener = sr;
+				sr.FillStyleState.changeNotifier = sr;
 			}
 
 		}
@@ -1302,11 +1330,11 @@ namespace C1.Win.DorviRo
 	
 		private string ToSerialString(double[] arr)
 		{
-			return SerialArrayConverter.ToSerialString(arr, ';');
+			return C1.Win.DorviRoBase.ChartDrawing.GetString(arr, ';', "R");
 		}
 		private double[] FromSerialString(string str)
 		{
-			return SerialArrayConverter.FromSerialString(str, ';');
+			return C1.Win.DorviRoBase.ChartDrawing.GetSArray(str, ';');
 		}
 		/// <summary>
 		/// These arrays are stored as ';'-separated strings. Every get parses again and returns a

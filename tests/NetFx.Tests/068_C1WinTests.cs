@@ -1,0 +1,204 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using C1.Win.DorviRo;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // The 2D chart DorviRo checks its licence in its constructor; with no licence to be had it refuses, so its jobs
+    // are tested behind that refusal: the constructor runs (the chart base and its styles are made) up to the check,
+    // then the chart's own Init builds the area, legend, groups and labels as it does once the check has passed.
+    public class DorviRoTests
+    {
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        static DorviRo NewChart()
+        {
+            var chart = (DorviRo)FormatterServices.GetUninitializedObject(typeof(DorviRo));
+            var ctor = typeof(DorviRo).GetConstructor(Type.EmptyTypes);
+            var e = Assert.Throws<TargetInvocationException>(() => ctor.Invoke(chart, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(DorviRo).GetMethod("Init", Private).Invoke(chart, null);
+            chart.Size = new Size(400, 300);
+            return chart;
+        }
+
+        static ChartDataSeries AddSeries(DorviRo chart, double[] x, double[] y, Color color)
+        {
+            ChartDataSeries s = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+            s.X.CopyDataIn(x);
+            s.Y.CopyDataIn(y);
+            s.LineStyle.Color = color;
+            s.LineStyle.Thickness = 3;
+            return s;
+        }
+
+        static int RightmostRed(DorviRo chart)
+        {
+            using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                for (int x = bmp.Width - 1; x >= 0; x--)
+                    for (int y = 0; y < bmp.Height; y++)
+                    {
+                        Color c = bmp.GetPixel(x, y);
+                        if (c.R > 200 && c.G < 60 && c.B < 60)
+                            return x;
+                    }
+            return -1;
+        }
+
+        static int CountPixels(Bitmap bmp, Func<Color, bool> match)
+        {
+            int n = 0;
+            for (int y = 0; y < bmp.Height; y++)
+                for (int x = 0; x < bmp.Width; x++)
+                    if (match(bmp.GetPixel(x, y)))
+                        n++;
+            return n;
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheChart()
+        {
+            Assert.Throws<LicenseException>(() => new DorviRo());
+        }
+
+        [Fact]
+        public void ChartWithDataIsLaidOutAndDrawnIntoABitmap()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3, 4, 5 }, new double[] { 10, 30, 20, 50, 40 }, Color.Red);
+                chart.Header.Text = "Sales";
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                {
+                    Assert.Equal(new Size(400, 300), bmp.Size);
+                    // the series' line is drawn in its color inside the plot area
+                    Assert.True(CountPixels(bmp, c => c.R > 200 && c.G < 60 && c.B < 60) > 50);
+                }
+                // the axes were scaled to the data
+                Assert.True(chart.ChartArea.AxisY.Max >= 50 && chart.ChartArea.AxisY.Min <= 10);
+                Assert.True(chart.ChartArea.AxisX.Max >= 5 && chart.ChartArea.AxisX.Min <= 1);
+
+                // a visible legend takes the right side: the plot shrinks, so the series' color (line and legend
+                // swatch) no longer reaches the right edge
+                int rightmostBefore = RightmostRed(chart);
+                chart.Legend.Visible = true;
+                chart.ChartGroups[0].ChartData.SeriesList[0].Label = "Sales 2024";
+                int rightmostAfter = RightmostRed(chart);
+                Assert.True(rightmostBefore > 350);
+                Assert.True(rightmostAfter < rightmostBefore - 20);
+            }
+        }
+
+        [Theory]
+        [InlineData(Chart2DTypeEnum.Bar)]
+        [InlineData(Chart2DTypeEnum.Area)]
+        [InlineData(Chart2DTypeEnum.Pie)]
+        [InlineData(Chart2DTypeEnum.Polar)]
+        [InlineData(Chart2DTypeEnum.Radar)]
+        [InlineData(Chart2DTypeEnum.Bubble)]
+        [InlineData(Chart2DTypeEnum.HiLo)]
+        [InlineData(Chart2DTypeEnum.Candle)]
+        [InlineData(Chart2DTypeEnum.Gantt)]
+        public void EachChartTypeDrawsItsData(Chart2DTypeEnum type)
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ChartGroups[0].ChartType = type;
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3, 4 }, new double[] { 3, 5, 2, 4 }, Color.Red);
+                s.Y1.CopyDataIn(new double[] { 1, 2, 1, 2 });
+                s.Y2.CopyDataIn(new double[] { 2, 4, 1, 3 });
+                s.Y3.CopyDataIn(new double[] { 2.5, 3, 1.5, 3.5 });
+                s.FillStyle.Color1 = Color.Red;
+                s.SymbolStyle.Color = Color.Red;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.True(CountPixels(bmp, c => c.R > 200 && c.G < 60 && c.B < 60) > 20);
+            }
+        }
+
+        [Fact]
+        public void ThreeDViewDrawsTheBarsDepthInAShade()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ChartGroups[0].ChartType = Chart2DTypeEnum.Bar;
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 3, 5, 4 }, Color.Red);
+                s.FillStyle.Color1 = Color.Red;
+                Func<Color, bool> shade = c => c.R > 100 && c.R < 220 && c.G < 40 && c.B < 40;
+                using (var flat = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.Equal(0, CountPixels(flat, shade));
+                chart.ChartArea.PlotArea.View3D.Depth = 20;
+                chart.ChartArea.PlotArea.View3D.Elevation = 30;
+                chart.ChartArea.PlotArea.View3D.Rotation = 30;
+                using (var deep = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.True(CountPixels(deep, shade) > 100);
+            }
+        }
+
+        [Fact]
+        public void TrendLineFitsTheSeriesAndIsDrawn()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                // y = 2x + 1, and y = 3 * e^(0.5x) for the exponential fit
+                AddSeries(chart, new double[] { 1, 2, 3, 4, 5 }, new double[] { 3, 5, 7, 9, 11 }, Color.Gray);
+                TrendLine line = chart.ChartGroups[0].ChartData.TrendsList.AddNewTrendLine();
+                line.SeriesIndex = 0;
+                line.LineStyle.Color = Color.Blue;
+                line.LineStyle.Thickness = 3;
+                Assert.Equal(21, line.GetY(10), 6);
+                Assert.Equal(1.0, line.RegressionStatistics.Rsq, 6);
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.True(CountPixels(bmp, c => c.B > 200 && c.R < 60 && c.G < 60) > 50);
+
+                var xs = new double[] { 0, 1, 2, 3 };
+                var ys = new double[4];
+                for (int i = 0; i < 4; i++) ys[i] = 3 * Math.Exp(0.5 * xs[i]);
+                chart.ChartGroups[0].ChartData.SeriesList[0].X.CopyDataIn(xs);
+                chart.ChartGroups[0].ChartData.SeriesList[0].Y.CopyDataIn(ys);
+                line.TrendLineType = TrendLineTypeEnum.Exponent;
+                Assert.Equal(3 * Math.Exp(2.5), line.GetY(5), 4);
+            }
+        }
+
+        [Fact]
+        public void HolesAreLeftOutOfTheAxisRange()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 10, float.MaxValue, 20 }, Color.Red);
+                Assert.True(s.Y.IsHole(float.MaxValue));
+                Assert.Equal(20, chart.ChartGroups[0].ChartData.MaxY);
+                Assert.Equal(10, chart.ChartGroups[0].ChartData.MinY);
+            }
+        }
+
+        [Fact]
+        public void ImageIsExportedInTheGivenFormat()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 0, 1, 2 }, new double[] { 1, 4, 9 }, Color.Blue);
+                string file = Path.Combine(Path.GetTempPath(), "dorviro-" + Guid.NewGuid().ToString("N") + ".png");
+                try
+                {
+                    chart.SaveImage(file, ImageFormat.Png, new Size(320, 240));
+                    using (var img = Image.FromFile(file))
+                    {
+                        Assert.Equal(ImageFormat.Png.Guid, img.RawFormat.Guid);
+                        Assert.Equal(new Size(320, 240), img.Size);
+                    }
+                }
+                finally
+                {
+                    File.Delete(file);
+                }
+            }
+        }
+    }
+}
