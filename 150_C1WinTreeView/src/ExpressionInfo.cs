@@ -194,9 +194,9 @@ namespace C1.Win.TreeView
 			get {
 				if (_column != null) {
 					// Dataview is TreeModel only for data-bound Column
-					C1TreeView treeView = _column.Parent;
-					if (treeView != null) {
-						return treeView.TreeModel;
+					C1TreeColumnCollection columns = _column.Parent;
+					if (columns != null) {
+						return columns.TreeModel;
 					}
 				}
 				return null;

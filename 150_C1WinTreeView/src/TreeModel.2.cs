@@ -1535,7 +1535,7 @@ namespace C1.Win.TreeView
             AssemblyLoader helper = new AssemblyLoader("C1.Win.ExpressionEditor.4");
             for (int i = 0; i < count; i++)
             {
-                object expressionEditor = helper.CreateInstance("C1.Win.ExpressionEditor.ExpressionEditorCollection", null);
+                object expressionEditor = helper.CreateNamedInstance("C1.Win.ExpressionEditor.ExpressionEditorCollection", null);
                 if (expressionEditor != null)
                 {
                     if (ExpressionEditors == null)
@@ -1557,7 +1557,7 @@ namespace C1.Win.TreeView
         private object GetExpressionEditor(int lvl)
         {
             AssemblyLoader helper = new AssemblyLoader("C1.Win.ExpressionEditor.4");
-            object result = helper.CreateInstance("C1.Win.ExpressionEditor.ExpressionEditorCollection", null);
+            object result = helper.CreateNamedInstance("C1.Win.ExpressionEditor.ExpressionEditorCollection", null);
 
             Type type = result.GetType();
             PropertyInfo propertyInfo = type.GetProperty("DataSource");
