@@ -167,9 +167,9 @@ namespace NetFx.Tests
             var root = model.Nodes.Add("Root");
             root.Nodes.Add("Child");
             var panel = new NodeTreePanel(model);
-            Assert.Equal(1, panel.Rows.Count);
-            root.Expand(false);
             Assert.Equal(2, panel.Rows.Count);
+            root.Expand(false);
+            Assert.Equal(3, panel.Rows.Count);
             root.Selected = true;
             using (var bmp = new Bitmap(200, 100))
             using (var g = Graphics.FromImage(bmp))
@@ -178,11 +178,12 @@ namespace NetFx.Tests
                 panel.Layout(g);
                 panel.Render(g, new Rectangle(0, 0, 200, 100));
                 // the selected row's first cell is filled with the selection colour, the other row's is not
-                var cell = panel.Rows[0].Children[0].Bounds;
-                int x = panel.Rows[0].Bounds.X + cell.Right - 2, y = panel.Rows[0].Bounds.Y + cell.Height / 2;
+                // below the header, the selected row's first cell is filled with the selection colour, the child's is not
+                var cell = panel.Rows[1].Children[0].Bounds;
+                int x = panel.Rows[1].Bounds.X + cell.Right - 2, y = panel.Rows[1].Bounds.Y + cell.Height / 2;
                 Assert.Equal(SystemColors.Highlight.ToArgb(), bmp.GetPixel(x, y).ToArgb());
-                Assert.NotEqual(SystemColors.Highlight.ToArgb(), bmp.GetPixel(x, y + panel.Rows[0].Bounds.Height).ToArgb());
-                Assert.True(panel.Rows[1].Bounds.Y >= panel.Rows[0].Bounds.Bottom);
+                Assert.NotEqual(SystemColors.Highlight.ToArgb(), bmp.GetPixel(x, y + panel.Rows[1].Bounds.Height).ToArgb());
+                Assert.True(panel.Rows[2].Bounds.X > panel.Rows[1].Bounds.X);
             }
         }
     }

@@ -223,6 +223,14 @@ namespace C1.Win.TreeView
                 return;
             }
             Point pt = new Point(e.X + ScrollPosition.X, e.Y + ScrollPosition.Y);
+            if (_panel.IsHeaderAt(pt))
+            {
+                if (_model.HeaderCheckBox.Visible && _panel.IsCheckBoxAt(pt))
+                {
+                    _model.HeaderCheckBox.Checked = !_model.HeaderCheckBox.Checked;
+                }
+                return;
+            }
             C1TreeNode node = _panel.NodeAt(pt);
             if (node == null || !node.Enabled)
             {

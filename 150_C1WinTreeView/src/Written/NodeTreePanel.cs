@@ -1,7 +1,8 @@
 // Written from the callers (TreeRow's ExpandButtonElement(node, row), TreePanel's virtual line settings, the
 // model's TreeChanged): the pieces that join TreeModel to the drawing core TreePanel, which stand in no part.
 // NodeTreePanel keeps one NodeRow for each shown node (the roots and the children of expanded nodes, depth first)
-// and one GridColumn for each C1TreeColumn, and builds them again whenever the model tells of a change.
+// and one GridColumn for each C1TreeColumn, below a header row of the column captions (TreePanel's row 0, which it
+// does not indent), and builds them again whenever the model tells of a change.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -64,6 +65,7 @@ namespace C1.Win.TreeView
                 Columns.Add(gc);
             }
             Rows.Clear();
+            Rows.Add(new HeaderRow(_model));
             AddRows(_model.Nodes);
             SetDirty(true);
             Invalidate();
@@ -104,6 +106,54 @@ namespace C1.Win.TreeView
         public bool IsCheckBoxAt(Point pt)
         {
             return HitTest(pt) is CheckGlyph;
+        }
+
+        /// <summary>Whether the point falls on the header row.</summary>
+        public bool IsHeaderAt(Point pt)
+        {
+            for (Element e = HitTest(pt); e != null; e = e.Parent)
+            {
+                if (e is HeaderRow)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+
+    /// <summary>The header row: the column captions, and the header check box in the first visible column.</summary>
+    internal class HeaderRow : TreeRow
+    {
+        public HeaderRow(TreeModel model)
+        {
+            Height = -1;
+            bool first = true;
+            foreach (C1TreeColumn column in model.Columns)
+            {
+                var style = new C1.Framework.Style
+                {
+                    BackColor = SystemColors.Control,
+                    ForeColor = SystemColors.ControlText,
+                    Padding = new Thickness(2),
+                    VerticalAlignment = Alignment.Center
+                };
+                var text = new TextElement(style, column.HeaderText);
+                if (first && column.Visible && model.HeaderCheckBox.Visible)
+                {
+                    var state = model.HeaderCheckBox.CheckState == CheckState.Checked ? CheckBoxState.CheckedNormal
+                        : model.HeaderCheckBox.CheckState == CheckState.Indeterminate ? CheckBoxState.MixedNormal : CheckBoxState.UncheckedNormal;
+                    var cell = new StackPanel(new C1.Framework.Style { BackColor = SystemColors.Control }, true);
+                    cell.Children.Add(new CheckGlyph(model.GetCurrentImageCheckBox(state)));
+                    cell.Children.Add(text);
+                    Children.Add(cell);
+                }
+                else
+                {
+                    Children.Add(text);
+                }
+                first &= !column.Visible;
+            }
         }
     }
 
