@@ -10,7 +10,6 @@ using C1.Framework;
 
 namespace C1.Win.TreeView
 {
-    [Designer("C1.Win.TreeView.Design.C1TreeViewDesigner, C1.Win.TreeView.4.Design")]
     [DefaultProperty("Nodes")]
     [DefaultEvent("SelectionChanged")]
     [LicenseProvider(typeof(LicenseProvider))]
