@@ -29,7 +29,7 @@ namespace C1.Win.TreeView
 		/// </summary>
 		public CustomContentPresenter()
 		{
-			// Node must be set before the state properties are read; IsSelected, IsEnabled and
+			// Node must be set before the state properties are read; IsSelected and
 			// IsUnfocusedSelected dereference it.
 			Focusable = true;
 			Style = new Style();
@@ -153,7 +153,7 @@ namespace C1.Win.TreeView
 			{
 				// A disabled node disables the presenter even when the presenter itself is
 				// enabled.
-				return Node.Enabled && base.IsEnabled;
+				return (Node == null || Node.Enabled) && base.IsEnabled;
 			}
 		}
 		/// <summary>

@@ -159,6 +159,45 @@ namespace NetFx.Tests
             Assert.Null(model.Nodes[0].GetValue(1));
         }
 
+        private class BarPresenter : CustomContentPresenter
+        {
+            public BarPresenter()
+            {
+                Child = new C1.Framework.TextElement(new C1.Framework.Style(), "");
+            }
+
+            public override string ToolTipText
+            {
+                get { return ((C1.Framework.TextElement)Child).Text; }
+            }
+
+            public override void SetValue(object value)
+            {
+                ((C1.Framework.TextElement)Child).Text = "[" + value + "]";
+            }
+
+            public override void SetFormat(string format)
+            {
+            }
+        }
+
+        [Fact]
+        public void ColumnPresenterIsCopiedIntoEachCellWithTheNodesValueAndStateStyle()
+        {
+            var model = Model();
+            model.Columns[0].CustomContentPresenter = new BarPresenter();
+            var a = model.Nodes.Add("A");
+            model.Nodes.Add("B");
+            a.Selected = true;
+            var panel = new NodeTreePanel(model);
+            var cells = new[] { panel.Rows[1].Children[0], panel.Rows[2].Children[0] }.Cast<BarPresenter>().ToArray();
+            Assert.NotSame(cells[0], cells[1]);
+            Assert.Equal("[A]", cells[0].ToolTipText);
+            Assert.Same(a, cells[0].Node);
+            Assert.Equal(model.Styles.Selected.BackColor, cells[0].Style.BackColor);
+            Assert.Equal(model.Styles.Default.BackColor, cells[1].Style.BackColor);
+        }
+
         [Fact]
         public void PanelPaintsTheShownRowsIntoABitmap()
         {

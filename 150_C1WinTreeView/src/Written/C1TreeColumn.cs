@@ -20,6 +20,7 @@ namespace C1.Win.TreeView
         private readonly TreeNodeSellaRexs _styles;
         private TreeStyleProvider _styleProvider;
         private ExpressionInfo _expressionInfo;
+        private CustomContentPresenter _customContentPresenter;
 
         public C1TreeColumn()
             : this(false)
@@ -77,6 +78,15 @@ namespace C1.Win.TreeView
         {
             get { return _autoWidth; }
             set { _autoWidth = value; Changed(C1TreeViewChangedAction.Reset); }
+        }
+
+        /// <summary>The element each cell of the column copies to show its value, if any (else the value's text).</summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public CustomContentPresenter CustomContentPresenter
+        {
+            get { return _customContentPresenter; }
+            set { _customContentPresenter = value; Changed(C1TreeViewChangedAction.Reset); }
         }
 
         /// <summary>The control that edits the column's cells, if any.</summary>

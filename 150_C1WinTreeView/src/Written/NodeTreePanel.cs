@@ -157,7 +157,10 @@ namespace C1.Win.TreeView
         }
     }
 
-    /// <summary>The row of one node: one cell a column; the first column also shows the check box.</summary>
+    /// <summary>
+    /// The row of one node: one cell a column (a copy of the column's CustomContentPresenter, else the value's
+    /// text); the first column also shows the check box.
+    /// </summary>
     internal class NodeRow : TreeRow
     {
         public NodeRow(NodeTreePanel panel, C1TreeNode node)
@@ -180,6 +183,18 @@ namespace C1.Win.TreeView
                     Padding = new Thickness(2),
                     VerticalAlignment = Alignment.Center
                 };
+                var presenter = model.Columns[j].CustomContentPresenter;
+                if (presenter != null)
+                {
+                    // A copy shares its source's style, so each cell gets a style of its own before SetStyle.
+                    var cellPresenter = (CustomContentPresenter)presenter.Clone();
+                    cellPresenter.Style = presenter.Style.Clone();
+                    cellPresenter.Node = node;
+                    cellPresenter.SetValue(node.GetValue(j));
+                    cellPresenter.SetStyle(cellStyles ?? styles);
+                    Children.Add(cellPresenter);
+                    continue;
+                }
                 var text = new TextElement(style, Convert.ToString(node.GetValue(j)));
                 if (j == 0 && model.CheckBoxes)
                 {
