@@ -147,6 +147,38 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void BoundToADataSetLevelByLevelThroughItsRelation()
+        {
+            var ds = new System.Data.DataSet();
+            var orders = ds.Tables.Add("Orders");
+            orders.Columns.Add("Id", typeof(int));
+            orders.Columns.Add("Name", typeof(string));
+            var lines = ds.Tables.Add("Lines");
+            lines.Columns.Add("OrderId", typeof(int));
+            lines.Columns.Add("Name", typeof(string));
+            ds.Relations.Add("OrderLines", orders.Columns["Id"], lines.Columns["OrderId"]);
+            orders.Rows.Add(1, "First");
+            orders.Rows.Add(2, "Second");
+            lines.Rows.Add(1, "Pen");
+            lines.Rows.Add(1, "Ink");
+            lines.Rows.Add(2, "Paper");
+
+            var model = Model();
+            int completed = 0;
+            model.DataBindingComplete += (s, e) => completed++;
+            model.BindingInfo.DataMember = @"Orders\OrderLines";
+            model.BindingInfo.DataSource = ds;
+            Assert.Equal(1, completed);
+            Assert.Equal("First,Second", string.Join(",", model.Nodes.Select(n => n.GetValue(0))));
+            Assert.Equal("Pen,Ink", string.Join(",", model.Nodes[0].Nodes.Select(n => n.GetValue(0))));
+
+            // a row added to the table from outside fills the tree again
+            orders.Rows.Add(3, "Third");
+            Assert.Equal(3, model.Nodes.Count);
+            Assert.Equal(2, completed);
+        }
+
+        [Fact]
         public void ColumnsShowTheirFieldByLevel()
         {
             var model = Model();
