@@ -50,6 +50,7 @@ namespace Examples
             model.Columns.Add("Name", "Name", "Name");
             model.CheckBoxes = true;
             model.AutoCheckChildNodes = true;
+            model.Styles.ShowLines = true;
             model.BindingInfo.KeyField = "Id";
             model.BindingInfo.ParentKeyField = "ParentId";
             model.BindingInfo.CheckedFieldName = "Done";
