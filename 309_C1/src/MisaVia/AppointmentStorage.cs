@@ -49,7 +49,7 @@ namespace C1.MisaVia
             // Wrapping SetDirty in BeginEdit/EndEdit makes the appointment publish its changes as
             // one completed edit.
             item.BeginEdit();
-            item.SetDirty();
+            item.MarkChanged();
             item.EndEdit();
         }
         #endregion protected

@@ -39,7 +39,7 @@ namespace C1.MisaVia {
         protected internal BaseStorage(StorageComponent scheduleStorage) {
             _scheduleStorage = scheduleStorage;
             _mappings = new TMappingCollection();
-            _mappings.ScheduleStorage = scheduleStorage;
+            _mappings.ScheduleStorage = (MisaViaStorage)scheduleStorage;
         }
 
         #endregion
@@ -639,7 +639,7 @@ namespace C1.MisaVia {
             BaseCollection<T> oldObjects = Objects;
             if(oldObjects != null) {
                 Objects = null;
-                oldObjects.Dispose();
+                (oldObjects as IDisposable)?.Dispose();
             }
             _mappings.Clear();
             _mappings.ScheduleStorage = null;

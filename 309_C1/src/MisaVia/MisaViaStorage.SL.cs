@@ -1,6 +1,5 @@
 using C1.MisaVia;
 using C1.Silverlight.Schedule;
-using C1.Silverlight.Schedule.Extensions;
 using System.Threading.Tasks;
 
 namespace C1.MisaVia
@@ -258,6 +257,19 @@ namespace C1.MisaVia
 		#endregion
 
 		#region ** internal methods
+
+        /// <summary>Sets the reminders of all appointments (after an import).</summary>
+        internal void SetReminders()
+        {
+            _appointmentStorage.Appointments.RefreshData(true);
+        }
+
+        /// <summary>Exports the appointments to a file (Appointment.Export).</summary>
+        internal void Export(string path, System.Collections.Generic.IList<Appointment> appointments, FileFormatEnum format)
+        {
+            using (var stream = System.IO.File.Create(path))
+                CreateExchanger(format).Export(stream, appointments);
+        }
 
         internal void Dispose()
         {

@@ -61,7 +61,7 @@ namespace C1.MisaVia
     public List<Category> GetDefaults()
     {
       var owner = OwnerInternal as CategoryStorage;
-      var info = owner != null ? owner.ScheduleStorage.Info.CultureInfo : CalendarInfo.Culture;
+      var info = owner != null ? ((MisaViaStorage)owner.ScheduleStorage).Info.CultureInfo : CalendarInfo.Culture;
       // The Index arguments 0 to 19 give the built-ins a fixed order that LoadDefaults reapplies
       // to reused items.
       return 
@@ -103,7 +103,7 @@ namespace C1.MisaVia
     internal void RefreshDefaults()
     {
       var owner = OwnerInternal as CategoryStorage;
-      var info = owner != null ? owner.ScheduleStorage.Info.CultureInfo : CalendarInfo.Culture;
+      var info = owner != null ? ((MisaViaStorage)owner.ScheduleStorage).Info.CultureInfo : CalendarInfo.Culture;
       // The indexer gives null when the Id is absent, so each built-in that was removed is
       // skipped.
       Category cat = this[new Guid("{F958FC94-4592-416d-8D7A-02D58D729E96}")];

@@ -1,4 +1,3 @@
-using MisaVia;
 using C1.Util.Localization;
 
 namespace C1.MisaVia

@@ -3,7 +3,11 @@
 // the views that paint with Brush); no part declares it.
 using System;
 using System.ComponentModel;
+#if WINDOWS_UWP
+using Windows.UI;
+#else
 using System.Drawing;
+#endif
 using System.Globalization;
 using System.Runtime.Serialization;
 using System.Security.Permissions;
@@ -19,8 +23,16 @@ namespace C1.MisaVia
 	{
 		string _text = string.Empty;
 		string _menuCaption = string.Empty;
-		Color _color = Color.Empty;
+		Color _color = EmptyColor;
 		C1Brush _brush;
+
+#if WINDOWS_UWP // WinRT's Color has no Empty: the all-zero colour stands for it, as the UWP schedule reads it
+		static readonly Color EmptyColor = default(Color);
+		static Color ParseColor(string s) { return PlatformIndependenceHelper.ParseARGBString(s); }
+#else
+		static readonly Color EmptyColor = Color.Empty;
+		static Color ParseColor(string s) { return ColorUtil.ParseColor(s); }
+#endif
 
 		#region ctors
 		public BaseObject()
@@ -28,12 +40,12 @@ namespace C1.MisaVia
 		}
 
 		public BaseObject(string text)
-			: this(Color.Empty, text, string.Empty)
+			: this(EmptyColor, text, string.Empty)
 		{
 		}
 
 		public BaseObject(string text, string menuCaption)
-			: this(Color.Empty, text, menuCaption)
+			: this(EmptyColor, text, menuCaption)
 		{
 		}
 
@@ -56,7 +68,7 @@ namespace C1.MisaVia
 		{
 			_text = info.GetString("text");
 			_menuCaption = info.GetString("menuCaption");
-			_color = ColorUtil.ParseColor(info.GetString("color"));
+			_color = ParseColor(info.GetString("color"));
 			_brush = (C1Brush)info.GetValue("brush", typeof(C1Brush));
 		}
 		#endregion
@@ -183,7 +195,7 @@ namespace C1.MisaVia
 						changed |= SetMenuCaption(XmlStorageFormat.ReadElementText(reader));
 						break;
 					case "Color":
-						changed |= SetColor(ColorUtil.ParseColor(XmlStorageFormat.ReadElementText(reader)));
+						changed |= SetColor(ParseColor(XmlStorageFormat.ReadElementText(reader)));
 						break;
 					default:
 						reader.Skip();

@@ -112,6 +112,9 @@ namespace C1.MisaVia
 	public enum FileFormatEnum
 	{
 		XML,
+#if WINDOWS_UWP // the UWP storage's name for it
+		Xml = XML,
+#endif
 		iCal,
 		Binary
 	}
@@ -132,6 +135,7 @@ namespace C1.MisaVia
 	/// <summary>Handles an appointment event that may be cancelled.</summary>
 	public delegate void CancelAppointmentEventHandler(object sender, CancelAppointmentEventArgs e);
 
+#if !WINDOWS_UWP // UWP has these in System.Collections.Specialized
 	/// <summary>The kind of change a collection reports.</summary>
 	public enum NotifyCollectionChangedAction
 	{
@@ -150,4 +154,5 @@ namespace C1.MisaVia
 	{
 		event NotifyCollectionChangedEventHandler CollectionChanged;
 	}
+#endif
 }

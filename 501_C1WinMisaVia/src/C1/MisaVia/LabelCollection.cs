@@ -31,6 +31,12 @@ namespace C1.MisaVia
 			new object[] { new Guid("{49A25D47-AFB1-4128-802C-371BFB18E65C}"), 0xffffd700u, "PhoneCall" },
 		};
 
+#if WINDOWS_UWP
+		static Windows.UI.Color ColorFromArgb(uint argb) { return PlatformIndependenceHelper.GetColor(argb); }
+#else
+		static System.Drawing.Color ColorFromArgb(uint argb) { return ColorUtil.ColorFromArgb(argb); }
+#endif
+
 		public LabelCollection()
 			: this(null)
 		{
@@ -57,7 +63,7 @@ namespace C1.MisaVia
 			CultureInfo culture = Culture;
 			Clear();
 			foreach (object[] d in s_defaults)
-				Add(new Label((Guid)d[0], ColorUtil.ColorFromArgb((uint)d[1]), C1.Win.MisaVia.Localization.Strings.Labels.Item((string)d[2], culture)));
+				Add(new Label((Guid)d[0], ColorFromArgb((uint)d[1]), C1.Win.MisaVia.Localization.Strings.Labels.Item((string)d[2], culture)));
 		}
 
 		/// <summary>Gives the built-in labels the texts of the current culture.</summary>

@@ -132,6 +132,14 @@ namespace C1.MisaVia
 		}
 
 		/// <summary>Imports a stream into the storage: objects with a known Id (or Index, or text) update the stored ones, others are added.</summary>
+#if WINDOWS_UWP
+		/// <summary>Imports on a thread-pool thread, as the UWP storage's ImportAsync awaits it.</summary>
+		public System.Threading.Tasks.Task ImportAsync(Stream stream)
+		{
+			return System.Threading.Tasks.Task.Run(() => Import(stream));
+		}
+#endif
+
 		public void Import(Stream stream)
 		{
 			Clear();
