@@ -104,3 +104,88 @@ public class ScheduleDateListTests
         Assert.Equal(DateTime.MaxValue, list.GetNextDate(new DateTime(2024, 3, 5)));
     }
 }
+
+// The schedule's object model (C1.MisaVia). Its storage (MisaViaStorage) can't be made on Linux: its built-in
+// statuses, labels and categories read the UWP resources through WinRT's resource manager. The tests take the
+// appointments, their recurrence and the formats they are exchanged in without a storage, through the same classes
+// the storage and its iCal and XML exchangers use.
+public class ScheduleObjectModelTests
+{
+    static readonly DateTime Monday = new DateTime(2027, 1, 4, 9, 0, 0);
+
+    static C1.MisaVia.Appointment Weekly(int count)
+    {
+        var master = new C1.MisaVia.Appointment(Monday, TimeSpan.FromHours(1), "Standup");
+        var pattern = master.GetRecurrencePattern();
+        pattern.RecurrenceType = C1.MisaVia.RecurrenceTypeEnum.Weekly;
+        pattern.DayOfWeekMask = C1.MisaVia.WeekDaysEnum.Monday | C1.MisaVia.WeekDaysEnum.Wednesday;
+        pattern.Occurrences = count;
+        return master;
+    }
+
+    // A weekly pattern on two days, ended by a count, gives its days over a four-week range; each day holds an
+    // occurrence at the master's time, other days none.
+    [Fact]
+    public void RecurringAppointmentExpandsOverADayRange()
+    {
+        var master = Weekly(5);
+        var pattern = master.GetRecurrencePattern();
+        var days = pattern.GetValidDates(Monday.Date, Monday.Date.AddDays(28), null);
+        Assert.Equal(new[] { 0, 2, 7, 9, 14 }.Select(d => Monday.Date.AddDays(d)), days);
+        Assert.True(master.IsRecurring);
+
+        var occurrence = pattern.GetOccurrence(Monday.Date.AddDays(9), null);
+        Assert.Equal(Monday.AddDays(9), occurrence.Start);
+        Assert.Equal(C1.MisaVia.RecurrenceStateEnum.Occurrence, occurrence.RecurrenceState);
+        Assert.Equal("Standup", occurrence.Subject);
+        Assert.Null(pattern.GetOccurrence(Monday.Date.AddDays(1), null));
+        Assert.Null(pattern.GetOccurrence(Monday.Date.AddDays(16), null));
+    }
+
+    // An appointment written as the XML exchanger writes each one is read back with its place, text and pattern;
+    // a document that is no appointment is refused.
+    [Fact]
+    public void AppointmentRoundTripsThroughXml()
+    {
+        var master = Weekly(3);
+        master.Location = "Room 1";
+        master.Body = "Notes <with> markup & more";
+        var doc = new System.Xml.XmlDocument();
+        doc.LoadXml(master.ToXml());
+
+        var copy = new C1.MisaVia.Appointment();
+        Assert.True(copy.FromXml(doc.DocumentElement));
+        Assert.Equal(master.Id, copy.Id);
+        Assert.Equal(("Standup", "Room 1", "Notes <with> markup & more"), (copy.Subject, copy.Location, copy.Body));
+        Assert.Equal((Monday, Monday.AddHours(1)), (copy.Start, copy.End));
+        Assert.True(copy.IsRecurring);
+        Assert.Equal(new[] { 0, 2, 7 }.Select(d => Monday.Date.AddDays(d)),
+            copy.GetRecurrencePattern().GetValidDates(Monday.Date, Monday.Date.AddDays(28), null));
+
+        doc.LoadXml("<Other/>");
+        Assert.False(new C1.MisaVia.Appointment().FromXml(doc.DocumentElement));
+    }
+
+    // The iCal exchanger writes a pattern as an RRULE and reads it back into a pattern; a rule of an unknown
+    // frequency is refused.
+    [Fact]
+    public void ICalRuleRoundTripsARecurrence()
+    {
+        var master = Weekly(3);
+        var stream = new System.IO.MemoryStream();
+        using (var writer = new System.IO.StreamWriter(stream))
+            C1.MisaVia.PatternInfo.WriteReccurrence(writer, master.GetRecurrencePattern());
+        string rule = System.Text.Encoding.UTF8.GetString(stream.ToArray()).Trim('\uFEFF', '\r', '\n');
+        Assert.StartsWith("RRULE:FREQ=WEEKLY", rule);
+        Assert.Contains("COUNT=3", rule);
+
+        var read = new System.Collections.Generic.List<C1.MisaVia.ICalPattern>();
+        Assert.True(C1.MisaVia.PatternInfo.ReadPattern(rule.Substring("RRULE:".Length), read));
+        var copy = new C1.MisaVia.Appointment(Monday, TimeSpan.FromHours(1));
+        var pattern = copy.GetRecurrencePattern();
+        read[0].FillPattern(pattern, new C1.MisaVia.CalendarInfo());
+        Assert.Equal(new[] { 0, 2, 7 }.Select(d => Monday.Date.AddDays(d)), pattern.GetValidDates(Monday.Date, Monday.Date.AddDays(28), null));
+
+        Assert.False(C1.MisaVia.PatternInfo.ReadPattern("FREQ=FORTNIGHTLY", new System.Collections.Generic.List<C1.MisaVia.ICalPattern>()));
+    }
+}
