@@ -267,8 +267,7 @@ namespace C1.MisaVia
         /// <summary>Exports the appointments to a file (Appointment.Export).</summary>
         internal void Export(string path, System.Collections.Generic.IList<Appointment> appointments, FileFormatEnum format)
         {
-            using (var stream = System.IO.File.Create(path))
-                CreateExchanger(format).Export(stream, appointments);
+            CreateExchanger(format).Export(path, appointments);
         }
 
         internal void Dispose()
