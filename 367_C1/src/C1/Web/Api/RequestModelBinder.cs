@@ -39,8 +39,8 @@ namespace C1.Web.Api
                         file.ContentDisposition,
                         out contentDisposition) &&
                         GetContentDispositionInfo(
-                            contentDisposition.FileName, 
-                            contentDisposition.Name,
+                            contentDisposition.FileName.Value, 
+                            contentDisposition.Name.Value,
                             out validKey, 
                             out @extension))
                 {

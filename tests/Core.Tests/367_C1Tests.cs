@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Threading.Tasks;
+using C1.Web.Api;
+using C1.Web.Api.Storage;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace Core.Tests
+{
+    public class WebApiExportForm
+    {
+        public string FileName { get; set; }
+        public int Rows { get; set; }
+        public string[] Columns { get; set; }
+        public FormFile Data { get; set; }
+    }
+
+    public class WebApiFormController : Controller
+    {
+        [HttpPost, Route("api/test/form")]
+        public IActionResult Post([ModelBinder(BinderType = typeof(RequestModelBinder<WebApiExportForm>))] WebApiExportForm form)
+        {
+            string data;
+            using (var reader = new StreamReader(form.Data.GetStream()))
+            {
+                form.Data.GetStream().Position = 0;
+                data = reader.ReadToEnd();
+            }
+            return Content(string.Join("|", form.FileName, form.Rows, string.Join(",", form.Columns), form.Data.Extension, data));
+        }
+    }
+
+    // The Web API base: storages registered at start-up and read by "root/path", and the form binder that the API's
+    // POST actions use, through an ASP.NET Core app on TestHost.
+    public class WebApiTests
+    {
+        static string NewFolder()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "c1api-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        [Fact]
+        public async Task DiskStorageRegisteredAtStartReadsAndWritesItsFiles()
+        {
+            var dir = NewFolder();
+            File.WriteAllText(Path.Combine(dir, "q1.csv"), "a,b");
+            var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseTestServer();
+            var app = builder.Build();
+            app.UseStorageProviders().AddDiskStorage("expenses", dir);
+            await app.StartAsync();
+            try
+            {
+                var file = StorageProviderManager.GetFileStorage("expenses/q1.csv");
+                Assert.True(file.Exists);
+                using (var reader = new StreamReader(file.Read()))
+                    Assert.Equal("a,b", reader.ReadToEnd());
+
+                file.Write(new MemoryStream(new byte[] { (byte)'c' }));
+                Assert.Equal("c", File.ReadAllText(Path.Combine(dir, "q1.csv")));
+
+                // a name no storage is registered for, and a path that leaves the folder, are refused
+                Assert.Throws<InvalidOperationException>(() => StorageProviderManager.GetFileStorage("income/q1.csv"));
+                Assert.Throws<InvalidOperationException>(() => StorageProviderManager.GetFileStorage("expenses/../q1.csv"));
+            }
+            finally
+            {
+                await app.StopAsync();
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void ObsoleteDiskStorageFindsTheFileUnderItsRootAndRefusesOthers()
+        {
+            var dir = NewFolder();
+            File.WriteAllText(Path.Combine(dir, "a.xml"), "<a/>");
+            var provider = new C1.Storage.DiskStorageProvider();
+            provider.Roots.Add("data", dir);
+            var manager = new C1.Storage.StorageProviderManager();
+            manager.Providers.Add(provider);
+            var previous = C1.Storage.StorageProviderManager.Current;
+            C1.Storage.StorageProviderManager.Current = manager;
+            try
+            {
+                using (var reader = new StreamReader(C1.Storage.StorageProviderManager.GetFileStorage("data/a.xml").Read()))
+                    Assert.Equal("<a/>", reader.ReadToEnd());
+                Assert.Throws<InvalidOperationException>(() => C1.Storage.StorageProviderManager.GetFileStorage("data/../a.xml"));
+                Assert.Throws<InvalidOperationException>(() => C1.Storage.StorageProviderManager.GetFileStorage("other/a.xml"));
+            }
+            finally
+            {
+                C1.Storage.StorageProviderManager.Current = previous;
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public async Task PostedFormIsBoundToTheRequestModel()
+        {
+            var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseTestServer();
+            builder.Services.AddControllers().AddApplicationPart(typeof(WebApiFormController).Assembly);
+            var app = builder.Build();
+            app.MapControllers();
+            await app.StartAsync();
+            try
+            {
+                var content = new MultipartFormDataContent();
+                content.Add(new StringContent("sales"), "fileName");
+                content.Add(new StringContent("12"), "rows");
+                content.Add(new StringContent("Id"), "columns");
+                content.Add(new StringContent("Name"), "columns");
+                content.Add(new StringContent("x;y"), "data", "\"book.csv\"");
+                var response = await app.GetTestClient().PostAsync("/api/test/form", content);
+                Assert.Equal("sales|12|Id,Name|.csv|x;y", await response.Content.ReadAsStringAsync());
+            }
+            finally
+            {
+                await app.StopAsync();
+            }
+        }
+    }
+}
