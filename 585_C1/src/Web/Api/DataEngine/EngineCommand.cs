@@ -8,11 +8,13 @@ namespace C1.Web.Api.DataEngine
     {
         Fields,
         Analysis,
-        Details,
+        Analyses,
+        Detail,
         RawData,
         Status,
         ResultData,
         Cancel,
+        Clear,
         UniqueValues
     }
 }

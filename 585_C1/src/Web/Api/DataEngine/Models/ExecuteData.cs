@@ -10,7 +10,7 @@ namespace C1.Web.Api.DataEngine.Models
     [DoNotObfuscateType]
     internal class ExecuteData
     {
-        [JsonConverter(typeof(DataConverter))]
+        [JsonConverter(typeof(Serialization.DataConverter))]
         public object Data { get; set; }
         public string Error { get; set; }
     }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Web.Script.Serialization;
+using System.Collections;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 
 namespace C1.Web.Api.DataEngine.Models
@@ -21,14 +23,22 @@ namespace C1.Web.Api.DataEngine.Models
         public override object ReadJson(JsonReader reader, Type objectType, 
 			object existingValue, JsonSerializer serializer)
 		{
-			JavaScriptSerializer jss = new JavaScriptSerializer();
-       
 			// The view arrives as a JSON string and is parsed again, so nested objects become
 			// dictionaries and lists become ArrayList as Analysis expects.
-			return jss.Deserialize<Dictionary<string, object>>(reader.Value.ToString());
+			return ToObject(JToken.Parse(reader.Value.ToString()));
 
 		}
        
+        // a JSON object as a dictionary, an array as an ArrayList, a value as itself (JavaScriptSerializer's shapes)
+        static object ToObject(JToken token)
+        {
+            if (token is JObject o)
+                return o.Properties().ToDictionary(p => p.Name, p => ToObject(p.Value));
+            if (token is JArray a)
+                return new ArrayList(a.Select(ToObject).ToList());
+            return ((JValue)token).Value;
+        }
+
         /// <summary>
         /// Writes the dictionary as a normal JSON object, not back as a string.
         /// </summary>

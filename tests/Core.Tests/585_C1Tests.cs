@@ -1,0 +1,78 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using C1.Web.Api.DataEngine;
+using C1.Web.Api.DataEngine.Data;
+using C1.Web.Api.DataEngine.Models;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.TestHost;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace Core.Tests
+{
+    // The data engine Web API on TestHost: a collection registered as a data source at start, and the licence check in
+    // front of every request of the controller.
+    public class DataEngineApiTests
+    {
+        public class Sale
+        {
+            public string Country { get; set; }
+            public double Amount { get; set; }
+        }
+
+        static async Task<WebApplication> StartAsync()
+        {
+            var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseTestServer();
+            builder.Services.AddControllers().AddApplicationPart(typeof(DataEngineController).Assembly);
+            var app = builder.Build();
+            app.UseDataEngineProviders().AddDataSource("sales", () => new[]
+            {
+                new Sale { Country = "US", Amount = 10 },
+                new Sale { Country = "Japan", Amount = 5 },
+            });
+            app.MapControllers();
+            await app.StartAsync();
+            return app;
+        }
+
+        [Fact]
+        public async Task FieldsAndAnalysesOfADataSourceAreRefusedWithoutALicenceKey()
+        {
+            LicenseManager.Key = null;
+            var app = await StartAsync();
+            try
+            {
+                Assert.True(FlexPivotEngineProviderManager.Current.Contains("sales"));
+                var e = await Assert.ThrowsAnyAsync<Exception>(() => app.GetTestClient().GetAsync("/api/dataengine/sales/fields"));
+                e = e is System.Reflection.TargetInvocationException ? e.InnerException : e;
+                Assert.Equal("LicenseException", e.GetType().Name);
+                Assert.Contains("No license key", e.Message);
+
+                // an analysis is refused the same way, after its view has been read from the body
+                var body = new System.Net.Http.StringContent("{\"view\":\"{}\"}", System.Text.Encoding.UTF8, "application/json");
+                e = await Assert.ThrowsAnyAsync<Exception>(() => app.GetTestClient().PostAsync("/api/dataengine/sales/analyses", body));
+                e = e is System.Reflection.TargetInvocationException ? e.InnerException : e;
+                Assert.Equal("LicenseException", e.GetType().Name);
+            }
+            finally
+            {
+                await app.StopAsync();
+            }
+        }
+
+        [Fact]
+        public void TheViewSentAsTextIsReadIntoDictionariesAndLists()
+        {
+            var request = JsonConvert.DeserializeObject<EngineRequest>(
+                "{\"view\":\"{\\\"rowFields\\\":{\\\"items\\\":[\\\"Country\\\"]},\\\"valueFields\\\":{\\\"items\\\":[\\\"Amount\\\"]},\\\"showTotals\\\":true}\"}");
+            var rows = (Dictionary<string, object>)request.View["rowFields"];
+            Assert.Equal(new ArrayList { "Country" }, (ArrayList)rows["items"]);
+            Assert.Equal(true, request.View["showTotals"]);
+        }
+    }
+}
