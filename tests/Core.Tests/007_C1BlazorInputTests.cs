@@ -139,13 +139,14 @@ namespace Core.Tests
         }
 
         [Fact]
-        public async Task TextBoxesAreRefusedWithoutALicence()
+        public async Task TextAndNumericBoxesAreRefusedWithoutALicence()
         {
             var e = await Assert.ThrowsAnyAsync<Exception>(() => RenderAsync<C1TextBox>(new RecordingJSRuntime(), new Dictionary<string, object>()));
             e = e is System.Reflection.TargetInvocationException ? e.InnerException : e;
             Assert.IsType<LicenseException>(e);
             Assert.Contains("No license key", e.Message);
-            Assert.ThrowsAny<Exception>(() => new C1MaskedTextBox());
+            Assert.ThrowsAny<LicenseException>(() => new C1MaskedTextBox());
+            Assert.ThrowsAny<LicenseException>(() => new C1NumericBox<int>());
         }
     }
 }

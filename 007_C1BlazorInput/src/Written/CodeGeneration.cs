@@ -15,5 +15,7 @@ namespace C1.CodeGeneration
     [AttributeUsage(AttributeTargets.Class)]
     internal sealed class C1ControlAttribute : Attribute
     {
+        public bool GenerateTheme { get; set; }
+        public bool CheckLicense { get; set; } = true;
     }
 }

@@ -7,7 +7,17 @@ namespace C1.Blazor.Core
     using System.Collections.Generic;
     using System.Globalization;
     using System.Linq;
+    using System.Text.RegularExpressions;
     using System.Threading;
+
+    /// <summary>
+    /// The direction of a control's layout.
+    /// </summary>
+    public enum Orientation
+    {
+        Horizontal,
+        Vertical
+    }
 
     /// <summary>
     /// The types of an HTML input element.
@@ -47,6 +57,20 @@ namespace C1.Blazor.Core
         public byte B { get; }
         public byte A { get; }
 
+        /// <summary>
+        /// Reads "#rgb", "#rrggbb" or "#rrggbbaa".
+        /// </summary>
+        public static implicit operator C1Color(string text)
+        {
+            var hex = (text ?? string.Empty).Trim().TrimStart('#');
+            if (hex.Length == 3)
+                hex = string.Concat(hex[0], hex[0], hex[1], hex[1], hex[2], hex[2]);
+            if (hex.Length != 6 && hex.Length != 8)
+                throw new FormatException(string.Format("'{0}' is not a colour.", text));
+            Func<int, byte> at = i => byte.Parse(hex.Substring(i, 2), NumberStyles.HexNumber);
+            return new C1Color(at(0), at(2), at(4), hex.Length == 8 ? at(6) : (byte)255);
+        }
+
         public static C1Color White => new C1Color(255, 255, 255);
         public static C1Color CadetBlue => new C1Color(95, 158, 160);
 
@@ -63,7 +87,7 @@ namespace C1.Blazor.Core
     /// <summary>
     /// The theme's colours.
     /// </summary>
-    public class ThemeEx
+    public partial class ThemeEx
     {
         /// <summary>
         /// The accent colour (checked boxes, focus).
@@ -131,6 +155,48 @@ namespace C1.Blazor.Core
         {
             return string.Join(";", _declarations.Select(d => d.Key + ":" + d.Value));
         }
+
+        /// <summary>
+        /// Takes the declarations of the other style, over those of this one.
+        /// </summary>
+        public void Merge(C1Style other)
+        {
+            if (other != null)
+            {
+                foreach (var d in other._declarations)
+                    _declarations[d.Key] = d.Value;
+            }
+        }
+
+        public C1Style Clone() => new C1Style(this);
+
+        T? Get<T>(string name, Func<string, T> parse) where T : struct
+        {
+            string value;
+            return _declarations.TryGetValue(name, out value) ? parse(value) : (T?)null;
+        }
+
+        void Set(string name, object value)
+        {
+            this[name] = value;
+        }
+
+        // enumeration values as CSS keywords: InlineFlex -> inline-flex
+        static string Keyword(Enum value) => Regex.Replace(value.ToString(), "(?<=[a-z])([A-Z])", "-$1").ToLowerInvariant();
+
+        static T ParseKeyword<T>(string text) where T : struct => (T)Enum.Parse(typeof(T), text.Replace("-", string.Empty), true);
+
+        public C1StyleLength? Width { get => Get<C1StyleLength>("width", t => t); set => Set("width", value); }
+        public C1StyleLength? Height { get => Get<C1StyleLength>("height", t => t); set => Set("height", value); }
+        public C1StyleLength? FontSize { get => Get<C1StyleLength>("font-size", t => t); set => Set("font-size", value); }
+        public C1Thickness? BorderWidth { get => Get<C1Thickness>("border-width", t => t); set => Set("border-width", value); }
+        public C1CornerRadius? BorderRadius { get => Get<C1CornerRadius>("border-radius", t => t); set => Set("border-radius", value); }
+        public C1Color? BorderColor { get => Get<C1Color>("border-color", t => t); set => Set("border-color", value); }
+        public C1Color? BackgroundColor { get => Get<C1Color>("background-color", t => t); set => Set("background-color", value); }
+        public C1Color? Color { get => Get<C1Color>("color", t => t); set => Set("color", value); }
+        public C1StyleDisplay? Display { get => Get("display", ParseKeyword<C1StyleDisplay>); set => Set("display", value == null ? null : Keyword(value.Value)); }
+        public C1StyleVerticalAlign? VerticalAlign { get => Get("vertical-align", ParseKeyword<C1StyleVerticalAlign>); set => Set("vertical-align", value == null ? null : Keyword(value.Value)); }
+        public C1StyleBorderStyle? BorderStyle { get => Get("border-style", ParseKeyword<C1StyleBorderStyle>); set => Set("border-style", value == null ? null : Keyword(value.Value)); }
     }
 
     /// <summary>
@@ -146,5 +212,13 @@ namespace C1.Blazor.Core
         public CancellationToken CancellationToken { get; private set; }
 
         public bool Cancel { get; set; }
+    }
+}
+
+// C1Slider imports the components' messages; none of them is called by the files built here.
+namespace C1.Blazor.Localization
+{
+    internal static class Resources
+    {
     }
 }

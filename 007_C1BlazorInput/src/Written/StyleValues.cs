@@ -1,0 +1,193 @@
+// Written from the callers (no part holds them): the typed values of a C1Style's CSS properties that the numeric box
+// sets (lengths, thicknesses, corner radii, display, vertical alignment, border style), the colours of the
+// application theme, and the numeric type tests of the numeric box.
+namespace C1.Blazor.Core
+{
+    using System;
+    using System.Globalization;
+    using System.Text.RegularExpressions;
+
+    public enum C1StyleLengthUnit
+    {
+        Pixel,
+        Percent,
+        Em,
+        Rem,
+        Vh,
+        Vw
+    }
+
+    /// <summary>
+    /// A CSS length: a number and its unit.
+    /// </summary>
+    public struct C1StyleLength
+    {
+        public C1StyleLength(double value, C1StyleLengthUnit unit = C1StyleLengthUnit.Pixel)
+        {
+            Value = value;
+            Unit = unit;
+        }
+
+        public double Value { get; }
+
+        public C1StyleLengthUnit Unit { get; }
+
+        public static implicit operator C1StyleLength(double value) => new C1StyleLength(value);
+
+        /// <summary>
+        /// Reads "12px", "50%", "2em", "1.5rem", "95vh", "10vw" or a plain number (pixels).
+        /// </summary>
+        public static implicit operator C1StyleLength(string text)
+        {
+            var m = Regex.Match((text ?? string.Empty).Trim(), @"^(-?[0-9.]+)\s*(px|%|em|rem|vh|vw)?$", RegexOptions.IgnoreCase);
+            if (!m.Success)
+                throw new FormatException(string.Format("'{0}' is not a CSS length.", text));
+            var unit = m.Groups[2].Value.ToLowerInvariant();
+            return new C1StyleLength(double.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture),
+                unit == "%" ? C1StyleLengthUnit.Percent : unit == "em" ? C1StyleLengthUnit.Em : unit == "rem" ? C1StyleLengthUnit.Rem
+                : unit == "vh" ? C1StyleLengthUnit.Vh : unit == "vw" ? C1StyleLengthUnit.Vw : C1StyleLengthUnit.Pixel);
+        }
+
+        public override string ToString()
+        {
+            var unit = Unit == C1StyleLengthUnit.Percent ? "%" : Unit == C1StyleLengthUnit.Pixel ? "px" : Unit.ToString().ToLowerInvariant();
+            return Value.ToString(CultureInfo.InvariantCulture) + unit;
+        }
+    }
+
+    /// <summary>
+    /// The widths of the four sides of a box (pixels).
+    /// </summary>
+    public struct C1Thickness
+    {
+        public C1Thickness(double uniform) : this(uniform, uniform, uniform, uniform)
+        {
+        }
+
+        public C1Thickness(double left, double top, double right, double bottom)
+        {
+            Left = left;
+            Top = top;
+            Right = right;
+            Bottom = bottom;
+        }
+
+        public double Left { get; }
+        public double Top { get; }
+        public double Right { get; }
+        public double Bottom { get; }
+
+        public static implicit operator C1Thickness(double uniform) => new C1Thickness(uniform);
+
+        public static implicit operator C1Thickness(string text)
+        {
+            var parts = (text ?? string.Empty).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            var v = Array.ConvertAll(parts, p => ((C1StyleLength)p).Value);
+            switch (v.Length)
+            {
+                case 1: return new C1Thickness(v[0]);
+                case 2: return new C1Thickness(v[1], v[0], v[1], v[0]);
+                case 3: return new C1Thickness(v[1], v[0], v[1], v[2]);
+                case 4: return new C1Thickness(v[3], v[0], v[1], v[2]);
+                default: throw new FormatException(string.Format("'{0}' is not a CSS thickness.", text));
+            }
+        }
+
+        public override string ToString()
+        {
+            return Left == Top && Top == Right && Right == Bottom
+                ? Px(Top)
+                : string.Join(" ", Px(Top), Px(Right), Px(Bottom), Px(Left));
+        }
+
+        static string Px(double v) => v.ToString(CultureInfo.InvariantCulture) + "px";
+    }
+
+    /// <summary>
+    /// The radius of a box's corners (pixels).
+    /// </summary>
+    public struct C1CornerRadius
+    {
+        public C1CornerRadius(double uniform)
+        {
+            Value = uniform;
+        }
+
+        public double Value { get; }
+
+        public static implicit operator C1CornerRadius(double uniform) => new C1CornerRadius(uniform);
+
+        public static implicit operator C1CornerRadius(string text) => new C1CornerRadius(((C1StyleLength)text).Value);
+
+        public override string ToString() => Value.ToString(CultureInfo.InvariantCulture) + "px";
+    }
+
+    public enum C1StyleDisplay
+    {
+        None,
+        Block,
+        Inline,
+        InlineBlock,
+        Flex,
+        InlineFlex
+    }
+
+    public enum C1StyleVerticalAlign
+    {
+        Baseline,
+        Top,
+        Middle,
+        Bottom
+    }
+
+    public enum C1StyleBorderStyle
+    {
+        None,
+        Solid,
+        Dashed,
+        Dotted
+    }
+
+    public partial class ThemeEx
+    {
+        /// <summary>
+        /// The theme of the application.
+        /// </summary>
+        public static ThemeEx ApplicationTheme { get; } = new ThemeEx();
+
+        public C1Color DisabledBackgroundBrush => new C1Color(240, 240, 240);
+
+        public C1Color DisabledTextBrush => new C1Color(160, 160, 160);
+    }
+
+    /// <summary>
+    /// Tests of the numeric types.
+    /// </summary>
+    public static class TypeEx
+    {
+        public static bool IsNullableType(this Type type)
+        {
+            return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Nullable<>);
+        }
+
+        public static Type GetNonNullableType(this Type type)
+        {
+            return IsNullableType(type) ? Nullable.GetUnderlyingType(type) : type;
+        }
+
+        public static bool IsNumericIntegralUnsigned(this Type type)
+        {
+            return type == typeof(byte) || type == typeof(ushort) || type == typeof(uint) || type == typeof(ulong);
+        }
+
+        public static bool IsNumericIntegral(this Type type)
+        {
+            return IsNumericIntegralUnsigned(type) || type == typeof(sbyte) || type == typeof(short) || type == typeof(int) || type == typeof(long);
+        }
+
+        public static bool IsNumeric(this Type type)
+        {
+            return IsNumericIntegral(type) || type == typeof(float) || type == typeof(double) || type == typeof(decimal);
+        }
+    }
+}
