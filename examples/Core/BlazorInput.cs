@@ -11,7 +11,7 @@ using Microsoft.JSInterop;
 namespace Examples
 {
     /// <summary>
-    /// The Blazor input components rendered to HTML as a Blazor app's server renders them: a check box and a button;
+    /// The Blazor input components rendered to HTML as a Blazor app's server renders them: a check box, a button and a tooltip;
     /// a text box meets the components' licence check, which refuses.
     /// </summary>
     public static class BlazorInput
@@ -35,6 +35,7 @@ namespace Examples
             using var renderer = new HtmlRenderer(services, NullLoggerFactory.Instance);
             Console.WriteLine(Render<C1CheckBox>(renderer, new Dictionary<string, object> { ["IsChecked"] = (bool?)true, ["Style"] = new C1Style("margin:4px") }));
             Console.WriteLine(Render<C1HtmlButton>(renderer, new Dictionary<string, object> { ["ChildContent"] = (RenderFragment)(b => b.AddContent(0, "Save")) }));
+            Console.WriteLine(Render<C1Tooltip>(renderer, new Dictionary<string, object> { ["Target"] = "save", ["Content"] = (RenderFragment)(b => b.AddContent(0, "Saves the file")) }));
             try
             {
                 Render<C1TextBox>(renderer, new Dictionary<string, object>());

@@ -139,7 +139,22 @@ namespace Core.Tests
         }
 
         [Fact]
-        public async Task TextAndNumericBoxesAreRefusedWithoutALicence()
+        public async Task TooltipRendersItsContentInAHiddenPopup()
+        {
+            var html = await RenderAsync<C1Tooltip>(new RecordingJSRuntime(), new Dictionary<string, object>
+            {
+                ["Target"] = "save",
+                ["Content"] = (RenderFragment)(b => b.AddContent(0, "Saves the file")),
+            });
+            // the bubble is a modeless popup, hidden until its target is hovered, sized to its content
+            Assert.StartsWith("<div c1-content-part class=\"c1-tooltip\" style=\"display:block\"></div>", html);
+            Assert.Contains("<div class=\"overlay \" style=\"display:none;pointer-events:none\">", html);
+            Assert.Contains("<div class=\"popup\" style=\"width:auto;height:auto;padding:2px 5px 3px 5px;border-radius:4px;border-top-style:solid\">", html);
+            Assert.EndsWith("<div class=\"popup-content-container\" style=\"height:100%\">Saves the file</div></div></div></div>", html);
+        }
+
+        [Fact]
+        public async Task TextBoxesNumericBoxesAndWindowsAreRefusedWithoutALicence()
         {
             var e = await Assert.ThrowsAnyAsync<Exception>(() => RenderAsync<C1TextBox>(new RecordingJSRuntime(), new Dictionary<string, object>()));
             e = e is System.Reflection.TargetInvocationException ? e.InnerException : e;
@@ -147,6 +162,7 @@ namespace Core.Tests
             Assert.Contains("No license key", e.Message);
             Assert.ThrowsAny<LicenseException>(() => new C1MaskedTextBox());
             Assert.ThrowsAny<LicenseException>(() => new C1NumericBox<int>());
+            Assert.ThrowsAny<LicenseException>(() => new C1Window());
         }
     }
 }

@@ -51,7 +51,7 @@ namespace C1.Blazor.Core
         /// <summary>
         /// Completes when the control's script has been initialized.
         /// </summary>
-        protected Task AwaitInitialized()
+        protected internal Task AwaitInitialized()
         {
             return _initialized.Task;
         }

@@ -194,6 +194,16 @@ namespace C1.Blazor.Core
         public C1Color? BorderColor { get => Get<C1Color>("border-color", t => t); set => Set("border-color", value); }
         public C1Color? BackgroundColor { get => Get<C1Color>("background-color", t => t); set => Set("background-color", value); }
         public C1Color? Color { get => Get<C1Color>("color", t => t); set => Set("color", value); }
+        public C1StyleLength? MinWidth { get => Get<C1StyleLength>("min-width", t => t); set => Set("min-width", value); }
+        public C1StyleLength? MinHeight { get => Get<C1StyleLength>("min-height", t => t); set => Set("min-height", value); }
+        public C1StyleLength? MaxWidth { get => Get<C1StyleLength>("max-width", t => t); set => Set("max-width", value); }
+        public C1StyleLength? MaxHeight { get => Get<C1StyleLength>("max-height", t => t); set => Set("max-height", value); }
+        public C1StyleLength? Top { get => Get<C1StyleLength>("top", t => t); set => Set("top", value); }
+        public C1StyleLength? Left { get => Get<C1StyleLength>("left", t => t); set => Set("left", value); }
+        public C1Thickness? Padding { get => Get<C1Thickness>("padding", t => t); set => Set("padding", value); }
+        public int? ZIndex { get => Get("z-index", t => int.Parse(t, CultureInfo.InvariantCulture)); set => Set("z-index", value); }
+        public C1StylePosition? Position { get => Get("position", ParseKeyword<C1StylePosition>); set => Set("position", value == null ? null : Keyword(value.Value)); }
+        public C1StyleBorderStyle? BorderTopStyle { get => Get("border-top-style", ParseKeyword<C1StyleBorderStyle>); set => Set("border-top-style", value == null ? null : Keyword(value.Value)); }
         public C1StyleDisplay? Display { get => Get("display", ParseKeyword<C1StyleDisplay>); set => Set("display", value == null ? null : Keyword(value.Value)); }
         public C1StyleVerticalAlign? VerticalAlign { get => Get("vertical-align", ParseKeyword<C1StyleVerticalAlign>); set => Set("vertical-align", value == null ? null : Keyword(value.Value)); }
         public C1StyleBorderStyle? BorderStyle { get => Get("border-style", ParseKeyword<C1StyleBorderStyle>); set => Set("border-style", value == null ? null : Keyword(value.Value)); }

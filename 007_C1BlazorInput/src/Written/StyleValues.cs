@@ -6,6 +6,7 @@ namespace C1.Blazor.Core
     using System;
     using System.Globalization;
     using System.Text.RegularExpressions;
+    using Microsoft.AspNetCore.Components;
 
     public enum C1StyleLengthUnit
     {
@@ -14,7 +15,17 @@ namespace C1.Blazor.Core
         Em,
         Rem,
         Vh,
-        Vw
+        Vw,
+        Auto
+    }
+
+    public enum C1StylePosition
+    {
+        Static,
+        Relative,
+        Absolute,
+        Fixed,
+        Sticky
     }
 
     /// <summary>
@@ -35,10 +46,17 @@ namespace C1.Blazor.Core
         public static implicit operator C1StyleLength(double value) => new C1StyleLength(value);
 
         /// <summary>
+        /// The length the browser works out ("auto").
+        /// </summary>
+        public static C1StyleLength Auto => new C1StyleLength(0, C1StyleLengthUnit.Auto);
+
+        /// <summary>
         /// Reads "12px", "50%", "2em", "1.5rem", "95vh", "10vw" or a plain number (pixels).
         /// </summary>
         public static implicit operator C1StyleLength(string text)
         {
+            if (string.Equals((text ?? string.Empty).Trim(), "auto", StringComparison.OrdinalIgnoreCase))
+                return Auto;
             var m = Regex.Match((text ?? string.Empty).Trim(), @"^(-?[0-9.]+)\s*(px|%|em|rem|vh|vw)?$", RegexOptions.IgnoreCase);
             if (!m.Success)
                 throw new FormatException(string.Format("'{0}' is not a CSS length.", text));
@@ -50,6 +68,8 @@ namespace C1.Blazor.Core
 
         public override string ToString()
         {
+            if (Unit == C1StyleLengthUnit.Auto)
+                return "auto";
             var unit = Unit == C1StyleLengthUnit.Percent ? "%" : Unit == C1StyleLengthUnit.Pixel ? "px" : Unit.ToString().ToLowerInvariant();
             return Value.ToString(CultureInfo.InvariantCulture) + unit;
         }
@@ -108,18 +128,59 @@ namespace C1.Blazor.Core
     /// </summary>
     public struct C1CornerRadius
     {
-        public C1CornerRadius(double uniform)
+        public C1CornerRadius(double uniform) : this(new C1CornerValue(uniform))
+        {
+        }
+
+        public C1CornerRadius(C1CornerValue uniform)
         {
             Value = uniform;
         }
 
-        public double Value { get; }
+        public C1CornerValue Value { get; }
 
         public static implicit operator C1CornerRadius(double uniform) => new C1CornerRadius(uniform);
 
-        public static implicit operator C1CornerRadius(string text) => new C1CornerRadius(((C1StyleLength)text).Value);
+        public static implicit operator C1CornerRadius(string text) => new C1CornerRadius(new C1CornerValue((C1StyleLength)text));
 
-        public override string ToString() => Value.ToString(CultureInfo.InvariantCulture) + "px";
+        public override string ToString() => Value.ToString();
+    }
+
+    /// <summary>
+    /// The radius of one corner.
+    /// </summary>
+    public struct C1CornerValue
+    {
+        public C1CornerValue(C1StyleLength radius)
+        {
+            Radius = radius;
+        }
+
+        public C1StyleLength Radius { get; }
+
+        public override string ToString() => Radius.ToString();
+    }
+
+    /// <summary>
+    /// The controls' icons.
+    /// </summary>
+    public static class C1IconTemplate
+    {
+        /// <summary>
+        /// A cross, drawn in the current text colour.
+        /// </summary>
+        public static RenderFragment Close(C1Style style) => builder =>
+        {
+            builder.OpenElement(0, "svg");
+            builder.AddAttribute(1, "style", style);
+            builder.AddAttribute(2, "viewBox", "0 0 16 16");
+            builder.OpenElement(3, "path");
+            builder.AddAttribute(4, "d", "M3 3 L13 13 M13 3 L3 13");
+            builder.AddAttribute(5, "stroke", "currentColor");
+            builder.AddAttribute(6, "stroke-width", "1.5");
+            builder.CloseElement();
+            builder.CloseElement();
+        };
     }
 
     public enum C1StyleDisplay
