@@ -507,7 +507,7 @@ namespace C1.Blazor.Input
             {
                 _thumbs.AddFirst(new SliderBase.ThumbModel(
                     v => ValueChanged.InvokeAsync(v),
-                    Math.Min(Math.Max(tempValue, _minimum), _maximum)));
+                    Math.Min(Math.Max(tempValue, _minimum), _maximum), 0));
                 // The thumb did not exist when ThumbStyle was first set, so its style is applied
                 // here, right after creation.
                 InvalidateThumbStyle();

@@ -271,7 +271,7 @@ namespace C1.Blazor.Input
       }
     }
 
-    protected static C1Style EnrichDisabledC1Style(C1Style style, C1Color color)
+    protected static C1Style EnrichDisabledC1Style(C1Style style, C1Color color = null)
     {
       // Works on a copy, so the caller's style stays unchanged.
       C1Style sliderTrackStyle = new C1Style(style);

@@ -154,7 +154,7 @@ namespace Core.Tests
         }
 
         [Fact]
-        public async Task TextBoxesNumericBoxesAndWindowsAreRefusedWithoutALicence()
+        public async Task LicensedInputsAreRefusedWithoutALicence()
         {
             var e = await Assert.ThrowsAnyAsync<Exception>(() => RenderAsync<C1TextBox>(new RecordingJSRuntime(), new Dictionary<string, object>()));
             e = e is System.Reflection.TargetInvocationException ? e.InnerException : e;
@@ -163,6 +163,7 @@ namespace Core.Tests
             Assert.ThrowsAny<LicenseException>(() => new C1MaskedTextBox());
             Assert.ThrowsAny<LicenseException>(() => new C1NumericBox<int>());
             Assert.ThrowsAny<LicenseException>(() => new C1Window());
+            Assert.ThrowsAny<LicenseException>(() => new C1Slider());
         }
     }
 }

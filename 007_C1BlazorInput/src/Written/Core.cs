@@ -42,7 +42,7 @@ namespace C1.Blazor.Core
     /// <summary>
     /// A colour, written in CSS as rgba().
     /// </summary>
-    public struct C1Color : IEquatable<C1Color>
+    public sealed class C1Color : IEquatable<C1Color>
     {
         public C1Color(byte r, byte g, byte b, byte a = 255)
         {
@@ -74,8 +74,8 @@ namespace C1.Blazor.Core
         public static C1Color White => new C1Color(255, 255, 255);
         public static C1Color CadetBlue => new C1Color(95, 158, 160);
 
-        public bool Equals(C1Color other) => R == other.R && G == other.G && B == other.B && A == other.A;
-        public override bool Equals(object obj) => obj is C1Color c && Equals(c);
+        public bool Equals(C1Color other) => other is object && R == other.R && G == other.G && B == other.B && A == other.A;
+        public override bool Equals(object obj) => Equals(obj as C1Color);
         public override int GetHashCode() => (R << 24) | (G << 16) | (B << 8) | A;
 
         public override string ToString()
@@ -87,8 +87,17 @@ namespace C1.Blazor.Core
     /// <summary>
     /// The theme's colours.
     /// </summary>
-    public partial class ThemeEx
+    public partial class ThemeEx : IDisposable
     {
+        /// <summary>
+        /// The theme of a control: the application's colours.
+        /// </summary>
+        public static ThemeEx ForContext(C1View view) => new ThemeEx();
+
+        public void Dispose()
+        {
+        }
+
         /// <summary>
         /// The accent colour (checked boxes, focus).
         /// </summary>
@@ -176,6 +185,12 @@ namespace C1.Blazor.Core
             return _declarations.TryGetValue(name, out value) ? parse(value) : (T?)null;
         }
 
+        T GetRef<T>(string name, Func<string, T> parse) where T : class
+        {
+            string value;
+            return _declarations.TryGetValue(name, out value) ? parse(value) : null;
+        }
+
         void Set(string name, object value)
         {
             this[name] = value;
@@ -191,9 +206,9 @@ namespace C1.Blazor.Core
         public C1StyleLength? FontSize { get => Get<C1StyleLength>("font-size", t => t); set => Set("font-size", value); }
         public C1Thickness? BorderWidth { get => Get<C1Thickness>("border-width", t => t); set => Set("border-width", value); }
         public C1CornerRadius? BorderRadius { get => Get<C1CornerRadius>("border-radius", t => t); set => Set("border-radius", value); }
-        public C1Color? BorderColor { get => Get<C1Color>("border-color", t => t); set => Set("border-color", value); }
-        public C1Color? BackgroundColor { get => Get<C1Color>("background-color", t => t); set => Set("background-color", value); }
-        public C1Color? Color { get => Get<C1Color>("color", t => t); set => Set("color", value); }
+        public C1Color BorderColor { get => GetRef<C1Color>("border-color", t => t); set => Set("border-color", value); }
+        public C1Color BackgroundColor { get => GetRef<C1Color>("background-color", t => t); set => Set("background-color", value); }
+        public C1Color Color { get => GetRef<C1Color>("color", t => t); set => Set("color", value); }
         public C1StyleLength? MinWidth { get => Get<C1StyleLength>("min-width", t => t); set => Set("min-width", value); }
         public C1StyleLength? MinHeight { get => Get<C1StyleLength>("min-height", t => t); set => Set("min-height", value); }
         public C1StyleLength? MaxWidth { get => Get<C1StyleLength>("max-width", t => t); set => Set("max-width", value); }

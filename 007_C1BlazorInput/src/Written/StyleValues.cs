@@ -12,6 +12,7 @@ namespace C1.Blazor.Core
     {
         Pixel,
         Percent,
+        Percentage = Percent,
         Em,
         Rem,
         Vh,
@@ -65,6 +66,14 @@ namespace C1.Blazor.Core
                 unit == "%" ? C1StyleLengthUnit.Percent : unit == "em" ? C1StyleLengthUnit.Em : unit == "rem" ? C1StyleLengthUnit.Rem
                 : unit == "vh" ? C1StyleLengthUnit.Vh : unit == "vw" ? C1StyleLengthUnit.Vw : C1StyleLengthUnit.Pixel);
         }
+
+        public override bool Equals(object obj) => obj is C1StyleLength l && l.Value == Value && l.Unit == Unit;
+
+        public override int GetHashCode() => Value.GetHashCode() ^ (int)Unit;
+
+        public static bool operator ==(C1StyleLength a, C1StyleLength b) => a.Equals(b);
+
+        public static bool operator !=(C1StyleLength a, C1StyleLength b) => !a.Equals(b);
 
         public override string ToString()
         {
@@ -190,7 +199,8 @@ namespace C1.Blazor.Core
         Inline,
         InlineBlock,
         Flex,
-        InlineFlex
+        InlineFlex,
+        ContentBox
     }
 
     public enum C1StyleVerticalAlign
