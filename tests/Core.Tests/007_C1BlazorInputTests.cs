@@ -164,6 +164,7 @@ namespace Core.Tests
             Assert.ThrowsAny<LicenseException>(() => new C1NumericBox<int>());
             Assert.ThrowsAny<LicenseException>(() => new C1Window());
             Assert.ThrowsAny<LicenseException>(() => new C1Slider());
+            Assert.ThrowsAny<LicenseException>(() => new C1DropDown());
         }
     }
 }

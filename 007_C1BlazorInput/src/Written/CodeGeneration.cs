@@ -12,10 +12,22 @@ namespace C1.CodeGeneration
         public bool OnChangedNeedsValues { get; set; }
     }
 
-    [AttributeUsage(AttributeTargets.Class)]
+    // a partial control marks each of its parts
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     internal sealed class C1ControlAttribute : Attribute
     {
         public bool GenerateTheme { get; set; }
         public bool CheckLicense { get; set; } = true;
+    }
+
+    internal static class C1CodeGeneration
+    {
+        /// <summary>
+        /// Marks a [C1DependencyProperty] field whose property the control writes out itself.
+        /// </summary>
+        [AttributeUsage(AttributeTargets.Field)]
+        internal sealed class IgnoreAttribute : Attribute
+        {
+        }
     }
 }

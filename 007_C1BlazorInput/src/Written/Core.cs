@@ -9,6 +9,7 @@ namespace C1.Blazor.Core
     using System.Linq;
     using System.Text.RegularExpressions;
     using System.Threading;
+    using System.Threading.Tasks;
 
     /// <summary>
     /// The direction of a control's layout.
@@ -219,6 +220,9 @@ namespace C1.Blazor.Core
         public int? ZIndex { get => Get("z-index", t => int.Parse(t, CultureInfo.InvariantCulture)); set => Set("z-index", value); }
         public C1StylePosition? Position { get => Get("position", ParseKeyword<C1StylePosition>); set => Set("position", value == null ? null : Keyword(value.Value)); }
         public C1StyleBorderStyle? BorderTopStyle { get => Get("border-top-style", ParseKeyword<C1StyleBorderStyle>); set => Set("border-top-style", value == null ? null : Keyword(value.Value)); }
+        public C1StyleJustifyContent? JustifyContent { get => Get("justify-content", ParseKeyword<C1StyleJustifyContent>); set => Set("justify-content", value == null ? null : Keyword(value.Value)); }
+        public C1StyleAlignItems? AlignItems { get => Get("align-items", ParseKeyword<C1StyleAlignItems>); set => Set("align-items", value == null ? null : Keyword(value.Value)); }
+        public int? GridColumn { get => Get("grid-column", t => int.Parse(t, CultureInfo.InvariantCulture)); set => Set("grid-column", value); }
         public C1StyleDisplay? Display { get => Get("display", ParseKeyword<C1StyleDisplay>); set => Set("display", value == null ? null : Keyword(value.Value)); }
         public C1StyleVerticalAlign? VerticalAlign { get => Get("vertical-align", ParseKeyword<C1StyleVerticalAlign>); set => Set("vertical-align", value == null ? null : Keyword(value.Value)); }
         public C1StyleBorderStyle? BorderStyle { get => Get("border-style", ParseKeyword<C1StyleBorderStyle>); set => Set("border-style", value == null ? null : Keyword(value.Value)); }
@@ -235,6 +239,28 @@ namespace C1.Blazor.Core
         }
 
         public CancellationToken CancellationToken { get; private set; }
+
+        readonly List<TaskCompletionSource<bool>> _deferrals = new List<TaskCompletionSource<bool>>();
+
+        /// <summary>
+        /// Lets a handler finish its work later: the event's raiser waits until the action given back is called.
+        /// </summary>
+        public Action GetDeferral()
+        {
+            var deferral = new TaskCompletionSource<bool>();
+            lock (_deferrals)
+                _deferrals.Add(deferral);
+            return () => deferral.TrySetResult(true);
+        }
+
+        /// <summary>
+        /// Completes when every deferral taken has been completed.
+        /// </summary>
+        public Task WaitDeferralsAsync()
+        {
+            lock (_deferrals)
+                return Task.WhenAll(_deferrals.Select(d => d.Task).ToArray());
+        }
 
         public bool Cancel { get; set; }
     }

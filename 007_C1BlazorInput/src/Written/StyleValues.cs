@@ -5,6 +5,7 @@ namespace C1.Blazor.Core
 {
     using System;
     using System.Globalization;
+    using System.Linq;
     using System.Text.RegularExpressions;
     using Microsoft.AspNetCore.Components;
 
@@ -17,7 +18,27 @@ namespace C1.Blazor.Core
         Rem,
         Vh,
         Vw,
-        Auto
+        Auto,
+        MinContent,
+        FitParent
+    }
+
+    public enum C1StyleJustifyContent
+    {
+        FlexStart,
+        FlexEnd,
+        Center,
+        SpaceBetween,
+        SpaceAround
+    }
+
+    public enum C1StyleAlignItems
+    {
+        FlexStart,
+        FlexEnd,
+        Center,
+        Baseline,
+        Stretch
     }
 
     public enum C1StylePosition
@@ -52,6 +73,18 @@ namespace C1.Blazor.Core
         public static C1StyleLength Auto => new C1StyleLength(0, C1StyleLengthUnit.Auto);
 
         /// <summary>
+        /// The smallest length the content takes ("min-content").
+        /// </summary>
+        public static C1StyleLength MinContent => new C1StyleLength(0, C1StyleLengthUnit.MinContent);
+
+        /// <summary>
+        /// All the length the parent gives ("100%").
+        /// </summary>
+        public static C1StyleLength FitParent => new C1StyleLength(0, C1StyleLengthUnit.FitParent);
+
+        public static implicit operator C1StyleLength((double Value, C1StyleLengthUnit Unit) length) => new C1StyleLength(length.Value, length.Unit);
+
+        /// <summary>
         /// Reads "12px", "50%", "2em", "1.5rem", "95vh", "10vw" or a plain number (pixels).
         /// </summary>
         public static implicit operator C1StyleLength(string text)
@@ -79,6 +112,10 @@ namespace C1.Blazor.Core
         {
             if (Unit == C1StyleLengthUnit.Auto)
                 return "auto";
+            if (Unit == C1StyleLengthUnit.MinContent)
+                return "min-content";
+            if (Unit == C1StyleLengthUnit.FitParent)
+                return "100%";
             var unit = Unit == C1StyleLengthUnit.Percent ? "%" : Unit == C1StyleLengthUnit.Pixel ? "px" : Unit.ToString().ToLowerInvariant();
             return Value.ToString(CultureInfo.InvariantCulture) + unit;
         }
@@ -133,7 +170,7 @@ namespace C1.Blazor.Core
     }
 
     /// <summary>
-    /// The radius of a box's corners (pixels).
+    /// The radii of a box's four corners.
     /// </summary>
     public struct C1CornerRadius
     {
@@ -141,33 +178,63 @@ namespace C1.Blazor.Core
         {
         }
 
-        public C1CornerRadius(C1CornerValue uniform)
+        public C1CornerRadius(C1CornerValue uniform) : this(uniform, uniform, uniform, uniform)
         {
-            Value = uniform;
         }
 
-        public C1CornerValue Value { get; }
+        public C1CornerRadius(C1CornerValue topLeft, C1CornerValue topRight, C1CornerValue bottomRight, C1CornerValue bottomLeft)
+        {
+            TopLeft = topLeft;
+            TopRight = topRight;
+            BottomRight = bottomRight;
+            BottomLeft = bottomLeft;
+        }
+
+        public C1CornerValue TopLeft { get; }
+        public C1CornerValue TopRight { get; }
+        public C1CornerValue BottomRight { get; }
+        public C1CornerValue BottomLeft { get; }
+
+        /// <summary>
+        /// Whether every radius is in pixels (a border width can be taken from it).
+        /// </summary>
+        public bool IsAbsolute => new[] { TopLeft, TopRight, BottomRight, BottomLeft }
+            .All(c => c.Horizontal.Unit == C1StyleLengthUnit.Pixel && c.Vertical.Unit == C1StyleLengthUnit.Pixel);
 
         public static implicit operator C1CornerRadius(double uniform) => new C1CornerRadius(uniform);
 
         public static implicit operator C1CornerRadius(string text) => new C1CornerRadius(new C1CornerValue((C1StyleLength)text));
 
-        public override string ToString() => Value.ToString();
+        public override string ToString()
+        {
+            var corners = new[] { TopLeft, TopRight, BottomRight, BottomLeft };
+            var first = TopLeft;
+            if (corners.All(c => c.Horizontal == first.Horizontal && c.Vertical == first.Vertical) && first.Horizontal == first.Vertical)
+                return first.Horizontal.ToString();
+            return string.Join(" ", corners.Select(c => c.Horizontal.ToString())) + " / " + string.Join(" ", corners.Select(c => c.Vertical.ToString()));
+        }
     }
 
     /// <summary>
-    /// The radius of one corner.
+    /// The radius of one corner: horizontal and vertical.
     /// </summary>
     public struct C1CornerValue
     {
-        public C1CornerValue(C1StyleLength radius)
+        public C1CornerValue(C1StyleLength radius) : this(radius, radius)
         {
-            Radius = radius;
         }
 
-        public C1StyleLength Radius { get; }
+        public C1CornerValue(C1StyleLength horizontal, C1StyleLength vertical)
+        {
+            Horizontal = horizontal;
+            Vertical = vertical;
+        }
 
-        public override string ToString() => Radius.ToString();
+        public C1StyleLength Horizontal { get; }
+
+        public C1StyleLength Vertical { get; }
+
+        public static implicit operator C1CornerValue(double radius) => new C1CornerValue(radius);
     }
 
     /// <summary>
@@ -187,6 +254,30 @@ namespace C1.Blazor.Core
             builder.AddAttribute(4, "d", "M3 3 L13 13 M13 3 L3 13");
             builder.AddAttribute(5, "stroke", "currentColor");
             builder.AddAttribute(6, "stroke-width", "1.5");
+            builder.CloseElement();
+            builder.CloseElement();
+        };
+
+        /// <summary>
+        /// A chevron pointing down.
+        /// </summary>
+        public static RenderFragment ChevronDown(C1Style style) => Chevron(style, "M3 6 L8 11 L13 6");
+
+        /// <summary>
+        /// A chevron pointing up.
+        /// </summary>
+        public static RenderFragment ChevronUp(C1Style style) => Chevron(style, "M3 10 L8 5 L13 10");
+
+        static RenderFragment Chevron(C1Style style, string path) => builder =>
+        {
+            builder.OpenElement(0, "svg");
+            builder.AddAttribute(1, "style", style);
+            builder.AddAttribute(2, "viewBox", "0 0 16 16");
+            builder.OpenElement(3, "path");
+            builder.AddAttribute(4, "d", path);
+            builder.AddAttribute(5, "fill", "none");
+            builder.AddAttribute(6, "stroke", "currentColor");
+            builder.AddAttribute(7, "stroke-width", "1.5");
             builder.CloseElement();
             builder.CloseElement();
         };
