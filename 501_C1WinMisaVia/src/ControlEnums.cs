@@ -52,6 +52,51 @@ namespace C1.Win.MisaVia
 	}
 
 	/// <summary>
+	/// The style of the group headers' tabs.
+	/// </summary>
+	public enum GroupTabStyle
+	{
+		/// <summary>Tabs as wide as the group.</summary>
+		FullWidth,
+		/// <summary>Office 2007 tabs.</summary>
+		Office2007,
+		/// <summary>Office 2016 tabs.</summary>
+		Office2016,
+		/// <summary>The plain tabs of earlier versions.</summary>
+		Office2003,
+		/// <summary>The plain tabs (as Office2003).</summary>
+		Default = Office2003
+	}
+
+	/// <summary>
+	/// The style of the month view's week tabs.
+	/// </summary>
+	public enum WeekTabStyle
+	{
+		/// <summary>Office 2007 tabs.</summary>
+		Office2007,
+		/// <summary>Office 2016 tabs.</summary>
+		Office2016
+	}
+
+	/// <summary>
+	/// The kind of color palette of a schedule theme.
+	/// </summary>
+	public enum PaletteType
+	{
+		/// <summary>Colors set one by one.</summary>
+		Custom,
+		/// <summary>Office 2007 colors.</summary>
+		Office2007,
+		/// <summary>Office 2010 colors.</summary>
+		Office2010,
+		/// <summary>Office 2016 colors.</summary>
+		Office2016,
+		/// <summary>Office 2016 dark colors.</summary>
+		Office2016Dark
+	}
+
+	/// <summary>
 	/// The schedule's view types.
 	/// </summary>
 	public enum ScheduleViewEnum

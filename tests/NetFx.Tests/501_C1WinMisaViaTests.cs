@@ -310,4 +310,78 @@ namespace NetFx.Tests
             Assert.Same(app.Reminder, fired);
         }
     }
+
+    /// <summary>
+    /// The appointment form's pickers (internal to the control's assembly, made as the form makes them): the start and
+    /// end time lists and the reminder's interval box, which read what the user types.
+    /// </summary>
+    public class MisaViaPickerTests
+    {
+        static readonly Assembly Control = typeof(MisaViaStorage).Assembly;
+
+        static System.Windows.Forms.ComboBox Make(string name)
+        {
+            return (System.Windows.Forms.ComboBox)Activator.CreateInstance(Control.GetType("C1.Win.MisaVia.Forms." + name));
+        }
+
+        static object Get(object o, string name)
+        {
+            return o.GetType().GetProperty(name).GetValue(o, null);
+        }
+
+        static void Set(object o, string name, object value)
+        {
+            o.GetType().GetProperty(name).SetValue(o, value, null);
+        }
+
+        [Fact]
+        public void TimePickerListsOneDayFromItsMinimumAndRollsEarlierTimesToTheNextDay()
+        {
+            var picker = Make("TimePicker");
+            Set(picker, "Culture", System.Globalization.CultureInfo.InvariantCulture);
+            Set(picker, "FormatString", "HH:mm");
+            Set(picker, "Step", TimeSpan.FromHours(1));
+            var min = new DateTime(2027, 1, 4, 9, 0, 0);
+            Set(picker, "MinValue", min);
+
+            Assert.Equal(24, picker.Items.Count);
+            Assert.Equal("09:00", picker.Items[0].ToString());
+            Assert.Equal("08:00", picker.Items[23].ToString());
+
+            picker.Text = "13:30";
+            Assert.Equal(min.Date.AddHours(13.5), Get(picker, "SelectedTime"));
+            picker.Text = "01:00";
+            Assert.Equal(min.Date.AddDays(1).AddHours(1), Get(picker, "SelectedTime"));
+            // text that is no time falls back to the last time read
+            picker.Text = "lunch";
+            Assert.Equal(min.Date.AddDays(1).AddHours(1), Get(picker, "SelectedTime"));
+        }
+
+        [Fact]
+        public void ReminderPickerReadsTypedIntervalsAndRefusesOthers()
+        {
+            var picker = Make("TimeSpanPicker");
+            Set(picker, "Culture", System.Globalization.CultureInfo.InvariantCulture);
+            picker.GetType().GetMethod("Initialize", Type.EmptyTypes).Invoke(picker, null);
+            var texts = picker.Items.Cast<object>().Select(i => i.ToString()).ToList();
+            Assert.Equal("0 minutes", texts[0]);
+            Assert.Contains("1 day", texts);
+            Assert.Contains("2 weeks", texts);
+
+            picker.Text = "2hours";
+            Assert.Equal(TimeSpan.FromHours(2), Get(picker, "SelectedInterval"));
+            Assert.Equal("2 hours", picker.Text);
+            picker.Text = "45";
+            Assert.Equal(TimeSpan.FromMinutes(45), Get(picker, "SelectedInterval"));
+            picker.Text = "3 weeks";
+            Assert.Equal(TimeSpan.FromDays(21), Get(picker, "SelectedInterval"));
+
+            var validate = picker.GetType().GetMethod("Validate", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(bool) }, null);
+            picker.Text = "soon";
+            Assert.False((bool)validate.Invoke(picker, new object[] { true }));
+            picker.Text = "0";
+            Assert.False((bool)validate.Invoke(picker, new object[] { false }));
+            Assert.True((bool)validate.Invoke(picker, new object[] { true }));
+        }
+    }
 }

@@ -29,8 +29,8 @@ namespace C1.Win.MisaVia.Forms
 
         private IContainer components;
         private TextBox txtList;
-        private Label lblMessage;
-        private Label lblCategories;
+        private System.Windows.Forms.Label lblMessage;
+        private System.Windows.Forms.Label lblCategories;
         private CheckedListBox chkCollection;
         private Button btnOk;
         private Button btnCancel;

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using C1.Win.MisaVia.Localization;
-using C1.Win.MisaVia.Serialization;
 using C1.Win.MisaVia.UI;
 using C1.Framework;
 using C1.Win.C1SuperTooltip;
@@ -457,7 +456,15 @@ namespace C1.Win.MisaVia.UI
 		/// </summary>
 		public virtual void Dispose()
 		{
-			if (null != Disposed) 
+			Dispose(true);
+		}
+
+		/// <summary>
+		/// Frees the theme's resources; derived themes free theirs and call the base.
+		/// </summary>
+		protected virtual void Dispose(bool disposing)
+		{
+			if (disposing && null != Disposed) 
 				Disposed(this, EventArgs.Empty);
 		}
 

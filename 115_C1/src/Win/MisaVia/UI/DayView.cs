@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
-using C1.MisaVia.Localization;
 using C1.Framework;
 
 namespace C1.Win.MisaVia.UI
@@ -483,6 +482,7 @@ namespace C1.Win.MisaVia.UI
             }
         }
     }
+#if OLDER_COPY // 501's UI/ThemesCollection.cs builds the fuller ThemesCollection
 
     /// <summary>
     /// In the designer, themes are held strongly. Otherwise they are held weakly, so unused themes
@@ -640,4 +640,5 @@ namespace C1.Win.MisaVia.UI
             _collecting = false;
         }
     }
+#endif
 }

@@ -1,7 +1,4 @@
-using C1.MisaVia.Localization;
 using C1.Framework;
-using C1.Win.MisaVia.Common;
-using C1.Win.MisaVia.UI.TypeEditors;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ namespace C1.Win.MisaVia.UI
 	using System.Drawing;
 	using System.Collections;
 	using C1.MisaVia;
-	using C1.Win.MisaVia.Extended;
 	using C1.Framework;
 	using System.Windows.Forms;
 	using System.Collections.Generic;
