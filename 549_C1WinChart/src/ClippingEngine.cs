@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using DorviRo;
 using System.Linq;
-using Rect = DorviRo._Rect;
-using Point = DorviRo._Point;
+using Rect = _Rect;
+using Point = _Point;
 
 namespace C1.Win.Chart
 {

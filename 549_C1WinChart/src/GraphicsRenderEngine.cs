@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using DorviRo;
 using System.Drawing;
-using Rect = DorviRo._Rect;
-using Size = DorviRo._Size;
-using Point = DorviRo._Point;
+using Rect = _Rect;
+using Size = _Size;
+using Point = _Point;
 
 namespace C1.Win.Chart
 {

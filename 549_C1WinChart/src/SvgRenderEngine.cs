@@ -2,7 +2,7 @@ using System;
 using DorviRo;
 using System.Drawing;
 using System.Xml.Linq;
-using Size = DorviRo._Size;
+using Size = _Size;
 
 namespace C1.Win.Chart
 {

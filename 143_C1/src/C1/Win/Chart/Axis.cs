@@ -632,7 +632,7 @@ namespace C1.Win.Chart
         /// Gets or sets a desired axis size, in pizels.
         /// </summary>
         [Browsable(false)]
-        DorviRo._Size IAxis.DesiredSize { get; set; }
+        _Size IAxis.DesiredSize { get; set; }
 
         internal List<IEnumerable<DoubleRange>> AxisGroupedLabels
         {
@@ -664,7 +664,7 @@ namespace C1.Win.Chart
         }
 
         [Browsable(false)]
-        DorviRo._Size IAxis.AnnoSize
+        _Size IAxis.AnnoSize
         {
             get
             {
@@ -677,7 +677,7 @@ namespace C1.Win.Chart
             }
         }
 
-        void IAxis.Layout(DorviRo._Rect axisRect, DorviRo._Rect plotRect)
+        void IAxis.Layout(_Rect axisRect, _Rect plotRect)
         {
             _axrend.Layout(axisRect, plotRect);
         }
@@ -707,7 +707,7 @@ namespace C1.Win.Chart
         [EditorBrowsable(EditorBrowsableState.Never)]
         public IChart Chart { get; set; }
 
-        DorviRo._Rect IAxis.Rect
+        _Rect IAxis.Rect
         {
             get { return _axrend.AxisRect; }
         }
@@ -747,7 +747,7 @@ namespace C1.Win.Chart
         #endregion
 
         #region IStyleProvider
-        DorviRo._Style IStyleProvider.GetStyle(string name)
+        _Style IStyleProvider.GetStyle(string name)
         {
             _Style s = null;
             // Names starting with "_" return this axis's own style alone, with nothing merged from
@@ -818,13 +818,13 @@ namespace C1.Win.Chart
         /// Only "_" names are written back. Unprefixed names and unknown "_" names are ignored
         /// without error.
         /// </summary>
-        void IStyleProvider.SetStyle(DorviRo._Style style, string name)
+        void IStyleProvider.SetStyle(_Style style, string name)
         {
             if (name != null && name.StartsWith("_"))
             {
                 // A null style is replaced by an empty one, so FromStyle always receives an
                 // instance.
-                if (style == null) { style = new DorviRo._Style(); }
+                if (style == null) { style = new _Style(); }
                 if (name == "_MajorGrid")
                 {
                     MajorGridStyle.FromStyle(style); return;
@@ -844,7 +844,7 @@ namespace C1.Win.Chart
             }
         }
 
-        DorviRo._Style IAxis.GetGroupStyle()
+        _Style IAxis.GetGroupStyle()
         {
             // GroupStyle is created in the constructor, so a style is always returned here.
             if (GroupStyle != null)
@@ -854,7 +854,7 @@ namespace C1.Win.Chart
             return null;
         }
 
-        void IAxis.SetGroupStyle(DorviRo._Style style)
+        void IAxis.SetGroupStyle(_Style style)
         {
             // A group style assigned here is written into the existing GroupStyle instance, not
             // swapped for a new one.

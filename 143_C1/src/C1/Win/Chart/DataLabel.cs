@@ -156,7 +156,7 @@ namespace C1.Win.Chart
 		/// Names starting with "_" return the label's own style unmerged: "_Border" for the border,
 		/// "_" for the text.
 		/// </summary>
-		DorviRo._Style IStyleProvider.GetStyle(string name)
+		_Style IStyleProvider.GetStyle(string name)
 		{
 			if (name != null && name.StartsWith("_"))
 			{
@@ -173,7 +173,7 @@ namespace C1.Win.Chart
 			// Any other name, including null and other "_"-prefixed names, resolves here: "Border"
 			// selects the border style and everything else the text style.
 			var style = name == "Border" ? _bdrStyle : _style;
-			var s = new DorviRo._Style()
+			var s = new _Style()
 			{
 				Font = style.Font,
 				Fill = style.Fill,
@@ -190,14 +190,14 @@ namespace C1.Win.Chart
 		/// Only the raw "_" and "_Border" names can be written; a null or non-underscore name
 		/// throws.
 		/// </summary>
-		void IStyleProvider.SetStyle(DorviRo._Style style, string name)
+		void IStyleProvider.SetStyle(_Style style, string name)
 		{
 			if (name != null && name.StartsWith("_"))
 			{
 				if (style == null)
 				{
 					// A null style is applied as an empty style, clearing the stored values.
-					style = new DorviRo._Style();
+					style = new _Style();
 				}
 				if (name == "_Border")
 				{

@@ -504,7 +504,7 @@ namespace C1.Win.Chart
         /// <returns></returns>
         public override HitTestInfo HitTest(Point pt)
         {
-            return _chartRenderer.HitTest(new DorviRo._Point(pt.X, pt.Y)); 
+            return _chartRenderer.HitTest(new _Point(pt.X, pt.Y)); 
         }
 
         /// <summary>
@@ -516,7 +516,7 @@ namespace C1.Win.Chart
         /// <returns></returns>
         public HitTestInfo HitTest(Point pt, MeasureOption options, int seriesIndex = -1)
         {
-            _Point _pt = new DorviRo._Point(pt.X, pt.Y);
+            _Point _pt = new _Point(pt.X, pt.Y);
             // The coordinate that is not measured is passed as NaN. Both coordinates are kept for
             // any other option.
             if (options == MeasureOption.X)
@@ -722,7 +722,7 @@ namespace C1.Win.Chart
             _chartRenderer.RenderChart(this, engine, w, h);
         }
 
-        DorviRo._Rect IChart.GetPlotRect()
+        _Rect IChart.GetPlotRect()
         {
             return _chartRenderer.PlotRect; 
         }
@@ -738,16 +738,16 @@ namespace C1.Win.Chart
             return this.Rotated;
         }
 
-        DorviRo._Margin IChart.GetPlotMargin()
+        _Margin IChart.GetPlotMargin()
         {
             if (PlotMargin == Padding.Empty)
             {
                 // NaN marks a side the renderer should size automatically.
-                return new DorviRo._Margin() { Bottom = double.NaN, Left = double.NaN, Right = double.NaN, Top = double.NaN }; 
+                return new _Margin() { Bottom = double.NaN, Left = double.NaN, Right = double.NaN, Top = double.NaN }; 
             }
             // Each side is handled on its own. For example, Padding(0, 20, 0, 0) gives Left NaN,
             // Top 20, Right NaN, Bottom NaN.
-            return new DorviRo._Margin() { Bottom = PlotMargin.Bottom == 0 ? double.NaN : PlotMargin.Bottom,
+            return new _Margin() { Bottom = PlotMargin.Bottom == 0 ? double.NaN : PlotMargin.Bottom,
                 Left = PlotMargin.Left == 0 ? double.NaN :  PlotMargin.Left,
                 Right = PlotMargin.Right == 0 ? double.NaN :  PlotMargin.Right,
                 Top = PlotMargin.Top == 0 ? double.NaN :  PlotMargin.Top

@@ -297,10 +297,10 @@ namespace C1.Win.Chart
 		}
 
 		/// <summary>
-		/// Gets an <see cref="DorviRo._Style"/> object for the chart element.
+		/// Gets an <see cref="_Style"/> object for the chart element.
 		/// </summary>
 		/// <param name="name">Name of the style to retrieve.</param>
-		/// <returns>The <see cref="DorviRo._Style"/> object for the chart element.</returns>
+		/// <returns>The <see cref="_Style"/> object for the chart element.</returns>
 		protected virtual _Style GetStyle(string name)
 		{
 			// The same _Style instance is returned on every call and refreshed from Font,
@@ -359,7 +359,7 @@ namespace C1.Win.Chart
 			return null;
 		}
 
-		DorviRo._Style IStyleProvider.GetStyle(string name)
+		_Style IStyleProvider.GetStyle(string name)
 		{
 			return GetStyle(name);
 		}

@@ -332,7 +332,7 @@ namespace C1.Win.Chart
 			return _helper.GetLegendItemName(index);
 		}
 
-		DorviRo._Style DorviRo.ISeries.GetLegendItemStyle(int index)
+		_Style DorviRo.ISeries.GetLegendItemStyle(int index)
 		{
 			return _helper.GetLegendStyles(index);
 		}
@@ -357,7 +357,7 @@ namespace C1.Win.Chart
 		#endregion
 
 		#region IStyleProvider
-		protected override DorviRo._Style GetStyle(string name = null)
+		protected override _Style GetStyle(string name = null)
 		{
 			// A named style is used only when it has a fill or stroke set. Otherwise null is
 			// returned so the default look applies. The names must match the keys passed to
@@ -407,7 +407,7 @@ namespace C1.Win.Chart
 			return style != null && (style.Fill != null || style.Stroke != null);
 		}
 
-		protected override void SetStyle(DorviRo._Style style, string name)
+		protected override void SetStyle(_Style style, string name)
 		{
 			if (name == "Start")
 			{
