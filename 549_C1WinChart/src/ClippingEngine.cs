@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using DorviRo;
 using System.Linq;
-using Rect = _Rect;
-using Point = _Point;
+using Rect = C1.UWP.Chart._Rect;
+using Point = C1.UWP.Chart._Point;
 
 namespace C1.Win.Chart
 {

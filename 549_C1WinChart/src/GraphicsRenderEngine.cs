@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using DorviRo;
 using System.Drawing;
-using Rect = _Rect;
-using Size = _Size;
-using Point = _Point;
+using Rect = C1.UWP.Chart._Rect;
+using Size = C1.UWP.Chart._Size;
+using Point = C1.UWP.Chart._Point;
 
 namespace C1.Win.Chart
 {

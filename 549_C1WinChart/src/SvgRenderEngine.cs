@@ -2,7 +2,7 @@ using System;
 using DorviRo;
 using System.Drawing;
 using System.Xml.Linq;
-using Size = _Size;
+using Size = C1.UWP.Chart._Size;
 
 namespace C1.Win.Chart
 {

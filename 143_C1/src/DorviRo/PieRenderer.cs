@@ -1,5 +1,4 @@
 #region Imports
-using C1.Util.Base;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -158,7 +157,7 @@ namespace DorviRo
                     }
 
                     // Angles are in degrees up to here; the trigonometry below needs radians.
-                    angle *= MathUtils.DegToRadian;
+                    angle *= MathUtils.ToRadians;
 
                     double d = rad;
                     if (position == PieLabelPosition.Outside)
@@ -214,7 +213,7 @@ namespace DorviRo
                                 segment.Radius, ds == null ? 0 : ds.InnerRadius, segment.Angle, segment.Sweep))
                             {
                                 //Handle overlapping
-                                if (dl.Overlapping != PieLabelOverlapping.None)
+                                if (dl.Overlapping != PieLabelOverlapping.Default)
                                 {
                                     // Outside labels are never hidden or trimmed; each other
                                     // position measures space in its own shape.
@@ -313,7 +312,7 @@ namespace DorviRo
             {
                 s = 0.5 * (seg.Radius + ((DonutSegment)seg).InnerRadius);
             }
-            double maxwidth = s * seg.Sweep * MathUtils.DegToRadian;
+            double maxwidth = s * seg.Sweep * MathUtils.ToRadians;
 
             if (over == PieLabelOverlapping.Hide)
             {
@@ -341,8 +340,8 @@ namespace DorviRo
             // With va 1 (centre) this adds nothing; va 0 moves down half a line and va 2 up half a
             // line.
             pt.Y += (1 - va) * 0.5 * sz.Height;//Center/Bottom alignment
-            double angleB = (seg.Angle - seg.Sweep) * MathUtils.DegToRadian;
-            double angleE = (seg.Angle + seg.Sweep) * MathUtils.DegToRadian;
+            double angleB = (seg.Angle - seg.Sweep) * MathUtils.ToRadians;
+            double angleE = (seg.Angle + seg.Sweep) * MathUtils.ToRadians;
             double cx = seg.Center.X;
             double cy = seg.Center.Y;
             double xb = seg.Center.X + seg.Radius * Math.Cos(angleB);

@@ -8,7 +8,6 @@ using _Style = DorviRo.ChartStyle;
 #else
 using System.Drawing;
 using _Brush = System.Drawing.Brush;
-using _Style = System.Object;
 using C1.Win.Chart;
 #endif
 

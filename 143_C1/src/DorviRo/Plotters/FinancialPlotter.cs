@@ -8,7 +8,6 @@ using _Font = System.Windows.Text.FontInfo;
 #else
 using System.Drawing;
 using _Brush = System.Drawing.Brush;
-using _Style = System.Object;
 using _Font = System.Drawing.Font;
 using C1.Win.Chart;
 #endif
