@@ -276,7 +276,7 @@ namespace C1.Win.Chart
 			if (_clipRect != null && (!_clipRect.Value.Contains(x, y) || !_clipRect.Value.Contains(x + w, y + h)))
 			{
 				Rect rcClip = new Rect(x, y, w, h);
-				rcClip = Rect.Intersect(_clipRect.Value, rcClip);
+				rcClip = RenderUtils.Intersect(_clipRect.Value, rcClip);
 				if (rcClip != Rect.Empty)
 				{
 					if (fillClr != 0 && _fillBrush != null)

@@ -7,7 +7,7 @@ namespace DorviRo
 {
     internal abstract class SvgRenderEngineBase : IRenderEngine2
     {
-        XNamespace xn = "http://www.w3.org/2000/svg";
+        protected XNamespace xn = "http://www.w3.org/2000/svg";
 
         int _stroke;
         string _strokePattern = string.Empty;
@@ -15,7 +15,10 @@ namespace DorviRo
         double _strokeThickness;
 
         XDocument _doc;
-        XElement _svg;
+        protected XElement _svg;
+        protected XElement _defs;
+        protected double _fontSizeInPixels;
+        protected bool _fontItalic;
 
         int idxClip;
         string clipId;
@@ -92,7 +95,7 @@ namespace DorviRo
         /// <summary>
         /// Coordinates are kept to two decimals to keep the markup short.
         /// </summary>
-        double Round(double value)
+        protected double Round(double value)
         {
             return Math.Round(value, 2);
         }

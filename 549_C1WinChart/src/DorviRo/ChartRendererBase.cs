@@ -15,6 +15,12 @@ namespace DorviRo
 
         protected Position _legendPosition;
 
+        /// <summary>The header's rectangle of the last render (empty without a header).</summary>
+        internal _Rect HeaderRect { get { return _headerRect; } }
+
+        /// <summary>The footer's rectangle of the last render (empty without a footer).</summary>
+        internal _Rect FooterRect { get { return _footerRect; } }
+
         /// <summary>
         /// Places the legend at its side of rect (centred along it) and returns what is left of rect.
         /// </summary>

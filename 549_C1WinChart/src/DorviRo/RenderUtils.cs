@@ -121,6 +121,16 @@ namespace DorviRo
             return brush;
         }
 
+        /// <summary>
+        /// The common part of two rectangles; _Rect.Empty when they do not overlap.
+        /// </summary>
+        public static _Rect Intersect(_Rect a, _Rect b)
+        {
+            double l = Math.Max(a.Left, b.Left), t = Math.Max(a.Top, b.Top);
+            double r = Math.Min(a.Right, b.Right), btm = Math.Min(a.Bottom, b.Bottom);
+            return r < l || btm < t ? _Rect.Empty : new _Rect(l, t, r - l, btm - t);
+        }
+
         private static _Rect Align(_Point pos, _Size size, int halign, int valign)
         {
             double x = pos.X, y = pos.Y;

@@ -628,6 +628,16 @@ namespace C1.Win.Chart
         /// </summary>
         bool IAxis.HasOrigin { get; set; }
 
+        int IAxis.GroupVisibilityLevel { get; set; }
+
+        int IAxis.TickLength { get; set; }
+
+        bool IAxis.LabelMin { get; set; }
+
+        bool IAxis.LabelMax { get; set; }
+
+        TimeUnits IAxis.TimeUnit { get; set; }
+
         /// <summary>
         /// Gets or sets a desired axis size, in pizels.
         /// </summary>

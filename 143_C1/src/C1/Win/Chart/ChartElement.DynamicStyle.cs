@@ -35,7 +35,7 @@ namespace C1.Win.Chart
     {
     }
     
-    internal ChartStyle(string[] hiddenProperties)
+    internal ChartStyle(params string[] hiddenProperties)
     {
       _hiddenProperties = hiddenProperties;
     }

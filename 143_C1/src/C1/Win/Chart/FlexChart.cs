@@ -67,6 +67,11 @@ namespace C1.Win.Chart
 
         DorviRo.ChartRenderer _chartRenderer;
 
+        internal override ChartRendererBase Renderer
+        {
+            get { return _chartRenderer; }
+        }
+
         /// <summary>
         /// Initializes a new instance of the C1.Win.Chart.FlexChart class.
         /// </summary>
@@ -1118,11 +1123,11 @@ namespace C1.Win.Chart
             {
                 if (base.SmoothingMode == ChartSmoothingMode.HighSpeed)
                 {
-                    eng.Graphics.SmoothingMode = SmoothingMode.None;
+                    eng.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
                 }
                 else if (base.SmoothingMode == ChartSmoothingMode.HighQuality)
                 {
-                    eng.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
+                    eng.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                 }
                 else
                 {
@@ -1130,11 +1135,11 @@ namespace C1.Win.Chart
                     // are antialiased and 1000 are not.
                     if (_chartRenderer.DataInfo.NPts >= 1000)
                     {
-                        eng.Graphics.SmoothingMode = SmoothingMode.None;
+                        eng.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.None;
                     }
                     else
                     {
-                        eng.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
+                        eng.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
                     }
                 }
             }

@@ -399,6 +399,12 @@ namespace C1.Win.Chart
 		}
 		#endregion
 
+		// the renderer of the last layout, whose header and footer rectangles the titles report
+		internal virtual ChartRendererBase Renderer
+		{
+			get { return null; }
+		}
+
 		internal virtual LegendRenderer CreateLegendRenderer(ILegend legend)
 		{
 			return new LegendRenderer(this, legend);

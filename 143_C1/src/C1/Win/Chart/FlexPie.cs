@@ -526,6 +526,11 @@ namespace C1.Win.Chart
 			return retval;
 		}
 
+		internal override ChartRendererBase Renderer
+		{
+			get { return _renderer; }
+		}
+
 		internal virtual PieRenderer CreateChartRenderer()
 		{
 			return new PieRenderer(this);

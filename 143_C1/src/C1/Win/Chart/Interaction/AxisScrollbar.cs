@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using C1.Win.GaldaZo;
+using Orientation = System.Windows.Forms.Orientation;
 
 namespace C1.Win.Chart.Interaction
 {

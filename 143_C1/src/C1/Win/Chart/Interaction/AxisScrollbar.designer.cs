@@ -1,3 +1,5 @@
+using C1.Win.GaldaZo;
+
 namespace C1.Win.Chart.Interaction
 {
     partial class AxisScrollbar
@@ -30,7 +32,7 @@ namespace C1.Win.Chart.Interaction
         {
             this.btnScrollLeft = new System.Windows.Forms.Button();
             this.btnScrollRight = new System.Windows.Forms.Button();
-            this.rangeSlider = new C1.Win.Chart.Interaction.C1RangeSlider();
+            this.rangeSlider = new C1.Win.GaldaZo.C1RangeSlider();
             this.SuspendLayout();
             // 
             // btnScrollLeft
