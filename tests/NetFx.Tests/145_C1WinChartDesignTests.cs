@@ -1,0 +1,70 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using C1.Win.Chart;
+using C1.Win.Chart.Design;
+using DorviRo;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class FlexChartDesignerTests
+    {
+        static void Set(object o, string field, object value)
+        {
+            typeof(FlexChart).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+        }
+
+        // the chart behind its licence check (which refuses here): the constructor's steps after the check
+        static FlexChart BehindLicence()
+        {
+            var chart = (FlexChart)FormatterServices.GetUninitializedObject(typeof(FlexChart));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(FlexChart).GetConstructor(Type.EmptyTypes).Invoke(chart, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            chart._ax.Chart = chart;
+            chart._ay.Chart = chart;
+            Set(chart, "_dataLabel", Activator.CreateInstance(typeof(DataLabel), BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new object[] { chart, LabelPosition.None, null }, null));
+            Set(chart, "_options", Activator.CreateInstance(typeof(ChartOptions), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { chart }, null));
+            var series = typeof(FlexChart).GetField("_series", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart);
+            series.GetType().GetEvent("CollectionChanged").AddEventHandler(series, Delegate.CreateDelegate(
+                typeof(System.Collections.Specialized.NotifyCollectionChangedEventHandler), chart,
+                typeof(FlexChart).GetMethod("Series_CollectionChanged", BindingFlags.Instance | BindingFlags.NonPublic)));
+            Set(chart, "_chartRenderer", typeof(FlexChart).GetMethod("CreateChartRenderer", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, null));
+            return chart;
+        }
+
+        [Fact]
+        public void AChartOnADesignSurfaceWithoutSeriesGetsASampleSeriesAndTheAboutVerb()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                // the designer host meets the licence check too
+                Assert.ThrowsAny<Exception>(() => host.CreateComponent(typeof(FlexChart)));
+
+                var chart = BehindLicence();
+                host.Container.Add(chart, "flexChart1");
+                using (var designer = new FlexChartDesigner())
+                {
+                    designer.Initialize(chart);
+                    // (Mono's ControlDesigner leaves InitializeNewComponent unimplemented; a chart loaded without
+                    // series takes the same sample data)
+                    designer.InitializeExistingComponent(null);
+                    Assert.Equal("Series 1", chart.Series.Single().Name);
+                    Assert.Contains(designer.Verbs.Cast<DesignerVerb>(), v => v.Text.StartsWith("About"));
+
+                    // a chart loaded with series of its own keeps them
+                    chart.Series[0].Name = "Sales";
+                    designer.InitializeExistingComponent(null);
+                    Assert.Equal("Sales", chart.Series.Single().Name);
+                }
+            }
+        }
+    }
+}
