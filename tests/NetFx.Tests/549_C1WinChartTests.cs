@@ -150,5 +150,59 @@ namespace NetFx.Tests
             Assert.Contains("<svg", svg);
             Assert.Contains("Germany", svg);
         }
+
+        // FlexPie behind its licence check: the constructor's steps after the check
+        static FlexPie NewPie()
+        {
+            var pie = (FlexPie)FormatterServices.GetUninitializedObject(typeof(FlexPie));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(FlexPie).GetConstructor(Type.EmptyTypes).Invoke(pie, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            var t = typeof(FlexPie);
+            t.GetField("_engine", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pie, new GraphicsRenderEngine());
+            pie._renderer = (PieRenderer)t.GetMethod("CreateChartRenderer", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pie, null);
+            t.GetField("_dataLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pie,
+                Activator.CreateInstance(typeof(PieDataLabel), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { pie }, null));
+            return pie;
+        }
+
+        [Fact]
+        public void PieBoundToAListDrawsItsSlicesAndHitTestsThem()
+        {
+            var pie = NewPie();
+            // the form the pie sits on gives it its binding context
+            pie.BindingContext = new System.Windows.Forms.BindingContext();
+            pie.BackColor = Color.White;
+            pie.DataSource = s_data;
+            pie.Binding = "Sales";
+            pie.BindingName = "Country";
+            var ms = new MemoryStream();
+            pie.SaveImage(ms, C1.Win.Chart.ImageFormat.Png, 400, 300);
+            ms.Position = 0;
+            using (var bmp = new Bitmap(ms))
+            {
+                Assert.Equal(new[] { 40.0, 20, 30 }, ((IPieChart)pie).GetValues());
+                // the US slice (40 of 90) starts at the top and runs clockwise: a point right of the centre near
+                // the top lies in it, and is drawn in a colour
+                var center = FindCenter(bmp);
+                var pt = new Point(center.X + 20, center.Y - 60);
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(pt.X, pt.Y).ToArgb());
+                var hit = pie.HitTest(pt);
+                Assert.Equal(0, hit.PointIndex);
+                Assert.Equal("US 40", hit.Format("{name} {value}"));
+            }
+        }
+
+        // the centre of the pie: the middle of the non-white pixels' extent along the middle row and column
+        static Point FindCenter(Bitmap bmp)
+        {
+            int left = -1, right = -1, top = -1, bottom = -1;
+            int white = Color.White.ToArgb();
+            for (int x = 0; x < bmp.Width * 3 / 4; x++)
+                if (bmp.GetPixel(x, bmp.Height / 2).ToArgb() != white) { if (left < 0) left = x; right = x; }
+            int cx = (left + right) / 2;
+            for (int y = 0; y < bmp.Height; y++)
+                if (bmp.GetPixel(cx, y).ToArgb() != white) { if (top < 0) top = y; bottom = y; }
+            return new Point(cx, (top + bottom) / 2);
+        }
     }
 }
