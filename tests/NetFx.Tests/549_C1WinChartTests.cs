@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using C1.Win.Chart;
@@ -149,6 +150,27 @@ namespace NetFx.Tests
             var svg = System.Text.Encoding.UTF8.GetString(ms.ToArray());
             Assert.Contains("<svg", svg);
             Assert.Contains("Germany", svg);
+        }
+
+        [Fact]
+        public void TrendLinesFitTheSeriesPoints()
+        {
+            var chart = NewSalesChart(ChartType.Column);
+            var linear = new TrendLine { Name = "Trend", Binding = "Sales", SampleCount = 3 };
+            chart.Series.Add(linear);
+            using (Image(chart, 400, 300))
+            {
+                // sales 40, 20, 30 at the categories 0, 1, 2: y = 35 - 5x
+                Assert.Equal(35, linear.Coefficients[0], 6);
+                Assert.Equal(-5, linear.Coefficients[1], 6);
+                Assert.Equal(new[] { 35.0, 30, 25 }, linear.GetValues(0).Select(v => Math.Round(v, 6)));
+            }
+            // a second order polynomial passes through all three points
+            linear.FitType = FitType.Polynom;
+            linear.Order = 2;
+            Assert.Equal(new[] { 40.0, 20, 30 }, linear.GetValues(0).Select(v => Math.Round(v, 6)));
+            linear.FitType = FitType.MaxY;
+            Assert.All(linear.GetValues(0), v => Assert.Equal(40, v));
         }
 
         // FlexPie behind its licence check: the constructor's steps after the check
