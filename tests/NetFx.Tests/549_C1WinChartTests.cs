@@ -115,6 +115,11 @@ namespace NetFx.Tests
                 Assert.Equal("Sales", hit.Series.Name);
                 Assert.Equal(0, hit.PointIndex);
                 Assert.Equal("Sales US 40", hit.Format("{seriesName} {x} {y}"));
+
+                // the line marker's hit test measures along X only: high above Japan's columns it finds them
+                var marker = chart.HitTest(new Point(jpX, (int)plot.Top), MeasureOption.X);
+                Assert.Equal(2, marker.PointIndex);
+                Assert.Equal("Expenses", marker.Series.Name);
             }
         }
 

@@ -8,6 +8,7 @@ namespace DorviRo
     /// it contain a point, how far is a point from it; Tag holds the DataPoint (or the slice index) it stands for.
     /// Written from its callers (the plotters, the pie renderer, HitTester).
     /// </summary>
+    // (a NaN coordinate of the tested point, a hit test along one axis only, does not count)
     internal class RectArea : IHitArea
     {
         private _Rect _rect;
@@ -67,9 +68,10 @@ namespace DorviRo
             return Distance(pt) == 0;
         }
 
+        // a NaN coordinate (a hit test along one axis only) does not count
         public double Distance(_Point pt)
         {
-            double dx = pt.X - _center.X, dy = pt.Y - _center.Y;
+            double dx = double.IsNaN(pt.X) ? 0 : pt.X - _center.X, dy = double.IsNaN(pt.Y) ? 0 : pt.Y - _center.Y;
             return Math.Max(0, Math.Sqrt(dx * dx + dy * dy) - _radius);
         }
     }
@@ -105,7 +107,7 @@ namespace DorviRo
             int n = Math.Min(_xs.Length, _ys.Length);
             for (int i = 0; i < n; i++)
             {
-                double d = i == 0
+                double d = double.IsNaN(pt.Y) ? Math.Abs(pt.X - _xs[i]) : double.IsNaN(pt.X) ? Math.Abs(pt.Y - _ys[i]) : i == 0
                     ? Math.Sqrt((pt.X - _xs[0]) * (pt.X - _xs[0]) + (pt.Y - _ys[0]) * (pt.Y - _ys[0]))
                     : MathUtils.DistanceToSegement(pt.X, pt.Y, _xs[i - 1], _ys[i - 1], _xs[i], _ys[i]);
                 if (!double.IsNaN(d) && (double.IsNaN(min) || d < min))
