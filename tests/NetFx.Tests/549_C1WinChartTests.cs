@@ -178,6 +178,32 @@ namespace NetFx.Tests
             Assert.All(linear.GetValues(0), v => Assert.Equal(40, v));
         }
 
+        [Fact]
+        public void ErrorBarsWidenTheValueAxisAndDrawAboveAndBelowTheirPoints()
+        {
+            var chart = NewSalesChart(ChartType.Scatter);
+            chart.Series.Clear();
+            var bars = new ErrorBar { Name = "Sales", Binding = "Sales", ErrorAmount = ErrorAmount.FixedValue, ErrorValue = 12 };
+            chart.Series.Add(bars);
+            using (var bmp = Image(chart, 400, 300))
+            {
+                // 40 + 12 reaches past 50, 20 - 12 below 10: the axis widens to hold the bars
+                Assert.True(chart.AxisY.ActualMax >= 52);
+                Assert.True(chart.AxisY.ActualMin <= 8);
+                // the US bar runs from 28 to 52 through its point
+                int x = (int)Math.Round(chart.AxisX.Convert(0));
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(50)).ToArgb());
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(30)).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(25)).ToArgb());
+            }
+            bars.Direction = ErrorBarDirection.Plus;
+            using (var bmp = Image(chart, 400, 300))
+            {
+                int x = (int)Math.Round(chart.AxisX.Convert(0));
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(32)).ToArgb());
+            }
+        }
+
         // FlexPie behind its licence check: the constructor's steps after the check
         static FlexPie NewPie()
         {

@@ -128,6 +128,15 @@ namespace DorviRo
                     continue;
                 if (!dataTypeY.HasValue)
                     dataTypeY = ser.GetDataType(0);
+                // a series may reach beyond its values (error bars): it widens its own extent
+                var extent = DataUtils.GetDataRect(ser);
+                if (extent != _Rect.Empty)
+                {
+                    if (double.IsNaN(minY) || extent.Top < minY)
+                        minY = extent.Top;
+                    if (double.IsNaN(maxY) || extent.Bottom > maxY)
+                        maxY = extent.Bottom;
+                }
                 for (int i = 0; i < ys.Length; i++)
                 {
                     double v = ys[i];
