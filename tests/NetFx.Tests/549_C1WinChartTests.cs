@@ -204,6 +204,30 @@ namespace NetFx.Tests
             }
         }
 
+        [Fact]
+        public void EachChartTypeDrawsAndABarChartTurnsTheAxes()
+        {
+            foreach (var type in new[] { ChartType.Bar, ChartType.Line, ChartType.Area, ChartType.Spline, ChartType.SplineArea,
+                ChartType.Scatter, ChartType.Step, ChartType.Bubble })
+            {
+                var chart = NewSalesChart(type);
+                if (type == ChartType.Bubble)
+                {
+                    chart.Series.Clear();
+                    chart.Series.Add(new Series { Name = "Sales", Binding = "Sales,Expenses" });
+                }
+                using (var bmp = Image(chart, 300, 200))
+                    Assert.Equal(200, bmp.Height);
+                if (type == ChartType.Bar)
+                {
+                    // the values run along the bottom axis, the categories up the left one
+                    Assert.Equal(40, chart.AxisX.ActualMax);
+                    Assert.True(chart.AxisX.Convert(40) > chart.AxisX.Convert(0));
+                    Assert.True(chart.AxisY.Convert(0) > chart.AxisY.Convert(2));
+                }
+            }
+        }
+
         // FlexPie behind its licence check: the constructor's steps after the check
         static FlexPie NewPie()
         {
