@@ -380,7 +380,7 @@ namespace C1.Win.Chart
 
         public override HitTestInfo HitTest(System.Drawing.Point pt)
         {
-            return pieRenderer.HitTest(new _Point((double)pt.X, (double)pt.Y));
+            return pieRenderer.HitTest(new DorviRo._Point((double)pt.X, (double)pt.Y));
         }
 
 		#endregion

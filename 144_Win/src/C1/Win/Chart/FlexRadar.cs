@@ -73,7 +73,7 @@ namespace C1.Win.Chart
 		/// Calculates the radar point with respect to the specified point.
 		/// </summary>
 		/// <param name="pt">The point to be converted.</param>
-		/// <returns>A <see cref="_Point"/> which is radar point.</returns>
+		/// <returns>A <see cref="DorviRo._Point"/> which is radar point.</returns>
 		_Point IRadarChart.Convert(_Point pt)
 		{
 			return _rer.Convert(pt, AxisX, AxisY);

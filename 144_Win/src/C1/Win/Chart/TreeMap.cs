@@ -381,12 +381,12 @@ namespace C1.Win.Chart
 			return renderer.GetContent(hti, s);
 		}
 
-		bool ITreeMap.OnLabelRendering(IRenderEngine engine, ref string s, object o, _Point pt)
+		bool ITreeMap.OnLabelRendering(IRenderEngine engine, ref string s, object o, DorviRo._Point pt)
 		{
 			return true;
 		}
 
-		void ITreeMap.OnLabelRendered(IRenderEngine engine, string s, object o, _Point pt)
+		void ITreeMap.OnLabelRendered(IRenderEngine engine, string s, object o, DorviRo._Point pt)
 		{
 		}
 
@@ -406,7 +406,7 @@ namespace C1.Win.Chart
 			// or to the root layout when no parent remains.
 			if (e.Button == MouseButtons.Left)
 			{
-				var hti = renderer.HitTest(new _Point(e.X, e.Y));
+				var hti = renderer.HitTest(new DorviRo._Point(e.X, e.Y));
 				if (hti.Distance < 2)
 				{
 					TreeItem titem = GetTreeItem(ProcessedTreeItems, hti.Item);

@@ -88,11 +88,11 @@ namespace C1.Win.Chart.Annotation
         /// Bridges to the core point type: the getter widens float to double, and the setter
         /// narrows back to float, so precision beyond float is lost on a round trip.
         /// </summary>
-        _Point ChartConverter.Location
+        DorviRo._Point ChartConverter.Location
         {
             get
             {
-                return new _Point(Location.X, Location.Y);
+                return new DorviRo._Point(Location.X, Location.Y);
             }
             set
             {
@@ -238,9 +238,9 @@ namespace C1.Win.Chart.Annotation
         /// font, fill or stroke fall back to the owner chart's font, background and foreground,
         /// which requires OwnerChart to be assigned.
         /// </summary>
-        _Style DorviRo.IStyleProvider.GetStyle(string name)
+        DorviRo._Style DorviRo.IStyleProvider.GetStyle(string name)
         {
-            var style = new _Style();
+            var style = new DorviRo._Style();
 
             if (name == "Content")
             {
@@ -284,7 +284,7 @@ namespace C1.Win.Chart.Annotation
         /// "Anno" writes ContentStyle and any other name writes Style. Font and brushes are cast to
         /// GDI+ types, so other types throw, and a null StrokePattern makes Array.ConvertAll throw.
         /// </summary>
-        void DorviRo.IStyleProvider.SetStyle(_Style value, string name)
+        void DorviRo.IStyleProvider.SetStyle(DorviRo._Style value, string name)
         {
             if (name == "Anno" && ContentStyle != null)
             {
@@ -307,20 +307,20 @@ namespace C1.Win.Chart.Annotation
 
         #region IAnnotationBase
 
-        _Size ChartConverter.GetSize()
+        DorviRo._Size ChartConverter.GetSize()
         {
             return GetSize();
         }
         /// <summary>
         /// An empty size unless a subclass overrides it.
         /// </summary>
-        protected virtual _Size GetSize()
+        protected virtual DorviRo._Size GetSize()
         {
             // Default shape size.
-            return new _Size();
+            return new DorviRo._Size();
         }
 
-        _Rect ChartConverter.Bounds
+        DorviRo._Rect ChartConverter.Bounds
         {
             get { return Bounds; }
         }
@@ -336,15 +336,15 @@ namespace C1.Win.Chart.Annotation
         /// </summary>
         protected abstract double Distance(double x, double y);
 
-        protected abstract _Rect Bounds { get; }
+        protected abstract DorviRo._Rect Bounds { get; }
 
         /// <summary>
         /// Converts X and Y independently through the owner chart's axes, so OwnerChart must be
         /// assigned.
         /// </summary>
-        protected _Point Convert(_Point pt)
+        protected DorviRo._Point Convert(DorviRo._Point pt)
         {
-            return new _Point(OwnerChart.AxisX.Convert(pt.X), OwnerChart.AxisY.Convert(pt.Y));
+            return new DorviRo._Point(OwnerChart.AxisX.Convert(pt.X), OwnerChart.AxisY.Convert(pt.Y));
         }
         #endregion IAnnotationBase
     }

@@ -94,7 +94,7 @@ namespace C1.Win.Chart.Annotation
 
         private void Host_MouseMouse(object sender, MouseEventArgs e)
         {
-            var annoBase = renderer.HitTest(new _Point(e.X, e.Y), 0);
+            var annoBase = renderer.HitTest(new DorviRo._Point(e.X, e.Y), 0);
 
             if (annoBase != null && !string.IsNullOrEmpty(annoBase.TooltipText))
             {

@@ -460,7 +460,7 @@ namespace C1.Win.Chart.Interaction
         {
             var axisRect = _axis._axisEngine.AxisRect;
             DorviRo.Position position = GetPosition();
-            _Size _titleSize = _axis._axisEngine.TitleSize;
+            DorviRo._Size _titleSize = _axis._axisEngine.TitleSize;
             int margin = Margin.All;
             if (position == DorviRo.Position.None)
             {
