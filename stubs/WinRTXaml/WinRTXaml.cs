@@ -1,5 +1,6 @@
-// Stand-in for Windows Runtime names that the chart engine's shared interface files mention; on Windows Forms no
-// member of them is called. The WinRT GridLength is a cell length: a value and its unit.
+// Stand-in for Windows Runtime names that the chart engine's shared interface files (391_C1's DorviRo) mention: the
+// namespaces Windows.Foundation and Windows.UI.Core (usings only) and Windows.UI.Xaml.GridLength, the width or
+// height of a plot area (IPlotArea): a value and its unit, read by the chart's plot area layout.
 namespace Windows.Foundation
 {
     public static class WinRTNamespace
