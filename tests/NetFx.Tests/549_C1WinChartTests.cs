@@ -36,10 +36,10 @@ namespace NetFx.Tests
         // FlexChart meets its licence check in its constructor, which refuses here (no licence can be had): the
         // field initializers and base constructors have run; the test does what the constructor does after the
         // check, and goes on behind it
-        static FlexChart BehindLicence()
+        static T BehindLicence<T>() where T : FlexChart
         {
-            var chart = (FlexChart)FormatterServices.GetUninitializedObject(typeof(FlexChart));
-            var e = Assert.Throws<TargetInvocationException>(() => typeof(FlexChart).GetConstructor(Type.EmptyTypes).Invoke(chart, null));
+            var chart = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(chart, null));
             Assert.IsType<LicenseException>(e.InnerException);
 
             chart._ax.MajorGrid = false;
@@ -64,7 +64,7 @@ namespace NetFx.Tests
 
         static FlexChart NewSalesChart(ChartType type)
         {
-            var chart = BehindLicence();
+            var chart = BehindLicence<FlexChart>();
             chart.BackColor = Color.White;
             chart.ChartType = type;
             chart.DataSource = s_data;
@@ -225,6 +225,27 @@ namespace NetFx.Tests
                     Assert.True(chart.AxisX.Convert(40) > chart.AxisX.Convert(0));
                     Assert.True(chart.AxisY.Convert(0) > chart.AxisY.Convert(2));
                 }
+            }
+        }
+
+        [Fact]
+        public void RadarDrawsItsSeriesAroundTheCentre()
+        {
+            var radar = BehindLicence<FlexRadar>();
+            radar.BackColor = Color.White;
+            radar.DataSource = s_data;
+            radar.BindingX = "Country";
+            radar.Series.Add(new Series { Name = "Sales", Binding = "Sales" });
+            using (var bmp = Image(radar, 400, 300))
+            {
+                // the first category's spoke runs straight up from the centre; between the spokes and the
+                // value circles the plot is background
+                var rc = (IRadarChart)radar;
+                int cx = (int)rc.Center.X, cy = (int)rc.Center.Y, r = (int)rc.Radius;
+                Assert.True(r > 50);
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(cx, cy - r / 2).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(cx - 3 * r / 10, cy - 3 * r / 10).ToArgb());
+                Assert.Equal("US", ((IAxis)radar.AxisX).FormatValue(0));
             }
         }
 

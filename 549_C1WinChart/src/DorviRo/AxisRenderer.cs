@@ -391,21 +391,27 @@ namespace DorviRo
                 // the value axis runs from the centre out
                 _plotRect = new _Rect(c.X, c.Y - r, r, r);
                 var values = GetValues();
+                // the grid circles first (unfilled), then the labels in the text colour
                 ApplyStroke(engine, _axis.MajorGrid ? sp.GetStyle("MajorGrid") : style);
-                foreach (var v in values)
-                {
-                    double rr = Math.Abs(c.Y - Convert(v));
-                    if (_axis.MajorGrid)
-                        engine.DrawEllipse(c.X, c.Y, rr, rr);
-                    if (_axis.Labels)
+                if (_axis.MajorGrid)
+                    foreach (var v in values)
                     {
-                        if (style != null)
-                        {
-                            engine.SetFont(style.Font);
-                            engine.SetFill(style.Stroke);
-                        }
+                        double rr = Math.Abs(c.Y - Convert(v));
+                        engine.DrawEllipse(c.X, c.Y, rr, rr);
+                    }
+                if (_axis.Labels)
+                {
+                    if (style != null)
+                    {
+                        engine.SetFont(style.Font);
+                        engine.SetFill(style.Stroke);
+                    }
+                    foreach (var v in values)
+                    {
+                        double rr = Math.Abs(c.Y - Convert(v));
                         RenderUtils.RenderText(engine, FormatValue(v), new _Point(c.X - LabelGap, c.Y - rr), 2, 1, null, null, null);
                     }
+                    engine.SetFill(null);
                 }
             }
         }
