@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using DorviRo;
 using System.Drawing;
-using Rect = DorviRo._Rect;
-using Size = DorviRo._Size;
-using Point = DorviRo._Point;
+using Rect = C1.UWP.Chart._Rect;
+using Size = C1.UWP.Chart._Size;
+using Point = C1.UWP.Chart._Point;
 
 namespace C1.Win.Chart
 {
@@ -276,7 +276,7 @@ namespace C1.Win.Chart
 			if (_clipRect != null && (!_clipRect.Value.Contains(x, y) || !_clipRect.Value.Contains(x + w, y + h)))
 			{
 				Rect rcClip = new Rect(x, y, w, h);
-				rcClip = Rect.Intersect(_clipRect.Value, rcClip);
+				rcClip = RenderUtils.Intersect(_clipRect.Value, rcClip);
 				if (rcClip != Rect.Empty)
 				{
 					if (fillClr != 0 && _fillBrush != null)

@@ -1,0 +1,306 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using C1.Win.Chart;
+using DorviRo;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class FlexChartTests
+    {
+        public class Sale
+        {
+            public string Country { get; set; }
+            public double Sales { get; set; }
+            public double Expenses { get; set; }
+        }
+
+        static readonly List<Sale> s_data = new List<Sale>
+        {
+            new Sale { Country = "US", Sales = 40, Expenses = 10 },
+            new Sale { Country = "Germany", Sales = 20, Expenses = 30 },
+            new Sale { Country = "Japan", Sales = 30, Expenses = 5 },
+        };
+
+        static void Set(object o, string field, object value)
+        {
+            typeof(FlexChart).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+        }
+
+        // FlexChart meets its licence check in its constructor, which refuses here (no licence can be had): the
+        // field initializers and base constructors have run; the test does what the constructor does after the
+        // check, and goes on behind it
+        static T BehindLicence<T>() where T : FlexChart
+        {
+            var chart = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(chart, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+
+            chart._ax.MajorGrid = false;
+            chart._ax.Chart = chart;
+            chart._ax.ChartType = chart.ChartType;
+            chart._ay.AxisLine = false;
+            chart._ay.MajorGrid = true;
+            chart._ay.MajorTickMarks = TickMark.None;
+            chart._ay.Chart = chart;
+            chart._ay.ChartType = chart.ChartType;
+            Set(chart, "_dataLabel", Activator.CreateInstance(typeof(DataLabel), BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new object[] { chart, LabelPosition.None, null }, null));
+            Set(chart, "_options", Activator.CreateInstance(typeof(ChartOptions), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { chart }, null));
+            Set(chart, "_engineDx", new DxRenderEngine(chart));
+            var series = typeof(FlexChart).GetField("_series", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart);
+            var handler = typeof(FlexChart).GetMethod("Series_CollectionChanged", BindingFlags.Instance | BindingFlags.NonPublic);
+            series.GetType().GetEvent("CollectionChanged").AddEventHandler(series,
+                Delegate.CreateDelegate(typeof(System.Collections.Specialized.NotifyCollectionChangedEventHandler), chart, handler));
+            Set(chart, "_chartRenderer", typeof(FlexChart).GetMethod("CreateChartRenderer", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, null));
+            return chart;
+        }
+
+        static FlexChart NewSalesChart(ChartType type)
+        {
+            var chart = BehindLicence<FlexChart>();
+            chart.BackColor = Color.White;
+            chart.ChartType = type;
+            chart.DataSource = s_data;
+            chart.BindingX = "Country";
+            chart.Series.Add(new Series { Name = "Sales", Binding = "Sales" });
+            chart.Series.Add(new Series { Name = "Expenses", Binding = "Expenses" });
+            return chart;
+        }
+
+        static Bitmap Image(FlexChart chart, int w, int h)
+        {
+            var ms = new MemoryStream();
+            chart.SaveImage(ms, C1.Win.Chart.ImageFormat.Png, w, h);
+            ms.Position = 0;
+            return new Bitmap(ms);
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheChartWithoutALicence()
+        {
+            Assert.Throws<LicenseException>(() => new FlexChart());
+        }
+
+        [Fact]
+        public void ColumnChartBoundToAListDrawsItsSeriesAxesAndLegend()
+        {
+            var chart = NewSalesChart(ChartType.Column);
+            using (var bmp = Image(chart, 400, 300))
+            {
+                // the value axis runs from 0 to 40 in whole units, the categories are the countries
+                Assert.Equal(0, chart.AxisY.ActualMin);
+                Assert.Equal(40, chart.AxisY.ActualMax);
+                Assert.Equal("Germany", ((IAxis)chart.AxisX).FormatValue(1));
+
+                // the US sales column (the first palette colour, lightened) reaches up to 32 and beyond; where
+                // the Japan expenses stand only 5 high, the plot at 32 is background
+                var plot = ((IChart)chart).GetPlotRect();
+                int y32 = (int)chart.AxisY.Convert(32);
+                int usX = (int)(chart.AxisX.Convert(0) - 0.1 * plot.Width / 3);
+                int jpX = (int)(chart.AxisX.Convert(2) + 0.1 * plot.Width / 3);
+                var sales = ((SolidBrush)((IStyleProvider)chart.Series[0]).GetStyle(null).Stroke).Color;
+                Assert.True(Bluish(bmp.GetPixel(usX, y32), sales));
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(jpX, y32).ToArgb());
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(jpX, (int)chart.AxisY.Convert(2)).ToArgb());
+
+                // hit testing finds the drawn column again
+                var hit = chart.HitTest(new Point(usX, y32));
+                Assert.Equal("Sales", hit.Series.Name);
+                Assert.Equal(0, hit.PointIndex);
+                Assert.Equal("Sales US 40", hit.Format("{seriesName} {x} {y}"));
+
+                // the line marker's hit test measures along X only: high above Japan's columns it finds them
+                var marker = chart.HitTest(new Point(jpX, (int)plot.Top), MeasureOption.X);
+                Assert.Equal(2, marker.PointIndex);
+                Assert.Equal("Expenses", marker.Series.Name);
+            }
+        }
+
+        // a pixel of the series colour laid over white: not white, and its channels ordered as the colour's
+        static bool Bluish(Color pixel, Color series)
+        {
+            return pixel.ToArgb() != Color.White.ToArgb() && (pixel.B >= pixel.R) == (series.B >= series.R);
+        }
+
+        [Fact]
+        public void StackedColumnsWidenTheValueAxisToTheColumnSums()
+        {
+            var chart = NewSalesChart(ChartType.Column);
+            chart.Stacking = Stacking.Stacked;
+            using (Image(chart, 400, 300))
+            {
+                // Germany's 20 + 30 is the tallest stack
+                Assert.Equal(50, chart.AxisY.ActualMax);
+            }
+            chart.Stacking = Stacking.Stacked100pc;
+            using (Image(chart, 400, 300))
+                Assert.Equal(1, chart.AxisY.ActualMax);
+        }
+
+        [Fact]
+        public void LineChartSavesAPngAndASvg()
+        {
+            var chart = NewSalesChart(ChartType.LineSymbols);
+            using (var bmp = Image(chart, 300, 200))
+                Assert.Equal(300, bmp.Width);
+            var ms = new MemoryStream();
+            chart.SaveImage(ms, C1.Win.Chart.ImageFormat.Svg, 300, 200);
+            var svg = System.Text.Encoding.UTF8.GetString(ms.ToArray());
+            Assert.Contains("<svg", svg);
+            Assert.Contains("Germany", svg);
+        }
+
+        [Fact]
+        public void TrendLinesFitTheSeriesPoints()
+        {
+            var chart = NewSalesChart(ChartType.Column);
+            var linear = new TrendLine { Name = "Trend", Binding = "Sales", SampleCount = 3 };
+            chart.Series.Add(linear);
+            using (Image(chart, 400, 300))
+            {
+                // sales 40, 20, 30 at the categories 0, 1, 2: y = 35 - 5x
+                Assert.Equal(35, linear.Coefficients[0], 6);
+                Assert.Equal(-5, linear.Coefficients[1], 6);
+                Assert.Equal(new[] { 35.0, 30, 25 }, linear.GetValues(0).Select(v => Math.Round(v, 6)));
+            }
+            // a second order polynomial passes through all three points
+            linear.FitType = FitType.Polynom;
+            linear.Order = 2;
+            Assert.Equal(new[] { 40.0, 20, 30 }, linear.GetValues(0).Select(v => Math.Round(v, 6)));
+            linear.FitType = FitType.MaxY;
+            Assert.All(linear.GetValues(0), v => Assert.Equal(40, v));
+        }
+
+        [Fact]
+        public void ErrorBarsWidenTheValueAxisAndDrawAboveAndBelowTheirPoints()
+        {
+            var chart = NewSalesChart(ChartType.Scatter);
+            chart.Series.Clear();
+            var bars = new ErrorBar { Name = "Sales", Binding = "Sales", ErrorAmount = ErrorAmount.FixedValue, ErrorValue = 12 };
+            chart.Series.Add(bars);
+            using (var bmp = Image(chart, 400, 300))
+            {
+                // 40 + 12 reaches past 50, 20 - 12 below 10: the axis widens to hold the bars
+                Assert.True(chart.AxisY.ActualMax >= 52);
+                Assert.True(chart.AxisY.ActualMin <= 8);
+                // the US bar runs from 28 to 52 through its point
+                int x = (int)Math.Round(chart.AxisX.Convert(0));
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(50)).ToArgb());
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(30)).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(25)).ToArgb());
+            }
+            bars.Direction = ErrorBarDirection.Plus;
+            using (var bmp = Image(chart, 400, 300))
+            {
+                int x = (int)Math.Round(chart.AxisX.Convert(0));
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(32)).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void EachChartTypeDrawsAndABarChartTurnsTheAxes()
+        {
+            foreach (var type in new[] { ChartType.Bar, ChartType.Line, ChartType.Area, ChartType.Spline, ChartType.SplineArea,
+                ChartType.Scatter, ChartType.Step, ChartType.Bubble })
+            {
+                var chart = NewSalesChart(type);
+                if (type == ChartType.Bubble)
+                {
+                    chart.Series.Clear();
+                    chart.Series.Add(new Series { Name = "Sales", Binding = "Sales,Expenses" });
+                }
+                using (var bmp = Image(chart, 300, 200))
+                    Assert.Equal(200, bmp.Height);
+                if (type == ChartType.Bar)
+                {
+                    // the values run along the bottom axis, the categories up the left one
+                    Assert.Equal(40, chart.AxisX.ActualMax);
+                    Assert.True(chart.AxisX.Convert(40) > chart.AxisX.Convert(0));
+                    Assert.True(chart.AxisY.Convert(0) > chart.AxisY.Convert(2));
+                }
+            }
+        }
+
+        [Fact]
+        public void RadarDrawsItsSeriesAroundTheCentre()
+        {
+            var radar = BehindLicence<FlexRadar>();
+            radar.BackColor = Color.White;
+            radar.DataSource = s_data;
+            radar.BindingX = "Country";
+            radar.Series.Add(new Series { Name = "Sales", Binding = "Sales" });
+            using (var bmp = Image(radar, 400, 300))
+            {
+                // the first category's spoke runs straight up from the centre; between the spokes and the
+                // value circles the plot is background
+                var rc = (IRadarChart)radar;
+                int cx = (int)rc.Center.X, cy = (int)rc.Center.Y, r = (int)rc.Radius;
+                Assert.True(r > 50);
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(cx, cy - r / 2).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(cx - 3 * r / 10, cy - 3 * r / 10).ToArgb());
+                Assert.Equal("US", ((IAxis)radar.AxisX).FormatValue(0));
+            }
+        }
+
+        // FlexPie behind its licence check: the constructor's steps after the check
+        static FlexPie NewPie()
+        {
+            var pie = (FlexPie)FormatterServices.GetUninitializedObject(typeof(FlexPie));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(FlexPie).GetConstructor(Type.EmptyTypes).Invoke(pie, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            var t = typeof(FlexPie);
+            t.GetField("_engine", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pie, new GraphicsRenderEngine());
+            pie._renderer = (PieRenderer)t.GetMethod("CreateChartRenderer", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pie, null);
+            t.GetField("_dataLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pie,
+                Activator.CreateInstance(typeof(PieDataLabel), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { pie }, null));
+            return pie;
+        }
+
+        [Fact]
+        public void PieBoundToAListDrawsItsSlicesAndHitTestsThem()
+        {
+            var pie = NewPie();
+            // the form the pie sits on gives it its binding context
+            pie.BindingContext = new System.Windows.Forms.BindingContext();
+            pie.BackColor = Color.White;
+            pie.DataSource = s_data;
+            pie.Binding = "Sales";
+            pie.BindingName = "Country";
+            var ms = new MemoryStream();
+            pie.SaveImage(ms, C1.Win.Chart.ImageFormat.Png, 400, 300);
+            ms.Position = 0;
+            using (var bmp = new Bitmap(ms))
+            {
+                Assert.Equal(new[] { 40.0, 20, 30 }, ((IPieChart)pie).GetValues());
+                // the US slice (40 of 90) starts at the top and runs clockwise: a point right of the centre near
+                // the top lies in it, and is drawn in a colour
+                var center = FindCenter(bmp);
+                var pt = new Point(center.X + 20, center.Y - 60);
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(pt.X, pt.Y).ToArgb());
+                var hit = pie.HitTest(pt);
+                Assert.Equal(0, hit.PointIndex);
+                Assert.Equal("US 40", hit.Format("{name} {value}"));
+            }
+        }
+
+        // the centre of the pie: the middle of the non-white pixels' extent along the middle row and column
+        static Point FindCenter(Bitmap bmp)
+        {
+            int left = -1, right = -1, top = -1, bottom = -1;
+            int white = Color.White.ToArgb();
+            for (int x = 0; x < bmp.Width * 3 / 4; x++)
+                if (bmp.GetPixel(x, bmp.Height / 2).ToArgb() != white) { if (left < 0) left = x; right = x; }
+            int cx = (left + right) / 2;
+            for (int y = 0; y < bmp.Height; y++)
+                if (bmp.GetPixel(cx, y).ToArgb() != white) { if (top < 0) top = y; bottom = y; }
+            return new Point(cx, (top + bottom) / 2);
+        }
+    }
+}
