@@ -10,6 +10,9 @@ using Xunit;
 
 namespace NetFx.Tests
 {
+    // the chart control, not the FlexChart engine's global namespace DorviRo
+    using DorviRo = C1.Win.DorviRo.DorviRo;
+
     // The 2D chart DorviRo checks its licence in its constructor; with no licence to be had it refuses, so its jobs
     // are tested behind that refusal: the constructor runs (the chart base and its styles are made) up to the check,
     // then the chart's own Init builds the area, legend, groups and labels as it does once the check has passed.

@@ -257,7 +257,7 @@ namespace NetFx.Tests
             Assert.IsType<LicenseException>(e.InnerException);
             var t = typeof(FlexPie);
             t.GetField("_engine", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pie, new GraphicsRenderEngine());
-            pie._renderer = (PieRenderer)t.GetMethod("CreateChartRenderer", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pie, null);
+            pie._renderer = (global::DorviRo.PieRenderer)t.GetMethod("CreateChartRenderer", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(pie, null);
             t.GetField("_dataLabel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pie,
                 Activator.CreateInstance(typeof(PieDataLabel), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { pie }, null));
             return pie;
