@@ -94,6 +94,8 @@ namespace Android.Graphics
         public Typeface Typeface { get; private set; }
         public PathEffect PathEffect { get; private set; }
         public Style CurrentStyle { get; private set; }
+        public ColorFilter ColorFilter { get; private set; }
+        public ColorFilter SetColorFilter(ColorFilter filter) { ColorFilter = filter; return filter; }
         public void SetStyle(Style style) { CurrentStyle = style; }
         public Style GetStyle() => CurrentStyle;
         public PathEffect SetPathEffect(PathEffect effect) { PathEffect = effect; return effect; }
@@ -101,7 +103,7 @@ namespace Android.Graphics
         public void Set(Paint p)
         {
             AntiAlias = p.AntiAlias; Color = p.Color; StrokeWidth = p.StrokeWidth; TextSize = p.TextSize; TextAlign = p.TextAlign;
-            Typeface = p.Typeface; PathEffect = p.PathEffect; CurrentStyle = p.CurrentStyle;
+            Typeface = p.Typeface; PathEffect = p.PathEffect; CurrentStyle = p.CurrentStyle; ColorFilter = p.ColorFilter;
         }
         public float MeasureText(string text) => text == null ? 0 : text.Length * TextSize * 0.6f;
         public FontMetrics GetFontMetrics() => new FontMetrics { Top = -TextSize, Ascent = -TextSize * 0.9f, Descent = TextSize * 0.2f, Bottom = TextSize * 0.25f };
@@ -150,17 +152,38 @@ namespace Android.Graphics
     }
 
     /// <summary>The path keeps its figure as a list of operations ("M x y", "L x y", "A l t r b start sweep", "C cx cy r", "Z").</summary>
+    /// <summary>A path records its operations (ToString) and keeps its points, moved by Transform, for its bounds.</summary>
     public class Path
     {
         public enum Direction { Cw, Ccw }
         public readonly List<string> Ops = new List<string>();
-        public void MoveTo(float x, float y) => Ops.Add($"M {x} {y}");
-        public void LineTo(float x, float y) => Ops.Add($"L {x} {y}");
-        public void ArcTo(RectF oval, float startAngle, float sweepAngle) => Ops.Add($"A {oval.Left} {oval.Top} {oval.Right} {oval.Bottom} {startAngle} {sweepAngle}");
+        readonly List<float[]> _points = new List<float[]>();
+        float _x, _y;
+        void Point(float x, float y) { _points.Add(new[] { x, y }); _x = x; _y = y; }
+        public void MoveTo(float x, float y) { Ops.Add($"M {x} {y}"); Point(x, y); }
+        public void LineTo(float x, float y) { Ops.Add($"L {x} {y}"); Point(x, y); }
+        public void RMoveTo(float dx, float dy) => MoveTo(_x + dx, _y + dy);
+        public void RLineTo(float dx, float dy) => LineTo(_x + dx, _y + dy);
+        public void CubicTo(float x1, float y1, float x2, float y2, float x3, float y3) { Ops.Add($"Q {x1} {y1} {x2} {y2} {x3} {y3}"); _points.Add(new[] { x1, y1 }); _points.Add(new[] { x2, y2 }); Point(x3, y3); }
+        public void ArcTo(RectF oval, float startAngle, float sweepAngle) { Ops.Add($"A {oval.Left} {oval.Top} {oval.Right} {oval.Bottom} {startAngle} {sweepAngle}"); _points.Add(new[] { oval.Left, oval.Top }); _points.Add(new[] { oval.Right, oval.Bottom }); }
         public void AddCircle(float x, float y, float radius, Direction dir) => Ops.Add($"C {x} {y} {radius}");
         public void AddRect(float left, float top, float right, float bottom, Direction dir) => Ops.Add($"R {left} {top} {right} {bottom}");
         public void Close() => Ops.Add("Z");
-        public void Reset() => Ops.Clear();
+        public void Reset() { Ops.Clear(); _points.Clear(); _x = _y = 0; }
+        public void Transform(Matrix m)
+        {
+            Ops.Add("T " + string.Join(" ", m.Values));
+            foreach (var p in _points) m.MapPoint(p);
+            var c = new[] { _x, _y }; m.MapPoint(c); _x = c[0]; _y = c[1];
+        }
+        /// <summary>The bounds of the path's points and control points.</summary>
+        public void ComputeBounds(RectF bounds, bool exact)
+        {
+            if (_points.Count == 0) { bounds.Set(0, 0, 0, 0); return; }
+            float l = float.MaxValue, t = float.MaxValue, r = float.MinValue, b = float.MinValue;
+            foreach (var p in _points) { l = System.Math.Min(l, p[0]); t = System.Math.Min(t, p[1]); r = System.Math.Max(r, p[0]); b = System.Math.Max(b, p[1]); }
+            bounds.Set(l, t, r, b);
+        }
         public override string ToString() => string.Join(" ", Ops);
     }
 
@@ -169,6 +192,47 @@ namespace Android.Graphics
         public float[] Values = { 1, 0, 0, 0, 1, 0, 0, 0, 1 };
         public void SetScale(float sx, float sy) { Values = new float[] { sx, 0, 0, 0, sy, 0, 0, 0, 1 }; }
         public bool PostTranslate(float dx, float dy) { Values[2] += dx; Values[5] += dy; return true; }
+        public void Reset() { Values = new float[] { 1, 0, 0, 0, 1, 0, 0, 0, 1 }; }
+        public bool PostRotate(float degrees)
+        {
+            double a = degrees * System.Math.PI / 180;
+            float c = (float)System.Math.Cos(a), s = (float)System.Math.Sin(a);
+            var v = Values;
+            Values = new[] { c * v[0] - s * v[3], c * v[1] - s * v[4], c * v[2] - s * v[5], s * v[0] + c * v[3], s * v[1] + c * v[4], s * v[2] + c * v[5], 0, 0, 1 };
+            return true;
+        }
+        /// <summary>Writes the inverse of this affine matrix into inverse.</summary>
+        public bool Invert(Matrix inverse)
+        {
+            var v = Values;
+            float det = v[0] * v[4] - v[1] * v[3];
+            if (det == 0) return false;
+            float a = v[4] / det, b = -v[1] / det, d = -v[3] / det, e = v[0] / det;
+            inverse.Values = new[] { a, b, -(a * v[2] + b * v[5]), d, e, -(d * v[2] + e * v[5]), 0, 0, 1 };
+            return true;
+        }
+        internal void MapPoint(float[] p)
+        {
+            float x = p[0], y = p[1];
+            p[0] = Values[0] * x + Values[1] * y + Values[2];
+            p[1] = Values[3] * x + Values[4] * y + Values[5];
+        }
+    }
+
+    public class ColorFilter
+    {
+    }
+
+    public class PorterDuffColorFilter : ColorFilter
+    {
+        public PorterDuffColorFilter(Color color, PorterDuff.Mode mode) { Color = color; Mode = mode; }
+        public Color Color { get; }
+        public PorterDuff.Mode Mode { get; }
+    }
+
+    public static class PorterDuff
+    {
+        public enum Mode { SrcIn, SrcOver, Multiply }
     }
 
     public class Bitmap : Java.Lang.Object
@@ -184,6 +248,12 @@ namespace Android.Graphics
     {
         public class Options { public bool InScaled; }
         public static Bitmap DecodeStream(System.IO.Stream stream, Rect outPadding, Options opts) => null;
+        /// <summary>Reads the stream; the stand-in decodes no image format, so the bitmap has no size.</summary>
+        public static async System.Threading.Tasks.Task<Bitmap> DecodeStreamAsync(System.IO.Stream stream)
+        {
+            await stream.CopyToAsync(System.IO.Stream.Null);
+            return new Bitmap();
+        }
     }
 
     /// <summary>One call made on a canvas: its name, its numbers, its text or path, and the paint's colour, style and stroke at the call.</summary>
@@ -208,7 +278,7 @@ namespace Android.Graphics
         public int Width { get; set; }
         public int Height { get; set; }
         void Add(string method, Paint paint, string text, params float[] args)
-            => Calls.Add(new CanvasCall { Method = method, Args = args, Text = text, Color = paint?.Color ?? default(Color), Style = paint?.CurrentStyle ?? Paint.Style.Fill, StrokeWidth = paint?.StrokeWidth ?? 0 });
+            => Calls.Add(new CanvasCall { Method = method, Args = args, Text = text, Color = (paint?.ColorFilter as PorterDuffColorFilter)?.Color ?? paint?.Color ?? default(Color), Style = paint?.CurrentStyle ?? Paint.Style.Fill, StrokeWidth = paint?.StrokeWidth ?? 0 });
         public int Save() { Add("Save", null, null); return SaveCount++; }
         public void Restore() { Add("Restore", null, null); if (SaveCount > 1) SaveCount--; }
         public void Rotate(float degrees, float px, float py) => Add("Rotate", null, null, degrees, px, py);

@@ -58,3 +58,14 @@ namespace Android.OS
         public static Looper MyLooper() => System.Threading.Thread.CurrentThread.ManagedThreadId == MainLooper._threadId ? MainLooper : null;
     }
 }
+
+namespace Java.Net
+{
+    /// <summary>A URL; its stream is opened through .NET's web request (http, https, file).</summary>
+    public class URL : Java.Lang.Object
+    {
+        readonly string _spec;
+        public URL(string spec) { _spec = spec; }
+        public System.IO.Stream OpenStream() => System.Net.WebRequest.Create(_spec).GetResponse().GetResponseStream();
+    }
+}

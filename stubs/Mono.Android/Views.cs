@@ -130,6 +130,9 @@ namespace Android.Views
         public readonly List<SoundEffects> PlayedSoundEffects = new List<SoundEffects>();
         public void PlaySoundEffect(SoundEffects effect) => PlayedSoundEffects.Add(effect);
         public bool Enabled { get; set; } = true;
+        public bool Clickable { get; set; }
+        /// <summary>Ends the state animations of the view's drawables; the stand-in animates none.</summary>
+        public void JumpDrawablesToCurrentState() { }
         public bool Focusable { get; set; }
         public bool FocusableInTouchMode { get; set; }
         public virtual bool IsInEditMode => false;

@@ -271,8 +271,18 @@ namespace Android.Widget
 
     public class CompoundButton : TextView
     {
-        public CompoundButton(Context context) : base(context) { }
+        public CompoundButton(Context context) : base(context) { Clickable = true; }
         bool _checked;
+        public void Toggle() => Checked = !Checked;
+        /// <summary>A touch lifted on a clickable, enabled button toggles it.</summary>
+        public override bool OnTouchEvent(MotionEvent e)
+        {
+            if (!Clickable || !Enabled)
+                return false;
+            if (e.Action == MotionEventActions.Up)
+                Toggle();
+            return true;
+        }
         public bool Checked
         {
             get => _checked;

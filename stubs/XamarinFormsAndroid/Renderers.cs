@@ -104,3 +104,19 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 }
+
+namespace Xamarin.Forms.Platform.Android
+{
+    /// <summary>Loads a file image source: the file's bytes decoded by the platform's bitmap factory.</summary>
+    public sealed class FileImageSourceHandler
+    {
+        public async System.Threading.Tasks.Task<global::Android.Graphics.Bitmap> LoadImageAsync(ImageSource imagesource, Context context, System.Threading.CancellationToken cancelationToken = default(System.Threading.CancellationToken))
+        {
+            var file = (imagesource as FileImageSource)?.File;
+            if (string.IsNullOrEmpty(file) || !System.IO.File.Exists(file))
+                return null;
+            using (var stream = System.IO.File.OpenRead(file))
+                return await global::Android.Graphics.BitmapFactory.DecodeStreamAsync(stream);
+        }
+    }
+}

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using Android.Content;
+using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using C1.Android.Core;
@@ -35,6 +37,51 @@ namespace Core.Tests
 
             Assert.Equal(Math.Sqrt(0.75), interpolator.GetInterpolation(0.5f), 5);
             Assert.Equal(0.25, ((C1Easing)new Android.Views.Animations.LinearInterpolator()).Ease(0.25), 5);
+        }
+
+        [Fact]
+        public void AnIconTemplateMakesANewPathIconThatDrawsItsPathIntoItsBounds()
+        {
+            Android.App.Application.Context = new Context();
+            var template = C1IconTemplate.ChevronDown;
+            var icon = (C1PathIcon)template.CreateIcon();
+            Assert.NotSame(icon, template.CreateIcon());
+            icon.Color = Color.Red;
+            icon.Padding = new C1Thickness(2);
+            icon.Layout(0, 0, 28, 28);
+            var canvas = new Canvas();
+
+            icon.Draw(canvas);
+
+            // the path's extent (x 0.11..11.89, y 2.74..9.15) stretched uniformly into 24 x 24 and centred
+            var scale = canvas.Calls.Single(c => c.Method == "Scale");
+            Assert.Equal(24 / (11.888672f - 0.11132813f), scale.Args[0], 3);
+            var path = canvas.Calls.Single(c => c.Method == "DrawPath");
+            Assert.StartsWith("M 0.63867193 2.7363281 L 6 8.097656", path.Text);
+            Assert.Equal(Color.Red, path.Color);
+        }
+
+        [Fact]
+        public void ATapTogglesTheCheckBoxUnlessItIsNotClickable()
+        {
+            var box = new C1CheckBox(new Context()) { Color = Color.Blue };
+            int changes = 0;
+            box.CheckedChange += (s, e) => changes++;
+
+            box.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 5, 5));
+            Assert.True(box.Checked);
+            Assert.Equal(1, changes);
+
+            box.Clickable = false;
+            box.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 5, 5));
+            Assert.True(box.Checked);
+            Assert.Equal(1, changes);
+
+            box.Layout(0, 0, 20, 20);
+            var canvas = new Canvas();
+            box.Draw(canvas);
+            Assert.Equal(Color.Blue, canvas.Calls.Single(c => c.Method == "DrawRect").Color);
+            Assert.Single(canvas.Calls, c => c.Method == "DrawPath");
         }
     }
 }
