@@ -5,7 +5,7 @@ namespace C1.Android.Core
     /// <summary>
     /// Defines the extension methods for <see cref="Math"/>.
     /// </summary>
-    static class MathEx
+    static partial class MathEx
     {
         /// <summary>
         /// Returns smallest <see cref="DateTime"/> between <paramref name="date1"/> and <paramref name="date2"/>

@@ -40,10 +40,10 @@ namespace C1.Xamarin.Forms.Core.Platform.Android
         public static global::Xamarin.Forms.CornerRadius FromNative(this C1.Android.Core.C1CornerRadius cornerRadius, Context context)
         {
             return new global::Xamarin.Forms.CornerRadius(
-                context.ConvertPixelsToDips((float)MathEx.Max(cornerRadius.TopLeft.Horizontal, cornerRadius.TopLeft.Vertical)),
-                context.ConvertPixelsToDips((float)MathEx.Max(cornerRadius.TopRight.Horizontal, cornerRadius.TopRight.Vertical)),
-                context.ConvertPixelsToDips((float)MathEx.Max(cornerRadius.BottomLeft.Horizontal, cornerRadius.BottomLeft.Vertical)),
-                context.ConvertPixelsToDips((float)MathEx.Max(cornerRadius.BottomRight.Horizontal, cornerRadius.BottomRight.Vertical))
+                context.ConvertPixelsToDips((float)C1.Android.Core.MathEx.Max(cornerRadius.TopLeft.Horizontal, cornerRadius.TopLeft.Vertical)),
+                context.ConvertPixelsToDips((float)C1.Android.Core.MathEx.Max(cornerRadius.TopRight.Horizontal, cornerRadius.TopRight.Vertical)),
+                context.ConvertPixelsToDips((float)C1.Android.Core.MathEx.Max(cornerRadius.BottomLeft.Horizontal, cornerRadius.BottomLeft.Vertical)),
+                context.ConvertPixelsToDips((float)C1.Android.Core.MathEx.Max(cornerRadius.BottomRight.Horizontal, cornerRadius.BottomRight.Vertical))
             );
         }
     }

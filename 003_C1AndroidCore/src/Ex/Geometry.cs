@@ -70,6 +70,11 @@ namespace C1.Android.Core
         public static bool operator !=(C1Thickness a, C1Thickness b) => !a.Equals(b);
     }
 
+    internal static partial class MathEx
+    {
+        public static double Max(double value1, double value2) => Math.Max(value1, value2);
+    }
+
     internal static class DoubleEx
     {
         internal static bool IsFinite(this double d) => !double.IsNaN(d) && !double.IsInfinity(d);

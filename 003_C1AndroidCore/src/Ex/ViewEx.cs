@@ -22,6 +22,8 @@ namespace C1.Android.Core
             return TypedValue.ApplyDimension(ComplexUnitType.Dip, dips, metrics);
         }
 
+        public static double ConvertDipsToPixels(this Context context, double dips) => context.ConvertDipsToPixels((float)dips);
+
         public static float ConvertPixelsToDips(this Context context, float pixels)
         {
             var metrics = context?.Resources.DisplayMetrics ?? global::Android.Content.Res.Resources.System.DisplayMetrics;

@@ -1,0 +1,73 @@
+using System.Linq;
+using Android.App;
+using Android.Graphics;
+using Android.Views;
+using C1.Xamarin.Forms.Core.Platform.Android;
+using Xunit;
+using NCheckBox = C1.Android.Core.C1CheckBox;
+using XCheckBox = C1.Xamarin.Forms.Core.C1CheckBox;
+using XPathIcon = C1.Xamarin.Forms.Core.C1PathIcon;
+
+namespace Core.Tests
+{
+    public class C1XamarinFormsCorePlatformAndroidTests
+    {
+        readonly Activity activity = new Activity();
+
+        public C1XamarinFormsCorePlatformAndroidTests()
+        {
+            Application.Context = activity;
+            XamarinFormsPlatform.PlatformServices.Init();
+            // the renderers take the application's name for the licence
+            if (Xamarin.Forms.Application.Current == null)
+                Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
+        }
+
+        [Fact]
+        public void TheCheckBoxRendererKeepsTheFormsAndTheAndroidCheckBoxInStep()
+        {
+            var check = new XCheckBox { IsChecked = false, IsReadOnly = true, Color = Xamarin.Forms.Color.Red };
+            var renderer = new C1CheckBoxRenderer(activity);
+            renderer.SetElement(check);
+            var native = (NCheckBox)renderer.Control;
+            int raised = 0;
+            check.Checked += (s, e) => raised++;
+
+            Assert.False(native.Checked);
+            Assert.Equal(new Color(255, 0, 0), native.Color);
+            // read-only: a tap does nothing
+            native.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 5, 5));
+            Assert.False(native.Checked);
+
+            check.IsReadOnly = false;
+            native.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 5, 5));
+            Assert.True(check.IsChecked);
+            Assert.Equal(1, raised);
+
+            check.IsChecked = false;
+            Assert.False(native.Checked);
+            check.IsEnabled = false;
+            Assert.False(native.Enabled);
+        }
+
+        [Fact]
+        public void ThePathIconRendererDrawsTheFormsIconsPathAndFollowsItsChanges()
+        {
+            var icon = new XPathIcon { Data = "M0,0 L10,0 10,10 z", Color = Xamarin.Forms.Color.Blue, WidthRequest = 20, HeightRequest = 20 };
+            var renderer = new C1PathIconRender(activity);
+            renderer.SetElement(icon);
+            var native = renderer.Control;
+            native.Measure(0, 0);
+            Assert.Equal((int)(20 * activity.Resources.DisplayMetrics.Density), native.MeasuredWidth);
+
+            icon.Data = "M0,0 L10,10";
+            native.Layout(0, 0, 20, 20);
+            var canvas = new Canvas();
+            native.Draw(canvas);
+
+            var path = canvas.Calls.Single(c => c.Method == "DrawPath");
+            Assert.Equal("M 0 0 L 10 10", path.Text);
+            Assert.Equal(new Color(0, 0, 255), path.Color);
+        }
+    }
+}
