@@ -7,6 +7,8 @@ using Xunit;
 using NCheckBox = C1.Android.Core.C1CheckBox;
 using XCheckBox = C1.Xamarin.Forms.Core.C1CheckBox;
 using XPathIcon = C1.Xamarin.Forms.Core.C1PathIcon;
+using XToggleButton = C1.Xamarin.Forms.Core.C1ToggleButton;
+using NToggleButton = C1.Android.Core.C1ToggleButton;
 
 namespace Core.Tests
 {
@@ -68,6 +70,27 @@ namespace Core.Tests
             var path = canvas.Calls.Single(c => c.Method == "DrawPath");
             Assert.Equal("M 0 0 L 10 10", path.Text);
             Assert.Equal(new Color(0, 0, 255), path.Color);
+        }
+
+        [Fact]
+        public void TheToggleButtonRendererShowsTheStatesTextAndATapChecksTheFormsButton()
+        {
+            var toggle = new XToggleButton { IsChecked = false, CheckedText = "On", UncheckedText = "Off", Color = Xamarin.Forms.Color.Green };
+            var renderer = new C1ToggleButtonRenderer(activity);
+            renderer.SetElement(toggle);
+            var native = (NToggleButton)renderer.Control;
+
+            Assert.False(native.IsChecked);
+            var label = (Android.Widget.TextView)native.GetChildAt(0);
+            Assert.Equal("Off", label.Text);
+            Assert.Equal(new Color(0, 128, 0), label.CurrentTextColor);
+
+            native.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 5, 5));
+            Assert.True(toggle.IsChecked);
+            Assert.Equal("On", ((Android.Widget.TextView)native.GetChildAt(0)).Text);
+
+            toggle.IsChecked = false;
+            Assert.False(native.IsChecked);
         }
     }
 }
