@@ -18,6 +18,18 @@ namespace Android
             public const int ColorForeground = 16842800;
             public const int ColorBackground = 16842801;
             public const int ColorAccent = 16843664;
+            public const int TextColorPrimary = 16842806;
+            public const int TextColorSecondary = 16842808;
+            public const int TextColorTertiary = 16843282;
+            public const int TextColorPrimaryInverse = 16842809;
+            public const int TextColorPrimaryDisableOnly = 16843210;
+            public const int ColorActivatedHighlight = 16843663;
+            public const int ColorPressedHighlight = 16843661;
+            public const int ColorFocusedHighlight = 16843662;
+            public const int TextColor = 16842904;
+            public const int TextSize = 16842901;
+            public const int TextStyle = 16842903;
+            public const int Typeface = 16842902;
         }
     }
 }
@@ -94,6 +106,7 @@ namespace Android.Content.Res
 
         public class Theme
         {
+            public TypedArray ObtainStyledAttributes(int[] attrs) => new TypedArray(attrs);
             public TypedArray ObtainStyledAttributes(int resId, int[] attrs) => new TypedArray(attrs);
             public TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => new TypedArray(new int[0]);
         }
