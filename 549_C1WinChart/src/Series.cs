@@ -412,6 +412,24 @@ namespace C1.Win.Chart
         }
 
         // the data items of the series: its source, else the chart's
+        /// <summary>The series' data source, or the chart's when the series has none.</summary>
+        internal object ActualItemsSource
+        {
+            get { return _dataSource ?? (_chart as FlexChart)?.DataSource; }
+        }
+
+        /// <summary>The series' X property, or the chart's when the series has none.</summary>
+        internal string ActualBindingX
+        {
+            get { return !string.IsNullOrEmpty(_bindingX) ? _bindingX : (_chart as FlexChart)?.BindingX; }
+        }
+
+        /// <summary>The series' value property, or the chart's when the series has none.</summary>
+        internal string ActualBinding
+        {
+            get { return !string.IsNullOrEmpty(_binding) ? _binding : (_chart as FlexChart)?.Binding; }
+        }
+
         private List<object> GetItems()
         {
             if (_items == null)

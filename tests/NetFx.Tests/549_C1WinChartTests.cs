@@ -302,5 +302,58 @@ namespace NetFx.Tests
                 if (bmp.GetPixel(cx, y).ToArgb() != white) { if (top < 0) top = y; bottom = y; }
             return new Point(cx, (top + bottom) / 2);
         }
+
+        public class Score
+        {
+            public string Class { get; set; }
+            public double Value { get; set; }
+        }
+
+        [Fact]
+        public void BoxWhiskerComputesItsQuartilesAndDrawsItsBoxes()
+        {
+            // class A: 1..9 and an outlier 30; class B: 10, 20, 30, 40
+            var data = Enumerable.Range(1, 9).Select(v => new Score { Class = "A", Value = v }).ToList();
+            data.Add(new Score { Class = "A", Value = 30 });
+            data.AddRange(new[] { 10, 20, 30, 40 }.Select(v => new Score { Class = "B", Value = v }));
+            var chart = BehindLicence<FlexChart>();
+            chart.BackColor = Color.White;
+            chart.DataSource = data;
+            chart.BindingX = "Class";
+            var box = new BoxWhisker { Name = "Scores", Binding = "Value", ShowOutliers = true };
+            chart.Series.Add(box);
+
+            var boxes = ((IBoxWhisker)box).GetBoxData();
+            Assert.Equal(2, boxes.Count);
+            var a = boxes[0];
+            // 1..9, 30 (even count): halves 1..5 and 6..9, 30
+            Assert.Equal(new double[] { 0, 3, 5.5, 8, 7.5 }, new[] { a.X, a.FirstQuartile, a.Median, a.ThirdQuartile, a.Mean });
+            // the fences are 3 - 7.5 and 8 + 7.5: 30 lies beyond, the whiskers end at 1 and 9
+            Assert.Equal(1, a.Min);
+            Assert.Equal(9, a.Max);
+            Assert.Equal(new double[] { 30 }, a.Outliers);
+            Assert.Equal(new double[] { 1, 15, 25, 35, 40 }, new[] { boxes[1].X, boxes[1].FirstQuartile, boxes[1].Median, boxes[1].ThirdQuartile, boxes[1].Max });
+            Assert.Equal(2, ((IBoxWhisker)box).GetXItemCount());
+
+            // an odd count: the exclusive median leaves the median out of both halves, the inclusive one keeps it
+            var odd = new double[] { 1, 2, 3, 4, 5, 6, 7 };
+            var ex = BoxWhiskerHelper.Calculate(0, odd, QuartileCalculation.ExclusiveMedian);
+            var inc = BoxWhiskerHelper.Calculate(0, odd, QuartileCalculation.InclusiveMedian);
+            Assert.Equal(new double[] { 2, 4, 6 }, new[] { ex.FirstQuartile, ex.Median, ex.ThirdQuartile });
+            Assert.Equal(new double[] { 2.5, 4, 5.5 }, new[] { inc.FirstQuartile, inc.Median, inc.ThirdQuartile });
+
+            using (var bmp = Image(chart, 400, 300))
+            {
+                // the value axis holds the outlier; one category a group
+                Assert.True(chart.AxisY.ActualMax >= 40);
+                Assert.True(chart.AxisY.ActualMin <= 1);
+                Assert.Equal(1.5, chart.AxisX.ActualMax, 1);
+                // A's box runs from 3 to 8 across its centre; the whisker reaches 9, nothing between 9 and 30
+                int x = (int)Math.Round(chart.AxisX.Convert(0));
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(4)).ToArgb());
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(8.6)).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(18.7)).ToArgb());
+            }
+        }
     }
 }

@@ -21,9 +21,22 @@ namespace DorviRo.Plotters
         {
             // the slots are centred on their X values: room for half a slot on either side
             double dx = _dataInfo.getDeltaX() > 0 ? _dataInfo.getDeltaX() : 1;
+            // the values reach from the lowest whisker or outlier to the highest, beyond the series' medians
+            double lo = double.NaN, hi = double.NaN;
+            foreach (var s in Chart.Series.OfType<IBoxWhisker>())
+                foreach (var b in s.GetBoxData() ?? new List<BoxData>())
+                    foreach (var v in new[] { b.Min, b.Max }.Concat(s.ShowOutliers && b.Outliers != null ? b.Outliers : new double[0]))
+                    {
+                        if (double.IsNaN(lo) || v < lo) lo = v;
+                        if (double.IsNaN(hi) || v > hi) hi = v;
+                    }
             if (Chart.IsRotated())
-                return new _Rect(plotRect.Left, plotRect.Top - 0.5 * dx, plotRect.Width, plotRect.Height + dx);
-            return new _Rect(plotRect.Left - 0.5 * dx, plotRect.Top, plotRect.Width + dx, plotRect.Height);
+            {
+                var r = new _Rect(plotRect.Left, plotRect.Top - 0.5 * dx, plotRect.Width, plotRect.Height + dx);
+                return double.IsNaN(lo) ? r : new _Rect(Math.Min(lo, r.Left), r.Top, Math.Max(hi, r.Right) - Math.Min(lo, r.Left), r.Height);
+            }
+            var rc = new _Rect(plotRect.Left - 0.5 * dx, plotRect.Top, plotRect.Width + dx, plotRect.Height);
+            return double.IsNaN(lo) ? rc : new _Rect(rc.Left, Math.Min(lo, rc.Top), rc.Width, Math.Max(hi, rc.Bottom) - Math.Min(lo, rc.Top));
         }
 
         public override void PlotSeries(IRenderEngine engine, ISeries series)
@@ -82,6 +95,13 @@ namespace DorviRo.Plotters
 
                 if (HitTester != null)
                     HitTester.Add(new RectArea(box) { Tag = new DataPoint(si, i, b.X, b.Median) }, si);
+                // the mean line joins the means of neighbouring boxes
+                if (bw.ShowMeanLine && i > 0)
+                {
+                    var p = boxes[i - 1];
+                    double pc = Conv(ax, p.X - 0.5 * dx * group + (k + 0.5) * slot);
+                    Line(engine, rotated, pc, Conv(ay, p.Mean), cc, Conv(ay, b.Mean));
+                }
             }
         }
 

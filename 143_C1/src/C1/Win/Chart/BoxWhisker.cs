@@ -208,7 +208,7 @@ namespace C1.Win.Chart
               // row does not stop the load.
               try
               {
-                objX = dataRowView[BindingX];
+                objX = dataRowView[bindingX];
               }
               catch
               {
