@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using C1.Win.Chart;
 using DorviRo;
+using C1.UWP.Chart;
 using Xunit;
 
 namespace NetFx.Tests
@@ -354,6 +355,93 @@ namespace NetFx.Tests
                 Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(8.6)).ToArgb());
                 Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(x, (int)chart.AxisY.Convert(18.7)).ToArgb());
             }
+        }
+
+        public class Sub
+        {
+            public string Group { get; set; }
+            public string Name { get; set; }
+            public double Size { get; set; }
+        }
+
+        static double Area(_Rect r)
+        {
+            return r.Width * r.Height;
+        }
+
+        [Fact]
+        public void TreeMapLaysOutItsItemsInProportionToTheirValues()
+        {
+            // the treemap meets the licence check in its constructor too; the test does what the constructor does after it
+            var tm = (TreeMap)FormatterServices.GetUninitializedObject(typeof(TreeMap));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(TreeMap).GetConstructor(Type.EmptyTypes).Invoke(tm, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            var f = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(TreeMap).GetField("_engine", f).SetValue(tm, new GraphicsRenderEngine());
+            typeof(TreeMap).GetField("_renderer", f).SetValue(tm, new TreeMapRenderer(tm));
+            typeof(TreeMap).GetField("_dataLabel", f).SetValue(tm, Activator.CreateInstance(typeof(DataLabel), f, null,
+                new object[] { tm, LabelPosition.Center, "{name}" }, null));
+
+            // A: 6 + 2, B: 3 + 1, C: 4
+            tm.DataSource = new List<Sub>
+            {
+                new Sub { Group = "A", Name = "a1", Size = 6 }, new Sub { Group = "B", Name = "b1", Size = 3 },
+                new Sub { Group = "A", Name = "a2", Size = 2 }, new Sub { Group = "C", Name = "c", Size = 4 },
+                new Sub { Group = "B", Name = "b2", Size = 1 },
+            };
+            tm.Binding = "Size";
+            tm.BindingName = "Group,Name";
+            tm.BackColor = Color.White;
+            var renderer = (TreeMapRenderer)typeof(TreeMap).GetField("_renderer", f).GetValue(tm);
+
+            // the tree: three groups, their rows beneath them
+            var tree = renderer.ProcessedItems;
+            Assert.Equal(new[] { "A", "B", "C" }, tree.Select(t => t.Name));
+            Assert.Equal(new[] { "a1", "a2" }, tree[0].Items.Select(t => t.Name));
+            Assert.Same(tree[0], tree[0].Items[1].ParentItem);
+
+            // the squarified split shares a rectangle exactly in proportion, covering it
+            var rects = TreeMapRenderer.Split(new List<double> { 8, 4, 4 }, new _Rect(0, 0, 400, 300), TreeMapType.Squarified);
+            Assert.Equal(new double[] { 60000, 30000, 30000 }, rects.Select(r => Math.Round(Area(r))));
+            Assert.True(rects.All(r => r.Left >= 0 && r.Top >= 0 && r.Right <= 400.001 && r.Bottom <= 300.001));
+            var strips = TreeMapRenderer.Split(new List<double> { 3, 1 }, new _Rect(0, 0, 400, 300), TreeMapType.Horizontal);
+            Assert.Equal(new double[] { 300, 100 }, strips.Select(r => r.Width));
+
+            using (var ms = new MemoryStream())
+            {
+                tm.SaveImage(ms, C1.Win.Chart.ImageFormat.Png, 400, 300);
+                ms.Position = 0;
+                using (var bmp = new Bitmap(ms))
+                {
+                    var tiles = renderer.Tiles.ToList();
+                    // the groups show titles, their rows tiles inside them, in proportion to the values (less the
+                    // half-pixel gaps)
+                    var a = tiles.Single(t => t.Label == "A");
+                    Assert.True(a.IsTitle);
+                    var a1 = tiles.Single(t => t.Label == "a1");
+                    var a2 = tiles.Single(t => t.Label == "a2");
+                    Assert.Equal(2, a1.Depth);
+                    Assert.InRange(Area(a1.Rect) / Area(a2.Rect), 2.7, 3.3);
+                    Assert.True(a.ItemsRect.Contains(a1.Rect.Left + 1, a1.Rect.Top + 1));
+                    // the tile is drawn in its group's colour
+                    var c = bmp.GetPixel((int)(a1.Rect.Left + a1.Rect.Width / 2), (int)(a1.Rect.Top + 3));
+                    Assert.NotEqual(Color.White.ToArgb(), c.ToArgb());
+                    // hit testing finds the row under a point
+                    var hti = tm.HitTest(new Point((int)(a2.Rect.Left + a2.Rect.Width / 2), (int)(a2.Rect.Top + a2.Rect.Height / 2)));
+                    Assert.Equal(0, hti.Distance);
+                    Assert.Contains(((IEnumerable<object>)hti.Item).Cast<Sub>(), s => s.Name == "a2");
+                }
+            }
+
+            // one level: the groups are tiles of their own, in proportion to their sums 8 : 4 : 4
+            tm.MaxDepth = 1;
+            using (var ms = new MemoryStream())
+                tm.SaveImage(ms, C1.Win.Chart.ImageFormat.Png, 400, 300);
+            var top = renderer.Tiles.ToList();
+            Assert.Equal(3, top.Count);
+            Assert.True(top.All(t => !t.IsTitle));
+            Assert.InRange(Area(top[0].Rect) / Area(top[1].Rect), 1.85, 2.15);
+            Assert.InRange(Area(top[1].Rect) / Area(top[2].Rect), 0.9, 1.1);
         }
     }
 }

@@ -302,7 +302,7 @@ namespace C1.Win.Chart
 		/// <inheritdoc />
 		public override DorviRo.HitTestInfo HitTest(Point pt)
 		{
-			return _renderer.HitTest(new DorviRo._Point(pt.X, pt.Y));
+			return _renderer.HitTest(new _Point(pt.X, pt.Y));
 		}
 
 		/// <inheritdoc />
@@ -358,12 +358,12 @@ namespace C1.Win.Chart
 		#endregion
 
 		#region IDataLabelProvider
-		bool DorviRo.ITreeMap.OnLabelRendering(DorviRo.IRenderEngine engine, ref string text, object item, DorviRo._Point pt)
+		bool DorviRo.ITreeMap.OnLabelRendering(DorviRo.IRenderEngine engine, ref string text, object item, _Point pt)
 		{
 			return true;
 		}
 
-		void DorviRo.ITreeMap.OnLabelRendered(DorviRo.IRenderEngine engine, string text, object item, DorviRo._Point pt)
+		void DorviRo.ITreeMap.OnLabelRendered(DorviRo.IRenderEngine engine, string text, object item, _Point pt)
 		{
 		}
 		#endregion
@@ -435,7 +435,7 @@ namespace C1.Win.Chart
 			// drawn.
 			if (e.Button == MouseButtons.Left)
 			{
-				var hti = _renderer.HitTest(new DorviRo._Point(e.X, e.Y));
+				var hti = _renderer.HitTest(new _Point(e.X, e.Y));
 				if (hti.Distance < 2)
 				{
 					var vitem = GetViewItem(this.ProcessedItems, hti.Item);
