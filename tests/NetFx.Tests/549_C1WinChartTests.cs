@@ -251,10 +251,10 @@ namespace NetFx.Tests
         }
 
         // FlexPie behind its licence check: the constructor's steps after the check
-        static FlexPie NewPie()
+        static T NewPie<T>() where T : FlexPie
         {
-            var pie = (FlexPie)FormatterServices.GetUninitializedObject(typeof(FlexPie));
-            var e = Assert.Throws<TargetInvocationException>(() => typeof(FlexPie).GetConstructor(Type.EmptyTypes).Invoke(pie, null));
+            var pie = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(pie, null));
             Assert.IsType<LicenseException>(e.InnerException);
             var t = typeof(FlexPie);
             t.GetField("_engine", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pie, new GraphicsRenderEngine());
@@ -267,7 +267,7 @@ namespace NetFx.Tests
         [Fact]
         public void PieBoundToAListDrawsItsSlicesAndHitTestsThem()
         {
-            var pie = NewPie();
+            var pie = NewPie<FlexPie>();
             // the form the pie sits on gives it its binding context
             pie.BindingContext = new System.Windows.Forms.BindingContext();
             pie.BackColor = Color.White;
@@ -442,6 +442,33 @@ namespace NetFx.Tests
             Assert.True(top.All(t => !t.IsTitle));
             Assert.InRange(Area(top[0].Rect) / Area(top[1].Rect), 1.85, 2.15);
             Assert.InRange(Area(top[1].Rect) / Area(top[2].Rect), 0.9, 1.1);
+        }
+
+        [Fact]
+        public void SunburstDrawsItsLevelsAsRings()
+        {
+            var sb = NewPie<Sunburst>();
+            sb.BindingContext = new System.Windows.Forms.BindingContext();
+            sb.BackColor = Color.White;
+            sb.DataSource = new List<Sub>
+            {
+                new Sub { Group = "A", Name = "a1", Size = 6 }, new Sub { Group = "B", Name = "b1", Size = 3 },
+                new Sub { Group = "A", Name = "a2", Size = 2 }, new Sub { Group = "B", Name = "b2", Size = 1 },
+            };
+            sb.Binding = "Size";
+            sb.BindingName = "Group,Name";
+            var ms = new MemoryStream();
+            sb.SaveImage(ms, C1.Win.Chart.ImageFormat.Png, 400, 300);
+            ms.Position = 0;
+            using (var bmp = new Bitmap(ms))
+            {
+                // the groups make the inner ring (A 8 of 12, B 4: the sums of their rows), the rows the outer one;
+                // each group follows its rows
+                Assert.Equal(new[] { 6.0, 2, 8, 3, 1, 4 }, ((IPieChart)sb).GetValues());
+                var center = FindCenter(bmp);
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(center.X + 30, center.Y - 30).ToArgb());
+                Assert.NotEqual(Color.White.ToArgb(), bmp.GetPixel(center.X + 60, center.Y - 60).ToArgb());
+            }
         }
     }
 }

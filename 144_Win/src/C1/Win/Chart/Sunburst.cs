@@ -72,11 +72,11 @@ namespace C1.Win.Chart
         /// </summary>
         object DorviRo.IPieChart.GetItem(int index)
         {
-            return ((SunburstRenderer)pieRenderer).GetItem(this.ChildItemsPath, index);
+            return ((SunburstRenderer)_renderer).GetItem(this.ChildItemsPath, index);
         }
         TreeItem DorviRo.ISunburst.GetTreeItem(int index)
         {
-            return ((SunburstRenderer)pieRenderer).GetTreeItem(index);
+            return ((SunburstRenderer)_renderer).GetTreeItem(index);
         }
         #endregion
 
@@ -163,7 +163,7 @@ namespace C1.Win.Chart
             // yet the data is still marked clean.
             if (DataSource != null && binding != null && bindingName != null)
             {
-                ((SunburstRenderer)pieRenderer).PrepareHierarchicalItems(DataSource, binding, bindingName, _childItemsPath, out _names, out _labels, out _values);
+                ((SunburstRenderer)_renderer).PrepareHierarchicalItems(DataSource, binding, bindingName, _childItemsPath, out _names, out _labels, out _values);
             }
             _dirty = false;
         }
@@ -185,7 +185,7 @@ namespace C1.Win.Chart
             }
             if (e.Button == MouseButtons.Left)
             {
-                var hit = ((SunburstRenderer)pieRenderer).HitTest(new _Point(e.X, e.Y));
+                var hit = ((SunburstRenderer)_renderer).HitTest(new _Point(e.X, e.Y));
                 // A hit only counts when it lands within 2 units of a segment; clicks further away
                 // are ignored.
                 if (hit.Distance < 2)
@@ -254,12 +254,12 @@ namespace C1.Win.Chart
         {
             get
             {
-                return ((SunburstRenderer)pieRenderer).CurrentItems;
+                return ((SunburstRenderer)_renderer).CurrentItems;
             }
             // Setting the list shown by the renderer repaints the control at once.
             set
             {
-                ((SunburstRenderer)pieRenderer).CurrentItems = value;
+                ((SunburstRenderer)_renderer).CurrentItems = value;
                 Invalidate();
             }
         }
@@ -268,7 +268,7 @@ namespace C1.Win.Chart
         {
             get
             {
-                return ((SunburstRenderer)pieRenderer).OriginalItems;
+                return ((SunburstRenderer)_renderer).OriginalItems;
             }
         }
     }
