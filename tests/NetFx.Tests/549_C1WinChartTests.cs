@@ -442,6 +442,20 @@ namespace NetFx.Tests
             Assert.True(top.All(t => !t.IsTitle));
             Assert.InRange(Area(top[0].Rect) / Area(top[1].Rect), 1.85, 2.15);
             Assert.InRange(Area(top[1].Rect) / Area(top[2].Rect), 0.9, 1.1);
+
+            // a left click drills into a group: its rows fill the chart; a right click climbs back
+            var click = typeof(TreeMap).GetMethod("OnMouseClick", f);
+            var b = top.Single(t => t.Label == "B").Rect;
+            click.Invoke(tm, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1,
+                (int)(b.Left + b.Width / 2), (int)(b.Top + b.Height / 2), 0) });
+            Assert.Equal(new[] { "b1", "b2" }, renderer.CurrentItems.Select(t => t.Name));
+            using (var ms = new MemoryStream())
+                tm.SaveImage(ms, C1.Win.Chart.ImageFormat.Png, 400, 300);
+            Assert.Equal(new[] { "b1", "b2" }, renderer.Tiles.Select(t => t.Label));
+            click.Invoke(tm, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Right, 1, 10, 10, 0) });
+            using (var ms = new MemoryStream())
+                tm.SaveImage(ms, C1.Win.Chart.ImageFormat.Png, 400, 300);
+            Assert.Equal(new[] { "A", "B", "C" }, renderer.Tiles.Select(t => t.Label).OrderBy(l => l));
         }
 
         [Fact]

@@ -36,7 +36,7 @@ namespace DorviRo
             }
         }
 
-        /// <summary>The items shown (after a drill down); null shows the whole tree.</summary>
+        /// <summary>The items shown (after a drill down); null or none shows the whole tree (the top level).</summary>
         public List<TreeItem> CurrentItems
         {
             get { return _currentItems; }
@@ -56,8 +56,7 @@ namespace DorviRo
             _treemap.OnRendering(engine, width, height);
             var m = _treemap.GetMargin();
             var rect = new _Rect(m.Left, m.Top, Math.Max(0, width - m.Left - m.Right), Math.Max(0, height - m.Top - m.Bottom));
-            var items = _currentItems ?? ProcessedItems;
-            Layout(items, rect, 1, -1);
+            Layout(ShownItems, rect, 1, -1);
             foreach (var t in _tiles)
                 t.Item1.Draw(engine);
             if (_treemap.SelectedItem != null)
@@ -256,7 +255,12 @@ namespace DorviRo
 
         public string[] GetLegendLabels()
         {
-            return (_currentItems ?? ProcessedItems).Select(i => i.Name).ToArray();
+            return ShownItems.Select(i => i.Name).ToArray();
+        }
+
+        private List<TreeItem> ShownItems
+        {
+            get { return _currentItems != null && _currentItems.Count > 0 ? _currentItems : ProcessedItems; }
         }
     }
 }
