@@ -19,32 +19,7 @@ using Math = Java.Lang.Math;
 
 namespace C1.Android.Input
 {
-    /// <summary>
-    /// Defines a class of the event object for the <see cref="C1ComboBox.TextChanged"/> event.
-    /// </summary>
-    public class TextChangedEventArgs : EventArgs
-    {
-        /// <summary>
-        /// Gets old value of the <see cref="C1ComboBox.Text" />.
-        /// </summary>
-        public string OldValue { get; internal set; }
-
-        /// <summary>
-        /// Gets new value of the <see cref="C1ComboBox.Text" />.
-        /// </summary>
-        public string NewValue { get; internal set; }
-
-        /// <summary>
-        /// Constructs a new instance of the <see cref="TextChangedEventArgs" /> class.
-        /// </summary>
-        /// <param name="oldValue">The value of the property before update.</param>
-        /// <param name="newValue">The current value of the property.</param>
-        public TextChangedEventArgs(String oldValue, String newValue)
-        {
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-    }
+    // TextChangedEventArgs: one class in this assembly, in C1TextBox.cs (this copy named its texts OldValue/NewValue).
 
     /// <summary>
     /// Defines a class of the event object for the <see cref="C1DropDown.ItemLoading"/> event.

@@ -9,3 +9,7 @@ namespace Android.Hardware.Display { public sealed class DisplayManager { } }
 namespace Java.Lang.Annotation { public interface IAnnotation { } }
 namespace Android.Graphics.Drawables.Shapes { public abstract class Shape { } }
 namespace Android.OS { public interface IBinder { } }
+namespace Android.Transitions { public sealed class Transition { } }
+namespace Java.IO { public interface ISerializable { } }
+namespace Android.Runtime { public interface IJavaObject : System.IDisposable { System.IntPtr Handle { get; } } }
+namespace Android.Content.Res { public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2 } }

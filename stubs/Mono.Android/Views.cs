@@ -152,7 +152,7 @@ namespace Android.Views
         public void SetLayerType(LayerType type, Paint paint) => LayerType = type;
         public virtual void SetBackgroundColor(Color color) { BackgroundColor = color; Background = new Android.Graphics.Drawables.ColorDrawable(color); }
         public virtual void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
-        public void SetPaddingRelative(int start, int top, int end, int bottom) => SetPadding(start, top, end, bottom);
+        public virtual void SetPaddingRelative(int start, int top, int end, int bottom) => SetPadding(start, top, end, bottom);
         public void GetLocationOnScreen(int[] location)
         {
             float x = Left + TranslationX, y = Top + TranslationY;
@@ -208,6 +208,8 @@ namespace Android.Views
         protected virtual void DispatchDraw(Canvas canvas) { }
 
         public bool IsAttachedToWindow { get; private set; }
+        public bool HasWindowFocus { get; private set; }
+        public virtual void OnWindowFocusChanged(bool hasWindowFocus) => HasWindowFocus = hasWindowFocus;
         protected virtual void OnAttachedToWindow() { }
         protected virtual void OnDetachedFromWindow() { }
 
@@ -224,6 +226,14 @@ namespace Android.Views
             if (!IsAttachedToWindow) return;
             IsAttachedToWindow = false;
             OnDetachedFromWindow();
+            ViewDetachedFromWindow?.Invoke(this, new ViewDetachedFromWindowEventArgs(this));
+        }
+
+        public event EventHandler<ViewDetachedFromWindowEventArgs> ViewDetachedFromWindow;
+        public class ViewDetachedFromWindowEventArgs : EventArgs
+        {
+            public ViewDetachedFromWindowEventArgs(View detachedView) { DetachedView = detachedView; }
+            public View DetachedView { get; }
         }
 
         /// <summary>Hands a touch to the Touch handlers, then to OnTouchEvent when none handled it.</summary>

@@ -13,6 +13,9 @@ namespace C1.Android.Input
     {
         public C1EditText(Context context) : base(context) { SetSingleLine(true); }
         public C1EditText(Context context, IAttributeSet attrs) : base(context, attrs) { SetSingleLine(true); }
+
+        /// <summary>Clears the text, as the clear button does.</summary>
+        internal virtual void ClearText() => Text = string.Empty;
     }
 
     /// <summary>An editor that can show a button clearing its text while it holds a real value.</summary>
@@ -29,9 +32,6 @@ namespace C1.Android.Input
 
         /// <summary>Whether the clear button shows now.</summary>
         public bool IsClearButtonVisible => showClearButton && hasRealValue && Enabled;
-
-        /// <summary>Clears the text, as the clear button does.</summary>
-        public virtual void ClearText() => Text = string.Empty;
 
         /// <summary>Lays the editor out in the direction: its layout direction and its gravity's side.</summary>
         public virtual void UpdateLayoutDirection(FlowDirection layoutDirection)
