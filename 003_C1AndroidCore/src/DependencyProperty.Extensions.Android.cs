@@ -27,6 +27,14 @@ namespace C1.Android.Core
 		}
 
 		/// <summary>
+		/// The form the input's drop-down view calls (named arguments): a changed handler only.
+		/// </summary>
+		public static DependencyProperty Register<C, P>(Expression<Func<C, P>> expr, Action<C, P, P> changedCallback, P defaultValue = default(P)) where C : IDependencyObject
+		{
+			return Register(expr, defaultValue, null, changedCallback);
+		}
+
+		/// <summary>
 		/// propertyName is not used; this registers exactly like the expression overload.
 		/// </summary>
 		public static DependencyProperty Register<C, P>(string propertyName, P defaultValue = default(P),

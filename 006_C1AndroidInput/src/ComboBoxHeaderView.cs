@@ -32,5 +32,12 @@ namespace C1.Android.Input
         /// ComboBox
         /// </summary>
         public C1ComboBox ComboBox { get; set; }
+
+        /// <summary>Shows the combo box's text, the caret at its end.</summary>
+        internal void Update()
+        {
+            Text = ComboBox.Text ?? string.Empty;
+            SetSelection(Text.Length);
+        }
     }
 }

@@ -16,7 +16,7 @@ namespace AndroidX.RecyclerView.Widget
         public Adapter GetAdapter() => _adapter;
         public void SetAdapter(Adapter adapter) { _adapter = adapter; if (adapter != null) adapter.Owner = this; Rebind(); }
         public LayoutManager GetLayoutManager() => _layoutManager;
-        public void SetLayoutManager(LayoutManager layout) => _layoutManager = layout;
+        public void SetLayoutManager(LayoutManager layout) { _layoutManager = layout; if (layout is LinearLayoutManager l) l.Owner = this; }
 
         /// <summary>Creates and binds one row a item of the adapter (no recycling on the stand-in).</summary>
         internal void Rebind()
@@ -29,9 +29,17 @@ namespace AndroidX.RecyclerView.Widget
                 var holder = _adapter.OnCreateViewHolder(this, _adapter.GetItemViewType(i));
                 holder.AdapterPosition = i;
                 _adapter.OnBindViewHolder(holder, i);
+                holder.ItemView.Tag = holder;
                 AddView(holder.ItemView);
             }
         }
+
+        public ViewHolder FindViewHolderForLayoutPosition(int position) => position >= 0 && position < ChildCount ? (ViewHolder)GetChildAt(position).Tag : null;
+        /// <summary>The first row shown (every row is laid out on the stand-in).</summary>
+        public int FirstVisiblePosition { get; private set; }
+        public void ScrollToPosition(int position) => FirstVisiblePosition = position;
+        public void SmoothScrollToPosition(int position) => ScrollToPosition(position);
+        public void ScrollBy(int x, int y) { }
 
         public abstract class Adapter : Java.Lang.Object
         {
@@ -61,5 +69,8 @@ namespace AndroidX.RecyclerView.Widget
     public class LinearLayoutManager : RecyclerView.LayoutManager
     {
         public LinearLayoutManager(Context context) { }
+        internal RecyclerView Owner;
+        public int FindFirstVisibleItemPosition() => Owner == null || Owner.ChildCount == 0 ? -1 : Owner.FirstVisiblePosition;
+        public int FindLastVisibleItemPosition() => Owner == null ? -1 : Owner.ChildCount - 1;
     }
 }

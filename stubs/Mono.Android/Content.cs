@@ -13,6 +13,11 @@ namespace Android
 {
     public static class Resource
     {
+        public static class Style
+        {
+            public const int Animation = 16973824;
+            public const int AnimationDialog = 16973825;
+        }
         public static class Attribute
         {
             public const int ColorForeground = 16842800;
@@ -234,6 +239,7 @@ namespace Android.Graphics.Drawables
         public override void Draw(Canvas canvas, int width, int height) => canvas.DrawColor(Color);
     }
     /// <summary>A filled shape with a stroke: keeps its colour, stroke and corner radius.</summary>
+    public enum ShapeType { Rectangle = 0, Oval = 1, Line = 2, Ring = 3 }
     public class GradientDrawable : Drawable
     {
         public Color? FillColor { get; private set; }
@@ -246,6 +252,8 @@ namespace Android.Graphics.Drawables
         public void SetCornerRadii(float[] radii) => CornerRadii = radii;
         public void SetStroke(int width, Color color) { StrokeWidth = width; StrokeColor = color; }
         public void SetCornerRadius(float radius) => CornerRadius = radius;
+        public ShapeType Shape { get; private set; }
+        public void SetShape(ShapeType shape) => Shape = shape;
         public override void Draw(Canvas canvas, int width, int height)
         {
             if (FillColor.HasValue)

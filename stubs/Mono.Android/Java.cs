@@ -23,8 +23,14 @@ namespace Java.Lang
         public static double Min(double a, double b) => System.Math.Min(a, b);
         public static int Max(int a, int b) => System.Math.Max(a, b);
         public static int Min(int a, int b) => System.Math.Min(a, b);
+        public static long Round(double a) => (long)System.Math.Floor(a + 0.5);
+        public static int Round(float a) => (int)System.Math.Floor(a + 0.5f);
     }
     public interface IRunnable { void Run(); }
+    public static class JavaSystem
+    {
+        public static long CurrentTimeMillis() => System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+    }
     public interface ICharSequence { }
 }
 

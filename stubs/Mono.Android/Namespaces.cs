@@ -1,6 +1,11 @@
 // A plain stand-in for namespaces of the device platform (Mono.Android) that the Xamarin.Android parts import without
 // calling into them: one empty type each, so that their using directives resolve.
-namespace Android.OS { public sealed class Build { } }
+namespace Android.OS
+{
+    public enum BuildVersionCodes { N = 24, P = 28 }
+    /// <summary>The stand-in reports API level 28.</summary>
+    public sealed class Build { public static class VERSION { public static BuildVersionCodes SdkInt => BuildVersionCodes.P; } }
+}
 namespace Android.Appwidget { public sealed class AppWidgetManager { } }
 namespace Android.Media { public sealed class AudioManager { } }
 namespace Android.Webkit { public sealed class WebView { } }

@@ -42,6 +42,19 @@ namespace Android.Widget
         public int OffsetX { get; private set; }
         public int OffsetY { get; private set; }
         public event EventHandler DismissEvent;
+        public int WidthMode { get; private set; }
+        public int HeightMode { get; private set; }
+        public bool OutsideTouchable { get; set; }
+        public bool Focusable { get; set; }
+        public int AnimationStyle { get; set; }
+        public SoftInput SoftInputMode { get; set; }
+        public Android.Graphics.Drawables.Drawable Background { get; private set; }
+        public GravityFlags Gravity { get; private set; }
+        public void SetWindowLayoutMode(int widthSpec, int heightSpec) { WidthMode = widthSpec; HeightMode = heightSpec; }
+        public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable background) => Background = background;
+        public void ShowAtLocation(View parent, GravityFlags gravity, int x, int y) { Anchor = parent; Gravity = gravity; OffsetX = x; OffsetY = y; IsShowing = true; }
+        public void ShowAsDropDown(View anchor, int xoff, int yoff, GravityFlags gravity) { ShowAsDropDown(anchor, xoff, yoff); Gravity = gravity; }
+        public void Update(int x, int y) { OffsetX = x; OffsetY = y; }
 
         public void ShowAsDropDown(View anchor, int xoff, int yoff) { Anchor = anchor; OffsetX = xoff; OffsetY = yoff; IsShowing = true; }
         public void Dismiss()

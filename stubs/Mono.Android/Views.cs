@@ -13,7 +13,7 @@ namespace Android.Views
     public enum GravityFlags
     {
         NoGravity = 0, Left = 3, Right = 5, Top = 48, Bottom = 80, CenterHorizontal = 1, CenterVertical = 16, Center = 17,
-        FillHorizontal = 7, FillVertical = 112, Fill = 119, Start = 8388611, End = 8388613,
+        FillHorizontal = 7, FillVertical = 112, Fill = 119, Start = 8388611, End = 8388613, HorizontalGravityMask = 8388615,
     }
 
     public static class Gravity
@@ -209,6 +209,15 @@ namespace Android.Views
 
         public bool IsAttachedToWindow { get; private set; }
         public bool HasWindowFocus { get; private set; }
+        public Android.Content.Res.Resources Resources => Context?.Resources ?? Android.Content.Res.Resources.System;
+        /// <summary>The topmost view above this one.</summary>
+        public View RootView { get { View v = this; while (v.Parent is View p) v = p; return v; } }
+        /// <summary>The window is the screen of the display metrics.</summary>
+        public void GetWindowVisibleDisplayFrame(Rect outRect) { var m = Resources.DisplayMetrics; outRect.Set(0, 0, m.WidthPixels, m.HeightPixels); }
+        public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable d) => Background = d;
+        public bool IsFocused { get; private set; }
+        public bool RequestFocus() { IsFocused = true; return true; }
+        public virtual void ClearFocus() => IsFocused = false;
         public virtual void OnWindowFocusChanged(bool hasWindowFocus) => HasWindowFocus = hasWindowFocus;
         protected virtual void OnAttachedToWindow() { }
         protected virtual void OnDetachedFromWindow() { }
@@ -394,5 +403,18 @@ namespace Android.Animation
     public interface ITimeInterpolator
     {
         float GetInterpolation(float input);
+    }
+}
+
+namespace Android.Views
+{
+    public enum SoftInput { AdjustResize = 16 }
+    public class ViewConfiguration
+    {
+        readonly float _density;
+        ViewConfiguration(float density) { _density = density; }
+        public static ViewConfiguration Get(Android.Content.Context context) => new ViewConfiguration(context.Resources.DisplayMetrics.Density);
+        /// <summary>8 dp, the platform's touch slop.</summary>
+        public int ScaledTouchSlop => (int)(8 * _density);
     }
 }

@@ -212,6 +212,11 @@ namespace Android.Widget
         public Text.TextUtils.TruncateAt? Ellipsize { get; set; }
         public bool SingleLine { get; private set; }
         public void SetTextColor(Color color) => CurrentTextColor = color;
+        public enum BufferType { Normal, Spannable, Editable }
+        public void SetText(string text, BufferType type) => Text = text;
+        public void SetTypeface(Typeface typeface, TypefaceStyle style) => Typeface = typeface;
+        public void SetWidth(int pixels) => LayoutParameters = new ViewGroup.LayoutParams(pixels, LayoutParameters?.Height ?? ViewGroup.LayoutParams.WrapContent);
+        public void SetHeight(int pixels) => LayoutParameters = new ViewGroup.LayoutParams(LayoutParameters?.Width ?? ViewGroup.LayoutParams.WrapContent, pixels);
         public void SetSingleLine(bool singleLine) => SingleLine = singleLine;
         Paint TextPaint()
         {

@@ -142,6 +142,15 @@ namespace C1.Android.Core
             }
             return value is T t ? t : default(T);
         }
+
+        /// <summary>Reads the path (none: the object itself) and converts what it finds to T with the converter.</summary>
+        internal static T GetPropertyValue<T>(this object target, string path, IValueConverter converter)
+        {
+            var value = target.GetPropertyValue<object>(path);
+            if (value is T t)
+                return t;
+            return value == null ? default(T) : (T)converter.Convert(value, typeof(T), null, null);
+        }
     }
 }
 

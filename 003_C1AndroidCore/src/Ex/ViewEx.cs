@@ -36,6 +36,39 @@ namespace C1.Android.Core
         /// <summary>The laid out size of the view, in pixels.</summary>
         public static int GetActualWidth(this AView view) => view.Width;
 
+        /// <summary>Whether the view lays out right to left.</summary>
+        public static bool IsRTL(this AView view) => view.LayoutDirection == global::Android.Views.LayoutDirection.Rtl;
+
+        /// <summary>Gives the view the focus.</summary>
+        public static bool Focus(this AView view) => view.RequestFocus();
+
+        /// <summary>The group's children, with their own children when recursive; the group itself first when asked.</summary>
+        public static List<AView> GetChildren(this AViewGroup group, bool includeSelf, bool recursive)
+        {
+            var list = new List<AView>();
+            if (includeSelf)
+                list.Add(group);
+            foreach (var child in Children(group))
+            {
+                if (recursive && child is AViewGroup inner)
+                    list.AddRange(inner.GetChildren(true, true));
+                else
+                    list.Add(child);
+            }
+            return list;
+        }
+
+        public static void SetRenderScaleX(this AView view, double scaleX) => view.ScaleX = (float)scaleX;
+
+        /// <summary>The padding in pixels, relative to the layout direction.</summary>
+        public static void SetPadding(this AView view, C1Thickness padding) => view.SetPaddingRelative((int)padding.Left, (int)padding.Top, (int)padding.Right, (int)padding.Bottom);
+
+        /// <summary>Dips to whole pixels on the context's display.</summary>
+        public static int DpToPixel(this double dips, global::Android.Content.Context context) => (int)System.Math.Round(context.ConvertDipsToPixels(dips));
+
+        /// <summary>The toggle button's glyph takes the colour.</summary>
+        public static void SetForeground(this C1ToggleButton button, Color color) => button.Color = color;
+
         public static int GetActualHeight(this AView view) => view.Height;
 
         public static bool IsDesignTime(this AView view) => view.IsInEditMode;

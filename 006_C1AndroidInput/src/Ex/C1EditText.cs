@@ -16,6 +16,19 @@ namespace C1.Android.Input
 
         /// <summary>Clears the text, as the clear button does.</summary>
         internal virtual void ClearText() => Text = string.Empty;
+
+        /// <summary>The pointer travel, in pixels, under which a gesture is a tap.</summary>
+        protected int TouchSlop { get; set; }
+
+        /// <summary>Whether a clear button shows: it is wanted and the editor is editable.</summary>
+        internal bool ShowsClearButton { get; private set; }
+        internal void UpdateClearButton(bool showClearButton, bool isEditable) => ShowsClearButton = showClearButton && isEditable;
+
+        /// <summary>Lays the editor out in the direction: its layout direction and its gravity's side.</summary>
+        public virtual void UpdateLayoutDirection(FlowDirection layoutDirection)
+        {
+            LayoutDirection = layoutDirection == FlowDirection.RightToLeft ? global::Android.Views.LayoutDirection.Rtl : global::Android.Views.LayoutDirection.Ltr;
+        }
     }
 
     /// <summary>An editor that can show a button clearing its text while it holds a real value.</summary>
@@ -28,15 +41,13 @@ namespace C1.Android.Input
 
         public C1ClearableEditText(Context context) : this(context, false) { }
         public C1ClearableEditText(Context context, bool showClearButton) : base(context) { this.showClearButton = showClearButton; }
+        /// <summary>The width, in pixels, kept for the button at the editor's end.</summary>
+        public int ButtonWidth { get; }
+        public C1ClearableEditText(Context context, bool showClearButton, int buttonWidth) : this(context, showClearButton) { ButtonWidth = buttonWidth; }
         public C1ClearableEditText(Context context, bool showClearButton, IAttributeSet attrs) : base(context, attrs) { this.showClearButton = showClearButton; }
 
         /// <summary>Whether the clear button shows now.</summary>
         public bool IsClearButtonVisible => showClearButton && hasRealValue && Enabled;
 
-        /// <summary>Lays the editor out in the direction: its layout direction and its gravity's side.</summary>
-        public virtual void UpdateLayoutDirection(FlowDirection layoutDirection)
-        {
-            LayoutDirection = layoutDirection == FlowDirection.RightToLeft ? global::Android.Views.LayoutDirection.Rtl : global::Android.Views.LayoutDirection.Ltr;
-        }
     }
 }

@@ -22,5 +22,10 @@ namespace C1.Android.Input
         {
             _callback(_owner, callbackInfo);
         }
+
+        /// <summary>Drops a message still waiting; the messages run at once here, so none waits.</summary>
+        internal void Reset()
+        {
+        }
     }
 }
