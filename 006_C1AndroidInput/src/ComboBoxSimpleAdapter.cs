@@ -81,6 +81,8 @@ namespace C1.Android.Input
             view.LayoutParameters = new RecyclerView.LayoutParams(-1 , ComboBox.DEFAULT_COMBOBOX_ROW_HEIGHT.DpToPixel(ComboBox.Context));
 
             var holder = new ComboBoxHolder(view);
+            // A tap on a row selects its item.
+            view.Click += (s, e) => ComboBox.OnItemSelected(holder.AdapterPosition);
             return holder;
         }
 

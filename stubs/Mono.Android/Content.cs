@@ -163,7 +163,9 @@ namespace Android.Content
         public virtual PackageManager PackageManager { get; } = new PackageManager();
         public virtual Resources.Theme Theme { get; } = new Resources.Theme();
         public virtual Context ApplicationContext => this;
-        public virtual object GetSystemService(string name) => name == WindowService ? new Android.Views.WindowManager(this) : null;
+        Android.Views.InputMethods.InputMethodManager _inputMethods;
+        public virtual object GetSystemService(string name) => name == WindowService ? new Android.Views.WindowManager(this)
+            : name == InputMethodService ? (_inputMethods ?? (_inputMethods = new Android.Views.InputMethods.InputMethodManager())) : (object)null;
     }
     public interface IDialogInterface { }
     public class DialogClickEventArgs : EventArgs

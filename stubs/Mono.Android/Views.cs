@@ -144,6 +144,9 @@ namespace Android.Views
         public bool IsLayoutRequested { get; private set; }
 
         public event EventHandler<TouchEventArgs> Touch;
+        /// <summary>A click (a tap) on the view.</summary>
+        public event EventHandler Click;
+        public bool PerformClick() { Click?.Invoke(this, EventArgs.Empty); return Click != null; }
         public event EventHandler<KeyEventArgs> KeyPress;
 
         public virtual void Invalidate() => InvalidateCount++;

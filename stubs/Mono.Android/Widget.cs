@@ -263,15 +263,13 @@ namespace Android.Widget
     {
         public Button(Context context) : base(context) { }
         public Button(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public event EventHandler Click;
         /// <summary>A touch lifted on the button clicks it.</summary>
         public override bool OnTouchEvent(MotionEvent e)
         {
             if (e.Action == MotionEventActions.Up && Enabled)
-                Click?.Invoke(this, EventArgs.Empty);
+                PerformClick();
             return true;
         }
-        public bool PerformClick() { Click?.Invoke(this, EventArgs.Empty); return true; }
     }
 
     public class CompoundButton : TextView

@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.Views;
+using Android.Widget;
 using C1.Android.Input;
 using Xunit;
 
@@ -83,6 +85,57 @@ namespace Core.Tests
             var dialog = AlertDialog.Shown.Last();
             Assert.Contains("invalid or missing", dialog.Message);
             Assert.Throws<UnauthorizedAccessException>(() => dialog.PressNeutralButton());
+        }
+
+        static PopupWindow PopUp(C1DropDown dropDown) =>
+            (PopupWindow)typeof(C1DropDown).GetField("popUp", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dropDown);
+
+        static T Shown<T>(T dropDown) where T : C1DropDown
+        {
+            new Activity().SetContentView(dropDown);
+            // the window gains focus once the control is shown: only then does the drop-down open
+            dropDown.OnWindowFocusChanged(true);
+            return dropDown;
+        }
+
+        [Fact]
+        public void ComboBoxOpensItsDropDownAndATapOnAnItemSelectsItAndClosesIt()
+        {
+            var combo = Shown(new C1ComboBox(Application.Context) { ItemsSource = new[] { "Apple", "Banana", "Cherry" } });
+            int changes = 0;
+            combo.SelectedIndexChanged += (s, e) => changes++;
+
+            combo.IsDropDownOpen = true;
+
+            Assert.True(PopUp(combo).IsShowing);
+            var list = (ViewGroup)combo.DropDown;
+            Assert.Equal(new[] { "Apple", "Banana", "Cherry" }, Enumerable.Range(0, list.ChildCount).Select(i => ((TextView)list.GetChildAt(i)).Text));
+
+            list.GetChildAt(1).PerformClick();
+
+            Assert.Equal(1, combo.SelectedIndex);
+            Assert.Equal("Banana", combo.SelectedItem);
+            Assert.Equal("Banana", combo.Text);
+            Assert.Equal(1, changes);
+            Assert.False(combo.IsDropDownOpen);
+            Assert.False(PopUp(combo).IsShowing);
+        }
+
+        [Fact]
+        public void AutoCompleteCompletesTypedTextToTheFirstMatchingItem()
+        {
+            var auto = Shown(new C1AutoComplete(Application.Context) { ItemsSource = new[] { "Apple", "Apricot", "Banana" } });
+            var header = (EditText)auto.Header;
+
+            header.Text = "Apr";
+
+            Assert.Equal("Apricot", auto.Text);
+            Assert.Equal(1, auto.SelectedIndex);
+
+            header.Text = "Kiwi";
+
+            Assert.Equal("Kiwi", auto.Text);
+            Assert.Equal(-1, auto.SelectedIndex);
         }
     }
 }
