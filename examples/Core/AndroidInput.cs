@@ -11,7 +11,8 @@ namespace Examples
     /// <summary>
     /// The Xamarin.Android masked text view over the device stand-in: a phone mask takes typed keys one by one (a letter
     /// among them, which the mask refuses); prints the masked text and the raw value after each key, then lays the view
-    /// out and draws it. No licence key is installed, so the licence check shows its refusal (printed).
+    /// out and draws it. No licence key is installed, so the licence check shows its refusal (printed). Then a combo box
+    /// of fruits opens its drop-down, a tap on its second row selects it, and an auto-complete completes typed text.
     /// </summary>
     public static class AndroidInput
     {
@@ -34,6 +35,25 @@ namespace Examples
                 Console.WriteLine("  " + call);
             foreach (var dialog in AlertDialog.Shown.Take(1))
                 Console.WriteLine($"licence: {dialog.Title}: {dialog.Message}");
+
+            var fruits = new[] { "Apple", "Apricot", "Banana", "Cherry" };
+            var combo = new C1ComboBox(context) { ItemsSource = fruits };
+            new Activity().SetContentView(combo);
+            combo.OnWindowFocusChanged(true);
+            combo.SelectedIndexChanged += (s, e) => Console.WriteLine($"combo box: selected {combo.SelectedIndex} \"{combo.SelectedItem}\"");
+            combo.IsDropDownOpen = true;
+            var rows = (ViewGroup)combo.DropDown;
+            Console.WriteLine($"combo box: drop-down open {combo.IsDropDownOpen}, rows {string.Join(", ", Enumerable.Range(0, rows.ChildCount).Select(i => ((Android.Widget.TextView)rows.GetChildAt(i)).Text))}");
+            rows.GetChildAt(1).PerformClick();
+            Console.WriteLine($"combo box: text \"{combo.Text}\", drop-down open {combo.IsDropDownOpen}");
+
+            var auto = new C1AutoComplete(context) { ItemsSource = fruits };
+            new Activity().SetContentView(auto);
+            foreach (var typed in new[] { "Ch", "Kiwi" })
+            {
+                ((Android.Widget.EditText)auto.Header).Text = typed;
+                Console.WriteLine($"auto-complete: typed \"{typed}\": text \"{auto.Text}\" selected {auto.SelectedIndex}");
+            }
         }
     }
 }
