@@ -137,5 +137,25 @@ namespace Core.Tests
             Assert.Equal("Kiwi", auto.Text);
             Assert.Equal(-1, auto.SelectedIndex);
         }
+
+        [Fact]
+        public void DropDownButtonTapOpensOnceTheWindowHasFocusAndASecondTapCloses()
+        {
+            var combo = new C1ComboBox(Application.Context) { ItemsSource = new[] { "Apple", "Banana" } };
+            new Activity().SetContentView(combo);
+            var button = Enumerable.Range(0, combo.ChildCount).Select(combo.GetChildAt).OfType<C1.Android.Core.C1ToggleButton>().Single();
+            Action tap = () => button.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 5, 5));
+
+            tap();
+            Assert.True(combo.IsDropDownOpen);
+            Assert.False(PopUp(combo).IsShowing);
+
+            combo.OnWindowFocusChanged(true);
+            Assert.True(PopUp(combo).IsShowing);
+
+            tap();
+            Assert.False(combo.IsDropDownOpen);
+            Assert.False(PopUp(combo).IsShowing);
+        }
     }
 }
