@@ -1,6 +1,6 @@
 // The Xamarin.Forms toggle button, written from its callers (196's and 197's toggle button renderers): it stands in
-// no part. Its namespace is the Forms core's (C1.Xamarin.Forms.Core, part 195); it belongs in that assembly and stands
-// here beside its Android renderer. Each state shows its content, else its image, else its text (the native button).
+// no part. It stands here in the Forms core beside the other Forms controls. Each state shows its content, else its
+// image, else its text (the native button).
 using System;
 using Xamarin.Forms;
 

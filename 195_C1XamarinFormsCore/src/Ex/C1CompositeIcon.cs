@@ -1,6 +1,5 @@
 // The Xamarin.Forms composite icon, written from its callers (196's composite icon renderer, wrapper and
-// XIconTemplate): it stands in no part. Its namespace is the Forms core's (C1.Xamarin.Forms.Core, part 195); it
-// belongs in that assembly and stands here because this part is its only caller.
+// XIconTemplate): it stands in no part. It stands here in the Forms core beside the other Forms icons.
 using System.Collections.ObjectModel;
 
 namespace C1.Xamarin.Forms.Core
