@@ -66,5 +66,34 @@ namespace NetFx.Tests
                 }
             }
         }
+
+        [Fact]
+        public void ATreeMapOnADesignSurfaceGetsTheAboutVerbWithItsTypeName()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                // the treemap meets the licence check on the designer host too
+                Assert.ThrowsAny<Exception>(() => host.CreateComponent(typeof(TreeMap)));
+
+                // the constructor's steps after the check
+                var tm = (TreeMap)FormatterServices.GetUninitializedObject(typeof(TreeMap));
+                var e = Assert.Throws<TargetInvocationException>(() => typeof(TreeMap).GetConstructor(Type.EmptyTypes).Invoke(tm, null));
+                Assert.IsType<LicenseException>(e.InnerException);
+                var f = BindingFlags.Instance | BindingFlags.NonPublic;
+                typeof(TreeMap).GetField("_engine", f).SetValue(tm, new GraphicsRenderEngine());
+                typeof(TreeMap).GetField("_renderer", f).SetValue(tm, new TreeMapRenderer(tm));
+                typeof(TreeMap).GetField("_dataLabel", f).SetValue(tm, Activator.CreateInstance(typeof(DataLabel), f, null,
+                    new object[] { tm, LabelPosition.Center, "{name}" }, null));
+                host.Container.Add(tm, "treeMap1");
+                using (var designer = new TreeMapDesigner())
+                {
+                    designer.Initialize(tm);
+                    Assert.Same(tm, designer.Control);
+                    Assert.Equal("About C1.Win.Chart.TreeMap...", designer.Verbs.Cast<DesignerVerb>().Single().Text);
+                }
+            }
+        }
     }
 }
