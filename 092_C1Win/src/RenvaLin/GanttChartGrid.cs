@@ -759,7 +759,7 @@ namespace C1.Win.RenvaLin
                 {
                     rect.X = this.ToX(task.Start.Value);
                 }
-                else if (project.ScheduleFrom == ScheduleFrom.ProjectStart)
+                else if (project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
                 {
                     rect.X = this.ToX(project.GetProjectStart());
                 }
@@ -846,7 +846,7 @@ namespace C1.Win.RenvaLin
             // are called with the names as they appear here.
             if (type == BarType.DurationOnly)
             {
-                if (project.ScheduleFrom == ScheduleFrom.ProjectStart)
+                if (project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
                 {
                     DateTime start = project.GetProjectStart();
                     rect.X = this.ToX(start);
@@ -915,7 +915,7 @@ namespace C1.Win.RenvaLin
             if (type == BarType.DurationOnly)
             {
                 Project project = this.OwnerView().Project;
-                if (project.ScheduleFrom == ScheduleFrom.ProjectStart)
+                if (project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
                 {
                     taskStart = project.GetProjectStart();
                     taskEnd = GanttHelpers.SubtractWorkingDuration(
@@ -1099,7 +1099,7 @@ namespace C1.Win.RenvaLin
 
             Predecessor pred = new Predecessor();
             pred.PredecessorTaskID = predTask.ID;
-            if (this.OwnerView().Project.ScheduleFrom == ScheduleFrom.ProjectStart)
+            if (this.OwnerView().Project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
             {
                 // The toggle from Automatic back to Manual is done only for a manual duration-only
                 // predecessor when scheduling from the start. AddLink makes the equivalent toggle
@@ -1172,7 +1172,7 @@ namespace C1.Win.RenvaLin
                     break;
                 }
             }
-            if (this.OwnerView().Project.ScheduleFrom == ScheduleFrom.ProjectStart)
+            if (this.OwnerView().Project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
             {
                 if ((predTask.Mode == TaskMode.Manual) && (predTask.IdentifyBarType() == BarType.DurationOnly))
                 {

@@ -406,7 +406,7 @@ namespace C1.Win.RenvaLin
             // Only the anchor date that matches the scheduling direction is applied; the other one
             // is derived.
             this.ScheduleFrom = properties.GetScheduleFrom();
-            if (properties.GetScheduleFrom() == ScheduleFrom.Start)
+            if (properties.GetScheduleFrom() == ScheduleFrom.ProjectStartDate)
             {
                 this.StartDate = properties.GetStartDate();
             }
@@ -707,7 +707,7 @@ namespace C1.Win.RenvaLin
                 bool supressAuto = false;
                 List<Task> orphanTask = null;
 
-                if (project.ScheduleFrom == ScheduleFrom.Start)
+                if (project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
                 {
                     // In forward scheduling, a change in the number of predecessors or in any ID
                     // or type triggers the manual-mode reschedule done further on. The comparison
@@ -786,7 +786,7 @@ namespace C1.Win.RenvaLin
                     task.PercentComplete = savedWork / task.Duration;
                 }
 
-                if (project.ScheduleFrom == ScheduleFrom.Start)
+                if (project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
                 {
                     if (supressAuto && task.Mode == TaskMode.Manual)
                     {

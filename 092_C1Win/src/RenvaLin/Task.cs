@@ -2240,7 +2240,7 @@ namespace C1.Win.RenvaLin
             // There is nothing to schedule when there is no project or no duration, unless a
             // manual task has at least one date. The task is still marked clean, so dependents are
             // not blocked on it.
-            if (Project == null || (double.IsNaN(_duration) && (Summary || Mode == TaskMode.Auto ||
+            if (Project == null || (double.IsNaN(_duration) && (Summary || Mode == TaskMode.Automatic ||
                 (_start == null && _finish == null))))
             {
                 _dirty = false;
@@ -2260,7 +2260,7 @@ namespace C1.Win.RenvaLin
                     return false;
                 }
 
-                if (Mode == TaskMode.Auto)
+                if (Mode == TaskMode.Automatic)
                 {
                     _autoRescheduleFrwd(cal, sched, honorPreds);
                 }
@@ -2278,7 +2278,7 @@ namespace C1.Win.RenvaLin
                     return false;
                 }
 
-                if (Mode == TaskMode.Auto)
+                if (Mode == TaskMode.Automatic)
                 {
                     _autoRescheduleBkwrd(cal, sched, honorPreds);
                 }
@@ -2367,7 +2367,7 @@ namespace C1.Win.RenvaLin
                     return BarType.InactiveTask;
                 }
             }
-            else if (Mode == TaskMode.Auto && double.IsNaN(Duration))
+            else if (Mode == TaskMode.Automatic && double.IsNaN(Duration))
             {
                 return BarType.Undefined;
             }
@@ -2394,7 +2394,7 @@ namespace C1.Win.RenvaLin
                 }
                 else
                 {
-                    if (Mode == TaskMode.Auto)
+                    if (Mode == TaskMode.Automatic)
                     {
                         return BarType.AutoTask;
                     }

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
 	/// <summary>
 	/// Advanced filter Editor dialog.

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
     // field style dialog.
     //

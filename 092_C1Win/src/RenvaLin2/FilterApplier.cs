@@ -1,6 +1,6 @@
 using System;
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
 	internal class FilterApplier
 	{

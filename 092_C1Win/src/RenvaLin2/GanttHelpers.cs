@@ -10,7 +10,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
     internal static class GanttHelpers
     {

@@ -1,9 +1,9 @@
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
     using System;
     using System.ComponentModel;
     using System.Xml;
-    using C1.Win.RenvaLin2.Localization;
+    using C1.Win.RenvaLin.Localization;
 
     /// <summary>
     /// A link from the owner task to a predecessor task, held either as a direct task reference or

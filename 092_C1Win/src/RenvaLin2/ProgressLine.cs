@@ -1,12 +1,12 @@
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
     using System;
     using System.Drawing;
     using System.Drawing.Drawing2D;
     using System.Drawing.Imaging;
     using System.Xml;
-    using C1.Win.RenvaLin2.Design;
-    using C1.Win.RenvaLin2.Localization;
+    using C1.Win.RenvaLin.Design;
+    using C1.Win.RenvaLin.Localization;
     using System.ComponentModel;
     using System.Drawing.Design;
 

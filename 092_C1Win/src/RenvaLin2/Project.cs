@@ -1,8 +1,8 @@
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
     using System;
     using C1.GanttView;
-    using C1.Win.RenvaLin2.Localization;
+    using C1.Win.RenvaLin.Localization;
     using System.Collections;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -530,7 +530,7 @@ namespace C1.Win.RenvaLin2
             // The project is not attached here; the ProjectSummary getter does that.
             _projectSummary = new Task();
             _projectSummary.Mode = TaskMode.Automatic;
-            _projectSummary.Name = C1.Win.RenvaLin2.Localization.Strings.Project.ProjectSummaryTaskName;
+            _projectSummary.Name = C1.Win.RenvaLin.Localization.Strings.Project.ProjectSummaryTaskName;
         }
 
         private void CalculateSchedule(ICollection tasks)
@@ -573,7 +573,7 @@ namespace C1.Win.RenvaLin2
                 if (t.Dirty && t.ErrorMessage.Length == 0)
                 {
                     t.Reschedule(false);
-                    t.ErrorMessage = C1.Win.RenvaLin2.Localization.Strings.GanttView.CircularReference;
+                    t.ErrorMessage = C1.Win.RenvaLin.Localization.Strings.GanttView.CircularReference;
                 }
 
             // Only the internal model is re-sorted, once all dates are final.

@@ -8,7 +8,7 @@ using System.Globalization;
 
 #endregion
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
     internal class RecurrenceForm : Form
     {
@@ -63,38 +63,38 @@ namespace C1.Win.RenvaLin2
             ComboBox.ObjectCollection cbItems = cbWeekOfMonth.Items;
             cbItems.Clear();
             cbItems.Add("");
-            cbItems.Add(C1.Win.RenvaLin2.Localization.Strings.Recurrence.WeekOfMonth_First);
-            cbItems.Add(C1.Win.RenvaLin2.Localization.Strings.Recurrence.WeekOfMonth_Second);
-            cbItems.Add(C1.Win.RenvaLin2.Localization.Strings.Recurrence.WeekOfMonth_Third);
-            cbItems.Add(C1.Win.RenvaLin2.Localization.Strings.Recurrence.WeekOfMonth_Fourth);
-            cbItems.Add(C1.Win.RenvaLin2.Localization.Strings.Recurrence.WeekOfMonth_Last);
+            cbItems.Add(C1.Win.RenvaLin.Localization.Strings.Recurrence.WeekOfMonth_First);
+            cbItems.Add(C1.Win.RenvaLin.Localization.Strings.Recurrence.WeekOfMonth_Second);
+            cbItems.Add(C1.Win.RenvaLin.Localization.Strings.Recurrence.WeekOfMonth_Third);
+            cbItems.Add(C1.Win.RenvaLin.Localization.Strings.Recurrence.WeekOfMonth_Fourth);
+            cbItems.Add(C1.Win.RenvaLin.Localization.Strings.Recurrence.WeekOfMonth_Last);
             #endregion
         }
         private void InitializeText()
         {
-            btnCancel.Text = C1.Win.RenvaLin2.Localization.Strings.Common.Cancel;
-            btnOK.Text = C1.Win.RenvaLin2.Localization.Strings.Common.OK;
+            btnCancel.Text = C1.Win.RenvaLin.Localization.Strings.Common.Cancel;
+            btnOK.Text = C1.Win.RenvaLin.Localization.Strings.Common.OK;
 
-            label1.Text = C1.Win.RenvaLin2.Localization.Strings.Recurrence.EveryNth;
-            chkAll.Text = C1.Win.RenvaLin2.Localization.Strings.Common.AllDays;
-            chkDay6.Text = C1.Win.RenvaLin2.Localization.Strings.Common.Day_Saturday;
-            chkDay5.Text = C1.Win.RenvaLin2.Localization.Strings.Common.Day_Friday;
-            chkDay4.Text = C1.Win.RenvaLin2.Localization.Strings.Common.Day_Thursday;
-            chkDay3.Text = C1.Win.RenvaLin2.Localization.Strings.Common.Day_Wednesday;
-            chkDay2.Text = C1.Win.RenvaLin2.Localization.Strings.Common.Day_Tuesday;
-            chkDay1.Text = C1.Win.RenvaLin2.Localization.Strings.Common.Day_Monday;
-            chkDay0.Text = C1.Win.RenvaLin2.Localization.Strings.Common.Day_Sunday;
-            label3.Text = C1.Win.RenvaLin2.Localization.Strings.Recurrence.WeekOfMonth;
-            label2.Text = C1.Win.RenvaLin2.Localization.Strings.Recurrence.RecurEvery;
-            label4.Text = C1.Win.RenvaLin2.Localization.Strings.Recurrence.DayOfMonth;
-            label5.Text = C1.Win.RenvaLin2.Localization.Strings.Recurrence.DayOfMonthNotes;
-            label6.Text = C1.Win.RenvaLin2.Localization.Strings.Recurrence.MonthOfYear;
-            label7.Text = C1.Win.RenvaLin2.Localization.Strings.Recurrence.MonthOfYearNotes;
-            groupBox2.Text = C1.Win.RenvaLin2.Localization.Strings.Recurrence.When;
-            label8.Text = C1.Win.RenvaLin2.Localization.Strings.Recurrence.And;
-            label9.Text = C1.Win.RenvaLin2.Localization.Strings.Recurrence.Occurrence;
+            label1.Text = C1.Win.RenvaLin.Localization.Strings.Recurrence.EveryNth;
+            chkAll.Text = C1.Win.RenvaLin.Localization.Strings.Common.AllDays;
+            chkDay6.Text = C1.Win.RenvaLin.Localization.Strings.Common.Day_Saturday;
+            chkDay5.Text = C1.Win.RenvaLin.Localization.Strings.Common.Day_Friday;
+            chkDay4.Text = C1.Win.RenvaLin.Localization.Strings.Common.Day_Thursday;
+            chkDay3.Text = C1.Win.RenvaLin.Localization.Strings.Common.Day_Wednesday;
+            chkDay2.Text = C1.Win.RenvaLin.Localization.Strings.Common.Day_Tuesday;
+            chkDay1.Text = C1.Win.RenvaLin.Localization.Strings.Common.Day_Monday;
+            chkDay0.Text = C1.Win.RenvaLin.Localization.Strings.Common.Day_Sunday;
+            label3.Text = C1.Win.RenvaLin.Localization.Strings.Recurrence.WeekOfMonth;
+            label2.Text = C1.Win.RenvaLin.Localization.Strings.Recurrence.RecurEvery;
+            label4.Text = C1.Win.RenvaLin.Localization.Strings.Recurrence.DayOfMonth;
+            label5.Text = C1.Win.RenvaLin.Localization.Strings.Recurrence.DayOfMonthNotes;
+            label6.Text = C1.Win.RenvaLin.Localization.Strings.Recurrence.MonthOfYear;
+            label7.Text = C1.Win.RenvaLin.Localization.Strings.Recurrence.MonthOfYearNotes;
+            groupBox2.Text = C1.Win.RenvaLin.Localization.Strings.Recurrence.When;
+            label8.Text = C1.Win.RenvaLin.Localization.Strings.Recurrence.And;
+            label9.Text = C1.Win.RenvaLin.Localization.Strings.Recurrence.Occurrence;
 
-            Text = C1.Win.RenvaLin2.Localization.Strings.Recurrence.Title;
+            Text = C1.Win.RenvaLin.Localization.Strings.Recurrence.Title;
         }
         #endregion
 
@@ -156,7 +156,7 @@ namespace C1.Win.RenvaLin2
             chkDay5.Text = dayNames[wdi[5]];
             chkDay6.Text = dayNames[wdi[6]];
 
-            Text = string.Format(C1.Win.RenvaLin2.Localization.Strings.Recurrence.TitleFormat, title);
+            Text = string.Format(C1.Win.RenvaLin.Localization.Strings.Recurrence.TitleFormat, title);
             // The combo items must stay in the order of the WeekOfMonth values, because the enum
             // is cast straight to and from the index. Index 0 is the blank entry.
             cbWeekOfMonth.SelectedIndex = (int)pattern.WeekOfMonth;

@@ -1,6 +1,6 @@
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
-    using C1.Win.RenvaLin2.Localization;
+    using C1.Win.RenvaLin.Localization;
     using System.ComponentModel;
     using System.Xml;
 

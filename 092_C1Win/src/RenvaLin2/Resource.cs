@@ -7,7 +7,7 @@ using System.Drawing.Design;
 using System.Windows.Forms;
 using C1.Win.RenvaLin.Localization;
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
   /// <summary>
   /// Represents a Gantt resource.

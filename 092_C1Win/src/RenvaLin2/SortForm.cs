@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using C1.Win.RenvaLin2.Localization;
+using C1.Win.RenvaLin.Localization;
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
 	/// <summary>
 	/// Summary description for SortForm.

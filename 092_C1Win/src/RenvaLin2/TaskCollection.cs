@@ -5,7 +5,7 @@ using System.Collections;
 using System.Xml;
 using C1.MisaVia;
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
     /// <summary>
     /// The TaskCollection class represents a collection of tasks.

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
 	/// <summary>
 	/// The flat row list shown by the grid. Column metadata comes from the task collection through

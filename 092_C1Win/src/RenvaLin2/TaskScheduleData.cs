@@ -1,4 +1,4 @@
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
     using System;
 

@@ -1,9 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Xml;
-using C1.Win.RenvaLin2.Localization;
+using C1.Win.RenvaLin.Localization;
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
 	/// <summary>
 	/// Represents settings for the timescale.

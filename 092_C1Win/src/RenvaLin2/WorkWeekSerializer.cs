@@ -1,4 +1,4 @@
-namespace C1.Win.RenvaLin2 {
+namespace C1.Win.RenvaLin {
 	internal class WorkWeekSerializer : C1.GanttView.ValueLabelAttribute {
 		internal override bool IsEnabled() {
 			return true;

@@ -2,9 +2,9 @@ using System;
 using System.Text;
 using System.Xml;
 using C1.GanttView;
-using C1.Win.RenvaLin2;
+using C1.Win.RenvaLin;
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
 	///<exclude/>
 	internal class WorkingTimesConverter : ValueLabelAttribute

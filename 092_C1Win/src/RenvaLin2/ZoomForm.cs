@@ -2,10 +2,10 @@ using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.MisaVia;
 using System;
-using C1.Win.RenvaLin2.Localization;
+using C1.Win.RenvaLin.Localization;
 using System.ComponentModel;
 
-namespace C1.Win.RenvaLin2
+namespace C1.Win.RenvaLin
 {
 	internal class ZoomForm : Form
 	{

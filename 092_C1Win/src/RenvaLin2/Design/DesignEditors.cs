@@ -14,9 +14,9 @@ using System.ComponentModel.Design;
 using System.Diagnostics.CodeAnalysis;
 
 using C1.Win.MisaVia;
-using C1.Win.RenvaLin2.Localization;
+using C1.Win.RenvaLin.Localization;
 
-namespace C1.Win.RenvaLin2.Design
+namespace C1.Win.RenvaLin.Design
 {
 	/// <summary>
 	/// Drop-down body for NullableDateTimeEditor. It holds a "(Default)" check box meaning no

@@ -4,7 +4,7 @@ using System.Drawing;
 using C1.Win.BrateTra;
 using System.Globalization;
 
-namespace C1.Win.RenvaLin2.Printing
+namespace C1.Win.RenvaLin.Printing
 {
     /// <summary>
     /// Turns the visible rows of the task grid and the chart into one split table for printing.
