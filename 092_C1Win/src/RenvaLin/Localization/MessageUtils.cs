@@ -27,5 +27,10 @@ namespace C1.Win.RenvaLin.Localization
 			: base(typeof(Strings), categoryName)
 		{
 		}
+
+		public C1CategoryAttribute(string key, string categoryName)
+			: base(typeof(Strings), key, categoryName)
+		{
+		}
 	}
 }
