@@ -40,7 +40,7 @@ namespace C1.Web.C1WebGrid
         /// Each data column the grid processor visits becomes a bound column appended straight to
         /// the list, without the owner and original-order setup that Add performs.
         /// </summary>
-        void C1.Web.C1WebGrid.Data.IGridNodeProcessor.Process(C1.Web.C1WebGrid.Data.IDataColumn dc)
+        void C1.Web.C1WebGrid.Data.IGridNodeProcessor.Process(C1.Web.C1WebGrid.Data.ColumnAccessor dc)
         {
             List.Add(new C1BoundColumn(dc));
         }

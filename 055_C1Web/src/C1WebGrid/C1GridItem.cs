@@ -96,9 +96,9 @@ namespace C1.Web.C1WebGrid
             // Without frozen columns, a top pager placed at index -3 opens THEAD instead of the
             // header row.
             bool renderTHEAD = frozenLayout ? mItemType == C1ListItemType.Header && _ownerGrid.ShowHeader :
-                (mItemType == C1ListItemType.Header && (_ownerGrid == null || !_ownerGrid.AllowPaging || !_ownerGrid.PagerStyle.Visible || !_ownerGrid.PagerStyle.ShowsAtTop)) ||
+                (mItemType == C1ListItemType.Header && (_ownerGrid == null || !_ownerGrid.AllowPaging || !_ownerGrid.PagerStyle.Visible || !_ownerGrid.PagerStyle.ShowsBottom)) ||
                 (mItemType == C1ListItemType.Pager && _ownerGrid != null && _ownerGrid.PagerStyle.Visible && _ownerGrid.AllowPaging &&
-                _ownerGrid.PagerStyle.ShowsAtTop && ItemIndex == -3 && _ownerGrid.ShowHeader);
+                _ownerGrid.PagerStyle.ShowsBottom && ItemIndex == -3 && _ownerGrid.ShowHeader);
 
             if (renderTHEAD)
             {
@@ -128,8 +128,8 @@ namespace C1.Web.C1WebGrid
             else
                 renderEndTag = (_ownerGrid == null && mItemType == C1ListItemType.Header) ||
                     (_ownerGrid != null && mItemType == C1ListItemType.Header && _ownerGrid.ShowHeader) ||
-                   (mItemType == C1ListItemType.Footer && !(_ownerGrid != null && _ownerGrid.AllowPaging && _ownerGrid.PagerStyle.Visible && _ownerGrid.PagerStyle.ShowsAtBottom)) ||
-                   (mItemType == C1ListItemType.Pager && _ownerGrid != null && _ownerGrid.AllowPaging && _ownerGrid.PagerStyle.Visible && _ownerGrid.PagerStyle.ShowsAtBottom && ItemIndex == -4 && _ownerGrid.ShowFooter);
+                   (mItemType == C1ListItemType.Footer && !(_ownerGrid != null && _ownerGrid.AllowPaging && _ownerGrid.PagerStyle.Visible && _ownerGrid.PagerStyle.ShowsTop)) ||
+                   (mItemType == C1ListItemType.Pager && _ownerGrid != null && _ownerGrid.AllowPaging && _ownerGrid.PagerStyle.Visible && _ownerGrid.PagerStyle.ShowsTop && ItemIndex == -4 && _ownerGrid.ShowFooter);
 
             if (renderEndTag)
             {
@@ -170,13 +170,13 @@ namespace C1.Web.C1WebGrid
                     if (list == null) return null;
 
                     C1.Web.Data.WebControls.DataRowUpdater binder = new C1.Web.Data.WebControls.DataRowUpdater(list);
-                    if (!binder.FastFindItem(
-                        C1.Web.Data.WebControls.DataKeyHelper.CreateDataKeyExpr(_ownerGrid.DataKeyField),
+                    if (!binder.MatchRow(
+                        C1.Web.Data.WebControls.DataKeyHelper.SplitFieldNames(_ownerGrid.DataKeyField),
                         _ownerGrid.DataKeys[_itemIndex]))
                         return null;
 
-                    if (binder.Index < 0 || binder.Index >= list.Count) return null;
-                    return list[(int)binder.Index];
+                    if (binder.RowIndex < 0 || binder.RowIndex >= list.Count) return null;
+                    return list[(int)binder.RowIndex];
                 }
                 catch
                 {

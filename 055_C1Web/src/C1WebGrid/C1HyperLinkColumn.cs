@@ -233,7 +233,7 @@ namespace C1.Web.C1WebGrid
 		/// </summary>
 		[
 		DefaultValue(""),
-        TypeConverter(typeof(TargetConverter))
+        TypeConverter(typeof(Design.TargetConverter))
 		]
 		public virtual string Target
 		{

@@ -1480,13 +1480,13 @@ namespace C1.Web.C1WebGrid
                 // Keys are collected only when DataKeyField is set and the grid is not in the
                 // designer. DataKeyField may list several fields, which SplitKeyFields splits.
                 bool storeKeys = DataKeyField != null && DataKeyField.Length > 0 && !InDesignMode;
-                string[] keyFields = DataKeyHelper.SplitKeyFields(DataKeyField);
+                string[] keyFields = DataKeyHelper.SplitFieldNames(DataKeyField);
                 itemCount = 0;
                 while (enumerator.MoveNext())
                 {
                     object dataItem = enumerator.Current;
                     if (storeKeys && dataItem != null)
-                        DataKeysArray.Add(DataKeyHelper.GetKeyValue(dataItem, keyFields));
+                        DataKeysArray.Add(DataKeyHelper.GetPropertyValues(dataItem, keyFields));
                     C1ListItemType itemType = C1ListItemType.Item;
                     // Edit wins over selection, which wins over the odd-row alternating type.
                     // Indices are positions within the current page.
@@ -3192,7 +3192,7 @@ namespace C1.Web.C1WebGrid
             if (source == null)
                 throw new Exception(Localizer.GetString("Invalid data source"));
             DataRowUpdater updater = new DataRowUpdater(source);
-            if (!updater.FindRow(DataKeyHelper.SplitKeyFields(DataKeyField), keys[rowIndex]))
+            if (!updater.MatchRow(DataKeyHelper.SplitFieldNames(DataKeyField), keys[rowIndex]))
                 throw new Exception(Localizer.GetString("Row index for update not found in the data source"));
 
             for (int i = 0; i < allColumns.Count; i++)
@@ -3222,7 +3222,7 @@ namespace C1.Web.C1WebGrid
                         object value = DataBinder.Eval(control, propertyName);
                         try
                         {
-                            updater.SetField(binding.UpdateField, value);
+                            updater.SetFieldValue(binding.UpdateField, value);
                         }
                         catch (Exception ex)
                         {
@@ -3267,7 +3267,7 @@ namespace C1.Web.C1WebGrid
                             }
                             try
                             {
-                                updater.SetField(field, text);
+                                updater.SetFieldValue(field, text);
                                 // Only the first text box of a cell supplies the value.
                                 break;
                             }
@@ -3281,7 +3281,7 @@ namespace C1.Web.C1WebGrid
             }
             // The row is committed only after every field was set. Any failure above throws before
             // the commit.
-            updater.Commit();
+            updater.ApplyUpdate();
         }
 
         /// <summary>

@@ -590,7 +590,7 @@ namespace C1.Web.C1WebGrid
 			}
 
 			// show collapsible image
-			if (isHeader && (info.OutlineMode != OutlineModeEnum.NoOutlines))
+			if (isHeader && (info.OutlineMode != OutlineModeEnum.None))
 			{
 				Image img = new Image();
 				// Shows the collapsed image when the group itself is collapsed or an outer group

@@ -47,7 +47,7 @@ namespace C1.Web.C1WebGrid.Data
 		/// <summary>
 		/// 当前页号
 		/// </summary>
-		public int CurrentPage
+		public int CurrentPageIndex
 		{
 			get
 			{
@@ -107,7 +107,7 @@ namespace C1.Web.C1WebGrid.Data
 		/// <summary>
 		/// 虚拟读取的行数,自定义分页下使用的属性
 		/// </summary>
-		public int VirtualCount
+		public int VirtualItemCount
 		{
 			get
 			{
@@ -124,7 +124,7 @@ namespace C1.Web.C1WebGrid.Data
 		/// <summary>
 		/// 设置数据源
 		/// </summary>
-		public void SetDataSource(object dataSource, string dataMember)
+		public void Bind(object dataSource, string dataMember)
 		{
 			// Resolves the row list and the column schema at once. Both stay fixed until the next
 			// call.
@@ -141,7 +141,7 @@ namespace C1.Web.C1WebGrid.Data
 		/// <summary>
 		/// 得到当前的原始数据
 		/// </summary>
-		public IEnumerable ResolvedData
+		public IEnumerable ResolvedDataSource
 		{
 			get
 			{
@@ -152,13 +152,13 @@ namespace C1.Web.C1WebGrid.Data
 		/// <summary>
 		/// 得到分页后的数据
 		/// </summary>
-		public PagedDataSource PagedView
+		public PagedDataSource PagedSource
 		{
 			get
 			{
 				// Reassigned on each access so the pager always wraps the currently resolved list.
 				// Paging settings live in _pagedDataSet and survive SetDataSource.
-				_pagedDataSet.DataSource = ResolvedData;
+				_pagedDataSet.DataSource = ResolvedDataSource;
 				return _pagedDataSet;
 			}
 		}
@@ -179,7 +179,7 @@ namespace C1.Web.C1WebGrid.Data
 		/// 遍历队列中的每一项
 		/// </summary>
 		/// <param name="processor"></param>
-		public void ProcessRows(IGridNodeProcessor processor)
+		public void GenerateColumns(IGridNodeProcessor processor)
 		{
 			// Builds the schema again from the current source instead of using Columns, and passes
 			// each column to the processor.

@@ -12,15 +12,16 @@ namespace  C1.Web.C1WebGrid.Data
 	internal enum DataOption
 	{
 		Unset = 0,
-		First = 1,
-		Second = 2,
-		Third = 3
+		PropertyDescriptor = 1,
+		FieldInfo = 2,
+		PropertyInfo = 3,
+		PropertyRecord = 4
 	}
 	#endregion
 
 	//processes a node of the grid's data
 	internal interface IGridNodeProcessor
 	{
-		void Process(GridNode node);
+		void Process(ColumnAccessor node);
 	}
 }

@@ -672,8 +672,8 @@ namespace C1.Web.C1WebGrid.Design
 				GridDataBinder s = new GridDataBinder();
 				// Schema columns are derived from the selected data source; a null source gives
 				// whatever GridDataBinder produces for it.
-				s.LoadDataFromIEnumerable(dataSource, "");
-				s.LoadSchemaFromDataSource(_schema);
+				s.Bind(dataSource, "");
+				s.GenerateColumns(_schema);
 			}
 		}
 

@@ -586,7 +586,7 @@ namespace C1.Web.C1WebGrid.Design
 		      InitTreeNode(Localizer.GetString("Header"), col.HeaderStyle, colNode);
 		      InitTreeNode(Localizer.GetString("Footer"), col.FooterStyle, colNode);
 		      InitTreeNode(Localizer.GetString("Item"), col.ItemStyle, colNode);
-		      if (col.GroupInfo.Position != GroupPosition.None)
+		      if (col.GroupInfo.Position != GroupPositionEnum.None)
 		      {
 			      InitTreeNode(Localizer.GetString("GroupHeader"), col.GroupInfo.HeaderStyle, colNode);
 			      InitTreeNode(Localizer.GetString("GroupFooter"), col.GroupInfo.FooterStyle, colNode);
