@@ -184,6 +184,35 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AGroupThatStartsCollapsedHidesItsRowsUnderACollapsedImage()
+        {
+            var region = Bound("Region");
+            region.SortDirection = C1SortDirection.Ascending;
+            region.GroupInfo.Position = GroupPositionEnum.Header;
+            region.GroupInfo.OutlineMode = OutlineModeEnum.StartCollapsed;
+            var grid = Grid(region, Bound("Product"));
+            grid.AllowAutoSort = true;
+            grid.DataSource = Sales().DefaultView;
+            grid.DataBind();
+            string html = Render(grid);
+            Assert.Contains("src=\"" + region.GroupInfo.ImageCollapsed + "\"", html);
+            Assert.Contains("<tr id=\"grid_R0\" style=\"display:none;\">", html);
+        }
+
+        [Fact]
+        public void TakesThePostedColumnWidthsAndGridWidth()
+        {
+            var grid = Grid(Bound("Region"), Bound("Product"));
+            grid.Columns[0].Visible = false;
+            var form = new System.Collections.Specialized.NameValueCollection { { "__grid_ResizedColumns", "0:80px:600px" } };
+            Assert.True(grid.LoadPostData("grid", form));
+            // the posted index counts visible columns only
+            Assert.Equal(Unit.Pixel(80), grid.Columns[1].ItemStyle.Width);
+            Assert.Equal(Unit.Pixel(600), grid.Width);
+            Assert.False(grid.LoadPostData("grid", new System.Collections.Specialized.NameValueCollection()));
+        }
+
+        [Fact]
         public void InteractiveGroupingHidesTheGroupedColumnAndShowsItInTheGroupArea()
         {
             var grid = Grid(Bound("Region"), Bound("Product"));

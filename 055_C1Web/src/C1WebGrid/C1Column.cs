@@ -40,8 +40,12 @@ namespace C1.Web.C1WebGrid
 		/// </summary>
 		internal C1Column(C1Column other)
 		{
+			// the settings, not the values the other column was bound to
 			foreach (string key in other._viewState.Keys)
-				_viewState[key] = other._viewState[key];
+			{
+				if (key != "GroupValues")
+					_viewState[key] = other._viewState[key];
+			}
 			if (other._headerStyle != null)
 				HeaderStyle.CopyFrom(other._headerStyle);
 			if (other._footerStyle != null)
