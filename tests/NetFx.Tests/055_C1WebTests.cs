@@ -312,6 +312,26 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AFixedColumnSplitsTheGridIntoItsFourScrollingPanes()
+        {
+            var region = Bound("Region");
+            region.Fixed = true;
+            var grid = Grid(region, Bound("Product"));
+            grid.VScrollBarStyle = C1ScrollBarStyle.Automatic;
+            grid.Width = Unit.Pixel(300);
+            grid.Height = Unit.Pixel(120);
+            grid.DataSource = Sales();
+            grid.DataBind();
+            string html = Render(grid);
+            Assert.Contains("id=\"grid_scrolldiv\"", html);
+            Assert.Contains("Spliting=\"true\" FixedColIndex=\"0\"", html);
+            // the fixed pane holds the Region cells, the scrolling one the Product cells
+            int fixedPane = html.IndexOf("id=\"grid_grid10\""), scrollingPane = html.IndexOf("id=\"grid_grid11\"");
+            Assert.True(fixedPane < html.IndexOf(">West<") && html.IndexOf(">West<") < scrollingPane);
+            Assert.True(scrollingPane < html.IndexOf(">Item 2<"));
+        }
+
+        [Fact]
         public void KeepsItsPagingAndColumnsInViewStateAndRebuildsItsRowsOnPostBack()
         {
             // the page starts tracking the grid's state after its declared columns are made
