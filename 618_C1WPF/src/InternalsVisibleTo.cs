@@ -3,3 +3,5 @@ using System.Runtime.CompilerServices;
 // The older control assemblies built on C1.WPF.4 call its internal licence check (C1.Util.Licensing.LicenseHelper):
 // one line an assembly that calls it.
 [assembly: InternalsVisibleTo("C1.WPF.Toolbar")]
+// the docking control hides a floating C1Window's header and sets its preview's state through VisualStateHelper
+[assembly: InternalsVisibleTo("C1.WPF.Docking")]

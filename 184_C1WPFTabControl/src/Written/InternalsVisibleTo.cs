@@ -1,0 +1,5 @@
+using System.Runtime.CompilerServices;
+
+// The docking control's tab control (C1.WPF.Docking's C1DockTabControl, C1DockTabItem) overrides the tab control's
+// internal virtual members (tab strip placement, visual state, closing): the tab control lets it.
+[assembly: InternalsVisibleTo("C1.WPF.Docking")]
