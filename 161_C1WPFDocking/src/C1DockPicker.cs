@@ -23,7 +23,7 @@ namespace C1.WPF.Docking
 		/// </summary>
 		/// <remarks>Corresponds to the <see cref="PickerState"/> property.</remarks>
 		public static readonly DependencyProperty PickerStateProperty =
-			DependencyPropertyEx.Register<C1DockPicker, PickerLoadingEventArgs>("PickerState",
+			DependencyPropertyEx.Register<C1DockPicker, PickerLoadingEventArgs>("PickerState", null,
 				onChanged: (c, o, n) => {
 				});
 		/// <summary>

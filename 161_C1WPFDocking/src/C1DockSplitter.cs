@@ -357,7 +357,7 @@ namespace C1.WPF.Docking
         public static readonly DependencyProperty OrientationProperty =
             DependencyPropertyEx.Register<C1DockSplitter, Orientation>(nameof(Orientation),
                 Orientation.Horizontal,
-                _propertyChangedAction: (c, o, n) =>
+                propertyChanged: (c, o, n) =>
                 {
                 });
 
@@ -466,7 +466,7 @@ namespace C1.WPF.Docking
         private void InitializeUI()
         {
             // Dragging is tracked on the template's Root part in both directions.
-            C1DragHelper _dragHelper = new C1DragHelper(this._elementRoot, C1DragHelperMode.Horizontal | C1DragHelperMode.Vertical);
+            C1DragHelper _dragHelper = new C1DragHelper(this._elementRoot, C1DragHelperMode.TranslateX | C1DragHelperMode.TranslateY);
             _dragHelper.DragStarted += DragStarted;
             _dragHelper.DragDelta += DragDelta;
             _dragHelper.DragCompleted += DragCompleted;

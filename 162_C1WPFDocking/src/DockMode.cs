@@ -9,6 +9,11 @@ namespace C1.WPF.Docking
 		Docked,
 		Sliding,
 		Floating,
-		Hidden
+		Hidden,
+		/// <summary>
+		/// The name the newer layout (161's C1DockControlPanel and C1DockSlidingPanel) reads for a docked item, where
+		/// this version read Docked: the same mode.
+		/// </summary>
+		Auto = Docked
 	}
 }

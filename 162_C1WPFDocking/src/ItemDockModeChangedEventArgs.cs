@@ -10,9 +10,14 @@ namespace C1.WPF.Docking
 		internal ItemDockModeChangedEventArgs() { }
 
 		/// <summary>
-		/// The tab control whose mode changed.
+		/// The tab control or group whose mode changed (the newer version raises the event for groups too).
 		/// </summary>
-		public C1DockTabControl TabControl { get; internal set; }
+		public System.Windows.Controls.ItemsControl Control { get; internal set; }
+
+		/// <summary>
+		/// The tab control whose mode changed; null when it is a group.
+		/// </summary>
+		public C1DockTabControl TabControl { get { return Control as C1DockTabControl; } }
 
 		/// <summary>
 		/// Mode before the change; compare with NewValue to see the transition.

@@ -61,6 +61,25 @@ namespace C1.WPF.Docking
         /// </summary>
         internal FrameworkElement tempContent;
 
+        /// <summary>
+        /// The docked content parked until the window is shown (the newer dock control sets it; SetContent moves it
+        /// into the content border); null releases it.
+        /// </summary>
+        internal FrameworkElement TempContent
+        {
+            get { return tempContent; }
+            set { tempContent = value; if (value == null && _elementContentBorder != null) _elementContentBorder.Child = null; }
+        }
+
+        internal bool CanShow { get { return tempContent != null; } }
+
+        internal void SetContent()
+        {
+            if (tempContent == null || _elementContentBorder == null || _elementContentBorder.Child == tempContent) return;
+            tempContent.RemoveFromParent();
+            _elementContentBorder.Child = tempContent;
+        }
+
         internal Border _elementContentBorder;
         internal Border _elementCommonHeaderContainer;
         internal Button _elementHiddenButton;

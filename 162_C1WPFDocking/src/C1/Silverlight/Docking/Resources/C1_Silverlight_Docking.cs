@@ -1,3 +1,4 @@
+extern alias wpf4;
 using System.CodeDom.Compiler;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -13,7 +14,7 @@ namespace C1.Silverlight.Docking.Resources {
 	/// </summary>
 	[DebuggerNonUserCode]
 	[GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
-	public class C1_Silverlight_Docking : C1.Silverlight.Resources.Common<C1_Silverlight_Docking> {
+	public class C1_Silverlight_Docking : wpf4::C1.Silverlight.Resources.Common<C1_Silverlight_Docking> {
 		private static CultureInfo resourceCulture;
 
 		/// <summary>
