@@ -5,3 +5,5 @@ using System.Runtime.CompilerServices;
 // C1.WPF.Menu and C1.WPF.TabControl place their popups through the element helpers written here.
 [assembly: InternalsVisibleTo("C1.WPF.Menu")]
 [assembly: InternalsVisibleTo("C1.WPF.TabControl")]
+// C1.WPF.ColorPicker updates its validation visual states through the helper written here.
+[assembly: InternalsVisibleTo("C1.WPF.ColorPicker")]

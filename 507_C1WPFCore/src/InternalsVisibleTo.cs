@@ -10,3 +10,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.TabControl")]
 [assembly: InternalsVisibleTo("C1.WPF.TreeView")]
 [assembly: InternalsVisibleTo("C1.WPF.Docking")]
+[assembly: InternalsVisibleTo("C1.WPF.ColorPicker")]
