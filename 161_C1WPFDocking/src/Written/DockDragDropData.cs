@@ -193,14 +193,23 @@ namespace C1.WPF.Docking
         {
             if (part != null)
             {
-                if (part.IsOuter)
-                    root.Anchor(_source, part.DropPosition.AsDock());
-                else if (target == null)
+                if (!part.IsOuter && target == null)
                     return;
-                else if (part.DropPosition == DropPosition.Over)
-                    target.DropTabControl(_source);
-                else
-                    target.Anchor(_source, part.DropPosition.AsDock());
+                // the panels are laid out once, after the move (Anchoring holds the dock control's updates)
+                root.Anchoring = true;
+                try
+                {
+                    if (part.IsOuter)
+                        root.Anchor(_source, part.DropPosition.AsDock());
+                    else if (part.DropPosition == DropPosition.Over)
+                        target.DropTabControl(_source);
+                    else
+                        target.Anchor(_source, part.DropPosition.AsDock());
+                }
+                finally
+                {
+                    root.Anchoring = false;
+                }
                 root.InvalidatePanels();
             }
             else if (_source.CanUserFloat && _source.DockMode != DockMode.Floating)
