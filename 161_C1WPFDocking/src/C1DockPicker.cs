@@ -43,7 +43,9 @@ namespace C1.WPF.Docking
 		/// </summary>
 		internal virtual void UpdatePart()
 		{
-
+			// hands the state on to the parts, whose visibility follows its flags
+			foreach (var part in GetParts() ?? new List<C1DockPickerPart>())
+				part.PickerState = PickerState;
 		}
 
 		protected List<C1DockPickerPart> _parts = null;
