@@ -23,7 +23,7 @@ namespace C1.WPF.Docking
 		/// </summary>
 		/// <remarks>Corresponds to the <see cref="PickerState"/> property.</remarks>
 		public static readonly DependencyProperty PickerStateProperty =
-			DependencyPropertyEx.Register<C1DockPicker, PickerLoadingEventArgs>("PickerState",
+			DependencyPropertyEx.Register<C1DockPicker, PickerLoadingEventArgs>("PickerState", null,
 				onChanged: (c, o, n) => {
 				});
 		/// <summary>
@@ -43,7 +43,9 @@ namespace C1.WPF.Docking
 		/// </summary>
 		internal virtual void UpdatePart()
 		{
-
+			// hands the state on to the parts, whose visibility follows its flags
+			foreach (var part in GetParts() ?? new List<C1DockPickerPart>())
+				part.PickerState = PickerState;
 		}
 
 		protected List<C1DockPickerPart> _parts = null;
