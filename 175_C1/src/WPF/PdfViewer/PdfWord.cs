@@ -20,6 +20,8 @@ namespace C1.WPF.PdfViewer
 
         public int FirstIndex;
 
+        private List<CharObject> chars;
+
         internal void Add(CharObject charObject)
         {
             chars.Add(charObject);
