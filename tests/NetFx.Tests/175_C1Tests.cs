@@ -74,4 +74,52 @@ public class PdfViewerFontTests
         Assert.Equal(new System.Windows.Point(6, 10), figure.StartPoint);
         Assert.Equal(new System.Windows.Point(8, 14), ((C1LineSegment)figure.Segments[0]).Point);
     }
+
+    // A small OpenType font with CFF outlines (made with fontTools' FontBuilder: glyphs .notdef, space, A (a square),
+    // O (a round contour and a square hole), uni2713 (a name of its own in the CFF strings)), as a PDF embeds in a
+    // FontFile3 stream.
+    const string CffFont =
+        "T1RUTwAJAIAAAwAQQ0ZGIEh6N7IAAAIsAAAAqU9TLzLE/2uRAAABAAAAAGBjbWFwTlLaAAAAAcAAAABMaGVhZC/38DwAAACcAAAANmhoZWEFegIi" +
+        "AAAA1AAAACRobXR4CoIAAAAAAtgAAAAUbWF4cAAFUAAAAAD4AAAABm5hbWUyLWmCAAABYAAAAGBwb3N0AAMAAAAAAgwAAAAgAAEAAAABAABK741s" +
+        "Xw889QADA+gAAAAA50TWUAAAAADnRNZQAAAAAAJYArwAAAADAAIAAAAAAAAAAQAAAyD/OAAAArwAAAAoAlgAAQAAAAAAAAAAAAAAAAAAAAUAAFAA" +
+        "AAUAAAADAhoBkAAFAAQAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAEAAIAAAAAAAAAAAAA/Pz8/AAAAICcTAyAAAAAAAyAAyAAA" +
+        "AAAAAAAAAAAAAAAAACAAAAAAAAQANgABAAAAAAABAAcAAAABAAAAAAACAAcABwADAAEECQABAA4ADgADAAEECQACAA4AHFRlc3RDRkZSZWd1bGFy" +
+        "AFQAZQBzAHQAQwBGAEYAUgBlAGcAdQBsAGEAcgAAAAIAAAADAAAAFAADAAEAAAAUAAQAOAAAAAoACAACAAIAIABBAE8nE///AAAAIABBAE8nE///" +
+        "/+H/wf+02PEAAQAAAAAAAAAAAAAAAwAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAAEABAEAAQEBCFRlc3RDRkYAAQEBE/gcAouL+Oz5UAXJ" +
+        "D4v3PRLSEQACAQEIEHVuaTI3MTNUZXN0IENGRgAAAAABACIAMAGHAAUBAQ0QHE5a+IjvFvgk+VD8JAYO944O+OzvFvgk+VD8JAYO+RT3wBb3Ovca" +
+        "9zH3VfdV+xr3Mfs6+zr7Gvsx+1X7Vfca+zH3Oh8n91wV98D3XPvABw75UO8W+CT5UPwkBg4AAAAB9AAAAPoAAAJYAAACgAAAArwAAA==";
+
+    // The CFF program is found through the table directory ("OTTO") and read: names through the charset and the
+    // strings, widths from the charstrings, and the Type 2 outlines (lines and cubic curves) in thousandths of the em,
+    // y pointing down.
+    [Fact]
+    public void ReadsCffOutlines()
+    {
+        var font = new OpenTypeSourceParser(System.Convert.FromBase64String(CffFont));
+        Assert.True(font.HasCFFData);
+        var cff = font.CFFTypeSourceParser;
+        Assert.False(cff.UsesCIDFontOperators);
+        Assert.Equal("A", cff.GetGlyphName(2));
+        Assert.Equal("uni2713", cff.GetGlyphName(4));
+        Assert.Equal(4, cff.GetGlyphId("uni2713"));
+        Assert.Equal(3, font.Cmap.GetCMap(PlatformID.Windows, 1).GetGlyphId('O'));
+        Assert.Equal(0.64, cff.GetAdvancedWidth(3), 6);
+        Assert.Equal(0.25, cff.GetAdvancedWidth(1), 6); // the space: a width and endchar
+
+        var a = cff.GetGlyphOutlines(2, 1000).Figures.Single();
+        Assert.Equal(new System.Windows.Point(100, 0), a.StartPoint);
+        Assert.Equal(new[] { new System.Windows.Point(500, 0), new System.Windows.Point(500, -700), new System.Windows.Point(100, -700) },
+            a.Segments.Cast<C1LineSegment>().Select(l => l.Point));
+
+        var o = cff.GetGlyphOutlines(3, 1000).Figures;
+        Assert.Equal(2, o.Count);
+        var curves = o[0].Segments.Cast<C1BezierSegment>().ToList();
+        Assert.Equal(4, curves.Count);
+        Assert.Equal(new System.Windows.Point(600, -350), curves[0].Point3);
+        Assert.Equal(new System.Windows.Point(466, 0), curves[0].Point1);
+        Assert.Equal(new System.Windows.Point(300, 0), curves[3].Point3);
+        Assert.Equal(new System.Windows.Point(200, -200), o[1].StartPoint);
+        Assert.Equal(3, o[1].Segments.Count);
+        Assert.Empty(cff.GetGlyphOutlines(1, 1000).Figures);
+    }
 }
