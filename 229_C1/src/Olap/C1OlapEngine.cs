@@ -2,7 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+#if SILVERLIGHT
 using C1.Silverlight.Data;
+#else
+using System.Data;
+#endif
 using System.Collections.Specialized;
 using System.Text;
 using System.Xml;
@@ -18,7 +22,7 @@ namespace C1.Olap
 		IEnumerable _dataSource;
 		C1OlapFieldList _fields, _rowFields, _columnFields, _filterFields, _valueFields;
 		C1OlapFieldList[] _fieldLists;
-        C1.Silverlight.Data.DataTable _olapTable;
+        DataTable _olapTable;
 		ShowTotals _showTotalsCols, _showTotalsRows;
         bool _showZeros = true, _showKeyColumns;
 		int _updating;
@@ -27,7 +31,11 @@ namespace C1.Olap
 		Dictionary<DataColumn, C1OlapKey> _columnKeys;
 		Dictionary<DataRow, C1OlapKey> _rowKeys;
 		Dictionary<C1OlapKey, KeyTallyDictionary> _tallies;
+#if SILVERLIGHT
 		ICollectionView _defaultView;
+#else
+		IBindingList _defaultView;
+#endif
 
         #region ** initialization
 
@@ -224,20 +232,28 @@ namespace C1.Olap
 		/// <summary>
 		/// Gets the DataTable that contains the PivotTable data.
 		/// </summary>
-        public C1.Silverlight.Data.DataTable OlapTable
+        public DataTable OlapTable
 		{
 			get { return _olapTable; }
 		}
 		/// <summary>
 		/// Gets a collection view over the source data collection.
 		/// </summary>
+#if SILVERLIGHT
 		public ICollectionView OlapDefaultView
+#else
+		public IBindingList OlapDefaultView
+#endif
 		{
 			get
 			{
 				if (_defaultView == null)
                 {
+#if SILVERLIGHT
 					_defaultView = new C1OlapCollectionView(this);
+#else
+					_defaultView = _olapTable.DefaultView;
+#endif
                 }
 				return _defaultView;
 			}
@@ -270,8 +286,13 @@ namespace C1.Olap
 		/// <returns>The title of the current page view.</returns>
 		public string GetViewTitle()
 		{
+#if SILVERLIGHT
 			string by = C1.Silverlight.Olap.Resources.Resources.By.ToLower();
 			string and = C1.Silverlight.Olap.Resources.Resources.And.ToLower();
+#else
+			string by = C1.Win.Olap.Properties.Resources.TitleBy;
+			string and = C1.Win.Olap.Properties.Resources.TitleAnd;
+#endif
 
 			return GetViewTitle(by, and);
 		}
@@ -706,12 +727,18 @@ namespace C1.Olap
             {
                 // get list of properties and sort by name
                 List<PropertyDescriptor> list = new List<PropertyDescriptor>();
-                foreach (var pd in props)
+                foreach (PropertyDescriptor pd in props)
                 {
                     var type = pd.PropertyType;
                     // Arrays, images and list-valued properties cannot act as grouping or value
                     // keys and are left out of the field list.
-                    if (!type.IsArray && !typeof(System.Windows.Controls.Image).IsAssignableFrom(type) && !typeof(IList).IsAssignableFrom(type))
+                    if (!type.IsArray && !typeof(
+#if SILVERLIGHT
+                        System.Windows.Controls.Image
+#else
+                        System.Drawing.Image
+#endif
+                        ).IsAssignableFrom(type) && !typeof(IList).IsAssignableFrom(type))
                         list.Add(pd);
                 }
                 // Fields are sorted by property name so the field list order does not depend on
@@ -883,7 +910,9 @@ namespace C1.Olap
             var dt = _olapTable;
             // Constraints are switched off during the rebuild so that clearing and refilling the
             // columns and rows does not check each step.
+#if SILVERLIGHT
             dt.EnforceConstraints = false;
+#endif
             dt.BeginLoadData();
             dt.Columns.Clear();
             dt.Rows.Clear();
@@ -970,16 +999,22 @@ namespace C1.Olap
                             }
                         }
                     }
+#if SILVERLIGHT
                     dt.Rows.Add(new object[] { row });
+#else
+                    dt.Rows.Add(row);
+#endif
                 }
             }
             dt.EndLoadData();
+#if SILVERLIGHT
             dt.EnforceConstraints = true;
+#endif
         }
         internal Dictionary<DataRow, bool> GetTotalRows()
         {
             var rows = new Dictionary<DataRow, bool>();
-            foreach (var row in _olapTable.Rows)
+            foreach (DataRow row in _olapTable.Rows)
             {
                 var key = GetOlapKey(row);
                 // A row key with fewer values than there are row fields belongs to a subtotal or
@@ -992,7 +1027,7 @@ namespace C1.Olap
         internal Dictionary<DataColumn, bool> GetTotalColumns()
         {
             var cols = new Dictionary<DataColumn, bool>();
-            foreach (var col in _olapTable.Columns)
+            foreach (DataColumn col in _olapTable.Columns)
             {
                 var key = GetOlapKey(col);
                 if (key == null || key.Values.Length < ColumnFields.Count)

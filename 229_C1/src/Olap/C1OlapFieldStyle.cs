@@ -1,7 +1,11 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
+#if SILVERLIGHT
 using System.Windows.Media;
+#else
+using System.Drawing;
+#endif
 using System.Xml;
 
 namespace C1.Olap
@@ -289,7 +293,7 @@ namespace C1.Olap
         /// Gets a value indicating whether the style is empty.
         /// </summary>
         /// <value>
-        /// <c>True</c> when the style is empty.  Return <c>True</c> when <see cref="ConditionType"/> is equal to ConditionType.None,
+        /// <c>True</c> when the style is empty.  Return <c>True</c> when <see cref="ConditionType"/> is equal to ConditionType.NotSet,
         /// <see cref="C1OlapFieldStyle.BackColor"/>, <see cref="C1OlapFieldStyle.ForeColor"/> and <see cref="C1OlapFieldStyle.FontBold"/> properties are 
         /// equal to <c>null</c>.
         /// </value>
@@ -301,7 +305,7 @@ namespace C1.Olap
             {
                 // A style with a condition but no colours or bold counts as empty, as does one
                 // with colours but no condition.
-                return ConditionType == ConditionType.None || base.IsEmpty;
+                return ConditionType == ConditionType.NotSet || base.IsEmpty;
             }
         }
         /// <summary>
