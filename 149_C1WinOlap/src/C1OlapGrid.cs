@@ -360,8 +360,8 @@ namespace C1.Win.Olap
                 valueField.StyleLow.ConditionType == ConditionType.Percentage)
             {
                 var tally = GetColumnTally(dataColumn);
-                minVal = tally.GetAggregate(Subtotal.Min);
-                maxVal = tally.GetAggregate(Subtotal.Max);
+                minVal = tally.GetAggregate(C1.Olap.Subtotal.Min);
+                maxVal = tally.GetAggregate(C1.Olap.Subtotal.Max);
             }
 
             // get value

@@ -43,7 +43,7 @@ namespace C1.Win.Olap
 
         C1OlapGrid _grid;
         C1OlapChart _chart;
-        BrateTra _rawDataGrid;
+        C1.Win.BrateTra.BrateTra _rawDataGrid;
         string _header, _footer;
         Font _headerFont, _footerFont;
         bool _headerSeparator, _footerSeparator;
@@ -166,7 +166,7 @@ namespace C1.Win.Olap
         /// </summary>
         [C1Description("C1OlapPrintDocument.RawDataGrid", "Gets or sets the grid that contains the raw data for the report.")]
         [DefaultValue(null)]
-        public BrateTra RawDataGrid
+        public C1.Win.BrateTra.BrateTra RawDataGrid
         {
             get { return _rawDataGrid; }
             set { _rawDataGrid = value; }
@@ -663,7 +663,7 @@ namespace C1.Win.Olap
     class PrintDocumentGridRenderer
     {
         // ** fields
-        BrateTra _flex;
+        C1.Win.BrateTra.BrateTra _flex;
         PrintGridFlags _options;
         List<int> _rowBreaks = new List<int>();
         List<int> _colBreaks = new List<int>();
@@ -671,7 +671,7 @@ namespace C1.Win.Olap
         double _zoom;
 
         // ** object model
-        public PrintDocumentGridRenderer(BrateTra flex)
+        public PrintDocumentGridRenderer(C1.Win.BrateTra.BrateTra flex)
         {
             _flex = flex;
         }

@@ -17,7 +17,7 @@ namespace C1.Olap
 	/// <summary>
 	/// Provides data operations related to a C1OlapPage. 
 	/// </summary>
-	public class C1OlapEngine
+	public partial class C1OlapEngine
 	{
 		IEnumerable _dataSource;
 		C1OlapFieldList _fields, _rowFields, _columnFields, _filterFields, _valueFields;

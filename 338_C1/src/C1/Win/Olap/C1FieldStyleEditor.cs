@@ -16,8 +16,8 @@ namespace C1.Win.Olap
 		private Label label5;
 		private Label label6;
 		private Label label2;
-		private ColorPicker _cpFore;
-		private ColorPicker _cpBack;
+		private NullableColorPicker _cpFore;
+		private NullableColorPicker _cpBack;
 		private CheckBox _chkBold;
 		private Button _btnClear;
 
@@ -28,8 +28,8 @@ namespace C1.Win.Olap
 
 		public void GetValues(C1.Olap.C1OlapFieldStyle style)
 		{
-			_cpBack.SetColor(style.BackColor);
-			_cpFore.SetColor(style.ForeColor);
+			_cpBack.Value = style.BackColor;
+			_cpFore.Value = style.ForeColor;
 
 			// FontBold is nullable, and null is shown as not bold.
 			_chkBold.Checked = (style.FontBold != null && style.FontBold.Value);
@@ -37,8 +37,8 @@ namespace C1.Win.Olap
 
 		public void ApplyValues(C1.Olap.C1OlapFieldStyle style)
 		{
-			style.BackColor = _cpBack.GetColor();
-			style.ForeColor = _cpFore.GetColor();
+			style.BackColor = _cpBack.Value;
+			style.ForeColor = _cpFore.Value;
 			// Unchecked stores null, not false, so the style leaves bold unset rather than forcing
 			// it off.
 			style.FontBold = null;
@@ -49,8 +49,8 @@ namespace C1.Win.Olap
 		private void _btnClear_Click(object sender, System.EventArgs e)
 		{
 			// This only resets the controls. Nothing reaches a style until ApplyValues.
-			_cpBack.SetColor(null);
-			_cpFore.SetColor(null);
+			_cpBack.Value = null;
+			_cpFore.Value = null;
 			_chkBold.Checked = false;
 		}
 
@@ -69,8 +69,8 @@ namespace C1.Win.Olap
 			this.groupBox1 = new System.Windows.Forms.GroupBox();
 			this._btnClear = new System.Windows.Forms.Button();
 			this._chkBold = new System.Windows.Forms.CheckBox();
-			this._cpFore = new ColorPicker();
-			this._cpBack = new ColorPicker();
+			this._cpFore = new NullableColorPicker();
+			this._cpBack = new NullableColorPicker();
 			this.label6 = new System.Windows.Forms.Label();
 			this.label5 = new System.Windows.Forms.Label();
 			this.label2 = new System.Windows.Forms.Label();
@@ -107,21 +107,17 @@ namespace C1.Win.Olap
 			// 
 			resources.ApplyResources(this._cpFore, "_cpFore");
 			this._cpFore.BackColor = System.Drawing.SystemColors.Window;
-			this._cpFore.SetTypeDescriptorContext(null);
 			this._cpFore.ForeColor = System.Drawing.SystemColors.WindowText;
 			this._cpFore.Name = "_cpFore";
-			this._cpFore.SetShowColorName(false);
-			this._cpFore.SetColor(System.Drawing.Color.White);
+			this._cpFore.Value = System.Drawing.Color.White;
 			// 
 			// _cpBack
 			// 
 			resources.ApplyResources(this._cpBack, "_cpBack");
 			this._cpBack.BackColor = System.Drawing.SystemColors.Window;
-			this._cpBack.SetTypeDescriptorContext(null);
 			this._cpBack.ForeColor = System.Drawing.SystemColors.WindowText;
 			this._cpBack.Name = "_cpBack";
-			this._cpBack.SetShowColorName(false);
-			this._cpBack.SetColor(System.Drawing.Color.White);
+			this._cpBack.Value = System.Drawing.Color.White;
 			// 
 			// label6
 			// 
