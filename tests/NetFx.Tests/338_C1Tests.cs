@@ -1,7 +1,11 @@
 using System;
 using System.Data;
 using System.Linq;
+using System.ComponentModel;
+using System.Reflection;
+using System.Windows.Forms;
 using C1.Olap;
+using C1.Win.Olap;
 using Xunit;
 
 namespace NetFx.Tests.Olap
@@ -207,6 +211,65 @@ namespace NetFx.Tests.Olap
             low.Value = 5;
             Assert.True(low.AppliesTo(4, 0, 10));
             Assert.False(low.AppliesTo(5, 0, 10));
+        }
+    }
+
+    // The field settings dialog of C1.Win.Olap (what the panel's "Field Settings" command shows): its filter
+    // editor lists the field's values with check boxes, and OK hands the filter, subtotal and format to the field.
+    public class C1OlapFieldDialogTests
+    {
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        static object Get(object o, string name)
+        {
+            return o.GetType().GetField(name, Private).GetValue(o);
+        }
+
+        [Fact]
+        public void OkAppliesTheCheckedValuesSubtotalAndFormatToTheField()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("Region", typeof(string));
+            dt.Columns.Add("Product", typeof(string));
+            dt.Columns.Add("Amount", typeof(double));
+            dt.Rows.Add("North", "Apples", 10.0);
+            dt.Rows.Add("North", "Pears", 4.0);
+            dt.Rows.Add("South", "Plums", 7.0);
+            var engine = new C1OlapEngine();
+            engine.DataSource = dt.DefaultView;
+            engine.RowFields.Add("Region");
+            engine.ColumnFields.Add("Product");
+            engine.ValueFields.Add("Amount");
+
+            using (var dlg = new C1OlapFieldDialog(engine.Fields["Product"]))
+            {
+                dlg.Show();
+                var editor = Get(dlg, "_filterEditor");
+                var list = (ListBox)Get(editor, "_listValues");
+                Assert.Equal(new[] { "Apples", "Pears", "Plums" }, list.Items.Cast<object>().Skip(1).Select(o => o.ToString()));
+                var setChecked = list.GetType().GetMethod("SetItemChecked");
+                setChecked.Invoke(list, new object[] { list.Items.IndexOf("Plums"), false });
+                // the list hands its checks to the filter when it loses the focus
+                editor.GetType().GetMethod("_listValues_Validating", Private).Invoke(editor, new object[] { list, new CancelEventArgs() });
+                ((Button)Get(dlg, "_btnOK")).PerformClick();
+                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+            }
+            Assert.Equal(new object[] { "Apples", "Pears" }, engine.Fields["Product"].Filter.ShowValues.OrderBy(v => v));
+            Assert.Equal(2, engine.FilteredItemCount);
+            Assert.Equal(2, engine.OlapTable.Rows.Count);          // North and the total: South had only plums
+
+            using (var dlg = new C1OlapFieldDialog(engine.Fields["Amount"]))
+            {
+                dlg.Show();
+                var subtotals = (ListBox)Get(dlg, "_lstSubtotal");
+                subtotals.SelectedItem = "Average";
+                Get(dlg, "_formatEditor").GetType().GetProperty("Format").SetValue(Get(dlg, "_formatEditor"), "n1");
+                ((Button)Get(dlg, "_btnOK")).PerformClick();
+            }
+            Assert.Equal(Subtotal.Average, engine.Fields["Amount"].Subtotal);
+            Assert.Equal("n1", engine.Fields["Amount"].Format);
+            var total = engine.OlapTable.Rows.Cast<DataRow>().Last();
+            Assert.Equal(7.0, total[engine.OlapTable.Columns.Count - 1]);
         }
     }
 }
