@@ -1,12 +1,15 @@
 using System;
+using System.ComponentModel;
 using System.Data;
 using C1.Olap;
+using C1.Win.Olap;
 
 namespace Examples
 {
     // The OLAP engine of C1.Win.Olap: a small sales table pivoted with Region as the row field, Product as
     // the column field and the summed Amount as the value field, then the same view with a filter that
-    // shows only two products; each pivot table is printed with its grand totals.
+    // shows only two products; each pivot table is printed with its grand totals. The controls that show the
+    // engine (C1OlapPanel, C1OlapGrid) check their licence when created.
     public static class Olap
     {
         public static void Run(string[] args)
@@ -37,6 +40,15 @@ namespace Examples
             engine.ValueFields["Amount"].Subtotal = Subtotal.Average;
             Console.WriteLine("average instead of sum:");
             Print(engine);
+
+            try
+            {
+                new C1OlapPanel().DataSource = dt;
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine("C1OlapPanel: refused by the licence check: " + e.Message);
+            }
         }
 
         static void Print(C1OlapEngine engine)
