@@ -71,6 +71,14 @@ namespace NetFx.Tests.Olap
             Assert.Equal(30.0, Cell(engine, "Total", "Total"));
             Assert.Equal("Amount by Region and Product", engine.GetViewTitle());
 
+            // the pivot follows changes to its source table
+            var table = ((DataView)engine.DataSource).Table;
+            table.Rows.Add("South", "Apples", 5.0, new DateTime(2020, 4, 1));
+            Assert.Equal(5.0, Cell(engine, "South", "Apples"));
+            Assert.Equal(35.0, Cell(engine, "Total", "Total"));
+            table.Rows[table.Rows.Count - 1].Delete();
+            Assert.Equal(30.0, Cell(engine, "Total", "Total"));
+
             // the items behind a cell
             var north = engine.OlapTable.Rows.Cast<DataRow>().First(r => Label(engine.GetOlapKey(r)) == "North");
             var apples = engine.OlapTable.Columns.Cast<DataColumn>().First(c => Label(engine.GetOlapKey(c)) == "Apples");

@@ -88,6 +88,12 @@ namespace C1.Olap
                     {
 						coll.CollectionChanged -= _dataSource_ListChanged;
                     }
+#if !SILVERLIGHT
+					// Windows Forms data (a DataView, a BindingList) tells its changes through IBindingList
+					var bl = _dataSource as IBindingList;
+					if (bl != null)
+						bl.ListChanged -= _dataSource_BindingListChanged;
+#endif
 
 					// save new data, add events
 					_dataSource = value;
@@ -96,6 +102,11 @@ namespace C1.Olap
                     {
 						coll.CollectionChanged += _dataSource_ListChanged;
                     }
+#if !SILVERLIGHT
+					bl = _dataSource as IBindingList;
+					if (bl != null)
+						bl.ListChanged += _dataSource_BindingListChanged;
+#endif
 
 					// recreate from data source
 					_dataChanged = true;
@@ -783,6 +794,13 @@ namespace C1.Olap
             _dataChanged = true;
             Update();
         }
+#if !SILVERLIGHT
+        void _dataSource_BindingListChanged(object sender, ListChangedEventArgs e)
+        {
+            _dataChanged = true;
+            Update();
+        }
+#endif
         void _fields_ListChanged(object sender, ListChangedEventArgs e)
         {
             // Only changes to the master field list mark the distinct values stale; moving fields
