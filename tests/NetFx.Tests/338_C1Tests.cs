@@ -279,5 +279,49 @@ namespace NetFx.Tests.Olap
             var total = engine.OlapTable.Rows.Cast<DataRow>().Last();
             Assert.Equal(7.0, total[engine.OlapTable.Columns.Count - 1]);
         }
+
+        [Fact]
+        public void BetweenFilterTakesItsBoundsFromTheCustomFilterDialog()
+        {
+            var dt = new DataTable();
+            dt.Columns.Add("Region", typeof(string));
+            dt.Columns.Add("Amount", typeof(double));
+            foreach (var v in new[] { 10.0, 4.0, 6.0, 7.0, 3.0 })
+                dt.Rows.Add("North", v);
+            var engine = new C1OlapEngine();
+            engine.DataSource = dt.DefaultView;
+            engine.RowFields.Add("Region");
+            engine.ValueFields.Add("Amount");
+
+            using (var dlg = new C1OlapFieldDialog(engine.Fields["Amount"]))
+            using (var timer = new Timer { Interval = 50 })
+            {
+                dlg.Show();
+                var editor = Get(dlg, "_filterEditor");
+                // the modal custom filter dialog is answered by a timer: bounds 5 and 8, then OK
+                timer.Tick += delegate
+                {
+                    var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "CustomFilterDialog");
+                    if (form == null) return;
+                    timer.Stop();
+                    var boxes = form.Controls.OfType<TextBox>().ToArray();
+                    boxes[0].Text = "5";
+                    boxes[1].Text = "8";
+                    ((Button)form.AcceptButton).PerformClick();
+                };
+                timer.Start();
+                var between = (ToolStripItem)Get(editor, "_mnuBetween");
+                editor.GetType().GetMethod("_mnuFilter_DropDownItemClicked", Private)
+                    .Invoke(editor, new object[] { null, new ToolStripItemClickedEventArgs(between) });
+                ((Button)Get(dlg, "_btnOK")).PerformClick();
+            }
+            var filter = engine.Fields["Amount"].Filter;
+            Assert.Equal(ConditionOperator.GreaterThanOrEqualTo, filter.Condition1.Operator);
+            Assert.Equal(5.0, filter.Condition1.Parameter);
+            Assert.Equal(ConditionOperator.LessThanOrEqualTo, filter.Condition2.Operator);
+            Assert.True(filter.AndConditions);
+            Assert.Equal(2, engine.FilteredItemCount);
+            Assert.Equal(13.0, engine.OlapTable.Rows[engine.OlapTable.Rows.Count - 1][0]);
+        }
     }
 }
