@@ -10,7 +10,7 @@ namespace Examples
     // the column field and the summed Amount as the value field, then the same view with a filter that
     // shows only two products; each pivot table is printed with its grand totals. The controls that show the
     // engine (C1OlapPanel, C1OlapGrid) check their licence when created.
-    public static class Olap
+    public static class WinOlap
     {
         public static void Run(string[] args)
         {
