@@ -1,5 +1,4 @@
 using C1.CodeGeneration;
-using C1.Localization;
 using C1.WPF.Core;
 using System;
 using System.Runtime.InteropServices;

@@ -535,7 +535,7 @@ namespace C1.WPF.Ribbon
             _overflowItems.Slice(int.MaxValue);
 
             // filter the items valid for the menu
-            _overflowMenuItems = new C1FilterDataCollection<object>(_overflowItems) { IsThreadSafe = true };
+            _overflowMenuItems = new C1FilterDataCollection<object>(_overflowItems) { RunSynchronously = true };
             // Only separators and button, toggle, drop-down and select tools may appear in the
             // overflow menu. Other overflowed items are left out of it.
             _overflowMenuItems.FilterAsync(new FilterPredicateExpression(o=>o is C1ToolSeparator || o is C1ButtonTool || o is C1ToggleButtonTool ||

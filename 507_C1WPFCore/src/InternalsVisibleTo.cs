@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 // ViewEx, the licence check LicenseHelper...): the core lets them, one line an assembly that calls them.
 [assembly: InternalsVisibleTo("C1.WPF.Accordion")]
 [assembly: InternalsVisibleTo("C1.WPF.ListView")]
+[assembly: InternalsVisibleTo("C1.WPF.Ribbon")]
 [assembly: InternalsVisibleTo("C1.WPF.RichTextBox")]
 [assembly: InternalsVisibleTo("C1.WPF.Input")]
 [assembly: InternalsVisibleTo("C1.WPF.Menu")]
