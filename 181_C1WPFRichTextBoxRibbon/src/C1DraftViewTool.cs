@@ -17,8 +17,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         }
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.View_Draft;
-            Description = Resources.Resources.View_Draft;
+            Label = Ribbon.Resources.Resources.View_Draft;
+            Description = Ribbon.Resources.Resources.View_Draft;
         }
         protected override void SetValue(C1TextRange range, TextViewMode? value)
         {

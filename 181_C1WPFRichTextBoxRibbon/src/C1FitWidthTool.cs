@@ -19,8 +19,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         }
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.View_FitWidth;
-            Description = Resources.Resources.View_FitWidth;
+            Label = Ribbon.Resources.Resources.View_FitWidth;
+            Description = Ribbon.Resources.Resources.View_FitWidth;
         }
 
         private const string PrintPanelTemplate =

@@ -32,8 +32,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Font_Bold;
-            Description = Resources.Resources.Font_Bold;
+            Label = Ribbon.Resources.Resources.Font_Bold;
+            Description = Ribbon.Resources.Resources.Font_Bold;
         }
 
         /// <inheritdoc/>
@@ -102,8 +102,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_BorderTool;
-            Description = Resources.Resources.Tools_BorderTool;
+            Label = Ribbon.Resources.Resources.Tools_BorderTool;
+            Description = Ribbon.Resources.Resources.Tools_BorderTool;
 
             // Child labels are refreshed too, so a resource change reaches every entry in the
             // menu, not just the menu button.
@@ -249,7 +249,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_BorderTool_BottomBorder;
+            Label = Ribbon.Resources.Resources.Tools_BorderTool_BottomBorder;
         }
 
         /// <inheritdoc/>
@@ -278,7 +278,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_BorderTool_TopBorder;
+            Label = Ribbon.Resources.Resources.Tools_BorderTool_TopBorder;
         }
 
         /// <inheritdoc/>
@@ -307,7 +307,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_BorderTool_LeftBorder;
+            Label = Ribbon.Resources.Resources.Tools_BorderTool_LeftBorder;
         }
 
         /// <inheritdoc/>
@@ -336,7 +336,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_BorderTool_RightBorder;
+            Label = Ribbon.Resources.Resources.Tools_BorderTool_RightBorder;
         }
 
         /// <inheritdoc/>
@@ -365,7 +365,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_BorderTool_NoBorder;
+            Label = Ribbon.Resources.Resources.Tools_BorderTool_NoBorder;
         }
 
         /// <inheritdoc/>
@@ -394,7 +394,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_BorderTool_AllBorders;
+            Label = Ribbon.Resources.Resources.Tools_BorderTool_AllBorders;
         }
 
         /// <inheritdoc/>
@@ -423,7 +423,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_BorderTool_OutsideBorders;
+            Label = Ribbon.Resources.Resources.Tools_BorderTool_OutsideBorders;
         }
 
         /// <inheritdoc/>
@@ -452,7 +452,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_BorderTool_InsideBorders;
+            Label = Ribbon.Resources.Resources.Tools_BorderTool_InsideBorders;
         }
 
         /// <inheritdoc/>
@@ -481,13 +481,13 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_BorderTool_InsideHorizontalBorders;
+            Label = Ribbon.Resources.Resources.Tools_BorderTool_InsideHorizontalBorders;
         }
 
         /// <inheritdoc/>
         protected override void Do(C1TextRange range)
         {
-            ToggleBorders(RichTextBox, C1BorderFlags.InsideHorizontal, Brush, Thickness);
+            ToggleBorders(RichTextBox, C1BorderFlags.Horizontal, Brush, Thickness);
         }
     }
 
@@ -511,13 +511,13 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_BorderTool_InsideVerticalBorders;
+            Label = Ribbon.Resources.Resources.Tools_BorderTool_InsideVerticalBorders;
         }
 
         /// <inheritdoc/>
         protected override void Do(C1TextRange range)
         {
-            ToggleBorders(RichTextBox, C1BorderFlags.InsideVertical, Brush, Thickness);
+            ToggleBorders(RichTextBox, C1BorderFlags.Vertical, Brush, Thickness);
         }
     }
 
@@ -534,7 +534,7 @@ namespace C1.WPF.RichTextBox.Ribbon
             DefaultStyleKey = typeof(C1BulletsTool);
             // Disc markers are set before any list is created, so this tool always makes bulleted
             // rather than numbered lists.
-            MarkerStyle = TextMarkerStyle.Disc;
+            MarkerStyle = Documents.TextMarkerStyle.Disc;
             UpdateLabel();
         }
 
@@ -543,8 +543,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Paragraph_Bullets;
-            Description = Resources.Resources.Paragraph_Bullets;
+            Label = Ribbon.Resources.Resources.Paragraph_Bullets;
+            Description = Ribbon.Resources.Resources.Paragraph_Bullets;
         }
     }
 
@@ -569,8 +569,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Paragraph_AlignTextCenter;
-            Description = Resources.Resources.Paragraph_AlignTextCenter;
+            Label = Ribbon.Resources.Resources.Paragraph_AlignTextCenter;
+            Description = Ribbon.Resources.Resources.Paragraph_AlignTextCenter;
         }
 
         /// <inheritdoc/>
@@ -654,8 +654,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Font_ChangeCase;
-            Description = Resources.Resources.Font_ChangeCase;
+            Label = Ribbon.Resources.Resources.Font_ChangeCase;
+            Description = Ribbon.Resources.Resources.Font_ChangeCase;
 
             // Child labels are refreshed along with the menu's own label, so every case option
             // picks up current resources.
@@ -720,7 +720,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Font_ChangeCase_LowerCase;
+            Label = Ribbon.Resources.Resources.Font_ChangeCase_LowerCase;
         }
 
         /// <inheritdoc/>
@@ -750,7 +750,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Font_ChangeCase_UpperCase;
+            Label = Ribbon.Resources.Resources.Font_ChangeCase_UpperCase;
         }
 
         /// <inheritdoc/>
@@ -778,7 +778,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Font_ChangeCase_CapitalizeEachWord;
+            Label = Ribbon.Resources.Resources.Font_ChangeCase_CapitalizeEachWord;
         }
 
         /// <inheritdoc/>
@@ -806,7 +806,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Font_ChangeCase_ToggleCase;
+            Label = Ribbon.Resources.Resources.Font_ChangeCase_ToggleCase;
         }
 
         /// <inheritdoc/>
@@ -835,8 +835,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_Copy;
-            Description = Resources.Resources.Tools_Copy;
+            Label = Ribbon.Resources.Resources.Tools_Copy;
+            Description = Ribbon.Resources.Resources.Tools_Copy;
         }
 
         /// <inheritdoc/>
@@ -865,8 +865,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_Cut;
-            Description = Resources.Resources.Tools_Cut;
+            Label = Ribbon.Resources.Resources.Tools_Cut;
+            Description = Ribbon.Resources.Resources.Tools_Cut;
         }
 
         /// <inheritdoc/>
@@ -904,8 +904,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Font_ShrinkFont;
-            Description = Resources.Resources.Font_ShrinkFont;
+            Label = Ribbon.Resources.Resources.Font_ShrinkFont;
+            Description = Ribbon.Resources.Resources.Font_ShrinkFont;
         }
 
         /// <inheritdoc/>
@@ -991,8 +991,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_FindAndReplace;
-            Description = Resources.Resources.Tools_FindAndReplace;
+            Label = Ribbon.Resources.Resources.Tools_FindAndReplace;
+            Description = Ribbon.Resources.Resources.Tools_FindAndReplace;
         }
 
         #region IUpdateable
@@ -1057,8 +1057,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Font_FontColor;
-            Description = Resources.Resources.Font_FontColor;
+            Label = Ribbon.Resources.Resources.Font_FontColor;
+            Description = Ribbon.Resources.Resources.Font_FontColor;
         }
 
         /// <inheritdoc/>
@@ -1155,7 +1155,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Description = Resources.Resources.Font_Font;
+            Description = Ribbon.Resources.Resources.Font_Font;
         }
 
         /// <summary>

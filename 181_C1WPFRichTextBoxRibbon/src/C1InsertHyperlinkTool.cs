@@ -27,8 +27,8 @@ namespace C1.WPF.RichTextBox.Ribbon
 		/// </summary>
 		public override void UpdateLabel()
 		{
-			Label = Resources.Resources.Insert_InsertHyperlink;
-			Description = Resources.Resources.Insert_InsertHyperlink;
+			Label = Ribbon.Resources.Resources.Insert_InsertHyperlink;
+			Description = Ribbon.Resources.Resources.Insert_InsertHyperlink;
 		}
 		#endregion
 

@@ -93,8 +93,8 @@ namespace C1.WPF.RichTextBox.Ribbon
 		/// </summary>
 		public override void UpdateLabel()
 		{
-			Label = Resources.Resources.Insert_InsertSymbol;
-			Description = Resources.Resources.Insert_InsertSymbol;
+			Label = Ribbon.Resources.Resources.Insert_InsertSymbol;
+			Description = Ribbon.Resources.Resources.Insert_InsertSymbol;
 		}
 
 		#endregion

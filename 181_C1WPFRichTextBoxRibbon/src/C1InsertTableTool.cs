@@ -83,13 +83,13 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// <inheritdoc />
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Table_Title;
-            Description = Resources.Resources.Tools_InsertTable;
+            Label = Ribbon.Resources.Resources.Table_Title;
+            Description = Ribbon.Resources.Resources.Tools_InsertTable;
 
             if (_viewModel != null)
             {
-                _viewModel.ConvertTextTitle = Resources.Resources.Tools_InsertTable_ConvertText;
-                _viewModel.SelectedTableTitle = Resources.Resources.Table_Title;
+                _viewModel.ConvertTextTitle = Ribbon.Resources.Resources.Tools_InsertTable_ConvertText;
+                _viewModel.SelectedTableTitle = Ribbon.Resources.Resources.Table_Title;
             }
         }
 

@@ -27,8 +27,8 @@ namespace C1.WPF.RichTextBox.Ribbon
 		/// </summary>
 		public override void UpdateLabel()
 		{
-			Label = Resources.Resources.Font_Italic;
-			Description = Resources.Resources.Font_Italic;
+			Label = Ribbon.Resources.Resources.Font_Italic;
+			Description = Ribbon.Resources.Resources.Font_Italic;
 		}
 		#endregion
 

@@ -24,7 +24,7 @@ namespace C1.WPF.RichTextBox.Ribbon
 		}
 		public override void UpdateLabel()
 		{
-			Description = Resources.Resources.Line_Number;
+			Description = Ribbon.Resources.Resources.Line_Number;
 			// Remembers the selected position, since the labels change with the culture and the
 			// old string will not match the new list.
 			int numSelected = -1;
@@ -44,9 +44,9 @@ namespace C1.WPF.RichTextBox.Ribbon
 			// Order must match the position-based restore below.
 			ItemsSource = new ObservableCollection<string>
 			{
-				Resources.Resources.LineNumberMode_None,
-				Resources.Resources.LineNumberMode_Continuous,
-				Resources.Resources.LineNumberMode_RestartEachPage,
+				Ribbon.Resources.Resources.LineNumberMode_None,
+				Ribbon.Resources.Resources.LineNumberMode_Continuous,
+				Ribbon.Resources.Resources.LineNumberMode_RestartEachPage,
 			};
 			if (numSelected > -1)
 			{
@@ -139,9 +139,9 @@ namespace C1.WPF.RichTextBox.Ribbon
 				var v = value as string;
 				if (v != null)
 				{
-					if (Resources.Resources.LineNumberMode_Continuous.Equals(v))
+					if (Ribbon.Resources.Resources.LineNumberMode_Continuous.Equals(v))
 						return TextLineNumberMode.Continuous;
-					if (Resources.Resources.LineNumberMode_RestartEachPage.Equals(v))
+					if (Ribbon.Resources.Resources.LineNumberMode_RestartEachPage.Equals(v))
 						return TextLineNumberMode.RestartEachPage;
 					// Any unrecognized string maps to None.
 					return TextLineNumberMode.None;
@@ -158,11 +158,11 @@ namespace C1.WPF.RichTextBox.Ribbon
 						switch (v.Value)
 						{
 							case TextLineNumberMode.Continuous:
-								return Resources.Resources.LineNumberMode_Continuous;
+								return Ribbon.Resources.Resources.LineNumberMode_Continuous;
 							case TextLineNumberMode.None:
-								return Resources.Resources.LineNumberMode_None;
+								return Ribbon.Resources.Resources.LineNumberMode_None;
 							case TextLineNumberMode.RestartEachPage:
-								return Resources.Resources.LineNumberMode_RestartEachPage;
+								return Ribbon.Resources.Resources.LineNumberMode_RestartEachPage;
 						}
 					}
 					// Unmatched or non-mode values pass through unchanged.

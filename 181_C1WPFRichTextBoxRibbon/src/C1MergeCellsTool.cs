@@ -22,8 +22,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// <inheritdoc />
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Merge_Title;
-            Description = Resources.Resources.Tools_MergeCells;
+            Label = Ribbon.Resources.Resources.Merge_Title;
+            Description = Ribbon.Resources.Resources.Tools_MergeCells;
         }
 
         #region IUpdateableTool

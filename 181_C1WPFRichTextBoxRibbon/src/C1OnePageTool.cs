@@ -21,8 +21,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         }
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.View_OnePage;
-            Description = Resources.Resources.View_OnePage;
+            Label = Ribbon.Resources.Resources.View_OnePage;
+            Description = Ribbon.Resources.Resources.View_OnePage;
         }
 
         private const string PrintPanelTemplate =

@@ -17,8 +17,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         }
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.View_PrintLayout;
-            Description = Resources.Resources.View_PrintLayout;
+            Label = Ribbon.Resources.Resources.View_PrintLayout;
+            Description = Ribbon.Resources.Resources.View_PrintLayout;
         }
         private const string _template =
             @"<ItemsPanelTemplate xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation"" 

@@ -30,8 +30,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_Redo;
-            Description = Resources.Resources.Tools_Redo;
+            Label = Ribbon.Resources.Resources.Tools_Redo;
+            Description = Ribbon.Resources.Resources.Tools_Redo;
         }
 
         /// <summary>

@@ -22,8 +22,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Insert_RemoveHyperlink;
-            Description = Resources.Resources.Insert_RemoveHyperlink;
+            Label = Ribbon.Resources.Resources.Insert_RemoveHyperlink;
+            Description = Ribbon.Resources.Resources.Insert_RemoveHyperlink;
         }
 
         /// <summary>

@@ -27,8 +27,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Paragraph_AlignTextRight;
-            Description = Resources.Resources.Paragraph_AlignTextRight;
+            Label = Ribbon.Resources.Resources.Paragraph_AlignTextRight;
+            Description = Ribbon.Resources.Resources.Paragraph_AlignTextRight;
         }
 
         /// <summary>

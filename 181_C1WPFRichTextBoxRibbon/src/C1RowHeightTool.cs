@@ -21,8 +21,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// <inheritdoc />
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_RowHeight_Header;
-            Description = Resources.Resources.RowHeightDes;
+            Label = Ribbon.Resources.Resources.Tools_RowHeight_Header;
+            Description = Ribbon.Resources.Resources.RowHeightDes;
         }
 
         protected override void SetValue(C1TextRange range, C1Length value)

@@ -16,7 +16,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// <inheritdoc />
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_SelectTable_SelectRow;
+            Label = Ribbon.Resources.Resources.Tools_SelectTable_SelectRow;
         }
 
         protected override void Do(C1TextRange range)

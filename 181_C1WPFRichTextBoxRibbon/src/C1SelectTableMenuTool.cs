@@ -27,8 +27,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// <inheritdoc />
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_Select;
-            Description = Resources.Resources.Tools_SelectTable;
+            Label = Ribbon.Resources.Resources.Tools_Select;
+            Description = Ribbon.Resources.Resources.Tools_SelectTable;
 
             foreach (var item in Tools)
             {

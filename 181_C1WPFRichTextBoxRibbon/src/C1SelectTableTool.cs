@@ -15,7 +15,7 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// <inheritdoc />
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_SelectTable_SelectTable;
+            Label = Ribbon.Resources.Resources.Tools_SelectTable_SelectTable;
         }
 
         protected override void Do(C1.WPF.RichTextBox.Documents.C1TextRange range)

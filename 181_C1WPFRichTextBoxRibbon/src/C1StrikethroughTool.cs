@@ -23,8 +23,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Font_Strikethrough;
-            Description = Resources.Resources.Font_Strikethrough;
+            Label = Ribbon.Resources.Resources.Font_Strikethrough;
+            Description = Ribbon.Resources.Resources.Font_Strikethrough;
         }
 
         /// <summary>

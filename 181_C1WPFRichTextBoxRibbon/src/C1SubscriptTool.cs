@@ -43,12 +43,12 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// </summary>
         protected override C1VerticalAlignment? CheckedValue
         {
-            get { return C1VerticalAlignment.Subscript; }
+            get { return C1VerticalAlignment.Sub; }
         }
 
         protected override C1VerticalAlignment? UnCheckedValue
         {
-            get { return C1VerticalAlignment.Normal; }
+            get { return C1VerticalAlignment.Baseline; }
         }
     }
 }

@@ -18,8 +18,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// <inheritdoc />
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_TableWidth_Header;
-            Description = Resources.Resources.TableWidthDes;
+            Label = Ribbon.Resources.Resources.Tools_TableWidth_Header;
+            Description = Ribbon.Resources.Resources.TableWidthDes;
         }
 
         protected override void SetValue(C1TextRange range, C1Length value)

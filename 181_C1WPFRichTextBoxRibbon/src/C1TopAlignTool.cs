@@ -18,8 +18,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// <inheritdoc />
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_TopAlign;
-            Description = Resources.Resources.Tools_TopAlign;
+            Label = Ribbon.Resources.Resources.Tools_TopAlign;
+            Description = Ribbon.Resources.Resources.Tools_TopAlign;
         }
 
         public override void Update()

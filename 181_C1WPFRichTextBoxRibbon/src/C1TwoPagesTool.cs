@@ -22,8 +22,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         }
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.View_TwoPages;
-            Description = Resources.Resources.View_TwoPages;
+            Label = Ribbon.Resources.Resources.View_TwoPages;
+            Description = Ribbon.Resources.Resources.View_TwoPages;
         }
 
         private const string PrintPanelTemplate =

@@ -20,8 +20,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         /// <inheritdoc />
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_Unmerge;
-            Description = Resources.Resources.Tools_UnmergeCell;
+            Label = Ribbon.Resources.Resources.Tools_Unmerge;
+            Description = Ribbon.Resources.Resources.Tools_UnmergeCell;
         }
 
         #region IUpdateableTool

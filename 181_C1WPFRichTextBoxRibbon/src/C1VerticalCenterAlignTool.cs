@@ -19,8 +19,8 @@ namespace C1.WPF.RichTextBox.Ribbon
 		}
 		public override void UpdateLabel()
 		{
-			Label = Resources.Resources.Tools_VerticalCenterAlign;
-			Description = Resources.Resources.Tools_VerticalCenterAlign;
+			Label = Ribbon.Resources.Resources.Tools_VerticalCenterAlign;
+			Description = Ribbon.Resources.Resources.Tools_VerticalCenterAlign;
 		}
 		public override void Update()
 		{
@@ -43,7 +43,7 @@ namespace C1.WPF.RichTextBox.Ribbon
 		{
 			get
 			{
-				return C1VerticalAlignment.Center;
+				return C1VerticalAlignment.Middle;
 			}
 		}
 		protected override C1VerticalAlignment? UnCheckedValue
@@ -58,7 +58,7 @@ namespace C1.WPF.RichTextBox.Ribbon
 	/// Shared click handler for toggle tools that apply a value to the selection as one undoable
 	/// step.
 	/// </summary>
-	internal class ToggleButtonAction<T>
+	internal partial class ToggleButtonAction<T>
 	{
 		internal static void OnToggleButtonClick(C1RichTextBox rtb, T value, bool IsAlignTool, Action<C1TextRange, T> action)
 		{

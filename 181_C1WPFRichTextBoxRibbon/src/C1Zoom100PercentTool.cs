@@ -20,8 +20,8 @@ namespace C1.WPF.RichTextBox.Ribbon
 
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_Zoom100PercentTool;
-            Description = Resources.Resources.Tools_Zoom100PercentTool;
+            Label = Ribbon.Resources.Resources.Tools_Zoom100PercentTool;
+            Description = Ribbon.Resources.Resources.Tools_Zoom100PercentTool;
         }
         protected override void Do(C1TextRange range)
         {

@@ -22,8 +22,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         }
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_ZoomIn;
-            Description = Resources.Resources.Tools_ZoomIn;
+            Label = Ribbon.Resources.Resources.Tools_ZoomIn;
+            Description = Ribbon.Resources.Resources.Tools_ZoomIn;
         }
         private void OnLoaded(object sender, RoutedEventArgs e)
         {

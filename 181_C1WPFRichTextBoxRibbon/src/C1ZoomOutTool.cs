@@ -22,8 +22,8 @@ namespace C1.WPF.RichTextBox.Ribbon
         }
         public override void UpdateLabel()
         {
-            Label = Resources.Resources.Tools_ZoomOut;
-            Description = Resources.Resources.Tools_ZoomOut;
+            Label = Ribbon.Resources.Resources.Tools_ZoomOut;
+            Description = Ribbon.Resources.Resources.Tools_ZoomOut;
         }
         private void OnLoaded(object sender, RoutedEventArgs e)
         {

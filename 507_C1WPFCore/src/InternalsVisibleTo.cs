@@ -6,6 +6,7 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.ListView")]
 [assembly: InternalsVisibleTo("C1.WPF.Ribbon")]
 [assembly: InternalsVisibleTo("C1.WPF.RichTextBox")]
+[assembly: InternalsVisibleTo("C1.WPF.RichTextBox.Ribbon")]
 [assembly: InternalsVisibleTo("C1.WPF.Input")]
 [assembly: InternalsVisibleTo("C1.WPF.Menu")]
 [assembly: InternalsVisibleTo("C1.WPF.TabControl")]
