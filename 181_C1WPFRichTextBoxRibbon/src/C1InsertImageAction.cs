@@ -25,7 +25,7 @@ namespace C1.WPF.RichTextBox.Ribbon
 			dialog.SetBinding(ImageDialog.CanUserInsertUrlProperty, BindingEx.From<IImageTool>(new System.Windows.Data.Binding(), self, x => x.CanUserInsertUrl));
 			dialog.SetBinding(ImageDialog.CanUserInsertFileProperty, BindingEx.From<IImageTool>(new System.Windows.Data.Binding(), self, x => x.CanUserInsertFile));
 
-			Window window = ButtonToolAction.CreateWindow(dialog, Resources.Resources.Insert_InsertImage, rtb);
+			Window window = ButtonToolAction.CreateWindow(dialog, Ribbon.Resources.Resources.Insert_InsertImage, rtb);
 			
 			dialog.UrlSelected += (a, c) =>
 			{
@@ -49,11 +49,11 @@ namespace C1.WPF.RichTextBox.Ribbon
 						catch (UriFormatException)
 						{
 							var e = ButtonToolAction.ShowCustomMessageBox(string.Format(
-								Resources.Resources.Insert_InsertImage_InvalidURL, dialog.Url), MessageBoxImage.Error, (UIElement)self);
+								Ribbon.Resources.Resources.Insert_InsertImage_InvalidURL, dialog.Url), MessageBoxImage.Error, (UIElement)self);
 							if (e == null || !e.Cancel)
 							{
 								ButtonToolAction.ShowMessageBox(string.Format(
-									Resources.Resources.Insert_InsertImage_InvalidURL, dialog.Url), Resources.Resources.Insert_InsertImage, MessageBoxImage.Error, null);
+									Ribbon.Resources.Resources.Insert_InsertImage_InvalidURL, dialog.Url), Ribbon.Resources.Resources.Insert_InsertImage, MessageBoxImage.Error, null);
 							}
 							return;
 						}
@@ -79,11 +79,11 @@ namespace C1.WPF.RichTextBox.Ribbon
 						{
 							newElement.Remove();
 							var res = ButtonToolAction.ShowCustomMessageBox(string.Format(
-								Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Url), MessageBoxImage.Error, (UIElement)self);
+								Ribbon.Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Url), MessageBoxImage.Error, (UIElement)self);
 							if (res == null || !res.Cancel)
 							{
 								ButtonToolAction.ShowMessageBox(string.Format(
-									Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Url), Resources.Resources.Insert_InsertImage, MessageBoxImage.Error, null);
+									Ribbon.Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Url), Ribbon.Resources.Resources.Insert_InsertImage, MessageBoxImage.Error, null);
 							}
 						};
 
@@ -114,11 +114,11 @@ namespace C1.WPF.RichTextBox.Ribbon
 					{
 						newElement.Remove();
 						var res = ButtonToolAction.ShowCustomMessageBox(string.Format(
-							Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Filename), MessageBoxImage.Error, (UIElement)self);
+							Ribbon.Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Filename), MessageBoxImage.Error, (UIElement)self);
 						if (res == null || !res.Cancel)
 						{
 							ButtonToolAction.ShowMessageBox(string.Format(
-								Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Filename), Resources.Resources.Insert_InsertImage, MessageBoxImage.Error, null);
+								Ribbon.Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Filename), Ribbon.Resources.Resources.Insert_InsertImage, MessageBoxImage.Error, null);
 						}
 					};
 
@@ -137,11 +137,11 @@ namespace C1.WPF.RichTextBox.Ribbon
 						// A stream that fails to decode shows a warning and returns before
 						// anything is inserted or recorded in history.
 						var res = ButtonToolAction.ShowCustomMessageBox(string.Format(
-							Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Filename), MessageBoxImage.Warning, (UIElement)self);
+							Ribbon.Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Filename), MessageBoxImage.Warning, (UIElement)self);
 						if (res == null || !res.Cancel)
 						{
 							ButtonToolAction.ShowMessageBox(string.Format(
-								Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Filename), Resources.Resources.Insert_InsertImage, MessageBoxImage.Error, null);
+								Ribbon.Resources.Resources.Insert_InsertImage_NotLoaded, dialog.Filename), Ribbon.Resources.Resources.Insert_InsertImage, MessageBoxImage.Error, null);
 						}
 						return;
 					}

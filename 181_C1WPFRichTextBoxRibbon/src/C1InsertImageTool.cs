@@ -31,8 +31,8 @@ namespace C1.WPF.RichTextBox.Ribbon
 		{
 			// The button label is the short picture text, while the description uses the longer
 			// insert-image text.
-			Label = Resources.Resources.Tools_Picture;
-			Description = Resources.Resources.Insert_InsertImage;
+			Label = Ribbon.Resources.Resources.Tools_Picture;
+			Description = Ribbon.Resources.Resources.Insert_InsertImage;
 		}
 
 		/// <summary>

@@ -189,7 +189,7 @@ namespace C1.WPF.RichTextBox.Ribbon
       {
         UrlSelected?.Invoke(this, EventArgs.Empty);
       };
-      _elementFilePicker.Filter = Resources.Resources.Insert_InsertImage_FileFilter;
+      _elementFilePicker.Filter = Ribbon.Resources.Resources.Insert_InsertImage_FileFilter;
       // The event also fires when the selection is cleared; Stream and Filename then keep the last
       // file's values.
       _elementFilePicker.SelectedFilesChanged += (s, e) =>

@@ -1,6 +1,7 @@
 // Written from their callers (the ribbon's tools: the alignment, border and font tools' updates read EditRanges; the
 // case tools keep the selection by SelectionStart, SelectionLength and Select; the copy, cut and paste tools call
-// ClipboardCopy, ClipboardCut and ClipboardPaste): members of the rich text box control that the WPF control (178's
+// ClipboardCopy, ClipboardCut and ClipboardPaste; the image insertion caps an image at the print page's width,
+// PrintPageLayout): members of the rich text box control that the WPF control (178's
 // C1RichTextBox) does not give, over its selection, document history and clipboard helper. Extensions internal to
 // the ribbon; their place is the control itself.
 using System.Collections.Generic;
@@ -26,6 +27,12 @@ namespace C1.WPF.RichTextBox.Ribbon
             /// Gets the length of the selection, in positions.
             /// </summary>
             internal int SelectionLength => rtb.Selection.Start.GetOffsetToPosition(rtb.Selection.End);
+
+            /// <summary>
+            /// Gets the page layout of the print view: the document's (an RTF document's page size, margins and
+            /// paddings), or null.
+            /// </summary>
+            internal C1PageLayout PrintPageLayout => rtb.Document.PrintPageLayout;
         }
 
         /// <summary>
