@@ -9,7 +9,7 @@ namespace NetFx.Tests
     // The WPF ribbon on Mono: its controls need PresentationFramework, which Mono lacks, so no tool, strip or group is
     // made here. What runs without it: the tool strip's overflow list over the span of its items (the strip slices the
     // span at the number of tools its panel showed), and the group size definitions that resize a group's tools.
-    public class RibbonTests
+    public class WpfRibbonTests
     {
         [Fact]
         public void ToolsTheStripCanNotShowGoToTheOverflowItems()

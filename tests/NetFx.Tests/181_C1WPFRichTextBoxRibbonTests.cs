@@ -11,7 +11,7 @@ namespace NetFx.Tests
     // and PresentationCore, which Mono lacks), so no tool is made here, and Mono's resource manager can't read the
     // assembly (its ThemeInfo attribute is a PresentationFramework type). What runs without them: the string table the
     // tools take their labels, descriptions and messages from, read as the resource manager reads it.
-    public class RichTextBoxRibbonTests
+    public class WpfRichTextBoxRibbonTests
     {
         [Fact]
         public void EveryStringTheToolsReadStandsInTheRibbonsStringTable()
