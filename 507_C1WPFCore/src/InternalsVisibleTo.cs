@@ -9,3 +9,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.Menu")]
 [assembly: InternalsVisibleTo("C1.WPF.TabControl")]
 [assembly: InternalsVisibleTo("C1.WPF.TreeView")]
+[assembly: InternalsVisibleTo("C1.WPF.PropertyGrid")]

@@ -392,7 +392,7 @@ namespace C1.WPF.PropertyGrid
 
         private object CreateDataItem()
         {
-            Type type = this.ItemsSource.GetItemType();
+            Type type = C1.Core.TypeEx.GetItemType(this.ItemsSource);
             if (type == null) return null;
 
             // Strings and value types get a default wrapper from PropertyWrapperFactory. Other
@@ -560,7 +560,7 @@ namespace C1.WPF.PropertyGrid
 
                 if (this.DataCollection == null)
                 {
-                    Type type = newValue.GetItemType();
+                    Type type = C1.Core.TypeEx.GetItemType(newValue);
                     // Primitive, enum and string items get a WrapValueCollection so each value
                     // becomes an object with an editable Value property. The generic type is built
                     // by reflection because the item type is known only at run time. The first

@@ -184,7 +184,7 @@ namespace C1.WPF.PropertyGrid
                 this.MemberName = propertyInfo.Name;
                 this._propertyInfo = propertyInfo;
                 this.IsAttached = propertyInfo is AttachedPropertyInfo;
-                var displayAttr = this.PropertyInfo.GetCustomAttribute<DisplayAttribute>();
+                var displayAttr = this.PropertyInfo.GetCustomAttribute<System.ComponentModel.DataAnnotations.DisplayAttribute>();
                 if (displayAttr != null)
                 {
                     // ShortName wins over Name; an empty string then triggers the split-camel
@@ -203,7 +203,7 @@ namespace C1.WPF.PropertyGrid
                 this.Format = this.PropertyInfo.GetCustomAttribute<DisplayFormatAttribute>()?.DataFormatString ?? "";
                 this.DefaultValue = this.PropertyInfo.GetCustomAttribute<DefaultValueAttribute>()?.Value;
 
-                var editorAtr = this.PropertyInfo.GetCustomAttribute<EditorAttribute>();
+                var editorAtr = this.PropertyInfo.GetCustomAttribute<System.ComponentModel.EditorAttribute>();
                 if (editorAtr != null)
                 {
                     // Type.GetType returns null for an unresolved type name, and then the editor
@@ -359,7 +359,7 @@ namespace C1.WPF.PropertyGrid
                         ParameterExpression param = System.Linq.Expressions.Expression.Parameter(type, "selectedObject");
                         // MemberName may be a nested path, and only the final member is kept when
                         // it is a property.
-                        var memberExpression = ExpressionEx.GetPropertyPathExpression(param, this.MemberName);
+                        var memberExpression = C1.Core.ExpressionEx.GetPropertyPathExpression(param, this.MemberName);
                         if (memberExpression is MemberExpression accessExpression && accessExpression.Member is PropertyInfo info)
                         {
                             this._propertyInfo = info;
@@ -457,7 +457,7 @@ namespace C1.WPF.PropertyGrid
             }
             else
             {
-                return ObjectEx.GetPropertyValue<T>(SelectedObject, MemberName, converter);
+                return ObjectEx.GetPropertyValue<T>(SelectedObject, MemberName, converter, null, CultureInfo.InvariantCulture);
             }
         }
 
@@ -478,7 +478,7 @@ namespace C1.WPF.PropertyGrid
             }
             else
             {
-                ObjectEx.SetPropertyValue<T>(SelectedObject, MemberName, value, converter);
+                ObjectEx.SetPropertyValue<T>(SelectedObject, MemberName, value, converter, null, CultureInfo.InvariantCulture);
             }
         }
 

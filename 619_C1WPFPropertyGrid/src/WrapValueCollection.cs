@@ -90,7 +90,7 @@ namespace C1.WPF.PropertyGrid
             /// </summary>
             public override object CreateNewItem()
             {
-                var t = this.Source.GetItemType();
+                var t = C1.Core.TypeEx.GetItemType(this.Source);
                 var v = t.New();
                 return new WrapValue<T>((T)v);
 

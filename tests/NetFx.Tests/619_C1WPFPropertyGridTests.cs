@@ -1,0 +1,34 @@
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using C1.WPF.PropertyGrid;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // C1.WPF.PropertyGrid on Mono: the grid and its editors are WPF elements, which need PresentationFramework (Mono
+    // lacks it). So does PropertyAttribute, the description of each listed property (it holds a Binding, and reads
+    // and writes values through an IValueConverter, both PresentationFramework types): the listing, the groups and
+    // the write-back (PropertyGridItems, PropertyGroup) load only where WPF is. The collection editor's wrapping of
+    // simple values, which its item list edits, runs without it.
+    public class C1WPFPropertyGridTests
+    {
+        [Fact]
+        public void CollectionEditorEditsWrappedValuesInTheirSource()
+        {
+            var source = new ObservableCollection<int> { 1, 2, 3 };
+            var wrapped = new WrapValueCollection<int>(source);
+
+            var second = (WrapValue<int>)wrapped[1];
+            Assert.Equal(2, second.Value);
+            second.Value = 20;
+            Assert.Equal(new[] { 1, 20, 3 }, source.ToArray());
+
+            // the wrappers of simple values the collection editor adds
+            Assert.Equal(0, ((PropertyWrapper<int>)PropertyWrapperFactory.GetDefaultWrapper(typeof(int))).TypedValue);
+            Assert.Null(PropertyWrapperFactory.GetDefaultWrapper(typeof(Version)));
+        }
+    }
+}
