@@ -1809,7 +1809,7 @@ namespace C1.WPF.Extended
                 "PropertyBorderBrush",
                 typeof(Brush),
                 typeof(C1PropertyGrid),
-                new PropertyMetadata(new SolidColorBrush() { Color = (Color)ColorConverter.ConvertFromString("#FFDCDCDC") })
+                new PropertyMetadata(new SolidColorBrush() { Color = (Color)System.Windows.Media.ColorConverter.ConvertFromString("#FFDCDCDC") })
                 );
 
         /// <summary>
