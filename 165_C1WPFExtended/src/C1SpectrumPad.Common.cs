@@ -97,7 +97,7 @@ namespace C1.WPF.Extended
             // Taps and drags set the color. The indicator is made hit-test invisible so that it
             // does not catch these pointer events.
             var tap = new C1TapHelper(_elementPadCanvas, false);
-            var drag = new C1DragHelper(_elementPadCanvas, C1DragHelperMode.Diagonal, 1, true, false, false, false);
+            var drag = new C1DragHelper(_elementPadCanvas, C1DragHelperMode.TranslateXY, 1, true, false, false, false);
 
             drag.DragDelta += (s, e) =>
             {
