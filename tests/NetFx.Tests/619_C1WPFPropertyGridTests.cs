@@ -15,6 +15,35 @@ namespace NetFx.Tests
     // simple values, which its item list edits, runs without it.
     public class C1WPFPropertyGridTests
     {
+        public class Shape : INotifyPropertyChanged
+        {
+            private int _size;
+            public int Size { get { return _size; } set { _size = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Size))); } }
+            public event PropertyChangedEventHandler PropertyChanged;
+        }
+
+        [Fact]
+        public void SelectedObjectsReportTheirOwnChangesWhileSelected()
+        {
+            // the grid's selected objects: a change an object makes itself reaches the grid, which shows the new value
+            var objects = new PropertyGridObjectCollection();
+            var shape = new Shape();
+            string changed = null;
+            objects.SelectedObjectsPropertyChanged += (s, e) => changed = e.PropertyName;
+
+            objects.Add(shape);
+            Assert.Same(shape, objects[0]);
+            shape.Size = 3;
+            Assert.Equal("Size", changed);
+
+            // once it is no longer selected, its changes are not followed
+            objects.Clear();
+            changed = null;
+            shape.Size = 4;
+            Assert.Null(changed);
+            Assert.Empty(objects);
+        }
+
         [Fact]
         public void CollectionEditorEditsWrappedValuesInTheirSource()
         {
