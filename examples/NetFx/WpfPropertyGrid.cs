@@ -14,7 +14,7 @@ namespace Examples
     /// PropertyAttribute, which holds WPF types (Binding, IValueConverter): it runs where WPF is, and on Mono the
     /// example says so. The collection editor's wrapped values, which its item list edits, run everywhere.
     /// </summary>
-    public static class PropertyGrid
+    public static class WpfPropertyGrid
     {
         public class Shape
         {

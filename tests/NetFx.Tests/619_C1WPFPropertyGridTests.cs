@@ -10,8 +10,8 @@ namespace NetFx.Tests
     // C1.WPF.PropertyGrid on Mono: the grid and its editors are WPF elements, which need PresentationFramework (Mono
     // lacks it). So does PropertyAttribute, the description of each listed property (it holds a Binding, and reads
     // and writes values through an IValueConverter, both PresentationFramework types): the listing, the groups and
-    // the write-back (PropertyGridItems, PropertyGroup) load only where WPF is. The collection editor's wrapping of
-    // simple values, which its item list edits, runs without it.
+    // the write-back (PropertyGridItems, PropertyGroup) load only where WPF is. The grid's selected objects, which
+    // forward the objects' own changes, and the collection editor's wrapping of simple values run without it.
     public class C1WPFPropertyGridTests
     {
         public class Shape : INotifyPropertyChanged
