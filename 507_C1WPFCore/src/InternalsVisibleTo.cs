@@ -13,3 +13,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.TreeView")]
 [assembly: InternalsVisibleTo("C1.WPF.Docking")]
 [assembly: InternalsVisibleTo("C1.WPF.ColorPicker")]
+[assembly: InternalsVisibleTo("C1.WPF.PropertyGrid")]

@@ -5,3 +5,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.Toolbar")]
 // the docking control hides a floating C1Window's header and sets its preview's state through VisualStateHelper
 [assembly: InternalsVisibleTo("C1.WPF.Docking")]
+[assembly: InternalsVisibleTo("C1.WPF.Extended.4")]
