@@ -82,6 +82,7 @@ namespace C1.WPF.DataFilter
             return dateTimeOffsetfilter;
         }
 
+#if NET6_0_OR_GREATER
         protected override Filter GetDateOnlyRangeFilter(System.ComponentModel.PropertyDescriptor property)
         {
             if (IsVirtualizing)
@@ -109,6 +110,7 @@ namespace C1.WPF.DataFilter
             }
             return dateOnlyFilter;
         }
+#endif
 
         protected override Filter GetRangeFilter(System.ComponentModel.PropertyDescriptor property)
         {
@@ -134,6 +136,7 @@ namespace C1.WPF.DataFilter
             return rangeFilter;
         }
 
+#if NET6_0_OR_GREATER
         protected override Filter GetTimeOnlyRangeFilter(System.ComponentModel.PropertyDescriptor property)
         {
             if (IsVirtualizing)
@@ -161,6 +164,7 @@ namespace C1.WPF.DataFilter
             }
             return timeOnlyFilter;
         }
+#endif
 
         protected override Filter GetTimeSpanRangeFilter(System.ComponentModel.PropertyDescriptor property)
         {

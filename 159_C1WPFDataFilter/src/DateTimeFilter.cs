@@ -443,6 +443,7 @@ namespace C1.WPF.DataFilter
 
     }
 
+#if NET6_0_OR_GREATER // DateOnly and TimeOnly are .NET 6 types; the net48 build leaves these two filters out
     /// <summary>
     /// Represents a filter supports the given property as a date to be compared to the given date to the <see cref="Filter.Value"/> property.
     /// </summary>
@@ -700,4 +701,5 @@ namespace C1.WPF.DataFilter
 
         #endregion Dependency Object
     }
+#endif
 }

@@ -29,7 +29,7 @@ namespace C1.WPF.DataFilter
                         MatchCase = _matchCase,
                         MatchWholeWord = _matchWholeWord,
                         PropertyName = PropertyName,
-                        FilterOperation = FilterOperation.Text
+                        FilterOperation = FilterOperation.Contains
                     };
             }
             set
@@ -43,7 +43,7 @@ namespace C1.WPF.DataFilter
                         break;
                     // A plain Text operation carries no case or whole-word flags, so both fall
                     // back to false; a negated operation is not supported and resets the filter.
-                    case OperationExpression operation when !operation.Not && operation.FilterOperation == FilterOperation.Text:
+                    case OperationExpression operation when !operation.Not && operation.FilterOperation == FilterOperation.Contains:
                         Text = operation.Value as String;
                         MatchCase = false; // default value
                         MatchWholeWord = false; // default value

@@ -226,7 +226,7 @@ namespace C1.WPF.DataFilter
                         IsFalseChecked = states.IndexOf(false) >= 0;
                         IsNullChecked = states.IndexOf(null) >= 0;
                     }
-                    else if (operationExpression.FilterOperation == FilterOperation.EqualTo)
+                    else if (operationExpression.FilterOperation == FilterOperation.Equal)
                     {
                         // An EqualTo value that is not a bool, including null, selects the null
                         // state only.

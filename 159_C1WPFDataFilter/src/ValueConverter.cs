@@ -4,6 +4,7 @@ namespace C1.WPF.DataFilter
 {
     internal static class ValueConverter
     {
+#if NET6_0_OR_GREATER
         internal static DateOnly? ToDateOnly(DateTime? value)
         {
             if (!value.HasValue)
@@ -12,7 +13,9 @@ namespace C1.WPF.DataFilter
             // The time of day is dropped.
             return DateOnly.FromDateTime(value.Value);
         }
+#endif
 
+#if NET6_0_OR_GREATER
         internal static DateTime? ToDateTime(DateOnly? value)
         {
             if (!value.HasValue)
@@ -21,7 +24,9 @@ namespace C1.WPF.DataFilter
             // The result is midnight, with Kind Unspecified.
             return value.Value.ToDateTime(TimeOnly.MinValue);
         }
+#endif
 
+#if NET6_0_OR_GREATER
         internal static DateTime? ToDateTime(TimeOnly? value, DateOnly dateOnly)
         {
             if (!value.HasValue)
@@ -29,7 +34,9 @@ namespace C1.WPF.DataFilter
 
             return dateOnly.ToDateTime(value.Value);
         }
+#endif
 
+#if NET6_0_OR_GREATER
         internal static TimeSpan? ToTimeSpan(TimeOnly? value)
         {
             if (!value.HasValue)
@@ -37,7 +44,9 @@ namespace C1.WPF.DataFilter
 
             return value.Value.ToTimeSpan();
         }
+#endif
 
+#if NET6_0_OR_GREATER
         internal static TimeOnly? ToTimeOnly(TimeSpan? value)
         {
             if (!value.HasValue)
@@ -46,7 +55,9 @@ namespace C1.WPF.DataFilter
             // Throws if the span is negative or is one day or longer.
             return TimeOnly.FromTimeSpan(value.Value);
         }
+#endif
 
+#if NET6_0_OR_GREATER
         internal static TimeOnly? ToTimeOnly(DateTime? value)
         {
             if (!value.HasValue)
@@ -54,6 +65,7 @@ namespace C1.WPF.DataFilter
 
             return TimeOnly.FromDateTime(value.Value);
         }
+#endif
 
         internal static DateTimeOffset? ToDateTimeOffset(DateTime? value, TimeSpan offset)
         {
@@ -89,6 +101,7 @@ namespace C1.WPF.DataFilter
             return null;
         }
 
+#if NET6_0_OR_GREATER
         internal static DateOnly? ToDateOnly(object o)
         {
             if (o is DateOnly dto)
@@ -99,6 +112,7 @@ namespace C1.WPF.DataFilter
 
             return null;
         }
+#endif
 
         /// <summary>
         /// Only a boxed double or a parsable string converts; a boxed int gives NaN. Callers must
@@ -115,6 +129,7 @@ namespace C1.WPF.DataFilter
             return double.NaN;
         }
 
+#if NET6_0_OR_GREATER
         internal static TimeOnly? ToTimeOnly(object o)
         {
             if (o is TimeOnly t)
@@ -125,6 +140,7 @@ namespace C1.WPF.DataFilter
 
             return null;
         }
+#endif
 
         internal static TimeSpan? ToTimeSpan(object o)
         {

@@ -74,7 +74,7 @@ namespace C1.WPF.DataFilter
     	{
     		// Each child applies its own Not through GetExpression before the children are
     		// combined with FilterCombination.
-    		return FilterExpression.Combine(FilterCombination, Expressions.Select(x => x.GetExpression()));
+    		return FilterExpression.Combine(FilterCombination, Expressions.Select(x => x.GetExpression()).ToArray());
     	}
     	#endregion
 

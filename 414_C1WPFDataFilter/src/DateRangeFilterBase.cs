@@ -191,13 +191,13 @@ namespace C1.WPF.DataFilter
                     {
                         new OperationExpression
                         {
-                            FilterOperation = FilterOperation.GreaterThanOrEqualTo,
+                            FilterOperation = FilterOperation.GreaterThanOrEqual,
                             Value = lowerIsNull ? (DateTime?) Minimum : LowerValue,
                             PropertyName = PropertyName
                         },
                         new OperationExpression
                         {
-                            FilterOperation = FilterOperation.LessThanOrEqualTo,
+                            FilterOperation = FilterOperation.LessThanOrEqual,
                             Value = upperIsNull ? (DateTime?) Maximum : UpperValue,
                             PropertyName = PropertyName
                         }
@@ -209,8 +209,8 @@ namespace C1.WPF.DataFilter
             {
                 if (value is CombinationExpression e)
                 {
-                    var upper = e.Expressions.OfType<OperationExpression>().FirstOrDefault(x => x.FilterOperation == FilterOperation.LessThanOrEqualTo);
-                    var lower = e.Expressions.OfType<OperationExpression>().FirstOrDefault(x => x.FilterOperation == FilterOperation.GreaterThanOrEqualTo);
+                    var upper = e.Expressions.OfType<OperationExpression>().FirstOrDefault(x => x.FilterOperation == FilterOperation.LessThanOrEqual);
+                    var lower = e.Expressions.OfType<OperationExpression>().FirstOrDefault(x => x.FilterOperation == FilterOperation.GreaterThanOrEqual);
                     // Both bounds are required, otherwise the filter resets. Each assignment is
                     // clamped against the other bound's current value. Setting upper first means
                     // an upper below the old lower is raised to that old lower.

@@ -1,0 +1,168 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Threading.Tasks;
+using C1.DataCollection;
+using C1.WPF.DataFilter;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // C1.WPF.DataFilter on Mono: its presenters need PresentationFramework, which Mono lacks; the data filter's model
+    // (DataFilterModel over DataFilterModelBase) and its filters are data logic over C1.DataCollection and run here.
+    public class C1WPFDataFilterTests
+    {
+        public class Person
+        {
+            public string Name { get; set; }
+            public string City { get; set; }
+            [Range(0, 100)]
+            public int Age { get; set; }
+            public bool? Member { get; set; }
+            public DateTime Joined { get; set; }
+        }
+
+        static ObservableCollection<Person> People() => new ObservableCollection<Person>
+        {
+            new Person { Name = "Ann", City = "Oslo", Age = 31, Member = true, Joined = new DateTime(2020, 1, 5) },
+            new Person { Name = "Bob", City = "Rome", Age = 25, Member = false, Joined = new DateTime(2021, 3, 9) },
+            new Person { Name = "Cid", City = "Oslo", Age = 47, Member = null, Joined = new DateTime(2019, 7, 1) },
+            new Person { Name = "Dan", City = "Lima", Age = 19, Member = false, Joined = new DateTime(2022, 11, 20) },
+        };
+
+        static string Names(IEnumerable items) => string.Join(",", items.Cast<Person>().Select(p => p.Name));
+
+        static T Get<T>(DataFilterModel model, string property) where T : Filter
+            => (T)model.Filters.First(f => f.PropertyName == property);
+
+        [Fact]
+        public async Task GeneratesAFilterForEachPropertyAndAppliesThem()
+        {
+            var model = new DataFilterModel { ItemSources = People() };
+            Assert.Equal(new[] { "Name:ChecklistFilter", "City:ChecklistFilter", "Age:RangeFilter", "Member:ThreeStateFilter", "Joined:DateTimeRangeFilter" },
+                model.Filters.Select(f => f.PropertyName + ":" + f.GetType().Name));
+            Assert.All(model.Filters, f => Assert.Equal(AttachedFilterState.Attached, f.AttachedState));
+            Assert.True(Get<ThreeStateFilter>(model, "Member").IsThreeState);
+            var age = Get<RangeFilter>(model, "Age");
+            Assert.Equal(100.0, age.Maximum);
+
+            var city = Get<ChecklistFilter>(model, "City");
+            Assert.Equal(new[] { "Oslo", "Rome", "Lima" }, city.Items.Select(i => i.DisplayValue));
+            city.Items.First(i => (string)i.Value == "Oslo").Selected = true;
+            city.Items.First(i => (string)i.Value == "Lima").Selected = true;
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann,Cid,Dan", Names(model.DataCollection));
+
+            // a second filter combines with And; resetting both removes the filter
+            age.LowerValue = 20;
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann,Cid", Names(model.DataCollection));
+            city.Reset();
+            age.Reset();
+            Assert.False(city.IsApplied);
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann,Bob,Cid,Dan", Names(model.DataCollection));
+        }
+
+        [Fact]
+        public async Task ACheckedValueAsksForTheFilterAndAutoApplyAppliesIt()
+        {
+            var model = new DataFilterModel { ItemSources = People() };
+            var changed = new TaskCompletionSource<bool>();
+            model.FilterChanged += (s, e) => changed.TrySetResult(true);
+            Get<ChecklistFilter>(model, "Name").Items.First(i => (string)i.Value == "Bob").SetSelected(true, true);
+            Assert.Same(changed.Task, await Task.WhenAny(changed.Task, Task.Delay(5000)));
+            Assert.Equal("Bob", Names(model.DataCollection));
+        }
+
+        [Fact]
+        public async Task ThreeStatesAndDatesFilterTheRows()
+        {
+            var model = new DataFilterModel { ItemSources = People() };
+            var member = Get<ThreeStateFilter>(model, "Member");
+            member.IsFalseChecked = true;
+            member.IsNullChecked = true;
+            await model.ApplyFilterAsync();
+            Assert.Equal("Bob,Cid,Dan", Names(model.DataCollection));
+
+            member.Reset();
+            var joined = Get<DateTimeRangeFilter>(model, "Joined");
+            joined.LowerValue = new DateTime(2020, 1, 1);
+            joined.UpperValue = new DateTime(2021, 12, 31);
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann,Bob", Names(model.DataCollection));
+        }
+
+        [Fact]
+        public async Task ConditionalFiltersKeepTheRowsTheirConditionsMatch()
+        {
+            var model = new DataFilterModel { AutoGenerateFilters = false, ItemSources = People() };
+            var name = new TextFilter { PropertyName = "Name" };
+            var age = new NumericFilter { PropertyName = "Age" };
+            model.Filters.Add(name);
+            model.Filters.Add(age);
+            // an empty condition filters nothing
+            Assert.Empty(((CombinationExpression)name.Expression).Expressions);
+
+            name.FindOrCreateOperationExpression(name.CombinationExpressions[0]).Value = "n";
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann,Dan", Names(model.DataCollection));
+
+            // a second condition joined with Or
+            age.DefaultFilterOperation = FilterOperation.GreaterThan;
+            age.FindOrCreateOperationExpression(age.CombinationExpressions[0]).Value = 40.0;
+            var or = age.AddCombinationExpression();
+            or.FilterCombination = FilterCombination.Or;
+            age.FindOrCreateOperationExpression(or).Value = 20.0;
+            age.CombinationExpressions[0].FilterCombination = FilterCombination.Or;
+            ((OperationExpression)or.Expressions[0]).FilterOperation = FilterOperation.LessThan;
+            name.Reset();
+            await model.ApplyFilterAsync();
+            Assert.Equal("Cid,Dan", Names(model.DataCollection));
+
+            Assert.Throws<InvalidOperationException>(() => name.DefaultFilterOperation = FilterOperation.GreaterThan);
+        }
+
+        [Fact]
+        public async Task SavedExpressionsRestoreTheFiltersOverNewData()
+        {
+            var model = new DataFilterModel { ItemSources = People() };
+            Get<ChecklistFilter>(model, "City").Items.First(i => (string)i.Value == "Rome").Selected = true;
+            Get<RangeFilter>(model, "Age").UpperValue = 30;
+            var xml = model.SerializeFilterExpression();
+
+            var other = new DataFilterModel { ItemSources = People() };
+            other.DeserializeFilterExpression(xml);
+            Assert.Equal(new object[] { "Rome" }, Get<ChecklistFilter>(other, "City").SelectedItems.Select(i => i.Value));
+            Assert.Equal(30.0, Get<RangeFilter>(other, "Age").UpperValue);
+            Assert.Equal("Bob", Names(other.DataCollection));
+
+            // the expressions are kept: a new source gets them again
+            other.ItemSources = People().Concat(new[] { new Person { Name = "Eve", City = "Rome", Age = 22 } }).ToList();
+            Assert.Equal("Bob,Eve", Names(other.DataCollection));
+
+            // one filter a property, or the saved expressions could not be told apart
+            model.Filters.Add(new ChecklistFilter("City"));
+            Assert.Throws<InvalidOperationException>(() => model.SerializeFilterExpression());
+        }
+
+        [Fact]
+        public void AChecklistResetsToItsEmptyFilterBehaviourAndSingleModeKeepsOneItem()
+        {
+            var model = new DataFilterModel { ItemSources = People() };
+            var city = Get<ChecklistFilter>(model, "City");
+            city.EmptyFilterBehavior = EmptyFilterBehavior.All;
+            city.Reset();
+            Assert.Equal(3, city.SelectedItems.Count);
+            Assert.False(city.IsApplied);
+
+            city.SelectionMode = SelectionMode.Single;
+            Assert.Equal(new object[] { "Oslo" }, city.SelectedItems.Select(i => i.Value));
+            city.Items[2].Selected = true;
+            Assert.Equal(new object[] { "Lima" }, city.SelectedItems.Select(i => i.Value));
+        }
+    }
+}
