@@ -14,6 +14,7 @@ using C1.DataCollection.BindingList;
 using C1.DataFilter;
 using ListingPropertyEventArgs = C1.Win.DataFilter.ListingPropertyEventArgs;
 using PropertyItem = C1.Win.DataFilter.PropertyItem;
+using CancelEventArgs = System.ComponentModel.CancelEventArgs;
 
 /// <summary>
 /// Links a data source and member to an IDataCollection, exposes the item type for listing
@@ -96,7 +97,7 @@ internal class FilterController : IDisposable
       return;
     }
 
-    var filterExpression = this.RootFilter.CreateFilterExpression();
+    var filterExpression = this.RootFilter.ToFilterExpression();
 
     var cancelArgs = new CancelEventArgs();
     // A filter is removed only when the tree is empty and the collection still holds a filter; an

@@ -156,5 +156,72 @@ namespace NetFx.Tests
                 Assert.Equal(new[] { "Age" }, filter.Filters.Select(f => f.PropertyName));
             }
         }
+
+        public class Address
+        {
+            public string City { get; set; }
+        }
+
+        public class Customer
+        {
+            public string Name { get; set; }
+            public int Age { get; set; }
+            public Address Home { get; set; }
+        }
+
+        [Fact]
+        public async Task TheFilterEditorsConditionsFilterItsSource()
+        {
+            using (var editor = new FilterController())
+            {
+                editor.DataSource = People();
+                // Age < 20 Or City = Rome, in a group under the And root with Name StartsWith nothing yet
+                var group = new FilterGroup { NodeType = C1.DataCollection.FilterCombination.Or };
+                group.Filters.Add(new FilterCondition { PropertyName = "Age", FilterOperation = C1.DataCollection.FilterOperation.LessThan, Value = 20 });
+                group.Filters.Add(new FilterCondition { PropertyName = "City", FilterOperation = C1.DataCollection.FilterOperation.Equal, Value = "Rome" });
+                editor.RootFilter.Filters.Add(group);
+                // an unfinished condition (no property) drops out
+                editor.RootFilter.Filters.Add(new FilterCondition());
+                await editor.ApplyFilterAsync();
+                Assert.Equal("Bob,Dan", Names(editor.Items));
+
+                // the tree round-trips through the expression the filter saves
+                var saved = editor.RootFilter.ToExpression();
+                using (var other = new FilterController())
+                {
+                    other.DataSource = People();
+                    other.SetFilter(saved);
+                    await other.ApplyFilterAsync();
+                    Assert.Equal("Bob,Dan", Names(other.Items));
+                }
+
+                // an empty tree removes the filter; a cancelled change keeps it
+                editor.ClearFilters();
+                editor.FilterChanging2 += (s, e) => e.Cancel = true;
+                await editor.ApplyFilterAsync();
+                Assert.Equal("Bob,Dan", Names(editor.Items));
+            }
+        }
+
+        [Fact]
+        public void TheFilterEditorListsThePropertiesAndTheirNestedOnes()
+        {
+            using (var editor = new FilterController { EnableNestedProperties = true })
+            {
+                editor.DataSource = new[] { new Customer { Name = "Ann", Home = new Address { City = "Oslo" } } };
+                editor.ListingProperty2 += (s, e) =>
+                {
+                    e.Cancel = e.Property.Name == "Age";
+                    if (e.Property.Name == "City")
+                        e.Name = string.Join(">", e.ParentProperties.Select(p => p.Name)) + ">" + e.Name;
+                };
+                var properties = editor.GetListingProperties().ToList();
+                Assert.Equal(new[] { "Name", "Home" }, properties.Select(p => p.PropertyName));
+                var city = Assert.Single(properties[1].NestedProperties);
+                Assert.Equal("Home.City", city.PropertyName);
+                Assert.Equal("Home>City", city.DisplayName);
+                Assert.Same(properties[1], city.Parent);
+            }
+        }
     }
 }
