@@ -14,7 +14,8 @@ namespace Examples
     /// 505_C1: the data filter. Its licence check refuses it first; then the control (behind that check, as the
     /// internal constructor makes it) is put on a form and given a list of people: it generates a filter for each
     /// property (checklists for the strings, a range for the age, a Boolean filter, a date range), and checking
-    /// values, narrowing the range and setting the Boolean value filter the list, printed after each step.
+    /// values, narrowing the range and setting the Boolean value filter the list, printed after each step. Then the
+    /// filter editor's controller filters the list by a group of conditions joined with Or.
     /// </summary>
     public static class DataFilter
     {
@@ -87,6 +88,19 @@ namespace Examples
                 age.SetUpperValue(40, false);
                 Print(filter, "members in Oslo up to 40");
                 Console.WriteLine("expression: " + filter.GetFilterExpression());
+            }
+
+            // the filter editor's controller (internal; its editor control stands in no part): a tree of conditions
+            using (var editor = new FilterController())
+            {
+                editor.DataSource = people;
+                Console.WriteLine("editor lists: " + string.Join(", ", editor.GetListingProperties().Select(p => p.DisplayName)));
+                var group = new FilterGroup { NodeType = C1.DataCollection.FilterCombination.Or };
+                group.Filters.Add(new FilterCondition { PropertyName = "Age", FilterOperation = C1.DataCollection.FilterOperation.LessThan, Value = 20 });
+                group.Filters.Add(new FilterCondition { PropertyName = "City", FilterOperation = C1.DataCollection.FilterOperation.Equal, Value = "Rome" });
+                editor.RootFilter.Filters.Add(group);
+                editor.ApplyFilterAsync().Wait();
+                Console.WriteLine("editor: Age < 20 or City = Rome: " + string.Join(", ", editor.Items.Cast<Person>().Select(p => p.Name)));
             }
         }
 
