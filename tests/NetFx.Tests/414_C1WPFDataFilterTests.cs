@@ -150,10 +150,17 @@ namespace NetFx.Tests
         }
 
         [Fact]
-        public void AChecklistResetsToItsEmptyFilterBehaviourAndSingleModeKeepsOneItem()
+        public void AChecklistSumsItsRowsResetsToItsEmptyFilterBehaviourAndSingleModeKeepsOneItem()
         {
             var model = new DataFilterModel { ItemSources = People() };
             var city = Get<ChecklistFilter>(model, "City");
+            city.FilterSummary.Label = "age";
+            city.FilterSummary.PropertyName = "Age";
+            city.FilterSummary.AggregateType = AggregateType.Sum;
+            Assert.Equal(new[] { "age 78", "age 25", "age 19" }, city.Items.Select(i => i.SummaryText));
+            city.FilterSummary.AggregateType = AggregateType.Count;
+            Assert.Equal(new[] { "age 2", "age 1", "age 1" }, city.Items.Select(i => i.SummaryText));
+
             city.EmptyFilterBehavior = EmptyFilterBehavior.All;
             city.Reset();
             Assert.Equal(3, city.SelectedItems.Count);
