@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using C1.DataCollection;
 using C1.WPF.DataFilter;
+using AggregateType = C1.WPF.DataFilter.AggregateType;
 using Xunit;
 
 namespace NetFx.Tests
