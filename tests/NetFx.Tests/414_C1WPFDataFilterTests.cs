@@ -172,5 +172,22 @@ namespace NetFx.Tests
             city.Items[2].Selected = true;
             Assert.Equal(new object[] { "Lima" }, city.SelectedItems.Select(i => i.Value));
         }
+
+        [Fact]
+        public async Task ADataTableGetsAFilterForEachColumn()
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Columns.Add("Age", typeof(int));
+            foreach (var p in People())
+                table.Rows.Add(p.Name, p.Age);
+            var model = new DataFilterModel { ItemSources = table };
+            Assert.Equal(new[] { "Name:ChecklistFilter", "Age:RangeFilter" }, model.Filters.Select(f => f.PropertyName + ":" + f.GetType().Name));
+            var age = Get<RangeFilter>(model, "Age");
+            age.Maximum = 100;
+            age.LowerValue = 30;
+            await model.ApplyFilterAsync();
+            Assert.Equal(new[] { "Ann", "Cid" }, table.DefaultView.Cast<System.Data.DataRowView>().Select(r => (string)r["Name"]));
+        }
     }
 }
