@@ -15,7 +15,8 @@ namespace Examples
     /// internal constructor makes it) is put on a form and given a list of people: it generates a filter for each
     /// property (checklists for the strings, a range for the age, a Boolean filter, a date range), and checking
     /// values, narrowing the range and setting the Boolean value filter the list, printed after each step. Then the
-    /// filter editor's controller filters the list by a group of conditions joined with Or.
+    /// filter editor C1FilterEditor, refused by its licence check at run and design time, past it filters the list by a
+    /// group of conditions joined with Or.
     /// </summary>
     public static class DataFilter
     {
@@ -90,17 +91,46 @@ namespace Examples
                 Console.WriteLine("expression: " + filter.GetFilterExpression());
             }
 
-            // the filter editor's controller (internal; its editor control stands in no part): a tree of conditions
-            using (var editor = new FilterController())
+            // the filter editor: its licence check refuses it too, at run time and at design time
+            try
             {
+                new C1FilterEditor();
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine("C1FilterEditor refused by the licence check: " + e.Message);
+            }
+            using (var surface = new System.ComponentModel.Design.DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                try
+                {
+                    host.CreateComponent(typeof(C1FilterEditor));
+                }
+                catch (Exception e)
+                {
+                    while (e.InnerException != null) e = e.InnerException;
+                    Console.WriteLine("design-time C1FilterEditor refused by the licence check: " + e.GetType().Name);
+                }
+            }
+            // past the check (the internal constructor): a group of conditions joined with Or, made in the editor's
+            // controller's tree and handed to the editor as an expression
+            using (var form = new Form())
+            using (var editor = (C1FilterEditor)Activator.CreateInstance(typeof(C1FilterEditor),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null))
+            using (var tree = new FilterController())
+            {
+                form.Controls.Add(editor);
+                editor.ListingProperty += (s, e) => e.Name = e.Name.ToUpperInvariant();
                 editor.DataSource = people;
-                Console.WriteLine("editor lists: " + string.Join(", ", editor.GetListingProperties().Select(p => p.DisplayName)));
                 var group = new FilterGroup { NodeType = C1.DataCollection.FilterCombination.Or };
                 group.Filters.Add(new FilterCondition { PropertyName = "Age", FilterOperation = C1.DataCollection.FilterOperation.LessThan, Value = 20 });
                 group.Filters.Add(new FilterCondition { PropertyName = "City", FilterOperation = C1.DataCollection.FilterOperation.Equal, Value = "Rome" });
-                editor.RootFilter.Filters.Add(group);
-                editor.ApplyFilterAsync().Wait();
-                Console.WriteLine("editor: Age < 20 or City = Rome: " + string.Join(", ", editor.Items.Cast<Person>().Select(p => p.Name)));
+                tree.RootFilter.Filters.Add(group);
+                editor.Expression = tree.RootFilter.ToExpression();
+                editor.ApplyFilter();
+                Console.WriteLine("editor: Age < 20 or City = Rome: " + string.Join(", ", editor.FilteredItems.Cast<Person>().Select(p => p.Name)));
             }
         }
 

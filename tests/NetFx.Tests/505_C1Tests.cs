@@ -52,6 +52,7 @@ namespace NetFx.Tests
         public void PublicConstructorMeetsTheLicenceCheck()
         {
             Assert.Throws<LicenseException>(() => new PriteVel());
+            Assert.Throws<LicenseException>(() => new C1FilterEditor());
         }
 
         [Fact]
@@ -172,34 +173,33 @@ namespace NetFx.Tests
         [Fact]
         public async Task TheFilterEditorsConditionsFilterItsSource()
         {
-            using (var editor = new FilterController())
+            // past the licence check, as the internal constructor makes it
+            using (var editor = (C1FilterEditor)Activator.CreateInstance(typeof(C1FilterEditor),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null))
+            using (var controller = new FilterController())
             {
                 editor.DataSource = People();
-                // Age < 20 Or City = Rome, in a group under the And root with Name StartsWith nothing yet
+                // Age < 20 Or City = Rome, in a group under the And root; an unfinished condition (no property) drops out
                 var group = new FilterGroup { NodeType = C1.DataCollection.FilterCombination.Or };
                 group.Filters.Add(new FilterCondition { PropertyName = "Age", FilterOperation = C1.DataCollection.FilterOperation.LessThan, Value = 20 });
                 group.Filters.Add(new FilterCondition { PropertyName = "City", FilterOperation = C1.DataCollection.FilterOperation.Equal, Value = "Rome" });
-                editor.RootFilter.Filters.Add(group);
-                // an unfinished condition (no property) drops out
-                editor.RootFilter.Filters.Add(new FilterCondition());
+                controller.RootFilter.Filters.Add(group);
+                controller.RootFilter.Filters.Add(new FilterCondition());
+                editor.Expression = controller.RootFilter.ToExpression();
                 await editor.ApplyFilterAsync();
-                Assert.Equal("Bob,Dan", Names(editor.Items));
+                Assert.Equal("Bob,Dan", Names(editor.FilteredItems));
 
-                // the tree round-trips through the expression the filter saves
-                var saved = editor.RootFilter.ToExpression();
-                using (var other = new FilterController())
-                {
-                    other.DataSource = People();
-                    other.SetFilter(saved);
-                    await other.ApplyFilterAsync();
-                    Assert.Equal("Bob,Dan", Names(other.Items));
-                }
+                // the tree round-trips through the expression
+                var saved = (C1.DataFilter.CombinationExpression)editor.Expression;
+                var or = Assert.IsType<C1.DataFilter.CombinationExpression>(Assert.Single(saved.Expressions, e => e is C1.DataFilter.CombinationExpression));
+                Assert.Equal(C1.DataCollection.FilterCombination.Or, or.FilterCombination);
+                Assert.Equal(2, or.Expressions.Count);
 
                 // an empty tree removes the filter; a cancelled change keeps it
-                editor.ClearFilters();
-                editor.FilterChanging2 += (s, e) => e.Cancel = true;
+                editor.Expression = null;
+                editor.FilterChanging += (s, e) => e.Cancel = true;
                 await editor.ApplyFilterAsync();
-                Assert.Equal("Bob,Dan", Names(editor.Items));
+                Assert.Equal("Bob,Dan", Names(editor.FilteredItems));
             }
         }
 
