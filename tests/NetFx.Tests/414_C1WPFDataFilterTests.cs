@@ -125,6 +125,17 @@ namespace NetFx.Tests
             Assert.Equal("Cid,Dan", Names(model.DataCollection));
 
             Assert.Throws<InvalidOperationException>(() => name.DefaultFilterOperation = FilterOperation.GreaterThan);
+
+            // the full-text filter searches its property's text, by case when asked
+            age.Reset();
+            var text = new FullTextFilter { PropertyName = "City", Text = "o" };
+            model.Filters.Add(text);
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann,Bob,Cid", Names(model.DataCollection));
+            text.Text = "O";
+            text.MatchCase = true;
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann,Cid", Names(model.DataCollection));
         }
 
         [Fact]
