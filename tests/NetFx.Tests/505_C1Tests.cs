@@ -52,6 +52,7 @@ namespace NetFx.Tests
         public void PublicConstructorMeetsTheLicenceCheck()
         {
             Assert.Throws<LicenseException>(() => new PriteVel());
+            Assert.Throws<LicenseException>(() => new C1FilterEditor());
         }
 
         [Fact]
@@ -154,6 +155,72 @@ namespace NetFx.Tests
                 filter.FilterAutoGenerating += (s, e) => e.Cancel = e.Property.Name != "Age";
                 filter.DataSource = People();
                 Assert.Equal(new[] { "Age" }, filter.Filters.Select(f => f.PropertyName));
+            }
+        }
+
+        public class Address
+        {
+            public string City { get; set; }
+        }
+
+        public class Customer
+        {
+            public string Name { get; set; }
+            public int Age { get; set; }
+            public Address Home { get; set; }
+        }
+
+        [Fact]
+        public async Task TheFilterEditorsConditionsFilterItsSource()
+        {
+            // past the licence check, as the internal constructor makes it
+            using (var editor = (C1FilterEditor)Activator.CreateInstance(typeof(C1FilterEditor),
+                BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { false }, null))
+            using (var controller = new FilterController())
+            {
+                editor.DataSource = People();
+                // Age < 20 Or City = Rome, in a group under the And root; an unfinished condition (no property) drops out
+                var group = new FilterGroup { NodeType = C1.DataCollection.FilterCombination.Or };
+                group.Filters.Add(new FilterCondition { PropertyName = "Age", FilterOperation = C1.DataCollection.FilterOperation.LessThan, Value = 20 });
+                group.Filters.Add(new FilterCondition { PropertyName = "City", FilterOperation = C1.DataCollection.FilterOperation.Equal, Value = "Rome" });
+                controller.RootFilter.Filters.Add(group);
+                controller.RootFilter.Filters.Add(new FilterCondition());
+                editor.Expression = controller.RootFilter.ToExpression();
+                await editor.ApplyFilterAsync();
+                Assert.Equal("Bob,Dan", Names(editor.FilteredItems));
+
+                // the tree round-trips through the expression
+                var saved = (C1.DataFilter.CombinationExpression)editor.Expression;
+                var or = Assert.IsType<C1.DataFilter.CombinationExpression>(Assert.Single(saved.Expressions, e => e is C1.DataFilter.CombinationExpression));
+                Assert.Equal(C1.DataCollection.FilterCombination.Or, or.FilterCombination);
+                Assert.Equal(2, or.Expressions.Count);
+
+                // an empty tree removes the filter; a cancelled change keeps it
+                editor.Expression = null;
+                editor.FilterChanging += (s, e) => e.Cancel = true;
+                await editor.ApplyFilterAsync();
+                Assert.Equal("Bob,Dan", Names(editor.FilteredItems));
+            }
+        }
+
+        [Fact]
+        public void TheFilterEditorListsThePropertiesAndTheirNestedOnes()
+        {
+            using (var editor = new FilterController { EnableNestedProperties = true })
+            {
+                editor.DataSource = new[] { new Customer { Name = "Ann", Home = new Address { City = "Oslo" } } };
+                editor.ListingProperty2 += (s, e) =>
+                {
+                    e.Cancel = e.Property.Name == "Age";
+                    if (e.Property.Name == "City")
+                        e.Name = string.Join(">", e.ParentProperties.Select(p => p.Name)) + ">" + e.Name;
+                };
+                var properties = editor.GetListingProperties().ToList();
+                Assert.Equal(new[] { "Name", "Home" }, properties.Select(p => p.PropertyName));
+                var city = Assert.Single(properties[1].NestedProperties);
+                Assert.Equal("Home.City", city.PropertyName);
+                Assert.Equal("Home>City", city.DisplayName);
+                Assert.Same(properties[1], city.Parent);
             }
         }
     }
