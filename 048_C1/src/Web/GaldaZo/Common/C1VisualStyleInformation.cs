@@ -5,7 +5,7 @@ using System.Windows.Forms.VisualStyles;
 using System.Runtime.InteropServices;
 using System.Text;
 
-namespace C1.Web.GaldaZo.Common
+namespace C1.Web.GaldaZo.Design
 {
 	/// <summary>
 	/// This class is used to retrieve information about current visual style.

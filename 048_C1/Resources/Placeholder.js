@@ -1,0 +1,1 @@
+// blank placeholder: no part holds the input editors' client scripts
