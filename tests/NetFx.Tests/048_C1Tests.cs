@@ -83,6 +83,15 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void MaskEditHidesItsTextBehindItsPasswordChar()
+        {
+            var edit = OnPage(new C1WebMaskEdit { Mask = "0000", PasswordChar = "*" });
+            Post(edit, "1234");
+            Assert.Equal("1234", edit.Text);
+            Assert.Contains("value=\"****\"", Render(edit));
+        }
+
+        [Fact]
         public void DateEditReadsAPostedDateAndWritesItInItsFormat()
         {
             var edit = OnPage(new C1WebDateEdit { DateFormat = "yyyy-MM-dd" });
