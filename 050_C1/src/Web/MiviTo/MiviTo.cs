@@ -24,6 +24,7 @@ using C1.Util.Localization;
 using C1.Util.Licensing;
 using C1.Win.DorviRo;
 using C1.Web.MiviToBase;
+using C1.Win.DorviRoBase;
 
 namespace C1.Web.MiviTo
 {
@@ -32,7 +33,7 @@ namespace C1.Web.MiviTo
 	/// </summary>
     [ToolboxData("<{0}:MiviTo runat=server></{0}:MiviTo>")]
     [ToolboxBitmap(typeof(MiviTo), "MiviTo.png")]
-    [System.ComponentModel.Designer(typeof(C1.Web.MiviTo.Designer.MiviToDesigner), typeof(IDesigner))]
+    [System.ComponentModel.Designer("C1.Web.MiviTo.Designer.MiviToDesigner, C1.Web.MiviTo.4", typeof(IDesigner))] // by name: the designer is left out of the build
     [C1Description("The VelteNor MiviTo control.")]
     [LicenseProviderAttribute()]
 	public class MiviTo : baseWebChart
@@ -542,6 +543,7 @@ namespace C1.Web.MiviTo
             set { _chart2d.UseGrayscale = value; }
         }
 
+#if CHART_COLORGENERATION // left out: the theme colour generation of the chart, which the built chart (068) lacks
         /// <summary>
         /// Gets or sets a value specifying theme based automatic color generation.
         /// </summary>
@@ -562,6 +564,7 @@ namespace C1.Web.MiviTo
                 _chart2d.ColorGeneration = value;
             }
         }
+#endif
 
 
 		#endregion
@@ -1186,6 +1189,7 @@ namespace C1.Web.MiviTo
         }
 
         #region ** VisualEffects
+#if CHART_VISUALEFFECTS // left out: the visual-effects painter, which the built chart (068) leaves out
 
         /// <summary>
         /// Gets the visual effect collections of visual effect.
@@ -1203,6 +1207,7 @@ namespace C1.Web.MiviTo
                 return null;
             }
         }
+#endif
         #endregion
 
         #region chart wrapper

@@ -8,6 +8,7 @@ using System.Drawing.Design;
 using System.Drawing;
 using System.Data;
 using System.Globalization;
+using C1.Web.MiviTo;
 
 namespace C1.Web.MiviToBase
 {
