@@ -969,7 +969,7 @@ namespace C1.Web.MiviToBase
 			if (webchart != null && webchart.WinChart != null)
 			{
 				Rectangle rt = GetBounds();
-				webchart.WinChart.DoOnPaint(e, rt);
+				webchart.WinChart.Draw(e.Graphics, rt); // the chart base paints through Draw
 			}
 
 			base.OnPaint(e);
