@@ -3,7 +3,6 @@ using Android.Icu.Text;
 using Android.OS;
 using Android.Util;
 using C1.Android.Core;
-using C1.Android.Core.Theming;
 using Java.Util;
 
 namespace C1.Android.Grid

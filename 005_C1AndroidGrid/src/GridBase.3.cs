@@ -8,7 +8,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using C1.Android.Collections;
 using C1.Android.Core;
 using C1.Android.Grid.Resources;
 

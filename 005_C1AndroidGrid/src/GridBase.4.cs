@@ -12,7 +12,6 @@ using Android.Content.Res;
 using Android.Graphics;
 using Android.Runtime;
 using C1.Android.Core;
-using C1.Android.Grid.Utilities;
 
 namespace C1.Android.Grid
 {

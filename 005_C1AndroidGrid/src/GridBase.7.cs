@@ -3,23 +3,19 @@ namespace C1.Android.Grid
     using System;
     using System.ComponentModel;
     using System.Linq;
-    using Android.App;
-    using Android.Content;
-    using Android.Content.Res;
-    using Android.Graphics;
-    using Android.Graphics.Drawables;
-    using Android.Util;
-    using Android.Views;
-    using Android.Widget;
+    using global::Android.App;
+    using global::Android.Content;
+    using global::Android.Content.Res;
+    using global::Android.Graphics;
+    using global::Android.Graphics.Drawables;
+    using global::Android.Util;
+    using global::Android.Views;
+    using global::Android.Widget;
     using C1.Android.Core;
-    using C1.Android.GridHelpers;
-    using C1.C1Preservation.Android.Grid;
-    using C1.Xamarin;
     using Math = System.Math;
     using PointF = System.Drawing.PointF;
     using Drawing = System.Drawing;
     using Path = System.IO.Path;
-    using ICellRange = C1.C1Preservation.ReadOnly.IReadOnlyCellRange;
     using SwoopAbilities = System.UInt32;
 
     /// <summary>
@@ -103,7 +99,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, bool>(
                 "IsReadOnly", default(bool),
-                changed: (grid, o, n) => grid.OnIsReadOnlyChanged());
+                onPropertyChanged: (grid, o, n) => grid.OnIsReadOnlyChanged());
         #endregion // IsReadOnly
 
 
@@ -116,7 +112,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, GridSelectionMode>(
                 "SelectionMode", GridSelectionMode.Row,
-                changed: (grid, o, n) => grid.OnSelectionModeChanged());
+                onPropertyChanged: (grid, o, n) => grid.OnSelectionModeChanged());
         #endregion // SelectionMode
 
         #region HeadersVisibility
@@ -128,8 +124,8 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, GridHeadersVisibility>(
                 "HeadersVisibility", GridHeadersVisibility.Column,
-                changing: (grid, o, n) => grid.OnHeadersVisibilityChanging(n),
-                changed: (grid, o, n) => grid.UpdateHeadersVisibility());
+                propertyChanging: (grid, o, n) => grid.OnHeadersVisibilityChanging(n),
+                onPropertyChanged: (grid, o, n) => grid.UpdateHeadersVisibility());
         #endregion // HeadersVisibility
 
 
@@ -142,7 +138,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, int>(
                 "FrozenRows", default(int),
-                changed: (grid, o, n) => grid.OnFreezingSeparatorsChanged());
+                onPropertyChanged: (grid, o, n) => grid.OnFreezingSeparatorsChanged());
         #endregion // FrozenRows
 
         #region FrozenColumns
@@ -154,7 +150,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, int>(
                 "FrozenColumns", default(int),
-                changed: (grid, o, n) => grid.OnFreezingSeparatorsChanged());
+                onPropertyChanged: (grid, o, n) => grid.OnFreezingSeparatorsChanged());
         #endregion // FrozenColumns
         #region ShowMarqueeProperty / ShowMarquee
 
@@ -165,7 +161,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, bool>(
                 "ShowMarquee", default(bool),
-                changed: (grid, o, n) => grid.OnShowMarqueeChanged());
+                onPropertyChanged: (grid, o, n) => grid.OnShowMarqueeChanged());
         #endregion
 
         #region ShowSelectionMenu
@@ -190,7 +186,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, GridZoomMode>(
                 "ZoomMode", GridZoomMode.Enabled,
-                changed: (grid, o, n) => grid.UpdateZoomMode());
+                onPropertyChanged: (grid, o, n) => grid.UpdateZoomMode());
         #endregion // ZoomMode
         #endregion // ZoomMode
 
@@ -212,7 +208,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, GridAllowMerging>(
                 "AllowMerging", GridAllowMerging.None,
-                changed: (grid, o, n) => grid.ActualAllowMerging = n);
+                onPropertyChanged: (grid, o, n) => grid.ActualAllowMerging = n);
 
         #endregion
 
@@ -257,7 +253,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, bool>(
                 "AllowRefreshing", default(bool),
-                changed: (grid, o, n) => grid.UpdateRefreshControl());
+                onPropertyChanged: (grid, o, n) => grid.UpdateRefreshControl());
         #endregion // AllowRefreshing
 
         #region ScrolBars
@@ -271,7 +267,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, ScrollBarVisibility>(
                 "VerticalScrollBarVisibility", ScrollBarVisibility.Auto,
-                changed: (grid, o, n) => grid.UpdateVerticalScrollBarVisibility());
+                onPropertyChanged: (grid, o, n) => grid.UpdateVerticalScrollBarVisibility());
 
         #endregion
 
@@ -284,7 +280,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, ScrollBarVisibility>(
                 "HorizontalScrollBarVisibility", ScrollBarVisibility.Auto,
-                changed: (grid, o, n) => grid.UpdateHorizontalScrollBarVisibility());
+                onPropertyChanged: (grid, o, n) => grid.UpdateHorizontalScrollBarVisibility());
 
         #endregion
 
@@ -302,7 +298,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, double>(
                 "GridLinesWidth", DefaultGridLinesWidth,
-                changed: (grid, o, n) => { grid.ActualGridLinesWidth = n; grid.Refresh(); });
+                onPropertyChanged: (grid, o, n) => { grid.ActualGridLinesWidth = n; grid.Refresh(); });
 
         /// <summary>
         /// Identifies the GridLinesVisibility dependency property.
@@ -311,7 +307,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, GridLinesVisibility>(
                 "GridLinesVisibility", GridLinesVisibility.Horizontal,
-                changed: (grid, o, n) => grid.UpdateGridLinesVisibility());
+                onPropertyChanged: (grid, o, n) => grid.UpdateGridLinesVisibility());
 
         /// <summary>
         /// Identifies the ColumnHeaderGridLinesVisibility dependency property.
@@ -320,7 +316,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, GridLinesVisibility>(
                 "ColumnHeaderGridLinesVisibility", GridLinesVisibility.Horizontal,
-                changed: (grid, o, n) => grid.UpdateHeadersGridLinesVisibility());
+                onPropertyChanged: (grid, o, n) => grid.UpdateHeadersGridLinesVisibility());
 
         /// <summary>
         /// Identifies the RowHeaderGridLinesVisibility dependency property.
@@ -329,7 +325,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, GridLinesVisibility>(
                 "RowHeaderGridLinesVisibility", GridLinesVisibility.Horizontal,
-                changed: (grid, o, n) => grid.UpdateHeadersGridLinesVisibility());
+                onPropertyChanged: (grid, o, n) => grid.UpdateHeadersGridLinesVisibility());
 
         /// <summary>
         /// Identifies the TopLeftHeaderGridLinesVisibility dependency property.
@@ -338,7 +334,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, GridLinesVisibility>(
                 "TopLeftHeaderGridLinesVisibility", GridLinesVisibility.Horizontal,
-                changed: (grid, o, n) => grid.UpdateHeadersGridLinesVisibility());
+                onPropertyChanged: (grid, o, n) => grid.UpdateHeadersGridLinesVisibility());
         #endregion // GridLines
 
         #region CellPadding
@@ -350,7 +346,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, C1Thickness>(
                 "CellPadding", DefaultCellPadding,
-                changed: (grid, old, n) => grid.Refresh());
+                onPropertyChanged: (grid, old, n) => grid.Refresh());
         #endregion // CellPadding
 
         #endregion // Presentation
@@ -383,7 +379,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "BackgroundColor", ThemeEx.BackgroundColor,
-                changed: (grid, o, n) => grid.UpdateBackground());
+                onPropertyChanged: (grid, o, n) => grid.UpdateBackground());
         #endregion // BackgroundColor
 
         #endregion // Background
@@ -399,7 +395,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "BorderColor", ColorEx.Default,
-                changed: (grid, o, n) => grid.UpdateBorder());
+                onPropertyChanged: (grid, o, n) => grid.UpdateBorder());
         #endregion // BorderColor
 
         #region BorderWidth
@@ -411,7 +407,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, double>(
                 "BorderWidth", 0.0,
-                changed: (grid, o, n) => grid.UpdateBorder());
+                onPropertyChanged: (grid, o, n) => grid.UpdateBorder());
         #endregion // BorderWidth
 
         #endregion // Border
@@ -427,7 +423,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "GridLinesColor", DefaultGridLinesColor,
-                changed: (grid, o, n) => grid.UpdateGridLinesBrush());
+                onPropertyChanged: (grid, o, n) => grid.UpdateGridLinesBrush());
         #endregion // GridLinesColor
 
         #region HeaderGridLinesColor
@@ -439,7 +435,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "HeaderGridLinesColor", DefaultHeaderGridLinesColor,
-                changed: (grid, o, n) => grid.UpdateHeaderGridLinesBrush());
+                onPropertyChanged: (grid, o, n) => grid.UpdateHeaderGridLinesBrush());
         #endregion // HeaderGridLinesColor
 
         #region FrozenLinesColor
@@ -451,7 +447,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "FrozenLinesColor", ColorEx.Default,
-                changed: (grid, o, n) => grid.UpdateFrozenLinesBrush());
+                onPropertyChanged: (grid, o, n) => grid.UpdateFrozenLinesBrush());
         #endregion // FrozenLinesColor
 
         #endregion // GridLines
@@ -467,7 +463,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "RowBackgroundColor", ThemeEx.BackgroundColor,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // RowBackgroundColor
 
         #region RowTextColor
@@ -479,7 +475,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "RowTextColor", ColorEx.Default,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // RowTextColor
 
         #endregion // Cell
@@ -495,7 +491,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "RowHeaderBackgroundColor", DefaultHeaderBackgroundColor,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // RowHeaderBackgroundColor
 
         #region ColumnHeaderBackgroundColor
@@ -507,7 +503,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "ColumnHeaderBackgroundColor", DefaultHeaderBackgroundColor,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // ColumnHeaderBackgroundColor
 
         #endregion // Header
@@ -523,7 +519,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "CursorBackgroundColor", ColorEx.Default,
-                changed: (grid, o, n) => grid.UpdateActualCursorBackground());
+                onPropertyChanged: (grid, o, n) => grid.UpdateActualCursorBackground());
         #endregion // CursorBackgroundColor
 
 
@@ -536,7 +532,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "CursorTextColor", ColorEx.Default,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // CursorTextColor
 
         #endregion // Cursor
@@ -552,7 +548,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "SelectionBackgroundColor", ThemeEx.SelectionBackgroundColor,
-                changed: (grid, o, n) => grid.UpdateActualCursorBackground());
+                onPropertyChanged: (grid, o, n) => grid.UpdateActualCursorBackground());
         #endregion // SelectionBackgroundColor
 
 
@@ -565,7 +561,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "SelectionTextColor", ThemeEx.SelectionForegroundColor,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // SelectionTextColor
 
         #region SelectionAdornerColor
@@ -577,7 +573,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "SelectionAdornerColor", ThemeEx.EditorBackgroundColor,
-                changed: (grid, o, n) => grid.UpdateSelectionAdornersColors());
+                onPropertyChanged: (grid, o, n) => grid.UpdateSelectionAdornersColors());
         #endregion // SelectionAdornerColor
 
         #region SelectionAdornerBorderColorProperty
@@ -589,7 +585,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "SelectionAdornerBorderColor", ThemeEx.EditorForegroundColor,
-                changed: (grid, o, n) => grid.UpdateSelectionAdornersColors());
+                onPropertyChanged: (grid, o, n) => grid.UpdateSelectionAdornersColors());
         #endregion // SelectionAdornerBorderColorProperty
 
         #endregion // Selection
@@ -605,7 +601,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "TextColor", ThemeEx.ForegroundColor,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // TextColor
 
 
@@ -618,7 +614,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "ColumnHeaderTextColor", ThemeEx.HeaderForegroundColor,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // ColumnHeaderTextColor
 
         #region RowHeaderTextColorProperty
@@ -630,7 +626,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "RowHeaderTextColor", ThemeEx.HeaderForegroundColor,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // RowHeaderTextColor
 
         #region EditorBackgroundColor
@@ -642,7 +638,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "EditorBackgroundColor", ThemeEx.EditorBackgroundColor,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // EditorBackgroundColor
 
         #region EditorTextColor
@@ -654,7 +650,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "EditorTextColor", ThemeEx.EditorForegroundColor,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // EditorTextColor
 
         #region TopLeftCellBackgroundColor
@@ -666,7 +662,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "TopLeftCellBackgroundColor", ColorEx.Default,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // TopLeftCellBackgroundColor
 
         #region RowHeaderSelectedBackgroundColor
@@ -678,7 +674,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "RowHeaderSelectedBackgroundColor", ColorEx.Default,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // RowHeaderSelectedBackgroundColor
 
         #region ColumnHeaderSelectedBackgroundColor
@@ -690,7 +686,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "ColumnHeaderSelectedBackgroundColor", ColorEx.Default,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // ColumnHeaderSelectedBackgroundColor
 
         #region RowHeaderSelectedTextColor
@@ -702,7 +698,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "RowHeaderSelectedTextColor", ColorEx.Default,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // RowHeaderSelectedTextColor
 
         #region ColumnHeaderSelectedTextColor
@@ -714,7 +710,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Color?>(
                 "ColumnHeaderSelectedTextColor", ColorEx.Default,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // ColumnHeaderSelectedTextColor
         #endregion // Text
 
@@ -731,7 +727,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, double>(
                 "TextSize", double.NaN,
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion
 
         #region TypefaceProperty / Typeface
@@ -743,7 +739,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Typeface>(
                 "Typeface", default(Typeface),
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion
 
         #region Column Headers
@@ -757,7 +753,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, float>(
                 "ColumnHeaderTextSize", ThemeEx.HeaderTextSize,
-                    changed: (grid, o, n) => grid.Refresh());
+                    onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // ColumnHeaderTextSize
 
         #region ColumnHeaderTypeface
@@ -771,7 +767,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Typeface>(
                 "ColumnHeaderTypeface", default(Typeface),
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // ColumnHeaderTypeface
 
         #endregion // Column Headers
@@ -787,7 +783,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, double>(
                 "RowHeaderTextSize", double.NaN,
-                    changed: (grid, o, n) => grid.Refresh());
+                    onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // RowHeaderTextSize
 
         #region RowHeaderTypeface
@@ -798,7 +794,7 @@ namespace C1.Android.Grid
 
             DependencyPropertyEx.Register<GridBase, Typeface>(
                 "RowHeaderTypeface", default(Typeface),
-                changed: (grid, o, n) => grid.Refresh());
+                onPropertyChanged: (grid, o, n) => grid.Refresh());
         #endregion // RowHeaderTypeface
 
         #endregion // Row Headers

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using C1.CollectionView;
 using Android.Util;
 using System.Collections.Specialized;
-using C1.Util;
 using System.Linq;
 
 namespace C1.Android.Grid

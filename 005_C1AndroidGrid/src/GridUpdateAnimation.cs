@@ -1,9 +1,7 @@
 using Android.Animation;
 using Android.Views;
 using C1.Android.Core;
-using C1.Android.Core.Theming;
 using C1.CollectionView;
-using C1.CollectionView.Theming;
 using Java.Lang;
 
 namespace C1.Android.Grid

@@ -2,7 +2,7 @@
 // calling into them: one empty type each, so that their using directives resolve.
 namespace Android.OS
 {
-    public enum BuildVersionCodes { N = 24, P = 28 }
+    public enum BuildVersionCodes { Kitkat = 19, Lollipop = 21, M = 23, N = 24, P = 28 }
     /// <summary>The stand-in reports API level 28.</summary>
     public sealed class Build { public static class VERSION { public static BuildVersionCodes SdkInt => BuildVersionCodes.P; } }
 }

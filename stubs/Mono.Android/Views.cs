@@ -96,7 +96,7 @@ namespace Android.Views
 
     public interface IViewParent { IViewParent Parent { get; } }
 
-    public class View : Java.Lang.Object, IViewParent
+    public partial class View : Java.Lang.Object, IViewParent
     {
         public Java.Lang.Object Tag { get; set; }
         public View(Context context) { Context = context; }
@@ -286,7 +286,7 @@ namespace Android.Views
         }
     }
 
-    public class ViewGroup : View
+    public partial class ViewGroup : View
     {
         readonly List<View> _children = new List<View>();
         public ViewGroup(Context context) : base(context) { }
