@@ -21,7 +21,7 @@ namespace C1.Android.Core
 		/// </summary>
 		/// <returns>Whether the color is Default.</returns>
 		/// <param name="color">Color.</param>
-		public static bool IsDefaultColor(global::Android.Graphics.Color? color)
+		public static bool IsDefaultColor(this global::Android.Graphics.Color? color)
 		{
 			return (color == null);
 		}

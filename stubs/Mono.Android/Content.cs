@@ -11,7 +11,7 @@ using Android.Util;
 
 namespace Android
 {
-    public static class Resource
+    public static partial class Resource
     {
         public static class Style
         {

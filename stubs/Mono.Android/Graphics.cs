@@ -58,7 +58,7 @@ namespace Android.Graphics
         public float Phase { get; }
     }
 
-    public class Typeface
+    public partial class Typeface
     {
         public static readonly Typeface Default = new Typeface(null, TypefaceStyle.Normal);
         public static readonly Typeface SansSerif = new Typeface("sans-serif", TypefaceStyle.Normal);

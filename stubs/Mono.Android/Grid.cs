@@ -6,7 +6,14 @@ using System.Collections.Generic;
 using Android.Content;
 
 namespace Android.Opengl { public sealed class GLES20 { } }
-namespace Android.Support.V4.View { public static class ViewCompat { } }
+namespace Android.Support.V4.View
+{
+    public static class ViewCompat
+    {
+        public static float GetElevation(Android.Views.View view) => view.Elevation;
+        public static void SetElevation(Android.Views.View view, float elevation) => view.Elevation = elevation;
+    }
+}
 namespace Android.Support.V4.Widget { public static class TextViewCompat { } }
 
 namespace Android.Graphics
@@ -118,6 +125,172 @@ namespace Android.Views
                 return null;
             callback.OnPrepareActionMode(mode, mode.Menu);
             return ActionMode = mode;
+        }
+    }
+}
+
+namespace Java.Lang
+{
+    public partial class Object
+    {
+        /// <summary>An int as a Java object (as the platform boxes it into java.lang.Integer).</summary>
+        public static implicit operator Object(int value) => new Integer(value);
+
+        public static explicit operator int(Object value) => (int)((Integer)value).LongValue();
+    }
+
+    public sealed class Integer : Number
+    {
+        readonly int _value;
+        public Integer(int value) { _value = value; }
+        public override long LongValue() => _value;
+        public override double DoubleValue() => _value;
+        public override string ToString() => _value.ToString();
+        public override bool Equals(object obj) => obj is Integer other && other._value == _value;
+        public override int GetHashCode() => _value;
+    }
+}
+
+namespace Android
+{
+    public static partial class Resource
+    {
+        public static class Layout
+        {
+            public const int SimpleListItem1 = 17367043;
+            public const int SimpleSpinnerItem = 17367048;
+        }
+    }
+}
+
+namespace Android.Graphics
+{
+    public partial class Typeface
+    {
+        public static Typeface DefaultFromStyle(TypefaceStyle style) => style == TypefaceStyle.Normal ? Default : Create(Default, style);
+    }
+}
+
+namespace Android.Views
+{
+    public partial class View
+    {
+        public float TranslationZ { get; set; }
+        public float Elevation { get; set; }
+        public float PivotX { get; set; }
+        public float PivotY { get; set; }
+        public ViewOutlineProvider OutlineProvider { get; set; }
+
+        /// <summary>Whether a child asked this view not to take its touches (a drag inside a scroll view).</summary>
+        public bool DisallowInterceptTouchEvent { get; private set; }
+        public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept)
+        {
+            DisallowInterceptTouchEvent = disallowIntercept;
+            Parent?.RequestDisallowInterceptTouchEvent(disallowIntercept);
+        }
+
+        readonly List<IOnLayoutChangeListener> _layoutChangeListeners = new List<IOnLayoutChangeListener>();
+        public void AddOnLayoutChangeListener(IOnLayoutChangeListener listener) => _layoutChangeListeners.Add(listener);
+        public void RemoveOnLayoutChangeListener(IOnLayoutChangeListener listener) => _layoutChangeListeners.Remove(listener);
+        /// <summary>Tells the layout-change listeners after a layout pass (Layout calls it).</summary>
+        internal void NotifyLayoutChange(int l, int t, int r, int b, int ol, int ot, int or, int ob)
+        {
+            foreach (var listener in _layoutChangeListeners.ToArray())
+                listener.OnLayoutChange(this, l, t, r, b, ol, ot, or, ob);
+        }
+
+        public interface IOnKeyListener
+        {
+            bool OnKey(View v, Keycode keyCode, KeyEvent e);
+        }
+
+        /// <summary>The key listener, asked first for each key the view gets.</summary>
+        public IOnKeyListener KeyListener { get; private set; }
+        public void SetOnKeyListener(IOnKeyListener listener) => KeyListener = listener;
+    }
+
+    public class ViewOutlineProvider : Java.Lang.Object
+    {
+        public static readonly ViewOutlineProvider Background = new ViewOutlineProvider();
+        public static readonly ViewOutlineProvider Bounds = new ViewOutlineProvider();
+    }
+}
+
+namespace Android.Views.InputMethods
+{
+    public partial class InputMethodManager
+    {
+        public bool ShowSoftInput(Android.Views.View view, ShowFlags flags) { Shown = true; return true; }
+    }
+}
+
+namespace Android.Widget
+{
+    public partial class TextView
+    {
+        public int MinWidth { get; private set; }
+        public void SetMinWidth(int minPixels) => MinWidth = minPixels;
+    }
+
+    public partial class EditText
+    {
+        public bool HasSelection => SelectionStart != SelectionEnd;
+    }
+
+    public class ProgressBar : Android.Views.View
+    {
+        public ProgressBar(Context context) : base(context) { }
+        public bool Indeterminate { get; set; }
+    }
+
+    public class ScrollView : FrameLayout
+    {
+        public ScrollView(Context context) : base(context) { }
+    }
+
+    public class HorizontalScrollView : FrameLayout
+    {
+        public HorizontalScrollView(Context context) : base(context) { }
+    }
+
+    public abstract class BaseAdapter : Java.Lang.Object
+    {
+        public abstract int Count { get; }
+        public abstract Android.Views.View GetView(int position, Android.Views.View convertView, Android.Views.ViewGroup parent);
+    }
+
+    public class ArrayAdapter<T> : BaseAdapter
+    {
+        readonly IList<T> _items;
+        public ArrayAdapter(Context context, int textViewResourceId, IList<T> objects) { Context = context; _items = objects; }
+        public Context Context { get; }
+        public override int Count => _items.Count;
+        public T GetItem(int position) => _items[position];
+        public override Android.Views.View GetView(int position, Android.Views.View convertView, Android.Views.ViewGroup parent)
+            => new TextView(Context) { Text = _items[position]?.ToString() };
+    }
+
+    /// <summary>A drop-down list of choices: it keeps its adapter and selection and raises ItemSelected when it changes.</summary>
+    public class Spinner : FrameLayout
+    {
+        public Spinner(Context context) : base(context) { }
+        public BaseAdapter Adapter { get; set; }
+        public int SelectedItemPosition { get; private set; } = -1;
+        public event EventHandler<AdapterView.ItemSelectedEventArgs> ItemSelected;
+        public void SetSelection(int position)
+        {
+            if (position == SelectedItemPosition) return;
+            SelectedItemPosition = position;
+            ItemSelected?.Invoke(this, new AdapterView.ItemSelectedEventArgs(position));
+        }
+    }
+
+    public static class AdapterView
+    {
+        public class ItemSelectedEventArgs : EventArgs
+        {
+            public ItemSelectedEventArgs(int position) { Position = position; }
+            public int Position { get; }
         }
     }
 }

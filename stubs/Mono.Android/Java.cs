@@ -9,7 +9,7 @@ namespace Java.Lang
         public Exception(string message) : base(message) { }
     }
 
-    public class Object : IDisposable
+    public partial class Object : IDisposable
     {
         public IntPtr Handle => IntPtr.Zero;
         public void Dispose() { Dispose(true); }

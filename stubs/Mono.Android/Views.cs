@@ -94,7 +94,7 @@ namespace Android.Views
         public bool IsAltPressed { get; set; }
     }
 
-    public interface IViewParent { IViewParent Parent { get; } }
+    public interface IViewParent { IViewParent Parent { get; } void RequestDisallowInterceptTouchEvent(bool disallowIntercept); }
 
     public partial class View : Java.Lang.Object, IViewParent
     {
@@ -185,13 +185,14 @@ namespace Android.Views
 
         public void Layout(int l, int t, int r, int b)
         {
-            int ow = Width, oh = Height;
+            int ow = Width, oh = Height, ol = Left, ot = Top, or = Right, ob = Bottom;
             bool changed = l != Left || t != Top || r != Right || b != Bottom;
             Left = l; Top = t; Right = r; Bottom = b;
             IsLayoutRequested = false;
             if (ow != Width || oh != Height)
                 OnSizeChanged(Width, Height, ow, oh);
             OnLayout(changed, l, t, r, b);
+            NotifyLayoutChange(l, t, r, b, ol, ot, or, ob);
         }
         protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
         protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
@@ -393,7 +394,7 @@ namespace Android.Views.InputMethods
     [System.Flags] public enum ShowFlags { Implicit = 1, Forced = 2 }
     [System.Flags] public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
     /// <summary>The soft keyboard: whether it is shown.</summary>
-    public class InputMethodManager : Java.Lang.Object
+    public partial class InputMethodManager : Java.Lang.Object
     {
         public bool Shown { get; private set; }
         public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) => Shown = !Shown;

@@ -81,7 +81,7 @@ namespace Android.Text.Style
 
 namespace Android.Widget
 {
-    public class FrameLayout : ViewGroup
+    public partial class FrameLayout : ViewGroup
     {
         public FrameLayout(Context context) : base(context) { }
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -136,10 +136,12 @@ namespace Android.Widget
         public new class LayoutParams : ViewGroup.LayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height) { }
+            public int LeftMargin;
+            public int TopMargin;
         }
     }
 
-    public class TextView : View
+    public partial class TextView : View
     {
         public TextView(Context context) : base(context) { }
         public TextView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -248,7 +250,7 @@ namespace Android.Widget
         }
     }
 
-    public class EditText : TextView
+    public partial class EditText : TextView
     {
         public EditText(Context context) : base(context) { }
         public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }

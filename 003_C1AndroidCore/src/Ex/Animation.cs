@@ -36,6 +36,17 @@ namespace C1.Android.Core
             step(1);
             completed?.Invoke();
         }
+
+        /// <summary>Runs the steps with this animation's duration, delay and easing (the grid's update animation).</summary>
+        public Task AnimateAsync(Action<double> step, Action completed = null, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return AnimateAsync(Duration, StartDelay, Easing, step, completed, cancellationToken);
+        }
+
+        public Task AnimateAsync(Action<double> step, CancellationToken cancellationToken)
+        {
+            return AnimateAsync(Duration, StartDelay, Easing, step, null, cancellationToken);
+        }
     }
 
     [Flags]
@@ -45,27 +56,38 @@ namespace C1.Android.Core
         Vertical = 2,
         Translate = Horizontal | Vertical,
         Inertia = 4,
+        /// <summary>Touches drive the drag (the grid's panels).</summary>
+        Touch = 8,
+        /// <summary>A mouse drives the drag.</summary>
+        Mouse = 16,
     }
 
-    public class C1DragPreviewEventArgs : EventArgs
+    // The drag events carry the touch that raised them (position, pointer kind, hit test) as GaldaZoEventArgs.
+    public class C1DragPreviewEventArgs : GaldaZoEventArgs
     {
+        public C1DragPreviewEventArgs(AView element, AView.TouchEventArgs originalArgs) : base(element, originalArgs, C1PointerDeviceType.Touch) { }
         public C1DragHelperMode Mode { get; set; }
         public double InitialThreshold { get; set; }
+        /// <summary>Set to refuse the drag: the touch is not followed.</summary>
+        public bool Cancel { get; set; }
+        /// <summary>Set to keep the touch's moves for this drag from the start (resizing, the selection handles).</summary>
+        public bool CaptureElementOnPointerPressed { get; set; }
+        /// <summary>Set to start the drag only once the touch has been held (a long press).</summary>
+        public bool StartByHolding { get; set; }
     }
 
-    public class C1DragStartedEventArgs : EventArgs
+    public class C1DragStartedEventArgs : GaldaZoEventArgs
     {
-        public C1DragStartedEventArgs(C1Point origin) { Origin = origin; }
+        public C1DragStartedEventArgs(AView element, AView.TouchEventArgs originalArgs, C1Point origin) : base(element, originalArgs, C1PointerDeviceType.Touch) { Origin = origin; }
         public C1Point Origin { get; }
     }
 
-    public class C1DragDeltaEventArgs : EventArgs
+    public class C1DragDeltaEventArgs : GaldaZoEventArgs
     {
         private readonly Action _complete;
-        private readonly C1Point _position;
-        public C1DragDeltaEventArgs(C1Point delta, C1Point cumulative, bool isInertial, Action complete, C1Point position = default(C1Point))
+        public C1DragDeltaEventArgs(AView element, AView.TouchEventArgs originalArgs, C1Point delta, C1Point cumulative, bool isInertial, Action complete)
+            : base(element, originalArgs, C1PointerDeviceType.Touch)
         {
-            _position = position;
             DeltaTranslation = delta;
             CumulativeTranslation = cumulative;
             IsInertial = isInertial;
@@ -76,21 +98,15 @@ namespace C1.Android.Core
         public bool IsInertial { get; }
         /// <summary>Ends the drag at once.</summary>
         public void Complete() => _complete();
-        /// <summary>Where the pointer is, relative to the view (the touch's position less the view's on the screen).</summary>
-        public C1Point GetPosition(AView relativeTo)
-        {
-            var origin = relativeTo != null ? relativeTo.GetPosition() : new C1Point();
-            return new C1Point(_position.X - origin.X, _position.Y - origin.Y);
-        }
     }
 
     public class C1DragInertiaStartedEventArgs : EventArgs
     {
     }
 
-    public class C1DragCompletedEventArgs : EventArgs
+    public class C1DragCompletedEventArgs : GaldaZoEventArgs
     {
-        public C1DragCompletedEventArgs(C1Point cumulative) { CumulativeTranslation = cumulative; }
+        public C1DragCompletedEventArgs(AView element, AView.TouchEventArgs originalArgs, C1Point cumulative) : base(element, originalArgs, C1PointerDeviceType.Touch) { CumulativeTranslation = cumulative; }
         public C1Point CumulativeTranslation { get; }
     }
 
@@ -107,6 +123,12 @@ namespace C1.Android.Core
         private C1Point? _down;
         private C1Point _last;
         private bool _dragging;
+        private bool _startByHolding;
+        private DateTime _downTime;
+        private AView.TouchEventArgs _lastArgs;
+
+        /// <summary>How long a touch is held before a drag that starts by holding may start.</summary>
+        internal static readonly TimeSpan HoldTime = TimeSpan.FromMilliseconds(500);
 
         public C1DragHelper(AView element, C1DragHelperMode mode, object ancestor = null, bool handledEventsToo = false, bool captureElementOnPointerPressed = false, bool useManipulationEvents = false, bool useRightButton = false)
         {
@@ -132,33 +154,46 @@ namespace C1.Android.Core
             switch (e.Event.Action)
             {
                 case MotionEventActions.Down:
+                    _lastArgs = e;
+                    var preview = new C1DragPreviewEventArgs(_element, e) { Mode = _mode, InitialThreshold = GaldaZoEventArgs.GetDefaultThreshold(C1PointerDeviceType.Touch) };
+                    DragPreview?.Invoke(_element, preview);
+                    e.Handled = preview.CaptureElementOnPointerPressed;
+                    if (preview.Cancel)
+                        break;
                     _down = pos;
                     _last = pos;
-                    var preview = new C1DragPreviewEventArgs { Mode = _mode, InitialThreshold = GaldaZoEventArgs.GetDefaultThreshold(C1PointerDeviceType.Touch) };
-                    DragPreview?.Invoke(_element, preview);
+                    _downTime = DateTime.Now;
                     _dragMode = preview.Mode;
                     _threshold = preview.InitialThreshold;
-                    e.Handled = false;
+                    _startByHolding = preview.StartByHolding;
                     break;
                 case MotionEventActions.Move:
                     if (_down == null)
                         break;
                     var total = Along(pos.X - _down.Value.X, pos.Y - _down.Value.Y);
+                    _lastArgs = e;
+                    if (!_dragging && _startByHolding && DateTime.Now - _downTime < HoldTime)
+                    {
+                        // moved before the hold: not a drag of this kind
+                        _down = null;
+                        break;
+                    }
                     if (!_dragging && Math.Sqrt(total.X * total.X + total.Y * total.Y) > _threshold)
                     {
                         _dragging = true;
-                        DragStarted?.Invoke(_element, new C1DragStartedEventArgs(_down.Value));
+                        DragStarted?.Invoke(_element, new C1DragStartedEventArgs(_element, e, _down.Value));
                     }
                     if (_dragging)
                     {
                         var delta = Along(pos.X - _last.X, pos.Y - _last.Y);
-                        DragDelta?.Invoke(_element, new C1DragDeltaEventArgs(delta, total, false, Complete, pos));
+                        DragDelta?.Invoke(_element, new C1DragDeltaEventArgs(_element, e, delta, total, false, Complete));
                         e.Handled = true;
                     }
                     _last = pos;
                     break;
                 case MotionEventActions.Up:
                 case MotionEventActions.Cancel:
+                    _lastArgs = e;
                     if (_dragging && _down != null)
                         e.Handled = true;
                     Complete();
@@ -168,6 +203,9 @@ namespace C1.Android.Core
 
         private C1Point Along(double dx, double dy)
         {
+            // a mode that names no direction (the grid's Touch | Mouse) follows both axes
+            if ((_dragMode & C1DragHelperMode.Translate) == 0)
+                return new C1Point(dx, dy);
             return new C1Point((_dragMode & C1DragHelperMode.Horizontal) != 0 ? dx : 0, (_dragMode & C1DragHelperMode.Vertical) != 0 ? dy : 0);
         }
 
@@ -178,12 +216,12 @@ namespace C1.Android.Core
             _down = null;
             _dragging = false;
             if (wasDragging && down != null)
-                DragCompleted?.Invoke(_element, new C1DragCompletedEventArgs(Along(_last.X - down.Value.X, _last.Y - down.Value.Y)));
+                DragCompleted?.Invoke(_element, new C1DragCompletedEventArgs(_element, _lastArgs, Along(_last.X - down.Value.X, _last.Y - down.Value.Y)));
         }
     }
 
     /// <summary>A view that holds one content view inside a border of a thickness and colour.</summary>
-    public class C1Border : ViewGroup
+    public partial class C1Border : ViewGroup
     {
         private AView _content;
 
@@ -205,13 +243,26 @@ namespace C1.Android.Core
             }
         }
 
-        public C1Thickness BorderThickness { get; set; }
+        private C1Thickness _borderThickness;
+
+        public C1Thickness BorderThickness
+        {
+            get { return _borderThickness; }
+            set { _borderThickness = value; OnBorderThicknessChanged(); }
+        }
+
+        /// <summary>
+        /// Called when the border thickness is set (the grid's cells raise a thicker border above their neighbours).
+        /// </summary>
+        internal virtual void OnBorderThicknessChanged()
+        {
+        }
 
         public Color? BorderColor { get; set; }
 
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
-            int bw = (int)(BorderThickness.Left + BorderThickness.Right), bh = (int)(BorderThickness.Top + BorderThickness.Bottom);
+            int bw = (int)(BorderThickness.Left + BorderThickness.Right + Padding.Left + Padding.Right), bh = (int)(BorderThickness.Top + BorderThickness.Bottom + Padding.Top + Padding.Bottom);
             int cw = 0, ch = 0;
             if (_content != null)
             {
@@ -240,7 +291,7 @@ namespace C1.Android.Core
 
         protected override void OnLayout(bool changed, int left, int top, int right, int bottom)
         {
-            _content?.Layout((int)BorderThickness.Left, (int)BorderThickness.Top, right - left - (int)BorderThickness.Right, bottom - top - (int)BorderThickness.Bottom);
+            _content?.Layout((int)(BorderThickness.Left + Padding.Left), (int)(BorderThickness.Top + Padding.Top), right - left - (int)(BorderThickness.Right + Padding.Right), bottom - top - (int)(BorderThickness.Bottom + Padding.Bottom));
         }
 
         protected override void OnDraw(Canvas canvas)

@@ -3,7 +3,7 @@ namespace C1.Android.Core
 {
     public enum C1PointerDeviceType { Mouse, Touch, Pen }
     public enum BindingMode { OneTime, OneWay, TwoWay }
-    internal enum HighLightMode { HighLightAll, HighLightFirst, HighLightLast }
+    internal enum HighLightMode { HighLightAll, HighLightFirst, HighLightLast, Word }
     public enum C1SwipeDirection { Left, Right, Up, Down }
     internal enum C1DataType { Null, Object, String, Number, Boolean, Date, Array }
     internal enum DeviceType { Phone, Desktop, Other }

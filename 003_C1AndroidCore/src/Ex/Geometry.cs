@@ -29,6 +29,11 @@ namespace C1.Android.Core
     public struct C1Rect
     {
         public C1Rect(double x, double y, double width, double height) { X = x; Y = y; Width = width; Height = height; }
+        public C1Rect(C1Point location, C1Size size) : this(location.X, location.Y, size.Width, size.Height) { }
+        public static bool operator ==(C1Rect a, C1Rect b) => a.X == b.X && a.Y == b.Y && a.Width == b.Width && a.Height == b.Height;
+        public static bool operator !=(C1Rect a, C1Rect b) => !(a == b);
+        public override bool Equals(object o) => o is C1Rect r && r == this;
+        public override int GetHashCode() => X.GetHashCode() ^ Y.GetHashCode() ^ Width.GetHashCode() ^ Height.GetHashCode();
         public static C1Rect Empty => new C1Rect(double.PositiveInfinity, double.PositiveInfinity, double.NegativeInfinity, double.NegativeInfinity);
         public double X { get; set; }
         public double Y { get; set; }
@@ -75,12 +80,18 @@ namespace C1.Android.Core
         public static double Max(double value1, double value2) => Math.Max(value1, value2);
     }
 
-    internal static class DoubleEx
+    internal static partial class DoubleEx
     {
         internal static bool IsFinite(this double d) => !double.IsNaN(d) && !double.IsInfinity(d);
 
         /// <summary>Equal within a millionth of the larger magnitude (or exactly equal).</summary>
-        internal static bool ApproximateEquals(double a, double b) => a == b || Math.Abs(a - b) <= 1e-6 * Math.Max(1, Math.Max(Math.Abs(a), Math.Abs(b)));
+        internal static bool ApproximateEquals(this double a, double b) => a == b || Math.Abs(a - b) <= 1e-6 * Math.Max(1, Math.Max(Math.Abs(a), Math.Abs(b)));
+    }
+
+    internal static partial class DoubleEx
+    {
+        /// <summary>Equal, or both NaN, or the same infinity (the grid's cached sizes compare so).</summary>
+        internal static bool EqualsOrBothNanOrInfinity(double a, double b) => a.Equals(b);
     }
 
     internal static class FloatEx

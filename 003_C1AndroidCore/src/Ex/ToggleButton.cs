@@ -9,7 +9,7 @@ using Android.Widget;
 
 namespace C1.Android.Core
 {
-    public class C1ToggleButton : FrameLayout, IDependencyObject
+    public partial class C1ToggleButton : FrameLayout, IDependencyObject
     {
         public static readonly DependencyProperty IsCheckedProperty = DependencyPropertyEx.Register<C1ToggleButton, bool>(x => x.IsChecked, true, onPropertyChanged: (s, o, n) => s.OnChecked(EventArgs.Empty));
         public static readonly DependencyProperty ColorProperty = DependencyPropertyEx.Register<C1ToggleButton, Color>(x => x.Color, default(Color), onPropertyChanged: (s, o, n) => s.UpdateContent());

@@ -31,7 +31,7 @@ namespace C1.Android.Core
         }
     }
 
-    internal static class ViewEx
+    internal static partial class ViewEx
     {
         /// <summary>The laid out size of the view, in pixels.</summary>
         public static int GetActualWidth(this AView view) => view.Width;
@@ -111,17 +111,17 @@ namespace C1.Android.Core
             view.Layout(view.Left, view.Top, view.Right, view.Bottom);
         }
 
-        public static IEnumerable<AView> Children(AViewGroup group)
+        public static IEnumerable<AView> Children(this AViewGroup group)
         {
             for (int i = 0; i < group.ChildCount; i++)
                 yield return group.GetChildAt(i);
         }
 
-        public static void AddChild(AViewGroup group, AView child) => group.AddView(child);
+        public static void AddChild(this AViewGroup group, AView child) => group.AddView(child);
 
-        public static void ClearChildren(AViewGroup group) => group.RemoveAllViews();
+        public static void ClearChildren(this AViewGroup group) => group.RemoveAllViews();
 
-        public static void RemoveChild(AViewGroup group, AView child) => group.RemoveView(child);
+        public static void RemoveChild(this AViewGroup group, AView child) => group.RemoveView(child);
 
         public static global::Android.Views.IViewParent GetParent(this AView view) => view.Parent;
 
@@ -139,8 +139,14 @@ namespace C1.Android.Core
         }
 
         /// <summary>Clips the view's drawing to the rectangle (in its own coordinates).</summary>
-        public static void SetClipToRect(this AView view, C1Rect rect)
-            => view.ClipBounds = new Rect((int)rect.Left, (int)rect.Top, (int)Math.Ceiling(rect.Left + rect.Width), (int)Math.Ceiling(rect.Top + rect.Height));
+        public static void SetClipToRect(this AView view, C1Rect? clip)
+        {
+            // null removes the clip
+            if (clip is C1Rect rect)
+                view.ClipBounds = new Rect((int)rect.Left, (int)rect.Top, (int)Math.Ceiling(rect.Left + rect.Width), (int)Math.Ceiling(rect.Top + rect.Height));
+            else
+                view.ClipBounds = null;
+        }
 
         /// <summary>The size a measure spec allows: infinite when it leaves the size open.</summary>
         public static double DoubleFromMeasureSpec(this int measureSpec)
@@ -150,7 +156,7 @@ namespace C1.Android.Core
         }
 
         /// <summary>Measures a view within a size (at most; an infinite side is left open) and gives its measured size.</summary>
-        public static C1Size GetMeasureSize(AView view, C1Size size)
+        public static C1Size GetMeasureSize(this AView view, C1Size size)
         {
             view.Measure(MeasureSpecFromDouble(size.Width), MeasureSpecFromDouble(size.Height));
             return new C1Size(view.MeasuredWidth, view.MeasuredHeight);
@@ -163,7 +169,7 @@ namespace C1.Android.Core
                 : global::Android.Views.MeasureSpec.MakeMeasureSpec((int)size, global::Android.Views.MeasureSpecMode.AtMost);
         }
 
-        public static void Arrange(AView view, C1Rect rect)
+        public static void Arrange(this AView view, C1Rect rect)
         {
             view.Layout((int)Math.Round(rect.Left), (int)Math.Round(rect.Top), (int)Math.Round(rect.Right), (int)Math.Round(rect.Bottom));
         }
