@@ -319,7 +319,7 @@ namespace C1.Android.Grid
                     var padding = new C1Thickness();
                     // Padding is written as a thickness string in dips and converted to pixels. A
                     // string that cannot be parsed leaves CellPadding unchanged.
-                    if (ThicknessEx.TryParse(a.GetString(Resource.Styleable.FlexGrid_c1_cellPadding), ref padding))
+                    if (ThicknessEx.TryParse(a.GetString(Resource.Styleable.FlexGrid_c1_cellPadding), out padding))
                     {
                         CellPadding = Context.ConvertDipsToPixels(padding);
                     }

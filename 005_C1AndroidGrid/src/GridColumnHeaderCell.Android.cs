@@ -64,22 +64,22 @@ namespace C1.Android.Grid
             _nameLabel = new TextView(Context);
             _sortButton = new C1ToggleButton(Context);
             _outlinesPanel = new LinearLayout(Context);
-            _outlinesPanel.Orientation = Orientation.Horizontal;
+            _outlinesPanel.Orientation = global::Android.Widget.Orientation.Horizontal;
 
             var parameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.MatchParent);
             _sortButton.LayoutParameters = parameters;
             _nameLabel.LayoutParameters = parameters;
 
-            _nameLabel.SetLineBreakMode(LineBreakModeEx.None);
+            _nameLabel.SetLineBreakMode(LineBreakModeEx.NoWrap);
             _sortButton.SetBackground(ColorEx.Transparent);
             _sortButton.Padding = ThicknessEx.Create(DEFAULT_SORT_PADDING);
             // The arrow takes no input of its own and only shows state.
             _sortButton.SetUserInteractionEnabled(false);
             _sortButton.SetVisible(false);
 
-            AddChild(_outlinesPanel);
-            AddChild(_nameLabel);
-            AddChild(_sortButton);
+            this.AddChild(_outlinesPanel);
+            this.AddChild(_nameLabel);
+            this.AddChild(_sortButton);
 
             // Icons are created before UpdateSort so the button has content to show.
             // UpdateSortIconPosition then applies the padding rule for the default position.
@@ -424,7 +424,7 @@ namespace C1.Android.Grid
         {
             // A position change moves children without changing their sizes in a way the label
             // would report, so a new measure and layout pass is requested explicitly.
-            InvalidateMeasure();
+            this.InvalidateMeasure();
             UpdatePadding();
         }
 

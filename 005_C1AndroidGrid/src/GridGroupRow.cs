@@ -246,7 +246,7 @@ namespace C1.Android.Grid
             {
                 var val = GetCellValue(cellType, col);
                 textView.SetText(GetFormattedString(col, val));
-                textView.SetLineBreakMode(LineBreakModeEx.None);
+                textView.SetLineBreakMode(LineBreakModeEx.NoWrap);
                 textView.SetAlignments(col.HorizontalAlignment, VerticalAlignmentEx.Center);
                 textView.SetMargin(Grid.CellPadding);
                 var foreground = ColorEx.Cascade(() => Grid.GroupRowTextColor, () => Grid.TextColor);

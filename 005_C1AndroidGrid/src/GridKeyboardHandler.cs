@@ -60,7 +60,7 @@ namespace C1.Android.Grid
                 {
                     // Scrolls back to the origin before the data reloads, since the old offset may
                     // be past the refreshed content.
-                    Grid.ChangeView(0, 0);
+                    Grid.ChangeView(0, 0, null, false);
                     Grid.CollectionView.RefreshAsync();
                     return true;
                 }

@@ -205,8 +205,8 @@ namespace C1.Android.Grid
             var suggestedHeight = MeasureSpec.GetSize(heightMeasureSpec);
 
             var size = MeasureInternal(new C1Size(
-                DoubleFromMeasureSpec(widthMeasureSpec),
-                DoubleFromMeasureSpec(heightMeasureSpec)));
+                widthMeasureSpec.DoubleFromMeasureSpec(),
+                heightMeasureSpec.DoubleFromMeasureSpec()));
 
             // An exact spec from the parent wins. Otherwise the zoom-divided size is reported.
             SetMeasuredDimension(

@@ -59,7 +59,7 @@ namespace C1.Android.Grid
                     return base.GetCellContentType(cellType, col);
                 return typeof(TextView);
             }
-            else if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.None)
+            else if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.Normal)
             {
                 // The row header shows an icon only while the row is not being edited.
                 return Grid.NewRowIconTemplate ?? C1IconTemplate.Asterisk;
@@ -84,7 +84,7 @@ namespace C1.Android.Grid
             {
                 return new TextView(Grid.Context);
             }
-            else if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.None)
+            else if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.Normal)
             {
                 var icon = (Grid.NewRowIconTemplate ?? C1IconTemplate.Asterisk).CreateIcon();
                 // Icon size is fixed at 15 dips, converted to pixels for the device.
@@ -121,7 +121,7 @@ namespace C1.Android.Grid
                 }
                 
             }
-            else if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.None)
+            else if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.Normal)
             {
                 var icon = cellContent as C1Icon;
                 icon?.SetForeground(Grid.ActualForeground);
@@ -150,7 +150,7 @@ namespace C1.Android.Grid
             // While the placeholder shows, it spans every column. Beginning is included so the
             // layout does not change until editing actually starts.
             if (cellType == GridCellType.Cell && !string.IsNullOrWhiteSpace(Placeholder) && 
-                (EditingState == GridRowEditingState.None || EditingState == GridRowEditingState.Beginning))
+                (EditingState == GridRowEditingState.Normal || EditingState == GridRowEditingState.Beginning))
             {
                 return new GridCellRange(range.Row, 0, range.Row, Grid.Columns.Count - 1);
             }

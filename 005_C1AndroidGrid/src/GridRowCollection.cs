@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using C1.CollectionView;
 using Android.Util;
 using System.Collections.Specialized;
+using C1.Core;
 using System.Linq;
 
 namespace C1.Android.Grid

@@ -26,7 +26,7 @@ namespace C1.Android.Grid
 
             switch (editingState)
             {
-                case GridRowEditingState.None:
+                case GridRowEditingState.Normal:
                     return typeof(global::Android.Widget.TextView);
 
                 case GridRowEditingState.Editing:

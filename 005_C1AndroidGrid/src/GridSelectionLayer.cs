@@ -89,7 +89,7 @@ namespace C1.Android.Grid
             // them.
             Marquee.SetUserInteractionEnabled(false);
             Marquee.BorderThickness = ThicknessEx.Create((int)borderW);
-            SetClipToBounds(false);
+            this.SetClipToBounds(false);
             // The adorners are added after the marquee so they draw above it.
             this.AddChild(Marquee);
             this.AddChild(TopAdorner);

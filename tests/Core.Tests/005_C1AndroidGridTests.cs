@@ -1,11 +1,204 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Graphics;
+using Android.Views;
 using C1.Android.Grid;
+using C1.CollectionView;
 using Xunit;
 
 namespace Core.Tests
 {
     public class C1AndroidGridTests
     {
+        readonly Activity activity = new Activity();
+
+        public C1AndroidGridTests()
+        {
+            Application.Context = activity;
+        }
+
+        public class Person
+        {
+            public string Name { get; set; }
+            public int Age { get; set; }
+            public bool Active { get; set; }
+            public string Initial => Name?.Substring(0, 1);
+        }
+
+        static List<Person> People() => new List<Person>
+        {
+            new Person { Name = "Carla", Age = 41, Active = true },
+            new Person { Name = "Ana", Age = 29 },
+            new Person { Name = "Bruno", Age = 35, Active = true },
+        };
+
+        // The grid as an activity's content, measured and laid out twice: the first pass sizes the scroll viewer,
+        // whose size change sets the panels' viewports; the second lays the cells out (a device lays out again
+        // after the RequestLayout this makes).
+        FlexGrid Shown(FlexGrid grid, int width = 600, int height = 200)
+        {
+            if (!grid.IsAttachedToWindow)
+                activity.SetContentView(grid);
+            for (int pass = 0; pass < 2; pass++)
+            {
+                grid.Measure(View.MeasureSpec.MakeMeasureSpec(width, MeasureSpecMode.Exactly), View.MeasureSpec.MakeMeasureSpec(height, MeasureSpecMode.Exactly));
+                grid.Layout(0, 0, width, height);
+            }
+            return grid;
+        }
+
+        static string DrawnTexts(View view)
+        {
+            var canvas = new Canvas();
+            view.Draw(canvas);
+            return "|" + string.Join("|", canvas.Calls.Where(c => c.Method == "DrawText").Select(c => c.Text)) + "|";
+        }
+
+        static string FirstColumn(FlexGrid grid) =>
+            string.Join(",", Enumerable.Range(0, grid.Rows.Count).Select(r => grid.GetCellText(GridCellType.Cell, new GridCellRange(r, 0))));
+
+        [Fact]
+        public void BoundToAListTheGridGeneratesColumnsAndDrawsACellForEachValue()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+
+            Assert.Equal(new[] { "Name", "Age", "Active", "Initial" }, grid.Columns.Select(c => c.ColumnName));
+            Assert.Equal(new[] { 0, 1, 2, 3 }, grid.Columns.Select(c => c.Index));
+            Assert.Equal(3, grid.Rows.Count);
+            // a number column is right-aligned with thousands; a get-only property makes a read-only column
+            Assert.Equal("n0", grid.Columns["Age"].Format);
+            Assert.True(grid.Columns["Initial"].IsReadOnly);
+            // the cells (a check box for the bool column) and the column headers
+            Assert.Contains("|Carla|41||C|Ana|29||A|Bruno|35||B|", DrawnTexts(grid));
+            Assert.Contains("|Name|Age|Active|Initial|", DrawnTexts(grid));
+        }
+
+        [Fact]
+        public void ANewItemsSourceOfAnotherTypeReplacesOnlyTheGeneratedColumns()
+        {
+            var grid = new FlexGrid(Application.Context) { ItemsSource = People() };
+            grid.Columns.Add(new GridColumn { Binding = "Name", ColumnName = "Own" });
+
+            grid.ItemsSource = new[] { new KeyValuePair<string, int>("a", 1) }.ToList();
+
+            Assert.Equal(new[] { "Own", "Key", "Value" }, grid.Columns.Select(c => c.ColumnName));
+            Assert.Equal(new[] { 0, 1, 2 }, grid.Columns.Select(c => c.Index));
+        }
+
+        [Fact]
+        public void MovingAColumnKeepsEachColumnsIndexAtItsPosition()
+        {
+            var grid = new FlexGrid(Application.Context) { ItemsSource = People() };
+            var changes = new List<string>();
+            grid.Columns.CollectionChanged += (s, e) => changes.Add($"{e.Action} {e.OldStartingIndex}->{e.NewStartingIndex}");
+
+            grid.Columns.Move(2, 0);
+
+            Assert.Equal(new[] { "Active", "Name", "Age", "Initial" }, grid.Columns.Select(c => c.ColumnName));
+            Assert.Equal(new[] { 0, 1, 2, 3 }, grid.Columns.Select(c => c.Index));
+            Assert.Equal(new[] { "Move 2->0" }, changes);
+            Assert.Equal("Carla", grid.GetCellText(GridCellType.Cell, new GridCellRange(0, 1)));
+        }
+
+        [Fact]
+        public async Task SortingTheViewReordersTheRowsAndMarksTheColumn()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+
+            await grid.CollectionView.SortAsync("Age", SortDirection.Descending);
+
+            Assert.Equal("Carla,Bruno,Ana", FirstColumn(grid));
+            Assert.Equal(SortDirection.Descending, grid.Columns["Age"].SortDirection);
+            Assert.Null(grid.Columns["Name"].SortDirection);
+        }
+
+        [Fact]
+        public async Task FilteringKeepsOnlyTheMatchingRows()
+        {
+            var grid = new FlexGrid(Application.Context) { ItemsSource = People() };
+
+            await grid.CollectionView.FilterAsync(new FilterOperationExpression("Age", FilterOperation.GreaterThan, 30));
+
+            Assert.Equal("Carla,Bruno", FirstColumn(grid));
+        }
+
+        [Fact]
+        public async Task GroupingAddsAGroupRowAboveEachGroupsRows()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People(), IsAnimated = false }, 600, 800);
+            GridCellRange collapsed = null;
+            grid.GroupCollapsedChanged += (s, e) => collapsed = e.CellRange;
+
+            await grid.CollectionView.GroupAsync("Active");
+
+            Assert.Equal(new[] { "GridGroupRow", "GridBoundRow", "GridBoundRow", "GridGroupRow", "GridBoundRow" },
+                grid.Rows.Select(r => r.GetType().Name));
+            Assert.Equal(",Carla,Bruno,,Ana", string.Join(",", grid.Rows.Select(r => (r.DataItem as Person)?.Name)));
+            Assert.Contains("|True (2 items)|", DrawnTexts(Shown(grid, 600, 800)));
+
+            grid.Rows.OfType<GridGroupRow>().Last().IsCollapsed = true;
+
+            // the collapsed group's row takes no height; the other group's rows keep theirs
+            Assert.Equal(3, collapsed.Row);
+            Assert.Equal(0, grid.Rows[4].ActualHeight);
+            Assert.True(grid.Rows[2].ActualHeight > 0);
+        }
+
+        [Fact]
+        public void SelectingARangeSelectsItsCellsOrItsRowsByMode()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+            var changed = 0;
+            grid.SelectionChanged += (s, e) => changed++;
+
+            grid.SelectionMode = GridSelectionMode.CellRange;
+            grid.Select(new GridCellRange(1, 0, 2, 1), false);
+
+            Assert.Equal(new GridCellRange(1, 0, 2, 1), grid.Selection);
+            Assert.Equal(GridSelectedState.Selected, grid.GetSelectedState(2, 1));
+            Assert.Equal(GridSelectedState.None, grid.GetSelectedState(2, 2));
+            Assert.Equal(1, changed);
+
+            // in row mode the selection is the cursor's whole row
+            grid.SelectionMode = GridSelectionMode.Row;
+            grid.Select(new GridCellRange(0, 1, 2, 1), false);
+
+            Assert.Equal(new GridCellRange(0, 0, 0, 3), grid.Selection);
+        }
+
+        [Fact]
+        public void SettingACellWritesTheItemUnlessTheColumnIsReadOnly()
+        {
+            var people = People();
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = people });
+
+            grid.SetCellValue(GridCellType.Cell, 1, 1, 30);
+            grid.SetCellValue(GridCellType.Cell, 1, 3, "Z");
+
+            Assert.Equal(30, people[1].Age);
+            Assert.Equal("30", grid.GetCellText(GridCellType.Cell, new GridCellRange(1, 1)));
+            Assert.Equal("A", grid.GetCellText(GridCellType.Cell, new GridCellRange(1, 3)));
+        }
+
+        [Fact]
+        public void ScrollingARowIntoViewMovesTheOffsetAndShowsItsCells()
+        {
+            var many = Enumerable.Range(0, 200).Select(i => new Person { Name = "P" + i, Age = i }).ToList();
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = many });
+            Assert.Contains("|P0|", DrawnTexts(grid));
+
+            grid.ScrollIntoView(150, 0);
+            Shown(grid);
+
+            Assert.True(grid.ScrollPosition.Y > 0);
+            var texts = DrawnTexts(grid);
+            Assert.Contains("|P150|", texts);
+            Assert.DoesNotContain("|P0|", texts);
+        }
+
         [Fact]
         public void CellRangeIsNormalizedAndListsItsCellsRowByRow()
         {
@@ -53,6 +246,17 @@ namespace Core.Tests
             // an unknown key shows nothing; unknown text passes through as the key
             Assert.Null(map.GetDisplayValue(3));
             Assert.Equal("Chile", map.GetKeyValue("Chile"));
+        }
+
+        [Fact]
+        public void LayingOutWithoutALicenceKeyShowsTheRefusal()
+        {
+            var shown = AlertDialog.Shown.Count;
+
+            Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+
+            Assert.True(AlertDialog.Shown.Count > shown);
+            Assert.Contains("invalid or missing", AlertDialog.Shown.Last().Message);
         }
     }
 }

@@ -63,6 +63,10 @@ namespace C1.Android.Core
         public View LeftHeader { get => _leftHeader; set => SetPanel(ref _leftHeader, value); }
         public View TopLeftHeader { get => _topLeftHeader; set => SetPanel(ref _topLeftHeader, value); }
 
+        /// <summary>The size of the visible area: the whole viewer, headers included.</summary>
+        public double ViewportWidth => Width;
+        public double ViewportHeight => Height;
+
         public double HorizontalOffset { get; private set; }
         public double VerticalOffset { get; private set; }
         public float ZoomFactor { get; private set; } = 1f;
