@@ -183,6 +183,48 @@ namespace Core.Tests
             Assert.Equal("A", grid.GetCellText(GridCellType.Cell, new GridCellRange(1, 3)));
         }
 
+        static Android.Widget.EditText Editor(View view)
+        {
+            if (view is Android.Widget.EditText editor)
+                return editor;
+            if (view is ViewGroup group)
+                for (int i = 0; i < group.ChildCount; i++)
+                    if (Editor(group.GetChildAt(i)) is Android.Widget.EditText found)
+                        return found;
+            return null;
+        }
+
+        [Fact]
+        public void EditingACellCommitsTheEditorsTextToTheItem()
+        {
+            var people = People();
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = people });
+
+            Assert.True(grid.StartEditing(1, 0));
+            var editor = Editor(Shown(grid));
+            Assert.Equal("Ana", editor.Text);
+            editor.Text = "Anabel";
+
+            Assert.True(grid.FinishEditing());
+            Assert.Equal("Anabel", people[1].Name);
+            Assert.Null(Editor(Shown(grid)));
+        }
+
+        [Fact]
+        public void AnEditIsRefusedOnAReadOnlyColumnAndDroppedWhenCancelled()
+        {
+            var people = People();
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = people });
+
+            Assert.False(grid.StartEditing(1, 3));
+
+            Assert.True(grid.StartEditing(1, 0));
+            Editor(Shown(grid)).Text = "Anabel";
+            Assert.True(grid.FinishEditing(cancelEdits: true));
+
+            Assert.Equal("Ana", people[1].Name);
+        }
+
         [Fact]
         public void ScrollingARowIntoViewMovesTheOffsetAndShowsItsCells()
         {
