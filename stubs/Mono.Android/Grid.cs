@@ -294,3 +294,45 @@ namespace Android.Widget
         }
     }
 }
+
+namespace Android.Views
+{
+    public partial class ViewGroup
+    {
+        /// <summary>
+        /// Hands a touch to the topmost visible child under it (in the child's coordinates), as the device does, and
+        /// takes it itself (its Touch handlers, then OnTouchEvent) when no child handles it.
+        /// </summary>
+        public override bool DispatchTouchEvent(MotionEvent e)
+        {
+            // the child that took the touch's Down gets the rest of the gesture
+            if (e.Action != MotionEventActions.Down && _touchTarget != null)
+            {
+                var target = _touchTarget;
+                if (e.Action == MotionEventActions.Up || e.Action == MotionEventActions.Cancel)
+                    _touchTarget = null;
+                return target.DispatchTouchEvent(e.OffsetBy(-(target.Left + target.TranslationX), -(target.Top + target.TranslationY)));
+            }
+            _touchTarget = null;
+            for (int i = ChildCount - 1; i >= 0; i--)
+            {
+                var child = GetChildAt(i);
+                if (child.Visibility != ViewStates.Visible)
+                    continue;
+                float left = child.Left + child.TranslationX, top = child.Top + child.TranslationY;
+                float x = e.GetX() - left, y = e.GetY() - top;
+                if (x < 0 || y < 0 || x >= child.Width || y >= child.Height)
+                    continue;
+                if (child.DispatchTouchEvent(e.OffsetBy(-left, -top)))
+                {
+                    if (e.Action == MotionEventActions.Down)
+                        _touchTarget = child;
+                    return true;
+                }
+            }
+            return base.DispatchTouchEvent(e);
+        }
+
+        View _touchTarget;
+    }
+}

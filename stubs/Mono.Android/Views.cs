@@ -64,8 +64,14 @@ namespace Android.Views
     public class MotionEvent : Java.Lang.Object
     {
         readonly float[] _xs, _ys;
+        float _rawDx, _rawDy;
         public MotionEvent(MotionEventActions action, float x, float y) : this(action, new[] { x }, new[] { y }) { }
         public MotionEvent(MotionEventActions action, float[] xs, float[] ys) { Action = action; _xs = xs; _ys = ys; }
+        /// <summary>The event in a child's coordinates (as a group hands it on): X and Y move, the raw (screen) point stays.</summary>
+        internal MotionEvent OffsetBy(float dx, float dy) => new MotionEvent(Action, Array.ConvertAll(_xs, x => x + dx), Array.ConvertAll(_ys, y => y + dy))
+        {
+            _rawDx = _rawDx - dx, _rawDy = _rawDy - dy, ActionIndex = ActionIndex, MetaState = MetaState, EventTime = EventTime
+        };
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent(action, x, y) { MetaState = (MetaKeyStates)metaState };
         public MotionEventActions Action { get; set; }
         public MotionEventActions ActionMasked => Action;
@@ -76,8 +82,8 @@ namespace Android.Views
         public float GetY() => _ys[0];
         public float GetX(int i) => _xs[i];
         public float GetY(int i) => _ys[i];
-        public float RawX => _xs[0];
-        public float RawY => _ys[0];
+        public float RawX => _xs[0] + _rawDx;
+        public float RawY => _ys[0] + _rawDy;
         public float X => _xs[0];
         public float Y => _ys[0];
         public long EventTime { get; set; }

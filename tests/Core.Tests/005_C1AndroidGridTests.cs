@@ -115,6 +115,55 @@ namespace Core.Tests
             Assert.Null(grid.Columns["Name"].SortDirection);
         }
 
+        // A tap: down and up at a point; a pause first, so that two taps are not taken for a double tap.
+        static void Tap(View view, float x, float y)
+        {
+            System.Threading.Thread.Sleep(450);
+            view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, x, y));
+            view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, x, y));
+        }
+
+        // The header tap sorts asynchronously: waits (up to two seconds) for the sort to land.
+        static async Task<SortDirection?> SortAfter(FlexGrid grid, string column, SortDirection? expected)
+        {
+            for (int i = 0; i < 200 && grid.Columns[column].SortDirection != expected; i++)
+                await Task.Delay(10);
+            return grid.Columns[column].SortDirection;
+        }
+
+        [Fact]
+        public async Task TappingAColumnHeaderSortsByItAscendingThenDescendingThenNot()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+
+            // the Age header: the second column (260 to 460) of the header row (0 to 94)
+            Tap(grid, 300, 40);
+            Assert.Equal(SortDirection.Ascending, await SortAfter(grid, "Age", SortDirection.Ascending));
+            Assert.Equal("Ana,Bruno,Carla", FirstColumn(grid));
+
+            Tap(grid, 300, 40);
+            Assert.Equal(SortDirection.Descending, await SortAfter(grid, "Age", SortDirection.Descending));
+            Assert.Equal("Carla,Bruno,Ana", FirstColumn(grid));
+
+            Tap(grid, 300, 40);
+            Assert.Null(await SortAfter(grid, "Age", null));
+            Assert.Equal("Carla,Ana,Bruno", FirstColumn(grid));
+        }
+
+        [Fact]
+        public void TappingACellMovesTheCursorAndSelectsItsRow()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() }, 600, 400);
+            GridCellRange tapped = null;
+            grid.CellTapped += (s, e) => tapped = e.CellRange;
+
+            // the second row (188 to 282), first column (0 to 260)
+            Tap(grid, 100, 200);
+
+            Assert.Equal(new GridCellRange(1, 0), tapped);
+            Assert.Equal(new GridCellRange(1, 0, 1, 3), grid.Selection);
+        }
+
         [Fact]
         public async Task FilteringKeepsOnlyTheMatchingRows()
         {
