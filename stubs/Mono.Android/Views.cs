@@ -189,8 +189,12 @@ namespace Android.Views
             => SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { MeasuredWidth = measuredWidth; MeasuredHeight = measuredHeight; }
 
+        /// <summary>Whether the view has been laid out once.</summary>
+        public bool IsLaidOut { get; private set; }
+
         public void Layout(int l, int t, int r, int b)
         {
+            IsLaidOut = true;
             int ow = Width, oh = Height, ol = Left, ot = Top, or = Right, ob = Bottom;
             bool changed = l != Left || t != Top || r != Right || b != Bottom;
             Left = l; Top = t; Right = r; Bottom = b;
@@ -337,6 +341,10 @@ namespace Android.Views
             foreach (var child in _children)
             {
                 if (child.Visibility != ViewStates.Visible) continue;
+                // a fully transparent child draws nothing (the grid's recycled cells)
+                if (child.Alpha <= 0) continue;
+                // a child clipped to its own bounds draws nothing when they are empty (a collapsed grid row's cells)
+                if (ClipChildren && (child.Width <= 0 || child.Height <= 0) && child.IsLaidOut) continue;
                 canvas.Save();
                 canvas.Translate(child.Left + child.TranslationX, child.Top + child.TranslationY);
                 child.Draw(canvas);

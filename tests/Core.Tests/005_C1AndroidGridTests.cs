@@ -177,7 +177,7 @@ namespace Core.Tests
         [Fact]
         public async Task GroupingAddsAGroupRowAboveEachGroupsRows()
         {
-            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People(), IsAnimated = false }, 600, 800);
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() }, 600, 800);
             GridCellRange collapsed = null;
             grid.GroupCollapsedChanged += (s, e) => collapsed = e.CellRange;
 
@@ -194,6 +194,24 @@ namespace Core.Tests
             Assert.Equal(3, collapsed.Row);
             Assert.Equal(0, grid.Rows[4].ActualHeight);
             Assert.True(grid.Rows[2].ActualHeight > 0);
+            // the collapse animation (half a second, after the next layout) takes its cells away
+            var texts = "";
+            for (int i = 0; i < 40 && (texts = DrawnTexts(Shown(grid, 600, 800))).Contains("|Ana|"); i++)
+                await Task.Delay(50);
+            Assert.DoesNotContain("|Ana|", texts);
+            Assert.Contains("|Bruno|", texts);
+        }
+
+        [Fact]
+        public async Task WithoutAnimationsACollapsedGroupsCellsGoAtTheNextLayout()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People(), IsAnimated = false }, 600, 800);
+            await grid.CollectionView.GroupAsync("Active");
+            Assert.Contains("|Ana|", DrawnTexts(Shown(grid, 600, 800)));
+
+            grid.Rows.OfType<GridGroupRow>().Last().IsCollapsed = true;
+
+            Assert.DoesNotContain("|Ana|", DrawnTexts(Shown(grid, 600, 800)));
         }
 
         [Fact]

@@ -107,9 +107,13 @@ namespace C1.Android.Grid
         #region animations
 
         /// <summary>
-        /// Whether changes of this collection are animated; false inside <see cref="DisableAnimations"/>.
+        /// Whether changes of this collection are animated: not inside <see cref="DisableAnimations"/>, nor when the
+        /// grid that owns it has IsAnimated off (the grid then neither keeps the changed cells for an animation nor
+        /// schedules one).
         /// </summary>
-        internal bool AnimationsEnabled => _animationsDisabled == 0;
+        internal bool AnimationsEnabled => _animationsDisabled == 0 && OwnerGrid?.IsAnimated != false;
+
+        private FlexGrid OwnerGrid => (this as GridColumnCollection)?.Grid ?? (this as GridRowCollection)?.Grid;
 
         internal IDisposable DisableAnimations()
         {
