@@ -175,6 +175,26 @@ namespace Core.Tests
         }
 
         [Fact]
+        public async Task TypingInTheFullTextFilterEntryFiltersTheRowsWhileTyping()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+            var entry = new Android.Widget.EditText(Application.Context);
+            new FullTextFilterBehavior { FilterEntry = entry }.Attach(grid);
+
+            entry.Text = "an";
+
+            // the filter runs once the typing has paused (300 ms)
+            for (int i = 0; i < 100 && grid.Rows.Count == 3; i++)
+                await Task.Delay(20);
+            Assert.Equal("Ana", FirstColumn(grid));
+
+            entry.Text = "";
+            for (int i = 0; i < 100 && grid.Rows.Count == 1; i++)
+                await Task.Delay(20);
+            Assert.Equal(3, grid.Rows.Count);
+        }
+
+        [Fact]
         public async Task GroupingAddsAGroupRowAboveEachGroupsRows()
         {
             var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() }, 600, 800);
