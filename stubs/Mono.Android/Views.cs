@@ -64,8 +64,14 @@ namespace Android.Views
     public class MotionEvent : Java.Lang.Object
     {
         readonly float[] _xs, _ys;
+        float _rawDx, _rawDy;
         public MotionEvent(MotionEventActions action, float x, float y) : this(action, new[] { x }, new[] { y }) { }
         public MotionEvent(MotionEventActions action, float[] xs, float[] ys) { Action = action; _xs = xs; _ys = ys; }
+        /// <summary>The event in a child's coordinates (as a group hands it on): X and Y move, the raw (screen) point stays.</summary>
+        internal MotionEvent OffsetBy(float dx, float dy) => new MotionEvent(Action, Array.ConvertAll(_xs, x => x + dx), Array.ConvertAll(_ys, y => y + dy))
+        {
+            _rawDx = _rawDx - dx, _rawDy = _rawDy - dy, ActionIndex = ActionIndex, MetaState = MetaState, EventTime = EventTime
+        };
         public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent(action, x, y) { MetaState = (MetaKeyStates)metaState };
         public MotionEventActions Action { get; set; }
         public MotionEventActions ActionMasked => Action;
@@ -76,8 +82,8 @@ namespace Android.Views
         public float GetY() => _ys[0];
         public float GetX(int i) => _xs[i];
         public float GetY(int i) => _ys[i];
-        public float RawX => _xs[0];
-        public float RawY => _ys[0];
+        public float RawX => _xs[0] + _rawDx;
+        public float RawY => _ys[0] + _rawDy;
         public float X => _xs[0];
         public float Y => _ys[0];
         public long EventTime { get; set; }
@@ -94,9 +100,9 @@ namespace Android.Views
         public bool IsAltPressed { get; set; }
     }
 
-    public interface IViewParent { IViewParent Parent { get; } }
+    public interface IViewParent { IViewParent Parent { get; } void RequestDisallowInterceptTouchEvent(bool disallowIntercept); }
 
-    public class View : Java.Lang.Object, IViewParent
+    public partial class View : Java.Lang.Object, IViewParent
     {
         public Java.Lang.Object Tag { get; set; }
         public View(Context context) { Context = context; }
@@ -183,15 +189,20 @@ namespace Android.Views
             => SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight) { MeasuredWidth = measuredWidth; MeasuredHeight = measuredHeight; }
 
+        /// <summary>Whether the view has been laid out once.</summary>
+        public bool IsLaidOut { get; private set; }
+
         public void Layout(int l, int t, int r, int b)
         {
-            int ow = Width, oh = Height;
+            IsLaidOut = true;
+            int ow = Width, oh = Height, ol = Left, ot = Top, or = Right, ob = Bottom;
             bool changed = l != Left || t != Top || r != Right || b != Bottom;
             Left = l; Top = t; Right = r; Bottom = b;
             IsLayoutRequested = false;
             if (ow != Width || oh != Height)
                 OnSizeChanged(Width, Height, ow, oh);
             OnLayout(changed, l, t, r, b);
+            NotifyLayoutChange(l, t, r, b, ol, ot, or, ob);
         }
         protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
         protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
@@ -286,7 +297,7 @@ namespace Android.Views
         }
     }
 
-    public class ViewGroup : View
+    public partial class ViewGroup : View
     {
         readonly List<View> _children = new List<View>();
         public ViewGroup(Context context) : base(context) { }
@@ -330,6 +341,10 @@ namespace Android.Views
             foreach (var child in _children)
             {
                 if (child.Visibility != ViewStates.Visible) continue;
+                // a fully transparent child draws nothing (the grid's recycled cells)
+                if (child.Alpha <= 0) continue;
+                // a child clipped to its own bounds draws nothing when they are empty (a collapsed grid row's cells)
+                if (ClipChildren && (child.Width <= 0 || child.Height <= 0) && child.IsLaidOut) continue;
                 canvas.Save();
                 canvas.Translate(child.Left + child.TranslationX, child.Top + child.TranslationY);
                 child.Draw(canvas);
@@ -393,7 +408,7 @@ namespace Android.Views.InputMethods
     [System.Flags] public enum ShowFlags { Implicit = 1, Forced = 2 }
     [System.Flags] public enum HideSoftInputFlags { None = 0, ImplicitOnly = 1, NotAlways = 2 }
     /// <summary>The soft keyboard: whether it is shown.</summary>
-    public class InputMethodManager : Java.Lang.Object
+    public partial class InputMethodManager : Java.Lang.Object
     {
         public bool Shown { get; private set; }
         public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags) => Shown = !Shown;

@@ -1,0 +1,391 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Graphics;
+using Android.Views;
+using C1.Android.Grid;
+using C1.CollectionView;
+using Xunit;
+
+namespace Core.Tests
+{
+    public class C1AndroidGridTests
+    {
+        readonly Activity activity = new Activity();
+
+        public C1AndroidGridTests()
+        {
+            Application.Context = activity;
+        }
+
+        public class Person
+        {
+            public string Name { get; set; }
+            public int Age { get; set; }
+            public bool Active { get; set; }
+            public string Initial => Name?.Substring(0, 1);
+        }
+
+        static List<Person> People() => new List<Person>
+        {
+            new Person { Name = "Carla", Age = 41, Active = true },
+            new Person { Name = "Ana", Age = 29 },
+            new Person { Name = "Bruno", Age = 35, Active = true },
+        };
+
+        // The grid as an activity's content, measured and laid out twice: the first pass sizes the scroll viewer,
+        // whose size change sets the panels' viewports; the second lays the cells out (a device lays out again
+        // after the RequestLayout this makes).
+        FlexGrid Shown(FlexGrid grid, int width = 600, int height = 200)
+        {
+            if (!grid.IsAttachedToWindow)
+                activity.SetContentView(grid);
+            for (int pass = 0; pass < 2; pass++)
+            {
+                grid.Measure(View.MeasureSpec.MakeMeasureSpec(width, MeasureSpecMode.Exactly), View.MeasureSpec.MakeMeasureSpec(height, MeasureSpecMode.Exactly));
+                grid.Layout(0, 0, width, height);
+            }
+            return grid;
+        }
+
+        static string DrawnTexts(View view)
+        {
+            var canvas = new Canvas();
+            view.Draw(canvas);
+            return "|" + string.Join("|", canvas.Calls.Where(c => c.Method == "DrawText").Select(c => c.Text)) + "|";
+        }
+
+        static string FirstColumn(FlexGrid grid) =>
+            string.Join(",", Enumerable.Range(0, grid.Rows.Count).Select(r => grid.GetCellText(GridCellType.Cell, new GridCellRange(r, 0))));
+
+        [Fact]
+        public void BoundToAListTheGridGeneratesColumnsAndDrawsACellForEachValue()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+
+            Assert.Equal(new[] { "Name", "Age", "Active", "Initial" }, grid.Columns.Select(c => c.ColumnName));
+            Assert.Equal(new[] { 0, 1, 2, 3 }, grid.Columns.Select(c => c.Index));
+            Assert.Equal(3, grid.Rows.Count);
+            // a number column is right-aligned with thousands; a get-only property makes a read-only column
+            Assert.Equal("n0", grid.Columns["Age"].Format);
+            Assert.True(grid.Columns["Initial"].IsReadOnly);
+            // the cells (a check box for the bool column) and the column headers
+            Assert.Contains("|Carla|41||C|Ana|29||A|Bruno|35||B|", DrawnTexts(grid));
+            Assert.Contains("|Name|Age|Active|Initial|", DrawnTexts(grid));
+        }
+
+        [Fact]
+        public void ANewItemsSourceOfAnotherTypeReplacesOnlyTheGeneratedColumns()
+        {
+            var grid = new FlexGrid(Application.Context) { ItemsSource = People() };
+            grid.Columns.Add(new GridColumn { Binding = "Name", ColumnName = "Own" });
+
+            grid.ItemsSource = new[] { new KeyValuePair<string, int>("a", 1) }.ToList();
+
+            Assert.Equal(new[] { "Own", "Key", "Value" }, grid.Columns.Select(c => c.ColumnName));
+            Assert.Equal(new[] { 0, 1, 2 }, grid.Columns.Select(c => c.Index));
+        }
+
+        [Fact]
+        public void MovingAColumnKeepsEachColumnsIndexAtItsPosition()
+        {
+            var grid = new FlexGrid(Application.Context) { ItemsSource = People() };
+            var changes = new List<string>();
+            grid.Columns.CollectionChanged += (s, e) => changes.Add($"{e.Action} {e.OldStartingIndex}->{e.NewStartingIndex}");
+
+            grid.Columns.Move(2, 0);
+
+            Assert.Equal(new[] { "Active", "Name", "Age", "Initial" }, grid.Columns.Select(c => c.ColumnName));
+            Assert.Equal(new[] { 0, 1, 2, 3 }, grid.Columns.Select(c => c.Index));
+            Assert.Equal(new[] { "Move 2->0" }, changes);
+            Assert.Equal("Carla", grid.GetCellText(GridCellType.Cell, new GridCellRange(0, 1)));
+        }
+
+        [Fact]
+        public async Task SortingTheViewReordersTheRowsAndMarksTheColumn()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+
+            await grid.CollectionView.SortAsync("Age", SortDirection.Descending);
+
+            Assert.Equal("Carla,Bruno,Ana", FirstColumn(grid));
+            Assert.Equal(SortDirection.Descending, grid.Columns["Age"].SortDirection);
+            Assert.Null(grid.Columns["Name"].SortDirection);
+        }
+
+        // A tap: down and up at a point; a pause first, so that two taps are not taken for a double tap.
+        static void Tap(View view, float x, float y)
+        {
+            System.Threading.Thread.Sleep(450);
+            view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, x, y));
+            view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, x, y));
+        }
+
+        // The header tap sorts asynchronously: waits (up to two seconds) for the sort to land.
+        static async Task<SortDirection?> SortAfter(FlexGrid grid, string column, SortDirection? expected)
+        {
+            for (int i = 0; i < 200 && grid.Columns[column].SortDirection != expected; i++)
+                await Task.Delay(10);
+            return grid.Columns[column].SortDirection;
+        }
+
+        [Fact]
+        public async Task TappingAColumnHeaderSortsByItAscendingThenDescendingThenNot()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+
+            // the Age header: the second column (260 to 460) of the header row (0 to 94)
+            Tap(grid, 300, 40);
+            Assert.Equal(SortDirection.Ascending, await SortAfter(grid, "Age", SortDirection.Ascending));
+            Assert.Equal("Ana,Bruno,Carla", FirstColumn(grid));
+
+            Tap(grid, 300, 40);
+            Assert.Equal(SortDirection.Descending, await SortAfter(grid, "Age", SortDirection.Descending));
+            Assert.Equal("Carla,Bruno,Ana", FirstColumn(grid));
+
+            Tap(grid, 300, 40);
+            Assert.Null(await SortAfter(grid, "Age", null));
+            Assert.Equal("Carla,Ana,Bruno", FirstColumn(grid));
+        }
+
+        [Fact]
+        public void TappingACellMovesTheCursorAndSelectsItsRow()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() }, 600, 400);
+            GridCellRange tapped = null;
+            grid.CellTapped += (s, e) => tapped = e.CellRange;
+
+            // the second row (188 to 282), first column (0 to 260)
+            Tap(grid, 100, 200);
+
+            Assert.Equal(new GridCellRange(1, 0), tapped);
+            Assert.Equal(new GridCellRange(1, 0, 1, 3), grid.Selection);
+        }
+
+        [Fact]
+        public async Task FilteringKeepsOnlyTheMatchingRows()
+        {
+            var grid = new FlexGrid(Application.Context) { ItemsSource = People() };
+
+            await grid.CollectionView.FilterAsync(new FilterOperationExpression("Age", FilterOperation.GreaterThan, 30));
+
+            Assert.Equal("Carla,Bruno", FirstColumn(grid));
+        }
+
+        [Fact]
+        public async Task TypingInTheFullTextFilterEntryFiltersTheRowsWhileTyping()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+            var entry = new Android.Widget.EditText(Application.Context);
+            new FullTextFilterBehavior { FilterEntry = entry }.Attach(grid);
+
+            entry.Text = "an";
+
+            // the filter runs once the typing has paused (300 ms)
+            for (int i = 0; i < 100 && grid.Rows.Count == 3; i++)
+                await Task.Delay(20);
+            Assert.Equal("Ana", FirstColumn(grid));
+
+            entry.Text = "";
+            for (int i = 0; i < 100 && grid.Rows.Count == 1; i++)
+                await Task.Delay(20);
+            Assert.Equal(3, grid.Rows.Count);
+        }
+
+        [Fact]
+        public async Task GroupingAddsAGroupRowAboveEachGroupsRows()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() }, 600, 800);
+            GridCellRange collapsed = null;
+            grid.GroupCollapsedChanged += (s, e) => collapsed = e.CellRange;
+
+            await grid.CollectionView.GroupAsync("Active");
+
+            Assert.Equal(new[] { "GridGroupRow", "GridBoundRow", "GridBoundRow", "GridGroupRow", "GridBoundRow" },
+                grid.Rows.Select(r => r.GetType().Name));
+            Assert.Equal(",Carla,Bruno,,Ana", string.Join(",", grid.Rows.Select(r => (r.DataItem as Person)?.Name)));
+            Assert.Contains("|True (2 items)|", DrawnTexts(Shown(grid, 600, 800)));
+
+            grid.Rows.OfType<GridGroupRow>().Last().IsCollapsed = true;
+
+            // the collapsed group's row takes no height; the other group's rows keep theirs
+            Assert.Equal(3, collapsed.Row);
+            Assert.Equal(0, grid.Rows[4].ActualHeight);
+            Assert.True(grid.Rows[2].ActualHeight > 0);
+            // the collapse animation (half a second, after the next layout) takes its cells away
+            var texts = "";
+            for (int i = 0; i < 40 && (texts = DrawnTexts(Shown(grid, 600, 800))).Contains("|Ana|"); i++)
+                await Task.Delay(50);
+            Assert.DoesNotContain("|Ana|", texts);
+            Assert.Contains("|Bruno|", texts);
+        }
+
+        [Fact]
+        public async Task WithoutAnimationsACollapsedGroupsCellsGoAtTheNextLayout()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People(), IsAnimated = false }, 600, 800);
+            await grid.CollectionView.GroupAsync("Active");
+            Assert.Contains("|Ana|", DrawnTexts(Shown(grid, 600, 800)));
+
+            grid.Rows.OfType<GridGroupRow>().Last().IsCollapsed = true;
+
+            Assert.DoesNotContain("|Ana|", DrawnTexts(Shown(grid, 600, 800)));
+        }
+
+        [Fact]
+        public void SelectingARangeSelectsItsCellsOrItsRowsByMode()
+        {
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+            var changed = 0;
+            grid.SelectionChanged += (s, e) => changed++;
+
+            grid.SelectionMode = GridSelectionMode.CellRange;
+            grid.Select(new GridCellRange(1, 0, 2, 1), false);
+
+            Assert.Equal(new GridCellRange(1, 0, 2, 1), grid.Selection);
+            Assert.Equal(GridSelectedState.Selected, grid.GetSelectedState(2, 1));
+            Assert.Equal(GridSelectedState.None, grid.GetSelectedState(2, 2));
+            Assert.Equal(1, changed);
+
+            // in row mode the selection is the cursor's whole row
+            grid.SelectionMode = GridSelectionMode.Row;
+            grid.Select(new GridCellRange(0, 1, 2, 1), false);
+
+            Assert.Equal(new GridCellRange(0, 0, 0, 3), grid.Selection);
+        }
+
+        [Fact]
+        public void SettingACellWritesTheItemUnlessTheColumnIsReadOnly()
+        {
+            var people = People();
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = people });
+
+            grid.SetCellValue(GridCellType.Cell, 1, 1, 30);
+            grid.SetCellValue(GridCellType.Cell, 1, 3, "Z");
+
+            Assert.Equal(30, people[1].Age);
+            Assert.Equal("30", grid.GetCellText(GridCellType.Cell, new GridCellRange(1, 1)));
+            Assert.Equal("A", grid.GetCellText(GridCellType.Cell, new GridCellRange(1, 3)));
+        }
+
+        static Android.Widget.EditText Editor(View view)
+        {
+            if (view is Android.Widget.EditText editor)
+                return editor;
+            if (view is ViewGroup group)
+                for (int i = 0; i < group.ChildCount; i++)
+                    if (Editor(group.GetChildAt(i)) is Android.Widget.EditText found)
+                        return found;
+            return null;
+        }
+
+        [Fact]
+        public void EditingACellCommitsTheEditorsTextToTheItem()
+        {
+            var people = People();
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = people });
+
+            Assert.True(grid.StartEditing(1, 0));
+            var editor = Editor(Shown(grid));
+            Assert.Equal("Ana", editor.Text);
+            editor.Text = "Anabel";
+
+            Assert.True(grid.FinishEditing());
+            Assert.Equal("Anabel", people[1].Name);
+            Assert.Null(Editor(Shown(grid)));
+        }
+
+        [Fact]
+        public void AnEditIsRefusedOnAReadOnlyColumnAndDroppedWhenCancelled()
+        {
+            var people = People();
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = people });
+
+            Assert.False(grid.StartEditing(1, 3));
+
+            Assert.True(grid.StartEditing(1, 0));
+            Editor(Shown(grid)).Text = "Anabel";
+            Assert.True(grid.FinishEditing(cancelEdits: true));
+
+            Assert.Equal("Ana", people[1].Name);
+        }
+
+        [Fact]
+        public void ScrollingARowIntoViewMovesTheOffsetAndShowsItsCells()
+        {
+            var many = Enumerable.Range(0, 200).Select(i => new Person { Name = "P" + i, Age = i }).ToList();
+            var grid = Shown(new FlexGrid(Application.Context) { ItemsSource = many });
+            Assert.Contains("|P0|", DrawnTexts(grid));
+
+            grid.ScrollIntoView(150, 0);
+            Shown(grid);
+
+            Assert.True(grid.ScrollPosition.Y > 0);
+            var texts = DrawnTexts(grid);
+            Assert.Contains("|P150|", texts);
+            Assert.DoesNotContain("|P0|", texts);
+        }
+
+        [Fact]
+        public void CellRangeIsNormalizedAndListsItsCellsRowByRow()
+        {
+            var range = new GridCellRange(3, 2, 2, 1);
+
+            Assert.Equal(new GridCellRange(2, 1, 3, 2), range);
+            Assert.Equal(new[] { "(2,1)", "(2,2)", "(3,1)", "(3,2)" }, range.Cells.Select(c => c.ToString()));
+            Assert.True(range.Contains(3, 1));
+            Assert.False(range.Contains(4, 1));
+            Assert.True(range.Contains(new GridCellRange(2, 2)));
+            Assert.False(range.IsSingleCell);
+        }
+
+        [Fact]
+        public void CellRangesIntersectWhenTheyOverlapOnBothAxes()
+        {
+            var range = new GridCellRange(2, 2, 4, 4);
+
+            Assert.True(range.Intersects(new GridCellRange(0, 0, 2, 2)));
+            Assert.True(range.Intersects(new GridCellRange(0, 3, 9, 3)));
+            Assert.False(range.Intersects(new GridCellRange(0, 0, 1, 9)));
+            Assert.False(range.Intersects(new GridCellRange(5, 2, 6, 4)));
+            Assert.False(range.Intersects(null));
+            Assert.True(new GridCellRange(1, 1) != new GridCellRange(1, 2));
+        }
+
+        class Country
+        {
+            public int Id { get; set; }
+            public string Name { get; set; }
+        }
+
+        [Fact]
+        public void DataMapShowsTheNameOfAKeyAndTurnsTypedNamesBackIntoKeys()
+        {
+            var map = new GridDataMap
+            {
+                ItemsSource = new[] { new Country { Id = 1, Name = "Japan" }, new Country { Id = 2, Name = "Peru" } },
+                SelectedValuePath = "Id",
+                DisplayMemberPath = "Name"
+            };
+
+            Assert.Equal("Peru", map.GetDisplayValue(2));
+            Assert.Equal(1, map.GetKeyValue("Japan"));
+            // an unknown key shows nothing; unknown text passes through as the key
+            Assert.Null(map.GetDisplayValue(3));
+            Assert.Equal("Chile", map.GetKeyValue("Chile"));
+        }
+
+        [Fact]
+        public void LayingOutWithoutALicenceKeyShowsTheRefusal()
+        {
+            var shown = AlertDialog.Shown.Count;
+
+            Shown(new FlexGrid(Application.Context) { ItemsSource = People() });
+
+            Assert.True(AlertDialog.Shown.Count > shown);
+            Assert.Contains("invalid or missing", AlertDialog.Shown.Last().Message);
+        }
+    }
+}
