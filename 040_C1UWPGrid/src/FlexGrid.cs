@@ -2092,7 +2092,7 @@ namespace C1.UWP.Grid
                     }
                     else
                     {
-                        Select(e.CellRange);
+                        Select(e.CellRange, false);
                         ShowSelectionMenu(CursorRange == currentRange);
                     }
                 }

@@ -2701,7 +2701,7 @@ namespace C1.UWP.Grid
             var panelRange = CellFactory.ConvertToPanelRange(range);
 
             bool touch = e.PointerDeviceType == C1PointerDeviceType.Touch ||
-                e.PointerDeviceType == C1PointerDeviceType.Pen && GaldaZoEventArgs.IsBarrelButtonDown(e.OriginalEventArgs);
+                e.PointerDeviceType == C1PointerDeviceType.Pen && GridHelpers.IsBarrelButtonDown(e.OriginalEventArgs);
             // For mouse, a tap counts on pointer release. For touch, or a pen with the barrel
             // button held, cells react on press and headers on release.
             if (touch ? e.IsDown ^ (panelRange.Item1 != GridCellType.Cell) : !e.IsDown)

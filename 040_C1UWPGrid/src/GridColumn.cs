@@ -510,7 +510,7 @@ namespace C1.UWP.Grid
          var row = (int)checkBox.Tag;
          // Selecting without raising SelectionChanged moves the edit target to this cell without
          // notifying listeners of a selection change.
-         Grid.Select(new GridCellRange(row, Index), triggerSelectionChanged: false);
+         Grid.Select(new GridCellRange(row, Index), false);
          if (await Grid.StartEditingAsync(row, Index))
          {
             // The editor is a CheckBox only for bool columns without a CellEditingTemplate;

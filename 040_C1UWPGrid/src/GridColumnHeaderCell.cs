@@ -301,10 +301,10 @@ namespace C1.UWP.Grid
             // The delegates are evaluated when the font is applied. A NaN size and a null family
             // are the property defaults, and the values passed through as they stand.
             _titleFont = new C1Font(
-                getSize: () => TitleFontSize,
-                getFamily: () => TitleFontFamily,
-                getWeight: () => TitleFontWeight,
-                getStyle: () => TitleFontStyle
+                getFontSize: () => TitleFontSize,
+                getFontFamily: () => TitleFontFamily,
+                getFontWeight: () => TitleFontWeight,
+                getFontStyle: () => TitleFontStyle
                 );
 
             // The three columns are outline buttons (auto), title (star) and sort arrow (auto).
@@ -392,11 +392,11 @@ namespace C1.UWP.Grid
                     outline.BorderBrush = OutlineBorderColor;
                     // Tapping a button reports its position in the panel. It is not reported by
                     // the groupLevel variable, so the panel must hold only these buttons.
-                    new C1TapHelper(outline, isDoubleTap: false, preventTap: false, isInternal: true).Tapped += OnOutlineTapped;
+                    new C1TapHelper(outline).Tapped += OnOutlineTapped;
                     // The hover handlers cast Child to TextBlock, which depends on the Child
                     // assignment below, made before any pointer event can fire.
-                    outline.PointerEntered += (s, e) => ((outline.Child as TextBlock).Opacity = 1);
-                    outline.PointerExited += (s, e) => ((outline.Child as TextBlock).Opacity = 0.4);
+                    outline.PointerEntered += (s, e) => (outline.Child as TextBlock).Opacity = 1;
+                    outline.PointerExited += (s, e) => (outline.Child as TextBlock).Opacity = 0.4;
                     var textBlock = new TextBlock();
                     // The dim 0.4 opacity at rest must match the value restored on PointerExited.
                     textBlock.Opacity = 0.4;

@@ -246,7 +246,7 @@ namespace C1.UWP.Grid
             {
                 var value = GetCellValue(cellType, col);
                 tb.SetText(GetFormattedString(col, value));
-                tb.SetLineBreakMode(LineBreakModeEx.Clip);
+                tb.SetLineBreakMode(LineBreakModeEx.NoWrap);
                 tb.SetAlignments(col.HorizontalAlignment, VerticalAlignmentEx.Center);
                 tb.SetMargin(Grid.CellPadding);
 

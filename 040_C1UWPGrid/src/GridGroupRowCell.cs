@@ -153,8 +153,8 @@ namespace C1.UWP.Grid
 
             SetColumn(_groupLabel, 1);
 
-            AddChild(_toggleButton);
-            AddChild(_groupLabel);
+            this.AddChild(_toggleButton);
+            this.AddChild(_groupLabel);
 
             // The two-way binding keeps toggle taps and IsCollapsed in sync: checked means
             // collapsed. OnIsCollapsedChanged also sets IsChecked, which is redundant with the

@@ -299,11 +299,11 @@ namespace C1.UWP.Grid
         {
             if (visible)
             {
-                AddChild(ResizingLine);
+                this.AddChild(ResizingLine);
                 InvalidateArrange();
             }
             else
-                RemoveChild(ResizingLine);
+                this.RemoveChild(ResizingLine);
         }
 
         internal void UpdateResizingLineColor()
@@ -321,24 +321,24 @@ namespace C1.UWP.Grid
         private bool IsDragging => _draggingColumn.HasValue || _draggingRow.HasValue;
         private void AddDraggingElements()
         {
-            AddChild(DragCoverView);
-            AddChild(DisplacedPanel);
-            AddChild(DisplacedHeaderPanel);
-            AddChild(MovingPanel);
-            AddChild(MovingHeaderPanel);
-            AddChild(DraggingHeaderPanel);
-            AddChild(DraggingPanel);
+            this.AddChild(DragCoverView);
+            this.AddChild(DisplacedPanel);
+            this.AddChild(DisplacedHeaderPanel);
+            this.AddChild(MovingPanel);
+            this.AddChild(MovingHeaderPanel);
+            this.AddChild(DraggingHeaderPanel);
+            this.AddChild(DraggingPanel);
         }
 
         private void RemoveDraggingElements()
         {
-            RemoveChild(DragCoverView);
-            RemoveChild(DraggingPanel);
-            RemoveChild(DraggingHeaderPanel);
-            RemoveChild(DisplacedPanel);
-            RemoveChild(DisplacedHeaderPanel);
-            RemoveChild(MovingPanel);
-            RemoveChild(MovingHeaderPanel);
+            this.RemoveChild(DragCoverView);
+            this.RemoveChild(DraggingPanel);
+            this.RemoveChild(DraggingHeaderPanel);
+            this.RemoveChild(DisplacedPanel);
+            this.RemoveChild(DisplacedHeaderPanel);
+            this.RemoveChild(MovingPanel);
+            this.RemoveChild(MovingHeaderPanel);
         }
 
         internal void UpdateDragCoverViewColor()
@@ -755,12 +755,12 @@ namespace C1.UWP.Grid
 
                     if (convRng.Item1.HasValue)
                     {
-                        if (convRng.Item1.Value == GridCellType.CornerHeader
+                        if (convRng.Item1.Value == GridCellType.TopLeft
                             || convRng.Item1.Value == GridCellType.ColumnHeader
                             || convRng.Item1.Value == GridCellType.RowHeader)
                         {
                             var view = cell;
-                            if (convRng.Item1.Value == GridCellType.CornerHeader)
+                            if (convRng.Item1.Value == GridCellType.TopLeft)
                             {
                                 if (rowHeader)
                                     view.BorderThickness = ThicknessEx.Create(Grid.ShowVerticalGridLines ? Grid.ActualGridLinesWidth : 0,

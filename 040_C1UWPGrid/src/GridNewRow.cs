@@ -79,7 +79,7 @@ namespace C1.UWP.Grid
             }
 
             // Outside editing, the row header shows an edit glyph instead of its usual content.
-            if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.None)
+            if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.Normal)
             {
                 return typeof(TextBlock);
             }
@@ -105,7 +105,7 @@ namespace C1.UWP.Grid
                 return new TextBlock();
             }
 
-            if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.None)
+            if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.Normal)
             {
                 return new TextBlock();
             }
@@ -139,7 +139,7 @@ namespace C1.UWP.Grid
                     tb.SetMargin(Grid.CellPadding);
                 }
             }
-            else if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.None)
+            else if (cellType == GridCellType.RowHeader && EditingState == GridRowEditingState.Normal)
             {
                 if (tb != null)
                 {
@@ -185,7 +185,7 @@ namespace C1.UWP.Grid
             {
                 // The whole row is one merged cell only before editing starts, so the placeholder
                 // reads across all columns; once editing the cells split back into columns.
-                if (EditingState == GridRowEditingState.None || EditingState == GridRowEditingState.Beginning)
+                if (EditingState == GridRowEditingState.Normal || EditingState == GridRowEditingState.Beginning)
                 {
                     return new GridCellRange(range.Row, 0, range.Row, Grid.Columns.Count - 1);
                 }

@@ -45,7 +45,7 @@ namespace C1.UWP.Grid
         {
             // Idle and editing rows get a text cell, while Beginning and Finishing get a progress
             // ring, so content type changes as the edit moves through its states.
-            if (row.EditingState == GridRowEditingState.None || row.EditingState == GridRowEditingState.Editing)
+            if (row.EditingState == GridRowEditingState.Normal || row.EditingState == GridRowEditingState.Editing)
                 return typeof(TextBlock);
             return typeof(ProgressRing);
         }

@@ -1,0 +1,105 @@
+// The UWP form of the Android grid's GridBoundRow (005_C1AndroidGrid/src/GridBoundRow.cs), which no UWP part holds, in this grid's namespace.
+using System;
+using System.ComponentModel;
+
+namespace C1.UWP.Grid
+{
+    /// <summary>
+    /// Represents a row bound to a data item from the <see cref="GridBase.CollectionView"/>.
+    /// </summary>
+    public class GridBoundRow : GridRow
+    {
+        /// <summary>
+        /// Cached data item; for a row built from a collection it stays null until DataItem is
+        /// first read.
+        /// </summary>
+        object _dataItem;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GridBoundRow"/> class.
+        /// </summary>
+        /// <param name="collection">The <see cref="C1.CollectionView.ICollectionView{T}"/> that contains this row.</param>
+        /// <param name="dataIndex">The index of this row data item.</param>
+        public GridBoundRow(C1.CollectionView.ICollectionView<object> collection, int dataIndex)
+        {
+            this.CollectionView = collection;
+            DataIndex = dataIndex;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="GridBoundRow"/> class.
+        /// </summary>
+        /// <param name="dataItem">The row data item.</param>
+        public GridBoundRow(object dataItem)
+        {
+            _dataItem = dataItem;
+            // A row built from a bare item has no collection index, so -1 marks it as not indexed.
+            DataIndex = -1;
+        }
+
+        /// <summary>
+        /// Gets the <see cref="C1.CollectionView.ICollectionView{T}"/> that contains this row.
+        /// </summary>
+        public C1.CollectionView.ICollectionView<object> CollectionView { get; private set; }
+
+        /// <summary>
+        /// Gets the index of this row data item.
+        /// </summary>
+        public int DataIndex { get; internal set; }
+
+        /// <summary>
+        /// Gets the data item represented by the row.
+        /// </summary>
+        public override object DataItem
+        {
+            get
+            {
+                // Lazy fetch: the item is read from the collection and subscribed to only once, on
+                // first access. A null item is looked up again on each read and never subscribed.
+                if (_dataItem == null)
+                {
+                    _dataItem = CollectionView[DataIndex];
+                    if (_dataItem is INotifyPropertyChanged notifyPropertyChanged)
+                        notifyPropertyChanged.PropertyChanged += OnDataItemPropertyChanged;
+                }
+                return _dataItem;
+            }
+        }
+
+        /// <summary>
+        /// This method is called when the row was attached to a Grid.
+        /// </summary>
+        protected override void OnAttached()
+        {
+            // Subscribes only when the item has already been fetched; otherwise the DataItem
+            // getter subscribes later.
+            if(_dataItem is INotifyPropertyChanged notifyPropertyChanged)
+                notifyPropertyChanged.PropertyChanged += OnDataItemPropertyChanged;
+        }
+
+        /// <summary>
+        /// This method is called when the row was detached from a Grid.
+        /// </summary>
+        protected override void OnDetached()
+        {
+            if (_dataItem is INotifyPropertyChanged notifyPropertyChanged)
+                notifyPropertyChanged.PropertyChanged -= OnDataItemPropertyChanged;
+        }
+
+        /// <summary>
+        /// Refreshes each cell whose column binding matches the changed property name, then lets
+        /// the parent group row update its aggregates.
+        /// </summary>
+        private void OnDataItemPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // Only refresh change if the property is visible on the grid
+            foreach (var col in Grid.Columns)
+            {
+                if (col.Binding == e.PropertyName)
+                    Grid.Refresh(GridCellType.Cell, new GridCellRange(Index, col.Index));
+            }
+            // Forward the data change to the parent row so that the aggregate can be recalculated
+            Parent?.OnDataItemPropertyChanged(sender, e);
+        }
+    }
+}
