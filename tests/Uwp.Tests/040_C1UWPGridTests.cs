@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using C1.CollectionView;
 using C1.UWP.Grid;
 using Xunit;
 
@@ -61,6 +62,21 @@ public class C1UWPGridTests
         Assert.Equal(5m, Tally.GetValue(Column(GridAggregate.Sum), rows));
         Assert.Equal(7m, Tally.GetValue(Column(GridAggregate.Count), rows));
         Assert.Equal(0m, Tally.GetValue(Column(GridAggregate.Minimum), rows));
+    }
+
+    // A bound list: the grid wraps it in a collection view and makes a bound row for each of the view's indexes
+    // (GenerateRows); the rows show the view's order after a header sort and its items after a filter.
+    [Fact]
+    public void BoundRowsFollowTheViewsSortAndFilter()
+    {
+        var list = new List<Product> { new Product { ProductName = "Cid" }, new Product { ProductName = "Ann" }, new Product { ProductName = "Bob" } };
+        var view = new C1CollectionView<object>(list);
+        string Names() => string.Join(" ", Enumerable.Range(0, view.Count).Select(i => ((Product)new GridBoundRow(view, i).DataItem).ProductName));
+        Assert.Equal("Cid Ann Bob", Names());
+        view.SortAsync(new SortDescription(nameof(Product.ProductName), SortDirection.Ascending)).Wait();
+        Assert.Equal("Ann Bob Cid", Names());
+        view.FilterAsync(o => ((Product)o).ProductName != "Bob").Wait();
+        Assert.Equal("Ann Cid", Names());
     }
 
     // A generated column binds to its property, takes its header from the name and is read-only without a setter.
