@@ -850,7 +850,7 @@ namespace C1.Xamarin.Forms.Grid
 
             // The cell is selected first so the edit starts on the tapped cell rather than on the
             // current selection.
-            this.Grid.Select(new GridCellRange(rowIndex, this.Index));
+            this.Grid.Select(new GridCellRange(rowIndex, this.Index), false);
             var ret = await this.Grid.StartEditingAsync(rowIndex, this.Index, false);
             if (ret)
             {

@@ -159,8 +159,8 @@ namespace C1.Xamarin.Forms.Grid
                 // ScrollIntoView are skipped.
                 if (newSelectionPanelRange != null && newSelectionPanelRange != selectionPanelRange)
                 {
-                    Grid.Select(Grid.CellFactory.ConvertToPanelRange(newSelectionPanelRange).Item2, raiseSelectionChanging: false, raiseSelectionChanged: true);
-                    Grid.ScrollIntoView(Grid.CellFactory.ConvertToPanelRange(newCursorPanelRange).Item2, 8d, animate: true);
+                    Grid.Select(Grid.CellFactory.ConvertToPanelRange(newSelectionPanelRange).Item2, false);
+                    Grid.ScrollIntoView(Grid.CellFactory.ConvertToPanelRange(newCursorPanelRange).Item2, 8d, disableAnimation: false);
                 }
                 return;
             }
@@ -183,10 +183,10 @@ namespace C1.Xamarin.Forms.Grid
                 // The whole merged block around the new cell is scrolled into view and selected,
                 // not just its top-left cell.
                 var range = Grid.MergeManager.GetMergedRange(GridCellType.Cell, next);
-                Grid.ScrollIntoView(range, 8d, animate: true);
+                Grid.ScrollIntoView(range, 8d, disableAnimation: false);
 
                 if (Grid.SelectionMode != GridSelectionMode.None)
-                    Grid.Select(range, raiseSelectionChanging: false, raiseSelectionChanged: true);
+                    Grid.Select(range, false);
             }
         }
 
@@ -417,7 +417,7 @@ namespace C1.Xamarin.Forms.Grid
                 if (key == "F5" && Grid.CollectionView.CanRefresh())
                 {
                     // scroll to top before refreshing
-                    Grid.ChangeView(0, 0, acceptScroll: false);
+                    Grid.ChangeView(0, 0, null, false);
                     // The refresh is started but not awaited, so the key handler returns
                     // immediately.
                     var t = Grid.CollectionView.RefreshAsync();

@@ -25,7 +25,7 @@ namespace C1.Xamarin.Forms.Grid
             // Beginning, Finishing and Removing all map to the activity indicator.
             switch (row.EditingState)
             {
-                case GridRowEditingState.None: return typeof(Label);
+                case GridRowEditingState.Normal: return typeof(Label);
                 case GridRowEditingState.Editing: return Grid.EditIconTemplate ?? C1IconTemplate.Edit;
                 default: return typeof(C1ActivityIndicator);
             }

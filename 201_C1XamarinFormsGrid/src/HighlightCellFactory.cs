@@ -39,7 +39,7 @@ namespace C1.Xamarin.Forms.Grid
                         var highlights = _behavior.TreatSpacesAsAndOperator ? 
                             filterString.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries) : 
                             new[] { filterString };
-                        label.Highlight(highlights, _behavior.HighlightColor, _highlighingFont, HighLightMode.SimpleStringZero, _behavior.MatchCase, _behavior.MatchWholeWord);
+                        label.Highlight(highlights, _behavior.HighlightColor, _highlighingFont, HighLightMode.HighLightAll, _behavior.MatchCase, _behavior.MatchWholeWord);
                     }
                 }
             }
