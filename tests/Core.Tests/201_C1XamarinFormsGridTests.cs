@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using C1.CollectionView;
+using C1.Xamarin.Forms.Grid;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Core.Tests
+{
+    public class C1XamarinFormsGridTests
+    {
+        public C1XamarinFormsGridTests()
+        {
+            XamarinFormsPlatform.PlatformServices.Init();
+        }
+
+        public class Person
+        {
+            public string Name { get; set; }
+            public int Age { get; set; }
+            public bool Active { get; set; }
+            public string Initial => Name?.Substring(0, 1);
+        }
+
+        static List<Person> People() => new List<Person>
+        {
+            new Person { Name = "Carla", Age = 41, Active = true },
+            new Person { Name = "Ana", Age = 29 },
+            new Person { Name = "Bruno", Age = 35, Active = true },
+        };
+
+        static string FirstColumn(FlexGrid grid) =>
+            string.Join(",", Enumerable.Range(0, grid.Rows.Count).Select(r => grid.GetCellText(GridCellType.Cell, new GridCellRange(r, 0))));
+
+        [Fact]
+        public void BoundToAListOnAPageTheGridGeneratesColumnsAndRows()
+        {
+            var grid = new FlexGrid { ItemsSource = People() };
+            var page = new ContentPage { Content = grid };
+            XamarinFormsPlatform.PlatformServices.Show(page);
+
+            Assert.Equal(new[] { "Name", "Age", "Active", "Initial" }, grid.Columns.Select(c => c.ColumnName));
+            Assert.Equal(new[] { 0, 1, 2, 3 }, grid.Columns.Select(c => c.Index));
+            Assert.Equal(3, grid.Rows.Count);
+            Assert.Equal("Carla,Ana,Bruno", FirstColumn(grid));
+            Assert.True(grid.Columns["Initial"].IsReadOnly);
+        }
+
+        [Fact]
+        public async Task SortingTheViewReordersTheRowsAndMarksTheColumn()
+        {
+            var grid = new FlexGrid { ItemsSource = People() };
+
+            await grid.CollectionView.SortAsync("Age", SortDirection.Descending);
+
+            Assert.Equal("Carla,Bruno,Ana", FirstColumn(grid));
+            Assert.Equal(SortDirection.Descending, grid.Columns["Age"].SortDirection);
+            Assert.Null(grid.Columns["Name"].SortDirection);
+        }
+
+        [Fact]
+        public async Task FilteringKeepsOnlyTheMatchingRows()
+        {
+            var grid = new FlexGrid { ItemsSource = People() };
+
+            await grid.CollectionView.FilterAsync(new FilterOperationExpression("Age", FilterOperation.GreaterThan, 30));
+
+            Assert.Equal("Carla,Bruno", FirstColumn(grid));
+        }
+
+        [Fact]
+        public async Task GroupingAddsAGroupRowAboveEachGroupsRows()
+        {
+            var grid = new FlexGrid { ItemsSource = People() };
+
+            await grid.CollectionView.GroupAsync("Active");
+
+            Assert.Equal(new[] { "GridGroupRow", "GridBoundRow", "GridBoundRow", "GridGroupRow", "GridBoundRow" },
+                grid.Rows.Select(r => r.GetType().Name));
+            Assert.Equal(",Carla,Bruno,,Ana", string.Join(",", grid.Rows.Select(r => (r.DataItem as Person)?.Name)));
+            Assert.Equal(1, grid.MaxGroupLevel + 1);
+        }
+
+        [Fact]
+        public void SettingACellWritesTheItemUnlessTheColumnIsReadOnly()
+        {
+            var people = People();
+            var grid = new FlexGrid { ItemsSource = people };
+
+            grid.SetCellValue(GridCellType.Cell, 1, 1, 30);
+            grid.SetCellValue(GridCellType.Cell, 1, 3, "Z");
+
+            Assert.Equal(30, people[1].Age);
+            Assert.Equal("30", grid.GetCellText(GridCellType.Cell, new GridCellRange(1, 1)));
+            Assert.Equal("A", grid.GetCellText(GridCellType.Cell, new GridCellRange(1, 3)));
+        }
+    }
+}
