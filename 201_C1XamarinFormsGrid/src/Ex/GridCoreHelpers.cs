@@ -117,16 +117,6 @@ namespace C1.Xamarin.Forms.Grid
         public static LayoutAlignment Bottom => LayoutAlignment.End;
     }
 
-    internal static class DoubleEx
-    {
-        public static bool IsFinite(this double value) => !double.IsNaN(value) && !double.IsInfinity(value);
-
-        /// <summary>
-        /// Equal values, or both NaN, or both the same infinity.
-        /// </summary>
-        public static bool EqualsOrBothNanOrInfinity(double a, double b) => a.Equals(b);
-    }
-
     internal static class ExpressionEx
     {
         public static Expression GetPropertyPathExpression(Expression expression, string propertyPath) =>
@@ -326,5 +316,19 @@ namespace C1.Xamarin.Forms.Grid
             }
             label.FormattedText = formatted;
         }
+    }
+}
+
+namespace C1.Xamarin.Forms.Core
+{
+    // In the core's namespace, where the Android renderers (202) name it; the core (195) holds none.
+    internal static class DoubleEx
+    {
+        public static bool IsFinite(this double value) => !double.IsNaN(value) && !double.IsInfinity(value);
+
+        /// <summary>
+        /// Equal values, or both NaN, or both the same infinity.
+        /// </summary>
+        public static bool EqualsOrBothNanOrInfinity(double a, double b) => a.Equals(b);
     }
 }
