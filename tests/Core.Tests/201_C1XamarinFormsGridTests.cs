@@ -96,5 +96,35 @@ namespace Core.Tests
             Assert.Equal("30", grid.GetCellText(GridCellType.Cell, new GridCellRange(1, 1)));
             Assert.Equal("A", grid.GetCellText(GridCellType.Cell, new GridCellRange(1, 3)));
         }
+
+        [Fact]
+        public async Task TypingInTheFullTextFilterEntryFiltersTheRowsWhileTyping()
+        {
+            var grid = new FlexGrid { ItemsSource = People() };
+            var entry = new Entry();
+            grid.Behaviors.Add(new FullTextFilterBehavior { FilterEntry = entry });
+
+            entry.Text = "an";
+
+            for (int i = 0; i < 200 && grid.Rows.Count == 3; i++)
+                await Task.Delay(10);
+            Assert.Equal("Ana", FirstColumn(grid));
+        }
+
+        [Fact]
+        public void SavingAsCsvWritesTheHeadersAndTheCellTexts()
+        {
+            var grid = new FlexGrid { ItemsSource = People() };
+            var stream = new System.IO.MemoryStream();
+
+            grid.Save(stream, GridFileFormat.Csv);
+
+            var text = System.Text.Encoding.UTF8.GetString(stream.ToArray());
+            var lines = text.TrimStart('\uFEFF').Split('\n', StringSplitOptions.RemoveEmptyEntries);
+            Assert.Equal("\"Name\",\"Age\",\"Active\",\"Initial\"", lines[0].TrimEnd('\r'));
+            Assert.Equal(4, lines.Length);
+            Assert.Equal("\"Carla\"", lines[1].Split(',')[0]);
+            Assert.Contains("41", lines[1]);
+        }
     }
 }
