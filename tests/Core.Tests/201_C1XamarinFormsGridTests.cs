@@ -126,5 +126,24 @@ namespace Core.Tests
             Assert.Equal("\"Carla\"", lines[1].Split(',')[0]);
             Assert.Contains("41", lines[1]);
         }
+
+        [Fact]
+        public void TheCheckListBehaviourPutsOneCheckBoxColumnFirstWhoseHeaderShowsWhetherAllAreChecked()
+        {
+            var people = People();
+            var grid = new FlexGrid { ItemsSource = people };
+
+            grid.Behaviors.Add(new CheckListBehavior { SelectionBinding = "Active" });
+
+            Assert.Equal(new[] { "Active", "Name", "Age", "Initial" }, grid.Columns.Select(c => c.Binding));
+            Assert.Equal(GridSelectionMode.None, grid.SelectionMode);
+            var check = grid.Columns[0];
+            var header = grid.ColumnHeaders.Rows[0];
+            Assert.Null(check.GetCellValue(GridCellType.ColumnHeader, header));
+            people[1].Active = true;
+            Assert.Equal(true, check.GetCellValue(GridCellType.ColumnHeader, header));
+            people.ForEach(p => p.Active = false);
+            Assert.Equal(false, check.GetCellValue(GridCellType.ColumnHeader, header));
+        }
     }
 }
