@@ -49,6 +49,19 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void ANewItemsSourceOfAnotherTypeReplacesOnlyTheGeneratedColumns()
+        {
+            var grid = new FlexGrid { ItemsSource = People() };
+            grid.Columns.Add(new GridColumn { Binding = "Name", ColumnName = "Own" });
+
+            grid.ItemsSource = new[] { new KeyValuePair<string, int>("a", 1) }.ToList();
+
+            Assert.Equal(new[] { "Own", "Key", "Value" }, grid.Columns.Select(c => c.ColumnName));
+            Assert.Equal(new[] { 0, 1, 2 }, grid.Columns.Select(c => c.Index));
+            Assert.Same(grid.Columns[2], grid.Columns["value"]);
+        }
+
+        [Fact]
         public async Task SortingTheViewReordersTheRowsAndMarksTheColumn()
         {
             var grid = new FlexGrid { ItemsSource = People() };
