@@ -24,14 +24,7 @@ namespace C1.WPF.Grid
         All = Horizontal | Vertical
     }
 
-    public enum GridMouseOverMode
-    {
-        None,
-        Selection,
-        Cell,
-        Row,
-        Column
-    }
+    // GridMouseOverMode: built from 169_C1WPFGrid's Enums.cs (the same members, documented)
 
     public enum GridScaleMode
     {

@@ -480,7 +480,7 @@ namespace C1.WPF.Grid
         /// <param name="displayRange">The <see cref="GridControlRange"/> that rendered the grid.</param>
         /// <param name="position">The offset position in viewport relative to the first displayed row.</param>
         /// <param name="floor">Whether the rendering rounds to nearest floor, typically <c>true</c> for forefront cells edges and <c>false</c> for behind cells.</param>
-        internal int GetRowAtPosition(GridControlRange displayRange, double position, bool floor)
+        internal int GetRowAtPosition(GridControlRange displayRange, double position, bool floor = true)
         {
             // Starting guess for the row, which assumes every row has the default height. For
             // example, position 100 with a 35-pixel default gives index 2. The loops below walk
@@ -545,7 +545,7 @@ namespace C1.WPF.Grid
         /// <param name="displayRange">The <see cref="GridControlRange"/> that rendered the grid.</param>
         /// <param name="position">The offset position in viewport relative to the first displayed column.</param>
         /// <param name="floor">Whether the rendering rounds to nearest floor, typically <c>true</c> for forefront cells edges and <c>false</c> for behind cells.</param>
-        internal int GetColumnAtPosition(GridControlRange displayRange, double position, bool floor)
+        internal int GetColumnAtPosition(GridControlRange displayRange, double position, bool floor = true)
         {
             // Same search as GetRowAtPosition, seeded with the default column width. The loops
             // correct the guess with the actual render widths.
@@ -612,7 +612,7 @@ namespace C1.WPF.Grid
         /// Hidden rows are skipped but still fetched, so iterating also populates the cache and
         /// size lists for them.
         /// </summary>
-        internal IEnumerable<(int, RowInfo)> EnumerateRows(int from, int count)
+        internal IEnumerable<(int row, RowInfo rowInfo)> EnumerateRows(int from, int count)
         {
             for (int i = from; i < from + count; i++)
             {
@@ -624,7 +624,7 @@ namespace C1.WPF.Grid
             }
         }
 
-        internal IEnumerable<(int, ColumnInfo)> EnumerateColumns(int from, int count)
+        internal IEnumerable<(int column, ColumnInfo rowInfo)> EnumerateColumns(int from, int count)
         {
             for (int i = from; i < from + count; i++)
             {
@@ -687,7 +687,7 @@ namespace C1.WPF.Grid
                         // gap or an overflow. In the example, the 1* column gets 150 and the 2*
                         // column gets the remaining 300.
                         var renderWidth = Math.Max(
-                            double.IsFinite(starColumn.Item2.MinWidth) ? starColumn.Item2.MinWidth : 0,
+                            starColumn.Item2.MinWidth.IsFinite() ? starColumn.Item2.MinWidth : 0,
                             isLast ? viewportWidth : Math.Round(starColumn.Item2.Width.Value * starColumnSize) // Round to avoid clipping;
                         );
 

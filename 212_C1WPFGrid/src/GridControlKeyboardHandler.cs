@@ -51,7 +51,7 @@ namespace C1.WPF.Grid
       // here or the composed text is lost.
       if (key == Key.ImeProcessed && Grid.EditorRange == null && Grid.CursorRange != null)
       {
-          if (Grid.StartEditing(Grid.CursorRange, raiseBeginningEdit: true, calledFromUI: true))
+          if (Grid.StartEditing(Grid.CursorRange, fullEdit: true, focus: true))
           {
               // Pumps the dispatcher down to Background priority so the editor created by
               // StartEditing is in place before the IME composition reaches it.
@@ -178,7 +178,7 @@ namespace C1.WPF.Grid
       {
         if (Grid.EditorRange == null &&
             Grid.CursorRange != null)
-          return Grid.StartEditing(Grid.CursorRange, raiseBeginningEdit: true, calledFromUI: true);
+          return Grid.StartEditing(Grid.CursorRange, fullEdit: true, focus: true);
       }
       else if (key == Key.Enter)
       {
@@ -233,7 +233,7 @@ namespace C1.WPF.Grid
       try
       {
         _isEnteringText = true;
-        if (Grid.CursorRange != null && Grid.StartEditing(Grid.CursorRange, raiseBeginningEdit: false, calledFromUI: false))
+        if (Grid.CursorRange != null && Grid.StartEditing(Grid.CursorRange, fullEdit: false, focus: true))
         {
           var textBox = Grid.ActiveEditor?.GetChildren(true, true).OfType<TextBox>().FirstOrDefault();
           if (textBox != null)
@@ -342,7 +342,7 @@ namespace C1.WPF.Grid
 
           newSelectedRanges.Add(newSelection);
 
-          Grid.Select(newSelectedRanges, silent: false);
+          Grid.Select(newSelectedRanges, scrollIntoView: false);
           Grid.ScrollIntoView(movingCell);
         }
       }
@@ -382,7 +382,7 @@ namespace C1.WPF.Grid
             var mergedRange = Grid.Adapter.GetMergedRange(Grid.CursorRange);
             Grid.ScrollIntoView(mergedRange);
             if (Grid.SelectionMode != GridSelectionMode.None)
-              Grid.Select(mergedRange);
+              Grid.Select(mergedRange, scrollIntoView: false);
           }
         }
       }
@@ -475,7 +475,7 @@ namespace C1.WPF.Grid
                   rowCount = rows - row;
               }
             }
-            else if (adapter.GetRowAtPosition(grid.ContentPanel.DisplayRange, grid.ContentPanel.Viewport.Top, fullyVisible: true) > 1)
+            else if (adapter.GetRowAtPosition(grid.ContentPanel.DisplayRange, grid.ContentPanel.Viewport.Top, floor: false) > 1)
             {
               // not the first partially visible row
 
@@ -541,11 +541,11 @@ namespace C1.WPF.Grid
           // A target in the frozen rows cannot be reached by ScrollIntoView, so the view is reset
           // to offset 0 instead.
           if (movingCell.Row < adapter.GetFrozenRows())
-            grid.ChangeView(verticalOffset: 0, resetScrollCache: true);
+            grid.ChangeView(null, verticalOffset: 0);
           else
             grid.ScrollIntoView(movingCell);
 
-          grid.Select(newSelection);
+          grid.Select(newSelection, scrollIntoView: false);
         }
       }
       else
@@ -561,12 +561,12 @@ namespace C1.WPF.Grid
             var mergedRange = grid.Adapter.GetMergedRange(Grid.CursorRange);
 
             if (mergedRange.Row < adapter.GetFrozenRows())
-              grid.ChangeView(verticalOffset: 0, resetScrollCache: true);
+              grid.ChangeView(null, verticalOffset: 0);
             else
               grid.ScrollIntoView(mergedRange);
 
             if (grid.SelectionMode != GridSelectionMode.None)
-              grid.Select(mergedRange);
+              grid.Select(mergedRange, scrollIntoView: false);
           }
         }
       }

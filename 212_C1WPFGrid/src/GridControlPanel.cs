@@ -306,7 +306,7 @@ namespace C1.WPF.Grid
 namespace C1.WPF.Grid
 {
     /// <summary>Provides a panel that displays a portion of data from a data source, measures available size according to adapter information and renders the view.</summary>
-    public class GridControlPanel : System.Windows.Controls.Panel, IScollViewerLargeScrolling, IDisposable
+    public class GridControlPanel : System.Windows.Controls.Panel, IScrollViewerLargeScrolling, IDisposable
     {
         #region Fields
 

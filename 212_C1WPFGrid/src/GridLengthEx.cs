@@ -5,7 +5,7 @@ namespace C1.WPF.Grid
 {
   internal static class GridLengthEx
   {
-    public static GridLength Sum(GridLength l1, GridLength l2)
+    public static GridLength Sum(this GridLength l1, GridLength l2)
     {
       // Star wins over Auto, and Auto over pixels, so any star part makes the sum a single star.
       if (l1.IsStar || l2.IsStar)

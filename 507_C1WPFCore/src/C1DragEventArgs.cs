@@ -46,6 +46,12 @@ namespace C1.WPF.Core
 		public double InitialThreshold { get; set; }
 
 		/// <summary>
+		/// Gets or sets whether the drag starts only after the pointer is held (the grid sets it; this drag helper
+		/// starts every drag when the pointer passes the threshold).
+		/// </summary>
+		public bool StartByHolding { get; set; }
+
+		/// <summary>
 		/// Gets or sets whether to cancel the drag.
 		/// </summary>
 		public bool Cancel { get; set; }

@@ -14,3 +14,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.Docking")]
 [assembly: InternalsVisibleTo("C1.WPF.ColorPicker")]
 [assembly: InternalsVisibleTo("C1.WPF.PropertyGrid")]
+[assembly: InternalsVisibleTo("C1.WPF.Grid")]
