@@ -1,0 +1,40 @@
+using System.Linq;
+using C1.WPF.Grid;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // C1.WPF.Grid on Mono: its grid control, panels and cell views need PresentationFramework, which Mono lacks. The
+    // cell range that the grid selects, scrolls into view and finds its cells to refresh with (each panel takes the
+    // part of a range that it displays) is plain logic and runs without it.
+    public class C1WPFGridTests
+    {
+        [Fact]
+        public void RangesMeetOnHalfOpenBoundsAndGiveThePartEachPanelShows()
+        {
+            var range = new GridControlRange(2, 0, 5, 3);           // rows 2..6, columns 0..2
+            var displayed = new GridControlRange(4, 1, 6, 10);      // rows 4..9, columns 1..10
+
+            var shown = range.Intersection(displayed);
+            Assert.Equal(new GridControlRange(4, 1, 3, 2), shown);
+            Assert.Equal(new[] { 4, 5, 6 }, shown.Rows.ToArray());
+
+            // the row after the last one is outside: nothing to refresh there
+            Assert.Null(range.Intersection(new GridControlRange(7, 0, 3, 3)));
+            Assert.False(GridControlRange.Empty.Intersects(GridControlRange.Empty));
+        }
+
+        [Fact]
+        public void CellsAreListedRowByRowAndSubtractionKeepsTheSideOutsideTheRemovedRange()
+        {
+            var range = new GridControlRange(0, 0, 2, 2);
+            Assert.Equal(new[] { "(0,0)", "(0,1)", "(1,0)", "(1,1)" },
+                range.Cells.Select(c => "(" + c.Row + "," + c.Column + ")").ToArray());
+
+            var columns = new GridControlRange(0, 0, 1, 10);
+            Assert.Equal(new GridControlRange(0, 0, 1, 4), columns.SubstractColumns(new GridControlRange(0, 4, 1, 2)));
+            Assert.Equal(new GridControlRange(0, 3, 1, 7), columns.SubstractColumns(new GridControlRange(0, 0, 1, 3)));
+            Assert.Equal(new GridControlRange(0, 0, 6, 10), columns.Union(new GridControlRange(5, 2, 1, 1)));
+        }
+    }
+}
