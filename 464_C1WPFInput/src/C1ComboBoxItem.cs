@@ -8,7 +8,7 @@ using System.Windows.Controls;
 
 namespace C1.WPF.Input
 {
-    public class C1ComboBoxItem : ListViewItem
+    public partial class C1ComboBoxItem : ListView.ListViewItem
     {
         internal C1ComboBox Owner;
 

@@ -26,13 +26,13 @@ namespace C1.WPF.Input
                 case NotifyCollectionChangedAction.Add:
                     // Items at or after the insertion point move down by the number of items
                     // inserted.
-                    foreach (var loadedItem in GetCachedItems(startIndex: e.NewStartingIndex))
+                    foreach (var loadedItem in GetCachedItems(fromIndex: e.NewStartingIndex))
                         loadedItem.Item.DataIndex += e.NewItems.Count;
                     break;
                 case NotifyCollectionChangedAction.Remove:
                     // Only items after the removed block shift back; the removed ones are left as
                     // they are.
-                    foreach (var loadedItem in GetCachedItems(startIndex: e.OldStartingIndex + e.OldItems.Count))
+                    foreach (var loadedItem in GetCachedItems(fromIndex: e.OldStartingIndex + e.OldItems.Count))
                         loadedItem.Item.DataIndex -= e.OldItems.Count;
                     break;
 
@@ -40,7 +40,7 @@ namespace C1.WPF.Input
                     var indexDelta = e.NewItems.Count - e.OldItems.Count;
                     if (indexDelta != 0)
                     {
-                        foreach (var loadedItem in GetCachedItems(startIndex: e.OldStartingIndex + e.OldItems.Count))
+                        foreach (var loadedItem in GetCachedItems(fromIndex: e.OldStartingIndex + e.OldItems.Count))
                             loadedItem.Item.DataIndex += indexDelta;
                     }
                     break;
@@ -50,13 +50,13 @@ namespace C1.WPF.Input
                     // from index 1 to 4 adds 3 to each of them, and items 3..4 shift back by 2.
                     var originalDelta = e.NewStartingIndex - e.OldStartingIndex;
 
-                    foreach (var loadedItem in GetCachedItems(startIndex: e.OldStartingIndex, endIndex: e.OldStartingIndex + e.OldItems.Count - 1))
+                    foreach (var loadedItem in GetCachedItems(fromIndex: e.OldStartingIndex, toIndex: e.OldStartingIndex + e.OldItems.Count - 1))
                         loadedItem.Item.DataIndex += originalDelta;
 
                     var down = originalDelta > 0;
                     var otherStartingIndex = down ? e.OldStartingIndex + e.OldItems.Count : e.NewStartingIndex;
                     var otherEndIndex = down ? e.NewStartingIndex : e.OldStartingIndex - e.OldItems.Count;
-                    foreach (var loadedItem in GetCachedItems(startIndex: otherStartingIndex, endIndex: otherEndIndex))
+                    foreach (var loadedItem in GetCachedItems(fromIndex: otherStartingIndex, toIndex: otherEndIndex))
                         loadedItem.Item.DataIndex += down ? -e.OldItems.Count : e.OldItems.Count;
 
                     break;

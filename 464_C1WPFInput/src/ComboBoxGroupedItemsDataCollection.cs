@@ -45,7 +45,7 @@ namespace C1.WPF.Input
                 foreach (var parentSequenceDataCollection in InternalCollections)
                 {
                     var childCollection = ((C1SequenceDataCollection<C1ComboBoxItem>)parentSequenceDataCollection).Collections[1];
-                    if (childCollection is MultiSelectGroupedItemsDataCollection innerGroupedItems)
+                    if (childCollection is ComboBoxGroupedItemsDataCollection innerGroupedItems)
                         innerGroupedItems.Dispose();
 
                     if (childCollection is ComboBoxBoundItemsDataCollecction comboBoxBoundItems)

@@ -7,3 +7,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.TabControl")]
 // C1.WPF.ColorPicker updates its validation visual states through the helper written here.
 [assembly: InternalsVisibleTo("C1.WPF.ColorPicker")]
+// C1.WPF.Ribbon's select tool turns its combo box's items into text through the converter bridge.
+[assembly: InternalsVisibleTo("C1.WPF.Ribbon")]

@@ -40,7 +40,8 @@ namespace C1.WPF.PropertyGrid
             AvailableEditors.AddRange(new IPropertyGridEditor[]
             {
                 new PasswordEditor(), new WidthEditor(), new HeightEditor(), new BoolEditor(), new NumericEditor(),
-                new BrushEditor(), new UriEditor(), new ImageSourceEditor(), new StringEditor(),
+                new BrushEditor(), new ColorPaletteEditor(), new EnumEditor(), new FontFamilyEditor(), new FontStretchEditor(),
+                new FontStyleEditor(), new FontWeightEditor(), new GridLengthEditor(), new UriEditor(), new ImageSourceEditor(), new StringEditor(),
                 new CollectionEditor(), new ObjectEditor(),
             });
             SelectedObjects.CollectionChanged += (s, e) => { OnSelectedObjectsChanged(); };
