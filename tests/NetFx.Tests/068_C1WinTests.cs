@@ -203,5 +203,62 @@ namespace NetFx.Tests
                 }
             }
         }
+            [Fact]
+        public void GrayscaleChartIsDrawnWithoutColour()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 5, 1, 4 }, Color.Red);
+                chart.UseGrayscale = true;
+                byte[] bytes = null;
+                chart.SaveImage(ref bytes, ImageFormat.Png, new Size(300, 200));
+                using (var bmp = new Bitmap(new MemoryStream(bytes)))
+                {
+                    Assert.Equal(0, CountPixels(bmp, c => c.R != c.G || c.G != c.B));
+                    Assert.True(CountPixels(bmp, c => c.R < 200) > 0);
+                }
+                chart.UseGrayscale = false;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(300, 200)))
+                    Assert.True(CountPixels(bmp, c => c.R > 200 && c.G < 60) > 0);
+            }
+        }
+
+        [Fact]
+        public void LayoutIsSavedAndLoadedWithTheTitleImages()
+        {
+            using (DorviRo chart = NewChart())
+            using (var logo = new Bitmap(4, 3))
+            {
+                logo.SetPixel(1, 1, Color.Lime);
+                chart.Header.Image = logo;
+                string saved = chart.SaveChartAndImagesToString(true);
+                chart.Header.Image = null;
+
+                chart.LoadChartAndImagesFromString(saved);
+                var back = (Bitmap)chart.Header.Image;
+                Assert.Equal(new Size(4, 3), back.Size);
+                Assert.Equal(Color.Lime.ToArgb(), back.GetPixel(1, 1).ToArgb());
+                Assert.Null(chart.Footer.Image);
+            }
+        }
+
+        [Fact]
+        public void WebChartTakesSampleDataAndNoMouseInteraction()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.Interaction.Enabled = true;
+                typeof(DorviRo).GetMethod("SetWebChartBehaviors", Private).Invoke(chart, new object[] { null });
+                Assert.False(chart.Interaction.Enabled);
+
+                ChartData data = chart.ChartGroups[0].ChartData;
+                AddSeries(chart, new double[] { 1 }, new double[] { 1 }, Color.Red);
+                typeof(DorviRo).GetMethod("SetDefaultData", Private).Invoke(chart, null);
+                Assert.Single(data.SeriesList);
+                typeof(DorviRo).GetMethod("AddSampleData", Private).Invoke(chart, null);
+                Assert.Equal(4, data.SeriesList.Count);
+                Assert.Equal(25f, data.SeriesList[0].Y[4]);
+            }
+        }
     }
 }

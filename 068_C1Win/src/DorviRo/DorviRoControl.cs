@@ -9,6 +9,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Xml;
 
 using C1.Win.DorviRoBase;
 
@@ -498,5 +499,224 @@ namespace C1.Win.DorviRo
 		{
 			SaveImage(filename, imgFmt, Size);
 		}
+
+		/// <summary>
+		/// Gets an image of the chart with the given format and size as bytes.
+		/// </summary>
+		public void SaveImage(ref byte[] byteArray, ImageFormat imgFmt, Size sz)
+		{
+			// through the stream, as SaveImage(Stream) draws raster formats into a bitmap of the format
+			using (MemoryStream ms = new MemoryStream())
+			{
+				SaveImage(ms, imgFmt, sz.IsEmpty ? Size : sz);
+				byteArray = ms.ToArray();
+			}
+		}
+
+		/// <summary>
+		/// Gets an image of the chart, of the control's size, as bytes.
+		/// </summary>
+		public void SaveImage(ref byte[] byteArray, ImageFormat imgFmt)
+		{
+			SaveImage(ref byteArray, imgFmt, Size);
+		}
+
+		#region web chart
+		// The web chart (C1.Web.MiviTo) hosts this chart: m_webChart is the page's control, m_webDesign is set while
+		// its page designer edits it; the designer and the wizard read both.
+		protected internal object m_webChart;
+		protected internal bool m_webDesign;
+		// the message a web chart with an evaluation licence draws over the chart (null: none)
+		private string m_webMessage;
+
+		/// <summary>
+		/// Applies what a chart rendered for a web page needs: no mouse interaction (the page gets only the image),
+		/// and the message, if any, drawn over the chart.
+		/// </summary>
+		protected void SetWebChartBehaviors(string message)
+		{
+			m_interaction.Enabled = false;
+			m_webMessage = message;
+			Invalidate();
+		}
+
+		/// <summary>
+		/// Gives the first chart group its default data (the sample series), unless it already holds data.
+		/// </summary>
+		protected void SetDefaultData()
+		{
+			m_groups[0].ChartData.LoadSampleData();
+		}
+
+		/// <summary>
+		/// Replaces the data of the first chart group with the sample series.
+		/// </summary>
+		protected void AddSampleData()
+		{
+			ChartData data = m_groups[0].ChartData;
+			data.SeriesList.Clear();
+			data._defaultSet = false;
+			data.LoadSampleData();
+		}
+
+		private bool m_useGrayscale;
+
+		/// <summary>
+		/// Gets or sets whether the chart is drawn in shades of gray instead of colour.
+		/// </summary>
+		[DefaultValue(false)]
+		[Localization.Localized("Gets or sets a value indicating whether to render the chart with grayscale instead of color.")]
+		public bool UseGrayscale
+		{
+			get { return m_useGrayscale; }
+			set
+			{
+				m_useGrayscale = value;
+				Invalidate();
+			}
+		}
+
+		/// <summary>
+		/// Draws the chart; in grayscale it is drawn into a bitmap first and copied through a gray colour matrix.
+		/// A web chart's message is drawn over it.
+		/// </summary>
+		public override void Draw(Graphics g, Rectangle r)
+		{
+			if (m_useGrayscale && r.Width > 0 && r.Height > 0)
+			{
+				using (Bitmap bmp = new Bitmap(r.Width, r.Height))
+				{
+					using (Graphics bg = Graphics.FromImage(bmp))
+					{
+						bg.SmoothingMode = g.SmoothingMode;
+						bg.TextRenderingHint = g.TextRenderingHint;
+						base.Draw(bg, new Rectangle(0, 0, r.Width, r.Height));
+					}
+					ChartImageHelper.DrawGrayscaleImage(g, bmp, r.X, r.Y);
+				}
+			}
+			else
+				base.Draw(g, r);
+			if (!string.IsNullOrEmpty(m_webMessage))
+				using (Font f = new Font(FontFamily.GenericSansSerif, 9f))
+					g.DrawString(m_webMessage, f, Brushes.Red, r);
+		}
+
+		/// <summary>
+		/// Saves the chart layout as a string, indented if formatting is set.
+		/// </summary>
+		public string SaveChartToString(bool formatting)
+		{
+			return propBag != null ? propBag.Save(formatting) : PropBag;
+		}
+
+		// the images of the titles and labels, by tag ("Header", "Footer", "Label" and the label's index), kept
+		// while a layout with images loads
+		internal Image[] m_images;
+		internal string[] m_ImageParents;
+
+		/// <summary>
+		/// Saves the chart layout with the images of its header, footer and labels (as PNG in base 64) as XML.
+		/// </summary>
+		public string SaveChartAndImagesToString(bool formatting)
+		{
+			XmlDocument doc = new XmlDocument();
+			XmlElement root = doc.CreateElement("ChartAndImages");
+			doc.AppendChild(root);
+			XmlElement chart = doc.CreateElement("Chart");
+			chart.InnerText = SaveChartToString(formatting);
+			root.AppendChild(chart);
+			AppendImage(root, "Header", Header.Image);
+			AppendImage(root, "Footer", Footer.Image);
+			for (int i = 0; i < m_labels.Count; i++)
+				AppendImage(root, "Label" + i, m_labels[i].Image);
+			using (StringWriter sw = new StringWriter())
+			{
+				using (XmlTextWriter xw = new XmlTextWriter(sw))
+				{
+					if (formatting)
+						xw.Formatting = Formatting.Indented;
+					doc.WriteTo(xw);
+				}
+				return sw.ToString();
+			}
+		}
+
+		private static void AppendImage(XmlElement root, string tag, Image img)
+		{
+			if (img == null)
+				return;
+			XmlElement e = root.OwnerDocument.CreateElement("Image");
+			e.SetAttribute("Tag", tag);
+			using (MemoryStream ms = new MemoryStream())
+			{
+				img.Save(ms, ImageFormat.Png);
+				e.InnerText = Convert.ToBase64String(ms.ToArray());
+			}
+			root.AppendChild(e);
+		}
+
+		/// <summary>
+		/// Loads a layout with images that SaveChartAndImagesToString made, and gives the images back to the
+		/// header, footer and labels.
+		/// </summary>
+		public void LoadChartAndImagesFromString(string str)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(str);
+			XmlNodeList imgs = doc.DocumentElement.SelectNodes("Image");
+			m_images = new Image[imgs.Count];
+			m_ImageParents = new string[imgs.Count];
+			for (int i = 0; i < imgs.Count; i++)
+			{
+				XmlElement e = (XmlElement)imgs[i];
+				m_ImageParents[i] = e.GetAttribute("Tag");
+				m_images[i] = Image.FromStream(new MemoryStream(Convert.FromBase64String(e.InnerText)));
+			}
+			XmlNode chart = doc.DocumentElement.SelectSingleNode("Chart");
+			LoadChartFromString(chart != null ? chart.InnerText : "");
+			AttachImages();
+		}
+
+		// gives the loaded images to the parts their tags name; the images are used once
+		private void AttachImages()
+		{
+			if (m_images != null && m_ImageParents != null && m_images.Length == m_ImageParents.Length)
+			{
+				for (int i = 0; i < m_images.Length; i++)
+				{
+					string tag = m_ImageParents[i];
+					if (tag == "Header")
+						Header.Image = m_images[i];
+					else if (tag == "Footer")
+						Footer.Image = m_images[i];
+					else if (tag.StartsWith("Label"))
+					{
+						int idx;
+						if (int.TryParse(tag.Substring(5), out idx) && idx >= 0 && idx < m_labels.Count)
+							m_labels[idx].Image = m_images[i];
+					}
+				}
+			}
+			m_images = null;
+			m_ImageParents = null;
+		}
+
+		/// <summary>
+		/// Saves the chart layout with its images to a file.
+		/// </summary>
+		public void SaveChartAndImagesToFile(string filename)
+		{
+			File.WriteAllText(filename, SaveChartAndImagesToString(true));
+		}
+
+		/// <summary>
+		/// Loads a layout with images from a file that SaveChartAndImagesToFile wrote.
+		/// </summary>
+		public void LoadChartAndImagesFromFile(string filename)
+		{
+			LoadChartAndImagesFromString(File.ReadAllText(filename));
+		}
+		#endregion
 	}
 }
