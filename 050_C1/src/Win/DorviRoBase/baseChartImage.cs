@@ -8,6 +8,8 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Forms;
+using Size = System.Drawing.Size;
+using Point = System.Drawing.Point;
 
 
 namespace C1.Win.DorviRoBase
