@@ -323,7 +323,7 @@ namespace C1.iOS.Grid
             this.AddChild(_groupLabel);
             // The two-way binding keeps the toggle's checked state and IsCollapsed in step, so a
             // tap on the arrow collapses or expands the group.
-            _toggleButton.SetBinding(C1ToggleButton.IsCheckedProperty, this, X => X.IsCollapsed, twoWay: true);
+            _toggleButton.SetBinding(C1ToggleButton.IsCheckedProperty, this, X => X.IsCollapsed, mode: BindingMode.TwoWay);
         }
 
         /// <summary>
@@ -402,14 +402,14 @@ namespace C1.iOS.Grid
             // A fixed-pitch font keeps the arrow glyphs the same width so the caption does not
             // shift when the state flips.
             string font = "courier";
-            checkedLabel.SetFont(C1Font.Create(fontType: font));
+            checkedLabel.SetFont(C1Font.Create(fontFamily: font));
             // Collapsed (checked) shows a right-pointing arrow for every ExpandDown value; only
             // the expanded arrow depends on direction.
             checkedLabel.SetText("\u25BA");
             checkedLabel.SetAlignments(HorizontalAlignmentEx.Center, VerticalAlignmentEx.Center);
             _toggleButton.CheckedContent = checkedLabel;
 
-            uncheckContent.SetFont(C1Font.Create(fontType: font));
+            uncheckContent.SetFont(C1Font.Create(fontFamily: font));
             // Expanded arrow points the way the group opens: down by default, up when ExpandDown
             // is false.
             uncheckContent.SetText(ExpandDown ? "\u25BC" : "\u25B2");

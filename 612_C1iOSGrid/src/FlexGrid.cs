@@ -43,7 +43,7 @@ namespace C1.iOS.Grid
             DependencyPropertyEx.Register<FlexGrid, bool>(
                 "AutoGenerateColumns",
                 true,
-                changed: (s, o, n) => s.OnAutoGenerateColumnsChanged(o, n)
+                onChanged: (s, o, n) => s.OnAutoGenerateColumnsChanged(o, n)
             );
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace C1.iOS.Grid
             DependencyPropertyEx.Register<FlexGrid, GridNewRowPosition>(
                 "NewRowPosition",
                 GridNewRowPosition.None,
-                changed: (grid, o, n) => grid.OnNewRowPositionChanged()
+                onChanged: (grid, o, n) => grid.OnNewRowPositionChanged()
             );
 
         /// <summary>
@@ -117,7 +117,7 @@ namespace C1.iOS.Grid
             DependencyPropertyEx.Register<FlexGrid, string>(
                 "NewRowPlaceholder",
                 (string)null,
-                changed: (grid, o, n) => grid.OnNewRowPlaceholderChanged()
+                onChanged: (grid, o, n) => grid.OnNewRowPlaceholderChanged()
             );
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace C1.iOS.Grid
             DependencyPropertyEx.Register<FlexGrid, double>(
                 "TreeIndent",
                 DefaultTreeIndent,
-                changed: (grid, o, n) => grid.ActualTreeIndent = (double)n
+                onChanged: (grid, o, n) => grid.ActualTreeIndent = (double)n
             );
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace C1.iOS.Grid
             DependencyPropertyEx.Register<FlexGrid, GridLength>(
                 "DefaultGroupRowHeight",
                 new GridLength(38),
-                changed: (grid, o, n) => grid.ActualDefaultGroupRowHeight = (GridLength)n
+                onChanged: (grid, o, n) => grid.ActualDefaultGroupRowHeight = (GridLength)n
             );
         #endregion Dependency Properties
 
@@ -2280,8 +2280,8 @@ namespace C1.iOS.Grid
                         if (SetCursor(args.CellRange.Row, colForCursor))
                         {
                             // scroll into view row header
-                            var range = new GridCellRange(args.CellRange.Row, -1, args.CellRange.Row2, -1);
-                            ScrollIntoView(range, 8, false);
+                            var headerRange = new GridCellRange(args.CellRange.Row, -1, args.CellRange.Row2, -1);
+                            ScrollIntoView(headerRange, 8, false);
 
                             // select row
                             var sr = new GridCellRange(args.CellRange.Row, 0, args.CellRange.Row2, CellFactory.CellsColumnsCount - 1);

@@ -304,11 +304,11 @@ namespace C1.iOS.Grid
         {
             if (visible)
             {
-                AddChild(ResizingLine);
+                this.AddChild(ResizingLine);
                 this.InvalidateArrange();
             }
             else
-                RemoveChild(ResizingLine);
+                this.RemoveChild(ResizingLine);
         }
 
         internal void UpdateResizingLineColor()
@@ -329,30 +329,30 @@ namespace C1.iOS.Grid
         /// </summary>
         void AddDraggingElements()
         {
-            AddChild(DragCoverView);
+            this.AddChild(DragCoverView);
 
-            AddChild(DisplacedPanel);
-            AddChild(DisplacedHeaderPanel);
+            this.AddChild(DisplacedPanel);
+            this.AddChild(DisplacedHeaderPanel);
 
-            AddChild(MovingPanel);
-            AddChild(MovingHeaderPanel);
+            this.AddChild(MovingPanel);
+            this.AddChild(MovingHeaderPanel);
 
-            AddChild(DraggingHeaderPanel);
-            AddChild(DraggingPanel);
+            this.AddChild(DraggingHeaderPanel);
+            this.AddChild(DraggingPanel);
         }
 
         void RemoveDraggingElements()
         {
-            RemoveChild(DragCoverView);
+            this.RemoveChild(DragCoverView);
 
-            RemoveChild(DraggingPanel);
-            RemoveChild(DraggingHeaderPanel);
+            this.RemoveChild(DraggingPanel);
+            this.RemoveChild(DraggingHeaderPanel);
 
-            RemoveChild(DisplacedPanel);
-            RemoveChild(DisplacedHeaderPanel);
+            this.RemoveChild(DisplacedPanel);
+            this.RemoveChild(DisplacedHeaderPanel);
 
-            RemoveChild(MovingPanel);
-            RemoveChild(MovingHeaderPanel);
+            this.RemoveChild(MovingPanel);
+            this.RemoveChild(MovingHeaderPanel);
         }
 
         internal void UpdateDragCoverViewColor()
@@ -479,7 +479,7 @@ namespace C1.iOS.Grid
             // Viewports must be set before the layout pass, and the borders are set after it, once
             // the cells exist.
             UpdateViewport();
-            UpdateLayout();
+            this.LayoutIfNeeded();
 
             UpdateCellsBorder(DraggingPanel, DraggingPanel.DisplayRange);
             UpdateCellsBorder(DraggingHeaderPanel, DraggingHeaderPanel.DisplayRange);
@@ -516,7 +516,7 @@ namespace C1.iOS.Grid
             MovingPanel.ClippingRange = Grid.ContentPanel.DisplayRange;
 
             UpdateViewport();
-            UpdateLayout();
+            this.LayoutIfNeeded();
 
             UpdateCellsBorder(DraggingPanel, DraggingPanel.DisplayRange);
             UpdateCellsBorder(DraggingHeaderPanel, DraggingHeaderPanel.DisplayRange);
@@ -540,7 +540,7 @@ namespace C1.iOS.Grid
         {
             SwapColumns(targetCol);
   
-            UpdateLayout();
+            this.LayoutIfNeeded();
 
             // This is true in every case except a forward drag that is also moving forward. Only
             // in those cases are the moving panel's borders refreshed.
@@ -568,7 +568,7 @@ namespace C1.iOS.Grid
         {
             SwapRows(targetRow);
 
-            UpdateLayout();
+            this.LayoutIfNeeded();
 
             if (_draggingForward == false || (_draggingForward == true && _movingForward == false))
             {
@@ -742,7 +742,7 @@ namespace C1.iOS.Grid
             // kind of grid line is hidden.
             var isOneColumn = rng.ColumnsCount == 1;
 
-            foreach (var cell in panel.Children())
+            foreach (GridCellView cell in panel.Children())
             {
                 var rng1 = cell.Range;
 

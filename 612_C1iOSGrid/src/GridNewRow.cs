@@ -144,7 +144,7 @@ namespace C1.iOS.Grid
                     // Label is assumed non-null here because content was created as a C1Label for
                     // this same state.
                     label.SetText(Placeholder ?? "");
-                    label.SetFont(C1Font.Create(italic: true));
+                    label.SetFont(C1Font.Create(isItalic: true));
                     label.SetAlignments(HorizontalAlignmentEx.Left, VerticalAlignmentEx.Center);
                     label.SetForegroundColor(Grid.ActualForeground);
                     label.SetMargin(Grid.CellPadding);
@@ -159,7 +159,7 @@ namespace C1.iOS.Grid
                     if (DeviceEx.RuntimePlatform == "UWP")
                     {
                         label.SetText(((char)0xEA38).ToString());
-                        label.SetFont(C1Font.Create(family: "Segoe MDL2 Assets"));
+                        label.SetFont(C1Font.Create(fontFamily: "Segoe MDL2 Assets"));
                     }
                     else
                     {

@@ -6,6 +6,7 @@ namespace C1.iOS.Grid
 	enum GridRowEditingState
 	{
 		Normal,
+		None = Normal,
 		Beginning,
 		Editing,
 		Finishing

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
 using C1.iOS.Grid;
+using CoreGraphics;
+using UIKit;
 using Xunit;
 
 namespace Core.Tests
@@ -7,6 +10,41 @@ namespace Core.Tests
     public class C1iOSGridTests
     {
         class Entry : GridRowCol { }
+
+        public class City
+        {
+            public string Name { get; set; }
+            public string Country { get; set; }
+            public int Population { get; set; }
+        }
+
+        static List<City> Cities() => new List<City>
+        {
+            new City { Name = "Lyon", Country = "France", Population = 520 },
+            new City { Name = "Porto", Country = "Portugal", Population = 230 },
+            new City { Name = "Paris", Country = "France", Population = 2100 },
+            new City { Name = "Lisbon", Country = "Portugal", Population = 545 },
+        };
+
+        static (FlexGrid grid, UIViewController root) Show(IEnumerable<City> items)
+        {
+            var root = new UIViewController();
+            var window = new UIWindow(new CGRect(0, 0, 320, 480)) { RootViewController = root };
+            window.MakeKeyAndVisible();
+            var grid = new FlexGrid { Frame = new CGRect(0, 0, 320, 480) };
+            grid.ItemsSource = items;
+            root.View.AddSubview(grid);
+            return (grid, root);
+        }
+
+        [Fact]
+        public void GridBindsToAListAndGeneratesItsColumns()
+        {
+            var (grid, _) = Show(Cities());
+            Assert.Equal(new[] { "Name", "Country", "Population" }, grid.Columns.Select(c => c.Binding));
+            Assert.Equal(4, grid.Rows.Count);
+            Assert.Equal("Porto", grid[1, 0]);
+        }
 
         // The grid's rows and columns find their position through Index: it must follow every insert, move,
         // removal and replacement, and be -1 for an entry that left the list.
