@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using C1.CollectionView;
 using System.Linq;
 using C1.iOS.Grid;
 using CoreGraphics;
@@ -44,6 +46,54 @@ namespace Core.Tests
             Assert.Equal(new[] { "Name", "Country", "Population" }, grid.Columns.Select(c => c.Binding));
             Assert.Equal(4, grid.Rows.Count);
             Assert.Equal("Porto", grid[1, 0]);
+        }
+
+        static string[] Names(FlexGrid grid) =>
+            grid.Rows.OfType<GridBoundRow>().Select(r => ((City)r.DataItem).Name).ToArray();
+
+        [Fact]
+        public async Task GridFollowsItsCollectionViewWhenSortedFilteredAndGrouped()
+        {
+            var (grid, _) = Show(Cities());
+
+            await grid.CollectionView.SortAsync("Population", SortDirection.Descending);
+            Assert.Equal(new[] { "Paris", "Lisbon", "Lyon", "Porto" }, Names(grid));
+
+            await grid.CollectionView.FilterAsync("Country", FilterOperation.Equal, "France");
+            Assert.Equal(new[] { "Paris", "Lyon" }, Names(grid));
+
+            await grid.CollectionView.FilterAsync((FilterExpression)null);
+            await grid.CollectionView.GroupAsync("Country");
+            var groups = grid.Rows.OfType<GridGroupRow>().ToList();
+            Assert.Equal(2, groups.Count);
+            Assert.Equal(6, grid.Rows.Count);
+            Assert.IsType<GridGroupRow>(grid.Rows[0]);
+        }
+
+        [Fact]
+        public void GridSelectsAndEditsCellsThroughItsCursor()
+        {
+            var items = Cities();
+            var (grid, _) = Show(items);
+            grid.SelectionMode = GridSelectionMode.CellRange;
+            grid.LayoutSubviews();
+
+            grid.Select(new GridCellRange(1, 0, 2, 1));
+            Assert.Equal(new GridCellRange(1, 0, 2, 1), grid.Selection);
+
+            Assert.True(grid.StartEditing(0, 2));
+            ((UITextField)grid.ActiveEditor).Text = "900";
+            Assert.True(grid.FinishEditing());
+            Assert.Equal(900, items[0].Population);
+        }
+
+        [Fact]
+        public void GridLaysOutItsPanelsAndScrollsTheContent()
+        {
+            var (grid, _) = Show(Enumerable.Range(0, 100).Select(i => new City { Name = "C" + i, Country = "X", Population = i }).ToList());
+            grid.LayoutSubviews();
+            grid.ScrollPosition = new CGPoint(0, 1000);
+            Assert.Equal(1000, (double)grid.ScrollPosition.Y, 0);
         }
 
         // The grid's rows and columns find their position through Index: it must follow every insert, move,

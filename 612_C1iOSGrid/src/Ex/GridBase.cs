@@ -32,13 +32,13 @@ namespace C1.iOS.Grid
         #endregion
 
         #region overrides
-        // The view hierarchy is built when the grid enters a window and torn down when it leaves.
-        public override void MovedToWindow()
+        // The view hierarchy is built when the grid is added to a view and torn down when it is removed.
+        public override void MovedToSuperview()
         {
-            base.MovedToWindow();
-            if (this.Window != null && this.ScrollViewer == null)
+            base.MovedToSuperview();
+            if (this.Superview != null && this.ScrollViewer == null)
                 this.InitializeUI();
-            else if (this.Window == null && this.ScrollViewer != null)
+            else if (this.Superview == null && this.ScrollViewer != null)
                 this.FinalizeUI();
         }
 
