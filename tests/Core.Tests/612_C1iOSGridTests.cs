@@ -87,13 +87,40 @@ namespace Core.Tests
             Assert.Equal(900, items[0].Population);
         }
 
-        [Fact]
-        public void GridLaysOutItsPanelsAndScrollsTheContent()
+        static string[] Drawn(FlexGrid grid)
         {
-            var (grid, _) = Show(Enumerable.Range(0, 100).Select(i => new City { Name = "C" + i, Country = "X", Population = i }).ToList());
+            var ctx = new CGContext();
+            grid.Render(ctx);
+            return ctx.Find("DrawText").Select(o => (string)o.Args[0]).ToArray();
+        }
+
+        [Fact]
+        public void GridLaysOutAndDrawsItsHeadersAndCells()
+        {
+            var (grid, _) = Show(Cities());
             grid.LayoutSubviews();
-            grid.ScrollPosition = new CGPoint(0, 1000);
-            Assert.Equal(1000, (double)grid.ScrollPosition.Y, 0);
+
+            var texts = Drawn(grid);
+            Assert.Equal(new[] { "Name", "Country", "Population" }, texts.Where(t => t == "Name" || t == "Country" || t == "Population").Distinct());
+            Assert.Contains("Lisbon", texts);
+            Assert.Contains("2,100", texts);
+        }
+
+        // Only the rows in and near the viewport get cells: scrolling far down draws those rows and no longer the first.
+        [Fact]
+        public void GridScrollsItsContentAndDrawsOnlyTheRowsInView()
+        {
+            var (grid, _) = Show(Enumerable.Range(0, 200).Select(i => new City { Name = "C" + i, Country = "X", Population = i }).ToList());
+            grid.LayoutSubviews();
+            Assert.Contains("C0", Drawn(grid));
+            Assert.DoesNotContain("C150", Drawn(grid));
+
+            grid.ScrollPosition = new CGPoint(0, 150 * 38);
+            Assert.Equal(150 * 38, (double)grid.ScrollPosition.Y, 0);
+            var texts = Drawn(grid);
+            Assert.Contains("C150", texts);
+            Assert.DoesNotContain("C0", texts);
+            Assert.Contains("Name", texts);
         }
 
         // The grid's rows and columns find their position through Index: it must follow every insert, move,

@@ -51,11 +51,13 @@ namespace C1.iOS.Grid
 
         internal void AfterAddingRows(bool isHeader, int startingIndex, int count)
         {
+            UpdateDisplayRanges();
             int globalStartingIndex = CellFactory.ConvertToGlobalRow(isHeader, startingIndex);
             // All rows from the insertion point to the end are shifted down by count. For example,
             // with 10 rows after the add, a global start of 3 and a count of 2, the range covers
             // rows 3 to 9 and they move by 2.
             GridCellsPanelRange range = new GridCellsPanelRange(globalStartingIndex, 0, CellFactory.RowsCount - globalStartingIndex, CellFactory.ColumnsCount);
+            MoveRows(range, count);
 
             // Cursor and selection are kept in local (non-header) indices, so they are compared
             // with startingIndex before it is converted to a global index; header changes never
@@ -76,6 +78,7 @@ namespace C1.iOS.Grid
                     return;
                 int selStartRow = Selection.Row + (startingIndex <= Selection.Row ? count : 0);
                 int selEndRow = Selection.Row2 + count;
+                MoveSelection(new GridCellRange(selStartRow, Selection.Column, selEndRow, Selection.Column2), false);
             }
         }
 
@@ -91,8 +94,10 @@ namespace C1.iOS.Grid
 
         internal void AfterAddingColumns(bool isHeader, int startingIndex, int count)
         {
+            UpdateDisplayRanges();
             int globalStartingIndex = CellFactory.ConvertToGlobalColumn(isHeader, startingIndex);
             GridCellsPanelRange range = new GridCellsPanelRange(0, globalStartingIndex, CellFactory.RowsCount, CellFactory.ColumnsCount - globalStartingIndex);
+            MoveColumns(range, count);
 
             if (!isHeader && CursorRange != null)
             {
@@ -107,6 +112,7 @@ namespace C1.iOS.Grid
                     return;
                 int selStartColumn = Selection.Column + (startingIndex <= Selection.Column ? count : 0);
                 int selEndColumn = Selection.Column2 + count;
+                MoveSelection(new GridCellRange(Selection.Row, selStartColumn, Selection.Row2, selEndColumn), false);
             }
         }
 
@@ -200,6 +206,7 @@ namespace C1.iOS.Grid
                 }
                 // A length of zero or less clears the selection instead of producing an inverted
                 // range.
+                MoveSelection(selCount > 0 ? new GridCellRange(selRow, Selection.Column, selRow + selCount - 1, Selection.Column2) : null, false);
             }
         }
 
@@ -283,6 +290,7 @@ namespace C1.iOS.Grid
                     }
                 }
 
+                MoveSelection(selCount > 0 ? new GridCellRange(Selection.Row, selColumn, Selection.Row2, selColumn + selCount - 1) : null, false);
             }
         }
 
@@ -347,6 +355,7 @@ namespace C1.iOS.Grid
                         startingIndex + count > Selection.Row ? null : new GridCellRange(Selection.Row - count, Selection.Column, Selection.Row2 - count, Selection.Column2), false);
                 }
             }
+            UpdateDisplayRanges();
         }
 
         /// <summary>
@@ -397,6 +406,7 @@ namespace C1.iOS.Grid
                         startingIndex + count > Selection.Column ? null : new GridCellRange(Selection.Row, Selection.Column - count, Selection.Row2, Selection.Column2 - count), false);
                 }
             }
+            UpdateDisplayRanges();
         }
 
         /// <summary>
@@ -422,11 +432,14 @@ namespace C1.iOS.Grid
             {
                 if (countDelta > 0)
                 {
+                    UpdateDisplayRanges();
                 }
                 int globalStartingIndex = CellFactory.ConvertToGlobalRow(isHeader, startingIndex);
                 GridCellsPanelRange range = new GridCellsPanelRange(globalStartingIndex + oldItemsCount, 0, CellFactory.RowsCount - countDelta - (globalStartingIndex + oldItemsCount), CellFactory.ColumnsCount);
+                MoveRows(range, countDelta);
                 if (countDelta < 0)
                 {
+                    UpdateDisplayRanges();
                 }
                 UpdateViewport();
             }
@@ -436,11 +449,13 @@ namespace C1.iOS.Grid
             bool needToAdjustSelection = !selectionIsGone && !isHeader && Selection != null && !(startingIndex > Selection.Row);
             if (selectionIsGone)
             {
+                MoveSelection(null, true);
             }
             else
             {
                 if (needToAdjustSelection && countDelta != 0)
                 {
+                    MoveSelection(new GridCellRange(Selection.Row + countDelta, Selection.Column, Selection.Row2 + countDelta, Selection.Column2), false);
                 }
             }
         }
@@ -464,11 +479,14 @@ namespace C1.iOS.Grid
             {
                 if (countDelta > 0)
                 {
+                    UpdateDisplayRanges();
                 }
                 int globalStartingIndex = CellFactory.ConvertToGlobalColumn(isHeader, startingIndex);
                 GridCellsPanelRange range = new GridCellsPanelRange(0, globalStartingIndex + oldItemsCount, CellFactory.RowsCount, CellFactory.ColumnsCount - countDelta - (globalStartingIndex + oldItemsCount));
+                MoveColumns(range, newItemsCount - oldItemsCount);
                 if (countDelta < 0)
                 {
+                    UpdateDisplayRanges();
                 }
                 UpdateViewport();
             }
@@ -476,11 +494,13 @@ namespace C1.iOS.Grid
             bool needToAdjustSelection = !selectionIsGone && !isHeader && Selection != null && !(startingIndex > Selection.Column);
             if (selectionIsGone)
             {
+                MoveSelection(null, true);
             }
             else
             {
                 if (needToAdjustSelection && countDelta != 0)
                 {
+                    MoveSelection(new GridCellRange(Selection.Row, Selection.Column + countDelta, Selection.Row2, Selection.Column2 + countDelta), false);
                 }
             }
         }
@@ -497,6 +517,8 @@ namespace C1.iOS.Grid
         /// </summary>
         internal void AfterResetingRows(bool isHeader)
         {
+            UpdateDisplayRanges();
+            MoveSelection(null, false);
             MoveCursor(null);
             InvalidateSelectionLayer();
         }
@@ -509,6 +531,8 @@ namespace C1.iOS.Grid
 
         internal void AfterResetingColumns(bool isHeader)
         {
+            UpdateDisplayRanges();
+            MoveSelection(null, false);
             MoveCursor(null);
             InvalidateSelectionLayer();
         }

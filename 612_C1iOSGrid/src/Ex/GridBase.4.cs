@@ -232,6 +232,7 @@ namespace C1.iOS.Grid
         {
             if (IsLoaded)
             {
+                UpdateDisplayRanges();
             }
         }
 

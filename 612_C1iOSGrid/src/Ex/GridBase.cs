@@ -146,6 +146,7 @@ namespace C1.iOS.Grid
 
             this.UpdateZoomMode();
             this.UpdateBackground();
+            this.UpdateDisplayRanges();
         }
 
         private void FinalizeUI()
@@ -284,6 +285,7 @@ namespace C1.iOS.Grid
                 }
                 _cellFactory = value ?? new GridCellFactoryBase();
                 _cellFactory.Grid = this;
+                this.UpdateDisplayRanges();
                 this.Refresh();
             }
         }

@@ -123,6 +123,24 @@ namespace C1.iOS.Grid
         private static double _viewportGap = 100;
 
         /// <summary>
+        /// Rows or columns of the range moved by count: the iOS panels hold no cells to shift, so the cells from the
+        /// range's start to the end are bound again to what now stands there.
+        /// </summary>
+        private void MoveRows(GridCellsPanelRange range, int count)
+        {
+            range = range ?? CellFactory.FullRange;
+            var start = Math.Max(0, Math.Min(range.Row, range.Row + count));
+            Refresh(new GridCellsPanelRange(start, 0, Math.Max(0, CellFactory.RowsCount - start), CellFactory.ColumnsCount));
+        }
+
+        private void MoveColumns(GridCellsPanelRange range, int count)
+        {
+            range = range ?? CellFactory.FullRange;
+            var start = Math.Max(0, Math.Min(range.Column, range.Column + count));
+            Refresh(new GridCellsPanelRange(0, start, CellFactory.RowsCount, Math.Max(0, CellFactory.ColumnsCount - start)));
+        }
+
+        /// <summary>
         /// Moves the selection to the range (null clears it) after rows or columns were added or removed.
         /// </summary>
         private void MoveSelection(GridCellRange range, bool scrollIntoView)
