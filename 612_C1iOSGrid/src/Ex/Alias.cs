@@ -1,3 +1,4 @@
+// The UIKit types under the names the grid base, carried over from the Android grid (005), gives them.
 global using View = UIKit.UIView;
 global using ViewGroup = UIKit.UIView;
 global using Color = UIKit.UIColor;

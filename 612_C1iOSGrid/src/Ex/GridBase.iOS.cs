@@ -1,4 +1,4 @@
-// Members of the grid base that only the iOS grid's files call, written from those callers.
+// Written from their callers: the members of the grid base that only the iOS grid's files call.
 using System;
 using CoreGraphics;
 using UIKit;
