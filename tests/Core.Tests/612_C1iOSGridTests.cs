@@ -87,6 +87,28 @@ namespace Core.Tests
             Assert.Equal(900, items[0].Population);
         }
 
+        // A tap on a column header sorts by that column, ascending first, then descending.
+        [Fact]
+        public async Task TappingAColumnHeaderSortsByItsColumn()
+        {
+            var (grid, _) = Show(Cities());
+            grid.LayoutSubviews();
+            Drawn(grid);
+            var panels = grid.Subviews[0].Subviews[0].Subviews[0].Subviews;
+            var topHeader = panels[2];
+            var tap = topHeader.GestureRecognizers.OfType<UITapGestureRecognizer>().First(r => (ulong)r.NumberOfTapsRequired == 1);
+            var population = new CGPoint(270, 10);
+
+            tap.Fire(UIGestureRecognizerState.Ended, population);
+            await Task.Delay(50);
+            Assert.Equal(new[] { "Porto", "Lyon", "Lisbon", "Paris" }, Names(grid));
+
+            Drawn(grid);
+            tap.Fire(UIGestureRecognizerState.Ended, population);
+            await Task.Delay(50);
+            Assert.Equal(new[] { "Paris", "Lisbon", "Lyon", "Porto" }, Names(grid));
+        }
+
         static string[] Drawn(FlexGrid grid)
         {
             var ctx = new CGContext();
