@@ -1,0 +1,175 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using C1.CollectionView;
+using System.Linq;
+using C1.iOS.Grid;
+using CoreGraphics;
+using UIKit;
+using Xunit;
+
+namespace Core.Tests
+{
+    public class C1iOSGridTests
+    {
+        class Entry : GridRowCol { }
+
+        public class City
+        {
+            public string Name { get; set; }
+            public string Country { get; set; }
+            public int Population { get; set; }
+        }
+
+        static List<City> Cities() => new List<City>
+        {
+            new City { Name = "Lyon", Country = "France", Population = 520 },
+            new City { Name = "Porto", Country = "Portugal", Population = 230 },
+            new City { Name = "Paris", Country = "France", Population = 2100 },
+            new City { Name = "Lisbon", Country = "Portugal", Population = 545 },
+        };
+
+        static (FlexGrid grid, UIViewController root) Show(IEnumerable<City> items)
+        {
+            var root = new UIViewController();
+            var window = new UIWindow(new CGRect(0, 0, 320, 480)) { RootViewController = root };
+            window.MakeKeyAndVisible();
+            var grid = new FlexGrid { Frame = new CGRect(0, 0, 320, 480) };
+            grid.ItemsSource = items;
+            root.View.AddSubview(grid);
+            return (grid, root);
+        }
+
+        [Fact]
+        public void GridBindsToAListAndGeneratesItsColumns()
+        {
+            var (grid, _) = Show(Cities());
+            Assert.Equal(new[] { "Name", "Country", "Population" }, grid.Columns.Select(c => c.Binding));
+            Assert.Equal(4, grid.Rows.Count);
+            Assert.Equal("Porto", grid[1, 0]);
+        }
+
+        static string[] Names(FlexGrid grid) =>
+            grid.Rows.OfType<GridBoundRow>().Select(r => ((City)r.DataItem).Name).ToArray();
+
+        [Fact]
+        public async Task GridFollowsItsCollectionViewWhenSortedFilteredAndGrouped()
+        {
+            var (grid, _) = Show(Cities());
+
+            await grid.CollectionView.SortAsync("Population", SortDirection.Descending);
+            Assert.Equal(new[] { "Paris", "Lisbon", "Lyon", "Porto" }, Names(grid));
+
+            await grid.CollectionView.FilterAsync("Country", FilterOperation.Equal, "France");
+            Assert.Equal(new[] { "Paris", "Lyon" }, Names(grid));
+
+            await grid.CollectionView.FilterAsync((FilterExpression)null);
+            await grid.CollectionView.GroupAsync("Country");
+            var groups = grid.Rows.OfType<GridGroupRow>().ToList();
+            Assert.Equal(2, groups.Count);
+            Assert.Equal(6, grid.Rows.Count);
+            Assert.IsType<GridGroupRow>(grid.Rows[0]);
+        }
+
+        [Fact]
+        public void GridSelectsAndEditsCellsThroughItsCursor()
+        {
+            var items = Cities();
+            var (grid, _) = Show(items);
+            grid.SelectionMode = GridSelectionMode.CellRange;
+            grid.LayoutSubviews();
+
+            grid.Select(new GridCellRange(1, 0, 2, 1));
+            Assert.Equal(new GridCellRange(1, 0, 2, 1), grid.Selection);
+
+            Assert.True(grid.StartEditing(0, 2));
+            ((UITextField)grid.ActiveEditor).Text = "900";
+            Assert.True(grid.FinishEditing());
+            Assert.Equal(900, items[0].Population);
+        }
+
+        // A tap on a column header sorts by that column, ascending first, then descending.
+        [Fact]
+        public async Task TappingAColumnHeaderSortsByItsColumn()
+        {
+            var (grid, _) = Show(Cities());
+            grid.LayoutSubviews();
+            Drawn(grid);
+            var panels = grid.Subviews[0].Subviews[0].Subviews[0].Subviews;
+            var topHeader = panels[2];
+            var tap = topHeader.GestureRecognizers.OfType<UITapGestureRecognizer>().First(r => (ulong)r.NumberOfTapsRequired == 1);
+            var population = new CGPoint(270, 10);
+
+            tap.Fire(UIGestureRecognizerState.Ended, population);
+            await Task.Delay(50);
+            Assert.Equal(new[] { "Porto", "Lyon", "Lisbon", "Paris" }, Names(grid));
+
+            Drawn(grid);
+            tap.Fire(UIGestureRecognizerState.Ended, population);
+            await Task.Delay(50);
+            Assert.Equal(new[] { "Paris", "Lisbon", "Lyon", "Porto" }, Names(grid));
+        }
+
+        static string[] Drawn(FlexGrid grid)
+        {
+            var ctx = new CGContext();
+            grid.Render(ctx);
+            return ctx.Find("DrawText").Select(o => (string)o.Args[0]).ToArray();
+        }
+
+        [Fact]
+        public void GridLaysOutAndDrawsItsHeadersAndCells()
+        {
+            var (grid, _) = Show(Cities());
+            grid.LayoutSubviews();
+
+            var texts = Drawn(grid);
+            Assert.Equal(new[] { "Name", "Country", "Population" }, texts.Where(t => t == "Name" || t == "Country" || t == "Population").Distinct());
+            Assert.Contains("Lisbon", texts);
+            Assert.Contains("2,100", texts);
+        }
+
+        // Only the rows in and near the viewport get cells: scrolling far down draws those rows and no longer the first.
+        [Fact]
+        public void GridScrollsItsContentAndDrawsOnlyTheRowsInView()
+        {
+            var (grid, _) = Show(Enumerable.Range(0, 200).Select(i => new City { Name = "C" + i, Country = "X", Population = i }).ToList());
+            grid.LayoutSubviews();
+            Assert.Contains("C0", Drawn(grid));
+            Assert.DoesNotContain("C150", Drawn(grid));
+
+            grid.ScrollPosition = new CGPoint(0, 150 * 38);
+            Assert.Equal(150 * 38, (double)grid.ScrollPosition.Y, 0);
+            var texts = Drawn(grid);
+            Assert.Contains("C150", texts);
+            Assert.DoesNotContain("C0", texts);
+            Assert.Contains("Name", texts);
+        }
+
+        // The grid's rows and columns find their position through Index: it must follow every insert, move,
+        // removal and replacement, and be -1 for an entry that left the list.
+        [Fact]
+        public void RowColCollectionKeepsEachIndexAtItsPosition()
+        {
+            var list = new GridRowColCollection<Entry>();
+            for (var i = 0; i < 6; i++)
+                list.Add(new Entry());
+            var inserted = new Entry();
+            list.Insert(1, inserted);
+            list.Move(2, 5);
+            list.Move(5, 2);
+            var removed = list[3];
+            list.RemoveAt(3);
+            var replaced = list[0];
+            list[0] = new Entry();
+
+            Assert.Equal(Enumerable.Range(0, list.Count), list.Select(e => e.Index));
+            Assert.Equal(1, inserted.Index);
+            Assert.Equal(-1, removed.Index);
+            Assert.Equal(-1, replaced.Index);
+
+            var first = list[0];
+            list.Clear();
+            Assert.Equal(-1, first.Index);
+        }
+    }
+}
