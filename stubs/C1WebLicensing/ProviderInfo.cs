@@ -15,6 +15,12 @@ namespace C1.Util.Licensing
 			return new LicenseInfo(type);
 		}
 
+		/// <summary>Checks the licence of a component (the Wijmo extenders' form, 306_C1); never valid.</summary>
+		public static LicenseInfo Validate(Type type, object instance, bool showNag)
+		{
+			return Validate(type, instance);
+		}
+
 		/// <summary>Checks the licence of a component against a runtime key; with no licence to be had, never valid.</summary>
 		public static LicenseInfo Validate(Type type, object instance, Assembly assembly, string runtimeKey)
 		{

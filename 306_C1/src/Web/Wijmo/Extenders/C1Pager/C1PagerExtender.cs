@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using C1.Web.Wijmo.Extenders;
-using C1.Web.Wijmo.Extenders.Converters;
 using System.ComponentModel;
 using System.Web.UI;
 using System.Drawing;

@@ -1,0 +1,63 @@
+using System;
+using System.ComponentModel;
+using System.Reflection;
+using System.Web.UI;
+using PagerMode = C1.Web.Wijmo.Extenders.PagerMode;
+using C1.Web.Wijmo.Extenders;
+using C1.Web.Wijmo.Extenders.C1Pager;
+using Xunit;
+
+namespace NetFx.Tests
+{
+	public class WijmoExtendersTests
+	{
+		static object Call(object target, string method, params object[] args)
+		{
+			return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public,
+				null, Array.ConvertAll(args, a => a == null ? typeof(object) : a.GetType()), null).Invoke(target, args);
+		}
+
+		[Fact]
+		public void PagerExtenderWritesItsWidgetScriptWithChangedOptionsOnly()
+		{
+			var pager = new C1PagerExtender { ID = "pager", TargetControlID = "panel", Mode = PagerMode.NextPreviousFirstLast,
+				PageCount = 12, PageIndex = 3, OnClientPageIndexChanged = "pageChanged" };
+			string script = pager.GetWidgetScript("panel");
+			Assert.StartsWith("jQuery(document).ready(function(){jQuery('#panel').wijpager({", script);
+			Assert.Contains("\"mode\":\"nextPreviousFirstLast\"", script);
+			Assert.Contains("\"pageCount\":12", script);
+			Assert.Contains("\"pageIndex\":3", script);
+			// a client event handler is the function itself, not a string
+			Assert.Contains("\"onClientPageIndexChanged\":pageChanged", script);
+			// options left at their defaults are not written
+			Assert.DoesNotContain("firstPageClass", script);
+			Assert.DoesNotContain("onClientPageIndexChanging", script);
+		}
+
+		[Fact]
+		public void PagerExtenderRestoresItsOptionsFromViewStateOnPostback()
+		{
+			var pager = new C1PagerExtender();
+			Call(pager, "TrackViewState");
+			pager.PageIndex = 4;
+			pager.Mode = PagerMode.NextPrevious;
+			object state = Call(pager, "SaveViewState");
+			var posted = new C1PagerExtender();
+			Call(posted, "LoadViewState", state);
+			Assert.Equal(4, posted.PageIndex);
+			Assert.Equal(PagerMode.NextPrevious, posted.Mode);
+		}
+
+		[Fact]
+		public void PagerExtenderRejectsBadPagesAndIsRefusedUnlicensedOnAServedPage()
+		{
+			var pager = new C1PagerExtender();
+			Assert.Throws<ArgumentOutOfRangeException>(() => pager.PageCount = 0);
+			Assert.Throws<ArgumentOutOfRangeException>(() => pager.PageIndex = -1);
+			var page = new Page();
+			page.Controls.Add(pager);
+			var e = Assert.Throws<TargetInvocationException>(() => Call(pager, "OnPreRender", EventArgs.Empty));
+			Assert.IsType<LicenseException>(e.InnerException);
+		}
+	}
+}
