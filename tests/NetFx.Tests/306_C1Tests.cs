@@ -27,11 +27,11 @@ namespace NetFx.Tests
 			Assert.Contains("\"mode\":\"nextPreviousFirstLast\"", script);
 			Assert.Contains("\"pageCount\":12", script);
 			Assert.Contains("\"pageIndex\":3", script);
-			// a client event handler is the function itself, not a string
-			Assert.Contains("\"onClientPageIndexChanged\":pageChanged", script);
+			// a client event handler is the widget's event option, the function itself, not a string
+			Assert.Contains("\"pageIndexChanged\":pageChanged", script);
 			// options left at their defaults are not written
 			Assert.DoesNotContain("firstPageClass", script);
-			Assert.DoesNotContain("onClientPageIndexChanging", script);
+			Assert.DoesNotContain("pageIndexChanging", script);
 		}
 
 		[Fact]

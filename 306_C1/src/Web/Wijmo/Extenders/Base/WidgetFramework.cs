@@ -123,7 +123,13 @@ namespace C1.Web.Wijmo.Extenders
 		internal static string OptionName(PropertyInfo p)
 		{
 			var named = (WidgetOptionNameAttribute)Attribute.GetCustomAttribute(p, typeof(WidgetOptionNameAttribute));
-			return named != null ? named.Name : char.ToLowerInvariant(p.Name[0]) + p.Name.Substring(1);
+			if (named != null)
+			{
+				return named.Name;
+			}
+			// a client event's handler (OnClientPageIndexChanged) is the widget's event option (pageIndexChanged)
+			string name = Attribute.IsDefined(p, typeof(WidgetEventAttribute)) && p.Name.StartsWith("OnClient") ? p.Name.Substring(8) : p.Name;
+			return char.ToLowerInvariant(name[0]) + name.Substring(1);
 		}
 
 		internal static string Serialize(object value)
