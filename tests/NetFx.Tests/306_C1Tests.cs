@@ -4,7 +4,9 @@ using System.Reflection;
 using System.Web.UI;
 using PagerMode = C1.Web.Wijmo.Extenders.PagerMode;
 using C1.Web.Wijmo.Extenders;
+using C1.Web.Wijmo.Extenders.C1Menu;
 using C1.Web.Wijmo.Extenders.C1Pager;
+using C1.Web.Wijmo.Extenders.Menu;
 using Xunit;
 
 namespace NetFx.Tests
@@ -32,6 +34,22 @@ namespace NetFx.Tests
 			// options left at their defaults are not written
 			Assert.DoesNotContain("firstPageClass", script);
 			Assert.DoesNotContain("pageIndexChanging", script);
+		}
+
+		[Fact]
+		public void MenuExtenderWritesItsPositionAndOnlyTheChangedAnimations()
+		{
+			var menu = new C1MenuExtender { Mode = MenuMode.Sliding, TriggerEvent = TriggerEvent.MouseEnter };
+			menu.Position.At.Top = PositionVertical.Bottom;
+			menu.HideAnimation.Duration = 100;
+			string script = menu.GetWidgetScript("nav");
+			Assert.Contains("jQuery('#nav').wijmenu({", script);
+			Assert.Contains("\"mode\":\"sliding\"", script);
+			Assert.Contains("\"triggerEvent\":\"mouseEnter\"", script);
+			Assert.Contains("\"position\":{\"my\":\"left top\",\"at\":\"left bottom\",\"collision\":\"flip fit\",\"offset\":\"0 0\"}", script);
+			Assert.Contains("\"hideAnimation\":{", script);
+			Assert.DoesNotContain("showAnimation", script);
+			Assert.DoesNotContain("slidingAnimation", script);
 		}
 
 		[Fact]

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using C1.Web.Wijmo.Extenders;
-using C1.Web.Wijmo.Extenders.Converters;
 using System.Web.UI;
 using System.Drawing;
 using C1.Web.Wijmo.Extenders.Localization;
