@@ -58,13 +58,6 @@ namespace C1.Web.Wijmo.Extenders
 			return (Left + " " + Top).ToLowerInvariant();
 		}
 
-		void ICustomOptionType.DeSerializeValue(object state)
-		{
-			string[] parts = ((string)state).Split(' ');
-			Left = (PositionHorizontal)System.Enum.Parse(typeof(PositionHorizontal), parts[0], true);
-			Top = (PositionVertical)System.Enum.Parse(typeof(PositionVertical), parts[parts.Length - 1], true);
-		}
-
 		bool ICustomOptionType.IncludeQuotes
 		{
 			get { return true; }
@@ -89,13 +82,6 @@ namespace C1.Web.Wijmo.Extenders
 			return (Left + " " + Top).ToLowerInvariant();
 		}
 
-		void ICustomOptionType.DeSerializeValue(object state)
-		{
-			string[] parts = ((string)state).Split(' ');
-			Left = (CollisionHorizontal)System.Enum.Parse(typeof(CollisionHorizontal), parts[0], true);
-			Top = (CollisionVertical)System.Enum.Parse(typeof(CollisionVertical), parts[parts.Length - 1], true);
-		}
-
 		bool ICustomOptionType.IncludeQuotes
 		{
 			get { return true; }
@@ -112,13 +98,6 @@ namespace C1.Web.Wijmo.Extenders
 		string ICustomOptionType.SerializeValue()
 		{
 			return Left + " " + Top;
-		}
-
-		void ICustomOptionType.DeSerializeValue(object state)
-		{
-			string[] parts = ((string)state).Split(' ');
-			Left = int.Parse(parts[0]);
-			Top = int.Parse(parts[parts.Length - 1]);
 		}
 
 		bool ICustomOptionType.IncludeQuotes

@@ -88,8 +88,6 @@ namespace C1.Web.Wijmo.Extenders
 	{
 		string SerializeValue();
 
-		void DeSerializeValue(object state);
-
 		bool IncludeQuotes { get; }
 	}
 
