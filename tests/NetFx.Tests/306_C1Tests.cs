@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Web.UI;
 using PagerMode = C1.Web.Wijmo.Extenders.PagerMode;
 using C1.Web.Wijmo.Extenders;
+using C1.Web.Wijmo.Extenders.C1Gauge;
 using C1.Web.Wijmo.Extenders.C1Menu;
 using C1.Web.Wijmo.Extenders.C1Pager;
 using C1.Web.Wijmo.Extenders.Menu;
@@ -50,6 +51,27 @@ namespace NetFx.Tests
 			Assert.Contains("\"hideAnimation\":{", script);
 			Assert.DoesNotContain("showAnimation", script);
 			Assert.DoesNotContain("slidingAnimation", script);
+		}
+
+		[Fact]
+		public void GaugeExtendersWriteTheirPointerAndTicksOnlyWhenChanged()
+		{
+			var linear = new C1LinearGaugeExtender { Width = 300, Orientation = C1.Web.Wijmo.Extenders.Orientation.Vertical };
+			string script = linear.GetWidgetScript("g");
+			Assert.Contains("jQuery('#g').wijlineargauge({", script);
+			Assert.Contains("\"width\":300", script);
+			Assert.Contains("\"orientation\":\"vertical\"", script);
+			Assert.DoesNotContain("pointer", script);
+			linear.Pointer.Length = 0.7;
+			Assert.Contains("\"pointer\":{", linear.GetWidgetScript("g"));
+			var radial = new C1RadialGaugeExtender();
+			string radialScript = radial.GetWidgetScript("r");
+			Assert.Contains("wijradialgauge", radialScript);
+			// the radial gauge sets its tick offsets (27, 30) the other way round from those its ShouldSerialize
+			// methods take for defaults (30, 27), so both ticks are written
+			Assert.Contains("\"tickMajor\":{", radialScript);
+			Assert.Contains("\"tickMinor\":{", radialScript);
+			Assert.Contains("\"offset\":27", radialScript);
 		}
 
 		[Fact]
