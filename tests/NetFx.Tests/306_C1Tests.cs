@@ -5,6 +5,7 @@ using System.Web.UI;
 using PagerMode = C1.Web.Wijmo.Extenders.PagerMode;
 using C1.Web.Wijmo.Extenders;
 using C1.Web.Wijmo.Extenders.C1Gauge;
+using C1.Web.Wijmo.Extenders.DorviRo;
 using C1.Web.Wijmo.Extenders.C1Menu;
 using C1.Web.Wijmo.Extenders.C1Pager;
 using C1.Web.Wijmo.Extenders.Menu;
@@ -72,6 +73,19 @@ namespace NetFx.Tests
 			Assert.Contains("\"tickMajor\":{", radialScript);
 			Assert.Contains("\"tickMinor\":{", radialScript);
 			Assert.Contains("\"offset\":27", radialScript);
+		}
+
+		[Fact]
+		public void ChartAnnotationWritesItsDataPointOnlyWhenSet()
+		{
+			var note = new TextAnnotation { Text = "peak", Attachment = AnnotationAttachment.DataCoordinate };
+			Assert.DoesNotContain("\"point\"", note.ToString());
+			note.Point.X.Value = 3;
+			note.Point.Y.Value = 12.5;
+			string json = note.ToString();
+			Assert.Contains("\"attachment\":\"dataCoordinate\"", json);
+			Assert.Contains("\"point\":{\"x\":3,\"y\":12.5}", json);
+			Assert.Contains("\"text\":\"peak\"", json);
 		}
 
 		[Fact]

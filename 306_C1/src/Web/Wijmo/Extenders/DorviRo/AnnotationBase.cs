@@ -6,7 +6,6 @@ namespace C1.Web.Wijmo.Extenders.DorviRo
     using System.Drawing.Design;
     using System.Web.UI;
     using System.Web.UI.Design;
-    using C1.Web.Wijmo.Extenders.Converters;
     using C1.Web.Wijmo.Extenders.Localization;
 
     /// <summary>

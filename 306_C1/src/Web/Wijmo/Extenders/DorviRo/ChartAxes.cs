@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using System.Web.UI;
-using C1.Web.Wijmo.Extenders.Converters;
 using C1.Web.Wijmo.Extenders.Localization;
 
 namespace C1.Web.Wijmo.Extenders.DorviRo

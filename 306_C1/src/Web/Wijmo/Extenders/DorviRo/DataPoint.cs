@@ -3,7 +3,6 @@ namespace C1.Web.Wijmo.Extenders.DorviRo
     using System.ComponentModel;
     using System.Drawing.Design;
     using System.Web.UI;
-    using C1.Web.Wijmo.Extenders.Converters;
     using C1.Web.Wijmo.Extenders.Localization;
 
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using C1.Web.Wijmo.Extenders.Converters;
 using C1.Web.Wijmo.Extenders.Localization;
 
 namespace C1.Web.Wijmo.Extenders.DorviRo

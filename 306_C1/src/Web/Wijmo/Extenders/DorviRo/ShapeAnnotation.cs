@@ -1,7 +1,6 @@
 namespace C1.Web.Wijmo.Extenders.DorviRo
 {
     using System.ComponentModel;
-    using C1.Web.Wijmo.Extenders.Converters;
     using C1.Web.Wijmo.Extenders.Localization;
 
     /// <summary>
