@@ -73,4 +73,116 @@ namespace NetFx.Tests
             Assert.ThrowsAny<ArgumentException>(() => ItemFilters.BuildCombinedFilter(new IItemFilter<Person>[0]));
         }
     }
+
+    public class ClientDataQueryTests
+    {
+        public class City
+        {
+            public string Name { get; set; }
+        }
+
+        public class Person
+        {
+            public string Name { get; set; }
+            public int Age { get; set; }
+            public City Home { get; set; }
+        }
+
+        // a test-side remote query over a list: each operator returns a new query, Execute answers through the callback
+        class ListQuery<T> : IRemoteQuery<T>
+        {
+            readonly IQueryable<T> _items;
+            public ListQuery(IQueryable<T> items) { _items = items; }
+            public bool IncludeTotalCount { get; set; }
+            public void Execute(QueryCallback<T> callback, out Action cancel)
+            {
+                cancel = () => { };
+                var items = _items.ToList();
+                callback(QueryResults.SuccessResult(items, items.Count, null));
+            }
+            public IRemoteQuery<T> Where(Expression<Func<T, bool>> predicate) { return new ListQuery<T>(_items.Where(predicate)); }
+            public IRemoteQuery<T> Include(string relationName) { return this; }
+            public IRemoteQuery<T> OrderBy<TKey>(Expression<Func<T, TKey>> keySelector, bool ascending, bool useThenBy)
+            {
+                var ordered = _items as IOrderedQueryable<T>;
+                if (useThenBy)
+                    return new ListQuery<T>(ascending ? ordered.ThenBy(keySelector) : ordered.ThenByDescending(keySelector));
+                return new ListQuery<T>(ascending ? _items.OrderBy(keySelector) : _items.OrderByDescending(keySelector));
+            }
+            public IRemoteQuery<T> Skip(int count) { return new ListQuery<T>(_items.Skip(count)); }
+            public IRemoteQuery<T> Take(int count) { return new ListQuery<T>(_items.Take(count)); }
+        }
+
+        static readonly Person[] People =
+        {
+            new Person { Name = "Eve", Age = 30, Home = new City { Name = "Oslo" } },
+            new Person { Name = "Bob", Age = 25, Home = new City { Name = "Bern" } },
+            new Person { Name = "Ann", Age = 30, Home = new City { Name = "Rome" } },
+            new Person { Name = "Cid", Age = 41, Home = new City { Name = "Lima" } },
+            new Person { Name = "Dan", Age = 25, Home = new City { Name = "Kiev" } },
+        };
+
+        static IRemoteQueryOrderKey<Person> Key<TKey>(Expression<Func<Person, TKey>> selector, bool ascending)
+        {
+            return RemoteQueryExtensions.CreateOrderKey<Person>(selector, ascending);
+        }
+
+        // a page of a sorted view: the order keys, then skip and take, run as one remote query
+        [Fact]
+        public void PageOfSortedQueryIsLoaded()
+        {
+            var keys = new[] { Key(p => p.Age, false), Key(p => p.Name, true) };
+            var result = new ListQuery<Person>(People.AsQueryable()).Where(p => p.Age > 20).ApplyPage(keys, 1, 2).ExecuteQuery();
+            Assert.Equal(QueryResultState.Success, result.State);
+            Assert.Equal(new[] { "Eve", "Bob" }, result.Items.Select(p => p.Name).ToArray());
+            var first = new ListQuery<Person>(People.AsQueryable()).ApplyPage(keys, 0, 2).ExecuteQuery();
+            Assert.Equal(new[] { "Cid", "Ann" }, first.Items.Select(p => p.Name).ToArray());
+        }
+
+        // rows already loaded are sorted in memory by the same keys' comparers
+        [Fact]
+        public void OrderKeyComparerSortsLoadedRowsInItsDirection()
+        {
+            var byAge = Key(p => p.Age, false).CreateComparer(System.Globalization.CultureInfo.InvariantCulture);
+            var byName = Key(p => p.Name, true).CreateComparer(System.Globalization.CultureInfo.InvariantCulture);
+            var sorted = People.OrderBy(p => p, byAge).ThenBy(p => p, byName).Select(p => p.Name).ToArray();
+            Assert.Equal(new[] { "Cid", "Ann", "Eve", "Bob", "Dan" }, sorted);
+        }
+
+        // a key of a type the database can't sort is replaced by its display property, in the same direction
+        [Fact]
+        public void KeyOfNonComparableTypeSortsByItsDisplayProperty()
+        {
+            var key = RemoteQueryExtensions.EnsureComparable(Key(p => p.Home, false));
+            Assert.Equal(C1.LiveLinq.Order.Descending, key.Order);
+            Assert.Equal(typeof(string), key.KeySelector.Body.Type);
+            var names = new ListQuery<Person>(People.AsQueryable()).ApplyOrderKeys(new[] { key }).ExecuteQuery().Items.Select(p => p.Home.Name);
+            Assert.Equal(new[] { "Rome", "Oslo", "Lima", "Kiev", "Bern" }, names.ToArray());
+            var comparable = Key(p => p.Age, true);
+            Assert.Same(comparable, RemoteQueryExtensions.EnsureComparable(comparable));
+        }
+
+        [Fact]
+        public void QueryResultFinishesOnceAndLateHandlersRunAtOnce()
+        {
+            QueryCallback<int> set;
+            int canceled = 0, finished = 0;
+            var result = QueryResults.CreateQueryResult<int>(() => canceled++, out set);
+            result.Finished += () => finished++;
+            Assert.Equal(QueryResultState.Pending, result.State);
+            set(QueryResults.SuccessResult(new[] { 1, 2 }, 7, null));
+            Assert.Equal(1, finished);
+            Assert.Equal(7, result.TotalItemCount);
+            result.Finished += () => finished++;
+            Assert.Equal(2, finished);
+            result.Cancel();
+            Assert.Equal(0, canceled);
+
+            var pending = QueryResults.CreateQueryResult<int>(() => canceled++, out set);
+            pending.Cancel();
+            pending.Cancel();
+            Assert.Equal(1, canceled);
+            Assert.Equal(QueryResultState.Failed, QueryResults.ErrorResult<int>(new InvalidOperationException(), null).State);
+        }
+    }
 }

@@ -1,6 +1,8 @@
 // Written from its callers: the members of the LiveLinq library's Function, key components and EmptyArray that the
 // data source's files call. The library itself stands in no part; only what its callers use is here.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq.Expressions;
 
 namespace C1.LiveLinq
@@ -45,6 +47,52 @@ namespace C1.LiveLinq
 
 	public interface IKeyComponent<T> : IKeyComponent
 	{
+	}
+
+	/// <summary>
+	/// A sort key component: the key selector and the direction.
+	/// </summary>
+	public class OrderKey<T, TKey> : IKeyComponent<T>
+	{
+		readonly Function<T, TKey> _keySelector;
+
+		public OrderKey(Function<T, TKey> keySelector, bool ascending)
+		{
+			if (keySelector == null)
+				throw new ArgumentNullException("keySelector");
+			_keySelector = keySelector;
+			Ascending = ascending;
+		}
+
+		public Expression<Func<T, TKey>> KeySelector
+		{
+			get { return _keySelector.Expression; }
+		}
+
+		LambdaExpression IKeyComponent.KeySelector
+		{
+			get { return _keySelector.Expression; }
+		}
+
+		public bool Ascending { get; private set; }
+
+		public Order Order
+		{
+			get { return Ascending ? Order.Ascending : Order.Descending; }
+		}
+
+		/// <summary>
+		/// Compares items by their keys in this key's direction; string keys compare by the given culture.
+		/// </summary>
+		public IComparer<T> CreateComparer(CultureInfo locale)
+		{
+			IComparer<TKey> keyComparer = typeof(TKey) == typeof(string)
+				? (IComparer<TKey>)(object)StringComparer.Create(locale ?? CultureInfo.CurrentCulture, false)
+				: Comparer<TKey>.Default;
+			var key = _keySelector.AsDelegate();
+			int sign = Ascending ? 1 : -1;
+			return Comparer<T>.Create((x, y) => sign * keyComparer.Compare(key(x), key(y)));
+		}
 	}
 
 	public static class EmptyArray<T>

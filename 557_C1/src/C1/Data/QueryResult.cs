@@ -12,7 +12,7 @@ namespace C1.Data
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public enum QueryResultState
 	{
-		Executing = 0,
+		Pending = 0,
 		Success = 1,
 		Failed = 2,
 		Canceled = 3,
