@@ -162,6 +162,30 @@ namespace NetFx.Tests
             Assert.Same(comparable, RemoteQueryExtensions.EnsureComparable(comparable));
         }
 
+        static C1.Data.ClientDb.ClientQuery<Person> Query(Expression<Func<Person, bool>> filter, int pageIndex, params string[] includes)
+        {
+            var page = new C1.Data.ClientDb.PageDescriptor<Person>(new[] { Key(p => p.Age, true), Key(p => p.Name, true) }, pageIndex, 2);
+            return new C1.Data.ClientDb.ClientQuery<Person>(new[] { ItemFilters.CreateFilterFromExpression(filter) }, includes, page);
+        }
+
+        // the client query: rows cached for one query serve another it includes; in memory and remotely it selects the same page
+        [Fact]
+        public void ClientQueryServesTheQueriesItIncludesAndPagesAlike()
+        {
+            var loaded = Query(p => p.Age > 20, 0, "Home");
+            Assert.True(loaded.Includes(Query(p => p.Age >= 30, 0)));
+            Assert.True(loaded.Includes((C1.Data.ClientDb.ClientQuery)Query(p => p.Age > 20, 0, "Home")));
+            Assert.False(loaded.Includes(Query(p => p.Age > 10, 0)));
+            Assert.False(loaded.Includes(Query(p => p.Age > 30, 0, "Home", "Friends")));
+            Assert.False(loaded.Includes(Query(p => p.Age > 30, 1)));
+            Assert.True(loaded.FiltersEqualTo(Query(x => x.Age > 20, 1).Filters));
+
+            var second = Query(p => p.Age < 40, 1);
+            Assert.Equal(new[] { "Ann", "Eve" }, second.Apply(People).Select(p => p.Name).ToArray());
+            Assert.Equal(new[] { "Ann", "Eve" }, second.Apply(new ListQuery<Person>(People.AsQueryable())).ExecuteQuery().Items.Select(p => p.Name).ToArray());
+            Assert.Equal(new[] { "Bob", "Dan" }, second.WithPaging(0).Apply(People).Select(p => p.Name).ToArray());
+        }
+
         [Fact]
         public void QueryResultFinishesOnceAndLateHandlersRunAtOnce()
         {

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Linq.Expressions;
 
 namespace C1.LiveLinq
@@ -47,6 +48,8 @@ namespace C1.LiveLinq
 
 	public interface IKeyComponent<T> : IKeyComponent
 	{
+		IOrderedEnumerable<T> OrderBy(IEnumerable<T> items);
+		IOrderedEnumerable<T> ThenBy(IOrderedEnumerable<T> items);
 	}
 
 	/// <summary>
@@ -92,6 +95,56 @@ namespace C1.LiveLinq
 			var key = _keySelector.AsDelegate();
 			int sign = Ascending ? 1 : -1;
 			return Comparer<T>.Create((x, y) => sign * keyComparer.Compare(key(x), key(y)));
+		}
+
+		public IOrderedEnumerable<T> OrderBy(IEnumerable<T> items)
+		{
+			return Ascending ? items.OrderBy(_keySelector.AsDelegate()) : items.OrderByDescending(_keySelector.AsDelegate());
+		}
+
+		public IOrderedEnumerable<T> ThenBy(IOrderedEnumerable<T> items)
+		{
+			return Ascending ? items.ThenBy(_keySelector.AsDelegate()) : items.ThenByDescending(_keySelector.AsDelegate());
+		}
+
+		/// <summary>
+		/// Two keys are the same when they sort in the same direction by structurally equal selectors.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			var other = obj as OrderKey<T, TKey>;
+			return other != null && other.Ascending == Ascending && SelectorComparer.Equals(KeySelector, other.KeySelector);
+		}
+
+		public override int GetHashCode()
+		{
+			return SelectorComparer.GetHashCode(KeySelector) ^ (Ascending ? 1 : 0);
+		}
+
+		static readonly Expressions.ExpressionEqualityComparer SelectorComparer = new Expressions.ExpressionEqualityComparer();
+	}
+
+	public static class Sequence
+	{
+		/// <summary>
+		/// A hash of the items in their order, matching SequenceEqual.
+		/// </summary>
+		public static int GetSequenceHashCode<T>(IEnumerable<T> items)
+		{
+			int hash = 17;
+			foreach (var item in items)
+				hash = hash * 31 + (item == null ? 0 : item.GetHashCode());
+			return hash;
+		}
+	}
+
+	public static class Argument
+	{
+		public static T ArgNotNull<T>(T value, string name) where T : class
+		{
+			if (value == null)
+				throw new ArgumentNullException(name);
+			return value;
 		}
 	}
 
