@@ -209,4 +209,57 @@ namespace NetFx.Tests
             Assert.Equal(QueryResultState.Failed, QueryResults.ErrorResult<int>(new InvalidOperationException(), null).State);
         }
     }
+
+    public class ClientDataChangeTrackingTests
+    {
+        public class Note : System.ComponentModel.INotifyPropertyChanged
+        {
+            string _text;
+            public int Id { get; set; }
+            public string Text
+            {
+                get { return _text; }
+                set { _text = value; PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs("Text")); }
+            }
+            public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        }
+
+        // an Entity Framework object context over a code-first model; nothing here opens the connection
+        static System.Data.Entity.Core.Objects.ObjectContext Context()
+        {
+            var builder = new System.Data.Entity.DbModelBuilder();
+            builder.Entity<Note>();
+            var model = builder.Build(new System.Data.Entity.Infrastructure.DbProviderInfo("System.Data.SqlClient", "2008"));
+            return model.Compile().CreateObjectContext<System.Data.Entity.Core.Objects.ObjectContext>(new System.Data.SqlClient.SqlConnection());
+        }
+
+        // the context's pending changes as a list: new entities come and go, a changed one is put back as it was loaded
+        [Fact]
+        public void ChangesAreListedAndRevertedThroughTheContext()
+        {
+            var context = Context();
+            var notes = context.CreateObjectSet<Note>();
+            var loaded = new Note { Id = 1, Text = "loaded" };
+            notes.Attach(loaded);
+            var changes = new ObjectStateCollection(context);
+            var item = changes.Single();
+            Assert.True(changes.Contains(item));
+
+            loaded.Text = "edited";
+            context.DetectChanges();
+            Assert.False(changes.Contains(item));
+            Assert.Equal(new object[] { 1, "edited" }, (object[])changes.Resolve(item));
+            changes.Add(item);
+            Assert.Equal("loaded", loaded.Text);
+            Assert.True(changes.Contains(item));
+
+            int events = 0;
+            changes.CollectionChanged += (s, e) => events++;
+            notes.AddObject(new Note { Id = 2, Text = "new" });
+            Assert.Equal(2, changes.Count());
+            changes.Add(changes.Last());
+            Assert.Same(item, Assert.Single(changes));
+            Assert.Equal(2, events);
+        }
+    }
 }
