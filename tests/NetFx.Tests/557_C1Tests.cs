@@ -1,0 +1,265 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+using C1.Data;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class ClientDataFilterTests
+    {
+        public class Person
+        {
+            public string Name { get; set; }
+            public int Age { get; set; }
+        }
+
+        static bool Covers(Expression<Func<Person, bool>> loaded, Expression<Func<Person, bool>> wanted)
+        {
+            return FilterExpressions.AreEquivalent(loaded, wanted);
+        }
+
+        static IItemFilter<Person> Filter(Expression<Func<Person, bool>> e)
+        {
+            return ItemFilters.CreateFilterFromExpression(e);
+        }
+
+        // the cache's job: rows loaded for one filter serve a narrower one, never a wider one
+        [Fact]
+        public void LoadedRowsServeOnlyNarrowerFilters()
+        {
+            Assert.True(Covers(x => x.Age > 5, y => y.Age > 10));
+            Assert.False(Covers(x => x.Age > 10, y => y.Age > 5));
+            Assert.True(Covers(x => x.Age > 5, y => 10 < y.Age));
+            Assert.True(Covers(x => x.Name == "Ann", y => y.Name == "Ann"));
+            Assert.False(Covers(x => x.Name == "Ann", y => y.Name == "Bob"));
+            Assert.False(Covers(x => x.Age > 5, y => y.Name == "Ann"));
+        }
+
+        [Fact]
+        public void BoundsAreStrictWhereTheOperatorsSayAndOnlyLowerBoundsImply()
+        {
+            Assert.False(Covers(x => x.Age > 5, y => y.Age >= 5));
+            Assert.False(Covers(x => x.Age > 5, y => y.Age == 5));
+            Assert.True(Covers(x => x.Age >= 5, y => y.Age > 5));
+            Assert.True(Covers(x => x.Age >= 5, y => y.Age == 5));
+            Assert.False(Covers(x => x.Age < 10, y => y.Age < 5));
+            Assert.Throws<ArgumentException>(() => FilterExpressions.AreEquivalent((Expression<Func<int, int, bool>>)((a, b) => a > b), (Expression<Func<int, bool>>)(a => a > 1)));
+        }
+
+        [Fact]
+        public void FilterSetsCompareIgnoringOrderAndNullCheckSide()
+        {
+            var loaded = new[] { Filter(x => x.Name == null), Filter(x => x.Age > 1) };
+            var same = new[] { Filter(p => p.Age > 1), Filter(p => null == p.Name), Filter(p => p.Age > 1) };
+            Assert.True(FilterExpressions.HaveSameExpressions(loaded, same));
+            Assert.False(FilterExpressions.HaveSameExpressions(loaded, new[] { Filter(p => p.Age > 2), Filter(p => p.Name == null) }));
+
+            Assert.True(FilterExpressions.AllFiltersCovered(new IItemFilter<Person>[0], loaded));
+            Assert.False(FilterExpressions.AllFiltersCovered(loaded, new IItemFilter<Person>[0]));
+            Assert.True(FilterExpressions.AllFiltersCovered(new[] { Filter(x => x.Age > 0) }, loaded));
+        }
+
+        // a view's filters joined into one predicate select the rows every filter passes
+        [Fact]
+        public void CombinedFilterSelectsRowsPassingEveryFilter()
+        {
+            var people = new[] { new Person { Name = "Ann", Age = 30 }, new Person { Name = "Bob", Age = 17 }, new Person { Name = "Al", Age = 12 } };
+            var filters = new[] { Filter(x => x.Name.StartsWith("A")), Filter(x => x.Age > 15) };
+            Assert.Equal(new[] { true, false, false }, people.Select(p => filters.All(f => f.PassesFilter(p))).ToArray());
+            var combined = ItemFilters.BuildCombinedFilter(filters);
+            Assert.Equal(new[] { "Ann" }, people.AsQueryable().Where(combined).Select(p => p.Name).ToArray());
+            Assert.ThrowsAny<ArgumentException>(() => ItemFilters.BuildCombinedFilter(new IItemFilter<Person>[0]));
+        }
+    }
+
+    public class ClientDataQueryTests
+    {
+        public class City
+        {
+            public string Name { get; set; }
+        }
+
+        public class Person
+        {
+            public string Name { get; set; }
+            public int Age { get; set; }
+            public City Home { get; set; }
+        }
+
+        // a test-side remote query over a list: each operator returns a new query, Execute answers through the callback
+        class ListQuery<T> : IRemoteQuery<T>
+        {
+            readonly IQueryable<T> _items;
+            public ListQuery(IQueryable<T> items) { _items = items; }
+            public bool IncludeTotalCount { get; set; }
+            public void Execute(QueryCallback<T> callback, out Action cancel)
+            {
+                cancel = () => { };
+                var items = _items.ToList();
+                callback(QueryResults.SuccessResult(items, items.Count, null));
+            }
+            public IRemoteQuery<T> Where(Expression<Func<T, bool>> predicate) { return new ListQuery<T>(_items.Where(predicate)); }
+            public IRemoteQuery<T> Include(string relationName) { return this; }
+            public IRemoteQuery<T> OrderBy<TKey>(Expression<Func<T, TKey>> keySelector, bool ascending, bool useThenBy)
+            {
+                var ordered = _items as IOrderedQueryable<T>;
+                if (useThenBy)
+                    return new ListQuery<T>(ascending ? ordered.ThenBy(keySelector) : ordered.ThenByDescending(keySelector));
+                return new ListQuery<T>(ascending ? _items.OrderBy(keySelector) : _items.OrderByDescending(keySelector));
+            }
+            public IRemoteQuery<T> Skip(int count) { return new ListQuery<T>(_items.Skip(count)); }
+            public IRemoteQuery<T> Take(int count) { return new ListQuery<T>(_items.Take(count)); }
+        }
+
+        static readonly Person[] People =
+        {
+            new Person { Name = "Eve", Age = 30, Home = new City { Name = "Oslo" } },
+            new Person { Name = "Bob", Age = 25, Home = new City { Name = "Bern" } },
+            new Person { Name = "Ann", Age = 30, Home = new City { Name = "Rome" } },
+            new Person { Name = "Cid", Age = 41, Home = new City { Name = "Lima" } },
+            new Person { Name = "Dan", Age = 25, Home = new City { Name = "Kiev" } },
+        };
+
+        static IRemoteQueryOrderKey<Person> Key<TKey>(Expression<Func<Person, TKey>> selector, bool ascending)
+        {
+            return RemoteQueryExtensions.CreateOrderKey<Person>(selector, ascending);
+        }
+
+        // a page of a sorted view: the order keys, then skip and take, run as one remote query
+        [Fact]
+        public void PageOfSortedQueryIsLoaded()
+        {
+            var keys = new[] { Key(p => p.Age, false), Key(p => p.Name, true) };
+            var result = new ListQuery<Person>(People.AsQueryable()).Where(p => p.Age > 20).ApplyPage(keys, 1, 2).ExecuteQuery();
+            Assert.Equal(QueryResultState.Success, result.State);
+            Assert.Equal(new[] { "Eve", "Bob" }, result.Items.Select(p => p.Name).ToArray());
+            var first = new ListQuery<Person>(People.AsQueryable()).ApplyPage(keys, 0, 2).ExecuteQuery();
+            Assert.Equal(new[] { "Cid", "Ann" }, first.Items.Select(p => p.Name).ToArray());
+        }
+
+        // rows already loaded are sorted in memory by the same keys' comparers
+        [Fact]
+        public void OrderKeyComparerSortsLoadedRowsInItsDirection()
+        {
+            var byAge = Key(p => p.Age, false).CreateComparer(System.Globalization.CultureInfo.InvariantCulture);
+            var byName = Key(p => p.Name, true).CreateComparer(System.Globalization.CultureInfo.InvariantCulture);
+            var sorted = People.OrderBy(p => p, byAge).ThenBy(p => p, byName).Select(p => p.Name).ToArray();
+            Assert.Equal(new[] { "Cid", "Ann", "Eve", "Bob", "Dan" }, sorted);
+        }
+
+        // a key of a type the database can't sort is replaced by its display property, in the same direction
+        [Fact]
+        public void KeyOfNonComparableTypeSortsByItsDisplayProperty()
+        {
+            var key = RemoteQueryExtensions.EnsureComparable(Key(p => p.Home, false));
+            Assert.Equal(C1.LiveLinq.Order.Descending, key.Order);
+            Assert.Equal(typeof(string), key.KeySelector.Body.Type);
+            var names = new ListQuery<Person>(People.AsQueryable()).ApplyOrderKeys(new[] { key }).ExecuteQuery().Items.Select(p => p.Home.Name);
+            Assert.Equal(new[] { "Rome", "Oslo", "Lima", "Kiev", "Bern" }, names.ToArray());
+            var comparable = Key(p => p.Age, true);
+            Assert.Same(comparable, RemoteQueryExtensions.EnsureComparable(comparable));
+        }
+
+        static C1.Data.ClientDb.ClientQuery<Person> Query(Expression<Func<Person, bool>> filter, int pageIndex, params string[] includes)
+        {
+            var page = new C1.Data.ClientDb.PageDescriptor<Person>(new[] { Key(p => p.Age, true), Key(p => p.Name, true) }, pageIndex, 2);
+            return new C1.Data.ClientDb.ClientQuery<Person>(new[] { ItemFilters.CreateFilterFromExpression(filter) }, includes, page);
+        }
+
+        // the client query: rows cached for one query serve another it includes; in memory and remotely it selects the same page
+        [Fact]
+        public void ClientQueryServesTheQueriesItIncludesAndPagesAlike()
+        {
+            var loaded = Query(p => p.Age > 20, 0, "Home");
+            Assert.True(loaded.Includes(Query(p => p.Age >= 30, 0)));
+            Assert.True(loaded.Includes((C1.Data.ClientDb.ClientQuery)Query(p => p.Age > 20, 0, "Home")));
+            Assert.False(loaded.Includes(Query(p => p.Age > 10, 0)));
+            Assert.False(loaded.Includes(Query(p => p.Age > 30, 0, "Home", "Friends")));
+            Assert.False(loaded.Includes(Query(p => p.Age > 30, 1)));
+            Assert.True(loaded.FiltersEqualTo(Query(x => x.Age > 20, 1).Filters));
+
+            var second = Query(p => p.Age < 40, 1);
+            Assert.Equal(new[] { "Ann", "Eve" }, second.Apply(People).Select(p => p.Name).ToArray());
+            Assert.Equal(new[] { "Ann", "Eve" }, second.Apply(new ListQuery<Person>(People.AsQueryable())).ExecuteQuery().Items.Select(p => p.Name).ToArray());
+            Assert.Equal(new[] { "Bob", "Dan" }, second.WithPaging(0).Apply(People).Select(p => p.Name).ToArray());
+        }
+
+        [Fact]
+        public void QueryResultFinishesOnceAndLateHandlersRunAtOnce()
+        {
+            QueryCallback<int> set;
+            int canceled = 0, finished = 0;
+            var result = QueryResults.CreateQueryResult<int>(() => canceled++, out set);
+            result.Finished += () => finished++;
+            Assert.Equal(QueryResultState.Pending, result.State);
+            set(QueryResults.SuccessResult(new[] { 1, 2 }, 7, null));
+            Assert.Equal(1, finished);
+            Assert.Equal(7, result.TotalItemCount);
+            result.Finished += () => finished++;
+            Assert.Equal(2, finished);
+            result.Cancel();
+            Assert.Equal(0, canceled);
+
+            var pending = QueryResults.CreateQueryResult<int>(() => canceled++, out set);
+            pending.Cancel();
+            pending.Cancel();
+            Assert.Equal(1, canceled);
+            Assert.Equal(QueryResultState.Failed, QueryResults.ErrorResult<int>(new InvalidOperationException(), null).State);
+        }
+    }
+
+    public class ClientDataChangeTrackingTests
+    {
+        public class Note : System.ComponentModel.INotifyPropertyChanged
+        {
+            string _text;
+            public int Id { get; set; }
+            public string Text
+            {
+                get { return _text; }
+                set { _text = value; PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs("Text")); }
+            }
+            public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        }
+
+        // an Entity Framework object context over a code-first model; nothing here opens the connection
+        static System.Data.Entity.Core.Objects.ObjectContext Context()
+        {
+            var builder = new System.Data.Entity.DbModelBuilder();
+            builder.Entity<Note>();
+            var model = builder.Build(new System.Data.Entity.Infrastructure.DbProviderInfo("System.Data.SqlClient", "2008"));
+            return model.Compile().CreateObjectContext<System.Data.Entity.Core.Objects.ObjectContext>(new System.Data.SqlClient.SqlConnection());
+        }
+
+        // the context's pending changes as a list: new entities come and go, a changed one is put back as it was loaded
+        [Fact]
+        public void ChangesAreListedAndRevertedThroughTheContext()
+        {
+            var context = Context();
+            var notes = context.CreateObjectSet<Note>();
+            var loaded = new Note { Id = 1, Text = "loaded" };
+            notes.Attach(loaded);
+            var changes = new ObjectStateCollection(context);
+            var item = changes.Single();
+            Assert.True(changes.Contains(item));
+
+            loaded.Text = "edited";
+            context.DetectChanges();
+            Assert.False(changes.Contains(item));
+            Assert.Equal(new object[] { 1, "edited" }, (object[])changes.Resolve(item));
+            changes.Add(item);
+            Assert.Equal("loaded", loaded.Text);
+            Assert.True(changes.Contains(item));
+
+            int events = 0;
+            changes.CollectionChanged += (s, e) => events++;
+            notes.AddObject(new Note { Id = 2, Text = "new" });
+            Assert.Equal(2, changes.Count());
+            changes.Add(changes.Last());
+            Assert.Same(item, Assert.Single(changes));
+            Assert.Equal(2, events);
+        }
+    }
+}
