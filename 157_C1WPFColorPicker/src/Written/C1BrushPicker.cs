@@ -1,6 +1,6 @@
-// Written for the build from its one caller (the property grid's BrushEditor, BaseEditor.cs): the brush picker of
-// C1.WPF.ColorPicker stands in no part, and 157_C1WPFColorPicker, which holds that namespace, is not in the build. It
-// holds the chosen brush and reports each change; it has no template of its own (none stands in any part).
+// Written for the build from its one caller (the property grid's BrushEditor, 619's BaseEditor.cs): the brush picker of
+// C1.WPF.ColorPicker stands in no part. It holds the chosen brush and reports each change; it has no template of its
+// own (none stands in any part).
 using System;
 using System.Windows;
 using System.Windows.Controls;
