@@ -1,6 +1,6 @@
-// Written from its callers (C1ToolStrip of 177_C1WPFRibbon; 619's property grid and 171's multi-select call it
-// too): a WPF collection view seen as a data collection. It belongs to C1.WPF.DataCollection (341), where its
-// namespace stands; no part holds it.
+// Written from its callers (C1ToolStrip of 177_C1WPFRibbon, 619's CollectionEditorControl; 171's multi-select calls it
+// too): a WPF collection view seen as a data collection, in C1.WPF.DataCollection, where its namespace stands; no part
+// holds it.
 using System.ComponentModel;
 using C1.DataCollection;
 
