@@ -1,5 +1,5 @@
-// Joined into C1.WPF.ColorPicker from 165_C1WPFExtended/src/Office2007ColorTheme.cs (namespace C1.WPF.Extended, whose
-// assembly is not built): the colour picker names it in its own namespace.
+// Joined into C1.WPF.ColorPicker from 165_C1WPFExtended/src/Office2007ColorTheme.cs (namespace C1.WPF.Extended, in
+// C1.WPF.Extended.4, another assembly): the colour picker names it in its own namespace.
 namespace C1.WPF.ColorPicker
 {
 	/// <summary>
