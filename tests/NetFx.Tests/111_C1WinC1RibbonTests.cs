@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Reflection;
+using System.Windows.Forms.Design;
 using System.Linq;
 using System.Windows.Forms;
 using C1.Win.C1Ribbon;
@@ -66,6 +68,117 @@ namespace NetFx.Tests
                 flag.SetValue(open, false);
                 Assert.False((bool)flag.GetValue(open));
                 Assert.True(TypeDescriptor.GetProperties(open)["ShowInQat"].DesignTimeOnly);
+            }
+        }
+
+        [Fact]
+        public void ToggleButtonsShareTheirGroupNameAndKeepTheirStateWhenTheyCannotDepress()
+        {
+            var group = new RibbonGroup("Align");
+            var left = new RibbonToggleButton("Left") { ToggleGroupName = "align" };
+            var right = new RibbonToggleButton("Right") { ToggleGroupName = "align" };
+            var bold = new RibbonToggleButton("Bold");
+            group.Items.Add(left);
+            group.Items.Add(right);
+            group.Items.Add(bold);
+            bold.Pressed = true;
+            left.PerformClick();
+            right.PerformClick();
+            Assert.False(left.Pressed);
+            Assert.True(right.Pressed);
+            Assert.True(bold.Pressed);
+            bold.CanDepress = false;
+            bold.PerformClick();
+            Assert.True(bold.Pressed);
+        }
+
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static Form Floatie(string name, object component)
+        {
+            var type = typeof(RibbonItem).Assembly.GetType("C1.Win.C1Ribbon.Design." + name, true);
+            var form = (Form)Activator.CreateInstance(type, All, null, new[] { component }, null);
+            form.Show();
+            return form;
+        }
+
+        static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        [Fact]
+        public void FloatieEditorsLoadTheItemAndWriteItsPropertiesThroughTheDesigner()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var changes = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                var changed = new System.Collections.Generic.List<string>();
+                changes.ComponentChanged += (s, e) => changed.Add(e.Member.Name);
+
+                var box = (RibbonTextBox)host.CreateComponent(typeof(RibbonTextBox));
+                box.Label = "Find:";
+                box.CueBanner = "search";
+                box.ToolTip = "Find text";
+                using (var text = Floatie("TextFloatieEditor", box))
+                {
+                    Assert.Equal("Find:", Find<TextBox>(text, "txtItemLabel").Text);
+                    Assert.Equal("search", Find<TextBox>(text, "txtItemCue").Text);
+                    Assert.Equal("Find text", Find<TextBox>(text, "txtItemToolTip").Text);
+                }
+
+                var button = (RibbonToggleButton)host.CreateComponent(typeof(RibbonToggleButton));
+                using (var toggle = Floatie("ToggleButtonFloatieForm", button))
+                {
+                    Assert.True(Find<CheckBox>(toggle, "chkCanDepress").Checked);
+                    Find<CheckBox>(toggle, "chkPressed").Checked = true;
+                }
+                Assert.True(button.Pressed);
+                Assert.Equal(new[] { "Pressed" }, changed);
+            }
+        }
+
+        class ErrorUI : IUIService
+        {
+            public Exception Shown;
+            public void ShowError(Exception ex) { Shown = ex; }
+            public System.Collections.IDictionary Styles { get { return new System.Collections.Hashtable(); } }
+            public bool CanShowComponentEditor(object component) { return false; }
+            public IWin32Window GetDialogOwnerWindow() { return null; }
+            public void SetUIDirty() { }
+            public bool ShowComponentEditor(object component, IWin32Window parent) { return false; }
+            public DialogResult ShowDialog(Form form) { return DialogResult.Cancel; }
+            public void ShowError(string message) { }
+            public void ShowError(Exception ex, string message) { Shown = ex; }
+            public void ShowMessage(string message) { }
+            public void ShowMessage(string message, string caption) { }
+            public DialogResult ShowMessage(string message, string caption, MessageBoxButtons buttons) { return DialogResult.OK; }
+            public bool ShowToolWindow(Guid toolWindow) { return false; }
+        }
+
+        [Fact]
+        public void FloatieEditorShowsARejectedChangeThroughTheDesignersUIService()
+        {
+            var ui = new ErrorUI();
+            var services = new ServiceContainer();
+            services.AddService(typeof(IUIService), ui);
+            using (var surface = new DesignSurface(services))
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var item = (RibbonButton)host.CreateComponent(typeof(RibbonButton));
+                var misc = Floatie("MiscFloatieEditor", item);
+                Find<CheckBox>(misc, "chkEnabled").Checked = false;
+                Assert.False(item.Enabled);
+
+                var changes = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                changes.ComponentChanging += (s, e) => { throw new InvalidOperationException("locked"); };
+                Find<CheckBox>(misc, "chkEnabled").Checked = true;
+                misc.Dispose();
+                Assert.False(item.Enabled);
+                Assert.Equal("locked", ui.Shown.Message);
             }
         }
     }

@@ -26,7 +26,7 @@ namespace C1.Win.C1Ribbon.Design
         public ToggleButtonFloatieForm()
         {
             InitializeComponent();
-            bxf.Text = C1.Win.C1Ribbon.Localization.Strings.MiscStrings.Miscellaneous;
+            miscLabel.Text = C1.Win.C1Ribbon.Localization.Strings.MiscStrings.Miscellaneous;
             grpProperties.Text = C1.Win.C1Ribbon.Localization.Strings.MiscStrings.Properties;
         }
         public ToggleButtonFloatieForm(RibbonToggleButton button)
@@ -34,7 +34,7 @@ namespace C1.Win.C1Ribbon.Design
         {
             this.button = button;
         }
-        protected override void SyncControlsFromButton()
+        protected override void LoadValues()
         {
             // Setting the controls below raises their TextChanged and CheckedChanged handlers, and
             // this flag keeps them from writing the loaded values back as designer edits.
@@ -73,7 +73,7 @@ namespace C1.Win.C1Ribbon.Design
             {
                 // Setting through the property accessor instead of the property itself lets the
                 // designer record the change.
-                var p = ComponentPropertyAccessor.a(button, "CanDepress");
+                var p = ComponentPropertyAccessor.GetProperty(button, "CanDepress");
                 p.SetValue(button, chkCanDepress.Checked);
             }
         }
@@ -81,7 +81,7 @@ namespace C1.Win.C1Ribbon.Design
         {
             if (!updating)
             {
-                var p = ComponentPropertyAccessor.a(button, "Pressed");
+                var p = ComponentPropertyAccessor.GetProperty(button, "Pressed");
                 p.SetValue(button, chkPressed.Checked);
             }
         }
@@ -89,7 +89,7 @@ namespace C1.Win.C1Ribbon.Design
         {
             if (!updating)
             {
-                var p = ComponentPropertyAccessor.a(button, "Enabled");
+                var p = ComponentPropertyAccessor.GetProperty(button, "Enabled");
                 p.SetValue(button, chkEnabled.Checked);
             }
         }
@@ -129,7 +129,7 @@ namespace C1.Win.C1Ribbon.Design
         private void ApplyToggleGroupName()
         {
             groupNameChanged = false;
-            var p = ComponentPropertyAccessor.a(button, "ToggleGroupName");
+            var p = ComponentPropertyAccessor.GetProperty(button, "ToggleGroupName");
             p.SetValue(button, txtToggleGroupName.Text);
         }
 
@@ -151,30 +151,30 @@ namespace C1.Win.C1Ribbon.Design
             this.chkCanDepress = new System.Windows.Forms.CheckBox();
             this.chkPressed = new System.Windows.Forms.CheckBox();
             this.chkEnabled = new System.Windows.Forms.CheckBox();
-            this.bxc.SuspendLayout();
-            this.bxd.SuspendLayout();
+            this.miscPanel.SuspendLayout();
+            this.miscGroupBox.SuspendLayout();
             this.grpProperties.SuspendLayout();
             this.SuspendLayout();
             // 
             // bxc
             // 
-            this.bxc.Size = new System.Drawing.Size(224, 19);
+            this.miscPanel.Size = new System.Drawing.Size(224, 19);
             // 
             // bxd
             // 
-            this.bxd.Controls.Add(this.grpProperties);
-            this.bxd.Size = new System.Drawing.Size(224, 139);
-            this.bxd.Controls.SetChildIndex(this.bxe, 0);
-            this.bxd.Controls.SetChildIndex(this.grpProperties, 0);
+            this.miscGroupBox.Controls.Add(this.grpProperties);
+            this.miscGroupBox.Size = new System.Drawing.Size(224, 139);
+            this.miscGroupBox.Controls.SetChildIndex(this.miscCloseButton, 0);
+            this.miscGroupBox.Controls.SetChildIndex(this.grpProperties, 0);
             // 
             // bxe
             // 
-            this.bxe.Visible = false;
+            this.miscCloseButton.Visible = false;
             // 
             // bxf
             // 
-            this.bxf.Size = new System.Drawing.Size(206, 15);
-            this.bxf.TabIndex = 1;
+            this.miscLabel.Size = new System.Drawing.Size(206, 15);
+            this.miscLabel.TabIndex = 1;
             // 
             // grpProperties
             // 
@@ -248,9 +248,9 @@ namespace C1.Win.C1Ribbon.Design
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(224, 158);
             this.Name = "ToggleButtonFloatieForm";
-            this.bxc.ResumeLayout(false);
-            this.bxd.ResumeLayout(false);
-            this.bxd.PerformLayout();
+            this.miscPanel.ResumeLayout(false);
+            this.miscGroupBox.ResumeLayout(false);
+            this.miscGroupBox.PerformLayout();
             this.grpProperties.ResumeLayout(false);
             this.grpProperties.PerformLayout();
             this.ResumeLayout(false);

@@ -17,6 +17,41 @@ namespace C1.Win.C1Ribbon.Localization
 			{
 				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "No item named '{0}' in the collection."); }
 			}
+
+			public static string Miscellaneous
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Miscellaneous"); }
+			}
+
+			public static string Properties
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Properties"); }
+			}
+
+			public static string TextSettings
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Text Settings"); }
+			}
+
+			public static string LabelColon
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Label:"); }
+			}
+
+			public static string TextColon
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Text:"); }
+			}
+
+			public static string ToolTipColon
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "ToolTip:"); }
+			}
+
+			public static string CueBannerColon
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Cue Banner:"); }
+			}
 		}
 	}
 }

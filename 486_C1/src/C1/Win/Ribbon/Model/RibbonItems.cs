@@ -297,6 +297,13 @@ namespace C1.Win.Ribbon
 						if (other != null && other != this)
 							other.Pressed = false;
 					}
+				else if (value && !string.IsNullOrEmpty(ToggleGroupName) && Owner != null && Owner.GetItems(ItemListType.Items) != null)
+					foreach (RibbonItem item in Owner.GetItems(ItemListType.Items))
+					{
+						RibbonToggleButton other = item as RibbonToggleButton;
+						if (other != null && other != this && other.ToggleGroupName == ToggleGroupName)
+							other.Pressed = false;
+					}
 				Refresh(false);
 				EventHandler h = PressedChanged;
 				if (h != null)
@@ -304,12 +311,30 @@ namespace C1.Win.Ribbon
 			}
 		}
 
+		/// <summary>Gets or sets whether a click flips the button (false: the button keeps its state).</summary>
+		[DefaultValue(true)]
+		public bool CanDepress { get; set; } = true;
+
+		/// <summary>
+		/// Gets or sets the name of the buttons' group: of the buttons beside it with the same name, one at most is
+		/// pressed. A button in a toggle group belongs to that group instead.
+		/// </summary>
+		[DefaultValue("")]
+		public string ToggleGroupName { get; set; } = "";
+
+		/// <summary>Gets whether the button stands in a <see cref="RibbonToggleGroup"/>.</summary>
+		[Browsable(false)]
+		public bool HostedInToggleGroup
+		{
+			get { return Owner is RibbonToggleGroup; }
+		}
+
 		/// <summary>A click flips the button, then raises Click.</summary>
 		protected override void OnClick(EventArgs e)
 		{
 			RibbonToggleGroup group = Owner as RibbonToggleGroup;
 			// In a toggle group that does not allow none, the pressed button stays pressed.
-			if (!(Pressed && group != null && !group.AllowNoneSelected))
+			if ((CanDepress || group != null) && !(Pressed && group != null && !group.AllowNoneSelected))
 				Pressed = !Pressed;
 			base.OnClick(e);
 		}
@@ -564,6 +589,14 @@ namespace C1.Win.Ribbon
 	/// <summary>A text box.</summary>
 	public class RibbonTextBox : RibbonItem
 	{
+		/// <summary>Gets or sets the label shown before the text box.</summary>
+		[DefaultValue("")]
+		public string Label { get; set; } = "";
+
+		/// <summary>Gets or sets the hint the empty text box shows.</summary>
+		[DefaultValue("")]
+		public string CueBanner { get; set; } = "";
+
 		internal override RibbonItemTypeCode GetRibbonItemTypeCode()
 		{
 			return RibbonItemTypeCode.TextBox;
@@ -580,6 +613,14 @@ namespace C1.Win.Ribbon
 	/// <summary>A combo box: a text with a drop-down list of items.</summary>
 	public class RibbonComboBox : RibbonItemContainer
 	{
+		/// <summary>Gets or sets the label shown before the combo box.</summary>
+		[DefaultValue("")]
+		public string Label { get; set; } = "";
+
+		/// <summary>Gets or sets the hint the empty combo box shows.</summary>
+		[DefaultValue("")]
+		public string CueBanner { get; set; } = "";
+
 		internal override RibbonItemTypeCode GetRibbonItemTypeCode()
 		{
 			return RibbonItemTypeCode.ComboBox;
@@ -774,6 +815,14 @@ namespace C1.Win.Ribbon
 	/// <summary>A date picker.</summary>
 	public class RibbonDatePicker : RibbonItem
 	{
+		/// <summary>Gets or sets the label shown before the date picker.</summary>
+		[DefaultValue("")]
+		public string Label { get; set; } = "";
+
+		/// <summary>Gets or sets the hint the empty date picker shows.</summary>
+		[DefaultValue("")]
+		public string CueBanner { get; set; } = "";
+
 		/// <summary>Gets or sets the picked date.</summary>
 		public DateTime Value { get; set; } = DateTime.Today;
 	}
@@ -781,6 +830,14 @@ namespace C1.Win.Ribbon
 	/// <summary>A time picker.</summary>
 	public class RibbonTimePicker : RibbonItem
 	{
+		/// <summary>Gets or sets the label shown before the time picker.</summary>
+		[DefaultValue("")]
+		public string Label { get; set; } = "";
+
+		/// <summary>Gets or sets the hint the empty time picker shows.</summary>
+		[DefaultValue("")]
+		public string CueBanner { get; set; } = "";
+
 		/// <summary>Gets or sets the picked time.</summary>
 		public TimeSpan Value { get; set; }
 	}
@@ -788,6 +845,14 @@ namespace C1.Win.Ribbon
 	/// <summary>A numeric edit box.</summary>
 	public class RibbonNumericBox : RibbonItem
 	{
+		/// <summary>Gets or sets the label shown before the numeric box.</summary>
+		[DefaultValue("")]
+		public string Label { get; set; } = "";
+
+		/// <summary>Gets or sets the hint the empty numeric box shows.</summary>
+		[DefaultValue("")]
+		public string CueBanner { get; set; } = "";
+
 		/// <summary>Gets or sets the number.</summary>
 		public decimal Value { get; set; }
 	}
