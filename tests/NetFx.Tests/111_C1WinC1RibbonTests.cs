@@ -136,7 +136,29 @@ namespace NetFx.Tests
                     Find<CheckBox>(toggle, "chkPressed").Checked = true;
                 }
                 Assert.True(button.Pressed);
-                Assert.Equal(new[] { "Pressed" }, changed);
+
+                var combo = (RibbonComboBox)host.CreateComponent(typeof(RibbonComboBox));
+                combo.DropDownStyle = RibbonComboBoxStyle.DropDownList;
+                using (var misc = Floatie("ComboEditMiscFloatieForm", combo))
+                {
+                    Assert.False(Find<CheckBox>(misc, "chkEditable").Checked);
+                    Find<NumericUpDown>(misc, "numTextAreaWidth").Value = 120;
+                    Find<ComboBox>(misc, "cbAlignment").SelectedIndex = 2;
+                    Find<CheckBox>(misc, "chkEditable").Checked = true;
+                }
+                Assert.Equal(120, combo.TextAreaWidth);
+                Assert.Equal(HorizontalAlignment.Center, combo.TextAlign);
+                Assert.Equal(RibbonComboBoxStyle.DropDown, combo.DropDownStyle);
+
+                var track = (RibbonTrackBar)host.CreateComponent(typeof(RibbonTrackBar));
+                track.Width = 150;
+                using (var edit = Floatie("TrackBarFloatieForm", track))
+                {
+                    Assert.Equal(150, Find<NumericUpDown>(edit, "widthUpDown").Value);
+                    Find<CheckBox>(edit, "chkEnabled").Checked = false;
+                }
+                Assert.False(track.Enabled);
+                Assert.Equal(new[] { "Pressed", "TextAreaWidth", "TextAlign", "DropDownStyle", "Enabled" }, changed);
             }
         }
 

@@ -40,7 +40,7 @@ namespace C1.Win.C1Ribbon.Design
 		{
 			InitializeComponent();
 
-			this._changeImageGroupBox.Text = Localization.Strings.MiscStrings.Miscellaneous;
+			this.miscLabel.Text = Localization.Strings.MiscStrings.Miscellaneous;
 			this._groupBox1.Text = Localization.Strings.MiscStrings.Properties;
 			this._labelTextAreaWidth.Text = Localization.Strings.MiscStrings.TextAreaWidth;
 			this._labelAlignment.Text = Localization.Strings.MiscStrings.HorizontalAlignment;
@@ -76,7 +76,7 @@ namespace C1.Win.C1Ribbon.Design
 			base.BindProperties(Props);
 		}
 
-		protected override void PopulateControls()
+		protected override void LoadValues()
 		{
 			// Suppresses the change handlers so that loading values does not write them back to
 			// the item.
@@ -181,31 +181,31 @@ namespace C1.Win.C1Ribbon.Design
 			this._numMaxLength = new System.Windows.Forms.NumericUpDown();
 			this._chkEditable = new System.Windows.Forms.CheckBox();
 			this._chkEnabled = new System.Windows.Forms.CheckBox();
-			this._clientSizeGroupBox.SuspendLayout();
-			this._containerPanel.SuspendLayout();
+			this.miscPanel.SuspendLayout();
+			this.miscGroupBox.SuspendLayout();
 			this._groupBox1.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)(this._numTextAreaWidth)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this._numMaxLength)).BeginInit();
 			this.SuspendLayout();
 			// 
-			// _clientSizeGroupBox
+			// miscPanel
 			// 
-			this._clientSizeGroupBox.Size = new System.Drawing.Size(310, 19);
+			this.miscPanel.Size = new System.Drawing.Size(310, 19);
 
 			// 
-			// _containerPanel
+			// miscGroupBox
 			// 
-			this._containerPanel.Controls.Add(this._groupBox1);
-			this._containerPanel.Size = new System.Drawing.Size(310, 144);
-			this._containerPanel.TabIndex = 0;
-			this._containerPanel.Controls.SetChildIndex(this._sizeBordersPanel, 0);
-			this._containerPanel.Controls.SetChildIndex(this._groupBox1, 0);
-			this._sizeBordersPanel.Visible = false;
+			this.miscGroupBox.Controls.Add(this._groupBox1);
+			this.miscGroupBox.Size = new System.Drawing.Size(310, 144);
+			this.miscGroupBox.TabIndex = 0;
+			this.miscGroupBox.Controls.SetChildIndex(this.miscCloseButton, 0);
+			this.miscGroupBox.Controls.SetChildIndex(this._groupBox1, 0);
+			this.miscCloseButton.Visible = false;
 			// 
-			// _changeImageGroupBox
+			// miscLabel
 			// 
-			this._changeImageGroupBox.Size = new System.Drawing.Size(292, 15);
-			this._changeImageGroupBox.TabIndex = 0;
+			this.miscLabel.Size = new System.Drawing.Size(292, 15);
+			this.miscLabel.TabIndex = 0;
 			// 
 			// _groupBox1
 			// 
@@ -330,9 +330,9 @@ namespace C1.Win.C1Ribbon.Design
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.ClientSize = new System.Drawing.Size(310, 163);
 			this.Name = "ComboEditMiscFloatieForm";
-			this._clientSizeGroupBox.ResumeLayout(false);
-			this._containerPanel.ResumeLayout(false);
-			this._containerPanel.PerformLayout();
+			this.miscPanel.ResumeLayout(false);
+			this.miscGroupBox.ResumeLayout(false);
+			this.miscGroupBox.PerformLayout();
 			this._groupBox1.ResumeLayout(false);
 			this._groupBox1.PerformLayout();
 			((System.ComponentModel.ISupportInitialize)(this._numTextAreaWidth)).EndInit();

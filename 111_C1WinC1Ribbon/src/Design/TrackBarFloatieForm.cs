@@ -31,7 +31,7 @@ namespace C1.Win.C1Ribbon.Design
 		public TrackBarFloatieForm()
 		{
 			this.InitializeComponent();
-			this.bxf.Text = Strings.MiscStrings.Miscellaneous;
+			this.miscLabel.Text = Strings.MiscStrings.Miscellaneous;
 		}
 
 		public TrackBarFloatieForm(RibbonTrackBar trackBar)
@@ -71,7 +71,7 @@ namespace C1.Win.C1Ribbon.Design
 			{
 				// Enabled is written at once, unlike the numeric fields, which wait for Enter,
 				// Validated or deactivate.
-				ComponentPropertyAccessor.a(this.trackBar, "Enabled").SetValue(this.trackBar, this.enabledCheckBox.Checked);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "Enabled").SetValue(this.trackBar, this.enabledCheckBox.Checked);
 			}
 		}
 
@@ -128,18 +128,18 @@ namespace C1.Win.C1Ribbon.Design
 			try
 			{
 				// Value is set after both bounds because it was clamped against these new bounds.
-				ComponentPropertyAccessor.a(this.trackBar, "Minimum").SetValue(this.trackBar, num);
-				ComponentPropertyAccessor.a(this.trackBar, "Maximum").SetValue(this.trackBar, num2);
-				ComponentPropertyAccessor.a(this.trackBar, "Value").SetValue(this.trackBar, num3);
-				ComponentPropertyAccessor.a(this.trackBar, "StepFrequency").SetValue(this.trackBar, (int)this.stepUpDown.Value);
-				ComponentPropertyAccessor.a(this.trackBar, "TickFrequency").SetValue(this.trackBar, (int)this.tickUpDown.Value);
-				ComponentPropertyAccessor.a(this.trackBar, "Width").SetValue(this.trackBar, (int)this.widthUpDown.Value);
-				ComponentPropertyAccessor.a(this.trackBar, "ButtonPressDelay").SetValue(this.trackBar, (int)this.delayUpDown.Value);
-				ComponentPropertyAccessor.a(this.trackBar, "ButtonPressInterval").SetValue(this.trackBar, (int)this.intervalUpDown.Value);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "Minimum").SetValue(this.trackBar, num);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "Maximum").SetValue(this.trackBar, num2);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "Value").SetValue(this.trackBar, num3);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "StepFrequency").SetValue(this.trackBar, (int)this.stepUpDown.Value);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "TickFrequency").SetValue(this.trackBar, (int)this.tickUpDown.Value);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "Width").SetValue(this.trackBar, (int)this.widthUpDown.Value);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "ButtonPressDelay").SetValue(this.trackBar, (int)this.delayUpDown.Value);
+				ComponentPropertyAccessor.GetProperty(this.trackBar, "ButtonPressInterval").SetValue(this.trackBar, (int)this.intervalUpDown.Value);
 			}
 			catch (Exception ex)
 			{
-				ComponentPropertyAccessor.t().a(ex);
+				ComponentPropertyAccessor.GetService().ShowError(ex);
 			}
 			// Reloads the fields so they show what the track bar now holds, including clamped
 			// values or those left by a failed set.
@@ -175,8 +175,8 @@ namespace C1.Win.C1Ribbon.Design
 			this.minimumUpDown = new System.Windows.Forms.NumericUpDown();
 			this.minimumLabel = new System.Windows.Forms.Label();
 			this.enabledCheckBox = new System.Windows.Forms.CheckBox();
-			this.bxc.SuspendLayout();
-			this.bxd.SuspendLayout();
+			this.miscPanel.SuspendLayout();
+			this.miscGroupBox.SuspendLayout();
 			this.groupBox.SuspendLayout();
 			((System.ComponentModel.ISupportInitialize)this.widthUpDown).BeginInit();
 			((System.ComponentModel.ISupportInitialize)this.intervalUpDown).BeginInit();
@@ -187,15 +187,15 @@ namespace C1.Win.C1Ribbon.Design
 			((System.ComponentModel.ISupportInitialize)this.maximumUpDown).BeginInit();
 			((System.ComponentModel.ISupportInitialize)this.minimumUpDown).BeginInit();
 			this.SuspendLayout();
-			base.bxc.Size = new System.Drawing.Size(346, 19);
-			base.bxd.Controls.Add(this.groupBox);
-			base.bxd.Size = new System.Drawing.Size(346, 191);
-			base.bxd.TabIndex = 0;
-			base.bxd.Controls.SetChildIndex(base.bxe, 0);
-			base.bxd.Controls.SetChildIndex(this.groupBox, 0);
-			base.bxe.Visible = false;
-			base.bxf.Size = new System.Drawing.Size(328, 15);
-			base.bxf.TabIndex = 0;
+			base.miscPanel.Size = new System.Drawing.Size(346, 19);
+			base.miscGroupBox.Controls.Add(this.groupBox);
+			base.miscGroupBox.Size = new System.Drawing.Size(346, 191);
+			base.miscGroupBox.TabIndex = 0;
+			base.miscGroupBox.Controls.SetChildIndex(base.miscCloseButton, 0);
+			base.miscGroupBox.Controls.SetChildIndex(this.groupBox, 0);
+			base.miscCloseButton.Visible = false;
+			base.miscLabel.Size = new System.Drawing.Size(328, 15);
+			base.miscLabel.TabIndex = 0;
 			this.groupBox.Controls.Add(this.widthUpDown);
 			this.groupBox.Controls.Add(this.widthLabel);
 			this.groupBox.Controls.Add(this.intervalUpDown);
@@ -426,9 +426,9 @@ namespace C1.Win.C1Ribbon.Design
 			base.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			base.ClientSize = new System.Drawing.Size(346, 210);
 			this.Name = "TrackBarFloatieForm";
-			base.bxc.ResumeLayout(false);
-			base.bxd.ResumeLayout(false);
-			base.bxd.PerformLayout();
+			base.miscPanel.ResumeLayout(false);
+			base.miscGroupBox.ResumeLayout(false);
+			base.miscGroupBox.PerformLayout();
 			this.groupBox.ResumeLayout(false);
 			this.groupBox.PerformLayout();
 			((System.ComponentModel.ISupportInitialize)this.widthUpDown).EndInit();

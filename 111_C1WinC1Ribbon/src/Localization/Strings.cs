@@ -52,6 +52,26 @@ namespace C1.Win.C1Ribbon.Localization
 			{
 				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Cue Banner:"); }
 			}
+
+			public static string TextAreaWidth
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Text area width:"); }
+			}
+
+			public static string HorizontalAlignment
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Alignment:"); }
+			}
+
+			public static string MaxTextLength
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Max length:"); }
+			}
+
+			public static string Editable
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Editable"); }
+			}
 		}
 	}
 }

@@ -589,6 +589,18 @@ namespace C1.Win.Ribbon
 	/// <summary>A text box.</summary>
 	public class RibbonTextBox : RibbonItem
 	{
+		/// <summary>Gets or sets the width of the text area, in pixels.</summary>
+		[DefaultValue(80)]
+		public int TextAreaWidth { get; set; } = 80;
+
+		/// <summary>Gets or sets how the text is aligned in its area.</summary>
+		[DefaultValue(HorizontalAlignment.Left)]
+		public HorizontalAlignment TextAlign { get; set; } = HorizontalAlignment.Left;
+
+		/// <summary>Gets or sets the greatest number of characters the text takes.</summary>
+		[DefaultValue(32767)]
+		public int MaxLength { get; set; } = 32767;
+
 		/// <summary>Gets or sets the label shown before the text box.</summary>
 		[DefaultValue("")]
 		public string Label { get; set; } = "";
@@ -613,6 +625,24 @@ namespace C1.Win.Ribbon
 	/// <summary>A combo box: a text with a drop-down list of items.</summary>
 	public class RibbonComboBox : RibbonItemContainer
 	{
+		/// <summary>Gets or sets the width of the text area, in pixels.</summary>
+		[DefaultValue(80)]
+		public int TextAreaWidth { get; set; } = 80;
+
+		/// <summary>Gets or sets how the text is aligned in its area.</summary>
+		[DefaultValue(HorizontalAlignment.Left)]
+		public HorizontalAlignment TextAlign { get; set; } = HorizontalAlignment.Left;
+
+		/// <summary>Gets or sets the greatest number of characters the text takes.</summary>
+		[DefaultValue(32767)]
+		public int MaxLength { get; set; } = 32767;
+
+#if C1RIBBON
+		/// <summary>Gets or sets whether the text can be typed (DropDown) or only picked from the list (DropDownList).</summary>
+		[DefaultValue(RibbonComboBoxStyle.DropDown)]
+		public RibbonComboBoxStyle DropDownStyle { get; set; } = RibbonComboBoxStyle.DropDown;
+
+#endif
 		/// <summary>Gets or sets the label shown before the combo box.</summary>
 		[DefaultValue("")]
 		public string Label { get; set; } = "";
@@ -700,6 +730,26 @@ namespace C1.Win.Ribbon
 	public class RibbonTrackBar : RibbonItem
 	{
 		private int _minimum, _maximum = 100, _value;
+
+		/// <summary>Gets or sets how far the value moves at a step (a press of an arrow button).</summary>
+		[DefaultValue(1)]
+		public int StepFrequency { get; set; } = 1;
+
+		/// <summary>Gets or sets the distance, in values, between the ticks.</summary>
+		[DefaultValue(1)]
+		public int TickFrequency { get; set; } = 1;
+
+		/// <summary>Gets or sets the track bar's width, in pixels.</summary>
+		[DefaultValue(100)]
+		public int Width { get; set; } = 100;
+
+		/// <summary>Gets or sets how long an arrow button is held before it repeats, in milliseconds.</summary>
+		[DefaultValue(500)]
+		public int ButtonPressDelay { get; set; } = 500;
+
+		/// <summary>Gets or sets the interval between the repeats of a held arrow button, in milliseconds.</summary>
+		[DefaultValue(150)]
+		public int ButtonPressInterval { get; set; } = 150;
 
 		/// <summary>Occurs when <see cref="Value"/> changes.</summary>
 		public event EventHandler ValueChanged;
