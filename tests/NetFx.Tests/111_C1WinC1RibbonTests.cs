@@ -127,7 +127,14 @@ namespace NetFx.Tests
                     Assert.Equal("Find:", Find<TextBox>(text, "txtItemLabel").Text);
                     Assert.Equal("search", Find<TextBox>(text, "txtItemCue").Text);
                     Assert.Equal("Find text", Find<TextBox>(text, "txtItemToolTip").Text);
+                    // typing a label and pressing Enter writes the four texts through their descriptors
+                    var label = Find<TextBox>(text, "txtItemLabel");
+                    label.Text = "Search:";
+                    typeof(Control).GetMethod("OnKeyPress", All).Invoke(label, new object[] { new KeyPressEventArgs('\r') });
                 }
+                Assert.Equal("Search:", box.Label);
+                Assert.Equal(new[] { "Label", "Text", "ToolTip", "CueBanner" }, changed);
+                changed.Clear();
 
                 var button = (RibbonToggleButton)host.CreateComponent(typeof(RibbonToggleButton));
                 using (var toggle = Floatie("ToggleButtonFloatieForm", button))
