@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -100,4 +101,92 @@ namespace NetFx.Tests
             Assert.Contains("<IntegratedSecurity>false</IntegratedSecurity>", Encoding.UTF8.GetString(ms.ToArray()));
         }
     }
+
+    // the report's data (C1.TalleRen): the recordset the report walks over its data source, whatever the source is
+    public class ReportRecordsetTests
+    {
+        private static DataTable Orders()
+        {
+            var t = new DataTable("Orders");
+            t.Columns.Add("Customer", typeof(string));
+            t.Columns.Add("Amount", typeof(decimal));
+            t.Rows.Add("Bruno", 30m);
+            t.Rows.Add("Ana", 10m);
+            t.Rows.Add("Carla", DBNull.Value);
+            return t;
+        }
+
+        private static System.Collections.Generic.List<object[]> Walk(C1.TalleRen.RecordsetWrapper rs)
+        {
+            var rows = new System.Collections.Generic.List<object[]>();
+            for (rs.MoveFirst(); !rs.EOF(); rs.MoveNext())
+                rows.Add(new[] { rs.GetFieldValue(0), rs.GetFieldValue(1) });
+            return rows;
+        }
+
+        [Fact]
+        public void ADataTableIsWalkedSortedAndFiltered()
+        {
+            var rs = new C1.TalleRen.RecordsetWrapper(Orders(), null, 0);
+            Assert.Equal(new[] { "Customer", "Amount" }, rs.GetFieldNames());
+            Assert.Equal(typeof(decimal), rs.GetFieldTypes()[1]);
+
+            rs.ApplySort("Customer");
+            var rows = Walk(rs);
+            Assert.Equal(new object[] { "Ana", "Bruno", "Carla" }, rows.ConvertAll(r => r[0]));
+            Assert.Null(rows[2][1]);                    // DBNull comes out as null
+
+            rs.ApplyFilter("Amount > 15");
+            rows = Walk(rs);
+            Assert.Single(rows);
+            Assert.Equal(30m, rows[0][1]);
+            Assert.Null(rs.GetFieldValue(0));           // at EOF
+        }
+
+        private class Item { public string Name { get; set; } public int Qty { get; set; } }
+
+        private static System.Collections.Generic.IEnumerable<Item> Items()
+        {
+            yield return new Item { Name = "a", Qty = 1 };
+            yield return new Item { Name = "b", Qty = 2 };
+            yield return new Item { Name = "c", Qty = 3 };
+        }
+
+        [Fact]
+        public void AnEnumerableOfObjectsIsReadThroughItsPropertiesAndBookmarks()
+        {
+            var rs = new C1.TalleRen.RecordsetWrapper(Items(), null, 0);
+            Assert.Equal(new[] { "Name", "Qty" }, rs.GetFieldNames());
+            Assert.Equal(3, rs.GetRecordCount());
+            rs.MoveNext();
+            rs.MoveNext();
+            int mark = rs.GetBookmark();
+            Assert.Equal("c", rs.GetFieldValue(0));
+            rs.MovePrevious();
+            Assert.Equal(2, rs.GetFieldValue(1));
+            rs.SetBookmark(mark);
+            Assert.Equal(3, rs.GetFieldValue(1));
+            rs.MoveNext();
+            Assert.True(rs.EOF());
+            rs.MoveNext();                              // stays at the end
+            Assert.Equal(3, rs.GetBookmark());
+        }
+
+        [Fact]
+        public void MaxRecordsLimitsTheRecordsAndAListSourcePicksItsTable()
+        {
+            var ds = new DataSet();
+            ds.Tables.Add(Orders());
+            var rs = new C1.TalleRen.RecordsetWrapper(ds, "Orders", 2);
+            Assert.Equal(2, rs.GetRecordCount());
+            Assert.Equal(2, Walk(rs).Count);
+        }
+
+        [Fact]
+        public void AnObjectThatHoldsNoRecordsIsRefused()
+        {
+            Assert.Throws<C1.TalleRen.DataAccessException>(() => new C1.TalleRen.RecordsetWrapper(42, null, 0));
+        }
+    }
 }
+
