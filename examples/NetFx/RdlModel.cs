@@ -8,7 +8,8 @@ namespace Examples
 {
     /// <summary>
     /// The RDL 2008 model's pieces that build (155_C1, C1.TalleRen.4): a report's embedded images and a data source's
-    /// connection properties are read from their RDL elements and written back through the framework's serializer.
+    /// connection properties are read from their RDL elements and written back through the framework's serializer;
+    /// then the records a report walks over its data (a DataTable, sorted and filtered as a report's data source asks).
     /// </summary>
     public static class RdlModel
     {
@@ -30,6 +31,19 @@ namespace Examples
             var ms = new MemoryStream();
             serializer.Serialize(ms, cp);
             Console.WriteLine(Encoding.UTF8.GetString(ms.ToArray()));
+
+            var table = new System.Data.DataTable("Orders");
+            table.Columns.Add("Customer", typeof(string));
+            table.Columns.Add("Amount", typeof(decimal));
+            table.Rows.Add("Bruno", 30m);
+            table.Rows.Add("Ana", 10m);
+            table.Rows.Add("Carla", 25m);
+            var rs = new C1.TalleRen.RecordsetWrapper(table, null, 0);
+            rs.ApplySort("Customer DESC");
+            rs.ApplyFilter("Amount >= 20");
+            Console.WriteLine(string.Join(" | ", rs.GetFieldNames()));
+            for (rs.MoveFirst(); !rs.EOF(); rs.MoveNext())
+                Console.WriteLine("{0} | {1}", rs.GetFieldValue(0), rs.GetFieldValue(1));
         }
     }
 }
