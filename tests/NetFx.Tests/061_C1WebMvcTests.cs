@@ -81,5 +81,44 @@ namespace NetFx.Tests
             Assert.Equal("_C1MVCCtrl1", first.Id);
             Assert.Equal("_C1MVCCtrl2", second.Id);
         }
+
+        [Fact]
+        public void TheAntiForgeryFilterRefusesARequestWithoutItsTokens()
+        {
+            var mvc = Assembly.Load("System.Web.Mvc, Version=5.2.6.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
+            var context = new HttpContext(new HttpRequest("", "http://example.org/", ""), new HttpResponse(new StringWriter()));
+            HttpContext.Current = context;
+            try
+            {
+                var authorization = Activator.CreateInstance(mvc.GetType("System.Web.Mvc.AuthorizationContext"));
+                Set(authorization, "HttpContext", new HttpContextWrapper(context));
+                var filter = typeof(Control).Assembly.GetType("C1.Web.Mvc.C1AntiForgeryTokenAttribute");
+                Func<object, Exception> authorize = c => Assert.ThrowsAny<TargetInvocationException>(
+                    () => filter.GetMethod("OnAuthorization").Invoke(Activator.CreateInstance(filter), new[] { c })).InnerException;
+                Assert.IsType<ArgumentNullException>(authorize(null));
+                // no token cookie and no RequestVerificationToken header: the action does not run
+                Assert.Equal("HttpAntiForgeryException", authorize(authorization).GetType().Name);
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        public class Swatch
+        {
+            public System.Drawing.Color Value { get; set; }
+        }
+
+        [Fact]
+        public void AColourGoesToTheClientAsHtmlTextAndReadsBack()
+        {
+            var json = C1.JsonNet.JsonHelper.SerializeObject(new Swatch { Value = System.Drawing.Color.FromArgb(18, 52, 86) });
+            Assert.Contains("\"#123456\"", json);
+            var back = C1.JsonNet.JsonHelper.DeserializeObject<Swatch>(json);
+            Assert.Equal(System.Drawing.Color.FromArgb(18, 52, 86).ToArgb(), back.Value.ToArgb());
+            // an empty colour text reads as no colour
+            Assert.True(C1.JsonNet.JsonHelper.DeserializeObject<Swatch>("{\"value\":\"\"}").Value.IsEmpty);
+        }
     }
 }

@@ -22,6 +22,11 @@ namespace C1.Web.Mvc.Localization
             get { return ResourceManager.GetString("EvalInfoMessage", Culture); }
         }
 
+        public static string ArgumentNullException
+        {
+            get { return ResourceManager.GetString("ArgumentNullException", Culture); }
+        }
+
         public static string C1JsonDeserializeToTypeError
         {
             get { return ResourceManager.GetString("C1JsonDeserializeToTypeError", Culture); }

@@ -241,6 +241,7 @@ namespace C1.Web.Mvc.Serialization
             else if (value is bool) WriteSimpleValue((bool)value);
             else if (value is TimeSpan) WriteSimpleValue((TimeSpan)value);
             else if (value is Guid || value is Uri) WriteSimpleValue(value.ToString());
+            else if (value is System.Drawing.Color) WriteColor((System.Drawing.Color)value);
             else if (value.GetType().IsPrimitive) WriteOtherSimples(value);
             else return false;
             return true;
@@ -365,6 +366,7 @@ namespace C1.Web.Mvc.Serialization
         internal abstract void WriteSimpleValue(TimeSpan value);
         internal abstract void WriteOtherSimples(object value);
         internal abstract void WriteCultureInfo(CultureInfo value);
+        internal abstract void WriteColor(System.Drawing.Color value);
         internal abstract void StartWriteComplex();
         internal abstract void EndWriteComplex();
         internal abstract void StartWriteDictionary();

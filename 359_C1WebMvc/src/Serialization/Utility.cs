@@ -121,5 +121,16 @@ namespace C1.Web.Mvc.Serialization
         {
             return text.IndexOfAny(new[] { '.', 'E', 'e' }) >= 0 ? text : text + ".0";
         }
+
+        // HtmlColorConverter (061): a colour as HTML text ("#RRGGBB" or its name) and back
+        public static string ColorToHtml(System.Drawing.Color color)
+        {
+            return System.Drawing.ColorTranslator.ToHtml(color);
+        }
+
+        public static System.Drawing.Color ColorFromHtml(string text)
+        {
+            return System.Drawing.ColorTranslator.FromHtml(text);
+        }
     }
 }

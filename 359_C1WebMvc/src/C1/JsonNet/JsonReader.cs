@@ -276,6 +276,11 @@ namespace C1.JsonNet
         if (TimeSpan.TryParseExact((string)currentValue, "c", null, out tvalue))
           value = tvalue;
       }
+      // Color, as HTML text
+      else if (type == typeof(System.Drawing.Color))
+      {
+        value = C1.JsonNet.Converters.HtmlColorConverter.Instance.Read(this, type, value);
+      }
       // Object, ValueType
       else if (type == typeof(object) || Utility.IsValueType(type))
       {

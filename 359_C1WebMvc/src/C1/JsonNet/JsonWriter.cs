@@ -1,3 +1,4 @@
+using C1.JsonNet.Converters;
 using C1.Web.Mvc;
 using C1.Web.Mvc.Serialization;
 using System;
@@ -344,6 +345,11 @@ namespace C1.JsonNet
         internal override void EndWriteCollection()
         {
             WriteRawText("]", false);
+        }
+
+        internal override void WriteColor(System.Drawing.Color value)
+        {
+            HtmlColorConverter.Instance.WriteValue(this, value, Context);
         }
 
         internal override void WriteCultureInfo(System.Globalization.CultureInfo value)
