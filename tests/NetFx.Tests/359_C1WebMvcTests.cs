@@ -7,6 +7,7 @@ using C1.Web.Mvc;
 using C1.Web.Mvc.Fluent;
 using Xunit;
 
+// The MVC 5 build (net48, C1.Web.Mvc: 061's files) of 359_C1WebMvc; tests/Core.Tests/359_C1WebMvcTests.cs tests its ASP.NET Core build.
 namespace NetFx.Tests
 {
     public class WebMvc5Tests
