@@ -7,6 +7,7 @@ using C1.Web.Mvc;
 using C1.Web.Mvc.Fluent;
 using Xunit;
 
+// The MVC 5 build (net48, C1.Web.Mvc: 061's files) of 359_C1WebMvc; tests/Core.Tests/359_C1WebMvcTests.cs tests its ASP.NET Core build.
 namespace NetFx.Tests
 {
     public class WebMvc5Tests
@@ -80,6 +81,45 @@ namespace NetFx.Tests
             var second = Create<InputNumber>(helper, Type.Missing);
             Assert.Equal("_C1MVCCtrl1", first.Id);
             Assert.Equal("_C1MVCCtrl2", second.Id);
+        }
+
+        [Fact]
+        public void TheAntiForgeryFilterRefusesARequestWithoutItsTokens()
+        {
+            var mvc = Assembly.Load("System.Web.Mvc, Version=5.2.6.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
+            var context = new HttpContext(new HttpRequest("", "http://example.org/", ""), new HttpResponse(new StringWriter()));
+            HttpContext.Current = context;
+            try
+            {
+                var authorization = Activator.CreateInstance(mvc.GetType("System.Web.Mvc.AuthorizationContext"));
+                Set(authorization, "HttpContext", new HttpContextWrapper(context));
+                var filter = typeof(Control).Assembly.GetType("C1.Web.Mvc.C1AntiForgeryTokenAttribute");
+                Func<object, Exception> authorize = c => Assert.ThrowsAny<TargetInvocationException>(
+                    () => filter.GetMethod("OnAuthorization").Invoke(Activator.CreateInstance(filter), new[] { c })).InnerException;
+                Assert.IsType<ArgumentNullException>(authorize(null));
+                // no token cookie and no RequestVerificationToken header: the action does not run
+                Assert.Equal("HttpAntiForgeryException", authorize(authorization).GetType().Name);
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        public class Swatch
+        {
+            public System.Drawing.Color Value { get; set; }
+        }
+
+        [Fact]
+        public void AColourGoesToTheClientAsHtmlTextAndReadsBack()
+        {
+            var json = C1.JsonNet.JsonHelper.SerializeObject(new Swatch { Value = System.Drawing.Color.FromArgb(18, 52, 86) });
+            Assert.Contains("\"#123456\"", json);
+            var back = C1.JsonNet.JsonHelper.DeserializeObject<Swatch>(json);
+            Assert.Equal(System.Drawing.Color.FromArgb(18, 52, 86).ToArgb(), back.Value.ToArgb());
+            // an empty colour text reads as no colour
+            Assert.True(C1.JsonNet.JsonHelper.DeserializeObject<Swatch>("{\"value\":\"\"}").Value.IsEmpty);
         }
     }
 }
