@@ -301,11 +301,11 @@ namespace C1.Win.MisaVia
 				{
 					if (app.IsGroupMember(group.Owner, _groupBy))
 					{
-						app.SetOwner(null, group.Owner, _groupBy);
+						app.ReplaceGroupOwner(null, group.Owner, _groupBy);
 						break;
 					}
 				}
-				app.SetOwner(newGroupOwner, null, _groupBy);
+				app.ReplaceGroupOwner(newGroupOwner, null, _groupBy);
 			}
 			if (BeforeAppointmentDrop != null)
 				BeforeAppointmentDrop(sender, e);
@@ -1666,7 +1666,7 @@ namespace C1.Win.MisaVia
 			}
 			app.ParentCollection = _appointments;
 			if (SelectedGroupItem != null)
-				app.SetOwner(SelectedGroupItem.Owner, null, GroupBy);
+				app.ReplaceGroupOwner(SelectedGroupItem.Owner, null, GroupBy);
 
 			#region Reminder
 			app.ReminderSet = _settings.SetReminder;
@@ -2500,7 +2500,7 @@ namespace C1.Win.MisaVia
 			app.BeginEdit();
 			ResourceListForm dialog = new ResourceListForm(this, app.Resources);
 			if (dialog.ShowDialog() == DialogResult.OK)
-				app.SetDirty();
+				app.MarkChanged();
 			app.EndEdit();
 		}
 		internal void EditApplicationContacts(Appointment app)
@@ -2508,7 +2508,7 @@ namespace C1.Win.MisaVia
 			app.BeginEdit();
 			ContactListForm dialog = new ContactListForm(this, app.Links);
 			if (dialog.ShowDialog() == DialogResult.OK)
-				app.SetDirty();
+				app.MarkChanged();
 			app.EndEdit();
 		}
 		internal void EditApplicationCategories(Appointment app)
@@ -2516,7 +2516,7 @@ namespace C1.Win.MisaVia
 			app.BeginEdit();
 			CategoryListForm dialog = new CategoryListForm(this, app.Categories);
 			if (dialog.ShowDialog() == DialogResult.OK)
-				app.SetDirty();
+				app.MarkChanged();
 			app.EndEdit();
 		}
 		#endregion

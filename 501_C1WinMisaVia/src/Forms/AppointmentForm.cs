@@ -404,7 +404,7 @@ namespace C1.Win.MisaVia.Forms
       txtSubject.Text = _appointment.Subject;
       MakeTitle();
 
-      string none = C1.Win.MisaVia.Localization.Strings.Labels["None", _schedule.CalendarInfo.CultureInfo];
+      string none = C1.Win.MisaVia.Localization.Strings.Labels.Item("None", _schedule.CalendarInfo.CultureInfo);
       MisaViaSettings setting = _schedule.Settings;
       _categoryList = new CategoryList(_appointment.Categories.Owner);
 
@@ -626,7 +626,7 @@ namespace C1.Win.MisaVia.Forms
       if (cmbLabel.SelectedIndex >= 0 && !((C1.MisaVia.Label)cmbLabel.SelectedItem).Equals(_appointment.Label))
       {
         _appointment.Label = (C1.MisaVia.Label)cmbLabel.SelectedItem;
-        _appointment.SetDirty();
+        _appointment.MarkChanged();
       }
       if (pnCategory.Visible)
       {
@@ -641,13 +641,13 @@ namespace C1.Win.MisaVia.Forms
           {
             _appointment.Categories.Add((Category)cmbCategory.SelectedItem);
           }
-          _appointment.SetDirty();
+          _appointment.MarkChanged();
         }
       }
       else if (!BaseList<Category>.IsEquals(_categoryList, _appointment.Categories))
       {
         _appointment.Categories = _categoryList;
-        _appointment.SetDirty();
+        _appointment.MarkChanged();
       }
 
       if (pnContact.Visible)
@@ -659,13 +659,13 @@ namespace C1.Win.MisaVia.Forms
           {
             _appointment.Links.Add((Contact)cmbContact.SelectedItem);
           }
-          _appointment.SetDirty();
+          _appointment.MarkChanged();
         }
       }
       else if (!BaseList<Contact>.IsEquals(_contactList, _appointment.Links))
       {
         _appointment.Links = _contactList;
-        _appointment.SetDirty();
+        _appointment.MarkChanged();
       }
 
       if (pnResource.Visible)
@@ -677,13 +677,13 @@ namespace C1.Win.MisaVia.Forms
           {
             _appointment.Resources.Add((Resource)cmbResource.SelectedItem);
           }
-          _appointment.SetDirty();
+          _appointment.MarkChanged();
         }
       }
       else if (!BaseList<Resource>.IsEquals(_resourceList, _appointment.Resources))
       {
         _appointment.Resources = _resourceList;
-        _appointment.SetDirty();
+        _appointment.MarkChanged();
       }
 
       // chkAllDay is hidden together with pnTime while the appointment recurs. In that case the
@@ -712,7 +712,7 @@ namespace C1.Win.MisaVia.Forms
         _appointment.Start = pt.StartTime;
         DateTime end = pt.EndTime;
         _appointment.End = _appointment.Start > end ? _appointment.Start : end;
-        _appointment.AllDayEvent = _appointment.SatisfyAllDayEventConditions();
+        _appointment.AllDayEvent = _appointment.IsFullDayRange();
       }
 
       if (btnLowImportance.Checked)
@@ -845,7 +845,7 @@ namespace C1.Win.MisaVia.Forms
         // counts as a modification.
         if (_patternChanged)
         {
-          _appointment.SetDirty();
+          _appointment.MarkChanged();
         }
       }
       // If the handler rejects the save, the original's edit is cancelled and the form goes back
@@ -1088,8 +1088,8 @@ namespace C1.Win.MisaVia.Forms
     private void btnSound_Click(object sender, EventArgs e)
     {
       OpenFileDialog dlg = new OpenFileDialog();
-      dlg.Filter = C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings["SoundFiles", _schedule.CalendarInfo.CultureInfo] + @" (*.wav)|*.wav";
-      dlg.Title = C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings["Sound", _schedule.CalendarInfo.CultureInfo];
+      dlg.Filter = C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings.Item("SoundFiles", _schedule.CalendarInfo.CultureInfo) + @" (*.wav)|*.wav";
+      dlg.Title = C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings.Item("Sound", _schedule.CalendarInfo.CultureInfo);
       dlg.RestoreDirectory = true;
       dlg.CheckFileExists = true;
       if (dlg.ShowDialog() == DialogResult.OK)
@@ -1228,7 +1228,7 @@ namespace C1.Win.MisaVia.Forms
           return;
         }
         _saving = true;
-        _schedule.Export(_appointment, C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings["SaveAppointment", _schedule.CalendarInfo.CultureInfo]);
+        _schedule.Export(_appointment, C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings.Item("SaveAppointment", _schedule.CalendarInfo.CultureInfo));
       }
       finally
       {
@@ -1259,7 +1259,7 @@ namespace C1.Win.MisaVia.Forms
       if (!cmbReminder.Validate())
       {
         System.Windows.Forms.MessageBox.Show(
-          C1.Win.MisaVia.Localization.Strings.RecurrenceFormStrings["IncorrectDuration", _schedule.CalendarInfo.CultureInfo],
+          C1.Win.MisaVia.Localization.Strings.RecurrenceFormStrings.Item("IncorrectDuration", _schedule.CalendarInfo.CultureInfo),
           System.Windows.Forms.Application.ProductName,
           System.Windows.Forms.MessageBoxButtons.OK,
           System.Windows.Forms.MessageBoxIcon.Warning);
@@ -1282,7 +1282,7 @@ namespace C1.Win.MisaVia.Forms
       catch
       {
         System.Windows.Forms.MessageBox.Show(
-          C1.Win.MisaVia.Localization.Strings.RecurrenceFormStrings["IncorrectStart", _schedule.CalendarInfo.CultureInfo],
+          C1.Win.MisaVia.Localization.Strings.RecurrenceFormStrings.Item("IncorrectStart", _schedule.CalendarInfo.CultureInfo),
           System.Windows.Forms.Application.ProductName,
           System.Windows.Forms.MessageBoxButtons.OK,
           System.Windows.Forms.MessageBoxIcon.Warning);
@@ -1294,7 +1294,7 @@ namespace C1.Win.MisaVia.Forms
         if (string.IsNullOrEmpty(tpEnd.Text))
         {
           System.Windows.Forms.MessageBox.Show(
-            C1.Win.MisaVia.Localization.Strings.RecurrenceFormStrings["IncorrectEnd", _schedule.CalendarInfo.CultureInfo],
+            C1.Win.MisaVia.Localization.Strings.RecurrenceFormStrings.Item("IncorrectEnd", _schedule.CalendarInfo.CultureInfo),
             System.Windows.Forms.Application.ProductName,
             System.Windows.Forms.MessageBoxButtons.OK,
             System.Windows.Forms.MessageBoxIcon.Warning);
@@ -1306,7 +1306,7 @@ namespace C1.Win.MisaVia.Forms
       catch
       {
         System.Windows.Forms.MessageBox.Show(
-          C1.Win.MisaVia.Localization.Strings.RecurrenceFormStrings["IncorrectEnd", _schedule.CalendarInfo.CultureInfo],
+          C1.Win.MisaVia.Localization.Strings.RecurrenceFormStrings.Item("IncorrectEnd", _schedule.CalendarInfo.CultureInfo),
           System.Windows.Forms.Application.ProductName,
           System.Windows.Forms.MessageBoxButtons.OK,
           System.Windows.Forms.MessageBoxIcon.Warning);
@@ -1329,7 +1329,7 @@ namespace C1.Win.MisaVia.Forms
       if (end < start)
       {
         System.Windows.Forms.MessageBox.Show(
-          C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings["InvalidTimeError", _schedule.CalendarInfo.CultureInfo],
+          C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings.Item("InvalidTimeError", _schedule.CalendarInfo.CultureInfo),
           System.Windows.Forms.Application.ProductName,
           System.Windows.Forms.MessageBoxButtons.OK,
           System.Windows.Forms.MessageBoxIcon.Warning);
@@ -1349,16 +1349,16 @@ namespace C1.Win.MisaVia.Forms
       }
       else
       {
-        Text = C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings["Untitled", _schedule.CalendarInfo.CultureInfo];
+        Text = C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings.Item("Untitled", _schedule.CalendarInfo.CultureInfo);
       }
 
       if (chkAllDay.Checked)
       {
-        Text += " - " + C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings["Event", _schedule.CalendarInfo.CultureInfo];
+        Text += " - " + C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings.Item("Event", _schedule.CalendarInfo.CultureInfo);
       }
       else
       {
-        Text += " - " + C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings["Appointment", _schedule.CalendarInfo.CultureInfo];
+        Text += " - " + C1.Win.MisaVia.Localization.Strings.AppointmentFormStrings.Item("Appointment", _schedule.CalendarInfo.CultureInfo);
       }
     }
 

@@ -300,13 +300,13 @@ namespace C1.Win.MisaVia.UI
                 Style sExtras = _palette.NavigationPane;
                 if (RightToLeft)
                 {
-                    _left = new NavigateLeftPanel(sExtras, Strings.NavigationElements["Next", ci], textDirection, DateTime.MaxValue);
-                    _right = new NavigateRightPanel(sExtras, Strings.NavigationElements["Previous", ci], textDirection, DateTime.MinValue);
+                    _left = new NavigateLeftPanel(sExtras, Strings.NavigationElements.Item("Next", ci), textDirection, DateTime.MaxValue);
+                    _right = new NavigateRightPanel(sExtras, Strings.NavigationElements.Item("Previous", ci), textDirection, DateTime.MinValue);
                 }
                 else
                 {
-                    _left = new NavigateLeftPanel(sExtras, Strings.NavigationElements["Previous", ci], textDirection, DateTime.MinValue);
-                    _right = new NavigateRightPanel(sExtras, Strings.NavigationElements["Next", ci], textDirection, DateTime.MaxValue);
+                    _left = new NavigateLeftPanel(sExtras, Strings.NavigationElements.Item("Previous", ci), textDirection, DateTime.MinValue);
+                    _right = new NavigateRightPanel(sExtras, Strings.NavigationElements.Item("Next", ci), textDirection, DateTime.MaxValue);
                 }
                 // Panel RightToLeft is forced off here; the direction was already chosen above by
                 // which label and date goes to each panel.

@@ -809,7 +809,7 @@ namespace C1.Win.MisaVia.UI
 					app.Start = date;
 					app.Duration = dur;
 				}
-				app.AllDayEvent = app.SatisfyAllDayEventConditions();
+				app.AllDayEvent = app.IsFullDayRange();
 			}
 		}
 
@@ -832,7 +832,7 @@ namespace C1.Win.MisaVia.UI
 			if (date != DateTime.MinValue && date > app.Start && date != app.End)
 			{
 				app.End = date;
-				app.AllDayEvent = app.SatisfyAllDayEventConditions();
+				app.AllDayEvent = app.IsFullDayRange();
 			}
 		}
 
@@ -911,7 +911,7 @@ namespace C1.Win.MisaVia.UI
 
 			BaseGrid grid = GetSelectedGrid(point);
 			if (grid != oldGrid && grid != null)
-				appointment.SetOwner(grid.Owner, groupOwner, Schedule.GroupBy);
+				appointment.ReplaceGroupOwner(grid.Owner, groupOwner, Schedule.GroupBy);
 			if (oldGrid != grid && grid != null)
 			{
 				foreach (AppElement el in grid[appointment])

@@ -28,6 +28,18 @@ namespace C1.MisaVia
 			return item.Day;
 		}
 
+		/// <summary>The first day of the week (by the calendar's week start) that holds <paramref name="date"/>.</summary>
+		internal DateTime GetFirstWeekDay(DateTime date)
+		{
+			return _info.GetFirstWeekDay(date);
+		}
+
+		/// <summary>The last day of the week that holds <paramref name="date"/>.</summary>
+		internal DateTime GetLastWeekDay(DateTime date)
+		{
+			return _info.GetFirstWeekDay(date).AddDays(6);
+		}
+
 		/// <summary>The day of <paramref name="date"/>, or null outside the range.</summary>
 		internal DayAppointments GetDay(DateTime date)
 		{

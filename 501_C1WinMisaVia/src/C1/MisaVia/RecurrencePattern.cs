@@ -247,6 +247,13 @@ namespace C1.MisaVia
 			}
 		}
 
+		/// <summary>The end time of each occurrence: its start time plus the duration; setting it sets the duration.</summary>
+		public DateTime EndTime
+		{
+			get { return StartTime.Add(Duration); }
+			set { Duration = value - StartTime; }
+		}
+
 		/// <summary>The occurrences changed by hand, kept apart from the pattern.</summary>
 		[Browsable(false)]
 		public List<Appointment> Exceptions

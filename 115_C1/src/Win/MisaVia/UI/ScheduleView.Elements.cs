@@ -456,7 +456,7 @@ namespace C1.Win.MisaVia.UI
 
 		public string ToolTipText
 		{
-			get { return Strings.MiscStrings["MoreAppointments", ((ScheduleView)HostControl).Schedule.CalendarInfo.CultureInfo]; }
+			get { return Strings.MiscStrings.Item("MoreAppointments", ((ScheduleView)HostControl).Schedule.CalendarInfo.CultureInfo); }
 		}
 	}
 
