@@ -181,8 +181,8 @@ namespace C1.Win.MisaVia.Forms
         {
             this.RightToLeftLayout = true;
             this.txtList = new TextBox();
-            this.lblMessage = new Label();
-            this.lblCategories = new Label();
+            this.lblMessage = new System.Windows.Forms.Label();
+            this.lblCategories = new System.Windows.Forms.Label();
             this.chkCollection = new CheckedListBox();
             this.btnOk = new Button();
             this.btnCancel = new Button();
