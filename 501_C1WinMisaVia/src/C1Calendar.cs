@@ -795,7 +795,7 @@ namespace C1.Win.MisaVia
                             {
                                 // Properties are invalidated before the appointment joins the new
                                 // collection.
-                                app.InvalidateProperties();
+                                app.ResetTransientState();
                                 apps.Add(app);
                             }
                             app.EndEdit();

@@ -2630,7 +2630,7 @@ namespace C1.Win.MisaVia
 			var owner = _view.GetOwner(pt);
 			var coll = app.ParentCollection;
 			if (app.ParentCollection != null)
-				app.InvalidateProperties();
+				app.ResetTransientState();
 			app.ParentCollection = _appointments;
 			var e = new CancelAppointmentEventArgs(app);
 			OnBeforeAppointmentDrop(this, e, owner, false, true);

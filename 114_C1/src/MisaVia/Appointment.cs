@@ -44,6 +44,8 @@ namespace C1.MisaVia
 
 		// used when synchronizing appointment occurrences with their pattern
 		internal DateTime startBackup;
+		// the time under the mouse where a drag of this appointment began (the views set it and move the appointment by the distance from it)
+		internal DateTime _dragStartValue;
 
 		TimeSpan _duration;
 		internal TimeSpan durationBackup;

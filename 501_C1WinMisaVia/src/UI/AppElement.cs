@@ -801,7 +801,7 @@ namespace C1.Win.MisaVia.UI
             if (Drag)
             {
                 _appointment.BeginEdit();
-                _appointment.DragStartValue = _owner.GetDateTime(_owner.GetLocation(e.Location));
+                _appointment._dragStartValue = _owner.GetDateTime(_owner.GetLocation(e.Location));
                 _owner.SelectAppointment(this, true);
             }
         }

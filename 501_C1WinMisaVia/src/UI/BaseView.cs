@@ -731,7 +731,7 @@ namespace C1.Win.MisaVia.UI
 				}
 				// The drop is committed only if the start actually changed. Otherwise the edit
 				// opened above is cancelled.
-				if (appointment.LastAcceptedStart != appointment.Start)
+				if (appointment.startBackup != appointment.Start)
 					OnBeforeAppointmentDrop(appointment, groupOwner);
 				else
 					appointment.CancelEdit();

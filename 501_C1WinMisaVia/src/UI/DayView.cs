@@ -569,10 +569,10 @@ namespace C1.Win.MisaVia.UI
 				newStart = LastTime.Add(_calendarInfo.TimeScale.Negate());
 			}
             // A start dated one day after DateTime.MinValue keeps its time of day but takes its
-            // date from LastAcceptedStart.
+            // date from the last accepted start (startBackup).
             if (newStart.Date == DateTime.MinValue.AddDays(1))
             {
-                newStart = app.Appointment.LastAcceptedStart.Date.Add(newStart.TimeOfDay);
+                newStart = app.Appointment.startBackup.Date.Add(newStart.TimeOfDay);
             }
 
             bool res = base.UpdateAppointment(app, point, newStart);
@@ -581,7 +581,7 @@ namespace C1.Win.MisaVia.UI
             bool oldAllDay = appointment.AllDayEvent;
             TimeSpan oldDuration = appointment.Duration;
             TimeSpan lastAcceptedDuration = appointment.LastAcceptedDuration;
-            DateTime dragStart = appointment.DragStartValue;
+            DateTime dragStart = appointment._dragStartValue;
             // If no drag start was recorded, the element's own start is used as the origin for the
             // offset.
             if (dragStart == DateTime.MinValue)
@@ -601,7 +601,7 @@ namespace C1.Win.MisaVia.UI
                 }
                 else
                 {
-                    appointment.Start = appointment.LastAcceptedStart.Add(newStart.Subtract(dragStart));
+                    appointment.Start = appointment.startBackup.Add(newStart.Subtract(dragStart));
                 }
             }
             else if (app.First)
@@ -614,11 +614,11 @@ namespace C1.Win.MisaVia.UI
                 }
                 else if (appointment.AllDayEvent)
                 {
-                    appointment.Start = appointment.LastAcceptedStart.Date.Add(newStart.Subtract(dragStart.Date));
+                    appointment.Start = appointment.startBackup.Date.Add(newStart.Subtract(dragStart.Date));
                 }
                 else
                 {
-                    appointment.Start = appointment.LastAcceptedStart.Add(newStart.Subtract(dragStart));
+                    appointment.Start = appointment.startBackup.Add(newStart.Subtract(dragStart));
                 }
             }
             else
@@ -637,7 +637,7 @@ namespace C1.Win.MisaVia.UI
                     OnBeforeAppointmentDrop(app.Appointment, owner);
                     return false;
                 }
-                appointment.Start = appointment.LastAcceptedStart.Date.Add(newStart.Subtract(dragStart.Date));
+                appointment.Start = appointment.startBackup.Date.Add(newStart.Subtract(dragStart.Date));
             }
             // The result is true if the base call changed anything, or if the start, the all-day
             // flag or the duration changed.
