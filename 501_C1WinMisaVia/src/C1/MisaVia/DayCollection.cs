@@ -48,11 +48,11 @@ namespace C1.MisaVia
 		}
 
 		/// <summary>The days that hold at least one appointment.</summary>
-		internal List<DateTime> BoldedDates
+		internal DateList BoldedDates
 		{
 			get
 			{
-				List<DateTime> list = new List<DateTime>();
+				DateList list = new DateList();
 				foreach (DayAppointments day in Items)
 					if (day.HasAppointments)
 						list.Add(day.Day);

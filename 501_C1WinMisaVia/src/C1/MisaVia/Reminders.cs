@@ -50,10 +50,11 @@ namespace C1.MisaVia
 			get { return _nextReminderDate; }
 		}
 
-		/// <summary>False once the reminder is dismissed.</summary>
+		/// <summary>False once the reminder is dismissed; the control sets it when the reminder fires.</summary>
 		public bool IsActive
 		{
 			get { return _isActive; }
+			set { _isActive = value; }
 		}
 
 		/// <summary>Sets the next firing to the appointment's start less its time before start.</summary>
