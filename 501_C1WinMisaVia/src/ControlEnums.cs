@@ -212,6 +212,19 @@ namespace C1.Win.MisaVia
 	}
 
 	/// <summary>
+	/// How a click on a day of the small calendar changes its selection (CalendarElement.Select and SelectWeek).
+	/// </summary>
+	internal enum SelectionCommand
+	{
+		/// <summary>The day alone becomes the selection.</summary>
+		Select,
+		/// <summary>The day is added to or removed from the selection.</summary>
+		Toggle,
+		/// <summary>The selection is extended from its anchor to the day.</summary>
+		Extend
+	}
+
+	/// <summary>
 	/// Represents the method that handles a cancelable reminder event.
 	/// </summary>
 	public delegate void CancelReminderEventHandler(object sender, C1.MisaVia.CancelReminderEventArgs e);
