@@ -1508,7 +1508,7 @@ namespace C1.Win.MisaVia
 
 				var app = parameter as Appointment;
 				if (app != null)
-					fileDialog.FileName = app.GetFileName();
+					fileDialog.FileName = app.GetFileNameFromSubject();
 				fileDialog.AddExtension = true;
 				fileDialog.Filter = "Xml (*.xml)|*.xml|iCal (*.ics)|*.ics|Binary (*.dat)|*.dat";
 				switch (Settings.DefaultFileFormat)
@@ -3542,7 +3542,7 @@ namespace C1.Win.MisaVia
 				UpdateGroups();
 		}
 
-		internal void UpdateVisibleGroups(int increment, bool? home)
+		internal void UpdateVisibleGroups(int increment, bool? home = null)
 		{
 			if (string.IsNullOrEmpty(GroupBy) || _updatingVisibleGroups)
 			{

@@ -72,7 +72,7 @@ namespace C1.Win.MisaVia.UI
 		/// Scrolls the specified time into the view
 		/// </summary>
 		/// <param name="time">The time to scroll into the view</param>
-		internal void ScrollTimeIntoView(DateTime? time)
+		internal void ScrollTimeIntoView(DateTime? time = null)
 		{
 			// With no time given, the last selected interval of the first selected group is used.
 			// If there is none, nothing is scrolled.
@@ -96,6 +96,13 @@ namespace C1.Win.MisaVia.UI
 		}
 
 		internal List<BaseGrid> Grids { get; private set; }
+
+		/// <summary>Lays out each grid's extras (its navigation buttons), as the day view does for its grids.</summary>
+		internal void LayoutExtras()
+		{
+			foreach (BaseGrid grid in Grids)
+				grid.LayoutExtras();
+		}
 
 		internal ScheduleView Owner
 		{

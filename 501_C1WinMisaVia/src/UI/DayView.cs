@@ -580,7 +580,7 @@ namespace C1.Win.MisaVia.UI
             DateTime oldStart = appointment.Start;
             bool oldAllDay = appointment.AllDayEvent;
             TimeSpan oldDuration = appointment.Duration;
-            TimeSpan lastAcceptedDuration = appointment.LastAcceptedDuration;
+            TimeSpan lastAcceptedDuration = appointment.durationBackup;
             DateTime dragStart = appointment._dragStartValue;
             // If no drag start was recorded, the element's own start is used as the origin for the
             // offset.

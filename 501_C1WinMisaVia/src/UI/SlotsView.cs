@@ -248,7 +248,7 @@ namespace C1.Win.MisaVia.UI
 				}
 			}
 			this.Style.BackColor = this.Schedule.BackColor;
-			this.RightToLeft = ((Control)this.Owner).RightToLeft == RightToLeft.Yes;
+			this.RightToLeft = ((Control)this.Owner).RightToLeft == System.Windows.Forms.RightToLeft.Yes;
 		}
 
 		private DateTime GetFirstVisibleTime()

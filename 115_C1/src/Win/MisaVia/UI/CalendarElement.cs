@@ -204,7 +204,7 @@ namespace C1.Win.MisaVia.UI
         {
             // Mirrored layout is used only when the owner is right-to-left and RightToLeftLayout
             // is set.
-            var rtl = value == RightToLeft.Yes && mirrored;
+            var rtl = value == System.Windows.Forms.RightToLeft.Yes && mirrored;
             Style.RightToLeft = rtl;
             if (rtl != RightToLeft)
             {

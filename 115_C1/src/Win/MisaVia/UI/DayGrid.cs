@@ -1157,7 +1157,7 @@ namespace C1.Win.MisaVia.UI
 			if (day < _days[0])
 			{
 				// get the left bound
-				day = _days[0].AddDays(_owner.Owner.ViewType == ViewTypeEnum.Day ? -_days.Count : -7);
+				day = _days[0].AddDays(_owner.Owner.ViewType == ScheduleViewEnum.DayView ? -_days.Count : -7);
 
 				DateTime lastDaylastTime = day.AddDays(_days.Count);
 				if (lastDaylastTime.Subtract(TimeScale) < _ci.FirstDate)
@@ -1166,7 +1166,7 @@ namespace C1.Win.MisaVia.UI
 			else if (day > _days[_days.Count - 1])
 			{
 				// get the right bound
-				day = _days[0].AddDays(_owner.Owner.ViewType == ViewTypeEnum.Day ? _days.Count : 7);
+				day = _days[0].AddDays(_owner.Owner.ViewType == ScheduleViewEnum.DayView ? _days.Count : 7);
 				if (day > _ci.LastDate)
 					return false; // selection shouldn't be shown if out of the visible area
 			}

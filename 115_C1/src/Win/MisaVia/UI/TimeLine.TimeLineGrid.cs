@@ -120,7 +120,7 @@ namespace C1.Win.MisaVia.UI
 			_sTitle.WordWrap = true;
 			_sTitle.HorizontalAlignment = _sTitle.VerticalAlignment = Alignment.Center;
 			Palette.ContrastStyleForeground(_sTitle);
-			_sTitle.RightToLeft = _schedule.RightToLeft == RightToLeft.Yes;
+			_sTitle.RightToLeft = _schedule.RightToLeft == System.Windows.Forms.RightToLeft.Yes;
 
 			_sTitle.Hot = _sTitle.Clone();
 			if (_sTitle.Font != null)

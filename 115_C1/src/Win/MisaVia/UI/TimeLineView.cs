@@ -287,7 +287,7 @@ namespace C1.Win.MisaVia.UI
 			// of the drag start.
 			TimeSpan deltaT = newStart.Subtract(TimeScale.TotalDays == 1 ? startValue.Date :
 				startValue);
-			appointment.Start = appointment._lastAcceptedStart.Add(deltaT);
+			appointment.Start = appointment.startBackup.Add(deltaT);
 
 			return result || appointment.Start != proposedStart;
 		}
