@@ -105,7 +105,7 @@ namespace C1.Win.MisaVia.UI
 		}
 
 		internal CalendarTheme() : this
-			(C1.Win.MisaVia.UI.VisualStyle.System, SystemFonts.DefaultFont, SystemFonts.MenuFont, 
+			(C1.Win.MisaVia.VisualStyle.System, SystemFonts.DefaultFont, SystemFonts.MenuFont, 
 			 new C1.Framework.Thickness(1), // pretty similar to Explorer bar
 			 SystemBrushes.Control, SystemBrushes.WindowText, SystemBrushes.ControlDark,	// headers
 			 SystemBrushes.WindowText, SystemBrushes.GrayText, SystemBrushes.ControlLight, SystemBrushes.WindowText) // day styles
@@ -270,7 +270,7 @@ namespace C1.Win.MisaVia.UI
 			get
 			{
 				CalendarTheme theme = new CalendarTheme(
-					C1.Win.MisaVia.UI.VisualStyle.Office2007Blue,
+					C1.Win.MisaVia.VisualStyle.Office2007Blue,
 					new Font("Segoe UI", 8.25f),
 					new Font("Segoe UI", 9.75f),
 					new C1.Framework.Thickness(3), // object padding
@@ -299,7 +299,7 @@ namespace C1.Win.MisaVia.UI
 			get
 			{
 				CalendarTheme theme = new CalendarTheme(
-					C1.Win.MisaVia.UI.VisualStyle.Office2007Black,
+					C1.Win.MisaVia.VisualStyle.Office2007Black,
 					new Font("Segoe UI", 8.25f),
 					new Font("Segoe UI", 9.75f),
 					new Thickness(3), // object padding
@@ -328,7 +328,7 @@ namespace C1.Win.MisaVia.UI
 			get
 			{
 				CalendarTheme theme = new CalendarTheme(
-					C1.Win.MisaVia.UI.VisualStyle.Office2007Silver,
+					C1.Win.MisaVia.VisualStyle.Office2007Silver,
 					new Font("Segoe UI", 8.25f),
 					new Font("Segoe UI", 9.75f),
 					new Thickness(3), // object padding
@@ -357,7 +357,7 @@ namespace C1.Win.MisaVia.UI
             get
             {
                 CalendarTheme theme = new CalendarTheme(
-                    C1.Win.MisaVia.UI.VisualStyle.Office2010Blue,
+                    C1.Win.MisaVia.VisualStyle.Office2010Blue,
                     new Font("Segoe UI", 8.25f),
                     new Font("Segoe UI", 9.75f),
                     new C1.Framework.Thickness(1), // object padding
@@ -389,7 +389,7 @@ namespace C1.Win.MisaVia.UI
             get
             {
                 CalendarTheme theme = new CalendarTheme(
-                    C1.Win.MisaVia.UI.VisualStyle.Office2010Black,
+                    C1.Win.MisaVia.VisualStyle.Office2010Black,
                     new Font("Segoe UI", 8.25f),
                     new Font("Segoe UI", 9.75f),
                     new C1.Framework.Thickness(1), // object padding
@@ -420,7 +420,7 @@ namespace C1.Win.MisaVia.UI
             get
             {
                 CalendarTheme theme = new CalendarTheme(
-                    C1.Win.MisaVia.UI.VisualStyle.Office2010Silver,
+                    C1.Win.MisaVia.VisualStyle.Office2010Silver,
                     new Font("Segoe UI", 8.25f),
                     new Font("Segoe UI", 9.75f),
                     new C1.Framework.Thickness(1), // object padding

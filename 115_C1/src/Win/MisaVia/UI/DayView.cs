@@ -217,7 +217,7 @@ namespace C1.Win.MisaVia.UI
                     C1.MisaVia.Status busyStatus = appElement.Appointment.BusyStatus;
                     if (appElement.Appointment.AllDayEvent || (appElement.Appointment.Duration.TotalDays > 1.0))
                     {
-                        if (busyStatus != null && busyStatus.StatusType != C1.MisaVia.StatusTypeEnum.Free && busyStatus.Brush.Style != C1.MisaVia.BrushStyleEnum.Transparent)
+                        if (busyStatus != null && busyStatus.StatusType != C1.MisaVia.StatusTypeEnum.Free && busyStatus.Brush.Style != C1.MisaVia.C1BrushStyleEnum.Transparent)
                         {
                             if (!ReferenceEquals(_status, busyStatus))
                             {

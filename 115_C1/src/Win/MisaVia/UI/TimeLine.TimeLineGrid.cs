@@ -105,7 +105,7 @@ namespace C1.Win.MisaVia.UI
 			{
 				_sTitle = Palette.GetPaletteStyle(_palette.DayViewDayName, _palette.DayHeaderBorder, Color.Empty, _palette.Border);
 			}
-			if (_theme.GroupTabStyle == GroupTabStyle.Classic)
+			if (_theme.GroupTabStyle == GroupTabStyle.Office2003)
 			{
 				if (_sTitle.BorderColor == _sTitle.BackColor)
 					_sTitle.BorderColor = Color.Black;
