@@ -68,6 +68,30 @@ namespace NetFx.Tests
             Assert.Equal("Moved standup", again.Single(a => a.Start == Monday.AddDays(2)).Subject);
         }
 
+        // the appointment form shows the pattern in words: the kind's "Occurs ..." text and its range
+        [Fact]
+        public void PatternDescriptionTellsKindDaysAndRange()
+        {
+            MisaViaStorage storage = NewStorage();
+            var ci = System.Globalization.CultureInfo.CurrentCulture; // the calendar's culture until one is set
+            Appointment master = storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromMinutes(30), "Standup");
+            RecurrencePattern pattern = master.GetRecurrencePattern();
+            pattern.RecurrenceType = RecurrenceTypeEnum.Weekly;
+            pattern.Interval = 2;
+            pattern.DayOfWeekMask = WeekDaysEnum.Thursday | WeekDaysEnum.Monday;
+            pattern.Occurrences = 4;
+            string range = Monday.ToString("d", ci) + " from " + Monday.ToString("t", ci) + " to " + Monday.AddMinutes(30).ToString("t", ci);
+            Assert.Equal("Occurs every 2 weeks on Monday, Thursday effective " + range + ", 4 times.", pattern.Description);
+
+            pattern.RecurrenceType = RecurrenceTypeEnum.MonthlyNth;
+            pattern.Interval = 1;
+            pattern.Instance = WeekOfMonthEnum.Last;
+            pattern.DayOfWeekMask = WeekDaysEnum.WorkDays;
+            pattern.NoEndDate = true;
+            pattern.Occurrences = 0;
+            Assert.Equal("Occurs the last week day of every 1 month effective " + range + ".", pattern.Description);
+        }
+
         [Fact]
         public void DeletedOccurrenceLeavesItsDayEmpty()
         {

@@ -254,6 +254,84 @@ namespace C1.MisaVia
 			set { Duration = value - StartTime; }
 		}
 
+		/// <summary>
+		/// The pattern told in words, as the appointment form shows it, from the "Occurs ..." texts of the
+		/// strings, followed by its range: "Occurs every 2 weeks on Monday, Thursday effective 12/21/2026 from
+		/// 9:00 AM to 9:30 AM."
+		/// </summary>
+		[Browsable(false)]
+		public string Description
+		{
+			get
+			{
+				CultureInfo ci = _owner != null && _owner.ParentCollection != null ? _owner.ParentCollection.CalendarInfo.CultureInfo : CultureInfo.CurrentCulture;
+				DateTimeFormatInfo dtf = ci.DateTimeFormat;
+				string month = _monthOfYear >= 1 && _monthOfYear <= 12 ? dtf.GetMonthName(_monthOfYear) : string.Empty;
+				string text;
+				switch (_recurrenceType)
+				{
+					case RecurrenceTypeEnum.Daily:
+						text = _interval > 1 ? Text("EveryNDay", ci, _interval) : Text("Daily", ci);
+						break;
+					case RecurrenceTypeEnum.Workdays:
+						text = Text("OnWorkingDays", ci);
+						break;
+					case RecurrenceTypeEnum.Weekly:
+						text = _interval > 1 ? Text("EveryNWeek", ci, _interval, DayNames(dtf)) : Text("Weekly", ci, DayNames(dtf));
+						break;
+					case RecurrenceTypeEnum.Monthly:
+						text = _interval > 1 ? Text("EveryNMonth", ci, _interval, _dayOfMonth) : Text("Monthly", ci, _dayOfMonth);
+						break;
+					case RecurrenceTypeEnum.MonthlyNth:
+						text = _interval > 1 ? Text("EveryNMonthOnTheNWeekday", ci, _interval, Text(_instance.ToString(), ci), DayKind(dtf, ci))
+							: Text("MonthlyOnTheNWeekday", ci, Text(_instance.ToString(), ci), DayKind(dtf, ci));
+						break;
+					case RecurrenceTypeEnum.Yearly:
+						text = Text("Yearly", ci, _dayOfMonth, month);
+						break;
+					default:
+						text = Text("YearlyNth", ci, Text(_instance.ToString(), ci), DayKind(dtf, ci), month);
+						break;
+				}
+				string start = _patternStartDate.ToString("d", ci);
+				string from = StartTime.ToString("t", ci);
+				string to = EndTime.ToString("t", ci);
+				if (_noEndDate)
+					return text + Text("Since", ci, start, from, to);
+				if (_occurrences > 0)
+					return text + Text("SinceNTimes", ci, start, from, to, _occurrences);
+				return text + Text("SinceUntil", ci, start, PatternEndDate.ToString("d", ci), from, to);
+			}
+		}
+
+		static string Text(string key, CultureInfo ci, params object[] args)
+		{
+			string format = C1.Win.MisaVia.Localization.Strings.MisaVia.Strings.Item(key, ci) ?? key;
+			return args.Length == 0 ? format : string.Format(ci, format, args);
+		}
+
+		// the days of the week mask by name, in the order of the week
+		string DayNames(DateTimeFormatInfo dtf)
+		{
+			List<string> names = new List<string>();
+			for (int d = 0; d < 7; d++)
+				if (((int)_dayOfWeekMask & (1 << d)) != 0)
+					names.Add(dtf.GetDayName((DayOfWeek)d));
+			return string.Join(", ", names.ToArray());
+		}
+
+		// the day an Nth pattern takes: any day, a week day, a weekend day or the named days
+		string DayKind(DateTimeFormatInfo dtf, CultureInfo ci)
+		{
+			switch (_dayOfWeekMask)
+			{
+				case WeekDaysEnum.EveryDay: return Text("Day", ci);
+				case WeekDaysEnum.WorkDays: return Text("Weekday", ci);
+				case WeekDaysEnum.WeekendDays: return Text("Weekend", ci);
+				default: return DayNames(dtf);
+			}
+		}
+
 		/// <summary>The occurrences changed by hand, kept apart from the pattern.</summary>
 		[Browsable(false)]
 		public List<Appointment> Exceptions
