@@ -92,6 +92,28 @@ namespace NetFx.Tests
             Assert.Equal("Occurs the last week day of every 1 month effective " + range + ".", pattern.Description);
         }
 
+        // the recurrence form edits a copy of the appointment and, on OK, applies the copy's pattern to it
+        [Fact]
+        public void PatternEditedOnACopyIsAppliedToTheAppointment()
+        {
+            MisaViaStorage storage = NewStorage();
+            Appointment app = storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromHours(1), "Standup");
+            var copy = new Appointment();
+            copy.CopyFrom(app, true);
+            RecurrencePattern edited = copy.GetRecurrencePattern();
+            edited.RecurrenceType = RecurrenceTypeEnum.Daily;
+            edited.Occurrences = 3;
+
+            typeof(Appointment).GetMethod("CopyPatternFrom", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(app, new object[] { copy });
+            edited.Occurrences = 10;
+
+            Assert.Equal(RecurrenceStateEnum.Master, app.RecurrenceState);
+            Assert.NotSame(edited, app.GetRecurrencePattern());
+            Assert.Equal("Standup", app.Subject);
+            var starts = storage.AppointmentStorage.Appointments.GetOccurrences(Monday.Date, Monday.Date.AddDays(7)).Select(a => a.Start).OrderBy(d => d);
+            Assert.Equal(new[] { 0, 1, 2 }.Select(d => Monday.AddDays(d)), starts);
+        }
+
         [Fact]
         public void DeletedOccurrenceLeavesItsDayEmpty()
         {

@@ -1860,6 +1860,47 @@ namespace C1.MisaVia
 		}
 
 		/// <summary>
+		/// Copies only the recurrence information of another appointment, as the recurrence form does when
+		/// it applies the pattern it edited on a copy: the recurrence state and, for a master, a clone of
+		/// its pattern (occurrences and exceptions take its parent recurrence). Other properties stay.
+		/// </summary>
+		internal void CopyPatternFrom(Appointment app)
+		{
+			bool setClean = !IsEdit;
+			if (setClean)
+			{
+				startBackup = _startTime;
+				durationBackup = _duration;
+				BeginEditInternal();
+			}
+			if (RecurrenceState != app.RecurrenceState)
+			{
+				_isBeginEditSyncNeeded = true;
+				if (RecurrenceState == RecurrenceStateEnum.Master)
+				{
+					DetachRecurrencePattern();
+					_recurrencePattern = null;
+				}
+				this.RecurrenceState = app.RecurrenceState;
+			}
+			if (RecurrenceState == RecurrenceStateEnum.Master)
+			{
+				if (_recurrencePattern != null)
+					DetachRecurrencePattern();
+				_recurrencePattern = app.GetRecurrencePattern().Clone();
+				_isBeginEditSyncNeeded = true;
+				_recurrencePattern.Owner = this;
+				AttachRecurrencePattern();
+			}
+			else if (RecurrenceState != RecurrenceStateEnum.NotRecurring)
+			{
+				this._parentRecurrence = app.ParentRecurrence;
+			}
+			if (setClean)
+				EndEdit(true);
+		}
+
+		/// <summary>
 		/// Removes the appointment from its collection.
 		/// </summary>
 		/// <remarks>
