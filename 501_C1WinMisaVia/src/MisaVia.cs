@@ -301,11 +301,11 @@ namespace C1.Win.MisaVia
 				{
 					if (app.IsGroupMember(group.Owner, _groupBy))
 					{
-						app.SetOwner(null, group.Owner, _groupBy);
+						app.ReplaceGroupOwner(null, group.Owner, _groupBy);
 						break;
 					}
 				}
-				app.SetOwner(newGroupOwner, null, _groupBy);
+				app.ReplaceGroupOwner(newGroupOwner, null, _groupBy);
 			}
 			if (BeforeAppointmentDrop != null)
 				BeforeAppointmentDrop(sender, e);
@@ -1508,7 +1508,7 @@ namespace C1.Win.MisaVia
 
 				var app = parameter as Appointment;
 				if (app != null)
-					fileDialog.FileName = app.GetFileName();
+					fileDialog.FileName = app.GetFileNameFromSubject();
 				fileDialog.AddExtension = true;
 				fileDialog.Filter = "Xml (*.xml)|*.xml|iCal (*.ics)|*.ics|Binary (*.dat)|*.dat";
 				switch (Settings.DefaultFileFormat)
@@ -1666,7 +1666,7 @@ namespace C1.Win.MisaVia
 			}
 			app.ParentCollection = _appointments;
 			if (SelectedGroupItem != null)
-				app.SetOwner(SelectedGroupItem.Owner, null, GroupBy);
+				app.ReplaceGroupOwner(SelectedGroupItem.Owner, null, GroupBy);
 
 			#region Reminder
 			app.ReminderSet = _settings.SetReminder;
@@ -2500,7 +2500,7 @@ namespace C1.Win.MisaVia
 			app.BeginEdit();
 			ResourceListForm dialog = new ResourceListForm(this, app.Resources);
 			if (dialog.ShowDialog() == DialogResult.OK)
-				app.SetDirty();
+				app.MarkChanged();
 			app.EndEdit();
 		}
 		internal void EditApplicationContacts(Appointment app)
@@ -2508,7 +2508,7 @@ namespace C1.Win.MisaVia
 			app.BeginEdit();
 			ContactListForm dialog = new ContactListForm(this, app.Links);
 			if (dialog.ShowDialog() == DialogResult.OK)
-				app.SetDirty();
+				app.MarkChanged();
 			app.EndEdit();
 		}
 		internal void EditApplicationCategories(Appointment app)
@@ -2516,7 +2516,7 @@ namespace C1.Win.MisaVia
 			app.BeginEdit();
 			CategoryListForm dialog = new CategoryListForm(this, app.Categories);
 			if (dialog.ShowDialog() == DialogResult.OK)
-				app.SetDirty();
+				app.MarkChanged();
 			app.EndEdit();
 		}
 		#endregion
@@ -2630,7 +2630,7 @@ namespace C1.Win.MisaVia
 			var owner = _view.GetOwner(pt);
 			var coll = app.ParentCollection;
 			if (app.ParentCollection != null)
-				app.InvalidateProperties();
+				app.ResetTransientState();
 			app.ParentCollection = _appointments;
 			var e = new CancelAppointmentEventArgs(app);
 			OnBeforeAppointmentDrop(this, e, owner, false, true);
@@ -3542,7 +3542,7 @@ namespace C1.Win.MisaVia
 				UpdateGroups();
 		}
 
-		internal void UpdateVisibleGroups(int increment, bool? home)
+		internal void UpdateVisibleGroups(int increment, bool? home = null)
 		{
 			if (string.IsNullOrEmpty(GroupBy) || _updatingVisibleGroups)
 			{

@@ -68,6 +68,52 @@ namespace NetFx.Tests
             Assert.Equal("Moved standup", again.Single(a => a.Start == Monday.AddDays(2)).Subject);
         }
 
+        // the appointment form shows the pattern in words: the kind's "Occurs ..." text and its range
+        [Fact]
+        public void PatternDescriptionTellsKindDaysAndRange()
+        {
+            MisaViaStorage storage = NewStorage();
+            var ci = System.Globalization.CultureInfo.CurrentCulture; // the calendar's culture until one is set
+            Appointment master = storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromMinutes(30), "Standup");
+            RecurrencePattern pattern = master.GetRecurrencePattern();
+            pattern.RecurrenceType = RecurrenceTypeEnum.Weekly;
+            pattern.Interval = 2;
+            pattern.DayOfWeekMask = WeekDaysEnum.Thursday | WeekDaysEnum.Monday;
+            pattern.Occurrences = 4;
+            string range = Monday.ToString("d", ci) + " from " + Monday.ToString("t", ci) + " to " + Monday.AddMinutes(30).ToString("t", ci);
+            Assert.Equal("Occurs every 2 weeks on Monday, Thursday effective " + range + ", 4 times.", pattern.Description);
+
+            pattern.RecurrenceType = RecurrenceTypeEnum.MonthlyNth;
+            pattern.Interval = 1;
+            pattern.Instance = WeekOfMonthEnum.Last;
+            pattern.DayOfWeekMask = WeekDaysEnum.WorkDays;
+            pattern.NoEndDate = true;
+            pattern.Occurrences = 0;
+            Assert.Equal("Occurs the last week day of every 1 month effective " + range + ".", pattern.Description);
+        }
+
+        // the recurrence form edits a copy of the appointment and, on OK, applies the copy's pattern to it
+        [Fact]
+        public void PatternEditedOnACopyIsAppliedToTheAppointment()
+        {
+            MisaViaStorage storage = NewStorage();
+            Appointment app = storage.AppointmentStorage.Appointments.Add(Monday, TimeSpan.FromHours(1), "Standup");
+            var copy = new Appointment();
+            copy.CopyFrom(app, true);
+            RecurrencePattern edited = copy.GetRecurrencePattern();
+            edited.RecurrenceType = RecurrenceTypeEnum.Daily;
+            edited.Occurrences = 3;
+
+            typeof(Appointment).GetMethod("CopyPatternFrom", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(app, new object[] { copy });
+            edited.Occurrences = 10;
+
+            Assert.Equal(RecurrenceStateEnum.Master, app.RecurrenceState);
+            Assert.NotSame(edited, app.GetRecurrencePattern());
+            Assert.Equal("Standup", app.Subject);
+            var starts = storage.AppointmentStorage.Appointments.GetOccurrences(Monday.Date, Monday.Date.AddDays(7)).Select(a => a.Start).OrderBy(d => d);
+            Assert.Equal(new[] { 0, 1, 2 }.Select(d => Monday.AddDays(d)), starts);
+        }
+
         [Fact]
         public void DeletedOccurrenceLeavesItsDayEmpty()
         {

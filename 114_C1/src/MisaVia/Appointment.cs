@@ -44,6 +44,8 @@ namespace C1.MisaVia
 
 		// used when synchronizing appointment occurrences with their pattern
 		internal DateTime startBackup;
+		// the time under the mouse where a drag of this appointment began (the views set it and move the appointment by the distance from it)
+		internal DateTime _dragStartValue;
 
 		TimeSpan _duration;
 		internal TimeSpan durationBackup;
@@ -1853,6 +1855,47 @@ namespace C1.MisaVia
 			CustomData = app.CustomData;
 			AppointmentType = app.AppointmentType;
 
+			if (setClean)
+				EndEdit(true);
+		}
+
+		/// <summary>
+		/// Copies only the recurrence information of another appointment, as the recurrence form does when
+		/// it applies the pattern it edited on a copy: the recurrence state and, for a master, a clone of
+		/// its pattern (occurrences and exceptions take its parent recurrence). Other properties stay.
+		/// </summary>
+		internal void CopyPatternFrom(Appointment app)
+		{
+			bool setClean = !IsEdit;
+			if (setClean)
+			{
+				startBackup = _startTime;
+				durationBackup = _duration;
+				BeginEditInternal();
+			}
+			if (RecurrenceState != app.RecurrenceState)
+			{
+				_isBeginEditSyncNeeded = true;
+				if (RecurrenceState == RecurrenceStateEnum.Master)
+				{
+					DetachRecurrencePattern();
+					_recurrencePattern = null;
+				}
+				this.RecurrenceState = app.RecurrenceState;
+			}
+			if (RecurrenceState == RecurrenceStateEnum.Master)
+			{
+				if (_recurrencePattern != null)
+					DetachRecurrencePattern();
+				_recurrencePattern = app.GetRecurrencePattern().Clone();
+				_isBeginEditSyncNeeded = true;
+				_recurrencePattern.Owner = this;
+				AttachRecurrencePattern();
+			}
+			else if (RecurrenceState != RecurrenceStateEnum.NotRecurring)
+			{
+				this._parentRecurrence = app.ParentRecurrence;
+			}
 			if (setClean)
 				EndEdit(true);
 		}

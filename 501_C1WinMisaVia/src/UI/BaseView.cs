@@ -72,7 +72,7 @@ namespace C1.Win.MisaVia.UI
 		/// Scrolls the specified time into the view
 		/// </summary>
 		/// <param name="time">The time to scroll into the view</param>
-		internal void ScrollTimeIntoView(DateTime? time)
+		internal void ScrollTimeIntoView(DateTime? time = null)
 		{
 			// With no time given, the last selected interval of the first selected group is used.
 			// If there is none, nothing is scrolled.
@@ -96,6 +96,13 @@ namespace C1.Win.MisaVia.UI
 		}
 
 		internal List<BaseGrid> Grids { get; private set; }
+
+		/// <summary>Lays out each grid's extras (its navigation buttons), as the day view does for its grids.</summary>
+		internal void LayoutExtras()
+		{
+			foreach (BaseGrid grid in Grids)
+				grid.LayoutExtras();
+		}
 
 		internal ScheduleView Owner
 		{
@@ -731,7 +738,7 @@ namespace C1.Win.MisaVia.UI
 				}
 				// The drop is committed only if the start actually changed. Otherwise the edit
 				// opened above is cancelled.
-				if (appointment.LastAcceptedStart != appointment.Start)
+				if (appointment.startBackup != appointment.Start)
 					OnBeforeAppointmentDrop(appointment, groupOwner);
 				else
 					appointment.CancelEdit();
@@ -809,7 +816,7 @@ namespace C1.Win.MisaVia.UI
 					app.Start = date;
 					app.Duration = dur;
 				}
-				app.AllDayEvent = app.SatisfyAllDayEventConditions();
+				app.AllDayEvent = app.IsFullDayRange();
 			}
 		}
 
@@ -832,7 +839,7 @@ namespace C1.Win.MisaVia.UI
 			if (date != DateTime.MinValue && date > app.Start && date != app.End)
 			{
 				app.End = date;
-				app.AllDayEvent = app.SatisfyAllDayEventConditions();
+				app.AllDayEvent = app.IsFullDayRange();
 			}
 		}
 
@@ -911,7 +918,7 @@ namespace C1.Win.MisaVia.UI
 
 			BaseGrid grid = GetSelectedGrid(point);
 			if (grid != oldGrid && grid != null)
-				appointment.SetOwner(grid.Owner, groupOwner, Schedule.GroupBy);
+				appointment.ReplaceGroupOwner(grid.Owner, groupOwner, Schedule.GroupBy);
 			if (oldGrid != grid && grid != null)
 			{
 				foreach (AppElement el in grid[appointment])
