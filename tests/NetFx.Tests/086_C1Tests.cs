@@ -384,6 +384,73 @@ namespace NetFx.Tests.Grid
             finally { File.Delete(path); }
         }
 
+        // Plays the platform's print loop on the grid's print document (Mono refuses PrintDocument.Print without an
+        // installed printer): begin, pages on letter-sized bitmaps until the document has no more, end.
+        static System.Collections.Generic.List<Bitmap> PrintPages(System.Drawing.Printing.PrintDocument doc)
+        {
+            const BindingFlags Protected = BindingFlags.Instance | BindingFlags.NonPublic;
+            var pages = new System.Collections.Generic.List<Bitmap>();
+            var t = typeof(System.Drawing.Printing.PrintDocument);
+            t.GetMethod("OnBeginPrint", Protected).Invoke(doc, new object[] { new System.Drawing.Printing.PrintEventArgs() });
+            System.Drawing.Printing.PrintPageEventArgs e;
+            do
+            {
+                var page = new Bitmap(850, 1100);
+                pages.Add(page);
+                using (var g = Graphics.FromImage(page))
+                {
+                    g.Clear(Color.White);
+                    e = new System.Drawing.Printing.PrintPageEventArgs(g, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), null);
+                    t.GetMethod("OnPrintPage", Protected).Invoke(doc, new object[] { e });
+                }
+            } while (e.HasMorePages && !e.Cancel && pages.Count < 50);
+            t.GetMethod("OnEndPrint", Protected).Invoke(doc, new object[] { new System.Drawing.Printing.PrintEventArgs() });
+            return pages;
+        }
+
+        static bool Inked(Bitmap page, Rectangle area)
+        {
+            for (int y = area.Top; y < area.Bottom; y += 2)
+                for (int x = area.Left; x < area.Right; x += 2)
+                    if (page.GetPixel(x, y).GetBrightness() < 0.5f)
+                        return true;
+            return false;
+        }
+
+        [Fact]
+        public void PrintsItsPagesWithHeaderAndFooter()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                int begun = 0, printed = 0, ended = 0;
+                grid.BeginPrint += (s, e) => begun++;
+                grid.PrintPage += (s, e) => printed++;
+                grid.EndPrint += (s, e) => ended++;
+                var printer = grid.PrintParameters;
+                printer.Header = "Orders\t\tPage {0} of {1}";
+                printer.Footer = "end";
+                printer.PrintGridFlags = PrintGridFlags.FitToPageWidth;
+                var pages = PrintPages(printer.PrintDocument);
+                Assert.Single(pages);
+                Assert.Equal(1, begun);
+                Assert.Equal(1, printed);
+                Assert.Equal(1, ended);
+                Assert.True(Inked(pages[0], new Rectangle(0, 0, 850, 100)));      // the header band
+                // the cells go onto the page as a metafile of the page's range (libgdiplus records no metafile drawing)
+                var image = grid.CreateImage(0, 0, grid.Rows.Count - 1, grid.Cols.Count - 1);
+                Assert.Equal(grid.Cols[grid.Cols.Count - 1].Right, image.Width);
+                Assert.Equal(grid.Rows[grid.Rows.Count - 1].Bottom, image.Height);
+                Assert.True(Inked(pages[0], new Rectangle(0, 1000, 850, 100)));   // the footer band
+
+                // a long grid at its actual size runs over several pages
+                grid.Rows.Count = 200;
+                printer.PrintGridFlags = PrintGridFlags.ActualSize;
+                Assert.True(PrintPages(printer.PrintDocument).Count > 1);
+            }
+        }
+
         [Fact]
         public void Licence_IsRefused()
         {
