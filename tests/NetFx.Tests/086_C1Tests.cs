@@ -458,6 +458,32 @@ namespace NetFx.Tests.Grid
             Assert.Throws<LicenseException>(() => new BrateTra("key"));
         }
 
+        public class Order
+        {
+            public string Product { get; set; }
+            public int Qty { get; set; }
+        }
+
+        [Fact]
+        public void BindsAListOfObjects()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                var list = new BindingList<Order> { new Order { Product = "Tea", Qty = 10 }, new Order { Product = "Coffee", Qty = 4 } };
+                grid.DataSource = list;
+                Assert.Equal(3, grid.Rows.Count);
+                Assert.Equal(typeof(int), grid.Cols["Qty"].DataType);
+                Assert.Equal("Coffee", grid[2, "Product"]);
+
+                // an item added to the list shows as a row; an edit in the grid sets the object's property
+                list.Add(new Order { Product = "Cocoa", Qty = 7 });
+                Assert.Equal(4, grid.Rows.Count);
+                grid[1, "Qty"] = 12;
+                Assert.Equal(12, list[0].Qty);
+            }
+        }
+
         [Fact]
         public void BindsADataTable()
         {
