@@ -54,6 +54,12 @@ namespace Examples
             topic.Links.Add(new C1TopicLink("New task"));
             Console.WriteLine("topic page " + topic.Text + " with " + topic.Links.Count + " link(s)");
 
+            // the visual styles: each style picks its renderer (kept per style); each docking tab style gets a new one
+            foreach (VisualStyle style in new[] { VisualStyle.Classic, VisualStyle.Office2007Blue, VisualStyle.Office2010Silver })
+                Console.WriteLine("nav bar renderer of " + style + ": " + VisualStyleRenderer.GetNavBarRenderer(style).GetType().Name);
+            foreach (TabStyleEnum tabStyle in new[] { TabStyleEnum.Rounded, TabStyleEnum.Sloping, TabStyleEnum.Office2010 })
+                Console.WriteLine("docking tab renderer of " + tabStyle + ": " + VisualStyleRenderer.GetDockingTabRenderer(VisualStyle.Office2010Blue, tabStyle).GetType().Name);
+
             // design time: the designer host creates each control with its designer
             using (var surface = new DesignSurface())
             {

@@ -153,5 +153,18 @@ namespace NetFx.Tests
             item.SectorSpan = 2;
             Assert.Equal(2, item.SectorSpan);
         }
+
+        [Fact]
+        public void VisualStylesKeepOneNavBarRendererAStyleAndMakeADockingTabRendererEachCall()
+        {
+            NavBarRenderer nav = VisualStyleRenderer.GetNavBarRenderer(VisualStyle.Office2010Silver);
+            Assert.Equal("Office2010NavBarRenderer", nav.GetType().Name);
+            Assert.Same(nav, VisualStyleRenderer.GetNavBarRenderer(VisualStyle.Office2010Silver));
+            Assert.Equal("FlatNavBarRenderer", VisualStyleRenderer.GetNavBarRenderer(VisualStyle.Classic).GetType().Name);
+
+            var rounded = VisualStyleRenderer.GetDockingTabRenderer(VisualStyle.Office2010Blue, TabStyleEnum.Rounded);
+            Assert.Equal("RoundedTabRenderer", rounded.GetType().Name);
+            Assert.NotSame(rounded, VisualStyleRenderer.GetDockingTabRenderer(VisualStyle.Office2010Blue, TabStyleEnum.Rounded));
+        }
     }
 }
