@@ -6,3 +6,5 @@ using System.Runtime.CompilerServices;
 // the docking control hides a floating C1Window's header and sets its preview's state through VisualStateHelper
 [assembly: InternalsVisibleTo("C1.WPF.Docking")]
 [assembly: InternalsVisibleTo("C1.WPF.Extended.4")]
+// the magnifier applies its template through ApplyTemplateHelper and VisualStateHelper
+[assembly: InternalsVisibleTo("C1.Silverlight.Imaging")]
