@@ -131,7 +131,7 @@ namespace C1.Xaml.RichTextBox
 
             // In design mode the element counts as in the tree when its top ancestor is the root
             // visual or an open Popup.
-            var last = this.GetAllParents().LastOrDefault();
+            var last = C1.Xaml.Extensions.GetAllParents(this).LastOrDefault();
             return last == this.C1GetRootVisual()
                    || (last != null && last.Parent is Popup && (last.Parent as Popup).IsOpen);
         }
@@ -157,7 +157,7 @@ namespace C1.Xaml.RichTextBox
             };
 
             FrameworkElement lastParent = null;
-            var enumerator = element.GetAllParents().Reverse().Concat(new[] { element }).GetEnumerator();
+            var enumerator = C1.Xaml.Extensions.GetAllParents(element).Reverse().Concat(new[] { element }).GetEnumerator();
             while (enumerator.MoveNext())
             {
                 var parent = enumerator.Current;
