@@ -9,3 +9,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.ColorPicker")]
 // C1.WPF.Ribbon's select tool turns its combo box's items into text through the converter bridge.
 [assembly: InternalsVisibleTo("C1.WPF.Ribbon")]
+// C1.WPF.4 (618_C1WPF) diffs its numeric and masked boxes' edits through this assembly's CompositeTextUtils.
+[assembly: InternalsVisibleTo("C1.WPF.4")]
