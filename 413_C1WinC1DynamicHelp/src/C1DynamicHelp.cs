@@ -921,7 +921,7 @@ namespace C1.Win.C1DynamicHelp
 			// Panel shows in this control only, ExternalWindow in the external viewer only, and
 			// PanelAndWindow in both.
 			bool showTopic = displayTarget == DisplayTarget.ExternalWindow || displayTarget == DisplayTarget.PanelAndWindow;
-			bool showPanel = displayTarget == DisplayTarget.Panel || displayTarget == DisplayTarget.PanelAndWindow;
+			bool showPanel = displayTarget == DisplayTarget.ControlPanel || displayTarget == DisplayTarget.PanelAndWindow;
 
 			if (helpTopic != null)
 			{
@@ -1345,10 +1345,10 @@ namespace C1.Win.C1DynamicHelp
 
 		internal bool SelectTopic(object control, MapItemType topicAssignmentType)
 		{
-			C1DynamicHelpWizard c1DynamicHelpWizard			= new C1DynamicHelpWizard();
-			c1DynamicHelpWizard.Control						= control;
-			c1DynamicHelpWizard.OwnerHelp					= this;
-			c1DynamicHelpWizard.TopicAssignmentType			= topicAssignmentType;
+			HelpTopicSelectorForm c1DynamicHelpWizard			= new HelpTopicSelectorForm();
+			c1DynamicHelpWizard.UIElement						= control;
+			c1DynamicHelpWizard.DynamicHelp					= this;
+			c1DynamicHelpWizard.ItemType			= topicAssignmentType;
 			// The wizard is modal. The map is refreshed only when the user confirms, and the
 			// result tells the caller whether they did.
 			bool result										= c1DynamicHelpWizard.ShowDialog() == DialogResult.OK;

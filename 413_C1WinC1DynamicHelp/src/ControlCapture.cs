@@ -16,7 +16,7 @@ namespace C1.Win.C1DynamicHelp
 		internal ControlCapture()
 		{
 			InitializeComponent();
-			C1.Util.Localization.C1Localizer.LocalizeForm(this, components);
+			C1.Util.Localization.LocalizedText.LocalizeNamedControl(this, components);
 
 			_ctrlsTree = new List<UIElementInfo>();
 		}

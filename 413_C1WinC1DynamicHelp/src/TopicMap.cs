@@ -302,7 +302,7 @@ namespace C1.Win.C1DynamicHelp
                 throw new ArgumentException(Strings.DifferentReferences);
             switch (info.ItemType)
             {
-                case MapItemType.Memory:
+                case MapItemType.Static:
                     if (!ContainsKey(uiElement))
                     {
                         base.Add(uiElement, info);

@@ -98,19 +98,19 @@ namespace C1.Win.C1DynamicHelp.Design
 			}
 			_component = _className as Component;
 		    if (_component != null)
-                _provider.Source.LockWindowName(NameProvider != null ? NameProvider(_component) : null);
+                _provider.Source.ProjectPath = NameProvider != null ? NameProvider(_component) : null;
             // A static Form is top-level directly; otherwise top-level means the element info has
             // no parent.
             if (_itemType == MapItemType.Static && _component is Form)
 				_isForm=true;
 			else 
-				_isForm = _provider.Source.GetUIElementProvider().GetUIElementInfo(_className).Parent==null;
+				_isForm = _provider.Source.Resolver.GetUIElementInfo(_className).Parent==null;
 			this.Font = SystemInformation.MenuFont;
 			string txt = String.Empty;
 			if (_component!=null && _component.Site!=null) 
 				txt = _component.Site.Name;
 			else if (_className != null)
-				txt = _provider.Source.GetUIElementProvider().GetUIElementInfo(_className).Name;
+				txt = _provider.Source.Resolver.GetUIElementInfo(_className).Name;
 		    this._componentName.Text = txt;
 			this._componentName.Font = new Font(_componentName.Font, FontStyle.Bold);
 			this._current.Font = this._componentName.Font;
@@ -120,7 +120,7 @@ namespace C1.Win.C1DynamicHelp.Design
 		    string url="";
 		    // A missing key leaves _mi null, which the next check treats like a mapping of another
 		    // item type.
-		    _provider.Source.GetTopicMap().TryGetValue(_className, out _mi);
+		    _provider.Source.TopicMap.TryGetValue(_className, out _mi);
 		    // A stored mapping of a different item type is not reused; a fresh one is built and
 		    // the trigger boxes get per-type defaults.
 		    if (_mi==null || _mi.ItemType!=this.ItemType)
@@ -153,7 +153,7 @@ namespace C1.Win.C1DynamicHelp.Design
 						// A non-numeric remainder throws and is swallowed, leaving the tree search
 						// below to match the raw text.
 						int id = Int32.Parse(url.Substring(1));
-						Dictionary<int, HelpTopic> map = _provider.Source.GetHelpContent().GetCtxtIdMap();
+						Dictionary<int, HelpTopic> map = _provider.Source.Provider.GetCtxtIdMap();
 						_currentTopic = null;
 						if (map.TryGetValue(id, out _currentTopic)) 
 						{
@@ -202,7 +202,7 @@ namespace C1.Win.C1DynamicHelp.Design
 
 			// context ids list
 			this._listViewCtxtIds.BeginUpdate();
-            Dictionary<int, HelpTopic> map = _provider.Source.GetHelpContent().GetCtxtIdMap();
+            Dictionary<int, HelpTopic> map = _provider.Source.Provider.GetCtxtIdMap();
             foreach (KeyValuePair<int, HelpTopic> kvp in map) 
 			{
 				ListViewItem lvi = new ListViewItem(
@@ -312,7 +312,7 @@ namespace C1.Win.C1DynamicHelp.Design
                 // Static items go through SetHelpTopicMapping; others are written straight into
                 // TopicMap.
                 if (ItemType == MapItemType.Static)
-                    _provider.SetHelpTopicMapping(_mi.UIElement, _mi);
+                    _provider.SetHelpTopicInternal(_mi.UIElement, _mi);
                 else
                     _provider.TopicMap[_mi.UIElement] = _mi;
 			}

@@ -393,15 +393,15 @@ namespace C1.Win.C1DynamicHelp.Providers
                 // throws from the assignment.
                 using (ChmReader chmr = new ChmReader(_sourceValue))
                 {
-                    string h = chmr.GetHHCFileName();
+                    string h = chmr.FindTocFileName();
 
-                    string htmlString = chmr.ReadFile(h);
+                    string htmlString = chmr.GetPageText(h);
                     htmlString = Preprocess(htmlString);
 
                     _topicsValue = GenerateTocFromString(htmlString);
                     // The URL map must be filled by the TOC parse above before it is handed to the
                     // context-id lookup.
-                    _ctxIdMapValue = chmr.GetWithRfLinks(_topicDicValue);
+                    _ctxIdMapValue = chmr.MapContextIds(_topicDicValue);
                 }
             }
 

@@ -14,7 +14,7 @@ namespace C1.Win.C1DynamicHelp.Providers
     internal class ChmReader : IDisposable
     {
         #region private field
-        private IItsStorage _storage;
+        private IStorage _storage;
         #endregion
 
         #region ctor

@@ -72,15 +72,15 @@ namespace C1.Win.C1DynamicHelp.Providers
         /// entry.
         /// </summary>
         [return: MarshalAs(UnmanagedType.Interface)]
-        IComStream OpenStream([MarshalAs(UnmanagedType.BStr)] string path, int mode, int flags);
+        IStorage OpenStream([MarshalAs(UnmanagedType.BStr)] string path, int mode, int flags);
         [return: MarshalAs(UnmanagedType.Interface)]
-        IComStream OpenStream(IComMoniker moniker, int mode, int flags);
+        IStorage OpenStream(IByteStream moniker, int mode, int flags);
         int HasEntry([MarshalAs(UnmanagedType.BStr)] string path);
-        int HasEntry(IComMoniker moniker);
+        int HasEntry(IByteStream moniker);
         [return: MarshalAs(UnmanagedType.Interface)]
-        IComStream CreateStream([MarshalAs(UnmanagedType.BStr)] string path, IntPtr data, [MarshalAs(UnmanagedType.U4)] int size, IntPtr extra, [MarshalAs(UnmanagedType.U4)] int flags);
+        IStorage CreateStream([MarshalAs(UnmanagedType.BStr)] string path, IntPtr data, [MarshalAs(UnmanagedType.U4)] int size, IntPtr extra, [MarshalAs(UnmanagedType.U4)] int flags);
         [return: MarshalAs(UnmanagedType.Interface)]
-        IComStream CreateStream(IComMoniker moniker, IComStream stream, int size, IntPtr extra, int flags);
+        IStorage CreateStream(IByteStream moniker, IStorage stream, int size, IntPtr extra, int flags);
         int SetTimes([MarshalAs(UnmanagedType.BStr)] string path, System.Runtime.InteropServices.ComTypes.FILETIME created, System.Runtime.InteropServices.ComTypes.FILETIME accessed, System.Runtime.InteropServices.ComTypes.FILETIME modified);
         /// <summary>
         /// A managed delegate handed to native code must be kept referenced by the caller while it
