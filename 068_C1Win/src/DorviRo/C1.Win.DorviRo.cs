@@ -94,7 +94,7 @@ namespace C1.Win.DorviRo
         internal string BuildStyleData(C1.Util.Styles.Style style)
         {
             StringBuilder sb = new StringBuilder();
-            IDictionaryEnumerator de = style.m_Atts.GetEnumerator();
+            IDictionaryEnumerator de = style.Attributes.GetEnumerator();
             string rounding = string.Empty;
             // Axis styles skip border, opacity and back colour, so these are never written for
             // styles whose name starts with "Axis".
@@ -116,7 +116,7 @@ namespace C1.Win.DorviRo
                         {
                             C1.Util.Styles.Borders.Border b = (C1.Util.Styles.Borders.Border)attr;
                             if (b.IsRounded)
-                                rounding = string.Format("{0} {1} {2} {3};", b.Rad0,b.Rad1,b.Rad2,b.Rad3);
+                                rounding = string.Format("{0} {1} {2} {3};", b.radiusBottomLeft,b.radiusTopLeft,b.radiusTopRight,b.radiusBottomRight);
                         }
                         AppendBorder( sb, attr);
                     }
@@ -171,10 +171,10 @@ namespace C1.Win.DorviRo
             string[] roundings = rounding.Split((char[])null);
             if (roundings.Length == 4)
             {
-                b.Rad0 = int.Parse(roundings[0]);
-                b.Rad1 = int.Parse(roundings[1]);
-                b.Rad2 = int.Parse(roundings[2]);
-                b.Rad3 = int.Parse(roundings[3]);
+                b.radiusBottomLeft = int.Parse(roundings[0]);
+                b.radiusTopLeft = int.Parse(roundings[1]);
+                b.radiusTopRight = int.Parse(roundings[2]);
+                b.radiusBottomRight = int.Parse(roundings[3]);
             }    
         }
 
@@ -413,6 +413,28 @@ namespace C1.Win.DorviRo
         private NamedStyleCollection _styleCollection;
         private AutoLabelArrangement _autoLabelArrangement = null;
 
+        // bound to a chart: the getters read the chart's settings, CopyFrom writes a loaded bag into it
+        public Chart2DPropBag(DorviRo owner)
+        {
+            _dorviRo = owner;
+            _styleCollection = new NamedStyleCollection(owner);
+        }
+
+        // unbound: the fields hold what the serializer reads
+        public Chart2DPropBag()
+        {
+            _header = new Title();
+            _footer = new Title();
+            _legend = new Legend();
+            _area = new AreaSerializer();
+            _alarmZones = new AlarmZonesCollection();
+            _axisCollection = new AxesCollectionForSerialization();
+            _cgCollection = new ChartGroupsCollectionForSerialization();
+            _labelsCollection = new LabelsCollection();
+            _styleCollection = new NamedStyleCollection();
+            _autoLabelArrangement = new AutoLabelArrangement();
+        }
+
         public override void ConfigureSerializer(Serializer s)
         {
             s.NonPublic = true;
@@ -454,7 +476,7 @@ namespace C1.Win.DorviRo
             get 
             {
                 if( _dorviRo!=null)
-                    return _dorviRo.ChartGroups.ChartGroupsCollection.GetCollectionForSerialization();
+                    return _dorviRo.ChartGroups.ChartGroupsCollection.ToSerializationForm();
                 else
                     return _cgCollection;    
             }
@@ -509,7 +531,7 @@ namespace C1.Win.DorviRo
             get 
             {
                 if( _dorviRo!=null)
-                    return _dorviRo.ChartArea._area.GetAreaForSerialization();
+                    return _dorviRo.ChartArea.NativeArea.CreateSerializer();
                 else
                     return _area;    
             }
@@ -523,7 +545,7 @@ namespace C1.Win.DorviRo
             get 
             {
                 if( _dorviRo!=null)
-                    return _dorviRo.ChartArea.Axes.GetAxesForSerialization();
+                    return _dorviRo.ChartArea.Axes.ToSerializationList();
                 else
                     return _axisCollection;    
             }
@@ -543,7 +565,7 @@ namespace C1.Win.DorviRo
             get 
             {
                 if( _dorviRo!=null)
-                    return _dorviRo.ChartArea._area.AlarmZones.GetAlarmZonesForSerialize();
+                    return _dorviRo.ChartArea.NativeArea.GetPlotArea().GetAlarmZones();
                 else
                     return _alarmZones;    
             }
@@ -649,35 +671,36 @@ namespace C1.Win.DorviRo
             _dorviRo.UseAntiAliasedText = bag._useAntiAliasedText;
             _dorviRo.UseAntiAliasedGraphics = bag._useAntiAliasedGraphics;
             _dorviRo.VisualEffectsData = bag.VisualEffectsData;
-            _dorviRo.Header.baseTitle.SetValuesFromClone( bag._header.baseTitle);
-            _dorviRo.Footer.baseTitle.SetValuesFromClone( bag._footer.baseTitle);
-            _dorviRo.Legend.baseLegend.SetValueFromClone( bag._legend.baseLegend);
-            _dorviRo.ChartArea._area.SetAreaFromSerialize( bag.ChartArea);
-            _dorviRo.ChartArea._area.AlarmZones.GetAlarmZonesForSerialize().CopyFrom( bag._alarmZones);
-            // Axes are matched by position: 0 is Y, 1 is X, 2 is Y2; missing entries leave the
+            _dorviRo.Header.baseTitle.CopyFrom( bag._header.baseTitle);
+            _dorviRo.Footer.baseTitle.CopyFrom( bag._footer.baseTitle);
+            _dorviRo.Legend.baseLegend.CopyFrom( bag._legend.baseLegend);
+            _dorviRo.ChartArea.NativeArea.LoadFromSerializer( bag.ChartArea);
+            _dorviRo.ChartArea.NativeArea.GetPlotArea().GetAlarmZones().CopyFrom( bag._alarmZones);
+            // Axes are matched by position: 0 is X, 1 is Y, 2 is Y2 (the order of the chart's Axes); missing entries leave the
             // axis unchanged.
             if (bag._axisCollection.Count >= 1)
-                _dorviRo.ChartArea._area.YAxis.SetAxisFromSerializedAxis(bag._axisCollection[0]._axis);
+                _dorviRo.ChartArea.NativeArea.GetAxisX().CopyFrom(bag._axisCollection[0]._axis);
             if (bag._axisCollection.Count >= 2)
-                _dorviRo.ChartArea._area.XAxis.SetAxisFromSerializedAxis(bag._axisCollection[1]._axis);
+                _dorviRo.ChartArea.NativeArea.GetAxisY().CopyFrom(bag._axisCollection[1]._axis);
             if (bag._axisCollection.Count >= 3)
-                _dorviRo.ChartArea._area.Y2Axis.SetAxisFromSerializedAxis(bag._axisCollection[2]._axis);
+                _dorviRo.ChartArea.NativeArea.GetAxisY2().CopyFrom(bag._axisCollection[2]._axis);
             if (bag._styleCollection.Count > 0)
                 _dorviRo.StyleContext = bag._styleCollection.ApplyStyles( _dorviRo._GetValueFromFont);
             
             // Axis borders are cleared after styles are applied, because ApplyStyles may have set
             // them.
-            _dorviRo.ChartArea._area.YAxis.m_ChartStyle.Border.BorderStyle = C1.Win.DorviRoBase.BorderStyleEnum.None;
-            _dorviRo.ChartArea._area.XAxis.m_ChartStyle.Border.BorderStyle = C1.Win.DorviRoBase.BorderStyleEnum.None;
-            _dorviRo.ChartArea._area.Y2Axis.m_ChartStyle.Border.BorderStyle = C1.Win.DorviRoBase.BorderStyleEnum.None;
+            _dorviRo.ChartArea.NativeArea.GetAxisY().m_ChartStyle.Border.BorderStyle = C1.Win.DorviRoBase.BorderStyleEnum.None;
+            _dorviRo.ChartArea.NativeArea.GetAxisX().m_ChartStyle.Border.BorderStyle = C1.Win.DorviRoBase.BorderStyleEnum.None;
+            _dorviRo.ChartArea.NativeArea.GetAxisY2().m_ChartStyle.Border.BorderStyle = C1.Win.DorviRoBase.BorderStyleEnum.None;
 
             // Only the first two chart groups are restored.
             if (bag._cgCollection.Count >= 1)
-                _dorviRo.ChartGroups.m_groups[0].SetFromCGSerializable( bag._cgCollection[0]);
+                _dorviRo.ChartGroups.Groups[0].CopyFrom( bag._cgCollection[0]);
             if (bag._cgCollection.Count >= 2)
-                _dorviRo.ChartGroups.m_groups[1].SetFromCGSerializable( bag._cgCollection[1]);
+                _dorviRo.ChartGroups.Groups[1].CopyFrom( bag._cgCollection[1]);
 
-            _dorviRo.ChartLabels.LabelsCollection.CopyFrom( bag._labelsCollection);
+            _dorviRo.ChartLabels.LabelsCollection.Clear();
+            _dorviRo.ChartLabels.LabelsCollection.CopyLabelsFrom( bag._labelsCollection);
             _dorviRo.ChartLabels.AutoArrangement.CopyFrom( bag._autoLabelArrangement);
             
             // Images must be reattached after labels are copied, since label images are found by
@@ -739,7 +762,7 @@ namespace C1.Win.DorviRo
         protected override void ResetChart()
         {
             if( _dorviRo != null) 
-                ((baseChart)_dorviRo).m_InitMethodCount = 0;
+                ((baseChart)_dorviRo).initializing = false;
         }
         #endregion
     }

@@ -106,6 +106,22 @@ namespace C1.Win.DorviRo
 		internal baseStyleContext StyleContext
 		{
 			get { return m_styles; }
+			set { m_styles = value; }
+		}
+
+		// the version a saved layout records (Chart2DPropBag.Version)
+		internal string VersionNumber
+		{
+			get { return GetFileVersion(); }
+		}
+
+		// the visual effects' settings as text, kept and saved with the layout (the effects painter is not built)
+		internal string VisualEffectsData = "";
+
+		// reads a font saved with a style (NamedStyle.ApplyStyleData)
+		internal Font _GetValueFromFont(string text)
+		{
+			return (Font)TypeDescriptor.GetConverter(typeof(Font)).ConvertFromInvariantString(text);
 		}
 
 		internal ChartAreaWithAxes _chartarea
