@@ -57,7 +57,7 @@ namespace C1.Win.DorviRo
         {
             if (value is AlarmZonesCollection)
             {
-                ((AlarmZonesCollection)value).NotifyChanges();
+                ((AlarmZonesCollection)value).NotifyParentChanged();
             }
         }
 
@@ -67,9 +67,9 @@ namespace C1.Win.DorviRo
             if (value is AlarmZonesCollection)
             {
                 AlarmZonesCollection sc = (AlarmZonesCollection)value;
-                this.m_chart = sc._parent._chart;
+                this.m_chart = sc._parent.GetOwnerChart();
                 // Label images are captured before the dialog opens so Cancel can put them back.
-                this._lblImages = Designer.Utils.SaveLabelsImages(this.m_chart as DorviRo);
+                this._lblImages = Designer.ChartDesignerUtilities.GetChartImages(this.m_chart as DorviRo);
             }
             return base.EditValue (context, provider, value);
         }
@@ -79,7 +79,7 @@ namespace C1.Win.DorviRo
             base.OnCancelButtonClick(sender, e);
             if (_lblImages != null && m_chart != null)
             {
-                Designer.Utils.RestoreLabelsImages(m_chart as DorviRo, _lblImages);
+                Designer.ChartDesignerUtilities.SetChartImages(m_chart as DorviRo, _lblImages);
             }
         }
     }

@@ -20,10 +20,10 @@ namespace C1.Win.DorviRo
             if (value is AxesCollection)
             {
                 AxesCollection lc = (AxesCollection)value;
-                this.m_chart = lc.m_parent._chart;
+                this.m_chart = lc.chartArea.GetChart();
                 // The chart comes from the collection's parent, and its label images are captured
                 // before the dialog opens.
-                this._lblImages = Designer.Utils.SaveLabelsImages(this.m_chart as DorviRo);
+                this._lblImages = Designer.ChartDesignerUtilities.GetChartImages(this.m_chart as DorviRo);
             }
             return base.EditValue (context, provider, value);
         }
@@ -33,7 +33,7 @@ namespace C1.Win.DorviRo
             base.OnCancelButtonClick(sender, e);
             if (_lblImages != null && m_chart != null)
             {
-                Designer.Utils.RestoreLabelsImages(m_chart as DorviRo, _lblImages);
+                Designer.ChartDesignerUtilities.SetChartImages(m_chart as DorviRo, _lblImages);
             }
         }
     }

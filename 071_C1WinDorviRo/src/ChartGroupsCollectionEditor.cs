@@ -62,8 +62,8 @@ namespace C1.Win.DorviRo
             if (value is ChartGroupsCollection)
             {
                 ChartGroupsCollection cc = (ChartGroupsCollection)value;
-                this.m_chart = cc.m_parent._chart;
-                this._lblImages = Designer.Utils.SaveLabelsImages(this.m_chart as DorviRo);
+                this.m_chart = cc.Owner._chart;
+                this._lblImages = Designer.ChartDesignerUtilities.GetChartImages(this.m_chart as DorviRo);
             }
             res = base.EditValue(context, provider, value);
             // After the dialog closes, any Parent object of the context is refreshed through
@@ -87,7 +87,7 @@ namespace C1.Win.DorviRo
             base.OnCancelButtonClick(sender, e);
             if (_lblImages != null && m_chart != null)
             {
-                Designer.Utils.RestoreLabelsImages(m_chart as DorviRo, _lblImages);
+                Designer.ChartDesignerUtilities.SetChartImages(m_chart as DorviRo, _lblImages);
             }
         }
     }

@@ -60,7 +60,7 @@ namespace C1.Win.DorviRo
                 lc.m_useEditorClearBehavior = true;
                 this.m_chart = lc._chart;
                 // Images are saved before editing so Cancel can restore them.
-                this._lblImages = Designer.Utils.SaveLabelsImages(this.m_chart as DorviRo);
+                this._lblImages = Designer.ChartDesignerUtilities.GetChartImages(this.m_chart as DorviRo);
             }
             return base.EditValue (context, provider, value);
         }
@@ -71,7 +71,7 @@ namespace C1.Win.DorviRo
             {
                 LabelsCollection lc = (LabelsCollection)value;
                 lc.m_useEditorClearBehavior = false;
-                lc.NotifyChanges();
+                lc.NotifyOwner();
             }
         }
         protected override void OnCancelButtonClick(object sender, EventArgs e)
@@ -80,7 +80,7 @@ namespace C1.Win.DorviRo
             // Images are restored only if they were saved and a chart was found.
             if (_lblImages != null && m_chart != null)
             {
-                Designer.Utils.RestoreLabelsImages(m_chart as DorviRo, _lblImages);
+                Designer.ChartDesignerUtilities.SetChartImages(m_chart as DorviRo, _lblImages);
             }
         }
     }

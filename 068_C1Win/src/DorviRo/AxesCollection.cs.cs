@@ -46,7 +46,7 @@ namespace C1.Win.DorviRo
 	] 
 	public class AxesCollection : ReadOnlyCollectionBase
 	{
-		private ChartAreaWithAxes chartArea = null;
+		internal ChartAreaWithAxes chartArea = null;
 
 		internal AxesCollection( ChartAreaWithAxes chartArea )
 		{

@@ -16,6 +16,8 @@ namespace C1.Win.DorviRo
 	public class LabelsCollection:CollectionBase
 	{		
 		private ChartLabels _parent;
+		// set by the design assembly's LabelsCollectionEditor while its dialog edits the labels
+		internal bool m_useEditorClearBehavior;
 
 		/// <exclude/>
 		public LabelsCollection()
