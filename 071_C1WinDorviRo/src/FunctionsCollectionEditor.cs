@@ -35,11 +35,11 @@ namespace C1.Win.DorviRo
                     FunctionsCollection l = (FunctionsCollection)m_value;
                     if (type.Equals(typeof(YFunction)))
                     {
-                        return l.AddNewYFunction();
+                        return l.AddYFunction();
                     }
                     else if (type.Equals(typeof(ParametricFunction)))
                     {
-                        return l.AddNewParametricFunction();
+                        return l.AddParametricFunction();
                     }
                 }
                 else
@@ -67,7 +67,7 @@ namespace C1.Win.DorviRo
         {
             if (value != null && value is FunctionsCollection)
             {
-                ((FunctionsCollection)value).NotifyChanges();
+                ((FunctionsCollection)value).NotifyOwnerChanged();
             }
         }
 
