@@ -1,0 +1,61 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Configuration;
+using System.IO;
+using System.Linq;
+using System.Web.UI;
+using System.Web.UI.Design;
+using C1.Web.Wijmo.Controls;
+using C1.Web.Wijmo.Controls.Design;
+using C1.Web.Wijmo.Controls.Design.UITypeEditors;
+using Xunit;
+
+namespace NetFx.Tests
+{
+	public class WijmoControlsDesignTests
+	{
+		// the web site's part: its web.config, opened as the designer host opens it
+		class Site : IWebApplication
+		{
+			public string ConfigPath;
+			public Configuration OpenWebConfiguration(bool isReadOnly)
+			{
+				return ConfigurationManager.OpenMappedExeConfiguration(new ExeConfigurationFileMap { ExeConfigFilename = ConfigPath }, ConfigurationUserLevel.None);
+			}
+			public IProjectItem GetProjectItemFromUrl(string appRelativeUrl) { return null; }
+			public IProjectItem RootProjectItem { get { return null; } }
+			public object GetService(Type serviceType) { return null; }
+		}
+
+		[Fact]
+		public void DesignerRegistersTheResourceHandlerInWebConfigOnce()
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "wijdesign" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			try
+			{
+				var site = new Site { ConfigPath = Path.Combine(dir, "web.config") };
+				File.WriteAllText(site.ConfigPath, "<?xml version=\"1.0\"?>\n<configuration>\n  <system.webServer>\n    <handlers>\n    </handlers>\n  </system.webServer>\n</configuration>\n");
+				// what C1ControlDesinger.Initialize does after the base designer's Initialize (Mono's web ControlDesigner is
+				// not implemented, so the designer itself cannot be constructed here): twice, as two controls would
+				for (int i = 0; i < 2; i++)
+					new C1ControlDesignerHelper(site).RegisterHandlesForResources();
+				var doc = System.Xml.Linq.XDocument.Load(site.ConfigPath);
+				string type = typeof(WijmoHttpHandler).AssemblyQualifiedName;
+				// one IIS 7 handler and one IIS 6 handler, though the designer ran twice
+				var iis7 = doc.Root.Element("system.webServer").Element("handlers").Elements("add").ToList();
+				var iis6 = doc.Root.Element("system.web").Element("httpHandlers").Elements("add").ToList();
+				Assert.Single(iis7);
+				Assert.Single(iis6);
+				Assert.Equal("WijmoControlsHttpHandler", (string)iis7[0].Attribute("name"));
+				Assert.Equal("WijmoControlsResource.axd", (string)iis7[0].Attribute("path"));
+				Assert.Equal(type, (string)iis7[0].Attribute("type"));
+				Assert.Equal("WijmoControlsResource.axd", (string)iis6[0].Attribute("path"));
+				Assert.Equal(type, (string)iis6[0].Attribute("type"));
+				Assert.Equal("false", (string)doc.Root.Element("system.webServer").Element("validation").Attribute("validateIntegratedModeConfiguration"));
+			}
+			finally { Directory.Delete(dir, true); }
+		}
+	}
+}
