@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Web.UI;
 using System.Drawing.Design;
 using C1.Web.UI.Interfaces;
-using C1.Web.UI.Design.UITypeEditors;
 using C1.Web.UI.Design.Localization;
 
 namespace C1.Web.UI.Design

@@ -9,7 +9,7 @@ namespace C1.Web.UI.Design
 		protected StandardValuesCollection _common;
 		protected bool _exclusive;
 
-		protected void SetList(bool exclusive, string[] values)
+		protected void SetList(bool exclusive, params string[] values)
 		{
 			_common = new StandardValuesCollection(values);
 			_exclusive = exclusive;
