@@ -9,6 +9,9 @@ using System.Web.UI.Design;
 using C1.Web.Wijmo.Controls;
 using C1.Web.Wijmo.Controls.Design;
 using C1.Web.Wijmo.Controls.Design.UITypeEditors;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using C1.Web.UI.Controls.C1FormDecorator;
 using Xunit;
 
 namespace NetFx.Tests
@@ -56,6 +59,38 @@ namespace NetFx.Tests
 				Assert.Equal("false", (string)doc.Root.Element("system.webServer").Element("validation").Attribute("validateIntegratedModeConfiguration"));
 			}
 			finally { Directory.Delete(dir, true); }
+		}
+
+		// the property grid's drop-down: hands the editor's list to the "user", who changes the ticks
+		class DropDown : IWindowsFormsEditorService, IServiceProvider
+		{
+			public Action<CheckedListBox> User;
+			public object GetService(Type serviceType) { return serviceType == typeof(IWindowsFormsEditorService) ? this : null; }
+			public void DropDownControl(System.Windows.Forms.Control control) { User((CheckedListBox)control); }
+			public void CloseDropDown() { }
+			public DialogResult ShowDialog(Form dialog) { return DialogResult.None; }
+		}
+
+		[Fact]
+		public void FlagEnumEditorTicksTheSetFlagsAndCombinesTheTickedOnes()
+		{
+			var editor = (System.Drawing.Design.UITypeEditor)new C1FlagEnumEditor();
+			string[] shown = null;
+			bool[] ticked = null;
+			var dropDown = new DropDown { User = list =>
+			{
+				shown = list.Items.Cast<string>().ToArray();
+				ticked = Enumerable.Range(0, list.Items.Count).Select(list.GetItemChecked).ToArray();
+				list.SetItemChecked(Array.IndexOf(shown, "Button"), false);
+				list.SetItemChecked(Array.IndexOf(shown, "TextArea"), true);
+			} };
+			object value = editor.EditValue(null, dropDown, FormDecoratorDecoratedControls.Button | FormDecoratorDecoratedControls.CheckBox);
+			// the combined "All" is no item of its own
+			Assert.Equal(new[] { "None", "Button", "TextBox", "TextArea", "CheckBox", "RadioButton", "DropDownList" }, shown);
+			Assert.Equal(new[] { false, true, false, false, true, false, false }, ticked);
+			Assert.Equal(FormDecoratorDecoratedControls.CheckBox | FormDecoratorDecoratedControls.TextArea, value);
+			// without the drop-down service the value stays
+			Assert.Equal(FormDecoratorDecoratedControls.Button, editor.EditValue(null, new ServiceContainer(), FormDecoratorDecoratedControls.Button));
 		}
 	}
 }
