@@ -23,17 +23,17 @@ namespace Examples
 
         public static void Run(string[] args)
         {
-            Console.WriteLine("chart types: " + string.Join(", ", Util.GetChartTypes(false)));
-            Console.WriteLine("themes: " + string.Join(", ", Util.GetChartThemes()));
-            Console.WriteLine("aggregates: " + string.Join(", ", Util.GetAggregates()));
-            Console.WriteLine("palettes: " + string.Join(", ", Util.GetPalettes()));
-            Console.WriteLine("legend: " + string.Join(", ", Util.GetLegendPositions()));
+            Console.WriteLine("chart types: " + string.Join(", ", C1.LightSwitch.Chart.Util.GetChartTypes(false)));
+            Console.WriteLine("themes: " + string.Join(", ", C1.LightSwitch.Chart.Util.GetChartThemes()));
+            Console.WriteLine("aggregates: " + string.Join(", ", C1.LightSwitch.Chart.Util.GetAggregates()));
+            Console.WriteLine("palettes: " + string.Join(", ", C1.LightSwitch.Chart.Util.GetPalettes()));
+            Console.WriteLine("legend: " + string.Join(", ", C1.LightSwitch.Chart.Util.GetLegendPositions()));
             foreach (var name in new[] { "Int32?", "Money", "String", "DateTime", "Customer" })
             {
                 var type = new DataType(name);
-                var empty = Util.GetTargetNullValue(type);
+                var empty = C1.LightSwitch.Chart.Util.GetTargetNullValue(type);
                 Console.WriteLine("{0}: {1} data series, empty value {2}", name,
-                    Util.IsLsTypeGoodForDataSeries(type) ? "feeds a" : "feeds no",
+                    C1.LightSwitch.Chart.Util.IsLsTypeGoodForDataSeries(type) ? "feeds a" : "feeds no",
                     empty == null ? "null" : "\"" + empty + "\"");
             }
         }

@@ -21,22 +21,22 @@ namespace NetFx.Tests
         [Fact]
         public void SeriesTakeNumericTypesNullableOrNotAndStringsGetAnEmptyStringWhenNull()
         {
-            Assert.True(Util.IsLsTypeGoodForDataSeries(new DataType("Int32?")));
-            Assert.True(Util.IsLsTypeGoodForDataSeries(new DataType("Money")));
-            Assert.False(Util.IsLsTypeGoodForDataSeries(new DataType("String")));
-            Assert.False(Util.IsLsTypeGoodForDataSeries(new DataType("Customer")));
+            Assert.True(C1.LightSwitch.Chart.Util.IsLsTypeGoodForDataSeries(new DataType("Int32?")));
+            Assert.True(C1.LightSwitch.Chart.Util.IsLsTypeGoodForDataSeries(new DataType("Money")));
+            Assert.False(C1.LightSwitch.Chart.Util.IsLsTypeGoodForDataSeries(new DataType("String")));
+            Assert.False(C1.LightSwitch.Chart.Util.IsLsTypeGoodForDataSeries(new DataType("Customer")));
 
-            Assert.Equal(string.Empty, Util.GetTargetNullValue(new DataType("String?")));
-            Assert.Null(Util.GetTargetNullValue(new DataType("Double")));
-            Assert.Null(Util.GetTargetNullValue(new DataType("Customer")));
+            Assert.Equal(string.Empty, C1.LightSwitch.Chart.Util.GetTargetNullValue(new DataType("String?")));
+            Assert.Null(C1.LightSwitch.Chart.Util.GetTargetNullValue(new DataType("Double")));
+            Assert.Null(C1.LightSwitch.Chart.Util.GetTargetNullValue(new DataType("Customer")));
         }
 
         [Fact]
         public void ChartTypesLeaveDefaultOutOnRequest()
         {
-            Assert.Equal("Default", Util.GetChartTypes(true).First());
-            Assert.DoesNotContain("Default", Util.GetChartTypes(false));
-            Assert.Equal(Util.GetChartTypes(true).Count() - 1, Util.GetChartTypes(false).Count());
+            Assert.Equal("Default", C1.LightSwitch.Chart.Util.GetChartTypes(true).First());
+            Assert.DoesNotContain("Default", C1.LightSwitch.Chart.Util.GetChartTypes(false));
+            Assert.Equal(C1.LightSwitch.Chart.Util.GetChartTypes(true).Count() - 1, C1.LightSwitch.Chart.Util.GetChartTypes(false).Count());
         }
     }
 }
