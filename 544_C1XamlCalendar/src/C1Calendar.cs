@@ -68,6 +68,23 @@ namespace C1.Xaml.Calendar
         private bool _isLooping;
         #endregion
 
+        /// <summary>
+        /// Initializes a new instance of the <see cref="C1Calendar"/> class.
+        /// </summary>
+        public C1Calendar()
+        {
+            C1.Util.Licensing.LicenseHelper.License(typeof(C1Calendar), this);
+            DefaultStyleKey = typeof(C1Calendar);
+            _currView = new C1CalendarViewModel(this, C1CalendarViewModel.ViewModelType.Current);
+            _views = new System.Collections.Generic.List<C1CalendarViewModel> { _currView };
+            _curViewIndex = 1;
+            SelectedDates = new DateList();
+            BoldedDates = new DateList();
+            WorkDays = new WorkDays();
+            Loaded += OnCalendarLoaded;
+            SizeChanged += OnSizeChangedClip;
+        }
+
         #region ** automation
 
         protected override AutomationPeer OnCreateAutomationPeer()
@@ -2405,7 +2422,7 @@ namespace C1.Xaml.Calendar
                 // position is converted to window coordinates and the slot under it is found by
                 // hit-testing.
                 var t = this.TransformToVisual(Window.Current.Content);
-                Point pos = t.Transform(position);
+                Point pos = t.TransformPoint(position);
 
                 var elements = VisualTreeHelper.FindElementsInHostCoordinates(pos, this);
                 foreach (UIElement elem in elements)
@@ -2557,8 +2574,8 @@ namespace C1.Xaml.Calendar
                 {
                     var type = item.GetType();
 
-                    _startPI = TypeEx.GetProperty(type, StartTimePath);
-                    _endPI = TypeEx.GetProperty(type, EndTimePath);
+                    _startPI = type.GetProperty(StartTimePath);
+                    _endPI = type.GetProperty(EndTimePath);
 
                     break; // use type info from the first collection item
                 }
