@@ -200,5 +200,39 @@ namespace NetFx.Tests
             button.Enabled = false;
             Assert.Equal(false, item.GetPropertyValue(IsEnabledProperty));
         }
+            class KeyListener
+        {
+            readonly string name; readonly System.Collections.Generic.List<string> log; readonly bool handles;
+            public KeyListener(string name, System.Collections.Generic.List<string> log, bool handles) { this.name = name; this.log = log; this.handles = handles; }
+            public void On(object sender, KeyEventArgs e) { log.Add(name + ":" + e.KeyCode); e.Handled = handles; }
+        }
+
+        // The keyboard hook's procedure hands a key to its listeners High, then Medium or unranked, then Low, and stops
+        // (answering 1, so the key goes no further) at the first one that handles it.
+        [Fact]
+        public void KeyboardHookHandsKeysOnByPriorityAndStopsWhenHandled()
+        {
+            var hookType = typeof(ButtonElement).Assembly.GetType("C1.Framework.Forms.KeyboardHook");
+            var priority = hookType.Assembly.GetType("C1.Framework.Forms.HookPriority");
+            var proc = hookType.GetMethod("CoreHookProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Func<string, bool, System.Collections.Generic.List<string>> run = (eventName, highHandles) =>
+            {
+                var log = new System.Collections.Generic.List<string>();
+                var hook = Activator.CreateInstance(hookType, true);
+                var low = new KeyListener("low", log, true);
+                var high = new KeyListener("high", log, highHandles);
+                var unranked = new KeyListener("unranked", log, false);
+                foreach (var l in new[] { low, unranked, high })
+                    hookType.GetEvent(eventName).AddEventHandler(hook, new KeyEventHandler(l.On));
+                hookType.GetMethod("SetPriority").Invoke(hook, new object[] { low, Enum.ToObject(priority, 2) });
+                hookType.GetMethod("SetPriority").Invoke(hook, new object[] { high, Enum.ToObject(priority, 0) });
+                IntPtr lParam = eventName == "KeyUp" ? new IntPtr(unchecked((int)0x80000000)) : IntPtr.Zero;
+                Assert.Equal(1, proc.Invoke(hook, new object[] { 0, new IntPtr((int)Keys.A), lParam }));
+                return log;
+            };
+            Assert.Equal(new[] { "high:A", "unranked:A", "low:A" }, run("KeyDown", false));
+            Assert.Equal(new[] { "high:A" }, run("KeyDown", true));
+            Assert.Equal(new[] { "high:A", "unranked:A", "low:A" }, run("KeyUp", false));
+        }
     }
 }
