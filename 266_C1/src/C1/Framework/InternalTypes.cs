@@ -221,7 +221,10 @@ internal enum DockMode
 	None = 0,
 	Top = 1,
 	Bottom = 2,
-	Fill = 3
+	Fill = 3,
+	// how ElementPrintDocument fits an element on the page: to the page width, or never scaled
+	FitWidth = 4,
+	NeverScale = 5
 }
 
 /// <summary>
