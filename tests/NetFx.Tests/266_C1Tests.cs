@@ -234,5 +234,30 @@ namespace NetFx.Tests
             Assert.Equal(new[] { "high:A" }, run("KeyDown", true));
             Assert.Equal(new[] { "high:A", "unranked:A", "low:A" }, run("KeyUp", false));
         }
+            // The element print document cuts a tall element into page-high slices and prints one a page.
+        [Fact]
+        public void ElementPrintDocumentPrintsATallElementOnSeveralPages()
+        {
+            var element = new ColumnPanel();
+            for (int i = 0; i < 5; i++)
+                element.Children.Add(new Element { Size = new Size(400, 500) });
+            var docType = typeof(Element).Assembly.GetType("C1.Framework.ElementPrintDocument") ?? typeof(Element).Assembly.GetType("ElementPrintDocument");
+            var doc = (System.Drawing.Printing.PrintDocument)Activator.CreateInstance(docType, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, new object[] { element }, null);
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            docType.GetMethod("OnBeginPrint", flags).Invoke(doc, new object[] { new System.Drawing.Printing.PrintEventArgs() });
+            int pages = 0;
+            using (var bmp = new Bitmap(850, 1100))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                System.Drawing.Printing.PrintPageEventArgs e;
+                do
+                {
+                    e = new System.Drawing.Printing.PrintPageEventArgs(g, new Rectangle(50, 50, 750, 1000), new Rectangle(0, 0, 850, 1100), new System.Drawing.Printing.PageSettings());
+                    docType.GetMethod("OnPrintPage", flags).Invoke(doc, new object[] { e });
+                    pages++;
+                } while (e.HasMorePages && pages < 10);
+            }
+            Assert.Equal(3, pages);
+        }
     }
 }
