@@ -259,5 +259,28 @@ namespace NetFx.Tests
             }
             Assert.Equal(3, pages);
         }
+            [AttributeUsage(AttributeTargets.Class)]
+        class EndUserLocalizeOptionsAttribute : Attribute
+        {
+            public EndUserLocalizeOptionsAttribute(params string[] properties) { Properties = properties; }
+            public EndUserLocalizeOptionsAttribute(bool exclude) { Exclude = exclude; }
+            public string[] Properties { get; }
+            public bool Exclude { get; }
+        }
+        [EndUserLocalizeOptions("Text", "Caption")] class CaptionedButton : Button { public string Caption { get; set; } }
+        [EndUserLocalizeOptions(true)] class HiddenButton : Button { }
+
+        // The localizer asks which properties of a component an end user localizes: the options attribute that the
+        // component's type carries comes first, then the rule table (a button's Text; a text box never).
+        [Fact]
+        public void LocalizerPicksPropertiesByOptionsAttributeThenByRule()
+        {
+            var rules = typeof(Element).Assembly.GetType("LocalizableTypeRules");
+            Func<object, string[]> names = c => (string[])rules.GetMethod("GetLocalizableProperties").Invoke(null, new object[] { c.GetType(), c });
+            Assert.Equal(new[] { "Text" }, names(new Button()));
+            Assert.Null(names(new TextBox()));
+            Assert.Equal(new[] { "Text", "Caption" }, names(new CaptionedButton()));
+            Assert.Null(names(new HiddenButton()));
+        }
     }
 }
