@@ -63,31 +63,72 @@ static class NodeAttributes
 
     static object GetOptions(object value)
     {
-        if (value == null)
-            return null;
-        foreach (object attribute in value.GetType().GetCustomAttributes(true))
-            if (attribute.GetType().Name == OptionsAttributeName)
+        return value == null ? null : FindEndUserLocalizeAttribute(value.GetType().GetCustomAttributes(true));
+    }
+
+    /// <summary>The end-user localization options among a member's attributes, or null.</summary>
+    public static object FindEndUserLocalizeAttribute(object[] attributes)
+    {
+        foreach (object attribute in attributes)
+            if (attribute != null && attribute.GetType().Name == OptionsAttributeName)
                 return attribute;
         return null;
+    }
+
+    /// <summary>True when the options leave their member out of localization.</summary>
+    public static bool ShouldExclude(object attribute)
+    {
+        return attribute != null && Equals(attribute.GetType().GetProperty("Exclude")?.GetValue(attribute, null), true);
+    }
+
+    /// <summary>
+    /// The options' description: the string that their strings type holds under their key, else their own text.
+    /// </summary>
+    public static string GetLocalizedDescription(object attribute)
+    {
+        Type type = attribute.GetType();
+        Type stringsType = type.GetProperty("StringsType")?.GetValue(attribute, null) as Type;
+        string key = type.GetProperty("Key")?.GetValue(attribute, null) as string;
+        if (stringsType != null && !string.IsNullOrEmpty(key))
+        {
+            var property = stringsType.GetProperty(key, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            if (property != null && property.PropertyType == typeof(string))
+                return (string)property.GetValue(null, null);
+        }
+        return type.GetProperty("Description")?.GetValue(attribute, null) as string ?? string.Empty;
+    }
+
+    /// <summary>The culture that a resource file name holds (the invariant culture when it holds none), or null.</summary>
+    public static CultureInfo GetCultureFromFileName(string fileName)
+    {
+        string file;
+        CultureInfo info;
+        return GetFileAndCulture(fileName, out file, out info) ? info : null;
+    }
+
+    static ImageList _images;
+
+    /// <summary>The localizer tree's node icons (blank placeholders: the art stands in no part).</summary>
+    public static ImageList Images
+    {
+        get
+        {
+            if (_images == null)
+            {
+                _images = new ImageList();
+                for (int i = 0; i < 9; i++)
+                    _images.Images.Add(new Bitmap(16, 16));
+            }
+            return _images;
+        }
     }
 
     /// <summary>The localizer's context menu: the node icons (blank placeholders: the art stands in no part).</summary>
     public static class DesignContextMenu
     {
-        static ImageList _images;
-
         public static ImageList.ImageCollection Images
         {
-            get
-            {
-                if (_images == null)
-                {
-                    _images = new ImageList();
-                    for (int i = 0; i < 8; i++)
-                        _images.Images.Add(new Bitmap(16, 16));
-                }
-                return _images.Images;
-            }
+            get { return NodeAttributes.Images.Images; }
         }
     }
 }

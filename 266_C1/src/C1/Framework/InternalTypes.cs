@@ -47,7 +47,11 @@ internal enum ContentFlags
 {
 	None = 0,
 	PageBreakBefore = 1,
-	PageBreakAfter = 2
+	PageBreakAfter = 2,
+	// the state of a localized string value in the localizer's storage: read from a file, made new, changed
+	Loaded = 4,
+	Created = 8,
+	Modified = 16
 }
 
 internal enum ActionKind
