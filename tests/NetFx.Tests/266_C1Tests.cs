@@ -282,5 +282,31 @@ namespace NetFx.Tests
             Assert.Equal(new[] { "Text", "Caption" }, names(new CaptionedButton()));
             Assert.Null(names(new HiddenButton()));
         }
+            // The localizer's storage counts, for each culture, the strings that hold text (Rank) and those changed since
+        // they were read (Id): a new value counts once its text is first set, the same text again changes nothing,
+        // and clearing the Modified state uncounts it.
+        [Fact]
+        public void LocalizerStorageCountsFilledAndChangedStringsOfACulture()
+        {
+            var asm = typeof(Element).Assembly;
+            Type entryType = asm.GetType("CultureEntry"), valueType = asm.GetType("StringValue"), listType = asm.GetType("StringValueList");
+            var entry = Activator.CreateInstance(entryType, new object[] { new System.Globalization.CultureInfo("de-DE"), 0, 0 });
+            Func<string, int> count = name => (int)entryType.GetField(name).GetValue(entry);
+            var list = Activator.CreateInstance(listType);
+            var created = Activator.CreateInstance(valueType, new object[] { entry });
+            listType.GetMethod("AddValue").Invoke(list, new[] { created });
+            Assert.Equal(0, count("Rank"));
+            var text = valueType.GetProperty("Text");
+            text.SetValue(created, "Hallo");
+            text.SetValue(created, "Hallo");
+            Assert.Equal(1, count("Rank"));
+            Assert.Equal(1, count("Id"));
+            listType.GetMethod("AddValue").Invoke(list, new[] { Activator.CreateInstance(valueType, new object[] { entry, "Welt" }) });
+            Assert.Equal(2, count("Rank"));
+            Assert.Equal(1, count("Id"));
+            var state = valueType.GetProperty("State");
+            state.SetValue(created, Enum.ToObject(state.PropertyType, (int)state.GetValue(created) & ~16));
+            Assert.Equal(0, count("Id"));
+        }
     }
 }
