@@ -200,5 +200,113 @@ namespace NetFx.Tests
             button.Enabled = false;
             Assert.Equal(false, item.GetPropertyValue(IsEnabledProperty));
         }
+            class KeyListener
+        {
+            readonly string name; readonly System.Collections.Generic.List<string> log; readonly bool handles;
+            public KeyListener(string name, System.Collections.Generic.List<string> log, bool handles) { this.name = name; this.log = log; this.handles = handles; }
+            public void On(object sender, KeyEventArgs e) { log.Add(name + ":" + e.KeyCode); e.Handled = handles; }
+        }
+
+        // The keyboard hook's procedure hands a key to its listeners High, then Medium or unranked, then Low, and stops
+        // (answering 1, so the key goes no further) at the first one that handles it.
+        [Fact]
+        public void KeyboardHookHandsKeysOnByPriorityAndStopsWhenHandled()
+        {
+            var hookType = typeof(ButtonElement).Assembly.GetType("C1.Framework.Forms.KeyboardHook");
+            var priority = hookType.Assembly.GetType("C1.Framework.Forms.HookPriority");
+            var proc = hookType.GetMethod("CoreHookProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Func<string, bool, System.Collections.Generic.List<string>> run = (eventName, highHandles) =>
+            {
+                var log = new System.Collections.Generic.List<string>();
+                var hook = Activator.CreateInstance(hookType, true);
+                var low = new KeyListener("low", log, true);
+                var high = new KeyListener("high", log, highHandles);
+                var unranked = new KeyListener("unranked", log, false);
+                foreach (var l in new[] { low, unranked, high })
+                    hookType.GetEvent(eventName).AddEventHandler(hook, new KeyEventHandler(l.On));
+                hookType.GetMethod("SetPriority").Invoke(hook, new object[] { low, Enum.ToObject(priority, 2) });
+                hookType.GetMethod("SetPriority").Invoke(hook, new object[] { high, Enum.ToObject(priority, 0) });
+                IntPtr lParam = eventName == "KeyUp" ? new IntPtr(unchecked((int)0x80000000)) : IntPtr.Zero;
+                Assert.Equal(1, proc.Invoke(hook, new object[] { 0, new IntPtr((int)Keys.A), lParam }));
+                return log;
+            };
+            Assert.Equal(new[] { "high:A", "unranked:A", "low:A" }, run("KeyDown", false));
+            Assert.Equal(new[] { "high:A" }, run("KeyDown", true));
+            Assert.Equal(new[] { "high:A", "unranked:A", "low:A" }, run("KeyUp", false));
+        }
+            // The element print document cuts a tall element into page-high slices and prints one a page.
+        [Fact]
+        public void ElementPrintDocumentPrintsATallElementOnSeveralPages()
+        {
+            var element = new ColumnPanel();
+            for (int i = 0; i < 5; i++)
+                element.Children.Add(new Element { Size = new Size(400, 500) });
+            var docType = typeof(Element).Assembly.GetType("C1.Framework.ElementPrintDocument") ?? typeof(Element).Assembly.GetType("ElementPrintDocument");
+            var doc = (System.Drawing.Printing.PrintDocument)Activator.CreateInstance(docType, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, new object[] { element }, null);
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            docType.GetMethod("OnBeginPrint", flags).Invoke(doc, new object[] { new System.Drawing.Printing.PrintEventArgs() });
+            int pages = 0;
+            using (var bmp = new Bitmap(850, 1100))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                System.Drawing.Printing.PrintPageEventArgs e;
+                do
+                {
+                    e = new System.Drawing.Printing.PrintPageEventArgs(g, new Rectangle(50, 50, 750, 1000), new Rectangle(0, 0, 850, 1100), new System.Drawing.Printing.PageSettings());
+                    docType.GetMethod("OnPrintPage", flags).Invoke(doc, new object[] { e });
+                    pages++;
+                } while (e.HasMorePages && pages < 10);
+            }
+            Assert.Equal(3, pages);
+        }
+            [AttributeUsage(AttributeTargets.Class)]
+        class EndUserLocalizeOptionsAttribute : Attribute
+        {
+            public EndUserLocalizeOptionsAttribute(params string[] properties) { Properties = properties; }
+            public EndUserLocalizeOptionsAttribute(bool exclude) { Exclude = exclude; }
+            public string[] Properties { get; }
+            public bool Exclude { get; }
+        }
+        [EndUserLocalizeOptions("Text", "Caption")] class CaptionedButton : Button { public string Caption { get; set; } }
+        [EndUserLocalizeOptions(true)] class HiddenButton : Button { }
+
+        // The localizer asks which properties of a component an end user localizes: the options attribute that the
+        // component's type carries comes first, then the rule table (a button's Text; a text box never).
+        [Fact]
+        public void LocalizerPicksPropertiesByOptionsAttributeThenByRule()
+        {
+            var rules = typeof(Element).Assembly.GetType("LocalizableTypeRules");
+            Func<object, string[]> names = c => (string[])rules.GetMethod("GetLocalizableProperties").Invoke(null, new object[] { c.GetType(), c });
+            Assert.Equal(new[] { "Text" }, names(new Button()));
+            Assert.Null(names(new TextBox()));
+            Assert.Equal(new[] { "Text", "Caption" }, names(new CaptionedButton()));
+            Assert.Null(names(new HiddenButton()));
+        }
+            // The localizer's storage counts, for each culture, the strings that hold text (Rank) and those changed since
+        // they were read (Id): a new value counts once its text is first set, the same text again changes nothing,
+        // and clearing the Modified state uncounts it.
+        [Fact]
+        public void LocalizerStorageCountsFilledAndChangedStringsOfACulture()
+        {
+            var asm = typeof(Element).Assembly;
+            Type entryType = asm.GetType("CultureEntry"), valueType = asm.GetType("StringValue"), listType = asm.GetType("StringValueList");
+            var entry = Activator.CreateInstance(entryType, new object[] { new System.Globalization.CultureInfo("de-DE"), 0, 0 });
+            Func<string, int> count = name => (int)entryType.GetField(name).GetValue(entry);
+            var list = Activator.CreateInstance(listType);
+            var created = Activator.CreateInstance(valueType, new object[] { entry });
+            listType.GetMethod("AddValue").Invoke(list, new[] { created });
+            Assert.Equal(0, count("Rank"));
+            var text = valueType.GetProperty("Text");
+            text.SetValue(created, "Hallo");
+            text.SetValue(created, "Hallo");
+            Assert.Equal(1, count("Rank"));
+            Assert.Equal(1, count("Id"));
+            listType.GetMethod("AddValue").Invoke(list, new[] { Activator.CreateInstance(valueType, new object[] { entry, "Welt" }) });
+            Assert.Equal(2, count("Rank"));
+            Assert.Equal(1, count("Id"));
+            var state = valueType.GetProperty("State");
+            state.SetValue(created, Enum.ToObject(state.PropertyType, (int)state.GetValue(created) & ~16));
+            Assert.Equal(0, count("Id"));
+        }
     }
 }

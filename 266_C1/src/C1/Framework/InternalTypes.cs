@@ -47,7 +47,11 @@ internal enum ContentFlags
 {
 	None = 0,
 	PageBreakBefore = 1,
-	PageBreakAfter = 2
+	PageBreakAfter = 2,
+	// the state of a localized string value in the localizer's storage: read from a file, made new, changed
+	Loaded = 4,
+	Created = 8,
+	Modified = 16
 }
 
 internal enum ActionKind
@@ -221,7 +225,10 @@ internal enum DockMode
 	None = 0,
 	Top = 1,
 	Bottom = 2,
-	Fill = 3
+	Fill = 3,
+	// how ElementPrintDocument fits an element on the page: to the page width, or never scaled
+	FitWidth = 4,
+	NeverScale = 5
 }
 
 /// <summary>
