@@ -36,5 +36,23 @@ namespace NetFx.Tests
             Assert.Equal(new GridControlRange(0, 3, 1, 7), columns.SubstractColumns(new GridControlRange(0, 0, 1, 3)));
             Assert.Equal(new GridControlRange(0, 0, 6, 10), columns.Union(new GridControlRange(5, 2, 1, 1)));
         }
+
+        [Fact]
+        public void CellKindsSplitIntoRowAndColumnKindsAndMergeByTheirOwnSetting()
+        {
+            // every cell kind is found again from its row and column kinds
+            foreach (GridCellType type in System.Enum.GetValues(typeof(GridCellType)))
+                Assert.Equal(type, GridCellTypeEx.Create(type.GetRowType(), type.GetColumnType()));
+
+            Assert.True(GridAllowMerging.All.CanMergeCellType(GridCellType.TopLeft));
+            Assert.False(GridAllowMerging.ColumnHeaders.CanMergeCellType(GridCellType.TopLeft));
+            Assert.False(GridAllowMerging.All.CanMergeCellType(GridCellType.ColumnFooter));
+            Assert.True(GridAllowMerging.ColumnFooters.CanMergeCellType(GridCellType.ColumnFooter));
+            Assert.False(GridAllowMerging.AllHeaders.CanMergeCellType(GridCellType.Cell));
+
+            Assert.True((GridDetailVisibilityMode.ExpandMultiple | GridDetailVisibilityMode.Selection).UseSelection());
+            Assert.True(GridDetailVisibilityMode.Selection.IsSingle());
+            Assert.False(GridHeadersVisibility.Column.Has(GridHeadersVisibility.All));
+        }
     }
 }
