@@ -15,3 +15,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.ColorPicker")]
 [assembly: InternalsVisibleTo("C1.WPF.PropertyGrid")]
 [assembly: InternalsVisibleTo("C1.WPF.Grid")]
+[assembly: InternalsVisibleTo("C1.WPF.DataFilter")]

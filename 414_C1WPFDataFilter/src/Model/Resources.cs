@@ -1,4 +1,4 @@
-// Written from its callers (DataFilterModel, DataFilterResources): the data filter's string resources, whose resource
+// Written from its callers (DataFilterModel, DataFilterResources, ThreeStateFilterPresenter): the data filter's string resources, whose resource
 // file stands in no part, in their plainest form (the invariant texts; no translations ship).
 namespace C1.WPF.DataFilter.Resources
 {
@@ -11,5 +11,20 @@ namespace C1.WPF.DataFilter.Resources
         /// Gets the text of the false state.
         /// </summary>
         public static string False => "False";
+
+        /// <summary>
+        /// Gets the text of the true state.
+        /// </summary>
+        public static string True => "True";
+
+        /// <summary>
+        /// Gets the text of the null state.
+        /// </summary>
+        public static string Null => "Null";
+
+        /// <summary>
+        /// Gets the text of the check box that selects all states.
+        /// </summary>
+        public static string SelectAll => "Select All";
     }
 }
