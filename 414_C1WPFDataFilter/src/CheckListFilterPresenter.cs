@@ -13,6 +13,7 @@ using C1.WPF.Core;
 
 using CoreThemeEx = C1.WPF.Core.ThemeEx;
 using LicenseHelper = C1.Util.Licensing.LicenseHelper;
+using DataFilterSelectionMode = C1.WPF.DataFilter.SelectionMode;
 
 namespace C1.WPF.DataFilter
 {
@@ -32,9 +33,9 @@ namespace C1.WPF.DataFilter
             {
                 // Assumes the command parameter is the item's CheckBox and that its DataContext is
                 // a ChecklistItem. IsChecked.Value throws if the box is indeterminate.
-                // ignoreSelectAllLogic is true because the item toggles only itself.
+                // applyFilter is true: a box the user toggles applies the filter (ChecklistItem.SetSelected takes no ignoreSelectAllLogic).
                 var cbx = item as CheckBox;
-                (cbx.DataContext as ChecklistItem).SetSelected(cbx.IsChecked.Value, ignoreSelectAllLogic: true);
+                (cbx.DataContext as ChecklistItem).SetSelected(cbx.IsChecked.Value, true);
             }, o => true)));
 
         /// <summary>
