@@ -9,7 +9,6 @@ using C1.Web.UI.Controls.C1TabControl;
 using System.IO;
 using System.Text;
 using C1.Web.UI.Design.Localization;
-using C1.Web.UI.Design.UITypeEditors;
 
 namespace C1.Web.UI.Design
 {

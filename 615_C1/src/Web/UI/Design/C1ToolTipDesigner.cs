@@ -9,7 +9,6 @@ using System.Web.UI;
 using C1.Web.UI.Controls.C1ToolTip;
 using C1.Web.UI.Design.Localization;
 using System.Windows.Forms;
-using C1.Web.UI.Design.UITypeEditors;
 
 namespace C1.Web.UI.Design
 {
