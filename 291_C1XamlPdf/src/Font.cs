@@ -1,4 +1,3 @@
-using C1.TorveRex;
 using C1.Util;
 using System;
 using Windows.Storage;
@@ -70,7 +69,7 @@ namespace C1.Xaml.Pdf
         /// <param name="style">Font style.</param>
         /// <param name="sizeInPoints">The size in points of the new font.</param>
         /// <param name="subset">Font subset.</param>
-        public Font(PdfFontStyle style, double sizeInPoints, FontSubSet subset)
+        internal Font(PdfFontStyle style, double sizeInPoints, FontSubSet subset)
             : this(string.Empty, sizeInPoints, style)
         {
             Init(subset);

@@ -15,7 +15,7 @@ namespace C1.Xaml.Pdf
         internal PdfPage _page;
         internal int _pageIndex;
 
-        internal abstract void Prepare(TorveRexDocumentBase doc);
+        internal virtual void Prepare(TorveRexDocumentBase doc) { }
 
         internal PdfAnnotation(PdfPage page, Rect rc)
         {

@@ -1,7 +1,7 @@
 using System;
 using System.Reflection;
 using System.IO;
-using C1.C1Zip;
+using C1.Zip;
 using C1.Util;
 
 namespace C1.Xaml.Pdf

@@ -58,3 +58,95 @@ public class FontReaderTests
         Assert.Equal("Font is not a TrueType font.", ex.Message);
     }
 }
+
+// The PDF writer (C1.Xaml.Pdf.TorveRexDocument): pages drawn in code and saved, then read back from the bytes: the
+// header, the cross-reference table (each offset at its object), the trailer's root, the page tree, the embedded
+// TrueType font and the page's content stream with the text and shapes drawn.
+public class PdfWriterTests
+{
+    const string Fonts = "/usr/share/fonts/truetype/dejavu/";
+
+    static string Latin1(byte[] b) => System.Text.Encoding.Latin1.GetString(b);
+
+    // the objects of the file by number, found through its cross-reference table
+    static System.Collections.Generic.Dictionary<int, string> ReadObjects(string pdf)
+    {
+        int startxref = pdf.LastIndexOf("startxref", StringComparison.Ordinal);
+        int xref = int.Parse(pdf.Substring(startxref + 9).Trim().Split('\r', '\n')[0]);
+        Assert.StartsWith("xref", pdf.Substring(xref));
+        string[] lines = pdf.Substring(xref).Split("\r\n");
+        int count = int.Parse(lines[1].Split(' ')[1]);
+        var objects = new System.Collections.Generic.Dictionary<int, string>();
+        for (int i = 1; i < count; i++)
+        {
+            int offset = int.Parse(lines[2 + i].Substring(0, 10));
+            string obj = pdf.Substring(offset, pdf.IndexOf("endobj", offset, StringComparison.Ordinal) - offset);
+            Assert.StartsWith(i + " 0 obj", obj);
+            objects[i] = obj;
+        }
+        return objects;
+    }
+
+    static string Inflate(string obj)
+    {
+        int start = obj.IndexOf("stream\r\n", StringComparison.Ordinal) + 8;
+        int end = obj.LastIndexOf("\r\nendstream", StringComparison.Ordinal);
+        byte[] data = System.Text.Encoding.Latin1.GetBytes(obj.Substring(start, end - start));
+        using var z = new System.IO.Compression.ZLibStream(new MemoryStream(data), System.IO.Compression.CompressionMode.Decompress);
+        var ms = new MemoryStream();
+        z.CopyTo(ms);
+        return Latin1(ms.ToArray());
+    }
+
+    [Fact]
+    public void WritesPagesThatReadBack()
+    {
+        var doc = new C1.Xaml.Pdf.TorveRexDocument();
+        var font = new C1.Xaml.Pdf.Font(C1.Xaml.Pdf.PdfFontStyle.Regular, 12, File.ReadAllBytes(Fonts + "DejaVuSans.ttf"));
+        var red = Windows.UI.Color.FromArgb(255, 255, 0, 0);
+        doc.DrawString("Hello PDF", font, red, new Windows.Foundation.Rect(72, 72, 300, 40));
+        doc.FillRectangle(red, new Windows.Foundation.Rect(72, 144, 100, 50));
+        doc.DrawLine(new C1.Xaml.Pdf.Pen(red, 2), 72, 220, 300, 220);
+        doc.AddBookmark("First page", 0, 72);
+        doc.NewPage();
+        doc.DrawEllipse(new C1.Xaml.Pdf.Pen(red, 1), new Windows.Foundation.Rect(100, 100, 50, 30));
+        doc.AddBookmark("Second page", 0, 100);
+
+        var ms = new MemoryStream();
+        doc.Save(ms);
+        string pdf = Latin1(ms.ToArray());
+
+        Assert.StartsWith("%PDF-1.", pdf);
+        Assert.EndsWith("%%EOF\r\n", pdf);
+        var objects = ReadObjects(pdf);
+        var trailer = pdf.Substring(pdf.LastIndexOf("trailer", StringComparison.Ordinal));
+        int root = int.Parse(System.Text.RegularExpressions.Regex.Match(trailer, @"/Root (\d+) 0 R").Groups[1].Value);
+        Assert.Contains("/Type /Catalog", objects[root]);
+        int pagesId = int.Parse(System.Text.RegularExpressions.Regex.Match(objects[root], @"/Pages (\d+) 0 R").Groups[1].Value);
+        Assert.Contains("/Count 2", objects[pagesId]);
+        Assert.Contains("/Outlines", objects[root]);
+
+        // the first page: its content draws the text in the embedded font (glyph indices, two bytes each) in red,
+        // the filled rectangle at PDF's bottom-up coordinates (792 - 144 - 50 = 598) and the line
+        var kids = System.Text.RegularExpressions.Regex.Matches(objects[pagesId], @"(\d+) 0 R");
+        string page1 = objects[int.Parse(kids[0].Groups[1].Value)];
+        Assert.Contains("/MediaBox [0 0 612 792]", page1);
+        int contents = int.Parse(System.Text.RegularExpressions.Regex.Match(page1, @"/Contents (\d+) 0 R").Groups[1].Value);
+        string content = Inflate(objects[contents]);
+        Assert.Contains("1 0 0 rg", content);
+        Assert.Contains("72 598 100 50 re", content);
+        Assert.Contains("72 572 m", content);
+        var sans = RawFontSubSet.GetFontSubSet(File.ReadAllBytes(Fonts + "DejaVuSans.ttf"));
+        Assert.Contains(((int)sans.GetMetrics('H', false).Index).ToString("X4") + ((int)sans.GetMetrics('e', false).Index).ToString("X4"), content);
+        Assert.Contains("/F", content);
+        Assert.Contains(" Tj", content);
+
+        // the font: a Type0 font over an embedded CIDFontType2 whose FontFile2 is a TrueType file
+        Assert.Contains(objects.Values, o => o.Contains("/Subtype /Type0"));
+        string fontFile = System.Linq.Enumerable.First(objects.Values, o => o.Contains("/Length1"));
+        Assert.Equal(0x00010000, System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(System.Text.Encoding.Latin1.GetBytes(Inflate(fontFile).Substring(0, 4))));
+
+        // the bookmarks point at their pages
+        Assert.Contains(objects.Values, o => o.Contains("/Title (Second page)") && o.Contains("/Dest [ " + kids[1].Groups[1].Value + " 0 R /XYZ"));
+    }
+}

@@ -1,5 +1,5 @@
-// Written for this build from its callers (FontSubSet.GetFontDifference and GetAlternativeFont): no part holds it. Only
-// the member these callers use is here; the Arabic shaping that the PDF writer calls stays out with the writer.
+// Written for this build from its callers (FontSubSet.GetFontDifference and GetAlternativeFont, the PDF writer's PdfFont):
+// no part holds it. Only the members these callers use are here.
 namespace C1.Util
 {
     /// <summary>
@@ -25,6 +25,24 @@ namespace C1.Util
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// Gets the characters of a line in the order they are shown: reversed for a right-to-left line, with the
+        /// kerning values (one a character, when given) reversed with them.
+        /// </summary>
+        internal static char[] Shaping(string text, bool rightToLeft, ref int[] kerns)
+        {
+            char[] chars = text.ToCharArray();
+            if (rightToLeft)
+            {
+                System.Array.Reverse(chars);
+                if (kerns != null && kerns.Length == chars.Length)
+                {
+                    System.Array.Reverse(kerns);
+                }
+            }
+            return chars;
         }
     }
 }

@@ -6,16 +6,12 @@ using System.Linq;
 using C1.Util;
 using Windows.Foundation;
 using Windows.Storage.Streams;
-using C1.Xaml.Pdf.Fonts;
-using C1.Xaml.Pdf.Resources;
-using C1.Xaml.Pdf.Parsing;
-using TextAlignment = C1.Xaml.Pdf.Fonts.TextAlignment;
 using Windows.Storage;
 using Windows.UI;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Imaging;
-using C1.C1Zip;
+using C1.Zip;
 
 namespace C1.Xaml.Pdf
 {

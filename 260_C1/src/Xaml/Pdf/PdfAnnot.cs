@@ -243,7 +243,7 @@ namespace C1.UWP.Pdf
             {
                 using (var ms = new MemoryStream())
                 {
-                    using (var zs = new C1.C1Zip.C1ZStreamWriter(ms))
+                    using (var zs = new C1.Zip.C1ZStreamWriter(ms))
                     {
                         zs.Write(data, 0, data.Length);
                         zs.Flush();
