@@ -149,4 +149,43 @@ public class PdfWriterTests
         // the bookmarks point at their pages
         Assert.Contains(objects.Values, o => o.Contains("/Title (Second page)") && o.Contains("/Dest [ " + kids[1].Groups[1].Value + " 0 R /XYZ"));
     }
+
+    // Form fields and notes: a text box and a check box become widgets of the page and fields of the document's
+    // form (each with its appearance streams), a square note gets its popup and appearance; the page lists them all.
+    [Fact]
+    public void WritesFormFieldsAndNotes()
+    {
+        var doc = new C1.Xaml.Pdf.TorveRexDocument();
+        // the field's font is a TrueType font given by its data (the standard fonts' metrics come from font resources
+        // that no part ships)
+        var font = new C1.Xaml.Pdf.Font(C1.Xaml.Pdf.PdfFontStyle.Regular, 10, File.ReadAllBytes(Fonts + "DejaVuSans.ttf"));
+        doc.AddField(new C1.Xaml.Pdf.PdfTextBox { Name = "city", Text = "Pittsburgh", Font = font }, new Windows.Foundation.Rect(72, 72, 200, 24));
+        doc.AddField(new C1.Xaml.Pdf.PdfCheckBox { Name = "agree" }, new Windows.Foundation.Rect(72, 110, 16, 16));
+        doc.AddNote(new C1.Xaml.Pdf.PdfSquareNote { Contents = "Look here" }, new Windows.Foundation.Rect(300, 300, 100, 50));
+
+        var ms = new MemoryStream();
+        doc.Save(ms);
+        var objects = ReadObjects(Latin1(ms.ToArray()));
+
+        string form = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Fields ["));
+        var fields = System.Text.RegularExpressions.Regex.Matches(form, @"(\d+) 0 R");
+        Assert.Equal(2, fields.Count);
+        string textBox = objects[int.Parse(fields[0].Groups[1].Value)];
+        Assert.Contains("/FT /Tx", textBox);
+        Assert.Contains("(city)", textBox);
+        Assert.Contains("(Pittsburgh)", textBox);
+        Assert.Contains("/FT /Btn", objects[int.Parse(fields[1].Groups[1].Value)]);
+
+        string note = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Subtype /Square"));
+        Assert.Contains("(Look here)", note);
+        int noteId = int.Parse(note.Substring(0, note.IndexOf(' ')));
+        int popup = int.Parse(System.Text.RegularExpressions.Regex.Match(note, @"/Popup (\d+) 0 R").Groups[1].Value);
+        Assert.Contains("/Subtype /Popup", objects[popup]);
+        Assert.Contains("/Parent " + noteId + " 0 R", objects[popup]);
+
+        string page = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Type /Page\r"));
+        string annots = System.Text.RegularExpressions.Regex.Match(page, @"/Annots \[([^\]]*)\]").Groups[1].Value;
+        foreach (var id in new[] { noteId, popup, int.Parse(fields[0].Groups[1].Value), int.Parse(fields[1].Groups[1].Value) })
+            Assert.Contains(id + " 0 R", annots);
+    }
 }

@@ -481,6 +481,11 @@ namespace C1.Xaml.Pdf
                 PdfAnnotationCollection annotations = new PdfAnnotationCollection(this);
                 annotations.AddRange(_annots);
                 annotations.Resolve();
+                // the first note written on a page writes the page's note references (it finds the page's notes unused)
+                foreach (PdfAnnot annot in _annots)
+                {
+                    annot._used = annot._pageIndex < 0;
+                }
                 foreach (PdfAnnot annot in _annots)
                 {
                     if (annot._pageIndex >= 0)
@@ -621,11 +626,14 @@ namespace C1.Xaml.Pdf
             doc.AddDictEntry("MediaBox", string.Format("[0 0 {0} {1}]", doc.FmtDouble(_pageRect.Width), doc.FmtDouble(_pageRect.Height)));
             doc.AddDictEntry("Contents", doc.FmtReference(_contentID));
             StringBuilder annots = new StringBuilder();
+            // each note with its popup (the first note of the page wrote the page's note references between them)
+            bool first = true;
             foreach (PdfAnnot a in doc._annots)
             {
                 if (a._page == this && a._objID > 0)
                 {
-                    annots.Append(doc.FmtReference(a._objID)).Append(' ');
+                    annots.AppendFormat("{0} {1} ", doc.FmtReference(a._objID), doc.FmtReference(a._objID + (first ? 2 : 1)));
+                    first = false;
                 }
             }
             foreach (PdfAcrofield af in doc._acrofields)
