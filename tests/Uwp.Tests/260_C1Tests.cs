@@ -188,4 +188,52 @@ public class PdfWriterTests
         foreach (var id in new[] { noteId, popup, int.Parse(fields[0].Groups[1].Value), int.Parse(fields[1].Groups[1].Value) })
             Assert.Contains(id + " 0 R", annots);
     }
+
+    static string Dict(System.Collections.Generic.Dictionary<int, string> objects, string title) =>
+        System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Title (" + title + ")"));
+
+    static string Ref(string dict, string key) =>
+        System.Text.RegularExpressions.Regex.Match(dict, "/" + key + @" (\d+ 0 R|-?\d+)").Groups[1].Value;
+
+    static string Id(string obj) => obj.Substring(0, obj.IndexOf(" 0 obj", StringComparison.Ordinal)) + " 0 R";
+
+    // Bookmarks keep the order they were added in and nest by level: a chapter's sections are its children (First,
+    // Last, Count), siblings link to each other, a section names its chapter as parent; the destination's height is
+    // turned into PDF's bottom-up coordinates. A long text breaks into lines between words, each placed one line
+    // spacing lower.
+    [Fact]
+    public void NestsBookmarksAndBreaksLines()
+    {
+        var doc = new C1.Xaml.Pdf.TorveRexDocument();
+        var font = new C1.Xaml.Pdf.Font(C1.Xaml.Pdf.PdfFontStyle.Regular, 10, File.ReadAllBytes(Fonts + "DejaVuSans.ttf"));
+        doc.DrawString("one two three four five six seven eight", font, Windows.UI.Color.FromArgb(255, 0, 0, 0), new Windows.Foundation.Rect(72, 72, 80, 200));
+        doc.AddBookmark("Chapter 1", 0, 72);
+        doc.AddBookmark("Section 1.1", 1, 100);
+        doc.AddBookmark("Section 1.2", 1, 200);
+        doc.NewPage();
+        doc.AddBookmark("Chapter 2", 0, 72);
+
+        var ms = new MemoryStream();
+        doc.Save(ms);
+        var objects = ReadObjects(Latin1(ms.ToArray()));
+
+        string ch1 = Dict(objects, "Chapter 1"), s11 = Dict(objects, "Section 1.1"), s12 = Dict(objects, "Section 1.2"), ch2 = Dict(objects, "Chapter 2");
+        Assert.Equal(Id(s11), Ref(ch1, "First"));
+        Assert.Equal(Id(s12), Ref(ch1, "Last"));
+        Assert.Equal("-2", Ref(ch1, "Count"));
+        Assert.Equal(Id(ch2), Ref(ch1, "Next"));
+        Assert.Equal(Id(ch1), Ref(ch2, "Prev"));
+        Assert.Equal(Id(ch1), Ref(s12, "Parent"));
+        Assert.Equal(Id(s12), Ref(s11, "Next"));
+        Assert.Equal("", Ref(s12, "Next"));
+        Assert.Contains("/XYZ null 692 null", s11);
+
+        string page = System.Linq.Enumerable.First(objects.Values, o => o.Contains("/Type /Page\r"));
+        string content = Inflate(objects[int.Parse(System.Text.RegularExpressions.Regex.Match(page, @"/Contents (\d+) 0 R").Groups[1].Value)]);
+        var lines = System.Text.RegularExpressions.Regex.Matches(content, @"1 0 0 1 72 ([\d.]+) Tm");
+        Assert.True(lines.Count > 2);
+        for (int i = 1; i < lines.Count; i++)
+            Assert.Equal(11.5, double.Parse(lines[i - 1].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)
+                - double.Parse(lines[i].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), 3);
+    }
 }

@@ -76,10 +76,14 @@ namespace C1.Xaml.Pdf
 
         // ** bookmarks, notes, fields
 
-        /// <summary>Adds a bookmark to the current page at the given position.</summary>
+        /// <summary>Adds a bookmark to the current page at the given height (document coordinates); a bookmark of a
+        /// higher level than the one before it is its child.</summary>
         public void AddBookmark(string text, int level, double y)
         {
-            _bookmarks.Add(new PdfBookmark(text, level, _pages[CurrentPage], y, false));
+            // the bookmarks keep the order they were added in (their sort compares this first)
+            PdfBookmark bm = new PdfBookmark(text, level, _pages[CurrentPage], _pageRect.Height - y, false);
+            bm._order = _bookmarks.Count;
+            _bookmarks.Add(bm);
         }
 
         /// <summary>Adds a note to the current page at the rectangle (document coordinates).</summary>
