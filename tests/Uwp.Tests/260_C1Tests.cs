@@ -108,6 +108,8 @@ public class PdfWriterTests
         doc.FillRectangle(red, new Windows.Foundation.Rect(72, 144, 100, 50));
         doc.DrawLine(new C1.Xaml.Pdf.Pen(red, 2), 72, 220, 300, 220);
         doc.AddBookmark("First page", 0, 72);
+        // a font whose data is not known is written as the standard font that stands for it, not embedded
+        doc.DrawString("(plain)", new C1.Xaml.Pdf.Font("Arial", 10, C1.Xaml.Pdf.PdfFontStyle.Bold), red, new Windows.Foundation.Rect(72, 250, 300, 20));
         doc.NewPage();
         doc.DrawEllipse(new C1.Xaml.Pdf.Pen(red, 1), new Windows.Foundation.Rect(100, 100, 50, 30));
         doc.AddBookmark("Second page", 0, 100);
@@ -145,6 +147,9 @@ public class PdfWriterTests
         Assert.Contains(objects.Values, o => o.Contains("/Subtype /Type0"));
         string fontFile = System.Linq.Enumerable.First(objects.Values, o => o.Contains("/Length1"));
         Assert.Equal(0x00010000, System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(System.Text.Encoding.Latin1.GetBytes(Inflate(fontFile).Substring(0, 4))));
+
+        Assert.Contains("(\\(plain\\)) Tj", content);
+        Assert.Contains(objects.Values, o => o.Contains("/Subtype /Type1") && o.Contains("/BaseFont /Helvetica-Bold") && o.Contains("/WinAnsiEncoding"));
 
         // the bookmarks point at their pages
         Assert.Contains(objects.Values, o => o.Contains("/Title (Second page)") && o.Contains("/Dest [ " + kids[1].Groups[1].Value + " 0 R /XYZ"));

@@ -302,16 +302,37 @@ namespace C1.Xaml.Pdf
 
         // ** fonts and text
 
-        // makes the font current, adding it when no font of the document matches it
+        // the 14 standard fonts in FontSubSet.GetBuiltInIndex's order (regular, bold, italic, bold italic a family)
+        static readonly string[] _builtInFonts = { "/Courier", "/Courier-Bold", "/Courier-Oblique", "/Courier-BoldOblique",
+            "/Helvetica", "/Helvetica-Bold", "/Helvetica-Oblique", "/Helvetica-BoldOblique",
+            "/Times-Roman", "/Times-Bold", "/Times-Italic", "/Times-BoldItalic", "/Symbol", "/ZapfDingbats" };
+
+        // makes the font current, adding it when no font of the document matches it: a TrueType font when its data is
+        // known (a font made from its file's data), else the standard font that stands for it, not embedded
         internal void SetFont(Font font)
         {
             int index = _fonts.FindIndex(f => f.Matches(font));
             if (index < 0)
             {
-                PdfFont pf = new PdfFont(font);
-                pf.IsEmbedded = _embedTrueTypeFonts;
-                _fonts.Add(pf);
-                index = _fonts.Count - 1;
+                FontSubSet fss = PdfFont.GetFontSubSet(font);
+                if (fss != null)
+                {
+                    PdfFont pf = new PdfFont(font, fss);
+                    pf.IsEmbedded = _embedTrueTypeFonts;
+                    _fonts.Add(pf);
+                    index = _fonts.Count - 1;
+                }
+                else
+                {
+                    int builtIn = FontSubSet.GetBuiltInIndex(font.Name, font.Bold, font.Italic, false, false, false);
+                    string name = _builtInFonts[builtIn];
+                    index = _fonts.FindIndex(f => f._fss == null && !f._closed && f.FaceName == name);
+                    if (index < 0)
+                    {
+                        _fonts.Add(new PdfFont(name, builtIn >= 12, null));
+                        index = _fonts.Count - 1;
+                    }
+                }
             }
             _currentFont = index;
             _fonts[index]._used = true;
