@@ -204,8 +204,8 @@ public class PdfWriterTests
 
     // Bookmarks keep the order they were added in and nest by level: a chapter's sections are its children (First,
     // Last, Count), siblings link to each other, a section names its chapter as parent; the destination's height is
-    // turned into PDF's bottom-up coordinates. A long text breaks into lines between words, each placed one line
-    // spacing lower.
+    // turned into PDF's bottom-up coordinates; with bookmarks the viewer opens on the outline, in the layout and with
+    // the preferences set. A long text breaks into lines between words, each placed one line spacing lower.
     [Fact]
     public void NestsBookmarksAndBreaksLines()
     {
@@ -217,10 +217,18 @@ public class PdfWriterTests
         doc.AddBookmark("Section 1.2", 1, 200);
         doc.NewPage();
         doc.AddBookmark("Chapter 2", 0, 72);
+        // the viewer shows two pages side by side (a PDF 1.5 layout) and hides its tool bar
+        doc.ViewerPreferences.PageLayout = C1.Xaml.Pdf.PageLayout.TwoPageLeft;
+        doc.ViewerPreferences.HideToolBar = true;
 
         var ms = new MemoryStream();
         doc.Save(ms);
         var objects = ReadObjects(Latin1(ms.ToArray()));
+        string catalog = System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Type /Catalog"));
+        Assert.Contains("/PageLayout /TwoPageLeft", catalog);
+        Assert.Contains("/PageMode /UseOutlines", catalog);
+        Assert.Contains("/Version /1.5", catalog);
+        Assert.Contains("/HideToolbar true", objects[int.Parse(Ref(catalog, "ViewerPreferences").Split(' ')[0])]);
 
         string ch1 = Dict(objects, "Chapter 1"), s11 = Dict(objects, "Section 1.1"), s12 = Dict(objects, "Section 1.2"), ch2 = Dict(objects, "Chapter 2");
         Assert.Equal(Id(s11), Ref(ch1, "First"));

@@ -47,6 +47,13 @@ namespace C1.Xaml.Pdf
             DrawingElement?.Invoke(this, e);
         }
 
+        /// <summary>Gets the preferences of the viewer that shows the document: page layout, page mode, tool bar and
+        /// menu bar, window.</summary>
+        public PdfViewerPreferences ViewerPreferences
+        {
+            get { return _viewerPreferences; }
+        }
+
         /// <summary>Gets the number of pages.</summary>
         public int PageCount
         {

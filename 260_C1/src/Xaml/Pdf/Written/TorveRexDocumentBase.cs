@@ -51,6 +51,8 @@ namespace C1.Xaml.Pdf
         // the notes and form fields on the pages
         internal List<PdfAnnot> _annots = new List<PdfAnnot>();
         internal PdfAcrofieldCollection _acrofields;
+        // how a viewer shows the document (the catalog's page layout and page mode, the viewer preferences)
+        internal PdfViewerPreferences _viewerPreferences;
 
         // PDF files are written byte for byte: characters 0..255 map to the same byte
         internal static readonly Encoding _latin1 = Encoding.Latin1;
@@ -61,6 +63,7 @@ namespace C1.Xaml.Pdf
             _graphicsStates = new PdfGraphicsStateCollection(this);
             _bookmarks = new PdfBookmarkCollection(this);
             _acrofields = new PdfAcrofieldCollection(this);
+            _viewerPreferences = new PdfViewerPreferences(this);
         }
 
         // ** properties
@@ -547,7 +550,10 @@ namespace C1.Xaml.Pdf
                 // document information
                 int info = WriteInfo();
 
-                // catalog
+                // viewer preferences, catalog (a page layout or mode that needs a later version than the header's
+                // raises it by the catalog's /Version)
+                _viewerPreferences.WriteDictionary();
+                string headerVersion = _pdfVersion;
                 int root = BeginObj("Catalog");
                 BeginDict();
                 AddDictEntry("Type", "/Catalog");
@@ -555,11 +561,15 @@ namespace C1.Xaml.Pdf
                 if (_bookmarks._valid.Count > 0)
                 {
                     AddDictEntry("Outlines", FmtReference(_bookmarks._objID));
-                    AddDictEntry("PageMode", "/UseOutlines");
                 }
                 if (_acrofields.Count > 0)
                 {
                     AddDictEntry("AcroForm", FmtReference(_acrofields._objID));
+                }
+                _viewerPreferences.WriteRootEntries();
+                if (_pdfVersion != headerVersion)
+                {
+                    AddDictEntry("Version", "/" + _pdfVersion);
                 }
                 EndDict();
                 EndObj();
