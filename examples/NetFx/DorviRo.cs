@@ -16,7 +16,8 @@ namespace Examples
     /// behind the check (the chart base has been made when it refuses; the chart's own Init builds the area, axes,
     /// legend, groups and labels) and sets the chart going on a form: a line series, then the same data as bars and
     /// as a pie, each drawn into a bitmap and saved as PNG (in the directory given, else the temp directory), printing
-    /// the axis ranges the layout chose and how much of the image the series' color covers.
+    /// the axis ranges the layout chose and how much of the image the series' color covers; then two labels on one
+    /// point, placed by the labels' auto-arrangement, and the layout saved as XML and loaded into a second chart.
     /// </summary>
     public static class DorviRo
     {
@@ -59,6 +60,37 @@ namespace Examples
                     if (type == Chart2DTypeEnum.XYPlot)
                         Console.WriteLine("  axis X {0} to {1}, axis Y {2} to {3}", chart.ChartArea.AxisX.Min,
                             chart.ChartArea.AxisX.Max, chart.ChartArea.AxisY.Min, chart.ChartArea.AxisY.Max);
+                }
+
+                // two labels on one point, arranged automatically so they keep off each other and the point
+                chart.ChartGroups[0].ChartType = Chart2DTypeEnum.XYPlot;
+                C1.Win.DorviRo.Label[] labels = new C1.Win.DorviRo.Label[2];
+                for (int i = 0; i < 2; i++)
+                {
+                    labels[i] = chart.ChartLabels.LabelsCollection.AddNewLabel();
+                    labels[i].Text = i == 0 ? "low" : "after the price rise";
+                    labels[i].Compass = LabelCompassEnum.Auto;
+                    labels[i].AttachMethod = AttachMethodEnum.DataIndex;
+                    labels[i].AttachMethodData.GroupIndex = 0;
+                    labels[i].AttachMethodData.SeriesIndex = 0;
+                    labels[i].AttachMethodData.PointIndex = 2;
+                    labels[i].Connected = true;
+                    labels[i].Visible = true;
+                }
+                string labelled = Path.Combine(dir, "dorviro-labels.png");
+                chart.SaveImage(labelled, ImageFormat.Png, new Size(400, 300));
+                foreach (C1.Win.DorviRo.Label l in labels)
+                    Console.WriteLine("label \"{0}\" placed at {1}", l.Text, new Rectangle(l.Location, l.Size));
+
+                // the layout saved as XML and loaded into a second chart
+                string layout = Path.Combine(dir, "dorviro-layout.xml");
+                chart.SaveChartToFile(layout);
+                using (Chart copy = BehindLicence())
+                {
+                    copy.LoadChartFromFile(layout);
+                    Console.WriteLine("layout saved to {0} ({1} bytes) and loaded: header \"{2}\", {3}, {4} series, {5} labels",
+                        layout, new FileInfo(layout).Length, copy.Header.Text, copy.ChartGroups[0].ChartType,
+                        copy.ChartGroups[0].ChartData.SeriesList.Count, copy.ChartLabels.LabelsCollection.Count);
                 }
             }
         }

@@ -243,6 +243,84 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void LayoutSavedAsXmlLoadsIntoAnotherChart()
+        {
+            string saved;
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 7, 9, 4 }, Color.Red);
+                chart.Header.Text = "Sales";
+                chart.ChartGroups[0].ChartType = Chart2DTypeEnum.Bar;
+                chart.ChartLabels.AutoArrangement.Method = AutoLabelArrangementMethodEnum.Annealing;
+                chart.ChartLabels.AutoArrangement.Offset = 15;
+                Label label = chart.ChartLabels.LabelsCollection.AddNewLabel();
+                label.Text = "peak";
+                saved = chart.SaveChartToString();
+            }
+            using (DorviRo other = NewChart())
+            {
+                other.LoadChartFromString(saved);
+                Assert.Equal("Sales", other.Header.Text);
+                Assert.Equal(Chart2DTypeEnum.Bar, other.ChartGroups[0].ChartType);
+                ChartDataSeries s = other.ChartGroups[0].ChartData.SeriesList[0];
+                Assert.Equal(9.0, Convert.ToDouble(s.Y[1]));
+                Assert.Equal(AutoLabelArrangementMethodEnum.Annealing, other.ChartLabels.AutoArrangement.Method);
+                Assert.Equal(15, other.ChartLabels.AutoArrangement.Offset);
+                Assert.Equal("peak", other.ChartLabels[0].Text);
+                // the loaded chart draws
+                using (other.GetImage(ImageFormat.Png, new Size(200, 150))) { }
+            }
+        }
+
+        static Label AutoLabel(DorviRo chart, string text, int x, int y)
+        {
+            Label label = chart.ChartLabels.LabelsCollection.AddNewLabel();
+            label.Text = text;
+            label.Compass = LabelCompassEnum.Auto;
+            label.AttachMethod = AttachMethodEnum.Coordinate;
+            label.AttachMethodData.X = x;
+            label.AttachMethodData.Y = y;
+            label.Visible = true;
+            return label;
+        }
+
+        [Theory]
+        [InlineData(AutoLabelArrangementMethodEnum.Decimation)]
+        [InlineData(AutoLabelArrangementMethodEnum.Annealing)]
+        public void AutoLabelsAreArrangedOffEachOtherAndTheirAnchor(AutoLabelArrangementMethodEnum method)
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 7, 9, 4 }, Color.Red);
+                chart.ChartLabels.AutoArrangement.Method = method;
+                Label a = AutoLabel(chart, "first label", 200, 150);
+                Label b = AutoLabel(chart, "second label", 200, 150);
+                using (chart.GetImage(ImageFormat.Png, new Size(400, 300))) { }
+                Rectangle ra = new Rectangle(a.Location, a.Size), rb = new Rectangle(b.Location, b.Size);
+                Assert.False(ra.IsEmpty || rb.IsEmpty);
+                Assert.False(ra.IntersectsWith(rb));
+                Assert.False(ra.Contains(200, 150));
+                Assert.False(rb.Contains(200, 150));
+            }
+        }
+
+        [Fact]
+        public void AutoLabelsKeepToTheSidesTheOptionsAllow()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 7, 9, 4 }, Color.Red);
+                chart.ChartLabels.AutoArrangement.Options = AutoLabelArrangementOptions.Left;
+                Label a = AutoLabel(chart, "left only", 250, 150);
+                using (chart.GetImage(ImageFormat.Png, new Size(400, 300))) { }
+                Rectangle ra = new Rectangle(a.Location, a.Size);
+                // the near slot on the left: the box's right side lies at the offset from the anchor
+                Assert.Equal(250 - chart.ChartLabels.AutoArrangement.Offset, ra.Right);
+                Assert.True(ra.Top < 150 && ra.Bottom > 150);
+            }
+        }
+
+        [Fact]
         public void WebChartTakesSampleDataAndNoMouseInteraction()
         {
             using (DorviRo chart = NewChart())

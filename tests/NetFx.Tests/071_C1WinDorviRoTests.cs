@@ -47,7 +47,10 @@ namespace NetFx.Tests
                 chart.Header.Image = null;
 
                 editor.Cancel();
-                Assert.Same(mark, label.Image);
+                // Cancel loads the layout saved when the edit began (the labels are made anew) and gives the
+                // images back
+                Assert.Single(chart.ChartLabels.LabelsCollection);
+                Assert.Same(mark, chart.ChartLabels[0].Image);
                 Assert.Same(logo, chart.Header.Image);
             }
         }

@@ -38,6 +38,8 @@ namespace C1.Win.DorviRo
 		private Interaction m_interaction;
 		private ChartToolTip m_toolTip;
 		private object m_dataSource;
+		// the layout saved and loaded as XML (C1.Win.DorviRo.cs)
+		private Chart2DPropBag m_propBag;
 
 		internal LicenseGuard runtimeSupport = null;
 		private Assembly m_callingAsm = Assembly.GetCallingAssembly();
@@ -89,6 +91,7 @@ namespace C1.Win.DorviRo
 			footer = new Title(base.Footer);
 			legend = new Legend((LegendBase)chartLegend);
 			area = Area.FromNativeArea(chartArea);
+			m_propBag = new Chart2DPropBag(this);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
@@ -425,6 +428,18 @@ namespace C1.Win.DorviRo
 		}
 
 		/// <summary>
+		/// Gets or sets the chart layout as XML: styles, titles, legend, area, axes, chart groups with their data,
+		/// alarm zones, labels and their auto-arrangement.
+		/// </summary>
+		[Browsable(false)]
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		public override string PropBag
+		{
+			get { return m_propBag.ToXmlString(false); }
+			set { m_propBag.LoadFromXml(value); }
+		}
+
+		/// <summary>
 		/// Loads a layout that SaveChartToString made.
 		/// </summary>
 		public override void LoadChartFromString(string str)
@@ -593,7 +608,7 @@ namespace C1.Win.DorviRo
 		}
 
 		/// <summary>
-		/// Draws the chart; in grayscale it is drawn into a bitmap first and copied through a gray colour matrix.
+		/// Draws the chart and its labels; in grayscale it is drawn into a bitmap first and copied through a gray colour matrix.
 		/// A web chart's message is drawn over it.
 		/// </summary>
 		public override void Draw(Graphics g, Rectangle r)
@@ -607,12 +622,17 @@ namespace C1.Win.DorviRo
 						bg.SmoothingMode = g.SmoothingMode;
 						bg.TextRenderingHint = g.TextRenderingHint;
 						base.Draw(bg, new Rectangle(0, 0, r.Width, r.Height));
+						m_labels.DrawLabels(bg, new Rectangle(0, 0, r.Width, r.Height));
 					}
 					ChartImageHelper.DrawGrayscaleImage(g, bmp, r.X, r.Y);
 				}
 			}
 			else
+			{
 				base.Draw(g, r);
+				// the labels go over the chart area
+				m_labels.DrawLabels(g, r);
+			}
 			if (!string.IsNullOrEmpty(m_webMessage))
 				using (Font f = new Font(FontFamily.GenericSansSerif, 9f))
 					g.DrawString(m_webMessage, f, Brushes.Red, r);
@@ -623,7 +643,7 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		public string SaveChartToString(bool formatting)
 		{
-			return propBag != null ? propBag.Save(formatting) : PropBag;
+			return m_propBag.ToXmlString(formatting);
 		}
 
 		// the images of the titles and labels, by tag ("Header", "Footer", "Label" and the label's index), kept

@@ -120,6 +120,9 @@ namespace C1.Win.DorviRoBase
 		/// <summary>The numbers written with the format, joined by the separator.</summary>
 		internal static string GetString(float[] values, char separator, string format)
 		{
+			// a series without these values (no Y1, say) writes no list
+			if (values == null)
+				return null;
 			string[] texts = new string[values.Length];
 			for (int i = 0; i < values.Length; i++)
 				texts[i] = values[i].ToString(format, CultureInfo.InvariantCulture);
@@ -128,6 +131,9 @@ namespace C1.Win.DorviRoBase
 
 		internal static string GetString(double[] values, char separator, string format)
 		{
+			// a series without these values (no Y1, say) writes no list
+			if (values == null)
+				return null;
 			string[] texts = new string[values.Length];
 			for (int i = 0; i < values.Length; i++)
 				texts[i] = values[i].ToString(format, CultureInfo.InvariantCulture);

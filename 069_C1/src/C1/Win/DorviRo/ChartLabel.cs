@@ -772,5 +772,20 @@ namespace C1.Win.DorviRo
 			m_location = location;
 		}
 
+		// for the labels' auto-arrangement (ChartLabels.ArrangeLabels): whether AutoPosition found the anchor, and
+		// the box the arrangement chose, with the connector from the anchor to the box's edge
+		internal bool IsPositioned
+		{
+			get { return positioned; }
+		}
+
+		internal void SetArrangedLocation(System.Drawing.Point location, System.Drawing.Point anchor, System.Drawing.Point edge)
+		{
+			m_location = location;
+			connectorPoints[0] = anchor;
+			connectorPoints[1] = edge;
+			connectorOffset = new System.Drawing.Point(location.X - edge.X, location.Y - edge.Y);
+		}
+
 	}
 }

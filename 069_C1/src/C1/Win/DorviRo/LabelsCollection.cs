@@ -410,6 +410,7 @@ namespace C1.Win.DorviRo
 		public ChartLabels()
 		{				
 			labelCollection = new LabelsCollection (this);
+			arrangement.owner = this;
 		}
 
 		/// <exclude/>
@@ -424,6 +425,7 @@ namespace C1.Win.DorviRo
 			m_defaultLabelStyle.setAsDefaultStyle();
 			m_defaultLabelStyle.StyleChanged += new C1.Win.DorviRoBase.baseChartStyleEventHandler (_OnDefaultStyleChanged);
 			labelCollection = new LabelsCollection (this);
+			arrangement.owner = this;
 		}
 		#endregion
 		
@@ -587,6 +589,8 @@ namespace C1.Win.DorviRo
 			int count = labelCollection.Count;
 			if (count > 0) 
 			{
+				// the Auto labels are placed by the arrangement and drawn where it put them
+				ArrangeLabels(g, r);
 				for (int i = 0; i < count; i++)
 				{		
 					Label label = this[i];	
@@ -594,7 +598,10 @@ namespace C1.Win.DorviRo
 
 					if (lob.Visible)
 					{
-		    		    lob.Draw(g,r);
+						if (lob.Compass != LabelCompassEnum.Auto)
+		    			    lob.Draw(g,r);
+						else if (!lob.m_size.IsEmpty)
+							lob.DrawConnector(g, r);
 					}
 				}
 			}
@@ -646,8 +653,246 @@ namespace C1.Win.DorviRo
 		}
 
 		#endregion		
+
+		#region ** auto-arrangement (joined from 068's copy of ChartLabels)
+
+		internal AutoLabelArrangement arrangement = new AutoLabelArrangement();
+
+		// the labels as the last arrangement placed them, with the anchors and sizes it started from; null: arrange
+		// again at the next drawing
+		private C1.Win.DorviRoBase.LeaderLine[] m_CachedRectInfo = null;
+		private System.Drawing.Rectangle m_LastPlotRect = System.Drawing.Rectangle.Empty;
+		private System.Drawing.Rectangle[] m_LastAnchors = null;
+
+		// label boxes (LeaderLine) and obstacle rectangles that other parts of the chart add to the arrangement
+		internal ArrayList extraItems = new ArrayList();
+		internal ArrayList extraRects = new ArrayList();
+
+		/// <summary>
+		/// Gets the AutoLabelArrangement object which controls label arrangement.
+		/// </summary>
+		[ChartDescription("Gets the AutoLabelArrangement object which controls label arrangement.")]
+		public AutoLabelArrangement AutoArrangement
+		{
+			get{return arrangement;}
+		}
+
+		/// <summary>
+		/// Arranges the labels whose compass is Auto again at the next drawing.
+		/// </summary>
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		[Browsable(false)]
+		public void Arrange()
+		{
+			InvalidateLabels();
+		}
+
+		internal void ClearCachedLabels()
+		{
+			m_CachedRectInfo = null;
+		}
+
+		internal void InvalidateLabels()
+		{
+			ClearCachedLabels();
+			if (m_chart != null)
+				InvalidateChart();
+		}
+
+		/// <summary>
+		/// Places the visible labels whose compass is Auto (through LabelPlacer) so that they keep off each other,
+		/// the other labels, the plot area's edges and, with the DataPoint option of the decimation method, the
+		/// plotted points; a label that finds no free place is not drawn. The result is kept until the anchors,
+		/// the sizes or the plot area change.
+		/// </summary>
+		internal void ArrangeLabels(System.Drawing.Graphics g, System.Drawing.Rectangle r)
+		{
+			ChartPanel pp = m_chart._chartarea.GetPlotAreaCore();
+			System.Drawing.Rectangle plotRect = System.Drawing.Rectangle.FromLTRB(pp._left, pp._top, pp._right, pp._bottom);
+
+			ArrayList labelCache = new ArrayList();
+			ArrayList anchors = new ArrayList();
+			ArrayList occlusionCache = new ArrayList();
+			int count = labelCollection.Count;
+			for (int i = 0; i < count; i++)
+			{
+				ChartLabel cl = this[i]._label;
+				if (cl == null || !cl.Visible)
+					continue;
+				cl.AutoPosition(g, r);
+				if (!cl.IsPositioned)
+					continue;
+				if (cl.Compass == LabelCompassEnum.Auto)
+				{
+					// an Auto label is centred on its anchor by AutoPosition
+					System.Drawing.Point anchor = new System.Drawing.Point(cl.m_location.X + cl.m_size.Width / 2, cl.m_location.Y + cl.m_size.Height / 2);
+					C1.Win.DorviRoBase.LeaderLine crInfo = new C1.Win.DorviRoBase.LeaderLine(anchor, cl.m_size, arrangement.offsetValue);
+					crInfo.Tag = cl;
+					labelCache.Add(crInfo);
+					anchors.Add(new System.Drawing.Rectangle(anchor, cl.m_size));
+				}
+				else
+					occlusionCache.Add(cl._rect);
+			}
+
+			System.Drawing.Rectangle[] lastAnchors = (System.Drawing.Rectangle[])anchors.ToArray(typeof(System.Drawing.Rectangle));
+			if (plotRect != m_LastPlotRect || !SameRects(lastAnchors, m_LastAnchors))
+				ClearCachedLabels();
+			m_LastPlotRect = plotRect;
+			m_LastAnchors = lastAnchors;
+
+			if (m_CachedRectInfo == null)
+			{
+				// Extra items are placed after the chart's own labels in the same array.
+				int numberLabelRects = labelCache.Count + extraItems.Count;
+				if (numberLabelRects == 0)
+				{
+					m_CachedRectInfo = new C1.Win.DorviRoBase.LeaderLine[0];
+					return;
+				}
+				C1.Win.DorviRoBase.LeaderLine[] validLabels = new C1.Win.DorviRoBase.LeaderLine[numberLabelRects];
+				labelCache.CopyTo(validLabels);
+				// guarantee that extra label objects use the auto arrangement settings
+				foreach (C1.Win.DorviRoBase.LeaderLine advLabelInfo in extraItems)
+					advLabelInfo.priority = arrangement.offsetValue;
+				extraItems.CopyTo(validLabels, labelCache.Count);
+
+				C1.Win.DorviRoBase.LabelPlacer mgr = new C1.Win.DorviRoBase.LabelPlacer(validLabels);
+				int numberOcclusionRects = occlusionCache.Count + extraRects.Count;
+				if (numberOcclusionRects > 0)
+				{
+					System.Drawing.Rectangle[] occlusionRects = new System.Drawing.Rectangle[numberOcclusionRects];
+					occlusionCache.CopyTo(occlusionRects);
+					extraRects.CopyTo(occlusionRects, occlusionCache.Count);
+					mgr.Obstacles = occlusionRects;
+				}
+				mgr.Bounds = plotRect;
+				mgr.ApplyArrangement(arrangement);
+				// Data point anchors are supplied only for decimation with the DataPoint option.
+				if ((arrangement.Options & AutoLabelArrangementOptions.DataPoint) > 0 && arrangement.Method == AutoLabelArrangementMethodEnum.Decimation)
+					mgr.Anchors = GetDataPointPositions();
+				mgr.Arrange();
+				m_CachedRectInfo = mgr.Labels;
+			}
+
+			foreach (C1.Win.DorviRoBase.LeaderLine labelRect in m_CachedRectInfo)
+			{
+				ChartLabel cl = labelRect.Tag as ChartLabel;
+				if (cl == null)
+					continue;
+				// a label the placer gave up is not drawn
+				if (labelRect.IsSelected)
+					cl.m_size = System.Drawing.Size.Empty;
+				else
+					cl.SetArrangedLocation(labelRect.Bounds.Location, labelRect.Location, labelRect.GetAnchorPoint());
+			}
+		}
+
+		private static bool SameRects(System.Drawing.Rectangle[] a, System.Drawing.Rectangle[] b)
+		{
+			if (a == null || b == null || a.Length != b.Length)
+				return false;
+			for (int i = 0; i < a.Length; i++)
+				if (a[i] != b[i])
+					return false;
+			return true;
+		}
+
+		/// <summary>
+		/// The pixel positions of the plotted points of the XY groups, so the placer can keep labels off them.
+		/// Returns null when there are none.
+		/// </summary>
+		private System.Drawing.Point[] GetDataPointPositions()
+		{
+			ArrayList list = new ArrayList();
+			for (int i = 0; i < m_chart.ChartGroups.Count; i++)
+			{
+				ChartGroup cg = m_chart.ChartGroups[i];
+				if (cg.ChartType != Chart2DTypeEnum.XYPlot || cg._plotCache == null)
+					continue;
+				int n = cg._plotCache.GetPointCount();
+				for (int j = 0; j < n; j++)
+					list.Add(cg._plotCache.GetPoint(j));
+			}
+			if (list.Count > 0)
+				return (System.Drawing.Point[])list.ToArray(typeof(System.Drawing.Point));
+			return null;
+		}
+
+		#endregion
 	}	
 	#endregion	
+
+	#region ** AutoLabelArrangement (joined from 068's copy of ChartLabels)
+
+	/// <summary>
+	/// The settings of the labels' auto-arrangement: the sides tried, the method, the offset from the anchor and the
+	/// iterations of the annealing.
+	/// </summary>
+	[Browsable(true)]
+	[TypeConverter(typeof(C1.Win.DorviRoBase.dorviRoTypeConverter))]
+	[EditorBrowsable(EditorBrowsableState.Always)]
+	public class AutoLabelArrangement : C1.Win.DorviRoBase.AutoLabelArrangement
+	{
+		internal ChartLabels owner;
+
+		/// <summary>
+		/// Any change to the arrangement settings clears the label cache and repaints; nothing
+		/// happens before an owner is set.
+		/// </summary>
+		protected override void NotifyChanges()
+		{
+			if (owner != null)
+				owner.InvalidateLabels();
+		}
+
+		/// <summary>
+		/// Gets or sets the options of label arrangement.
+		/// </summary>
+		[ChartDescription("Gets or sets the options of label arrangment.")]
+		[System.Xml.Serialization.XmlAttribute()]
+		[DefaultValue(AutoLabelArrangementOptions.Default)]
+		[RefreshProperties(RefreshProperties.All)]
+		[Editor(typeof(C1.Win.DorviRoBase.FlagEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		public AutoLabelArrangementOptions Options
+		{
+			get{return (AutoLabelArrangementOptions)placement;}
+			set
+			{
+				placement = (C1.Win.DorviRoBase.ChartFlags)value;
+				NotifyChanges();
+			}
+		}
+
+		/// <summary>
+		/// Gets or sets the method of label arrangement.
+		/// </summary>
+		[ChartDescription("Gets or sets the method of label arrangment.")]
+		[System.Xml.Serialization.XmlAttribute()]
+		[DefaultValue(AutoLabelArrangementMethodEnum.Decimation)]
+		public AutoLabelArrangementMethodEnum Method
+		{
+			get{return (AutoLabelArrangementMethodEnum)strategy;}
+			set
+			{
+				strategy = (C1.Win.DorviRoBase.Orientation2)value;
+				NotifyChanges();
+			}
+		}
+
+		internal void CopyFrom(AutoLabelArrangement auto)
+		{
+			if (auto!=null)
+			{
+				// things that drive NotifyChanges aren't transfered
+				placement = auto.placement;
+				maxIterations = auto.maxIterations;
+				offsetValue = auto.offsetValue;
+				strategy = auto.strategy;
+			}
+		}
+	}
+	#endregion
 
 	#region ** ChartDataSeriesEventArgs
 	/// <summary>
