@@ -81,21 +81,21 @@ internal class TitleText
 		{
 			// The first visible button in the order help, minimize, maximize, close sets the right
 			// edge, because each one sits further left than those after it.
-			if (ribbonForm.HelpButton.p_a)
+			if (ribbonForm.HelpButton.Visible)
 			{
-				right = ribbonForm.HelpButton.p_d;
+				right = ribbonForm.HelpButton.Bounds.X;
 			}
-			else if (ribbonForm.MinimizeButton.p_a)
+			else if (ribbonForm.MinimizeButton.Visible)
 			{
-				right = ribbonForm.MinimizeButton.p_d;
+				right = ribbonForm.MinimizeButton.Bounds.X;
 			}
-			else if (ribbonForm.MaximizeButton.p_a)
+			else if (ribbonForm.MaximizeButton.Visible)
 			{
-				right = ribbonForm.MaximizeButton.p_d;
+				right = ribbonForm.MaximizeButton.Bounds.X;
 			}
-			else if (ribbonForm.CloseButton.p_a)
+			else if (ribbonForm.CloseButton.Visible)
 			{
-				right = ribbonForm.CloseButton.p_d;
+				right = ribbonForm.CloseButton.Bounds.X;
 			}
 			else
 			{
@@ -117,21 +117,21 @@ internal class TitleText
 		{
 			// Mirrored layout: the text starts after the right edge of the first visible button,
 			// which is its position plus one button width.
-			if (ribbonForm.HelpButton.p_a)
+			if (ribbonForm.HelpButton.Visible)
 			{
-				left = ribbonForm.HelpButton.p_d + buttonWidth;
+				left = ribbonForm.HelpButton.Bounds.X + buttonWidth;
 			}
-			else if (ribbonForm.MinimizeButton.p_a)
+			else if (ribbonForm.MinimizeButton.Visible)
 			{
-				left = ribbonForm.MinimizeButton.p_d + buttonWidth;
+				left = ribbonForm.MinimizeButton.Bounds.X + buttonWidth;
 			}
-			else if (ribbonForm.MaximizeButton.p_a)
+			else if (ribbonForm.MaximizeButton.Visible)
 			{
-				left = ribbonForm.MaximizeButton.p_d + buttonWidth;
+				left = ribbonForm.MaximizeButton.Bounds.X + buttonWidth;
 			}
-			else if (ribbonForm.CloseButton.p_a)
+			else if (ribbonForm.CloseButton.Visible)
 			{
-				left = ribbonForm.CloseButton.p_d + buttonWidth;
+				left = ribbonForm.CloseButton.Bounds.X + buttonWidth;
 			}
 			else
 			{
@@ -165,7 +165,7 @@ internal class TitleText
 		bool isActive = ribbonForm.IsActive;
 		Color color = ribbonForm.RibbonStyle.ColorSet[isActive ? C1.Win.Ribbon.StyleColor.FormTextActiveColor : C1.Win.Ribbon.StyleColor.FormTextInactiveColor];
 		// When the brush gives an empty colour, the text is drawn with no background fill.
-		Color brushColor = ribbonForm.RibbonStyle.BrushSet.m_b(ribbonForm.IsActiveOrDesign ? C1.Win.Ribbon.StyleBrush.FormTextActiveBrush : C1.Win.Ribbon.StyleBrush.FormTextInactiveBrush).GetBrushColor();
+		Color brushColor = ribbonForm.RibbonStyle.BrushSet.GetBrushProvider(ribbonForm.IsActiveOrDesign ? C1.Win.Ribbon.StyleBrush.FormTextActiveBrush : C1.Win.Ribbon.StyleBrush.FormTextInactiveBrush).GetBrushColor();
 		TextFormatFlags textFormatFlags = TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.NoPrefix | TextFormatFlags.EndEllipsis;
 		if (ribbonForm.IsRightToLeftLayout)
 		{

@@ -907,5 +907,28 @@ namespace C1.Win.Ribbon
         /// </summary>
         TabGroupLine_Yellow,
         #endregion Color palette: TabColor
+
+        #region Color palette: ribbon form (named by C1RibbonForm, its caption buttons and title)
+        /// <summary>Form title bar border (active)</summary>
+        FormTitleBarBorderActive,
+        /// <summary>Form title bar border (inactive)</summary>
+        FormTitleBarBorderInactive,
+        /// <summary>Caption button glyph on a hot button (active)</summary>
+        FormActiveGlyphButton,
+        /// <summary>Caption button glyph on a hot button (inactive)</summary>
+        FormInactiveGlyphButton,
+        /// <summary>Close button glyph when hot (active)</summary>
+        FormActiveGlyphCloseButton,
+        /// <summary>Close button glyph when hot (inactive)</summary>
+        FormInactiveGlyphCloseButton,
+        /// <summary>Caption button glyph of an enabled button in an inactive form</summary>
+        FormEnabledGlyphButton,
+        /// <summary>Caption button glyph of a disabled button</summary>
+        FormDisabledGlyphButton,
+        /// <summary>Form title text (active)</summary>
+        FormTextActiveColor,
+        /// <summary>Form title text (inactive)</summary>
+        FormTextInactiveColor,
+        #endregion
     }
 }

@@ -69,5 +69,10 @@ namespace C1.Win.Ribbon
         /// </summary>
         FontSample, 
         #endregion
+
+        /// <summary>
+        /// Font of the ribbon form's content (C1RibbonForm sets it as the form's font)
+        /// </summary>
+        FormContent,
     }
 }

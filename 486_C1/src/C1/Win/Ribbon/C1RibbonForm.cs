@@ -2641,11 +2641,11 @@ namespace C1.Win.Ribbon
 			UpdateRegion(true);
 			if (HasRibbon)
 			{
-				((IRibbonControl)attachedRibbon).UpdateState();
+				((IRibbonControl)attachedRibbon).UpdateState(true, true);
 			}
 			if (HasStatusBar)
 			{
-				((IRibbonControl)attachedStatusBar).UpdateState();
+				((IRibbonControl)attachedStatusBar).UpdateState(true, true);
 			}
 		}
 
@@ -3090,7 +3090,7 @@ namespace C1.Win.Ribbon
 					Graphics g = Graphics.FromImage(bitmap);
 					if (ShowsFullTitleBar)
 					{
-						IBrushProvider brushProvider = RibbonStyle.BrushSet.m_b(active ? StyleBrush.FormTitleActive : StyleBrush.FormTitleInactive);
+						IBrushProvider brushProvider = RibbonStyle.BrushSet.GetBrushProvider(active ? StyleBrush.FormTitleActive : StyleBrush.FormTitleInactive);
 						Rectangle titleRect = new Rectangle(0, 0, width, titleHeight);
 						Brush brush = brushProvider.GetBrush(titleRect);
 						g.FillRectangle(brush, titleRect);
@@ -3148,7 +3148,7 @@ namespace C1.Win.Ribbon
 					g.DrawRectangle(pen, frameRect);
 					if (!minimized)
 					{
-						IBrushProvider brushProvider = RibbonStyle.BrushSet.m_b(active ? StyleBrush.FormTitleActive : StyleBrush.FormTitleInactive);
+						IBrushProvider brushProvider = RibbonStyle.BrushSet.GetBrushProvider(active ? StyleBrush.FormTitleActive : StyleBrush.FormTitleInactive);
 						pen.Color = brushProvider.GetBrushColor();
 						// An MDI child border of n pixels is drawn as an outline plus n - 1 inner
 						// rings in the title colour. Example: a border of 4 gives the outline and

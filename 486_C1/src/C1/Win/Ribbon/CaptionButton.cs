@@ -236,7 +236,7 @@ namespace C1.Win.Ribbon
             switch (Kind)
             {
                 case ButtonKind.Help:
-                    if (Form.HelpButton && !Form.MinimizeBox && !Form.MaximizeBox)
+                    if (((System.Windows.Forms.Form)Form).HelpButton && !Form.MinimizeBox && !Form.MaximizeBox)
                     {
                         Visible = true;
                         Enabled = true;
@@ -314,12 +314,12 @@ namespace C1.Win.Ribbon
                     if (Kind == ButtonKind.Close)
                     {
                         textColor = style.ColorSet[Form.IsActiveOrDesign ? StyleColor.FormActiveGlyphCloseButton : StyleColor.FormInactiveGlyphCloseButton];
-                        bgBrush = style.BrushSet.m_b(Form.IsActiveOrDesign ? StyleBrush.FormActiveCloseButton : StyleBrush.FormInactiveCloseButton);
+                        bgBrush = style.BrushSet.GetBrushProvider(Form.IsActiveOrDesign ? StyleBrush.FormActiveCloseButton : StyleBrush.FormInactiveCloseButton);
                     }
                     else
                     {
                         textColor = style.ColorSet[Form.IsActiveOrDesign ? StyleColor.FormActiveGlyphButton : StyleColor.FormInactiveGlyphButton];
-                        bgBrush = style.BrushSet.m_b(Form.IsActiveOrDesign ? StyleBrush.FormActiveButton : StyleBrush.FormInactiveButton);
+                        bgBrush = style.BrushSet.GetBrushProvider(Form.IsActiveOrDesign ? StyleBrush.FormActiveButton : StyleBrush.FormInactiveButton);
                     }
                     break;
                 case ButtonState.Inactive:
@@ -329,12 +329,12 @@ namespace C1.Win.Ribbon
                     if (Kind == ButtonKind.Close)
                     {
                         textColor = style.ColorSet[StyleColor.FormPressedCloseButton];
-                        bgBrush = style.BrushSet.m_b(StyleBrush.FormPressedCloseButton);
+                        bgBrush = style.BrushSet.GetBrushProvider(StyleBrush.FormPressedCloseButton);
                     }
                     else
                     {
                         textColor = style.ColorSet[StyleColor.FormPressedGlyph];
-                        bgBrush = style.BrushSet.m_b(StyleBrush.FormPressedButton);
+                        bgBrush = style.BrushSet.GetBrushProvider(StyleBrush.FormPressedButton);
                     }
                     break;
             }
@@ -711,12 +711,12 @@ namespace C1.Win.Ribbon
                     if (Kind == ButtonKind.MdiClose)
                     {
                         textColor = style.ColorSet[Form.IsActiveOrDesign ? StyleColor.FormActiveGlyphCloseButton : StyleColor.FormInactiveGlyphCloseButton];
-                        bgBrush = style.BrushSet.m_b(Form.IsActiveOrDesign ? StyleBrush.FormActiveCloseButton : StyleBrush.FormInactiveCloseButton);
+                        bgBrush = style.BrushSet.GetBrushProvider(Form.IsActiveOrDesign ? StyleBrush.FormActiveCloseButton : StyleBrush.FormInactiveCloseButton);
                     }
                     else
                     {
                         textColor = style.ColorSet[Form.IsActiveOrDesign ? StyleColor.FormActiveGlyphButton : StyleColor.FormInactiveGlyphButton];
-                        bgBrush = style.BrushSet.m_b(Form.IsActiveOrDesign ? StyleBrush.FormActiveButton : StyleBrush.FormInactiveButton);
+                        bgBrush = style.BrushSet.GetBrushProvider(Form.IsActiveOrDesign ? StyleBrush.FormActiveButton : StyleBrush.FormInactiveButton);
                     }
                     break;
                 case ButtonState.Inactive:
@@ -726,12 +726,12 @@ namespace C1.Win.Ribbon
                     if (Kind == ButtonKind.MdiClose)
                     {
                         textColor = style.ColorSet[StyleColor.FormPressedCloseButton];
-                        bgBrush = style.BrushSet.m_b(StyleBrush.FormPressedCloseButton);
+                        bgBrush = style.BrushSet.GetBrushProvider(StyleBrush.FormPressedCloseButton);
                     }
                     else
                     {
                         textColor = style.ColorSet[StyleColor.FormPressedGlyph];
-                        bgBrush = style.BrushSet.m_b(StyleBrush.FormPressedButton);
+                        bgBrush = style.BrushSet.GetBrushProvider(StyleBrush.FormPressedButton);
                     }
                     break;
             }

@@ -258,7 +258,7 @@ namespace C1.Win.Ribbon
 			return flag;
 		}
 
-		public static Font GetFont(IRibbonItem item)
+		internal static Font GetFont(IRibbonItem item)
 		{
 			while (item != null)
 			{

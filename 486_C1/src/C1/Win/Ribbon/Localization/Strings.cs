@@ -19,6 +19,21 @@ namespace C1.Win.Ribbon.Localization
 			{
 				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Configuration ToolBar Items Collection Editor"); }
 			}
+
+			public static string MustBeGreaterOrEqual
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Value of '{0}' is not valid for '{1}'. '{1}' must be greater than or equal to {2}."); }
+			}
+
+			public static string MustBeLessOrEqual
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Value of '{0}' is not valid for '{1}'. '{1}' must be less than or equal to {2}."); }
+			}
+
+			public static string ValueMustBePositive
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "'{0}' must be positive."); }
+			}
 		}
 	}
 

@@ -19,7 +19,7 @@ namespace C1.Win.Ribbon
 	/// <summary>The ribbon: tabs of grouped commands under a quick access toolbar.</summary>
 	[ToolboxItem(true)]
 	[LicenseProvider(typeof(LicenseProvider))]
-	public class C1Ribbon : Control, IRibbonControl, IRibbonItem, ISupportInitialize, ISupportDeserialization
+	public class C1Ribbon : KeyTipRibbon, IRibbonControl, IRibbonItem, ISupportInitialize, ISupportDeserialization
 	{
 		private const int RowHeight = 24;
 		private const int GroupsHeight = 76;
@@ -266,6 +266,107 @@ namespace C1.Win.Ribbon
 		IRibbonClientDesigner IRibbonControl.ClientDesigner
 		{
 			get { return ClientDesigner; }
+		}
+
+		private Control _previousFocus;
+		private bool _hideTabHeaderRow;
+		private RibbonAppearance _appearance;
+
+		bool IRibbonControl.DesignMode
+		{
+			get { return DesignMode; }
+		}
+
+		bool IRibbonControl.Selectable
+		{
+			get { return CanSelect; }
+		}
+
+		Control IRibbonControl.PreviousFocus
+		{
+			get { return _previousFocus; }
+			set { _previousFocus = value; }
+		}
+
+		string IRibbonItem.TextLabel
+		{
+			get { return Text; }
+		}
+
+		IRibbonControl IRibbonItem.RibbonControl
+		{
+			get { return this; }
+		}
+
+		bool IRibbonItem.SupportTabIndex
+		{
+			get { return true; }
+		}
+
+		/// <summary>Gets or sets whether the tab header row is hidden (the selected tab's groups still show).</summary>
+		[DefaultValue(false)]
+		public bool HideTabHeaderRow
+		{
+			get { return _hideTabHeaderRow; }
+			set
+			{
+				if (_hideTabHeaderRow == value)
+					return;
+				_hideTabHeaderRow = value;
+				UpdateState(true, true);
+			}
+		}
+
+		/// <summary>The parts of the caption row that the ribbon form reports to the system.</summary>
+		internal RibbonAppearance p_b
+		{
+			get
+			{
+				if (_appearance == null)
+					_appearance = new RibbonAppearance();
+				return _appearance;
+			}
+		}
+
+		/// <summary>The bounds of one of the ribbon's elements in its client coordinates.</summary>
+		internal Rectangle GetBounds(Element element)
+		{
+			return element == null ? Rectangle.Empty : XRibbonElement.ToClient(element);
+		}
+
+		/// <summary>
+		/// The mouse wheel over the tab row: selects the next (<paramref name="next"/>) or the previous visible tab;
+		/// <paramref name="wrap"/>: past the last comes the first (and the other way).
+		/// </summary>
+		internal void m_bg(bool next, bool wrap)
+		{
+			List<RibbonTab> tabs = VisibleTabs;
+			if (tabs.Count == 0)
+				return;
+			int i = _selectedTab == null ? -1 : tabs.IndexOf(_selectedTab);
+			i += next ? 1 : -1;
+			if (i < 0)
+				i = wrap ? tabs.Count - 1 : 0;
+			else if (i >= tabs.Count)
+				i = wrap ? 0 : tabs.Count - 1;
+			SelectedTab = tabs[i];
+		}
+
+		/// <summary>F10 while the key tips show: hides them (true: the ribbon used the key).</summary>
+		internal bool m_bh()
+		{
+			if (!p_ac.Shown)
+				return false;
+			p_ac.m_v();
+			return true;
+		}
+
+		/// <summary>A command key while the key tips show: Escape hides them (true: the ribbon used the key).</summary>
+		internal bool m_bi(ref Message msg, Keys keyData)
+		{
+			if (p_ac.Shown && keyData == Keys.Escape)
+				return true;
+			return false;
 		}
 
 		public void BeginInit()
@@ -562,7 +663,7 @@ namespace C1.Win.Ribbon
 		{
 			if (button.Visible)
 				ControlPaint.DrawScrollButton(g, XRibbonElement.ToClient(button), kind,
-					button.IsEnabled ? ButtonState.Normal : ButtonState.Inactive);
+					button.IsEnabled ? System.Windows.Forms.ButtonState.Normal : System.Windows.Forms.ButtonState.Inactive);
 		}
 
 		protected override void OnMouseMove(MouseEventArgs e)

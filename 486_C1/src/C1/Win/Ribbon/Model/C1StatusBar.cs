@@ -23,7 +23,11 @@ namespace C1.Win.Ribbon
 	/// <summary>A status bar with a left and a right pane of ribbon items.</summary>
 	[ToolboxItem(true)]
 	[LicenseProvider(typeof(LicenseProvider))]
+#if C1RIBBON
 	public class C1StatusBar : Control, IRibbonControl, IRibbonItem, ISupportInitialize
+#else
+	public class C1StatusBar : StatusBarBase, IRibbonControl, IRibbonItem, ISupportInitialize
+#endif
 	{
 		private RibbonItemCollection _leftPaneItems;
 		private RibbonItemCollection _rightPaneItems;
@@ -128,6 +132,41 @@ namespace C1.Win.Ribbon
 		}
 #endif
 
+#if !C1RIBBON
+		private Control _previousFocus;
+
+		bool IRibbonControl.DesignMode
+		{
+			get { return DesignMode; }
+		}
+
+		bool IRibbonControl.Selectable
+		{
+			get { return CanSelect; }
+		}
+
+		Control IRibbonControl.PreviousFocus
+		{
+			get { return _previousFocus; }
+			set { _previousFocus = value; }
+		}
+
+		string IRibbonItem.TextLabel
+		{
+			get { return Text; }
+		}
+
+		IRibbonControl IRibbonItem.RibbonControl
+		{
+			get { return this; }
+		}
+
+		bool IRibbonItem.SupportTabIndex
+		{
+			get { return true; }
+		}
+
+#endif
 		public void BeginInit()
 		{
 			_initCount++;

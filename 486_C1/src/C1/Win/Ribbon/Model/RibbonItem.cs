@@ -93,6 +93,26 @@ namespace C1.Win.Ribbon
 
 		/// <summary>The kinds of item the collection editor offers for one of the item's lists.</summary>
 		Type[] GetEditorNewItemTypes(ItemListType listType);
+#if !C1RIBBON
+
+		/// <summary>The item's name.</summary>
+		string Name { get; }
+
+		/// <summary>The item's text as its label shows it.</summary>
+		string TextLabel { get; }
+
+		/// <summary>The ribbon or status bar of the item.</summary>
+		IRibbonControl RibbonControl { get; }
+
+		/// <summary>The design container of the item, or null.</summary>
+		IContainer Container { get; }
+
+		/// <summary>True if the item has a place in the tab order.</summary>
+		bool SupportTabIndex { get; }
+
+		/// <summary>The item's place in the tab order.</summary>
+		int TabIndex { get; set; }
+#endif
 	}
 
 	/// <summary>The control (ribbon or status bar) at the root of an item tree.</summary>
@@ -107,6 +127,15 @@ namespace C1.Win.Ribbon
 #if !C1RIBBON
 		/// <summary>The designer of the control on a design surface, or null.</summary>
 		IRibbonClientDesigner ClientDesigner { get; }
+
+		/// <summary>True if the control stands on a design surface.</summary>
+		bool DesignMode { get; }
+
+		/// <summary>True if the control takes the focus (for keyboard navigation).</summary>
+		bool Selectable { get; }
+
+		/// <summary>The control that had the focus before this one took it.</summary>
+		System.Windows.Forms.Control PreviousFocus { get; set; }
 #endif
 	}
 
@@ -385,7 +414,11 @@ namespace C1.Win.Ribbon
 		/// <summary>Makes the item's view element.</summary>
 		internal virtual void CreateElement()
 		{
+#if C1RIBBON
 			XRibbonElement = new XRibbonElement(this);
+#else
+			XRibbonElement = new GroupElement(this);
+#endif
 		}
 
 		/// <summary>Raises <see cref="Click"/> as the user's click does, if the item is enabled; a copy clicks its item.</summary>
@@ -542,6 +575,32 @@ namespace C1.Win.Ribbon
 		}
 
 		/// <summary>Shows the item's type and text.</summary>
+#if !C1RIBBON
+		private int _tabIndex;
+
+		string IRibbonItem.TextLabel
+		{
+			get { return Text; }
+		}
+
+		IRibbonControl IRibbonItem.RibbonControl
+		{
+			get { return RibbonControl; }
+		}
+
+		/// <summary>Items have no place in the control's tab order.</summary>
+		bool IRibbonItem.SupportTabIndex
+		{
+			get { return false; }
+		}
+
+		int IRibbonItem.TabIndex
+		{
+			get { return _tabIndex; }
+			set { _tabIndex = value; }
+		}
+
+#endif
 		public override string ToString()
 		{
 			return string.IsNullOrEmpty(Text) ? GetType().Name : GetType().Name + ": " + Text;

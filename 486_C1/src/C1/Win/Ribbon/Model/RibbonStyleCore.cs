@@ -192,6 +192,72 @@ namespace C1.Win.Ribbon
 				h(this, EventArgs.Empty);
 		}
 
+		private ThemeColor _themeColor = ThemeColor.Blue;
+		private ThemeLightness _themeLightness = ThemeLightness.Colorful;
+		private int _dpi = 96;
+
+		/// <summary>The theme colour the style was made for.</summary>
+		internal ThemeColor p_a
+		{
+			get { return _themeColor; }
+		}
+
+		/// <summary>The theme lightness the style was made for.</summary>
+		internal ThemeLightness p_b
+		{
+			get { return _themeLightness; }
+		}
+
+		/// <summary>The DPI the style's sizes are for.</summary>
+		internal int Dpi
+		{
+			get { return _dpi; }
+		}
+
+		/// <summary>Takes the theme colour and lightness of another style (a copy: no StyleChanged).</summary>
+		internal void m_d(ThemeColor themeColor, ThemeLightness themeLightness)
+		{
+			_themeColor = themeColor;
+			_themeLightness = themeLightness;
+		}
+
+		/// <summary>Changes the theme colour and lightness; StyleChanged follows if either changed.</summary>
+		public void Update(ThemeColor themeColor, ThemeLightness themeLightness)
+		{
+			if (_themeColor == themeColor && _themeLightness == themeLightness)
+				return;
+			_themeColor = themeColor;
+			_themeLightness = themeLightness;
+			OnStyleChanged();
+		}
+
+		/// <summary>
+		/// Makes the style anew for a theme colour and lightness: the colours and brushes set on it are dropped
+		/// (keepFonts: the font changes stay). StyleChanged follows.
+		/// </summary>
+		internal void Refresh(ThemeColor themeColor, ThemeLightness themeLightness, bool keepFonts)
+		{
+			BeginUpdate();
+			_themeColor = themeColor;
+			_themeLightness = themeLightness;
+			_brushSet.ResetBrushes();
+			_colorSet.ResetColors();
+			if (!keepFonts)
+				_fontSet.ResetDeltas();
+			_changed = true;
+			EndUpdate();
+		}
+
+		/// <summary>The style moves from one DPI to another for the given control (its glyphs are made anew).</summary>
+		internal void m_c(int oldDpi, int newDpi, ISupportDpi target)
+		{
+			if (newDpi <= 0 || (_dpi == newDpi && oldDpi == newDpi))
+				return;
+			_dpi = newDpi;
+			_glyphSet.Reset();
+			OnStyleChanged();
+		}
+
 		/// <summary>A glyph linked to the style changed.</summary>
 		internal void LinkerChanged()
 		{

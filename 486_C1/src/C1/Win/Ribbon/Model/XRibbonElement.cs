@@ -78,6 +78,11 @@ namespace C1.Win.Ribbon
 #endif
 
 		/// <summary>Marks the element (and, if <paramref name="children"/>, its children) for a new style and layout.</summary>
+#if !C1RIBBON
+		/// <summary>True while the element is hidden for a moment (its place is kept, e.g. while it is dragged).</summary>
+		internal bool IsHiddenTemporarily { get; set; }
+
+#endif
 		internal void InvalidateStyle(bool children)
 		{
 			SetDirty(true, !children);
