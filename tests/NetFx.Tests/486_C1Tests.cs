@@ -652,4 +652,178 @@ namespace NetFx.Tests
             }
         }
     }
+
+    // The ribbon form's layer (C1RibbonForm itself does not load on Mono: its OnDpiChanged override names a Form
+    // member Mono lacks). What the form hands on to the ribbon, the key tips it drives, the tab switch of its mouse
+    // wheel, the caption buttons' glyphs and the QAT's shortcut numbers are reached as the form calls them.
+    public class RibbonFormLayerTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+        static object Call(object target, string name, params object[] args)
+        {
+            var type = target as Type ?? target.GetType();
+            var m = type.GetMethods(All).First(x => x.Name == name && x.GetParameters().Length == args.Length);
+            return m.Invoke(target is Type ? null : target, args);
+        }
+
+        static object Get(object target, string name)
+        {
+            var type = target as Type ?? target.GetType();
+            return type.GetProperty(name, All).GetValue(target is Type ? null : target);
+        }
+
+        [Fact]
+        public void TheFormsStateReachesTheRibbonAndAnMdiActivationKeepsItActive()
+        {
+            var ribbon = RibbonControlTests.NewRibbon();
+            Call(ribbon, "m_bo", null, true, FormWindowState.Normal, FormBorderStyle.Sizable, null, "Report.txt",
+                false, true, true, true, false, true, true);
+            Assert.Equal("Report.txt", Get(ribbon, "DocumentTitle"));
+            Assert.True((bool)Get(ribbon, "FormActive"));
+            Assert.Equal(new[] { false, true, true, true, false, true, true }, (bool[])Get(ribbon, "CaptionButtons"));
+
+            typeof(RibbonBase).GetProperty("p_ab", All).SetValue(ribbon, true);
+            Call(ribbon, "m_bu", false);
+            Assert.True((bool)Get(ribbon, "FormActive"));
+            typeof(RibbonBase).GetProperty("p_ab", All).SetValue(ribbon, false);
+            Call(ribbon, "m_bu", false);
+            Assert.False((bool)Get(ribbon, "FormActive"));
+
+            using (var child = new Form { Text = "Child 1" })
+            {
+                Call(ribbon, "m_bz", child);
+                Assert.Equal("Child 1", Get(ribbon, "MdiChildText"));
+                Call(ribbon, "m_ca");
+                Assert.Equal("", Get(ribbon, "MdiChildText"));
+            }
+            Call(ribbon, "m_bp");
+            Assert.Null(Get(ribbon, "FormHost"));
+        }
+
+        [Fact]
+        public void AltAloneShowsTheKeyTipsAndAnotherKeyOrASecondAltDoesNot()
+        {
+            var ribbon = RibbonControlTests.NewRibbon();
+            var tips = Get(ribbon, "p_ac");
+            Func<bool> shown = () => (bool)Get(tips, "Shown");
+
+            Assert.False((bool)Call(tips, "bcn"));
+            Call(tips, "hxd");
+            Assert.True(shown());
+            Assert.True((bool)Call(tips, "bcn"));   // a second Alt hides them and is used up
+            Assert.False(shown());
+
+            Call(tips, "bcn");
+            Call(tips, "dcx");                       // Alt+F: no key tips on the release
+            Call(tips, "hxd");
+            Assert.False(shown());
+
+            Call(tips, "urh");                       // F10 down, then up
+            Call(tips, "srl");
+            Assert.True(shown());
+            Assert.True((bool)Call(ribbon, "m_bh")); // F10 again: the ribbon uses it to hide them
+            Assert.False(shown());
+        }
+
+        [Fact]
+        public void TheMouseWheelOverTheTabsSelectsTheNextVisibleTab()
+        {
+            var ribbon = RibbonControlTests.NewRibbon();
+            var home = ribbon.Tabs.Add("Home");
+            var hidden = ribbon.Tabs.Add("Hidden");
+            hidden.Visible = false;
+            var view = ribbon.Tabs.Add("View");
+            ribbon.SelectedTab = home;
+
+            Call(ribbon, "m_bg", true, false);
+            Assert.Same(view, ribbon.SelectedTab);
+            Call(ribbon, "m_bg", true, false);
+            Assert.Same(view, ribbon.SelectedTab);
+            Call(ribbon, "m_bg", true, true);
+            Assert.Same(home, ribbon.SelectedTab);
+            Call(ribbon, "m_bg", false, false);
+            Assert.Same(home, ribbon.SelectedTab);
+        }
+
+        static Type Renderer => typeof(RibbonBase).Assembly.GetType("C1.Win.Ribbon.PathIconRenderer", true);
+
+        static Bitmap Render(C1.Framework.C1PathIcon icon, int dpi, bool rtl)
+        {
+            var r = Activator.CreateInstance(Renderer, All, null, new object[] { icon, 96 }, null);
+            Renderer.GetProperty("Color", All).SetValue(r, Color.Red);
+            Renderer.GetProperty("DeviceDpi", All).SetValue(r, dpi);
+            Renderer.GetProperty("RightToLeft", All).SetValue(r, rtl);
+            return (Bitmap)Call(r, "GetImage");
+        }
+
+        [Fact]
+        public void ACaptionButtonGlyphIsDrawnInItsColourAtTheFormsDpi()
+        {
+            var style = new RibbonStyle();
+            var close = style.GlyphSet.CreateIcon(StyleGlyph.CloseButton);
+            var image = Render(close, 96, false);
+            Assert.Equal(new Size(10, 10), image.Size);
+            // the cross: its centre is drawn in the colour, the middle of an edge is not
+            Assert.Equal(Color.Red.ToArgb(), image.GetPixel(5, 5).ToArgb() | unchecked((int)0xFF000000));
+            Assert.True(image.GetPixel(5, 5).A > 0);
+            Assert.Equal(0, image.GetPixel(5, 0).A);
+            Assert.Equal(new Size(20, 20), Render(close, 192, false).Size);
+
+            // right to left mirrors the glyph: a left half-square moves to the right
+            var half = new C1.Framework.C1PathIcon { Data = "M0,0 H5 V10 H0 Z", Size = new Size(10, 10) };
+            Assert.True(Render(half, 96, false).GetPixel(1, 5).A > 0);
+            Assert.Equal(0, Render(half, 96, true).GetPixel(1, 5).A);
+            Assert.True(Render(half, 96, true).GetPixel(8, 5).A > 0);
+
+            var bad = new C1.Framework.C1PathIcon { Data = "M0,0 L5", Size = new Size(10, 10) };
+            var e = Assert.Throws<TargetInvocationException>(() => Render(bad, 96, false));
+            Assert.IsType<FormatException>(e.InnerException);
+        }
+
+        [Fact]
+        public void QatShortcutsCountTheToolbarsButtonsFromOneThenDownFromNineThenLetters()
+        {
+            var ribbon = RibbonControlTests.NewRibbon();
+            var group = ribbon.Tabs.Add("Home").Groups.Add("Edit");
+            for (int i = 0; i < 46; i++)
+                ribbon.Qat.Items.Add(group.Items.Add("B" + i));
+            var util = typeof(RibbonBase).Assembly.GetType("C1.Win.Ribbon.RibbonUtil", true);
+            Func<int, string> key = i => (string)Call(util, "GetQatShortcutKey", ribbon.Qat.Items[i]);
+            Assert.Equal("1", key(0));
+            Assert.Equal("9", key(8));
+            Assert.Equal("09", key(9));
+            Assert.Equal("01", key(17));
+            Assert.Equal("0A", key(18));
+            Assert.Equal("0Z", key(43));
+            Assert.Equal("", key(44));
+        }
+
+        [Fact]
+        public void ThemeColoursAreTakenByTheirStyleNamesAndARefreshDropsThem()
+        {
+            var style = new RibbonStyle();
+            int changes = 0;
+            style.StyleChanged += (s, e) => changes++;
+            var holder = Activator.CreateInstance(typeof(RibbonBase).Assembly.GetType("C1.Win.Ribbon.ThemeHolder", true), All, null,
+                new object[] { new ThemeColors { FormTextActiveColor = Color.Teal } }, null);
+            style.BeginUpdate();
+            Call(typeof(RibbonBase).Assembly.GetType("C1.Win.Ribbon.ThemeApplier", true), "m_a", style, holder);
+            style.EndUpdate();
+            Assert.Equal(Color.Teal, style.ColorSet[StyleColor.FormTextActiveColor]);
+            Assert.Equal(1, changes);
+
+            style.Update(ThemeColor.Green, ThemeLightness.Black);
+            Assert.Equal(2, changes);
+            Call(style, "Refresh", ThemeColor.Green, ThemeLightness.Black, false);
+            Assert.NotEqual(Color.Teal, style.ColorSet[StyleColor.FormTextActiveColor]);
+            Assert.Equal(ThemeLightness.Black, Get(style, "p_b"));
+        }
+
+        public class ThemeColors
+        {
+            public Color FormTextActiveColor { get; set; }
+            public Color NotAStyleColor { get; set; } = Color.Pink;
+        }
+    }
 }

@@ -46,7 +46,7 @@ namespace C1.Win.Ribbon.Design
 
         protected override object SetItems(object editValue, object[] value)
         {
-            var items = editValue as RibbonTabGroupCollection;
+            var items = editValue as RibbonContextualTabGroupCollection;
             if (items == null || items.HoldQatItems)
                 return base.SetItems(editValue, value);
 

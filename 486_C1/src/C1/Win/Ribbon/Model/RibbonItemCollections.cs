@@ -384,6 +384,12 @@ namespace C1.Win.Ribbon
 		{
 		}
 
+		/// <summary>The ribbon the tab groups stand on, or null.</summary>
+		internal C1Ribbon Ribbon
+		{
+			get { return OwnerRibbon; }
+		}
+
 		internal override Type ItemType
 		{
 			get { return typeof(RibbonContextualTabGroup); }
