@@ -826,4 +826,81 @@ namespace NetFx.Tests
             public Color NotAStyleColor { get; set; } = Color.Pink;
         }
     }
+
+    // The QAT items editor: the toolbar's Items property opens QatItemsEditorForm (a modal dialog, answered here by a
+    // timer): the ribbon's items stand in its tree, those already on the toolbar are listed and greyed, a picked item
+    // is added, and OK puts copies of the listed items on the toolbar in the list's order.
+    public class QatItemsEditorTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+        class Context : ITypeDescriptorContext
+        {
+            public Context(object instance) { Instance = instance; }
+            public IContainer Container => null;
+            public object Instance { get; }
+            public PropertyDescriptor PropertyDescriptor => null;
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+            public object GetService(Type t) => null;
+        }
+
+        static TreeNode Find(TreeNodeCollection nodes, string text)
+        {
+            foreach (TreeNode n in nodes)
+            {
+                if (n.Text.StartsWith(text + " [")) return n;
+                var found = Find(n.Nodes, text);
+                if (found != null) return found;
+            }
+            return null;
+        }
+
+        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, All).GetValue(o);
+
+        [Fact]
+        public void ThePickedItemJoinsTheToolbarAfterTheOnesAlreadyOnIt()
+        {
+            var ribbon = RibbonControlTests.NewRibbon();
+            var group = ribbon.Tabs.Add("Home").Groups.Add("Clipboard");
+            var paste = group.Items.Add("Paste");
+            paste.Name = "paste";
+            var cut = group.Items.Add("Cut");
+            cut.Name = "cut";
+            ribbon.Qat.Items.Add(paste);
+
+            var editor = (UITypeEditor)TypeDescriptor.GetProperties(ribbon.Qat)["Items"].GetEditor(typeof(UITypeEditor));
+            Assert.Equal("QatItemsUITypeEditor", editor.GetType().Name);
+            Assert.Equal(UITypeEditorEditStyle.Modal, editor.GetEditStyle(null));
+
+            string[] listed = null;
+            bool pasteGreyed = false;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "QatItemsEditorForm");
+                if (dialog == null || !dialog.Visible) return;
+                timer.Stop();
+                var tree = Field<TreeView>(dialog, "treeView1");
+                var list = Field<ListBox>(dialog, "listBox1");
+                pasteGreyed = Find(tree.Nodes, "paste").ForeColor == SystemColors.GrayText;
+                tree.SelectedNode = Find(tree.Nodes, "cut");
+                Field<Button>(dialog, "btnAddExisting").PerformClick();
+                Field<Button>(dialog, "btnAddExisting").PerformClick(); // a second add of the same item is refused
+                listed = list.Items.Cast<object>().Select(x => x.ToString()).ToArray();
+                Field<Button>(dialog, "btnOK").PerformClick();
+            };
+            timer.Start();
+            editor.EditValue(new Context(ribbon.Qat), new ServiceContainer(), ribbon.Qat.Items);
+            timer.Dispose();
+
+            Assert.True(pasteGreyed);
+            Assert.Equal(new[] { "paste [RibbonButton]", "cut [RibbonButton]" }, listed);
+            Assert.Equal(new[] { "Paste", "Cut" }, ribbon.Qat.Items.Cast<RibbonItem>().Select(i => i.Text));
+            int clicks = 0;
+            cut.Click += (s, e) => clicks++;
+            ribbon.Qat.Items[1].PerformClick();
+            Assert.Equal(1, clicks);
+        }
+    }
 }

@@ -5,6 +5,7 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Ribbon.Localization;
+using DesignStrings = C1.Win.Ribbon.Localization.DesignStrings;
 
 namespace C1.Win.Ribbon.Design
 {
@@ -172,7 +173,7 @@ namespace C1.Win.Ribbon.Design
 		private void AddTabGroup(TreeNodeCollection tnc, RibbonContextualTabGroup tabGroup)
 		{
 			TreeNode node = new TreeNode();
-			node.Text = RibbonUtil.GetItemLabel(tabGroup);
+			node.Text = RibbonUtil.GetItemDisplayName(tabGroup);
 			node.Tag = tabGroup;
 			// Index 20 is the last default image added in the constructor.
 			int index = 20; //contextual tab group
@@ -191,7 +192,7 @@ namespace C1.Win.Ribbon.Design
 		private void AddTab(TreeNodeCollection tnc, RibbonTab tab)
 		{
 			TreeNode node = new TreeNode();
-			node.Text = RibbonUtil.GetItemLabel(tab);
+			node.Text = RibbonUtil.GetItemDisplayName(tab);
 			node.Tag = tab;
 			int index = 0;
 			// A tab's own small icon replaces default index 0 and receives a new index past the
@@ -213,7 +214,7 @@ namespace C1.Win.Ribbon.Design
 		private void AddGroup(TreeNodeCollection tnc, RibbonGroup group)
 		{
 			TreeNode node = new TreeNode();
-			node.Text = RibbonUtil.GetItemLabel(group);
+			node.Text = RibbonUtil.GetItemDisplayName(group);
 			node.Tag = group;
 			int index = 1;
 			C1BitmapIcon icon = group.IconSet.GetNextAvailableIcon(RibbonConst.Ribbon_SmallImageSize) as C1BitmapIcon;
@@ -230,7 +231,7 @@ namespace C1.Win.Ribbon.Design
 		private void AddItem(TreeNodeCollection tnc, RibbonItem item)
 		{
 			TreeNode node = new TreeNode();
-			node.Text = RibbonUtil.GetItemLabel(item);
+			node.Text = RibbonUtil.GetItemDisplayName(item);
 			node.Tag = item;
 			int imageIndex = 15; // Button
 			bool iconUsed = false;
@@ -397,7 +398,7 @@ namespace C1.Win.Ribbon.Design
 				if (node is RibbonQatGroupButton)
 					tn = FindNode(this.treeView1.Nodes, ((RibbonQatGroupButton)node).InnerGroup);
 				else
-					tn = FindNode(this.treeView1.Nodes, node);
+					tn = FindNode(this.treeView1.Nodes, node.Original ?? node); // a toolbar entry is a copy of the item it stands for
 				
 				// Current entries that are not found in the tree give null and are skipped, so
 				// they do not appear in the list.

@@ -46,11 +46,11 @@ namespace C1.Win.Ribbon.Design
 			if (qat == null)
 				return value;
 
-			QatItemsDialog dlg = new QatItemsDialog(qat, false);
+			QatItemsEditorForm dlg = new QatItemsEditorForm(qat, false);
 
 			if (dlg.ShowDialog() == DialogResult.OK)
 			{
-				ArrayList items = dlg.Items;
+				ArrayList items = dlg.QatList;
 
 				// dispose all old not deleted items.
 				qat.Items.ClearAndDisposeItemsDirect();

@@ -68,7 +68,7 @@ namespace C1.Win.Ribbon.Design {
 		private void AddTabGroup(TreeNodeCollection tnc, RibbonContextualTabGroup tabGroup)
 		{
 			TreeNode node = new TreeNode();
-            node.Text = RibbonUtil.GetItemLabel(tabGroup);
+            node.Text = RibbonUtil.GetItemDisplayName(tabGroup);
 			node.Tag = tabGroup;
 
 			int imgInd = 20;
@@ -87,7 +87,7 @@ namespace C1.Win.Ribbon.Design {
 		private void AddTab(TreeNodeCollection tnc, RibbonTab tab)
 		{
 			TreeNode node = new TreeNode();
-            node.Text = RibbonUtil.GetItemLabel(tab);
+            node.Text = RibbonUtil.GetItemDisplayName(tab);
 			node.Tag = tab;
 
 			int imgInd = 0;	// RibbonTab logo
@@ -109,7 +109,7 @@ namespace C1.Win.Ribbon.Design {
 		private void AddGroup(TreeNodeCollection tnc, RibbonGroup group)
 		{
 			TreeNode node = new TreeNode();
-            node.Text = RibbonUtil.GetItemLabel(group);
+            node.Text = RibbonUtil.GetItemDisplayName(group);
 			node.Tag = group;
 
 			int imgInd = 1;
@@ -131,7 +131,7 @@ namespace C1.Win.Ribbon.Design {
 		private void AddItem(TreeNodeCollection tnc, RibbonItem item)
 		{
 			TreeNode node = new TreeNode();
-            node.Text = RibbonUtil.GetItemLabel(item);
+            node.Text = RibbonUtil.GetItemDisplayName(item);
             node.Tag = item;
 
 			int imgInd = 15; // button logo

@@ -106,5 +106,60 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "32 x 32"); }
 		}
+
+		public static string ExistingItems
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Existing items:"); }
+		}
+
+		public static string QatItems
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Quick Access Toolbar items:"); }
+		}
+
+		public static string QatItemsCE
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Quick Access Toolbar Items Editor"); }
+		}
+
+		public static string QatMenuCE
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Quick Access Toolbar Menu Items Editor"); }
+		}
+
+		public static string QatMenuItems
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Quick Access Toolbar menu items:"); }
+		}
+
+		public static string AddToQuickAccessToolbar
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add to the Quick Access Toolbar"); }
+		}
+
+		public static string RemoveFromQat
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Remove from the Quick Access Toolbar"); }
+		}
+
+		public static string AddToHotItemList
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add to the menu of the Quick Access Toolbar"); }
+		}
+
+		public static string RemoveFromHot
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Remove from the menu of the Quick Access Toolbar"); }
+		}
+
+		public static string MoveUp
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Move Up"); }
+		}
+
+		public static string MoveDown
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Move Down"); }
+		}
 	}
 }

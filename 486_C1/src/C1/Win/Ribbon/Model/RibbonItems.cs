@@ -401,8 +401,29 @@ namespace C1.Win.Ribbon
 		}
 	}
 
+#if !C1RIBBON
+	/// <summary>The base of the items that drop down a list of further items (split button, menu, combo box).</summary>
+	public abstract class RibbonDropDownBase : RibbonItemContainer
+	{
+	}
+
+	/// <summary>An entry of a drop-down list that holds items of its own (a row of the list).</summary>
+	public class RibbonListItem : RibbonItemContainer
+	{
+	}
+
+	/// <summary>A colour of a colour picker's palette.</summary>
+	public class RibbonColorPickerItem : RibbonItem
+	{
+	}
+
+#endif
 	/// <summary>A button with a drop-down list of further items.</summary>
+#if C1RIBBON
 	public class RibbonSplitButton : RibbonItemContainer
+#else
+	public class RibbonSplitButton : RibbonDropDownBase
+#endif
 	{
 		internal override RibbonItemTypeCode GetRibbonItemTypeCode()
 		{
@@ -418,7 +439,11 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>A button that drops down a menu of items.</summary>
+#if C1RIBBON
 	public class RibbonMenu : RibbonItemContainer
+#else
+	public class RibbonMenu : RibbonDropDownBase
+#endif
 	{
 		internal override RibbonItemTypeCode GetRibbonItemTypeCode()
 		{
@@ -623,7 +648,11 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>A combo box: a text with a drop-down list of items.</summary>
+#if C1RIBBON
 	public class RibbonComboBox : RibbonItemContainer
+#else
+	public class RibbonComboBox : RibbonDropDownBase
+#endif
 	{
 		/// <summary>Gets or sets the width of the text area, in pixels.</summary>
 		[DefaultValue(80)]
@@ -1015,6 +1044,9 @@ namespace C1.Win.Ribbon
 		}
 
 		/// <summary>Gets the items the toolbar shows.</summary>
+#if !C1RIBBON
+		[Editor(typeof(Design.QatItemsUITypeEditor), typeof(System.Drawing.Design.UITypeEditor))]
+#endif
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public RibbonQatItemCollection Items
 		{
