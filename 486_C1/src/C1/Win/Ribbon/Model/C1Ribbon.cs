@@ -545,10 +545,11 @@ namespace C1.Win.Ribbon
 				foreach (RibbonItem item in _qat.Items)
 					if (item.Visible)
 						x = Place(g, item, x, 0, RowHeight);
-				// the tab headers
+				// the tab headers (unless their row is hidden)
 				x = 2;
-				foreach (RibbonTab tab in VisibleTabs)
-					x = Place(g, tab, x, RowHeight, RowHeight);
+				if (!_hideTabHeaderRow)
+					foreach (RibbonTab tab in VisibleTabs)
+						x = Place(g, tab, x, RowHeight, RowHeight);
 				if (_minimized || _selectedTab == null)
 					return;
 				// the groups, side by side in the tab's content area (which scrolls them if they are wider)
