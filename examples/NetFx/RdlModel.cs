@@ -9,7 +9,8 @@ namespace Examples
     /// <summary>
     /// The RDL 2008 model's pieces that build (155_C1, C1.TalleRen.4): a report's embedded images and a data source's
     /// connection properties are read from their RDL elements and written back through the framework's serializer;
-    /// then the records a report walks over its data (a DataTable, sorted and filtered as a report's data source asks).
+    /// then the records a report walks over its data (a DataTable, sorted and filtered as a report's data source asks)
+    /// and the report's aggregates over them, written in the RDL text form of their values.
     /// </summary>
     public static class RdlModel
     {
@@ -44,6 +45,18 @@ namespace Examples
             Console.WriteLine(string.Join(" | ", rs.GetFieldNames()));
             for (rs.MoveFirst(); !rs.EOF(); rs.MoveNext())
                 Console.WriteLine("{0} | {1}", rs.GetFieldValue(0), rs.GetFieldValue(1));
+
+            // the report's aggregates over all its records, as its aggregate context drives them
+            rs = new C1.TalleRen.RecordsetWrapper(table, null, 0);
+            var aggs = new DataAggregateFunction[] { new SumAgg(), new AvgAgg(), new MinAgg(), new MaxAgg(), new CountAgg() };
+            foreach (var agg in aggs)
+                agg.Reset();
+            for (rs.MoveFirst(); !rs.EOF(); rs.MoveNext())
+                foreach (var agg in aggs)
+                    agg.Iterate(rs.GetFieldValue(1));
+            foreach (var agg in aggs)
+                Console.WriteLine("{0}(Amount) = {1}", agg.GetType().Name.Replace("Agg", ""),
+                    C1.FendaRio.Utils.ObjToRdlString(agg.Finish()));
         }
     }
 }

@@ -188,5 +188,86 @@ namespace NetFx.Tests
             Assert.Throws<C1.TalleRen.DataAccessException>(() => new C1.TalleRen.RecordsetWrapper(42, null, 0));
         }
     }
-}
+    // the RDL report's aggregate functions over the records a report walks, as its aggregate context drives them
+    // (Reset, Iterate each value, Finish), and the text form of the values an RDL definition stores
+    public class RdlAggregateTests
+    {
+        private static object Run(DataAggregateFunction agg, params object[] values)
+        {
+            agg.Reset();
+            foreach (object v in values)
+                agg.Iterate(v);
+            return agg.Finish();
+        }
 
+        [Fact]
+        public void AggregatesOverTheRecordsOfAReport()
+        {
+            var table = new DataTable("Orders");
+            table.Columns.Add("Customer", typeof(string));
+            table.Columns.Add("Amount", typeof(decimal));
+            table.Rows.Add("Bruno", 30m);
+            table.Rows.Add("Ana", 10m);
+            table.Rows.Add("Carla", DBNull.Value);
+            table.Rows.Add("Ana", 25m);
+            var rs = new C1.TalleRen.RecordsetWrapper(table, null, 0);
+            var aggs = new DataAggregateFunction[] { new SumAgg(), new AvgAgg(), new MinAgg(), new MaxAgg(), new CountAgg(), new CountDistinctAgg(), new MinAgg() };
+            foreach (var a in aggs)
+                a.Reset();
+            for (rs.MoveFirst(); !rs.EOF(); rs.MoveNext())
+            {
+                for (int i = 0; i < 5; i++)
+                    aggs[i].Iterate(rs.GetFieldValue(1));
+                aggs[5].Iterate(rs.GetFieldValue(0));
+                aggs[6].Iterate(rs.GetFieldValue(0));
+            }
+            Assert.Equal(65.0, aggs[0].Finish());
+            Assert.Equal(65.0 / 3, (double)aggs[1].Finish(), 10);
+            Assert.Equal(10m, aggs[2].Finish());
+            Assert.Equal(30m, aggs[3].Finish());
+            Assert.Equal(3, aggs[4].Finish());           // the database null is not counted
+            Assert.Equal(3, aggs[5].Finish());           // Ana twice
+            Assert.Equal("Ana", aggs[6].Finish());       // text orders as text
+        }
+
+        [Fact]
+        public void TextAndNullsAreSkippedAndEmptyInputsGiveTheirEmptyValues()
+        {
+            Assert.Equal(3.0, Run(new AvgAgg(), 2, 4, "x", null));
+            Assert.Equal(0.0, Run(new SumAgg(), "12", "a"));          // text is no number, even "12"
+            Assert.Null(Run(new AvgAgg(), "x"));
+            Assert.Null(Run(new MaxAgg()));
+            Assert.Equal(0, new CountAgg().GetEmptyValue());
+            Assert.Null(new SumAgg().GetEmptyValue());
+            Assert.Equal(2.5, Run(new MaxAgg(), 1, 2.5, 2L));          // numbers of several types compare by value
+            Assert.Equal(2, Run(new CountDistinctAgg(), 1, 1.0, 1));   // 1 and 1.0 are two values
+            Assert.Equal(new DateTime(2020, 1, 2), Run(new MaxAgg(), new DateTime(2020, 1, 1), new DateTime(2020, 1, 2)));
+        }
+
+        [Fact]
+        public void ValuesWriteToRdlTextAndReadBack()
+        {
+            var saved = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("1234.5", C1.FendaRio.Utils.ObjToRdlString(1234.5));
+                Assert.Equal(1234.5, C1.FendaRio.Utils.RdlStringToObj("1234.5", C1.FendaRio.DataType.Float));
+                Assert.Equal(42, C1.FendaRio.Utils.RdlStringToObj("42", C1.FendaRio.DataType.Integer));
+                Assert.Equal("abc", C1.FendaRio.Utils.RdlStringToObj("abc", C1.FendaRio.DataType.Integer));   // a failed parse keeps the text
+                Assert.Equal(C1.FendaRio.DataType.Float, C1.FendaRio.Utils.GetObjDataType(2m));
+                Assert.Equal("true", C1.FendaRio.Utils.ObjToRdlString(true));
+                Assert.Equal(true, C1.FendaRio.Utils.RdlStringToObj("true", C1.FendaRio.DataType.Boolean));
+                Assert.Equal("Red", C1.FendaRio.Utils.ObjToRdlString(Color.Red));
+                Assert.Equal("#102030", C1.FendaRio.Utils.ObjToRdlString(Color.FromArgb(0x10, 0x20, 0x30)));
+                Assert.Equal("#80102030", C1.FendaRio.Utils.ObjToRdlString(Color.FromArgb(0x80, 0x10, 0x20, 0x30)));
+                var when = new DateTime(2021, 3, 4, 5, 6, 7, DateTimeKind.Utc);
+                Assert.Equal(when, C1.FendaRio.Utils.RdlStringToObj(C1.FendaRio.Utils.ObjToRdlString(when), C1.FendaRio.DataType.DateTime));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = saved;
+            }
+        }
+    }
+}

@@ -45,7 +45,7 @@ namespace C1.FendaRio.Rdl2008
 		/// <returns>true if value is number, false otherwise.</returns>
 		static protected bool IsNumber(object v)
 		{
-			return Utils.IsNumber(v);
+			return C1.FenleVel.Utils.IsNumber(v);
 		}
 
 		/// <summary>
@@ -55,7 +55,7 @@ namespace C1.FendaRio.Rdl2008
 		/// <returns>Number.</returns>
 		static protected double AsNumber(object v)
 		{
-			return Utils.AsNumber(v);
+			return C1.FenleVel.Utils.AsNumber(v);
 		}
 
 		/// <summary>
@@ -189,7 +189,7 @@ namespace C1.FendaRio.Rdl2008
 				{
 					_value = v;
 				}
-				else if (Utils.CompareObjects(v, _value) > 0)
+				else if (C1.FenleVel.Utils.CompareObjects(v, _value) > 0)
 				{
 					_value = v;
 				}
@@ -236,7 +236,7 @@ namespace C1.FendaRio.Rdl2008
 				{
 					_value = v;
 				}
-				else if (Utils.CompareObjects(v, _value) < 0)
+				else if (C1.FenleVel.Utils.CompareObjects(v, _value) < 0)
 				{
 					_value = v;
 				}
