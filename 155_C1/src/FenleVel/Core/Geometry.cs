@@ -106,11 +106,6 @@ namespace C1.FenleVel
             get { return _width == 0 && _height == 0; }
         }
 
-        public SizeF ToSizeF()
-        {
-            return new SizeF((float)_width, (float)_height);
-        }
-
         public static bool operator ==(SizeD a, SizeD b)
         {
             return a._width == b._width && a._height == b._height;
@@ -165,11 +160,6 @@ namespace C1.FenleVel
         public RectangleD(RectangleF rc)
             : this(rc.X, rc.Y, rc.Width, rc.Height)
         {
-        }
-
-        public static RectangleD FromLTRB(double left, double top, double right, double bottom)
-        {
-            return new RectangleD(left, top, right - left, bottom - top);
         }
 
         public double X
@@ -233,6 +223,26 @@ namespace C1.FenleVel
             get { return _width <= 0 || _height <= 0; }
         }
 
+        public PointD TopLeft
+        {
+            get { return new PointD(_x, _y); }
+        }
+
+        public PointD TopRight
+        {
+            get { return new PointD(_x + _width, _y); }
+        }
+
+        public PointD BottomLeft
+        {
+            get { return new PointD(_x, _y + _height); }
+        }
+
+        public PointD BottomRight
+        {
+            get { return new PointD(_x + _width, _y + _height); }
+        }
+
         public bool Contains(double x, double y)
         {
             return _x <= x && x < _x + _width && _y <= y && y < _y + _height;
@@ -251,27 +261,6 @@ namespace C1.FenleVel
         public bool IntersectsWith(RectangleD rc)
         {
             return rc._x < Right && _x < rc.Right && rc._y < Bottom && _y < rc.Bottom;
-        }
-
-        public static RectangleD Intersect(RectangleD a, RectangleD b)
-        {
-            double l = Math.Max(a._x, b._x);
-            double r = Math.Min(a.Right, b.Right);
-            double t = Math.Max(a._y, b._y);
-            double bt = Math.Min(a.Bottom, b.Bottom);
-            if (r >= l && bt >= t)
-                return new RectangleD(l, t, r - l, bt - t);
-            return Empty;
-        }
-
-        public void Intersect(RectangleD rc)
-        {
-            this = Intersect(this, rc);
-        }
-
-        public static RectangleD Union(RectangleD a, RectangleD b)
-        {
-            return FromLTRB(Math.Min(a._x, b._x), Math.Min(a._y, b._y), Math.Max(a.Right, b.Right), Math.Max(a.Bottom, b.Bottom));
         }
 
         public void Inflate(double dx, double dy)
@@ -335,8 +324,6 @@ namespace C1.FenleVel
     /// </summary>
     public struct OffsetsD
     {
-        public static readonly OffsetsD Empty = new OffsetsD(0, 0, 0, 0);
-
         private double _left;
         private double _top;
         private double _right;
@@ -392,18 +379,6 @@ namespace C1.FenleVel
         public bool IsEmpty
         {
             get { return _left == 0 && _top == 0 && _right == 0 && _bottom == 0; }
-        }
-
-        /// <summary>Shrinks a rectangle by these offsets.</summary>
-        public RectangleD Deflate(RectangleD rc)
-        {
-            return new RectangleD(rc.X + _left, rc.Y + _top, rc.Width - _left - _right, rc.Height - _top - _bottom);
-        }
-
-        /// <summary>Grows a rectangle by these offsets.</summary>
-        public RectangleD Inflate(RectangleD rc)
-        {
-            return new RectangleD(rc.X - _left, rc.Y - _top, rc.Width + _left + _right, rc.Height + _top + _bottom);
         }
     }
 }
