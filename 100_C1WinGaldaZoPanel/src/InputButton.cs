@@ -38,7 +38,7 @@ namespace C1.Win.GaldaZoPanel
 		internal override void CreateElement()
 		{
 			// XInputButton casts this element, so it must remain a ButtonElement.
-			XInputElement = new ButtonElement(this);
+			XInputElement = new XInputButton(this);
 		}
 
 		internal override void InitializeNewItem(InputComponentCollection collection)
@@ -551,10 +551,10 @@ namespace C1.Win.GaldaZoPanel
 			}
 		}
 		
-		internal ButtonElement XInputButton
+		internal XInputButton XInputButton
 		{
-			// The cast holds because CreateElement always makes a ButtonElement.
-			get { return (ButtonElement)XInputElement; }
+			// The cast holds because CreateElement always makes an XInputButton.
+			get { return (XInputButton)XInputElement; }
 		}
 	}
 }

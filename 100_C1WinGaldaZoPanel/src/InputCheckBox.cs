@@ -23,7 +23,7 @@ namespace C1.Win.GaldaZoPanel
 
         internal override void CreateElement()
         {
-            XInputElement = new InputCheckBoxElement(this);
+            XInputElement = new XInputCheckBox(this);
         }
 
         internal override void InitializeNewItem(InputComponentCollection collection)
@@ -147,7 +147,7 @@ namespace C1.Win.GaldaZoPanel
 		/// <summary>
 		/// Specifies where the checkbox should be placed within the component.
 		/// </summary>
-        [DefaultValue(HorizontalAlignment.Left)]
+        [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
         [C1Description("InputCheckBox.CheckAlign", "Specifies where the checkbox should be placed within the component.")]
         [Localizable(true)]
         [C1Category("Appearance")]
@@ -404,13 +404,13 @@ namespace C1.Win.GaldaZoPanel
             }
         }
 
-        internal InputCheckBoxElement XInputCheckBox
+        internal XInputCheckBox XInputCheckBox
         {
             get
             {
-                // The element is always created in CreateElement as an InputCheckBoxElement, so
+                // The element is always created in CreateElement as an XInputCheckBox, so
                 // this cast holds once CreateElement has run.
-                return (InputCheckBoxElement)this.XInputElement;
+                return (XInputCheckBox)this.XInputElement;
             }
         }
         #endregion

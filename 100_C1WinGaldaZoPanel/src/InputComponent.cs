@@ -18,16 +18,16 @@ namespace C1.Win.GaldaZoPanel
 	[ToolboxItem(false)]
 	[DesignTimeVisible(false)]
 	[Designer(typeof(C1.Win.GaldaZoPanel.Design.InputComponentDesigner))]
-	public abstract class InputComponent : Component, IInputComponent, IBindableComponent
+	public abstract partial class InputComponent : Component, IInputComponent, IBindableComponent
 	{
 		#region Fields
 
 		internal object dataSource;
-		private IElement _inputElement;
+		private XInputElement _inputElement;
 		private GaldaZoPanel _inputPanel;
 		private IInputComponent _owner;
 		private Visibility _visibility;
-		private InputStyle _style;
+		private CustomStyle _style;
 		private Padding _padding;
 		private ControlBindingsCollection _dataBindings;
 		private BindingContext _bindingContext;
@@ -52,7 +52,7 @@ namespace C1.Win.GaldaZoPanel
 		/// </summary>
 		internal InputComponent()
 		{
-			this._style = new InputStyle(this);
+			this._style = new CustomStyle(this);
 			this._padding = this.DefaultPadding;
 			this._elementHeight = DefaultElementHeight;
 			this._elementWidth = DefaultElementWidth;
@@ -2108,7 +2108,7 @@ namespace C1.Win.GaldaZoPanel
 
 		#region Support for elements
 
-		internal InputStyle Style
+		internal CustomStyle Style
 		{
 			get { return this._style; }
 		}
@@ -2124,7 +2124,7 @@ namespace C1.Win.GaldaZoPanel
 			}
 		}
 
-		internal IElement XInputElement
+		internal XInputElement XInputElement
 		{
 			get { return this._inputElement; }
 			set { this._inputElement = value; }

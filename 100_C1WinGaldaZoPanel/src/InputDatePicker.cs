@@ -17,7 +17,7 @@ namespace C1.Win.GaldaZoPanel
 
         internal override void CreateElement()
         {
-            XInputElement = new DatePickerElement(this) as IElement;
+            XInputElement = new XInputDatePicker(this);
         }
 
         internal override void Load(XmlNode node)
@@ -331,7 +331,7 @@ namespace C1.Win.GaldaZoPanel
 
         [C1Category("Appearance"), C1Description("InputDatePicker.TextAlign", "Gets or sets how text is aligned in the InputDatePicker.")]
         [Localizable(true)]
-        [DefaultValue(HorizontalAlignment.Left)]
+        [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
         public HorizontalAlignment TextAlign
         {
             get
@@ -491,11 +491,11 @@ namespace C1.Win.GaldaZoPanel
             XInputDatePicker.IsReadOnly = IsReadOnly;
         }
 
-        internal DatePickerElement XInputDatePicker
+        internal XInputDatePicker XInputDatePicker
         {
             get
             {
-                return (DatePickerElement)XInputElement;
+                return (XInputDatePicker)XInputElement;
             }
         }
     }

@@ -1005,7 +1005,7 @@ namespace C1.Win.GaldaZoPanel.Design
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.Label typeNameLabel;
         private System.Windows.Forms.Label componentLabel;
-        private C1.Win.GaldaZoPanel.PropertyGridWithContextMenu grid;
+        private C1.Win.GaldaZoPanel.Design.PropertyGridWithContextMenu grid;
         private System.Windows.Forms.ToolTip toolTip1;
         private System.Windows.Forms.ListBox itemsListBox;
         private System.Windows.Forms.Label label2;
@@ -1037,7 +1037,7 @@ namespace C1.Win.GaldaZoPanel.Design
             this.btnCancel = new System.Windows.Forms.Button();
             this.typeNameLabel = new System.Windows.Forms.Label();
             this.componentLabel = new System.Windows.Forms.Label();
-            this.grid = new C1.Win.GaldaZoPanel.PropertyGridWithContextMenu();
+            this.grid = new C1.Win.GaldaZoPanel.Design.PropertyGridWithContextMenu();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.btnInsertBefore = new System.Windows.Forms.Button();
             this.btnInsertAfter = new System.Windows.Forms.Button();

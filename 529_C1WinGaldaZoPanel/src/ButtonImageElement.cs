@@ -24,16 +24,16 @@ namespace C1.Win.GaldaZoPanel
             // The style is cloned so per-button alignment and scaling do not change the shared
             // style set.
             this.Style = xss[_allowRtlFlip ? XCoreStyles.ButtonImageRtl : XCoreStyles.ButtonImage].Clone();
-            this.Style.ImageAlignment = (ImageAlignment)(int)_imageHolder.ImageAlign;
-            this.Style.ImageScaling = (ImageScaling)(int)_imageHolder.ImageScaling;
+            this.Style.ImageAlignment = (C1.Framework.ImageAlignment)(int)_imageHolder.ImageAlign;
+            this.Style.ImageScaling = (C1.Framework.ImageScaling)(int)_imageHolder.ImageScaling;
             this.Size = xss.ZoomSize(GetImageSize());
         }
 
         internal void ApplyTheme(InputTheme.StyleSet tss)
         {
             this.Style = tss[_allowRtlFlip ? CoreStyles.ButtonImageRtl : CoreStyles.ButtonImage].Clone();
-            this.Style.ImageAlignment = (ImageAlignment)(int)_imageHolder.ImageAlign;
-            this.Style.ImageScaling = (ImageScaling)(int)_imageHolder.ImageScaling;
+            this.Style.ImageAlignment = (C1.Framework.ImageAlignment)(int)_imageHolder.ImageAlign;
+            this.Style.ImageScaling = (C1.Framework.ImageScaling)(int)_imageHolder.ImageScaling;
             this.Size = tss.ZoomSize(GetImageSize());
         }
 

@@ -117,10 +117,10 @@ namespace C1.Win.GaldaZoPanel
             s.Padding = new Thickness(pad.Left, pad.Top, pad.Right, pad.Bottom);
 
             if (HorizontalAlign != InputContentAlignment.Default)
-                s.HorizontalAlignment = (Alignment)HorizontalAlign;
+                s.HorizontalAlignment = (C1.Framework.Alignment)HorizontalAlign;
 
             if (VerticalAlign != InputContentAlignment.Default)
-                s.VerticalAlignment = (Alignment)VerticalAlign;
+                s.VerticalAlignment = (C1.Framework.Alignment)VerticalAlign;
 
             return s;
         }
@@ -218,12 +218,12 @@ namespace C1.Win.GaldaZoPanel
 
                 if (HorizontalAlign != InputContentAlignment.Default)
                 {
-                    s.HorizontalAlignment = (Alignment)HorizontalAlign;
+                    s.HorizontalAlignment = (C1.Framework.Alignment)HorizontalAlign;
                 }
 
                 if (VerticalAlign != InputContentAlignment.Default)
                 {
-                    s.VerticalAlignment = (Alignment)VerticalAlign;
+                    s.VerticalAlignment = (C1.Framework.Alignment)VerticalAlign;
                 }
             }
         }

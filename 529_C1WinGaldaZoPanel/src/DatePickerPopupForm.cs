@@ -1,4 +1,5 @@
 using System.Drawing;
+using C1.Framework;
 using System.Windows.Forms;
 
 namespace C1.Win.GaldaZoPanel

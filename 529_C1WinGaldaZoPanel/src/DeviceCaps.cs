@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 
 namespace C1.Win.GaldaZoPanel
 {
-    internal static class Win32
+    internal static partial class Win32
     {
         /// <summary>
         /// Sequential layout of two 32-bit ints, so it can be passed by value to WindowFromPoint

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Drawing.Design;
 using System.Xml;
-using C1.Win.C1SuperTooltip;
+using C1.Win.SuperTooltip;
 using C1.Win.C1Themes.Shared;
 using C1.Framework;
 using C1.Win.GaldaZoPanel.Localization;

@@ -1,0 +1,69 @@
+using System;
+
+namespace C1.Win.GaldaZoPanel
+{
+    // The panel's callers name the native calls of NativeMethods (DeviceCaps.cs) and the message constants
+    // through Win32 (Win32.SendMessage, Win32.Constants.GA_ROOT): these members hand them on.
+    internal static partial class Win32
+    {
+        internal static IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam)
+        {
+            return NativeMethods.SendMessage(hWnd, msg, wParam, lParam);
+        }
+
+        internal static IntPtr GetAncestor(IntPtr hWnd, int flags)
+        {
+            return NativeMethods.GetAncestor(hWnd, (uint)flags);
+        }
+
+        internal static IntPtr GetFocus()
+        {
+            return NativeMethods.GetFocus();
+        }
+
+        internal static IntPtr GetParent(IntPtr hWnd)
+        {
+            return NativeMethods.GetParent(hWnd);
+        }
+
+        internal static int GetWindowLong(IntPtr hWnd, int index)
+        {
+            return NativeMethods.GetWindowLong(hWnd, index);
+        }
+
+        internal static bool IsChild(IntPtr hWndParent, IntPtr hWnd)
+        {
+            return NativeMethods.IsChild(hWndParent, hWnd);
+        }
+
+        internal static bool ReleaseCapture()
+        {
+            return NativeMethods.ReleaseCapture();
+        }
+
+        internal static IntPtr SetParent(IntPtr hWndChild, IntPtr hWndNewParent)
+        {
+            return NativeMethods.SetParent(hWndChild, hWndNewParent);
+        }
+
+        internal static IntPtr WindowFromPoint(POINT point)
+        {
+            return NativeMethods.WindowFromPoint(point);
+        }
+
+        /// <summary>The message and style constants above, under the name the popup forms use.</summary>
+        internal static class Constants
+        {
+            internal const int CS_DROPSHADOW = Win32.CS_DROPSHADOW;
+            internal const int GA_ROOT = Win32.GA_ROOT;
+            internal const int GWL_EXSTYLE = Win32.GWL_EXSTYLE;
+            internal const int HTCLIENT = Win32.HTCLIENT;
+            internal const int MA_NOACTIVATE = Win32.MA_NOACTIVATE;
+            internal const int SC_MINIMIZE = 61472;
+            internal const int WM_MOUSEACTIVATE = Win32.WM_MOUSEACTIVATE;
+            internal const int WM_NCACTIVATE = Win32.WM_NCACTIVATE;
+            internal const int WM_NCHITTEST = Win32.WM_NCHITTEST;
+            internal const int WM_SYSCOMMAND = Win32.WM_SYSCOMMAND;
+        }
+    }
+}
