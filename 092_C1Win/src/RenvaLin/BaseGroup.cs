@@ -565,13 +565,13 @@ namespace C1.Win.RenvaLin
 			if (task.IdentifyBarType() == BarType.DurationOnly)
 			{
 				Project project = task.Project;
-				if (project.ScheduleFrom == ScheduleFrom.ProjectStart)
+				if (project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
 				{
-					start = project.GetProjectStart();
+					start = project.GetScheduleStart();
 				}
 				else
 				{
-					DateTime finish = project.GetProjectFinish();
+					DateTime finish = project.GetStartLimit();
 					start = GanttHelpers.AddWorkingDuration(task.Calendar, task.Project.View.Schedule, finish, task.Duration, task.DurationUnits);
 				}
 			}

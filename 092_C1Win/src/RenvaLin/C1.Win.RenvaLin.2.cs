@@ -111,12 +111,7 @@ namespace C1.Win.RenvaLin
         private System.EventHandler backColorChangedHandler;
         private bool eventsHooked;
         private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.ToolStrip toolStrip;
         private System.Windows.Forms.ToolStripButton gridColumnsButton;
-        private GanttGrid gridView;
-        private System.Windows.Forms.Splitter splitter;
-        private GanttChartGrid chartGrid;
-        private System.Windows.Forms.Label toolbarLabel;
         private System.Windows.Forms.ToolStripButton barStylesButton;
         private System.Windows.Forms.ToolStripButton taskInfoButton;
         private System.Windows.Forms.ToolStripButton projectResourcesButton;
@@ -124,14 +119,11 @@ namespace C1.Win.RenvaLin
         private System.Windows.Forms.ToolStripButton workingTimeButton;
         private System.Windows.Forms.ToolStripSeparator separator1;
         private System.Windows.Forms.ToolStripButton projectInfoButton;
-        private System.Windows.Forms.ToolStripButton toolbarButton;
         private System.Windows.Forms.ToolStripButton saveXmlButton;
         private System.Windows.Forms.ToolStripSeparator separator2;
         private System.Windows.Forms.ToolStripButton addTaskButton;
         private System.Windows.Forms.ToolStripButton deleteTaskButton;
-        private System.Windows.Forms.ContextMenuStrip gridContextMenu;
         private System.Windows.Forms.ToolStripMenuItem gridTaskInfoMenuItem;
-        private System.Windows.Forms.ContextMenuStrip chartContextMenu;
         private System.Windows.Forms.ToolStripMenuItem chartTaskInfoMenuItem;
         private System.Windows.Forms.ToolStripMenuItem linkInfoMenuItem;
         private System.Windows.Forms.ToolStripMenuItem barStylesMenuItem;
@@ -145,7 +137,6 @@ namespace C1.Win.RenvaLin
         private System.Windows.Forms.ToolStripButton moveTaskDownButton;
         private System.Windows.Forms.ToolStripMenuItem moveUpMenuItem;
         private System.Windows.Forms.ToolStripMenuItem moveDownMenuItem;
-        private System.Windows.Forms.ToolTip toolTip;
         private System.Windows.Forms.ToolStripButton addBlankRowButton;
         private System.Windows.Forms.ToolStripMenuItem addBlankRowMenuItem;
         private System.Windows.Forms.ToolStripButton scrollToTaskButton;
@@ -161,7 +152,6 @@ namespace C1.Win.RenvaLin
         private System.Windows.Forms.ToolStripMenuItem progressLineMenuItem;
         private System.Windows.Forms.ToolStripSeparator separator11;
         private System.Windows.Forms.ToolStripDropDownButton zoomDropDown;
-        private System.Windows.Forms.ToolStripMenuItem menuItem;
         private System.Windows.Forms.ToolStripMenuItem zoomInMenuItem;
         private System.Windows.Forms.ToolStripSeparator zoomSeparator;
         private System.Windows.Forms.ToolStripMenuItem zoomDropDownDialogItem;
@@ -170,11 +160,9 @@ namespace C1.Win.RenvaLin
         private System.Windows.Forms.ToolStripButton zoomSelectedTaskButton;
         private System.Windows.Forms.ToolStripButton zoomEntireProjectButton;
         private System.Windows.Forms.ToolStripSeparator separator13;
-        private System.Windows.Forms.ToolStripButton printButton;
         private System.Windows.Forms.ToolStripButton addSummaryTaskButton;
         private System.Windows.Forms.ToolStripButton indentTaskButton;
         private System.Windows.Forms.ToolStripButton outdentTaskButton;
-        private System.Windows.Forms.ToolStripButton projectSummaryButton;
         private System.Windows.Forms.ToolStripDropDownButton groupByDropDown;
         private System.Windows.Forms.ToolStripMenuItem groupByTaskModeItem;
         private System.Windows.Forms.ToolStripMenuItem groupByDurationItem;

@@ -826,7 +826,7 @@ namespace C1.Win.RenvaLin
             }
             else
             {
-				View.Timescale.ZoomToMajorTicks();
+				View.Timescale.ResetToDays();
 
 				SetZoomState(View.GetTimescaleState());
             }

@@ -494,9 +494,9 @@ namespace C1.Win.RenvaLin
             BeginUpdateInternal(true);
 
             Timescale timescale = this.Timescale;
-            timescale.TopTier.SetTierSettings(view.GetTopTier());
-            timescale.MiddleTier.SetTierSettings(view.GetMiddleTier());
-            timescale.BottomTier.SetTierSettings(view.GetBottomTier());
+            timescale.TopTier.ApplyValues(view.GetTopTier());
+            timescale.MiddleTier.ApplyValues(view.GetMiddleTier());
+            timescale.BottomTier.ApplyValues(view.GetBottomTier());
             ShowToday = view.GetShowToday();
             TodayLineColor = view.GetTodayLineColor();
             ShowNonworkingTime = view.GetShowNonworkingTime();
@@ -597,9 +597,9 @@ namespace C1.Win.RenvaLin
         internal void ApplyTimescaleState(TimescaleState template)
         {
             Timescale timescale = this.Timescale;
-            timescale.TopTier.SetTierSettings(template.GetTopTier());
-            timescale.MiddleTier.SetTierSettings(template.GetMiddleTier());
-            timescale.BottomTier.SetTierSettings(template.GetBottomTier());
+            timescale.TopTier.ApplyValues(template.GetTopTier());
+            timescale.MiddleTier.ApplyValues(template.GetMiddleTier());
+            timescale.BottomTier.ApplyValues(template.GetBottomTier());
 
             // The scroll position is restored only once grid widths have been applied; before that
             // it would not line up with the columns.

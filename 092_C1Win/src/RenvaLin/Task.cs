@@ -258,7 +258,7 @@ namespace C1.Win.RenvaLin
 
         internal override void SaveElements(XmlWriter writer)
         {
-            Predecessors.a(writer, "predecessors");
+            Predecessors.WriteXml(writer, "predecessors");
             ResourceRefs.a(writer, "resourceRefs");
             base.SaveElements(writer);
             BarStyles.WriteBarStyles(writer, "barStyles");
@@ -268,7 +268,8 @@ namespace C1.Win.RenvaLin
 
         internal override void LoadElements(XmlNode node)
         {
-            Predecessors.a(XmlAttributeHelper.d(node, "predecessors"));
+            XmlNode predecessors = XmlAttributeHelper.d(node, "predecessors");
+            if (predecessors != null) Predecessors.ReadXml(predecessors); else Predecessors.Clear();
             ResourceRefs.a(XmlAttributeHelper.d(node, "resourceRefs"));
             base.LoadElements(node);
             BarStyles.ReadBarStyles(XmlAttributeHelper.d(node, "barStyles"));
@@ -1495,7 +1496,7 @@ namespace C1.Win.RenvaLin
                                     sb.Append(',');
                                 }
 
-                                int id = tasks.h(t);
+                                int id = tasks.IndexInOriginal(t);
                                 sb.Append(id + 1);
                                 switch (pred.PredecessorType)
                                 {
@@ -2672,7 +2673,7 @@ namespace C1.Win.RenvaLin
             {
                 BaseTask parent = (newParent == null ? this._outlineParent.OutlineChildren[index - 1] : newParent);
                 TaskCollection list = this.Project.Tasks;
-                int gindex = list.h(this);
+                int gindex = list.IndexInOriginal(this);
 
                 if (gindex > 0)
                 {
@@ -2739,7 +2740,7 @@ namespace C1.Win.RenvaLin
             if (list.Count > 0)
             {
                 list.Sort(cmp);
-                this.Project.Tasks.a(list);
+                this.Project.Tasks.ReorderOutlineRuns(list);
             }
         }
 
@@ -2811,7 +2812,7 @@ namespace C1.Win.RenvaLin
         {
             if (Project != null)
             {
-                Project.m();
+                Project.RefreshView();
             }
         }
 
@@ -2912,7 +2913,7 @@ namespace C1.Win.RenvaLin
             }
             else
             {
-                start = Project.c();
+                start = Project.GetScheduleStart();
             }
 
             // A start constraint always wins over the link date. The error is recorded only when
@@ -2999,7 +3000,7 @@ namespace C1.Win.RenvaLin
             }
             else
             {
-                finish = Project.i();
+                finish = Project.GetStartLimit();
             }
 
             // In backward scheduling the deadline caps the chosen finish before constraints are
@@ -3197,7 +3198,7 @@ namespace C1.Win.RenvaLin
             {
                 return;
             }
-            tasks.b(tasks.h(this)).AdoptChild(this);
+            tasks.GetInsertionParent(tasks.IndexInOriginal(this)).AdoptChild(this);
             this._MakeItVisible();
         }
 
@@ -3331,7 +3332,7 @@ namespace C1.Win.RenvaLin
             }
             else if (task is PlaceholderTask)
             {
-                task = (child as PlaceholderTask).a();
+                task = (child as PlaceholderTask).UpdateInactiveFromChildren();
             }
             int index = _GetInsertPosition(task, child is Task);
             OutlineChildren.Insert(index, child);
@@ -3344,7 +3345,7 @@ namespace C1.Win.RenvaLin
 
         private int _GetInsertPosition(Task child, bool isTask)
         {
-            int projectIndex = isTask ? Project.Tasks.h(child) : Project.Tasks.IndexOf(child);
+            int projectIndex = isTask ? Project.Tasks.IndexInOriginal(child) : Project.Tasks.IndexOf(child);
 
             // Scanning from the end finds the last child whose row comes before the new one. The
             // new child is inserted just after it, or first if none comes before it.
@@ -3356,7 +3357,7 @@ namespace C1.Win.RenvaLin
                 {
                     task = (t as TaskRowSource).aq();
                 }
-                if (projectIndex > (isTask ? Project.Tasks.h(task) : Project.Tasks.IndexOf(task)))
+                if (projectIndex > (isTask ? Project.Tasks.IndexInOriginal(task) : Project.Tasks.IndexOf(task)))
                 {
                     return i + 1;
                 }
@@ -3539,7 +3540,7 @@ namespace C1.Win.RenvaLin
                 DateTime? curr = null;
                 if (pred.PredecessorType == PredecessorType.FinishToStart)
                 {
-                    Task pt = pred.a(this);
+                    Task pt = pred.FindPredecessorTask(this);
                     if (pt != null && pt.Finish != null)
                     {
                         curr = GanttHelpers.OffsetByWorkingDays(pt, sd, pt.Finish.Value, pred.Lag);
@@ -3548,7 +3549,7 @@ namespace C1.Win.RenvaLin
                 }
                 else if (pred.PredecessorType == PredecessorType.StartToStart)
                 {
-                    Task pt = pred.a(this);
+                    Task pt = pred.FindPredecessorTask(this);
                     if (pt != null && pt.Start != null)
                     {
                         curr = GanttHelpers.OffsetByWorkingDays(pt, sd, pt.Start.Value, pred.Lag);
@@ -3644,7 +3645,7 @@ namespace C1.Win.RenvaLin
                 // FF and SF links set the earliest finish, and the latest date wins.
                 if (pred.PredecessorType == PredecessorType.FinishToFinish)
                 {
-                    Task pt = pred.a(this);
+                    Task pt = pred.FindPredecessorTask(this);
                     if (pt != null && pt.Finish != null)
                     {
                         curr = GanttHelpers.OffsetByWorkingDays(pt, sd, pt.Finish.Value, pred.Lag);
@@ -3653,7 +3654,7 @@ namespace C1.Win.RenvaLin
                 }
                 else if (pred.PredecessorType == PredecessorType.StartToFinish)
                 {
-                    Task pt = pred.a(this);
+                    Task pt = pred.FindPredecessorTask(this);
                     if (pt != null && pt.Start != null)
                     {
                         curr = GanttHelpers.OffsetByWorkingDays(pt, sd, pt.Start.Value, pred.Lag);

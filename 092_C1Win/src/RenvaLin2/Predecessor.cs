@@ -173,7 +173,7 @@ namespace C1.Win.RenvaLin
             int predID = this.predecessorTaskID;
             if (predID != -1 && baseTask != null && baseTask.Project != null)
             {
-                TasksCollection tasks = baseTask.Project.Tasks;
+                TaskCollection tasks = baseTask.Project.Tasks;
                 foreach (Task t in tasks)
                 {
                     if (t.ID == predID)

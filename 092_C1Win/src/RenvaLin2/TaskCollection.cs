@@ -386,7 +386,7 @@ namespace C1.Win.RenvaLin
                 foreach (Task task in _originalList)
                     this.Add(task);
                 // Connector lines are laid out again because the rows have moved.
-                _project.TaskModel.RedistributeConnectorLines();
+                _project.TaskModel.Reload();
             }
             finally
             {

@@ -183,11 +183,11 @@ namespace C1.Win.RenvaLin
 		private void CalculatePeriod(ScaleTier tier, TimeSpan viewSpan, TimescaleUnits minAllowedUnits, bool canResizeOutermost)
 		{
 			double width = _ganttView.Chart.ClientSize.Width;
-			_ganttView.Chart.GetStartDateTime();
+			_ganttView.Chart.GetDateAtScrollStart();
 			// True when the visible range is shorter than viewSpan. The search then moves to
 			// larger counts and next units; otherwise it moves to smaller counts and previous
 			// units.
-			bool increase = TimeSpan.Compare(_ganttView.Chart.GetEndDateTime().Subtract(_ganttView.Chart.GetStartDateTime()), viewSpan) < 0;
+			bool increase = TimeSpan.Compare(_ganttView.Chart.GetDateAtViewportEnd().Subtract(_ganttView.Chart.GetDateAtScrollStart()), viewSpan) < 0;
 			TimescaleUnits startUnits = tier.Units;
 			TierLayer tierPosition = GetTierLayer(tier);
 			bool oldLabelDetected = false;
@@ -244,14 +244,14 @@ namespace C1.Win.RenvaLin
 						tier.Count = unitsCountIndex;
 						tier.Format = format;
 						tier.MinWidth = unitWidth;
-						double totalWidth = _ganttView.Chart.GetWidth(tier);
+						double totalWidth = _ganttView.Chart.GetTierSpacing(tier);
 						// Decrement one pixel at a time to cover the entire timeline. 
 						// The calculated estimated width may differ from 
 						// the real width due to the 1px allocated for the scale borders.
 						while (tier.MinWidth > minCellWidth && viewSpan.TotalDays > width / totalWidth)
 						{
 							tier.MinWidth--;
-							totalWidth = _ganttView.Chart.GetWidth(tier);
+							totalWidth = _ganttView.Chart.GetTierSpacing(tier);
 						}
 						// Returns only when the span fits. Otherwise the search continues with the
 						// next count.
@@ -305,7 +305,7 @@ namespace C1.Win.RenvaLin
 			// constWidth is used as pixels per day of the lowest visible tier.
 			ScaleTier outerTier = GetVisibleTier();
 
-			double constWidth = _ganttView.Chart.GetWidth(outerTier);
+			double constWidth = _ganttView.Chart.GetTierSpacing(outerTier);
 			int maxUnitsLenth = 50;
 			string longestFormat = GanttHelpers.GetTierFormat(proposedUnits, GetTierLayer(tier), _ganttView.CultureInfo);
 			int labelWidth = GanttHelpers.MeasureLongestLabel(longestFormat, _ganttView.Font, _ganttView.CultureInfo);
@@ -325,7 +325,7 @@ namespace C1.Win.RenvaLin
 					tier.Format = longestFormat;
 					tier.MinWidth = cellWidth;
 
-					double totalWidth = _ganttView.Chart.GetWidth(tier);
+					double totalWidth = _ganttView.Chart.GetTierSpacing(tier);
 
 					// Decrement one pixel at a time to cover the entire timeline. 
 					// The MinWidth may not be accurate in some cases. 
@@ -334,7 +334,7 @@ namespace C1.Win.RenvaLin
 					while (tier.MinWidth > labelWidth && totalWidth > constWidth)
 					{
 						tier.MinWidth--;
-						totalWidth = _ganttView.Chart.GetWidth(tier);
+						totalWidth = _ganttView.Chart.GetTierSpacing(tier);
 					}
 					if (totalWidth <= constWidth)
 					{
@@ -429,7 +429,7 @@ namespace C1.Win.RenvaLin
 
 			// Layout is refreshed and the chart redrawn only after layout is resumed.
 			_ganttView.RefreshChartLayout();
-			_ganttView.Chart.InvalidateChart();
+			_ganttView.Chart.Invalidate();
 		}
 	}
 }

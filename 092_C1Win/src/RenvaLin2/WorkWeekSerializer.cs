@@ -1,7 +1,7 @@
 namespace C1.Win.RenvaLin {
 	internal class WorkWeekSerializer : C1.GanttView.ValueLabelAttribute {
-		internal override bool IsEnabled() {
-			return true;
+		internal override bool IsEnabled {
+			get { return true; }
 		}
 		internal override string GetLabel(object A_0) {
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();

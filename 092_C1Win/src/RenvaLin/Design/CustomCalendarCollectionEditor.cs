@@ -51,7 +51,7 @@ namespace C1.Win.RenvaLin.Design
 			CustomCalendar sourceCustCal = (CustomCalendar)sourceObj;
 
 			customCalendar.ID = sourceCustCal.ID;
-			customCalendar.SetSchedule(sourceCustCal.Schedule);
+			customCalendar.AttachSchedule(sourceCustCal.Schedule);
 			
 			return obj;
 		}

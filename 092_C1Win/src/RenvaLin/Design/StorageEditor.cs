@@ -83,7 +83,7 @@ namespace C1.Win.RenvaLin.Design
 				container.Controls.Add(control);
 				// Assumes the edited value is also a GanttStorage; any other type would throw
 				// here.
-				container.Name = container.Text = string.Format(Strings.DesignStrings.StoragePropertiesFormCaption, (value as GanttStorage).StorageName);
+				container.Name = container.Text = string.Format(Strings.DesignStrings.StoragePropertiesFormCaption, (value as GanttStorage).EntityName);
 
 				_edSvc.ShowDialog(container);
 

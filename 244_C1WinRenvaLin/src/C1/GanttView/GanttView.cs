@@ -93,7 +93,7 @@ namespace C1.GanttView
 				// into the string first.
 				using (var writer = XmlWriter.Create(sb))
 				{
-					calendar.Save(writer, "Calendars");
+					calendar.SaveXml(writer, "Calendars");
 				}
 				Data.SetPropertyValue(boundObject, sb.ToString());
 			}

@@ -75,7 +75,7 @@ namespace C1.Win.RenvaLin.Design.Forms
 				// Create combos
 				bool start = false;
 				//
-				Dictionary<MappingInfo, string> mi = ganttStorage.GetMappings();
+				Dictionary<MappingInfo, string> mi = ganttStorage.Captions;
 				List<ComboBox> cmbList = new List<ComboBox>((mi.Count));
 				List<Label> lblList = new List<Label>(cmbList.Count);
 				//
