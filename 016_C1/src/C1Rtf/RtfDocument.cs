@@ -23,7 +23,7 @@ namespace C1.C1Rtf
 		private float scaleX = 1f;
 		private float scaleY = 1f;
 
-		private System.Drawing.SizeF pageSize = SizeTable.Size08;
+		private System.Drawing.SizeF pageSize = new System.Drawing.SizeF(612f, 792f);
 		private bool pageSizeChanged = false;
 		private float leftMargin = 0f;
 		private float rightMargin = 0f;
@@ -48,7 +48,7 @@ namespace C1.C1Rtf
 				{
 					return this.pageSize;
 				}
-				return SizeTable.Size08;
+				return new System.Drawing.SizeF(612f, 792f);
 			}
 			set
 			{
@@ -240,7 +240,7 @@ namespace C1.C1Rtf
 		{
 			get
 			{
-				return this.rtf.LastElement;
+				return this.rtf.ActiveItem;
 			}
 		}
 		internal System.Drawing.Pen CurrentPen
@@ -383,7 +383,7 @@ namespace C1.C1Rtf
 				this.rtf.Add(group);
 			}
 			this.rtf.Add(new C1.C1Rtf.Objects.RtfControlWord("sectd"));
-			this.rtf.LastElement.HasSpace = true;
+			this.rtf.ActiveItem.HasSpace = true;
 			this.rtf.Add(new C1.C1Rtf.Objects.RtfNumericControl("pgwsxn", (double)this.PageSize.Width));
 			this.rtf.Add(new C1.C1Rtf.Objects.RtfNumericControl("pghsxn", (double)this.PageSize.Height));
 			this.rtf.Add(new C1.C1Rtf.Objects.RtfNumericControl("marglsxn", (double)this.LeftMargin));
@@ -416,7 +416,7 @@ namespace C1.C1Rtf
 					this.rtf.Add(new C1.C1Rtf.Objects.RtfNumericControl("margr", (double)this.RightMargin));
 					this.rtf.Add(new C1.C1Rtf.Objects.RtfNumericControl("margt", (double)this.TopMargin));
 					this.rtf.Add(new C1.C1Rtf.Objects.RtfNumericControl("margb", (double)this.BottomMargin));
-					this.rtf.LastElement.HasSpace = true;
+					this.rtf.ActiveItem.HasSpace = true;
 	
 
 					this.GetColorIndex(System.Drawing.Color.Black);
@@ -479,7 +479,7 @@ namespace C1.C1Rtf
 			paragraph.Content.Add(new C1.C1Rtf.Objects.RtfNumericControl("f", this.rtf.FontTable.IndexOfItem(this.selectedFont)));
 			paragraph.Content.Add(new C1.C1Rtf.Objects.RtfNumericControl("fs", (int)font.Size * 2));
 			paragraph.Content.Add(new C1.C1Rtf.Objects.RtfNumericControl("cf", 1 + this.GetColorIndex(this.selectedBrush.Color)));
-			paragraph.Content.LastElement.HasSpace = true;
+			paragraph.Content.ActiveItem.HasSpace = true;
 			paragraph.Content.Add(new C1.C1Rtf.Objects.TextRun(text));
 			this.AddElement(paragraph);
 		}
@@ -640,7 +640,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetPen(pen);
-			this.selectedShape = this.rtf.SectionProperties.AddLine(x1, y1, x2, y2);
+			this.selectedShape = this.rtf.SectionProperties.CreateLine(x1, y1, x2, y2);
 			// The pen width is converted at 9525 units per width unit and truncated to an integer.
 			// For example, a width of 1.5 becomes 14287.
 			this.selectedShape.LineWidth = (int)(9525f * pen.Width);
@@ -654,7 +654,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetPen(pen);
-			this.selectedShape = this.rtf.SectionProperties.AddPolygon(points);
+			this.selectedShape = this.rtf.SectionProperties.CreateClosedPolyline(points);
 			this.selectedShape.LineWidth = (int)(9525f * pen.Width);
 			this.selectedShape.Hyperlink = this.ShapeName;
 			this.selectedShape.LineColor = pen.Color;
@@ -666,7 +666,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetPen(pen);
-			this.selectedShape = this.rtf.SectionProperties.AddFreeform(points);
+			this.selectedShape = this.rtf.SectionProperties.CreatePolyline(points);
 			this.selectedShape.LineWidth = (int)(9525f * pen.Width);
 			this.selectedShape.Hyperlink = this.ShapeName;
 			this.selectedShape.LineColor = pen.Color;
@@ -682,7 +682,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetBrush(brush);
-			this.selectedShape = this.rtf.SectionProperties.AddFreeform(points);
+			this.selectedShape = this.rtf.SectionProperties.CreatePolyline(points);
 			this.selectedShape.FillColor = solidBrush.Color;
 			this.selectedShape.Filled = true;
 			this.selectedShape.Line = false;
@@ -702,7 +702,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetPen(pen);
-			this.selectedShape = this.rtf.SectionProperties.AddBezier(points);
+			this.selectedShape = this.rtf.SectionProperties.CreateBezierPath(points);
 			this.selectedShape.LineWidth = (int)(9525f * pen.Width);
 			this.selectedShape.Hyperlink = this.ShapeName;
 			this.selectedShape.LineColor = pen.Color;
@@ -725,7 +725,7 @@ namespace C1.C1Rtf
 					return;
 				}
 				this.SetBrush(brush);
-				this.selectedShape = this.rtf.SectionProperties.AddBezier(points);
+				this.selectedShape = this.rtf.SectionProperties.CreateBezierPath(points);
 				this.selectedShape.FillColor = solidBrush.Color;
 				this.selectedShape.Filled = true;
 				this.selectedShape.Line = false;
@@ -742,7 +742,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetPen(pen);
-			this.selectedShape = this.rtf.SectionProperties.AddRectangle(rect);
+			this.selectedShape = this.rtf.SectionProperties.CreateRectangle(rect);
 			this.selectedShape.LineWidth = (int)(9525f * pen.Width);
 			this.selectedShape.Hyperlink = this.ShapeName;
 			this.selectedShape.LineColor = pen.Color;
@@ -760,7 +760,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetBrush(solidBrush);
-			this.selectedShape = this.rtf.SectionProperties.AddRectangle(rect);
+			this.selectedShape = this.rtf.SectionProperties.CreateRectangle(rect);
 			this.selectedShape.FillColor = solidBrush.Color;
 			this.selectedShape.Filled = true;
 			this.selectedShape.Line = false;
@@ -775,7 +775,7 @@ namespace C1.C1Rtf
 			// Roundness is ten times the sum of the corner sizes. For example, a 4x6 corner gives
 			// 100.
 			float roundness = 10f * (corner.Width + corner.Height);
-			this.selectedShape = this.rtf.SectionProperties.AddRoundRectangle(rect, roundness);
+			this.selectedShape = this.rtf.SectionProperties.CreateRoundRectangle(rect, roundness);
 			this.selectedShape.LineWidth = (int)(9525f * pen.Width);
 			this.selectedShape.Hyperlink = this.ShapeName;
 			this.selectedShape.LineColor = pen.Color;
@@ -790,7 +790,7 @@ namespace C1.C1Rtf
 			}
 			this.SetBrush(brush);
 			float roundness = 10f * (corner.Width + corner.Height);
-			this.selectedShape = this.rtf.SectionProperties.AddRoundRectangle(rect, roundness);
+			this.selectedShape = this.rtf.SectionProperties.CreateRoundRectangle(rect, roundness);
 			this.selectedShape.FillColor = solidBrush.Color;
 			this.selectedShape.Filled = true;
 			this.selectedShape.Line = false;
@@ -807,7 +807,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetPen(pen);
-			this.selectedShape = this.rtf.SectionProperties.AddEllipse(rect);
+			this.selectedShape = this.rtf.SectionProperties.CreateEllipse(rect);
 			this.selectedShape.LineWidth = (int)(9525f * pen.Width);
 			this.selectedShape.Hyperlink = this.ShapeName;
 			this.selectedShape.LineColor = pen.Color;
@@ -825,7 +825,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetBrush(brush);
-			this.selectedShape = this.rtf.SectionProperties.AddEllipse(rect);
+			this.selectedShape = this.rtf.SectionProperties.CreateEllipse(rect);
 			this.selectedShape.FillColor = solidBrush.Color;
 			this.selectedShape.Filled = true;
 			this.selectedShape.Line = false;
@@ -838,7 +838,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetPen(pen);
-			this.selectedShape = this.rtf.SectionProperties.AddPie(rect, startAngle, sweepAngle, true);
+			this.selectedShape = this.rtf.SectionProperties.CreateArcPath(rect, startAngle, sweepAngle, true);
 			this.selectedShape.LineWidth = (int)(9525f * pen.Width);
 			this.selectedShape.Hyperlink = this.ShapeName;
 			this.selectedShape.LineColor = pen.Color;
@@ -852,7 +852,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetBrush(brush);
-			this.selectedShape = this.rtf.SectionProperties.AddPie(rect, startAngle, sweepAngle, true);
+			this.selectedShape = this.rtf.SectionProperties.CreateArcPath(rect, startAngle, sweepAngle, true);
 			this.selectedShape.FillColor = solidBrush.Color;
 			this.selectedShape.Filled = true;
 			this.selectedShape.Line = false;
@@ -864,7 +864,7 @@ namespace C1.C1Rtf
 				return;
 			}
 			this.SetPen(pen);
-			this.selectedShape = this.rtf.SectionProperties.AddArc(rect, startAngle, sweepAngle, true);
+			this.selectedShape = this.rtf.SectionProperties.CreateArc(rect, startAngle, sweepAngle, true);
 			this.selectedShape.LineWidth = (int)(9525f * pen.Width);
 			this.selectedShape.Hyperlink = this.ShapeName;
 			this.selectedShape.LineColor = pen.Color;
@@ -1157,11 +1157,11 @@ namespace C1.C1Rtf
 			{
 				return;
 			}
-			this.selectedShape = this.rtf.SectionProperties.AddTextBox(rect);
+			this.selectedShape = this.rtf.SectionProperties.CreateTextBox(rect);
 			this.selectedShape.FillColor = this.selectedBrush.Color;
 			if (paragraph.KeepLines)
 			{
-				this.selectedShape.TextFlow = AlignmentMode.Vertical;
+				this.selectedShape.TextFlow = C1.C1Rtf.Objects.TextFlowType.Vertical;
 			}
 			this.selectedShape.ShapeText = paragraph;
 			this.selectedShape.Line = false;
@@ -1184,7 +1184,7 @@ namespace C1.C1Rtf
 			{
 				return;
 			}
-			this.selectedShape = this.rtf.SectionProperties.AddPictureFrame(rect);
+			this.selectedShape = this.rtf.SectionProperties.CreatePicture(rect);
 			this.selectedShape.Picture = new C1.C1Rtf.Objects.RtfPicture(image);
 			this.selectedShape.Picture.Height = rect.Height;
 			this.selectedShape.Picture.Width = rect.Width;

@@ -1024,6 +1024,7 @@ namespace C1.Util
 		{
 			Font font;
 			float angle;
+			internal float Angle { get { return angle; } }
 			static string lastSystemFaceName;
 			internal EmfFont(MetafileRenderer mf, BinaryReader br)
 			{

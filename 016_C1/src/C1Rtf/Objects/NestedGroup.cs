@@ -14,7 +14,7 @@ namespace C1.C1Rtf.Objects
 		{
 			Read(br);
 		}
-		protected internal override RtfContainer CreateSubGroup(RtfReader b, string s)
+		protected internal override RtfContainer ReadGroupContent(RtfReader b, string s)
 		{
 			NestedGroup cu = new NestedGroup(b);
 			Add(cu);
@@ -43,7 +43,7 @@ namespace C1.C1Rtf.Objects
 		{
 			get
 			{
-				return jew;
+				return ActiveItem;
 			}
 		}
 

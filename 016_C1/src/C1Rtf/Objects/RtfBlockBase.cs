@@ -17,7 +17,7 @@ namespace C1.C1Rtf.Objects
 		{
 			get
 			{
-				return Current;
+				return ActiveItem;
 			}
 		}
 

@@ -200,7 +200,7 @@ namespace C1.C1Rtf.Objects
         /// This method is called in order to do previous and early checks and remove unused info before writing.
         /// </summary>
         /// <param name="document">the document</param>
-        public override void BeforeWrite(RtfDocument2 document)
+        public override void BeforeWrite(C1.C1Rtf.RtfDocument document)
         {
             if (this.borders != null)
             {

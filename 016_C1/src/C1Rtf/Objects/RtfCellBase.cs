@@ -14,10 +14,10 @@ namespace C1.C1Rtf.Objects
 		private Color   rightBorderColor = Color.Black;
 		private Color   bottomBorderColor = Color.Black;
 		private ContentAlignment verticalAlignment = ContentAlignment.TopLeft;
-		private RtfBorderStyle   topBorderStyle = RtfBorderStyle.single;
-		private RtfBorderStyle   leftBorderStyle = RtfBorderStyle.single;
-		private RtfBorderStyle   rightBorderStyle = RtfBorderStyle.single;
-		private RtfBorderStyle   bottomBorderStyle = RtfBorderStyle.single;
+		private RtfBorderType   topBorderStyle = RtfBorderType.Single;
+		private RtfBorderType   leftBorderStyle = RtfBorderType.Single;
+		private RtfBorderType   rightBorderStyle = RtfBorderType.Single;
+		private RtfBorderType   bottomBorderStyle = RtfBorderType.Single;
 
 		#region Constructors
 		protected RtfCellBase(RtfElement owner) : base(owner)
@@ -150,7 +150,7 @@ namespace C1.C1Rtf.Objects
 			}
 		}
 
-		public RtfBorderStyle TopBorderStyle
+		public RtfBorderType TopBorderStyle
 		{
 			get
 			{
@@ -162,7 +162,7 @@ namespace C1.C1Rtf.Objects
 			}
 		}
 
-		public RtfBorderStyle LeftBorderStyle
+		public RtfBorderType LeftBorderStyle
 		{
 			get
 			{
@@ -174,7 +174,7 @@ namespace C1.C1Rtf.Objects
 			}
 		}
 
-		public RtfBorderStyle RightBorderStyle
+		public RtfBorderType RightBorderStyle
 		{
 			get
 			{
@@ -186,7 +186,7 @@ namespace C1.C1Rtf.Objects
 			}
 		}
 
-		public RtfBorderStyle BottomBorderStyle
+		public RtfBorderType BottomBorderStyle
 		{
 			get
 			{
@@ -203,7 +203,7 @@ namespace C1.C1Rtf.Objects
 		{
 			float wBorder = 0;
 			Color color = Color.Black;
-			RtfBorderStyle borderKind = RtfBorderStyle.single;
+			RtfBorderType borderKind = RtfBorderType.Single;
 
 			switch (keyword.Substring(keyword.Length - 2))
 			{
@@ -269,7 +269,7 @@ namespace C1.C1Rtf.Objects
 
 			float wBorder	= 0;
 			Color color		= Color.Black;
-			RtfBorderStyle borderKind	= RtfBorderStyle.single;
+			RtfBorderType borderKind	= RtfBorderType.Single;
 			this.ReadBorderProperties(br, out color, out wBorder, out borderKind);
 
 			switch(commandName.Substring (commandName.Length - 2))
@@ -340,11 +340,11 @@ namespace C1.C1Rtf.Objects
 		/// <param name="color">Is the Color in the read rtf code</param>
 		/// <param name="wBorder">Is the border size in the read rtf code</param>
 		/// <param name="borderKind">Is the linestyle in the read rtf code</param>
-		private void ReadBorderProperties(RtfReader reader, out Color color, out float wBorder, out RtfBorderStyle borderKind)
+		private void ReadBorderProperties(RtfReader reader, out Color color, out float wBorder, out RtfBorderType borderKind)
 		{
 			wBorder		= 0;
 			color		= Color.Black;
-			borderKind	= RtfBorderStyle.single;
+			borderKind	= RtfBorderType.Single;
 
 			for (int i = 0; ; i++)
 			{

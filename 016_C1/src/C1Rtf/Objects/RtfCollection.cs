@@ -210,7 +210,7 @@ namespace C1.C1Rtf.Objects
         /// whenever this is done.
         /// </summary>
         /// <param name="document">The RtfDocument</param>
-        public override void BeforeWrite(RtfDocument2 document)
+        public override void BeforeWrite(C1.C1Rtf.RtfDocument document)
         {
             for (int i = 0; i < items.Count; i++)
             {

@@ -7,7 +7,7 @@ namespace C1.C1Rtf.Objects
 	/// child when IsUnique is true, are indexed by name, and only the first element with a given
 	/// name is indexed.
 	/// </summary>
-	internal abstract class RtfContainer : RtfGroupNode, System.Collections.IEnumerable
+	internal abstract class RtfContainer : RtfGroup3, System.Collections.IEnumerable
 	{
 		#region ** fields
 
@@ -110,7 +110,7 @@ namespace C1.C1Rtf.Objects
 							namedItems.Add(value.Name, value);
 					// The last element stored becomes current, so callers can adjust it, for
 					// example by setting HasSpace.
-					current = value;
+					currentItem = value;
 				}
 			}
 		}
@@ -146,7 +146,7 @@ namespace C1.C1Rtf.Objects
 			if (this.IsUnique || obj is RtfContainer)
 				if (obj.Name.Length > 0 && !namedItems.Contains(obj.Name))
 					namedItems.Add(obj.Name, obj);
-			current = obj;
+			currentItem = obj;
 
 			return idx;
 		}
@@ -155,7 +155,7 @@ namespace C1.C1Rtf.Objects
 		{
 			items.Clear();
 			namedItems.Clear();
-			current = null;
+			currentItem = null;
 		}
 
 		public bool ContainsItem(RtfElement element)
@@ -175,7 +175,7 @@ namespace C1.C1Rtf.Objects
 			if (this.IsUnique || element is RtfContainer)
 				if (element.Name.Length > 0 && !namedItems.Contains(element.Name))
 					namedItems.Add(element.Name, element);
-			current = element;
+			currentItem = element;
 		}
 
 		public void RemoveItem(RtfElement element)
@@ -187,9 +187,9 @@ namespace C1.C1Rtf.Objects
 					namedItems.Remove(element.Name);
 				}
 			}
-			if (current == element)
+			if (currentItem == element)
 			{
-				current = null;
+				currentItem = null;
 			}
 			items.Remove(element);
 		}
@@ -205,9 +205,9 @@ namespace C1.C1Rtf.Objects
 			{
 				namedItems.Remove(obj.Name);
 			}
-			if (current == obj)
+			if (currentItem == obj)
 			{
-				current = null;
+				currentItem = null;
 			}
 			items.RemoveAt(index);
 		}
@@ -247,13 +247,13 @@ namespace C1.C1Rtf.Objects
 			{
 				items.Add(element);
 				namedItems.Add(name, element);
-				current = element;
+				currentItem = element;
 			}
 			else
 			{
 				int index = items.IndexOf(obj);
 				items[index] = namedItems[name] = element;
-				current = element;
+				currentItem = element;
 			}
 		}
 
@@ -288,13 +288,13 @@ namespace C1.C1Rtf.Objects
 			RtfDocument.ValidateRtf(br.ReadChar() == '{');
             
 			// Set the new root collection object.
-			current = this;
+			currentItem = this;
 
 			// Reading...
 			while (br.Position < br.MaxPosition)
 			{
 				// Read a rtf format element which not empty.
-				RtfElement obj = ReadElement(br);
+				RtfElement obj = ReadItem(br);
 
 				// Find end-tag
 				if (obj == this) return;
@@ -368,7 +368,7 @@ namespace C1.C1Rtf.Objects
 				{
 					// A token is written only when ApplyControlWord accepts it, or when the
 					// writer's document has ShowBrush set.
-					if (this.ApplyControlWord((RtfToken)obj) || bw.Document.ShowBrush)
+					if (this.ShouldAddKeyword((RtfToken)obj) || bw.Document.ShowBrush)
 					{
 						// Write with optional space or semicolon
 						obj.Write(bw);
@@ -428,7 +428,7 @@ namespace C1.C1Rtf.Objects
 			}
 			// Else, wait to add them to the current collection.
 			// We must be done the check of duplicates id.
-			if (Children.Length > 0)
+			if (Children.Count > 0)
 			{
 				this.Children.BeforeWrite(document);
 			}

@@ -27,7 +27,7 @@ namespace C1.C1Rtf.Objects
 		public override void Write(RtfWriter writer)
 		{
 			// write "\" + "name"
-			writer.Write('\\');	writer.Write(this.name);
+			writer.Write('\\');	writer.Write(this.Name);
 		}
 
 		// Object override

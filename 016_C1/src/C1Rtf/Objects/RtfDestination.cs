@@ -27,7 +27,7 @@ namespace C1.C1Rtf.Objects
 		{
 			get
 			{
-				return (this.value == null && base.IsEmpty);
+				return (this.Value == null && base.IsEmpty);
 			}
 		}
 
@@ -35,7 +35,7 @@ namespace C1.C1Rtf.Objects
 		/// Every nested group is consumed here, so reading never runs past the end of this
 		/// destination.
 		/// </summary>
-		protected internal override RtfContainer CreateDestination(RtfReader reader, string name)
+		protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
 		{
 			// we always want read a whole object and avoid read outside of the group
 			// if name is "*" create a new RtfDestination

@@ -221,7 +221,7 @@ namespace C1.C1Rtf.Objects
 			get	{ return document; }
 		}
 
-		protected override bool ApplyControlWord(RtfToken field)
+		protected override bool ShouldAddKeyword(RtfToken field)
 		{
 			switch (field.Name)
 			{
@@ -256,7 +256,7 @@ namespace C1.C1Rtf.Objects
 			return false;
 		}
 
-		protected internal override RtfContainer CreateDestination(RtfReader reader, string name)
+		protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
 		{
 			switch (name)
 			{
@@ -317,12 +317,12 @@ namespace C1.C1Rtf.Objects
 			RtfToken rtfField = reader.ReadToken();
 			ValidateRtf(rtfField != null && rtfField.Name == "rtf" && rtfField.Value != null);
 
-			RootGroup = this;
+			currentItem = this;
 			while (reader.Position < reader.MaxPosition)
 			{
 				// /trowd is not a group, we want to try keep parsing as a table
 				long lastPosition = reader.Position;
-				RtfElement rtfObject = GetNextField(reader);
+				RtfElement rtfObject = ReadItem(reader);
 				if (rtfObject is RtfToken && rtfObject.Name.Equals("trowd"))
 				{
 					reader.Position = lastPosition;
@@ -506,7 +506,7 @@ namespace C1.C1Rtf.Objects
 
 		RtfElement IRtfCursor.Current
 		{
-			get { return CurrentElement; }
+			get { return ActiveItem; }
 		}
 
 		#endregion

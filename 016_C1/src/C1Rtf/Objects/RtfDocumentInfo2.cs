@@ -183,7 +183,7 @@ namespace C1.C1Rtf.Objects
 
 		#region ** RtfCollection
 
-		protected internal override RtfContainer CreateChild(RtfReader reader, string name)
+		protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
 		{
 			switch (name)
 			{

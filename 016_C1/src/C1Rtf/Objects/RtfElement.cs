@@ -1,7 +1,6 @@
 using System.IO;
 using System.Text;
 using C1.C1Rtf.Objects;
-using C1.C1Rtf.Net.Text;
 
 namespace C1.C1Rtf.Objects
 {
@@ -13,7 +12,7 @@ namespace C1.C1Rtf.Objects
     /// that should be shared by the its childs.
     /// E.g, theres is common to every object to not knows how to load/write from/to a stream.
     /// </summary>
-    internal abstract class RtfElement
+    internal abstract partial class RtfElement
     {
 		#region Variables declaration
 
@@ -142,7 +141,7 @@ namespace C1.C1Rtf.Objects
         /// <summary>
         /// Returns the document that contains this element.
         /// </summary>
-        protected internal virtual RtfDocument2 Document
+        protected internal virtual C1.C1Rtf.RtfDocument Document
         {
             get
             {
@@ -173,7 +172,7 @@ namespace C1.C1Rtf.Objects
         /// This method is called in order to do previous and early checks and remove unused info before writing.
         /// </summary>
         /// <param name="document">the document</param>
-        public virtual void BeforeWrite(RtfDocument2 document)
+        public virtual void BeforeWrite(C1.C1Rtf.RtfDocument document)
         {
         }
 

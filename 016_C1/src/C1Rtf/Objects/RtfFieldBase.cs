@@ -46,7 +46,7 @@ namespace C1.C1Rtf.Objects
 			this.Read(br);
 		}
 		
-		protected internal override RtfContainer CreateChild(RtfReader reader, string name)
+		protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
 		{
 			switch (name)
 			{

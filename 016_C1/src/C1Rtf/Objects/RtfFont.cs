@@ -91,7 +91,7 @@ namespace C1.C1Rtf.Objects
 			Add(new RtfNumericControl("fcharset", this.metrics.TextMetrics.CharSet));
 
 			// font name
-			this.Current.HasSpace = true;
+			this.ActiveItem.HasSpace = true;
 			Add(new TextRun(font.Name));
 		}
 		internal RtfFont(RtfReader br)
@@ -167,7 +167,7 @@ namespace C1.C1Rtf.Objects
 
 		#region ** RtfCollection
 
-		protected internal override RtfContainer CreateChild(RtfReader reader, string name)
+		protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
 		{
 			switch (name)
 			{

@@ -37,7 +37,7 @@ namespace C1.C1Rtf.Objects
 
 		#endregion
 
-        protected internal override RtfContainer CreateChild(RtfReader reader, string name)
+        protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
         {
 			return null;
 		}

@@ -30,7 +30,7 @@ namespace C1.C1Rtf.Objects
 		/// <summary>
 		/// The nested group reads itself from the reader before it is added.
 		/// </summary>
-		protected internal override RtfContainer CreateChild(RtfReader reader, string name)
+		protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
 		{
 			RtfGroup newrtf = new RtfGroup(reader);
 			Add(newrtf);
@@ -63,7 +63,7 @@ namespace C1.C1Rtf.Objects
 		{
 			get
 			{
-				return Current;
+				return ActiveItem;
 			}
 		}
 		#endregion

@@ -20,7 +20,7 @@ namespace C1.C1Rtf.Objects
 			get
 			{
 				// A group with a value counts as non-empty even when it has no children.
-				return (this.value == null && base.IsEmpty);
+				return (this.Value == null && base.IsEmpty);
 			}
 		}
 
@@ -29,7 +29,7 @@ namespace C1.C1Rtf.Objects
 			get	{ return true; }
 		}
 
-		protected internal override RtfContainer CreateDestination(RtfReader reader, string name)
+		protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
 		{
 			return null;
 		}

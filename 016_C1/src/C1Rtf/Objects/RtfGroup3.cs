@@ -1,6 +1,5 @@
 using System;
 using C1.C1Rtf.Objects;
-using C1.C1Rtf.Net.Text;
 
 namespace C1.C1Rtf.Objects
 {

@@ -69,7 +69,7 @@ namespace C1.C1Rtf.Objects
 
         #endregion
 
-        protected internal override RtfContainer CreateChild(RtfReader reader, string name)
+        protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
         {
             switch (name)
             {
@@ -107,16 +107,16 @@ namespace C1.C1Rtf.Objects
 
 			rtf.Add(new RtfNumericControl("lang", Document.AnsiCodePage));
 			rtf.Add(new RtfNumericControl("insrsid", FieldId));
-			rtf.Current.HasSpace = true;
+			rtf.ActiveItem.HasSpace = true;
 			rtf.Add(new RtfControlWord("hich"));
 			rtf.Add(new RtfNumericControl("af", 0));
 			rtf.Add(new RtfControlWord("dbch"));
 			rtf.Add(new RtfNumericControl("af", 13));
 			rtf.Add(new RtfControlWord("loch"));
 			rtf.Add(new RtfNumericControl("f", 0));
-			rtf.Current.HasSpace = true;
+			rtf.ActiveItem.HasSpace = true;
 			rtf.Add(new TextRun("HYPERLINK"));
-			rtf.Current.HasSpace = true;
+			rtf.ActiveItem.HasSpace = true;
 			rtf.Add(new TextRun('"' + target.Trim() + '"'));
 
 			RtfGroup fldrslt = new RtfGroup("fldrslt");

@@ -3,7 +3,7 @@ namespace C1.C1Rtf.Objects
 	/// <summary>
 	/// Implements for child collection.
 	/// </summary>
-	internal class RtfNavigator : RtfGroupCollection, RtfContainer2
+	internal class RtfNavigator : RtfCollection, RtfContainer2
 	{
 		internal RtfNavigator() : base()
 		{
@@ -18,7 +18,7 @@ namespace C1.C1Rtf.Objects
 		{
 			get
 			{
-				return Current;
+				return ActiveItem;
 			}
 		}
 

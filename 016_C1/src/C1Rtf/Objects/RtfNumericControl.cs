@@ -24,20 +24,20 @@ namespace C1.C1Rtf.Objects
 		{
 			// write "\" + "name" + "value"
 			writer.Write('\\'); 
-			writer.Write(this.name);
+			writer.Write(this.Name);
 			// use 1/20th of a point unit
 			int val;
 			// Floating values are treated as points and written in twips. For example, 12.5
 			// becomes 250. The cast truncates any fraction of a twip.
-			if (this.value is float || this.value is double)
+			if (this.Value is float || this.Value is double)
 			{
-				val = (int) (20 * (double) this.value);
+				val = (int) (20 * (double) this.Value);
 			}
 			else
 			{
 				// Integer values are written unscaled, so callers choose the unit by choosing the
 				// overload.
-				val = (int) this.value;
+				val = (int) this.Value;
 			}
 			writer.Write(val.ToString());
 		}

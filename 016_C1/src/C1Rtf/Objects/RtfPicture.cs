@@ -108,7 +108,7 @@ namespace C1.C1Rtf.Objects
 			{
 				// A zero width or height means the image's own pixel size, and the crops are then
 				// subtracted from it.
-				return ((width == 0.0f ? ((Image) value).Width : this.width)) - leftCrop - rightCrop;
+				return ((width == 0.0f ? ((Image) Value).Width : this.width)) - leftCrop - rightCrop;
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace C1.C1Rtf.Objects
 		{
 			get 
 			{
-				return ((height == 0.0f ? ((Image) value).Height : this.height)) - topCrop - bottomCrop;
+				return ((height == 0.0f ? ((Image) Value).Height : this.height)) - topCrop - bottomCrop;
 			}
 		}
 
@@ -124,7 +124,7 @@ namespace C1.C1Rtf.Objects
 		{
 			get 
 			{
-				return (width == 0.0f ? ((Image) value).Width : this.width);
+				return (width == 0.0f ? ((Image) Value).Width : this.width);
 			}
 			set 
 			{
@@ -136,7 +136,7 @@ namespace C1.C1Rtf.Objects
 		{
 			get 
 			{
-				return (height == 0.0f ? ((Image) value).Height : this.height);
+				return (height == 0.0f ? ((Image) Value).Height : this.height);
 			}
 			set 
 			{
@@ -195,10 +195,10 @@ namespace C1.C1Rtf.Objects
 		public override bool IsEmpty 
 		{
 			// The picture is empty unless its value is an Image.
-			get { return !(this.value is Image); }
+			get { return !(this.Value is Image); }
 		}
 
-		protected internal override RtfContainer CreateDestination(RtfReader reader, string name)
+		protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
 		{
 			// we always want read a whole object and avoid read outside of the group
 			// if name is "*" create a new RtfDestination
@@ -227,7 +227,7 @@ namespace C1.C1Rtf.Objects
 			// value and the fields.
 			Clear();
 
-			Image img = (Image) this.value;
+			Image img = (Image) this.Value;
 			// picprop settings
 			if(picProperty.Count > 0)
 			{
@@ -320,7 +320,7 @@ namespace C1.C1Rtf.Objects
 			Add(new RtfNumericControl("piccropt", (double) this.topCrop));
 			Add(new RtfNumericControl("piccropb", (double) this.bottomCrop));
 			// Picture Data
-			this.CurrentElement.HasSpace = true;			
+			this.ActiveItem.HasSpace = true;			
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
 				// Metafiles are rendered again into a new EMF stream, sized to the goal box in

@@ -13,7 +13,7 @@ namespace C1.C1Rtf.Objects
 			Read(reader);
 		}
 
-		protected internal override RtfContainer CreateDestination(RtfReader reader, string name)
+		protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
 		{
 			// we always want read a whole object and avoid read outside of the group
 			// if name is "pict" create a new RtfPicture

@@ -13,7 +13,7 @@ namespace C1.C1Rtf.Objects
 		private ArrayList keys		= new ArrayList();
 		private Hashtable items		= new Hashtable();
 
-		internal RtfShapeProperties(RtfGroupNode owner)
+		internal RtfShapeProperties(RtfGroup3 owner)
 		{
 			parentGroup = owner;
 		}
@@ -194,7 +194,7 @@ namespace C1.C1Rtf.Objects
 				attributeGroup.Add(attributeName); 
 				attributeGroup.Add(attributeValue);
 
-				((RtfGroupNode) parentGroup).Add(attributeGroup);
+				((RtfGroup3) parentGroup).Add(attributeGroup);
 			} 
 		}
 

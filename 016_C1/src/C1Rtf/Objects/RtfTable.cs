@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace C1.C1Rtf.Objects
 {
-	internal class RtfTable : RtfGroupCollection
+	internal class RtfTable : RtfCollection
 	{
 		internal RtfTable(Table2 owner) : base(owner)
 		{
@@ -18,10 +18,10 @@ namespace C1.C1Rtf.Objects
 
 		public override void Read(RtfReader reader)
 		{
-			RootGroup = this;
+			currentItem = this;
 			while (reader.Position < reader.MaxPosition)
 			{
-				RtfElement rtfObject = GetNextField(reader);
+				RtfElement rtfObject = ReadItem(reader);
 				// Reading stops at the first star token or at the end of the data.
 				if (rtfObject is RtfToken && rtfObject.Name == "*")
 				{
@@ -40,14 +40,14 @@ namespace C1.C1Rtf.Objects
 			return base.ToString ();
 		}
 
-		protected internal override void ValidateChild(RtfElement item)
+		protected internal override void ValidateItem(RtfElement item)
 		{
 			if (!(item is RtfTableRow))
 			{
 				throw new ArgumentException("Need real RTF row object.");
 			}
 
-			base.ValidateChild (item);
+			base.ValidateItem (item);
 		}
 	}
 }

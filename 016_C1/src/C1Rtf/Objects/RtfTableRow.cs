@@ -3,9 +3,9 @@ using System.Drawing;
 
 namespace C1.C1Rtf.Objects
 {
-	internal class RtfTableRow : RtfRowBase
+	internal class RtfTableRow : RtfCellBase
 	{
-		private RtfCellList _cells = null;
+		private RtfCellCollection _cells = null;
 		private int	_rowHeight = 255;
 		private int	_rowWidth = 100;
 		private int _rowGap = 115;
@@ -14,24 +14,24 @@ namespace C1.C1Rtf.Objects
 
 		internal RtfTableRow(Table2 owner) : base(owner)
 		{
-			_cells = new RtfCellList(this);
+			_cells = new RtfCellCollection(this);
 		}
 		internal RtfTableRow(int cols)
 		{
 			float right = 0;
 
-			_cells = new RtfCellList(this);
+			_cells = new RtfCellCollection(this);
 			for (int i=0; i<cols; i++)
 			{
 				RtfCell cell = new RtfCell(this);
 				right += cell.Width;
-				cell.RightOffset = right;
+				cell.RightEdge = right;
 				_cells.Add(cell);
 			}
 		}
 		internal RtfTableRow(RtfReader br)
 		{
-			_cells = new RtfCellList(this);
+			_cells = new RtfCellCollection(this);
 			Read(br);
 		}
 		public int Width 
@@ -39,7 +39,7 @@ namespace C1.C1Rtf.Objects
 			get{ return _rowHeight / 20;}
 			set { _rowHeight = value * 20; }
 		}
-		public RtfCellList Cells
+		public RtfCellCollection Cells
 		{
 			get { return _cells; }
 		}
@@ -49,7 +49,7 @@ namespace C1.C1Rtf.Objects
 		}
 		internal Table2 Table
 		{
-			get {return (Table2)_container;}
+			get {return (Table2)owner;}
 		}
 		
 		// Overrides ------------------------------------------------------------------
@@ -58,13 +58,13 @@ namespace C1.C1Rtf.Objects
 			while (br.Position < br.MaxPosition)
 			{
 				long p = br.Position;
-				RtfElement token = RtfTokenFactory(br);
-				if (token is RtfToken && token._tag.Equals("row"))
+				RtfElement token = ReadItem(br);
+				if (token is RtfToken && token.Name.Equals("row"))
 				{
 					Add(token);
 					break;
 				}
-				if (token is RtfToken && token._tag.Substring(0, 2).Equals("cl"))
+				if (token is RtfToken && token.Name.Substring(0, 2).Equals("cl"))
 				{
 					br.Position = p;
                     _cells.Add(new RtfCell(br));
@@ -89,7 +89,7 @@ namespace C1.C1Rtf.Objects
 			{
 				Add(new RtfControlWord("trhdr"));
 			}
-			switch(HorizontalAlignment) 
+			switch(VerticalAlignment) 
 			{
 				case ContentAlignment.TopLeft:
 				case ContentAlignment.MiddleLeft:
@@ -111,10 +111,10 @@ namespace C1.C1Rtf.Objects
 			//set column gap
 			Add(new RtfNumericControl("trgaph", 10));
 
-			AddShading("");
-			AddShading("");
-			AddShading("");
-			AddShading("");
+			WriteBorder("");
+			WriteBorder("");
+			WriteBorder("");
+			WriteBorder("");
 
 			//set cell spacing
 			if (_rowPad > 0)
@@ -143,7 +143,7 @@ namespace C1.C1Rtf.Objects
 			}
 			for (int i = 0; i < _cells.Count; i++)
 			{
-				_cells[i].WriteContent(bw);
+				_cells[i].WriteBorders(bw);
 			}
 			bw.Write(' ');
 			new RtfControlWord("row").Write(bw);
@@ -151,7 +151,7 @@ namespace C1.C1Rtf.Objects
 			//clear memory
 			this.Clear();
 		}
-		public override void BeforeWrite(RtfDocument document)
+		public override void BeforeWrite(C1.C1Rtf.RtfDocument document)
 		{
 			for (int i = 0; i < _cells.Count; i++)
 			{

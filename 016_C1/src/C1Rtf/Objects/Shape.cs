@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace C1.C1Rtf.Objects
 {
-	internal class RtfShapeList : RtfGroupCollection
+	internal class RtfShapeList : RtfCollection
 	{
 		internal RtfShapeList(ShapeField owner): base(owner)
 		{
@@ -27,16 +27,16 @@ namespace C1.C1Rtf.Objects
 		{
 			return base.ToString ();
 		}
-		protected internal override void VerifyItem(RtfElement t)
+		protected internal override void ValidateItem(RtfElement t)
 		{
 			if (!(t is RtfShape))
 				throw new ArgumentException("Need real RTF shape object.");
 
-			base.VerifyItem (t);
+			base.ValidateItem (t);
 		}
 	}
 
-	internal class RtfShape: RtfContainer
+	internal partial class RtfShape: RtfContainer
 	{
 		private int		_shapeId = -1;	// unique shape id
 		private RtfNavigator _textArea = null;
@@ -316,7 +316,7 @@ namespace C1.C1Rtf.Objects
 			set { _href = value;}
 		}
 		// Overrides ------------------------------------------------------------------
-		protected internal override RtfContainer CreateChild(RtfReader b, string tag)
+		protected internal override RtfContainer ReadGroupContent(RtfReader b, string tag)
 		{
             switch(tag)
 			{
@@ -340,120 +340,120 @@ namespace C1.C1Rtf.Objects
 
 			RtfDestination shape = new RtfDestination("shpinst");
 			shape.Add(new RtfNumericControl("shplid", _shapeId));
-			ShapeField wp = (ShapeField)Container;
+			ShapeField wp = (ShapeField)Parent;
 			float left = wp.ShapeLeft;
 			float top = wp.ShapeTop;
-			shape._objProperties["relLeft"] = left+_shapeLeft;
-			shape._objProperties["relTop"] = top+_shapeTop;
-			shape._objProperties["relRight"] = left+_shapeRight;
-			shape._objProperties["relBottom"] = top+_shapeBottom;
-			shape._objProperties["fRelFlipH"] = _flipH;
-			shape._objProperties["fRelFlipV"] = _flipV;
-			shape._objProperties["shapeType"] = _shapeType;
-			if (_shapeRight2 > 0) shape._objProperties["geoRight"] = _shapeRight2;
-			if (_shapeBottom2 > 0) shape._objProperties["geoBottom"] = _shapeBottom2;
-			if (_shapePath > 0) shape._objProperties["shapePath"] = _shapePath;
-			if (_rotation>0) shape._objProperties["rotation"] = _rotation;
+			shape.Children["relLeft"] = left+_shapeLeft;
+			shape.Children["relTop"] = top+_shapeTop;
+			shape.Children["relRight"] = left+_shapeRight;
+			shape.Children["relBottom"] = top+_shapeBottom;
+			shape.Children["fRelFlipH"] = _flipH;
+			shape.Children["fRelFlipV"] = _flipV;
+			shape.Children["shapeType"] = _shapeType;
+			if (_shapeRight2 > 0) shape.Children["geoRight"] = _shapeRight2;
+			if (_shapeBottom2 > 0) shape.Children["geoBottom"] = _shapeBottom2;
+			if (_shapePath > 0) shape.Children["shapePath"] = _shapePath;
+			if (_rotation>0) shape.Children["rotation"] = _rotation;
 			if (_textBoxId > 65535 || _shapeType == RtfOption.TEXTBOX)
 			{
 				if (_textBoxId > 65535)
-					shape._objProperties["lTxid"] = _textBoxId;
+					shape.Children["lTxid"] = _textBoxId;
 				if (_textFlow != 0)
-					shape._objProperties["txflTextFlow"] = (int)_textFlow;
+					shape.Children["txflTextFlow"] = (int)_textFlow;
 				if (_fLockText)
-					shape._objProperties["fLockText"] = _fLockText;
+					shape.Children["fLockText"] = _fLockText;
 				if (_textLeft != 4500)
-					shape._objProperties["dxTextLeft"] = _textLeft;
+					shape.Children["dxTextLeft"] = _textLeft;
 				if (_textTop != 2340)
-					shape._objProperties["dyTextTop"] = _textTop;
+					shape.Children["dyTextTop"] = _textTop;
 				if (_textRight != 4500)
-					shape._objProperties["dxTextRight"] = _textRight;
+					shape.Children["dxTextRight"] = _textRight;
 				if (_textBottom != 2340)
-					shape._objProperties["dyTextBottom"] = _textBottom;
+					shape.Children["dyTextBottom"] = _textBottom;
 				if (!_wrapText)
-					shape._objProperties["WrapText"] = (int)2;
+					shape.Children["WrapText"] = (int)2;
 				if (_wrapText || _fFitShapeToText)
-					shape._objProperties["fFitShapeToText"] = _fFitShapeToText;
+					shape.Children["fFitShapeToText"] = _fFitShapeToText;
 			}
 			if (_shapeType == RtfOption.ROUNDRECTANGLE && _adjustValue != 200)
 			{
-				shape._objProperties["adjustValue"] = _adjustValue;
+				shape.Children["adjustValue"] = _adjustValue;
 			}
 			if (_shapeType == RtfOption.PICTUREFRAME)
 			{
-				shape._objProperties["cxk"] = 0;
+				shape.Children["cxk"] = 0;
 			}
 			if (_picture != null)
 			{
 				_picture.BeforeWrite (this.Document);
-				shape._objProperties["pib"] = _picture;
-				shape._objProperties["pibFlags"] = 2;
+				shape.Children["pib"] = _picture;
+				shape.Children["pibFlags"] = 2;
 			}
 			if (_verticles != null)
 			{
-				shape._objProperties["pVerticies"] = _verticles;
+				shape.Children["pVerticies"] = _verticles;
 			}
 			if (_segmentInfo != null)
 			{
-				shape._objProperties["pSegmentInfo"] = _segmentInfo;
+				shape.Children["pSegmentInfo"] = _segmentInfo;
 			}
 			if (this._fShadowOK)
 			{
-				shape._objProperties["fShadowOK"] = _fShadowOK;
+				shape.Children["fShadowOK"] = _fShadowOK;
 			}
 			if (this._f3DOK)
 			{
-				shape._objProperties["f3DOK"] = _f3DOK;
+				shape.Children["f3DOK"] = _f3DOK;
 			}
 			if (this._fLineOK)
 			{
-				shape._objProperties["fLineOK"] = _fLineOK;
+				shape.Children["fLineOK"] = _fLineOK;
 			}
 			if (_fFilled)
 			{
-				shape._objProperties["fillColor"] = _fillColor;
+				shape.Children["fillColor"] = _fillColor;
 			}
 			if (_fillOpacity != 65536)
 			{
-				shape._objProperties["fillOpacity"] = _fillOpacity;
+				shape.Children["fillOpacity"] = _fillOpacity;
 			}
 			if (this._fillOpacity != 65536 || _shapeType == RtfOption.TEXTBOX )
 			{
-				shape._objProperties["fRecolorFillAsPicture"] = _fRecolorFillAsPicture;
+				shape.Children["fRecolorFillAsPicture"] = _fRecolorFillAsPicture;
 			}
 			if (_fUseShapeAnchor || (_shapeType == RtfOption.TEXTBOX && _wrapText))
 			{
-				shape._objProperties["fUseShapeAnchor"] = _fUseShapeAnchor;
+				shape.Children["fUseShapeAnchor"] = _fUseShapeAnchor;
 			}
 			if (_fFillOK)
 			{
-				shape._objProperties["fFillOK"] = _fFillOK;
+				shape.Children["fFillOK"] = _fFillOK;
 			}
-			shape._objProperties["fFilled"] = _fFilled;
+			shape.Children["fFilled"] = _fFilled;
 			if (_lineColor != Color.Black)
 			{
-				shape._objProperties["lineColor"] = _lineColor;
-				shape._objProperties["lineEndArrowhead"] = _lineEndArrowhead;
-				shape._objProperties["fArrowheadsOK"] = this._arrowOK;
+				shape.Children["lineColor"] = _lineColor;
+				shape.Children["lineEndArrowhead"] = _lineEndArrowhead;
+				shape.Children["fArrowheadsOK"] = this._arrowOK;
 			}
 			if (_lineWidth != 9525)
 			{
-				shape._objProperties["lineWidth"] = _lineWidth;
+				shape.Children["lineWidth"] = _lineWidth;
 			}
 			if (this._fNoFillHitTest)
 			{
-				shape._objProperties["fNoFillHitTest"] = _fNoFillHitTest;
+				shape.Children["fNoFillHitTest"] = _fNoFillHitTest;
 			}
-			shape._objProperties["fLine"] = _fLine;
+			shape.Children["fLine"] = _fLine;
 			if (!this._fPreferRelativeResize)
 			{
-				shape._objProperties["fPreferRelativeResize"] = _fPreferRelativeResize;
+				shape.Children["fPreferRelativeResize"] = _fPreferRelativeResize;
 			}
 			if(Hyperlink.Length > 0)
 			{
 				RtfDestination hl = new RtfDestination("hl");
 				RtfGroup hlfr = new RtfGroup("hlfr");
-				hlfr._control.HasSpace = true;
+				hlfr.ActiveItem.HasSpace = true;
 				hlfr.Add(new TextRun(Hyperlink));
 				hl.Add(hlfr);
 
@@ -465,17 +465,17 @@ namespace C1.C1Rtf.Objects
 				{
 					hlfr = new RtfGroup("hlloc");
 				}
-				hlfr._control.HasSpace = true;
+				hlfr.ActiveItem.HasSpace = true;
 				hlfr.Add(new TextRun(Hyperlink));
 				hl.Add(hlfr);
 
-				shape._objProperties["pihlShape"] = hl;
-				shape._objProperties["fIsButton"] = 1;
+				shape.Children["pihlShape"] = hl;
+				shape.Children["fIsButton"] = 1;
 			}
-			shape._objProperties["fLayoutInCell"] = _fLayoutInCell;
+			shape.Children["fLayoutInCell"] = _fLayoutInCell;
 			if (_textBoxId == 65535)
 			{
-				shape._objProperties["fLayoutInCell"] = _fLayoutInCell;
+				shape.Children["fLayoutInCell"] = _fLayoutInCell;
 			}
 			shape.BeforeWrite(Document);
 			Add(shape);
@@ -486,7 +486,7 @@ namespace C1.C1Rtf.Objects
 			{
 				r = new RtfGroup();
                 r.Add(new RtfControlWord("shptxt"));
-				r._control.HasSpace = true;
+				r.ActiveItem.HasSpace = true;
                 r.Add(this._textArea);
 				r.BeforeWrite(this.Document);
 				Add(r);
@@ -495,7 +495,7 @@ namespace C1.C1Rtf.Objects
 			base.Write (bw);
 			Clear();		
 		}
-		public override void BeforeWrite(RtfDocument document)
+		public override void BeforeWrite(C1.C1Rtf.RtfDocument document)
 		{
 			base.BeforeWrite(document);
         }

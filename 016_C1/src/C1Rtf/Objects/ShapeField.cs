@@ -653,7 +653,7 @@ namespace C1.C1Rtf.Objects
 		/// An escaped "*" destination is kept as a destination. Every other group is kept as a
 		/// generic nested group.
 		/// </summary>
-		protected internal override RtfContainer CreateChild(RtfReader b, string s)
+		protected internal override RtfContainer ReadGroupContent(RtfReader b, string s)
 		{
 			switch (s)
 			{
@@ -692,18 +692,18 @@ namespace C1.C1Rtf.Objects
 			fldinst.Add(sp);
 			Add(fldinst);
 			sp.Add(new RtfNumericControl("insrsid", FieldId));
-			sp.jew.HasSpace = true;
+			sp.ActiveItem.HasSpace = true;
 			sp.Add(new RtfControlWord("hich"));
 			sp.Add(new RtfNumericControl("af", 0));
 			sp.Add(new RtfControlWord("dbch"));
 			sp.Add(new RtfNumericControl("af", 13));
 			sp.Add(new RtfControlWord("loch"));
 			sp.Add(new RtfNumericControl("f", 0));
-			sp.jew.HasSpace = true;
+			sp.ActiveItem.HasSpace = true;
 			// The doubled backslash produces the literal backslash-star switch in the field code
 			// once the writer escapes it.
 			sp.Add(new TextRun("SHAPE  \\\\* MERGEFORMAT"));
-			sp.jew.HasSpace = true;
+			sp.ActiveItem.HasSpace = true;
 
 			RtfGroup fldrslt = new RtfGroup("fldrslt");
 			sp = new RtfGroup();
@@ -739,32 +739,32 @@ namespace C1.C1Rtf.Objects
 			fldinst.Add(new RtfNumericControl("shplid", ShapeId));
 
 			// dp fields
-			fldinst.jev["groupLeft"] = GroupLeft;
-			fldinst.jev["groupTop"] = GroupTop;
-			fldinst.jev["groupRight"] = GroupRight;
-			fldinst.jev["groupBottom"] = GroupBottom;
-			fldinst.jev["fFlipH"] = FlipH;
-			fldinst.jev["fFlipV"] = FlipV;
+			fldinst.Children["groupLeft"] = GroupLeft;
+			fldinst.Children["groupTop"] = GroupTop;
+			fldinst.Children["groupRight"] = GroupRight;
+			fldinst.Children["groupBottom"] = GroupBottom;
+			fldinst.Children["fFlipH"] = FlipH;
+			fldinst.Children["fFlipV"] = FlipV;
 
-			fldinst.jev["fLockRotation"] = LockRotation;
-			fldinst.jev["fLockAspectRatio"] = LockAspectRatio;
-			fldinst.jev["fLockPosition"] = LockPosition;
+			fldinst.Children["fLockRotation"] = LockRotation;
+			fldinst.Children["fLockAspectRatio"] = LockAspectRatio;
+			fldinst.Children["fLockPosition"] = LockPosition;
 
-			fldinst.jev["posh"] = HorizontalPosition;
-			fldinst.jev["posrelh"] = HorizontalPositionRelative;
-			fldinst.jev["posv"] = VerticalPosition;
-			fldinst.jev["posrelv"] = VerticalPositionRelative;
+			fldinst.Children["posh"] = HorizontalPosition;
+			fldinst.Children["posrelh"] = HorizontalPositionRelative;
+			fldinst.Children["posv"] = VerticalPosition;
+			fldinst.Children["posrelv"] = VerticalPositionRelative;
 
-			fldinst.jev["fLayoutInCell"] = LayoutInCell;
-			fldinst.jev["fAllowOverlap"] = AllowOverlap;
-			fldinst.jev["fBehindDocument"] = BehindDocument;
-			fldinst.jev["dgmt"] = 0;
-			fldinst.jev["fPseudoInline"] = PseudoInline;
+			fldinst.Children["fLayoutInCell"] = LayoutInCell;
+			fldinst.Children["fAllowOverlap"] = AllowOverlap;
+			fldinst.Children["fBehindDocument"] = BehindDocument;
+			fldinst.Children["dgmt"] = 0;
+			fldinst.Children["fPseudoInline"] = PseudoInline;
 			// Later keys overwrite earlier ones, so lock position and lock rotation are always
 			// written as true, whatever the properties hold.
-			fldinst.jev["fLayoutInCell"] = LayoutInCell;
-			fldinst.jev["fLockPosition"] = true;
-			fldinst.jev["fLockRotation"] = true;
+			fldinst.Children["fLayoutInCell"] = LayoutInCell;
+			fldinst.Children["fLockPosition"] = true;
+			fldinst.Children["fLockRotation"] = true;
 
 
 			// add shapes
@@ -777,7 +777,7 @@ namespace C1.C1Rtf.Objects
 			Clear();
 		}
 
-		public override void BeforeWrite(RtfDocument document)
+		public override void BeforeWrite(C1.C1Rtf.RtfDocument document)
 		{
 			base.BeforeWrite(document);
 		}

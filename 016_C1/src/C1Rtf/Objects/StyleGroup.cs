@@ -46,7 +46,7 @@ namespace C1.C1Rtf.Objects
 			{
 			}
 		}
-		protected internal override RtfContainer CreateSubGroup(RtfReader b, string s)
+		protected internal override RtfContainer ReadGroupContent(RtfReader b, string s)
 		{
 			switch (s)
 			{

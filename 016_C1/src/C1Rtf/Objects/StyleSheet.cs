@@ -28,7 +28,7 @@ namespace C1.C1Rtf.Objects
 		/// <summary>
 		/// Groups starting with "*" become destinations; anything else is kept as a nested group.
 		/// </summary>
-		protected internal override RtfContainer CreateSubGroup(RtfReader b, string s)
+		protected internal override RtfContainer ReadGroupContent(RtfReader b, string s)
 		{
 			switch (s)
 			{

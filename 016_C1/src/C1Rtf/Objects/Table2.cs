@@ -68,7 +68,7 @@ namespace C1.C1Rtf.Objects
 				long noTablePos = br.Position;
 
 				RtfToken rr = br.ReadToken();
-				if (rr != null && rr.jes.Equals("trowd"))
+				if (rr != null && rr.Name.Equals("trowd"))
 				{
 					// The position is rewound so RtfTableRow reads the row from its own trowd
 					// keyword.
@@ -93,7 +93,7 @@ namespace C1.C1Rtf.Objects
 				bw.Write('\n');
 			}
 		}
-		public override void BeforeWrite(RtfDocument document)
+		public override void BeforeWrite(C1.C1Rtf.RtfDocument document)
 		{
 			for (int i = 0; i < rows.Count; i++)
 				rows[i].BeforeWrite(document);

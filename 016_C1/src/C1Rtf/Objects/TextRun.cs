@@ -12,7 +12,7 @@ namespace C1.C1Rtf.Objects
 
 		public override void Write(RtfWriter bw)
 		{
-			bw.Write((string)czl);
+			bw.Write((string)Value);
 		}
 
 		#region ToString
