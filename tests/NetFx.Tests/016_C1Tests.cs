@@ -651,5 +651,43 @@ namespace NetFx.Tests
             doc.PageLayout.Margins.RightUnit.Value = 4;
             Assert.Throws<InvalidOperationException>(() => doc.Generate());
         }
-    }
+    
+        // the RTF document: a file read into its objects, a shape drawn onto it, written out and read back (its fonts are
+        // measured through gdi32, which Mono lacks: the document takes its font table from the file it reads)
+        [Fact]
+        public void AnRtfDocumentIsReadDrawnOnWrittenAndReadBack()
+        {
+            string source = System.IO.Path.GetTempFileName(), written = System.IO.Path.GetTempFileName();
+            try
+            {
+                System.IO.File.WriteAllText(source, "{\\rtf1\\ansi\\deff0{\\fonttbl{\\f0\\fswiss Arial;}}" +
+                    "{\\colortbl;\\red255\\green0\\blue0;}{\\info{\\title Quarterly}{\\author Ann}}" +
+                    "\\pard\\f0\\fs24 Hello RTF\\par}\r\n");
+                var rtf = new C1.C1Rtf.RtfDocument();
+                rtf.ReadFile(source);
+                rtf.DrawRectangle(System.Drawing.Pens.Blue, new System.Drawing.RectangleF(72, 72, 144, 72));
+                rtf.WriteFile(written);
+                string text = System.IO.File.ReadAllText(written);
+                Assert.StartsWith("{\\rtf1", text);
+                Assert.Contains("{\\fonttbl{\\f0\\fswiss Arial;}}", text);
+                Assert.Contains("{\\title Quarterly}", text);
+                Assert.Contains("\\fs24 Hello RTF\\par", text);
+                // the page in twips, the rectangle a shape of type 1 at its corners in twips, its pen blue (RTF colours
+                // are BGR)
+                Assert.Contains("\\paperw12240\\paperh15840", text);
+                Assert.Contains("{\\sp{\\sn relLeft}{\\sv 1440}}{\\sp{\\sn relTop}{\\sv 1440}}{\\sp{\\sn relRight}{\\sv 4320}}" +
+                    "{\\sp{\\sn relBottom}{\\sv 2880}}", text);
+                Assert.Contains("{\\sp{\\sn shapeType}{\\sv 1}}", text);
+                Assert.Contains("{\\sp{\\sn lineColor}{\\sv 16711680}}", text);
+
+                var back = new C1.C1Rtf.RtfDocument();
+                back.ReadFile(written);
+                back.WriteFile(source);
+                string again = System.IO.File.ReadAllText(source);
+                Assert.Contains("\\fs24 Hello RTF\\par", again);
+                Assert.Contains("{\\sp{\\sn shapeType}{\\sv 1}}", again);
+            }
+            finally { System.IO.File.Delete(source); System.IO.File.Delete(written); }
+        }
+}
 }
