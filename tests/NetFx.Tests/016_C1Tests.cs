@@ -665,6 +665,9 @@ namespace NetFx.Tests
                     "\\pard\\f0\\fs24 Hello RTF\\par}\r\n");
                 var rtf = new C1.C1Rtf.RtfDocument();
                 rtf.ReadFile(source);
+                Assert.Equal("Quarterly", rtf.DocumentInfo.Title);
+                Assert.Equal("Ann", rtf.DocumentInfo.Author);
+                rtf.DocumentInfo.Subject = "Sales";
                 rtf.DrawRectangle(System.Drawing.Pens.Blue, new System.Drawing.RectangleF(72, 72, 144, 72));
                 rtf.WriteFile(written);
                 string text = System.IO.File.ReadAllText(written);
@@ -682,6 +685,8 @@ namespace NetFx.Tests
 
                 var back = new C1.C1Rtf.RtfDocument();
                 back.ReadFile(written);
+                Assert.Equal("Quarterly", back.DocumentInfo.Title);
+                Assert.Equal("Sales", back.DocumentInfo.Subject);
                 back.WriteFile(source);
                 string again = System.IO.File.ReadAllText(source);
                 Assert.Contains("\\fs24 Hello RTF\\par", again);

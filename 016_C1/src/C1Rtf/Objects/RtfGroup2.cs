@@ -37,6 +37,12 @@ namespace C1.C1Rtf.Objects
 		public override void Read(RtfReader reader)
 		{
 			base.Read (reader);
+			// The text of a group such as {\title Sales} is its value, as Write writes it.
+			if (this.Value == null && this.Count == 1 && this[0] is TextRun)
+			{
+				this.Value = this[0].Value;
+				RemoveItemAt(0);
+			}
 		}
 
 		public override void Write(RtfWriter writer)
