@@ -694,5 +694,55 @@ namespace NetFx.Tests
             }
             finally { System.IO.File.Delete(source); System.IO.File.Delete(written); }
         }
+
+        // the HTML export: a generated document's pages written as positioned blocks with their styles as CSS classes,
+        // its image as a file beside it, and read back as XML
+        [Fact]
+        public void AGeneratedDocumentIsExportedToHtmlAndReadBack()
+        {
+            var doc = new C1PrintDocument();
+            doc.Style.Font = new System.Drawing.Font("Arial", 14);
+            doc.Style.TextColor = System.Drawing.Color.Navy;
+            doc.Body.Children.Add(new RenderText("Sales <2026> & more"));
+            var table = new RenderTable();
+            table.Cells[0, 0].Text = "a";
+            table.Cells[1, 0].Text = "b";
+            table.Body.Rows[1].Style.TextColor = System.Drawing.Color.Red;
+            table.Cells[1, 0].Style.Borders.All = new LineDef(System.Drawing.Color.Black, 1);
+            doc.Body.Children.Add(table);
+            var bmp = new System.Drawing.Bitmap(20, 10);
+            bmp.SetResolution(96, 96);
+            doc.Body.Children.Add(new RenderImage(bmp));
+            doc.Generate();
+
+            string dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "htmlexport" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            try
+            {
+                var exporter = (HtmlExporter)ExportProviders.AvailableProviders[typeof(HtmlExportProvider)].NewExporter();
+                exporter.Document = doc;
+                exporter.OutputFileName = System.IO.Path.Combine(dir, "sales.html");
+                exporter.DocumentInfo.Title = "Sales";
+                exporter.Export();
+
+                var html = System.Xml.Linq.XDocument.Load(exporter.OutputFileName).Root;
+                Assert.Equal("Sales", html.Element("head").Element("title").Value);
+                string css = html.Element("head").Element("style").Value;
+                var blocks = html.Element("body").Element("div").Elements("div").ToList();
+                Func<string, System.Xml.Linq.XElement> block = t => blocks.Single(b => b.Value == t);
+                // the text at the page's 1in margin, in its style's font and colour
+                Assert.Contains("left:72pt;top:72pt;width:468pt;", (string)block("Sales <2026> & more").Attribute("style"));
+                Func<string, string> rule = t => css.Split('\n').Single(l => l.StartsWith("." + (string)block(t).Attribute("class") + " "));
+                Assert.Contains("font-size:14pt;", rule("Sales <2026> & more"));
+                Assert.Contains("color:#000080;", rule("a"));
+                Assert.Contains("color:#ff0000;", rule("b"));
+                // the bordered cell holding b
+                Assert.Contains(css.Split('\n'), l => l.Contains("border-style:solid; border-width:1pt;"));
+                // the image, written beside the page
+                var img = html.Descendants("img").Single();
+                Assert.True(System.IO.File.Exists(System.IO.Path.Combine(dir, (string)img.Attribute("src"))));
+            }
+            finally { System.IO.Directory.Delete(dir, true); }
+        }
 }
 }

@@ -237,6 +237,14 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		public Color BackColor { get { return backColor; } set { backColor = value; } }
 		public Image BackgroundImage { get { return backgroundImage; } set { backgroundImage = value; } }
 		public C1.C1PrintDocument.Util.C1DImageAlign BackgroundImageAlign { get { return backgroundImageAlign; } set { backgroundImageAlign = value; } }
+		/// <summary>The font of the drawel's text (none for a drawel without text).</summary>
+		public virtual Font Font { get { return null; } set { } }
+		/// <summary>The color of the drawel's text or lines.</summary>
+		public virtual Color Color { get { return Color.Black; } }
+		/// <summary>What an exporter keeps with the drawel while it writes it (the HTML exporter: its style).</summary>
+		public object InternalExportData;
+		/// <summary>The hyperlinks of the drawel.</summary>
+		public System.Collections.ArrayList C1Hyperlinks = new System.Collections.ArrayList();
 
 		/// <summary>
 		/// True once all of the drawel's own content is placed.
@@ -640,8 +648,9 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		}
 
 		public override string Text { get { return text; } set { text = value; } }
-		public Font Font { get { return font; } set { font = value; } }
+		public override Font Font { get { return font; } set { font = value; } }
 		public Color TextColor { get { return textColor; } set { textColor = value; } }
+		public override Color Color { get { return textColor; } }
 
 		/// <summary>
 		/// The part of the text that is on the page.
@@ -759,10 +768,15 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// </summary>
 	public class DrawelMarkup : DrawelFlowText
 	{
+		private float lineSpacing = 1f;
+
 		public DrawelMarkup()
 			: base("markup")
 		{
 		}
+
+		/// <summary>The line spacing, a multiple of the font's line height.</summary>
+		public float LineSpacing { get { return lineSpacing; } set { lineSpacing = value; } }
 
 		public bool GetDependsOnTotalPages()
 		{
@@ -783,6 +797,9 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		}
 
 		public Image Image { get { return image; } set { image = value; } }
+		/// <summary>How the image is aligned and tiled in the drawel.</summary>
+		public C1.C1PrintDocument.Util.C1DImageAlign ImageAlign { get { return imageAlign; } set { imageAlign = value; } }
+		private C1.C1PrintDocument.Util.C1DImageAlign imageAlign = C1.C1PrintDocument.Util.C1DImageAlign.DefaultImageAlign;
 
 		protected override bool HasSelfContent
 		{

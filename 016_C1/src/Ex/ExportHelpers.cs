@@ -21,7 +21,7 @@ namespace C1.C1PrintDocument.Export
 	/// </summary>
 	public static class ExportProviders
 	{
-		private static readonly ProviderList available = new ProviderList(new IExportProvider[] { new EmfExportProvider() });
+		private static readonly ProviderList available = new ProviderList(new IExportProvider[] { new EmfExportProvider(), new HtmlExportProvider() });
 
 		public static ProviderList AvailableProviders
 		{

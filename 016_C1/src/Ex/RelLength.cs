@@ -22,7 +22,11 @@ namespace C1.C1PrintDocument.DocEngine.Src
 			pt,
 			inch,
 			mm,
-			cm
+			cm,
+			/// <summary>The unit of the drawel (its LengthUnits), as the HTML exporter names it.</summary>
+			Unit,
+			Pt = pt,
+			Point = pt,
 		}
 
 		internal static float ToTwips(float value, Units units)
@@ -36,6 +40,12 @@ namespace C1.C1PrintDocument.DocEngine.Src
 				case Units.cm: return value * 1440f / 2.54f;
 				default: throw new ArgumentOutOfRangeException("units");
 			}
+		}
+
+		/// <summary>A length given in one unit in another.</summary>
+		public static float Convert(float value, Units from, Units to)
+		{
+			return ToTwips(value, from) / ToTwips(1f, to);
 		}
 	}
 
@@ -228,3 +238,4 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		}
 	}
 }
+

@@ -8,5 +8,6 @@ namespace C1.C1PrintDocument.Export
 		C1D,
 		Emf,
 		RTF,
+		HTML,
 	}
 }

@@ -184,7 +184,7 @@ namespace C1.C1PrintDocument.Export
 			m_RichParagraph.Indent = m_RichBox.SelectionIndent;
 			m_RichParagraph.RightIndent = m_RichBox.SelectionRightIndent;
 
-			m_HtmlText += "<div" + m_Owner.Styles.FromRichParagraph(m_RichParagraph).WriteHtmlAttrs() + ">";
+			m_HtmlText += "<div" + m_Owner.Styles.GetParaStyle(m_RichParagraph).GetClassAttribute() + ">";
 		}
 
 		private void SetHtmlParagraph()
@@ -197,7 +197,7 @@ namespace C1.C1PrintDocument.Export
 			m_RichFont.Font = m_RichBox.SelectionFont;
 			m_RichFont.Color = m_RichBox.SelectionColor;
 
-			m_HtmlText += "<span" + m_Owner.Styles.FromRichFont(m_RichFont).WriteHtmlAttrs() + ">";
+			m_HtmlText += "<span" + m_Owner.Styles.GetTextStyle(m_RichFont).GetClassAttribute() + ">";
 		}
 
 		private void SetHtmlFontTag()

@@ -160,11 +160,11 @@ namespace C1.C1PrintDocument.Export
 			// an empty value never is.
 			attributes["lineHeight"] = "";
 			// Align for TextBased objects
-			if (drawel is DRS.DrawelTextBase)
+			if (drawel is DRS.DrawelBaseText)
 			{
 				exporter.eay = "LoadDrawelStyle-align " + drawel.Id + " "+ drawel.ToString();
-				attributes["textAlign"] = ((DRS.DrawelTextBase)drawel).HAlign.ToString();
-				switch(((DRS.DrawelTextBase)drawel).VAlign.ToString())
+				attributes["textAlign"] = ((DRS.DrawelBaseText)drawel).HAlign.ToString();
+				switch(((DRS.DrawelBaseText)drawel).VAlign.ToString())
 				{
 					case "bottom":
 						attributes["vertAlign"] = "bottom";
@@ -930,7 +930,7 @@ namespace C1.C1PrintDocument.Export
 		{
 			// This requires that a "body" style can be found through dzy.dyy. The result is ""
 			// when the key is unset or empty.
-			string value = exporter.dzy.dyy("body").attributes.Get(key);
+			string value = exporter.Styles.FindStyle("body").attributes.Get(key);
 			if (value == null || value.Length == 0)
 				return "";
 			else
@@ -997,7 +997,7 @@ namespace C1.C1PrintDocument.Export
 		}
 
 		/// <summary>Provides one parameter size.</summary>
-		private string ToPaddingSize(DRS.LengthInUnits length)
+		private string ToPaddingSize(ExportLength length)
 		{
 			// Don't attach units - pt is good for most browsers
 			if (length.Length == 0)
@@ -1005,19 +1005,19 @@ namespace C1.C1PrintDocument.Export
 			// Lengths in Unit are resolved through the source tree's own unit before conversion to
 			// points.
 			if (length.Units == DRS.LengthUnit.Units.Unit)
-				return System.Math.Round((double)DRS.LengthUnit.Convert(length.Length, exporter.eaz.SourceTree.LengthUnits.Unit,DRS.LengthUnit.Units.Pt) * exporter.ebi).ToString();
+				return System.Math.Round((double)DRS.LengthUnit.Convert(length.Length, exporter.eaz.SourceTree.LengthUnits,DRS.LengthUnit.Units.Pt) * exporter.ebi).ToString();
 			return System.Math.Round((double)DRS.LengthUnit.Convert(length.Length, length.Units, DRS.LengthUnit.Units.Pt) * exporter.ebi).ToString();
 		}
 
 		/// <summary>Provides one parameter size.</summary>
-		private string ToBorderWidth(DRS.LengthInUnits length)
+		private string ToBorderWidth(ExportLength length)
 		{
 			// A zero length yields "", which means the side gets no border.
 			if (length.Length == 0) return "";
 			double width;
 
 			if (length.Units == DRS.LengthUnit.Units.Unit)
-				width = System.Math.Round((double)DRS.LengthUnit.Convert(length.Length, exporter.eaz.SourceTree.LengthUnits.Unit, DRS.LengthUnit.Units.Point), 1) * exporter.ebi;
+				width = System.Math.Round((double)DRS.LengthUnit.Convert(length.Length, exporter.eaz.SourceTree.LengthUnits, DRS.LengthUnit.Units.Point), 1) * exporter.ebi;
 			else
 				width = System.Math.Round((double)DRS.LengthUnit.Convert(length.Length, length.Units, DRS.LengthUnit.Units.Point), 1) * exporter.ebi;
 			// A width that comes out at zero or below after rounding is treated as no border.
