@@ -20,7 +20,7 @@ namespace C1.C1Rtf.Objects
 			get
 			{
 				// A group with a value counts as non-empty even when it has no children.
-				return (this.value == null && base.IsEmpty);
+				return (this.Value == null && base.IsEmpty);
 			}
 		}
 
@@ -29,7 +29,7 @@ namespace C1.C1Rtf.Objects
 			get	{ return true; }
 		}
 
-		protected internal override RtfContainer CreateDestination(RtfReader reader, string name)
+		protected internal override RtfContainer ReadGroupContent(RtfReader reader, string name)
 		{
 			return null;
 		}
@@ -37,6 +37,12 @@ namespace C1.C1Rtf.Objects
 		public override void Read(RtfReader reader)
 		{
 			base.Read (reader);
+			// The text of a group such as {\title Sales} is its value, as Write writes it.
+			if (this.Value == null && this.Count == 1 && this[0] is TextRun)
+			{
+				this.Value = this[0].Value;
+				RemoveItemAt(0);
+			}
 		}
 
 		public override void Write(RtfWriter writer)
