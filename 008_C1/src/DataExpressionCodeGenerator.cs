@@ -1,3 +1,5 @@
+using C1.C1DataExtender;
+
 internal abstract class DataExpressionCodeGenerator : ExpressionCodeGenerator {
   public DataExpressionCodeGenerator() : base(CompilerSettings.GetDefault()) {
     this.SetExpression("");

@@ -24,7 +24,7 @@ internal class RowExpressionEvaluator2 : DataExpressionCodeGenerator {
     return ((bool)(value));
   }
  
-  protected override System.Type GetImplType() {
+  protected override System.Type GetImplementationType() {
     return typeof(C1.C1DataExtender.DataRowExpressionImplBase);
   }
 }

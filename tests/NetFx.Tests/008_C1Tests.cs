@@ -66,7 +66,7 @@ namespace NetFx.Tests
             Assert.Equal(DefinitionLanguageParser.FUNCTION_CALL, call.Type);
             Assert.Equal("IsNull", call.getText());
             Assert.Equal(2, call.getNumberOfChildren());
-            Assert.EndsWith("( OPERATION <> ) ( CONST 'it''s' ) )", Tree(ok.getAST()));
+            Assert.EndsWith("( OPERATION <> ) ( CONST it's ) )", Tree(ok.getAST()));   // a literal's token holds its value
         }
 
         [Fact]
@@ -124,6 +124,88 @@ namespace NetFx.Tests
             Assert.False(b.Build("  "));
             Assert.True(b.Build("NoSuchFunction(Qty)"));
             Assert.False(b.OperandTree2.ResolveOperandType(CompilerSettings.GetDefault()));
+        }
+        // a view row as the evaluators read it: values by column name
+        class Row : IRowAccessor
+        {
+            readonly System.Collections.Generic.Dictionary<string, object> values = new System.Collections.Generic.Dictionary<string, object>();
+            public Row(string name, object qty) { values["Name"] = name; values["Qty"] = qty; }
+            public object this[string columnName] { get { return values[columnName]; } }
+        }
+
+        class TypedColumn : EomColumnRef
+        {
+            public string Name;
+            public System.Type Type;
+            public override string ColumnNameTarget { get { return Name; } }
+            internal override bool ResolveOperandType(CompilerSettings exprHost) { OperandType = Type; return true; }
+        }
+
+        class FilterBuilder : ExpressionBuilder
+        {
+            protected override EomColumnRef ResolveColumnRef(AST colAst)
+            {
+                string name = colAst.getFirstChild().getText();
+                return new TypedColumn { Name = name, Type = name == "Name" ? typeof(string) : typeof(int) };
+            }
+
+            // the steps a view's row filter takes before it hands the code to its evaluator
+            public string Code(string text, CompilerSettings settings)
+            {
+                ExpressionText = text;
+                Assert.True(TryParse() && TryBuildElements() && TryBuildTree());
+                Assert.True(OperandTree2.ResolveOperandType(settings));
+                Assert.Equal(typeof(bool), OperandTree2.OperandType);
+                Assert.True(TryGenerateCode());
+                return GeneratedCode2;
+            }
+        }
+
+        [Fact]
+        public void RowFilterIsCompiledAndEvaluatedOverRows()
+        {
+            var evaluator = new RowExpressionEvaluator((CompilerSettings)AdoLikeFunctions.Instance());
+            evaluator.Text = new FilterBuilder().Code("Qty * 2 > 10 and Name like 'ch*'", evaluator.GetSettings());
+            var culture = System.Globalization.CultureInfo.InvariantCulture;
+            Assert.True(evaluator.EvaluateBool(new Row("Chai", 6), culture, true));
+            Assert.False(evaluator.EvaluateBool(new Row("Chai", 5), culture, true));
+            Assert.False(evaluator.EvaluateBool(new Row("Chai", 6), culture, false));   // case now counts
+            Assert.False(evaluator.EvaluateBool(new Row("Tofu", 9), culture, true));
+            Assert.False(evaluator.EvaluateBool(new Row("Chai", System.DBNull.Value), culture, true));
+            Assert.Empty(ExpressionCodeGenerator.GetContextStack());
+        }
+
+        [Fact]
+        public void LikePatternsFollowTheirDialect()
+        {
+            var culture = System.Globalization.CultureInfo.InvariantCulture;
+            var vdl = new RowExpressionEvaluator();
+            vdl.Text = new FilterBuilder().Code("Name like 'C_a%' and Name not like '%[%'", vdl.GetSettings());
+            Assert.True(vdl.EvaluateBool(new Row("Chai", 1), culture, true));
+            Assert.False(vdl.EvaluateBool(new Row("Cola", 1), culture, true));
+            Assert.False(vdl.EvaluateBool(new Row("Cha[i", 1), culture, true));
+
+            var ado = new RowExpressionEvaluator((CompilerSettings)AdoLikeFunctions.Instance());
+            ado.Text = new FilterBuilder().Code("Name like '[*]%'", ado.GetSettings());
+            Assert.True(ado.EvaluateBool(new Row("*x", 1), culture, true));
+            Assert.False(ado.EvaluateBool(new Row("x*", 1), culture, true));
+        }
+
+        [Fact]
+        public void ConstraintCodeRunsOverADataRowAndBadCodeIsRefused()
+        {
+            var table = new System.Data.DataTable("Products");
+            table.Columns.Add("Qty", typeof(int));
+            var row = table.Rows.Add(3);
+            // a table extender's constraint: C# code over the row being changed
+            var constraint = new RowExpressionEvaluator2();
+            constraint.SetLanguage("cs");
+            constraint.Text = "return (int)CurrentRow[\"Qty\"] > 0;";
+            Assert.True(constraint.IsTrue(row));
+            row["Qty"] = 0;
+            Assert.False(constraint.IsTrue(row));
+            constraint.Text = "return NoSuchName;";
+            Assert.ThrowsAny<System.InvalidOperationException>(() => constraint.IsTrue(row));
         }
     }
 }

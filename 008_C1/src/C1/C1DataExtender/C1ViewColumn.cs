@@ -398,7 +398,7 @@ namespace C1.C1DataExtender
 		/// <summary>
 		/// Gets base style for column based on specified global style.
 		/// </summary>
-		ColumnStyleBase ColumnStyleOwner.FetchBaseStyle(ColumnStyleBase forStyle)
+		ColumnStyleBase ColumnStyleOwner.GetBaseColumnStyle(ColumnStyleBase forStyle)
 		{
 			ViewSetColumnStyle viewColStyle = forStyle as ViewSetColumnStyle;
 			// Only ViewSetColumnStyle instances on attached columns get a base style; everything

@@ -513,16 +513,16 @@ namespace C1.C1DataExtender
 		}
 
 		[SpecialName]
-		object[] IKeyValueSource.a()
+		object[] IKeyValueSource.SavedValues
 		{
-			// IKeyValueSource.a returns the stored snapshot, and b returns the current values.
-			return this.KeyValueStored;
+			// SavedValues returns the stored snapshot, and Values the current values.
+			get { return this.KeyValueStored; }
 		}
 
 		[SpecialName]
-		object[] IKeyValueSource.b()
+		object[] IKeyValueSource.Values
 		{
-			return this.KeyValueCurrent;
+			get { return this.KeyValueCurrent; }
 		}
 
 		object IRowAccessor.this[string columnName]

@@ -162,12 +162,12 @@ namespace C1.C1DataExtender
 
 		#region ColumnStyleOwner
 
-		ColumnStyleBase ColumnStyleOwner.GetBaseStyle(ColumnStyleBase forStyle)
+		ColumnStyleBase ColumnStyleOwner.GetBaseColumnStyle(ColumnStyleBase forStyle)
 		{
 			return this.GetBaseStyle(forStyle);
 		}
 
-		string[] ColumnStyleOwner.GetBaseStyleNames()
+		string[] ColumnStyleOwner.GetStyleNames()
 		{
 			return this.GetBaseStyleNames();
 		}

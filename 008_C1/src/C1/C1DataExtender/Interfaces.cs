@@ -8,16 +8,7 @@ using System.ComponentModel;
 
 namespace C1.C1DataExtender
 {
-	/// <summary>
-	/// Provides access to row data based on column names.
-	/// </summary>
-    public interface IRowAccessor
-    {
-       /// <summary>
-       /// Gets the current row accessor item by column name.
-       /// </summary>
-		object this[string columnName] { get; }
-	};
+	// IRowAccessor moved to ExtenderInterfaces.cs, which the expression evaluators compile without the rest of this file.
 }
 
 

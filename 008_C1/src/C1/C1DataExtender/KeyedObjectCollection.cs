@@ -160,13 +160,13 @@ namespace C1.C1DataExtender
 		protected virtual
 			object[] GetKeyValues( TItem item )
 		{
-			return item.GetKeys();
+			return item.Values;
 		}
 
 		protected virtual
 			object[] GetPrimaryKeyValues( TItem item )
 		{
-			return item.GetDataRecord();
+			return item.SavedValues;
 		}
 
 		IEnumerator<TItem> IEnumerable<TItem>.GetEnumerator()
@@ -590,7 +590,7 @@ namespace C1.C1DataExtender
 			protected virtual
 				object[] ExtractKeys( IKeyValueSource item )
 			{
-				return item.GetKeys();
+				return item.Values;
 			}
 
 			protected virtual
@@ -655,7 +655,7 @@ namespace C1.C1DataExtender
 			/// </summary>
 			protected override object[] ExtractKeys( IKeyValueSource item )
 			{
-				return item.GetDataRecord();
+				return item.SavedValues;
 			}
 		}
 

@@ -1,5 +1,5 @@
 // Stands in no part: written from its callers in eomcore.cs (function names kept as "" for null,
-// constants converted to an operand's type).
+// constants converted to an operand's type), commonexpression.cs and VDLExprFuncImpl.cs.
 using System;
 using System.Globalization;
 
@@ -31,6 +31,25 @@ namespace C1.C1DataExtender
 			{
 				return e;
 			}
+		}
+		/// <summary>Whether the text is null or "".</summary>
+		public static bool IsNullOrEmpty(string value)
+		{
+			return string.IsNullOrEmpty(value);
+		}
+
+		/// <summary>Whether the text is null, "" or only white space.</summary>
+		public static bool IsNullOrEmptyTrimmed(string value)
+		{
+			return value == null || value.Trim().Length == 0;
+		}
+
+		/// <summary>Converts value to targetType in place, as TryConvert does, and throws if it fails.</summary>
+		public static void ChangeType(ref object value, Type targetType, CultureInfo culture)
+		{
+			Exception e = TryConvert(ref value, targetType, culture);
+			if (e != null)
+				throw e;
 		}
 	}
 }

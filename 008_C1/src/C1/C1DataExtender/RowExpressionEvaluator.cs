@@ -20,7 +20,7 @@ namespace C1.C1DataExtender
         public RowExpressionEvaluator(CompilerSettings settings)
             : base(settings)
         {
-            this.a("cs");
+            this.SetLanguage("cs");
             return;
         }
 
@@ -43,31 +43,31 @@ namespace C1.C1DataExtender
         {
             // Row, culture and case setting are stored on the expression instance and stay there
             // until the next call replaces them.
-            VDLExpressionImplBase expression = (VDLExpressionImplBase)this.h();
+            VDLExpressionImplBase expression = (VDLExpressionImplBase)this.GetInstance();
             expression.Row = row;
             expression.Locale = locale;
             expression.IgnoreCase = ignoreCase;
             // The culture context goes on a shared stack; popping in finally keeps it balanced
             // even when evaluation throws, so later evaluations see their own culture.
-            ExpressionCodeGenerator.d().Push(new LocaleContext(locale, ignoreCase));
+            ExpressionCodeGenerator.GetContextStack().Push(new LocaleContext(locale, ignoreCase));
             try
             {
-                return this.j();
+                return this.Evaluate();
             }
             finally
             {
-                ExpressionCodeGenerator.d().Pop();
+                ExpressionCodeGenerator.GetContextStack().Pop();
             }
         }
 
-        protected override Type GetExpressionType()
+        protected override Type GetImplementationType()
         {
             return typeof(VDLExpressionImplBase);
         }
 
-        protected internal override ExpressionCodeGenerator.EvaluatorState GetState()
+        protected internal override ExpressionCodeGenerator.EvaluatorState CreateGenerationContext()
         {
-            ExpressionCodeGenerator.EvaluatorState state = base.GetState();
+            ExpressionCodeGenerator.EvaluatorState state = base.CreateGenerationContext();
             return state;
         }
     }

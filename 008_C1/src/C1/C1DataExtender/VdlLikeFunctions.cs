@@ -37,12 +37,12 @@ namespace C1.C1DataExtender
                 typeof(String),
                 typeof(String)
             }, typeof(Boolean), "C1.C1DataExtender.VDLExprFuncImpl.VDLLike"));
-            this.e().Add(new FunctionDefinition("Like", new Type[]
+            this.e().Add(new FunctionDefinition("NotLike", new Type[]
             {
                 typeof(Object),
                 typeof(String)
             }, typeof(Boolean), "C1.C1DataExtender.VDLExprFuncImpl.VDLNotLike"));
-            this.e().Add(new FunctionDefinition("Like", new Type[]
+            this.e().Add(new FunctionDefinition("NotLike", new Type[]
             {
                 typeof(Object),
                 typeof(String),

@@ -89,7 +89,7 @@ namespace C1.C1DataExtender
 				{
 					// Compared case-insensitively in the owner's culture. Add does not reject
 					// duplicate names, so this returns the first match, or null if there is none.
-					if(string.Compare(item.ColumnName,columnName,true,Owner.Owner.GetCulture()) == 0)
+					if(string.Compare(item.ColumnName,columnName,true,Owner.Owner.Culture) == 0)
 						return item;
 				}
 				return null;
@@ -128,7 +128,7 @@ namespace C1.C1DataExtender
 			// is removed, not just the first.
 			for(int i = this.Count - 1 ; i >= 0 ; i--)
 			{
-				if(string.Compare(this[i].ColumnName,columnName,true,Owner.Owner.GetCulture()) == 0)
+				if(string.Compare(this[i].ColumnName,columnName,true,Owner.Owner.Culture) == 0)
 					this.RemoveAt(i);
 			}
 		}

@@ -297,7 +297,7 @@ namespace C1.C1DataExtender.SchemaExtender
         /// <summary>
         /// IViewColumn inherits ColumnStyleOwner, so its members are implemented explicitly here.
         /// </summary>
-        ColumnStyleBase ColumnStyleOwner.GetStyle(ColumnStyleBase forStyle)
+        ColumnStyleBase ColumnStyleOwner.GetBaseColumnStyle(ColumnStyleBase forStyle)
         {
             // forStyle is only checked for null; the result depends on this column alone.
             if (forStyle == null)
@@ -322,7 +322,7 @@ namespace C1.C1DataExtender.SchemaExtender
             }
             return style;
         }
-        string[] ColumnStyleOwner.GetExtraStyleNames()
+        string[] ColumnStyleOwner.GetStyleNames()
         {
             if (this.SchemaTable != null && this.SchemaTable.DataSchema != null)
             {

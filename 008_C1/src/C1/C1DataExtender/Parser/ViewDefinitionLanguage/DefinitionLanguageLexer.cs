@@ -76,9 +76,9 @@ namespace C1.C1DataExtender.Parser.ViewDefinitionLanguage
 				case '[':
 					return Delimited(']', DefinitionLanguageParserTokenTypes.QUOTED_IDENTIFIER, false);
 				case '\'':
-					return Delimited('\'', DefinitionLanguageParserTokenTypes.STRING, true);
+					return Delimited('\'', DefinitionLanguageParserTokenTypes.STRING, false);
 				case '#':
-					return Delimited('#', DefinitionLanguageParserTokenTypes.DATE_STRING, true);
+					return Delimited('#', DefinitionLanguageParserTokenTypes.DATE_STRING, false);
 				case ',': pos++; return Make(DefinitionLanguageParserTokenTypes.COMMA, ",", start);
 				case '*': pos++; return Make(DefinitionLanguageParserTokenTypes.STAR, "*", start);
 				case '.': pos++; return Make(DefinitionLanguageParserTokenTypes.DOT, ".", start);
