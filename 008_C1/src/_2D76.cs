@@ -592,7 +592,7 @@ internal abstract class ColumnStyleContainer
     /// parent is asked only when no local rule matches. The parent chain must not loop back, or the
     /// recursion never ends.
     /// </summary>
-    public virtual C1.C1DataExtender.ColumnStyleBase FindStyleForColumn(ColumnIdentity column)
+    public virtual C1.C1DataExtender.ColumnStyleBase FindStyleForColumn(C1.C1DataExtender.IViewColumn column)
     {
         C1.C1DataExtender.ColumnStyleRule rule;
         if (column == null)
@@ -614,7 +614,7 @@ internal abstract class ColumnStyleContainer
     public virtual C1.C1DataExtender.ColumnStyleBase FindStyleByName(string name)
     {
         C1.C1DataExtender.ColumnStyleBase style;
-        if (StringHelper.b(name))
+        if (StringHelper.c(name))
         {
             return null;
         }

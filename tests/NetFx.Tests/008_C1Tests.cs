@@ -207,5 +207,66 @@ namespace NetFx.Tests
             constraint.Text = "return NoSuchName;";
             Assert.ThrowsAny<System.InvalidOperationException>(() => constraint.IsTrue(row));
         }
+        // a typed DataSet as the designer's project would hold it; the schema extender finds it by name
+        public class OrdersData : System.Data.DataSet
+        {
+            public OrdersData()
+            {
+                DataSetName = "OrdersData";
+                var orders = Tables.Add("Orders");
+                orders.Columns.Add("Id", typeof(int));
+                orders.Columns.Add("Qty", typeof(int));
+                orders.Columns.Add("Price", typeof(decimal));
+                orders.Columns.Add("Total", typeof(decimal));
+            }
+        }
+
+        static void Code(C1ExpressionDef expression, string text)
+        {
+            expression.Language = "cs";
+            expression.Text = text;
+        }
+
+        [Fact]
+        public void SchemaExtenderCalculatesAndConstrainsColumnsOfItsDataSet()
+        {
+            var schema = new C1.C1DataExtender.SchemaExtender.DataSetExtender();
+            schema.DataSetName = "OrdersData";
+            Assert.IsType<OrdersData>(schema.DataSet);
+            var orders = schema.Tables["orders"];
+            Assert.Same(schema.DataSet.Tables["Orders"], orders.DataTable);
+            Assert.Equal(new[] { "Id", "Qty", "Price", "Total" },
+                orders.Columns.Cast<C1.C1DataExtender.SchemaExtender.DataColumnExtender>().Select(c => c.DataColumnName));
+
+            var table = schema.DataSet.Tables["Orders"];
+            var row = table.Rows.Add(1, 3, 2.5m, System.DBNull.Value);
+
+            // a calculated column: the view reads the column's value through its calculation
+            var total = orders.Columns["Total"];
+            Assert.False(total.CalculationExpression.IsDefined);
+            Code(total.CalculationExpression, "return (int)CurrentRow[\"Qty\"] * (decimal)CurrentRow[\"Price\"];");
+            var calc = (ColumnExpressionEvaluator)total.CalculationExpression.Evaluator;
+            Assert.Equal(7.5m, calc.Evaluate(row, table.Columns["Total"], row["Total"]));
+            row["Qty"] = 4;
+            Assert.Equal(10m, calc.Evaluate(row, table.Columns["Total"], row["Total"]));
+
+            // a column constraint checks the proposed value, a table constraint the whole row
+            var qty = orders.Columns["Qty"];
+            Code(qty.ConstraintExpression.Expression, "return newValue is int && (int)newValue > 0;");
+            qty.ConstraintExpression.ErrorDescription = "Qty must be positive";
+            var check = (ColumnExpressionEvaluator)qty.ConstraintExpression.Expression.Evaluator;
+            Assert.True(check.IsValid(row, table.Columns["Qty"], 2));
+            Assert.False(check.IsValid(row, table.Columns["Qty"], 0));
+            Assert.False(check.IsValid(row, table.Columns["Qty"], System.DBNull.Value));
+            Code(orders.ConstraintExpression.Expression, "return (decimal)CurrentRow[\"Price\"] < 100m;");
+            var rowCheck = (RowExpressionEvaluator2)orders.ConstraintExpression.Expression.Evaluator;
+            Assert.True(rowCheck.IsTrue(row));
+            row["Price"] = 100m;
+            Assert.False(rowCheck.IsTrue(row));
+
+            // a name that no loaded DataSet type has is refused and the data set stays
+            Assert.Throws<System.ArgumentException>(() => schema.DataSetName = "NoSuchData");
+            Assert.Equal("OrdersData", schema.DataSetName);
+        }
     }
 }

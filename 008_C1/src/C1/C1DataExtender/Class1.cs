@@ -452,11 +452,11 @@ namespace C1.C1DataExtender
 				case ColumnStyleRuleEnum.TypeBased:
 					// This is exact Type equality. A derived type does not match, and a null
 					// ColumnType matches only a column reporting a null type.
-					return this.ColumnType == column.GetDataType();
+					return this.ColumnType == column.DataType;
 				case ColumnStyleRuleEnum.PrimaryKey:
-					return column.IsPrimaryKey();
+					return column.IsPrimaryKey;
 				case ColumnStyleRuleEnum.ForeignKey:
-					return column.IsForeignKey();
+					return column.IsForeignKey;
 				default:
 					// Unknown rule values match nothing.
 					return false;

@@ -51,5 +51,15 @@ namespace C1.C1DataExtender
 			if (e != null)
 				throw e;
 		}
+		// The callers name the same two rules under several names; each is one of them.
+		public static string CanonString(string value) { return Normalize(value); }
+		public static string GetNonNull(string value) { return Normalize(value); }
+		public static string GetString(string value) { return Normalize(value); }
+		public static string ToNotNullString(string value) { return Normalize(value); }
+		public static bool IsEmptyObject(string value) { return IsNullOrEmpty(value); }
+		public static bool IsEmptyString(string value) { return IsNullOrEmpty(value); }
+		public static bool IsNothingOrEmpty(string value) { return IsNullOrEmpty(value); }
+		public static bool IsNullOrEmptyString(string value) { return IsNullOrEmpty(value); }
+		public static bool c(string value) { return IsNullOrEmpty(value); }
 	}
 }
