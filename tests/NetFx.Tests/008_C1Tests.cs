@@ -66,7 +66,7 @@ namespace NetFx.Tests
             Assert.Equal(DefinitionLanguageParser.FUNCTION_CALL, call.Type);
             Assert.Equal("IsNull", call.getText());
             Assert.Equal(2, call.getNumberOfChildren());
-            Assert.EndsWith("( OPERATION <> ) ( CONST 'it''s' ) )", Tree(ok.getAST()));
+            Assert.EndsWith("( OPERATION <> ) ( CONST it's ) )", Tree(ok.getAST()));   // a literal's token holds its value
         }
 
         [Fact]
@@ -124,6 +124,149 @@ namespace NetFx.Tests
             Assert.False(b.Build("  "));
             Assert.True(b.Build("NoSuchFunction(Qty)"));
             Assert.False(b.OperandTree2.ResolveOperandType(CompilerSettings.GetDefault()));
+        }
+        // a view row as the evaluators read it: values by column name
+        class Row : IRowAccessor
+        {
+            readonly System.Collections.Generic.Dictionary<string, object> values = new System.Collections.Generic.Dictionary<string, object>();
+            public Row(string name, object qty) { values["Name"] = name; values["Qty"] = qty; }
+            public object this[string columnName] { get { return values[columnName]; } }
+        }
+
+        class TypedColumn : EomColumnRef
+        {
+            public string Name;
+            public System.Type Type;
+            public override string ColumnNameTarget { get { return Name; } }
+            internal override bool ResolveOperandType(CompilerSettings exprHost) { OperandType = Type; return true; }
+        }
+
+        class FilterBuilder : ExpressionBuilder
+        {
+            protected override EomColumnRef ResolveColumnRef(AST colAst)
+            {
+                string name = colAst.getFirstChild().getText();
+                return new TypedColumn { Name = name, Type = name == "Name" ? typeof(string) : typeof(int) };
+            }
+
+            // the steps a view's row filter takes before it hands the code to its evaluator
+            public string Code(string text, CompilerSettings settings)
+            {
+                ExpressionText = text;
+                Assert.True(TryParse() && TryBuildElements() && TryBuildTree());
+                Assert.True(OperandTree2.ResolveOperandType(settings));
+                Assert.Equal(typeof(bool), OperandTree2.OperandType);
+                Assert.True(TryGenerateCode());
+                return GeneratedCode2;
+            }
+        }
+
+        [Fact]
+        public void RowFilterIsCompiledAndEvaluatedOverRows()
+        {
+            var evaluator = new RowExpressionEvaluator((CompilerSettings)AdoLikeFunctions.Instance());
+            evaluator.Text = new FilterBuilder().Code("Qty * 2 > 10 and Name like 'ch*'", evaluator.GetSettings());
+            var culture = System.Globalization.CultureInfo.InvariantCulture;
+            Assert.True(evaluator.EvaluateBool(new Row("Chai", 6), culture, true));
+            Assert.False(evaluator.EvaluateBool(new Row("Chai", 5), culture, true));
+            Assert.False(evaluator.EvaluateBool(new Row("Chai", 6), culture, false));   // case now counts
+            Assert.False(evaluator.EvaluateBool(new Row("Tofu", 9), culture, true));
+            Assert.False(evaluator.EvaluateBool(new Row("Chai", System.DBNull.Value), culture, true));
+            Assert.Empty(ExpressionCodeGenerator.GetContextStack());
+        }
+
+        [Fact]
+        public void LikePatternsFollowTheirDialect()
+        {
+            var culture = System.Globalization.CultureInfo.InvariantCulture;
+            var vdl = new RowExpressionEvaluator();
+            vdl.Text = new FilterBuilder().Code("Name like 'C_a%' and Name not like '%[%'", vdl.GetSettings());
+            Assert.True(vdl.EvaluateBool(new Row("Chai", 1), culture, true));
+            Assert.False(vdl.EvaluateBool(new Row("Cola", 1), culture, true));
+            Assert.False(vdl.EvaluateBool(new Row("Cha[i", 1), culture, true));
+
+            var ado = new RowExpressionEvaluator((CompilerSettings)AdoLikeFunctions.Instance());
+            ado.Text = new FilterBuilder().Code("Name like '[*]%'", ado.GetSettings());
+            Assert.True(ado.EvaluateBool(new Row("*x", 1), culture, true));
+            Assert.False(ado.EvaluateBool(new Row("x*", 1), culture, true));
+        }
+
+        [Fact]
+        public void ConstraintCodeRunsOverADataRowAndBadCodeIsRefused()
+        {
+            var table = new System.Data.DataTable("Products");
+            table.Columns.Add("Qty", typeof(int));
+            var row = table.Rows.Add(3);
+            // a table extender's constraint: C# code over the row being changed
+            var constraint = new RowExpressionEvaluator2();
+            constraint.SetLanguage("cs");
+            constraint.Text = "return (int)CurrentRow[\"Qty\"] > 0;";
+            Assert.True(constraint.IsTrue(row));
+            row["Qty"] = 0;
+            Assert.False(constraint.IsTrue(row));
+            constraint.Text = "return NoSuchName;";
+            Assert.ThrowsAny<System.InvalidOperationException>(() => constraint.IsTrue(row));
+        }
+        // a typed DataSet as the designer's project would hold it; the schema extender finds it by name
+        public class OrdersData : System.Data.DataSet
+        {
+            public OrdersData()
+            {
+                DataSetName = "OrdersData";
+                var orders = Tables.Add("Orders");
+                orders.Columns.Add("Id", typeof(int));
+                orders.Columns.Add("Qty", typeof(int));
+                orders.Columns.Add("Price", typeof(decimal));
+                orders.Columns.Add("Total", typeof(decimal));
+            }
+        }
+
+        static void Code(C1ExpressionDef expression, string text)
+        {
+            expression.Language = "cs";
+            expression.Text = text;
+        }
+
+        [Fact]
+        public void SchemaExtenderCalculatesAndConstrainsColumnsOfItsDataSet()
+        {
+            var schema = new C1.C1DataExtender.SchemaExtender.DataSetExtender();
+            schema.DataSetName = "OrdersData";
+            Assert.IsType<OrdersData>(schema.DataSet);
+            var orders = schema.Tables["orders"];
+            Assert.Same(schema.DataSet.Tables["Orders"], orders.DataTable);
+            Assert.Equal(new[] { "Id", "Qty", "Price", "Total" },
+                orders.Columns.Cast<C1.C1DataExtender.SchemaExtender.DataColumnExtender>().Select(c => c.DataColumnName));
+
+            var table = schema.DataSet.Tables["Orders"];
+            var row = table.Rows.Add(1, 3, 2.5m, System.DBNull.Value);
+
+            // a calculated column: the view reads the column's value through its calculation
+            var total = orders.Columns["Total"];
+            Assert.False(total.CalculationExpression.IsDefined);
+            Code(total.CalculationExpression, "return (int)CurrentRow[\"Qty\"] * (decimal)CurrentRow[\"Price\"];");
+            var calc = (ColumnExpressionEvaluator)total.CalculationExpression.Evaluator;
+            Assert.Equal(7.5m, calc.Evaluate(row, table.Columns["Total"], row["Total"]));
+            row["Qty"] = 4;
+            Assert.Equal(10m, calc.Evaluate(row, table.Columns["Total"], row["Total"]));
+
+            // a column constraint checks the proposed value, a table constraint the whole row
+            var qty = orders.Columns["Qty"];
+            Code(qty.ConstraintExpression.Expression, "return newValue is int && (int)newValue > 0;");
+            qty.ConstraintExpression.ErrorDescription = "Qty must be positive";
+            var check = (ColumnExpressionEvaluator)qty.ConstraintExpression.Expression.Evaluator;
+            Assert.True(check.IsValid(row, table.Columns["Qty"], 2));
+            Assert.False(check.IsValid(row, table.Columns["Qty"], 0));
+            Assert.False(check.IsValid(row, table.Columns["Qty"], System.DBNull.Value));
+            Code(orders.ConstraintExpression.Expression, "return (decimal)CurrentRow[\"Price\"] < 100m;");
+            var rowCheck = (RowExpressionEvaluator2)orders.ConstraintExpression.Expression.Evaluator;
+            Assert.True(rowCheck.IsTrue(row));
+            row["Price"] = 100m;
+            Assert.False(rowCheck.IsTrue(row));
+
+            // a name that no loaded DataSet type has is refused and the data set stays
+            Assert.Throws<System.ArgumentException>(() => schema.DataSetName = "NoSuchData");
+            Assert.Equal("OrdersData", schema.DataSetName);
         }
     }
 }
