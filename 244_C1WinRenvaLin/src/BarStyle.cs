@@ -188,43 +188,43 @@ namespace C1.Win.RenvaLin
         internal void Save(XmlWriter writer, string elementName)
         {
             writer.WriteStartElement(elementName);
-            XmlUtil.WriteEnum<BarType>(writer, "barType", this.BarType, BarType.Undefined);
-            XmlUtil.WriteEnum<BarShape>(writer, "barShape", this.BarShape, BarShape.None);
-            XmlUtil.WriteEnum<HatchPattern>(writer, "barPattern", this.BarPattern, HatchPattern.Gradient);
+            XmlAttributeHelper.WriteAttribute<BarType>(writer, "barType", this.BarType, BarType.Undefined);
+            XmlAttributeHelper.WriteAttribute<BarShape>(writer, "barShape", this.BarShape, BarShape.None);
+            XmlAttributeHelper.WriteAttribute<HatchPattern>(writer, "barPattern", this.BarPattern, HatchPattern.Gradient);
             if (this.ShouldSerializeBarColor())
             {
                 writer.WriteAttributeString("barColor", Util.FormatColor(this.BarColor));
             }
-            XmlUtil.Write(writer, "startShape", this.StartShape, 0);
-            XmlUtil.WriteEnum<HatchPattern>(writer, "startPattern", this.StartPattern, HatchPattern.Gradient);
+            XmlAttributeHelper.WriteAttribute(writer, "startShape", this.StartShape, 0);
+            XmlAttributeHelper.WriteAttribute<HatchPattern>(writer, "startPattern", this.StartPattern, HatchPattern.Gradient);
             if (this.ShouldSerializeStartColor())
             {
                 writer.WriteAttributeString("startColor", Util.FormatColor(this.StartColor));
             }
-            XmlUtil.Write(writer, "endShape", this.EndShape, 0);
-            XmlUtil.WriteEnum<HatchPattern>(writer, "endPattern", this.EndPattern, HatchPattern.Gradient);
+            XmlAttributeHelper.WriteAttribute(writer, "endShape", this.EndShape, 0);
+            XmlAttributeHelper.WriteAttribute<HatchPattern>(writer, "endPattern", this.EndPattern, HatchPattern.Gradient);
             if (this.ShouldSerializeEndColor())
             {
                 writer.WriteAttributeString("endColor", Util.FormatColor(this.EndColor));
             }
-            XmlUtil.Write(writer, "leftText1", this.LeftText1_ID, 0);
-            XmlUtil.Write(writer, "leftText2", this.LeftText2_ID, 0);
-            XmlUtil.Write(writer, "rightText1", this.RightText1_ID, 0);
-            XmlUtil.Write(writer, "rightText2", this.RightText2_ID, 0);
-            XmlUtil.Write(writer, "topText1", this.TopText1_ID, 0);
-            XmlUtil.Write(writer, "topText2", this.TopText2_ID, 0);
-            XmlUtil.Write(writer, "bottomText1", this.BottomText1_ID, 0);
-            XmlUtil.Write(writer, "bottomText2", this.BottomText2_ID, 0);
-            XmlUtil.Write(writer, "centerText1", this.CenterText1_ID, 0);
-            XmlUtil.Write(writer, "centerText2", this.CenterText2_ID, 0);
+            XmlAttributeHelper.WriteAttribute(writer, "leftText1", this.LeftText1_ID, 0);
+            XmlAttributeHelper.WriteAttribute(writer, "leftText2", this.LeftText2_ID, 0);
+            XmlAttributeHelper.WriteAttribute(writer, "rightText1", this.RightText1_ID, 0);
+            XmlAttributeHelper.WriteAttribute(writer, "rightText2", this.RightText2_ID, 0);
+            XmlAttributeHelper.WriteAttribute(writer, "topText1", this.TopText1_ID, 0);
+            XmlAttributeHelper.WriteAttribute(writer, "topText2", this.TopText2_ID, 0);
+            XmlAttributeHelper.WriteAttribute(writer, "bottomText1", this.BottomText1_ID, 0);
+            XmlAttributeHelper.WriteAttribute(writer, "bottomText2", this.BottomText2_ID, 0);
+            XmlAttributeHelper.WriteAttribute(writer, "centerText1", this.CenterText1_ID, 0);
+            XmlAttributeHelper.WriteAttribute(writer, "centerText2", this.CenterText2_ID, 0);
             if (ShouldSerializeBarHeight())
             {
                 // Writes the stored value, not the getter's result, so heights derived from the
                 // common settings or from the font are never saved.
-                XmlUtil.Write(writer, "barHeight", _barHeight, DEFAULT_BAR_HEIGHT);
+                XmlAttributeHelper.WriteAttribute(writer, "barHeight", _barHeight, DEFAULT_BAR_HEIGHT);
             }
-            XmlUtil.Write(writer, "adaptiveBarHeight", _adaptiveBarHeight, false);
-            XmlUtil.Write(writer, "useCommonBarHeightSettings", _useCommonBarHeightSettings, true);
+            XmlAttributeHelper.WriteAttribute(writer, "adaptiveBarHeight", _adaptiveBarHeight, false);
+            XmlAttributeHelper.WriteAttribute(writer, "useCommonBarHeightSettings", _useCommonBarHeightSettings, true);
             writer.WriteEndElement();
         }
 
@@ -235,12 +235,12 @@ namespace C1.Win.RenvaLin
         /// </summary>
         internal void Load(XmlNode node)
         {
-            this.BarType = XmlUtil.ReadEnum<BarType>(node, "barType", BarType.Undefined);
-            this.BarShape = XmlUtil.ReadEnum<BarShape>(node, "barShape", BarShape.None);
-            this.BarPattern = XmlUtil.ReadEnum<HatchPattern>(node, "barPattern", HatchPattern.Gradient);
+            this.BarType = XmlAttributeHelper.ReadAttribute<BarType>(node, "barType", BarType.Undefined);
+            this.BarShape = XmlAttributeHelper.ReadAttribute<BarShape>(node, "barShape", BarShape.None);
+            this.BarPattern = XmlAttributeHelper.ReadAttribute<HatchPattern>(node, "barPattern", HatchPattern.Gradient);
             // An empty result means the attribute is absent. The colour then returns to its
             // default of black, matching Save, which omits black.
-            string v = XmlUtil.Read(node, "barColor", string.Empty);
+            string v = XmlAttributeHelper.ReadAttribute(node, "barColor", string.Empty);
             if (v.Length > 0)
             {
                 this.BarColor = Util.ParseColor(v);
@@ -249,9 +249,9 @@ namespace C1.Win.RenvaLin
             {
                 this.ResetBarColor();
             }
-            this.StartShape = XmlUtil.Read(node, "startShape", 0);
-            this.StartPattern = XmlUtil.ReadEnum<HatchPattern>(node, "startPattern", HatchPattern.Gradient);
-            v = XmlUtil.Read(node, "startColor", string.Empty);
+            this.StartShape = XmlAttributeHelper.ReadAttribute(node, "startShape", 0);
+            this.StartPattern = XmlAttributeHelper.ReadAttribute<HatchPattern>(node, "startPattern", HatchPattern.Gradient);
+            v = XmlAttributeHelper.ReadAttribute(node, "startColor", string.Empty);
             if (v.Length > 0)
             {
                 this.StartColor = Util.ParseColor(v);
@@ -260,9 +260,9 @@ namespace C1.Win.RenvaLin
             {
                 this.ResetStartColor();
             }
-            this.EndShape = XmlUtil.Read(node, "endShape", 0);
-            this.EndPattern = XmlUtil.ReadEnum<HatchPattern>(node, "endPattern", HatchPattern.Gradient);
-            v = XmlUtil.Read(node, "endColor", string.Empty);
+            this.EndShape = XmlAttributeHelper.ReadAttribute(node, "endShape", 0);
+            this.EndPattern = XmlAttributeHelper.ReadAttribute<HatchPattern>(node, "endPattern", HatchPattern.Gradient);
+            v = XmlAttributeHelper.ReadAttribute(node, "endColor", string.Empty);
             if (v.Length > 0)
             {
                 this.EndColor = Util.ParseColor(v);
@@ -271,19 +271,19 @@ namespace C1.Win.RenvaLin
             {
                 this.ResetEndColor();
             }
-            this.LeftText1_ID = XmlUtil.Read(node, "leftText1", 0);
-            this.LeftText2_ID = XmlUtil.Read(node, "leftText2", 0);
-            this.RightText1_ID = XmlUtil.Read(node, "rightText1", 0);
-            this.RightText2_ID = XmlUtil.Read(node, "rightText2", 0);
-            this.TopText1_ID = XmlUtil.Read(node, "topText1", 0);
-            this.TopText2_ID = XmlUtil.Read(node, "topText2", 0);
-            this.BottomText1_ID = XmlUtil.Read(node, "bottomText1", 0);
-            this.BottomText2_ID = XmlUtil.Read(node, "bottomText2", 0);
-            this.CenterText1_ID = XmlUtil.Read(node, "centerText1", 0);
-            this.CenterText2_ID = XmlUtil.Read(node, "centerText2", 0);
-            _barHeight = XmlUtil.Read(node, "barHeight", DEFAULT_BAR_HEIGHT);
-            _adaptiveBarHeight = XmlUtil.Read(node, "adaptiveBarHeight", false);
-            _useCommonBarHeightSettings = XmlUtil.Read(node, "useCommonBarHeightSettings", true);
+            this.LeftText1_ID = XmlAttributeHelper.ReadAttribute(node, "leftText1", 0);
+            this.LeftText2_ID = XmlAttributeHelper.ReadAttribute(node, "leftText2", 0);
+            this.RightText1_ID = XmlAttributeHelper.ReadAttribute(node, "rightText1", 0);
+            this.RightText2_ID = XmlAttributeHelper.ReadAttribute(node, "rightText2", 0);
+            this.TopText1_ID = XmlAttributeHelper.ReadAttribute(node, "topText1", 0);
+            this.TopText2_ID = XmlAttributeHelper.ReadAttribute(node, "topText2", 0);
+            this.BottomText1_ID = XmlAttributeHelper.ReadAttribute(node, "bottomText1", 0);
+            this.BottomText2_ID = XmlAttributeHelper.ReadAttribute(node, "bottomText2", 0);
+            this.CenterText1_ID = XmlAttributeHelper.ReadAttribute(node, "centerText1", 0);
+            this.CenterText2_ID = XmlAttributeHelper.ReadAttribute(node, "centerText2", 0);
+            _barHeight = XmlAttributeHelper.ReadAttribute(node, "barHeight", DEFAULT_BAR_HEIGHT);
+            _adaptiveBarHeight = XmlAttributeHelper.ReadAttribute(node, "adaptiveBarHeight", false);
+            _useCommonBarHeightSettings = XmlAttributeHelper.ReadAttribute(node, "useCommonBarHeightSettings", true);
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 // The Gantt view's event delegates and small enumerations, written from their callers (no part declares
 // them): the task collection's item events, the view's cancelable task events and its dialog event; the
-// dialog kinds and the bar shapes (BarStyle indexes its bar images by the shape's value).
+// dialog kinds, the bar shapes (BarStyle indexes its bar images by the shape's value) and the drag modes.
 namespace C1.Win.RenvaLin
 {
 	public delegate void ItemEventHandler(object sender, ItemEventArgs e);
@@ -10,4 +10,11 @@ namespace C1.Win.RenvaLin
 	public enum DialogType { TaskInfo, LinkInfo }
 
 	public enum BarShape { None, ThickBar, MiddleBar, TopBar, Frame, HalfFrame }
+
+	// What a drag on the chart does, as the hit test finds it (the task marquee and the chart switch on it).
+	public enum GanttDragMode
+	{
+		None, CreateTask, MoveTask, MovePart, StretchStart, StretchFinish, StretchPart, ChangeProgress, Deadline,
+		Part, CentralPart, LeftPart, RightPart, LeftArrow, Complete
+	}
 }

@@ -14,6 +14,7 @@ using System.Windows.Forms.Design;
 using C1.MisaVia;
 using C1.Win.RenvaLin;
 using C1.Win.RenvaLin.Localization;
+using DesignStrings = C1.Win.RenvaLin.Localization.Strings.DesignStrings;
 
 namespace C1.GanttView
 {

@@ -5,6 +5,7 @@ using C1.MisaVia;
 using C1.Win.MisaVia;
 using System.ComponentModel.Design;
 using C1.Win.RenvaLin.Localization;
+using DesignStrings = C1.Win.RenvaLin.Localization.Strings.DesignStrings;
 using System.ComponentModel;
 using System.Xml;
 using C1.Win.RenvaLin;
