@@ -10,7 +10,8 @@ namespace Examples
     /// The RDL 2008 model's pieces that build (155_C1, C1.TalleRen.4): a report's embedded images and a data source's
     /// connection properties are read from their RDL elements and written back through the framework's serializer;
     /// then the records a report walks over its data (a DataTable, sorted and filtered as a report's data source asks)
-    /// and the report's aggregates over them, written in the RDL text form of their values.
+    /// and the report's aggregates over them, written in the RDL text form of their values; last a document's brush
+    /// is stored through the engine's serializer and rebuilt.
     /// </summary>
     public static class RdlModel
     {
@@ -57,6 +58,18 @@ namespace Examples
             foreach (var agg in aggs)
                 Console.WriteLine("{0}(Amount) = {1}", agg.GetType().Name.Replace("Agg", ""),
                     C1.FendaRio.Utils.ObjToRdlString(agg.Finish()));
+
+            // a document's brush stored through the engine's serializer and rebuilt
+            var gradient = new System.Drawing.Drawing2D.LinearGradientBrush(new System.Drawing.RectangleF(0, 0, 200, 20),
+                System.Drawing.Color.Navy, System.Drawing.Color.FromArgb(0x80, 0xFF, 0xCC, 0x00), 0f, false);
+            gradient.Blend = new System.Drawing.Drawing2D.Blend { Factors = new[] { 0f, 0.8f, 1f }, Positions = new[] { 0f, 0.5f, 1f } };
+            var stored = new MemoryStream();
+            new Serializer { Formatting = System.Xml.Formatting.Indented }.Serialize(stored, new C1DBrush(gradient));
+            Console.WriteLine(Encoding.UTF8.GetString(stored.ToArray()));
+            var read = new C1DBrush();
+            new Serializer().Deserialize(new MemoryStream(stored.ToArray()), read);
+            using (var rebuilt = (System.Drawing.Drawing2D.LinearGradientBrush)read.BuildBrush())
+                Console.WriteLine("rebuilt: {0} over {1}", string.Join(" -> ", Array.ConvertAll(rebuilt.LinearColors, c => c.Name)), rebuilt.Rectangle);
         }
     }
 }

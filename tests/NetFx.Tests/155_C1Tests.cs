@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -268,6 +269,80 @@ namespace NetFx.Tests
             {
                 System.Threading.Thread.CurrentThread.CurrentCulture = saved;
             }
+        }
+    }
+    // the brushes, images and data a document stores: written as XML attributes through the engine's serializer
+    // (C1DBrush) or as compressed base-64 text through their type converters, and read back
+    public class StoredBrushAndImageTests
+    {
+        private static C1DBrush RoundTrip(Brush brush, out string xml)
+        {
+            var ms = new MemoryStream();
+            new Serializer().Serialize(ms, new C1DBrush(brush));
+            xml = Encoding.UTF8.GetString(ms.ToArray());
+            var back = new C1DBrush();
+            new Serializer().Deserialize(new MemoryStream(ms.ToArray()), back);
+            return back;
+        }
+
+        [Fact]
+        public void BrushesAreStoredAndRebuilt()
+        {
+            string xml;
+            using (var solid = (SolidBrush)RoundTrip(new SolidBrush(Color.FromArgb(0x80, 1, 2, 3)), out xml).BuildBrush())
+                Assert.Equal(Color.FromArgb(0x80, 1, 2, 3).ToArgb(), solid.Color.ToArgb());
+            Assert.Contains("SolidBrush", xml);
+
+            using (var hatch = (System.Drawing.Drawing2D.HatchBrush)RoundTrip(new System.Drawing.Drawing2D.HatchBrush(
+                System.Drawing.Drawing2D.HatchStyle.Cross, Color.Red, Color.White), out xml).BuildBrush())
+            {
+                Assert.Equal(System.Drawing.Drawing2D.HatchStyle.Cross, hatch.HatchStyle);
+                Assert.Equal(Color.Red.ToArgb(), hatch.ForegroundColor.ToArgb());
+            }
+
+            var source = new System.Drawing.Drawing2D.LinearGradientBrush(new RectangleF(0, 0, 100, 50), Color.Red, Color.Blue, 0f, false);
+            source.Blend = new System.Drawing.Drawing2D.Blend { Factors = new[] { 0f, 0.25f, 1f }, Positions = new[] { 0f, 0.5f, 1f } };
+            source.WrapMode = System.Drawing.Drawing2D.WrapMode.TileFlipX;
+            using (var linear = (System.Drawing.Drawing2D.LinearGradientBrush)RoundTrip(source, out xml).BuildBrush())
+            {
+                Assert.Equal(new RectangleF(0, 0, 100, 50), linear.Rectangle);
+                Assert.Equal(Color.Red.ToArgb(), linear.LinearColors[0].ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), linear.LinearColors[1].ToArgb());
+                Assert.Equal(new[] { 0f, 0.25f, 1f }, linear.Blend.Factors);
+                Assert.Equal(System.Drawing.Drawing2D.WrapMode.TileFlipX, linear.WrapMode);
+            }
+        }
+
+        [Fact]
+        public void ImagesAndDataAreStoredCompressedAndPlainTextStillReads()
+        {
+            var imageConverter = TypeDescriptor.GetConverter(typeof(C1DImageData));
+            using (var bmp = new Bitmap(7, 5))
+            {
+                bmp.SetPixel(3, 2, Color.Red);
+                string text = (string)imageConverter.ConvertTo(new C1DImageData(bmp), typeof(string));
+                var back = (C1DImageData)imageConverter.ConvertFrom(text);
+                Assert.Equal(new Size(7, 5), back.Image.Size);
+                Assert.Equal(Color.Red.ToArgb(), ((Bitmap)back.Image).GetPixel(3, 2).ToArgb());
+
+                // base-64 of the plain PNG bytes (no zlib stream) is read as it is
+                var png = new MemoryStream();
+                bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                var plain = (C1DImageData)imageConverter.ConvertFrom(Convert.ToBase64String(png.ToArray()));
+                Assert.Equal(new Size(7, 5), plain.Image.Size);
+            }
+
+            var dataConverter = TypeDescriptor.GetConverter(typeof(C1DData));
+            byte[] data = Encoding.ASCII.GetBytes(new string('a', 1000) + "end");
+            string stored = (string)dataConverter.ConvertTo(new C1DData(data), typeof(string));
+            Assert.True(stored.Length < 100);                                       // compressed
+            Assert.Equal(data, ((C1DData)dataConverter.ConvertFrom(stored)).Data);
+            byte[] raw = { 1, 2, 3, 4, 5, 6, 7 };
+            Assert.Equal(raw, ((C1DData)dataConverter.ConvertFrom(Convert.ToBase64String(raw))).Data);
+
+            byte[] zipped = Convert.FromBase64String(stored);
+            zipped[zipped.Length - 1] ^= 0xFF;                                       // a wrong checksum is no zlib stream
+            Assert.Equal(zipped, ((C1DData)dataConverter.ConvertFrom(Convert.ToBase64String(zipped))).Data);
         }
     }
 }

@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Reflection;
 using System.Xml.Serialization;
+using C1.FenleVel.Localization;
 
 namespace C1.FenleVel.Serialization
 {

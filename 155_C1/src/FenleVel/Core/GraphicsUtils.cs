@@ -1,12 +1,17 @@
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Drawing.Imaging;
 using System.Globalization;
+using System.IO;
 
 namespace C1.FenleVel
 {
     /// <summary>
-    /// The engine's drawing helpers. So far the colour text of report definitions: a known colour
-    /// by its name, any other as "#RRGGBB" (opaque) or "#AARRGGBB". Written from the engine's callers.
+    /// The engine's drawing helpers: the colour text of report definitions (a known colour by its
+    /// name, any other as "#RRGGBB" when opaque, else "#AARRGGBB"), the saving of images into
+    /// streams and what the brush serializer reads from brushes and matrices. Written from the
+    /// engine's callers (members they call only).
     /// </summary>
     internal static class GraphicsUtils
     {
@@ -51,6 +56,51 @@ namespace C1.FenleVel
                 return false;
             color = named;
             return true;
+        }
+            /// <summary>
+        /// The image encoded in the given format, or null when it cannot be saved in it (as a
+        /// memory bitmap's own raw format).
+        /// </summary>
+        public static MemoryStream SaveImageToStream(Image image, ImageFormat format)
+        {
+            MemoryStream ms = new MemoryStream();
+            try
+            {
+                image.Save(ms, format);
+            }
+            catch (Exception)
+            {
+                ms.Dispose();
+                return null;
+            }
+            ms.Position = 0;
+            return ms;
+        }
+
+        /// <summary>
+        /// True when the brush has interpolation colours; reading them from a brush without
+        /// them throws, so the read is guarded here.
+        /// </summary>
+        public static bool IsLinearGradientBrushHasInterpolationColors(LinearGradientBrush brush)
+        {
+            try
+            {
+                ColorBlend blend = brush.InterpolationColors;
+                return blend != null && blend.Colors != null && blend.Colors.Length > 1;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The rotation (radians) of a matrix given by its elements m12, m21, m22, dx and dy (the
+        /// saved elements from the second on): the angle whose sine is m12 and cosine m22.
+        /// </summary>
+        public static double GetAngleFromTransformMatrix(float m12, float m21, float m22, float dx, float dy)
+        {
+            return Math.Atan2(m12, m22);
         }
     }
 }
