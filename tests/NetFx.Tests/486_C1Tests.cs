@@ -727,6 +727,26 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TheStatusBarsKeyTipsToggleWithAltAndGoWithEscapeOrF10()
+        {
+            var bar = (C1StatusBar)FormatterServices.GetUninitializedObject(typeof(C1StatusBar));
+            Assert.Throws<TargetInvocationException>(() => typeof(C1StatusBar).GetConstructor(Type.EmptyTypes).Invoke(bar, null));
+            typeof(C1StatusBar).GetMethod("InitializeStatusBar", All).Invoke(bar, null);
+            Func<bool> shown = () => (bool)Get(bar, "p_c");
+            var msg = new Message();
+            var args = new object[] { msg, Keys.Escape };
+
+            Call(bar, "m_p");
+            Assert.True(shown());
+            Assert.True((bool)typeof(StatusBarBase).GetMethod("m_u", All).Invoke(bar, args));
+            Assert.False(shown());
+            Assert.False((bool)typeof(StatusBarBase).GetMethod("m_u", All).Invoke(bar, args)); // nothing to hide: not used
+            Call(bar, "m_p");
+            Assert.True((bool)Call(bar, "m_t"));
+            Assert.False((bool)Call(bar, "m_t"));
+        }
+
+        [Fact]
         public void TheMouseWheelOverTheTabsSelectsTheNextVisibleTab()
         {
             var ribbon = RibbonControlTests.NewRibbon();

@@ -806,22 +806,6 @@ namespace C1.Win.Ribbon
 			get { return s_active; }
 		}
 
-		/// <summary>Shows the drop-down without taking the activation from its owner form.</summary>
-		internal void ShowDropDown(Form owner, Point location)
-		{
-			if (s_active != null && s_active != this)
-				s_active.m_q();
-			StartPosition = FormStartPosition.Manual;
-			FormBorderStyle = FormBorderStyle.None;
-			ShowInTaskbar = false;
-			Location = location;
-			C1RibbonForm form = owner as C1RibbonForm;
-			if (form != null && !form.ribbonChildren.Contains(this))
-				form.ribbonChildren.Add(this);
-			s_active = this;
-			Show(owner);
-		}
-
 		/// <summary>Closes the drop-down.</summary>
 		internal void m_q()
 		{
@@ -834,6 +818,22 @@ namespace C1.Win.Ribbon
 		protected override bool ShowWithoutActivation
 		{
 			get { return true; }
+		}
+
+		/// <summary>A drop-down that is shown becomes the active one (closing the one open before it).</summary>
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			if (Visible)
+			{
+				if (s_active != null && s_active != this)
+					s_active.m_q();
+				s_active = this;
+			}
+			else if (s_active == this)
+			{
+				s_active = null;
+			}
 		}
 	}
 
