@@ -17,7 +17,8 @@ namespace Examples
     /// clicks raise their events; a ribbon style changed in one update; then the items on a DesignSurface, with their designers and the group's item
     /// collection editor; then the ribbon designer's property grid (PropertyGridWithContextMenu): a component is
     /// created on a DesignSurface, a property is changed, and the grid's context menu resets it, telling the
-    /// designer's change service.
+    /// designer's change service; then the quick access toolbar's items editor, opened for RibbonQat.Items, adds an
+    /// item after the one already on the toolbar.
     /// </summary>
     public static class Ribbon
     {
@@ -146,6 +147,51 @@ namespace Examples
                 Application.Run(form);
                 Console.WriteLine("form closed");
             }
+
+            // the QAT items editor, as the property grid opens it for RibbonQat.Items; a timer plays the user:
+            // it picks Cut in the tree, adds it and presses OK
+            var qatRibbon = behindTheCheck();
+            var qatGroup = qatRibbon.Tabs.Add("Home").Groups.Add("Clipboard");
+            var paste2 = qatGroup.Items.Add("Paste");
+            var cut = qatGroup.Items.Add("Cut");
+            cut.Name = "cut";
+            qatRibbon.Qat.Items.Add(paste2);
+            var qatEditor = (System.Drawing.Design.UITypeEditor)TypeDescriptor.GetProperties(qatRibbon.Qat)["Items"]
+                .GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+            var answer = new Timer { Interval = 200 };
+            answer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "QatItemsEditorForm");
+                if (dialog == null || !dialog.Visible) return;
+                answer.Stop();
+                Func<string, object> field = name => dialog.GetType().GetField(name, inner).GetValue(dialog);
+                var tree = (TreeView)field("treeView1");
+                TreeNode found = null;
+                Action<TreeNodeCollection> find = null;
+                find = nodes => { foreach (TreeNode n in nodes) { if (n.Text.StartsWith("cut [")) found = n; find(n.Nodes); } };
+                find(tree.Nodes);
+                Console.WriteLine("QAT editor: " + dialog.Text + ", picks " + found.Text);
+                tree.SelectedNode = found;
+                ((Button)field("btnAddExisting")).PerformClick();
+                ((Button)field("btnOK")).PerformClick();
+            };
+            answer.Start();
+            Console.WriteLine("QAT editor: " + qatEditor.GetType().Name + " opened for the toolbar");
+            qatEditor.EditValue(new QatContext(qatRibbon.Qat), new ServiceContainer(), qatRibbon.Qat.Items);
+            answer.Dispose();
+            Console.WriteLine("QAT now: " + string.Join(", ", qatRibbon.Qat.Items.Cast<RibbonItem>().Select(i => i.Text)));
+        }
+
+        /// <summary>The property grid's context for the toolbar's Items property.</summary>
+        class QatContext : ITypeDescriptorContext
+        {
+            public QatContext(object instance) { Instance = instance; }
+            public IContainer Container => null;
+            public object Instance { get; }
+            public PropertyDescriptor PropertyDescriptor => null;
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+            public object GetService(Type t) => null;
         }
     }
 }
