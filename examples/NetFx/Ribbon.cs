@@ -165,7 +165,7 @@ namespace Examples
                 if (dialog == null || !dialog.Visible) return;
                 answer.Stop();
                 Func<string, object> field = name => dialog.GetType().GetField(name, inner).GetValue(dialog);
-                var tree = (TreeView)field("treeView1");
+                var tree = (System.Windows.Forms.TreeView)field("treeView1");
                 TreeNode found = null;
                 Action<TreeNodeCollection> find = null;
                 find = nodes => { foreach (TreeNode n in nodes) { if (n.Text.StartsWith("cut [")) found = n; find(n.Nodes); } };

@@ -39,9 +39,9 @@ namespace NetFx.Tests
         public void NamesBecomeIdentifiersAndEmptyValuesAreKnown()
         {
             // The rules the Express table's schema names and the designer's SQL parameter names rest on.
-            Assert.Equal("Order_Details", IdentifierHelper.ToIdentifier("Order Details"));
-            Assert.Equal("x", IdentifierHelper.ToIdentifier(" x"));
-            Assert.Equal("table", IdentifierHelper.ToIdentifier("#"));
+            Assert.Equal("Order_Details", C1.Data.IdentifierHelper.ToIdentifier("Order Details"));
+            Assert.Equal("x", C1.Data.IdentifierHelper.ToIdentifier(" x"));
+            Assert.Equal("table", C1.Data.IdentifierHelper.ToIdentifier("#"));
             Assert.True(new object[] { null, DBNull.Value, "" }.All(DbValueHelper.IsNullOrEmptyValue));
             Assert.False(DbValueHelper.IsNullOrEmptyValue(0));
         }

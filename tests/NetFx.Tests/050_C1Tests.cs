@@ -213,6 +213,9 @@ namespace NetFx.Tests
 
             var callback = (ICallbackEventHandler)chart;
             callback.RaiseCallbackEvent("5,30,405,click");
+            // the chart's saved state differs at the callback, so the answer's image is stored anew; Mono's cache loses its
+            // list node when an entry is replaced, so the first render's entries go first
+            foreach (System.Collections.DictionaryEntry entry in HttpRuntime.Cache) HttpRuntime.Cache.Remove((string)entry.Key);
             Assert.Equal(30, click.X);
             Assert.Equal(40, click.Y);
 
