@@ -9,7 +9,7 @@ namespace Examples
     /// <summary>
     /// 016_C1 (C1.C1PrintDocument's HTML export): builds a document of render objects (a heading, a styled table, an
     /// image), generates its pages and exports them through the HTML export provider: each page a block of positioned
-    /// drawels whose styles are CSS classes, the image a PNG file in a folder beside the page.
+    /// drawels whose styles are CSS classes, the image a PNG file in a folder beside the page; then saves it as C1D.
     /// </summary>
     public static class PrintDocumentHtml
     {
@@ -51,6 +51,13 @@ namespace Examples
             Console.WriteLine("{0}: {1} pages, {2} bytes, images in {3}", file, doc.Pages.Count, html.Length,
                 exporter.ImagesFolderName);
             Console.WriteLine(html);
+
+            // the same document saved as C1D, the engine's XML form of its drawels
+            var c1d = ExportProviders.AvailableProviders[typeof(C1dExportProvider)].NewExporter();
+            c1d.Document = doc;
+            c1d.OutputFileName = Path.ChangeExtension(file, "c1d");
+            c1d.Export();
+            Console.WriteLine("{0}: {1} bytes", c1d.OutputFileName, new FileInfo(c1d.OutputFileName).Length);
         }
     }
 }

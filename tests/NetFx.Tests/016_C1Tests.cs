@@ -744,5 +744,36 @@ namespace NetFx.Tests
             }
             finally { System.IO.Directory.Delete(dir, true); }
         }
+
+        // the C1D export: a generated document's drawels saved in the engine's XML form and read back; the engine asks
+        // its long-operation handler while it lays the pages out
+        [Fact]
+        public void AGeneratedDocumentIsSavedAsC1dAndReadBack()
+        {
+            var doc = new C1PrintDocument();
+            doc.Body.Children.Add(new RenderText("Sales for May"));
+            var table = new RenderTable();
+            table.Cells[0, 0].Text = "Pens";
+            table.Cells[0, 1].Text = "125";
+            doc.Body.Children.Add(table);
+            int asked = 0;
+            doc.DocEngine.LongOpInProgress += (s, e) => asked++;
+            doc.Generate();
+            Assert.True(asked > 0);
+
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                var exporter = ExportProviders.AvailableProviders[typeof(C1dExportProvider)].NewExporter();
+                exporter.Document = doc;
+                exporter.OutputFileName = file;
+                exporter.Export();
+                var root = System.Xml.Linq.XDocument.Load(file).Root;
+                Assert.Equal("DrawelRoot", root.Name.LocalName);
+                var texts = root.Descendants("Text").Select(t => t.Value).ToList();
+                Assert.Equal(new[] { "Sales for May", "Pens", "125" }, texts);
+            }
+            finally { System.IO.File.Delete(file); }
+        }
 }
 }

@@ -15,10 +15,21 @@ namespace C1.C1PrintDocument
 	/// <summary>
 	/// A document's drawels and the pages laid out from them.
 	/// </summary>
-	public class C1DocEngine
+	public class C1DocEngine : C1.Util.IOnLongOpInProgressProvider
 	{
 		private DrawelRoot sourceTree = null;
 		private DocEngine.Render.Root renderTree = null;
+		private string name = "";
+
+		/// <summary>Raised while the pages are laid out; the handler may ask to cancel.</summary>
+		public event C1.Util.LongOpInProgressHandler LongOpInProgress;
+
+		/// <summary>The document's name.</summary>
+		public string Name
+		{
+			get { return name; }
+			set { name = value; }
+		}
 
 		public DrawelRoot SourceTree
 		{
@@ -40,7 +51,34 @@ namespace C1.C1PrintDocument
 
 		public void Render()
 		{
-			renderTree = new DocumentRenderer(sourceTree, null).Build();
+			renderTree = new DocumentRenderer(sourceTree, this).Build();
+		}
+
+		/// <summary>
+		/// Saves the document (its drawels, in the engine's XML form, C1D) to a file; true when saved.
+		/// </summary>
+		public bool Save(string fileName)
+		{
+			if (sourceTree == null)
+				return false;
+			string xml = new C1.Util.Xml.Serialization.Serializer().Serialize(sourceTree,
+				(System.Reflection.MemberInfo)null, (System.Xml.Serialization.XmlSerializerNamespaces)null);
+			System.IO.File.WriteAllText(fileName, xml, new System.Text.UTF8Encoding(false));
+			return true;
+		}
+
+		void C1.Util.IOnLongOpInProgressProvider.OnLongOpInProgress(out bool cancel)
+		{
+			C1.Util.LongOpInProgressArgs e = new C1.Util.LongOpInProgressArgs();
+			if (LongOpInProgress != null)
+				LongOpInProgress(this, e);
+			cancel = e.CancelIfPossible;
+		}
+
+		void C1.Util.IOnLongOpInProgressProvider.OnLongOpInProgress()
+		{
+			bool cancel;
+			((C1.Util.IOnLongOpInProgressProvider)this).OnLongOpInProgress(out cancel);
 		}
 	}
 

@@ -596,10 +596,20 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// </summary>
 	public class DrawelRoot : PageFrame
 	{
+		private bool reflowable = true;
+
 		public DrawelRoot()
 			: base("root")
 		{
 		}
+
+		public DrawelRoot(string name)
+			: base(name)
+		{
+		}
+
+		/// <summary>Whether the document may be laid out anew (false for a document of page images).</summary>
+		public bool Reflowable { get { return reflowable; } set { reflowable = value; } }
 
 		public override bool ResolveLengths(PageInfo pg, out bool infoChanged)
 		{
@@ -793,6 +803,11 @@ namespace C1.C1PrintDocument.DocEngine.Src
 
 		public DrawelImage()
 			: base("image")
+		{
+		}
+
+		public DrawelImage(string name)
+			: base(name)
 		{
 		}
 

@@ -21,7 +21,7 @@ namespace C1.C1PrintDocument.Export
 	/// </summary>
 	public static class ExportProviders
 	{
-		private static readonly ProviderList available = new ProviderList(new IExportProvider[] { new EmfExportProvider(), new HtmlExportProvider() });
+		private static readonly ProviderList available = new ProviderList(new IExportProvider[] { new EmfExportProvider(), new HtmlExportProvider(), new C1dExportProvider(), new MetafilesToC1dExportProvider() });
 
 		public static ProviderList AvailableProviders
 		{
@@ -154,6 +154,14 @@ namespace C1.C1PrintDocument.Util
 
 	internal static class ImageUtils
 	{
+		/// <summary>
+		/// The image's size in millimetres, from its size in pixels and its resolution.
+		/// </summary>
+		public static SizeF GetImageSizeMm(Image image)
+		{
+			return new SizeF(image.Width / image.HorizontalResolution * 25.4f, image.Height / image.VerticalResolution * 25.4f);
+		}
+
 		/// <summary>
 		/// Writes the metafile's EMF records into the file.
 		/// </summary>
