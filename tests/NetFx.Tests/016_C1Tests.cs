@@ -775,5 +775,22 @@ namespace NetFx.Tests
             }
             finally { System.IO.File.Delete(file); }
         }
+
+        // the hyperlink a page metafile's comment holds (in the serializer's XML form) is parsed back by the RTF
+        // exporter, its target named by its PDF URL; each kind of target keeps its type through its tag
+        [Fact]
+        public void AHyperlinkIsParsedBackFromItsSerializedForm()
+        {
+            var serializer = new C1.Util.Xml.Serialization.Serializer();
+            Func<C1Hyperlink, string> write = h => serializer.Serialize(h, (System.Reflection.MemberInfo)null,
+                (System.Xml.Serialization.XmlSerializerNamespaces)null);
+            var visited = new C1HyperlinkTextAttrs { ForeColor = System.Drawing.Color.Purple, Underline = true };
+            var link = C1Hyperlink.Parse(write(new C1Hyperlink { LinkTarget = new C1LinkTargetFile("http://example.com/a"), VisitedAttrs = visited }));
+            Assert.IsType<C1LinkTargetFile>(link.LinkTarget);
+            Assert.Equal("http://example.com/a", link.PdfURL);
+            Assert.True(((C1HyperlinkTextAttrs)link.VisitedAttrs).Underline);
+            Assert.Equal("#page=3", C1Hyperlink.Parse(write(new C1Hyperlink { LinkTarget = new C1LinkTargetPage(3) })).PdfURL);
+            Assert.Equal("", C1Hyperlink.Parse(write(new C1Hyperlink())).PdfURL);
+        }
 }
 }

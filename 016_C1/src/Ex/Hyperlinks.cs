@@ -1,6 +1,8 @@
 // The print document's hyperlink and its text attributes (C1.C1PrintDocument.C1Hyperlink, C1HyperlinkTextAttrs). No
 // part declares them: written from their callers that are built, the HTML exporter's styles (Export/HtmlWriter.cs,
-// HtmlStyle.cs), which write a link's visited and highlighted colours and underline as CSS classes.
+// HtmlStyle.cs), which write a link's visited and highlighted colours and underline as CSS classes, and the RTF
+// exporter (Export/RtfExportProvider.cs), which parses a hyperlink from the XML that the page metafile's comment holds
+// (the form HyperlinksHelper.cs writes it in, through 028's serializer) and names a shape by its target's PdfURL.
 using System.Drawing;
 
 namespace C1.C1PrintDocument
@@ -24,12 +26,44 @@ namespace C1.C1PrintDocument
 	}
 
 	/// <summary>A hyperlink of a drawel, with the attributes of its text once visited and while highlighted.</summary>
-	public class C1Hyperlink
+	public class C1Hyperlink : C1.Util.Xml.Serialization.IMemberTypeEncoder
 	{
+		private C1LinkTarget linkTarget;
 		private C1HyperlinkAttrs visitedAttrs;
 		private C1HyperlinkAttrs highlightedAttrs;
 
+		/// <summary>Where the link leads (serialized with its type's tag).</summary>
+		[C1.Util.Xml.Serialization.TypeSerialization(C1.Util.Xml.Serialization.TypeSerialization.Custom)]
+		public C1LinkTarget LinkTarget { get { return linkTarget; } set { linkTarget = value; } }
+
+		/// <summary>The link's target as PDF output names it ("" without a target).</summary>
+		public string PdfURL
+		{
+			get { return linkTarget != null ? linkTarget.PdfURL : string.Empty; }
+		}
+
+		/// <summary>
+		/// The hyperlink that a text in the serializer's XML form holds.
+		/// </summary>
+		public static C1Hyperlink Parse(string text)
+		{
+			return (C1Hyperlink)new C1.Util.Xml.Serialization.Serializer().Deserialize(text, typeof(C1Hyperlink));
+		}
+
+		// the link target's and text attributes' types as their short tags (C1LinkTarget's type tags)
+		string C1.Util.Xml.Serialization.IMemberTypeEncoder.TypeToString(object member)
+		{
+			return C1LinkTarget.GetTargetTypeTag(member);
+		}
+
+		System.Type C1.Util.Xml.Serialization.IMemberTypeEncoder.StringToType(string memberType)
+		{
+			return C1LinkTarget.GetTargetTypeFromTag(memberType);
+		}
+
+		[C1.Util.Xml.Serialization.TypeSerialization(C1.Util.Xml.Serialization.TypeSerialization.Custom)]
 		public C1HyperlinkAttrs VisitedAttrs { get { return visitedAttrs; } set { visitedAttrs = value; } }
+		[C1.Util.Xml.Serialization.TypeSerialization(C1.Util.Xml.Serialization.TypeSerialization.Custom)]
 		public C1HyperlinkAttrs HighlightedAttrs { get { return highlightedAttrs; } set { highlightedAttrs = value; } }
 	}
 }

@@ -114,6 +114,11 @@ namespace C1.C1PrintDocument.Util
 			this.dpiY = dpiY;
 		}
 
+		/// <summary>The page's width in points.</summary>
+		public float WidthPoints { get { return widthMm / 25.4f * 72f; } }
+		/// <summary>The page's height in points.</summary>
+		public float HeightPoints { get { return heightMm / 25.4f * 72f; } }
+
 		/// <summary>
 		/// The info of a comment's tag, or null when it is not one.
 		/// </summary>
