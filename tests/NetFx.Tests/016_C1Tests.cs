@@ -744,5 +744,53 @@ namespace NetFx.Tests
             }
             finally { System.IO.Directory.Delete(dir, true); }
         }
+
+        // the C1D export: a generated document's drawels saved in the engine's XML form and read back; the engine asks
+        // its long-operation handler while it lays the pages out
+        [Fact]
+        public void AGeneratedDocumentIsSavedAsC1dAndReadBack()
+        {
+            var doc = new C1PrintDocument();
+            doc.Body.Children.Add(new RenderText("Sales for May"));
+            var table = new RenderTable();
+            table.Cells[0, 0].Text = "Pens";
+            table.Cells[0, 1].Text = "125";
+            doc.Body.Children.Add(table);
+            int asked = 0;
+            doc.DocEngine.LongOpInProgress += (s, e) => asked++;
+            doc.Generate();
+            Assert.True(asked > 0);
+
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                var exporter = ExportProviders.AvailableProviders[typeof(C1dExportProvider)].NewExporter();
+                exporter.Document = doc;
+                exporter.OutputFileName = file;
+                exporter.Export();
+                var root = System.Xml.Linq.XDocument.Load(file).Root;
+                Assert.Equal("DrawelRoot", root.Name.LocalName);
+                var texts = root.Descendants("Text").Select(t => t.Value).ToList();
+                Assert.Equal(new[] { "Sales for May", "Pens", "125" }, texts);
+            }
+            finally { System.IO.File.Delete(file); }
+        }
+
+        // the hyperlink a page metafile's comment holds (in the serializer's XML form) is parsed back by the RTF
+        // exporter, its target named by its PDF URL; each kind of target keeps its type through its tag
+        [Fact]
+        public void AHyperlinkIsParsedBackFromItsSerializedForm()
+        {
+            var serializer = new C1.Util.Xml.Serialization.Serializer();
+            Func<C1Hyperlink, string> write = h => serializer.Serialize(h, (System.Reflection.MemberInfo)null,
+                (System.Xml.Serialization.XmlSerializerNamespaces)null);
+            var visited = new C1HyperlinkTextAttrs { ForeColor = System.Drawing.Color.Purple, Underline = true };
+            var link = C1Hyperlink.Parse(write(new C1Hyperlink { LinkTarget = new C1LinkTargetFile("http://example.com/a"), VisitedAttrs = visited }));
+            Assert.IsType<C1LinkTargetFile>(link.LinkTarget);
+            Assert.Equal("http://example.com/a", link.PdfURL);
+            Assert.True(((C1HyperlinkTextAttrs)link.VisitedAttrs).Underline);
+            Assert.Equal("#page=3", C1Hyperlink.Parse(write(new C1Hyperlink { LinkTarget = new C1LinkTargetPage(3) })).PdfURL);
+            Assert.Equal("", C1Hyperlink.Parse(write(new C1Hyperlink())).PdfURL);
+        }
 }
 }
