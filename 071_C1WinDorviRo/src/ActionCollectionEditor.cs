@@ -55,7 +55,7 @@ namespace C1.Win.DorviRo
                 // Restores by index, assuming the collection still has at least the saved count;
                 // the preordered read-only base is relied on for this.
                 for (int i = 0; i < m_ss.Length; i++)
-                    m_coll[i].FromString(m_ss[i]);
+                    m_coll[i].ParseSettings(m_ss[i]);
             }
             // Cleared so a second Cancel or a later edit does not reapply stale strings.
             m_ss = null;

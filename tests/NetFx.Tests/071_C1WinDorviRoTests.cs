@@ -30,6 +30,43 @@ namespace NetFx.Tests
             public void Cancel() { OnCancelButtonClick(this, EventArgs.Empty); }
         }
 
+        class ActionsEditor : ActionCollectionEditor
+        {
+            public ActionsEditor() : base(typeof(ActionCollection)) { }
+            public void Cancel() { OnCancelButtonClick(this, EventArgs.Empty); }
+        }
+
+        // the property grid's context: the object whose property is edited
+        class Context : ITypeDescriptorContext
+        {
+            public object Instance { get; set; }
+            public IContainer Container { get { return null; } }
+            public PropertyDescriptor PropertyDescriptor { get { return null; } }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() { return true; }
+            public object GetService(Type serviceType) { return null; }
+        }
+
+        [Fact]
+        public void CancelledActionsEditorRestoresTheActionsSettings()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                ActionCollection actions = chart.Interaction.Actions;
+                C1.Win.DorviRo.Action first = actions[0];
+                System.Windows.Forms.Keys before = first.Modifier;
+                var editor = new ActionsEditor();
+                editor.EditValue(new Context { Instance = chart.Interaction }, null, actions);
+                first.Modifier = System.Windows.Forms.Keys.Alt;
+
+                editor.Cancel();
+                Assert.Equal(before, first.Modifier);
+                // once the edit is over, settings read back from a layout apply again
+                chart.Interaction.TranslationData = "AxesXY;Shift;Right";
+                Assert.Equal(System.Windows.Forms.Keys.Shift, chart.Interaction.Actions["Translate"].Modifier);
+            }
+        }
+
         [Fact]
         public void CancelledLabelsEditorGivesTheLabelAndTitleImagesBack()
         {

@@ -78,6 +78,8 @@ namespace C1.Win.DorviRo
 			}
 			set
 			{
+			    // while the actions editor is open, settings read back from a layout are ignored (joined from 050's copy)
+			    if (!canDeserialize) return;
 			    if (m_translateAction != null)
 					m_translateAction.ParseSettings(value);
 			}
@@ -100,6 +102,8 @@ namespace C1.Win.DorviRo
 			}
 			set
 			{
+				// while the actions editor is open, settings read back from a layout are ignored (joined from 050's copy)
+				if (!canDeserialize) return;
 				if (m_scaleAction != null)
 					m_scaleAction.ParseSettings(value);
 			}
@@ -120,6 +124,8 @@ namespace C1.Win.DorviRo
 			}
 			set
 			{
+				// while the actions editor is open, settings read back from a layout are ignored (joined from 050's copy)
+				if (!canDeserialize) return;
 				if (m_zoomAction != null)
 					m_zoomAction.ParseSettings(value);
 			}
@@ -140,6 +146,8 @@ namespace C1.Win.DorviRo
 			}
 			set
 			{
+				// while the actions editor is open, settings read back from a layout are ignored (joined from 050's copy)
+				if (!canDeserialize) return;
 				if (m_rotateAction != null)
 					m_rotateAction.ParseSettings(value);
 			}
@@ -815,6 +823,8 @@ namespace C1.Win.DorviRo
 		private Point   m_multipPos = Point.Empty;
 		private Rectangle m_multipRectangle = Rectangle.Empty;
 		private ChartAreaWithAxes m_area;		// Reference to the chart area object
+		// false while the actions collection editor is open (071's ActionCollectionEditor)
+		internal bool canDeserialize = true;
 		private bool m_capture = false;
 		private ActionKind m_action = ActionKind.Empty;
 		private double m_oldMinX, m_oldMaxX, m_oldMinY, m_oldMaxY, m_oldMinY2, m_oldMaxY2;
