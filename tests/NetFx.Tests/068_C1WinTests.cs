@@ -321,6 +321,38 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void WithTheDataPointOptionAutoLabelsKeepOffThePlottedPoints()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                // a point just right of the labelled one, where the first place tried (right of the anchor) lies
+                AddSeries(chart, new double[] { 1, 2, 2.2, 3 }, new double[] { 5, 7, 7, 9 }, Color.Red);
+                Label label = chart.ChartLabels.LabelsCollection.AddNewLabel();
+                label.Text = "labelled point";
+                label.Compass = LabelCompassEnum.Auto;
+                label.AttachMethod = AttachMethodEnum.DataIndex;
+                label.AttachMethodData.GroupIndex = 0;
+                label.AttachMethodData.SeriesIndex = 0;
+                label.AttachMethodData.PointIndex = 1;
+                label.Visible = true;
+                Func<bool> coversAPoint = () =>
+                {
+                    using (chart.GetImage(ImageFormat.Png, new Size(400, 300))) { }
+                    Rectangle box = new Rectangle(label.Location, label.Size);
+                    Assert.False(box.IsEmpty);
+                    var cache = chart.ChartGroups[0]._plotCache;
+                    for (int i = 0; i < 4; i++)
+                        if (box.Contains(cache.GetScreenPoint(0, i)))
+                            return true;
+                    return false;
+                };
+                Assert.True(coversAPoint());
+                chart.ChartLabels.AutoArrangement.Options = AutoLabelArrangementOptions.DataPoint;
+                Assert.False(coversAPoint());
+            }
+        }
+
+        [Fact]
         public void WebChartTakesSampleDataAndNoMouseInteraction()
         {
             using (DorviRo chart = NewChart())

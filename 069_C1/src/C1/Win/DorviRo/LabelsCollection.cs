@@ -810,9 +810,17 @@ namespace C1.Win.DorviRo
 				ChartGroup cg = m_chart.ChartGroups[i];
 				if (cg.ChartType != Chart2DTypeEnum.XYPlot || cg._plotCache == null)
 					continue;
-				int n = cg._plotCache.GetPointCount();
-				for (int j = 0; j < n; j++)
-					list.Add(cg._plotCache.GetPoint(j));
+				iPlotCache cache = cg._plotCache;
+				for (int si = 0; si < cg.ChartData.SeriesList.Count; si++)
+				{
+					int n = cg.ChartData.SeriesList[si].Length;
+					for (int j = 0; j < n; j++)
+					{
+						System.Drawing.Point p = cache.GetScreenPoint(si, j);
+						if (p != PointD.EmptyPoint)
+							list.Add(p);
+					}
+				}
 			}
 			if (list.Count > 0)
 				return (System.Drawing.Point[])list.ToArray(typeof(System.Drawing.Point));
