@@ -525,7 +525,7 @@ namespace C1.Win.GaldaZoPanel
 		public void PerformClick()
 		{
 			// A programmatic click goes through the same path as the accessibility action.
-			XInputButton.OnAccessibleActionExecute();
+			XInputButton.OnClick();
 		}
 		internal override NewItemType GetItemType()
 		{

@@ -147,7 +147,7 @@ namespace C1.Win.GaldaZoPanel
 		/// <summary>
 		/// Specifies where the checkbox should be placed within the component.
 		/// </summary>
-        [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
+        [DefaultValue(HorizontalAlignment.Left)]
         [C1Description("InputCheckBox.CheckAlign", "Specifies where the checkbox should be placed within the component.")]
         [Localizable(true)]
         [C1Category("Appearance")]

@@ -22,7 +22,7 @@ namespace C1.Win.GaldaZoPanel
 	{
 		#region Fields
 
-		internal object dataSource;
+		internal object _dataSource;
 		private XInputElement _inputElement;
 		private GaldaZoPanel _inputPanel;
 		private IInputComponent _owner;
@@ -85,7 +85,7 @@ namespace C1.Win.GaldaZoPanel
 			base.Dispose(disposing);
 			if (disposing && !this._isDisposed)
 			{
-				this._inputElement.DisposeElement();
+				this._inputElement.Dispose();
 				this._isDisposed = true;
 			}
 		}
@@ -240,7 +240,7 @@ namespace C1.Win.GaldaZoPanel
 		/// by the application. If there is no panel, or the handler leaves ControlHost null, an
 		/// ArgumentException naming the element is thrown.
 		/// </summary>
-		internal static InputComponent CreateComponent(XmlNode node,
+		internal static InputComponent Create(XmlNode node,
 			GaldaZoPanel inputPanel)
 		{
 			InputComponent component = null;
@@ -671,13 +671,13 @@ namespace C1.Win.GaldaZoPanel
         C1Category("Data")]
         public virtual object DataSource
 		{
-			get { return this.dataSource; }
+			get { return this._dataSource; }
 			set
 			{
 				// The current field is kept when the source changes. If binding to it throws, for
 				// example because the new source has no such field, the source is set without a
 				// binding and the field is cleared.
-				if (this.dataSource != value)
+				if (this._dataSource != value)
 					try
 					{
 						SetDataSourceAndDataField(value, this.dataFieldName);
@@ -709,18 +709,18 @@ namespace C1.Win.GaldaZoPanel
 				{
 					// Without a source only the field name is stored, and the binding is created
 					// when a source is assigned.
-					if (this.dataSource == null)
+					if (this._dataSource == null)
 					{
 						this.dataFieldName = value;
 					}
 					else
 						try
 						{
-							SetDataSourceAndDataField(this.dataSource, value);
+							SetDataSourceAndDataField(this._dataSource, value);
 						}
 						catch
 						{
-							SetDataSourceAndDataField(this.dataSource, string.Empty);
+							SetDataSourceAndDataField(this._dataSource, string.Empty);
 						}
 				}
 			}
@@ -899,10 +899,10 @@ namespace C1.Win.GaldaZoPanel
 						(currencyManager.Position == -1))
 				{
 					// disable the element while keeping previous state
-					if (!this.XInputElement.ElementDisabledByBinding)
+					if (!this.XInputElement.DisabledAfterBinding)
 					{
-						this.XInputElement.ElementDisabledByBinding = true;
-						this.XInputElement.ElementPrevEnabledState = this.XInputElement.Enabled;
+						this.XInputElement.DisabledAfterBinding = true;
+						this.XInputElement.WasEnabled = this.XInputElement.Enabled;
 						this.XInputElement.Enabled = false;
 					}
 
@@ -911,10 +911,10 @@ namespace C1.Win.GaldaZoPanel
 			}				
 
 			// restore initial state
-			if (this.XInputElement.ElementDisabledByBinding)
+			if (this.XInputElement.DisabledAfterBinding)
 			{
-				this.XInputElement.ElementDisabledByBinding = false;
-				this.XInputElement.Enabled = this.XInputElement.ElementPrevEnabledState;
+				this.XInputElement.DisabledAfterBinding = false;
+				this.XInputElement.Enabled = this.XInputElement.WasEnabled;
 			}
 		}		
 
@@ -952,7 +952,7 @@ namespace C1.Win.GaldaZoPanel
 					// DataField report what is actually bound.
 					if (this.ShouldUpdateDataSource)
 					{
-						this.dataSource = binding.DataSource;
+						this._dataSource = binding.DataSource;
 						this.dataFieldName = binding.BindingMemberInfo.BindingMember;                        
 					}
 
@@ -973,7 +973,7 @@ namespace C1.Win.GaldaZoPanel
 				// state disabled by binding.
 				if (this.ShouldUpdateDataSource)
 				{
-					this.dataSource = null;
+					this._dataSource = null;
 					this.dataFieldName = "";
 				}
 
@@ -1024,7 +1024,7 @@ namespace C1.Win.GaldaZoPanel
 			}
 			else
 			{
-				this.dataSource = dataSource;
+				this._dataSource = dataSource;
 				this.dataFieldName = dataField;
 			}
 		}
@@ -1077,7 +1077,7 @@ namespace C1.Win.GaldaZoPanel
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public virtual bool Focused
 		{
-			get { return this._inputElement.GetElementFocused(); }
+			get { return this._inputElement.IsFocused; }
 		}
 
         /// <include file='Designers.xml' path='//Behavior[@type="InputComponent"]'/>
@@ -1126,7 +1126,7 @@ namespace C1.Win.GaldaZoPanel
 					this.XInputElement.ElementHeight = -1;
 				else
 				{                    
-					this.XInputElement.UpdateAbsSize();
+					this.XInputElement.UpdateHW();
 					this.XInputElement.SetDirty();
 				}
 			}
@@ -1172,7 +1172,7 @@ namespace C1.Win.GaldaZoPanel
 					this.XInputElement.ElementWidth = -1;
 				else
 				{
-					this.XInputElement.UpdateAbsSize();
+					this.XInputElement.UpdateHW();
 					this.XInputElement.SetDirty();
 				}
 			}
@@ -1220,7 +1220,7 @@ namespace C1.Win.GaldaZoPanel
 					this.XInputElement.Height = -1;
 				else
 				{
-					this.XInputElement.UpdateAbsSize();
+					this.XInputElement.UpdateHW();
 					this.XInputElement.SetDirty();
 				}
 
@@ -1269,7 +1269,7 @@ namespace C1.Win.GaldaZoPanel
 					this.XInputElement.Width = -1;
 				else
 				{
-					this.XInputElement.UpdateAbsSize();
+					this.XInputElement.UpdateHW();
 					this.XInputElement.SetDirty();
 				}
 
@@ -1301,14 +1301,14 @@ namespace C1.Win.GaldaZoPanel
         [C1Category("Layout")]
 		public virtual InputContentAlignment HorizontalAlign
 		{
-			get { return this._style.HorzontalAlign; }
+			get { return this._style.HorizontalAlign; }
 			set
 			{
 				// While initializing, the alignment is stored without touching ElementWidth, so
 				// loading does not discard a loaded element size.
 				if (this.Initializing)
 				{
-					this._style.HorzontalAlign = value;
+					this._style.HorizontalAlign = value;
 					return;
 				}
 				// The effective alignment is read before and after the change, and ElementWidth is
@@ -1316,7 +1316,7 @@ namespace C1.Win.GaldaZoPanel
 				// NotSetHorizontalAlign = Spread, going from NotSet to Left leaves Spread, so the
 				// width resets. Going from Left to Center does not reset it.
 				bool impactElementWidth = this.EffectiveHorizontalAlign == InputContentAlignment.Spread;
-				this._style.HorzontalAlign = value;
+				this._style.HorizontalAlign = value;
 				if (impactElementWidth ^ this.EffectiveHorizontalAlign == InputContentAlignment.Spread)
 					this.ResetElementWidth();
 			}
@@ -1336,17 +1336,6 @@ namespace C1.Win.GaldaZoPanel
 					align = this.NotSetHorizontalAlign;
 				return align;
 			}
-		}
-
-        /// <include file='Designers.xml' path='//Group[@name="Appearance"]'/>		
-		[Browsable(false)]
-		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		[Obsolete("Use the InputComponent.HorizontalAlign property instead.")]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		public ContentAlignment HorizontalAlignment
-		{
-			get { return (ContentAlignment)this.HorizontalAlign; }
-			set { this.HorizontalAlign = (InputContentAlignment)value; }
 		}
 
         /// <include file='Designers.xml' path='//Layout[@type="InputComponent"]'/>
@@ -1391,17 +1380,6 @@ namespace C1.Win.GaldaZoPanel
 			}
 		}
 
-        /// <include file='Designers.xml' path='//Group[@name="Appearance"]'/>
-		[Browsable(false)]
-		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		[Obsolete("Use the InputComponent.VerticalAlign property instead.")]
-		[EditorBrowsable(EditorBrowsableState.Never)]
-		public ContentAlignment VerticalAlignment
-		{
-			get { return (ContentAlignment)this.VerticalAlign; }
-			set { this.VerticalAlign = (InputContentAlignment)value; }
-		}
-
         /// <include file='Designers.xml' path='//Layout[@type="InputComponent"]'/>
 		[C1Description("InputComponent.Padding", "Specifies padding within the input component.")]
         [C1Category("Layout")]
@@ -1414,7 +1392,7 @@ namespace C1.Win.GaldaZoPanel
 				if (this._padding != value)
 				{
 					this._padding = value;
-					this.XInputElement.UpdateAbsSize();
+					this.XInputElement.UpdateHW();
 					this.XInputElement.SetDirty();
 				}
 			}
@@ -1447,8 +1425,8 @@ namespace C1.Win.GaldaZoPanel
 			{
 				// While binding has disabled the element, the real Enabled flag is false. The
 				// caller sees the state it set, which is kept in ElementPrevEnabledState.
-				if (this.XInputElement.ElementDisabledByBinding)
-					return this.XInputElement.ElementPrevEnabledState;
+				if (this.XInputElement.DisabledAfterBinding)
+					return this.XInputElement.WasEnabled;
 
 				return this.XInputElement.Enabled;
 			}
@@ -1456,8 +1434,8 @@ namespace C1.Win.GaldaZoPanel
 			{
 				// Writes made while disabled by binding go to the saved state, so they take effect
 				// when data returns instead of being overwritten by the restore.
-				if (this.XInputElement.ElementDisabledByBinding)
-					this.XInputElement.ElementPrevEnabledState = value;
+				if (this.XInputElement.DisabledAfterBinding)
+					this.XInputElement.WasEnabled = value;
 				else
 					this.XInputElement.Enabled = value;
 			}
@@ -1650,9 +1628,9 @@ namespace C1.Win.GaldaZoPanel
 			// validation-time changes apart from others.
 			if (!this.IsDisposed && this._inputElement != null)
 			{
-				this._inputElement.ElementValidating = true;
+				this._inputElement.InValidating = true;
 				OnValidating(e);
-				this._inputElement.ElementValidating = false;
+				this._inputElement.InValidating = false;
 			}
 		}
 
@@ -2019,7 +1997,7 @@ namespace C1.Win.GaldaZoPanel
         /// <include file='Designers.xml' path='//Behavior[@type="InputComponent"]'/>
         public virtual bool Focus()
         {
-            return this.XInputElement.SetFocusTo(false);
+            return this.XInputElement.FocusIfAvailable(false);
         }
 
         #endregion
@@ -2036,7 +2014,7 @@ namespace C1.Win.GaldaZoPanel
 			this.VerticalAlign = InputContentAlignment.NotSet;
 			this.ResetElementWidth();
 			this.ResetElementHeight();
-			this.XInputElement.UpdateAbsSize();
+			this.XInputElement.UpdateHW();
 		}
 
 		internal virtual Control ContainedControl

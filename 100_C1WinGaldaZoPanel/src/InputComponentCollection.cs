@@ -11,7 +11,7 @@ namespace C1.Win.GaldaZoPanel
 	/// Represents a collection of <see cref="InputComponent"/> components.
 	/// </summary>
 	[System.ComponentModel.ListBindable(false), System.ComponentModel.Editor(typeof(InputCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
-	public class InputComponentCollection : CollectionBase
+	public partial class InputComponentCollection : CollectionBase
 	{
 		//--------------------------------------------------------------------
 		#region ** fields

@@ -24,7 +24,7 @@ namespace C1.Win.GaldaZoPanel
         {
             // Shared attributes must be read first, so the picker-specific values below override
             // anything the base load set.
-            Load(node, ElementKeys.DatePicker);
+            LoadProperties(node, ElementKeys.DatePicker);
             string value = InputUtil.Read(node, "value", string.Empty);
             if (value.Length > 0)
             {
@@ -59,7 +59,7 @@ namespace C1.Win.GaldaZoPanel
         internal override void Save(XmlWriter writer)
         {
             writer.WriteStartElement("datePicker");
-            Save(writer, ElementKeys.DatePicker);
+            SaveProperties(writer, ElementKeys.DatePicker);
             // A null date writes no value attribute, which Load reads back as null.
             if (ShouldSerializeValue())
             {
@@ -331,7 +331,7 @@ namespace C1.Win.GaldaZoPanel
 
         [C1Category("Appearance"), C1Description("InputDatePicker.TextAlign", "Gets or sets how text is aligned in the InputDatePicker.")]
         [Localizable(true)]
-        [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
+        [DefaultValue(HorizontalAlignment.Left)]
         public HorizontalAlignment TextAlign
         {
             get

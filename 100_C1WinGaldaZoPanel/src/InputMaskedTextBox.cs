@@ -401,7 +401,7 @@ namespace C1.Win.GaldaZoPanel
         /// HorizontalAlignment.Left.</value>
         [C1Category("Appearance")]
         [C1Description("InputMaskedTextBox.TextAlign", "Gets or sets how text is aligned in the InputMaskedTextBox.")]
-        [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
+        [DefaultValue(HorizontalAlignment.Left)]
         [Localizable(true)]
         public HorizontalAlignment TextAlign
         {

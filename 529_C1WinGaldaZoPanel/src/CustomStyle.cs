@@ -116,10 +116,10 @@ namespace C1.Win.GaldaZoPanel
             Padding pad = inputElement.InputComponent.Padding;
             s.Padding = new Thickness(pad.Left, pad.Top, pad.Right, pad.Bottom);
 
-            if (HorizontalAlign != InputContentAlignment.Default)
+            if (HorizontalAlign != InputContentAlignment.NotSet)
                 s.HorizontalAlignment = (C1.Framework.Alignment)HorizontalAlign;
 
-            if (VerticalAlign != InputContentAlignment.Default)
+            if (VerticalAlign != InputContentAlignment.NotSet)
                 s.VerticalAlignment = (C1.Framework.Alignment)VerticalAlign;
 
             return s;
@@ -216,12 +216,12 @@ namespace C1.Win.GaldaZoPanel
                     s.FontPadding = true;
                 }
 
-                if (HorizontalAlign != InputContentAlignment.Default)
+                if (HorizontalAlign != InputContentAlignment.NotSet)
                 {
                     s.HorizontalAlignment = (C1.Framework.Alignment)HorizontalAlign;
                 }
 
-                if (VerticalAlign != InputContentAlignment.Default)
+                if (VerticalAlign != InputContentAlignment.NotSet)
                 {
                     s.VerticalAlignment = (C1.Framework.Alignment)VerticalAlign;
                 }

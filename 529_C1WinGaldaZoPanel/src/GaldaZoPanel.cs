@@ -214,7 +214,7 @@ namespace C1.Win.GaldaZoPanel
 
             _mouseWheelEdit = true;
             base.ScrollBars = ScrollBars.None;
-            AutoSizeElement = AutoSizeElement.Horizontal | AutoSizeElement.Vertical;
+            AutoSizeElement = AutoSizeElement.Width | AutoSizeElement.Height;
 
             ShowToolTips = true;
             // Tooltip settings are bound to the inner tooltip and the current font. The link
@@ -1739,7 +1739,7 @@ namespace C1.Win.GaldaZoPanel
                     Element el = inputComponent.XInputElement;
                     if (el.IsVisible && el.HostControl == panel)
                     {
-                        if (elementType == InputElementType.Content)
+                        if (elementType == InputElementType.ContentElement)
                             el = ((XInputElement)el).ContentElement;
                         else if (elementType == InputElementType.ToolTippedElement)
                             el = ((XInputElement)el).ToolTippedElement;

@@ -30,7 +30,7 @@ namespace C1.Win.GaldaZoPanel
         {
             base.OnStateChanged(oldFlags);
             // Only a real change of the hot flag is forwarded, not every state change.
-            if (IsHot != ((oldFlags & ElementFlags.IsHot) == ElementFlags.IsHot))
+            if (IsHot != ((oldFlags & ElementFlags.Hot) == ElementFlags.Hot))
             {
                 _owner.OnHotChanged();
             }

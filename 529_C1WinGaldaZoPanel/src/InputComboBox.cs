@@ -1154,7 +1154,7 @@ namespace C1.Win.GaldaZoPanel
 
         [C1Category("Appearance")]
         [C1Description("InputComboBox.TextAlign", "Specifies how text is aligned in the InputComboBox.")]
-        [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
+        [DefaultValue(HorizontalAlignment.Left)]
         [Localizable(true)]
         public HorizontalAlignment TextAlign
         {

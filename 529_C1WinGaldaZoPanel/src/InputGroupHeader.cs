@@ -227,7 +227,7 @@ namespace C1.Win.GaldaZoPanel
         /// </summary>
         [C1Category("Appearance")]
         [C1Description("InputGroupHeader.TextAlign", "Gets or sets how text is aligned in the InputGroupHeader.")]
-        [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
+        [DefaultValue(HorizontalAlignment.Left)]
         [Localizable(true)]
         public HorizontalAlignment TextAlign
         {

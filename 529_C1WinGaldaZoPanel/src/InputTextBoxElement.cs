@@ -318,7 +318,7 @@ namespace C1.Win.GaldaZoPanel
         public override void OnGotFocus(EventArgs e)
         {
             // Focus marks the box hot, but repaints only when a hot style exists.
-            if (!IsHot && SetFlags(ElementFlags.IsHot, true) && Style != null && Style.Hot != null)
+            if (!IsHot && SetFlags(ElementFlags.Hot, true) && Style != null && Style.Hot != null)
                 Invalidate();
 
             base.OnGotFocus(e);
@@ -341,13 +341,13 @@ namespace C1.Win.GaldaZoPanel
 
         protected override void OnStateChanged(ElementFlags oldFlags)
         {
-            if (Enabled != ((oldFlags & ElementFlags.IsEnabled) == ElementFlags.IsEnabled))
+            if (Enabled != ((oldFlags & ElementFlags.Enabled) == ElementFlags.Enabled))
             {
                 Invalidate();
             }
 
             // Only text-box owners are told of hot changes.
-            if (IsHot != ((oldFlags & ElementFlags.IsHot) == ElementFlags.IsHot))
+            if (IsHot != ((oldFlags & ElementFlags.Hot) == ElementFlags.Hot))
             {
                 XInputTextBox inputTextBox = _owner as XInputTextBox;
                 if (inputTextBox != null)

@@ -500,7 +500,7 @@ namespace C1.Win.GaldaZoPanel
 						// has focus, so the box repaints in its new state whichever way it ends
 						// up.
 						this.IsHot = false;
-						_owner.InputCheckBox.RaiseCheckedChanged(EventArgs.Empty);
+						_owner.InputCheckBox.HandleCheckedChanged(EventArgs.Empty);
 						if (_owner.Focused)
 							this.IsHot = true;
 						else InvalidateCheckBoxImage();

@@ -577,7 +577,7 @@ namespace C1.Win.GaldaZoPanel
             if (!CustomMode)
             {
                 CustomMode = true;
-                _dropDownCell.SetFlags(ElementFlags.NotInheritFont, true);
+                _dropDownCell.SetFlags(XInputElement.FlagNotInheritFont, true);
             }
 
             UpdateHW();
@@ -743,7 +743,7 @@ namespace C1.Win.GaldaZoPanel
         {
             // Repaints only when the enabled state actually flipped compared with the old flags.
             // The null check covers calls made before Initialize has created the elements.
-            if (_textBoxElement != null && (Enabled ^ ((oldFlags & ElementFlags.Disabled) == ElementFlags.Disabled)))
+            if (_textBoxElement != null && (Enabled ^ ((oldFlags & ElementFlags.Enabled) == ElementFlags.Enabled)))
             {
                 Invalidate();
             }

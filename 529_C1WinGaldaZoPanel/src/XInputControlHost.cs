@@ -322,13 +322,13 @@ namespace C1.Win.GaldaZoPanel
         {
             if (_controlHostElement != null)
             {
-                if (Enabled != ((oldFlags & ElementFlags.IsEnabled) == ElementFlags.IsEnabled))
+                if (Enabled != ((oldFlags & ElementFlags.Enabled) == ElementFlags.Enabled))
                 {
                     // The hosted control's Enabled state follows the element.
                     SetControlEnabled(_controlHostElement.Control, Enabled);
                 }
 
-                if (Visible != ((oldFlags & ElementFlags.IsVisible) == ElementFlags.IsVisible))
+                if (Visible != ((oldFlags & ElementFlags.Visible) == ElementFlags.Visible))
                 {
                     _visibleChanged = true;
                 }

@@ -498,8 +498,8 @@ namespace C1.Win.GaldaZoPanel
 				// Going back to theme mode re-enables automatic sizing of the collapse element and
 				// drops its style-set style.
 				CustomMode = false;
-				_collapseElement.SetFlags(ElementFlags.XsMask, true);
-				_collapseElement.SetFlags(ElementFlags.YsMask, true);
+				_collapseElement.SetFlags(XInputElement.FlagXsMask, true);
+				_collapseElement.SetFlags(XInputElement.FlagYsMask, true);
 				_collapseElement.Style = null;
 			}
 

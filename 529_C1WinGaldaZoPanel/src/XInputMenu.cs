@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace C1.Win.GaldaZoPanel
 {
-	internal class XInputMenu : XInputDropDown, IImageHolder
+	internal partial class XInputMenu : XInputDropDown, IImageHolder
 	{
 		protected C1.Framework.DockPanel _dockPanel;
 		protected C1.Framework.RowPanel _imageCell;
@@ -339,7 +339,7 @@ namespace C1.Win.GaldaZoPanel
 			if (!CustomMode)
 			{
 				CustomMode = true;
-				_dropDownCell.SetFlags(C1.Framework.Element.ElementFlags.AbsWidth, true);
+				_dropDownCell.SetFlags(XInputElement.FlagAbsWidth, true);
 			}
 
 			UpdateHW();

@@ -42,7 +42,7 @@ namespace C1.Win.GaldaZoPanel
 			base.Initialize();
 			AutoEllipsis = true;
 			// Disableable starts off and is later tied to TabStop and to the checked state.
-			SetFlags(ElementFlags.Disableable, false);
+			SetFlags(XInputElement.FlagDisableable, false);
 			_radioButtonElement = new InputRadioButtonElement(this);
 			_dockPanel = new DockPanel();
 			_imageCell = new RowPanel();
@@ -111,7 +111,7 @@ namespace C1.Win.GaldaZoPanel
 			set
 			{
 				// Turning TabStop on or off also sets Disableable.
-				SetFlags(ElementFlags.Disableable, value);
+				SetFlags(XInputElement.FlagDisableable, value);
 				_tabStop = value;
 			}
 		}
@@ -535,7 +535,7 @@ namespace C1.Win.GaldaZoPanel
 					if (value != _checked)
 					{
 						_checked = value;
-						_owner.SetFlags(ElementFlags.Disableable, value);
+						_owner.SetFlags(XInputElement.FlagDisableable, value);
 						// Checking a button that is not focused clears the host view's focus.
 						if (value && HostView != null && _owner != HostView.FocusedElement)
 							HostView.Focus(null);

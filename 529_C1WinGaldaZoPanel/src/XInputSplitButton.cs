@@ -78,7 +78,7 @@ namespace C1.Win.GaldaZoPanel
         /// </summary>
         protected override bool UpdateStyle(DynamicStyle ds, Element e)
         {
-            InputStyle inputStyle = ds.Owner.InputStyle;
+            InputStyle inputStyle = ((XStyleSet)ds.Owner).InputStyle;
             StyleColorSet ccs = inputStyle.ColorSet;
             switch (ds.Name)
             {

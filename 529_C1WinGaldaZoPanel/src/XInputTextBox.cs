@@ -270,7 +270,7 @@ namespace C1.Win.GaldaZoPanel
 			// Invalidates only when the enabled state actually flipped: Enabled XOR the old
 			// Disabled flag is true only if the two disagree. The null check covers state changes
 			// raised before Initialize has created the text box element.
-			if( _textBoxElement != null && ( Enabled ^ ( ( oldFlags & ElementFlags.Disabled ) == ElementFlags.Disabled ) ) )
+			if( _textBoxElement != null && ( Enabled ^ ( ( oldFlags & ElementFlags.Enabled ) == ElementFlags.Enabled ) ) )
 				Invalidate();
 		}
 

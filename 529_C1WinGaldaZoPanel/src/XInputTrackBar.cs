@@ -689,7 +689,7 @@ namespace C1.Win.GaldaZoPanel
 		{
 			UpdateHW();
 			CustomStyle cstyle = this.InputComponent.Style;
-			InputTheme itheme = tss.InputPanel;
+			InputTheme itheme = tss.Theme;
 			// first, set internal elements
 			Style ms = tss[TrackBarStyles.MinusButton];
 			_minusButton.Style = ms;

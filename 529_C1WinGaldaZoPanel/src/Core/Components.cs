@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -95,6 +96,33 @@ namespace C1.Win.GaldaZoPanel
         {
             get { return (XInputImage)XInputElement; }
         }
+
+        /// <summary>Occurs when the image changes.</summary>
+        public event EventHandler ImageChanged;
+
+        internal void RaiseImageChanged()
+        {
+            if (!IsDisposed && ImageChanged != null)
+                ImageChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>Occurs when the image alignment changes.</summary>
+        public event EventHandler ImageAlignChanged;
+
+        internal void RaiseImageAlignChanged()
+        {
+            if (!IsDisposed && ImageAlignChanged != null)
+                ImageAlignChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>Occurs when the image scaling changes.</summary>
+        public event EventHandler ImageScalingChanged;
+
+        internal void RaiseImageScalingChanged()
+        {
+            if (!IsDisposed && ImageScalingChanged != null)
+                ImageScalingChanged(this, EventArgs.Empty);
+        }
     }
 
     /// <summary>
@@ -153,6 +181,15 @@ namespace C1.Win.GaldaZoPanel
         {
             get { return (XInputProgressBar)XInputElement; }
         }
+
+        /// <summary>Occurs when the value changes.</summary>
+        public event EventHandler ValueChanged;
+
+        internal void RaiseValueChanged()
+        {
+            if (!IsDisposed && ValueChanged != null)
+                ValueChanged(this, EventArgs.Empty);
+        }
     }
 
     /// <summary>
@@ -181,6 +218,67 @@ namespace C1.Win.GaldaZoPanel
         internal XInputRadioButton XInputRadioButton
         {
             get { return (XInputRadioButton)XInputElement; }
+        }
+
+        /// <summary>Occurs when the button is checked or unchecked.</summary>
+        public event EventHandler CheckedChanged;
+
+        internal void RaiseCheckedChanged()
+        {
+            if (!IsDisposed && CheckedChanged != null)
+                CheckedChanged(this, EventArgs.Empty);
+        }
+
+        private List<InputRadioButton> _buttons;
+        private int _buttonIndex;
+
+        /// <summary>Finds the radio buttons of the item's group: the radio buttons among its owner's items, in
+        /// their order (a lone button is its own group).</summary>
+        internal void UpdateGroup()
+        {
+            _buttons = new List<InputRadioButton>();
+            InputComponentCollection siblings = Owner != null ? Owner.GetComponents() : null;
+            if (siblings != null)
+            {
+                foreach (InputComponent c in siblings)
+                {
+                    InputRadioButton rb = c as InputRadioButton;
+                    if (rb != null)
+                        _buttons.Add(rb);
+                }
+            }
+            if (!_buttons.Contains(this))
+                _buttons.Add(this);
+            _buttonIndex = _buttons.IndexOf(this);
+        }
+
+        /// <summary>The item's place in its group (after UpdateGroup).</summary>
+        internal int ButtonIndex
+        {
+            get { return _buttonIndex; }
+        }
+
+        /// <summary>The buttons of the item's group (after UpdateGroup).</summary>
+        internal List<InputRadioButton> Buttons
+        {
+            get { return _buttons; }
+        }
+
+        /// <summary>Occurs when the checked button of the item's group changes.</summary>
+        public event EventHandler SelectedIndexChanged;
+
+        internal void RaiseSelectedIndexChanged()
+        {
+            if (!IsDisposed && SelectedIndexChanged != null)
+                SelectedIndexChanged(this, EventArgs.Empty);
+        }
+
+        /// <summary>Gets or sets whether the button is checked; checking it unchecks the others of its group.</summary>
+        [DefaultValue(false)]
+        public bool Checked
+        {
+            get { return XInputRadioButton.Checked; }
+            set { XInputRadioButton.Checked = value; }
         }
     }
 
@@ -211,6 +309,24 @@ namespace C1.Win.GaldaZoPanel
         {
             get { return (XInputTrackBar)XInputElement; }
         }
+
+        /// <summary>Occurs when the thumb is moved by the mouse or the keyboard.</summary>
+        public event EventHandler Scroll;
+
+        internal void RaiseScroll()
+        {
+            if (!IsDisposed && Scroll != null)
+                Scroll(this, EventArgs.Empty);
+        }
+
+        /// <summary>Occurs when the value changes.</summary>
+        public event EventHandler ValueChanged;
+
+        internal void RaiseValueChanged()
+        {
+            if (!IsDisposed && ValueChanged != null)
+                ValueChanged(this, EventArgs.Empty);
+        }
     }
 
     /// <summary>
@@ -239,6 +355,31 @@ namespace C1.Win.GaldaZoPanel
         internal XInputMenu XInputMenu
         {
             get { return (XInputMenu)XInputElement; }
+        }
+
+        private InputComponentCollection _items;
+
+        /// <summary>Gets the menu's items.</summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public InputComponentCollection Items
+        {
+            get { return _items; }
+        }
+
+        internal override void CreateCollection()
+        {
+            _items = new InputComponentCollection(this);
+        }
+
+        internal override void ClearCollection()
+        {
+            if (_items != null)
+                _items.Clear();
+        }
+
+        internal override InputComponentCollection GetComponents()
+        {
+            return _items;
         }
     }
 
@@ -298,6 +439,24 @@ namespace C1.Win.GaldaZoPanel
         {
             get { return (XInputControlHost)XInputElement; }
         }
+
+        /// <summary>Gets or sets the Windows Forms control the item hosts.</summary>
+        [DefaultValue(null)]
+        public Control Control
+        {
+            get { return XInputControlHost.Control; }
+            set { XInputControlHost.Control = value; }
+        }
+
+        /// <summary>Called before the hosted control is released, so a subclass unhooks its handlers from it.</summary>
+        protected virtual void OnUnsubscribeControlEvents(Control control)
+        {
+        }
+
+        internal void RaiseOnUnsubscribeControlEvents(Control control)
+        {
+            OnUnsubscribeControlEvents(control);
+        }
     }
 
     /// <summary>
@@ -311,6 +470,14 @@ namespace C1.Win.GaldaZoPanel
         /// </summary>
         public InputOption()
         {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="InputOption"/> class with its text.
+        /// </summary>
+        public InputOption(string text)
+        {
+            Text = text;
         }
 
         internal override void CreateElement()

@@ -9,6 +9,7 @@ namespace C1.Win.GaldaZoPanel
 	internal class InputDropDownElement : InputBaseButtonElement
 	{
 		internal InputDropDownElement(XInputDropDown owner)
+			: base(owner.InputComponent)
 		{
 			this._owner = owner;
 		}

@@ -169,4 +169,33 @@ namespace C1.Win.GaldaZoPanel
 
     /// <summary>Represents the method that handles the navigator's Editing event.</summary>
     public delegate void InputNavigatorEditingEventHandler(object sender, InputNavigatorEditingEventArgs e);
+
+    /// <summary>Provides data for the html label's LinkClicked event.</summary>
+    public class LinkClickedEventArgs : EventArgs
+    {
+        /// <summary>Initializes a new instance with the mouse button, the point clicked, the link's address and its
+        /// target.</summary>
+        public LinkClickedEventArgs(MouseButtons button, System.Drawing.Point location, string hRef, string target)
+        {
+            Button = button;
+            Location = location;
+            HRef = hRef;
+            Target = target;
+        }
+
+        /// <summary>Gets the mouse button that clicked the link.</summary>
+        public MouseButtons Button { get; private set; }
+
+        /// <summary>Gets the point clicked, in the panel's coordinates.</summary>
+        public System.Drawing.Point Location { get; private set; }
+
+        /// <summary>Gets the link's address.</summary>
+        public string HRef { get; private set; }
+
+        /// <summary>Gets the link's target.</summary>
+        public string Target { get; private set; }
+    }
+
+    /// <summary>Represents the method that handles the html label's LinkClicked event.</summary>
+    public delegate void LinkClickedEventHandler(object sender, LinkClickedEventArgs e);
 }

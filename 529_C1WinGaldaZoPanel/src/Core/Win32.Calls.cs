@@ -67,3 +67,21 @@ namespace C1.Win.GaldaZoPanel
         }
     }
 }
+
+namespace C1.Win.GaldaZoPanel
+{
+    /// <summary>The window messages the panel's message filters compare (under the name they use).</summary>
+    internal static class WM
+    {
+        internal const int KEYDOWN = Win32.WM_KEYDOWN;
+    }
+
+    /// <summary>Ends a mouse capture (the components call it when a click opens a dialog or a menu).</summary>
+    internal static class MouseCapture
+    {
+        internal static void ReleaseCapture()
+        {
+            Win32.ReleaseCapture();
+        }
+    }
+}

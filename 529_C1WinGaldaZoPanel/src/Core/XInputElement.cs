@@ -546,6 +546,10 @@ namespace C1.Win.GaldaZoPanel
 			{
 				return this._error;
 			}
+			set
+			{
+				this._error = value ?? string.Empty;
+			}
 		}
 
 		internal string EllipsisToolTip
@@ -631,6 +635,192 @@ namespace C1.Win.GaldaZoPanel
 			Rectangle rc = panel.GetBounds(this.ContentElement);
 			rc.Inflate(-1, -1);
 			ControlPaint.DrawFocusRectangle(g, rc);
+		}
+
+		/// <summary>Sets the element's sizes from its component's (Width, Height, ElementWidth, ElementHeight) at
+		/// the panel's zoom; a negative size stays automatic.</summary>
+		internal void UpdateHW()
+		{
+			InputComponent c = this._inputComponent;
+			if (c == null)
+			{
+				return;
+			}
+			this.Width = this.ZoomSize(c.Width);
+			this.Height = this.ZoomSize(c.Height);
+			this.ElementWidth = this.ZoomSize(c.ElementWidth);
+			this.ElementHeight = this.ZoomSize(c.ElementHeight);
+		}
+
+		private int ZoomSize(int n)
+		{
+			GaldaZoPanel panel = this.InputPanel;
+			return n < 0 ? -1 : (panel != null ? panel.Zoom(n) : n);
+		}
+
+		/// <summary>Applies the panel's current style set to the element again (after a colour or font change).</summary>
+		internal void UpdateColors()
+		{
+			this.ReapplyTheme();
+		}
+
+		/// <summary>Marks the element for a new layout and repaints the panel that hosts it.</summary>
+		internal void _UpdateLayout(bool immediate)
+		{
+			this.SetDirty();
+			Control host = this.HostControl;
+			if (host != null)
+			{
+				host.Invalidate();
+				if (immediate)
+				{
+					host.Update();
+				}
+			}
+		}
+
+		/// <summary>The element refuses edits: the component's or its panel's ReadOnly, or a read-only binding.</summary>
+		internal virtual bool ReadOnly
+		{
+			get
+			{
+				return this.ElementReadOnly;
+			}
+			set
+			{
+				if (this.ElementReadOnly != value)
+				{
+					this.ElementReadOnly = value;
+					this.OnReadOnlyChanged();
+				}
+			}
+		}
+
+		/// <summary>True when the bound data source refuses edits (set by the binding).</summary>
+		internal bool ElementReadOnlyByBinding
+		{
+			get
+			{
+				return this._xeFlags2[8];
+			}
+			set
+			{
+				this._xeFlags2[8] = value;
+			}
+		}
+
+		/// <summary>Called when the read-only state changes; elements with an editor update it.</summary>
+		internal virtual void OnReadOnlyChanged()
+		{
+			this.SetDirty();
+		}
+
+		/// <summary>True when the element sits inside a layout panel's element (grid or flow panel).</summary>
+		internal bool IsHostedInLayoutPanel
+		{
+			get
+			{
+				for (Element e = this.Parent; e != null; e = e.Parent)
+				{
+					if (e is XInputLayoutPanelBase)
+					{
+						return true;
+					}
+				}
+				return false;
+			}
+		}
+
+		/// <summary>True while the element's look comes from a custom style (ApplyStyleSet) rather than a theme.</summary>
+		internal bool CustomMode
+		{
+			get
+			{
+				return this._xeFlags2[16];
+			}
+			set
+			{
+				this._xeFlags2[16] = value;
+			}
+		}
+
+		/// <summary>The auto-suggest list is enabled, paused while the text is set from code, and shown.</summary>
+		internal bool SuggestEnabled
+		{
+			get { return this._xeFlags2[32]; }
+			set { this._xeFlags2[32] = value; }
+		}
+
+		internal bool SuggestPaused
+		{
+			get { return this._xeFlags2[64]; }
+			set { this._xeFlags2[64] = value; }
+		}
+
+		internal bool SuggestActive
+		{
+			get { return this._xeFlags2[128]; }
+			set { this._xeFlags2[128] = value; }
+		}
+
+		// The panel's element flags the engine built here (266_C1) does not have, kept in the element's flag word
+		// above the engine's own bits (the engine does not read them): the element is not drawn disabled with
+		// its parent, does not take its parent's font, has an absolute width, has no x/y shift of its glyph.
+		internal const ElementFlags FlagDisableable = (ElementFlags)0x10000;
+		internal const ElementFlags FlagNotInheritFont = (ElementFlags)0x20000;
+		internal const ElementFlags FlagAbsWidth = (ElementFlags)0x40000;
+		internal const ElementFlags FlagXsMask = (ElementFlags)0x80000;
+		internal const ElementFlags FlagYsMask = (ElementFlags)0x100000;
+
+		private static XInputElement _hoveredElement;
+
+		/// <summary>Makes <paramref name="element"/> the one element under the mouse in the open menus: the
+		/// previous one loses its hot state; null clears it (the mouse left the menu items).</summary>
+		internal static void UpdateHoveredElement(XInputElement element)
+		{
+			if (_hoveredElement == element)
+			{
+				return;
+			}
+			if (_hoveredElement != null)
+			{
+				_hoveredElement.IsHot = false;
+			}
+			_hoveredElement = element;
+			if (element != null)
+			{
+				element.IsHot = true;
+			}
+		}
+
+		/// <summary>The panel lays out right to left.</summary>
+		internal bool Rtl
+		{
+			get
+			{
+				GaldaZoPanel panel = this.InputPanel;
+				return panel != null && panel.Rtl;
+			}
+		}
+
+		/// <summary>The panel's look comes from its InputStyle (VisualStyle.Custom).</summary>
+		internal bool CustomStyle
+		{
+			get
+			{
+				GaldaZoPanel panel = this.InputPanel;
+				return panel != null && panel.CustomStyle;
+			}
+		}
+
+		/// <summary>The panel's InputStyle (its own, or the shared one).</summary>
+		internal InputStyle InputStyle
+		{
+			get
+			{
+				GaldaZoPanel panel = this.InputPanel;
+				return panel != null ? panel.InputStyle : InputStyle.Instance;
+			}
 		}
 
 		/// <summary>True when the element takes the width left in its row (InputComponent.AutoAdjustWidth).</summary>

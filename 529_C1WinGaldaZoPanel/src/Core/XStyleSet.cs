@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
 using C1.Framework;
 
 namespace C1.Win.GaldaZoPanel
@@ -13,27 +16,17 @@ namespace C1.Win.GaldaZoPanel
     /// </summary>
     internal class XStyleSet
     {
-        private static readonly string[] _coreNames = Enum.GetNames(typeof(XCoreStyles));
-        private static readonly string[] _elementNames = Enum.GetNames(typeof(XElementStyles));
-        private static readonly string[] _dropDownNames = Enum.GetNames(typeof(XDropDownStyles));
-        private static readonly string[] _calendarNames = Enum.GetNames(typeof(XCalendarStyles));
-        private static readonly string[] _menuNames = Enum.GetNames(typeof(XMenuStyles));
+        // every style name of the five key groups; a name two groups share (ImageElement, the menu's group
+        // header cells) names one style
+        private static readonly string[] _names = GetNames(typeof(XCoreStyles), typeof(XElementStyles),
+            typeof(XDropDownStyles), typeof(XCalendarStyles), typeof(XMenuStyles));
 
         private readonly GaldaZoPanel _inputPanel;
-        private readonly Style[] _coreStyles;
-        private readonly Style[] _elementStyles;
-        private readonly Style[] _dropDownStyles;
-        private readonly Style[] _calendarStyles;
-        private readonly Style[] _menuStyles;
+        private readonly Dictionary<string, Style> _styles = new Dictionary<string, Style>();
 
         internal XStyleSet(GaldaZoPanel inputPanel)
         {
             _inputPanel = inputPanel;
-            _coreStyles = new Style[_coreNames.Length];
-            _elementStyles = new Style[_elementNames.Length];
-            _dropDownStyles = new Style[_dropDownNames.Length];
-            _calendarStyles = new Style[_calendarNames.Length];
-            _menuStyles = new Style[_menuNames.Length];
             UpdateStyles();
         }
 
@@ -48,29 +41,10 @@ namespace C1.Win.GaldaZoPanel
             get { return _inputPanel.InputStyle; }
         }
 
-        internal Style this[XCoreStyles key]
+        /// <summary>The style named <paramref name="key"/> (one of the X*Styles names).</summary>
+        internal Style this[string key]
         {
-            get { return _coreStyles[(int)key]; }
-        }
-
-        internal Style this[XElementStyles key]
-        {
-            get { return _elementStyles[(int)key]; }
-        }
-
-        internal Style this[XDropDownStyles key]
-        {
-            get { return _dropDownStyles[(int)key]; }
-        }
-
-        internal Style this[XCalendarStyles key]
-        {
-            get { return _calendarStyles[(int)key]; }
-        }
-
-        internal Style this[XMenuStyles key]
-        {
-            get { return _menuStyles[(int)key]; }
+            get { return _styles[key]; }
         }
 
         internal float FontZoomFactor
@@ -103,6 +77,11 @@ namespace C1.Win.GaldaZoPanel
             return _inputPanel.ZoomThick(leftRight, topBottom);
         }
 
+        internal Thickness ZoomThick(Padding padding)
+        {
+            return _inputPanel.ZoomThick(padding.Left, padding.Top, padding.Right, padding.Bottom);
+        }
+
         /// <summary>
         /// Builds every style again at the panel's current zoom (the panel asks for it after a zoom, font or
         /// style change). Text styles show the hotkey underline and do not wrap; contents are centred
@@ -110,11 +89,15 @@ namespace C1.Win.GaldaZoPanel
         /// </summary>
         internal void UpdateStyles()
         {
-            Build(_coreStyles, _coreNames);
-            Build(_elementStyles, _elementNames);
-            Build(_dropDownStyles, _dropDownNames);
-            Build(_calendarStyles, _calendarNames);
-            Build(_menuStyles, _menuNames);
+            foreach (string name in _names)
+            {
+                Style s = new Style(this);
+                s.Name = name;
+                s.VerticalAlignment = Alignment.Center;
+                s.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
+                s.WordWrap = false;
+                _styles[name] = s;
+            }
 
             this[XCoreStyles.TopAlignedContents].VerticalAlignment = Alignment.Near;
             this[XCoreStyles.SpreadContents].HorizontalAlignment = Alignment.Spread;
@@ -127,17 +110,19 @@ namespace C1.Win.GaldaZoPanel
             this[XCalendarStyles.DayCell].HorizontalAlignment = Alignment.Center;
         }
 
-        private void Build(Style[] styles, string[] names)
+        private static string[] GetNames(params Type[] groups)
         {
-            for (int i = 0; i < styles.Length; i++)
+            List<string> names = new List<string>();
+            foreach (Type t in groups)
             {
-                Style s = new Style(this);
-                s.Name = names[i];
-                s.VerticalAlignment = Alignment.Center;
-                s.HotkeyPrefix = System.Drawing.Text.HotkeyPrefix.Show;
-                s.WordWrap = false;
-                styles[i] = s;
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public))
+                {
+                    string name = (string)f.GetValue(null);
+                    if (!names.Contains(name))
+                        names.Add(name);
+                }
             }
+            return names.ToArray();
         }
     }
 }

@@ -70,7 +70,7 @@ namespace C1.Win.GaldaZoPanel.Design
                 {
                     column.ReadOnly = true;
                     column.HeaderText = Localization.DesignStrings.Misc.Order;
-                    column.DefaultSellaRex.Alignment = DataGridViewContentAlignment.MiddleCenter;
+                    column.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
                     column.Width = 50;
                 }
                 else if (column.Name == COMPONENT)
@@ -94,7 +94,7 @@ namespace C1.Win.GaldaZoPanel.Design
                 {
                     column.ReadOnly = true;
                     column.HeaderText = Localization.DesignStrings.Misc.Accelerator;
-                    column.DefaultSellaRex.Alignment = DataGridViewContentAlignment.MiddleCenter;
+                    column.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
                     column.Width = 75;
                 }
             }

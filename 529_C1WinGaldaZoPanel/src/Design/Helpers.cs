@@ -650,9 +650,9 @@ namespace C1.Win.GaldaZoPanel.Design
         /// settings or to the external tooltip, with change notifications so the designer records
         /// the change.
         /// </summary>
-        public override C1.Win.C1SuperTooltip.ImageEntry GetNewImage()
+        public override C1.Win.SuperTooltip.ImageEntry GetNewImage()
         {
-            C1.Win.C1SuperTooltip.ImageEntry entry = C1.Win.C1SuperTooltip.ImageEntry.NewEntry();
+            C1.Win.SuperTooltip.ImageEntry entry = C1.Win.C1SuperTooltip.ImageEntry.NewEntry();
             if(entry != null)
             {
                 if (String.IsNullOrEmpty(entry.Key) || entry.Image == null)
@@ -690,7 +690,7 @@ namespace C1.Win.GaldaZoPanel.Design
                 }
                 else
                 {
-                    C1.Win.C1SuperTooltip.C1SuperTooltipBase tip = OwnerTip;
+                    C1.Win.SuperTooltip.C1SuperTooltipBase tip = OwnerTip;
                     int index = tip.Images.IndexOf(entry.Key);
                     if (index >= 0)
                     {

@@ -10,7 +10,7 @@ namespace C1.Win.GaldaZoPanel.Localization
     /// reaches the lookup unchanged.
     /// </summary>
     [Obfuscation(Exclude = true, ApplyToMembers = true), DoNotObfuscateType]
-    public static class Strings
+    public static partial class Strings
     {
         #region Resource Manager
         /// <summary>

@@ -167,4 +167,47 @@ namespace C1.Win.GaldaZoPanel
         PressedRtlNoImage,
         PressedRtlDisabledNoImage
     }
+
+    /// <summary>
+    /// Specifies the visual style of an input panel: the built-in themes, or Custom (the panel's InputStyle).
+    /// The input editors' members, in their order, then the panel's Windows7.
+    /// </summary>
+    public enum VisualStyle
+    {
+        /// <summary>The look comes from the panel's InputStyle.</summary>
+        Custom = 0,
+        /// <summary>The system colours.</summary>
+        System,
+        /// <summary>Office 2007 blue.</summary>
+        Office2007Blue,
+        /// <summary>Office 2007 black.</summary>
+        Office2007Black,
+        /// <summary>Office 2007 silver.</summary>
+        Office2007Silver,
+        /// <summary>Office 2010 blue.</summary>
+        Office2010Blue,
+        /// <summary>Office 2010 black.</summary>
+        Office2010Black,
+        /// <summary>Office 2010 silver.</summary>
+        Office2010Silver,
+        /// <summary>Windows 7.</summary>
+        Windows7
+    }
+
+    /// <summary>The common properties a component's Load/SaveCommonProperties leave to the component itself
+    /// (the editors' flags, and the panel's AutoAjustWidth).</summary>
+    [System.Flags]
+    internal enum ExcludedProperties
+    {
+        None = 0,
+        Height = 1,
+        Width = 2,
+        Padding = 4,
+        Break = 8,
+        TabStop = 16,
+        Text = 32,
+        Font = 64,
+        Data = 128,
+        AutoAjustWidth = 256
+    }
 }

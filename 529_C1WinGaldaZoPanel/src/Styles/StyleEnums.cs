@@ -216,143 +216,148 @@ namespace C1.Win.GaldaZoPanel
         Plus
     }
 
-    /// <summary>XCoreStyles: the keys of the style set's style tables (XStyleSet), one style a member.</summary>
-    internal enum XCoreStyles
+    /// <summary>XCoreStyles: the names of the custom style set's styles (XStyleSet); a style is named by its key, and
+    /// the elements' UpdateStyle switch on the name.</summary>
+    internal static class XCoreStyles
     {
-        BoxElement,
-        BoxText,
-        ButtonImage,
-        ButtonImageRtl,
-        DropDownArrow,
-        HeaderText,
-        ImageCell,
-        ImageElement,
-        ImageElementFlip,
-        MenuHeaderText,
-        MenuText,
-        MiddleAlignedContents,
-        NormalText,
-        OuterText,
-        SpreadContents,
-        TextCell,
-        TopAlignedContents
+        internal const string BoxElement = "BoxElement";
+        internal const string BoxText = "BoxText";
+        internal const string ButtonImage = "ButtonImage";
+        internal const string ButtonImageRtl = "ButtonImageRtl";
+        internal const string DropDownArrow = "DropDownArrow";
+        internal const string HeaderText = "HeaderText";
+        internal const string ImageCell = "ImageCell";
+        internal const string ImageElement = "ImageElement";
+        internal const string ImageElementFlip = "ImageElementFlip";
+        internal const string MenuHeaderText = "MenuHeaderText";
+        internal const string MenuText = "MenuText";
+        internal const string MiddleAlignedContents = "MiddleAlignedContents";
+        internal const string NormalText = "NormalText";
+        internal const string OuterText = "OuterText";
+        internal const string SpreadContents = "SpreadContents";
+        internal const string TextCell = "TextCell";
+        internal const string TopAlignedContents = "TopAlignedContents";
     }
 
-    /// <summary>XElementStyles: the keys of the style set's style tables (XStyleSet), one style a member.</summary>
-    internal enum XElementStyles
+    /// <summary>XElementStyles: the names of the custom style set's styles (XStyleSet); a style is named by its key, and
+    /// the elements' UpdateStyle switch on the name.</summary>
+    internal static class XElementStyles
     {
-        ButtonInner,
-        CheckImage,
-        CheckRadio,
-        CheckRadioLeft,
-        CheckRadioRight,
-        CheckRadioTop,
-        CollapsingCell,
-        CollapsingGlyph,
-        ComboDropDown,
-        ComboTextBox,
-        DatePickerDropDown,
-        GroupHeaderInner,
-        GroupHeaderOuter,
-        HeaderTextCell,
-        ImageElement,
-        InnerPanel,
-        InputImage,
-        InputPanel,
-        InputSeparator,
-        MenuDockPanel,
-        MenuDropDownCell,
-        MenuImageCell,
-        MenuTextCell,
-        NavigatorButton,
-        OptionElement,
-        OptionText,
-        ProgressBarInner,
-        ProgressBarOuter,
-        ProgressBarProgress,
-        RadioButtonImage,
-        RadioInnerImage,
-        SpinDownArrow,
-        SpinDownButton,
-        SpinPanel,
-        SpinUpArrow,
-        SpinUpButton,
-        SplitButton,
-        SplitDropDown,
-        SplitOuter,
-        TextBoxElement,
-        TrackBarButton,
-        TrackBarDockHorizontal,
-        TrackBarDockVertical,
-        TrackBarHorizontal,
-        TrackBarSliderHorizontal,
-        TrackBarSliderVertical,
-        TrackBarThumb,
-        TrackBarVertical,
-        UpDownElement,
-        UpDownTextBox
+        internal const string ButtonInner = "ButtonInner";
+        internal const string CheckImage = "CheckImage";
+        internal const string CheckRadio = "CheckRadio";
+        internal const string CheckRadioLeft = "CheckRadioLeft";
+        internal const string CheckRadioRight = "CheckRadioRight";
+        internal const string CheckRadioTop = "CheckRadioTop";
+        internal const string CollapsingCell = "CollapsingCell";
+        internal const string CollapsingGlyph = "CollapsingGlyph";
+        internal const string ComboDropDown = "ComboDropDown";
+        internal const string ComboTextBox = "ComboTextBox";
+        internal const string DatePickerDropDown = "DatePickerDropDown";
+        internal const string GroupHeaderInner = "GroupHeaderInner";
+        internal const string GroupHeaderOuter = "GroupHeaderOuter";
+        internal const string HeaderTextCell = "HeaderTextCell";
+        internal const string ImageElement = "ImageElement";
+        internal const string InnerPanel = "InnerPanel";
+        internal const string InputImage = "InputImage";
+        internal const string InputPanel = "InputPanel";
+        internal const string InputSeparator = "InputSeparator";
+        internal const string MenuDockPanel = "MenuDockPanel";
+        internal const string MenuDropDownCell = "MenuDropDownCell";
+        internal const string MenuImageCell = "MenuImageCell";
+        internal const string MenuTextCell = "MenuTextCell";
+        internal const string NavigatorButton = "NavigatorButton";
+        internal const string OptionElement = "OptionElement";
+        internal const string OptionText = "OptionText";
+        internal const string ProgressBarInner = "ProgressBarInner";
+        internal const string ProgressBarOuter = "ProgressBarOuter";
+        internal const string ProgressBarProgress = "ProgressBarProgress";
+        internal const string RadioButtonImage = "RadioButtonImage";
+        internal const string RadioInnerImage = "RadioInnerImage";
+        internal const string SpinDownArrow = "SpinDownArrow";
+        internal const string SpinDownButton = "SpinDownButton";
+        internal const string SpinPanel = "SpinPanel";
+        internal const string SpinUpArrow = "SpinUpArrow";
+        internal const string SpinUpButton = "SpinUpButton";
+        internal const string SplitButton = "SplitButton";
+        internal const string SplitDropDown = "SplitDropDown";
+        internal const string SplitOuter = "SplitOuter";
+        internal const string TextBoxElement = "TextBoxElement";
+        internal const string TrackBarButton = "TrackBarButton";
+        internal const string TrackBarDockHorizontal = "TrackBarDockHorizontal";
+        internal const string TrackBarDockVertical = "TrackBarDockVertical";
+        internal const string TrackBarHorizontal = "TrackBarHorizontal";
+        internal const string TrackBarSliderHorizontal = "TrackBarSliderHorizontal";
+        internal const string TrackBarSliderVertical = "TrackBarSliderVertical";
+        internal const string TrackBarThumb = "TrackBarThumb";
+        internal const string TrackBarVertical = "TrackBarVertical";
+        internal const string UpDownElement = "UpDownElement";
+        internal const string UpDownTextBox = "UpDownTextBox";
     }
 
-    /// <summary>XDropDownStyles: the keys of the style set's style tables (XStyleSet), one style a member.</summary>
-    internal enum XDropDownStyles
+    /// <summary>XDropDownStyles: the names of the custom style set's styles (XStyleSet); a style is named by its key, and
+    /// the elements' UpdateStyle switch on the name.</summary>
+    internal static class XDropDownStyles
     {
-        ComboGripHandle,
-        ComboGripPanel,
-        ComboGripTopPanel,
-        HScrollArrow,
-        HScrollBar,
-        HScrollBarButton,
-        HScrollBarPage,
-        HScrollBarThumb,
-        Panel,
-        VScrollArrow,
-        VScrollBar,
-        VScrollBarButton,
-        VScrollBarPage,
-        VScrollBarThumb
+        internal const string ComboGripHandle = "ComboGripHandle";
+        internal const string ComboGripPanel = "ComboGripPanel";
+        internal const string ComboGripTopPanel = "ComboGripTopPanel";
+        internal const string HScrollArrow = "HScrollArrow";
+        internal const string HScrollBar = "HScrollBar";
+        internal const string HScrollBarButton = "HScrollBarButton";
+        internal const string HScrollBarPage = "HScrollBarPage";
+        internal const string HScrollBarThumb = "HScrollBarThumb";
+        internal const string Panel = "Panel";
+        internal const string VScrollArrow = "VScrollArrow";
+        internal const string VScrollBar = "VScrollBar";
+        internal const string VScrollBarButton = "VScrollBarButton";
+        internal const string VScrollBarPage = "VScrollBarPage";
+        internal const string VScrollBarThumb = "VScrollBarThumb";
     }
 
-    /// <summary>XCalendarStyles: the keys of the style set's style tables (XStyleSet), one style a member.</summary>
-    internal enum XCalendarStyles
+    /// <summary>XCalendarStyles: the names of the custom style set's styles (XStyleSet); a style is named by its key, and
+    /// the elements' UpdateStyle switch on the name.</summary>
+    internal static class XCalendarStyles
     {
-        BottomCell,
-        Day,
-        DayCell,
-        DayCellFocused,
-        DayHeader,
-        DayToday,
-        DayTrail,
-        Header,
-        HeaderText,
-        NextButton,
-        PaneGrid,
-        PrevButton,
-        PrevNextArrow,
-        TodayDemo,
-        TodayDemoText
+        internal const string BottomCell = "BottomCell";
+        internal const string Day = "Day";
+        internal const string DayCell = "DayCell";
+        internal const string DayCellFocused = "DayCellFocused";
+        internal const string DayHeader = "DayHeader";
+        internal const string DayToday = "DayToday";
+        internal const string DayTrail = "DayTrail";
+        internal const string Header = "Header";
+        internal const string HeaderText = "HeaderText";
+        internal const string NextButton = "NextButton";
+        internal const string PaneGrid = "PaneGrid";
+        internal const string PrevButton = "PrevButton";
+        internal const string PrevNextArrow = "PrevNextArrow";
+        internal const string TodayDemo = "TodayDemo";
+        internal const string TodayDemoText = "TodayDemoText";
     }
 
-    /// <summary>XMenuStyles: the keys of the style set's style tables (XStyleSet), one style a member.</summary>
-    internal enum XMenuStyles
+    /// <summary>XMenuStyles: the names of the custom style set's styles (XStyleSet); a style is named by its key, and
+    /// the elements' UpdateStyle switch on the name.</summary>
+    internal static class XMenuStyles
     {
-        GroupHeader,
-        GroupHeaderInner,
-        GroupHeaderOuter,
-        HeaderTextCell,
-        ItemSeparator,
-        MenuImageCell,
-        MenuItem,
-        MenuLabelCell,
-        MenuSplit,
-        MenuSplitButton,
-        MenuSplitDropDown,
-        MenuToggleImageCell,
-        ScrollableStack,
-        StackScrollArrowVNext,
-        StackScrollArrowVPrev,
-        StackScrollButton,
-        SubmenuArrowCell,
-        SubmenuArrowElement
+        internal const string GroupHeader = "GroupHeader";
+        internal const string GroupHeaderInner = "GroupHeaderInner";
+        internal const string GroupHeaderOuter = "GroupHeaderOuter";
+        internal const string HeaderTextCell = "HeaderTextCell";
+        internal const string ItemSeparator = "ItemSeparator";
+        internal const string MenuImageCell = "MenuImageCell";
+        internal const string MenuItem = "MenuItem";
+        internal const string MenuLabelCell = "MenuLabelCell";
+        internal const string MenuSplit = "MenuSplit";
+        internal const string MenuSplitButton = "MenuSplitButton";
+        internal const string MenuSplitDropDown = "MenuSplitDropDown";
+        internal const string MenuToggleImageCell = "MenuToggleImageCell";
+        internal const string ScrollableStack = "ScrollableStack";
+        internal const string StackScrollArrowVNext = "StackScrollArrowVNext";
+        internal const string StackScrollArrowVPrev = "StackScrollArrowVPrev";
+        internal const string StackScrollButton = "StackScrollButton";
+        internal const string SubmenuArrowCell = "SubmenuArrowCell";
+        internal const string SubmenuArrowElement = "SubmenuArrowElement";
     }
 
     /// <summary>GroupStyles: the keys of the style set's style tables (XStyleSet), one style a member.</summary>

@@ -69,6 +69,11 @@ namespace C1.Win.C1Themes.Shared
 			return _theme.GetInt(path);
 		}
 
+		public bool GetBool(string path)
+		{
+			return _theme.GetBool(path);
+		}
+
 		public int GetInt(string path, int defaultValue)
 		{
 			return _theme.GetInt(path, defaultValue);

@@ -1,0 +1,219 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Windows.Forms;
+using C1.Framework;
+
+namespace C1.Win.GaldaZoPanel
+{
+    /// <summary>
+    /// Represents a numeric editor in an input panel: a text box that shows its value in a standard .NET
+    /// numeric format and takes only a number. Written from its callers (the panel's binding, the text box
+    /// element's clipboard handling, the designer's pattern converters).
+    /// </summary>
+    [ToolboxItem(false)]
+    public class InputNumericBox : InputComponent
+    {
+        private InputNumberFormat _standardFormat = InputNumberFormat.Number;
+
+        /// <summary>Initializes a new instance of the <see cref="InputNumericBox"/> class.</summary>
+        public InputNumericBox()
+        {
+        }
+
+        internal override void CreateElement()
+        {
+            XInputElement = new XInputNumericBox(this);
+        }
+
+        internal override NewItemType GetItemType()
+        {
+            return NewItemType.InputNumericBox;
+        }
+
+        internal XInputNumericBox XInputNumericBox
+        {
+            get { return (XInputNumericBox)XInputElement; }
+        }
+
+        /// <summary>Gets or sets the value.</summary>
+        [DefaultValue(typeof(decimal), "0")]
+        public decimal Value
+        {
+            get { return XInputNumericBox.Value; }
+            set { XInputNumericBox.Value = value; }
+        }
+
+        /// <summary>Gets or sets the standard format the value is shown in.</summary>
+        [DefaultValue(InputNumberFormat.Number)]
+        public InputNumberFormat StandardFormat
+        {
+            get { return _standardFormat; }
+            set
+            {
+                _standardFormat = value;
+                XInputNumericBox.UpdateText();
+            }
+        }
+
+        /// <summary>The value as the bound field holds it.</summary>
+        public override object BoundValue
+        {
+            get { return Value; }
+            set { Value = value == null || value is DBNull ? 0m : Convert.ToDecimal(value, CultureInfo.CurrentCulture); }
+        }
+
+        // the .NET format string of the standard format
+        internal string FormatString
+        {
+            get
+            {
+                switch (_standardFormat)
+                {
+                    case InputNumberFormat.Currency: return "C";
+                    case InputNumberFormat.Decimal: return "0";
+                    case InputNumberFormat.Scientific: return "E";
+                    case InputNumberFormat.FixedPoint: return "F";
+                    case InputNumberFormat.Percent: return "P";
+                    case InputNumberFormat.Number: return "N";
+                    default: return "G";
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// The numeric box's element: a text box element (InputTextBoxElement) whose text is the formatted value;
+    /// typed text is parsed when the box is left, clipboard pastes take only numbers.
+    /// </summary>
+    internal class XInputNumericBox : XInputElement
+    {
+        private InputTextBoxElement _textBoxElement;
+        private decimal _value;
+
+        internal XInputNumericBox(InputNumericBox inputNumericBox)
+            : base(inputNumericBox)
+        {
+        }
+
+        protected override void Initialize()
+        {
+            base.Initialize();
+            _textBoxElement = new InputTextBoxElement(this);
+            Children.Add(_textBoxElement);
+            TextBox.Multiline = false;
+            TextBox.TabStop = false;
+            TextBox.Validating += delegate { Parse(TextBox.Text); };
+        }
+
+        private InputNumericBox InputNumericBox
+        {
+            get { return (InputNumericBox)InputComponent; }
+        }
+
+        private TextBox TextBox
+        {
+            get { return _textBoxElement.TextBox; }
+        }
+
+        internal override Element ContentElement
+        {
+            get { return _textBoxElement; }
+        }
+
+        internal decimal Value
+        {
+            get { return _value; }
+            set
+            {
+                if (_value != value)
+                {
+                    _value = value;
+                    UpdateText();
+                    InputNumericBox.RaiseBoundValueChanged(EventArgs.Empty);
+                }
+            }
+        }
+
+        internal void UpdateText()
+        {
+            if (TextBox != null)
+                TextBox.Text = _value.ToString(InputNumericBox.FormatString, CultureInfo.CurrentCulture);
+        }
+
+        // a number typed in any of the culture's notations becomes the value; anything else restores the text
+        private void Parse(string text)
+        {
+            decimal d;
+            if (decimal.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out d))
+                Value = d;
+            else
+                UpdateText();
+        }
+
+        /// <summary>Takes a number from the clipboard; other text is ignored.</summary>
+        internal void Paste()
+        {
+            string text = Clipboard.GetText();
+            decimal d;
+            if (decimal.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out d))
+                Value = d;
+        }
+
+        /// <summary>Removes the selected text (the value follows when the box is left).</summary>
+        internal void ClearSelection()
+        {
+            TextBox.SelectedText = string.Empty;
+        }
+
+        /// <summary>Copies the selected text to the clipboard.</summary>
+        internal void CopySelection()
+        {
+            if (TextBox.SelectionLength > 0)
+                Clipboard.SetText(TextBox.SelectedText);
+        }
+
+        internal override void OnReadOnlyChanged()
+        {
+            base.OnReadOnlyChanged();
+            TextBox.ReadOnly = ReadOnly;
+        }
+
+        internal override void ApplyStyleSet(XStyleSet xss)
+        {
+            CustomMode = true;
+            UpdateHW();
+            CustomStyle cs = InputComponent.Style;
+            Style = cs.GetElementStyle(this, xss[XCoreStyles.BoxElement]);
+            _textBoxElement.Style = cs.GetTextStyle(xss[XElementStyles.UpDownTextBox], true);
+        }
+
+        internal override void ApplyTheme(InputTheme.StyleSet tss)
+        {
+            CustomMode = false;
+            UpdateHW();
+            CustomStyle cs = InputComponent.Style;
+            Style = cs.CustomizeStyle(tss[CoreStyles.UpDownTextBox]);
+            _textBoxElement.Style = cs.GetTextStyle(tss[CoreStyles.UpDownTextBoxElementNoUpDown], true);
+        }
+    }
+
+    /// <summary>
+    /// Represents a time editor in an input panel: the date picker's editor showing the time of its value
+    /// ("T" format).
+    /// </summary>
+    [ToolboxItem(false)]
+    public class InputTimePicker : InputDatePicker
+    {
+        /// <summary>Initializes a new instance of the <see cref="InputTimePicker"/> class.</summary>
+        public InputTimePicker()
+        {
+            Format = "T";
+        }
+
+        internal override NewItemType GetItemType()
+        {
+            return NewItemType.InputTimePicker;
+        }
+    }
+}
