@@ -38,6 +38,33 @@ namespace C1.Win.GaldaZoPanel
         {
             get { return (XInputLabel)XInputElement; }
         }
+
+        /// <summary>Gets or sets the label's text.</summary>
+        public override string Text
+        {
+            get { return XInputLabel.Text; }
+            set
+            {
+                if (XInputLabel.Text != value)
+                {
+                    XInputLabel.Text = value ?? string.Empty;
+                    XInputElement.SetDirty();
+                    RaiseTextChanged();
+                }
+            }
+        }
+
+        internal override void Load(System.Xml.XmlNode node)
+        {
+            LoadCommonProperties(node, ExcludedProperties.None);
+        }
+
+        internal override void Save(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement("label");
+            SaveCommonProperties(writer, ExcludedProperties.None);
+            writer.WriteEndElement();
+        }
     }
 
     /// <summary>
@@ -66,6 +93,32 @@ namespace C1.Win.GaldaZoPanel
         internal XInputTextBox XInputTextBox
         {
             get { return (XInputTextBox)XInputElement; }
+        }
+
+        /// <summary>Gets or sets the text in the box.</summary>
+        public override string Text
+        {
+            get { return XInputTextBox.TextBoxControl.Text; }
+            set
+            {
+                if (XInputTextBox.TextBoxControl.Text != value)
+                {
+                    XInputTextBox.SetTextInternal(value ?? string.Empty);
+                    RaiseTextChanged();
+                }
+            }
+        }
+
+        internal override void Load(System.Xml.XmlNode node)
+        {
+            LoadCommonProperties(node, ExcludedProperties.None);
+        }
+
+        internal override void Save(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement("textBox");
+            SaveCommonProperties(writer, ExcludedProperties.None);
+            writer.WriteEndElement();
         }
     }
 
@@ -493,6 +546,31 @@ namespace C1.Win.GaldaZoPanel
         internal XInputOption XInputOption
         {
             get { return (XInputOption)XInputElement; }
+        }
+
+        private string _text = string.Empty;
+
+        /// <summary>Gets or sets the option's text.</summary>
+        public override string Text
+        {
+            get { return _text; }
+            set
+            {
+                _text = value ?? string.Empty;
+                XInputElement.SetDirty();
+            }
+        }
+
+        internal override void Load(System.Xml.XmlNode node)
+        {
+            LoadCommonProperties(node, ExcludedProperties.None);
+        }
+
+        internal override void Save(System.Xml.XmlWriter writer)
+        {
+            writer.WriteStartElement("option");
+            SaveCommonProperties(writer, ExcludedProperties.None);
+            writer.WriteEndElement();
         }
     }
 }

@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Text;
+using System.Windows.Forms;
+using System.Xml;
+using C1.Win.GaldaZoPanel;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // The panel runs its licence check first and refuses without a licence, so the tests go through the pieces
+    // it joins: its components created and loaded from its XML layout, saved back, and bound to a data source.
+    public class InputPanelTests
+    {
+        [Fact]
+        public void Licence_RefusesThePanel()
+        {
+            Assert.Throws<LicenseException>(() => new GaldaZoPanel());
+            Assert.Throws<LicenseException>(() => new GaldaZoPanel("key"));
+        }
+
+        private static List<InputComponent> LoadLayout(string xml)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(xml);
+            var items = new List<InputComponent>();
+            foreach (XmlNode node in doc.DocumentElement.ChildNodes)
+            {
+                InputComponent c = InputComponent.Create(node, null);
+                c.Load(node);
+                items.Add(c);
+            }
+            return items;
+        }
+
+        [Fact]
+        public void Layout_CreatesAndLoadsEachComponentFromItsElement()
+        {
+            var items = LoadLayout("<inputPanel>" +
+                "<label name='l1' text='Name'/>" +
+                "<textBox name='t1' text='Ann'/>" +
+                "<checkBox text='Active' checkState='Checked'/>" +
+                "<comboBox text='Two'><option text='One'/><option text='Two'/></comboBox>" +
+                "<button text='OK'/>" +
+                "</inputPanel>");
+
+            Assert.IsType<InputLabel>(items[0]);
+            Assert.Equal("l1", items[0].Name);
+            Assert.Equal("Name", items[0].Text);
+            Assert.IsType<InputTextBox>(items[1]);
+            Assert.Equal("Ann", items[1].Text);
+            Assert.True(((InputCheckBox)items[2]).Checked);
+            var combo = (InputComboBox)items[3];
+            Assert.Equal(2, combo.Items.Count);
+            Assert.Equal("Two", combo.Items[1].Text);
+            Assert.Equal("OK", items[4].Text);
+        }
+
+        [Fact]
+        public void Layout_RefusesAnUnknownElementWithoutAPanel()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<gauge/>");
+            Assert.Throws<ArgumentException>(() => InputComponent.Create(doc.DocumentElement, null));
+        }
+
+        [Fact]
+        public void Layout_SavesWhatItLoaded()
+        {
+            var items = LoadLayout("<inputPanel><label text='Name'/><textBox text='Ann'/></inputPanel>");
+            var sb = new StringBuilder();
+            using (var w = XmlWriter.Create(sb, new XmlWriterSettings { OmitXmlDeclaration = true }))
+            {
+                w.WriteStartElement("inputPanel");
+                foreach (var c in items)
+                    c.Save(w);
+                w.WriteEndElement();
+            }
+            var again = LoadLayout(sb.ToString());
+            Assert.Equal("Name", again[0].Text);
+            Assert.Equal("Ann", again[1].Text);
+        }
+
+        [Fact]
+        public void Binding_TextBoxShowsTheCurrentRowAndWritesEditsBack()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Name", typeof(string));
+            table.Rows.Add("Ann");
+            table.Rows.Add("Bob");
+
+            var box = new InputTextBox();
+            var context = new BindingContext();
+            ((IBindableComponent)box).BindingContext = context;
+            box.DataSource = table;
+            box.DataField = "Name";
+            Assert.Equal("Ann", box.Text);
+
+            context[table].Position = 1;
+            Assert.Equal("Bob", box.Text);
+
+            box.Text = "Bea";
+            box.DataBindings[0].WriteValue();
+            Assert.Equal("Bea", table.Rows[1]["Name"]);
+        }
+    }
+}
