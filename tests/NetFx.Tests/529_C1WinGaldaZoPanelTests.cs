@@ -60,6 +60,22 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void Layout_CreatesEveryComponentTypeTheFactoryNames()
+        {
+            var names = new[] { "button", "checkBox", "comboBox", "dataNavigator", "datePicker", "groupHeader",
+                "htmlLabel", "image", "label", "maskedTextBox", "menu", "numericBox", "option", "progressBar",
+                "radioButton", "separator", "splitButton", "textBox", "timePicker", "trackBar" };
+            var doc = new XmlDocument();
+            foreach (var name in names)
+            {
+                var node = doc.CreateElement(name);
+                InputComponent c = InputComponent.Create(node, null);
+                c.Load(node);
+                Assert.NotNull(c.XInputElement);
+            }
+        }
+
+        [Fact]
         public void Layout_RefusesAnUnknownElementWithoutAPanel()
         {
             var doc = new XmlDocument();

@@ -49,7 +49,8 @@ namespace C1.Win.GaldaZoPanel
             textBox.Multiline = false;
             textBox.TabStop = false;
             textBox.Validating += TextBox_Validating;
-            UpdateText();
+            // the component is still being built, so its date format (and its PrepareDateFormat) is not asked yet
+            textBox.Text = _value.ToString(_format, CultureInfo.CurrentCulture);
         }
 
         private InputDatePicker InputDatePicker
