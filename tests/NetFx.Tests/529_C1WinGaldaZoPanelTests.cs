@@ -122,5 +122,31 @@ namespace NetFx.Tests
             box.DataBindings[0].WriteValue();
             Assert.Equal("Bea", table.Rows[1]["Name"]);
         }
+
+        [Fact]
+        public void Binding_DatePickerAndCheckBoxTakeTheirFieldsTypes()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Born", typeof(DateTime));
+            table.Columns.Add("Active", typeof(bool));
+            table.Rows.Add(new DateTime(1990, 5, 17), true);
+            table.Rows.Add(new DateTime(2001, 1, 2), false);
+
+            var context = new BindingContext();
+            var date = new InputDatePicker();
+            ((IBindableComponent)date).BindingContext = context;
+            date.DataSource = table;
+            date.DataField = "Born";
+            var check = new InputCheckBox();
+            ((IBindableComponent)check).BindingContext = context;
+            check.DataSource = table;
+            check.DataField = "Active";
+
+            Assert.Equal(new DateTime(1990, 5, 17), date.Value);
+            Assert.True(check.Checked);
+            context[table].Position = 1;
+            Assert.Equal(new DateTime(2001, 1, 2), date.Value);
+            Assert.False(check.Checked);
+        }
     }
 }
