@@ -516,7 +516,7 @@ namespace C1.Win.GaldaZoPanel
 		/// <summary>
 		/// Gets or sets how text is aligned in the text box that displays the current position.
 		/// </summary>
-		[C1Category("Appearance"), C1Description("InputDataNavigator.TextAlign", @"Gets or sets how text is aligned in the text box that displays the current position."), DefaultValue(System.Windows.Forms.HorizontalAlignment.Left), Localizable(true)]
+		[C1Category("Appearance"), C1Description("InputDataNavigator.TextAlign", @"Gets or sets how text is aligned in the text box that displays the current position."), DefaultValue(HorizontalAlignment.Left), Localizable(true)]
         public HorizontalAlignment TextAlign
 		{
             get { return XInputDataNavigator.TextAlign; }
