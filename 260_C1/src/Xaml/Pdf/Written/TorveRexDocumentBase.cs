@@ -311,13 +311,14 @@ namespace C1.Xaml.Pdf
             "/Times-Roman", "/Times-Bold", "/Times-Italic", "/Times-BoldItalic", "/Symbol", "/ZapfDingbats" };
 
         // makes the font current, adding it when no font of the document matches it: a TrueType font when its data is
-        // known (a font made from its file's data), else the standard font that stands for it, not embedded
+        // known (a font made from its file's data, or the font resource of the assembly that stands for a standard
+        // font), else the standard font that stands for it, not embedded
         internal void SetFont(Font font)
         {
             int index = _fonts.FindIndex(f => f.Matches(font));
             if (index < 0)
             {
-                FontSubSet fss = PdfFont.GetFontSubSet(font);
+                FontSubSet fss = PdfFont.GetFontSubSet(font) ?? XamlFontSubSet.GetFontSubSet(font);
                 if (fss != null)
                 {
                     PdfFont pf = new PdfFont(font, fss);
