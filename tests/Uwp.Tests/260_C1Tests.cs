@@ -205,7 +205,7 @@ public class PdfWriterTests
     // Bookmarks keep the order they were added in and nest by level: a chapter's sections are its children (First,
     // Last, Count), siblings link to each other, a section names its chapter as parent; the destination's height is
     // turned into PDF's bottom-up coordinates; with bookmarks the viewer opens on the outline, in the layout and with
-    // the preferences set. A long text breaks into lines between words, each placed one line spacing lower.
+    // the preferences set. A long text breaks into lines between words, each placed one line lower (the font's ascent, descent and line gap).
     [Fact]
     public void NestsBookmarksAndBreaksLines()
     {
@@ -245,8 +245,9 @@ public class PdfWriterTests
         string content = Inflate(objects[int.Parse(System.Text.RegularExpressions.Regex.Match(page, @"/Contents (\d+) 0 R").Groups[1].Value)]);
         var lines = System.Text.RegularExpressions.Regex.Matches(content, @"1 0 0 1 72 ([\d.]+) Tm");
         Assert.True(lines.Count > 2);
+        var sans = RawFontSubSet.GetFontSubSet(File.ReadAllBytes(Fonts + "DejaVuSans.ttf"));
         for (int i = 1; i < lines.Count; i++)
-            Assert.Equal(11.5, double.Parse(lines[i - 1].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)
+            Assert.Equal(10.0 * (sans.Height + sans.ExternalLeading) / 1000, double.Parse(lines[i - 1].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)
                 - double.Parse(lines[i].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), 3);
     }
 }

@@ -419,7 +419,8 @@ namespace C1.Xaml.Pdf
                 return;
             }
             SetFont(font);
-            double lineSpacing = GetLineSpacing(font);
+            // the format's line spacing over the font's natural line height (which it keeps by default)
+            double lineSpacing = fmt.GetLineSpacing(GetLineSpacing(font));
             PdfFont pf = _fonts[_currentFont];
             double ascent = pf._fss != null ? font.Size * pf.Ascent / 1000.0 : font.Size * 0.8;
             Point[] lines = BreakLines(text, font, rc, fmt, 0);

@@ -395,9 +395,15 @@ namespace C1.Xaml.Pdf
             return c == ' ' ? 278 : 556;
         }
 
-        // the distance between two lines of the font, in points
+        // the distance between two lines of the font, in points: its ascent, descent and line gap when its metrics are
+        // known, else the standard fonts' usual 1.15 em
         internal float GetLineSpacing(Font font)
         {
+            FontSubSet fss = PdfFont.GetFontSubSet(font);
+            if (fss != null && fss.Height > 0)
+            {
+                return (float)(font.Size * (fss.Height + fss.ExternalLeading) / 1000.0);
+            }
             return (float)(font.Size * 1.15);
         }
 
