@@ -74,6 +74,13 @@ namespace C1.Xaml.Pdf
             set { _embedTrueTypeFonts = value; }
         }
 
+        /// <summary>Gets or sets the size of the pages that are added, in points.</summary>
+        public Size PageSize
+        {
+            get { return new Size(_pageRect.Width, _pageRect.Height); }
+            set { _pageRect = new Rect(0, 0, value.Width, value.Height); }
+        }
+
         /// <summary>Gets or sets the size of the pages, in points.</summary>
         public Rect PageRectangle
         {
@@ -266,10 +273,22 @@ namespace C1.Xaml.Pdf
             return _latin1.GetBytes(s);
         }
 
-        // device-independent pixels (1/96 inch) to points
-        internal static double ToPoints(double pixels)
+        /// <summary>Converts device-independent pixels (1/96 inch) to points (1/72 inch).</summary>
+        public static double ToPoints(double pixels)
         {
             return pixels * 72.0 / 96.0;
+        }
+
+        /// <summary>Converts a size in device-independent pixels (1/96 inch) to points (1/72 inch).</summary>
+        public static Size ToPoints(Size pixels)
+        {
+            return new Size(ToPoints(pixels.Width), ToPoints(pixels.Height));
+        }
+
+        /// <summary>Converts a size in points (1/72 inch) to device-independent pixels (1/96 inch).</summary>
+        public static Size ToPixels(Size points)
+        {
+            return new Size(points.Width * 96.0 / 72.0, points.Height * 96.0 / 72.0);
         }
 
         // ** compression
