@@ -74,6 +74,13 @@ namespace C1.Xaml.Pdf
             set { _embedTrueTypeFonts = value; }
         }
 
+        /// <summary>Gets or sets the size of the pages that are added, in points.</summary>
+        public Size PageSize
+        {
+            get { return new Size(_pageRect.Width, _pageRect.Height); }
+            set { _pageRect = new Rect(0, 0, value.Width, value.Height); }
+        }
+
         /// <summary>Gets or sets the size of the pages, in points.</summary>
         public Rect PageRectangle
         {
@@ -266,10 +273,22 @@ namespace C1.Xaml.Pdf
             return _latin1.GetBytes(s);
         }
 
-        // device-independent pixels (1/96 inch) to points
-        internal static double ToPoints(double pixels)
+        /// <summary>Converts device-independent pixels (1/96 inch) to points (1/72 inch).</summary>
+        public static double ToPoints(double pixels)
         {
             return pixels * 72.0 / 96.0;
+        }
+
+        /// <summary>Converts a size in device-independent pixels (1/96 inch) to points (1/72 inch).</summary>
+        public static Size ToPoints(Size pixels)
+        {
+            return new Size(ToPoints(pixels.Width), ToPoints(pixels.Height));
+        }
+
+        /// <summary>Converts a size in points (1/72 inch) to device-independent pixels (1/96 inch).</summary>
+        public static Size ToPixels(Size points)
+        {
+            return new Size(points.Width * 96.0 / 72.0, points.Height * 96.0 / 72.0);
         }
 
         // ** compression
@@ -311,13 +330,14 @@ namespace C1.Xaml.Pdf
             "/Times-Roman", "/Times-Bold", "/Times-Italic", "/Times-BoldItalic", "/Symbol", "/ZapfDingbats" };
 
         // makes the font current, adding it when no font of the document matches it: a TrueType font when its data is
-        // known (a font made from its file's data), else the standard font that stands for it, not embedded
+        // known (a font made from its file's data, or the font resource of the assembly that stands for a standard
+        // font), else the standard font that stands for it, not embedded
         internal void SetFont(Font font)
         {
             int index = _fonts.FindIndex(f => f.Matches(font));
             if (index < 0)
             {
-                FontSubSet fss = PdfFont.GetFontSubSet(font);
+                FontSubSet fss = PdfFont.GetFontSubSet(font) ?? XamlFontSubSet.GetFontSubSet(font);
                 if (fss != null)
                 {
                     PdfFont pf = new PdfFont(font, fss);
@@ -394,9 +414,15 @@ namespace C1.Xaml.Pdf
             return c == ' ' ? 278 : 556;
         }
 
-        // the distance between two lines of the font, in points
+        // the distance between two lines of the font, in points: its ascent, descent and line gap when its metrics are
+        // known, else the standard fonts' usual 1.15 em
         internal float GetLineSpacing(Font font)
         {
+            FontSubSet fss = PdfFont.GetFontSubSet(font);
+            if (fss != null && fss.Height > 0)
+            {
+                return (float)(font.Size * (fss.Height + fss.ExternalLeading) / 1000.0);
+            }
             return (float)(font.Size * 1.15);
         }
 
