@@ -154,6 +154,15 @@ namespace NetFx.Tests
             var unpacked = new MemoryStream();
             new C1ZStreamReader(packed).CopyTo(unpacked);
             Assert.Equal(new byte[] { 5, 6, 7 }, unpacked.ToArray());
+
+            // and the writer's public form writes that zlib stream, which the reader reads back
+            packed = new MemoryStream();
+            using (var w = new C1ZStreamWriter(packed)) { w.OwnsBaseStream = false; w.Write(new byte[] { 5, 6, 7 }, 0, 3); }
+            Assert.Equal(new byte[] { 0x78, 0x9C }, packed.ToArray().Take(2).ToArray());
+            packed.Position = 0;
+            unpacked = new MemoryStream();
+            new C1ZStreamReader(packed).CopyTo(unpacked);
+            Assert.Equal(new byte[] { 5, 6, 7 }, unpacked.ToArray());
         }
     }
 }

@@ -395,24 +395,10 @@ namespace C1.TorveRex
 			if (compression == CompressionEnum.None)
 				return data;
 			MemoryStream ms = new MemoryStream();
-			// deflate, default window; level hint: fastest, default or best
-			ms.WriteByte(0x78);
-			ms.WriteByte(compression == CompressionEnum.BestSpeed ? (byte)0x01 : compression == CompressionEnum.BestCompression ? (byte)0xDA : (byte)0x9C);
 			C1.Zip.C1ZStreamWriter w = new C1.Zip.C1ZStreamWriter(ms);
 			w.OwnsBaseStream = false;
 			w.Write(data, 0, data.Length);
 			w.Close();
-			uint a = 1, b = 0;
-			foreach (byte x in data)
-			{
-				a = (a + x) % 65521;
-				b = (b + a) % 65521;
-			}
-			uint adler = (b << 16) | a;
-			ms.WriteByte((byte)(adler >> 24));
-			ms.WriteByte((byte)(adler >> 16));
-			ms.WriteByte((byte)(adler >> 8));
-			ms.WriteByte((byte)adler);
 			return ms.ToArray();
 		}
 

@@ -20,6 +20,8 @@ namespace C1.Zip
 		long _sizeCompressed;
 		long _sizeUncompressed;
 		bool _closed;
+		bool _zlib;
+		uint _adlerA = 1, _adlerB;
 
 		internal C1ZStreamWriter()
 		{
@@ -32,6 +34,10 @@ namespace C1.Zip
 		public C1ZStreamWriter(Stream baseStream)
 		{
 			Init(baseStream, CompressionLevelEnum.DefaultCompression, true, false);
+			// a zlib stream, the form C1ZStreamReader and a PDF's FlateDecode read: header, deflate data, Adler-32
+			_zlib = true;
+			baseStream.WriteByte(0x78);
+			baseStream.WriteByte(0x9C);
 		}
 
 		// ownsBaseStream: close the base stream with this one; crc32: keep the CRC-32 of the data
@@ -105,6 +111,12 @@ namespace C1.Zip
 			if (_crcTracker != null)
 				_crc = _crcTracker.Checksum(_crc, buffer, offset, count);
 			_sizeUncompressed += count;
+			if (_zlib)
+				for (int i = offset; i < offset + count; i++)
+				{
+					_adlerA = (_adlerA + buffer[i]) % 65521;
+					_adlerB = (_adlerB + _adlerA) % 65521;
+				}
 			_deflate.Write(buffer, offset, count);
 		}
 
@@ -134,6 +146,11 @@ namespace C1.Zip
 			{
 				// closing the deflate stream writes its last block
 				_deflate.Close();
+				if (_zlib)
+				{
+					uint adler = (_adlerB << 16) | _adlerA;
+					_baseStream.Write(new byte[] { (byte)(adler >> 24), (byte)(adler >> 16), (byte)(adler >> 8), (byte)adler }, 0, 4);
+				}
 				_sizeCompressed = _baseStream.Position - _start;
 				_closed = true;
 				if (OwnsBaseStream)
