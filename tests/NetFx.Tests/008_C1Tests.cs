@@ -218,6 +218,7 @@ namespace NetFx.Tests
                 orders.Columns.Add("Qty", typeof(int));
                 orders.Columns.Add("Price", typeof(decimal));
                 orders.Columns.Add("Total", typeof(decimal));
+                orders.PrimaryKey = new[] { orders.Columns["Id"] };
             }
         }
 
@@ -267,6 +268,33 @@ namespace NetFx.Tests
             // a name that no loaded DataSet type has is refused and the data set stays
             Assert.Throws<System.ArgumentException>(() => schema.DataSetName = "NoSuchData");
             Assert.Equal("OrdersData", schema.DataSetName);
+        }
+        [Fact]
+        public void ColumnStyleRulesGiveSchemaColumnsTheirStyle()
+        {
+            var schema = new C1.C1DataExtender.SchemaExtender.DataSetExtender();
+            schema.DataSetName = "OrdersData";
+            var orders = schema.Tables["Orders"];
+            var id = orders.Columns["Id"].ColumnStyle;
+            var qty = orders.Columns["Qty"].ColumnStyle;
+            var price = orders.Columns["Price"].ColumnStyle;
+
+            // the default rules: the key column is hidden, numbers take numeric input
+            Assert.False(id.Visible);
+            Assert.True(qty.Visible);
+            Assert.True(qty.NumericInput && price.NumericInput);
+            Assert.Equal("", price.Format);
+
+            // a change to the style that the rule names reaches every column of that type
+            schema.ColumnStyles["Decimal_Style"].Format = "C2";
+            Assert.Equal("C2", price.Format);
+            Assert.Equal("C2", orders.Columns["Total"].ColumnStyle.Format);
+            Assert.Equal("", qty.Format);
+
+            price.Format = "N1";                              // set on the column: no longer inherited
+            Assert.Equal("N1", price.Format);
+            Assert.True(price.NumericInput);
+            Assert.Equal("C2", orders.Columns["Total"].ColumnStyle.Format);
         }
     }
 }
