@@ -1,3 +1,4 @@
+using C1.C1DataExtender;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using C1.C1DataExtender;
 using System.Text;
 using System.Collections.Generic;
 

@@ -4,6 +4,9 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Globalization;
 
+namespace C1.C1DataExtender
+{
+// In the data extender's namespace, apart from the data library's global IdentifierHelper (026_Rowsets, built by 028_App, referenced here).
 internal class IdentifierHelper
 {
     internal const string C1Prefix = "C1.";
@@ -527,6 +530,7 @@ internal class IdentifierHelper
     {
         nameRequested -= handler;
     }
+}
 }
 
 internal class ColumnStyleDefaults : System.Collections.Generic.Dictionary<C1.C1DataExtender.ColumnStylePropertyFlags, object>
