@@ -296,5 +296,31 @@ namespace NetFx.Tests
             Assert.True(price.NumericInput);
             Assert.Equal("C2", orders.Columns["Total"].ColumnStyle.Format);
         }
+        [Fact]
+        public void SchemaDesignerShowsTheSchemaTreeAndFollowsTheSelection()
+        {
+            using (var surface = new System.ComponentModel.Design.DesignSurface())
+            {
+                surface.BeginLoad(typeof(C1.C1DataExtender.SchemaExtender.DataSetExtender));
+                var host = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                var schema = (C1.C1DataExtender.SchemaExtender.DataSetExtender)host.RootComponent;
+                var view = (Control)surface.View;
+                var tree = view.Controls.OfType<TreeView>().Single();
+                Assert.Equal("Schema Extender (no dataset)", tree.Nodes[0].Text);
+
+                schema.DataSetName = "OrdersData";      // the root designer resolves the name
+                TreeNode root = tree.Nodes[0];
+                Assert.Equal("Schema Extender (OrdersData)", root.Text);
+                Assert.Equal("Orders", root.Nodes[0].Text);
+                Assert.Equal(new[] { "Id", "Qty", "Price", "Total" }, root.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+                // picking a column in the tree selects its extender in the designer, and back
+                var selection = (System.ComponentModel.Design.ISelectionService)surface.GetService(typeof(System.ComponentModel.Design.ISelectionService));
+                tree.SelectedNode = root.Nodes[0].Nodes[2];
+                Assert.Same(schema.Tables["Orders"].Columns["Price"], selection.PrimarySelection);
+                selection.SetSelectedComponents(new object[] { schema.Tables["Orders"] });
+                Assert.Same(root.Nodes[0], tree.SelectedNode);
+            }
+        }
     }
 }

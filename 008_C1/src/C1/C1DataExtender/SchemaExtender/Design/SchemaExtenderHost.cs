@@ -1,6 +1,7 @@
 // Written for 008_C1 from its callers (DataSetExtender's Designer attribute and GetDataSetType,
 // SchemaRootDesignerForm): it stands in no part. The root designer of a DataSetExtender: it hands the
-// extender over to its view, resolves type names through the designer host and selects what the view picks.
+// extender over to its view (rebuilt when the schema changes, its selection following the designer's),
+// resolves type names through the designer host and selects what the view picks.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -15,6 +16,24 @@ internal class SchemaExtenderHost : ComponentDesigner, IRootDesigner
 	{
 		base.Initialize(component);
 		this.Schema.RootDesigner = this;
+		// the view follows the schema's tables and columns and the designer's selection
+		this.Schema.SchemaChanged += this.OnSchemaChanged;
+		ISelectionService selection = (ISelectionService)this.GetService(typeof(ISelectionService));
+		if (selection != null)
+			selection.SelectionChanged += this.OnSelectionChanged;
+	}
+
+	private void OnSchemaChanged(object sender, EventArgs e)
+	{
+		if (_view != null)
+			_view.Refresh();
+	}
+
+	private void OnSelectionChanged(object sender, EventArgs e)
+	{
+		ISelectionService selection = (ISelectionService)sender;
+		if (_view != null)
+			_view.SelectItems(selection.GetSelectedComponents());
 	}
 
 	/// <summary>The schema extender being designed.</summary>
@@ -43,8 +62,15 @@ internal class SchemaExtenderHost : ComponentDesigner, IRootDesigner
 
 	protected override void Dispose(bool disposing)
 	{
-		if (disposing && this.Component != null && this.Schema.RootDesigner == this)
-			this.Schema.RootDesigner = null;
+		if (disposing && this.Component != null)
+		{
+			this.Schema.SchemaChanged -= this.OnSchemaChanged;
+			ISelectionService selection = (ISelectionService)this.GetService(typeof(ISelectionService));
+			if (selection != null)
+				selection.SelectionChanged -= this.OnSelectionChanged;
+			if (this.Schema.RootDesigner == this)
+				this.Schema.RootDesigner = null;
+		}
 		base.Dispose(disposing);
 	}
 
@@ -58,7 +84,10 @@ internal class SchemaExtenderHost : ComponentDesigner, IRootDesigner
 		if (technology != ViewTechnology.Default)
 			throw new ArgumentException("Not a supported view technology", "technology");
 		if (_view == null)
+		{
 			_view = new SchemaRootDesignerForm(this);
+			_view.Refresh();
+		}
 		return _view;
 	}
 }
