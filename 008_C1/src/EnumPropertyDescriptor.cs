@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using C1.Util.Design;
 
 /// <summary>
 /// Exposes each value of an enum property as its own property descriptor, so a grid can show the

@@ -295,6 +295,26 @@ namespace NetFx.Tests
             Assert.Equal("N1", price.Format);
             Assert.True(price.NumericInput);
             Assert.Equal("C2", orders.Columns["Total"].ColumnStyle.Format);
+
+            // the property grid shows Inherit as one row a flag; ticking Format inherits it again
+            var inherit = System.ComponentModel.TypeDescriptor.GetProperties(price)["Inherit"];
+            var rows = inherit.Converter.GetProperties(new GridContext(price, inherit), price.Inherit, null);
+            Assert.Equal("(InheritAll)", rows[0].DisplayName);   // the named combinations come first
+            var format = rows["Format"];
+            Assert.Equal(false, format.GetValue(price));
+            format.SetValue(price, true);
+            Assert.Equal("C2", price.Format);
+        }
+
+        class GridContext : System.ComponentModel.ITypeDescriptorContext
+        {
+            public GridContext(object instance, System.ComponentModel.PropertyDescriptor property) { Instance = instance; PropertyDescriptor = property; }
+            public object Instance { get; }
+            public System.ComponentModel.PropertyDescriptor PropertyDescriptor { get; }
+            public System.ComponentModel.IContainer Container { get { return null; } }
+            public object GetService(System.Type serviceType) { return null; }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() { return true; }
         }
         [Fact]
         public void SchemaDesignerShowsTheSchemaTreeAndFollowsTheSelection()

@@ -18,7 +18,7 @@ namespace C1.C1DataExtender
 	{
 		#region Fields
 
-		PropertyUpdateValidator _styleValidator;
+		FlagsValidator _styleValidator;
 		string _baseStyleName = "";
 
 		#endregion Fields
@@ -52,7 +52,7 @@ namespace C1.C1DataExtender
 			{
 				// Inherit changes only when the validator accepts the new flags. A rejected value
 				// leaves the old flags.
-				if (_styleValidator.IsValidUpdate(this.InheritImpl, value))
+				if (_styleValidator.Validating(this.InheritImpl, value))
 					this.InheritImpl = value;
 			}
 		}
@@ -66,7 +66,7 @@ namespace C1.C1DataExtender
 			get { return !NullHelper.IsEmptyObject(BaseStyleName); }
 		}
 
-		PropertyUpdateValidator IPropertyValidatorSource.GetPropertyValidator(string propertyName)
+		FlagsValidator IPropertyValidatorSource.GetPropertyValidator(string propertyName)
 		{
 			return (propertyName == "Inherit") ? _styleValidator : null;
 		}

@@ -124,8 +124,10 @@ namespace C1.C1DataExtender
 		Far
 	}
 
-	/// <summary>The properties of a column style; a style inherits those whose flags are set.</summary>
+	/// <summary>The properties of a column style; a style inherits those whose flags are set. The property grid
+	/// shows it through its flags converter.</summary>
 	[Flags]
+	[System.ComponentModel.TypeConverter(typeof(ColumnStylePropertyFlagsTypeConverter))]
 	public enum ColumnStylePropertyFlags
 	{
 		InheritNone = 0,

@@ -12,7 +12,7 @@ namespace C1.C1DataExtender
     /// </summary>
     public class ViewSetGlobalColumnStyle : GlobalColumnStyleBase, IPropertyValidatorSource
     {
-        private PropertyUpdateValidator _validator;
+        private FlagsValidator _validator;
         private string _baseStyleName = "";
 
         public ViewSetGlobalColumnStyle()
@@ -42,7 +42,7 @@ namespace C1.C1DataExtender
             get { return this.InheritImpl; }
             set
             {
-                if (_validator.IsValidUpdate(InheritImpl, value))
+                if (_validator.Validating(InheritImpl, value))
                     this.InheritImpl = value;
             }
         }
@@ -52,7 +52,7 @@ namespace C1.C1DataExtender
             get { return !NullHelper.IsNothingOrEmpty(this.BaseStyleName); }
         }
 
-        PropertyUpdateValidator IPropertyValidatorSource.GetPropertyValidator(string propertyName)
+        FlagsValidator IPropertyValidatorSource.GetPropertyValidator(string propertyName)
         {
             if (propertyName == "Inherit")
                 return _validator;

@@ -1,7 +1,8 @@
 // Written for 008_C1 from its callers (ColumnStyle, ViewSetGlobalColumnStyle, ColumnStylePropertyFlagsTypeConverter):
 // the flags converter of the column styles' Inherit property, which stands in no part of this assembly
 // (028_App's internal C1.Util.Design.FlagsConverter plays the same part in its own assembly with another table
-// layout). Its table rows hold: a flag, its InheritModes entry, whether it is shown as a named choice, its name.
+// layout). Its table rows hold: a flag, its InheritModes entry, whether it is shown as a named choice, its name
+// and optionally its ValueKind. The validator and the grid rows are EnumPropertyDescriptor's (with EnumValueDescriptor).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -22,29 +23,26 @@ namespace C1.Util.Design
 		Hidden
 	}
 
-	/// <summary>Checks an assignment to a flags property before it is made.</summary>
-	internal class PropertyUpdateValidator
+	/// <summary>How a flag of the table relates to the others (the table's optional column 4).</summary>
+	internal enum ValueKind
 	{
-		private readonly object _instance;
-		private readonly PropertyDescriptor _property;
+		Normal,
+		/// <summary>The flag that Linked flags point at.</summary>
+		Root,
+		/// <summary>A flag that points at the Root flag.</summary>
+		Linked
+	}
 
-		internal PropertyUpdateValidator(object instance, PropertyDescriptor property)
-		{
-			_instance = instance;
-			_property = property;
-		}
-
-		/// <summary>Whether newValue is a change worth assigning: a value of the property's type other than the old one.</summary>
-		public bool IsValidUpdate(object oldValue, object newValue)
-		{
-			return newValue != null && _property.PropertyType.IsInstanceOfType(newValue) && !object.Equals(oldValue, newValue);
-		}
+	/// <summary>Checks an assignment to a flags property before it is made (EnumPropertyDescriptor is the one).</summary>
+	internal interface FlagsValidator
+	{
+		bool Validating(object oldValue, object value);
 	}
 
 	/// <summary>Hands out the validator of one of its flags properties.</summary>
 	internal interface IPropertyValidatorSource
 	{
-		PropertyUpdateValidator GetPropertyValidator(string propertyName);
+		FlagsValidator GetPropertyValidator(string propertyName);
 	}
 
 	internal class FlagsConverter : EnumConverter
@@ -57,12 +55,32 @@ namespace C1.Util.Design
 		}
 
 		/// <summary>The validator of the named flags property of the instance.</summary>
-		internal static PropertyUpdateValidator NewUpdateValidator(IPropertyValidatorSource instance, string propertyName)
+		internal static FlagsValidator NewUpdateValidator(IPropertyValidatorSource instance, string propertyName)
 		{
 			PropertyDescriptor pd = TypeDescriptor.GetProperties(instance.GetType())[propertyName];
 			if (pd == null)
 				throw new ArgumentException(string.Format(CultureInfo.InvariantCulture, "Property {0} is not found.", propertyName));
-			return new PropertyUpdateValidator(instance, pd);
+			return new EnumPropertyDescriptor(instance, pd);
+		}
+
+		/// <summary>In the property grid each flag is a row of its own, ordered and named by the table.</summary>
+		public override bool GetPropertiesSupported(ITypeDescriptorContext context)
+		{
+			return context != null;
+		}
+
+		public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
+		{
+			IPropertyValidatorSource source = context == null ? null : context.Instance as IPropertyValidatorSource;
+			EnumPropertyDescriptor rows = source == null ? null : source.GetPropertyValidator(context.PropertyDescriptor.Name) as EnumPropertyDescriptor;
+			if (rows == null)
+				return base.GetProperties(context, value, attributes);
+			if (rows.ValueMap == null)
+			{
+				rows.ValueMap = _valueInfo;
+				rows.Reorder();
+			}
+			return rows.Descriptors;
 		}
 
 		/// <summary>The named combinations of the table are the standard values.</summary>
