@@ -218,6 +218,7 @@ namespace NetFx.Tests
                 orders.Columns.Add("Qty", typeof(int));
                 orders.Columns.Add("Price", typeof(decimal));
                 orders.Columns.Add("Total", typeof(decimal));
+                orders.PrimaryKey = new[] { orders.Columns["Id"] };
             }
         }
 
@@ -267,6 +268,79 @@ namespace NetFx.Tests
             // a name that no loaded DataSet type has is refused and the data set stays
             Assert.Throws<System.ArgumentException>(() => schema.DataSetName = "NoSuchData");
             Assert.Equal("OrdersData", schema.DataSetName);
+        }
+        [Fact]
+        public void ColumnStyleRulesGiveSchemaColumnsTheirStyle()
+        {
+            var schema = new C1.C1DataExtender.SchemaExtender.DataSetExtender();
+            schema.DataSetName = "OrdersData";
+            var orders = schema.Tables["Orders"];
+            var id = orders.Columns["Id"].ColumnStyle;
+            var qty = orders.Columns["Qty"].ColumnStyle;
+            var price = orders.Columns["Price"].ColumnStyle;
+
+            // the default rules: the key column is hidden, numbers take numeric input
+            Assert.False(id.Visible);
+            Assert.True(qty.Visible);
+            Assert.True(qty.NumericInput && price.NumericInput);
+            Assert.Equal("", price.Format);
+
+            // a change to the style that the rule names reaches every column of that type
+            schema.ColumnStyles["Decimal_Style"].Format = "C2";
+            Assert.Equal("C2", price.Format);
+            Assert.Equal("C2", orders.Columns["Total"].ColumnStyle.Format);
+            Assert.Equal("", qty.Format);
+
+            price.Format = "N1";                              // set on the column: no longer inherited
+            Assert.Equal("N1", price.Format);
+            Assert.True(price.NumericInput);
+            Assert.Equal("C2", orders.Columns["Total"].ColumnStyle.Format);
+
+            // the property grid shows Inherit as one row a flag; ticking Format inherits it again
+            var inherit = System.ComponentModel.TypeDescriptor.GetProperties(price)["Inherit"];
+            var rows = inherit.Converter.GetProperties(new GridContext(price, inherit), price.Inherit, null);
+            Assert.Equal("(InheritAll)", rows[0].DisplayName);   // the named combinations come first
+            var format = rows["Format"];
+            Assert.Equal(false, format.GetValue(price));
+            format.SetValue(price, true);
+            Assert.Equal("C2", price.Format);
+        }
+
+        class GridContext : System.ComponentModel.ITypeDescriptorContext
+        {
+            public GridContext(object instance, System.ComponentModel.PropertyDescriptor property) { Instance = instance; PropertyDescriptor = property; }
+            public object Instance { get; }
+            public System.ComponentModel.PropertyDescriptor PropertyDescriptor { get; }
+            public System.ComponentModel.IContainer Container { get { return null; } }
+            public object GetService(System.Type serviceType) { return null; }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() { return true; }
+        }
+        [Fact]
+        public void SchemaDesignerShowsTheSchemaTreeAndFollowsTheSelection()
+        {
+            using (var surface = new System.ComponentModel.Design.DesignSurface())
+            {
+                surface.BeginLoad(typeof(C1.C1DataExtender.SchemaExtender.DataSetExtender));
+                var host = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                var schema = (C1.C1DataExtender.SchemaExtender.DataSetExtender)host.RootComponent;
+                var view = (Control)surface.View;
+                var tree = view.Controls.OfType<TreeView>().Single();
+                Assert.Equal("Schema Extender (no dataset)", tree.Nodes[0].Text);
+
+                schema.DataSetName = "OrdersData";      // the root designer resolves the name
+                TreeNode root = tree.Nodes[0];
+                Assert.Equal("Schema Extender (OrdersData)", root.Text);
+                Assert.Equal("Orders", root.Nodes[0].Text);
+                Assert.Equal(new[] { "Id", "Qty", "Price", "Total" }, root.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+                // picking a column in the tree selects its extender in the designer, and back
+                var selection = (System.ComponentModel.Design.ISelectionService)surface.GetService(typeof(System.ComponentModel.Design.ISelectionService));
+                tree.SelectedNode = root.Nodes[0].Nodes[2];
+                Assert.Same(schema.Tables["Orders"].Columns["Price"], selection.PrimarySelection);
+                selection.SetSelectedComponents(new object[] { schema.Tables["Orders"] });
+                Assert.Same(root.Nodes[0], tree.SelectedNode);
+            }
         }
     }
 }
