@@ -27,7 +27,7 @@ namespace C1.Win.BrateTra
         public override EditorValidationFailedReason Validate(object value)
         {
             // get owner column
-            var col = ParentCollection?.Column?._coll as ColumnCollection;
+            var col = ParentCollection?.Column?.parentCollection as ColumnCollection;
             // Any missing piece of context (column, collection, grid, edit handler, edited row)
             // makes the rule fail, not pass.
             if (col == null) return EditorValidationFailedReason.Compare;
@@ -45,7 +45,7 @@ namespace C1.Win.BrateTra
             if (eh == null) return EditorValidationFailedReason.Compare;
 
             // get row being edited
-            int dataIndex = eh.Row;
+            int dataIndex = eh.editRow;
             // -1 means no row is being edited, so there is no value to compare with.
             if (dataIndex == -1) return EditorValidationFailedReason.Compare;
 
@@ -57,7 +57,7 @@ namespace C1.Win.BrateTra
             {
                 // The edited value is coerced to the other value's runtime type before comparing,
                 // so "5" matches the number 5.
-                var value1 = Types.Coerce(value, other.GetType(), true);
+                var value1 = Types.Coerce(value, other.GetType());
                 if (Types.Compare(value1, other) == 0) return EditorValidationFailedReason.None;
             }
             else
@@ -110,7 +110,7 @@ namespace C1.Win.BrateTra
 
             // The value is coerced to the Minimum's type. Maximum is expected to be comparable
             // with that type.
-            var val = Types.Coerce(value, min.GetType(), true);
+            var val = Types.Coerce(value, min.GetType());
             // A value that cannot be coerced fails the range check.
             if (val == null) return EditorValidationFailedReason.Range;
 

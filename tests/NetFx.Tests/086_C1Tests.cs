@@ -267,6 +267,75 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void ValidatesAnEditThroughItsColumnsRules()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                form.Show();
+                grid.Cols[1].EditorValidation.Add(new RequiredRule());
+                grid.Cols[1].EditorValidation.Add(new StringLengthRule { MaximumLength = 6 });
+                int validated = 0;
+                grid.ValidateEdit += (s, e) => validated++;   // raised for the edits the rules let through
+
+                // an empty value fails the first rule: the edit stays open and the cell keeps its value
+                Assert.True(grid.StartEditing(2, 1));
+                grid.Editor.Text = "";
+                Assert.False(grid.FinishEditing());
+                Assert.NotNull(grid.Editor);
+                Assert.Equal("Coffee", grid[2, 1]);
+                // too long for the second rule
+                grid.Editor.Text = "Espresso";
+                Assert.False(grid.FinishEditing());
+                // a value that passes both rules is applied
+                grid.Editor.Text = "Mocha";
+                Assert.True(grid.FinishEditing());
+                Assert.Equal("Mocha", grid[2, 1]);
+                Assert.Equal(1, validated);
+            }
+        }
+
+        [Fact]
+        public void ValidationRulesCheckRangesAndOtherColumns()
+        {
+            // the range includes both bounds; text is coerced to the bounds' type and what can't be is out of range
+            var range = new RangeRule { Minimum = 1, Maximum = 10 };
+            Assert.Equal(EditorValidationFailedReason.None, range.Validate("10"));
+            Assert.Equal(EditorValidationFailedReason.None, range.Validate(1));
+            Assert.Equal(EditorValidationFailedReason.Range, range.Validate("11"));
+            Assert.Equal(EditorValidationFailedReason.Range, range.Validate("many"));
+            Assert.Equal(EditorValidationFailedReason.None, new RangeRule { Minimum = 1 }.Validate(50));
+            Assert.Equal(EditorValidationFailedReason.None, new RequiredRule { AllowEmptyStrings = true }.Validate(null));
+
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.Cols.Count = 4;
+                grid.Cols[2].Name = "Qty";
+                form.Show();
+                // the compare rule reads the other column in the row being edited
+                var compare = new CompareRule { OtherProperty = "Qty" };
+                grid.Cols[3].EditorValidation.Add(compare);
+                Assert.True(grid.StartEditing(1, 3));
+                Assert.Equal(EditorValidationFailedReason.None, compare.Validate("10"));
+                Assert.Equal(EditorValidationFailedReason.Compare, compare.Validate("9"));
+                grid.Editor.Text = "9";
+                Assert.False(grid.FinishEditing());
+                grid.Editor.Text = "10";
+                Assert.True(grid.FinishEditing());
+                Assert.Equal("10", grid[1, 3]);
+
+                // a rule taken out of its column no longer finds the grid
+                grid.Cols[3].EditorValidation.Remove(compare);
+                Assert.Equal(EditorValidationFailedReason.Compare, compare.Validate("10"));
+                // and a column that does not exist never matches
+                Assert.Equal(EditorValidationFailedReason.Compare, new CompareRule { OtherProperty = "Nope" }.Validate("10"));
+            }
+        }
+
+        [Fact]
         public void EditsAColumnFilterInItsEditor()
         {
             using (var form = new Form())

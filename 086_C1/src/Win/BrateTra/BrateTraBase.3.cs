@@ -406,9 +406,41 @@ namespace C1.Win.BrateTra
                 e.Cancel = !bCalledFromKeyMore;
             }
             // The preset Cancel value is passed in, so a ValidateEdit handler can still override
-            // it.
+            // it; the column's editor validation rules run first.
+            ValidateEditor(e, col);
             OnValidateEdit(e);
             return e.Cancel;
+        }
+
+        /// <summary>
+        /// Runs the column's EditorValidation rules in order against the embedded editor's value.
+        /// The first failing rule sets Cancel and the reason, and later rules are skipped.
+        /// </summary>
+        private void ValidateEditor(ValidateEditEventArgs e, int columnIndex)
+        {
+            // An edit already rejected keeps its existing reason and is not checked again.
+            if (e.Cancel)
+                return;
+
+            var embededEditor = this.Editor as IC1EmbeddedEditor;
+            if (embededEditor == null)
+                return;
+
+            var validations = Cols[columnIndex]?.EditorValidation;
+            if (validations == null)
+                return;
+
+            var value = embededEditor.NormeRelGetValue();
+            foreach (ValidationRule validation in validations)
+            {
+                var reason = validation.Validate(value);
+                if (reason != EditorValidationFailedReason.None)
+                {
+                    e.Cancel = true;
+                    e.FailedReason = reason;
+                    return;
+                }
+            }
         }
 
         internal bool ValidateRowEdit(RowColEventArgs raa, CheckEnum checkType)

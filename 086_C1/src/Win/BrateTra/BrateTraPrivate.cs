@@ -575,6 +575,7 @@ namespace C1.Win.BrateTra
 		public readonly int                 Col;                // cel index
 		public readonly CheckEnum           Checkbox;           // checkbox state
 		public bool                         Cancel;             // cancel action
+		public EditorValidationFailedReason FailedReason;       // why a column's validation rule failed
 
 		// ** ctors
 		public ValidateEditEventArgs(int row, int col, CheckEnum check)

@@ -18,11 +18,25 @@ namespace C1.Win.BrateTra
 		internal SortFlags sortFlags;
 		internal IC1ColumnFilter columnFilter;
 		internal AllowFiltering allowFiltering;
+		ValidationRuleCollection editorValidation;
 
 		internal Column(ColumnCollection columns, int index)
 		{
 			parentCollection = columns;
 			dataIndex = index;
+		}
+
+		/// <summary>
+		/// Gets the rules that validate this column's editor value when an edit ends.
+		/// </summary>
+		[Browsable(false)]
+		public ValidationRuleCollection EditorValidation
+		{
+			get
+			{
+				if (editorValidation == null) editorValidation = new ValidationRuleCollection(this);
+				return editorValidation;
+			}
 		}
 
 		/// <summary>
