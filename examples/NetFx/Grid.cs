@@ -13,7 +13,7 @@ namespace Examples
     /// <summary>
     /// 086_C1: the grid. Its constructor meets the licence check, which refuses here; the example goes on behind
     /// the check (the constructor's fields and base constructors have run when it refuses) and sets the grid going
-    /// on a form: binds a DataTable, sorts it, edits a cell through the editor, styles a cell and saves the grid as
+    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value), styles a cell and saves the grid as
     /// text, printing what the grid shows after each step.
     /// </summary>
     public static class Grid
@@ -48,7 +48,11 @@ namespace Examples
                 grid.Sort(SortFlags.Descending, grid.Cols["Qty"].Index);
                 Print("sorted by Qty", grid);
 
+                // the Product column requires a value: an empty edit is refused and stays open
+                grid.Cols["Product"].EditorValidation.Add(new RequiredRule());
                 grid.StartEditing(1, 1);
+                grid.Editor.Text = "";
+                Console.WriteLine("empty product accepted: " + grid.FinishEditing());
                 grid.Editor.Text = "Green tea";
                 grid.FinishEditing();
                 Print("edited", grid);
