@@ -553,6 +553,40 @@ namespace NetFx.Tests.Grid
             }
         }
 
+        // the binder reads the validation attributes by their type names (the grid takes no reference to
+        // DataAnnotations); these carry the same names and members
+        public class Stock
+        {
+            [DataAnnotations.Required, DataAnnotations.StringLength(MaximumLength = 6)]
+            public string Product { get; set; }
+            [DataAnnotations.Range(1, 10)]
+            public int Qty { get; set; }
+        }
+
+        [Fact]
+        public void BindsValidationAttributesAsColumnRules()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                var list = new BindingList<Stock> { new Stock { Product = "Tea", Qty = 10 } };
+                grid.DataSource = list;
+                form.Show();
+                Assert.Equal(new[] { typeof(RequiredRule), typeof(StringLengthRule) },
+                    grid.Cols["Product"].EditorValidation.Select(r => r.GetType()).ToArray());
+                var range = Assert.IsType<RangeRule>(grid.Cols["Qty"].EditorValidation.Single());
+                Assert.Equal(1, range.Minimum);
+
+                // a quantity out of the attribute's range is refused, one inside it is stored in the object
+                Assert.True(grid.StartEditing(1, grid.Cols["Qty"].Index));
+                grid.Editor.Text = "11";
+                Assert.False(grid.FinishEditing());
+                grid.Editor.Text = "3";
+                Assert.True(grid.FinishEditing());
+                Assert.Equal(3, list[0].Qty);
+            }
+        }
+
         [Fact]
         public void BindsADataTable()
         {
@@ -573,6 +607,31 @@ namespace NetFx.Tests.Grid
                 grid[1, "Qty"] = 11;
                 Assert.Equal(11, t.Rows[0]["Qty"]);
             }
+        }
+    }
+
+    namespace DataAnnotations
+    {
+        [AttributeUsage(AttributeTargets.Property)]
+        public class RequiredAttribute : Attribute
+        {
+            public bool AllowEmptyStrings { get; set; }
+        }
+
+        [AttributeUsage(AttributeTargets.Property)]
+        public class StringLengthAttribute : Attribute
+        {
+            public int MinimumLength { get; set; }
+            public int MaximumLength { get; set; }
+        }
+
+        [AttributeUsage(AttributeTargets.Property)]
+        public class RangeAttribute : Attribute
+        {
+            public RangeAttribute(int minimum, int maximum) { Minimum = minimum; Maximum = maximum; OperandType = typeof(int); }
+            public object Minimum { get; }
+            public object Maximum { get; }
+            public Type OperandType { get; }
         }
     }
 }

@@ -431,6 +431,48 @@ namespace C1.Win.BrateTra
                     {
                         column.Format = (string)info["Format"];
                     }
+                    // Each validation rule is created only when at least one of its keys is
+                    // present, so columns without annotations get no rules.
+                    if (info.Contains("AllowEmptyStrings") || info.Contains("RequiredErrorMessage"))
+                    {
+                        RequiredRule rule = new RequiredRule();
+                        if (info.Contains("AllowEmptyStrings"))
+                            rule.AllowEmptyStrings = (bool)info["AllowEmptyStrings"];
+                        if (info.Contains("RequiredErrorMessage"))
+                            rule.ErrorMessage = (string)info["RequiredErrorMessage"];
+                        column.EditorValidation.Add(rule);
+                    }
+                    if (info.Contains("MinimumLength") || info.Contains("MaximumLength") || info.Contains("StringLengthErrorMessage"))
+                    {
+                        StringLengthRule rule = new StringLengthRule();
+                        if (info.Contains("MinimumLength"))
+                            rule.MinimumLength = (int)info["MinimumLength"];
+                        if (info.Contains("MaximumLength"))
+                            rule.MaximumLength = (int)info["MaximumLength"];
+                        if (info.Contains("StringLengthErrorMessage"))
+                            rule.ErrorMessage = (string)info["StringLengthErrorMessage"];
+                        column.EditorValidation.Add(rule);
+                    }
+                    if (info.Contains("Minimum") || info.Contains("Maximum") || info.Contains("RangeErrorMessage"))
+                    {
+                        RangeRule rule = new RangeRule();
+                        if (info.Contains("Minimum"))
+                            rule.Minimum = info["Minimum"];
+                        if (info.Contains("Maximum"))
+                            rule.Maximum = info["Maximum"];
+                        if (info.Contains("RangeErrorMessage"))
+                            rule.ErrorMessage = (string)info["RangeErrorMessage"];
+                        column.EditorValidation.Add(rule);
+                    }
+                    if (info.Contains("OtherProperty") || info.Contains("CompareErrorMessage"))
+                    {
+                        CompareRule rule = new CompareRule();
+                        if (info.Contains("OtherProperty"))
+                            rule.OtherProperty = (string)info["OtherProperty"];
+                        if (info.Contains("CompareErrorMessage"))
+                            rule.ErrorMessage = (string)info["CompareErrorMessage"];
+                        column.EditorValidation.Add(rule);
+                    }
                     if (info.Contains("EditMask"))
                     {
                         column.EditMask = (string)info["EditMask"];
@@ -537,6 +579,37 @@ namespace C1.Win.BrateTra
                 else if (typeName.EndsWith("DataAnnotations.EditableAttribute"))
                 {
                     this.CopyAttributeValue(ref info, attribute, "AllowEdit", "AllowEditing");
+                }
+                // the validation attributes become the column's editor validation rules
+                else if (typeName.EndsWith("DataAnnotations.RequiredAttribute"))
+                {
+                    this.CopyAttributeValue(ref info, attribute, "AllowEmptyStrings", "AllowEmptyStrings");
+                    this.CopyAttributeValue(ref info, attribute, "ErrorMessage", "RequiredErrorMessage");
+                }
+                else if (typeName.EndsWith("DataAnnotations.StringLengthAttribute"))
+                {
+                    this.CopyAttributeValue(ref info, attribute, "MinimumLength", "MinimumLength");
+                    this.CopyAttributeValue(ref info, attribute, "MaximumLength", "MaximumLength");
+                    this.CopyAttributeValue(ref info, attribute, "ErrorMessage", "StringLengthErrorMessage");
+                }
+                else if (typeName.EndsWith("DataAnnotations.RangeAttribute"))
+                {
+                    // the limits are coerced to the attribute's operand type so they compare with typed cell values
+                    this.CopyAttributeValue(ref info, attribute, "OperandType", "OperandType");
+                    this.CopyAttributeValue(ref info, attribute, "Minimum", "Minimum");
+                    this.CopyAttributeValue(ref info, attribute, "Maximum", "Maximum");
+                    Type operandType = info != null && info.ContainsKey("OperandType") ? info["OperandType"] as Type : null;
+                    if (operandType != null)
+                    {
+                        if (info.ContainsKey("Minimum")) info["Minimum"] = Types.Coerce(info["Minimum"], operandType);
+                        if (info.ContainsKey("Maximum")) info["Maximum"] = Types.Coerce(info["Maximum"], operandType);
+                    }
+                    this.CopyAttributeValue(ref info, attribute, "ErrorMessage", "RangeErrorMessage");
+                }
+                else if (typeName.EndsWith("DataAnnotations.CompareAttribute"))
+                {
+                    this.CopyAttributeValue(ref info, attribute, "OtherProperty", "OtherProperty");
+                    this.CopyAttributeValue(ref info, attribute, "ErrorMessage", "CompareErrorMessage");
                 }
             }
             return info;
