@@ -224,6 +224,16 @@ namespace NetFx.Tests.Grid
                 grid.ApplySearch("", true, true, false);
                 Assert.True(grid.Rows[3].Visible);
                 Assert.False(grid.IsSearchMatch(2, 1));
+
+                // a SearchApplying handler may cancel a search; SearchApplied reports the one that ran
+                var applied = new System.Collections.Generic.List<string>();
+                grid.SearchApplied += (s, e) => applied.Add(e.Text + ":" + e.HighlightMode + ":" + e.Filter);
+                grid.SearchApplying += (s, e) => e.Cancel = e.Text == "cocoa";
+                grid.ApplySearch("cocoa", false, true, false);
+                Assert.True(grid.Rows[1].Visible);
+                grid.ApplySearch("coffee", false, true, false);
+                Assert.False(grid.Rows[1].Visible);
+                Assert.Equal(new[] { "coffee:None:True" }, applied);
             }
         }
 

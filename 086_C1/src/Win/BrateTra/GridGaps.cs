@@ -127,6 +127,12 @@ namespace C1.Win.BrateTra
         /// </summary>
         public void ApplySearch(string search, bool highlight, bool filter, bool onlyVisibleColumns)
         {
+            // the newer version's events (joined from 087's BrateTraBase): a handler may cancel the search
+            var highlightMode = highlight ? SearchHighlightMode.All : SearchHighlightMode.None;
+            var applying = new SearchApplyingEventArgs(search, highlightMode, filter, onlyVisibleColumns, false);
+            OnSearchApplying(applying);
+            if (applying.Cancel)
+                return;
             _searchText = string.IsNullOrEmpty(search) || search.Trim().Length == 0 ? null : search.Trim();
             _searchHighlight = highlight && _searchText != null;
             ApplyFilters();
@@ -150,7 +156,28 @@ namespace C1.Win.BrateTra
                     Core.NotifyChangedType(GridChangedTypeEnum.GridChanged);
                 }
             }
+            OnSearchApplied(new SearchAppliedEventArgs(search, highlightMode, filter, onlyVisibleColumns, false));
             Invalidate();
+        }
+
+        /// <summary>
+        /// Fires before the search operation.
+        /// </summary>
+        [C1Description("SearchApplying", "Fires before the search operation.")]
+        public event EventHandler<SearchApplyingEventArgs> SearchApplying;
+        protected virtual void OnSearchApplying(SearchApplyingEventArgs e)
+        {
+            if (this.SearchApplying != null) this.SearchApplying(this, e);
+        }
+
+        /// <summary>
+        /// Fires after the search operation.
+        /// </summary>
+        [C1Description("SearchApplied", "Fires after the search operation.")]
+        public event EventHandler<SearchAppliedEventArgs> SearchApplied;
+        protected virtual void OnSearchApplied(SearchAppliedEventArgs e)
+        {
+            if (this.SearchApplied != null) this.SearchApplied(this, e);
         }
 
         /// <summary>Whether the cell is drawn as a search match.</summary>
