@@ -12,11 +12,11 @@ namespace C1.Win.BrateTra
         /// Outline button inside a cell that expands or collapses the tree node of that row. Only
         /// indexes are stored, so its state follows the row's current node.
         /// </summary>
-        private CellAccessibleObject _parent;
+        private CellAccessible _parent;
         private int _rowIndex;
         private int _columnIndex;
 
-        internal TreeButtonAccessibleObject(CellAccessibleObject parent, int rowIndex, int columnIndex)
+        internal TreeButtonAccessibleObject(CellAccessible parent, int rowIndex, int columnIndex)
         {
             _parent = parent;
             _rowIndex = rowIndex;
@@ -120,7 +120,7 @@ namespace C1.Win.BrateTra
 
         internal BrateTraBase Grid
         {
-            get { return _parent?.Grid; }
+            get { return _parent?.GetGrid(); }
         }
 
         /// <summary>

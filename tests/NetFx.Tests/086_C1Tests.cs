@@ -206,6 +206,46 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void ItsOutlineButtonsCollapseThroughAccessibility()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                grid.Rows.Count = 5;
+                grid.Cols.Count = 3;
+                object[,] data = { { "Tea", 10 }, { "Tea", 5 }, { "Coffee", 4 }, { "Coffee", 6 } };
+                for (int r = 0; r < 4; r++)
+                {
+                    grid[r + 1, 1] = data[r, 0];
+                    grid[r + 1, 2] = data[r, 1];
+                }
+                grid.Tree.Column = 1;
+                grid.Subtotal(AggregateEnum.Sum, 0, 1, 2, "Total {0}");
+                form.Show();
+                int node = Enumerable.Range(1, grid.Rows.Count - 1).First(r => grid.Rows[r].IsNode);
+
+                // the tree column's cell of a node row holds the outline button; other cells hold none
+                AccessibleObject rowAcc = grid.AccessibilityObject.GetChild(node);
+                Assert.Equal(0, rowAcc.GetChild(2).GetChildCount());
+                AccessibleObject cell = rowAcc.GetChild(1);
+                Assert.Equal(1, cell.GetChildCount());
+                AccessibleObject button = cell.GetChild(0);
+                Assert.Equal(AccessibleRole.OutlineButton, button.Role);
+                Assert.Equal("-", button.Value);
+                Assert.Equal("Collapse", button.DefaultAction);
+                Assert.False(button.Bounds.IsEmpty);
+
+                // its default action collapses the node, hiding the group's rows, and expands it again
+                button.DoDefaultAction();
+                Assert.True(grid.Rows[node].Node.Collapsed);
+                Assert.Equal("+", button.Value);
+                Assert.True(button.State.HasFlag(AccessibleStates.Collapsed));
+                button.DoDefaultAction();
+                Assert.True(grid.Rows[node].Node.Expanded);
+            }
+        }
+
+        [Fact]
         public void SearchesItsCells()
         {
             using (var form = new Form())

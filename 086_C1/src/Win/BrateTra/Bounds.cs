@@ -369,6 +369,27 @@ namespace C1.Win.BrateTra {
 			}
 		}
 
+		// A cell has one child, its outline button, and only when the tree shows a button at this cell
+		// (joined from the newer version's cell accessible object).
+		public override int GetChildCount() {
+			return HasTreeButton ? 1 : 0;
+		}
+
+		public override AccessibleObject GetChild(int index) {
+			// Each call builds a new button object, so results cannot be compared by reference.
+			if (index == 0 && HasTreeButton) {
+				return new TreeButtonAccessibleObject(this, this.rowIndex, this.colIndex);
+			}
+			return base.GetChild(index);
+		}
+
+		private bool HasTreeButton {
+			get {
+				GridTree tree = this.GetGrid().Tree;
+				return tree != null && tree.HasCellTreeButton(this.rowIndex, this.colIndex);
+			}
+		}
+
 		public override AccessibleObject GetSelected() {
 			if (this.GetGrid().Row != this.rowIndex || this.GetGrid().Col != this.colIndex) {
 				return null;

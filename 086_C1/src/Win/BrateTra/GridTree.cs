@@ -427,6 +427,24 @@ namespace C1.Win.BrateTra
 			}
 			return null;
 		}
+		// whether a cell shows an outline button: the +/- symbol that DrawTreeLines draws for a node row in the
+		// tree column (the tree button's accessible object asks, joined from the newer version)
+		internal bool HasCellTreeButton(int row, int col)
+		{
+			if (GetColumnIndent(col) == 0 || !HasStyle(TreeStyleFlags.Symbols))
+				return false;
+			if (row < Grid.Rows.Fixed || row >= Grid.Rows.Count)
+				return false;
+			return Grid.Rows[row].IsNode && GetSymbolImage(row) != null;
+		}
+		// the outline button's rectangle in the grid's client area (empty when the cell has none)
+		internal Rectangle GetButtonRect(int row, int col)
+		{
+			if (!HasCellTreeButton(row, col))
+				return Rectangle.Empty;
+			BrateTraBase g = Grid.Owner;
+			return GetSymbolRect(g.GetCellRectDisplay(row, col), Grid.Rows[row].Node.Level, g.Rtl);
+		}
 		internal Image GetSymbolImage( int r )
 		{
 			// nodes only
