@@ -210,7 +210,7 @@ using C1.Win.BrateTra;
         // Border3DStyle.Adjust and 0 both mean no border is drawn.
         if (borderStyle != Border3DStyle.Adjust && borderStyle != 0)
         {
-          Win32.DrawBorder3D(graphics, bounds, borderStyle);
+          ControlPaint.DrawBorder3D(graphics, bounds, borderStyle);
         }
       }
     }

@@ -53,7 +53,7 @@ internal class GridColumnConverter : System.ComponentModel.TypeConverter
             {
                 var row = (Row)instance;
                 int col = _grid.Cols.IndexOf(this.Name);
-                int r = ((RowColCollection)_grid.Rows).m_list.IndexOf(row);
+                int r = ((RowColCollection)_grid.Rows).items.IndexOf(row);
                 return _grid.GetData(r, col);
             }
 
