@@ -206,6 +206,46 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void ItsOutlineButtonsCollapseThroughAccessibility()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                grid.Rows.Count = 5;
+                grid.Cols.Count = 3;
+                object[,] data = { { "Tea", 10 }, { "Tea", 5 }, { "Coffee", 4 }, { "Coffee", 6 } };
+                for (int r = 0; r < 4; r++)
+                {
+                    grid[r + 1, 1] = data[r, 0];
+                    grid[r + 1, 2] = data[r, 1];
+                }
+                grid.Tree.Column = 1;
+                grid.Subtotal(AggregateEnum.Sum, 0, 1, 2, "Total {0}");
+                form.Show();
+                int node = Enumerable.Range(1, grid.Rows.Count - 1).First(r => grid.Rows[r].IsNode);
+
+                // the tree column's cell of a node row holds the outline button; other cells hold none
+                AccessibleObject rowAcc = grid.AccessibilityObject.GetChild(node);
+                Assert.Equal(0, rowAcc.GetChild(2).GetChildCount());
+                AccessibleObject cell = rowAcc.GetChild(1);
+                Assert.Equal(1, cell.GetChildCount());
+                AccessibleObject button = cell.GetChild(0);
+                Assert.Equal(AccessibleRole.OutlineButton, button.Role);
+                Assert.Equal("-", button.Value);
+                Assert.Equal("Collapse", button.DefaultAction);
+                Assert.False(button.Bounds.IsEmpty);
+
+                // its default action collapses the node, hiding the group's rows, and expands it again
+                button.DoDefaultAction();
+                Assert.True(grid.Rows[node].Node.Collapsed);
+                Assert.Equal("+", button.Value);
+                Assert.True(button.State.HasFlag(AccessibleStates.Collapsed));
+                button.DoDefaultAction();
+                Assert.True(grid.Rows[node].Node.Expanded);
+            }
+        }
+
+        [Fact]
         public void SearchesItsCells()
         {
             using (var form = new Form())
@@ -224,6 +264,16 @@ namespace NetFx.Tests.Grid
                 grid.ApplySearch("", true, true, false);
                 Assert.True(grid.Rows[3].Visible);
                 Assert.False(grid.IsSearchMatch(2, 1));
+
+                // a SearchApplying handler may cancel a search; SearchApplied reports the one that ran
+                var applied = new System.Collections.Generic.List<string>();
+                grid.SearchApplied += (s, e) => applied.Add(e.Text + ":" + e.HighlightMode + ":" + e.Filter);
+                grid.SearchApplying += (s, e) => e.Cancel = e.Text == "cocoa";
+                grid.ApplySearch("cocoa", false, true, false);
+                Assert.True(grid.Rows[1].Visible);
+                grid.ApplySearch("coffee", false, true, false);
+                Assert.False(grid.Rows[1].Visible);
+                Assert.Equal(new[] { "coffee:None:True" }, applied);
             }
         }
 
@@ -263,6 +313,75 @@ namespace NetFx.Tests.Grid
                 keyDown.Invoke(grid, new object[] { new KeyEventArgs(Keys.F2) });
                 Assert.NotNull(grid.Editor);
                 grid.FinishEditing(true);
+            }
+        }
+
+        [Fact]
+        public void ValidatesAnEditThroughItsColumnsRules()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                form.Show();
+                grid.Cols[1].EditorValidation.Add(new RequiredRule());
+                grid.Cols[1].EditorValidation.Add(new StringLengthRule { MaximumLength = 6 });
+                int validated = 0;
+                grid.ValidateEdit += (s, e) => validated++;   // raised for the edits the rules let through
+
+                // an empty value fails the first rule: the edit stays open and the cell keeps its value
+                Assert.True(grid.StartEditing(2, 1));
+                grid.Editor.Text = "";
+                Assert.False(grid.FinishEditing());
+                Assert.NotNull(grid.Editor);
+                Assert.Equal("Coffee", grid[2, 1]);
+                // too long for the second rule
+                grid.Editor.Text = "Espresso";
+                Assert.False(grid.FinishEditing());
+                // a value that passes both rules is applied
+                grid.Editor.Text = "Mocha";
+                Assert.True(grid.FinishEditing());
+                Assert.Equal("Mocha", grid[2, 1]);
+                Assert.Equal(1, validated);
+            }
+        }
+
+        [Fact]
+        public void ValidationRulesCheckRangesAndOtherColumns()
+        {
+            // the range includes both bounds; text is coerced to the bounds' type and what can't be is out of range
+            var range = new RangeRule { Minimum = 1, Maximum = 10 };
+            Assert.Equal(EditorValidationFailedReason.None, range.Validate("10"));
+            Assert.Equal(EditorValidationFailedReason.None, range.Validate(1));
+            Assert.Equal(EditorValidationFailedReason.Range, range.Validate("11"));
+            Assert.Equal(EditorValidationFailedReason.Range, range.Validate("many"));
+            Assert.Equal(EditorValidationFailedReason.None, new RangeRule { Minimum = 1 }.Validate(50));
+            Assert.Equal(EditorValidationFailedReason.None, new RequiredRule { AllowEmptyStrings = true }.Validate(null));
+
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.Cols.Count = 4;
+                grid.Cols[2].Name = "Qty";
+                form.Show();
+                // the compare rule reads the other column in the row being edited
+                var compare = new CompareRule { OtherProperty = "Qty" };
+                grid.Cols[3].EditorValidation.Add(compare);
+                Assert.True(grid.StartEditing(1, 3));
+                Assert.Equal(EditorValidationFailedReason.None, compare.Validate("10"));
+                Assert.Equal(EditorValidationFailedReason.Compare, compare.Validate("9"));
+                grid.Editor.Text = "9";
+                Assert.False(grid.FinishEditing());
+                grid.Editor.Text = "10";
+                Assert.True(grid.FinishEditing());
+                Assert.Equal("10", grid[1, 3]);
+
+                // a rule taken out of its column no longer finds the grid
+                grid.Cols[3].EditorValidation.Remove(compare);
+                Assert.Equal(EditorValidationFailedReason.Compare, compare.Validate("10"));
+                // and a column that does not exist never matches
+                Assert.Equal(EditorValidationFailedReason.Compare, new CompareRule { OtherProperty = "Nope" }.Validate("10"));
             }
         }
 
@@ -484,6 +603,40 @@ namespace NetFx.Tests.Grid
             }
         }
 
+        // the binder reads the validation attributes by their type names (the grid takes no reference to
+        // DataAnnotations); these carry the same names and members
+        public class Stock
+        {
+            [DataAnnotations.Required, DataAnnotations.StringLength(MaximumLength = 6)]
+            public string Product { get; set; }
+            [DataAnnotations.Range(1, 10)]
+            public int Qty { get; set; }
+        }
+
+        [Fact]
+        public void BindsValidationAttributesAsColumnRules()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                var list = new BindingList<Stock> { new Stock { Product = "Tea", Qty = 10 } };
+                grid.DataSource = list;
+                form.Show();
+                Assert.Equal(new[] { typeof(RequiredRule), typeof(StringLengthRule) },
+                    grid.Cols["Product"].EditorValidation.Select(r => r.GetType()).ToArray());
+                var range = Assert.IsType<RangeRule>(grid.Cols["Qty"].EditorValidation.Single());
+                Assert.Equal(1, range.Minimum);
+
+                // a quantity out of the attribute's range is refused, one inside it is stored in the object
+                Assert.True(grid.StartEditing(1, grid.Cols["Qty"].Index));
+                grid.Editor.Text = "11";
+                Assert.False(grid.FinishEditing());
+                grid.Editor.Text = "3";
+                Assert.True(grid.FinishEditing());
+                Assert.Equal(3, list[0].Qty);
+            }
+        }
+
         [Fact]
         public void BindsADataTable()
         {
@@ -504,6 +657,31 @@ namespace NetFx.Tests.Grid
                 grid[1, "Qty"] = 11;
                 Assert.Equal(11, t.Rows[0]["Qty"]);
             }
+        }
+    }
+
+    namespace DataAnnotations
+    {
+        [AttributeUsage(AttributeTargets.Property)]
+        public class RequiredAttribute : Attribute
+        {
+            public bool AllowEmptyStrings { get; set; }
+        }
+
+        [AttributeUsage(AttributeTargets.Property)]
+        public class StringLengthAttribute : Attribute
+        {
+            public int MinimumLength { get; set; }
+            public int MaximumLength { get; set; }
+        }
+
+        [AttributeUsage(AttributeTargets.Property)]
+        public class RangeAttribute : Attribute
+        {
+            public RangeAttribute(int minimum, int maximum) { Minimum = minimum; Maximum = maximum; OperandType = typeof(int); }
+            public object Minimum { get; }
+            public object Maximum { get; }
+            public Type OperandType { get; }
         }
     }
 }
