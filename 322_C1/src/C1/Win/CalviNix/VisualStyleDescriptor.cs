@@ -157,6 +157,17 @@ namespace C1.Win.CalviNix
 		}
 
 		/// <summary>
+		/// The look and feel family of the visual style: the older descriptors of the other CalviNix parts name theirs.
+		/// </summary>
+		public virtual LookAndFeelEnum LookAndFeel
+		{
+			get
+			{
+				return VisualStyleRenderer.ToLookAndFeel(VisualStyle);
+			}
+		}
+
+		/// <summary>
 		/// Returns the BackColor of the VisualStyleDescriptor.
 		/// </summary>
 		public Color BackColor

@@ -334,6 +334,48 @@ namespace C1.Win.CalviNix
 			}
 		}
 
+		/// <summary>
+		/// The look and feel family of the style: the older renderers of the other CalviNix parts name theirs.
+		/// </summary>
+		public virtual LookAndFeelEnum LookAndFeel
+		{
+			get
+			{
+				return ToLookAndFeel(_visualStyle);
+			}
+		}
+
+		/// <summary>
+		/// The family of a style: the 2003, 2007 and 2010 styles share theirs; Custom, System and WindowsXP draw as
+		/// WindowsXP, and any other style as OfficeXP.
+		/// </summary>
+		internal static LookAndFeelEnum ToLookAndFeel(VisualStyle visualStyle)
+		{
+			switch (visualStyle)
+			{
+				case VisualStyle.Classic:
+					return LookAndFeelEnum.Classic;
+				case VisualStyle.Office2003Blue:
+				case VisualStyle.Office2003Olive:
+				case VisualStyle.Office2003Silver:
+					return LookAndFeelEnum.Office2003;
+				case VisualStyle.Office2007Blue:
+				case VisualStyle.Office2007Black:
+				case VisualStyle.Office2007Silver:
+					return LookAndFeelEnum.Office2007;
+				case VisualStyle.Office2010Blue:
+				case VisualStyle.Office2010Black:
+				case VisualStyle.Office2010Silver:
+					return LookAndFeelEnum.Office2010;
+				case VisualStyle.Custom:
+				case VisualStyle.System:
+				case VisualStyle.WindowsXP:
+					return LookAndFeelEnum.WindowsXP;
+				default:
+					return LookAndFeelEnum.OfficeXP;
+			}
+		}
+
 		internal static Image FitImageToRectangle(Image img, Color transpColor, ref Rectangle r)
 		{
 			if (r == Rectangle.Empty)
