@@ -67,5 +67,29 @@ namespace NetFx.Tests
             Assert.Equal("", format(DBNull.Value, "Fixed"));
             Assert.Equal("???", format("abc", "Currency"));
         }
+
+        [Fact]
+        public void PrintEnginePresenceFlagsKeepBitsOnBothSidesOfTheSixtyFourBitSplit()
+        {
+            // the print engine's 128-bit flags that its property store tests before it scans its keys
+            Type bv = typeof(C1List).Assembly.GetType("C1.FenleVelClient.BitVector128");
+            object flags = Activator.CreateInstance(bv);
+            Action<int, bool> set = (bit, on) => bv.GetMethod("SetBit").Invoke(flags, new object[] { bit, on });
+            Func<int, bool> isSet = bit => (bool)bv.GetMethod("IsBitSet").Invoke(flags, new object[] { bit });
+            Func<bool> any = () => (bool)bv.GetMethod("ShouldSerialize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(flags, null);
+
+            Assert.False(any());
+            set(3, true);
+            set(70, true);
+            Assert.True(isSet(3));
+            Assert.True(isSet(70));
+            Assert.False(isSet(6));
+            Assert.False(isSet(67));
+            set(70, false);
+            Assert.False(isSet(70));
+            Assert.True(isSet(3));
+            set(3, false);
+            Assert.False(any());
+        }
     }
 }
