@@ -34,7 +34,7 @@ namespace Examples
             }
             static void Print(Control c)
             {
-                var list = c as ListBox;
+                var list = c as System.Windows.Forms.ListBox;
                 if (list != null)
                     foreach (object item in list.Items) Console.WriteLine("listed: " + item);
                 foreach (Control child in c.Controls) Print(child);
