@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Web.UI;
 using PagerMode = C1.Web.Wijmo.Extenders.PagerMode;
 using C1.Web.Wijmo.Extenders;
+using C1.Web.Wijmo.Extenders.C1Carousel;
 using C1.Web.Wijmo.Extenders.C1Gauge;
 using C1.Web.Wijmo.Extenders.DorviRo;
 using C1.Web.Wijmo.Extenders.C1Menu;
@@ -36,6 +37,27 @@ namespace NetFx.Tests
 			// options left at their defaults are not written
 			Assert.DoesNotContain("firstPageClass", script);
 			Assert.DoesNotContain("pageIndexChanging", script);
+		}
+
+		[Fact]
+		public void CarouselExtenderWritesItsPagerPositionOnlyWhenMoved()
+		{
+			var carousel = new C1CarouselExtender { AutoPlay = true, Display = 3, ButtonPosition = ButtonPosition.Outside,
+				PagerType = PagerType.Thumbnails, OnClientAfterScroll = "scrolled" };
+			string script = carousel.GetWidgetScript("photos");
+			Assert.Contains("jQuery('#photos').wijcarousel({", script);
+			// AutoPlay is written under the widget's option name
+			Assert.Contains("\"auto\":true", script);
+			Assert.Contains("\"display\":3", script);
+			Assert.Contains("\"buttonPosition\":\"outside\"", script);
+			Assert.Contains("\"pagerType\":\"thumbnails\"", script);
+			Assert.Contains("\"afterScroll\":scrolled", script);
+			// the pager's default place (its right top at the target's right bottom) is not written
+			Assert.False(carousel.ShouldSerializePagerPosition());
+			Assert.DoesNotContain("pagerPosition", script);
+			carousel.PagerPosition.At.Top = PositionVertical.Top;
+			Assert.True(carousel.ShouldSerializePagerPosition());
+			Assert.Contains("\"pagerPosition\":{\"my\":\"right top\",\"at\":\"right top\"", carousel.GetWidgetScript("photos"));
 		}
 
 		[Fact]

@@ -57,3 +57,25 @@ namespace C1.Web.Wijmo.Extenders
 		}
 	}
 }
+
+namespace C1.Web.Wijmo.Extenders.C1Carousel
+{
+	/// <summary>The kind of pager the carousel shows (C1CarouselExtender.PagerType; its thumbnails serve the Thumbnails pager).</summary>
+	public enum PagerType
+	{
+		Numbers,
+		Thumbnails
+	}
+
+	/// <summary>Where the carousel's next and previous buttons stand (C1CarouselExtender.ButtonPosition).</summary>
+	public enum ButtonPosition
+	{
+		Inside,
+		Outside
+	}
+}
+
+// imported by CarouselButtonStyle.cs; none of its members is called
+namespace C1.Web.Wijmo.Extenders.Converters
+{
+}

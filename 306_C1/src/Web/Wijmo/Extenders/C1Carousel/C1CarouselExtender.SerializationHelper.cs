@@ -1,3 +1,5 @@
+using HPosition = C1.Web.Wijmo.Extenders.PositionHorizontal;
+using VPosition = C1.Web.Wijmo.Extenders.PositionVertical;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
 using C1.Web.Wijmo.Extenders.Localization;
