@@ -1,5 +1,12 @@
+using System;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Web.UI.WebControls;
+using Image = System.Drawing.Image;
 using C1.Web.Wijmo.ExportService.Grid.Models;
 using Newtonsoft.Json;
 using Xunit;
@@ -39,6 +46,58 @@ namespace NetFx.Tests
 			// rgb channels are clamped to 0..255; an unknown border style is read as none
 			Assert.Equal(Color.FromArgb(255, 255, 20, 0).ToArgb(), cell.Style.BackgroundColor.ToArgb());
 			Assert.Equal(BorderStyle.None, cell.Style.BorderTopStyle);
+		}
+
+		// the export service downloads the images of a grid's image cells on its limited scheduler; GetImage waits for them
+		[Fact]
+		public void ImageCellsAreDownloadedAndBadUrlsGiveNoImage()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			byte[] png;
+			using (var bmp = new Bitmap(7, 5))
+			using (var ms = new MemoryStream())
+			{
+				bmp.Save(ms, ImageFormat.Png);
+				png = ms.ToArray();
+			}
+			var http = new HttpListener();
+			http.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			http.Start();
+			var server = new Thread(() =>
+			{
+				for (int i = 0; i < 2; i++)
+				{
+					var ctx = http.GetContext();
+					bool found = ctx.Request.Url.AbsolutePath == "/logo.png";
+					ctx.Response.StatusCode = found ? 200 : 404;
+					if (found) ctx.Response.OutputStream.Write(png, 0, png.Length);
+					ctx.Response.Close();
+				}
+			}) { IsBackground = true };
+			server.Start();
+			try
+			{
+				var type = typeof(Row).Assembly.GetType("C1.Web.Wijmo.ExportService.Grid.Models.ImageRes.ImageResourceManager");
+				object manager = Activator.CreateInstance(type, true);
+				Func<string, Image> get = url =>
+				{
+					type.GetMethod("RegistImage").Invoke(manager, new object[] { url });
+					return (Image)type.GetMethod("GetImage").Invoke(manager, new object[] { url });
+				};
+				var image = get("http://127.0.0.1:" + port + "/logo.png");
+				Assert.NotNull(image);
+				Assert.Equal(new Size(7, 5), image.Size);
+				Assert.Null(get("http://127.0.0.1:" + port + "/missing.png"));
+				Assert.Null(get("not a url"));
+				Assert.Null(type.GetMethod("GetImage").Invoke(manager, new object[] { "http://127.0.0.1/never-registered.png" }));
+			}
+			finally
+			{
+				http.Close();
+			}
 		}
 	}
 }
