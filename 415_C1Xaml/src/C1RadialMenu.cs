@@ -960,7 +960,7 @@ namespace C1.Xaml
 
       if (!IsCollapsed)
       {
-        Focus();
+        this.Focus();
       }
     }
     #endregion
