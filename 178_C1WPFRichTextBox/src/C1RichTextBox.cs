@@ -20,6 +20,8 @@ using Windows.Foundation;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Documents;
+using Windows.UI.Xaml.Input;
+using Windows.ApplicationModel.DataTransfer;
 using C1.Util.Licensing;
 using C1.Xaml;
 using C1.Xaml.RichTextBox.Documents;
@@ -342,6 +344,95 @@ namespace C1.WPF.RichTextBox
         {
             return c == '\u0E31' || c >= '\u0E33' && c <= '\u0E3A' || c >= '\u0E47' && c <= '\u0E4E';
         }
+
+        /// <summary>Gets the editable ranges of the selection (embedded objects that can't be edited left out).</summary>
+        public IEnumerable<C1TextRange> EditRanges
+        {
+            get { return Selection.EditRanges; }
+        }
+
+        /// <summary>Gets the page layout of the print view: the document's (an RTF document's page size, margins and paddings), or null.</summary>
+        public C1PageLayout PrintPageLayout
+        {
+            get { return Document.PrintPageLayout; }
+        }
+
+        /// <summary>Selects the whole document.</summary>
+        public void SelectAll()
+        {
+            Selection = new C1TextRange(Document.ContentStart, Document.ContentEnd);
+        }
+
+        /// <summary>Puts the selection on the clipboard as HTML and text.</summary>
+        public void ClipboardCopy()
+        {
+            Clipboard.SetData(Selection.Html, Selection.Text, true);
+        }
+
+        /// <summary>Puts the selection on the clipboard and removes it from the document, as one undoable step.</summary>
+        public void ClipboardCut()
+        {
+            ClipboardCopy();
+            using (new DocumentHistoryGroup(DocumentHistory))
+                Selection.Text = string.Empty;
+        }
+
+        /// <summary>
+        /// Replaces the selection with the clipboard's content (its HTML, else its text), as one undoable step.
+        /// </summary>
+#if WINDOWS_UWP
+        public async void ClipboardPaste()
+        {
+            // The Windows clipboard is read asynchronously; the selection is replaced once its content has come.
+            var content = Windows.ApplicationModel.DataTransfer.Clipboard.GetContent();
+            string html = null, text = null;
+            if (content.Contains(StandardDataFormats.Html))
+                html = Clipboard.GetHtmlData(await content.GetHtmlFormatAsync());
+            else if (content.Contains(StandardDataFormats.Text))
+                text = await content.GetTextAsync();
+            using (new DocumentHistoryGroup(DocumentHistory))
+            {
+                if (!string.IsNullOrEmpty(html))
+                    Selection.Html = html;
+                else if (text != null)
+                    Selection.Text = text;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the menu shown when the box is right-tapped where the spell check offers no suggestions (the
+        /// rich text box menu sets itself here).
+        /// </summary>
+        public IC1ContextMenu ContextMenu { get; set; }
+
+        protected override void OnRightTapped(RightTappedRoutedEventArgs e)
+        {
+            base.OnRightTapped(e);
+            if (e.Handled)
+                return;
+            var point = e.GetPosition(this);
+            // The as-you-type spell check shows its suggestions over a misspelt word and then handles the tap.
+            if (_asYouTypeSpellCheck != null && !_asYouTypeSpellCheck.ShowContextMenu(new ContextMenuOpeningEventArgs(Selection, point, e)))
+                return;
+            if (ContextMenu != null)
+            {
+                ContextMenu.Show(this, point);
+                e.Handled = true;
+            }
+        }
+#else
+        public void ClipboardPaste()
+        {
+            var html = Clipboard.GetHtmlData();
+            using (new DocumentHistoryGroup(DocumentHistory))
+            {
+                if (!string.IsNullOrEmpty(html))
+                    Selection.Html = html;
+                else if (System.Windows.Clipboard.ContainsText())
+                    Selection.Text = System.Windows.Clipboard.GetText();
+            }
+        }
+#endif
 
 #if WINDOWS_UWP
         protected override void OnApplyTemplate()

@@ -1,3 +1,4 @@
+using C1.Xaml.RichTextBox.Documents;
 using Windows.UI;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Media;

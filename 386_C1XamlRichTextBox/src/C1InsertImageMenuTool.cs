@@ -1,5 +1,4 @@
 using C1.Xaml.RichTextBox.Documents;
-using C1.Xaml.RichTextBox.Resources;
 using Windows.UI.Popups;
 using Windows.UI.Text;
 using Windows.UI.Xaml;

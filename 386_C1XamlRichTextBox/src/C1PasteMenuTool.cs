@@ -14,7 +14,7 @@ namespace C1.Xaml.RichTextBox
 		{
 			try
 			{
-				var formats = Clipboard.GetContent();
+				var formats = Windows.ApplicationModel.DataTransfer.Clipboard.GetContent();
 
 				if (this.RichTextBox != null)
 				{

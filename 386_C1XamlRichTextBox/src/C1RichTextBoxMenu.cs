@@ -1,3 +1,4 @@
+using C1.Xaml.RichTextBox.Documents;
 using C1.Util.Licensing;
 using C1.Xaml;
 using System;

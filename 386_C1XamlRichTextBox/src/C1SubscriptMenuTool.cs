@@ -36,7 +36,7 @@ namespace C1.Xaml.RichTextBox
 		{
 			_effectiveValue = (this.IsChecked)
 				? C1VerticalAlignment.Top
-				: C1VerticalAlignment.Subscript;
+				: C1VerticalAlignment.Sub;
 		}
 		/// <summary>
 		/// Updates the status of the tool.
@@ -45,7 +45,7 @@ namespace C1.Xaml.RichTextBox
 		{
 			if (this.RichTextBox != null)
 			{
-				this.IsChecked = this.RichTextBox.EditRanges.All(r => C1VerticalAlignment.Subscript.Equals(r.InlineAlignment));
+				this.IsChecked = this.RichTextBox.EditRanges.All(r => C1VerticalAlignment.Sub.Equals(r.InlineAlignment));
 			}
 		}
 	}

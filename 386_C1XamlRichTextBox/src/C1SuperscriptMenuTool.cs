@@ -37,7 +37,7 @@ namespace C1.Xaml.RichTextBox
 		{
 			_effectiveValue = (this.IsChecked)
 				? C1VerticalAlignment.Top
-				: C1VerticalAlignment.Superscript;
+				: C1VerticalAlignment.Super;
 		}
 		/// <summary>
 		/// Updates the status of the tool.
@@ -46,7 +46,7 @@ namespace C1.Xaml.RichTextBox
 		{
 			if (this.RichTextBox != null)
 			{
-				this.IsChecked = this.RichTextBox.EditRanges.All(r => C1VerticalAlignment.Superscript.Equals(r.InlineAlignment));
+				this.IsChecked = this.RichTextBox.EditRanges.All(r => C1VerticalAlignment.Super.Equals(r.InlineAlignment));
 			}
 		}
 	}

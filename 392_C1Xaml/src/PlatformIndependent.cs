@@ -1,11 +1,12 @@
 // Joined from the WPF copy (185_C1, C1.WPF.PlatformIndependent): the members this assembly calls, on UWP's design
-// mode, dispatcher, focus manager, window and device family.
+// mode, dispatcher, focus manager, window and device family; C1LoadXaml (over UWP's XamlReader) for the rich text box.
 using System;
 using Windows.ApplicationModel;
 using Windows.System.Profile;
 using Windows.UI.Core;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Input;
+using Windows.UI.Xaml.Markup;
 using Windows.UI.Xaml.Media;
 
 namespace C1.Xaml
@@ -67,6 +68,12 @@ namespace C1.Xaml
                     return false;
                 }
             }
+        }
+
+        /// <summary>Loads a piece of XAML (a template) as an object of type <typeparamref name="T"/>.</summary>
+        internal static T C1LoadXaml<T>(string strXaml) where T : class
+        {
+            return XamlReader.Load(strXaml) as T;
         }
     }
 }

@@ -89,6 +89,26 @@ namespace C1.Xaml
         }
 
         /// <summary>
+        /// Shows the dialog over the whole window, in a popup, and keeps it the window's size until it is closed.
+        /// </summary>
+        public void Show()
+        {
+            // Showing an open dialog does nothing.
+            if (_popup != null) return;
+
+            DialogResult = MessageBoxResult.None;
+            var bounds = Window.Current.Bounds;
+            Width = bounds.Width;
+            Height = bounds.Height;
+            Visibility = Visibility.Visible;
+            Loaded -= Popup_Opened;
+            Loaded += Popup_Opened;
+            _popup = new Popup { Child = this };
+            Window.Current.SizeChanged += Current_SizeChanged;
+            _popup.IsOpen = true;
+        }
+
+        /// <summary>
         /// Closes the dialog.
         /// </summary>
         public void Close()
