@@ -660,6 +660,79 @@ namespace NetFx.Tests.Grid
         }
     }
 
+    public class ColumnPickerTests
+    {
+        // The picker's list (ColumnPickerListPresenter, as the list view ColumnPickerListView drives it) over a view
+        // that records the calls: the list view itself needs .NET 4.7's DPI methods (LogicalToDeviceUnits,
+        // DeviceDpi), which Mono lacks.
+        class RecordingView : Control, C1.Win.BrateTra.ColumnPicker.IColumnPickerListView
+        {
+            public bool SearchPanel;
+            public int GridSize = -1;
+            public System.Collections.Generic.List<Column> Items = new System.Collections.Generic.List<Column>();
+            public System.Collections.Generic.HashSet<Column> Marked = new System.Collections.Generic.HashSet<Column>();
+            public Column ScrolledTo;
+            public System.Collections.Generic.IList<C1.Win.BrateTra.ColumnPicker.ColumnPickerItemBase> ColumnItems => null;
+            public Size ViewDefaultSize => Size.Empty;
+            public void Initialize(object theme = null) { }
+            public void UpdateItemsVisible() { }
+            public void ReleaseResources() { }
+            public void ApplyTheme(object theme) { }
+            public void ResetStyles() { }
+            public void CreateSearchPanel() => SearchPanel = true;
+            public void CreateGrid(int columnsCount) => GridSize = columnsCount;
+            public void AddItem(Column column) => Items.Add(column);
+            public void SetItemSelected(Column column, bool value) { if (value) Marked.Add(column); else Marked.Remove(column); }
+            public void ScrollToElement(Column column) => ScrolledTo = column;
+        }
+
+        [Fact]
+        public void ListsTogglesAndSearchesColumns()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                grid.Cols.Count = 5;
+                grid.Cols[1].Caption = "Product";
+                grid.Cols[2].Caption = "Qty";
+                grid.Cols[3].Caption = "Price";
+                grid.Cols[4].Caption = "Quota";
+                Assert.IsType<C1.Win.BrateTra.ColumnPicker.ColumnPickerListView>(grid.ColumnPickerView);
+
+                var view = new RecordingView();
+                var presenter = new C1.Win.BrateTra.ColumnPicker.ColumnPickerListPresenter(view, grid);
+                presenter.Initialize();
+                Assert.True(view.SearchPanel);                        // the default search mode has a search box
+                Assert.Equal(4, view.GridSize);                       // column 0 is not listed
+                Assert.Equal(new[] { "Product", "Qty", "Price", "Quota" }, view.Items.Select(c => c.Caption));
+
+                // checking a column's box hides the column, checking it again shows it
+                presenter.OnItemChecked(grid.Cols[2]);
+                Assert.False(grid.Cols[2].Visible);
+                presenter.OnItemChecked(grid.Cols[2]);
+                Assert.True(grid.Cols[2].Visible);
+
+                // the search marks the captions holding the trimmed text, ignoring case, and scrolls to the first;
+                // an item a ColumnPickerShowing handler hid keeps its mark
+                presenter.ColumnItems[3].Visible = false;
+                presenter.OnSearchColumns(" q ");
+                Assert.Equal(new[] { grid.Cols[2] }, view.Marked);  // Quota is hidden from the picker
+                presenter.OnSearchColumns("pr");
+                Assert.Equal(new[] { grid.Cols[1], grid.Cols[3] }, view.Marked.OrderBy(c => c.Index));
+                Assert.Same(grid.Cols[1], view.ScrolledTo);
+                presenter.OnSearchColumns("  ");
+                Assert.Empty(view.Marked);
+
+                grid.ColumnPickerInfo.SearchMode = ColumnPickerSearchMode.None;
+                var plain = new RecordingView();
+                new C1.Win.BrateTra.ColumnPicker.ColumnPickerListPresenter(plain, grid).Initialize();
+                Assert.False(plain.SearchPanel);
+
+                Assert.Throws<ArgumentException>(() => grid.SetColumnPickerView(new Panel()));
+            }
+        }
+    }
+
     namespace DataAnnotations
     {
         [AttributeUsage(AttributeTargets.Property)]

@@ -2,6 +2,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.C1Themes;
+using BaseStyle = C1.Win.Themes.BaseStyle; // the base form (266_C1's DropDownFormBase) takes the style of C1.Win.Themes
 
 namespace C1.Win.BrateTra.ColumnPicker
 {

@@ -464,7 +464,7 @@ namespace C1.Win.BrateTra.ColumnPicker
       {
         Style = new C1.Framework.Style
         {
-          HorizontalAlignment = C1.Framework.Alignment.Stretch,
+          HorizontalAlignment = C1.Framework.Alignment.Spread, // the framework names stretching Spread
           VerticalAlignment = C1.Framework.Alignment.Center,
           Margins = LogicalToDeviceUnits(5)
         },

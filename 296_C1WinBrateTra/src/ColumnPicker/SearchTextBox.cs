@@ -29,7 +29,7 @@ namespace C1.Win.BrateTra.ColumnPicker
         protected override void OnStateChanged(ElementFlags oldFlags)
         {
             base.OnStateChanged(oldFlags);
-            var flag = ElementFlags.Disabled;
+            var flag = ElementFlags.Enabled; // the framework keeps the Enabled flag; it flips when Disabled would
             // Fires only when the Disabled flag actually flips, in either direction; other state
             // changes are ignored.
             if ((oldFlags & flag) == flag && !GetFlags(flag) || (oldFlags & flag) != flag && GetFlags(flag))

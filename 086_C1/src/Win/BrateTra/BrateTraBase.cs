@@ -291,6 +291,9 @@ namespace C1.Win.BrateTra
 			if (DefaultStyleInfo == null)
 				DefaultStyleInfo = Styles.BuildString(true);
 
+			ColumnPickerInfo = new ColumnPickerInfo();
+			CreateColumnPickerListView();
+
 			// Dispose removes this with a new delegate over the same method. Delegate equality
 			// compares target and method, so both refer to the same subscription.
 			this.Core.SubscribeGridChanged(new GridChangedEventHandler(this.OnGridChanged));
@@ -342,6 +345,9 @@ namespace C1.Win.BrateTra
 				Core.Binding.Detach();
 				Core = null;
 			}
+
+			if (disposing)
+				((Control)(object)ColumnPickerView)?.Dispose();
 		}
 		#endregion
 
