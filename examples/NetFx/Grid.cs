@@ -13,7 +13,7 @@ namespace Examples
     /// <summary>
     /// 086_C1: the grid. Its constructor meets the licence check, which refuses here; the example goes on behind
     /// the check (the constructor's fields and base constructors have run when it refuses) and sets the grid going
-    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value), styles a cell and saves the grid as
+    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value), styles a cell, opens the column picker and saves the grid as
     /// text, printing what the grid shows after each step.
     /// </summary>
     public static class Grid
@@ -61,6 +61,19 @@ namespace Examples
                 alert.BackColor = Color.MistyRose;
                 grid.SetSellaRex(3, 2, alert);
                 Console.WriteLine("cell 3,2 back colour: " + grid.GetSellaRexDisplay(3, 2).BackColor.Name);
+
+                // the column picker: a drop-down with a check box for each column and a search box
+                grid.ColumnPickerShowing += (o, e) => Console.WriteLine("column picker lists " + e.ColumnItems.Count + " columns");
+                try
+                {
+                    grid.ShowColumnPicker();
+                }
+                catch (Exception e) when (e is EntryPointNotFoundException || e is MissingMethodException)
+                {
+                    // the picker's list view is the framework's XView, which drives user32's scroll bars and .NET 4.7's
+                    // DPI methods; Mono has neither
+                    Console.WriteLine("column picker stops on Mono: " + e.Message);
+                }
 
                 string path = Path.Combine(Path.GetTempPath(), "grid-example.csv");
                 grid.SaveGrid(path, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells);
