@@ -1,5 +1,6 @@
 // Written from its callers (no part holds it): the column picker's settings of the newer grid (296_C1WinBrateTra's
-// BrateTraBase, ColumnPickerListPresenter, ColumnPickerForm and mouse handler read them).
+// ColumnPickerListPresenter and ColumnPickerForm read SearchMode; the tool button and menu item settings that 296's
+// mouse handler, cell drawing and column context menu read are not written: those callers are not built here).
 using System.ComponentModel;
 
 namespace C1.Win.BrateTra
@@ -26,23 +27,6 @@ namespace C1.Win.BrateTra
         /// </summary>
         [DefaultValue(ColumnPickerSearchMode.Default)]
         public ColumnPickerSearchMode SearchMode { get; set; } = ColumnPickerSearchMode.Default;
-
-        /// <summary>
-        /// Gets or sets whether the top left cell shows a button that opens the column picker.
-        /// </summary>
-        [DefaultValue(false)]
-        public bool ShowToolButton { get; set; }
-
-        /// <summary>
-        /// Gets or sets whether the column context menu offers an item that opens the column picker.
-        /// </summary>
-        [DefaultValue(false)]
-        public bool ShowColumnMenuItem { get; set; }
-
-        /// <summary>
-        /// Returns the type name, shown in the property grid.
-        /// </summary>
-        public override string ToString() => string.Empty;
     }
 
     /// <summary>
