@@ -77,7 +77,7 @@ internal class DigitBarcodeBase : SizedBarcode
     /// with a start weight of 1, the sum is 1*1+3*2=7, which gives a check digit of 10-7=3. A
     /// remainder of 0 gives a check digit of 0.
     /// </summary>
-    protected char ComputeCheckDigit(string digits)
+    protected internal char ComputeCheckDigit(string digits)
     {
         int sum = 0;
         int weight = this.InitialWeight();

@@ -84,10 +84,10 @@ internal class PostnetBarcode : LinearBarcode
         switch (c)
         {
             case 'E':
-                return Context.ModuleWidth;
+                return Context.Spacing;
             case 'N':
             case 'n':
-                return Context.ModuleWidth * 2;
+                return Context.Spacing * 2;
             default:
                 throw new System.ArgumentException();
         }
@@ -112,7 +112,7 @@ internal class PostnetBarcode : LinearBarcode
     /// </summary>
     protected override void DrawChar(Graphics gr, Brush brush, char c, ref float currentX, float currentY)
     {
-        float width = Context.ModuleWidth;
+        float width = Context.Spacing;
         float height = GetCharHeight(c);
         // Short bars are pushed down by the height difference so all bars share a baseline.
         float yDelta = PostnetBarcode.BarAreaHeight - height;

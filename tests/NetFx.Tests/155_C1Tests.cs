@@ -345,4 +345,91 @@ namespace NetFx.Tests
             Assert.Equal(zipped, ((C1DData)dataConverter.ConvertFrom(Convert.ToBase64String(zipped))).Data);
         }
     }
+
+    // the barcode engine (019's BarcodeRenderer and encoders) that the report's barcode fields draw through
+    public class ReportBarcodeTests
+    {
+        private static BarcodeRenderer Renderer(BarCodeEncoding kind, string text, float module)
+        {
+            var r = new BarcodeRenderer { Kind = kind, Text = text, ForeColor = Color.Black, BackColor = Color.White };
+            ((SpacingSettings)r.Details).Spacing = module;
+            return r;
+        }
+
+        [Fact]
+        public void ATextIsDrawnAsItsSymbolsWithTheCheckSymbol()
+        {
+            // the default kind: start B, H e l l o, check value 76, stop; drawn at 4 pixels a module
+            var r = new BarcodeRenderer { Text = "Hello", ForeColor = Color.Black, BackColor = Color.White };
+            ((SpacingSettings)r.Details).Spacing = 4;
+            SizeF size;
+            Assert.True(r.TryGetSize(out size));
+            Assert.Equal(90 * 4, size.Width);
+            using (var bmp = new Bitmap(380, 140))
+            {
+                bmp.SetResolution(300, 300);
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    Assert.True(r.TryDraw(g, 0, 0));
+                }
+                var widths = new StringBuilder();
+                int x = 0;
+                while (x < bmp.Width)
+                {
+                    bool dark = bmp.GetPixel(x, 20).GetBrightness() < 0.5f;
+                    int run = 0;
+                    while (x < bmp.Width && (bmp.GetPixel(x, 20).GetBrightness() < 0.5f) == dark) { run++; x++; }
+                    if (x < bmp.Width || dark) widths.Append((char)('0' + (run + 2) / 4));
+                }
+                Assert.Equal("211214" + "231113" + "112214" + "221114" + "221114" + "134111" + "221114" + "2331112", widths.ToString());
+            }
+        }
+
+        [Fact]
+        public void DigitRunsArePackedInPairs()
+        {
+            SizeF size;
+            // start C, 12 34 56, check, stop: 11 + 3 * 11 + 11 + 13 modules
+            Assert.True(Renderer(BarCodeEncoding.Gs1, "123456", 1).TryGetSize(out size));
+            Assert.Equal(68, size.Width);
+            // a lone digit stays in B, then four digits go over to C: start, A, 1, switch, 23 45, check, stop
+            Assert.True(Renderer(BarCodeEncoding.Gs1, "A12345", 1).TryGetSize(out size));
+            Assert.Equal(11 * 7 + 13, size.Width);
+            // the application-identifier form: FNC1 before each identifier, the digits packed in pairs
+            Assert.True(Renderer(BarCodeEncoding.Supplement, "(01)12345678901231", 1).TryGetSize(out size));
+            Assert.Equal(11 * (1 + 1 + 8) + 11 + 13, size.Width);
+        }
+
+        [Fact]
+        public void AnInvalidCharacterStopsTheEncoderAndIsReportedWithItsPlace()
+        {
+            SizeF size;
+            var r = Renderer(BarCodeEncoding.Composite, "12#4", 3);
+            Assert.False(r.TryGetSize(out size));
+            Assert.Equal(BarcodeError.InvalidCharacter, r.Stage);
+            Assert.Equal(3, r.StageIndex); // the added start character counts
+            r = Renderer(BarCodeEncoding.Rss, "12a", 3);
+            Assert.False(r.TryGetSize(out size));
+            Assert.Equal(2, r.StageIndex);
+            r = Renderer(BarCodeEncoding.Gs1, "caf\u00e9", 3);
+            Assert.False(r.TryGetSize(out size));
+            Assert.Equal(3, r.StageIndex);
+            r = Renderer(BarCodeEncoding.Supplement, "(01(2)", 3);
+            Assert.False(r.TryGetSize(out size));
+            Assert.Equal(BarcodeError.Tag, r.Stage);
+        }
+
+        [Fact]
+        public void TwoOfFiveInterleavesPairsWithWideElementsAtTheRatio()
+        {
+            SizeF size;
+            // start 4 narrow, two pairs of 4 wide and 6 narrow, stop 1 wide 2 narrow; wide = 2 narrow
+            Assert.True(Renderer(BarCodeEncoding.Rss, "1234", 1).TryGetSize(out size));
+            Assert.Equal(36, size.Width);
+            // an odd count gets a leading zero
+            Assert.True(Renderer(BarCodeEncoding.Rss, "123", 1).TryGetSize(out size));
+            Assert.Equal(36, size.Width);
+        }
+    }
 }
