@@ -11,7 +11,8 @@ namespace Examples
     /// connection properties are read from their RDL elements and written back through the framework's serializer;
     /// then the records a report walks over its data (a DataTable, sorted and filtered as a report's data source asks)
     /// and the report's aggregates over them, written in the RDL text form of their values; last a document's brush
-    /// is stored through the engine's serializer and rebuilt.
+    /// is stored through the engine's serializer and rebuilt; last the report's barcode renderer sizes and draws a
+    /// 128-character code, its application-identifier form, a 2-of-5 and a start/stop-letter code into PNG files.
     /// </summary>
     public static class RdlModel
     {
@@ -70,6 +71,33 @@ namespace Examples
             new Serializer().Deserialize(new MemoryStream(stored.ToArray()), read);
             using (var rebuilt = (System.Drawing.Drawing2D.LinearGradientBrush)read.BuildBrush())
                 Console.WriteLine("rebuilt: {0} over {1}", string.Join(" -> ", Array.ConvertAll(rebuilt.LinearColors, c => c.Name)), rebuilt.Rectangle);
+
+            // a report's barcode: the engine's renderer sizes and draws each kind (300 dpi units) into a bitmap
+            foreach (var code in new[] { new { Kind = BarCodeEncoding.Gs1, Text = "Invoice 2024-0117" },
+                                         new { Kind = BarCodeEncoding.Supplement, Text = "(01)09501101530003(10)AB12" },
+                                         new { Kind = BarCodeEncoding.Rss, Text = "1234567890" },
+                                         new { Kind = BarCodeEncoding.Composite, Text = "A40156B" } })
+            {
+                var bar = new BarcodeRenderer { Kind = code.Kind, Text = code.Text, ForeColor = System.Drawing.Color.Black, BackColor = System.Drawing.Color.White };
+                System.Drawing.SizeF size;
+                if (!bar.TryGetSize(out size))
+                {
+                    Console.WriteLine("{0} \"{1}\": {2} at {3}", code.Kind, code.Text, bar.Stage, bar.StageIndex);
+                    continue;
+                }
+                using (var bmp = new System.Drawing.Bitmap((int)size.Width + 1, (int)size.Height + 1))
+                {
+                    bmp.SetResolution(300, 300);
+                    using (var g = System.Drawing.Graphics.FromImage(bmp))
+                    {
+                        g.Clear(System.Drawing.Color.White);
+                        bar.TryDraw(g, 0, 0);
+                    }
+                    string file = Path.Combine(Path.GetTempPath(), "barcode-" + code.Kind + ".png");
+                    bmp.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+                    Console.WriteLine("{0} \"{1}\": {2} x {3} -> {4}", code.Kind, code.Text, size.Width, size.Height, file);
+                }
+            }
         }
     }
 }
