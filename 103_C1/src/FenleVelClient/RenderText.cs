@@ -5,7 +5,6 @@ using System.Reflection;
 using System.Xml;
 using System.Xml.Serialization;
 using SmartAssembly.Attributes;
-using C1.FenleVel;
 using C1.FenleVelClient.NativeSerialization;
 using C1.FenleVelClient.Serialization;
 #endregion

@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections.Generic;
 using System.Reflection;
 using System.ComponentModel;
-using C1.FenleVel;
 using SmartAssembly.Attributes;
 
 using C1.FenleVelClient.NativeSerialization;

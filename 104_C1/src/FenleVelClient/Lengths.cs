@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using System.Drawing;
 
-using C1.PrintDocument;
-using C1.FenleVel;
 using System.ComponentModel;
 using SmartAssembly.Attributes;
 

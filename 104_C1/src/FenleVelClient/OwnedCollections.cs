@@ -3,7 +3,6 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using C1.FenleVel;
 using SmartAssembly.Attributes;
 
 using C1.FenleVelClient.NativeSerialization;

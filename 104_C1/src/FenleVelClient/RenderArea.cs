@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Xml.Serialization;
 using C1.FenleVelClient.Serialization;
-using C1.FenleVelClient.XmlSerialization;
 using System.Drawing.Design;
 using System.ComponentModel;
 using C1.FenleVelClient.NativeSerialization;

@@ -8,7 +8,6 @@ using System.Drawing.Printing;
 using System.ComponentModel.Design.Serialization;
 using C1.Util.Win;
 using C1.Util;
-using C1.PrintDocument;
 using C1.FenleVelClient;
 using C1.FenleVelClient.Serialization;
 

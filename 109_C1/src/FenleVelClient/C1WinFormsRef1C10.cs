@@ -8,11 +8,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using C1.FenleVelClient;
 using C1.FenleVelClient.Serialization;
-using Microsoft.VisualBasic;
 using C1.Win.TalleRen;
-using C1.Win.TalleRen.Util;
-using C1.C1Zip;
-using C1.C1Zip.ZLib;
 
 #region Component declarations
 namespace C1.FenleVelClient

@@ -46,7 +46,7 @@ using System.Xml.Serialization;
 		/// </summary>
 		/// <param name="unit">Единица измерения.</param>
 		/// <returns>Строка описывающая единицу измерения.</returns>
-		public static string UnitToString (UnitTypeEnum unit)
+		public static string UnitTypeToString (UnitTypeEnum unit)
 		{
 			// Default units are written as no suffix, so "5" and "5def" parse to the same value.
 			if (unit==UnitTypeEnum.Default)
@@ -136,7 +136,7 @@ using System.Xml.Serialization;
 			// The string comparison runs before the null check, so a null val still ends up as
 			// Auto.
 			if (string.Compare(val, "auto", true)==0 || val==null || val.Length==0)
-				return LengthAuto.Auto;
+				return Auto;
 
 			// Any parenthesis or operator character sends the whole string to the expression
 			// parser, even if it begins with a digit.
@@ -157,17 +157,17 @@ using System.Xml.Serialization;
 			{
 				d = 0;
 				u = UnitTypeEnum.Default;
-				if (LengthAbs.IsLength(val, throwException, ref d, ref u))
-					return LengthAbs.Create(d, u);
+				if (ParseLengthAbs(val, throwException, ref d, ref u))
+					return new LengthAbs(d, u);
 				else
 					return null;
 			}
 			else
 			{
-				LengthRef.Ref[] rp = null;
+				LengthRef.UnitRefElem[] rp = null;
 				DimensionEnum device = DimensionEnum.Default;
-				if (LengthRef.IsLength(val, throwException, ref rp, ref device))
-					return LengthRef.Create(rp, device);
+				if (ParseLengthRef(val, throwException, ref rp, ref device))
+					return new LengthRef(rp, device);
 				else
 					return null;
 			}
@@ -198,60 +198,12 @@ using System.Xml.Serialization;
 		#region Factories and helpers
 
 		/// <summary>
-		/// Фабрика для объектов LengthAbs(конкретной длины, ширины и т.д., имеющей размерность).
-		/// </summary>
-		/// <param name="value">Количество единиц.</param>
-		/// <param name="units">Единица измерения.</param>
-		/// <returns>Объект LengthAbs</returns>
-		internal static LengthAbs Create(double value, UnitTypeEnum units)
-		{
-			// Cached instances are handed back when value and units match, so common values share
-			// one object.
-			foreach (LengthAbs la in LengthAbs.StaticValues.Cache)
-				if (la.Value == value && la.Units == units)
-					return la;
-
-			return new LengthAbs(value, units);
-		}
-
-		/// <summary>
-		/// Фабрика для объектов LengthExp (выражение).
-		/// </summary>
-		/// <param name="exp">Элементы выражения.</param>
-		/// <returns>Объект LengthExp.</returns>
-		internal static LengthExp Create(object[] exp)
-		{
-			// Cached expressions are reused when their elements match.
-			foreach (LengthExp le in LengthExp.StaticValues.Cache)
-				if (le.IsSameExp(exp))
-					return le;
-
-			return new LengthExp(exp);
-		}
-
-		/// <summary>
-		/// Фабрика для объектов LengthRef.
-		/// </summary>
-		/// <param name="refs">Иерархия относительной адресации.</param>
-		/// <param name="dimension">Размерность для текущего элемента.</param>
-		/// <returns>Объект LengthRef.</returns>
-		internal static LengthRef Create(LengthRef.Ref[] refs, DimensionEnum dimension)
-		{
-			// Cached references are reused when chain and dimension match.
-			foreach (LengthRef le in LengthRef.StaticValues.Cache)
-				if (le.IsSame(refs, dimension))
-					return le;
-
-			return new LengthRef(refs, dimension);
-		}
-
-		/// <summary>
 		/// Логика разбора машины состояний для LengthAbs.
 		/// </summary>
 		/// <param name="s">Строка для разбора.</param>
 		/// <param name="throwException">Нужно ли выкидывать исключение в случае ошибочных входных данных.</param>
 		/// <returns>Удачно/неудачно.</returns>
-		internal static bool IsLength(
+		internal static bool ParseLengthAbs(
 			string s,
 			bool throwException,
 			ref double value,
@@ -302,10 +254,10 @@ using System.Xml.Serialization;
 		/// <param name="refs">Иерархия относительной адресации.</param>
 		/// <param name="dimension">Размерность для текущего элемента.</param>
 		/// <returns>Удачно/неудачно.</returns>
-		internal static bool IsLength(
+		internal static bool ParseLengthRef(
 			string s,
 			bool throwException,
-			ref LengthRef.Ref[] refs,
+			ref LengthRef.UnitRefElem[] refs,
 			ref DimensionEnum dimension)
 		{
 			// Throws on null; callers route null to Auto before this point.
@@ -326,42 +278,41 @@ using System.Xml.Serialization;
 			if (LengthBase.DimensionFromString(ss[ss.Length-1], ref dimension))
 				cntRefs--;
 			if (cntRefs==0)
-				refs = new LengthRef.Ref[]{new LengthRef.Ref(ReferenceEnum.Self)};
+				refs = new LengthRef.UnitRefElem[]{new LengthRef.UnitRefElem(ReferenceEnum.Self)};
 			else
 			{
-				refs = new LengthRef.Ref[cntRefs];
+				refs = new LengthRef.UnitRefElem[cntRefs];
 				for(int idx=0; idx<cntRefs; idx++)
 				{
 					string nm = ss[idx];
 					string lnm = nm.ToLower();
 
 					if (lnm == "parent")
-						refs[idx].type = ReferenceEnum.Parent;
+						refs[idx] = new LengthRef.UnitRefElem(ReferenceEnum.Parent);
 					else if (lnm == "self")
-						refs[idx].type = ReferenceEnum.Self;
+						refs[idx] = new LengthRef.UnitRefElem(ReferenceEnum.Self);
 					else if (lnm == "next")
-						refs[idx].type = ReferenceEnum.Next;
+						refs[idx] = new LengthRef.UnitRefElem(ReferenceEnum.Next);
 					else if (lnm == "prev")
-						refs[idx].type = ReferenceEnum.Prev;
+						refs[idx] = new LengthRef.UnitRefElem(ReferenceEnum.Prev);
 					else if (lnm == "page")
-						refs[idx].type = ReferenceEnum.Page;
+						refs[idx] = new LengthRef.UnitRefElem(ReferenceEnum.Page, -1);
 					else if (lnm == "column")
-						refs[idx].type = ReferenceEnum.Column;
-					else if (lnm.StartsWith("page") && Utils.TryParseInv(lnm.Substring(4), out refs[idx].n))
-						refs[idx].type = ReferenceEnum.Page;
-					else if (lnm.StartsWith("column") && Utils.TryParseInv(lnm.Substring(6), out refs[idx].n))
-						refs[idx].type = ReferenceEnum.Column;
+						refs[idx] = new LengthRef.UnitRefElem(ReferenceEnum.Column, -1);
+					else if (lnm.StartsWith("page") && Utils.TryParseInv(lnm.Substring(4), out refs[idx].SourceNo))
+						refs[idx].Source = ReferenceEnum.Page;
+					else if (lnm.StartsWith("column") && Utils.TryParseInv(lnm.Substring(6), out refs[idx].SourceNo))
+						refs[idx].Source = ReferenceEnum.Column;
 					else
 					{
 						// Anything unrecognised becomes a reference by element name, with its
 						// original case.
-						refs[idx].type = ReferenceEnum.Name;
-						refs[idx].name = nm;
+						refs[idx] = new LengthRef.UnitRefElem(nm);
 					}
 				}
 			}
 			// A column reference must stand alone.
-			if (refs[0].type==ReferenceEnum.Column && refs.Length>1)
+			if (refs[0].Source==ReferenceEnum.Column && refs.Length>1)
 			{
 				if (throwException)
 					throw new ArgumentException(string.Format("LengthRef can not be created from string: [{0}].", s));
@@ -371,11 +322,11 @@ using System.Xml.Serialization;
 			// A page reference may be followed only by one column. If the page has a positive
 			// index, the column must also have one: "page2.column" is rejected and "page2.column1"
 			// is accepted.
-			if (refs[0].type==ReferenceEnum.Page)
+			if (refs[0].Source==ReferenceEnum.Page)
 			{
 				if (refs.Length > 2 ||
-					(refs.Length == 2 && refs[1].type != ReferenceEnum.Column) ||
-					(refs.Length == 2 && refs[0].n > 0 && refs[1].n <= 0)
+					(refs.Length == 2 && refs[1].Source != ReferenceEnum.Column) ||
+					(refs.Length == 2 && refs[0].SourceNo > 0 && refs[1].SourceNo <= 0)
 					)
 				{
 					if (throwException)
@@ -415,6 +366,14 @@ using System.Xml.Serialization;
 		/// Автоатрибут.
 		/// </summary>
 		public static LengthAuto Auto {get {return _auto;}}
+
+		/// <summary>
+		/// Parses the text form of any length; invalid text throws.
+		/// </summary>
+		public static LengthBase Parse(string s)
+		{
+			return StringToLengthAttr(s, true);
+		}
 		private static LengthAuto _auto = new LengthAuto();
 
 		/// <summary>
@@ -422,11 +381,11 @@ using System.Xml.Serialization;
 		/// </summary>
 		public class TypeConverter : TypeConverterBase
 		{
-			protected override object ConvertFromString(string str)
+			protected override object ObjFromString(ITypeDescriptorContext context, string str)
 			{
-				return StringToLengthAttr(str, true);
+				return new Unit(StringToLengthAttr(str, true));
 			}
-			protected override string ConvertToString(object o)
+			protected override string StringFromObj(ITypeDescriptorContext context, object o)
 			{
 				// The text form round-trips through StringToLengthAttr, so every ToString must
 				// stay parseable.

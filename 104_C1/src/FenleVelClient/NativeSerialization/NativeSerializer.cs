@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Reflection;
 using System.ComponentModel;
-using C1.FenleVel;
 using C1.Util;
 
 namespace C1.FenleVelClient.NativeSerialization

@@ -151,6 +151,23 @@ namespace C1.FenleVelClient.Serialization
 			this.ignoreTypeConverter = ignoreTypeConverter;
 		}
 
+		// the form LayoutChangeBase names: a class whose properties may have protected setters
+		bool allowProtectedPropertySetter = false;
+
+        [EditorBrowsableAttribute(EditorBrowsableState.Never)]
+		public C1ClassSerializationAttribute(bool defaultSerializationOff = false, bool ignoreTypeConverter = false, bool allowProtectedPropertySetter = false): base()
+		{
+			this.defaultSerializationOff = defaultSerializationOff;
+			this.ignoreTypeConverter = ignoreTypeConverter;
+			this.allowProtectedPropertySetter = allowProtectedPropertySetter;
+		}
+
+        [EditorBrowsableAttribute(EditorBrowsableState.Never)]
+		public bool AllowProtectedPropertySetter
+		{
+			get { return allowProtectedPropertySetter; }
+		}
+
         [EditorBrowsableAttribute(EditorBrowsableState.Never)]
 		public bool DefaultSerializationOff
 		{
@@ -170,6 +187,18 @@ namespace C1.FenleVelClient.Serialization
 	{
         [EditorBrowsableAttribute(EditorBrowsableState.Never)]
 		public C1ReferenceAttribute()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Specifies that the content of a member is serialized (joined from 109_C1's older copy of
+	/// these attributes, C1SerializationAttributes.cs).
+	/// </summary>
+	[AttributeUsage( AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false )]
+	internal sealed class C1SerializeContentAttribute : Attribute
+	{
+		public C1SerializeContentAttribute()
 		{
 		}
 	}

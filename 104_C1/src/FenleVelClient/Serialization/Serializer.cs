@@ -5,12 +5,10 @@ using System.Reflection;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using C1.C1PrintDocument;
 using System.Drawing;
 using System.Xml.XPath;
 using C1.FenleVelClient.Util;
 using System.IO;
-using C1.FenleVelClient.Zip;
 
 namespace C1.FenleVelClient.Serialization
 {

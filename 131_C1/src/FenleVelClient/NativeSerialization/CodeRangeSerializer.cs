@@ -1,5 +1,4 @@
 using System;
-using C1.TalleRen.NativeSerialization;
 using C1.Util;
 
 namespace C1.FenleVelClient.NativeSerialization

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using C1.TalleRen.NativeSerialization;
 
 namespace C1.FenleVelClient.NativeSerialization
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Reflection;
 
-using C1.TalleRen.NativeSerialization;
 
 namespace C1.FenleVelClient.NativeSerialization
 {

@@ -1,0 +1,145 @@
+using System;
+using System.ComponentModel;
+
+namespace C1.FenleVelClient
+{
+	/// <summary>
+	/// A length of the print document's object model: a value type over one of the length classes
+	/// (LengthAbs, LengthAuto, LengthRef, LengthExp), which it holds and hands out as AsUnit.
+	/// Written from its callers (the list's and the grid's print builders, the object model's sizes,
+	/// margins, page settings and the native serializer); no part holds it.
+	/// </summary>
+	[Serializable]
+	[TypeConverter(typeof(LengthBase.TypeConverter))]
+	internal struct Unit
+	{
+		private LengthBase _length;
+
+		public static readonly Unit Empty = new Unit(LengthAbs.Predefined.Empty);
+		public static readonly Unit LineWidth = new Unit(LengthAbs.Predefined.LineWidth);
+		public static readonly Unit BoldLineWidth = new Unit(LengthAbs.Predefined.BoldLineWidth);
+		public static readonly Unit Auto = new Unit(LengthBase.Auto);
+
+		public Unit(LengthBase length)
+		{
+			_length = length;
+		}
+
+		public Unit(double value, UnitTypeEnum units)
+		{
+			_length = new LengthAbs(value, units);
+		}
+
+		/// <summary>
+		/// Parses the text form ("10mm", "auto", "parent.width", "100%parent", an expression).
+		/// </summary>
+		public Unit(string s)
+		{
+			_length = LengthBase.Parse(s);
+		}
+
+		/// <summary>
+		/// A percentage of a dimension of the referenced object, as the text "N%ref.dimension".
+		/// </summary>
+		public Unit(double percent, ReferenceEnum reference, DimensionEnum dimension)
+		{
+			_length = LengthExp.Create(new object[] { percent, new LengthRef(reference, dimension), LengthExp.Percent });
+		}
+
+		/// <summary>
+		/// The length this unit stands for; a default (never assigned) unit is empty.
+		/// </summary>
+		public LengthBase AsUnit
+		{
+			get { return _length ?? LengthAbs.Predefined.Empty; }
+		}
+
+		public bool IsAuto
+		{
+			get { return _length is LengthAuto; }
+		}
+
+		public bool IsAbsolute
+		{
+			get { return AsUnit is LengthAbs; }
+		}
+
+		public bool IsEmpty
+		{
+			get { return AsUnit.IsEmpty; }
+		}
+
+		/// <summary>The value of an absolute unit (0 for any other kind).</summary>
+		public double Value
+		{
+			get { LengthAbs abs = AsUnit as LengthAbs; return abs == null ? 0 : abs.Value; }
+		}
+
+		/// <summary>The units of an absolute unit (Default for any other kind).</summary>
+		public UnitTypeEnum Units
+		{
+			get { LengthAbs abs = AsUnit as LengthAbs; return abs == null ? UnitTypeEnum.Default : abs.Units; }
+		}
+
+		public static Unit Parse(string s)
+		{
+			return new Unit(s);
+		}
+
+		public static Unit FromLengthBase(LengthBase length)
+		{
+			return new Unit(length);
+		}
+
+		/// <summary>
+		/// Two units are equal in a measurement in hundredths of an inch (how page sizes and margins
+		/// are given by the printer) when both are absolute and round to the same number of them, or
+		/// when they are equal.
+		/// </summary>
+		public static bool AreEqualInHMeasurement(Unit a, Unit b)
+		{
+			LengthAbs x = a.AsUnit as LengthAbs, y = b.AsUnit as LengthAbs;
+			if (x == null || y == null)
+				return a.Equals(b);
+			return Math.Round(Utils.ConvertUnits(x.Value, x.Units, UnitTypeEnum.InHs, 0f, 0f))
+				== Math.Round(Utils.ConvertUnits(y.Value, y.Units, UnitTypeEnum.InHs, 0f, 0f));
+		}
+
+		public static explicit operator Unit(LengthBase length)
+		{
+			return new Unit(length);
+		}
+
+		public static implicit operator Unit(string s)
+		{
+			return new Unit(s);
+		}
+
+		public static bool operator ==(Unit a, Unit b)
+		{
+			return a.Equals(b);
+		}
+
+		public static bool operator !=(Unit a, Unit b)
+		{
+			return !a.Equals(b);
+		}
+
+		public override bool Equals(object obj)
+		{
+			if (!(obj is Unit))
+				return false;
+			return AsUnit.Equals(((Unit)obj).AsUnit);
+		}
+
+		public override int GetHashCode()
+		{
+			return AsUnit.GetHashCode();
+		}
+
+		public override string ToString()
+		{
+			return AsUnit.ToString();
+		}
+	}
+}
