@@ -129,7 +129,7 @@ namespace C1.FenleVelClient
 		public class TypeConverter : TypeConverterBase
 		{
 			/// <override/>
-			protected override object FromString( string str )
+			protected override object ObjFromString(ITypeDescriptorContext context, string str)
 			{
 				UnitPoint value;
 				// Passing true means bad text throws here instead of yielding Empty.
@@ -137,7 +137,7 @@ namespace C1.FenleVelClient
 				return value;
 			}
 			/// <override/>
-			protected override string ToString( object o )
+			protected override string StringFromObj(ITypeDescriptorContext context, object o)
 			{
 				UnitPoint pt = (UnitPoint)o;
 				return string.Format( "{0},{1}", pt.X.ToString(), pt.Y.ToString() );

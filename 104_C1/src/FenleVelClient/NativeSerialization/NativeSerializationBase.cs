@@ -167,6 +167,15 @@ namespace C1.FenleVelClient.NativeSerialization
 		}
 
 		/// <summary>
+		/// Reads the 0 that closes a struct's record (what a struct whose members are read in a fixed
+		/// order, without ReadProp, calls last in its Deserialize).
+		/// </summary>
+		public void ReadEnd()
+		{
+			ReadInt();
+		}
+
+		/// <summary>
 		/// Reads a struct written by WriteStruct into v: its members up to the terminating 0.
 		/// </summary>
 		public void ReadStruct<T>(ref T v) where T : struct, IC1NativeSerializable

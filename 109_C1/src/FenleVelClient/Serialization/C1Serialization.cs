@@ -581,11 +581,11 @@ namespace C1.FenleVelClient.Serialization
 				}
 			}
 			
-			protected override object FromString(string str)
+			protected override object ObjFromString(ITypeDescriptorContext context, string str)
 			{
 				return new C1DImageData( Decode( str ) );
 			}
-			protected override string ToString(object o)
+			protected override string StringFromObj(ITypeDescriptorContext context, object o)
 			{
 				return Encode( ( (C1DImageData) o ).Image );
 			}
@@ -638,11 +638,11 @@ namespace C1.FenleVelClient.Serialization
 				return new Icon( Util.Decompress( new MemoryStream( Convert.FromBase64String( str ) ) ) );
 			}
 
-			protected override object FromString( string str )
+			protected override object ObjFromString(ITypeDescriptorContext context, string str)
 			{
 				return new C1DIconData( Decode( str ) );
 			}
-			protected override string ToString( object o )
+			protected override string StringFromObj(ITypeDescriptorContext context, object o)
 			{
 				return Encode( ( (C1DIconData) o ).Icon );
 			}
