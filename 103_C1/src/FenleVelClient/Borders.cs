@@ -135,5 +135,83 @@ namespace C1.FenleVelClient
         private string _radiusXExpr;
         private string _radiusYExpr;
         #endregion
+    
+        // Has and Reset (IBorders/IGridLines/IOffsets/IImageAlign): a side is set when it holds a value;
+        // reset clears the value and its expression
+
+        public bool HasLeft
+        {
+            get { return _left != null; }
+        }
+
+        public void ResetLeft()
+        {
+            _left = null; _leftExpr = null;
+        }
+
+        public bool HasTop
+        {
+            get { return _top != null; }
+        }
+
+        public void ResetTop()
+        {
+            _top = null; _topExpr = null;
+        }
+
+        public bool HasRight
+        {
+            get { return _right != null; }
+        }
+
+        public void ResetRight()
+        {
+            _right = null; _rightExpr = null;
+        }
+
+        public bool HasBottom
+        {
+            get { return _bottom != null; }
+        }
+
+        public void ResetBottom()
+        {
+            _bottom = null; _bottomExpr = null;
+        }
+
+        public void ResetAll()
+        {
+            ResetLeft();
+            ResetTop();
+            ResetRight();
+            ResetBottom();
+            ResetAllRadii();
+        }
+
+        public bool HasRadiusX
+        {
+            get { return !_radiusX.IsEmpty; }
+        }
+
+        public void ResetRadiusX()
+        {
+            _radiusX = Unit.Empty; _radiusXExpr = null;
+        }
+
+        public bool HasRadiusY
+        {
+            get { return !_radiusY.IsEmpty; }
+        }
+
+        public void ResetRadiusY()
+        {
+            _radiusY = Unit.Empty; _radiusYExpr = null;
+        }
+
+        private void ResetAllRadii()
+        {
+            ResetRadiusX();
+            ResetRadiusY();
+        }
     }
 }

@@ -107,5 +107,78 @@ namespace C1.FenleVelClient
         private string _vertExpr;
         private string _horzExpr; 
 		#endregion
+    
+        // Has and Reset (IBorders/IGridLines/IOffsets/IImageAlign): a side is set when it holds a value;
+        // reset clears the value and its expression
+
+        public bool HasLeft
+        {
+            get { return _left != null; }
+        }
+
+        public void ResetLeft()
+        {
+            _left = null; _leftExpr = null;
+        }
+
+        public bool HasTop
+        {
+            get { return _top != null; }
+        }
+
+        public void ResetTop()
+        {
+            _top = null; _topExpr = null;
+        }
+
+        public bool HasRight
+        {
+            get { return _right != null; }
+        }
+
+        public void ResetRight()
+        {
+            _right = null; _rightExpr = null;
+        }
+
+        public bool HasBottom
+        {
+            get { return _bottom != null; }
+        }
+
+        public void ResetBottom()
+        {
+            _bottom = null; _bottomExpr = null;
+        }
+
+        public bool HasVert
+        {
+            get { return _vert != null; }
+        }
+
+        public void ResetVert()
+        {
+            _vert = null; _vertExpr = null;
+        }
+
+        public bool HasHorz
+        {
+            get { return _horz != null; }
+        }
+
+        public void ResetHorz()
+        {
+            _horz = null; _horzExpr = null;
+        }
+
+        public void ResetAll()
+        {
+            ResetLeft();
+            ResetTop();
+            ResetRight();
+            ResetBottom();
+            ResetVert();
+            ResetHorz();
+        }
     }
 }

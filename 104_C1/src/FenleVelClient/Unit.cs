@@ -59,7 +59,7 @@ namespace C1.FenleVelClient
 			get { return _length is LengthAuto; }
 		}
 
-		public bool IsAbsolute
+		public bool IsAbs
 		{
 			get { return AsUnit is LengthAbs; }
 		}

@@ -210,6 +210,37 @@ namespace C1.FenleVelClient
 		}
 		#endregion
 
+		/// <summary>
+		/// Deflates the whole stream (from its start) at the level given; the result is positioned at
+		/// its start. The dictionary's images are kept this way.
+		/// </summary>
+		public static MemoryStream Compress(Stream source, C1.C1Zip.CompressionLevelEnum level)
+		{
+			if (source.CanSeek)
+				source.Position = 0;
+			MemoryStream result = new MemoryStream();
+			System.IO.Compression.CompressionLevel deflateLevel =
+				level == C1.C1Zip.CompressionLevelEnum.BestSpeed ? System.IO.Compression.CompressionLevel.Fastest
+				: level == C1.C1Zip.CompressionLevelEnum.NoCompression ? System.IO.Compression.CompressionLevel.NoCompression
+				: System.IO.Compression.CompressionLevel.Optimal;
+			using (System.IO.Compression.DeflateStream deflate = new System.IO.Compression.DeflateStream(result, deflateLevel, true))
+				CopyStream(source, deflate);
+			result.Position = 0;
+			return result;
+		}
+
+		/// <summary>Inflates what Compress wrote; the result is positioned at its start.</summary>
+		public static MemoryStream Decompress(Stream source)
+		{
+			if (source.CanSeek)
+				source.Position = 0;
+			MemoryStream result = new MemoryStream();
+			using (System.IO.Compression.DeflateStream inflate = new System.IO.Compression.DeflateStream(source, System.IO.Compression.CompressionMode.Decompress, true))
+				CopyStream(inflate, result);
+			result.Position = 0;
+			return result;
+		}
+
 		public static void CopyStream(Stream source, Stream dest)
 		{
 			byte[] buffer = new byte[16384];

@@ -320,5 +320,138 @@ namespace C1.FenleVelClient
 		}
 		
 		#endregion Class Members
+
+		// Has, Reset and Expr (IImageAlign): a value of its own holds every setting, so each is set;
+		// reset gives the setting's default and drops its expression
+
+		private string _AlignHorzExpr;
+		public string AlignHorzExpr
+		{
+			get { return _AlignHorzExpr; }
+			set { _AlignHorzExpr = value; }
+		}
+
+		public bool HasAlignHorz
+		{
+			get { return true; }
+		}
+
+		public void ResetAlignHorz()
+		{
+			_AlignHorz = default(ImageAlignHorzEnum); _AlignHorzExpr = null;
+		}
+
+		private string _AlignVertExpr;
+		public string AlignVertExpr
+		{
+			get { return _AlignVertExpr; }
+			set { _AlignVertExpr = value; }
+		}
+
+		public bool HasAlignVert
+		{
+			get { return true; }
+		}
+
+		public void ResetAlignVert()
+		{
+			_AlignVert = default(ImageAlignVertEnum); _AlignVertExpr = null;
+		}
+
+		private string _StretchHorzExpr;
+		public string StretchHorzExpr
+		{
+			get { return _StretchHorzExpr; }
+			set { _StretchHorzExpr = value; }
+		}
+
+		public bool HasStretchHorz
+		{
+			get { return true; }
+		}
+
+		public void ResetStretchHorz()
+		{
+			_ImageAlignFlags &= ~STRETCHHORZ_FLAG; _StretchHorzExpr = null;
+		}
+
+		private string _StretchVertExpr;
+		public string StretchVertExpr
+		{
+			get { return _StretchVertExpr; }
+			set { _StretchVertExpr = value; }
+		}
+
+		public bool HasStretchVert
+		{
+			get { return true; }
+		}
+
+		public void ResetStretchVert()
+		{
+			_ImageAlignFlags &= ~STRETCHVERT_FLAG; _StretchVertExpr = null;
+		}
+
+		private string _KeepAspectRatioExpr;
+		public string KeepAspectRatioExpr
+		{
+			get { return _KeepAspectRatioExpr; }
+			set { _KeepAspectRatioExpr = value; }
+		}
+
+		public bool HasKeepAspectRatio
+		{
+			get { return true; }
+		}
+
+		public void ResetKeepAspectRatio()
+		{
+			_ImageAlignFlags &= ~KEEPASPECTRATIO_FLAG; _KeepAspectRatioExpr = null;
+		}
+
+		private string _TileHorzExpr;
+		public string TileHorzExpr
+		{
+			get { return _TileHorzExpr; }
+			set { _TileHorzExpr = value; }
+		}
+
+		public bool HasTileHorz
+		{
+			get { return true; }
+		}
+
+		public void ResetTileHorz()
+		{
+			_ImageAlignFlags &= ~TILEHORZ_FLAG; _TileHorzExpr = null;
+		}
+
+		private string _TileVertExpr;
+		public string TileVertExpr
+		{
+			get { return _TileVertExpr; }
+			set { _TileVertExpr = value; }
+		}
+
+		public bool HasTileVert
+		{
+			get { return true; }
+		}
+
+		public void ResetTileVert()
+		{
+			_ImageAlignFlags &= ~TILEVERT_FLAG; _TileVertExpr = null;
+		}
+
+		public void ResetAll()
+		{
+			ResetAlignHorz();
+			ResetAlignVert();
+			ResetStretchHorz();
+			ResetStretchVert();
+			ResetKeepAspectRatio();
+			ResetTileHorz();
+			ResetTileVert();
+		}
 	}
 }

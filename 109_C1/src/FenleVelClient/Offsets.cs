@@ -183,5 +183,84 @@ namespace C1.FenleVelClient
 		}
 		
 		#endregion Public Properties
+	
+		// Has and Reset (IBorders/IGridLines/IOffsets/IImageAlign): a side is set when it holds a value;
+		// reset clears the value and its expression
+
+		public bool HasLeft
+		{
+			get { return !_Left.IsEmpty; }
+		}
+
+		public void ResetLeft()
+		{
+			_Left = Unit.Empty; _LeftExpr = null;
+		}
+
+		public bool HasTop
+		{
+			get { return !_Top.IsEmpty; }
+		}
+
+		public void ResetTop()
+		{
+			_Top = Unit.Empty; _TopExpr = null;
+		}
+
+		public bool HasRight
+		{
+			get { return !_Right.IsEmpty; }
+		}
+
+		public void ResetRight()
+		{
+			_Right = Unit.Empty; _RightExpr = null;
+		}
+
+		public bool HasBottom
+		{
+			get { return !_Bottom.IsEmpty; }
+		}
+
+		public void ResetBottom()
+		{
+			_Bottom = Unit.Empty; _BottomExpr = null;
+		}
+
+		public void ResetAll()
+		{
+			ResetLeft();
+			ResetTop();
+			ResetRight();
+			ResetBottom();
+		}
+
+		private string _LeftExpr;
+		public string LeftExpr
+		{
+			get { return _LeftExpr; }
+			set { _LeftExpr = value; }
+		}
+
+		private string _TopExpr;
+		public string TopExpr
+		{
+			get { return _TopExpr; }
+			set { _TopExpr = value; }
+		}
+
+		private string _RightExpr;
+		public string RightExpr
+		{
+			get { return _RightExpr; }
+			set { _RightExpr = value; }
+		}
+
+		private string _BottomExpr;
+		public string BottomExpr
+		{
+			get { return _BottomExpr; }
+			set { _BottomExpr = value; }
+		}
 	}
 }

@@ -11,11 +11,11 @@ namespace C1.FenleVelClient
     /// The flags act as a quick membership filter keyed by the same integers, so every key added or
     /// removed must also be marked or cleared here.
     /// </summary>
-    private e flags;
+    private BitVector128 flags;
     private int[] keys;
     private object[] values;
 
-    internal e Flags
+    internal BitVector128 Flags
     {
       get
       {
@@ -31,7 +31,7 @@ namespace C1.FenleVelClient
     {
       this.keys = null;
       this.values = null;
-      this.flags.d();
+      this.flags.Clear();
     }
 
     /// <summary>
@@ -40,7 +40,7 @@ namespace C1.FenleVelClient
     /// </summary>
     public int IndexOf(int key)
     {
-      if (!this.flags.b(key))
+      if (!this.flags.IsBitSet(key))
         return -1;
       if (this.keys == null)
         return -1;
@@ -55,7 +55,7 @@ namespace C1.FenleVelClient
     public void Set(int key, object value)
     {
       // The flag is set before storing, so even a first insert into a null table marks the key.
-      this.flags.a(key, true);
+      this.flags.SetBit(key, true);
       if (this.keys == null)
       {
         this.keys = new int[1]{ key };
@@ -91,7 +91,7 @@ namespace C1.FenleVelClient
         return;
       // The flag is cleared only once the key has been found, so removing an absent key changes
       // nothing.
-      this.flags.a(key, false);
+      this.flags.SetBit(key, false);
       // Removing the last entry returns both arrays to null rather than leaving empty arrays,
       // which Count and IsEmpty treat as zero.
       if (this.keys.Length == 1)
@@ -123,7 +123,7 @@ namespace C1.FenleVelClient
 
     public bool ContainsKey(int key)
     {
-      return this.flags.b(key);
+      return this.flags.IsBitSet(key);
     }
 
     public int Count

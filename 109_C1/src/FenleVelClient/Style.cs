@@ -97,13 +97,15 @@ namespace C1.FenleVelClient
 		internal const int Index_FontItalic = 64;
 		internal const int Index_FontUnderline = 65;
 		internal const int Index_FontStrikeout = 66;
+		internal const int Index_BorderRadiusX = 67;
+		internal const int Index_BorderRadiusY = 68;
 
 		/// <summary>
 		/// Add a new property after this one, give it the next index, append a matching props_ row,
 		/// and raise both Last_Index and Index_Count.
 		/// </summary>
-		internal const int Last_Index = Index_FontStrikeout;
-		internal const int Index_Count = 67;
+		internal const int Last_Index = Index_BorderRadiusY;
+		internal const int Index_Count = 69;
 		#endregion
 		#region private vars and construction
 
@@ -191,12 +193,16 @@ namespace C1.FenleVelClient
 				new Prop( "FontBold"						, true, false ),
 				new Prop( "FontItalic"						, true, false ),
 				new Prop( "FontUnderline"					, true, false ),
-				new Prop( "FontStrikeout"					, true, false )
+				new Prop( "FontStrikeout"					, true, false ),
+				new Prop( "BorderRadiusX"					, false, null ),
+				new Prop( "BorderRadiusY"					, false, null )
 			};
 
 		private IStyleOwner styleOwner_;
 		private int childCount_;
 		private PropsHashtable hashtable_;
+		// the expressions given for properties in the XML (IBorders.LeftExpr, ...), by property index
+		private Dictionary<int, string> expressions_;
 		
         internal Style()
         {
@@ -1679,7 +1685,7 @@ namespace C1.FenleVelClient
 
 		public IBorders Borders
 		{ 
-			get { return new BordersImp( this, Index_BorderLeft, Index_BorderTop, Index_BorderRight, Index_BorderBottom ); } 
+			get { return new BordersImp( this, Index_BorderLeft, Index_BorderTop, Index_BorderRight, Index_BorderBottom, Index_BorderRadiusX, Index_BorderRadiusY ); } 
 			set 
 			{	
 				setValue( Index_BorderLeft, value.Left );
@@ -1979,6 +1985,43 @@ namespace C1.FenleVelClient
 			{
 				style_ = style;
 			}
+
+			/// <summary>Whether the style holds a local value of the property.</summary>
+			protected bool has(int index)
+			{
+				return style_.findIndex(index) != -1;
+			}
+
+			/// <summary>Removes the local value, so the property is inherited again.</summary>
+			protected void reset(int index)
+			{
+				style_.removeValue(index);
+			}
+
+			/// <summary>
+			/// The expression the XML gives for the property (evaluated when the document is
+			/// rendered); null when none is set.
+			/// </summary>
+			protected string getExpr(int index)
+			{
+				string expr;
+				return style_.expressions_ != null && style_.expressions_.TryGetValue(index, out expr) ? expr : null;
+			}
+
+			protected void setExpr(int index, string expr)
+			{
+				if (expr == null || expr.Length == 0)
+				{
+					if (style_.expressions_ != null)
+						style_.expressions_.Remove(index);
+				}
+				else
+				{
+					if (style_.expressions_ == null)
+						style_.expressions_ = new Dictionary<int, string>();
+					style_.expressions_[index] = expr;
+				}
+			}
 		}
 
 		/// <summary>
@@ -2061,6 +2104,79 @@ namespace C1.FenleVelClient
 					style_.setValue( bottom_, value.AsUnit );
 				}
 			}
+
+			public bool HasLeft
+			{
+				get { return has( left_ ); }
+			}
+
+			public void ResetLeft()
+			{
+				reset( left_ );
+			}
+
+			public string LeftExpr
+			{
+				get { return getExpr( left_ ); }
+				set { setExpr( left_, value ); }
+			}
+
+			public bool HasTop
+			{
+				get { return has( top_ ); }
+			}
+
+			public void ResetTop()
+			{
+				reset( top_ );
+			}
+
+			public string TopExpr
+			{
+				get { return getExpr( top_ ); }
+				set { setExpr( top_, value ); }
+			}
+
+			public bool HasRight
+			{
+				get { return has( right_ ); }
+			}
+
+			public void ResetRight()
+			{
+				reset( right_ );
+			}
+
+			public string RightExpr
+			{
+				get { return getExpr( right_ ); }
+				set { setExpr( right_, value ); }
+			}
+
+			public bool HasBottom
+			{
+				get { return has( bottom_ ); }
+			}
+
+			public void ResetBottom()
+			{
+				reset( bottom_ );
+			}
+
+			public string BottomExpr
+			{
+				get { return getExpr( bottom_ ); }
+				set { setExpr( bottom_, value ); }
+			}
+
+			public void ResetAll()
+			{
+				reset( left_ );
+				reset( top_ );
+				reset( right_ );
+				reset( bottom_ );
+			}
+
 		}
 
 		private class BordersImp : StyleRefBase, IBorders
@@ -2070,8 +2186,13 @@ namespace C1.FenleVelClient
 			private int right_;
 			private int bottom_;
 
-			public BordersImp(Style style, int left, int top, int right, int bottom) : base(style)
+			private int radiusX_;
+			private int radiusY_;
+
+			public BordersImp(Style style, int left, int top, int right, int bottom, int radiusX, int radiusY) : base(style)
 			{
+				radiusX_ = radiusX;
+				radiusY_ = radiusY;
 				left_ = left;
 				top_ = top;
 				right_ = right;
@@ -2112,6 +2233,132 @@ namespace C1.FenleVelClient
 					style_.setValue( bottom_, value );
 				}
 			}
+
+			public bool HasLeft
+			{
+				get { return has( left_ ); }
+			}
+
+			public void ResetLeft()
+			{
+				reset( left_ );
+			}
+
+			public string LeftExpr
+			{
+				get { return getExpr( left_ ); }
+				set { setExpr( left_, value ); }
+			}
+
+			public bool HasTop
+			{
+				get { return has( top_ ); }
+			}
+
+			public void ResetTop()
+			{
+				reset( top_ );
+			}
+
+			public string TopExpr
+			{
+				get { return getExpr( top_ ); }
+				set { setExpr( top_, value ); }
+			}
+
+			public bool HasRight
+			{
+				get { return has( right_ ); }
+			}
+
+			public void ResetRight()
+			{
+				reset( right_ );
+			}
+
+			public string RightExpr
+			{
+				get { return getExpr( right_ ); }
+				set { setExpr( right_, value ); }
+			}
+
+			public bool HasBottom
+			{
+				get { return has( bottom_ ); }
+			}
+
+			public void ResetBottom()
+			{
+				reset( bottom_ );
+			}
+
+			public string BottomExpr
+			{
+				get { return getExpr( bottom_ ); }
+				set { setExpr( bottom_, value ); }
+			}
+
+			public bool HasRadiusX
+			{
+				get { return has( radiusX_ ); }
+			}
+
+			public void ResetRadiusX()
+			{
+				reset( radiusX_ );
+			}
+
+			public string RadiusXExpr
+			{
+				get { return getExpr( radiusX_ ); }
+				set { setExpr( radiusX_, value ); }
+			}
+
+			public bool HasRadiusY
+			{
+				get { return has( radiusY_ ); }
+			}
+
+			public void ResetRadiusY()
+			{
+				reset( radiusY_ );
+			}
+
+			public string RadiusYExpr
+			{
+				get { return getExpr( radiusY_ ); }
+				set { setExpr( radiusY_, value ); }
+			}
+
+			public void ResetAll()
+			{
+				reset( left_ );
+				reset( top_ );
+				reset( right_ );
+				reset( bottom_ );
+				reset( radiusX_ );
+				reset( radiusY_ );
+			}
+
+			/// <summary>The horizontal radius of rounded corners; empty (square corners) unless set.</summary>
+			public Unit RadiusX
+			{
+				get { object v = style_.value( radiusX_ ); return v == null ? Unit.Empty : new Unit( (LengthBase) v ); }
+				set { style_.setValue( radiusX_, value.AsUnit ); }
+			}
+
+			public Unit RadiusY
+			{
+				get { object v = style_.value( radiusY_ ); return v == null ? Unit.Empty : new Unit( (LengthBase) v ); }
+				set { style_.setValue( radiusY_, value.AsUnit ); }
+			}
+
+			/// <summary>Rounded when either radius is more than nothing.</summary>
+			public bool IsRound
+			{
+				get { return !RadiusX.IsEmpty || !RadiusY.IsEmpty; }
+			}
+
 		}
 
 		private class ImageAlignHorzVertImp : StyleRefBase, IImageAlign
@@ -2203,6 +2450,130 @@ namespace C1.FenleVelClient
 					}
 				}
 			}
+
+			public bool HasAlignHorz
+			{
+				get { return has( alignHorz_ ); }
+			}
+
+			public void ResetAlignHorz()
+			{
+				reset( alignHorz_ );
+			}
+
+			public string AlignHorzExpr
+			{
+				get { return getExpr( alignHorz_ ); }
+				set { setExpr( alignHorz_, value ); }
+			}
+
+			public bool HasAlignVert
+			{
+				get { return has( alignVert_ ); }
+			}
+
+			public void ResetAlignVert()
+			{
+				reset( alignVert_ );
+			}
+
+			public string AlignVertExpr
+			{
+				get { return getExpr( alignVert_ ); }
+				set { setExpr( alignVert_, value ); }
+			}
+
+			public bool HasKeepAspectRatio
+			{
+				get { return has( keepAspectRatio_ ); }
+			}
+
+			public void ResetKeepAspectRatio()
+			{
+				reset( keepAspectRatio_ );
+			}
+
+			public string KeepAspectRatioExpr
+			{
+				get { return getExpr( keepAspectRatio_ ); }
+				set { setExpr( keepAspectRatio_, value ); }
+			}
+
+			public bool HasStretchHorz
+			{
+				get { return has( stretchHorz_ ); }
+			}
+
+			public void ResetStretchHorz()
+			{
+				reset( stretchHorz_ );
+			}
+
+			public string StretchHorzExpr
+			{
+				get { return getExpr( stretchHorz_ ); }
+				set { setExpr( stretchHorz_, value ); }
+			}
+
+			public bool HasStretchVert
+			{
+				get { return has( stretchVert_ ); }
+			}
+
+			public void ResetStretchVert()
+			{
+				reset( stretchVert_ );
+			}
+
+			public string StretchVertExpr
+			{
+				get { return getExpr( stretchVert_ ); }
+				set { setExpr( stretchVert_, value ); }
+			}
+
+			public bool HasTileHorz
+			{
+				get { return has( tileHorz_ ); }
+			}
+
+			public void ResetTileHorz()
+			{
+				reset( tileHorz_ );
+			}
+
+			public string TileHorzExpr
+			{
+				get { return getExpr( tileHorz_ ); }
+				set { setExpr( tileHorz_, value ); }
+			}
+
+			public bool HasTileVert
+			{
+				get { return has( tileVert_ ); }
+			}
+
+			public void ResetTileVert()
+			{
+				reset( tileVert_ );
+			}
+
+			public string TileVertExpr
+			{
+				get { return getExpr( tileVert_ ); }
+				set { setExpr( tileVert_, value ); }
+			}
+
+			public void ResetAll()
+			{
+				reset( alignHorz_ );
+				reset( alignVert_ );
+				reset( keepAspectRatio_ );
+				reset( stretchHorz_ );
+				reset( stretchVert_ );
+				reset( tileHorz_ );
+				reset( tileVert_ );
+			}
+
 		}
 
 		private class GridLinesImp : StyleRefBase, IGridLines
@@ -2272,6 +2643,113 @@ namespace C1.FenleVelClient
 					style_.setValue( horz_, value );
 				}
 			}
+
+			public bool HasLeft
+			{
+				get { return has( left_ ); }
+			}
+
+			public void ResetLeft()
+			{
+				reset( left_ );
+			}
+
+			public string LeftExpr
+			{
+				get { return getExpr( left_ ); }
+				set { setExpr( left_, value ); }
+			}
+
+			public bool HasTop
+			{
+				get { return has( top_ ); }
+			}
+
+			public void ResetTop()
+			{
+				reset( top_ );
+			}
+
+			public string TopExpr
+			{
+				get { return getExpr( top_ ); }
+				set { setExpr( top_, value ); }
+			}
+
+			public bool HasRight
+			{
+				get { return has( right_ ); }
+			}
+
+			public void ResetRight()
+			{
+				reset( right_ );
+			}
+
+			public string RightExpr
+			{
+				get { return getExpr( right_ ); }
+				set { setExpr( right_, value ); }
+			}
+
+			public bool HasBottom
+			{
+				get { return has( bottom_ ); }
+			}
+
+			public void ResetBottom()
+			{
+				reset( bottom_ );
+			}
+
+			public string BottomExpr
+			{
+				get { return getExpr( bottom_ ); }
+				set { setExpr( bottom_, value ); }
+			}
+
+			public bool HasVert
+			{
+				get { return has( vert_ ); }
+			}
+
+			public void ResetVert()
+			{
+				reset( vert_ );
+			}
+
+			public string VertExpr
+			{
+				get { return getExpr( vert_ ); }
+				set { setExpr( vert_, value ); }
+			}
+
+			public bool HasHorz
+			{
+				get { return has( horz_ ); }
+			}
+
+			public void ResetHorz()
+			{
+				reset( horz_ );
+			}
+
+			public string HorzExpr
+			{
+				get { return getExpr( horz_ ); }
+				set { setExpr( horz_, value ); }
+			}
+
+			public void ResetAll()
+			{
+				reset( left_ );
+				reset( top_ );
+				reset( right_ );
+				reset( bottom_ );
+				reset( vert_ );
+				reset( horz_ );
+			}
+
 		}
 
 		#endregion

@@ -23,7 +23,7 @@ namespace C1.FenleVelClient.NativeSerialization
 	#endregion
 
 	#region C1WriterBase
-	internal abstract class C1WriterBase : IDisposable
+	internal abstract partial class C1WriterBase : IDisposable
 	{
 		private readonly Stream _baseStream;
 
@@ -67,6 +67,21 @@ namespace C1.FenleVelClient.NativeSerialization
 		/// Writes a struct's members and the terminating 0, with no null flag, type or reference id.
 		/// </summary>
 		public abstract void WriteStruct<T>(T v) where T : struct, IC1NativeSerializable;
+
+		/// <summary>
+		/// Writes the object's type (when writeType is true) or the 0 that says the reader knows it.
+		/// </summary>
+		public abstract void WriteObjType(object o, bool writeType);
+		/// <summary>An object that serializes itself: null flag, kind, type, reference id, members, 0.</summary>
+		public abstract void WriteObject(IC1NativeSerializable v, bool canBeReferenced, bool writeType);
+		/// <summary>An object that a separate serializer writes.</summary>
+		public abstract void WriteObject(object v, ObjectSerializerBase objectSerializer, bool canBeReferenced, bool writeType, bool writeObjectSerializerType);
+		/// <summary>Any object, through its own serialization or the serializer registered for its type.</summary>
+		public abstract void WriteObject(object v, bool canBeReferenced, bool throwExceptionIfCanNotBeSerialized);
+		/// <summary>A reference to an object written before.</summary>
+		public abstract void WriteRef(object v);
+		public abstract void WriteImage(System.Drawing.Image v);
+		public abstract void WriteIcon(System.Drawing.Icon v);
 
 		public void WriteIntArray(int[] v)
 		{
