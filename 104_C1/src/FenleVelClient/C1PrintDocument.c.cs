@@ -11,7 +11,7 @@ using C1.FenleVelClient.Serialization;
 namespace C1.FenleVelClient {
     #region --classes
     [SmartAssembly.Attributes.DoNotObfuscate]
-    internal class C1PrintDocument : IStyleOwner, ICollectionOwner, IDocumentLocation, IC1FormatVersionProvider, IDisposable, IC1NativeSerializable {
+    internal partial class C1PrintDocument : IStyleOwner, ICollectionOwner, IDocumentLocation, IC1FormatVersionProvider, IDisposable, IC1NativeSerializable {
 
         // used as substitution text when the document generation is going wrong..
         internal const string c_SubstituteValueString = "???";

@@ -132,6 +132,21 @@ namespace C1.FenleVelClient
 			get { return _elements; }
 		}
 
+		/// <summary>An expression over an auto length depends on it.</summary>
+		internal override bool DependsOnAuto
+		{
+			get
+			{
+				foreach (object e in _elements)
+				{
+					LengthBase length = e is Unit ? ((Unit)e).AsUnit : e as LengthBase;
+					if (length != null && (length is LengthAuto || length.DependsOnAuto))
+						return true;
+				}
+				return false;
+			}
+		}
+
 		internal static LengthExp Create(object[] elements)
 		{
 			return new LengthExp(elements);

@@ -69,6 +69,28 @@ namespace C1.FenleVelClient
 			get { return AsUnit.IsEmpty; }
 		}
 
+		/// <summary>Whether the length is auto or an expression over an auto length.</summary>
+		public bool DependsOnAuto
+		{
+			get { return IsAuto || AsUnit.DependsOnAuto; }
+		}
+
+		/// <summary>The parent's own size in the direction the unit is used in ("parent").</summary>
+		public bool IsParent
+		{
+			get { return AsUnit.Equals(LengthRef.Predefined.Parent); }
+		}
+
+		public bool IsParentWidth
+		{
+			get { return AsUnit.Equals(LengthRef.Predefined.ParentWidth); }
+		}
+
+		public bool IsParentHeight
+		{
+			get { return AsUnit.Equals(LengthRef.Predefined.ParentHeight); }
+		}
+
 		/// <summary>The value of an absolute unit (0 for any other kind).</summary>
 		public double Value
 		{

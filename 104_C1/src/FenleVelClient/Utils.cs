@@ -115,6 +115,12 @@ namespace C1.FenleVelClient
 			return color.IsEmpty || color == Color.Transparent;
 		}
 
+		/// <summary>The name the hyperlink attributes use for IsColorEmpty.</summary>
+		public static bool IsEmptyColor(Color color)
+		{
+			return IsColorEmpty(color);
+		}
+
 		public static string ColorToString(Color color, ITypeDescriptorContext context)
 		{
 			return TypeDescriptor.GetConverter(typeof(Color)).ConvertToString(context, CultureInfo.InvariantCulture, color);

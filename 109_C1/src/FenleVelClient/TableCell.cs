@@ -457,12 +457,12 @@ namespace C1.FenleVelClient {
 
 		#region IStyleOwner
 
-		object	IStyleOwner.GetBuiltinStyle(int styleNo) { return null; }
+		object	IStyleOwner.GetProp(int styleNo, C1.FenleVelClient.Scripting.IScriptContext context) { return null; }
 		/// <summary>
 		/// The first value found wins, in this order: user cell groups, then the column, column
 		/// groups, the row, and finally row groups. So column settings override row settings.
 		/// </summary>
-		object	IStyleOwner.GetCustomStyle(int styleNo) {
+		object	IStyleOwner.GetAmbientPropValue(int styleNo, C1.FenleVelClient.Scripting.IScriptContext context) {
 			object o;
 
 			//UserCellGroups
@@ -509,7 +509,8 @@ namespace C1.FenleVelClient {
 			return null;
 		}
 
-		object IStyleOwner.GetCustomSellaRex(int styleNo) { return null; }
+		object IStyleOwner.GetNonAmbientPropValue(int styleNo, C1.FenleVelClient.Scripting.IScriptContext context) { return null; }
+		bool IStyleOwner.HasStyle { get { return _style != null; } }
 
 		Style IStyleOwner.Style { get { return Style; } }
 		/// <summary>
@@ -517,7 +518,6 @@ namespace C1.FenleVelClient {
 		/// </summary>
 		IStyleOwner IStyleOwner.AmbientParent { get { return Table; } }
 		Dictionary IStyleOwner.Dictionary { get { return ((IStyleOwner)Table).Dictionary; } }
-		EmbeddedFontCollection IStyleOwner.EmbeddedFonts { get { return ((IStyleOwner)Table).EmbeddedFonts; } }
 
 		#endregion
 

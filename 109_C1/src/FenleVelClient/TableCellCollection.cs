@@ -13,14 +13,19 @@ namespace C1.FenleVelClient {
 
 		#region IC1SerializableObject
 		
-		void IC1SerializableObject.SerializationInit(object root) {
+		void IC1SerializableObject.SetParent(object root) {
+		}
+
+		string IC1SerializableObject.Text {
+			get { return null; }
+			set { }
 		}
 		
 		/// <summary>
 		/// Deserialized cells do not pass through the constructor or span setters that maintain the
 		/// bounds, so the bounds are recomputed once all cells are loaded.
 		/// </summary>
-		void IC1SerializableObject.SerializationInitComplete() {
+		void IC1SerializableObject.AfterDeserialization(SerializerBase serializer) {
 			CalcExternalBounds();
 		}
 

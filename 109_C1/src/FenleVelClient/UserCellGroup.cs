@@ -142,13 +142,13 @@ namespace C1.FenleVelClient {
 		public Rectangle[] Ranges { get { return _ranges; } }
 		
 		#region IStyleOwner
-		object	IStyleOwner.GetBuiltinStyle(int styleNo) { return null; }
-		object	IStyleOwner.GetCustomStyle(int styleNo) { return null; }
-		object	IStyleOwner.GetCustomSellaRex(int styleNo) { return null; }
+		object	IStyleOwner.GetProp(int styleNo, C1.FenleVelClient.Scripting.IScriptContext context) { return null; }
+		object	IStyleOwner.GetAmbientPropValue(int styleNo, C1.FenleVelClient.Scripting.IScriptContext context) { return null; }
+		object	IStyleOwner.GetNonAmbientPropValue(int styleNo, C1.FenleVelClient.Scripting.IScriptContext context) { return null; }
+		bool IStyleOwner.HasStyle { get { return _style != null; } }
 		Style IStyleOwner.Style { get { return Style; } }
 		IStyleOwner IStyleOwner.AmbientParent { get { return Table; } }
 		Dictionary IStyleOwner.Dictionary { get { return ((IStyleOwner)Table).Dictionary; } }
-		EmbeddedFontCollection IStyleOwner.EmbeddedFonts { get { return ((IStyleOwner)Table).EmbeddedFonts; } }
 		#endregion
 
 		#region Private members
