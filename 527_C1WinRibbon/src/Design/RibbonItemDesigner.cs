@@ -10,7 +10,6 @@ using System.Reflection;
 using System.ComponentModel.Design.Serialization;
 
 using C1.Win.Ribbon.Localization;
-using DesignStrings = C1.Win.Ribbon.Localization.DesignStrings;
 
 namespace C1.Win.Ribbon.Design
 {

@@ -49,7 +49,7 @@ namespace C1.Win.Ribbon.Design
 		/// <param name="xView"><see cref="XView"/> object.</param>
 		/// <param name="designer"><see cref="IRibbonDesigner"/> object.</param>
 		/// <returns>Returns new <see cref="ServiceHolder"/> object.</returns>
-		internal static ServiceHolder CreateInstance(XView xView, IRibbonDesigner designer)
+		internal static ServiceHolder CreateInstance(RibbonControlBase xView, IRibbonDesigner designer)
 		{
 			// Returns null when the view has no site or when any of the ten services is missing,
 			// so callers must treat null as "no design-time support" and the rest of the class may
@@ -727,8 +727,8 @@ namespace C1.Win.Ribbon.Design
 			get { return _ribbonDesigner; }
 		}
 
-		private XView _xView;
-		internal XView XView
+		private RibbonControlBase _xView;
+		internal RibbonControlBase XView
 		{
 			get { return _xView; }
 		}

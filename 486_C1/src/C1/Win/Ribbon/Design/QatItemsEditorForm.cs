@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Ribbon.Localization;
-using DesignStrings = C1.Win.Ribbon.Localization.DesignStrings;
 
 namespace C1.Win.Ribbon.Design
 {

@@ -3,6 +3,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
 using System.Windows.Forms.Design.Behavior;
 
 using System.ComponentModel;
@@ -351,7 +352,7 @@ namespace C1.Win.Ribbon.Design
 
 				_sh.SetDropDownOwner( null );
 
-				XView v = _sh.XView;
+				RibbonControlBase v = _sh.XView;
 
 
 				// Enter DragMode  -  check if there was suitable mouse move
@@ -861,7 +862,7 @@ namespace C1.Win.Ribbon.Design
 			{
 				// revert to original position
 
-				XView v = _sh.XView;
+				RibbonControlBase v = _sh.XView;
 
 				// The element being reverted is read from Hovering.
 				IRibbonItem s = _sh.Hovering;

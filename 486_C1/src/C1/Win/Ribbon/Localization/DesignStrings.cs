@@ -2,6 +2,9 @@
 // which the designers, floaties and editors of 486_C1 and 527_C1WinRibbon read and no part declares. Each
 // string is looked up by its getter's name through the framework's StringsManager, with the text its name
 // gives as the fallback; the members are those the built files call.
+// The designers name the strings as DesignStrings.MiscStrings under a using of C1.Win.Ribbon.Localization: one alias
+// of the whole assembly gives them that name.
+global using DesignStrings = C1.Win.Ribbon.Localization.DesignStrings;
 using System.Reflection;
 using C1.Win.Localization;
 
@@ -160,6 +163,26 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 		public static string MoveDown
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Move Down"); }
+		}
+
+		public static string ResetProperties
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Reset properties"); }
+		}
+
+		public static string InvalidImageFile
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The file is not a valid image file."); }
+		}
+
+		public static string ImageFileMask
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Image files|*.bmp;*.gif;*.jpg;*.jpeg;*.png;*.ico|All files|*.*"); }
+		}
+
+		public static string HideShowItems
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Hide/Show Items"); }
 		}
 	}
 }

@@ -103,6 +103,53 @@ namespace C1.Win.Ribbon
 			get { return _applicationMenu; }
 		}
 
+		/// <summary>The tool bar right of the tab headers.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public RibbonTopToolBar TopToolBar
+		{
+			get { return OwnedItem(ref _topToolBar); }
+		}
+
+		/// <summary>The tool bar of the ribbon's configuration commands.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public RibbonConfigToolBar ConfigToolBar
+		{
+			get { return OwnedItem(ref _configToolBar); }
+		}
+
+		/// <summary>The tool bar at the bottom of the application menu.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public RibbonBottomToolBar BottomToolBar
+		{
+			get { return OwnedItem(ref _bottomToolBar); }
+		}
+
+		private RibbonTopToolBar _topToolBar;
+		private RibbonConfigToolBar _configToolBar;
+		private RibbonBottomToolBar _bottomToolBar;
+		private XRibbon _xRibbon;
+
+		private T OwnedItem<T>(ref T item) where T : RibbonItem, new()
+		{
+			if (item == null)
+			{
+				item = new T();
+				item._owner = this;
+			}
+			return item;
+		}
+
+		/// <summary>The ribbon's tab row as the designers select in it.</summary>
+		internal XRibbon XRibbon
+		{
+			get
+			{
+				if (_xRibbon == null)
+					_xRibbon = new XRibbon(this);
+				return _xRibbon;
+			}
+		}
+
 		/// <summary>Gets or sets the selected tab; null or a tab of this ribbon.</summary>
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -328,11 +375,6 @@ namespace C1.Win.Ribbon
 			}
 		}
 
-		/// <summary>The bounds of one of the ribbon's elements in its client coordinates.</summary>
-		internal Rectangle GetBounds(Element element)
-		{
-			return element == null ? Rectangle.Empty : XRibbonElement.ToClient(element);
-		}
 
 		/// <summary>
 		/// The mouse wheel over the tab row: selects the next (<paramref name="next"/>) or the previous visible tab;

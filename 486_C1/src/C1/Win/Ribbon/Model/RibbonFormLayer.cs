@@ -102,7 +102,7 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>The base of the ribbon: what the ribbon form hands on to it and asks of it.</summary>
-	public abstract class RibbonBase : Control
+	public abstract class RibbonBase : RibbonControlBase
 	{
 		private IRibbonFormHost _formHost;
 		private bool _formActive;
@@ -503,7 +503,7 @@ namespace C1.Win.Ribbon
 	}
 
 	/// <summary>The base of the status bar: what the ribbon form hands on to it.</summary>
-	public abstract class StatusBarBase : Control
+	public abstract class StatusBarBase : RibbonControlBase
 	{
 		private IRibbonFormHost _formHost;
 		private RibbonStyle _ribbonStyle;
@@ -881,10 +881,41 @@ namespace C1.Win.Ribbon
 	/// <summary>An element with a drop-down part (a menu, a split button, a combo box); the part is not among its children.</summary>
 	internal class XRibbonDropDownBase : GroupElement
 	{
-		private readonly BasePanel _dropDown = new BasePanel();
+		private readonly XRibbonDropDownPane _dropDown;
+		private bool _droppedDown;
 
 		internal XRibbonDropDownBase(IRibbonItem item) : base(item)
 		{
+			_dropDown = new XRibbonDropDownPane(this);
+		}
+
+		/// <summary>Gets or sets whether the drop-down is open (the designer opens it to show its items).</summary>
+		internal bool IsDroppedDown
+		{
+			get { return _droppedDown; }
+			set
+			{
+				if (_droppedDown == value)
+					return;
+				_droppedDown = value;
+				_dropDown.Visible = value;
+			}
+		}
+
+		/// <summary>True if the drop-down has no items to show.</summary>
+		internal bool DropDownIsEmpty
+		{
+			get
+			{
+				RibbonItemCollectionBase items = RibbonItem.GetItems(ItemListType.Items);
+				return items == null || items.Count == 0;
+			}
+		}
+
+		/// <summary>The part of the element whose click opens the drop-down: the whole element.</summary>
+		internal Element GetDropDownSpot()
+		{
+			return this;
 		}
 
 		/// <summary>The element that the drop-down shows.</summary>

@@ -417,7 +417,21 @@ namespace C1.Win.Ribbon
 #if C1RIBBON
 			XRibbonElement = new XRibbonElement(this);
 #else
-			XRibbonElement = new GroupElement(this);
+			// the element kinds the designers tell apart (Design/DesignHubLayer.cs)
+			if (this is RibbonButton)
+				XRibbonElement = new XRibbonButton(this);
+			else if (this is RibbonMenu)
+				XRibbonElement = new XRibbonMenu(this);
+			else if (this is RibbonSplitButton)
+				XRibbonElement = new XRibbonSplitButton(this);
+			else if (this is RibbonGallery)
+				XRibbonElement = new XRibbonGallery(this);
+			else if (this is RibbonCheckBox)
+				XRibbonElement = new XRibbonCheckBox(this);
+			else if (this is RibbonQatGroupButton)
+				XRibbonElement = new XRibbonGroupButton(this);
+			else
+				XRibbonElement = new GroupElement(this);
 #endif
 		}
 

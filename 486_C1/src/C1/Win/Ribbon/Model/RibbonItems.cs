@@ -188,6 +188,19 @@ namespace C1.Win.Ribbon
 			}
 		}
 
+#if !C1RIBBON
+		internal override void CreateElement()
+		{
+			XRibbonElement = new XRibbonContextualTabGroup(this);
+		}
+
+		/// <summary>The group's header element.</summary>
+		internal XRibbonContextualTabGroup XTabGroup
+		{
+			get { return (XRibbonContextualTabGroup)XRibbonElement; }
+		}
+#endif
+
 		internal override RibbonItemCollectionBase GetItems(ItemListType listType)
 		{
 			return listType == ItemListType.Items ? Tabs : null;

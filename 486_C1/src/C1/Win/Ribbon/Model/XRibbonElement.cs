@@ -12,7 +12,11 @@ namespace C1.Win.Ribbon
 #endif
 {
 	/// <summary>The view of one ribbon item: where it stands, how it paints, what a click on it does.</summary>
+#if C1RIBBON
 	internal class XRibbonElement : BasePanel
+#else
+	internal class XRibbonElement : BasePanel, IRibbonElement
+#endif
 	{
 		private readonly IRibbonItem _ribbonItem;
 		private readonly RibbonItem _item;
@@ -42,6 +46,13 @@ namespace C1.Win.Ribbon
 			get { return _ribbonItem; }
 		}
 
+#if !C1RIBBON
+		IRibbonItem IRibbonElement.RibbonItem
+		{
+			get { return _ribbonItem; }
+		}
+
+#endif
 		/// <summary>The element's place in the control's client area: its bounds moved by those of its parents.</summary>
 		internal Rectangle ClientBounds
 		{
