@@ -392,7 +392,7 @@ namespace C1.Win.Ribbon.Design
         {
             get { return _sh.XView; }
         }
-        bool IFloatieOwner.ControlSelected
+        private bool ControlSelected
         {
             get
             {
@@ -420,7 +420,7 @@ namespace C1.Win.Ribbon.Design
             }
         }
 
-        Form IFloatieOwner.OwnerForm
+        Form IFloatieOwner.Ribbon
         {
             get { return _sh.XView.FindForm(); }
         }
@@ -430,15 +430,15 @@ namespace C1.Win.Ribbon.Design
             get { return _sh.EventService; }
         }
 
-        bool IFloatieOwner.InsideOwner
+        bool IFloatieOwner.CursorInside
         {
             get
             {
-                return IsCursorInsideElement();
+                return ControlSelected && IsCursorInsideElement();
             }
         }
 
-        Point IFloatieOwner.Position
+        Point IFloatieOwner.PopupLocation
         {
             get
             {
@@ -446,7 +446,7 @@ namespace C1.Win.Ribbon.Design
             }
         }
 
-        double IFloatieOwner.Opacity
+        double IFloatieOwner.FloatieOpacity
         {
             get
             {
@@ -454,12 +454,12 @@ namespace C1.Win.Ribbon.Design
             }
         }
 
-        void IFloatieOwner.OnFloatieShowing()
+        void IFloatieOwner.KeepShowing()
         {
             FloatieShowing();
         }
 
-        void IFloatieOwner.OnFloatieHidden()
+        void IFloatieOwner.AllowFocus()
         {
             FloatieHidden();
         }

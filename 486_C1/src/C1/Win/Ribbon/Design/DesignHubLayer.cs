@@ -222,6 +222,33 @@ namespace C1.Win.Ribbon
 			}
 		}
 
+		extension(RibbonItem)
+		{
+			/// <summary>Makes the item an XML node describes (a pasted one) for the control.</summary>
+			internal static RibbonItem Create(System.Xml.XmlNode node, IRibbonControl rc)
+			{
+				return RibbonItemCollectionBase.CreateItem(node, rc as ISupportDeserialization);
+			}
+		}
+
+		extension(RibbonItem item)
+		{
+			/// <summary>Loads the item from an XML node for the control.</summary>
+			internal void Load(System.Xml.XmlNode node, IRibbonControl rc)
+			{
+				item.Load(node, rc as ISupportDeserialization);
+			}
+		}
+
+		extension(IRibbonControl rc)
+		{
+			/// <summary>Lays the items out again and repaints them.</summary>
+			internal void Update(bool layout, bool repaint)
+			{
+				rc.UpdateState(layout, repaint);
+			}
+		}
+
 		extension(RibbonTab tab)
 		{
 			internal XRibbonTab XRibbonTab
@@ -291,6 +318,12 @@ namespace C1.Win.Ribbon
 							return (XRibbonTab)e;
 					return null;
 				}
+			}
+
+			/// <summary>The drop-down form the element shows in: none, the written ribbon lays every element out in itself.</summary>
+			internal Form HostDropDownForm
+			{
+				get { return null; }
 			}
 
 			/// <summary>Where the item's text shows, in the view's client coordinates: the element's place.</summary>
@@ -491,4 +524,14 @@ namespace C1.Util.Design.Floaties
 			get { return Form.ActiveForm != null; }
 		}
 	}
+}
+
+// Namespaces the floatie owners import and use nothing from (QatFloatieOwner, TopToolBarFloatieOwner): their types
+// stand in no part of this build.
+namespace C1.Util.Design.Glyphs.Ribbon
+{
+}
+
+namespace C1.Framework.Design
+{
 }

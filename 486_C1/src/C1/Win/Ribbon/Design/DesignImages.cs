@@ -267,6 +267,12 @@ namespace C1.Win.Ribbon
 			get { return Blank("DeleteAction", 16); }
 		}
 
+		/// <summary>The CopyAction image.</summary>
+		internal static Image CopyAction
+		{
+			get { return Blank("CopyAction", 16); }
+		}
+
 		/// <summary>The CutAction image.</summary>
 		internal static Image CutAction
 		{

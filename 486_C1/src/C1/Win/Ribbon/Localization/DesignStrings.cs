@@ -184,5 +184,261 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Hide/Show Items"); }
 		}
+	
+
+		public static string Actions
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Actions"); }
+		}
+
+		public static string AddButton
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Button"); }
+		}
+
+		public static string AddCheckBox
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Check Box"); }
+		}
+
+		public static string AddColorPicker
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Color Picker"); }
+		}
+
+		public static string AddComboBox
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Combo Box"); }
+		}
+
+		public static string AddControlHost
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Control Host"); }
+		}
+
+		public static string AddDatePicker
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Date Picker"); }
+		}
+
+		public static string AddFontComboBox
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Font Combo Box"); }
+		}
+
+		public static string AddGallery
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Gallery"); }
+		}
+
+		public static string AddGroup
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Group"); }
+		}
+
+		public static string AddLabel
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Label"); }
+		}
+
+		public static string AddLauncherButton
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Launcher Button"); }
+		}
+
+		public static string AddMenu
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Menu"); }
+		}
+
+		public static string AddNumericBox
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Numeric Box"); }
+		}
+
+		public static string AddProgressBar
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Progress Bar"); }
+		}
+
+		public static string AddSeparator
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Separator"); }
+		}
+
+		public static string AddSplitButton
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Split Button"); }
+		}
+
+		public static string AddTab
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Tab"); }
+		}
+
+		public static string AddTextBox
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Text Box"); }
+		}
+
+		public static string AddTimePicker
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Time Picker"); }
+		}
+
+		public static string AddToggleButton
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Toggle Button"); }
+		}
+
+		public static string AddToolBar
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Tool Bar"); }
+		}
+
+		public static string AddTrackBar
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Track Bar"); }
+		}
+
+		public static string ChangeImage
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Change Image"); }
+		}
+
+		public static string ColorScheme
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Color Scheme"); }
+		}
+
+		public static string ContextualColor
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Contextual Color"); }
+		}
+
+		public static string Copy
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Copy"); }
+		}
+
+		public static string CopyFailed
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Copy failed: "); }
+		}
+
+		public static string CueBannerColon
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Cue Banner:"); }
+		}
+
+		public static string Cut
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Cut"); }
+		}
+
+		public static string CutFailed
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Cut failed: "); }
+		}
+
+		public static string Delete
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Delete"); }
+		}
+
+		public static string DeleteFailed
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Delete failed: "); }
+		}
+
+		public static string DescriptionColon
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Description:"); }
+		}
+
+		public static string Editable
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Editable"); }
+		}
+
+		public static string HorizontalAlignment
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Horizontal Alignment"); }
+		}
+
+		public static string LabelColon
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Label:"); }
+		}
+
+		public static string MaxTextLength
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Max Text Length"); }
+		}
+
+		public static string MiscSettings
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Misc Settings"); }
+		}
+
+		public static string Miscellaneous
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Miscellaneous"); }
+		}
+
+		public static string Paste
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Paste"); }
+		}
+
+		public static string PasteFailed
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Paste failed: "); }
+		}
+
+		public static string Properties
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Properties"); }
+		}
+
+		public static string RemoveLauncherButton
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Remove Launcher Button"); }
+		}
+
+		public static string SbLeftPaneItems
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Left Pane Items"); }
+		}
+
+		public static string SbRightPaneItems
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Right Pane Items"); }
+		}
+
+		public static string ShowBelowRibbon
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Show Below Ribbon"); }
+		}
+
+		public static string TextAreaWidth
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Text Area Width"); }
+		}
+
+		public static string TextColon
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Text:"); }
+		}
+
+		public static string TextSettings
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Text Settings"); }
+		}
+
+		public static string ToolTipColon
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "ToolTip:"); }
+		}
 	}
 }

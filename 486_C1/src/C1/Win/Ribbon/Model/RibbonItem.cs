@@ -204,6 +204,18 @@ namespace C1.Win.Ribbon
 			set { _toolTip = value ?? string.Empty; }
 		}
 
+#if !C1RIBBON
+		/// <summary>Gets or sets the description line the item shows under its text (in a menu).</summary>
+		[DefaultValue("")]
+		public string Description
+		{
+			get { return _description; }
+			set { _description = value ?? string.Empty; }
+		}
+
+		private string _description = string.Empty;
+
+#endif
 		/// <summary>Gets or sets whether the item answers the user.</summary>
 		[DefaultValue(true)]
 		public virtual bool Enabled
