@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
@@ -921,6 +922,146 @@ namespace NetFx.Tests
             cut.Click += (s, e) => clicks++;
             ribbon.Qat.Items[1].PerformClick();
             Assert.Equal(1, clicks);
+        }
+    }
+    // The design hub (ServiceHolder) over a ribbon on a design surface, and a floatie form of the designer editing
+    // an item through it. Mono's DesignSurface lacks several services the hub asks for; the test adds them as the
+    // designer host would (BehaviorService and DesignerActionUIService are made through their non-public
+    // constructors, as the host makes them).
+    public class RibbonDesignHubTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        static readonly Assembly Ribbon = typeof(C1Ribbon).Assembly;
+
+        class EventService : IDesignerEventService
+        {
+            public IDesignerHost ActiveDesigner { get; set; }
+            public DesignerCollection Designers => new DesignerCollection(new IDesignerHost[] { ActiveDesigner });
+            public event ActiveDesignerEventHandler ActiveDesignerChanged { add { } remove { } }
+            public event DesignerEventHandler DesignerCreated { add { } remove { } }
+            public event DesignerEventHandler DesignerDisposed { add { } remove { } }
+            public event EventHandler SelectionChanged { add { } remove { } }
+        }
+
+        class SerializationService : System.ComponentModel.Design.Serialization.IDesignerSerializationService
+        {
+            public ICollection Deserialize(object serializationData) => new object[0];
+            public object Serialize(ICollection objects) => null;
+        }
+
+        class BindingService : IEventBindingService
+        {
+            public string CreateUniqueMethodName(IComponent component, EventDescriptor e) => component.Site.Name + "_" + e.Name;
+            public ICollection GetCompatibleMethods(EventDescriptor e) => new string[0];
+            public EventDescriptor GetEvent(PropertyDescriptor property) => null;
+            public PropertyDescriptorCollection GetEventProperties(EventDescriptorCollection events) => PropertyDescriptorCollection.Empty;
+            public PropertyDescriptor GetEventProperty(EventDescriptor e) => null;
+            public bool ShowCode() => false;
+            public bool ShowCode(int lineNumber) => false;
+            public bool ShowCode(IComponent component, EventDescriptor e) => false;
+        }
+
+        /// <summary>
+        /// The ribbon's site on the surface, answering too the services Mono's surface lacks. (They are kept out of
+        /// the surface's container: Mono's BehaviorService does not implement Dispose, which the container calls.)
+        /// </summary>
+        class HostSite : ISite
+        {
+            readonly ISite _site;
+            readonly System.Collections.Generic.Dictionary<Type, object> _services = new System.Collections.Generic.Dictionary<Type, object>();
+            public HostSite(ISite site, IDesignerHost host)
+            {
+                _site = site;
+                _services[typeof(IMenuCommandService)] = new MenuCommandService(host);
+                _services[typeof(System.Windows.Forms.Design.Behavior.BehaviorService)] = Activator.CreateInstance(typeof(System.Windows.Forms.Design.Behavior.BehaviorService), true);
+                _services[typeof(DesignerActionUIService)] = Activator.CreateInstance(typeof(DesignerActionUIService), true);
+                // Mono's DesignerActionService constructor is not implemented: the hub only holds the service
+                _services[typeof(DesignerActionService)] = FormatterServices.GetUninitializedObject(typeof(DesignerActionService));
+                _services[typeof(IDesignerEventService)] = new EventService { ActiveDesigner = host };
+                _services[typeof(System.ComponentModel.Design.Serialization.IDesignerSerializationService)] = new SerializationService();
+                _services[typeof(IEventBindingService)] = new BindingService();
+            }
+            public IComponent Component => _site.Component;
+            public IContainer Container => _site.Container;
+            public bool DesignMode => _site.DesignMode;
+            public string Name { get => _site.Name; set => _site.Name = value; }
+            public object GetService(Type t) => _site.GetService(t) ?? (_services.TryGetValue(t, out var o) ? o : null);
+        }
+
+        static void AddHostServices(Component c, IDesignerHost host) => c.Site = new HostSite(c.Site, host);
+
+        static object CreateHub(C1Ribbon ribbon) =>
+            Ribbon.GetType("C1.Win.Ribbon.Design.ServiceHolder").GetMethod("CreateInstance", All).Invoke(null, new object[] { ribbon, null });
+
+        [Fact]
+        public void TextFloatieFormEditsAnItemThroughTheHubAndTheChangeService()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var tab = new RibbonTab("Home");
+                var group = new RibbonGroup { Text = "Clipboard" };
+                var paste = new RibbonButton("Paste");
+                ribbon.Tabs.Add(tab);
+                tab.Groups.Add(group);
+                group.Items.Add(paste);
+                host.Container.Add(paste, "pasteButton");
+
+                var hub = CreateHub(ribbon);
+                Assert.NotNull(hub);
+                Assert.Same(ribbon, hub.GetType().GetProperty("XView", All).GetValue(hub));
+
+                var changed = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => { if (e.Component == paste) changed.Add(e.Member.Name); };
+
+                var form = (Form)Activator.CreateInstance(Ribbon.GetType("C1.Win.Ribbon.Design.TextFloatieForm"), All, null, new object[] { paste }, null);
+                try
+                {
+                    form.GetType().GetMethod("InitFloatieForm", All).Invoke(form, new[] { hub });
+                    TextBox Box(string name) => (TextBox)form.GetType().GetField(name, All).GetValue(form);
+                    Assert.Equal("Paste", Box("txtItemText").Text);
+                    Assert.Equal("", Box("txtItemDescription").Text);
+
+                    Box("txtItemText").Text = "Paste Special";
+                    Box("txtItemDescription").Text = "Choose the format";
+                    Box("txtItemToolTip").Text = "Paste with options";
+                    // Enter in a text box commits the three values
+                    var enter = new KeyPressEventArgs('\r');
+                    form.GetType().GetMethod("txtItem_KeyPress", All).Invoke(form, new object[] { Box("txtItemText"), enter });
+                    Assert.True(enter.Handled);
+                }
+                finally
+                {
+                    form.Dispose();
+                }
+
+                Assert.Equal("Paste Special", paste.Text);
+                Assert.Equal("Choose the format", paste.Description);
+                Assert.Equal("Paste with options", paste.ToolTip);
+                Assert.Equal(new[] { "Description", "Text", "ToolTip" }, changed);
+            }
+        }
+
+        [Fact]
+        public void HubIsNotMadeWithoutADesignerServiceOrASite()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                Assert.Null(CreateHub(ribbon));
+                host.Container.Add(ribbon, "c1Ribbon1");
+                // Mono's surface alone lacks the behaviour and action services the hub needs
+                Assert.Null(CreateHub(ribbon));
+                AddHostServices(ribbon, host);
+                Assert.NotNull(CreateHub(ribbon));
+            }
         }
     }
 }
