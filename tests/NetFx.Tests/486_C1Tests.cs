@@ -1048,6 +1048,44 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TopToolBarFloatieAddsAButtonInOneTransactionThroughTheChangeService()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var hub = CreateHub(ribbon);
+                var bar = ribbon.TopToolBar;
+
+                var events = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanging += (s, e) => { if (e.Component == bar) events.Add("changing " + e.Member.Name); };
+                cs.ComponentChanged += (s, e) => { if (e.Component == bar) events.Add("changed " + e.Member.Name); };
+                host.TransactionClosed += (s, e) => events.Add("transaction " + (e.TransactionCommitted ? "committed" : "cancelled"));
+
+                var ownerType = Ribbon.GetType("C1.Win.Ribbon.Design.TopToolBarFloatieOwner");
+                var owner = Activator.CreateInstance(ownerType, All, null, new object[] { bar }, null);
+                ownerType.GetMethod("InitFloatie", All).Invoke(owner, new[] { hub });
+                try
+                {
+                    // the floatie's actions menu: Add Button
+                    ownerType.GetMethod("addButtonMenuItem_Click", All).Invoke(owner, new object[] { null, EventArgs.Empty });
+                }
+                finally
+                {
+                    ((IDisposable)owner).Dispose();
+                }
+
+                var added = Assert.IsType<RibbonButton>(Assert.Single(bar.Items.Cast<RibbonItem>()));
+                Assert.Equal("Button", added.Text);
+                Assert.Equal(new[] { "changing Items", "changed Items", "transaction committed" }, events);
+            }
+        }
+
+        [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {
             using (var surface = new DesignSurface())
