@@ -57,7 +57,7 @@ namespace C1.Win.Ribbon.Design
             // it as well as cancel the transaction.
             RibbonContextualTabGroup g = base.PasteTabGroup(nd);
             C1Ribbon r = (C1Ribbon)_sh.XView;
-            RibbonTabGroupCollection c = r.ContextualTabGroups;
+            RibbonContextualTabGroupCollection c = r.ContextualTabGroups;
             if (!_sh.ControlChanging("ContextualTabGroups"))
             {
                 g.Dispose();
