@@ -18,7 +18,8 @@ namespace Examples
     /// collection editor; then the ribbon designer's property grid (PropertyGridWithContextMenu): a component is
     /// created on a DesignSurface, a property is changed, and the grid's context menu resets it, telling the
     /// designer's change service; then the quick access toolbar's items editor, opened for RibbonQat.Items, adds an
-    /// item after the one already on the toolbar.
+    /// item after the one already on the toolbar; then the design hub over a ribbon on a DesignSurface: the top tool
+    /// bar's floatie adds a button and the text floatie form renames it, through the change service.
     /// </summary>
     public static class Ribbon
     {
@@ -180,6 +181,94 @@ namespace Examples
             qatEditor.EditValue(new QatContext(qatRibbon.Qat), new ServiceContainer(), qatRibbon.Qat.Items);
             answer.Dispose();
             Console.WriteLine("QAT now: " + string.Join(", ", qatRibbon.Qat.Items.Cast<RibbonItem>().Select(i => i.Text)));
+
+            // the design hub (ServiceHolder) over a ribbon on a DesignSurface: the top tool bar's floatie adds a
+            // button, and the text floatie form renames it, each edit passing the designer's change service
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var hubRibbon = behindTheCheck();
+                host.Container.Add(hubRibbon, "c1Ribbon1");
+                hubRibbon.Site = new HostSite(hubRibbon.Site, host);
+                ((IComponentChangeService)host.GetService(typeof(IComponentChangeService))).ComponentChanged +=
+                    (s, e) => Console.WriteLine("change service: " + e.Component.GetType().Name + "." + e.Member.Name);
+                const BindingFlags any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+                var assembly = typeof(C1Ribbon).Assembly;
+                var hub = assembly.GetType("C1.Win.Ribbon.Design.ServiceHolder").GetMethod("CreateInstance", any)
+                    .Invoke(null, new object[] { hubRibbon, null });
+                var ownerType = assembly.GetType("C1.Win.Ribbon.Design.TopToolBarFloatieOwner");
+                var owner = Activator.CreateInstance(ownerType, any, null, new object[] { hubRibbon.TopToolBar }, null);
+                ownerType.GetMethod("InitFloatie", any).Invoke(owner, new[] { hub });
+                ownerType.GetMethod("addButtonMenuItem_Click", any).Invoke(owner, new object[] { null, EventArgs.Empty });
+                ((IDisposable)owner).Dispose();
+                var added = hubRibbon.TopToolBar.Items[0];
+                Console.WriteLine("top tool bar floatie added: " + added.GetType().Name + " \"" + added.Text + "\"");
+                using (var form = (Form)Activator.CreateInstance(assembly.GetType("C1.Win.Ribbon.Design.TextFloatieForm"), any, null, new object[] { added }, null))
+                {
+                    form.GetType().GetMethod("InitFloatieForm", any).Invoke(form, new[] { hub });
+                    var text = (TextBox)form.GetType().GetField("txtItemText", any).GetValue(form);
+                    text.Text = "Help";
+                    form.GetType().GetMethod("txtItem_KeyPress", any).Invoke(form, new object[] { text, new KeyPressEventArgs('\r') });
+                }
+                Console.WriteLine("text floatie form: the button is now \"" + added.Text + "\"");
+            }
+        }
+
+        /// <summary>
+        /// The ribbon's site on the DesignSurface, answering too the designer services that Mono's surface lacks and
+        /// that the design hub asks for (the example plays the designer host's part).
+        /// </summary>
+        class HostSite : ISite
+        {
+            readonly ISite _site;
+            readonly System.Collections.Generic.Dictionary<Type, object> _services = new System.Collections.Generic.Dictionary<Type, object>();
+            public HostSite(ISite site, IDesignerHost host)
+            {
+                _site = site;
+                _services[typeof(IMenuCommandService)] = new MenuCommandService(host);
+                _services[typeof(System.Windows.Forms.Design.Behavior.BehaviorService)] = Activator.CreateInstance(typeof(System.Windows.Forms.Design.Behavior.BehaviorService), true);
+                _services[typeof(DesignerActionUIService)] = Activator.CreateInstance(typeof(DesignerActionUIService), true);
+                // Mono's DesignerActionService constructor is not implemented; the hub only holds the service
+                _services[typeof(DesignerActionService)] = FormatterServices.GetUninitializedObject(typeof(DesignerActionService));
+                _services[typeof(IDesignerEventService)] = new EventService(host);
+                _services[typeof(System.ComponentModel.Design.Serialization.IDesignerSerializationService)] = new SerializationService();
+                _services[typeof(IEventBindingService)] = new BindingService();
+            }
+            public IComponent Component => _site.Component;
+            public IContainer Container => _site.Container;
+            public bool DesignMode => _site.DesignMode;
+            public string Name { get => _site.Name; set => _site.Name = value; }
+            public object GetService(Type t) => _site.GetService(t) ?? (_services.TryGetValue(t, out var o) ? o : null);
+        }
+
+        class EventService : IDesignerEventService
+        {
+            public EventService(IDesignerHost host) { ActiveDesigner = host; }
+            public IDesignerHost ActiveDesigner { get; }
+            public DesignerCollection Designers => new DesignerCollection(new IDesignerHost[] { ActiveDesigner });
+            public event ActiveDesignerEventHandler ActiveDesignerChanged { add { } remove { } }
+            public event DesignerEventHandler DesignerCreated { add { } remove { } }
+            public event DesignerEventHandler DesignerDisposed { add { } remove { } }
+            public event EventHandler SelectionChanged { add { } remove { } }
+        }
+
+        class SerializationService : System.ComponentModel.Design.Serialization.IDesignerSerializationService
+        {
+            public System.Collections.ICollection Deserialize(object serializationData) => new object[0];
+            public object Serialize(System.Collections.ICollection objects) => null;
+        }
+
+        class BindingService : IEventBindingService
+        {
+            public string CreateUniqueMethodName(IComponent component, EventDescriptor e) => component.Site.Name + "_" + e.Name;
+            public System.Collections.ICollection GetCompatibleMethods(EventDescriptor e) => new string[0];
+            public EventDescriptor GetEvent(PropertyDescriptor property) => null;
+            public PropertyDescriptorCollection GetEventProperties(EventDescriptorCollection events) => PropertyDescriptorCollection.Empty;
+            public PropertyDescriptor GetEventProperty(EventDescriptor e) => null;
+            public bool ShowCode() => false;
+            public bool ShowCode(int lineNumber) => false;
+            public bool ShowCode(IComponent component, EventDescriptor e) => false;
         }
 
         /// <summary>The property grid's context for the toolbar's Items property.</summary>
