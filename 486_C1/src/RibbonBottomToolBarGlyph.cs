@@ -43,7 +43,7 @@ internal class RibbonBottomToolBarGlyph : Glyph
 	internal void UpdateBottomToolBarCandidate()
 	{
 		IRibbonItem selected = null;
-		if (_host.SelectedItem != null && _host.DesignStage == BehaviorMode.Normal)
+		if (_host.SelectedItem != null && _host.DesignStage == DesignStageKind.None)
 		{
 			// Only the selection's owner or the owner's owner are checked, so items nested deeper
 			// than two levels get no marker.

@@ -43,7 +43,7 @@ internal class RibbonConfigToolBarGlyph : Glyph
 	internal void UpdateConfigToolBarCandidate()
 	{
 		IRibbonItem selected = null;
-		if (_host.SelectedItem != null && _host.DesignStage == BehaviorMode.Normal)
+		if (_host.SelectedItem != null && _host.DesignStage == DesignStageKind.None)
 		{
 			// Only two owner levels are checked; anything deeper gets no marker.
 			selected = _host.SelectedItem.Owner;

@@ -325,7 +325,7 @@ internal class RibbonDesignBehavior : System.Windows.Forms.Design.Behavior.Behav
             // Hide editing hint while drag-drop operation is in progress.
             this.designSupport.SetActiveDropDown(null);
 
-            XView view = this.designSupport.DesignSurface;
+            RibbonControlBase view = this.designSupport.DesignSurface;
             if (this.designSupport.IsBlocked)
             {
                 PropertyDescriptor sourceProperty = null;
@@ -806,7 +806,7 @@ internal class RibbonDesignBehavior : System.Windows.Forms.Design.Behavior.Behav
         // position recorded when the drag started.
         if (!commit)
         {
-            XView view = this.designSupport.DesignSurface;
+            RibbonControlBase view = this.designSupport.DesignSurface;
             IRibbonItem item = this.designSupport.SelectedItem;
             C1StatusBar statusBar = this.designSupport.RibbonControl as C1StatusBar;
 

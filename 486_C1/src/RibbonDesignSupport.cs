@@ -75,7 +75,7 @@ internal class RibbonDesignSupport
     // Caches the floatie host.
     IFloatieHost m_floatieHost;
     // Caches the view.
-    XView m_view;
+    RibbonControlBase m_view;
 
     // MenuCommand replacing the Paste command.
     MenuCommand m_pasteCommand;
@@ -133,7 +133,7 @@ internal class RibbonDesignSupport
     }
 
     // Factory.
-    static internal RibbonDesignSupport Create(XView view, IFloatieHost manager)
+    static internal RibbonDesignSupport Create(RibbonControlBase view, IFloatieHost manager)
     {
         // The view must be a Component; a view without a site, such as one outside a design
         // surface, gets null.
@@ -722,7 +722,7 @@ internal class RibbonDesignSupport
     }
 
     // Gets the view.
-    internal XView DesignSurface
+    internal RibbonControlBase DesignSurface
     {
         get { return m_view; }
     }
@@ -1147,7 +1147,7 @@ internal class RibbonDesignSupport
         // Each item drops its design-surface state before the collection is emptied.
         foreach (RibbonItem ri in group.Items)
         {
-            ri.ClearCollectionsOnDesignSurface((IRibbonClientDesigner)m_floatieHost);
+            ri.ClearCollectionsOnDesignSurface((C1.Win.Ribbon.Design.IRibbonClientDesigner)m_floatieHost);
         }
 
         // You have to notify the TypeDescriptor that the RibbonItems are unloaded:

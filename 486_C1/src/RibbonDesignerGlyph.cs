@@ -116,7 +116,7 @@ internal class RibbonDesignerGlyph : Glyph
 
     override public void Paint(PaintEventArgs e)
     {
-        XView view = support.DesignSurface;
+        RibbonControlBase view = support.DesignSurface;
         Point adorner_offset = support.Behaviors.ControlToAdornerWindow(view);
         Pen pen = SystemPens.WindowFrame;
         Graphics graphics = e.Graphics;
@@ -266,7 +266,7 @@ internal class RibbonDesignerGlyph : Glyph
 
         string name_and_type = null;
         Cursor cursor = null;
-        XView view = support.DesignSurface;
+        RibbonControlBase view = support.DesignSurface;
 
         // If the surface or any ancestor control is hidden, nothing is hit. The item becomes null,
         // which clears the selection and leaves a null cursor and null hint.
@@ -434,7 +434,7 @@ internal class RibbonDesignerGlyph : Glyph
 
                 if (support.IsCursorOverGlyph(support.BottomBarGlyph))
                 {
-                    right_pane = support.BottomBarGlyph.IsRightPane;
+                    right_pane = support.BottomBarGlyph.InRightPane;
                     found_item = true;
                 }
                 else if (highlight_item == null)
@@ -483,20 +483,20 @@ internal class RibbonDesignerGlyph : Glyph
             // they overlap.
             if (highlight_item_location == DesignStageKind.None)
             {
-                RibbonItemContainer qat_item = null;
+                IRibbonItem qat_item = null;
 
                 if (support.IsCursorOverGlyph(support.ToolBarGlyph))
-                    qat_item = support.ToolBarGlyph.Container;
+                    qat_item = support.ToolBarGlyph.CurrentToggleGroup;
                 else if (support.IsCursorOverGlyph(support.GroupGlyph))
-                    qat_item = support.GroupGlyph.Container;
+                    qat_item = support.GroupGlyph.CurrentToolBar;
                 else if (support.IsCursorOverGlyph(support.QatGlyph))
-                    qat_item = support.QatGlyph.Container;
+                    qat_item = support.QatGlyph.DisplayedQat;
                 else if (support.IsCursorOverGlyph(support.ConfigGlyph))
-                    qat_item = support.ConfigGlyph.Container;
+                    qat_item = support.ConfigGlyph.CurrentTopToolBar;
                 else if (support.IsCursorOverGlyph(support.TopBarGlyph))
-                    qat_item = support.TopBarGlyph.Container;
+                    qat_item = support.TopBarGlyph.DisplayedBottomToolBar;
                 else if (support.IsCursorOverGlyph(support.ContextGlyph))
-                    qat_item = support.ContextGlyph.Container;
+                    qat_item = support.ContextGlyph.DisplayedConfigToolBar;
 
                 if (qat_item != null)
                 {
@@ -519,25 +519,25 @@ internal class RibbonDesignerGlyph : Glyph
             support.DesignStage = highlight_item_location;
 
             if (support.ToolBarGlyph != null)
-                support.ToolBarGlyph.Invalidate();
+                support.InvalidateRect(support.ToolBarGlyph.Bounds);
 
             if (support.GroupGlyph != null)
-                support.GroupGlyph.Invalidate();
+                support.InvalidateRect(support.GroupGlyph.Bounds);
 
             if (support.QatGlyph != null)
-                support.QatGlyph.Invalidate();
+                support.InvalidateRect(support.QatGlyph.Bounds);
 
             if (support.ContextGlyph != null)
-                support.ContextGlyph.Invalidate();
+                support.InvalidateRect(support.ContextGlyph.Bounds);
 
             if (support.ConfigGlyph != null)
-                support.ConfigGlyph.Invalidate();
+                support.InvalidateRect(support.ConfigGlyph.Bounds);
 
             if (support.TopBarGlyph != null)
-                support.TopBarGlyph.Invalidate();
+                support.InvalidateRect(support.TopBarGlyph.Bounds);
 
             if (support.BottomBarGlyph != null)
-                support.BottomBarGlyph.Invalidate();
+                support.InvalidateRect(support.BottomBarGlyph.Bounds);
 
             // The old item is invalidated only when it changed, because the new item's bounds are
             // invalidated next anyway.

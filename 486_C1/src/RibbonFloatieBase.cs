@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Ribbon;
 using C1.Win.Ribbon.Localization;
-using C1.Win.Xml;
 using C1.Util.Design.Floaties;
 
 #region RibbonFloatieBase
@@ -388,7 +387,7 @@ internal abstract class RibbonFloatieBase : IFloatieOwner, IDisposable
         get { return designer.DesignSurface; }
     }
 
-    bool IFloatieOwner.CanShowFloatieForm
+    internal bool CanShowFloatieForm
     {
         get
         {
@@ -411,7 +410,7 @@ internal abstract class RibbonFloatieBase : IFloatieOwner, IDisposable
         }
     }
 
-    Form IFloatieOwner.FindForm
+    Form IFloatieOwner.Ribbon
     {
         get { return designer.DesignSurface.FindForm(); }
     }
@@ -421,12 +420,12 @@ internal abstract class RibbonFloatieBase : IFloatieOwner, IDisposable
         get { return designer.DesignerEventService; }
     }
 
-    bool IFloatieOwner.MouseInsideElement
+    bool IFloatieOwner.CursorInside
     {
-        get { return CanShowFloatie(); }
+        get { return CanShowFloatieForm && CanShowFloatie(); }
     }
 
-    Point IFloatieOwner.IdealPopupPlacement
+    Point IFloatieOwner.PopupLocation
     {
         get { return GetFloatieLocation(); }
     }
@@ -434,17 +433,17 @@ internal abstract class RibbonFloatieBase : IFloatieOwner, IDisposable
     /// <summary>
     /// Floatie positions are in plain pixels, so there is no scaling.
     /// </summary>
-    double IFloatieOwner.ModelUnitsPerPixel
+    double IFloatieOwner.FloatieOpacity
     {
         get { return 1; }
     }
 
-    void IFloatieOwner.HideActiveFloatieCallback()
+    void IFloatieOwner.KeepShowing()
     {
         HideMainFloatie();
     }
 
-    void IFloatieOwner.ShowFloatieCallback()
+    void IFloatieOwner.AllowFocus()
     {
         OnInplaceEditEnded();
     }

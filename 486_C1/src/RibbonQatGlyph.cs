@@ -42,7 +42,7 @@ internal class RibbonQatGlyph : Glyph
 	internal void UpdateQatCandidate()
 	{
 		IRibbonItem selected = null;
-		if (_host.SelectedItem != null && _host.DesignStage == BehaviorMode.Normal)
+		if (_host.SelectedItem != null && _host.DesignStage == DesignStageKind.None)
 		{
 			// Only the owner and the owner's owner are checked; deeper items get no marker.
 			selected = _host.SelectedItem.Owner;

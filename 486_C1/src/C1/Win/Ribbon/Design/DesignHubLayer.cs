@@ -121,6 +121,20 @@ namespace C1.Win.Ribbon
 		internal XRibbonGroupButton(IRibbonItem item) : base(item)
 		{
 		}
+
+		/// <summary>The element of the group the button drops down.</summary>
+		internal XRibbonElement Group
+		{
+			get { return ((RibbonQatGroupButton)Item).InnerGroup.XRibbonElement; }
+		}
+	}
+
+	/// <summary>The element of the quick access toolbar.</summary>
+	internal class XRibbonQat : GroupElement
+	{
+		internal XRibbonQat(IRibbonItem item) : base(item)
+		{
+		}
 	}
 
 	/// <summary>The pane a drop-down shows its items in.</summary>

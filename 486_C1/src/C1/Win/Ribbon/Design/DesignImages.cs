@@ -267,6 +267,12 @@ namespace C1.Win.Ribbon
 			get { return Blank("DeleteAction", 16); }
 		}
 
+		/// <summary>The cursor over an item while the designer is paused in a drag: the system's move cursor (no image of its own stands in any part).</summary>
+		internal static System.Windows.Forms.Cursor DragMoveCursor
+		{
+			get { return System.Windows.Forms.Cursors.SizeAll; }
+		}
+
 		/// <summary>The CopyAction image.</summary>
 		internal static Image CopyAction
 		{

@@ -440,5 +440,41 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "ToolTip:"); }
 		}
+	
+
+		public static string EditContextTabCaption
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Edit contextual tab caption"); }
+		}
+
+		public static string EditGroupCaption
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Edit group caption"); }
+		}
+
+		public static string EditItemLabel
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Edit item label"); }
+		}
+
+		public static string EditItemText
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Edit item text"); }
+		}
+
+		public static string EditTabCaption
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Edit tab caption"); }
+		}
+
+		public static string ModifyStateOfCheckBox
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Modify the state of the check box"); }
+		}
+
+		public static string SwitchTabPage
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Switch tab page"); }
+		}
 	}
 }

@@ -442,6 +442,8 @@ namespace C1.Win.Ribbon
 				XRibbonElement = new XRibbonCheckBox(this);
 			else if (this is RibbonQatGroupButton)
 				XRibbonElement = new XRibbonGroupButton(this);
+			else if (this is RibbonQat)
+				XRibbonElement = new XRibbonQat(this);
 			else
 				XRibbonElement = new GroupElement(this);
 #endif
