@@ -1086,6 +1086,49 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ToggleButtonEditorFormPressesTheButtonAndNamesItsToggleGroupThroughTheOtherHub()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var group = ribbon.Tabs.Add("Home").Groups.Add("Font");
+                var bold = new RibbonToggleButton { Text = "Bold" };
+                group.Items.Add(bold);
+                host.Container.Add(bold, "boldButton");
+                var changed = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => { if (e.Component == bold) changed.Add(e.Member.Name + "=" + e.NewValue); };
+
+                // the version of the hub the control designers of src/ use (RibbonDesignSupport)
+                var support = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, null });
+                Assert.NotNull(support);
+                var form = (Form)Activator.CreateInstance(Ribbon.GetType("ToggleButtonEditorForm"), All, null, new object[] { bold }, null);
+                try
+                {
+                    form.GetType().GetMethod("AttachHost", All).Invoke(form, new[] { support });
+                    T Field<T>(string name) => (T)form.GetType().GetField(name, All).GetValue(form);
+                    Assert.False(Field<CheckBox>("chkPressed").Checked);
+                    Assert.True(Field<TextBox>("txtToggleGroupName").Enabled);
+
+                    Field<CheckBox>("chkPressed").Checked = true;
+                    Field<TextBox>("txtToggleGroupName").Text = "style";
+                    form.GetType().GetMethod("txtToggleGroupName_KeyPress", All).Invoke(form, new object[] { null, new KeyPressEventArgs('\r') });
+                }
+                finally
+                {
+                    form.Dispose();
+                }
+                Assert.True(bold.Pressed);
+                Assert.Equal("style", bold.ToggleGroupName);
+                Assert.Equal(new[] { "Pressed=True", "ToggleGroupName=style" }, changed);
+            }
+        }
+
+        [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {
             using (var surface = new DesignSurface())
