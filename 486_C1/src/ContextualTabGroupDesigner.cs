@@ -56,7 +56,7 @@ internal class ContextualTabGroupDesigner : RibbonFloatieBase
 		
 		RibbonContextualTabGroup htg = base.CreateContextualTabGroup(element);
 		C1Ribbon ribbon = (C1Ribbon)this.designer.DesignSurface;
-		RibbonTabGroupCollection col = ribbon.ContextualTabGroups;
+		RibbonContextualTabGroupCollection col = ribbon.ContextualTabGroups;
 		// If the change notification is refused, the new group is disposed and the transaction
 		// cancelled, so nothing stays half-added.
 		if (!designer.TryNotifyPropertyChanging("ContextualTabGroups")) { htg.Dispose(); tx.Cancel(); return null; }

@@ -2,7 +2,9 @@
 // glyphs and behaviour, src/RibbonFloatieBase.cs, src/FloatieFormBase.cs, C1RibbonDesigner, C1StatusBarDesigner) names
 // and no part holds: the floatie host contract the control designers implement (IFloatieHost), the design stage
 // (DesignStageKind), the in-place text editor (InplaceEditor), the property lookups and error sink its floatie forms
-// call on RibbonDesignSupport (RibbonDesignSupportNames) and the loading of clipboard XML (XmlDocumentExt).
+// call on RibbonDesignSupport (RibbonDesignSupportNames), the loading of clipboard XML (XmlDocumentExt) and the
+// floatie form of an item's miscellaneous settings that the floaties of this version open (FloatieTarget, the twin of
+// MiscsFloatieForm on FloatieFormBase).
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -187,5 +189,58 @@ internal static class RibbonDesignSupportNames
 		{
 			get { return support.DesignerClient; }
 		}
+	}
+}
+
+/// <summary>
+/// The floatie form of a component's miscellaneous settings (new FloatieTarget(component), shown by
+/// IFloatieHost.ShowFloatieForm): its Enabled and Visible settings, those of them it has, each set through its
+/// property so the change service records the edit; the reset link puts them back to their defaults.
+/// </summary>
+internal class FloatieTarget : FloatieFormBase
+{
+	private static readonly string[] Settings = new string[] { "Enabled", "Visible" };
+	private readonly CheckBox[] _boxes = new CheckBox[Settings.Length];
+
+	public FloatieTarget(Component component)
+	{
+		this.component = component;
+		this.captionLabel.Text = C1.Win.Ribbon.Localization.DesignStrings.MiscStrings.MiscSettings;
+		for (int i = 0; i < Settings.Length; i++)
+		{
+			CheckBox box = new CheckBox();
+			box.Text = Settings[i];
+			box.AutoSize = true;
+			box.Location = new Point(8, 8 + i * 22);
+			box.Visible = TypeDescriptor.GetProperties(component)[Settings[i]] != null;
+			string name = Settings[i];
+			box.CheckedChanged += delegate { SetPropertyValue(name, box.Checked); };
+			_boxes[i] = box;
+			this.contentPanel.Controls.Add(box);
+		}
+	}
+
+	protected override void LoadPropertyValues()
+	{
+		for (int i = 0; i < Settings.Length; i++)
+		{
+			object value = GetPropertyValue(Settings[i]);
+			if (value is bool)
+				_boxes[i].Checked = (bool)value;
+		}
+	}
+
+	protected override bool CanReset()
+	{
+		foreach (string setting in Settings)
+			if (CanResetProperty(setting))
+				return true;
+		return false;
+	}
+
+	protected override void ResetProperties()
+	{
+		foreach (string setting in Settings)
+			ResetProperty(setting);
 	}
 }

@@ -308,11 +308,11 @@ class RibbonBottomToolBarFloatie : RibbonFloatieBase
 	/// </summary>
 	private void mia8_Click(object sender, EventArgs e)
 	{
-		ControlHostPickerDialog frm = new ControlHostPickerDialog(designer.DesignerHost, true);
+		C1.Win.Ribbon.Design.ControlHostForm frm = new C1.Win.Ribbon.Design.ControlHostForm(designer.DesignerHost, true);
 		RibbonItem item = null;
 
 		if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
-			item = (RibbonItem)frm.ItemConstructor.Invoke(new object[0]);
+			item = (RibbonItem)frm.ConstructorInfo.Invoke(new object[0]);
 
 		// The dialog is disposed before the add so that it is released even when no item was
 		// chosen.

@@ -476,5 +476,11 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Switch tab page"); }
 		}
+	
+
+		public static string AddRadioButton
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Radio Button"); }
+		}
 	}
 }
