@@ -204,6 +204,18 @@ namespace C1.Win.Ribbon
 			set { _toolTip = value ?? string.Empty; }
 		}
 
+#if !C1RIBBON
+		/// <summary>Gets or sets the description line the item shows under its text (in a menu).</summary>
+		[DefaultValue("")]
+		public string Description
+		{
+			get { return _description; }
+			set { _description = value ?? string.Empty; }
+		}
+
+		private string _description = string.Empty;
+
+#endif
 		/// <summary>Gets or sets whether the item answers the user.</summary>
 		[DefaultValue(true)]
 		public virtual bool Enabled
@@ -417,7 +429,23 @@ namespace C1.Win.Ribbon
 #if C1RIBBON
 			XRibbonElement = new XRibbonElement(this);
 #else
-			XRibbonElement = new GroupElement(this);
+			// the element kinds the designers tell apart (Design/DesignHubLayer.cs)
+			if (this is RibbonButton)
+				XRibbonElement = new XRibbonButton(this);
+			else if (this is RibbonMenu)
+				XRibbonElement = new XRibbonMenu(this);
+			else if (this is RibbonSplitButton)
+				XRibbonElement = new XRibbonSplitButton(this);
+			else if (this is RibbonGallery)
+				XRibbonElement = new XRibbonGallery(this);
+			else if (this is RibbonCheckBox)
+				XRibbonElement = new XRibbonCheckBox(this);
+			else if (this is RibbonQatGroupButton)
+				XRibbonElement = new XRibbonGroupButton(this);
+			else if (this is RibbonQat)
+				XRibbonElement = new XRibbonQat(this);
+			else
+				XRibbonElement = new GroupElement(this);
 #endif
 		}
 
