@@ -26,7 +26,7 @@ namespace C1.Win.MisaVia
     [ToolboxBitmap(typeof(C1Calendar), "C1Calendar.png")]
     [ToolboxItem(true)]
     [C1Description("C1Calendar", "Represents a fully-functional Outlook-style calendar.")]
-    [Designer(typeof(C1CalendarDesigner))]
+    [Designer("C1.Win.MisaVia.Design.C1CalendarDesigner, C1.Win.MisaVia.4.Design")]
     public class C1Calendar : C1.Framework.XView, ISupportInitialize, IC1ThemeControl
     {
         private System.Drawing.Font _curFont;
@@ -282,7 +282,7 @@ namespace C1.Win.MisaVia
         [RefreshProperties(RefreshProperties.All)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         [C1Description("Theme", "The Theme object determining the control appearance.")]
-        [Editor(typeof(BaseThemeEditor), typeof(UITypeEditor))]
+        [Editor("C1.Win.MisaVia.Design.BaseThemeEditor, C1.Win.MisaVia.4.Design", typeof(UITypeEditor))]
         public CalendarTheme Theme
         {
             get { return _calendar.Theme; }
@@ -1153,7 +1153,7 @@ namespace C1.Win.MisaVia
                 t.BaseFont = Font;
             }
 
-            t.ToolTipBackgroundGradient = themeProxy.GetEnum("MisaVia\\C1Calendar\\Common\\ToolTipBackgroundGradient", BackgroundGradient.FromColor);
+            t.ToolTipBackgroundGradient = themeProxy.GetEnum("MisaVia\\C1Calendar\\Common\\ToolTipBackgroundGradient", BackgroundGradient.Automatic);
             t.ToolTipRoundedCorners = themeProxy.GetBool("MisaVia\\C1Calendar\\Common\\ToolTipRoundedCorners", false);
             C1FrameworkHelper.ApplyStyle(themeProxy, t.Common, "MisaVia\\C1Calendar\\Common\\Common\\");
 

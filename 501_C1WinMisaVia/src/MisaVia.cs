@@ -32,7 +32,7 @@ namespace C1.Win.MisaVia
 	[ToolboxBitmap(typeof(MisaVia), "MisaVia.png")]
 	[C1Description("MisaVia", "Represents a fully-functional Outlook-style schedule.")]
 	[Docking(DockingBehavior.Ask)]
-	[Designer(typeof(MisaViaDesigner))]
+	[Designer("C1.Win.MisaVia.Design.MisaViaDesigner, C1.Win.MisaVia.4.Design")]
 	public class MisaVia : UserControl, ISite, IServiceProvider, ISupportInitialize, IC1ThemeControl
 	{
 
@@ -814,7 +814,7 @@ namespace C1.Win.MisaVia
 		[ParenthesizePropertyName(true)]
 		[RefreshProperties(RefreshProperties.All)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
-		[Editor(typeof(BaseThemeEditor), typeof(UITypeEditor))]
+		[Editor("C1.Win.MisaVia.Design.BaseThemeEditor, C1.Win.MisaVia.4.Design", typeof(UITypeEditor))]
 		public C1.Win.MisaVia.UI.ScheduleTheme Theme
 		{
 			get { return _theme; }
@@ -1128,7 +1128,7 @@ namespace C1.Win.MisaVia
 		/// </summary>
 		[C1Category("Behavior")]
 		[C1Description("EditOptions", "Determines which actions are allowed to the end-user.")]
-		[Editor(typeof(C1.Design.FlagsUITypeEditor), typeof(UITypeEditor))]
+		[Editor("C1.Design.FlagsUITypeEditor, C1.Win.MisaVia.4.Design", typeof(UITypeEditor))]
 		[DefaultValue(EditOptions.All)]
 		public EditOptions EditOptions
 		{
@@ -3177,7 +3177,7 @@ namespace C1.Win.MisaVia
 				itm.BaseFont = Font;
 			}
 			itm.PaletteType = proxy.GetEnum("MisaVia\\MisaVia\\Palette\\PaletteType", PaletteType.Office2010);
-			itm.ToolTipBackgroundGradient = proxy.GetEnum(path + "ToolTipBackgroundGradient", BackgroundGradient.Solid);
+			itm.ToolTipBackgroundGradient = proxy.GetEnum(path + "ToolTipBackgroundGradient", BackgroundGradient.None);
 			itm.ToolTipRoundedCorners = proxy.GetBool(path + "ToolTipRoundedCorners", false);
 			BackColor = proxy.GetColor(path + "BackColor");
 			C1FrameworkHelper.ApplyStyle(proxy, itm.Common, path + "Common\\");

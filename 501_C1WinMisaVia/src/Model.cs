@@ -548,8 +548,8 @@ namespace C1.Win.MisaVia
             _im = new ImageElement();
             _im.Style = new Style();
             _im.Style.Padding = new Thickness(4);
-            _im.Style.ImageAlignment = ImageAlignment.Center;
-            _im.Style.ImageScaling = ImageScaling.Uniform;
+            _im.Style.ImageAlignment = ImageAlignment.CenterCenter;
+            _im.Style.ImageScaling = ImageScaling.Scale;
 
             _dates = new TextElement("");
 

@@ -11,15 +11,15 @@ namespace C1.Util.Licensing
 	public static class ProviderInfo
 	{
 		/// <summary>Checks the licence of a component; with no licence to be had, always refuses.</summary>
-		public static void Validate(Type type, object instance)
+		public static License Validate(Type type, object instance)
 		{
 			throw new LicenseException(type, instance, "No valid licence was found for " + type.FullName + ".");
 		}
 
 		/// <summary>Checks the licence of a component against a runtime key; with no licence to be had, always refuses.</summary>
-		public static void Validate(Type type, object instance, Assembly assembly, string runtimeKey)
+		public static License Validate(Type type, object instance, Assembly assembly, string runtimeKey)
 		{
-			Validate(type, instance);
+			return Validate(type, instance);
 		}
 
 		/// <summary>Checks the licence installed for design time; with no licence to be had, the result is never valid.</summary>

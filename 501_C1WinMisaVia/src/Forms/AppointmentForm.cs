@@ -1385,7 +1385,7 @@ namespace C1.Win.MisaVia.Forms
 
     internal static Control GetFocusedControl()
     {
-      IntPtr focus = Win32.GetFocus();
+      IntPtr focus = UI.Win32.GetFocus();
       if (focus != IntPtr.Zero)
       {
         Control control = Control.FromHandle(focus);

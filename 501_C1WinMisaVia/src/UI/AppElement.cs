@@ -257,7 +257,7 @@ namespace C1.Win.MisaVia.UI
             Color c = (_appointment.Label != null && !(Color.Empty.Equals(_appointment.Label.Color))) ? _appointment.Label.Color : Color.White;
             _editor.Style.Hot.BackColor = Style.BackColor = c;
             Style.BackColor2 = _backColor;
-            Style.GradientMode = GradientMode.ForwardDiagonal;
+            Style.GradientMode = GradientMode.DiagonalDown;
             if (Horizontal)
             {
                 Style.Shadow = false;
@@ -631,7 +631,7 @@ namespace C1.Win.MisaVia.UI
         internal void SetBackColor2(Color value)
         {
             Style.BackColor2 = value;
-            Style.GradientMode = GradientMode.ForwardDiagonal;
+            Style.GradientMode = GradientMode.DiagonalDown;
         }
 
         #region Rendering

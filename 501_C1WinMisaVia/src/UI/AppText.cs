@@ -34,7 +34,7 @@ namespace C1.Win.MisaVia.UI
 			ImageStyle.Padding = new Thickness(0);
 			ImageStyle.Margins = new Thickness(0);
 			ImageStyle.VerticalAlignment = Alignment.Far;
-			ImageStyle.ImageScaling = ImageScaling.ScaleDwon;
+			ImageStyle.ImageScaling = ImageScaling.Scale;
 		}
 		private Style _imageStyle;
 
@@ -108,7 +108,7 @@ namespace C1.Win.MisaVia.UI
 			if (this.milliseconds >= SystemInformation.DoubleClickTime)
 			{
 				StopTimer();
-				SetFlags(ElementFlags.Editing, true);
+				SetFlags(default(ElementFlags), true);
 				_editor = new AppointmentEditor(this);
 				_edit = true;
 				_owner.Children.Add(_editor);
@@ -234,7 +234,7 @@ namespace C1.Win.MisaVia.UI
 			if (!_edit)
 			{
 				Visible = true;
-				SetFlags(ElementFlags.Editing, false);
+				SetFlags(default(ElementFlags), false);
 				if (_editor != null)
 				{
 					_owner.Children.Remove(_editor);

@@ -143,7 +143,7 @@ namespace C1.Win.MisaVia.UI
                         st.Border = new Thickness(1, 0, 0, 0);
                         st.Corners = new Corners(0);
                         st.GradientMode = GradientMode.None;
-                        st.VerticalAlignment = Alignment.Stretch;
+                        st.VerticalAlignment = Alignment.Spread;
 
                         this[1, 0].Element = new ValueElement(st, "");
                         this[1, 0].RowSpan = rows - 1;
@@ -287,7 +287,7 @@ namespace C1.Win.MisaVia.UI
             {
                 CultureInfo ci = _ci.CultureInfo;
 
-                TextDirection textDirection = TextDirection.Horizontal;
+                TextDirection textDirection = TextDirection.Normal;
                 // Japanese, Chinese, Korean and right-to-left cultures draw the panel caption
                 // vertically.
                 if (ci.TwoLetterISOLanguageName == "ja" ||
@@ -295,7 +295,7 @@ namespace C1.Win.MisaVia.UI
                     ci.TwoLetterISOLanguageName == "ko" ||
                     RightToLeft)
                 {
-                    textDirection = TextDirection.Vertical;
+                    textDirection = TextDirection.Down;
                 }
                 Style sExtras = _palette.NavigationPane;
                 if (RightToLeft)

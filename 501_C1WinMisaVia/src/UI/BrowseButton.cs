@@ -60,8 +60,8 @@ namespace C1.Win.MisaVia.UI
 			this.Increment = increment;
 			this._image = new ImageElement(image);
 			this._image.Style = new C1.Framework.Style();
-			this._image.Style.ImageAlignment = ImageAlignment.Near;
-			this._image.Style.ImageScaling = ImageScaling.Default;
+			this._image.Style.ImageAlignment = ImageAlignment.LeftTop;
+			this._image.Style.ImageScaling = ImageScaling.Clip;
 			this.Children.Add(this._image);
 		}
 
@@ -161,8 +161,8 @@ namespace C1.Win.MisaVia.UI
 					this._text = null;
 					this._image = new ImageElement(value);
 					this._image.Style = new C1.Framework.Style();
-					this._image.Style.ImageAlignment = ImageAlignment.Near;
-					this._image.Style.ImageScaling = ImageScaling.Default;
+					this._image.Style.ImageAlignment = ImageAlignment.LeftTop;
+					this._image.Style.ImageScaling = ImageScaling.Clip;
 					this.Children.Add(this._image);
 				}
 			}

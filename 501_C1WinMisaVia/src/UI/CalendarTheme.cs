@@ -14,7 +14,7 @@ namespace C1.Win.MisaVia.UI
 {
 	#region CalendarTheme
 	[SmartAssembly.Attributes.DoNotObfuscateType]
-	[TypeConverterAttribute(typeof(C1.Win.MisaVia.Design.BaseThemeConverter))]
+	[TypeConverterAttribute("C1.Win.MisaVia.Design.BaseThemeConverter, C1.Win.MisaVia.4.Design")]
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
 	public class CalendarTheme : BaseTheme
 	{
@@ -519,7 +519,7 @@ namespace C1.Win.MisaVia.UI
             {
                 // The value is stored as the enum's integer and is parsed back with Int32.Parse,
                 // matching WriteCustomData.
-                _toolTipBackgroundGradient = (C1.Win.C1SuperTooltip.BackgroundGradient)Int32.Parse(childNode.InnerText);
+                _toolTipBackgroundGradient = (C1.Win.SuperTooltip.BackgroundGradient)Int32.Parse(childNode.InnerText);
             }
         }
 

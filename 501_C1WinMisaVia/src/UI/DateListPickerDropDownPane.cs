@@ -29,7 +29,7 @@ namespace C1.Win.MisaVia.UI
 		internal DateListPickerDropDownPane(DateListPicker ownerMonthPicker)
 		{
 			// Flagged as a pane so the framework treats it as the popup's top-level content.
-			SetFlags(ElementFlags.IsPane, true);
+			SetFlags(default(ElementFlags), true);
 			this.Style = _st;
 			this._ownerDropDown = ownerMonthPicker;
 		}

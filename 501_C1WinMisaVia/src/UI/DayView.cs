@@ -417,7 +417,7 @@ namespace C1.Win.MisaVia.UI
 					}
 					if (grid.Width != width)
 					{
-						grid.SetColumnsWidth(width);
+						grid.SetColumnsWidth(width, -1, 0);
 						grid.SetSlotsWidth(width);
 					}
 					remain -= (width + delta);
@@ -668,7 +668,7 @@ namespace C1.Win.MisaVia.UI
 			{
 				if (element.AutoSize)
 				{
-					element.SetFlags(Element.ElementFlags.SizeDirty, true);
+					element.SetFlags(Element.ElementFlags.Dirty, true);
 					element.Layout(g);
 				}
 			}

@@ -142,7 +142,7 @@ namespace C1.Win.MisaVia.UI
 			if (_host == null)
 				return false;
 			_host.Cursor = _dragCursor;
-			return _owner.IsDragPointValid(e, this);
+			return _owner.IsDragPointValid(e, (AppElement)this);
 		}
 
 		protected virtual void StartDragging(MouseEventArgs e)

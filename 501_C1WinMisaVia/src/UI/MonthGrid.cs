@@ -116,12 +116,12 @@ namespace C1.Win.MisaVia.UI
 					// alternate one.
 					if ((firstDate.Month - DateTime.Today.Month) % 2 == 0)
 					{
-						_slotsGrid[week, j].Element = DayCell.CreateMonthCell(this, firstDate, false, null, null, _ci.CultureInfo, shortDateFormat);
+						_slotsGrid[week, j].Element = DayCell.CreateMonthCell(this, firstDate, false, null, null, _ci.CultureInfo);
 					}
 					else
 					{
 						_slotsGrid[week, j].Element = DayCell.CreateMonthCell(this, firstDate, true, _sTitleOrdinalAlternate, _sDayOrdinalAlternate,
-							_ci.CultureInfo, shortDateFormat);
+							_ci.CultureInfo);
 					}
 					firstDate = firstDate.AddDays(1);
 				}

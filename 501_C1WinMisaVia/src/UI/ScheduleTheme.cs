@@ -18,7 +18,7 @@ namespace C1.Win.MisaVia.UI
 	/// <summary>
 	/// Represents a custom UI theme.
 	/// </summary>
-	[TypeConverter(typeof(C1.Win.MisaVia.Design.BaseThemeConverter))]
+	[TypeConverter("C1.Win.MisaVia.Design.BaseThemeConverter, C1.Win.MisaVia.4.Design")]
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
     [SmartAssembly.Attributes.DoNotObfuscateType]
 	public class ScheduleTheme : BaseTheme
@@ -41,14 +41,14 @@ namespace C1.Win.MisaVia.UI
 		internal ScheduleTheme()
 		{
 			_toolTipRoundedCorners = true;
-			_toolTipBackgroundGradient = BackgroundGradient.Vertical;
+			_toolTipBackgroundGradient = BackgroundGradient.Automatic;
 			Common.Border = new Thickness(0, 0, 1, 1);
 			Common.HorizontalAlignment = Alignment.Near;
 
 			Header = new C1.Framework.Style();
 			Header.ChildSpacing = new Size(2,2);
 			Header.HorizontalAlignment = Alignment.Near;
-			Header.VerticalAlignment = Alignment.NearOutside;
+			Header.VerticalAlignment = Alignment.Near;
 			Header.Border = new Thickness(0, 0, 0, 0);
 			Header.Padding = new Thickness(0, 0, 0, 4);
 			Header.GradientMode = GradientMode.None;
@@ -56,11 +56,11 @@ namespace C1.Win.MisaVia.UI
 			Title = new C1.Framework.Style();
 			Title.ChildSpacing = new Size(2,2);
 			Title.HorizontalAlignment = Alignment.Near;
-			Title.VerticalAlignment = Alignment.NearOutside;
+			Title.VerticalAlignment = Alignment.Near;
 			Title.ForeColor = Color.Black;
 
 			Info = new C1.Framework.Style();
-			Info.VerticalAlignment = Alignment.NearOutside;
+			Info.VerticalAlignment = Alignment.Near;
 			Info.ForeColor = Color.Black;
 			Info.HorizontalAlignment = Alignment.Far;
 			Info.Format = "D";
@@ -77,8 +77,8 @@ namespace C1.Win.MisaVia.UI
 
 			MonthViewGridHeader = new C1.Framework.Style();
 			MonthViewGridHeader.Format = "dddd";
-			MonthViewGridHeader.HorizontalAlignment = Alignment.NearOutside;
-			MonthViewGridHeader.VerticalAlignment = Alignment.NearOutside;
+			MonthViewGridHeader.HorizontalAlignment = Alignment.Near;
+			MonthViewGridHeader.VerticalAlignment = Alignment.Near;
 			MonthViewGridHeader.Padding = new Thickness(2, 2, 2, 4);
 			MonthViewGridHeader.WordWrap = false;
 			MonthViewGridHeader.Border = new Thickness(0, 0, 1, 0);
@@ -152,7 +152,7 @@ namespace C1.Win.MisaVia.UI
 			CurrentTimeVertical.Border = new Thickness(0, 0, 1, 0);
 
 			DayViewDayName = new C1.Framework.Style();
-			DayViewDayName.HorizontalAlignment = Alignment.NearOutside;
+			DayViewDayName.HorizontalAlignment = Alignment.Near;
 			DayViewDayName.VerticalAlignment = Alignment.Far;
 			DayViewDayName.Format = "M";
 			DayViewDayName.WordWrap = false;
@@ -1369,7 +1369,7 @@ namespace C1.Win.MisaVia.UI
 
 			theme.CurrentTimeVertical.BackColor2 =
 			theme.CurrentTime.BackColor2 = Color.FromArgb(255, 207, 99);
-			theme.CurrentTime.GradientMode = GradientMode.Gradient;
+			theme.CurrentTime.GradientMode = GradientMode.Vertical;
 			theme.CurrentTimeVertical.GradientMode = GradientMode.Horizontal;
 			theme.CurrentTimeVertical.BorderColor =
 			theme.CurrentTime.BorderColor = Color.FromArgb(189, 85, 0);
@@ -1383,7 +1383,7 @@ namespace C1.Win.MisaVia.UI
 			theme.Today.GradientMode =
 			theme.DayViewDayName.GradientMode =
 			theme.MonthDayHeader.GradientMode =
-			theme.WeekDayHeader.GradientMode = GradientMode.Gradient;
+			theme.WeekDayHeader.GradientMode = GradientMode.Vertical;
 
 			// One Blend instance is shared by all four styles, so the Positions and Factors set
 			// below apply to every one of them.
@@ -1408,7 +1408,7 @@ namespace C1.Win.MisaVia.UI
 			// The hot style is cloned after the normal pane settings, so it starts from them and
 			// then changes only the gradient.
 			theme.NavigationPane.Hot = theme.NavigationPane.Clone();
-			theme.NavigationPane.Hot.GradientMode = GradientMode.Gradient;
+			theme.NavigationPane.Hot.GradientMode = GradientMode.Vertical;
 			theme.NavigationPane.Hot.GradientBlend = new Blend(3);
 			theme.NavigationPane.Hot.GradientBlend.Positions = new float[] { 0f, 0.5f, 1f };
 			theme.NavigationPane.Hot.GradientBlend.Factors = new float[] { 0.1f, 1f, 0.1f };
@@ -1416,8 +1416,8 @@ namespace C1.Win.MisaVia.UI
 			// Buttons are derived from the day name style, so they follow its colours and gradient
 			// unless overridden here.
 			theme.Button = theme.DayViewDayName.Clone();
-			theme.Button.HorizontalAlignment = Alignment.NearOutside;
-			theme.Button.VerticalAlignment = Alignment.NearOutside;
+			theme.Button.HorizontalAlignment = Alignment.Near;
+			theme.Button.VerticalAlignment = Alignment.Near;
 			theme.Button.Border = new Thickness(1);
 			theme.Button.Padding = new Thickness(2);
 			theme.Button.Font = new Font("Wingdings", 8f, FontStyle.Bold);
@@ -1569,7 +1569,7 @@ namespace C1.Win.MisaVia.UI
 			theme.Today.BackColor2 = Color.FromArgb(255, 218, 108);
 			theme.Today.ForeColor = Color.Black;
 			theme.Today.BorderColor = Color.FromArgb(235, 137, 0);
-			theme.Today.GradientMode = GradientMode.Gradient;
+			theme.Today.GradientMode = GradientMode.Vertical;
 			theme.Today.GradientBlend = new Blend(4);
 			theme.Today.GradientBlend.Positions = new float[] { 0.0f, 0.45f, 0.58f, 1.0f };
 			theme.Today.GradientBlend.Factors = new float[] { 0.1f, 0.3f, 1.0f, 0.55f };
@@ -1587,13 +1587,13 @@ namespace C1.Win.MisaVia.UI
 			theme.NavigationPane.GradientBlend.Positions = new float[] { 0f, 1f };
 			theme.NavigationPane.GradientBlend.Factors = new float[] { 0f, 1f };
 			theme.NavigationPane.Hot = theme.NavigationPane.Clone();
-			theme.NavigationPane.Hot.GradientMode = GradientMode.Gradient;
+			theme.NavigationPane.Hot.GradientMode = GradientMode.Vertical;
 			theme.NavigationPane.Hot.GradientBlend = new Blend(3);
 			theme.NavigationPane.Hot.GradientBlend.Positions = new float[] { 0f, 0.5f, 1f };
 			theme.NavigationPane.Hot.GradientBlend.Factors = new float[] { 0.1f, 1f, 0.1f };
 			theme.Button = theme.DayViewDayName.Clone();
-			theme.Button.HorizontalAlignment = Alignment.NearOutside;
-			theme.Button.VerticalAlignment = Alignment.NearOutside;
+			theme.Button.HorizontalAlignment = Alignment.Near;
+			theme.Button.VerticalAlignment = Alignment.Near;
 			theme.Button.Padding = new Thickness(1, 0, 0, 0);
 			theme.Button.Margins = new Thickness(1);
 			theme.Button.Border = new Thickness(0);
@@ -1939,9 +1939,9 @@ namespace C1.Win.MisaVia.UI
 				{
 					C1.Framework.Style s = this.DayViewDayName.Clone();
 					s.Font = new Font(s.Font.Name, 8, s.Font.Style);
-					s.HorizontalAlignment = Alignment.NearOutside;
-					s.VerticalAlignment = Alignment.NearOutside;
-					if (s.GradientMode == GradientMode.Gradient)
+					s.HorizontalAlignment = Alignment.Near;
+					s.VerticalAlignment = Alignment.Near;
+					if (s.GradientMode == GradientMode.Vertical)
 						s.GradientMode = GradientMode.Horizontal;
 					s.Border = new Thickness(1, 1, 0, 1);
 					// The hot state copies the font, alignment and border, so hovering changes
@@ -1951,7 +1951,7 @@ namespace C1.Win.MisaVia.UI
 						s.Hot.Font = s.Font;
 						s.Hot.HorizontalAlignment = s.HorizontalAlignment;
 						s.Hot.VerticalAlignment = s.VerticalAlignment;
-						s.Hot.GradientMode = GradientMode.Gradient;
+						s.Hot.GradientMode = GradientMode.Vertical;
 						s.Hot.Border = s.Border;
 					}
 					SetStyle(s, "WeekTab");
@@ -1980,7 +1980,7 @@ namespace C1.Win.MisaVia.UI
 						s.Hot = s.Clone();
 						if (s.Hot.GradientMode == GradientMode.None)
 						{
-							s.Hot.GradientMode = GradientMode.Gradient;
+							s.Hot.GradientMode = GradientMode.Vertical;
 							s.GradientBlend = new Blend(3);
 							s.GradientBlend.Positions = new float[] { 0f, 0.5f, 1f };
 							s.GradientBlend.Factors = new float[] { 0.1f, 1f, 0.1f };

@@ -39,7 +39,7 @@ namespace C1.Win.MisaVia.UI
         protected char _nextChar = '4';
         [CLSCompliant(false)]
         protected char _prevChar = '3';
-        internal BackgroundGradient _toolTipBackgroundGradient = BackgroundGradient.BlueAndWhiteGradient;
+        internal BackgroundGradient _toolTipBackgroundGradient = BackgroundGradient.Blue;
 
         #endregion
 
@@ -448,6 +448,13 @@ namespace C1.Win.MisaVia.UI
         }
 
         #endregion
+
+        /// <summary>Releases the theme's styles (written from the themes' RemoveTheme).</summary>
+        internal void DisposeStyles()
+        {
+            foreach (C1.Framework.Style style in this)
+                style.Dispose();
+        }
 
         #region IDisposable Members
 

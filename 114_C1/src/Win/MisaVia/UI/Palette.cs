@@ -164,8 +164,9 @@ namespace C1.Win.MisaVia.UI
 				
 		#region Protected
 
-		internal void ApplyTheme(ScheduleTheme scheduleTheme)
+		internal virtual void UpdateStyles(ScheduleTheme scheduleTheme)
 		{
+			_theme = scheduleTheme;
 			// Only Office2007 gets the gradient header layout. Every other type, Office2010
 			// included, uses SetOffice7Style.
 			if (this.paletteType == PaletteType.Office2007)
@@ -178,20 +179,20 @@ namespace C1.Win.MisaVia.UI
 
 		private void SetOffice2007Style(ScheduleTheme scheduleTheme)
 		{
-			SetCommonStyle(scheduleTheme);
+			UpdateSlotStyles(scheduleTheme);
 
 			// Only WeekTab and DayViewDayName get a contrast correction, because in these styles
 			// the text sits right on the palette background.
-			WeekTab = CloneWithColors(scheduleTheme.WeekTab, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
-			Palette.EnsureReadableForeColor(WeekTab);
-			DayViewDayName = CloneWithColors(scheduleTheme.DayViewDayName, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
-			Palette.EnsureReadableForeColor(DayViewDayName);
+			WeekTab = GetPaletteStyle(scheduleTheme.WeekTab, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
+			Palette.ContrastStyleForeground(WeekTab);
+			DayViewDayName = GetPaletteStyle(scheduleTheme.DayViewDayName, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
+			Palette.ContrastStyleForeground(DayViewDayName);
 
-			MonthDayHeader = CloneWithColors(scheduleTheme.MonthDayHeader, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
-			WeekDayHeader = CloneWithColors(scheduleTheme.WeekDayHeader, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
-			this.NavigationPane = CloneWithColors(scheduleTheme.NavigationPane, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
-			DayViewHeader = CloneWithColors(scheduleTheme.DayViewHeader, AlternateMonth, Color.Empty, Border);
-			DayViewHeaderSelected = CloneWithColors(scheduleTheme.DayViewHeaderSelected, SelectedSlot, Color.Empty, Border);
+			MonthDayHeader = GetPaletteStyle(scheduleTheme.MonthDayHeader, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
+			WeekDayHeader = GetPaletteStyle(scheduleTheme.WeekDayHeader, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
+			this.NavigationPane = GetPaletteStyle(scheduleTheme.NavigationPane, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
+			DayViewHeader = GetPaletteStyle(scheduleTheme.DayViewHeader, AlternateMonth, Color.Empty, Border);
+			DayViewHeaderSelected = GetPaletteStyle(scheduleTheme.DayViewHeaderSelected, SelectedSlot, Color.Empty, Border);
 						
 			// The selected header styles are plain copies of the normal ones made after their
 			// colours are set. This must stay after the lines above, or the copies would keep the
@@ -202,33 +203,33 @@ namespace C1.Win.MisaVia.UI
 
 		private void SetOffice7Style(ScheduleTheme scheduleTheme)
 		{
-			SetCommonStyle(scheduleTheme);
+			UpdateSlotStyles(scheduleTheme);
 
 			// Unlike the Office2007 layout, the week tab here uses a flat FreeHour background with
 			// no gradient.
-			WeekTab = CloneWithColors(scheduleTheme.WeekTab, FreeHour, Color.Empty, DayHeaderBorder);
-			Palette.EnsureReadableForeColor(WeekTab);
-			DayViewDayName = CloneWithColors(scheduleTheme.DayViewDayName, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
-			Palette.EnsureReadableForeColor(DayViewDayName);
+			WeekTab = GetPaletteStyle(scheduleTheme.WeekTab, FreeHour, Color.Empty, DayHeaderBorder);
+			Palette.ContrastStyleForeground(WeekTab);
+			DayViewDayName = GetPaletteStyle(scheduleTheme.DayViewDayName, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
+			Palette.ContrastStyleForeground(DayViewDayName);
 
-			MonthDayHeader = CloneWithColors(scheduleTheme.MonthDayHeader, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
-			WeekDayHeader = CloneWithColors(scheduleTheme.WeekDayHeader, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
+			MonthDayHeader = GetPaletteStyle(scheduleTheme.MonthDayHeader, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
+			WeekDayHeader = GetPaletteStyle(scheduleTheme.WeekDayHeader, DayHeaderBackground, DayHeaderBackground2, DayHeaderBorder);
 			// The navigation pane begins at FreeHourLightBorder rather than DayHeaderBackground.
-			this.NavigationPane = CloneWithColors(scheduleTheme.NavigationPane, FreeHourLightBorder, DayHeaderBackground2, DayHeaderBorder);
-			DayViewHeader = CloneWithColors(scheduleTheme.DayViewHeader, AlternateMonth, Color.Empty, Border);
-			DayViewHeaderSelected = CloneWithColors(scheduleTheme.DayViewHeaderSelected, SelectedSlot, Color.Empty, Border);
+			this.NavigationPane = GetPaletteStyle(scheduleTheme.NavigationPane, FreeHourLightBorder, DayHeaderBackground2, DayHeaderBorder);
+			DayViewHeader = GetPaletteStyle(scheduleTheme.DayViewHeader, AlternateMonth, Color.Empty, Border);
+			DayViewHeaderSelected = GetPaletteStyle(scheduleTheme.DayViewHeaderSelected, SelectedSlot, Color.Empty, Border);
 
 			MonthDayHeaderSelected = MonthDayHeader.Clone();
 			WeekDayHeaderSelected = WeekDayHeader.Clone();
 		}
 
-		private void SetCommonStyle(ScheduleTheme scheduleTheme)
+		internal void UpdateSlotStyles(ScheduleTheme scheduleTheme)
 		{
-			FreeSlot = CloneWithColors(scheduleTheme.FreeHour, FreeHour, Color.Empty, Border);
-			WorkSlot = CloneWithColors(scheduleTheme.WorkHour, WorkHour, Color.Empty, Border);
-			Common = CloneWithColors(scheduleTheme.Common, FreeHour, Color.Empty, Border);
+			FreeSlot = GetPaletteStyle(scheduleTheme.FreeHour, FreeHour, Color.Empty, Border);
+			WorkSlot = GetPaletteStyle(scheduleTheme.WorkHour, WorkHour, Color.Empty, Border);
+			Common = GetPaletteStyle(scheduleTheme.Common, FreeHour, Color.Empty, Border);
 			// A bottom border is set only when one is given, so an empty value keeps the Border
-			// colour set by CloneWithColors.
+			// colour set by GetPaletteStyle.
 			if (WorkHourBorder != Color.Empty)
 			{
 				WorkSlot.BorderEdges.Bottom = WorkHourBorder;
@@ -246,7 +247,7 @@ namespace C1.Win.MisaVia.UI
 		/// Corrects Fore color of the theme style depends on background colors.
 		/// </summary>
 		/// <param name="style"></param>
-		internal static void EnsureReadableForeColor(C1.Framework.Style style)
+		internal static void ContrastStyleForeground(C1.Framework.Style style)
 		{
 			double bColor = 0;
 			int itemCount = 0;
@@ -329,7 +330,7 @@ namespace C1.Win.MisaVia.UI
 			// The hover style is adjusted by the same rule. Each style is checked against its own
 			// background colours.
 			if (style.Hot != null)
-				EnsureReadableForeColor(style.Hot);
+				ContrastStyleForeground(style.Hot);
 
 		}
 
@@ -350,7 +351,7 @@ namespace C1.Win.MisaVia.UI
 		/// <param name="backColor2"></param>
 		/// <param name="border"></param>
 		/// <returns></returns>
-		internal static C1.Framework.Style CloneWithColors(C1.Framework.Style style, Color backColor, Color backColor2, Color border)
+		internal static C1.Framework.Style GetPaletteStyle(C1.Framework.Style style, Color backColor, Color backColor2, Color border)
 		{
 			// A null theme style gives a new default style. The result is always a separate
 			// object, so the theme style itself is never changed.
@@ -380,7 +381,7 @@ namespace C1.Win.MisaVia.UI
 			return res;
 		}
 
-		internal void LoadFromXml(System.Xml.XmlNode node)
+		internal virtual void FromXml(System.Xml.XmlNode node)
 		{
 			System.Xml.XmlNode child = node.SelectSingleNode("PaletteType");
 			if (child != null)
@@ -432,7 +433,7 @@ namespace C1.Win.MisaVia.UI
 			this.Border = child == null ? Color.Empty : (System.Drawing.Color)cv.ConvertFromInvariantString(child.InnerText);
 		}
 
-		internal void SaveToXml(System.Xml.XmlWriter writer)
+		internal virtual void ToXml(System.Xml.XmlWriter writer)
 		{
 			// PaletteType is always written, but colours are written only when they are not empty.
 			// The element names must match the ones LoadFromXml reads.
@@ -477,72 +478,159 @@ namespace C1.Win.MisaVia.UI
 		internal C1.Framework.Style Common 
 		{
 			get { return this.common; }
-			private set { this.common = value; }
+			set { this.common = value; }
 		}
 		internal C1.Framework.Style MonthDayHeader
 		{
 			get { return this.monthDayHeader; }
-			private set { this.monthDayHeader = value; }
+			set { this.monthDayHeader = value; }
 		}
 		internal C1.Framework.Style MonthDayHeaderSelected
 		{
 			get { return this.monthDayHeaderSelected; }
-			private set { this.monthDayHeaderSelected = value; }
+			set { this.monthDayHeaderSelected = value; }
 		}
 		internal C1.Framework.Style WeekDayHeader
 		{
 			get { return this.weekDayHeader; }
-			private set { this.weekDayHeader = value; }
+			set { this.weekDayHeader = value; }
 		}
 		internal C1.Framework.Style WeekDayHeaderSelected
 		{
 			get { return this.weekDayHeaderSelected; }
-			private set { this.weekDayHeaderSelected = value; }
+			set { this.weekDayHeaderSelected = value; }
 		}
 		internal C1.Framework.Style WeekTab
 		{
 			get { return this.weekTab; }
-			private set { this.weekTab = value; }
+			set { this.weekTab = value; }
 		}
 
 		internal C1.Framework.Style NavigationPane
 		{
 			get { return this.navigationPane; }
-			private set { this.navigationPane = value; }
+			set { this.navigationPane = value; }
 		}
 		internal C1.Framework.Style DayViewHeader
 		{
 			get { return this.dayViewHeader; }
-			private set { this.dayViewHeader = value; }
+			set { this.dayViewHeader = value; }
 		}
 
 		internal C1.Framework.Style DayViewDayName
 		{
 			get { return this.dayViewDayName; }
-			private set { this.dayViewDayName = value; }
+			set { this.dayViewDayName = value; }
 		}
 
 		internal C1.Framework.Style DayViewHeaderSelected
 		{
 			get { return this.dayViewHeaderSelected; }
-			private set { this.dayViewHeaderSelected = value; }
+			set { this.dayViewHeaderSelected = value; }
 		}
 
 		internal C1.Framework.Style MonthViewGridHeader
 		{
 			get { return this.monthViewGridHeader; }
-			private set { this.monthViewGridHeader = value; }
+			set { this.monthViewGridHeader = value; }
 		}
 
 		internal C1.Framework.Style WorkSlot
 		{
 			get { return this.workSlot; }
-			private set { this.workSlot = value; }
+			set { this.workSlot = value; }
 		}
 		internal C1.Framework.Style FreeSlot 
 		{
 			get { return this.freeSlot; }
-			private set { this.freeSlot = value; }
+			set { this.freeSlot = value; }
+		}
+		#endregion
+
+		#region Written from the callers (the views, PaletteOffice2016, ScheduleTheme)
+
+		/// <summary>The theme the styles were last updated from.</summary>
+		internal ScheduleTheme _theme;
+		private C1.Framework.Style todayHeader;
+		private C1.Framework.Style calendarTitle;
+		private bool isDisposed;
+
+		/// <summary>The day header of today (its border and background in the today colour).</summary>
+		internal C1.Framework.Style TodayHeader
+		{
+			get { return this.todayHeader ?? this.dayViewDayName; }
+			set { this.todayHeader = value; }
+		}
+
+		/// <summary>The title of a calendar (a group's tab): the day name style in the palette's header colours.</summary>
+		internal C1.Framework.Style CalendarTitle
+		{
+			get { return this.calendarTitle ?? this.dayViewDayName; }
+			set { this.calendarTitle = value; }
+		}
+
+		/// <summary>Gives a copy of the style; see <see cref="GetPaletteStyle(C1.Framework.Style, Color, Color, Color)"/>.</summary>
+		internal static C1.Framework.Style GetPaletteStyle(C1.Framework.Style style)
+		{
+			return GetPaletteStyle(style, Color.Empty, Color.Empty, Color.Empty);
+		}
+
+		/// <summary>Gives a copy of the style with the back colour, if not empty.</summary>
+		internal static C1.Framework.Style GetPaletteStyle(C1.Framework.Style style, Color backColor)
+		{
+			return GetPaletteStyle(style, backColor, Color.Empty, Color.Empty);
+		}
+
+		internal Color GetTitleBackground()
+		{
+			return DayHeaderBackground;
+		}
+
+		internal Color GetTitleBorder()
+		{
+			return DayHeaderBorder != Color.Empty ? DayHeaderBorder : Border;
+		}
+
+		/// <summary>The style of an ordinary day cell.</summary>
+		internal virtual C1.Framework.Style GetDayStyle()
+		{
+			return Common;
+		}
+
+		/// <summary>The border colour of today's cell.</summary>
+		internal virtual Color GetTodayColor()
+		{
+			return _theme != null && _theme.Today != null ? _theme.Today.BorderColor : Border;
+		}
+
+		internal bool IsDisposed
+		{
+			get { return isDisposed; }
+		}
+
+		/// <summary>A copy of the palette's colours (its styles are made again by UpdateStyles).</summary>
+		internal Palette CreateClone()
+		{
+			Palette pal = (Palette)MemberwiseClone();
+			pal._theme = null;
+			pal.common = pal.monthDayHeader = pal.monthDayHeaderSelected = pal.weekDayHeader = pal.weekDayHeaderSelected = null;
+			pal.weekTab = pal.navigationPane = pal.dayViewHeader = pal.dayViewDayName = pal.dayViewHeaderSelected = null;
+			pal.monthViewGridHeader = pal.workSlot = pal.freeSlot = pal.todayHeader = pal.calendarTitle = null;
+			return pal;
+		}
+
+		/// <summary>Releases the palette's styles.</summary>
+		internal void Dispose()
+		{
+			foreach (C1.Framework.Style st in new C1.Framework.Style[] { common, monthDayHeader, monthDayHeaderSelected, weekDayHeader,
+				weekDayHeaderSelected, weekTab, navigationPane, dayViewHeader, dayViewDayName, dayViewHeaderSelected,
+				monthViewGridHeader, workSlot, freeSlot, todayHeader, calendarTitle })
+			{
+				if (st != null)
+					st.Dispose();
+			}
+			_theme = null;
+			isDisposed = true;
 		}
 		#endregion
 
@@ -567,7 +655,7 @@ namespace C1.Win.MisaVia.UI
 		/// Builds the key color for a specific palette. Key color may be used to 
 		/// check theme compatibility.
 		/// </summary>
-		public Color KeyColor
+		public virtual Color KeyColor
 		{
 			get
 			{

@@ -69,7 +69,7 @@ namespace C1.Win.MisaVia.UI
 		/// it held. Each scheme must have a distinct KeyColor, or Add throws partway through and
 		/// leaves the collection partly filled.
 		/// </summary>
-		internal void ResetOffice2007Palettes() // 2007
+		internal void FillOffice2007Palettes() // 2007
 		{
 			// Clear must come first. The collection is keyed by colour, and Add throws
 			// ArgumentException when a key is already present. Without Clear, calling this reset a
@@ -279,7 +279,7 @@ namespace C1.Win.MisaVia.UI
 		/// key, the schemes added so far are not marked as Office2010, because the marking loop
 		/// runs only at the end.
 		/// </summary>
-		internal void ResetOffice2010Palettes() // 2010
+		internal void FillOffice2010Palettes() // 2010
 		{
 			// Cleared for the same reason as the 2007 reset. It also removes any 2007 schemes, so
 			// only one family is present at a time.
@@ -445,6 +445,36 @@ namespace C1.Win.MisaVia.UI
 		} // 2010
 		#endregion
 
+		#endregion
+
+		#region Office 2016 palettes (written from ScheduleTheme.Palettes)
+		/// <summary>
+		/// Replaces the collection with the Office 2016 palettes: one for each accent colour (the key), with the
+		/// light header, today and selection colours.
+		/// </summary>
+		internal void FillOffice2016Palettes()
+		{
+			FillOffice2016(PaletteType.Office2016, Color.FromArgb(243, 243, 243));
+		}
+
+		/// <summary>
+		/// Replaces the collection with the Office 2016 dark palettes: the same accents on dark headers.
+		/// </summary>
+		internal void FillOffice2016DarkPalettes()
+		{
+			FillOffice2016(PaletteType.Office2016Dark, Color.FromArgb(68, 68, 68));
+		}
+
+		private void FillOffice2016(PaletteType type, Color header)
+		{
+			Clear();
+			Color[] accents = { Color.FromArgb(43, 87, 154), Color.FromArgb(33, 115, 70), Color.FromArgb(183, 71, 42), Color.FromArgb(128, 57, 123) };
+			foreach (Color accent in accents)
+			{
+				Color selection = Color.FromArgb(accent.A, (accent.R + 2 * 255) / 3, (accent.G + 2 * 255) / 3, (accent.B + 2 * 255) / 3);
+				Add(new PaletteOffice2016(type, accent, header, accent, selection));
+			}
+		}
 		#endregion
 	}
 }

@@ -36,7 +36,7 @@ namespace C1.Win.MisaVia.UI
 			this.ShowFocusRectangle = false;
 
 			// was bug with first time editing.
-			this.SetFlags(Element.ElementFlags.IgnoreActiveState, true);
+			this.SetFlags(default(Element.ElementFlags), true);
 		}
 
 		private void OnEdit( Object sender, KeyEventArgs e )

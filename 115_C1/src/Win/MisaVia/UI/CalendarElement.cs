@@ -87,8 +87,8 @@ namespace C1.Win.MisaVia.UI
             this.theme = theme ?? new CalendarTheme();
             Style = this.theme.Common.Clone();
             Style.Padding = new Thickness(borderWidth);
-            Style.VerticalAlignment = Alignment.Stretch;
-            Style.HorizontalAlignment = Alignment.Stretch;
+            Style.VerticalAlignment = Alignment.Spread;
+            Style.HorizontalAlignment = Alignment.Spread;
             RefreshLayout();
         }
 
@@ -152,8 +152,8 @@ namespace C1.Win.MisaVia.UI
                 {
                     Style = theme.Common.Clone();
                     Style.Padding = new Thickness(borderWidth);
-                    Style.VerticalAlignment = Alignment.Stretch;
-                    Style.HorizontalAlignment = Alignment.Stretch;
+                    Style.VerticalAlignment = Alignment.Spread;
+                    Style.HorizontalAlignment = Alignment.Spread;
                     Refresh(true);
                 }
             }
@@ -626,8 +626,8 @@ namespace C1.Win.MisaVia.UI
         {
             Style = theme.Common.Clone();
             Style.Padding = new Thickness(borderWidth);
-            Style.VerticalAlignment = Alignment.Stretch;
-            Style.HorizontalAlignment = Alignment.Stretch;
+            Style.VerticalAlignment = Alignment.Spread;
+            Style.HorizontalAlignment = Alignment.Spread;
             // Assigning CurrentMonth to itself clamps it into the calendar's date range and moves
             // the selection with it.
             if (currentMonth > calInfo.LastDate || currentMonth < calInfo.FirstDate)
@@ -973,13 +973,13 @@ namespace C1.Win.MisaVia.UI
                    // width on its own.
                    if (newrow > row)
                    {
-                       AlignHorizontally(r, Alignment.Stretch, start, idx - start);
+                       AlignHorizontally(r, Alignment.Spread, start, idx - start);
                        start = idx;
                        row = newrow;
                    }
                }
 
-               AlignHorizontally(r, Alignment.Stretch, start, Children.Count - start);
+               AlignHorizontally(r, Alignment.Spread, start, Children.Count - start);
            }
        }
 

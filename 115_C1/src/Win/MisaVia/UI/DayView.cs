@@ -45,7 +45,7 @@ namespace C1.Win.MisaVia.UI
 
             // Stretch is set on the style instance that was passed in, not on a clone.
             base.Style = this._style;
-            base.Style.HorizontalAlignment = Alignment.Stretch;
+            base.Style.HorizontalAlignment = Alignment.Spread;
 
             if (_showArrow)
             {
@@ -434,8 +434,8 @@ namespace C1.Win.MisaVia.UI
             : base()
         {
             Style = new C1.Framework.Style();
-            Style.HorizontalAlignment = Alignment.Stretch;
-            Style.VerticalAlignment = Alignment.Stretch;
+            Style.HorizontalAlignment = Alignment.Spread;
+            Style.VerticalAlignment = Alignment.Spread;
             _appointments = appointments;
             _visibleSlots = visibleSlots;
         }

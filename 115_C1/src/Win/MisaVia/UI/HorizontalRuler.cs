@@ -28,7 +28,7 @@ namespace C1.Win.MisaVia.UI
             Style corner = _owner.Theme.TimeLine.Clone();
             corner.Border = new Thickness(0, 0, 2, 1);
             corner.BackColor = System.Drawing.Color.Transparent;
-            corner.GradientMode = GradientMode.NoGradient;
+            corner.GradientMode = GradientMode.None;
             corner.BackImage = null;
             this[0, 1].Element = new Element(corner);
 
@@ -358,7 +358,7 @@ namespace C1.Win.MisaVia.UI
         {
             _sHour = _owner.Theme.TimeLineRuler.Clone();
             _sHour.BackColor = System.Drawing.Color.Transparent;
-            _sHour.GradientMode = GradientMode.NoGradient;
+            _sHour.GradientMode = GradientMode.None;
             _sHour.BackImage = null;
             _sHour.VerticalAlignment = Alignment.Near;
 
@@ -377,7 +377,7 @@ namespace C1.Win.MisaVia.UI
 
             _sDateT = _owner.Theme.TimeLine.Clone();
             _sDateT.BackColor = System.Drawing.Color.Transparent;
-            _sDateT.GradientMode = GradientMode.NoGradient;
+            _sDateT.GradientMode = GradientMode.None;
             _sDateT.BackImage = null;
             _sDateT.HorizontalAlignment = Alignment.Near;
             _sDateT.ForeColor = _owner.Theme.TimeLineRuler.ForeColor;

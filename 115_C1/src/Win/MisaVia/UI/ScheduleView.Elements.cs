@@ -311,7 +311,7 @@ namespace C1.Win.MisaVia.UI
 
 			// Week numbers read horizontally; date ranges are drawn rotated along the tab, with
 			// direction following reading order.
-			TextDirection direction = (format == WeekTabFormat.WeekNumber) ? TextDirection.Horizontal : (RightToLeft) ? TextDirection.RightLeftDown : TextDirection.LeftRightDown;
+			TextDirection direction = (format == WeekTabFormat.WeekNumber) ? TextDirection.Normal : (RightToLeft) ? TextDirection.Up : TextDirection.Down;
 			_textElement = new VerticalValueElement(tabStyle, _longText, direction);
 			_textElement.HitTestable = true;
 			this.AddChild(_textElement, _isOffice2016 ? DockStyle.Fill : DockStyle.Right);

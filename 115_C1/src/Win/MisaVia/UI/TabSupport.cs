@@ -112,7 +112,7 @@ namespace C1.Win.MisaVia.UI
 			: base(style)
 		{
 			_rightToLeft = rightToLeft;
-			SetFlags(ElementFlags.Transparent, false);
+			SetFlags(default(ElementFlags), false);
 		}
 
 		public override void RenderContent(Graphics g, Rectangle r)

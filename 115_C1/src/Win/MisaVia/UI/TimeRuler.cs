@@ -559,7 +559,7 @@ namespace C1.Win.MisaVia.UI
 			_sMinute = _sHour.Clone();
 			_sMinute.Padding = new Thickness(2, Math.Max(0, padding.Top - 2), 2, padding.Bottom);
 			_sMinute.VerticalAlignment = Alignment.Center;
-			_sMinute.HorizontalAlignment = Alignment.Left;
+			_sMinute.HorizontalAlignment = Alignment.Near;
 			_sMinute.Font = _owner.Theme.TimeRulerMinutesFont;
 
             _sMinutePadded = _sMinute.Clone();
