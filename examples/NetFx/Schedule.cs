@@ -8,7 +8,8 @@ namespace Examples
     /// <summary>
     /// The scheduler's storage (C1.Win.MisaVia.4, the data layer the MisaVia control makes behind its licence
     /// check): a single and a weekly appointment, their occurrences over two weeks, then the storage exported to
-    /// XML and iCal files and the XML read back into a second storage.
+    /// XML and iCal files and the XML read back into a second storage; then the MisaVia control, whose licence
+    /// check refuses, and the Office 2010 theme its views take their styles from, with a palette chosen.
     /// </summary>
     public static class Schedule
     {
@@ -40,6 +41,21 @@ namespace Examples
             Console.WriteLine("imported {0} appointments, {1} occurrences in two weeks",
                 copy.AppointmentStorage.Appointments.Count,
                 copy.AppointmentStorage.Appointments.GetOccurrences(monday, monday.AddDays(14)).Count);
+
+            // the schedule control itself meets its licence check, which refuses here
+            try
+            {
+                new C1.Win.MisaVia.MisaVia();
+            }
+            catch (System.ComponentModel.LicenseException e)
+            {
+                Console.WriteLine("MisaVia: " + e.Message);
+            }
+            // its themes and palettes, which its views take their styles from
+            var theme = C1.Win.MisaVia.UI.ScheduleTheme.Office2010Blue;
+            Console.WriteLine("theme {0}: {1} palettes, current {2}", theme.Name, theme.Palettes.Count, theme.CurrentPalette);
+            theme.CurrentPalette = theme.Palettes[1].KeyColor;
+            Console.WriteLine("palette chosen: {0}, day header {1}", theme.CurrentPalette, theme.Palette.DayHeaderBackground);
         }
     }
 }

@@ -430,4 +430,73 @@ namespace NetFx.Tests
             Assert.True((bool)validate.Invoke(picker, new object[] { true }));
         }
     }
+
+    /// <summary>
+    /// The schedule control (C1.Win.MisaVia.MisaVia) and its themes: the control's licence check refuses (no licence
+    /// can be had), so its views are not reached; its themes and palettes, which the control's views take their
+    /// styles from, are built, chosen, saved and read back without it.
+    /// </summary>
+    public class MisaViaControlTests
+    {
+        static object Internal(object target, string name)
+        {
+            return target.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target, null);
+        }
+
+        [Fact]
+        public void ScheduleAndCalendarRefuseToStartWithoutALicence()
+        {
+            Assert.Throws<System.ComponentModel.LicenseException>(() => new C1.Win.MisaVia.MisaVia());
+            Assert.Throws<System.ComponentModel.LicenseException>(() => new C1.Win.MisaVia.C1Calendar());
+        }
+
+        [Fact]
+        public void ThemePaletteChosenByColourStylesTheDayHeaders()
+        {
+            var theme = C1.Win.MisaVia.UI.ScheduleTheme.Office2010Blue;
+            Assert.Contains(theme.Palette, theme.Palettes);
+            var green = theme.Palettes[1];
+            theme.CurrentPalette = green.KeyColor;
+            Assert.Same(green, theme.Palette);
+            var dayName = (C1.Framework.Style)Internal(green, "DayViewDayName");
+            Assert.Equal(green.DayHeaderBackground, dayName.BackColor);
+            Assert.Equal(green.DayHeaderBorder, dayName.BorderColor);
+            // a colour that keys no palette is ignored
+            theme.CurrentPalette = System.Drawing.Color.FromArgb(1, 2, 3);
+            Assert.Same(green, theme.Palette);
+        }
+
+        [Fact]
+        public void DarkBackgroundGetsLightText()
+        {
+            var style = new C1.Framework.Style();
+            style.BackColor = System.Drawing.Color.FromArgb(20, 20, 40);
+            style.ForeColor = System.Drawing.Color.FromArgb(60, 60, 60);
+            typeof(C1.Win.MisaVia.UI.Palette).GetMethod("ContrastStyleForeground", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { style });
+            var c = style.ForeColor;
+            Assert.True((c.R * 299 + c.G * 587 + c.B * 114) / 1000 >= 128 + 22, c.ToString());
+        }
+
+        [Fact]
+        public void Office2016ThemeKeepsItsAccentThroughItsXmlDefinition()
+        {
+            var ctor = typeof(C1.Win.MisaVia.UI.ScheduleTheme).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            var theme = (C1.Win.MisaVia.UI.ScheduleTheme)ctor.Invoke(null);
+            theme.Name = "Contoso";
+            theme.PaletteType = C1.Win.MisaVia.PaletteType.Office2016;
+            var palette = Assert.IsType<C1.Win.MisaVia.UI.PaletteOffice2016>(theme.Palettes[1]);
+            theme.CurrentPalette = palette.KeyColor;
+            palette.TodayColor = System.Drawing.Color.FromArgb(200, 10, 10);
+            string xml = theme.XmlDefinition;
+
+            var copy = (C1.Win.MisaVia.UI.ScheduleTheme)ctor.Invoke(null);
+            copy.Name = "Contoso copy";
+            copy.XmlDefinition = xml;
+            var read = Assert.IsType<C1.Win.MisaVia.UI.PaletteOffice2016>(copy.Palette);
+            Assert.Equal(palette.AccentColor.ToArgb(), read.AccentColor.ToArgb());
+            Assert.Equal(palette.TodayColor.ToArgb(), read.TodayColor.ToArgb());
+            Assert.Equal(palette.AccentColor.ToArgb(), copy.CurrentPalette.ToArgb());
+        }
+    }
 }
