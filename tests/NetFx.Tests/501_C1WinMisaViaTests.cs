@@ -451,6 +451,28 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void CategoryDialogPutsTheCheckedCategoriesOnTheAppointmentOnlyOnOk()
+        {
+            var storage = (MisaViaStorage)Activator.CreateInstance(typeof(MisaViaStorage), true);
+            Appointment app = storage.AppointmentStorage.Appointments.Add(DateTime.Today.AddHours(10), TimeSpan.FromHours(1), "Review");
+            var all = storage.CategoryStorage.Categories;
+            Assert.True(all.Count > 2);
+
+            using (var form = new C1.Win.MisaVia.Forms.CategoryListForm(app.Categories))
+            {
+                var check = (System.Windows.Forms.CheckedListBox)typeof(C1.Win.MisaVia.Forms.CategoryListForm)
+                    .GetField("chkCollection", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                Assert.Equal(all.Count, check.Items.Count);
+                check.SetItemChecked(0, true);
+                check.SetItemChecked(2, true);
+                Assert.Empty(app.Categories);
+                typeof(C1.Win.MisaVia.Forms.CategoryListForm).GetMethod("btnOk_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { null, EventArgs.Empty });
+            }
+            Assert.Equal(new[] { all[0], all[2] }, app.Categories.ToArray());
+        }
+
+        [Fact]
         public void ThemePaletteChosenByColourStylesTheDayHeaders()
         {
             var theme = C1.Win.MisaVia.UI.ScheduleTheme.Office2010Blue;
