@@ -473,6 +473,28 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ResourceDialogWithItsIconPutsTheCheckedRoomOnTheAppointment()
+        {
+            var storage = (MisaViaStorage)Activator.CreateInstance(typeof(MisaViaStorage), true);
+            var rooms = storage.ResourceStorage.Resources;
+            rooms.Add(new Resource { Text = "Room A" });
+            rooms.Add(new Resource { Text = "Room B" });
+            Appointment app = storage.AppointmentStorage.Appointments.Add(DateTime.Today.AddHours(10), TimeSpan.FromHours(1), "Review");
+
+            using (var form = new C1.Win.MisaVia.Forms.ResourceListForm(app.Resources))
+            {
+                // the form's icon is read from the assembly's resources (a blank placeholder)
+                Assert.NotNull(form.Icon);
+                var check = (System.Windows.Forms.CheckedListBox)typeof(C1.Win.MisaVia.Forms.ResourceListForm)
+                    .GetField("chkCollection", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                check.SetItemChecked(1, true);
+                typeof(C1.Win.MisaVia.Forms.ResourceListForm).GetMethod("btnOk_Click", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(form, new object[] { null, EventArgs.Empty });
+            }
+            Assert.Equal("Room B", app.Resources.Single().Text);
+        }
+
+        [Fact]
         public void ThemePaletteChosenByColourStylesTheDayHeaders()
         {
             var theme = C1.Win.MisaVia.UI.ScheduleTheme.Office2010Blue;
