@@ -495,6 +495,27 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ContactListEditorAddsANameOnceAndCommitsOnOk()
+        {
+            var storage = (MisaViaStorage)Activator.CreateInstance(typeof(MisaViaStorage), true);
+            var contacts = storage.ContactStorage.Contacts;
+            var type = typeof(C1.Win.MisaVia.Forms.ContactCollectionForm);
+            Func<string, MethodInfo> handler = n => type.GetMethod(n, BindingFlags.Instance | BindingFlags.NonPublic);
+            using (var form = new C1.Win.MisaVia.Forms.ContactCollectionForm(contacts))
+            {
+                var text = (System.Windows.Forms.TextBox)type.GetField("txtNewItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                foreach (string name in new[] { "Ann Lee", " ann lee ", "Bob" })
+                {
+                    text.Text = name;
+                    handler("btnAdd_Click").Invoke(form, new object[] { null, EventArgs.Empty });
+                }
+                Assert.Empty(contacts);
+                handler("btnOk_Click").Invoke(form, new object[] { null, EventArgs.Empty });
+            }
+            Assert.Equal(new[] { "Ann Lee", "Bob" }, contacts.Select(c => c.Text).ToArray());
+        }
+
+        [Fact]
         public void ThemePaletteChosenByColourStylesTheDayHeaders()
         {
             var theme = C1.Win.MisaVia.UI.ScheduleTheme.Office2010Blue;
