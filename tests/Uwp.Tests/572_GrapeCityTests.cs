@@ -601,3 +601,110 @@ public class PdfReaderTests
         Assert.Throws<GrapeCity.Documents.Pdf.Parser.FdfParserException>(() => none.Parse());
     }
 }
+
+// The Type 1 font reader of the text engine (GrapeCity.Documents.Text.Type1Font): a font program's clear text and
+// eexec part run on the PostScript interpreter, its charstrings are decrypted and turned into outline commands.
+public class Type1FontTests
+{
+    static byte[] Encrypt(byte[] plain, int r, int seed)
+    {
+        var data = new byte[seed + plain.Length];
+        plain.CopyTo(data, seed);
+        var cipher = new byte[data.Length];
+        for (int i = 0; i < data.Length; i++)
+        {
+            cipher[i] = (byte)(data[i] ^ (r >> 8));
+            r = ((cipher[i] + r) * 52845 + 22719) & 0xFFFF;
+        }
+        return cipher;
+    }
+
+    // A font program with one glyph "A" drawn through subroutine 0, and .notdef; charStringA replaces A's program.
+    static GrapeCity.Documents.Text.Type1Font Font(byte[] charStringA = null, byte[] subr0 = null)
+    {
+        // hsbw 50 500; rmoveto 0 0; callsubr 0; rlineto 200 -700; closepath; endchar
+        charStringA ??= new byte[] { 189, 248, 136, 13, 139, 139, 21, 139, 10, 247, 92, 253, 80, 5, 9, 14 };
+        // rlineto 200 700; return
+        subr0 ??= new byte[] { 247, 92, 249, 80, 5, 11 };
+        var notdef = new byte[] { 139, 247, 142, 13, 14 };
+        var clear = Encoding.ASCII.GetBytes(
+            "%!PS-AdobeFont-1.0: Test 001\n" +
+            "10 dict begin\n/FontName /Test def\n/FontType 1 def\n/PaintType 0 def\n" +
+            "/FontMatrix [0.001 0 0 0.001 0 0] readonly def\n" +
+            "/FontInfo 2 dict dup begin /UnderlinePosition -100 def /UnderlineThickness 50 def end readonly def\n" +
+            "/Encoding 256 array 0 1 255 {1 index exch /.notdef put} for dup 65 /A put readonly def\n" +
+            "currentdict end\ncurrentfile eexec\n");
+        var body = new List<byte>();
+        void Text(string s) => body.AddRange(Encoding.ASCII.GetBytes(s));
+        void Bin(string head, byte[] cs, string tail)
+        {
+            var enc = Encrypt(cs, 4330, 4);
+            Text($"{head} {enc.Length} RD ");
+            body.AddRange(enc);
+            Text(tail);
+        }
+        Text("dup /Private 8 dict dup begin\n/RD {string currentfile exch readstring pop} executeonly def\n" +
+             "/ND {noaccess def} executeonly def\n/NP {noaccess put} executeonly def\n/lenIV 4 def\n" +
+             "/Subrs 1 array\n");
+        Bin("dup 0", subr0, " NP\n");
+        Text("ND\n2 index /CharStrings 2 dict dup begin\n");
+        Bin("/.notdef", notdef, " ND\n");
+        Bin("/A", charStringA, " ND\n");
+        Text("end\nend\nreadonly put\nnoaccess put\ndup /FontName get exch definefont pop\nmark currentfile closefile\n");
+        var encrypted = Encrypt(body.ToArray(), 55665, 4);
+        var data = new byte[clear.Length + encrypted.Length];
+        clear.CopyTo(data, 0);
+        encrypted.CopyTo(data, clear.Length);
+        return new GrapeCity.Documents.Text.Type1Font(data, clear.Length, encrypted.Length);
+    }
+
+    // The job: the glyph's outline in font units (side bearing, width, moves, lines through a subroutine, bounds),
+    // the encoding, the font matrix and the underline metrics.
+    [Fact]
+    public void ReadsAGlyphOutlineFromAFontProgram()
+    {
+        var font = Font();
+        Assert.Equal("A", font.Encoding[65]);
+        Assert.Equal(".notdef", font.Encoding[66]);
+        Assert.Equal(0.001f, font.CharSpaceToEm);
+        Assert.Equal(-100f, font.UnderlinePosition);
+        Assert.Equal(50f, font.UnderlineThickness);
+
+        var a = font.Chars[font.CharGids["A"]];
+        Assert.Equal(50f, a.SbX);
+        Assert.Equal(500f, a.WX);
+        var outline = string.Join(" ", a.Commands.Select(c => $"{c.GetType().Name.Substring(3)} {c.X} {c.Y}"));
+        Assert.Equal("MoveTo 50 0 LineTo 250 700 LineTo 450 0", outline);
+        Assert.Equal((50f, 0f, 450f, 700f), (a.XMin, a.YMin, a.XMax, a.YMax));
+        Assert.Equal(250f, font.Chars[font.CharGids[".notdef"]].WX);
+        Assert.Empty(font.Chars[font.CharGids[".notdef"]].Commands);
+    }
+
+    // Curves (rrcurveto, relative to the current point) and the div operator of the escaped operator set.
+    [Fact]
+    public void ConvertsCurvesAndDivision()
+    {
+        // hsbw 0 600; rmoveto 100 0; rrcurveto 0 100 100 100 100 0; 300 3 div 0 rlineto; closepath; endchar
+        var curve = new byte[] { 139, 248, 236, 13, 239, 139, 21, 139, 239, 239, 239, 239, 139, 8,
+                                 247, 192, 142, 12, 12, 139, 5, 9, 14 };
+        var font = Font(curve);
+        var a = font.Chars[font.CharGids["A"]];
+        var outline = string.Join(" ", a.Commands.Select(c => c is GrapeCity.Documents.Text.CffCurveTo q
+            ? $"C {q.X1} {q.Y1} {q.X2} {q.Y2} {q.X} {q.Y}" : $"{c.GetType().Name.Substring(3, 1)} {c.X} {c.Y}"));
+        Assert.Equal("M 100 0 C 100 100 200 200 300 200 L 400 200", outline);
+        Assert.Equal(600f, a.WX);
+    }
+
+    // Broken programs: a subroutine that calls itself exceeds the nesting limit, an operator without its operands
+    // and a program that is no font are refused.
+    [Fact]
+    public void RefusesBrokenFontPrograms()
+    {
+        // subr 0: callsubr 0 (itself)
+        Assert.Throws<System.IO.InvalidDataException>(() => Font(subr0: new byte[] { 139, 10, 11 }));
+        // rlineto with one operand
+        Assert.Throws<System.IO.InvalidDataException>(() => Font(new byte[] { 189, 248, 136, 13, 139, 5, 14 }));
+        Assert.Throws<System.IO.InvalidDataException>(() =>
+            new GrapeCity.Documents.Text.Type1Font(Encoding.ASCII.GetBytes("no font"), 7, 0));
+    }
+}
