@@ -708,3 +708,88 @@ public class Type1FontTests
             new GrapeCity.Documents.Text.Type1Font(Encoding.ASCII.GetBytes("no font"), 7, 0));
     }
 }
+
+// The drawing layer's path builder (GrapeCity.Documents.Drawing.PathEx), which the PDF renderer draws through: each
+// figure's segments are buffered and handed to the document library's path sink when the figure ends.
+public class PathBuilderTests
+{
+    class RecordingPath : C1.Xaml.Document.Util.IPath, C1.Xaml.Document.Util.IPathSink
+    {
+        public readonly List<string> Ops = new List<string>();
+        public C1.Xaml.Document.Util.IPathSink Open() { Ops.Add("open"); return this; }
+        public Windows.Foundation.Rect GetBounds(Windows.UI.Xaml.Media.Matrix m) => new Windows.Foundation.Rect(1, 2, 3, 4);
+        public void SetFillMode(C1.Xaml.Document.Util.FillMode fillMode) => Ops.Add($"fill {fillMode}");
+        public void BeginFigure(Windows.Foundation.Point p, C1.Xaml.Document.Util.FigureBegin b) => Ops.Add($"begin {p.X},{p.Y} {b}");
+        public void EndFigure(C1.Xaml.Document.Util.FigureEnd e) => Ops.Add($"end {e}");
+        public void AddArc(C1.Xaml.Document.Util.ArcSegment a) => Ops.Add($"arc {a.Point.X},{a.Point.Y} {a.Size.Width}x{a.Size.Height} {a.SweepDirection} {a.ArcSize}");
+        public void AddLine(Windows.Foundation.Point p) => Ops.Add($"line {p.X},{p.Y}");
+        public void AddBeizer(Windows.Foundation.Point p1, Windows.Foundation.Point p2, Windows.Foundation.Point p3) => Ops.Add($"bezier {p1.X},{p1.Y} {p2.X},{p2.Y} {p3.X},{p3.Y}");
+        public void AddQuadraticBeizer(Windows.Foundation.Point p1, Windows.Foundation.Point p2) => Ops.Add($"quad {p1.X},{p1.Y} {p2.X},{p2.Y}");
+        public void Close() => Ops.Add("close");
+        public void Dispose() => Ops.Add("dispose");
+    }
+
+    // The job: rectangles, ellipses (two half arcs) and curves reach the sink figure by figure; an empty figure and a
+    // cancelled one never do; the bounds stay empty until a figure is added; the sink is closed once.
+    [Fact]
+    public void HandsFiguresToThePathSink()
+    {
+        var rec = new RecordingPath();
+        var path = new GrapeCity.Documents.Drawing.PathEx(rec);
+        Assert.Equal(System.Drawing.RectangleF.Empty, path.GetBounds(Matrix3x2.Identity));
+        path.SetFillMode(GrapeCity.Documents.Drawing.FillMode.Winding);
+
+        path.BeginFigure(new System.Drawing.PointF(5, 5));
+        path.EndFigure(GrapeCity.Documents.Drawing.FigureEnd.Closed);
+        path.BeginFigure(new System.Drawing.PointF(5, 5));
+        path.AddLine(new System.Drawing.PointF(9, 9));
+        path.CancelFigure();
+        Assert.False(path.FigureStarted);
+
+        GrapeCity.Documents.Drawing.IPathExt.AddRect(path, new System.Drawing.RectangleF(10, 20, 30, 40), GrapeCity.Documents.Drawing.FigureEnd.Closed);
+        GrapeCity.Documents.Drawing.IPathExt.AddEllipse(path, new System.Drawing.RectangleF(0, 0, 8, 4), GrapeCity.Documents.Drawing.FigureEnd.Open);
+        path.BeginFigure(new System.Drawing.PointF(0, 0));
+        path.AddBezier(new System.Drawing.PointF(1, 1), new System.Drawing.PointF(2, 1), new System.Drawing.PointF(3, 0));
+        path.AddQuadraticBezier(new System.Drawing.PointF(4, 1), new System.Drawing.PointF(5, 0));
+        Assert.True(path.FigureHasSegments);
+        path.EndFigure(GrapeCity.Documents.Drawing.FigureEnd.Open);
+
+        Assert.Equal(new System.Drawing.RectangleF(1, 2, 3, 4), path.GetBounds(Matrix3x2.Identity));
+        path.Close();
+        path.Close();
+        path.Dispose();
+        Assert.Equal(new[]
+        {
+            "open", "fill Winding",
+            "begin 10,20 Filled", "line 40,20", "line 40,60", "line 10,60", "end Closed",
+            "begin 0,2 Filled", "arc 8,2 4x2 Clockwise Small", "arc 0,2 4x2 Clockwise Small", "end Open",
+            "begin 0,0 Filled", "bezier 1,1 2,1 3,0", "quad 4,1 5,0", "end Open",
+            "close", "dispose", "dispose",
+        }, rec.Ops);
+    }
+
+    // A pen's dash pattern makes its style custom and another style drops the pattern; pens compare by colour,
+    // width, style, the custom pattern's values, caps, joins and miter limit.
+    [Fact]
+    public void ComparesPensByTheirDashesAndJoins()
+    {
+        var red = System.Drawing.Color.Red;
+        var a = new GrapeCity.Documents.Drawing.Pen(red, 2) { DashPattern = new[] { 3f, 1f } };
+        Assert.Equal(GrapeCity.Documents.Drawing.DashStyle.Custom, a.DashStyle);
+        var b = new GrapeCity.Documents.Drawing.Pen(a) { DashPattern = new[] { 3f, 1f } };
+        Assert.True(GrapeCity.Documents.Drawing.Pen.SamePens(a, b));
+        b.DashPattern = new[] { 3f, 2f };
+        Assert.False(GrapeCity.Documents.Drawing.Pen.SamePens(a, b));
+        b.DashStyle = GrapeCity.Documents.Drawing.DashStyle.Solid;
+        Assert.Null(b.DashPattern);
+        a.DashStyle = GrapeCity.Documents.Drawing.DashStyle.Solid;
+        Assert.True(GrapeCity.Documents.Drawing.Pen.SamePens(a, b));
+        b.LineJoin = GrapeCity.Documents.Drawing.PenLineJoin.Round;
+        Assert.False(GrapeCity.Documents.Drawing.Pen.SamePens(a, b));
+        b.LineJoin = GrapeCity.Documents.Drawing.PenLineJoin.Miter;
+        b.MiterLimit = 0.5f;
+        Assert.Equal(1f, b.MiterLimit);
+        Assert.False(GrapeCity.Documents.Drawing.Pen.SamePens(a, b));
+        Assert.False(new GrapeCity.Documents.Drawing.Pen(System.Drawing.Color.Transparent).Visible);
+    }
+}

@@ -22,6 +22,6 @@ namespace C1.Xaml.Document.Util
         /// </summary>
         /// <param name="matrix">Transformation applied to path points before retrieving area bounds.</param>
         /// <returns>Area bounds.</returns>
-        Rect GetBounds(Matrix matrix);
+        Rect GetBounds(Windows.UI.Xaml.Media.Matrix matrix);
     }
 }
