@@ -793,3 +793,67 @@ public class PathBuilderTests
         Assert.False(new GrapeCity.Documents.Drawing.Pen(System.Drawing.Color.Transparent).Visible);
     }
 }
+
+// The text engine's fonts (GrapeCity.Documents.Text.Font read from Debian's DejaVu files, fonts-dejavu-core) and
+// the system font collection that finds them by family, style, full name and file, and chooses fallback fonts.
+public class FontCollectionTests
+{
+    const string Dir = "/usr/share/fonts/truetype/dejavu/";
+
+    static GrapeCity.Documents.Text.Font F(string file) => GrapeCity.Documents.Text.Font.FromFile(Dir + file);
+
+    // A font's names, style, pitch, embedding right and the characters its cmap maps.
+    [Fact]
+    public void ReadsAFontsNamesStyleAndCharacters()
+    {
+        var sans = F("DejaVuSans.ttf");
+        Assert.Equal("DejaVu Sans", sans.FontFamilyName);
+        Assert.Equal("DejaVu Sans", sans.FullFontName);
+        Assert.Equal(GrapeCity.Documents.Text.FontFlags.None, sans.Flags);
+        Assert.True(sans.CanEmbed);
+        Assert.False(sans.IsFixedPitch);
+        Assert.True(sans.ContainsCodePoint('A'));
+        Assert.True(sans.ContainsCodePoint(0xE9));
+        Assert.False(sans.ContainsCodePoint(0x4E00));
+        Assert.False(sans.ContainsCodePoint(0x10FFFF));
+        var bold = F("DejaVuSans-Bold.ttf");
+        Assert.Equal("DejaVu Sans Bold", bold.FullFontName);
+        Assert.True(bold.FontBold);
+        Assert.True(F("DejaVuSansMono.ttf").IsFixedPitch);
+        Assert.Throws<System.IO.InvalidDataException>(() =>
+            GrapeCity.Documents.Text.Font.FromFile(typeof(FontCollectionTests).Assembly.Location));
+    }
+
+    // The job: faces found by family (any case) and style, with the nearest style when the exact one is missing,
+    // by full name and by file name; a fallback font for a character the base font lacks is the family closest to
+    // it (PANOSE, pitch), and none when no font has the character.
+    [Fact]
+    public void FindsFontsAndChoosesAFallback()
+    {
+        var fonts = new List<GrapeCity.Documents.Text.Font>
+        {
+            F("DejaVuSans.ttf"), F("DejaVuSans-Bold.ttf"), F("DejaVuSansMono.ttf"), F("DejaVuSansMono-Bold.ttf"),
+            F("DejaVuSerif.ttf"), F("DejaVuSerif-Bold.ttf"),
+        };
+        var families = new List<string>();
+        var collection = new GrapeCity.Documents.Text.SystemFontCollection(fonts, families);
+
+        Assert.Same(fonts[0], collection.FindFamilyName("dejavu sans"));
+        Assert.Same(fonts[1], collection.FindFamilyName("DejaVu Sans", bold: true));
+        Assert.Same(fonts[0], collection.FindFamilyName("DejaVu Sans", italic: true));
+        Assert.Same(fonts[1], collection.FindFamilyName("DejaVu Sans", bold: true, italic: true));
+        Assert.Null(collection.FindFamilyName("Nonexistent"));
+        Assert.Same(fonts[5], collection.FindFullName("dejavu serif bold"));
+        Assert.Same(fonts[2], collection.FindFileName("dejavusansmono.TTF"));
+        Assert.Equal(2, collection.SelectByFamilyName("DejaVu Serif").Count);
+
+        collection.AppendFallbackFontFamilies("DejaVu Sans Mono", "dejavu sans mono", "DejaVu Sans");
+        Assert.Equal(new[] { "DejaVu Sans Mono", "DejaVu Sans" }, collection.GetFallbackFontFamilies());
+        var serif = fonts[4];
+        Assert.Same(fonts[0], collection.ChooseFallbackFont('A', serif, false, false));
+        Assert.Same(fonts[1], collection.ChooseFallbackFont('A', serif, true, false));
+        Assert.Null(collection.ChooseFallbackFont(0x4E00, serif, false, false));
+        collection.RemoveFallbackFontFamilies("DejaVu Sans");
+        Assert.Same(fonts[2], collection.ChooseFallbackFont('A', serif, false, false));
+    }
+}
