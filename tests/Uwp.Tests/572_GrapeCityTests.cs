@@ -857,3 +857,89 @@ public class FontCollectionTests
         Assert.Same(fonts[2], collection.ChooseFallbackFont('A', serif, false, false));
     }
 }
+
+// The font subsetter (GrapeCity.Documents.Text.FontWriter over FontTables), which makes the font program a PDF
+// embeds: the glyphs outside the subset are emptied, composite glyphs keep their components, the optional tables
+// follow the subset flags and the file's checksums are made anew.
+public class FontSubsetTests
+{
+    const string Sans = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
+
+    static (int offset, int length) Table(byte[] f, string tag)
+    {
+        int n = f[4] << 8 | f[5];
+        for (int i = 0; i < n; i++)
+        {
+            int r = 12 + i * 16;
+            if (Encoding.ASCII.GetString(f, r, 4) == tag)
+                return (f[r + 8] << 24 | f[r + 9] << 16 | f[r + 10] << 8 | f[r + 11], f[r + 12] << 24 | f[r + 13] << 16 | f[r + 14] << 8 | f[r + 15]);
+        }
+        return (-1, 0);
+    }
+
+    // the length of glyph gid's outline, from loca
+    static int GlyphLength(byte[] f, int gid)
+    {
+        var head = Table(f, "head").offset;
+        var loca = Table(f, "loca").offset;
+        bool longOffsets = (f[head + 50] << 8 | f[head + 51]) != 0;
+        int At(int g) => longOffsets ? f[loca + g * 4] << 24 | f[loca + g * 4 + 1] << 16 | f[loca + g * 4 + 2] << 8 | f[loca + g * 4 + 3]
+                                     : (f[loca + g * 2] << 8 | f[loca + g * 2 + 1]) * 2;
+        return At(gid + 1) - At(gid);
+    }
+
+    static GrapeCity.Documents.Text.Font Reread(byte[] data)
+    {
+        var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), $"subset-{Guid.NewGuid():N}.ttf");
+        System.IO.File.WriteAllBytes(path, data);
+        try { return GrapeCity.Documents.Text.Font.FromFile(path); }
+        finally { System.IO.File.Delete(path); }
+    }
+
+    // The job: a text field's subset of "Hi" and an accented capital keeps those glyphs (and the accent's
+    // components), empties the others, keeps the names and character map, and reads back as the same family with
+    // a valid file checksum.
+    [Fact]
+    public void WritesASubsetThatReadsBack()
+    {
+        var font = GrapeCity.Documents.Text.Font.FromFile(Sans);
+        var whole = System.IO.File.ReadAllBytes(Sans);
+        var subset = new GrapeCity.Documents.Text.FontWriter().CharsToArray(font, new HashSet<int> { 'H', 'i', 0xC1 });
+
+        Assert.True(subset.Length < whole.Length / 4);
+        Assert.True(GlyphLength(subset, font.GetGlyphId('H')) > 0);
+        Assert.True(GlyphLength(subset, font.GetGlyphId('i')) > 0);
+        Assert.Equal(0, GlyphLength(subset, font.GetGlyphId('Z')));
+        // Á is drawn from A and the acute accent
+        Assert.True(GlyphLength(subset, font.GetGlyphId('A')) > 0);
+        Assert.Equal(GlyphLength(whole, font.GetGlyphId(0xC1)), GlyphLength(subset, font.GetGlyphId(0xC1)));
+        Assert.Equal(0xB1B0AFBAu, GrapeCity.Documents.Text.FontTables.Checksum(subset, 0, subset.Length));
+
+        var back = Reread(subset);
+        Assert.Equal("DejaVu Sans", back.FontFamilyName);
+        Assert.True(back.ContainsCodePoint('H'));
+        Assert.False(back.HasGPOS);
+    }
+
+    // A renderer's subset by glyph ID drops the character map and names; with no flags, or for a font that may not
+    // be subset, the whole file is written; a CFF program is asked of a TrueType font in vain.
+    [Fact]
+    public void FollowsTheSubsetFlags()
+    {
+        var font = GrapeCity.Documents.Text.Font.FromFile(Sans);
+        var writer = new GrapeCity.Documents.Text.FontWriter();
+        var glyphs = writer.GlyphsToArray(font, new HashSet<ushort> { (ushort)font.GetGlyphId('x') });
+        Assert.Equal(-1, Table(glyphs, "cmap").offset);
+        Assert.Equal(-1, Table(glyphs, "name").offset);
+        Assert.True(GlyphLength(glyphs, font.GetGlyphId('x')) > 0);
+
+        var keepLayout = writer.GlyphsToArray(font, new HashSet<ushort> { 1 }, GrapeCity.Documents.Text.FontSubsetFlags.CmapName);
+        Assert.True(Table(keepLayout, "GPOS").offset > 0);
+
+        var whole = System.IO.File.ReadAllBytes(Sans);
+        var none = new System.IO.MemoryStream();
+        writer.GlyphsToStream(none, font, new HashSet<ushort> { 1 }, GrapeCity.Documents.Text.FontSubsetFlags.None);
+        Assert.Equal(whole, none.ToArray());
+        Assert.Throws<System.IO.InvalidDataException>(() => writer.CffGlyphsToArray(font, new HashSet<ushort> { 1 }));
+    }
+}

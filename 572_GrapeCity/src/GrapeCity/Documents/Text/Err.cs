@@ -30,6 +30,8 @@ namespace GrapeCity.Documents.Text
 
     public static void CffStackOverflow() => throw new InvalidDataException(Strings.CffStackOverflow);
 
+    public static void NoCffTableInFont() => throw new InvalidDataException(Strings.NoCffTableInFont);
+
     public static void CffStackIsEmpty() => throw new InvalidDataException(Strings.CffStackIsEmpty);
   }
 }

@@ -10,6 +10,20 @@ namespace GrapeCity.Documents.Common
     internal static class Util
     {
         /// <summary>
+        /// Reads count bytes from stream (fewer when it ends first).
+        /// </summary>
+        public static byte[] ReadBytes(Stream stream, int count)
+        {
+            var bytes = new byte[count];
+            int read = 0, n;
+            while (read < count && (n = stream.Read(bytes, read, count - read)) > 0)
+                read += n;
+            if (read < count)
+                Array.Resize(ref bytes, read);
+            return bytes;
+        }
+
+        /// <summary>
         /// Copies the rest of src to dst; with resetPosition, from src's start.
         /// </summary>
         public static void CopyStream(Stream src, Stream dst, bool resetPosition)

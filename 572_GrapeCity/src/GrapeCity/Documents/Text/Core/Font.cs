@@ -60,9 +60,13 @@ namespace GrapeCity.Documents.Text
         int[] _rangeStarts = Array.Empty<int>();
         int[] _rangeEnds = Array.Empty<int>();
 
+        readonly byte[] _data;
+        int _cmapSubtable = -1;
+
         Font(string fontPath, byte[] data, int faceIndex)
         {
             FontPath = fontPath;
+            _data = data;
             int dir = 0;
             uint tag = ReadUInt32(data, 0);
             if (tag == Const.TTCHeaderTag)
@@ -136,6 +140,65 @@ namespace GrapeCity.Documents.Text
         public bool CanEmbed { get; private set; } = true;
 
         public bool IsFixedPitch { get; private set; }
+
+        bool _noSubsetting;
+
+        /// <summary>
+        /// True unless the font's licence forbids subsetting (OS/2 fsType bit 8) or it has no glyph data to subset.
+        /// </summary>
+        public bool CanSubset => !_noSubsetting && (HasCFF || TryGetTable("glyf", out _, out _) && TryGetTable("loca", out _, out _));
+
+        /// <summary>
+        /// The font's bytes when it was not read from a file of its own (none here: FontWriter then reads FontPath).
+        /// </summary>
+        public byte[] FontData => null;
+
+        /// <summary>
+        /// The font file's bytes and the place of a table in them, for the subsetter.
+        /// </summary>
+        internal byte[] FileData => _data;
+
+        internal bool TryGetTableData(string tag, out int offset, out int length) => TryGetTable(tag, out offset, out length);
+
+        /// <summary>
+        /// The glyph the font's character map gives codePoint, 0 (the missing glyph) when it maps none.
+        /// </summary>
+        internal int GetGlyphId(int codePoint)
+        {
+            if (_cmapSubtable < 0 || !ContainsCodePoint(codePoint))
+                return 0;
+            var data = _data;
+            int sub = _cmapSubtable;
+            if (ReadUInt16(data, sub) == 12)
+            {
+                int groups = (int)ReadUInt32(data, sub + 12);
+                for (int i = 0; i < groups; i++)
+                {
+                    int g = sub + 16 + i * 12;
+                    uint start = ReadUInt32(data, g), end = ReadUInt32(data, g + 4);
+                    if ((uint)codePoint >= start && (uint)codePoint <= end)
+                        return (int)(ReadUInt32(data, g + 8) + ((uint)codePoint - start));
+                }
+                return 0;
+            }
+            int segCount = ReadUInt16(data, sub + 6) / 2;
+            int endCodes = sub + 14, startCodes = endCodes + segCount * 2 + 2;
+            int deltas = startCodes + segCount * 2, rangeOffsets = deltas + segCount * 2;
+            for (int i = 0; i < segCount; i++)
+            {
+                if (codePoint > ReadUInt16(data, endCodes + i * 2))
+                    continue;
+                int start = ReadUInt16(data, startCodes + i * 2);
+                if (codePoint < start)
+                    return 0;
+                int delta = ReadUInt16(data, deltas + i * 2), rangeOffset = ReadUInt16(data, rangeOffsets + i * 2);
+                if (rangeOffset == 0)
+                    return (codePoint + delta) & 0xFFFF;
+                int glyph = ReadUInt16(data, rangeOffsets + i * 2 + rangeOffset + (codePoint - start) * 2);
+                return glyph == 0 ? 0 : (glyph + delta) & 0xFFFF;
+            }
+            return 0;
+        }
 
         public bool IsVerticalFont { get; }
 
@@ -245,8 +308,9 @@ namespace GrapeCity.Documents.Text
             if (!TryGetTable("OS/2", out int os2, out int length) || length < 64)
                 return;
             int fsType = ReadUInt16(data, os2 + 8);
-            // bits 0-3: 2 = restricted licence embedding; bit 9: bitmap embedding only
+            // bits 0-3: 2 = restricted licence embedding; bit 8: no subsetting; bit 9: bitmap embedding only
             CanEmbed = (fsType & 0x000F) != 0x0002 && (fsType & 0x0200) == 0;
+            _noSubsetting = (fsType & 0x0100) != 0;
             FamilyClass = (short)ReadUInt16(data, os2 + 30);
             Panose = new byte[10];
             Array.Copy(data, os2 + 32, Panose, 0, 10);
@@ -279,6 +343,7 @@ namespace GrapeCity.Documents.Text
             }
             if (chosen < 0)
                 return;
+            _cmapSubtable = chosen;
             var starts = new List<int>();
             var ends = new List<int>();
             if (ReadUInt16(data, chosen) == 12)
@@ -342,8 +407,8 @@ namespace GrapeCity.Documents.Text
             }
         }
 
-        static int ReadUInt16(byte[] data, int i) => data[i] << 8 | data[i + 1];
+        internal static int ReadUInt16(byte[] data, int i) => data[i] << 8 | data[i + 1];
 
-        static uint ReadUInt32(byte[] data, int i) => (uint)(data[i] << 24 | data[i + 1] << 16 | data[i + 2] << 8 | data[i + 3]);
+        internal static uint ReadUInt32(byte[] data, int i) => (uint)(data[i] << 24 | data[i + 1] << 16 | data[i + 2] << 8 | data[i + 3]);
     }
 }
