@@ -943,3 +943,41 @@ public class FontSubsetTests
         Assert.Throws<System.IO.InvalidDataException>(() => writer.CffGlyphsToArray(font, new HashSet<ushort> { 1 }));
     }
 }
+
+// The text engine's Unicode code sets (GrapeCity.Documents.Text.UCDCodeSet), the form in which its character
+// property data is stored: ranges merged, looked up through a bitmap below U+2000 and by search above, written in
+// their packed form and read back.
+public class UnicodeCodeSetTests
+{
+    [Fact]
+    public void WritesAndReadsBackACodeSet()
+    {
+        var list = new List<GrapeCity.Documents.Text.UCDSetRange>
+        {
+            new(0x41, 0x43), new(0x44, 0x46), new(0x100, 0x100), new(0x1FF0, 0x2010), new(0x1F600, 0x1F64F),
+        };
+        GrapeCity.Documents.Text.UCDSetRange.MergeAdjacentRanges(list);
+        Assert.Equal(4, list.Count);
+        Assert.Equal((0x41, 0x46), (list[0].FirstCode, list[0].LastCode));
+
+        var set = new GrapeCity.Documents.Text.UCDCodeSet(list.ToArray());
+        var bytes = new byte[set.CalcByteCount()];
+        Assert.Equal(3 + 5 + 3 + 5 + 5, bytes.Length);
+        unsafe
+        {
+            fixed (byte* p = bytes)
+                set.WriteTo(p);
+        }
+        var back = new GrapeCity.Documents.Text.UCDCodeSet(new System.IO.MemoryStream(bytes));
+        foreach (var s in new[] { set, back })
+        {
+            Assert.True(s.Contains('F'));
+            Assert.False(s.Contains('G'));
+            Assert.True(s.Contains(0x100));
+            Assert.True(s.Contains(0x2005));   // the part of a range above the bitmap
+            Assert.False(s.Contains(0x2011));
+            Assert.True(s.Contains(0x1F600));
+            Assert.False(s.Contains(0x1F650));
+        }
+    }
+}
