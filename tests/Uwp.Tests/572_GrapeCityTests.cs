@@ -981,3 +981,61 @@ public class UnicodeCodeSetTests
         }
     }
 }
+
+// The embedded bitmap tables (GrapeCity.Documents.Text.EmbeddedBitmapDataTable, EBLC/EBDT), which a font subset
+// keeps for its bitmap glyphs: a strike read from its location and data tables and written with only some glyphs.
+public class EmbeddedBitmapTests
+{
+    static void U16(List<byte> b, int v) { b.Add((byte)(v >> 8)); b.Add((byte)v); }
+    static void U32(List<byte> b, int v) { U16(b, v >> 16); U16(b, v); }
+
+    // one 10-ppem strike of glyphs 1 to 3 (index format 1, image format 1: small metrics and two bytes each)
+    static (byte[] loc, byte[] dat) Strike()
+    {
+        var loc = new List<byte>();
+        U32(loc, 0x00020000); U32(loc, 1);
+        U32(loc, 56); U32(loc, 32); U32(loc, 1); U32(loc, 0);
+        for (int i = 0; i < 24; i++) loc.Add((byte)(i < 12 ? 8 - i % 3 : 0));
+        U16(loc, 1); U16(loc, 3); loc.AddRange(new byte[] { 10, 10, 1, 1 });
+        U16(loc, 1); U16(loc, 3); U32(loc, 8);
+        U16(loc, 1); U16(loc, 1); U32(loc, 4);
+        foreach (var o in new[] { 0, 7, 14, 21 }) U32(loc, o);
+        var dat = new List<byte>();
+        U32(dat, 0x00020000);
+        for (int g = 1; g <= 3; g++)
+            dat.AddRange(new byte[] { 2, 8, 0, 2, 9, (byte)(0x10 * g), (byte)g });
+        return (loc.ToArray(), dat.ToArray());
+    }
+
+    static unsafe GrapeCity.Documents.Text.EmbeddedBitmapDataTable Read(byte[] loc, byte[] dat)
+    {
+        fixed (byte* pLC = loc, pDT = dat)
+            return new GrapeCity.Documents.Text.EmbeddedBitmapDataTable(pDT, pLC, false);
+    }
+
+    [Fact]
+    public void WritesAStrikeWithTheSubsetsGlyphs()
+    {
+        var (loc, dat) = Strike();
+        var table = Read(loc, dat);
+        var strike = table.Strikes[0];
+        Assert.Equal(10, strike.PpemX);
+        Assert.Equal(3, strike.Subtables[0].Glyphs.Length);
+        Assert.Equal(new byte[] { 0x20, 2 }, strike.Subtables[0].Glyphs[1].BinaryData);
+        Assert.Equal(9, strike.Subtables[0].Glyphs[1].SmallMetrics.Advance);
+
+        var fw = new GrapeCity.Documents.Text.FontWriter();
+        var records = new List<GrapeCity.Documents.Text.TU.TableRec>();
+        Assert.True(table.Serialize(fw, records, new HashSet<ushort> { 2, 3 }));
+        Assert.Equal(new[] { "EBLC", "EBDT" }, records.Select(r => r.Tag.ToString()));
+        var back = Read(fw.GetSlice(records[0].Offset, records[0].Length), fw.GetSlice(records[1].Offset, records[1].Length));
+        var sub = back.Strikes[0].Subtables[0];
+        Assert.Equal((2, 3), (sub.FirstGlyphIndex, sub.LastGlyphIndex));
+        Assert.Equal(new byte[] { 0x30, 3 }, sub.Glyphs[1].BinaryData);
+        Assert.Equal(10, back.Strikes[0].PpemY);
+
+        Assert.False(table.Serialize(new GrapeCity.Documents.Text.FontWriter(), records, new HashSet<ushort> { 7 }));
+        loc[65] = 9; // an index format that does not exist
+        Assert.Throws<System.IO.InvalidDataException>(() => Read(loc, dat));
+    }
+}

@@ -32,6 +32,10 @@ namespace GrapeCity.Documents.Text
 
     public static void NoCffTableInFont() => throw new InvalidDataException(Strings.NoCffTableInFont);
 
+    public static void IncorrectLCIndexFormat(int format) => throw new InvalidDataException($"{Strings.IncorrectLCIndexFormat} ({format})");
+
+    public static void IncorrectDTImageDataFormat(int format) => throw new InvalidDataException($"{Strings.IncorrectDTImageDataFormat}{format}");
+
     public static void CffStackIsEmpty() => throw new InvalidDataException(Strings.CffStackIsEmpty);
   }
 }

@@ -79,6 +79,13 @@ namespace GrapeCity.Documents.Text
                 BufferEx.MemoryCopy(p, pBytes, (uint) byteCount, (uint) byteCount);
         }
 
+        internal static unsafe byte[] ReadBytes(byte* p, int byteCount)
+        {
+            var bytes = new byte[byteCount];
+            ReadBytes(p, bytes, byteCount);
+            return bytes;
+        }
+
         internal static unsafe void WriteBytes(byte* p, byte[] bytes, int byteCount)
         {
             fixed (byte* pBytes = bytes)

@@ -113,8 +113,14 @@ namespace GrapeCity.Documents.Text
                     Array.Copy(_data, offset, bytes, 0, length);
                     tables[tag] = bytes;
                 }
+            var glyphs = CollectGlyphs(glyphIDs, utf32Chars);
+            if ((flags & FontSubsetFlags.BitmapGlyphs) != 0)
+            {
+                SubsetBitmaps(tables, glyphs, "EBLC", "EBDT", false);
+                SubsetBitmaps(tables, glyphs, "CBLC", "CBDT", true);
+            }
             if (tables.ContainsKey("glyf") && tables.ContainsKey("loca") && tables.ContainsKey("head") && tables.ContainsKey("maxp"))
-                SubsetGlyphs(tables, CollectGlyphs(glyphIDs, utf32Chars));
+                SubsetGlyphs(tables, glyphs);
             writer.WriteDATA(WriteFile(tables));
         }
 
@@ -128,6 +134,31 @@ namespace GrapeCity.Documents.Text
                 foreach (var c in utf32Chars)
                     glyphs.Add(_font.GetGlyphId(c));
             return glyphs;
+        }
+
+        // The bitmap strikes keep only the subset's glyphs (with the components of composite bitmaps, which join the
+        // subset); a strike left with none is dropped, and the tables with it when no strike is left.
+        unsafe void SubsetBitmaps(SortedDictionary<string, byte[]> tables, HashSet<int> glyphs, string locTag, string dataTag, bool color)
+        {
+            if (!tables.TryGetValue(locTag, out var loc) || !tables.TryGetValue(dataTag, out var dat))
+                return;
+            tables.Remove(locTag);
+            tables.Remove(dataTag);
+            var ids = new HashSet<ushort>();
+            foreach (var g in glyphs)
+                ids.Add((ushort)g);
+            EmbeddedBitmapDataTable bitmaps;
+            fixed (byte* pLC = loc, pDT = dat)
+                bitmaps = new EmbeddedBitmapDataTable(pDT, pLC, color);
+            bitmaps.AppendComponentGlyphIDs(ids);
+            foreach (var id in ids)
+                glyphs.Add(id);
+            var fw = new FontWriter();
+            var records = new List<TU.TableRec>();
+            if (!bitmaps.Serialize(fw, records, ids))
+                return;
+            foreach (var rec in records)
+                tables[rec.Tag.ToString()] = fw.GetSlice(rec.Offset, rec.Length);
         }
 
         static void SubsetGlyphs(SortedDictionary<string, byte[]> tables, HashSet<int> glyphs)
