@@ -34,7 +34,7 @@ namespace GrapeCity.Documents.Text
 
     public static void IncorrectLCIndexFormat(int format) => throw new InvalidDataException($"{Strings.IncorrectLCIndexFormat} ({format})");
 
-    public static void IncorrectDTImageDataFormat(int format) => throw new InvalidDataException($"{Strings.IncorrectDTImageDataFormat}{format}");
+    public static void IncorrectDTImageDataFormat(int format) => throw new InvalidDataException($"{Strings.IncorrectDTImageDataFormat.TrimEnd()} a known image format ({format}).");
 
     public static void CffStackIsEmpty() => throw new InvalidDataException(Strings.CffStackIsEmpty);
   }
