@@ -601,3 +601,441 @@ public class PdfReaderTests
         Assert.Throws<GrapeCity.Documents.Pdf.Parser.FdfParserException>(() => none.Parse());
     }
 }
+
+// The Type 1 font reader of the text engine (GrapeCity.Documents.Text.Type1Font): a font program's clear text and
+// eexec part run on the PostScript interpreter, its charstrings are decrypted and turned into outline commands.
+public class Type1FontTests
+{
+    static byte[] Encrypt(byte[] plain, int r, int seed)
+    {
+        var data = new byte[seed + plain.Length];
+        plain.CopyTo(data, seed);
+        var cipher = new byte[data.Length];
+        for (int i = 0; i < data.Length; i++)
+        {
+            cipher[i] = (byte)(data[i] ^ (r >> 8));
+            r = ((cipher[i] + r) * 52845 + 22719) & 0xFFFF;
+        }
+        return cipher;
+    }
+
+    // A font program with one glyph "A" drawn through subroutine 0, and .notdef; charStringA replaces A's program.
+    static GrapeCity.Documents.Text.Type1Font Font(byte[] charStringA = null, byte[] subr0 = null)
+    {
+        // hsbw 50 500; rmoveto 0 0; callsubr 0; rlineto 200 -700; closepath; endchar
+        charStringA ??= new byte[] { 189, 248, 136, 13, 139, 139, 21, 139, 10, 247, 92, 253, 80, 5, 9, 14 };
+        // rlineto 200 700; return
+        subr0 ??= new byte[] { 247, 92, 249, 80, 5, 11 };
+        var notdef = new byte[] { 139, 247, 142, 13, 14 };
+        var clear = Encoding.ASCII.GetBytes(
+            "%!PS-AdobeFont-1.0: Test 001\n" +
+            "10 dict begin\n/FontName /Test def\n/FontType 1 def\n/PaintType 0 def\n" +
+            "/FontMatrix [0.001 0 0 0.001 0 0] readonly def\n" +
+            "/FontInfo 2 dict dup begin /UnderlinePosition -100 def /UnderlineThickness 50 def end readonly def\n" +
+            "/Encoding 256 array 0 1 255 {1 index exch /.notdef put} for dup 65 /A put readonly def\n" +
+            "currentdict end\ncurrentfile eexec\n");
+        var body = new List<byte>();
+        void Text(string s) => body.AddRange(Encoding.ASCII.GetBytes(s));
+        void Bin(string head, byte[] cs, string tail)
+        {
+            var enc = Encrypt(cs, 4330, 4);
+            Text($"{head} {enc.Length} RD ");
+            body.AddRange(enc);
+            Text(tail);
+        }
+        Text("dup /Private 8 dict dup begin\n/RD {string currentfile exch readstring pop} executeonly def\n" +
+             "/ND {noaccess def} executeonly def\n/NP {noaccess put} executeonly def\n/lenIV 4 def\n" +
+             "/Subrs 1 array\n");
+        Bin("dup 0", subr0, " NP\n");
+        Text("ND\n2 index /CharStrings 2 dict dup begin\n");
+        Bin("/.notdef", notdef, " ND\n");
+        Bin("/A", charStringA, " ND\n");
+        Text("end\nend\nreadonly put\nnoaccess put\ndup /FontName get exch definefont pop\nmark currentfile closefile\n");
+        var encrypted = Encrypt(body.ToArray(), 55665, 4);
+        var data = new byte[clear.Length + encrypted.Length];
+        clear.CopyTo(data, 0);
+        encrypted.CopyTo(data, clear.Length);
+        return new GrapeCity.Documents.Text.Type1Font(data, clear.Length, encrypted.Length);
+    }
+
+    // The job: the glyph's outline in font units (side bearing, width, moves, lines through a subroutine, bounds),
+    // the encoding, the font matrix and the underline metrics.
+    [Fact]
+    public void ReadsAGlyphOutlineFromAFontProgram()
+    {
+        var font = Font();
+        Assert.Equal("A", font.Encoding[65]);
+        Assert.Equal(".notdef", font.Encoding[66]);
+        Assert.Equal(0.001f, font.CharSpaceToEm);
+        Assert.Equal(-100f, font.UnderlinePosition);
+        Assert.Equal(50f, font.UnderlineThickness);
+
+        var a = font.Chars[font.CharGids["A"]];
+        Assert.Equal(50f, a.SbX);
+        Assert.Equal(500f, a.WX);
+        var outline = string.Join(" ", a.Commands.Select(c => $"{c.GetType().Name.Substring(3)} {c.X} {c.Y}"));
+        Assert.Equal("MoveTo 50 0 LineTo 250 700 LineTo 450 0", outline);
+        Assert.Equal((50f, 0f, 450f, 700f), (a.XMin, a.YMin, a.XMax, a.YMax));
+        Assert.Equal(250f, font.Chars[font.CharGids[".notdef"]].WX);
+        Assert.Empty(font.Chars[font.CharGids[".notdef"]].Commands);
+    }
+
+    // Curves (rrcurveto, relative to the current point) and the div operator of the escaped operator set.
+    [Fact]
+    public void ConvertsCurvesAndDivision()
+    {
+        // hsbw 0 600; rmoveto 100 0; rrcurveto 0 100 100 100 100 0; 300 3 div 0 rlineto; closepath; endchar
+        var curve = new byte[] { 139, 248, 236, 13, 239, 139, 21, 139, 239, 239, 239, 239, 139, 8,
+                                 247, 192, 142, 12, 12, 139, 5, 9, 14 };
+        var font = Font(curve);
+        var a = font.Chars[font.CharGids["A"]];
+        var outline = string.Join(" ", a.Commands.Select(c => c is GrapeCity.Documents.Text.CffCurveTo q
+            ? $"C {q.X1} {q.Y1} {q.X2} {q.Y2} {q.X} {q.Y}" : $"{c.GetType().Name.Substring(3, 1)} {c.X} {c.Y}"));
+        Assert.Equal("M 100 0 C 100 100 200 200 300 200 L 400 200", outline);
+        Assert.Equal(600f, a.WX);
+    }
+
+    // Broken programs: a subroutine that calls itself exceeds the nesting limit, an operator without its operands
+    // and a program that is no font are refused.
+    [Fact]
+    public void RefusesBrokenFontPrograms()
+    {
+        // subr 0: callsubr 0 (itself)
+        Assert.Throws<System.IO.InvalidDataException>(() => Font(subr0: new byte[] { 139, 10, 11 }));
+        // rlineto with one operand
+        Assert.Throws<System.IO.InvalidDataException>(() => Font(new byte[] { 189, 248, 136, 13, 139, 5, 14 }));
+        Assert.Throws<System.IO.InvalidDataException>(() =>
+            new GrapeCity.Documents.Text.Type1Font(Encoding.ASCII.GetBytes("no font"), 7, 0));
+    }
+}
+
+// The drawing layer's path builder (GrapeCity.Documents.Drawing.PathEx), which the PDF renderer draws through: each
+// figure's segments are buffered and handed to the document library's path sink when the figure ends.
+public class PathBuilderTests
+{
+    class RecordingPath : C1.Xaml.Document.Util.IPath, C1.Xaml.Document.Util.IPathSink
+    {
+        public readonly List<string> Ops = new List<string>();
+        public C1.Xaml.Document.Util.IPathSink Open() { Ops.Add("open"); return this; }
+        public Windows.Foundation.Rect GetBounds(Windows.UI.Xaml.Media.Matrix m) => new Windows.Foundation.Rect(1, 2, 3, 4);
+        public void SetFillMode(C1.Xaml.Document.Util.FillMode fillMode) => Ops.Add($"fill {fillMode}");
+        public void BeginFigure(Windows.Foundation.Point p, C1.Xaml.Document.Util.FigureBegin b) => Ops.Add($"begin {p.X},{p.Y} {b}");
+        public void EndFigure(C1.Xaml.Document.Util.FigureEnd e) => Ops.Add($"end {e}");
+        public void AddArc(C1.Xaml.Document.Util.ArcSegment a) => Ops.Add($"arc {a.Point.X},{a.Point.Y} {a.Size.Width}x{a.Size.Height} {a.SweepDirection} {a.ArcSize}");
+        public void AddLine(Windows.Foundation.Point p) => Ops.Add($"line {p.X},{p.Y}");
+        public void AddBeizer(Windows.Foundation.Point p1, Windows.Foundation.Point p2, Windows.Foundation.Point p3) => Ops.Add($"bezier {p1.X},{p1.Y} {p2.X},{p2.Y} {p3.X},{p3.Y}");
+        public void AddQuadraticBeizer(Windows.Foundation.Point p1, Windows.Foundation.Point p2) => Ops.Add($"quad {p1.X},{p1.Y} {p2.X},{p2.Y}");
+        public void Close() => Ops.Add("close");
+        public void Dispose() => Ops.Add("dispose");
+    }
+
+    // The job: rectangles, ellipses (two half arcs) and curves reach the sink figure by figure; an empty figure and a
+    // cancelled one never do; the bounds stay empty until a figure is added; the sink is closed once.
+    [Fact]
+    public void HandsFiguresToThePathSink()
+    {
+        var rec = new RecordingPath();
+        var path = new GrapeCity.Documents.Drawing.PathEx(rec);
+        Assert.Equal(System.Drawing.RectangleF.Empty, path.GetBounds(Matrix3x2.Identity));
+        path.SetFillMode(GrapeCity.Documents.Drawing.FillMode.Winding);
+
+        path.BeginFigure(new System.Drawing.PointF(5, 5));
+        path.EndFigure(GrapeCity.Documents.Drawing.FigureEnd.Closed);
+        path.BeginFigure(new System.Drawing.PointF(5, 5));
+        path.AddLine(new System.Drawing.PointF(9, 9));
+        path.CancelFigure();
+        Assert.False(path.FigureStarted);
+
+        GrapeCity.Documents.Drawing.IPathExt.AddRect(path, new System.Drawing.RectangleF(10, 20, 30, 40), GrapeCity.Documents.Drawing.FigureEnd.Closed);
+        GrapeCity.Documents.Drawing.IPathExt.AddEllipse(path, new System.Drawing.RectangleF(0, 0, 8, 4), GrapeCity.Documents.Drawing.FigureEnd.Open);
+        path.BeginFigure(new System.Drawing.PointF(0, 0));
+        path.AddBezier(new System.Drawing.PointF(1, 1), new System.Drawing.PointF(2, 1), new System.Drawing.PointF(3, 0));
+        path.AddQuadraticBezier(new System.Drawing.PointF(4, 1), new System.Drawing.PointF(5, 0));
+        Assert.True(path.FigureHasSegments);
+        path.EndFigure(GrapeCity.Documents.Drawing.FigureEnd.Open);
+
+        Assert.Equal(new System.Drawing.RectangleF(1, 2, 3, 4), path.GetBounds(Matrix3x2.Identity));
+        path.Close();
+        path.Close();
+        path.Dispose();
+        Assert.Equal(new[]
+        {
+            "open", "fill Winding",
+            "begin 10,20 Filled", "line 40,20", "line 40,60", "line 10,60", "end Closed",
+            "begin 0,2 Filled", "arc 8,2 4x2 Clockwise Small", "arc 0,2 4x2 Clockwise Small", "end Open",
+            "begin 0,0 Filled", "bezier 1,1 2,1 3,0", "quad 4,1 5,0", "end Open",
+            "close", "dispose", "dispose",
+        }, rec.Ops);
+    }
+
+    // A pen's dash pattern makes its style custom and another style drops the pattern; pens compare by colour,
+    // width, style, the custom pattern's values, caps, joins and miter limit.
+    [Fact]
+    public void ComparesPensByTheirDashesAndJoins()
+    {
+        var red = System.Drawing.Color.Red;
+        var a = new GrapeCity.Documents.Drawing.Pen(red, 2) { DashPattern = new[] { 3f, 1f } };
+        Assert.Equal(GrapeCity.Documents.Drawing.DashStyle.Custom, a.DashStyle);
+        var b = new GrapeCity.Documents.Drawing.Pen(a) { DashPattern = new[] { 3f, 1f } };
+        Assert.True(GrapeCity.Documents.Drawing.Pen.SamePens(a, b));
+        b.DashPattern = new[] { 3f, 2f };
+        Assert.False(GrapeCity.Documents.Drawing.Pen.SamePens(a, b));
+        b.DashStyle = GrapeCity.Documents.Drawing.DashStyle.Solid;
+        Assert.Null(b.DashPattern);
+        a.DashStyle = GrapeCity.Documents.Drawing.DashStyle.Solid;
+        Assert.True(GrapeCity.Documents.Drawing.Pen.SamePens(a, b));
+        b.LineJoin = GrapeCity.Documents.Drawing.PenLineJoin.Round;
+        Assert.False(GrapeCity.Documents.Drawing.Pen.SamePens(a, b));
+        b.LineJoin = GrapeCity.Documents.Drawing.PenLineJoin.Miter;
+        b.MiterLimit = 0.5f;
+        Assert.Equal(1f, b.MiterLimit);
+        Assert.False(GrapeCity.Documents.Drawing.Pen.SamePens(a, b));
+        Assert.False(new GrapeCity.Documents.Drawing.Pen(System.Drawing.Color.Transparent).Visible);
+    }
+}
+
+// The text engine's fonts (GrapeCity.Documents.Text.Font read from Debian's DejaVu files, fonts-dejavu-core) and
+// the system font collection that finds them by family, style, full name and file, and chooses fallback fonts.
+public class FontCollectionTests
+{
+    const string Dir = "/usr/share/fonts/truetype/dejavu/";
+
+    static GrapeCity.Documents.Text.Font F(string file) => GrapeCity.Documents.Text.Font.FromFile(Dir + file);
+
+    // A font's names, style, pitch, embedding right and the characters its cmap maps.
+    [Fact]
+    public void ReadsAFontsNamesStyleAndCharacters()
+    {
+        var sans = F("DejaVuSans.ttf");
+        Assert.Equal("DejaVu Sans", sans.FontFamilyName);
+        Assert.Equal("DejaVu Sans", sans.FullFontName);
+        Assert.Equal(GrapeCity.Documents.Text.FontFlags.None, sans.Flags);
+        Assert.True(sans.CanEmbed);
+        Assert.False(sans.IsFixedPitch);
+        Assert.True(sans.ContainsCodePoint('A'));
+        Assert.True(sans.ContainsCodePoint(0xE9));
+        Assert.False(sans.ContainsCodePoint(0x4E00));
+        Assert.False(sans.ContainsCodePoint(0x10FFFF));
+        var bold = F("DejaVuSans-Bold.ttf");
+        Assert.Equal("DejaVu Sans Bold", bold.FullFontName);
+        Assert.True(bold.FontBold);
+        Assert.True(F("DejaVuSansMono.ttf").IsFixedPitch);
+        Assert.Throws<System.IO.InvalidDataException>(() =>
+            GrapeCity.Documents.Text.Font.FromFile(typeof(FontCollectionTests).Assembly.Location));
+    }
+
+    // The job: faces found by family (any case) and style, with the nearest style when the exact one is missing,
+    // by full name and by file name; a fallback font for a character the base font lacks is the family closest to
+    // it (PANOSE, pitch), and none when no font has the character.
+    [Fact]
+    public void FindsFontsAndChoosesAFallback()
+    {
+        var fonts = new List<GrapeCity.Documents.Text.Font>
+        {
+            F("DejaVuSans.ttf"), F("DejaVuSans-Bold.ttf"), F("DejaVuSansMono.ttf"), F("DejaVuSansMono-Bold.ttf"),
+            F("DejaVuSerif.ttf"), F("DejaVuSerif-Bold.ttf"),
+        };
+        var families = new List<string>();
+        var collection = new GrapeCity.Documents.Text.SystemFontCollection(fonts, families);
+
+        Assert.Same(fonts[0], collection.FindFamilyName("dejavu sans"));
+        Assert.Same(fonts[1], collection.FindFamilyName("DejaVu Sans", bold: true));
+        Assert.Same(fonts[0], collection.FindFamilyName("DejaVu Sans", italic: true));
+        Assert.Same(fonts[1], collection.FindFamilyName("DejaVu Sans", bold: true, italic: true));
+        Assert.Null(collection.FindFamilyName("Nonexistent"));
+        Assert.Same(fonts[5], collection.FindFullName("dejavu serif bold"));
+        Assert.Same(fonts[2], collection.FindFileName("dejavusansmono.TTF"));
+        Assert.Equal(2, collection.SelectByFamilyName("DejaVu Serif").Count);
+
+        collection.AppendFallbackFontFamilies("DejaVu Sans Mono", "dejavu sans mono", "DejaVu Sans");
+        Assert.Equal(new[] { "DejaVu Sans Mono", "DejaVu Sans" }, collection.GetFallbackFontFamilies());
+        var serif = fonts[4];
+        Assert.Same(fonts[0], collection.ChooseFallbackFont('A', serif, false, false));
+        Assert.Same(fonts[1], collection.ChooseFallbackFont('A', serif, true, false));
+        Assert.Null(collection.ChooseFallbackFont(0x4E00, serif, false, false));
+        collection.RemoveFallbackFontFamilies("DejaVu Sans");
+        Assert.Same(fonts[2], collection.ChooseFallbackFont('A', serif, false, false));
+    }
+}
+
+// The font subsetter (GrapeCity.Documents.Text.FontWriter over FontTables), which makes the font program a PDF
+// embeds: the glyphs outside the subset are emptied, composite glyphs keep their components, the optional tables
+// follow the subset flags and the file's checksums are made anew.
+public class FontSubsetTests
+{
+    const string Sans = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
+
+    static (int offset, int length) Table(byte[] f, string tag)
+    {
+        int n = f[4] << 8 | f[5];
+        for (int i = 0; i < n; i++)
+        {
+            int r = 12 + i * 16;
+            if (Encoding.ASCII.GetString(f, r, 4) == tag)
+                return (f[r + 8] << 24 | f[r + 9] << 16 | f[r + 10] << 8 | f[r + 11], f[r + 12] << 24 | f[r + 13] << 16 | f[r + 14] << 8 | f[r + 15]);
+        }
+        return (-1, 0);
+    }
+
+    // the length of glyph gid's outline, from loca
+    static int GlyphLength(byte[] f, int gid)
+    {
+        var head = Table(f, "head").offset;
+        var loca = Table(f, "loca").offset;
+        bool longOffsets = (f[head + 50] << 8 | f[head + 51]) != 0;
+        int At(int g) => longOffsets ? f[loca + g * 4] << 24 | f[loca + g * 4 + 1] << 16 | f[loca + g * 4 + 2] << 8 | f[loca + g * 4 + 3]
+                                     : (f[loca + g * 2] << 8 | f[loca + g * 2 + 1]) * 2;
+        return At(gid + 1) - At(gid);
+    }
+
+    static GrapeCity.Documents.Text.Font Reread(byte[] data)
+    {
+        var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), $"subset-{Guid.NewGuid():N}.ttf");
+        System.IO.File.WriteAllBytes(path, data);
+        try { return GrapeCity.Documents.Text.Font.FromFile(path); }
+        finally { System.IO.File.Delete(path); }
+    }
+
+    // The job: a text field's subset of "Hi" and an accented capital keeps those glyphs (and the accent's
+    // components), empties the others, keeps the names and character map, and reads back as the same family with
+    // a valid file checksum.
+    [Fact]
+    public void WritesASubsetThatReadsBack()
+    {
+        var font = GrapeCity.Documents.Text.Font.FromFile(Sans);
+        var whole = System.IO.File.ReadAllBytes(Sans);
+        var subset = new GrapeCity.Documents.Text.FontWriter().CharsToArray(font, new HashSet<int> { 'H', 'i', 0xC1 });
+
+        Assert.True(subset.Length < whole.Length / 4);
+        Assert.True(GlyphLength(subset, font.GetGlyphId('H')) > 0);
+        Assert.True(GlyphLength(subset, font.GetGlyphId('i')) > 0);
+        Assert.Equal(0, GlyphLength(subset, font.GetGlyphId('Z')));
+        // Á is drawn from A and the acute accent
+        Assert.True(GlyphLength(subset, font.GetGlyphId('A')) > 0);
+        Assert.Equal(GlyphLength(whole, font.GetGlyphId(0xC1)), GlyphLength(subset, font.GetGlyphId(0xC1)));
+        Assert.Equal(0xB1B0AFBAu, GrapeCity.Documents.Text.FontTables.Checksum(subset, 0, subset.Length));
+
+        var back = Reread(subset);
+        Assert.Equal("DejaVu Sans", back.FontFamilyName);
+        Assert.True(back.ContainsCodePoint('H'));
+        Assert.False(back.HasGPOS);
+    }
+
+    // A renderer's subset by glyph ID drops the character map and names; with no flags, or for a font that may not
+    // be subset, the whole file is written; a CFF program is asked of a TrueType font in vain.
+    [Fact]
+    public void FollowsTheSubsetFlags()
+    {
+        var font = GrapeCity.Documents.Text.Font.FromFile(Sans);
+        var writer = new GrapeCity.Documents.Text.FontWriter();
+        var glyphs = writer.GlyphsToArray(font, new HashSet<ushort> { (ushort)font.GetGlyphId('x') });
+        Assert.Equal(-1, Table(glyphs, "cmap").offset);
+        Assert.Equal(-1, Table(glyphs, "name").offset);
+        Assert.True(GlyphLength(glyphs, font.GetGlyphId('x')) > 0);
+
+        var keepLayout = writer.GlyphsToArray(font, new HashSet<ushort> { 1 }, GrapeCity.Documents.Text.FontSubsetFlags.CmapName);
+        Assert.True(Table(keepLayout, "GPOS").offset > 0);
+
+        var whole = System.IO.File.ReadAllBytes(Sans);
+        var none = new System.IO.MemoryStream();
+        writer.GlyphsToStream(none, font, new HashSet<ushort> { 1 }, GrapeCity.Documents.Text.FontSubsetFlags.None);
+        Assert.Equal(whole, none.ToArray());
+        Assert.Throws<System.IO.InvalidDataException>(() => writer.CffGlyphsToArray(font, new HashSet<ushort> { 1 }));
+    }
+}
+
+// The text engine's Unicode code sets (GrapeCity.Documents.Text.UCDCodeSet), the form in which its character
+// property data is stored: ranges merged, looked up through a bitmap below U+2000 and by search above, written in
+// their packed form and read back.
+public class UnicodeCodeSetTests
+{
+    [Fact]
+    public void WritesAndReadsBackACodeSet()
+    {
+        var list = new List<GrapeCity.Documents.Text.UCDSetRange>
+        {
+            new(0x41, 0x43), new(0x44, 0x46), new(0x100, 0x100), new(0x1FF0, 0x2010), new(0x1F600, 0x1F64F),
+        };
+        GrapeCity.Documents.Text.UCDSetRange.MergeAdjacentRanges(list);
+        Assert.Equal(4, list.Count);
+        Assert.Equal((0x41, 0x46), (list[0].FirstCode, list[0].LastCode));
+
+        var set = new GrapeCity.Documents.Text.UCDCodeSet(list.ToArray());
+        var bytes = new byte[set.CalcByteCount()];
+        Assert.Equal(3 + 5 + 3 + 5 + 5, bytes.Length);
+        unsafe
+        {
+            fixed (byte* p = bytes)
+                set.WriteTo(p);
+        }
+        var back = new GrapeCity.Documents.Text.UCDCodeSet(new System.IO.MemoryStream(bytes));
+        foreach (var s in new[] { set, back })
+        {
+            Assert.True(s.Contains('F'));
+            Assert.False(s.Contains('G'));
+            Assert.True(s.Contains(0x100));
+            Assert.True(s.Contains(0x2005));   // the part of a range above the bitmap
+            Assert.False(s.Contains(0x2011));
+            Assert.True(s.Contains(0x1F600));
+            Assert.False(s.Contains(0x1F650));
+        }
+    }
+}
+
+// The embedded bitmap tables (GrapeCity.Documents.Text.EmbeddedBitmapDataTable, EBLC/EBDT), which a font subset
+// keeps for its bitmap glyphs: a strike read from its location and data tables and written with only some glyphs.
+public class EmbeddedBitmapTests
+{
+    static void U16(List<byte> b, int v) { b.Add((byte)(v >> 8)); b.Add((byte)v); }
+    static void U32(List<byte> b, int v) { U16(b, v >> 16); U16(b, v); }
+
+    // one 10-ppem strike of glyphs 1 to 3 (index format 1, image format 1: small metrics and two bytes each)
+    static (byte[] loc, byte[] dat) Strike()
+    {
+        var loc = new List<byte>();
+        U32(loc, 0x00020000); U32(loc, 1);
+        U32(loc, 56); U32(loc, 32); U32(loc, 1); U32(loc, 0);
+        for (int i = 0; i < 24; i++) loc.Add((byte)(i < 12 ? 8 - i % 3 : 0));
+        U16(loc, 1); U16(loc, 3); loc.AddRange(new byte[] { 10, 10, 1, 1 });
+        U16(loc, 1); U16(loc, 3); U32(loc, 8);
+        U16(loc, 1); U16(loc, 1); U32(loc, 4);
+        foreach (var o in new[] { 0, 7, 14, 21 }) U32(loc, o);
+        var dat = new List<byte>();
+        U32(dat, 0x00020000);
+        for (int g = 1; g <= 3; g++)
+            dat.AddRange(new byte[] { 2, 8, 0, 2, 9, (byte)(0x10 * g), (byte)g });
+        return (loc.ToArray(), dat.ToArray());
+    }
+
+    static unsafe GrapeCity.Documents.Text.EmbeddedBitmapDataTable Read(byte[] loc, byte[] dat)
+    {
+        fixed (byte* pLC = loc, pDT = dat)
+            return new GrapeCity.Documents.Text.EmbeddedBitmapDataTable(pDT, pLC, false);
+    }
+
+    [Fact]
+    public void WritesAStrikeWithTheSubsetsGlyphs()
+    {
+        var (loc, dat) = Strike();
+        var table = Read(loc, dat);
+        var strike = table.Strikes[0];
+        Assert.Equal(10, strike.PpemX);
+        Assert.Equal(3, strike.Subtables[0].Glyphs.Length);
+        Assert.Equal(new byte[] { 0x20, 2 }, strike.Subtables[0].Glyphs[1].BinaryData);
+        Assert.Equal(9, strike.Subtables[0].Glyphs[1].SmallMetrics.Advance);
+
+        var fw = new GrapeCity.Documents.Text.FontWriter();
+        var records = new List<GrapeCity.Documents.Text.TU.TableRec>();
+        Assert.True(table.Serialize(fw, records, new HashSet<ushort> { 2, 3 }));
+        Assert.Equal(new[] { "EBLC", "EBDT" }, records.Select(r => r.Tag.ToString()));
+        var back = Read(fw.GetSlice(records[0].Offset, records[0].Length), fw.GetSlice(records[1].Offset, records[1].Length));
+        var sub = back.Strikes[0].Subtables[0];
+        Assert.Equal((2, 3), (sub.FirstGlyphIndex, sub.LastGlyphIndex));
+        Assert.Equal(new byte[] { 0x30, 3 }, sub.Glyphs[1].BinaryData);
+        Assert.Equal(10, back.Strikes[0].PpemY);
+
+        Assert.False(table.Serialize(new GrapeCity.Documents.Text.FontWriter(), records, new HashSet<ushort> { 7 }));
+        loc[65] = 9; // an index format that does not exist
+        Assert.Throws<System.IO.InvalidDataException>(() => Read(loc, dat));
+    }
+}
