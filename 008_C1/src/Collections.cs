@@ -40,11 +40,11 @@ internal abstract class RowSetCollection : KeyedObjectCollection<ViewRowSet>
     /// A new CultureOptions is built on every read, so later changes to the owner's culture or case
     /// sensitivity take effect.
     /// </summary>
-    protected internal override CultureOptions CreateIndex
+    protected internal override CultureOptions ComparisonInfo
     {
         get
         {
-            return new CultureOptions(this.Owner.ResolveCulture(), this.Owner.IsCaseSensitive());
+            return new CultureOptions(this.Owner.ResolveCulture(), this.Owner.IsCaseSensitive);
         }
     }
 }

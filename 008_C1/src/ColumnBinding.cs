@@ -163,7 +163,7 @@ internal class ColumnBinding
         ViewController viewController = this.ResolveSchema;
         // The view's culture and its case-insensitivity (the inverse of IsCaseSensitive) are
         // passed to the evaluator.
-        object value = this._transformExpression.EvaluateObject(sourceRow, viewController.ResolveCulture(), !viewController.IsCaseSensitive());
+        object value = this._transformExpression.EvaluateObject(sourceRow, viewController.ResolveCulture(), !viewController.IsCaseSensitive);
         // A null result is returned as DBNull, the null marker of ADO.NET rows.
         if (value == null)
         {

@@ -12,12 +12,12 @@ internal static class ConnectionOpener
 		if (conn == null)
 			return;
 
-		bool fixConnection = ADM.NeedSettingDataDirectory();
+		bool fixConnection = ADM.IsReadOnly;
 
 		if (conn.State == ConnectionState.Closed)
 		{
 			if (ADM != null)
-				ADM.OnOpeningConnection(conn);
+				ADM.SetConnection(conn);
 
 			bool isSet = false;
 			object oldDataDir = null;

@@ -1149,7 +1149,7 @@ internal class ConnectionSchemaLoader
 		List<DataTable> newTables = new List<DataTable>();
 		// Settings must be set and implement IViewSetHost before a SQL Server load. A null or
 		// other object makes this line throw.
-		bool usePrefix = ((IViewSetHost)this.Settings).UseCatalogPrefix();
+		bool usePrefix = ((IViewSetHost)this.Settings).AutoLoadSchema;
 		// The identity query runs only when the catalog names a linked server. A failing or empty
 		// result leaves identityTable null.
 		string linkedServer = GetLinkedServerName(catalog, connection);

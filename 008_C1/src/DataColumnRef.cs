@@ -18,7 +18,7 @@ internal class DataColumnRef : EomColumnRef
         set { this.columnAlias = value; }
     }
 
-    public override string c
+    public override string ColumnNameTarget
     {
         get
         {
@@ -32,7 +32,7 @@ internal class DataColumnRef : EomColumnRef
     }
 
     // Methods
-    internal override bool ResolveOperandType(OperandContext A_0)
+    internal override bool ResolveOperandType(CompilerSettings A_0)
     {
         // Without a view column the operand type is left unset and false is returned.
         if (this.ViewColumn != null)

@@ -12,10 +12,10 @@ internal class DataColumnResolver : ColumnResolverBase
 	/// </summary>
 	protected override IList<DataColumn> ResolveDataColumns(EomColumnRef columnRef)
 	{
-		ColumnRefNode lookupViewColumnRef = columnRef as ColumnRefNode;
-		if (lookupViewColumnRef != null && lookupViewColumnRef.a() != null)
+		DataColumnRef lookupViewColumnRef = columnRef as DataColumnRef;
+		if (lookupViewColumnRef != null && lookupViewColumnRef.ViewColumn != null)
 		{
-			return lookupViewColumnRef.a().GetDataColumns();
+			return lookupViewColumnRef.ViewColumn.GetDataColumns();
 		}
 		return null;
 	}

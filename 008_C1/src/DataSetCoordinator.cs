@@ -1653,11 +1653,11 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 				return true;
 			}
 
-			ColumnOperand eomColumn;
+			ViewModelColumnRef eomColumn;
 			EomOperation eomOperation;
 			EomFunctionCall eomFunctionCall;
-			if ((eomColumn = eomNode as ColumnOperand) != null) {
-				ColumnRefOperand columnRef = new ColumnRefOperand();
+			if ((eomColumn = eomNode as ViewModelColumnRef) != null) {
+				SqlColumnOperandResolver columnRef = new SqlColumnOperandResolver();
 				if (eomColumn.Parent != null) {
 					EomOperation parentOper = eomColumn.Parent;
 					if ((object)parentOper.Left == (object)eomColumn) {
@@ -1668,7 +1668,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 					}
 				}
 				columnRef.OperandType = eomColumn.OperandType;
-				columnRef.SqlColumnRef = this.FindColumn(eomColumn.b().ViewNode.TableAlias, eomColumn.b().DataColumn);
+				columnRef.SqlColumnRef = this.FindColumn(eomColumn.ModelColumn.ViewNode.TableAlias, eomColumn.ModelColumn.DataColumn);
 				if (columnRef.SqlColumnRef == null) {
 					return false;
 				}
@@ -1711,10 +1711,10 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 			get { return this.dataSet; }
 		}
 
-		void DataSetOwner.ApplyChanges() {
+		void DataSetOwner.OnStructureChanged() {
 		}
 
-		void DataSetOwner.UnapplyChanges() {
+		void DataSetOwner.OnBindingsChanged() {
 		}
 	}
 

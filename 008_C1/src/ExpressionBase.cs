@@ -138,13 +138,13 @@ internal abstract class ExpressionBase : EomBase
     {
         ExpressionBuilder expression = GetExpression();
         // Null when this reference has no expression builder.
-        return expression == null ? null : expression.ElementList2();
+        return expression == null ? null : expression.ElementList2;
     }
 
     public EomOperandElement GetOperand()
     {
         ExpressionBuilder expression = GetExpression();
-        return expression == null ? null : expression.OperandTree2();
+        return expression == null ? null : expression.OperandTree2;
     }
     #endregion
 

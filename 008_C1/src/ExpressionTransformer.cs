@@ -37,12 +37,12 @@ internal class SqlExpressionTransformer : ExpressionBuilder
 {
 	public Expression GetTree()
 	{
-		return this.ParseRoot();
+		return this.ParseRoot;
 	}
 
 	public void SetTree(Expression tree)
 	{
-		this.ParseRoot(tree);
+		this.ParseRoot = tree;
 	}
 
 	public bool IsMatched()
@@ -52,8 +52,8 @@ internal class SqlExpressionTransformer : ExpressionBuilder
 
 	protected override EomColumnRef ResolveColumnRef(Expression Node)
 	{
-		ColumnReference eomColumnRef = new ColumnReference();
-		eomColumnRef.SqlColumnRef = ViewSelectQuery.BuildColumn(Node, this.ExpressionText());
+		SqlColumnOperand eomColumnRef = new SqlColumnOperand();
+		eomColumnRef.SqlColumnRef = ViewSelectQuery.BuildColumn(Node, this.ExpressionText);
 		// Returns null, rather than a reference whose SqlColumnRef is null, when BuildColumn finds
 		// no column.
 		if (eomColumnRef.SqlColumnRef != null)

@@ -211,7 +211,7 @@ internal class SelectQuery : SqlSelectBase<ColumnRef, TextHolder, SqlElementSet>
             return;
         }
 
-        ColumnRefOperand columnOperand = element as ColumnRefOperand;
+        SqlColumnOperandResolver columnOperand = element as SqlColumnOperandResolver;
         if (columnOperand != null)
         {
             sb.Append(GetSqlForColumnRef(columnOperand.SqlColumnRef, false, context));

@@ -694,7 +694,7 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 		}
 
 		/* Analyze the where clause. */
-		if (WhereClause.HasElements())
+		if (WhereClause.HasElements)
 		{
 			if (!CheckOperands((ExpressionBuilder)WhereClause.ExpressionTransformer))
 			{
@@ -806,9 +806,9 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 
 		foreach (EomElement element in eomElements)
 		{
-			if (element is ColumnReference)
+			if (element is SqlColumnOperand)
 			{
-				ColumnReference sqlColumnRef = (ColumnReference)element;
+				SqlColumnOperand sqlColumnRef = (SqlColumnOperand)element;
 				// A column reference inside an expression must be QualifiedDataColumn. Any other
 				// kind throws rather than returning false.
 				if (sqlColumnRef.SqlColumnRef.GetKind() != ColumnKind.QualifiedDataColumn)
@@ -1009,8 +1009,8 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 		else if (operation.Operator.Operator == EomOperatorEnum.Equal)
 		{
 			/* For relation relationalOpnd. */
-			ColumnReference leftSqlColumnRef = operation.Left as ColumnReference;
-			ColumnReference rightSqlColumnRef = operation.Right as ColumnReference;
+			SqlColumnOperand leftSqlColumnRef = operation.Left as SqlColumnOperand;
+			SqlColumnOperand rightSqlColumnRef = operation.Right as SqlColumnOperand;
 			if (leftSqlColumnRef != null && rightSqlColumnRef != null)
 			{
 				KeyValuePair<ColumnExpression2, ColumnExpression2> eachRel = new KeyValuePair<ColumnExpression2, ColumnExpression2>(leftSqlColumnRef.SqlColumnRef, rightSqlColumnRef.SqlColumnRef);

@@ -42,7 +42,7 @@ internal class SortColumnCollection : CollectionBase
 		{
 			// The match ignores case under the view's Locale. The first match wins, and -1 means
 			// no match.
-			if (String.Compare(columnName, this.ItemAt(i).ColumnName(), true, this.dataView.Locale) == 0)
+			if (String.Compare(columnName, this.ItemAt(i).ColumnName, true, this.dataView.Locale) == 0)
 			{
 				return i;
 			}
@@ -61,8 +61,8 @@ internal class SortColumnCollection : CollectionBase
 			{
 				result += ", ";
 			}
-			result += obc.ColumnName();
-			if (obc.IsChild())
+			result += obc.ColumnName;
+			if (obc.IsChild)
 			{
 				result += " DESC";
 			}
@@ -100,7 +100,7 @@ internal class SortColumnCollection : CollectionBase
 		// One unresolved column makes the whole list unresolved. An empty list counts as resolved.
 		foreach (ViewColumnBinding obc in this)
 		{
-			if (obc.Column() == null)
+			if (obc.Column == null)
 			{
 				return false;
 			}
@@ -112,7 +112,7 @@ internal class SortColumnCollection : CollectionBase
 	{
 		foreach (ViewColumnBinding obc in this)
 		{
-			C1ViewColumn column = obc.Column();
+			C1ViewColumn column = obc.Column;
 			if (column != null && column.DataType == typeof(string)) return true;
 		}
 		return false;
@@ -124,7 +124,7 @@ internal class SortColumnCollection : CollectionBase
 		CalculationDependency result = CalculationDependency.None;
 		foreach (ViewColumnBinding obc in this)
 		{
-			C1ViewColumn column = obc.Column();
+			C1ViewColumn column = obc.Column;
 			if (column != null && column.CalculationDependency > result)
 				result = column.CalculationDependency;
 		}

@@ -1,7 +1,7 @@
-internal class SqlColumnOperand : C1.C1DataExtender.SqlDOM.EomSqlColumnRef<SqlSourceColumn> {
+internal class SqlColumnOperand : C1.C1DataExtender.SqlDOM.EomSqlColumnRef<ColumnExpression2> {
     /// <summary>
     /// Always throws, so this operand type cannot be resolved.
     /// </summary>
-    internal override bool ResolveOperandType(OperandContext context) { throw new System.Exception("The method or operation is not implemented."); }
+    internal override bool ResolveOperandType(C1.C1DataExtender.CompilerSettings context) { throw new System.Exception("The method or operation is not implemented."); }
     public SqlColumnOperand() {}
 }

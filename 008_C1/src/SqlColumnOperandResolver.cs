@@ -1,6 +1,6 @@
-internal class SqlColumnOperandResolver : C1.C1DataExtender.SqlDOM.EomSqlColumnRef<SqlTableColumn> {
+internal class SqlColumnOperandResolver : C1.C1DataExtender.SqlDOM.EomSqlColumnRef<ColumnRef> {
     public SqlColumnOperandResolver() {}
-    internal override bool ResolveOperandType(OperandContext context) {
+    internal override bool ResolveOperandType(C1.C1DataExtender.CompilerSettings context) {
         // Returns false and leaves OperandType unset when no table column is referenced.
         if (SqlColumnRef.b() != null) {
             // The operand takes its data type from the referenced table column.

@@ -65,13 +65,11 @@ internal class TableExtenderTracker : ITableExtender {
     this.GetListeners().Remove(listener);
   }
  
-  [System.Runtime.CompilerServices.SpecialName]
-  System.Data.DataTable ITableExtender.Table() {
+  System.Data.DataTable ITableExtender.Table { get {
     return this.GetDataTable();
-  }
+  } }
  
-  [System.Runtime.CompilerServices.SpecialName]
-  System.Data.Common.DbDataAdapter ITableExtender.Adapter() {
+  System.Data.Common.DbDataAdapter ITableExtender.Adapter { get {
     // The flag, not a null test, marks resolution, so a null adapter is cached too and the
     // coordinator is asked only once.
     if ((this.adapterResolved == false)) {
@@ -80,17 +78,15 @@ internal class TableExtenderTracker : ITableExtender {
     }
  
     return this.adapter;
-  }
+  } }
  
-  [System.Runtime.CompilerServices.SpecialName]
-  C1.C1DataExtender.SchemaExtender.DataTableExtender ITableExtender.Extender() {
+  C1.C1DataExtender.SchemaExtender.DataTableExtender ITableExtender.Extender { get {
     return this.FindTableExtender();
-  }
+  } }
  
-  [System.Runtime.CompilerServices.SpecialName]
-  bool ITableExtender.HasChanges() {
+  bool ITableExtender.HasChanges { get {
     return this.IsPending();
-  }
+  } }
  
   /// <summary>
   /// True raises the suspension count. The coordinator is told only when value differs from
@@ -132,20 +128,17 @@ internal class TableExtenderTracker : ITableExtender {
     }
   }
  
-  [System.Runtime.CompilerServices.SpecialName]
-  System.Globalization.CultureInfo ITableExtender.Culture() {
+  System.Globalization.CultureInfo ITableExtender.Culture { get {
     return this.GetTableLocale();
-  }
+  } }
  
-  [System.Runtime.CompilerServices.SpecialName]
-  bool ITableExtender.IsReadOnly() {
+  bool ITableExtender.IsReadOnly { get {
     return this.GetCaseSensitive();
-  }
+  } }
  
-  [System.Runtime.CompilerServices.SpecialName]
-  bool ITableExtender.IsTemplate() {
+  bool ITableExtender.IsTemplate { get {
     return this.HasTrackedRows();
-  }
+  } }
  
   bool ITableExtender.ContainsRow(System.Data.DataRow row) {
     return this.ContainsTrackedRow(row);
@@ -212,8 +205,8 @@ internal class TableExtenderTracker : ITableExtender {
       // value.
       if (((((this.columnLock != null) 
                   && StringHelper.IsNullValue(value)) 
-                  && (this.columnLock.State().GetColumnCount() == 1)) 
-                  && this.columnLock.State().GetColumns().Contains(args.Column))) {
+                  && (this.columnLock.State.GetColumnCount() == 1)) 
+                  && this.columnLock.State.GetColumns().Contains(args.Column))) {
         throw new System.Data.NoNullAllowedException();
       }
  
@@ -380,7 +373,7 @@ internal class TableExtenderTracker : ITableExtender {
  
   [System.Runtime.CompilerServices.SpecialName]
   internal C1.C1DataExtender.SchemaExtender.DataTableExtender FindTableExtender() {
-    C1.C1DataExtender.SchemaExtender.DataSetExtender schema = this.GetCoordinator().SchemaExtenderForWrite();
+    C1.C1DataExtender.SchemaExtender.DataSetExtender schema = this.GetCoordinator().SchemaExtenderForWrite;
     return schema.Tables[this.GetDataTable().TableName];
   }
  
@@ -470,7 +463,7 @@ internal class TableExtenderTracker : ITableExtender {
   /// ColumnConstraintException with the configured description.
   /// </summary>
   private void ValidateColumn(System.Data.DataRow row, System.Data.DataColumn column, object value) {
-    C1.C1DataExtender.SchemaExtender.DataSetExtender schema = this.GetCoordinator().SchemaExtenderForWrite();
+    C1.C1DataExtender.SchemaExtender.DataSetExtender schema = this.GetCoordinator().SchemaExtenderForWrite;
     C1.C1DataExtender.SchemaExtender.DataColumnExtender columnExtender = schema.GetColumnExtender(column);
     if (((columnExtender == null) 
                 || (columnExtender.ConstraintExpression.Expression.IsDefined == false))) {

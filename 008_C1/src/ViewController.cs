@@ -15,7 +15,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   private FetchMode fetchMode = FetchMode.Automatic;
   private readonly TableRowTrackerCollection trackers = new TableRowTrackerCollection ();
   private readonly C1ViewModel viewModel;
-  private readonly ViewRowCollection rows;
+  private readonly ViewRowKeySet rows;
   private readonly ViewColumnCollection columns;
   private readonly Collection<IViewListener> listeners = new Collection<IViewListener> ();
   private RowChangeTracker2 tracker;
@@ -37,7 +37,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     }
     this.session = session;
     viewModel = new C1ViewModel (this);
-    rows = new ViewRowCollection (this);
+    rows = new ViewRowKeySet (this);
     columns = new ViewColumnCollection (this);
     if (session.ShowErrors)
     {
@@ -174,7 +174,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     }
     foreach (IViewListener listener in Listeners)
     {
-      found = listener.GetFilterColumns ();
+      found = listener.GetRequiredBaseColumns ();
       if (found != null)
       {
         result.AddRange (found);
@@ -759,7 +759,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
       int index = candidates.IndexOfKeyFromPosition (values, -1);
       if (index >= 0)
       {
-        if (DataUtils.CompareValueArrays (values, candidates [index].Snapshot (), options.Culture, options.Flag) != 0)
+        if (DataUtils.CompareValueArrays (values, candidates [index].Snapshot, options.Culture, options.Flag) != 0)
         {
           affected.RemoveAt (i);
           removed.Add (row);
@@ -777,7 +777,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
         index = ~index - 1;
         if (index >= 0)
         {
-          object[] snapshot = candidates [index].Snapshot ();
+          object[] snapshot = candidates [index].Snapshot;
           int length = DataUtils.GetTrimmedLength (snapshot);
           if (DataUtils.CompareValueArrays (snapshot, values, length, options.Culture, options.Flag) == 0)
           {
@@ -806,7 +806,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
         continue;
       }
       ViewRowSet candidate = candidates [i];
-      object[] key = candidate.Snapshot ();
+      object[] key = candidate.Snapshot;
       // Candidates already matched above are skipped. An exact key hit on a row outside the
       // affected set is only removed if it now fails the filter.
       int index = Rows.IndexOfKey (key);
@@ -827,7 +827,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
         int length = DataUtils.GetTrimmedLength (key);
         // Removes every following row whose leading values equal the candidate's trimmed key. The
         // index stays the same because each removal shifts the next row into that position.
-        while (index < Rows.Count && DataUtils.CompareValueArrays (Rows [index].Snapshot (), key, length, options.Culture, options.Flag) == 0)
+        while (index < Rows.Count && DataUtils.CompareValueArrays (Rows [index].Snapshot, key, length, options.Culture, options.Flag) == 0)
         {
           found = true;
           ViewRowSet existing = Rows [index];
@@ -842,7 +842,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
           if (index >= 0)
           {
             ViewRowSet previous = Rows [index];
-            object[] previousKey = previous.Snapshot ();
+            object[] previousKey = previous.Snapshot;
             int previousLength = DataUtils.GetTrimmedLength (previousKey);
             if (DataUtils.CompareValueArrays (previousKey, key, previousLength, options.Culture, options.Flag) == 0)
             {
@@ -875,7 +875,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   {
     foreach (IViewListener listener in Listeners)
     {
-      listener.OnReset ();
+      listener.SchemaChanged ();
     }
   }
 
@@ -888,7 +888,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   {
     foreach (IViewListener listener in Listeners)
     {
-      listener.OnRefreshed ();
+      listener.ViewChanged ();
     }
   }
 
@@ -896,7 +896,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   {
     foreach (IViewListener listener in Listeners)
     {
-      listener.OnRowChanged (row, action, oldIndex, newIndex);
+      listener.RowSourceChanged (row, action, oldIndex, newIndex);
     }
   }
 
@@ -908,7 +908,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     }
     foreach (IViewListener listener in Listeners)
     {
-      listener.OnRowStatusChanged (row, flag);
+      listener.RowIdentityChanged (row, flag);
     }
   }
 
@@ -984,7 +984,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
       return null;
     }
     DataTable table = extender.Table;
-    IList<object> keys = listener.GetKeyValues (value, table);
+    IList<object> keys = listener.GetBaseRow (value, table);
     if (keys == null || keys.Count == 0)
     {
       return null;
@@ -1060,7 +1060,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     return viewModel;
   }
 
-  private ViewRowCollection Rows
+  private ViewRowKeySet Rows
   {
     get
     {

@@ -25,7 +25,7 @@ internal class ViewModelColumnRef : EomColumnRef
         set { this.modelColumn = value; }
     }
 
-    public override string d
+    public override string ColumnNameTarget
     {
         get
         {
@@ -44,7 +44,7 @@ internal class ViewModelColumnRef : EomColumnRef
     }
 
     // Methods
-    internal override bool ResolveOperandType(OperandContext A_0)
+    internal override bool ResolveOperandType(CompilerSettings A_0)
     {
         // Throws when ModelColumn is null; with no data column the type stays unresolved.
         if (this.ModelColumn.DataColumn != null)

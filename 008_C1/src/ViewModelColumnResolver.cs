@@ -45,7 +45,7 @@ internal class ViewModelColumnResolver: ExpressionBuilder {
     }
     C1.C1DataExtender.ViewModelColumn column = this.FindColumn(columnName, tableAlias);
     if (column != null) {
-      ColumnOperand operand = new ColumnOperand();
+      ViewModelColumnRef operand = new ViewModelColumnRef();
       // Wraps a new column built from the match rather than the model's own instance.
       operand.a(new C1.C1DataExtender.ViewModelColumn(column.ViewNode, column.DataColumn, column.ColumnAlias));
       return operand;

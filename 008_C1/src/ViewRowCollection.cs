@@ -36,14 +36,14 @@ internal class ViewRowCollection
 		if (viewRow == null || viewRow.CompositeViewRow == null)
 			throw new ArgumentNullException(); // do not localize
 
-		int pos = this._viewRows.k(viewRow);
+		int pos = this._viewRows.InsertRow(viewRow, KeyedObjectCollection<C1ViewRow>.RowUniquenessEnum.UniqueItem);
 
 		// Dictionary.Add throws if this composite row is already a key.
 		if (pos >= 0)
 		{
 			this._hashIDsToViewRows.Add(viewRow.CompositeViewRow, viewRow);
 			// A nonzero value from c() puts the row on the dirty list at once.
-			if ((int)viewRow.CompositeViewRow.c() != 0)
+			if ((int)viewRow.CompositeViewRow.EditMode != 0)
 				this.AddDirty(viewRow);
 		}
 
@@ -85,12 +85,12 @@ internal class ViewRowCollection
 		if (this.GetAddingRow() != null && (object)viewRow == (object)this.GetAddingRow())
 			return this.GetRowCount() - 1;
 
-		return this._viewRows.d(viewRow);
+		return this._viewRows.IndexOfItem(viewRow);
 	}
 
 	internal int FindRowIndex(object[] keys, int count)
 	{
-		return this._viewRows.a(keys, count);
+		return this._viewRows.IndexOfKeyFromPosition(keys, count);
 	}
 
 	internal C1ViewRow this[int index]
@@ -143,17 +143,17 @@ internal class ViewRowCollection
 			return index;
 		}
 
-		return this._viewRows.b(viewRow, out index);
+		return this._viewRows.ReindexItem(viewRow, out index);
 	}
 
 	internal void Reindex()
 	{
-		this._viewRows.i();
+		this._viewRows.RebuildComparer();
 	}
 
 	internal void Rebuild()
 	{
-		this._viewRows.j();
+		this._viewRows.SortItems();
 	}
 
 	private void RemoveViewRowYesReallyRemove(int position)
@@ -167,7 +167,7 @@ internal class ViewRowCollection
 		}
 
 		C1ViewRow viewRow = this._viewRows[position];
-		this._viewRows.f(position);
+		this._viewRows.RemoveAt(position);
 		this._hashIDsToViewRows.Remove(viewRow.CompositeViewRow);
 		this._dirtyRows.Remove(viewRow);
 	}

@@ -57,7 +57,7 @@ internal class ViewRowFilter : ExpressionBuilder
 
 		bool isDotted = false;
 		bool hasFunction = false;
-		ColumnRefNode eomDbFieldRef = new ColumnRefNode();
+		DataColumnRef eomDbFieldRef = new DataColumnRef();
 		for (antlr.collections.AST child = node.getFirstChild(); child != null; child = child.getNextSibling())
 		{
 			switch (child.Type)
@@ -231,7 +231,7 @@ internal class ViewRowFilter : ExpressionBuilder
 
 		foreach (EomElement element in elements)
 		{
-			ColumnRefNode lookupViewColumnRef = element as ColumnRefNode;
+			DataColumnRef lookupViewColumnRef = element as DataColumnRef;
 			if (lookupViewColumnRef != null)
 			{
 				// A column name the view doesn't know fails the whole filter. Function parameters

@@ -255,7 +255,7 @@ internal class ViewSetManager : IViewSetHost, ICollectionChangeListener, Connect
 	{
 		if (binding != null)
 		{
-			ViewController controller = binding.GetViewModelOwner() as ViewController;
+			ViewController controller = binding.GetViewModelOwner as ViewController;
 			if (controller != null)
 				controller.OnRefreshRequested(binding);
 		}
@@ -284,7 +284,7 @@ internal class ViewSetManager : IViewSetHost, ICollectionChangeListener, Connect
 	void ICollectionChangeListener.Rollback()
 	{
 		if (consumer != null)
-			consumer.Rollback();
+			consumer.ResetRowIndexes();
 	}
 	#endregion
 
@@ -295,7 +295,7 @@ internal class ViewSetManager : IViewSetHost, ICollectionChangeListener, Connect
 		SetConsumerConnection(dbConnection);
 	}
 
-	bool ConnectionSettings.ShowErrors
+	bool ConnectionSettings.IsReadOnly
 	{
 		get { return ShowErrors; }
 	}
@@ -328,7 +328,7 @@ internal class ViewSetManager : IViewSetHost, ICollectionChangeListener, Connect
 	private void SetConsumerConnection(DbConnection dbConnection)
 	{
 		if (consumer != null)
-			consumer.SetConnection(dbConnection);
+			consumer.OnConnectionOpening(dbConnection);
 	}
 
 	private void NotifyDataSetChanging()

@@ -185,7 +185,7 @@ namespace C1.C1DataExtender
 			{
 				if (CompositeViewProvider == null)
 					return null;
-				return CompositeViewProvider.ViewDefinition;
+				return CompositeViewProvider.ViewModel;
 			}
 		}
 
@@ -383,9 +383,9 @@ namespace C1.C1DataExtender
 			{
 				if (RowFilter == StringHelper.ToSearchNormal(value))
 					return;
-				bool wasActive = RowFilterExpressionEvaluator.HasFilter;
+				bool wasActive = RowFilterExpressionEvaluator.HasFilter();
 				RowFilterExpressionEvaluator.ExpressionText = value;
-				if (wasActive || RowFilterExpressionEvaluator.HasFilter)
+				if (wasActive || RowFilterExpressionEvaluator.HasFilter())
 					OnFilterChanged();
 			}
 		}
@@ -418,7 +418,7 @@ namespace C1.C1DataExtender
 		/// </summary>
 		public bool IsActive
 		{
-			get { return viewProvider != null && viewProvider.IsFilled; }
+			get { return viewProvider != null && viewProvider.IsAttached; }
 		}
 
 		[DefaultValue(AutoFetchModeEnum.Default)]
@@ -515,22 +515,22 @@ namespace C1.C1DataExtender
 		{
 			IViewSetHost schemaProvider = ViewSet != null ? ViewSet.ViewSetProvider : null;
 			if (schemaProvider != null)
-				schemaProvider.BeginInternalChange();
+				schemaProvider.BeginAutoFetch();
 			try
 			{
 				if (CompositeViewProvider != null)
 				{
-					bool originalForceFetch = CompositeViewProvider.ForceFetch;
+					bool originalForceFetch = CompositeViewProvider.AutoRefresh;
 					if (forceFetch.HasValue)
-						CompositeViewProvider.ForceFetch = forceFetch.Value;
+						CompositeViewProvider.AutoRefresh = forceFetch.Value;
 					try
 					{
-						CompositeViewProvider.Fill();
+						CompositeViewProvider.Fetch();
 					}
 					finally
 					{
 						if (forceFetch.HasValue)
-							CompositeViewProvider.ForceFetch = originalForceFetch;
+							CompositeViewProvider.AutoRefresh = originalForceFetch;
 					}
 				}
 
@@ -541,7 +541,7 @@ namespace C1.C1DataExtender
 			finally
 			{
 				if (schemaProvider != null)
-					schemaProvider.EndInternalChange();
+					schemaProvider.EndAutoFetch();
 			}
 		}
 
@@ -558,7 +558,7 @@ namespace C1.C1DataExtender
 			if (Rows.GetAddingRow() != null)
 				Rows.GetAddingRow().EndEdit();
 			//
-			CompositeRow crudeProvider = CompositeViewProvider.CreateNewView();
+			CompositeRow crudeProvider = CompositeViewProvider.AddNew();
 			C1ViewRow res = CreateRow(crudeProvider);
 			Rows.SetAddingRow(res);
 			//
@@ -566,7 +566,7 @@ namespace C1.C1DataExtender
 			{
 				C1ViewColumn col = Columns[i];
 				if (col.HasDefaultValue && col.CompositeViewColumn != null)
-					crudeProvider.InputCell(col.CompositeViewColumn, null, null, col.DefaultValue);
+					crudeProvider[col.CompositeViewColumn, null, null] = col.DefaultValue;
 			}
 
 			// Parent key values are written after the defaults, so they win on shared child key
@@ -574,7 +574,7 @@ namespace C1.C1DataExtender
 			if (IsChildView && ParentRow != null)
 			{
 				for (int i = 0; i < ParentRelation.ParentColumns.Length; i++)
-					crudeProvider.InputCell(ParentRelation.ChildColumns[i].CompositeViewColumn, null, null, ParentRow[ParentRelation.ParentColumns[i]]);
+					crudeProvider[ParentRelation.ChildColumns[i].CompositeViewColumn, null, null] = ParentRow[ParentRelation.ParentColumns[i]];
 			}
 
 			// If a RowAddNew handler throws, the new row is dropped and cancelled in the provider
@@ -588,7 +588,7 @@ namespace C1.C1DataExtender
 			catch
 			{
 				Rows.SetAddingRow(null);
-				crudeProvider.CancelNewView();
+				crudeProvider.CancelEdit();
 				throw;
 			}
 			//
@@ -672,10 +672,10 @@ namespace C1.C1DataExtender
 				index = Rows.FindRowIndex(key, key.Length);
 			else
 			{
-				int baseIndex = CompositeViewProvider.FindRowByPK(key);
+				int baseIndex = CompositeViewProvider.Find(key);
 				if(baseIndex < 0)
 					return -1;
-				row = Rows.GetRowByComposite(CompositeViewProvider.GetRow(baseIndex));
+				row = Rows.GetRowByComposite(CompositeViewProvider[baseIndex]);
 				// The row exists in the provider but is not in this view, for example because a
 				// filter or parent relation excludes it.
 				if(row == null)
@@ -878,7 +878,7 @@ namespace C1.C1DataExtender
 			get
 			{
 				if (CompositeViewProvider != null)
-					return CompositeViewProvider.Locale;
+					return CompositeViewProvider.Culture;
 				else if (ViewSet != null)
 					return ViewSet.Locale;
 				else
@@ -963,7 +963,7 @@ namespace C1.C1DataExtender
 		{
 			List<DataColumn> baseColumns = new List<DataColumn>();
 
-			if (RowFilterExpressionEvaluator.HasFilter)
+			if (RowFilterExpressionEvaluator.HasFilter())
 			{
 				DataColumnResolver resolver = new DataColumnResolver();
 				IList<DataColumn> cols = resolver.ResolveDataColumns(RowFilterExpressionEvaluator.OperandTree2);
@@ -1278,7 +1278,7 @@ namespace C1.C1DataExtender
 				viewProvider.AddListener(this);
 				RestoreDefinition();
 			}
-			if (viewProvider == null || !viewProvider.IsFilled)
+			if (viewProvider == null || !viewProvider.IsAttached)
 				Initialize();
 		}
 
@@ -1330,7 +1330,7 @@ namespace C1.C1DataExtender
 		{
 			if (!RowsResetted)
 			{
-				if (SortColumnsEffective.HasStringColumn || IsRowFilterActive)
+				if (SortColumnsEffective.HasStringColumn() || IsRowFilterActive)
 					RefillView();
 			}
 		}
@@ -1717,7 +1717,7 @@ namespace C1.C1DataExtender
 
 		private bool IsRowFilterActive
 		{
-			get { return !StringHelper.IsEmpty(RowFilter) && RowFilterExpressionEvaluator.HasFilter; }
+			get { return !StringHelper.IsEmpty(RowFilter) && RowFilterExpressionEvaluator.HasFilter(); }
 		}
 
 		private void UpdateLookupTables()
@@ -2033,7 +2033,7 @@ namespace C1.C1DataExtender
 					throw new ArgumentException("The specified C1ViewRelation doesn't correspond to the specified C1DataView.");
 			}
 			int tableIndex = parentRow.View.BaseTables.IndexOfKey(tableName);
-			DataRow tableRow = parentRow.CompositeViewRow.GetBaseRow(tableIndex);
+			DataRow tableRow = parentRow.CompositeViewRow.GetRow(tableIndex);
 			ICollection<CompositeRow> manyRows = tableRow == null ?
 				new System.Collections.ObjectModel.Collection<CompositeRow>() :
 				CompositeViewProvider.GetRelatedRows(tableRow, relation.DataSetRelation,
@@ -2169,7 +2169,7 @@ namespace C1.C1DataExtender
 			CreateColumns();
 			if (Columns.Count != 0)
 			{
-				ColumnBinding[] crudePrimaryKey = CompositeViewProvider.PrimaryKeyColumns;
+				ColumnBinding[] crudePrimaryKey = CompositeViewProvider.PrimaryKey;
 				primaryKey = new C1ViewColumn[crudePrimaryKey.Length];
 				for (int i = 0; i < crudePrimaryKey.Length; i++)
 					primaryKey[i] = Columns[crudePrimaryKey[i].Name];
@@ -2189,7 +2189,7 @@ namespace C1.C1DataExtender
 
 		private void CreateColumns()
 		{
-			if (CompositeViewProvider != null && CompositeViewProvider.IsFilled)
+			if (CompositeViewProvider != null && CompositeViewProvider.IsAttached)
 				ShareCreatedColumns();
 		}
 
@@ -2204,7 +2204,7 @@ namespace C1.C1DataExtender
 		{
 			// Trying to share/create C1ViewColumns
 			Columns.Clear();
-			ColumnBinding[] columns = CompositeViewProvider.Columns;
+			ColumnBinding[] columns = CompositeViewProvider.GetColumns();
 			int columnDefsCount = ColumnDefs.Count;
 			bool[] columnsShared = new bool[columnDefsCount];
 			DataSet ds = (ViewSet == null) ? null : ViewSet.DataSet;
@@ -2292,7 +2292,7 @@ namespace C1.C1DataExtender
 				int viewRowCount = CompositeViewProvider.Count;
 				for (int i = 0; i < viewRowCount; i++)
 				{
-					CompositeRow viewRow = CompositeViewProvider.GetRow(i);
+					CompositeRow viewRow = CompositeViewProvider[i];
 					C1ViewRow row = CreateRow(viewRow);
 					if (IsSelected(row))
 						Rows.AddRow(row);
@@ -2406,14 +2406,14 @@ namespace C1.C1DataExtender
 			if (CompositeViewProvider != null)
 			{
 				UpdateAutoFetch();
-				CompositeViewProvider.ViewDefinition.DefinitionStatement = viewDefinition;
+				CompositeViewProvider.ViewModel.DefinitionStatement = viewDefinition;
 			}
 		}
 
 		private void StoreDefinition()
 		{
 			if (CompositeViewProvider != null)
-				viewDefinition = CompositeViewProvider.ViewDefinition.DefinitionStatement;
+				viewDefinition = CompositeViewProvider.ViewModel.DefinitionStatement;
 		}
 
 		/// <summary>
@@ -2521,15 +2521,15 @@ namespace C1.C1DataExtender
 				{
 					case AutoFetchModeEnum.Yes:
 						CompositeViewProvider.FetchMode = FetchMode.Automatic;
-						CompositeViewProvider.ForceFetch = true;
+						CompositeViewProvider.AutoRefresh = true;
 						break;
 					case AutoFetchModeEnum.YesIfNoData:
 						CompositeViewProvider.FetchMode = FetchMode.Automatic;
-						CompositeViewProvider.ForceFetch = false;
+						CompositeViewProvider.AutoRefresh = false;
 						break;
 					case AutoFetchModeEnum.No:
 						CompositeViewProvider.FetchMode = FetchMode.Manual;
-						CompositeViewProvider.ForceFetch = true;
+						CompositeViewProvider.AutoRefresh = true;
 						break;
 				}
 			}
@@ -2545,7 +2545,7 @@ namespace C1.C1DataExtender
 			{
 				IList<DataColumn> requiredColumns = ((IViewListener)this).GetRequiredBaseColumns();
 				if (requiredColumns != null && requiredColumns.Count > 0)
-					CompositeViewProvider.RegisterRequiredColumns(requiredColumns);
+					CompositeViewProvider.LoadColumns(requiredColumns);
 			}
 		}
 		#endregion

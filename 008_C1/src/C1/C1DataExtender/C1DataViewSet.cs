@@ -103,7 +103,7 @@ namespace C1.C1DataExtender
 			_columnStyleHost = new ViewSetColumnStyleHost(this);
 			_currencyManager = DataUtils.CreateCurrencyManager(this);
 
-			_viewSetProvider.SetViewSet(this);
+			_viewSetProvider.AddConsumer(this);
 
 			_lookupViewCache = new LookupViewManager(this);
 		}
@@ -296,7 +296,7 @@ namespace C1.C1DataExtender
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public CatalogCollection ConnectionCatalogs
 		{
-			get { return this.ViewSetProvider.CatalogCollection; }
+			get { return this.ViewSetProvider.Catalogs; }
 		}
 
 		/// <summary>
@@ -305,8 +305,8 @@ namespace C1.C1DataExtender
 		[DefaultValue(true)]
 		public bool ConnectionAddTablePrefixes
 		{
-			get { return this.ViewSetProvider.AddTablePrefixes; }
-			set { this.ViewSetProvider.AddTablePrefixes = value; }
+			get { return this.ViewSetProvider.AutoLoadSchema; }
+			set { this.ViewSetProvider.AutoLoadSchema = value; }
 		}
 
 		/// <summary>
@@ -439,7 +439,7 @@ namespace C1.C1DataExtender
 		{
 			// Returns the resolved extender, not the one assigned. Setting this property leaves
 			// SchemaExtenderName unchanged.
-			get { return this.ViewSetProvider.SchemaExtenderResolved; }
+			get { return this.ViewSetProvider.DefaultSchemaExtender; }
 			set { this._SyncSchemaExtender(value); }
 		}
 
@@ -652,7 +652,7 @@ namespace C1.C1DataExtender
 		{
 			// Loading is suspended for all views together, and the finally block ends it even if a
 			// view throws.
-			this.ViewSetProvider.BeginLoadData();
+			this.ViewSetProvider.BeginAutoFetch();
 
 			try
 			{
@@ -663,7 +663,7 @@ namespace C1.C1DataExtender
 			}
 			finally
 			{
-				this.ViewSetProvider.EndLoadData();
+				this.ViewSetProvider.EndAutoFetch();
 			}
 		}
 
@@ -677,7 +677,7 @@ namespace C1.C1DataExtender
 			// Does nothing when there is no provider.
 			if (vsp != null)
 			{
-				vsp.Update();
+				vsp.Initialize();
 			}
 		}
 
@@ -760,12 +760,12 @@ namespace C1.C1DataExtender
 
 		internal CompositeViewAdapter GetViewSetState()
 		{
-			return this.ViewSetProvider.GetViewSetState();
+			return this.ViewSetProvider.CreateViewAdapter();
 		}
 
 		internal void SetViewSetState(CompositeViewAdapter state)
 		{
-			this.ViewSetProvider.SetViewSetState(state);
+			this.ViewSetProvider.RemoveViewAdapter(state);
 		}
 
 		internal ViewSetColumnStyleHost ColumnStyleHost
@@ -840,7 +840,7 @@ namespace C1.C1DataExtender
 		{
 			_initializing = true;
 
-			this.ViewSetProvider.BeginLoadData();
+			this.ViewSetProvider.BeginAutoFetch();
 		}
 
 		void ISupportInitialize.EndInit()
@@ -859,7 +859,7 @@ namespace C1.C1DataExtender
 
 			// Pairs with BeginLoadData in BeginInit. Pending views are added while loading is
 			// still suspended.
-			this.ViewSetProvider.EndLoadData();
+			this.ViewSetProvider.EndAutoFetch();
 
 			// Initialized is raised only after the connection, views and load state are settled.
 			if (initializedHandler != null)
@@ -976,7 +976,7 @@ namespace C1.C1DataExtender
 
 		private void _SynzentaToerAndProviderVsiFlags()
 		{
-			this.ViewSetProvider.IsDesignMode = true;
+			this.ViewSetProvider.ShowErrors = true;
 			this._UpdateAutoFetchInViews();
 		}
 
@@ -1018,7 +1018,7 @@ namespace C1.C1DataExtender
 				DataRelation relation;
 				int index;
 
-				DataUtils.TryGetParentRelation(column.CompositeViewColumn.GetDataColumn(), out relation, out index);
+				DataUtils.TryGetParentRelation(column.CompositeViewColumn.DataColumn, out relation, out index);
 
 				// The lookup view is rooted at the table that owns the parent column of the
 				// column's parent relation.

@@ -55,12 +55,12 @@ namespace C1.C1DataExtender
 			}
 		}
 
-		private global::C1.C1DataExtender.CompositeColumn _compositeViewColumn;
+		private ColumnBinding _compositeViewColumn;
 
 		/// <summary>
 		/// Gets composite view column.
 		/// </summary>
-		internal global::C1.C1DataExtender.CompositeColumn CompositeViewColumn
+		internal ColumnBinding CompositeViewColumn
 		{
 			get { return _compositeViewColumn; }
 		}
@@ -330,7 +330,7 @@ namespace C1.C1DataExtender
 					return CalculationDependencyKind.Expression2;
 
 				if (_compositeViewColumn != null)
-					return _compositeViewColumn.GetColumnKind();
+					return _compositeViewColumn.GetColumnKind;
 
 				return CalculationDependencyKind.None2;
 			}
@@ -369,7 +369,7 @@ namespace C1.C1DataExtender
 			}
 		}
 
-		internal void SetCompositeColumn(global::C1.C1DataExtender.CompositeColumn compositeColumn)
+		internal void SetCompositeColumn(ColumnBinding compositeColumn)
 		{
 			// Null is rejected, so once bound a column never returns to the unbound state.
 			if (compositeColumn == null)

@@ -385,7 +385,7 @@ namespace C1.C1DataExtender
       {
         BuildStatement();
       }
-      ViewModelOwner.b();
+      ViewModelOwner.OnStructureChanged();
       // A full rebuild reports false; RebuildEffective reports true.
       OnDefinitionChanged(new FlagEventArgs(false));
     }
@@ -408,7 +408,7 @@ namespace C1.C1DataExtender
       {
         BuildStatement();
       }
-      ViewModelOwner.c();
+      ViewModelOwner.OnBindingsChanged();
       OnDefinitionChanged(new FlagEventArgs(true));
     }
 
@@ -520,7 +520,7 @@ namespace C1.C1DataExtender
       // relations that the later steps read. CountMainJoins sets JoinSemantics. BuildFilter looks
       // operands up in the effective columns built just before it. Two or more main joins directly
       // under the root make the view inconsistent.
-      isConsistent = ViewModelOwner.a() != null && RootNode != null && ValidateViewNodes() && CountMainJoins(RootNode) < 2 && BuildEffectiveColumns() && BuildFilter();
+      isConsistent = ViewModelOwner.DataSet != null && RootNode != null && ValidateViewNodes() && CountMainJoins(RootNode) < 2 && BuildEffectiveColumns() && BuildFilter();
     }
 
     //------------------------------------
@@ -564,7 +564,7 @@ namespace C1.C1DataExtender
       get
       {
         // False while inconsistent, so EvaluateFilter then accepts every row.
-        return IsConsistent && WhereExpressionTransformer.OperandTree2() != null;
+        return IsConsistent && WhereExpressionTransformer.OperandTree2 != null;
       }
     }
 
@@ -572,7 +572,7 @@ namespace C1.C1DataExtender
     {
       get
       {
-        return WhereExpressionTransformer.OperandTree2();
+        return WhereExpressionTransformer.OperandTree2;
       }
     }
 
@@ -733,7 +733,7 @@ namespace C1.C1DataExtender
       {
         // All tables are bound before any relation is resolved, because the endpoint check below
         // compares relation tables with node tables.
-        if (!viewNode.BindTable(ViewModelOwner.a()))
+        if (!viewNode.BindTable(ViewModelOwner.DataSet))
         {
           return false;
         }
@@ -744,7 +744,7 @@ namespace C1.C1DataExtender
         ViewJoin viewJoin = viewNode.ParentJoin;
         if (viewJoin != null)
         {
-          if (!viewJoin.ResolveRelation(ViewModelOwner.a()))
+          if (!viewJoin.ResolveRelation(ViewModelOwner.DataSet))
           {
             return false;
           }
@@ -928,14 +928,14 @@ namespace C1.C1DataExtender
         {
           if (column.IsCalculated)
           {
-            column.ExpressionTransformer.GeneratedCode2(""); //The exact value doesn't matter at this part, so no need in using the value set by the user.
+            column.ExpressionTransformer.GeneratedCode2 = ""; //The exact value doesn't matter at this part, so no need in using the value set by the user.
 
             bool emptyExpression;
             // In view-model mode the tree is rebuilt from ColumnExpression text. In Statement mode
             // the tree loaded from the statement is used as is.
             if (this.ManagedBy == ManagementMode.ViewModel)
             {
-              column.ExpressionTransformer.OperandTree2(null);
+              column.ExpressionTransformer.OperandTree2 = null;
 
               emptyExpression = NullHelper.c(column.ColumnExpression);
               if (!emptyExpression && !column.ExpressionTransformer.IsConfigured())
@@ -1045,12 +1045,12 @@ namespace C1.C1DataExtender
       //"WhereExpressionTree", "WhereExpressionText"
       if (ManagedBy == ManagementMode.ViewModel)
       {
-        WhereExpressionTransformer.OperandTree2(null); //The exact value doesn't matter at this part, so no need in using the value set by the user.
+        WhereExpressionTransformer.OperandTree2 = null; //The exact value doesn't matter at this part, so no need in using the value set by the user.
 
         // An empty filter means no filter, which is valid.
         if (!NullHelper.c(filterCondition))
         {
-          WhereExpressionTransformer.ExpressionText(filterCondition);
+          WhereExpressionTransformer.ExpressionText = filterCondition;
           if (!WhereExpressionTransformer.IsConfigured())
           {
             return false;
@@ -1064,7 +1064,7 @@ namespace C1.C1DataExtender
       }
       else
       {
-        if (WhereExpressionTransformer.OperandTree2() == null)
+        if (WhereExpressionTransformer.OperandTree2 == null)
         {
           //Resolving is not needed - exit
           return true;
@@ -1072,20 +1072,20 @@ namespace C1.C1DataExtender
       }
 
       // In view-model mode, reaching this point with no tree means the text did not yield one.
-      if (WhereExpressionTransformer.OperandTree2() == null)
+      if (WhereExpressionTransformer.OperandTree2 == null)
       {
         return false;
       }
 
-      if (!FixReferences(WhereExpressionTransformer.OperandTree2())) //Fix the references
+      if (!FixReferences(WhereExpressionTransformer.OperandTree2)) //Fix the references
       {
         return false;
       }
 
       // The filter must resolve to bool: "Price > 1" passes, "Price + 1" fails.
       if (ManagedBy == ManagementMode.ViewModel && (
-        !WhereExpressionTransformer.OperandTree2().ResolveOperandType(this.WhereExpressionEvaluator.e()) ||
-        WhereExpressionTransformer.OperandTree2().OperandType != typeof(bool)))
+        !WhereExpressionTransformer.OperandTree2.ResolveOperandType(this.WhereExpressionEvaluator.e()) ||
+        WhereExpressionTransformer.OperandTree2.OperandType != typeof(bool)))
       {
         return false;
       }
@@ -1094,7 +1094,7 @@ namespace C1.C1DataExtender
       if (WhereExpressionTransformer.TryGenerateCode())
       {
         // The evaluator runs the generated code, not the user's FilterCondition text.
-        WhereExpressionEvaluator.Text = WhereExpressionTransformer.GeneratedCode2();
+        WhereExpressionEvaluator.Text = WhereExpressionTransformer.GeneratedCode2;
         return true;
       }
 
@@ -1111,9 +1111,9 @@ namespace C1.C1DataExtender
       if (element == null) return true;
 
       //Find out what this operand is...
-      if (element is ColumnOperand)
+      if (element is ViewModelColumnRef)
       {
-        ColumnOperand operand = (ColumnOperand)element;
+        ViewModelColumnRef operand = (ViewModelColumnRef)element;
         if (operand.b() == null || !operand.b().TryBindColumn()) return false;
         ViewModelColumn vc = null;
         ViewNode vn;
@@ -1231,7 +1231,7 @@ namespace C1.C1DataExtender
         SqlElementCollection<ColumnExpression2> selectColumns = domStatement.SelectClause.Columns;
 
         //First of all set up the view model hierarchy
-        RootNode = new ViewNode(tables[0].Table(), tables[0].GetAlias());
+        RootNode = new ViewNode(tables[0].Table, tables[0].GetAlias());
 
         Dictionary<TableSource, ViewNode> table_node_dict = new Dictionary<TableSource, ViewNode>(tables.Count);
         table_node_dict.Add(tables[0], RootNode);
@@ -1239,7 +1239,7 @@ namespace C1.C1DataExtender
         foreach (RelationMapping join in joins)
         {
           ViewNode parentNode = table_node_dict[join.GetParentColumn()];
-          ViewJoin vjoin = new ViewJoin(join.GetRelation(), join.GetChildColumn().Table(), join.GetChildColumn().GetAlias());
+          ViewJoin vjoin = new ViewJoin(join.GetRelation(), join.GetChildColumn().Table, join.GetChildColumn().GetAlias());
           // Only this join kind maps to Inner; every other kind becomes Outer.
           vjoin.JoinType = join.GetJoinKind() == global::JoinKind.b ? JoinTypeEnum.Inner : JoinTypeEnum.Outer;
           parentNode.Joins.Add(vjoin);
@@ -1292,7 +1292,7 @@ namespace C1.C1DataExtender
           FilterCondition = domStatement.WhereClause.h();
           EomOperandElement filterExpression = (EomOperandElement)domStatement.WhereClause.g().Clone();
           RedirectReferences(ref filterExpression, table_node_dict);
-          WhereExpressionTransformer.OperandTree2(filterExpression);
+          WhereExpressionTransformer.OperandTree2 = filterExpression;
         }
       }
       finally
@@ -1312,10 +1312,10 @@ namespace C1.C1DataExtender
         return;
       }
       //------------------
-      ColumnReference operColumnRef = element as ColumnReference; //"as" rather that "is", because we may need the same variable...
+      SqlColumnOperand operColumnRef = element as SqlColumnOperand; //"as" rather that "is", because we may need the same variable...
       if (operColumnRef != null)
       {
-        ColumnOperand newref = new ColumnOperand();
+        ViewModelColumnRef newref = new ViewModelColumnRef();
 
         if (operColumnRef.Parent != null)
         {
@@ -1441,8 +1441,8 @@ namespace C1.C1DataExtender
     }
     private bool ResolveStatement()
     {
-      StatementDOM.Data(ViewModelOwner.a());
-      StatementDOM.Schema(VdlLikeFunctions.Instance());
+      StatementDOM.Data = ViewModelOwner.DataSet;
+      StatementDOM.Schema = VdlLikeFunctions.Instance();
       return StatementDOM.IsReadOnly();
     }
 

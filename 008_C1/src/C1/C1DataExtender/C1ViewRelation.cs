@@ -740,7 +740,7 @@ namespace C1.C1DataExtender
 				foreach(C1ViewColumn viewColumn in view.Columns)
 				{
 					// The first matching view column wins.
-					if(viewColumn.CompositeViewColumn.h() == nodeIndex && viewColumn.CompositeViewColumn.g() == sourceColumn)
+					if(viewColumn.CompositeViewColumn.Index == nodeIndex && viewColumn.CompositeViewColumn.DataColumn == sourceColumn)
 					{
 						result[columnIndex] = viewColumn;
 						break;

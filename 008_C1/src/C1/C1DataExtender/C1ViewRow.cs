@@ -83,7 +83,7 @@ namespace C1.C1DataExtender
 				Trace.WriteLineIf(column.ColumnName == "SupplierID", "Enter Get" + DateTime.Now.Ticks.ToString());
 				// The calculation expression replaces the base value, and CalculateColumn handlers
 				// can replace that result again. Handlers therefore see the calculated value.
-				object value = CompositeViewRow.a(column.CompositeViewColumn, this.View, this);
+				object value = CompositeViewRow[column.CompositeViewColumn, this.View, this];
 				if(column.CalculationExpression.IsDefined)
 				{
 					ColumnExpression3 evaluator = (ColumnExpression3)column.CalculationExpression.Evaluator;
@@ -120,11 +120,11 @@ namespace C1.C1DataExtender
 				// When the row reports FetchMode2.Never, the setter opens its own edit around this
 				// one write. A failed write cancels that edit and rethrows. EndEdit, which can
 				// throw constraint exceptions, still runs if a ColumnChanged handler throws.
-				bool startedEdit = CompositeViewRow.c() == FetchMode2.Never;
+				bool startedEdit = CompositeViewRow.EditMode == FetchMode2.Never;
 				if(startedEdit) this.BeginEdit();
 				try
 				{
-					CompositeViewRow.a(column.CompositeViewColumn, this.View, this, newValue);
+					CompositeViewRow[column.CompositeViewColumn, this.View, this] = newValue;
 				}
 				catch
 				{
@@ -211,7 +211,7 @@ namespace C1.C1DataExtender
 				if(this.View.Columns.Count < value.Length) throw new ArgumentException("Number of elements in item array is greater than number of columns.");
 				// All assignments share one edit when it is opened here, and any failure cancels
 				// the whole edit and rethrows. A null element leaves its column unchanged.
-				bool startedEdit = CompositeViewRow.c() == FetchMode2.Never;
+				bool startedEdit = CompositeViewRow.EditMode == FetchMode2.Never;
 				if(startedEdit) this.BeginEdit();
 				try
 				{
@@ -253,7 +253,7 @@ namespace C1.C1DataExtender
 				object[] values = new object[this.View.SortColumnsDefined.Count];
 				for(int index = 0; index < values.Length; index++)
 				{
-					values[index] = this[this.View.SortColumnsDefined.a(index).c()];
+					values[index] = this[this.View.SortColumnsDefined.ItemAt(index).Column];
 				}
 				return values;
 			}
@@ -264,7 +264,7 @@ namespace C1.C1DataExtender
 		/// </summary>
 		public void BeginEdit()
 		{
-			CompositeViewRow.a(this.View, this);
+			CompositeViewRow.BeginEdit(this.View, this);
 		}
 
 		/// <summary>
@@ -272,7 +272,7 @@ namespace C1.C1DataExtender
 		/// </summary>
 		public void CancelEdit()
 		{
-			CompositeViewRow.e();
+			CompositeViewRow.CancelEdit();
 		}
 
 		/// <summary>
@@ -287,15 +287,15 @@ namespace C1.C1DataExtender
 		public void EndEdit()
 		{
 			// Does nothing while already ending an edit or when the row reports FetchMode2.Never.
-			if(this.isEndingEdit || CompositeViewRow.c() == FetchMode2.Never) return;
+			if(this.isEndingEdit || CompositeViewRow.EditMode == FetchMode2.Never) return;
 			this.isEndingEdit = true;
 			try
 			{
-				bool hasChanges = CompositeViewRow.b();
+				bool hasChanges = CompositeViewRow.HasChanges;
 				C1ViewRowChangeEventArgs args = this.View.CreateCrudeRowChangeEventArgs();
 				// FetchMode2.Always reports the action as Add; any other mode reports Change.
-				args.Initialize(this, CompositeViewRow.c() == FetchMode2.Always ? C1ViewRowActionEnum.Add : C1ViewRowActionEnum.Change);
-				// Constraints and RowChanging run only when CompositeViewRow.b() is true, and
+				args.Initialize(this, CompositeViewRow.EditMode == FetchMode2.Always ? C1ViewRowActionEnum.Add : C1ViewRowActionEnum.Change);
+				// Constraints and RowChanging run only when CompositeViewRow.HasChanges is true, and
 				// before d(). A violation or a throwing handler leaves the edit open. RowChanged
 				// reuses the same arguments after d().
 				if(hasChanges)
@@ -303,7 +303,7 @@ namespace C1.C1DataExtender
 					this.CheckConstraints();
 					this.OnRowChanging(args);
 				}
-				CompositeViewRow.d();
+				CompositeViewRow.EndEdit();
 				if(hasChanges) this.OnRowChanged(args);
 			}
 			finally
@@ -326,7 +326,7 @@ namespace C1.C1DataExtender
 			C1ViewRowChangeEventArgs args = this.View.CreateCrudeRowChangeEventArgs();
 			args.Initialize(this, C1ViewRowActionEnum.Delete);
 			this.OnRowChanging(args);
-			CompositeViewRow.f();
+			CompositeViewRow.Remove();
 			this.OnRowChanged(args);
 		}
 
@@ -578,7 +578,7 @@ namespace C1.C1DataExtender
 				object[] values = new object[View.SortColumnsEffective.Count];
 				for(int index = 0; index < View.SortColumnsEffective.Count; index++)
 				{
-					values[index] = this[View.SortColumnsEffective.a(index).c()];
+					values[index] = this[View.SortColumnsEffective.ItemAt(index).Column];
 				}
 				return values;
 			}

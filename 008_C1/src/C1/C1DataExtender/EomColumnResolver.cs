@@ -8,11 +8,11 @@ namespace C1.C1DataExtender
         {
             // Only a ColumnOperand bound to a DataColumn resolves, to a one-element array; any
             // other reference, or a missing column, yields null.
-            ColumnOperand operand = columnRef as ColumnOperand;
-            if (operand != null && operand.b() != null && operand.b().DataColumn != null)
+            ViewModelColumnRef operand = columnRef as ViewModelColumnRef;
+            if (operand != null && operand.ModelColumn != null && operand.ModelColumn.DataColumn != null)
             {
                 DataColumn[] columns = new DataColumn[1];
-                columns[0] = operand.b().DataColumn;
+                columns[0] = operand.ModelColumn.DataColumn;
                 return columns;
             }
             return null;

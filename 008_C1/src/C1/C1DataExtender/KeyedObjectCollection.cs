@@ -87,7 +87,7 @@ namespace C1.C1DataExtender
 
 		#region ICollection Members
 
-		int ICollection<TItem>.Count => this.CountCore;
+		public int Count => this.CountCore;
 		bool ICollection<TItem>.IsReadOnly => false;
 
 		void ICollection<TItem>.Add( TItem item )
@@ -620,8 +620,8 @@ namespace C1.C1DataExtender
 						return String.Compare( // for string-case sensitivity
 							(string)item0,
 							(string)item1,
-							!ComparisonInfo.Flag(),
-							ComparisonInfo.Culture() );
+							!ComparisonInfo.Flag,
+							ComparisonInfo.Culture );
 					}
 				}
 				else if(item1IsValid)

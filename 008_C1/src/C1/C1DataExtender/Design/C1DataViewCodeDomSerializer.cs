@@ -43,11 +43,11 @@ namespace C1.C1DataExtender.Design
                     // Containing class preceding:
                     string preceedingNamespace = null;
                     DteWrappers.CodeClassWrapper codeClass = new DteWrappers.CodeClassWrapper(generator.GetCodeClass());
-                    if (codeClass.Wrapped() != null)
+                    if (codeClass.Wrapped != null)
                     {
-                        preceedingNamespace = codeClass.FullName();
-                        DteWrappers.SafeNameWrapper nameWrapper = codeClass.ContainingModel();
-                        if (nameWrapper.Wrapped() != null)
+                        preceedingNamespace = codeClass.FullName;
+                        DteWrappers.SafeNameWrapper nameWrapper = codeClass.ContainingModel;
+                        if (nameWrapper.Wrapped != null)
                         {
                             preceedingNamespace = nameWrapper.NormalizeName(preceedingNamespace);
                         }

@@ -7,7 +7,6 @@ using System.ComponentModel.Design.Data;
 using System.Drawing.Design;
 using System.Data.Common;
 using System.Data;
-using C1ViewSetDesigner;
 
 namespace C1.C1DataExtender.Design
 {

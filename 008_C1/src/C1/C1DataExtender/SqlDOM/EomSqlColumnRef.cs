@@ -56,11 +56,12 @@ namespace C1.C1DataExtender.SqlDOM
             }
         }
 
-        public override string GetDisplayName()
+        public override string ColumnNameTarget
         {
+            get {
             TColumnRef local1 = SqlColumnRef;
             return local1.GetDisplayName();
-        }
+        } }
         #endregion
     }
 }
