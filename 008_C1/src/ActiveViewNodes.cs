@@ -19,12 +19,12 @@ internal class ActiveViewNodes : ViewNodeCollectionBase
   {
     // A node that is not Normal is skipped along with its whole subtree, and only Standard joins
     // are followed.
-    if (node == (ViewNode) null || node.NodeSemantics != NodeSemantics.Normal)
+    if (node == (ViewNode) null || node.NodeSemantics != JoinSemanticsEnum.Main)
       return;
     this.GetNodes().Add(node);
     foreach (ViewJoin viewJoin in node.Joins)
     {
-      if (viewJoin.JoinSemantics == JoinSemantics.Standard)
+      if (viewJoin.JoinSemantics == JoinSemanticsEnum.Main)
         this.AddNode(viewJoin.ChildNode);
     }
   }

@@ -232,12 +232,12 @@ internal class ViewRowSet : CompositeRow, IRowAccessor, IKeyValueSource
 
     internal object ReadValue(string fieldName, IViewListener listener, object state)
     {
-        return this.ReadValue(this.Controller.GetColumnCollection().Find(fieldName), null, null);
+        return this.ReadValue(this.Controller.GetColumnCollection().GetByName(fieldName), null, null);
     }
 
     internal void WriteValue(string fieldName, IViewListener listener, object state, object value)
     {
-        this.WriteValue(this.Controller.GetColumnCollection().Find(fieldName), null, null, value);
+        this.WriteValue(this.Controller.GetColumnCollection().GetByName(fieldName), null, null, value);
     }
 
     /// <summary>
@@ -716,7 +716,7 @@ internal class ViewRowSet : CompositeRow, IRowAccessor, IKeyValueSource
         this.Controller.NotifyRowStatus(this, true);
     }
 
-    private void EndEdit()
+    internal void EndEdit()
     {
         // _endingEdit keeps controller callbacks from re-entering the commit.
         if (this.EditMode == FetchMode2.Never || _endingEdit)

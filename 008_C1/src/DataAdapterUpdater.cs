@@ -326,7 +326,7 @@ internal class DataAdapterUpdater
 		for (int i = 0; i < dataTable.Columns.Count; i++)
 		{
 			DataColumn column = dataTable.Columns[i];
-			ColumnSchemaRow columnSchema = this.SelectInfo.MappedRow(column);
+			ColumnSchemaRow columnSchema = this.SelectInfo[column];
 			// Columns with no schema row or no base column name are left out of every list.
 			if (columnSchema == null || StringHelper.IsEmpty(columnSchema.BaseColumnName))
 			{

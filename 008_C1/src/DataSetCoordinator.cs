@@ -270,7 +270,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 	#region internal methods
 
 	internal void OnTrackerEnabled(TableExtenderTracker master) {
-		bool propagate = !master.IsPending;
+		bool propagate = !master.IsPending();
 
 		if (propagate) {
 			this.UpdateParentConstraints(master, propagate);
@@ -280,7 +280,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 	}
 
 	internal void OnTrackerActivated(TableExtenderTracker tableExt) {
-		bool hadActiveBackup = tableExt.IsPending;
+		bool hadActiveBackup = tableExt.IsPending();
 
 		if (hadActiveBackup) {
 			this.UpdateChildConstraints(tableExt, hadActiveBackup);
@@ -291,7 +291,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 	}
 
 	internal void OnTrackerDisabled(TableExtenderTracker master) {
-		bool propagate = !master.IsPending;
+		bool propagate = !master.IsPending();
 
 		if (propagate) {
 			this.UpdateParentConstraints(master, !propagate);
@@ -321,7 +321,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 	}
 
 	internal void OnTableCleared(DataTableClearEventArgs e) {
-		this.rootBatch.e();
+		this.rootBatch.Clear();
 	}
 
 	internal DataSetExtender SchemaExtenderForRead {
@@ -439,11 +439,11 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 
 		// missing parents
 		foreach (TableExtenderTracker tableExt in trackers) {
-			if (tableExt.GetRowMaps().b().Count != 0) {
+			if (tableExt.GetRowMaps().GetRowLookup().Count != 0) {
 				DataTable table = tableExt.GetDataTable();
 				IList<ForeignKeyConstraint> constraints = this.GetForeignKeyConstraints(table);
 				if (constraints.Count != 0) {
-					ICollection<DataRow> childRows = tableExt.GetRowMaps().b().Keys;
+					ICollection<DataRow> childRows = tableExt.GetRowMaps().GetRowLookup().Keys;
 					foreach (ForeignKeyConstraint constraint in constraints) {
 						if (!this.ShouldAutoFetchParents(constraint.RelatedTable)) {
 							continue;
@@ -454,7 +454,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 							continue;
 						}
 						TableExtenderTracker extParent = (TableExtenderTracker)this.FindTableExtender(constraint.RelatedTable);
-						if (extParent == null || !extParent.IsPending) {
+						if (extParent == null || !extParent.IsPending()) {
 							continue;
 						}
 
@@ -477,9 +477,9 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 								// A single-column key is stored as its bare value. A composite key
 								// is stored as the object array itself.
 								if (parentIsSimple) {
-									extParent.GetRowMaps().c()[parentPk[0]] = parentPk[0];
+									extParent.GetRowMaps().GetValueLookup()[parentPk[0]] = parentPk[0];
 								} else {
-									extParent.GetRowMaps().c()[(object)parentPk] = (object)parentPk;
+									extParent.GetRowMaps().GetValueLookup()[(object)parentPk] = (object)parentPk;
 								}
 								dataHasBeenReleased = true;
 							}
@@ -488,26 +488,26 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 					}
 				}
 			}
-			tableExt.GetRowMaps().b().Clear();
+			tableExt.GetRowMaps().GetRowLookup().Clear();
 		}
 
 		// missing rows of the pending tables
 		foreach (TableExtenderTracker tableExt in trackers) {
-			if (tableExt.GetRowMaps().c().Count != 0 && tableExt.IsPending && this.ShouldAutoFetchParents(tableExt.GetDataTable())) {
+			if (tableExt.GetRowMaps().GetValueLookup().Count != 0 && tableExt.IsPending() && this.ShouldAutoFetchParents(tableExt.GetDataTable())) {
 				ITableExtender extRelated = tableExt;
 				if (extRelated.Adapter != null && extRelated.Adapter.SelectCommand != null
 					&& extRelated.Adapter.SelectCommand.Connection != null && !StringHelper.c(extRelated.Adapter.SelectCommand.Connection.ConnectionString)) {
 					DataTable relatedTable = extRelated.Table;
 					RowSetBase builder = new RowSetBase();
-					builder.a(extRelated);
+					builder.SetSource(extRelated);
 					ConnectionContext dc = new ConnectionContext(this, extRelated.Adapter.SelectCommand.Connection);
-					builder.a(dc);
+					builder.SetSource(dc);
 
 					dc.OpenConnection();
 					try {
-						builder.c();
+						builder.LoadSchema();
 						DataTableInfo tableInfo;
-						DbCommand[] batch = builder.a((ICollection<object>)tableExt.GetRowMaps().c().Keys, (IList<DataColumn>)null, out tableInfo);
+						DbCommand[] batch = builder.BuildKeyCommands((ICollection<object>)tableExt.GetRowMaps().GetValueLookup().Keys, (IList<DataColumn>)null, out tableInfo);
 						if (batch != null && batch.Length > 0) {
 							PushTracked(relatedTable);
 							try {
@@ -546,7 +546,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 					}
 				}
 			}
-			tableExt.GetRowMaps().c().Clear();
+			tableExt.GetRowMaps().GetValueLookup().Clear();
 		}
 
 		if (dataHasBeenReleased) {
@@ -575,7 +575,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 				if (extDetail != null && extDetail.HasChanges) {
 					tracker = (TableExtenderTracker)extDetail;
 					foreach (DataRow row in detail.Rows) {
-						tracker.GetRowMaps().b()[row] = row;
+						tracker.GetRowMaps().GetRowLookup()[row] = row;
 					}
 				}
 			}
@@ -645,7 +645,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 				try {
 					this.ProcessBatch();
 				} finally {
-					this.rootBatch.a(this.currentBatch);
+					this.rootBatch.Merge(this.currentBatch);
 					this.currentBatch = null;
 				}
 			} else {
@@ -665,7 +665,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 			this.BeginContext();
 		}
 		try {
-			this.currentBatch.a(context);
+			this.currentBatch.Add(context);
 		} finally {
 			if (separateContext) {
 				this.EndContext();
@@ -687,15 +687,15 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 
 		try {
 			try {
-				ReadOnlyCollection<ExtenderItem> keysBatches = this.currentBatch.g();
+				ReadOnlyCollection<ExtenderItem> keysBatches = this.currentBatch.GetKeyItems();
 				foreach (ExtenderItem keyBatch in keysBatches) {
-					if (ExtenderItem.a(keyBatch.d(), ExtenderItem.ant) == bt.b) {
+					if (!keyBatch.GetEnabled()) {
 						this.ProcessItem(keyBatch);
-						keyBatch.a(true);
+						keyBatch.SetEnabled(true);
 					}
 				}
 
-				List<BindingGroup> batches = this.currentBatch.h();
+				List<BindingGroup> batches = this.currentBatch.GetGroups();
 				foreach (BindingGroup batch in batches) {
 					this.ProcessGroup(batch);
 					batch.SetAllEnabled(true);
@@ -706,11 +706,11 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 			} finally {
 				// Owners are notified even when processing fails. Their exceptions are swallowed
 				// so one owner cannot stop the others or replace the original exception.
-				ReadOnlyCollection<ViewModelBinding> contexts = this.currentBatch.i();
+				ReadOnlyCollection<ViewModelBinding> contexts = this.currentBatch.GetBindings();
 				foreach (ViewModelBinding context in contexts) {
 					if (context.Owner != null) {
 						try {
-							context.Owner.a(context);
+							context.Owner.ApplyColumnMapping(context);
 						} catch {
 						}
 					}
@@ -750,19 +750,19 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 	}
 
 	private void ProcessItem(ExtenderItem context) {
-		if (context == null || context.b()) {
+		if (context == null || context.GetEnabled()) {
 			return;
 		}
 
 		C1ViewModel cache = new C1ViewModel(new DataSetViewHost(this.DataSet));
-		cache.RootNode = new ViewNode(context.c());
+		cache.RootNode = new ViewNode(context.DataTable);
 
 		IList<DbCommand> commands;
 		List<DataTableInfo> contexts;
 		ConnectionContext icontext;
 
-		if (context.e().b() == BindingContext.b) {
-			ITableExtender extender = this.GetOrCreateTableExtender(context.c());
+		if (context.State.GetActiveBinding() == BindingContext.Keys) {
+			ITableExtender extender = this.GetOrCreateTableExtender(context.DataTable);
 			if (
 				extender.Adapter != null
 				&& extender.Adapter.SelectCommand != null
@@ -770,13 +770,13 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 				&& !StringHelper.c(extender.Adapter.SelectCommand.Connection.ConnectionString)
 				) {
 				RowSetBase cb = new RowSetBase();
-				cb.a(extender);
+				cb.SetSource(extender);
 				DbConnection cn = extender.Adapter.SelectCommand.Connection;
-				cb.a(new ConnectionContext(this, cn));
-				icontext = cb.x();
-				cb.c();
+				cb.SetSource(new ConnectionContext(this, cn));
+				icontext = cb.Connection;
+				cb.LoadSchema();
 				DataTableInfo ictxt;
-				commands = cb.a((ICollection<object>)context.e().a(), this.GetRequiredColumns(new ExtenderItem[] { context }), out ictxt);
+				commands = cb.BuildKeyCommands((ICollection<object>)context.State.GetBookmarks(), this.GetRequiredColumns(new ExtenderItem[] { context }), out ictxt);
 				contexts = new List<DataTableInfo>();
 				contexts.Add(ictxt);
 			} else {
@@ -790,21 +790,21 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 				contexts = builder.TableInfos;
 				icontext = builder.ConnectionContext;
 			} else {
-				ITableExtender extender = this.GetOrCreateTableExtender(context.c());
+				ITableExtender extender = this.GetOrCreateTableExtender(context.DataTable);
 				if (extender.Adapter != null && extender.Adapter.SelectCommand != null
 					&& extender.Adapter.SelectCommand.Connection != null
 					&& !StringHelper.c(extender.Adapter.SelectCommand.Connection.ConnectionString)
 					) {
 					// The fallback runs the adapter's own SelectCommand unchanged, with the item
 					// rebuilt as VirtualModeEnum.None.
-					context = new ExtenderItem(context.c(), context.d(), VirtualModeEnum.None, context.e(), context.f());
+					context = new ExtenderItem(context.DataTable, context.Owner, VirtualModeEnum.None, context.State, context.Columns);
 					RowSetBase cb = new RowSetBase();
-					cb.a(extender);
+					cb.SetSource(extender);
 					icontext = new ConnectionContext(this, extender.Adapter.SelectCommand.Connection);
-					cb.a(icontext);
-					cb.c();
+					cb.SetSource(icontext);
+					cb.LoadSchema();
 					commands = new DbCommand[] { extender.Adapter.SelectCommand };
-					DataTableInfo ictxt = cb.q().f();
+					DataTableInfo ictxt = cb.Schema.ColumnMap;
 					// Without table info the connection is released and nothing is run.
 					if (ictxt == null) {
 						icontext.ReleaseConnection();
@@ -834,7 +834,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 
 		bool anyUpdate = false;
 		for (int i = 0; i < references.Count; i++) {
-			if (!references[i].b()) {
+			if (!references[i].GetEnabled()) {
 				anyUpdate = true;
 				break;
 			}
@@ -848,13 +848,13 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 		TableColumnLock[] collectors = new TableColumnLock[references.Count];
 		for (int i = 0; i < collectors.Length; i++) {
 			ExtenderItem node = references[i];
-			if (node.b()) {
+			if (node.GetEnabled()) {
 				continue;
 			}
 
-			collectors[i] = new TableColumnLock(node.c());
-			PushTracked(node.c());
-			this.GetOrCreateTableExtender(node.c()).SetAutoFetch(true);
+			collectors[i] = new TableColumnLock(node.DataTable);
+			PushTracked(node.DataTable);
+			this.GetOrCreateTableExtender(node.DataTable).SetAutoFetch(true);
 		}
 
 		// With one table that holds no rows nothing can match, so Find lookups and the deleted-row
@@ -941,7 +941,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 										current.AcceptChanges();
 									}
 
-									if (node.a() == VirtualModeEnum.None) {
+									if (node.GetVirtualMode() == VirtualModeEnum.None) {
 										ext.ReleaseRow(current);
 									}
 								}
@@ -952,14 +952,14 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 										row[tableInfo.GetColumns()[j]] = reader.GetValue(tableInfo.GetPosition() + j);
 									}
 								}
-								if (node.a() == VirtualModeEnum.KeySet) {
+								if (node.GetVirtualMode() == VirtualModeEnum.KeySet) {
 									ext.OnRowMapEmpty(row);
 								}
 								table.Rows.Add(row);
 								row.EndEdit();
 								row.AcceptChanges();
 
-								if (node.a() == VirtualModeEnum.KeySet) {
+								if (node.GetVirtualMode() == VirtualModeEnum.KeySet) {
 									ext.TrackRow(row);
 								}
 							}
@@ -1007,7 +1007,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 	private void CollectKeyColumns() {
 		List<DataColumn> additional = new List<DataColumn>();
 		foreach (ICollectionChangeListener listener in this.Listeners) {
-			IList<DataColumn> current = listener.KeyColumns;
+			IList<DataColumn> current = listener.KeyColumns();
 			if (current != null) {
 				additional.AddRange(current);
 			}
@@ -1022,7 +1022,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 			}
 
 			if (this.currentBatch != null) {
-				ReadOnlyCollection<DataTable> tables = this.currentBatch.f();
+				ReadOnlyCollection<DataTable> tables = this.currentBatch.GetTables();
 				foreach (DataTable table in tables) {
 					allTables[table] = table;
 				}
@@ -1065,21 +1065,21 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 
 		List<DataColumn> result = new List<DataColumn>();
 		foreach (ExtenderItem node in nodes) {
-			if (!node.b()) {
-				if (node.a() == VirtualModeEnum.KeySet && node.f() == null) {
-					result.AddRange(this.GetTableColumns(node.c()));
+			if (!node.GetEnabled()) {
+				if (node.GetVirtualMode() == VirtualModeEnum.KeySet && node.Columns == null) {
+					result.AddRange(this.GetTableColumns(node.DataTable));
 				} else {
-					List<DataColumn> columns = new List<DataColumn>(node.c().Columns.Count);
-					foreach (DataColumn column in node.c().Columns) {
+					List<DataColumn> columns = new List<DataColumn>(node.DataTable.Columns.Count);
+					foreach (DataColumn column in node.DataTable.Columns) {
 						// add column to the query if no columns are specified or the column is among the specified ones
-						if (node.f() == null || node.f().Contains(column)) {
+						if (node.Columns == null || node.Columns.Contains(column)) {
 							columns.Add(column);
 						}
 					}
 					// The primary key is always added so loaded rows can be matched with
 					// Rows.Find.
-					columns.AddRange(node.c().PrimaryKey);
-					result.AddRange(StringHelper.a<DataColumn>((IList<DataColumn>)columns));
+					columns.AddRange(node.DataTable.PrimaryKey);
+					result.AddRange(StringHelper.Distinct<DataColumn>((IList<DataColumn>)columns));
 				}
 			}
 		}
@@ -1443,9 +1443,9 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 			this.lostColumns = (lostColumns == null || lostColumns.Count == 0) ? null : lostColumns;
 
 			this.query = new SelectQuery();
-			this.tableMap = new Dictionary<string, TextHolder>(this.model.AllViewNodes.f());
-			this.builderMap = new Dictionary<DataTable, RowSetBase>(this.model.AllViewNodes.f());
-			this.tableInfos = new List<DataTableInfo>(this.model.AllViewNodes.f());
+			this.tableMap = new Dictionary<string, TextHolder>(this.model.AllViewNodes.Count);
+			this.builderMap = new Dictionary<DataTable, RowSetBase>(this.model.AllViewNodes.Count);
+			this.tableInfos = new List<DataTableInfo>(this.model.AllViewNodes.Count);
 			this.Build();
 		}
 
@@ -1497,7 +1497,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 					this.active = false;
 					return;
 				}
-				this.Query.GetWhereCondition().a(eomCopy);
+				this.Query.GetWhereCondition().SetOperand(eomCopy);
 			}
 		}
 
@@ -1522,19 +1522,19 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 
 			if (!this.builderMap.TryGetValue(table, out childBuilder)) {
 				childBuilder = new RowSetBase();
-				childBuilder.a(tableSchemaInfo);
+				childBuilder.SetSource(tableSchemaInfo);
 				if (this.connectionContext == null) {
 					this.connectionContext = new ConnectionContext(this.Settings, connection);
 					this.connectionContext.OpenConnection();
 				} else if (string.Compare(this.connectionContext.GetConnectionString(), connection.ConnectionString, false) != 0) {
 					return false;
 				}
-				childBuilder.a(this.connectionContext);
-				childBuilder.c();
+				childBuilder.SetSource(this.connectionContext);
+				childBuilder.LoadSchema();
 				this.builderMap[table] = childBuilder;
 			}
 
-			if (!childBuilder.q().e()) {
+			if (!childBuilder.Schema.IsEditable) {
 				// must have primary keys
 				return false;
 			}
@@ -1542,11 +1542,11 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 			TextHolder childAlias;
 			if (!this.tableMap.TryGetValue(viewNode.TableAlias, out childAlias)) {
 				childAlias = new TextHolder();
-				childAlias.SetName(childBuilder.q().b());
+				childAlias.SetName(childBuilder.Schema.BaseTableName);
 				// Aliases are numbered by how many entries exist, e.g. the second table gets "t2"
 				// and the fifth column "c5".
 				childAlias.SetAlias("t" + (this.tableMap.Count + 1).ToString());
-				childAlias.SetValue(childBuilder.q().c());
+				childAlias.SetValue(childBuilder.Schema.BaseSchemaName);
 				this.tableMap[viewNode.TableAlias] = childAlias;
 			}
 			this.Query.FromClause.Tables.Add(childAlias);
@@ -1566,12 +1566,13 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 				DataColumn column = table.Columns[i];
 				if (this.FindColumn(viewNode.TableAlias, column) == null) {
 					int pki = ((IList)primaryKey).IndexOf(column);
-					ColumnSchemaRow schemaRow = childBuilder.q().a(column);
-					if (schemaRow != null && !schemaRow.IsPhysicalColumn) {
+					ColumnSchemaRow schemaRow = childBuilder.Schema[column];
+					if (schemaRow != null && !schemaRow.IsPhysicalColumn()) {
 						ColumnRef et = new ColumnRef();
 						et.SetName(schemaRow.BaseColumnName);
 						et.SetQualifier(childAlias.GetAlias());
 						et.SetAlias("c" + (this.columnMap.Count + 1).ToString());
+						et.SetColumn(column);
 
 						this.AddColumn(viewNode.TableAlias, column, et);
 
@@ -1594,7 +1595,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 			// can succeed.
 			if (viewNode.ParentJoin != null && viewNode.ParentJoin.ParentNode != null) {
 				SqlElementSet checker = new SqlElementSet();
-				checker.SetJoinKind(viewNode.ParentJoin.JoinType == TableJoinType.InnerJoin ? JoinKind.Inner : JoinKind.Outer);
+				checker.SetJoinKind(viewNode.ParentJoin.JoinType == JoinTypeEnum.Inner ? JoinKind.Inner : JoinKind.LeftOuter);
 				DataRelation relation = viewNode.ParentJoin.JoinRelation;
 
 				DataColumn[] masters;

@@ -463,7 +463,7 @@ internal class DataSetUpdater : ConnectionSettings
 			}
 			firstColumn = true;
 
-			string columnName = context.SelectInfo.MappedRow(column).BaseColumnName;
+			string columnName = context.SelectInfo[column].BaseColumnName;
 			sbColumns.Append(context.Connection.QuoteIdentifier2(columnName));
 			bool preparedAction;
 			DbParameter p = context.GetParameter(i, out preparedAction);
@@ -477,14 +477,14 @@ internal class DataSetUpdater : ConnectionSettings
 			parameters.Add(p);
 
 			// add parameter index
-			mergableColumns.SetBit(i, true);
+			mergableColumns[i] = true;
 
 			// prepared value
 			if (makePrepared)
 			{
 				sbPreparedColumns.Append(parameterName);
 				sbPreparedColumns.Append(" ");
-				sbPreparedColumns.Append(context.SelectInfo.MappedRow(column).GetSqlTypeName());
+				sbPreparedColumns.Append(context.SelectInfo[column].GetSqlTypeName());
 				sbPreparedValues.Append(parameterName);
 				sbPreparedValues.Append("=");
 				sbPreparedValues.Append(parameterName);
@@ -633,7 +633,7 @@ internal class DataSetUpdater : ConnectionSettings
 		// identity column's type.
 		if (identityRetrievalRequired &&
 			!StringHelper.IsNull(insertedID) &&
-			StringHelper.ConvertValue(ref insertedID, context.IdentityColumn.DataType, dataTable.Locale) == null)
+			StringHelper.TryConvert(ref insertedID, context.IdentityColumn.DataType, dataTable.Locale) == null)
 		{
 			// If the database returned the value the row already holds, the row and its children
 			// are left alone.
@@ -715,7 +715,7 @@ internal class DataSetUpdater : ConnectionSettings
 				sb.Append(",");
 			}
 
-			sb.Append(context.Connection.QuoteIdentifier2(context.SelectInfo.MappedRow(column).BaseColumnName));
+			sb.Append(context.Connection.QuoteIdentifier2(context.SelectInfo[column].BaseColumnName));
 			sb.Append(" = ");
 
 			object columnValue = row[column];
@@ -727,7 +727,7 @@ internal class DataSetUpdater : ConnectionSettings
 			}
 			else
 			{
-				modifiedPlaceholders.SetBit(i, true);
+				modifiedPlaceholders[i] = true;
 				bool preparedAction;
 				DbParameter p = context.CloneParameter(context.UpdateParameters, i, out preparedAction);
 				firstColumn &= preparedAction;
@@ -857,7 +857,7 @@ internal class DataSetUpdater : ConnectionSettings
 		SourceTableSchema schema = context.SelectInfo;
 		foreach (DataColumn c in table.Columns)
 		{
-			ColumnSchemaRow cm = schema.MappedRow(c);
+			ColumnSchemaRow cm = schema[c];
 			// Only columns mapped to a base column can be read back. Computed and expression
 			// columns are skipped.
 			if (cm != null && !StringHelper.IsNullOrEmpty(cm.BaseColumnName))
@@ -1008,7 +1008,7 @@ internal class DataSetUpdater : ConnectionSettings
 				query.Append(" AND ");
 			}
 
-			query.Append(context.Connection.QuoteIdentifier2(context.SelectInfo.MappedRow(c).BaseColumnName));
+			query.Append(context.Connection.QuoteIdentifier2(context.SelectInfo[c].BaseColumnName));
 
 			// UPDATE and DELETE match on the original values the row was loaded with. A refresh
 			// matches on current primary key values, because the insert or update has already
@@ -1025,7 +1025,7 @@ internal class DataSetUpdater : ConnectionSettings
 			{
 				if (keyParameters != null)
 				{
-					keyParameters.SetBit(i, true);
+					keyParameters[i] = true;
 				}
 				query.Append(" = ");
 

@@ -249,7 +249,7 @@ internal class SelectQuery : SqlSelectBase<ColumnRef, TextHolder, SqlElementSet>
                 arguments[argumentIndex] = argumentSql.ToString();
             }
 
-            if (functionCall.SpecialFunction == EomSpecialFunctionEnum.None)
+            if (functionCall.SpecialFunction == EomSpecialSqlFunctionEnum.None)
             {
                 sb.Append(functionCall.FunctionName);
                 sb.Append('(');

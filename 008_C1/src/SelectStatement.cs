@@ -221,13 +221,13 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 		}
 
 		Dictionary<string, TableSource> dictTables = new Dictionary<string, TableSource>();
-		if (!FromClause.Analyze(dictTables))
+		if (!FromClause.IndexTablesByName(dictTables))
 		{
 			return false;
 		}
 
 		Dictionary<string, ColumnExpression2> dictSelectCols = new Dictionary<string, ColumnExpression2>();
-		if (!SelectClause.Analyze(dictSelectCols))
+		if (!SelectClause.IndexByAlias(dictSelectCols))
 		{
 			return false;
 		}
@@ -381,8 +381,8 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 					// The expression's own source text is taken from the statement by its recorded
 					// position.
 					selectColumn.SetTable(CalcItemPosition(current, sqlStatement));
-					selectColumn.ExpressionTransformer.WalkExpr(current);
-					bool succ = selectColumn.ExpressionTransformer.Transform();
+					selectColumn.ExpressionTransformer.SetTree(current);
+					bool succ = selectColumn.ExpressionTransformer.IsMatched();
 					if (!succ)
 					{
 						return null;
@@ -494,7 +494,7 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 		}
 
 		/* Set default join type. */
-		join.SetJoinKind(JoinKind.InnerJoin);
+		join.SetJoinKind(JoinKind.Inner);
 
 		AST current;
 
@@ -507,16 +507,16 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 			{
 				case LeftToken:
 					foundLeft = true;
-					join.SetJoinKind(JoinKind.LeftJoin);
+					join.SetJoinKind(JoinKind.LeftOuter);
 					break;
 				case RightToken:
 					foundRight = true;
-					join.SetJoinKind(JoinKind.RightJoin);
+					join.SetJoinKind(JoinKind.RightOuter);
 					break;
 				case ExpressionToken:
 					/* join condition */
-					join.GetExpression().WalkExpr(current);
-					if (!join.GetExpression().Transform())
+					join.GetExpression().SetTree(current);
+					if (!join.GetExpression().IsMatched())
 					{
 						return false;
 					}
@@ -555,8 +555,8 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 		}
 
 		WhereClause.SetLabel(condExpStr);
-		WhereClause.ExpressionTransformer.WalkExpr(condExp);
-		return WhereClause.ExpressionTransformer.Transform();
+		WhereClause.ExpressionTransformer.SetTree(condExp);
+		return WhereClause.ExpressionTransformer.IsMatched();
 	}
 
 	static string CalcItemPosition(AST item, string sqlStatement)
@@ -716,20 +716,20 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 		ColumnKind columnType = sqlColumn.GetKind();
 		switch (columnType)
 		{
-			case ColumnKind.QualifiedDataColumn:
-			case ColumnKind.DataColumn:
+			case ColumnKind.NormalColumn:
+			case ColumnKind.TableNameAllColumns:
 				// Both column kinds must resolve a qualifier if one is given, but only
 				// QualifiedDataColumn is bound to an actual DataColumn.
 				if (!StringHelper.IsNullOrEmptyString(sqlColumn.GetQualifier()))
 				{
-					sqlColumn.SetTableRef(FromClause.Find(sqlColumn.GetQualifier()));
+					sqlColumn.SetTableRef(FromClause.FindTable(sqlColumn.GetQualifier()));
 					if (sqlColumn.GetTableRef() == null)
 					{
 						return false;
 					}
 				}
 
-				if (columnType == ColumnKind.QualifiedDataColumn)
+				if (columnType == ColumnKind.NormalColumn)
 				{
 					if (sqlColumn.GetTableRef() != null)
 					{
@@ -756,7 +756,7 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 				}
 				break;
 
-			case ColumnKind.Expression:
+			case ColumnKind.VarExpressionBased:
 				if (!CheckOperands((ExpressionBuilder)sqlColumn.ExpressionTransformer))
 				{
 					return false;
@@ -811,7 +811,7 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 				SqlColumnOperand sqlColumnRef = (SqlColumnOperand)element;
 				// A column reference inside an expression must be QualifiedDataColumn. Any other
 				// kind throws rather than returning false.
-				if (sqlColumnRef.SqlColumnRef.GetKind() != ColumnKind.QualifiedDataColumn)
+				if (sqlColumnRef.SqlColumnRef.GetKind() != ColumnKind.NormalColumn)
 				{
 					throw new ArgumentException();
 				}

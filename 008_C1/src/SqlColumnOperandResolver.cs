@@ -2,9 +2,9 @@ internal class SqlColumnOperandResolver : C1.C1DataExtender.SqlDOM.EomSqlColumnR
     public SqlColumnOperandResolver() {}
     internal override bool ResolveOperandType(C1.C1DataExtender.CompilerSettings context) {
         // Returns false and leaves OperandType unset when no table column is referenced.
-        if (SqlColumnRef.b() != null) {
+        if (SqlColumnRef.GetColumn() != null) {
             // The operand takes its data type from the referenced table column.
-            OperandType = SqlColumnRef.b().DataType;
+            OperandType = SqlColumnRef.GetColumn().DataType;
             return true;
         }
         return false;

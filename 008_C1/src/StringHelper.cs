@@ -139,4 +139,43 @@ internal static class StringHelper
 		for (int i = 0; i < values.Length; i++)
 			AssertCanAssignValue(ref values[i], types[i], culture);
 	}
+	public static bool IsNullValue(object value)
+	{
+		return IsNull(value);
+	}
+
+	public static bool IsNullOrDBNull(object value)
+	{
+		return IsNull(value);
+	}
+
+	public static bool IsNullOrEmptyString(string value)
+	{
+		return IsNullOrEmpty(value);
+	}
+
+	/// <summary>The text, or null for "".</summary>
+	public static string NullIfEmpty(string value)
+	{
+		return IsNullOrEmpty(value) ? null : value;
+	}
+
+	public static void ConvertValue(ref object value, Type type, CultureInfo culture)
+	{
+		AssertCanAssignValue(ref value, type, culture);
+	}
+
+	/// <summary>Converts the value in place as AssertCanAssignValue does; returns the failure, or null on success.</summary>
+	public static Exception TryConvert(ref object value, Type type, CultureInfo culture)
+	{
+		try
+		{
+			AssertCanAssignValue(ref value, type, culture);
+			return null;
+		}
+		catch (Exception ex)
+		{
+			return ex;
+		}
+	}
 }

@@ -98,7 +98,7 @@ internal class TableExtenderTracker : ITableExtender {
     }
  
     if ((value != this.pending)) {
-      this.GetCoordinator().OnAutoFetchChanged(this);
+      this.GetCoordinator().OnTrackerEnabled(this);
     }
   }
  
@@ -109,7 +109,7 @@ internal class TableExtenderTracker : ITableExtender {
       this.suspendCount = (this.suspendCount - 1);
       if ((this.pending == false)) {
         this.pending = true;
-        this.GetCoordinator().OnEnabledChanged(this);
+        this.GetCoordinator().OnTrackerActivated(this);
       }
  
       return;
@@ -118,13 +118,13 @@ internal class TableExtenderTracker : ITableExtender {
     // False only clears pending, notifying only when it was set.
     if ((this.pending == true)) {
       this.pending = false;
-      this.GetCoordinator().OnEnabledChanged(this);
+      this.GetCoordinator().OnTrackerActivated(this);
     }
   }
  
   void ITableExtender.SetSerializable(bool value) {
     if ((value != this.pending)) {
-      this.GetCoordinator().OnSerializableChanged(this);
+      this.GetCoordinator().OnTrackerDisabled(this);
     }
   }
  
@@ -205,8 +205,8 @@ internal class TableExtenderTracker : ITableExtender {
       // value.
       if (((((this.columnLock != null) 
                   && StringHelper.IsNullValue(value)) 
-                  && (this.columnLock.State.GetColumnCount() == 1)) 
-                  && this.columnLock.State.GetColumns().Contains(args.Column))) {
+                  && (this.columnLock.State.NullableColumns.Count == 1)) 
+                  && this.columnLock.State.NullableColumns.Contains(args.Column))) {
         throw new System.Data.NoNullAllowedException();
       }
  
@@ -276,13 +276,13 @@ internal class TableExtenderTracker : ITableExtender {
   /// </summary>
   private void NotifyRowChanging(System.Data.DataRowChangeEventArgs args) {
     foreach (IRowChangeListener listener in this.GetListeners()) {
-      listener.OnRowChanging(args);
+      listener.RowChanging(args);
     }
   }
  
   private void NotifyRowChanged(System.Data.DataRowChangeEventArgs args) {
     foreach (IRowChangeListener listener in this.GetListeners()) {
-      listener.OnRowChanged(args);
+      listener.RowChanged(args);
     }
   }
  
@@ -290,7 +290,7 @@ internal class TableExtenderTracker : ITableExtender {
     // The coordinator hears of the clear before any listener.
     this.GetCoordinator().OnTableCleared(args);
     foreach (IRowChangeListener listener in this.GetListeners()) {
-      listener.OnTableCleared(args);
+      listener.TableCleared(args);
     }
   }
  
@@ -299,7 +299,7 @@ internal class TableExtenderTracker : ITableExtender {
     IRowChangeListener[] snapshot = new IRowChangeListener[this.GetListeners().Count];
     this.GetListeners().CopyTo(snapshot, 0);
     foreach (IRowChangeListener listener in snapshot) {
-      listener.OnColumnsChanged(args);
+      listener.AvailableColumnsChanged(args);
     }
   }
  

@@ -71,7 +71,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
           status = CacheStatus.NotFetchable;
           break;
         }
-        ITableExtender extender = GetSession ().CurrentSet.GetExtender (node.Table.TableName);
+        ITableExtender extender = GetSession ().CurrentSet.GetTable (node.Table.TableName);
         if (extender == null || extender.Adapter == null || extender.Adapter.SelectCommand == null)
         {
           status = CacheStatus.NotFetchable;
@@ -141,7 +141,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     {
       // Orders base table indexes by each table's position in the set. Example: positions [5, 2]
       // give order [1, 0]. A base table missing from the set's order throws KeyNotFoundException.
-      Dictionary<DataTable, int> tableOrder = GetSession ().CurrentSet.GetTableOrder ();
+      Dictionary<DataTable, int> tableOrder = GetSession ().CurrentSet.RowCounts;
       int[] indexes = new int[GetBaseTables ().Count];
       int[] positions = new int[GetBaseTables ().Count];
       for (int i = 0; i < GetBaseTables ().Count; i++)
@@ -377,7 +377,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     SuspendRowEvents ();
     try
     {
-      GetSession ().CurrentSet.LoadColumns (dataColumns);
+      GetSession ().CurrentSet.SetKeyColumns (dataColumns);
     }
     finally
     {
@@ -990,8 +990,8 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
       return null;
     }
     ViewModelBinding binding = new ViewModelBinding (GetSession (), GetDataViewModel (), VirtualModeEnum.None, null, true);
-    binding.State.SetContext (BindingContext.Keys);
-    binding.State.SetKeys (keys);
+    binding.State.SetActiveBinding (BindingContext.Keys);
+    binding.State.SetBookmarks (keys);
     return binding;
   }
 
@@ -1251,7 +1251,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   {
     ViewNode root = GetDataViewModel ().RootNode;
     DataTable table = root.Table;
-    GetDataViewModel ().MainViewNodes.GetCount ();
+    _ = GetDataViewModel ().MainViewNodes.Count;
     foreach (DataRow dataRow in table.Rows)
     {
       if (DataUtils.IsValidRow (dataRow))
@@ -1290,7 +1290,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     {
       return result;
     }
-    if (level == GetDataViewModel ().MainViewNodes.GetCount () - 1)
+    if (level == GetDataViewModel ().MainViewNodes.Count - 1)
     {
       ViewRowSet row = new ViewRowSet (this);
       row.SetRow (node.TableAlias, dataRow);
@@ -1726,6 +1726,20 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     LoadRows ();
   }
 
+  /// <summary>
+  /// Entering Committing ends the pending edits of the view's rows.
+  /// </summary>
+  private void BeginCommit ()
+  {
+    foreach (ViewRowSet row in new List<ViewRowSet> (Rows))
+    {
+      if (row.EditMode != FetchMode2.Never)
+      {
+        row.EndEdit ();
+      }
+    }
+  }
+
   private void CancelRefresh ()
   {
     ResumeRowEvents ();
@@ -1746,7 +1760,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     }
     foreach (DataTable table in tables)
     {
-      ITableExtender extender = GetSession ().CurrentSet.GetExtender (table.TableName);
+      ITableExtender extender = GetSession ().CurrentSet.GetTable (table.TableName);
       TableRowTracker rowTracker = new TableRowTracker (this, extender);
       Trackers.Add (rowTracker);
     }
@@ -1829,7 +1843,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
 
   private void CreateBaseTables ()
   {
-    for (int i = 0; i < GetDataViewModel ().AllViewNodes.GetCount (); i++)
+    for (int i = 0; i < GetDataViewModel ().AllViewNodes.Count; i++)
     {
       ViewNode node = GetDataViewModel ().AllViewNodes.GetNodeAt (i);
       GetBaseTables ().AddTable (node.TableAlias, node.Table);
@@ -1971,7 +1985,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     {
       int level = 0;
       // Finds the deepest main level that holds a data row. Levels are filled from the root down.
-      while (level < mainNodes.GetCount () && row.GetRowAt (FindTableIndex (mainNodes.GetNodeAt (level).TableAlias)) != null)
+      while (level < mainNodes.Count && row.GetRowAt (FindTableIndex (mainNodes.GetNodeAt (level).TableAlias)) != null)
       {
         level++;
       }
@@ -2014,11 +2028,11 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   {
     ColumnBinding[] keyColumns = GetPrimaryKeyColumns ();
     ActiveViewNodes mainNodes = GetDataViewModel ().MainViewNodes;
-    if (level > mainNodes.GetCount ())
+    if (level > mainNodes.Count)
     {
       throw new ArgumentException ();
     }
-    if (level == mainNodes.GetCount ())
+    if (level == mainNodes.Count)
     {
       return keyColumns;
     }

@@ -47,7 +47,7 @@ internal class ViewModelColumnResolver: ExpressionBuilder {
     if (column != null) {
       ViewModelColumnRef operand = new ViewModelColumnRef();
       // Wraps a new column built from the match rather than the model's own instance.
-      operand.a(new C1.C1DataExtender.ViewModelColumn(column.ViewNode, column.DataColumn, column.ColumnAlias));
+      operand.ModelColumn = new C1.C1DataExtender.ViewModelColumn(column.ViewNode, column.DataColumn, column.ColumnAlias);
       return operand;
     }
     return null;

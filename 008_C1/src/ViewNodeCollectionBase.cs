@@ -28,7 +28,7 @@ internal abstract class ViewNodeCollectionBase : ICollection
     return (IEnumerator) this.nodes.GetEnumerator();
   }
 
-  int ICollection.Count
+  public int Count
   {
     get
     {

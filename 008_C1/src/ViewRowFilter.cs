@@ -64,7 +64,7 @@ internal class ViewRowFilter : ExpressionBuilder
 			{
 				case 10:
 					isDotted = true;
-					eomDbFieldRef.a(child.getText());
+					eomDbFieldRef.Alias = child.getText();
 					break;
 				case 11:
 					hasFunction = true;
@@ -195,7 +195,7 @@ internal class ViewRowFilter : ExpressionBuilder
 		{
 			return false;
 		}
-		if (!this.OperandTree2.ResolveOperandType(this.Evaluator().e()))
+		if (!this.OperandTree2.ResolveOperandType(this.Evaluator().GetSettings()))
 		{
 			return false;
 		}
@@ -236,8 +236,8 @@ internal class ViewRowFilter : ExpressionBuilder
 			{
 				// A column name the view doesn't know fails the whole filter. Function parameters
 				// are resolved recursively.
-				lookupViewColumnRef.a(this.DataView().Columns[lookupViewColumnRef.b()]);
-				if (lookupViewColumnRef.a() == null)
+				lookupViewColumnRef.ViewColumn = this.DataView().Columns[lookupViewColumnRef.Alias];
+				if (lookupViewColumnRef.ViewColumn == null)
 				{
 					return false;
 				}

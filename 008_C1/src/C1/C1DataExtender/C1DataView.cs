@@ -23,8 +23,8 @@ namespace C1.C1DataExtender
 		DesignTimeVisible(false),
 		ToolboxItem(false),
 		DefaultProperty("Definition"),
-		Designer(typeof(ModifiersHidingDesigner), typeof(IDesigner)),
-		DesignerSerializer(typeof(C1DataViewCodeDomSerializer), typeof(CodeDomSerializer))
+		Designer("ModifiersHidingDesigner, C1.C1DataExtender.2", typeof(IDesigner)),
+		DesignerSerializer("C1.C1DataExtender.Design.C1DataViewCodeDomSerializer, C1.C1DataExtender.2", typeof(CodeDomSerializer))
 	]
 	public class C1DataView : MarshalByValueComponent, IBindingListView, ITypedList, IViewListener, ICurrencyManagerProvider
 	{
@@ -157,7 +157,7 @@ namespace C1.C1DataExtender
 		/// <summary>
 		/// Gets or sets the VDL expression that defines the columns and rows contained by the <see cref="C1DataView" />.
 		/// </summary>
-		[Editor(typeof(VDLEditor), typeof(UITypeEditor))]
+		[Editor("C1.C1DataExtender.Design.VDLEditor, C1.C1DataExtender.2", typeof(UITypeEditor))]
 		public string Definition
 		{
 			get 
@@ -1262,7 +1262,7 @@ namespace C1.C1DataExtender
 				UnbindColumns();
 				StoreDefinition();
 				viewProvider.RemoveListener(this);
-				this.viewSet.ReleaseViewSetState(viewProvider);
+				this.viewSet.SetViewSetState(viewProvider);
 				this.viewProvider = null;
 				if (owner != null && IsTemplateCompatible(this.viewSet))
 					BrowsableAttributeApplier.RemoveComponent(owner);
@@ -1616,7 +1616,7 @@ namespace C1.C1DataExtender
 		/// </summary>
 		internal bool IsDefaultSort
 		{
-			get { return SortColumnsDefined.Count == 0 || !SortColumnsDefined.AllColumnsResolved; }
+			get { return SortColumnsDefined.Count == 0 || !SortColumnsDefined.AllColumnsResolved(); }
 		}
 
 		/// <summary>
@@ -2092,7 +2092,7 @@ namespace C1.C1DataExtender
 				if (dse != null)
 					for (int i = 0; i < BaseSchemaTables.Count; i ++)
 					{
-						if(DefinitionModel.AllViewNodes[i].NodeSemantics != FromNodeSemantics.Source)
+						if(DefinitionModel.AllViewNodes.GetNodeAt(i).NodeSemantics != JoinSemanticsEnum.Main)
 							continue;
 						DataTableExtender dte = dse.Tables[BaseTables[i].TableName];
 						if(dte != null && !dte.AllowNew)
@@ -2110,7 +2110,7 @@ namespace C1.C1DataExtender
 				if (dse != null)
 					for (int i = 0; i < BaseSchemaTables.Count; i ++)
 					{
-						if (DefinitionModel.AllViewNodes[i].NodeSemantics != FromNodeSemantics.Source)
+						if (DefinitionModel.AllViewNodes.GetNodeAt(i).NodeSemantics != JoinSemanticsEnum.Main)
 							continue;
 						DataTableExtender dte = dse.Tables[BaseTables[i].TableName];
 						if (dte != null && !dte.AllowDelete)
@@ -2233,7 +2233,7 @@ namespace C1.C1DataExtender
 				{
 					C1ViewColumn column = ColumnDefs[r];
 					column.SetCompositeColumn(retColumn);
-					Columns.AddColumn(column);
+					Columns.Add(column);
 					columnsShared[r] = true;
 				}
 				else
@@ -2241,7 +2241,7 @@ namespace C1.C1DataExtender
 					C1ViewColumn column = new C1ViewColumn();
 					ColumnDefs.Add(column);
 					column.SetCompositeColumn(retColumn);
-					Columns.AddColumn(column);
+					Columns.Add(column);
 				}
 			}
 			// Unmatched definitions are removed back to front so the remaining indexes stay valid.

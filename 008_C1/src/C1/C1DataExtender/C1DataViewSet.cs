@@ -26,7 +26,7 @@ namespace C1.C1DataExtender
 	LicenseProvider(),
 	ToolboxItem(true),
 	ToolboxBitmap(typeof(C1DataViewSet), "C1DataViewSet.png"),
-	Designer(typeof(C1ViewSetDesigner), typeof(IDesigner))
+	Designer("C1.C1DataExtender.Design.C1ViewSetDesigner, C1.C1DataExtender.2", typeof(IDesigner))
 	]
 	public class C1DataViewSet : Component, IListSource, IViewSetConsumer, ICurrencyManagerProvider, ISupportInitializeNotification
 	{
@@ -216,7 +216,7 @@ namespace C1.C1DataExtender
 		/// </summary>
 		[
 		RefreshProperties(RefreshProperties.All),
-		Editor(typeof(C1DbConnectionEditor2), typeof(UITypeEditor)),
+		Editor("C1.C1DataExtender.Design.C1DbConnectionEditor2, C1.C1DataExtender.2", typeof(UITypeEditor)),
 		DefaultValue(""),
 		]
 		public string ConnectionString

@@ -25,8 +25,8 @@ namespace C1.C1DataExtender
 			_cstyle = new ViewSetColumnStyle(this);
 			// Style and expressions are created once and are readonly, so designer serialization
 			// fills their contents in place rather than replacing them.
-			_constraintExpression = new ConstraintExpression(new ExpressionContext());
-			_calculationExpression = new C1ExpressionDef(new ExpressionContext());
+			_constraintExpression = new ConstraintExpression(new ColumnExpression3());
+			_calculationExpression = new C1ExpressionDef(new ColumnExpression3());
 		}
 		private global::C1.C1DataExtender.C1DataView _dataView;
 
@@ -320,19 +320,19 @@ namespace C1.C1DataExtender
 		/// <summary>
 		/// Returns type of dependency of column calculation on other records.
 		/// </summary>
-		internal CalculationDependencyKind CalculationDependency
+		internal CalculationDependency CalculationDependency
 		{
 			get
 			{
 				// An enabled calculate event or a defined calculation expression takes precedence
 				// over the composite column's own kind.
 				if (_calcColEvent || _calculationExpression.IsDefined)
-					return CalculationDependencyKind.Expression2;
+					return CalculationDependency.Expression;
 
 				if (_compositeViewColumn != null)
 					return _compositeViewColumn.GetColumnKind;
 
-				return CalculationDependencyKind.None2;
+				return CalculationDependency.None;
 			}
 		}
 
@@ -347,7 +347,7 @@ namespace C1.C1DataExtender
 				// calling IsChildColumn.
 				return _compositeViewColumn != null
 					&& (_compositeViewColumn.DataColumn != null)
-					&& ColumnTypeHelper.IsChildColumn(_compositeViewColumn.DataColumn);
+					&& DataUtils.IsChildColumn(_compositeViewColumn.DataColumn);
 			}
 		}
 
@@ -428,18 +428,18 @@ namespace C1.C1DataExtender
 						}
 						else
 						{
-							baseStyle = DataView.ViewSet.ColumnStyleHost.GetColumnStyle((IViewColumn)this);
+							baseStyle = DataView.ViewSet.ColumnStyleHost.FindStyleForColumn((IViewColumn)this);
 						}
 					}
 					break;
 				case BaseColumnStyleEnum.ColumnStyleDefault:
-					baseStyle = DataView.ViewSet.ColumnStyleHost.GetColumnStyle((IViewColumn)this);
+					baseStyle = DataView.ViewSet.ColumnStyleHost.FindStyleForColumn((IViewColumn)this);
 					break;
 				case BaseColumnStyleEnum.None:
 					// None uses a named global style only when a name is set; otherwise the result
 					// is null.
 					if (viewColStyle.IsBaseStyleNameDefined)
-						baseStyle = DataView.ViewSet.ColumnStyleHost.GetGlobalStyle(viewColStyle.BaseStyleName);
+						baseStyle = DataView.ViewSet.ColumnStyleHost.FindStyleByName(viewColStyle.BaseStyleName);
 					break;
 				default:
 					return null;
@@ -469,7 +469,7 @@ namespace C1.C1DataExtender
 			// Host global styles may be absent.
 			if (DataView.ViewSet.ColumnStyleHost.GetGlobalStyles() != null)
 			{
-				foreach (GlobalColumnStyleBase style in DataView.ViewSet.ColumnStyleHost.GetGlobalStyles().GetStyles())
+				foreach (GlobalColumnStyleBase style in DataView.ViewSet.ColumnStyleHost.GetGlobalStyles())
 				{
 					table[style.Name] = style.Name;
 				}
@@ -505,7 +505,7 @@ namespace C1.C1DataExtender
 			get
 			{
 				return (_compositeViewColumn != null)
-					&& ColumnTypeHelper.IsPrimaryKeyColumn(_compositeViewColumn.DataColumn);
+					&& DataUtils.IsPrimaryKeyColumn(_compositeViewColumn.DataColumn);
 			}
 		}
 
@@ -514,7 +514,7 @@ namespace C1.C1DataExtender
 			get
 			{
 				return (_compositeViewColumn != null)
-					&& ColumnTypeHelper.IsChildColumn(_compositeViewColumn.DataColumn);
+					&& DataUtils.IsChildColumn(_compositeViewColumn.DataColumn);
 			}
 		}
 
@@ -530,7 +530,7 @@ namespace C1.C1DataExtender
 		{
 			// Detached columns skip the refresh.
 			if (DataView != null && DataView.ViewSet != null)
-				DataView.ViewSet.RefreshLookupColumn(this);
+				DataView.ViewSet.UpdateLookupView(this);
 		} 
 		#endregion
 		

@@ -10,7 +10,7 @@ namespace C1.C1DataExtender
     internal class C1ViewColumnDescriptor : PropertyDescriptor
     {
         private readonly C1ViewColumn _viewColumn;
-        private ColumnStyleInfo _columnStyleInfo;
+        private ColumnPropertyDictionary _columnStyleInfo;
 
         internal C1ViewColumnDescriptor(C1ViewColumn viewColumn)
             : base(viewColumn.ColumnName, null)
@@ -76,7 +76,7 @@ namespace C1.C1DataExtender
         {
             if (_columnStyleInfo == null)
             {
-                _columnStyleInfo = new ColumnStyleInfo(this.ViewColumn);
+                _columnStyleInfo = new ColumnPropertyDictionary(this.ViewColumn);
             }
             return _columnStyleInfo;
         }

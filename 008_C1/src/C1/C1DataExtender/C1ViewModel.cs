@@ -800,7 +800,7 @@ namespace C1.C1DataExtender
       foreach (ViewNode viewNode in AllViewNodes)
       {
         // Only main nodes contribute key columns.
-        if (viewNode.NodeSemantics == ViewNodeSemanticsEnum.Main)
+        if (viewNode.NodeSemantics == JoinSemanticsEnum.Main)
         {
           foreach (DataColumn pkDataColumn in viewNode.Table.PrimaryKey)
           {
@@ -811,7 +811,7 @@ namespace C1.C1DataExtender
             //------------------------------------
             bool pkForeign = C1ViewModel.TryResolveJoinedColumn(viewNode, pkDataColumn, out realViewNode, out realDataColumn);
             //A foreign key, when on master side, is not retrieved as effective column
-            if (!pkForeign || realViewNode.NodeSemantics != ViewNodeSemanticsEnum.Main)
+            if (!pkForeign || realViewNode.NodeSemantics != JoinSemanticsEnum.Main)
             {
               //------------------------------------
 
@@ -1084,7 +1084,7 @@ namespace C1.C1DataExtender
 
       // The filter must resolve to bool: "Price > 1" passes, "Price + 1" fails.
       if (ManagedBy == ManagementMode.ViewModel && (
-        !WhereExpressionTransformer.OperandTree2.ResolveOperandType(this.WhereExpressionEvaluator.e()) ||
+        !WhereExpressionTransformer.OperandTree2.ResolveOperandType(this.WhereExpressionEvaluator.GetSettings()) ||
         WhereExpressionTransformer.OperandTree2.OperandType != typeof(bool)))
       {
         return false;
@@ -1114,14 +1114,14 @@ namespace C1.C1DataExtender
       if (element is ViewModelColumnRef)
       {
         ViewModelColumnRef operand = (ViewModelColumnRef)element;
-        if (operand.b() == null || !operand.b().TryBindColumn()) return false;
+        if (operand.ModelColumn == null || !operand.ModelColumn.TryBindColumn()) return false;
         ViewModelColumn vc = null;
         ViewNode vn;
         DataColumn dc;
-        if (!C1ViewModel.TryResolveJoinedColumn(operand.b().ViewNode, operand.b().DataColumn, out vn, out dc))
+        if (!C1ViewModel.TryResolveJoinedColumn(operand.ModelColumn.ViewNode, operand.ModelColumn.DataColumn, out vn, out dc))
         {
-          vn = operand.b().ViewNode;
-          dc = operand.b().DataColumn;
+          vn = operand.ModelColumn.ViewNode;
+          dc = operand.ModelColumn.DataColumn;
         }
         foreach (ViewModelColumn c in columnsEffective)
         {
@@ -1135,7 +1135,7 @@ namespace C1.C1DataExtender
         {
           return false;
         }
-        operand.b(vc);
+        operand.AliasColumn = vc;
       }
       else if (element is EomOperation)
       {
@@ -1241,7 +1241,7 @@ namespace C1.C1DataExtender
           ViewNode parentNode = table_node_dict[join.GetParentColumn()];
           ViewJoin vjoin = new ViewJoin(join.GetRelation(), join.GetChildColumn().Table, join.GetChildColumn().GetAlias());
           // Only this join kind maps to Inner; every other kind becomes Outer.
-          vjoin.JoinType = join.GetJoinKind() == global::JoinKind.b ? JoinTypeEnum.Inner : JoinTypeEnum.Outer;
+          vjoin.JoinType = join.GetJoinKind() == global::JoinKind.Inner ? JoinTypeEnum.Inner : JoinTypeEnum.Outer;
           parentNode.Joins.Add(vjoin);
           //------------------
           table_node_dict.Add(join.GetChildColumn(), vjoin.ChildNode);
@@ -1256,7 +1256,7 @@ namespace C1.C1DataExtender
 
           // An empty definition list means automatic generation of every column. Any later select
           // items are ignored.
-          if (type == ColumnKind.d)
+          if (type == ColumnKind.AllUsedTablesAllColumns)
           { 
             //All columns
             ColumnsDefined.Clear();
@@ -1267,13 +1267,13 @@ namespace C1.C1DataExtender
           //------------------
           switch (type)
           {
-          case ColumnKind.c: //All columns of a table
+          case ColumnKind.TableNameAllColumns: //All columns of a table
             ColumnsDefined.Add(new ViewModelColumn(viewNode));
             break;
-          case ColumnKind.b: //Single column
+          case ColumnKind.NormalColumn: //Single column
             ColumnsDefined.Add(new ViewModelColumn(viewNode, column.GetName(), column.GetAlias()));
             break;
-          case ColumnKind.e: //Expression, which requires redirecting the references
+          case ColumnKind.VarExpressionBased: //Expression, which requires redirecting the references
             EomOperandElement columnExpression = (EomOperandElement)column.GetOperand().Clone();
 
             //Fix the references
@@ -1285,12 +1285,12 @@ namespace C1.C1DataExtender
           }
         }
 
-        if (domStatement.WhereClause.d()) //The condition is parsed and all references are fixed
+        if (domStatement.WhereClause.HasElements) //The condition is parsed and all references are fixed
         {
           // During the update this stores the text and queues a Rebuild. The parsed tree is then
           // installed directly, so BuildFilter in Statement mode uses it instead of reparsing.
-          FilterCondition = domStatement.WhereClause.h();
-          EomOperandElement filterExpression = (EomOperandElement)domStatement.WhereClause.g().Clone();
+          FilterCondition = domStatement.WhereClause.GetLabel();
+          EomOperandElement filterExpression = (EomOperandElement)domStatement.WhereClause.GetOperand().Clone();
           RedirectReferences(ref filterExpression, table_node_dict);
           WhereExpressionTransformer.OperandTree2 = filterExpression;
         }
@@ -1332,7 +1332,7 @@ namespace C1.C1DataExtender
 
         newref.OperandType = operColumnRef.OperandType;
         // The reference's table must be in the dictionary, otherwise the lookup throws.
-        newref.a(new ViewModelColumn(nodes[(TableSource)operColumnRef.SqlColumnRef.GetTableRef()], operColumnRef.SqlColumnRef.GetName(), operColumnRef.SqlColumnRef.GetAlias()));
+        newref.ModelColumn = new ViewModelColumn(nodes[(TableSource)operColumnRef.SqlColumnRef.GetTableRef()], operColumnRef.SqlColumnRef.GetName(), operColumnRef.SqlColumnRef.GetAlias());
         element = newref;
 
         return;

@@ -651,7 +651,7 @@ namespace C1.C1DataExtender
 					bool otherMain = pass % 2 == 0;
 					if(mainOnly && !mainNodes) continue;
 					if(!otherMain && (otherMainOnly || !bothMissing)) continue;
-					foreach(ViewNode node in mainNodes ? view.DefinitionModel.MainViewNodes : view.DefinitionModel.AllViewNodes)
+					foreach(ViewNode node in mainNodes ? (ViewNodeCollectionBase)view.DefinitionModel.MainViewNodes : view.DefinitionModel.AllViewNodes)
 					{
 						// Nodes whose alias has no base table can't match and are skipped.
 						if(view.BaseTables[node.TableAlias] == null) continue;

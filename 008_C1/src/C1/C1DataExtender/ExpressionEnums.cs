@@ -11,7 +11,7 @@ namespace C1.C1DataExtender
 
 	public enum EomSpecialSqlFunctionEnum
 	{
-		IsNull, IsNotNull, Like, NotLike
+		None, IsNull, IsNotNull, Like, NotLike
 	}
 
 	public enum ColumnKind

@@ -29,6 +29,17 @@ namespace C1.C1DataExtender
 		Yes
 	}
 
+	/// <summary>Which row <see cref="C1DataView.Find(object[], DuplicateKeyOccurenceEnum)"/> returns when several rows have the key.</summary>
+	public enum DuplicateKeyOccurenceEnum
+	{
+		/// <summary>Any row with the key.</summary>
+		Accidental,
+		/// <summary>The first row with the key.</summary>
+		First,
+		/// <summary>The last row with the key.</summary>
+		Last
+	}
+
 	/// <summary>How a view holds its rows.</summary>
 	public enum VirtualModeEnum
 	{

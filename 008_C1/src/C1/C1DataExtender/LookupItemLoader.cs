@@ -12,7 +12,7 @@ using System.Drawing.Drawing2D;
 
 namespace C1.C1DataExtender
 {
-    internal class LookupItemLoader : eu
+    internal class LookupItemLoader : ItemCollectionBase
     {
         internal LookupItemLoader(C1ViewColumn column) : base(column)
         {
@@ -24,17 +24,17 @@ namespace C1.C1DataExtender
         /// </summary>
         protected override void PopulateItems()
         {
-            LookupItemList items = r().ColumnStyle.ItemListEffective;
-            bool isFixedLookup = (r().ColumnStyle.ItemListType == ItemListTypeEnum.FixedLookup);
+            LookupItemList items = Column.ColumnStyle.ItemListEffective;
+            bool isFixedLookup = (Column.ColumnStyle.ItemListType == ItemListTypeEnum.FixedLookup);
             foreach (LookupItem item in items)
             {
                 if (isFixedLookup)
                 {
-                    b(item.Value, item.DisplayValue);
+                    AddItem(item.Value, item.DisplayValue);
                 }
                 else
                 {
-                    b(item.Value, item.Value);
+                    AddItem(item.Value, item.Value);
                 }
             }
         }

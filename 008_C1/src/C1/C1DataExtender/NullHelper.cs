@@ -33,6 +33,12 @@ namespace C1.C1DataExtender
 			}
 		}
 		/// <summary>Whether the text is null or "".</summary>
+		/// <summary>Whether the value is null, DBNull or an empty text.</summary>
+		public static bool IsNullOrEmpty(object value)
+		{
+			return value == null || value is DBNull || (value is string && ((string)value).Length == 0);
+		}
+
 		public static bool IsNullOrEmpty(string value)
 		{
 			return string.IsNullOrEmpty(value);

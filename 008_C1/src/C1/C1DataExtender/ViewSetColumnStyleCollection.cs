@@ -8,7 +8,7 @@ namespace C1.C1DataExtender
     /// </summary>
     public class ViewSetColumnStyleCollection : GlobalColumnStyleCollectionBase
     {
-        internal ViewSetColumnStyleCollection(ColumnStyleManager host)
+        internal ViewSetColumnStyleCollection(ColumnStyleContainer host)
             : base(host)
         {}
 

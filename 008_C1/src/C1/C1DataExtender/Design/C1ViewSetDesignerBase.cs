@@ -187,7 +187,12 @@ namespace C1.C1DataExtender.Design {
         {
             get
             {
-                return this.Component is C1TypedDataViewSet;
+                // C1TypedDataViewSet stays out of the build (its code DOM designer and serializer stand in
+                // no part), so a typed view set is known by its type's name.
+                for (Type t = this.Component == null ? null : this.Component.GetType(); t != null; t = t.BaseType)
+                    if (t.FullName == "C1.C1DataExtender.C1TypedDataViewSet")
+                        return true;
+                return false;
             }
         }
 		/// <summary>

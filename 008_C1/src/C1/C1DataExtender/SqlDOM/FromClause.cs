@@ -28,7 +28,7 @@ namespace C1.C1DataExtender.SqlDOM
 			columnsDict.Clear();
 			foreach (TColumnRef columnRef in Columns)
 			{
-				if (columnRef.GetKind() == ColumnKind.Column)
+				if (columnRef.GetKind() == ColumnKind.NormalColumn)
 				{
 					string columnName = columnRef.GetDisplayName();
 					// On the first duplicate the method returns false, leaving the dictionary
