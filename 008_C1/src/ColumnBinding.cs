@@ -136,7 +136,7 @@ internal class ColumnBinding
             // next read looks it up again.
             if (this._columnExtender == null && this.DataColumn != null)
             {
-                this._columnExtender = this.ResolveSchema.GetSession().GetSchemaExtender().GetColumnExtender(this.DataColumn);
+                this._columnExtender = this.ResolveSchema.GetSession().GetDefaultSchemaExtender().GetColumnExtender(this.DataColumn);
             }
             return this._columnExtender;
         }

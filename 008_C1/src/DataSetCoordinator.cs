@@ -1572,7 +1572,6 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 						et.SetName(schemaRow.BaseColumnName);
 						et.SetQualifier(childAlias.GetAlias());
 						et.SetAlias("c" + (this.columnMap.Count + 1).ToString());
-						et.SetColumn(column);
 
 						this.AddColumn(viewNode.TableAlias, column, et);
 
@@ -1658,7 +1657,7 @@ internal class DataSetCoordinator : IDataSetExtender, ConnectionSettings, IDispo
 			EomOperation eomOperation;
 			EomFunctionCall eomFunctionCall;
 			if ((eomColumn = eomNode as ViewModelColumnRef) != null) {
-				SqlColumnOperandResolver columnRef = new SqlColumnOperandResolver();
+				SqlColumnOperand columnRef = new SqlColumnOperand();
 				if (eomColumn.Parent != null) {
 					EomOperation parentOper = eomColumn.Parent;
 					if ((object)parentOper.Left == (object)eomColumn) {

@@ -52,7 +52,7 @@ internal class SqlExpressionTransformer : ExpressionBuilder
 
 	protected override EomColumnRef ResolveColumnRef(Expression Node)
 	{
-		SqlColumnOperand eomColumnRef = new SqlColumnOperand();
+		SqlColumnOperandResolver eomColumnRef = new SqlColumnOperandResolver();
 		eomColumnRef.SqlColumnRef = ViewSelectQuery.BuildColumn(Node, this.ExpressionText);
 		// Returns null, rather than a reference whose SqlColumnRef is null, when BuildColumn finds
 		// no column.

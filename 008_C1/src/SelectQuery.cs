@@ -211,7 +211,7 @@ internal class SelectQuery : SqlSelectBase<ColumnRef, TextHolder, SqlElementSet>
             return;
         }
 
-        SqlColumnOperandResolver columnOperand = element as SqlColumnOperandResolver;
+        SqlColumnOperand columnOperand = element as SqlColumnOperand;
         if (columnOperand != null)
         {
             sb.Append(GetSqlForColumnRef(columnOperand.SqlColumnRef, false, context));

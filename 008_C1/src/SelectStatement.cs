@@ -806,9 +806,9 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 
 		foreach (EomElement element in eomElements)
 		{
-			if (element is SqlColumnOperand)
+			if (element is SqlColumnOperandResolver)
 			{
-				SqlColumnOperand sqlColumnRef = (SqlColumnOperand)element;
+				SqlColumnOperandResolver sqlColumnRef = (SqlColumnOperandResolver)element;
 				// A column reference inside an expression must be QualifiedDataColumn. Any other
 				// kind throws rather than returning false.
 				if (sqlColumnRef.SqlColumnRef.GetKind() != ColumnKind.NormalColumn)
@@ -1009,8 +1009,8 @@ class ViewSelectQuery : SqlSelectBase<ColumnExpression2, TableSource, RelationMa
 		else if (operation.Operator.Operator == EomOperatorEnum.Equal)
 		{
 			/* For relation relationalOpnd. */
-			SqlColumnOperand leftSqlColumnRef = operation.Left as SqlColumnOperand;
-			SqlColumnOperand rightSqlColumnRef = operation.Right as SqlColumnOperand;
+			SqlColumnOperandResolver leftSqlColumnRef = operation.Left as SqlColumnOperandResolver;
+			SqlColumnOperandResolver rightSqlColumnRef = operation.Right as SqlColumnOperandResolver;
 			if (leftSqlColumnRef != null && rightSqlColumnRef != null)
 			{
 				KeyValuePair<ColumnExpression2, ColumnExpression2> eachRel = new KeyValuePair<ColumnExpression2, ColumnExpression2>(leftSqlColumnRef.SqlColumnRef, rightSqlColumnRef.SqlColumnRef);

@@ -1,4 +1,4 @@
-internal class SqlColumnOperand : C1.C1DataExtender.SqlDOM.EomSqlColumnRef<ColumnExpression2> {
+internal class SqlColumnOperand : C1.C1DataExtender.SqlDOM.EomSqlColumnRef<ColumnRef> {
     /// <summary>
     /// Always throws, so this operand type cannot be resolved.
     /// </summary>

@@ -1,4 +1,4 @@
-internal class SqlColumnOperandResolver : C1.C1DataExtender.SqlDOM.EomSqlColumnRef<ColumnRef> {
+internal class SqlColumnOperandResolver : C1.C1DataExtender.SqlDOM.EomSqlColumnRef<ColumnExpression2> {
     public SqlColumnOperandResolver() {}
     internal override bool ResolveOperandType(C1.C1DataExtender.CompilerSettings context) {
         // Returns false and leaves OperandType unset when no table column is referenced.

@@ -98,12 +98,14 @@ internal class TableRowTracker: IRowChangeListener, IDisposable
 
   void IRowChangeListener.RowChanged(DataRowChangeEventArgs e)
   {
-    this.DataConnection.HandleRowChanged(e);
+    // The controller's HandleRowChanging closes and processes the change once the row has changed.
+    this.DataConnection.HandleRowChanging(e);
   }
 
   void IRowChangeListener.RowChanging(DataRowChangeEventArgs e)
   {
-    this.DataConnection.HandleRowChanging(e);
+    // The controller's HandleRowChanged reads the proposed values, so it runs before the change.
+    this.DataConnection.HandleRowChanged(e);
   }
 
   void IRowChangeListener.TableCleared(DataTableClearEventArgs e)

@@ -1312,7 +1312,7 @@ namespace C1.C1DataExtender
         return;
       }
       //------------------
-      SqlColumnOperand operColumnRef = element as SqlColumnOperand; //"as" rather that "is", because we may need the same variable...
+      SqlColumnOperandResolver operColumnRef = element as SqlColumnOperandResolver; //"as" rather that "is", because we may need the same variable...
       if (operColumnRef != null)
       {
         ViewModelColumnRef newref = new ViewModelColumnRef();
