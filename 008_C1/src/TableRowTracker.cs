@@ -125,8 +125,8 @@ internal class TableRowTracker: IRowChangeListener, IDisposable
 
   internal void AddNodeToRows(ViewRowSet node, ICollection<DataRow> rows)
   {
-    // Only Classifier-mode nodes are tracked; any other node is ignored without error.
-    if (node == (ViewRowSet) null || node.LoadMode != NodeKind.Classifier)
+    // Only complete rows are tracked; any other node is ignored without error.
+    if (node == (ViewRowSet) null || node.LoadMode != NodeKind.Complete)
       return;
     foreach (DataRow row in (IEnumerable<DataRow>) rows)
     {

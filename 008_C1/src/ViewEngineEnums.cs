@@ -1,9 +1,9 @@
 // Written from their callers: the view engine's enums that stand in no part.
 
-/// <summary>How a view row was made: while building candidates, as a new row (AddNew), or as a complete row of the view.</summary>
+/// <summary>How a view row was made: a candidate being built, a new row (AddNew), or a complete row of the view, whose data rows are tracked.</summary>
 internal enum NodeKind
 {
-	Classifier,
+	None,
 	New,
 	Complete
 }
