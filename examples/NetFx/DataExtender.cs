@@ -17,6 +17,8 @@ namespace Examples
     /// shown in the AST viewer (ASTFrame), closed again after a moment. Then a row filter in that
     /// language is compiled and run over rows, and a schema extender over a typed DataSet gives a
     /// column a calculation and a constraint, evaluated as a view reads and writes the column.
+    /// Last, a C1DataViewSet over a DataSet hosts a C1DataView that joins and filters two tables: the view
+    /// follows a row added to a table, writes an edit back to its table, and sorts.
     /// </summary>
     public static class DataExtender
     {
@@ -44,6 +46,7 @@ namespace Examples
 
             Filter();
             Schema();
+            Views();
 
             var frame = new ASTFrame("view definition", parser.getAST());
             var timer = new Timer { Interval = 1500 };
@@ -127,6 +130,50 @@ namespace Examples
             var check = (ColumnExpressionEvaluator)qty.ConstraintExpression.Expression.Evaluator;
             foreach (int proposed in new[] { 5, 0 })
                 Console.WriteLine("  Qty := " + proposed + (check.IsValid(row, table.Columns["Qty"], proposed) ? " accepted" : " refused: " + qty.ConstraintExpression.ErrorDescription));
+        }
+        static void Print(string title, C1DataView view)
+        {
+            Console.WriteLine(title);
+            foreach (C1ViewRow row in view)
+            {
+                Console.Write("  ");
+                foreach (C1ViewColumn c in view.Columns) Console.Write(c.ColumnName + "=" + row[c] + " ");
+                Console.WriteLine();
+            }
+        }
+
+        static void Views()
+        {
+            var ds = new DataSet("Shop");
+            DataTable customers = ds.Tables.Add("Customers");
+            customers.Columns.Add("Id", typeof(int));
+            customers.Columns.Add("Name", typeof(string));
+            customers.PrimaryKey = new[] { customers.Columns["Id"] };
+            DataTable orders = ds.Tables.Add("Orders");
+            orders.Columns.Add("Id", typeof(int));
+            orders.Columns.Add("CustId", typeof(int));
+            orders.Columns.Add("Total", typeof(decimal));
+            orders.PrimaryKey = new[] { orders.Columns["Id"] };
+            ds.Relations.Add("Customers_Orders", customers.Columns["Id"], orders.Columns["CustId"]);
+            customers.Rows.Add(1, "Ann");
+            customers.Rows.Add(2, "Bob");
+            orders.Rows.Add(10, 1, 50m);
+            orders.Rows.Add(11, 1, 150m);
+            orders.Rows.Add(12, 2, 300m);
+            ds.AcceptChanges();
+
+            var viewSet = new C1DataViewSet();
+            viewSet.DataSet = ds;
+            var view = new C1DataView(viewSet);
+            view.Definition = "select o.Id, c.Name, o.Total from Orders o inner join Customers c on o.CustId = c.Id where o.Total > 100";
+            view.Fill();
+            Print("view: " + view.Definition, view);
+            orders.Rows.Add(13, 2, 500m);
+            Print("after order 13 is added to the table:", view);
+            view[0]["Total"] = 175m;
+            Console.WriteLine("view row 0 Total := 175 -> table order 11 Total = " + orders.Rows.Find(11)["Total"]);
+            view.Sort = "Total DESC";
+            Print("sorted by Total DESC:", view);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -341,6 +342,144 @@ namespace NetFx.Tests
                 selection.SetSelectedComponents(new object[] { schema.Tables["Orders"] });
                 Assert.Same(root.Nodes[0], tree.SelectedNode);
             }
+        }
+    }
+
+    /// <summary>
+    /// The view engine: a C1DataViewSet over a DataSet and C1DataViews defined in the view definition language,
+    /// run as a program joins them (the view set hosts the views; the views read and write the data set's tables).
+    /// </summary>
+    public class DataViewSetTests
+    {
+        static DataSet Shop()
+        {
+            var ds = new DataSet("Shop");
+            var customers = ds.Tables.Add("Customers");
+            customers.Columns.Add("Id", typeof(int));
+            customers.Columns.Add("Name", typeof(string));
+            customers.PrimaryKey = new[] { customers.Columns["Id"] };
+            var orders = ds.Tables.Add("Orders");
+            orders.Columns.Add("Id", typeof(int));
+            orders.Columns.Add("CustId", typeof(int));
+            orders.Columns.Add("Total", typeof(decimal));
+            orders.PrimaryKey = new[] { orders.Columns["Id"] };
+            ds.Relations.Add("Customers_Orders", customers.Columns["Id"], orders.Columns["CustId"]);
+            customers.Rows.Add(1, "Ann");
+            customers.Rows.Add(2, "Bob");
+            orders.Rows.Add(10, 1, 50m);
+            orders.Rows.Add(11, 1, 150m);
+            orders.Rows.Add(12, 2, 300m);
+            ds.AcceptChanges();
+            return ds;
+        }
+
+        static C1DataView View(DataSet ds, string definition)
+        {
+            var set = new C1DataViewSet();
+            set.DataSet = ds;
+            var view = new C1DataView(set);
+            view.Definition = definition;
+            view.Fill();
+            return view;
+        }
+
+        static string[] Rows(C1DataView view)
+        {
+            return view.Cast<C1ViewRow>()
+                .Select(r => string.Join("|", view.Columns.Cast<C1ViewColumn>().Select(c => System.Convert.ToString(r[c], System.Globalization.CultureInfo.InvariantCulture))))
+                .ToArray();
+        }
+
+        const string BigOrders = "select o.Id, c.Name, o.Total from Orders o inner join Customers c on o.CustId = c.Id where o.Total > 100";
+
+        [Fact]
+        public void ViewJoinsTheTablesOfItsDataSetAndFiltersThem()
+        {
+            var view = View(Shop(), BigOrders);
+            Assert.Equal(new[] { "Id", "Name", "Total" }, view.Columns.Cast<C1ViewColumn>().Select(c => c.ColumnName));
+            Assert.Equal(new[] { "11|Ann|150", "12|Bob|300" }, Rows(view));
+        }
+
+        [Fact]
+        public void ViewFollowsChangesOfItsTables()
+        {
+            var ds = Shop();
+            var view = View(ds, BigOrders);
+            var orders = ds.Tables["Orders"];
+            orders.Rows.Add(13, 2, 500m);
+            Assert.Equal(new[] { "11|Ann|150", "12|Bob|300", "13|Bob|500" }, Rows(view));
+            orders.Rows.Find(11)["Total"] = 20m;           // no longer passes the filter
+            ds.Tables["Customers"].Rows.Find(2)["Name"] = "Rob";
+            orders.Rows.Find(12).Delete();
+            Assert.Equal(new[] { "13|Rob|500" }, Rows(view));
+        }
+
+        [Fact]
+        public void EditsAddsAndDeletesThroughTheViewReachTheTables()
+        {
+            var ds = Shop();
+            var orders = ds.Tables["Orders"];
+            var view = View(ds, "select Id, CustId, Total from Orders");
+            view[1]["Total"] = 175m;
+            Assert.Equal(175m, orders.Rows.Find(11)["Total"]);
+
+            var row = view.AddNew();
+            row["Id"] = 20;
+            row["CustId"] = 2;
+            row["Total"] = 700m;
+            row.EndEdit();
+            Assert.Equal(700m, orders.Rows.Find(20)["Total"]);
+            Assert.Equal(4, view.Count);
+
+            view[0].Delete();
+            Assert.Null(orders.Rows.Find(10));
+            Assert.Equal(new[] { "11|1|175", "12|2|300", "20|2|700" }, Rows(view));
+
+            // a joined view deletes only the rows of its own main table
+            var joined = View(ds, BigOrders);
+            joined[0].Delete();
+            Assert.Null(orders.Rows.Find(11));
+            Assert.NotNull(ds.Tables["Customers"].Rows.Find(1));
+        }
+
+        [Fact]
+        public void SortAndRowFilterOrderAndNarrowTheView()
+        {
+            var ds = Shop();
+            ds.Tables["Orders"].Rows.Add(13, 2, 500m);
+            var view = View(ds, BigOrders);
+            view.Sort = "Total DESC";
+            Assert.Equal(new[] { "13|Bob|500", "12|Bob|300", "11|Ann|150" }, Rows(view));
+            view.RowFilter = "Name = 'Ann'";
+            Assert.Equal(new[] { "11|Ann|150" }, Rows(view));
+            view.RowFilter = "";
+            Assert.Equal(3, view.Count);
+        }
+
+        [Fact]
+        public void ColumnCalculationAndConstraintRunOverViewRows()
+        {
+            var ds = Shop();
+            var view = View(ds, "select Id, Total from Orders");
+            var total = view.Columns["Total"];
+            total.CalculationExpression.Language = "cs";
+            total.CalculationExpression.Text = "return (decimal)baseValue * 2;";
+            Assert.Equal(new[] { "10|100", "11|300", "12|600" }, Rows(view));
+
+            var plain = View(ds, "select Id, Total from Orders");
+            var check = plain.Columns["Total"].ConstraintExpression.Expression;
+            check.Language = "cs";
+            check.Text = "return (decimal)newValue >= 0;";
+            Assert.Throws<ColumnConstraintException>(() => plain[0]["Total"] = -5m);
+            Assert.Equal(50m, ds.Tables["Orders"].Rows.Find(10)["Total"]);
+        }
+
+        [Fact]
+        public void TheViewSetsLicenceCheckFindsNoValidLicence()
+        {
+            var set = new C1DataViewSet();
+            var licence = LicenseCheckProvider.ResolveLicenseDefault(typeof(C1DataViewSet), set);
+            Assert.False(licence.Valid);
         }
     }
 }
