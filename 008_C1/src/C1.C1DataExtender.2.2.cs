@@ -347,7 +347,7 @@ internal class AddViewForm : Form
 					// node; otherwise the placeholder is selected.
 					if (this.WorkingView.DefinitionModel != null && this.WorkingView.DefinitionModel.AllViewNodes.Count == 1)
 					{
-						matchName = this.WorkingView.DefinitionModel.AllViewNodes[0].Table.TableName;
+						matchName = this.WorkingView.DefinitionModel.AllViewNodes.GetNodeAt(0).Table.TableName;
 					}
 
 					if (matchName != null)
