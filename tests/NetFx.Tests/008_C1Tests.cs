@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -480,6 +481,33 @@ namespace NetFx.Tests
             var set = new C1DataViewSet();
             var licence = LicenseCheckProvider.ResolveLicenseDefault(typeof(C1DataViewSet), set);
             Assert.False(licence.Valid);
+        }
+
+        [Fact]
+        public void DataGridViewShowsTheViewAndWritesEditsBack()
+        {
+            var ds = Shop();
+            var view = View(ds, BigOrders);
+            using (var form = new Form())
+            {
+                var grid = new DataGridView { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                grid.DataSource = view;
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal(new[] { "Id", "Name", "Total" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
+                Func<string[]> cells = () => grid.Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow)
+                    .Select(r => string.Join("|", r.Cells.Cast<DataGridViewCell>().Select(c => System.Convert.ToString(c.Value, System.Globalization.CultureInfo.InvariantCulture)))).ToArray();
+                Assert.Equal(new[] { "11|Ann|150", "12|Bob|300" }, cells());
+
+                ds.Tables["Orders"].Rows.Add(13, 2, 500m);
+                Application.DoEvents();
+                Assert.Equal(3, cells().Length);
+
+                grid.Rows[0].Cells[2].Value = 160m;
+                grid.EndEdit();
+                Assert.Equal(160m, ds.Tables["Orders"].Rows.Find(11)["Total"]);
+            }
         }
     }
 }
