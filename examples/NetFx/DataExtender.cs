@@ -18,7 +18,8 @@ namespace Examples
     /// language is compiled and run over rows, and a schema extender over a typed DataSet gives a
     /// column a calculation and a constraint, evaluated as a view reads and writes the column.
     /// Last, a C1DataViewSet over a DataSet hosts a C1DataView that joins and filters two tables: the view
-    /// follows a row added to a table, writes an edit back to its table, and sorts.
+    /// follows a row added to a table, writes an edit back to its table, and sorts; a view relation shows the
+    /// orders of the current customer.
     /// </summary>
     public static class DataExtender
     {
@@ -174,6 +175,19 @@ namespace Examples
             Console.WriteLine("view row 0 Total := 175 -> table order 11 Total = " + orders.Rows.Find(11)["Total"]);
             view.Sort = "Total DESC";
             Print("sorted by Total DESC:", view);
+
+            // master and detail: a view relation shows the orders of the current customer
+            var customerView = new C1DataView(viewSet);
+            customerView.Definition = "select Id, Name from Customers";
+            var orderView = new C1DataView(viewSet);
+            orderView.Definition = "select Id, CustId, Total from Orders";
+            viewSet.Relations.Add(new C1ViewRelation(customerView, orderView, "Customers_Orders"));
+            viewSet.Fill();
+            for (int i = 0; i < customerView.Count; i++)
+            {
+                customerView.Position = i;
+                Print("orders of " + customerView[i]["Name"] + ":", orderView);
+            }
         }
     }
 }

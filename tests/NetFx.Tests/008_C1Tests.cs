@@ -509,5 +509,36 @@ namespace NetFx.Tests
                 Assert.Equal(160m, ds.Tables["Orders"].Rows.Find(11)["Total"]);
             }
         }
+
+        [Fact]
+        public void ViewRelationShowsTheChildRowsOfTheParentsCurrentRow()
+        {
+            var ds = Shop();
+            var set = new C1DataViewSet();
+            set.DataSet = ds;
+            var customers = new C1DataView(set);
+            customers.Definition = "select Id, Name from Customers";
+            var orders = new C1DataView(set);
+            orders.Definition = "select Id, CustId, Total from Orders";
+            var relation = new C1ViewRelation(customers, orders, "Customers_Orders");
+            set.Relations.Add(relation);
+            set.Fill();
+
+            Assert.Equal(new object[] { 12 }, customers[1].GetChildRows(relation).Select(r => r["Id"]));
+            Assert.Equal(new[] { "10|1|50", "11|1|150" }, Rows(orders));
+            Assert.Equal("Ann", orders[0].GetParentRow()["Name"]);
+
+            customers.Position = 1;
+            Assert.Equal(new[] { "12|2|300" }, Rows(orders));
+            ds.Tables["Orders"].Rows.Add(14, 2, 80m);
+            Assert.Equal(new[] { "12|2|300", "14|2|80" }, Rows(orders));
+
+            // a row added to the child view takes the parent's key
+            var row = orders.AddNew();
+            row["Id"] = 15;
+            row["Total"] = 5m;
+            row.EndEdit();
+            Assert.Equal(2, ds.Tables["Orders"].Rows.Find(15)["CustId"]);
+        }
     }
 }
