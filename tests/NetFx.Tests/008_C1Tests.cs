@@ -540,5 +540,27 @@ namespace NetFx.Tests
             row.EndEdit();
             Assert.Equal(2, ds.Tables["Orders"].Rows.Find(15)["CustId"]);
         }
+
+        [Fact]
+        public void ViewSetListsItsViewsByNameForBinding()
+        {
+            var set = new C1DataViewSet();
+            set.DataSet = Shop();
+            var view = new C1DataView(set);
+            view.Definition = "select Id, Total from Orders";
+            set.Fill();
+            Assert.Equal("Orders", view.ViewName);
+            using (var form = new Form())
+            {
+                var grid = new DataGridView { Dock = DockStyle.Fill };
+                form.Controls.Add(grid);
+                grid.DataSource = set;
+                grid.DataMember = "Orders";
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal(new[] { "Id", "Total" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.HeaderText));
+                Assert.Equal(3, grid.Rows.Cast<DataGridViewRow>().Count(r => !r.IsNewRow));
+            }
+        }
     }
 }
