@@ -136,7 +136,7 @@ internal class ColumnBinding
             // next read looks it up again.
             if (this._columnExtender == null && this.DataColumn != null)
             {
-                this._columnExtender = this.ResolveSchema.GetSession().DataSetExtender.GetColumnExtender(this.DataColumn);
+                this._columnExtender = this.ResolveSchema.GetSession().GetDefaultSchemaExtender().GetColumnExtender(this.DataColumn);
             }
             return this._columnExtender;
         }
@@ -163,7 +163,7 @@ internal class ColumnBinding
         ViewController viewController = this.ResolveSchema;
         // The view's culture and its case-insensitivity (the inverse of IsCaseSensitive) are
         // passed to the evaluator.
-        object value = this._transformExpression.EvaluateObject(sourceRow, viewController.ResolveCulture(), !viewController.IsCaseSensitive());
+        object value = this._transformExpression.EvaluateObject(sourceRow, viewController.ResolveCulture(), !viewController.IsCaseSensitive);
         // A null result is returned as DBNull, the null marker of ADO.NET rows.
         if (value == null)
         {

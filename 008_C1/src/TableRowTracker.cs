@@ -98,12 +98,14 @@ internal class TableRowTracker: IRowChangeListener, IDisposable
 
   void IRowChangeListener.RowChanged(DataRowChangeEventArgs e)
   {
-    this.DataConnection.HandleRowChanged(e);
+    // The controller's HandleRowChanging closes and processes the change once the row has changed.
+    this.DataConnection.HandleRowChanging(e);
   }
 
   void IRowChangeListener.RowChanging(DataRowChangeEventArgs e)
   {
-    this.DataConnection.HandleRowChanging(e);
+    // The controller's HandleRowChanged reads the proposed values, so it runs before the change.
+    this.DataConnection.HandleRowChanged(e);
   }
 
   void IRowChangeListener.TableCleared(DataTableClearEventArgs e)
@@ -123,8 +125,8 @@ internal class TableRowTracker: IRowChangeListener, IDisposable
 
   internal void AddNodeToRows(ViewRowSet node, ICollection<DataRow> rows)
   {
-    // Only Classifier-mode nodes are tracked; any other node is ignored without error.
-    if (node == (ViewRowSet) null || node.LoadMode != NodeKind.Classifier)
+    // Only complete rows are tracked; any other node is ignored without error.
+    if (node == (ViewRowSet) null || node.LoadMode != NodeKind.Complete)
       return;
     foreach (DataRow row in (IEnumerable<DataRow>) rows)
     {

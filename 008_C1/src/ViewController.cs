@@ -15,7 +15,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   private FetchMode fetchMode = FetchMode.Automatic;
   private readonly TableRowTrackerCollection trackers = new TableRowTrackerCollection ();
   private readonly C1ViewModel viewModel;
-  private readonly ViewRowCollection rows;
+  private readonly ViewRowKeySet rows;
   private readonly ViewColumnCollection columns;
   private readonly Collection<IViewListener> listeners = new Collection<IViewListener> ();
   private RowChangeTracker2 tracker;
@@ -37,7 +37,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     }
     this.session = session;
     viewModel = new C1ViewModel (this);
-    rows = new ViewRowCollection (this);
+    rows = new ViewRowKeySet (this);
     columns = new ViewColumnCollection (this);
     if (session.ShowErrors)
     {
@@ -71,7 +71,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
           status = CacheStatus.NotFetchable;
           break;
         }
-        ITableExtender extender = GetSession ().CurrentSet.GetExtender (node.Table.TableName);
+        ITableExtender extender = GetSession ().CurrentSet.GetTable (node.Table.TableName);
         if (extender == null || extender.Adapter == null || extender.Adapter.SelectCommand == null)
         {
           status = CacheStatus.NotFetchable;
@@ -141,7 +141,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     {
       // Orders base table indexes by each table's position in the set. Example: positions [5, 2]
       // give order [1, 0]. A base table missing from the set's order throws KeyNotFoundException.
-      Dictionary<DataTable, int> tableOrder = GetSession ().CurrentSet.GetTableOrder ();
+      Dictionary<DataTable, int> tableOrder = GetSession ().CurrentSet.RowCounts;
       int[] indexes = new int[GetBaseTables ().Count];
       int[] positions = new int[GetBaseTables ().Count];
       for (int i = 0; i < GetBaseTables ().Count; i++)
@@ -174,7 +174,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     }
     foreach (IViewListener listener in Listeners)
     {
-      found = listener.GetFilterColumns ();
+      found = listener.GetRequiredBaseColumns ();
       if (found != null)
       {
         result.AddRange (found);
@@ -377,7 +377,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     SuspendRowEvents ();
     try
     {
-      GetSession ().CurrentSet.LoadColumns (dataColumns);
+      GetSession ().CurrentSet.SetKeyColumns (dataColumns);
     }
     finally
     {
@@ -759,7 +759,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
       int index = candidates.IndexOfKeyFromPosition (values, -1);
       if (index >= 0)
       {
-        if (DataUtils.CompareValueArrays (values, candidates [index].Snapshot (), options.Culture, options.Flag) != 0)
+        if (DataUtils.CompareValueArrays (values, candidates [index].Snapshot, options.Culture, options.Flag) != 0)
         {
           affected.RemoveAt (i);
           removed.Add (row);
@@ -777,7 +777,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
         index = ~index - 1;
         if (index >= 0)
         {
-          object[] snapshot = candidates [index].Snapshot ();
+          object[] snapshot = candidates [index].Snapshot;
           int length = DataUtils.GetTrimmedLength (snapshot);
           if (DataUtils.CompareValueArrays (snapshot, values, length, options.Culture, options.Flag) == 0)
           {
@@ -806,7 +806,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
         continue;
       }
       ViewRowSet candidate = candidates [i];
-      object[] key = candidate.Snapshot ();
+      object[] key = candidate.Snapshot;
       // Candidates already matched above are skipped. An exact key hit on a row outside the
       // affected set is only removed if it now fails the filter.
       int index = Rows.IndexOfKey (key);
@@ -827,7 +827,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
         int length = DataUtils.GetTrimmedLength (key);
         // Removes every following row whose leading values equal the candidate's trimmed key. The
         // index stays the same because each removal shifts the next row into that position.
-        while (index < Rows.Count && DataUtils.CompareValueArrays (Rows [index].Snapshot (), key, length, options.Culture, options.Flag) == 0)
+        while (index < Rows.Count && DataUtils.CompareValueArrays (Rows [index].Snapshot, key, length, options.Culture, options.Flag) == 0)
         {
           found = true;
           ViewRowSet existing = Rows [index];
@@ -842,7 +842,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
           if (index >= 0)
           {
             ViewRowSet previous = Rows [index];
-            object[] previousKey = previous.Snapshot ();
+            object[] previousKey = previous.Snapshot;
             int previousLength = DataUtils.GetTrimmedLength (previousKey);
             if (DataUtils.CompareValueArrays (previousKey, key, previousLength, options.Culture, options.Flag) == 0)
             {
@@ -875,7 +875,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   {
     foreach (IViewListener listener in Listeners)
     {
-      listener.OnReset ();
+      listener.SchemaChanged ();
     }
   }
 
@@ -888,7 +888,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   {
     foreach (IViewListener listener in Listeners)
     {
-      listener.OnRefreshed ();
+      listener.ViewChanged ();
     }
   }
 
@@ -896,7 +896,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   {
     foreach (IViewListener listener in Listeners)
     {
-      listener.OnRowChanged (row, action, oldIndex, newIndex);
+      listener.RowSourceChanged (row, action, oldIndex, newIndex);
     }
   }
 
@@ -908,7 +908,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     }
     foreach (IViewListener listener in Listeners)
     {
-      listener.OnRowStatusChanged (row, flag);
+      listener.RowIdentityChanged (row, flag);
     }
   }
 
@@ -984,14 +984,14 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
       return null;
     }
     DataTable table = extender.Table;
-    IList<object> keys = listener.GetKeyValues (value, table);
+    IList<object> keys = listener.GetBaseRow (value, table);
     if (keys == null || keys.Count == 0)
     {
       return null;
     }
     ViewModelBinding binding = new ViewModelBinding (GetSession (), GetDataViewModel (), VirtualModeEnum.None, null, true);
-    binding.State.SetContext (BindingContext.Keys);
-    binding.State.SetKeys (keys);
+    binding.State.SetActiveBinding (BindingContext.Keys);
+    binding.State.SetBookmarks (keys);
     return binding;
   }
 
@@ -1060,7 +1060,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     return viewModel;
   }
 
-  private ViewRowCollection Rows
+  private ViewRowKeySet Rows
   {
     get
     {
@@ -1251,7 +1251,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   {
     ViewNode root = GetDataViewModel ().RootNode;
     DataTable table = root.Table;
-    GetDataViewModel ().MainViewNodes.GetCount ();
+    _ = GetDataViewModel ().MainViewNodes.Count;
     foreach (DataRow dataRow in table.Rows)
     {
       if (DataUtils.IsValidRow (dataRow))
@@ -1290,7 +1290,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     {
       return result;
     }
-    if (level == GetDataViewModel ().MainViewNodes.GetCount () - 1)
+    if (level == GetDataViewModel ().MainViewNodes.Count - 1)
     {
       ViewRowSet row = new ViewRowSet (this);
       row.SetRow (node.TableAlias, dataRow);
@@ -1726,6 +1726,20 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     LoadRows ();
   }
 
+  /// <summary>
+  /// Entering Committing ends the pending edits of the view's rows.
+  /// </summary>
+  private void BeginCommit ()
+  {
+    foreach (ViewRowSet row in new List<ViewRowSet> (Rows))
+    {
+      if (row.EditMode != FetchMode2.Never)
+      {
+        row.EndEdit ();
+      }
+    }
+  }
+
   private void CancelRefresh ()
   {
     ResumeRowEvents ();
@@ -1746,7 +1760,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     }
     foreach (DataTable table in tables)
     {
-      ITableExtender extender = GetSession ().CurrentSet.GetExtender (table.TableName);
+      ITableExtender extender = GetSession ().CurrentSet.GetTable (table.TableName);
       TableRowTracker rowTracker = new TableRowTracker (this, extender);
       Trackers.Add (rowTracker);
     }
@@ -1829,7 +1843,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
 
   private void CreateBaseTables ()
   {
-    for (int i = 0; i < GetDataViewModel ().AllViewNodes.GetCount (); i++)
+    for (int i = 0; i < GetDataViewModel ().AllViewNodes.Count; i++)
     {
       ViewNode node = GetDataViewModel ().AllViewNodes.GetNodeAt (i);
       GetBaseTables ().AddTable (node.TableAlias, node.Table);
@@ -1971,7 +1985,7 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
     {
       int level = 0;
       // Finds the deepest main level that holds a data row. Levels are filled from the root down.
-      while (level < mainNodes.GetCount () && row.GetRowAt (FindTableIndex (mainNodes.GetNodeAt (level).TableAlias)) != null)
+      while (level < mainNodes.Count && row.GetRowAt (FindTableIndex (mainNodes.GetNodeAt (level).TableAlias)) != null)
       {
         level++;
       }
@@ -2014,11 +2028,11 @@ internal partial class ViewController : CompositeViewAdapter, DataSetOwner
   {
     ColumnBinding[] keyColumns = GetPrimaryKeyColumns ();
     ActiveViewNodes mainNodes = GetDataViewModel ().MainViewNodes;
-    if (level > mainNodes.GetCount ())
+    if (level > mainNodes.Count)
     {
       throw new ArgumentException ();
     }
-    if (level == mainNodes.GetCount ())
+    if (level == mainNodes.Count)
     {
       return keyColumns;
     }

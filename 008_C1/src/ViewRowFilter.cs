@@ -57,14 +57,14 @@ internal class ViewRowFilter : ExpressionBuilder
 
 		bool isDotted = false;
 		bool hasFunction = false;
-		ColumnRefNode eomDbFieldRef = new ColumnRefNode();
+		DataColumnRef eomDbFieldRef = new DataColumnRef();
 		for (antlr.collections.AST child = node.getFirstChild(); child != null; child = child.getNextSibling())
 		{
 			switch (child.Type)
 			{
 				case 10:
 					isDotted = true;
-					eomDbFieldRef.a(child.getText());
+					eomDbFieldRef.Alias = child.getText();
 					break;
 				case 11:
 					hasFunction = true;
@@ -195,7 +195,7 @@ internal class ViewRowFilter : ExpressionBuilder
 		{
 			return false;
 		}
-		if (!this.OperandTree2.ResolveOperandType(this.Evaluator().e()))
+		if (!this.OperandTree2.ResolveOperandType(this.Evaluator().GetSettings()))
 		{
 			return false;
 		}
@@ -231,13 +231,13 @@ internal class ViewRowFilter : ExpressionBuilder
 
 		foreach (EomElement element in elements)
 		{
-			ColumnRefNode lookupViewColumnRef = element as ColumnRefNode;
+			DataColumnRef lookupViewColumnRef = element as DataColumnRef;
 			if (lookupViewColumnRef != null)
 			{
 				// A column name the view doesn't know fails the whole filter. Function parameters
 				// are resolved recursively.
-				lookupViewColumnRef.a(this.DataView().Columns[lookupViewColumnRef.b()]);
-				if (lookupViewColumnRef.a() == null)
+				lookupViewColumnRef.ViewColumn = this.DataView().Columns[lookupViewColumnRef.Alias];
+				if (lookupViewColumnRef.ViewColumn == null)
 				{
 					return false;
 				}

@@ -385,7 +385,7 @@ namespace C1.C1DataExtender
       {
         BuildStatement();
       }
-      ViewModelOwner.b();
+      ViewModelOwner.OnStructureChanged();
       // A full rebuild reports false; RebuildEffective reports true.
       OnDefinitionChanged(new FlagEventArgs(false));
     }
@@ -408,7 +408,7 @@ namespace C1.C1DataExtender
       {
         BuildStatement();
       }
-      ViewModelOwner.c();
+      ViewModelOwner.OnBindingsChanged();
       OnDefinitionChanged(new FlagEventArgs(true));
     }
 
@@ -520,7 +520,7 @@ namespace C1.C1DataExtender
       // relations that the later steps read. CountMainJoins sets JoinSemantics. BuildFilter looks
       // operands up in the effective columns built just before it. Two or more main joins directly
       // under the root make the view inconsistent.
-      isConsistent = ViewModelOwner.a() != null && RootNode != null && ValidateViewNodes() && CountMainJoins(RootNode) < 2 && BuildEffectiveColumns() && BuildFilter();
+      isConsistent = ViewModelOwner.DataSet != null && RootNode != null && ValidateViewNodes() && CountMainJoins(RootNode) < 2 && BuildEffectiveColumns() && BuildFilter();
     }
 
     //------------------------------------
@@ -564,7 +564,7 @@ namespace C1.C1DataExtender
       get
       {
         // False while inconsistent, so EvaluateFilter then accepts every row.
-        return IsConsistent && WhereExpressionTransformer.OperandTree2() != null;
+        return IsConsistent && WhereExpressionTransformer.OperandTree2 != null;
       }
     }
 
@@ -572,7 +572,7 @@ namespace C1.C1DataExtender
     {
       get
       {
-        return WhereExpressionTransformer.OperandTree2();
+        return WhereExpressionTransformer.OperandTree2;
       }
     }
 
@@ -733,7 +733,7 @@ namespace C1.C1DataExtender
       {
         // All tables are bound before any relation is resolved, because the endpoint check below
         // compares relation tables with node tables.
-        if (!viewNode.BindTable(ViewModelOwner.a()))
+        if (!viewNode.BindTable(ViewModelOwner.DataSet))
         {
           return false;
         }
@@ -744,7 +744,7 @@ namespace C1.C1DataExtender
         ViewJoin viewJoin = viewNode.ParentJoin;
         if (viewJoin != null)
         {
-          if (!viewJoin.ResolveRelation(ViewModelOwner.a()))
+          if (!viewJoin.ResolveRelation(ViewModelOwner.DataSet))
           {
             return false;
           }
@@ -800,7 +800,7 @@ namespace C1.C1DataExtender
       foreach (ViewNode viewNode in AllViewNodes)
       {
         // Only main nodes contribute key columns.
-        if (viewNode.NodeSemantics == ViewNodeSemanticsEnum.Main)
+        if (viewNode.NodeSemantics == JoinSemanticsEnum.Main)
         {
           foreach (DataColumn pkDataColumn in viewNode.Table.PrimaryKey)
           {
@@ -811,7 +811,7 @@ namespace C1.C1DataExtender
             //------------------------------------
             bool pkForeign = C1ViewModel.TryResolveJoinedColumn(viewNode, pkDataColumn, out realViewNode, out realDataColumn);
             //A foreign key, when on master side, is not retrieved as effective column
-            if (!pkForeign || realViewNode.NodeSemantics != ViewNodeSemanticsEnum.Main)
+            if (!pkForeign || realViewNode.NodeSemantics != JoinSemanticsEnum.Main)
             {
               //------------------------------------
 
@@ -928,14 +928,14 @@ namespace C1.C1DataExtender
         {
           if (column.IsCalculated)
           {
-            column.ExpressionTransformer.GeneratedCode2(""); //The exact value doesn't matter at this part, so no need in using the value set by the user.
+            column.ExpressionTransformer.GeneratedCode2 = ""; //The exact value doesn't matter at this part, so no need in using the value set by the user.
 
             bool emptyExpression;
             // In view-model mode the tree is rebuilt from ColumnExpression text. In Statement mode
             // the tree loaded from the statement is used as is.
             if (this.ManagedBy == ManagementMode.ViewModel)
             {
-              column.ExpressionTransformer.OperandTree2(null);
+              column.ExpressionTransformer.OperandTree2 = null;
 
               emptyExpression = NullHelper.c(column.ColumnExpression);
               if (!emptyExpression && !column.ExpressionTransformer.IsConfigured())
@@ -1045,12 +1045,12 @@ namespace C1.C1DataExtender
       //"WhereExpressionTree", "WhereExpressionText"
       if (ManagedBy == ManagementMode.ViewModel)
       {
-        WhereExpressionTransformer.OperandTree2(null); //The exact value doesn't matter at this part, so no need in using the value set by the user.
+        WhereExpressionTransformer.OperandTree2 = null; //The exact value doesn't matter at this part, so no need in using the value set by the user.
 
         // An empty filter means no filter, which is valid.
         if (!NullHelper.c(filterCondition))
         {
-          WhereExpressionTransformer.ExpressionText(filterCondition);
+          WhereExpressionTransformer.ExpressionText = filterCondition;
           if (!WhereExpressionTransformer.IsConfigured())
           {
             return false;
@@ -1064,7 +1064,7 @@ namespace C1.C1DataExtender
       }
       else
       {
-        if (WhereExpressionTransformer.OperandTree2() == null)
+        if (WhereExpressionTransformer.OperandTree2 == null)
         {
           //Resolving is not needed - exit
           return true;
@@ -1072,20 +1072,20 @@ namespace C1.C1DataExtender
       }
 
       // In view-model mode, reaching this point with no tree means the text did not yield one.
-      if (WhereExpressionTransformer.OperandTree2() == null)
+      if (WhereExpressionTransformer.OperandTree2 == null)
       {
         return false;
       }
 
-      if (!FixReferences(WhereExpressionTransformer.OperandTree2())) //Fix the references
+      if (!FixReferences(WhereExpressionTransformer.OperandTree2)) //Fix the references
       {
         return false;
       }
 
       // The filter must resolve to bool: "Price > 1" passes, "Price + 1" fails.
       if (ManagedBy == ManagementMode.ViewModel && (
-        !WhereExpressionTransformer.OperandTree2().ResolveOperandType(this.WhereExpressionEvaluator.e()) ||
-        WhereExpressionTransformer.OperandTree2().OperandType != typeof(bool)))
+        !WhereExpressionTransformer.OperandTree2.ResolveOperandType(this.WhereExpressionEvaluator.GetSettings()) ||
+        WhereExpressionTransformer.OperandTree2.OperandType != typeof(bool)))
       {
         return false;
       }
@@ -1094,7 +1094,7 @@ namespace C1.C1DataExtender
       if (WhereExpressionTransformer.TryGenerateCode())
       {
         // The evaluator runs the generated code, not the user's FilterCondition text.
-        WhereExpressionEvaluator.Text = WhereExpressionTransformer.GeneratedCode2();
+        WhereExpressionEvaluator.Text = WhereExpressionTransformer.GeneratedCode2;
         return true;
       }
 
@@ -1111,17 +1111,17 @@ namespace C1.C1DataExtender
       if (element == null) return true;
 
       //Find out what this operand is...
-      if (element is ColumnOperand)
+      if (element is ViewModelColumnRef)
       {
-        ColumnOperand operand = (ColumnOperand)element;
-        if (operand.b() == null || !operand.b().TryBindColumn()) return false;
+        ViewModelColumnRef operand = (ViewModelColumnRef)element;
+        if (operand.ModelColumn == null || !operand.ModelColumn.TryBindColumn()) return false;
         ViewModelColumn vc = null;
         ViewNode vn;
         DataColumn dc;
-        if (!C1ViewModel.TryResolveJoinedColumn(operand.b().ViewNode, operand.b().DataColumn, out vn, out dc))
+        if (!C1ViewModel.TryResolveJoinedColumn(operand.ModelColumn.ViewNode, operand.ModelColumn.DataColumn, out vn, out dc))
         {
-          vn = operand.b().ViewNode;
-          dc = operand.b().DataColumn;
+          vn = operand.ModelColumn.ViewNode;
+          dc = operand.ModelColumn.DataColumn;
         }
         foreach (ViewModelColumn c in columnsEffective)
         {
@@ -1135,7 +1135,7 @@ namespace C1.C1DataExtender
         {
           return false;
         }
-        operand.b(vc);
+        operand.AliasColumn = vc;
       }
       else if (element is EomOperation)
       {
@@ -1231,7 +1231,7 @@ namespace C1.C1DataExtender
         SqlElementCollection<ColumnExpression2> selectColumns = domStatement.SelectClause.Columns;
 
         //First of all set up the view model hierarchy
-        RootNode = new ViewNode(tables[0].Table(), tables[0].GetAlias());
+        RootNode = new ViewNode(tables[0].Table, tables[0].GetAlias());
 
         Dictionary<TableSource, ViewNode> table_node_dict = new Dictionary<TableSource, ViewNode>(tables.Count);
         table_node_dict.Add(tables[0], RootNode);
@@ -1239,9 +1239,9 @@ namespace C1.C1DataExtender
         foreach (RelationMapping join in joins)
         {
           ViewNode parentNode = table_node_dict[join.GetParentColumn()];
-          ViewJoin vjoin = new ViewJoin(join.GetRelation(), join.GetChildColumn().Table(), join.GetChildColumn().GetAlias());
+          ViewJoin vjoin = new ViewJoin(join.GetRelation(), join.GetChildColumn().Table, join.GetChildColumn().GetAlias());
           // Only this join kind maps to Inner; every other kind becomes Outer.
-          vjoin.JoinType = join.GetJoinKind() == global::JoinKind.b ? JoinTypeEnum.Inner : JoinTypeEnum.Outer;
+          vjoin.JoinType = join.GetJoinKind() == global::JoinKind.Inner ? JoinTypeEnum.Inner : JoinTypeEnum.Outer;
           parentNode.Joins.Add(vjoin);
           //------------------
           table_node_dict.Add(join.GetChildColumn(), vjoin.ChildNode);
@@ -1256,7 +1256,7 @@ namespace C1.C1DataExtender
 
           // An empty definition list means automatic generation of every column. Any later select
           // items are ignored.
-          if (type == ColumnKind.d)
+          if (type == ColumnKind.AllUsedTablesAllColumns)
           { 
             //All columns
             ColumnsDefined.Clear();
@@ -1267,13 +1267,13 @@ namespace C1.C1DataExtender
           //------------------
           switch (type)
           {
-          case ColumnKind.c: //All columns of a table
+          case ColumnKind.TableNameAllColumns: //All columns of a table
             ColumnsDefined.Add(new ViewModelColumn(viewNode));
             break;
-          case ColumnKind.b: //Single column
+          case ColumnKind.NormalColumn: //Single column
             ColumnsDefined.Add(new ViewModelColumn(viewNode, column.GetName(), column.GetAlias()));
             break;
-          case ColumnKind.e: //Expression, which requires redirecting the references
+          case ColumnKind.VarExpressionBased: //Expression, which requires redirecting the references
             EomOperandElement columnExpression = (EomOperandElement)column.GetOperand().Clone();
 
             //Fix the references
@@ -1285,14 +1285,14 @@ namespace C1.C1DataExtender
           }
         }
 
-        if (domStatement.WhereClause.d()) //The condition is parsed and all references are fixed
+        if (domStatement.WhereClause.HasElements) //The condition is parsed and all references are fixed
         {
           // During the update this stores the text and queues a Rebuild. The parsed tree is then
           // installed directly, so BuildFilter in Statement mode uses it instead of reparsing.
-          FilterCondition = domStatement.WhereClause.h();
-          EomOperandElement filterExpression = (EomOperandElement)domStatement.WhereClause.g().Clone();
+          FilterCondition = domStatement.WhereClause.GetLabel();
+          EomOperandElement filterExpression = (EomOperandElement)domStatement.WhereClause.GetOperand().Clone();
           RedirectReferences(ref filterExpression, table_node_dict);
-          WhereExpressionTransformer.OperandTree2(filterExpression);
+          WhereExpressionTransformer.OperandTree2 = filterExpression;
         }
       }
       finally
@@ -1312,10 +1312,10 @@ namespace C1.C1DataExtender
         return;
       }
       //------------------
-      ColumnReference operColumnRef = element as ColumnReference; //"as" rather that "is", because we may need the same variable...
+      SqlColumnOperandResolver operColumnRef = element as SqlColumnOperandResolver; //"as" rather that "is", because we may need the same variable...
       if (operColumnRef != null)
       {
-        ColumnOperand newref = new ColumnOperand();
+        ViewModelColumnRef newref = new ViewModelColumnRef();
 
         if (operColumnRef.Parent != null)
         {
@@ -1332,7 +1332,7 @@ namespace C1.C1DataExtender
 
         newref.OperandType = operColumnRef.OperandType;
         // The reference's table must be in the dictionary, otherwise the lookup throws.
-        newref.a(new ViewModelColumn(nodes[(TableSource)operColumnRef.SqlColumnRef.GetTableRef()], operColumnRef.SqlColumnRef.GetName(), operColumnRef.SqlColumnRef.GetAlias()));
+        newref.ModelColumn = new ViewModelColumn(nodes[(TableSource)operColumnRef.SqlColumnRef.GetTableRef()], operColumnRef.SqlColumnRef.GetName(), operColumnRef.SqlColumnRef.GetAlias());
         element = newref;
 
         return;
@@ -1441,8 +1441,8 @@ namespace C1.C1DataExtender
     }
     private bool ResolveStatement()
     {
-      StatementDOM.Data(ViewModelOwner.a());
-      StatementDOM.Schema(VdlLikeFunctions.Instance());
+      StatementDOM.Data = ViewModelOwner.DataSet;
+      StatementDOM.Schema = VdlLikeFunctions.Instance();
       return StatementDOM.IsReadOnly();
     }
 
