@@ -70,7 +70,7 @@ namespace Examples
             table.Rows.Add("Ann");
             table.Rows.Add("Bob");
             var box = new InputTextBox();
-            var context = new BindingContext();
+            var context = new System.Windows.Forms.BindingContext();
             ((IBindableComponent)box).BindingContext = context;
             box.DataSource = table;
             box.DataField = "Name";

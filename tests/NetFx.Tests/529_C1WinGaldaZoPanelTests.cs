@@ -109,7 +109,7 @@ namespace NetFx.Tests
             table.Rows.Add("Bob");
 
             var box = new InputTextBox();
-            var context = new BindingContext();
+            var context = new System.Windows.Forms.BindingContext();
             ((IBindableComponent)box).BindingContext = context;
             box.DataSource = table;
             box.DataField = "Name";
@@ -132,7 +132,7 @@ namespace NetFx.Tests
             table.Rows.Add(new DateTime(1990, 5, 17), true);
             table.Rows.Add(new DateTime(2001, 1, 2), false);
 
-            var context = new BindingContext();
+            var context = new System.Windows.Forms.BindingContext();
             var date = new InputDatePicker();
             ((IBindableComponent)date).BindingContext = context;
             date.DataSource = table;
