@@ -216,7 +216,7 @@ namespace C1.Xaml.FlexReport
                 }
 
                 // compile sort expression
-                if (groupDef.Sorting != SortEnum.None && !string.IsNullOrEmpty(groupDef.SortExpression))
+                if (groupDef.Sorting != SortEnum.NoSort && !string.IsNullOrEmpty(groupDef.SortExpression))
                 {
                     groupDef.SortExpressionInfo = sc.Parse(groupDef.SortExpression);
                     if (groupDef.SortExpressionInfo == null)

@@ -406,7 +406,7 @@ namespace C1.Xaml.FlexReport
                 {
                     for (int i = 0; i < x.Sorting.Length; ++i)
                     {
-                        if (x.Sorting[i].Sort != SortEnum.None)
+                        if (x.Sorting[i].Sort != SortEnum.NoSort)
                         {
                             int c = ScriptContext.ScriptEngine.Compare(x.Sorting[i].Value, y.Sorting[i].Value);
                             if (c != 0)

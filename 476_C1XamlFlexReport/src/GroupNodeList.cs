@@ -63,7 +63,7 @@ namespace C1.Xaml.FlexReport
 
       // Unsorted lists are scanned in order; on a miss the index ends equal to Count, which is the
       // append position.
-      if (sort == SortEnum.Unsorted)
+      if (sort == SortEnum.NoSort)
       {
         index = 0;
 
