@@ -1,197 +1,79 @@
-// The script engine's tokens: their kinds, ids and the symbol and keyword tables. No file of 476 holds them; they are
-// taken from the older report engine's script engine (155_C1, C1.TalleRen.Util.ScriptEngine), whose tokenizer this
-// engine's expressions (Expression.cs, UserExpression.cs) are built on, with the ids those expressions also use.
+// The script engine's tokens: their ids and kinds, the token, and the symbol and keyword tables. No file of 476 holds
+// them; they are taken from the older report engine's script engine (155_C1, C1.TalleRen.Util.ScriptEngine: the ids of
+// TkTypes.cs, the token of StatementControl.cs), whose tokenizer this engine's expressions (Expression.cs,
+// UserExpression.cs) are built on. DATEFROMTICKS, which this engine's expressions evaluate, is added to the ids and
+// the keyword table.
 using System;
 using System.Collections;
 using System.Globalization;
 
 namespace C1.Xaml.FlexReport.ScriptEngine
 {
-	internal enum TKTYPE
-	{
-		NONE,
-		LIT,
-		ADDSUB,		// + - &
-		MULDIV,		// * / \ Mod
-		POWER,		// ^
-		COMPARE,	// = < > <> <= >=
-		LOGICAL,	// And Or Not
-		GROUP,		// ( ) , 
-		BUILTIN,	// built-in function (Abs, Cos, Exp, ...)
-		USER,		// user function/property
-		MEMBER,		// .
-		STATEMENT,	// If, Then, Else, For
-		UNARY		// sign
-	};
-
+	/// <summary>
+	/// Members within one declaration line share an operator or token family; TKTYPE groups these
+	/// kinds for parsing.
+	/// </summary>
 	internal enum TKID
 	{
-		// general
-		ELIST,
-		ILIST,
-		ARRAY,
+		AND, OR, NOT,
+		GT, LT, GE, LE, EQ, NE,
+		ADD, SUBTRACT, CONCAT,
+		MUL, DIV, DIVINT, MOD, POW,
 
-		// general
-		NULL,
-		BOOL,
-		NUM,		// also +, -
-		STR,
-
-		// symbols
-		ADD,		// NUM
-		SUBTRACT,	// NUM
-		CONCAT,		// STR
-		UMINUS,		// token used internally to reverse the sign of expressions
-		NEGATE,		// special version of UMINUS token that works for real numbers and booleans
-		OPEN,
-		CLOSE,		// used for error recovery
-		MUL,		// NUM
-		COMMA,
-		DIV,		// NUM
-		DIVINT,		// NUM
-		MOD,		// NUM
-		EQ,			// =
-		GT,
-		LT,
-		NE,
-		GE,
-		LE,
-		POW,		// also ^
 		MEMBER,
-		LINECONT,	// _
-		STMTSEP,	// :
-		
-		// logical operators
-		NOT,
-		AND,
-		OR,
 
-		// built-in functions
-		ABS,
-		ACOS,
-		ASC,
-		ASCW,
-		ASIN,
-		ATN,
-		CBOOL,
-		CBYTE,
-		CCUR,
-		CDATE,
-		CDBL,
-		CHR,
-		CHRW,
-		CINT,
-		CLNG,
-		COS,
-		CSNG,
-		CSTR,
-		DATE,
-		DATEADD,
-		DATEDIFF,
-		DATEPART,
-		DATESERIAL,
-		DATEVALUE,
-		DAY,
-		EXP,
-		FIX,
-		FORMAT,
-		FORMATCURRENCY,
-		FORMATDATETIME,
-		FORMATNUMBER,
-		FORMATPERCENT,
-		HEX,
-		HOUR,
-		IIF,
-		INPUTBOX,
-		INSTR,
-		INSTRREV,
-		INT,
-		ISDATE,
-		ISEMPTY,
-		ISNULL,
-		ISNUMERIC,
-		ISOBJECT,
-		LCASE,
-		LEFT,
-		LEN,
-		LOG,
-		LTRIM,
-		MID,
-		MINUTE,
-		MONTH,
-		MONTHNAME,
-		MSGBOX,
-		NOW,
-		OCT,
-		PI,
-		REPLACE,
-		RGB,
-		ARGB,
-		RIGHT,
-		RND,
-		ROUND,
-		RTRIM,
-		SECOND,
-		SGN,
-		SIN,
-		SIGN,
-		SPACE,
-		SQR,
-		STRCOMP,
-		STRING,
-		TAN,
-		TIME,
-		TIMER,
-		TIMESERIAL,
-		TIMEVALUE,
-		TRIM,
-		TYPENAME,
-		UCASE,
-		VARTYPE,
-		WEEKDAY,
-		WEEKDAYNAME,
-		YEAR,
-		CBOOLINVARIANT,
-		CBYTEINVARIANT,
-		CCURINVARIANT,
-		CDATEINVARIANT,
-		CDBLINVARIANT,
-		CINTINVARIANT,
-		CLNGINVARIANT,
-		CSNGINVARIANT,
-		CSTRINVARIANT,
-		LIKE,
-		IN,
+		OPEN, CLOSE,
 
-		// statement keywords
-		ASSIGN,
-		IF,
-		THEN,
-		ELSE,
-		ELSEIF,
-		ENDIF,
-		FOR,
-		TO,
-		NEXT,
-		STEP,
-		WHILE,
-		WEND,
-		CONST,
-		DIM,
-		REDIM,
-		SUB,
-		ENDSUB,
-		FUNCTION,
-		ENDFUNCTION,
-		AS,
-		CALL,
-		BYREF,
-		BYVAL
+		END, COMMA,
+
+		NUMBER, STRING, DATE, BOOL, NULL, 
+
+		/// <summary>
+		/// Built-in function names are kept contiguous here, between the literal kinds and the
+		/// invariant conversions.
+		/// </summary>
+		ABS, ASC, ASCW, ATN,
+		ASIN, ACOS, CBOOL, CBYTE, CCUR, CDATE, CDBL, CHR, CHRW, CINT, CLNG,
+		COS, CSNG, CSTR, DATEADD, DATEDIFF, DATEPART, DATESERIAL, DATEFROMTICKS, DATEVALUE, DAY,
+		EXP, FIX, FORMAT, FORMATCURRENCY, FORMATDATETIME, FORMATNUMBER,
+		FORMATPERCENT, HEX, HOUR, IIF, INPUTBOX, INSTR, INSTRREV, INT, ISDATE,
+		ISEMPTY, ISNULL, ISNUMERIC,  ISOBJECT, LCASE, LEFT, LEN, LOG, LTRIM,
+		MID, MINUTE, MONTH, MONTHNAME, MSGBOX, NOW, OCT, PI, REPLACE, RGB, ARGB,
+		RIGHT, RND, ROUND, RTRIM, SECOND, SGN, SIN, SIGN, SPACE, SQR, STRCOMP,
+		TAN, TIME, TIMER, TIMESERIAL, TIMEVALUE, TRIM, TYPENAME, UCASE, VARTYPE,
+		WEEKDAY, WEEKDAYNAME, YEAR,
+
+		/// <summary>
+		/// Invariant conversion variants sit apart from the plain conversions above them.
+		/// </summary>
+		CBOOLINVARIANT, CBYTEINVARIANT, CCURINVARIANT, CDATEINVARIANT, CDBLINVARIANT, CINTINVARIANT, CLNGINVARIANT, CSTRINVARIANT, CSNGINVARIANT, 
+
+		LIKE, IN,
+
+		IF, THEN, ELSE, ELSEIF, ENDIF,
+		FOR, TO, STEP, NEXT, WHILE, WEND,
+		DIM, REDIM, CONST,
+
+		LINECONT, STMTSEP,
+
+		SUB, ENDSUB, FUNCTION, ENDFUNCTION, AS, CALL, BYREF, BYVAL,
+
+		/// <summary>
+		/// USER is last, so any kind added before it shifts the numeric value of USER.
+		/// </summary>
+		USER,
 	}
 
-	//-----------------------------------------------------------------------------
-	// helper class used to describe tokens
-	internal struct Token
+	/// <summary>
+	/// LOGICAL through MEMBER read from the loosest-binding operator group to the tightest.
+	/// </summary>
+	internal enum TKTYPE
+	{
+		LOGICAL, COMPARE, ADDSUB, MULDIV, POWER, MEMBER,
+		GROUP, LIT, BUILTIN, STATEMENT, USER
+	}
+
+		internal struct Token
 	{
 		internal TKID _id;		// identifier
 		internal TKTYPE _type;	// token type
@@ -352,6 +234,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 				AddKeyword(new Token("DateDiff", TKID.DATEDIFF, TKTYPE.BUILTIN, 3, 5));
 				AddKeyword(new Token("DatePart", TKID.DATEPART, TKTYPE.BUILTIN, 2, 4));
 				AddKeyword(new Token("DateSerial", TKID.DATESERIAL, TKTYPE.BUILTIN, 3));
+				AddKeyword(new Token("DateFromTicks", TKID.DATEFROMTICKS, TKTYPE.BUILTIN, 1));
 				AddKeyword(new Token("DateValue", TKID.DATEVALUE, TKTYPE.BUILTIN, 1));
 				AddKeyword(new Token("Day", TKID.DAY, TKTYPE.BUILTIN, 1));
 				AddKeyword(new Token("Exp", TKID.EXP, TKTYPE.BUILTIN, 1));
