@@ -98,4 +98,86 @@ namespace NetFx.Tests
             }
         }
     }
+
+    // the preview control over a generated print document of 016_C1: Letter pages (816x1056 pixels at zoom 1)
+    public class PrintPreviewControlTests
+    {
+        static C1.C1PrintDocument.C1PrintDocument MakeDocument(int repeats)
+        {
+            var doc = new C1.C1PrintDocument.C1PrintDocument();
+            doc.Body.Children.Add(new C1.C1PrintDocument.RenderText(string.Join(" ", System.Linq.Enumerable.Repeat("The figures of the quarter are listed below.", repeats))));
+            doc.Generate();
+            return doc;
+        }
+
+        static C1PrintPreview MakePreview(C1.C1PrintDocument.C1PrintDocument doc)
+        {
+            var preview = new C1PrintPreview { AutoScroll = false, Size = new System.Drawing.Size(836, 600) };
+            preview.BeginInit();
+            preview.Document = doc;
+            preview.EndInit();
+            return preview;
+        }
+
+        [Fact]
+        public void PagesThroughTheDocumentWithinItsPages()
+        {
+            using (var preview = MakePreview(MakeDocument(400)))
+            {
+                Assert.Equal(4, preview.PageCount);
+                preview.StartPage = 2;
+                Assert.Equal(2, preview.StartPage);
+                preview.StartPage = 9;
+                Assert.Equal(3, preview.StartPage);
+                preview.StartPage = -1;
+                Assert.Equal(0, preview.StartPage);
+                // a new document is shown from its first page
+                preview.StartPage = 3;
+                preview.Document = MakeDocument(10);
+                Assert.Equal(1, preview.PageCount);
+                Assert.Equal(0, preview.StartPage);
+            }
+        }
+
+        [Fact]
+        public void ZoomModesFitThePageIntoTheView()
+        {
+            using (var preview = MakePreview(MakeDocument(400)))
+            {
+                // whole page: the height limits (580 / 1056); page width: 816 / 816
+                Assert.Equal(ZoomModeEnum.WholePage, preview.ZoomMode);
+                Assert.Equal(580 / 1056.0, preview.ZoomFactor, 3);
+                preview.ZoomMode = ZoomModeEnum.PageWidth;
+                Assert.Equal(1.0, preview.ZoomFactor, 3);
+                preview.Size = new System.Drawing.Size(428, 600);
+                Assert.Equal(0.5, preview.ZoomFactor, 3);
+                // a factor set by hand turns the mode to Custom and stays through resizing, within its bounds
+                preview.ZoomFactor = 2;
+                Assert.Equal(ZoomModeEnum.Custom, preview.ZoomMode);
+                preview.Size = new System.Drawing.Size(836, 600);
+                Assert.Equal(2, preview.ZoomFactor, 3);
+                Assert.Equal(new System.Drawing.Size(1652, 2132), preview.AutoScrollMinSize);
+                preview.ZoomFactor = 50;
+                Assert.Equal(5, preview.ZoomFactor, 3);
+                preview.ZoomMode = ZoomModeEnum.ActualSize;
+                Assert.Equal(1, preview.ZoomFactor, 3);
+            }
+        }
+
+        [Fact]
+        public void InitializationDefersTheLayout()
+        {
+            var preview = new C1PrintPreview { Size = new System.Drawing.Size(836, 600) };
+            preview.BeginInit();
+            preview.Document = MakeDocument(400);
+            Assert.Equal(1.0, preview.ZoomFactor, 3);
+            preview.EndInit();
+            Assert.Equal(580 / 1056.0, preview.ZoomFactor, 3);
+            // an empty document leaves the factor as it was and scrolls nothing
+            preview.Document = new C1.C1PrintDocument.C1PrintDocument();
+            Assert.Equal(0, preview.PageCount);
+            Assert.Equal(System.Drawing.Size.Empty, preview.AutoScrollMinSize);
+            preview.Dispose();
+        }
+    }
 }

@@ -1,0 +1,257 @@
+// The classic print preview control C1PrintPreview and its zoom modes (ZoomModeEnum). No part declares them: 107's
+// C1PrintPreview.cs holds only the control's delegates and enumerations. Written from their callers: Backward.cs
+// (CommonAgent creates the control and runs BeginInit/EndInit; C1ViewState keeps a view as its first visible page,
+// zoom factor and zoom mode) and the preview pane of the report engine (378's FenleVelPane: a zoom factor set by hand
+// turns the mode to Custom; page width fits a page's width into the view, whole page fits its height too, with the
+// sides' padding). It shows the generated pages of the print document of 016_C1 one page at a time.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using C1.C1PrintDocument;
+using Render = C1.C1PrintDocument.DocEngine.Render;
+
+namespace C1.Win.C1PrintPreview
+{
+	/// <summary>
+	/// How the preview sets its zoom factor. Custom keeps the factor that was set.
+	/// </summary>
+	public enum ZoomModeEnum : int
+	{
+		ActualSize = 0,
+		PageWidth = 1,
+		WholePage = 2,
+		Custom = 3,
+	}
+
+	/// <summary>
+	/// Shows the pages of a print document, one at a time from its start page, at a zoom factor that its zoom mode
+	/// computes from the size of the view.
+	/// </summary>
+	public class C1PrintPreview : UserControl, ISupportInitialize
+	{
+		// the pages are laid out at this resolution (pixels an inch) at zoom factor 1
+		private const float ScreenDpi = 96f;
+		private const double MinZoom = 0.1;
+		private const double MaxZoom = 5;
+
+		private C1.C1PrintDocument.C1PrintDocument _document;
+		private int _startPage;
+		private ZoomModeEnum _zoomMode = ZoomModeEnum.WholePage;
+		private double _zoomFactor = 1;
+		private Size _sidesPadding = new Size(10, 10);
+		private int _inInit;
+
+		public C1PrintPreview()
+		{
+			SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
+			BackColor = SystemColors.AppWorkspace;
+			AutoScroll = true;
+		}
+
+		public void BeginInit()
+		{
+			_inInit++;
+		}
+
+		public void EndInit()
+		{
+			if (_inInit > 0 && --_inInit == 0)
+				UpdatePreview();
+		}
+
+		/// <summary>
+		/// The document shown; its generated pages are previewed from the first.
+		/// </summary>
+		[DefaultValue(null)]
+		public C1.C1PrintDocument.C1PrintDocument Document
+		{
+			get { return _document; }
+			set
+			{
+				_document = value;
+				_startPage = 0;
+				UpdatePreview();
+			}
+		}
+
+		/// <summary>
+		/// The number of the document's generated pages.
+		/// </summary>
+		[Browsable(false)]
+		public int PageCount
+		{
+			get { return _document == null ? 0 : _document.Pages.Count; }
+		}
+
+		/// <summary>
+		/// The index of the page shown, kept within the document's pages.
+		/// </summary>
+		[DefaultValue(0)]
+		public int StartPage
+		{
+			get { return _startPage; }
+			set
+			{
+				int page = Math.Max(0, Math.Min(value, PageCount - 1));
+				if (page == _startPage)
+					return;
+				_startPage = page;
+				AutoScrollPosition = Point.Empty;
+				UpdatePreview();
+			}
+		}
+
+		[DefaultValue(ZoomModeEnum.WholePage)]
+		public ZoomModeEnum ZoomMode
+		{
+			get { return _zoomMode; }
+			set
+			{
+				_zoomMode = value;
+				UpdatePreview();
+			}
+		}
+
+		/// <summary>
+		/// The scale the pages are shown at (1 is their actual size). Setting it turns the zoom mode to Custom.
+		/// </summary>
+		[DefaultValue(1.0)]
+		public double ZoomFactor
+		{
+			get { return _zoomFactor; }
+			set
+			{
+				_zoomFactor = Math.Max(MinZoom, Math.Min(value, MaxZoom));
+				_zoomMode = ZoomModeEnum.Custom;
+				UpdatePreview();
+			}
+		}
+
+		/// <summary>
+		/// The space between the view's sides and the page.
+		/// </summary>
+		public Size SidesPadding
+		{
+			get { return _sidesPadding; }
+			set
+			{
+				_sidesPadding = value;
+				UpdatePreview();
+			}
+		}
+
+		/// <summary>
+		/// The part of the view that the page is fitted into (the client area less the sides' padding).
+		/// </summary>
+		[Browsable(false)]
+		public Rectangle PreviewRectangle
+		{
+			get
+			{
+				Rectangle r = ClientRectangle;
+				r.Inflate(-_sidesPadding.Width, -_sidesPadding.Height);
+				return r;
+			}
+		}
+
+		/// <summary>
+		/// The size of the pages (the document's page layout) in pixels at zoom factor 1 (empty without pages).
+		/// </summary>
+		private SizeF PageSize
+		{
+			get
+			{
+				if (PageCount == 0)
+					return SizeF.Empty;
+				UnitSize size = _document.PageLayout.PageSize;
+				return new SizeF((float)size.WidthUnit[UnitTypeEnum.Inch] * ScreenDpi, (float)size.HeightUnit[UnitTypeEnum.Inch] * ScreenDpi);
+			}
+		}
+
+		/// <summary>
+		/// Handles the navigation keys: Page Down and Page Up go to the next and the previous page, Ctrl+Home and
+		/// Ctrl+End to the first and the last.
+		/// </summary>
+		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+		{
+			switch (keyData)
+			{
+				case Keys.PageDown: StartPage = _startPage + 1; return true;
+				case Keys.PageUp: StartPage = _startPage - 1; return true;
+				case Keys.Control | Keys.Home: StartPage = 0; return true;
+				case Keys.Control | Keys.End: StartPage = PageCount - 1; return true;
+			}
+			return base.ProcessCmdKey(ref msg, keyData);
+		}
+
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			UpdatePreview();
+		}
+
+		// sets the zoom factor of the fitting modes and the scrolled size of the page, and repaints
+		private void UpdatePreview()
+		{
+			if (_inInit > 0)
+				return;
+			SizeF size = PageSize;
+			switch (_zoomMode)
+			{
+				case ZoomModeEnum.ActualSize:
+					_zoomFactor = 1;
+					break;
+				case ZoomModeEnum.PageWidth:
+				case ZoomModeEnum.WholePage:
+					if (size.IsEmpty)
+						break;
+					Rectangle view = PreviewRectangle;
+					double zoom = view.Width / (double)size.Width;
+					if (_zoomMode == ZoomModeEnum.WholePage)
+						zoom = Math.Min(zoom, view.Height / (double)size.Height);
+					_zoomFactor = Math.Max(MinZoom, Math.Min(zoom, MaxZoom));
+					break;
+			}
+			if (!size.IsEmpty)
+				AutoScrollMinSize = new Size((int)Math.Ceiling(size.Width * _zoomFactor) + _sidesPadding.Width * 2,
+					(int)Math.Ceiling(size.Height * _zoomFactor) + _sidesPadding.Height * 2);
+			else
+				AutoScrollMinSize = Size.Empty;
+			Invalidate();
+		}
+
+		// the start page's place in the client area: centred when it is narrower than the view, else scrolled
+		private RectangleF PageRectangle
+		{
+			get
+			{
+				SizeF size = PageSize;
+				float w = (float)(size.Width * _zoomFactor), h = (float)(size.Height * _zoomFactor);
+				float x = Math.Max(_sidesPadding.Width, (ClientSize.Width - w) / 2f);
+				return new RectangleF(x + AutoScrollPosition.X, _sidesPadding.Height + AutoScrollPosition.Y, w, h);
+			}
+		}
+
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			base.OnPaint(e);
+			if (PageCount == 0)
+				return;
+			Graphics g = e.Graphics;
+			RectangleF r = PageRectangle;
+			g.FillRectangle(Brushes.Gray, r.X + 3, r.Y + 3, r.Width, r.Height);
+			g.FillRectangle(Brushes.White, r);
+			g.DrawRectangle(Pens.Black, r.X, r.Y, r.Width, r.Height);
+			System.Drawing.Drawing2D.GraphicsState state = g.Save();
+			g.PageUnit = GraphicsUnit.Pixel;
+			g.SetClip(r);
+			g.TranslateTransform(r.X, r.Y);
+			// the page draws itself at the graphics' resolution: scale that to the preview's at the zoom factor
+			float k = (float)_zoomFactor * ScreenDpi / g.DpiX;
+			g.ScaleTransform(k, k);
+			((Render.Page)_document.Pages[_startPage]).Draw(g, true, DocumentDrawMode.Normal);
+			g.Restore(state);
+		}
+	}
+}

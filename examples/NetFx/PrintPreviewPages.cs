@@ -1,0 +1,76 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Win.C1PrintPreview;
+using PrintDoc = C1.C1PrintDocument;
+
+namespace Examples
+{
+    /// <summary>
+    /// 107_C1 (C1.Win.C1PrintPreview): the preview control C1PrintPreview showing a generated C1PrintDocument (016_C1)
+    /// in a form: fits the page into the view (whole page, page width, actual size, a zoom factor of its own), pages
+    /// through the document with the keys Page Down, Page Up, Ctrl+End and Ctrl+Home, and draws the view into a PNG
+    /// (the file named as the first argument).
+    /// </summary>
+    public static class PrintPreviewPages
+    {
+        public static void Run(string[] args)
+        {
+            var doc = new PrintDoc.C1PrintDocument();
+            doc.PageHeader.RenderObjects.Add(new PrintDoc.RenderText("Preview"));
+            var title = new PrintDoc.RenderText("Quarterly report");
+            title.Style.Font = new Font("Arial", 18, FontStyle.Bold);
+            doc.Body.Children.Add(title);
+            doc.Body.Children.Add(new PrintDoc.RenderText(string.Join(" ", Enumerable.Repeat("The figures of the quarter are listed below.", 400))));
+            doc.Generate();
+
+            using (var form = new Form { ClientSize = new Size(700, 600), Text = "C1PrintPreview" })
+            {
+                var preview = new C1PrintPreview { Dock = DockStyle.Fill };
+                preview.BeginInit();
+                preview.Document = doc;
+                preview.EndInit();
+                form.Controls.Add(preview);
+                form.Show();
+                Application.DoEvents();
+                Console.WriteLine("{0} pages, view {1}x{2}", preview.PageCount, preview.ClientSize.Width, preview.ClientSize.Height);
+                foreach (ZoomModeEnum mode in new[] { ZoomModeEnum.WholePage, ZoomModeEnum.PageWidth, ZoomModeEnum.ActualSize })
+                {
+                    preview.ZoomMode = mode;
+                    Console.WriteLine("zoom {0}: factor {1:0.000}, scrolled size {2}", mode, preview.ZoomFactor, preview.AutoScrollMinSize);
+                }
+                preview.ZoomFactor = 0.5;
+                Console.WriteLine("zoom factor set to 0.5: mode {0}", preview.ZoomMode);
+                preview.ZoomMode = ZoomModeEnum.WholePage;
+
+                preview.Focus();
+                foreach (var key in new[] { Keys.PageDown, Keys.PageDown, Keys.PageUp, Keys.Control | Keys.End, Keys.PageDown, Keys.Control | Keys.Home })
+                {
+                    SendKey(preview, key);
+                    Console.WriteLine("{0}: page {1} of {2}", key, preview.StartPage + 1, preview.PageCount);
+                }
+
+                if (args.Length > 0)
+                {
+                    preview.StartPage = 1;
+                    using (var bmp = new Bitmap(preview.Width, preview.Height))
+                    {
+                        preview.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
+                        bmp.Save(args[0]);
+                    }
+                    Console.WriteLine("page 2 in the view drawn into {0}", args[0]);
+                }
+                form.Close();
+            }
+        }
+
+        // the key as the form hands it to the focused control's command keys
+        static void SendKey(Control c, Keys key)
+        {
+            var m = Message.Create(c.Handle, 0x0100, (IntPtr)(int)(key & Keys.KeyCode), IntPtr.Zero);
+            typeof(Control).GetMethod("ProcessCmdKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(c, new object[] { m, key });
+        }
+    }
+}
