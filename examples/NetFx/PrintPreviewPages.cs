@@ -10,8 +10,9 @@ namespace Examples
     /// <summary>
     /// 107_C1 (C1.Win.C1PrintPreview): the preview control C1PrintPreview showing a generated C1PrintDocument (016_C1)
     /// in a form: fits the page into the view (whole page, page width, actual size, a zoom factor of its own), pages
-    /// through the document with the keys Page Down, Page Up, Ctrl+End and Ctrl+Home, and draws the view into a PNG
-    /// (the file named as the first argument).
+    /// through the document with the keys Page Down, Page Up, Ctrl+End and Ctrl+Home, finds texts down and up as the
+    /// find dialog asks (the page of a match is shown and the match marked), and draws the view into a PNG (the file
+    /// named as the first argument).
     /// </summary>
     public static class PrintPreviewPages
     {
@@ -23,6 +24,7 @@ namespace Examples
             title.Style.Font = new Font("Arial", 18, FontStyle.Bold);
             doc.Body.Children.Add(title);
             doc.Body.Children.Add(new PrintDoc.RenderText(string.Join(" ", Enumerable.Repeat("The figures of the quarter are listed below.", 400))));
+            doc.Body.Children.Add(new PrintDoc.RenderText("Summary: the quarter closed above its plan."));
             doc.Generate();
 
             using (var form = new Form { ClientSize = new Size(700, 600), Text = "C1PrintPreview" })
@@ -51,15 +53,21 @@ namespace Examples
                     Console.WriteLine("{0}: page {1} of {2}", key, preview.StartPage + 1, preview.PageCount);
                 }
 
+                // the find dialog's requests, as its Find Next asks them
+                foreach (var find in new[] { Tuple.Create("preview", true), Tuple.Create("preview", true), Tuple.Create("summary", true), Tuple.Create("preview", false), Tuple.Create("nothing", true) })
+                {
+                    bool found = preview.FindText(find.Item1, false, false, find.Item2);
+                    Console.WriteLine("find \"{0}\" {1}: {2}, page {3}", find.Item1, find.Item2 ? "down" : "up", found ? "found" : "not found", preview.StartPage + 1);
+                }
+
                 if (args.Length > 0)
                 {
-                    preview.StartPage = 1;
                     using (var bmp = new Bitmap(preview.Width, preview.Height))
                     {
                         preview.DrawToBitmap(bmp, new Rectangle(Point.Empty, bmp.Size));
                         bmp.Save(args[0]);
                     }
-                    Console.WriteLine("page 2 in the view drawn into {0}", args[0]);
+                    Console.WriteLine("page {0} in the view, its header marked as found, drawn into {1}", preview.StartPage + 1, args[0]);
                 }
                 form.Close();
             }

@@ -88,6 +88,32 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void PreviewAnswersItsFindDialog()
+        {
+            using (var owner = new Form())
+            using (var preview = PrintPreviewControlTests.MakePreview(PrintPreviewControlTests.MakeDocument(400, "Summary of the quarter")))
+            {
+                owner.Controls.Add(preview);
+                owner.Show();
+                preview.FindDialog = new FindDialog(typeof(PreviewTestFindForm).FullName);
+                var form = PreviewTestFindForm.Last;
+                preview.ShowFindDialog();
+                try
+                {
+                    preview.FindDialog.Text = "Summary";
+                    form.ClickFindNext();
+                    form.ClickFindNext();
+                    Assert.Equal(3, preview.StartPage);
+                }
+                finally
+                {
+                    preview.FindDialog.Hide();
+                    form.Dispose();
+                }
+            }
+        }
+
+        [Fact]
         public void FindFormIsShownInTheUserInterfaceCulture()
         {
             new FindDialog(typeof(PreviewTestFindForm).FullName);
@@ -102,15 +128,22 @@ namespace NetFx.Tests
     // the preview control over a generated print document of 016_C1: Letter pages (816x1056 pixels at zoom 1)
     public class PrintPreviewControlTests
     {
-        static C1.C1PrintDocument.C1PrintDocument MakeDocument(int repeats)
+        internal static C1.C1PrintDocument.C1PrintDocument MakeDocument(int repeats, string last = null)
         {
             var doc = new C1.C1PrintDocument.C1PrintDocument();
+            if (last != null)
+            {
+                doc.PageHeader.RenderObjects.Add(new C1.C1PrintDocument.RenderText("Report"));
+                doc.Body.Children.Add(new C1.C1PrintDocument.RenderText(last));
+            }
             doc.Body.Children.Add(new C1.C1PrintDocument.RenderText(string.Join(" ", System.Linq.Enumerable.Repeat("The figures of the quarter are listed below.", repeats))));
+            if (last != null)
+                doc.Body.Children.Add(new C1.C1PrintDocument.RenderText(last));
             doc.Generate();
             return doc;
         }
 
-        static C1PrintPreview MakePreview(C1.C1PrintDocument.C1PrintDocument doc)
+        internal static C1PrintPreview MakePreview(C1.C1PrintDocument.C1PrintDocument doc)
         {
             var preview = new C1PrintPreview { AutoScroll = false, Size = new System.Drawing.Size(836, 600) };
             preview.BeginInit();
@@ -178,6 +211,36 @@ namespace NetFx.Tests
             Assert.Equal(0, preview.PageCount);
             Assert.Equal(System.Drawing.Size.Empty, preview.AutoScrollMinSize);
             preview.Dispose();
+        }
+
+        [Fact]
+        public void FindsTextPageByPageAndKeepsThePageWhenNotFound()
+        {
+            // "Summary of the quarter" stands first on page 1 and last on page 4; each page's header says "Report"
+            using (var preview = MakePreview(MakeDocument(400, "Summary of the quarter")))
+            {
+                Assert.Equal(4, preview.PageCount);
+                Assert.True(preview.FindText("summary", false, false, true));
+                Assert.Equal(0, preview.StartPage);
+                Assert.True(preview.FindText("summary", false, false, true));
+                Assert.Equal(3, preview.StartPage);
+                Assert.False(preview.FindText("summary", false, false, true));
+                Assert.Equal(3, preview.StartPage);
+                Assert.True(preview.FindText("summary", false, false, false));
+                Assert.Equal(0, preview.StartPage);
+                // each header in turn, then the same searched up
+                Assert.True(preview.FindText("Report", true, false, true));
+                Assert.Equal(1, preview.FoundPage);
+                Assert.True(preview.FindText("Report", true, false, true));
+                Assert.Equal(2, preview.StartPage);
+                Assert.True(preview.FindText("Report", true, false, false));
+                Assert.Equal(1, preview.StartPage);
+                // case and whole words
+                Assert.False(preview.FindText("REPORT", true, false, true));
+                Assert.False(preview.FindText("quart", false, true, true));
+                Assert.Equal(1, preview.StartPage);
+                Assert.True(preview.FindText("quart", false, false, true));
+            }
         }
     }
 }

@@ -3,10 +3,13 @@
 // (CommonAgent creates the control and runs BeginInit/EndInit; C1ViewState keeps a view as its first visible page,
 // zoom factor and zoom mode) and the preview pane of the report engine (378's FenleVelPane: a zoom factor set by hand
 // turns the mode to Custom; page width fits a page's width into the view, whole page fits its height too, with the
-// sides' padding). It shows the generated pages of the print document of 016_C1 one page at a time.
+// sides' padding). It shows the generated pages of the print document of 016_C1 one page at a time, and answers
+// the find dialog's requests (FindDialog, C1FindTextForm) by searching the pages' texts.
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using C1.C1PrintDocument;
 using Render = C1.C1PrintDocument.DocEngine.Render;
@@ -41,6 +44,10 @@ namespace C1.Win.C1PrintPreview
 		private double _zoomFactor = 1;
 		private Size _sidesPadding = new Size(10, 10);
 		private int _inInit;
+		private FindDialog _findDialog;
+		// the text found last: its text drawel and the match's first character (no drawel before a find)
+		private Render.TextDrawel _found;
+		private int _foundChar = -1;
 
 		public C1PrintPreview()
 		{
@@ -71,6 +78,7 @@ namespace C1.Win.C1PrintPreview
 			{
 				_document = value;
 				_startPage = 0;
+				_found = null;
 				UpdatePreview();
 			}
 		}
@@ -170,6 +178,113 @@ namespace C1.Win.C1PrintPreview
 		}
 
 		/// <summary>
+		/// The find dialog the preview answers (a FindDialog of its own until another is set).
+		/// </summary>
+		[Browsable(false)]
+		public FindDialog FindDialog
+		{
+			get
+			{
+				if (_findDialog == null)
+					FindDialog = new FindDialog();
+				return _findDialog;
+			}
+			set
+			{
+				if (_findDialog != null)
+					_findDialog.FindRequest -= FindDialog_FindRequest;
+				_findDialog = value;
+				if (_findDialog != null)
+					_findDialog.FindRequest += FindDialog_FindRequest;
+			}
+		}
+
+		/// <summary>
+		/// Shows the find dialog modeless over the preview; its Find Next searches the pages.
+		/// </summary>
+		public void ShowFindDialog()
+		{
+			FindDialog.Show(this);
+		}
+
+		private void FindDialog_FindRequest(object sender, EventArgs e)
+		{
+			FindDialog d = (FindDialog)sender;
+			FindText(d.Text, d.MatchCase, d.WholeWord, d.SearchDown);
+		}
+
+		/// <summary>
+		/// Finds the text after (or, searching up, before) the text found last, from the start page when nothing is
+		/// found yet, and shows the page it is on. Returns false, keeping the page, when the text is not found.
+		/// </summary>
+		public bool FindText(string text, bool matchCase, bool wholeWord, bool searchDown)
+		{
+			if (string.IsNullOrEmpty(text) || PageCount == 0)
+				return false;
+			string pattern = Regex.Escape(text);
+			if (wholeWord)
+				pattern = @"\b" + pattern + @"\b";
+			RegexOptions options = (matchCase ? RegexOptions.None : RegexOptions.IgnoreCase) | (searchDown ? RegexOptions.None : RegexOptions.RightToLeft);
+			Regex regex = new Regex(pattern, options);
+
+			// the pages' text drawels in reading order, with the page of each
+			List<Render.TextDrawel> runs = new List<Render.TextDrawel>();
+			List<int> pages = new List<int>();
+			int first = -1;
+			for (int p = 0; p < PageCount; p++)
+			{
+				if (p == _startPage)
+					first = runs.Count;
+				foreach (Render.Layer layer in ((Render.Page)_document.Pages[p]).Layers)
+					foreach (Render.Drawel d in layer.Drawels)
+						if (d is Render.TextDrawel && ((Render.TextDrawel)d).Text != null)
+						{
+							runs.Add((Render.TextDrawel)d);
+							pages.Add(p);
+						}
+			}
+			int run = _found == null ? -1 : runs.IndexOf(_found);
+			int from = _foundChar;
+			if (run < 0)
+			{
+				// nothing found yet: from the start page's first text down, or its last text up
+				run = searchDown ? first : first - 1;
+				from = -1;
+				if (!searchDown && run >= 0)
+					from = runs[run].Text.Length;
+				else if (!searchDown)
+					return false;
+			}
+			for (int r = run; r >= 0 && r < runs.Count; r += searchDown ? 1 : -1)
+			{
+				string t = runs[r].Text;
+				Match m;
+				if (searchDown)
+					m = regex.Match(t, r == run ? Math.Min(from + 1, t.Length) : 0);
+				else
+					m = regex.Match(t, 0, r == run ? Math.Max(0, Math.Min(from, t.Length)) : t.Length);
+				if (m.Success)
+				{
+					_found = runs[r];
+					_foundChar = m.Index;
+					StartPage = pages[r];
+					Invalidate();
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The page of the text found last (-1 before a find).
+		/// </summary>
+		[Browsable(false)]
+		public int FoundPage
+		{
+			get { return _found == null ? -1 : _found.Page.PageId; }
+		}
+
+		/// <summary>
 		/// Handles the navigation keys: Page Down and Page Up go to the next and the previous page, Ctrl+Home and
 		/// Ctrl+End to the first and the last.
 		/// </summary>
@@ -250,7 +365,12 @@ namespace C1.Win.C1PrintPreview
 			// the page draws itself at the graphics' resolution: scale that to the preview's at the zoom factor
 			float k = (float)_zoomFactor * ScreenDpi / g.DpiX;
 			g.ScaleTransform(k, k);
-			((Render.Page)_document.Pages[_startPage]).Draw(g, true, DocumentDrawMode.Normal);
+			Render.Page page = (Render.Page)_document.Pages[_startPage];
+			page.Draw(g, true, DocumentDrawMode.Normal);
+			// the text found last is marked on its page
+			if (_found != null && _found.Page == page)
+				using (Brush b = new SolidBrush(Color.FromArgb(80, Color.Yellow)))
+					g.FillRectangle(b, C1.C1PrintDocument.DocEngine.Src.Drawel.ToGraphics(g, _found.RectContent));
 			g.Restore(state);
 		}
 	}
