@@ -621,6 +621,13 @@ namespace NetFx.Tests
                 Assert.NotEqual(14f, ((DrawelText)head.Source).Font.Size);
                 Assert.Equal(14f, ((DrawelText)body.Source).Font.Size);
             }
+            // a header without a height of its own is as tall as its text: the body starts below it
+            doc.PageHeader.Height = 0;
+            doc.Generate();
+            var firstPage = Drawels((Render.Page)doc.Pages[0]).OfType<Render.TextDrawel>().ToList();
+            var header = firstPage.Single(t => t.Text == "Report");
+            Assert.True(header.RectAll.Height > 0);
+            Assert.Equal(header.RectAll.Bottom, firstPage.First(t => t.SrcPagePart == PageInfo.PagePart.Body).RectAll.Top, 1);
         }
 
         // the rules the generation rests on: lengths convert between unit types and refuse a percent, a style can't

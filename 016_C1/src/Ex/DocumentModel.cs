@@ -986,7 +986,8 @@ namespace C1.C1PrintDocument
 			heightMm = AutoHeight ? 0 : height[UnitTypeEnum.Mm];
 		}
 
-		// the element's drawel: its render objects' drawels stacked in a box of the element's size
+		// the element's drawel: its render objects' drawels stacked in a box of the element's size (of their height when
+		// it has none)
 		internal Drawel MakeDrawel()
 		{
 			DrawelArea area = new DrawelArea("element");
@@ -995,7 +996,8 @@ namespace C1.C1PrintDocument
 			CalcContentAutoSizeMm(out w, out h, null);
 			if (w > 0)
 				area.Width = new RelativeLength((float)w, Units.mm);
-			if (!AutoHeight)
+			// no height of its own (a page header's Height left 0): the box grows with its render objects
+			if (!AutoHeight && h > 0)
 				area.Height = new RelativeLength((float)h, Units.mm);
 			foreach (RenderObject ro in renderObjects)
 				area.Children.Add(ro.MakeDrawel());
