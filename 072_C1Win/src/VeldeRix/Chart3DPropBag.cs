@@ -25,7 +25,7 @@ namespace C1.Win.VeldeRix
 		public NamedStyle() 
 		{ }
 
-		public NamedStyle(string name, Style style)
+		public NamedStyle(string name, C1.Util.Styles.Style style)
 		{
 			m_name = name;
 			m_style = style;
@@ -53,7 +53,7 @@ namespace C1.Win.VeldeRix
 			{
 				if (m_style != null)
 				{
-					Style parent = m_style.GetParent();
+					C1.Util.Styles.Style parent = m_style.GetParent();
 					if (parent != null)
 					{
 						return parent.GetName();
@@ -84,7 +84,7 @@ namespace C1.Win.VeldeRix
 		// Helper build/create functions to build/create string from the style
 		internal string buildBorder(object val)
 		{
-			Border b = (Border)val;
+			C1.Util.Styles.Borders.Border b = (C1.Util.Styles.Borders.Border)val;
 			StringBuilder sb = new StringBuilder();
 			if (b != null)
 			{
@@ -99,12 +99,12 @@ namespace C1.Win.VeldeRix
 		}
 
 		// Build the string from the style
-		internal string buildString(Style style)
+		internal string buildString(C1.Util.Styles.Style style)
 		{
 			string s = "";
 			string rounding = string.Empty;
 			// Enumerate all attributes defined in the style
-			IDictionaryEnumerator et = style.attributes.GetEnumerator();
+			IDictionaryEnumerator et = style.Attributes.GetEnumerator();
 			while (et.MoveNext())
 			{
 				string keyName = toString(et.Key);
@@ -117,15 +117,15 @@ namespace C1.Win.VeldeRix
 				// Handle a border...convert to string representation
 				if (key == StyleAttributesEnum.Border)
 				{
-					if (val is Border)
+					if (val is C1.Util.Styles.Borders.Border)
 					{
-						Border brd = (Border)val;
+						C1.Util.Styles.Borders.Border brd = (C1.Util.Styles.Borders.Border)val;
 						// Corner radii go into a separate "Rounding" entry, four values joined by
 						// spaces, because the border string only holds style, colour and
 						// thickness.
-						if (brd.tw)
+						if (brd.IsRounded)
 						{
-							rounding = string.Format("{0} {1} {2} {3}", brd.Rad0, brd.Rad1, brd.Rad2, brd.Rad3);
+							rounding = string.Format("{0} {1} {2} {3}", brd.BottomLeftRadius, brd.TopLeftRadius, brd.TopRightRadius, brd.BottomRightRadius);
                         }
 					}
 					// A null border yields an empty string, and the attribute is then dropped
@@ -183,25 +183,25 @@ namespace C1.Win.VeldeRix
 		}
 
 		// Helper create functions to create the object from string
-		internal void createRounding(Border brd, string s)
+		internal void createRounding(C1.Util.Styles.Borders.Border brd, string s)
 		{
             // A null separator splits on whitespace, matching the spaces written by buildString.
             // Anything other than exactly four parts is ignored and the radii keep their defaults.
             string[] arr = s.Split((char[])null);
 			if (arr.Length == 4)
 			{
-				brd.Rad0 = int.Parse(arr[0]);
-				brd.Rad1 = int.Parse(arr[1]);
-				brd.Rad2 = int.Parse(arr[2]);
-				brd.Rad3 = int.Parse(arr[3]);
+				brd.BottomLeftRadius = int.Parse(arr[0]);
+				brd.TopLeftRadius = int.Parse(arr[1]);
+				brd.TopRightRadius = int.Parse(arr[2]);
+				brd.BottomRightRadius = int.Parse(arr[3]);
 			}
 		}
 
 		// Create a style from this object
-		internal void populateStyle(Style style, FontResolver fontConverter)
+		internal void populateStyle(C1.Util.Styles.Style style, FontResolver fontConverter)
 		{
 			string attList = StyleData;			
-			Border border = null;
+			C1.Util.Styles.Borders.Border border = null;
 			string rounding = string.Empty;
 
 			// attribute list
@@ -271,19 +271,19 @@ namespace C1.Win.VeldeRix
 
 						// border
 						case StyleAttributesEnum.Border :
-							border = (Border)createBorder(valName);
+							border = (C1.Util.Styles.Borders.Border)createBorder(valName);
 							val = border;
 							break;
 
 						// rect align
 						case StyleAttributesEnum.AlignHorz :
-							val = fromString(valName, typeof(AlignHorzEnum)); 
+							val = fromString(valName, typeof(C1.Util.Styles.AlignHorzEnum)); 
 							break;
 						case StyleAttributesEnum.AlignVert :
-							val = fromString(valName, typeof(AlignVertEnum)); 
+							val = fromString(valName, typeof(C1.Util.Styles.AlignVertEnum)); 
 							break;
 						case StyleAttributesEnum.AlignImage :
-							val = fromString(valName, typeof(AlignImageEnum)); 
+							val = fromString(valName, typeof(C1.Util.Styles.AlignImageEnum)); 
 							break;
 
 						// distance from item to text
@@ -295,13 +295,13 @@ namespace C1.Win.VeldeRix
 							val = fromString(valName, typeof(Color));
 							break;
 						case StyleAttributesEnum.GradientStyle:
-							val = fromString(valName, typeof(GradientStyleEnum));
+							val = fromString(valName, typeof(C1.Util.Styles.GradientStyleEnum));
 							break;
 						case StyleAttributesEnum.HatchStyle:
-							val = fromString(valName, typeof(HatchStyleEnum));
+							val = fromString(valName, typeof(C1.Util.Styles.HatchStyleEnum));
 							break;
 						case StyleAttributesEnum.Rotation:
-							val = fromString(valName, typeof(RotationEnum));
+							val = fromString(valName, typeof(C1.Util.Styles.RotationEnum));
 							break;
 					}
 						
@@ -352,7 +352,7 @@ namespace C1.Win.VeldeRix
 
 		#region private data
 		// public data
-		private Style m_style;
+		private C1.Util.Styles.Style m_style;
 		private string m_name = String.Empty;
 		private string m_styleData = string.Empty;
 		private string m_parentName = String.Empty;
@@ -388,12 +388,12 @@ namespace C1.Win.VeldeRix
 			defaultContext = new baseStyleContext();
 
 			// set the default alignment to centered
-			Style s = defaultContext.GetBaseStyle();
+			C1.Util.Styles.Style s = defaultContext.GetBaseStyle();
             // A stand-alone collection starts with a centred base style; an owned one uses the
             // owner's context as it is.
-            s.SetAttribute(StyleAttributesEnum.AlignVert, AlignVertEnum.Center);
-			s.SetAttribute(StyleAttributesEnum.AlignHorz, AlignHorzEnum.Center);
-			s.SetAttribute(StyleAttributesEnum.AlignImage, AlignImageEnum.Center);
+            s.SetAttribute(StyleAttributesEnum.AlignVert, C1.Util.Styles.AlignVertEnum.Center);
+			s.SetAttribute(StyleAttributesEnum.AlignHorz, C1.Util.Styles.AlignHorzEnum.Center);
+			s.SetAttribute(StyleAttributesEnum.AlignImage, C1.Util.Styles.AlignImageEnum.Center);
 		}
 
 		// Constructor
@@ -409,7 +409,7 @@ namespace C1.Win.VeldeRix
 		public void Refresh()
 		{
 			Clear();
-			foreach(Style s in Context.GetStyles())
+			foreach(C1.Util.Styles.Style s in Context.GetStyles())
 			{
 				List.Add(new NamedStyle(s.GetName(), s));
 			}
@@ -445,7 +445,7 @@ namespace C1.Win.VeldeRix
 			{
 				if (ns != null && ns.Name != null && ns.Name.Length > 0)
 				{
-					Style s = Context.AddStyle(ns.Name);
+					C1.Util.Styles.Style s = Context.AddStyle(ns.Name);
 					ns.populateStyle(s, fontConverter);
 				}
 			}
@@ -455,8 +455,8 @@ namespace C1.Win.VeldeRix
 			{
 				if (ns != null && ns.ParentName != null && ns.ParentName.Length > 0)
 				{
-					Style s = Context.GetStyle(ns.Name);
-					Style parent = Context.GetStyle(ns.ParentName);
+					C1.Util.Styles.Style s = Context.GetStyle(ns.Name);
+					C1.Util.Styles.Style parent = Context.GetStyle(ns.ParentName);
 
 					s.SetParent(parent, false);
 				}
@@ -477,7 +477,7 @@ namespace C1.Win.VeldeRix
 			m_text = baseRect.Text;
 
 			m_visible = baseRect.Visible;
-			m_compass = baseRect.Compass;
+			m_compass = (CompassEnum)baseRect.Compass;
 			m_locationDefault = baseRect.LocationDefault;
 			m_sizeDefault = baseRect.SizeDefault;
 		}
@@ -487,7 +487,7 @@ namespace C1.Win.VeldeRix
 			baseRect.Text = m_text;
 
 			baseRect.Visible = m_visible;
-			baseRect.Compass = m_compass;
+			baseRect.Compass = (C1.Win.DorviRoBase.CompassEnum)m_compass;
 			baseRect.LocationDefault = m_locationDefault;
 			baseRect.SizeDefault = m_sizeDefault;
 		}
@@ -687,7 +687,7 @@ namespace C1.Win.VeldeRix
 			m_axisZ = new Chart3DAxis();
 			m_view = new Chart3DView();
 			m_conStyles = new Chart3DContourStyles();
-			m_groups = new Chart3DGroupsCollection();
+			m_groups = new Chart3DGroupsCollectionSerializer();
 			m_labels = new Chart3DLabelsCollection();
 			m_styles = new Chart3DStylesCollection();
 			m_rowLabels = new Chart3DDataLabelsCollection();
@@ -736,7 +736,7 @@ namespace C1.Win.VeldeRix
         }
         public bool ShouldSerializeAxisX()
         {
-            return (!AxisX.IsDefaultState());
+            return (!AxisX.IsDefault());
         }
 
 
@@ -754,7 +754,7 @@ namespace C1.Win.VeldeRix
         }
         public bool ShouldSerializeAxisY()
         {
-            return (!AxisY.IsDefaultState());
+            return (!AxisY.IsDefault());
         }
 
         public Chart3DAxis AxisZ
@@ -771,7 +771,7 @@ namespace C1.Win.VeldeRix
         }
         public bool ShouldSerializeAxisZ()
         {
-            return (!AxisZ.IsDefaultState());
+            return (!AxisZ.IsDefault());
         }
 
         public Chart3DView View
@@ -791,11 +791,11 @@ namespace C1.Win.VeldeRix
 		{
 			get
 			{
-				// Written only when View.IA() is true; the four floats use the invariant culture
+				// Written only when the view is shifted or scaled; the four floats use the invariant culture
 				// and are separated by spaces.
-				if (View.IA())
+				if (View.HasViewportShift())
 				{
-				RectangleF world = View.sc;
+				RectangleF world = View.ViewBounds;
                     string[] rectStr = new string[] {
                         world.X.ToString(CultureInfo.InvariantCulture),
                         world.Y.ToString(CultureInfo.InvariantCulture),
@@ -810,13 +810,18 @@ namespace C1.Win.VeldeRix
 		// ChartGroups collection
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		[CollectionElementType(typeof(Chart3DGroup))]
-		public Chart3DGroupsCollection ChartGroupsCollection
+		public Chart3DGroupsCollectionSerializer ChartGroupsCollection
 		{
 			get 
 			{ 
+				// the chart's groups are read-only; they are written and read through the list
+				// that serializes them
 				if (m_owner != null)
 				{
-					return m_owner.ChartGroups.ChartGroupsCollection; 
+					m_groups = new Chart3DGroupsCollectionSerializer();
+					m_groups.Parent = m_owner.ChartGroups;
+					foreach (Chart3DGroup g in m_owner.ChartGroups.ChartGroupsCollection)
+						m_groups.AddGroup(g);
 				}
 				return m_groups;
 			}
@@ -854,7 +859,7 @@ namespace C1.Win.VeldeRix
         }
         public bool ShouldSerializeContourStyles()
         {
-            return (!ContourStyles.IsDefaultState());
+            return (!ContourStyles.EqualsDefault());
         }
 
 		// Labels collection
@@ -943,7 +948,7 @@ namespace C1.Win.VeldeRix
 			{
 				if (m_owner != null)
 				{
-					m_footerData.fromRect(m_owner.Footer.aaj);
+					m_footerData.fromRect(m_owner.Footer.baseTitle);
 				}
 				return m_footerData; 
 			}
@@ -957,7 +962,7 @@ namespace C1.Win.VeldeRix
 			{
 				if (m_owner != null)
 				{
-					m_headerData.fromRect(m_owner.Header.aaj);
+					m_headerData.fromRect(m_owner.Header.baseTitle);
 				}
 				return m_headerData; 
 			}
@@ -1037,27 +1042,29 @@ namespace C1.Win.VeldeRix
 						m_owner.UseAntiAliasedGraphics = c3dpropbag.m_useAntiAliasedGraphics;
 
             //Handle ChartStyles and ContourStyles.
-            m_owner.ChartGroups.YK = c3dpropbag.m_styles;
-            m_owner.ChartGroups.YK.Owner2 = m_owner.ChartGroups;
+            m_owner.ChartGroups.chartStyles = c3dpropbag.m_styles;
+            m_owner.ChartGroups.chartStyles.Owner = m_owner.ChartGroups;
 
-            m_owner.ChartGroups.YH = c3dpropbag.m_conStyles;
-            // An empty loaded contour style set is filled again through DR().
+            m_owner.ChartGroups.contourStyles = c3dpropbag.m_conStyles;
+            // An empty loaded contour style set is filled again with the default styles.
             if (m_owner.ChartGroups.ContourStyles.Styles.Count == 0)
             {
-                m_owner.ChartGroups.ContourStyles.Styles.DR();
+                m_owner.ChartGroups.ContourStyles.Styles.ResetStyles();
             }
 
             //Handle ChartGroups.
             //group0
-            m_owner.ChartGroups.YG = c3dpropbag.m_groups;
-            m_owner.ChartGroups.ChartGroupsCollection.Owner = m_owner.ChartGroups;
+            m_owner.ChartGroups.ChartGroupsCollection.ClearGroups();
+            foreach (Chart3DGroup g in c3dpropbag.m_groups)
+                m_owner.ChartGroups.ChartGroupsCollection.Add(g);
+            m_owner.ChartGroups.ChartGroupsCollection.Parent = m_owner.ChartGroups;
             // At least one group must exist because group 0 is used right below and again after
             // the styles are applied.
             if (m_owner.ChartGroups.ChartGroupsCollection.Count == 0)
             {
-                m_owner.ChartGroups.GE();
+                m_owner.ChartGroups.groupsCollection.EnsureDefaultGroup();
             }
-            m_owner.ChartGroups[0].RefreshAxes();
+            m_owner.ChartGroups[0].RefreshChart();
 
 
             // handle view
@@ -1069,27 +1076,27 @@ namespace C1.Win.VeldeRix
             c3dpropbag.m_axisY.AxisType = AxisTypeEnum.AxisY;
             c3dpropbag.m_axisZ.AxisType = AxisTypeEnum.AxisZ;
             
-            m_owner.ChartArea.Axes.D7(c3dpropbag.m_axisX, c3dpropbag.m_axisY, c3dpropbag.m_axisZ);
+            m_owner.ChartArea.Axes.SetAxes(c3dpropbag.m_axisX, c3dpropbag.m_axisY, c3dpropbag.m_axisZ);
 
 
             //Handle DataLabels.
-            m_owner.ChartGroups.YJ = c3dpropbag.m_columnLabels;
-            m_owner.ChartGroups.YJ.Owner = m_owner.ChartGroups;
+            m_owner.ChartGroups.columnLabels = c3dpropbag.m_columnLabels;
+            m_owner.ChartGroups.columnLabels.Owner = m_owner.ChartGroups;
 
-            m_owner.ChartGroups.YI = c3dpropbag.m_rowLabels;
-            m_owner.ChartGroups.YI.Owner = m_owner.ChartGroups;
+            m_owner.ChartGroups.rowLabels = c3dpropbag.m_rowLabels;
+            m_owner.ChartGroups.rowLabels.Owner = m_owner.ChartGroups;
 
             //Handle Annotations.
-            m_owner.ChartLabels.ZY = c3dpropbag.m_labels;
+            m_owner.ChartLabels.labelItems = c3dpropbag.m_labels;
 
             //Handle StyleCollection
 			m_owner.StyleContext = c3dpropbag.m_namedStyles.ApplyStyles(m_owner.CreateFontResolver());
-            m_owner.ChartLabels.HA(m_owner);
+            m_owner.ChartLabels.AttachToChart(m_owner);
 			m_owner.ChartGroups[0].Contour.NotifyChanges();
 
             //Handle ChartRect data.
-            c3dpropbag.FooterData.toRect(m_owner.Footer.aaj);
-            c3dpropbag.HeaderData.toRect(m_owner.Header.aaj);
+            c3dpropbag.FooterData.toRect(m_owner.Footer.baseTitle);
+            c3dpropbag.HeaderData.toRect(m_owner.Header.baseTitle);
             c3dpropbag.LegendData.toRect(m_owner.Legend);
             c3dpropbag.AreaData.toRect(m_owner.ChartArea);
             // Set once more after toRect so Visible ends up exactly as it was loaded.
@@ -1134,7 +1141,7 @@ namespace C1.Win.VeldeRix
         private Chart3DAxis m_axisY;
         private Chart3DAxis m_axisZ;
         private Chart3DView m_view;
-        private Chart3DGroupsCollection m_groups;
+        private Chart3DGroupsCollectionSerializer m_groups;
         private Chart3DStylesCollection m_styles;
         private Chart3DContourStyles m_conStyles;
         private Chart3DDataLabelsCollection m_rowLabels;

@@ -340,7 +340,6 @@ namespace C1.Win.VeldeRix
 		Rot3D = 2,
 	}
 
-#if REPEATED_TYPE // built from 234_C1's copy (Chart3DView.cs)
 	/// <summary>Specifies the 3D view.</summary>
 	public enum View3DEnum
 	{
@@ -353,7 +352,6 @@ namespace C1.Win.VeldeRix
 		YZ_2D_Neg = 6,
 		Custom = 7,
 	}
-#endif
 
 	/// <summary>Specifies the zone method.</summary>
 	public enum ZoneMethodEnum

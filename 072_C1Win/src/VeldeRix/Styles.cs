@@ -86,36 +86,36 @@ namespace C1.Win.VeldeRix
 		public int All { 
 			// RefreshProperties.All on these corner properties makes the property grid re-read
 			// every corner after one changes, since setting All can alter the others.
-			get { return _owner.Border.RadiusAll; } 
-			set	{ _owner.Border.RadiusAll = value; }
+			get { return _owner.Border.RadAll; } 
+			set	{ _owner.Border.RadAll = value; }
 		}
 
 		/// <summary>Gets or sets the radius of rounding for left top corner of rectangle.</summary>
 		[C1Description("Gets or sets the radius of rounding for left top corner of rectangle."), RefreshProperties(RefreshProperties.All)]
 		public int LeftTop { 
-			get { return _owner.Border.RadiusLeftTop; } 
-			set	{ _owner.Border.RadiusLeftTop = value; }
+			get { return _owner.Border.RadLeftTop; } 
+			set	{ _owner.Border.RadLeftTop = value; }
 		}
 
 		/// <summary>Gets or sets the radius of rounding for left bottom corner of rectangle.</summary>
 		[C1Description("Gets or sets the radius of rounding for left bottom corner of rectangle."), RefreshProperties(RefreshProperties.All)]
 		public int LeftBottom { 
-			get { return _owner.Border.RadiusLeftBottom; } 
-			set	{ _owner.Border.RadiusLeftBottom = value; }
+			get { return _owner.Border.RadLeftBottom; } 
+			set	{ _owner.Border.RadLeftBottom = value; }
 		}
 
 		/// <summary>Gets or sets the radius of rounding for right top corner of rectangle.</summary>
 		[C1Description("Gets or sets the radius of rounding for right top corner of rectangle."), RefreshProperties(RefreshProperties.All)]
 		public int RightTop { 
-			get { return _owner.Border.RadiusRightTop; } 
-			set	{ _owner.Border.RadiusRightTop = value; }
+			get { return _owner.Border.RadRightTop; } 
+			set	{ _owner.Border.RadRightTop = value; }
 		}
 
 		/// <summary>Gets or sets the radius of rounding for right bottom corner of rectangle.</summary>
 		[C1Description("Gets or sets the radius of rounding for right bottom corner of rectangle."), RefreshProperties(RefreshProperties.All)]
 		public int RightBottom { 
-			get { return _owner.Border.RadiusRightBottom; } 
-			set	{ _owner.Border.RadiusRightBottom = value; }
+			get { return _owner.Border.RadRightBottom; } 
+			set	{ _owner.Border.RadRightBottom = value; }
 		}
 		
 		/// <exclude/>

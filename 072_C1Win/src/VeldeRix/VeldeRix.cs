@@ -51,34 +51,34 @@ namespace C1.Win.VeldeRix
 				// control never holds the handler twice. Removing a handler that is not attached
 				// does nothing.
 				m_ctrlStyle.StyleChanged -= new baseChartStyleEventHandler(this.OnStyleChanged);
-				m_ctrlStyle.SetParentStyle(m_styles.GetStyle("Control"));
-				m_Style.BaseStyle = m_ctrlStyle;
+				m_ctrlStyle.SetBaseStyle(m_styles.GetStyle("Control"));
+				m_Style._style = m_ctrlStyle;
 				m_ctrlStyle.StyleChanged += new baseChartStyleEventHandler(this.OnStyleChanged);
 
 				// For each element the internal style is re-parented first. The public wrapper is
 				// then pointed at it, and the element applies it last, so it reads the new parent
 				// chain.
-				m_areaStyle.SetParentStyle(m_styles.GetStyle("Area"));
-				m_AreaStyle.BaseStyle = m_areaStyle;
-				ChartArea.ApplyStyle(m_areaStyle);
+				m_areaStyle.SetBaseStyle(m_styles.GetStyle("Area"));
+				m_AreaStyle._style = m_areaStyle;
+				ChartArea.setStyle(m_areaStyle);
 
-				m_footerStyle.SetParentStyle(m_styles.GetStyle("Footer"));
-				m_FooterStyle.BaseStyle = m_footerStyle;
-				m_footer.ApplyStyle(m_footerStyle);
+				m_footerStyle.SetBaseStyle(m_styles.GetStyle("Footer"));
+				m_FooterStyle._style = m_footerStyle;
+				m_footer.setStyle(m_footerStyle);
 
-				m_headerStyle.SetParentStyle(m_styles.GetStyle("Header"));
-				m_HeaderStyle.BaseStyle = m_headerStyle;
-				m_header.ApplyStyle(m_headerStyle);
+				m_headerStyle.SetBaseStyle(m_styles.GetStyle("Header"));
+				m_HeaderStyle._style = m_headerStyle;
+				m_header.setStyle(m_headerStyle);
 
-				m_legendStyle.SetParentStyle(m_styles.GetStyle("Legend"));
-				m_LegendStyle.BaseStyle = m_legendStyle;
-				Legend.ApplyStyle(m_legendStyle);
+				m_legendStyle.SetBaseStyle(m_styles.GetStyle("Legend"));
+				m_LegendStyle._style = m_legendStyle;
+				Legend.setStyle(m_legendStyle);
 
 				// Labels take their default style from the context before the wrapper is rebased.
-				// The wrapper must follow ChartLabels.DefaultBaseStyle, which this call may
+				// The wrapper must follow ChartLabels.DefaultLabelStyle, which this call may
 				// change.
-				ChartLabels.ApplyDefaultStyle(m_styles.GetStyle("LabelStyleDefault"));
-				m_LabelStyleDefault.BaseStyle = ChartLabels.DefaultBaseStyle;
+				ChartLabels.ApplyStyle(m_styles.GetStyle("LabelStyleDefault"));
+				m_LabelStyleDefault._style = ChartLabels.DefaultLabelStyle;
 			}
 		}
 
@@ -103,7 +103,7 @@ namespace C1.Win.VeldeRix
 			m_LegendStyle = new Style(m_legendStyle);
 			// This must come after m_labels is created, because it wraps the labels' default base
 			// style.
-			m_LabelStyleDefault = new Style(m_labels.DefaultBaseStyle);
+			m_LabelStyleDefault = new Style(m_labels.DefaultLabelStyle);
 
 			// Header and Footer wrap the base titles, so they must be rebuilt after every base
 			// reset.
@@ -125,7 +125,7 @@ namespace C1.Win.VeldeRix
 
 			// Group0 may be absent after a reset, so defaults are applied only when it exists.
 			if (ChartGroups != null && ChartGroups.Group0 != null)
-				ChartGroups.Group0.InitializeDefaults();
+				ChartGroups.Group0.RefreshChart();
 
 			ResumeAndInvalidate();
 		}
@@ -133,6 +133,27 @@ namespace C1.Win.VeldeRix
 		private System.ComponentModel.Container components = null;
 		private Chart3DLabels m_labels = null;
 		private Chart3DGroups m_groups = null;
+		private Interaction _interactionObject;
+		// set while a chart template is saved (234's copy of the control); the groups read it
+		internal bool isSavingTemplate;
+
+		/// <summary>
+		/// Gets the Interaction object (joined from 234's copy of the control; the area hands it its view).
+		/// </summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public Interaction Interaction
+		{
+			get
+			{
+				if (_interactionObject == null)
+				{
+					_interactionObject = new Interaction();
+					if (ChartArea != null && ChartArea.View != null)
+						_interactionObject.View = ChartArea.View;
+				}
+				return _interactionObject;
+			}
+		}
 
 		internal LicenseGuard runtimeSupport = null;
 		/// <summary>
@@ -210,8 +231,8 @@ namespace C1.Win.VeldeRix
 			{
 				if (ChartGroups.ChartGroupsCollection.Count == 0)
 				{
-					ChartGroups.ChartGroupsCollection.AddDefaultGroups();
-					ChartGroups[0].ChartData.SetDefaultData();
+					ChartGroups.ChartGroupsCollection.EnsureDefaultGroup();
+					ChartGroups[0].ChartData.CreateSampleData();
 				}
 			}
 		}
@@ -231,8 +252,8 @@ namespace C1.Win.VeldeRix
 				// already added groups, SetDefaultChart is not applied here.
 				if (ChartGroups.ChartGroupsCollection.Count == 0)
 				{
-					ChartGroups.ChartGroupsCollection.AddDefaultGroups();
-					ChartGroups[0].ChartData.SetDefaultData();
+					ChartGroups.ChartGroupsCollection.EnsureDefaultGroup();
+					ChartGroups[0].ChartData.CreateSampleData();
 					// false: the groups and data were just added above, so adding them again would
 					// duplicate them.
 					SetDefaultChart(false);
@@ -250,8 +271,8 @@ namespace C1.Win.VeldeRix
 
 			if (initdata)
 			{
-				ChartGroups.ChartGroupsCollection.AddDefaultGroups();
-				ChartGroups[0].ChartData.SetDefaultData();
+				ChartGroups.ChartGroupsCollection.EnsureDefaultGroup();
+				ChartGroups[0].ChartData.CreateSampleData();
 			}
 
 			// A web chart gets its white background on the whole control; otherwise only the chart
@@ -383,7 +404,7 @@ namespace C1.Win.VeldeRix
 				return;
 			// Labels are skipped while interaction is in use, unless the preview method is
 			// PreviewFull.
-			if (!ChartArea.View.Interaction.m_bused ||
+			if (!ChartArea.View.Interaction.IsCapture ||
 				ChartArea.View.PreviewMethod == PreviewMethodEnum.PreviewFull)
 			{
 				// Labels
@@ -945,7 +966,7 @@ namespace C1.Win.VeldeRix
 			_designer = true;
 			try
 			{
-				return ChartDesigner.RunProps(this);
+				return ChartDesigner.RunProps(this, null);
 			}
 			finally
 			{
@@ -1013,7 +1034,7 @@ namespace C1.Win.VeldeRix
 			// The guard covers resize events that arrive before the area and its view exist. The
 			// flag is set before base resize handling so that whatever it triggers sees it.
 			if (ChartArea != null && ChartArea.View != null)
-				ChartArea.View.m_mkdr = true;
+				ChartArea.View.boundsFitted = false;
 			base.OnResize(e);
 		}
 

@@ -398,8 +398,8 @@ namespace C1.Win.DorviRoBase
                             }
 			else
 			{
-				// retrieving image withn atributes if any
-				Image tmpImg = RenderImage(dr);
+				// retrieving image withn atributes if any (a bitmap for these formats: a metafile saved as PNG fails on GDI+ without EMF support)
+				Image tmpImg = RenderImage(dr, imgFormat);
 				if (tmpImg!=null)
 				{
 				    try{ tmpImg.Save(stream, imgFormat);}

@@ -377,7 +377,7 @@ namespace C1.Win.DorviRoBase
             {
                 Type type = att.GetType();
                 if (type.Equals(typeof(TypeSerializationAttribute)))
-                    typeSerialization = ((TypeSerializationAttribute)att).Serialization;
+                    typeSerialization = ((TypeSerializationAttribute)att).TypeSerialization;
                 else if (type.Equals(typeof(DesignerSerializationVisibilityAttribute)))
                     serializationVisibility = ((DesignerSerializationVisibilityAttribute)att).Visibility;
                 else if (type.Equals(typeof(XmlAttributeAttribute)))
@@ -625,7 +625,7 @@ namespace C1.Win.DorviRoBase
                                     ICustomSerializer typeSerializationSupport = null;
                                     object[] attributes = field.GetCustomAttributes(typeof(TypeSerializationAttribute), true);
                                     // looking for TypeSerializationAttribute.Serialization = Custom and graph is ICustomSerializer
-                                    if (attributes.Length == 1 && ((TypeSerializationAttribute)attributes[0]).Serialization == TypeSerialization.Custom && graph is ICustomSerializer)
+                                    if (attributes.Length == 1 && ((TypeSerializationAttribute)attributes[0]).TypeSerialization == TypeSerialization.Custom && graph is ICustomSerializer)
                                         typeSerializationSupport = (ICustomSerializer)graph;
                                     Type newType = DeserializeType(xmlReader, field.FieldType, typeSerializationSupport);
                                     Type itemType = null;
@@ -647,7 +647,7 @@ namespace C1.Win.DorviRoBase
                                         ICustomSerializer typeSerializationSupport = null;
                                         object[] attributes = prop.GetCustomAttributes(typeof(TypeSerializationAttribute), true);
                                         // looking for TypeSerializationAttribute.Serialization = Custom and graph is ICustomSerializer
-                                        if (attributes.Length > 0 && ((TypeSerializationAttribute)attributes[0]).Serialization == TypeSerialization.Custom && graph is ICustomSerializer)
+                                        if (attributes.Length > 0 && ((TypeSerializationAttribute)attributes[0]).TypeSerialization == TypeSerialization.Custom && graph is ICustomSerializer)
                                             typeSerializationSupport = (ICustomSerializer)graph;
                                         Type newType = DeserializeType(xmlReader, prop.PropertyType, typeSerializationSupport);
                                         Type itemType = null;

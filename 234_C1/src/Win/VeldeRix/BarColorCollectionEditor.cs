@@ -62,12 +62,12 @@ namespace C1.Win.VeldeRix
 					// started.
 					baseChart chart = groups.chart;
 					if(!chart.m_isWeb)
-						chart.c_suspendUpdate++;
+						chart.updateDepth++;
 					// If the base call throws, the decrement below is skipped and the counter
 					// stays raised.
 					object obj =  base.EditValue(context, provider, value);
 					if(!chart.m_isWeb)
-						chart.c_suspendUpdate--;
+						chart.updateDepth--;
 					return obj;
 				}
 			}
@@ -149,7 +149,7 @@ namespace C1.Win.VeldeRix
                 Chart3DColorsCollection coll = (Chart3DColorsCollection)obj;
                 // The chart is reached through a fixed owner chain, so any unset link in it
                 // throws.
-                m_chart = coll.ContourStyles.m_owner.Owner.Parent.chart;
+                m_chart = coll.ContourStyles.Owner.Owner.Parent.chart;
 			}
             object val = base.EditValue (context, provider, obj);
             Chart3DColorsCollection col = null;
@@ -161,7 +161,7 @@ namespace C1.Win.VeldeRix
             {
                 // After the dialog closes, the contour styles' group is refreshed so colour edits
                 // show up.
-                col.ContourStyles.RefreshGroup();
+                col.ContourStyles.Rebuild();
             }
 			return val;
 		}
@@ -181,7 +181,7 @@ namespace C1.Win.VeldeRix
 			{
 				Chart3DContourStylesCollection coll = (Chart3DContourStylesCollection)obj;
 				// The chart is reached through the owner chain of the contour styles.
-				m_chart = coll.m_owner.Owner.Parent.chart;
+				m_chart = coll.Owner.Owner.Parent.chart;
 			}
 			return base.EditValue (context, provider, obj);
 		}
@@ -263,7 +263,7 @@ namespace C1.Win.VeldeRix
 			if(value is Chart3DAxisCollection)
 			{
 				Chart3DAxisCollection coll = (Chart3DAxisCollection)value;
-				m_chart = coll.Area.Owner;
+				m_chart = coll.Area.mChart;
 			}
 			return base.EditValue (context, provider, value);
 		}
@@ -378,7 +378,7 @@ namespace C1.Win.VeldeRix
 					mLevels[i].Style.LineStyle.Pattern = mStyles[i].LineStyle.Pattern;
 					mLevels[i].Style.LineStyle.Thickness = mStyles[i].LineStyle.Thickness;
 					// The level is written to the field, not through the property.
-					mLevels[i].m_level = mLevelValues[i];
+					mLevels[i].level = mLevelValues[i];
 				}
 			}
 
@@ -390,7 +390,7 @@ namespace C1.Win.VeldeRix
 			if(coll != null)
 			{
 				// Refresh runs whether the dialog was accepted or cancelled.
-				coll.Refresh();
+				coll.SortLevels();
 			}
 			return val;
 		}
@@ -424,7 +424,7 @@ namespace C1.Win.VeldeRix
 				{
 					// Series info is rebuilt and the change raised whenever the edited collection
 					// changes.
-					coll.owner.ResetSeriesInfo();
+					coll.owner.RebuildAllPoints();
 					coll.owner.NotifyChanges();
 				}
 			}
@@ -437,7 +437,7 @@ namespace C1.Win.VeldeRix
 				Chart3DPointSeriesCollection coll = (Chart3DPointSeriesCollection)value;
 				// The chart is reached through owner and ctl, so a collection with no owner throws
 				// here.
-				m_chart = coll.owner.ctl.mCtrl;
+				m_chart = coll.owner.parentData.mCtrl;
 			}
 			return base.EditValue(context, provider, value);
 		}
@@ -474,7 +474,7 @@ namespace C1.Win.VeldeRix
 						// Opens the chart wizard; the 2 is passed to the wizard as it stands.
 						edSvc.ShowDialog((Form)ChartDesigner.CreateWizard(view.ChartArea.mChart, 2));
 						// Refreshes the property grid so values changed by the wizard are shown.
-						c1PreorderedReadOnlyCollectionEditor.RefreshEditor(context);
+						if (context != null) context.OnComponentChanged();
 						view.ChartArea.mChart.Repaint = repaint;
 					}
 				}

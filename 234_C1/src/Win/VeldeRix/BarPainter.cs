@@ -169,11 +169,11 @@ namespace C1.Win.VeldeRix
                 // the same band range as bars above it.
                 if (position.z > origin)
                 {
-                    group.Contour.a(g, this.View, this.contourPoints, origin, position.z, fillContour);
+                    group.Contour.DrawContourSegments(g, this.View, this.contourPoints, origin, position.z, fillContour);
                 }
                 else
                 {
-                    group.Contour.a(g, this.View, this.contourPoints, position.z, origin, fillContour);
+                    group.Contour.DrawContourSegments(g, this.View, this.contourPoints, position.z, origin, fillContour);
                 }
             }
             // Outlines are drawn after the fills and contour bands, so edges stay visible on top

@@ -115,7 +115,7 @@ namespace C1.Win.VeldeRix
 				{
 					C1.Util.Styles.Style ds	= mChart.StyleContext.GetStyle(newLabel.StyleName);
 					bool bBorder = ds.HasAttribute(StyleAttributesEnum.Border);
-					C1.Util.Styles.Borders.Border border = (C1.Util.Styles.Borders.Border)ds.GetValue(StyleAttributesEnum.Border);
+					C1.Util.Styles.Borders.Border border = (C1.Util.Styles.Borders.Border)ds.GetAttribute(StyleAttributesEnum.Border);
 					baseChartStyle newStyle = new baseChartStyle(ds);
 					// Only a style that defines a border has its border and corner radii copied;
 					// otherwise the border falls back to its defaults.
@@ -124,14 +124,14 @@ namespace C1.Win.VeldeRix
 						newStyle.Border.BorderStyle = (C1.Win.DorviRoBase.BorderStyleEnum)border.BorderStyle;
 						newStyle.Border.Color = border.Color;
 						newStyle.Border.Thickness = border.Thickness;
-						newStyle.Border.RadLeftTop = border.m_rad0;
-						newStyle.Border.RadRightTop = border.m_rad1;
-						newStyle.Border.RadRightBottom = border.m_rad2;
-						newStyle.Border.RadLeftBottom = border.m_rad3;
+						newStyle.Border.RadLeftTop = border.BottomLeftRadius;
+						newStyle.Border.RadRightTop = border.TopLeftRadius;
+						newStyle.Border.RadRightBottom = border.TopRightRadius;
+						newStyle.Border.RadLeftBottom = border.BottomRightRadius;
 					}
 					else
 					{
-						newStyle.Border.ResetToDefault();
+						newStyle.Border.RemoveBorder();
 					}
 					newLabel.setStyle(newStyle);
 					newLabel.Style._style = newLabel.baseStyle;
@@ -147,10 +147,10 @@ namespace C1.Win.VeldeRix
 			if (newLabel.baseStyle == null)
 			{
 				
-				C1.Util.Styles.Style style = mChart.GetLabelStyle(null, owner.DefaultLabelStyle);
+				C1.Util.Styles.Style style = mChart.AddChildStyle(null, owner.DefaultLabelStyle);
 				newLabel.StyleName = style.Name;
 				baseChartStyle newStyle = new baseChartStyle(style);
-				newStyle.Border.ResetToDefault();
+				newStyle.Border.RemoveBorder();
 				newLabel.setStyle(newStyle);
 				newLabel.Style._style = newLabel.baseStyle;
 			}
@@ -381,7 +381,7 @@ namespace C1.Win.VeldeRix
 			if (labelStyle != null)
 			{
 				labelStyle.StyleChanged -= new baseChartStyleEventHandler(OnStyleChanged);
-				labelStyle.SetStyle(s);
+				labelStyle.SetBaseStyle(s);
 			}
 			else
 			{
@@ -401,7 +401,7 @@ namespace C1.Win.VeldeRix
 		{
 			chart = c;
 			// Style
-			labelStyle = new baseChartStyle(chart.GetStyle("LabelStyleDefault", chart.baseStyle));
+			labelStyle = new baseChartStyle(chart.AddChildStyle("LabelStyleDefault", chart.m_ctrlStyle));
 			// The default label background is transparent, so labels do not hide the plot behind
 			// them.
 			labelStyle.BackColor = Color.Transparent;
@@ -667,7 +667,7 @@ namespace C1.Win.VeldeRix
 				// Line
 				if (((VeldeRix)m_owner).ChartGroups[0].Elevation.DropLines)
 				{
-					Pen p = ser.LineStyle.GetPen();
+					Pen p = ser.LineStyle.CreatePen();
 					Point pt1 = new Point(r.X + (int)p.Width, r.Y + r.Height / 2);
 					Point pt2 = new Point(r.X + r.Width - (int)p.Width, r.Y + r.Height / 2);
 					g.DrawLine(p, pt1, pt2);
@@ -699,7 +699,7 @@ namespace C1.Win.VeldeRix
 					ls = (Chart3DDataSetGrid)ds;
 				if (ls != null)
 				{
-					LegendOrientationEnum orientation = (LegendOrientationEnum)GetOrientation();
+					LegendOrientationEnum orientation = (LegendOrientationEnum)GetResolvedLayout();
 					Chart3DContour con = mArea.ChartGroups[0].Contour;
 					// Entries run from the highest level down, so entry i uses level Count-1-i.
 					// With 5 levels, entry 0 is level 4.
@@ -754,7 +754,7 @@ namespace C1.Win.VeldeRix
 						}
 						if (mArea.isLegendContoured && legendType == LegendTypeEnum.Continuous)
 						{
-							Pen pn = lvl.Style.LineStyle.GetPen();
+							Pen pn = lvl.Style.LineStyle.CreatePen();
 							// Width 0 makes GDI+ draw a one-pixel line whatever the contour line
 							// width is.
 							pn.Width = 0;
@@ -798,7 +798,7 @@ namespace C1.Win.VeldeRix
 				{
 					zw = ChartDrawing.ScaleWidth(m_colw);
 				}
-				m_dx += m_colw + ChartDrawing.ScaleWidth(m_colw);
+				HorizontalOffset += m_colw + ChartDrawing.ScaleWidth(m_colw);
 			}
 			return wid + zw;
 		}
@@ -829,7 +829,7 @@ namespace C1.Win.VeldeRix
 		{
 			// Keep this condition equal to the ones in GetImageWidth and Draw. All three must
 			// agree on when the vertical continuous layout applies.
-			if (GetOrientation() == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.PointData)
+			if (GetResolvedLayout() == ChartMode.ModeB && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.PointData)
 				return 2 * rh;
 			return rh;
 		}
@@ -842,7 +842,7 @@ namespace C1.Win.VeldeRix
 		protected override int GetImageWidth(Graphics g, int height)
 		{
 			int tem = base.GetImageWidth(g, height);
-			if (GetOrientation() == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.PointData)
+			if (GetResolvedLayout() == ChartMode.ModeB && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.PointData)
 				return ChartDrawing.ScaleWidth(tem);
 			return tem;
 		}
@@ -855,12 +855,12 @@ namespace C1.Win.VeldeRix
 		[Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
 		public override void Draw(Graphics g, Rectangle r)
 		{
-			C1.Win.DorviRoBase.Orientation o = GetOrientation();
+			ChartMode o = GetResolvedLayout();
 			// Entries are vertically centered except in the vertical continuous grid legend, where
 			// they are top aligned.
-			m_vertAlignment = C1.Util.Styles.AlignVertEnum.Center;
-			if (o == C1.Win.DorviRoBase.Orientation.Vertical && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.PointData)
-				m_vertAlignment = C1.Util.Styles.AlignVertEnum.Top;
+			m_alignvert = C1.Util.Styles.AlignVertEnum.Center;
+			if (o == ChartMode.ModeB && legendType == LegendTypeEnum.Continuous && mArea.ChartGroups[0].ChartData.Layout != DataLayoutEnum.PointData)
+				m_alignvert = C1.Util.Styles.AlignVertEnum.Top;
 			// Drawing is clipped to the legend bounds, and the caller's clip is put back
 			// afterwards.
 			Region r0 = g.Clip;
@@ -1014,11 +1014,11 @@ namespace C1.Win.VeldeRix
 		{
 			get
 			{
-				return (LegendOrientationEnum)base.Orientation;
+				return (LegendOrientationEnum)base.Layout;
 			}
 			set
 			{
-				base.Orientation = (C1.Win.DorviRoBase.Orientation)value;
+				base.Layout = (ChartMode)value;
 			}
 		}
 

@@ -95,7 +95,7 @@ namespace C1.Win.VeldeRix
 		{
 			// Skipped while the chart is initializing. The gray brush follows the style back
 			// colour and carries the elevation transparency as its alpha.
-			if (Chart != null && !Chart.IsInit)
+			if (Chart != null && !Chart.IsInitializing)
 				if (ChartGroups != null && ChartGroups[0].Elevation.GrayBrush != null)
 					ChartGroups[0].Elevation.GrayBrush.Color = Color.FromArgb((int)ChartGroups[0].Elevation.Transparency, Style.BackColor);
 			base.OnStyleChanged(sender, e);
@@ -126,7 +126,7 @@ namespace C1.Win.VeldeRix
 			// path.
 			g.SetClip(rect);
 
-			ChartView.a(g, rect);
+			ChartView.SetupScreenTransform(g, rect);
 			// Too small to project into. The saved state is restored first so the clip set above
 			// does not leak out.
 			if (rect.Width < 2 || rect.Height < 2)
@@ -168,7 +168,7 @@ namespace C1.Win.VeldeRix
 			// Called after Restore so the interaction overlay is drawn in untransformed page
 			// coordinates.
 			if(ChartView.Interaction.IsCapture)
-				ChartView.Interaction.a(g);
+				ChartView.Interaction.DrawZoomRectangle(g);
 		}
 		
 		private void DrawData(Graphics A_0)
@@ -316,7 +316,7 @@ namespace C1.Win.VeldeRix
 			SmoothingMode smoothingMode = A_0.SmoothingMode;
 			if (smoothingMode != SmoothingMode.Default)
 				A_0.SmoothingMode = SmoothingMode.Default;
-			A_1.Contour.g();
+			A_1.Contour.RefreshLevelValues();
 			// The planes and the surface are drawn back to front. PlaneOrder chooses whether the
 			// floor or the ceiling comes first. SurfaceOrder chooses whether the surface is
 			// painted before or after the second plane.
@@ -422,7 +422,7 @@ namespace C1.Win.VeldeRix
 				BarRenderer.Reset(points.Length * 3);
 
 			bool useContourData = A_1.ChartData.ContourData != null && A_1.Contour.IsZoned;
-			A_1.Contour.g();
+			A_1.Contour.RefreshLevelValues();
 			for (int index = 0; index < points.Length; index++)
 			{
 				// Every point from here on was skipped during projection (hole, out of axis range,
@@ -507,7 +507,7 @@ namespace C1.Win.VeldeRix
 			if (A_4 == null)
 			{
 				if (A_1.Contour.IsZoned)
-					A_3.FillColor = A_1.Contour.a(A_7, A_3.FillColor);
+					A_3.FillColor = A_1.Contour.GetColorForValue(A_7, A_3.FillColor);
 				if (A_1.Elevation.DepthCue)
 				{
 					// The size is scaled by how close the point is compared with the camera's
@@ -542,10 +542,10 @@ namespace C1.Win.VeldeRix
 						// The column index is sortIndex % CountY; ContourData is indexed in the
 						// same grid order as the bars.
 						double contourValue = A_1.ChartData.ContourData[ChartDrawing.c(A_2.sortIndex, grid.CountY), A_2.sortIndex % grid.CountY];
-						marker.FillColor = A_1.Contour.a(contourValue, marker.FillColor);
+						marker.FillColor = A_1.Contour.GetColorForValue(contourValue, marker.FillColor);
 					}
 					else
-						marker.FillColor = A_1.Contour.a(A_2.PosZ, marker.FillColor);
+						marker.FillColor = A_1.Contour.GetColorForValue(A_2.PosZ, marker.FillColor);
 				}
 				if (A_1.Elevation.DepthCue)
 				{
@@ -641,9 +641,9 @@ namespace C1.Win.VeldeRix
 				double topDistance = top.Distance(ChartView.CameraPoint);
 				top.z = A_1.Bar.Origin;
 				if (top.Distance(ChartView.CameraPoint) > topDistance)
-					barColor = A_1.Contour.a(A_2.PosZ, baseColor);
+					barColor = A_1.Contour.GetColorForValue(A_2.PosZ, baseColor);
 				else
-					barColor = A_1.Contour.a(A_1.Bar.Origin, baseColor);
+					barColor = A_1.Contour.GetColorForValue(A_1.Bar.Origin, baseColor);
 			}
 			if (A_5)
 			{
@@ -655,7 +655,7 @@ namespace C1.Win.VeldeRix
 				if (row < contourData.GetLength(0) && col < contourData.GetLength(1))
 				{
 					double contourValue = contourData[row, col];
-					barColor = A_1.Contour.a(contourValue, View.BackColor);
+					barColor = A_1.Contour.GetColorForValue(contourValue, View.BackColor);
 				}
 			}
 
@@ -849,7 +849,7 @@ namespace C1.Win.VeldeRix
 			get
 			{
 				// Zoning is never reported during initialization.
-				if (Chart.IsInit)
+				if (Chart.IsInitializing)
 					return false;
 				if (ChartGroups[0].Contour.IsZoned && ChartGroups[0].Elevation.IsShaded)
 					return true;
@@ -861,7 +861,7 @@ namespace C1.Win.VeldeRix
 		{
 			get
 			{
-				if (Chart.IsInit)
+				if (Chart.IsInitializing)
 					return false;
 				if (ChartGroups[0].Contour.IsContoured)
 					return true;
@@ -878,7 +878,7 @@ namespace C1.Win.VeldeRix
 				if (Chart == null || ChartGroups == null || ChartGroups[0].ChartData == null)
 					return false;
 				// During initialization a legend is reported whenever a data set exists.
-				if (Chart.IsInit && ChartGroups[0].ChartData.Set != null)
+				if (Chart.IsInitializing && ChartGroups[0].ChartData.Set != null)
 					return true;
 				if (ChartGroups[0].ChartData.Set == null)
 					return false;
@@ -919,7 +919,7 @@ namespace C1.Win.VeldeRix
 			base.NotifyChanges();
 			// The legend is refreshed too, because whether it shows and its items depend on this
 			// area's settings.
-			if (Chart != null && !Chart.IsInit && Chart.Legend != null)
+			if (Chart != null && !Chart.IsInitializing && Chart.Legend != null)
 				Chart.Legend.NotifyChanges();
 		}
 	}

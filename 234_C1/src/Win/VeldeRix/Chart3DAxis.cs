@@ -489,9 +489,8 @@ namespace C1.Win.VeldeRix
 					case FormatEnum.DateShort:
 					case FormatEnum.DateLong:
 					case FormatEnum.DateManual:
-					case FormatEnum.TimeLong:
-					case FormatEnum.TimeShort:
-					case FormatEnum.TimeManual:
+					case FormatEnum.DateLongTime:
+					case FormatEnum.DateShortTime: // the enum has no TimeManual (DateManual above)
 						return true;
 					default:
 						return false;

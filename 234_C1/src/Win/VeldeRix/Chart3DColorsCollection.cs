@@ -205,7 +205,7 @@ namespace C1.Win.VeldeRix
 				// design mode.
 				try
 				{
-					b = ContourStyles.chart3da!=null && ContourStyles.chart3da.Owner.Parent.chart.IsDesignMode;
+					b = ContourStyles.Owner!=null && ContourStyles.Owner.Owner.Parent.chart.IsDesignMode;
 				}
 				catch{}
 				return b;
@@ -220,7 +220,7 @@ namespace C1.Win.VeldeRix
 			if(isMyChart && !ColorsChanging && Count > 1)
 			{
 				ColorsChanging = true;
-				ContourStyles.ReInit();
+				ContourStyles.Rebuild();
 				// Set after ReInit, so a structural edit always ends as Custom.
 				colorSet = ColorSetEnum.Custom;
 				ColorsChanging = false;
@@ -248,7 +248,7 @@ namespace C1.Win.VeldeRix
 			// mode too.
 			if(!old.Equals(newC))
 			{
-				ContourStyles.ReInit();
+				ContourStyles.Rebuild();
 				colorSet = ColorSetEnum.Custom;
 			}
 		}

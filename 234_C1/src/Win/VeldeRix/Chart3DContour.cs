@@ -56,7 +56,7 @@ namespace C1.Win.VeldeRix
 			{
 				this._owner = value;
 				this._Styles = _owner.Parent.ContourStyles;
-				_Styles.Styles.owner = this;
+				_Styles.Styles.Owner = this;
 			}
 		}
 
@@ -67,7 +67,7 @@ namespace C1.Win.VeldeRix
 
 		private void Initialize()
 		{
-			_Levels.owner = this;
+			_Levels.Owner = this;
 		}
 
 		/// <summary>
@@ -89,7 +89,7 @@ namespace C1.Win.VeldeRix
 			get 
 			{ 
 				// The levels are refreshed on every read so callers see current values.
-				_Levels.SetLevels();
+				_Levels.SortLevels();
 				return _Levels; 
 			}
 		}
@@ -107,7 +107,7 @@ namespace C1.Win.VeldeRix
 				// In auto mode an empty array is returned, which tells callers there is no user
 				// distribution.
 				if (!autoDistribution)
-					return _Levels.CollectLevels();
+					return _Levels.GetLevelValues();
 				else 
 					return new double[0];
 			}
@@ -117,7 +117,7 @@ namespace C1.Win.VeldeRix
 				// the assignment is dropped silently.
 				if (!autoDistribution)
 				{
-					_Levels.SetLevels(value);
+					_Levels.Clear(); _Levels.AddLevels(value);
 					NotifyChanges();
 				}
 			}
@@ -257,7 +257,7 @@ namespace C1.Win.VeldeRix
 			// assign and the level update is skipped.
 			if (_Styles == null) return;
 			if (Styles.Styles.Count == 0)
-				Styles.Styles.Default();
+				Styles.Styles.ResetStyles();
 
 			if (autoDistribution)
 			{
@@ -279,12 +279,12 @@ namespace C1.Win.VeldeRix
 			else
 			{
 				// In manual mode the level count drives NumLevels, not the other way round.
-				_Levels.SetLevels();
+				_Levels.SortLevels();
 				_NumLevels = _Levels.Count;
 			}
 
-			double min = _data.GetMin();
-			double max = _data.GetMax();
+			double min = _data.GetMin(AxisTypeEnum.AxisZ);
+			double max = _data.GetMax(AxisTypeEnum.AxisZ);
 			// Levels are spread evenly from the data minimum to maximum. Example: min 0, max 90,
 			// 10 levels gives a step of 10 and levels 0, 10, ..., 90. With one level the divisor
 			// is zero, so the step is infinite or NaN and only the last-level branch gives a
@@ -440,7 +440,7 @@ namespace C1.Win.VeldeRix
 		internal void RefreshLevelValues()
 		{
 			if (_Levels != null)
-				times = _Levels.PopulatePlotLevelHeightArray(times);
+				times = _Levels.GetLevelValues();
 		}
 
 		// for triangle areas drawing
@@ -655,7 +655,7 @@ namespace C1.Win.VeldeRix
 				}
 				else if (triangle.Clockwise)
 				{
-					gr.FillPolygon(_owner.Elevation.colorDel, new PointF[] { p0, p2, p1 });
+					gr.FillPolygon(_owner.Elevation.ShadedBottomBrush, new PointF[] { p0, p2, p1 });
 				}
 				else if (br != null)
 				{
@@ -900,7 +900,7 @@ namespace C1.Win.VeldeRix
 		internal string GetLegendText(int idx, LegendTypeEnum levelLegendType, string format, string rdiv)
 		{
 			string label = "";
-			this._Levels.SetLevels();
+			this._Levels.SortLevels();
 			if (this._Levels.Count == 0)
 				return label;
 			int complement = DrawComplement();
@@ -920,7 +920,7 @@ namespace C1.Win.VeldeRix
 				label = leftBoundary.ToString(format, CultureInfo.CurrentCulture);
 				if (!leftAlign)
 					label = label.PadLeft(maxLength);
-			} else if (levelLegendType == LegendTypeEnum.Step && idx >= 0 && idx < NumLevels - 1)
+			} else if (levelLegendType == LegendTypeEnum.Stepped && idx >= 0 && idx < NumLevels - 1)
 			{
 
 				double leftBoundary = Math.Round(this.Levels[idx].Level, (complement + 1) > 15 ? 15 : (complement + 1));

@@ -18,7 +18,7 @@ namespace C1.Win.VeldeRix
 		/// </summary>
 		internal Chart3DContourStyles()
 		{	
-			StyleList.Colors = ColorList;
+			StyleList.GradientColors = ColorList;
 			ColorList.ContourStyles = StyleList;
 		}
 
@@ -48,8 +48,8 @@ namespace C1.Win.VeldeRix
 		[LocalizedDescription("Gets or set first color for contour")]
 		internal Color Color1
 		{
-			get{return StyleList.Color1;}
-			set{StyleList.Color1 = value;}
+			get{return StyleList.StartColor;}
+			set{StyleList.StartColor = value;}
 		}
 
 		/// <summary>
@@ -60,8 +60,8 @@ namespace C1.Win.VeldeRix
 		[LocalizedDescription("Gets or set second color for contour")]
 		internal Color Color2
 		{
-			get{return StyleList.Color2;}
-			set{StyleList.Color2 = value;}
+			get{return StyleList.EndColor;}
+			set{StyleList.EndColor = value;}
 		}
 
 		/// <summary>
@@ -104,7 +104,7 @@ namespace C1.Win.VeldeRix
 				// With Custom, styles are rebuilt only when at least two colours exist to
 				// interpolate between.
 				if(value != ColorSetEnum.Custom || (value == ColorSetEnum.Custom && ColorList.Count>1))
-					StyleList.ReInit();
+					StyleList.Rebuild();
 			}
 		}
 
@@ -123,12 +123,12 @@ namespace C1.Win.VeldeRix
 		public void Reset()
 		{
 			ColorList.ResetColors();
-			Styles.Reset();
-			if(StyleList.chart3da!=null && StyleList.chart3da.Levels!=null)
+			Styles.ResetStyles();
+			if(StyleList.Owner!=null && StyleList.Owner.Levels!=null)
 			{
-				foreach(Chart3DContourLevel level in StyleList.chart3da.Levels)
+				foreach(Chart3DContourLevel level in StyleList.Owner.Levels)
 					level.contourStyle = null;
-				StyleList.chart3da.NotifyChanges();
+				StyleList.Owner.NotifyChanges();
 			}
 		}
 

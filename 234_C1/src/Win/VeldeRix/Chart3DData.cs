@@ -18,7 +18,7 @@ namespace C1.Win.VeldeRix
 	/// The Chart data for the <see cref="VeldeRix"/> object.
 	/// </summary>
     [TypeConverter(typeof(System.ComponentModel.ExpandableObjectConverter))]
-    public class Chart3DData : INotifyChanges, ICustomSerializer
+    public class Chart3DData : INotifyChanges, ICustomSerializer, IMemberTypeEncoder
     {
         #region ICustomSerializer Members
         /// <summary>
@@ -109,7 +109,7 @@ namespace C1.Win.VeldeRix
                 if (mDataSet != null && (value != Set.DataLayout))
                 {
                     bool change = false;
-                    if (mCtrl.ShowWarningBox)
+                    if (mCtrl.IsDesignOrWizardActive)
                     {
                         if (MessageBox.Show(LocalizationManager.GetString("Current data will be lost. Continue?"),
                         LocalizationManager.GetString("Warning"), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == DialogResult.Yes)
@@ -143,7 +143,7 @@ namespace C1.Win.VeldeRix
             {
                 // In design mode with no data, reading the layout creates the sample grid as a
                 // side effect.
-                if (this.Set == null && mCtrl != null && mCtrl.IsDesign) 
+                if (this.Set == null && mCtrl != null && mCtrl.IsDesignMode) 
                     this.CreateSampleData();
 
                 // With no dataset the layout is reported as GridData.
@@ -509,7 +509,7 @@ namespace C1.Win.VeldeRix
             if (this.mCtrl != null)
             {
                 Chart3DGroupsEventArgs p = new Chart3DGroupsEventArgs();
-                this.mCtrl.ChartGroups.NotifyEvent(p);
+                this.mCtrl.ChartGroups.DataChangedHandler(p);
             }
         }
 
@@ -637,31 +637,31 @@ namespace C1.Win.VeldeRix
         public bool DataCoordToCoord(double x, double y, double z, ref int sx, ref int sy)
         {
             // Points outside the chart area return false and leave sx and sy unchanged.
-            if (!this.mCtrl.ChartArea.IsIn(x, y, z))
+            if (!this.mCtrl.ChartArea.IsInRange(x, y, z))
                 return false;
             veldeRixVector vp = new veldeRixVector(x, y, z);
             // Projects through the 3D view and then applies only the scale (Elements 0 and 3) and
             // offset (Elements 4 and 5) of the 2D matrix.
-            vp.Multiply(this.mCtrl.ChartArea.View.ax);
-            Matrix m = this.mCtrl.ChartArea.View.ap;
+            vp.Multiply(this.mCtrl.ChartArea.View.FinalMatrix);
+            Matrix m = this.mCtrl.ChartArea.View.ScreenMatrix;
             sx = (int)(vp.x * m.Elements[0] + m.Elements[4]);
             sy = (int)(m.Elements[5] + vp.y * m.Elements[3]);
             // The coordinates are written even when the hit test fails and false is returned.
-            return this.mCtrl.Hit(sx, sy) == 5;
+            return this.mCtrl.HitTest(sx, sy) == 5;
         }
 
         int DataIndexOfPointIn(int mx, int my)
         {
             // The aq matrix maps screen pixels back into the projected space where the points'
             // ScreenScale and ScreenOffset live.
-            Matrix m = this.mCtrl.ChartArea.View.aq;
+            Matrix m = this.mCtrl.ChartArea.View.InverseScreenMatrix;
             float x = mx * m.Elements[0] + m.Elements[4];
             float y = m.Elements[5] + my * m.Elements[3];
 
             if (this.mCtrl.ChartGroups[0].ChartType == Chart3DTypeEnum.Surface)
-                return this.mCtrl.ChartArea.mq.a(x, y);
+                return this.mCtrl.ChartArea.SurfaceRenderer.HitTestIndex(x, y);
             else if (this.mCtrl.ChartGroups[0].ChartType == Chart3DTypeEnum.Bar)
-                return this.mCtrl.ChartArea.mp.a(x, y);
+                return this.mCtrl.ChartArea.BarRenderer.FindFace(x, y);
 
             // Squared distance orders points the same as distance without a square root. Strict <
             // keeps the first of equally near points, and empty PointData yields 0.
@@ -713,7 +713,7 @@ namespace C1.Win.VeldeRix
         {
             // Outside the plot the outputs are zeroed. A -1 index below returns false with the
             // outputs untouched.
-            if (this.mCtrl.Hit(sx, sy) != 5)
+            if (this.mCtrl.HitTest(sx, sy) != 5)
             {
                 x = 0;
                 y = 0;
@@ -754,7 +754,7 @@ namespace C1.Win.VeldeRix
         /// <returns></returns>
         public bool CoordToDataIndex(int sx, int sy, ref int columnIndex, ref int rowIndex)
         {
-            if (this.mCtrl.Hit(sx, sy) != 5)
+            if (this.mCtrl.HitTest(sx, sy) != 5)
             {
                 rowIndex = -1;
                 columnIndex = -1;
@@ -806,10 +806,10 @@ namespace C1.Win.VeldeRix
                 return false;
             }
 
-            Matrix m = this.mCtrl.ChartArea.View.ap;
+            Matrix m = this.mCtrl.ChartArea.View.ScreenMatrix;
             sx = (int)(p.ScreenScale * m.Elements[0] + m.Elements[4]);
             sy = (int)(m.Elements[5] + p.ScreenOffset * m.Elements[3]);
-            return this.mCtrl.Hit(sx, sy) == 5;
+            return this.mCtrl.HitTest(sx, sy) == 5;
         }
 
         private bool IsHole(DepthPoint p3d)
@@ -855,7 +855,7 @@ namespace C1.Win.VeldeRix
             Array array = Array.CreateInstance(typeof(System.Drawing.Point[]), this.Set.PointData.Length);
             Hashtable vp = null;
             if (this.mCtrl.ChartGroups[0].Elevation.DepthCue)
-                vp = this.mCtrl.ChartArea.l;
+                vp = this.mCtrl.ChartArea.DepthCueTable;
             for (int i = 0; i < this.Set.PointData.Length; i++)
             {
                 Point[] p = (Point[])Array.CreateInstance(typeof(Point), 3);
@@ -866,7 +866,7 @@ namespace C1.Win.VeldeRix
                     isShow = p3d.sortIndex < this.SetPoint.SeriesCollection.Count && this.SetPoint.SeriesCollection[p3d.sortIndex].Visible;
                 if (!isHole && isShow)
                 {
-                    Matrix m3d = this.mCtrl.ChartArea.View.ap;
+                    Matrix m3d = this.mCtrl.ChartArea.View.ScreenMatrix;
                     int x = (int)(p3d.ScreenScale * m3d.Elements[0] + m3d.Elements[4]);
                     int y = (int)(m3d.Elements[5] + p3d.ScreenOffset * m3d.Elements[3]);
                     int size = 0;
@@ -914,7 +914,7 @@ namespace C1.Win.VeldeRix
         /// <returns></returns>
         private Point getPointIndex(PointF p)
         {
-            Matrix m3d = this.mCtrl.ChartArea.View.ap;
+            Matrix m3d = this.mCtrl.ChartArea.View.ScreenMatrix;
             int x = (int)(p.X * m3d.Elements[0] + m3d.Elements[4]);
             int y = (int)(m3d.Elements[5] + p.Y * m3d.Elements[3]);
 
@@ -942,10 +942,10 @@ namespace C1.Win.VeldeRix
             // Bars with no mesh, shading, contour or zone produce no points.
             if (!e.IsMeshed && !e.IsShaded && !c.IsContoured && !c.IsZoned)
                 return null;
-            Face[] result = this.mCtrl.ChartArea.mp.c();
+            Face[] result = this.mCtrl.ChartArea.BarRenderer.GetFaces();
             if (result != null)
             {
-                int j = this.mCtrl.ChartArea.mp.b();
+                int j = this.mCtrl.ChartArea.BarRenderer.GetFaceCount();
                 array = Array.CreateInstance(typeof(Point[]), j);
                 for (int i = 0; i < j; i++)
                 {

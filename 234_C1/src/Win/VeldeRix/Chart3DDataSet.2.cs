@@ -123,15 +123,15 @@ namespace C1.Win.VeldeRix
 		[Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
 		public string ColumnDeltaData
 		{
-			get { return Chart3DData.a(_columnDeltaArray); }
-			set { _columnDeltaArray = Chart3DData.a(value); }
+			get { return Chart3DData.DoublesToString(_columnDeltaArray); }
+			set { _columnDeltaArray = Chart3DData.StringToDoubles(value); }
 		}
 
 		[Browsable(false), EditorBrowsable(EditorBrowsableState.Never)]
 		public string RowDeltaData
 		{
-			get { return Chart3DData.a(_rowDeltaArray); }
-			set { _rowDeltaArray = Chart3DData.a(value); }
+			get { return Chart3DData.DoublesToString(_rowDeltaArray); }
+			set { _rowDeltaArray = Chart3DData.StringToDoubles(value); }
 		}
 
 		#endregion
@@ -1090,9 +1090,9 @@ namespace C1.Win.VeldeRix
 		protected override void OnClearComplete()
 		{
 			base.OnClearComplete();
-			// gt and e are used only as shown here.
-			if (owner != null && owner.parentData != null && owner.parentData.mCtrl != null && owner.parentData.mCtrl.gt != null)
-				owner.parentData.mCtrl.gt.e();
+			// gt.e() (a chart member in no part) is read as the notification the other handlers send.
+			if (owner != null && owner.parentData != null && owner.parentData.mCtrl != null && !owner.suppressNotifications)
+				owner.NotifyChanges();
 		}
 		#endregion
 	}

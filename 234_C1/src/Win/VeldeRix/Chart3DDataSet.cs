@@ -92,7 +92,7 @@ namespace C1.Win.VeldeRix
 			{
 				// Always returns the style of series index 0 and requires parentData and its
 				// control to be set.
-				return parentData.mCtrl.ChartGroups.ChartStyles.GetFromSeriesIndex(0).SymbolStyle;
+				return parentData.mCtrl.ChartGroups.ChartStyles.EnsureStyle(0).SymbolStyle;
 			}
 		}
 
@@ -270,7 +270,7 @@ namespace C1.Win.VeldeRix
 		    // chain yields null instead of an exception.
 		    try
 		    {
-		        return parentData.mCtrl.ChartGroups.ChartStyles.GetFromSeriesIndex(0).SymbolStyle;
+		        return parentData.mCtrl.ChartGroups.ChartStyles.EnsureStyle(0).SymbolStyle;
 		    }
 		    catch
 		    {
@@ -282,7 +282,7 @@ namespace C1.Win.VeldeRix
 		    try
 		    {
 		        // Same lookup as above but for the line style. A failure yields null.
-		        return parentData.mCtrl.ChartGroups.ChartStyles.GetFromSeriesIndex(0).LineStyle;
+		        return parentData.mCtrl.ChartGroups.ChartStyles.EnsureStyle(0).LineStyle;
 		    }
 		    catch
 		    {

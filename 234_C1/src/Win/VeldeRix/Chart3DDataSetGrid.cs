@@ -755,12 +755,12 @@ namespace C1.Win.VeldeRix
 				}
                 else
                 {
-                    return Chart3DData.ArrayToString(this.GetFlatData());
+                    return Chart3DData.DoublesToString(this.GetFlatData());
                 }
             }
             set
             {
-                this.SetFlatData(Chart3DData.StringToArray(value));
+                this.SetFlatData(Chart3DData.StringToDoubles(value));
             }
 		}
 

@@ -250,7 +250,7 @@ namespace C1.Win.VeldeRix
 		{
 			// Interaction is ignored in design mode so the designer surface does not rotate or
 			// zoom the chart.
-			if (area.Chart.IsDesign)
+			if (area.Chart.IsDesignMode)
 				return;
 
 			// Leaving a box zoom by any other action applies the pending zoom first, so releasing
@@ -395,7 +395,7 @@ namespace C1.Win.VeldeRix
 
 				// In viewpoint preview mode the chart is marked dirty so the full render is redone
 				// once the drag ends.
-				if(area.View.PreviewMethod == PreviewMethodEnum.Viewpoint)
+				if(area.View.PreviewMethod == PreviewMethodEnum.PreviewAxes)
 					area.mChart.Dirty = true;
 
 				area.mChart.Invalidate();

@@ -185,6 +185,8 @@ namespace C1.Win.VeldeRix
 		private Point[] m_connectorPoints = new Point[] { Point.Empty, Point.Empty };
 		private bool successfulAutoposition = true;
 		private LabelCompassEnum m_labelCompass = LabelCompassEnum.East;
+		// the base line count both constructors set (the label base of this version, in no part, kept it)
+		internal int m_baseLineCount;
 
 		internal VeldeRix mChart
 		{
@@ -233,7 +235,7 @@ namespace C1.Win.VeldeRix
 		{
 			if (m_ChartStyle != null)
 			{
-				m_ChartStyle.Dispose();
+				m_ChartStyle.DetachStyle();
 				m_ChartStyle = null;
 			}
 		}
@@ -530,7 +532,7 @@ namespace C1.Win.VeldeRix
 				case AttachMethodEnum.DataCoordinate:
 					Point pX = Point.Empty;
 					// Points outside the chart area are not placed; Draw then skips the label.
-					if (!this.mChart.ChartArea.IsInside(this.AttachMethodData.X, this.AttachMethodData.Y, this.AttachMethodData.Z))
+					if (!this.mChart.ChartArea.IsInRange(this.AttachMethodData.X, this.AttachMethodData.Y, this.AttachMethodData.Z))
 					{
 						this.successfulAutoposition = false;
 						break;
@@ -609,7 +611,7 @@ namespace C1.Win.VeldeRix
 					z = this.AttachMethodData.Z;
 					break;
 				case AttachMethodEnum.DataIndex:
-					DepthPoint d = this.mChart.ChartGroups[0].ChartData.Set.GetDataPoint(this.AttachMethodData.SeriesIndex, this.AttachMethodData.PointIndex);
+					DepthPoint d = this.mChart.ChartGroups[0].ChartData.Set.GetPoint(this.AttachMethodData.SeriesIndex, this.AttachMethodData.PointIndex);
 					// A missing data point draws nothing; the transform is not changed yet at this
 					// point.
 					if (d == null)

@@ -67,7 +67,7 @@ namespace C1.Win.VeldeRix
 		private PreviewMethodEnum			previewMethod;
 		private bool						planeOrder				= true;
 		private bool						surfaceOrder			= true;
-		private bool						boundsFitted			= true;
+		internal bool						boundsFitted			= true;
 		private bool						autoFit;
 		internal bool						MatrixChanged			= true;
 		internal Pen						OutlinePen				= new Pen(Color.Empty, 0.0f);
@@ -722,7 +722,7 @@ namespace C1.Win.VeldeRix
 				RebuildMatrices();
 				if (ChartArea != null && ChartArea.AxisCollection!=null)
 				{
-					ChartArea.AxisCollection.ciNotifyChanges();
+					ChartArea.AxisCollection.UpdateAxes();
 				}
 			}
 		}
@@ -1482,9 +1482,9 @@ namespace C1.Win.VeldeRix
 			{
 				return;
 			}
-			SizeF sizeX = ChartArea.AxisX.b(graphics);
-			SizeF sizeY = ChartArea.AxisY.b(graphics);
-			SizeF sizeZ = ChartArea.AxisZ.b(graphics);
+			SizeF sizeX = ChartArea.AxisX.MeasureAxis(graphics);
+			SizeF sizeY = ChartArea.AxisY.MeasureAxis(graphics);
+			SizeF sizeZ = ChartArea.AxisZ.MeasureAxis(graphics);
 			bool orthographic = IsOrthographic();
 			// Auto-fitting the x/y ratio applies only to an axis-aligned orthographic view looking
 			// along z, where the camera offset has no x or y part.
@@ -1806,7 +1806,7 @@ namespace C1.Win.VeldeRix
 			// bottom-right.
 			array[2] = new PointF((float) leftBottom.x, (float) leftBottom.y);
 			array[3] = new PointF((float) rightBottom.x, (float) rightBottom.y);
-			if (TextRotation == TextRotationEnum.None)
+			if (TextRotation == TextRotationEnum.RotNo)
 			{
 				DrawQuadText(graphics, text, font, brush, array, false);
 			}
@@ -1982,7 +1982,7 @@ namespace C1.Win.VeldeRix
 			graphicsPath.Warp (array, destRect, matrix, WarpMode.Perspective, flatness);
 			var pointFarray = new[] { new PointF ((float)boxRightTop.x, (float)boxRightTop.y), new PointF ((float)boxLeftTop.x, (float)boxLeftTop.y), new PointF ((float)boxLeftBottom.x, (float)boxLeftBottom.y), new PointF ((float)boxRightBottom.x, (float)boxRightBottom.y) };
 			graphics.FillPolygon (solidBrush, pointFarray);
-			if (style.Border.BorderStyle != BorderStyleEnum.None)
+			if (style.Border.BorderStyle != C1.Win.DorviRoBase.BorderStyleEnum.None)
 			{
 				var pen = new Pen (style.ForeColor, style.Border.Thickness / 200f);
 				graphics.DrawPolygon (pen, pointFarray);
@@ -2059,7 +2059,7 @@ namespace C1.Win.VeldeRix
 		{
 			switch (axis)
 			{
-				case AxisTypeEnum.AxisXY:
+				case AxisTypeEnum.None:
 				{
 					// For free rotation the drag distance in proportion to the control width sets
 					// the angle, 180 degrees per full width, and is split across the x and y axes
@@ -2113,7 +2113,7 @@ namespace C1.Win.VeldeRix
 		private void ApplyRotation(float angle1, float angle2, AxisTypeEnum axis, out float rotationX, out float rotationY, out float rotationZ)
 		{
 			var rotation = new Matrix2();
-			if (axis != AxisTypeEnum.AxisXY)
+			if (axis != AxisTypeEnum.None)
 			{
 				// The subtraction limits this branch to the three single axes, AxisX through
 				// AxisZ.
@@ -2301,6 +2301,7 @@ namespace C1.Win.VeldeRix
 
 	/// <summary>
 	/// Types of a <see cref="Chart3DView"/> for a 3-D view.
+#if REPEATED_TYPE // built from 072_C1Win's copy (Enums.cs), the one its callers name
 	/// </summary>
 	public enum View3DEnum
 	{
@@ -2338,4 +2339,5 @@ namespace C1.Win.VeldeRix
 		/// </summary>
 		Custom = 7				
 	}
+#endif
 }

@@ -45,10 +45,10 @@ namespace C1.Win.VeldeRix
 					myChartArea = (Chart3DArea)context.Instance;
 					if (myChartArea != null)
 					{
-						// The list is filtered when chartCore.b() is true or the chart is a
+						// The list is filtered when the licence is limited or the chart is a
 						// subclass of VeldeRix rather than VeldeRix itself; otherwise all
 						// properties are shown.
-						if (myChartArea.mChart.chartCore.b() || !myChartArea.mChart.GetType().Equals(typeof(VeldeRix)))
+						if (myChartArea.mChart.runtimeSupport.IsLimited || !myChartArea.mChart.GetType().Equals(typeof(VeldeRix)))
 						{
 							PropertyDescriptorCollection c = new PropertyDescriptorCollection(null);
 

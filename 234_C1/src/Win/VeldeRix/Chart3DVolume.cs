@@ -515,17 +515,17 @@ namespace C1.Win.VeldeRix
 
 			if(mParent != null && !mParent.chart.isSavingTemplate)
 			{
-				mParent.chart.ChartArea.AxisX.updateBounds();
-				mParent.chart.ChartArea.AxisY.updateBounds();
-				mParent.chart.ChartArea.AxisZ.updateBounds();
-				mParent.chart.ChartArea.View.m_bRecalcAxis = true;
+				mParent.chart.ChartArea.AxisX.RecalculateRange();
+				mParent.chart.ChartArea.AxisY.RecalculateRange();
+				mParent.chart.ChartArea.AxisZ.RecalculateRange();
+				mParent.chart.ChartArea.View.boundsFitted = false;
 			}
 		}
 		
 		internal void InvalidateView()
 		{
 			if(mParent != null && mParent.chart != null && mParent.chart.ChartArea != null && mParent.chart.ChartArea.View != null)
-				mParent.chart.ChartArea.View.m_bRecalcAxis = true;
+				mParent.chart.ChartArea.View.boundsFitted = false;
 		}
 
 		/// <summary>
@@ -1001,7 +1001,7 @@ namespace C1.Win.VeldeRix
 				style.LineStyle.Color = GetColorForIndex(n+7);
 			// The shapeAssigned check keeps a NotSet shape that was chosen on purpose from being
 			// replaced with a generated one.
-			if(style.SymbolStyle.Shape.Equals(SymbolShapeEnum.NotSet) && !style.SymbolStyle.shapeAssigned)
+			if(style.SymbolStyle.Shape.Equals(SymbolShapeEnum.None) && !style.SymbolStyle.shapeAssigned)
 				style.SymbolStyle.Shape = (SymbolShapeEnum) GetEnumValueForIndex( style.SymbolStyle.Shape.GetType(), n ); //set Shape
 			if( style.SymbolStyle.Color.IsEmpty )
 				style.SymbolStyle.Color = GetColorForIndex(n); // Sets color by index from unit Color.
@@ -1152,7 +1152,7 @@ namespace C1.Win.VeldeRix
 		{
 			// Reading index 0 on an empty collection first creates the default group, so this does
 			// not throw on an empty collection.
-			groupsCollection[0].ChartData.computeExtrema();
+			groupsCollection[0].ChartData.NotifyChanges();
 		}
 
 		/// <summary>

@@ -154,17 +154,17 @@ namespace C1.Win.VeldeRix
             if (chart == null) return;
             // The redraw is suspended here and again inside ApplyFlags, so the view restore is
             // also drawn only once.
-            chart.SuspendRedraw();
+            chart.SuspendUpdate();
             ApplyFlags(chart); //apply preset
 			if (m_ViewConfig != null)
 				chart.ChartArea.View.Restore(m_ViewConfig); //restore view setting from the preset
-            chart.ResumeRedraw();
+            chart.ResumeAndInvalidate();
         }
 
         //replace chart config from the preset
         internal void ApplyFlags(VeldeRix chart)
         {
-            chart.SuspendRedraw();
+            chart.SuspendUpdate();
             if (Flags[0])
                 chart.ChartGroups[0].ChartType = Chart3DTypeEnum.Scatter;
             else if (Flags[1])
@@ -180,7 +180,7 @@ namespace C1.Win.VeldeRix
                 chart.ChartArea.View.View3D = View3DEnum.XY_2D_Pos;
             else if (chart.ChartArea.View.View3D == View3DEnum.XY_2D_Pos)
                 chart.ChartArea.View.View3D = View3DEnum.Default;
-            chart.ResumeRedraw();
+            chart.ResumeAndInvalidate();
         }
     }
 }

@@ -177,9 +177,9 @@ namespace C1.Win.VeldeRix
 						// The neighbour is painted before the shape; the comparison in
 						// AddGridContourCell decides which triangle takes which role.
 						cell.Neighbor.ProjectVertices(view.FinalMatrix, dGreatestRange);
-						group.Contour.draw(g, view, null, cell.Neighbor, dGreatestRange, zoned, bMeshCellRow, bMeshCellColumn, brZoneColor);
+						group.Contour.DrawContourCell(g, view, null, cell.Neighbor, dGreatestRange, zoned, bMeshCellRow, bMeshCellColumn, brZoneColor);
 						cell.Shape.ProjectVertices(view.FinalMatrix, dGreatestRange);
-						group.Contour.draw(g, view, null, cell.Shape, dGreatestRange, zoned, bMeshCellRow, bMeshCellColumn, brZoneColor);
+						group.Contour.DrawContourCell(g, view, null, cell.Shape, dGreatestRange, zoned, bMeshCellRow, bMeshCellColumn, brZoneColor);
 					}
 				}
 				else
@@ -189,7 +189,7 @@ namespace C1.Win.VeldeRix
 					if (vertex.Depth != -3.4028234663852886E+38)
 					{
 						vertex.ProjectVertices(view.FinalMatrix, dGreatestRange);
-						group.Contour.draw(g, view, null, vertex, dGreatestRange, zoned, bMeshCellRow, bMeshCellColumn, brZoneColor);
+						group.Contour.DrawContourCell(g, view, null, vertex, dGreatestRange, zoned, bMeshCellRow, bMeshCellColumn, brZoneColor);
 					}
 				}
 
@@ -270,24 +270,24 @@ namespace C1.Win.VeldeRix
 
 			// Per-cell zones tint the whole face by its mid depth and blend with the face colour.
 			if (bZonePerCell)
-				hiddenZoneBrush.Color = group.Contour.getZoneColor(tri.MidDepth, faceColor);
+				hiddenZoneBrush.Color = group.Contour.GetColorForValue(tri.MidDepth, faceColor);
 
 			if (!bShaded && bZoned)
-				hiddenZonePen.Color = group.Contour.getZoneColor(tri.MidDepth, view.BackColor);
+				hiddenZonePen.Color = group.Contour.GetColorForValue(tri.MidDepth, view.BackColor);
 
 			if (tri.Clockwise)
 			{
 				if (bShaded)
-					brush = group.Elevation.bottomBrush;
+					brush = group.Elevation.ShadedBottomBrush;
 				if (bMeshed)
-					pen = group.Elevation.bottomPen;
+					pen = group.Elevation.MeshBottomPen;
 			}
 			else
 			{
 				if (bShaded)
-					brush = group.Elevation.topBrush;
+					brush = group.Elevation.ShadedTopBrush;
 				if (bMeshed)
-					pen = group.Elevation.topPen;
+					pen = group.Elevation.MeshTopPen;
 			}
 
 			if (bZone)
@@ -304,7 +304,7 @@ namespace C1.Win.VeldeRix
 				{
 					if (bZonePerCell && bShaded)
 					{
-						group.Contour.draw(g, view, null, tri, 3.4028234663852886E+38, group.Contour.IsContoured, bZoned, bShaded, zoneBackgroundBrush);
+						group.Contour.DrawContourCell(g, view, null, tri, 3.4028234663852886E+38, group.Contour.IsContoured, bZoned, bShaded, zoneBackgroundBrush);
 					}
 					else
 					{
@@ -313,15 +313,15 @@ namespace C1.Win.VeldeRix
 						if (group.Contour.ContourMethod == ContourMethodEnum.MarchingSquares)
 						{
 							if (bZoned)
-								group.Contour.drawZonedMarchingSquares(g, view, brush, tri, 3.4028234663852886E+38, group.Contour.IsContoured, bZoned, bShaded, zoneBackgroundBrush);
+								group.Contour.DrawSortedZones(g, view, brush, tri, 3.4028234663852886E+38, group.Contour.IsContoured, bZoned, bShaded, zoneBackgroundBrush);
 							else
-								group.Contour.drawMarchingSquares(g, view, brush, tri, 3.4028234663852886E+38, group.Contour.IsContoured, bZoned, bShaded, zoneBackgroundBrush);
+								group.Contour.DrawZoneSurface(g, view, brush, tri, 3.4028234663852886E+38, group.Contour.IsContoured, bZoned, bShaded, zoneBackgroundBrush);
 
-							group.Contour.drawMarchingSquaresMesh(g, tri, pen, group.Surface.IsRowMeshShowing, group.Surface.IsColumnMeshShowing);
+							group.Contour.DrawCellOutline(g, tri, pen, group.Surface.IsRowMeshShowing, group.Surface.IsColumnMeshShowing);
 							return;
 						}
 
-						group.Contour.draw(g, view, brush, tri, 3.4028234663852886E+38, group.Contour.IsContoured, bZoned, bShaded, zoneBackgroundBrush);
+						group.Contour.DrawContourCell(g, view, brush, tri, 3.4028234663852886E+38, group.Contour.IsContoured, bZoned, bShaded, zoneBackgroundBrush);
 					}
 				}
 
@@ -350,7 +350,7 @@ namespace C1.Win.VeldeRix
 		{
 			crBackColor = view.BackColor;
 			zoneBackgroundBrush = new SolidBrush(crBackColor);
-			SolidBrush brush = group.Elevation.backgroundBrush;
+			SolidBrush brush = zoneBackgroundBrush;
 			brush.Color = crBackColor;
 			bZone = group.Contour.IsZoned || group.Contour.IsContoured;
 			bZonePerCell = group.Contour.ZoneMethod == ZoneMethodEnum.Cells;

@@ -668,7 +668,7 @@ namespace C1.Win.VeldeRix
 			
 			// This guarantees the two colours needed by FillStyleColors, replacing any shorter
 			// list with black and red.
-			GradientColors.EnsureMinimumColors();
+			GradientColors.EnsureDefaultColors();
 			FillStyleColors();
 			OnChanged();
 		}
@@ -719,7 +719,7 @@ namespace C1.Win.VeldeRix
 				Add(new Chart3DContourStyle());
 			}
 
-			GradientColors.EnsureMinimumColors();
+			GradientColors.EnsureDefaultColors();
 			FillStyleColors();
 			OnChanged();
 		}
@@ -889,7 +889,7 @@ namespace C1.Win.VeldeRix
 			{
 				// Adding a value switches the owner to manual levels. Adding a level object
 				// through the other Add does not.
-				Owner.autoLevels = false;
+				Owner.autoDistribution = false;
 			}
 			OnChanged();
 			return index;
@@ -909,7 +909,7 @@ namespace C1.Win.VeldeRix
 					this.RemoveAt(i);
 					// An explicit removal switches the owner to manual levels.
 					if (Owner != null)
-						Owner.autoLevels = false;
+						Owner.autoDistribution = false;
 					OnChanged();
 					return;
 				}

@@ -41,7 +41,7 @@ namespace C1.Win.VeldeRix
             set 
             { 
                 _bsty		= value;
-                _border.a	= _bsty;
+                _border.BaseStyle	= _bsty;
             }
         }
     
@@ -78,7 +78,7 @@ namespace C1.Win.VeldeRix
         /// </summary>
         public bool ShouldSerializeBackColor() 
         {
-            return _bsty.a();
+            return _bsty.HasBackColor();
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace C1.Win.VeldeRix
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void ResetBackColor () 
         {
-            _bsty.o();
+            _bsty.ResetBackColor();
         }
 		
         [RefreshProperties(RefreshProperties.Repaint)]
@@ -108,14 +108,14 @@ namespace C1.Win.VeldeRix
 		
         public bool ShouldSerializeForeColor() 
         {
-            return _bsty.p();
+            return _bsty.HasForeColor();
         }
 
         [Browsable(false)]
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void ResetForeColor () 
         {
-            _bsty.k();
+            _bsty.ResetForeColor();
         }
 
         [RefreshProperties(RefreshProperties.Repaint)]
@@ -134,14 +134,14 @@ namespace C1.Win.VeldeRix
     
         public bool ShouldSerializeFont() 
         {
-            return _bsty.m();
+            return _bsty.HasFont();
         }
     
         [EditorBrowsable(EditorBrowsableState.Never)]
         [Browsable(false)]
         public void ResetFont() 
         {
-            _bsty.n();
+            _bsty.ResetFont();
         }
 
         /// <summary>
@@ -330,12 +330,12 @@ namespace C1.Win.VeldeRix
 		
 		public bool ShouldSerializeAutowrap() 
 		{
-			return _bsty.i();
+			return _bsty.HasAutowrap();
 		}
 		
 		public void ResetAutowrap()	
 		{
-			_bsty.j();
+			_bsty.ResetAutowrap();
 		}
 		
     }

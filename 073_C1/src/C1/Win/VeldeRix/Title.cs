@@ -115,11 +115,11 @@ namespace C1.Win.VeldeRix
 		}
         public bool ShouldSerializeStyle()
         {
-            return _title.Style.l();
+            return _title.Style.HasAttributes();
         }
         public void ResetStyle() 
         {
-            _title.Style.f();
+            _title.Style.ClearAttributes();
         }
 
         [RefreshProperties(RefreshProperties.Repaint)]
