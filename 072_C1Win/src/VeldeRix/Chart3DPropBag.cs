@@ -542,9 +542,9 @@ namespace C1.Win.VeldeRix
 		#region private data
 		protected string m_text;
 		protected Point m_location;
-		protected Point m_locationDefault;
+		protected Point m_locationDefault = new Point(-1, -1); // the DefaultValue below: a default is not written, so a loaded rect starts here
 		protected Size m_size;
-		protected Size m_sizeDefault;
+		protected Size m_sizeDefault = new Size(-1, -1);
 		internal bool m_visible;
 		protected CompassEnum m_compass;
 		#endregion

@@ -930,7 +930,7 @@ namespace C1.Win.VeldeRix
 			_designer = true;
 			try
 			{
-				return ChartDesigner.RunWizard(this);
+				return ChartDesigner.ShowWizard(this);
 			}
 			finally
 			{
@@ -951,7 +951,7 @@ namespace C1.Win.VeldeRix
 			_designer = true;
 			try
 			{
-				return ChartDesigner.RunWizard(this, designer);
+				return ChartDesigner.ShowWizard(this);
 			}
 			finally
 			{
@@ -966,7 +966,7 @@ namespace C1.Win.VeldeRix
 			_designer = true;
 			try
 			{
-				return ChartDesigner.RunProps(this, null);
+				return ChartDesigner.ShowChartProperties(this);
 			}
 			finally
 			{
@@ -985,7 +985,7 @@ namespace C1.Win.VeldeRix
 			_designer = true;
 			try
 			{
-				return ChartDesigner.RunProps(this, designer);
+				return ChartDesigner.ShowChartProperties(this);
 			}
 			finally
 			{

@@ -472,7 +472,7 @@ namespace C1.Win.VeldeRix
 						// the dialog.
 						bool repaint = view.ChartArea.mChart.Repaint;
 						// Opens the chart wizard; the 2 is passed to the wizard as it stands.
-						edSvc.ShowDialog((Form)ChartDesigner.CreateWizard(view.ChartArea.mChart, 2));
+						edSvc.ShowDialog((Form)ChartDesigner.CreateWizardAt(view.ChartArea.mChart, 2));
 						// Refreshes the property grid so values changed by the wizard are shown.
 						if (context != null) context.OnComponentChanged();
 						view.ChartArea.mChart.Repaint = repaint;

@@ -27,10 +27,10 @@ namespace C1.Win.VeldeRix
 
             
             OpenFileDialog openFileDialog = new OpenFileDialog();
-            openFileDialog.Filter = ResourceStrings.a("Chart3D xml files(*.chart3dxml)|*.chart3dxml|All files (*.*)|*.*");
+            openFileDialog.Filter = C1.Util.Localization.LocalizationManager.GetString("Chart3D xml files(*.chart3dxml)|*.chart3dxml|All files (*.*)|*.*");
             openFileDialog.FilterIndex = 1;
             openFileDialog.RestoreDirectory = true;
-            openFileDialog.Title = ResourceStrings.a( ResourceStrings.a("Load chart description from file"));    
+            openFileDialog.Title = C1.Util.Localization.LocalizationManager.GetString( C1.Util.Localization.LocalizationManager.GetString("Load chart description from file"));    
             if (openFileDialog.ShowDialog() == DialogResult.OK)
             {
                 // Loading replaces the whole chart description, so NotifyChange tells the host to
@@ -53,10 +53,10 @@ namespace C1.Win.VeldeRix
 
             
             SaveFileDialog saveFileDialog = new SaveFileDialog();
-            saveFileDialog.Filter = ResourceStrings.a("Chart3D xml files(*.chart3dxml)|*.chart3dxml|All files (*.*)|*.*");
+            saveFileDialog.Filter = C1.Util.Localization.LocalizationManager.GetString("Chart3D xml files(*.chart3dxml)|*.chart3dxml|All files (*.*)|*.*");
             saveFileDialog.FilterIndex = 1;
             saveFileDialog.RestoreDirectory = true;
-            saveFileDialog.Title = ResourceStrings.a( ResourceStrings.a("Save chart description to file"));    
+            saveFileDialog.Title = C1.Util.Localization.LocalizationManager.GetString( C1.Util.Localization.LocalizationManager.GetString("Save chart description to file"));    
             if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
                 ctrl.SaveChartToFile(saveFileDialog.FileName);
@@ -72,7 +72,7 @@ namespace C1.Win.VeldeRix
             ChartSnapshot props = new ChartSnapshot(ctrl);                        
             Chart3DWizard chartDsgn = new Chart3DWizard();
             chartDsgn.Props = props;
-            DialogResult result = chartDsgn.m();
+            DialogResult result = chartDsgn.RunWizard();
             return result;
         }
 
@@ -82,7 +82,7 @@ namespace C1.Win.VeldeRix
             ChartSnapshot props = new ChartSnapshot(ctrl);
             chartDsgn.Props = props;
             
-            DialogResult result = chartDsgn.o();
+            DialogResult result = chartDsgn.RunDialog();
             return result;
         }
 
@@ -103,7 +103,7 @@ namespace C1.Win.VeldeRix
         /// </summary>
         bool ShowDeletionMessage()
         {
-            DialogResult dr = System.Windows.Forms.MessageBox.Show(ResourceStrings.a("Current data will be lost. Continue?"), ResourceStrings.a("Warning"),
+            DialogResult dr = System.Windows.Forms.MessageBox.Show(C1.Util.Localization.LocalizationManager.GetString("Current data will be lost. Continue?"), C1.Util.Localization.LocalizationManager.GetString("Warning"),
                 MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
             bool b = (dr == DialogResult.Yes);
             return b;
@@ -142,7 +142,7 @@ namespace C1.Win.VeldeRix
             {
                 ctrl.Reset();
 
-                ctrl.ChartGroups.b();
+                ctrl.ChartGroups.ChartGroupsCollection.EnsureDefaultGroup(); ctrl.ChartGroups[0].ChartData.CreateSampleData();
 
                 NotifyChange();
             }            
@@ -150,7 +150,7 @@ namespace C1.Win.VeldeRix
 
         void showAboutFromDesigner(object sender, EventArgs e)
         {
-            ProviderInfo.a(this);
+            C1.Util.Licensing.ProviderInfo.ShowAboutBox(this);
         }
 
         void showChartWizardFromDesigner(object sender, EventArgs e)
@@ -225,13 +225,13 @@ namespace C1.Win.VeldeRix
             // Reads the product name from the assembly attribute for the About verb caption; this
             // throws if that attribute is absent.
             string str_product = ((AssemblyProductAttribute)System.Attribute.GetCustomAttribute(Assembly.GetAssembly(typeof(ProviderInfo)),typeof(AssemblyProductAttribute))).Product;
-            this.Verbs.Add(new DesignerVerb(string.Format(ResourceStrings.a("About {0}..."), str_product), new EventHandler(this.showAboutFromDesigner)));
-            this.Verbs.Add(new DesignerVerb(ResourceStrings.a("Chart3D Wizard... "), new EventHandler(this.showChartWizardFromDesigner)));            
-            this.Verbs.Add(new DesignerVerb(ResourceStrings.a("Load Chart... "), new EventHandler(this.veldeRixLoadChartFromDesigner)));            
-            this.Verbs.Add(new DesignerVerb(ResourceStrings.a("Save Chart... "), new EventHandler(this.veldeRixSaveChartFromDesigner)));            
-            this.Verbs.Add(new DesignerVerb(ResourceStrings.a("Chart Properties... "), new EventHandler(this.showChartPropertiesFromDesigner)));
-            this.Verbs.Add(new DesignerVerb(ResourceStrings.a("Reset Chart..."), new EventHandler(this.resetChart3DFromDesigner)));
-            this.Verbs.Add(new DesignerVerb(ResourceStrings.a( "Reset To Default Chart..."), new EventHandler(this.resetData3DFromDesigner)));
+            this.Verbs.Add(new DesignerVerb(string.Format(C1.Util.Localization.LocalizationManager.GetString("About {0}..."), str_product), new EventHandler(this.showAboutFromDesigner)));
+            this.Verbs.Add(new DesignerVerb(C1.Util.Localization.LocalizationManager.GetString("Chart3D Wizard... "), new EventHandler(this.showChartWizardFromDesigner)));            
+            this.Verbs.Add(new DesignerVerb(C1.Util.Localization.LocalizationManager.GetString("Load Chart... "), new EventHandler(this.veldeRixLoadChartFromDesigner)));            
+            this.Verbs.Add(new DesignerVerb(C1.Util.Localization.LocalizationManager.GetString("Save Chart... "), new EventHandler(this.veldeRixSaveChartFromDesigner)));            
+            this.Verbs.Add(new DesignerVerb(C1.Util.Localization.LocalizationManager.GetString("Chart Properties... "), new EventHandler(this.showChartPropertiesFromDesigner)));
+            this.Verbs.Add(new DesignerVerb(C1.Util.Localization.LocalizationManager.GetString("Reset Chart..."), new EventHandler(this.resetChart3DFromDesigner)));
+            this.Verbs.Add(new DesignerVerb(C1.Util.Localization.LocalizationManager.GetString( "Reset To Default Chart..."), new EventHandler(this.resetData3DFromDesigner)));
 
 
             // The ChartChanged handler is attached only on runtime major version 2 or higher;

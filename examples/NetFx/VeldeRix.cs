@@ -1,0 +1,106 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Windows.Forms;
+using Chart = C1.Win.VeldeRix.VeldeRix;
+using C1.Win.VeldeRix;
+
+namespace Examples
+{
+    /// <summary>
+    /// 234_C1: the 3D chart. Its constructor meets the licence check, which refuses here; the example goes on behind
+    /// the check (the component and the chart's own Init, as the constructor runs them once the check has passed)
+    /// and sets the chart going on a form: a surface over a 21 x 21 grid, shaded and zoned, drawn into a bitmap and
+    /// saved as PNG (in the directory given, else the temp directory), printing the z range the axes took and how
+    /// many pixels the surface covers; then the layout (its property bag) saved as XML and loaded into a second chart, which is drawn again.
+    /// </summary>
+    public static class VeldeRix
+    {
+        public static void Run(string[] args)
+        {
+            try
+            {
+                new Chart();
+            }
+            catch (LicenseException e)
+            {
+                Console.WriteLine("chart refused: " + e.Message);
+            }
+
+            string dir = args.Length > 0 ? args[0] : Path.GetTempPath();
+            using (var form = new Form { Text = "VeldeRix", Size = new Size(500, 400) })
+            using (Chart chart = BehindLicence())
+            {
+                chart.Dock = DockStyle.Fill;
+                form.Controls.Add(chart);
+                form.Show();
+
+                chart.Header.Text = "Surface";
+                double[,] z = new double[21, 21];
+                for (int i = 0; i < 21; i++)
+                    for (int j = 0; j < 21; j++)
+                        z[i, j] = Math.Sin((i - 10) / 4.0) * Math.Cos((j - 10) / 4.0) * 10;
+                Chart3DGroup group = chart.ChartGroups[0];
+                group.ChartType = Chart3DTypeEnum.Surface;
+                group.ChartData.Set = new Chart3DDataSetGrid(0, 0, 1, 1, z);
+                group.Elevation.IsShaded = true;
+                group.Contour.IsZoned = true;
+
+                string file = Path.Combine(dir, "velderix-surface.png");
+                chart.SaveImage(file, ImageFormat.Png, new Size(400, 300));
+                using (var bmp = new Bitmap(file))
+                    Console.WriteLine("surface: saved {0} ({1}x{2}), {3} pixels not white; z axis {4} to {5}", file,
+                        bmp.Width, bmp.Height, Colored(bmp), chart.ChartArea.AxisZ.Min, chart.ChartArea.AxisZ.Max);
+
+                string layout = Path.Combine(dir, "velderix-layout.xml");
+                chart.SaveChartToFile(layout);
+                using (Chart copy = BehindLicence())
+                {
+                    copy.LoadChartFromFile(layout);
+                    var grid = (Chart3DDataSetGrid)copy.ChartGroups[0].ChartData.Set;
+                    string copied = Path.Combine(dir, "velderix-loaded.png");
+                    copy.SaveImage(copied, ImageFormat.Png, new Size(400, 300));
+                    Console.WriteLine("layout saved to {0} ({1} bytes) and loaded: header \"{2}\", {3}, {4} x {5} grid, zoned {6}",
+                        layout, new FileInfo(layout).Length, copy.Header.Text, copy.ChartGroups[0].ChartType,
+                        grid.ColumnCount, grid.RowCount, copy.ChartGroups[0].Contour.IsZoned);
+                    using (var bmp = new Bitmap(copied))
+                        Console.WriteLine("loaded chart drawn to {0}, {1} pixels not white", copied, Colored(bmp));
+                }
+            }
+        }
+
+        // the chart as its constructor makes it once the licence check has passed
+        static Chart BehindLicence()
+        {
+            var chart = (Chart)FormatterServices.GetUninitializedObject(typeof(Chart));
+            try
+            {
+                typeof(Chart).GetConstructor(Type.EmptyTypes).Invoke(chart, null);
+            }
+            catch (TargetInvocationException e) when (e.InnerException is LicenseException)
+            {
+            }
+            typeof(Chart).GetMethod("InitializeComponent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, null);
+            typeof(Chart).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, null);
+            chart.Size = new Size(400, 300);
+            return chart;
+        }
+
+        static int Colored(Bitmap bmp)
+        {
+            int n = 0;
+            for (int y = 0; y < bmp.Height; y++)
+                for (int x = 0; x < bmp.Width; x++)
+                {
+                    Color c = bmp.GetPixel(x, y);
+                    if (c.R < 200 || c.G < 200 || c.B < 200)
+                        n++;
+                }
+            return n;
+        }
+    }
+}

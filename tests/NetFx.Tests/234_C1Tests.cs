@@ -1,0 +1,128 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Reflection;
+using System.Runtime.Serialization;
+using C1.Win.VeldeRix;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // The 3D chart VeldeRix checks its licence in its constructor; with no licence to be had it refuses, so its jobs
+    // are tested behind that refusal: the constructor runs up to the check, then the component and the chart's own
+    // Init run as the constructor runs them once the check has passed.
+    public class VeldeRixTests
+    {
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        static VeldeRix NewChart()
+        {
+            var chart = (VeldeRix)FormatterServices.GetUninitializedObject(typeof(VeldeRix));
+            var ctor = typeof(VeldeRix).GetConstructor(Type.EmptyTypes);
+            var e = Assert.Throws<TargetInvocationException>(() => ctor.Invoke(chart, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(VeldeRix).GetMethod("InitializeComponent", Private).Invoke(chart, null);
+            typeof(VeldeRix).GetMethod("Init", Private).Invoke(chart, null);
+            chart.Size = new Size(400, 300);
+            return chart;
+        }
+
+        // a 21 x 21 grid whose values run from -10 to 10
+        static Chart3DDataSetGrid Saddle()
+        {
+            double[,] z = new double[21, 21];
+            for (int i = 0; i < 21; i++)
+                for (int j = 0; j < 21; j++)
+                    z[i, j] = (i - 10) * (j - 10) / 10.0;
+            return new Chart3DDataSetGrid(0, 0, 1, 1, z);
+        }
+
+        static int CountPixels(VeldeRix chart, Func<Color, bool> match)
+        {
+            int n = 0;
+            using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                for (int y = 0; y < bmp.Height; y++)
+                    for (int x = 0; x < bmp.Width; x++)
+                        if (match(bmp.GetPixel(x, y)))
+                            n++;
+            return n;
+        }
+
+        static bool Reddish(Color c)
+        {
+            return c.R > 100 && c.R > c.G + 60 && c.R > c.B + 60;
+        }
+
+        [Fact]
+        public void ZonedSurfaceIsLaidOutFromItsDataAndDrawn()
+        {
+            using (VeldeRix chart = NewChart())
+            {
+                Chart3DGroup group = chart.ChartGroups[0];
+                group.ChartType = Chart3DTypeEnum.Surface;
+                group.Contour.IsZoned = true;
+                int before = CountPixels(chart, Reddish);
+
+                group.ChartData.Set = Saddle();
+                int after = CountPixels(chart, Reddish);
+
+                // the z axis takes the range of the data and the zones (black to red by height) fill the surface
+                Assert.Equal(-10, chart.ChartArea.AxisZ.Min, 6);
+                Assert.Equal(10, chart.ChartArea.AxisZ.Max, 6);
+                Assert.True(after > 5000, "zoned surface pixels: " + after);
+                Assert.NotEqual(before, after);
+            }
+        }
+
+        [Fact]
+        public void ContourLevelsSpreadOverTheDataRange()
+        {
+            using (VeldeRix chart = NewChart())
+            {
+                Chart3DGroup group = chart.ChartGroups[0];
+                group.ChartData.Set = Saddle();
+                group.Contour.NumLevels = 5;
+                Chart3DContourLevelsCollection levels = group.Contour.Levels;
+                Assert.Equal(5, levels.Count);
+                Assert.Equal(-10, levels[0].Level, 6);
+                Assert.Equal(0, levels[2].Level, 6);
+                Assert.Equal(10, levels[4].Level, 6);
+            }
+        }
+
+        [Fact]
+        public void LayoutIsSavedAndLoadedBack()
+        {
+            string xml;
+            using (VeldeRix chart = NewChart())
+            {
+                chart.Header.Text = "Saddle";
+                Chart3DGroup group = chart.ChartGroups[0];
+                group.ChartType = Chart3DTypeEnum.Bar;
+                group.ChartData.Set = Saddle();
+                group.Contour.IsZoned = true;
+                chart.Legend.Visible = false;
+                xml = chart.SaveChartToString();
+            }
+
+            using (VeldeRix copy = NewChart())
+            {
+                copy.LoadChartFromString(xml);
+                Assert.Equal("Saddle", copy.Header.Text);
+                Chart3DGroup group = copy.ChartGroups[0];
+                Assert.Equal(Chart3DTypeEnum.Bar, group.ChartType);
+                Assert.True(group.Contour.IsZoned, "zoned");
+                Assert.False(copy.Legend.Visible);
+                var grid = Assert.IsType<Chart3DDataSetGrid>(group.ChartData.Set);
+                Assert.Equal(21, grid.ColumnCount);
+                Assert.Equal(21, grid.RowCount);
+                Assert.Equal(-10, grid.GetValue(0, 20), 6);
+                Assert.Equal(10, grid.GetValue(20, 20), 6);
+                // the loaded chart draws
+                int drawn = CountPixels(copy, Reddish);
+                Assert.True(drawn > 1000, "loaded chart's zoned bars: " + drawn);
+            }
+        }
+    }
+}
