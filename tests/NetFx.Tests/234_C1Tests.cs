@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Reflection;
@@ -123,6 +125,43 @@ namespace NetFx.Tests
                 int drawn = CountPixels(copy, Reddish);
                 Assert.True(drawn > 1000, "loaded chart's zoned bars: " + drawn);
             }
+        }
+        // the chart wizard (ShowWizard, as the designer's verb opens it): the options picked on its first tab are
+        // applied to the chart on OK; on Cancel the chart keeps its type
+        [Fact]
+        public void WizardAppliesTheChosenOptionsOnOK()
+        {
+            using (VeldeRix chart = NewChart())
+            {
+                chart.ChartGroups[0].ChartData.Set = Saddle();
+                Assert.Equal(DialogResult.Cancel, Answer(chart, "Bar chart", DialogResult.Cancel));
+                Assert.Equal(Chart3DTypeEnum.Surface, chart.ChartGroups[0].ChartType);
+
+                Assert.Equal(DialogResult.OK, Answer(chart, "Bar chart", DialogResult.OK));
+                Assert.Equal(Chart3DTypeEnum.Bar, chart.ChartGroups[0].ChartType);
+                Assert.False(chart.ChartGroups[0].Contour.IsZoned);
+            }
+        }
+
+        // opens the wizard (modal), checks the option with the given text and closes it with the given result
+        static DialogResult Answer(VeldeRix chart, string option, DialogResult answer)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                Form wizard = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                if (wizard == null)
+                    return;
+                timer.Stop();
+                foreach (Control page in wizard.Controls.OfType<TabControl>().Single().TabPages)
+                    foreach (RadioButton b in page.Controls.OfType<RadioButton>().Where(b => b.Text == option))
+                        b.Checked = true;
+                wizard.DialogResult = answer;
+            };
+            timer.Start();
+            DialogResult result = chart.ShowWizard();
+            timer.Dispose();
+            return result;
         }
     }
 }
