@@ -126,6 +126,7 @@ namespace NetFx.Tests
                 Assert.True(drawn > 1000, "loaded chart's zoned bars: " + drawn);
             }
         }
+
         // the chart wizard (ShowWizard, as the designer's verb opens it): the options picked on its first tab are
         // applied to the chart on OK; on Cancel the chart keeps its type
         [Fact]
