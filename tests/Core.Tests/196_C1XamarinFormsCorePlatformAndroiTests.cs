@@ -92,5 +92,21 @@ namespace Core.Tests
             toggle.IsChecked = false;
             Assert.False(native.IsChecked);
         }
+
+        [Fact]
+        public void TheGridKeyConversionNamesAndroidKeysAndKeepsTheEvent()
+        {
+            var typed = new KeyEvent(KeyEventActions.Down, Keycode.A) { UnicodeChar = 'a' };
+            var key = XFlexGrid.FromNative(new View.KeyEventArgs(false, Keycode.A, typed));
+            Assert.Equal("A", key.Key);
+            Assert.Equal('a', key.Char);
+            Assert.NotNull(key.OriginalEvent);
+
+            Assert.Equal("Left", XFlexGrid.FromNative(new View.KeyEventArgs(false, Keycode.DpadLeft, new KeyEvent(KeyEventActions.Down, Keycode.DpadLeft))).Key);
+            Assert.Equal("End", XFlexGrid.FromNative(new View.KeyEventArgs(false, Keycode.MoveEnd, new KeyEvent(KeyEventActions.Down, Keycode.MoveEnd))).Key);
+            Assert.Equal("Delete", XFlexGrid.FromNative(new View.KeyEventArgs(false, Keycode.Del, new KeyEvent(KeyEventActions.Down, Keycode.Del))).Key);
+            // a key the grid does not handle has no name
+            Assert.Null(XFlexGrid.FromNative(new View.KeyEventArgs(false, Keycode.Space, new KeyEvent(KeyEventActions.Down, Keycode.Space))).Key);
+        }
     }
 }
