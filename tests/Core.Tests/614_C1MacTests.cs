@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Linq;
+using AppKit;
+using C1.CollectionView;
+using C1.Mac.CollectionView;
+using Foundation;
+using Xunit;
+
+namespace Core.Tests
+{
+    public class C1MacTests
+    {
+        public class Product
+        {
+            public string Name { get; set; }
+            public string Category { get; set; }
+            public double UnitPrice { get; set; }
+        }
+
+        static List<Product> Products() => new List<Product>
+        {
+            new Product { Name = "Tea", Category = "Drinks", UnitPrice = 4.5 },
+            new Product { Name = "Bread", Category = "Bakery", UnitPrice = 2 },
+            new Product { Name = "Coffee", Category = "Drinks", UnitPrice = 7.25 },
+        };
+
+        static NSTableView TableInScrollView()
+        {
+            var table = new NSTableView();
+            new NSScrollView().DocumentView = table;
+            return table;
+        }
+
+        static string[] Column(NSTableView table, int column) =>
+            table.Rows.Select(r => ((NSTextField)r.Cells[r.IsGroup ? 0 : column]).StringValue).ToArray();
+
+        [Fact]
+        public void TheTableSourceGeneratesColumnsShowsTheItemsAndSortsByTheTableSortDescriptors()
+        {
+            var table = TableInScrollView();
+            table.SetItemsSource(Products());
+
+            var columns = table.TableColumns();
+            Assert.Equal(new[] { "Name", "Category", "Unit Price" }, columns.Select(c => c.Title));
+            Assert.Equal("UnitPrice", columns[2].SortDescriptorPrototype.Key);
+            Assert.Equal(new[] { "Tea", "Bread", "Coffee" }, Column(table, 0));
+            Assert.Equal("7.25", Column(table, 2)[2]);
+
+            // a click on the price header: the table's sort descriptors, handed to the collection view, which sorts
+            // on a task and tells the table (the source listens first)
+            var sorted = new System.Threading.ManualResetEventSlim();
+            ((C1TableViewSource)table.Source).CollectionView.CollectionChanged += (s, e) => sorted.Set();
+            table.SortDescriptors = new[] { new NSSortDescriptor("UnitPrice", false) };
+            Assert.True(sorted.Wait(5000));
+            Assert.Equal(new[] { "Coffee", "Tea", "Bread" }, Column(table, 0));
+        }
+
+        [Fact]
+        public void AnEditedCellIsWrittenToItsItemAndTextThatDoesNotParseIsShownAgain()
+        {
+            var products = Products();
+            var table = TableInScrollView();
+            table.SetItemsSource(products);
+
+            ((NSTextField)table.Rows[1].Cells[2]).EndEditing("3.5");
+            Assert.Equal(3.5, products[1].UnitPrice);
+
+            var cell = (NSTextField)table.Rows[1].Cells[2];
+            cell.EndEditing("cheap");
+            Assert.Equal(3.5, products[1].UnitPrice);
+            Assert.Equal("3.5", ((NSTextField)table.Rows[1].Cells[2]).StringValue);
+        }
+
+        [Fact]
+        public void AGroupedViewShowsAGroupRowBeforeEachGroupsItems()
+        {
+            var table = TableInScrollView();
+            table.SetItemsSource(Products());
+            // the source wraps the list in a plain view, where a group's header row comes before its items
+            var view = ((C1TableViewSource)table.Source).CollectionView;
+            view.GroupAsync("Category").Wait();
+
+            Assert.Equal(new[] { true, false, false, true, false }, table.Rows.Select(r => r.IsGroup));
+            Assert.Equal(new[] { "Drinks", "Tea", "Coffee", "Bakery", "Bread" }, Column(table, 0));
+        }
+    }
+}
