@@ -10,6 +10,9 @@ namespace Core.Tests
 {
     public class C1MacTests
     {
+        // the cells' texts follow the current culture
+        public C1MacTests() => System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+
         public class Product
         {
             public string Name { get; set; }
