@@ -81,7 +81,17 @@ namespace AppKit
     /// <summary>The clip view of a scroll view: its bounds are the visible part of the document.</summary>
     public class NSClipView : NSView
     {
-        public override CGRect VisibleRect() => Superview is NSScrollView s ? new CGRect(0, 0, s.Frame.Width, s.Frame.Height) : Bounds;
+        private CGPoint _origin;
+
+        public override CGRect VisibleRect() => Superview is NSScrollView s ? new CGRect(_origin.X, _origin.Y, s.Frame.Width, s.Frame.Height) : Bounds;
+
+        /// <summary>Scrolls the document to the point; the bounds' change is posted when the view posts it.</summary>
+        public void ScrollToPoint(CGPoint point)
+        {
+            _origin = point;
+            if (PostsBoundsChangedNotifications)
+                NSNotificationCenter.DefaultCenter.PostNotificationName(BoundsChangedNotification, this);
+        }
     }
 
     public class NSScrollView : NSView
@@ -183,6 +193,7 @@ namespace AppKit
             var count = (long)Source.GetRowCount(this);
             for (long r = 0; r < count; r++)
                 Rows.Add(MakeRow(r));
+            UpdateHeight();
         }
 
         public void ReloadData(NSIndexSet rowIndexes, NSIndexSet columnIndexes)
@@ -199,6 +210,7 @@ namespace AppKit
         {
             foreach (var r in indexes.ToArray().Select(i => (int)(ulong)i).OrderBy(i => i))
                 Rows.Insert(Math.Min(r, Rows.Count), MakeRow(r));
+            UpdateHeight();
         }
 
         public void RemoveRows(NSIndexSet indexes, NSTableViewAnimation animation)
@@ -206,6 +218,7 @@ namespace AppKit
             foreach (var r in indexes.ToArray().Select(i => (int)(ulong)i).OrderByDescending(i => i))
                 if (r < Rows.Count)
                     Rows.RemoveAt(r);
+            UpdateHeight();
         }
 
         public nint RowForView(NSView view) => Rows.FindIndex(r => r.Cells.Contains(view));
@@ -215,6 +228,9 @@ namespace AppKit
             var row = Rows.FirstOrDefault(r => r.Cells.Contains(view));
             return row == null ? -1 : Array.IndexOf(row.Cells, view);
         }
+
+        // the table is as tall as its rows
+        private void UpdateHeight() => Frame = new CGRect(Frame.X, Frame.Y, Frame.Width, (nfloat)Rows.Sum(r => (double)r.Height));
 
         private Row MakeRow(long r)
         {

@@ -42,9 +42,21 @@ namespace Foundation
     public class NSNotificationCenter : NSObject
     {
         public static NSNotificationCenter DefaultCenter { get; } = new NSNotificationCenter();
-        public void RemoveObserver(NSObject observer) { }
-        public void RemoveObserver(NSObject observer, NSString name, NSObject obj) { }
-        public void AddObserver(NSObject observer, ObjCRuntime.Selector selector, NSString name, NSObject obj) { }
+        // the observers registered with a selector: posting a notification calls the observer's method exported
+        // under that selector
+        private readonly List<Tuple<NSObject, string, string, NSObject>> _observers = new List<Tuple<NSObject, string, string, NSObject>>();
+        public void RemoveObserver(NSObject observer) { _observers.RemoveAll(o => o.Item1 == observer); }
+        public void RemoveObserver(NSObject observer, NSString name, NSObject obj) { _observers.RemoveAll(o => o.Item1 == observer && o.Item3 == name && o.Item4 == obj); }
+        public void AddObserver(NSObject observer, ObjCRuntime.Selector selector, NSString name, NSObject obj) { _observers.Add(Tuple.Create(observer, selector.Name, (string)name, obj)); }
+        public void PostNotificationName(string name, NSObject obj)
+        {
+            foreach (var o in _observers.Where(o => o.Item3 == name && (o.Item4 == null || o.Item4 == obj)).ToList())
+            {
+                var method = o.Item1.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                    .FirstOrDefault(m => m.GetCustomAttributes(typeof(ExportAttribute), true).Cast<ExportAttribute>().Any(a => a.Selector == o.Item2));
+                method?.Invoke(o.Item1, new object[] { new NSNotification { Object = obj } });
+            }
+        }
         public NSObject AddObserver(NSString name, Action<NSNotification> action) => new NSObject();
     }
 

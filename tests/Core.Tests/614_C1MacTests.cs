@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using AppKit;
 using C1.CollectionView;
 using C1.Mac.CollectionView;
@@ -85,6 +88,37 @@ namespace Core.Tests
 
             Assert.Equal(new[] { true, false, false, true, false }, table.Rows.Select(r => r.IsGroup));
             Assert.Equal(new[] { "Drinks", "Tea", "Coffee", "Bakery", "Bread" }, Column(table, 0));
+        }
+
+        // pages of two products, three pages, the page token being the next page's number
+        class PagedProducts : C1CursorCollectionView<Product>
+        {
+            protected override Task<Tuple<string, IReadOnlyList<Product>>> GetPageAsync(int startingIndex, string pageToken, int? count = null,
+                IReadOnlyList<SortDescription> sortDescriptions = null, FilterExpression filterExpression = null, CancellationToken cancellationToken = default)
+            {
+                var page = pageToken == null ? 0 : int.Parse(pageToken);
+                IReadOnlyList<Product> items = Enumerable.Range(page * 2, 2).Select(n => new Product { Name = "P" + n }).ToList();
+                return Task.FromResult(Tuple.Create(page < 2 ? (page + 1).ToString() : null, items));
+            }
+        }
+
+        [Fact]
+        public void TheTableLoadsTheFirstPageAndMoreWhenScrolledNearItsEnd()
+        {
+            var view = new PagedProducts();
+            var table = TableInScrollView();
+            table.EnclosingScrollView.Frame = new CoreGraphics.CGRect(0, 0, 300, 40);
+            table.SetItemsSource(view);
+
+            Assert.Equal(new[] { "P0", "P1" }, view.Select(p => p.Name));
+            // the loading row after the items while more can load
+            Assert.Equal(3, table.Rows.Count);
+            Assert.NotNull(table.Rows[2].RowView);
+
+            // the visible part's bottom comes within 100 points of the table's end
+            table.EnclosingScrollView.ContentView.ScrollToPoint(new CoreGraphics.CGPoint(0, 20));
+            Assert.Equal(new[] { "P0", "P1", "P2", "P3" }, view.Select(p => p.Name));
+            Assert.Equal(new[] { "P0", "P1", "P2", "P3" }, table.Rows.Take(4).Select(r => ((NSTextField)r.Cells[0]).StringValue));
         }
     }
 }
