@@ -229,6 +229,9 @@ namespace Microsoft.DotNet.DesignTools.Client.Proxies
 
         public TProxy Proxy { get; }
 
+        /// <summary>The client that the proxy talks through.</summary>
+        public IDesignToolsClient Client => Proxy.Client;
+
         internal override bool Supports(ObjectProxy proxy) => true;
 
         /// <summary>Makes the aspect for the proxies it supports.</summary>

@@ -16,6 +16,8 @@ using Microsoft.DotNet.DesignTools.Client;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using Microsoft.DotNet.DesignTools.Protocol;
 using Xunit;
+using RibbonEndpoints = C1.Win.Design.Protocol.Endpoints.Ribbon;
+using RibbonNotifications = C1.Win.Design.Protocol.Notifications.Ribbon;
 
 namespace NetFx.Tests
 {
@@ -305,6 +307,48 @@ namespace NetFx.Tests
                 Assert.Equal("Component.BarStyles Collection Editor", dialogHost.Caption);
                 Assert.Equal(new[] { "view model of List`1", "canceled?", "destroy previous" }, sent);
                 Assert.Equal(2, styles.Count);
+            }
+        }
+
+        // The server asks for the in-place text editor over a ribbon or status bar item: the control's aspect opens it
+        // at the given bounds with the item's text read through its proxy, and the edited text (or the cancel) goes
+        // back to the server's endpoint through the form's holder. Mono's forms lack Control.DeviceDpi, which the
+        // form's OnVisibleChanged reads, so the hide that hands the text on is played by calling the holder as it does.
+        [Fact]
+        public void The_inplace_text_editor_opens_on_the_server_notice_and_sends_the_text_back()
+        {
+            var connection = new InProcessConnection(new[] { typeof(RibbonEndpoints.UpdateComponentTextEndpoint).Assembly });
+            var sent = new List<string>();
+            connection.RegisterHandler<RibbonEndpoints.UpdateComponentTextRequest, RibbonEndpoints.UpdateComponentTextResponse>(
+                "Ribbon/UpdateComponentText", r =>
+                {
+                    sent.Add(((Label)r.Instance).Name + "." + r.PropertyName + "=" + r.Text + (r.Cancel ? " (cancelled)" : ""));
+                    return RibbonEndpoints.UpdateComponentTextResponse.Empty;
+                });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            using (var bar = new Panel())
+            using (var item = new Label { Name = "home", Text = "Home" })
+            using (var font = new System.Drawing.Font("DejaVu Sans", 9f))
+            {
+                var proxy = client.GetProxy(bar);
+                connection.SendNotification(bar, new RibbonNotifications.ShowInplaceTextFormNotification(),
+                    new RibbonNotifications.ShowInplaceTextFormNotification.Data("Text", item,
+                        new System.Drawing.Rectangle(10, 20, 120, 18), font));
+                var form = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "InplaceTextForm");
+                const System.Reflection.BindingFlags inner = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                Assert.Equal(new System.Drawing.Rectangle(10, 20, 120, 18), form.Bounds);
+                Assert.Equal("Home", ((TextBox)form.GetType().GetField("_textBox", inner).GetValue(form)).Text);
+                var holder = form.GetType().GetField("_holder", inner).GetValue(form);
+                var component = form.GetType().GetField("_component", inner).GetValue(form);
+                var update = holder.GetType().GetInterfaces().Single(i => i.Name == "IInplaceTextFormHolder").GetMethod("UpdateComponentText");
+                update.Invoke(holder, new[] { "Start", component, "Text", (object)false });
+                update.Invoke(holder, new[] { "Start", component, "Text", (object)true });
+                Assert.Equal(new[] { "home.Text=Start", "home.Text=Start (cancelled)" }, sent);
+
+                // the aspect lets its editor go with the proxy
+                proxy.Dispose();
+                Assert.True(form.IsDisposed);
+                Application.DoEvents();
             }
         }
     }
