@@ -14,14 +14,14 @@ using Microsoft.DotNet.DesignTools.Protocol.Types;
 
 namespace Microsoft.DotNet.DesignTools.Client.Editors
 {
-    /// <summary>The dialog of a collection editor.</summary>
-    public interface ICollectionForm
-    {
-    }
-
     /// <summary>Edits a collection property in a modal dialog.</summary>
     public abstract class CollectionEditor : UITypeEditor
     {
+        /// <summary>The dialog of a collection editor.</summary>
+        public interface ICollectionForm
+        {
+        }
+
         private IServiceProvider _provider;
 
         protected CollectionEditor(Type collectionType)
@@ -82,7 +82,7 @@ namespace Microsoft.DotNet.DesignTools.Client.Editors
     }
 
     /// <summary>The collection editor's dialog.</summary>
-    public class CollectionForm : Form, ICollectionForm
+    public class CollectionForm : Form, CollectionEditor.ICollectionForm
     {
         private readonly CollectionEditor _editor;
         private readonly ListBox _listBox = new ListBox { Name = "listbox", Dock = DockStyle.Fill };

@@ -8,6 +8,7 @@ using C1.Win.Design.Client.Editors.Themes;
 using System.Collections.Generic;
 using C1.Win.Design.Protocol.Endpoints.Calendar;
 using C1.Win.Design.Protocol.Endpoints.DataFilter;
+using C1.Win.Design.Protocol.Endpoints.GanttView;
 using C1.Win.Design.Protocol.Endpoints.Sizer;
 using C1.Win.Design.Protocol.Notifications.DataFilter;
 using C1.Win.Design.Protocol.Endpoints.Themes;
@@ -350,6 +351,65 @@ namespace NetFx.Tests
                 Assert.True(form.IsDisposed);
                 Application.DoEvents();
             }
+        }
+
+        // Plays Visual Studio's drop-down host for the Gantt view's date editors: it gives the designer session and
+        // lets the test work the picker the editor drops down.
+        sealed class DateHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public DesignerSession Session;
+            public Action<Control> Work;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) => Work(control);
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType)
+                => serviceType == typeof(IWindowsFormsEditorService) ? this : serviceType == typeof(DesignerSession) ? Session : (object)null;
+        }
+
+        // The Gantt view's date-and-time editor (made from its type name, as an Editor attribute names it) captions
+        // its picker with the server's strings, asked once, and returns the day and time picked; the date-only editor
+        // returns no date when "default" is checked, and Escape keeps the value.
+        [Fact]
+        public void The_gantt_date_editors_caption_their_picker_from_the_server_and_return_the_pick()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetNullableDateEditUIStringsEndpoint).Assembly });
+            var asked = 0;
+            connection.RegisterHandler<GetNullableDateEditUIStringsRequest, GetNullableDateEditUIStringsResponse>(
+                "GanttView/GetNullableDateEditUIStrings", r => { asked++; return new GetNullableDateEditUIStringsResponse("(Default)", "Time:"); });
+            var host = new DateHost { Session = new DesignerSession(new InProcessClient(connection)) };
+            var context = new Context { Instance = new object() };
+            System.Drawing.Design.UITypeEditor Make(string name)
+                => (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                    Type.GetType("C1.Win.Design.Client.Editors.GanttView." + name + ", C1.Win.Design.Client", true), true);
+            Control Find(Control ui, string name) => ui.Controls.Find(name, true).Single();
+
+            var dateTime = Make("NullableDateTimeEditor");
+            string caption = null;
+            host.Work = ui =>
+            {
+                caption = Find(ui, "chkDefault").Text + " " + Find(ui, "labTime").Text;
+                ((CheckBox)Find(ui, "chkDefault")).Checked = false;
+                ((MonthCalendar)Find(ui, "mcDate")).SelectionStart = new DateTime(2024, 5, 17);
+                ((VScrollBar)Find(ui, "sbHour")).Value = 24 - 9;
+                ((VScrollBar)Find(ui, "sbMinute")).Value = 60 - 30;
+            };
+            Assert.Equal(new DateTime(2024, 5, 17, 9, 30, 0), dateTime.EditValue(context, host, null));
+            Assert.Equal("(Default) Time:", caption);
+            host.Work = ui => ((VScrollBar)Find(ui, "sbHour")).Value = 24 - 11;
+            Assert.Equal(new DateTime(2024, 5, 17, 11, 30, 0), dateTime.EditValue(context, host, new DateTime(2024, 5, 17, 9, 30, 0)));
+            Assert.Equal(1, asked);
+
+            var dateOnly = Make("NullableDateEditor");
+            host.Work = ui => ((CheckBox)Find(ui, "chkDefault")).Checked = true;
+            Assert.Null(dateOnly.EditValue(context, host, new DateTime(2024, 5, 17)));
+            host.Work = ui =>
+            {
+                ((CheckBox)Find(ui, "chkDefault")).Checked = true;
+                typeof(Control).GetMethod("OnPreviewKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(Find(ui, "mcDate"), new object[] { new PreviewKeyDownEventArgs(Keys.Escape) });
+            };
+            Assert.Equal(new DateTime(2024, 5, 17), dateOnly.EditValue(context, host, new DateTime(2024, 5, 17)));
+            Assert.Equal(2, asked);
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Drawing.Design;
 using System.Drawing.Imaging;
 using System.ComponentModel.Design;
 using System.Windows.Forms.Design;
-using System.C1.Design.UI;
 using Microsoft.DotNet.DesignTools.Client;
 using C1.Win.Design.Protocol.Endpoints.GanttView;
 

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Microsoft.DotNet.DesignTools.Client.Editors;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
-using Microsoft.DotNet.DesignTools.Extensions;
 
 namespace C1.Win.Design.Client.Editors.Map
 {
