@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using C1.Win.Design.Client.Editors.Themes;
+using C1.Win.Design.Protocol.Endpoints.GanttView;
 using C1.Win.Design.Protocol.Endpoints.Themes;
 using Microsoft.DotNet.DesignTools.Client;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
@@ -15,7 +16,8 @@ namespace Examples
     /// <summary>
     /// 067_C1: the design client's theme property editor edits a component's theme: it asks the design server (a
     /// handler in this process) for the theme names through the protocol, shows them in its drop-down list, and the
-    /// example, playing the property grid's drop-down host, picks one.
+    /// example, playing the property grid's drop-down host, picks one. Then the Gantt view's date-and-time editor,
+    /// made from its type name, captions its picker with the server's strings and returns the day and time picked.
     /// </summary>
     public static class DesignClient
     {
@@ -31,6 +33,24 @@ namespace Examples
             }
             public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
             public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        sealed class DateHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public DesignerSession Session;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                Control find(string name) => control.Controls.Find(name, true).Single();
+                Console.WriteLine("the picker shows: " + find("chkDefault").Text + " | " + find("labTime").Text);
+                ((CheckBox)find("chkDefault")).Checked = false;
+                ((MonthCalendar)find("mcDate")).SelectionStart = new DateTime(2025, 3, 14);
+                ((VScrollBar)find("sbHour")).Value = 24 - 8;
+                ((VScrollBar)find("sbMinute")).Value = 60 - 15;
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType)
+                => serviceType == typeof(IWindowsFormsEditorService) ? this : serviceType == typeof(DesignerSession) ? Session : (object)null;
         }
 
         sealed class Context : ITypeDescriptorContext
@@ -61,6 +81,15 @@ namespace Examples
                 var value = new ThemePropertyEditor().EditValue(context, new DropDownHost(), "VS2013Light");
                 Console.WriteLine("the editor returns: " + value);
             }
+
+            connection = new InProcessConnection(new[] { typeof(GetNullableDateEditUIStringsEndpoint).Assembly });
+            connection.RegisterHandler<GetNullableDateEditUIStringsRequest, GetNullableDateEditUIStringsResponse>(
+                "GanttView/GetNullableDateEditUIStrings", r => new GetNullableDateEditUIStringsResponse("(Default)", "Time:"));
+            var dateEditor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(Type.GetType(
+                "C1.Win.Design.Client.Editors.GanttView.NullableDateTimeEditor, C1.Win.Design.Client", true), true);
+            var start = dateEditor.EditValue(new Context { Instance = new object() },
+                new DateHost { Session = new DesignerSession(new InProcessClient(connection)) }, null);
+            Console.WriteLine("the Gantt date editor returns: " + ((DateTime)start).ToString("yyyy-MM-dd HH:mm"));
         }
     }
 }
