@@ -16,7 +16,7 @@ namespace C1.Win.Design.Client
     public void ResetCategories()
     {
       // The response is not inspected, so a failed reset is not reported here.
-      Proxy.Client.SendRequest<ResetCategoriesResponse>(new ResetCategoriesRequest(target: Proxy));
+      Proxy.Client.SendRequest<ResetCategoriesResponse>(new ResetCategoriesRequest(instance: Proxy));
     }
 
     [ExportProxyAspectFactory]

@@ -16,7 +16,7 @@ namespace C1.Win.Design.Client
 
     public void StartEditingOptions()
     {
-      Proxy.Client.SendRequest<StartEditingOptionsResponse>(new StartEditingOptionsRequest(target: Proxy));
+      Proxy.Client.SendRequest<StartEditingOptionsResponse>(new StartEditingOptionsRequest(instance: Proxy));
     }
 
     /// <summary>
@@ -24,7 +24,7 @@ namespace C1.Win.Design.Client
     /// </summary>
     public void EndEditingOptions(bool cancel)
     {
-      Proxy.Client.SendRequest<EndEditingOptionsResponse>(new EndEditingOptionsRequest(target: Proxy, cancel: cancel));
+      Proxy.Client.SendRequest<EndEditingOptionsResponse>(new EndEditingOptionsRequest(instance: Proxy, cancel: cancel));
     }
 
     [ExportProxyAspectFactory]

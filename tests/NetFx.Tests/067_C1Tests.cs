@@ -411,5 +411,55 @@ namespace NetFx.Tests
             Assert.Equal(new DateTime(2024, 5, 17), dateOnly.EditValue(context, host, new DateTime(2024, 5, 17)));
             Assert.Equal(2, asked);
         }
+
+        // Plays the dialog host for the editor's tool options: it reports which of the dialog's controls show and ends
+        // the dialog with Cancel (clicking it) or OK.
+        sealed class OptionsDialogHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public bool Cancel;
+            public string Hidden;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                var names = new[] { "upButton", "downButton", "addRemoveTableLayoutPanel", "listbox" };
+                dialog.Show();
+                Hidden = string.Join(",", names.Where(n => !dialog.Controls.Find(n, true).Single().Visible));
+                if (Cancel)
+                    ((Button)dialog.Controls.Find("cancelButton", true).Single()).PerformClick();
+                dialog.Hide();
+                return Cancel ? DialogResult.Cancel : DialogResult.OK;
+            }
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The rich text editor's tool options editor (made from its type name) hides the dialog's add, remove and
+        // order controls, and brackets the dialog with the server's start and end of the options edit through the
+        // editor ribbon's aspect: Cancel tells the server to drop the changes, OK to keep them.
+        [Fact]
+        public void The_tool_options_editor_brackets_its_dialog_with_the_server_options_edit()
+        {
+            var connection = new InProcessConnection(new[] { typeof(C1.Win.Design.Protocol.Endpoints.Editor.StartEditingOptionsRequest).Assembly });
+            var sent = new List<string>();
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.Editor.StartEditingOptionsRequest, C1.Win.Design.Protocol.Endpoints.Editor.StartEditingOptionsResponse>(
+                "Editor/StartEditingOptions", r => { sent.Add("start " + ((Control)r.Instance).Name); return C1.Win.Design.Protocol.Endpoints.Editor.StartEditingOptionsResponse.Empty; });
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.Editor.EndEditingOptionsRequest, C1.Win.Design.Protocol.Endpoints.Editor.EndEditingOptionsResponse>(
+                "Editor/EndEditingOptions", r => { sent.Add("end " + (r.Cancel ? "cancelled" : "kept")); return C1.Win.Design.Protocol.Endpoints.Editor.EndEditingOptionsResponse.Empty; });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            using (var ribbon = new Panel { Name = "editorRibbon" })
+            {
+                var options = new List<Component> { new Component() };
+                var context = new Context { Instance = client.GetProxy(ribbon) };
+                var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                    Type.GetType("C1.Win.Design.Client.Editors.Editor.ToolOptionsCollectionEditor, C1.Win.Design.Client", true),
+                    typeof(List<Component>));
+                var host = new OptionsDialogHost { Cancel = true };
+                editor.EditValue(context, host, options);
+                Assert.Equal("upButton,downButton,addRemoveTableLayoutPanel", host.Hidden);
+                host.Cancel = false;
+                editor.EditValue(context, host, options);
+                Assert.Equal(new[] { "start editorRibbon", "end cancelled", "start editorRibbon", "end kept" }, sent);
+            }
+        }
     }
 }
