@@ -48,11 +48,11 @@ namespace Microsoft.DotNet.DesignTools.Client
         /// <summary>The client made last: the one proxies are made by where a call names no client.</summary>
         public static InProcessClient Current { get; private set; }
 
-        /// <summary>The proxy of a server object (one per object); values cross as they are.</summary>
+        /// <summary>The proxy of a server object (one per object); values (strings, structs) cross as they are.</summary>
         public object Wrap(object value)
         {
             if (value == null || value is ObjectProxy || value is string || value is Enum || value.GetType().IsPrimitive
-                || value is decimal || value is DateTime)
+                || value.GetType().IsValueType)
                 return value;
             return GetProxy(value);
         }

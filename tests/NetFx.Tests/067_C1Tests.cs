@@ -461,5 +461,40 @@ namespace NetFx.Tests
                 Assert.Equal(new[] { "start editorRibbon", "end cancelled", "start editorRibbon", "end kept" }, sent);
             }
         }
+
+        // The ribbon's icon set editor works on the server's icon set through its aspect: the icons (copies, so the
+        // edit can be dropped) come back as proxies whose icon aspects read size and key, and the edited list is
+        // written back to the set on the server.
+        [Fact]
+        public void The_icon_set_aspect_reads_the_server_icons_and_writes_the_edited_list_back()
+        {
+            var connection = new InProcessConnection(new[] { typeof(RibbonEndpoints.GetC1IconsRequest).Assembly });
+            var set = new C1.Framework.IconSet
+            {
+                new C1.Framework.C1BitmapIcon("cut", new System.Drawing.Size(16, 16), System.Drawing.Color.Empty, (System.Drawing.Image)null),
+                new C1.Framework.C1BitmapIcon("cut", new System.Drawing.Size(32, 32), System.Drawing.Color.Empty, (System.Drawing.Image)null),
+            };
+            connection.RegisterHandler<RibbonEndpoints.GetC1IconsRequest, RibbonEndpoints.GetC1IconsResponse>("Ribbon/GetC1Icons", r =>
+                new RibbonEndpoints.GetC1IconsResponse(((C1.Framework.IconSet)r.Instance).Select(i => r.UseClone ? i.Clone() : i).ToArray()));
+            connection.RegisterHandler<RibbonEndpoints.SetC1IconsRequest, RibbonEndpoints.SetC1IconsResponse>("Ribbon/SetC1Icons", r =>
+            {
+                var target = (C1.Framework.IconSet)r.IconSet;
+                target.Clear();
+                foreach (C1.Framework.C1Icon icon in r.Icons) target.Add(icon);
+                return RibbonEndpoints.SetC1IconsResponse.Empty;
+            });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var aspect = client.GetProxy(set).GetAspect<C1.Win.Design.Client.Proxies.Ribbon.IconSetAspect>();
+
+            Assert.Equal(2, aspect.GetCount());
+            var icons = aspect.GetIcons(true);
+            Assert.Equal(new[] { "cut 16", "cut 32" }, icons.Select(i => i.GetKey() + " " + i.GetSize().Width));
+            Assert.DoesNotContain(set, icon => icons.Any(i => i.Proxy.Target == icon));
+
+            // as the icon set form does when it closes with OK (SetIcons is internal to the client)
+            aspect.GetType().GetMethod("SetIcons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(aspect, new object[] { icons.Skip(1) });
+            Assert.Same(icons[1].Proxy.Target, set.Single());
+        }
     }
 }
