@@ -281,6 +281,19 @@ namespace Microsoft.DotNet.DesignTools.Client.Notifications
         where TData : Microsoft.DotNet.DesignTools.Protocol.Notifications.NotificationData;
 }
 
+namespace Microsoft.DotNet.DesignTools.Protocol.Endpoints
+{
+    /// <summary>
+    /// Sends a request without naming its response type, as some of the design client's aspects do: the answer is
+    /// the response of the endpoint that takes the request, read through its own members.
+    /// </summary>
+    public static class RequestSenderExtensions
+    {
+        public static dynamic SendRequest(this Client.IDesignToolsClient client, Request request)
+            => client.SendRequest<Response>(request);
+    }
+}
+
 namespace Microsoft.DotNet.DesignTools.Protocol
 {
     /// <summary>An object of the other end of the pipe: its target is what crosses.</summary>

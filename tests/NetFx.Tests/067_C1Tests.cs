@@ -496,5 +496,51 @@ namespace NetFx.Tests
                 .Invoke(aspect, new object[] { icons.Skip(1) });
             Assert.Same(icons[1].Proxy.Target, set.Single());
         }
+
+        // Plays the drop-down host for the timescale format editor: it records the captions listed and the row
+        // preselected, then picks a row, or presses Escape first.
+        sealed class FormatHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string[] Shown;
+            public int Preselected;
+            public int Pick;
+            public bool Escape;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                var list = (ListBox)control;
+                Shown = list.Items.Cast<object>().Select(i => (string)i.GetType().GetProperty("Caption").GetValue(i)).ToArray();
+                Preselected = list.SelectedIndex;
+                if (Escape)
+                    typeof(Control).GetMethod("IsInputKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(list, new object[] { Keys.Escape });
+                list.SelectedIndex = Pick;
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The Gantt view's timescale format editor asks the server for the tier's units, lists the formats of those
+        // units captioned by the server, preselects the current format and returns the one picked; Escape keeps it.
+        [Fact]
+        public void The_timescale_format_editor_lists_the_server_captions_of_the_tier_formats()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetUnitsNameEndpoint).Assembly });
+            var tier = new Component();
+            connection.RegisterHandler<GetUnitsNameRequest, GetUnitsNameResponse>("GanttView/GetUnitsName",
+                r => new GetUnitsNameResponse(r.ScaleTier == tier ? "Minutes" : "?"));
+            connection.RegisterHandler<GetCaptionRequest, GetCaptionResponse>("GanttView/GetCaption",
+                r => new GetCaptionResponse("<" + r.Format + ">"));
+            new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                Type.GetType("C1.Win.Design.Client.Editors.GanttView.TimescaleFormatEditor, C1.Win.Design.Client", true), true);
+            var host = new FormatHost { Pick = 2 };
+
+            Assert.Equal("uu:ii", editor.EditValue(new Context { Instance = tier }, host, "i"));
+            Assert.Equal(new[] { "<>", "<a:ii tt>", "<uu:ii> (00...23)", "<i>" }, host.Shown);
+            Assert.Equal(3, host.Preselected);
+            host.Escape = true;
+            Assert.Equal("i", editor.EditValue(new Context { Instance = tier }, host, "i"));
+        }
     }
 }
