@@ -48,11 +48,11 @@ namespace Microsoft.DotNet.DesignTools.Client
         /// <summary>The client made last: the one proxies are made by where a call names no client.</summary>
         public static InProcessClient Current { get; private set; }
 
-        /// <summary>The proxy of a server object (one per object); values cross as they are.</summary>
+        /// <summary>The proxy of a server object (one per object); values (strings, structs) cross as they are.</summary>
         public object Wrap(object value)
         {
             if (value == null || value is ObjectProxy || value is string || value is Enum || value.GetType().IsPrimitive
-                || value is decimal || value is DateTime)
+                || value.GetType().IsValueType)
                 return value;
             return GetProxy(value);
         }
@@ -229,6 +229,9 @@ namespace Microsoft.DotNet.DesignTools.Client.Proxies
 
         public TProxy Proxy { get; }
 
+        /// <summary>The client that the proxy talks through.</summary>
+        public IDesignToolsClient Client => Proxy.Client;
+
         internal override bool Supports(ObjectProxy proxy) => true;
 
         /// <summary>Makes the aspect for the proxies it supports.</summary>
@@ -276,6 +279,19 @@ namespace Microsoft.DotNet.DesignTools.Client.Notifications
 {
     public delegate void NotificationHandler<TData>(object sender, string name, TData data)
         where TData : Microsoft.DotNet.DesignTools.Protocol.Notifications.NotificationData;
+}
+
+namespace Microsoft.DotNet.DesignTools.Protocol.Endpoints
+{
+    /// <summary>
+    /// Sends a request without naming its response type, as some of the design client's aspects do: the answer is
+    /// the response of the endpoint that takes the request, read through its own members.
+    /// </summary>
+    public static class RequestSenderExtensions
+    {
+        public static dynamic SendRequest(this Client.IDesignToolsClient client, Request request)
+            => client.SendRequest<Response>(request);
+    }
 }
 
 namespace Microsoft.DotNet.DesignTools.Protocol

@@ -8,6 +8,7 @@ using C1.Win.Design.Client.Editors.Themes;
 using System.Collections.Generic;
 using C1.Win.Design.Protocol.Endpoints.Calendar;
 using C1.Win.Design.Protocol.Endpoints.DataFilter;
+using C1.Win.Design.Protocol.Endpoints.GanttView;
 using C1.Win.Design.Protocol.Endpoints.Sizer;
 using C1.Win.Design.Protocol.Notifications.DataFilter;
 using C1.Win.Design.Protocol.Endpoints.Themes;
@@ -16,6 +17,8 @@ using Microsoft.DotNet.DesignTools.Client;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using Microsoft.DotNet.DesignTools.Protocol;
 using Xunit;
+using RibbonEndpoints = C1.Win.Design.Protocol.Endpoints.Ribbon;
+using RibbonNotifications = C1.Win.Design.Protocol.Notifications.Ribbon;
 
 namespace NetFx.Tests
 {
@@ -306,6 +309,238 @@ namespace NetFx.Tests
                 Assert.Equal(new[] { "view model of List`1", "canceled?", "destroy previous" }, sent);
                 Assert.Equal(2, styles.Count);
             }
+        }
+
+        // The server asks for the in-place text editor over a ribbon or status bar item: the control's aspect opens it
+        // at the given bounds with the item's text read through its proxy, and the edited text (or the cancel) goes
+        // back to the server's endpoint through the form's holder. Mono's forms lack Control.DeviceDpi, which the
+        // form's OnVisibleChanged reads, so the hide that hands the text on is played by calling the holder as it does.
+        [Fact]
+        public void The_inplace_text_editor_opens_on_the_server_notice_and_sends_the_text_back()
+        {
+            var connection = new InProcessConnection(new[] { typeof(RibbonEndpoints.UpdateComponentTextEndpoint).Assembly });
+            var sent = new List<string>();
+            connection.RegisterHandler<RibbonEndpoints.UpdateComponentTextRequest, RibbonEndpoints.UpdateComponentTextResponse>(
+                "Ribbon/UpdateComponentText", r =>
+                {
+                    sent.Add(((Label)r.Instance).Name + "." + r.PropertyName + "=" + r.Text + (r.Cancel ? " (cancelled)" : ""));
+                    return RibbonEndpoints.UpdateComponentTextResponse.Empty;
+                });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            using (var bar = new Panel())
+            using (var item = new Label { Name = "home", Text = "Home" })
+            using (var font = new System.Drawing.Font("DejaVu Sans", 9f))
+            {
+                var proxy = client.GetProxy(bar);
+                connection.SendNotification(bar, new RibbonNotifications.ShowInplaceTextFormNotification(),
+                    new RibbonNotifications.ShowInplaceTextFormNotification.Data("Text", item,
+                        new System.Drawing.Rectangle(10, 20, 120, 18), font));
+                var form = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "InplaceTextForm");
+                const System.Reflection.BindingFlags inner = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                Assert.Equal(new System.Drawing.Rectangle(10, 20, 120, 18), form.Bounds);
+                Assert.Equal("Home", ((TextBox)form.GetType().GetField("_textBox", inner).GetValue(form)).Text);
+                var holder = form.GetType().GetField("_holder", inner).GetValue(form);
+                var component = form.GetType().GetField("_component", inner).GetValue(form);
+                var update = holder.GetType().GetInterfaces().Single(i => i.Name == "IInplaceTextFormHolder").GetMethod("UpdateComponentText");
+                update.Invoke(holder, new[] { "Start", component, "Text", (object)false });
+                update.Invoke(holder, new[] { "Start", component, "Text", (object)true });
+                Assert.Equal(new[] { "home.Text=Start", "home.Text=Start (cancelled)" }, sent);
+
+                // the aspect lets its editor go with the proxy
+                proxy.Dispose();
+                Assert.True(form.IsDisposed);
+                Application.DoEvents();
+            }
+        }
+
+        // Plays Visual Studio's drop-down host for the Gantt view's date editors: it gives the designer session and
+        // lets the test work the picker the editor drops down.
+        sealed class DateHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public DesignerSession Session;
+            public Action<Control> Work;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) => Work(control);
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType)
+                => serviceType == typeof(IWindowsFormsEditorService) ? this : serviceType == typeof(DesignerSession) ? Session : (object)null;
+        }
+
+        // The Gantt view's date-and-time editor (made from its type name, as an Editor attribute names it) captions
+        // its picker with the server's strings, asked once, and returns the day and time picked; the date-only editor
+        // returns no date when "default" is checked, and Escape keeps the value.
+        [Fact]
+        public void The_gantt_date_editors_caption_their_picker_from_the_server_and_return_the_pick()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetNullableDateEditUIStringsEndpoint).Assembly });
+            var asked = 0;
+            connection.RegisterHandler<GetNullableDateEditUIStringsRequest, GetNullableDateEditUIStringsResponse>(
+                "GanttView/GetNullableDateEditUIStrings", r => { asked++; return new GetNullableDateEditUIStringsResponse("(Default)", "Time:"); });
+            var host = new DateHost { Session = new DesignerSession(new InProcessClient(connection)) };
+            var context = new Context { Instance = new object() };
+            System.Drawing.Design.UITypeEditor Make(string name)
+                => (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                    Type.GetType("C1.Win.Design.Client.Editors.GanttView." + name + ", C1.Win.Design.Client", true), true);
+            Control Find(Control ui, string name) => ui.Controls.Find(name, true).Single();
+
+            var dateTime = Make("NullableDateTimeEditor");
+            string caption = null;
+            host.Work = ui =>
+            {
+                caption = Find(ui, "chkDefault").Text + " " + Find(ui, "labTime").Text;
+                ((CheckBox)Find(ui, "chkDefault")).Checked = false;
+                ((MonthCalendar)Find(ui, "mcDate")).SelectionStart = new DateTime(2024, 5, 17);
+                ((VScrollBar)Find(ui, "sbHour")).Value = 24 - 9;
+                ((VScrollBar)Find(ui, "sbMinute")).Value = 60 - 30;
+            };
+            Assert.Equal(new DateTime(2024, 5, 17, 9, 30, 0), dateTime.EditValue(context, host, null));
+            Assert.Equal("(Default) Time:", caption);
+            host.Work = ui => ((VScrollBar)Find(ui, "sbHour")).Value = 24 - 11;
+            Assert.Equal(new DateTime(2024, 5, 17, 11, 30, 0), dateTime.EditValue(context, host, new DateTime(2024, 5, 17, 9, 30, 0)));
+            Assert.Equal(1, asked);
+
+            var dateOnly = Make("NullableDateEditor");
+            host.Work = ui => ((CheckBox)Find(ui, "chkDefault")).Checked = true;
+            Assert.Null(dateOnly.EditValue(context, host, new DateTime(2024, 5, 17)));
+            host.Work = ui =>
+            {
+                ((CheckBox)Find(ui, "chkDefault")).Checked = true;
+                typeof(Control).GetMethod("OnPreviewKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(Find(ui, "mcDate"), new object[] { new PreviewKeyDownEventArgs(Keys.Escape) });
+            };
+            Assert.Equal(new DateTime(2024, 5, 17), dateOnly.EditValue(context, host, new DateTime(2024, 5, 17)));
+            Assert.Equal(2, asked);
+        }
+
+        // Plays the dialog host for the editor's tool options: it reports which of the dialog's controls show and ends
+        // the dialog with Cancel (clicking it) or OK.
+        sealed class OptionsDialogHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public bool Cancel;
+            public string Hidden;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                var names = new[] { "upButton", "downButton", "addRemoveTableLayoutPanel", "listbox" };
+                dialog.Show();
+                Hidden = string.Join(",", names.Where(n => !dialog.Controls.Find(n, true).Single().Visible));
+                if (Cancel)
+                    ((Button)dialog.Controls.Find("cancelButton", true).Single()).PerformClick();
+                dialog.Hide();
+                return Cancel ? DialogResult.Cancel : DialogResult.OK;
+            }
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The rich text editor's tool options editor (made from its type name) hides the dialog's add, remove and
+        // order controls, and brackets the dialog with the server's start and end of the options edit through the
+        // editor ribbon's aspect: Cancel tells the server to drop the changes, OK to keep them.
+        [Fact]
+        public void The_tool_options_editor_brackets_its_dialog_with_the_server_options_edit()
+        {
+            var connection = new InProcessConnection(new[] { typeof(C1.Win.Design.Protocol.Endpoints.Editor.StartEditingOptionsRequest).Assembly });
+            var sent = new List<string>();
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.Editor.StartEditingOptionsRequest, C1.Win.Design.Protocol.Endpoints.Editor.StartEditingOptionsResponse>(
+                "Editor/StartEditingOptions", r => { sent.Add("start " + ((Control)r.Instance).Name); return C1.Win.Design.Protocol.Endpoints.Editor.StartEditingOptionsResponse.Empty; });
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.Editor.EndEditingOptionsRequest, C1.Win.Design.Protocol.Endpoints.Editor.EndEditingOptionsResponse>(
+                "Editor/EndEditingOptions", r => { sent.Add("end " + (r.Cancel ? "cancelled" : "kept")); return C1.Win.Design.Protocol.Endpoints.Editor.EndEditingOptionsResponse.Empty; });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            using (var ribbon = new Panel { Name = "editorRibbon" })
+            {
+                var options = new List<Component> { new Component() };
+                var context = new Context { Instance = client.GetProxy(ribbon) };
+                var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                    Type.GetType("C1.Win.Design.Client.Editors.Editor.ToolOptionsCollectionEditor, C1.Win.Design.Client", true),
+                    typeof(List<Component>));
+                var host = new OptionsDialogHost { Cancel = true };
+                editor.EditValue(context, host, options);
+                Assert.Equal("upButton,downButton,addRemoveTableLayoutPanel", host.Hidden);
+                host.Cancel = false;
+                editor.EditValue(context, host, options);
+                Assert.Equal(new[] { "start editorRibbon", "end cancelled", "start editorRibbon", "end kept" }, sent);
+            }
+        }
+
+        // The ribbon's icon set editor works on the server's icon set through its aspect: the icons (copies, so the
+        // edit can be dropped) come back as proxies whose icon aspects read size and key, and the edited list is
+        // written back to the set on the server.
+        [Fact]
+        public void The_icon_set_aspect_reads_the_server_icons_and_writes_the_edited_list_back()
+        {
+            var connection = new InProcessConnection(new[] { typeof(RibbonEndpoints.GetC1IconsRequest).Assembly });
+            var set = new C1.Framework.IconSet
+            {
+                new C1.Framework.C1BitmapIcon("cut", new System.Drawing.Size(16, 16), System.Drawing.Color.Empty, (System.Drawing.Image)null),
+                new C1.Framework.C1BitmapIcon("cut", new System.Drawing.Size(32, 32), System.Drawing.Color.Empty, (System.Drawing.Image)null),
+            };
+            connection.RegisterHandler<RibbonEndpoints.GetC1IconsRequest, RibbonEndpoints.GetC1IconsResponse>("Ribbon/GetC1Icons", r =>
+                new RibbonEndpoints.GetC1IconsResponse(((C1.Framework.IconSet)r.Instance).Select(i => r.UseClone ? i.Clone() : i).ToArray()));
+            connection.RegisterHandler<RibbonEndpoints.SetC1IconsRequest, RibbonEndpoints.SetC1IconsResponse>("Ribbon/SetC1Icons", r =>
+            {
+                var target = (C1.Framework.IconSet)r.IconSet;
+                target.Clear();
+                foreach (C1.Framework.C1Icon icon in r.Icons) target.Add(icon);
+                return RibbonEndpoints.SetC1IconsResponse.Empty;
+            });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var aspect = client.GetProxy(set).GetAspect<C1.Win.Design.Client.Proxies.Ribbon.IconSetAspect>();
+
+            Assert.Equal(2, aspect.GetCount());
+            var icons = aspect.GetIcons(true);
+            Assert.Equal(new[] { "cut 16", "cut 32" }, icons.Select(i => i.GetKey() + " " + i.GetSize().Width));
+            Assert.DoesNotContain(set, icon => icons.Any(i => i.Proxy.Target == icon));
+
+            // as the icon set form does when it closes with OK (SetIcons is internal to the client)
+            aspect.GetType().GetMethod("SetIcons", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(aspect, new object[] { icons.Skip(1) });
+            Assert.Same(icons[1].Proxy.Target, set.Single());
+        }
+
+        // Plays the drop-down host for the timescale format editor: it records the captions listed and the row
+        // preselected, then picks a row, or presses Escape first.
+        sealed class FormatHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string[] Shown;
+            public int Preselected;
+            public int Pick;
+            public bool Escape;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                var list = (ListBox)control;
+                Shown = list.Items.Cast<object>().Select(i => (string)i.GetType().GetProperty("Caption").GetValue(i)).ToArray();
+                Preselected = list.SelectedIndex;
+                if (Escape)
+                    typeof(Control).GetMethod("IsInputKey", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(list, new object[] { Keys.Escape });
+                list.SelectedIndex = Pick;
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The Gantt view's timescale format editor asks the server for the tier's units, lists the formats of those
+        // units captioned by the server, preselects the current format and returns the one picked; Escape keeps it.
+        [Fact]
+        public void The_timescale_format_editor_lists_the_server_captions_of_the_tier_formats()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetUnitsNameEndpoint).Assembly });
+            var tier = new Component();
+            connection.RegisterHandler<GetUnitsNameRequest, GetUnitsNameResponse>("GanttView/GetUnitsName",
+                r => new GetUnitsNameResponse(r.ScaleTier == tier ? "Minutes" : "?"));
+            connection.RegisterHandler<GetCaptionRequest, GetCaptionResponse>("GanttView/GetCaption",
+                r => new GetCaptionResponse("<" + r.Format + ">"));
+            new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                Type.GetType("C1.Win.Design.Client.Editors.GanttView.TimescaleFormatEditor, C1.Win.Design.Client", true), true);
+            var host = new FormatHost { Pick = 2 };
+
+            Assert.Equal("uu:ii", editor.EditValue(new Context { Instance = tier }, host, "i"));
+            Assert.Equal(new[] { "<>", "<a:ii tt>", "<uu:ii> (00...23)", "<i>" }, host.Shown);
+            Assert.Equal(3, host.Preselected);
+            host.Escape = true;
+            Assert.Equal("i", editor.EditValue(new Context { Instance = tier }, host, "i"));
         }
     }
 }
