@@ -189,3 +189,81 @@ public class ScheduleObjectModelTests
         Assert.False(C1.MisaVia.PatternInfo.ReadPattern("FREQ=FORTNIGHTLY", new System.Collections.Generic.List<C1.MisaVia.ICalPattern>()));
     }
 }
+
+// The UWP schedule's controls (566_C1) need WinRT to be created; the tests reach the platform-free logic they rest
+// on: the routed commands their buttons run, the property look-up of the interval grouping and nested setters, the
+// weak listeners of the presenters.
+public class ScheduleControlLogicTests
+{
+    class Host { public string Title { get; set; } }
+    class DerivedHost : Host { public new int Title { get; set; } public string Extra { get; set; } internal string Hidden { get; set; } }
+    class OtherHost : DerivedHost { }
+
+    // A command runs the handler bound to the nearest class on the target's type chain: a derived type's own
+    // binding wins over its base's, a type with none uses its base's, and an unbound command finds nothing.
+    [Fact]
+    public void CommandsRunTheBindingOfTheNearestClass()
+    {
+        var command = new C1.Xaml.CalviNix("Refresh", typeof(Host));
+        var unbound = new C1.Xaml.CalviNix("Unbound", typeof(Host));
+        var onBase = new C1.Xaml.CommandBinding(command, (s, e) => { });
+        var onDerived = new C1.Xaml.CommandBinding(command, (s, e) => { });
+        C1.Xaml.CommandManager.RegisterClassCommandBinding(typeof(Host), onBase);
+        C1.Xaml.CommandManager.RegisterClassCommandBinding(typeof(DerivedHost), onDerived);
+
+        Assert.Same(onBase, C1.Xaml.CommandManager.FindClassBinding(command, typeof(Host)));
+        Assert.Same(onDerived, C1.Xaml.CommandManager.FindClassBinding(command, typeof(DerivedHost)));
+        Assert.Same(onDerived, C1.Xaml.CommandManager.FindClassBinding(command, typeof(OtherHost)));
+        Assert.Null(C1.Xaml.CommandManager.FindClassBinding(unbound, typeof(OtherHost)));
+        Assert.Null(C1.Xaml.CommandManager.FindClassBinding(command, typeof(string)));
+        Assert.Throws<ArgumentNullException>(() => C1.Xaml.CommandManager.RegisterClassCommandBinding(typeof(Host), null));
+        Assert.Throws<ArgumentNullException>(() => new C1.Xaml.CommandBinding(null, (s, e) => { }));
+    }
+
+    // The grouping and the nested setters find a property by name on the value's type: a property that a derived
+    // type hides is its own (no ambiguity), an inherited one is found, a non-public or missing one is not.
+    [Fact]
+    public void PropertyLookUpTakesTheMostDerivedPublicProperty()
+    {
+        var hidden = C1.Xaml.Schedule.TypeEx.GetProperty(typeof(OtherHost), "Title");
+        Assert.Equal(typeof(int), hidden.PropertyType);
+        Assert.Equal(typeof(string), C1.Xaml.Schedule.TypeEx.GetProperty(typeof(Host), "Title").PropertyType);
+        Assert.NotNull(C1.Xaml.Schedule.TypeEx.GetProperty(typeof(OtherHost), "Extra"));
+        Assert.Null(C1.Xaml.Schedule.TypeEx.GetProperty(typeof(OtherHost), "Hidden"));
+        Assert.Null(C1.Xaml.Schedule.TypeEx.GetProperty(typeof(OtherHost), "Missing"));
+    }
+
+    class Listener : C1.Xaml.Schedule.ICollectionChangedListener, C1.Xaml.Schedule.IPropertyChangedListener
+    {
+        public int Collection, Property;
+        public void OnCollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e) { Collection++; }
+        public void OnPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs args) { Property++; }
+    }
+
+    // The presenters hear their intervals' and appointments' changes through the weak listeners until they
+    // disconnect; a source that raises no changes, or no listener, gives no listener.
+    [Fact]
+    public void WeakListenersForwardChangesUntilDisconnected()
+    {
+        var listener = new Listener();
+        var intervals = new System.Collections.ObjectModel.ObservableCollection<int>();
+        var onIntervals = C1.Xaml.Schedule.WeakCollectionChangedListener.CreateIfNecessary(intervals, listener);
+        intervals.Add(1);
+        onIntervals.Disconnect();
+        intervals.Add(2);
+        Assert.Equal(1, listener.Collection);
+
+        var appointment = new C1.MisaVia.Appointment(new DateTime(2027, 1, 4, 9, 0, 0), TimeSpan.FromHours(1), "Standup");
+        var onAppointment = C1.Xaml.Schedule.WeakPropertyChangedListener.CreateIfNecessary(appointment, listener);
+        appointment.Subject = "Review";
+        onAppointment.Disconnect();
+        appointment.Subject = "Retro";
+        Assert.True(listener.Property > 0);
+        var heard = listener.Property;
+        appointment.Location = "Room 1";
+        Assert.Equal(heard, listener.Property);
+
+        Assert.Null(C1.Xaml.Schedule.WeakCollectionChangedListener.CreateIfNecessary(new System.Collections.Generic.List<int>(), listener));
+        Assert.Null(C1.Xaml.Schedule.WeakCollectionChangedListener.CreateIfNecessary(intervals, null));
+    }
+}

@@ -5,7 +5,7 @@ namespace C1.MisaVia
 	/// <summary>
 	/// Stores the list of appointment objects.
 	/// </summary>
-    public class AppointmentStorage : BaseStorage<Appointment, AppointmentMappingCollection>
+    public class AppointmentStorage : BaseStorage<Appointment, AppointmentMappingCollection>, IAppointmentStorage
 	{
 		#region constructors
 

@@ -114,6 +114,9 @@ namespace C1.MisaVia
 		XML,
 #if WINDOWS_UWP // the UWP storage's name for it
 		Xml = XML,
+		// the UWP schedule's names (MisaViar.LoadFile): a "text/calendar" file is iCal, another is read as XML
+		ICalendar = iCal,
+		ICalendarXml = XML,
 #endif
 		iCal,
 		Binary

@@ -7,6 +7,7 @@ using System.Globalization;
 using System.Linq;
 using C1.MisaVia;
 using C1.Xaml.Calendar;
+using WorkDays = C1.MisaVia.WorkDays;
 using XamlDependencyObject = Windows.UI.Xaml.DependencyObject;
 using XamlPropertyMetadata = Windows.UI.Xaml.PropertyMetadata;
 using Windows.UI.Xaml;

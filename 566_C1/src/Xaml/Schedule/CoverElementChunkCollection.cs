@@ -10,7 +10,7 @@ namespace C1.Xaml.Schedule
   /// <summary>
   /// Provides a collection of <see cref="CoverElementChunk"/> objects.
   /// </summary>
-  public class CoverElementChunkCollection : C1ObservableCollection<CoverElementChunk>
+  public class CoverElementChunkCollection : C1.MisaVia.C1ObservableCollection<CoverElementChunk>
   {
     private readonly CoverElement _owner;
 

@@ -522,7 +522,7 @@ namespace C1.Xaml.Schedule
 		protected override void OnTapped(TappedRoutedEventArgs e)
 		{
 			base.OnTapped(e);
-			Focus();
+			Focus(FocusState.Programmatic);
 			// On touch or pen, tapping an appointment that is already selected opens the dialog.
 			// With a mouse, the first tap selects the appointment and the next tap starts inline
 			// editing.
@@ -573,7 +573,7 @@ namespace C1.Xaml.Schedule
       if (e.Key == VirtualKey.Enter && Subject != null)
         lock (Subject)
         {
-        Focus();
+        Focus(FocusState.Programmatic);
         e.Handled = true;
         if (IntervalAppointment != null)
         {
@@ -586,7 +586,7 @@ namespace C1.Xaml.Schedule
       if (e.Key == VirtualKey.Escape && Subject != null)
         lock (Subject)
         {
-        Focus();
+        Focus(FocusState.Programmatic);
         e.Handled = true;
         if (Appointment != null)
         {

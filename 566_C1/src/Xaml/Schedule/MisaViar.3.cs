@@ -730,14 +730,14 @@ namespace C1.Xaml.Schedule
                 case VirtualKey.PageDown:
                     {
                         IncrementStartTimeLarge();
-                        Focus();
+                        Focus(FocusState.Programmatic);
                         e.Handled = true;
                         return;
                     }
                 case VirtualKey.PageUp:
                     {
                         DecrementStartTimeLarge();
-                        Focus();
+                        Focus(FocusState.Programmatic);
                         e.Handled = true;
                         return;
                     }

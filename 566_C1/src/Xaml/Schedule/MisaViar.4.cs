@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using C1.Xaml.Calendar;
+using DateList = C1.Xaml.Calendar.DateList;
 using Windows.UI;
 using Windows.UI.Core;
 using Windows.UI.Xaml;
@@ -199,13 +200,13 @@ namespace C1.Xaml.Schedule
             if (!IsLoaded)
             {
                 _isLoaded = true;
-                ((C1.MisaVia.ISupportInitialize)DataStorage.AppointmentStorage).EndInit();
-                ((C1.MisaVia.ISupportInitialize)DataStorage.CategoryStorage).EndInit();
-                ((C1.MisaVia.ISupportInitialize)DataStorage.ContactStorage).EndInit();
-                ((C1.MisaVia.ISupportInitialize)DataStorage.OwnerStorage).EndInit();
-                ((C1.MisaVia.ISupportInitialize)DataStorage.LabelStorage).EndInit();
-                ((C1.MisaVia.ISupportInitialize)DataStorage.ResourceStorage).EndInit();
-                ((C1.MisaVia.ISupportInitialize)DataStorage.StatusStorage).EndInit();
+                ((System.ComponentModel.ISupportInitialize)DataStorage.AppointmentStorage).EndInit();
+                ((System.ComponentModel.ISupportInitialize)DataStorage.CategoryStorage).EndInit();
+                ((System.ComponentModel.ISupportInitialize)DataStorage.ContactStorage).EndInit();
+                ((System.ComponentModel.ISupportInitialize)DataStorage.OwnerStorage).EndInit();
+                ((System.ComponentModel.ISupportInitialize)DataStorage.LabelStorage).EndInit();
+                ((System.ComponentModel.ISupportInitialize)DataStorage.ResourceStorage).EndInit();
+                ((System.ComponentModel.ISupportInitialize)DataStorage.StatusStorage).EndInit();
                 OnStyleChanged();
                 RebuildVisualIntervals(true);
             }

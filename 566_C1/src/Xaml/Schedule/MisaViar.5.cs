@@ -16,9 +16,9 @@ using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Markup;
 using Windows.UI.Xaml.Media;
 using C1.MisaVia;
-using C1.Util.Data;
 using C1.Util.Localization;
 using C1.Xaml.Calendar;
+using DateList = C1.Xaml.Calendar.DateList;
 
 // ReSharper disable once CheckNamespace
 namespace C1.Xaml.Schedule
@@ -368,7 +368,7 @@ namespace C1.Xaml.Schedule
 			_boldedDates.BeginUpdate();
 
 			_boldedDates.Clear();
-			var boldedDates = _dataStorage.Days._boldedDates.Items;
+			var boldedDates = _dataStorage.Days.BoldedDates.Items;
 			var count = boldedDates.Count;
 			for (var i = 0; i < count; i++)
 			{
@@ -407,7 +407,7 @@ namespace C1.Xaml.Schedule
 				return;
 
 			var days = _dataStorage.Days;
-			var boldedDays = days._boldedDates.Items;
+			var boldedDays = days.BoldedDates.Items;
 			var visibleDatesCount = _visibleDates.Count;
 			var hasVisibleAppointments = false;
 			var visibleGroupItems = new List<SchedulerGroupItem>(VisibleGroupItems);
@@ -527,7 +527,7 @@ namespace C1.Xaml.Schedule
 					DetachFromStorage();
 					DataContext = null;
 
-					_dataStorage.Days._boldedDates.Clear();
+					_dataStorage.Days.BoldedDates.Clear();
 					_dataStorage.Days.Clear();
 					foreach (Status status in _dataStorage.StatusStorage.Statuses)
 					{

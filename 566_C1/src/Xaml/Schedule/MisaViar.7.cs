@@ -13,7 +13,6 @@ using C1.MisaVia;
 using System.IO;
 using C1.Xaml.Calendar;
 using C1.Util.Localization;
-using MisaVia.Localization;
 using C1.Util;
 
 namespace C1.Xaml.Schedule
@@ -311,12 +310,12 @@ namespace C1.Xaml.Schedule
 					return;
 				}
 				TimeSpan timeout;
-				var time = rem.OriginalReminderDate;
+				var time = app.Start - app.ReminderTimeBeforeStart;
 
 				// The toast Id comes from the hash of the appointment's first key, so it matches
 				// the Id that RemoveScheduledReminder looks for. Every reminder of the same
 				// appointment shares one Id.
-				var tag = app.Key[0].GetHashCode().ToString();
+				var tag = app.Id.GetHashCode().ToString();
 
 				// A reminder time that has already passed, while the appointment is still ahead,
 				// fires 10 seconds from now.
@@ -372,7 +371,7 @@ namespace C1.Xaml.Schedule
 				var app = rem.ParentAppointment;
 
 				var currentSchedule = _notifier.GetScheduledToastNotifications();
-				var tag = app.Key[0].GetHashCode().ToString();
+				var tag = app.Id.GetHashCode().ToString();
 
 				for (var i = 0; i < currentSchedule.Count; i++)
 				{
@@ -499,7 +498,7 @@ namespace C1.Xaml.Schedule
 
 					if(original.IsRecurring)
 					{
-						original.SetDirty();
+						original.MarkChanged();
 					}
 
 					var args = new AppointmentActionEventArgs(original);
@@ -526,7 +525,7 @@ namespace C1.Xaml.Schedule
 						{
 						    original.ParentRecurrence.BeginEdit();
 						}
-                        original.ParentRecurrence.SetDirty();
+                        original.ParentRecurrence.MarkChanged();
 						original.ParentRecurrence.EndEdit();
 					}
 

@@ -19,8 +19,9 @@ using Windows.UI.Xaml.Media.Animation;
 using Windows.UI.Xaml.Markup;
 using C1.MisaVia;
 using C1.Xaml.Calendar;
+using DateList = C1.Xaml.Calendar.DateList;
 using C1.Util.Localization;
-using DataSourceItemSynchronizedEventArgs = C1.MisaVia.DataSourceItemSynchronizedEventArgs;
+
 using Reminder = C1.MisaVia.Reminder;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;

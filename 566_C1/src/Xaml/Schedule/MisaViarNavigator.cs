@@ -80,7 +80,7 @@ namespace C1.Xaml.Schedule
           if (_scheduler.Style != _scheduler.MonthStyle)
           {
             _initializeCalendar = true;
-            _calendar.DisplayMode = CalendarMode.Days;
+            _calendar.DisplayMode = CalendarMode.Month;
             // BeginUpdate/EndUpdate batch the refill so listeners see one change;
             // _initializeCalendar stays true meanwhile so the selection handlers ignore these
             // programmatic additions instead of closing the flyout and moving the scheduler.
@@ -195,12 +195,12 @@ namespace C1.Xaml.Schedule
         // April, so April 1 is selected.
         var dt = _scheduler.VisualStartTime.AddDays(14);
         _calendar.SelectedDate = _calendar.DisplayDate = new DateTime(dt.Year, dt.Month, 1);
-        _calendar.DisplayMode = CalendarMode.Months;
+        _calendar.DisplayMode = CalendarMode.Year;
       }
       else
       {
         _calendar.FirstDayOfWeek = _scheduler.CalendarHelper.WeekStart;
-        _calendar.DisplayMode = CalendarMode.Days;
+        _calendar.DisplayMode = CalendarMode.Month;
       }
 
       // Falls back to the control itself when the template has no Header part.
@@ -316,7 +316,7 @@ namespace C1.Xaml.Schedule
       if (_initializeCalendar)
         return;
 
-      if (_calendar.DisplayMode == CalendarMode.Days)
+      if (_calendar.DisplayMode == CalendarMode.Month)
       {
         ClosePopup();
 

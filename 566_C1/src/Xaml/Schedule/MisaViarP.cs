@@ -392,7 +392,7 @@ namespace C1.Xaml.Schedule
                 app.AllDayEvent = true;
 
             app.ParentCollection = _appCollection;
-            app.SetOwner(forInterval.Owner, null, _groupBy);
+            app.ReplaceGroupOwner(forInterval.Owner, null, _groupBy);
             _currView.InitializeAppointmentByPane(app);
 
             // raise event before adding appointment
@@ -472,7 +472,7 @@ namespace C1.Xaml.Schedule
                 app.AllDayEvent = true;
 
             app.ParentCollection = _appCollection;
-            app.SetOwner(groupOwner, null, _groupBy);
+            app.ReplaceGroupOwner(groupOwner, null, _groupBy);
             _currView.InitializeAppointmentByPane(app);
 
             // raise event before editing appointment
@@ -647,7 +647,7 @@ namespace C1.Xaml.Schedule
             TimeSpan maxSpan = TimeSpan.FromDays(400);
             DateTime busyDate = curSelTime;
             DayCollection days = DataStorage.Days;
-            C1.MisaVia.DateList boldedList = days._boldedDates;
+            C1.MisaVia.DateList boldedList = days.BoldedDates;
             // search appointments
             if (previous)
             {

@@ -10,6 +10,7 @@ using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
 using Windows.System;
 using C1.Xaml.Calendar;
+using DateList = C1.Xaml.Calendar.DateList;
 using C1.MisaVia;
 
 namespace C1.Xaml.Schedule
@@ -271,7 +272,7 @@ namespace C1.Xaml.Schedule
 				// as interval hosts.
 				if(this._scheduler.Style != this._scheduler.MonthStyle)
 				{
-					Orientation? hostOrientation = CoverElementsPane.GetOrientation(fe);
+					Orientation? hostOrientation = CoverElementsPane.GetOrientation(fe) as Orientation?;
 					if(!hostOrientation.HasValue)
 					{
 						return HitTestResultBehavior.Continue;
@@ -674,7 +675,7 @@ namespace C1.Xaml.Schedule
 					{
 						if(action == CoverPaneChunkActionEnum.Move)
 						{
-							app.SetOwner((BaseObject)activePane.Owner, (BaseObject)pane.Owner, this._scheduler.GroupBy);
+							app.ReplaceGroupOwner((BaseObject)activePane.Owner, (BaseObject)pane.Owner, this._scheduler.GroupBy);
 							((AppointmentsCoverPane)activePane).InitializeAppointment(app);
 						}
 						else

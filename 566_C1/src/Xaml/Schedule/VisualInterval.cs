@@ -7,9 +7,7 @@ using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Data;
 using Windows.UI.Xaml.Media;
-using C1.Xaml.DateTimeEditors;
 using C1.MisaVia;
-using C1.MisaVia.Localization;
 using System.Diagnostics.CodeAnalysis;
 using C1.Xaml;
 using C1.Xaml.Calendar;
@@ -331,7 +329,7 @@ namespace C1.Xaml.Schedule
                 // Along with the appointment itself, this removes its occurrences, and also any
                 // occurrence whose parent recurrence has left the collection. So one call can
                 // remove entries unrelated to the argument.
-                if (appInInterval == appointment || appInInterval.ParentRecurrence == appointment || (appInInterval.ParentRecurrence != null && appInInterval.ParentRecurrence._inCollection == false))
+                if (appInInterval == appointment || appInInterval.ParentRecurrence == appointment || (appInInterval.ParentRecurrence != null && appInInterval.ParentRecurrence.ParentCollection == null))
                 {
                     this._appointmentsInternal.RemoveAt(i);
                     removed = true;

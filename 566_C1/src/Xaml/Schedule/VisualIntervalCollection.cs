@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Windows.Foundation;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
-using C1.MisaVia.Localization;
 using C1.Xaml.Calendar;
 
 

@@ -57,7 +57,7 @@ namespace C1.Xaml.Schedule
         {
             get
             {
-                return _group.Items;
+                return new ReadOnlyObservableCollection<object>(_group.Items);
             }
         }
 
