@@ -1,9 +1,11 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.Linq;
 using System.Windows.Forms;
 using C1.Win.C1Gauge;
+using C1.Win.C1Gauge.BulletGraph;
 using Xunit;
 
 namespace NetFx.Tests
@@ -205,6 +207,144 @@ namespace NetFx.Tests
             gauge.IsLogarithmic = true;
             Assert.Equal(100, gauge.RoundValueToSnaps(300, 1), 6);
             Assert.Equal(1000, gauge.IncValueToSnaps(100, 1, 1), 6);
+        }
+    }
+
+    // the bullet graph (504_C1Win, built here): C1BulletGraph meets its licence check before it makes its gauge
+    // container and model; the tests host the two as C1BulletGraph does, behind the check
+    public class BulletGraphTests
+    {
+        class Host : Control, IGaugeHost
+        {
+            void IGaugeHost.Invalidate()
+            {
+                Invalidate();
+            }
+        }
+
+        static BulletGraphModel NewModel()
+        {
+            var container = new GaugeContainer(new Host());
+            var model = new BulletGraphModel(container);
+            container.Initializing = false;
+            return model;
+        }
+
+        static Bitmap Draw(BulletGraphModel model, int w, int h)
+        {
+            return (Bitmap)model.GetImage(w, h, PixelFormat.Format32bppArgb, null, ImageLayout.None);
+        }
+
+        // the columns of a row where the colour is
+        static int[] Columns(Bitmap bmp, int y, Color c)
+        {
+            var xs = new System.Collections.Generic.List<int>();
+            for (int x = 0; x < bmp.Width; x++)
+                if (bmp.GetPixel(x, y).ToArgb() == c.ToArgb()) xs.Add(x);
+            return xs.ToArray();
+        }
+
+        // a 400 x 60 graph: its bands are centred at a third of its height (row 21)
+        const int Band = 21;
+
+        [Fact]
+        public void LicenceCheckRefusesTheBulletGraphWithoutALicence()
+        {
+            Assert.Throws<LicenseException>(() => new C1BulletGraph());
+        }
+
+        [Fact]
+        public void ValueBarRunsFromTheOriginToTheValueInProportionAndTheTargetCrossesTheBands()
+        {
+            var model = NewModel();
+            model.Target = double.NaN;
+            model.Value = 25;
+            var quarter = Columns(Draw(model, 400, 60), Band, Color.Black);
+            model.Value = 75;
+            var threeQuarters = Columns(Draw(model, 400, 60), Band, Color.Black);
+            Assert.NotEmpty(quarter);
+            // the bar starts at the origin (0) both times and grows by half the axis for half the scale
+            Assert.InRange(threeQuarters.Min() - quarter.Min(), -2, 2);
+            double axis = 400 - 8;
+            Assert.InRange(threeQuarters.Max() - quarter.Max(), axis / 2 - 2, axis / 2 + 2);
+
+            // a value below the origin runs the bar from the value up to the origin
+            model.Origin = 50;
+            var below = Columns(Draw(model, 400, 60), Band, Color.Black);
+            model.Value = 25;
+            below = Columns(Draw(model, 400, 60), Band, Color.Black);
+            Assert.InRange(below.Min() - quarter.Max(), -2, 2);
+            Assert.InRange(below.Max() - (threeQuarters.Max() + quarter.Max()) / 2, -2, 2);
+
+            // the target line stands at its value across the bands, above the narrower value bar
+            model.Value = double.NaN;
+            model.Target = 50;
+            var line = Columns(Draw(model, 400, 60), Band - 10, Color.Black);
+            Assert.NotEmpty(line);
+            Assert.InRange(line.Average(), 4 + axis / 2 - 3, 4 + axis / 2 + 3);
+        }
+
+        [Fact]
+        public void BadAndGoodBandsEndAtTheirValuesAndDrawDarkerThanTheBar()
+        {
+            var model = NewModel();
+            model.Value = double.NaN;
+            model.Target = double.NaN;
+            model.Bad.To = 25;
+            model.Good.To = 75;
+            var bmp = Draw(model, 400, 60);
+            double axis = 400 - 8;
+            int y = Band + 10;
+            Color bad = bmp.GetPixel((int)(4 + axis * 0.1), y), good = bmp.GetPixel((int)(4 + axis * 0.5), y),
+                bar = bmp.GetPixel((int)(4 + axis * 0.9), y);
+            Assert.True(bad.GetBrightness() < good.GetBrightness());
+            Assert.True(good.GetBrightness() < bar.GetBrightness());
+
+            // a changed band is persisted and its reset brings back the default end
+            Assert.True(model.Bad.ShouldSerialize());
+            model.Bad.Reset();
+            Assert.False(model.Bad.ShouldSerialize());
+            Assert.Equal(40, model.Bad.To);
+        }
+
+        [Fact]
+        public void AStyleChangedByTheUserRedrawsTheGraphAndResetsToTheDefaultTheme()
+        {
+            var model = NewModel();
+            model.Target = double.NaN;
+            model.Value = 50;
+            Assert.True(model.Styles.IsDefault);
+            model.Styles.Ranges.Value.Color = Color.Red;
+            Assert.NotEmpty(Columns(Draw(model, 400, 60), Band, Color.Red));
+            Assert.False(model.Styles.IsDefault);
+            Assert.False(model.Styles.Ranges.IsDefault);
+
+            // a theme taken away keeps what the user set; the reset goes back to the default theme
+            model.ApplyTheme(null);
+            Assert.Equal(Color.Red, model.Styles.Ranges.Value.Color);
+            model.Styles.Reset();
+            Assert.True(model.Styles.IsDefault);
+            Assert.Empty(Columns(Draw(model, 400, 60), Band, Color.Red));
+            Assert.NotEmpty(Columns(Draw(model, 400, 60), Band, Color.Black));
+        }
+
+        [Fact]
+        public void CaptionAndGraphOffsetMoveTheAxisAlong()
+        {
+            var model = NewModel();
+            model.Target = double.NaN;
+            model.Value = 50;
+            // (the caption's text is black: the value bar is drawn red here)
+            model.Styles.Ranges.Value.Color = Color.Red;
+            int start = Columns(Draw(model, 400, 60), Band, Color.Red).Min();
+            model.Caption.Text = "Revenue";
+            int withCaption = Columns(Draw(model, 400, 60), Band, Color.Red).Min();
+            Assert.True(withCaption > start + 20);
+            model.Caption.Width = 100;
+            int wide = Columns(Draw(model, 400, 60), Band, Color.Red).Min();
+            Assert.InRange(wide, start + 100 - 1, start + 100 + 1);
+            model.Styles.Common.GraphOffset = 30;
+            Assert.InRange(Columns(Draw(model, 400, 60), Band, Color.Red).Min(), wide + 30 - 1, wide + 30 + 1);
         }
     }
 }

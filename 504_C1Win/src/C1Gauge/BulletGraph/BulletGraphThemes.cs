@@ -6,7 +6,6 @@ using System.Security.Permissions;
 using C1.Win.C1Gauge.Localization;
 using SmartAssembly.Attributes;
 using System.Reflection;
-using C1.Win.C1Gauge.BulletGraph.Design;
 using C1.Win.C1Gauge.BulletGraph;
 using C1.Win.C1Themes.Shared;
 
