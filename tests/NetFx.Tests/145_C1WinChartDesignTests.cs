@@ -22,7 +22,12 @@ namespace NetFx.Tests
         // the chart behind its licence check (which refuses here): the constructor's steps after the check
         static FlexChart BehindLicence()
         {
-            var chart = (FlexChart)FormatterServices.GetUninitializedObject(typeof(FlexChart));
+            return BehindLicence(typeof(FlexChart));
+        }
+
+        static FlexChart BehindLicence(Type type)
+        {
+            var chart = (FlexChart)FormatterServices.GetUninitializedObject(type);
             var e = Assert.Throws<TargetInvocationException>(() => typeof(FlexChart).GetConstructor(Type.EmptyTypes).Invoke(chart, null));
             Assert.IsType<LicenseException>(e.InnerException);
             chart._ax.Chart = chart;
@@ -94,6 +99,46 @@ namespace NetFx.Tests
                     Assert.Equal("About C1.Win.Chart.TreeMap...", designer.Verbs.Cast<DesignerVerb>().Single().Text);
                 }
             }
+        }
+
+        [Fact]
+        public void ANewRadarChartGetsASampleRadarSeriesOverSixSpokesAndTheAboutVerb()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var radar = (FlexRadar)BehindLicence(typeof(FlexRadar));
+                host.Container.Add(radar, "flexRadar1");
+                using (var designer = new FlexRadarDesigner())
+                {
+                    designer.Initialize(radar);
+                    Assert.Equal("About C1.Win.Chart.FlexRadar...", designer.Verbs.Cast<DesignerVerb>().Single().Text);
+                    // (Mono's ControlDesigner leaves InitializeNewComponent unimplemented: its sample-data step runs alone)
+                    typeof(FlexRadarDesigner).GetMethod("AddDesignTimeData", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(designer, new object[] { radar });
+                    Assert.Equal("Radar 1", Assert.IsType<RadarSeries>(radar.Series.Single()).Name);
+                    Assert.Equal(6, radar.designTimeXItems.Count);
+                    Assert.Equal(6, radar.designTimeYValues.Length);
+                }
+            }
+        }
+
+        class Editor : SeriesCollectionEditor
+        {
+            public object Add(params Series[] held)
+            {
+                GetItems(held);
+                return CreateInstance(typeof(Series));
+            }
+        }
+
+        [Fact]
+        public void TheSeriesEditorNamesANewSeriesWithTheLowestFreeNumber()
+        {
+            var editor = new Editor();
+            Assert.Equal("Series 1", ((Series)editor.Add()).Name);
+            Assert.Equal("Series 2", ((Series)editor.Add(new Series { Name = "Series 1" }, new Series { Name = "Series 3" })).Name);
         }
     }
 }
