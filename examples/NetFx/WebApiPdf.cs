@@ -22,6 +22,9 @@ namespace Examples
             new AppBuilder().UsePdfProviders().Add("files", new PdfDocumentProvider(new DiskStorageProvider(folder)));
 
             var config = new HttpConfiguration();
+            // the controllers are looked for in the PDF service's assembly alone: the other loaded assemblies hold WPF
+            // types, which Mono cannot load
+            config.Services.Replace(typeof(System.Web.Http.Dispatcher.IAssembliesResolver), new PdfServiceAssemblies());
             config.MapHttpAttributeRoutes();
             config.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
             config.EnsureInitialized();
@@ -35,6 +38,14 @@ namespace Examples
                     Console.WriteLine("GET " + url + " -> " + (int)response.StatusCode + " " + response.StatusCode);
                     Console.WriteLine("  " + (body.Length > 300 ? body.Substring(0, 300) + "..." : body));
                 }
+            }
+        }
+
+        sealed class PdfServiceAssemblies : System.Web.Http.Dispatcher.IAssembliesResolver
+        {
+            public System.Collections.Generic.ICollection<System.Reflection.Assembly> GetAssemblies()
+            {
+                return new[] { typeof(C1.Web.Api.Pdf.PdfController).Assembly };
             }
         }
     }

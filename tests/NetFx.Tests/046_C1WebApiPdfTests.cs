@@ -36,6 +36,9 @@ namespace NetFx.Tests
         {
             Assert.NotNull(Folder);
             var config = new HttpConfiguration();
+            // the controllers are looked for in the PDF service's assembly alone: the other loaded assemblies hold WPF
+            // types, which Mono cannot load
+            config.Services.Replace(typeof(System.Web.Http.Dispatcher.IAssembliesResolver), new PdfServiceAssemblies());
             config.MapHttpAttributeRoutes();
             config.IncludeErrorDetailPolicy = IncludeErrorDetailPolicy.Always;
             config.EnsureInitialized();
@@ -73,6 +76,14 @@ namespace NetFx.Tests
             Assert.Equal(HttpStatusCode.NotFound, Get("api/pdf/files/sub/two.pdf/$pdf/unknown").StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, Get("api/pdf/$pdf/status").StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, Get("api/pdf/files/sub/two.pdf").StatusCode);
+        }
+
+        sealed class PdfServiceAssemblies : System.Web.Http.Dispatcher.IAssembliesResolver
+        {
+            public System.Collections.Generic.ICollection<System.Reflection.Assembly> GetAssemblies()
+            {
+                return new[] { typeof(C1.Web.Api.Pdf.PdfController).Assembly };
+            }
         }
     }
 }
