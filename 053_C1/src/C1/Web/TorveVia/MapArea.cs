@@ -1,5 +1,6 @@
 using System;
 using C1.Web.MiviToBase;
+using C1.Web.MiviTo;
 using System.ComponentModel;
 
 namespace C1.Web.TorveVia
@@ -30,7 +31,7 @@ namespace C1.Web.TorveVia
         public AreaShapeEnum Shape
         {
             get { return (AreaShapeEnum) this.ShapeInternal; }
-            set { this.ShapeInternal = (AreaTypeEnum) value;}
+            set { this.ShapeInternal = value;}
         }
 
 
@@ -44,12 +45,12 @@ namespace C1.Web.TorveVia
         /// </summary>
         private void setkeywordsLabel(C1.Win.VeldeRix.Chart3DLabel l)
         {
-            Keywords.SetKeyword("#TEXT", l.Text);
-            Keywords.SetKeyword("#XVAL", l.AttachMethodData.X);
-            Keywords.SetKeyword("#YVAL", l.AttachMethodData.Y);
-            Keywords.SetKeyword("#ZVAL", l.AttachMethodData.Z);
-            Keywords.SetKeyword("#IROW", l.AttachMethodData.Row);
-            Keywords.SetKeyword("#ICOL", l.AttachMethodData.Column);
+            Keywords["#TEXT"] = l.Text;
+            Keywords["#XVAL"] = l.AttachMethodData.X;
+            Keywords["#YVAL"] = l.AttachMethodData.Y;
+            Keywords["#ZVAL"] = l.AttachMethodData.Z;
+            Keywords["#IROW"] = l.AttachMethodData.Row;
+            Keywords["#ICOL"] = l.AttachMethodData.Column;
         }
 
         /// <summary>
@@ -79,28 +80,28 @@ namespace C1.Web.TorveVia
                             // use their polygon.
                             if (labels[i].View3D == C1.Win.VeldeRix.LabelView3DEnum.Flat)
                             {
-                                AreaType = AreaTypeEnum.RECT;
-                                CoordsRect = new System.Drawing.Rectangle(labels[i].Location, labels[i].Size);
+                                _shape = AreaShapeEnum.Rectangle;
+                                _rect = new System.Drawing.Rectangle(labels[i].Location, labels[i].Size);
                             }
                             else
                             {
-                                AreaType = AreaTypeEnum.POLY;
+                                _shape = AreaShapeEnum.Polygon;
                                 System.Drawing.Point[] pts = labels[i].GetPolygon();
                                 if (pts != null)
                                 {
                                     // Polygon points are flattened into x,y pairs, so 4 points
                                     // become 8 ints.
-                                    coordslist = (int[]) Array.CreateInstance(typeof (int), pts.Length*2);
+                                    m_coords = (int[]) Array.CreateInstance(typeof (int), pts.Length*2);
                                     for (int j = 0; j < pts.Length; j++)
                                     {
-                                        coordslist[2 * j] = pts[j].X;
-                                        coordslist[2 * j + 1] = pts[j].Y;
+                                        m_coords[2 * j] = pts[j].X;
+                                        m_coords[2 * j + 1] = pts[j].Y;
                                     }
                                 }
                             }
 
                             string area = getHtmlArea();
-                            if (!GraphicsHelper.IsBlank(area))
+                            if (!string.IsNullOrEmpty(area))
                             {
                                 arealist[count - i - 1] = area;
                             }
@@ -129,11 +130,11 @@ namespace C1.Web.TorveVia
                     arealist = (string[]) Array.CreateInstance(typeof (string), count);
                     for (int i = 0; i < count; i++)
                     {
-                        Keywords.SetKeyword("#ISERIES", i);
-                        Keywords.SetKeyword("#TEXT", set.SeriesCollection[i].Label);
-                        CoordsRect = targetChart.Legend.RectFromSeries(i);
+                        Keywords["#ISERIES"] = i;
+                        Keywords["#TEXT"] = set.SeriesCollection[i].Label;
+                        _rect = targetChart.Legend.RectFromSeries(i);
                         string area = getHtmlArea();
-                        if (!GraphicsHelper.IsBlank(area))
+                        if (!string.IsNullOrEmpty(area))
                         {
                             arealist[i] = area;
                         }
@@ -145,10 +146,10 @@ namespace C1.Web.TorveVia
                     arealist = (string[])Array.CreateInstance(typeof(string), count);
                     for (int i = 0; i < count; i++)
                     {
-                        Keywords.SetKeyword("#ISERIES", i);
-                        CoordsRect = targetChart.Legend.RectFromSeries(i);
+                        Keywords["#ISERIES"] = i;
+                        _rect = targetChart.Legend.RectFromSeries(i);
                         string area = getHtmlArea();
-                        if (!GraphicsHelper.IsBlank(area))
+                        if (!string.IsNullOrEmpty(area))
                         {
                             arealist[i] = area;
                         }
@@ -164,15 +165,15 @@ namespace C1.Web.TorveVia
         private void setKeywords(C1.Win.VeldeRix.Chart3DData data, int x, int y)
         {
             C1.Win.VeldeRix.Chart3DPoint p = data.Set[x, y];
-            Keywords.SetKeyword("#XVAL", p.X);
-            Keywords.SetKeyword("#YVAL", p.Y);
-            Keywords.SetKeyword("#ZVAL", p.Z);
-            Keywords.SetKeyword("#IROW", y);
-            Keywords.SetKeyword("#ICOL", x);
+            Keywords["#XVAL"] = p.X;
+            Keywords["#YVAL"] = p.Y;
+            Keywords["#ZVAL"] = p.Z;
+            Keywords["#IROW"] = y;
+            Keywords["#ICOL"] = x;
             C1.Win.VeldeRix.Chart3DDataSetPoint set = data.SetPoint;
             if (set != null && x >= 0 && x < set.SeriesCollection.Count)
             {
-                Keywords.SetKeyword("#TEXT", set.SeriesCollection[x].Label);
+                Keywords["#TEXT"] = set.SeriesCollection[x].Label;
             }
         }
 
@@ -191,7 +192,7 @@ namespace C1.Web.TorveVia
                 ChartData.GetZSortedScreenPoints();
             if (targetChart.ChartGroups[0].ChartType == C1.Win.VeldeRix.Chart3DTypeEnum.Surface)
             {
-                AreaType = AreaTypeEnum.POLY;
+                _shape = AreaShapeEnum.Polygon;
                 
                 // A surface with a shifted or enlarged viewport can extend past the chart area, so
                 // its polygons are clipped to that area. The other chart types use the area type
@@ -216,7 +217,7 @@ namespace C1.Web.TorveVia
                         int len = pts.Length;
                         if (len == 3)
                         {
-                            CoordsRect = new System.Drawing.Rectangle(pts[0].X, pts[0].Y, pts[1].X, pts[1].Y);
+                            _rect = new System.Drawing.Rectangle(pts[0].X, pts[0].Y, pts[1].X, pts[1].Y);
                         }
                         else if (len == 5)
                         {
@@ -227,11 +228,11 @@ namespace C1.Web.TorveVia
                                 System.Drawing.Point[] clipped = PolygonClipper.ClipPolygon(pts, viewport);
                                 if (clipped.Length > 2)
                                 {
-                                    coordslist = (int[])Array.CreateInstance(typeof(int), clipped.Length * 2);
+                                    m_coords = (int[])Array.CreateInstance(typeof(int), clipped.Length * 2);
                                     for (int k = 0; k < clipped.Length; k++)
                                     {
-                                        coordslist[2 * k] = clipped[k].X;
-                                        coordslist[2 * k + 1] = clipped[k].Y;
+                                        m_coords[2 * k] = clipped[k].X;
+                                        m_coords[2 * k + 1] = clipped[k].Y;
                                     }
                                 }
                             }
@@ -239,11 +240,11 @@ namespace C1.Web.TorveVia
                             {
                                 // Only the first four points are corners. The last element of each
                                 // array holds the column and row passed to setKeywords.
-                                coordslist = (int[])Array.CreateInstance(typeof(int), 8);
+                                m_coords = (int[])Array.CreateInstance(typeof(int), 8);
                                 for (int k = 0; k < 4; k++)
                                 {
-                                    coordslist[2 * k] = pts[k].X;
-                                    coordslist[2 * k + 1] = pts[k].Y;
+                                    m_coords[2 * k] = pts[k].X;
+                                    m_coords[2 * k + 1] = pts[k].Y;
                                 }
                             }
                         }
@@ -254,7 +255,7 @@ namespace C1.Web.TorveVia
                         this.setKeywords(targetChart.ChartGroups[0].ChartData,
                             pts[len-1].X, pts[len-1].Y);
                         string area = getHtmlArea();
-                        if (!GraphicsHelper.IsBlank(area))
+                        if (!string.IsNullOrEmpty(area))
                         {
                             arealist[i] = area;
                         }

@@ -19,7 +19,7 @@ namespace C1.Web.TorveVia
 	/// </summary>
 	[System.ComponentModel.LicenseProvider()]
 	[System.Drawing.ToolboxBitmap(typeof(TorveVia), "TorveVia.png")]
-	[System.ComponentModel.Designer(typeof(C1.Web.TorveVia.Designer.TorveViaDesigner), typeof(System.ComponentModel.Design.IDesigner))]
+	[System.ComponentModel.Designer("C1.Web.TorveVia.Designer.TorveViaDesigner, C1.Web.TorveVia.4", typeof(System.ComponentModel.Design.IDesigner))]
 	[ToolboxData("<{0}:TorveVia runat=server></{0}:TorveVia>")]
 	[LocalizedDescription("The VelteNor TorveVia control.")]
 	public class TorveVia : baseWebChart
@@ -116,7 +116,7 @@ namespace C1.Web.TorveVia
 		/// <summary>
 		/// Creates a windows forms chart object.
 		/// </summary>
-		protected override C1.Win.VeldeRixBase.baseChart createChart()
+		protected override C1.Win.DorviRoBase.baseChart createChart()
 		{
 			// The engine is kept in _chart3d so every wrapper member below uses the same instance.
 			_chart3d = new ChartEngine();
