@@ -78,7 +78,7 @@ namespace C1.Web.TorveVia
                             this.setkeywordsLabel(labels[i]);
                             // Flat labels use their bounding rectangle. Labels of any other view
                             // use their polygon.
-                            if (labels[i].View3D == C1.Win.VeldeRix.LabelView3DEnum.Flat)
+                            if (labels[i].View3D == C1.Win.VeldeRix.LabelView3DEnum.None)
                             {
                                 _shape = AreaShapeEnum.Rectangle;
                                 _rect = new System.Drawing.Rectangle(labels[i].Location, labels[i].Size);

@@ -16,7 +16,7 @@ namespace C1.Web.TorveVia
         public int Add(MapArea area)
         {
             // addInternal runs before the area enters the list, and the list index is returned.
-            this.addInternal(area);
+            this.InitName(area);
             return List.Add(area);
         }
 
@@ -41,7 +41,7 @@ namespace C1.Web.TorveVia
         public MapArea GetByName(string name)
         {
             // Areas are ensured to exist before the case-insensitive name lookup.
-            requireAreas();
+            initDefaultElements();
             return getByString(name) as MapArea;
         }
 
@@ -79,12 +79,12 @@ namespace C1.Web.TorveVia
         protected override void RedrawChart()
         {
             C1.Win.VeldeRix.
-                VeldeRix targetChart = chart.WinChart as C1.Win.VeldeRix.VeldeRix;
+                VeldeRix targetChart = _chart.WinChart as C1.Win.VeldeRix.VeldeRix;
             System.Drawing.Image img = null;
             if (targetChart != null)
             {
                 img = targetChart.GetImage(
-                    new System.Drawing.Size((int)chart.Width.Value, (int)chart.Height.Value));
+                    new System.Drawing.Size((int)_chart.Width.Value, (int)_chart.Height.Value));
             }
             if (img != null)
 			{
