@@ -1,4 +1,4 @@
-// Written from its callers (TorveVia's licensing: LoadLicense, CanRun, SaveLicense): the licence holder of the web 3D
+// Written from its callers (TorveVia's licensing: LoadLicense, CanRun, SaveLicense, GetLicenseKey, ClearLicense): the licence holder of the web 3D
 // chart, over the web chart base's licence handler (050's baseLicenseHandler), whose check stays in force.
 using System;
 
@@ -21,6 +21,16 @@ namespace C1.Web.MiviToBase
 		internal void SaveLicense(bool save)
 		{
 			_handler.nag(save);
+		}
+
+		internal string GetLicenseKey()
+		{
+			return _handler.GetRunTimeSupportInfo();
+		}
+
+		internal void ClearLicense()
+		{
+			_handler.Dispose();
 		}
 	}
 }

@@ -70,8 +70,7 @@ namespace C1.Web.TorveVia
             // output, so the order only matters for where rounding error lands, not for the result
             // shape.
             int result1 = points.Length;
-            // An empty result from any pass makes the next SplitPolygon read source[-1] and throw,
-            // so a polygon fully outside the rectangle is not handled here.
+            // A polygon fully outside the rectangle leaves an empty list, which the next passes keep empty.
             int result2 = PolygonClipper.SplitPolygon(PolygonClipper._target, PolygonClipper._clipped, result1, PolygonClipper._edge);
             // Copy the intermediate list back to the target list.
             PolygonClipper.CopyPoints(result1, PolygonClipper._target, result2, PolygonClipper._clipped);
@@ -106,6 +105,8 @@ namespace C1.Web.TorveVia
         {
             System.Drawing.PointF previous, current;
             int k = 0;
+            if (count == 0)
+                return 0;
             // Starting from the last point closes the polygon, so the edge from the last point
             // back to the first is also clipped.
             previous = source[count - 1];

@@ -70,7 +70,7 @@ namespace C1.Web.TorveVia
 			// After initialization, the default constructor sets the image response page name. The
 			// string constructor leaves the name unchanged.
 			_init();
-			_responsePageName = "velderiximage.aspx";
+			_defaultResponsePage = "velderiximage.aspx";
 		}
 
 		public TorveVia(string info)
@@ -264,8 +264,8 @@ namespace C1.Web.TorveVia
 		{
 			// Converts between two enums with the same name in different namespaces. Their numeric
 			// values must stay aligned.
-			get { return (ImageRenderMethodEnum)_imageRenderMethod; }
-			set { _imageRenderMethod = (C1.Web.MiviToBase.ImageRenderMethodEnum)value; }
+			get { return (ImageRenderMethodEnum)_rendermethod; }
+			set { _rendermethod = (C1.Web.MiviToBase.ImageRenderMethodEnum)value; }
 		}
 
 		/// <summary>
@@ -275,8 +275,8 @@ namespace C1.Web.TorveVia
 		[LocalizedDescription("Gets or sets the method used to transfer the chart image to the rendering url.")]
 		public ImageTransferMethodEnum ImageTransferMethod
 		{
-			get { return (ImageTransferMethodEnum)_imageTransferMethod; }
-			set { _imageTransferMethod = (C1.Web.MiviToBase.ImageTransferMethodEnum)value; }
+			get { return (ImageTransferMethodEnum)_transfermethod; }
+			set { _transfermethod = (C1.Web.MiviToBase.ImageTransferMethodEnum)value; }
 		}
 
 		/// <summary>
@@ -286,8 +286,8 @@ namespace C1.Web.TorveVia
 		[LocalizedDescription("Gets or sets the method used to generate ids for session, cache and file transfers")]
 		public ImageIdGenerationEnum ImageIdGeneration
 		{
-			get { return (ImageIdGenerationEnum)_imageIdGeneration; }
-			set { _imageIdGeneration = (C1.Web.MiviToBase.ImageIdGenerationEnum)value; }
+			get { return (ImageIdGenerationEnum)_idmethod; }
+			set { _idmethod = (C1.Web.MiviToBase.ImageIdGenerationEnum)value; }
 		}
 
 		/// <summary>
@@ -297,8 +297,8 @@ namespace C1.Web.TorveVia
 		[LocalizedDescription("Gets or sets the uri to the rendering object.")]
 		public string ImageUri
 		{
-			get { return _renderingObjectUri; }
-			set { _renderingObjectUri = value; }
+			get { return _imageUri; }
+			set { _imageUri = value; }
 		}
 
 		protected override Type HttpHandlerType
@@ -351,7 +351,7 @@ namespace C1.Web.TorveVia
 		/// <seealso cref="LoadWebChartFromString"/>
 		public string SaveWebChartToString()
 		{
-			return _saveWebChartToString();
+			return saveWebChartToString();
 		}
 
 		/// <summary>
@@ -360,13 +360,13 @@ namespace C1.Web.TorveVia
 		/// <seealso cref="SaveWebChartToString()"/>
 		public void LoadWebChartFromString(string stateString)
 		{
-			_loadWebChartFromString(stateString);
+			loadWebChartFromString(stateString);
 		}
 
 		[PersistenceMode(PersistenceMode.InnerProperty)]
         [System.ComponentModel.Browsable(false)]
 		[System.ComponentModel.EditorBrowsable(EditorBrowsableState.Never)]
-		public Serializer Serializer { get { return (Serializer)_ser; } }
+		public Serializer Serializer { get { return (Serializer)_serializer; } }
 
 
 		// Web Versions of properties not available (at all or not directly) in TorveVia
@@ -428,7 +428,7 @@ namespace C1.Web.TorveVia
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		[LocalizedDescription("Gets the Assembly File Version of the WebChart as a string")]
 		[LocalizedCategory("Version Information")]
-		public string AssemblyFileVersionString { get { return getAssemblyFileVersion(); } }
+		public string AssemblyFileVersionString { get { return getAssemblyFileVersionString(); } }
 
 		/// <summary>
 		/// Gets the Assembly Version of the WebChart as a string
@@ -436,7 +436,7 @@ namespace C1.Web.TorveVia
 		[LocalizedDescription("Gets the Assembly Version of the WebChart as a string")]
 		[LocalizedCategory("Version Information")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		public string AssemblyVersionString { get { return getAssemblyVersion(); } }
+		public string AssemblyVersionString { get { return getAssemblyVersionString(); } }
 
 
 		/// <summary>
