@@ -1,6 +1,8 @@
-// Written from its callers (the radial menu's items, presenters and slider find their menu or items control):
-// the WPF library's visual-tree helper stands in 618_C1WPF, this platform's in no part.
+// Written from its callers (the radial menu's items, presenters and slider find their menu or items control; the
+// calendar's presenters and view model, 544, which sees C1.UWP's internals, find their calendar and panels): the WPF
+// library's visual-tree helper stands in 618_C1WPF, this platform's in no part.
 using System;
+using System.Collections.Generic;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Media;
 
@@ -8,6 +10,24 @@ namespace C1.Xaml
 {
     internal static class VTreeHelper
     {
+        /// <summary>
+        /// Depth-first; a matching element is added but its own children are not searched.
+        /// </summary>
+        public static void GetChildrenOfType(DependencyObject reference, Type type, ref IList<DependencyObject> list)
+        {
+            int count = VisualTreeHelper.GetChildrenCount(reference);
+            for (int i = 0; i < count; i++)
+            {
+                DependencyObject child = VisualTreeHelper.GetChild(reference, i);
+                if (child == null)
+                    continue;
+                if (type.IsAssignableFrom(child.GetType()))
+                    list.Add(child);
+                else if (VisualTreeHelper.GetChildrenCount(child) > 0)
+                    GetChildrenOfType(child, type, ref list);
+            }
+        }
+
         /// <summary>
         /// Walks up the visual tree and returns the nearest ancestor of the given type, or null.
         /// </summary>

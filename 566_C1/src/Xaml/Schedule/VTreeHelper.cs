@@ -1,7 +1,7 @@
 // Written from their callers (in no part): the visual-tree walks the schedule's controls make. C1.UWP's
-// VTreeHelper (392) and the calendar's (544) hold only the upward walk (and C1.UWP.Calendar sees both, so the
-// schedule cannot name either); this one, in the schedule's namespace, holds that walk too and
-// adds the bounded upward walk, the downward searches and the point hit test the schedule calls, with the
+// VTreeHelper (392) holds the upward walk and a downward search that stops at a match; this one, in the schedule's
+// namespace (whose name hides C1.UWP's from the schedule's callers), holds the upward walk too and adds the bounded
+// upward walk, the downward searches that go on below a match and the point hit test the schedule calls, with the
 // focus and common-ancestor extensions.
 using System;
 using System.Collections.Generic;
