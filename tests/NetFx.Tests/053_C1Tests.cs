@@ -10,6 +10,14 @@ namespace NetFx.Tests
     {
         static readonly RectangleF Area = new RectangleF(0, 0, 100, 100);
 
+        // the web 3D chart creates its 3D chart engine (marked as web, no mouse interaction), whose licence check refuses
+        [Fact]
+        public void WebChartIsRefusedWithoutALicence()
+        {
+            var e = Assert.Throws<System.ComponentModel.LicenseException>(() => new TorveVia());
+            Assert.Equal(typeof(C1.Win.VeldeRix.VeldeRix), e.LicensedType);
+        }
+
         [Fact]
         public void CellInsideTheAreaKeepsItsCorners()
         {

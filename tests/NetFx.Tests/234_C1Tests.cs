@@ -78,6 +78,25 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void GrayscaleChartKeepsItsDrawingWithoutColour()
+        {
+            using (VeldeRix chart = NewChart())
+            {
+                Chart3DGroup group = chart.ChartGroups[0];
+                group.ChartType = Chart3DTypeEnum.Surface;
+                group.Contour.IsZoned = true;
+                group.ChartData.Set = Saddle();
+                Func<Color, bool> ink = c => c.R < 200 || c.G < 200 || c.B < 200;
+                int inColour = CountPixels(chart, ink);
+
+                chart.UseGrayscale = true;
+                Assert.Equal(0, CountPixels(chart, Reddish));
+                Assert.Equal(0, CountPixels(chart, c => Math.Abs(c.R - c.G) > 2 || Math.Abs(c.G - c.B) > 2));
+                Assert.True(CountPixels(chart, ink) > inColour / 2);
+            }
+        }
+
+        [Fact]
         public void ContourLevelsSpreadOverTheDataRange()
         {
             using (VeldeRix chart = NewChart())

@@ -392,6 +392,54 @@ namespace C1.Win.VeldeRix
 		/// <param name="r">The rectangular.</param>
 		public override void Draw(Graphics g, Rectangle r)
 		{
+			if (m_useGrayscale && r.Width > 0 && r.Height > 0)
+			{
+				// drawn into a bitmap, then copied with each channel 0.3 R + 0.59 G + 0.11 B
+				using (Bitmap bmp = new Bitmap(r.Width, r.Height))
+				using (ImageAttributes gray = new ImageAttributes())
+				{
+					using (Graphics bg = Graphics.FromImage(bmp))
+						DrawChart(bg, new Rectangle(0, 0, r.Width, r.Height));
+					gray.SetColorMatrix(new ColorMatrix(new float[][] {
+						new float[] { 0.3f, 0.3f, 0.3f, 0, 0 }, new float[] { 0.59f, 0.59f, 0.59f, 0, 0 },
+						new float[] { 0.11f, 0.11f, 0.11f, 0, 0 }, new float[] { 0, 0, 0, 1, 0 }, new float[] { 0, 0, 0, 0, 1 } }));
+					g.DrawImage(bmp, r, 0, 0, r.Width, r.Height, GraphicsUnit.Pixel, gray);
+				}
+			}
+			else
+				DrawChart(g, r);
+			if (!string.IsNullOrEmpty(m_webMessage))
+				using (Font f = new Font(FontFamily.GenericSansSerif, 9f))
+					g.DrawString(m_webMessage, f, Brushes.Red, r);
+		}
+
+		private bool m_useGrayscale;
+		// the message, if any, that a web chart (C1.Web.TorveVia) draws over the chart
+		private string m_webMessage;
+
+		/// <summary>
+		/// Gets or sets a value indicating whether to render the chart with grayscale instead of color.
+		/// </summary>
+		[DefaultValue(false)]
+		public bool UseGrayscale
+		{
+			get { return m_useGrayscale; }
+			set { m_useGrayscale = value; Invalidate(); }
+		}
+
+		/// <summary>
+		/// Applies what a chart rendered for a web page needs: no mouse interaction (the page gets only the image),
+		/// and the message, if any, drawn over the chart.
+		/// </summary>
+		protected void SetWebChartBehaviors(string message)
+		{
+			Interaction.Enabled = false;
+			m_webMessage = message;
+			Invalidate();
+		}
+
+		private void DrawChart(Graphics g, Rectangle r)
+		{
 			// Legend visibility is settled before base.Draw lays out the chart, so the layout
 			// accounts for it.
 			Legend.UpdateVisibility();

@@ -41,6 +41,8 @@ namespace C1.Web.TorveVia
 		}
 
 		private VeldeRix _chart3d;
+		// the web behaviours of a chart whose licence lets it run: none beyond the engine's own (null keeps them)
+		private static readonly string s_webChartBehaviors = null;
 		internal LicenseHolder LicenseChecker = null;
 
 		/// <summary>
