@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Util.Win;
+using XPTheme = ThemeHelper; // the uxtheme calls under the name 322 gives them
 
 namespace C1.Win.CalviNix
 {
