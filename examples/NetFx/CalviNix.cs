@@ -60,6 +60,12 @@ namespace Examples
             foreach (TabStyleEnum tabStyle in new[] { TabStyleEnum.Rounded, TabStyleEnum.Sloping, TabStyleEnum.Office2010 })
                 Console.WriteLine("docking tab renderer of " + tabStyle + ": " + VisualStyleRenderer.GetDockingTabRenderer(VisualStyle.Office2010Blue, tabStyle).GetType().Name);
 
+            // a menu's visual style picks its colour descriptor; a colour of its own switches it to Custom
+            var styledMenu = new CalviNixMenu { VisualStyle = VisualStyle.Office2007Black };
+            Console.WriteLine("menu descriptor of Office2007Black: " + ((IC1StyledControl)styledMenu).StyleDescriptor.GetType().Name);
+            styledMenu.BackColor = Color.Red;
+            Console.WriteLine("menu style after a back colour of its own: " + styledMenu.VisualStyle + " over " + styledMenu.VisualStyleBase);
+
             // design time: the designer host creates each control with its designer
             using (var surface = new DesignSurface())
             {

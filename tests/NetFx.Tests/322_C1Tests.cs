@@ -155,6 +155,23 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void MenuStylePicksItsDescriptorAndItsOwnColorSwitchesItToCustom()
+        {
+            var menu = new CalviNixMenu { VisualStyle = VisualStyle.Office2007Black };
+            var styled = (IC1StyledControl)menu;
+            Assert.Equal("Office2007BlackColors", styled.StyleDescriptor.GetType().Name);
+            Assert.Equal(styled.StyleDescriptor.DefaultBackColor, menu.BackColor);
+
+            menu.BackColor = System.Drawing.Color.Red;
+            Assert.Equal(VisualStyle.Custom, menu.VisualStyle);
+            Assert.Equal(VisualStyle.Office2007Black, menu.VisualStyleBase);
+
+            menu.VisualStyle = VisualStyle.Office2010Silver;
+            Assert.Equal("SilverOffice2010ColorScheme", styled.StyleDescriptor.GetType().Name);
+            Assert.NotEqual(System.Drawing.Color.Red, menu.BackColor);
+        }
+
+        [Fact]
         public void VisualStylesKeepOneNavBarRendererAStyleAndMakeADockingTabRendererEachCall()
         {
             NavBarRenderer nav = VisualStyleRenderer.GetNavBarRenderer(VisualStyle.Office2010Silver);
