@@ -47,6 +47,31 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void DockingTabPageResetTextTakesTheNumberOfItsName()
+        {
+            var page = new C1DockingTabPage { Name = "c1DockingTabPage3", Text = "" };
+            page.ResetText();
+            Assert.Equal("Page3", page.Text);
+
+            var unnumbered = new C1DockingTabPage { Name = "output", Text = "" };
+            unnumbered.ResetText();
+            Assert.Equal("PageX", unnumbered.Text);
+        }
+
+        [Fact]
+        public void DockingTabPageCaptionFollowsItsTextUntilGivenOneOfItsOwn()
+        {
+            var page = new C1DockingTabPage { Text = "Output" };
+            Assert.Equal("Output", page.CaptionText);
+            page.CaptionText = "Build output";
+            page.Text = "Out";
+            Assert.Equal("Build output", page.CaptionText);
+            page.CaptionText = "Out";
+            page.Text = "Log";
+            Assert.Equal("Log", page.CaptionText);
+        }
+
+        [Fact]
         public void ClickTogglesAnAutoToggleCommandBeforeItsClickHandlersRun()
         {
             var command = new Command { Text = "Bold", CheckAutoToggle = true, Shortcut = Shortcut.CtrlB };
