@@ -72,6 +72,26 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void NavBarButtonWithoutTextShowsItsPanelsDefaultName()
+        {
+            var panel = new C1NavBarPanel { ID = 4 };
+            Assert.Equal("Panel4", panel.Button.Text);
+            panel.Button.Text = "Mail";
+            Assert.Equal("Mail", panel.Button.Text);
+            panel.Button.Text = null;
+            Assert.Equal("Panel4", panel.Button.Text);
+        }
+
+        [Fact]
+        public void OutlookPageTakesControlsButNoPageInsideIt()
+        {
+            var page = new C1OutPage { Text = "Mail" };
+            page.Controls.Add(new TextBox());
+            Assert.Throws<ArgumentException>(() => page.Controls.Add(new C1OutPage()));
+            Assert.Single(page.Controls);
+        }
+
+        [Fact]
         public void ClickTogglesAnAutoToggleCommandBeforeItsClickHandlersRun()
         {
             var command = new Command { Text = "Bold", CheckAutoToggle = true, Shortcut = Shortcut.CtrlB };
