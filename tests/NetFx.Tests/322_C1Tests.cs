@@ -133,6 +133,39 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void MenuLinkRefusesACommandThatWouldHoldItsOwnMenu()
+        {
+            var file = new CalviNixMenu { Text = "File" };
+            var recent = new CalviNixMenu { Text = "Recent" };
+            var open = new Command { Text = "Open" };
+            file.CommandLinks.Add(new CalviNixLink(recent));
+            var back = new CalviNixLink();
+            recent.CommandLinks.Add(back);
+
+            // each refusal shows a message box: a timer answers it
+            int refusals = 0;
+            var answer = new Timer { Interval = 50 };
+            answer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToArray())
+                {
+                    refusals++;
+                    f.Close();
+                }
+            };
+            answer.Start();
+            back.Command = file;     // File holds Recent, which would hold File
+            back.Command = recent;   // Recent would hold itself
+            answer.Stop();
+            Assert.Equal(2, refusals);
+            Assert.Same(Command.Empty, back.Command);
+
+            back.Command = open;
+            Assert.Same(open, back.Command);
+            Assert.Equal("Open", back.Text);
+        }
+
+        [Fact]
         public void TopicPageHoldsItsLinks()
         {
             var page = new C1TopicPage("Tasks");
