@@ -47,6 +47,51 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void DockingTabPageResetTextTakesTheNumberOfItsName()
+        {
+            var page = new C1DockingTabPage { Name = "c1DockingTabPage3", Text = "" };
+            page.ResetText();
+            Assert.Equal("Page3", page.Text);
+
+            var unnumbered = new C1DockingTabPage { Name = "output", Text = "" };
+            unnumbered.ResetText();
+            Assert.Equal("PageX", unnumbered.Text);
+        }
+
+        [Fact]
+        public void DockingTabPageCaptionFollowsItsTextUntilGivenOneOfItsOwn()
+        {
+            var page = new C1DockingTabPage { Text = "Output" };
+            Assert.Equal("Output", page.CaptionText);
+            page.CaptionText = "Build output";
+            page.Text = "Out";
+            Assert.Equal("Build output", page.CaptionText);
+            page.CaptionText = "Out";
+            page.Text = "Log";
+            Assert.Equal("Log", page.CaptionText);
+        }
+
+        [Fact]
+        public void NavBarButtonWithoutTextShowsItsPanelsDefaultName()
+        {
+            var panel = new C1NavBarPanel { ID = 4 };
+            Assert.Equal("Panel4", panel.Button.Text);
+            panel.Button.Text = "Mail";
+            Assert.Equal("Mail", panel.Button.Text);
+            panel.Button.Text = null;
+            Assert.Equal("Panel4", panel.Button.Text);
+        }
+
+        [Fact]
+        public void OutlookPageTakesControlsButNoPageInsideIt()
+        {
+            var page = new C1OutPage { Text = "Mail" };
+            page.Controls.Add(new TextBox());
+            Assert.Throws<ArgumentException>(() => page.Controls.Add(new C1OutPage()));
+            Assert.Single(page.Controls);
+        }
+
+        [Fact]
         public void ClickTogglesAnAutoToggleCommandBeforeItsClickHandlersRun()
         {
             var command = new Command { Text = "Bold", CheckAutoToggle = true, Shortcut = Shortcut.CtrlB };
@@ -85,6 +130,39 @@ namespace NetFx.Tests
             Assert.Equal(2, file.CommandLinks.Count);
             Assert.Same(open, file.CommandLinks[0].Command);
             Assert.True(file.CommandLinks[1].Delimiter);
+        }
+
+        [Fact]
+        public void MenuLinkRefusesACommandThatWouldHoldItsOwnMenu()
+        {
+            var file = new CalviNixMenu { Text = "File" };
+            var recent = new CalviNixMenu { Text = "Recent" };
+            var open = new Command { Text = "Open" };
+            file.CommandLinks.Add(new CalviNixLink(recent));
+            var back = new CalviNixLink();
+            recent.CommandLinks.Add(back);
+
+            // each refusal shows a message box: a timer answers it
+            int refusals = 0;
+            var answer = new Timer { Interval = 50 };
+            answer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToArray())
+                {
+                    refusals++;
+                    f.Close();
+                }
+            };
+            answer.Start();
+            back.Command = file;     // File holds Recent, which would hold File
+            back.Command = recent;   // Recent would hold itself
+            answer.Stop();
+            Assert.Equal(2, refusals);
+            Assert.Same(Command.Empty, back.Command);
+
+            back.Command = open;
+            Assert.Same(open, back.Command);
+            Assert.Equal("Open", back.Text);
         }
 
         [Fact]
@@ -152,6 +230,23 @@ namespace NetFx.Tests
             Assert.Throws<ArgumentOutOfRangeException>(() => item.SectorSpan = 0);
             item.SectorSpan = 2;
             Assert.Equal(2, item.SectorSpan);
+        }
+
+        [Fact]
+        public void MenuStylePicksItsDescriptorAndItsOwnColorSwitchesItToCustom()
+        {
+            var menu = new CalviNixMenu { VisualStyle = VisualStyle.Office2007Black };
+            var styled = (IC1StyledControl)menu;
+            Assert.Equal("Office2007BlackColors", styled.StyleDescriptor.GetType().Name);
+            Assert.Equal(styled.StyleDescriptor.DefaultBackColor, menu.BackColor);
+
+            menu.BackColor = System.Drawing.Color.Red;
+            Assert.Equal(VisualStyle.Custom, menu.VisualStyle);
+            Assert.Equal(VisualStyle.Office2007Black, menu.VisualStyleBase);
+
+            menu.VisualStyle = VisualStyle.Office2010Silver;
+            Assert.Equal("SilverOffice2010ColorScheme", styled.StyleDescriptor.GetType().Name);
+            Assert.NotEqual(System.Drawing.Color.Red, menu.BackColor);
         }
 
         [Fact]
