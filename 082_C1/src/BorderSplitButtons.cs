@@ -6,7 +6,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing.Design;
 using C1.Win.NormeRel;
-using C1.Win.NormeRel.Localization;
+using C1.Win.NormeRel;
 using C1.Win.NormeRel.ToolStrips;
 
 /// <summary>

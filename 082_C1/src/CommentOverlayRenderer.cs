@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Drawing.Text;
-using C1.Win.NormeRel.Localization;
+using C1.Win.NormeRel;
 using C1.Win.NormeRel.Resources;
 
 internal class CommentOverlayRenderer : HtmlPainterBase

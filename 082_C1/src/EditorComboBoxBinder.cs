@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using C1.Win.NormeRel;
 using C1.Win.NormeRel.ToolStrips;
-using Localization = C1.Win.NormeRel.Localization;
+using Localization = C1.Win.NormeRel;
 using Resources = C1.Win.NormeRel.Resources;
 
 /// <summary>

@@ -7,7 +7,7 @@ using System.Xml;
 using C1.Win.NormeRel;
 using C1.Win.NormeRel.Internal;
 using C1.Win.NormeRel.Internal.HTML;
-using C1.Win.NormeRel.Localization;
+using C1.Win.NormeRel;
 using AttributeNames = AttributeKeys.AttributeNames;
 using ElementNames = AttributeKeys.ElementNames;
 

@@ -27,7 +27,7 @@ internal class NumericUnitEditor : UserControl
 
     private bool _allowNegativeValues;
     private bool _notifyChangeInProgress;
-    private NumericValue _srcObject;
+    private Number _srcObject;
     /// <summary>
     /// This unit is used only when a spin click has to create a value because none is set.
     /// </summary>
@@ -51,7 +51,7 @@ internal class NumericUnitEditor : UserControl
     /// </summary>
     [Browsable(false)]
     [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-    public NumericValue Value
+    public Number Value
     {
         get
         {
@@ -153,7 +153,7 @@ internal class NumericUnitEditor : UserControl
         {
             // The value is assigned through the Value property, so the change handler is attached
             // and the combo box is loaded before stepping.
-            this.Value = new NumericValue(0d, this._unit);
+            this.Value = new Number(0d, this._unit);
         }
         switch (args.Direction)
         {
@@ -181,7 +181,7 @@ internal class NumericUnitEditor : UserControl
         {
             if (this._srcObject == null)
             {
-                this._srcObject = new NumericValue();
+                this._srcObject = new Number();
             }
 
             UnitItem selectedItem = this._comboBoxUnit.SelectedItem as UnitItem;
