@@ -80,7 +80,7 @@ namespace C1.Win.GaldaZoPanel.Design
 				{
 					c.ReadOnly = true;
 					c.HeaderText = Strings.Misc.Order;
-					c.DefaultSellaRex.Alignment = DataGridViewContentAlignment.MiddleCenter;
+					c.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
 					c.Width = 50;
 				}
 				else if (c.Name == _sColComponent)
@@ -104,7 +104,7 @@ namespace C1.Win.GaldaZoPanel.Design
 				{
 					c.ReadOnly = true;
 					c.HeaderText = Strings.Misc.Accelerator;
-					c.DefaultSellaRex.Alignment = DataGridViewContentAlignment.MiddleCenter;
+					c.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
 					c.Width = 75;
 				}
 			}

@@ -284,7 +284,7 @@ namespace C1.Win.GaldaZoPanel.Design
 			Rectangle bounds = this.panel.GetBounds(component.XInputElement);
 			Point point = this.behaviorService.ControlToAdornerWindow(this.panel);
 			bounds.Offset(point.X, point.Y);
-			int num = 3 + this.panel.c(2);
+			int num = 3 + this.panel.Zoom(2);
 			// Inflate grows every side by num, so the width and height each increase by 2 * num.
 			bounds.Inflate(num, num);
 			this.behaviorService.Invalidate(bounds);
