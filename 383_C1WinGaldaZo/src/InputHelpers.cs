@@ -112,6 +112,77 @@ namespace C1.Win.GaldaZo
 			return i >= 0 ? BigHalfKatakana[i] : c;
 		}
 
+		/// <summary>Whether a kana is small (ぁ, ッ, ｧ ...).</summary>
+		public static bool IsLowerKana(char c)
+		{
+			return IsSmallKana(c);
+		}
+
+		/// <summary>Whether a big kana has a small form (あ, ツ, ｱ ...).</summary>
+		public static bool HasLowerKana(char c)
+		{
+			return ToLowerKana(c) != c;
+		}
+
+		/// <summary>The small kana of a big kana (あ gives ぁ, ツ gives ッ); other characters are kept.</summary>
+		public static char ToLowerKana(char c)
+		{
+			int i = BigKana.IndexOf(c);
+			if (i >= 0)
+				return SmallKana[i];
+			if (c >= 0x30A1 && c <= 0x30F6)
+			{
+				i = BigKana.IndexOf((char)(c - 0x60));
+				if (i >= 0)
+					return (char)(SmallKana[i] + 0x60);
+			}
+			i = BigHalfKatakana.IndexOf(c);
+			return i >= 0 ? SmallHalfKatakana[i] : c;
+		}
+
+		// the full-width katakana that take a voiced (+1) or semi-voiced (+2) mark
+		private const string VoicedBase = "カキクケコサシスセソタチツテトハヒフヘホ";
+		private const string SemiVoicedBase = "ハヒフヘホ";
+
+		/// <summary>
+		/// The half-width form of a character as one or two characters: a voiced or semi-voiced katakana (ガ, パ, ヴ)
+		/// becomes its half-width base and the half-width mark (ｶﾞ, ﾊﾟ, ｳﾞ).
+		/// </summary>
+		public static char[] ToHalfWidthEx(char c)
+		{
+			if (c == 'ヴ')
+				return new char[] { ToHalfWidth('ウ'), '\uFF9E' };
+			if (VoicedBase.IndexOf((char)(c - 1)) >= 0)
+				return new char[] { ToHalfWidth((char)(c - 1)), '\uFF9E' };
+			if (SemiVoicedBase.IndexOf((char)(c - 2)) >= 0)
+				return new char[] { ToHalfWidth((char)(c - 2)), '\uFF9F' };
+			return new char[] { ToHalfWidth(c) };
+		}
+
+		/// <summary>
+		/// The full-width character of a half-width one followed by an optional voiced or semi-voiced mark (ｶﾞ gives
+		/// ガ); <paramref name="valid"/> is false when the mark does not go with the character, which is then given
+		/// without it.
+		/// </summary>
+		public static char ToFullWidth(out bool valid, char[] chars)
+		{
+			char full = ToFullWidth(chars[0]);
+			valid = true;
+			if (chars.Length < 2)
+				return full;
+			if (chars[1] == '\uFF9E')
+			{
+				if (full == 'ウ')
+					return 'ヴ';
+				if (VoicedBase.IndexOf(full) >= 0)
+					return (char)(full + 1);
+			}
+			else if (chars[1] == '\uFF9F' && SemiVoicedBase.IndexOf(full) >= 0)
+				return (char)(full + 2);
+			valid = false;
+			return full;
+		}
+
 		/// <summary>The katakana of a hiragana (full-width); other characters are kept.</summary>
 		public static char ToKatakana(char c)
 		{
