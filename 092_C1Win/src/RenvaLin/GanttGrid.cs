@@ -542,7 +542,7 @@ namespace C1.Win.RenvaLin
         /// <summary>
         /// Never use this method
         /// </summary>
-        protected override int PaintSellaRex(System.Windows.Forms.PaintEventArgs e, int row, int col)
+        protected override int DrawCell(System.Windows.Forms.PaintEventArgs e, int row, int col)
         {
             Object o = this.Rows[row].DataSource;
             BaseTask task = o as BaseTask;

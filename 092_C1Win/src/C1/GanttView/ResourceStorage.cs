@@ -6,6 +6,7 @@ using C1.Win.RenvaLin;
 using C1.Win.RenvaLin.Localization;
 using C1.Util.Licensing;
 using DesignStrings = C1.Win.RenvaLin.Localization.Strings.DesignStrings;
+using Resource = C1.Win.RenvaLin.Resource;
 #if(WIN)
 using System.Drawing.Design;
 using System.Windows.Forms.Design;

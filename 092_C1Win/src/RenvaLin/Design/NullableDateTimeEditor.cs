@@ -10,15 +10,15 @@ namespace C1.Win.RenvaLin.Design
     internal class NullableDateTimeEditor : UITypeEditor
     {
         /// <summary>
-        /// A single CalendarUI is created per editor instance and reused for every edit.
+        /// A single NullableDateEditControl is created per editor instance and reused for every edit.
         /// </summary>
-        private CalendarUI _ui;
+        private NullableDateEditControl _ui;
         private IWindowsFormsEditorService _edSvc;
         protected virtual bool DateOnly { get { return false; } }
 
         public NullableDateTimeEditor()
         {
-            _ui = new CalendarUI();
+            _ui = new NullableDateEditControl();
         }
 
         private bool _cancel;
@@ -51,14 +51,14 @@ namespace C1.Win.RenvaLin.Design
             {
                 _cancel = false;
 
-                _ui.Initialize(this, value, DateOnly);
+                _ui.BindValue(this, value, DateOnly);
                 // DropDownControl blocks until the drop-down closes, so _cancel and _ui.Value are
                 // final when they are read.
                 _edSvc.DropDownControl(_ui);
 
                 if (!_cancel)
                 {
-                    value = _ui.Value;
+                    value = _ui.GetValue();
                 }
 
                 _edSvc = null;

@@ -214,11 +214,30 @@ namespace C1.MisaVia
 			}
 		}
 
-		/// <summary>Reads the object from an XML reader placed before its element.</summary>
-		public abstract bool FromXml(XmlReader reader);
+		/// <summary>Reads the object from an XML reader placed before its element; the base reads the key
+		/// (the Gantt view's objects, which keep their own XML form, do not override it).</summary>
+		public virtual bool FromXml(XmlReader reader)
+		{
+			if (reader.NodeType != XmlNodeType.Element)
+				reader.MoveToContent();
+			string id = reader.GetAttribute("Id");
+			if (id == null)
+				return false;
+			SetId(new Guid(id));
+			string index = reader.GetAttribute("Index");
+			if (index != null)
+				SetIndex(int.Parse(index, CultureInfo.InvariantCulture));
+			return true;
+		}
 
-		/// <summary>Writes the object as an XML element.</summary>
-		public abstract void ToXml(XmlWriter writer);
+		/// <summary>Writes the object as an XML element; the base writes the key.</summary>
+		public virtual void ToXml(XmlWriter writer)
+		{
+			writer.WriteStartElement(GetType().Name);
+			writer.WriteAttributeString("Id", _id.ToString());
+			writer.WriteAttributeString("Index", _index.ToString(CultureInfo.InvariantCulture));
+			writer.WriteEndElement();
+		}
 
 		/// <summary>Writes the object as an XML string.</summary>
 		public string ToXml()
