@@ -23,7 +23,7 @@ namespace C1.Win.RenvaLin
 			writer.WriteStartElement(name);	
 
 			foreach (BarStyle s in this.Items)
-				s.WriteXml(writer, "barStyle");
+				s.Save(writer, "barStyle");
 
 			writer.WriteEndElement();	
 		}
@@ -39,7 +39,7 @@ namespace C1.Win.RenvaLin
 				if (n.NodeType == XmlNodeType.Element && n.Name == "barStyle")
 				{
 					BarStyle s = new BarStyle();
-					s.ReadXml(n);
+					s.Load(n);
 					this.Add(s);
 				}
 			}
@@ -139,18 +139,18 @@ namespace C1.Win.RenvaLin
 				IList<BarStyle> items = this.Items;
 
 				for (int i = 0; i < items.Count; ++i)
-					items[i].Attach(value);
+					items[i].SetView(value);
 			}
 		}
 
 		private void Detach(BarStyle item)
 		{
-			item.Attach(null);
+			item.SetView(null);
 		}
 
 		private void Attach(BarStyle item)
 		{
-			item.Attach(view);
+			item.SetView(view);
 		}
 
 		private RenvaLin view;

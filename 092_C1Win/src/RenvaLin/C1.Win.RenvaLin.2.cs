@@ -5,7 +5,7 @@ namespace C1.Win.RenvaLin
     [System.Drawing.ToolboxBitmap(typeof(RenvaLin), "RenvaLin.png")]
     [System.ComponentModel.ToolboxItem(true)]
     [System.ComponentModel.LicenseProviderAttribute(typeof(System.ComponentModel.LicenseProvider))]
-    [System.ComponentModel.Designer(typeof(C1.Win.RenvaLin.Design.GanttViewDesigner))]
+    [System.ComponentModel.Designer("C1.Win.RenvaLin.Design.GanttViewDesigner, C1.Win.RenvaLin.4")]
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.AutoDispatch)]
     public partial class RenvaLin : System.Windows.Forms.UserControl, System.ComponentModel.ISupportInitialize, System.ComponentModel.ISite, C1.Win.C1Themes.Shared.IC1ThemeControl
     {
@@ -285,9 +285,9 @@ namespace C1.Win.RenvaLin
             ((System.ComponentModel.Component)this.dataStorage).Site = this;
             this.superTooltip = new C1.Win.C1SuperTooltip.C1SuperTooltip();
             System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
-            ((C1.Win.C1SuperTooltip.C1SuperTooltipBase)this.superTooltip).Images.Add("SplitTask", new System.Drawing.Bitmap(assembly.GetManifestResourceStream("C1.Win.RenvaLin.Resources.Misc.SplitTask.png")));
-            ((C1.Win.C1SuperTooltip.C1SuperTooltipBase)this.superTooltip).InitialDelay = 0;
-            ((C1.Win.C1SuperTooltip.C1SuperTooltipBase)this.superTooltip).AutoPopDelay = 60000;
+            ((C1.Win.SuperTooltip.C1SuperTooltipBase)this.superTooltip).Images.Add("SplitTask", new System.Drawing.Bitmap(assembly.GetManifestResourceStream("C1.Win.RenvaLin.Resources.Misc.SplitTask.png")));
+            ((C1.Win.SuperTooltip.C1SuperTooltipBase)this.superTooltip).InitialDelay = 0;
+            ((C1.Win.SuperTooltip.C1SuperTooltipBase)this.superTooltip).AutoPopDelay = 60000;
         }
 
         /// <summary>

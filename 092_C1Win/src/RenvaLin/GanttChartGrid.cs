@@ -12,7 +12,7 @@ namespace C1.Win.RenvaLin
     using C1.Win.RenvaLin.Localization;
     using C1.Win.RenvaLin.Printing;
 
-    internal class GanttChartGrid : GanttGridBase
+    internal partial class GanttChartGrid : GanttGridBase
     {
         private Point _lastDownBrowserPosition;
         private long _lastDownBrowserTicks;
@@ -748,7 +748,7 @@ namespace C1.Win.RenvaLin
                 }
                 if (shape > 0)
                 {
-                    effectiveBarSize = style.GetBarWidth((float)GanttResources.ShapeImages[shape].Width);
+                    effectiveBarSize = style.AdjustWidth((float)GanttResources.ShapeImages[shape].Width);
                 }
 
                 if (task.Finish.HasValue)
@@ -1978,7 +1978,7 @@ namespace C1.Win.RenvaLin
                         rect.Y = rect.Y - e.Bounds.Y;
                     }
 
-                    retStext = mainStyle.GetRevisedRectangle(rect);
+                    retStext = mainStyle.GetBarStyleContainerRectangle(rect);
 
                     if (forPrinting)
                     {
@@ -2017,7 +2017,7 @@ namespace C1.Win.RenvaLin
                         // the previous part's right edge.
                         BarStyle subStyle = realStyles != null ? realStyles[i] : mainStyle;
 
-                        Rectangle revisedRect = subStyle.GetRevisedRectangle(subrect);
+                        Rectangle revisedRect = subStyle.GetBarStyleContainerRectangle(subrect);
 
                         if (forPrinting)
                         {
@@ -2053,11 +2053,11 @@ namespace C1.Win.RenvaLin
 
                             if (forScreen)
                             {
-                                subStyle.DrawShapes(g, subrect, false);
+                                subStyle.Draw(g, subrect, false);
                             }
                             else
                             {
-                                subStyle.DrawShapes(bmpForPrin, subrect, false);
+                                subStyle.Draw(bmpForPrin, subrect, false);
                             }
 
                             if ((task == _draggedLink) || (task == _draggedLinkTo))
@@ -2086,12 +2086,12 @@ namespace C1.Win.RenvaLin
                         {
                             if (forScreen)
                             {
-                                style.DrawShapes(g, rect, false);
+                                style.Draw(g, rect, false);
                                 this.DrawTaskSubtext(g, task, rect, style);
                             }
                             else
                             {
-                                style.DrawShapes(bmpForPrin, rect, false);
+                                style.Draw(bmpForPrin, rect, false);
                                 this.DrawTaskSubtext(g, task, rect, style, GanttLayout.ClippedTextFlags);
                                 this.DrawTaskSubtext(bmpForPrin, task, rect, style, GanttLayout.ClippedTextFlags);
                             }
@@ -2130,7 +2130,7 @@ namespace C1.Win.RenvaLin
                         rect.Offset(-leftPixels, alwaysHookedGraphics ? -e.Bounds.Y : 0);
                     }
                     rect.Width = 0;
-                    style.DrawShapes(g, rect, false);
+                    style.Draw(g, rect, false);
                     if (forScreen)
                     {
                         this.DrawTaskSubtext(g, task, rect, style);
@@ -2157,7 +2157,7 @@ namespace C1.Win.RenvaLin
                             rect.Offset(-leftPixels, 0);
                         }
                         rect.Width = 0;
-                        style.DrawShapes(g, rect, false);
+                        style.Draw(g, rect, false);
                     }
                 }
             }
@@ -2373,7 +2373,7 @@ namespace C1.Win.RenvaLin
         {
             int shapeWidth, shapeHeight;
 
-            barStyle.GetShapeSize(false, out shapeWidth, out shapeHeight, ref rectangle);
+            barStyle.InflateTaskRectangleByShapes(false, out shapeWidth, out shapeHeight, ref rectangle);
 
             Font font = this.OwnerView().BarTextFont;
             if (font == null)

@@ -12,7 +12,7 @@ namespace C1.Win.RenvaLin
     /// <remarks>
     /// This class is only an infrastructure class and is not intended to be used directly from your code.
     /// </remarks>
-    internal class GanttGrid : GanttGridBase
+    internal partial class GanttGrid : GanttGridBase
     {
         // set while a dragged column is moved in the view's column collection
         private bool _itemtMoved;

@@ -947,7 +947,7 @@ namespace C1.Win.RenvaLin
                     // Turning hierarchy maintenance on or off, or adding and removing grouping
                     // items, both go to handlers on this control.
                     groupDefinition.MaintainHierarchyChanged += GroupDef_OnMaintainHierarchyChanged;
-                    groupDefinition.Items.CollectionChanged += Project_OnHierarchyChanged;
+                    groupDefinition.Items.ListChanged += Project_OnHierarchyChanged;
                 }
                 return groupDefinition;
             }

@@ -11,12 +11,8 @@ using C1.Win.RenvaLin.Design;
 using C1.Win.C1SuperTooltip;
 using System.Windows.Forms.Design;
 using C1.Win.BrateTra.Util;
-using HitTestInfo = C1.Util.Win.HitTestInfo;
 using C1.Win.C1Themes.Shared;
 using C1.Util;
-using TimeIntervalConverter = C1.Util.TimeIntervalConverter;
-using C1.Win.BrateTra.Imaging;
-using C1.Framework.CalendarTable.Internal;
 
 namespace C1.Win.RenvaLin
 {

@@ -524,7 +524,7 @@ namespace C1.Win.RenvaLin
 						// A task with only a duration is placed at the project's schedule anchor.
 						// It runs from the project start, or back from the finish, depending on
 						// ScheduleFrom.
-						if (Project.ScheduleFrom == ScheduleFrom.ProjectStart) {
+						if (Project.ScheduleFrom == ScheduleFrom.ProjectStartDate) {
 							start = Project.c();
 							finish = GanttHelpers.SubtractWorkingDuration(task.Calendar, this.Schedule, start, task.Duration, task.DurationUnits);
 						} else {
@@ -895,7 +895,7 @@ namespace C1.Win.RenvaLin
 		internal void ShowToolsDialog()
 		{
 			FormatBarForm form = new FormatBarForm();
-			form.LoadGanttView(this);
+			form.SetView(this);
 			form.ShowDialog();
 			form.Dispose();
 		}
@@ -972,8 +972,8 @@ namespace C1.Win.RenvaLin
 
 		internal void ShowScheduleDialog()
 		{
-			ScheduleForm form = new ScheduleForm();
-			form.a(this);
+			ProjectForm form = new ProjectForm();
+			form.LoadSchedule(this);
 			form.ShowDialog();
 			form.Dispose();
 		}
@@ -996,8 +996,8 @@ namespace C1.Win.RenvaLin
 
 		internal void ShowProjectDialog()
 		{
-			global::ProjectForm form = new global::ProjectForm();
-			form.a(this);
+			ProjectForm form = new ProjectForm();
+			form.LoadSchedule(this);
 			form.ShowDialog();
 			form.Dispose();
 		}
@@ -1012,8 +1012,8 @@ namespace C1.Win.RenvaLin
 
 		internal void ShowBarStylesDialog()
 		{
-			BarStylesForm form = new BarStylesForm();
-			form.a(this);
+			FormatBarForm form = new FormatBarForm();
+			form.SetView(this);
 			form.ShowDialog();
 			form.Dispose();
 		}
@@ -1027,7 +1027,7 @@ namespace C1.Win.RenvaLin
 
 		internal void ShowFieldDialog()
 		{
-			FieldForm form = new FieldForm(this);
+			FieldStyleForm form = new FieldStyleForm(this, gridView.Row);
 			form.ShowDialog();
 			form.Dispose();
 		}

@@ -34,7 +34,7 @@ namespace C1.Win.RenvaLin
 
                 Queue<Task> bodyTasksContainer = new Queue<Task>();
                 BeginUpdate();
-                tasksCollection.BeginUpdate();
+                tasksCollection.BeginBatchUpdate();
 
                 // The selected task is captured before removals shift row numbers, so it can be
                 // found again afterwards by identity.
@@ -116,7 +116,7 @@ namespace C1.Win.RenvaLin
                             break;
                     }
                 }
-                tasksCollection.EndUpdate();
+                tasksCollection.EndBatchUpdate();
                 // The row is looked up again by task because both removal and insertion renumber
                 // the grid rows.
                 gridView.Row = FindRowIndex(selectedTask);
@@ -929,8 +929,8 @@ namespace C1.Win.RenvaLin
 
         private void ZoomIn2(object sender, EventArgs e)
         {
-            new SplitTaskCommand(this, resourceStore.GetStart(),
-                resourceStore.GetFinish(), 1.0).Execute();
+            new SplitTaskCommand(this, resourceStore.GetTask(),
+                resourceStore.GetStart(), 1.0).Execute();
         }
 
         private void ResetStartDate(object sender, EventArgs e)

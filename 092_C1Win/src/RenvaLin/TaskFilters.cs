@@ -297,8 +297,8 @@ namespace C1.Win.RenvaLin
     {
       base.LoadAttributes(node);
       // Dates are read after the base ID so the attribute order matches SaveAttributes.
-      StartRange = XmlAttributeHelper.ReadDateTime(node, "startRange");
-      EndRange = XmlAttributeHelper.ReadDateTime(node, "endRange");
+      StartRange = XmlAttributeHelper.ReadDateTime(node, "startRange").GetValueOrDefault();
+      EndRange = XmlAttributeHelper.ReadDateTime(node, "endRange").GetValueOrDefault();
     }
   }
 }

@@ -508,7 +508,7 @@ namespace C1.Win.RenvaLin
 				_task.ToTaskData();
 				TaskProperties rec = new TaskProperties();
 				Task task = _task;
-				Schedule schedule = task.Project;
+				Schedule schedule = task.Project.View.Schedule;
 			
 				rec.Name = this.txtName.Text;
 				rec.SetNotes(this.txtNotes.Text);

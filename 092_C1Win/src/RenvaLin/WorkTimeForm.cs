@@ -1622,12 +1622,12 @@ namespace C1.Win.RenvaLin
 			{
 				// edit recurrence pattern
 				CalendarException ex = this._currentExceptions[this._currentCalendarExceptionIndex];
-				NewRRDialog dlg = new NewRRDialog(this._owner);
-				dlg.LoadData(ex.RecurrencePattern, ex.Name, _dtfInfo);
-				if(dlg.ShowDialog() == DialogResult.OK && dlg.Changed)
+				RecurrenceForm dlg = new RecurrenceForm(this._owner);
+				dlg.LoadPattern(ex.RecurrencePattern, ex.Name, _dtfInfo);
+				if(dlg.ShowDialog() == DialogResult.OK && dlg.IsDirty)
 				{
 					// apply SPECIFIC RP
-					dlg.SetNewValues(ex.RecurrencePattern);
+					dlg.SavePattern(ex.RecurrencePattern);
 					_exChanged = true;
 					this._UpdateRR();
 					_calendarsChanged = true;

@@ -10,7 +10,7 @@ namespace C1.Win.RenvaLin
     /// as a task ID, where -1 means none.
     /// </summary>
     [TypeConverter(typeof(PredecessorConverter))]
-    public class Predecessor : ICloneable
+    public partial class Predecessor : ICloneable
     {
         private Task ownerTask;
         private Task predecessorTask;

@@ -13,7 +13,7 @@ namespace C1.Win.RenvaLin
     /// <summary>
     /// Settings for the chart's progress line. It owns a cached point bitmap that Dispose releases.
     /// </summary>
-    public class ProgressLine : IDisposable
+    public partial class ProgressLine : IDisposable
     {
         private RenvaLin owner;
         /// <summary>

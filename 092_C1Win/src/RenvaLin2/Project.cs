@@ -13,7 +13,7 @@ namespace C1.Win.RenvaLin
     /// <summary>
     /// Represents the project in RenvaLin.
     /// </summary>
-    public class Project : IDisposable, IKeyName
+    public partial class Project : IDisposable, IKeyName
     {
         // fields
         private RenvaLin _view;

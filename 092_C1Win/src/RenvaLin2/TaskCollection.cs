@@ -11,7 +11,7 @@ namespace C1.Win.RenvaLin
     /// The TaskCollection class represents a collection of tasks.
     /// </summary>
 	[ListBindable(true)]
-    public class TaskCollection : BaseCollection<Task>, ITypedList, IBindingList, ICancelAddNew, IRaiseItemChangedEvents
+    public partial class TaskCollection : BaseCollection<Task>, ITypedList, IBindingList, ICancelAddNew, IRaiseItemChangedEvents
     {
         /// <summary>
         /// Entry order of the tasks, kept apart from the visible (possibly sorted) list.

@@ -10,7 +10,7 @@ namespace C1.Win.RenvaLin
 	/// or TaskRowSource rows that wrap tasks.
 	/// </summary>
 	[ListBindable(true)]
-	internal class TaskModel : BindingList<BaseTask>, ITypedList
+	internal partial class TaskModel : BindingList<BaseTask>, ITypedList
 	{
 		private RenvaLin view;
 

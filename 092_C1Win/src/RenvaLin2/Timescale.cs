@@ -8,7 +8,7 @@ namespace C1.Win.RenvaLin
 	/// <summary>
 	/// Represents settings for the timescale.
 	/// </summary>
-	public class Timescale
+	public partial class Timescale
 	{
 		/// <summary>
 		/// GetNextUnits and GetPreviousUnits index this array by the enum's numeric value, so the

@@ -36,6 +36,17 @@ namespace C1.Win.RenvaLin
 			return true;
 		}
 
+		// A user's action: the view's confirmation events are asked.
+		internal bool Execute()
+		{
+			return Execute(true);
+		}
+
+		internal bool Unexecute()
+		{
+			return Unexecute(true);
+		}
+
 		// A new action makes the redo history obsolete.
 		protected void AddCommandToUndoStack()
 		{
@@ -47,5 +58,16 @@ namespace C1.Win.RenvaLin
 	// The view's undo and redo stacks.
 	class CommandStack : Stack
 	{
+		// Empties the stack; a command that holds resources (bar or field styles) releases them.
+		internal void a()
+		{
+			foreach (object c in this)
+			{
+				System.IDisposable d = c as System.IDisposable;
+				if (d != null)
+					d.Dispose();
+			}
+			Clear();
+		}
 	}
 }

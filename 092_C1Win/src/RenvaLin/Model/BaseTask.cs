@@ -202,5 +202,45 @@ namespace C1.Win.RenvaLin
 			}
 			return ret;
 		}
+	
+		// The progress members the chart and its drags read (GanttChartGrid, TaskMarquee), the duration edit mask the
+		// grid sets on its duration cells (GanttGrid) and the field change that a custom field's descriptor asks for
+		// (TaskConverter): PercentComplete is a fraction (1 is done).
+
+		/// <summary>The edit mask of the task's duration in its unit.</summary>
+		internal string DurationEditMask
+		{
+			get { return Project != null ? Project.GetDurationFormat(DurationUnits) : null; }
+		}
+
+		/// <summary>The working duration done: the common duration times the part complete.</summary>
+		internal double GetCompletedDuration()
+		{
+			double duration = CommonDuration;
+			return double.IsNaN(duration) ? 0d : duration * PercentComplete;
+		}
+
+		/// <summary>The working time from the start to the progress mark (GetCompletedDuration).</summary>
+		internal double GetPctTime()
+		{
+			return GetCompletedDuration();
+		}
+
+		/// <summary>The part complete that a working duration done gives.</summary>
+		internal double GetPercentComplete(double completedDuration)
+		{
+			double duration = CommonDuration;
+			if (double.IsNaN(duration) || duration <= 0d)
+				return 0d;
+			return Math.Max(0d, Math.Min(1d, completedDuration / duration));
+		}
+
+		/// <summary>Changes a custom field through an undoable command of the view; false when the task has no view.</summary>
+		internal bool InvokeCustomPropertyChangeCommand(string fieldName, object value)
+		{
+			if (Project == null || Project.View == null)
+				return false;
+			return new ChangeFieldValueCommand(Project.View, this, fieldName, value).Execute();
+		}
 	}
 }

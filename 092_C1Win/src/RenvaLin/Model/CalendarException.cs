@@ -273,6 +273,12 @@ namespace C1.Win.RenvaLin
 		}
 
 		// A name no exception of the collection has yet.
+		// the working time form names a new exception with it (WorkTimeForm)
+		internal string GenerateUniqueName()
+		{
+			return GetUniqueName();
+		}
+
 		internal string GetUniqueName()
 		{
 			for (int i = 1; ; i++)

@@ -27,8 +27,9 @@ namespace C1.Win.RenvaLin
 		HorizontalAlignment _textAlign = HorizontalAlignment.Left;
 		RenvaLin _view;
 
+		// The column editor copies a column's ID to its clone (ColumnCollectionEditor).
 		[Browsable(false)]
-		public abstract int ID { get; }
+		public abstract int ID { get; internal set; }
 
 		[C1Description("BaseColumn.Caption", "Specifies the column caption.")]
 		public virtual string Caption
@@ -156,6 +157,13 @@ namespace C1.Win.RenvaLin
 		public override int ID
 		{
 			get { return -(int)_property; }
+			internal set { Property = (TaskProperty)(-value); }
+		}
+
+		/// <summary>The caption goes back to the property's default caption.</summary>
+		internal void ResetCaption()
+		{
+			Caption = GetDefaultCaption(_property);
 		}
 
 		internal static string GetDefaultCaption(TaskProperty property)
@@ -204,6 +212,7 @@ namespace C1.Win.RenvaLin
 		public override int ID
 		{
 			get { return _id; }
+			internal set { _id = value; }
 		}
 
 		internal void SetID(int id)

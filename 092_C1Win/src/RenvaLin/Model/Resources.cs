@@ -121,6 +121,12 @@ namespace C1.Win.RenvaLin
 			get { return _ownerTask; }
 		}
 
+		// The collection editor gives a clone the owner of its source (ResourceRefCollectionEditor).
+		internal void SetOwner(Task task)
+		{
+			SetOwnerTask(task);
+		}
+
 		internal void SetOwnerTask(Task task)
 		{
 			_ownerTask = task;

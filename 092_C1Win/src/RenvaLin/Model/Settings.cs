@@ -77,6 +77,8 @@ namespace C1.Win.RenvaLin
 		internal bool GetUseStartingYearForFY() { return _useStartingYearForFY; }
 		internal void SetUseStartingYearForFY(bool value) { _useStartingYearForFY = value; }
 		internal Dictionary<DurationUnits, string> GetDurationUnitMasks() { return _durationMasks; }
+		// the project form writes the duration masks it reads from its unit boxes here (ProjectForm)
+		internal Dictionary<DurationUnits, string> ColumnDateFormats { get { return _durationMasks; } }
 		internal void SetColumnDurationMasks(Dictionary<DurationUnits, string> value) { _durationMasks = value; }
 	}
 

@@ -15,3 +15,20 @@ namespace C1.Win.RenvaLin
 		Windows7 = 8,
 	}
 }
+
+namespace C1.Win.RenvaLin
+{
+	/// <summary>The kinds of grouping the group dialog (244's GroupForm) offers, written from that caller.</summary>
+	public enum GroupType
+	{
+		None,
+		TaskMode,
+		TaskComplete,
+		ConstraintType,
+		Duration,
+		Milestones,
+		Resource,
+		Status,
+		CustomField,
+	}
+}

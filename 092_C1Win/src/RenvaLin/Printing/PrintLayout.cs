@@ -154,8 +154,8 @@ namespace C1.Win.RenvaLin.Printing
             // Every index except the extra chart column maps to a grid column.
             if (index < this.GetColumnCount() - 1 || !this._hasChart)
             {
-                ColumnCollection cols = this._ganttView.Grid.Cols;
-                Column col = cols[index];
+                C1.Win.BrateTra.ColumnCollection cols = this._ganttView.Grid.Cols;
+                C1.Win.BrateTra.Column col = cols[index];
                 // The last grid column's width is read from its cell rectangle instead of
                 // WidthDisplay.
                 if (index == cols.Count - 1)

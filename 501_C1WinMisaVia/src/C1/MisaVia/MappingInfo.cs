@@ -96,8 +96,9 @@ namespace C1.MisaVia
 			set { _site = value; }
 		}
 
-		/// <summary>Reads the mapped value of a data source item; null and DBNull give the default value.</summary>
-		internal object GetPropertyValue(object obj)
+		/// <summary>Reads the mapped value of a data source item; null and DBNull give the default value (public: the
+		/// Gantt view's storages, 092, read their items through it).</summary>
+		public object GetPropertyValue(object obj)
 		{
 			if (!IsMapped)
 			{
@@ -112,7 +113,7 @@ namespace C1.MisaVia
 		}
 
 		/// <summary>Writes a value into the mapped field of a data source item, when it differs.</summary>
-		internal void SetPropertyValue(object obj, object value)
+		public void SetPropertyValue(object obj, object value)
 		{
 			if (!IsMapped)
 			{
