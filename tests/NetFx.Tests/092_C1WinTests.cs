@@ -1,6 +1,10 @@
+using System;
+using System.ComponentModel;
 using System.IO;
 using System.Reflection;
 using System.Text;
+using System.Threading;
+using System.Windows.Forms;
 using System.Xml;
 using C1.Win.RenvaLin;
 using Xunit;
@@ -10,7 +14,7 @@ namespace NetFx.Tests
     /// <summary>
     /// The Gantt view's calendar-exception recurrence (C1.Win.RenvaLin.RecurrencePattern in C1.Win.RenvaLin.4): the
     /// rule by which a custom calendar's exception covers a day (CalendarException asks it for each date), and its
-    /// XML form in the view's saved layout. The control and the rest of its task model are not built yet.
+    /// XML form in the view's saved layout.
     /// </summary>
     public class RenvaLinRecurrencePatternTests
     {
@@ -55,6 +59,77 @@ namespace NetFx.Tests
             Assert.Equal(WeekDays.Monday | WeekDays.Wednesday, read.WeekDays);
             Assert.True(Matches(read, 3, 31, 9, System.DayOfWeek.Monday));
             Assert.False(Matches(read, 3, 31, 2, System.DayOfWeek.Monday));
+        }
+    }
+
+    /// <summary>
+    /// The Gantt view (RenvaLin) refuses to start without a licence (its about box, the nag, is answered by a
+    /// timer); its scheduling over a working calendar (the schedule's default week, 8:00-12:00 and 13:00-17:00 on
+    /// weekdays, and its calendar exceptions) is reached as the task model reaches it, through GanttHelpers.
+    /// </summary>
+    public class RenvaLinTests
+    {
+        static readonly Assembly Gantt = typeof(RenvaLin).Assembly;
+
+        static object Helper(string name, params object[] args)
+        {
+            return Gantt.GetType("C1.Win.RenvaLin.GanttHelpers").GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, args);
+        }
+
+        // the finish of a task that starts at a date and lasts a working duration (forward scheduling)
+        static DateTime Finish(Schedule schedule, DateTime start, double duration, DurationUnits units)
+        {
+            return (DateTime)Helper("SubtractWorkingDuration", null, schedule, start, duration, units);
+        }
+
+        static double WorkingDays(Schedule schedule, DateTime start, DateTime finish)
+        {
+            return (double)Helper("GetWorkingDuration", null, schedule, DurationUnits.Days, start, finish);
+        }
+
+        [Fact]
+        public void GanttViewRefusesToStartWithoutALicence()
+        {
+            Exception error = null;
+            var t = new Thread(() =>
+            {
+                // the nag (the about box) is shown modally before the refusal: a timer closes it
+                var timer = new System.Windows.Forms.Timer { Interval = 200 };
+                timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms) { f.Close(); break; } };
+                timer.Start();
+                try { new RenvaLin(); }
+                catch (Exception ex) { error = ex; }
+                timer.Stop();
+            });
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+            Assert.True(t.Join(60000));
+            Assert.IsType<LicenseException>(error);
+        }
+
+        [Fact]
+        public void TaskDurationsRunOverWorkingHoursAndSkipTheWeekend()
+        {
+            var schedule = new Schedule(null);
+            // Thursday 10 December 2026, 8:00: two working days end on Friday at 17:00
+            DateTime start = new DateTime(2026, 12, 10, 8, 0, 0);
+            Assert.Equal(new DateTime(2026, 12, 11, 17, 0, 0), Finish(schedule, start, 2, DurationUnits.Days));
+            // three days run over the weekend to Monday evening
+            Assert.Equal(new DateTime(2026, 12, 14, 17, 0, 0), Finish(schedule, start, 3, DurationUnits.Days));
+            // six hours from 8:00 skip the lunch break: 15:00
+            Assert.Equal(new DateTime(2026, 12, 10, 15, 0, 0), Finish(schedule, start, 6, DurationUnits.Hours));
+            // and the working time between two dates is measured the same way
+            Assert.Equal(3d, WorkingDays(schedule, start, new DateTime(2026, 12, 14, 17, 0, 0)), 3);
+        }
+
+        [Fact]
+        public void ANonworkingExceptionMovesTheFinish()
+        {
+            var schedule = new Schedule(null);
+            // Friday 11 December 2026 made a holiday: two days from Thursday end on Monday
+            schedule.CalendarExceptions.Add(new CalendarException { Name = "Holiday", StartDate = new DateTime(2026, 12, 11), FinishDate = new DateTime(2026, 12, 11), Workday = false });
+            DateTime start = new DateTime(2026, 12, 10, 8, 0, 0);
+            Assert.Equal(new DateTime(2026, 12, 14, 17, 0, 0), Finish(schedule, start, 2, DurationUnits.Days));
         }
     }
 }
