@@ -63,8 +63,8 @@ namespace NetFx.Tests
     }
 
     /// <summary>
-    /// The Gantt view (RenvaLin) refuses to start without a licence (its about box, the nag, is answered by a
-    /// timer); its scheduling over a working calendar (the schedule's default week, 8:00-12:00 and 13:00-17:00 on
+    /// The Gantt view (RenvaLin) refuses to start without a licence: its own check lets an unlicensed run go on
+    /// after its nag (answered here by a timer), and the grid it builds (C1.Win.BrateTra) refuses; its scheduling over a working calendar (the schedule's default week, 8:00-12:00 and 13:00-17:00 on
     /// weekdays, and its calendar exceptions) is reached as the task model reaches it, through GanttHelpers.
     /// </summary>
     public class RenvaLinTests
