@@ -21,7 +21,7 @@ namespace Examples
 
         public static void Run(string[] args)
         {
-            var schedule = new Schedule(null);
+            var schedule = new C1.Win.RenvaLin.Schedule(null);
             DateTime monday = DateTime.Today.AddDays(7 - ((int)DateTime.Today.DayOfWeek + 6) % 7);
             DateTime holiday = monday.AddDays(9);
             schedule.CalendarExceptions.Add(new CalendarException { Name = "Holiday", StartDate = holiday, FinishDate = holiday, Workday = false });
