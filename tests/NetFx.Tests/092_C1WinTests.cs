@@ -133,3 +133,53 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using C1.Win.RenvaLin;
+    using Xunit;
+
+    /// <summary>
+    /// The filters the view's filter menu applies (the task filter applier asks each one for each task): the
+    /// predefined ones and an advanced filter, which a task passes when it meets all its conditions.
+    /// </summary>
+    public class RenvaLinFilterTests
+    {
+        static Task NewTask(string name, double percentComplete, DateTime? deadline = null)
+        {
+            var t = new Task { Name = name, Mode = TaskMode.Manual, Start = new DateTime(2026, 12, 1), Finish = new DateTime(2026, 12, 4) };
+            t.PercentComplete = percentComplete;
+            t.Deadline = deadline;
+            return t;
+        }
+
+        [Fact]
+        public void MenuFiltersSplitTasksByProgressAndLateness()
+        {
+            Task done = NewTask("Done", 1), half = NewTask("Half", 0.5), late = NewTask("Late", 0.2, new DateTime(2026, 12, 3));
+            Assert.True(new CompletedTasksFilter().ApplyFilter(done));
+            Assert.False(new CompletedTasksFilter().ApplyFilter(half));
+            Assert.True(new IncompleteTasksFilter().ApplyFilter(half));
+            // finishing after its deadline makes a task late; a finished task is never late
+            Assert.True(new LateTasksFilter().ApplyFilter(late));
+            Assert.False(new LateTasksFilter().ApplyFilter(NewTask("DoneLate", 1, new DateTime(2026, 12, 3))));
+        }
+
+        [Fact]
+        public void AdvancedFilterNeedsEveryConditionAndReadsValuesAsThePropertysType()
+        {
+            var filter = new AdvancedFilter("Big and unfinished", new List<ConditionTaskFilter>
+            {
+                new ConditionTaskFilter("Name", FilterOperator.Contains, "build"),
+                new ConditionTaskFilter("PercentComplete", FilterOperator.LessThan, "0.5"),
+            });
+            Assert.True(filter.ApplyFilter(NewTask("Build the frame", 0.25)));
+            Assert.False(filter.ApplyFilter(NewTask("Build the roof", 0.75)));
+            Assert.False(filter.ApplyFilter(NewTask("Paint", 0)));
+            // a condition on a property the task does not have lets no task pass
+            Assert.False(new ConditionTaskFilter("NoSuchField", FilterOperator.Equals, "x").ApplyFilter(NewTask("A", 0)));
+        }
+    }
+}
