@@ -12,7 +12,7 @@ namespace C1.Win.RenvaLin
     /// <remarks>
     /// This class is only an infrastructure class and is not intended to be used directly from your code.
     /// </remarks>
-    internal class GanttGrid : GanttGridBase
+    internal partial class GanttGrid : GanttGridBase
     {
         // set while a dragged column is moved in the view's column collection
         private bool _itemtMoved;
@@ -542,7 +542,7 @@ namespace C1.Win.RenvaLin
         /// <summary>
         /// Never use this method
         /// </summary>
-        protected override int PaintSellaRex(System.Windows.Forms.PaintEventArgs e, int row, int col)
+        protected override int DrawCell(System.Windows.Forms.PaintEventArgs e, int row, int col)
         {
             Object o = this.Rows[row].DataSource;
             BaseTask task = o as BaseTask;
