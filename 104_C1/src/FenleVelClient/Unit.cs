@@ -11,9 +11,21 @@ namespace C1.FenleVelClient
 	/// </summary>
 	[Serializable]
 	[TypeConverter(typeof(LengthBase.TypeConverter))]
-	internal struct Unit
+	internal struct Unit : NativeSerialization.IC1NativeSerializable
 	{
 		private LengthBase _length;
+
+		// the native format writes a Unit as its length (C1BinaryWriter.WriteLength)
+		void NativeSerialization.IC1NativeSerializable.Serialize(NativeSerialization.C1WriterBase writer)
+		{
+			writer.WriteLength(AsUnit);
+		}
+
+		void NativeSerialization.IC1NativeSerializable.Deserialize(NativeSerialization.C1ReaderBase reader)
+		{
+			_length = reader.ReadLength();
+			reader.ReadEnd();
+		}
 
 		public static readonly Unit Empty = new Unit(LengthAbs.Predefined.Empty);
 		public static readonly Unit LineWidth = new Unit(LengthAbs.Predefined.LineWidth);
@@ -127,7 +139,7 @@ namespace C1.FenleVelClient
 				== Math.Round(Utils.ConvertUnits(y.Value, y.Units, UnitTypeEnum.InHs, 0f, 0f));
 		}
 
-		public static explicit operator Unit(LengthBase length)
+		public static implicit operator Unit(LengthBase length)
 		{
 			return new Unit(length);
 		}

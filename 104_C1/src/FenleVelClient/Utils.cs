@@ -95,6 +95,19 @@ namespace C1.FenleVelClient
 				flags &= ~flag;
 		}
 
+		public static bool GetFlag(byte flags, int flag)
+		{
+			return (flags & flag) != 0;
+		}
+
+		public static void SetFlag(ref byte flags, int flag, bool value)
+		{
+			if (value)
+				flags |= (byte)flag;
+			else
+				flags &= (byte)~flag;
+		}
+
 		public static bool GetFlag(long flags, long flag)
 		{
 			return (flags & flag) != 0;
@@ -253,6 +266,33 @@ namespace C1.FenleVelClient
 			int l;
 			while ((l = source.Read(buffer, 0, buffer.Length)) != 0)
 				dest.Write(buffer, 0, l);
+		}
+	}
+	/// <summary>
+	/// Bit flags kept in an int (the table groups' header, footer and split flags). Written from its callers.
+	/// </summary>
+	internal static class FlagUtils
+	{
+		public static bool TestFlag(int flags, int flag)
+		{
+			return (flags & flag) != 0;
+		}
+
+		public static void SetFlag(ref int flags, int flag, bool value)
+		{
+			Utils.SetFlag(ref flags, flag, value);
+		}
+	}
+
+	/// <summary>
+	/// The page settings' unit conversion (value, from, to, dpi, font size), handed on to Utils.ConvertUnits.
+	/// Written from its callers.
+	/// </summary>
+	internal static class PlatformConverterAccessByEquation
+	{
+		public static double ConvertUnitTo(double value, UnitTypeEnum from, UnitTypeEnum to, float dpi, float fontSize)
+		{
+			return Utils.ConvertUnits(value, from, to, dpi, fontSize);
 		}
 	}
 }

@@ -374,6 +374,13 @@ using System.Xml.Serialization;
 		{
 			return StringToLengthAttr(s, true);
 		}
+		/// <summary>
+		/// Parses the text form of any length; invalid text throws when throwException is set, else gives null.
+		/// </summary>
+		public static LengthBase Parse(string s, bool throwException)
+		{
+			return StringToLengthAttr(s, throwException);
+		}
 		private static LengthAuto _auto = new LengthAuto();
 
 		/// <summary>

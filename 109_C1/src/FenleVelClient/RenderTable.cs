@@ -514,21 +514,21 @@ using Microsoft.VisualBasic;
 			}
 
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			protected internal override void Remove(RenderObject renderObject)
+			protected internal override void OnChildRemove(RenderObject renderObject)
 			{
 				// The cell's link to a removed child is cleared so the cell no longer refers to
 				// it.
-				base.Remove(renderObject);
+				base.OnChildRemove(renderObject);
 				if (renderObject.TableCellInt != null)
 				{
 					renderObject.TableCellInt.RenderObject = null;
 				}
 			}
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			protected override void Initialize()
+			protected override void InitRenderObject()
 			{
 				// The base initialization runs first, and the collections are then built here.
-				base.Initialize();
+				base.InitRenderObject();
 
 				_StretchColumns = StretchTableEnum.None;
 				_StretchRows = StretchTableEnum.None;
@@ -542,18 +542,18 @@ using Microsoft.VisualBasic;
 			}
 
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			protected override Unit GetDefaultMargins()
+			protected virtual Unit GetDefaultMargins()
 			{
 				return(new Unit(LengthRef.SpacerSize));
 			}
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			protected override int GetInternalFlags()
+			protected override int GetDefaultFlags()
 			{
 				// Bit 1 is added to the base class's internal flags.
-				return(base.GetInternalFlags() | 1);
+				return(base.GetDefaultFlags() | 1);
 			}
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			protected override SplitBehaviorEnum GetSplitBehavior()
+			protected override SplitBehaviorEnum GetDefaultSplitVertBehavior()
 			{
 				return(SplitBehaviorEnum.SplitIfNeeded);
 			}
@@ -594,14 +594,14 @@ using Microsoft.VisualBasic;
 				}
 			}
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			public override void Copy(RenderObject renderObj, bool convertChildren, bool convertSiblings, bool shareParent, bool shareSibling, bool clearFirst, bool newGuid)
+			public virtual void Copy(RenderObject renderObj, bool convertChildren, bool convertSiblings, bool shareParent, bool shareSibling, bool clearFirst, bool newGuid)
 			{
 				// The shorter Copy overload always copies the table content.
 				Copy(renderObj, convertChildren, convertSiblings, shareParent, shareSibling, true, clearFirst, newGuid);
 			}
 
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			protected override object InternalGetProp(RenderObject renderObject, int member)
+			protected virtual object InternalGetProp(RenderObject renderObject, int member)
 			{
 				// Objects that are not placed in a cell fall straight through to the base lookup.
 				TableCell TableCell_Renamed = renderObject.TableCellInt;
@@ -687,7 +687,7 @@ using Microsoft.VisualBasic;
 				return(base.InternalGetProp(renderObject, member));
 			}		
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			protected override object InternalGetCellProp(RenderObject renderObject, int member)
+			protected virtual object InternalGetCellProp(RenderObject renderObject, int member)
 			{
 				// Works the same way as InternalGetProp but reads SellaRex, and also checks the
 				// table's own SellaRex just before the base lookup.
@@ -779,7 +779,7 @@ using Microsoft.VisualBasic;
 			/// <summary>
 			/// Return true if RenderTable style object instances can be shared with children.
 			/// </summary>
-			protected override bool CanShareStyles()
+			protected virtual bool CanShareStyles()
 			{
 				// Always false, so children get their own style instances.
 				return(false);
@@ -871,7 +871,7 @@ using Microsoft.VisualBasic;
 			/// <param name="gc">
 			/// The deep copy opertion GC.
 			/// </param>
-			internal override void Mark(C1PrintDocument.gt gc)
+			internal virtual void Mark(object gc)
 			{
 				// The cell style, cells, rows, columns, groups and user groups are all marked so
 				// the copy reaches every style they own.

@@ -9,10 +9,23 @@ namespace C1.FenleVelClient
 	/// Represents a point in horizontal and vertical coordinates. Point may be created from a pair <see cref="Unit"/> objects.
 	/// </summary>
 	[TypeConverter( typeof( UnitPoint.TypeConverter ) )]
-	internal struct UnitPoint
+	internal struct UnitPoint : NativeSerialization.IC1NativeSerializable
 	{
 		private Unit _x;
 		private Unit _y;
+
+		void NativeSerialization.IC1NativeSerializable.Serialize(NativeSerialization.C1WriterBase writer)
+		{
+			writer.WriteLength(_x.AsUnit);
+			writer.WriteLength(_y.AsUnit);
+		}
+
+		void NativeSerialization.IC1NativeSerializable.Deserialize(NativeSerialization.C1ReaderBase reader)
+		{
+			_x = new Unit(reader.ReadLength());
+			_y = new Unit(reader.ReadLength());
+			reader.ReadEnd();
+		}
 		private static UnitPoint _empty = new UnitPoint( Unit.Empty, Unit.Empty );
 
 		/// <summary>

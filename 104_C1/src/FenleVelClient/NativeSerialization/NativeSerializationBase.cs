@@ -152,7 +152,7 @@ namespace C1.FenleVelClient.NativeSerialization
 	#endregion
 
 	#region C1ReaderBase
-	internal abstract class C1ReaderBase : IDisposable
+	internal abstract partial class C1ReaderBase : IDisposable
 	{
 		private int _propId;
 
