@@ -83,7 +83,7 @@ namespace C1.FenleVelClient {
 
             writer.WriteStylePropIfNotEmpty(c_StylePropertyId, _style);
             writer.WriteListPropIfNotEmpty(c_DictionaryPropertyId, _dictionary, C1.FenleVelClient.NativeSerialization.OwnedCollectionBaseItemsNoReferencedSerializer.Instance, false);
-            writer.WriteEnumProp(c_OriginPropertyId, (long)_origin, (long)DocumentOriginEnum.Unknown);
+            writer.WriteEnumProp(c_OriginPropertyId, (long)_origin, (long)c_DefOrigin);
             writer.WriteObjectPropIfNotNull(c_PageNumberingChangePropertyId, _pageNumberingChange, false, false);
             writer.WriteObjectPropIfNotNull(c_BodyPropertyId, _body, false, false);
 

@@ -1116,11 +1116,11 @@ namespace C1.FenleVelClient
     /// <returns>Real page number which should be used for the current page.</returns>
     public int GetPageNo(int curPageNo)
     {
-      // Reset makes the current page take m_value. Increment adds to the current number, so 5 with
+      // Set makes the current page take m_value. Increment adds to the current number, so 5 with
       // Increment 3 gives 8. Any other mode leaves the number unchanged.
       switch (m_mode)
       {
-        case PageNumberingChangeModeEnum.Reset:
+        case PageNumberingChangeModeEnum.Set:
           return m_value;
         case PageNumberingChangeModeEnum.Increment:
           return curPageNo + m_value;

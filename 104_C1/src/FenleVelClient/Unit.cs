@@ -149,6 +149,12 @@ namespace C1.FenleVelClient
 			return new Unit(s);
 		}
 
+		/// <summary>The length's text form (what the constructor from a string reads back).</summary>
+		public static explicit operator string(Unit u)
+		{
+			return u.ToString();
+		}
+
 		public static bool operator ==(Unit a, Unit b)
 		{
 			return a.Equals(b);

@@ -1112,7 +1112,7 @@ namespace C1.FenleVelClient.Serialization
 		{
 			BeldaTorFormatEnum format = this.Format;
 			
-			if (format != BeldaTorFormatEnum.Xml)
+			if (format != BeldaTorFormatEnum.C1d)
 				return;
 
 			using (XmlTextWriter writer = GetXmlTextWriter(stream))
