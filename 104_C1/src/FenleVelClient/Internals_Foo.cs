@@ -41,6 +41,12 @@ namespace C1.FenleVelClient
             return style;
         }
 
+        /// <summary>Appends a style made under this collection's owner (the child style's constructor calls it).</summary>
+        internal void AddChild(Style style)
+        {
+            AddInt(style);
+        }
+
         public new Style Owner { get { return (Style)base.Owner; } }
 
         public new Style this[int index] { get { return (Style)this.InnerList[index]; } }

@@ -13,7 +13,7 @@ namespace C1.FenleVelClient
     [C1.FenleVelClient.Serialization.C1ClassSerialization(true)]
 	[System.ComponentModel.TypeConverterAttribute(typeof(ExpandableObjectConverter))]
 
-    internal class Style : IDictionaryItemLinkOwner
+    internal partial class Style : IDictionaryItemLinkOwner
     {
 
 		#region internal constants
@@ -216,7 +216,7 @@ namespace C1.FenleVelClient
         internal Style(IStyleOwner owner) : this()
         {
             styleOwner_ = owner;
-            styleOwner_.Style.Children.Add(this);
+            styleOwner_.Style.Children.AddChild(this);
             this.Parent = styleOwner_.Style;
             this.AmbientParent = styleOwner_.Style;
         }
@@ -245,7 +245,7 @@ namespace C1.FenleVelClient
 					return;
 					
 				// The null arguments leave font lookup entirely to the embedded font collection.
-				setValue( Index_Font, EmbeddedFontCollection.DeserializeFont( styleOwner_.EmbeddedFonts, aName, null, null ) );
+				setValue( Index_Font, EmbeddedFontCollection.StringToFont( null, aName, null, null ) );
 			}
 		}
 
@@ -605,7 +605,7 @@ namespace C1.FenleVelClient
 		C1DBrush _brush 
 		{ 
 			get { return new C1DBrush( (Brush) serializableValue( Index_Brush ) ); } 
-			set { setValue( Index_Brush, value.AsBrush ); } 
+			set { setValue( Index_Brush, value.ToBrush() ); } 
 		} 
 		protected bool ShouldSerializeBrush() 
 		{ 
@@ -814,7 +814,7 @@ namespace C1.FenleVelClient
 		C1DBrush _shapeFillBrush 
 		{ 
 			get { return new C1DBrush( (Brush) serializableValue( Index_ShapeFillBrush ) ); } 
-			set { setValue( Index_ShapeFillBrush, value.AsBrush ); } 
+			set { setValue( Index_ShapeFillBrush, value.ToBrush() ); } 
 		} 
 		protected bool ShouldSerializeShapeFillBrush() 
 		{ 
@@ -1088,7 +1088,7 @@ namespace C1.FenleVelClient
 		}
 		internal void setValue(int index, object value) 
 		{ 
-			hashtable_.Add(index, value); 
+			hashtable_.Set(index, value); 
 		}
 		/// <summary>
 		/// The compiled default only, without any inheritance.
@@ -1121,7 +1121,7 @@ namespace C1.FenleVelClient
 			if(curObj != null)
 				return curObj;
 
-			curObj = styleOwner_.optionalStyleValue(index);
+			curObj = styleOwner_.GetProp(index - Index_SpacingLeft, null);
 			if(curObj != null)
 				return curObj;
 
@@ -1140,7 +1140,7 @@ namespace C1.FenleVelClient
 					if(curObj != null)
 						return curObj;
 				}
-				curObj = styleOwner_.optionalDefaultStyleValue(index);
+				curObj = styleOwner_.GetAmbientPropValue(index - Index_SpacingLeft, null);
 				if(curObj != null)
 					return curObj;
 
@@ -1161,7 +1161,7 @@ namespace C1.FenleVelClient
 					if(curObj != null)
 						return curObj;
 				}
-				curObj = styleOwner_.optionalParentStyleValue(index);
+				curObj = styleOwner_.GetNonAmbientPropValue(index - Index_SpacingLeft, null);
 				if(curObj != null)
 					return curObj;
 			}
@@ -1281,7 +1281,7 @@ namespace C1.FenleVelClient
 			// A locally stored Font already has every attribute folded in, because the Font setter
 			// removes the separate attribute entries. Looking further would only rebuild the same
 			// font.
-			if(hashtable_.Exist(Index_Font))
+			if(hashtable_.ContainsKey(Index_Font))
 				return (Font)value(Index_Font);
 			// The inherited or default font gives the base for every attribute that is not set
 			// separately. For example, with only FontSize 12 set and the default Arial 10
@@ -1404,7 +1404,7 @@ namespace C1.FenleVelClient
 			System.Collections.Generic.List<int> aKeyList = new System.Collections.Generic.List<int>();
 			System.Collections.Generic.List<object> aValueList = new System.Collections.Generic.List<object>();
 
-			PropsFlags aFlags = default(PropsFlags);
+			BitVector128 aFlags = default(BitVector128);
 			if(withStyle.Keys != null)
 			{
 				for(int i = 0; i < withStyle.Keys.Length; i++)
@@ -1414,7 +1414,7 @@ namespace C1.FenleVelClient
 					if( (withStyle.Keys[i] <= Index_Parents) && 
 						(withStyle.Keys[i] != Index_Children) )
 					{
-                        aFlags.Set(withStyle.Keys[i], true);
+                        aFlags.SetBit(withStyle.Keys[i], true);
 						aKeyList.Add(withStyle.Keys[i]);
 						aValueList.Add(withStyle.Values[i]);
 					}
@@ -1426,7 +1426,7 @@ namespace C1.FenleVelClient
 				{
 					if( withStyle.Keys[i] > Index_Parents )
 					{
-                        aFlags.Set(withStyle.Keys[i], true);
+                        aFlags.SetBit(withStyle.Keys[i], true);
 						aKeyList.Add(withStyle.Keys[i]);
 						switch(withStyle.Keys[i])
 						{
@@ -1500,7 +1500,7 @@ namespace C1.FenleVelClient
 				StyleCollection ret = (StyleCollection) optionalValue( Index_Children, null);
 				if(ret == null)
 				{
-					ret = new StyleCollection( styleOwner_ );
+					ret = new StyleCollection( this );
 					setValue( Index_Children, ret ); 
 				
 				}
