@@ -357,7 +357,7 @@ namespace C1.FenleVelClient {
                             _serializedSettingPrinterName = actualCreationPrinterName;
                         }
                         else {
-                            IntPtr dcPrinter = PrinterUtil.CreatePrinterIC(
+                            IntPtr dcPrinter = PrinterUtil.CreateIC(
                                 _serializedSettingPrinterName);
                             // If the named printer cannot open an information context, the
                             // document silently changes to the screen and records Screen as the
@@ -415,11 +415,11 @@ namespace C1.FenleVelClient {
             }
 
             if (!string.IsNullOrEmpty(_serializedSettingPrinterName)) {
-                IntPtr dcPrinter = PrinterUtil.CreatePrinterIC(_serializedSettingPrinterName);
+                IntPtr dcPrinter = PrinterUtil.CreateIC(_serializedSettingPrinterName);
                 // CheckMeasurementPrinter deletes the DC itself when it rejects the printer. Only
                 // a DC that passed the check, but whose dpi did not match, is deleted below.
                 if (dcPrinter != IntPtr.Zero && CheckMeasurementPrinter(dcPrinter, _serializedSettingPrinterName, false)) {
-                    if ((int)PrinterUtil.GetDcDpi(dcPrinter).X == (int)_serializedSettingDpi) {
+                    if ((int)PrinterUtil.GetPrinterInfoInch(dcPrinter).X == (int)_serializedSettingDpi) {
                         creationGraphics = GraphicsHolder.FromDC(dcPrinter);
                         _serializedSettingDevice = MeasurementDeviceEnum.Printer;
                         actualCreationDevice = MeasurementDeviceEnum.Printer;
@@ -492,7 +492,7 @@ namespace C1.FenleVelClient {
                 return false;
             }
 
-            PointF dpi = PrinterUtil.GetDcDpi(printerDc);
+            PointF dpi = PrinterUtil.GetPrinterInfoInch(printerDc);
             if (dpi.X != dpi.Y || dpi.X < 300f) {
                 C1.Util.Win.Win32.DeleteDC(printerDc);
                 if (throwOnError)
@@ -517,7 +517,7 @@ namespace C1.FenleVelClient {
             lock (typeof(C1PrintDocument)) {
                 switch (_measurementDevice) {
                     case MeasurementDeviceEnum.Printer: {
-                            IntPtr printerIc = PrinterUtil.CreatePrinterIC(_measurementPrinter);
+                            IntPtr printerIc = PrinterUtil.CreateIC(_measurementPrinter);
                             if (printerIc == IntPtr.Zero)
                                 return GraphicsHolder.FromScreen();
                             else
@@ -552,7 +552,7 @@ namespace C1.FenleVelClient {
                                     out _measurementGraphics);
                             }
                             else {
-                                IntPtr printerIc = PrinterUtil.CreatePrinterIC(_measurementPrinter);
+                                IntPtr printerIc = PrinterUtil.CreateIC(_measurementPrinter);
                                 if (printerIc == IntPtr.Zero) {
                                     throw new Exception(
                                         string.Format(
@@ -625,7 +625,7 @@ namespace C1.FenleVelClient {
                                     out actualCreationPrinterName,
                                     out creationGraphics);
                             else {
-                                IntPtr creationDC = PrinterUtil.CreatePrinterIC(
+                                IntPtr creationDC = PrinterUtil.CreateIC(
                                     _serializedSettingPrinterName);
                                 if (creationDC == IntPtr.Zero) {
                                     throw new Exception(
@@ -693,7 +693,7 @@ namespace C1.FenleVelClient {
                             out creationGraphics);
                     }
                     else {
-                        IntPtr creationDC = PrinterUtil.CreatePrinterIC(value);
+                        IntPtr creationDC = PrinterUtil.CreateIC(value);
                         if (creationDC == IntPtr.Zero) {
                             throw new Exception(
                                 string.Format(
@@ -708,7 +708,7 @@ namespace C1.FenleVelClient {
                 }
                 else {
                     // to here to notify of the error if the printer can't be initialized..
-                    IntPtr creationDC = PrinterUtil.CreatePrinterIC(value);
+                    IntPtr creationDC = PrinterUtil.CreateIC(value);
                     if (creationDC == IntPtr.Zero) {
                         throw new Exception(
                             string.Format(
@@ -764,7 +764,7 @@ namespace C1.FenleVelClient {
                     this.actualCreationDevice = this._serializedSettingDevice;
                     switch (this.actualCreationDevice) {
                         case MeasurementDeviceEnum.Printer: {
-                                IntPtr creationDC = PrinterUtil.CreatePrinterIC(this._serializedSettingPrinterName);
+                                IntPtr creationDC = PrinterUtil.CreateIC(this._serializedSettingPrinterName);
                                 if (creationDC != IntPtr.Zero) {
                                     creationGraphics = GraphicsHolder.FromDC(creationDC);
                                     this.actualCreationPrinterName = this._serializedSettingPrinterName;

@@ -295,4 +295,15 @@ namespace C1.FenleVelClient
 			return Utils.ConvertUnits(value, from, to, dpi, fontSize);
 		}
 	}
+	/// <summary>
+	/// The version of the assembly that holds the engine (the document information's creator text). Written
+	/// from its caller.
+	/// </summary>
+	internal static class VersionInfo
+	{
+		public static string AssemblyVersion
+		{
+			get { return typeof(VersionInfo).Assembly.GetName().Version.ToString(); }
+		}
+	}
 }

@@ -142,4 +142,60 @@ namespace C1.Util.Win
 		DESKTOPVERTRES = 117,
 		DESKTOPHORZRES = 118,
 	}
+	/// <summary>
+	/// Written from its caller (109's C1PageSettings, which reads the user's paper size and country from the
+	/// locale to choose the default page): the locale query of the Windows API.
+	/// </summary>
+	internal static class UnsafeNativeMethods
+	{
+		internal enum LCTYPEFlags : uint
+		{
+			LOCALE_USER_DEFAULT = 0x400,
+		}
+
+		[DllImport("kernel32.dll", CharSet = CharSet.Unicode, EntryPoint = "GetLocaleInfoW")]
+		private static extern int NativeGetLocaleInfo(LCTYPEFlags locale, uint lcType, string data, int dataLength);
+
+		/// <summary>
+		/// Writes the locale's value into data and gives its length with the terminator (with data null, the
+		/// length needed). Where Windows' call is absent (Mono on Linux), the paper size (0x100A: 1 letter,
+		/// 9 A4) and the country's abbreviation (0x0007) come from the current region.
+		/// </summary>
+		public static unsafe int GetLocaleInfo(LCTYPEFlags locale, uint lcType, string data, int dataLength)
+		{
+			try
+			{
+				return NativeGetLocaleInfo(locale, lcType, data, dataLength);
+			}
+			catch (EntryPointNotFoundException)
+			{
+			}
+			catch (DllNotFoundException)
+			{
+			}
+			System.Globalization.RegionInfo region = System.Globalization.RegionInfo.CurrentRegion;
+			string value = lcType == 0x100A ? (region.IsMetric ? "9" : "1")
+				: lcType == 0x0007 ? region.ThreeLetterWindowsRegionName : null;
+			if (value == null)
+				return 0;
+			if (data == null)
+				return value.Length + 1;
+			int n = Math.Min(value.Length, Math.Min(dataLength, data.Length) - 1);
+			fixed (char* p = data)
+			{
+				for (int i = 0; i < n; i++)
+					p[i] = value[i];
+				p[n] = '\0';
+			}
+			return n + 1;
+		}
+
+		/// <summary>
+		/// Called after the default printer's settings are read. No part says what the call releases; this
+		/// process keeps no desktop window handle of its own, so there is nothing to release here.
+		/// </summary>
+		public static void HwndDesktop_Evict()
+		{
+		}
+	}
 }

@@ -20,7 +20,7 @@ namespace C1.FenleVelClient
 	/// </summary>
 	[TypeConverter(typeof(PageSettingsTypeConverter))]
 	[C1ClassSerialization(true, true)]
-	internal class C1PageSettings
+	internal partial class C1PageSettings
 	{
 		#region Static fields and constructs.
 
@@ -812,7 +812,7 @@ namespace C1.FenleVelClient
                     // The values are in tenths of a millimetre, hence the division by 10. Integer
                     // division drops the remainder, so 2159 gives 215 mm.
                     if (
-                        PrinterUtil.GetPrinterCaps(printerName, ref color, ref paperKind, ref width, ref height, ref landscape)
+                        PrinterUtil.GetCustomPaperSizeSupport(printerName, ref color, ref paperKind, ref width, ref height, ref landscape)
                         )
                     {
                         pageSetting = new C1PageSettings();

@@ -10,7 +10,7 @@ namespace C1.FenleVelClient
 	/// <summary>
 	/// Represents the collection of page layouts for the specific C1.Win.TalleRen.BeldaTor.
 	/// </summary>
-	internal class DocumentPageLayouts : IEnumerable
+	internal partial class DocumentPageLayouts : IEnumerable
 	{
 		/// <summary>
 		/// Default value for the PrintFooterOnFirstPage property.
@@ -56,7 +56,7 @@ namespace C1.FenleVelClient
 		{
 			m_document = document;
 			// The setters are used so each layout, Default included, is bound to the document
-			// through SetListener.
+			// through SetDocument.
 			FirstPage = null;
 			EvenPages = null;
 			OddPages = null;
@@ -65,19 +65,19 @@ namespace C1.FenleVelClient
 			Default = new PageLayout();
 		}
 
-		internal int GetFontCount()
+		internal int GetRenderObjectCount()
 		{
 			int count = 0;
 			if (m_firstPage != null)
-				count += m_firstPage.GetFontCount();
+				count += m_firstPage.GetOwnedObjectCount();
 			if (m_evenPages != null)
-				count += m_evenPages.GetFontCount();
+				count += m_evenPages.GetOwnedObjectCount();
 			if (m_oddPages != null)
-				count += m_oddPages.GetFontCount();
+				count += m_oddPages.GetOwnedObjectCount();
 			if (m_default != null)
-				count += m_default.GetFontCount();
+				count += m_default.GetOwnedObjectCount();
 			if (m_lastPage != null)
-				count += m_lastPage.GetFontCount();
+				count += m_lastPage.GetOwnedObjectCount();
 			return count;
 		}
 
@@ -146,10 +146,10 @@ namespace C1.FenleVelClient
 			set 
 			{
 				if (m_firstPage != null)
-					m_firstPage.SetListener(null);
+					m_firstPage.SetDocument(null);
 				m_firstPage = value;
 				if (m_firstPage != null)
-					m_firstPage.SetListener(m_document);
+					m_firstPage.SetDocument(m_document);
 			}
 		}
 
@@ -165,10 +165,10 @@ namespace C1.FenleVelClient
 			set
 			{
 				if (m_lastPage != null)
-					m_lastPage.SetListener(null);
+					m_lastPage.SetDocument(null);
 				m_lastPage = value;
 				if (m_lastPage != null)
-					m_lastPage.SetListener(m_document);
+					m_lastPage.SetDocument(m_document);
 			}
 		}
 
@@ -184,10 +184,10 @@ namespace C1.FenleVelClient
 			set 
 			{
 				if (m_evenPages != null)
-					m_evenPages.SetListener(null);
+					m_evenPages.SetDocument(null);
 				m_evenPages = value;
 				if (m_evenPages != null)
-					m_evenPages.SetListener(m_document);
+					m_evenPages.SetDocument(m_document);
 			}
 		}
 
@@ -203,10 +203,10 @@ namespace C1.FenleVelClient
 			set
 			{
 				if (m_oddPages != null)
-					m_oddPages.SetListener(null);
+					m_oddPages.SetDocument(null);
 				m_oddPages = value;
 				if (m_oddPages != null)
-					m_oddPages.SetListener(m_document);
+					m_oddPages.SetDocument(m_document);
 			}
 		}
 
@@ -226,15 +226,15 @@ namespace C1.FenleVelClient
 			set 
 			{
 				if (m_default != null)
-					m_default.SetListener(null);
+					m_default.SetDocument(null);
 				m_default = value;
 				if (m_default != null)
 				{
 					// The default layout always ends up with page settings, so later lookups can
 					// use it as a fallback.
 					if (m_default.PageSettings == null)
-						m_default.PageSettings = C1PageSettings.CreateDefault();
-					m_default.SetListener(m_document);
+						m_default.PageSettings = C1PageSettings.GetDefault();
+					m_default.SetDocument(m_document);
 				}
 			}
 		}

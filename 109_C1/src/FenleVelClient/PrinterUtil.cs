@@ -12,7 +12,7 @@ namespace C1.FenleVelClient
 	/// <summary>
 	/// Provides printer helper functions based on P/Invoke that extend the PrinterSettings class.
 	/// </summary>
-	internal class PrinterUtil
+	internal partial class PrinterUtil
 	{
 		private const int LOGPIXELSX = 88;
 		private const int LOGPIXELSY = 90;

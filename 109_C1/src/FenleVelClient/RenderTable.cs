@@ -27,7 +27,7 @@ using Microsoft.VisualBasic;
 		[
 			C1ClassSerialization(true)
 		]
-		internal class UserCellGroupCollection : CollectionBase
+		internal partial class UserCellGroupCollection : CollectionBase
 		{
 			//**********************************************************
 			//*				UserCellGroupCollection
@@ -198,7 +198,7 @@ using Microsoft.VisualBasic;
                 // never share group instances.
                 UserCellGroup DestUserCellGroup = new UserCellGroup(SourceUserCellGroup.Ranges); ;
 
-				DestUserCellGroup.Copy(SourceUserCellGroup);
+				DestUserCellGroup.Assign(SourceUserCellGroup);
 				// Adding through Add makes this collection the new group's owner.
 				Add(DestUserCellGroup);
 			}
@@ -235,7 +235,7 @@ using Microsoft.VisualBasic;
 			// supplies a value.
 			foreach (UserCellGroup UserCellGroup_Renamed in InnerList)
 			{
-				if (UserCellGroup_Renamed.IsIntersect(row, col))
+				if (UserCellGroup_Renamed.Include(row, col))
 				{
 					IntersectedUserCellGroups.Add(UserCellGroup_Renamed);
 				}
@@ -293,7 +293,7 @@ using Microsoft.VisualBasic;
 		/// A table render object. Cell style values are resolved in this order: cell, user cell
 		/// group, column, column group, row, row group, then the table itself.
 		/// </summary>
-		internal class RenderTable : RenderObject
+		internal partial class RenderTable : RenderObject
 		{
 			/// <summary>
 			/// Bit masks passed to IsBitFlagSet and PutBitFlag.
@@ -469,7 +469,7 @@ using Microsoft.VisualBasic;
 			protected bool ShouldSerializeSellaRex()
 			{
 				// A style that was created lazily but never filled in is not serialized.
-				return (_SellaRex != null && (!_SellaRex.IsEmpty() || _SellaRex.ChildCount > 0));
+				return (_SellaRex != null && (!_SellaRex.IsEmpty || _SellaRex.ChildCount > 0));
 			}
 
 			/// <summary>
@@ -541,11 +541,15 @@ using Microsoft.VisualBasic;
 				_UserCellGroups = new UserCellGroupCollection(this);
 			}
 
+			// the older engine's overrides (margins, deep copy, property lookup, copy marking): the newer
+			// RenderObject has none of these hooks; AssignFrom and TableCell's IStyleOwner take their place
+#if OLDER_ENGINE
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			protected virtual Unit GetDefaultMargins()
+			protected override Unit GetDefaultMargins()
 			{
 				return(new Unit(LengthRef.SpacerSize));
 			}
+#endif
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
 			protected override int GetDefaultFlags()
 			{
@@ -558,6 +562,9 @@ using Microsoft.VisualBasic;
 				return(SplitBehaviorEnum.SplitIfNeeded);
 			}
 
+			// the older engine's overrides (margins, deep copy, property lookup, copy marking): the newer
+			// RenderObject has none of these hooks; AssignFrom and TableCell's IStyleOwner take their place
+#if OLDER_ENGINE
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
 			public virtual void Copy(RenderObject renderObj, bool convertChildren, bool convertSiblings, bool shareParent, bool shareSibling, bool copyContent, bool clearFirst, bool newGuid)
 			{
@@ -594,14 +601,14 @@ using Microsoft.VisualBasic;
 				}
 			}
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			public virtual void Copy(RenderObject renderObj, bool convertChildren, bool convertSiblings, bool shareParent, bool shareSibling, bool clearFirst, bool newGuid)
+			public override void Copy(RenderObject renderObj, bool convertChildren, bool convertSiblings, bool shareParent, bool shareSibling, bool clearFirst, bool newGuid)
 			{
 				// The shorter Copy overload always copies the table content.
 				Copy(renderObj, convertChildren, convertSiblings, shareParent, shareSibling, true, clearFirst, newGuid);
 			}
 
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			protected virtual object InternalGetProp(RenderObject renderObject, int member)
+			protected override object InternalGetProp(RenderObject renderObject, int member)
 			{
 				// Objects that are not placed in a cell fall straight through to the base lookup.
 				TableCell TableCell_Renamed = renderObject.TableCellInt;
@@ -636,7 +643,7 @@ using Microsoft.VisualBasic;
 
 				// Column styles are checked before row styles, so a column value overrides a row
 				// value for the same member.
-				TableCol TableCol_Renamed = Cols.ItemAtName(TableCell_Renamed.Col);
+				TableCol TableCol_Renamed = Cols.FindCol(TableCell_Renamed.Col);
 				if (TableCol_Renamed != null)
 				{
 					value_Renamed = TableCol_Renamed.Style.GetKeptProps(member);
@@ -646,7 +653,7 @@ using Microsoft.VisualBasic;
 					}
 				}
 				
-				intersectedUserCellGroups = ColGroups.Intersection(TableCell_Renamed.Col);
+				intersectedUserCellGroups = ColGroups.GetGroupsForPos(TableCell_Renamed.Col);
 				if (intersectedUserCellGroups != null)
 				{
 					foreach (TableVectorGroup TableVectorGroup_Renamed in intersectedUserCellGroups)
@@ -659,7 +666,7 @@ using Microsoft.VisualBasic;
 					}
 				}
 
-				TableRow TableRow_Renamed = Rows.ItemAtName(TableCell_Renamed.Row);
+				TableRow TableRow_Renamed = Rows.FindRow(TableCell_Renamed.Row);
 				if (TableRow_Renamed != null)
 				{
 					value_Renamed = TableRow_Renamed.Style.GetKeptProps(member);
@@ -669,7 +676,7 @@ using Microsoft.VisualBasic;
 					}
 				}
 				
-				intersectedUserCellGroups = RowGroups.Intersection(TableCell_Renamed.Row);
+				intersectedUserCellGroups = RowGroups.GetGroupsForPos(TableCell_Renamed.Row);
 				if (intersectedUserCellGroups != null)
 				{
 					foreach (TableVectorGroup TableVectorGroup_Renamed in intersectedUserCellGroups)
@@ -687,7 +694,7 @@ using Microsoft.VisualBasic;
 				return(base.InternalGetProp(renderObject, member));
 			}		
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
-			protected virtual object InternalGetCellProp(RenderObject renderObject, int member)
+			protected override object InternalGetCellProp(RenderObject renderObject, int member)
 			{
 				// Works the same way as InternalGetProp but reads SellaRex, and also checks the
 				// table's own SellaRex just before the base lookup.
@@ -719,7 +726,7 @@ using Microsoft.VisualBasic;
 					}
 				}
 
-				TableCol TableCol_Renamed = Cols.ItemAtName(TableCell_Renamed.Col);
+				TableCol TableCol_Renamed = Cols.FindCol(TableCell_Renamed.Col);
 				if (TableCol_Renamed != null)
 				{
 					value_Renamed = TableCol_Renamed.SellaRex.GetKeptProps(member);
@@ -729,7 +736,7 @@ using Microsoft.VisualBasic;
 					}
 				}
 				
-				intersectedUserCellGroups = ColGroups.Intersection(TableCell_Renamed.Col);
+				intersectedUserCellGroups = ColGroups.GetGroupsForPos(TableCell_Renamed.Col);
 				if (intersectedUserCellGroups != null)
 				{
 					foreach (TableVectorGroup TableVectorGroup_Renamed in intersectedUserCellGroups)
@@ -742,7 +749,7 @@ using Microsoft.VisualBasic;
 					}
 				}
 
-				TableRow TableRow_Renamed = Rows.ItemAtName(TableCell_Renamed.Row);
+				TableRow TableRow_Renamed = Rows.FindRow(TableCell_Renamed.Row);
 				if (TableRow_Renamed != null)
 				{
 					value_Renamed = TableRow_Renamed.SellaRex.GetKeptProps(member);
@@ -752,7 +759,7 @@ using Microsoft.VisualBasic;
 					}
 				}
 				
-				intersectedUserCellGroups = RowGroups.Intersection(TableCell_Renamed.Row);
+				intersectedUserCellGroups = RowGroups.GetGroupsForPos(TableCell_Renamed.Row);
 				if (intersectedUserCellGroups != null)
 				{
 					foreach (TableVectorGroup TableVectorGroup_Renamed in intersectedUserCellGroups)
@@ -776,6 +783,7 @@ using Microsoft.VisualBasic;
 				
 				return(base.InternalGetCellProp(renderObject, member));
 			}
+#endif
 			/// <summary>
 			/// Return true if RenderTable style object instances can be shared with children.
 			/// </summary>
@@ -795,7 +803,7 @@ using Microsoft.VisualBasic;
 			/// </param>
 			internal RenderObject RenderObjectAt(int row, int col)
 			{
-				TableCell TableCell_Renamed = _Cells.ItemAt(row, col);
+				TableCell TableCell_Renamed = _Cells[row, col];
 
 				if (TableCell_Renamed != null)
 				{
@@ -821,7 +829,7 @@ using Microsoft.VisualBasic;
 				// When a cell exists, its style is returned even if it leaves members unset. The
 				// rest of the order matches InternalGetProp, but only the first matching group is
 				// used.
-				TableCell TableCell_Renamed = _Cells.ItemAt(row, col);
+				TableCell TableCell_Renamed = _Cells[row, col];
 
 				if (TableCell_Renamed != null)
 				{
@@ -835,28 +843,28 @@ using Microsoft.VisualBasic;
 					return ((UserCellGroup)intersectedUserCellGroups[0]).Style;
 				}
 
-				TableCol col2 = Cols.ItemAtName(col);
+				TableCol col2 = Cols.FindCol(col);
 
 				if (col2 != null)
 				{
 					return col2.Style;
 				}
 
-				intersectedUserCellGroups = ColGroups.Intersection(col);
+				intersectedUserCellGroups = ColGroups.GetGroupsForPos(col);
 
 				if (intersectedUserCellGroups != null)
 				{
 					return ((TableVectorGroup)intersectedUserCellGroups[0]).Style;
 				}
 
-				TableRow row2 = Rows.ItemAtName(row);
+				TableRow row2 = Rows.FindRow(row);
 
 				if (row2 != null)
 				{
 					return row2.Style;
 				}
 
-				intersectedUserCellGroups = RowGroups.Intersection(row);
+				intersectedUserCellGroups = RowGroups.GetGroupsForPos(row);
 
 				if (intersectedUserCellGroups != null)
 				{
@@ -865,13 +873,16 @@ using Microsoft.VisualBasic;
 
 				return(Style);
 			}
+			// the older engine's overrides (margins, deep copy, property lookup, copy marking): the newer
+			// RenderObject has none of these hooks; AssignFrom and TableCell's IStyleOwner take their place
+#if OLDER_ENGINE
 			/// <summary>
 			/// Faciliatate deep copying of reference-typed properties.
 			/// </summary>
 			/// <param name="gc">
 			/// The deep copy opertion GC.
 			/// </param>
-			internal virtual void Mark(object gc)
+			internal override void Mark(C1PrintDocument.gt gc)
 			{
 				// The cell style, cells, rows, columns, groups and user groups are all marked so
 				// the copy reaches every style they own.
@@ -912,6 +923,7 @@ using Microsoft.VisualBasic;
 					UserCellGroup_Renamed.Mark(gc);
 				}
 			}
+#endif
 
 			/// <summary>
 			///	<note type="caution">
@@ -1038,11 +1050,11 @@ using Microsoft.VisualBasic;
 				{
 					// The flag stores the inverse of the property, so a cleared bit, which is the
 					// default, means true.
-					return(!IsBitFlagSet(HEADER_NONREPEATING));
+					return(!GetFlag(HEADER_NONREPEATING));
 				}
 				set
 				{
-					PutBitFlag(HEADER_NONREPEATING, !value);
+					SetFlag(HEADER_NONREPEATING, !value);
 				}
 			}
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
@@ -1050,11 +1062,11 @@ using Microsoft.VisualBasic;
 			{
 				get
 				{
-					return(!IsBitFlagSet(HEADER_HORZ_REPEATING));
+					return(!GetFlag(HEADER_HORZ_REPEATING));
 				}
 				set
 				{
-					PutBitFlag(HEADER_HORZ_REPEATING, !value);
+					SetFlag(HEADER_HORZ_REPEATING, !value);
 				}
 			}
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
@@ -1062,11 +1074,11 @@ using Microsoft.VisualBasic;
 			{
 				get
 				{
-					return(!IsBitFlagSet(FOOTER_NONREPEATING));
+					return(!GetFlag(FOOTER_NONREPEATING));
 				}
 				set
 				{
-					PutBitFlag(FOOTER_NONREPEATING, !value);
+					SetFlag(FOOTER_NONREPEATING, !value);
 				}
 			}
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
@@ -1074,11 +1086,11 @@ using Microsoft.VisualBasic;
 			{
 				get
 				{
-					return(!IsBitFlagSet(FOOTER_HORZ_REPEATING));
+					return(!GetFlag(FOOTER_HORZ_REPEATING));
 				}
 				set
 				{
-					PutBitFlag(FOOTER_HORZ_REPEATING, !value);
+					SetFlag(FOOTER_HORZ_REPEATING, !value);
 				}
 			}
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
@@ -1089,11 +1101,11 @@ using Microsoft.VisualBasic;
 					// RepeatGridLinesVert uses the HEADER_VERT_REPEATING bit and
 					// RepeatGridLinesHorz uses the FOOTER_VERT_REPEATING bit; the names of the
 					// constants do not match the properties.
-					return(IsBitFlagSet(HEADER_VERT_REPEATING));
+					return(GetFlag(HEADER_VERT_REPEATING));
 				}
 				set
 				{
-					PutBitFlag(HEADER_VERT_REPEATING, value);
+					SetFlag(HEADER_VERT_REPEATING, value);
 				}
 			}
 			/// <include file='Doc/RenderTable.xml' path='RenderTable/Test/StretchColumns/Normal/*' />
@@ -1101,11 +1113,11 @@ using Microsoft.VisualBasic;
 			{
 				get
 				{
-					return(IsBitFlagSet(FOOTER_VERT_REPEATING));
+					return(GetFlag(FOOTER_VERT_REPEATING));
 				}
 				set
 				{
-					PutBitFlag(FOOTER_VERT_REPEATING, value);
+					SetFlag(FOOTER_VERT_REPEATING, value);
 				}
 			}
 		}

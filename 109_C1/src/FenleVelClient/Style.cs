@@ -1435,7 +1435,7 @@ namespace C1.FenleVelClient
 							// and one owner dictionary. Every other value is copied by reference.
 							case Index_BackgroundImage:
                                 DictionaryImageLink newBGImageLink = new DictionaryImageLink( this );
-								newBGImageLink.CopyFrom( (DictionaryImageLink) withStyle.Values[i] );
+								newBGImageLink.AssignFrom( (DictionaryImageLink) withStyle.Values[i] );
 								aValueList.Add( newBGImageLink );
 								break;
 							default:

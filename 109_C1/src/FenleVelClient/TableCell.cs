@@ -172,7 +172,7 @@ namespace C1.FenleVelClient {
 			// Content is replaced only when the content flag is set. Assigning through
 			// RenderObject moves the copy into the table's children and links it back to this
 			// cell.
-			if (content) if (cell._renderObject == null) RenderObject = null; else RenderObject = cell.RenderObject.Copy(assignFormat, content, assignStyle, keepContentObjectsRefs);
+			if (content) if (cell._renderObject == null) RenderObject = null; else RenderObject = cell.RenderObject.Clone(true, content, true, true, true, assignStyle);
 		}
 		
 		/// <summary>
@@ -211,11 +211,11 @@ namespace C1.FenleVelClient {
 			// without scanning its rows. Example: Col 2, SpanCols 3 checks columns 2, 3 and 4.
 			bool colVisible = false;
 			for (int j = Col; j <= LastCol; j++) {
-				if (Table.Cols.IsVisible(j)) { colVisible = true; break; }
+				if (Table.Cols.GetVectorVisible(j)) { colVisible = true; break; }
 			}
 			if (!colVisible) return false;
 			for (int i = Row; i <= LastRow; i++) {
-				if (Table.Rows.IsVisible(i)) return true;
+				if (Table.Rows.GetVectorVisible(i)) return true;
 			}
 			return false;
 		}
@@ -350,7 +350,7 @@ namespace C1.FenleVelClient {
 				// result, the old object leaves Table.Children and the new one enters it.
 				if (rt == null) {
 					rt = new RenderText(Table.Document);
-					if (_renderObject != null) rt.Assign(_renderObject);
+					if (_renderObject != null) rt.AssignFrom(_renderObject, true, true, true, true, true, true);
 					rt.Text = value;
 					RenderObject = rt;
 				}
@@ -373,7 +373,7 @@ namespace C1.FenleVelClient {
 					// This mirrors Text: non-image content is turned into a RenderImage that
 					// carries over the old object's settings.
 					ri = new RenderImage(Table.Document);
-					if (_renderObject != null) ri.Assign(_renderObject);
+					if (_renderObject != null) ri.AssignFrom(_renderObject, true, true, true, true, true, true);
 					ri.Image = value;
 					RenderObject = ri;
 				}
@@ -391,7 +391,7 @@ namespace C1.FenleVelClient {
 				RenderArea ra = _renderObject as RenderArea;
 				if (ra != null) return ra;
 				ra = new RenderArea(Table.Document);
-				if (_renderObject != null) ra.Assign(_renderObject);
+				if (_renderObject != null) ra.AssignFrom(_renderObject, true, true, true, true, true, true);
 				RenderObject = ra;
 				return ra;
 			}
@@ -466,7 +466,7 @@ namespace C1.FenleVelClient {
 			object o;
 
 			//UserCellGroups
-			ArrayList ucgs = this.Table.UserCellGroups.GetGroupsForPos(_rowNo, _colNo);
+			ArrayList ucgs = this.Table.UserCellGroups.Intersection(_rowNo, _colNo);
 			if (ucgs != null) {
 				foreach (UserCellGroup ucg in ucgs) {
 					o = ucg.Style.GetValue(styleNo);
@@ -475,7 +475,7 @@ namespace C1.FenleVelClient {
 			}
 
 			//TableCols
-			TableCol col = Table.Cols.GetCol(_colNo);
+			TableCol col = Table.Cols.FindCol(_colNo);
 			if (col != null) {
 				o = col.Style.GetValue(styleNo);
 				if (o != null) return o;
@@ -491,7 +491,7 @@ namespace C1.FenleVelClient {
 			}
 
 			//TableRows
-			TableRow row = Table.Rows.GetRow(_rowNo);
+			TableRow row = Table.Rows.FindRow(_rowNo);
 			if (row != null) {
 				o = row.Style.GetValue(styleNo);
 				if (o != null) return o;

@@ -165,14 +165,19 @@ namespace C1.FenleVelClient {
 		
 		#region Default Property
 		/// <summary>
-		/// Returns cell at given row and column numbers or null if no cell found.
+		/// Returns cell at given row and column numbers; a cell not there yet is made (the print builders and
+		/// the rows' and columns' indexers set what they get).
 		/// </summary>
 		public TableCell this[int row, int col] { get {
 			int idx;
 			// The Point is built as (column, row) to match how TableCell.CompareTo reads it.
 			System.Drawing.Point p = new Point(col, row);
-			if (GetIndex(p, out idx)) return (TableCell)InnerList[idx];
-			return null;
+			if (FindObjectIndex(p, out idx)) return (TableCell)InnerList[idx];
+			TableCell cell = new TableCell(this, row, col);
+			Insert(idx, cell);
+			_maxCol = Math.Max(_maxCol, col);
+			_maxRow = Math.Max(_maxRow, row);
+			return cell;
 			} }
 		#endregion
 		

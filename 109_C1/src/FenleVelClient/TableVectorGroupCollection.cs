@@ -6,7 +6,7 @@ using C1.FenleVelClient.Serialization;
 
 namespace C1.FenleVelClient {
 	[C1ClassSerialization(true)]
-	internal class TableVectorGroupCollection : FastList {
+	internal partial class TableVectorGroupCollection : FastList {
 		internal TableVectorGroupCollection() {
 		}
 		
@@ -96,7 +96,7 @@ namespace C1.FenleVelClient {
 		public TableVectorGroup FindGroup(int position, int count) {
 			System.Drawing.Point p = new Point(position, count);
 			int index;
-			if (GetIndex(p, out index)) return (TableVectorGroup)InnerList[index];
+			if (FindObjectIndex(p, out index)) return (TableVectorGroup)InnerList[index];
 			return null;
 		}
 
@@ -109,7 +109,7 @@ namespace C1.FenleVelClient {
 			get { 
 				int index;
 				System.Drawing.Point p = new Point(position, count);
-				if (GetIndex(p, out index)) return (TableVectorGroup)InnerList[index];
+				if (FindObjectIndex(p, out index)) return (TableVectorGroup)InnerList[index];
 				return null;
 			} 
 		}

@@ -29,8 +29,8 @@ namespace C1.FenleVelClient.NativeSerialization
       CodeRange cr = (CodeRange)o;
       // Both bounds are written as unsigned 16-bit values, first then last, and read back in that
       // order.
-      writer.WriteUint16(cr._first);
-      writer.WriteUint16(cr._last);
+      writer.WriteUint16(cr.FirstCode);
+      writer.WriteUint16(cr.LastCode);
     }
 
     /// <summary>
@@ -50,8 +50,8 @@ namespace C1.FenleVelClient.NativeSerialization
         cr = new CodeRange();
         o = cr;
       }
-      cr._first = reader.ReadUint16();
-      cr._last = reader.ReadUint16();
+      cr.FirstCode = reader.ReadUint16();
+      cr.LastCode = reader.ReadUint16();
     }
   }
 }
