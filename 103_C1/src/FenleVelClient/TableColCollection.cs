@@ -42,7 +42,7 @@ namespace C1.FenleVelClient
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		protected override int GetMaxCell()
 		{
-			return Cells.GetRightBottomBounds().Width;
+			return Cells.GetSize().Width;
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]

@@ -260,7 +260,7 @@ namespace C1.FenleVelClient
 				index++;
 			}
 			InsertCells(position, count);
-			Groups.Insert(position, count);
+			Groups.Increment(position, count);
 			InsertUserCellGroups(position, count);
 		}
 
@@ -322,7 +322,7 @@ namespace C1.FenleVelClient
 		{
 			get
 			{
-				return Math.Max(GetMaxUserCellGroup(), Math.Max(Groups.GetBound(), Math.Max(GetMaxCell(), Math.Max(_count, GetMaxVectorOrdinal()))));
+				return Math.Max(GetMaxUserCellGroup(), Math.Max(Groups.GetLevelsCount(), Math.Max(GetMaxCell(), Math.Max(_count, GetMaxVectorOrdinal()))));
 			}
 			// Setting -1 only clears the explicit count. Any other value truncates vectors, cells,
 			// user groups and groups at or beyond it. int.MaxValue - value covers everything
