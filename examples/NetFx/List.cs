@@ -13,7 +13,8 @@ namespace Examples
     /// 104_C1 (C1.Win.C1List.4): a C1List bound to a DataTable and a C1Combo put on a form, and both
     /// loaded into a DesignSurface for their designers. Their licence check runs first in each
     /// constructor and, with no licence, refuses them; behind it a column's value items translate
-    /// stored values into display values and a style takes its borders and colours.
+    /// stored values into display values and a style takes its borders and colours. The print engine that
+    /// the list's printing builds on makes a document with a table of the DataTable and saves it as XML.
     /// </summary>
     public static class List
     {
@@ -81,6 +82,29 @@ namespace Examples
             style.Borders.BorderType = BorderTypeEnum.Flat;
             style.Borders.Left = style.Borders.Right = 1;
             Console.WriteLine("style: back " + style.BackColor.Name + ", fore " + style.ForeColor.Name + ", borders " + style.Borders.BorderType);
+
+            // the print engine (C1.FenleVelClient, internal to the assembly): the list's print builder makes a
+            // document with a table of the rows; here the table of the DataTable is made the same way and the
+            // document saved in the engine's XML format (.c1d)
+            Assembly engine = typeof(C1List).Assembly;
+            Type docType = engine.GetType("C1.FenleVelClient.C1PrintDocument");
+            object doc = Activator.CreateInstance(docType, true);
+            object rt = Activator.CreateInstance(engine.GetType("C1.FenleVelClient.RenderTable"), doc);
+            object cells = rt.GetType().GetProperty("Cells").GetValue(rt, null);
+            PropertyInfo cell = cells.GetType().GetProperty("Item", new[] { typeof(int), typeof(int) });
+            for (int r = 0; r < table.Rows.Count; r++)
+                for (int c = 0; c < table.Columns.Count; c++)
+                {
+                    object tc = cell.GetValue(cells, new object[] { r, c });
+                    tc.GetType().GetProperty("Text").SetValue(tc, table.Rows[r][c].ToString(), null);
+                }
+            object body = docType.GetProperty("Body").GetValue(doc, null);
+            object children = body.GetType().GetProperty("Children").GetValue(body, null);
+            children.GetType().GetMethod("Add", new[] { engine.GetType("C1.FenleVelClient.RenderObject") }).Invoke(children, new[] { rt });
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "List.c1d");
+            Type format = engine.GetType("C1.FenleVelClient.BeldaTorFormatEnum");
+            docType.GetMethod("Save", new[] { typeof(string), format }).Invoke(doc, new object[] { file, Enum.Parse(format, "C1d") });
+            Console.WriteLine("print document saved: " + file + ", " + new System.IO.FileInfo(file).Length + " bytes");
 
             var timer = new Timer { Interval = 300 };
             timer.Tick += (s, e) => { timer.Stop(); form.Close(); };

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Reflection;
@@ -90,6 +91,78 @@ namespace NetFx.Tests
             Assert.True(isSet(3));
             set(3, false);
             Assert.False(any());
+        }
+    
+        // the print engine's object model (internal): a document, a table and its cells, as the list's print builder makes them
+        private static readonly Assembly Engine = typeof(C1List).Assembly;
+
+        private static object EngineProp(object o, string name)
+        {
+            return o.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o, null);
+        }
+
+        private static object Cell(object table, int row, int col)
+        {
+            object cells = EngineProp(table, "Cells");
+            return cells.GetType().GetProperty("Item", new[] { typeof(int), typeof(int) }).GetValue(cells, new object[] { row, col });
+        }
+
+        private static object TableOf(object doc, System.Data.DataTable data)
+        {
+            object table = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.RenderTable"), doc);
+            for (int r = 0; r < data.Rows.Count; r++)
+                for (int c = 0; c < data.Columns.Count; c++)
+                    Cell(table, r, c).GetType().GetProperty("Text").SetValue(Cell(table, r, c), Convert.ToString(data.Rows[r][c]), null);
+            return table;
+        }
+
+        [Fact]
+        public void PrintDocumentWithATableOfADataTableSavesAsXml()
+        {
+            var data = new System.Data.DataTable();
+            data.Columns.Add("Id", typeof(int));
+            data.Columns.Add("Name", typeof(string));
+            data.Rows.Add(1, "Apple");
+            data.Rows.Add(2, "Banana");
+
+            Type docType = Engine.GetType("C1.FenleVelClient.C1PrintDocument");
+            object doc = Activator.CreateInstance(docType, true);
+            object table = TableOf(doc, data);
+            object children = EngineProp(EngineProp(doc, "Body"), "Children");
+            children.GetType().GetMethod("Add", new[] { Engine.GetType("C1.FenleVelClient.RenderObject") }).Invoke(children, new[] { table });
+
+            Type format = Engine.GetType("C1.FenleVelClient.BeldaTorFormatEnum");
+            var stream = new System.IO.MemoryStream();
+            docType.GetMethod("Save", new[] { typeof(System.IO.Stream), format }).Invoke(doc, new object[] { stream, Enum.Parse(format, "C1d") });
+
+            var xml = System.Xml.Linq.XDocument.Parse(System.Text.Encoding.UTF8.GetString(stream.ToArray()).TrimStart('\uFEFF'));
+            var cells = xml.Descendants("TableCell").Select(e => e.Attribute("RowNo").Value + "," + e.Attribute("ColNo").Value).ToArray();
+            Assert.Equal(new[] { "0,0", "0,1", "1,0", "1,1" }, cells);
+            var texts = xml.Descendants("RenderTable").Single().Element("Children").Elements("RenderText").Select(e => e.Attribute("Text").Value).ToArray();
+            Assert.Equal(new[] { "1", "Apple", "2", "Banana" }, texts);
+        }
+
+        [Fact]
+        public void DeletingATableRowRemovesItsCellsShrinksSpansAndMovesLaterRowsUp()
+        {
+            object doc = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.C1PrintDocument"), true);
+            var data = new System.Data.DataTable();
+            data.Columns.Add("A");
+            data.Columns.Add("B");
+            data.Rows.Add("a0", "b0");
+            data.Rows.Add("a1", "b1");
+            data.Rows.Add("a2", "b2");
+            object table = TableOf(doc, data);
+            object spanning = Cell(table, 0, 1);
+            spanning.GetType().GetProperty("SpanRows").SetValue(spanning, 2, null);   // b0 over rows 0 and 1
+
+            object rows = EngineProp(table, "Rows");
+            rows.GetType().GetMethod("Delete", new[] { typeof(int), typeof(int) }).Invoke(rows, new object[] { 1, 1 });
+
+            Assert.Equal(2, (int)EngineProp(rows, "Count"));
+            Assert.Equal("a2", EngineProp(Cell(table, 1, 0), "Text"));
+            Assert.Equal(1, (int)EngineProp(spanning, "SpanRows"));
+            Assert.Equal(1, (int)EngineProp(Cell(table, 1, 0), "Row"));
         }
     }
 }

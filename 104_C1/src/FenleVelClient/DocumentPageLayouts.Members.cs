@@ -1,8 +1,40 @@
 namespace C1.FenleVelClient
 {
 	// Written from their callers (C1PrintDocument's Clear, PageLayout's comparison).
-	internal partial class DocumentPageLayouts
+	internal partial class DocumentPageLayouts : NativeSerialization.IC1NativeSerializable
 	{
+		// the native form (C1PrintDocument writes the layouts as an object property): each layout that is set
+		private const int PidDefault = 1;
+		private const int PidFirstPage = 2;
+		private const int PidEvenPages = 3;
+		private const int PidOddPages = 4;
+		private const int PidLastPage = 5;
+
+		void NativeSerialization.IC1NativeSerializable.Serialize(NativeSerialization.C1WriterBase writer)
+		{
+			writer.WriteObjectPropIfNotNull(PidDefault, Default, false, false);
+			writer.WriteObjectPropIfNotNull(PidFirstPage, FirstPage, false, false);
+			writer.WriteObjectPropIfNotNull(PidEvenPages, EvenPages, false, false);
+			writer.WriteObjectPropIfNotNull(PidOddPages, OddPages, false, false);
+			writer.WriteObjectPropIfNotNull(PidLastPage, LastPage, false, false);
+		}
+
+		void NativeSerialization.IC1NativeSerializable.Deserialize(NativeSerialization.C1ReaderBase reader)
+		{
+			while (reader.ReadProp())
+			{
+				PageLayout layout = (PageLayout)reader.ReadObject(null, null, typeof(PageLayout));
+				switch (reader.PropId)
+				{
+					case PidDefault: Default = layout; break;
+					case PidFirstPage: FirstPage = layout; break;
+					case PidEvenPages: EvenPages = layout; break;
+					case PidOddPages: OddPages = layout; break;
+					case PidLastPage: LastPage = layout; break;
+				}
+			}
+		}
+
 		/// <summary>Back to a new document's layouts: none for the first, odd, even and last pages, a new default.</summary>
 		internal void Clear()
 		{

@@ -351,6 +351,10 @@ namespace C1.FenleVelClient
             // Return only real device DPI.
             try
             {
+                // Mono has no GetDeviceCaps, and its desktop Graphics fails when it is finalized with its HDC
+                // still out, so Mono takes the partial support below from the start
+                if (Type.GetType("Mono.Runtime") != null)
+                    throw new PlatformNotSupportedException();
                 // A Graphics for the desktop window provides the logical DPI and an HDC for the
                 // GetDeviceCaps queries.
                 using (Graphics g = Graphics.FromHwnd(IntPtr.Zero))
