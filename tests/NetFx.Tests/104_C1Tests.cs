@@ -140,6 +140,20 @@ namespace NetFx.Tests
             Assert.Equal(new[] { "0,0", "0,1", "1,0", "1,1" }, cells);
             var texts = xml.Descendants("RenderTable").Single().Element("Children").Elements("RenderText").Select(e => e.Attribute("Text").Value).ToArray();
             Assert.Equal(new[] { "1", "Apple", "2", "Banana" }, texts);
+
+            // the native (binary) format holds the same texts, in the same order
+            var binary = new System.IO.MemoryStream();
+            docType.GetMethod("Save", new[] { typeof(System.IO.Stream), format }).Invoke(doc, new object[] { binary, Enum.Parse(format, "C1db") });
+            byte[] bytes = binary.ToArray();
+            Func<string, int> find = text =>
+            {
+                byte[] t = System.Text.Encoding.Unicode.GetBytes(text);
+                for (int i = 0; i + t.Length <= bytes.Length; i++)
+                    if (bytes.Skip(i).Take(t.Length).SequenceEqual(t)) return i;
+                return -1;
+            };
+            int apple = find("Apple"), banana = find("Banana");
+            Assert.True(apple >= 0 && banana > apple);
         }
 
         [Fact]
