@@ -494,7 +494,7 @@ public class PdfReaderTests
         var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
         GrapeCity.Documents.Pdf.Functions.Function Fn(int id) =>
             GrapeCity.Documents.Pdf.Functions.Function.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Functions.Function>(
-                doc.Parser, new GrapeCity.Documents.Pdf.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
+                doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
 
         var sumDiff = Fn(4);
         Assert.Equal(GrapeCity.Documents.Pdf.Functions.FunctionType.PostScriptCalculator, sumDiff.GetFunctionType());
@@ -552,7 +552,7 @@ public class PdfReaderTests
         var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
         GrapeCity.Documents.Pdf.Actions.ActionBase Action(int id) =>
             GrapeCity.Documents.Pdf.Actions.ActionBase.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Actions.ActionBase>(
-                doc.Parser, new GrapeCity.Documents.Pdf.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
+                doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
 
         var uri = Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionURI>(Action(4));
         Assert.Equal("https://example.org/a", uri.URI);
@@ -587,10 +587,10 @@ public class PdfReaderTests
         Assert.True(GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(parser.CatalogObject, "FDF", out var body));
         Assert.Equal("form.pdf", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(body, "F", (string)null));
         // The catalog's and the field's own references are replaced by their objects; the nested array keeps its one.
-        var field = (GrapeCity.Documents.Pdf.PdfDict)parser.CatalogObject.Value["Info"];
+        var field = (GrapeCity.Documents.Pdf.Spec.PdfDict)parser.CatalogObject.Value["Info"];
         Assert.Equal("Jane", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(field, "V", (string)null));
-        Assert.IsType<GrapeCity.Documents.Pdf.PdfDict>(field["Kids"]);
-        Assert.IsType<GrapeCity.Documents.Pdf.PdfRef>(((GrapeCity.Documents.Pdf.PdfArray)body.Value["Fields"])[0]);
+        Assert.IsType<GrapeCity.Documents.Pdf.Spec.PdfDict>(field["Kids"]);
+        Assert.IsType<GrapeCity.Documents.Pdf.Spec.PdfRef>(((GrapeCity.Documents.Pdf.Spec.PdfArray)body.Value["Fields"])[0]);
 
         var typed = Encoding.Latin1.GetBytes("%FDF-1.2\n1 0 obj\n<< /Type /Catalog /FDF << >> >>\nendobj\n%%EOF\n");
         var byType = new GrapeCity.Documents.Pdf.Parser.FdfParser(new System.IO.MemoryStream(typed));
@@ -599,6 +599,118 @@ public class PdfReaderTests
 
         var none = new GrapeCity.Documents.Pdf.Parser.FdfParser(new System.IO.MemoryStream(Encoding.Latin1.GetBytes("%FDF-1.2\n1 0 obj\n[1 2]\nendobj\n")));
         Assert.Throws<GrapeCity.Documents.Pdf.Parser.FdfParserException>(() => none.Parse());
+    }
+
+    static string Stream(string data) => $"<< /Length {data.Length} >>\nstream\n{data}\nendstream";
+
+    /// <summary>
+    /// Decodes a string shown in a Type 0 font as the font does: codes read through its Encoding CMap, each code's
+    /// text from its ToUnicode CMap.
+    /// </summary>
+    static string ShowText(GrapeCity.Documents.Pdf.Text.CMap.CMapBase encoding, GrapeCity.Documents.Pdf.Text.CMap.CMapBase toUnicode,
+        GrapeCity.Documents.Pdf.Spec.PdfString shown, List<uint> cids = null)
+    {
+        var sb = new StringBuilder();
+        int p = 0;
+        while (encoding.ReadPdfCode(shown, ref p, out uint code))
+        {
+            if (cids != null && encoding.TryGetCID(code, out uint cid)) cids.Add(cid);
+            sb.Append(toUnicode.TryGetUnicode(code, out var text) ? text : "?");
+        }
+        return sb.ToString();
+    }
+
+    [Fact]
+    public void ReadsTheTextOfAType0FontThroughItsCMaps()
+    {
+        // A page showing "Hello, world" in a Type 0 font with Identity-H codes and a ToUnicode map (bfchar and both
+        // bfrange forms), as a PDF writer embeds a font subset.
+        const string toUnicode =
+            "/CIDInit /ProcSet findresource begin 12 dict begin begincmap\n" +
+            "/CIDSystemInfo << /Registry (Adobe) /Ordering (UCS) /Supplement 0 >> def\n" +
+            "/CMapName /Adobe-Identity-UCS def /CMapType 2 def\n" +
+            "1 begincodespacerange <0000> <FFFF> endcodespacerange\n" +
+            "3 beginbfchar <0001> <0048> <0005> <002C> <0006> <0020> endbfchar\n" +
+            "2 beginbfrange <0002> <0004> <0063> <0007> <000B> [<0077> <006F> <0072> <006C> <0064>] endbfrange\n" +
+            "endcmap CMapName currentdict /CMap defineresource pop end end";
+        var bodies = new List<object>
+        {
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R /Resources << /Font << /F1 4 0 R >> >> /Contents 6 0 R >>",
+            "<< /Type /Font /Subtype /Type0 /BaseFont /ABCDEF+Sans /Encoding /Identity-H /ToUnicode 5 0 R >>",
+            Stream(toUnicode),
+            Stream("BT /F1 12 Tf 72 720 Td <00010004000A000A000800050006000700080009000A0003> Tj ET"),
+        };
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+
+        var page = GrapeCity.Documents.Pdf.Spec.IPdfArrayHolderExt.GetDict((GrapeCity.Documents.Pdf.Spec.IPdfArrayHolder)doc.PagesDict.Value["Kids"], 0);
+        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(page, "Resources", out var resources);
+        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(resources, "Font", out var fonts);
+        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(fonts, "F1", out var font);
+        var parser = GrapeCity.Documents.Pdf.Text.CMap.CMapBase.Parser.Instance;
+        var encoding = parser.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, font.Value["Encoding"]);
+        var unicode = parser.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, font.Value["ToUnicode"]);
+        Assert.Equal("Identity-H", encoding.Name);
+        Assert.Equal(0, encoding.WMode);
+        Assert.Equal("Adobe-Identity-UCS", unicode.Name);
+        Assert.Equal("UCS", unicode.CIDSystemInfo.Ordering);
+
+        // The shown string, from the page's content stream.
+        ((GrapeCity.Documents.Pdf.Spec.PdfRef)page.Value["Contents"]).TryGetReferencedObj(out var contentObj);
+        var content = (GrapeCity.Documents.Pdf.Spec.PdfStreamObject)contentObj;
+        var data = Encoding.ASCII.GetString(content.GetStream().ToArray());
+        var hex = data.Substring(data.IndexOf('<') + 1, data.IndexOf('>') - data.IndexOf('<') - 1);
+        var shown = new GrapeCity.Documents.Pdf.Spec.PdfString(Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)));
+        var cids = new List<uint>();
+        Assert.Equal("Hello, world", ShowText(encoding, unicode, shown, cids));
+        // Identity-H: each two-byte code is its CID.
+        Assert.Equal(new uint[] { 1, 4, 10, 10, 8, 5, 6, 7, 8, 9, 10, 3 }, cids);
+        // The same stream object parses to the same CMap.
+        Assert.Same(unicode, parser.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, font.Value["ToUnicode"]));
+    }
+
+    [Fact]
+    public void ReadsMixedLengthCodesCidRangesAndTheBaseCMap()
+    {
+        // Codes of one byte (00-80) and two bytes (8140-9FFC) as in a Shift-JIS CMap, CIDs from ranges and single
+        // codes, the writing mode, and usecmap handing codes it lacks to the base CMap.
+        const string program =
+            "/CIDSystemInfo 3 dict dup begin /Registry (Adobe) def /Ordering (Japan1) def /Supplement 2 def end def\n" +
+            "/CMapName /Test-V def /WMode 1 def /Identity-H usecmap\n" +
+            "2 begincodespacerange <00> <80> <8140> <9FFC> endcodespacerange\n" +
+            "2 begincidrange <20> <7e> 231 <8140> <817e> 633 endcidrange\n" +
+            "1 begincidchar <8150> 9000 endcidchar\n" +
+            "1 beginbfchar <41> /A endbfchar % a glyph name, no text\n";
+        var bodies = new List<object>(Catalog) { Stream(program) };
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+        var cmap = GrapeCity.Documents.Pdf.Text.CMap.CMapBase.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(
+            doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(4, 0), doc));
+
+        Assert.Equal("Test-V", cmap.Name);
+        Assert.Equal(1, cmap.WMode);
+        Assert.Equal(("Adobe", "Japan1"), (cmap.CIDSystemInfo.Registry, cmap.CIDSystemInfo.Ordering));
+        var s = new GrapeCity.Documents.Pdf.Spec.PdfString(new byte[] { 0x41, 0x81, 0x41, 0x81, 0x50, 0xA0, 0x01 });
+        int p = 0;
+        var codes = new List<(uint code, int length)>();
+        while (true)
+        {
+            int at = p;
+            if (!cmap.ReadPdfCode(s, ref p, out uint code)) break;
+            codes.Add((code, p - at));
+        }
+        // A byte outside every range takes the shortest code length.
+        Assert.Equal(new[] { (0x41u, 1), (0x8141u, 2), (0x8150u, 2), (0xA0u, 1), (0x01u, 1) }, codes);
+        Assert.True(cmap.TryGetCID(0x41, out var cid)); Assert.Equal(231u + 0x21, cid);
+        Assert.True(cmap.TryGetCID(0x8141, out cid)); Assert.Equal(634u, cid);
+        Assert.True(cmap.TryGetCID(0x8150, out cid)); Assert.Equal(9000u, cid);
+        // Not mapped here: the base CMap (Identity) gives the code itself.
+        Assert.True(cmap.TryGetCID(0x9000, out cid)); Assert.Equal(0x9000u, cid);
+        Assert.False(cmap.TryGetUnicode(0x41, out _));
+        // A CMap named but not shipped stands as an unknown CMap with no mappings.
+        var named = GrapeCity.Documents.Pdf.Text.CMap.CMapBase.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, "90ms-RKSJ-H");
+        Assert.IsType<GrapeCity.Documents.Pdf.Text.CMap.UnknownCMap>(named);
+        Assert.False(named.TryGetCID(0x41, out _));
     }
 }
 

@@ -2,6 +2,7 @@
 // read from disk, as FileSpecification uses them; the attribute that names a class's object parser. Written from
 // their callers.
 using System;
+using GrapeCity.Documents.Pdf.Spec;
 using System.IO;
 using GrapeCity.Documents.Pdf.Parser;
 using GrapeCity.Documents.Pdf.Writer;

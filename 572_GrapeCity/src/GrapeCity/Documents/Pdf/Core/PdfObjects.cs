@@ -57,6 +57,11 @@ namespace GrapeCity.Documents.Pdf
         }
     }
 
+}
+
+// The direct and indirect objects stand in the Spec namespace, where the library's files name them (Spec.PdfString).
+namespace GrapeCity.Documents.Pdf.Spec
+{
     /// <summary>
     /// The PDF null object.
     /// </summary>
