@@ -1151,3 +1151,63 @@ public class EmbeddedBitmapTests
         Assert.Throws<System.IO.InvalidDataException>(() => Read(loc, dat));
     }
 }
+
+// The tables a PDF TrueType or Type 0 font loads from its font program (GrapeCity.Documents.Text.Font.CreateFontTables,
+// as the PDF fonts in Pdf/Text call it) to find a shown character's glyph and its advance, height and bounds; read
+// from Debian's DejaVu Sans (2048 units per em).
+public class FontTablesTests
+{
+    const string Sans = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
+    static readonly GrapeCity.Documents.Text.TableTag[] All =
+    {
+        GrapeCity.Documents.Text.TableTag.hmtx, GrapeCity.Documents.Text.TableTag.vmtx, GrapeCity.Documents.Text.TableTag.cmap,
+        GrapeCity.Documents.Text.TableTag.post, GrapeCity.Documents.Text.TableTag.glyf,
+    };
+
+    [Fact]
+    public void FindsAGlyphAndItsMetrics()
+    {
+        var font = GrapeCity.Documents.Text.Font.FromFile(Sans);
+        var tables = font.CreateFontTables(All);
+
+        // One glyph for 'H' through the Unicode map, the Macintosh Roman map and the glyph names.
+        ushort h = tables.MapChar('H');
+        Assert.Equal(43, h);
+        Assert.Equal(h, tables.Cmap.FindSubtable(3, 1).Map('H'));
+        Assert.Equal(h, tables.Cmap.FindSubtable(1, 0).Map(0x48));
+        Assert.True(tables.Post.TryGetGlyphIndex("H", out var byName));
+        Assert.Equal(h, byName);
+        // A name of the font's own (post format 2) and a name it lacks.
+        Assert.True(tables.Post.TryGetGlyphIndex("Euro", out var euro));
+        Assert.Equal(tables.MapChar(0x20AC), euro);
+        Assert.False(tables.Post.TryGetGlyphIndex("no-such-glyph", out _));
+        Assert.Null(tables.Cmap.FindSubtable(3, 0));
+
+        Assert.Equal(2048, font.UnitsPerEm);
+        Assert.Equal(1540, tables.GetGlyphWidth(h));
+        // No vertical metrics: a glyph is as high as the ascender to the descender.
+        Assert.Equal(1901 + 483, tables.GetGlyphHeight(h));
+        Assert.Equal(1901 * 1000f / 2048, font.AscentPdf, 3);
+        Assert.Equal(-483 * 1000f / 2048, font.DescentPdf, 3);
+        var g = tables.Glyf.Glyphs[h];
+        Assert.Equal((201, 0, 1339, 1493), ((int)g.XMin, (int)g.YMin, (int)g.XMax, (int)g.YMax));
+        // The space has an advance and no outline.
+        ushort space = tables.MapChar(' ');
+        Assert.Equal(651, tables.GetGlyphWidth(space));
+        Assert.Null(tables.Glyf.Glyphs[space]);
+        // A character the font does not map is the missing glyph.
+        Assert.Equal(0, tables.MapChar(0x10FFFD));
+    }
+
+    [Fact]
+    public void LoadsOnlyTheTablesAskedFor()
+    {
+        var font = GrapeCity.Documents.Text.Font.FromFile(Sans);
+        var tables = font.CreateFontTables(GrapeCity.Documents.Text.TableTag.cmap);
+
+        Assert.NotNull(tables.Cmap);
+        Assert.Null(tables.Glyf);
+        Assert.Null(tables.Post);
+        Assert.Equal(0, tables.GetGlyphWidth(tables.MapChar('H')));
+    }
+}

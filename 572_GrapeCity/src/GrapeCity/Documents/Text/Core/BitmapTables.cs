@@ -1,18 +1,7 @@
 namespace GrapeCity.Documents.Text.TU
 {
-    // Written from its callers (the embedded bitmap tables' subsetter, FontFileReader.EBDT.cs): the tags of the
-    // tables it writes and the record of a written table.
-
-    /// <summary>
-    /// A font table's tag, as the four ASCII bytes read big-endian.
-    /// </summary>
-    internal enum TableTag : uint
-    {
-        EBDT = 0x45424454, // 'EBDT'
-        EBLC = 0x45424C43, // 'EBLC'
-        CBDT = 0x43424454, // 'CBDT'
-        CBLC = 0x43424C43, // 'CBLC'
-    }
+    // Written from its callers (the embedded bitmap tables' subsetter, FontFileReader.EBDT.cs): the record of a
+    // written table.
 
     /// <summary>
     /// A table written into a font file: its tag and where its bytes stand.
@@ -27,6 +16,23 @@ namespace GrapeCity.Documents.Text.TU
 
 namespace GrapeCity.Documents.Text
 {
+    /// <summary>
+    /// A font table's tag, as the four ASCII bytes read big-endian: the tables the subsetter writes and those
+    /// a font's <see cref="Font.CreateFontTables"/> loads.
+    /// </summary>
+    internal enum TableTag : uint
+    {
+        EBDT = 0x45424454, // 'EBDT'
+        EBLC = 0x45424C43, // 'EBLC'
+        CBDT = 0x43424454, // 'CBDT'
+        CBLC = 0x43424C43, // 'CBLC'
+        hmtx = 0x686D7478, // 'hmtx'
+        vmtx = 0x766D7478, // 'vmtx'
+        cmap = 0x636D6170, // 'cmap'
+        glyf = 0x676C7966, // 'glyf'
+        post = 0x706F7374, // 'post'
+    }
+
     // Written from their callers (FontFileReader.EBDT.cs): the embedded bitmap tables' records as the OpenType
     // EBLC/EBDT (and colour CBLC/CBDT) formats lay them out, each read from its bytes and written back as it was.
 

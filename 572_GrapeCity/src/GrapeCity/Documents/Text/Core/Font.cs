@@ -52,7 +52,7 @@ namespace GrapeCity.Documents.Text
         public Font Font { get; }
     }
 
-    internal class Font
+    internal partial class Font
     {
         readonly Dictionary<uint, (int offset, int length)> _tables = new Dictionary<uint, (int, int)>();
         readonly List<string> _familyNames = new List<string>();

@@ -52,7 +52,7 @@ namespace GrapeCity.Documents.Text
     /// them at no data), the composite glyphs' components are kept with them, and the file's checksums are made
     /// anew. A CFF-based font's 'CFF ' table is written whole (its charstrings are not subset).
     /// </summary>
-    internal class FontTables
+    internal partial class FontTables
     {
         static readonly string[] s_required = { "head", "hhea", "hmtx", "maxp", "loca", "glyf", "cvt ", "fpgm", "prep", "post", "OS/2", "vhea", "vmtx", "gasp" };
         static readonly string[] s_cmapName = { "cmap", "name" };
