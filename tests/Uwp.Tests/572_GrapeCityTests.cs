@@ -670,6 +670,49 @@ public class PdfReaderTests
         Assert.Same(unicode, parser.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, font.Value["ToUnicode"]));
     }
 
+    // A TrueType font program embedded in a file (FontFile2, compressed), as a PDF writer embeds a subset: read
+    // back as the text engine's font, its glyphs and advances found as the PDF TrueType font finds them.
+    [Fact]
+    public void ReadsAnEmbeddedTrueTypeFontProgram()
+    {
+        var sans = GrapeCity.Documents.Text.Font.FromFile("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf");
+        var program = new GrapeCity.Documents.Text.FontWriter().CharsToArray(sans, new HashSet<int> { 'H', 'i' });
+        var packed = Deflate(program);
+        var body = new System.IO.MemoryStream();
+        var head = Encoding.ASCII.GetBytes($"<< /Length {packed.Length} /Length1 {program.Length} /Filter /FlateDecode >>\nstream\n");
+        body.Write(head, 0, head.Length);
+        body.Write(packed, 0, packed.Length);
+        var tail = Encoding.ASCII.GetBytes("\nendstream");
+        body.Write(tail, 0, tail.Length);
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /Type /FontDescriptor /FontName /ABCDEF+DejaVuSans /Flags 32 /FontFile2 5 0 R >>",
+            body.ToArray(),
+            Stream("not a font") .Replace("<< /Length", "<< /Subtype /OpenType /Length"),
+        };
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+        var parser = GrapeCity.Documents.Pdf.Text.EmbeddedFontProgram.Parser.Instance;
+
+        var ff = parser.Parse<GrapeCity.Documents.Pdf.Text.EmbeddedFontProgram>(doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(5, 0), doc));
+        // FontFile2 holds a TrueType program.
+        ff.ProgramType = GrapeCity.Documents.Pdf.Text.EmbeddedFontProgramType.TrueType;
+        var font = ff.GetNativeFont();
+        var tables = font.CreateFontTables(GrapeCity.Documents.Text.TableTag.hmtx, GrapeCity.Documents.Text.TableTag.cmap, GrapeCity.Documents.Text.TableTag.glyf);
+        Assert.Equal("DejaVu Sans", font.FontFamilyName);
+        Assert.Equal(sans.GetGlyphId('H'), tables.MapChar('H'));
+        Assert.Equal(1540, tables.GetGlyphWidth(tables.MapChar('H')));
+        Assert.NotNull(tables.Glyf.Glyphs[tables.MapChar('i')]);
+        // Glyphs outside the subset are kept as empty glyphs.
+        Assert.Null(tables.Glyf.Glyphs[sans.GetGlyphId('Z')]);
+
+        // FontFile3 names its kind; a program that is no TrueType or OpenType data is refused.
+        var ff3 = parser.Parse<GrapeCity.Documents.Pdf.Text.EmbeddedFontProgram>(doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(6, 0), doc));
+        Assert.Equal(GrapeCity.Documents.Pdf.Text.EmbeddedFontProgramType.OpenType, ff3.Type);
+        Assert.ThrowsAny<Exception>(() => ff3.GetNativeFont());
+        ff3.ProgramType = GrapeCity.Documents.Pdf.Text.EmbeddedFontProgramType.Type1C;
+        Assert.Null(ff3.GetNativeFont());
+    }
+
     [Fact]
     public void ReadsMixedLengthCodesCidRangesAndTheBaseCMap()
     {

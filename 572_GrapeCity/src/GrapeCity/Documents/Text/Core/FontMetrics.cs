@@ -11,6 +11,19 @@ namespace GrapeCity.Documents.Text
     internal partial class Font
     {
         /// <summary>
+        /// Reads a font from its data (a font program embedded in a document).
+        /// </summary>
+        internal static Font FromArray(byte[] data, int faceIndex = 0)
+        {
+            return new Font(null, data, faceIndex);
+        }
+
+        /// <summary>
+        /// What its user attaches to the font (the PDF font it renders for).
+        /// </summary>
+        public object Tag { get; set; }
+
+        /// <summary>
         /// Design units per em (head.unitsPerEm); 1000 when the font has no head table.
         /// </summary>
         public int UnitsPerEm
