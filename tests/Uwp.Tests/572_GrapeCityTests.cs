@@ -1254,3 +1254,113 @@ public class FontTablesTests
         Assert.Equal(0, tables.GetGlyphWidth(tables.MapChar('H')));
     }
 }
+
+// A compact font program (CFF, as a PDF embeds a Type 1 font in FontFile3 /Type1C) made here byte by byte: three
+// glyphs named through the standard strings and the font's own, a built-in encoding, a local subroutine and a hint
+// mask; read back through the PDF's embedded font program as the CFF table the PDF Type 1 font draws and measures with.
+public class CffTableTests
+{
+    static byte[] N(int v) =>
+        v >= -107 && v <= 107 ? new[] { (byte)(v + 139) } :
+        v >= 108 && v <= 1131 ? new[] { (byte)((v - 108) / 256 + 247), (byte)((v - 108) % 256) } :
+        v <= -108 && v >= -1131 ? new[] { (byte)((-v - 108) / 256 + 251), (byte)((-v - 108) % 256) } :
+        new byte[] { 28, (byte)(v >> 8), (byte)v };
+
+    static byte[] D(int v) => new byte[] { 29, (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
+
+    static byte[] Cat(params object[] parts) =>
+        parts.SelectMany(p => p is byte[] b ? b : p is int i ? new[] { (byte)i } : Encoding.ASCII.GetBytes((string)p)).ToArray();
+
+    static byte[] Index(params byte[][] items)
+    {
+        if (items.Length == 0) return new byte[] { 0, 0 };
+        var r = new List<byte> { (byte)(items.Length >> 8), (byte)items.Length, 2 };
+        int off = 1;
+        foreach (var it in items.Prepend(null)) { if (it != null) off += it.Length; r.Add((byte)(off >> 8)); r.Add((byte)off); }
+        foreach (var it in items) r.AddRange(it);
+        return r.ToArray();
+    }
+
+    internal static byte[] BuildCff(bool missingSubr = false)
+    {
+        var charStrings = Index(
+            Cat(14),                                                                    // .notdef
+            Cat(N(600), N(100), N(0), 21, N(700), N(400), N(-700), 7, 14),                // H: width, move, three lines
+            Cat(N(missingSubr ? -100 : -107), 10, 14),                                  // i: drawn by local subr 0
+            Cat(N(10), N(20), 18, N(30), N(40), 19, 0xFF, N(5), N(5), 21, N(10), N(0), 5, 14)); // hints, mask byte
+        var subrs = Index(Cat(N(50), N(0), 21, N(10), N(20), N(30), N(40), N(50), N(60), 8, 11));
+        var header = Cat(1, 0, 4, 1);
+        var names = Index(Cat("Test"));
+        var strings = Index(Cat("myglyph"));
+        var gsubrs = Index();
+        int topSize = 29;
+        int start = header.Length + names.Length + (2 + 1 + 2 * 2 + topSize) + strings.Length + gsubrs.Length;
+        var charset = Cat(0, 0, 41, 0, 74, 1, 135);                                     // H, i, SID 391
+        var encoding = Cat(0, 2, (int)'H', (int)'i');
+        int charsetAt = start, encodingAt = charsetAt + charset.Length, charStringsAt = encodingAt + encoding.Length;
+        int privateAt = charStringsAt + charStrings.Length;
+        var priv = Cat(D(500), 20, D(0), 21, D(18), 19);
+        var top = Cat(D(charsetAt), 15, D(encodingAt), 16, D(charStringsAt), 17, D(priv.Length), D(privateAt), 18);
+        Assert.Equal(topSize, top.Length);
+        return Cat(header, names, Index(top), strings, gsubrs, charset, encoding, charStrings, priv, subrs);
+    }
+
+    static string Outline(GrapeCity.Documents.Text.CffCommand[] commands) => string.Join(" ", commands.Select(c => c switch
+    {
+        GrapeCity.Documents.Text.CffMoveTo m => $"M{m.X},{m.Y}",
+        GrapeCity.Documents.Text.CffLineTo l => $"L{l.X},{l.Y}",
+        GrapeCity.Documents.Text.CffCurveTo k => $"C{k.X1},{k.Y1},{k.X2},{k.Y2},{k.X},{k.Y}",
+        _ => "?",
+    }));
+
+    [Fact]
+    public void ReadsTheGlyphsOfAnEmbeddedCompactFont()
+    {
+        var cff = BuildCff();
+        var ms = new System.IO.MemoryStream();
+        void W(string s) { var b = Encoding.ASCII.GetBytes(s); ms.Write(b, 0, b.Length); }
+        W("%PDF-1.7\n");
+        long o1 = ms.Position; W("1 0 obj\n<< /Type /Catalog /Pages 2 0 R >>\nendobj\n");
+        long o2 = ms.Position; W("2 0 obj\n<< /Type /Pages /Kids [] /Count 0 >>\nendobj\n");
+        long o3 = ms.Position; W($"3 0 obj\n<< /Subtype /Type1C /Length {cff.Length} >>\nstream\n"); ms.Write(cff, 0, cff.Length); W("\nendstream\nendobj\n");
+        long xref = ms.Position;
+        W($"xref\n0 4\n0000000000 65535 f\r\n{o1:D10} 00000 n\r\n{o2:D10} 00000 n\r\n{o3:D10} 00000 n\r\ntrailer\n<< /Size 4 /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(ms.ToArray()));
+        var program = GrapeCity.Documents.Pdf.Text.EmbeddedFontProgram.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Text.EmbeddedFontProgram>(
+            doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(3, 0), doc));
+        var font = program.GetCffFontTable();
+
+        Assert.False(font.IsCIDFont);
+        Assert.Equal(0.001f, font.CharSpaceToEm);
+        Assert.Equal(4, font.CharStrings.Count);
+        // Glyph names from the standard strings and the font's own; codes through its built-in encoding.
+        Assert.True(font.TryGetGID("H", out var h)); Assert.Equal(1, h);
+        Assert.True(font.TryGetGID("i", out var i)); Assert.Equal(2, i);
+        Assert.True(font.TryGetGID("myglyph", out var my)); Assert.Equal(3, my);
+        Assert.True(font.TryGetGID(".notdef", out var notdef)); Assert.Equal(0, notdef);
+        Assert.False(font.TryGetGID("Z", out _));
+        Assert.Equal((1, 2, 0), (font.GetGid((byte)'H'), font.GetGid((byte)'i'), font.GetGid((byte)'A')));
+
+        var H = font.CharStrings[h];
+        Assert.Equal("M100,0 L100,700 L500,700 L500,0", Outline(H.GetCommands(font)));
+        Assert.Equal((100f, 0f, 500f, 700f), (H.XMin, H.YMin, H.XMax, H.YMax));
+        Assert.Equal(600, H.Width);
+        // Drawn by a local subroutine; no width given: the default width.
+        var I = font.CharStrings[i];
+        Assert.Equal("M50,0 C60,20,90,60,140,120", Outline(I.GetCommands(font)));
+        Assert.Equal((50f, 0f, 140f, 120f), (I.XMin, I.YMin, I.XMax, I.YMax));
+        Assert.Equal(500, I.Width);
+        // The hint mask's byte after hintmask is skipped, not read as a number.
+        Assert.Equal("M5,5 L15,5", Outline(font.CharStrings[my].GetCommands(font)));
+        Assert.Empty(font.CharStrings[0].GetCommands(font));
+    }
+
+    [Fact]
+    public void RefusesBrokenCompactFonts()
+    {
+        var font = new GrapeCity.Documents.Text.CffTable(BuildCff(missingSubr: true));
+        Assert.Throws<InvalidOperationException>(() => font.CharStrings[2].GetCommands(font));
+        Assert.Throws<InvalidOperationException>(() => new GrapeCity.Documents.Text.CffTable(new byte[] { 0, 0, 0, 0 }));
+    }
+}

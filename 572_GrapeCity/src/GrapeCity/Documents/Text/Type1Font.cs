@@ -7,7 +7,7 @@ namespace GrapeCity.Documents.Text
 
     internal class Type1Font
     {
-        static readonly string[] StandardEncoding;
+        internal static readonly string[] StandardEncoding;
         string[] _encoding;
         Dictionary<string, ushort> _charGids;
         CharString[] _chars;

@@ -1,7 +1,7 @@
 // A font program embedded in a PDF file (the font descriptor's FontFile, FontFile2 or FontFile3 stream), as the
 // font descriptor (Text/Text.Fonts11.cs) reads it and the TrueType, Type 0 and Type 1 fonts load it: its kind (the
 // key it stands under, or FontFile3's Subtype) and, for TrueType and OpenType programs, the text engine's font read
-// from its decoded data. Written from their callers.
+// from its decoded data; for compact (CFF) programs, the CFF table. Written from their callers.
 using System.IO;
 using GrapeCity.Documents.Pdf.Parser;
 using GrapeCity.Documents.Pdf.Spec;
@@ -26,6 +26,16 @@ namespace GrapeCity.Documents.Pdf.Text
             if (Type != EmbeddedFontProgramType.TrueType && Type != EmbeddedFontProgramType.OpenType)
                 return null;
             return GrapeCity.Documents.Text.Font.FromArray(GetData());
+        }
+
+        /// <summary>
+        /// A compact font program (Type1C, CIDFontType0C) as a CFF table; null for other programs.
+        /// </summary>
+        public GrapeCity.Documents.Text.CffTable GetCffFontTable()
+        {
+            if (Type != EmbeddedFontProgramType.Type1C && Type != EmbeddedFontProgramType.CIDFontType0C)
+                return null;
+            return new GrapeCity.Documents.Text.CffTable(GetData());
         }
     }
 
