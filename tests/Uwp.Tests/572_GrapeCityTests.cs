@@ -713,6 +713,48 @@ public class PdfReaderTests
         Assert.Null(ff3.GetNativeFont());
     }
 
+    static string Decode(GrapeCity.Documents.Pdf.Text.Encodings.Encoding enc, params int[] codes) =>
+        string.Concat(codes.Select(c => enc.TryGetUnicode((uint)c, out var t) ? t : "?"));
+
+    // A simple font's encoding as a PDF writer gives it: a base encoding with Differences, read as the font reads
+    // it to give the text of the codes a page shows.
+    [Fact]
+    public void ReadsASimpleFontsEncodingWithItsDifferences()
+    {
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding 5 0 R >>",
+            "<< /Type /Encoding /BaseEncoding /WinAnsiEncoding /Differences [ 129 /f_i 200 /uni0416 /u1F600 /a.sc /.notdef /uni00e9 ] >>",
+        };
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+        var parser = GrapeCity.Documents.Pdf.Text.Encodings.Encoding.Parser.Instance;
+        var font = GrapeCity.Documents.Pdf.Spec.IPdfArrayHolderExt.GetDict(new GrapeCity.Documents.Pdf.Spec.PdfArray { new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(4, 0), doc) }, 0);
+        var enc = parser.Parse<GrapeCity.Documents.Pdf.Text.Encodings.Encoding>(doc.Parser, font.Value["Encoding"]);
+
+        // "Café € fi Ж 😀 a": WinAnsi codes, then the differences (a ligature, uniXXXX, uXXXXX, a suffixed name).
+        Assert.Equal("Caf\u00e9 \u20ac fi \u0416 \U0001F600 a", Decode(enc, 'C', 'a', 'f', 0xE9, ' ', 0x80, ' ', 129, ' ', 200, ' ', 201, ' ', 202));
+        Assert.Equal(("f_i", (byte)129), (enc.CodeToGlyphName[129], enc.GlyphNameToCode["f_i"]));
+        // .notdef and a uni name in lower case give no text; the base encoding stays as it was.
+        Assert.Equal("??", Decode(enc, 203, 204));
+        Assert.False(GrapeCity.Documents.Pdf.Text.Encodings.WinAnsiEncoding.Instance.TryGetUnicode(129, out _));
+    }
+
+    [Fact]
+    public void ReadsThePredefinedEncodings()
+    {
+        var doc = Load(BuildPdf("1.7", "", 0, Catalog));
+        var parser = GrapeCity.Documents.Pdf.Text.Encodings.Encoding.Parser.Instance;
+        GrapeCity.Documents.Pdf.Text.Encodings.Encoding Parse(object v) => parser.Parse<GrapeCity.Documents.Pdf.Text.Encodings.Encoding>(doc.Parser, v);
+
+        // The same quote at different codes: Mac OS Roman, the standard encoding and WinAnsi.
+        Assert.Equal("\u2019\u00e9", Decode(Parse("MacRomanEncoding"), 0xD5, 0x8E));
+        Assert.Equal("\u2019\u2018", Decode(Parse("WinAnsiEncoding"), 0x92, 0x91));
+        // A dictionary without a base encoding lies over the standard encoding: ' and ` are the curly quotes.
+        var standard = Parse(new GrapeCity.Documents.Pdf.Spec.PdfDict { ["Type"] = "Encoding" });
+        Assert.Equal("\u2019\u2018A", Decode(standard, 0x27, 0x60, 0x41));
+        Assert.Null(Parse("NoSuchEncoding"));
+    }
+
     [Fact]
     public void ReadsMixedLengthCodesCidRangesAndTheBaseCMap()
     {
