@@ -755,6 +755,47 @@ public class PdfReaderTests
         Assert.Null(Parse("NoSuchEncoding"));
     }
 
+    // The document's XMP metadata (the catalog's /Metadata stream) read into its properties, then changed and made
+    // into a new XMP packet that reads back the same.
+    [Fact]
+    public void ReadsAndRewritesTheXmpMetadata()
+    {
+        const string xmp =
+            "<?xpacket begin='' id='W5M0MpCehiHzreSzNTczkc9d'?><x:xmpmeta xmlns:x='adobe:ns:meta/'>" +
+            "<rdf:RDF xmlns:rdf='http://www.w3.org/1999/02/22-rdf-syntax-ns#'>" +
+            "<rdf:Description rdf:about='' xmlns:dc='http://purl.org/dc/elements/1.1/' xmlns:xmp='http://ns.adobe.com/xap/1.0/'" +
+            " xmlns:pdf='http://ns.adobe.com/pdf/1.3/' xmlns:pdfaid='http://www.aiim.org/pdfa/ns/id/'>" +
+            "<dc:title><rdf:Alt><rdf:li xml:lang='x-default'>Quarterly report</rdf:li></rdf:Alt></dc:title>" +
+            "<dc:creator><rdf:Seq><rdf:li>Ann</rdf:li><rdf:li>Bob</rdf:li></rdf:Seq></dc:creator>" +
+            "<dc:subject><rdf:Bag><rdf:li>sales</rdf:li></rdf:Bag></dc:subject>" +
+            "<xmp:CreateDate>2024-01-31T12:00:00Z</xmp:CreateDate><pdf:Producer>Writer 1.0</pdf:Producer>" +
+            "<pdfaid:part>2</pdfaid:part><pdfaid:conformance>B</pdfaid:conformance>" +
+            "</rdf:Description></rdf:RDF></x:xmpmeta><?xpacket end='w'?>";
+        var bodies = new List<object>(Catalog) { Stream(xmp).Replace("<< /Length", "<< /Type /Metadata /Subtype /XML /Length") };
+        bodies[0] = "<< /Type /Catalog /Pages 2 0 R /Metadata 4 0 R >>";
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+        var parser = GrapeCity.Documents.Pdf.Metadata.Parser.Instance;
+        var md = parser.Parse<GrapeCity.Documents.Pdf.Metadata>(doc.Parser, doc.Root.Value["Metadata"]);
+
+        Assert.Equal("Quarterly report", md.Title);
+        Assert.Equal(new[] { "Ann", "Bob" }, md.Creators);
+        Assert.Equal(new[] { "sales" }, md.Keywords);
+        Assert.Equal("Writer 1.0", md.Producer);
+        Assert.Equal(GrapeCity.Documents.Pdf.PdfAConformanceLevel.PdfA2b, md.PdfA);
+        Assert.Equal(new DateTime(2024, 1, 31, 12, 0, 0, DateTimeKind.Utc), md.CreateDate.Value.ToUniversalTime());
+
+        // Changed: a new packet is made from the properties and reads back.
+        md.Title = "Annual report";
+        md.Creators.Add("Cy");
+        var ms = new System.IO.MemoryStream();
+        using (var s = md.GetStream(doc)) s.CopyTo(ms);
+        var packet = Encoding.UTF8.GetString(ms.ToArray());
+        Assert.Contains("Annual report", packet);
+        Assert.Contains("<rdf:li>Cy</rdf:li>", packet);
+        Assert.Contains("1.7", packet);
+        Assert.NotNull(md.GetXmlDocument(doc).DocumentElement);
+    }
+
     [Fact]
     public void ReadsMixedLengthCodesCidRangesAndTheBaseCMap()
     {

@@ -53,6 +53,11 @@ namespace GrapeCity.Documents.Pdf
 
         public bool Linearized { get; private set; }
 
+        /// <summary>
+        /// The PDF/A conformance the document claims in its metadata; none unless set.
+        /// </summary>
+        public PdfAConformanceLevel ConformanceLevel { get; set; }
+
         public DocumentInfo DocumentInfo => _documentInfo;
 
         /// <summary>

@@ -390,9 +390,15 @@ namespace GrapeCity.Documents.Pdf.Spec
         /// <summary>
         /// The stream's data, decoded through its filters.
         /// </summary>
+        /// <summary>
+        /// Which of the security handler's stream methods decrypts the data (the document's metadata may be left
+        /// unencrypted).
+        /// </summary>
+        public Security.EncryptionStreamType EncryptionStreamType { get; set; } = Security.EncryptionStreamType.Default;
+
         public PdfMemoryStream GetStream(bool decode = true)
         {
-            return _doc.Parser.GetObjectStream(this, Security.EncryptionStreamType.Default, decode);
+            return _doc.Parser.GetObjectStream(this, EncryptionStreamType, decode);
         }
 
         IPdfStream IPdfStreamProvider.GetPdfStream() => GetStream(false);
