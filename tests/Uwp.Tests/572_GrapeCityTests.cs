@@ -796,6 +796,28 @@ public class PdfReaderTests
         Assert.NotNull(md.GetXmlDocument(doc).DocumentElement);
     }
 
+    // The page labels a viewer shows for the pages (the catalog's PageLabels number tree, here split over two leaves):
+    // roman front matter, arabic body, an appendix lettered from its start number with a prefix, a prefix alone.
+    [Fact]
+    public void LabelsThePagesFromThePageLabelsTree()
+    {
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /Kids [5 0 R 6 0 R] >>",
+            "<< /Limits [0 3] /Nums [0 << /S /r >> 3 << /S /D >>] >>",
+            "<< /Limits [5 9] /Nums [5 << /S /A /P (App-) /St 26 >> 9 << /P (Cover) >>] >>",
+        };
+        bodies[0] = "<< /Type /Catalog /Pages 2 0 R /PageLabels 4 0 R >>";
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+
+        var labels = Enumerable.Range(0, 11).Select(i => doc.PageLabelingRangesInt.GetRange(i).GetPageLabel(i));
+        Assert.Equal(new[] { "i", "ii", "iii", "1", "2", "App-Z", "App-AA", "App-BB", "App-CC", "Cover", "Cover" }, labels);
+        Assert.Equal(3, doc.PageLabelingRangesInt.GetRange(4).PageIndex);
+
+        // Without page labels a page has no range (its label is then its number).
+        Assert.Null(Load(BuildPdf("1.7", "", 0, Catalog)).PageLabelingRangesInt.GetRange(0));
+    }
+
     [Fact]
     public void ReadsMixedLengthCodesCidRangesAndTheBaseCMap()
     {

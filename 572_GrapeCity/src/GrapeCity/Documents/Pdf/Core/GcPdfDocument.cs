@@ -1,6 +1,6 @@
 // The PDF document as the library's reader and the document source (C1.Xaml.Document.TorveRexDocumentSource)
 // use it: loaded from a stream (with a password for encrypted files), its parser, security, file id, document
-// information and version. Written from its callers; only the members they use.
+// information and version, the page labels. Written from its callers; only the members they use.
 using System;
 using System.IO;
 using GrapeCity.Documents.Pdf.Parser;
@@ -78,6 +78,11 @@ namespace GrapeCity.Documents.Pdf
         public Structure.MarkInfo MarkInfo { get; } = new Structure.MarkInfo();
 
         /// <summary>
+        /// The page labeling ranges (the catalog's PageLabels) that the pages' labels come from.
+        /// </summary>
+        internal PageLabelingRangeCollection PageLabelingRangesInt { get; } = new PageLabelingRangeCollection();
+
+        /// <summary>
         /// Reads the document's structure: header, cross-reference sections (tables and streams), trailer, the
         /// encryption dictionary (the password opens it), the catalog and the document information. Objects are
         /// read from the stream when they are asked for, so the stream must stay open while the document is used.
@@ -101,6 +106,7 @@ namespace GrapeCity.Documents.Pdf
             MarkInfo.Reset();
             if (root != null && root.TryGetDict("MarkInfo", out var markInfo))
                 MarkInfo.Read(markInfo);
+            PageLabelingRangesInt.Read(root != null && root.TryGetDict("PageLabels", out var pageLabels) ? pageLabels : null);
             OptionalContent = new Layers.OptionalContentProperties(this);
             if (root != null && root.TryGetDict("OCProperties", out var ocProperties))
                 OptionalContent.Read(_parser, ocProperties);
