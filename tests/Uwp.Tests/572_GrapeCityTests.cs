@@ -1469,3 +1469,66 @@ public class CffTableTests
         Assert.Throws<InvalidOperationException>(() => new GrapeCity.Documents.Text.CffTable(new byte[] { 0, 0, 0, 0 }));
     }
 }
+
+// The imaging library's bitmaps (GrapeCity.Documents.Imaging), as the PDF images decode into them: a bilevel scan
+// and a greyscale mask turned into 32-bit pixels, a bitmap copied, and the resize maps that scale one.
+public class BitmapTests
+{
+    [Fact]
+    public void TurnsBilevelAndGreyscaleImagesIntoColourPixels()
+    {
+        // 10 x 2 pixels, rows padded to whole bytes, the high bit first: row 0 = 1010000011, row 1 = 0.
+        var bits = new byte[] { 0xA0, 0xC0, 0x00, 0x00 };
+        using var bilevel = new GrapeCity.Documents.Imaging.BilevelBitmap(bits, 10, 2, whiteIsZero: false, dpiX: 300, dpiY: 300);
+        using (var bmp = bilevel.ToGcBitmap())
+        {
+            Assert.Equal((10, 2, 300f), (bmp.PixelWidth, bmp.PixelHeight, bmp.DpiX));
+            Assert.Equal(new uint[] { 0xFFFFFFFF, 0xFF000000, 0xFFFFFFFF, 0xFF000000 }, new[] { bmp[0, 0], bmp[1, 0], bmp[2, 0], bmp[3, 0] });
+            Assert.Equal((0xFFFFFFFFu, 0xFFFFFFFFu, 0xFF000000u), (bmp[8, 0], bmp[9, 0], bmp[9, 1]));
+        }
+        // The bit order flipped: each pixel keeps its value; inverted: every pixel flips.
+        bilevel.LowerBitsFirst = true;
+        Assert.Equal(0x05, bits[0]);
+        Assert.True(bilevel[0, 0] && !bilevel[1, 0] && bilevel[9, 0]);
+        bilevel.InvertColors();
+        Assert.True(!bilevel[0, 0] && bilevel[1, 0] && bilevel[5, 1]);
+        bilevel.Clear(false, new System.Drawing.Rectangle(1, 0, 3, 2));
+        Assert.True(!bilevel[1, 0] && !bilevel[3, 1] && bilevel[4, 1]);
+
+        // A greyscale transparency mask: each byte is the alpha of black.
+        var grey = new byte[] { 0, 128, 255, 64 };
+        using var mask = new GrapeCity.Documents.Imaging.GrayscaleBitmap(grey, 2, 2, transparencyMask: true);
+        using (var bmp = mask.ToGcBitmap())
+            Assert.Equal(new uint[] { 0x00000000, 0x80000000, 0xFF000000, 0x40000000 }, new[] { bmp[0, 0], bmp[1, 0], bmp[0, 1], bmp[1, 1] });
+        using var inverted = new GrapeCity.Documents.Imaging.GrayscaleBitmap(grey, 2, 2, whiteIsZero: true);
+        using (var bmp = inverted.ToGcBitmap())
+            Assert.Equal(0xFFFFFFFFu, bmp[0, 0]);
+    }
+
+    [Fact]
+    public unsafe void CopiesAndResizesABitmap()
+    {
+        // 4 x 2 opaque: columns 0..3 are 0, 40, 80, 120 grey (a linear ramp).
+        var pixels = new uint[8];
+        for (int y = 0; y < 2; y++)
+            for (int x = 0; x < 4; x++)
+                pixels[y * 4 + x] = 0xFF000000u | (uint)(x * 40) * 0x010101u;
+        using var src = new GrapeCity.Documents.Imaging.GcBitmap(pixels, 4, 2, true, dpiX: 72, dpiY: 72);
+        using var copy = new GrapeCity.Documents.Imaging.GcBitmap();
+        ((GrapeCity.Documents.Drawing.IImage)src).ToGcBitmap(copy);
+        Assert.Equal((4, 2, 72f, 0xFF282828u), (copy.PixelWidth, copy.PixelHeight, copy.DpiX, copy[1, 1]));
+        copy[1, 1] = 0;
+        Assert.Equal(0xFF282828u, src[1, 1]);
+
+        // Halved by the box filter: each pixel averages two columns.
+        var down = new GrapeCity.Documents.Imaging.DownscaleOpaqueResizeMap(src.DataPtr, 4, 4, 2, 2, 1);
+        Assert.Equal((0xFF141414u, 0xFF646464u), (down.GetColor(0, 0), down.GetColor(1, 0)));
+        // Half-transparent pixels count by their alpha: the colour is the opaque one's.
+        var two = new uint[] { 0xFFFF0000, 0x000000FF };
+        fixed (uint* p = two)
+            Assert.Equal(0x80FF0000u, new GrapeCity.Documents.Imaging.DownscaleAlphaResizeMap(p, 2, 2, 1, 1, 1).GetColor(0, 0));
+        // Cubic interpolation keeps a linear ramp linear: doubled, samples 3 and 4 fall at columns 1.25 and 1.75.
+        var cubic = new GrapeCity.Documents.Imaging.CubicOpaqueResizeMap(src.DataPtr, 4, 4, 2, 8, 2);
+        Assert.Equal(new uint[] { 50, 70 }, new[] { 3, 4 }.Select(x => cubic.GetColor(x, 0) & 0xFF));
+    }
+}

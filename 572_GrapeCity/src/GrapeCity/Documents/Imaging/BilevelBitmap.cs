@@ -5,7 +5,6 @@ using GrapeCity.Documents.Drawing;
 using System.Threading;
 using System.ComponentModel;
 using System.Drawing; // only for Rectangle
-using GrapeCity.Documents.Imaging.Systems;
 using System.Runtime.CompilerServices;
 
 namespace GrapeCity.Documents.Imaging

@@ -3,11 +3,9 @@ using System.Runtime.InteropServices;
 using GrapeCity.Documents.Drawing;
 using System.IO.MemoryMappedFiles;
 using System.IO;
-using GrapeCity.Documents.Imaging.Systems;
 using System.Threading;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using GrapeCity.Documents.Imaging.Codecs;
 
 using Windows.Storage;
 using Windows.Storage.Pickers;

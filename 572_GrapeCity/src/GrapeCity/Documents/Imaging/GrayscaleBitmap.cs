@@ -6,12 +6,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using GrapeCity.Documents.Drawing;
 using GrapeCity.Documents.Imaging.Localization;
-using GrapeCity.Documents.Imaging.Palettized;
-using GrapeCity.Documents.Imaging.Util;
-using EventHandler = GrapeCity.Documents.Drawing.EventHandler;
 using Math = System.Math;
-using TextInfo = GrapeCity.Documents.Drawing.TextInfo;
-using GrapeCity.Documents.Imaging.Jbig2.IO;
 using System.Threading;
 using GrapeCity.Documents.Common;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
 using GsBitmap = GrapeCity.Documents.Imaging.GcBitmap;
-using EventHandler = GrapeCity.Documents.Drawing.EventHandler;
 using GrapeCity.Documents.Common;
 
 namespace GrapeCity.Documents.Imaging
