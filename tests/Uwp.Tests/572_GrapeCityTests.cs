@@ -1519,6 +1519,15 @@ public class BitmapTests
         Assert.Equal((4, 2, 72f, 0xFF282828u), (copy.PixelWidth, copy.PixelHeight, copy.DpiX, copy[1, 1]));
         copy[1, 1] = 0;
         Assert.Equal(0xFF282828u, src[1, 1]);
+        // A large image can keep its pixels in a temporary file: a new one is cleared, it takes a copy, and its
+        // file goes with it.
+        using (var paged = new GrapeCity.Documents.Imaging.GcBitmap(4, 2, true, storeInTempFile: true))
+        {
+            Assert.True(paged.StoreInTempFile);
+            Assert.Equal(0xFF000000u, paged[3, 1]);
+            ((GrapeCity.Documents.Drawing.IImage)src).ToGcBitmap(paged);
+            Assert.Equal(0xFF787878u, paged[3, 1]);
+        }
 
         // Halved by the box filter: each pixel averages two columns.
         var down = new GrapeCity.Documents.Imaging.DownscaleOpaqueResizeMap(src.DataPtr, 4, 4, 2, 2, 1);
