@@ -1,7 +1,8 @@
 // Small types of the PDF model that the page, the font descriptor, the graphics state parameters and the annotations
 // name: the font descriptor's flags, the annotations' tab order, the page's transition, the dash pattern of an
-// ExtGState, the stamp and icon names. Written from their callers (Page.cs, Text/Text.Fonts11.cs,
-// Graphics/GraphicsStateParams.cs, Parser/ContentStreamProcessor.cs, Annotations/*).
+// ExtGState, the XObject interface, the stamp and icon names. Written from their callers (Page.cs,
+// Text/Text.Fonts11.cs, Graphics/GraphicsStateParams.cs, Graphics/ResourceParsers.cs, Parser/ContentStreamProcessor.cs,
+// Annotations/*).
 using System;
 using GrapeCity.Documents.Pdf.Parser;
 using GrapeCity.Documents.Pdf.Spec;
@@ -62,6 +63,14 @@ namespace GrapeCity.Documents.Pdf
 
 namespace GrapeCity.Documents.Pdf.Graphics
 {
+    /// <summary>
+    /// An external object of a resource dictionary (an image or a form): what the XObject parser makes; the
+    /// content stream processor tells the kinds apart by their classes.
+    /// </summary>
+    internal interface IXObject : IPdfIndirectSerializableObject
+    {
+    }
+
     /// <summary>
     /// A line dash pattern as an ExtGState's D entry gives it: [dashArray dashPhase].
     /// </summary>
