@@ -494,7 +494,7 @@ public class PdfReaderTests
         var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
         GrapeCity.Documents.Pdf.Functions.Function Fn(int id) =>
             GrapeCity.Documents.Pdf.Functions.Function.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Functions.Function>(
-                doc.Parser, new GrapeCity.Documents.Pdf.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
+                doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
 
         var sumDiff = Fn(4);
         Assert.Equal(GrapeCity.Documents.Pdf.Functions.FunctionType.PostScriptCalculator, sumDiff.GetFunctionType());
@@ -552,7 +552,7 @@ public class PdfReaderTests
         var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
         GrapeCity.Documents.Pdf.Actions.ActionBase Action(int id) =>
             GrapeCity.Documents.Pdf.Actions.ActionBase.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Actions.ActionBase>(
-                doc.Parser, new GrapeCity.Documents.Pdf.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
+                doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(id, 0), doc));
 
         var uri = Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionURI>(Action(4));
         Assert.Equal("https://example.org/a", uri.URI);
@@ -587,10 +587,10 @@ public class PdfReaderTests
         Assert.True(GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(parser.CatalogObject, "FDF", out var body));
         Assert.Equal("form.pdf", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(body, "F", (string)null));
         // The catalog's and the field's own references are replaced by their objects; the nested array keeps its one.
-        var field = (GrapeCity.Documents.Pdf.PdfDict)parser.CatalogObject.Value["Info"];
+        var field = (GrapeCity.Documents.Pdf.Spec.PdfDict)parser.CatalogObject.Value["Info"];
         Assert.Equal("Jane", GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.GetString(field, "V", (string)null));
-        Assert.IsType<GrapeCity.Documents.Pdf.PdfDict>(field["Kids"]);
-        Assert.IsType<GrapeCity.Documents.Pdf.PdfRef>(((GrapeCity.Documents.Pdf.PdfArray)body.Value["Fields"])[0]);
+        Assert.IsType<GrapeCity.Documents.Pdf.Spec.PdfDict>(field["Kids"]);
+        Assert.IsType<GrapeCity.Documents.Pdf.Spec.PdfRef>(((GrapeCity.Documents.Pdf.Spec.PdfArray)body.Value["Fields"])[0]);
 
         var typed = Encoding.Latin1.GetBytes("%FDF-1.2\n1 0 obj\n<< /Type /Catalog /FDF << >> >>\nendobj\n%%EOF\n");
         var byType = new GrapeCity.Documents.Pdf.Parser.FdfParser(new System.IO.MemoryStream(typed));
@@ -599,6 +599,266 @@ public class PdfReaderTests
 
         var none = new GrapeCity.Documents.Pdf.Parser.FdfParser(new System.IO.MemoryStream(Encoding.Latin1.GetBytes("%FDF-1.2\n1 0 obj\n[1 2]\nendobj\n")));
         Assert.Throws<GrapeCity.Documents.Pdf.Parser.FdfParserException>(() => none.Parse());
+    }
+
+    static string Stream(string data) => $"<< /Length {data.Length} >>\nstream\n{data}\nendstream";
+
+    /// <summary>
+    /// Decodes a string shown in a Type 0 font as the font does: codes read through its Encoding CMap, each code's
+    /// text from its ToUnicode CMap.
+    /// </summary>
+    static string ShowText(GrapeCity.Documents.Pdf.Text.CMap.CMapBase encoding, GrapeCity.Documents.Pdf.Text.CMap.CMapBase toUnicode,
+        GrapeCity.Documents.Pdf.Spec.PdfString shown, List<uint> cids = null)
+    {
+        var sb = new StringBuilder();
+        int p = 0;
+        while (encoding.ReadPdfCode(shown, ref p, out uint code))
+        {
+            if (cids != null && encoding.TryGetCID(code, out uint cid)) cids.Add(cid);
+            sb.Append(toUnicode.TryGetUnicode(code, out var text) ? text : "?");
+        }
+        return sb.ToString();
+    }
+
+    [Fact]
+    public void ReadsTheTextOfAType0FontThroughItsCMaps()
+    {
+        // A page showing "Hello, world" in a Type 0 font with Identity-H codes and a ToUnicode map (bfchar and both
+        // bfrange forms), as a PDF writer embeds a font subset.
+        const string toUnicode =
+            "/CIDInit /ProcSet findresource begin 12 dict begin begincmap\n" +
+            "/CIDSystemInfo << /Registry (Adobe) /Ordering (UCS) /Supplement 0 >> def\n" +
+            "/CMapName /Adobe-Identity-UCS def /CMapType 2 def\n" +
+            "1 begincodespacerange <0000> <FFFF> endcodespacerange\n" +
+            "3 beginbfchar <0001> <0048> <0005> <002C> <0006> <0020> endbfchar\n" +
+            "2 beginbfrange <0002> <0004> <0063> <0007> <000B> [<0077> <006F> <0072> <006C> <0064>] endbfrange\n" +
+            "endcmap CMapName currentdict /CMap defineresource pop end end";
+        var bodies = new List<object>
+        {
+            "<< /Type /Catalog /Pages 2 0 R >>",
+            "<< /Type /Pages /Kids [3 0 R] /Count 1 /MediaBox [0 0 612 792] >>",
+            "<< /Type /Page /Parent 2 0 R /Resources << /Font << /F1 4 0 R >> >> /Contents 6 0 R >>",
+            "<< /Type /Font /Subtype /Type0 /BaseFont /ABCDEF+Sans /Encoding /Identity-H /ToUnicode 5 0 R >>",
+            Stream(toUnicode),
+            Stream("BT /F1 12 Tf 72 720 Td <00010004000A000A000800050006000700080009000A0003> Tj ET"),
+        };
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+
+        var page = GrapeCity.Documents.Pdf.Spec.IPdfArrayHolderExt.GetDict((GrapeCity.Documents.Pdf.Spec.IPdfArrayHolder)doc.PagesDict.Value["Kids"], 0);
+        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(page, "Resources", out var resources);
+        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(resources, "Font", out var fonts);
+        GrapeCity.Documents.Pdf.Spec.IPdfDictHolderExt.TryGetDict(fonts, "F1", out var font);
+        var parser = GrapeCity.Documents.Pdf.Text.CMap.CMapBase.Parser.Instance;
+        var encoding = parser.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, font.Value["Encoding"]);
+        var unicode = parser.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, font.Value["ToUnicode"]);
+        Assert.Equal("Identity-H", encoding.Name);
+        Assert.Equal(0, encoding.WMode);
+        Assert.Equal("Adobe-Identity-UCS", unicode.Name);
+        Assert.Equal("UCS", unicode.CIDSystemInfo.Ordering);
+
+        // The shown string, from the page's content stream.
+        ((GrapeCity.Documents.Pdf.Spec.PdfRef)page.Value["Contents"]).TryGetReferencedObj(out var contentObj);
+        var content = (GrapeCity.Documents.Pdf.Spec.PdfStreamObject)contentObj;
+        var data = Encoding.ASCII.GetString(content.GetStream().ToArray());
+        var hex = data.Substring(data.IndexOf('<') + 1, data.IndexOf('>') - data.IndexOf('<') - 1);
+        var shown = new GrapeCity.Documents.Pdf.Spec.PdfString(Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)));
+        var cids = new List<uint>();
+        Assert.Equal("Hello, world", ShowText(encoding, unicode, shown, cids));
+        // Identity-H: each two-byte code is its CID.
+        Assert.Equal(new uint[] { 1, 4, 10, 10, 8, 5, 6, 7, 8, 9, 10, 3 }, cids);
+        // The same stream object parses to the same CMap.
+        Assert.Same(unicode, parser.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, font.Value["ToUnicode"]));
+    }
+
+    // A TrueType font program embedded in a file (FontFile2, compressed), as a PDF writer embeds a subset: read
+    // back as the text engine's font, its glyphs and advances found as the PDF TrueType font finds them.
+    [Fact]
+    public void ReadsAnEmbeddedTrueTypeFontProgram()
+    {
+        var sans = GrapeCity.Documents.Text.Font.FromFile("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf");
+        var program = new GrapeCity.Documents.Text.FontWriter().CharsToArray(sans, new HashSet<int> { 'H', 'i' });
+        var packed = Deflate(program);
+        var body = new System.IO.MemoryStream();
+        var head = Encoding.ASCII.GetBytes($"<< /Length {packed.Length} /Length1 {program.Length} /Filter /FlateDecode >>\nstream\n");
+        body.Write(head, 0, head.Length);
+        body.Write(packed, 0, packed.Length);
+        var tail = Encoding.ASCII.GetBytes("\nendstream");
+        body.Write(tail, 0, tail.Length);
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /Type /FontDescriptor /FontName /ABCDEF+DejaVuSans /Flags 32 /FontFile2 5 0 R >>",
+            body.ToArray(),
+            Stream("not a font") .Replace("<< /Length", "<< /Subtype /OpenType /Length"),
+        };
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+        var parser = GrapeCity.Documents.Pdf.Text.EmbeddedFontProgram.Parser.Instance;
+
+        var ff = parser.Parse<GrapeCity.Documents.Pdf.Text.EmbeddedFontProgram>(doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(5, 0), doc));
+        // FontFile2 holds a TrueType program.
+        ff.ProgramType = GrapeCity.Documents.Pdf.Text.EmbeddedFontProgramType.TrueType;
+        var font = ff.GetNativeFont();
+        var tables = font.CreateFontTables(GrapeCity.Documents.Text.TableTag.hmtx, GrapeCity.Documents.Text.TableTag.cmap, GrapeCity.Documents.Text.TableTag.glyf);
+        Assert.Equal("DejaVu Sans", font.FontFamilyName);
+        Assert.Equal(sans.GetGlyphId('H'), tables.MapChar('H'));
+        Assert.Equal(1540, tables.GetGlyphWidth(tables.MapChar('H')));
+        Assert.NotNull(tables.Glyf.Glyphs[tables.MapChar('i')]);
+        // Glyphs outside the subset are kept as empty glyphs.
+        Assert.Null(tables.Glyf.Glyphs[sans.GetGlyphId('Z')]);
+
+        // FontFile3 names its kind; a program that is no TrueType or OpenType data is refused.
+        var ff3 = parser.Parse<GrapeCity.Documents.Pdf.Text.EmbeddedFontProgram>(doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(6, 0), doc));
+        Assert.Equal(GrapeCity.Documents.Pdf.Text.EmbeddedFontProgramType.OpenType, ff3.Type);
+        Assert.ThrowsAny<Exception>(() => ff3.GetNativeFont());
+        ff3.ProgramType = GrapeCity.Documents.Pdf.Text.EmbeddedFontProgramType.Type1C;
+        Assert.Null(ff3.GetNativeFont());
+    }
+
+    static string Decode(GrapeCity.Documents.Pdf.Text.Encodings.Encoding enc, params int[] codes) =>
+        string.Concat(codes.Select(c => enc.TryGetUnicode((uint)c, out var t) ? t : "?"));
+
+    // A simple font's encoding as a PDF writer gives it: a base encoding with Differences, read as the font reads
+    // it to give the text of the codes a page shows.
+    [Fact]
+    public void ReadsASimpleFontsEncodingWithItsDifferences()
+    {
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding 5 0 R >>",
+            "<< /Type /Encoding /BaseEncoding /WinAnsiEncoding /Differences [ 129 /f_i 200 /uni0416 /u1F600 /a.sc /.notdef /uni00e9 ] >>",
+        };
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+        var parser = GrapeCity.Documents.Pdf.Text.Encodings.Encoding.Parser.Instance;
+        var font = GrapeCity.Documents.Pdf.Spec.IPdfArrayHolderExt.GetDict(new GrapeCity.Documents.Pdf.Spec.PdfArray { new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(4, 0), doc) }, 0);
+        var enc = parser.Parse<GrapeCity.Documents.Pdf.Text.Encodings.Encoding>(doc.Parser, font.Value["Encoding"]);
+
+        // "Café € fi Ж 😀 a": WinAnsi codes, then the differences (a ligature, uniXXXX, uXXXXX, a suffixed name).
+        Assert.Equal("Caf\u00e9 \u20ac fi \u0416 \U0001F600 a", Decode(enc, 'C', 'a', 'f', 0xE9, ' ', 0x80, ' ', 129, ' ', 200, ' ', 201, ' ', 202));
+        Assert.Equal(("f_i", (byte)129), (enc.CodeToGlyphName[129], enc.GlyphNameToCode["f_i"]));
+        // .notdef and a uni name in lower case give no text; the base encoding stays as it was.
+        Assert.Equal("??", Decode(enc, 203, 204));
+        Assert.False(GrapeCity.Documents.Pdf.Text.Encodings.WinAnsiEncoding.Instance.TryGetUnicode(129, out _));
+    }
+
+    [Fact]
+    public void ReadsThePredefinedEncodings()
+    {
+        var doc = Load(BuildPdf("1.7", "", 0, Catalog));
+        var parser = GrapeCity.Documents.Pdf.Text.Encodings.Encoding.Parser.Instance;
+        GrapeCity.Documents.Pdf.Text.Encodings.Encoding Parse(object v) => parser.Parse<GrapeCity.Documents.Pdf.Text.Encodings.Encoding>(doc.Parser, v);
+
+        // The same quote at different codes: Mac OS Roman, the standard encoding and WinAnsi.
+        Assert.Equal("\u2019\u00e9", Decode(Parse("MacRomanEncoding"), 0xD5, 0x8E));
+        Assert.Equal("\u2019\u2018", Decode(Parse("WinAnsiEncoding"), 0x92, 0x91));
+        // A dictionary without a base encoding lies over the standard encoding: ' and ` are the curly quotes.
+        var standard = Parse(new GrapeCity.Documents.Pdf.Spec.PdfDict { ["Type"] = "Encoding" });
+        Assert.Equal("\u2019\u2018A", Decode(standard, 0x27, 0x60, 0x41));
+        Assert.Null(Parse("NoSuchEncoding"));
+    }
+
+    // The document's XMP metadata (the catalog's /Metadata stream) read into its properties, then changed and made
+    // into a new XMP packet that reads back the same.
+    [Fact]
+    public void ReadsAndRewritesTheXmpMetadata()
+    {
+        const string xmp =
+            "<?xpacket begin='' id='W5M0MpCehiHzreSzNTczkc9d'?><x:xmpmeta xmlns:x='adobe:ns:meta/'>" +
+            "<rdf:RDF xmlns:rdf='http://www.w3.org/1999/02/22-rdf-syntax-ns#'>" +
+            "<rdf:Description rdf:about='' xmlns:dc='http://purl.org/dc/elements/1.1/' xmlns:xmp='http://ns.adobe.com/xap/1.0/'" +
+            " xmlns:pdf='http://ns.adobe.com/pdf/1.3/' xmlns:pdfaid='http://www.aiim.org/pdfa/ns/id/'>" +
+            "<dc:title><rdf:Alt><rdf:li xml:lang='x-default'>Quarterly report</rdf:li></rdf:Alt></dc:title>" +
+            "<dc:creator><rdf:Seq><rdf:li>Ann</rdf:li><rdf:li>Bob</rdf:li></rdf:Seq></dc:creator>" +
+            "<dc:subject><rdf:Bag><rdf:li>sales</rdf:li></rdf:Bag></dc:subject>" +
+            "<xmp:CreateDate>2024-01-31T12:00:00Z</xmp:CreateDate><pdf:Producer>Writer 1.0</pdf:Producer>" +
+            "<pdfaid:part>2</pdfaid:part><pdfaid:conformance>B</pdfaid:conformance>" +
+            "</rdf:Description></rdf:RDF></x:xmpmeta><?xpacket end='w'?>";
+        var bodies = new List<object>(Catalog) { Stream(xmp).Replace("<< /Length", "<< /Type /Metadata /Subtype /XML /Length") };
+        bodies[0] = "<< /Type /Catalog /Pages 2 0 R /Metadata 4 0 R >>";
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+        var parser = GrapeCity.Documents.Pdf.Metadata.Parser.Instance;
+        var md = parser.Parse<GrapeCity.Documents.Pdf.Metadata>(doc.Parser, doc.Root.Value["Metadata"]);
+
+        Assert.Equal("Quarterly report", md.Title);
+        Assert.Equal(new[] { "Ann", "Bob" }, md.Creators);
+        Assert.Equal(new[] { "sales" }, md.Keywords);
+        Assert.Equal("Writer 1.0", md.Producer);
+        Assert.Equal(GrapeCity.Documents.Pdf.PdfAConformanceLevel.PdfA2b, md.PdfA);
+        Assert.Equal(new DateTime(2024, 1, 31, 12, 0, 0, DateTimeKind.Utc), md.CreateDate.Value.ToUniversalTime());
+
+        // Changed: a new packet is made from the properties and reads back.
+        md.Title = "Annual report";
+        md.Creators.Add("Cy");
+        var ms = new System.IO.MemoryStream();
+        using (var s = md.GetStream(doc)) s.CopyTo(ms);
+        var packet = Encoding.UTF8.GetString(ms.ToArray());
+        Assert.Contains("Annual report", packet);
+        Assert.Contains("<rdf:li>Cy</rdf:li>", packet);
+        Assert.Contains("1.7", packet);
+        Assert.NotNull(md.GetXmlDocument(doc).DocumentElement);
+    }
+
+    // The page labels a viewer shows for the pages (the catalog's PageLabels number tree, here split over two leaves):
+    // roman front matter, arabic body, an appendix lettered from its start number with a prefix, a prefix alone.
+    [Fact]
+    public void LabelsThePagesFromThePageLabelsTree()
+    {
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /Kids [5 0 R 6 0 R] >>",
+            "<< /Limits [0 3] /Nums [0 << /S /r >> 3 << /S /D >>] >>",
+            "<< /Limits [5 9] /Nums [5 << /S /A /P (App-) /St 26 >> 9 << /P (Cover) >>] >>",
+        };
+        bodies[0] = "<< /Type /Catalog /Pages 2 0 R /PageLabels 4 0 R >>";
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+
+        var labels = Enumerable.Range(0, 11).Select(i => doc.PageLabelingRangesInt.GetRange(i).GetPageLabel(i));
+        Assert.Equal(new[] { "i", "ii", "iii", "1", "2", "App-Z", "App-AA", "App-BB", "App-CC", "Cover", "Cover" }, labels);
+        Assert.Equal(3, doc.PageLabelingRangesInt.GetRange(4).PageIndex);
+
+        // Without page labels a page has no range (its label is then its number).
+        Assert.Null(Load(BuildPdf("1.7", "", 0, Catalog)).PageLabelingRangesInt.GetRange(0));
+    }
+
+    [Fact]
+    public void ReadsMixedLengthCodesCidRangesAndTheBaseCMap()
+    {
+        // Codes of one byte (00-80) and two bytes (8140-9FFC) as in a Shift-JIS CMap, CIDs from ranges and single
+        // codes, the writing mode, and usecmap handing codes it lacks to the base CMap.
+        const string program =
+            "/CIDSystemInfo 3 dict dup begin /Registry (Adobe) def /Ordering (Japan1) def /Supplement 2 def end def\n" +
+            "/CMapName /Test-V def /WMode 1 def /Identity-H usecmap\n" +
+            "2 begincodespacerange <00> <80> <8140> <9FFC> endcodespacerange\n" +
+            "2 begincidrange <20> <7e> 231 <8140> <817e> 633 endcidrange\n" +
+            "1 begincidchar <8150> 9000 endcidchar\n" +
+            "1 beginbfchar <41> /A endbfchar % a glyph name, no text\n";
+        var bodies = new List<object>(Catalog) { Stream(program) };
+        var doc = Load(BuildPdf("1.7", "", 0, bodies.ToArray()));
+        var cmap = GrapeCity.Documents.Pdf.Text.CMap.CMapBase.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(
+            doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(4, 0), doc));
+
+        Assert.Equal("Test-V", cmap.Name);
+        Assert.Equal(1, cmap.WMode);
+        Assert.Equal(("Adobe", "Japan1"), (cmap.CIDSystemInfo.Registry, cmap.CIDSystemInfo.Ordering));
+        var s = new GrapeCity.Documents.Pdf.Spec.PdfString(new byte[] { 0x41, 0x81, 0x41, 0x81, 0x50, 0xA0, 0x01 });
+        int p = 0;
+        var codes = new List<(uint code, int length)>();
+        while (true)
+        {
+            int at = p;
+            if (!cmap.ReadPdfCode(s, ref p, out uint code)) break;
+            codes.Add((code, p - at));
+        }
+        // A byte outside every range takes the shortest code length.
+        Assert.Equal(new[] { (0x41u, 1), (0x8141u, 2), (0x8150u, 2), (0xA0u, 1), (0x01u, 1) }, codes);
+        Assert.True(cmap.TryGetCID(0x41, out var cid)); Assert.Equal(231u + 0x21, cid);
+        Assert.True(cmap.TryGetCID(0x8141, out cid)); Assert.Equal(634u, cid);
+        Assert.True(cmap.TryGetCID(0x8150, out cid)); Assert.Equal(9000u, cid);
+        // Not mapped here: the base CMap (Identity) gives the code itself.
+        Assert.True(cmap.TryGetCID(0x9000, out cid)); Assert.Equal(0x9000u, cid);
+        Assert.False(cmap.TryGetUnicode(0x41, out _));
+        // A CMap named but not shipped stands as an unknown CMap with no mappings.
+        var named = GrapeCity.Documents.Pdf.Text.CMap.CMapBase.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Text.CMap.CMapBase>(doc.Parser, "90ms-RKSJ-H");
+        Assert.IsType<GrapeCity.Documents.Pdf.Text.CMap.UnknownCMap>(named);
+        Assert.False(named.TryGetCID(0x41, out _));
     }
 }
 
@@ -1037,5 +1297,247 @@ public class EmbeddedBitmapTests
         Assert.False(table.Serialize(new GrapeCity.Documents.Text.FontWriter(), records, new HashSet<ushort> { 7 }));
         loc[65] = 9; // an index format that does not exist
         Assert.Throws<System.IO.InvalidDataException>(() => Read(loc, dat));
+    }
+}
+
+// The tables a PDF TrueType or Type 0 font loads from its font program (GrapeCity.Documents.Text.Font.CreateFontTables,
+// as the PDF fonts in Pdf/Text call it) to find a shown character's glyph and its advance, height and bounds; read
+// from Debian's DejaVu Sans (2048 units per em).
+public class FontTablesTests
+{
+    const string Sans = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
+    static readonly GrapeCity.Documents.Text.TableTag[] All =
+    {
+        GrapeCity.Documents.Text.TableTag.hmtx, GrapeCity.Documents.Text.TableTag.vmtx, GrapeCity.Documents.Text.TableTag.cmap,
+        GrapeCity.Documents.Text.TableTag.post, GrapeCity.Documents.Text.TableTag.glyf,
+    };
+
+    [Fact]
+    public void FindsAGlyphAndItsMetrics()
+    {
+        var font = GrapeCity.Documents.Text.Font.FromFile(Sans);
+        var tables = font.CreateFontTables(All);
+
+        // One glyph for 'H' through the Unicode map, the Macintosh Roman map and the glyph names.
+        ushort h = tables.MapChar('H');
+        Assert.Equal(43, h);
+        Assert.Equal(h, tables.Cmap.FindSubtable(3, 1).Map('H'));
+        Assert.Equal(h, tables.Cmap.FindSubtable(1, 0).Map(0x48));
+        Assert.True(tables.Post.TryGetGlyphIndex("H", out var byName));
+        Assert.Equal(h, byName);
+        // A name of the font's own (post format 2) and a name it lacks.
+        Assert.True(tables.Post.TryGetGlyphIndex("Euro", out var euro));
+        Assert.Equal(tables.MapChar(0x20AC), euro);
+        Assert.False(tables.Post.TryGetGlyphIndex("no-such-glyph", out _));
+        Assert.Null(tables.Cmap.FindSubtable(3, 0));
+
+        Assert.Equal(2048, font.UnitsPerEm);
+        Assert.Equal(1540, tables.GetGlyphWidth(h));
+        // No vertical metrics: a glyph is as high as the ascender to the descender.
+        Assert.Equal(1901 + 483, tables.GetGlyphHeight(h));
+        Assert.Equal(1901 * 1000f / 2048, font.AscentPdf, 3);
+        Assert.Equal(-483 * 1000f / 2048, font.DescentPdf, 3);
+        var g = tables.Glyf.Glyphs[h];
+        Assert.Equal((201, 0, 1339, 1493), ((int)g.XMin, (int)g.YMin, (int)g.XMax, (int)g.YMax));
+        // The space has an advance and no outline.
+        ushort space = tables.MapChar(' ');
+        Assert.Equal(651, tables.GetGlyphWidth(space));
+        Assert.Null(tables.Glyf.Glyphs[space]);
+        // A character the font does not map is the missing glyph.
+        Assert.Equal(0, tables.MapChar(0x10FFFD));
+    }
+
+    [Fact]
+    public void LoadsOnlyTheTablesAskedFor()
+    {
+        var font = GrapeCity.Documents.Text.Font.FromFile(Sans);
+        var tables = font.CreateFontTables(GrapeCity.Documents.Text.TableTag.cmap);
+
+        Assert.NotNull(tables.Cmap);
+        Assert.Null(tables.Glyf);
+        Assert.Null(tables.Post);
+        Assert.Equal(0, tables.GetGlyphWidth(tables.MapChar('H')));
+    }
+}
+
+// A compact font program (CFF, as a PDF embeds a Type 1 font in FontFile3 /Type1C) made here byte by byte: three
+// glyphs named through the standard strings and the font's own, a built-in encoding, a local subroutine and a hint
+// mask; read back through the PDF's embedded font program as the CFF table the PDF Type 1 font draws and measures with.
+public class CffTableTests
+{
+    static byte[] N(int v) =>
+        v >= -107 && v <= 107 ? new[] { (byte)(v + 139) } :
+        v >= 108 && v <= 1131 ? new[] { (byte)((v - 108) / 256 + 247), (byte)((v - 108) % 256) } :
+        v <= -108 && v >= -1131 ? new[] { (byte)((-v - 108) / 256 + 251), (byte)((-v - 108) % 256) } :
+        new byte[] { 28, (byte)(v >> 8), (byte)v };
+
+    static byte[] D(int v) => new byte[] { 29, (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
+
+    static byte[] Cat(params object[] parts) =>
+        parts.SelectMany(p => p is byte[] b ? b : p is int i ? new[] { (byte)i } : Encoding.ASCII.GetBytes((string)p)).ToArray();
+
+    static byte[] Index(params byte[][] items)
+    {
+        if (items.Length == 0) return new byte[] { 0, 0 };
+        var r = new List<byte> { (byte)(items.Length >> 8), (byte)items.Length, 2 };
+        int off = 1;
+        foreach (var it in items.Prepend(null)) { if (it != null) off += it.Length; r.Add((byte)(off >> 8)); r.Add((byte)off); }
+        foreach (var it in items) r.AddRange(it);
+        return r.ToArray();
+    }
+
+    internal static byte[] BuildCff(bool missingSubr = false)
+    {
+        var charStrings = Index(
+            Cat(14),                                                                    // .notdef
+            Cat(N(600), N(100), N(0), 21, N(700), N(400), N(-700), 7, 14),                // H: width, move, three lines
+            Cat(N(missingSubr ? -100 : -107), 10, 14),                                  // i: drawn by local subr 0
+            Cat(N(10), N(20), 18, N(30), N(40), 19, 0xFF, N(5), N(5), 21, N(10), N(0), 5, 14)); // hints, mask byte
+        var subrs = Index(Cat(N(50), N(0), 21, N(10), N(20), N(30), N(40), N(50), N(60), 8, 11));
+        var header = Cat(1, 0, 4, 1);
+        var names = Index(Cat("Test"));
+        var strings = Index(Cat("myglyph"));
+        var gsubrs = Index();
+        int topSize = 29;
+        int start = header.Length + names.Length + (2 + 1 + 2 * 2 + topSize) + strings.Length + gsubrs.Length;
+        var charset = Cat(0, 0, 41, 0, 74, 1, 135);                                     // H, i, SID 391
+        var encoding = Cat(0, 2, (int)'H', (int)'i');
+        int charsetAt = start, encodingAt = charsetAt + charset.Length, charStringsAt = encodingAt + encoding.Length;
+        int privateAt = charStringsAt + charStrings.Length;
+        var priv = Cat(D(500), 20, D(0), 21, D(18), 19);
+        var top = Cat(D(charsetAt), 15, D(encodingAt), 16, D(charStringsAt), 17, D(priv.Length), D(privateAt), 18);
+        Assert.Equal(topSize, top.Length);
+        return Cat(header, names, Index(top), strings, gsubrs, charset, encoding, charStrings, priv, subrs);
+    }
+
+    static string Outline(GrapeCity.Documents.Text.CffCommand[] commands) => string.Join(" ", commands.Select(c => c switch
+    {
+        GrapeCity.Documents.Text.CffMoveTo m => $"M{m.X},{m.Y}",
+        GrapeCity.Documents.Text.CffLineTo l => $"L{l.X},{l.Y}",
+        GrapeCity.Documents.Text.CffCurveTo k => $"C{k.X1},{k.Y1},{k.X2},{k.Y2},{k.X},{k.Y}",
+        _ => "?",
+    }));
+
+    [Fact]
+    public void ReadsTheGlyphsOfAnEmbeddedCompactFont()
+    {
+        var cff = BuildCff();
+        var ms = new System.IO.MemoryStream();
+        void W(string s) { var b = Encoding.ASCII.GetBytes(s); ms.Write(b, 0, b.Length); }
+        W("%PDF-1.7\n");
+        long o1 = ms.Position; W("1 0 obj\n<< /Type /Catalog /Pages 2 0 R >>\nendobj\n");
+        long o2 = ms.Position; W("2 0 obj\n<< /Type /Pages /Kids [] /Count 0 >>\nendobj\n");
+        long o3 = ms.Position; W($"3 0 obj\n<< /Subtype /Type1C /Length {cff.Length} >>\nstream\n"); ms.Write(cff, 0, cff.Length); W("\nendstream\nendobj\n");
+        long xref = ms.Position;
+        W($"xref\n0 4\n0000000000 65535 f\r\n{o1:D10} 00000 n\r\n{o2:D10} 00000 n\r\n{o3:D10} 00000 n\r\ntrailer\n<< /Size 4 /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+        var doc = new GrapeCity.Documents.Pdf.GcPdfDocument();
+        doc.Load(new System.IO.MemoryStream(ms.ToArray()));
+        var program = GrapeCity.Documents.Pdf.Text.EmbeddedFontProgram.Parser.Instance.Parse<GrapeCity.Documents.Pdf.Text.EmbeddedFontProgram>(
+            doc.Parser, new GrapeCity.Documents.Pdf.Spec.PdfRef(new GrapeCity.Documents.Pdf.PdfObjID(3, 0), doc));
+        var font = program.GetCffFontTable();
+
+        Assert.False(font.IsCIDFont);
+        Assert.Equal(0.001f, font.CharSpaceToEm);
+        Assert.Equal(4, font.CharStrings.Count);
+        // Glyph names from the standard strings and the font's own; codes through its built-in encoding.
+        Assert.True(font.TryGetGID("H", out var h)); Assert.Equal(1, h);
+        Assert.True(font.TryGetGID("i", out var i)); Assert.Equal(2, i);
+        Assert.True(font.TryGetGID("myglyph", out var my)); Assert.Equal(3, my);
+        Assert.True(font.TryGetGID(".notdef", out var notdef)); Assert.Equal(0, notdef);
+        Assert.False(font.TryGetGID("Z", out _));
+        Assert.Equal((1, 2, 0), (font.GetGid((byte)'H'), font.GetGid((byte)'i'), font.GetGid((byte)'A')));
+
+        var H = font.CharStrings[h];
+        Assert.Equal("M100,0 L100,700 L500,700 L500,0", Outline(H.GetCommands(font)));
+        Assert.Equal((100f, 0f, 500f, 700f), (H.XMin, H.YMin, H.XMax, H.YMax));
+        Assert.Equal(600, H.Width);
+        // Drawn by a local subroutine; no width given: the default width.
+        var I = font.CharStrings[i];
+        Assert.Equal("M50,0 C60,20,90,60,140,120", Outline(I.GetCommands(font)));
+        Assert.Equal((50f, 0f, 140f, 120f), (I.XMin, I.YMin, I.XMax, I.YMax));
+        Assert.Equal(500, I.Width);
+        // The hint mask's byte after hintmask is skipped, not read as a number.
+        Assert.Equal("M5,5 L15,5", Outline(font.CharStrings[my].GetCommands(font)));
+        Assert.Empty(font.CharStrings[0].GetCommands(font));
+    }
+
+    [Fact]
+    public void RefusesBrokenCompactFonts()
+    {
+        var font = new GrapeCity.Documents.Text.CffTable(BuildCff(missingSubr: true));
+        Assert.Throws<InvalidOperationException>(() => font.CharStrings[2].GetCommands(font));
+        Assert.Throws<InvalidOperationException>(() => new GrapeCity.Documents.Text.CffTable(new byte[] { 0, 0, 0, 0 }));
+    }
+}
+
+// The imaging library's bitmaps (GrapeCity.Documents.Imaging), as the PDF images decode into them: a bilevel scan
+// and a greyscale mask turned into 32-bit pixels, a bitmap copied, and the resize maps that scale one.
+public class BitmapTests
+{
+    [Fact]
+    public void TurnsBilevelAndGreyscaleImagesIntoColourPixels()
+    {
+        // 10 x 2 pixels, rows padded to whole bytes, the high bit first: row 0 = 1010000011, row 1 = 0.
+        var bits = new byte[] { 0xA0, 0xC0, 0x00, 0x00 };
+        using var bilevel = new GrapeCity.Documents.Imaging.BilevelBitmap(bits, 10, 2, whiteIsZero: false, dpiX: 300, dpiY: 300);
+        using (var bmp = bilevel.ToGcBitmap())
+        {
+            Assert.Equal((10, 2, 300f), (bmp.PixelWidth, bmp.PixelHeight, bmp.DpiX));
+            Assert.Equal(new uint[] { 0xFFFFFFFF, 0xFF000000, 0xFFFFFFFF, 0xFF000000 }, new[] { bmp[0, 0], bmp[1, 0], bmp[2, 0], bmp[3, 0] });
+            Assert.Equal((0xFFFFFFFFu, 0xFFFFFFFFu, 0xFF000000u), (bmp[8, 0], bmp[9, 0], bmp[9, 1]));
+        }
+        // The bit order flipped: each pixel keeps its value; inverted: every pixel flips.
+        bilevel.LowerBitsFirst = true;
+        Assert.Equal(0x05, bits[0]);
+        Assert.True(bilevel[0, 0] && !bilevel[1, 0] && bilevel[9, 0]);
+        bilevel.InvertColors();
+        Assert.True(!bilevel[0, 0] && bilevel[1, 0] && bilevel[5, 1]);
+        bilevel.Clear(false, new System.Drawing.Rectangle(1, 0, 3, 2));
+        Assert.True(!bilevel[1, 0] && !bilevel[3, 1] && bilevel[4, 1]);
+
+        // A greyscale transparency mask: each byte is the alpha of black.
+        var grey = new byte[] { 0, 128, 255, 64 };
+        using var mask = new GrapeCity.Documents.Imaging.GrayscaleBitmap(grey, 2, 2, transparencyMask: true);
+        using (var bmp = mask.ToGcBitmap())
+            Assert.Equal(new uint[] { 0x00000000, 0x80000000, 0xFF000000, 0x40000000 }, new[] { bmp[0, 0], bmp[1, 0], bmp[0, 1], bmp[1, 1] });
+        using var inverted = new GrapeCity.Documents.Imaging.GrayscaleBitmap(grey, 2, 2, whiteIsZero: true);
+        using (var bmp = inverted.ToGcBitmap())
+            Assert.Equal(0xFFFFFFFFu, bmp[0, 0]);
+    }
+
+    [Fact]
+    public unsafe void CopiesAndResizesABitmap()
+    {
+        // 4 x 2 opaque: columns 0..3 are 0, 40, 80, 120 grey (a linear ramp).
+        var pixels = new uint[8];
+        for (int y = 0; y < 2; y++)
+            for (int x = 0; x < 4; x++)
+                pixels[y * 4 + x] = 0xFF000000u | (uint)(x * 40) * 0x010101u;
+        using var src = new GrapeCity.Documents.Imaging.GcBitmap(pixels, 4, 2, true, dpiX: 72, dpiY: 72);
+        using var copy = new GrapeCity.Documents.Imaging.GcBitmap();
+        ((GrapeCity.Documents.Drawing.IImage)src).ToGcBitmap(copy);
+        Assert.Equal((4, 2, 72f, 0xFF282828u), (copy.PixelWidth, copy.PixelHeight, copy.DpiX, copy[1, 1]));
+        copy[1, 1] = 0;
+        Assert.Equal(0xFF282828u, src[1, 1]);
+        // A large image can keep its pixels in a temporary file: a new one is cleared, it takes a copy, and its
+        // file goes with it.
+        using (var paged = new GrapeCity.Documents.Imaging.GcBitmap(4, 2, true, storeInTempFile: true))
+        {
+            Assert.True(paged.StoreInTempFile);
+            Assert.Equal(0xFF000000u, paged[3, 1]);
+            ((GrapeCity.Documents.Drawing.IImage)src).ToGcBitmap(paged);
+            Assert.Equal(0xFF787878u, paged[3, 1]);
+        }
+
+        // Halved by the box filter: each pixel averages two columns.
+        var down = new GrapeCity.Documents.Imaging.DownscaleOpaqueResizeMap(src.DataPtr, 4, 4, 2, 2, 1);
+        Assert.Equal((0xFF141414u, 0xFF646464u), (down.GetColor(0, 0), down.GetColor(1, 0)));
+        // Half-transparent pixels count by their alpha: the colour is the opaque one's.
+        var two = new uint[] { 0xFFFF0000, 0x000000FF };
+        fixed (uint* p = two)
+            Assert.Equal(0x80FF0000u, new GrapeCity.Documents.Imaging.DownscaleAlphaResizeMap(p, 2, 2, 1, 1, 1).GetColor(0, 0));
+        // Cubic interpolation keeps a linear ramp linear: doubled, samples 3 and 4 fall at columns 1.25 and 1.75.
+        var cubic = new GrapeCity.Documents.Imaging.CubicOpaqueResizeMap(src.DataPtr, 4, 4, 2, 8, 2);
+        Assert.Equal(new uint[] { 50, 70 }, new[] { 3, 4 }.Select(x => cubic.GetColor(x, 0) & 0xFF));
     }
 }
