@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using C1.Xaml.Document;
 using C1.Xaml.FlexReport.DataAccessEngine;
 using C1.Xaml.FlexReport.ScriptEngine;
-using C1.Xaml.FlexReport.Util;
 using Math = System.Math;
 
 namespace C1.Xaml.FlexReport

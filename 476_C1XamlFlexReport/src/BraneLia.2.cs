@@ -5,10 +5,7 @@ using System.Text.RegularExpressions;
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
-using C1.Xaml.FlexReport.Descriptors;
-using C1.Xaml.FlexReport.Fields;
 using C1.Xaml.FlexReport.Rendering;
-using C1.Xaml.FlexReport.Scripts;
 
 using Windows.Foundation;
 

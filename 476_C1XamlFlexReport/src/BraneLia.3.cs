@@ -6,7 +6,6 @@ using Windows.UI.Popups;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.FlexReport.ScriptEngine;
 using C1.Xaml.Document;
-using C1.Xaml.Document.DocStructure;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
 using Windows.UI.Xaml;

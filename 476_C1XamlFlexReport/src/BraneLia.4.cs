@@ -6,7 +6,6 @@ using System.Text;
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
-using C1.Xaml.FlexReport.Data;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.FlexReport.ScriptEngine;
 using C1.Xaml.FlexReport.Serialization;
@@ -715,7 +714,7 @@ namespace C1.Xaml.FlexReport
             return null;
         }
 
-        internal override C1BookmarkPosition InternalExecuteAction(BeldaTorAction action, IExecutionContext context)
+        internal C1BookmarkPosition InternalExecuteAction(BeldaTorAction action, IExecutionContext context)
         {
             ExecuteScriptAction esa = action as ExecuteScriptAction;
             if (esa != null)
@@ -987,9 +986,8 @@ namespace C1.Xaml.FlexReport
             }
         }
 
-        internal override void BeginGenerate()
+        internal void BeginGenerate()
         {
-            base.BeginGenerate();
             // Each generation starts uncancelled.
             _cancel = false;
         }

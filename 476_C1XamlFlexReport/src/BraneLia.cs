@@ -28,7 +28,7 @@ namespace C1.Xaml.FlexReport
     {
         #region ** static section
 
-        internal const UnitTypeEnum MeasurementUnits = UnitTypeEnum.Twips;
+        internal const UnitTypeEnum MeasurementUnits = UnitTypeEnum.Twip;
 
         /// <summary>
         /// Specifies the format version of FlexReport XML file.

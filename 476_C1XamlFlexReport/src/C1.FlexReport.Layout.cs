@@ -1,4 +1,5 @@
 using C1.Xaml.Document;
+using C1.Xaml.FlexReport.Rendering;
 using System;
 using System.Collections.Generic;
 

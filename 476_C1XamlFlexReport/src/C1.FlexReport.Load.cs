@@ -9,7 +9,6 @@ using C1.Xaml.Document;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml;
 using C1.Xaml.Document.Serialization;
-using C1.Xaml.Script;
 using System.IO.Compression;
 
 namespace C1.Xaml.FlexReport

@@ -1,5 +1,4 @@
 using C1.Xaml.Document;
-using C1.Xaml.Document.Core;
 using C1.Xaml.FlexReport.Rendering;
 using System.Threading;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using C1.Xaml.FlexReport;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml;
-using C1.Xaml.Script;
 
 namespace C1.Xaml.FlexReport
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
-using C1.Xaml.FlexReport.CommandHandler;
 using C1.Xaml.FlexReport.ScriptEngine;
 
 using winRT = global::Windows.UI;

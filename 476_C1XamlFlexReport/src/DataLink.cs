@@ -1,6 +1,4 @@
-using C1.UWP.FlexReport.Resources;
 using C1.Xaml.Document;
-using C1.Xaml.Document.Script;
 using System;
 using System.Collections;
 using System.Collections.Generic;

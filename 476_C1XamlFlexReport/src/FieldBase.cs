@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using C1.Xaml.Document;
+using Style = C1.Xaml.Document.Style;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
 using Windows.Foundation;
@@ -412,6 +413,7 @@ namespace C1.Xaml.FlexReport
             Bookmark.ResetValue();
         }
 
+#if BARCODE // the bar code field's measuring: the document library's bar code options are not built for UWP
         internal void GetBarcodeAutoSize(string text, BarCodeEnum barCode,
             Document.Util.C1TextFormat tf, BarcodeOptions options, double? width, double? height, out double autoWidth, out double autoHeight)
         {
@@ -434,6 +436,7 @@ namespace C1.Xaml.FlexReport
                 autoHeight = height.HasValue ? height.Value : GetClientHeight();
             }
         }
+#endif
 
         // get Document.Util.C1TextFormat instance to pass to Document.Util.C1TextMeasurement methods.
         internal static Document.Util.C1TextFormat GetMeasurementTextFormat(BraneLia parentReport,

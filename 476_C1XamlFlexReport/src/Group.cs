@@ -2,7 +2,6 @@ using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using System;
 using System.Xml.Serialization;
-using C1.Xaml.FlexReport.DataBinding;
 using System.ComponentModel;
 using G = System.Collections.Generic;
 using C1.Xaml.FlexReport.ScriptEngine;

@@ -1,12 +1,9 @@
 using C1.Xaml.Document;
-using C1.Xaml.Document.PdfSecurity;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
 using C1.Xaml.FlexReport.Rendering;
-using C1.Xaml.FlexReport.Script;
 using C1.Xaml.FlexReport.ScriptEngine;
 using C1.Xaml.FlexReport.Serialization;
-using C1.Xaml.FlexReport.Serialization.Properties;
 using Windows.UI;
 namespace C1.Xaml.FlexReport
 {

@@ -1,7 +1,5 @@
 using System;
 using C1.Silverlight.FlexReport.Resources;
-using C1.Silverlight.FlexReport.Rendering;
-using C1.Silverlight.FlexReport.Data;
 using C1.Xaml.Document;
 
 namespace C1.Xaml.FlexReport

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using C1.Xaml.Document.Serialization;
-using C1.Xaml.Document.Text;
 using Windows.Foundation;
 
 namespace C1.Xaml.FlexReport

@@ -31,7 +31,7 @@ namespace C1.Xaml.FlexReport
 		}
 
 		/// <inheritdoc />
-		protected override IC1PropsTable GetPropsTable()
+		protected IC1PropsTable GetPropsTable()
 		{
 			return s_PropsTable;
 		}
@@ -159,7 +159,7 @@ namespace C1.Xaml.FlexReport
 
 		private static readonly PropsTable s_PropsTable = new PropsTable();
 
-		private class PropsTable : Parameter.PropsTable<ReportParameter>
+		private class PropsTable : ParameterPropsTable<ReportParameter>
 		{
 			private const string c_AllowedValuesDefinition = "AllowedValuesDefinition";
 

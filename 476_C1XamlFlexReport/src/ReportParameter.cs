@@ -1,7 +1,5 @@
 using System.Linq;
-using C1.Xaml.Chart.Compatibility;
 using C1.Xaml.Document;
-using C1.Xaml.Document.Text;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.ScriptEngine;
 using Windows.Foundation;

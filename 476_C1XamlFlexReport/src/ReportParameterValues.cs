@@ -6,6 +6,7 @@ namespace C1.Xaml.FlexReport
     /// </summary>
     public interface IReportParameterValuesOwner : Document.INamedObjectCollectionOwner
     {
+        BraneLia Report { get; }
     }
     /// <summary>
     /// Holds the named parameter values of a report. It also clears their runtime state between

@@ -501,7 +501,7 @@ namespace C1.Xaml.FlexReport
 			}
 			else if (UseColumnLayout)
 			{
-				result.ColumnLayout = ParentReport.Layout.ColumnLayout == LayoutColumnLayout.RowWise
+				result.ColumnLayout = ParentReport.Layout.ColumnLayout == ColumnLayoutEnum.Across
 					? ColumnLayout.RowWise
 					: ColumnLayout.ColWise;
 			}

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using C1.Xaml.Document;
+using Windows.UI;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.FlexReport.Serialization;

@@ -6,7 +6,6 @@ using C1.Xaml.Document;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.Document.Util;
 using C1.Xaml.FlexReport.Serialization;
-using C1.Xaml.FlexReport.Parser;
 using Windows.Foundation;
 using System.Linq;
 using System.Runtime.InteropServices.ComTypes;

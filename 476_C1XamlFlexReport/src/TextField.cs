@@ -9,8 +9,6 @@ using System.Drawing;
 using Windows.Foundation;
 using Windows.UI.Text;
 #else
-using C1.FenleVel;
-using C1.Xaml.Common;
 #endif
 
 #if System_Windows

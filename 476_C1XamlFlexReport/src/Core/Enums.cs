@@ -104,7 +104,7 @@ namespace C1.Xaml.FlexReport
     }
 
     /// <summary>What a <see cref="PictureHolder"/> holds.</summary>
-    internal enum PictureHolderType
+    public enum PictureHolderType
     {
         Empty, Image, Expression, File, Url, UnparsedString
     }

@@ -75,7 +75,7 @@ namespace C1.Xaml.FlexReport
     internal interface IExVertStackPanelItem
     {
         int KeepTogetherFor { get; }
-        int RepeatFor { get; }
+        int RepeatFor { get; set; }
         void SetWidth(double width);
         void VBuildBreaks(BraneLia report, Breaks breaks, double topParentHeight, double offset, double parentTopBound, double parentBottomBound);
     }

@@ -37,6 +37,12 @@ namespace C1.Xaml.FlexReport.Rendering
 			return null;
 		}
 
+		// Never asked for: VFindSplitPosition finds no split position in a row of columns.
+		protected override BrickBase VSplitInt(SplitPositionBase sp)
+		{
+			throw new System.NotSupportedException();
+		}
+
 		public override bool HasChildren
 		{
 			get { return _sectionBricks != null && _sectionBricks.Count > 0; }

@@ -1,6 +1,4 @@
 using C1.Xaml.Document;
-using C1.Xaml.FlexReport.Data;
-using C1.Xaml.FlexReport.Rendering.Facade;
 using System.Collections.Generic;
 using Windows.Foundation;
 using Windows.UI.Xaml;

@@ -2,37 +2,6 @@
 #pragma warning disable 1591
 #pragma warning disable 649
 
-namespace C1.Xaml.FlexReport.ScriptEngine {
-using System.Collections;
-
-internal class ProcedureWrapper {
-    public ProcedureStatement Statement;
-    public bool CanReturnValue;
-    public object ReturnValue;
-
-    public ProcedureWrapper(ProcedureStatement functionStatement, bool canReturnValue) {
-        this.Statement = functionStatement;
-        this.CanReturnValue = canReturnValue;
-    }
-
-    public object Call(ScriptEngine scriptEngine, ArrayList parameters) {
-        // Cleared before every call so that a value from an earlier call is never returned. The
-        // called statement is expected to set ReturnValue.
-        this.ReturnValue = null;
-        this.Statement.Call(scriptEngine, parameters);
-        // A procedure that cannot return a value always yields null, even if its body set
-        // ReturnValue.
-        if (!this.CanReturnValue)
-            return null;
-        return this.ReturnValue;
-    }
-
-    public override string ToString() {
-        return Statement.Name;
-    }
-}
-}
-
 namespace C1.Xaml.FlexReport.Rendering {
 
 using System.Collections.Generic;
@@ -401,6 +370,8 @@ internal abstract class ExVertStackPanelBrickBase : ContainerBrickBase {
 }
 }
 
+// The chart field's brick needs the document library's chart render objects (RenderFlexChart), which no UWP project builds.
+#if FLEXCHART
 namespace C1.Xaml.FlexReport.Rendering {
 
 using System.Collections.Generic;
@@ -459,6 +430,7 @@ internal class FlexChartBrick : FieldBrickBase {
     }
 }
 }
+#endif
 
 namespace C1.Xaml.FlexReport.Rendering {
 

@@ -3,7 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
+#if FLEXCHART
 using DorviRo;
+#endif
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 
@@ -113,12 +115,12 @@ namespace C1.Xaml.FlexReport.Serialization
       Aliases = s_Aliases;
     }
 
-    protected override Assembly LoadAssembly(string assemblyName)
+    internal override Assembly LoadAssembly(string assemblyName)
     {
       return base.LoadAssembly(assemblyName);
     }
 
-    protected override void InitSerialize()
+    internal override void InitSerialize()
     {
       base.InitSerialize();
 
@@ -127,7 +129,7 @@ namespace C1.Xaml.FlexReport.Serialization
       _pictureCounter = 0;
     }
 
-    protected override void InitDeserialize()
+    internal override void InitDeserialize()
     {
       base.InitDeserialize();
 
@@ -220,6 +222,7 @@ namespace C1.Xaml.FlexReport.Serialization
 
   internal static class C1WriterReaderExt
   {
+#if FLEXCHART // the chart field's element sizes (DorviRo.ElementSize): the chart engine is not built for UWP
     /// <summary>
     /// A null size is still written as a named null object rather than being left out.
     /// </summary>
@@ -286,6 +289,7 @@ namespace C1.Xaml.FlexReport.Serialization
       }
     }
 
+#endif
     /// <summary>
     /// Nothing is written when no font is set, so loading leaves fontHolder unchanged for that
     /// name.
