@@ -59,12 +59,12 @@ namespace C1.Xaml.FlexReport
             {
                 if (value == null)
                     return;
-                _layout.CustomWidth = value.Width.ConvertUnit(MeasurementUnits);
-                _layout.CustomHeight = value.Height.ConvertUnit(MeasurementUnits);
-                _layout.MarginLeft = value.LeftMargin.ConvertUnit(MeasurementUnits);
-                _layout.MarginTop = value.TopMargin.ConvertUnit(MeasurementUnits);
-                _layout.MarginRight = value.RightMargin.ConvertUnit(MeasurementUnits);
-                _layout.MarginBottom = value.BottomMargin.ConvertUnit(MeasurementUnits);
+                _layout.CustomWidth = value.Width.Convert(MeasurementUnits);
+                _layout.CustomHeight = value.Height.Convert(MeasurementUnits);
+                _layout.MarginLeft = value.LeftMargin.Convert(MeasurementUnits);
+                _layout.MarginTop = value.TopMargin.Convert(MeasurementUnits);
+                _layout.MarginRight = value.RightMargin.Convert(MeasurementUnits);
+                _layout.MarginBottom = value.BottomMargin.Convert(MeasurementUnits);
                 _layout.Orientation = value.Landscape ? OrientationEnum.Landscape : OrientationEnum.Portrait;
             }
         }
@@ -146,7 +146,7 @@ namespace C1.Xaml.FlexReport
         void IC1Serializable.Deserialize(C1ReaderBase reader)
         {
             GetPropsTable().Deserialize(reader, this);
-            _sections.Normalize();
+            _sections.Normalize(_groups.Count);
         }
 
         void IC1Serializable.ReadProp(C1ReaderBase reader)
@@ -254,20 +254,20 @@ namespace C1.Xaml.FlexReport
         private static IList<XmlNodeWrapperBase> ReportNodes(XmlDocumentWrapperBase doc)
         {
             var root = doc.Root;
-            if (root != null && root.Element.Name == c_ReportElement)
+            if (root != null && root.Name == c_ReportElement)
                 return new List<XmlNodeWrapperBase> { root };
             var result = new List<XmlNodeWrapperBase>();
             foreach (var n in doc.GetElementsByTagName(c_ReportElement))
-                if (n.GetParent() != null && n.GetParent().Element.Name == c_ReportsElement)
+                if (n.GetParent() != null && n.GetParent().Name == c_ReportsElement)
                     result.Add(n);
             return result;
         }
 
         private static string ReportNodeName(XmlNodeWrapperBase node)
         {
-            foreach (XmlNode child in node.Element.ChildNodes)
-                if (child is XmlElement e && e.Name == "Name")
-                    return e.InnerText;
+            foreach (var child in node.GetChildren())
+                if (child.Name == "Name")
+                    return child.GetInnerText();
             return null;
         }
 
@@ -287,16 +287,37 @@ namespace C1.Xaml.FlexReport
                 throw new ArgumentException(string.Format(Strings.ReportNotFound, reportName));
             var nameNodes = new List<XmlNodeWrapperBase>();
             foreach (var n in nodes)
-                foreach (XmlNode child in n.Element.ChildNodes)
-                    if (child is XmlElement e && e.Name == "Name")
-                        nameNodes.Add(XDocumentWrapper.Wrap(e));
+                foreach (var child in n.GetChildren())
+                    if (child.Name == "Name")
+                        nameNodes.Add(child);
             Clear();
             C1FormatVersion version = null;
-            foreach (XmlNode child in node.Element.ChildNodes)
-                if (child is XmlElement e && e.Name == c_FormatVersionElementName)
-                    version = C1FormatVersion.Parse(e.InnerText, false);
+            foreach (var child in node.GetChildren())
+                if (child.Name == c_FormatVersionElementName)
+                    version = C1FormatVersion.Parse(child.GetInnerText(), false);
             Load(node, BasePath, version ?? s_FormatVersion, nameNodes);
             OnReportDefinitionChanged();
+        }
+
+        /// <summary>Empties the definition before another is read into it (the reader adds the sections, fields,
+        /// groups and data sources the definition holds).</summary>
+        internal void Clear()
+        {
+            _fields.ClearInt();
+            _groups.ClearInt();
+            _sections.ClearInt();
+            _dataSources.ClearInt();
+            _dataSourceName = null;
+            Parameters.Clear();
+            _layout.Reset();
+            _behaviorOptions.Reset();
+            _font.Reset();
+            _watermark.Reset();
+            _overlay.Reset();
+            _reportInfo.Clear();
+            _reportName = null;
+            _onOpen = _onClose = _onNoData = _onPage = _onError = _globalScripts = null;
+            _isGlobalScriptDirty = true;
         }
 
         internal void InternalLoadFromBytes(byte[] definition)

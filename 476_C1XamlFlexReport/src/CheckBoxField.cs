@@ -435,8 +435,8 @@ namespace C1.Xaml.FlexReport
 
         private void GetContentAutoSize(double? width, double? height, out double autoWidth, out double autoHeight)
         {
-            Size checkMarkSize = C1.Xaml.Document.Utils.ZeroSize;
-            Size textSize = C1.Xaml.Document.Utils.ZeroSize;
+            Size checkMarkSize = C1.Xaml.FlexReport.Utils.ZeroSize;
+            Size textSize = C1.Xaml.FlexReport.Utils.ZeroSize;
 
             var measurementContext = ParentReport.MeasureContext;
             // The same width and height limits are passed to both the check mark and the text
@@ -444,7 +444,7 @@ namespace C1.Xaml.FlexReport
             GetCheckMarkSize(measurementContext, CheckState, width, height, ParentReport.RenderDocument.Dictionary, ref checkMarkSize);
             GetTextSize(measurementContext, width, height, ref textSize, TextAngle, LineSpacing);
 
-            Size retSize = C1.Xaml.Document.Utils.ZeroSize;
+            Size retSize = C1.Xaml.FlexReport.Utils.ZeroSize;
 
             switch (_checkAlign)
             {
@@ -523,7 +523,7 @@ namespace C1.Xaml.FlexReport
         private void GetCheckMarkImageSize(int checkState, double? width, double? height, C1.Xaml.Document.Dictionary dictionary, ref Size size)
         {
             ResImage image = GetCheckMarkImage(checkState, dictionary);
-            Size imageSize = C1.Xaml.Document.Utils.ZeroSize;
+            Size imageSize = C1.Xaml.FlexReport.Utils.ZeroSize;
             if (image != null)
                 imageSize = image.Size;
 
@@ -721,7 +721,7 @@ namespace C1.Xaml.FlexReport
         }
         internal void GetCheckMarkSize(C1.Xaml.Document.Util.IC1TextMeasurementContext measurementContext, int checkState, double? width, double? height, C1.Xaml.Document.Dictionary dictionary, ref Size size)
         {
-            size = C1.Xaml.Document.Utils.ZeroSize;
+            size = C1.Xaml.FlexReport.Utils.ZeroSize;
             switch (CheckMark.Style)
             {
                 case CheckMarkStyle.CheckBox:
@@ -857,7 +857,7 @@ namespace C1.Xaml.FlexReport
 
             brick.Bounds = m_RenderBounds;
 
-            Size checkMarkSize = C1.Xaml.Document.Utils.ZeroSize;
+            Size checkMarkSize = C1.Xaml.FlexReport.Utils.ZeroSize;
             // The check mark is measured with no width or height limit, which gives its natural
             // size. GetBounds then clamps that size to the inner area.
             GetCheckMarkSize(ParentReport.MeasureContext, CheckState, null, null, ParentReport.RenderDocument.Dictionary, ref checkMarkSize);
@@ -945,8 +945,8 @@ namespace C1.Xaml.FlexReport
         {
             // Check mark can't be greater than its bounds, if they are specified.
             checkMarkSize = new Size(Math.Min(checkMarkSize.Width, bounds.Width), Math.Min(checkMarkSize.Height, bounds.Height));
-            checkMarkBounds = C1.Xaml.Document.Utils.ZeroRect;
-            textBounds = C1.Xaml.Document.Utils.ZeroRect;
+            checkMarkBounds = C1.Xaml.FlexReport.Utils.ZeroRect;
+            textBounds = C1.Xaml.FlexReport.Utils.ZeroRect;
 
             PictureAlignEnum rtlAlign = CheckAlign;
 

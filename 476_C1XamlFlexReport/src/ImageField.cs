@@ -124,7 +124,7 @@ namespace C1.Xaml.FlexReport
         /// </summary>
         void GetContentAutoSize(double? width, double? height, out double autoWidth, out double autoHeight)
         {
-            Size size = C1.Xaml.Document.Utils.ZeroSize;
+            Size size = C1.Xaml.FlexReport.Utils.ZeroSize;
 
             if (!width.HasValue || !height.HasValue)
             {

@@ -9,7 +9,7 @@ namespace C1.Xaml.FlexReport
 	/// <summary>
 	/// Conversions between report settings and document types. Lengths are in twips, 1440 per inch.
 	/// </summary>
-	internal static class Utils
+	internal static partial class Utils
 	{
 		//Returns embedded image resource.
 		public static C1ImageHelper GetImageEmbeddedResource(string imageName)

@@ -41,7 +41,7 @@ namespace C1.Xaml.Document
 
         void IC1Serializable.ReadProp(C1ReaderBase reader)
         {
-            reader.Skip();
+            // an unknown property is left unread, as the report objects do
         }
 
         /// <summary>The properties an action saves (none at this level).</summary>

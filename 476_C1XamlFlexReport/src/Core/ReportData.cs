@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Xml;
+using Windows.Data.Xml.Dom;
 
 namespace C1.Xaml.FlexReport
 {
@@ -55,11 +55,13 @@ namespace C1.Xaml.FlexReport
     /// <summary>A node of an XML report definition.</summary>
     internal abstract class XmlNodeWrapperBase
     {
-        /// <summary>The XML element the serializer reads.</summary>
+        /// <summary>The XML element the document library's serializer reads.</summary>
         public abstract XmlElement Element { get; }
+        public abstract string Name { get; }
         public abstract string GetInnerText();
         public abstract XmlNodeWrapperBase GetParent();
         public abstract XmlNodeWrapperBase GetFirstChild();
+        public abstract IEnumerable<XmlNodeWrapperBase> GetChildren();
 
         public static implicit operator XmlElement(XmlNodeWrapperBase node)
         {
@@ -75,7 +77,7 @@ namespace C1.Xaml.FlexReport
         public abstract IList<XmlNodeWrapperBase> GetElementsByTagName(string name);
     }
 
-    /// <summary>An XML document read with System.Xml.</summary>
+    /// <summary>An XML document read with the XML DOM the document library's serializer reads (Windows.Data.Xml.Dom).</summary>
     internal class XDocumentWrapper : XmlDocumentWrapperBase
     {
         private readonly XmlDocument _doc;
@@ -87,9 +89,8 @@ namespace C1.Xaml.FlexReport
 
         public static XDocumentWrapper FromStream(Stream stream)
         {
-            var doc = new XmlDocument();
-            doc.Load(stream);
-            return new XDocumentWrapper(doc);
+            using (var reader = new StreamReader(stream))
+                return FromString(reader.ReadToEnd());
         }
 
         public static XDocumentWrapper FromString(string s)
@@ -101,8 +102,7 @@ namespace C1.Xaml.FlexReport
 
         public static XDocumentWrapper FromFile(string fileName)
         {
-            using (var stream = File.OpenRead(fileName))
-                return FromStream(stream);
+            return FromString(File.ReadAllText(fileName));
         }
 
         public override XmlNodeWrapperBase Root
@@ -113,7 +113,7 @@ namespace C1.Xaml.FlexReport
         public override IList<XmlNodeWrapperBase> GetElementsByTagName(string name)
         {
             var result = new List<XmlNodeWrapperBase>();
-            foreach (XmlNode n in _doc.GetElementsByTagName(name))
+            foreach (IXmlNode n in _doc.GetElementsByTagName(name))
                 if (n is XmlElement e)
                     result.Add(Wrap(e));
             return result;
@@ -135,6 +135,8 @@ namespace C1.Xaml.FlexReport
 
             public override XmlElement Element { get { return _e; } }
 
+            public override string Name { get { return _e.TagName; } }
+
             public override string GetInnerText()
             {
                 return _e.InnerText;
@@ -147,10 +149,17 @@ namespace C1.Xaml.FlexReport
 
             public override XmlNodeWrapperBase GetFirstChild()
             {
-                for (XmlNode n = _e.FirstChild; n != null; n = n.NextSibling)
+                for (IXmlNode n = _e.FirstChild; n != null; n = n.NextSibling)
                     if (n is XmlElement e)
                         return Wrap(e);
                 return null;
+            }
+
+            public override IEnumerable<XmlNodeWrapperBase> GetChildren()
+            {
+                for (IXmlNode n = _e.FirstChild; n != null; n = n.NextSibling)
+                    if (n is XmlElement e)
+                        yield return Wrap(e);
             }
         }
     }
@@ -298,7 +307,48 @@ namespace C1.Xaml.FlexReport
             RegisterProp("Nullable", (w, o) => w.WriteBool("Nullable", o.Nullable, false), (r, o) => o.Nullable = r.ReadBool());
             RegisterProp("AllowBlank", (w, o) => w.WriteBool("AllowBlank", o.AllowBlank, false), (r, o) => o.AllowBlank = r.ReadBool());
             RegisterProp("MultiValue", (w, o) => w.WriteBool("MultiValue", o.MultiValue, false), (r, o) => o.MultiValue = r.ReadBool());
-            RegisterProp("Value", (w, o) => { if (o.Value != null) w.WriteObject("Value", o.Value, false, true); }, (r, o) => o.Value = r.ReadObject());
+            RegisterProp("Value", (w, o) => { if (o.Value != null) w.WriteObject("Value", o.Value, false, true, false); }, (r, o) => o.Value = r.ReadObject(null));
+        }
+    }
+}
+
+namespace C1.Xaml.FlexReport
+{
+    using System.Reflection;
+
+    /// <summary>
+    /// A recordset class that an external assembly provides: the data source's record source names the class (and
+    /// its parameters after a ';'), the connection string names the assembly.
+    /// </summary>
+    public interface IBraneLiaExternalRecordset
+    {
+        /// <summary>Gets or sets the parameters given after the class name.</summary>
+        string Params { get; set; }
+        /// <summary>The recordset the report reads.</summary>
+        IBraneLiaRecordset GetRecordset();
+    }
+
+    public partial class ExternalObjectLink
+    {
+        /// <summary>
+        /// The assembly the connection string names (its name, or a file name whose name without extension is the
+        /// assembly's); null when it does not load.
+        /// </summary>
+        private static Assembly GetExternalAssembly(string connectionString, BraneLia report)
+        {
+            if (string.IsNullOrEmpty(connectionString))
+                return null;
+            string name = connectionString.Trim();
+            if (name.EndsWith(".dll", StringComparison.OrdinalIgnoreCase))
+                name = System.IO.Path.GetFileNameWithoutExtension(name);
+            try
+            {
+                return Assembly.Load(new AssemblyName(name));
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
     }
 }

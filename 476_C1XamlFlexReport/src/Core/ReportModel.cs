@@ -258,7 +258,7 @@ namespace C1.Xaml.FlexReport
                     case c_Size: size = reader.ReadFloat(); break;
                     case c_Style: style = (FontStyle)reader.ReadInt(); break;
                     case c_CharSet: charSet = (byte)reader.ReadInt(); break;
-                    default: reader.Skip(); break;
+                    default: break;
                 }
             }
             _font = new Font(name, size, style, charSet);
@@ -266,7 +266,7 @@ namespace C1.Xaml.FlexReport
 
         void IC1Serializable.ReadProp(C1ReaderBase reader)
         {
-            reader.Skip();
+            // an unknown property is left unread, as the report objects do
         }
 
         #endregion
@@ -347,7 +347,7 @@ namespace C1.Xaml.FlexReport
 
         void IC1Serializable.Serialize(C1WriterBase writer) { s_PropsTable.Serialize(writer, this); }
         void IC1Serializable.Deserialize(C1ReaderBase reader) { s_PropsTable.Deserialize(reader, this); }
-        void IC1Serializable.ReadProp(C1ReaderBase reader) { reader.Skip(); }
+        void IC1Serializable.ReadProp(C1ReaderBase reader) { }
     }
 
     /// <summary>
@@ -506,28 +506,32 @@ namespace C1.Xaml.FlexReport
 
         void IC1Serializable.Serialize(C1WriterBase writer) { s_PropsTable.Serialize(writer, this); }
         void IC1Serializable.Deserialize(C1ReaderBase reader) { s_PropsTable.Deserialize(reader, this); }
-        void IC1Serializable.ReadProp(C1ReaderBase reader) { reader.Skip(); }
+        void IC1Serializable.ReadProp(C1ReaderBase reader) { }
     }
 
     /// <summary>
     /// A picture drawn behind (watermark) or over (overlay) the content of each page.
     /// </summary>
-    public class Watermark : IC1Serializable, IScriptContextProvider
+    public class Watermark : IC1Serializable
     {
         private readonly BraneLia _owner;
-        private readonly PictureHolder _image;
+        private PictureHolder _image;
         private PictureAlignEnum _align = PictureAlignEnum.CenterMiddle;
 
         internal Watermark(BraneLia owner)
         {
             _owner = owner;
-            _image = new PictureHolder { Owner = this };
         }
 
-        /// <summary>Gets the picture.</summary>
+        /// <summary>Gets or sets the picture (an image, a file, a URL or an expression; null: none).</summary>
         public PictureHolder Image
         {
             get { return _image; }
+            set
+            {
+                PictureHolder.Assign(ref _image, value);
+                OnChanged();
+            }
         }
 
         /// <summary>Gets or sets where the picture is placed on the page.</summary>
@@ -539,16 +543,11 @@ namespace C1.Xaml.FlexReport
                 if (_align == value)
                     return;
                 _align = value;
-                ((IScriptContextProvider)this).OnChanged(this);
+                OnChanged();
             }
         }
 
-        ReportScriptContextBase IScriptContextProvider.ScriptContext
-        {
-            get { return _owner == null ? null : _owner.ScriptContext; }
-        }
-
-        void IScriptContextProvider.OnChanged(object sender)
+        private void OnChanged()
         {
             if (_owner != null)
                 _owner.OnReportDefinitionChanged();
@@ -556,33 +555,40 @@ namespace C1.Xaml.FlexReport
 
         internal bool ShouldSerialize()
         {
-            return !_image.IsEmpty || _align != PictureAlignEnum.CenterMiddle;
+            return (_image != null && _image.ShouldSerialize()) || _align != PictureAlignEnum.CenterMiddle;
         }
 
         internal void Reset()
         {
-            _image.Clear();
+            _image = null;
             _align = PictureAlignEnum.CenterMiddle;
         }
 
         internal void BeforeRender()
         {
-            _image.ResetValue();
+            if (_image != null)
+                _image.ResetValue();
         }
 
         internal void AfterRender()
         {
-            _image.Deinit();
+            if (_image != null)
+                _image.AfterRender();
         }
 
-        /// <summary>Builds the picture's fragment for the page (null when there is no picture).</summary>
+        /// <summary>Builds the picture's fragment over the whole page (null when there is no picture).</summary>
         internal RenderImageFragment Render(C1Page page, string name)
         {
-            object image = _image.GetImage(_owner);
-            if (image == null)
+            if (_image == null || _image.Type == PictureHolderType.Empty)
                 return null;
+            _image.CalculateValue(_owner, _owner.RenderDocument.Dictionary);
             var ro = new RenderImage { Name = name };
-            ro.Image = (C1Image)image;
+            if (!string.IsNullOrEmpty(_image.ImageName))
+                ro.ImageName = _image.ImageName;
+            else if (_image.Image != null)
+                ro.Image = new C1Image(_image.Image);
+            else
+                return null;
             var rf = new RenderImageFragment(ro);
             rf.Bounds = new Rect(0, 0, page.FullWidth, page.FullHeight);
             return rf;
@@ -594,14 +600,15 @@ namespace C1.Xaml.FlexReport
         {
             public PropsTable()
             {
-                RegisterProp("Image", (w, o) => { if (!o._image.IsEmpty) w.WriteObject("Image", o._image); }, (r, o) => r.ReadObject(o._image));
+                RegisterProp("Image", (w, o) => { if (o._image != null && o._image.ShouldSerialize()) w.WriteObject("Image", o._image, false, false, false); },
+                    (r, o) => { o._image = (PictureHolder)r.ReadObject(o._image ?? new PictureHolder()); });
                 RegisterProp("Align", (w, o) => w.WriteEnum("Align", o._align, PictureAlignEnum.CenterMiddle), (r, o) => o._align = r.ReadEnum<PictureAlignEnum>());
             }
         }
 
         void IC1Serializable.Serialize(C1WriterBase writer) { s_PropsTable.Serialize(writer, this); }
         void IC1Serializable.Deserialize(C1ReaderBase reader) { s_PropsTable.Deserialize(reader, this); }
-        void IC1Serializable.ReadProp(C1ReaderBase reader) { reader.Skip(); }
+        void IC1Serializable.ReadProp(C1ReaderBase reader) { }
     }
 
     /// <summary>
@@ -683,7 +690,7 @@ namespace C1.Xaml.FlexReport
             if (string.IsNullOrEmpty(address))
                 return null;
             C1LinkTargetBase target = address.StartsWith("#")
-                ? (C1LinkTargetBase)new C1LinkTarget(address.Substring(1))
+                ? (C1LinkTargetBase)new C1LinkTarget(null, address.Substring(1))
                 : new C1LinkTargetFile(address);
             return new C1Hyperlink(target, _statusText.Value);
         }
@@ -694,13 +701,13 @@ namespace C1.Xaml.FlexReport
         {
             public PropsTable()
             {
-                RegisterProp("Address", (w, o) => { if (o._address.ShouldSerialize(null)) w.WriteObject("Address", o._address); }, (r, o) => r.ReadObject(o._address));
-                RegisterProp("StatusText", (w, o) => { if (o._statusText.ShouldSerialize(null)) w.WriteObject("StatusText", o._statusText); }, (r, o) => r.ReadObject(o._statusText));
+                RegisterProp("Address", (w, o) => { if (o._address.ShouldSerialize(null)) w.WriteObject("Address", o._address, false, false, false); }, (r, o) => r.ReadObject(o._address));
+                RegisterProp("StatusText", (w, o) => { if (o._statusText.ShouldSerialize(null)) w.WriteObject("StatusText", o._statusText, false, false, false); }, (r, o) => r.ReadObject(o._statusText));
             }
         }
 
         void IC1Serializable.Serialize(C1WriterBase writer) { s_PropsTable.Serialize(writer, this); }
         void IC1Serializable.Deserialize(C1ReaderBase reader) { s_PropsTable.Deserialize(reader, this); }
-        void IC1Serializable.ReadProp(C1ReaderBase reader) { reader.Skip(); }
+        void IC1Serializable.ReadProp(C1ReaderBase reader) { }
     }
 }

@@ -95,7 +95,7 @@ namespace C1.Xaml.FlexReport
         /// <summary>Reads a property the table does not know: it is skipped.</summary>
         internal virtual void ReadProp(C1ReaderBase reader)
         {
-            reader.Skip();
+            // an unknown property is left unread, as the report objects do
         }
 
         #endregion
@@ -221,6 +221,19 @@ namespace C1.Xaml.FlexReport
                 if (string.Equals(this[i].Name, name, StringComparison.OrdinalIgnoreCase))
                     return i;
             return -1;
+        }
+
+        /// <summary>Gets the index of the item with the name (case-insensitive), or -1.</summary>
+        public int IndexByName(string name)
+        {
+            return IndexOf(name);
+        }
+
+        /// <summary>Gets the item with the name (case-insensitive), or null.</summary>
+        public TItem FindByName(string name)
+        {
+            int i = IndexOf(name);
+            return i < 0 ? null : this[i];
         }
 
         /// <summary>Gets the index of the item, or -1.</summary>

@@ -87,9 +87,9 @@ namespace C1.Xaml.FlexReport
         /// Makes the list hold the five fixed sections and one header and footer per group, each with its type,
         /// creating those that a loaded definition lacks and dropping those of groups that no longer exist.
         /// </summary>
-        internal void Normalize()
+        internal void Normalize(int groupCount)
         {
-            int count = 5 + 2 * _owner.Groups.Count;
+            int count = 5 + 2 * groupCount;
             while (Items.Count > count)
                 RemoveAtInt(Items.Count - 1);
             for (int i = 0; i < count; i++)
@@ -168,14 +168,14 @@ namespace C1.Xaml.FlexReport
         public void Add(Group group)
         {
             InternalAdd(group);
-            _owner.Sections.Normalize();
+            _owner.Sections.Normalize(Count);
         }
 
         /// <summary>Removes the group at an index.</summary>
         public void RemoveAt(int index)
         {
             InternalRemoveAt(index);
-            _owner.Sections.Normalize();
+            _owner.Sections.Normalize(Count);
         }
 
         /// <summary>The groups as a list.</summary>

@@ -92,6 +92,9 @@ namespace C1.Xaml.FlexReport
         public static string CollectionIsReadOnly { get { return "The collection is read-only."; } }
         public static string DuplicateName { get { return "An object named '{0}' already exists in the collection."; } }
         public static string ItemAlreadyHasOwner { get { return "The item already belongs to a collection."; } }
+        public static string Null { get { return "(null)"; } }
+        public static string ReportNotFound { get { return "The report '{0}' was not found in the definition."; } }
+        public static string InvalidValue { get { return "The value {0} is not valid for {1}."; } }
 
         public static string GetNoneInBrackets() { return "(" + R.C1_FlexReport_Strings.None + ")"; }
         public static string GetPictureInBrackets() { return "(" + R.C1_FlexReport_Strings.Picture + ")"; }

@@ -135,7 +135,7 @@ namespace C1.Xaml.FlexReport.Rendering
 			double parentTopBound, double parentBottomBound)
 		{
 			// set force page break
-			if (ForcePageBreak != BreakAlign.None)
+			if (ForcePageBreak != ForcePageBreakEnum.None)
 			{
 				breaks.AddForcePageBreak(ForcePageBreak, topParentHeight, offset, parentTopBound, parentBottomBound, Height);
 			}

@@ -413,7 +413,7 @@ namespace C1.Xaml.FlexReport.Rendering
 			double topParentHeight, double offset,
 			double parentTopBound, double parentBottomBound)
 		{
-			if (ForcePageBreak != BreakEnum.None)
+			if (ForcePageBreak != ForcePageBreakEnum.None)
 				breaks.AddForcePageBreak(ForcePageBreak, topParentHeight, offset, parentTopBound, parentBottomBound, Height);
 			if (HasFields)
 				foreach (var f in Fields)

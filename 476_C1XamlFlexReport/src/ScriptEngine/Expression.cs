@@ -259,7 +259,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 
 				// numeric/string
 				case TKID.ADD:
-					C1.Xaml.FlexReport.ReportScriptContextBase context = m_Script.Context as C1.Xaml.FlexReport.ReportScriptContextBase;
+					C1.Xaml.FlexReport.ScriptEngine.ReportScriptContextBase context = m_Script.Context as C1.Xaml.FlexReport.ScriptEngine.ReportScriptContextBase;
 					// With this report option set, + concatenates whenever either side is a
 					// string, even a numeric string: "2" + 3 gives "23". Otherwise both sides are
 					// converted to double.

@@ -57,10 +57,10 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                     }
                     // Members declared on the runtime type are tried first so a hiding member in a
                     // derived class wins over the base one.
-                    pi = C1.Xaml.Document.Utils.GetProperty(objType, itemName, c_BindFlags | BindingFlags.DeclaredOnly, null, parmTypes);
+                    pi = C1.Xaml.FlexReport.Utils.GetProperty(objType, itemName, c_BindFlags | BindingFlags.DeclaredOnly, null, parmTypes);
                     if (pi == null)
                     {
-                        pi = C1.Xaml.Document.Utils.GetProperty(objType, itemName, c_BindFlags, null, parmTypes);
+                        pi = C1.Xaml.FlexReport.Utils.GetProperty(objType, itemName, c_BindFlags, null, parmTypes);
                     }
                     if (pi != null)
                     {
@@ -76,10 +76,10 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                     else
                     {
                         MethodInfo mi;
-                        mi = C1.Xaml.Document.Utils.GetMethod(objType, itemName, c_BindFlags | BindingFlags.DeclaredOnly, parmTypes);
+                        mi = C1.Xaml.FlexReport.Utils.GetMethod(objType, itemName, c_BindFlags | BindingFlags.DeclaredOnly, parmTypes);
                         if (mi == null)
                         {
-                            mi = C1.Xaml.Document.Utils.GetMethod(objType, itemName, c_BindFlags, parmTypes);
+                            mi = C1.Xaml.FlexReport.Utils.GetMethod(objType, itemName, c_BindFlags, parmTypes);
                         }
                         // No exact signature match: fall back to the single method by name and
                         // convert each argument to its parameter type. This throws when args is
@@ -142,10 +142,10 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                                         parmTypes[i] = typeof(int);
                                     }
                                 }
-                                pi = C1.Xaml.Document.Utils.GetProperty(objType, "Item", c_BindFlags | BindingFlags.DeclaredOnly, null, parmTypes);
+                                pi = C1.Xaml.FlexReport.Utils.GetProperty(objType, "Item", c_BindFlags | BindingFlags.DeclaredOnly, null, parmTypes);
                                 if (pi == null)
                                 {
-                                    pi = C1.Xaml.Document.Utils.GetProperty(objType, "Item", c_BindFlags, null, parmTypes);
+                                    pi = C1.Xaml.FlexReport.Utils.GetProperty(objType, "Item", c_BindFlags, null, parmTypes);
                                 }
                                 if (pi != null)
                                 {
@@ -184,7 +184,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                             parmTypes[i] = args[i].GetType();
                         }
                         MethodInfo mi;
-                        mi = C1.Xaml.Document.Utils.GetMethod(objType, "Value", c_BindFlags, parmTypes);
+                        mi = C1.Xaml.FlexReport.Utils.GetMethod(objType, "Value", c_BindFlags, parmTypes);
                         if (mi != null)
                         {
                             obj = mi.Invoke(obj, args);
@@ -200,7 +200,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                                 parmTypes[i] = args[i].GetType();
                             }
                         }
-                        mi = C1.Xaml.Document.Utils.GetMethod(objType, "Value", c_BindFlags, parmTypes);
+                        mi = C1.Xaml.FlexReport.Utils.GetMethod(objType, "Value", c_BindFlags, parmTypes);
                         if (mi != null)
                         {
                             obj = mi.Invoke(obj, args);
@@ -525,7 +525,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
                         return GetObjectValue(pi.GetValue(obj, null));
                     }
 
-                    MethodInfo mi = C1.Xaml.Document.Utils.GetMethod(objType, "Value", BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic, new Type[0]);
+                    MethodInfo mi = C1.Xaml.FlexReport.Utils.GetMethod(objType, "Value", BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic, new Type[0]);
                     if (mi != null)
                     {
                         return GetObjectValue(mi.Invoke(obj, null));

@@ -58,6 +58,41 @@ namespace C1.Xaml.FlexReport.ScriptEngine
             return text != null && DateTime.TryParse(text, culture, DateTimeStyles.None, out result);
         }
 
+        /// <summary>Converts a script value to a number with the context's culture (null counts as 0 when asked).</summary>
+        public bool TryToDbl(object value, bool nullAsZero, out double result)
+        {
+            return ScriptEngine.TryToDbl(value, Culture, nullAsZero, out result);
+        }
+
+        /// <summary>Converts a script value to a boolean: booleans, numbers (not 0 is true) and "True"/"False".</summary>
+        public bool TryAsBool(object value, out bool result)
+        {
+            result = false;
+            if (value is bool b)
+            {
+                result = b;
+                return true;
+            }
+            if (value is string s)
+            {
+                if (bool.TryParse(s.Trim(), out result))
+                    return true;
+            }
+            double d;
+            if (value != null && ScriptEngine.TryToDbl(value, Culture, false, out d))
+            {
+                result = d != 0;
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>The text of a value, or the word for null when it is null.</summary>
+        public string ValueToStringCheckNull(object value)
+        {
+            return Utils.IsNull(value) ? Strings.Null : ValueToString(value, Culture);
+        }
+
         /// <summary>
         /// Converts a script value to the type a called method's parameter has (numbers, text, dates, booleans and
         /// enums); false when it does not convert.

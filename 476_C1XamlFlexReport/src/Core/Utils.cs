@@ -1,0 +1,72 @@
+// Written from its callers: the helpers of the report engine's Utils that its files call and that Utils.cs does not
+// hold. Most hand on to the document library's Utils (C1.Xaml.Document.Utils); the reflection lookups with
+// parameter types and the empty size are written here (the document library has none).
+using System;
+using System.IO;
+using System.Reflection;
+using Windows.Foundation;
+
+namespace C1.Xaml.FlexReport
+{
+    internal static partial class Utils
+    {
+        public static readonly Size ZeroSize = new Size(0, 0);
+        public static readonly Rect ZeroRect = new Rect(0, 0, 0, 0);
+
+        public static bool IsNull(object v)
+        {
+            return C1.Xaml.Document.Utils.IsNull(v);
+        }
+
+        public static bool AreObjectsEqual(object v1, object v2)
+        {
+            return C1.Xaml.Document.Utils.AreObjectsEqual(v1, v2);
+        }
+
+        public static void CopyStream(Stream src, Stream dst)
+        {
+            C1.Xaml.Document.Utils.CopyStream(src, dst);
+        }
+
+        public static Type GetInterface(Type type, string interfaceName, bool ignoreCase)
+        {
+            return C1.Xaml.Document.Utils.GetInterface(type, interfaceName, ignoreCase);
+        }
+
+        public static ConstructorInfo GetParameterlessCtor(Type type)
+        {
+            return C1.Xaml.Document.Utils.GetParameterlessCtor(type);
+        }
+
+        public static string FormatValueTalleRen(string fmt, System.Globalization.CultureInfo culture, object val)
+        {
+            return C1.Xaml.Document.Utils.FormatValueTalleRen(fmt, culture, val);
+        }
+
+        /// <summary>The method with a name and exactly these parameter types (null if none).</summary>
+        public static MethodInfo GetMethod(Type type, string name, BindingFlags flags, Type[] types)
+        {
+            try
+            {
+                return type.GetMethod(name, flags, null, types ?? Type.EmptyTypes, null);
+            }
+            catch (AmbiguousMatchException)
+            {
+                return null;
+            }
+        }
+
+        /// <summary>The property (or indexer, with parameter types) with a name (null if none).</summary>
+        public static PropertyInfo GetProperty(Type type, string name, BindingFlags flags, Type returnType, Type[] types)
+        {
+            try
+            {
+                return type.GetProperty(name, flags, null, returnType, types ?? Type.EmptyTypes, null);
+            }
+            catch (AmbiguousMatchException)
+            {
+                return null;
+            }
+        }
+    }
+}
