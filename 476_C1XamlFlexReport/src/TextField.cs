@@ -129,7 +129,7 @@ namespace C1.Xaml.FlexReport
         internal void GetText(out string text, out object value)
         {
             value = _text.Value;
-            text = Document.Utils.FormatValueTalleRen(Format, ParentReport.ActualCulture, value);
+            text = C1.Xaml.FlexReport.Utils.FormatValueTalleRen(Format, ParentReport.ActualCulture, value);
         }
 
         private void InitStyle(Rendering.TextBrick brick, object value, bool buildBrick)
@@ -374,7 +374,7 @@ namespace C1.Xaml.FlexReport
                 object result;
                 if (!masterReport.ScriptContext.Evaluate(Expression, null, out result))
                     return;
-                string text = Document.Utils.FormatValueTalleRen(RenderFragment.RenderObject.Format, masterReport.ActualCulture, result);
+                string text = C1.Xaml.FlexReport.Utils.FormatValueTalleRen(RenderFragment.RenderObject.Format, masterReport.ActualCulture, result);
                 RenderFragment.RenderObject.SetValue(result, text, RenderFragment.RenderObject.Format);
                 if (!string.IsNullOrEmpty(TagsString))
                 {

@@ -16,7 +16,11 @@ namespace C1.Xaml.FlexReport
 		{
 			// The resource is looked up in the assembly that defines BraneLia, with the name
 			// prefixed by "C1.Xaml.FlexReport.Resources.".
-			return C1.Xaml.Document.Utils.GetImageEmbeddedResource(typeof(BraneLia).GetTypeInfo().Assembly, "C1.Xaml.FlexReport.Resources." + imageName);
+			var ms = new System.IO.MemoryStream();
+			using (var s = typeof(Utils).GetTypeInfo().Assembly.GetManifestResourceStream("C1.Xaml.FlexReport.Resources." + imageName))
+				s.CopyTo(ms);
+			ms.Position = 0;
+			return C1ImageHelper.FromStream(ms);
 		}
 
 		public static double FromTwips(double valueTw, double dpi)
@@ -52,15 +56,15 @@ namespace C1.Xaml.FlexReport
 					return;
 				case PictureAlignEnum.LeftMiddle:
 					h = ImageAlignHorzEnum.Left;
-					v = ImageAlignVertEnum.Middle;
+					v = ImageAlignVertEnum.Center;
 					return;
 				case PictureAlignEnum.CenterMiddle:
 					h = ImageAlignHorzEnum.Center;
-					v = ImageAlignVertEnum.Middle;
+					v = ImageAlignVertEnum.Center;
 					return;
 				case PictureAlignEnum.RightMiddle:
 					h = ImageAlignHorzEnum.Right;
-					v = ImageAlignVertEnum.Middle;
+					v = ImageAlignVertEnum.Center;
 					return;
 				case PictureAlignEnum.LeftBottom:
 					h = ImageAlignHorzEnum.Left;
@@ -85,7 +89,7 @@ namespace C1.Xaml.FlexReport
 				case FieldAlignEnum.General:
 					// General right-aligns numeric values and left-aligns everything else, always
 					// at the top.
-					horz = C1.Xaml.Document.Utils.IsNumber(value) ? AlignHorzEnum.Right : AlignHorzEnum.Left;
+					horz = C1.Xaml.Document.Utils.IsNumber(value) ? AlignHorzEnum.Far : AlignHorzEnum.Near;
 					vert = AlignVertEnum.Top;
 					return;
 
@@ -95,7 +99,7 @@ namespace C1.Xaml.FlexReport
 					return;
 				case FieldAlignEnum.CenterMiddle:
 					horz = AlignHorzEnum.Center;
-					vert = AlignVertEnum.Middle;
+					vert = AlignVertEnum.Center;
 					return;
 				case FieldAlignEnum.CenterTop:
 					horz = AlignHorzEnum.Center;
@@ -108,7 +112,7 @@ namespace C1.Xaml.FlexReport
 					return;
 				case FieldAlignEnum.JustMiddle:
 					horz = AlignHorzEnum.Justify;
-					vert = AlignVertEnum.Middle;
+					vert = AlignVertEnum.Center;
 					return;
 				case FieldAlignEnum.JustTop:
 					horz = AlignHorzEnum.Justify;
@@ -116,34 +120,35 @@ namespace C1.Xaml.FlexReport
 					return;
 
 				case FieldAlignEnum.LeftBottom:
-					horz = AlignHorzEnum.Left;
+					horz = AlignHorzEnum.Near;
 					vert = AlignVertEnum.Bottom;
 					return;
 				case FieldAlignEnum.LeftMiddle:
-					horz = AlignHorzEnum.Left;
-					vert = AlignVertEnum.Middle;
+					horz = AlignHorzEnum.Near;
+					vert = AlignVertEnum.Center;
 					return;
 				case FieldAlignEnum.LeftTop:
-					horz = AlignHorzEnum.Left;
+					horz = AlignHorzEnum.Near;
 					vert = AlignVertEnum.Top;
 					return;
 
 				case FieldAlignEnum.RightBottom:
-					horz = AlignHorzEnum.Right;
+					horz = AlignHorzEnum.Far;
 					vert = AlignVertEnum.Bottom;
 					return;
 				case FieldAlignEnum.RightMiddle:
-					horz = AlignHorzEnum.Right;
-					vert = AlignVertEnum.Middle;
+					horz = AlignHorzEnum.Far;
+					vert = AlignVertEnum.Center;
 					return;
 				case FieldAlignEnum.RightTop:
-					horz = AlignHorzEnum.Right;
+					horz = AlignHorzEnum.Far;
 					vert = AlignVertEnum.Top;
 					return;
 				default:
 					throw new InvalidOperationException();
 			}
 		}
+#if BARCODE // the bar code field's alignment: the document library keeps BarcodeAlign internal, with other names
 		public static void PictureAlignToBarCodeAlign(PictureAlignEnum pa, out BarcodeAlign h, out BarcodeAlign v)
 		{
 			switch (pa)
@@ -188,6 +193,7 @@ namespace C1.Xaml.FlexReport
 					throw new InvalidOperationException();
 			}
 		}
+#endif
 
 		public static ImageAlign PicturePropsToImageAlign(PictureScaleEnum ps, PictureAlignEnum pa)
 		{

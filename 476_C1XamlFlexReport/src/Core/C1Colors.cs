@@ -38,6 +38,12 @@ namespace C1.Xaml.FlexReport
             return Color.FromArgb(255, r, g, b);
         }
 
+        /// <summary>The opaque colour of a number 0xRRGGBB.</summary>
+        public static Color FromRgb(int rgb)
+        {
+            return Color.FromArgb(255, (byte)(rgb >> 16), (byte)(rgb >> 8), (byte)rgb);
+        }
+
         /// <summary>An OLE colour number (0x00BBGGRR) of the components.</summary>
         public static int ToOle(byte r, byte g, byte b)
         {

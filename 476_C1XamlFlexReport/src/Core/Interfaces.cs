@@ -16,28 +16,6 @@ namespace C1.Xaml.FlexReport
         void OnChanged(object sender);
     }
 
-    /// <summary>A value the script engine can read.</summary>
-    public interface IReadonlyScriptValue
-    {
-        object GetValue();
-    }
-
-    /// <summary>A value a script can assign.</summary>
-    internal interface IScriptValue
-    {
-        void SetValue(object value, ScriptEngine.ScriptEngine scriptEngine);
-    }
-
-    /// <summary>
-    /// An object whose value is known only in the second pass (the page numbers and counts): in the first pass it
-    /// gives a tag and the data the second pass evaluates it from.
-    /// </summary>
-    internal interface ITwoPassIdentifier
-    {
-        object GetTag();
-        object GetFirstPassValue(ScriptEngine.ScriptEngine scriptEngine, object firstPassData, params object[] parameters);
-    }
-
     /// <summary>A level of the grouped data (the nodes of a group, or the records of the last level).</summary>
     internal interface IGroupNodeList
     {

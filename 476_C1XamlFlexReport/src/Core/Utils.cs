@@ -33,14 +33,29 @@ namespace C1.Xaml.FlexReport
             return C1.Xaml.Document.Utils.GetInterface(type, interfaceName, ignoreCase);
         }
 
+        /// <summary>The constructor without parameters, public or not (null if none).</summary>
         public static ConstructorInfo GetParameterlessCtor(Type type)
         {
-            return C1.Xaml.Document.Utils.GetParameterlessCtor(type);
+            return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
         }
 
+        // The document library keeps its formatter internal and grants this assembly no InternalsVisibleTo: it is
+        // reached by reflection.
+        private static readonly MethodInfo s_FormatValue = typeof(C1.Xaml.Document.Utils).GetMethod("FormatValueTalleRen",
+            BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null,
+            new[] { typeof(string), typeof(System.Globalization.CultureInfo), typeof(object) }, null);
+
+        /// <summary>Formats a value with a format string of the report's (Basic-like) kind, through the document library.</summary>
         public static string FormatValueTalleRen(string fmt, System.Globalization.CultureInfo culture, object val)
         {
-            return C1.Xaml.Document.Utils.FormatValueTalleRen(fmt, culture, val);
+            try
+            {
+                return (string)s_FormatValue.Invoke(null, new object[] { fmt, culture, val });
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException;
+            }
         }
 
         /// <summary>The method with a name and exactly these parameter types (null if none).</summary>

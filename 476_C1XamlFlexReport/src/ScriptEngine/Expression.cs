@@ -183,7 +183,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 			// ToString output.
 			if (o is DateTime)
 			{
-				return Document.Utils.FormatValueTalleRen("Short Date", Culture, o);
+				return C1.Xaml.FlexReport.Utils.FormatValueTalleRen("Short Date", Culture, o);
 			}
 			else
 			{
@@ -259,11 +259,10 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 
 				// numeric/string
 				case TKID.ADD:
-					C1.Xaml.FlexReport.ScriptEngine.ReportScriptContextBase context = m_Script.Context as C1.Xaml.FlexReport.ScriptEngine.ReportScriptContextBase;
 					// With this report option set, + concatenates whenever either side is a
 					// string, even a numeric string: "2" + 3 gives "23". Otherwise both sides are
 					// converted to double.
-					if (context != null && context.Report.BehaviorOptions.AddOperatorAsInTalleRen)
+					if (m_Script.Context != null && m_Script.Context.AddOperatorAsInTalleRen)
 					{
 						if (lft is string || rgt is string)
 						{
@@ -495,13 +494,13 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 					switch (ParmCnt)
 					{
 						case 1:
-							return Document.Utils.FormatValueTalleRen(string.Empty, m_Script.Culture, Parm(0));
+							return C1.Xaml.FlexReport.Utils.FormatValueTalleRen(string.Empty, m_Script.Culture, Parm(0));
 						case 2:
-							return Document.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
+							return C1.Xaml.FlexReport.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
 						case 3:
-							return Document.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
+							return C1.Xaml.FlexReport.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
 						case 4:
-							return Document.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
+							return C1.Xaml.FlexReport.Utils.FormatValueTalleRen(ParmStr(1), m_Script.Culture, Parm(0));
 					}
 					break;
 				case TKID.FORMATCURRENCY:

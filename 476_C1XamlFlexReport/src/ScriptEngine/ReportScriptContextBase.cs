@@ -421,6 +421,11 @@ namespace C1.Xaml.FlexReport.ScriptEngine
             }
         }
 
+        public override bool AddOperatorAsInTalleRen
+        {
+            get { return Report.BehaviorOptions.AddOperatorAsInTalleRen; }
+        }
+
         public Dictionary<string, object> Cache
         {
             get { return _cache; }

@@ -58,6 +58,12 @@ namespace C1.Xaml.FlexReport.ScriptEngine
             return text != null && DateTime.TryParse(text, culture, DateTimeStyles.None, out result);
         }
 
+        /// <summary>Whether + joins a string with anything as text (the report's AddOperatorAsInTalleRen option).</summary>
+        public virtual bool AddOperatorAsInTalleRen
+        {
+            get { return false; }
+        }
+
         /// <summary>Converts a script value to a number with the context's culture (null counts as 0 when asked).</summary>
         public bool TryToDbl(object value, bool nullAsZero, out double result)
         {
