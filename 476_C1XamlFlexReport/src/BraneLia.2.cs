@@ -6,6 +6,7 @@ using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
 using C1.Xaml.FlexReport.Rendering;
+using FC = C1.Xaml.FlexReport.Rendering.FC;
 
 using Windows.Foundation;
 

@@ -4,6 +4,7 @@ using Windows.Foundation;
 using Windows.UI.Core;
 using Windows.UI.Popups;
 using C1.Xaml.FlexReport.Rendering;
+    using FC = C1.Xaml.FlexReport.Rendering.FC;
 using C1.Xaml.FlexReport.ScriptEngine;
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
@@ -500,7 +501,7 @@ namespace C1.Xaml.FlexReport
                 }
 
                 currentHeight += cachedSection.Height;
-                if (currentHeight.G(maxHeight))
+                if (FC.G(currentHeight, maxHeight))
                 {
                     return false;
                 }
@@ -925,7 +926,7 @@ namespace C1.Xaml.FlexReport
                         double pageHeaderRenderHeight = pageHeader.RenderHeight;
                         // If the first page has no room for the header, no page header space is
                         // added and positions stay unchanged.
-                        if (i == 0 && (_pageRow.EstimateBottomPosition - _topPosition).L(pageHeaderRenderHeight))
+                        if (i == 0 && FC.L(_pageRow.EstimateBottomPosition - _topPosition, pageHeaderRenderHeight))
                         {
                             heightAdjustmentForReportHeader = false;
                             break;

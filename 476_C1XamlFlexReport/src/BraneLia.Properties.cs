@@ -210,6 +210,17 @@ namespace C1.Xaml.FlexReport
         public int Page
         {
             get { return _pageDesc == null ? 1 : _pageDesc.PageNo; }
+            internal set
+            {
+                if (_pageDesc != null)
+                    _pageDesc.PageNo = value;
+            }
+        }
+
+        /// <summary>Gets the report's parameters.</summary>
+        public new ReportParameterCollection Parameters
+        {
+            get { return (ReportParameterCollection)base.Parameters; }
         }
 
         /// <summary>The data scope scripts evaluate in.</summary>

@@ -18,6 +18,7 @@ namespace C1.Xaml.FlexReport
     using C1.Xaml.Document.Serialization;
     using C1.Xaml.Document.Util;
     using C1.Xaml.FlexReport.Rendering;
+    using FC = C1.Xaml.FlexReport.Rendering.FC;
     using C1.Xaml.FlexReport.ScriptEngine;
     using Style = C1.Xaml.Document.Style;
 

@@ -96,8 +96,8 @@ namespace C1.Xaml.FlexReport
         {
             get
             {
-                var field = this.Field;
-                return field != null ? field.ParentReport : null;
+                var @field = this.Field;
+                return @field != null ? @field.ParentReport : null;
             }
         }
 

@@ -4,6 +4,7 @@ using C1.Xaml.Document;
 using Style = C1.Xaml.Document.Style;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
+using FC = C1.Xaml.FlexReport.Rendering.FC;
 using Windows.Foundation;
 using Windows.UI.Xaml;
 
@@ -446,7 +447,7 @@ namespace C1.Xaml.FlexReport
             // the culture comes from the report.
             Document.Util.C1TextFormat tf = default(Document.Util.C1TextFormat);
 
-            Document.Util.Font font = fontHolder.Font;
+            var font = fontHolder.Font;
             tf.FontName = font.Name;
             tf.FontSize = font.Size;
             tf.FontWeight = font.Bold ? Document.C1FontWeight.Bold : Document.C1FontWeight.Normal;

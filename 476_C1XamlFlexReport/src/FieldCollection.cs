@@ -260,9 +260,9 @@ namespace C1.Xaml.FlexReport
                 // Starts at -1 so that the first matching field is index 0. For FieldList
                 // [a(match), b(no), c(match)], index 1 returns c.
                 int count = -1;
-                foreach (FieldBase field in report.FieldList)
+                foreach (FieldBase @field in report.FieldList)
                 {
-                    if (IsFieldBelongsToCollection(field))
+                    if (IsFieldBelongsToCollection(@field))
                     {
                         ++count;
                         if (count == index)
@@ -296,9 +296,9 @@ namespace C1.Xaml.FlexReport
                 }
 
                 int res = 0;
-                foreach (FieldBase field in report.FieldList)
+                foreach (FieldBase @field in report.FieldList)
                 {
-                    if (IsFieldBelongsToCollection(field))
+                    if (IsFieldBelongsToCollection(@field))
                     {
                         ++res;
                     }

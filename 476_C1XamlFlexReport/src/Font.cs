@@ -61,6 +61,18 @@ namespace C1.Xaml.FlexReport
 		/// <summary>
 		/// Each property tests one bit, so Style 3 makes both Bold and Italic true.
 		/// </summary>
+		// The document library's font holds the same four values; the style keys and measurements of the fields
+		// use one or the other.
+		public static implicit operator C1.Xaml.Document.Util.Font(Font f)
+		{
+			return f == null ? null : new C1.Xaml.Document.Util.Font(f.Name, f.Size, (C1.Xaml.Document.Util.FontStyle)(int)f.Style, f.GdiCharSet);
+		}
+
+		public static implicit operator Font(C1.Xaml.Document.Util.Font f)
+		{
+			return f == null ? null : new Font(f.Name, f.Size, (FontStyle)(int)f.Style, f.GdiCharSet);
+		}
+
 		public bool Bold { get { return (Style & FontStyle.Bold) != 0; } }
 		public bool Italic { get { return (Style & FontStyle.Italic) != 0; } }
 		public bool Strikeout { get { return (Style & FontStyle.Strikeout) != 0; } }

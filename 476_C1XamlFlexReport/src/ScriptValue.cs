@@ -138,6 +138,11 @@ namespace C1.Xaml.FlexReport
 			return true;
 		}
 
+		internal bool ShouldSerialize()
+		{
+			return ShouldSerialize(default(T));
+		}
+
 		internal bool ShouldSerialize(T defValue)
 		{
 			if (!_isExpression)

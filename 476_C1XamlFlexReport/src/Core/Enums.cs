@@ -58,7 +58,7 @@ namespace C1.Xaml.FlexReport
     /// <summary>How growing and shrinking fields move the fields around them.</summary>
     public enum GrowShrinkModeEnum
     {
-        TalleRen, Access
+        TalleRen, Access, Shrink
     }
 
     /// <summary>On which pages the page header and footer are shown.</summary>

@@ -10,7 +10,6 @@ using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml.FlexReport.ScriptEngine;
 using Windows.Foundation;
-using DocFont = C1.Xaml.Document.Util.Font;
 
 namespace C1.Xaml.FlexReport
 {
@@ -85,7 +84,7 @@ namespace C1.Xaml.FlexReport
     {
         private static readonly Font s_DefFont = new Font("Arial", 9);
 
-        private Font _font;
+        internal Font _font;
         private FontHolder _parent;
 
         internal FontHolder(FontHolder parent)
@@ -124,18 +123,11 @@ namespace C1.Xaml.FlexReport
             }
         }
 
-        /// <summary>Gets the font in effect.</summary>
-        public DocFont Font
+        /// <summary>Gets or sets the font in effect (null: the parent's).</summary>
+        internal Font Font
         {
-            get
-            {
-                Font f = ActualFont;
-                return new DocFont(f.Name, f.Size, (C1.Xaml.Document.Util.FontStyle)(int)f.Style, f.GdiCharSet);
-            }
-            set
-            {
-                SetFont(value == null ? null : new Font(value.Name, value.Size, (FontStyle)(int)value.Style, value.GdiCharSet));
-            }
+            get { return ActualFont; }
+            set { SetFont(value); }
         }
 
         /// <summary>Gets or sets the font name.</summary>

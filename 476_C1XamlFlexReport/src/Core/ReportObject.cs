@@ -130,7 +130,7 @@ namespace C1.Xaml.FlexReport
     /// The base of the report's object collections: the report they belong to, and the internal add, remove,
     /// move and clear that each kind of collection implements over its own list.
     /// </summary>
-    public abstract class ReportObjectCollection<TItem> : IEnumerable<TItem>, IC1SerializableCollection
+    public abstract class ReportObjectCollection<TItem> : IEnumerable<TItem>, IList, IC1SerializableCollection
         where TItem : ReportObject
     {
         /// <summary>Gets the report the collection belongs to.</summary>
@@ -250,6 +250,40 @@ namespace C1.Xaml.FlexReport
         {
             return IndexOf(item) >= 0;
         }
+
+        /// <summary>Replaces the items with copies of another collection's.</summary>
+        internal void AssignFrom(ReportObjectCollection<TItem> source)
+        {
+            ClearInt();
+            foreach (var item in source)
+            {
+                var copy = (TItem)item.CreateSame();
+                copy.AssignFrom(item, true);
+                AddInt(copy);
+            }
+        }
+
+        #region IList (the serializer writes and reads the collection through it)
+
+        bool IList.IsReadOnly { get { return InternalIsReadOnly(); } }
+        bool IList.IsFixedSize { get { return false; } }
+        object IList.this[int index] { get { return this[index]; } set { throw new NotSupportedException(); } }
+        int IList.Add(object value) { SerializeAdd(value); return Count - 1; }
+        void IList.Clear() { ClearInt(); }
+        bool IList.Contains(object value) { return value is TItem item && Contains(item); }
+        int IList.IndexOf(object value) { return value is TItem item ? IndexOf(item) : -1; }
+        void IList.Insert(int index, object value) { throw new NotSupportedException(); }
+        void IList.Remove(object value) { int i = ((IList)this).IndexOf(value); if (i >= 0) RemoveAtInt(i); }
+        void IList.RemoveAt(int index) { RemoveAtInt(index); }
+        bool ICollection.IsSynchronized { get { return false; } }
+        object ICollection.SyncRoot { get { return this; } }
+        void ICollection.CopyTo(Array array, int index)
+        {
+            for (int i = 0; i < Count; i++)
+                array.SetValue(this[i], index + i);
+        }
+
+        #endregion
 
         /// <summary>Enumerates the items.</summary>
         public IEnumerator<TItem> GetEnumerator()

@@ -112,16 +112,6 @@ namespace C1.Xaml.FlexReport
             return ((int)type % 2 == 1 ? "GroupHeader" : "GroupFooter") + group;
         }
 
-        internal void AssignFrom(SectionCollection source)
-        {
-            ClearInt();
-            foreach (var s in source.Items)
-            {
-                var copy = (Section)s.CreateSame();
-                copy.AssignFrom(s, true);
-                AddInt(copy);
-            }
-        }
     }
 
     /// <summary>The report's groups, in nesting order.</summary>
@@ -178,22 +168,24 @@ namespace C1.Xaml.FlexReport
             _owner.Sections.Normalize(Count);
         }
 
-        /// <summary>The groups as a list.</summary>
-        internal List<Group> GetGroupDefList()
+        /// <summary>The grouping of the report's data: one level a group, by its expression and sort.</summary>
+        internal GroupDefList GetGroupDefList()
         {
-            return new List<Group>(Items);
+            var defs = new GroupDefList();
+            foreach (var group in Items)
+            {
+                defs.Add(new GroupDef
+                {
+                    Source = group,
+                    GroupName = group.Name,
+                    Expression = group.GroupBy,
+                    Sorting = group.Sort,
+                    SortExpression = string.IsNullOrEmpty(group.SortExpression) ? group.GroupBy : group.SortExpression,
+                });
+            }
+            return defs;
         }
 
-        internal void AssignFrom(GroupCollection source)
-        {
-            ClearInt();
-            foreach (var g in source.Items)
-            {
-                var copy = (Group)g.CreateSame();
-                copy.AssignFrom(g, true);
-                AddInt(copy);
-            }
-        }
     }
 
     /// <summary>The subsections of a section (a section has at least one).</summary>
@@ -248,16 +240,6 @@ namespace C1.Xaml.FlexReport
             InternalAdd(subSection);
         }
 
-        internal void AssignFrom(SubSectionCollection source)
-        {
-            ClearInt();
-            foreach (var s in source.Items)
-            {
-                var copy = new SubSection();
-                copy.AssignFrom(s, true);
-                AddInt(copy);
-            }
-        }
     }
 
     /// <summary>

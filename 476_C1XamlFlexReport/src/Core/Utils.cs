@@ -13,6 +13,19 @@ namespace C1.Xaml.FlexReport
         public static readonly Size ZeroSize = new Size(0, 0);
         public static readonly Rect ZeroRect = new Rect(0, 0, 0, 0);
 
+        public static bool GetFlag(int flags, int mask)
+        {
+            return (flags & mask) != 0;
+        }
+
+        public static void SetFlag(ref int flags, int mask, bool value)
+        {
+            if (value)
+                flags |= mask;
+            else
+                flags &= ~mask;
+        }
+
         public static bool IsNull(object v)
         {
             return C1.Xaml.Document.Utils.IsNull(v);

@@ -93,6 +93,12 @@ namespace C1.Xaml.FlexReport.ScriptEngine
             return false;
         }
 
+        /// <summary>The text of a value with the context's culture.</summary>
+        public string ValueToString(object value)
+        {
+            return ValueToString(value, Culture);
+        }
+
         /// <summary>The text of a value, or the word for null when it is null.</summary>
         public string ValueToStringCheckNull(object value)
         {
