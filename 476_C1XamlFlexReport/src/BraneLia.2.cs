@@ -5,10 +5,8 @@ using System.Text.RegularExpressions;
 using C1.Xaml.Document;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.Document.Util;
-using C1.Xaml.FlexReport.Descriptors;
-using C1.Xaml.FlexReport.Fields;
 using C1.Xaml.FlexReport.Rendering;
-using C1.Xaml.FlexReport.Scripts;
+using FC = C1.Xaml.FlexReport.Rendering.FC;
 
 using Windows.Foundation;
 

@@ -1,8 +1,10 @@
 using System;
 using System.ComponentModel;
 using C1.Xaml.Document;
+using Style = C1.Xaml.Document.Style;
 using C1.Xaml.Document.Serialization;
 using C1.Xaml.FlexReport.Rendering;
+using FC = C1.Xaml.FlexReport.Rendering.FC;
 using Windows.Foundation;
 using Windows.UI.Xaml;
 
@@ -412,6 +414,7 @@ namespace C1.Xaml.FlexReport
             Bookmark.ResetValue();
         }
 
+#if BARCODE // the bar code field's measuring: the document library's bar code options are not built for UWP
         internal void GetBarcodeAutoSize(string text, BarCodeEnum barCode,
             Document.Util.C1TextFormat tf, BarcodeOptions options, double? width, double? height, out double autoWidth, out double autoHeight)
         {
@@ -434,6 +437,7 @@ namespace C1.Xaml.FlexReport
                 autoHeight = height.HasValue ? height.Value : GetClientHeight();
             }
         }
+#endif
 
         // get Document.Util.C1TextFormat instance to pass to Document.Util.C1TextMeasurement methods.
         internal static Document.Util.C1TextFormat GetMeasurementTextFormat(BraneLia parentReport,
@@ -443,7 +447,7 @@ namespace C1.Xaml.FlexReport
             // the culture comes from the report.
             Document.Util.C1TextFormat tf = default(Document.Util.C1TextFormat);
 
-            Document.Util.Font font = fontHolder.Font;
+            var font = fontHolder.Font;
             tf.FontName = font.Name;
             tf.FontSize = font.Size;
             tf.FontWeight = font.Bold ? Document.C1FontWeight.Bold : Document.C1FontWeight.Normal;

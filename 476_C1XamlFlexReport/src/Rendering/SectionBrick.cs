@@ -1,6 +1,4 @@
 using C1.Xaml.Document;
-using C1.Xaml.FlexReport.Data;
-using C1.Xaml.FlexReport.Rendering.Facade;
 using System.Collections.Generic;
 using System.Linq;
 using Windows.Foundation;
@@ -137,7 +135,7 @@ namespace C1.Xaml.FlexReport.Rendering
 			double parentTopBound, double parentBottomBound)
 		{
 			// set force page break
-			if (ForcePageBreak != BreakAlign.None)
+			if (ForcePageBreak != ForcePageBreakEnum.None)
 			{
 				breaks.AddForcePageBreak(ForcePageBreak, topParentHeight, offset, parentTopBound, parentBottomBound, Height);
 			}
