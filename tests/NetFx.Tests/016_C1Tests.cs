@@ -800,4 +800,162 @@ namespace NetFx.Tests
             Assert.Equal("", C1Hyperlink.Parse(write(new C1Hyperlink())).PdfURL);
         }
 }
+    // the host (a preview) that shows a page's input controls
+    public class InputTestHost : IRenderInputControlParent
+    {
+        public string Status = "";
+        public int Resets;
+        public float ZoomFactor { get { return 2f; } }
+        public void SetStatusText(string text) { Status = text; }
+        public void ResetSelection() { Resets++; }
+    }
+
+    public class InputTestHandler : ActionHandlerBase
+    {
+        public System.Collections.Generic.List<IRenderInputControlParent> Runs = new System.Collections.Generic.List<IRenderInputControlParent>();
+        public override void Execute(IRenderInputControlParent container) { Runs.Add(container); }
+    }
+
+    public class PrintDocumentInputTests
+    {
+        static System.Collections.Generic.List<Render.Drawel> Drawels(C1PrintDocument doc)
+        {
+            return doc.Pages.Cast<Render.Page>().SelectMany(p => p.Layers.Cast<Render.Layer>())
+                .SelectMany(l => l.Drawels.Cast<Render.Drawel>()).ToList();
+        }
+
+        // a document's input controls are generated into its page as drawels that hold a copy of each input's info,
+        // sized by the measured control and drawn as the control's image; a change of the object's info after the
+        // generation leaves the page's copy alone and is reported by the object, nested under its InputInfo
+        [Fact]
+        public void InputControlsAreGeneratedIntoAPageAsCopiesOfTheirInfos()
+        {
+            var doc = new C1PrintDocument();
+            var check = new RenderInputCheckBox(doc);
+            check.InputInfo.Text = "Subscribe";
+            check.InputInfo.Checked = true;
+            check.Style.TextColor = System.Drawing.Color.DarkGreen;
+            var text = new RenderInputText(doc);
+            text.InputInfo.Text = "name";
+            var combo = new RenderInputComboBox(doc);
+            combo.InputInfo.Items.Add("red");
+            combo.InputInfo.Items.Add("green");
+            doc.Body.Children.Add(check);
+            doc.Body.Children.Add(text);
+            doc.Body.Children.Add(combo);
+            doc.Generate();
+
+            var drawels = Drawels(doc);
+            var cd = drawels.Select(d => d.Source).OfType<DrawelInputCheckBox>().Single();
+            Assert.NotSame(check.InputInfo, cd.InputInfo);
+            Assert.True(cd.InputInfo.Checked, "copied check");
+            Assert.Equal("Subscribe", cd.InputInfo.Text);
+            Assert.Same(cd, cd.InputInfo.Owner);
+            Assert.Equal(System.Drawing.Color.DarkGreen, cd.Color);
+            Assert.Equal(new[] { "red", "green" }, drawels.Select(d => d.Source).OfType<DrawelInputComboBox>().Single()
+                .InputInfo.Items.Cast<RenderInputComboBoxItem>().Select(i => i.Text));
+            var inputs = drawels.Where(d => d.Source is DrawelInput).ToList();
+            Assert.Equal(3, inputs.Count);
+            Assert.All(inputs, d => Assert.True(d.RectAll.Width > 0 && d.RectAll.Height > 0, "sized " + d.RectAll));
+            // they stand one under the other
+            Assert.True(inputs[0].RectAll.Bottom <= inputs[1].RectAll.Top + 0.5f, "stacked " + inputs[0].RectAll + " " + inputs[1].RectAll);
+
+            var changes = new System.Collections.Generic.List<PropertyChangeEventArgs>();
+            check.PropertyChange += (s, e) => changes.Add(e);
+            check.InputInfo.Checked = false;
+            Assert.True(cd.InputInfo.Checked, "copy kept");
+            Assert.Equal(new[] { false, true }, changes.Select(c => c.Changed));
+            Assert.All(changes, c => Assert.Equal(RenderInputBase.c_InputInfoProperty, c.PropertyName));
+            Assert.Equal(InputInfoCheckBox.c_CheckedProperty, changes[1].InnerChange.PropertyName);
+            Assert.Equal(false, changes[1].InnerChange.NewValue);
+
+            // the page draws the check box as its control looks, inside its rectangle
+            var page = (Render.Page)doc.Pages[0];
+            using (var bmp = new System.Drawing.Bitmap(816, 1056))
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.Clear(System.Drawing.Color.White);
+                page.Draw(g, false, DocumentDrawMode.Normal);
+                float k = g.DpiX / 1440f;
+                var r = inputs[0].RectContent;
+                int changed = 0;
+                for (int y = (int)(r.Top * k); y < (int)(r.Bottom * k); y++)
+                    for (int x = (int)(r.Left * k); x < (int)(r.Right * k); x++)
+                        if (bmp.GetPixel(x, y).ToArgb() != System.Drawing.Color.White.ToArgb()) changed++;
+                Assert.True(changed > 0, "drawn in " + r);
+            }
+        }
+
+        // radio buttons of one group on a page: checking one unchecks the others of its group, not those of another
+        // group
+        [Fact]
+        public void CheckingARadioButtonUnchecksTheOthersOfItsGroup()
+        {
+            var doc = new C1PrintDocument();
+            for (int i = 0; i < 3; i++)
+            {
+                var rb = new RenderInputRadioButton(doc);
+                rb.InputInfo.Text = "choice " + i;
+                rb.InputInfo.GroupIndex = i < 2 ? 0 : 1;
+                rb.InputInfo.Checked = i != 1;
+                doc.Body.Children.Add(rb);
+            }
+            doc.Generate();
+            var rbs = Drawels(doc).Select(d => d.Source).OfType<DrawelInputRadioButton>().ToList();
+            Assert.Equal(new[] { true, false, true }, rbs.Select(r => r.InputInfo.Checked));
+            // the user checks the second button in the preview
+            var host = new InputTestHost();
+            using (var form = new Form())
+            {
+                var control = (RadioButton)rbs[1].ShowControl(host, new System.Drawing.Rectangle(0, 0, 120, 24));
+                form.Controls.Add(control);
+                form.Show();
+                control.Checked = true;
+                form.Close();
+            }
+            Assert.Equal(new[] { false, true, true }, rbs.Select(r => r.InputInfo.Checked));
+        }
+
+        // an input's actions run when the user acts on its control in the preview that shows it: the click's handler
+        // gets the preview, entering shows the input's status text; a control shown by no preview runs nothing
+        [Fact]
+        public void AnInputsActionsRunInThePreviewThatShowsItsControl()
+        {
+            var doc = new C1PrintDocument();
+            var button = new RenderInputButton(doc);
+            button.InputInfo.Text = "Send";
+            button.InputInfo.StatusText = "sends the form";
+            var handler = new InputTestHandler();
+            button.InputInfo.InputActions.Add(UserActionEnum.Click, handler);
+            doc.Body.Children.Add(button);
+            doc.Generate();
+            var drawel = Drawels(doc).Select(d => d.Source).OfType<DrawelInputButton>().Single();
+            Assert.True(drawel.InputInfo.HasInputActions);
+
+            var host = new InputTestHost();
+            using (var form = new Form())
+            {
+                var control = drawel.ShowControl(host, new System.Drawing.Rectangle(10, 10, 80, 30));
+                Assert.IsAssignableFrom<Button>(control);
+                Assert.Equal(new System.Drawing.Rectangle(10, 10, 80, 30), control.Bounds);
+                form.Controls.Add(control);
+                form.Show();
+                ((Button)control).PerformClick();
+                Assert.Equal(new IRenderInputControlParent[] { host }, handler.Runs);
+                control.Focus();
+                drawel.HideControl();
+                form.Close();
+            }
+            // the object's own info has no preview: its control's click runs nothing
+            using (var form = new Form())
+            {
+                var control = button.InputInfo.CreateControl(true);
+                form.Controls.Add(control);
+                form.Show();
+                ((Button)control).PerformClick();
+                form.Close();
+            }
+            Assert.Single(handler.Runs);
+        }
+    }
 }

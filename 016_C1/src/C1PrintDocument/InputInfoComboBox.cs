@@ -175,9 +175,9 @@ namespace C1.C1PrintDocument
 		public string XmlText
 		{
 			get {return Text;}
-			// The getter reads Text while the setter writes isw, so the two sides of this XML
+			// The getter reads Text while the setter writes RawValue, so the two sides of this XML
 			// property go through different members.
-			set {this.isw = value;}
+			set {this.RawValue = value;}
 		}
 		[XmlAttribute("pc")]
 		[EditorBrowsable(EditorBrowsableState.Never)]

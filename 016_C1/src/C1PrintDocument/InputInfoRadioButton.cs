@@ -56,10 +56,10 @@ namespace C1.C1PrintDocument
 		/// </summary>
 		public InputInfoRadioButton() : base()
 		{
-			// isw holds the checked state as an object; it must start as a bool, because the
+			// RawValue holds the checked state as an object; it must start as a bool, because the
 			// Checked setter casts it to bool before comparing and would throw on a null or
 			// non-bool value.
-			isw = false;
+			RawValue = false;
 			// The handler is created once and reused, so every InitControl call with setEvents
 			// subscribes the same delegate instance.
 			m_EventHandlerSetChecked = new EventHandler(OnSetChecked);
@@ -210,18 +210,18 @@ namespace C1.C1PrintDocument
         {
 			get
 			{
-				// Reads through Value while the setter compares and writes isw directly.
+				// Reads through Value while the setter compares and writes RawValue directly.
 				return ((bool)Value);
 			}
 			set
 			{
 				// Setting the current value again raises no change notifications.
-				if (((bool)isw) != value)
+				if (((bool)RawValue) != value)
 				{
-					object oldValue = isw;
+					object oldValue = RawValue;
 						object newValue = (object)value;
 					BeforeChangeProperty(c_CheckedProperty, oldValue, newValue);
-					isw = value;
+					RawValue = value;
                     // OnSetValue runs between the before and after notifications, so listeners see
                     // the new state already stored.
                     OnSetValue();
@@ -277,7 +277,7 @@ namespace C1.C1PrintDocument
         }
 
         /// <summary>
-        /// Writes isw directly, skipping the change notifications and OnSetValue, so loading from
+        /// Writes RawValue directly, skipping the change notifications and OnSetValue, so loading from
         /// XML raises no property-change events.
         /// </summary>
         [XmlAttribute("c")]
@@ -288,7 +288,7 @@ namespace C1.C1PrintDocument
             get
             { return this.Checked; }
             set
-            { isw = value; }
+            { RawValue = value; }
         }
 
         /// <summary>

@@ -213,10 +213,10 @@ namespace C1.C1PrintDocument
         {
             get
             { return this.Text; }
-            // Writes isw directly, skipping change notifications. XmlText omits the "t" attribute
+            // Writes RawValue directly, skipping change notifications. XmlText omits the "t" attribute
             // when the text is empty.
             set
-            { isw = value; }
+            { RawValue = value; }
         }
 
         [XmlAttribute("pc")]

@@ -82,7 +82,7 @@ namespace C1.C1PrintDocument
 		}
 	}
 
-	public class C1PrintDocument
+	public class C1PrintDocument : IDocumentElement
 	{
 		private static EmfType emfType = EmfType.EmfPlusDual;
 		private static bool usePrinterDC = false;
@@ -120,6 +120,28 @@ namespace C1.C1PrintDocument
 		/// <summary>
 		/// The size of the pages less their margins, in millimetres.
 		/// </summary>
+		/// <summary>
+		/// The image of a control as it is drawn on the screen, at its size.
+		/// </summary>
+		internal static System.Drawing.Image GetControlImage(System.Windows.Forms.Control control, bool disposeControl)
+		{
+			System.Drawing.Bitmap image = new System.Drawing.Bitmap(Math.Max(1, control.Width), Math.Max(1, control.Height));
+			control.DrawToBitmap(image, new System.Drawing.Rectangle(0, 0, image.Width, image.Height));
+			if (disposeControl)
+				control.Dispose();
+			return image;
+		}
+
+		double IDocumentElement.GetContentWidthMm()
+		{
+			return GetPrintableAreaSizeMm().Width;
+		}
+
+		double IDocumentElement.GetContentHeightMm()
+		{
+			return GetPrintableAreaSizeMm().Height;
+		}
+
 		public System.Drawing.SizeF GetPrintableAreaSizeMm()
 		{
 			return pageLayout.GetPrintableAreaSizeMm();

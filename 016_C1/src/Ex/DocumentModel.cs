@@ -371,6 +371,121 @@ namespace C1.C1PrintDocument
 	{
 		private readonly Unit width = new Unit();
 		private readonly Unit height = new Unit();
+		private bool canSplit = true;
+
+		protected RenderObject()
+		{
+		}
+
+		/// <summary>
+		/// An object made for a parent element or a document (a <see cref="C1PrintDocument"/>).
+		/// </summary>
+		internal RenderObject(IDocumentElement parentElement)
+		{
+			DocumentElement de = parentElement as DocumentElement;
+			if (de != null)
+				SetParent(de, null);
+			else if (parentElement is C1PrintDocument)
+				SetParent(null, (C1PrintDocument)parentElement);
+		}
+
+		/// <summary>
+		/// Raised before and after a property of the object changes.
+		/// </summary>
+		public event EventHandler<PropertyChangeEventArgs> PropertyChange;
+
+		/// <summary>
+		/// Whether the object may be split between pages.
+		/// </summary>
+		public virtual bool CanSplit
+		{
+			get { return canSplit; }
+			set { canSplit = value; }
+		}
+
+		/// <summary>
+		/// Copies the size and, unless keepStylesPropertiesInheritance, the style of another render object.
+		/// </summary>
+		public virtual void AssignFrom(object other, bool keepStylesPropertiesInheritance)
+		{
+			RenderObject ro = other as RenderObject;
+			if (ro == null)
+				return;
+			CopyUnit(width, ro.width);
+			CopyUnit(height, ro.height);
+			AutoWidth = ro.AutoWidth;
+			AutoHeight = ro.AutoHeight;
+			canSplit = ro.canSplit;
+			if (!keepStylesPropertiesInheritance)
+				Style.Assign(ro.Style);
+		}
+
+		/// <summary>
+		/// Raises <see cref="PropertyChange"/>.
+		/// </summary>
+		protected virtual void OnPropertyChange(PropertyChangeEventArgs e)
+		{
+			if (PropertyChange != null)
+				PropertyChange(this, e);
+		}
+
+		/// <summary>
+		/// Forgets the size worked out from the content; the next layout measures it again.
+		/// </summary>
+		protected void InvalidateAutoSize()
+		{
+			autoSizeValid = false;
+		}
+
+		private static void CopyUnit(Unit to, Unit from)
+		{
+			if (from.IsSet)
+			{
+				to.Type = from.Type;
+				to.Value = from.Value;
+			}
+		}
+
+		private bool autoSizeValid;
+		private double autoWidthMm, autoHeightMm;
+
+		/// <summary>
+		/// The size of the object's content in millimetres: its set width and height (0 where not set).
+		/// </summary>
+		protected virtual void CalcContentAutoSizeMm(out double widthMm, out double heightMm, object customCookie)
+		{
+			widthMm = GetSetSizeMm(true);
+			heightMm = GetSetSizeMm(false);
+		}
+
+		/// <summary>
+		/// The object's content height in millimetres (worked out once until <see cref="InvalidateAutoSize"/>).
+		/// </summary>
+		protected double IDocumentElement_GetContentHeightMm()
+		{
+			EnsureAutoSize();
+			return autoHeightMm;
+		}
+
+		private void EnsureAutoSize()
+		{
+			if (!autoSizeValid)
+			{
+				CalcContentAutoSizeMm(out autoWidthMm, out autoHeightMm, null);
+				autoSizeValid = true;
+			}
+		}
+
+		/// <summary>
+		/// Fills the object's drawel (content) for a page with availableHeightMm left: the content's
+		/// height that fits is generated, finished tells whether all of it did.
+		/// </summary>
+		protected virtual void GenerateContent(double availableHeightMm, out double generatedHeightMm, Drawel content, Drawel parentDrawel, out bool finished)
+		{
+			double h = IDocumentElement_GetContentHeightMm();
+			finished = h <= availableHeightMm || !CanSplit;
+			generatedHeightMm = finished ? h : availableHeightMm;
+		}
 
 		/// <summary>
 		/// The object's style; what it does not set is inherited from its container's style.
@@ -407,12 +522,31 @@ namespace C1.C1PrintDocument
 				d.Width = ToLength(width);
 			if (height.IsSet)
 				d.Height = ToLength(height);
+			DrawelInput di = d as DrawelInput;
+			if (di != null)
+			{
+				// an input's drawel takes the object's content (its input info) and, where the object
+				// sizes itself, the measured size
+				double generated;
+				bool finished;
+				GenerateContent(double.MaxValue, out generated, d, null, out finished);
+				EnsureAutoSize();
+				if (!width.IsSet && autoWidthMm > 0)
+					d.Width = new RelativeLength((float)(autoWidthMm * 1440 / 25.4), Units.twips);
+				if (!height.IsSet && generated > 0)
+					d.Height = new RelativeLength((float)(generated * 1440 / 25.4), Units.twips);
+			}
 			return d;
 		}
 
 		protected abstract Drawel CreateDrawel();
 
 		protected override double GetSizeMm(bool width)
+		{
+			return GetSetSizeMm(width);
+		}
+
+		private double GetSetSizeMm(bool width)
 		{
 			Unit u = width ? this.width : height;
 			return u.IsSet && u.Type != UnitTypeEnum.Percentage ? u[UnitTypeEnum.Mm] : 0;

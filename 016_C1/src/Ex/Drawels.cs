@@ -892,11 +892,198 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// The base of the input drawels (Src/XCEngineInputControls.cs, left out with the document's input infos).
 	/// </summary>
-	public abstract class DrawelInput : Drawel
+	public abstract class DrawelInput : Drawel, C1.C1PrintDocument.IInputInfoOwner
 	{
+		private C1.C1PrintDocument.InputInfoBase inputInfo;
+		private Font font;
+		private Color color = Color.Black;
+		private System.Windows.Forms.Control control;
+
+		/// <summary>
+		/// The preview that shows the drawel's control (set while the control is shown).
+		/// </summary>
+		protected C1.C1PrintDocument.IRenderInputControlParent jog;
+
 		protected DrawelInput(string name)
 			: base(name)
 		{
+		}
+
+		/// <summary>
+		/// The input control's description, a copy taken when the page content was generated; the
+		/// drawel owns it (lends it its font and colours and hosts its control).
+		/// </summary>
+		public C1.C1PrintDocument.InputInfoBase InputInfo
+		{
+			get { return inputInfo; }
+			set
+			{
+				inputInfo = value;
+				if (inputInfo != null)
+					inputInfo.OwnerReference = this;
+			}
+		}
+
+		/// <summary>The font of the control's text.</summary>
+		public override Font Font { get { return font; } set { font = value; } }
+
+		/// <summary>The input control's text colour.</summary>
+		public new Color Color { get { return color; } set { color = value; } }
+
+		/// <summary>
+		/// The control that shows the input in the preview, or null while it is not shown.
+		/// </summary>
+		protected System.Windows.Forms.Control Control
+		{
+			get { return control; }
+		}
+
+		/// <summary>
+		/// Shows the input's control in the preview host at the bounds (in the host's pixels): the control
+		/// is created from <see cref="InputInfo"/>, takes the input's saved state and is placed.
+		/// </summary>
+		internal System.Windows.Forms.Control ShowControl(C1.C1PrintDocument.IRenderInputControlParent host, Rectangle bounds)
+		{
+			jog = host;
+			if (control == null)
+			{
+				control = inputInfo.CreateControl(true);
+				RestoreState(control);
+			}
+			SetControlBounds(bounds);
+			return control;
+		}
+
+		/// <summary>
+		/// Takes the control's state into the input and removes the control.
+		/// </summary>
+		internal void HideControl()
+		{
+			if (control == null)
+				return;
+			SaveState(control);
+			control.Dispose();
+			control = null;
+			jog = null;
+		}
+
+		/// <summary>
+		/// Draws the input as its control looks (the control's image at the rectangle's size in screen pixels).
+		/// </summary>
+		public override void Draw(Graphics graphics, long pageId, int pageNo, int pageCount, RectangleF rect, C1.C1PrintDocument.DocumentDrawMode drawMode)
+		{
+			if (inputInfo == null || rect.Width <= 0 || rect.Height <= 0)
+				return;
+			// rect is in the graphics' page unit: the control is made at that size in screen pixels
+			float unitsPerInch = ToGraphics(graphics, new RectangleF(0, 0, 1440, 1440)).Width;
+			float dpi = C1.C1PrintDocument.Util.GraphicsUtil.ScreenDpiX;
+			Size px = new Size(Math.Max(1, (int)Math.Round(rect.Width / unitsPerInch * dpi)), Math.Max(1, (int)Math.Round(rect.Height / unitsPerInch * dpi)));
+			using (Image image = inputInfo.GetControlImage(null, px))
+				graphics.DrawImage(image, rect);
+		}
+
+		/// <summary>Places the control.</summary>
+		protected virtual void SetControlBounds(Rectangle controlBounds)
+		{
+			control.Bounds = controlBounds;
+		}
+
+		/// <summary>Takes the control's state (its value) into the input.</summary>
+		protected virtual void SaveState(System.Windows.Forms.Control control)
+		{
+		}
+
+		/// <summary>Gives the control the input's saved state.</summary>
+		protected virtual void RestoreState(System.Windows.Forms.Control control)
+		{
+		}
+
+		/// <summary>
+		/// Whether the control handles the key itself (true) or leaves it to the preview (the base:
+		/// Tab, which moves between the inputs).
+		/// </summary>
+		public virtual bool HandleKeyEvent(System.Windows.Forms.KeyEventArgs e)
+		{
+			return e.KeyCode == System.Windows.Forms.Keys.Tab;
+		}
+
+		Font C1.C1PrintDocument.IInputInfoOwner.Font { get { return font ?? System.Windows.Forms.Control.DefaultFont; } }
+		Color C1.C1PrintDocument.IInputInfoOwner.BackColor { get { return BackColor.IsEmpty ? Color.Transparent : BackColor; } }
+		Color C1.C1PrintDocument.IInputInfoOwner.ForeColor { get { return color; } }
+		C1.C1PrintDocument.IRenderInputControlParent C1.C1PrintDocument.IInputInfoOwner.Container { get { return jog; } }
+		void C1.C1PrintDocument.IInputInfoOwner.OnGetValue(C1.C1PrintDocument.InputInfoBase source, ref object destValue) { }
+		void C1.C1PrintDocument.IInputInfoOwner.OnSetValue(C1.C1PrintDocument.InputInfoBase source, ref object destValue) { }
+		void C1.C1PrintDocument.IInputInfoOwner.BeforeChangeProperty(C1.C1PrintDocument.InputInfoBase sender, string propertyName, object oldValue, object newValue) { }
+		void C1.C1PrintDocument.IInputInfoOwner.AfterChangeProperty(C1.C1PrintDocument.InputInfoBase sender, string propertyName, object oldValue, object newValue) { }
+		void C1.C1PrintDocument.IInputInfoOwner.AfterChangeCollectionProperty(C1.C1PrintDocument.InputInfoBase sender, string propertyName, object oldValue, object newValue, C1.C1PrintDocument.CollectionChangedEventArgs e) { }
+	}
+
+	/// <summary>
+	/// A radio button's drawel: when its button is checked, the other buttons of its group (the same
+	/// <see cref="C1.C1PrintDocument.InputInfoRadioButton.GroupIndex"/>) on the drawel's page tree are unchecked.
+	/// </summary>
+	public class DrawelInputRadioButton : DrawelInput
+	{
+		public DrawelInputRadioButton()
+			: base("radioButton")
+		{
+		}
+
+		public DrawelInputRadioButton(string name)
+			: base(name)
+		{
+		}
+
+		public new C1.C1PrintDocument.InputInfoRadioButton InputInfo
+		{
+			get { return (C1.C1PrintDocument.InputInfoRadioButton)base.InputInfo; }
+			set { base.InputInfo = value; }
+		}
+
+		protected override void SaveState(System.Windows.Forms.Control control)
+		{
+			InputInfo.RawValue = ((System.Windows.Forms.RadioButton)control).Checked;
+		}
+
+		protected override void RestoreState(System.Windows.Forms.Control control)
+		{
+			if (InputInfo.RawValue != null)
+				((System.Windows.Forms.RadioButton)control).Checked = (bool)InputInfo.RawValue;
+		}
+
+		/// <summary>
+		/// Called when the button's check changed: a checked button of a group unchecks the others of the
+		/// group that stand under the same root drawel.
+		/// </summary>
+		internal void fdn()
+		{
+			C1.C1PrintDocument.InputInfoRadioButton info = InputInfo;
+			if (info == null)
+				return;
+			// the shown control's check is the button's state
+			if (Control != null)
+				SaveState(Control);
+			if (!info.Checked || info.GroupIndex < 0)
+				return;
+			C1.Util.ITreeNode root = this;
+			while (root.Parent != null)
+				root = root.Parent;
+			UncheckOthers(root as C1.Util.C1TreeNode, info.GroupIndex);
+		}
+
+		private void UncheckOthers(C1.Util.C1TreeNode node, int group)
+		{
+			if (node == null)
+				return;
+			DrawelInputRadioButton rb = node as DrawelInputRadioButton;
+			if (rb != null && rb != this && rb.InputInfo != null && rb.InputInfo.GroupIndex == group && rb.InputInfo.Checked)
+			{
+				rb.InputInfo.Checked = false;
+				if (rb.Control != null)
+					((System.Windows.Forms.RadioButton)rb.Control).Checked = false;
+			}
+			foreach (C1.Util.C1TreeNode child in node.Children)
+				UncheckOthers(child, group);
 		}
 	}
 

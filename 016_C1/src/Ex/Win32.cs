@@ -42,6 +42,14 @@ namespace C1.Win32
 
 		[DllImport("gdi32.dll")]
 		public static extern uint GetEnhMetaFileBits(IntPtr hemf, uint size, byte[] bits);
+
+		[DllImport("user32.dll")]
+		public static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
+
+		public static int RoundToInt(double value)
+		{
+			return (int)Math.Round(value, MidpointRounding.AwayFromZero);
+		}
 	}
 }
 
@@ -49,6 +57,36 @@ namespace C1.C1PrintDocument.Util
 {
 	internal static class GraphicsUtil
 	{
+		private static float screenDpiX, screenDpiY;
+
+		/// <summary>
+		/// The screen's horizontal resolution (dots per inch).
+		/// </summary>
+		public static float ScreenDpiX
+		{
+			get { EnsureScreenDpi(); return screenDpiX; }
+		}
+
+		/// <summary>
+		/// The screen's vertical resolution (dots per inch).
+		/// </summary>
+		public static float ScreenDpiY
+		{
+			get { EnsureScreenDpi(); return screenDpiY; }
+		}
+
+		private static void EnsureScreenDpi()
+		{
+			if (screenDpiX > 0)
+				return;
+			using (Bitmap b = new Bitmap(1, 1))
+			using (Graphics g = Graphics.FromImage(b))
+			{
+				screenDpiX = g.DpiX;
+				screenDpiY = g.DpiY;
+			}
+		}
+
 		/// <summary>
 		/// The default printer to draw against, or null when there is none.
 		/// </summary>

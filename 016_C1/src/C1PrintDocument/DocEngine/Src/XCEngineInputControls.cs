@@ -101,15 +101,15 @@ namespace C1.C1PrintDocument.DocEngine.Src
         {
             // Text is stored as is, so an empty string is kept as a saved value, while null means
             // nothing has been saved.
-            InputInfo.isw = control.Text;
+            InputInfo.RawValue = control.Text;
         }
 
         protected override void RestoreState(Control control)
         {
             // With nothing saved, the control keeps whatever text it already has.
-            if (InputInfo.isw != null)
+            if (InputInfo.RawValue != null)
             {
-                control.Text = InputInfo.isw.ToString();
+                control.Text = InputInfo.RawValue.ToString();
             }
         }
 
@@ -189,16 +189,16 @@ namespace C1.C1PrintDocument.DocEngine.Src
 
         protected override void SaveState(Control control)
         {
-            InputInfo.isw = ((ScalableComboBox)control).Text;
+            InputInfo.RawValue = ((ScalableComboBox)control).Text;
         }
 
         protected override void RestoreState(Control control)
         {
             // With nothing saved, the control keeps its current text; the saved value is written
             // back through ToString.
-            if (InputInfo.isw != null)
+            if (InputInfo.RawValue != null)
             {
-                ((ScalableComboBox)control).Text = InputInfo.isw.ToString();
+                ((ScalableComboBox)control).Text = InputInfo.RawValue.ToString();
             }
         }
 
@@ -276,15 +276,15 @@ namespace C1.C1PrintDocument.DocEngine.Src
         protected override void SaveState(Control control)
         {
             // The value is stored as a boxed bool, which RestoreState unboxes with a direct cast.
-            InputInfo.isw = ((ScalableCheckBox)control).Checked;
+            InputInfo.RawValue = ((ScalableCheckBox)control).Checked;
         }
 
         protected override void RestoreState(Control control)
         {
             // The cast assumes the saved value is a bool; a value of any other type throws here.
-            if (InputInfo.isw != null)
+            if (InputInfo.RawValue != null)
             {
-                ((ScalableCheckBox)control).Checked = (bool)InputInfo.isw;
+                ((ScalableCheckBox)control).Checked = (bool)InputInfo.RawValue;
             }
         }
 
