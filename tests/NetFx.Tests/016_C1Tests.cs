@@ -808,6 +808,8 @@ namespace NetFx.Tests
         public float ZoomFactor { get { return 2f; } }
         public void SetStatusText(string text) { Status = text; }
         public void ResetSelection() { Resets++; }
+        public InputInfoBase Focused;
+        public void SetFocusTo(InputInfoBase input) { Focused = input; }
     }
 
     public class InputTestHandler : ActionHandlerBase
@@ -956,6 +958,52 @@ namespace NetFx.Tests
                 form.Close();
             }
             Assert.Single(handler.Runs);
+        }
+
+        // the document's list of its inputs: counted, found by index and name (the first of a name), the accept
+        // button and where an input stands on the pages; focus goes through the preview that shows the controls.
+        // Before the document is generated there is nothing to list.
+        [Fact]
+        public void TheDocumentListsItsGeneratedInputs()
+        {
+            var doc = new C1PrintDocument();
+            Assert.Equal(-1, doc.InputControls.Count);
+            Assert.Null(doc.InputControls["who"]);
+            var text = new RenderInputText(doc);
+            text.InputInfo.Name = "who";
+            var send = new RenderInputButton(doc);
+            send.InputInfo.Name = "send";
+            send.InputInfo.AcceptButton = true;
+            var other = new RenderInputText(doc);
+            other.InputInfo.Name = "who";
+            doc.Body.Children.Add(text);
+            doc.Body.Children.Add(send);
+            doc.Body.Children.Add(other);
+            doc.Generate();
+
+            var inputs = doc.InputControls;
+            Assert.Equal(3, inputs.Count);
+            Assert.Equal("send", inputs[1].Name);
+            Assert.Null(inputs[3]);
+            var who = inputs["who"];
+            Assert.NotSame(text.InputInfo, who);
+            Assert.Same(((Render.Page)doc.Pages[0]).FetchFormControls()[0].DrawelInput.InputInfo, who);
+            Assert.Equal("send", inputs.GetAcceptButton().Name);
+
+            var drawel = ((Render.Page)doc.Pages[0]).FetchFormControls()[2].DrawelInput;
+            Render.Page page;
+            int count, index;
+            Assert.True(inputs.GetDrawelInputPosition(drawel, out page, out count, out index));
+            Assert.Same(doc.Pages[0], page);
+            Assert.Equal(3, count);
+            Assert.Equal(2, index);
+
+            Assert.Null(inputs.ActiveControl);
+            inputs.ActiveControl = who;
+            var host = new InputTestHost();
+            doc.DocEngine.FormsContainer = host;
+            inputs.ActiveControl = who;
+            Assert.Same(who, host.Focused);
         }
     }
 }

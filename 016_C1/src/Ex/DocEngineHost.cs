@@ -31,6 +31,11 @@ namespace C1.C1PrintDocument
 			set { name = value; }
 		}
 
+		/// <summary>
+		/// The preview that shows the document's input controls, or null.
+		/// </summary>
+		public C1.C1PrintDocument.IRenderInputControlParent FormsContainer { get; set; }
+
 		public DrawelRoot SourceTree
 		{
 			get { return sourceTree; }
@@ -202,6 +207,21 @@ namespace C1.C1PrintDocument
 		public C1DocEngine DocEngine
 		{
 			get { return docEngine; }
+		}
+
+		private InputControls inputControls;
+
+		/// <summary>
+		/// The input controls of the generated document.
+		/// </summary>
+		public InputControls InputControls
+		{
+			get
+			{
+				if (inputControls == null)
+					inputControls = new InputControls(docEngine);
+				return inputControls;
+			}
 		}
 
 		/// <summary>

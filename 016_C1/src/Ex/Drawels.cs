@@ -611,6 +611,29 @@ namespace C1.C1PrintDocument.DocEngine.Src
 		/// <summary>Whether the document may be laid out anew (false for a document of page images).</summary>
 		public bool Reflowable { get { return reflowable; } set { reflowable = value; } }
 
+		/// <summary>
+		/// Visits the tree's drawels in document order (a drawel before its children) until the visitor
+		/// returns false; false when the walk was stopped.
+		/// </summary>
+		internal bool fax(mw visitor, object state)
+		{
+			return Visit(this, visitor, state);
+		}
+
+		private static bool Visit(DrawelBase drawel, mw visitor, object state)
+		{
+			if (!visitor(drawel, state))
+				return false;
+			if (drawel.Children != null)
+				foreach (object child in drawel.Children)
+				{
+					DrawelBase d = child as DrawelBase;
+					if (d != null && !Visit(d, visitor, state))
+						return false;
+				}
+			return true;
+		}
+
 		public override bool ResolveLengths(PageInfo pg, out bool infoChanged)
 		{
 			// the first page of a layout: what an earlier layout left in the body is cleared (the page header and footer
@@ -892,6 +915,11 @@ namespace C1.C1PrintDocument.DocEngine.Src
 	/// <summary>
 	/// The base of the input drawels (Src/XCEngineInputControls.cs, left out with the document's input infos).
 	/// </summary>
+	/// <summary>
+	/// A visitor of the source tree's drawels (<see cref="DrawelRoot.fax"/>): false stops the walk.
+	/// </summary>
+	internal delegate bool mw(DrawelBase drawel, object state);
+
 	public abstract class DrawelInput : Drawel, C1.C1PrintDocument.IInputInfoOwner
 	{
 		private C1.C1PrintDocument.InputInfoBase inputInfo;
@@ -926,6 +954,12 @@ namespace C1.C1PrintDocument.DocEngine.Src
 
 		/// <summary>The font of the control's text.</summary>
 		public override Font Font { get { return font; } set { font = value; } }
+
+		/// <summary>Whether the input's control is shown and has the focus.</summary>
+		public bool Focused
+		{
+			get { return control != null && control.ContainsFocus; }
+		}
 
 		/// <summary>The input control's text colour.</summary>
 		public new Color Color { get { return color; } set { color = value; } }

@@ -52,6 +52,8 @@ namespace C1.C1PrintDocument
 		void SetStatusText(string text);
 		/// <summary>Clears the preview's text selection.</summary>
 		void ResetSelection();
+		/// <summary>Moves the focus to the control of an input.</summary>
+		void SetFocusTo(InputInfoBase input);
 	}
 
 	/// <summary>

@@ -76,6 +76,22 @@ namespace C1.C1PrintDocument.DocEngine.Render
 				}
 		}
 
+		/// <summary>
+		/// The input controls on the page, in the order of its layers and drawels.
+		/// </summary>
+		public InputDrawel[] FetchFormControls()
+		{
+			ArrayList result = new ArrayList();
+			foreach (Layer layer in layers)
+				foreach (Drawel d in layer.Drawels)
+				{
+					InputDrawel input = d as InputDrawel;
+					if (input != null)
+						result.Add(input);
+				}
+			return (InputDrawel[])result.ToArray(typeof(InputDrawel));
+		}
+
 		internal Layer ProvideLayer(int index)
 		{
 			int i = 0;
@@ -264,6 +280,11 @@ namespace C1.C1PrintDocument.DocEngine.Render
 
 	public class InputDrawel : Drawel
 	{
+		/// <summary>The input's source drawel.</summary>
+		public Src.DrawelInput DrawelInput
+		{
+			get { return (Src.DrawelInput)Source; }
+		}
 	}
 }
 
