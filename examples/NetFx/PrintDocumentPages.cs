@@ -14,7 +14,9 @@ namespace Examples
     /// on each of its pages, an image, a page break that starts a new section - and prints each page's drawels with
     /// their positions (in inches); reads a text file into a document and lays it out; draws the first page into a PNG
     /// (the file named as the first argument). Then builds a C1PrintDocument of render objects (a page header, a title, a long text, a
-    /// table with a right-aligned style and a bordered cell, an image) and generates its pages through the engine.
+    /// table with a right-aligned style and a bordered cell, an image) and generates its pages through the engine, and
+    /// a form of input controls (a text, a check box, an accept button) that the document lists and the page draws as
+    /// the controls look (NAME-form.png beside the first argument's file).
     /// </summary>
     public static class PrintDocumentPages
     {
@@ -104,8 +106,37 @@ namespace Examples
                 Console.WriteLine("  page {0}: {1} texts, first {2}", page.PageId + 1, texts.Count, texts.Count == 0 ? "" : Show(texts[0]));
             }
 
+            // a form of input controls: generated into a page, listed by the document, drawn as their controls look
+            var form = new C1.C1PrintDocument.C1PrintDocument();
+            var name = new C1.C1PrintDocument.RenderInputText(form);
+            name.InputInfo.Name = "name";
+            name.InputInfo.Text = "your name";
+            var subscribe = new C1.C1PrintDocument.RenderInputCheckBox(form);
+            subscribe.InputInfo.Text = "Subscribe";
+            subscribe.InputInfo.Checked = true;
+            var send = new C1.C1PrintDocument.RenderInputButton(form);
+            send.InputInfo.Text = "Send";
+            send.InputInfo.AcceptButton = true;
+            form.Body.Children.Add(name);
+            form.Body.Children.Add(subscribe);
+            form.Body.Children.Add(send);
+            form.Generate();
+            Console.WriteLine("a form of {0} inputs; accept button: {1}", form.InputControls.Count, form.InputControls.GetAcceptButton().Text);
+            foreach (Render.InputDrawel input in ((Render.Page)form.Pages[0]).FetchFormControls())
+                Console.WriteLine("  {0,-8} at ({1:0.00}in, {2:0.00}in) {3:0.00}x{4:0.00}in", input.DrawelInput.InputInfo.Name,
+                    input.RectAll.Left / 1440, input.RectAll.Top / 1440, input.RectAll.Width / 1440, input.RectAll.Height / 1440);
+
             if (args.Length > 0)
             {
+                using (var page = new Bitmap(816, 1056))
+                using (var g = Graphics.FromImage(page))
+                {
+                    g.Clear(Color.White);
+                    ((Render.Page)form.Pages[0]).Draw(g, true, C1.C1PrintDocument.DocumentDrawMode.Normal);
+                    string formFile = System.IO.Path.ChangeExtension(args[0], null) + "-form.png";
+                    page.Save(formFile);
+                    Console.WriteLine("the form's page drawn into {0}", formFile);
+                }
                 var first = (Render.Page)doc.Pages[0];
                 using (var page = new Bitmap(816, 1056))
                 using (var g = Graphics.FromImage(page))
