@@ -126,15 +126,24 @@ namespace C1.C1PrintDocument
 		/// The size of the pages less their margins, in millimetres.
 		/// </summary>
 		/// <summary>
-		/// The image of a control as it is drawn on the screen, at its size.
+		/// The image of a control as it is drawn on the screen, at its size (clientAreaOnly: only its client area,
+		/// without border and caption).
 		/// </summary>
-		internal static System.Drawing.Image GetControlImage(System.Windows.Forms.Control control, bool disposeControl)
+		internal static System.Drawing.Bitmap GetControlImage(System.Windows.Forms.Control control, bool clientAreaOnly)
 		{
 			System.Drawing.Bitmap image = new System.Drawing.Bitmap(Math.Max(1, control.Width), Math.Max(1, control.Height));
 			control.DrawToBitmap(image, new System.Drawing.Rectangle(0, 0, image.Width, image.Height));
-			if (disposeControl)
-				control.Dispose();
-			return image;
+			if (!clientAreaOnly || control.ClientSize == control.Size)
+				return image;
+			System.Drawing.Point client = control.PointToScreen(System.Drawing.Point.Empty);
+			System.Drawing.Point outer = control.Parent != null ? control.Parent.PointToScreen(control.Location) : client;
+			System.Drawing.Rectangle area = new System.Drawing.Rectangle(client.X - outer.X, client.Y - outer.Y,
+				Math.Max(1, control.ClientSize.Width), Math.Max(1, control.ClientSize.Height));
+			area.Intersect(new System.Drawing.Rectangle(0, 0, image.Width, image.Height));
+			if (area.Width <= 0 || area.Height <= 0)
+				return image;
+			using (image)
+				return image.Clone(area, image.PixelFormat);
 		}
 
 		double IDocumentElement.GetContentWidthMm()
