@@ -1005,5 +1005,37 @@ namespace NetFx.Tests
             inputs.ActiveControl = who;
             Assert.Same(who, host.Focused);
         }
+
+        // a control put into a document shows as its image, at the control's size on the screen (its client area
+        // alone when the style asks for it); without a control the object generates nothing
+        [Fact]
+        public void AControlIsGeneratedAsItsImage()
+        {
+            using (var form = new Form())
+            {
+                var box = new TextBox { Multiline = true, Width = 150, Height = 60, Text = "a control", BorderStyle = BorderStyle.Fixed3D };
+                form.Controls.Add(box);
+                form.Show();
+                var doc = new C1PrintDocument();
+                var shot = new RenderControlImage(doc) { Control = box };
+                var inner = new RenderControlImage(doc) { Control = box };
+                inner.Style.ControlImageClientAreaOnly = true;
+                doc.Body.Children.Add(shot);
+                doc.Body.Children.Add(inner);
+                doc.Body.Children.Add(new RenderControlImage(doc));
+                doc.Generate();
+                form.Close();
+
+                var images = Drawels(doc).Where(d => d.Source is DrawelImage).ToList();
+                Assert.Equal(2, images.Count);
+                var img = (System.Drawing.Bitmap)((DrawelImage)images[0].Source).Image;
+                Assert.Equal(box.Width, img.Width);
+                Assert.Equal(box.Height, img.Height);
+                var clientImg = ((DrawelImage)images[1].Source).Image;
+                Assert.Equal(box.ClientSize, clientImg.Size);
+                float dpi = C1.C1PrintDocument.Util.GraphicsUtil.ScreenDpiX;
+                Assert.Equal(box.Width * 1440f / dpi, images[0].RectAll.Width, 0);
+            }
+        }
     }
 }

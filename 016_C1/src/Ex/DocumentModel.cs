@@ -91,6 +91,7 @@ namespace C1.C1PrintDocument
 		private Color backColor = Color.Empty;
 		private Image backgroundImage = null;
 		private ImageAlignDef backgroundImageAlign = ImageAlignDef.Default;
+		private ImageAlignDef imageAlign = ImageAlignDef.Default;
 
 		private static readonly Font DefaultFont = new Font("Arial", 10);
 
@@ -172,6 +173,20 @@ namespace C1.C1PrintDocument
 			set { backgroundImage = value; }
 		}
 
+		/// <summary>
+		/// How an image (a control's image) is placed in its element.
+		/// </summary>
+		public ImageAlignDef ImageAlign
+		{
+			get { return imageAlign; }
+			set { imageAlign = value == null ? ImageAlignDef.Default : value; }
+		}
+
+		/// <summary>
+		/// Whether a control's image shows only its client area (without its border).
+		/// </summary>
+		public bool ControlImageClientAreaOnly { get; set; }
+
 		public ImageAlignDef BackgroundImageAlign
 		{
 			get { return backgroundImageAlign; }
@@ -194,6 +209,8 @@ namespace C1.C1PrintDocument
 			backColor = other.backColor;
 			backgroundImage = other.backgroundImage;
 			backgroundImageAlign = other.backgroundImageAlign;
+			imageAlign = other.imageAlign;
+			ControlImageClientAreaOnly = other.ControlImageClientAreaOnly;
 		}
 
 		// the style's padding on a drawel, its font, color and alignment on a text drawel (the borders and background
@@ -459,6 +476,23 @@ namespace C1.C1PrintDocument
 		}
 
 		/// <summary>
+		/// The object's content width in millimetres (worked out once until <see cref="InvalidateAutoSize"/>).
+		/// </summary>
+		protected double IDocumentElement_GetContentWidthMm()
+		{
+			EnsureAutoSize();
+			return autoWidthMm;
+		}
+
+		/// <summary>
+		/// The engine's alignment of an image in an element of the size in millimetres.
+		/// </summary>
+		protected static Util.C1DImageAlign GetImageAlignForImage(Image image, ImageAlignDef def, double widthMm, double heightMm)
+		{
+			return MakeAlignMode(image, def, widthMm, heightMm);
+		}
+
+		/// <summary>
 		/// The object's content height in millimetres (worked out once until <see cref="InvalidateAutoSize"/>).
 		/// </summary>
 		protected double IDocumentElement_GetContentHeightMm()
@@ -522,11 +556,10 @@ namespace C1.C1PrintDocument
 				d.Width = ToLength(width);
 			if (height.IsSet)
 				d.Height = ToLength(height);
-			DrawelInput di = d as DrawelInput;
-			if (di != null)
+			if (d is DrawelInput || this is RenderControlImageBase)
 			{
-				// an input's drawel takes the object's content (its input info) and, where the object
-				// sizes itself, the measured size
+				// an input's or a control image's drawel takes the object's content (its input info, the
+				// control's image) and, where the object sizes itself, the measured size
 				double generated;
 				bool finished;
 				GenerateContent(double.MaxValue, out generated, d, null, out finished);
@@ -587,6 +620,54 @@ namespace C1.C1PrintDocument
 			if (u.Type == UnitTypeEnum.Percentage)
 				return RelLength.Percent((float)u.Value);
 			return new RelativeLength((float)u[UnitTypeEnum.Twip], Units.twips);
+		}
+	}
+
+	/// <summary>
+	/// A render object that shows a Windows Forms control as it looks on the screen: its content is the size of
+	/// the control's printable area (the whole control, or its client area) at the screen's resolution.
+	/// </summary>
+	public abstract class RenderControlImageBase : RenderObject
+	{
+		private System.Windows.Forms.Control control;
+
+		internal RenderControlImageBase(IDocumentElement parentElement)
+			: base(parentElement)
+		{
+		}
+
+		/// <summary>
+		/// The control shown.
+		/// </summary>
+		public System.Windows.Forms.Control Control
+		{
+			get { return control; }
+			set
+			{
+				control = value;
+				InvalidateAutoSize();
+			}
+		}
+
+		/// <summary>The width of the control's printed image in pixels (0 without a control).</summary>
+		protected virtual int GetPrintableWidthPxOfControl()
+		{
+			return control == null ? 0 : Style.ControlImageClientAreaOnly ? control.ClientSize.Width : control.Width;
+		}
+
+		/// <summary>The height of the control's printed image in pixels (0 without a control).</summary>
+		protected virtual int GetPrintableHeightPxOfControl()
+		{
+			return control == null ? 0 : Style.ControlImageClientAreaOnly ? control.ClientSize.Height : control.Height;
+		}
+
+		protected override void CalcContentAutoSizeMm(out double widthMm, out double heightMm, object customCookie)
+		{
+			base.CalcContentAutoSizeMm(out widthMm, out heightMm, customCookie);
+			if (AutoWidth)
+				widthMm = GetPrintableWidthPxOfControl() * 25.4 / Util.GraphicsUtil.ScreenDpiX;
+			if (AutoHeight)
+				heightMm = GetPrintableHeightPxOfControl() * 25.4 / Util.GraphicsUtil.ScreenDpiY;
 		}
 	}
 
