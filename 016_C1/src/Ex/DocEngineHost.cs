@@ -31,6 +31,11 @@ namespace C1.C1PrintDocument
 			set { name = value; }
 		}
 
+		/// <summary>
+		/// The preview that shows the document's input controls, or null.
+		/// </summary>
+		public C1.C1PrintDocument.IRenderInputControlParent FormsContainer { get; set; }
+
 		public DrawelRoot SourceTree
 		{
 			get { return sourceTree; }
@@ -82,7 +87,7 @@ namespace C1.C1PrintDocument
 		}
 	}
 
-	public class C1PrintDocument
+	public class C1PrintDocument : IDocumentElement
 	{
 		private static EmfType emfType = EmfType.EmfPlusDual;
 		private static bool usePrinterDC = false;
@@ -120,6 +125,37 @@ namespace C1.C1PrintDocument
 		/// <summary>
 		/// The size of the pages less their margins, in millimetres.
 		/// </summary>
+		/// <summary>
+		/// The image of a control as it is drawn on the screen, at its size (clientAreaOnly: only its client area,
+		/// without border and caption).
+		/// </summary>
+		internal static System.Drawing.Bitmap GetControlImage(System.Windows.Forms.Control control, bool clientAreaOnly)
+		{
+			System.Drawing.Bitmap image = new System.Drawing.Bitmap(Math.Max(1, control.Width), Math.Max(1, control.Height));
+			control.DrawToBitmap(image, new System.Drawing.Rectangle(0, 0, image.Width, image.Height));
+			if (!clientAreaOnly || control.ClientSize == control.Size)
+				return image;
+			System.Drawing.Point client = control.PointToScreen(System.Drawing.Point.Empty);
+			System.Drawing.Point outer = control.Parent != null ? control.Parent.PointToScreen(control.Location) : client;
+			System.Drawing.Rectangle area = new System.Drawing.Rectangle(client.X - outer.X, client.Y - outer.Y,
+				Math.Max(1, control.ClientSize.Width), Math.Max(1, control.ClientSize.Height));
+			area.Intersect(new System.Drawing.Rectangle(0, 0, image.Width, image.Height));
+			if (area.Width <= 0 || area.Height <= 0)
+				return image;
+			using (image)
+				return image.Clone(area, image.PixelFormat);
+		}
+
+		double IDocumentElement.GetContentWidthMm()
+		{
+			return GetPrintableAreaSizeMm().Width;
+		}
+
+		double IDocumentElement.GetContentHeightMm()
+		{
+			return GetPrintableAreaSizeMm().Height;
+		}
+
 		public System.Drawing.SizeF GetPrintableAreaSizeMm()
 		{
 			return pageLayout.GetPrintableAreaSizeMm();
@@ -180,6 +216,21 @@ namespace C1.C1PrintDocument
 		public C1DocEngine DocEngine
 		{
 			get { return docEngine; }
+		}
+
+		private InputControls inputControls;
+
+		/// <summary>
+		/// The input controls of the generated document.
+		/// </summary>
+		public InputControls InputControls
+		{
+			get
+			{
+				if (inputControls == null)
+					inputControls = new InputControls(docEngine);
+				return inputControls;
+			}
 		}
 
 		/// <summary>

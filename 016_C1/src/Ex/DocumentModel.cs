@@ -91,6 +91,7 @@ namespace C1.C1PrintDocument
 		private Color backColor = Color.Empty;
 		private Image backgroundImage = null;
 		private ImageAlignDef backgroundImageAlign = ImageAlignDef.Default;
+		private ImageAlignDef imageAlign = ImageAlignDef.Default;
 
 		private static readonly Font DefaultFont = new Font("Arial", 10);
 
@@ -172,6 +173,20 @@ namespace C1.C1PrintDocument
 			set { backgroundImage = value; }
 		}
 
+		/// <summary>
+		/// How an image (a control's image) is placed in its element.
+		/// </summary>
+		public ImageAlignDef ImageAlign
+		{
+			get { return imageAlign; }
+			set { imageAlign = value == null ? ImageAlignDef.Default : value; }
+		}
+
+		/// <summary>
+		/// Whether a control's image shows only its client area (without its border).
+		/// </summary>
+		public bool ControlImageClientAreaOnly { get; set; }
+
 		public ImageAlignDef BackgroundImageAlign
 		{
 			get { return backgroundImageAlign; }
@@ -194,6 +209,8 @@ namespace C1.C1PrintDocument
 			backColor = other.backColor;
 			backgroundImage = other.backgroundImage;
 			backgroundImageAlign = other.backgroundImageAlign;
+			imageAlign = other.imageAlign;
+			ControlImageClientAreaOnly = other.ControlImageClientAreaOnly;
 		}
 
 		// the style's padding on a drawel, its font, color and alignment on a text drawel (the borders and background
@@ -371,6 +388,138 @@ namespace C1.C1PrintDocument
 	{
 		private readonly Unit width = new Unit();
 		private readonly Unit height = new Unit();
+		private bool canSplit = true;
+
+		protected RenderObject()
+		{
+		}
+
+		/// <summary>
+		/// An object made for a parent element or a document (a <see cref="C1PrintDocument"/>).
+		/// </summary>
+		internal RenderObject(IDocumentElement parentElement)
+		{
+			DocumentElement de = parentElement as DocumentElement;
+			if (de != null)
+				SetParent(de, null);
+			else if (parentElement is C1PrintDocument)
+				SetParent(null, (C1PrintDocument)parentElement);
+		}
+
+		/// <summary>
+		/// Raised before and after a property of the object changes.
+		/// </summary>
+		public event EventHandler<PropertyChangeEventArgs> PropertyChange;
+
+		/// <summary>
+		/// Whether the object may be split between pages.
+		/// </summary>
+		public virtual bool CanSplit
+		{
+			get { return canSplit; }
+			set { canSplit = value; }
+		}
+
+		/// <summary>
+		/// Copies the size and, unless keepStylesPropertiesInheritance, the style of another render object.
+		/// </summary>
+		public virtual void AssignFrom(object other, bool keepStylesPropertiesInheritance)
+		{
+			RenderObject ro = other as RenderObject;
+			if (ro == null)
+				return;
+			CopyUnit(width, ro.width);
+			CopyUnit(height, ro.height);
+			AutoWidth = ro.AutoWidth;
+			AutoHeight = ro.AutoHeight;
+			canSplit = ro.canSplit;
+			if (!keepStylesPropertiesInheritance)
+				Style.Assign(ro.Style);
+		}
+
+		/// <summary>
+		/// Raises <see cref="PropertyChange"/>.
+		/// </summary>
+		protected virtual void OnPropertyChange(PropertyChangeEventArgs e)
+		{
+			if (PropertyChange != null)
+				PropertyChange(this, e);
+		}
+
+		/// <summary>
+		/// Forgets the size worked out from the content; the next layout measures it again.
+		/// </summary>
+		protected void InvalidateAutoSize()
+		{
+			autoSizeValid = false;
+		}
+
+		private static void CopyUnit(Unit to, Unit from)
+		{
+			if (from.IsSet)
+			{
+				to.Type = from.Type;
+				to.Value = from.Value;
+			}
+		}
+
+		private bool autoSizeValid;
+		private double autoWidthMm, autoHeightMm;
+
+		/// <summary>
+		/// The size of the object's content in millimetres: its set width and height (0 where not set).
+		/// </summary>
+		protected virtual void CalcContentAutoSizeMm(out double widthMm, out double heightMm, object customCookie)
+		{
+			widthMm = GetSetSizeMm(true);
+			heightMm = GetSetSizeMm(false);
+		}
+
+		/// <summary>
+		/// The object's content width in millimetres (worked out once until <see cref="InvalidateAutoSize"/>).
+		/// </summary>
+		protected double IDocumentElement_GetContentWidthMm()
+		{
+			EnsureAutoSize();
+			return autoWidthMm;
+		}
+
+		/// <summary>
+		/// The engine's alignment of an image in an element of the size in millimetres.
+		/// </summary>
+		protected static Util.C1DImageAlign GetImageAlignForImage(Image image, ImageAlignDef def, double widthMm, double heightMm)
+		{
+			return MakeAlignMode(image, def, widthMm, heightMm);
+		}
+
+		/// <summary>
+		/// The object's content height in millimetres (worked out once until <see cref="InvalidateAutoSize"/>).
+		/// </summary>
+		protected double IDocumentElement_GetContentHeightMm()
+		{
+			EnsureAutoSize();
+			return autoHeightMm;
+		}
+
+		private void EnsureAutoSize()
+		{
+			if (!autoSizeValid)
+			{
+				CalcContentAutoSizeMm(out autoWidthMm, out autoHeightMm, null);
+				autoSizeValid = true;
+			}
+		}
+
+		/// <summary>
+		/// Fills the object's drawel (content) for a page with availableHeightMm left: the content's
+		/// height that fits is generated, finished tells whether all of it did.
+		/// </summary>
+		protected virtual void GenerateContent(double availableHeightMm, out double generatedHeightMm, Drawel content, Drawel parentDrawel, out bool finished)
+		{
+			double h = IDocumentElement_GetContentHeightMm();
+			finished = h <= availableHeightMm || !CanSplit;
+			generatedHeightMm = finished ? h : availableHeightMm;
+		}
 
 		/// <summary>
 		/// The object's style; what it does not set is inherited from its container's style.
@@ -407,12 +556,30 @@ namespace C1.C1PrintDocument
 				d.Width = ToLength(width);
 			if (height.IsSet)
 				d.Height = ToLength(height);
+			if (d is DrawelInput || this is RenderControlImageBase)
+			{
+				// an input's or a control image's drawel takes the object's content (its input info, the
+				// control's image) and, where the object sizes itself, the measured size
+				double generated;
+				bool finished;
+				GenerateContent(double.MaxValue, out generated, d, null, out finished);
+				EnsureAutoSize();
+				if (!width.IsSet && autoWidthMm > 0)
+					d.Width = new RelativeLength((float)(autoWidthMm * 1440 / 25.4), Units.twips);
+				if (!height.IsSet && generated > 0)
+					d.Height = new RelativeLength((float)(generated * 1440 / 25.4), Units.twips);
+			}
 			return d;
 		}
 
 		protected abstract Drawel CreateDrawel();
 
 		protected override double GetSizeMm(bool width)
+		{
+			return GetSetSizeMm(width);
+		}
+
+		private double GetSetSizeMm(bool width)
 		{
 			Unit u = width ? this.width : height;
 			return u.IsSet && u.Type != UnitTypeEnum.Percentage ? u[UnitTypeEnum.Mm] : 0;
@@ -453,6 +620,54 @@ namespace C1.C1PrintDocument
 			if (u.Type == UnitTypeEnum.Percentage)
 				return RelLength.Percent((float)u.Value);
 			return new RelativeLength((float)u[UnitTypeEnum.Twip], Units.twips);
+		}
+	}
+
+	/// <summary>
+	/// A render object that shows a Windows Forms control as it looks on the screen: its content is the size of
+	/// the control's printable area (the whole control, or its client area) at the screen's resolution.
+	/// </summary>
+	public abstract class RenderControlImageBase : RenderObject
+	{
+		private System.Windows.Forms.Control control;
+
+		internal RenderControlImageBase(IDocumentElement parentElement)
+			: base(parentElement)
+		{
+		}
+
+		/// <summary>
+		/// The control shown.
+		/// </summary>
+		public System.Windows.Forms.Control Control
+		{
+			get { return control; }
+			set
+			{
+				control = value;
+				InvalidateAutoSize();
+			}
+		}
+
+		/// <summary>The width of the control's printed image in pixels (0 without a control).</summary>
+		protected virtual int GetPrintableWidthPxOfControl()
+		{
+			return control == null ? 0 : Style.ControlImageClientAreaOnly ? control.ClientSize.Width : control.Width;
+		}
+
+		/// <summary>The height of the control's printed image in pixels (0 without a control).</summary>
+		protected virtual int GetPrintableHeightPxOfControl()
+		{
+			return control == null ? 0 : Style.ControlImageClientAreaOnly ? control.ClientSize.Height : control.Height;
+		}
+
+		protected override void CalcContentAutoSizeMm(out double widthMm, out double heightMm, object customCookie)
+		{
+			base.CalcContentAutoSizeMm(out widthMm, out heightMm, customCookie);
+			if (AutoWidth)
+				widthMm = GetPrintableWidthPxOfControl() * 25.4 / Util.GraphicsUtil.ScreenDpiX;
+			if (AutoHeight)
+				heightMm = GetPrintableHeightPxOfControl() * 25.4 / Util.GraphicsUtil.ScreenDpiY;
 		}
 	}
 
