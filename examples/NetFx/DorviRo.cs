@@ -17,7 +17,8 @@ namespace Examples
     /// legend, groups and labels) and sets the chart going on a form: a line series, then the same data as bars and
     /// as a pie, each drawn into a bitmap and saved as PNG (in the directory given, else the temp directory), printing
     /// the axis ranges the layout chose and how much of the image the series' color covers; then two labels on one
-    /// point, placed by the labels' auto-arrangement, and the layout saved as XML and loaded into a second chart.
+    /// point, placed by the labels' auto-arrangement, and the layout saved as XML and loaded into a second chart;
+    /// then a second series and the series coloured from two palettes (ColorGeneration), each drawn and saved.
     /// </summary>
     public static class DorviRo
     {
@@ -92,6 +93,24 @@ namespace Examples
                         layout, new FileInfo(layout).Length, copy.Header.Text, copy.ChartGroups[0].ChartType,
                         copy.ChartGroups[0].ChartData.SeriesList.Count, copy.ChartLabels.LabelsCollection.Count);
                 }
+
+                // a second series, then the series coloured from a palette: each change of ColorGeneration recolours them
+                ChartDataSeries s2 = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+                s2.Label = "2025";
+                s2.X.CopyDataIn(new double[] { 1, 2, 3, 4, 5 });
+                s2.Y.CopyDataIn(new double[] { 20, 25, 33, 29, 45 });
+                s2.LineStyle.Thickness = 3;
+                foreach (ColorGeneration cg in new[] { ColorGeneration.Office, ColorGeneration.Verve })
+                {
+                    chart.ColorGeneration = cg;
+                    string file = Path.Combine(dir, "dorviro-" + cg.ToString().ToLowerInvariant() + ".png");
+                    chart.SaveImage(file, ImageFormat.Png, new Size(400, 300));
+                    Color c1 = s.LineStyle.Color, c2 = s2.LineStyle.Color;
+                    using (var bmp = new Bitmap(file))
+                        Console.WriteLine("{0} palette: series colours {1}, {2}; saved {3}, {4} and {5} pixels in them", cg,
+                            ColorTranslator.ToHtml(c1), ColorTranslator.ToHtml(c2), file,
+                            CountPixels(bmp, c1), CountPixels(bmp, c2));
+                }
             }
         }
 
@@ -109,6 +128,16 @@ namespace Examples
             typeof(Chart).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, null);
             chart.Size = new Size(400, 300);
             return chart;
+        }
+
+        static int CountPixels(Bitmap bmp, Color color)
+        {
+            int n = 0;
+            for (int y = 0; y < bmp.Height; y++)
+                for (int x = 0; x < bmp.Width; x++)
+                    if (bmp.GetPixel(x, y).ToArgb() == color.ToArgb())
+                        n++;
+            return n;
         }
 
         static int RedPixels(Bitmap bmp)

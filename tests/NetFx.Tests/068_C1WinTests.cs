@@ -272,6 +272,100 @@ namespace NetFx.Tests
             }
         }
 
+        static Color[] PaletteSeriesColors(ColorGeneration cg)
+        {
+            Color[] colors = C1.Win.DorviRo.ColorPalette.GetPalette(cg).GetColors();
+            return new[] { colors[4], colors[5], colors[6] };
+        }
+
+        [Fact]
+        public void SeriesTakeThePaletteColoursAndAreDrawnInThem()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ColorGeneration = ColorGeneration.Office;
+                var list = chart.ChartGroups[0].ChartData.SeriesList;
+                for (int i = 0; i < 3; i++)
+                {
+                    ChartDataSeries s = list.AddNewSeries();
+                    s.X.CopyDataIn(new double[] { 1, 2, 3 });
+                    s.Y.CopyDataIn(new double[] { i + 1, i + 3, i + 2 });
+                    s.LineStyle.Thickness = 3;
+                }
+                Color[] expected = PaletteSeriesColors(ColorGeneration.Office);
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.Equal(expected[i].ToArgb(), list[i].LineStyle.Color.ToArgb());
+                    Assert.Equal(expected[i].ToArgb(), list[i].SymbolStyle.Color.ToArgb());
+                }
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.True(CountPixels(bmp, c => c.ToArgb() == expected[0].ToArgb()) > 20);
+            }
+        }
+
+        [Fact]
+        public void ChangingTheColorGenerationRecoloursTheSeriesAndCustomKeepsThem()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                var list = chart.ChartGroups[0].ChartData.SeriesList;
+                AddSeries(chart, new double[] { 1, 2 }, new double[] { 1, 2 }, Color.Red);
+                AddSeries(chart, new double[] { 1, 2 }, new double[] { 2, 1 }, Color.Blue);
+                chart.ColorGeneration = ColorGeneration.Apex;
+                Color[] apex = PaletteSeriesColors(ColorGeneration.Apex);
+                Assert.Equal(apex[0].ToArgb(), list[0].LineStyle.Color.ToArgb());
+                Assert.Equal(apex[1].ToArgb(), list[1].LineStyle.Color.ToArgb());
+
+                chart.ColorGeneration = ColorGeneration.Flow;
+                Color[] flow = PaletteSeriesColors(ColorGeneration.Flow);
+                Assert.Equal(flow[0].ToArgb(), list[0].LineStyle.Color.ToArgb());
+                Assert.Equal(flow[1].ToArgb(), list[1].SymbolStyle.Color.ToArgb());
+
+                // copying the current colours to custom keeps them, and a series set by hand keeps its colour
+                chart.ColorGeneration = ColorGeneration.CopyCurrentToCustom;
+                Assert.Equal(ColorGeneration.Custom, chart.ColorGeneration);
+                Assert.Equal(flow[0].ToArgb(), list[0].LineStyle.Color.ToArgb());
+                ChartDataSeries third = AddSeries(chart, new double[] { 1, 2 }, new double[] { 3, 3 }, Color.Green);
+                Assert.Equal(Color.Green.ToArgb(), third.LineStyle.Color.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void PaletteGrowsBrighterShadesBeyondItsColoursAndRepeatsAfter36()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ColorGeneration = ColorGeneration.Civic;
+                var list = chart.ChartGroups[0].ChartData.SeriesList;
+                for (int i = 0; i < 37; i++)
+                    list.AddNewSeries();
+                // the seventh series is a shade of the first, brighter by 0.07
+                Color first = list[0].LineStyle.Color, seventh = list[6].LineStyle.Color;
+                Assert.NotEqual(first.ToArgb(), seventh.ToArgb());
+                Assert.Equal((first.GetBrightness() + 0.07f) % 1f, seventh.GetBrightness(), 1);
+                Assert.Equal(first.ToArgb(), list[36].LineStyle.Color.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void ColorGenerationIsSavedAndLoadedWithTheLayout()
+        {
+            string saved;
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 7, 9, 4 }, Color.Red);
+                chart.ColorGeneration = ColorGeneration.Metro;
+                saved = chart.SaveChartToString();
+            }
+            using (DorviRo other = NewChart())
+            {
+                other.LoadChartFromString(saved);
+                Assert.Equal(ColorGeneration.Metro, other.ColorGeneration);
+                Assert.Equal(PaletteSeriesColors(ColorGeneration.Metro)[0].ToArgb(),
+                    other.ChartGroups[0].ChartData.SeriesList[0].LineStyle.Color.ToArgb());
+            }
+        }
+
         static Label AutoLabel(DorviRo chart, string text, int x, int y)
         {
             Label label = chart.ChartLabels.LabelsCollection.AddNewLabel();

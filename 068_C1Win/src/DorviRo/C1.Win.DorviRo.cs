@@ -640,6 +640,23 @@ namespace C1.Win.DorviRo
             set{_useAntiAliasedText = value;}
         }
 
+        // joined from 261's copy of the bag
+        private ColorGeneration _colorGeneration = ColorGeneration.Custom;
+        [XmlAttribute()]
+        [DefaultValue(ColorGeneration.Custom)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
+        public ColorGeneration ColorGeneration
+        {
+            get
+            {
+                if (_dorviRo != null)
+                    return _dorviRo.ColorGeneration;
+                else
+                    return _colorGeneration;
+            }
+            set { _colorGeneration = value; }
+        }
+
         [DefaultValue("")]        
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public string VisualEffectsData
@@ -671,6 +688,7 @@ namespace C1.Win.DorviRo
             _dorviRo.UseAntiAliasedText = bag._useAntiAliasedText;
             _dorviRo.UseAntiAliasedGraphics = bag._useAntiAliasedGraphics;
             _dorviRo.VisualEffectsData = bag.VisualEffectsData;
+            _dorviRo.ColorGeneration = bag.ColorGeneration;
             _dorviRo.Header.baseTitle.CopyFrom( bag._header.baseTitle);
             _dorviRo.Footer.baseTitle.CopyFrom( bag._footer.baseTitle);
             _dorviRo.Legend.baseLegend.CopyFrom( bag._legend.baseLegend);

@@ -607,6 +607,34 @@ namespace C1.Win.DorviRo
 			}
 		}
 
+		private ColorGeneration m_colorGeneration = ColorGeneration.Custom;
+
+		/// <summary>
+		/// Gets or sets the palette the data series take their colours from; setting a palette recolours every
+		/// series in order; Custom (and CopyCurrentToCustom, which keeps the current colours as custom) leaves the
+		/// series' colours as they are.
+		/// </summary>
+		[DefaultValue(ColorGeneration.Custom)]
+		[Editor(typeof(ColorGenerationEditor), typeof(System.Drawing.Design.UITypeEditor))]
+		[Localization.Localized("Gets or sets a value specifying theme based automatic color generation.")]
+		public ColorGeneration ColorGeneration
+		{
+			get { return m_colorGeneration; }
+			set
+			{
+				if (value == ColorGeneration.CopyCurrentToCustom)
+					value = ColorGeneration.Custom;
+				m_colorGeneration = value;
+				ColorPalette.ResetPalette(value);
+				foreach (ChartGroup group in m_groups.Groups)
+				{
+					if (group.ChartData != null)
+						group.ChartData.SeriesList.ApplyColorMode();
+				}
+				Invalidate();
+			}
+		}
+
 		/// <summary>
 		/// Draws the chart and its labels; in grayscale it is drawn into a bitmap first and copied through a gray colour matrix.
 		/// A web chart's message is drawn over it.

@@ -997,6 +997,25 @@ namespace C1.Win.DorviRo
 			colorNew = (Color)(colorNew.GetType().GetProperties()[k].GetValue(null,null));
 			return colorNew;
 		}
+		/// <summary>
+		/// Joined from 261's copy: gives each series the palette's next colour for its line and symbol when the
+		/// chart's ColorGeneration names a palette; under Custom the series keep their colours.
+		/// </summary>
+		internal void ApplyColorMode()
+		{
+			ColorPalette palette = ColorPalette.GetPalette(_owner._chart.ColorGeneration);
+			if (palette == null)
+				return;
+			foreach (ChartDataSeries s in this.InnerList)
+			{
+				Color color = palette.NextColor();
+				s.LineStyle.lineColor = color;
+				s.LineStyle.colorSet = true;
+				s.SymbolStyle.m_color = color;
+				s.SymbolStyle.m_colorModified = true;
+			}
+			this.NotifyParent();
+		}
 #endregion
 		/// <summary>
 		/// <para>Removes the specified ChartDataSeries from the collection.</para>
@@ -1044,6 +1063,24 @@ namespace C1.Win.DorviRo
 			// A cloned series has both flags set, so it keeps its colours.
 			bool bAdjustStyles = s.LineStyle.colorSet && s.SymbolStyle.m_colorModified;
 			// Adjust if necessary
+			// under a palette (the chart's ColorGeneration, joined from 261's copy) the line and the symbol share
+			// the palette's next colour
+			ColorPalette palette = bAdjustStyles ? null : ColorPalette.GetPalette(_owner._chart.ColorGeneration);
+			if (palette != null)
+			{
+				Color color = palette.NextColor();
+				if (!s.LineStyle.colorSet)
+				{
+					s.LineStyle.lineColor = color;
+					s.LineStyle.colorSet = true;
+				}
+				if (!s.SymbolStyle.m_colorModified)
+				{
+					s.SymbolStyle.m_color = color;
+					s.SymbolStyle.m_colorModified = true;
+				}
+				bAdjustStyles = true;
+			}
 			if (!bAdjustStyles)
 			{
 				Color chartareacolor = _parent._chart.ChartArea.Style.BackColor;
