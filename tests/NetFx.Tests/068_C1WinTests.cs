@@ -348,6 +348,28 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void EditorPaintsThePalettesSeriesColoursOrCustom()
+        {
+            var editor = new ColorGenerationEditor();
+            Assert.True(editor.GetPaintValueSupported(null));
+            Color[] civic = C1.Win.DorviRo.ColorPalette.GetPalette(ColorGeneration.Civic).GetColors();
+            using (var bmp = new Bitmap(62, 12))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.Magenta);
+                editor.PaintValue(new System.Drawing.Design.PaintValueEventArgs(null, ColorGeneration.Civic, g, new Rectangle(0, 0, 60, 12)));
+                // six strips of ten pixels, the palette's colours 4 to 9
+                for (int i = 0; i < 6; i++)
+                    Assert.Equal(civic[4 + i].ToArgb(), bmp.GetPixel(1 + i * 10 + 5, 6).ToArgb());
+
+                g.Clear(Color.Magenta);
+                editor.PaintValue(new System.Drawing.Design.PaintValueEventArgs(null, ColorGeneration.Custom, g, new Rectangle(0, 0, 60, 12)));
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(2, 2).ToArgb());
+                Assert.True(CountPixels(bmp, c => c.R < 100 && c.G < 100 && c.B < 100) > 0);
+            }
+        }
+
+        [Fact]
         public void ColorGenerationIsSavedAndLoadedWithTheLayout()
         {
             string saved;

@@ -15,6 +15,9 @@ namespace C1.Win.DorviRo.Designer
 		/// </summary>
 		protected bool isOpen = false;
 
+		// set by a button while the dialog it opens is shown
+		protected bool _isDialog = false;
+
 		public bool IsOpen
 		{
 			get { return isOpen; }
