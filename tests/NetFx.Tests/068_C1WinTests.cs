@@ -369,6 +369,46 @@ namespace NetFx.Tests
             }
         }
 
+        static System.Data.DataTable SalesTable()
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("Month", typeof(double));
+            table.Columns.Add("Sales", typeof(double));
+            table.Columns.Add("Costs", typeof(double));
+            table.Rows.Add(1.0, 10.0, 4.0);
+            table.Rows.Add(2.0, 30.0, 9.0);
+            table.Rows.Add(3.0, 20.0, 7.0);
+            return table;
+        }
+
+        [Fact]
+        public void BinderMakesASeriesForEachFieldFromTheDataSource()
+        {
+            using (var form = new System.Windows.Forms.Form())
+            using (DorviRo chart = NewChart())
+            {
+                form.Controls.Add(chart);
+                var table = SalesTable();
+                var binder = new C1.Win.DorviRo.DataBinding.ChartDataBinder(chart);
+                AddSeries(chart, new double[] { 1 }, new double[] { 1 }, Color.Red);
+                binder.BindSeriesWithField(table, "Month", new[] { "Sales", "Costs" });
+                var list = chart.ChartGroups[0].ChartData.SeriesList;
+                Assert.Equal(2, list.Count);
+                Assert.Equal("Costs", list[1].Label);
+                Assert.Same(table, chart.DataSource);
+                Assert.Equal(30.0, Convert.ToDouble(list[0].Y[1]));
+                Assert.Equal(7.0, Convert.ToDouble(list[1].Y[2]));
+                Assert.Equal(3.0, Convert.ToDouble(list[1].X[2]));
+
+                // one series from several fields, added to the kept ones
+                binder.BindSeriesCore(table, null, new[] { "Sales", "Costs" },
+                    C1.Win.DorviRo.DataBinding.DataBindingFlags.OneSeries | C1.Win.DorviRo.DataBinding.DataBindingFlags.KeepData, null);
+                Assert.Equal(3, list.Count);
+                Assert.True(list[2].AutoEnumerate);
+                Assert.Equal(9.0, Convert.ToDouble(list[2].Y1[1]));
+            }
+        }
+
         [Fact]
         public void ColorGenerationIsSavedAndLoadedWithTheLayout()
         {
