@@ -321,6 +321,14 @@ namespace NetFx.Tests
                 Assert.Equal(flow[0].ToArgb(), list[0].LineStyle.Color.ToArgb());
                 Assert.Equal(flow[1].ToArgb(), list[1].SymbolStyle.Color.ToArgb());
 
+                // under a palette a line colour set by hand before the series is added stays; its symbol takes the
+                // palette's next colour
+                var own = new ChartDataSeries();
+                own.LineStyle.Color = Color.Green;
+                list.Add(own);
+                Assert.Equal(Color.Green.ToArgb(), own.LineStyle.Color.ToArgb());
+                Assert.Equal(flow[2].ToArgb(), own.SymbolStyle.Color.ToArgb());
+
                 // copying the current colours to custom keeps them, and a series set by hand keeps its colour
                 chart.ColorGeneration = ColorGeneration.CopyCurrentToCustom;
                 Assert.Equal(ColorGeneration.Custom, chart.ColorGeneration);
