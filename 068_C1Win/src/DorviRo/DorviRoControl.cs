@@ -610,9 +610,9 @@ namespace C1.Win.DorviRo
 		private ColorGeneration m_colorGeneration = ColorGeneration.Custom;
 
 		/// <summary>
-		/// Gets or sets the palette the data series take their colours from; setting a palette recolours every
-		/// series in order; Custom (and CopyCurrentToCustom, which keeps the current colours as custom) leaves the
-		/// series' colours as they are.
+		/// Gets or sets the palette the data series take their colours from; setting another palette recolours
+		/// every series in order; Custom (and CopyCurrentToCustom, which keeps the current colours as custom) leaves
+		/// the series' colours as they are.
 		/// </summary>
 		[DefaultValue(ColorGeneration.Custom)]
 		[Editor(typeof(ColorGenerationEditor), typeof(System.Drawing.Design.UITypeEditor))]
@@ -624,6 +624,9 @@ namespace C1.Win.DorviRo
 			{
 				if (value == ColorGeneration.CopyCurrentToCustom)
 					value = ColorGeneration.Custom;
+				// the same value again leaves the series as they are (callers set Custom first to recolour)
+				if (value == m_colorGeneration)
+					return;
 				m_colorGeneration = value;
 				ColorPalette.ResetPalette(value);
 				foreach (ChartGroup group in m_groups.Groups)
