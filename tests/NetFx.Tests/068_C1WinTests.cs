@@ -414,6 +414,14 @@ namespace NetFx.Tests
                 Assert.Equal(3, list.Count);
                 Assert.True(list[2].AutoEnumerate);
                 Assert.Equal(9.0, Convert.ToDouble(list[2].Y1[1]));
+
+                // the additions go to the second chart group, coloured as given
+                binder.BindSeriesCore(table, "Month", new[] { "Costs" },
+                    C1.Win.DorviRo.DataBinding.DataBindingFlags.Additions, new[] { Color.Navy });
+                var second = chart.ChartGroups[1].ChartData.SeriesList;
+                Assert.Single(second);
+                Assert.Equal(Color.Navy.ToArgb(), second[0].FillStyle.Color1.ToArgb());
+                Assert.Equal(3, list.Count);
             }
         }
 
