@@ -425,6 +425,64 @@ namespace NetFx.Tests
             }
         }
 
+        static Bitmap PaintFace(System.Windows.Forms.Control control)
+        {
+            var bmp = new Bitmap(control.Width, control.Height);
+            using (Graphics g = Graphics.FromImage(bmp))
+                typeof(System.Windows.Forms.Control).GetMethod("OnPaint", Private).Invoke(control,
+                    new object[] { new System.Windows.Forms.PaintEventArgs(g, new Rectangle(Point.Empty, bmp.Size)) });
+            return bmp;
+        }
+
+        [Fact]
+        public void DesignersColorGenerationListOffersCustomFirstAndShowsThePalette()
+        {
+            using (var list = new C1.Win.DorviRo.Designer.ColorGenerationListBox { Size = new Size(160, 24) })
+            {
+                var combo = (System.Windows.Forms.ComboBox)typeof(C1.Win.DorviRo.Designer.C1ComboBoxOwnerDrawControl)
+                    .GetField("_comboBox", Private).GetValue(list);
+                Assert.Equal(ColorGeneration.CopyCurrentToCustom, combo.Items[0]);
+                Assert.Equal(ColorGeneration.Custom, combo.Items[1]);
+                Assert.Equal(ColorGeneration.Standard, combo.Items[2]);
+
+                list.SetGeneration(ColorGeneration.Trek);
+                Assert.Equal(ColorGeneration.Trek, list.GetGeneration());
+                Color[] trek = C1.Win.DorviRo.ColorPalette.GetPalette(ColorGeneration.Trek).GetColors();
+                using (Bitmap face = PaintFace(list))
+                    // the face's swatch: the palette's first series colour
+                    Assert.True(CountPixels(face, c => c.ToArgb() == trek[4].ToArgb()) > 0);
+            }
+        }
+
+        [Fact]
+        public void LinePatternListFaceDrawsTheLastChosenPattern()
+        {
+            using (var list = new C1.Win.DorviRo.Designer.LinePatternListBox { Size = new Size(160, 24), ForeColor = Color.Black, BackColor = Color.White })
+            {
+                var combo = (System.Windows.Forms.ComboBox)typeof(C1.Win.DorviRo.Designer.C1ComboBoxOwnerDrawControl)
+                    .GetField("_comboBox", Private).GetValue(list);
+                // the sample's row on the face, left of the arrow
+                Func<Bitmap, int> sample = bmp =>
+                {
+                    int n = 0;
+                    for (int x = bmp.Width - 51; x <= bmp.Width - 21; x++)
+                        if (bmp.GetPixel(x, bmp.Height / 2).R < 80)
+                            n++;
+                    return n;
+                };
+                combo.SelectedItem = LinePatternEnum.None;
+                int none;
+                using (Bitmap face = PaintFace(list))
+                    none = sample(face);
+                combo.SelectedItem = LinePatternEnum.Solid;
+                using (Bitmap face = PaintFace(list))
+                {
+                    Assert.Equal(0, none);
+                    Assert.True(sample(face) > 25);
+                }
+            }
+        }
+
         [Fact]
         public void ColorGenerationIsSavedAndLoadedWithTheLayout()
         {

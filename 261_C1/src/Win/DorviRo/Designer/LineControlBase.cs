@@ -185,8 +185,8 @@ namespace C1.Win.DorviRo.Designer
 			// The localized captions are loaded once into statics shared by every instance.
 			if (_no == null)
 			{
-				_no = C1.Util.Localization.LocalizationStrings.GetString("No line");
-				_line = C1.Util.Localization.LocalizationStrings.GetString("Line");
+				_no = C1.Util.Localization.C1Localizer.GetString("No line");
+				_line = C1.Util.Localization.C1Localizer.GetString("Line");
 			}
 
 			this.AddItems(Enum.GetValues(typeof(LinePatternEnum)));
@@ -280,8 +280,8 @@ namespace C1.Win.DorviRo.Designer
 		{
 			if (_no == null)
 			{
-				_no = C1.Util.Localization.LocalizationStrings.GetString("No symbol");
-				_symbol = C1.Util.Localization.LocalizationStrings.GetString("Symbol");
+				_no = C1.Util.Localization.C1Localizer.GetString("No symbol");
+				_symbol = C1.Util.Localization.C1Localizer.GetString("Symbol");
 			}
 
 			this.AddItems(Enum.GetValues(typeof(SymbolShapeEnum)));
@@ -318,8 +318,8 @@ namespace C1.Win.DorviRo.Designer
 
 			if ((int)value != 0)
 			{
-				C1.Win.DorviRoBase.SymbolRenderer symbol = new C1.Win.DorviRoBase.SymbolRenderer((C1.Win.DorviRoBase.SymbolShape)value, ForeColor, 7);
-				symbol.Paint(e.Graphics, new Point(x, y));
+				C1.Win.DorviRoBase.baseSymbolDraw symbol = new C1.Win.DorviRoBase.baseSymbolDraw((C1.Win.DorviRoBase.SymbolShapeEnum)value, ForeColor, 7);
+				symbol.Draw(e.Graphics, new Point(x, y));
 				symbol.Dispose();
 			}
 		}
