@@ -484,6 +484,36 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TypePresetSetsTheChartUpAndThenMatchesIt()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 3, 1, 2 }, Color.Red);
+                s.SymbolStyle.Shape = SymbolShapeEnum.None;
+                var radar = C1.Win.DorviRo.ChartTypePreset.CreateRadar(false, true, true);
+                Assert.False(radar.MatchesChart(chart));
+                radar.ApplyTo(chart);
+                Assert.Equal(Chart2DTypeEnum.Radar, chart.ChartGroups[0].ChartType);
+                Assert.True(chart.ChartGroups[0].Radar.Filled);
+                Assert.Equal(LinePatternEnum.None, s.LineStyle.Pattern);
+                // a series without a symbol is given one
+                Assert.NotEqual(SymbolShapeEnum.None, s.SymbolStyle.Shape);
+                Assert.True(radar.MatchesChart(chart));
+
+                // a horizontal stacked bar preset: the area is inverted and drawn in 3D with a default view
+                var bar = C1.Win.DorviRo.ChartTypePreset.CreateBar(true, true);
+                bar.ApplyTo(chart);
+                Assert.True(chart.ChartArea.Inverted);
+                Assert.True(chart.ChartGroups[0].Stacked);
+                Assert.True(chart.ChartGroups.Group0.Use3D);
+                Assert.Equal(45, chart.ChartArea.PlotArea.View3D.Elevation);
+                Assert.True(bar.MatchesChart(chart));
+                Assert.False(radar.MatchesChart(chart));
+                using (chart.GetImage(ImageFormat.Png, new Size(200, 150))) { }
+            }
+        }
+
+        [Fact]
         public void ColorGenerationIsSavedAndLoadedWithTheLayout()
         {
             string saved;

@@ -61,8 +61,8 @@ namespace C1.Win.DorviRo
 
 		public void ApplyTo(DorviRo chart)
 		{
-			// chart.x() and chart.w() bracket all the changes below; keep every edit between them.
-			chart.x();
+			// BeginInit and EndInit bracket all the changes below; keep every edit between them.
+			chart.BeginInit();
 			chart.ChartGroups[0].ChartType = chartType;
 			chart.ChartGroups[0].Stacked = stacked;
 			chart.ChartArea.Inverted = inverted;
@@ -172,7 +172,7 @@ namespace C1.Win.DorviRo
 				chart.ChartGroups.Group0.Use3D = false;
 			}
 			
-			chart.w();
+			chart.EndInit();
 		}
 
 		/// <summary>
