@@ -272,6 +272,266 @@ namespace NetFx.Tests
             }
         }
 
+        static Color[] PaletteSeriesColors(ColorGeneration cg)
+        {
+            Color[] colors = C1.Win.DorviRo.ColorPalette.GetPalette(cg).GetColors();
+            return new[] { colors[4], colors[5], colors[6] };
+        }
+
+        [Fact]
+        public void SeriesTakeThePaletteColoursAndAreDrawnInThem()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ColorGeneration = ColorGeneration.Office;
+                var list = chart.ChartGroups[0].ChartData.SeriesList;
+                for (int i = 0; i < 3; i++)
+                {
+                    ChartDataSeries s = list.AddNewSeries();
+                    s.X.CopyDataIn(new double[] { 1, 2, 3 });
+                    s.Y.CopyDataIn(new double[] { i + 1, i + 3, i + 2 });
+                    s.LineStyle.Thickness = 3;
+                }
+                Color[] expected = PaletteSeriesColors(ColorGeneration.Office);
+                for (int i = 0; i < 3; i++)
+                {
+                    Assert.Equal(expected[i].ToArgb(), list[i].LineStyle.Color.ToArgb());
+                    Assert.Equal(expected[i].ToArgb(), list[i].SymbolStyle.Color.ToArgb());
+                }
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.True(CountPixels(bmp, c => c.ToArgb() == expected[0].ToArgb()) > 20);
+            }
+        }
+
+        [Fact]
+        public void ChangingTheColorGenerationRecoloursTheSeriesAndCustomKeepsThem()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                var list = chart.ChartGroups[0].ChartData.SeriesList;
+                AddSeries(chart, new double[] { 1, 2 }, new double[] { 1, 2 }, Color.Red);
+                AddSeries(chart, new double[] { 1, 2 }, new double[] { 2, 1 }, Color.Blue);
+                chart.ColorGeneration = ColorGeneration.Apex;
+                Color[] apex = PaletteSeriesColors(ColorGeneration.Apex);
+                Assert.Equal(apex[0].ToArgb(), list[0].LineStyle.Color.ToArgb());
+                Assert.Equal(apex[1].ToArgb(), list[1].LineStyle.Color.ToArgb());
+
+                chart.ColorGeneration = ColorGeneration.Flow;
+                Color[] flow = PaletteSeriesColors(ColorGeneration.Flow);
+                Assert.Equal(flow[0].ToArgb(), list[0].LineStyle.Color.ToArgb());
+                Assert.Equal(flow[1].ToArgb(), list[1].SymbolStyle.Color.ToArgb());
+
+                // under a palette a line colour set by hand before the series is added stays; its symbol takes the
+                // palette's next colour
+                var own = new ChartDataSeries();
+                own.LineStyle.Color = Color.Green;
+                list.Add(own);
+                Assert.Equal(Color.Green.ToArgb(), own.LineStyle.Color.ToArgb());
+                Assert.Equal(flow[2].ToArgb(), own.SymbolStyle.Color.ToArgb());
+
+                // copying the current colours to custom keeps them, and a series set by hand keeps its colour
+                chart.ColorGeneration = ColorGeneration.CopyCurrentToCustom;
+                Assert.Equal(ColorGeneration.Custom, chart.ColorGeneration);
+                Assert.Equal(flow[0].ToArgb(), list[0].LineStyle.Color.ToArgb());
+                ChartDataSeries third = AddSeries(chart, new double[] { 1, 2 }, new double[] { 3, 3 }, Color.Green);
+                Assert.Equal(Color.Green.ToArgb(), third.LineStyle.Color.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void PaletteGrowsBrighterShadesBeyondItsColoursAndRepeatsAfter36()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ColorGeneration = ColorGeneration.Civic;
+                var list = chart.ChartGroups[0].ChartData.SeriesList;
+                for (int i = 0; i < 37; i++)
+                    list.AddNewSeries();
+                // the seventh series is a shade of the first, brighter by 0.07
+                Color first = list[0].LineStyle.Color, seventh = list[6].LineStyle.Color;
+                Assert.NotEqual(first.ToArgb(), seventh.ToArgb());
+                Assert.Equal((first.GetBrightness() + 0.07f) % 1f, seventh.GetBrightness(), 1);
+                Assert.Equal(first.ToArgb(), list[36].LineStyle.Color.ToArgb());
+            }
+        }
+
+        [Fact]
+        public void EditorPaintsThePalettesSeriesColoursOrCustom()
+        {
+            var editor = new ColorGenerationEditor();
+            Assert.True(editor.GetPaintValueSupported(null));
+            Color[] civic = C1.Win.DorviRo.ColorPalette.GetPalette(ColorGeneration.Civic).GetColors();
+            using (var bmp = new Bitmap(62, 12))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.Magenta);
+                editor.PaintValue(new System.Drawing.Design.PaintValueEventArgs(null, ColorGeneration.Civic, g, new Rectangle(0, 0, 60, 12)));
+                // six strips of ten pixels, the palette's colours 4 to 9
+                for (int i = 0; i < 6; i++)
+                    Assert.Equal(civic[4 + i].ToArgb(), bmp.GetPixel(1 + i * 10 + 5, 6).ToArgb());
+
+                g.Clear(Color.Magenta);
+                editor.PaintValue(new System.Drawing.Design.PaintValueEventArgs(null, ColorGeneration.Custom, g, new Rectangle(0, 0, 60, 12)));
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(2, 2).ToArgb());
+                Assert.True(CountPixels(bmp, c => c.R < 100 && c.G < 100 && c.B < 100) > 0);
+            }
+        }
+
+        static System.Data.DataTable SalesTable()
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("Month", typeof(double));
+            table.Columns.Add("Sales", typeof(double));
+            table.Columns.Add("Costs", typeof(double));
+            table.Rows.Add(1.0, 10.0, 4.0);
+            table.Rows.Add(2.0, 30.0, 9.0);
+            table.Rows.Add(3.0, 20.0, 7.0);
+            return table;
+        }
+
+        [Fact]
+        public void BinderMakesASeriesForEachFieldFromTheDataSource()
+        {
+            using (var form = new System.Windows.Forms.Form())
+            using (DorviRo chart = NewChart())
+            {
+                form.Controls.Add(chart);
+                var table = SalesTable();
+                var binder = new C1.Win.DorviRo.DataBinding.ChartDataBinder(chart);
+                AddSeries(chart, new double[] { 1 }, new double[] { 1 }, Color.Red);
+                binder.BindSeriesWithField(table, "Month", new[] { "Sales", "Costs" });
+                var list = chart.ChartGroups[0].ChartData.SeriesList;
+                Assert.Equal(2, list.Count);
+                Assert.Equal("Costs", list[1].Label);
+                Assert.Same(table, chart.DataSource);
+                Assert.Equal(30.0, Convert.ToDouble(list[0].Y[1]));
+                Assert.Equal(7.0, Convert.ToDouble(list[1].Y[2]));
+                Assert.Equal(3.0, Convert.ToDouble(list[1].X[2]));
+
+                // one series from several fields, added to the kept ones
+                binder.BindSeriesCore(table, null, new[] { "Sales", "Costs" },
+                    C1.Win.DorviRo.DataBinding.DataBindingFlags.OneSeries | C1.Win.DorviRo.DataBinding.DataBindingFlags.KeepData, null);
+                Assert.Equal(3, list.Count);
+                Assert.True(list[2].AutoEnumerate);
+                Assert.Equal(9.0, Convert.ToDouble(list[2].Y1[1]));
+
+                // the additions go to the second chart group, coloured as given
+                binder.BindSeriesCore(table, "Month", new[] { "Costs" },
+                    C1.Win.DorviRo.DataBinding.DataBindingFlags.Additions, new[] { Color.Navy });
+                var second = chart.ChartGroups[1].ChartData.SeriesList;
+                Assert.Single(second);
+                Assert.Equal(Color.Navy.ToArgb(), second[0].FillStyle.Color1.ToArgb());
+                Assert.Equal(3, list.Count);
+            }
+        }
+
+        static Bitmap PaintFace(System.Windows.Forms.Control control)
+        {
+            var bmp = new Bitmap(control.Width, control.Height);
+            using (Graphics g = Graphics.FromImage(bmp))
+                typeof(System.Windows.Forms.Control).GetMethod("OnPaint", Private).Invoke(control,
+                    new object[] { new System.Windows.Forms.PaintEventArgs(g, new Rectangle(Point.Empty, bmp.Size)) });
+            return bmp;
+        }
+
+        [Fact]
+        public void DesignersColorGenerationListOffersCustomFirstAndShowsThePalette()
+        {
+            using (var list = new C1.Win.DorviRo.Designer.ColorGenerationListBox { Size = new Size(160, 24) })
+            {
+                var combo = (System.Windows.Forms.ComboBox)typeof(C1.Win.DorviRo.Designer.C1ComboBoxOwnerDrawControl)
+                    .GetField("_comboBox", Private).GetValue(list);
+                Assert.Equal(ColorGeneration.CopyCurrentToCustom, combo.Items[0]);
+                Assert.Equal(ColorGeneration.Custom, combo.Items[1]);
+                Assert.Equal(ColorGeneration.Standard, combo.Items[2]);
+
+                list.SetGeneration(ColorGeneration.Trek);
+                Assert.Equal(ColorGeneration.Trek, list.GetGeneration());
+                Color[] trek = C1.Win.DorviRo.ColorPalette.GetPalette(ColorGeneration.Trek).GetColors();
+                using (Bitmap face = PaintFace(list))
+                    // the face's swatch: the palette's first series colour
+                    Assert.True(CountPixels(face, c => c.ToArgb() == trek[4].ToArgb()) > 0);
+            }
+        }
+
+        [Fact]
+        public void LinePatternListFaceDrawsTheLastChosenPattern()
+        {
+            using (var list = new C1.Win.DorviRo.Designer.LinePatternListBox { Size = new Size(160, 24), ForeColor = Color.Black, BackColor = Color.White })
+            {
+                var combo = (System.Windows.Forms.ComboBox)typeof(C1.Win.DorviRo.Designer.C1ComboBoxOwnerDrawControl)
+                    .GetField("_comboBox", Private).GetValue(list);
+                // the sample's row on the face, left of the arrow
+                Func<Bitmap, int> sample = bmp =>
+                {
+                    int n = 0;
+                    for (int x = bmp.Width - 51; x <= bmp.Width - 21; x++)
+                        if (bmp.GetPixel(x, bmp.Height / 2).R < 80)
+                            n++;
+                    return n;
+                };
+                combo.SelectedItem = LinePatternEnum.None;
+                int none;
+                using (Bitmap face = PaintFace(list))
+                    none = sample(face);
+                combo.SelectedItem = LinePatternEnum.Solid;
+                using (Bitmap face = PaintFace(list))
+                {
+                    Assert.Equal(0, none);
+                    Assert.True(sample(face) > 25);
+                }
+            }
+        }
+
+        [Fact]
+        public void TypePresetSetsTheChartUpAndThenMatchesIt()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 3, 1, 2 }, Color.Red);
+                s.SymbolStyle.Shape = SymbolShapeEnum.None;
+                var radar = C1.Win.DorviRo.ChartTypePreset.CreateRadar(false, true, true);
+                Assert.False(radar.MatchesChart(chart));
+                radar.ApplyTo(chart);
+                Assert.Equal(Chart2DTypeEnum.Radar, chart.ChartGroups[0].ChartType);
+                Assert.True(chart.ChartGroups[0].Radar.Filled);
+                Assert.Equal(LinePatternEnum.None, s.LineStyle.Pattern);
+                // a series without a symbol is given one
+                Assert.NotEqual(SymbolShapeEnum.None, s.SymbolStyle.Shape);
+                Assert.True(radar.MatchesChart(chart));
+
+                // a horizontal stacked bar preset: the area is inverted and drawn in 3D with a default view
+                var bar = C1.Win.DorviRo.ChartTypePreset.CreateBar(true, true);
+                bar.ApplyTo(chart);
+                Assert.True(chart.ChartArea.Inverted);
+                Assert.True(chart.ChartGroups[0].Stacked);
+                Assert.True(chart.ChartGroups.Group0.Use3D);
+                Assert.Equal(45, chart.ChartArea.PlotArea.View3D.Elevation);
+                Assert.True(bar.MatchesChart(chart));
+                Assert.False(radar.MatchesChart(chart));
+                using (chart.GetImage(ImageFormat.Png, new Size(200, 150))) { }
+            }
+        }
+
+        [Fact]
+        public void ColorGenerationIsSavedAndLoadedWithTheLayout()
+        {
+            string saved;
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 7, 9, 4 }, Color.Red);
+                chart.ColorGeneration = ColorGeneration.Metro;
+                saved = chart.SaveChartToString();
+            }
+            using (DorviRo other = NewChart())
+            {
+                other.LoadChartFromString(saved);
+                Assert.Equal(ColorGeneration.Metro, other.ColorGeneration);
+                Assert.Equal(PaletteSeriesColors(ColorGeneration.Metro)[0].ToArgb(),
+                    other.ChartGroups[0].ChartData.SeriesList[0].LineStyle.Color.ToArgb());
+            }
+        }
+
         static Label AutoLabel(DorviRo chart, string text, int x, int y)
         {
             Label label = chart.ChartLabels.LabelsCollection.AddNewLabel();
