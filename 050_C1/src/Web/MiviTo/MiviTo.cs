@@ -543,7 +543,6 @@ namespace C1.Web.MiviTo
             set { _chart2d.UseGrayscale = value; }
         }
 
-#if CHART_COLORGENERATION // left out: the theme colour generation of the chart, which the built chart (068) lacks
         /// <summary>
         /// Gets or sets a value specifying theme based automatic color generation.
         /// </summary>
@@ -564,7 +563,6 @@ namespace C1.Web.MiviTo
                 _chart2d.ColorGeneration = value;
             }
         }
-#endif
 
 
 		#endregion
