@@ -70,7 +70,7 @@ internal class BoolFilterElement: SelectAllControl,IFilterPanel,IFilterElement {
         ((XView)HostControl).ScrollIntoView(this);
     }
 
-    public List<Element> GetElements() {
+    public List<Element> GetVisibleElements() {
         // The check box itself is the only focusable part.
         return new List<Element>() { this };
     }

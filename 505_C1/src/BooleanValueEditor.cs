@@ -54,10 +54,10 @@ internal class BooleanValueEditor : SelectAllControl, IValueEditor
         theme.CheckBox.ApplyToStyle(Style);
         // This assumes Children[0] is the checkbox glyph element.
         theme.CheckBox.Glyph.ApplyToStyle(Children[0].Style);
-        Style.VerticalAlignment = Alignment.Middle;
+        Style.VerticalAlignment = Alignment.Center;
     }
 
-    public override void ApplyStyle(C1.Win.C1Themes.BaseTheme theme)
+    public override void ApplyStyle(C1.Win.Themes.BaseTheme theme)
     {
         ApplyStyle((FilterEditorTheme)theme);
     }

@@ -177,7 +177,7 @@ internal class CalendarDropDown : ToolStripDropDown
             _date = CalendarView.SelectedDates[0];
 
             // Every selection change is pushed to the control at once, not only on close.
-            _control.SetDateFromDropDown(_date);
+            _control.SelectedDate = _date;
 		}
     }
 
@@ -210,6 +210,6 @@ internal class CalendarDropDown : ToolStripDropDown
         if (e.CloseReason != ToolStripDropDownCloseReason.ItemClicked)
             _date = _savedDate;
 
-        _control.CloseDropDown();
+        _control.IsDropDownOpen = false;
     }
 }

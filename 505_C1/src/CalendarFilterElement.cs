@@ -181,7 +181,7 @@ internal class CalendarFilterElement: ColumnPanel,IThemeAware,IFilterElement {
         _cview.RightToLeftLayout = this.RightToLeft;
     }
 
-    public List<Element> GetElements() {
+    public List<Element> GetVisibleElements() {
         return new List<Element>() { this._host };
     }
 }

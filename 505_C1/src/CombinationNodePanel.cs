@@ -1,7 +1,7 @@
 using C1.DataCollection;
 using C1.Framework;
 using C1.Win.DataFilter;
-using C1.Win.DataFilter.Localization.RtStrings;
+using static C1.Win.DataFilter.Localization.RtStrings;
 using C1.Win.DataFilter.Model;
 using C1.Win.DataFilter.Styles;
 using System;

@@ -22,7 +22,7 @@ internal class DataFilterThemeProvider : BaseThemeProvider
 	/// The theme is fully populated before being published as EmptyTheme at the end, so nothing
 	/// sees a half-filled theme.
 	/// </summary>
-	protected override void CreateEmptyTheme()
+	protected override BaseStyle CreateEmptyTheme()
 	{
 		// create empty theme
 		var theme = new DataFilterTheme(this);
@@ -281,7 +281,7 @@ internal class DataFilterThemeProvider : BaseThemeProvider
 		filterCapionStyle.ForeColor = frames.ForeColor;
 		// Captions sit at the near edge vertically and stretch across the full width.
 		filterCapionStyle.VerticalAlignment = Framework.Alignment.Near;
-		filterCapionStyle.HorizontalAlignment = Framework.Alignment.Stretch;
+		filterCapionStyle.HorizontalAlignment = Framework.Alignment.Spread;
 		filterCapionStyle.WordWrap = false;
 
 		var captionGlyph = filterCapionStyle.Glyph;
@@ -399,7 +399,7 @@ internal class DataFilterThemeProvider : BaseThemeProvider
 		scrollThumbPressed.BackColor = scrollThumbPressed.BorderColor;
 
 		// Published last, after every section is filled in.
-		EmptyTheme = theme;
+		return theme;
 	}
 }
 

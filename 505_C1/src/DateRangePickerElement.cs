@@ -59,7 +59,7 @@ internal class DateRangePickerElement : DatePickerElementBase
             style.Border = _normalStyle.Border;
             style.ForeColor = _normalStyle.ForeColor;
             // Focus border wins over pressed and hot states while the edit box has focus.
-            if (_focusStyle != null && EditBox.TextBox != null && EditBox.TextBox.IsHandleCreated && EditBox.TextBox.Focused)
+            if (_focusStyle != null && DateText.TextBox != null && DateText.TextBox.IsHandleCreated && DateText.TextBox.Focused)
             {
                 style.BorderBrush = _focusStyle.BorderBrush;
                 style.Border = _focusStyle.Border;
@@ -114,7 +114,7 @@ internal class DateRangePickerElement : DatePickerElementBase
     /// Expects a DataFilterTheme; any other theme makes the cast yield null and the next line
     /// throws.
     /// </summary>
-    public override void ApplyStyle(C1.Win.C1Themes.BaseTheme theme)
+    public override void ApplyStyle(C1.Win.Themes.BaseTheme theme)
     {
         DataFilterTheme filterEditorTheme = theme as DataFilterTheme;
 
@@ -167,9 +167,9 @@ internal class DateRangePickerElement : DatePickerElementBase
     /// <summary>
     /// Sets the picker's culture from the containing editor's theme.
     /// </summary>
-    protected override void SetDefaultDate()
+    protected override void PrepareCalendar()
     {
-        UpdateCulture(Theme.GetThemeProvider());
+        ApplyTheme(Theme.GetThemeProvider());
     }
 
     protected override C1.DataFilter.CalendarSettings GetCalendarSettings()
@@ -177,12 +177,12 @@ internal class DateRangePickerElement : DatePickerElementBase
         return _dateRangeFilter.CalendarSettings;
     }
 
-    protected override DateTime GetUpperBound()
+    protected override DateTime GetMaxDate()
     {
         return _isUpperValueEditor ? _dateRangeFilter.Maximum : _dateRangeFilter.UpperValue;
     }
 
-    protected override DateTime GetLowerBound()
+    protected override DateTime GetMinDate()
     {
         return _isUpperValueEditor ? _dateRangeFilter.LowerValue : _dateRangeFilter.Minimum;
     }

@@ -144,14 +144,14 @@ internal class DateTimeEditorElement : TextBoxElement
                     KeyResult result = _text.ProcessKeyPress(e);
 
 
-                    // Accepted keeps the current segment; Advanced means it is complete and moves
+                    // Handled keeps the current segment; Finalize means it is complete and moves
                     // on.
-                    if (result == KeyResult.Accepted)
+                    if (result == KeyResult.Handled)
                     {
                         _monthData.IsDirty = true;
                         e.Handled = true;
                     }
-                    else if (result == KeyResult.Advanced)
+                    else if (result == KeyResult.Finalize)
                     {
                         _monthData.IsDirty = true;
                         _text.MoveNext(false);
@@ -161,7 +161,7 @@ internal class DateTimeEditorElement : TextBoxElement
                     {
                         // A rejected character that fits the next segment, such as a typed
                         // separator, only moves there. The character is not entered.
-                        if ((_text.CurrentIndex + 1) < _text.Count && _text[_text.CurrentIndex + 1].CheckMask(e.KeyChar))
+                        if ((_text.CurrentIndex + 1) < _text.Count && _text[_text.CurrentIndex + 1].Matches(e.KeyChar))
                         {
                             _text.MoveNext(false);
                             e.Handled = true;
@@ -282,7 +282,7 @@ internal class DateTimeEditorElement : TextBoxElement
 
         for(int i = 0;i < _text.Count; i++)
         {
-            _text[i].Append(sb);
+            _text[i].AppendTo(sb);
         }
 
         this.Text = sb.ToString();

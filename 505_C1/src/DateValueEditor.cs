@@ -133,7 +133,7 @@ internal class DateValueEditor : DatePickerElementBase, IValueEditor, IThemeAwar
 
     protected override void PrepareCalendar()
     {
-        ApplyThemeToCalendar(HostTheme.GetThemeProvider());
+        ApplyTheme(HostTheme.GetThemeProvider());
     }
 
     protected override C1.DataFilter.CalendarSettings GetCalendarSettings()

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using C1.Util.Win;
 
 internal static class DpiScaling
 {
@@ -9,10 +8,10 @@ internal static class DpiScaling
     static DpiScaling()
     {
         scaleFactor = 1.0f;
-        IntPtr hdcScreen = Win32.CreateIC("DISPLAY", IntPtr.Zero, IntPtr.Zero, IntPtr.Zero);
-        int logPixelsX = Win32.GetDeviceCaps(hdcScreen, 88);
-        int logPixelsY = Win32.GetDeviceCaps(hdcScreen, 90);
-        Win32.DeleteDC(hdcScreen);
+        // the screen's logical DPI (the framework's Win32 declarations are internal to it)
+        int logPixelsX, logPixelsY;
+        using (var screen = Graphics.FromHwnd(IntPtr.Zero))
+        { logPixelsX = (int)screen.DpiX; logPixelsY = (int)screen.DpiY; }
         // Averages horizontal and vertical logical DPI against 96, e.g. 144 and 144 give 1.5.
         scaleFactor = (logPixelsX + logPixelsY) / (2f * 96);
     }

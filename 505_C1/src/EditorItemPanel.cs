@@ -51,8 +51,8 @@ internal abstract class EditorItemPanel : DockPanel
             Style = new Style(this)
             {
                 Name = "DragButton",
-                BackImageAlignment = ImageAlignment.Stretch,
-                BackImageScaling = ImageScaling.None,
+                BackImageAlignment = ImageAlignment.CenterCenter,
+                BackImageScaling = ImageScaling.Stretch,
                 HorizontalAlignment = Alignment.Center,
                 VerticalAlignment = Alignment.Center,
                 Cursor = Cursors.Hand
@@ -71,8 +71,8 @@ internal abstract class EditorItemPanel : DockPanel
             Style = new Style(this)
             {
                 Name = "RemoveButton",
-                BackImageAlignment = ImageAlignment.Stretch,
-                BackImageScaling = ImageScaling.None,
+                BackImageAlignment = ImageAlignment.CenterCenter,
+                BackImageScaling = ImageScaling.Stretch,
                 HorizontalAlignment = Alignment.Center,
                 VerticalAlignment = Alignment.Center
             },

@@ -1,6 +1,7 @@
 using System;
 using C1.DataFilter;
 using C1.Framework;
+using C1.Win.DataFilter;
 using C1.Win.DataFilter.Styles;
 
 /// <summary>
@@ -27,7 +28,7 @@ internal class FilterColumn2 : ColumnPanel
         _folder.ExpandedStateChanged += FolderExpandedChanged;
         _folder.ClearRequested += FolderClearClick;
         Children.Add(_folder);
-        Style = new Style { HorizontalAlignment = Alignment.Stretch };
+        Style = new Style { HorizontalAlignment = Alignment.Spread };
     }
 
     public FilterHeader Header
@@ -67,7 +68,7 @@ internal class FilterColumn2 : ColumnPanel
         base.Layout(g);
     }
 
-    public virtual void ApplyTheme(C1.Win.C1Themes.BaseThemeProvider themeProvider, bool recur)
+    public virtual void ApplyTheme(C1.Win.Themes.BaseThemeProvider themeProvider, bool recur)
     {
         var theme = (DataFilterTheme)themeProvider.CurrentTheme;
         _folder.ApplyTheme(theme);

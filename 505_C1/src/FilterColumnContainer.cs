@@ -7,7 +7,7 @@ internal class FilterColumnContainer : ColumnPanel
 {
     public FilterColumnContainer()
     {
-        Style = new Style { HorizontalAlignment = Alignment.Stretch };
+        Style = new Style { HorizontalAlignment = Alignment.Spread };
     }
 
     public int ColumnCount
@@ -15,7 +15,7 @@ internal class FilterColumnContainer : ColumnPanel
         get { return Children.Count; }
     }
 
-    public void ApplyTheme(C1.Win.C1Themes.BaseThemeProvider theme, bool recur)
+    public void ApplyTheme(C1.Win.Themes.BaseThemeProvider theme, bool recur)
     {
         foreach (FilterColumn2 row in Children)
         {

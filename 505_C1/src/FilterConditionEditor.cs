@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using C1.DataCollection;
 using C1.Framework;
 using C1.Win.DataFilter;
-using C1.Win.DataFilter.Localization.RtStrings;
+using static C1.Win.DataFilter.Localization.RtStrings;
 using C1.Win.DataFilter.Styles;
 
 /// <summary>
@@ -258,7 +258,7 @@ internal class FilterConditionEditor : EditorItemPanel
         if (presenter != null)
         {
             _valueEditor.ApplyStyle(presenter.EditorTheme);
-            (_valueEditor as IThemeAware)?.UpdateValueSelector(presenter.EditorTheme.GetThemeProvider());
+            (_valueEditor as IThemeAware)?.ApplyTheme(presenter.EditorTheme.GetThemeProvider());
         }
 
         _valuePanel.AddChild(_valueEditor as Element, DockStyle.Fill);
@@ -362,7 +362,7 @@ internal class FilterConditionEditor : EditorItemPanel
         _operationElement.ApplyStyle(theme.OperationNode.OperationList);
         // Assumes a value editor exists, which the constructor guarantees.
         _valueEditor.ApplyStyle(theme);
-        (_valueEditor as IThemeAware)?.UpdateValueSelector(theme.GetThemeProvider());
+        (_valueEditor as IThemeAware)?.ApplyTheme(theme.GetThemeProvider());
     }
 
     protected override BaseItemStyle GetRemoveGlyphStyle()

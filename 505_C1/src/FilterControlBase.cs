@@ -192,6 +192,21 @@ internal abstract class FilterControlBase : IDisposable, INotifyPropertyChanged,
 		}
 	}
 
+	// read by the view's binder (FilterViewBinder), which shows or hides the caption with it
+	private bool showHeader = true;
+
+	public bool ShowHeader
+	{
+		get
+		{
+			return showHeader;
+		}
+		set
+		{
+			SetProperty(ref showHeader, value, "ShowHeader");
+		}
+	}
+
 	public IReadOnlyList<object> DataItems => collection;
 
 	public bool SkipFiltering

@@ -25,7 +25,7 @@ internal class FilterEditorContainer : ColumnPanel, FilterView
         _columns = new FilterColumnContainer();
         Children.Add(_columns);
 
-        Style = new Style { HorizontalAlignment = Alignment.Stretch };
+        Style = new Style { HorizontalAlignment = Alignment.Spread };
     }
 
     public void SetAutoWidthMode(AutoWidthMode mode)
@@ -149,7 +149,7 @@ internal class FilterEditorContainer : ColumnPanel, FilterView
         _headerText.Text = headerText;
     }
 
-    public void ApplyTheme(C1.Win.C1Themes.BaseThemeProvider theme, bool recur)
+    public void ApplyTheme(C1.Win.Themes.BaseThemeProvider theme, bool recur)
     {
         var caption = (DataFilterTheme)theme.CurrentTheme;
         caption.Common.ApplyToStyle(Style);
@@ -269,7 +269,7 @@ internal class FilterEditorContainer : ColumnPanel, FilterView
             var container = row.Editor as IFilterElement;
             if (row.Editor.Visible && container != null)
             {
-                var containerList = container.GetElements();
+                var containerList = container.GetVisibleElements();
                 list.AddRange(containerList);
             }
         }

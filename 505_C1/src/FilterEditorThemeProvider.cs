@@ -1,4 +1,5 @@
 using C1.Win.C1Themes;
+using C1.Win.DataFilter;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.DataFilter.Styles;
@@ -15,7 +16,7 @@ internal class FilterEditorThemeProvider : BaseThemeProvider
   /// <summary>
   /// Creates initial theme values.
   /// </summary>
-  protected override void CreateEmptyTheme()
+  protected override BaseStyle CreateEmptyTheme()
   {
     // create new empty theme
     FilterEditorTheme theme = new FilterEditorTheme(this);
@@ -58,7 +59,7 @@ internal class FilterEditorThemeProvider : BaseThemeProvider
     #endregion
 
     // assign theme
-    this.EmptyTheme = theme;
+    return theme;
   }
 
   /// <summary>

@@ -149,7 +149,7 @@ internal class FilterHeader : DockPanel, IToolTipElement
 
     /// <summary>
     /// Collapse is true when the header is expanded, which selects the Expanded glyph family. The
-    /// pressed state wins over hot. GlyphType.Default picks the plain glyphs, and any other type
+    /// pressed state wins over hot. CaptionGlyphType.Default picks the plain glyphs, and any other type
     /// picks the arrow glyphs.
     /// </summary>
     private Glyphs GetCurrentGlyph(Element element, DataFilterCaptionGlyphStyle theme, bool collapse)
@@ -158,18 +158,18 @@ internal class FilterHeader : DockPanel, IToolTipElement
         {
             if (element.IsPressed)
             {
-                return theme.GlyphType == GlyphType.Default
+                return theme.GlyphType == CaptionGlyphType.Default
                     ? Glyphs.ExpandedPressed
                     : Glyphs.ExpandedArrowPressed;
             }
             if (element.IsHot)
             {
-                return theme.GlyphType == GlyphType.Default
+                return theme.GlyphType == CaptionGlyphType.Default
                     ? Glyphs.ExpandedHot
                     : Glyphs.ExpandedArrowHot;
             }
 
-            return theme.GlyphType == GlyphType.Default ? Glyphs.Expanded : Glyphs.ExpandedArrow;
+            return theme.GlyphType == CaptionGlyphType.Default ? Glyphs.Expanded : Glyphs.ExpandedArrow;
         }
 
         else
@@ -177,18 +177,18 @@ internal class FilterHeader : DockPanel, IToolTipElement
             // expand
             if (element.IsPressed)
             {
-                return theme.GlyphType == GlyphType.Default
+                return theme.GlyphType == CaptionGlyphType.Default
                     ? Glyphs.CollapsedPressed
                     : Glyphs.CollapsedArrowPressed;
             }
             if (element.IsHot)
             {
-                return theme.GlyphType == GlyphType.Default
+                return theme.GlyphType == CaptionGlyphType.Default
                     ? Glyphs.CollapsedHot
                     : Glyphs.CollapsedArrowHot;
             }
 
-            return theme.GlyphType == GlyphType.Default
+            return theme.GlyphType == CaptionGlyphType.Default
                 ? Glyphs.Collapsed
                 : Glyphs.CollapsedArrow;
         }
@@ -408,8 +408,8 @@ internal class FilterHeader : DockPanel, IToolTipElement
             Style = new Style(this)
             {
                 Name = elementName,
-                BackImageAlignment = global::C1.Framework.ImageAlignment.Center,
-                BackImageScaling = ImageScaling.None
+                BackImageAlignment = global::C1.Framework.ImageAlignment.CenterCenter,
+                BackImageScaling = ImageScaling.Clip
             }
         };
     }
@@ -423,8 +423,8 @@ internal class FilterHeader : DockPanel, IToolTipElement
         {
             Style = new Style
             {
-                VerticalAlignment = global::C1.Framework.Alignment.Middle,
-                HorizontalAlignment = global::C1.Framework.Alignment.Middle
+                VerticalAlignment = global::C1.Framework.Alignment.Center,
+                HorizontalAlignment = global::C1.Framework.Alignment.Center
             }
         };
     }

@@ -1,6 +1,6 @@
 using C1.Framework;
 using C1.Win.DataFilter;
-using C1.Win.DataFilter.Localization.RtStrings;
+using static C1.Win.DataFilter.Localization.RtStrings;
 using C1.Win.DataFilter.Model;
 using C1.Win.DataFilter.Styles;
 using C1.Win.TreeView;

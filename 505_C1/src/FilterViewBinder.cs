@@ -13,18 +13,18 @@ using C1.Win.DataFilter.Styles;
 internal class FilterViewBinder : IDisposable
 {
     private readonly FilterView view;
-    private readonly FilterColumn filterColumn;
+    private readonly FilterControlBase filterColumn;
     private readonly DataFilterThemeProvider themeProvider;
     private readonly GlyphCache glyphCache;
 
-    public FilterViewBinder(FilterView dataFilterForm, FilterColumn dataFilter, DataFilterThemeProvider themeManager)
+    public FilterViewBinder(FilterView dataFilterForm, FilterControlBase dataFilter, DataFilterThemeProvider themeManager)
     {
         this.themeProvider = themeManager;
         this.themeProvider.PropertyChanged += new PropertyChangedEventHandler(this.OnThemeProviderPropertyChanged);
         this.glyphCache = new GlyphCache();
         this.view = dataFilterForm;
-        this.view.SetBinder(this);
-        this.view.FilterAdded += new EventHandler<BeforeTooltipShowEventArgs>(this.OnViewFilterAdded);
+        this.view.SetOwner(this);
+        this.view.TooltipShowing += new EventHandler<BeforeTooltipShowEventArgs>(this.OnViewFilterAdded);
         this.filterColumn = dataFilter;
         this.filterColumn.Filters.CollectionChanged += new NotifyCollectionChangedEventHandler(this.OnFiltersCollectionChanged);
         this.filterColumn.PropertyChanged += new PropertyChangedEventHandler(this.OnFilterColumnPropertyChanged);
@@ -55,7 +55,7 @@ internal class FilterViewBinder : IDisposable
 
             if (this.view != null)
             {
-                this.view.FilterAdded -= new EventHandler<BeforeTooltipShowEventArgs>(this.OnViewFilterAdded);
+                this.view.TooltipShowing -= new EventHandler<BeforeTooltipShowEventArgs>(this.OnViewFilterAdded);
             }
 
             if (this.glyphCache != null)
@@ -79,7 +79,7 @@ internal class FilterViewBinder : IDisposable
     {
         if (this.filterColumn != null)
         {
-            this.filterColumn.OnFilterAdded(e);
+            this.filterColumn.NotifyBeforeTooltipShow(e);
         }
     }
 
@@ -105,21 +105,21 @@ internal class FilterViewBinder : IDisposable
                     // Items are inserted one at a time in ascending order, so each lands at the
                     // starting index plus its offset, e.g. three filters at 2 go to 2, 3 and 4.
                     int index = e.NewStartingIndex + i;
-                    this.view.AddComponent(item, index);
+                    this.view.AddFilter(item, index);
                 }
 
                 break;
             case NotifyCollectionChangedAction.Move:
                 // Only one index pair is applied, so a move of several items shifts just the one
                 // at the old starting index.
-                this.view.MoveComponent(e.OldStartingIndex, e.NewStartingIndex);
+                this.view.MoveFilter(e.OldStartingIndex, e.NewStartingIndex);
                 break;
             case NotifyCollectionChangedAction.Remove:
                 for (int i = 0; i < e.OldItems.Count; i++)
                 {
                     // Each removal shifts later components down, so adding the offset skips slots
                     // once more than one item is removed.
-                    this.view.RemoveComponent(e.OldStartingIndex + i);
+                    this.view.RemoveFilterAt(e.OldStartingIndex + i);
                 }
 
                 break;
@@ -128,19 +128,19 @@ internal class FilterViewBinder : IDisposable
                 // to the collection after removal.
                 for (int i = 0; i < e.OldItems.Count; i++)
                 {
-                    this.view.RemoveComponent(e.OldStartingIndex + i);
+                    this.view.RemoveFilterAt(e.OldStartingIndex + i);
                 }
 
                 for (int i = 0; i < e.NewItems.Count; i++)
                 {
                     Filter item = (Filter) e.NewItems[i];
                     int index = e.NewStartingIndex + i;
-                    this.view.AddComponent(item, index);
+                    this.view.AddFilter(item, index);
                 }
 
                 break;
             case NotifyCollectionChangedAction.Reset:
-                this.view.ClearComponents();
+                this.view.ClearFilters();
                 break;
         }
     }
@@ -151,13 +151,13 @@ internal class FilterViewBinder : IDisposable
         switch (e.PropertyName)
         {
             case "HeaderText":
-                this.view.SetHeaderText(this.filterColumn.HeaderText);
+                this.view.SetCaption(this.filterColumn.HeaderText);
                 break;
             case "ShowHeader":
-                this.view.ShowHeader = this.filterColumn.ShowHeader;
+                this.view.CaptionVisible = this.filterColumn.ShowHeader;
                 break;
             case "ShowClearFilterButtons":
-                this.view.ShowClearFilterButtons(this.filterColumn.ShowClearFilterButtons);
+                this.view.SetAllExpanded(this.filterColumn.ShowClearFilterButtons);
                 break;
             case "AutoWidthMode":
                 this.view.SetAutoWidthMode(this.filterColumn.AutoWidthMode);
@@ -167,7 +167,7 @@ internal class FilterViewBinder : IDisposable
 
     public void RefreshTheme(bool resetTablePlusButton)
     {
-        this.view.UpdateThemes(this.themeProvider, resetTablePlusButton);
+        this.view.ApplyTheme(this.themeProvider, resetTablePlusButton);
     }
 
     public Image GetImage(Glyphs glyph, Color backColor, Color borderColor, Color innerColor, GlyphSize glyphSize)

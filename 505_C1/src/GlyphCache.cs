@@ -331,11 +331,11 @@ internal class GlyphCache : IDisposable
             // draw oval background and border
             var rect = new Rectangle(0, 0, width, width);
             using (var fill = new SolidBrush(coloredGlyph.BackColor))
-            using (var path = DrawUtil.CreatePath(Corners.Rounded, false, rect))
+            using (var path = DrawUtil.CreatePath(new Corners(rect.Width / 2), false, rect))
                 g.FillPath(fill, path);
 
             using (var fill = new SolidBrush(coloredGlyph.BorderColor))
-            using (var path = DrawUtil.CreateBorderPath(Corners.Rounded, false, rect, new Thickness(1)))
+            using (var path = DrawUtil.CreateBorderPath(new Corners(rect.Width / 2), false, rect, new Thickness(1)))
                 g.FillPath(fill, path);
 
             // draw checked
@@ -363,11 +363,11 @@ internal class GlyphCache : IDisposable
             // draw oval background and border
             var rect = new Rectangle(0, 0, width, width);
             using (var fill = new SolidBrush(coloredGlyph.BackColor))
-            using (var path = DrawUtil.CreatePath(Corners.Rounded, false, rect))
+            using (var path = DrawUtil.CreatePath(new Corners(rect.Width / 2), false, rect))
                 g.FillPath(fill, path);
 
             using (var fill = new SolidBrush(coloredGlyph.BorderColor))
-            using (var path = DrawUtil.CreateBorderPath(Corners.Rounded, false, rect, new Thickness(1)))
+            using (var path = DrawUtil.CreateBorderPath(new Corners(rect.Width / 2), false, rect, new Thickness(1)))
                 g.FillPath(fill, path);
 
             using (var fill = new SolidBrush(coloredGlyph.InternalColor))
@@ -385,11 +385,11 @@ internal class GlyphCache : IDisposable
             // draw oval background and border
             var rect = new Rectangle(0, 0, width, width);
             using (var fill = new SolidBrush(coloredGlyph.BackColor))
-            using (var path = DrawUtil.CreatePath(Corners.Rounded, false, rect))
+            using (var path = DrawUtil.CreatePath(new Corners(rect.Width / 2), false, rect))
                 g.FillPath(fill, path);
 
             using (var fill = new SolidBrush(coloredGlyph.BorderColor))
-            using (var path = DrawUtil.CreateBorderPath(Corners.Rounded, false, rect, new Thickness(1)))
+            using (var path = DrawUtil.CreateBorderPath(new Corners(rect.Width / 2), false, rect, new Thickness(1)))
                 g.FillPath(fill, path);
         }
         coloredGlyph.Image = res;

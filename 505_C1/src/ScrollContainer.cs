@@ -56,7 +56,7 @@ internal class ScrollContainer : ScrollBarPanel
 
     public void ApplyTheme(DataFilterTheme theme)
     {
-        theme.ScrollBar.ApplyStyle(this);
+        theme.ScrollBar.ApplyScrollBarPanelStyle(this);
         SetDirty(true);
     }
 }

@@ -159,17 +159,17 @@ internal class SelectAllControl : C1.Framework.CheckButtonElement
                 if (IsPressed)
                 {
                     s = indeterminateStyle.Pressed.GetStyle();
-                    glyph = glyphSize == GlyphSize.Big ? Glyphs.BigI11 : Glyphs.I11;
+                    glyph = glyphSize == GlyphSize.Large ? Glyphs.CheckBoxRoundedIndeterminatePressed : Glyphs.CheckBoxIndeterminatePressed;
                 }
                 else if (IsHot)
                 {
                     s = indeterminateStyle.Hot.GetStyle();
-                    glyph = glyphSize == GlyphSize.Big ? Glyphs.BigI10 : Glyphs.I10;
+                    glyph = glyphSize == GlyphSize.Large ? Glyphs.CheckBoxRoundedIndeterminateHot : Glyphs.CheckBoxIndeterminateHot;
                 }
                 else
                 {
                     s = indeterminateStyle.GetStyle();
-                    glyph = glyphSize == GlyphSize.Big ? Glyphs.BigI9 : Glyphs.I9;
+                    glyph = glyphSize == GlyphSize.Large ? Glyphs.CheckBoxRoundedIndeterminate : Glyphs.CheckBoxIndeterminate;
                 }
                 break;
             case CheckState.Checked:
@@ -180,11 +180,11 @@ internal class SelectAllControl : C1.Framework.CheckButtonElement
                     s = checkedStyle.Pressed.GetStyle();
                     if (this.IsFixed)
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC15 : Glyphs.C15;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.RadioRoundedCheckedPressed : Glyphs.RadioCheckedPressed;
                     }
                     else
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC3 : Glyphs.C3;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.CheckBoxRoundedCheckedPressed : Glyphs.CheckBoxCheckedPressed;
                     }
                 }
                 else if (IsHot)
@@ -192,11 +192,11 @@ internal class SelectAllControl : C1.Framework.CheckButtonElement
                     s = checkedStyle.Hot.GetStyle();
                     if (this.IsFixed)
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC14 : Glyphs.C14;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.RadioRoundedCheckedHot : Glyphs.RadioCheckedHot;
                     }
                     else
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC2 : Glyphs.C2;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.CheckBoxRoundedCheckedHot : Glyphs.CheckBoxCheckedHot;
                     }
                 }
                 else
@@ -204,11 +204,11 @@ internal class SelectAllControl : C1.Framework.CheckButtonElement
                     s = checkedStyle.GetStyle();
                     if (this.IsFixed)
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC13 : Glyphs.C13;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.RadioRoundedChecked : Glyphs.RadioChecked;
                     }
                     else
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC1 : Glyphs.C1;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.CheckBoxRoundedChecked : Glyphs.CheckBoxChecked;
                     }
                 }
                 break;
@@ -218,11 +218,11 @@ internal class SelectAllControl : C1.Framework.CheckButtonElement
                     s = uncheckedStyle.Pressed.GetStyle();
                     if (this.IsFixed)
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC19 : Glyphs.C19;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.RadioRoundedUncheckedPressed : Glyphs.RadioUncheckedPressed;
                     }
                     else
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC7 : Glyphs.C7;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.CheckBoxRoundedUncheckedPressed : Glyphs.CheckBoxUncheckedPressed;
                     }
                 }
                 else if (IsHot)
@@ -230,11 +230,11 @@ internal class SelectAllControl : C1.Framework.CheckButtonElement
                     s = uncheckedStyle.Hot.GetStyle();
                     if (this.IsFixed)
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC18 : Glyphs.C18;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.RadioRoundedUncheckedHot : Glyphs.RadioUncheckedHot;
                     }
                     else
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC6 : Glyphs.C6;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.CheckBoxRoundedUncheckedHot : Glyphs.CheckBoxUncheckedHot;
                     }
                 }
                 else
@@ -242,11 +242,11 @@ internal class SelectAllControl : C1.Framework.CheckButtonElement
                     s = uncheckedStyle.GetStyle();
                     if (this.IsFixed)
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC17 : Glyphs.C17;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.RadioRoundedUnchecked : Glyphs.RadioUnchecked;
                     }
                     else
                     {
-                        glyph = glyphSize == GlyphSize.Big ? Glyphs.BigC5 : Glyphs.C5;
+                        glyph = glyphSize == GlyphSize.Large ? Glyphs.CheckBoxRoundedUnchecked : Glyphs.CheckBoxUnchecked;
                     }
                 }
                 break;

@@ -35,7 +35,7 @@ internal class ValueEditor:TextBoxElement,IValueEditor {
         Style = new Style();
         // Closes the BeginInit begun in CreateTextBoxControl, so the settings above apply
         // together.
-        _textbox.EndInit();
+        ((System.ComponentModel.ISupportInitialize)_textbox).EndInit();
     }
 
     public event EventHandler ValueChanged;

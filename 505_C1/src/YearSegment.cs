@@ -24,11 +24,11 @@ internal class YearSegment: MaskSegment
 		// Marked segments show all four digits; others show only the last two, zero-padded when
 		// PadToTwoDigits is set. Example: 2007 shows as "2007", "07" or "7".
 		if (this.IsMarked)
-			this.inputText = this.Context.n_.ToString("d4", CultureInfo.InvariantCulture);
+			this.inputText = this.Context.Year.ToString("d4", CultureInfo.InvariantCulture);
 		else if (base.PadToTwoDigits)
-			this.inputText = (this.Context.n_ % 100).ToString("d2", CultureInfo.InvariantCulture);
+			this.inputText = (this.Context.Year % 100).ToString("d2", CultureInfo.InvariantCulture);
 		else
-			this.inputText = (this.Context.n_ % 100).ToString(CultureInfo.InvariantCulture);
+			this.inputText = (this.Context.Year % 100).ToString(CultureInfo.InvariantCulture);
 	}
 
 	private void SetInputValue()
@@ -54,7 +54,7 @@ internal class YearSegment: MaskSegment
 					{
 						// The calendar expands the two-digit year using its century window, e.g. 7
 						// may become 2007.
-						val = Context.k.ToFourDigitYear(val);
+						val = Context.CurrentCalendar.ToFourDigitYear(val);
 					}
 					catch
 					{
@@ -65,7 +65,7 @@ internal class YearSegment: MaskSegment
 			}
 			// Zero is never stored as a year.
 			if (val > 0)
-				Context.n_ = val;
+				Context.Year = val;
 		}
 	}
 
@@ -76,17 +76,17 @@ internal class YearSegment: MaskSegment
 			// Clamps month and day to the new year's limits, restoring the month and day saved on
 			// activation when they fit again. Example: 29 Feb 2024, step to 2025 gives 28 Feb;
 			// back to 2024 gives 29 again.
-			int v = Context.k.GetMonthsInYear(Context.n_, 0);
-			if (Context.o_ > v)
-				Context.o_ = v;
+			int v = Context.CurrentCalendar.GetMonthsInYear(Context.Year, 0);
+			if (Context.Month > v)
+				Context.Month = v;
 			else if (savedMonth <= v)
-				Context.o_ = savedMonth;
+				Context.Month = savedMonth;
 
-			v = Context.k.GetDaysInMonth(Context.n_, Context.o_, 0);
-			if (Context.p_ > v)
-				Context.p_ = v;
+			v = Context.CurrentCalendar.GetDaysInMonth(Context.Year, Context.Month, 0);
+			if (Context.Day > v)
+				Context.Day = v;
 			else if (savedDay <= v)
-				Context.p_ = savedDay;
+				Context.Day = savedDay;
 		}
 		catch (ArgumentException)
 		{
@@ -112,8 +112,8 @@ internal class YearSegment: MaskSegment
 		base.Activate();
 		// Remember the day and month so clamping by a year change can be undone when the year
 		// changes back.
-		this.savedDay = Context.p_;
-		this.savedMonth = Context.o_;
+		this.savedDay = Context.Day;
+		this.savedMonth = Context.Month;
 		DisplayValue();
 	}
 
@@ -136,12 +136,12 @@ internal class YearSegment: MaskSegment
 	{
 		// Pending typed digits are applied first so stepping starts from what the user sees.
 		SetInputValue();
-		int y = Context.n_;
+		int y = Context.Year;
 		// Stepping stops at the DateTime year range, 1 to 9999.
 		if (y < DateTime.MaxValue.Year)
 		{
-			Context.n_++;
-			Context.h = true;
+			Context.Year++;
+			Context.IsDirty = true;
 		}
 		AdjustValues();
 		base.Commit(true);
@@ -151,11 +151,11 @@ internal class YearSegment: MaskSegment
 	internal override void Decrement()
 	{
 		SetInputValue();
-		int y = Context.n_;
+		int y = Context.Year;
 		if (y > DateTime.MinValue.Year)
 		{
-			Context.n_--;
-			Context.h = true;
+			Context.Year--;
+			Context.IsDirty = true;
 		}
 		AdjustValues();
 		base.Commit(true);
@@ -180,10 +180,10 @@ internal class YearSegment: MaskSegment
 			else
 				this.inputText = inputArgs.KeyChar.ToString(CultureInfo.InvariantCulture);
 			this.IsEdited = true;
-			// A full entry returns KeyResult.c; other handled keys return b, unhandled keys a.
+			// A full entry returns KeyResult.Finalize; other handled keys return Handled, unhandled keys NotHandled.
 			if ((this.IsMarked && this.inputText.Length == 4) ||
 				(!this.IsMarked && this.inputText.Length == 2))
-				return KeyResult.c;
+				return KeyResult.Finalize;
 		}
 		else if (inputArgs.KeyChar == (char)Keys.Back && this.IsEdited)
 		{
@@ -197,8 +197,8 @@ internal class YearSegment: MaskSegment
 			}
 		}
 		else
-			return KeyResult.a;
-		return KeyResult.b;
+			return KeyResult.NotHandled;
+		return KeyResult.Handled;
 	}
 	#endregion //Overrides
 }

@@ -1,7 +1,7 @@
 using C1.DataFilter;
 using C1.Framework;
 using C1.Win.C1Themes;
-using C1.Win.DataFilter.Localization.RtStrings;
+using static C1.Win.DataFilter.Localization.RtStrings;
 using C1.Win.DataFilter.Styles;
 using System;
 using System.Collections.Generic;
@@ -35,7 +35,7 @@ namespace C1.Win.DataFilter
         {
             _owner = owner;
             _owner.PropertyChanged += _owner_PropertyChanged;
-            _owner.FilterSummaryChanged += _owner_FilterSummaryChanged;
+            _owner.SummaryChanged += _owner_FilterSummaryChanged;
             Style = new Style()
             {
                 HorizontalAlignment = Alignment.Near,
@@ -46,22 +46,22 @@ namespace C1.Win.DataFilter
             {
                 Visible = _owner.ShowSearchBox
             };
-            _searchBar.SearchCommand += _searchBar_SearchCommand;
+            _searchBar.TextValueChanged += _searchBar_SearchCommand;
             Children.Add(_searchBar);
 
             _checkListBox = new ItemList()
             {
-                IsEqualWidth = _owner.LayoutType == LayoutType.Flow,
-                IsMultipleSelectionMode = _owner.SelectionMode == SelectionMode.Multiple,
+                MultiColumn = _owner.LayoutType == LayoutType.Flow,
+                IsInteractive = _owner.SelectionMode == SelectionMode.Multiple,
             };
-            _checkListBox.FilteringChanged += _checkListBox_FilterChanged;
-            _checkListBox.Scrolled += _checkListBox_Scrolled;
+            _checkListBox.ItemSelectionChanged += _checkListBox_FilterChanged;
+            _checkListBox.VisibleItemCountChanged += _checkListBox_Scrolled;
 
             // The select-all element is bound to the item list so it can act on the same items the
             // list shows.
             _selectAllElement = new SelectAllElement(_checkListBox);
             UpdateSelectAllText();
-            _selectAllElement.SelectAllCommand += _selectAllElement_SelectAllCommand;
+            _selectAllElement.CheckChanged += _selectAllElement_SelectAllCommand;
             Children.Add(_selectAllElement);
 
             _heightTracker = new ScrollContainer()
@@ -92,7 +92,7 @@ namespace C1.Win.DataFilter
 
             // Items are loaded before the More/Less and select-all state is computed, because
             // those updates read the list's rows and children.
-            _checkListBox.Update(_owner, _owner.DisplayedItems);
+            _checkListBox.LoadItems(_owner, _owner.DisplayedItems);
 
             UpdateJustifier();
             UpdateSelectAllVisible();
@@ -107,10 +107,10 @@ namespace C1.Win.DataFilter
         /// </summary>
         private void UpdateJustifier()
         {
-            int initHeightItemsCount = _checkListBox.InitHeightItemsCount;
-            int maxRowCount = _checkListBox.GetMaxRowCount();
+            int initHeightItemsCount = _checkListBox.VisibleCount;
+            int maxRowCount = _checkListBox.CountMatchingItems();
 
-            if (_checkListBox.ExpandedMore)
+            if (_checkListBox.ShowAll)
             {
                 _justifier.Visible = (maxRowCount > initHeightItemsCount || maxRowCount > _owner.DisplayedItems);
             }
@@ -134,18 +134,18 @@ namespace C1.Win.DataFilter
             // Unchecked in multiple mode and Checked in single mode.
             foreach (SelectAllElement item in _checkListBox.Children)
             {
-                if (item.View.Selected)
+                if (item.Item.Selected)
                 {
                     isAllChecked = true;
                 }
 
-                if (!item.View.Selected)
+                if (!item.Item.Selected)
                 {
                     isAllUnchecked = true;
                 }
             }
 
-            if (_checkListBox.IsMultipleSelectionMode)
+            if (_checkListBox.IsInteractive)
             {
                 if (isAllUnchecked && isAllChecked)
                 {
@@ -297,17 +297,17 @@ namespace C1.Win.DataFilter
             _justifier.ShowFocusRectangle = !(t.ShowFocusBorder);
             _justifier.SetDirty();
 
-            _searchBar.ApplyStyle(t);
-            _checkListBox.ApplyStyle(t);
+            _searchBar.ApplyTheme(t);
+            _checkListBox.ApplyTheme(t);
             _selectAllElement.ApplyStyle(t);
-            _heightTracker.ApplyStyle(t);
+            _heightTracker.ApplyTheme(t);
 
             SetDirty();
         }
 
         private void _owner_FilterSummaryChanged(object sender, EventArgs e)
         {
-            _checkListBox.UpdateFilting();
+            _checkListBox.RefreshSummaries();
         }
 
         private void _owner_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -315,15 +315,15 @@ namespace C1.Win.DataFilter
             switch (e.PropertyName)
             {
                 case "FilterSummary":
-                    _checkListBox.UpdateFilting();
+                    _checkListBox.RefreshSummaries();
                     break;
                 case "LayoutType":
-                    _checkListBox.IsEqualWidth = _owner.LayoutType == LayoutType.Flow;
+                    _checkListBox.MultiColumn = _owner.LayoutType == LayoutType.Flow;
                     // This returns instead of breaking. No code follows the switch, so the effect
                     // is the same.
                     return;
                 case "SelectionMode":
-                    _checkListBox.IsMultipleSelectionMode = _owner.SelectionMode == SelectionMode.Multiple;
+                    _checkListBox.IsInteractive = _owner.SelectionMode == SelectionMode.Multiple;
                     UpdateSelectAllVisible();
                     UpdateSelectAllChecked();
                     _selectAllElement.SetDirty();
@@ -338,7 +338,7 @@ namespace C1.Win.DataFilter
                     if (!_searchBar.Visible)
                     {
                         _searchBar.Text = string.Empty;
-                        _checkListBox.ClearSearchResult();
+                        _checkListBox.ClearFilterText();
                         UpdateJustifier();
                     }
                     break;
@@ -351,7 +351,7 @@ namespace C1.Win.DataFilter
                 case "ItemsSource":
                 case "DisplayMemberPath":
                 case "ValueMemberPath":
-                    _checkListBox.Update(_owner, _owner.DisplayedItems);
+                    _checkListBox.LoadItems(_owner, _owner.DisplayedItems);
                     UpdateJustifier();
                     UpdateSelectAllVisible();
                     break;
@@ -375,11 +375,11 @@ namespace C1.Win.DataFilter
 
             var state = _selectAllElement.CheckState;
 
-            if (state == System.Windows.Forms.CheckState.Unchecked && _checkListBox.IsMultipleSelectionMode)
+            if (state == System.Windows.Forms.CheckState.Unchecked && _checkListBox.IsInteractive)
             {
                 _owner.UnselectAll();
             }
-            else if (state == System.Windows.Forms.CheckState.Checked && _checkListBox.IsMultipleSelectionMode)
+            else if (state == System.Windows.Forms.CheckState.Checked && _checkListBox.IsInteractive)
             {
                 _owner.SelectAll();
             }
@@ -396,7 +396,7 @@ namespace C1.Win.DataFilter
 
         private void _searchBar_SearchCommand(object sender, EventArgs e)
         {
-            _checkListBox.UpdateFilter(_searchBar.Text);
+            _checkListBox.SetFilterText(_searchBar.Text);
             UpdateJustifier();
             UpdateSelectAllVisible();
         }
@@ -407,9 +407,9 @@ namespace C1.Win.DataFilter
         /// </summary>
         private void _justifier_Click(object sender, EventArgs e)
         {
-            _checkListBox.SetExpandedMore(! _checkListBox.ExpandedMore);
+            _checkListBox.SetShowAll(! _checkListBox.ShowAll);
 
-            _justifier.Text = _checkListBox.ExpandedMore
+            _justifier.Text = _checkListBox.ShowAll
                 ? RuntimeStrings.Less
                 : RuntimeStrings.More;
 
@@ -609,10 +609,10 @@ namespace C1.Win.DataFilter
             {
                 Style = new Style()
             };
-            _slider.LowerValueChanged += _slider_LowerValueChanged;
-            _slider.UpperValueChanged += _slider_UpperValueChanged;
-            _slider.LowerInputValueChanged += _slider_LowerInputValueChanged;
-            _slider.UpperInputValueChanged += _slider_UpperInputValueChanged;
+            _slider.LowerChanging += _slider_LowerValueChanged;
+            _slider.UpperChanging += _slider_UpperValueChanged;
+            _slider.LowerChanged += _slider_LowerInputValueChanged;
+            _slider.UpperChanged += _slider_UpperInputValueChanged;
             Children.Add(_slider);
 
             Update();
@@ -621,7 +621,7 @@ namespace C1.Win.DataFilter
         public void ApplyStyle(BaseTheme theme)
         {
             DataFilterTheme t = theme as DataFilterTheme;
-            _slider.ApplyStyle(t);
+            _slider.ApplyTheme(t);
             _lowerLabel.Style.FontPadding = true;
             _lowerLabel.Style.Padding = new Thickness(4, 2);
             _upperLabel.Style.FontPadding = true;
@@ -633,10 +633,10 @@ namespace C1.Win.DataFilter
             SetDirty();
         }
 
-        public void ApplyThemeProvider(C1Themes.BaseThemeProvider provider)
+        public void ApplyTheme(BaseThemeProvider provider)
         {
-            this._lowerDateEditor.ApplyThemeProvider(provider);
-            this._upperDateEditor.ApplyThemeProvider(provider);
+            this._lowerDateEditor.ApplyTheme(provider);
+            this._upperDateEditor.ApplyTheme(provider);
         }
 
         /// <summary>
@@ -664,11 +664,11 @@ namespace C1.Win.DataFilter
 
         private void _slider_LowerValueChanged(object sender, EventArgs e)
         {
-            _lowerDateEditor.Value = GetValue(_slider.LowerValue);
+            _lowerDateEditor.SelectedDate = GetValue(_slider.LowerValue);
         }
         private void _slider_UpperValueChanged(object sender, EventArgs e)
         {
-            _upperDateEditor.Value = GetValue(_slider.UpperValue);
+            _upperDateEditor.SelectedDate = GetValue(_slider.UpperValue);
         }
 
         /// <summary>
@@ -678,14 +678,14 @@ namespace C1.Win.DataFilter
         /// </summary>
         private void _upperDateEditor_ValueChanged(object sender, EventArgs e)
         {
-            _slider.UpperValue = GetIndex(_upperDateEditor.Value);
-            _upperDateEditor.Value = GetValue(_slider.UpperValue);
+            _slider.UpperValue = GetIndex(_upperDateEditor.SelectedDate);
+            _upperDateEditor.SelectedDate = GetValue(_slider.UpperValue);
         }
 
         private void _lowerDateEditor_ValueChanged(object sender, EventArgs e)
         {
-            _slider.LowerValue = GetIndex(_lowerDateEditor.Value);
-            _lowerDateEditor.Value = GetValue(_slider.LowerValue);
+            _slider.LowerValue = GetIndex(_lowerDateEditor.SelectedDate);
+            _lowerDateEditor.SelectedDate = GetValue(_slider.LowerValue);
         }
 
         /// <summary>
@@ -696,18 +696,18 @@ namespace C1.Win.DataFilter
         {
             System.DateTime value = GetValue(_slider.LowerValue);
 
-            _lowerDateEditor.Value = value;
+            _lowerDateEditor.SelectedDate = value;
 
-            _owner.SetLowerValue(value);
+            _owner.SetLowerValue(value, true);
         }
 
         private void _slider_UpperInputValueChanged(object sender, EventArgs e)
         {
             System.DateTime value = GetValue(_slider.UpperValue);
 
-            _upperDateEditor.Value = value;
+            _upperDateEditor.SelectedDate = value;
 
-            _owner.SetUpperValue(value);
+            _owner.SetUpperValue(value, true);
         }
 
         /// <summary>
@@ -716,20 +716,20 @@ namespace C1.Win.DataFilter
         /// </summary>
         private void Update()
         {
-            _slider.Maximum = (_owner.Maximum - _owner.Minimum).Days;
-            _slider.Minimum = 0;
+            _slider.MaximumValue = (_owner.Maximum - _owner.Minimum).Days;
+            _slider.MinimumValue = 0;
 
             _slider.Visible = _owner.SliderVisible;
 
             // Upper is set before lower, possibly so the lower handle is not limited by a stale
             // upper value.
-            _upperDateEditor.Value = _owner.UpperValue;
-            _lowerDateEditor.Value = _owner.LowerValue;
+            _upperDateEditor.SelectedDate = _owner.UpperValue;
+            _lowerDateEditor.SelectedDate = _owner.LowerValue;
             _lowerDateEditor.Width = _owner.EditorWidth;
             _upperDateEditor.Width = _owner.EditorWidth;
             _editorsPanel.Visible = _owner.EditorsVisible;
-            _upperDateEditor.EditorCore.UpdateCustomFormat(_owner.CustomFormat);
-            _lowerDateEditor.EditorCore.UpdateCustomFormat(_owner.CustomFormat);
+            _upperDateEditor.DateText.SetText(_owner.CustomFormat);
+            _lowerDateEditor.DateText.SetText(_owner.CustomFormat);
         }
 
         public List<Element> GetVisibleElements()
@@ -738,8 +738,8 @@ namespace C1.Win.DataFilter
 
             if (_owner.EditorsVisible)
             {
-                result.Add(_lowerDateEditor.EditorCore);
-                result.Add(_upperDateEditor.EditorCore);
+                result.Add(_lowerDateEditor.DateText);
+                result.Add(_upperDateEditor.DateText);
             }
 
             return result;
@@ -758,7 +758,7 @@ namespace C1.Win.DataFilter
             _owner = owner;
         }
 
-        public override object ComputeValue()
+        public override object GetToolTipTarget()
         {
             return _owner.Minimum.AddDays(Value);
         }
@@ -833,10 +833,10 @@ namespace C1.Win.DataFilter
             {
                 Style = new Style()
             };
-            _slider.LowerValueChanged += _slider_PropertyChanged;
-            _slider.UpperValueChanged += _slider_UpperValueChanged;
-            _slider.LowerInputValueChanged += _slider_LowerInputValueChanged;
-            _slider.UpperInputValueChanged += _slider_UpperInputValueChanged;
+            _slider.LowerChanging += _slider_PropertyChanged;
+            _slider.UpperChanging += _slider_UpperValueChanged;
+            _slider.LowerChanged += _slider_LowerInputValueChanged;
+            _slider.UpperChanged += _slider_UpperInputValueChanged;
             Children.Add(_slider);
 
             Update();
@@ -846,8 +846,8 @@ namespace C1.Win.DataFilter
         {
             // Maximum is set before Minimum, presumably to avoid a transient state where the
             // minimum exceeds the maximum.
-            _slider.Maximum = _owner.Maximum;
-            _slider.Minimum = _owner.Minimum;
+            _slider.MaximumValue = _owner.Maximum;
+            _slider.MinimumValue = _owner.Minimum;
 
             _slider.Visible = _owner.SliderVisible;
 
@@ -879,7 +879,7 @@ namespace C1.Win.DataFilter
         public void ApplyStyle(BaseTheme theme)
         {
             DataFilterTheme t = theme as DataFilterTheme;
-            _slider.ApplyStyle(t);
+            _slider.ApplyTheme(t);
             _lowerLabel.Style.FontPadding = true;
             _lowerLabel.Style.Padding = new Thickness(4, 2);
             _upperLabel.Style.FontPadding = true;
@@ -939,7 +939,7 @@ namespace C1.Win.DataFilter
             _lowerNumericEditor.Value = value;
             _slider.LowerValue = value;
 
-            _owner.SetLowerValue(value);
+            _owner.SetLowerValue(value, true);
         }
 
         private void _slider_UpperInputValueChanged(object sender, EventArgs e)
@@ -949,7 +949,7 @@ namespace C1.Win.DataFilter
             _upperNumericEditor.Value = value;
             _slider.UpperValue = value;
 
-            _owner.SetUpperValue(value);
+            _owner.SetUpperValue(value, true);
         }
 
         public List<Element> GetVisibleElements()
@@ -977,7 +977,7 @@ namespace C1.Win.DataFilter
             _owner = owner;
         }
 
-        public override object ComputeValue()
+        public override object GetToolTipTarget()
         {
             return Math.Round(Value, _owner.Digits);
         }

@@ -9,7 +9,7 @@ namespace C1.Win.DataFilter.Styles
 	/// <summary>
 	/// The base style for DropDownItems.
 	/// </summary>
-	public abstract class BaseDropDownItemStyle : C1.Win.C1Themes.BaseC1FrameworkStyle
+	public abstract class BaseDropDownItemStyle : C1.Win.Themes.BaseC1FrameworkStyle
 	{
 		#region Constructor
 
@@ -50,7 +50,7 @@ namespace C1.Win.DataFilter.Styles
 		/// </summary>
 		internal void CopyBackBrushProvider(BackgroundBrushProvider src)
 		{
-			C1.Win.C1Themes.BackgroundBrushProviderExtension.Copy(this.BackBrushProvider, src);
+			C1.Win.Themes.BackgroundBrushProviderExtension.Copy(this.BackBrushProvider, src);
 		}
 		#endregion //Overrides
 

@@ -9,7 +9,7 @@ namespace C1.Win.DataFilter.Styles
 	/// <summary>
 	/// The base style for DropDownButtons and ItemButtons.
 	/// </summary>
-	public abstract class BaseDropDownSubItemStyle : C1.Win.C1Themes.BaseC1FrameworkStyle
+	public abstract class BaseDropDownSubItemStyle : C1.Win.Themes.BaseC1FrameworkStyle
 	{
 		#region Constructor
 
@@ -27,7 +27,7 @@ namespace C1.Win.DataFilter.Styles
 
 		internal void CopyBackBrushProvider(BackgroundBrushProvider src)
 		{
-			C1.Win.C1Themes.BackgroundBrushProviderExtension.Copy(this.BackBrushProvider, src);
+			C1.Win.Themes.BackgroundBrushProviderExtension.Copy(this.BackBrushProvider, src);
 		}
 		#region Hidden Properties
 		#region ForeColor

@@ -9,7 +9,7 @@ namespace C1.Win.DataFilter.Styles
 	/// <summary>
 	/// The base style for GroupNode and FilterNode.
 	/// </summary>
-	public abstract class BaseNodeStyle: C1.Win.C1Themes.BaseC1FrameworkStyle
+	public abstract class BaseNodeStyle: C1.Win.Themes.BaseC1FrameworkStyle
 	{	
 		#region Constructor
 		
@@ -35,7 +35,7 @@ namespace C1.Win.DataFilter.Styles
 		/// </summary>
 		internal void CopyBackBrushProvider(BackgroundBrushProvider src)
 		{
-			C1.Win.C1Themes.BackgroundBrushProviderExtension.Copy(this.BackBrushProvider, src);
+			C1.Win.Themes.BackgroundBrushProviderExtension.Copy(this.BackBrushProvider, src);
 		}
 
 		#region ForeColor

@@ -9,7 +9,7 @@ namespace C1.Win.DataFilter.Styles
 	/// <summary>
 	/// The base style for FilterProps and ValueItems.
 	/// </summary>
-	public abstract class BasePropStyle : C1.Win.C1Themes.BaseC1FrameworkStyle
+	public abstract class BasePropStyle : C1.Win.Themes.BaseC1FrameworkStyle
 	{
 		#region Constructor
 		
@@ -33,7 +33,7 @@ namespace C1.Win.DataFilter.Styles
 		/// </summary>
 		internal void CopyBackBrushProvider(BackgroundBrushProvider src)
 		{
-			C1.Win.C1Themes.BackgroundBrushProviderExtension.Copy(this.BackBrushProvider, src);
+			C1.Win.Themes.BackgroundBrushProviderExtension.Copy(this.BackBrushProvider, src);
 		}
 
 		#region Padding

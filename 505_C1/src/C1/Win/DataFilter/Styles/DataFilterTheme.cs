@@ -62,8 +62,8 @@ namespace C1.Win.DataFilter.Styles
 		{
 			// The value is held in the base property store under this property's name, which is
 			// also what IsDefaultProperty and ResetProperty look up.
-			get { return GetProperty<bool>(); }
-			set { SetProperty(value); }
+			get { return (bool)GetProperty("ShowFocusBorder"); }
+			set { SetProperty(value, "ShowFocusBorder"); }
 		}
 
 		/// <summary>
@@ -95,8 +95,8 @@ namespace C1.Win.DataFilter.Styles
 		{
 			// Stored under the name "FocusBorderColor"; the string used in the serialization
 			// methods must stay identical.
-			get { return GetProperty<Color>(); }
-			set { SetProperty(value); }
+			get { return (Color)GetProperty("FocusBorderColor"); }
+			set { SetProperty(value, "FocusBorderColor"); }
 		}
 
 		/// <summary>
@@ -130,8 +130,8 @@ namespace C1.Win.DataFilter.Styles
 		{
 			// The section object is created once in the constructor; the private setter means
 			// outside code only edits its members.
-			get { return GetProperty<DataFilterCommonStyle>(); }
-			private set { SetProperty(value); }
+			get { return (DataFilterCommonStyle)GetProperty("Common"); }
+			private set { SetProperty(value, "Common"); }
 		}
 
 		/// <summary>
@@ -162,9 +162,9 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public DataFilterHeaderStyle Header
 		{
-			get { return GetProperty<DataFilterHeaderStyle>(); }
+			get { return (DataFilterHeaderStyle)GetProperty("Header"); }
 			// Private setter: the header style object is fixed for the life of the theme.
-			private set { SetProperty(value); }
+			private set { SetProperty(value, "Header"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="Header"/> property should be persisted.
@@ -190,9 +190,9 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public DataFilterCaptionStyle FilterCaption
 		{
-			get { return GetProperty<DataFilterCaptionStyle>(); }
+			get { return (DataFilterCaptionStyle)GetProperty("FilterCaption"); }
 			// Private setter: the caption style object, including its glyphs, is never replaced.
-			private set { SetProperty(value); }
+			private set { SetProperty(value, "FilterCaption"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="FilterCaption"/> property should be persisted.
@@ -217,9 +217,9 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public DataFilterFilterStyle Filter
 		{
-			get { return GetProperty<DataFilterFilterStyle>(); }
+			get { return (DataFilterFilterStyle)GetProperty("Filter"); }
 			// Private setter keeps the filter style object fixed.
-			private set { SetProperty(value); }
+			private set { SetProperty(value, "Filter"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="Filter"/> property should be persisted.
@@ -244,10 +244,10 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public DataFilterEditorStyle Editor
 		{
-			get { return GetProperty<DataFilterEditorStyle>(); }
+			get { return (DataFilterEditorStyle)GetProperty("Editor"); }
 			// Private setter keeps the editor style object and its Hot, Selected, HotSelected and
 			// Arrow parts fixed.
-			private set { SetProperty(value); }
+			private set { SetProperty(value, "Editor"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="Editor"/> property should be persisted.
@@ -272,10 +272,10 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public DataFilterButtonStyle Button
 		{
-			get { return GetProperty<DataFilterButtonStyle>(); }
+			get { return (DataFilterButtonStyle)GetProperty("Button"); }
 			// Although described as settable, the setter is private; only the members of the
 			// button style can be changed.
-			private set { SetProperty(value); }
+			private set { SetProperty(value, "Button"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="Button"/> property should be persisted.
@@ -300,9 +300,9 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public DataFilterRangeSliderStyle RangeSlider
 		{
-			get { return GetProperty<DataFilterRangeSliderStyle>(); }
+			get { return (DataFilterRangeSliderStyle)GetProperty("RangeSlider"); }
 			// Private setter keeps the range slider style, including its thumb, fixed.
-			private set { SetProperty(value); }
+			private set { SetProperty(value, "RangeSlider"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="RangeSlider"/> property should be persisted.
@@ -329,9 +329,9 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public DataFilterCheckBoxStyle CheckBox
 		{
-			get { return GetProperty<DataFilterCheckBoxStyle>(); }
+			get { return (DataFilterCheckBoxStyle)GetProperty("CheckBox"); }
 			// Private setter keeps the check box style and its glyph styles fixed.
-			private set { SetProperty(value); }
+			private set { SetProperty(value, "CheckBox"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="CheckBox"/> property should be persisted. 
@@ -358,9 +358,9 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public DataFilterScrollBarStyle ScrollBar
 		{
-			get { return GetProperty<DataFilterScrollBarStyle>(); }
+			get { return (DataFilterScrollBarStyle)GetProperty("ScrollBar"); }
 			// Private setter keeps the scroll bar style, its buttons and thumb fixed.
-			private set { SetProperty(value); }
+			private set { SetProperty(value, "ScrollBar"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="ScrollBar"/> property should be persisted.

@@ -29,10 +29,10 @@ namespace C1.Win.DataFilter.Styles
 		{
 			// Returns the stored sub-style object; callers edit its members in place rather than
 			// replacing it.
-			get { return GetProperty<FilterEditorCheckBoxGlyphStyle>(); }
+			get { return (FilterEditorCheckBoxGlyphStyle)GetProperty("Glyph"); }
 			// The setter is internal so outside code can change the glyph's members but cannot
 			// swap the object.
-			internal set { SetProperty(value); }
+			internal set { SetProperty(value, "Glyph"); }
 		}
 
 		#region ** serialization
@@ -86,8 +86,8 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		public GlyphSize GlyphSize
 		{
-			get { return GetProperty<GlyphSize>(); }
-			set { SetProperty(value); }
+			get { return (GlyphSize)GetProperty("GlyphSize"); }
+			set { SetProperty(value, "GlyphSize"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="GlyphSize"/> property should be persisted.
@@ -115,9 +115,9 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		public Framework.Thickness Padding
 		{
-			get { return GetProperty<Framework.Thickness>(); }
+			get { return (Framework.Thickness)GetProperty("Padding"); }
 			// Unlike Margins, Padding can be changed only from within this library.
-			internal set { SetProperty(value); }
+			internal set { SetProperty(value, "Padding"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="Padding"/> property should be persisted.
@@ -145,8 +145,8 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
 		public Framework.Thickness Margins
 		{
-			get { return GetProperty<Framework.Thickness>(); }
-			set { SetProperty(value); }
+			get { return (Framework.Thickness)GetProperty("Margins"); }
+			set { SetProperty(value, "Margins"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="Margins"/> property should be persisted.
@@ -172,8 +172,8 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public FilterEditorCheckedGlyphStyle Checked
 		{
-			get { return GetProperty<FilterEditorCheckedGlyphStyle>(); }
-			internal set { SetProperty(value); }
+			get { return (FilterEditorCheckedGlyphStyle)GetProperty("Checked"); }
+			internal set { SetProperty(value, "Checked"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="Checked"/> property should be persisted.
@@ -201,8 +201,8 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public FilterEditorUncheckedGlyphStyle Unchecked
 		{
-			get { return GetProperty<FilterEditorUncheckedGlyphStyle>(); }
-			internal set { SetProperty(value); }
+			get { return (FilterEditorUncheckedGlyphStyle)GetProperty("Unchecked"); }
+			internal set { SetProperty(value, "Unchecked"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="Unchecked"/> property should be persisted.
@@ -227,8 +227,8 @@ namespace C1.Win.DataFilter.Styles
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public FilterEditorIndeterminateGlyphStyle Indeterminate
 		{
-			get { return GetProperty<FilterEditorIndeterminateGlyphStyle>(); }
-			internal set { SetProperty(value); }
+			get { return (FilterEditorIndeterminateGlyphStyle)GetProperty("Indeterminate"); }
+			internal set { SetProperty(value, "Indeterminate"); }
 		}
 		/// <summary>
 		/// Indicates whether the <see cref="Indeterminate"/> property should be persisted.

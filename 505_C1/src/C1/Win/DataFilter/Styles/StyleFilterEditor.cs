@@ -63,10 +63,10 @@ namespace C1.Win.DataFilter.Styles
             NewExpressionList = new NewExpressionDropDownListStyle();
             RemoveGlyph = new FilterEditorCombinationRemoveGlyphStyle();
             DragGlyph = new FilterEditorCombinationDragGlyphStyle();
-            // Combination nodes start with ExpandButtonStyle.None, and ResetExpandButtonStyle
+            // Combination nodes start with the tree view's default ExpandButtonStyle.PlusMinus, and ResetExpandButtonStyle
             // restores the same value, so a newly created node style is not serialized for this
             // property.
-            ExpandButtonStyle = ExpandButtonStyle.None;
+            ExpandButtonStyle = ExpandButtonStyle.PlusMinus;
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace C1.Win.DataFilter.Styles
         /// <exclude/>
         protected internal bool ShouldSerializeExpandButtonStyle() { return !IsDefaultProperty("ExpandButtonStyle"); }
         /// <exclude/>
-        protected internal void ResetExpandButtonStyle() { ResetProperty("ExpandButtonStyle", ExpandButtonStyle.None); }
+        protected internal void ResetExpandButtonStyle() { ResetProperty("ExpandButtonStyle", ExpandButtonStyle.PlusMinus); }
 
         /// <summary>
         /// Gets a style of the logical operators drop-down list in a FilterEditor.

@@ -458,7 +458,7 @@ namespace C1.Win.DataFilter.Styles
             // These values must agree with the matching Reset methods, which restore false, Left
             // and Center.
             WordWrap = false;
-            HorizontalAlignment = Alignment.Left;
+            HorizontalAlignment = Alignment.Near;
             VerticalAlignment = Alignment.Center;
             Glyph = new DataFilterCaptionGlyphStyle();
             FilterClearGlyph = new DataFilterClearGlyphStyle();
@@ -576,7 +576,7 @@ namespace C1.Win.DataFilter.Styles
         {
             // Left is the constructor default, so a reset caption reports this property as
             // default.
-            ResetProperty("HorizontalAlignment", Alignment.Left);
+            ResetProperty("HorizontalAlignment", Alignment.Near);
         }
 
         /// <summary>
