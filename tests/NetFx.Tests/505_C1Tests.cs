@@ -223,5 +223,63 @@ namespace NetFx.Tests
                 Assert.Same(properties[1], city.Parent);
             }
         }
+
+        // the view's rows, one a filter, each with the filter's panel
+        static FilterColumn2[] Rows(PriteVel filter) =>
+            ((C1.Framework.Element)filter.View.Children[1]).Children.Cast<FilterColumn2>().ToArray();
+
+        [Fact]
+        public async Task EachGeneratedFilterGetsItsPanelAndACheckedListItemFiltersTheList()
+        {
+            using (var filter = NewFilter())
+            {
+                filter.DataSource = People();
+                Assert.Equal(new[] { "Name:ChecklistFilterPanel", "City:ChecklistFilterPanel", "Age:RangeFilterPanel", "Member:BoolFilterElement", "Joined:DateRangeFilterPanel" },
+                    Rows(filter).Select(r => r.Filter.PropertyName + ":" + r.Editor.GetType().Name));
+
+                // a filter removed from the collection loses its row
+                filter.Filters.Remove(filter.Filters.First(f => f.PropertyName == "Member"));
+                Assert.Equal(4, filter.View.ColumnCount);
+
+                // the City panel lists the values; checking one in the panel selects it in the filter and filters the list
+                var panel = (ChecklistFilterPanel)Rows(filter).First(r => r.Filter.PropertyName == "City").Editor;
+                var items = panel.GetVisibleElements().OfType<SelectAllElement>().Where(e => e.Item != null).ToList();
+                Assert.Equal(new[] { "Oslo", "Rome", "Lima" }, items.Select(e => e._displayValue));
+                items.First(e => e._displayValue == "Oslo").Checked = true;
+                Assert.True(((ChecklistFilter)filter.Filters.First(f => f.PropertyName == "City")).Items.First(i => (string)i.Value == "Oslo").Selected);
+                Assert.Equal("Ann,Cid", await Settled(filter, "Ann,Cid"));
+            }
+        }
+
+        [Fact]
+        public async Task ARangePanelsEditedValueNarrowsTheFilterAndTheList()
+        {
+            using (var filter = NewFilter())
+            {
+                filter.DataSource = People();
+                filter.Filters.Remove(filter.Filters.First(f => f.PropertyName == "Member"));
+                var age = (RangeFilter)filter.Filters.First(f => f.PropertyName == "Age");
+                var panel = (RangeFilterPanel)Rows(filter).First(r => r.Filter == age).Editor;
+                var editors = panel.GetVisibleElements()
+                    .Select(e => (NumericSpinner)e.GetParentOfType(typeof(NumericSpinner))).ToList();
+                // the panel follows the filter's bounds and values
+                age.Maximum = 100;
+                age.UpperValue = 100;
+                Assert.Equal(new[] { age.LowerValue, 100 }, editors.Select(e => e.Value));
+
+                // an editor's value goes through the slider to the filter, which filters the list
+                editors[0].Value = 30;
+                Assert.Equal(30, age.LowerValue);
+                Assert.Equal("Ann,Cid", await Settled(filter, "Ann,Cid"));
+                editors[1].Value = 40;
+                Assert.Equal(40, age.UpperValue);
+                Assert.Equal("Ann", await Settled(filter, "Ann"));
+
+                // a lower value beyond the upper one is clamped by the slider before it reaches the filter
+                editors[0].Value = 90;
+                Assert.Equal(40, age.LowerValue);
+                Assert.Equal(40, editors[0].Value);
+            }
+        }
     }
 }

@@ -14,9 +14,9 @@ namespace C1.Win.DataFilter
     // Written from its callers (its designer PriteVelDesigner and action list, the filter collection editor, the
     // doc comments of the event arguments): no part holds the control. It gives its data source to the filter model
     // of this assembly (FilterControlBase), which generates a filter for each property of the items through the
-    // filter factory below and applies the filters' expressions to the source's data collection. The accordion
-    // view that would show the filters stands in this assembly's files that no project builds yet, so the control
-    // shows nothing of them.
+    // filter factory below and applies the filters' expressions to the source's data collection. Its view
+    // (FilterEditorContainer, kept in step with the model's filters by FilterViewBinder) gives each filter a row with
+    // the filter's panel: a checklist, a range, a date range or a Boolean check box.
     /// <summary>
     /// Represents a control that builds filters over the properties of a data source and applies them to it.
     /// </summary>
@@ -27,6 +27,9 @@ namespace C1.Win.DataFilter
     public class PriteVel : Control, ISupportInitialize
     {
         private readonly DataFilterModel _model;
+        private readonly DataFilterThemeProvider _themeProvider;
+        private readonly FilterEditorContainer _view;
+        private readonly FilterViewBinder _binder;
         private object _dataSource;
         private string _dataMember = string.Empty;
 
@@ -55,6 +58,12 @@ namespace C1.Win.DataFilter
             _model.AutoGeneratingFilter += (s, e) => FilterAutoGenerating?.Invoke(this, e);
             _model.ValueChanged += (s, e) => FilterChanged?.Invoke(this, e);
             _model.FilterChangeRequested += (s, e) => FilterChanging?.Invoke(this, e);
+            // the view: a row a filter with the filter's panel, kept in step with the model's filters and themed by
+            // the control's theme provider, shown in an element view that fills the control
+            _themeProvider = new DataFilterThemeProvider(this);
+            _view = new FilterEditorContainer();
+            _binder = new FilterViewBinder(_view, _model, _themeProvider);
+            Controls.Add(new FilterElementView { Dock = DockStyle.Fill, Element = _view });
             Size = new Size(200, 300);
         }
 
@@ -160,6 +169,9 @@ namespace C1.Win.DataFilter
         /// <summary>Displays the about box of the control.</summary>
         public void ShowAboutBox() => LicenseValidator.ShowAboutBox(this);
 
+        /// <summary>The view of the filters (a row a filter, each with its filter's panel).</summary>
+        internal FilterEditorContainer View => _view;
+
         void ISupportInitialize.BeginInit() => ((ISupportInitialize)_model).BeginInit();
 
         void ISupportInitialize.EndInit() => ((ISupportInitialize)_model).EndInit();
@@ -168,7 +180,11 @@ namespace C1.Win.DataFilter
         protected override void Dispose(bool disposing)
         {
             if (disposing)
+            {
+                _binder.Dispose();
+                _themeProvider.Dispose();
                 _model.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -187,6 +203,24 @@ namespace C1.Win.DataFilter
             if (source is IListSource listSource)
                 source = listSource.GetList();
             _model.ItemsSource = source as IEnumerable;
+        }
+
+        /// <summary>
+        /// The element view that shows the filters, with the framework's drawn scroll bars; its DPI is the screen's
+        /// (the framework's view reads Control.DeviceDpi, which Mono's Windows Forms does not have).
+        /// </summary>
+        private class FilterElementView : C1.Framework.XView
+        {
+            public FilterElementView()
+            {
+                ThemeScrollBars.Use = true;
+            }
+
+            protected override int GetDeviceDpi()
+            {
+                using (var screen = Graphics.FromHwnd(IntPtr.Zero))
+                    return (int)screen.DpiX;
+            }
         }
 
         /// <summary>
