@@ -14,7 +14,9 @@ namespace Examples
     /// 505_C1: the data filter. Its licence check refuses it first; then the control (behind that check, as the
     /// internal constructor makes it) is put on a form and given a list of people: it generates a filter for each
     /// property (checklists for the strings, a range for the age, a Boolean filter, a date range), and checking
-    /// values, narrowing the range and setting the Boolean value filter the list, printed after each step. Then the
+    /// values, narrowing the range and setting the Boolean value filter the list, printed after each step; its view gives
+    /// each filter a row with the filter's panel, and checking a value in the City panel and typing a bound in the Age
+    /// panel filter the list too. Then the
     /// filter editor C1FilterEditor, refused by its licence check at run and design time, past it filters the list by a
     /// group of conditions joined with Or.
     /// </summary>
@@ -89,6 +91,20 @@ namespace Examples
                 age.SetUpperValue(40, false);
                 Print(filter, "members in Oslo up to 40");
                 Console.WriteLine("expression: " + filter.GetFilterExpression());
+
+                // the control's view: a row a filter with the filter's panel; the panels edit the filters
+                form.Show();
+                var rows = ((C1.Framework.Element)filter.View.Children[1]).Children.Cast<FilterColumn2>().ToList();
+                foreach (var row in rows)
+                    Console.WriteLine("view row " + row.Filter.HeaderText + ": " + row.Editor.GetType().Name);
+                var cityPanel = (ChecklistFilterPanel)rows.First(r => r.Filter == city).Editor;
+                cityPanel.GetVisibleElements().OfType<SelectAllElement>().First(e => e._displayValue == "Rome").Checked = true;
+                Print(filter, "members in Oslo or Rome up to 40, Rome checked in the City panel");
+                member.SetValue(false, false);
+                var agePanel = (RangeFilterPanel)rows.First(r => r.Filter == age).Editor;
+                var lower = (NumericSpinner)agePanel.GetVisibleElements()[0].GetParentOfType(typeof(NumericSpinner));
+                lower.Value = 22;
+                Print(filter, "non-members in Oslo or Rome from 22 (typed in the Age panel) to 40");
             }
 
             // the filter editor: its licence check refuses it too, at run time and at design time
