@@ -281,5 +281,28 @@ namespace NetFx.Tests
                 Assert.Equal(40, editors[0].Value);
             }
         }
+    
+        [Fact]
+        public async Task ADateRangePanelsPickedDateNarrowsTheFilterToWholeDays()
+        {
+            using (var filter = NewFilter())
+            {
+                filter.DataSource = People();
+                filter.Filters.Remove(filter.Filters.First(f => f.PropertyName == "Member"));
+                var joined = (DateRangeFilter)filter.Filters.First(f => f.PropertyName == "Joined");
+                var panel = (DateRangeFilterPanel)Rows(filter).First(r => r.Filter == joined).Editor;
+                joined.Minimum = new DateTime(2019, 1, 1);
+                joined.Maximum = new DateTime(2023, 1, 1);
+                joined.UpperValue = joined.Maximum;
+                var pickers = panel.GetVisibleElements()
+                    .Select(e => (DatePickerElementBase)e.GetParentOfType(typeof(DatePickerElementBase))).ToList();
+                Assert.Equal(new[] { joined.LowerValue, joined.Maximum }, pickers.Select(p => p.SelectedDate));
+
+                // a picked date goes through the day slider to the filter: whole days from the minimum
+                pickers[0].SelectedDate = new DateTime(2020, 6, 1, 15, 30, 0);
+                Assert.Equal(new DateTime(2020, 6, 1), joined.LowerValue);
+                Assert.Equal("Bob,Dan", await Settled(filter, "Bob,Dan"));
+            }
+        }
     }
 }
