@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
@@ -163,6 +164,87 @@ namespace NetFx.Tests.Grid
                 grid.ClearFilter();
                 Assert.True(grid.Rows[2].Visible && grid.Rows[3].Visible);
             }
+        }
+
+        // a filter of the program's own, on the base class the grid gives for custom filters
+        public class AtLeastFilter : BaseFilter
+        {
+            public object Minimum;
+            public Type DataType = typeof(int);
+            public override bool IsActive => Minimum != null;
+            public override bool Apply(object value) => !IsActive || Comparer.DefaultInvariant.Compare(value, Minimum) >= 0;
+            public override IC1ColumnFilterEditor GetEditor() => null;
+            public override void Reset() => Minimum = null;
+            public override void WriteXmlDefinition(System.Xml.XmlWriter xw)
+            {
+                xw.WriteAttributeString("DataType", DataType.FullName);
+                xw.WriteAttributeString("Minimum", EncodeXmlValue(Minimum));
+            }
+            public override void ReadXmlDefinition(System.Xml.XmlReader xr)
+            {
+                DataType = GetDataType(xr);
+                Minimum = DecodeXmlValue(xr.GetAttribute("Minimum"), DataType);
+            }
+            public object Decode(string text, Type type) => DecodeXmlValue(text, type);
+        }
+
+        [Fact]
+        public void FiltersRowsByACustomFilterAndKeepsItsDefinition()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.AllowFiltering = true;
+                var filter = new AtLeastFilter { Minimum = 7 };
+                grid.Cols[2].Filter = filter;
+                grid.ApplyFilters();
+                Assert.Equal(new[] { true, false, true }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+
+                // its definition, written and read through the base class, filters the same on another grid
+                var sb = new System.Text.StringBuilder();
+                using (var w = System.Xml.XmlWriter.Create(sb, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                {
+                    w.WriteStartElement("AtLeastFilter");
+                    ((IC1ColumnFilter2)filter).WriteXmlDefinition(w);
+                    w.WriteEndElement();
+                }
+                var read = new AtLeastFilter();
+                using (var r = System.Xml.XmlReader.Create(new StringReader(sb.ToString())))
+                    read.ReadXmlDefinition(r);
+                Assert.Equal(7, read.Minimum);
+                using (var form2 = new Form())
+                using (var grid2 = NewGrid(form2))
+                {
+                    Fill(grid2);
+                    grid2.AllowFiltering = true;
+                    grid2.Cols[2].Filter = read;
+                    grid2.ApplyFilters();
+                    Assert.False(grid2.Rows[2].Visible);
+                    Assert.True(grid2.Rows[3].Visible);
+                }
+            }
+        }
+
+        [Fact]
+        public void CustomFilterValuesDecodeByTheirType()
+        {
+            var f = new AtLeastFilter();
+            var de = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+            var old = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = de;
+            try
+            {
+                // invariant culture both ways, whatever the thread's culture
+                Assert.Equal(1.5m, f.Decode("1.5", typeof(decimal)));
+                Assert.Null(f.Decode("", typeof(int?)));
+                Assert.Equal(3, f.Decode("3", typeof(int?)));
+                Assert.Equal(DayOfWeek.Friday, f.Decode("friday", typeof(DayOfWeek)));
+                Assert.Throws<ArgumentException>(() => f.Decode("Someday", typeof(DayOfWeek)));
+                // text that does not convert stays text
+                Assert.Equal("abc", f.Decode("abc", typeof(int)));
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = old; }
         }
 
         [Fact]
