@@ -4,7 +4,6 @@ namespace C1.Win.BrateTra
     using System.Drawing;
 
     using C1.Framework;
-    using C1.Framework.Theming;
 
     /// <summary>
     /// Represents a set of common BrateTraGroupPanel styles that is not specific to each individual element within GroupPanel.

@@ -57,13 +57,13 @@ class ColumnPickerDropDown : DropDownFormBase
 
     protected override Rectangle GetOwnerBounds()
     {
-        return _owner.GetDropDownPosition();      
+        return _owner.GetBounds();      
     }
     
     /// <summary>
     /// Theme styles are ignored on purpose; the view keeps its own look.
     /// </summary>
-    public override void ApplyStyle(C1.Win.C1Themes.BaseStyle style, int c1StyleFlags)
+    public override void ApplyStyle(C1.Win.Themes.BaseStyle style, int c1StyleFlags)
     {
         return;
     }
