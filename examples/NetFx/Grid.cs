@@ -13,7 +13,7 @@ namespace Examples
     /// <summary>
     /// 086_C1: the grid. Its constructor meets the licence check, which refuses here; the example goes on behind
     /// the check (the constructor's fields and base constructors have run when it refuses) and sets the grid going
-    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value), styles a cell, opens the column picker and saves the grid as
+    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value), styles a cell, filters its rows through a custom filter (BaseFilter), opens the column picker and saves the grid as
     /// text, printing what the grid shows after each step.
     /// </summary>
     public static class Grid
@@ -62,6 +62,16 @@ namespace Examples
                 grid.SetSellaRex(3, 2, alert);
                 Console.WriteLine("cell 3,2 back colour: " + grid.GetSellaRexDisplay(3, 2).BackColor.Name);
 
+                // a filter of the program's own, on the grid's base class for custom filters: rows with Qty under 7 hide
+                grid.AllowFiltering = true;
+                grid.Cols["Qty"].Filter = new AtLeastFilter { Minimum = 7 };
+                grid.ApplyFilters();
+                var shown = new System.Collections.Generic.List<string>();
+                for (int r = grid.Rows.Fixed; r < grid.Rows.Count; r++)
+                    if (grid.Rows[r].Visible) shown.Add(grid.GetDataDisplay(r, 1));
+                Console.WriteLine("filtered Qty >= 7: " + string.Join(", ", shown));
+                grid.ClearFilter();
+
                 // the column picker: a drop-down with a check box for each column and a search box
                 grid.ColumnPickerShowing += (o, e) => Console.WriteLine("column picker lists " + e.ColumnItems.Count + " columns");
                 try
@@ -80,6 +90,18 @@ namespace Examples
                 Console.WriteLine("saved " + path + ":" + Environment.NewLine + File.ReadAllText(path).TrimEnd());
                 File.Delete(path);
             }
+        }
+
+        // keeps values at or above a minimum; its definition is written and read through BaseFilter's helpers
+        class AtLeastFilter : BaseFilter
+        {
+            public object Minimum;
+            public override bool IsActive => Minimum != null;
+            public override bool Apply(object value) => !IsActive || System.Collections.Comparer.DefaultInvariant.Compare(value, Minimum) >= 0;
+            public override IC1ColumnFilterEditor GetEditor() => null;
+            public override void Reset() => Minimum = null;
+            public override void WriteXmlDefinition(System.Xml.XmlWriter xw) => xw.WriteAttributeString("Minimum", EncodeXmlValue(Minimum));
+            public override void ReadXmlDefinition(System.Xml.XmlReader xr) => Minimum = DecodeXmlValue(xr.GetAttribute("Minimum"), typeof(int));
         }
 
         static BrateTra BehindLicence()
