@@ -13,7 +13,7 @@ namespace Examples
     /// <summary>
     /// 086_C1: the grid. Its constructor meets the licence check, which refuses here; the example goes on behind
     /// the check (the constructor's fields and base constructors have run when it refuses) and sets the grid going
-    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value), styles a cell, filters its rows through a custom filter (BaseFilter), opens the column picker and saves the grid as
+    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value), styles a cell, filters its rows through a custom filter (BaseFilter) and prints the grid's filter definition, opens the column picker and saves the grid as
     /// text, printing what the grid shows after each step.
     /// </summary>
     public static class Grid
@@ -70,6 +70,7 @@ namespace Examples
                 for (int r = grid.Rows.Fixed; r < grid.Rows.Count; r++)
                     if (grid.Rows[r].Visible) shown.Add(grid.GetDataDisplay(r, 1));
                 Console.WriteLine("filtered Qty >= 7: " + string.Join(", ", shown));
+                Console.WriteLine("filter definition: " + grid.FilterDefinition);
                 grid.ClearFilter();
 
                 // the column picker: a drop-down with a check box for each column and a search box

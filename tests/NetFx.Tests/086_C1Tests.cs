@@ -213,6 +213,16 @@ namespace NetFx.Tests.Grid
                 using (var r = System.Xml.XmlReader.Create(new StringReader(sb.ToString())))
                     read.ReadXmlDefinition(r);
                 Assert.Equal(7, read.Minimum);
+
+                // the grid's filter definition keeps it: written by its type, made again and read when loaded
+                string definition = grid.FilterDefinition;
+                Assert.Contains("<AtLeastFilter TypeNamespace=\"NetFx.Tests.Grid\" ColumnIndex=\"1\"", definition);
+                grid.FilterDefinition = null;
+                Assert.True(grid.Rows[2].Visible);
+                grid.FilterDefinition = definition;
+                Assert.Equal(7, Assert.IsType<AtLeastFilter>(grid.Cols[2].Filter).Minimum);
+                grid.ApplyFilters();
+                Assert.False(grid.Rows[2].Visible);
                 using (var form2 = new Form())
                 using (var grid2 = NewGrid(form2))
                 {

@@ -935,6 +935,22 @@ namespace C1.Win.BrateTra
 							cf.ValueFilter = valf;
 						}
 					}
+					// A filter of the program's own (IC1ColumnFilter2, e.g. on BaseFilter) writes its own definition
+					// on an element named for its type, as the newer version's filter manager does.
+					IC1ColumnFilter2 custom = col.ActiveFilter as IC1ColumnFilter2;
+					if (cf == null && custom != null)
+					{
+						Type type = custom.GetType();
+						writer.WriteStartElement(type.Name);
+						writer.WriteAttributeString("TypeNamespace", type.Namespace);
+						writer.WriteAttributeString("ColumnIndex", (col.Index - grid.Cols.Fixed).ToString());
+						if (!string.IsNullOrEmpty(col.Name))
+						{
+							writer.WriteAttributeString("ColumnName", col.Name);
+						}
+						custom.WriteXmlDefinition(writer);
+						writer.WriteEndElement();
+					}
 					if (cf != null)
 					{
 						writer.WriteStartElement("ColumnFilter");
@@ -1037,6 +1053,39 @@ namespace C1.Win.BrateTra
 			{
 				while (reader.Read())
 				{
+					if (reader.NodeType == XmlNodeType.Element && reader.GetAttribute("TypeNamespace") != null)
+					{
+						// a filter of the program's own: made from its type and read from its own definition
+						Column col = GetColumnFromAttribute(reader);
+						reader.MoveToElement();
+						string typeName = reader.GetAttribute("TypeNamespace") + Type.Delimiter + reader.Name;
+						Type type = Type.GetType(typeName);
+						// then by name in the loaded assemblies (a nested class has its namespace and name there too)
+						string ns = reader.GetAttribute("TypeNamespace"), name = reader.Name;
+						foreach (System.Reflection.Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+						{
+							if (type != null) break;
+							type = asm.GetType(typeName);
+							if (type == null && !asm.IsDynamic)
+							{
+								Type[] types;
+								try { types = asm.GetTypes(); }
+								catch (System.Reflection.ReflectionTypeLoadException e) { types = e.Types; }
+								type = Array.Find(types, t => t != null && t.Name == name && t.Namespace == ns);
+							}
+						}
+						IC1ColumnFilter2 filter = type == null ? null : Activator.CreateInstance(type) as IC1ColumnFilter2;
+						using (XmlReader definition = reader.ReadSubtree())
+						{
+							if (col != null && filter != null)
+							{
+								definition.MoveToContent();
+								filter.ReadXmlDefinition(definition);
+								col.Filter = filter;
+							}
+						}
+						continue;
+					}
 					if (reader.NodeType == XmlNodeType.Element && reader.Name == "ColumnFilter")
 					{
 						// The subtree reader is taken while the outer reader is still on the
