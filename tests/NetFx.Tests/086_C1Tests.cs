@@ -237,6 +237,22 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void FilterDefinitionSkipsAFilterOfAnUnknownType()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.AllowFiltering = true;
+                // the unknown filter is skipped whole; the value filter after it still loads
+                grid.FilterDefinition = "<ColumnFilters><NoSuchFilter TypeNamespace=\"Nowhere\" ColumnIndex=\"1\" Minimum=\"7\"><Inner /></NoSuchFilter>"
+                    + "<ColumnFilter ColumnIndex=\"0\"><ValueFilter><ShowValues><Value Value=\"Tea\" /></ShowValues></ValueFilter></ColumnFilter></ColumnFilters>";
+                grid.ApplyFilters();
+                Assert.Equal(new[] { true, false, false }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+            }
+        }
+
+        [Fact]
         public void CustomFilterValuesDecodeByTheirType()
         {
             var f = new AtLeastFilter();
