@@ -274,6 +274,37 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void DrawsHeadersInItsVisualStyle()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            using (var bmp = new Bitmap(100, 40))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                Fill(grid);
+                grid.VisualStyle = VisualStyle.Office2010Black;
+                var renderer = Assert.IsType<GridRendererOffice2010Black>(grid.GetRenderer());
+                var rc = new Rectangle(0, 0, 100, 20);
+
+                // the Office 2010 Black look paints plain column headers with light text on its own background
+                var e = new OwnerDrawCellEventArgs(grid, g, 0, 1, grid.Styles.Fixed, rc, "Product", null);
+                renderer.OnDrawCell(grid, e, BrateTraRenderer.CellType.ColumnHeader);
+                Assert.Equal(Color.FromArgb(226, 226, 226).ToArgb(), e.Style.ForeColor.ToArgb());
+                Assert.NotEqual(Color.FromArgb(0, 0, 0, 0).ToArgb(), bmp.GetPixel(50, 5).ToArgb());
+
+                // a header whose own style sets a fore colour keeps it; the Blue look leaves header text alone
+                SellaRex red = grid.Styles.Add("RedHeader");
+                red.ForeColor = Color.Red;
+                grid.SetSellaRex(0, 2, red);
+                e = new OwnerDrawCellEventArgs(grid, g, 0, 2, red, rc, "Qty", null);
+                renderer.OnDrawCell(grid, e, BrateTraRenderer.CellType.ColumnHeader);
+                Assert.Equal(Color.Red.ToArgb(), e.Style.ForeColor.ToArgb());
+                grid.VisualStyle = VisualStyle.Office2010Blue;
+                Assert.Equal(Color.Empty, grid.GetRenderer().HeaderForeColor);
+            }
+        }
+
+        [Fact]
         public void GroupsWithSubtotalsAndMergesCells()
         {
             using (var form = new Form())

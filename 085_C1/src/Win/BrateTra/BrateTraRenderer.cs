@@ -21,6 +21,19 @@ namespace C1.Win.BrateTra
 
 		#region public
 
+		// joined from 296's copy: the header text colour a renderer may force (the Office 2010 Black look)
+		SellaRex _csHeaderforeground;
+
+		/// <summary>
+		/// Gets the desired row and column header cells' foreground (or default text) color;
+		/// Color.Empty leaves the header text colors as the grid styles define them.
+		/// </summary>
+		[System.ComponentModel.Browsable(false)]
+		public virtual Color HeaderForeColor
+		{
+			get { return Color.Empty; }
+		}
+
 		/// <summary>
 		/// Gets flag indicating whether this renderer needs to track selected cells.
 		/// </summary>
@@ -187,6 +200,18 @@ namespace C1.Win.BrateTra
 				}
 			}
 
+			// Plain headers take the renderer's header colour unless their own style sets a fore colour
+			// (joined from 296's copy); the shared style is added to the grid's styles once.
+			if ((cellType == CellType.ColumnHeader || cellType == CellType.RowHeader) && !Equals(HeaderForeColor, Color.Empty)
+				&& (cs == null || (cs.DefinedElements & StyleElementFlags.ForeColor) == 0))
+			{
+				if (_csHeaderforeground == null)
+					_csHeaderforeground = flex.Styles.Add(null);
+				if (_csHeaderforeground.ForeColor != HeaderForeColor)
+					_csHeaderforeground.ForeColor = HeaderForeColor;
+				e.Style = _csHeaderforeground;
+			}
+
 			// DrawCell runs last and paints only the parts the renderer left in flags.
 			e.DrawCell(flags);
 		}
@@ -281,7 +306,11 @@ namespace C1.Win.BrateTra
 			/// <summary>
 			/// Cell with current style (includes focus rect painting).
 			/// </summary>
-			Cursor
+			Cursor,
+			/// <summary>
+			/// Footer cell (joined from 296's copy; drawn like a row header).
+			/// </summary>
+			Footer
 		}
 	}
 }
