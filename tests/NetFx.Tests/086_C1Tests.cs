@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
@@ -162,6 +163,144 @@ namespace NetFx.Tests.Grid
                 Assert.Equal(new[] { true, false, false }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
                 grid.ClearFilter();
                 Assert.True(grid.Rows[2].Visible && grid.Rows[3].Visible);
+            }
+        }
+
+        // a filter of the program's own, on the base class the grid gives for custom filters
+        public class AtLeastFilter : BaseFilter
+        {
+            public object Minimum;
+            public Type DataType = typeof(int);
+            public override bool IsActive => Minimum != null;
+            public override bool Apply(object value) => !IsActive || Comparer.DefaultInvariant.Compare(value, Minimum) >= 0;
+            public override IC1ColumnFilterEditor GetEditor() => null;
+            public override void Reset() => Minimum = null;
+            public override void WriteXmlDefinition(System.Xml.XmlWriter xw)
+            {
+                xw.WriteAttributeString("DataType", DataType.FullName);
+                xw.WriteAttributeString("Minimum", EncodeXmlValue(Minimum));
+            }
+            public override void ReadXmlDefinition(System.Xml.XmlReader xr)
+            {
+                DataType = GetDataType(xr);
+                Minimum = DecodeXmlValue(xr.GetAttribute("Minimum"), DataType);
+            }
+            public object Decode(string text, Type type) => DecodeXmlValue(text, type);
+        }
+
+        [Fact]
+        public void FiltersRowsByACustomFilterAndKeepsItsDefinition()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.AllowFiltering = true;
+                var filter = new AtLeastFilter { Minimum = 7 };
+                grid.Cols[2].Filter = filter;
+                grid.ApplyFilters();
+                Assert.Equal(new[] { true, false, true }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+
+                // its definition, written and read through the base class, filters the same on another grid
+                var sb = new System.Text.StringBuilder();
+                using (var w = System.Xml.XmlWriter.Create(sb, new System.Xml.XmlWriterSettings { OmitXmlDeclaration = true }))
+                {
+                    w.WriteStartElement("AtLeastFilter");
+                    ((IC1ColumnFilter2)filter).WriteXmlDefinition(w);
+                    w.WriteEndElement();
+                }
+                var read = new AtLeastFilter();
+                using (var r = System.Xml.XmlReader.Create(new StringReader(sb.ToString())))
+                    read.ReadXmlDefinition(r);
+                Assert.Equal(7, read.Minimum);
+
+                // the grid's filter definition keeps it: written by its type, made again and read when loaded
+                string definition = grid.FilterDefinition;
+                Assert.Contains("<AtLeastFilter TypeNamespace=\"NetFx.Tests.Grid\" ColumnIndex=\"1\"", definition);
+                grid.FilterDefinition = null;
+                Assert.True(grid.Rows[2].Visible);
+                grid.FilterDefinition = definition;
+                Assert.Equal(7, Assert.IsType<AtLeastFilter>(grid.Cols[2].Filter).Minimum);
+                grid.ApplyFilters();
+                Assert.False(grid.Rows[2].Visible);
+                using (var form2 = new Form())
+                using (var grid2 = NewGrid(form2))
+                {
+                    Fill(grid2);
+                    grid2.AllowFiltering = true;
+                    grid2.Cols[2].Filter = read;
+                    grid2.ApplyFilters();
+                    Assert.False(grid2.Rows[2].Visible);
+                    Assert.True(grid2.Rows[3].Visible);
+                }
+            }
+        }
+
+        [Fact]
+        public void FilterDefinitionSkipsAFilterOfAnUnknownType()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.AllowFiltering = true;
+                // the unknown filter is skipped whole; the value filter after it still loads
+                grid.FilterDefinition = "<ColumnFilters><NoSuchFilter TypeNamespace=\"Nowhere\" ColumnIndex=\"1\" Minimum=\"7\"><Inner /></NoSuchFilter>"
+                    + "<ColumnFilter ColumnIndex=\"0\"><ValueFilter><ShowValues><Value Value=\"Tea\" /></ShowValues></ValueFilter></ColumnFilter></ColumnFilters>";
+                grid.ApplyFilters();
+                Assert.Equal(new[] { true, false, false }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+            }
+        }
+
+        [Fact]
+        public void CustomFilterValuesDecodeByTheirType()
+        {
+            var f = new AtLeastFilter();
+            var de = System.Globalization.CultureInfo.GetCultureInfo("de-DE");
+            var old = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = de;
+            try
+            {
+                // invariant culture both ways, whatever the thread's culture
+                Assert.Equal(1.5m, f.Decode("1.5", typeof(decimal)));
+                Assert.Null(f.Decode("", typeof(int?)));
+                Assert.Equal(3, f.Decode("3", typeof(int?)));
+                Assert.Equal(DayOfWeek.Friday, f.Decode("friday", typeof(DayOfWeek)));
+                Assert.Throws<ArgumentException>(() => f.Decode("Someday", typeof(DayOfWeek)));
+                // text that does not convert stays text
+                Assert.Equal("abc", f.Decode("abc", typeof(int)));
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = old; }
+        }
+
+        [Fact]
+        public void DrawsHeadersInItsVisualStyle()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            using (var bmp = new Bitmap(100, 40))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                Fill(grid);
+                grid.VisualStyle = VisualStyle.Office2010Black;
+                var renderer = Assert.IsType<GridRendererOffice2010Black>(grid.GetRenderer());
+                var rc = new Rectangle(0, 0, 100, 20);
+
+                // the Office 2010 Black look paints plain column headers with light text on its own background
+                var e = new OwnerDrawCellEventArgs(grid, g, 0, 1, grid.Styles.Fixed, rc, "Product", null);
+                renderer.OnDrawCell(grid, e, BrateTraRenderer.CellType.ColumnHeader);
+                Assert.Equal(Color.FromArgb(226, 226, 226).ToArgb(), e.Style.ForeColor.ToArgb());
+                Assert.NotEqual(Color.FromArgb(0, 0, 0, 0).ToArgb(), bmp.GetPixel(50, 5).ToArgb());
+
+                // a header whose own style sets a fore colour keeps it; the Blue look leaves header text alone
+                SellaRex red = grid.Styles.Add("RedHeader");
+                red.ForeColor = Color.Red;
+                grid.SetSellaRex(0, 2, red);
+                e = new OwnerDrawCellEventArgs(grid, g, 0, 2, red, rc, "Qty", null);
+                renderer.OnDrawCell(grid, e, BrateTraRenderer.CellType.ColumnHeader);
+                Assert.Equal(Color.Red.ToArgb(), e.Style.ForeColor.ToArgb());
+                grid.VisualStyle = VisualStyle.Office2010Blue;
+                Assert.Equal(Color.Empty, grid.GetRenderer().HeaderForeColor);
             }
         }
 
