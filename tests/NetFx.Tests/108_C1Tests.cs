@@ -1,4 +1,8 @@
 using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Win.TalleRen.Design;
 using C1.Win.TalleRen.Util.ScriptEngine;
 using Xunit;
 
@@ -58,6 +62,58 @@ namespace NetFx.Tests
             e.Execute("Const rate = 3");
             Assert.Equal(3.0, Convert.ToDouble(e.Evaluate("rate")));
             Assert.Throws<ScriptException>(() => e.Execute("rate = 4"));
+        }
+    }
+
+    // the script property editor of the report's OnFormat/OnPrint scripts: a modal form edits the text
+    public class ReportScriptEditorTests
+    {
+        private class Context : ITypeDescriptorContext
+        {
+            public object Instance { get; set; }
+            public IContainer Container { get { return null; } }
+            public PropertyDescriptor PropertyDescriptor { get; set; }
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() { return true; }
+            public object GetService(Type serviceType) { return null; }
+        }
+
+        // shows the editor's modal form, lets the timer type a script and close it with the given result
+        private static object Edit(object value, string typed, DialogResult result, out string shown)
+        {
+            string seen = null;
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.OfType<ScriptEditorForm>().FirstOrDefault();
+                if (form == null) return;
+                timer.Stop();
+                seen = form.Script;
+                form.Script = typed;
+                form.DialogResult = result;
+            };
+            timer.Start();
+            var ctx = new Context { Instance = new object(), PropertyDescriptor = TypeDescriptor.GetProperties(typeof(Control))["Text"] };
+            object edited = new ScriptEditor().EditValue(ctx, null, value);
+            timer.Dispose();
+            shown = seen;
+            return edited;
+        }
+
+        [Fact]
+        public void OkGivesTheEditedScriptCancelKeepsTheOld()
+        {
+            var editor = new ScriptEditor();
+            var ctx = new Context { Instance = new object(), PropertyDescriptor = TypeDescriptor.GetProperties(typeof(Control))["Text"] };
+            Assert.Equal(System.Drawing.Design.UITypeEditorEditStyle.Modal, editor.GetEditStyle(ctx));
+            Assert.Equal(System.Drawing.Design.UITypeEditorEditStyle.None, editor.GetEditStyle(null));
+
+            string shown;
+            Assert.Equal("Detail.Visible = True", Edit("x = 1", "Detail.Visible = True", DialogResult.OK, out shown));
+            Assert.Equal("x = 1", shown);
+            Assert.Equal("x = 1", Edit("x = 1", "y = 2", DialogResult.Cancel, out shown));
+            // without an instance there is nothing to edit: no form opens
+            Assert.Equal("z", editor.EditValue(new Context(), null, "z"));
         }
     }
 }
