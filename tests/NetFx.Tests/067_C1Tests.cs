@@ -18,6 +18,7 @@ using Microsoft.DotNet.DesignTools.Client.Proxies;
 using Microsoft.DotNet.DesignTools.Protocol;
 using Xunit;
 using RibbonEndpoints = C1.Win.Design.Protocol.Endpoints.Ribbon;
+using SuperTooltipEndpoints = C1.Win.Design.Protocol.Endpoints.SuperTooltip;
 using RibbonNotifications = C1.Win.Design.Protocol.Notifications.Ribbon;
 
 namespace NetFx.Tests
@@ -542,5 +543,46 @@ namespace NetFx.Tests
             host.Escape = true;
             Assert.Equal("i", editor.EditValue(new Context { Instance = tier }, host, "i"));
         }
-    }
+    
+        // The super label's aspect copies the server label's images into a detached collection (a count, then one
+        // request an entry) and adds an image through the protocol, keeping the key the server stored it under.
+        [Fact]
+        public void The_super_label_aspect_reads_the_server_images_and_adds_one_under_the_server_key()
+        {
+            var connection = new InProcessConnection(new[] { typeof(SuperTooltipEndpoints.GetLabelImagesCountRequest).Assembly });
+            var label = new C1.Win.SuperTooltip.C1SuperLabelBase();
+            label.Images.Add("logo", new System.Drawing.Bitmap(4, 4));
+            connection.RegisterHandler<SuperTooltipEndpoints.GetLabelImagesCountRequest, SuperTooltipEndpoints.GetLabelImagesCountResponse>(
+                "SuperTooltip/GetLabelImagesCount", r => new SuperTooltipEndpoints.GetLabelImagesCountResponse(((C1.Win.SuperTooltip.C1SuperLabelBase)r.Instance).Images.Count));
+            connection.RegisterHandler<SuperTooltipEndpoints.GetLabelImageEntryRequest, SuperTooltipEndpoints.GetLabelImageEntryResponse>(
+                "SuperTooltip/GetLabelImageEntry", r =>
+                {
+                    var entry = ((C1.Win.SuperTooltip.C1SuperLabelBase)r.Instance).Images[r.Index];
+                    return new SuperTooltipEndpoints.GetLabelImageEntryResponse(entry.Key, entry.Image);
+                });
+            connection.RegisterHandler<SuperTooltipEndpoints.TryAddImageToLabelRequest, SuperTooltipEndpoints.TryAddImageToLabelResponse>(
+                "SuperTooltip/TryAddImageToLabel", r =>
+                {
+                    var images = ((C1.Win.SuperTooltip.C1SuperLabelBase)r.Instance).Images;
+                    var key = images.Contains(r.Key) ? r.Key + "1" : r.Key;
+                    var image = r.Image.ToImage();
+                    images.Add(key, image);
+                    return new SuperTooltipEndpoints.TryAddImageToLabelResponse(key, image);
+                });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var aspect = client.GetProxy(label).GetAspect<C1.Win.Design.Client.Proxies.C1SuperLabelAspect>();
+
+            var copy = aspect.GetImageCollection();
+            Assert.Equal("logo", copy.Cast<C1.Win.SuperTooltip.ImageEntry>().Single().Key);
+            Assert.Same(label.Images[0].Image, copy[0].Image);
+
+            // as the label editor does when an image is added (TryAddImage is internal to the client)
+            var added = (C1.Win.SuperTooltip.ImageEntry)aspect.GetType().GetMethod("TryAddImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(aspect, new object[] { new C1.Win.SuperTooltip.ImageEntry("logo", new System.Drawing.Bitmap(8, 8)) });
+            Assert.Equal("logo1", added.Key);
+            Assert.Equal(2, label.Images.Count);
+            Assert.Same(label.Images["logo1"].Image, added.Image);
+            Assert.Equal(8, added.Image.Width);
+        }
+}
 }

@@ -9,7 +9,6 @@ using C1.Win.SuperTooltip;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using Microsoft.DotNet.DesignTools.Client.Proxies.Aspects;
 using Microsoft.DotNet.DesignTools.Protocol;
-using Microsoft.WinForms.Utilities.Shared.Extensions;
 
 namespace C1.Win.Design.Client.Proxies
 {

@@ -1,4 +1,3 @@
-using System.Collections.Immutable;
 
 using C1.Win.Design.Protocol.Endpoints.Common;
 using C1.Win.Design.Protocol.Endpoints.SuperTooltip;
@@ -6,7 +5,6 @@ using C1.Win.Design.Protocol.Endpoints.SuperTooltip;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using Microsoft.DotNet.DesignTools.Client.Proxies.Aspects;
 using Microsoft.DotNet.DesignTools.Protocol;
-using Microsoft.WinForms.Utilities.Shared.Extensions;
 
 namespace C1.Win.Design.Client.Proxies
 {
