@@ -584,5 +584,43 @@ namespace NetFx.Tests
             Assert.Same(label.Images["logo1"].Image, added.Image);
             Assert.Equal(8, added.Image.Width);
         }
+
+        // Plays the drop-down host for the flag editor: it records the names listed with their checks, then checks
+        // one more name (the list's own check handler runs), or presses Escape.
+        sealed class FlagHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string[] Shown;
+            public string Check;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                var list = (CheckedListBox)control;
+                Shown = list.Items.Cast<string>().Select((n, i) => list.GetItemChecked(i) ? n + "+" : n).ToArray();
+                if (Check != null)
+                    list.SetItemChecked(list.Items.IndexOf(Check), true);
+                else
+                    list.GetType().GetMethod("OnKeyPress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(list, new object[] { new KeyPressEventArgs((char)27) });
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The flag editor lists the names of the server's enum (its value as an enum proxy) with the set ones
+        // checked, and turns the checked names back into the value through the property's converter; Escape keeps it.
+        [Fact]
+        public void The_flag_editor_checks_the_set_names_and_returns_the_checked_flags()
+        {
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                typeof(ThemePropertyEditor).Assembly.GetType("C1.Win.Design.Client.Editors.Generic.FlagEditor"), true);
+            var context = new Context { PropertyDescriptor = TypeDescriptor.GetProperties(typeof(Control))["Anchor"] };
+            var value = new EnumProxy(AnchorStyles.Top | AnchorStyles.Left);
+
+            var host = new FlagHost { Check = "Right" };
+            Assert.Equal(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right, editor.EditValue(context, host, value));
+            Assert.Equal(new[] { "Top+", "Bottom", "Left+", "Right" }, host.Shown);
+
+            Assert.Same(value, editor.EditValue(context, new FlagHost(), value));
+        }
 }
 }
