@@ -38,6 +38,7 @@ namespace Microsoft.DotNet.DesignTools.Client
         public InProcessClient(InProcessConnection connection, params Assembly[] clientAssemblies)
         {
             _connection = connection ?? throw new ArgumentNullException(nameof(connection));
+            Protocol.DataPipe.Serialization.ValueSerializers.Register(clientAssemblies);
             if (clientAssemblies.Length > 0)
                 using (var container = new System.Composition.Hosting.ContainerConfiguration().WithAssemblies(clientAssemblies).CreateContainer())
                     _aspectFactories.AddRange(container.GetExports<ProxyAspectFactory>());

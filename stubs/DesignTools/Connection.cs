@@ -23,6 +23,7 @@ namespace Microsoft.DotNet.DesignTools.Protocol
         public InProcessConnection(IEnumerable<Assembly> protocolAssemblies, ObjectTable objects = null)
         {
             _objects = objects ?? ObjectTable.Shared;
+            DataPipe.Serialization.ValueSerializers.Register(protocolAssemblies);
             using (var container = new ContainerConfiguration().WithAssemblies(protocolAssemblies).CreateContainer())
             {
                 foreach (var endpoint in container.GetExports<Endpoint>())

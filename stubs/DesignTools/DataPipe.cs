@@ -57,6 +57,7 @@ namespace Microsoft.DotNet.DesignTools.Protocol.DataPipe
         void WriteObject(string name, object value);
         void WriteObject(object value);
         void WriteObjectIfNotNull(string name, object value);
+        void WriteObject<T>(T value, Action<IDataPipeWriter, T> writeProperties);
         void WriteDataPipeObject<T>(string name, T value) where T : IDataPipeObject;
         void WriteDataPipeObject<T>(T value) where T : IDataPipeObject;
         void WriteDataPipeObjectIfNotNull<T>(string name, T value) where T : IDataPipeObject;
@@ -91,6 +92,7 @@ namespace Microsoft.DotNet.DesignTools.Protocol.DataPipe
         object ReadObject(string name);
         object ReadObject();
         object ReadObjectOrNull(string name);
+        T ReadObject<T>(Func<IDataPipeReader, T> readProperties);
         IComponent ReadComponent(string name);
         IComponent ReadComponentOrNull(string name);
         T ReadDataPipeObject<T>(string name) where T : IDataPipeObject, new();
@@ -141,7 +143,7 @@ namespace Microsoft.DotNet.DesignTools.Protocol.DataPipe
     internal enum EntryKind : byte
     {
         Null, String, Boolean, Int32, Int64, Double, Char, Bytes, DateTime, Size, Point, Rectangle, Color, Object,
-        DataPipeObject, Array, SessionId, TypeIdentity
+        DataPipeObject, Array, SessionId, TypeIdentity, Value
     }
 
     /// <summary>Writes the entries: a name (or none), a kind, then the value; nested objects and arrays as blocks.</summary>
@@ -259,8 +261,16 @@ namespace Microsoft.DotNet.DesignTools.Protocol.DataPipe
             if (value is IRemoteObject remote)
                 value = remote.Target;
             if (value == null) { Begin(name, EntryKind.Null); return; }
+            var serializer = Serialization.ValueSerializers.Find(value.GetType().FullName);
+            if (serializer != null)
+            {
+                WriteBlock(name, EntryKind.Value, w => { w.Write(null, value.GetType().FullName); serializer.Serialize(value, w); });
+                return;
+            }
             Begin(name, EntryKind.Object).Write(_objects.GetHandle(value));
         }
+        public void WriteObject<T>(T value, Action<IDataPipeWriter, T> writeProperties)
+            => WriteBlock(null, EntryKind.DataPipeObject, w => writeProperties(w, value));
         public void WriteObject(object value) => WriteObject(null, value);
         public void WriteObjectIfNotNull(string name, object value) { if (value != null) WriteObject(name, value); }
 
@@ -424,10 +434,23 @@ namespace Microsoft.DotNet.DesignTools.Protocol.DataPipe
 
         public object ReadObject(string name)
         {
+            long position = _stream.Position;
+            if (_stream.Position < _stream.Length && Begin(name) == EntryKind.Value)
+            {
+                _stream.Position = position;
+                var block = ReadBlock(name, EntryKind.Value, out bool _);
+                string typeName = block.ReadString(null);
+                var serializer = Serialization.ValueSerializers.Find(typeName)
+                    ?? throw new InvalidDataException($"No value serializer reads '{typeName}'.");
+                return serializer.Deserialize(block);
+            }
+            _stream.Position = position;
             var value = Read(name, EntryKind.Object, r => _objects.GetObject(r.ReadInt32()), true);
             return _wrapObject == null ? value : _wrapObject(value);
         }
         public object ReadObject() => ReadObject(null);
+        public T ReadObject<T>(Func<IDataPipeReader, T> readProperties)
+            => readProperties(ReadBlock(null, EntryKind.DataPipeObject, out bool _));
         public object ReadObjectOrNull(string name) => Has(name) ? ReadObject(name) : null;
         public IComponent ReadComponent(string name)
         {

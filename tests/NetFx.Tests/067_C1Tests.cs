@@ -622,5 +622,27 @@ namespace NetFx.Tests
 
             Assert.Same(value, editor.EditValue(context, new FlagHost(), value));
         }
+
+        // A thickness that a request carries as an object crosses the pipe by value through the client's value
+        // serializer (its invariant text), not as a handle to the sender's object, as it must between two processes.
+        [Fact]
+        public void A_thickness_in_a_request_crosses_the_pipe_by_value_through_its_serializer()
+        {
+            var connection = new InProcessConnection(new[] { typeof(UpdateSelectedBandsRequest).Assembly });
+            new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            object received = null;
+            connection.RegisterHandler<UpdateSelectedBandsRequest, UpdateSelectedBandsResponse>("Sizer/UpdateSelectedBands", r =>
+            {
+                received = r.Value;
+                return UpdateSelectedBandsResponse.Empty;
+            });
+            object sent = new C1.Framework.Thickness(1, 2, 3, 4);
+
+            connection.SendRequest<UpdateSelectedBandsRequest, UpdateSelectedBandsResponse>("Sizer/UpdateSelectedBands",
+                new UpdateSelectedBandsRequest(new Component(), "Padding", sent));
+
+            Assert.Equal(sent, received);
+            Assert.NotSame(sent, received);
+        }
 }
 }
