@@ -18,6 +18,8 @@ namespace Examples
     /// handler in this process) for the theme names through the protocol, shows them in its drop-down list, and the
     /// example, playing the property grid's drop-down host, picks one. Then the Gantt view's date-and-time editor,
     /// made from its type name, captions its picker with the server's strings and returns the day and time picked.
+    /// Last the flag editor lists a server enum's names (the value as the property grid hands it, an enum proxy) with
+    /// the set ones checked, and returns the flags checked.
     /// </summary>
     public static class DesignClient
     {
@@ -53,11 +55,24 @@ namespace Examples
                 => serviceType == typeof(IWindowsFormsEditorService) ? this : serviceType == typeof(DesignerSession) ? Session : (object)null;
         }
 
+        sealed class FlagHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                var list = (CheckedListBox)control;
+                Console.WriteLine("the flags listed: " + string.Join(" | ", list.Items.Cast<string>().Select((n, i) => list.GetItemChecked(i) ? "[x] " + n : "[ ] " + n)));
+                list.SetItemChecked(list.Items.IndexOf("Bottom"), true);
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
         sealed class Context : ITypeDescriptorContext
         {
             public IDesignerHost Host;
             public object Instance { get; set; }
-            public PropertyDescriptor PropertyDescriptor => null;
+            public PropertyDescriptor PropertyDescriptor { get; set; }
             public IContainer Container => Host.Container;
             public object GetService(Type serviceType) => serviceType == typeof(IDesignerHost) ? Host : null;
             public void OnComponentChanged() { }
@@ -90,6 +105,12 @@ namespace Examples
             var start = dateEditor.EditValue(new Context { Instance = new object() },
                 new DateHost { Session = new DesignerSession(new InProcessClient(connection)) }, null);
             Console.WriteLine("the Gantt date editor returns: " + ((DateTime)start).ToString("yyyy-MM-dd HH:mm"));
+
+            var flagEditor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(Type.GetType(
+                "C1.Win.Design.Client.Editors.Generic.FlagEditor, C1.Win.Design.Client", true), true);
+            var anchor = flagEditor.EditValue(new Context { PropertyDescriptor = TypeDescriptor.GetProperties(typeof(Control))["Anchor"] },
+                new FlagHost(), new EnumProxy(AnchorStyles.Top | AnchorStyles.Left));
+            Console.WriteLine("the flag editor returns: " + anchor);
         }
     }
 }
