@@ -215,6 +215,7 @@ namespace Microsoft.DotNet.DesignTools.Client.Proxies
         public static ObjectProxy ToObjectProxy(this object value)
             => value as ObjectProxy ?? (value == null ? null : InProcessClient.Current?.GetProxy(value));
         public static ComponentProxy ToComponentProxy(this object value) => value.ToObjectProxy() as ComponentProxy;
+        public static ControlProxy ToControlProxy(this object value) => value.ToObjectProxy() as ControlProxy;
         public static ObjectProxy ToProxy(this object value) => value.ToObjectProxy();
     }
 

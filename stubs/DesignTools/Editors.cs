@@ -20,6 +20,7 @@ namespace Microsoft.DotNet.DesignTools.Client.Editors
         /// <summary>The dialog of a collection editor.</summary>
         public interface ICollectionForm
         {
+            string Text { get; set; }
         }
 
         private IServiceProvider _provider;
@@ -112,12 +113,15 @@ namespace Microsoft.DotNet.DesignTools.Client.Editors
             okCancel.Controls.Add(okButton, 0, 0);
             okCancel.Controls.Add(cancelButton, 1, 0);
             var overArching = new TableLayoutPanel { Name = "overArchingTableLayoutPanel", Dock = DockStyle.Fill, ColumnCount = 3, RowCount = 5 };
+            // in this order: the OK/Cancel row is the seventh control, where the client's editors add their buttons
+            overArching.Controls.Add(new Label { Name = "membersLabel", Text = "&Members:", AutoSize = true }, 0, 0);
             overArching.Controls.Add(_listBox, 0, 1);
             overArching.Controls.Add(upButton, 1, 1);
             overArching.Controls.Add(downButton, 1, 2);
+            overArching.Controls.Add(new Label { Name = "propertiesLabel", Text = "&Properties:", AutoSize = true }, 2, 0);
             overArching.Controls.Add(_propertyBrowser, 2, 1);
-            overArching.Controls.Add(addRemove, 0, 3);
             overArching.Controls.Add(okCancel, 2, 4);
+            overArching.Controls.Add(addRemove, 0, 3);
             Controls.Add(overArching);
             AcceptButton = okButton;
             CancelButton = cancelButton;

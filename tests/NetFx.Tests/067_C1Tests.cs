@@ -19,6 +19,7 @@ using Microsoft.DotNet.DesignTools.Protocol;
 using Xunit;
 using RibbonEndpoints = C1.Win.Design.Protocol.Endpoints.Ribbon;
 using SuperTooltipEndpoints = C1.Win.Design.Protocol.Endpoints.SuperTooltip;
+using ExpressionEndpoints = C1.Win.Design.Protocol.Endpoints.ExpressionEditor;
 using RibbonNotifications = C1.Win.Design.Protocol.Notifications.Ribbon;
 
 namespace NetFx.Tests
@@ -643,6 +644,54 @@ namespace NetFx.Tests
 
             Assert.Equal(sent, received);
             Assert.NotSame(sent, received);
+        }
+
+        // Plays the dialog host for the categories editor: it records the dialog's caption and its button row, then
+        // clicks the reset button the editor added.
+        sealed class ResetHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string Caption;
+            public string[] Row;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                Caption = dialog.Text;
+                var reset = (Button)dialog.Controls.Find("btnResetCategories", true).Single();
+                var row = (TableLayoutPanel)reset.Parent;
+                Row = row.Controls.Cast<Control>().OrderBy(c => row.GetColumn(c)).Select(c => c.Text).ToArray();
+                reset.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(reset, new object[] { EventArgs.Empty });
+                return DialogResult.Cancel;
+            }
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The expression editor's categories collection editor captions its dialog and adds a reset button with the
+        // server's strings; the button has the server reset the panel's categories.
+        [Fact]
+        public void The_categories_editor_adds_the_server_reset_button_that_resets_the_panel_on_the_server()
+        {
+            var connection = new InProcessConnection(new[] { typeof(ExpressionEndpoints.ResetCategoriesRequest).Assembly });
+            connection.RegisterHandler<ExpressionEndpoints.GetExpressionItemCategoriesCollectionEditorStringsRequest, ExpressionEndpoints.GetExpressionItemCategoriesCollectionEditorStringsResponse>(
+                "ExpressionEditor/GetExpressionItemCategoriesCollectionEditorStrings", r =>
+                    new ExpressionEndpoints.GetExpressionItemCategoriesCollectionEditorStringsResponse("Reset categories", "Categories editor"));
+            object reset = null;
+            connection.RegisterHandler<ExpressionEndpoints.ResetCategoriesRequest, ExpressionEndpoints.ResetCategoriesResponse>(
+                "ExpressionEditor/ResetCategories", r => { reset = r.Instance; return ExpressionEndpoints.ResetCategoriesResponse.Empty; });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var panel = new Control();
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                typeof(ThemePropertyEditor).Assembly.GetType("C1.Win.Design.Client.Editors.ExpressionEditor.ExpressionItemCategoriesCollectionEditor"),
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic,
+                null, new object[] { typeof(List<string>) }, null);
+            var host = new ResetHost();
+
+            editor.EditValue(new Context { Instance = client.GetProxy(panel) }, host, new List<string> { "Math" });
+
+            Assert.Equal("Categories editor", host.Caption);
+            Assert.Equal(new[] { "Reset categories", "OK", "Cancel" }, host.Row);
+            Assert.Same(panel, reset);
         }
 }
 }
