@@ -693,5 +693,36 @@ namespace NetFx.Tests
             Assert.Equal(new[] { "Reset categories", "OK", "Cancel" }, host.Row);
             Assert.Same(panel, reset);
         }
+
+        // Plays the drop-down host for the image alignment editor: it records the cell checked, then clicks another.
+        sealed class AlignHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string Shown;
+            public bool Closed;
+            public void CloseDropDown() => Closed = true;
+            public void DropDownControl(Control control)
+            {
+                Shown = control.Controls.OfType<RadioButton>().Single(r => r.Checked).Name;
+                ((RadioButton)control.Controls.Find("BottomRight", true).Single()).Checked = true;
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The input panel's image alignment editor checks the cell of the server enum's value (an enum proxy) in its
+        // 3x3 grid, and a click on another cell closes the drop-down with that cell's value.
+        [Fact]
+        public void The_image_alignment_editor_checks_the_current_cell_and_returns_the_one_clicked()
+        {
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                typeof(ThemePropertyEditor).Assembly.GetType("C1.Win.Design.Client.Editors.InputPanel.ImageAlignmentEditor"), true);
+            var host = new AlignHost();
+
+            var value = editor.EditValue(new Context(), host, new EnumProxy((System.Drawing.ContentAlignment)4));
+
+            Assert.Equal("MiddleCenter", host.Shown);
+            Assert.True(host.Closed);
+            Assert.Equal(8, value);
+        }
 }
 }
