@@ -38,6 +38,7 @@ namespace Microsoft.DotNet.DesignTools.Client
         public InProcessClient(InProcessConnection connection, params Assembly[] clientAssemblies)
         {
             _connection = connection ?? throw new ArgumentNullException(nameof(connection));
+            Protocol.DataPipe.Serialization.ValueSerializers.Register(clientAssemblies);
             if (clientAssemblies.Length > 0)
                 using (var container = new System.Composition.Hosting.ContainerConfiguration().WithAssemblies(clientAssemblies).CreateContainer())
                     _aspectFactories.AddRange(container.GetExports<ProxyAspectFactory>());
@@ -214,6 +215,7 @@ namespace Microsoft.DotNet.DesignTools.Client.Proxies
         public static ObjectProxy ToObjectProxy(this object value)
             => value as ObjectProxy ?? (value == null ? null : InProcessClient.Current?.GetProxy(value));
         public static ComponentProxy ToComponentProxy(this object value) => value.ToObjectProxy() as ComponentProxy;
+        public static ControlProxy ToControlProxy(this object value) => value.ToObjectProxy() as ControlProxy;
         public static ObjectProxy ToProxy(this object value) => value.ToObjectProxy();
     }
 

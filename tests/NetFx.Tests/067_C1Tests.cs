@@ -18,6 +18,8 @@ using Microsoft.DotNet.DesignTools.Client.Proxies;
 using Microsoft.DotNet.DesignTools.Protocol;
 using Xunit;
 using RibbonEndpoints = C1.Win.Design.Protocol.Endpoints.Ribbon;
+using SuperTooltipEndpoints = C1.Win.Design.Protocol.Endpoints.SuperTooltip;
+using ExpressionEndpoints = C1.Win.Design.Protocol.Endpoints.ExpressionEditor;
 using RibbonNotifications = C1.Win.Design.Protocol.Notifications.Ribbon;
 
 namespace NetFx.Tests
@@ -542,5 +544,185 @@ namespace NetFx.Tests
             host.Escape = true;
             Assert.Equal("i", editor.EditValue(new Context { Instance = tier }, host, "i"));
         }
-    }
+    
+        // The super label's aspect copies the server label's images into a detached collection (a count, then one
+        // request an entry) and adds an image through the protocol, keeping the key the server stored it under.
+        [Fact]
+        public void The_super_label_aspect_reads_the_server_images_and_adds_one_under_the_server_key()
+        {
+            var connection = new InProcessConnection(new[] { typeof(SuperTooltipEndpoints.GetLabelImagesCountRequest).Assembly });
+            var label = new C1.Win.SuperTooltip.C1SuperLabelBase();
+            label.Images.Add("logo", new System.Drawing.Bitmap(4, 4));
+            connection.RegisterHandler<SuperTooltipEndpoints.GetLabelImagesCountRequest, SuperTooltipEndpoints.GetLabelImagesCountResponse>(
+                "SuperTooltip/GetLabelImagesCount", r => new SuperTooltipEndpoints.GetLabelImagesCountResponse(((C1.Win.SuperTooltip.C1SuperLabelBase)r.Instance).Images.Count));
+            connection.RegisterHandler<SuperTooltipEndpoints.GetLabelImageEntryRequest, SuperTooltipEndpoints.GetLabelImageEntryResponse>(
+                "SuperTooltip/GetLabelImageEntry", r =>
+                {
+                    var entry = ((C1.Win.SuperTooltip.C1SuperLabelBase)r.Instance).Images[r.Index];
+                    return new SuperTooltipEndpoints.GetLabelImageEntryResponse(entry.Key, entry.Image);
+                });
+            connection.RegisterHandler<SuperTooltipEndpoints.TryAddImageToLabelRequest, SuperTooltipEndpoints.TryAddImageToLabelResponse>(
+                "SuperTooltip/TryAddImageToLabel", r =>
+                {
+                    var images = ((C1.Win.SuperTooltip.C1SuperLabelBase)r.Instance).Images;
+                    var key = images.Contains(r.Key) ? r.Key + "1" : r.Key;
+                    var image = r.Image.ToImage();
+                    images.Add(key, image);
+                    return new SuperTooltipEndpoints.TryAddImageToLabelResponse(key, image);
+                });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var aspect = client.GetProxy(label).GetAspect<C1.Win.Design.Client.Proxies.C1SuperLabelAspect>();
+
+            var copy = aspect.GetImageCollection();
+            Assert.Equal("logo", copy.Cast<C1.Win.SuperTooltip.ImageEntry>().Single().Key);
+            Assert.Same(label.Images[0].Image, copy[0].Image);
+
+            // as the label editor does when an image is added (TryAddImage is internal to the client)
+            var added = (C1.Win.SuperTooltip.ImageEntry)aspect.GetType().GetMethod("TryAddImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(aspect, new object[] { new C1.Win.SuperTooltip.ImageEntry("logo", new System.Drawing.Bitmap(8, 8)) });
+            Assert.Equal("logo1", added.Key);
+            Assert.Equal(2, label.Images.Count);
+            Assert.Same(label.Images["logo1"].Image, added.Image);
+            Assert.Equal(8, added.Image.Width);
+        }
+
+        // Plays the drop-down host for the flag editor: it records the names listed with their checks, then checks
+        // one more name (the list's own check handler runs), or presses Escape.
+        sealed class FlagHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string[] Shown;
+            public string Check;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                var list = (CheckedListBox)control;
+                Shown = list.Items.Cast<string>().Select((n, i) => list.GetItemChecked(i) ? n + "+" : n).ToArray();
+                if (Check != null)
+                    list.SetItemChecked(list.Items.IndexOf(Check), true);
+                else
+                    list.GetType().GetMethod("OnKeyPress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(list, new object[] { new KeyPressEventArgs((char)27) });
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The flag editor lists the names of the server's enum (its value as an enum proxy) with the set ones
+        // checked, and turns the checked names back into the value through the property's converter; Escape keeps it.
+        [Fact]
+        public void The_flag_editor_checks_the_set_names_and_returns_the_checked_flags()
+        {
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                typeof(ThemePropertyEditor).Assembly.GetType("C1.Win.Design.Client.Editors.Generic.FlagEditor"), true);
+            var context = new Context { PropertyDescriptor = TypeDescriptor.GetProperties(typeof(Control))["Anchor"] };
+            var value = new EnumProxy(AnchorStyles.Top | AnchorStyles.Left);
+
+            var host = new FlagHost { Check = "Right" };
+            Assert.Equal(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right, editor.EditValue(context, host, value));
+            Assert.Equal(new[] { "Top+", "Bottom", "Left+", "Right" }, host.Shown);
+
+            Assert.Same(value, editor.EditValue(context, new FlagHost(), value));
+        }
+
+        // A thickness that a request carries as an object crosses the pipe by value through the client's value
+        // serializer (its invariant text), not as a handle to the sender's object, as it must between two processes.
+        [Fact]
+        public void A_thickness_in_a_request_crosses_the_pipe_by_value_through_its_serializer()
+        {
+            var connection = new InProcessConnection(new[] { typeof(UpdateSelectedBandsRequest).Assembly });
+            new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            object received = null;
+            connection.RegisterHandler<UpdateSelectedBandsRequest, UpdateSelectedBandsResponse>("Sizer/UpdateSelectedBands", r =>
+            {
+                received = r.Value;
+                return UpdateSelectedBandsResponse.Empty;
+            });
+            object sent = new C1.Framework.Thickness(1, 2, 3, 4);
+
+            connection.SendRequest<UpdateSelectedBandsRequest, UpdateSelectedBandsResponse>("Sizer/UpdateSelectedBands",
+                new UpdateSelectedBandsRequest(new Component(), "Padding", sent));
+
+            Assert.Equal(sent, received);
+            Assert.NotSame(sent, received);
+        }
+
+        // Plays the dialog host for the categories editor: it records the dialog's caption and its button row, then
+        // clicks the reset button the editor added.
+        sealed class ResetHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string Caption;
+            public string[] Row;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                Caption = dialog.Text;
+                var reset = (Button)dialog.Controls.Find("btnResetCategories", true).Single();
+                var row = (TableLayoutPanel)reset.Parent;
+                Row = row.Controls.Cast<Control>().OrderBy(c => row.GetColumn(c)).Select(c => c.Text).ToArray();
+                reset.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(reset, new object[] { EventArgs.Empty });
+                return DialogResult.Cancel;
+            }
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The expression editor's categories collection editor captions its dialog and adds a reset button with the
+        // server's strings; the button has the server reset the panel's categories.
+        [Fact]
+        public void The_categories_editor_adds_the_server_reset_button_that_resets_the_panel_on_the_server()
+        {
+            var connection = new InProcessConnection(new[] { typeof(ExpressionEndpoints.ResetCategoriesRequest).Assembly });
+            connection.RegisterHandler<ExpressionEndpoints.GetExpressionItemCategoriesCollectionEditorStringsRequest, ExpressionEndpoints.GetExpressionItemCategoriesCollectionEditorStringsResponse>(
+                "ExpressionEditor/GetExpressionItemCategoriesCollectionEditorStrings", r =>
+                    new ExpressionEndpoints.GetExpressionItemCategoriesCollectionEditorStringsResponse("Reset categories", "Categories editor"));
+            object reset = null;
+            connection.RegisterHandler<ExpressionEndpoints.ResetCategoriesRequest, ExpressionEndpoints.ResetCategoriesResponse>(
+                "ExpressionEditor/ResetCategories", r => { reset = r.Instance; return ExpressionEndpoints.ResetCategoriesResponse.Empty; });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var panel = new Control();
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                typeof(ThemePropertyEditor).Assembly.GetType("C1.Win.Design.Client.Editors.ExpressionEditor.ExpressionItemCategoriesCollectionEditor"),
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic,
+                null, new object[] { typeof(List<string>) }, null);
+            var host = new ResetHost();
+
+            editor.EditValue(new Context { Instance = client.GetProxy(panel) }, host, new List<string> { "Math" });
+
+            Assert.Equal("Categories editor", host.Caption);
+            Assert.Equal(new[] { "Reset categories", "OK", "Cancel" }, host.Row);
+            Assert.Same(panel, reset);
+        }
+
+        // Plays the drop-down host for the image alignment editor: it records the cell checked, then clicks another.
+        sealed class AlignHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string Shown;
+            public bool Closed;
+            public void CloseDropDown() => Closed = true;
+            public void DropDownControl(Control control)
+            {
+                Shown = control.Controls.OfType<RadioButton>().Single(r => r.Checked).Name;
+                ((RadioButton)control.Controls.Find("BottomRight", true).Single()).Checked = true;
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The input panel's image alignment editor checks the cell of the server enum's value (an enum proxy) in its
+        // 3x3 grid, and a click on another cell closes the drop-down with that cell's value.
+        [Fact]
+        public void The_image_alignment_editor_checks_the_current_cell_and_returns_the_one_clicked()
+        {
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                typeof(ThemePropertyEditor).Assembly.GetType("C1.Win.Design.Client.Editors.InputPanel.ImageAlignmentEditor"), true);
+            var host = new AlignHost();
+
+            var value = editor.EditValue(new Context(), host, new EnumProxy((System.Drawing.ContentAlignment)4));
+
+            Assert.Equal("MiddleCenter", host.Shown);
+            Assert.True(host.Closed);
+            Assert.Equal(8, value);
+        }
+}
 }
