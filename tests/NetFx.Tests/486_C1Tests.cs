@@ -1129,6 +1129,66 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ComboMiscFloatieFormsSetTheDropDownStyleAndAlignmentAndLeaveATextBoxsStyleAlone()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var group = ribbon.Tabs.Add("Home").Groups.Add("Font");
+                var combo = new RibbonComboBox { MaxLength = 40 };
+                var box = new RibbonTextBox();
+                group.Items.Add(combo);
+                group.Items.Add(box);
+                host.Container.Add(combo, "fontCombo");
+                host.Container.Add(box, "sizeBox");
+                var changed = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => changed.Add(((IComponent)e.Component).Site.Name + "." + e.Member.Name + "=" + e.NewValue);
+
+                // the ServiceHolder hub's form on the combo box: its values are read, then Editable and the alignment set
+                var form = (Form)Activator.CreateInstance(Ribbon.GetType("C1.Win.Ribbon.Design.ComboEditMiscFloatieForm"), All, null, new object[] { combo }, null);
+                try
+                {
+                    form.GetType().GetMethod("InitFloatieForm", All).Invoke(form, new[] { CreateHub(ribbon) });
+                    T Field<T>(string name) => (T)form.GetType().GetField(name, All).GetValue(form);
+                    Assert.True(Field<CheckBox>("chkEditable").Checked);
+                    Assert.Equal(40m, Field<NumericUpDown>("numMaxLength").Value);
+                    Assert.Equal(0, Field<ComboBox>("cbAlignment").SelectedIndex);
+                    Field<CheckBox>("chkEditable").Checked = false;
+                    Field<ComboBox>("cbAlignment").SelectedIndex = 1;
+                }
+                finally
+                {
+                    form.Dispose();
+                }
+                Assert.Equal(RibbonComboBoxStyle.DropDownList, combo.DropDownStyle);
+                Assert.Equal(HorizontalAlignment.Right, combo.TextAlign);
+
+                // the other hub's form on a text box: no drop-down style to edit, the other values are
+                var support = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, null });
+                var floatie = (Form)Activator.CreateInstance(Ribbon.GetType("ComboEditMiscFloatie"), All, null, new object[] { box }, null);
+                try
+                {
+                    floatie.GetType().GetMethod("AttachHost", All).Invoke(floatie, new[] { support });
+                    T Field<T>(string name) => (T)floatie.GetType().GetField(name, All).GetValue(floatie);
+                    Assert.Null(floatie.GetType().GetField("_dropDownStyleProperty", All).GetValue(floatie));
+                    Field<CheckBox>("_chkEditable").Checked = false;
+                    Field<NumericUpDown>("_numMaxLength").Value = 12;
+                }
+                finally
+                {
+                    floatie.Dispose();
+                }
+                Assert.Equal(12, box.MaxLength);
+                Assert.Equal(new[] { "fontCombo.DropDownStyle=DropDownList", "fontCombo.TextAlign=Right", "sizeBox.MaxLength=12" }, changed);
+            }
+        }
+
+        [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {
             using (var surface = new DesignSurface())

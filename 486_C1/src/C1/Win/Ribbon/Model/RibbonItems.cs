@@ -679,12 +679,10 @@ namespace C1.Win.Ribbon
 		[DefaultValue(32767)]
 		public int MaxLength { get; set; } = 32767;
 
-#if C1RIBBON
 		/// <summary>Gets or sets whether the text can be typed (DropDown) or only picked from the list (DropDownList).</summary>
 		[DefaultValue(RibbonComboBoxStyle.DropDown)]
 		public RibbonComboBoxStyle DropDownStyle { get; set; } = RibbonComboBoxStyle.DropDown;
 
-#endif
 		/// <summary>Gets or sets the label shown before the combo box.</summary>
 		[DefaultValue("")]
 		public string Label { get; set; } = "";
@@ -1290,4 +1288,12 @@ namespace C1.Win.Ribbon
 			get { return (RibbonGalleryItem)InnerList[index]; }
 		}
 	}
+#if !C1RIBBON
+	/// <summary>Whether a combo box's text can be typed (DropDown) or only picked from its list (DropDownList).</summary>
+	public enum RibbonComboBoxStyle
+	{
+		DropDown,
+		DropDownList
+	}
+#endif
 }
