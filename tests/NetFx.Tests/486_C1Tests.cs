@@ -1189,6 +1189,70 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ItemFloatiesOfTheOtherHubPutASeparatorOnTheQatAndBackAndAddAToggleButtonInOneTransaction()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var group = ribbon.Tabs.Add("Home").Groups.Add("Font");
+                var separator = new RibbonSeparator();
+                var toggles = new RibbonToggleGroup();
+                group.Items.Add(separator);
+                group.Items.Add(toggles);
+                host.Container.Add(separator, "separator1");
+                host.Container.Add(toggles, "toggleGroup1");
+                var support = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, null });
+
+                // the separator's floatie: its add and remove buttons follow the toolbar
+                var ownerType = Ribbon.GetType("RibbonSeparatorFloatie");
+                var owner = Activator.CreateInstance(ownerType, All, null, new object[] { separator }, null);
+                try
+                {
+                    ownerType.GetMethod("Attach", All).Invoke(owner, new[] { support });
+                    ToolStripButton Button(string name) => (ToolStripButton)ownerType.GetField(name, All).GetValue(owner);
+                    bool Shown(string name) => (bool)typeof(ToolStripItem).GetProperty("Available").GetValue(Button(name));
+                    Assert.True(Shown("addToQatButton"));
+                    Assert.False(Shown("removeFromQatButton"));
+                    ownerType.GetMethod("AddToQatClick", All).Invoke(owner, new object[] { null, EventArgs.Empty });
+                    Assert.Single(ribbon.Qat.Items.Cast<RibbonItem>());
+                    Assert.False(Shown("addToQatButton"));
+                    Assert.True(Shown("removeFromQatButton"));
+                    ownerType.GetMethod("RemoveFromQatClick", All).Invoke(owner, new object[] { null, EventArgs.Empty });
+                    Assert.Empty(ribbon.Qat.Items.Cast<RibbonItem>());
+                    Assert.True(Shown("addToQatButton"));
+                }
+                finally
+                {
+                    ((IDisposable)owner).Dispose();
+                }
+
+                // the toggle group's floatie: "Add Toggle Button" in one designer transaction
+                var events = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => { if (e.Component == toggles) events.Add("changed " + e.Member.Name); };
+                host.TransactionClosed += (s, e) => events.Add("transaction " + (e.TransactionCommitted ? "committed" : "cancelled"));
+                var groupType = Ribbon.GetType("ToggleGroupDesigner");
+                var groupOwner = Activator.CreateInstance(groupType, All, null, new object[] { toggles }, null);
+                try
+                {
+                    groupType.GetMethod("Attach", All).Invoke(groupOwner, new[] { support });
+                    var actions = (ToolStripDropDownButton)groupType.GetField("actionsButton", All).GetValue(groupOwner);
+                    actions.DropDown.Items.OfType<ToolStripMenuItem>().Last().PerformClick();
+                }
+                finally
+                {
+                    ((IDisposable)groupOwner).Dispose();
+                }
+                Assert.IsType<RibbonToggleButton>(Assert.Single(toggles.Items.Cast<RibbonItem>()));
+                Assert.Equal(new[] { "changed Items", "transaction committed" }, events);
+            }
+        }
+
+        [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {
             using (var surface = new DesignSurface())
