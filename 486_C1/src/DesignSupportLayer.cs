@@ -244,3 +244,15 @@ internal class FloatieTarget : FloatieFormBase
 			ResetProperty(setting);
 	}
 }
+
+/// <summary>
+/// The floatie form of the quick access toolbar's settings (new QatFloatieInfo(qat), shown by QatAddItemFloatie's
+/// misc button): the settings form of FloatieTarget on the toolbar (the written ribbon has no setting that shows
+/// the toolbar below the ribbon).
+/// </summary>
+internal class QatFloatieInfo : FloatieTarget
+{
+	public QatFloatieInfo(RibbonQat qat) : base(qat)
+	{
+	}
+}

@@ -1253,6 +1253,54 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void QatFloatieOfTheOtherHubAddsAComboBoxInOneTransactionAndItsSettingsFormDisablesTheQat()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var qat = ribbon.Qat;
+                var support = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, null });
+                var events = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => { if (e.Component == qat) events.Add("changed " + e.Member.Name + "=" + e.NewValue); };
+                host.TransactionClosed += (s, e) => events.Add("transaction " + (e.TransactionCommitted ? "committed" : "cancelled"));
+
+                var ownerType = Ribbon.GetType("QatAddItemFloatie");
+                var owner = Activator.CreateInstance(ownerType, All, null, new object[] { qat }, null);
+                try
+                {
+                    ownerType.GetMethod("Attach", All).Invoke(owner, new[] { support });
+                    ownerType.GetMethod("AddComboBox", All).Invoke(owner, new object[] { null, EventArgs.Empty });
+                }
+                finally
+                {
+                    ((IDisposable)owner).Dispose();
+                }
+                Assert.IsType<RibbonComboBox>(Assert.Single(qat.Items.Cast<RibbonItem>()));
+                Assert.Equal(new[] { "transaction committed" }, events);
+
+                // the toolbar's settings form (its misc button shows it)
+                var form = (Form)Activator.CreateInstance(Ribbon.GetType("QatFloatieInfo"), All, null, new object[] { qat }, null);
+                try
+                {
+                    form.GetType().GetMethod("AttachHost", All).Invoke(form, new[] { support });
+                    var enabled = ((CheckBox[])form.GetType().BaseType.GetField("_boxes", All).GetValue(form))[0];
+                    Assert.True(enabled.Checked);
+                    enabled.Checked = false;
+                }
+                finally
+                {
+                    form.Dispose();
+                }
+                Assert.False(qat.Enabled);
+            }
+        }
+
+        [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {
             using (var surface = new DesignSurface())
