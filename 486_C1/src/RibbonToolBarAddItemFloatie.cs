@@ -318,13 +318,13 @@ internal class RibbonToolBarAddItemFloatie : RibbonItemDesigner
 	{
 		// true is passed to the picker as shown, and the dialog works against the current designer
 		// host.
-		var fm = new C1.Win.Ribbon.Design.ControlHostForm(designer.DesignerHost, true);
+		var fm = new ControlHostPickerDialog(designer.DesignerHost, true);
 		RibbonItem i = null;
 		if (fm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 		{
 			// The chosen item type is built through its parameterless constructor. The cast
 			// assumes the picker only offers RibbonItem types.
-			i = (RibbonItem)fm.ConstructorInfo.Invoke(new object[0]);
+			i = (RibbonItem)fm.ItemConstructor.Invoke(new object[0]);
 		}
 		// The dialog is disposed whether it was accepted or cancelled.
 		fm.Dispose();

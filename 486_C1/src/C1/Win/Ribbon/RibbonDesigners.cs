@@ -306,14 +306,14 @@ namespace C1.Win.Ribbon
 			// The picker is shown modally. An item is built only when the user confirms with OK,
 			// and the dialog is always disposed before the transaction opens. Cancel or any other
 			// result adds nothing.
-			C1.Win.Ribbon.Design.ControlHostForm dialog = new C1.Win.Ribbon.Design.ControlHostForm(this.designer.DesignerHost, true);
+			ControlHostPickerDialog dialog = new ControlHostPickerDialog(this.designer.DesignerHost, true);
 			RibbonItem item = null;
 			if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 			{
 				// ItemConstructor is invoked with an empty argument array, so the type the picker
 				// selects must have a public parameterless constructor that yields a RibbonItem.
 				// Otherwise the cast or the invoke throws.
-				item = (RibbonItem) dialog.ConstructorInfo.Invoke(new object[0]);
+				item = (RibbonItem) dialog.ItemConstructor.Invoke(new object[0]);
 			}
 			dialog.Dispose();
 			if (item != null)
