@@ -212,6 +212,16 @@ namespace Examples
                     form.GetType().GetMethod("txtItem_KeyPress", any).Invoke(form, new object[] { text, new KeyPressEventArgs('\r') });
                 }
                 Console.WriteLine("text floatie form: the button is now \"" + added.Text + "\"");
+                // the misc floatie form of a combo box: not editable makes it a drop-down list
+                var combo = new RibbonComboBox();
+                hubRibbon.TopToolBar.Items.Add(combo);
+                host.Container.Add(combo, "fontCombo");
+                using (var form = (Form)Activator.CreateInstance(assembly.GetType("C1.Win.Ribbon.Design.ComboEditMiscFloatieForm"), any, null, new object[] { combo }, null))
+                {
+                    form.GetType().GetMethod("InitFloatieForm", any).Invoke(form, new[] { hub });
+                    ((CheckBox)form.GetType().GetField("chkEditable", any).GetValue(form)).Checked = false;
+                }
+                Console.WriteLine("combo misc floatie form: the combo box is now " + combo.DropDownStyle);
             }
         }
 
