@@ -430,7 +430,7 @@ internal class ElementsTreeForm : FloatieFormBase
 
             // Switch to certain tab
 			if ((tab != null) && tab.IsVisible)
-				_ribbon.Desktop.SetActiveTab(tab, _ribbon.Desktop.ActiveDesktopSurface);
+				_ribbon.SelectedTab = (RibbonTab)tab.RibbonItem;
 		}
 
         // Redraw if necessary

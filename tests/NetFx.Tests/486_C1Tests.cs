@@ -1237,6 +1237,52 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ElementsTreeListsTheTabsAndItemsAndHidesAnUncheckedItemThroughItsProperty()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                ribbon.Tabs.Add("Home").Groups.Add("Clipboard").Items.Add(new RibbonButton("Paste"));
+                var zoom = new RibbonButton("Zoom");
+                ribbon.Tabs.Add("View").Groups.Add("Zoom").Items.Add(zoom);
+                host.Container.Add(zoom, "zoomButton");
+                var changed = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => { if (e.Component == zoom) changed.Add(e.Member.Name + "=" + e.NewValue); };
+                var support = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, null });
+
+                var form = (Form)Activator.CreateInstance(Ribbon.GetType("ElementsTreeForm"), All, null, new object[] { ribbon }, null);
+                try
+                {
+                    form.GetType().GetMethod("AttachHost", All).Invoke(form, new[] { support });
+                    var tree = (TreeView)form.GetType().GetField("elementsTree", All).GetValue(form);
+                    TreeNode Find(TreeNodeCollection nodes, object tag)
+                    {
+                        foreach (TreeNode n in nodes)
+                            if (n.Tag == tag || Find(n.Nodes, tag) != null)
+                                return n.Tag == tag ? n : Find(n.Nodes, tag);
+                        return null;
+                    }
+                    var node = Find(tree.Nodes, zoom);
+                    Assert.NotNull(Find(tree.Nodes, ribbon.Tabs[0]));
+                    Assert.True(node.Checked);
+                    node.Checked = false;
+                    form.GetType().GetMethod("ProcessCheck", All).Invoke(form, new object[] { node });
+                }
+                finally
+                {
+                    form.Dispose();
+                }
+                Assert.False(zoom.Visible);
+                Assert.Equal(new[] { "Visible=False" }, changed);
+            }
+        }
+
+        [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {
             using (var surface = new DesignSurface())

@@ -320,8 +320,33 @@ namespace C1.Win.Ribbon
 			}
 		}
 
+		extension(XRibbonGroup group)
+		{
+			/// <summary>The element of the tab the group stands on, or null.</summary>
+			internal XRibbonTab ParentTab
+			{
+				get
+				{
+					RibbonTab tab = ((RibbonGroup)group.Item).Tab;
+					return tab == null ? null : tab.XRibbonTab;
+				}
+			}
+		}
+
 		extension(XRibbonElement element)
 		{
+			/// <summary>The element of the tab whose group holds the element's item, or null.</summary>
+			internal XRibbonTab Tab
+			{
+				get
+				{
+					IRibbonItem item = element.RibbonItem;
+					while (item is RibbonItem && !(item is RibbonGroup))
+						item = ((RibbonItem)item).Owner;
+					return item is RibbonGroup ? ((RibbonGroup)item).XRibbonGroup.ParentTab : null;
+				}
+			}
+
 			/// <summary>The tab the element stands on, or null.</summary>
 			internal XRibbonTab XRibbonTab
 			{
