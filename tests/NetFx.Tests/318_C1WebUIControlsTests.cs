@@ -417,5 +417,25 @@ namespace NetFx.Tests
             Assert.Equal("Open", ((C1MenuItem)file.Items[0]).Text);
             Assert.Equal("open.aspx", ((C1MenuItem)file.Items[0]).NavigateUrl);
         }
-    }
+    
+        [Fact]
+        public void NavPanelPutsItsPanesContentsInOneContainerAndTheirButtonsInItsOutlookMenu()
+        {
+            var nav = new C1.Web.UI.Controls.C1NavPanel.C1NavPanel { ID = "nav" };
+            nav.Panes.Add(new C1.Web.UI.Controls.C1NavPanel.C1NavPanelPane(nav) { ID = "mail", ButtonName = "Mail" });
+            nav.Panes.Add(new C1.Web.UI.Controls.C1NavPanel.C1NavPanelPane(nav) { ID = "notes", ButtonName = "Notes", Removed = true });
+            string html = Render(nav);
+            // the content container, the resizer, the panes, then the outlook menu
+            int container = html.IndexOf("<div class=\"C1NavPanelContentContainer");
+            Assert.True(container > 0 && container < html.IndexOf("C1NavPanelResizer") && html.IndexOf("C1NavPanelResizer") < html.IndexOf("id=\"nav_mail\"")
+                && html.IndexOf("id=\"nav_notes\"") < html.IndexOf("C1FlowRight C1List"));
+            // one button a pane (the expanded one checked, the removed one hidden), then the settings button
+            Assert.Contains("<li class=\"C1ListItem C1FirstItem C1MenuItem\"><a class=\"C1Link C1Checked\"", html);
+            Assert.Contains("<li class=\"C1ListItem C1MenuItem\" style=\"display:none;\"><a class=\"C1Link\"", html);
+            Assert.Contains("C1SettingsButton", html);
+            // the settings' add-or-remove list checks the panes shown
+            Assert.Contains("<a class=\"C1Link C1Checked\" href=\"javascript:void(0);\"><span class=\"C1TextNode\">Mail</span>", html);
+            Assert.Contains("<a class=\"C1Link\" href=\"javascript:void(0);\"><span class=\"C1TextNode\">Notes</span>", html);
+        }
+}
 }

@@ -40,6 +40,14 @@ namespace C1.Web.UI.Controls.C1Menu
 			_jsonSerializableImpl = new JsonSerializableHelper(this, this);
 		}
 
+		// a menu that another control of this assembly builds (the nav panel's outlook menu), validated with its key
+		internal C1Menu(string key)
+		{
+			LicenseInfo info = ProviderInfo.Validate(typeof(C1Menu), this, System.Reflection.Assembly.GetCallingAssembly(), key);
+			_productLicensed = info.IsValid || info.IsLocalHost;
+			_jsonSerializableImpl = new JsonSerializableHelper(this, this);
+		}
+
 		/// <summary>The menu's items.</summary>
 		[PersistenceMode(PersistenceMode.InnerDefaultProperty)]
 		[C1Description("C1Menu.Items")]
@@ -277,10 +285,36 @@ namespace C1.Web.UI.Controls.C1Menu
 			return DataBinder.GetPropertyValue(dataItem, name);
 		}
 
+		/// <summary>Whether the client keeps the menu's submenus inside the window.</summary>
+		[DefaultValue(false)]
+		[C1Description("C1Menu.WindowCollisionDetection")]
+		[Json(true)]
+		public bool WindowCollisionDetection
+		{
+			get { object o = ViewState["WindowCollisionDetection"]; return o != null && (bool)o; }
+			set { ViewState["WindowCollisionDetection"] = value; }
+		}
+
+		/// <summary>Whether the top group's items flow from left to right.</summary>
+		[DefaultValue(false)]
+		[Browsable(false)]
+		public bool FlowRight
+		{
+			get { object o = ViewState["FlowRight"]; return o != null && (bool)o; }
+			set { ViewState["FlowRight"] = value; }
+		}
+
 		protected override void CreateChildControls()
+		{
+			CreateChildControlsFromItems(false);
+		}
+
+		/// <summary>Puts the menu's items in its top group panel.</summary>
+		protected virtual void CreateChildControlsFromItems(bool dataBinding)
 		{
 			Controls.Clear();
 			C1MenuGroupPanel group = new C1MenuGroupPanel(this);
+			group.FlowRight = FlowRight;
 			foreach (C1MenuItemBase item in Items)
 			{
 				group.FlowPanel.Controls.Add(item);
@@ -312,13 +346,19 @@ namespace C1.Web.UI.Controls.C1Menu
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, (css + " " + CssClass).Trim());
 			writer.RenderBeginTag(HtmlTextWriterTag.Div);
 			RenderChildren(writer);
-			ThemeHelper.RenderDesignTimeVisualStyle(writer);
+			RenderDesignTimeVisualStyle(writer);
 			writer.RenderEndTag();
 			if (!IsDesignMode)
 			{
 				_jsonSerializableImpl.RenderJsonDataField(writer);
 				CurrentScriptManager.RegisterScriptDescriptors(this);
 			}
+		}
+
+		/// <summary>Writes the visual style's links for the designer.</summary>
+		protected virtual void RenderDesignTimeVisualStyle(HtmlTextWriter writer)
+		{
+			ThemeHelper.RenderDesignTimeVisualStyle(writer);
 		}
 
 		protected override List<ScriptDescriptor> GetScriptDescriptors()

@@ -222,6 +222,24 @@ namespace C1.Web.UI.Controls.C1Menu
 			return css;
 		}
 
+		/// <summary>A value the item carries to the client (the nav panel's buttons carry their pane's id).</summary>
+		[DefaultValue("")]
+		[Json(true)]
+		public string Value
+		{
+			get { object o = ViewState["Value"]; return o == null ? "" : (string)o; }
+			set { ViewState["Value"] = value; }
+		}
+
+		/// <summary>Whether the item is shown; a hidden item stays in the list, so indexes stay aligned.</summary>
+		[DefaultValue(true)]
+		[Json(true)]
+		public bool DisplayVisible
+		{
+			get { object o = ViewState["DisplayVisible"]; return o == null || (bool)o; }
+			set { ViewState["DisplayVisible"] = value; }
+		}
+
 		/// <summary>Renders the item's own contents (nothing for an item group).</summary>
 		protected virtual void RenderItemContents(HtmlTextWriter writer)
 		{
@@ -253,6 +271,10 @@ namespace C1.Web.UI.Controls.C1Menu
 			if (!Height.IsEmpty)
 			{
 				writer.AddStyleAttribute(HtmlTextWriterStyle.Height, Height.ToString());
+			}
+			if (!DisplayVisible)
+			{
+				writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
 			}
 			writer.RenderBeginTag(HtmlTextWriterTag.Li);
 			RenderItemContents(writer);

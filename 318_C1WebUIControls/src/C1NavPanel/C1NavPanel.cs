@@ -13,7 +13,7 @@ using System.Web.UI.Design;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using C1.Web.UI;
-using C1.Web.UI.Design;
+
 using C1.Web.UI.Localization;
 using System.Windows.Forms.Design;
 using System.ComponentModel.Design.Serialization;
