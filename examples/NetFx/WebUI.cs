@@ -16,8 +16,8 @@ namespace Examples
     /// <summary>
     /// 318_C1WebUIControls (C1.Web.UI.Controls.3, the web UI controls over the framework of 570_C1WebUI): binds a grid
     /// view to a DataTable, pages it to its second page and renders it on a page with a ScriptManager; renders a menu
-    /// with a submenu, a toolbar with a button, a separator and a checked check button, an upload control and a
-    /// ScrollPanel around a content panel to an HtmlTextWriter, as a page would, and prints their markup and the JSON
+    /// with a submenu, a toolbar with a button, a separator and a checked check button, an upload control, a nav
+    /// panel of two panes and a ScrollPanel around a content panel to an HtmlTextWriter, as a page would, and prints their markup and the JSON
     /// of the panel's client properties. Without a request they render as on the design surface.
     /// </summary>
     public static class WebUI
@@ -67,6 +67,11 @@ namespace Examples
             menu.Items.Add(file);
             menu.Items.Add(new C1MenuItem("Help") { NavigateUrl = "help.htm" });
             Print(menu);
+            // the nav panel: its panes' contents in one container, a button a pane in its outlook menu
+            var nav = new C1.Web.UI.Controls.C1NavPanel.C1NavPanel { ID = "nav" };
+            nav.Panes.Add(new C1.Web.UI.Controls.C1NavPanel.C1NavPanelPane(nav) { ID = "mail", ButtonName = "Mail" });
+            nav.Panes.Add(new C1.Web.UI.Controls.C1NavPanel.C1NavPanelPane(nav) { ID = "notes", ButtonName = "Notes" });
+            Print(nav);
             var bar = new C1ToolBar { ID = "bar" };
             bar.Items.Add(new C1ToolBarButton { Text = "Open" });
             bar.Items.Add(new C1ToolBarSeparator());
