@@ -1,7 +1,7 @@
 // Written from its callers (the multipage, tooltip and tab control editor forms of this folder): the item editor
 // dialog's base, a tree of the control's items, a property grid for the selected item, a preview page, and the
-// commands (add, insert, delete, rename, move, copy and paste, load and save XML) that each derived form enables in
-// SyncUI and carries out in its CreateNodeInfo, Insert, Delete, Copy and Paste overrides.
+// commands (add, insert, delete, rename, move, load and save XML) that each derived form enables in SyncUI and
+// carries out in its CreateNodeInfo, Insert and Delete overrides.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -31,7 +31,7 @@ namespace C1.Web.UI.Design
         private ImageList _imageList;
         private ToolStrip _toolStrip;
         private ToolStripButton _addButton, _insertButton, _deleteButton, _renameButton,
-            _moveUpButton, _moveDownButton, _copyButton, _pasteButton, _loadXmlButton, _saveXmlButton;
+            _moveUpButton, _moveDownButton, _loadXmlButton, _saveXmlButton;
         private Button _okButton, _cancelButton;
 
         private bool _allowAdd, _allowInsert, _allowDelete, _allowRename, _allowMoveUp, _allowMoveDown, _allowSaveXML;
@@ -60,12 +60,10 @@ namespace C1.Web.UI.Design
             _renameButton = NewButton("Rename", Properties.Resources.RenameIco, delegate { RenameSelected(); });
             _moveUpButton = NewButton("MoveUp", Properties.Resources.ArrowUpIco, delegate { MoveSelected(-1); });
             _moveDownButton = NewButton("MoveDown", Properties.Resources.ArrowDownIco, delegate { MoveSelected(1); });
-            _copyButton = NewButton("Copy", null, delegate { CopySelected(); });
-            _pasteButton = NewButton("Paste", null, delegate { PasteToSelected(); });
             _loadXmlButton = NewButton("LoadXML", Properties.Resources.XmlLoadIco, delegate { LoadXml(); });
             _saveXmlButton = NewButton("SaveXML", Properties.Resources.XmlSaveIco, delegate { SaveXml(); });
             _toolStrip = new ToolStrip(new ToolStripItem[] { _addButton, _insertButton, _deleteButton, _renameButton,
-                _moveUpButton, _moveDownButton, new ToolStripSeparator(), _copyButton, _pasteButton, new ToolStripSeparator(), _loadXmlButton, _saveXmlButton });
+                _moveUpButton, _moveDownButton, new ToolStripSeparator(), _loadXmlButton, _saveXmlButton });
             _toolStrip.Name = "toolStrip";
 
             _treeView = new TreeView();
@@ -173,12 +171,10 @@ namespace C1.Web.UI.Design
         protected bool AllowMoveUp { get { return _allowMoveUp; } set { _allowMoveUp = value; } }
         protected bool AllowMoveDown { get { return _allowMoveDown; } set { _allowMoveDown = value; } }
         protected bool AllowSaveXML { get { return _allowSaveXML; } set { _allowSaveXML = value; } }
-        // Set by the derived forms; this editor has no change-type or outdent commands.
+        // Set by the derived forms; this editor has no change-type, clipboard or outdent commands.
         protected bool AllowChangeType { get; set; }
         protected bool AllowCopy { get; set; }
         protected bool AllowPaste { get; set; }
-        /// <summary>Whether a derived form's Copy has put an item on its clipboard, so Paste can take it.</summary>
-        protected bool ClipboardData { get; set; }
         protected bool AllowCut { get; set; }
         protected bool AllowMoveLeft { get; set; }
         protected bool AllowMoveRight { get; set; }
@@ -210,16 +206,6 @@ namespace C1.Web.UI.Design
         {
         }
 
-        /// <summary>Keeps a copy of the item (of the given type) for a later Paste.</summary>
-        protected virtual void Copy(object item, C1ItemInfo itemInfo)
-        {
-        }
-
-        /// <summary>Adds the copied item at the destination node and its tree node.</summary>
-        protected virtual void Paste(TreeNode destinationNode)
-        {
-        }
-
         protected virtual void SaveToXML(string fileName)
         {
         }
@@ -245,8 +231,6 @@ namespace C1.Web.UI.Design
             _renameButton.Enabled = _allowRename;
             _moveUpButton.Enabled = _allowMoveUp;
             _moveDownButton.Enabled = _allowMoveDown;
-            _copyButton.Enabled = AllowCopy;
-            _pasteButton.Enabled = AllowPaste && ClipboardData;
             _saveXmlButton.Enabled = _allowSaveXML;
             _loadXmlButton.Enabled = _allowSaveXML;
         }
@@ -264,7 +248,7 @@ namespace C1.Web.UI.Design
         }
 
         /// <summary>Returns defaultText followed by the first number from 1 on that no node of the list shows.</summary>
-        protected virtual string GetNextItemTextId(string defaultText, TreeNodeCollection nodesList)
+        protected string GetNextItemTextId(string defaultText, TreeNodeCollection nodesList)
         {
             for (int i = 1; ; i++)
             {
@@ -288,10 +272,8 @@ namespace C1.Web.UI.Design
             SetNodeAttributes(node, nodeInfo.NodeText, nodeInfo);
         }
 
-        // the forms pass their node info typed as object
-        protected void SetNodeAttributes(TreeNode node, string nodeText, object tag)
+        protected void SetNodeAttributes(TreeNode node, string nodeText, C1NodeInfo nodeInfo)
         {
-            C1NodeInfo nodeInfo = (C1NodeInfo)tag;
             node.Text = nodeText;
             node.Tag = nodeInfo;
             int index = nodeInfo.ItemInfo == null ? -1 : _itemsInfo.IndexOf(nodeInfo.ItemInfo);
@@ -367,24 +349,6 @@ namespace C1.Web.UI.Design
             TreeNode parent = selected.Parent;
             selected.Remove();
             _treeView.SelectedNode = parent;
-            SyncSelection();
-        }
-
-        private void CopySelected()
-        {
-            TreeNode selected = _treeView.SelectedNode;
-            if (selected == null || !AllowCopy)
-                return;
-            Copy(((C1NodeInfo)selected.Tag).Element, InfoOf(selected));
-            SyncSelection();
-        }
-
-        private void PasteToSelected()
-        {
-            TreeNode selected = _treeView.SelectedNode;
-            if (selected == null || !AllowPaste || !ClipboardData)
-                return;
-            Paste(selected);
             SyncSelection();
         }
 
