@@ -185,8 +185,8 @@ namespace C1.Win.DorviRo.Designer
 			// The localized captions are loaded once into statics shared by every instance.
 			if (_no == null)
 			{
-				_no = C1.Util.Localization.C1Localizer.GetString("No line");
-				_line = C1.Util.Localization.C1Localizer.GetString("Line");
+				_no = C1.Util.Localization.LocalizationManager.GetString("No line");
+				_line = C1.Util.Localization.LocalizationManager.GetString("Line");
 			}
 
 			this.AddItems(Enum.GetValues(typeof(LinePatternEnum)));
@@ -280,8 +280,8 @@ namespace C1.Win.DorviRo.Designer
 		{
 			if (_no == null)
 			{
-				_no = C1.Util.Localization.C1Localizer.GetString("No symbol");
-				_symbol = C1.Util.Localization.C1Localizer.GetString("Symbol");
+				_no = C1.Util.Localization.LocalizationManager.GetString("No symbol");
+				_symbol = C1.Util.Localization.LocalizationManager.GetString("Symbol");
 			}
 
 			this.AddItems(Enum.GetValues(typeof(SymbolShapeEnum)));
