@@ -41,11 +41,18 @@ namespace NetFx.Tests
         static string Names(IEnumerable items) => string.Join(",", items.Cast<Person>().Select(p => p.Name));
 
         // the data collection filters asynchronously: waits until the items show the expected names, 5 s at most
+        // (a read while the background filter rebuilds the view may see it half done, and is taken again)
         static async Task<string> Settled(PriteVel filter, string expected)
         {
-            for (int i = 0; i < 100 && Names(filter.FilteredItems) != expected; i++)
+            for (int i = 0; i < 100 && TryNames(filter) != expected; i++)
                 await Task.Delay(50);
             return Names(filter.FilteredItems);
+        }
+
+        static string TryNames(PriteVel filter)
+        {
+            try { return Names(filter.FilteredItems); }
+            catch (ArgumentOutOfRangeException) { return null; }
         }
 
         [Fact]
