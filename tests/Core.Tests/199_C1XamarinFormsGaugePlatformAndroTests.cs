@@ -59,7 +59,8 @@ namespace Core.Tests
 
             gauge.Value = 60;
             Assert.True(native.Pointer.Max < 60);
-            await Task.Delay(600);
+            for (int i = 0; i < 100 && native.Pointer.Max != 60; i++)
+                await Task.Delay(50);
             Assert.Equal(60, native.Pointer.Max);
         }
     }

@@ -100,13 +100,20 @@ namespace Core.Tests
             var population = new CGPoint(270, 10);
 
             tap.Fire(UIGestureRecognizerState.Ended, population);
-            await Task.Delay(50);
+            await SortedAs(grid, "Porto");
             Assert.Equal(new[] { "Porto", "Lyon", "Lisbon", "Paris" }, Names(grid));
 
             Drawn(grid);
             tap.Fire(UIGestureRecognizerState.Ended, population);
-            await Task.Delay(50);
+            await SortedAs(grid, "Paris");
             Assert.Equal(new[] { "Paris", "Lisbon", "Lyon", "Porto" }, Names(grid));
+        }
+
+        // the header tap sorts asynchronously: waits (up to five seconds) until the expected name comes first
+        static async Task SortedAs(FlexGrid grid, string first)
+        {
+            for (int i = 0; i < 100 && Names(grid).FirstOrDefault() != first; i++)
+                await Task.Delay(50);
         }
 
         static string[] Drawn(FlexGrid grid)

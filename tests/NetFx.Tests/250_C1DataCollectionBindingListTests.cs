@@ -34,9 +34,16 @@ namespace NetFx.Tests
         // the list's operations end asynchronously: waits until it shows the expected names, 5 s at most
         static async Task<string> Settled(IEnumerable list, string expected)
         {
-            for (int i = 0; i < 100 && Names(list) != expected; i++)
+            for (int i = 0; i < 100 && TryNames(list) != expected; i++)
                 await Task.Delay(50);
             return Names(list);
+        }
+
+        // a read while the background operation rebuilds the view may see it half done, and is taken again
+        static string TryNames(IEnumerable list)
+        {
+            try { return Names(list); }
+            catch (ArgumentOutOfRangeException) { return null; }
         }
 
         [Fact]
