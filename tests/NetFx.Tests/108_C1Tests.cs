@@ -117,3 +117,92 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    using System.Drawing;
+    using C1.Win.TalleRen;
+    using C1.Win.TalleRen.Util;
+    using C1.Win.TalleRen.Util.Styles;
+
+    // the report's style engine: a field's alignment becomes its style, which measures and draws its cell
+    public class ReportStyleTests
+    {
+        // the columns and rows of the bitmap where ink other than white was drawn
+        private static Rectangle Ink(Bitmap bmp, Rectangle within)
+        {
+            int x0 = int.MaxValue, y0 = int.MaxValue, x1 = -1, y1 = -1;
+            for (int y = within.Top; y < within.Bottom; y++)
+                for (int x = within.Left; x < within.Right; x++)
+                    if (bmp.GetPixel(x, y).ToArgb() != Color.White.ToArgb())
+                    {
+                        x0 = Math.Min(x0, x); y0 = Math.Min(y0, y); x1 = Math.Max(x1, x); y1 = Math.Max(y1, y);
+                    }
+            return x1 < 0 ? Rectangle.Empty : Rectangle.FromLTRB(x0, y0, x1 + 1, y1 + 1);
+        }
+
+        private static Style FieldStyle(StyleContext ctx, FieldAlignEnum align)
+        {
+            Style s = ctx.CreateStyle("f" + (int)align, ctx.GetDefaultStyle());
+            s.SetProperty("Font", new Font(FontFamily.GenericSansSerif, 10f));
+            s.SetProperty("BackColor", Brushes.White);
+            s.SetProperty("ForeColor", Brushes.Black);
+            s.SetProperty("AlignHorz", ReportTextHelper.ToHorizontalAlign(align));
+            s.SetProperty("AlignVert", ReportTextHelper.ToVerticalAlign(align));
+            return s;
+        }
+
+        [Fact]
+        public void AFieldsAlignmentPlacesItsTextInTheCell()
+        {
+            var ctx = new StyleContext(StringFormat.GenericTypographic);
+            var cell = new Rectangle(0, 0, 300, 60);
+            Rectangle Draw(FieldAlignEnum align)
+            {
+                using (var bmp = new Bitmap(cell.Width, cell.Height))
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    FieldStyle(ctx, align).Draw(g, cell, "Chai");
+                    return Ink(bmp, cell);
+                }
+            }
+            Rectangle leftTop = Draw(FieldAlignEnum.LeftTop);
+            Rectangle center = Draw(FieldAlignEnum.CenterMiddle);
+            Rectangle rightBottom = Draw(FieldAlignEnum.RightBottom);
+            Assert.False(leftTop.IsEmpty);
+            Assert.True(leftTop.Left < 20 && leftTop.Top < 20, leftTop.ToString());
+            Assert.True(Math.Abs((center.Left + center.Right) / 2 - 150) < 15 && Math.Abs((center.Top + center.Bottom) / 2 - 30) < 10, center.ToString());
+            Assert.True(rightBottom.Right > 280 && rightBottom.Bottom > 45, rightBottom.ToString());
+        }
+
+        [Fact]
+        public void WrappedTextNeedsMoreHeightAndABorderFramesTheCell()
+        {
+            var ctx = new StyleContext(StringFormat.GenericTypographic);
+            Style s = FieldStyle(ctx, FieldAlignEnum.LeftTop);
+            using (var bmp = new Bitmap(200, 200))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                int one = s.MeasureHeight(g, 200, "Chai", null);
+                int many = s.MeasureHeight(g, 200, string.Join(" ", Enumerable.Repeat("Chang Aniseed Syrup", 8)), null);
+                Assert.True(one > 0);
+                Assert.True(many > 3 * one, one + " / " + many);
+                // a field rotated up measures its text's width as its height
+                s.SetProperty("Direction", ReportTextHelper.ToTextDirection(TextDirectionEnum.Up));
+                Assert.True(s.MeasureHeight(g, 200, "Chang Aniseed Syrup", null) > 2 * one);
+                s.SetProperty("Direction", ShadowKind.Normal);
+
+                // a two-pixel red border around the cell, text inside it
+                s.SetProperty("Border", new CellBorder(Color.Red, 2));
+                g.Clear(Color.White);
+                s.Draw(g, new Rectangle(10, 10, 100, 40), "Chai");
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(10, 30).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(109, 30).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(60, 49).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(8, 30).ToArgb());
+                Assert.False(Ink(bmp, new Rectangle(12, 12, 96, 36)).IsEmpty);
+            }
+        }
+    }
+}

@@ -51,7 +51,7 @@ namespace C1.Win.TalleRen
 		internal GrowShrinkModeEnum GrowShrinkModeValue;
 		internal bool IgnoreScriptErrorsValue;
 		internal bool ExposeScriptObjectsValue;
-		internal ScriptEngine ScriptRunner;
+		internal ReportScript ScriptRunner;
 		internal TalleRen ParentReportValue;
 		internal ArrayList SortedFieldList;
 		internal bool CancelRequested;
@@ -166,7 +166,7 @@ namespace C1.Win.TalleRen
 			DefaultStyles = new StyleContext(Drawing.StringFormat.GenericTypographic);
 			DataSourceValue = new DataSource(this);
 			LayoutValue = new Layout(this);
-			ScriptRunner = new ScriptEngine(this);
+			ScriptRunner = new ReportScript(this);
 			DocumentValue = new ReportPrintDocument(this);
 			ReportInfoValue = new ReportInfo();
 			LayoutValue.Pages.Attach(DocumentValue);

@@ -114,28 +114,28 @@ namespace C1.Win.TalleRen.Util
             switch (pictureAlign)
             {
                 case PictureAlignEnum.LeftTop:
-                    return Util.Styles.ImageAlign.LeftTop;
+                    return Util.Styles.ImageAlign.TopLeft;
                 case PictureAlignEnum.CenterTop:
-                    return Util.Styles.ImageAlign.CenterTop;
+                    return Util.Styles.ImageAlign.TopCenter;
                 case PictureAlignEnum.RightTop:
-                    return Util.Styles.ImageAlign.RightTop;
+                    return Util.Styles.ImageAlign.TopRight;
                 case PictureAlignEnum.LeftBottom:
-                    return Util.Styles.ImageAlign.LeftBottom;
+                    return Util.Styles.ImageAlign.BottomLeft;
                 case PictureAlignEnum.CenterBottom:
-                    return Util.Styles.ImageAlign.CenterBottom;
+                    return Util.Styles.ImageAlign.BottomCenter;
                 case PictureAlignEnum.RightBottom:
-                    return Util.Styles.ImageAlign.RightBottom;
+                    return Util.Styles.ImageAlign.BottomRight;
                 case PictureAlignEnum.LeftMiddle:
-                    return Util.Styles.ImageAlign.LeftMiddle;
+                    return Util.Styles.ImageAlign.MiddleLeft;
                 case PictureAlignEnum.CenterMiddle:
-                    return Util.Styles.ImageAlign.CenterMiddle;
+                    return Util.Styles.ImageAlign.MiddleCenter;
                 case PictureAlignEnum.RightMiddle:
-                    return Util.Styles.ImageAlign.RightMiddle;
+                    return Util.Styles.ImageAlign.MiddleRight;
                 // Clip has no alignment of its own here and is drawn centered.
                 case PictureAlignEnum.Clip:
-                    return Util.Styles.ImageAlign.CenterMiddle;
+                    return Util.Styles.ImageAlign.MiddleCenter;
             }
-            return Util.Styles.ImageAlign.LeftTop;
+            return Util.Styles.ImageAlign.TopLeft;
         }
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace C1.Win.TalleRen.Util
                 case FieldAlignEnum.JustTop :
                 case FieldAlignEnum.JustMiddle :
                 case FieldAlignEnum.JustBottom :
-                    return LineKind.Just;
+                    return LineKind.Justify;
             }
             return LineKind.Left;
         }
@@ -228,11 +228,11 @@ namespace C1.Win.TalleRen.Util
                 // Up maps to a 90-degree rotation and Down to 270. Any other direction is
                 // unrotated.
                 case TextDirectionEnum.Up :
-                    return ShadowKind.Rotate90;
+                    return ShadowKind.Up;
                 case TextDirectionEnum.Down :
-                    return ShadowKind.Rotate270;
+                    return ShadowKind.Down;
             }
-            return ShadowKind.Rotate0;
+            return ShadowKind.Normal;
         }
 
 

@@ -157,7 +157,7 @@ namespace C1.Win.TalleRen.Util
                     case LineKind.Left : Alignment = RtfAlignment.Left; break;
                     case LineKind.Right : Alignment = RtfAlignment.Right; break;
                     case LineKind.Center : Alignment = RtfAlignment.Center; break;
-                    case LineKind.Just: Alignment = RtfAlignment.Justify; break;
+                    case LineKind.Justify: Alignment = RtfAlignment.Justify; break;
                     case LineKind.General: Alignment = RtfAlignment.Left; break;
                 }
                 switch ((BorderKind)style.GetProperty("AlignVert"))

@@ -8,8 +8,8 @@ namespace C1.Win.TalleRen.Util.Styles
 	/// </summary>
 	internal enum BorderKind
 	{ 
-		a = 0, 
-		b = 1, 
-		c = 2,
+		Top = 0, 
+		Center = 1, 
+		Bottom = 2,
 	}
 }

@@ -8,20 +8,20 @@ namespace C1.Win.TalleRen.Util.Styles
 	/// </summary>
 	internal enum FillKind
 	{
-		a = 0,
-		b = 1,
-		c = 2,
-		d = 3,
-		e = 4,
+		TextOnly = 0,
+		ImageOnly = 1,
+		Overlay = 2,
+		TextAndImage = 3,
+		None = 4,
 	}
 
 	internal enum LineKind
 	{
-		a = 0,
-		b = 1,
-		c = 2,
-		d = 3,
-		e = 4
+		General = 0,
+		Left = 1,
+		Center = 2,
+		Right = 3,
+		Justify = 4
 	}
 
 	/// <summary>
@@ -34,30 +34,30 @@ namespace C1.Win.TalleRen.Util.Styles
 		/// <summary>
 		/// The zero value means no flag is set. Test for it with equality, not with a bit test.
 		/// </summary>
-		a = 0,
-		b = 1,
-		c = 2,
-		d = 4,
+		None = 0,
+		Background = 1,
+		Border = 2,
+		Content = 4,
 		/// <summary>
 		/// This value is 255 and includes every bit of b, c and d. Setting it therefore also makes
 		/// those three flags test as set.
 		/// </summary>
-		e = 255
+		All = 255
 	}
 
 	internal enum TextAlign
 	{
-		a = 0,
-		b = 1,
-		c = 2,
-		d = 3,
-		e = 4
+		Clip = 0,
+		Scale = 1,
+		Stretch = 2,
+		Tile = 3,
+		Hide = 4
 	}
 
 	internal enum ShadowKind
 	{
-		a = 0,
-		b = 1,
-		c = 2
+		Normal = 0,
+		Up = 1,
+		Down = 2
 	}
 }
