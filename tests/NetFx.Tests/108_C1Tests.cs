@@ -206,3 +206,96 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    using System.Drawing;
+    using C1.Win.C1BarCode;
+
+    // the bar code renderer a report field's bar code draws through
+    public class ReportBarCodeTests
+    {
+        // draws the EAN encoder's bars into a bitmap, one pixel a module
+        private class EanProbe : EanEncoderBase
+        {
+            public EanProbe(BarCodeControl owner) : base(owner) { }
+            public int Draw(Graphics g, string text) { return DrawBarCode(g, Brushes.Black, text); }
+        }
+
+        private static string Code(string[] set, string modules, int at)
+        {
+            return Array.IndexOf(set, modules.Substring(at, 7)).ToString();
+        }
+
+        [Fact]
+        public void Ean13BarsCarryTheDigitsAndTheirCheckDigit()
+        {
+            using (var ctl = new BarCodeControl())
+            using (var bmp = new Bitmap(120, 50))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                int width = new EanProbe(ctl).Draw(g, "590123412345");
+                Assert.Equal(95, width);
+                var modules = new string(Enumerable.Range(0, 95).Select(x => bmp.GetPixel(x, 20).ToArgb() == Color.Black.ToArgb() ? '1' : '0').ToArray());
+                Assert.StartsWith("101", modules);
+                Assert.Equal("01010", modules.Substring(45, 5));
+                Assert.EndsWith("101", modules);
+
+                string[] odd = { "0001101", "0011001", "0010011", "0111101", "0100011", "0110001", "0101111", "0111011", "0110111", "0001011" };
+                string[] right = { "1110010", "1100110", "1101100", "1000010", "1011100", "1001110", "1010000", "1000100", "1001000", "1110100" };
+                string[] even = right.Select(r => new string(r.Reverse().ToArray())).ToArray();
+                string left = "", parity = "";
+                for (int i = 0; i < 6; i++)
+                {
+                    string m = modules.Substring(3 + 7 * i, 7);
+                    bool isOdd = Array.IndexOf(odd, m) >= 0;
+                    left += Array.IndexOf(isOdd ? odd : even, m);
+                    parity += isOdd ? "o" : "e";
+                }
+                string rightDigits = string.Concat(Enumerable.Range(0, 6).Select(i => Code(right, modules, 50 + 7 * i)));
+                Assert.Equal("901234", left);
+                // the leading 5 is carried by the parity of the left-hand digits
+                Assert.Equal("oeeooe", parity);
+                Assert.Equal("123457", rightDigits);
+            }
+        }
+
+        [Fact]
+        public void EachCodeTypeGivesItsWidthAndBadTextNoImage()
+        {
+            using (var ctl = new BarCodeControl())
+            {
+                int Width(BarCodeType type, string text)
+                {
+                    ctl.CodeType = type;
+                    ctl.Text = text;
+                    Image img = ctl.RenderedImage;
+                    return img == null ? -1 : img.Width;
+                }
+                // one narrow module a pixel, wide bars two
+                Assert.Equal(95, Width(BarCodeType.Ean13, "590123412345"));
+                Assert.Equal(95, Width(BarCodeType.UpcA, "03600029145"));
+                Assert.Equal(67, Width(BarCodeType.Ean8, "9638507"));
+                Assert.Equal(128, Width(BarCodeType.PostNet, "12345"));
+                Assert.Equal(51, Width(BarCodeType.Default, "AB"));        // Code 39: *AB*
+                Assert.Equal(73, Width(BarCodeType.Code39, "TEST"));       // Code 93 with its two check characters
+                Assert.Equal(79, Width(BarCodeType.Alternate1, "Chai"));   // Code 128: start, 4, check, stop
+                Assert.Equal(50, Width(BarCodeType.Alternate2, "12345"));  // interleaved 2 of 5, a zero in front
+                Assert.Equal(71, Width(BarCodeType.Alternate3, "A40156B"));// Codabar
+
+                // text a symbology cannot carry draws nothing
+                Assert.Equal(-1, Width(BarCodeType.Ean13, "59012341234"));
+                Assert.Equal(-1, Width(BarCodeType.Default, "a*b"));
+                Assert.Equal(-1, Width(BarCodeType.Alternate2, "12A4"));
+                Assert.Throws<ArgumentException>(() => ctl.BarNarrow = 0);
+
+                // a quarter turn swaps the image's sides
+                ctl.CodeType = BarCodeType.Ean8;
+                ctl.Text = "9638507";
+                ctl.Rotation = BarCodeChecksum.Option2;
+                Assert.Equal(new Size(40, 67), ctl.RenderedImage.Size);
+            }
+        }
+    }
+}

@@ -60,13 +60,13 @@ namespace C1.Win.C1BarCode
 				return null;
 			}
 			Rectangle bounds = new Rectangle(0, 0, width, this.barHeight);
-			Metafile metafile = null;
+			System.Drawing.Imaging.Metafile metafile = null;
 			using (Graphics reference = this.owner.CreateGraphics())
 			{
 				// The metafile takes its resolution from the control's screen device context, so
 				// the handle is released as soon as the metafile exists.
 				IntPtr hdc = reference.GetHdc();
-				metafile = new Metafile(hdc, bounds, MetafileFrameUnit.Pixel);
+				metafile = new System.Drawing.Imaging.Metafile(hdc, bounds, MetafileFrameUnit.Pixel);
 				reference.ReleaseHdc(hdc);
 			}
 			using (SolidBrush brush = new SolidBrush(foreColor))
@@ -99,7 +99,7 @@ namespace C1.Win.C1BarCode
 				using (Graphics reference = this.owner.CreateGraphics())
 				{
 					IntPtr hdc = reference.GetHdc();
-					metafile = new Metafile(hdc, bounds, MetafileFrameUnit.Pixel);
+					metafile = new System.Drawing.Imaging.Metafile(hdc, bounds, MetafileFrameUnit.Pixel);
 					reference.ReleaseHdc(hdc);
 				}
 				using (Graphics graphics = Graphics.FromImage(metafile))

@@ -6,7 +6,7 @@ namespace C1.Win.C1BarCode
 	/// <summary>
 	/// EAN-8 encoding.
 	/// </summary>
-	internal class Ean8Encoder : EanEncoderBase
+	internal partial class Ean8Encoder : EanEncoderBase
 	{
 		#region ctor
 
@@ -19,11 +19,11 @@ namespace C1.Win.C1BarCode
 		/// <summary>
 		/// EAN-8 layout uses 77 units; text that is not 7 digits is drawn plainly.
 		/// </summary>
-		protected override void DrawText2(Graphics g, string text, Font font, Brush fontBrush, Rectangle rc)
+		protected override void DrawText(Graphics g, string text, Font font, Brush fontBrush, Rectangle rc)
 		{
 			if (IsInvalid(text))
 			{
-				DrawText(g, text, font, fontBrush, rc);
+				base.DrawText(g, text, font, fontBrush, rc);
 				return;
 			}
 			// Print the left group and the right group with the check digit.

@@ -6,7 +6,7 @@ namespace C1.Win.C1BarCode
 	/// <summary>
 	/// Base BarCode encoding class for the EAN and UPC encodings.
 	/// </summary>
-	internal class EanEncoderBase : BarCodeRenderer
+	internal partial class EanEncoderBase : BarCodeRenderer
 	{
 		#region fields
 
@@ -41,7 +41,7 @@ namespace C1.Win.C1BarCode
 		/// Text layout assumes 101 modules across the width; text that is not 12 digits is drawn as
 		/// one plain string.
 		/// </summary>
-		protected override void DrawText2(Graphics g, string text, Font font, Brush fontBrush, Rectangle rc)
+		protected override void DrawText(Graphics g, string text, Font font, Brush fontBrush, Rectangle rc)
 		{
 			if (IsInvalid(text))
 			{

@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 
 namespace C1.Win.C1BarCode {
-    internal class PostNetBarCode : BarCodeRenderer {
+    internal partial class PostNetBarCode : BarCodeRenderer {
         internal PostNetBarCode(BarCodeControl control) : base(control) {
         }
 

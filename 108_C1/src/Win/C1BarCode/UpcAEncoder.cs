@@ -26,11 +26,11 @@ namespace C1.Win.C1BarCode
 		/// Layout uses 89 units: system digit, two groups of five, then the check digit at the far
 		/// right.
 		/// </summary>
-		protected override void DrawText2(Graphics g, string text, Font font, Brush fontBrush, Rectangle rc)
+		protected override void DrawText(Graphics g, string text, Font font, Brush fontBrush, Rectangle rc)
 		{
 			if (IsInvalid(text))
 			{
-				base.DrawText2(g, text, font, fontBrush, rc);
+				base.DrawText(g, text, font, fontBrush, rc);
 				return;
 			}
 			
