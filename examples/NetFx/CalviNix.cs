@@ -66,6 +66,11 @@ namespace Examples
             styledMenu.BackColor = Color.Red;
             Console.WriteLine("menu style after a back colour of its own: " + styledMenu.VisualStyle + " over " + styledMenu.VisualStyleBase);
 
+            // the toolbar's customize options in a property grid: the drop-down lists the flags in the converter's table order
+            PropertyDescriptor options = TypeDescriptor.GetProperties(typeof(C1ToolBar))["CustomizeOptions"];
+            foreach (object flag in options.Converter.GetStandardValues(new PropertyContext(options)))
+                Console.WriteLine("customize option: " + flag);
+
             // design time: the designer host creates each control with its designer
             using (var surface = new DesignSurface())
             {
@@ -106,6 +111,17 @@ namespace Examples
             form.Shown += (s, e) => timer.Start();
             Application.Run(form);
             Console.WriteLine("form closed");
+        }
+
+        sealed class PropertyContext : ITypeDescriptorContext
+        {
+            public PropertyContext(PropertyDescriptor property) { PropertyDescriptor = property; }
+            public PropertyDescriptor PropertyDescriptor { get; }
+            public object Instance => null;
+            public IContainer Container => null;
+            public object GetService(Type serviceType) => null;
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
         }
 
         static void Try(string name, Action action)

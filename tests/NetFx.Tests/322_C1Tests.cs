@@ -261,5 +261,31 @@ namespace NetFx.Tests
             Assert.Equal("RoundedTabRenderer", rounded.GetType().Name);
             Assert.NotSame(rounded, VisualStyleRenderer.GetDockingTabRenderer(VisualStyle.Office2010Blue, TabStyleEnum.Rounded));
         }
+
+        [Fact]
+        public void ToolbarCustomizeOptionsDropDownListsTheTableFlagsInTheTablesOrder()
+        {
+            PropertyDescriptor pd = TypeDescriptor.GetProperties(typeof(C1ToolBar))["CustomizeOptions"];
+            TypeConverter converter = pd.Converter;
+            var context = new PropertyContext(null, pd);
+
+            Assert.Equal(new object[] { CustomizeOptionsFlags.AllowNone, CustomizeOptionsFlags.AllowDelete, CustomizeOptionsFlags.AllowAddItem,
+                CustomizeOptionsFlags.AllowRemoveItem, CustomizeOptionsFlags.AllowToggleCustomizeButton, CustomizeOptionsFlags.HideCustomizeOption,
+                CustomizeOptionsFlags.AllowAll }, converter.GetStandardValues(context).Cast<object>().ToArray());
+            Assert.False(converter.GetStandardValuesExclusive(context));
+            // without a toolbar behind the property there are no per-flag sub-properties
+            Assert.Empty(converter.GetProperties(context, CustomizeOptionsFlags.AllowAll, null).Cast<PropertyDescriptor>());
+        }
+
+        sealed class PropertyContext : ITypeDescriptorContext
+        {
+            public PropertyContext(object instance, PropertyDescriptor property) { Instance = instance; PropertyDescriptor = property; }
+            public object Instance { get; }
+            public PropertyDescriptor PropertyDescriptor { get; }
+            public IContainer Container => null;
+            public object GetService(Type serviceType) => null;
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+        }
     }
 }
