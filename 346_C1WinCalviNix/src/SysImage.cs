@@ -54,10 +54,18 @@ namespace C1.Win.CalviNix
 
             // A zero instance handle loads a predefined system bitmap. The GDI handle is released
             // right after being copied into a managed Bitmap.
-            IntPtr sysBmp = Win32.LoadBitmap(IntPtr.Zero, bitmapID);
+            IntPtr sysBmp = IntPtr.Zero;
+            try { sysBmp = Win32.LoadBitmap(IntPtr.Zero, bitmapID); }
+            catch (EntryPointNotFoundException) { }
 
-            _bitmap = System.Drawing.Image.FromHbitmap(sysBmp);
-            Win32.DeleteObject(sysBmp);
+            // Where the platform has no system bitmaps (Mono), the glyph is a blank placeholder.
+            if (sysBmp == IntPtr.Zero)
+                _bitmap = new Bitmap(16, 16);
+            else
+            {
+                _bitmap = System.Drawing.Image.FromHbitmap(sysBmp);
+                Win32.DeleteObject(sysBmp);
+            }
 
 			// findout the transparent color (i.e. c(0,Height-1))
 			Color color = _bitmap.GetPixel(0, _bitmap.Height-1);

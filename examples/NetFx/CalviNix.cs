@@ -70,6 +70,18 @@ namespace Examples
             PropertyDescriptor options = TypeDescriptor.GetProperties(typeof(C1ToolBar))["CustomizeOptions"];
             foreach (object flag in options.Converter.GetStandardValues(new PropertyContext(options)))
                 Console.WriteLine("customize option: " + flag);
+            // the toolbar customizer's commands list is a toolbar made without a licence: each customize flag is a
+            // sub-property of its own that sets or clears that flag
+            using (var customizer = new C1CustomizerForm())
+            {
+                var commandsList = (C1ToolBar)customizer.Controls.Find("CommandsList", true)[0];
+                PropertyDescriptor barOptions = TypeDescriptor.GetProperties(commandsList)["CustomizeOptions"];
+                PropertyDescriptorCollection flags = barOptions.Converter.GetProperties(new PropertyContext(barOptions, commandsList), commandsList.CustomizeOptions, null);
+                flags["AllowDelete"].SetValue(commandsList, false);
+                Console.WriteLine("customizer's toolbar options after clearing AllowDelete: " + commandsList.CustomizeOptions);
+                flags["AllowNone"].SetValue(commandsList, false);
+                Console.WriteLine("after clearing (AllowNone): " + commandsList.CustomizeOptions);
+            }
 
             // design time: the designer host creates each control with its designer
             using (var surface = new DesignSurface())
@@ -115,9 +127,9 @@ namespace Examples
 
         sealed class PropertyContext : ITypeDescriptorContext
         {
-            public PropertyContext(PropertyDescriptor property) { PropertyDescriptor = property; }
+            public PropertyContext(PropertyDescriptor property, object instance = null) { PropertyDescriptor = property; Instance = instance; }
             public PropertyDescriptor PropertyDescriptor { get; }
-            public object Instance => null;
+            public object Instance { get; }
             public IContainer Container => null;
             public object GetService(Type serviceType) => null;
             public void OnComponentChanged() { }

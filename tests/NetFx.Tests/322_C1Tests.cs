@@ -277,6 +277,39 @@ namespace NetFx.Tests
             Assert.Empty(converter.GetProperties(context, CustomizeOptionsFlags.AllowAll, null).Cast<PropertyDescriptor>());
         }
 
+        [Fact]
+        public void CustomizerToolbarShowsEachCustomizeFlagAsASubPropertyThatSetsOrClearsIt()
+        {
+            using (var form = new C1CustomizerForm())
+            {
+                var toolbar = (C1ToolBar)form.Controls.Find("CommandsList", true).Single();
+                PropertyDescriptor pd = TypeDescriptor.GetProperties(toolbar)["CustomizeOptions"];
+                var context = new PropertyContext(toolbar, pd);
+                Assert.True(pd.Converter.GetPropertiesSupported(context));
+                PropertyDescriptorCollection flags = pd.Converter.GetProperties(context, toolbar.CustomizeOptions, null);
+
+                // the special entries come first, in parentheses, then the table's flags, then the flag the table lacks
+                Assert.Equal(new[] { "(AllowNone)", "(AllowAll)", "AllowDelete", "AllowAddItem", "AllowRemoveItem", "AllowToggleCustomizeButton",
+                    "HideCustomizeOption", "AllowToolbarItemsCustomization" }, flags.Cast<PropertyDescriptor>().Select(f => f.DisplayName).ToArray());
+                Assert.Equal(true, flags["AllowDelete"].GetValue(toolbar));
+                Assert.False(flags["AllowDelete"].CanResetValue(toolbar));
+
+                flags["AllowDelete"].SetValue(toolbar, false);
+                Assert.Equal(CustomizeOptionsFlags.AllowAll & ~CustomizeOptionsFlags.AllowDelete, toolbar.CustomizeOptions);
+                Assert.Equal(false, flags["AllowDelete"].GetValue(toolbar));
+                Assert.True(flags["AllowDelete"].CanResetValue(toolbar));
+                flags["AllowDelete"].ResetValue(toolbar);
+                Assert.Equal(CustomizeOptionsFlags.AllowAll, toolbar.CustomizeOptions);
+
+                // the zero flag: setting it clears every flag, clearing it sets the "all" value
+                flags["AllowNone"].SetValue(toolbar, true);
+                Assert.Equal(CustomizeOptionsFlags.AllowNone, toolbar.CustomizeOptions);
+                Assert.Equal(true, flags["AllowNone"].GetValue(toolbar));
+                flags["AllowNone"].SetValue(toolbar, false);
+                Assert.Equal(CustomizeOptionsFlags.AllowAll, toolbar.CustomizeOptions);
+            }
+        }
+
         sealed class PropertyContext : ITypeDescriptorContext
         {
             public PropertyContext(object instance, PropertyDescriptor property) { Instance = instance; PropertyDescriptor = property; }
