@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using C1.Win.CalviNix;
 
@@ -81,6 +82,13 @@ namespace Examples
                 Console.WriteLine("customizer's toolbar options after clearing AllowDelete: " + commandsList.CustomizeOptions);
                 flags["AllowNone"].SetValue(commandsList, false);
                 Console.WriteLine("after clearing (AllowNone): " + commandsList.CustomizeOptions);
+                // the customizer dialog opens (no holder behind it: no toolbars listed)
+                var close = new Timer { Interval = 300 };
+                close.Tick += (s, e) => { close.Stop(); customizer.Close(); };
+                close.Start();
+                customizer.ShowDialog();
+                foreach (TabControl tabs in customizer.Controls.OfType<TabControl>())
+                    Console.WriteLine("customizer dialog tabs: " + string.Join(", ", tabs.TabPages.Cast<TabPage>().Select(t => t.Text)));
             }
 
             // design time: the designer host creates each control with its designer
