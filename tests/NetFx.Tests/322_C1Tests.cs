@@ -263,6 +263,18 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void RadialMenuItemsTakeOnlyRadialMenuItemsThroughTheListTheCollectionEditorUses()
+        {
+            System.Collections.IList items = new RadialMenuItem().Items;
+            var first = new RadialMenuItem();
+            Assert.Equal(0, items.Add(first));
+            Assert.Equal(-1, items.Add("not an item"));
+            Assert.Equal(1, items.Count);
+            Assert.Throws<ArgumentException>(() => items[0] = "not an item");
+            Assert.Same(first, items[0]);
+        }
+
+        [Fact]
         public void ToolbarCustomizeOptionsDropDownListsTheTableFlagsInTheTablesOrder()
         {
             PropertyDescriptor pd = TypeDescriptor.GetProperties(typeof(C1ToolBar))["CustomizeOptions"];
