@@ -269,7 +269,7 @@ namespace NetFx.Tests
             var first = new RadialMenuItem();
             Assert.Equal(0, items.Add(first));
             Assert.Equal(-1, items.Add("not an item"));
-            Assert.Equal(1, items.Count);
+            Assert.Single(items);
             Assert.Throws<ArgumentException>(() => items[0] = "not an item");
             Assert.Same(first, items[0]);
         }
@@ -307,6 +307,9 @@ namespace NetFx.Tests
                 Assert.False(flags["AllowDelete"].CanResetValue(toolbar));
 
                 flags["AllowDelete"].SetValue(toolbar, false);
+                Assert.Equal(CustomizeOptionsFlags.AllowAll & ~CustomizeOptionsFlags.AllowDelete, toolbar.CustomizeOptions);
+                // the grid's echo of the value it held before the flag's write is ignored, once
+                toolbar.CustomizeOptions = CustomizeOptionsFlags.AllowAll;
                 Assert.Equal(CustomizeOptionsFlags.AllowAll & ~CustomizeOptionsFlags.AllowDelete, toolbar.CustomizeOptions);
                 Assert.Equal(false, flags["AllowDelete"].GetValue(toolbar));
                 Assert.True(flags["AllowDelete"].CanResetValue(toolbar));
