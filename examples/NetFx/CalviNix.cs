@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using C1.Win.CalviNix;
 
@@ -66,6 +67,30 @@ namespace Examples
             styledMenu.BackColor = Color.Red;
             Console.WriteLine("menu style after a back colour of its own: " + styledMenu.VisualStyle + " over " + styledMenu.VisualStyleBase);
 
+            // the toolbar's customize options in a property grid: the drop-down lists the flags in the converter's table order
+            PropertyDescriptor options = TypeDescriptor.GetProperties(typeof(C1ToolBar))["CustomizeOptions"];
+            foreach (object flag in options.Converter.GetStandardValues(new PropertyContext(options)))
+                Console.WriteLine("customize option: " + flag);
+            // the toolbar customizer's commands list is a toolbar made without a licence: each customize flag is a
+            // sub-property of its own that sets or clears that flag
+            using (var customizer = new C1CustomizerForm())
+            {
+                var commandsList = (C1ToolBar)customizer.Controls.Find("CommandsList", true)[0];
+                PropertyDescriptor barOptions = TypeDescriptor.GetProperties(commandsList)["CustomizeOptions"];
+                PropertyDescriptorCollection flags = barOptions.Converter.GetProperties(new PropertyContext(barOptions, commandsList), commandsList.CustomizeOptions, null);
+                flags["AllowDelete"].SetValue(commandsList, false);
+                Console.WriteLine("customizer's toolbar options after clearing AllowDelete: " + commandsList.CustomizeOptions);
+                flags["AllowNone"].SetValue(commandsList, false);
+                Console.WriteLine("after clearing (AllowNone): " + commandsList.CustomizeOptions);
+                // the customizer dialog opens (no holder behind it: no toolbars listed)
+                var close = new Timer { Interval = 300 };
+                close.Tick += (s, e) => { close.Stop(); customizer.Close(); };
+                close.Start();
+                customizer.ShowDialog();
+                foreach (TabControl tabs in customizer.Controls.OfType<TabControl>())
+                    Console.WriteLine("customizer dialog tabs: " + string.Join(", ", tabs.TabPages.Cast<TabPage>().Select(t => t.Text)));
+            }
+
             // design time: the designer host creates each control with its designer
             using (var surface = new DesignSurface())
             {
@@ -106,6 +131,17 @@ namespace Examples
             form.Shown += (s, e) => timer.Start();
             Application.Run(form);
             Console.WriteLine("form closed");
+        }
+
+        sealed class PropertyContext : ITypeDescriptorContext
+        {
+            public PropertyContext(PropertyDescriptor property, object instance = null) { PropertyDescriptor = property; Instance = instance; }
+            public PropertyDescriptor PropertyDescriptor { get; }
+            public object Instance { get; }
+            public IContainer Container => null;
+            public object GetService(Type serviceType) => null;
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
         }
 
         static void Try(string name, Action action)

@@ -261,5 +261,79 @@ namespace NetFx.Tests
             Assert.Equal("RoundedTabRenderer", rounded.GetType().Name);
             Assert.NotSame(rounded, VisualStyleRenderer.GetDockingTabRenderer(VisualStyle.Office2010Blue, TabStyleEnum.Rounded));
         }
+
+        [Fact]
+        public void RadialMenuItemsTakeOnlyRadialMenuItemsThroughTheListTheCollectionEditorUses()
+        {
+            System.Collections.IList items = new RadialMenuItem().Items;
+            var first = new RadialMenuItem();
+            Assert.Equal(0, items.Add(first));
+            Assert.Equal(-1, items.Add("not an item"));
+            Assert.Single(items);
+            Assert.Throws<ArgumentException>(() => items[0] = "not an item");
+            Assert.Same(first, items[0]);
+        }
+
+        [Fact]
+        public void ToolbarCustomizeOptionsDropDownListsTheTableFlagsInTheTablesOrder()
+        {
+            PropertyDescriptor pd = TypeDescriptor.GetProperties(typeof(C1ToolBar))["CustomizeOptions"];
+            TypeConverter converter = pd.Converter;
+            var context = new PropertyContext(null, pd);
+
+            Assert.Equal(new object[] { CustomizeOptionsFlags.AllowNone, CustomizeOptionsFlags.AllowDelete, CustomizeOptionsFlags.AllowAddItem,
+                CustomizeOptionsFlags.AllowRemoveItem, CustomizeOptionsFlags.AllowToggleCustomizeButton, CustomizeOptionsFlags.HideCustomizeOption,
+                CustomizeOptionsFlags.AllowAll }, converter.GetStandardValues(context).Cast<object>().ToArray());
+            Assert.False(converter.GetStandardValuesExclusive(context));
+            // without a toolbar behind the property there are no per-flag sub-properties
+            Assert.Empty(converter.GetProperties(context, CustomizeOptionsFlags.AllowAll, null).Cast<PropertyDescriptor>());
+        }
+
+        [Fact]
+        public void CustomizerToolbarShowsEachCustomizeFlagAsASubPropertyThatSetsOrClearsIt()
+        {
+            using (var form = new C1CustomizerForm())
+            {
+                var toolbar = (C1ToolBar)form.Controls.Find("CommandsList", true).Single();
+                PropertyDescriptor pd = TypeDescriptor.GetProperties(toolbar)["CustomizeOptions"];
+                var context = new PropertyContext(toolbar, pd);
+                Assert.True(pd.Converter.GetPropertiesSupported(context));
+                PropertyDescriptorCollection flags = pd.Converter.GetProperties(context, toolbar.CustomizeOptions, null);
+
+                // the special entries come first, in parentheses, then the table's flags, then the flag the table lacks
+                Assert.Equal(new[] { "(AllowNone)", "(AllowAll)", "AllowDelete", "AllowAddItem", "AllowRemoveItem", "AllowToggleCustomizeButton",
+                    "HideCustomizeOption", "AllowToolbarItemsCustomization" }, flags.Cast<PropertyDescriptor>().Select(f => f.DisplayName).ToArray());
+                Assert.Equal(true, flags["AllowDelete"].GetValue(toolbar));
+                Assert.False(flags["AllowDelete"].CanResetValue(toolbar));
+
+                flags["AllowDelete"].SetValue(toolbar, false);
+                Assert.Equal(CustomizeOptionsFlags.AllowAll & ~CustomizeOptionsFlags.AllowDelete, toolbar.CustomizeOptions);
+                // the grid's echo of the value it held before the flag's write is ignored, once
+                toolbar.CustomizeOptions = CustomizeOptionsFlags.AllowAll;
+                Assert.Equal(CustomizeOptionsFlags.AllowAll & ~CustomizeOptionsFlags.AllowDelete, toolbar.CustomizeOptions);
+                Assert.Equal(false, flags["AllowDelete"].GetValue(toolbar));
+                Assert.True(flags["AllowDelete"].CanResetValue(toolbar));
+                flags["AllowDelete"].ResetValue(toolbar);
+                Assert.Equal(CustomizeOptionsFlags.AllowAll, toolbar.CustomizeOptions);
+
+                // the zero flag: setting it clears every flag, clearing it sets the "all" value
+                flags["AllowNone"].SetValue(toolbar, true);
+                Assert.Equal(CustomizeOptionsFlags.AllowNone, toolbar.CustomizeOptions);
+                Assert.Equal(true, flags["AllowNone"].GetValue(toolbar));
+                flags["AllowNone"].SetValue(toolbar, false);
+                Assert.Equal(CustomizeOptionsFlags.AllowAll, toolbar.CustomizeOptions);
+            }
+        }
+
+        sealed class PropertyContext : ITypeDescriptorContext
+        {
+            public PropertyContext(object instance, PropertyDescriptor property) { Instance = instance; PropertyDescriptor = property; }
+            public object Instance { get; }
+            public PropertyDescriptor PropertyDescriptor { get; }
+            public IContainer Container => null;
+            public object GetService(Type serviceType) => null;
+            public void OnComponentChanged() { }
+            public bool OnComponentChanging() => true;
+        }
     }
 }
