@@ -77,7 +77,7 @@ namespace Examples
             }
 
             // a bar code field: the renderer's image is as wide as the symbology's modules
-            using (var barCode = new BarCodeControl())
+            using (var barCode = new C1.Win.C1BarCode.BarCodeControl())
             {
                 foreach (var code in new[] { Tuple.Create(BarCodeType.Ean13, "590123412345"), Tuple.Create(BarCodeType.Default, "CHAI-12"), Tuple.Create(BarCodeType.Ean13, "5901") })
                 {
