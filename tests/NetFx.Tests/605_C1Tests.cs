@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using C1.DataBoundExcel.DataContext;
+using C1.DataBoundExcel.Expression;
+using C1.Web.Api;
+using C1.Web.Api.Storage;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    public class WebApiExcelTests
+    {
+        public class Product
+        {
+            public string Name { get; set; }
+            public object Price { get; set; }
+            public int Count;
+        }
+
+        // the values that a template row of field references ("=[Name]") takes for each item of the data, as the
+        // data-bound export's detail section evaluates them: a row context over the table context of the data
+        static List<object[]> Bind(System.Collections.IEnumerable data, params string[] cells)
+        {
+            var items = data.Cast<object>().ToList();
+            var table = new TableDataContext(items, DataHelper.GetColumnInfos(items.FirstOrDefault()));
+            var expressions = cells.Select(c => { bool detail; return ExpressionInfo.Parse(c, out detail); }).ToList();
+            var result = new List<object[]>();
+            object row;
+            while (table.NextRow(out row))
+            {
+                var context = new RowDataContext(row, table);
+                result.Add(expressions.Select(e => e.Execute(context)).ToArray());
+            }
+            return result;
+        }
+
+        [Fact]
+        public void DataFromAnXmlFileOfAStorageBindsToTheTemplatesFieldReferences()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "excelapi" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "products.xml"),
+                "<root><products><product><Name>Tea</Name><Price>3</Price></product>" +
+                "<product><Name>Milk</Name><Price>2</Price></product></products></root>", Encoding.UTF8);
+            StorageProviderManager.Current.Add("excel", new DiskStorageProvider(folder));
+            var file = StorageProviderManager.GetFileStorage("excel/products.xml");
+            Assert.True(file.Exists);
+            System.Collections.IEnumerable data;
+            using (var stream = file.Read())
+                data = C1XmlHelper.GetData(stream);
+            // field names match whatever their case; a constant cell stays as it is; an unknown field is empty
+            var rows = Bind(data, "=[name]", "=[Price]", "total", "=[Missing]");
+            Assert.Equal(new[] { new object[] { "Tea", "3", "total", null }, new object[] { "Milk", "2", "total", null } }, rows);
+        }
+
+        [Fact]
+        public void ColumnsComeFromTheFirstItemAndAValueOfAnotherTypeFallsBackToItsOwn()
+        {
+            var data = new object[]
+            {
+                new Product { Name = "Tea", Price = 5, Count = 1 },
+                new Product { Name = "Milk", Price = "x", Count = 2 },
+                new Product { Name = "Jam", Price = DBNull.Value, Count = 3 },
+            };
+            var columns = DataHelper.GetColumnInfos(data[0]).ToList();
+            // properties, then fields; an object-typed column takes its type from the first item's value
+            Assert.Equal(new[] { "Name", "Price", "Count" }, columns.Select(c => c.FieldName));
+            Assert.Equal(typeof(int), columns[1].ValueType);
+            Assert.Equal(new[] { new object[] { 5, 1 }, new object[] { "x", 2 }, new object[] { null, 3 } },
+                Bind(data, "=[Price]", "=[Count]"));
+            // a plain value is one column, "Item"; no item gives no column
+            Assert.Equal("Item", DataHelper.GetColumnInfos(7).Single().FieldName);
+            Assert.Empty(DataHelper.GetColumnInfos(null));
+        }
+    }
+}
