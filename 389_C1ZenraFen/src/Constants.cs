@@ -249,7 +249,9 @@ namespace C1.ZenraFen
     /// </summary>
     public enum FileFormat
     {
-        Biff8, OpaqueBiff8, OpenXml, OpenXmlTemplate, OpenXmlMacro, Csv
+        Biff8, OpaqueBiff8, OpenXml, OpenXmlTemplate, OpenXmlMacro, Csv,
+        /// <summary>The binary format (Biff8), which a file of no other known type is read and written as.</summary>
+        Default = Biff8
     }
 
     /// <summary>

@@ -181,7 +181,7 @@ namespace C1.ZenraFen
     /// <summary>
     /// Represents the rows of a worksheet. Getting a row past the end adds rows up to it.
     /// </summary>
-    public class XLRowCollection
+    public class XLRowCollection : System.Collections.IEnumerable
     {
         XLSheet _sheet;
         List<XLRow> _list = new List<XLRow>();
@@ -221,6 +221,21 @@ namespace C1.ZenraFen
             XLRow row = new XLRow(_sheet);
             _list.Add(row);
             return row;
+        }
+
+        /// <summary>Inserts a new row at the index, moving the rows from it down by one.</summary>
+        public XLRow Insert(int index)
+        {
+            while (_list.Count < index) Add();
+            XLRow row = new XLRow(_sheet);
+            _list.Insert(index, row);
+            return row;
+        }
+
+        /// <summary>Enumerates the rows in order.</summary>
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            return _list.GetEnumerator();
         }
 
         internal XLRowCollection Clone(XLSheet sheet)

@@ -737,6 +737,71 @@ namespace C1.ZenraFen
             return sb.ToString();
         }
 
+        /// <summary>
+        /// Converts a .NET format string to an Excel number format: a standard date and time format
+        /// (d, D, t, T, f, F, g, G, M, Y) is first expanded to the current culture's pattern; then
+        /// months (M) and minutes (m) both become m, hours become h (with AM/PM for tt), quoted text
+        /// is double-quoted. Other formats are kept; an empty one gives General.
+        /// </summary>
+        public static string FormatDotNetToXL(string fmt)
+        {
+            if (string.IsNullOrEmpty(fmt))
+                return "General";
+            var dtf = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat;
+            string pattern = null;
+            if (fmt.Length == 1)
+            {
+                switch (fmt[0])
+                {
+                    case 'd': pattern = dtf.ShortDatePattern; break;
+                    case 'D': pattern = dtf.LongDatePattern; break;
+                    case 't': pattern = dtf.ShortTimePattern; break;
+                    case 'T': pattern = dtf.LongTimePattern; break;
+                    case 'f': pattern = dtf.LongDatePattern + " " + dtf.ShortTimePattern; break;
+                    case 'F': pattern = dtf.FullDateTimePattern; break;
+                    case 'g': pattern = dtf.ShortDatePattern + " " + dtf.ShortTimePattern; break;
+                    case 'G': pattern = dtf.ShortDatePattern + " " + dtf.LongTimePattern; break;
+                    case 'M': case 'm': pattern = dtf.MonthDayPattern; break;
+                    case 'Y': case 'y': pattern = dtf.YearMonthPattern; break;
+                    default: return fmt;
+                }
+            }
+            else if (fmt.IndexOfAny(new[] { 'y', 'M', 'd', 'H', 'h', 'm', 's' }) < 0)
+            {
+                return fmt;
+            }
+            else
+            {
+                pattern = fmt;
+            }
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < pattern.Length; i++)
+            {
+                char c = pattern[i];
+                if (c == '\'' || c == '"')
+                {
+                    int end = pattern.IndexOf(c, i + 1);
+                    if (end < 0) end = pattern.Length;
+                    sb.Append('"').Append(pattern, i + 1, end - i - 1).Append('"');
+                    i = end;
+                    continue;
+                }
+                if (c == '\\' && i + 1 < pattern.Length) { sb.Append('\\').Append(pattern[++i]); continue; }
+                int run = 1;
+                while (i + run < pattern.Length && pattern[i + run] == c) run++;
+                switch (c)
+                {
+                    case 'M': case 'm': sb.Append('m', Math.Min(run, 4)); break;
+                    case 'H': case 'h': sb.Append('h', Math.Min(run, 2)); break;
+                    case 't': sb.Append("AM/PM"); break;
+                    case 'f': case 'F': sb.Append('0', run); break;
+                    default: sb.Append(c, run); break;
+                }
+                i += run - 1;
+            }
+            return sb.ToString();
+        }
+
         static bool NextIsSecond(string format, int start)
         {
             for (int i = start; i < format.Length; i++)

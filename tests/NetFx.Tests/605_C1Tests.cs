@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Text;
+using C1.DataBoundExcel;
 using C1.DataBoundExcel.DataContext;
 using C1.DataBoundExcel.Expression;
 using C1.Web.Api;
+using C1.Web.Api.Excel;
 using C1.Web.Api.Storage;
 using Xunit;
 
@@ -74,6 +77,28 @@ namespace NetFx.Tests
             // a plain value is one column, "Item"; no item gives no column
             Assert.Equal("Item", DataHelper.GetColumnInfos(7).Single().FieldName);
             Assert.Empty(DataHelper.GetColumnInfos(null));
+        }
+
+        [Fact]
+        public void ExportingDataToAWorkbookReachesTheWorkbookLicenceCheck()
+        {
+            var source = new DataBoundExcelSource(new[] { new Product { Name = "Tea", Price = 3 } }) { Type = ExportFileType.Xlsx };
+            IExporter exporter = new DataBoundExcel();
+            // the columns are read from the data, then the workbook is made: its licence check refuses
+            // (the export is synchronous: it throws before a task is handed back)
+            var task = (Func<System.Threading.Tasks.Task>)(() => exporter.ExportAsync(source, new MemoryStream()));
+            Assert.Throws<LicenseException>(() => task.Invoke().Wait());
+            Assert.Equal(".xlsx", source.Type.ToFileExtension());
+        }
+
+        [Fact]
+        public void ImportingAWorkbookFileThroughTheHostReachesTheLicenceCheck()
+        {
+            IExcelHost host = new ZenraFenHost();
+            Assert.Throws<LicenseException>(() => host.Read(new MemoryStream(new byte[] { 1, 2, 3 }), "xlsx"));
+            var workbook = new Workbook();
+            workbook.Sheets.Add(new Worksheet { Name = "Sheet1" });
+            Assert.Throws<LicenseException>(() => host.Write(workbook, new MemoryStream(), "xlsx"));
         }
     }
 }
