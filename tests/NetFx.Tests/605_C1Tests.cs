@@ -79,6 +79,20 @@ namespace NetFx.Tests
             Assert.Empty(DataHelper.GetColumnInfos(null));
         }
 
+        // a date written by the data-bound export takes the cell's number format, or the .NET format turned into Excel's
+        [Fact]
+        public void DotNetDateFormatsBecomeExcelNumberFormats()
+        {
+            Assert.Equal("yyyy-mm-dd hh:mm", C1.ZenraFen.XLStyle.FormatDotNetToXL("yyyy-MM-dd HH:mm"));
+            Assert.Equal("h:mm AM/PM", C1.ZenraFen.XLStyle.FormatDotNetToXL("h:mm tt"));
+            Assert.Equal("\"Day\" d", C1.ZenraFen.XLStyle.FormatDotNetToXL("'Day' d"));
+            Assert.Equal("0.00", C1.ZenraFen.XLStyle.FormatDotNetToXL("0.00"));
+            Assert.Equal("General", C1.ZenraFen.XLStyle.FormatDotNetToXL(""));
+            var culture = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat;
+            Assert.Equal(C1.ZenraFen.XLStyle.FormatDotNetToXL(culture.ShortDatePattern + " " + culture.LongTimePattern),
+                C1.ZenraFen.XLStyle.FormatDotNetToXL("G"));
+        }
+
         [Fact]
         public void ExportingDataToAWorkbookReachesTheWorkbookLicenceCheck()
         {
