@@ -61,7 +61,7 @@ namespace C1.DataEngine.ExcelAddIn
             get { throw new NotImplementedException(); }
         }
 
-        public DataTable GetSchemaTable()
+        public System.Data.DataTable GetSchemaTable()
         {
             throw new NotImplementedException();
         }

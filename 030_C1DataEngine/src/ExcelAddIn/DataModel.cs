@@ -95,6 +95,7 @@ namespace C1.DataEngine.ExcelAddIn
         {
             var app = Globals.DataEngineAddIn.Application;
             var st = app.DisplayStatusBar;
+            Workspace workspace = null;
             try
             {
                 app.Cursor = XlMousePointer.xlWait;
@@ -102,9 +103,8 @@ namespace C1.DataEngine.ExcelAddIn
                 app.StatusBar = Resources.sExporting;
 
                 // make sure wh export to the right folder
-                Column.DataFullPath = folder;
-                Metadata.Clear();
-                Metadata.Load(folder);
+                workspace = new Workspace();
+                workspace.Init(folder);
                 foreach (DataTable table in tables)
                 {
                     if (table.Checked)
@@ -117,7 +117,7 @@ namespace C1.DataEngine.ExcelAddIn
                             var reader = new ADODBReader(rs, table);
                             // The reader is consumed here while the recordset is still open. The
                             // finally block closes it only after GetTable returns.
-                            Connector.GetTable(reader, table.Alias);
+                            Connector.GetTable(workspace, reader, table.Alias);
                         }
                         finally
                         {
@@ -127,13 +127,16 @@ namespace C1.DataEngine.ExcelAddIn
                 }
                 // Metadata is saved only when every table exported. An exception skips the save
                 // but still runs the cleanup below.
-                Metadata.Save(folder);
+                workspace.Save();
             }
             finally
             {
                 // Column state is cleared on both success and failure so nothing carries over into
                 // a later export.
-                Column.ClearAll();
+                if (workspace != null)
+                {
+                    workspace.Dispose();
+                }
                 app.Cursor = XlMousePointer.xlDefault;
                 app.StatusBar = false;
                 app.DisplayStatusBar = st;
