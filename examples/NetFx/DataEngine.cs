@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Data;
 using C1.DataEngine;
+using C1.FlexPivot;
 
 namespace Examples
 {
     // The data engine: a workspace in a folder, two small tables loaded through ObjectConnector,
     // a grouped query (sum, count, average by region) and a join, their results printed.
-    // The engine checks its licence when the workspace is created.
+    // The engine checks its licence when the workspace is created. Before it, the pivot engine (C1FlexPivotEngine)
+    // summarizes a DataTable: amount by region and product, with the grand totals, then only the South.
     public static class DataEngine
     {
         public class Sale
@@ -24,6 +27,7 @@ namespace Examples
 
         public static void Run(string[] args)
         {
+            Pivot();
             string dir = Path.Combine(Path.GetTempPath(), "DataEngineExample");
             Directory.CreateDirectory(dir);
             Workspace ws;
@@ -61,6 +65,37 @@ namespace Examples
             joined.Table.Execute();
             Print("SalesManagers", ws.GetQueryData("SalesManagers"));
             ws.Save();
+        }
+
+        static void Pivot()
+        {
+            var t = new DataTable();
+            t.Columns.Add("Region", typeof(string));
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Amount", typeof(double));
+            t.Rows.Add("North", "Apples", 10.0);
+            t.Rows.Add("North", "Pears", 5.0);
+            t.Rows.Add("South", "Apples", 7.0);
+            var fp = new C1FlexPivotEngine { DataSource = t.DefaultView };
+            fp.BeginUpdate();
+            fp.RowFields.Add("Region");
+            fp.ColumnFields.Add("Product");
+            fp.ValueFields.Add("Amount");
+            fp.EndUpdate();
+            Print("Pivot", fp.FlexPivotTable);
+            fp.RowFields["Region"].Filter.ShowValues = new object[] { "South" };
+            Print("Pivot of the South", fp.FlexPivotTable);
+        }
+
+        static void Print(string name, DataTable table)
+        {
+            Console.WriteLine(name + ":");
+            var names = new List<string>();
+            foreach (DataColumn c in table.Columns)
+                names.Add(c.ColumnName);
+            Console.WriteLine("  " + string.Join(" | ", names));
+            foreach (DataRow row in table.Rows)
+                Console.WriteLine("  " + string.Join(" | ", row.ItemArray));
         }
 
         static void Print(string name, IDataList data)

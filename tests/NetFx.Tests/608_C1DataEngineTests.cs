@@ -1,5 +1,8 @@
 using System;
+using System.Data;
+using System.Linq;
 using C1.DataEngine;
+using C1.FlexPivot;
 using Xunit;
 
 namespace NetFx.Tests
@@ -22,6 +25,101 @@ namespace NetFx.Tests
             // a refused check is made again on the next workspace, not skipped
             Assert.Throws<UnauthorizedAccessException>(() => new Workspace());
             Assert.Throws<UnauthorizedAccessException>(() => new Workspace());
+        }
+    }
+    // The pivot engine over a DataTable's view: row, column and value fields, their filters, the grand totals,
+    // the table following a row added to its source.
+    public class FlexPivotEngineTests
+    {
+        static DataTable Sales()
+        {
+            var t = new DataTable();
+            t.Columns.Add("Region", typeof(string));
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Amount", typeof(double));
+            t.Rows.Add("North", "Apples", 10.0);
+            t.Rows.Add("North", "Pears", 5.0);
+            t.Rows.Add("South", "Apples", 7.0);
+            t.Rows.Add("North", "Apples", 3.0);
+            return t;
+        }
+
+        static C1FlexPivotEngine Pivot(DataTable t)
+        {
+            var fp = new C1FlexPivotEngine { DataSource = t.DefaultView };
+            fp.BeginUpdate();
+            fp.RowFields.Add("Region");
+            fp.ColumnFields.Add("Product");
+            fp.ValueFields.Add("Amount");
+            fp.EndUpdate();
+            return fp;
+        }
+
+        static double Cell(C1FlexPivotEngine fp, string region, string column)
+        {
+            foreach (DataRow row in fp.FlexPivotTable.Rows)
+                if ((row["Region"] as string ?? "") == region)
+                    return (double)row[column];
+            throw new ArgumentException(region);
+        }
+
+        [Fact]
+        public void SumsEachRegionAndProductWithGrandTotals()
+        {
+            var fp = Pivot(Sales());
+            Assert.Equal(new[] { "Amount", "Product", "Region" }, fp.Fields.Select(f => f.Name).ToArray());
+            var dt = fp.FlexPivotTable;
+            Assert.Equal(new[] { "Region", "Product:Apples;Amount:0;", "Product:Pears;Amount:0;", "Amount:0;{total}" },
+                dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray());
+            Assert.Equal(3, dt.Rows.Count);
+            Assert.Equal(13.0, Cell(fp, "North", "Product:Apples;Amount:0;"));
+            Assert.Equal(0.0, Cell(fp, "South", "Product:Pears;Amount:0;"));
+            Assert.Equal(18.0, Cell(fp, "North", "Amount:0;{total}"));
+            Assert.Equal(25.0, Cell(fp, "", "Amount:0;{total}"));
+        }
+
+        [Fact]
+        public void ASubtotalOtherThanSumAndAFilterChangeTheCells()
+        {
+            var fp = Pivot(Sales());
+            fp.ValueFields["Amount"].Subtotal = Subtotal.Count;
+            Assert.Equal(2.0, Cell(fp, "North", "Product:Apples;Amount:0;"));
+            fp.RowFields["Region"].Filter.ShowValues = new object[] { "South" };
+            Assert.Equal(2, fp.FlexPivotTable.Rows.Count);
+            Assert.Equal(1.0, Cell(fp, "", "Amount:0;{total}"));
+        }
+
+        [Fact]
+        public void TheTableFollowsItsSource()
+        {
+            var t = Sales();
+            var fp = Pivot(t);
+            t.Rows.Add("East", "Pears", 2.0);
+            Assert.Equal(4, fp.FlexPivotTable.Rows.Count);
+            Assert.Equal(27.0, Cell(fp, "", "Amount:0;{total}"));
+        }
+
+        [Fact]
+        public void AFieldStandsInOnePivotListAtATime()
+        {
+            var fp = Pivot(Sales());
+            fp.ColumnFields.Add("Region");
+            Assert.Empty(fp.RowFields);
+            Assert.Equal(fp.ColumnFields, fp.Fields["Region"].ParentList);
+            fp.ColumnFields.Add("Region");
+            Assert.Equal(2, fp.ColumnFields.Count);
+            fp.RowFields.Add("Colour");
+            Assert.Empty(fp.RowFields);
+        }
+
+        [Fact]
+        public void UniqueValuesAreSortedAndBounded()
+        {
+            var fp = Pivot(Sales());
+            Exception ex;
+            Assert.Equal(new object[] { "North", "South" }, fp.GetUniqueValues(fp.Fields["Region"], out ex, 1000, 1000).ToArray());
+            Assert.Single(fp.GetUniqueValues(fp.Fields["Region"], out ex, 1, 1000));
+            Assert.Null(ex);
         }
     }
 }

@@ -87,7 +87,7 @@ namespace C1.FlexPivot
             get
             {
                 // With no condition type the style never applies, even if it has colours.
-                return this.ConditionType == ConditionType.None || base.IsEmpty;
+                return this.ConditionType == ConditionType.NotSet || base.IsEmpty;
             }
         }
 
