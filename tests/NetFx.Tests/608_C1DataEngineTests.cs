@@ -110,6 +110,31 @@ namespace NetFx.Tests
             Assert.Equal(2, fp.ColumnFields.Count);
             fp.RowFields.Add("Colour");
             Assert.Empty(fp.RowFields);
+            // activating a field puts a number among the values and anything else among the rows
+            fp.ValueFields.Clear();
+            fp.ColumnFields.Clear();
+            fp.Fields["Amount"].IsActive = true;
+            fp.Fields["Product"].IsActive = true;
+            Assert.Equal(fp.ValueFields, fp.Fields["Amount"].ParentList);
+            Assert.Equal(fp.RowFields, fp.Fields["Product"].ParentList);
+        }
+
+        [Fact]
+        public void SortingTheViewLeavesTheTotalRowInPlace()
+        {
+            var t = Sales();
+            t.Rows.Add("East", "Pears", 20.0);
+            // the view follows the pivot table from its creation on
+            var fp = new C1FlexPivotEngine { DataSource = t.DefaultView };
+            System.ComponentModel.IBindingList view = new C1FlexPivotDataView(fp);
+            fp.BeginUpdate();
+            fp.RowFields.Add("Region");
+            fp.ValueFields.Add("Amount");
+            fp.EndUpdate();
+            var total = ((System.ComponentModel.ITypedList)view).GetItemProperties(null)["Amount:0;{total}"];
+            view.ApplySort(total, System.ComponentModel.ListSortDirection.Ascending);
+            Assert.Equal(new[] { "South", "North", "East", "" },
+                view.Cast<DataRowView>().Select(r => r["Region"] as string ?? "").ToArray());
         }
 
         [Fact]

@@ -3,3 +3,5 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("C1.DataEngine.ExcelAddIn")]
+// The tests reach the pivot table's sorted view (C1FlexPivotDataView), which the pivot grid binds to.
+[assembly: InternalsVisibleTo("NetFx.Tests")]
