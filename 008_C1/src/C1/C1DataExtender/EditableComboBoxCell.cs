@@ -11,6 +11,8 @@ using System.Windows.Forms.VisualStyles;
 using System.Xml.Serialization.Advanced;
 using C1.Util.Licensing;
 using System.Drawing.Drawing2D;
+// the file names the grid's cell style DataGridViewSellaRex
+using DataGridViewSellaRex = System.Windows.Forms.DataGridViewCellStyle;
 
 namespace C1.C1DataExtender
 {
