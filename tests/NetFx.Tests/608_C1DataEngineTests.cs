@@ -137,6 +137,28 @@ namespace NetFx.Tests
                 view.Cast<DataRowView>().Select(r => r["Region"] as string ?? "").ToArray());
         }
 
+        // The OLAP side: the pivot's cube fields (a hierarchy on the rows, measures on the values) make the MDX
+        // query sent to the cube.
+        [Fact]
+        public void CubeFieldsMakeTheMdxQuery()
+        {
+            var fp = new C1FlexPivotEngine { _cubeName = "Sales" };
+            var category = new C1.FlexPivot.Internal.C1CubeField(fp, "Category", C1.FlexPivot.Internal.DimensionType.Hierarchy, true) { UniqueName = "[Product].[Category]" };
+            var amount = new C1.FlexPivot.Internal.C1CubeField(fp, "Amount", C1.FlexPivot.Internal.DimensionType.Measure, true) { UniqueName = "[Measures].[Amount]" };
+            var orders = new C1.FlexPivot.Internal.C1CubeField(fp, "Orders", C1.FlexPivot.Internal.DimensionType.Measure, true) { UniqueName = "[Measures].[Orders]" };
+            fp.Fields.Add(category);
+            fp.Fields.Add(amount);
+            fp.Fields.Add(orders);
+            fp.RowFields.Add(category);
+            fp.ValueFields.Add(amount);
+            var builder = new C1.FlexPivot.SSAS.MdxQueryBuilder(fp);
+            Assert.Equal("SELECT NON EMPTY HIERARCHIZE({[Product].[Category].ALLMEMBERS}) ON COLUMNS FROM [Sales] WHERE ({[Measures].[Amount]}) CELL PROPERTIES VALUE, FORMAT_STRING",
+                builder.BuildQuery());
+            fp.ValueFields.Add(orders);
+            Assert.Equal("SELECT NON EMPTY HIERARCHIZE({[Product].[Category].ALLMEMBERS}) ON ROWS,{[Measures].[Amount],[Measures].[Orders]} ON COLUMNS FROM [Sales] CELL PROPERTIES VALUE, FORMAT_STRING",
+                builder.BuildQuery());
+        }
+
         [Fact]
         public void UniqueValuesAreSortedAndBounded()
         {
