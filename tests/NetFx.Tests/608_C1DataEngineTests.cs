@@ -160,6 +160,37 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AFieldsSettingsGoThroughXmlIntoAnotherPivot()
+        {
+            var fp = Pivot(Sales());
+            var amount = fp.ValueFields["Amount"];
+            amount.Subtotal = Subtotal.Count;
+            amount.Caption = "Sold";
+            fp.RowFields["Region"].Filter.ShowValues = new object[] { "North" };
+            var xml = new System.Text.StringBuilder();
+            using (var xw = System.Xml.XmlWriter.Create(xml))
+            {
+                xw.WriteStartElement("Fields");
+                amount.WriteXml(xw);
+                fp.RowFields["Region"].WriteXml(xw);
+                xw.WriteEndElement();
+            }
+
+            var other = Pivot(Sales());
+            using (var xr = System.Xml.XmlReader.Create(new System.IO.StringReader(xml.ToString())))
+            {
+                xr.ReadToFollowing("Field");
+                other.ValueFields["Amount"].ReadXml(xr.ReadSubtree());
+                xr.ReadToFollowing("Field");
+                other.RowFields["Region"].ReadXml(xr.ReadSubtree());
+            }
+            Assert.Equal(Subtotal.Count, other.ValueFields["Amount"].Subtotal);
+            Assert.Equal("Sold", other.ValueFields["Amount"].GetCaption());
+            Assert.Equal(new object[] { "North" }, other.RowFields["Region"].Filter.ShowValues);
+            Assert.Equal(3.0, Cell(other, "", "Amount:0;{total}"));
+        }
+
+        [Fact]
         public void UniqueValuesAreSortedAndBounded()
         {
             var fp = Pivot(Sales());
