@@ -1,5 +1,8 @@
 using System;
+using System.Data;
+using System.Linq;
 using C1.DataEngine;
+using C1.FlexPivot;
 using Xunit;
 
 namespace NetFx.Tests
@@ -22,6 +25,179 @@ namespace NetFx.Tests
             // a refused check is made again on the next workspace, not skipped
             Assert.Throws<UnauthorizedAccessException>(() => new Workspace());
             Assert.Throws<UnauthorizedAccessException>(() => new Workspace());
+        }
+    }
+    // The pivot engine over a DataTable's view: row, column and value fields, their filters, the grand totals,
+    // the table following a row added to its source.
+    public class FlexPivotEngineTests
+    {
+        static DataTable Sales()
+        {
+            var t = new DataTable();
+            t.Columns.Add("Region", typeof(string));
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Amount", typeof(double));
+            t.Rows.Add("North", "Apples", 10.0);
+            t.Rows.Add("North", "Pears", 5.0);
+            t.Rows.Add("South", "Apples", 7.0);
+            t.Rows.Add("North", "Apples", 3.0);
+            return t;
+        }
+
+        static C1FlexPivotEngine Pivot(DataTable t)
+        {
+            var fp = new C1FlexPivotEngine { DataSource = t.DefaultView };
+            fp.BeginUpdate();
+            fp.RowFields.Add("Region");
+            fp.ColumnFields.Add("Product");
+            fp.ValueFields.Add("Amount");
+            fp.EndUpdate();
+            return fp;
+        }
+
+        static double Cell(C1FlexPivotEngine fp, string region, string column)
+        {
+            foreach (DataRow row in fp.FlexPivotTable.Rows)
+                if ((row["Region"] as string ?? "") == region)
+                    return (double)row[column];
+            throw new ArgumentException(region);
+        }
+
+        [Fact]
+        public void SumsEachRegionAndProductWithGrandTotals()
+        {
+            var fp = Pivot(Sales());
+            Assert.Equal(new[] { "Amount", "Product", "Region" }, fp.Fields.Select(f => f.Name).ToArray());
+            var dt = fp.FlexPivotTable;
+            Assert.Equal(new[] { "Region", "Product:Apples;Amount:0;", "Product:Pears;Amount:0;", "Amount:0;{total}" },
+                dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName).ToArray());
+            Assert.Equal(3, dt.Rows.Count);
+            Assert.Equal(13.0, Cell(fp, "North", "Product:Apples;Amount:0;"));
+            Assert.Equal(0.0, Cell(fp, "South", "Product:Pears;Amount:0;"));
+            Assert.Equal(18.0, Cell(fp, "North", "Amount:0;{total}"));
+            Assert.Equal(25.0, Cell(fp, "", "Amount:0;{total}"));
+        }
+
+        [Fact]
+        public void ASubtotalOtherThanSumAndAFilterChangeTheCells()
+        {
+            var fp = Pivot(Sales());
+            fp.ValueFields["Amount"].Subtotal = Subtotal.Count;
+            Assert.Equal(2.0, Cell(fp, "North", "Product:Apples;Amount:0;"));
+            fp.RowFields["Region"].Filter.ShowValues = new object[] { "South" };
+            Assert.Equal(2, fp.FlexPivotTable.Rows.Count);
+            Assert.Equal(1.0, Cell(fp, "", "Amount:0;{total}"));
+        }
+
+        [Fact]
+        public void TheTableFollowsItsSource()
+        {
+            var t = Sales();
+            var fp = Pivot(t);
+            t.Rows.Add("East", "Pears", 2.0);
+            Assert.Equal(4, fp.FlexPivotTable.Rows.Count);
+            Assert.Equal(27.0, Cell(fp, "", "Amount:0;{total}"));
+        }
+
+        [Fact]
+        public void AFieldStandsInOnePivotListAtATime()
+        {
+            var fp = Pivot(Sales());
+            fp.ColumnFields.Add("Region");
+            Assert.Empty(fp.RowFields);
+            Assert.Equal(fp.ColumnFields, fp.Fields["Region"].ParentList);
+            fp.ColumnFields.Add("Region");
+            Assert.Equal(2, fp.ColumnFields.Count);
+            fp.RowFields.Add("Colour");
+            Assert.Empty(fp.RowFields);
+            // activating a field puts a number among the values and anything else among the rows
+            fp.ValueFields.Clear();
+            fp.ColumnFields.Clear();
+            fp.Fields["Amount"].IsActive = true;
+            fp.Fields["Product"].IsActive = true;
+            Assert.Equal(fp.ValueFields, fp.Fields["Amount"].ParentList);
+            Assert.Equal(fp.RowFields, fp.Fields["Product"].ParentList);
+        }
+
+        [Fact]
+        public void SortingTheViewLeavesTheTotalRowInPlace()
+        {
+            var t = Sales();
+            t.Rows.Add("East", "Pears", 20.0);
+            // the view follows the pivot table from its creation on
+            var fp = new C1FlexPivotEngine { DataSource = t.DefaultView };
+            System.ComponentModel.IBindingList view = new C1FlexPivotDataView(fp);
+            fp.BeginUpdate();
+            fp.RowFields.Add("Region");
+            fp.ValueFields.Add("Amount");
+            fp.EndUpdate();
+            var total = ((System.ComponentModel.ITypedList)view).GetItemProperties(null)["Amount:0;{total}"];
+            view.ApplySort(total, System.ComponentModel.ListSortDirection.Ascending);
+            Assert.Equal(new[] { "South", "North", "East", "" },
+                view.Cast<DataRowView>().Select(r => r["Region"] as string ?? "").ToArray());
+        }
+
+        // The OLAP side: the pivot's cube fields (a hierarchy on the rows, measures on the values) make the MDX
+        // query sent to the cube.
+        [Fact]
+        public void CubeFieldsMakeTheMdxQuery()
+        {
+            var fp = new C1FlexPivotEngine { _cubeName = "Sales" };
+            var category = new C1.FlexPivot.Internal.C1CubeField(fp, "Category", C1.FlexPivot.Internal.DimensionType.Hierarchy, true) { UniqueName = "[Product].[Category]" };
+            var amount = new C1.FlexPivot.Internal.C1CubeField(fp, "Amount", C1.FlexPivot.Internal.DimensionType.Measure, true) { UniqueName = "[Measures].[Amount]" };
+            var orders = new C1.FlexPivot.Internal.C1CubeField(fp, "Orders", C1.FlexPivot.Internal.DimensionType.Measure, true) { UniqueName = "[Measures].[Orders]" };
+            fp.Fields.Add(category);
+            fp.Fields.Add(amount);
+            fp.Fields.Add(orders);
+            fp.RowFields.Add(category);
+            fp.ValueFields.Add(amount);
+            var builder = new C1.FlexPivot.SSAS.MdxQueryBuilder(fp);
+            Assert.Equal("SELECT NON EMPTY HIERARCHIZE({[Product].[Category].ALLMEMBERS}) ON COLUMNS FROM [Sales] WHERE ({[Measures].[Amount]}) CELL PROPERTIES VALUE, FORMAT_STRING",
+                builder.BuildQuery());
+            fp.ValueFields.Add(orders);
+            Assert.Equal("SELECT NON EMPTY HIERARCHIZE({[Product].[Category].ALLMEMBERS}) ON ROWS,{[Measures].[Amount],[Measures].[Orders]} ON COLUMNS FROM [Sales] CELL PROPERTIES VALUE, FORMAT_STRING",
+                builder.BuildQuery());
+        }
+
+        [Fact]
+        public void AFieldsSettingsGoThroughXmlIntoAnotherPivot()
+        {
+            var fp = Pivot(Sales());
+            var amount = fp.ValueFields["Amount"];
+            amount.Subtotal = Subtotal.Count;
+            amount.Caption = "Sold";
+            fp.RowFields["Region"].Filter.ShowValues = new object[] { "North" };
+            var xml = new System.Text.StringBuilder();
+            using (var xw = System.Xml.XmlWriter.Create(xml))
+            {
+                xw.WriteStartElement("Fields");
+                amount.WriteXml(xw);
+                fp.RowFields["Region"].WriteXml(xw);
+                xw.WriteEndElement();
+            }
+
+            var other = Pivot(Sales());
+            using (var xr = System.Xml.XmlReader.Create(new System.IO.StringReader(xml.ToString())))
+            {
+                xr.ReadToFollowing("Field");
+                other.ValueFields["Amount"].ReadXml(xr.ReadSubtree());
+                xr.ReadToFollowing("Field");
+                other.RowFields["Region"].ReadXml(xr.ReadSubtree());
+            }
+            Assert.Equal(Subtotal.Count, other.ValueFields["Amount"].Subtotal);
+            Assert.Equal("Sold", other.ValueFields["Amount"].GetCaption());
+            Assert.Equal(new object[] { "North" }, other.RowFields["Region"].Filter.ShowValues);
+            Assert.Equal(3.0, Cell(other, "", "Amount:0;{total}"));
+        }
+
+        [Fact]
+        public void UniqueValuesAreSortedAndBounded()
+        {
+            var fp = Pivot(Sales());
+            Exception ex;
+            Assert.Equal(new object[] { "North", "South" }, fp.GetUniqueValues(fp.Fields["Region"], out ex, 1000, 1000).ToArray());
+            Assert.Single(fp.GetUniqueValues(fp.Fields["Region"], out ex, 1, 1000));
+            Assert.Null(ex);
         }
     }
 }
