@@ -1,6 +1,7 @@
 using GrapeCity.Documents.Common;
 using GrapeCity.Documents.Pdf.Parser;
 using GrapeCity.Documents.Pdf.Spec;
+using GrapeCity.Documents.Pdf.Writer;
 
 namespace GrapeCity.Documents.Pdf
 {

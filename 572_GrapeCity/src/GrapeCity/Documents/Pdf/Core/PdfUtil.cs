@@ -111,7 +111,7 @@ namespace GrapeCity.Documents.Pdf.Util
             }
         }
 
-        public static bool TryAsInt(object v, out int value)
+        public static bool TryAsInt(this object v, out int value)
         {
             switch (v)
             {
@@ -127,7 +127,7 @@ namespace GrapeCity.Documents.Pdf.Util
             }
         }
 
-        public static bool TryAsFloat(object v, out float value)
+        public static bool TryAsFloat(this object v, out float value)
         {
             switch (v)
             {
@@ -143,14 +143,14 @@ namespace GrapeCity.Documents.Pdf.Util
             }
         }
 
-        public static bool TryAsFloat(object v, out float? value)
+        public static bool TryAsFloat(this object v, out float? value)
         {
             bool ok = TryAsFloat(v, out float f);
             value = ok ? f : (float?)null;
             return ok;
         }
 
-        public static bool TryAsBool(object v, out bool value)
+        public static bool TryAsBool(this object v, out bool value)
         {
             if (v is bool b)
             {
@@ -164,7 +164,7 @@ namespace GrapeCity.Documents.Pdf.Util
         /// <summary>
         /// PDF null gives a null value and counts as read.
         /// </summary>
-        public static bool TryAsBool(object v, out bool? value)
+        public static bool TryAsBool(this object v, out bool? value)
         {
             if (v is bool b)
             {
@@ -178,19 +178,19 @@ namespace GrapeCity.Documents.Pdf.Util
         /// <summary>
         /// Names are read as strings.
         /// </summary>
-        public static bool TryAsName(object v, out string value)
+        public static bool TryAsName(this object v, out string value)
         {
             value = v as string;
             return value != null;
         }
 
-        public static bool TryAsString(object v, out PdfString value)
+        public static bool TryAsString(this object v, out PdfString value)
         {
             value = v as PdfString;
             return value != null;
         }
 
-        public static bool TryAsDict(object v, out IPdfDictHolder value)
+        public static bool TryAsDict(this object v, out IPdfDictHolder value)
         {
             value = v as IPdfDictHolder;
             return value != null;

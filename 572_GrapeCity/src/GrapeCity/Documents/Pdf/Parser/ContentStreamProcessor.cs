@@ -7,7 +7,6 @@ using GrapeCity.Documents.Drawing;
 using GrapeCity.Documents.Imaging;
 using GrapeCity.Documents.Pdf.Graphics;
 using GrapeCity.Documents.Pdf.Graphics.ColorSpaces;
-using GrapeCity.Documents.Pdf.Graphics.Functions;
 using GrapeCity.Documents.Pdf.Graphics.Images;
 using GrapeCity.Documents.Pdf.Graphics.Shadings;
 using GrapeCity.Documents.Pdf.Log;

@@ -95,7 +95,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             // Both phase and pattern must match to skip; a null and an empty pattern are compared
             // by Util.AreListsEqual.
             if (CurrentGraphicsState.LineDashPhase == dashPhase &&
-                Util.AreListsEqual(CurrentGraphicsState.LineDashPattern, dashPattern)) return;
+                Common.Util.AreListsEqual(CurrentGraphicsState.LineDashPattern, dashPattern)) return;
             // The array is stored by reference, so a caller that later modifies it also changes
             // the cached value.
             CurrentGraphicsState.LineDashPattern = dashPattern;
@@ -262,7 +262,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             if (b > 32)
                 WriteDelim();
             m_Stream.WriteByte((byte)b);
-            Util.CopyStream(stream, m_Stream, false);
+            Common.Util.CopyStream(stream, m_Stream, false);
             // The last byte is read again to decide whether the next token needs a separator; this
             // needs a seekable stream that is not empty, which the early return for an empty
             // stream ensures.
@@ -431,7 +431,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             {
                 Write(rect);
             }
-            else if (Util.TryAsNumber(v, out var d))
+            else if (Common.Util.TryAsNumber(v, out var d))
                 Write(d);
             else
                 throw new InvalidOperationException();
@@ -507,7 +507,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             {
                 AddDictEntry(key, rect);
             }
-            else if (Util.TryAsNumber(v, out var d))
+            else if (Common.Util.TryAsNumber(v, out var d))
                 AddDictEntry(key, d);
             else
                 throw new InvalidOperationException();

@@ -37,6 +37,55 @@ namespace GrapeCity.Documents.Text
     internal class FontCollection
     {
         internal static readonly Font[] EmptyFontArr = new Font[0];
+
+        private static SystemFontCollection s_systemFonts;
+
+        /// <summary>
+        /// The fonts installed on the machine (the TrueType/OpenType files and collections in the system's and the
+        /// user's font folders), read once; empty when SystemFontCollection.NoSystemFonts is set.
+        /// </summary>
+        public static SystemFontCollection SystemFonts
+        {
+            get
+            {
+                if (s_systemFonts == null)
+                {
+                    var fonts = new List<Font>();
+                    if (!SystemFontCollection.NoSystemFonts)
+                        foreach (var dir in FontFolders())
+                            foreach (var path in System.IO.Directory.EnumerateFiles(dir, "*.*", System.IO.SearchOption.AllDirectories))
+                            {
+                                string ext = System.IO.Path.GetExtension(path).ToLowerInvariant();
+                                if (ext != ".ttf" && ext != ".otf" && ext != ".ttc")
+                                    continue;
+                                try
+                                {
+                                    fonts.Add(Font.FromFile(path));
+                                }
+                                catch (Exception)
+                                {
+                                    // A file that is no font this engine reads is skipped.
+                                }
+                            }
+                    System.Threading.Interlocked.CompareExchange(ref s_systemFonts, new SystemFontCollection(fonts, new List<string>()), null);
+                }
+                return s_systemFonts;
+            }
+        }
+
+        private static IEnumerable<string> FontFolders()
+        {
+            var dirs = new List<string>
+            {
+                Environment.GetFolderPath(Environment.SpecialFolder.Fonts),
+                "/usr/share/fonts", "/usr/local/share/fonts",
+                System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".fonts"),
+                System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local/share/fonts"),
+            };
+            foreach (var dir in dirs)
+                if (!string.IsNullOrEmpty(dir) && System.IO.Directory.Exists(dir))
+                    yield return dir;
+        }
     }
 
     /// <summary>

@@ -15,7 +15,7 @@ namespace GrapeCity.Documents.Pdf.Graphics.Images
     /// Holds an image embedded directly in a content stream between the BI, ID and EI operators. It
     /// has no stream object of its own, so its data lives in memory and is written back inline.
     /// </summary>
-    internal class PdfInlineImage : IPdfImageEx
+    internal class PdfInlineImage : IPdfImageEx, ImageDecoder.IPdfImageDef
     {
         public readonly GcPdfDocument Doc;
         private int _width;
