@@ -49,29 +49,29 @@ namespace C1.Xaml.Document.Util
 
         internal abstract IGcTransparencyGroup CreateTransparencyGroup(Rectangle bounds, bool isolated, bool knockout, bool softMask);
 
-        internal abstract void Composite(IGcTransparencyGroup group, Rectangle sourceRect, Point location, float opacity);
+        internal abstract void Composite(IGcTransparencyGroup group, Rectangle sourceRect, Point location, float? opacity);
 
         internal abstract object CreateTransparencyMask(IGcTransparencyGroup group, TransparencyMaskType maskType, Rectangle bounds);
 
         internal abstract void SetTransparencyMask(object mask);
 
-        internal abstract void DrawGlyphs(Font font, ushort[] glyphs, float[] advances, string[] utf16, int length,
+        internal abstract void DrawGlyphs(GrapeCity.Documents.Text.Font font, ushort[] glyphs, float[] advances, string[] utf16, int length,
             DrawingColor color, Matrix3x2 transform);
 
         internal abstract void DrawGlyphs(CffTable font, ushort[] glyphs, float[] advances, string[] utf16, int length,
             DrawingColor color, Matrix3x2 transform);
 
-        internal abstract void DrawVertGlyphs(Font font, ushort[] glyphs, float[] advances, float[] vx, float[] vy,
+        internal abstract void DrawVertGlyphs(GrapeCity.Documents.Text.Font font, ushort[] glyphs, float[] advances, float[] vx, float[] vy,
             string[] utf16, int length, DrawingColor color, Matrix3x2 transform);
 
         internal abstract void DrawVertGlyphs(CffTable font, ushort[] glyphs, float[] advances, float[] vx, float[] vy,
             string[] utf16, int length, DrawingColor color, Matrix3x2 transform);
 
-        internal abstract PathEx CreateGlyphsPath(Font font, ushort[] glyphs, float[] advances, int length);
+        internal abstract PathEx CreateGlyphsPath(GrapeCity.Documents.Text.Font font, ushort[] glyphs, float[] advances, int length);
 
         internal abstract PathEx CreateGlyphsPath(CffTable font, ushort[] glyphs, float[] advances, int length);
 
-        internal abstract PathEx CreateVertGlyphsPath(Font font, ushort[] glyphs, float[] advances, float[] vx, float[] vy, int length);
+        internal abstract PathEx CreateVertGlyphsPath(GrapeCity.Documents.Text.Font font, ushort[] glyphs, float[] advances, float[] vx, float[] vy, int length);
 
         internal abstract PathEx CreateVertGlyphsPath(CffTable font, ushort[] glyphs, float[] advances, float[] vx, float[] vy, int length);
     }

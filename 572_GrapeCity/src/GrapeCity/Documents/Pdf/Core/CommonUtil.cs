@@ -175,6 +175,18 @@ namespace GrapeCity.Documents.Common
             return new string(chars);
         }
 
+        /// <summary>
+        /// Two byte arrays of the same length and content (both null counts as equal).
+        /// </summary>
+        public static bool AreBytesEqual(byte[] a, byte[] b)
+        {
+            if (ReferenceEquals(a, b))
+                return true;
+            if (a == null || b == null || a.Length != b.Length)
+                return false;
+            return AreBytesEqual(a, 0, b, 0, a.Length);
+        }
+
         public static bool AreBytesEqual(byte[] a, int aOffset, byte[] b, int bOffset, int count)
         {
             if (aOffset + count > a.Length || bOffset + count > b.Length)

@@ -9,7 +9,7 @@ using GrapeCity.Documents.Pdf.Spec;
 
 namespace GrapeCity.Documents.Pdf
 {
-    internal class GcPdfDocument
+    internal partial class GcPdfDocument
     {
         /// <summary>
         /// Numbers are written with at most five decimals and no exponent.

@@ -280,10 +280,10 @@ namespace GrapeCity.Documents.Pdf
             return value != null;
         }
 
-        public static bool TryGetNameArray(this IPdfDictHolder pdh, string key, out string[] value)
+        public static bool TryGetNameArray(this IPdfDictHolder pdh, string key, out string[] value, bool addWarning = true)
         {
             value = null;
-            if (pdh.TryGetArray(key, out var a))
+            if (pdh.TryGetArray(key, out var a, addWarning))
                 value = a.TryToNameArray();
             return value != null;
         }
@@ -321,6 +321,14 @@ namespace GrapeCity.Documents.Pdf
             float y1 = Math.Min(f[1], f[3]), y2 = Math.Max(f[1], f[3]);
             value = new RectangleF(x1, y1, x2 - x1, y2 - y1);
             return true;
+        }
+
+        /// <summary>
+        /// The rectangle entry; null when it is missing or no rectangle.
+        /// </summary>
+        public static RectangleF? GetRect(this IPdfDictHolder pdh, string key)
+        {
+            return pdh.TryGetRect(key, out RectangleF r) ? r : (RectangleF?)null;
         }
 
         public static RectangleF GetRect(this IPdfDictHolder pdh, string key, RectangleF defValue)
@@ -511,6 +519,15 @@ namespace GrapeCity.Documents.Pdf
         internal static T GetEnum<T>(this IPdfDictHolder pdh, string key, T defValue) where T : struct, Enum
         {
             return pdh.GetEnum<T>(key) ?? defValue;
+        }
+
+        /// <summary>
+        /// An array item parsed as the parser's object kind (the array counterpart of GetObject above).
+        /// </summary>
+        internal static TBase GetObject<TBase, TValue>(this IPdfArrayHolder pah, GcPdfDocument doc, int index,
+            PdfObjParser<TBase, TValue> parser) where TBase : class, IPdfIndirectSerializableObject
+        {
+            return pah.GetObject<TBase, TBase, TValue>(doc, index, parser);
         }
 
         public static void CopyToExcluding(this IPdfDictHolder pdh, ref PdfDict props, HashSet<string> knownProps)

@@ -196,6 +196,68 @@ namespace GrapeCity.Documents.Pdf.Util
             return value != null;
         }
 
+        public static bool TryAsArray(this object v, out IPdfArrayHolder value)
+        {
+            value = v as IPdfArrayHolder;
+            return value != null;
+        }
+
+        /// <summary>
+        /// A value as a log message names it: its PDF type and, for a simple value, the value.
+        /// </summary>
+        public static string GetObjectDescription(object value)
+        {
+            switch (value)
+            {
+                case null:
+                    return "null";
+                case IPdfDictHolder d:
+                    return d.ObjID.IsEmpty() ? "Dictionary" : $"Dictionary {d.ObjID}";
+                case IPdfArrayHolder a:
+                    return a.ObjID.IsEmpty() ? $"Array [{a.Value.Count}]" : $"Array [{a.Value.Count}] {a.ObjID}";
+                case PdfString str:
+                    return $"String ({str})";
+                case string name:
+                    return $"Name /{name}";
+                default:
+                    return $"{value.GetType().Name} {value}";
+            }
+        }
+
+        /// <summary>
+        /// A new bitmap for a decoded image, at the images' 96 dpi.
+        /// </summary>
+        public static Imaging.GcBitmap CreateBitmap(int width, int height, bool opaque)
+        {
+            return new Imaging.GcBitmap(width, height, opaque);
+        }
+
+        /// <summary>
+        /// The drawing blend mode of a PDF blend mode (Compatible is Normal, ISO 32000-1, 11.3.5).
+        /// </summary>
+        public static Imaging.BlendMode PdfBlendModeToBlendMode(PdfBlendMode blendMode)
+        {
+            switch (blendMode)
+            {
+                case PdfBlendMode.Multiply: return Imaging.BlendMode.Multiply;
+                case PdfBlendMode.Screen: return Imaging.BlendMode.Screen;
+                case PdfBlendMode.Overlay: return Imaging.BlendMode.Overlay;
+                case PdfBlendMode.Darken: return Imaging.BlendMode.Darken;
+                case PdfBlendMode.Lighten: return Imaging.BlendMode.Lighten;
+                case PdfBlendMode.ColorDodge: return Imaging.BlendMode.ColorDodge;
+                case PdfBlendMode.ColorBurn: return Imaging.BlendMode.ColorBurn;
+                case PdfBlendMode.HardLight: return Imaging.BlendMode.HardLight;
+                case PdfBlendMode.SoftLight: return Imaging.BlendMode.SoftLight;
+                case PdfBlendMode.Difference: return Imaging.BlendMode.Difference;
+                case PdfBlendMode.Exclusion: return Imaging.BlendMode.Exclusion;
+                case PdfBlendMode.Hue: return Imaging.BlendMode.Hue;
+                case PdfBlendMode.Saturation: return Imaging.BlendMode.Saturation;
+                case PdfBlendMode.Color: return Imaging.BlendMode.Color;
+                case PdfBlendMode.Luminosity: return Imaging.BlendMode.Luminosity;
+                default: return Imaging.BlendMode.Normal;
+            }
+        }
+
         /// <summary>
         /// A value as it reads in a message: names with their slash, strings in parentheses, containers by their
         /// object id or kind.

@@ -683,7 +683,7 @@ namespace GrapeCity.Documents.Pdf.Parser
             }
             if (gsp.OverprintMode != null)
             {
-                m_CurrentGraphicsState.OverprintMode = (OverprintMode)gsp.OverprintMode;
+                m_CurrentGraphicsState.OverprintMode = (int)gsp.OverprintMode;
             }
             if (gsp.Font != null)
             {

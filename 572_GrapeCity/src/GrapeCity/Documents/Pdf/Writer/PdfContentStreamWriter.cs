@@ -156,8 +156,8 @@ namespace GrapeCity.Documents.Pdf.Writer
 
             CurrentGraphicsState.NonstrokeColor =
                 new ColorSpaces.Pattern.Color(patternName, pattern);
-            // The color object writes its own operators; opNonstrokingColor false is passed as is.
-            CurrentGraphicsState.NonstrokeColor.Write(this, resourceDictionary, opNonstrokingColor: false);
+            // The color object writes its own operators; stroke false selects the nonstroking ones.
+            CurrentGraphicsState.NonstrokeColor.Write(this, resourceDictionary, stroke: false);
         }
 
         public void OpSetNonstrokeColor(string patternName, Patterns.PatternBase pattern, Color underlying,
@@ -174,7 +174,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             CurrentGraphicsState.NonstrokeColor = new ColorSpaces.UncoloredPattern.Color(ColorSpaces.ColorSpace.DeviceRGBUncoloredPattern,
                 patternName, pattern,
                 new ColorSpaces.DeviceRGB.Color(underlying));
-            CurrentGraphicsState.NonstrokeColor.Write(this, resourceDictionary, opNonstrokingColor: false);
+            CurrentGraphicsState.NonstrokeColor.Write(this, resourceDictionary, stroke: false);
         }
 
         public void OpSetTextFontAndSize(Font font, float fontSize, ResourceDictionary resourceDictionary)
@@ -413,7 +413,7 @@ namespace GrapeCity.Documents.Pdf.Writer
             }
             else if (v is PdfString ps)
             {
-                WriteString(ps);
+                WriteString((System.Collections.Generic.IList<byte>)ps);
             }
             else if (v is System.Collections.IList l)
             {

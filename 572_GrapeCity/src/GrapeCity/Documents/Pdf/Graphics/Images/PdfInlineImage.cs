@@ -151,7 +151,7 @@ namespace GrapeCity.Documents.Pdf.Graphics.Images
                 w.WriteName("CS"); w.WriteObject(_colorSpaceValue); w.WriteCRLF();
             }
             w.WriteName("I"); w.WriteObject(_interpolate); w.WriteCRLF();
-            if (_imageFormat != ImageFilterType.None)
+            if (_imageFormat != ImageFilterType.Raw)
             {
                 // Only a single remaining filter is written, using its enum name as the PDF filter
                 // name.
