@@ -358,6 +358,55 @@ public class PdfReaderTests
         Assert.Equal("Page", page.Value["Type"]);
     }
 
+    // The document outline: the bookmarks read from the catalog's Outlines as a tree (First/Next, children through
+    // First), each with its title (PDFDocEncoding or UTF-16), colour, style, open state, and its destination (an
+    // explicit page view or a name) or action; a Next that leads back to a bookmark already read ends the list.
+    [Fact]
+    public void ReadsTheDocumentOutline()
+    {
+        var bodies = new List<object>(Catalog)
+        {
+            "<< /Type /Outlines /First 5 0 R /Last 6 0 R /Count 3 >>",
+            "<< /Title (Chapter 1) /Parent 4 0 R /Next 6 0 R /First 7 0 R /Last 7 0 R /Count -1" +
+            "   /Dest [3 0 R /XYZ 0 792 null] /C [1 0 0] /F 3 >>",
+            "<< /Title <FEFF004C0069006E006B00A0> /Parent 4 0 R /Prev 5 0 R /Next 5 0 R" +
+            "   /A << /S /URI /URI (https://example.org/) >> >>",
+            "<< /Title (Section 1.1) /Parent 5 0 R /Dest /Intro >>",
+        };
+        bodies[0] = "<< /Type /Catalog /Pages 2 0 R /Outlines 4 0 R >>";
+        var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
+
+        var outlines = doc.Outlines;
+        Assert.Equal(2, outlines.Count);
+        var chapter = outlines[0];
+        Assert.Equal("Chapter 1", chapter.Title);
+        Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 0).ToArgb(), chapter.TextColor.ToArgb());
+        Assert.Equal(GrapeCity.Documents.Pdf.OutlineNode.FontStyle.Bold | GrapeCity.Documents.Pdf.OutlineNode.FontStyle.Italic,
+            chapter.TextStyle);
+        Assert.False(chapter.Expanded);
+        var dest = Assert.IsType<GrapeCity.Documents.Pdf.ExplicitDestination>(chapter.Dest);
+        Assert.Equal("XYZ", dest.Kind);
+        Assert.Equal(3, dest.PageRef.RefID.ObjID);
+        Assert.Equal(new float?[] { 0, 792, null }, dest.Parameters);
+
+        var section = Assert.Single(chapter.Children);
+        Assert.Same(chapter, section.Parent);
+        var named = Assert.IsType<GrapeCity.Documents.Pdf.NamedDestination>(section.Dest);
+        Assert.Equal("Intro", named.Name);
+        Assert.True(named.IsName);
+
+        // The second bookmark links out; its Next points back to the first, which is not read again.
+        var link = outlines[1];
+        Assert.Equal("Link\u00a0", link.Title);
+        Assert.True(link.Expanded);
+        Assert.Null(link.Dest);
+        Assert.Equal("https://example.org/", Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionURI>(link.Action).URI);
+        Assert.Same(doc, link.Doc);
+
+        // A document without Outlines has an empty outline.
+        Assert.Empty(Load(BuildPdf("1.4", "", 0, Catalog)).Outlines);
+    }
+
     static byte[] Deflate(byte[] data)
     {
         var ms = new System.IO.MemoryStream();

@@ -4,6 +4,7 @@
 using System.Collections.Generic;
 using GrapeCity.Documents.Pdf.Parser;
 using GrapeCity.Documents.Pdf.Spec;
+using GrapeCity.Documents.Pdf.Util;
 using GrapeCity.Documents.Pdf.Writer;
 
 namespace GrapeCity.Documents.Pdf

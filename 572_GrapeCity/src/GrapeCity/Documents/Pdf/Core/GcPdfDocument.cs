@@ -1,6 +1,6 @@
 // The PDF document as the library's reader and the document source (C1.Xaml.Document.TorveRexDocumentSource)
 // use it: loaded from a stream (with a password for encrypted files), its parser, security, file id, document
-// information and version, the page labels. Written from its callers; only the members they use.
+// information and version, the page labels, the outline. Written from its callers; only the members they use.
 using System;
 using System.IO;
 using GrapeCity.Documents.Pdf.Parser;
@@ -9,7 +9,7 @@ using GrapeCity.Documents.Pdf.Spec;
 
 namespace GrapeCity.Documents.Pdf
 {
-    internal partial class GcPdfDocument
+    internal partial class GcPdfDocument : IDocProvider
     {
         /// <summary>
         /// Numbers are written with at most five decimals and no exponent.
@@ -78,6 +78,14 @@ namespace GrapeCity.Documents.Pdf
         public Structure.MarkInfo MarkInfo { get; } = new Structure.MarkInfo();
 
         /// <summary>
+        /// The document outline (the catalog's Outlines: the bookmarks, each with its title, style, destination or
+        /// action and children); empty when the document has none.
+        /// </summary>
+        public RootOutlineNodeCollection Outlines { get; private set; }
+
+        GcPdfDocument IDocProvider.Doc => this;
+
+        /// <summary>
         /// The page labeling ranges (the catalog's PageLabels) that the pages' labels come from.
         /// </summary>
         internal PageLabelingRangeCollection PageLabelingRangesInt { get; } = new PageLabelingRangeCollection();
@@ -107,6 +115,9 @@ namespace GrapeCity.Documents.Pdf
             if (root != null && root.TryGetDict("MarkInfo", out var markInfo))
                 MarkInfo.Read(markInfo);
             PageLabelingRangesInt.Read(root != null && root.TryGetDict("PageLabels", out var pageLabels) ? pageLabels : null);
+            Outlines = new RootOutlineNodeCollection(this);
+            if (root != null && root.TryGetDict("Outlines", out var outlines, false))
+                Outlines.Read(this, outlines);
             OptionalContent = new Layers.OptionalContentProperties(this);
             if (root != null && root.TryGetDict("OCProperties", out var ocProperties))
                 OptionalContent.Read(_parser, ocProperties);

@@ -522,6 +522,18 @@ namespace GrapeCity.Documents.Pdf
         }
 
         /// <summary>
+        /// A DeviceRGB colour given as three numbers from 0 to 1 (an outline item's C entry); the default when the
+        /// entry is missing or not three numbers.
+        /// </summary>
+        internal static Color GetDeviceRGBColor(this IPdfDictHolder pdh, string key, Color defValue)
+        {
+            if (!pdh.TryGetFloatArray(key, out float[] c, false) || c.Length != 3)
+                return defValue;
+            int B(float v) => (int)Math.Round(Math.Max(0f, Math.Min(1f, v)) * 255);
+            return Color.FromArgb(B(c[0]), B(c[1]), B(c[2]));
+        }
+
+        /// <summary>
         /// An array item parsed as the parser's object kind (the array counterpart of GetObject above).
         /// </summary>
         internal static TBase GetObject<TBase, TValue>(this IPdfArrayHolder pah, GcPdfDocument doc, int index,
