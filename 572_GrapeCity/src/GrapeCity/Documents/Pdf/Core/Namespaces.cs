@@ -16,3 +16,8 @@ namespace GrapeCity.Documents.Pdf.Fonts { }
 namespace GrapeCity.Documents.Pdf.Filter { }
 namespace GrapeCity.Documents.Pdf.Encryption { }
 namespace GrapeCity.Documents.Pdf.Presentation { }
+namespace GrapeCity.Documents.Pdf.Utils { }
+namespace GrapeCity.Documents.Pdf.Core { }
+namespace GrapeCity.Documents.Pdf.Resources { }
+namespace GrapeCity.Documents.Pdf.Operations { }
+namespace GrapeCity.Documents.Pdf.Parsing { }
