@@ -359,8 +359,9 @@ public class PdfReaderTests
     }
 
     // The document outline: the bookmarks read from the catalog's Outlines as a tree (First/Next, children through
-    // First), each with its title (PDFDocEncoding or UTF-16), colour, style, open state, and its destination (an
-    // explicit page view or a name) or action; a Next that leads back to a bookmark already read ends the list.
+    // First), each with its title (PDFDocEncoding or UTF-16), colour, style, open state, and its destination (a page
+    // view, or a name resolved through the named destinations of the name tree and the catalog's Dests) or action
+    // (a go-to action holds a destination); a Next that leads back to a bookmark already read ends the list.
     [Fact]
     public void ReadsTheDocumentOutline()
     {
@@ -370,10 +371,13 @@ public class PdfReaderTests
             "<< /Title (Chapter 1) /Parent 4 0 R /Next 6 0 R /First 7 0 R /Last 7 0 R /Count -1" +
             "   /Dest [3 0 R /XYZ 0 792 null] /C [1 0 0] /F 3 >>",
             "<< /Title <FEFF004C0069006E006B00A0> /Parent 4 0 R /Prev 5 0 R /Next 5 0 R" +
-            "   /A << /S /URI /URI (https://example.org/) >> >>",
-            "<< /Title (Section 1.1) /Parent 5 0 R /Dest /Intro >>",
+            "   /A << /S /GoTo /D [3 0 R /FitR 10 20 110 220] >> >>",
+            "<< /Title (Section 1.1) /Parent 5 0 R /Dest (intro) >>",
+            "<< /Kids [9 0 R] >>",
+            "<< /Limits [(a) (z)] /Names [(intro) << /D [3 0 R /FitH 500] >> (end) [3 0 R /Fit]] >>",
         };
-        bodies[0] = "<< /Type /Catalog /Pages 2 0 R /Outlines 4 0 R >>";
+        bodies[0] = "<< /Type /Catalog /Pages 2 0 R /Outlines 4 0 R /Names << /Dests 8 0 R >>" +
+                    "   /Dests << /Old [3 0 R /FitV 72] /intro [3 0 R /FitB] >> >>";
         var doc = Load(BuildPdf("1.4", "", 0, bodies.ToArray()));
 
         var outlines = doc.Outlines;
@@ -384,27 +388,36 @@ public class PdfReaderTests
         Assert.Equal(GrapeCity.Documents.Pdf.OutlineNode.FontStyle.Bold | GrapeCity.Documents.Pdf.OutlineNode.FontStyle.Italic,
             chapter.TextStyle);
         Assert.False(chapter.Expanded);
-        var dest = Assert.IsType<GrapeCity.Documents.Pdf.ExplicitDestination>(chapter.Dest);
-        Assert.Equal("XYZ", dest.Kind);
-        Assert.Equal(3, dest.PageRef.RefID.ObjID);
-        Assert.Equal(new float?[] { 0, 792, null }, dest.Parameters);
+        var xyz = Assert.IsType<GrapeCity.Documents.Pdf.DestinationXYZ>(chapter.Dest);
+        Assert.Equal(3, xyz.PageRef.RefID.ObjID);
+        Assert.Equal(0f, xyz.Left);
+        Assert.Equal(792f, xyz.Top);
+        Assert.Null(xyz.Zoom);
 
+        // A name is looked up among the named destinations; the name tree wins over the catalog's older Dests.
         var section = Assert.Single(chapter.Children);
         Assert.Same(chapter, section.Parent);
-        var named = Assert.IsType<GrapeCity.Documents.Pdf.NamedDestination>(section.Dest);
-        Assert.Equal("Intro", named.Name);
-        Assert.True(named.IsName);
+        var byName = Assert.IsType<GrapeCity.Documents.Pdf.DestinationRef>(section.Dest);
+        Assert.Equal("intro", byName.Name);
+        Assert.Equal(500f, Assert.IsType<GrapeCity.Documents.Pdf.DestinationFitH>(doc.NamedDestinations[byName.Name]).Top);
+        Assert.IsType<GrapeCity.Documents.Pdf.DestinationFit>(doc.NamedDestinations["end"]);
+        Assert.Equal(72f, Assert.IsType<GrapeCity.Documents.Pdf.DestinationFitV>(doc.NamedDestinations["Old"]).Left);
 
-        // The second bookmark links out; its Next points back to the first, which is not read again.
+        // The second bookmark goes to a rectangle through an action; its Next points back to the first, which is
+        // not read again.
         var link = outlines[1];
         Assert.Equal("Link\u00a0", link.Title);
         Assert.True(link.Expanded);
         Assert.Null(link.Dest);
-        Assert.Equal("https://example.org/", Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionURI>(link.Action).URI);
+        var goTo = Assert.IsType<GrapeCity.Documents.Pdf.Actions.ActionGoTo>(link.Action);
+        Assert.Equal(System.Drawing.RectangleF.FromLTRB(10, 20, 110, 220),
+            Assert.IsType<GrapeCity.Documents.Pdf.DestinationFitR>(goTo.Dest).Bounds);
         Assert.Same(doc, link.Doc);
 
-        // A document without Outlines has an empty outline.
-        Assert.Empty(Load(BuildPdf("1.4", "", 0, Catalog)).Outlines);
+        // A document without Outlines has an empty outline and no named destinations.
+        var plain = Load(BuildPdf("1.4", "", 0, Catalog));
+        Assert.Empty(plain.Outlines);
+        Assert.Empty(plain.NamedDestinations);
     }
 
     static byte[] Deflate(byte[] data)

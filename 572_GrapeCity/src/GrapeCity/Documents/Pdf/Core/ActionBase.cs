@@ -1,5 +1,6 @@
 // The base of the PDF actions (Actions/*.cs): read from an action dictionary by the object parser, which makes the
-// kind its S entry names. Written from its callers (the actions, OutlineNode, LinkAnnotation).
+// kind its S entry names; the go-to action. Written from their callers (the actions, OutlineNode, LinkAnnotation,
+// the PDF document source).
 using GrapeCity.Documents.Pdf.Parser;
 using GrapeCity.Documents.Pdf.Spec;
 using GrapeCity.Documents.Pdf.Writer;
@@ -37,6 +38,9 @@ namespace GrapeCity.Documents.Pdf.Actions
                     case "ImportData":
                         obj = new ActionImportData();
                         break;
+                    case "GoTo":
+                        obj = new ActionGoTo();
+                        break;
                     default:
                         obj = null;
                         return false;
@@ -51,6 +55,21 @@ namespace GrapeCity.Documents.Pdf.Actions
         /// </summary>
         private protected virtual void Read(GcPdfDocument doc, IPdfDictHolder pdh)
         {
+        }
+    }
+
+    /// <summary>
+    /// Go to a destination in the document (ISO 32000-1, 12.6.4.2: its D entry, a destination or a name).
+    /// Written from its caller (the PDF document source's link targets).
+    /// </summary>
+    internal class ActionGoTo : ActionBase
+    {
+        public DestinationBase Dest { get; private set; }
+
+        private protected override void Read(GcPdfDocument doc, IPdfDictHolder pdh)
+        {
+            base.Read(doc, pdh);
+            Dest = pdh.GetObject(doc, "D", DestinationBase.Parser.Instance);
         }
     }
 }

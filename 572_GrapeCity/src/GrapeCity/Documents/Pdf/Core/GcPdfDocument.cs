@@ -1,7 +1,9 @@
 // The PDF document as the library's reader and the document source (C1.Xaml.Document.TorveRexDocumentSource)
 // use it: loaded from a stream (with a password for encrypted files), its parser, security, file id, document
-// information and version, the page labels, the outline. Written from its callers; only the members they use.
+// information and version, the page labels, the outline, the name dictionary and named destinations. Written from
+// its callers; only the members they use.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using GrapeCity.Documents.Pdf.Parser;
 using GrapeCity.Documents.Pdf.Security;
@@ -86,6 +88,16 @@ namespace GrapeCity.Documents.Pdf
         GcPdfDocument IDocProvider.Doc => this;
 
         /// <summary>
+        /// The catalog's name dictionary (Names); empty when the catalog has none.
+        /// </summary>
+        internal NameDictionary Names { get; } = new NameDictionary();
+
+        /// <summary>
+        /// The destinations by name: the catalog's Dests dictionary (PDF 1.1) and the name dictionary's Dests tree.
+        /// </summary>
+        public Dictionary<string, Destination> NamedDestinations { get; } = new Dictionary<string, Destination>();
+
+        /// <summary>
         /// The page labeling ranges (the catalog's PageLabels) that the pages' labels come from.
         /// </summary>
         internal PageLabelingRangeCollection PageLabelingRangesInt { get; } = new PageLabelingRangeCollection();
@@ -115,6 +127,24 @@ namespace GrapeCity.Documents.Pdf
             if (root != null && root.TryGetDict("MarkInfo", out var markInfo))
                 MarkInfo.Read(markInfo);
             PageLabelingRangesInt.Read(root != null && root.TryGetDict("PageLabels", out var pageLabels) ? pageLabels : null);
+            Names.Clear();
+            NamedDestinations.Clear();
+            if (root != null && root.TryGetDict("Names", out var names, false))
+                Names.Read(this, names);
+            if (Names.Dests != null)
+                foreach (var kv in Names.Dests.Items)
+                    NamedDestinations[kv.Key] = kv.Value;
+            if (root != null && root.TryGetDict("Dests", out var dests, false))
+                foreach (var key in dests.Value.Keys)
+                {
+                    Destination dest = null;
+                    if (dests.TryGetArray(key, out var arr, false))
+                        dest = Destination.Read(arr);
+                    else if (dests.TryGetDict(key, out var dd, false) && dd.TryGetArray("D", out var d, false))
+                        dest = Destination.Read(d);
+                    if (dest != null && !NamedDestinations.ContainsKey(key))
+                        NamedDestinations.Add(key, dest);
+                }
             Outlines = new RootOutlineNodeCollection(this);
             if (root != null && root.TryGetDict("Outlines", out var outlines, false))
                 Outlines.Read(this, outlines);
