@@ -9,6 +9,7 @@ using System.Text;
 using GrapeCity.Documents.Drawing;
 using GrapeCity.Documents.Pdf.Annotations;
 using GrapeCity.Documents.Pdf.Articles;
+using GrapeCity.Documents.Pdf.AssociatedFiles;
 using GrapeCity.Documents.Pdf.Graphics;
 using GrapeCity.Documents.Pdf.Log;
 using GrapeCity.Documents.Pdf.Parser;

@@ -79,7 +79,7 @@ namespace GrapeCity.Documents.Pdf.Graphics.ColorSpaces
 
             public DeviceCMYK.Color ToCMYK()
             {
-                DeviceRGB.ToCMYK(R, G, B, out float c, out float m, out float y, out float k);
+                ToCMYK(R, G, B, out float c, out float m, out float y, out float k);
                 return new DeviceCMYK.Color(c, m, y, k);
             }
 

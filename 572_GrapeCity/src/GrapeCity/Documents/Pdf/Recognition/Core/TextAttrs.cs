@@ -3,7 +3,7 @@ using GrapeCity.Documents.Pdf.Graphics.ColorSpaces;
 using GrapeCity.Documents.Pdf.Text;
 using System.Drawing;
 using GrapeCity.Documents.Pdf.TextMap;
-using static GrapeCity.Documents.Pdf.Graphics.ColorSpaces.ColorSpace;
+using GrapeCity.Documents.Pdf.Graphics.ColorSpaces.ColorSpace;
 
 namespace GrapeCity.Documents.Pdf.Recognition.Core
 {

@@ -1,3 +1,4 @@
+using GrapeCity.Documents.Pdf.Drawing;
 using GrapeCity.Documents.Pdf.Recognition.Core;
 using GrapeCity.Documents.Pdf.TextMap;
 using GrapeCity.Documents.Common;
