@@ -395,5 +395,18 @@ namespace GrapeCity.Documents.Pdf.Spec
             else
                 pdh.Value[key] = new PdfArray(value);
         }
+
+        internal static Color GetDeviceRGBColor(this IPdfDictHolder pdh, string key, Color defValue)
+        {
+            if (!pdh.TryGetFloatArray(key, out float[] c, false) || c.Length != 3)
+                return defValue;
+            int B(float v) => (int)Math.Round(Math.Max(0f, Math.Min(1f, v)) * 255);
+            return Color.FromArgb(B(c[0]), B(c[1]), B(c[2]));
+        }
+
+        public static void CopyToExcluding(this IPdfDictHolder pdh, ref PdfDict props, HashSet<string> knownProps)
+        {
+            pdh.Value.CopyToExcluding(ref props, knownProps);
+        }
     }
 }
