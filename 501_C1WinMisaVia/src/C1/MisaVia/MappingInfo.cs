@@ -13,7 +13,7 @@ namespace C1.MisaVia
 	/// Maps a property of the storage's objects to a field or property of the data source.
 	/// </summary>
 	[TypeConverter(typeof(ExpandableObjectConverter))]
-	public class MappingInfo
+	public class MappingInfo : IComponent
 	{
 		readonly string _propertyName;
 		readonly Type _propertyDataType;
@@ -94,6 +94,17 @@ namespace C1.MisaVia
 		{
 			get { return _site; }
 			set { _site = value; }
+		}
+
+		/// <summary>Occurs when the mapping is disposed (the designers change it as a component).</summary>
+		public event EventHandler Disposed;
+
+		/// <summary>Disposes the mapping: it keeps no resources; the Disposed handlers are told.</summary>
+		public void Dispose()
+		{
+			EventHandler handler = Disposed;
+			if (handler != null)
+				handler(this, EventArgs.Empty);
 		}
 
 		/// <summary>Reads the mapped value of a data source item; null and DBNull give the default value (public: the

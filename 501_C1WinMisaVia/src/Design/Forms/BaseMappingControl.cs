@@ -392,7 +392,7 @@ namespace C1.Win.MisaVia.Design.Forms
             this._cmb2 = new System.Windows.Forms.ComboBox();
             this.label5 = new System.Windows.Forms.Label();
             this._lblStatus = new System.Windows.Forms.Label();
-            this._cmbDS = new C1.Win.MisaVia.Design.Forms.DataSourcePicker();
+            this._cmbDS = new C1.Win.MisaVia.Design.DataSourcePicker();
             this.groupBox1.SuspendLayout();
             this.SuspendLayout();
             // 

@@ -517,9 +517,9 @@ namespace C1.Win.MisaVia.Design.Forms
             this._dtpStart = new System.Windows.Forms.DateTimePicker();
             this._lblEnd = new System.Windows.Forms.Label();
             this._dtpEnd = new System.Windows.Forms.DateTimePicker();
-            this._cmbTimeFormat = new C1.Win.MisaVia.Design.Forms.FormatStringPicker();
+            this._cmbTimeFormat = new C1.Win.MisaVia.Design.FormatStringPicker();
             this.label34 = new System.Windows.Forms.Label();
-            this._cmbDateFormatString = new C1.Win.MisaVia.Design.Forms.FormatStringPicker();
+            this._cmbDateFormatString = new C1.Win.MisaVia.Design.FormatStringPicker();
             this.label9 = new System.Windows.Forms.Label();
             this._dtpLastDate = new System.Windows.Forms.DateTimePicker();
             this.label1 = new System.Windows.Forms.Label();
