@@ -10,7 +10,8 @@ namespace Examples
     /// <summary>
     /// The scheduler's designers (116_C1WinMisaViaDesign, C1.Win.MisaVia.4.Design): the dictionary editor edits a
     /// dictionary as the property grid does; the editor service plays the grid's part, prints the items the
-    /// editor's collection dialog lists and closes it.
+    /// editor's collection dialog lists and closes it. Then the schedule settings form's holiday editor
+    /// (DayCollectionForm): it lists the holidays in date order and adds a day picked in its calendar once.
     /// </summary>
     public static class ScheduleDesign
     {
@@ -48,6 +49,22 @@ namespace Examples
             Console.WriteLine("edit style: " + editor.GetEditStyle((ITypeDescriptorContext)null));
             var service = new EditorService();
             editor.EditValue(service, service, regions);
+
+            var holidays = new List<DateTime> { new DateTime(2026, 12, 25), new DateTime(2026, 1, 1) };
+            using (var form = new C1.Win.MisaVia.Design.Forms.DayCollectionForm(holidays))
+            {
+                var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                typeof(Form).GetMethod("OnLoad", flags).Invoke(form, new object[] { EventArgs.Empty });
+                var picker = (DateTimePicker)form.GetType().GetField("_dtp", flags).GetValue(form);
+                foreach (var day in new[] { new DateTime(2026, 5, 1, 15, 30, 0), new DateTime(2026, 5, 1, 9, 0, 0) })
+                {
+                    picker.Value = day;   // the day picked twice in the drop-down calendar
+                    form.GetType().GetMethod("_dtp_CloseUp", flags).Invoke(form, new object[] { picker, EventArgs.Empty });
+                }
+                var list = (ListBox)form.GetType().GetField("_lst", flags).GetValue(form);
+                foreach (DateTime day in list.Items) Console.WriteLine("holiday shown: {0:yyyy-MM-dd}", day);
+                Console.WriteLine("holidays kept: " + string.Join(", ", holidays.ConvertAll(d => d.ToString("yyyy-MM-dd"))));
+            }
         }
     }
 }

@@ -1,8 +1,11 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using C1.Win.MisaVia.Design.Editors;
+using C1.Win.MisaVia.Design.Forms;
 using Xunit;
 
 namespace NetFx.Tests
@@ -24,6 +27,46 @@ namespace NetFx.Tests
             Assert.Equal(new object[] { "a", "b", "c" }, Items(editor, map));
             Assert.Empty(Items(editor, null));
             Assert.Empty(Items(editor, new ArrayList { "x" }));
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        static void Call(object o, string name, params object[] args)
+        {
+            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+        }
+
+        [Fact]
+        public void HolidayListEditorAddsAPickedDayOnceAndRemovesTheSelectedDayFromTheSettingsList()
+        {
+            // the schedule settings form hands its holidays (or weekend exceptions) to this editor
+            var holidays = new List<DateTime> { new DateTime(2026, 12, 25), new DateTime(2026, 1, 1) };
+            using (var form = new DayCollectionForm(holidays))
+            {
+                Call(form, "DayCollectionForm_Load", form, EventArgs.Empty);
+                ListBox list = Field<ListBox>(form, "_lst");
+                DateTimePicker picker = Field<DateTimePicker>(form, "_dtp");
+                Assert.Equal(new[] { new DateTime(2026, 1, 1), new DateTime(2026, 12, 25) }, list.Items.Cast<DateTime>());
+
+                // a day picked in the calendar is added once, without its time of day
+                picker.Value = new DateTime(2026, 5, 1, 15, 30, 0);
+                Call(form, "_dtp_CloseUp", picker, EventArgs.Empty);
+                picker.Value = new DateTime(2026, 5, 1, 9, 0, 0);
+                Call(form, "_dtp_CloseUp", picker, EventArgs.Empty);
+                picker.Value = new DateTime(2026, 12, 25);
+                Call(form, "_dtp_CloseUp", picker, EventArgs.Empty);
+                Assert.Equal(new[] { new DateTime(2026, 12, 25), new DateTime(2026, 1, 1), new DateTime(2026, 5, 1) }, holidays);
+                Assert.Equal(3, list.Items.Count);
+
+                // the selected day leaves both the list shown and the settings' list
+                list.SelectedItems.Add(new DateTime(2026, 1, 1));
+                Call(form, "_btnRemove_Click", form, EventArgs.Empty);
+                Assert.Equal(new[] { new DateTime(2026, 12, 25), new DateTime(2026, 5, 1) }, holidays);
+                Assert.Equal(new[] { new DateTime(2026, 5, 1), new DateTime(2026, 12, 25) }, list.Items.Cast<DateTime>());
+            }
         }
     }
 }
