@@ -61,7 +61,7 @@ namespace Examples
                     picker.Value = day;   // the day picked twice in the drop-down calendar
                     form.GetType().GetMethod("_dtp_CloseUp", flags).Invoke(form, new object[] { picker, EventArgs.Empty });
                 }
-                var list = (ListBox)form.GetType().GetField("_lst", flags).GetValue(form);
+                var list = (System.Windows.Forms.ListBox)form.GetType().GetField("_lst", flags).GetValue(form);
                 foreach (DateTime day in list.Items) Console.WriteLine("holiday shown: {0:yyyy-MM-dd}", day);
                 Console.WriteLine("holidays kept: " + string.Join(", ", holidays.ConvertAll(d => d.ToString("yyyy-MM-dd"))));
             }

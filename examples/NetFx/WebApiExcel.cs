@@ -33,7 +33,7 @@ namespace Examples
                 });
             }
 
-            var book = new Workbook();
+            var book = new C1.Web.Api.Excel.Workbook();
             var sheet = new Worksheet { Name = "Products" };
             foreach (var values in new[] { new object[] { "Name", "Price" }, new object[] { "Tea", 3 }, new object[] { "Milk", 2 } })
             {
