@@ -74,7 +74,7 @@ internal class TypeAheadSearch : IDisposable
 		object matchingItem = null;
 		for(int i = 0; i < _comboBox.Items.Count; i++)
 		{
-			object c1Item = _comboBox.Items.C1GetC1ItemFromIndex(i);
+			object c1Item = _comboBox.Items.GetBoundItem(i);
 			object text = _comboBox.GetText(c1Item);
 			object nativeItem = _comboBox.Items[i];
 			// Case-insensitive prefix match using the combo box's culture.

@@ -83,11 +83,11 @@ internal class ErrorProviderWrapper
     }
 
     /// <summary>
-    /// The container control is taken from the result of StringHelper.y for the given control.
+    /// The container control is the nearest one the given control stands in.
     /// </summary>
     private void UpdateContainerControl(Control control)
     {
-        ContainerControl = StringHelper.y(control);
+        ContainerControl = C1.Win.GaldaZo.StringHelper.FindContainerControl(control);
     }
 
     private ContainerControl ContainerControl

@@ -411,7 +411,7 @@ namespace C1.Win.GaldaZo
 					case 'R' :
 						if ((dataType != typeof(Single)) && (dataType != typeof(Double))) 
 						{
-							throw new FormatException(InputResources.SingleDoubleFormatMessage); 
+							throw new FormatException(GaldaZoStrings.errInvalidRFormat); 
 						}
 
 						this.FormatCode = 'r';
@@ -443,7 +443,7 @@ namespace C1.Win.GaldaZo
 							(dataType !=typeof(Int32)) && (dataType !=typeof(UInt32)) &&
 							(dataType !=typeof(Int64)) && (dataType !=typeof(UInt64)))
 						{
-							throw new FormatException(InputResources.HexFormatMessage); 
+							throw new FormatException(GaldaZoStrings.errInvalidXFormat); 
 						}
 						this.FormatCode = standardChar;
 						if (precision == -1)
