@@ -15,7 +15,7 @@ using C1.Win.GaldaZo.UIAutomation;
 /// Pane provider for the numeric drop-down. Its only child is the first NumericEditCalculator found
 /// among its controls.
 /// </summary>
-internal class DropDownCalculatorProvider : UiaControl
+internal class DropDownCalculatorProvider : UiaControl, IRawElementProviderFragmentRoot
 {
   private DropDownCalculator calculator;
 
@@ -69,6 +69,27 @@ internal class DropDownCalculatorProvider : UiaControl
       default:
         return (IRawElementProviderFragment) null;
     }
+  }
+
+  // The form is the root of its calculator's fragment (the calculator's provider reads its siblings from it).
+  public IRawElementProviderFragment ElementProviderFromPoint(double x, double y)
+  {
+    foreach (IRawElementProviderFragment child in this.GetEmbeddedFragmentRoots())
+    {
+      if (child.BoundingRectangle.Contains(x, y))
+        return child;
+    }
+    return (IRawElementProviderFragment) null;
+  }
+
+  public IRawElementProviderFragment GetFocus()
+  {
+    foreach (object control in this.calculator.Controls)
+    {
+      if (control is NumericEditCalculator numericEditCalculator && numericEditCalculator.ContainsFocus)
+        return (IRawElementProviderFragment) numericEditCalculator.UiaElement;
+    }
+    return (IRawElementProviderFragment) null;
   }
 
   public override IRawElementProviderFragmentRoot FragmentRoot

@@ -21,7 +21,7 @@ namespace C1.Win.GaldaZo
 	[ToolboxBitmap(typeof(C1Button), "C1Button.png")]
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
 	[DoNotObfuscateType] // keep control name.
-	public class C1Button : Button, ISupportInitialize, IVisualStyleHolder, IC1ThemeControl, IC1ThemeControlEx2, IC1ThemeControlEx
+	public partial class C1Button : Button, ISupportInitialize, IVisualStyleHolder, IC1ThemeControl, IC1ThemeControlEx2, IC1ThemeControlEx
 	{
 		// ----- internal members -----
 

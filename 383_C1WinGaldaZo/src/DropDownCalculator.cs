@@ -9,7 +9,7 @@ namespace C1.Win.GaldaZo
 	/// <summary>
 	/// Represents a drop-down calculator for numeric input.
 	/// </summary>
-	public class DropDownCalculator : DropDownForm
+	public partial class DropDownCalculator : DropDownForm
 	{
 		#region Designer generated components
 
@@ -262,6 +262,9 @@ namespace C1.Win.GaldaZo
 			// parameters instead of being handled by this form.
 			if(m.Msg == 0x7b && _calculator != null)
 				C1.Util.Win.Win32.SendMessage(_calculator.Handle, 0x7b, m.WParam, m.LParam);
+			// WM_GETOBJECT asking for the UI Automation root object is answered with this form's provider.
+			else if (m.Msg == 0x3D && m.LParam == (IntPtr)(-25) && !DesignMode)
+				m.Result = System.Windows.Automation.Provider.AutomationInteropProvider.ReturnRawElementProvider(this.Handle, m.WParam, m.LParam, UiaElement);
 			else
 				base.WndProc (ref m);
 		}

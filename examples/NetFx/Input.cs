@@ -41,6 +41,21 @@ namespace Examples
                 }
             }
 
+            // UI Automation of the numeric drop-down (the form and its calculator are not licensed): the form's provider
+            // lists the calculator's provider as its child, and is its root (read through reflection: the providers'
+            // interfaces stand in the UI Automation assemblies, which this program does not reference)
+            using (var dropDown = new DropDownCalculator())
+            {
+                NumericEditCalculator calculator = dropDown.Calculator;
+                object formUia = typeof(DropDownCalculator).GetProperty("UiaElement").GetValue(dropDown);
+                object calcUia = typeof(NumericEditCalculator).GetProperty("UiaElement").GetValue(calculator);
+                var children = (Array)formUia.GetType().GetMethod("GetEmbeddedFragmentRoots").Invoke(formUia, null);
+                Console.Write("UI Automation: " + formUia.GetType().Name + " has");
+                foreach (object child in children)
+                    Console.Write(" " + child.GetType().Name);
+                Console.WriteLine("; the calculator's root: " + calcUia.GetType().GetProperty("FragmentRoot").GetValue(calcUia).GetType().Name);
+            }
+
             using (var host = new Host())
             {
                 var format = new FormatInfo(host, FormatTargetEnum.ForDisplay, e => { }, e => { }, e => { });

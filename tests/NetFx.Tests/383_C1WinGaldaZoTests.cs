@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
 using C1.Win.GaldaZo;
 using Xunit;
@@ -154,6 +155,43 @@ namespace NetFx.Tests
         }
 
         /// <summary>Hosts the format, parse and validation objects as C1TextBox does, with the settings they read.</summary>
+        // UI Automation of the numeric drop-down: the form's provider is a pane whose only child is the calculator's
+        // provider, and the calculator's provider finds the form's as its root and parent. (Read through reflection:
+        // the providers' interfaces stand in the UI Automation assemblies, which this test project does not reference;
+        // the providers' property values are not read: Mono's UI Automation types lack fields the base provider reads.)
+        [Fact]
+        public void UiAutomation_TheDropDownCalculatorExposesItsCalculatorAsItsChild()
+        {
+            using (var dropDown = new DropDownCalculator())
+            {
+                NumericEditCalculator calculator = dropDown.Calculator;
+                object form = Uia(dropDown), calc = Uia(calculator);
+                Assert.Same(form, Uia(dropDown));
+                var children = (Array)Call(form, "GetEmbeddedFragmentRoots");
+                Assert.Same(calc, Assert.Single(children.Cast<object>()));
+
+                Assert.Same(form, calc.GetType().GetProperty("FragmentRoot").GetValue(calc));
+                Assert.Same(form, Call(calc, "Navigate", 0));      // NavigateDirection.Parent
+                Assert.Null(Call(calc, "Navigate", 1));            // NextSibling: the calculator is the only child
+                // the calculator's keys are plain buttons, none of which the provider lists as UI Automation children
+                Assert.Empty((Array)Call(calc, "GetEmbeddedFragmentRoots"));
+            }
+        }
+
+        private static object Uia(Control control)
+        {
+            return control.GetType().GetProperty("UiaElement").GetValue(control);
+        }
+
+        private static object Call(object provider, string method, params object[] args)
+        {
+            var m = provider.GetType().GetMethod(method);
+            var parameters = m.GetParameters();
+            for (int i = 0; i < args.Length; i++)
+                args[i] = parameters[i].ParameterType.IsEnum ? Enum.ToObject(parameters[i].ParameterType, args[i]) : args[i];
+            return m.Invoke(provider, args);
+        }
+
         private sealed class Host : Control, IGaldaZoControl
         {
             private readonly MaskInfo _mask;
