@@ -54,8 +54,8 @@ internal class TextBoxKeyNavigator
         // Auto exit waits while IME composition is in progress and needs a positive MaxLength.
         if (!this.textBox.ImeCharComposition && (this.textBox.ExitOnLastChar && this.textBox.MaxLength > 0))
         {
-            // In masked mode the caret must also be at the end, unless p_i is set.
-            if (!this.textBox.MaskInfo.IsMaskedMode() || !this.textBox.MaskInfo.p_i && this.IsAtEnd())
+            // In masked mode the caret must also be at the end, unless the mask is in regex input mode.
+            if (!this.textBox.MaskInfo.IsMaskedMode() || !this.textBox.MaskInfo.IsRegexInputMode && this.IsAtEnd())
             {
                 // Byte mode compares WidthHelper.GetWidth rather than character count against
                 // MaxLength.
@@ -63,7 +63,7 @@ internal class TextBoxKeyNavigator
                 {
                     // The value is committed before focus moves so the next control sees it.
                     this.textBox.UpdateValueWithCurrentText();
-                    this.textBox.SelectNextParentControl(true, false);
+                    this.textBox.TabToNextControl(true, false);
                 }
             }
         }
@@ -71,11 +71,11 @@ internal class TextBoxKeyNavigator
 
     private void MoveToPrevious()
     {
-        this.textBox.SelectNextParentControl(false, false);
+        this.textBox.TabToNextControl(false, false);
     }
 
     private void MoveToNext()
     {
-        this.textBox.SelectNextParentControl(true, false);
+        this.textBox.TabToNextControl(true, false);
     }
 }
