@@ -1,0 +1,52 @@
+using C1.WPF.Schedule;
+using Xunit;
+
+namespace NetFx.Tests
+{
+    // C1.WPF.Schedule: the schedule's helpers that run without a window. The layout's distribution table says for each
+    // element index which rule (row, column, spans) places it: a rule fills forward Propagate more slots up to the
+    // next rule, a negative Propagate covers all later elements, and of two rules at one index the later one wins.
+    public class C1ScheduleTests
+    {
+        static DistributionInfo Rule(int index, int propagate, int row)
+        {
+            return new DistributionInfo { ElementIndex = index, Propagate = propagate, Row = row };
+        }
+
+        [Fact]
+        public void DistributionRulesFillTheirSlotsUpToTheNextRule()
+        {
+            var rules = new DistributionInfoCollection();
+            var first = Rule(0, 1, 0);
+            var last = Rule(5, 2, 5);
+            rules.Add(last);
+            rules.Add(first);
+            var info = rules.GetWorkingInfo();
+            Assert.Same(first, info.GetElementDistribution(0));
+            Assert.Same(first, info.GetElementDistribution(1));
+            Assert.Null(info.GetElementDistribution(2));
+            Assert.Null(info.GetElementDistribution(4));
+            Assert.Same(last, info.GetElementDistribution(5));
+            // past the table the last rule covers its Propagate count more
+            Assert.Same(last, info.GetElementDistribution(7));
+            Assert.Null(info.GetElementDistribution(8));
+        }
+
+        [Fact]
+        public void NegativePropagateCoversAllLaterElementsAndTheLaterRuleAtAnIndexWins()
+        {
+            var rules = new DistributionInfoCollection();
+            var all = Rule(0, -1, 0);
+            var shadowed = Rule(3, 0, 1);
+            var winner = Rule(3, -1, 2);
+            rules.Add(all);
+            rules.Add(shadowed);
+            rules.Add(winner);
+            var info = rules.GetWorkingInfo();
+            Assert.Same(all, info.GetElementDistribution(2));
+            Assert.Same(winner, info.GetElementDistribution(3));
+            Assert.Same(winner, info.GetElementDistribution(100));
+            Assert.Null(new DistributionInfoCollection().GetWorkingInfo().GetElementDistribution(0));
+        }
+    }
+}
