@@ -15,7 +15,7 @@ namespace C1.WPF.PropertyGrid
     public class PropertyBox : ContentControl
     {
         private readonly C1PropertyGrid _grid;
-        private readonly Grid _layout;
+        private readonly System.Windows.Controls.Grid _layout;
         private readonly TextBlock _label;
         private ResetButton _resetButton;
 
@@ -24,7 +24,7 @@ namespace C1.WPF.PropertyGrid
             _grid = grid;
             PropertyGroup = group;
             IsTabStop = false;
-            _layout = new Grid();
+            _layout = new System.Windows.Controls.Grid();
             _layout.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             _layout.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) });
             _layout.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
@@ -72,7 +72,7 @@ namespace C1.WPF.PropertyGrid
                 Editor = PropertyGridItems.GetEditor(PropertyGroup, _grid.AvailableEditors);
                 if (Editor == null) return;
                 EditorElement = Editor.Create(_grid);
-                Grid.SetColumn(EditorElement, 1);
+                System.Windows.Controls.Grid.SetColumn(EditorElement, 1);
                 _layout.Children.Add(EditorElement);
             }
             if (EditorElement != null)
@@ -81,7 +81,7 @@ namespace C1.WPF.PropertyGrid
             {
                 _resetButton = new ResetButton { Margin = new Thickness(2, 0, 0, 0) };
                 _resetButton.Click += (s, e) => Reset();
-                Grid.SetColumn(_resetButton, 2);
+                System.Windows.Controls.Grid.SetColumn(_resetButton, 2);
                 _layout.Children.Add(_resetButton);
             }
         }
