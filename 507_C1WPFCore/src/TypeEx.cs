@@ -176,6 +176,22 @@ namespace C1.WPF.Core
 		}
 		#endregion
 
+		// the date and time kinds the property grid's date, date-time and time editors take (written from those callers)
+		public static bool IsDate(this Type type)
+		{
+			return type == typeof(DateTime);
+		}
+
+		public static bool IsDateAndTime(this Type type)
+		{
+			return type == typeof(DateTime);
+		}
+
+		public static bool IsTime(this Type type)
+		{
+			return type == typeof(TimeSpan);
+		}
+
 		public static IList<T> GetEnumValues<T>(this Type enumType)
 		{
 			if (enumType == null)
