@@ -35,10 +35,10 @@ namespace C1.WPF.DataFilter
 
         private void InitializeUI()
         {
-            _elementAnd?.SetBinding(ToggleButton.IsCheckedProperty, this, nameof(IsAndChecked), mergeWithExisting: true);
-            _elementOr?.SetBinding(ToggleButton.IsCheckedProperty, this, nameof(IsOrChecked), mergeWithExisting: true);
-            _elementAnd?.SetBinding(IsEnabledProperty, this, nameof(IsAndEnabled), mergeWithExisting: true);
-            _elementOr?.SetBinding(IsEnabledProperty, this, nameof(IsOrEnabled), mergeWithExisting: true);
+            _elementAnd?.SetBinding(ToggleButton.IsCheckedProperty, this, nameof(IsAndChecked));
+            _elementOr?.SetBinding(ToggleButton.IsCheckedProperty, this, nameof(IsOrChecked));
+            _elementAnd?.SetBinding(IsEnabledProperty, this, nameof(IsAndEnabled));
+            _elementOr?.SetBinding(IsEnabledProperty, this, nameof(IsOrEnabled));
             // A fresh GUID per instance keeps each control's pair in its own radio group, so
             // checking a button here never unchecks buttons in another instance. Missing template
             // parts fail here despite the null-conditional bindings above.

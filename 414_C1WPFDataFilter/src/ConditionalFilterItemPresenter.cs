@@ -38,7 +38,7 @@ namespace C1.WPF.DataFilter
   {
     #region Language changes
 
-    private C1.WPF.Input.LanguageChangeNotifier _langNotifier;
+    private C1.WPF.LanguageChangeNotifier _langNotifier;
 
     #endregion Language changes
 
@@ -90,10 +90,10 @@ namespace C1.WPF.DataFilter
     public C1.WPF.DataFilter.ConditionalFilter _filter;
 
     /// <summary>
-    /// Gets or sets <see cref="C1DependencyProperty" /> <see cref="C1.DataCollection.CombinationExpression" />.
+    /// Gets or sets <see cref="C1DependencyProperty" /> <see cref="CombinationExpression" />.
     /// </summary>
     [C1.CodeGeneration.C1DependencyPropertyAttribute]
-    private C1.DataCollection.CombinationExpression _expression;
+    private CombinationExpression _expression;
     private C1.WPF.Menu.C1MenuItem _elementFilterOperation;
     private System.Windows.Controls.ContentPresenter _elementConditionButtons;
     private System.Windows.Controls.Control _elementValue;
@@ -187,7 +187,7 @@ namespace C1.WPF.DataFilter
       // of that resource class. The header is looked up by the operation's enum name, so each
       // operation name must exist as a property of the resources class. A menu item whose Name has
       // no matching property gets a null header.
-      _langNotifier = new C1.WPF.Input.LanguageChangeNotifier(this, c =>
+      _langNotifier = new C1.WPF.LanguageChangeNotifier(this, c =>
       {
         C1.WPF.DataFilter.Resources.Resources.Culture = c;
         Type t = typeof(C1.WPF.DataFilter.Resources.Resources);
@@ -435,9 +435,9 @@ namespace C1.WPF.DataFilter
         ,
         false
       );
-      ExpressionProperty = C1.WPF.Core.DependencyPropertyEx.Register<ConditionalFilterItemPresenter, C1.DataCollection.CombinationExpression>(
+      ExpressionProperty = C1.WPF.Core.DependencyPropertyEx.Register<ConditionalFilterItemPresenter, CombinationExpression>(
         "Expression",
-        (C1.DataCollection.CombinationExpression)null,
+        (CombinationExpression)null,
         null,
         (c, o, n) =>
         {
@@ -572,11 +572,11 @@ namespace C1.WPF.DataFilter
     }
 
     /// <summary>
-    /// Gets or sets <see cref="C1DependencyProperty" /> <see cref="C1.DataCollection.CombinationExpression" />.
+    /// Gets or sets <see cref="C1DependencyProperty" /> <see cref="CombinationExpression" />.
     /// </summary>
-    public C1.DataCollection.CombinationExpression Expression
+    public CombinationExpression Expression
     {
-      get { return (C1.DataCollection.CombinationExpression)GetValue(ExpressionProperty); }
+      get { return (CombinationExpression)GetValue(ExpressionProperty); }
       set { SetValue(ExpressionProperty, value); }
     }
     #endregion Public Properties

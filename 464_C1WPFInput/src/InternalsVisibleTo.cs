@@ -11,3 +11,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.Ribbon")]
 // C1.WPF.4 (618_C1WPF) diffs its numeric and masked boxes' edits through this assembly's CompositeTextUtils.
 [assembly: InternalsVisibleTo("C1.WPF.4")]
+// C1.WPF.DataFilter's conditional and filter-editor items refresh their texts through the language change notifier.
+[assembly: InternalsVisibleTo("C1.WPF.DataFilter")]

@@ -1,5 +1,5 @@
 // Stand-in for C1.WPF.DateTimeEditors (the WPF date and time editors, in no part). Written from its callers, the
-// property grid's DateEditor, DateTimeEditor and TimeEditor: each editor holds a nullable value and tells when it
+// property grid's DateEditor, DateTimeEditor and TimeEditor and the data filter's DateFilterPresenter: each editor holds a nullable value and tells when it
 // changes. The date picker hands on to WPF's DatePicker; the date-time picker and the time editor are plain controls
 // holding their value (no template of their own).
 using System;
@@ -43,6 +43,11 @@ namespace C1.WPF.DateTimeEditors
         /// Occurs when the selected date changes.
         /// </summary>
         public new event SelectionChangedEventHandler SelectedDateChanged;
+
+        /// <summary>
+        /// Gets or sets the format the date is shown in (held only: WPF's DatePicker shows its short or long date).
+        /// </summary>
+        public string CustomFormat { get; set; }
     }
 
     /// <summary>
