@@ -1,3 +1,5 @@
+using System.Globalization;
+using C1.WPF.Localization;
 using C1.WPF.Schedule;
 using Xunit;
 
@@ -47,6 +49,18 @@ namespace NetFx.Tests
             Assert.Same(winner, info.GetElementDistribution(3));
             Assert.Same(winner, info.GetElementDistribution(100));
             Assert.Null(new DistributionInfoCollection().GetWorkingInfo().GetElementDistribution(0));
+        }
+
+        // The dialogs' strings: each strongly typed resource class reads its texts from the .resx embedded under its
+        // name, and the localizer (C1.WPF.Core's, which the localize extensions call) finds them by dictionary name.
+        [Fact]
+        public void ScheduleStringsAreReadByTheirClassesAndTheLocalizer()
+        {
+            Assert.Equal("All day event", C1.WPF.Schedule.Resources.EditAppointment.allDayEvent);
+            Assert.Equal("Either the specified format is not supported, or the data is invalid.", C1.WPF.Schedule.Resources.Exceptions.ImportError);
+            var assembly = typeof(DistributionInfo).Assembly;
+            Assert.Equal("All day event", C1Localizer.GetString("EditAppointment", "allDayEvent", "none", CultureInfo.InvariantCulture, assembly));
+            Assert.Equal("none", C1Localizer.GetString("EditAppointment", "noSuchKey", "none", CultureInfo.InvariantCulture, assembly));
         }
     }
 }
