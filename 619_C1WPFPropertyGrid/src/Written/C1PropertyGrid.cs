@@ -41,7 +41,8 @@ namespace C1.WPF.PropertyGrid
             {
                 new PasswordEditor(), new WidthEditor(), new HeightEditor(), new BoolEditor(), new NumericEditor(),
                 new BrushEditor(), new ColorPaletteEditor(), new EnumEditor(), new FontFamilyEditor(), new FontStretchEditor(),
-                new FontStyleEditor(), new FontWeightEditor(), new GridLengthEditor(), new UriEditor(), new ImageSourceEditor(), new StringEditor(),
+                new FontStyleEditor(), new FontWeightEditor(), new GridLengthEditor(), new UriEditor(), new ImageSourceEditor(),
+                new DateEditor(), new DateTimeEditor(), new TimeEditor(), new StringEditor(),
                 new CollectionEditor(), new ObjectEditor(),
             });
             SelectedObjects.CollectionChanged += (s, e) => { OnSelectedObjectsChanged(); };
