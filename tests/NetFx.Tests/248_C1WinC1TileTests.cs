@@ -74,4 +74,68 @@ namespace NetFx.Tests
             Assert.IsType<ImageElement>(copy.Slides[0].Elements[0]);
         }
     }
+
+    // 256_C1's gesture layer: a host and a sink as a window plays them, feeding touch samples to the recognizer.
+    public class GestureRecognizerTests
+    {
+        class Host : InputHost
+        {
+            internal long Now;
+            internal readonly System.Collections.Generic.List<string> Calls = new System.Collections.Generic.List<string>();
+            internal override long bh { get { return Now; } }
+            internal override float ba { get { return 10f; } }
+            internal override float bd { get { return 5f; } }
+            internal override void ah(EventSink sink) { Calls.Add("handed back"); }
+            internal override void t(GestureRecognizer r) { Calls.Add("timer on"); }
+            internal override void u(GestureRecognizer r) { Calls.Add("timer off"); }
+            internal override void ki() { Calls.Add("end"); }
+            internal override bool p(GestureEvent g) { Calls.Add("begin"); return true; }
+            internal override bool q(GestureEvent g) { Calls.Add("update"); return true; }
+        }
+
+        class Sink : EventSink
+        {
+            internal readonly System.Collections.Generic.List<GestureEvent> Events = new System.Collections.Generic.List<GestureEvent>();
+            internal override void dp(GestureEvent g) { Events.Add(g); }
+            internal override void dq(GestureEvent g) { Events.Add(g); }
+        }
+
+        [Fact]
+        public void AOneFingerDragStartsMovesAndStopsAndHandsTheSinkBack()
+        {
+            var host = new Host { Now = 1000000 };
+            var sink = new Sink();
+            var r = new GestureRecognizer(host, sink);
+            r.samples.Add(new TouchSample(1, 10, 10));
+            r.Advance(host.Now + 100000);
+            Assert.True(sink.Events[0].IsStart);
+            // the handler of the start picks the axes it follows; untracked axes do not move
+            sink.Events[0].State.CurrentPhase = PhaseKind.TrackX;
+            r.samples[0] = new TouchSample(1, 40, 12);
+            r.Advance(host.Now + 200000);
+            var move = sink.Events[sink.Events.Count - 1];
+            Assert.False(move.IsStop);
+            Assert.Equal(30f, move.Transform.OffsetX, 3);
+            Assert.Equal(0f, move.Transform.OffsetY, 3);
+            r.samples.Clear();
+            r.Advance(host.Now + 300000);
+            Assert.True(sink.Events[sink.Events.Count - 1].IsStop);
+            // no inertia was asked for (the overrides stay unset), so the release is final
+            Assert.Equal("handed back", host.Calls[host.Calls.Count - 1]);
+            Assert.DoesNotContain("timer on", host.Calls);
+        }
+
+        [Fact]
+        public void ASpanBeyondIntMillisecondsResetsInsteadOfTracking()
+        {
+            var host = new Host { Now = 0 };
+            var sink = new Sink();
+            var r = new GestureRecognizer(host, sink);
+            r.samples.Add(new TouchSample(1, 10, 10));
+            r.Advance(((long)int.MaxValue + 1) * 10000L);
+            Assert.Empty(sink.Events);
+            r.Advance(-20000);
+            Assert.Empty(sink.Events);
+        }
+    }
 }
