@@ -25,7 +25,7 @@ namespace C1.Win.ElteRo
                 {
                     // The current property getter is the lookup key. The English text is used when
                     // no translation is found.
-                    return C1.FenleVel.Localization.StringsManager.GetString(System.Reflection.MethodBase.GetCurrentMethod(), "About ElteRo...");
+                    return C1.Win.Localization.StringsManager.GetString(System.Reflection.MethodBase.GetCurrentMethod(), "About ElteRo...");
                 }
             }
         }
@@ -37,7 +37,7 @@ namespace C1.Win.ElteRo
                 get
                 {
                     // {0} and {1} are the lower and upper zoom limits.
-                    return C1.FenleVel.Localization.StringsManager.GetString(System.Reflection.MethodBase.GetCurrentMethod(), "Zoom factor should be between {0} and {1}");
+                    return C1.Win.Localization.StringsManager.GetString(System.Reflection.MethodBase.GetCurrentMethod(), "Zoom factor should be between {0} and {1}");
                 }
             }
         }
