@@ -7,6 +7,8 @@ using C1.FenleVel.Localization;
 
 namespace C1.Win.ElteRo.Util
 {
+	using C1CategoryAttribute = C1.Win.Localization.C1CategoryAttribute;
+	using C1DescriptionAttribute = C1.Win.Localization.C1DescriptionAttribute;
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
 	public abstract class ScrollableControl : Control
 	{
