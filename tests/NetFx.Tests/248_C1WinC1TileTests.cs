@@ -126,6 +126,36 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AFlickWithADecelerationGoesOnByInertiaAndCommitsFurtherAlong()
+        {
+            var host = new Host { Now = 1000000 };
+            var sink = new Sink();
+            var r = new GestureRecognizer(host, sink);
+            r.samples.Add(new TouchSample(1, 10, 10));
+            r.Advance(host.Now + 100000);
+            sink.Events[0].State.CurrentPhase = PhaseKind.TrackX;
+            // a deceleration set by the handler asks for inertia along the tracked axis
+            sink.Events[0].State.OverrideX = 0.01f;
+            r.samples[0] = new TouchSample(1, 40, 10);
+            r.Advance(host.Now + 200000);
+            r.samples.Clear();
+            host.Now += 300000;
+            r.Advance(host.Now);
+            Assert.Contains("timer on", host.Calls);
+            Assert.False(sink.Events[sink.Events.Count - 1].IsStop);
+            r.Tick(host.Now + 100000);
+            var drift = sink.Events[sink.Events.Count - 1];
+            Assert.True(drift.IsMove);
+            Assert.True(drift.Transform.OffsetX > 30f);
+            r.Tick(host.Now + 100000000);
+            var end = sink.Events[sink.Events.Count - 1];
+            Assert.True(end.IsStop);
+            Assert.True(end.Transform.OffsetX >= drift.Transform.OffsetX);
+            Assert.Contains("timer off", host.Calls);
+            Assert.Equal("handed back", host.Calls[host.Calls.Count - 1]);
+        }
+
+        [Fact]
         public void ASpanBeyondIntMillisecondsResetsInsteadOfTracking()
         {
             var host = new Host { Now = 0 };
