@@ -1,5 +1,6 @@
 using System.Windows.Forms;
 using C1.Win.C1Sizer;
+using Splitter = C1.Win.C1Sizer.Splitter;
 
 /// <summary>
 /// Receives the host control's mouse events. DraggingSplitter exposes the splitter that the grid
