@@ -20,6 +20,15 @@ namespace Microsoft.LightSwitch.Model
     {
     }
 
+    public interface ISequenceType : IDataType
+    {
+        IDataType ElementType { get; }
+    }
+
+    public interface IEntityPropertyDefinition : IPropertyDefinition
+    {
+    }
+
     public interface ISimpleType : IDataType
     {
     }

@@ -14,3 +14,10 @@ namespace Microsoft.LightSwitch.Threading
     {
     }
 }
+
+namespace Microsoft.LightSwitch.Framework.Base
+{
+    internal static class NamespaceMarker
+    {
+    }
+}

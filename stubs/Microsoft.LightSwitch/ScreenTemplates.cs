@@ -17,6 +17,8 @@ namespace Microsoft.LightSwitch.Model.Storage
     {
         private readonly List<ContentItem> commandItems = new List<ContentItem>();
 
+        public bool IsHidden { get; set; }
+
         public IList<ContentItem> CommandItems
         {
             get { return commandItems; }
@@ -32,6 +34,31 @@ namespace Microsoft.LightSwitch.Model.Storage
         public bool DisablePaging { get; set; }
         public bool DisableSearch { get; set; }
         public bool DisableSorting { get; set; }
+
+        // the id of the collection's sequence type in the global model
+        public string PropertyType { get; set; }
+    }
+
+    public enum ContentItemKind
+    {
+        Value,
+        BindingContainer,
+    }
+
+    // a path of member expressions from a content item's data context to what it shows; empty: the context itself
+    public class ChainExpression
+    {
+        private readonly List<MemberExpression> links = new List<MemberExpression>();
+
+        public IList<MemberExpression> Links
+        {
+            get { return links; }
+        }
+    }
+
+    public class MemberExpression
+    {
+        public string Member { get; set; }
     }
 }
 
@@ -42,6 +69,7 @@ namespace Microsoft.LightSwitch.Designers.ScreenTemplates.Model
         None,
         Collection,
         ScalarEntity,
+        EntitySetCollection,
     }
 
     public interface IScreenTemplateMetadata
@@ -74,6 +102,16 @@ namespace Microsoft.LightSwitch.Designers.ScreenTemplates.Model
         ContentItem AddContentItem(ContentItem parentItem, string name, ScreenPropertyBase dataSource);
         void SetContentItemView(ContentItem contentItem, string viewId);
         void ExpandContentItem(ContentItem contentItem);
+        string MakeUniqueLegalNameForContentItem(string name);
+        ContentItem AddContentItem(ContentItem parentItem, string name, ContentItemKind kind, ChainExpression dataSource, Microsoft.LightSwitch.Model.IDataType dataType);
+        T FindGlobalModelItem<T>(string id) where T : class, Microsoft.LightSwitch.Model.IModelItem;
+        ChainExpression CreateChainExpression(MemberExpression member);
+        MemberExpression CreateMemberExpression(string memberId);
+        void SetControlPropertyValue(ContentItem contentItem, string controlId, string propertyName, string value);
+        System.Management.CodeLanguage ScreenCodeBehindLanguage { get; }
+        string ScreenNamespace { get; }
+        string ScreenName { get; }
+        void AddScreenCodeBehind(string code);
     }
 
     [AttributeUsage(AttributeTargets.Class)]
