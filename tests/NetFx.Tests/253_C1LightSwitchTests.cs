@@ -40,6 +40,18 @@ namespace NetFx.Tests
                 // expanding gives the item its default commands, as the designer does
                 contentItem.CommandItems.Add(new ContentItem { Name = "AddAndEditNew" });
             }
+
+            // the members that only the chart screen template calls (C1.LightSwitch.Chart.Design); the calendar template calls none
+            public string MakeUniqueLegalNameForContentItem(string name) { throw new NotSupportedException(); }
+            public ContentItem AddContentItem(ContentItem parentItem, string name, ContentItemKind kind, ChainExpression dataSource, Microsoft.LightSwitch.Model.IDataType dataType) { throw new NotSupportedException(); }
+            public T FindGlobalModelItem<T>(string id) where T : class, Microsoft.LightSwitch.Model.IModelItem { throw new NotSupportedException(); }
+            public ChainExpression CreateChainExpression(MemberExpression member) { throw new NotSupportedException(); }
+            public MemberExpression CreateMemberExpression(string memberId) { throw new NotSupportedException(); }
+            public void SetControlPropertyValue(ContentItem contentItem, string controlId, string propertyName, string value) { throw new NotSupportedException(); }
+            public System.Management.CodeLanguage ScreenCodeBehindLanguage { get { return System.Management.CodeLanguage.CSharp; } }
+            public string ScreenNamespace { get { return "LightSwitchApplication"; } }
+            public string ScreenName { get { return "CalendarScreen"; } }
+            public void AddScreenCodeBehind(string code) { throw new NotSupportedException(); }
         }
 
         [Fact]
