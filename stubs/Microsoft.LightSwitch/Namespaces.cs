@@ -21,3 +21,10 @@ namespace Microsoft.LightSwitch.Framework.Base
     {
     }
 }
+
+namespace Microsoft.LightSwitch.Presentation.Framework.Xaml
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
