@@ -10,6 +10,7 @@ namespace Microsoft.LightSwitch.Designers.PropertyPages
 {
     public interface IPropertyEntry
     {
+        string PropertyName { get; }
         string DisplayName { get; }
         string Description { get; }
         IPropertyValue PropertyValue { get; }
@@ -76,5 +77,31 @@ namespace Microsoft.LightSwitch.RuntimeEdit
     {
         public PropertyValueEditorTypeAttribute(string typeName) { TypeName = typeName; }
         public string TypeName { get; private set; }
+    }
+}
+
+// The client's screen customization mode: the value of a control-specific property, which knows the content item
+// whose control it belongs to, and that content item's view model with its property entries (those the property
+// sheet shows and those it hides).
+namespace Microsoft.LightSwitch.RuntimeEdit.PropertyPages.Internal
+{
+    using Microsoft.LightSwitch.Designers.PropertyPages;
+    using Microsoft.LightSwitch.RuntimeEdit.DesignerModels.Internal;
+
+    public interface IContentItemControlSpecificPropertyValue : IPropertyValue
+    {
+        IContentItemDesignerViewModel ContentItem { get; }
+    }
+}
+
+namespace Microsoft.LightSwitch.RuntimeEdit.DesignerModels.Internal
+{
+    using System.Collections.Generic;
+    using Microsoft.LightSwitch.Designers.PropertyPages;
+
+    public interface IContentItemDesignerViewModel
+    {
+        IEnumerable<IPropertyEntry> PropertyEntries { get; }
+        IEnumerable<IPropertyEntry> HiddenPropertyEntries { get; }
     }
 }
