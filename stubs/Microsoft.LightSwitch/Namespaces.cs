@@ -14,3 +14,17 @@ namespace Microsoft.LightSwitch.Threading
     {
     }
 }
+
+namespace Microsoft.LightSwitch.Framework.Base
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
+
+namespace Microsoft.LightSwitch.Presentation.Framework.Xaml
+{
+    internal static class NamespaceMarker
+    {
+    }
+}
