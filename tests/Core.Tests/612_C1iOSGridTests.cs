@@ -109,11 +109,18 @@ namespace Core.Tests
             Assert.Equal(new[] { "Paris", "Lisbon", "Lyon", "Porto" }, Names(grid));
         }
 
-        // the header tap sorts asynchronously: waits (up to five seconds) until the expected name comes first
+        // the header tap sorts asynchronously: waits (up to five seconds) until the expected name comes first (a read
+        // while the sort rebuilds the view may see it half done, and is taken again)
         static async Task SortedAs(FlexGrid grid, string first)
         {
-            for (int i = 0; i < 100 && Names(grid).FirstOrDefault() != first; i++)
+            for (int i = 0; i < 100 && FirstName(grid) != first; i++)
                 await Task.Delay(50);
+        }
+
+        static string FirstName(FlexGrid grid)
+        {
+            try { return Names(grid).FirstOrDefault(); }
+            catch (System.Exception) { return null; }
         }
 
         static string[] Drawn(FlexGrid grid)
