@@ -1129,6 +1129,58 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void RadioButtonFloatieFormPressesTheButtonReleasingItsGroupAndRenamesTheGroupOnEnter()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var group = ribbon.Tabs.Add("Home").Groups.Add("View");
+                var list = new RibbonRadioButton { Text = "List", ToggleGroupName = "view", Pressed = true };
+                var grid = new RibbonRadioButton { Text = "Grid", ToggleGroupName = "view" };
+                var wrap = new RibbonRadioButton { Text = "Wrap", ToggleGroupName = "text", Pressed = true };
+                group.Items.Add(list);
+                group.Items.Add(grid);
+                group.Items.Add(wrap);
+                host.Container.Add(grid, "gridButton");
+                var changed = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => { if (e.Component == grid) changed.Add(e.Member.Name + "=" + e.NewValue); };
+
+                var support = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, null });
+                var form = (Form)Activator.CreateInstance(Ribbon.GetType("RadioButtonFloatieForm"), All, null, new object[] { grid }, null);
+                try
+                {
+                    form.GetType().GetMethod("AttachHost", All).Invoke(form, new[] { support });
+                    T Field<T>(string name) => (T)form.GetType().GetField(name, All).GetValue(form);
+                    Assert.Equal("view", Field<TextBox>("txtToggleGroupName").Text);
+                    Assert.False(Field<CheckBox>("chkPressed").Checked);
+                    Assert.True(Field<CheckBox>("chkEnabled").Checked);
+
+                    Field<CheckBox>("chkPressed").Checked = true;
+                    Assert.True(grid.Pressed);
+                    Assert.False(list.Pressed);
+                    Assert.True(wrap.Pressed);
+
+                    Field<TextBox>("txtToggleGroupName").Text = "layout";
+                    Assert.Equal("view", grid.ToggleGroupName);
+                    form.GetType().GetMethod("OnSubPropertyKeyPress", All).Invoke(form, new object[] { null, new KeyPressEventArgs('\r') });
+                    Assert.Equal("layout", grid.ToggleGroupName);
+                    // a second Enter without an edit writes nothing
+                    form.GetType().GetMethod("OnSubPropertyKeyPress", All).Invoke(form, new object[] { null, new KeyPressEventArgs('\r') });
+                }
+                finally
+                {
+                    form.Dispose();
+                }
+                Assert.Equal(new[] { "Pressed=True", "ToggleGroupName=layout" }, changed);
+            }
+        }
+
+        [Fact]
         public void ComboMiscFloatieFormsSetTheDropDownStyleAndAlignmentAndLeaveATextBoxsStyleAlone()
         {
             using (var surface = new DesignSurface())

@@ -565,42 +565,59 @@ namespace C1.Win.Ribbon
 		}
 	}
 
-	/// <summary>A radio button: a click checks it and clears the other radio buttons of its list.</summary>
+	/// <summary>
+	/// A radio button: a click presses it and releases the other radio buttons of its list with the same toggle group
+	/// name (in a toggle group, the others of that group).
+	/// </summary>
 	public class RibbonRadioButton : RibbonItem
 	{
-		private bool _checked;
+		private bool _pressed;
 
-		/// <summary>Occurs when <see cref="Checked"/> changes.</summary>
-		public event EventHandler CheckedChanged;
+		/// <summary>Occurs when <see cref="Pressed"/> changes.</summary>
+		public event EventHandler PressedChanged;
 
-		/// <summary>Gets or sets whether the button is checked.</summary>
+		/// <summary>Gets or sets whether the button is pressed.</summary>
 		[DefaultValue(false)]
-		public bool Checked
+		public bool Pressed
 		{
-			get { return _checked; }
+			get { return _pressed; }
 			set
 			{
-				if (_checked == value)
+				if (_pressed == value)
 					return;
-				_checked = value;
+				_pressed = value;
 				RibbonItemContainer c = Owner as RibbonItemContainer;
 				if (value && c != null)
 					foreach (RibbonItem item in c.Items)
 					{
 						RibbonRadioButton other = item as RibbonRadioButton;
-						if (other != null && other != this)
-							other.Checked = false;
+						if (other != null && other != this && (HostedInToggleGroup || other.ToggleGroupName == ToggleGroupName))
+							other.Pressed = false;
 					}
 				Refresh(false);
-				EventHandler h = CheckedChanged;
+				EventHandler h = PressedChanged;
 				if (h != null)
 					h(this, EventArgs.Empty);
 			}
 		}
 
+		/// <summary>
+		/// Gets or sets the name of the buttons' group: of the radio buttons beside it with the same name, one at most
+		/// is pressed. A button in a toggle group belongs to that group instead.
+		/// </summary>
+		[DefaultValue("")]
+		public string ToggleGroupName { get; set; } = "";
+
+		/// <summary>Gets whether the button stands in a <see cref="RibbonToggleGroup"/>.</summary>
+		[Browsable(false)]
+		public bool HostedInToggleGroup
+		{
+			get { return Owner is RibbonToggleGroup; }
+		}
+
 		protected override void OnClick(EventArgs e)
 		{
-			Checked = true;
+			Pressed = true;
 			base.OnClick(e);
 		}
 
@@ -613,14 +630,16 @@ namespace C1.Win.Ribbon
 		{
 			writer.WriteStartElement("radioButton");
 			SaveBase(writer);
-			XmlUtil.Write(writer, "checked", Checked, false);
+			XmlUtil.Write(writer, "pressed", Pressed, false);
+			XmlUtil.Write(writer, "toggleGroupName", ToggleGroupName, "");
 			writer.WriteEndElement();
 		}
 
 		internal override void Load(XmlNode node, ISupportDeserialization rc)
 		{
 			base.Load(node, rc);
-			_checked = XmlUtil.Read(node, "checked", false);
+			_pressed = XmlUtil.Read(node, "pressed", false);
+			ToggleGroupName = XmlUtil.Read(node, "toggleGroupName", "");
 		}
 	}
 
