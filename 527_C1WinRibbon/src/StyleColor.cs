@@ -929,6 +929,10 @@ namespace C1.Win.Ribbon
         FormTextActiveColor,
         /// <summary>Form title text (inactive)</summary>
         FormTextInactiveColor,
+        /// <summary>Window button glyph of a maximized MDI child (idle)</summary>
+        FormGlyph,
+        /// <summary>Window button glyph of a maximized MDI child (idle, on a dark caption)</summary>
+        FormContrastGlyph,
         #endregion
     }
 }

@@ -702,6 +702,58 @@ namespace NetFx.Tests
             Assert.Null(Get(ribbon, "FormHost"));
         }
 
+        // plays the ribbon form's part for the layer's internal host interface: records the calls
+        class FormHostProxy : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            public readonly System.Collections.Generic.List<string> Calls = new System.Collections.Generic.List<string>();
+            public FormHostProxy(Type t) : base(t) { }
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                Calls.Add(call.MethodName);
+                var ret = ((MethodInfo)call.MethodBase).ReturnType;
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(ret == typeof(void) ? null : Activator.CreateInstance(ret), null, 0, null, call);
+            }
+        }
+
+        [Fact]
+        public void MdiChildWindowButtonsFollowTheFormsBoxesAndActOnTheActiveChildThroughTheFormHost()
+        {
+            var ribbon = RibbonControlTests.NewRibbon();
+            var type = typeof(C1Ribbon).Assembly.GetType("RibbonWindowButtons", true);
+            var buttons = (C1.Framework.Element)Activator.CreateInstance(type, All, null, new object[] { ribbon }, null);
+            Func<C1.Framework.ButtonElement[]> shown = () => buttons.Children.Cast<C1.Framework.ButtonElement>().ToArray();
+            using (var form = new Form())
+            {
+                Call(buttons, "AddWindowButtons", form);
+                Assert.Equal(new[] { "Minimize Window", "Restore Window", "Close" }, shown().Select(b => b.ToolTipText));
+                form.MinimizeBox = false;
+                Call(buttons, "AddWindowButtons", form);
+                Assert.Equal(new[] { "Restore Window", "Close" }, shown().Select(b => b.ToolTipText));
+                form.ControlBox = false;
+                Call(buttons, "AddWindowButtons", form);
+                Assert.Empty(shown());
+                form.ControlBox = true;
+                form.MinimizeBox = true;
+                Call(buttons, "AddWindowButtons", form);
+            }
+            var close = shown()[2];
+            var minimize = shown()[0];
+            var restore = shown()[1];
+            // without a form host a click does nothing
+            close.PerformClick();
+
+            var hostType = typeof(C1Ribbon).Assembly.GetType("C1.Win.Ribbon.IRibbonFormHost", true);
+            var proxy = new FormHostProxy(hostType);
+            Call(ribbon, "m_bo", proxy.GetTransparentProxy(), true, FormWindowState.Maximized, FormBorderStyle.Sizable, null, "Report",
+                false, true, true, true, false, true, true);
+            proxy.Calls.Clear();
+            minimize.PerformClick();
+            restore.PerformClick();
+            close.PerformClick();
+            Assert.Equal(new[] { "twyi", "paun", "eevq" }, proxy.Calls);
+        }
+
         [Fact]
         public void AltAloneShowsTheKeyTipsAndAnotherKeyOrASecondAltDoesNot()
         {

@@ -35,6 +35,25 @@ namespace C1.Win.Ribbon.Localization
 				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "'{0}' must be positive."); }
 			}
 		}
+
+		/// <summary>Tool tips of the window buttons the ribbon shows for a maximized MDI child.</summary>
+		public static class WindowButtons
+		{
+			public static string MinimizeWindow
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Minimize Window"); }
+			}
+
+			public static string RestoreWindow
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Restore Window"); }
+			}
+
+			public static string Close
+			{
+				get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Close"); }
+			}
+		}
 	}
 
 	/// <summary>The category of a ribbon property, looked up in <see cref="Strings"/>.</summary>

@@ -620,6 +620,9 @@ namespace C1.Win.Ribbon
 		{
 			get { return _buttons; }
 		}
+
+		/// <summary>True if the window buttons draw their glyphs in the contrast colour (on a dark caption).</summary>
+		internal bool UseContrastGlyph { get; set; }
 	}
 
 	/// <summary>The window buttons of the ribbon's caption row.</summary>
@@ -1224,6 +1227,53 @@ namespace C1.Win.Ribbon
 				StyleColor sc;
 				if (Enum.TryParse(pd.Name, false, out sc) && sc != StyleColor.None)
 					style.ColorSet[sc] = (Color)pd.GetValue(theme.Theme);
+			}
+		}
+	}
+
+	/// <summary>The names RibbonWindowButtons.cs (the window buttons of a maximized MDI child) calls the layer by.</summary>
+	internal static class RibbonWindowButtonNames
+	{
+		extension(IRibbonFormHost host)
+		{
+			/// <summary>Minimizes the active MDI child.</summary>
+			internal void RibbonForm_Minimize()
+			{
+				host.twyi();
+			}
+
+			/// <summary>Restores the active MDI child.</summary>
+			internal void RibbonForm_Maximize()
+			{
+				host.paun();
+			}
+
+			/// <summary>Closes the active MDI child.</summary>
+			internal void RibbonForm_Close()
+			{
+				host.eevq();
+			}
+		}
+
+		extension(C1Ribbon ribbon)
+		{
+			/// <summary>The parts of the caption row (<see cref="C1Ribbon.p_b"/>).</summary>
+			internal RibbonAppearance Appearance
+			{
+				get { return ribbon.p_b; }
+			}
+		}
+
+		extension(XRibbonElement element)
+		{
+			/// <summary>True while the form that frames the element's ribbon is active.</summary>
+			internal bool IsFormActive
+			{
+				get
+				{
+					RibbonBase ribbon = element.RibbonItem == null ? null : element.RibbonItem.RibbonControl as RibbonBase;
+					return ribbon != null && ribbon.FormActive;
+				}
 			}
 		}
 	}

@@ -86,6 +86,17 @@ namespace C1.Win.Ribbon
 		internal virtual void ApplyStyle(XStyleSet styles)
 		{
 		}
+
+		/// <summary>Applies a new style set: the sizes and named styles it gives the element (RibbonWindowButtons.cs).</summary>
+		internal virtual void ApplyStyleSet(XStyleSet styleSet)
+		{
+			ApplyStyle(styleSet);
+		}
+
+		/// <summary>Lets go of what the element holds (the images of its buttons) when the ribbon drops it.</summary>
+		internal virtual void Dispose()
+		{
+		}
 #endif
 
 		/// <summary>Marks the element (and, if <paramref name="children"/>, its children) for a new style and layout.</summary>
