@@ -1,4 +1,5 @@
 #pragma warning disable 1591
+using C1.Win.SuperTooltip;
 
 namespace C1.Framework
 {
