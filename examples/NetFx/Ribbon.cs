@@ -83,6 +83,14 @@ namespace Examples
             align.Items[1].PerformClick();
             ruler.PerformClick();
             Console.WriteLine("pressed: " + align.PressedButton.Text + ", ruler checked: " + ruler.Checked);
+            // radio buttons: one of each toggle group name is pressed
+            var views = new[] { new RibbonRadioButton { Text = "List", ToggleGroupName = "view" },
+                new RibbonRadioButton { Text = "Grid", ToggleGroupName = "view" }, new RibbonRadioButton { Text = "Wrap", ToggleGroupName = "text" } };
+            paragraph.Items.AddRange(views);
+            views[0].PerformClick();
+            views[2].PerformClick();
+            views[1].PerformClick();
+            Console.WriteLine("radio buttons pressed: " + string.Join(", ", views.Where(v => v.Pressed).Select(v => v.Text)));
 
             using (var style = new RibbonStyle())
             {

@@ -80,6 +80,16 @@ namespace Examples
             Call(tips, "bcn");
             Console.WriteLine("Alt again: key tips shown: " + Get(tips, "Shown"));
 
+            // the window buttons the ribbon shows for a maximized MDI child follow that form's boxes
+            var windowButtons = (C1.Framework.Element)Activator.CreateInstance(typeof(RibbonBase).Assembly.GetType("RibbonWindowButtons", true),
+                All, null, new object[] { ribbon }, null);
+            using (var child = new Form { MinimizeBox = false })
+            {
+                Call(windowButtons, "AddWindowButtons", child);
+                Console.WriteLine("MDI child's window buttons: " + string.Join(", ",
+                    windowButtons.Children.Cast<C1.Framework.ButtonElement>().Select(b => b.ToolTipText)));
+            }
+
             // the mouse wheel over the ribbon (C1RibbonForm.OnMouseWheel) selects the next tab
             Call(ribbon, "m_bg", true, false);
             Console.WriteLine("wheel down: selected tab " + ribbon.SelectedTab.Text);
