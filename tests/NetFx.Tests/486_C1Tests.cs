@@ -702,6 +702,58 @@ namespace NetFx.Tests
             Assert.Null(Get(ribbon, "FormHost"));
         }
 
+        // plays the ribbon form's part for the layer's internal host interface: records the calls
+        class FormHostProxy : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            public readonly System.Collections.Generic.List<string> Calls = new System.Collections.Generic.List<string>();
+            public FormHostProxy(Type t) : base(t) { }
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                Calls.Add(call.MethodName);
+                var ret = ((MethodInfo)call.MethodBase).ReturnType;
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(ret == typeof(void) ? null : Activator.CreateInstance(ret), null, 0, null, call);
+            }
+        }
+
+        [Fact]
+        public void MdiChildWindowButtonsFollowTheFormsBoxesAndActOnTheActiveChildThroughTheFormHost()
+        {
+            var ribbon = RibbonControlTests.NewRibbon();
+            var type = typeof(C1Ribbon).Assembly.GetType("RibbonWindowButtons", true);
+            var buttons = (C1.Framework.Element)Activator.CreateInstance(type, All, null, new object[] { ribbon }, null);
+            Func<C1.Framework.ButtonElement[]> shown = () => buttons.Children.Cast<C1.Framework.ButtonElement>().ToArray();
+            using (var form = new Form())
+            {
+                Call(buttons, "AddWindowButtons", form);
+                Assert.Equal(new[] { "Minimize Window", "Restore Window", "Close" }, shown().Select(b => b.ToolTipText));
+                form.MinimizeBox = false;
+                Call(buttons, "AddWindowButtons", form);
+                Assert.Equal(new[] { "Restore Window", "Close" }, shown().Select(b => b.ToolTipText));
+                form.ControlBox = false;
+                Call(buttons, "AddWindowButtons", form);
+                Assert.Empty(shown());
+                form.ControlBox = true;
+                form.MinimizeBox = true;
+                Call(buttons, "AddWindowButtons", form);
+            }
+            var close = shown()[2];
+            var minimize = shown()[0];
+            var restore = shown()[1];
+            // without a form host a click does nothing
+            close.PerformClick();
+
+            var hostType = typeof(C1Ribbon).Assembly.GetType("C1.Win.Ribbon.IRibbonFormHost", true);
+            var proxy = new FormHostProxy(hostType);
+            Call(ribbon, "m_bo", proxy.GetTransparentProxy(), true, FormWindowState.Maximized, FormBorderStyle.Sizable, null, "Report",
+                false, true, true, true, false, true, true);
+            proxy.Calls.Clear();
+            minimize.PerformClick();
+            restore.PerformClick();
+            close.PerformClick();
+            Assert.Equal(new[] { "twyi", "paun", "eevq" }, proxy.Calls);
+        }
+
         [Fact]
         public void AltAloneShowsTheKeyTipsAndAnotherKeyOrASecondAltDoesNot()
         {
@@ -1125,6 +1177,58 @@ namespace NetFx.Tests
                 Assert.True(bold.Pressed);
                 Assert.Equal("style", bold.ToggleGroupName);
                 Assert.Equal(new[] { "Pressed=True", "ToggleGroupName=style" }, changed);
+            }
+        }
+
+        [Fact]
+        public void RadioButtonFloatieFormPressesTheButtonReleasingItsGroupAndRenamesTheGroupOnEnter()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var group = ribbon.Tabs.Add("Home").Groups.Add("View");
+                var list = new RibbonRadioButton { Text = "List", ToggleGroupName = "view", Pressed = true };
+                var grid = new RibbonRadioButton { Text = "Grid", ToggleGroupName = "view" };
+                var wrap = new RibbonRadioButton { Text = "Wrap", ToggleGroupName = "text", Pressed = true };
+                group.Items.Add(list);
+                group.Items.Add(grid);
+                group.Items.Add(wrap);
+                host.Container.Add(grid, "gridButton");
+                var changed = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => { if (e.Component == grid) changed.Add(e.Member.Name + "=" + e.NewValue); };
+
+                var support = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, null });
+                var form = (Form)Activator.CreateInstance(Ribbon.GetType("RadioButtonFloatieForm"), All, null, new object[] { grid }, null);
+                try
+                {
+                    form.GetType().GetMethod("AttachHost", All).Invoke(form, new[] { support });
+                    T Field<T>(string name) => (T)form.GetType().GetField(name, All).GetValue(form);
+                    Assert.Equal("view", Field<TextBox>("txtToggleGroupName").Text);
+                    Assert.False(Field<CheckBox>("chkPressed").Checked);
+                    Assert.True(Field<CheckBox>("chkEnabled").Checked);
+
+                    Field<CheckBox>("chkPressed").Checked = true;
+                    Assert.True(grid.Pressed);
+                    Assert.False(list.Pressed);
+                    Assert.True(wrap.Pressed);
+
+                    Field<TextBox>("txtToggleGroupName").Text = "layout";
+                    Assert.Equal("view", grid.ToggleGroupName);
+                    form.GetType().GetMethod("OnSubPropertyKeyPress", All).Invoke(form, new object[] { null, new KeyPressEventArgs('\r') });
+                    Assert.Equal("layout", grid.ToggleGroupName);
+                    // a second Enter without an edit writes nothing
+                    form.GetType().GetMethod("OnSubPropertyKeyPress", All).Invoke(form, new object[] { null, new KeyPressEventArgs('\r') });
+                }
+                finally
+                {
+                    form.Dispose();
+                }
+                Assert.Equal(new[] { "Pressed=True", "ToggleGroupName=layout" }, changed);
             }
         }
 
