@@ -346,5 +346,44 @@ namespace NetFx.Tests
             item.RowCount = 4;
             Assert.True((bool)changed.GetValue(item));
         }
+            // The style editor's length box (319_C1Win's NumericUnitControl): its up/down buttons step the CSS length,
+        // starting from 1 in the default unit, and stop at zero unless negatives are allowed; its unit list follows the
+        // length it is given.
+        [Fact]
+        public void TheStyleEditorsLengthBoxStepsTheValueAndStopsAtZero()
+        {
+            var boxType = Asm.GetType("C1.Win.NormeRel.Internal.NumericUnitControl", true);
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var box = (System.Windows.Forms.Control)Activator.CreateInstance(boxType, true);
+                form.Controls.Add(box);
+                var buttons = (System.Windows.Forms.UpDownBase)boxType.GetField("_upDownButtons", Any).GetValue(box);
+                Assert.NotEqual(IntPtr.Zero, buttons.Handle);   // the buttons raise their clicks through BeginInvoke
+                var unitBox = (System.Windows.Forms.ComboBox)boxType.GetField("_comboBoxUnit", Any).GetValue(box);
+                var numberProp = boxType.GetProperty("Number", Any);
+                int changes = 0;
+                boxType.GetEvent("NumberChanged", Any).AddMethod.Invoke(box, new object[] { (EventHandler)((s, e) => { Assert.Same(box, s); changes++; }) });
+                Action press = System.Windows.Forms.Application.DoEvents;
+
+                Assert.False(unitBox.Enabled);
+                buttons.UpButton(); press();
+                object number = numberProp.GetValue(box);
+                Assert.Equal("1px", number.GetType().GetMethod("GetCssValue").Invoke(number, null));
+                Assert.True(unitBox.Enabled);
+                Assert.Equal("px", number.GetType().GetProperty("Unit").GetValue(number).ToString());
+
+                buttons.DownButton(); press();
+                buttons.DownButton(); press();
+                Assert.Equal(0.0, (double)number.GetType().GetProperty("Value").GetValue(number));
+                boxType.GetProperty("AllowNegativeNumbers").SetValue(box, true);
+                buttons.DownButton(); press();
+                Assert.Equal(-1.0, (double)number.GetType().GetProperty("Value").GetValue(number));
+                Assert.True(changes >= 3);
+
+                var parse = number.GetType().GetMethod("Parse", new[] { typeof(string) });
+                numberProp.SetValue(box, parse.Invoke(null, new object[] { "12pt" }));
+                Assert.Equal(0, unitBox.SelectedIndex);
+            }
+        }
     }
 }
