@@ -8,7 +8,8 @@ namespace Examples
     /// <summary>
     /// The XHTML editor (C1.Win.NormeRel.4): an HTML document is loaded as XHTML through the editor's converter,
     /// checked against the editor's XHTML DTD by its validator, repaired by its XHTML schema, and saved as an XHTML
-    /// file with its head, title and required attributes. The editor control and its tool strips are started too:
+    /// file with its head, title and required attributes; the style editor's length box steps a CSS length. The editor
+    /// control and its tool strips are started too:
     /// the tool strips' licence check refuses, and the control's web-browser base finds no browser engine on Mono.
     /// The document classes are internal and are reached by name. "Editor [file.html]" converts the given file in
     /// place.
@@ -50,6 +51,18 @@ namespace Examples
             Console.WriteLine("valid: " + valid);
             foreach (object error in (System.Collections.IEnumerable)validateArgs[1])
                 Console.WriteLine("  line " + error.GetType().GetField("Line").GetValue(error) + ": " + error.GetType().GetField("Message").GetValue(error));
+
+            // the style editor's length box (319_C1Win's NumericUnitControl): its up/down buttons step the CSS length
+            var boxType = asm.GetType("C1.Win.NormeRel.Internal.NumericUnitControl", true);
+            var box = (System.Windows.Forms.Control)Activator.CreateInstance(boxType, true);
+            var buttons = (System.Windows.Forms.UpDownBase)boxType.GetField("_upDownButtons", any | BindingFlags.Instance).GetValue(box);
+            buttons.Handle.ToString();  // the buttons raise their clicks through BeginInvoke
+            foreach (Action press in new Action[] { buttons.UpButton, buttons.UpButton, buttons.DownButton })
+            {
+                press();
+                System.Windows.Forms.Application.DoEvents();
+                Console.WriteLine("length box: " + boxType.GetProperty("Number").GetValue(box));
+            }
 
             foreach (Func<object> start in new Func<object>[] { () => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripMain(), () => new C1.Win.NormeRel.NormeRel() })
             {
