@@ -385,5 +385,19 @@ namespace NetFx.Tests
                 Assert.Equal(0, unitBox.SelectedIndex);
             }
         }
-    }
+
+        // The designer opens the style editor's abstract property editor through 319_C1Win's type description provider,
+        // which hands it the concrete class that the base's ConcreteControlClass attribute names.
+        [Fact]
+        public void TheDesignerCreatesTheConcreteClassOfTheAbstractStyleEditorControl()
+        {
+            var abstractType = Asm.GetType("C1.Win.NormeRel.Internal.StylePropertyEditorControlBase", true);
+            var concreteType = Asm.GetType("C1.Win.NormeRel.Internal.StylePropertyEditorControlBaseStub", true);
+            Assert.True(abstractType.IsAbstract);
+            Assert.Same(concreteType, System.ComponentModel.TypeDescriptor.GetReflectionType(abstractType));
+            var created = System.ComponentModel.TypeDescriptor.CreateInstance(null, abstractType, null, null);
+            Assert.IsType(concreteType, created);
+            ((IDisposable)created).Dispose();
+        }
+}
 }
