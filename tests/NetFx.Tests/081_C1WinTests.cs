@@ -399,5 +399,5 @@ namespace NetFx.Tests
             Assert.IsType(concreteType, created);
             ((IDisposable)created).Dispose();
         }
-}
+    }
 }
