@@ -399,5 +399,38 @@ namespace NetFx.Tests
             Assert.IsType(concreteType, created);
             ((IDisposable)created).Dispose();
         }
+
+        // A style property box of the style editor (081's TextBoxStylePropertyControl over 319_C1Win's length box and
+        // state box): typed text becomes the length, the length box's buttons write it back as text, and a click on the
+        // state marker of a specified value puts the saved default back.
+        [Fact]
+        public void AStylePropertyBoxJoinsItsTextLengthBoxAndStateMarker()
+        {
+            var boxType = Asm.GetType("C1.Win.NormeRel.Internal.TextBoxStylePropertyControl", true);
+            var box = (System.Windows.Forms.Control)Activator.CreateInstance(boxType, true);
+            boxType.GetProperty("CanBeNumeric").SetValue(box, true);
+            boxType.GetMethod("Init").Invoke(box, new object[] { "", "" });
+            var text = (System.Windows.Forms.TextBox)boxType.GetField("_textBoxPropertyValue", Any).GetValue(box);
+            var lengthBox = boxType.GetField("_numericUnitControl", Any).GetValue(box);
+            var stateBox = (System.Windows.Forms.Control)boxType.GetField("_inheritedStylePropertyStateBox", Any).GetValue(box);
+            var state = stateBox.GetType().GetProperty("State");
+            Assert.Equal("None", state.GetValue(stateBox).ToString());
+
+            text.Text = "12";
+            Assert.Equal("12px", lengthBox.GetType().GetProperty("Number").GetValue(lengthBox).ToString());
+            Assert.Equal("Specified", state.GetValue(stateBox).ToString());
+
+            var buttons = (System.Windows.Forms.UpDownBase)lengthBox.GetType().GetField("_upDownButtons", Any).GetValue(lengthBox);
+            Assert.NotEqual(IntPtr.Zero, buttons.Handle);
+            buttons.UpButton();
+            System.Windows.Forms.Application.DoEvents();
+            Assert.Equal("13px", boxType.GetProperty("TextPropertyValue").GetValue(box));
+
+            var picture = (System.Windows.Forms.Control)stateBox.GetType().GetField("_pictureBox", Any).GetValue(stateBox);
+            typeof(System.Windows.Forms.Control).GetMethod("OnClick", Any).Invoke(picture, new object[] { EventArgs.Empty });
+            Assert.Equal("", text.Text);
+            Assert.Equal("None", state.GetValue(stateBox).ToString());
+            box.Dispose();
+        }
     }
 }
