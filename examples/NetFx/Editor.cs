@@ -8,7 +8,7 @@ namespace Examples
     /// <summary>
     /// The XHTML editor (C1.Win.NormeRel.4): an HTML document is loaded as XHTML through the editor's converter,
     /// checked against the editor's XHTML DTD by its validator, repaired by its XHTML schema, and saved as an XHTML
-    /// file with its head, title and required attributes; the style editor's length box steps a CSS length. The editor
+    /// file with its head, title and required attributes; a style property box steps a CSS length. The editor
     /// control and its tool strips are started too:
     /// the tool strips' licence check refuses, and the control's web-browser base finds no browser engine on Mono.
     /// The document classes are internal and are reached by name. "Editor [file.html]" converts the given file in
@@ -52,16 +52,21 @@ namespace Examples
             foreach (object error in (System.Collections.IEnumerable)validateArgs[1])
                 Console.WriteLine("  line " + error.GetType().GetField("Line").GetValue(error) + ": " + error.GetType().GetField("Message").GetValue(error));
 
-            // the style editor's length box (319_C1Win's NumericUnitControl): its up/down buttons step the CSS length
-            var boxType = asm.GetType("C1.Win.NormeRel.Internal.NumericUnitControl", true);
+            // a style property box of the style editor: typed text becomes a CSS length in 319_C1Win's length box, whose
+            // up/down buttons write it back as text
+            var boxType = asm.GetType("C1.Win.NormeRel.Internal.TextBoxStylePropertyControl", true);
             var box = (System.Windows.Forms.Control)Activator.CreateInstance(boxType, true);
-            var buttons = (System.Windows.Forms.UpDownBase)boxType.GetField("_upDownButtons", any | BindingFlags.Instance).GetValue(box);
+            boxType.GetProperty("CanBeNumeric").SetValue(box, true);
+            boxType.GetMethod("Init").Invoke(box, new object[] { "", "" });
+            ((System.Windows.Forms.TextBox)boxType.GetField("_textBoxPropertyValue", any | BindingFlags.Instance).GetValue(box)).Text = "12";
+            var lengthBox = boxType.GetField("_numericUnitControl", any | BindingFlags.Instance).GetValue(box);
+            var buttons = (System.Windows.Forms.UpDownBase)lengthBox.GetType().GetField("_upDownButtons", any | BindingFlags.Instance).GetValue(lengthBox);
             buttons.Handle.ToString();  // the buttons raise their clicks through BeginInvoke
             foreach (Action press in new Action[] { buttons.UpButton, buttons.UpButton, buttons.DownButton })
             {
                 press();
                 System.Windows.Forms.Application.DoEvents();
-                Console.WriteLine("length box: " + boxType.GetProperty("Number").GetValue(box));
+                Console.WriteLine("style property box: " + boxType.GetProperty("TextPropertyValue").GetValue(box));
             }
 
             foreach (Func<object> start in new Func<object>[] { () => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripMain(), () => new C1.Win.NormeRel.NormeRel() })
