@@ -346,5 +346,91 @@ namespace NetFx.Tests
             item.RowCount = 4;
             Assert.True((bool)changed.GetValue(item));
         }
+            // The style editor's length box (319_C1Win's NumericUnitControl): its up/down buttons step the CSS length,
+        // starting from 1 in the default unit, and stop at zero unless negatives are allowed; its unit list follows the
+        // length it is given.
+        [Fact]
+        public void TheStyleEditorsLengthBoxStepsTheValueAndStopsAtZero()
+        {
+            var boxType = Asm.GetType("C1.Win.NormeRel.Internal.NumericUnitControl", true);
+            using (var form = new System.Windows.Forms.Form())
+            {
+                var box = (System.Windows.Forms.Control)Activator.CreateInstance(boxType, true);
+                form.Controls.Add(box);
+                var buttons = (System.Windows.Forms.UpDownBase)boxType.GetField("_upDownButtons", Any).GetValue(box);
+                Assert.NotEqual(IntPtr.Zero, buttons.Handle);   // the buttons raise their clicks through BeginInvoke
+                var unitBox = (System.Windows.Forms.ComboBox)boxType.GetField("_comboBoxUnit", Any).GetValue(box);
+                var numberProp = boxType.GetProperty("Number", Any);
+                int changes = 0;
+                boxType.GetEvent("NumberChanged", Any).AddMethod.Invoke(box, new object[] { (EventHandler)((s, e) => { Assert.Same(box, s); changes++; }) });
+                Action press = System.Windows.Forms.Application.DoEvents;
+
+                Assert.False(unitBox.Enabled);
+                buttons.UpButton(); press();
+                object number = numberProp.GetValue(box);
+                Assert.Equal("1px", number.GetType().GetMethod("GetCssValue").Invoke(number, null));
+                Assert.True(unitBox.Enabled);
+                Assert.Equal("px", number.GetType().GetProperty("Unit").GetValue(number).ToString());
+
+                buttons.DownButton(); press();
+                buttons.DownButton(); press();
+                Assert.Equal(0.0, (double)number.GetType().GetProperty("Value").GetValue(number));
+                boxType.GetProperty("AllowNegativeNumbers").SetValue(box, true);
+                buttons.DownButton(); press();
+                Assert.Equal(-1.0, (double)number.GetType().GetProperty("Value").GetValue(number));
+                Assert.True(changes >= 3);
+
+                var parse = number.GetType().GetMethod("Parse", new[] { typeof(string) });
+                numberProp.SetValue(box, parse.Invoke(null, new object[] { "12pt" }));
+                Assert.Equal(0, unitBox.SelectedIndex);
+            }
+        }
+
+        // The designer opens the style editor's abstract property editor through 319_C1Win's type description provider,
+        // which hands it the concrete class that the base's ConcreteControlClass attribute names.
+        [Fact]
+        public void TheDesignerCreatesTheConcreteClassOfTheAbstractStyleEditorControl()
+        {
+            var abstractType = Asm.GetType("C1.Win.NormeRel.Internal.StylePropertyEditorControlBase", true);
+            var concreteType = Asm.GetType("C1.Win.NormeRel.Internal.StylePropertyEditorControlBaseStub", true);
+            Assert.True(abstractType.IsAbstract);
+            Assert.Same(concreteType, System.ComponentModel.TypeDescriptor.GetReflectionType(abstractType));
+            var created = System.ComponentModel.TypeDescriptor.CreateInstance(null, abstractType, null, null);
+            Assert.IsType(concreteType, created);
+            ((IDisposable)created).Dispose();
+        }
+
+        // A style property box of the style editor (081's TextBoxStylePropertyControl over 319_C1Win's length box and
+        // state box): typed text becomes the length, the length box's buttons write it back as text, and a click on the
+        // state marker of a specified value puts the saved default back.
+        [Fact]
+        public void AStylePropertyBoxJoinsItsTextLengthBoxAndStateMarker()
+        {
+            var boxType = Asm.GetType("C1.Win.NormeRel.Internal.TextBoxStylePropertyControl", true);
+            var box = (System.Windows.Forms.Control)Activator.CreateInstance(boxType, true);
+            boxType.GetProperty("CanBeNumeric").SetValue(box, true);
+            boxType.GetMethod("Init").Invoke(box, new object[] { "", "" });
+            var text = (System.Windows.Forms.TextBox)boxType.GetField("_textBoxPropertyValue", Any).GetValue(box);
+            var lengthBox = boxType.GetField("_numericUnitControl", Any).GetValue(box);
+            var stateBox = (System.Windows.Forms.Control)boxType.GetField("_inheritedStylePropertyStateBox", Any).GetValue(box);
+            var state = stateBox.GetType().GetProperty("State");
+            Assert.Equal("None", state.GetValue(stateBox).ToString());
+
+            text.Text = "12";
+            Assert.Equal("12px", lengthBox.GetType().GetProperty("Number").GetValue(lengthBox).ToString());
+            Assert.Equal("Specified", state.GetValue(stateBox).ToString());
+
+            var buttons = (System.Windows.Forms.UpDownBase)lengthBox.GetType().GetField("_upDownButtons", Any).GetValue(lengthBox);
+            Assert.NotEqual(IntPtr.Zero, buttons.Handle);
+            buttons.UpButton();
+            System.Windows.Forms.Application.DoEvents();
+            Assert.Equal("13px", boxType.GetProperty("TextPropertyValue").GetValue(box));
+
+            var picture = (System.Windows.Forms.Control)stateBox.GetType().GetField("_pictureBox", Any).GetValue(stateBox);
+            typeof(System.Windows.Forms.Control).GetMethod("OnClick", Any).Invoke(picture, new object[] { EventArgs.Empty });
+            Assert.Equal("", text.Text);
+            Assert.Equal("None", state.GetValue(stateBox).ToString());
+            box.Dispose();
+        }
     }
 }
