@@ -43,16 +43,23 @@ namespace C1.Xaml
             var ncc = _source as INotifyCollectionChanged;
             if (ncc != null)
             {
-                ncc.CollectionChanged += (s, e) =>
-                {
-                    if (_addItem == null)
-                    {
-                        Refresh();
-                    }
-                };
+                ncc.CollectionChanged += OnSourceCollectionChanged;
             }
             Refresh();
         }
+
+        /// <summary>Shows a change of the source (outside an add transaction) by filtering, sorting and grouping again;
+        /// a derived view calls it for changes it makes to a source that does not notify.</summary>
+        protected void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (_addItem == null)
+            {
+                Refresh();
+            }
+        }
+
+        /// <summary>Gets the source as a list (null when it is not one): where a derived view adds and removes items.</summary>
+        internal IList ExposedList { get { return _source as IList; } }
 
         #region IC1CollectionView
 

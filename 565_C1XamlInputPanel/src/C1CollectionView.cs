@@ -78,6 +78,24 @@ namespace C1.Xaml.InputPanel
             base.MoveCurrentToFirst();
         }
 
+        /// <summary>
+        /// Unhooks the handlers the constructor attached to the source and to the views.
+        /// </summary>
+        public void Dispose()
+        {
+            INotifyCollectionChanged collectionChanged = base.SourceCollection as INotifyCollectionChanged;
+            if (collectionChanged != null)
+            {
+                collectionChanged.CollectionChanged -= SourceOnCollectionChanged;
+                this.VectorChanged -= InternalOnCollectionChanged;
+            }
+            if (_collectionView != null)
+            {
+                _collectionView.CurrentChanged -= SourceOnCurrentChanged;
+            }
+            CurrentChanged -= InternalOnCurrentChanged;
+        }
+
         protected void SourceOnCollectionChanged(object sender, NotifyCollectionChangedEventArgs args)
         {
             CollectionChanged?.Invoke(sender, args);

@@ -35,4 +35,45 @@ public class C1XamlInputPanelTests
         Assert.Equal(false, PropertyHelper.GetEditable(props["Id"]));
         Assert.Null(PropertyHelper.GetEditable(props["Age"]));
     }
+    // The panel's "add" and "edit" buttons run through its view model over the bound list: a new item is made with
+    // the item type's constructor, added to the list and made current; cancelling takes it out again.
+    [Fact]
+    public void ViewModelAddsAndCancelsNewItem()
+    {
+        var people = new System.Collections.Generic.List<Person> { new Person { FirstName = "Ann", Age = 30 } };
+        var model = new C1ViewModel();
+        model.SetSource(people);
+        Assert.True(model.CanAddNew);
+
+        var added = model.AddNew();
+        Assert.IsType<Person>(added);
+        Assert.Equal(2, people.Count);
+        Assert.Same(added, model.View.CurrentItem);
+        Assert.Same(added, model.CurrentAddItem);
+
+        model.CancelNew();
+        Assert.Single(people);
+        Assert.Null(model.CurrentAddItem);
+    }
+
+    // Without AutoCommit the editors change a copy of the current item: committing writes the copy back, cancelling
+    // leaves the item as it was.
+    [Fact]
+    public void ViewModelEditsACopyUntilCommitted()
+    {
+        var ann = new Person { FirstName = "Ann", Age = 30 };
+        var model = new C1ViewModel();
+        model.SetSource(new System.Collections.Generic.List<Person> { ann });
+
+        model.EditItem();
+        ((Person)model.CurrentEditItem).Age = 31;
+        Assert.Equal(30, ann.Age);
+        model.CancelEdit();
+        Assert.Equal(30, ann.Age);
+
+        model.EditItem();
+        ((Person)model.CurrentEditItem).Age = 32;
+        model.CommitEdit();
+        Assert.Equal(32, ann.Age);
+    }
 }
