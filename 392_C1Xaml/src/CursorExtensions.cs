@@ -15,7 +15,7 @@ namespace C1.Xaml
             return (CoreCursor)d.GetValue(CursorProperty);
         }
 
-        public static void SetCursor(DependencyObject d, CoreCursor value)
+        public static void SetCursor(this DependencyObject d, CoreCursor value)
         {
             d.SetValue(CursorProperty, value);
         }

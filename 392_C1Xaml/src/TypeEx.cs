@@ -43,17 +43,11 @@ namespace C1.Xaml
                 || type == typeof(decimal);
         }
 
-        // Written from the callers in 565_C1XamlInputPanel's collection view (the panel's "add new" of an item type
-        // with no editable source): the type's public parameterless constructor, or null.
-        public static System.Reflection.ConstructorInfo GetDefaultPublicCtor(this Type type)
-        {
-            return type.GetConstructor(Type.EmptyTypes);
-        }
-
-        // A new instance made by that constructor, or null when the type has none.
+        // Written from its caller in 565_C1XamlInputPanel's collection view (the panel's "add new" of an item type with
+        // no editable source): a new instance made by the type's public parameterless constructor, or null.
         public static object New(Type type)
         {
-            var ctor = type.GetDefaultPublicCtor();
+            var ctor = type.GetConstructor(Type.EmptyTypes);
             return ctor != null ? ctor.Invoke(null) : null;
         }
     }
