@@ -42,5 +42,13 @@ namespace C1.Xaml
                 || type == typeof(float)
                 || type == typeof(decimal);
         }
+
+        // Written from its caller in 565_C1XamlInputPanel's collection view (the panel's "add new" of an item type with
+        // no editable source): a new instance made by the type's public parameterless constructor, or null.
+        public static object New(Type type)
+        {
+            var ctor = type.GetConstructor(Type.EmptyTypes);
+            return ctor != null ? ctor.Invoke(null) : null;
+        }
     }
 }
