@@ -128,6 +128,13 @@ namespace C1.Web.UI.Controls.C1TabStrip
 			get { return _owner; }
 		}
 
+		/// <summary>The tab's position among its owner's tabs (-1 while it has no owner).</summary>
+		[Browsable(false)]
+		public int Index
+		{
+			get { return _owner == null ? -1 : _owner.Tabs.IndexOf(this); }
+		}
+
 		/// <summary>The strip the tab is shown in.</summary>
 		internal C1TabStrip TabStrip { get; set; }
 
