@@ -55,5 +55,43 @@ namespace NetFx.Tests
 			Assert.Equal(new[] { "{0:c}", "{0:#}", "{0:0}", "{0:0.00}", "{0:#,##0.00}", "{0:0%}", "{0:0.00%}" },
 				format.GetStandardValues(null).Cast<string>().ToArray());
 		}
+			// the tab strip's item editor as the designer opens it: its tree of tabs, then the toolbar's Copy and Paste,
+		// which carry a tab through the strip's serializer and append the copy to the strip
+		[Fact]
+		public void TabStripEditorCopiesAndPastesATab()
+		{
+			var strip = new C1TabStrip { ID = "Tabs1" };
+			strip.Tabs.Add(new C1Tab { Text = "Home", Value = "h" });
+			strip.Tabs.Add(new C1Tab { Text = "News", Value = "n" });
+			using (var editor = new C1.Web.UI.Design.C1TabStripDesignerForm(strip))
+			{
+				editor.Show();                                // shown (not modal): the tree raises its selection events
+				var tree = (System.Windows.Forms.TreeView)editor.Controls.Find("treeView", true).Single();
+				var root = tree.Nodes[0];
+				Assert.Equal(new[] { "Home", "News" }, root.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
+				var tools = (System.Windows.Forms.ToolStrip)editor.Controls.Find("toolStrip", true).Single();
+
+				tools.Items["Paste"].PerformClick();          // nothing copied yet: nothing pasted
+				Assert.Equal(2, strip.Tabs.Count);
+
+				tree.SelectedNode = root.Nodes[1];
+				tools.Items["Copy"].PerformClick();
+				tree.SelectedNode = root;                     // the strip itself takes no paste
+				tools.Items["Paste"].PerformClick();
+				Assert.Equal(2, strip.Tabs.Count);
+				var home = root.Nodes[0];
+				tree.SelectedNode = home;                     // pasted under a tab: a copy among its own tabs
+				tools.Items["Paste"].PerformClick();
+				Assert.Equal(2, strip.Tabs.Count);
+				C1Tab pasted = strip.Tabs[0].Tabs.Cast<C1Tab>().Single();
+				Assert.NotSame(strip.Tabs[1], pasted);
+				Assert.Single(home.Nodes);
+
+				tree.SelectedNode = root.Nodes[1];
+				tools.Items["Cut"].PerformClick();            // cut: copied, then removed from the strip
+				Assert.Equal(new[] { "Home" }, strip.Tabs.Cast<C1Tab>().Select(x => x.Text));
+				Assert.Single(root.Nodes);
+			}
+		}
 	}
 }

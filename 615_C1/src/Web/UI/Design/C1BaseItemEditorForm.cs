@@ -1,7 +1,7 @@
 // Written from its callers (the multipage, tooltip and tab control editor forms of this folder): the item editor
 // dialog's base, a tree of the control's items, a property grid for the selected item, a preview page, and the
-// commands (add, insert, delete, rename, move, load and save XML) that each derived form enables in SyncUI and
-// carries out in its CreateNodeInfo, Insert and Delete overrides.
+// commands (add, insert, delete, rename, move, cut, copy, paste, load and save XML) that each derived form enables in
+// SyncUI and carries out in its CreateNodeInfo, Insert, Delete, Copy and Paste overrides.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -31,7 +31,7 @@ namespace C1.Web.UI.Design
         private ImageList _imageList;
         private ToolStrip _toolStrip;
         private ToolStripButton _addButton, _insertButton, _deleteButton, _renameButton,
-            _moveUpButton, _moveDownButton, _loadXmlButton, _saveXmlButton;
+            _moveUpButton, _moveDownButton, _loadXmlButton, _saveXmlButton, _cutButton, _copyButton, _pasteButton;
         private Button _okButton, _cancelButton;
 
         private bool _allowAdd, _allowInsert, _allowDelete, _allowRename, _allowMoveUp, _allowMoveDown, _allowSaveXML;
@@ -62,8 +62,12 @@ namespace C1.Web.UI.Design
             _moveDownButton = NewButton("MoveDown", Properties.Resources.ArrowDownIco, delegate { MoveSelected(1); });
             _loadXmlButton = NewButton("LoadXML", Properties.Resources.XmlLoadIco, delegate { LoadXml(); });
             _saveXmlButton = NewButton("SaveXML", Properties.Resources.XmlSaveIco, delegate { SaveXml(); });
+            _cutButton = NewButton("Cut", Properties.Resources.CutIco, delegate { CutSelected(); });
+            _copyButton = NewButton("Copy", Properties.Resources.CopyIco, delegate { CopySelected(); });
+            _pasteButton = NewButton("Paste", Properties.Resources.PasteIco, delegate { PasteToSelected(); });
             _toolStrip = new ToolStrip(new ToolStripItem[] { _addButton, _insertButton, _deleteButton, _renameButton,
-                _moveUpButton, _moveDownButton, new ToolStripSeparator(), _loadXmlButton, _saveXmlButton });
+                _moveUpButton, _moveDownButton, new ToolStripSeparator(), _cutButton, _copyButton, _pasteButton,
+                new ToolStripSeparator(), _loadXmlButton, _saveXmlButton });
             _toolStrip.Name = "toolStrip";
 
             _treeView = new TreeView();
@@ -206,6 +210,19 @@ namespace C1.Web.UI.Design
         {
         }
 
+        /// <summary>Keeps a copy of the item (of the kind itemInfo) for a later Paste; sets ClipboardData.</summary>
+        protected virtual void Copy(object item, C1ItemInfo itemInfo)
+        {
+        }
+
+        /// <summary>Adds the copied item under the destination node.</summary>
+        protected virtual void Paste(TreeNode destinationNode)
+        {
+        }
+
+        /// <summary>True once an item has been copied: Paste has something to add.</summary>
+        protected bool ClipboardData { get; set; }
+
         protected virtual void SaveToXML(string fileName)
         {
         }
@@ -248,7 +265,7 @@ namespace C1.Web.UI.Design
         }
 
         /// <summary>Returns defaultText followed by the first number from 1 on that no node of the list shows.</summary>
-        protected string GetNextItemTextId(string defaultText, TreeNodeCollection nodesList)
+        protected virtual string GetNextItemTextId(string defaultText, TreeNodeCollection nodesList)
         {
             for (int i = 1; ; i++)
             {
@@ -272,8 +289,9 @@ namespace C1.Web.UI.Design
             SetNodeAttributes(node, nodeInfo.NodeText, nodeInfo);
         }
 
-        protected void SetNodeAttributes(TreeNode node, string nodeText, C1NodeInfo nodeInfo)
+        protected void SetNodeAttributes(TreeNode node, string nodeText, object nodeInfoObject)
         {
+            C1NodeInfo nodeInfo = (C1NodeInfo)nodeInfoObject;
             node.Text = nodeText;
             node.Tag = nodeInfo;
             int index = nodeInfo.ItemInfo == null ? -1 : _itemsInfo.IndexOf(nodeInfo.ItemInfo);
@@ -373,6 +391,38 @@ namespace C1.Web.UI.Design
             selected.Remove();
             parent.Nodes.Insert(index, selected);
             _treeView.SelectedNode = selected;
+        }
+
+        // Cut copies the selected item and then deletes it; paste adds the copy under the selected node.
+        private void CopySelected()
+        {
+            TreeNode selected = _treeView.SelectedNode;
+            if (selected == null || selected.Parent == null || !AllowCopy)
+                return;
+            Copy(((C1NodeInfo)selected.Tag).Element, InfoOf(selected));
+        }
+
+        private void CutSelected()
+        {
+            TreeNode selected = _treeView.SelectedNode;
+            if (selected == null || selected.Parent == null || !AllowCut)
+                return;
+            object element = ((C1NodeInfo)selected.Tag).Element;
+            Copy(element, InfoOf(selected));
+            Delete(element);
+            TreeNode parent = selected.Parent;
+            selected.Remove();
+            _treeView.SelectedNode = parent;
+            SyncSelection();
+        }
+
+        private void PasteToSelected()
+        {
+            TreeNode selected = _treeView.SelectedNode;
+            if (selected == null || !AllowPaste || !ClipboardData)
+                return;
+            Paste(selected);
+            SyncSelection();
         }
 
         private void LoadXml()
