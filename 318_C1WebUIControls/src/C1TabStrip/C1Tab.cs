@@ -60,6 +60,7 @@ namespace C1.Web.UI.Controls.C1TabStrip
 		}
 
 		/// <summary>The text of the tab.</summary>
+		[Layout(LayoutType.Appearance)]
 		[Json(true, true, "")]
 		[DefaultValue("")]
 		[Localizable(true)]
@@ -70,6 +71,7 @@ namespace C1.Web.UI.Controls.C1TabStrip
 		}
 
 		/// <summary>A value kept with the tab.</summary>
+		[Layout(LayoutType.Appearance)]
 		[Json(true, true, "")]
 		[DefaultValue("")]
 		public string Value
