@@ -84,8 +84,10 @@ namespace NetFx.Tests
 				tools.Items["Paste"].PerformClick();
 				Assert.Equal(2, strip.Tabs.Count);
 				C1Tab pasted = strip.Tabs[0].Tabs.Cast<C1Tab>().Single();
+				Assert.Equal("News", pasted.Text);
+				Assert.Equal("n", pasted.Value);
 				Assert.NotSame(strip.Tabs[1], pasted);
-				Assert.Single(home.Nodes);
+				Assert.Equal("News", home.Nodes[0].Text);
 
 				tree.SelectedNode = root.Nodes[1];
 				tools.Items["Cut"].PerformClick();            // cut: copied, then removed from the strip
