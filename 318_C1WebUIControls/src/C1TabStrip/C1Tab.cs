@@ -60,6 +60,7 @@ namespace C1.Web.UI.Controls.C1TabStrip
 		}
 
 		/// <summary>The text of the tab.</summary>
+		[Layout(LayoutType.Appearance)]
 		[Json(true, true, "")]
 		[DefaultValue("")]
 		[Localizable(true)]
@@ -70,6 +71,7 @@ namespace C1.Web.UI.Controls.C1TabStrip
 		}
 
 		/// <summary>A value kept with the tab.</summary>
+		[Layout(LayoutType.Appearance)]
 		[Json(true, true, "")]
 		[DefaultValue("")]
 		public string Value
@@ -126,6 +128,13 @@ namespace C1.Web.UI.Controls.C1TabStrip
 		public ITabOwner Owner
 		{
 			get { return _owner; }
+		}
+
+		/// <summary>The tab's position among its owner's tabs (-1 while it has no owner).</summary>
+		[Browsable(false)]
+		public int Index
+		{
+			get { return _owner == null ? -1 : _owner.Tabs.IndexOf(this); }
 		}
 
 		/// <summary>The strip the tab is shown in.</summary>
