@@ -432,5 +432,67 @@ namespace NetFx.Tests
             Assert.Equal("None", state.GetValue(stateBox).ToString());
             box.Dispose();
         }
+            // The table commands (insert, merge, split, delete) work on the document's table model: 081's Table reads the
+        // rows and the spans of the XHTML table and rewrites its cells.
+        static object NewTable(XmlDocument doc) =>
+            Activator.CreateInstance(Asm.GetType("C1.Win.NormeRel.Internal.Table", true), Any, null, new object[] { doc.GetElementsByTagName("td")[0] }, null);
+
+        static string Rows(XmlDocument doc) => string.Join("|", doc.GetElementsByTagName("tr").Cast<XmlNode>().Select(tr =>
+            string.Join(",", tr.ChildNodes.Cast<XmlNode>().Select(td => td.InnerText.Trim() +
+                (((XmlElement)td).HasAttribute("colspan") ? "c" + ((XmlElement)td).GetAttribute("colspan") : "") +
+                (((XmlElement)td).HasAttribute("rowspan") ? "r" + ((XmlElement)td).GetAttribute("rowspan") : "")))));
+
+        static XmlDocument TableDoc(string rows)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<html xmlns=\"http://www.w3.org/1999/xhtml\"><body><table><col /><col /><tbody>" + rows + "</tbody></table></body></html>");
+            return doc;
+        }
+
+        // A row is inserted below the first and a column before the second (with its col element); the top left two by
+        // two cells merge into one spanning cell that keeps their text, split back into single cells, and a column and a
+        // row are deleted.
+        [Fact]
+        public void TableCommandsInsertMergeSplitAndDeleteCells()
+        {
+            var doc = TableDoc("<tr><td>a</td><td>b</td></tr><tr><td>c</td><td>d</td></tr>");
+            object table = NewTable(doc);
+            var type = table.GetType();
+            Func<string, object[], object> call = (name, args) => type.GetMethod(name).Invoke(table, args);
+
+            call("InsertRow", new object[] { 0, false });
+            call("InsertColumn", new object[] { 1, true });
+            Assert.Equal("a,,b|,,|c,,d", Rows(doc));
+            Assert.Equal(3, doc.GetElementsByTagName("col").Count);
+            call("RecalculateTable", new object[] { false });
+            Assert.Equal(3, type.GetProperty("RowCount").GetValue(table));
+            Assert.Equal(3, type.GetProperty("ColumnCount").GetValue(table));
+
+            call("MergeCells", new object[] { 0, 0, 1, 1 });
+            Assert.Equal("ac2r2,b||c,,d", Rows(doc));
+            call("SplitCell", new object[] { 0, 0 });
+            Assert.Equal("a,,b|,,|c,,d", Rows(doc));
+
+            call("DeleteColumn", new object[] { 0 });
+            Assert.Equal(",b|,|,d", Rows(doc));
+            Assert.Equal(2, doc.GetElementsByTagName("col").Count);
+            call("DeleteRow", new object[] { 0 });
+            Assert.Equal(",|,d", Rows(doc));
+        }
+
+        // Deleting the second row of a cell that spans two rows shortens its span instead of leaving a hole; merging
+        // the cells of a row makes one cell spanning both columns.
+        [Fact]
+        public void DeletingARowShortensTheSpanThatCrossesItAndMergedCellsKeepTheirText()
+        {
+            var doc = TableDoc("<tr><td rowspan=\"2\">a</td><td>b</td></tr><tr><td>d</td></tr><tr><td>e</td><td>f</td></tr>");
+            object table = NewTable(doc);
+            table.GetType().GetMethod("DeleteRow").Invoke(table, new object[] { 1 });
+            Assert.Equal("a,b|e,f", Rows(doc));
+            // merged cells keep the text of each cell, each in its own paragraph
+            table.GetType().GetMethod("MergeCells").Invoke(table, new object[] { 1, 0, 1, 1 });
+            Assert.Equal("a,b|efc2", Rows(doc));
+            Assert.Equal(2, doc.GetElementsByTagName("tr")[1].FirstChild.ChildNodes.Cast<XmlNode>().Count(n => n.LocalName == "p"));
+        }
     }
 }
