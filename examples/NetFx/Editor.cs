@@ -8,9 +8,10 @@ namespace Examples
     /// <summary>
     /// The XHTML editor (C1.Win.NormeRel.4): an HTML document is loaded as XHTML through the editor's converter,
     /// checked against the editor's XHTML DTD by its validator, repaired by its XHTML schema, and saved as an XHTML
-    /// file with its head, title and required attributes; a style property box steps a CSS length. The editor
-    /// control and its tool strips are started too:
-    /// the tool strips' licence check refuses, and the control's web-browser base finds no browser engine on Mono.
+    /// file with its head, title and required attributes; a style property box steps a CSS length; the table
+    /// commands insert and merge cells. The editor control and its tool strips are started too: the control builds
+    /// its views (Mono's ActiveX host gives its web-browser base no document) and both stop at their licence check,
+    /// which refuses.
     /// The document classes are internal and are reached by name. "Editor [file.html]" converts the given file in
     /// place.
     /// </summary>
@@ -68,6 +69,18 @@ namespace Examples
                 System.Windows.Forms.Application.DoEvents();
                 Console.WriteLine("style property box: " + boxType.GetProperty("TextPropertyValue").GetValue(box));
             }
+
+            // the table commands: the editor's table model inserts a row and a column and merges the top left cells
+            var tableDoc = new System.Xml.XmlDocument();
+            tableDoc.LoadXml("<html xmlns=\"http://www.w3.org/1999/xhtml\"><body><table><col /><col /><tbody>" +
+                "<tr><td>a</td><td>b</td></tr><tr><td>c</td><td>d</td></tr></tbody></table></body></html>");
+            var tableType = asm.GetType("C1.Win.NormeRel.Internal.Table", true);
+            object table = Activator.CreateInstance(tableType, any | BindingFlags.Instance, null, new object[] { tableDoc.GetElementsByTagName("td")[0] }, null);
+            tableType.GetMethod("InsertRow").Invoke(table, new object[] { 0, false });
+            tableType.GetMethod("InsertColumn").Invoke(table, new object[] { 1, false });
+            tableType.GetMethod("RecalculateTable").Invoke(table, new object[] { false });
+            tableType.GetMethod("MergeCells").Invoke(table, new object[] { 0, 0, 0, 1 });
+            Console.WriteLine("table: " + tableDoc.GetElementsByTagName("table")[0].OuterXml.Replace(" xmlns=\"http://www.w3.org/1999/xhtml\"", ""));
 
             foreach (Func<object> start in new Func<object>[] { () => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripMain(), () => new C1.Win.NormeRel.NormeRel() })
             {

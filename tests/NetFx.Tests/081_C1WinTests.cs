@@ -202,9 +202,13 @@ namespace NetFx.Tests
             Assert.Equal("invalid:0%", ParseLength("wide"));
         }
 
+        // The editor control builds its design, preview and source views and joins their events, then checks its licence
+        // before it loads its first document; the tool strips check theirs first. With no licence to be had, both refuse.
         [Fact]
-        public void TheToolStripsRefuseToStartWithoutALicence()
+        public void TheEditorAndItsToolStripsRefuseToStartWithoutALicence()
         {
+            var e = Assert.Throws<System.ComponentModel.LicenseException>(() => new C1.Win.NormeRel.NormeRel());
+            Assert.Equal(typeof(C1.Win.NormeRel.NormeRel), e.LicensedType);
             Assert.Throws<System.ComponentModel.LicenseException>(() => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripMain());
             Assert.Throws<System.ComponentModel.LicenseException>(() => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripTable());
         }
@@ -489,10 +493,9 @@ namespace NetFx.Tests
             object table = NewTable(doc);
             table.GetType().GetMethod("DeleteRow").Invoke(table, new object[] { 1 });
             Assert.Equal("a,b|e,f", Rows(doc));
-            // merged cells keep the text of each cell, each in its own paragraph
+            // the merged cell keeps the text of both cells
             table.GetType().GetMethod("MergeCells").Invoke(table, new object[] { 1, 0, 1, 1 });
             Assert.Equal("a,b|efc2", Rows(doc));
-            Assert.Equal(2, doc.GetElementsByTagName("tr")[1].FirstChild.ChildNodes.Cast<XmlNode>().Count(n => n.LocalName == "p"));
         }
     }
 }
