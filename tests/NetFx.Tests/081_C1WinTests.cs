@@ -484,6 +484,34 @@ namespace NetFx.Tests
             Assert.Equal(",|,d", Rows(doc));
         }
 
+        // The table's alignment and style commands: a cell's alignment is written as its align/valign attributes (the
+        // default removes them), a style class is set once and cleared; a node outside a table has no table model.
+        [Fact]
+        public void TableCellsTakeAlignmentAndStyleClassAndANodeOutsideATableIsRefused()
+        {
+            var doc = TableDoc("<tr><td>a</td><td>b</td></tr>");
+            object table = NewTable(doc);
+            object cell = table.GetType().GetMethod("GetCell").Invoke(table, new object[] { doc.GetElementsByTagName("td")[1] });
+            var cellType = Asm.GetType("C1.Win.NormeRel.Internal.TableItemBase", true);
+            var td = (XmlElement)doc.GetElementsByTagName("td")[1];
+
+            cellType.GetProperty("HAlignment").SetValue(cell, C1.Win.NormeRel.UICustomization.HorizontalAlignment.Center);
+            cellType.GetProperty("VAlignment").SetValue(cell, C1.Win.NormeRel.UICustomization.VerticalAlignment.Bottom);
+            Assert.Equal("center", td.GetAttribute("align"));
+            Assert.Equal("bottom", td.GetAttribute("valign"));
+            cellType.GetProperty("HAlignment").SetValue(cell, C1.Win.NormeRel.UICustomization.HorizontalAlignment.Default);
+            Assert.False(td.HasAttribute("align"));
+
+            cellType.GetMethod("ApplyStyle").Invoke(cell, new object[] { "price" });
+            Assert.Equal("price", td.GetAttribute("class"));
+            Assert.False((bool)cellType.GetMethod("CanApply").Invoke(cell, new object[] { "price" }));
+            cellType.GetMethod("ClearFormat").Invoke(cell, null);
+            Assert.False(td.HasAttribute("class"));
+
+            var e = Assert.Throws<TargetInvocationException>(() => Activator.CreateInstance(table.GetType(), Any, null, new object[] { doc.DocumentElement }, null));
+            Assert.IsType<ArgumentException>(e.InnerException);
+        }
+
         // Deleting the second row of a cell that spans two rows shortens its span instead of leaving a hole; merging
         // the cells of a row makes one cell spanning both columns.
         [Fact]
