@@ -9,9 +9,8 @@ namespace Examples
     /// The XHTML editor (C1.Win.NormeRel.4): an HTML document is loaded as XHTML through the editor's converter,
     /// checked against the editor's XHTML DTD by its validator, repaired by its XHTML schema, and saved as an XHTML
     /// file with its head, title and required attributes; a style property box steps a CSS length; the table
-    /// commands insert and merge cells. The editor control and its tool strips are started too: the control builds
-    /// its views (Mono's ActiveX host gives its web-browser base no document) and both stop at their licence check,
-    /// which refuses.
+    /// commands insert and merge cells. The editor control and its tool strips are started too:
+    /// the tool strips' licence check refuses, and the control's web-browser base finds no browser engine on Mono.
     /// The document classes are internal and are reached by name. "Editor [file.html]" converts the given file in
     /// place.
     /// </summary>

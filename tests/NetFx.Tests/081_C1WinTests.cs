@@ -202,13 +202,10 @@ namespace NetFx.Tests
             Assert.Equal("invalid:0%", ParseLength("wide"));
         }
 
-        // The editor control builds its design, preview and source views and joins their events, then checks its licence
-        // before it loads its first document; the tool strips check theirs first. With no licence to be had, both refuse.
+        // The tool strips check their licence first; with no licence to be had, they refuse.
         [Fact]
-        public void TheEditorAndItsToolStripsRefuseToStartWithoutALicence()
+        public void TheToolStripsRefuseToStartWithoutALicence()
         {
-            var e = Assert.Throws<System.ComponentModel.LicenseException>(() => new C1.Win.NormeRel.NormeRel());
-            Assert.Equal(typeof(C1.Win.NormeRel.NormeRel), e.LicensedType);
             Assert.Throws<System.ComponentModel.LicenseException>(() => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripMain());
             Assert.Throws<System.ComponentModel.LicenseException>(() => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripTable());
         }

@@ -45,7 +45,7 @@ namespace C1.Win.NormeRel.Internal
     {
       get 
       {
-        return this.ocx == null ? null : this.ocx.Document;
+        return this.ocx.Document;
       }
     }
     
