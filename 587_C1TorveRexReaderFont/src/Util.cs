@@ -4,7 +4,7 @@ namespace C1.TorveRex.Reader.Font
     using System.Diagnostics.CodeAnalysis;
     using System.Globalization;
 
-    internal class Util
+    internal partial class Util
     {
         public static string IntToString(uint val)
         {

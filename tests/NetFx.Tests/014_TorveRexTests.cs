@@ -347,6 +347,51 @@ namespace NetFx.Tests
             Assert.Throws<PdfParserException>(() => new PdfParser().Parse(new MemoryStream(Encoding.ASCII.GetBytes("%PDF-1.4 no table"))));
         }
 
+        // the text note's appearance of a saved document, read back: its font (Type0 over the embedded subset) and the glyph codes it shows
+        static PdfObject SavedNoteView(string text, out byte[][] codes)
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.AddNote(new PdfTextNote { Contents = text, Font = new Font("DejaVu Sans", 10f) }, new RectangleF(100, 600, 200, 50));
+            Save(doc, out byte[] bytes);
+            var parser = new PdfParser();
+            parser.Parse(new MemoryStream(bytes));
+            var note = parser.Pages[0].GetList("/Annots").Cast<PdfObject>().Single(a => a.GetString("/Subtype") == "/FreeText");
+            var view = note.GetPdfObject("/AP").GetPdfObject("/N");
+            codes = Regex.Matches(Encoding.ASCII.GetString(view.GetStreamData()), @"<([0-9A-F]+)> Tj").Cast<Match>()
+                .Select(m => Enumerable.Range(0, m.Groups[1].Value.Length / 2).Select(i => Convert.ToByte(m.Groups[1].Value.Substring(2 * i, 2), 16)).ToArray()).ToArray();
+            return view;
+        }
+
+        [Fact]
+        public void SavedTextReadsBackThroughToUnicodeAndTheEmbeddedFontProgram()
+        {
+            var view = SavedNoteView("Hi!", out byte[][] codes);
+            var type0 = view.GetPdfObject("/Resources").GetPdfObject("/Font").Dictionary.Values.Cast<PdfObject>().Single();
+            // the ToUnicode CMap gives the text back from the shown codes
+            var cmap = C1.TorveRex.Reader.Font.AdobeCMap.Create(type0.GetPdfObject("/ToUnicode"));
+            Assert.NotNull(cmap);
+            string read = string.Concat(codes.Select(c => { Assert.True(cmap.TryGetUnicodeString(c, out string s)); return s; }));
+            Assert.Equal("Hi!", read);
+            Assert.False(cmap.TryGetUnicode(0xFFFF, out _));
+
+            // the embedded subset is parsed: each shown glyph has its outline and advance width (per unit of size), an empty one none
+            var file = type0.GetList("/DescendantFonts").Cast<PdfObject>().Single().GetPdfObject("/FontDescriptor").GetPdfObject("/FontFile2");
+            var font = new C1.TorveRex.Reader.Font.OpenTypeSourceParser(file.GetStreamData());
+            Assert.False(font.HasCFFData);
+            Assert.Equal(2048, font.Head.UnitsPerEm);
+            ushort h = (ushort)(codes[0][0] << 8 | codes[0][1]), i = (ushort)(codes[1][0] << 8 | codes[1][1]);
+            var hOutline = font.GetGlyphOutlines(h, 10);
+            Assert.Single(hOutline.Figures);
+            var box = hOutline.Figures.SelectMany(f => new[] { f.StartPoint }.Concat(f.Segments.OfType<C1.TorveRex.Reader.Font.Shape.C1LineSegment>().Select(l => l.Point))).ToArray();
+            // an H of size 10 stands on the baseline (y 0) and is about 7.3 high (y points down)
+            Assert.Equal(0, box.Max(p => p.Y), 1);
+            Assert.InRange(box.Min(p => p.Y), -7.5, -7);
+            Assert.InRange(font.GetAdvancedWidth(h), 0.7, 0.8);
+            Assert.InRange(font.GetAdvancedWidth(i), 0.25, 0.3);
+            Assert.True(font.GetGlyphOutlines(i, 10).Figures.Count == 2); // the i's stem and dot
+            Assert.Empty(font.GetGlyphOutlines(3, 10).Figures);           // a glyph the subset left empty
+        }
+
         // one character of a line: each 6 wide, 10 high, at x on the line whose top is y
         static CharObject Ch(char c, double x, double y)
         {

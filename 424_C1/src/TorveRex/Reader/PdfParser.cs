@@ -517,6 +517,24 @@ namespace C1.TorveRex.Reader
 			return Dereference(GetValue(key)) as List<object>;
 		}
 
+		public Dictionary<string, object> GetDictionary(string key)
+		{
+			return Dereference(GetValue(key)) as Dictionary<string, object>;
+		}
+
+		/// <summary>
+		/// The entry as an integer; false when it is absent or no number.
+		/// </summary>
+		public bool TryGetInt(string key, out int value)
+		{
+			double d;
+			value = 0;
+			if (!double.TryParse(Dereference(GetValue(key)) as string, NumberStyles.Float, CultureInfo.InvariantCulture, out d))
+				return false;
+			value = (int)d;
+			return true;
+		}
+
 		/// <summary>
 		/// The object's stream, decoded by its filters.
 		/// </summary>
