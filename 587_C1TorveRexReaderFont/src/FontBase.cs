@@ -60,7 +60,7 @@ namespace C1.TorveRex.Reader.Font
             PdfObject = pdfObject;
             FontName = pdfObject.GetValue("/FontName") as string;
             var family = pdfObject.GetValue("/FontFamily");
-            FontFamily = family is byte[] b ? Encoding.ASCII.GetString(b) : family as string;
+            FontFamily = Util.ParseString(family);
             Flags = Util.ParseInt(pdfObject.GetValue("/Flags"));
             ItalicAngle = Util.ParseDouble(pdfObject.GetValue("/ItalicAngle"));
             FontWeight = Util.ParseDouble(pdfObject.GetValue("/FontWeight"));

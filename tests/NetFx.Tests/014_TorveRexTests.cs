@@ -9,6 +9,7 @@ using System.Linq;
 using C1.TorveRex;
 using C1.TorveRex.Reader;
 using PdfObject = C1.TorveRex.Reader.PdfObject;
+using Encoding = System.Text.Encoding;
 using Xunit;
 
 namespace NetFx.Tests
@@ -348,16 +349,17 @@ namespace NetFx.Tests
         }
 
         // the text note's appearance of a saved document, read back: its font (Type0 over the embedded subset) and the glyph codes it shows
-        static PdfObject SavedNoteView(string text, out byte[][] codes)
+        static PdfObject SavedNoteView(string text, out byte[][] codes, bool embed = true)
         {
             var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = embed;
             doc.AddNote(new PdfTextNote { Contents = text, Font = new Font("DejaVu Sans", 10f) }, new RectangleF(100, 600, 200, 50));
             Save(doc, out byte[] bytes);
             var parser = new PdfParser();
             parser.Parse(new MemoryStream(bytes));
             var note = parser.Pages[0].GetList("/Annots").Cast<PdfObject>().Single(a => a.GetString("/Subtype") == "/FreeText");
             var view = note.GetPdfObject("/AP").GetPdfObject("/N");
-            codes = Regex.Matches(Encoding.ASCII.GetString(view.GetStreamData()), @"<([0-9A-F]+)> Tj").Cast<Match>()
+            codes = Regex.Matches(Encoding.ASCII.GetString(view.GetStreamData()), @"<([0-9A-Fa-f]+)> ?Tj").Cast<Match>()
                 .Select(m => Enumerable.Range(0, m.Groups[1].Value.Length / 2).Select(i => Convert.ToByte(m.Groups[1].Value.Substring(2 * i, 2), 16)).ToArray()).ToArray();
             return view;
         }
@@ -390,6 +392,40 @@ namespace NetFx.Tests
             Assert.InRange(font.GetAdvancedWidth(i), 0.25, 0.3);
             Assert.True(font.GetGlyphOutlines(i, 10).Figures.Count == 2); // the i's stem and dot
             Assert.Empty(font.GetGlyphOutlines(3, 10).Figures);           // a glyph the subset left empty
+        }
+
+        [Fact]
+        public void TextStateReadsShownStringsInTheirFont()
+        {
+            // the embedded font: Type0 over the subset, Identity-H with its ToUnicode map
+            var view = SavedNoteView("Hi!", out byte[][] codes);
+            string fontId = Regex.Match(Encoding.ASCII.GetString(view.GetStreamData()), @"(/F\d+) [\d.]+ Tf").Groups[1].Value;
+            var ts = new TextState();
+            ts.SetTextFontAndSize(10, fontId, view, true);
+            Assert.Equal("Hi!", string.Concat(codes.Select(c => ts.GetString(c))));
+            Assert.Equal("/Type0", ts.CurrentFontObject.Subtype);
+            Assert.Equal("DejaVu Sans", ts.CurrentFontObject.FontFamily);
+            Assert.NotNull(ts.CurrentFontObject.EmbeddedFont);
+            var font = ts.CurrentPdfFont;
+            Assert.NotNull(font);
+            // the glyph's width from the embedded program, in units of the font size
+            var ch = new CharObjectT('H', new ushort[] { 'H' }) { GlyphIndex = (ushort)(codes[0][0] << 8 | codes[0][1]) };
+            Assert.InRange(font.GetAdvancedWidth(ch), 0.7, 0.8);
+            // the same font again is the same record
+            var again = new TextState();
+            again.SetTextFontAndSize(12, fontId, view, false);
+            Assert.Same(ts.CurrentFontObject, again.CurrentFontObject);
+
+            // a font not embedded: a TrueType font in WinAnsiEncoding, with its widths from FirstChar on
+            view = SavedNoteView("Hé", out codes, false);
+            fontId = Regex.Match(Encoding.ASCII.GetString(view.GetStreamData()), @"(/F\d+) [\d.]+ Tf").Groups[1].Value;
+            ts = new TextState();
+            ts.SetTextFontAndSize(10, fontId, view, true);
+            Assert.Null(ts.CurrentFontObject.EmbeddedFont);
+            Assert.Equal(32, ts.CurrentWidth.FirstIndex);
+            Assert.True(ts.CurrentWidth.DicCharIndexWidth['W'] > ts.CurrentWidth.DicCharIndexWidth['i']);
+            Assert.Equal("Hé", ts.GetString(new byte[] { (byte)'H', 0xE9 }));
+            Assert.Equal("\u20AC\u2019", ts.GetString(new byte[] { 0x80, 0x92 }));   // Windows-1252's high codes
         }
 
         // one character of a line: each 6 wide, 10 high, at x on the line whose top is y

@@ -660,7 +660,7 @@ namespace C1.TorveRex.Reader.Font.OpenType
         }
 
         // The CFF standard strings 0-228 (the ISOAdobe charset's names); SIDs 229-390 (the expert names) resolve to null.
-        static readonly string[] StandardStrings = (
+        internal static readonly string[] StandardStrings = (
             ".notdef space exclam quotedbl numbersign dollar percent ampersand quoteright parenleft parenright asterisk " +
             "plus comma hyphen period slash zero one two three four five six seven eight nine colon semicolon less equal " +
             "greater question at A B C D E F G H I J K L M N O P Q R S T U V W X Y Z bracketleft backslash bracketright " +

@@ -595,7 +595,7 @@ namespace C1.TorveRex.Reader.Font.OpenType
         }
 
         // The 258 standard Macintosh glyph names, in the order the post table's format 1 and 2 index them.
-        static readonly string[] MacGlyphNames = (
+        internal static readonly string[] MacGlyphNames = (
             ".notdef .null nonmarkingreturn space exclam quotedbl numbersign dollar percent ampersand quotesingle " +
             "parenleft parenright asterisk plus comma hyphen period slash zero one two three four five six seven eight " +
             "nine colon semicolon less equal greater question at A B C D E F G H I J K L M N O P Q R S T U V W X Y Z " +

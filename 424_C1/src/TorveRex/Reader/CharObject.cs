@@ -1,4 +1,4 @@
-// Written from its callers (PdfTextPage, PdfTextline, PdfWord, CharObjectT, CharObjectF): the reader's base for one
+// Written from its callers (PdfTextPage, PdfTextline, PdfWord, CharObjectT, CharObjectF, PdfFont, TextState): the reader's base for one
 // character of page text, with its code, Unicode text, metrics and box on the page. No part declares it for this library.
 using C1.Win.Interop;
 
@@ -33,6 +33,22 @@ namespace C1.TorveRex.Reader
 
         /// <summary>The character spacing (Tc) in force when the character was shown.</summary>
         public double Tc { get; set; }
+
+        public double Tw { get; set; }
+
+        /// <summary>
+        /// Horizontal scaling in percent (100: none).
+        /// </summary>
+        public double Th { get; set; }
+
+        public double FontSize { get; set; }
+
+        /// <summary>
+        /// The glyph of the font program that draws the character, and its advance width per unit of font size.
+        /// </summary>
+        public ushort GlyphIndex { get; set; }
+
+        public double AdvancedWidth { get; set; }
 
         public double Ascent { get; set; }
 

@@ -10,16 +10,24 @@ namespace C1.TorveRex.Reader
         /// Indexed by character code; a byte code selects its glyph name here, and nameToCode holds
         /// the reverse lookup.
         /// </summary>
+#if REPEATED_MEMBER // names, encoding, IsIdentity and fontEncoding stand in PdfEncoding.2.cs too
         internal string[] names;
+#endif
         private Dictionary<string, byte> nameToCode;
+#if REPEATED_MEMBER
         private Encoding encoding;
+#endif
         private object encodingObject;
         private CMapTable cmapTable;
         private string baseEncoding;
+#if REPEATED_MEMBER
         internal bool IsIdentity;
+#endif
         private List<ToUnicode> toUnicodeList;
         private Dictionary<int, string> differences;
+#if REPEATED_MEMBER
         internal string fontEncoding;
+#endif
         internal string nameFontEncoding;
 
         /// <summary>

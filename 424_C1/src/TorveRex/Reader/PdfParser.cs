@@ -33,7 +33,7 @@ namespace C1.TorveRex.Reader
 			var ms = new MemoryStream();
 			stream.CopyTo(ms);
 			_data = ms.ToArray();
-			string tail = Encoding.ASCII.GetString(_data, Math.Max(0, _data.Length - 1024), Math.Min(1024, _data.Length));
+			string tail = System.Text.Encoding.ASCII.GetString(_data, Math.Max(0, _data.Length - 1024), Math.Min(1024, _data.Length));
 			int sx = tail.LastIndexOf("startxref");
 			if (sx < 0)
 				Throw("startxref not found");
@@ -262,7 +262,7 @@ namespace C1.TorveRex.Reader
 			int start = _pos++;
 			while (_pos < _data.Length && !IsWhite(_data[_pos]) && !IsDelimiter(_data[_pos]))
 				_pos++;
-			return Encoding.ASCII.GetString(_data, start, _pos - start);
+			return System.Text.Encoding.ASCII.GetString(_data, start, _pos - start);
 		}
 
 		internal object GetObject()
@@ -415,6 +415,92 @@ namespace C1.TorveRex.Reader
 		}
 
 		#endregion
+
+		// the reader's font records and fonts of this document, by font dictionary (TextState, PdfFont)
+		readonly Dictionary<PdfObject, FontObject> _fontObjects = new Dictionary<PdfObject, FontObject>();
+		readonly Dictionary<PdfObject, PdfFont> _pdfFonts = new Dictionary<PdfObject, PdfFont>();
+		readonly Dictionary<PdfObject, PdfEncoding> _encodings = new Dictionary<PdfObject, PdfEncoding>();
+
+		internal Dictionary<PdfObject, FontObject> FontObjects
+		{
+			get { return _fontObjects; }
+		}
+
+		internal Dictionary<PdfObject, PdfFont> PdfFonts
+		{
+			get { return _pdfFonts; }
+		}
+
+		/// <summary>
+		/// Called with the errors the reader goes on from (a font program that cannot be read).
+		/// </summary>
+		internal Action<object, ParsingErrorEventArgs> ParsingErrorAction { get; set; }
+
+		/// <summary>
+		/// The encoding of a font dictionary (base encoding, differences, ToUnicode map), made once.
+		/// </summary>
+		internal PdfEncoding GetPdfEncoding(PdfObject fontObject)
+		{
+			PdfEncoding encoding;
+			if (!_encodings.TryGetValue(fontObject, out encoding))
+				_encodings[fontObject] = encoding = new PdfEncoding(fontObject);
+			return encoding;
+		}
+
+		/// <summary>
+		/// The characters that a string shown in a font stands for, by its ToUnicode map, else by its encoding.
+		/// </summary>
+		internal List<CharObjectT> ParseCharObjects(byte[] bytes, PdfObject fontObject)
+		{
+			PdfEncoding encoding = GetPdfEncoding(fontObject);
+			if (encoding.IsIdentity)
+				return encoding.HasToUnicode() ? encoding.ParseIdentityObject(bytes) : encoding.ParseUnicodefromCID(bytes);
+			if (encoding.HasToUnicode())
+				return encoding.ParseUnicodefromCIDSinglebyte(bytes);
+			return encoding.ParseDifference(bytes) ?? new List<CharObjectT>();
+		}
+
+		/// <summary>
+		/// The text of a string shown in a font.
+		/// </summary>
+		internal string DecodeString(byte[] bytes, PdfObject fontObject)
+		{
+			var sb = new StringBuilder();
+			foreach (CharObjectT c in ParseCharObjects(bytes, fontObject))
+				sb.Append(c.UnicodeString);
+			return sb.ToString();
+		}
+
+		/// <summary>
+		/// The font of a resource name (with or without its '/') in a page's or form's /Resources; null when it is
+		/// no indirect object.
+		/// </summary>
+		internal static PdfObject GetFont(PdfObject page, string fontID)
+		{
+			return PdfObject.Dereference(FontResource(page, fontID)) == null ? null : FontResource(page, fontID) as PdfObject;
+		}
+
+		/// <summary>
+		/// The font dictionary of a resource name, written in place or referenced.
+		/// </summary>
+		internal static Dictionary<string, object> GetDictionaryFont(PdfObject page, string fontID)
+		{
+			return PdfObject.Dereference(FontResource(page, fontID)) as Dictionary<string, object>;
+		}
+
+		static object FontResource(PdfObject page, string fontID)
+		{
+			string key = fontID.StartsWith("/") ? fontID : "/" + fontID;
+			for (PdfObject node = page; node != null; node = node.GetPdfObject("/Parent"))
+			{
+				PdfObject resources = node.GetPdfObject("/Resources");
+				PdfObject fonts = resources != null ? resources.GetPdfObject("/Font") : null;
+				object font = fonts != null ? fonts.GetValue(key) : null;
+				if (font != null)
+					return font;
+			}
+			return null;
+		}
 
 		internal static void Throw(string msg)
 		{

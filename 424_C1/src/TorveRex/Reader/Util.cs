@@ -1,4 +1,4 @@
-// Written from its callers (CharIndex, PdfTextPage, PdfTextline): the reader's helpers for character codes, blank
+// Written from its callers (CharIndex, PdfTextPage, PdfTextline, TextState, GraphicsState, AnnotationHelper): the reader's helpers for character codes, blank
 // text and the distance from a point to a text box. No part declares them for this library.
 using System;
 using C1.Win.Interop;
@@ -23,6 +23,30 @@ namespace C1.TorveRex.Reader
                 value = (value << 8) | b;
             }
             return bytes.Length == 2 ? (short)value : value;
+        }
+
+        /// <summary>
+        /// A number as the parser reads it (its text, or a reference to it); 0 when it is none.
+        /// </summary>
+        public static double ParseDouble(object value)
+        {
+            double result;
+            double.TryParse(PdfObject.Dereference(value) as string, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out result);
+            return result;
+        }
+
+        /// <summary>
+        /// The product m1 × m2 of two affine matrices (row vectors: a point goes through m1, then m2).
+        /// </summary>
+        public static Matrix AppendMatrix(Matrix m1, Matrix m2)
+        {
+            return new Matrix(
+                m1.M11 * m2.M11 + m1.M12 * m2.M21,
+                m1.M11 * m2.M12 + m1.M12 * m2.M22,
+                m1.M21 * m2.M11 + m1.M22 * m2.M21,
+                m1.M21 * m2.M12 + m1.M22 * m2.M22,
+                m1.OffsetX * m2.M11 + m1.OffsetY * m2.M21 + m2.OffsetX,
+                m1.OffsetX * m2.M12 + m1.OffsetY * m2.M22 + m2.OffsetY);
         }
 
         public static bool IsNullOrWhiteSpace(string str)
