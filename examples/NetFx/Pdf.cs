@@ -2,14 +2,16 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using C1.TorveRex;
 
 namespace Examples
 {
     /// <summary>
     /// 014_TorveRex: writes a PDF document with an image (deflated, with its alpha mask), a graphics state, bookmarks, notes (a text box in an embedded font subset, a rectangle) and form fields (text box, check box, radio buttons, combo and list box) on a page
-    /// through the document's writer classes into the folder given on the command line (else a temp folder), and reads it back with the reader's parser.
+    /// through the document's writer classes into the folder given on the command line (else a temp folder), and reads it back with the reader's parser, the note's text through its font (text state, ToUnicode map).
     /// </summary>
     public static class Pdf
     {
@@ -62,6 +64,21 @@ namespace Examples
             var first = root.GetPdfObject("/Outlines").GetPdfObject("/First");
             Console.WriteLine("read back " + parser.Pages.Count + " page(s) with " + parser.Pages[0].GetList("/Annots").Count + " annotation(s), "
                 + root.GetPdfObject("/AcroForm").GetList("/Fields").Count + " field(s), first bookmark \"" + Encoding.ASCII.GetString((byte[])first.GetValue("/Title")) + "\"");
+
+            // the text note's text, read back from its appearance stream through the font it is shown in (the text state
+            // reads the font's dictionary, embedded program and ToUnicode map)
+            var note = parser.Pages[0].GetList("/Annots").Cast<C1.TorveRex.Reader.PdfObject>().First(a => a.GetString("/Subtype") == "/FreeText");
+            var view = note.GetPdfObject("/AP").GetPdfObject("/N");
+            var ts = new C1.TorveRex.Reader.TextState();
+            var text = new StringBuilder();
+            foreach (Match m in Regex.Matches(Encoding.ASCII.GetString(view.GetStreamData()), @"(/F\d+) ([\d.]+) Tf|<([0-9A-Fa-f]+)> ?Tj"))
+            {
+                if (m.Groups[1].Success)
+                    ts.SetTextFontAndSize(double.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture), m.Groups[1].Value, view, true);
+                else
+                    text.Append(ts.GetString(Enumerable.Range(0, m.Groups[3].Value.Length / 2).Select(i => Convert.ToByte(m.Groups[3].Value.Substring(2 * i, 2), 16)).ToArray()));
+            }
+            Console.WriteLine("note text read back through its font " + ts.CurrentFontObject.BaseFont + ": \"" + text + "\"");
 
             // HTML text laid out for a page 200 points wide, and its first slice of 15 points as a picture
             var html = new PdfHtml();

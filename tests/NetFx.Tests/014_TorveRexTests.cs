@@ -426,6 +426,11 @@ namespace NetFx.Tests
             Assert.True(ts.CurrentWidth.DicCharIndexWidth['W'] > ts.CurrentWidth.DicCharIndexWidth['i']);
             Assert.Equal("Hé", ts.GetString(new byte[] { (byte)'H', 0xE9 }));
             Assert.Equal("\u20AC\u2019", ts.GetString(new byte[] { 0x80, 0x92 }));   // Windows-1252's high codes
+            // the standard encodings name the codes, the glyph list gives the names' characters
+            Assert.Equal("eacute", PredefinedEncoding.WinAnsiEncoding.GetNames()[0xE9]);
+            Assert.Equal("quoteright", PredefinedEncoding.StandardEncoding.GetNames()[0x27]);
+            Assert.Equal(0xCA, PredefinedEncoding.StandardMacEncoding.GetCharId("nonbreakingspace"));
+            Assert.True(AdobeGlyphList.TryGetCharByName("Euro", out char euro) && euro == '\u20AC');
         }
 
         // one character of a line: each 6 wide, 10 high, at x on the line whose top is y
