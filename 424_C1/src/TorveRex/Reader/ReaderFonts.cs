@@ -1,5 +1,5 @@
 // The reader's font records and encodings: they stood in no part of this library and are written from their callers
-// in this folder (TextState: FontObject, FontWidths, EmbeddedFont, FontWeight, FontStretch, ParsingErrorEventArgs,
+// in this folder (C1.TorveRex.Render.cs: PdfFillRule; TextState: FontObject, FontWidths, EmbeddedFont, FontWeight, FontStretch, ParsingErrorEventArgs,
 // PdfCharReader; GraphicsState: ColorSpace; PdfEncoding.2.cs: Encoding with its Windows1252Encoding, PdfEncodingMap;
 // PredefinedEncoding: the five code-to-glyph-name tables), with the members those callers use. The tables follow the
 // PDF reference's appendix D and the TrueType post table's standard Macintosh order (PostTable.MacGlyphNames).
@@ -10,16 +10,26 @@ using C1.TorveRex.Reader.Font.OpenType;
 
 namespace C1.TorveRex.Reader
 {
-    internal enum FontWeight
+    // public: the render interfaces' IPdfFont (C1.TorveRex.Render) is public
+    public enum FontWeight
     {
         Normal,
         DemiBold,
         Bold
     }
 
-    internal enum FontStretch
+    public enum FontStretch
     {
         Normal
+    }
+
+    /// <summary>
+    /// How a path is filled (the render interfaces' IPdfPageRender): the nonzero winding or the even-odd rule.
+    /// </summary>
+    internal enum PdfFillRule
+    {
+        Nonzero,
+        EvenOdd
     }
 
     /// <summary>
