@@ -395,6 +395,40 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void CffProgramGivesGlyphNamesWidthsAndOutlinesThroughItsSubroutines()
+        {
+            // a CFF font of two glyphs (.notdef and A): header, Name, Top DICT, String and Global Subr INDEXes, charset,
+            // CharStrings, Private DICT (default width 500, nominal 600) and a local subroutine drawing two lines
+            byte[] Int(int v) => new byte[] { 29, (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
+            var cff = new System.Collections.Generic.List<byte> { 1, 0, 4, 1, 0, 1, 1, 1, 2, (byte)'T' };
+            var top = Int(42).Concat(new byte[] { 15 }).Concat(Int(45)).Concat(new byte[] { 17 }).Concat(Int(18)).Concat(Int(59)).Concat(new byte[] { 18 }).ToArray();
+            cff.AddRange(new byte[] { 0, 1, 1, 1, (byte)(1 + top.Length) }); cff.AddRange(top);
+            cff.AddRange(new byte[] { 0, 0, 0, 0 });                 // no strings, no global subroutines
+            cff.AddRange(new byte[] { 0, 0, 34 });                   // charset format 0: glyph 1 is SID 34, "A"
+            // glyph 1: width -50 (550), 10 20 rmoveto, -107 callsubr (local subroutine 0), endchar
+            cff.AddRange(new byte[] { 0, 2, 1, 1, 2, 9, 14, 139 - 50, 139 + 10, 139 + 20, 21, 32, 10, 14 });
+            cff.AddRange(Int(500).Concat(new byte[] { 20 }).Concat(Int(600)).Concat(new byte[] { 21 }).Concat(Int(18)).Concat(new byte[] { 19 }));
+            // the subroutine: 200 0 rlineto 0 300 rlineto return
+            cff.AddRange(new byte[] { 0, 1, 1, 1, 10, 247, 92, 139, 5, 139, 247, 192, 5, 11 });
+            Assert.Equal(91, cff.Count);
+
+            var font = new C1.TorveRex.Reader.Font.CFFTypeSourceParser(cff.ToArray());
+            Assert.False(font.UsesCIDFontOperators);
+            Assert.Equal(1, font.GetGlyphId("A"));
+            Assert.Equal(0, font.GetGlyphId("B"));
+            Assert.Equal("A", font.GetGlyphName(1));
+            Assert.Equal(0.55, font.GetAdvancedWidth(1), 3);
+            Assert.Equal(0.5, font.GetAdvancedWidth(0), 3);
+            var figure = Assert.Single(font.GetGlyphOutlines(1, 10).Figures);
+            Assert.Equal(10, figure.StartPoint.X, 6);
+            Assert.Equal(20, figure.StartPoint.Y, 6);
+            var ends = figure.Segments.Cast<C1.TorveRex.Reader.Font.Shape.C1LineSegment>().Select(l => l.Point).ToArray();
+            Assert.Equal(new[] { 210.0, 210.0 }, ends.Select(e => Math.Round(e.X, 6)));
+            Assert.Equal(new[] { 20.0, 320.0 }, ends.Select(e => Math.Round(e.Y, 6)));
+            Assert.Empty(font.GetGlyphOutlines(0, 10).Figures);
+        }
+
+        [Fact]
         public void TextStateReadsShownStringsInTheirFont()
         {
             // the embedded font: Type0 over the subset, Identity-H with its ToUnicode map
