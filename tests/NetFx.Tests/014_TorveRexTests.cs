@@ -429,6 +429,33 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void SavedWidgetsReadBackAsTheirFields()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.AddField(new PdfTextBox { Name = "name", Text = "Ann", Font = new Font("DejaVu Sans", 10f) }, new RectangleF(72, 700, 200, 20));
+            doc.AddField(new PdfRadioButton { Name = "size", Checked = true }, new RectangleF(72, 640, 14, 14));
+            doc.AddField(new PdfRadioButton { Name = "size" }, new RectangleF(100, 640, 14, 14));
+            Save(doc, out byte[] bytes);
+            var parser = new PdfParser();
+            parser.Parse(new MemoryStream(bytes));
+            var widgets = parser.Pages[0].GetList("/Annots").Cast<PdfObject>().Select(a => a.Dictionary).Where(AnnotationHelper.IsWiget).ToArray();
+            Assert.Equal(3, widgets.Length);
+            var text = widgets.Single(w => AnnotationHelper.GetFieldType(w) == "/Tx");
+            Assert.Equal("name", AnnotationHelper.GetFieldFullName(text));
+            var radios = widgets.Where(w => AnnotationHelper.GetFieldType(w) == "/Btn").ToArray();
+            Assert.Equal(2, radios.Length);
+            // the radio buttons' flags and name come from their field, the parent of the widgets
+            Assert.All(radios, r => Assert.NotNull(AnnotationHelper.GetParent(r)));
+            Assert.All(radios, r => Assert.Equal("size", AnnotationHelper.GetFieldFullName(r)));
+            Assert.True(AnnotationHelper.ParseFfCore(AnnotationHelper.GetFf(radios[0]), 16));    // Radio
+            Assert.False(AnnotationHelper.ParseFfCore(AnnotationHelper.GetFf(text), 16));
+            var rect = AnnotationHelper.GetRect(radios[1]);
+            Assert.Equal(14, rect.Width, 3);
+            Assert.Equal(14, rect.Height, 3);
+            Assert.True(rect.X > AnnotationHelper.GetRect(radios[0]).X);
+        }
+
+        [Fact]
         public void TextStateReadsShownStringsInTheirFont()
         {
             // the embedded font: Type0 over the subset, Identity-H with its ToUnicode map
