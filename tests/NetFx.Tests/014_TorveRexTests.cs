@@ -456,6 +456,29 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void SimpleFontEncodingTakesItsBaseEncodingAndDifferences()
+        {
+            // a Type 1 font in MacRomanEncoding whose /Differences give codes 65 and 66 other glyphs
+            var font = new PdfObject
+            {
+                Content = new System.Collections.Generic.Dictionary<string, object>
+                {
+                    { "/Subtype", "/Type1" }, { "/BaseFont", "/Helvetica" },
+                    { "/Encoding", new System.Collections.Generic.Dictionary<string, object>
+                        { { "/BaseEncoding", "/MacRomanEncoding" }, { "/Differences", new System.Collections.Generic.List<object> { "65", "/Euro", "/bullet" } } } },
+                },
+            };
+            var parser = new PdfParser();
+            Assert.Equal("\u00E9\u20AC\u2022C", parser.DecodeString(new byte[] { 0x8E, 65, 66, 67 }, font));
+            var encoding = parser.GetPdfEncoding(font);
+            Assert.Same(encoding, parser.GetPdfEncoding(font));
+            Assert.Equal("Euro", encoding.GetName(65));
+            Assert.Equal("eacute", encoding.GetName(0x8E));
+            Assert.Equal("/MacRomanEncoding", encoding.nameFontEncoding);
+            Assert.Equal("bullet", encoding.Differences[66]);
+        }
+
+        [Fact]
         public void TextStateReadsShownStringsInTheirFont()
         {
             // the embedded font: Type0 over the subset, Identity-H with its ToUnicode map
