@@ -9,6 +9,7 @@ using System.Linq;
 using C1.TorveRex;
 using C1.TorveRex.Reader;
 using PdfObject = C1.TorveRex.Reader.PdfObject;
+using Encoding = System.Text.Encoding;
 using Xunit;
 
 namespace NetFx.Tests
@@ -345,6 +346,175 @@ namespace NetFx.Tests
             Assert.Null(first.GetPdfObject("/Next").Content);
             Assert.Single(parser.Pages);
             Assert.Throws<PdfParserException>(() => new PdfParser().Parse(new MemoryStream(Encoding.ASCII.GetBytes("%PDF-1.4 no table"))));
+        }
+
+        // the text note's appearance of a saved document, read back: its font (Type0 over the embedded subset) and the glyph codes it shows
+        static PdfObject SavedNoteView(string text, out byte[][] codes, bool embed = true)
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.EmbedTrueTypeFonts = embed;
+            doc.AddNote(new PdfTextNote { Contents = text, Font = new Font("DejaVu Sans", 10f) }, new RectangleF(100, 600, 200, 50));
+            Save(doc, out byte[] bytes);
+            var parser = new PdfParser();
+            parser.Parse(new MemoryStream(bytes));
+            var note = parser.Pages[0].GetList("/Annots").Cast<PdfObject>().Single(a => a.GetString("/Subtype") == "/FreeText");
+            var view = note.GetPdfObject("/AP").GetPdfObject("/N");
+            codes = Regex.Matches(Encoding.ASCII.GetString(view.GetStreamData()), @"<([0-9A-Fa-f]+)> ?Tj").Cast<Match>()
+                .Select(m => Enumerable.Range(0, m.Groups[1].Value.Length / 2).Select(i => Convert.ToByte(m.Groups[1].Value.Substring(2 * i, 2), 16)).ToArray()).ToArray();
+            return view;
+        }
+
+        [Fact]
+        public void SavedTextReadsBackThroughToUnicodeAndTheEmbeddedFontProgram()
+        {
+            var view = SavedNoteView("Hi!", out byte[][] codes);
+            var type0 = view.GetPdfObject("/Resources").GetPdfObject("/Font").Dictionary.Values.Cast<PdfObject>().Single();
+            // the ToUnicode CMap gives the text back from the shown codes
+            var cmap = C1.TorveRex.Reader.Font.AdobeCMap.Create(type0.GetPdfObject("/ToUnicode"));
+            Assert.NotNull(cmap);
+            string read = string.Concat(codes.Select(c => { Assert.True(cmap.TryGetUnicodeString(c, out string s)); return s; }));
+            Assert.Equal("Hi!", read);
+            Assert.False(cmap.TryGetUnicode(0xFFFF, out _));
+
+            // the embedded subset is parsed: each shown glyph has its outline and advance width (per unit of size), an empty one none
+            var file = type0.GetList("/DescendantFonts").Cast<PdfObject>().Single().GetPdfObject("/FontDescriptor").GetPdfObject("/FontFile2");
+            var font = new C1.TorveRex.Reader.Font.OpenTypeSourceParser(file.GetStreamData());
+            Assert.False(font.HasCFFData);
+            Assert.Equal(2048, font.Head.UnitsPerEm);
+            ushort h = (ushort)(codes[0][0] << 8 | codes[0][1]), i = (ushort)(codes[1][0] << 8 | codes[1][1]);
+            var hOutline = font.GetGlyphOutlines(h, 10);
+            Assert.Single(hOutline.Figures);
+            var box = hOutline.Figures.SelectMany(f => new[] { f.StartPoint }.Concat(f.Segments.OfType<C1.TorveRex.Reader.Font.Shape.C1LineSegment>().Select(l => l.Point))).ToArray();
+            // an H of size 10 stands on the baseline (y 0) and is about 7.3 high (y points down)
+            Assert.Equal(0, box.Max(p => p.Y), 1);
+            Assert.InRange(box.Min(p => p.Y), -7.5, -7);
+            Assert.InRange(font.GetAdvancedWidth(h), 0.7, 0.8);
+            Assert.InRange(font.GetAdvancedWidth(i), 0.25, 0.3);
+            Assert.True(font.GetGlyphOutlines(i, 10).Figures.Count == 2); // the i's stem and dot
+            Assert.Empty(font.GetGlyphOutlines(3, 10).Figures);           // a glyph the subset left empty
+        }
+
+        [Fact]
+        public void CffProgramGivesGlyphNamesWidthsAndOutlinesThroughItsSubroutines()
+        {
+            // a CFF font of two glyphs (.notdef and A): header, Name, Top DICT, String and Global Subr INDEXes, charset,
+            // CharStrings, Private DICT (default width 500, nominal 600) and a local subroutine drawing two lines
+            byte[] Int(int v) => new byte[] { 29, (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
+            var cff = new System.Collections.Generic.List<byte> { 1, 0, 4, 1, 0, 1, 1, 1, 2, (byte)'T' };
+            var top = Int(42).Concat(new byte[] { 15 }).Concat(Int(45)).Concat(new byte[] { 17 }).Concat(Int(18)).Concat(Int(59)).Concat(new byte[] { 18 }).ToArray();
+            cff.AddRange(new byte[] { 0, 1, 1, 1, (byte)(1 + top.Length) }); cff.AddRange(top);
+            cff.AddRange(new byte[] { 0, 0, 0, 0 });                 // no strings, no global subroutines
+            cff.AddRange(new byte[] { 0, 0, 34 });                   // charset format 0: glyph 1 is SID 34, "A"
+            // glyph 1: width -50 (550), 10 20 rmoveto, -107 callsubr (local subroutine 0), endchar
+            cff.AddRange(new byte[] { 0, 2, 1, 1, 2, 9, 14, 139 - 50, 139 + 10, 139 + 20, 21, 32, 10, 14 });
+            cff.AddRange(Int(500).Concat(new byte[] { 20 }).Concat(Int(600)).Concat(new byte[] { 21 }).Concat(Int(18)).Concat(new byte[] { 19 }));
+            // the subroutine: 200 0 rlineto 0 300 rlineto return
+            cff.AddRange(new byte[] { 0, 1, 1, 1, 10, 247, 92, 139, 5, 139, 247, 192, 5, 11 });
+            Assert.Equal(91, cff.Count);
+
+            var font = new C1.TorveRex.Reader.Font.CFFTypeSourceParser(cff.ToArray());
+            Assert.False(font.UsesCIDFontOperators);
+            Assert.Equal(1, font.GetGlyphId("A"));
+            Assert.Equal(0, font.GetGlyphId("B"));
+            Assert.Equal("A", font.GetGlyphName(1));
+            Assert.Equal(0.55, font.GetAdvancedWidth(1), 3);
+            Assert.Equal(0.5, font.GetAdvancedWidth(0), 3);
+            var figure = Assert.Single(font.GetGlyphOutlines(1, 10).Figures);
+            Assert.Equal(10, figure.StartPoint.X, 6);
+            Assert.Equal(20, figure.StartPoint.Y, 6);
+            var ends = figure.Segments.Cast<C1.TorveRex.Reader.Font.Shape.C1LineSegment>().Select(l => l.Point).ToArray();
+            Assert.Equal(new[] { 210.0, 210.0 }, ends.Select(e => Math.Round(e.X, 6)));
+            Assert.Equal(new[] { 20.0, 320.0 }, ends.Select(e => Math.Round(e.Y, 6)));
+            Assert.Empty(font.GetGlyphOutlines(0, 10).Figures);
+        }
+
+        [Fact]
+        public void SavedWidgetsReadBackAsTheirFields()
+        {
+            var doc = NewDoc(out PdfPage page);
+            doc.AddField(new PdfTextBox { Name = "name", Text = "Ann", Font = new Font("DejaVu Sans", 10f) }, new RectangleF(72, 700, 200, 20));
+            doc.AddField(new PdfRadioButton { Name = "size", Checked = true }, new RectangleF(72, 640, 14, 14));
+            doc.AddField(new PdfRadioButton { Name = "size" }, new RectangleF(100, 640, 14, 14));
+            Save(doc, out byte[] bytes);
+            var parser = new PdfParser();
+            parser.Parse(new MemoryStream(bytes));
+            var widgets = parser.Pages[0].GetList("/Annots").Cast<PdfObject>().Select(a => a.Dictionary).Where(AnnotationHelper.IsWiget).ToArray();
+            Assert.Equal(3, widgets.Length);
+            var text = widgets.Single(w => AnnotationHelper.GetFieldType(w) == "/Tx");
+            Assert.Equal("name", AnnotationHelper.GetFieldFullName(text));
+            var radios = widgets.Where(w => AnnotationHelper.GetFieldType(w) == "/Btn").ToArray();
+            Assert.Equal(2, radios.Length);
+            // the radio buttons' flags and name come from their field, the parent of the widgets
+            Assert.All(radios, r => Assert.NotNull(AnnotationHelper.GetParent(r)));
+            Assert.All(radios, r => Assert.Equal("size", AnnotationHelper.GetFieldFullName(r)));
+            Assert.True(AnnotationHelper.ParseFfCore(AnnotationHelper.GetFf(radios[0]), 16));    // Radio
+            Assert.False(AnnotationHelper.ParseFfCore(AnnotationHelper.GetFf(text), 16));
+            var rect = AnnotationHelper.GetRect(radios[1]);
+            Assert.Equal(14, rect.Width, 3);
+            Assert.Equal(14, rect.Height, 3);
+            Assert.True(rect.X > AnnotationHelper.GetRect(radios[0]).X);
+        }
+
+        [Fact]
+        public void SimpleFontEncodingTakesItsBaseEncodingAndDifferences()
+        {
+            // a Type 1 font in MacRomanEncoding whose /Differences give codes 65 and 66 other glyphs
+            var font = new PdfObject
+            {
+                Content = new System.Collections.Generic.Dictionary<string, object>
+                {
+                    { "/Subtype", "/Type1" }, { "/BaseFont", "/Helvetica" },
+                    { "/Encoding", new System.Collections.Generic.Dictionary<string, object>
+                        { { "/BaseEncoding", "/MacRomanEncoding" }, { "/Differences", new System.Collections.Generic.List<object> { "65", "/Euro", "/bullet" } } } },
+                },
+            };
+            var parser = new PdfParser();
+            Assert.Equal("\u00E9\u20AC\u2022C", parser.DecodeString(new byte[] { 0x8E, 65, 66, 67 }, font));
+            var encoding = parser.GetPdfEncoding(font);
+            Assert.Same(encoding, parser.GetPdfEncoding(font));
+            Assert.Equal("Euro", encoding.GetName(65));
+            Assert.Equal("eacute", encoding.GetName(0x8E));
+            Assert.Equal("/MacRomanEncoding", encoding.nameFontEncoding);
+            Assert.Equal("bullet", encoding.Differences[66]);
+        }
+
+        [Fact]
+        public void TextStateReadsShownStringsInTheirFont()
+        {
+            // the embedded font: Type0 over the subset, Identity-H with its ToUnicode map
+            var view = SavedNoteView("Hi!", out byte[][] codes);
+            string fontId = Regex.Match(Encoding.ASCII.GetString(view.GetStreamData()), @"(/F\d+) [\d.]+ Tf").Groups[1].Value;
+            var ts = new TextState();
+            ts.SetTextFontAndSize(10, fontId, view, true);
+            Assert.Equal("Hi!", string.Concat(codes.Select(c => ts.GetString(c))));
+            Assert.Equal("/Type0", ts.CurrentFontObject.Subtype);
+            Assert.Equal("DejaVu Sans", ts.CurrentFontObject.FontFamily);
+            Assert.NotNull(ts.CurrentFontObject.EmbeddedFont);
+            var font = ts.CurrentPdfFont;
+            Assert.NotNull(font);
+            // the glyph's width from the embedded program, in units of the font size
+            var ch = new CharObjectT('H', new ushort[] { 'H' }) { GlyphIndex = (ushort)(codes[0][0] << 8 | codes[0][1]) };
+            Assert.InRange(font.GetAdvancedWidth(ch), 0.7, 0.8);
+            // the same font again is the same record
+            var again = new TextState();
+            again.SetTextFontAndSize(12, fontId, view, false);
+            Assert.Same(ts.CurrentFontObject, again.CurrentFontObject);
+
+            // a font not embedded: a TrueType font in WinAnsiEncoding, with its widths from FirstChar on
+            view = SavedNoteView("Hé", out codes, false);
+            fontId = Regex.Match(Encoding.ASCII.GetString(view.GetStreamData()), @"(/F\d+) [\d.]+ Tf").Groups[1].Value;
+            ts = new TextState();
+            ts.SetTextFontAndSize(10, fontId, view, true);
+            Assert.Null(ts.CurrentFontObject.EmbeddedFont);
+            Assert.Equal(32, ts.CurrentWidth.FirstIndex);
+            Assert.True(ts.CurrentWidth.DicCharIndexWidth['W'] > ts.CurrentWidth.DicCharIndexWidth['i']);
+            Assert.Equal("Hé", ts.GetString(new byte[] { (byte)'H', 0xE9 }));
+            Assert.Equal("\u20AC\u2019", ts.GetString(new byte[] { 0x80, 0x92 }));   // Windows-1252's high codes
+            // the standard encodings name the codes, the glyph list gives the names' characters
+            Assert.Equal("eacute", PredefinedEncoding.WinAnsiEncoding.GetNames()[0xE9]);
+            Assert.Equal("quoteright", PredefinedEncoding.StandardEncoding.GetNames()[0x27]);
+            Assert.Equal(0xCA, PredefinedEncoding.StandardMacEncoding.GetCharId("nonbreakingspace"));
+            Assert.True(AdobeGlyphList.TryGetCharByName("Euro", out char euro) && euro == '\u20AC');
         }
 
         // one character of a line: each 6 wide, 10 high, at x on the line whose top is y
