@@ -18,13 +18,13 @@ namespace C1.Win.VeldeRix.Designer
 
 		public Color Color1
 		{
-			get { return clrButton1.Color; }
-			set { clrButton1.Color = value; }
+			get { return clrButton1.SwatchColor(); }
+			set { clrButton1.SetSwatchColor(value); }
 		}
 		public Color Color2
 		{
-			get { return clrButton2.Color; }
-			set { clrButton2.Color = value; }
+			get { return clrButton2.SwatchColor(); }
+			set { clrButton2.SetSwatchColor(value); }
 		}
 
 		public GradientStyleEnum GradientStyle
@@ -241,7 +241,7 @@ namespace C1.Win.VeldeRix.Designer
 			// 
 			// clrButton1
 			// 
-			this.clrButton1.Color = System.Drawing.Color.Red;
+			this.clrButton1.SetSwatchColor(System.Drawing.Color.Red);
 			this.clrButton1.Location = new System.Drawing.Point(8, 34);
 			this.clrButton1.Name = "btnColor1";
 			this.clrButton1.Size = new System.Drawing.Size(100, 22);
@@ -252,7 +252,7 @@ namespace C1.Win.VeldeRix.Designer
 			// 
 			// clrButton2
 			// 
-			this.clrButton2.Color = System.Drawing.Color.Red;
+			this.clrButton2.SetSwatchColor(System.Drawing.Color.Red);
 			this.clrButton2.Location = new System.Drawing.Point(180, 34);
 			this.clrButton2.Name = "btnColor2";
 			this.clrButton2.Size = new System.Drawing.Size(100, 22);
@@ -298,7 +298,7 @@ namespace C1.Win.VeldeRix.Designer
 			this.MinimumSize = new System.Drawing.Size(300, 248);
 			this.Name = "FillPickerForm";
 			this.ShowInTaskbar = false;
-			this.ShowIcon = false;
+			((Form)this).ShowIcon = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.Load += new System.EventHandler(this.HandleLoad);
 			this.ResumeLayout(false);

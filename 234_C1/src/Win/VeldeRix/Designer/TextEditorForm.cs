@@ -111,7 +111,7 @@ namespace C1.Win.VeldeRix.Designer
 			this.MaximizeBox = false;
 			this.Name = "TextForm";
 			this.ShowInTaskbar = false;
-			this.ShowIcon = false;
+			((Form)this).ShowIcon = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
 			this.ResumeLayout(false);
 
