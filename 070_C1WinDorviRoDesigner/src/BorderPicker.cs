@@ -9,7 +9,7 @@ using C1.Win.DorviRoBase;
 using C1.Util.Styles;
 using C1.Util.Styles.Borders;
 using C1.Win.DorviRo;
-using C1.Util.RenderEx;
+
 using C1.Util.Localization;
 
 namespace C1.Win.DorviRo.Designer
@@ -42,7 +42,7 @@ namespace C1.Win.DorviRo.Designer
 				_wMax = value.Border._thicknessMax;
 				_rMax = value.Border._roundingMax;
 
-				Text = C1Localizer.GetString("Border: ") + _bs.ToString();
+				Text = C1.Util.Localization.LocalizationManager.GetString("Border: ") + _bs.ToString();
 			}
 		}
 
@@ -110,7 +110,7 @@ namespace C1.Win.DorviRo.Designer
 			_r2 = f.R2;
 			_r3 = f.R3;
 			_w = f.Thickness;
-			Text = C1Localizer.GetString("Border: ") + _bs.ToString();
+			Text = C1.Util.Localization.LocalizationManager.GetString("Border: ") + _bs.ToString();
 
 			base.OnClick (e);
 			_isDialog = false;

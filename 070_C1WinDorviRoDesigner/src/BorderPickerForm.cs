@@ -10,7 +10,7 @@ using C1.Util.Styles;
 using C1.Util.Styles.Borders;
 using C1.Win.DorviRo;
 using System.IO;
-using C1.Util.RenderEx;
+
 using C1.Util.Localization;
 
 namespace C1.Win.DorviRo.Designer
@@ -64,7 +64,7 @@ namespace C1.Win.DorviRo.Designer
 			// Localization runs after the style list is filled and the form is placed, so it
 			// applies to the finished control set.
 			AdjustDropDownControls();
-			C1Localizer.LocalizeForm(this,components);
+			C1.Util.Localization.LocalizationManager.ApplyLocalization(this, components);
 	    }
 
 		protected override void Dispose( bool disposing )
@@ -497,7 +497,7 @@ namespace C1.Win.DorviRo.Designer
 			// Draws nothing until a style has been chosen.
 			if(btnType.Value is BorderStyleEnum)
 			{
-				Border b;
+				C1.Util.Styles.Borders.Border b;
 				if(cbRounding.Checked)
 				{
 					int r0, r1, r2, r3;
@@ -512,7 +512,7 @@ namespace C1.Win.DorviRo.Designer
 					}
 
 					b = C1.Util.Styles.Borders.AnyBorder.Create(
-						(BorderStyleEnum)btnType.Value, 
+						(C1.Util.Styles.Borders.BorderStyleEnum)(BorderStyleEnum)btnType.Value, 
 						btnColor.Color,
 						(int)udThickness.Value,
 						r0, r1, r2, r3
@@ -520,7 +520,7 @@ namespace C1.Win.DorviRo.Designer
 				}
 				else
 					b = C1.Util.Styles.Borders.AnyBorder.Create(
-						(BorderStyleEnum)btnType.Value, 
+						(C1.Util.Styles.Borders.BorderStyleEnum)(BorderStyleEnum)btnType.Value, 
 						btnColor.Color,
 						(int)udThickness.Value
 						);
@@ -571,11 +571,11 @@ namespace C1.Win.DorviRo.Designer
 		private void UpdateSampleText()
 		{
 			if(BorderStyle == BorderStyleEnum.None)
-				btnSample.Text = C1Localizer.GetString("No border");
+				btnSample.Text = C1.Util.Localization.LocalizationManager.GetString("No border");
 			else if (BorderStyle == BorderStyleEnum.Empty)
-				btnSample.Text = C1Localizer.GetString("Empty border");
+				btnSample.Text = C1.Util.Localization.LocalizationManager.GetString("Empty border");
 			else
-				btnSample.Text = C1Localizer.GetString("Sample border");
+				btnSample.Text = C1.Util.Localization.LocalizationManager.GetString("Sample border");
 		}
 	}
 }

@@ -24,8 +24,8 @@ namespace C1.Win.DorviRo.Designer
 			// instance.
 			if (_sNoLine == null)
 			{
-				_sNoLine = C1.Util.Localization.C1Localizer.GetString("No line");
-				_sLine = C1.Util.Localization.C1Localizer.GetString("Line");
+				_sNoLine = C1.Util.Localization.LocalizationManager.GetString("No line");
+				_sLine = C1.Util.Localization.LocalizationManager.GetString("Line");
 			}
 			this.Items = Enum.GetValues(typeof(LinePatternEnum));
 			_lb.SelectedIndex = 0;

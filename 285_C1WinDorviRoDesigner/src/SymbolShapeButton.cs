@@ -23,8 +23,8 @@ namespace C1.Win.DorviRo.Designer
 			// Localized captions are loaded once and shared by every instance.
 			if (_sNoSymbol == null)
 			{
-				_sNoSymbol = C1.Util.Localization.C1Localizer.GetString("No symbol");
-				_sSymbol = C1.Util.Localization.C1Localizer.GetString("Symbol");
+				_sNoSymbol = C1.Util.Localization.LocalizationManager.GetString("No symbol");
+				_sSymbol = C1.Util.Localization.LocalizationManager.GetString("Symbol");
 			}
             this.Items = System.Enum.GetValues(typeof(SymbolShapeEnum)); 
 			_lb.DrawItem += new DrawItemEventHandler(_lb_DrawItem);

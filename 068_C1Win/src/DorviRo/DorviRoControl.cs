@@ -349,13 +349,27 @@ namespace C1.Win.DorviRo
 
 		internal bool isDesignTime
 		{
-			get { return DesignMode; }
+			get { return DesignMode || _isDesignMode; }
 		}
 
 		internal bool IsDesign
 		{
-			get { return DesignMode; }
+			get { return DesignMode || _isDesignMode; }
 		}
+
+		// set by the chart wizard on its preview chart, which stands in for a chart on a design surface
+		private bool _isDesignMode;
+
+		internal bool IsDesignMode
+		{
+			get { return _isDesignMode; }
+			set { _isDesignMode = value; }
+		}
+
+		/// <summary>
+		/// Set by the chart wizard on its preview when the chart has an external data source (no part draws it).
+		/// </summary>
+		internal bool ShowDefaultTranslucent { get; set; }
 
 		/// <summary>
 		/// Occurs before the tooltip is shown: a handler may change its text.

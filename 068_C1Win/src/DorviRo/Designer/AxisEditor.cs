@@ -158,7 +158,7 @@ namespace C1.Win.DorviRo.Designer
 				// FillPickerForm_Load.
 				if (this.gradientStyle != GradientStyleEnum.None)
 				{
-					brush = ChartPainter.GetGradientBrush(GetColor1(), GetColor2(), rect, (C1.Util.Styles.GradientStyleEnum)this.gradientStyle);
+					brush = C1.Win.DorviRoBase.ChartDrawing.CreateBrush(GetColor1(), GetColor2(), rect, (C1.Util.Styles.GradientStyleEnum)this.gradientStyle);
 				}
 				else if (hatchStyle != HatchStyleEnum.None)
 				{

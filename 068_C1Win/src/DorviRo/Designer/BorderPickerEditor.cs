@@ -73,7 +73,7 @@ namespace C1.Win.DorviRo.Designer
 				this.ClientRectangle.Top + 5, 30, this.ClientRectangle.Height - 10);
 		}
 
-		protected override void ShowBorderPicker(System.EventArgs e)
+		protected override void OnClick(System.EventArgs e)
 		{
 			// isOpen stays true from before the picker is set up until after the click is raised.
 			isOpen = true;
@@ -88,9 +88,9 @@ namespace C1.Win.DorviRo.Designer
 			form.R2 = _r2;
 			form.R3 = _r3;
 
-			form.d();
+			form.ShowDialog();
 
-			// Read back only after form.d() returns, so these fields hold whatever the form ends
+			// Read back only after form.ShowDialog() returns, so these fields hold whatever the form ends
 			// with.
 			_color = form.Color;
 			_borderStyle = form.BorderStyle;

@@ -389,7 +389,7 @@ namespace C1.Win.DorviRo.Designer
 			this.colorEditor.Size = new System.Drawing.Size(120, 40);
 			this.colorEditor.TabIndex = 5;
 			this.colorEditor.Text = "button1";
-			this.colorEditor.SetSelectedFont(null);
+			this.colorEditor.set_SelectedFont(null);
 			this.colorEditor.Click += new System.EventHandler(this.OnAxisEditEnd);
 			// 
 			// headerRowCheck
@@ -1652,7 +1652,7 @@ namespace C1.Win.DorviRo.Designer
 			this.legendOptionEditor.Size = new System.Drawing.Size(120, 40);
 			this.legendOptionEditor.TabIndex = 4;
 			this.legendOptionEditor.Text = "button1";
-			this.legendOptionEditor.SetSelectedFont(null);
+			this.legendOptionEditor.set_SelectedFont(null);
 			this.legendOptionEditor.Click += new System.EventHandler(this.OnStyleEditEnd);
 			// 
 			// legendEditor
@@ -1885,16 +1885,16 @@ namespace C1.Win.DorviRo.Designer
 			// headerPanel
 			// 
 			this.headerPanel.Location = new System.Drawing.Point(18, 192);
-			this.headerPanel.SetScrollAreaLocation(new System.Drawing.Rectangle(18, 192, 140, 106));
-			this.headerPanel.SetScrollBarsLocation(new System.Drawing.Rectangle(18, 278, 140, 19));
-			this.headerPanel.SetScrollingToolTipText("Show small chart");
+			this.headerPanel.set_TextBounds(new System.Drawing.Rectangle(18, 192, 140, 106));
+			this.headerPanel.set_ScrollButtonBounds(new System.Drawing.Rectangle(18, 278, 140, 19));
+			this.headerPanel.set_LabelText("Show small chart");
 			this.headerPanel.Name = "pbSmallPreview";
-			this.headerPanel.SetScrollBarsVisible(true);
+			this.headerPanel.set_CustomPaint(true);
 			this.headerPanel.Size = new System.Drawing.Size(140, 106);
 			this.headerPanel.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
 			this.headerPanel.TabIndex = 8;
 			this.headerPanel.TabStop = false;
-			this.headerPanel.AddScrollHandler(new System.EventHandler(this.OnTreeResize));
+			this.headerPanel.add_ArrowClicked(new System.EventHandler(this.OnTreeResize));
 			// 
 			// errorProvider
 			// 

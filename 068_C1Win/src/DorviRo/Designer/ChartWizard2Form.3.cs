@@ -169,7 +169,7 @@ namespace C1.Win.DorviRo.Designer
 
 			if (compactLayout)
 			{
-				headerPanel.a(false);
+				headerPanel.set_CustomPaint(false);
 			}
 			RenderChartPreview();
 
@@ -177,7 +177,7 @@ namespace C1.Win.DorviRo.Designer
 
 			ChartPreset.ReadChartSelection(chart, categoryList, chartTypeList);
 
-			galleryEditor.a(true);
+			galleryEditor.set_IsOneDirection(true);
 			if (pageTree.Nodes.Count > 0)
 			{
 				pageTree.SelectedNode = pageTree.Nodes[0];
@@ -196,7 +196,7 @@ namespace C1.Win.DorviRo.Designer
             pageTree.Size = new Size(8, treeSize.Height);
             pageTree.Size = treeSize;
 
-			bindingEditor.s = hasExternalData;
+			bindingEditor.suppressEvents = hasExternalData;
 			bindingEditor.DataBindingChanged += new EventHandler(RefreshPreview);
 
 			FillDataSourceList();
@@ -224,7 +224,7 @@ namespace C1.Win.DorviRo.Designer
 			if (fireChanged && !compactLayout)
 			{
 				refreshButton.Enabled = true;
-				dataEditor.j();
+				dataEditor.CommitChanges();
 				RenderChartPreview();
 			}
 		}
@@ -589,7 +589,7 @@ namespace C1.Win.DorviRo.Designer
 
 			if (pageTabs.SelectedTab == chartDataTab)
 			{
-				dataEditor.f();
+				dataEditor.Reload();
 			}
 
 			else if (pageTabs.SelectedTab == dataTab)
@@ -647,7 +647,7 @@ namespace C1.Win.DorviRo.Designer
 			// The background image and chart images are saved before the reload and put back after
 			// it, because loading from the saved string could replace them.
 			var eImage = dataChart.BackgroundImage;
-			dataChart.x();
+			dataChart.SuspendUpdate();
 			var eImageArray = ChartDesignerUtilities.GetChartImages(dataChart);
 			
 			if (dataChart.DataSource != chart.DataSource)
@@ -678,7 +678,7 @@ namespace C1.Win.DorviRo.Designer
 			}
 
 			ChartDesignerUtilities.SetChartImages(dataChart, eImageArray);
-			dataChart.b(returnImage);
+			dataChart.ResumeUpdate(returnImage);
 
 			if (dataChart.BackgroundImage != eImage)
 			{
@@ -862,11 +862,11 @@ namespace C1.Win.DorviRo.Designer
 
 			if (chart.Style.Border.BorderStyle == BorderStyleEnum.None)
 			{
-				headerPanel.a(System.Windows.Forms.BorderStyle.Fixed3D);
+				headerPanel.set_CustomBorderStyle(System.Windows.Forms.BorderStyle.Fixed3D);
 			}
 			else
 			{
-				headerPanel.a(System.Windows.Forms.BorderStyle.None);
+				headerPanel.set_CustomBorderStyle(System.Windows.Forms.BorderStyle.None);
 			}
 			headerPanel.Image = previewImage;
 
@@ -937,7 +937,7 @@ namespace C1.Win.DorviRo.Designer
 			if (pageTabs.TabPages[0] == chartDataTab
 				|| (pageTabs.TabPages.Count > 1 && pageTabs.TabPages[1] == chartDataTab))
 			{
-				dataEditor.j();
+				dataEditor.CommitChanges();
 			}
 		}
 
@@ -963,32 +963,32 @@ namespace C1.Win.DorviRo.Designer
 
 		void RegisterImages()
 		{
-			ChartDesignerUtilities.FillImageList(colorImageList, ChartImageResources.TreeImages());
-			ChartDesignerUtilities.FillImageList(categoryImages, ChartImageResources.ChartTypeImages());
-			ChartDesignerUtilities.FillImageList(barImages, ChartImageResources.XYImages());
-			ChartDesignerUtilities.FillImageList(lineImages, ChartImageResources.BarImages());
-			ChartDesignerUtilities.FillImageList(lineImageList, ChartImageResources.AreaImages());
-			ChartDesignerUtilities.FillImageList(areaImageList, ChartImageResources.StockImages());
-			ChartDesignerUtilities.FillImageList(columnImages, ChartImageResources.LineImages());
-			ChartDesignerUtilities.FillImageList(bubbleImages, ChartImageResources.PieImages());
-			ChartDesignerUtilities.FillImageList(barImageList, ChartImageResources.PolarImages());
+			ChartDesignerUtilities.FillImageList(colorImageList, ChartImageResources.TreeImages);
+			ChartDesignerUtilities.FillImageList(categoryImages, ChartImageResources.ChartTypeImages);
+			ChartDesignerUtilities.FillImageList(barImages, ChartImageResources.XYImages);
+			ChartDesignerUtilities.FillImageList(lineImages, ChartImageResources.BarImages);
+			ChartDesignerUtilities.FillImageList(lineImageList, ChartImageResources.AreaImages);
+			ChartDesignerUtilities.FillImageList(areaImageList, ChartImageResources.StockImages);
+			ChartDesignerUtilities.FillImageList(columnImages, ChartImageResources.LineImages);
+			ChartDesignerUtilities.FillImageList(bubbleImages, ChartImageResources.PieImages);
+			ChartDesignerUtilities.FillImageList(barImageList, ChartImageResources.PolarImages);
 
 			// ImageSize is set before filling, because changing an ImageList's size afterwards
 			// discards its images.
 			financialImages.ImageSize = new Size(64, 64);
-			ChartDesignerUtilities.FillImageList(financialImages, ChartImageResources.GanttImages());
+			ChartDesignerUtilities.FillImageList(financialImages, ChartImageResources.GanttImages);
 			areaImages.ImageSize = new Size(64, 64);
-			ChartDesignerUtilities.FillImageList(areaImages, ChartImageResources.ColumnImages());
+			ChartDesignerUtilities.FillImageList(areaImages, ChartImageResources.ColumnImages);
 			gridImageList.ImageSize = new Size(64, 64);
-			ChartDesignerUtilities.FillImageList(gridImageList, ChartImageResources.StepImages());
+			ChartDesignerUtilities.FillImageList(gridImageList, ChartImageResources.StepImages);
 			stockImages.ImageSize = new Size(64, 64);
-			ChartDesignerUtilities.FillImageList(stockImages, ChartImageResources.DoughnutImages());
+			ChartDesignerUtilities.FillImageList(stockImages, ChartImageResources.DoughnutImages);
 			candleImages.ImageSize = new Size(64, 64);
-			ChartDesignerUtilities.FillImageList(candleImages, ChartImageResources.CylinderImages());
+			ChartDesignerUtilities.FillImageList(candleImages, ChartImageResources.CylinderImages);
 			funnelImages.ImageSize = new Size(64, 64);
-			ChartDesignerUtilities.FillImageList(funnelImages, ChartImageResources.ConeImages());
+			ChartDesignerUtilities.FillImageList(funnelImages, ChartImageResources.ConeImages);
 			axisImageList.ImageSize = new Size(64, 64);
-			ChartDesignerUtilities.FillImageList(axisImageList, ChartImageResources.PyramidImages());
+			ChartDesignerUtilities.FillImageList(axisImageList, ChartImageResources.PyramidImages);
 		}
 
 	    

@@ -205,11 +205,11 @@ namespace C1.Win.DorviRo.Designer
 				transparentCheck.Checked = selectedAxis.IsLogarithmic;
 				gradientCheck.Checked = selectedAxis.Reversed;
 				headerRowCheck.Checked = selectedAxis.OnTop;
-				galleryEditor.a(selectedAxis.Compass);
+				galleryEditor.set_Compass(selectedAxis.Compass);
 
 				axisValueEditor.a(selectedAxis.ForeColor);
 				bindingTextBox.Text = selectedAxis.Text;
-				colorEditor.a(selectedAxis.Font);
+				colorEditor.set_SelectedFont(selectedAxis.Font);
 
 				bindingCombo.SelectedItem = selectedAxis.AnnoFormat.ToString();
 				seriesCombo.SelectedItem = selectedAxis.AnnoMethod.ToString();
@@ -218,7 +218,7 @@ namespace C1.Win.DorviRo.Designer
 			}
 			else
 			{
-				selectedAxis.Compass = galleryEditor.a();
+				selectedAxis.Compass = galleryEditor.get_Compass();
 
 				selectedAxis.AutoMax =  fillVisibleCheck.Checked;
 				selectedAxis.AutoMin = shadowVisibleCheck.Checked;
@@ -271,7 +271,7 @@ namespace C1.Win.DorviRo.Designer
 				selectedAxis.AnnoFormatString = dataTableNameBox.Text;
 				selectedAxis.AnnotationRotation = (int)rowCountUpDown.Value;
 
-				selectedAxis.Font = colorEditor.a();
+				selectedAxis.Font = colorEditor.get_SelectedFont();
 			}
 
 			isUpdating = false;
@@ -291,9 +291,9 @@ namespace C1.Win.DorviRo.Designer
 					spacingBox.Text = gridStyle.Spacing.ToString();
 				visibleCheck.Checked = gridStyle.Visible;
 				autoSpaceCheck.Checked = gridStyle.AutoSpace;
-				lineEditor.a(gridStyle.Color);
-				lineEditor.a(gridStyle.Thickness);
-				lineEditor.a(gridStyle.Pattern);
+				lineEditor.LineColor = gridStyle.Color;
+				lineEditor.LineWidth = gridStyle.Thickness;
+				lineEditor.LinePattern = gridStyle.Pattern;
 				return;
 			}
 
@@ -303,9 +303,9 @@ namespace C1.Win.DorviRo.Designer
 				spacingBox.Text = autoSpacing.ToString();
 			else
 				gridStyle.Spacing = double.Parse(spacingBox.Text);
-			gridStyle.Color = lineEditor.e();
-			gridStyle.Thickness = lineEditor.c();
-			gridStyle.Pattern = lineEditor.b();
+			gridStyle.Color = lineEditor.LineColor;
+			gridStyle.Thickness = lineEditor.LineWidth;
+			gridStyle.Pattern = lineEditor.LinePattern;
 		}
 
 		void SyncGridControls(bool onLoad)
@@ -552,22 +552,22 @@ namespace C1.Win.DorviRo.Designer
 			{
 				// Update UI standard
 				bindingValueEditor.a(selectedStyle.ForeColor);
-				headerListEditor.b(selectedStyle);
-				legendEditor.b(selectedStyle);
-				legendOptionEditor.a(selectedStyle.Font);
+				headerListEditor.CopyFromStyle(selectedStyle);
+				legendEditor.ReadFromStyle(selectedStyle);
+				legendOptionEditor.set_SelectedFont(selectedStyle.Font);
 				
 				// Update legend specific
 				if(titleSettings != null)
 				{
 					titleVisibleCheck.Checked = titleSettings.Visible;
 					titleTextBox.Text = titleSettings.Text;
-					titleEditor.a(titleSettings.Compass);
+					titleEditor.set_Compass(titleSettings.Compass);
 				}
 				else if(legendSettings != null)
 				{
 					titleVisibleCheck.Checked = legendSettings.Visible;
 					titleTextBox.Text = legendSettings.Text;
-					titleEditor.a(legendSettings.Compass);
+					titleEditor.set_Compass(legendSettings.Compass);
 					dataSourceCombo.SelectedItem = legendSettings.Orientation.ToString();
 				}
 			}
@@ -576,23 +576,23 @@ namespace C1.Win.DorviRo.Designer
 				// Update UI standard
 				if(selectedStyle.ForeColor != bindingValueEditor.a())
 					selectedStyle.ForeColor = bindingValueEditor.a();
-				headerListEditor.a(selectedStyle);
-				legendEditor.a(selectedStyle);
-				if(selectedStyle.Font != legendOptionEditor.a())
-					selectedStyle.Font = legendOptionEditor.a();
+				headerListEditor.CopyToStyle(selectedStyle);
+				legendEditor.WriteToStyle(selectedStyle);
+				if(selectedStyle.Font != legendOptionEditor.get_SelectedFont())
+					selectedStyle.Font = legendOptionEditor.get_SelectedFont();
 
 				// Update legend specific
 				if(titleSettings != null)
 				{
 					titleSettings.Visible = titleVisibleCheck.Checked;
 					titleSettings.Text = titleTextBox.Text;
-					titleSettings.Compass = titleEditor.a();
+					titleSettings.Compass = titleEditor.get_Compass();
 				}
 				else if(legendSettings != null)
 				{
 					legendSettings.Visible = titleVisibleCheck.Checked;
 					legendSettings.Text = titleTextBox.Text;
-					legendSettings.Compass = titleEditor.a();
+					legendSettings.Compass = titleEditor.get_Compass();
 					// With no orientation selected, the legend keeps its current orientation.
 					if(dataSourceCombo.SelectedItem != null)
 					{
@@ -808,9 +808,9 @@ namespace C1.Win.DorviRo.Designer
 			// rebuilt, and a designer UI exists.
 			if(tableToggle.SelectedIndex >= 0 
 				&& !isValidating
-				&& designerInstance != null && designerInstance.UI != null)
+				&& designerInstance != null && designerInstance.DesignerUIObject != null)
 			{
-				designerInstance.UI.d(Group.DrawingOrder, tableToggle.SelectedIndex);
+				designerInstance.UpdateDesignerUI(Group.DrawingOrder, tableToggle.SelectedIndex);
 			}
 		}
 
@@ -820,35 +820,35 @@ namespace C1.Win.DorviRo.Designer
 			{
 				dataPrevButton.Enabled = true;
 				ChartDataSeries cds = Group.ChartData[tableToggle.SelectedIndex];
-				plotAreaListEditor.a(cds.LineStyle.Color);
-				gridEditor.a(cds.FillStyle);
-				gridEditor.a(cds.FillStyle.Color1);
-				gridEditor.b(cds.FillStyle.Color2);
+				plotAreaListEditor.LineColor = cds.LineStyle.Color;
+				gridEditor.SetFillStyle(cds.FillStyle);
+				gridEditor.SetColor1(cds.FillStyle.Color1);
+				gridEditor.SetColor2(cds.FillStyle.Color2);
 				// The fill editor has one gradient setting and one hatch setting. Any setting the
 				// current fill type does not use is reset to None, so the editor shows just one
 				// fill kind.
 				switch(cds.FillStyle.FillType)
 				{
 					case FillTypeEnum.Gradient:
-						gridEditor.a(cds.FillStyle.GradientStyle);
+						gridEditor.SetGradientStyle(cds.FillStyle.GradientStyle);
 						break;
 					case FillTypeEnum.Hatch:
-						gridEditor.a(GradientStyleEnum.None);
-						gridEditor.a(cds.FillStyle.HatchStyle);
+						gridEditor.SetGradientStyle(GradientStyleEnum.None);
+						gridEditor.SetHatchStyle(cds.FillStyle.HatchStyle);
 						break;
 					default:
-						gridEditor.a(GradientStyleEnum.None);
-						gridEditor.a(HatchStyleEnum.None);
+						gridEditor.SetGradientStyle(GradientStyleEnum.None);
+						gridEditor.SetHatchStyle(HatchStyleEnum.None);
 						break;
 				}
 				gridEditor.Invalidate();
-				plotAreaListEditor.a(cds.LineStyle.Pattern);
-				plotAreaListEditor.a(cds.LineStyle.Thickness);
-				plotAreaEditor.b(cds.SymbolStyle.Color);
-				plotAreaEditor.a(cds.SymbolStyle.Size);
-				plotAreaEditor.a(cds.SymbolStyle.Shape);
-				plotAreaEditor.a(cds.SymbolStyle.OutlineColor);
-				plotAreaEditor.b(cds.SymbolStyle.OutlineWidth);
+				plotAreaListEditor.LinePattern = cds.LineStyle.Pattern;
+				plotAreaListEditor.LineWidth = cds.LineStyle.Thickness;
+				plotAreaEditor.SymbolColor = cds.SymbolStyle.Color;
+				plotAreaEditor.SymbolSize = cds.SymbolStyle.Size;
+				plotAreaEditor.Shape = cds.SymbolStyle.Shape;
+				plotAreaEditor.OutlineColor = cds.SymbolStyle.OutlineColor;
+				plotAreaEditor.OutlineWidth = cds.SymbolStyle.OutlineWidth;
 				plotAreaTextBox.Text = cds.Label;
 
 				showPreviewCheck.Checked = (cds.FitType == FitTypeEnum.Spline);
@@ -866,9 +866,9 @@ namespace C1.Win.DorviRo.Designer
 			if(tableToggle.SelectedIndex >= 0)
 			{
 				ChartDataSeries cds = Group.ChartData[tableToggle.SelectedIndex];
-				cds.LineStyle.Color = plotAreaListEditor.d();
-				cds.LineStyle.Pattern = plotAreaListEditor.b();
-				cds.LineStyle.Thickness = plotAreaListEditor.c();
+				cds.LineStyle.Color = plotAreaListEditor.LineColor;
+				cds.LineStyle.Pattern = plotAreaListEditor.LinePattern;
+				cds.LineStyle.Thickness = plotAreaListEditor.LineWidth;
 				RefreshSeriesList();
 			}
 		}
@@ -878,11 +878,11 @@ namespace C1.Win.DorviRo.Designer
 			if(tableToggle.SelectedIndex >= 0)
 			{
 				ChartDataSeries cds = Group.ChartData[tableToggle.SelectedIndex];
-				cds.SymbolStyle.Color = plotAreaEditor.d();
-				cds.SymbolStyle.Size = plotAreaEditor.c();
-				cds.SymbolStyle.Shape = plotAreaEditor.a();
-				cds.SymbolStyle.OutlineColor = plotAreaEditor.b();
-				cds.SymbolStyle.OutlineWidth = plotAreaEditor.e();
+				cds.SymbolStyle.Color = plotAreaEditor.SymbolColor;
+				cds.SymbolStyle.Size = plotAreaEditor.SymbolSize;
+				cds.SymbolStyle.Shape = plotAreaEditor.Shape;
+				cds.SymbolStyle.OutlineColor = plotAreaEditor.OutlineColor;
+				cds.SymbolStyle.OutlineWidth = plotAreaEditor.OutlineWidth;
 				RefreshSeriesList();
 			}
 		}
@@ -957,19 +957,19 @@ namespace C1.Win.DorviRo.Designer
 			if(tableToggle.SelectedIndex >= 0)
 			{
 				ChartDataSeries cds = Group.ChartData[tableToggle.SelectedIndex];
-				cds.FillStyle.Color1 = gridEditor.d();
-				cds.FillStyle.Color2 = gridEditor.a();
+				cds.FillStyle.Color1 = gridEditor.GetColor1();
+				cds.FillStyle.Color2 = gridEditor.GetColor2();
 				// Gradient takes precedence over hatch. When neither is chosen, the fill becomes a
 				// solid color.
-				if(gridEditor.c() != GradientStyleEnum.None)
+				if(gridEditor.GetGradientStyle() != GradientStyleEnum.None)
 				{
 					cds.FillStyle.FillType = FillTypeEnum.Gradient;
-					cds.FillStyle.GradientStyle = gridEditor.c();
+					cds.FillStyle.GradientStyle = gridEditor.GetGradientStyle();
 				}
-				else if(gridEditor.e() != HatchStyleEnum.None)
+				else if(gridEditor.GetHatchStyle() != HatchStyleEnum.None)
 				{
 					cds.FillStyle.FillType = FillTypeEnum.Hatch;
-					cds.FillStyle.HatchStyle = gridEditor.e();
+					cds.FillStyle.HatchStyle = gridEditor.GetHatchStyle();
 				}
 				else
 				{
@@ -1011,7 +1011,7 @@ namespace C1.Win.DorviRo.Designer
 
 					isLoadingData = true;
 
-					dataEditor.j();
+					dataEditor.CommitChanges();
 					RenderChartPreview();
 
 					isLoadingData = false;

@@ -149,7 +149,7 @@ namespace C1.Win.DorviRo.Designer
 				this.chartAreaListEditor.SetColor2(this.chart.ChartArea.PlotArea.BackColor2);
 				this.chartAreaListEditor.SetHatchStyle(this.chart.ChartArea.PlotArea.HatchStyle);
 				this.chartAreaListEditor.SetGradientStyle(this.chart.ChartArea.PlotArea.GradientStyle);
-				this.chartAreaListEditor.SetOpaque(this.chart.ChartArea.PlotArea.Opaque);
+				this.chartAreaListEditor.SetFilled(this.chart.ChartArea.PlotArea.Opaque);
 
 
 				if (show3dControls)
@@ -193,7 +193,7 @@ namespace C1.Win.DorviRo.Designer
 				this.chart.ChartArea.PlotArea.BackColor2 = this.chartAreaListEditor.GetColor2();
 				this.chart.ChartArea.PlotArea.HatchStyle = this.chartAreaListEditor.GetHatchStyle();
 				this.chart.ChartArea.PlotArea.GradientStyle = this.chartAreaListEditor.GetGradientStyle();
-				this.chart.ChartArea.PlotArea.Opaque = this.chartAreaListEditor.GetOpaque();
+				this.chart.ChartArea.PlotArea.Opaque = this.chartAreaListEditor.GetFilled();
 
 				// The view is written back only while the 3D controls are shown, so hidden
 				// controls cannot overwrite the chart's view.
@@ -263,7 +263,7 @@ namespace C1.Win.DorviRo.Designer
 			}
 			else
 			{
-				ChartDesignerUtilities.DrawDisabledImage(A_1.Graphics, image, A_1.Bounds.X + 4, A_1.Bounds.Y + 4);
+				ControlPaint.DrawImageDisabled(A_1.Graphics, image, A_1.Bounds.X + 4, A_1.Bounds.Y + 4, A_1.BackColor);
 			}
 			thisBrush.Dispose();
 		}
@@ -285,7 +285,7 @@ namespace C1.Win.DorviRo.Designer
 			}
 			else
 			{
-		        ChartDesignerUtilities.DrawDisabledImage(A_1.Graphics, image, A_1.Bounds.X + 4, A_1.Bounds.Y + 4);
+		        ControlPaint.DrawImageDisabled(A_1.Graphics, image, A_1.Bounds.X + 4, A_1.Bounds.Y + 4, A_1.BackColor);
 			}
 			thisBrush.Dispose();
 		}

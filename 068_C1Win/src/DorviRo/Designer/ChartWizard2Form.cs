@@ -44,7 +44,7 @@ namespace C1.Win.DorviRo.Designer
 		private ChartGroup chartGroup = null;
 		private bool isDataLinked = false;
 		private string savedChartXml = null;
-		private ChartDesigner designerInstance = null;
+		private IChartDesigner designerInstance = null;
 
 		private PropertyPageFlags pageFlags = PropertyPageFlags.All;
 		private System.Windows.Forms.TreeView pageTree;
@@ -229,7 +229,7 @@ namespace C1.Win.DorviRo.Designer
 
 		private PropertyPageFlags activeNodeFlags;
 
-		internal ChartDesigner Designer
+		internal IChartDesigner Designer
 		{
 			get
 			{
@@ -277,11 +277,11 @@ namespace C1.Win.DorviRo.Designer
 		{
 			get
 			{
-				return this.treeContainer.GetTreeHidden();
+				return this.treeContainer.GetCollapsed();
 			}
 			set
 			{
-				this.treeContainer.SetTreeHidden(value);
+				this.treeContainer.SetCollapsed(value);
 			}
 		}
 
@@ -385,9 +385,9 @@ namespace C1.Win.DorviRo.Designer
 				LayoutButtons();			
 			}
 
-			Localizer.LocalizeControl(this, components);
+			C1.Util.Localization.LocalizationManager.ApplyLocalization(this, components);
 			// localize labels, check boxes.
-			this.headerPanel.SetCaption(C1.Util.Localization.LocalizationManager.GetString("Show small chart"));
+			this.headerPanel.set_LabelText(C1.Util.Localization.LocalizationManager.GetString("Show small chart"));
 			noneLabel = C1.Util.Localization.LocalizationManager.GetString("None");
 
 			// localize first tab item tree
@@ -459,8 +459,8 @@ namespace C1.Win.DorviRo.Designer
 				pageTree.Nodes[6].Nodes[3].Nodes[0].Tag = PropertyPageFlags.AppearancePlotArea;
 			}
 
-			categoryList.SetHotTracking(false);
-			chartTypeList.SetHotTracking(false);
+			categoryList.SetShowImages(false);
+			chartTypeList.SetShowImages(false);
 			
 			// With an external data source, the preview chart is drawn with the default
 			// translucent look.
@@ -477,7 +477,7 @@ namespace C1.Win.DorviRo.Designer
 				// The splitter is hidden and its width is taken out of the tree container. The
 				// tree and header panel are moved to fit the narrower area.
 				this.DockPadding.Right = 8;
-				treeContainer.SetSplitterVisible(false);
+				treeContainer.SetToggleVisible(false);
 				treeContainer.Width -= 8;
 		
 				pageTree.Location = new System.Drawing.Point(8, 0);

@@ -40,7 +40,7 @@ namespace C1.Win.DorviRo.Designer
 			// set size
 			this.Size = new Size( this.Size.Width, 
 				this.Size.Height - this.ClientSize.Height - this.Size.Width + this.ClientSize.Width );
-			AdjustToScreen();
+			ChartDesignerUtilities.KeepFormInWorkingArea(this, this);
 		}
 
 		protected override void Dispose( bool disposing )
@@ -399,10 +399,10 @@ namespace C1.Win.DorviRo.Designer
 			int y=ClientRectangle.Y+ClientRectangle.Height/2;
 			if(value!=SymbolShapeEnum.None)
 			{
-				C1.Win.DorviRoBase.SymbolRenderer symbolInfo=
-					new C1.Win.DorviRoBase.SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)value,
+				global::SymbolRenderer symbolInfo=
+					new global::SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)value,
 					ForeColor,7);
-				symbolInfo.DrawAt(e.Graphics,new Point(x,y));
+				symbolInfo.RenderAt(e.Graphics,new Point(x,y));
 				symbolInfo.ReleaseResources();
 			}
 		}
@@ -979,18 +979,18 @@ namespace C1.Win.DorviRo.Designer
 			Label lbl=this.get_SelectedItem() as Label;
 			if(lbl!=null)
 			{
-				lbl._label.DrawLabel(ea.Graphics,this.previewPanel.ClientRectangle);
+				lbl._label.Draw(ea.Graphics,this.previewPanel.ClientRectangle);
 			}
 		}
         protected override object CreateNewItem()
         {
             LabelsCollection labels = (LabelsCollection)items;
-            // Every default below is set between BeginUpdate and EndUpdate; a new default belongs
-            // before EndUpdate.
-            labels._chart.BeginUpdate();
+            // Every default below is set between SuspendUpdate and ResumeUpdate; a new default belongs
+            // before ResumeUpdate.
+            labels._chart.SuspendUpdate();
             Label newlbl=labels.AddNewLabel();
             newlbl.Text = newlbl.Name;
-            Rectangle rc=labels._chart._chartarea.GetPaintPosition()._rect;
+            Rectangle rc=labels._chart._chartarea.GetPlotArea()._rect;
             // Attaches at the centre of the plot area with integer division: X = 50 and Width =
             // 301 give 200.
             newlbl.AttachMethodData.X = rc.X + rc.Width/2;
@@ -1001,9 +1001,9 @@ namespace C1.Win.DorviRo.Designer
             newlbl.Offset = 15;
             newlbl.Connected = true;
             // A new label takes its back colour from the chart-wide label style.
-            newlbl.Style.BackColor = labels._chart._chartarea.GetChartLabels().Style.BackColor;
+            newlbl.Style.BackColor = labels._chart.ChartLabels.DefaultLabelStyle.BackColor;
             newlbl.Visible=true;
-            labels._chart.EndUpdate();
+            labels._chart.ResumeUpdate(true);
             return newlbl;
         }
     }

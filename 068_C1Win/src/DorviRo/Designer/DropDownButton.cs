@@ -18,9 +18,17 @@ namespace C1.Win.DorviRo.Designer
 		// set by a button while the dialog it opens is shown
 		protected bool _isDialog = false;
 
-		public bool IsOpen
+		public bool IsOpen()
 		{
-			get { return isOpen; }
+			return isOpen;
+		}
+
+		/// <summary>
+		/// Gets whether the dialog this button opens is shown.
+		/// </summary>
+		public bool IsDialog
+		{
+			get { return _isDialog; }
 		}
 
 		public DropDownButton()

@@ -80,9 +80,9 @@ namespace C1.Win.DorviRo.Designer
 		/// Determines whether modal window is to autoclose.
 		/// </summary>
 		/// <returns><c>true</c>, if modal window is to auto close; otherwise, <c>false</c>.</returns>
-		protected virtual bool CanClose()
+		protected virtual bool CanClose
 		{
-			return true;
+			get { return true; }
 		}
 
 		/// <summary>
@@ -108,7 +108,7 @@ namespace C1.Win.DorviRo.Designer
 			{
 				// Derived forms can override CanClose to keep the window open on Escape or when it
 				// loses focus.
-				if (CanClose())
+				if (CanClose)
 					this.Close();
 			}
 			
@@ -121,7 +121,7 @@ namespace C1.Win.DorviRo.Designer
 		protected override void OnDeactivate(EventArgs e)
 		{
 			base.OnDeactivate(e);
-			if (CanClose())
+			if (CanClose)
 				this.Close();
 		}
 		#endregion

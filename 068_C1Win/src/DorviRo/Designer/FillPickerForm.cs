@@ -124,7 +124,7 @@ namespace C1.Win.DorviRo.Designer
 
 					    // The cast converts between the two GradientStyleEnum types by underlying
 					    // value.
-					    Brush brush = ChartPainter.GetGradientBrush(Color1, Color2, rect, (C1.Util.Styles.GradientStyleEnum)style);
+					    Brush brush = C1.Win.DorviRoBase.ChartDrawing.CreateBrush(Color1, Color2, rect, (C1.Util.Styles.GradientStyleEnum)style);
 					    Graphics gr = Graphics.FromImage(bitmap);
 					    gr.FillRectangle(brush, rect);
 					    gr.Dispose();
@@ -199,14 +199,14 @@ namespace C1.Win.DorviRo.Designer
             // Adjust the selection form position & find the target 
             if (target != null)
             {
-                ChartPainter.SetLocationInsideSmallestScreenArea(target, this);
+                ChartDesignerUtilities.PositionFormBelowControl(target, this);
                 _target = target;
             }
 
-            InitializeDropDown();
+            ApplyCaptionLayout();
             
             // Localize! 
-            Localizer.Localize(this, components);
+            C1.Util.Localization.LocalizationManager.ApplyLocalization(this, components);
         }
 
         /// <summary>

@@ -27,8 +27,8 @@ namespace C1.Win.DorviRo.Designer
 			Size = new Size(Size.Width, Size.Height-FontHeight);
 			if(c!=null)
 				ChartDesignerUtilities.PositionFormBelowControl(c,this);
-			DockSuspendable();
-			C1.Util.Localization.LocalizationManager.GetString(this, this.components);
+			ApplyCaptionLayout();
+			C1.Util.Localization.LocalizationManager.ApplyLocalization(this, this.components);
 		}
 
 		protected override void Dispose( bool disposing )

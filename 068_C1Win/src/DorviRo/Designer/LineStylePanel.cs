@@ -114,7 +114,7 @@ namespace C1.Win.DorviRo.Designer
             Controls.Add(expandButton);
             // The ImageList size is taken from the first image, so all images are drawn at that
             // size.
-            Image[] ics = ChartImageResources.ToolbarButtonImages();
+            Image[] ics = ChartImageResources.ToolbarButtonImages;
             if (ics != null)
             {
                 ImageList il = new ImageList();

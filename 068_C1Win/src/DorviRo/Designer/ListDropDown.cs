@@ -153,7 +153,7 @@ namespace C1.Win.DorviRo.Designer
 
 			if (CallingControl != null)
 			{
-				C1.Win.DorviRoBase.ChartPainter.SetOwner(CallingControl, this.dropDownForm);
+				C1.Win.DorviRoBase.baseChartUtils.PlaceForm(CallingControl, this.dropDownForm);
 			}
 
 			// Show is non-modal, so the loop below pumps messages until one of the hide handlers

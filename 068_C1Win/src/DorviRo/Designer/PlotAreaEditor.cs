@@ -53,21 +53,21 @@ namespace C1.Win.DorviRo.Designer
 			int panel1x = this.ClientRectangle.Right - 36;
 			int midY = this.ClientRectangle.Y + this.ClientRectangle.Height / 2;
 
-			C1.Win.DorviRoBase.SymbolRenderer symbol;
+			global::SymbolRenderer symbol;
 			if(this.shape!=SymbolShapeEnum.None)
 			{
-				symbol = new C1.Win.DorviRoBase.SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)this.shape,this.color,this.size);
+				symbol = new global::SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)this.shape,this.color,this.size);
 				// An empty outline colour draws the symbol without a border.
 				if(!(this.outlineColor.IsEmpty))
 				{
-					symbol.BorderColor = this.outlineColor;
-					symbol.BorderWidth = this.width;
+					symbol.BorderColor(this.outlineColor);
+					symbol.BorderWidth(this.width);
 				}
 				// Size is capped at 12 and border width at 2 for the button face only; the stored
 				// values are unchanged.
-				if(symbol.Size > 12) symbol.Size = 12;
-				if(symbol.BorderWidth > 2) symbol.BorderWidth = 2;
-				symbol.DrawAt(e.Graphics, new Point(panel1x, midY));
+				if(symbol.Size() > 12) symbol.Size(12);
+				if(symbol.BorderWidth() > 2) symbol.BorderWidth(2);
+				symbol.RenderAt(e.Graphics, new Point(panel1x, midY));
 				symbol.ReleaseResources();
 			}
 

@@ -34,8 +34,8 @@ namespace C1.Win.DorviRo.Designer
 			if(c!=null)
 				ChartDesignerUtilities.PositionFormBelowControl(c,this);
 
-			DockSuspendable();
-			C1.Util.Localization.LocalizationManager.GetString(this, this.components);
+			ApplyCaptionLayout();
+			C1.Util.Localization.LocalizationManager.ApplyLocalization(this, this.components);
 
 		}
 
@@ -269,21 +269,21 @@ namespace C1.Win.DorviRo.Designer
 			{
 				// Shapes are cast by numeric value between the two SymbolShapeEnum types, so their
 				// values must stay aligned.
-				C1.Win.DorviRoBase.SymbolRenderer symbol = new C1.Win.DorviRoBase.SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)Shape,Color,SymbolSize);
+				global::SymbolRenderer symbol = new global::SymbolRenderer((C1.Win.DorviRoBase.SymbolShapeEnum)Shape,Color,SymbolSize);
 				// An empty outline colour means the symbol is drawn without a border.
 				if(!OutlineColor.IsEmpty)
 				{
-					symbol.BorderColor = OutlineColor;
-					symbol.BorderWidth = OutlineWidth;
+					symbol.BorderColor(OutlineColor);
+					symbol.BorderWidth(OutlineWidth);
 				}
 
 				// These limits apply to the preview only; the form's own values are unchanged.
-				if(symbol.Size>30) symbol.Size = 30;
-				if(symbol.BorderWidth>5) symbol.BorderWidth = 5;
+				if(symbol.Size()>30) symbol.Size(30);
+				if(symbol.BorderWidth()>5) symbol.BorderWidth(5);
 
 				// The symbol is drawn at the centre of the sample, which is (48, 24) for a 96x48
 				// button. X uses integer division.
-				symbol.Draw(
+				symbol.Render(
 					e.Graphics, 
 					new PointF(btnSample.ClientRectangle.Location.X+btnSample.ClientRectangle.Width/2,
 					(float)btnSample.ClientRectangle.Location.Y+btnSample.ClientRectangle.Height/2)

@@ -16,6 +16,10 @@ namespace C1.Win.DorviRo
 		Groove = C1.Util.Styles.Borders.BorderStyleEnum.Groove,
 		Fillet = C1.Util.Styles.Borders.BorderStyleEnum.Fillet,
 		Double = C1.Util.Styles.Borders.BorderStyleEnum.Double,
-		Dashed = C1.Util.Styles.Borders.BorderStyleEnum.Dashed
+		Dashed = C1.Util.Styles.Borders.BorderStyleEnum.Dashed,
+		/// <summary>
+		/// A border of none of the styles above (the border picker's form leaves it out of its list).
+		/// </summary>
+		Custom
    }
 }

@@ -94,6 +94,10 @@ namespace C1.Win.DorviRo
 			set { m_BaseObject.Border.Thickness = value; }
 		}
 
+		// the largest thickness and corner rounding the border picker offers for this border; -1: its own limits
+		internal int _thicknessMax = -1;
+		internal int _roundingMax = -1;
+
 		/// <summary>
 		/// Gets the border rounding.
 		/// </summary>

@@ -45,6 +45,41 @@ namespace C1.Win.DorviRo
 			}
 		}
 
+		// The value in the data editor's column types; numbers beyond a type's range (the hole among them) saturate
+		// to its limits.
+		internal float FloatVal
+		{
+			get { return ToSingle(DoubleVal, true, false); }
+		}
+
+		internal int IntVal
+		{
+			get { return (int)Math.Max(int.MinValue, Math.Min(int.MaxValue, DoubleVal)); }
+		}
+
+		internal short Int16Val
+		{
+			get { return (short)Math.Max(short.MinValue, Math.Min(short.MaxValue, DoubleVal)); }
+		}
+
+		internal long Int64Val
+		{
+			get
+			{
+				double d = DoubleVal;
+				return d >= long.MaxValue ? long.MaxValue : d <= long.MinValue ? long.MinValue : (long)d;
+			}
+		}
+
+		internal decimal DecimalVal
+		{
+			get
+			{
+				double d = DoubleVal;
+				return d >= (double)decimal.MaxValue ? decimal.MaxValue : d <= (double)decimal.MinValue ? decimal.MinValue : (decimal)d;
+			}
+		}
+
 		internal DateTime DateVal
 		{
 			get
