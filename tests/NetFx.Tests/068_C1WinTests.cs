@@ -630,5 +630,36 @@ namespace NetFx.Tests
                 Assert.Equal(25f, data.SeriesList[0].Y[4]);
             }
         }
+
+        // the wizard's data page: the grid holds the series' values; edits go back to the series on commit, a cleared
+        // cell as the chart's hole, a cleared column as an empty array
+        [Fact]
+        public void WizardDataPageWritesTheGridBackWithClearedCellsAsHoles()
+        {
+            using (DorviRo chart = NewChart())
+            using (var page = new System.Windows.Forms.Form())
+            {
+                // the grid moves its current row on commit, which it does once it is shown with its table
+                var editor = new C1.Win.DorviRo.Designer.ChartDataEditor();
+                page.Controls.Add(editor);
+                page.Show();
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 10, 20, 30 }, Color.Red);
+                editor.Chart = chart;
+                System.Data.DataTable t = editor.DataTable;
+                Assert.Equal(3, t.Rows.Count);
+                Assert.Equal(20.0, Convert.ToDouble(t.Rows[1][1]));
+
+                t.Rows[1][1] = 25.0;
+                t.Rows[2][1] = DBNull.Value;
+                editor.CommitChanges();
+                double[] y = (double[])s.Y.CopyDataOut(typeof(double));
+                Assert.Equal(new[] { 10.0, 25.0, chart.ChartGroups[0].ChartData.Hole }, y);
+
+                foreach (System.Data.DataRow r in t.Rows)
+                    r[1] = DBNull.Value;
+                editor.CommitChanges();
+                Assert.Equal(0, s.Y.Length);
+            }
+        }
     }
 }

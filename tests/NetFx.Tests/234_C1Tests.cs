@@ -183,5 +183,30 @@ namespace NetFx.Tests
             timer.Dispose();
             return result;
         }
+
+        // the designer's fill swatch: it takes a style's fill and writes back what was changed on it; a fill turned off
+        // shows as "No fill"
+        [Fact]
+        public void FillSwatchTakesAStylesFillAndWritesItBack()
+        {
+            Type swatchType = typeof(VeldeRix).Assembly.GetType("C1.Win.VeldeRix.Designer.FillSwatch");
+            using (VeldeRix chart = NewChart())
+            using (var swatch = (Control)Activator.CreateInstance(swatchType, true))
+            {
+                Style style = chart.Style;
+                style.BackColor = Color.Navy;
+                style.Opaque = true;
+                swatchType.GetMethod("LoadFromStyle").Invoke(swatch, new object[] { style });
+                Assert.Equal(Color.Navy, (Color)swatchType.GetProperty("Color1").GetValue(swatch));
+                Assert.Equal("Fill", swatch.Text);
+
+                swatchType.GetProperty("Color1").SetValue(swatch, Color.Orange);
+                swatchType.GetProperty("Opaque").SetValue(swatch, false);
+                Assert.Equal("No fill", swatch.Text);
+                swatchType.GetMethod("SaveToStyle").Invoke(swatch, new object[] { style });
+                Assert.Equal(Color.Orange, style.BackColor);
+                Assert.False(style.Opaque);
+            }
+        }
     }
 }
