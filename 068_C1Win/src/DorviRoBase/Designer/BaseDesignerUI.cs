@@ -128,7 +128,7 @@ namespace C1.Win.DorviRoBase.Designer
 		}
 
 		/// <summary>
-		/// Repaints the chart while asm is true so the invalidation is not treated as a user
+		/// Repaints the chart while notifying is true so the invalidation is not treated as a user
 		/// change; the flag is cleared right after Invalidate, which only queues the paint.
 		/// </summary>
 		protected virtual void InvalidateNotFireChanged()
@@ -136,9 +136,9 @@ namespace C1.Win.DorviRoBase.Designer
 			baseChart chart = BaseChart;
 			if(chart != null)
 			{
-				chart.asm = true;
+				chart.notifying = true;
 				chart.Invalidate();
-				chart.asm = false;	
+				chart.notifying = false;	
 			}
 		}
 
@@ -167,8 +167,8 @@ namespace C1.Win.DorviRoBase.Designer
 		{
 			// Starts at 1, so the first item of the primary toolbar is never hidden or shown here
 			// and stays as it was.
-			for (int i = 1; i < PrimaryToolbar.GetItems().Count; i++)
-				PrimaryToolbar.GetItems().GetItem(i).SetVisible(show);
+			for (int i = 1; i < PrimaryToolbar.Items.Count; i++)
+				PrimaryToolbar.Items[i].Visible = show;
 		
 			InvalidateNotFireChanged();
 		}
@@ -198,7 +198,7 @@ namespace C1.Win.DorviRoBase.Designer
 				Rectangle rcText = new Rectangle(2, GetSize().Height - (int)sz.Height - 3, (int)sz.Width, (int)sz.Height);
 				// Alpha 192 of 255 lets the chart show faintly through the caption box.
 				SolidBrush br = new SolidBrush(Color.FromArgb(192, SystemColors.Window));
-				ChartPainter.DrawButton(g, br, SystemPens.Highlight, rcText, 2);
+				ChartDrawing.C1DrawRoundedRect(g, br, SystemPens.Highlight, rcText, 2);
 				br.Dispose();
 
 				g.DrawString(m_statusText, f, SystemBrushes.ControlText, rcText, format);
@@ -215,7 +215,7 @@ namespace C1.Win.DorviRoBase.Designer
 			string tip  = "";
 			if (PrimaryToolbar != null)
 			{
-                if (PrimaryToolbar.GetBounds().Contains(x, y))
+                if (PrimaryToolbar.Bounds.Contains(x, y))
 				{
 					tip = PrimaryToolbar.GetToolTipAt(x, y);
 					return tip;
@@ -223,7 +223,7 @@ namespace C1.Win.DorviRoBase.Designer
 			}
             if (SecondaryToolbar != null)
             {
-                if (SecondaryToolbar.GetBounds().Contains(x, y))
+                if (SecondaryToolbar.Bounds.Contains(x, y))
                 {
                     tip = SecondaryToolbar.GetToolTipAt(x, y);
                 }
@@ -257,7 +257,7 @@ namespace C1.Win.DorviRoBase.Designer
 				frm.Location = pt;
 
 				// Pulls the form back inside the screen when the chart edge pushes it off.
-				ChartPainter.ClipFormToScreen(BaseChart, frm);
+				C1.Win.DorviRo.Designer.ChartDesignerUtilities.KeepFormInWorkingArea(BaseChart, frm);
 			}
 		}
 		#endregion
@@ -368,7 +368,7 @@ namespace C1.Win.DorviRoBase.Designer
                                 rect.Offset(bounds.Width - rect.Right, 0);
                         }
 
-                        ChartPainter.DrawButton(g, SystemBrushes.Info, SystemPens.InfoText, rect, 3);
+                        ChartDrawing.C1DrawRoundedRect(g, SystemBrushes.Info, SystemPens.InfoText, Rectangle.Round(rect), 3);
                         StringFormat format = new StringFormat();
                         format.Alignment = StringAlignment.Center;
                         format.LineAlignment = StringAlignment.Center;
