@@ -1,6 +1,7 @@
 // Stand-in for C1.Util.DX.DirectWrite, the suite's interop with Windows' DirectWrite text engine, which no part holds
 // and which runs on Windows alone: the members the document's measuring text layout (C1DXMeasurementTextLayout) and
-// text interfaces call. Factory.Create throws PlatformNotSupportedException: text is measured only on Windows.
+// text interfaces call, and the font loaders' registration (FontLoading.cs). Factory.Create throws
+// PlatformNotSupportedException: text is measured only on Windows.
 using System;
 
 namespace C1.Util.DX.DirectWrite
@@ -38,6 +39,14 @@ namespace C1.Util.DX.DirectWrite
         {
             throw new PlatformNotSupportedException("DirectWrite is a part of Windows.");
         }
+
+        /// <summary>The COM object's pointer (none here).</summary>
+        public IntPtr NativePointer => IntPtr.Zero;
+
+        public void RegisterFontFileLoader(FontFileLoader fontFileLoader) { }
+        public void UnregisterFontFileLoader(FontFileLoader fontFileLoader) { }
+        public void RegisterFontCollectionLoader(FontCollectionLoader fontCollectionLoader) { }
+        public void UnregisterFontCollectionLoader(FontCollectionLoader fontCollectionLoader) { }
 
         public void Dispose() { }
     }

@@ -1603,3 +1603,34 @@ public class BitmapTests
         Assert.Equal(new uint[] { 50, 70 }, new[] { 3, 4 }.Select(x => cubic.GetColor(x, 0) & 0xFF));
     }
 }
+
+// The drawing layer's font cache hands DirectWrite each font from memory: its loader keeps the font's bytes in a
+// file stream whose index is the collection key, and DirectWrite reads the file back by that key, in fragments.
+public class FontLoaderTests
+{
+    [Fact]
+    public void ServesALoadedFontsBytesByItsKey()
+    {
+        var data = System.IO.File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf");
+        var loader = new GrapeCity.Documents.Imaging.Windows.FontLoader(new C1.Util.DX.DirectWrite.Factory());
+        // the stream is kept before DirectWrite is asked for the collection, which only Windows makes
+        Assert.Throws<PlatformNotSupportedException>(() => loader.LoadFontFace(data));
+
+        var key = System.Runtime.InteropServices.Marshal.AllocHGlobal(4);
+        try
+        {
+            System.Runtime.InteropServices.Marshal.WriteInt32(key, 0);
+            var file = ((C1.Util.DX.DirectWrite.FontFileLoader)loader).CreateStreamFromKey(new C1.Util.DX.DataPointer(key, 4));
+            Assert.Equal(data.Length, file.GetFileSize());
+            file.ReadFileFragment(out IntPtr start, 12, 4, out _);
+            var fragment = new byte[4];
+            System.Runtime.InteropServices.Marshal.Copy(start, fragment, 0, 4);
+            Assert.Equal(data.Skip(12).Take(4), fragment);
+        }
+        finally
+        {
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(key);
+            loader.Dispose();
+        }
+    }
+}

@@ -102,14 +102,14 @@ namespace GrapeCity.Documents.Imaging.Windows
             base.Dispose(disposing);
         }
 
-        FontFileEnumerator FontCollectionLoader.CreateEnumeratorFromKey(Factory factory, DataPointer collectionKey)
+        C1.Util.DX.DirectWrite.FontFileEnumerator FontCollectionLoader.CreateEnumeratorFromKey(Factory factory, DataPointer collectionKey)
         {
             FontFileEnumerator fontFileEnumerator = new FontFileEnumerator(factory, this, collectionKey);
             _enumerators.Add(fontFileEnumerator);
             return fontFileEnumerator;
         }
 
-        FontFileStream FontFileLoader.CreateStreamFromKey(DataPointer fontFileReferenceKey)
+        C1.Util.DX.DirectWrite.FontFileStream FontFileLoader.CreateStreamFromKey(DataPointer fontFileReferenceKey)
         {
             // Reads the int index written into the key in LoadFontFace.
             return _fontStreams[DXUtil.Read<int>(fontFileReferenceKey.Pointer)];

@@ -110,6 +110,14 @@ namespace GrapeCity.Documents.Text
 
         public string FontPath { get; }
 
+        static int _idCounter;
+        readonly int _innerID = System.Threading.Interlocked.Increment(ref _idCounter);
+
+        /// <summary>
+        /// A number that no other font of this process has (the drawing layer's font cache keys its faces by it).
+        /// </summary>
+        public int InnerID => _innerID;
+
         public bool HasCFF { get; }
 
         public string FontFamilyName { get; private set; } = string.Empty;
