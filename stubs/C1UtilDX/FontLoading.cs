@@ -1,7 +1,7 @@
 // Stand-in for the parts of C1.Util.DX that hand in-memory fonts to DirectWrite (which no part holds, and which runs
 // on Windows alone): the callback base, the unmanaged data stream and pointer, and DirectWrite's custom font loader
 // interfaces with the font collection, family, font and file they create. Only the members that the document
-// library's font cache and loader (572's Imaging/Windows) call. The data stream and pointer hold real unmanaged
+// library's font cache and loader (572's Imaging/Windows) and its memory block (Util/MemBlock.cs) call. The data stream and pointer hold real unmanaged
 // memory; what DirectWrite itself creates (collections, files, faces) throws PlatformNotSupportedException.
 using System;
 using System.IO;
@@ -139,6 +139,14 @@ namespace C1.Util.DX
 
         /// <summary>Reads a value from unmanaged memory.</summary>
         public static T Read<T>(IntPtr source) where T : struct => Marshal.PtrToStructure<T>(source);
+
+        /// <summary>Reads count values from unmanaged memory into an array, from its index offset on.</summary>
+        public static void Read<T>(IntPtr source, T[] data, int offset, int count) where T : struct
+        {
+            int size = Marshal.SizeOf<T>();
+            for (int i = 0; i < count; i++)
+                data[offset + i] = Marshal.PtrToStructure<T>(source + i * size);
+        }
     }
 }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
-using C1.FenleVel;
 using C1.Util.DX;
 using Windows.Foundation;
 
