@@ -542,7 +542,9 @@ namespace C1.Win.BrateTra
 				return null;
 			}
 			var res = new List<CellUiaElement>();
-			var selections = flex.GetSelectionsNormalized();
+			var selection = flex.Selection;	// this version has one selection range
+			selection.Normalize();
+			var selections = new[] { selection };
 			foreach (var sel in selections)
 			{
 				if (!sel.IsValid)

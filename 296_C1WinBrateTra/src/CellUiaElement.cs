@@ -352,7 +352,7 @@ namespace C1.Win.BrateTra
                 case AccessibleRole.Cell:
                     BrateTraBase grid = Grid;
                     if (grid == null) return;
-                    if (grid.CanStartEdit(_rowIndex, _columnIndex))
+                    if (grid.CanEditCell2(_rowIndex, _columnIndex))
                         grid.StartEditing(_rowIndex, _columnIndex);
                     break;
                 case AccessibleRole.ColumnHeader:
@@ -369,7 +369,7 @@ namespace C1.Win.BrateTra
                     // to allow it.
                     if (grid.AllowSorting != AllowSortingEnum.None && column.AllowSorting)
                     {
-                        grid.MouseSort(_columnIndex);
+                        grid.GetScrollPosition(_columnIndex); // the mouse sort (its name in this version)
                         break;
                     }
 
@@ -416,7 +416,7 @@ namespace C1.Win.BrateTra
                 if (grid == null) return true;
 
                 // Read-only is the inverse of the edit check used by Invoke.
-                return !grid.CanStartEdit(_rowIndex, _columnIndex);
+                return !grid.CanEditCell2(_rowIndex, _columnIndex);
             }
         }
 

@@ -114,17 +114,11 @@ namespace C1.Win.BrateTra
         {
             if (Grid == null || !this.IsSelected) return;
 
-            // For a cell at (5, 3) this sets RowSel 4 and ColSel 2; otherwise the selection is
-            // reset to the current range alone.
-            if (Grid.SelectionMode != SelectionModeEnum.MultiRange ||
-                Grid.Selection.Contains(this.Row, this.Column))
+            // For a cell at (5, 3) this sets RowSel 4 and ColSel 2 (this version has one selection range, no
+            // multi-range mode).
             {
                 Grid.RowSel = this.Row - 1;
                 Grid.ColSel = this.Column - 1;
-            }
-            else
-            {
-                Grid.Select(new System.Collections.Generic.List<CellRange>() { Grid.Selection });
             }
         }
 
@@ -133,7 +127,7 @@ namespace C1.Win.BrateTra
             get
             {
                 var grid = this.Grid;
-                if (grid == null) return CellRange.Empty;
+                if (grid == null) return CellRange.Invalid;
     
                 // Only BrateTra resolves merges, so merged cells report the whole block; other
                 // grids use the single-cell range, and a detached cell gives Empty.

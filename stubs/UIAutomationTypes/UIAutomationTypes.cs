@@ -5,6 +5,12 @@ using System.Collections.Generic;
 
 namespace System.Windows.Automation
 {
+    // thrown by a provider asked to act on an element that is not enabled (the grid's focused cell)
+    public class ElementNotEnabledException : InvalidOperationException
+    {
+        public ElementNotEnabledException() : base("The element is not enabled.") { }
+    }
+
     public class AutomationIdentifier : IComparable
     {
         internal AutomationIdentifier(int id, string programmaticName)

@@ -872,6 +872,79 @@ namespace NetFx.Tests.Grid
         }
     }
 
+    // the grid as UI Automation sees it (296's providers, built in 086): a table of rows and cells whose values read
+    // and write the grid's data, whose column headers sort and whose selection is the grid's
+    public class BrateTraAutomationTests
+    {
+        // calls a member of an interface that an automation element implements explicitly
+        static object Call(object element, string iface, string member, params object[] args)
+        {
+            var t = element.GetType().GetInterfaces().Single(i => i.Name == iface);
+            var p = t.GetProperty(member);
+            return p != null ? p.GetValue(element) : t.GetMethod(member).Invoke(element, args);
+        }
+
+        static object Root(BrateTra grid) =>
+            typeof(BrateTraBase).GetProperty("GridUiaElement", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid);
+
+        static void Fill(BrateTra grid)
+        {
+            grid.Rows.Count = 4;
+            grid.Cols.Count = 3;
+            grid[0, 1] = "Product";
+            grid[0, 2] = "Qty";
+            string[] names = { "Tea", "Coffee", "Cocoa" };
+            for (int i = 0; i < 3; i++) { grid[i + 1, 1] = names[i]; grid[i + 1, 2] = 10 - i; }
+        }
+
+        [Fact]
+        public void CellsReadWriteAndSortThroughAutomation()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                Fill(grid);
+                var root = Root(grid);
+                Assert.Equal(4, Call(root, "IGridProvider", "RowCount"));
+                Assert.Equal(3, Call(root, "IGridProvider", "ColumnCount"));
+                Assert.Null(Call(root, "IGridProvider", "GetItem", 4, 1));
+
+                var tea = Call(root, "IGridProvider", "GetItem", 1, 1);
+                Assert.Equal("Tea", Call(tea, "IValueProvider", "Value"));
+                Call(tea, "IValueProvider", "SetValue", "Chai");
+                Assert.Equal("Chai", grid[1, 1]);
+
+                // invoking the column header sorts by it, the second time the other way
+                var header = Call(root, "IGridProvider", "GetItem", 0, 1);
+                Call(header, "IInvokeProvider", "Invoke");
+                Assert.Equal(new object[] { "Chai", "Cocoa", "Coffee" }, new[] { grid[1, 1], grid[2, 1], grid[3, 1] });
+                Call(header, "IInvokeProvider", "Invoke");
+                Assert.Equal(new object[] { "Coffee", "Cocoa", "Chai" }, new[] { grid[1, 1], grid[2, 1], grid[3, 1] });
+
+                Assert.False((bool)Call(tea, "IValueProvider", "IsReadOnly"));
+                grid.AllowEditing = false;
+                Assert.True((bool)Call(tea, "IValueProvider", "IsReadOnly"));
+            }
+        }
+
+        [Fact]
+        public void SelectionIsTheGridsRangeNormalized()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                Fill(grid);
+                grid.Select(3, 2, 2, 1);    // drawn from the bottom right
+                var cells = (Array)Call(Root(grid), "ISelectionProvider", "GetSelection");
+                Assert.Equal(4, cells.Length);
+                var first = cells.GetValue(0);
+                Assert.Equal(2, Call(first, "IGridItemProvider", "Row"));
+                Assert.Equal(1, Call(first, "IGridItemProvider", "Column"));
+                Assert.True((bool)Call(first, "ISelectionItemProvider", "IsSelected"));
+            }
+        }
+    }
+
     namespace DataAnnotations
     {
         [AttributeUsage(AttributeTargets.Property)]

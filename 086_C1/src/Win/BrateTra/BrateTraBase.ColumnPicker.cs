@@ -56,11 +56,11 @@ namespace C1.Win.BrateTra
         }
 
         /// <summary>
-        /// The grid's UI Automation element, the parent of the column picker's provider. The newer version's
-        /// GridUiaElement (296 AutomationGridInterfaces.cs, with the cell elements) is not built here: it needs that
-        /// version's multi-range selection. The picker's provider takes a null parent (an empty bounding rectangle).
+        /// The grid's UI Automation element (296 AutomationGridInterfaces.cs: the grid as a table of row and cell
+        /// elements), made on first use; the parent of the column picker's provider.
         /// </summary>
-        internal System.Windows.Automation.Provider.IRawElementProviderFragment GridUiaElement => null;
+        internal GridUiaElement GridUiaElement => _gridUiaElement ?? (_gridUiaElement = new GridUiaElement(this));
+        GridUiaElement _gridUiaElement;
 
         internal void CreateColumnPickerListView()
         {
