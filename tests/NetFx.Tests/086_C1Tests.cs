@@ -218,11 +218,11 @@ namespace NetFx.Tests.Grid
                 string definition = grid.FilterDefinition;
                 Assert.Contains("<AtLeastFilter TypeNamespace=\"NetFx.Tests.Grid\" ColumnIndex=\"1\"", definition);
                 grid.FilterDefinition = null;
-                Assert.True(grid.Rows[2].Visible);
+                Assert.True(grid.Rows[1].Node.Expanded);
                 grid.FilterDefinition = definition;
                 Assert.Equal(7, Assert.IsType<AtLeastFilter>(grid.Cols[2].Filter).Minimum);
                 grid.ApplyFilters();
-                Assert.False(grid.Rows[2].Visible);
+                Assert.True(grid.Rows[1].Node.Collapsed);
                 using (var form2 = new Form())
                 using (var grid2 = NewGrid(form2))
                 {
@@ -544,7 +544,7 @@ namespace NetFx.Tests.Grid
                 // unchecking a value and applying hides its row
                 list.SetItemChecked(1, false);
                 FindAll<ToolStrip>(editor).SelectMany(t => t.Items.OfType<ToolStripItem>()).First(i => i.Name == "_btnApplyFilter").PerformClick();
-                Assert.False(grid.Rows[2].Visible);
+                Assert.True(grid.Rows[1].Node.Collapsed);
                 Assert.True(grid.Rows[1].Visible && grid.Rows[3].Visible);
             }
         }
@@ -941,6 +941,102 @@ namespace NetFx.Tests.Grid
                 Assert.Equal(2, Call(first, "IGridItemProvider", "Row"));
                 Assert.Equal(1, Call(first, "IGridItemProvider", "Column"));
                 Assert.True((bool)Call(first, "ISelectionItemProvider", "IsSelected"));
+            }
+        }
+    }
+
+    // the group panel's model (written from the panel's calls) groups the grid through its outline
+    public class GroupPanelTests
+    {
+        static DataTable Sales()
+        {
+            var t = new DataTable("Sales");
+            t.Columns.Add("Region", typeof(string));
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Qty", typeof(int));
+            t.Rows.Add("West", "Tea", 1);
+            t.Rows.Add("East", "Tea", 2);
+            t.Rows.Add("East", "Coffee", 3);
+            t.Rows.Add("West", "Coffee", 4);
+            t.Rows.Add("East", "Tea", 5);
+            return t;
+        }
+
+        // each row as the text of its node or as "Region/Product/Qty"
+        static string[] Lines(BrateTra grid)
+        {
+            var lines = new System.Collections.Generic.List<string>();
+            for (int r = grid.Rows.Fixed; r < grid.Rows.Count; r++)
+            {
+                var row = grid.Rows[r];
+                if (row.IsNode)
+                {
+                    int c = 1;
+                    while (c < grid.Cols.Count && row[c] == null) c++;
+                    lines.Add(row.Node.Level + " " + row[c]);
+                }
+                else
+                    lines.Add(row["Region"] + "/" + row["Product"] + "/" + row["Qty"]);
+            }
+            return lines.ToArray();
+        }
+
+        [Fact]
+        public void GroupsTheGridByItsGroupDescriptions()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                grid.DataSource = Sales();
+                var model = new GroupPanelModel { FlexGrid = grid };
+                C1.Win.BrateTra.GroupDescription[] updated = null;
+                model.GroupUpdated += (s, e) => updated = e.GroupDescriptions;
+
+                model.AddGroup("Region", 0, model.GetFlexGridGroupDescriptionsList());
+                Assert.Equal(new[] { "0 Region: East", "East/Tea/2", "East/Coffee/3", "East/Tea/5",
+                                     "0 Region: West", "West/Tea/1", "West/Coffee/4" }, Lines(grid));
+                Assert.Equal(new[] { "Region" }, updated.Select(g => g.PropertyName));
+
+                // a second level, then the outer group goes and the inner one stays
+                model.AddGroup("Product", 1, model.GetFlexGridGroupDescriptionsList());
+                Assert.Equal(new[] { "0 Region: East", "1 Product: Coffee", "East/Coffee/3", "1 Product: Tea", "East/Tea/2", "East/Tea/5",
+                                     "0 Region: West", "1 Product: Coffee", "West/Coffee/4", "1 Product: Tea", "West/Tea/1" }, Lines(grid));
+                model.MoveGroupToNewPosition("Product", 0);
+                Assert.Equal(new[] { "Product", "Region" }, model.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
+                model.RemoveGroup("Region");
+                model.ToggleSortDirection(0);
+                Assert.Equal(new[] { "0 Product: Tea", "West/Tea/1", "East/Tea/2", "East/Tea/5",
+                                     "0 Product: Coffee", "East/Coffee/3", "West/Coffee/4" }, Lines(grid));
+
+                // a level collapses and expands; hiding grouped columns hides the grouped column
+                model.CollapseLevel(0);
+                Assert.True(grid.Rows[1].Node.Collapsed);
+                model.FullExpand();
+                Assert.True(grid.Rows[1].Node.Expanded);
+                model.HideGroupedColumns = true;
+                Assert.False(grid.Cols["Product"].Visible);
+                model.RemoveGroupAt(0);
+                Assert.True(grid.Cols["Product"].Visible);
+                Assert.Equal(5, grid.Rows.Count - grid.Rows.Fixed);
+                Assert.Empty(updated);
+            }
+        }
+
+        [Fact]
+        public void TakesNoMoreGroupsThanItsMaximumNorUnknownColumns()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                grid.DataSource = Sales();
+                var model = new GroupPanelModel { FlexGrid = grid, MaxGroups = 1 };
+                model.AddGroup("Nothing", 0, model.GetFlexGridGroupDescriptionsList());
+                Assert.Empty(model.GetFlexGridGroupDescriptionsList());
+                model.AddGroup("Region", 0, model.GetFlexGridGroupDescriptionsList());
+                Assert.False(model.CanAddNewGroup(model.GetFlexGridGroupDescriptionsList()));
+                model.AddGroup("Product", 0, model.GetFlexGridGroupDescriptionsList());
+                Assert.Equal(new[] { "Region" }, model.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
+                Assert.Equal(7, grid.Rows.Count - grid.Rows.Fixed);
             }
         }
     }
