@@ -218,11 +218,11 @@ namespace NetFx.Tests.Grid
                 string definition = grid.FilterDefinition;
                 Assert.Contains("<AtLeastFilter TypeNamespace=\"NetFx.Tests.Grid\" ColumnIndex=\"1\"", definition);
                 grid.FilterDefinition = null;
-                Assert.True(grid.Rows[1].Node.Expanded);
+                Assert.True(grid.Rows[2].Visible);
                 grid.FilterDefinition = definition;
                 Assert.Equal(7, Assert.IsType<AtLeastFilter>(grid.Cols[2].Filter).Minimum);
                 grid.ApplyFilters();
-                Assert.True(grid.Rows[1].Node.Collapsed);
+                Assert.False(grid.Rows[2].Visible);
                 using (var form2 = new Form())
                 using (var grid2 = NewGrid(form2))
                 {
@@ -544,7 +544,7 @@ namespace NetFx.Tests.Grid
                 // unchecking a value and applying hides its row
                 list.SetItemChecked(1, false);
                 FindAll<ToolStrip>(editor).SelectMany(t => t.Items.OfType<ToolStripItem>()).First(i => i.Name == "_btnApplyFilter").PerformClick();
-                Assert.True(grid.Rows[1].Node.Collapsed);
+                Assert.False(grid.Rows[2].Visible);
                 Assert.True(grid.Rows[1].Visible && grid.Rows[3].Visible);
             }
         }
