@@ -14,6 +14,7 @@ namespace C1.Win.BrateTra
     using C1.Util.Licensing;
     using System.Reflection;
     using ScrollableControl = C1.Framework.ScrollableControl;
+    using C1ThemeProxy = C1.Win.BrateTra.Theming.C1ThemeProxy;  // the theme reader (written in 086)
 
     #region BrateTraGroupPanel
     /// <summary>
@@ -560,33 +561,33 @@ namespace C1.Win.BrateTra
         protected override void OnBackgroundImageLayoutChanged(EventArgs e)
         {
             // Maps the WinForms image layout onto the style's scaling and alignment pair. For
-            // example, Zoom becomes Zoom scaling with Center alignment. Any unknown layout falls
+            // example, Zoom becomes Scale scaling with CenterCenter alignment (this framework's names). Any unknown layout falls
             // back to Tile at TopLeft.
             switch (this.BackgroundImageLayout)
             {
                 case ImageLayout.None:
-                    this.Styles.Common.BackImageScaling = ImageScaling.None;
-                    this.Styles.Common.BackImageAlignment = ImageAlignment.TopLeft;
+                    this.Styles.Common.BackImageScaling = ImageScaling.Clip;
+                    this.Styles.Common.BackImageAlignment = ImageAlignment.LeftTop;
                     break;
                 case ImageLayout.Tile:
                     this.Styles.Common.BackImageScaling = ImageScaling.Tile;
-                    this.Styles.Common.BackImageAlignment = ImageAlignment.TopLeft;
+                    this.Styles.Common.BackImageAlignment = ImageAlignment.LeftTop;
                     break;
                 case ImageLayout.Center:
-                    this.Styles.Common.BackImageScaling = ImageScaling.None;
-                    this.Styles.Common.BackImageAlignment = ImageAlignment.Center;
+                    this.Styles.Common.BackImageScaling = ImageScaling.Clip;
+                    this.Styles.Common.BackImageAlignment = ImageAlignment.CenterCenter;
                     break;
                 case ImageLayout.Stretch:
                     this.Styles.Common.BackImageScaling = ImageScaling.Stretch;
-                    this.Styles.Common.BackImageAlignment = ImageAlignment.Center;
+                    this.Styles.Common.BackImageAlignment = ImageAlignment.CenterCenter;
                     break;
                 case ImageLayout.Zoom:
-                    this.Styles.Common.BackImageScaling = ImageScaling.Zoom;
-                    this.Styles.Common.BackImageAlignment = ImageAlignment.Center;
+                    this.Styles.Common.BackImageScaling = ImageScaling.Scale;
+                    this.Styles.Common.BackImageAlignment = ImageAlignment.CenterCenter;
                     break;
                 default:
                     this.Styles.Common.BackImageScaling = ImageScaling.Tile;
-                    this.Styles.Common.BackImageAlignment = ImageAlignment.TopLeft;
+                    this.Styles.Common.BackImageAlignment = ImageAlignment.LeftTop;
                     break;
             }
             base.OnBackgroundImageLayoutChanged(e);

@@ -44,5 +44,33 @@ namespace C1.Win.BrateTra
             }
         }
         #endregion
+
+        #region Members the panel calls (written from BrateTraGroupPanel's calls)
+        private Color _defaultBackColor, _defaultForeColor, _defaultBorderColor;
+
+        /// <summary>The panel's background image (the style's back image).</summary>
+        public Image BackgroundImage
+        {
+            get { return this.BackImage; }
+            set { this.BackImage = value; }
+        }
+
+        /// <summary>Sets the colors this style takes back on a reset, and takes them.</summary>
+        internal void SetDefaultColors(Color backColor, Color foreColor, Color borderColor)
+        {
+            _defaultBackColor = backColor;
+            _defaultForeColor = foreColor;
+            _defaultBorderColor = borderColor;
+            this.BackColor = backColor;
+            this.ForeColor = foreColor;
+            this.BorderColor = borderColor;
+        }
+
+        public void ResetBackColor() { this.BackColor = _defaultBackColor; }
+
+        public void ResetForeColor() { this.ForeColor = _defaultForeColor; }
+
+        public void ResetBorderColor() { this.BorderColor = _defaultBorderColor; }
+        #endregion
     }
 }

@@ -186,22 +186,6 @@ namespace C1.Win.BrateTra
             SetGroups(groups);
         }
 
-        public void ClearGroups()
-        {
-            SetGroups(new List<GroupDescription>());
-        }
-
-        /// <summary>Reverses the order of the group at <paramref name="index"/> and groups again.</summary>
-        public void ToggleSortDirection(int index)
-        {
-            if (index < 0 || index >= _groups.Count)
-                return;
-            var group = _groups[index];
-            group.SortDirection = group.SortDirection == ListSortDirection.Ascending
-                ? ListSortDirection.Descending : ListSortDirection.Ascending;
-            SetGroups(_groups.ToList());
-        }
-
         public void ExpandLevel(int level)
         {
             SetCollapsed(level, false);

@@ -1004,9 +1004,8 @@ namespace NetFx.Tests.Grid
                 model.MoveGroupToNewPosition("Product", 0);
                 Assert.Equal(new[] { "Product", "Region" }, model.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
                 model.RemoveGroup("Region");
-                model.ToggleSortDirection(0);
-                Assert.Equal(new[] { "0 Product: Tea", "West/Tea/1", "East/Tea/2", "East/Tea/5",
-                                     "0 Product: Coffee", "East/Coffee/3", "West/Coffee/4" }, Lines(grid));
+                Assert.Equal(new[] { "0 Product: Coffee", "East/Coffee/3", "West/Coffee/4",
+                                     "0 Product: Tea", "West/Tea/1", "East/Tea/2", "East/Tea/5" }, Lines(grid));
 
                 // a level collapses and expands; hiding grouped columns hides the grouped column
                 model.CollapseLevel(0);
@@ -1020,6 +1019,116 @@ namespace NetFx.Tests.Grid
                 Assert.Equal(5, grid.Rows.Count - grid.Rows.Fixed);
                 Assert.Empty(updated);
             }
+        }
+
+        // The panel behind its licence check, with the model, theme provider and element its InitializeComponent makes;
+        // its view (266's XView) is not laid out: it sets its scroll bars through user32's SetScrollInfo, which Mono lacks.
+        static BrateTraGroupPanel NewPanel(Form form, out GroupPanelElement element)
+        {
+            var o = (BrateTraGroupPanel)FormatterServices.GetUninitializedObject(typeof(BrateTraGroupPanel));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(BrateTraGroupPanel).GetConstructor(Type.EmptyTypes).Invoke(o, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            var model = new GroupPanelModel();
+            var theme = new GroupPanelThemeProvider();
+            element = new GroupPanelElement(model, theme);
+            void Set(string field, object value) => typeof(BrateTraGroupPanel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+            Set("_groupPanelModel", model);
+            Set("_themeProvider", theme);
+            Set("_groupPanelElement", element);
+            foreach (var name in new[] { "GroupMouseDown", "GroupMouseMove", "GroupMouseUp" })
+            {
+                var raise = typeof(BrateTraGroupPanel).GetMethod("On" + name, BindingFlags.Instance | BindingFlags.NonPublic);
+                typeof(GroupPanelElement).GetEvent(name).AddEventHandler(element, new GroupMouseEventHandler((s, a) => raise.Invoke(o, new object[] { a })));
+            }
+            // a view that is never laid out (so never sets its scroll bars), which the panel's Dispose releases
+            typeof(C1.Framework.XViewHost).GetField("<XView>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, new C1.Framework.XView());
+            o.Dock = DockStyle.Top;
+            form.Controls.Add(o);
+            return o;
+        }
+
+        [Fact]
+        public void GroupsByAColumnDroppedOnThePanel()
+        {
+            using (var form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Width = 400, Height = 300 })
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                var panel = NewPanel(form, out var element);
+                grid.Dock = DockStyle.Fill;
+                grid.DataSource = Sales();
+                panel.FlexGrid = grid;
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal("Drag a column here to group by that column.", Assert.IsType<WatermarkTextElement>(element.Children[0]).Text);
+
+                // the header of Product pressed in the grid and let go over the panel
+                var helper = (GroupDragHelper)typeof(BrateTraGroupPanel).GetField("_groupDragHelper", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+                var header = grid.GetCellRect(0, grid.Cols["Product"].Index);
+                helper.BeginColumnDrag(header.X + header.Width / 2, header.Y + 2);
+                helper.EndColumnDrag(panel.PointToScreen(new Point(panel.Width / 2, panel.Height / 2)));
+                Assert.Equal(new[] { "Product" }, panel.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
+                Assert.True(grid.Rows[grid.Rows.Fixed].IsNode);
+                Assert.Equal("Product", Assert.IsType<GroupElement>(element.Children[0]).GroupName);
+
+                // a header let go off the panel groups nothing; a group dragged off the panel goes
+                header = grid.GetCellRect(0, grid.Cols["Region"].Index);
+                helper.BeginColumnDrag(header.X + header.Width / 2, header.Y + 2);
+                helper.EndColumnDrag(grid.PointToScreen(new Point(header.X + header.Width / 2, header.Y + 60)));
+                Assert.Single(panel.GetFlexGridGroupDescriptionsList());
+                element.OnGroupMouseDown("Product");
+                element.OnGroupMouseMove("Product");
+                Assert.Equal("Product", panel.GetFlexGridGroupDescriptionsList()[0].PropertyName);
+                helper.EndGroupDrag(grid.PointToScreen(new Point(10, 100)));
+                Assert.Empty(panel.GetFlexGridGroupDescriptionsList());
+                Assert.False(grid.Rows[grid.Rows.Fixed].IsNode);
+                Assert.IsType<WatermarkTextElement>(element.Children[0]);
+            }
+        }
+
+        [Fact]
+        public void ItsMenuRemovesCollapsesAndClearsGroups()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                var panel = NewPanel(form, out var element);
+                grid.DataSource = Sales();
+                panel.FlexGrid = grid;
+                panel.AddGroup("Region", 0, panel.GetFlexGridGroupDescriptionsList());
+                panel.AddGroup("Product", 1, panel.GetFlexGridGroupDescriptionsList());
+                Assert.Equal(new[] { "Region", "Product" }, element.Children.Cast<GroupElement>().Select(g => g.GroupName));
+                var menu = new GroupPanelContextMenuStrip(panel);
+                ToolStripItem Item(string text) => menu.Items.Cast<ToolStripItem>().Single(i => i.Text == text);
+
+                menu.UpdateItems(0);
+                Item("Remove Group").PerformClick();
+                Assert.Equal(new[] { "Product" }, panel.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
+                menu.UpdateItems(-1);
+                Assert.False(Item("Remove Group").Enabled);
+                Item("Full Collapse").PerformClick();
+                Assert.True(grid.Rows[grid.Rows.Fixed].Node.Collapsed);
+                Item("Clear Grouping").PerformClick();
+                Assert.Empty(panel.GetFlexGridGroupDescriptionsList());
+            }
+        }
+
+        [Fact]
+        public void ItsElementTakesTheStylesColorsAndResetsThem()
+        {
+            var theme = new GroupPanelThemeProvider();
+            var element = new GroupPanelElement(new GroupPanelModel(), theme);
+            string changed = null;
+            theme.PropertyChanged += (s, e) => changed = e.PropertyName;
+            theme.CurrentTheme.Common.BackColor = Color.Red;
+            Assert.Equal("Common", changed);
+            Assert.False(theme.CurrentTheme.IsDefault);
+            element.UpdateStyles();
+            Assert.Equal(Color.Red, element.Style.BackColor);
+            theme.CurrentTheme.Common.ResetBackColor();
+            element.UpdateStyles();
+            Assert.Equal(SystemColors.Window, element.Style.BackColor);
+            theme.ApplyTheme(null);
+            Assert.True(theme.CurrentTheme.IsDefault);
         }
 
         [Fact]
