@@ -13,7 +13,7 @@ namespace Examples
     /// <summary>
     /// 086_C1: the grid. Its constructor meets the licence check, which refuses here; the example goes on behind
     /// the check (the constructor's fields and base constructors have run when it refuses) and sets the grid going
-    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value), styles a cell, filters its rows through a custom filter (BaseFilter) and prints the grid's filter definition, opens the column picker and saves the grid as
+    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value), reads a cell through its UI Automation provider, styles a cell, filters its rows through a custom filter (BaseFilter) and prints the grid's filter definition, opens the column picker and saves the grid as
     /// text, printing what the grid shows after each step.
     /// </summary>
     public static class Grid
@@ -56,6 +56,11 @@ namespace Examples
                 grid.Editor.Text = "Green tea";
                 grid.FinishEditing();
                 Print("edited", grid);
+
+                // UI Automation: the grid's provider is a table of cell providers whose values are the grid's
+                object uia = typeof(BrateTraBase).GetProperty("GridUiaElement", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid);
+                object cell = Interface(uia, "IGridProvider").GetMethod("GetItem").Invoke(uia, new object[] { 1, 1 });
+                Console.WriteLine("automation reads cell 1,1: " + Interface(cell, "IValueProvider").GetProperty("Value").GetValue(cell));
 
                 SellaRex alert = grid.Styles.Add("Alert");
                 alert.BackColor = Color.MistyRose;
@@ -104,6 +109,8 @@ namespace Examples
             public override void WriteXmlDefinition(System.Xml.XmlWriter xw) => xw.WriteAttributeString("Minimum", EncodeXmlValue(Minimum));
             public override void ReadXmlDefinition(System.Xml.XmlReader xr) => Minimum = DecodeXmlValue(xr.GetAttribute("Minimum"), typeof(int));
         }
+
+        static Type Interface(object o, string name) => Array.Find(o.GetType().GetInterfaces(), i => i.Name == name);
 
         static BrateTra BehindLicence()
         {
