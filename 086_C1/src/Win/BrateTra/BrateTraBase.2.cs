@@ -345,6 +345,7 @@ namespace C1.Win.BrateTra
             // The Focus notification depends on ContainsFocus, which is also true when a child
             // control such as an editor has focus. The Selection notification is always sent.
             this.AccessibilityNotifyClients(AccessibleEvents.Selection, Row, Col);
+            NotifyAutomationOfSelection();
         }
 
 		[C1Description(typeof(RuntimeStrings), "LeaveCell", "Fires before the current cell changes (Row and Col properties).")]

@@ -55,12 +55,6 @@ namespace C1.Win.BrateTra
             _columnPickerView = (IColumnPickerView)columnPickerView;
         }
 
-        /// <summary>
-        /// The grid's UI Automation element (296 AutomationGridInterfaces.cs: the grid as a table of row and cell
-        /// elements), made on first use; the parent of the column picker's provider.
-        /// </summary>
-        internal GridUiaElement GridUiaElement => _gridUiaElement ?? (_gridUiaElement = new GridUiaElement(this));
-        GridUiaElement _gridUiaElement;
 
         internal void CreateColumnPickerListView()
         {
