@@ -341,6 +341,11 @@ namespace NetFx.Tests.Grid
                 Assert.Equal(2, sums);
                 grid.Subtotal(AggregateEnum.Clear);
                 Assert.Equal(5, grid.Rows.Count);
+
+                // aggregates over a range: Tea twice and Coffee twice are two distinct products; the sample spread of 10, 5, 4, 6
+                Assert.Equal(2, grid.Aggregate(AggregateEnum.CountDistinct, 1, 1, 4, 1));
+                Assert.Equal(6.25, grid.Aggregate(AggregateEnum.Average, 1, 2, 4, 2));
+                Assert.Equal(6.916667, grid.Aggregate(AggregateEnum.Var, 1, 2, 4, 2), 5);
             }
         }
 

@@ -1713,8 +1713,8 @@ namespace C1.Win.BrateTra
             if (c1 < 0 || c2 < 0)
                 return 0;
 
-            // prepare aggregate accumulator
-            AggregateAccumulator ac = new AggregateAccumulator();
+            // prepare aggregate accumulator (296's GridTally, the fuller version of AggregateAccumulator)
+            GridTally ac = new GridTally();
 
             // check grouping flags for regions
             bool bSelOnly = false;
@@ -1755,16 +1755,16 @@ namespace C1.Win.BrateTra
 											// Dates and times are added as tick counts, and other
 											// types are skipped; the caller converts results back
 											// to DateTime or TimeSpan.
-											if (o is DateTime) ac.Add((double)((DateTime)o).Ticks);
-											else if (o is TimeSpan) ac.Add((double)((TimeSpan)o).Ticks);
+											if (o is DateTime) ac.Tally(ae, (double)((DateTime)o).Ticks);
+											else if (o is TimeSpan) ac.Tally(ae, (double)((TimeSpan)o).Ticks);
 										}
 										else if (bBools)
 										{
 											// With bools, true counts 1 and false counts 0, so Sum
 											// is the number of true values.
-											if (o is Boolean) ac.Add(((bool)o == true ? 1 : 0));
+											if (o is Boolean) ac.Tally(ae, ((bool)o == true ? 1 : 0));
 										}
-										else ac.Add(o); // the safe way (in case we get an unexpected number format)
+										else ac.Tally(ae, o); // the safe way (in case we get an unexpected number format)
 									}
 								}
 							}
@@ -1774,7 +1774,7 @@ namespace C1.Win.BrateTra
 			}
 
 			// compute and return result
-			return ac.GetResult(ae);
+			return ac.Value(ae);
 		}
 
 		/// <summary>

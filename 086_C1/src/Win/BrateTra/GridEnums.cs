@@ -18,6 +18,8 @@ namespace C1.Win.BrateTra
         StdPop = 7,
         Var = 8,
         VarPop = 9,
+        /// <summary>The number of distinct values (296's GridTally counts them by their text).</summary>
+        CountDistinct = 10,
         Percent = 11,
         /// <summary>Removes the subtotals.</summary>
         Clear = 12,
