@@ -341,6 +341,11 @@ namespace NetFx.Tests.Grid
                 Assert.Equal(2, sums);
                 grid.Subtotal(AggregateEnum.Clear);
                 Assert.Equal(5, grid.Rows.Count);
+
+                // aggregates over a range: Tea twice and Coffee twice are two distinct products; the sample spread of 10, 5, 4, 6
+                Assert.Equal(2, grid.Aggregate(AggregateEnum.CountDistinct, 1, 1, 4, 1));
+                Assert.Equal(6.25, grid.Aggregate(AggregateEnum.Average, 1, 2, 4, 2));
+                Assert.Equal(6.916667, grid.Aggregate(AggregateEnum.Var, 1, 2, 4, 2), 5);
             }
         }
 
@@ -868,6 +873,284 @@ namespace NetFx.Tests.Grid
                 Assert.False(plain.SearchPanel);
 
                 Assert.Throws<ArgumentException>(() => grid.SetColumnPickerView(new Panel()));
+            }
+        }
+    }
+
+    // the grid as UI Automation sees it (296's providers, built in 086): a table of rows and cells whose values read
+    // and write the grid's data, whose column headers sort and whose selection is the grid's
+    public class BrateTraAutomationTests
+    {
+        // calls a member of an interface that an automation element implements explicitly
+        static object Call(object element, string iface, string member, params object[] args)
+        {
+            var t = element.GetType().GetInterfaces().Single(i => i.Name == iface);
+            var p = t.GetProperty(member);
+            return p != null ? p.GetValue(element) : t.GetMethod(member).Invoke(element, args);
+        }
+
+        static object Root(BrateTra grid) =>
+            typeof(BrateTraBase).GetProperty("GridUiaElement", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid);
+
+        static void Fill(BrateTra grid)
+        {
+            grid.Rows.Count = 4;
+            grid.Cols.Count = 3;
+            grid[0, 1] = "Product";
+            grid[0, 2] = "Qty";
+            string[] names = { "Tea", "Coffee", "Cocoa" };
+            for (int i = 0; i < 3; i++) { grid[i + 1, 1] = names[i]; grid[i + 1, 2] = 10 - i; }
+        }
+
+        [Fact]
+        public void CellsReadWriteAndSortThroughAutomation()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                Fill(grid);
+                var root = Root(grid);
+                Assert.Equal(4, Call(root, "IGridProvider", "RowCount"));
+                Assert.Equal(3, Call(root, "IGridProvider", "ColumnCount"));
+                Assert.Null(Call(root, "IGridProvider", "GetItem", 4, 1));
+
+                var tea = Call(root, "IGridProvider", "GetItem", 1, 1);
+                Assert.Equal("Tea", Call(tea, "IValueProvider", "Value"));
+                Call(tea, "IValueProvider", "SetValue", "Chai");
+                Assert.Equal("Chai", grid[1, 1]);
+
+                // invoking the column header sorts by it, the second time the other way
+                var header = Call(root, "IGridProvider", "GetItem", 0, 1);
+                Call(header, "IInvokeProvider", "Invoke");
+                Assert.Equal(new object[] { "Chai", "Cocoa", "Coffee" }, new[] { grid[1, 1], grid[2, 1], grid[3, 1] });
+                Call(header, "IInvokeProvider", "Invoke");
+                Assert.Equal(new object[] { "Coffee", "Cocoa", "Chai" }, new[] { grid[1, 1], grid[2, 1], grid[3, 1] });
+
+                Assert.False((bool)Call(tea, "IValueProvider", "IsReadOnly"));
+                grid.AllowEditing = false;
+                Assert.True((bool)Call(tea, "IValueProvider", "IsReadOnly"));
+            }
+        }
+
+        [Fact]
+        public void SelectionIsTheGridsRangeNormalized()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                Fill(grid);
+                grid.Select(3, 2, 2, 1);    // drawn from the bottom right
+                var cells = (Array)Call(Root(grid), "ISelectionProvider", "GetSelection");
+                Assert.Equal(4, cells.Length);
+                var first = cells.GetValue(0);
+                Assert.Equal(2, Call(first, "IGridItemProvider", "Row"));
+                Assert.Equal(1, Call(first, "IGridItemProvider", "Column"));
+                Assert.True((bool)Call(first, "ISelectionItemProvider", "IsSelected"));
+            }
+        }
+    }
+
+    // the group panel's model (written from the panel's calls) groups the grid through its outline
+    public class GroupPanelTests
+    {
+        static DataTable Sales()
+        {
+            var t = new DataTable("Sales");
+            t.Columns.Add("Region", typeof(string));
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Qty", typeof(int));
+            t.Rows.Add("West", "Tea", 1);
+            t.Rows.Add("East", "Tea", 2);
+            t.Rows.Add("East", "Coffee", 3);
+            t.Rows.Add("West", "Coffee", 4);
+            t.Rows.Add("East", "Tea", 5);
+            return t;
+        }
+
+        // each row as the text of its node or as "Region/Product/Qty"
+        static string[] Lines(BrateTra grid)
+        {
+            var lines = new System.Collections.Generic.List<string>();
+            for (int r = grid.Rows.Fixed; r < grid.Rows.Count; r++)
+            {
+                var row = grid.Rows[r];
+                if (row.IsNode)
+                {
+                    int c = 1;
+                    while (c < grid.Cols.Count && row[c] == null) c++;
+                    lines.Add(row.Node.Level + " " + row[c]);
+                }
+                else
+                    lines.Add(row["Region"] + "/" + row["Product"] + "/" + row["Qty"]);
+            }
+            return lines.ToArray();
+        }
+
+        [Fact]
+        public void GroupsTheGridByItsGroupDescriptions()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                grid.DataSource = Sales();
+                var model = new GroupPanelModel { FlexGrid = grid };
+                C1.Win.BrateTra.GroupDescription[] updated = null;
+                model.GroupUpdated += (s, e) => updated = e.GroupDescriptions;
+
+                model.AddGroup("Region", 0, model.GetFlexGridGroupDescriptionsList());
+                Assert.Equal(new[] { "0 Region: East", "East/Tea/2", "East/Coffee/3", "East/Tea/5",
+                                     "0 Region: West", "West/Tea/1", "West/Coffee/4" }, Lines(grid));
+                Assert.Equal(new[] { "Region" }, updated.Select(g => g.PropertyName));
+
+                // a second level, then the outer group goes and the inner one stays
+                model.AddGroup("Product", 1, model.GetFlexGridGroupDescriptionsList());
+                Assert.Equal(new[] { "0 Region: East", "1 Product: Coffee", "East/Coffee/3", "1 Product: Tea", "East/Tea/2", "East/Tea/5",
+                                     "0 Region: West", "1 Product: Coffee", "West/Coffee/4", "1 Product: Tea", "West/Tea/1" }, Lines(grid));
+                model.MoveGroupToNewPosition("Product", 0);
+                Assert.Equal(new[] { "Product", "Region" }, model.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
+                model.RemoveGroup("Region");
+                Assert.Equal(new[] { "0 Product: Coffee", "East/Coffee/3", "West/Coffee/4",
+                                     "0 Product: Tea", "West/Tea/1", "East/Tea/2", "East/Tea/5" }, Lines(grid));
+
+                // a level collapses and expands; hiding grouped columns hides the grouped column
+                model.CollapseLevel(0);
+                Assert.True(grid.Rows[1].Node.Collapsed);
+                model.FullExpand();
+                Assert.True(grid.Rows[1].Node.Expanded);
+                model.HideGroupedColumns = true;
+                Assert.False(grid.Cols["Product"].Visible);
+                model.RemoveGroupAt(0);
+                Assert.True(grid.Cols["Product"].Visible);
+                Assert.Equal(5, grid.Rows.Count - grid.Rows.Fixed);
+                Assert.Empty(updated);
+            }
+        }
+
+        // The panel behind its licence check, with the model, theme provider and element its InitializeComponent makes;
+        // its view (266's XView) is not laid out: it sets its scroll bars through user32's SetScrollInfo, which Mono lacks.
+        static BrateTraGroupPanel NewPanel(Form form, out GroupPanelElement element)
+        {
+            var o = (BrateTraGroupPanel)FormatterServices.GetUninitializedObject(typeof(BrateTraGroupPanel));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(BrateTraGroupPanel).GetConstructor(Type.EmptyTypes).Invoke(o, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            var model = new GroupPanelModel();
+            var theme = new GroupPanelThemeProvider();
+            element = new GroupPanelElement(model, theme);
+            void Set(string field, object value) => typeof(BrateTraGroupPanel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
+            Set("_groupPanelModel", model);
+            Set("_themeProvider", theme);
+            Set("_groupPanelElement", element);
+            foreach (var name in new[] { "GroupMouseDown", "GroupMouseMove", "GroupMouseUp" })
+            {
+                var raise = typeof(BrateTraGroupPanel).GetMethod("On" + name, BindingFlags.Instance | BindingFlags.NonPublic);
+                typeof(GroupPanelElement).GetEvent(name).AddEventHandler(element, new GroupMouseEventHandler((s, a) => raise.Invoke(o, new object[] { a })));
+            }
+            // a view that is never laid out (so never sets its scroll bars), which the panel's Dispose releases
+            typeof(C1.Framework.XViewHost).GetField("<XView>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, new C1.Framework.XView());
+            o.Dock = DockStyle.Top;
+            form.Controls.Add(o);
+            return o;
+        }
+
+        [Fact]
+        public void GroupsByAColumnDroppedOnThePanel()
+        {
+            using (var form = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(0, 0), Width = 400, Height = 300 })
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                var panel = NewPanel(form, out var element);
+                grid.Dock = DockStyle.Fill;
+                grid.DataSource = Sales();
+                panel.FlexGrid = grid;
+                form.Show();
+                Application.DoEvents();
+                Assert.Equal("Drag a column here to group by that column.", Assert.IsType<WatermarkTextElement>(element.Children[0]).Text);
+
+                // the header of Product pressed in the grid and let go over the panel
+                var helper = (GroupDragHelper)typeof(BrateTraGroupPanel).GetField("_groupDragHelper", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel);
+                var header = grid.GetCellRect(0, grid.Cols["Product"].Index);
+                helper.BeginColumnDrag(header.X + header.Width / 2, header.Y + 2);
+                helper.EndColumnDrag(panel.PointToScreen(new Point(panel.Width / 2, panel.Height / 2)));
+                Assert.Equal(new[] { "Product" }, panel.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
+                Assert.True(grid.Rows[grid.Rows.Fixed].IsNode);
+                Assert.Equal("Product", Assert.IsType<GroupElement>(element.Children[0]).GroupName);
+
+                // a header let go off the panel groups nothing; a group dragged off the panel goes
+                header = grid.GetCellRect(0, grid.Cols["Region"].Index);
+                helper.BeginColumnDrag(header.X + header.Width / 2, header.Y + 2);
+                helper.EndColumnDrag(grid.PointToScreen(new Point(header.X + header.Width / 2, header.Y + 60)));
+                Assert.Single(panel.GetFlexGridGroupDescriptionsList());
+                element.OnGroupMouseDown("Product");
+                element.OnGroupMouseMove("Product");
+                Assert.Equal("Product", panel.GetFlexGridGroupDescriptionsList()[0].PropertyName);
+                helper.EndGroupDrag(grid.PointToScreen(new Point(10, 100)));
+                Assert.Empty(panel.GetFlexGridGroupDescriptionsList());
+                Assert.False(grid.Rows[grid.Rows.Fixed].IsNode);
+                Assert.IsType<WatermarkTextElement>(element.Children[0]);
+            }
+        }
+
+        [Fact]
+        public void ItsMenuRemovesCollapsesAndClearsGroups()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                var panel = NewPanel(form, out var element);
+                grid.DataSource = Sales();
+                panel.FlexGrid = grid;
+                panel.AddGroup("Region", 0, panel.GetFlexGridGroupDescriptionsList());
+                panel.AddGroup("Product", 1, panel.GetFlexGridGroupDescriptionsList());
+                Assert.Equal(new[] { "Region", "Product" }, element.Children.Cast<GroupElement>().Select(g => g.GroupName));
+                var menu = new GroupPanelContextMenuStrip(panel);
+                ToolStripItem Item(string text) => menu.Items.Cast<ToolStripItem>().Single(i => i.Text == text);
+
+                menu.UpdateItems(0);
+                Item("Remove Group").PerformClick();
+                Assert.Equal(new[] { "Product" }, panel.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
+                menu.UpdateItems(-1);
+                Assert.False(Item("Remove Group").Enabled);
+                Item("Full Collapse").PerformClick();
+                Assert.True(grid.Rows[grid.Rows.Fixed].Node.Collapsed);
+                Item("Clear Grouping").PerformClick();
+                Assert.Empty(panel.GetFlexGridGroupDescriptionsList());
+            }
+        }
+
+        [Fact]
+        public void ItsElementTakesTheStylesColorsAndResetsThem()
+        {
+            var theme = new GroupPanelThemeProvider();
+            var element = new GroupPanelElement(new GroupPanelModel(), theme);
+            string changed = null;
+            theme.PropertyChanged += (s, e) => changed = e.PropertyName;
+            theme.CurrentTheme.Common.BackColor = Color.Red;
+            Assert.Equal("Common", changed);
+            Assert.False(theme.CurrentTheme.IsDefault);
+            element.UpdateStyles();
+            Assert.Equal(Color.Red, element.Style.BackColor);
+            theme.CurrentTheme.Common.ResetBackColor();
+            element.UpdateStyles();
+            Assert.Equal(SystemColors.Window, element.Style.BackColor);
+            theme.ApplyTheme(null);
+            Assert.True(theme.CurrentTheme.IsDefault);
+        }
+
+        [Fact]
+        public void TakesNoMoreGroupsThanItsMaximumNorUnknownColumns()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                grid.DataSource = Sales();
+                var model = new GroupPanelModel { FlexGrid = grid, MaxGroups = 1 };
+                model.AddGroup("Nothing", 0, model.GetFlexGridGroupDescriptionsList());
+                Assert.Empty(model.GetFlexGridGroupDescriptionsList());
+                model.AddGroup("Region", 0, model.GetFlexGridGroupDescriptionsList());
+                Assert.False(model.CanAddNewGroup(model.GetFlexGridGroupDescriptionsList()));
+                model.AddGroup("Product", 0, model.GetFlexGridGroupDescriptionsList());
+                Assert.Equal(new[] { "Region" }, model.GetFlexGridGroupDescriptionsList().Select(g => g.PropertyName));
+                Assert.Equal(7, grid.Rows.Count - grid.Rows.Fixed);
             }
         }
     }

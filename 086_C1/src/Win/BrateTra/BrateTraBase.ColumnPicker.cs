@@ -55,12 +55,6 @@ namespace C1.Win.BrateTra
             _columnPickerView = (IColumnPickerView)columnPickerView;
         }
 
-        /// <summary>
-        /// The grid's UI Automation element, the parent of the column picker's provider. The newer version's
-        /// GridUiaElement (296 AutomationGridInterfaces.cs, with the cell elements) is not built here: it needs that
-        /// version's multi-range selection. The picker's provider takes a null parent (an empty bounding rectangle).
-        /// </summary>
-        internal System.Windows.Automation.Provider.IRawElementProviderFragment GridUiaElement => null;
 
         internal void CreateColumnPickerListView()
         {
