@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Linq;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
 using C1.Win.CalviNix;
 using Xunit;
 using Command = C1.Win.CalviNix.CalviNix;
@@ -43,6 +44,22 @@ namespace NetFx.Tests
                 Assert.Equal("C1DockingTabPageDesigner", host.GetDesigner(host.CreateComponent(typeof(C1DockingTabPage))).GetType().Name);
                 Assert.Equal("C1OutPageDesigner", host.GetDesigner(host.CreateComponent(typeof(C1OutPage))).GetType().Name);
                 Assert.Equal("C1NavBarPanelDesigner", host.GetDesigner(host.CreateComponent(typeof(C1NavBarPanel))).GetType().Name);
+            }
+        }
+
+        [Fact]
+        public void PageDesignersTakeOnlyTheirOwnBarAsParent()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                IDesigner form = host.GetDesigner(host.RootComponent);
+                foreach (Type page in new[] { typeof(C1DockingTabPage), typeof(C1OutPage), typeof(C1NavBarPanel) })
+                    Assert.False(((ControlDesigner)host.GetDesigner(host.CreateComponent(page))).CanBeParentedTo(form), page.Name);
+                // the bar places its pages: they can't be moved or sized
+                foreach (Type page in new[] { typeof(C1DockingTabPage), typeof(C1OutPage) })
+                    Assert.Equal(SelectionRules.Visible | SelectionRules.Locked, ((ControlDesigner)host.GetDesigner(host.CreateComponent(page))).SelectionRules);
             }
         }
 
