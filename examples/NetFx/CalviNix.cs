@@ -102,7 +102,11 @@ namespace Examples
                     try
                     {
                         IComponent c = host.CreateComponent(type);
-                        Console.WriteLine("designer of " + type.Name + ": " + host.GetDesigner(c).GetType().Name);
+                        IDesigner designer = host.GetDesigner(c);
+                        Console.WriteLine("designer of " + type.Name + ": " + designer.GetType().Name
+                            + (c is C1DockingTabPage || c is C1OutPage || c is C1NavBarPanel
+                                ? ", may be placed on the form: " + ((System.Windows.Forms.Design.ControlDesigner)designer).CanBeParentedTo(host.GetDesigner(host.RootComponent))
+                                : ""));
                     }
                     catch (Exception e)
                     {
