@@ -36,7 +36,7 @@ namespace C1.Win.GaldaZo {
             // themed box and border are drawn.
             this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             this.SetStyle(ControlStyles.UserPaint, true);
-            _visualStylePropertyMonitor = new AmbientPropertyMonitor(this, "VisualStyle");
+            _visualStylePropertyMonitor = new AmbientPropertyWatcher(this, "VisualStyle");
             // Starts with the System renderer. VisualStyle and VisualStyleBaseStyle replace it
             // later.
             _visualStyleRenderer = (IVsrCheckBox)VisualStyleDescriptor.GetRenderer(this.GetType(), VisualStyle.System, null);
@@ -520,7 +520,7 @@ namespace C1.Win.GaldaZo {
         #region ** Visual style support
         private VisualStyle _visualStyle;
         private IVsrCheckBox _visualStyleRenderer;
-        private AmbientPropertyMonitor _visualStylePropertyMonitor;
+        private AmbientPropertyWatcher _visualStylePropertyMonitor;
         private bool _propertyAssignment = false;
         private bool _initializing = false;
 
@@ -695,10 +695,10 @@ namespace C1.Win.GaldaZo {
         protected virtual void ResetVisualStyle()
         {
             // An ambient value is left to the monitor and not reset here.
-            if (_visualStylePropertyMonitor.IsValueAmbient)
+            if (_visualStylePropertyMonitor.CanApply)
                 return;
             this.VisualStyle = VisualStyle.Custom;
-            _visualStylePropertyMonitor.ResetValue();
+            _visualStylePropertyMonitor.Refresh();
         }
 
         /// <summary>
@@ -708,7 +708,7 @@ namespace C1.Win.GaldaZo {
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected virtual bool ShouldSerializeVisualStyle()
         {
-            if (_visualStylePropertyMonitor.IsValueAmbient)
+            if (_visualStylePropertyMonitor.CanApply)
                 return false;
 
             return this.VisualStyle != VisualStyle.Custom;
@@ -745,7 +745,7 @@ namespace C1.Win.GaldaZo {
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected virtual void ResetVisualStyleBaseStyle()
         {
-            if (_visualStylePropertyMonitor.IsValueAmbient)
+            if (_visualStylePropertyMonitor.CanApply)
                 return;
             VisualStyleBaseStyle = VisualStyle.System;
         }
@@ -757,7 +757,7 @@ namespace C1.Win.GaldaZo {
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected virtual bool ShouldSerializeVisualStyleBaseStyle()
         {
-            if (_visualStylePropertyMonitor.IsValueAmbient)
+            if (_visualStylePropertyMonitor.CanApply)
                 return false;
             return (VisualStyleBaseStyle != VisualStyle.System);
         }
@@ -786,7 +786,7 @@ namespace C1.Win.GaldaZo {
             base.OnBackColorChanged(e);
             // A back color that differs from the style switches to Custom unless VisualStyle is
             // ambient. UseVisualStyleBackColor is then turned off so the new color shows.
-            if (!_visualStylePropertyMonitor.IsValueAmbient
+            if (!_visualStylePropertyMonitor.CanApply
                 && _visualStyleRenderer.IsStyledProperty("BackColor")
                 && !_visualStyleRenderer.PropertyHasStyleValue(this, "BackColor", this.BackColor))
                 VsrHelper.SetVisualStyle(this, VisualStyle.Custom);

@@ -153,7 +153,7 @@ namespace C1.Win.GaldaZo
 
 		private VisualStyle visualStyle = VisualStyle.System;
 		private IVsrLabel visualStyleRenderer;
-		private AmbientPropertyMonitor visualStyleMonitor;
+		private AmbientPropertyWatcher visualStyleMonitor;
 
 		private MaskInfo maskInfo;
 		private FormatInfo formatInfo;
@@ -215,7 +215,7 @@ namespace C1.Win.GaldaZo
 
 			visualStyleRenderer = (IVsrLabel)VisualStyleDescriptor.GetRenderer(this.GetType(), VisualStyle.System, null);
 
-			visualStyleMonitor = new AmbientPropertyMonitor(this, "VisualStyle");
+			visualStyleMonitor = new AmbientPropertyWatcher(this, "VisualStyle");
 
 			DataBindings.CollectionChanged += new CollectionChangeEventHandler(DataBindings_CollectionChanged);
 
@@ -235,7 +235,7 @@ namespace C1.Win.GaldaZo
 		{
 			visualStyleRenderer = (IVsrLabel)VisualStyleDescriptor.GetRenderer(this.GetType(), VisualStyle.System, null);
 
-			visualStyleMonitor = new AmbientPropertyMonitor(this, "VisualStyle");
+			visualStyleMonitor = new AmbientPropertyWatcher(this, "VisualStyle");
 
 			DataBindings.CollectionChanged += new CollectionChangeEventHandler(DataBindings_CollectionChanged);
 
@@ -330,11 +330,11 @@ namespace C1.Win.GaldaZo
 		{
 			// An ambient visual style is left alone. Otherwise the style goes to Custom and the
 			// monitor returns the control to the ambient value.
-			if (visualStyleMonitor.IsValueAmbient) 
+			if (visualStyleMonitor.CanApply) 
 				return;
 
 			VisualStyle = VisualStyle.Custom;
-			visualStyleMonitor.ResetValue();
+			visualStyleMonitor.Refresh();
 		}
 
 		/// <summary>
@@ -344,7 +344,7 @@ namespace C1.Win.GaldaZo
 		[ EditorBrowsable(EditorBrowsableState.Never) ]
 		protected virtual bool ShouldSerializeVisualStyle()
 		{
-			if (visualStyleMonitor.IsValueAmbient) 
+			if (visualStyleMonitor.CanApply) 
 				return false;
 
 			return VisualStyle != VisualStyle.Custom;
@@ -399,7 +399,7 @@ namespace C1.Win.GaldaZo
 		[ EditorBrowsable(EditorBrowsableState.Never) ]
 		protected virtual void ResetVisualStyleBaseStyle()
 		{
-			if (visualStyleMonitor.IsValueAmbient) 
+			if (visualStyleMonitor.CanApply) 
 				return;
 
 			VisualStyleBaseStyle = VisualStyle.System;
@@ -412,7 +412,7 @@ namespace C1.Win.GaldaZo
 		[ EditorBrowsable(EditorBrowsableState.Never) ]
 		protected virtual bool ShouldSerializeVisualStyleBaseStyle()
 		{
-			if (visualStyleMonitor.IsValueAmbient) 
+			if (visualStyleMonitor.CanApply) 
 				return false;
 
 			return (VisualStyleBaseStyle != VisualStyle.System);

@@ -42,7 +42,7 @@ using C1.Win.GaldaZo.Localization;
         // visual style
         private VisualStyle _visualStyle = VisualStyle.System;
         private IVsrTextBox _visualStyleRenderer;
-        private C1.Util.Win.AmbientPropertyMonitor _ambientVisualStyleMonitor;
+        private AmbientPropertyWatcher _ambientVisualStyleMonitor;
 
 		private int _cultureCode;
 		private bool _userCultureOverride = true; 
@@ -260,7 +260,7 @@ using C1.Win.GaldaZo.Localization;
             // visual style
             _visualStyleRenderer = (IVsrTextBox)VisualStyleDescriptor.GetRenderer(GetType(), VisualStyle.System, null);
             UpdateRegion();
-            _ambientVisualStyleMonitor = new C1.Util.Win.AmbientPropertyMonitor(this, "VisualStyle");
+            _ambientVisualStyleMonitor = new AmbientPropertyWatcher(this, "VisualStyle");
 
             _uvNumericInputKeys = FlagsConverter.NewUpdateValidator(this, "NumericInputKeys");
             _uvCharCategory = FlagsConverter.NewUpdateValidator(this, "CharCategory");
@@ -618,17 +618,17 @@ using C1.Win.GaldaZo.Localization;
 			// A value inherited from the ambient source is left alone. Otherwise the style is
 			// moved away from System (through Custom) before the monitor is reset, so the ambient
 			// value can take over.
-			if (_ambientVisualStyleMonitor.IsValueAmbient)
+			if (_ambientVisualStyleMonitor.CanApply)
 				return;
 			this.VisualStyle = VisualStyle.Custom;
 
-			_ambientVisualStyleMonitor.ResetValue();
+			_ambientVisualStyleMonitor.Refresh();
 		}
 
 
 		protected virtual bool ShouldSerializeVisualStyle()
 		{
-			if (_ambientVisualStyleMonitor.IsValueAmbient)
+			if (_ambientVisualStyleMonitor.CanApply)
 				return false;
 			return VisualStyle != VisualStyle.System;
 		}		
@@ -657,7 +657,7 @@ using C1.Win.GaldaZo.Localization;
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected virtual void ResetVisualStyleBaseStyle()
         {
-            if (_ambientVisualStyleMonitor.IsValueAmbient)
+            if (_ambientVisualStyleMonitor.CanApply)
                 return;
             VisualStyleBaseStyle = VisualStyle.System;
         }
@@ -665,7 +665,7 @@ using C1.Win.GaldaZo.Localization;
         [EditorBrowsable(EditorBrowsableState.Never)]
         protected virtual bool ShouldSerializeVisualStyleBaseStyle()
         {
-            if (_ambientVisualStyleMonitor.IsValueAmbient)
+            if (_ambientVisualStyleMonitor.CanApply)
                 return false;
             return VisualStyleBaseStyle != VisualStyle.System;
         }

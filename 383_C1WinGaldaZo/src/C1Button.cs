@@ -29,7 +29,7 @@ namespace C1.Win.GaldaZo
 		private VisualStyle _visualStyle;
 		private IVsrButton _visualStyleRenderer;
 
-		private AmbientPropertyMonitor _ambientVisualStyleMonitor;
+		private AmbientPropertyWatcher _ambientVisualStyleMonitor;
 
 		private bool _hot, _pressed, _updatingVisualStyle;
 		private bool _initializing, _changingTheme;
@@ -77,7 +77,7 @@ namespace C1.Win.GaldaZo
 			// Starts with the System renderer; VisualStyle keeps its default value until it is
 			// set.
 			_visualStyleRenderer = (IVsrButton)VisualStyleDescriptor.GetRenderer(GetType(), C1.Win.GaldaZo.VisualStyle.System);
-			_ambientVisualStyleMonitor = new AmbientPropertyMonitor(this, "VisualStyle");
+			_ambientVisualStyleMonitor = new AmbientPropertyWatcher(this, "VisualStyle");
 
 			UseVisualStyleBackColor = true;
 			UseVisualStyleForeColor = true;
@@ -397,10 +397,10 @@ namespace C1.Win.GaldaZo
 		protected virtual void ResetVisualStyle()
 		{
 			// An ambient (inherited) style is left alone and not reset.
-			if (_ambientVisualStyleMonitor.IsValueAmbient)
+			if (_ambientVisualStyleMonitor.CanApply)
 				return;
 			VisualStyle = C1.Win.GaldaZo.VisualStyle.Custom;
-			_ambientVisualStyleMonitor.ResetValue();
+			_ambientVisualStyleMonitor.Refresh();
 		}
 
 		/// <summary>
@@ -410,7 +410,7 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		protected virtual bool ShouldSerializeVisualStyle()
 		{
-			if (_ambientVisualStyleMonitor.IsValueAmbient)
+			if (_ambientVisualStyleMonitor.CanApply)
 				return false;
 			return VisualStyle != C1.Win.GaldaZo.VisualStyle.Custom;
 		}
@@ -469,7 +469,7 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		protected virtual void ResetVisualStyleBaseStyle()
 		{
-			if (_ambientVisualStyleMonitor.IsValueAmbient)
+			if (_ambientVisualStyleMonitor.CanApply)
 				return;
 			VisualStyleBaseStyle = C1.Win.GaldaZo.VisualStyle.System;
 		}
@@ -481,7 +481,7 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		protected virtual bool ShouldSerializeVisualStyleBaseStyle()
 		{
-			if (_ambientVisualStyleMonitor.IsValueAmbient)
+			if (_ambientVisualStyleMonitor.CanApply)
 				return false;
 			return VisualStyleBaseStyle != C1.Win.GaldaZo.VisualStyle.System;
 		}

@@ -105,7 +105,7 @@ namespace C1.Win.GaldaZo
 
 		private IVsrRangeSlider _visualStyleRenderer;
 
-		private AmbientPropertyMonitor _ambientVisualStyleMonitor;
+		private AmbientPropertyWatcher _ambientVisualStyleMonitor;
 		private bool _updatingVisualStyle;
 
 		public C1RangeSlider()
@@ -121,7 +121,7 @@ namespace C1.Win.GaldaZo
 			// replace it.
 			_visualStyleRenderer = (IVsrRangeSlider)VisualStyleDescriptor.GetRenderer(GetType(), VisualStyle.System, null);
 
-			_ambientVisualStyleMonitor = new AmbientPropertyMonitor(this, "VisualStyle");
+			_ambientVisualStyleMonitor = new AmbientPropertyWatcher(this, "VisualStyle");
 
 			// The style collection must exist before the renderer writes its colours into it.
 			if (!_useThemes)
@@ -653,11 +653,11 @@ namespace C1.Win.GaldaZo
 		{
 			// When the value comes from an ambient source it is left alone; there is nothing local
 			// to reset.
-			if (_ambientVisualStyleMonitor.IsValueAmbient)
+			if (_ambientVisualStyleMonitor.CanApply)
 				return;
 
 			VisualStyle = VisualStyle.Custom;
-			_ambientVisualStyleMonitor.ResetValue();
+			_ambientVisualStyleMonitor.Refresh();
 		}
 
 		/// <summary>
@@ -668,7 +668,7 @@ namespace C1.Win.GaldaZo
 		/// </returns>
 		protected virtual bool ShouldSerializeVisualStyle()
 		{
-			if (_ambientVisualStyleMonitor.IsValueAmbient)
+			if (_ambientVisualStyleMonitor.CanApply)
 				return false;
 
 			return VisualStyle != VisualStyle.Custom;
@@ -737,7 +737,7 @@ namespace C1.Win.GaldaZo
 		/// </summary>
 		protected virtual void ResetVisualStyleBaseStyle()
 		{
-			if (_ambientVisualStyleMonitor.IsValueAmbient)
+			if (_ambientVisualStyleMonitor.CanApply)
 				return;
 			VisualStyleBaseStyle = VisualStyle.System;
 		}
@@ -750,7 +750,7 @@ namespace C1.Win.GaldaZo
 		/// </returns>
 		protected virtual bool ShouldSerializeVisualStyleBaseStyle()
 		{
-			if (_ambientVisualStyleMonitor.IsValueAmbient)
+			if (_ambientVisualStyleMonitor.CanApply)
 				return false;
 			return VisualStyleBaseStyle != VisualStyle.System;
 		}

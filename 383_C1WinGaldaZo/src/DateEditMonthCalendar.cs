@@ -71,7 +71,7 @@ namespace C1.Win.GaldaZo
         private BaseCalendar _baseCalendar;
         private VisualStyle _visualStyle;
         private IVsrMonthCalendar _visualStyleRenderer;
-        private AmbientPropertyMonitor _ambientVisualStyleMonitor;
+        private AmbientPropertyWatcher _ambientVisualStyleMonitor;
         // public properties
         private Day _firstDayOfWeek = Day.Default;
         private string _captionFormat = "";
@@ -162,7 +162,7 @@ namespace C1.Win.GaldaZo
         private void PreInitialize()
         {
             _visualStyleRenderer = (IVsrMonthCalendar)VisualStyleDescriptor.GetRenderer(GetType(), VisualStyle.System, null);
-            _ambientVisualStyleMonitor = new AmbientPropertyMonitor(this, "VisualStyle");
+            _ambientVisualStyleMonitor = new AmbientPropertyWatcher(this, "VisualStyle");
             // CalendarUIStrings is a two-column table of [key, value] rows. Length / 2 gives the
             // row count, for example 4 entries give 2 rows.
             for (int i = 0; i < GaldaZo.GaldaZoStrings.CalendarUIStrings.Length / 2; i++)
@@ -439,10 +439,10 @@ namespace C1.Win.GaldaZo
         protected virtual void ResetVisualStyle()
         {
             // When the value comes from an ambient source there is no local value to reset.
-            if (_ambientVisualStyleMonitor.IsValueAmbient)
+            if (_ambientVisualStyleMonitor.CanApply)
                 return;
             VisualStyle = VisualStyle.Custom;
-            _ambientVisualStyleMonitor.ResetValue();
+            _ambientVisualStyleMonitor.Refresh();
         }
 
         /// <summary>
@@ -451,7 +451,7 @@ namespace C1.Win.GaldaZo
         /// <returns></returns>
         protected virtual bool ShouldSerializeVisualStyle()
         {
-            if (_ambientVisualStyleMonitor.IsValueAmbient)
+            if (_ambientVisualStyleMonitor.CanApply)
                 return false;
 
             return VisualStyle != VisualStyle.Custom;

@@ -116,14 +116,14 @@ namespace C1.Win.GaldaZo
 		public HighlightingToolBar()
 		{
 			_visualStyleRenderer = (IVsrToolBar)VisualStyleDescriptor.GetRenderer(this.GetType(), VisualStyle.System, null);
-			_ambientHelper = new C1.Util.Win.AmbientPropertyMonitor(this, "VisualStyle");
+			_ambientHelper = new AmbientPropertyWatcher(this, "VisualStyle");
 		}
 
 		#region visual styles
 
 		private VisualStyle _visualStyle;
 		private IVsrToolBar _visualStyleRenderer;
-		private C1.Util.Win.AmbientPropertyMonitor _ambientHelper;
+		private AmbientPropertyWatcher _ambientHelper;
 
 		[C1.Win.GaldaZo.Localization.C1Category("Appearance")]
 		[C1.Win.GaldaZo.Localization.C1Description("Common.VisualStyle", "Gets or sets the visual style of the control.")]
@@ -185,16 +185,16 @@ namespace C1.Win.GaldaZo
 		{
 			// An ambient value is inherited from the parent, so there is nothing local to reset or
 			// serialize.
-			if (_ambientHelper.IsValueAmbient)
+			if (_ambientHelper.CanApply)
 				return;
 
 			VisualStyle = VisualStyle.Custom;
-			_ambientHelper.ResetValue();
+			_ambientHelper.Refresh();
 		}
 
 		protected virtual bool ShouldSerializeVisualStyle()
 		{
-			if (_ambientHelper.IsValueAmbient)
+			if (_ambientHelper.CanApply)
 				return false;
 
 			return (VisualStyle != VisualStyle.Custom);

@@ -106,7 +106,7 @@ namespace C1.Win.GaldaZo
 
 		private C1.Win.GaldaZo.VisualStyle visualStyle;
 		private IVsrDbNavigator _vsProvider;
-		private AmbientPropertyMonitor _vsListener;
+		private AmbientPropertyWatcher _vsListener;
 
 		/// <summary>
 		/// Gets or sets the visual style of the control.
@@ -187,7 +187,7 @@ namespace C1.Win.GaldaZo
 			if (inBeginInit) 
 				return; 
 			VisualStyle = C1.Win.GaldaZo.VisualStyle.Custom; 
-			_vsListener.ResetValue(); 
+			_vsListener.Refresh(); 
 		}
 		/// <summary>
         /// Test whether the VisualStyle property has changed from its default value.
@@ -298,7 +298,7 @@ namespace C1.Win.GaldaZo
 			// Get default visual style
 			_vsProvider = (IVsrDbNavigator)VisualStyleDescriptor.GetRenderer(this.GetType(), C1.Win.GaldaZo.VisualStyle.System, null);
 
-			_vsListener = new AmbientPropertyMonitor(this, "VisualStyle");
+			_vsListener = new AmbientPropertyWatcher(this, "VisualStyle");
 
 			// The default renderer and the style monitor must exist before InitializeComponent,
 			// because property setters it triggers read _vsProvider.
