@@ -56,6 +56,15 @@ namespace Examples
                 Console.WriteLine("; the calculator's root: " + calcUia.GetType().GetProperty("FragmentRoot").GetValue(calcUia).GetType().Name);
             }
 
+            // the ambient visual style: a button the editors create for their drop-downs takes its container's style
+            using (var panel = new StyledPanel())
+            using (var button = new C1Button(true))
+            {
+                panel.VisualStyle = VisualStyle.Office2010Blue;
+                panel.Controls.Add(button);
+                Console.WriteLine("ambient visual style: the panel's " + panel.VisualStyle + " -> the button's " + button.VisualStyle);
+            }
+
             using (var host = new Host())
             {
                 var format = new FormatInfo(host, FormatTargetEnum.ForDisplay, e => { }, e => { }, e => { });
@@ -94,6 +103,18 @@ namespace Examples
                 post.SetItemType(typeof(int), false);   // as C1TextBox does for DataType int
                 post.Intervals.Add(new ValueInterval(1, 10, true, false));
                 Console.WriteLine("5 in [1,10): " + post.Validate(5, errors) + ", 10 in [1,10): " + post.Validate(10, errors));
+            }
+        }
+
+        private sealed class StyledPanel : Panel
+        {
+            private VisualStyle _visualStyle;
+            public event EventHandler VisualStyleChanged;
+
+            public VisualStyle VisualStyle
+            {
+                get { return _visualStyle; }
+                set { _visualStyle = value; VisualStyleChanged?.Invoke(this, EventArgs.Empty); }
             }
         }
 

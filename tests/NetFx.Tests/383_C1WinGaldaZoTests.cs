@@ -178,6 +178,40 @@ namespace NetFx.Tests
             }
         }
 
+        [Fact]
+        public void VisualStyle_ButtonTakesItsContainersStyleUntilItsOwnIsSet()
+        {
+            // the button the editors' drop-downs create for themselves (the constructor behind the licence check)
+            using (var panel = new StyledPanel())
+            using (var button = new C1Button(true))
+            {
+                panel.VisualStyle = VisualStyle.Office2010Blue;
+                panel.Controls.Add(button);
+                Assert.Equal(VisualStyle.Office2010Blue, button.VisualStyle);
+                panel.VisualStyle = VisualStyle.Office2007Black;
+                Assert.Equal(VisualStyle.Office2007Black, button.VisualStyle);
+
+                // a style set on the button itself is kept when the container's changes, until it is reset
+                button.VisualStyle = VisualStyle.Office2010Silver;
+                panel.VisualStyle = VisualStyle.System;
+                Assert.Equal(VisualStyle.Office2010Silver, button.VisualStyle);
+                ((IVisualStyleHolder)button).ResetVisualStyle();
+                Assert.Equal(VisualStyle.System, button.VisualStyle);
+            }
+        }
+
+        private sealed class StyledPanel : Panel
+        {
+            private VisualStyle _visualStyle;
+            public event EventHandler VisualStyleChanged;
+
+            public VisualStyle VisualStyle
+            {
+                get { return _visualStyle; }
+                set { _visualStyle = value; VisualStyleChanged?.Invoke(this, EventArgs.Empty); }
+            }
+        }
+
         private static object Uia(Control control)
         {
             return control.GetType().GetProperty("UiaElement").GetValue(control);
