@@ -1,7 +1,8 @@
 // The Windows API declarations of the input controls (C1.Util.Win.Win32 as this assembly's files name it): each
 // control assembly compiles its own internal copy, and the framework's (266_C1) holds only a few of these
 // members, so this one is written from the callers here: window, region, caret and edit-control messages, the
-// visual-styles (uxtheme) drawing of the themed borders, DWM, IME and the version check.
+// visual-styles (uxtheme) drawing of the themed borders, DWM, IME, the version check and the GDI font enumeration
+// and text drawing of the font picker.
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
@@ -318,5 +319,114 @@ namespace C1.Util.Win
 
 		[DllImport("imm32.dll")]
 		public static extern bool ImmGetOpenStatus(IntPtr hImc);
+
+		// GDI fonts: the font list of the font picker (096's C1FontListBox and FontInfoCollection) enumerates the
+		// installed families and draws each name in its own font
+		public const byte DEFAULT_CHARSET = 1;
+		public const byte SYMBOL_CHARSET = 2;
+		public const uint TRUETYPE_FONTTYPE = 0x0004;
+		public const uint NTM_ITALIC = 0x00000001;
+		public const uint NTM_BOLD = 0x00000020;
+		public const uint NTM_REGULAR = 0x00000040;
+		public const uint NTM_PS_OPENTYPE = 0x00020000;
+		public const uint NTM_TT_OPENTYPE = 0x00040000;
+		public const int TRANSPARENT = 1;
+
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+		public class LOGFONT
+		{
+			public int lfHeight;
+			public int lfWidth;
+			public int lfEscapement;
+			public int lfOrientation;
+			public int lfWeight;
+			public byte lfItalic;
+			public byte lfUnderline;
+			public byte lfStrikeOut;
+			public byte lfCharSet;
+			public byte lfOutPrecision;
+			public byte lfClipPrecision;
+			public byte lfQuality;
+			public byte lfPitchAndFamily;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+			public string lfFaceName;
+		}
+
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+		public struct ENUMLOGFONTEX
+		{
+			public LOGFONT elfLogFont;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+			public string elfFullName;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+			public string elfStyle;
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+			public string elfScript;
+		}
+
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+		public struct NEWTEXTMETRIC
+		{
+			public int tmHeight;
+			public int tmAscent;
+			public int tmDescent;
+			public int tmInternalLeading;
+			public int tmExternalLeading;
+			public int tmAveCharWidth;
+			public int tmMaxCharWidth;
+			public int tmWeight;
+			public int tmOverhang;
+			public int tmDigitizedAspectX;
+			public int tmDigitizedAspectY;
+			public char tmFirstChar;
+			public char tmLastChar;
+			public char tmDefaultChar;
+			public char tmBreakChar;
+			public byte tmItalic;
+			public byte tmUnderlined;
+			public byte tmStruckOut;
+			public byte tmPitchAndFamily;
+			public byte tmCharSet;
+			public uint ntmFlags;
+			public uint ntmSizeEM;
+			public uint ntmCellHeight;
+			public uint ntmAvgWidth;
+		}
+
+		[StructLayout(LayoutKind.Sequential)]
+		public struct FONTSIGNATURE
+		{
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
+			public uint[] fsUsb;
+			[MarshalAs(UnmanagedType.ByValArray, SizeConst = 2)]
+			public uint[] fsCsb;
+		}
+
+		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+		public struct NEWTEXTMETRICEX
+		{
+			public NEWTEXTMETRIC ntmTm;
+			public FONTSIGNATURE ntmFontSig;
+		}
+
+		public delegate int EnumFontExDelegate(ref ENUMLOGFONTEX lpelfe, ref NEWTEXTMETRICEX lpntme, uint fontType, int lParam);
+
+		[DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
+		public static extern int EnumFontFamiliesEx(IntPtr hdc, [In] LOGFONT lpLogfont, EnumFontExDelegate lpEnumFontFamExProc, IntPtr lParam, uint dwFlags);
+
+		[DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
+		public static extern IntPtr CreateFontIndirect([In] LOGFONT lplf);
+
+		[DllImport("gdi32.dll", CharSet = CharSet.Unicode)]
+		public static extern bool GetTextExtentPoint32(IntPtr hdc, string lpString, int c, ref Size lpSize);
+
+		[DllImport("gdi32.dll")]
+		public static extern int SetBkMode(IntPtr hdc, int mode);
+
+		[DllImport("gdi32.dll")]
+		public static extern int SetTextColor(IntPtr hdc, int color);
+
+		[DllImport("user32.dll", CharSet = CharSet.Unicode)]
+		public static extern int DrawText(IntPtr hdc, string lpchText, int cchText, ref RECT lprc, uint format);
 	}
 }
