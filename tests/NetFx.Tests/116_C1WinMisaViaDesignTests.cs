@@ -68,5 +68,39 @@ namespace NetFx.Tests
                 Assert.Equal(new[] { new DateTime(2026, 5, 1), new DateTime(2026, 12, 25) }, list.Items.Cast<DateTime>());
             }
         }
+
+        // the drop-down service of the property grid: the user checks "drag" and unchecks "delete" in the list shown
+        class DropDownService : IServiceProvider, System.Windows.Forms.Design.IWindowsFormsEditorService
+        {
+            public object[] Shown;
+            public object GetService(Type t) { return t == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService) ? this : null; }
+            public void DropDownControl(Control control)
+            {
+                var list = (CheckedListBox)control;
+                Shown = list.Items.Cast<object>().ToArray();
+                list.SetItemChecked(Array.IndexOf(Shown, C1.Win.MisaVia.EditOptions.AllowDrag), true);
+                list.SetItemChecked(Array.IndexOf(Shown, C1.Win.MisaVia.EditOptions.AllowAppointmentDelete), false);
+            }
+            public void CloseDropDown() { }
+            public DialogResult ShowDialog(Form dialog) { return DialogResult.Cancel; }
+        }
+
+        [Fact]
+        public void SchedulersEditOptionsAreEditedAsFlagsInTheDesignAssemblysDropDown()
+        {
+            // the control names its editor by string; the property grid finds it in this assembly
+            var property = System.ComponentModel.TypeDescriptor.GetProperties(typeof(C1.Win.MisaVia.MisaVia))["EditOptions"];
+            var editor = (System.Drawing.Design.UITypeEditor)property.GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+            Assert.Equal("C1.Design.FlagsUITypeEditor", editor.GetType().FullName);
+
+            var service = new DropDownService();
+            var value = C1.Win.MisaVia.EditOptions.AllowAppointmentEdit | C1.Win.MisaVia.EditOptions.AllowAppointmentDelete;
+            var edited = editor.EditValue(null, service, value);
+            Assert.Equal(C1.Win.MisaVia.EditOptions.AllowAppointmentEdit | C1.Win.MisaVia.EditOptions.AllowDrag, edited);
+            // one box a single flag: neither None nor a combined value is listed
+            Assert.DoesNotContain(C1.Win.MisaVia.EditOptions.None, service.Shown.Cast<C1.Win.MisaVia.EditOptions>());
+            // without the grid's service the value stays as it was
+            Assert.Equal(value, editor.EditValue(null, null, value));
+        }
     }
 }
