@@ -11,7 +11,8 @@ namespace Examples
     /// The scheduler's designers (116_C1WinMisaViaDesign, C1.Win.MisaVia.4.Design): the dictionary editor edits a
     /// dictionary as the property grid does; the editor service plays the grid's part, prints the items the
     /// editor's collection dialog lists and closes it. Then the schedule settings form's holiday editor
-    /// (DayCollectionForm): it lists the holidays in date order and adds a day picked in its calendar once.
+    /// (DayCollectionForm): it lists the holidays in date order and adds a day picked in its calendar once. Between
+    /// them the scheduler's EditOptions are edited in the flags drop-down its property names (FlagsUITypeEditor).
     /// </summary>
     public static class ScheduleDesign
     {
@@ -24,7 +25,16 @@ namespace Examples
             public void OnComponentChanged() { }
             public object GetService(Type t) { return t == typeof(IWindowsFormsEditorService) ? this : null; }
             public void CloseDropDown() { }
-            public void DropDownControl(Control control) { }
+            public void DropDownControl(Control control)
+            {
+                // the flags editor's list: the user checks "drag" as well
+                var list = (CheckedListBox)control;
+                for (int i = 0; i < list.Items.Count; i++)
+                {
+                    Console.WriteLine("flag listed: {0}{1}", list.Items[i], list.GetItemChecked(i) ? " (checked)" : "");
+                    if (list.Items[i].ToString() == "AllowDrag") list.SetItemChecked(i, true);
+                }
+            }
             public DialogResult ShowDialog(Form dialog)
             {
                 // the dialog fills its list as it loads
@@ -49,6 +59,12 @@ namespace Examples
             Console.WriteLine("edit style: " + editor.GetEditStyle((ITypeDescriptorContext)null));
             var service = new EditorService();
             editor.EditValue(service, service, regions);
+
+            // the scheduler's EditOptions property names its drop-down editor in this assembly by string
+            var options = TypeDescriptor.GetProperties(typeof(C1.Win.MisaVia.MisaVia))["EditOptions"];
+            var flagsEditor = (System.Drawing.Design.UITypeEditor)options.GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+            Console.WriteLine("EditOptions editor: " + flagsEditor.GetType().FullName);
+            Console.WriteLine("edited: " + flagsEditor.EditValue(service, service, C1.Win.MisaVia.EditOptions.AllowAppointmentEdit));
 
             var holidays = new List<DateTime> { new DateTime(2026, 12, 25), new DateTime(2026, 1, 1) };
             using (var form = new C1.Win.MisaVia.Design.Forms.DayCollectionForm(holidays))
