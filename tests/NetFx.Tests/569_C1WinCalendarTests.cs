@@ -23,7 +23,16 @@ namespace NetFx.Tests
             public bool OnComponentChanging() { return true; }
             public void OnComponentChanged() { }
             public object GetService(Type t) { return t == typeof(IWindowsFormsEditorService) ? this : null; }
-            public void DropDownControl(Control control) { }
+            public string[] Listed;
+            public void DropDownControl(Control control)
+            {
+                // the user makes Saturday a working day and Monday a day off
+                var list = (CheckedListBox)control;
+                Listed = new string[list.Items.Count];
+                list.Items.CopyTo(Listed, 0);
+                list.SetItemChecked((int)DayOfWeek.Saturday, true);
+                list.SetItemChecked((int)DayOfWeek.Monday, false);
+            }
             public void CloseDropDown() { }
             public DialogResult ShowDialog(Form dialog) { return DialogResult.Cancel; }
         }
@@ -44,6 +53,22 @@ namespace NetFx.Tests
             Assert.Equal(UITypeEditorEditStyle.DropDown, editor.GetEditStyle(context));
             Assert.Equal(UITypeEditorEditStyle.None, editor.GetEditStyle(null));
             Assert.Throws<ArgumentException>(() => editor.EditValue(context, context, null));
+        }
+
+        [Fact]
+        public void WorkDaysAreEditedInTheDropDownTheViewsPropertyNames()
+        {
+            var property = TypeDescriptor.GetProperties(typeof(C1CalendarView))["WorkDays"];
+            var editor = (UITypeEditor)property.GetEditor(typeof(UITypeEditor));
+            Assert.IsType<WorkDaysEditor>(editor);
+
+            var context = new Context();
+            var days = (C1.CalendarView.WorkDays)editor.EditValue(context, context, new C1.CalendarView.WorkDays());
+            Assert.Equal(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.DayNames, context.Listed);
+            Assert.Equal("Tuesday,Wednesday,Thursday,Friday,Saturday", string.Join(",", days.Days));
+            // no drop-down service: the value is kept
+            var kept = new C1.CalendarView.WorkDays();
+            Assert.Same(kept, editor.EditValue(context, null, kept));
         }
     }
 }
