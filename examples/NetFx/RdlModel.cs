@@ -12,7 +12,8 @@ namespace Examples
     /// then the records a report walks over its data (a DataTable, sorted and filtered as a report's data source asks)
     /// and the report's aggregates over them, written in the RDL text form of their values; last a document's brush
     /// is stored through the engine's serializer and rebuilt; last the report's barcode renderer sizes and draws a
-    /// 128-character code, its application-identifier form, a 2-of-5 and a start/stop-letter code into PNG files.
+    /// 128-character code, its application-identifier form, a 2-of-5 and a start/stop-letter code into PNG files; and
+    /// the report's parameter dialog asks for a report's parameters, whose entered values are read back.
     /// </summary>
     public static class RdlModel
     {
@@ -96,6 +97,29 @@ namespace Examples
                     string file = Path.Combine(Path.GetTempPath(), "barcode-" + code.Kind + ".png");
                     bmp.Save(file, System.Drawing.Imaging.ImageFormat.Png);
                     Console.WriteLine("{0} \"{1}\": {2} x {3} -> {4}", code.Kind, code.Text, size.Width, size.Height, file);
+                }
+            }
+
+            // a report's parameters: the dialog asks for each definition of its PARAMETERS clause; the entries (made
+            // here as a user would) are read back as the values the query is expanded with
+            var parms = new System.Collections.ArrayList
+            {
+                new C1.TalleRen.ReportParameter("[From]\tDate\t#2024-01-01#"),
+                new C1.TalleRen.ReportParameter("MinAmount\tCurrency\t20"),
+                new C1.TalleRen.ReportParameter("Region\tText\tNorth\tNorth|South"),
+            };
+            using (var dialog = new C1.TalleRen.ReportParameterDialog(parms))
+            {
+                var e = new C1.TalleRen.DialogEventArgs(dialog);
+                foreach (System.Windows.Forms.Control c in dialog.Controls)
+                    Console.WriteLine("dialog: {0} {1} \"{2}\"", c.GetType().Name, c.Name, c.Text);
+                e.Parameters["From"].Value = new DateTime(2024, 6, 30);
+                e.Parameters["MinAmount"].Value = 25.5;
+                e.Parameters["Region"].Value = "South";
+                foreach (C1.TalleRen.ReportParameter parm in parms)
+                {
+                    parm.UpdateValueFromControl();
+                    Console.WriteLine("{0} ({1}) = {2}", parm.Name, parm.Type.Name, parm.StringValue);
                 }
             }
         }

@@ -432,4 +432,123 @@ namespace NetFx.Tests
             Assert.Equal(36, size.Width);
         }
     }
+
+    // the report's parameters (C1.TalleRen): each definition of a PARAMETERS clause (name, type, default, options,
+    // tab-separated as the report's query parser hands them on) becomes an input of the parameter dialog, and what the
+    // user enters there is read back as the value the query is expanded with
+    public class ReportParameterTests
+    {
+        private static C1.TalleRen.ReportParameter Parm(string definition)
+        {
+            return new C1.TalleRen.ReportParameter(definition);
+        }
+
+        [Fact]
+        public void TheDialogAsksForEachParameterAndReadsTheEnteredValuesBack()
+        {
+            var parms = new System.Collections.ArrayList
+            {
+                Parm("[Start Date]\tDate\t#2024-03-05#"),
+                Parm("Count\tint\t12"),
+                Parm("Active\tbool\ttrue"),
+                Parm("Region\tText\t'North'\t'North|South'"),
+                Parm("Customer"),
+            };
+            using (var dialog = new C1.TalleRen.ReportParameterDialog(parms))
+            {
+                // what the report hands to its ParameterDialogShowing handlers
+                var e = new C1.TalleRen.DialogEventArgs(dialog);
+                Assert.True(e.ShowDialog);
+                Assert.Equal(5, e.Parameters.Count);
+                var start = e.Parameters["start date"];
+                Assert.Equal(typeof(DateTime), start.Type);
+                var picker = Assert.IsType<System.Windows.Forms.DateTimePicker>(start.Ctl);
+                Assert.Equal(new DateTime(2024, 3, 5), picker.Value.Date);
+                var count = e.Parameters["Count"];
+                var box = Assert.IsType<System.Windows.Forms.TextBox>(count.Ctl);
+                Assert.Equal("12", box.Text);
+                var active = Assert.IsType<System.Windows.Forms.CheckBox>(e.Parameters["Active"].Ctl);
+                Assert.True(active.Checked);
+                var region = Assert.IsType<System.Windows.Forms.ComboBox>(e.Parameters["Region"].Ctl);
+                Assert.Equal(System.Windows.Forms.ComboBoxStyle.DropDownList, region.DropDownStyle);
+                Assert.Equal(2, region.Items.Count);
+                Assert.IsType<System.Windows.Forms.TextBox>(e.Parameters[4].Ctl);
+                Assert.Same(dialog.AcceptButton, dialog.Controls["btnOK"]);
+
+                // the user's entries
+                picker.Value = new DateTime(2025, 12, 31);
+                box.Text = "7";
+                active.Checked = false;
+                e.Parameters["Region"].Value = "South";
+                e.Parameters["Customer"].Value = "ALFKI";
+                // until the dialog is accepted the stored values stay
+                Assert.Equal("12", count.StringValue);
+                Assert.Equal(7.0, count.Value);
+                foreach (C1.TalleRen.ReportParameter parm in parms)
+                    parm.UpdateValueFromControl();
+                Assert.Equal("2025-12-31", start.StringValue);
+                Assert.Equal("7", count.StringValue);
+                Assert.Equal("false", e.Parameters["Active"].StringValue);
+                Assert.Equal("South", e.Parameters["Region"].StringValue);
+                Assert.Equal("ALFKI", e.Parameters["Customer"].StringValue);
+            }
+        }
+
+        [Fact]
+        public void TypeNamesOptionsAndQuotedDefaultsAreRead()
+        {
+            Assert.Equal(typeof(double), Parm("Price\tCURRENCY").Type);
+            Assert.Equal(typeof(bool), Parm("Ok\tYesNo").Type);
+            Assert.Equal(typeof(int), Parm("N\tlong").Type);
+            Assert.Equal(typeof(TimeSpan), Parm("At\ttime").Type);
+            Assert.Equal(typeof(string), Parm("X\tvarchar").Type); // an unknown type name keeps the text type
+            var p = Parm("[Ship Via]\tString\t\"2\"\t1|2|3");
+            Assert.Equal("Ship Via", p.Name);
+            Assert.Equal("2", p.StringValue);
+            Assert.Equal(new[] { "1", "2", "3" }, p.Options);
+            Assert.Null(Parm("Y\tString\ta\tsingle").Options); // one value without a pipe is no list
+            // an empty first option keeps the combo editable
+            var editable = Parm("Z\tString\t\t|a|b");
+            var combo = Assert.IsType<System.Windows.Forms.ComboBox>(editable.CreateControl());
+            Assert.Equal(System.Windows.Forms.ComboBoxStyle.DropDown, combo.DropDownStyle);
+            Assert.Equal(2, combo.Items.Count);
+        }
+
+        [Fact]
+        public void WithoutADialogValuesAreParsedAndStoredInvariant()
+        {
+            Assert.Equal(1.5, Parm("P\tdouble\t1.5").Value);
+            Assert.Equal("abc", Parm("P\tdouble\tabc").Value); // a number that does not parse stays text
+            Assert.Null(Parm("D\tdate\tsoon").Value);
+            Assert.Equal(true, Parm("B\tbool\ttrue").Value);
+            Assert.Equal(false, Parm("B\tbool\tTrue").Value); // only the exact text "true" is true
+            var d = Parm("D\tdate");
+            d.Value = new DateTime(2024, 2, 29);
+            Assert.Equal("2024-02-29", d.StringValue);
+            var n = Parm("N\tdouble");
+            n.Value = "2.25";
+            Assert.Equal("2.25", n.StringValue);
+        }
+
+        [Fact]
+        public void NumbersAreShownInTheUsersCultureAndStoredInvariant()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var p = Parm("Rate\tdouble\t1.5");
+                var box = Assert.IsType<System.Windows.Forms.TextBox>(p.Ctl = p.CreateControl());
+                Assert.Equal("1,5", box.Text);
+                box.Text = "2,75";
+                Assert.Equal(2.75, p.Value);
+                p.UpdateValueFromControl();
+                Assert.Equal("2.75", p.StringValue);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+    }
 }
