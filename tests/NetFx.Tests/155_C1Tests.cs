@@ -551,4 +551,79 @@ namespace NetFx.Tests
             }
         }
     }
+
+    // a report's pictures (the picture of a field or of the report's layout): a file next to the report, a data field
+    // whose records hold the image bytes (as an OLE object in databases of the Access kind), or an image
+    public class PictureHolderTests
+    {
+        private static byte[] Image(ImageFormat format)
+        {
+            using (var bmp = new Bitmap(4, 3))
+            using (var ms = new MemoryStream())
+            {
+                bmp.SetPixel(1, 1, Color.Red);
+                bmp.Save(ms, format);
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
+        public void APictureIsLoadedFromTheReportsFolderOrFromEachRecordsBytes()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pd_pictures_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                File.WriteAllBytes(Path.Combine(dir, "logo.png"), Image(ImageFormat.Png));
+                // the report sets the folder it was loaded from; a picture's file name is taken relative to it
+                C1.TalleRen.Util.PictureHolder.SetDefaultPath(Path.Combine(dir, "report.xml"));
+                Assert.Equal(dir.Replace("\\", "/") + "/", C1.TalleRen.Util.PictureHolder.GetDefaultPath());
+                var logo = new C1.TalleRen.Util.PictureHolder("logo.png");
+                Assert.False(logo.IsBound);
+                Assert.Equal(new Size(4, 3), logo.Image.Size);
+                Assert.Equal("png", C1.TalleRen.Util.PictureHolder.GetExtension(logo.Image));
+                // a missing file leaves the holder empty
+                Assert.True(new C1.TalleRen.Util.PictureHolder("missing.png").IsEmpty);
+
+                // a name in brackets or without an extension names the data field that holds each record's picture
+                var photo = new C1.TalleRen.Util.PictureHolder("[Photo]");
+                Assert.True(photo.IsBound);
+                Assert.Equal("[Photo]", photo.ToString());
+                Assert.True(new C1.TalleRen.Util.PictureHolder("Photo").IsBound);
+                Assert.True(photo.Load(Image(ImageFormat.Png)));
+                Assert.Equal(Color.FromArgb(255, 0, 0), ((Bitmap)photo.Image).GetPixel(1, 1));
+                // an OLE object: its header is skipped up to the bitmap it wraps
+                byte[] bmp = Image(ImageFormat.Bmp);
+                var ole = new byte[100 + bmp.Length];
+                ole[0] = 21;
+                ole[1] = 28;
+                Array.Copy(bmp, 0, ole, 100, bmp.Length);
+                Assert.True(photo.Load(ole));
+                Assert.Equal(new Size(4, 3), photo.Image.Size);
+                Assert.Equal("bmp", C1.TalleRen.Util.PictureHolder.GetExtension(photo.Image));
+                // bytes that hold no image give no picture
+                Assert.False(photo.Load(new byte[] { 1, 2, 3, 4 }));
+                Assert.Null(photo.Image);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void AnImageOrAnotherHolderIsTakenAsItIsAndOtherValuesAreRefused()
+        {
+            using (var bmp = new Bitmap(2, 2))
+            {
+                var holder = new C1.TalleRen.Util.PictureHolder(bmp);
+                Assert.Same(bmp, (System.Drawing.Image)holder);
+                var copy = new C1.TalleRen.Util.PictureHolder(holder);
+                Assert.Same(bmp, copy.Image);
+                Assert.False(copy.IsBound);
+            }
+            Assert.True(new C1.TalleRen.Util.PictureHolder(null).IsEmpty);
+            Assert.Throws<ArgumentException>(() => new C1.TalleRen.Util.PictureHolder(42));
+        }
+    }
 }
