@@ -626,4 +626,51 @@ namespace NetFx.Tests
             Assert.Throws<ArgumentException>(() => new C1.TalleRen.Util.PictureHolder(42));
         }
     }
+
+    // the Unicode ranges a document's embedded fonts are subset by: the range of each character, and the ranges of a
+    // culture's script
+    public class UnicodeRangeTests
+    {
+        [Fact]
+        public void EachCharacterFindsItsRangeAndCharactersBetweenRangesFindNone()
+        {
+            Assert.Equal("Basic Latin", C1.FenleVel.UnicodeRange.GetRangeByCode('A').Name);
+            Assert.Equal("Cyrillic", C1.FenleVel.UnicodeRange.GetRangeByCode(0x0416).Name);
+            Assert.Equal("Thaana", C1.FenleVel.UnicodeRange.GetRangeByCode(0x07BF).Name); // the last code of a range
+            Assert.Null(C1.FenleVel.UnicodeRange.GetRangeByCode(0x07C0)); // between Thaana and Devanagari
+            Assert.Equal("Devanagari", C1.FenleVel.UnicodeRange.GetRangeByCode(0x0900).Name);
+            Assert.Null(C1.FenleVel.UnicodeRange.GetRangeByCode(0xFFFF)); // past the last range
+            Assert.Null(C1.FenleVel.UnicodeRange.GetRangeByNumber(16));
+            Assert.Equal(0x0400, C1.FenleVel.UnicodeRange.GetRangeByName("Cyrillic").First);
+        }
+
+        [Fact]
+        public void ACulturesRangesStartWithBasicLatinAndAnUnlistedCultureIsRefused()
+        {
+            var ranges = C1.FenleVel.UnicodeRange.GetRangesCulture("el-GR");
+            Assert.Equal(new[] { "Basic Latin", "Basic Greek" }, Array.ConvertAll(ranges, r => r.Name));
+            ranges = C1.FenleVel.UnicodeRange.GetRangesCulture("ja-JP");
+            Assert.Equal("Basic Latin", ranges[0].Name);
+            Assert.Contains(ranges, r => r.Name == "Hiragana");
+            Assert.Throws<ArgumentException>(() => C1.FenleVel.UnicodeRange.GetRangesCulture("km-KH"));
+        }
+    }
+
+    // the preview's zoom slider: the slider's middle is the actual size, each half scales to its own end
+    public class ZoomSliderScaleTests
+    {
+        [Fact]
+        public void TheSliderMiddleIsTheActualSizeAndEachHalfScalesToItsEnd()
+        {
+            var scale = new C1.FenleVel.ZoomSliderScale(0.1, 5, 0, 100);
+            Assert.Equal(50, scale.SliderValue(1));
+            Assert.Equal(1, scale.ZoomFactor(50));
+            Assert.Equal(0, scale.SliderValue(0.1));
+            Assert.Equal(100, scale.SliderValue(5));
+            Assert.Equal(0.55, scale.ZoomFactor(25), 6);
+            Assert.Equal(3, scale.ZoomFactor(75), 6);
+            Assert.Equal(75, scale.SliderValue(3));
+            Assert.Equal(25, scale.SliderValue(0.55));
+        }
+    }
 }
