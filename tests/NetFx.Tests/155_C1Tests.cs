@@ -184,6 +184,18 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ABindingListSortsByTheFirstKeyOnlyAndCannotFilter()
+        {
+            // a form's binding source: sorted through the binding list, by the first key of the report's sort
+            var source = new System.Windows.Forms.BindingSource { DataSource = Orders() };
+            var rs = new C1.TalleRen.RecordsetWrapper(source, null, 0);
+            rs.ApplySort("customer DESC, Amount");
+            Assert.Equal(new object[] { "Carla", "Bruno", "Ana" }, Walk(rs).ConvertAll(r => r[0]));
+            rs.ApplyFilter("Amount > 15");              // a binding list has no filter: all records stay
+            Assert.Equal(3, Walk(rs).Count);
+        }
+
+        [Fact]
         public void AnObjectThatHoldsNoRecordsIsRefused()
         {
             Assert.Throws<C1.TalleRen.DataAccessException>(() => new C1.TalleRen.RecordsetWrapper(42, null, 0));
