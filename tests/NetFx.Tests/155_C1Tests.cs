@@ -685,4 +685,38 @@ namespace NetFx.Tests
             Assert.Equal(25, scale.SliderValue(0.55));
         }
     }
+
+    // the HTML table export's elements (C1.TalleRen): a row renders its cells, each row on its own lines
+    public class HtmlTableRowTests
+    {
+        [Fact]
+        public void ARowRendersItsAttributesAndCellsEachOnItsOwnLine()
+        {
+            var row = new C1.TalleRen.HtmlTableRow { Align = "left", VAlign = "top" };
+            var first = new C1.TalleRen.HtmlTableCell { InnerHtml = "Ana &amp; Bruno" };
+            first.Attributes.Add("class", "c1");
+            row.Cells.Add(first);
+            row.Cells.Add(new C1.TalleRen.HtmlTableCell { InnerHtml = "30" });
+            row.InnerHtml = "<b>not rendered</b>";
+            var text = new StringWriter();
+            row.RenderControl(new C1.TalleRen.HtmlTextWriter(text));
+            string nl = Environment.NewLine;
+            Assert.Equal("<tr align=\"left\" valign=\"top\">" + nl + "<td class=\"c1\">Ana &amp; Bruno</td><td>30</td></tr>" + nl,
+                text.ToString());
+        }
+
+        [Fact]
+        public void AnEmptyAttributeIsDroppedAndReadsEmpty()
+        {
+            var row = new C1.TalleRen.HtmlTableRow { BgColor = "#FF0000" };
+            Assert.Equal("#FF0000", row.BgColor);
+            row.BgColor = "";
+            Assert.Equal(string.Empty, row.BgColor);
+            Assert.Null(row.Attributes["bgcolor"]);
+            Assert.Equal(string.Empty, row.Height);
+            var text = new StringWriter();
+            row.RenderControl(new C1.TalleRen.HtmlTextWriter(text));
+            Assert.StartsWith("<tr>", text.ToString());
+        }
+    }
 }
