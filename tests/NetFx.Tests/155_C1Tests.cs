@@ -719,4 +719,67 @@ namespace NetFx.Tests
             Assert.StartsWith("<tr>", text.ToString());
         }
     }
+
+    // a document's information (C1.FenleVel) saved in the document's binary form and read back: only what differs from
+    // its defaults is written, and ids a reader does not know are passed over
+    public class DocumentInfoNativeTests
+    {
+        private static byte[] Save(Action<C1.FenleVel.NativeSerialization.C1WriterBase> write)
+        {
+            var ms = new MemoryStream();
+            write(new C1.FenleVel.NativeSerialization.C1WriterBase(ms));
+            return ms.ToArray();
+        }
+
+        private static void Load(byte[] data, C1.FenleVel.DocumentInfo into)
+        {
+            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)into).Deserialize(
+                new C1.FenleVel.NativeSerialization.C1ReaderBase(new MemoryStream(data)));
+        }
+
+        [Fact]
+        public void ADocumentsInformationIsSavedAndReadBack()
+        {
+            var info = new C1.FenleVel.DocumentInfo { Title = "Sales", Author = "Ana", Company = "Northwind" };
+            info.CreationTime = new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Utc);
+            info.SetKeywordsAsText("orders  2024");
+            info.UserData["Region"] = "North";
+            byte[] data = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)info).Serialize(w));
+
+            var copy = new C1.FenleVel.DocumentInfo();
+            Load(data, copy);
+            Assert.Equal("Sales", copy.Title);
+            Assert.Equal("Ana", copy.Author);
+            Assert.Equal("Northwind", copy.Company);
+            Assert.Equal(info.CreationTime, copy.CreationTime);
+            Assert.Equal(DateTime.MinValue, copy.RevisionTime);
+            Assert.Equal(new[] { "orders", "", "2024" }, copy.Keywords);
+            Assert.Equal("orders  2024", copy.GetKeywordsAsText());
+            Assert.Equal("North", copy.UserData["Region"]);
+            Assert.Equal(info.Creator, copy.Creator);
+
+            // the default creator and the empty texts are not written: a changed creator makes the data longer
+            info.Creator = "Report Designer";
+            byte[] withCreator = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)info).Serialize(w));
+            Assert.True(withCreator.Length > data.Length);
+            Load(withCreator, copy);
+            Assert.Equal("Report Designer", copy.Creator);
+        }
+
+        [Fact]
+        public void UnknownIdsArePassedOverAndWhatIsNotStoredKeepsItsValue()
+        {
+            byte[] data = Save(w =>
+            {
+                w.WriteStringPropIfNotEmpty(99, "from a later version");
+                w.WriteStringPropIfNotEmpty(2, "Bruno");
+                w.WriteStringPropIfNotEmpty(6, "");            // nothing is written for an empty text
+            });
+            var info = new C1.FenleVel.DocumentInfo { Title = "kept", Subject = "kept too" };
+            Load(data, info);
+            Assert.Equal("Bruno", info.Author);
+            Assert.Equal("kept", info.Title);
+            Assert.Equal("kept too", info.Subject);
+        }
+    }
 }

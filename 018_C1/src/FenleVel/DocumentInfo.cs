@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using C1.Win.Localization;
 using C1.FenleVel.NativeSerialization;
 using C1.FenleVel.Serialization;
+using Strings = C1.FenleVel.Localization.Strings;
 
 namespace C1.FenleVel
 {
