@@ -13,7 +13,8 @@ namespace Examples
     /// and the report's aggregates over them, written in the RDL text form of their values; last a document's brush
     /// is stored through the engine's serializer and rebuilt; last the report's barcode renderer sizes and draws a
     /// 128-character code, its application-identifier form, a 2-of-5 and a start/stop-letter code into PNG files; and
-    /// the report's parameter dialog asks for a report's parameters, whose entered values are read back.
+    /// the report's parameter dialog asks for a report's parameters, whose entered values are read back; and a
+    /// document's information is saved in the document's binary form and read back.
     /// </summary>
     public static class RdlModel
     {
@@ -122,6 +123,17 @@ namespace Examples
                     Console.WriteLine("{0} ({1}) = {2}", parm.Name, parm.Type.Name, parm.StringValue);
                 }
             }
+
+            // a document's information saved in the document's binary form and read back
+            var info = new C1.FenleVel.DocumentInfo { Title = "Orders", Author = "Ana", CreationTime = DateTime.Today };
+            info.SetKeywordsAsText("orders 2024");
+            var bin = new MemoryStream();
+            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)info).Serialize(new C1.FenleVel.NativeSerialization.C1WriterBase(bin));
+            var infoRead = new C1.FenleVel.DocumentInfo();
+            bin.Position = 0;
+            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)infoRead).Deserialize(new C1.FenleVel.NativeSerialization.C1ReaderBase(bin));
+            Console.WriteLine("document info ({0} bytes): {1} by {2}, {3:d}, keywords: {4}", bin.Length, infoRead.Title,
+                infoRead.Author, infoRead.CreationTime, infoRead.GetKeywordsAsText());
         }
     }
 }
