@@ -767,6 +767,39 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TheDocumentsCompatibilityAndFontOptionsAreSavedOnlyWhereTheyDifferFromTheirDefaults()
+        {
+            var compat = new C1.FenleVel.CompatibilityOptions();
+            Assert.True(compat.KeepImages);
+            Assert.Empty(Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)compat).Serialize(w)));
+            compat.WhiteRtfBackground = true;
+            compat.KeepImages = false;
+            compat.BordersMode = C1.FenleVel.BordersModeEnum.Rdl;
+            var compatRead = new C1.FenleVel.CompatibilityOptions();
+            var data = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)compat).Serialize(w));
+            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)compatRead).Deserialize(
+                new C1.FenleVel.NativeSerialization.C1ReaderBase(new MemoryStream(data)));
+            Assert.True(compatRead.WhiteRtfBackground);
+            Assert.False(compatRead.KeepImages);
+            Assert.False(compatRead.StretchBarCodesAsImages);
+            Assert.Equal(C1.FenleVel.BordersModeEnum.Rdl, compatRead.BordersMode);
+
+            var fonts = new C1.FenleVel.FontProcessingOptions
+            {
+                FontHandling = C1.FenleVel.FontHandling.EmbedActualFonts,
+                SubstitutionFallbackFontName = "DejaVu Sans",
+                UseOldSubstitutionAlgorithm = true,
+            };
+            var fontsRead = new C1.FenleVel.FontProcessingOptions();
+            data = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)fonts).Serialize(w));
+            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)fontsRead).Deserialize(
+                new C1.FenleVel.NativeSerialization.C1ReaderBase(new MemoryStream(data)));
+            Assert.Equal(C1.FenleVel.FontHandling.EmbedActualFonts, fontsRead.FontHandling);
+            Assert.Equal("DejaVu Sans", fontsRead.SubstitutionFallbackFontName);
+            Assert.True(fontsRead.UseOldSubstitutionAlgorithm);
+        }
+
+        [Fact]
         public void UnknownIdsArePassedOverAndWhatIsNotStoredKeepsItsValue()
         {
             byte[] data = Save(w =>

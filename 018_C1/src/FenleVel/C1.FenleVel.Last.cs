@@ -96,6 +96,7 @@ namespace C1.FenleVel {
 
 namespace C1.FenleVel {
     using System.ComponentModel;
+    using Strings = C1.FenleVel.Localization.Strings;
     using System.Reflection;
     using System.Xml.Serialization;
 

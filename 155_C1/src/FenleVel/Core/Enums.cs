@@ -203,4 +203,10 @@ namespace C1.FenleVel
         None = 0,
         Error = 1,
     }
+
+    /// <summary>Which glyphs of a font a document embeds (the characters it uses are the default).</summary>
+    public enum EmbeddedFontsGlyphsBuildMode
+    {
+        UsedChars,
+    }
 }

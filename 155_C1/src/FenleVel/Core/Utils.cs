@@ -26,6 +26,21 @@ namespace C1.FenleVel
             return NumberFormatInfo.ReadOnly(nfi);
         }
 
+        /// <summary>Whether the flag's bits are all set in flags.</summary>
+        public static bool GetFlag(int flags, int flag)
+        {
+            return (flags & flag) == flag;
+        }
+
+        /// <summary>Sets or clears the flag's bits in flags.</summary>
+        public static void SetFlag(ref int flags, int flag, bool value)
+        {
+            if (value)
+                flags |= flag;
+            else
+                flags &= ~flag;
+        }
+
         /// <summary>
         /// The culture-independent format ("." as the decimal separator, no grouping) in which
         /// numbers are stored in report definitions.

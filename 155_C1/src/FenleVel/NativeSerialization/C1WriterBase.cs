@@ -44,6 +44,38 @@ namespace C1.FenleVel.NativeSerialization
                 w.Write(s);
         }
 
+        /// <summary>A null text is not written.</summary>
+        public void WriteStringProp(int propId, string value)
+        {
+            if (value != null)
+                WriteProp(propId, w => w.Write(value));
+        }
+
+        public void WriteIntProp(int propId, int value)
+        {
+            WriteProp(propId, w => w.Write(value));
+        }
+
+        /// <summary>The default value is not written.</summary>
+        public void WriteIntProp(int propId, int value, int defaultValue)
+        {
+            if (value != defaultValue)
+                WriteIntProp(propId, value);
+        }
+
+        /// <summary>An enumeration's value, as a number.</summary>
+        public void WriteEnumProp(int propId, long value)
+        {
+            WriteProp(propId, w => w.Write(value));
+        }
+
+        /// <summary>The default value is not written.</summary>
+        public void WriteEnumProp(int propId, long value, long defaultValue)
+        {
+            if (value != defaultValue)
+                WriteEnumProp(propId, value);
+        }
+
         /// <summary>A null or empty text is not written.</summary>
         public void WriteStringPropIfNotEmpty(int propId, string value)
         {
@@ -132,6 +164,17 @@ namespace C1.FenleVel.NativeSerialization
         public string ReadString()
         {
             return _in.ReadString();
+        }
+
+        public int ReadInt()
+        {
+            return _in.ReadInt32();
+        }
+
+        /// <summary>An enumeration's value, as the number it was written as.</summary>
+        public long ReadEnum()
+        {
+            return _in.ReadInt64();
         }
 
         public DateTime ReadDateTime()
