@@ -184,6 +184,18 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ABindingListSortsByTheFirstKeyOnlyAndCannotFilter()
+        {
+            // a form's binding source: sorted through the binding list, by the first key of the report's sort
+            var source = new System.Windows.Forms.BindingSource { DataSource = Orders() };
+            var rs = new C1.TalleRen.RecordsetWrapper(source, null, 0);
+            rs.ApplySort("customer DESC, Amount");
+            Assert.Equal(new object[] { "Carla", "Bruno", "Ana" }, Walk(rs).ConvertAll(r => r[0]));
+            rs.ApplyFilter("Amount > 15");              // a binding list has no filter: all records stay
+            Assert.Equal(3, Walk(rs).Count);
+        }
+
+        [Fact]
         public void AnObjectThatHoldsNoRecordsIsRefused()
         {
             Assert.Throws<C1.TalleRen.DataAccessException>(() => new C1.TalleRen.RecordsetWrapper(42, null, 0));
@@ -430,6 +442,377 @@ namespace NetFx.Tests
             // an odd count gets a leading zero
             Assert.True(Renderer(BarCodeEncoding.Rss, "123", 1).TryGetSize(out size));
             Assert.Equal(36, size.Width);
+        }
+    }
+
+    // the report's parameters (C1.TalleRen): each definition of a PARAMETERS clause (name, type, default, options,
+    // tab-separated as the report's query parser hands them on) becomes an input of the parameter dialog, and what the
+    // user enters there is read back as the value the query is expanded with
+    public class ReportParameterTests
+    {
+        private static C1.TalleRen.ReportParameter Parm(string definition)
+        {
+            return new C1.TalleRen.ReportParameter(definition);
+        }
+
+        [Fact]
+        public void TheDialogAsksForEachParameterAndReadsTheEnteredValuesBack()
+        {
+            var parms = new System.Collections.ArrayList
+            {
+                Parm("[Start Date]\tDate\t#2024-03-05#"),
+                Parm("Count\tint\t12"),
+                Parm("Active\tbool\ttrue"),
+                Parm("Region\tText\t'North'\t'North|South'"),
+                Parm("Customer"),
+            };
+            using (var dialog = new C1.TalleRen.ReportParameterDialog(parms))
+            {
+                // what the report hands to its ParameterDialogShowing handlers
+                var e = new C1.TalleRen.DialogEventArgs(dialog);
+                Assert.True(e.ShowDialog);
+                Assert.Equal(5, e.Parameters.Count);
+                var start = e.Parameters["start date"];
+                Assert.Equal(typeof(DateTime), start.Type);
+                var picker = Assert.IsType<System.Windows.Forms.DateTimePicker>(start.Ctl);
+                Assert.Equal(new DateTime(2024, 3, 5), picker.Value.Date);
+                var count = e.Parameters["Count"];
+                var box = Assert.IsType<System.Windows.Forms.TextBox>(count.Ctl);
+                Assert.Equal("12", box.Text);
+                var active = Assert.IsType<System.Windows.Forms.CheckBox>(e.Parameters["Active"].Ctl);
+                Assert.True(active.Checked);
+                var region = Assert.IsType<System.Windows.Forms.ComboBox>(e.Parameters["Region"].Ctl);
+                Assert.Equal(System.Windows.Forms.ComboBoxStyle.DropDownList, region.DropDownStyle);
+                Assert.Equal(2, region.Items.Count);
+                Assert.IsType<System.Windows.Forms.TextBox>(e.Parameters[4].Ctl);
+                Assert.Same(dialog.AcceptButton, dialog.Controls["btnOK"]);
+
+                // the user's entries
+                picker.Value = new DateTime(2025, 12, 31);
+                box.Text = "7";
+                active.Checked = false;
+                e.Parameters["Region"].Value = "South";
+                e.Parameters["Customer"].Value = "ALFKI";
+                // until the dialog is accepted the stored values stay
+                Assert.Equal("12", count.StringValue);
+                Assert.Equal(7.0, count.Value);
+                foreach (C1.TalleRen.ReportParameter parm in parms)
+                    parm.UpdateValueFromControl();
+                Assert.Equal("2025-12-31", start.StringValue);
+                Assert.Equal("7", count.StringValue);
+                Assert.Equal("false", e.Parameters["Active"].StringValue);
+                Assert.Equal("South", e.Parameters["Region"].StringValue);
+                Assert.Equal("ALFKI", e.Parameters["Customer"].StringValue);
+            }
+        }
+
+        [Fact]
+        public void TypeNamesOptionsAndQuotedDefaultsAreRead()
+        {
+            Assert.Equal(typeof(double), Parm("Price\tCURRENCY").Type);
+            Assert.Equal(typeof(bool), Parm("Ok\tYesNo").Type);
+            Assert.Equal(typeof(int), Parm("N\tlong").Type);
+            Assert.Equal(typeof(TimeSpan), Parm("At\ttime").Type);
+            Assert.Equal(typeof(string), Parm("X\tvarchar").Type); // an unknown type name keeps the text type
+            var p = Parm("[Ship Via]\tString\t\"2\"\t1|2|3");
+            Assert.Equal("Ship Via", p.Name);
+            Assert.Equal("2", p.StringValue);
+            Assert.Equal(new[] { "1", "2", "3" }, p.Options);
+            Assert.Null(Parm("Y\tString\ta\tsingle").Options); // one value without a pipe is no list
+            // an empty first option keeps the combo editable
+            var editable = Parm("Z\tString\t\t|a|b");
+            var combo = Assert.IsType<System.Windows.Forms.ComboBox>(editable.CreateControl());
+            Assert.Equal(System.Windows.Forms.ComboBoxStyle.DropDown, combo.DropDownStyle);
+            Assert.Equal(2, combo.Items.Count);
+        }
+
+        [Fact]
+        public void WithoutADialogValuesAreParsedAndStoredInvariant()
+        {
+            Assert.Equal(1.5, Parm("P\tdouble\t1.5").Value);
+            Assert.Equal("abc", Parm("P\tdouble\tabc").Value); // a number that does not parse stays text
+            Assert.Null(Parm("D\tdate\tsoon").Value);
+            Assert.Equal(true, Parm("B\tbool\ttrue").Value);
+            Assert.Equal(false, Parm("B\tbool\tTrue").Value); // only the exact text "true" is true
+            var d = Parm("D\tdate");
+            d.Value = new DateTime(2024, 2, 29);
+            Assert.Equal("2024-02-29", d.StringValue);
+            var n = Parm("N\tdouble");
+            n.Value = "2.25";
+            Assert.Equal("2.25", n.StringValue);
+        }
+
+        [Fact]
+        public void NumbersAreShownInTheUsersCultureAndStoredInvariant()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var p = Parm("Rate\tdouble\t1.5");
+                var box = Assert.IsType<System.Windows.Forms.TextBox>(p.Ctl = p.CreateControl());
+                Assert.Equal("1,5", box.Text);
+                box.Text = "2,75";
+                Assert.Equal(2.75, p.Value);
+                p.UpdateValueFromControl();
+                Assert.Equal("2.75", p.StringValue);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+    }
+
+    // a report's pictures (the picture of a field or of the report's layout): a file next to the report, a data field
+    // whose records hold the image bytes (as an OLE object in databases of the Access kind), or an image
+    public class PictureHolderTests
+    {
+        private static byte[] Image(ImageFormat format)
+        {
+            using (var bmp = new Bitmap(4, 3))
+            using (var ms = new MemoryStream())
+            {
+                bmp.SetPixel(1, 1, Color.Red);
+                bmp.Save(ms, format);
+                return ms.ToArray();
+            }
+        }
+
+        [Fact]
+        public void APictureIsLoadedFromTheReportsFolderOrFromEachRecordsBytes()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pd_pictures_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                File.WriteAllBytes(Path.Combine(dir, "logo.png"), Image(ImageFormat.Png));
+                // the report sets the folder it was loaded from; a picture's file name is taken relative to it
+                C1.TalleRen.Util.PictureHolder.SetDefaultPath(Path.Combine(dir, "report.xml"));
+                Assert.Equal(dir.Replace("\\", "/") + "/", C1.TalleRen.Util.PictureHolder.GetDefaultPath());
+                var logo = new C1.TalleRen.Util.PictureHolder("logo.png");
+                Assert.False(logo.IsBound);
+                Assert.Equal(new Size(4, 3), logo.Image.Size);
+                Assert.Equal("png", C1.TalleRen.Util.PictureHolder.GetExtension(logo.Image));
+                // a missing file leaves the holder empty
+                Assert.True(new C1.TalleRen.Util.PictureHolder("missing.png").IsEmpty);
+
+                // a name in brackets or without an extension names the data field that holds each record's picture
+                var photo = new C1.TalleRen.Util.PictureHolder("[Photo]");
+                Assert.True(photo.IsBound);
+                Assert.Equal("[Photo]", photo.ToString());
+                Assert.True(new C1.TalleRen.Util.PictureHolder("Photo").IsBound);
+                Assert.True(photo.Load(Image(ImageFormat.Png)));
+                Assert.Equal(Color.FromArgb(255, 0, 0), ((Bitmap)photo.Image).GetPixel(1, 1));
+                // an OLE object: its header is skipped up to the bitmap it wraps
+                byte[] bmp = Image(ImageFormat.Bmp);
+                var ole = new byte[100 + bmp.Length];
+                ole[0] = 21;
+                ole[1] = 28;
+                Array.Copy(bmp, 0, ole, 100, bmp.Length);
+                Assert.True(photo.Load(ole));
+                Assert.Equal(new Size(4, 3), photo.Image.Size);
+                Assert.Equal("bmp", C1.TalleRen.Util.PictureHolder.GetExtension(photo.Image));
+                // bytes that hold no image give no picture
+                Assert.False(photo.Load(new byte[] { 1, 2, 3, 4 }));
+                Assert.Null(photo.Image);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void AnImageOrAnotherHolderIsTakenAsItIsAndOtherValuesAreRefused()
+        {
+            using (var bmp = new Bitmap(2, 2))
+            {
+                var holder = new C1.TalleRen.Util.PictureHolder(bmp);
+                Assert.Same(bmp, (System.Drawing.Image)holder);
+                var copy = new C1.TalleRen.Util.PictureHolder(holder);
+                Assert.Same(bmp, copy.Image);
+                Assert.False(copy.IsBound);
+            }
+            Assert.True(new C1.TalleRen.Util.PictureHolder(null).IsEmpty);
+            Assert.Throws<ArgumentException>(() => new C1.TalleRen.Util.PictureHolder(42));
+        }
+    }
+
+    // the Unicode ranges a document's embedded fonts are subset by: the range of each character, and the ranges of a
+    // culture's script
+    public class UnicodeRangeTests
+    {
+        [Fact]
+        public void EachCharacterFindsItsRangeAndCharactersBetweenRangesFindNone()
+        {
+            Assert.Equal("Basic Latin", C1.FenleVel.UnicodeRange.GetRangeByCode('A').Name);
+            Assert.Equal("Cyrillic", C1.FenleVel.UnicodeRange.GetRangeByCode(0x0416).Name);
+            Assert.Equal("Thaana", C1.FenleVel.UnicodeRange.GetRangeByCode(0x07BF).Name); // the last code of a range
+            Assert.Null(C1.FenleVel.UnicodeRange.GetRangeByCode(0x07C0)); // between Thaana and Devanagari
+            Assert.Equal("Devanagari", C1.FenleVel.UnicodeRange.GetRangeByCode(0x0900).Name);
+            Assert.Null(C1.FenleVel.UnicodeRange.GetRangeByCode(0xFFFF)); // past the last range
+            Assert.Null(C1.FenleVel.UnicodeRange.GetRangeByNumber(16));
+            Assert.Equal(0x0400, C1.FenleVel.UnicodeRange.GetRangeByName("Cyrillic").First);
+        }
+
+        [Fact]
+        public void ACulturesRangesStartWithBasicLatinAndAnUnlistedCultureIsRefused()
+        {
+            var ranges = C1.FenleVel.UnicodeRange.GetRangesCulture("el-GR");
+            Assert.Equal(new[] { "Basic Latin", "Basic Greek" }, Array.ConvertAll(ranges, r => r.Name));
+            ranges = C1.FenleVel.UnicodeRange.GetRangesCulture("ja-JP");
+            Assert.Equal("Basic Latin", ranges[0].Name);
+            Assert.Contains(ranges, r => r.Name == "Hiragana");
+            Assert.Throws<ArgumentException>(() => C1.FenleVel.UnicodeRange.GetRangesCulture("km-KH"));
+        }
+    }
+
+    // the preview's zoom slider: the slider's middle is the actual size, each half scales to its own end
+    public class ZoomSliderScaleTests
+    {
+        [Fact]
+        public void TheSliderMiddleIsTheActualSizeAndEachHalfScalesToItsEnd()
+        {
+            var scale = new C1.FenleVel.ZoomSliderScale(0.1, 5, 0, 100);
+            Assert.Equal(50, scale.SliderValue(1));
+            Assert.Equal(1, scale.ZoomFactor(50));
+            Assert.Equal(0, scale.SliderValue(0.1));
+            Assert.Equal(100, scale.SliderValue(5));
+            Assert.Equal(0.55, scale.ZoomFactor(25), 6);
+            Assert.Equal(3, scale.ZoomFactor(75), 6);
+            Assert.Equal(75, scale.SliderValue(3));
+            Assert.Equal(25, scale.SliderValue(0.55));
+        }
+    }
+
+    // the HTML table export's elements (C1.TalleRen): a row renders its cells, each row on its own lines
+    public class HtmlTableRowTests
+    {
+        [Fact]
+        public void ARowRendersItsAttributesAndCellsEachOnItsOwnLine()
+        {
+            var row = new C1.TalleRen.HtmlTableRow { Align = "left", VAlign = "top" };
+            var first = new C1.TalleRen.HtmlTableCell { InnerHtml = "Ana &amp; Bruno" };
+            first.Attributes.Add("class", "c1");
+            row.Cells.Add(first);
+            row.Cells.Add(new C1.TalleRen.HtmlTableCell { InnerHtml = "30" });
+            row.InnerHtml = "<b>not rendered</b>";
+            var text = new StringWriter();
+            row.RenderControl(new C1.TalleRen.HtmlTextWriter(text));
+            string nl = Environment.NewLine;
+            Assert.Equal("<tr align=\"left\" valign=\"top\">" + nl + "<td class=\"c1\">Ana &amp; Bruno</td><td>30</td></tr>" + nl,
+                text.ToString());
+        }
+
+        [Fact]
+        public void AnEmptyAttributeIsDroppedAndReadsEmpty()
+        {
+            var row = new C1.TalleRen.HtmlTableRow { BgColor = "#FF0000" };
+            Assert.Equal("#FF0000", row.BgColor);
+            row.BgColor = "";
+            Assert.Equal(string.Empty, row.BgColor);
+            Assert.Null(row.Attributes["bgcolor"]);
+            Assert.Equal(string.Empty, row.Height);
+            var text = new StringWriter();
+            row.RenderControl(new C1.TalleRen.HtmlTextWriter(text));
+            Assert.StartsWith("<tr>", text.ToString());
+        }
+    }
+
+    // a document's information (C1.FenleVel) saved in the document's binary form and read back: only what differs from
+    // its defaults is written, and ids a reader does not know are passed over
+    public class DocumentInfoNativeTests
+    {
+        private static byte[] Save(Action<C1.FenleVel.NativeSerialization.C1WriterBase> write)
+        {
+            var ms = new MemoryStream();
+            write(new C1.FenleVel.NativeSerialization.C1WriterBase(ms));
+            return ms.ToArray();
+        }
+
+        private static void Load(byte[] data, C1.FenleVel.DocumentInfo into)
+        {
+            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)into).Deserialize(
+                new C1.FenleVel.NativeSerialization.C1ReaderBase(new MemoryStream(data)));
+        }
+
+        [Fact]
+        public void ADocumentsInformationIsSavedAndReadBack()
+        {
+            var info = new C1.FenleVel.DocumentInfo { Title = "Sales", Author = "Ana", Company = "Northwind" };
+            info.CreationTime = new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Utc);
+            info.SetKeywordsAsText("orders  2024");
+            info.UserData["Region"] = "North";
+            byte[] data = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)info).Serialize(w));
+
+            var copy = new C1.FenleVel.DocumentInfo();
+            Load(data, copy);
+            Assert.Equal("Sales", copy.Title);
+            Assert.Equal("Ana", copy.Author);
+            Assert.Equal("Northwind", copy.Company);
+            Assert.Equal(info.CreationTime, copy.CreationTime);
+            Assert.Equal(DateTime.MinValue, copy.RevisionTime);
+            Assert.Equal(new[] { "orders", "", "2024" }, copy.Keywords);
+            Assert.Equal("orders  2024", copy.GetKeywordsAsText());
+            Assert.Equal("North", copy.UserData["Region"]);
+            Assert.Equal(info.Creator, copy.Creator);
+
+            // the default creator and the empty texts are not written: a changed creator makes the data longer
+            info.Creator = "Report Designer";
+            byte[] withCreator = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)info).Serialize(w));
+            Assert.True(withCreator.Length > data.Length);
+            Load(withCreator, copy);
+            Assert.Equal("Report Designer", copy.Creator);
+        }
+
+        [Fact]
+        public void TheDocumentsCompatibilityAndFontOptionsAreSavedOnlyWhereTheyDifferFromTheirDefaults()
+        {
+            var compat = new C1.FenleVel.CompatibilityOptions();
+            Assert.True(compat.KeepImages);
+            Assert.Empty(Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)compat).Serialize(w)));
+            compat.WhiteRtfBackground = true;
+            compat.KeepImages = false;
+            compat.BordersMode = C1.FenleVel.BordersModeEnum.Rdl;
+            var compatRead = new C1.FenleVel.CompatibilityOptions();
+            var data = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)compat).Serialize(w));
+            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)compatRead).Deserialize(
+                new C1.FenleVel.NativeSerialization.C1ReaderBase(new MemoryStream(data)));
+            Assert.True(compatRead.WhiteRtfBackground);
+            Assert.False(compatRead.KeepImages);
+            Assert.False(compatRead.StretchBarCodesAsImages);
+            Assert.Equal(C1.FenleVel.BordersModeEnum.Rdl, compatRead.BordersMode);
+
+            var fonts = new C1.FenleVel.FontProcessingOptions
+            {
+                FontHandling = C1.FenleVel.FontHandling.EmbedActualFonts,
+                SubstitutionFallbackFontName = "DejaVu Sans",
+                UseOldSubstitutionAlgorithm = true,
+            };
+            var fontsRead = new C1.FenleVel.FontProcessingOptions();
+            data = Save(w => ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)fonts).Serialize(w));
+            ((C1.FenleVel.NativeSerialization.IC1NativeSerializable)fontsRead).Deserialize(
+                new C1.FenleVel.NativeSerialization.C1ReaderBase(new MemoryStream(data)));
+            Assert.Equal(C1.FenleVel.FontHandling.EmbedActualFonts, fontsRead.FontHandling);
+            Assert.Equal("DejaVu Sans", fontsRead.SubstitutionFallbackFontName);
+            Assert.True(fontsRead.UseOldSubstitutionAlgorithm);
+        }
+
+        [Fact]
+        public void UnknownIdsArePassedOverAndWhatIsNotStoredKeepsItsValue()
+        {
+            byte[] data = Save(w =>
+            {
+                w.WriteStringPropIfNotEmpty(99, "from a later version");
+                w.WriteStringPropIfNotEmpty(2, "Bruno");
+                w.WriteStringPropIfNotEmpty(6, "");            // nothing is written for an empty text
+            });
+            var info = new C1.FenleVel.DocumentInfo { Title = "kept", Subject = "kept too" };
+            Load(data, info);
+            Assert.Equal("Bruno", info.Author);
+            Assert.Equal("kept", info.Title);
+            Assert.Equal("kept too", info.Subject);
         }
     }
 }

@@ -139,4 +139,10 @@ namespace C1.FenleVel
         UseGdiDrawing = 8,
         BeginHyperlink = 16,
     }
+
+    /// <summary>Which glyphs of a font a document embeds (the characters it uses are the default).</summary>
+    public enum EmbeddedFontsGlyphsBuildMode
+    {
+        UsedChars,
+    }
 }
