@@ -152,6 +152,10 @@ namespace C1.Util.Win
 				bottom = r.Bottom;
 			}
 
+			internal int Width { get { return right - left; } }
+
+			internal int Height { get { return bottom - top; } }
+
 			internal Rectangle ToRectangle()
 			{
 				return Rectangle.FromLTRB(left, top, right, bottom);

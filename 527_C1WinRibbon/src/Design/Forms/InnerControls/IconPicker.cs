@@ -102,10 +102,10 @@ namespace C1.Win.Ribbon.Design.Forms.InnerControls
 
         private void InitializeTooltip()
         {
-            var tooltip = new C1.Win.C1SuperTooltip.C1SuperTooltipBase
+            var tooltip = new C1.Win.SuperTooltip.C1SuperTooltipBase
             {
                 RoundedCorners = false,
-                BackgroundGradient = C1.Win.C1SuperTooltip.BackgroundGradient.None,
+                BackgroundGradient = C1.Win.SuperTooltip.BackgroundGradient.None,
             };
 
             SuperTooltip = tooltip;

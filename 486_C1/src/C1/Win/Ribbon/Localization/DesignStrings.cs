@@ -15,6 +15,61 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 	/// </summary>
 	public static class MiscStrings
 	{
+		public static string SelectImage
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Select Image"); }
+		}
+
+		public static string Recommended
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Recommended"); }
+		}
+
+		public static string Path
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Path"); }
+		}
+
+		public static string Optional
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Optional"); }
+		}
+
+		public static string None
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "(none)"); }
+		}
+
+		public static string NewIcon
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "New {0} icon"); }
+		}
+
+		public static string IconsPreset
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Icons preset"); }
+		}
+
+		public static string IconSetContainsThisSize
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The icon set already contains icons of these sizes:"); }
+		}
+
+		public static string Font
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Font"); }
+		}
+
+		public static string Custom
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Custom"); }
+		}
+
+		public static string Bitmap
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Bitmap"); }
+		}
+
 		public static string ClassNameOfControlHost
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Class name of the control host:"); }
