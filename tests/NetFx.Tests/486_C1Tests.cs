@@ -1387,6 +1387,81 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void GroupFloatieAddsAndRemovesTheLauncherThroughTheChangeServiceAndSwapsItsButtons()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var group = ribbon.Tabs.Add("Home").Groups.Add("Font");
+                host.Container.Add(group, "fontGroup");
+                var hub = CreateHub(ribbon);
+                var changed = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => { if (e.Component == group) changed.Add(e.Member.Name + "=" + e.NewValue); };
+
+                var ownerType = Ribbon.GetType("C1.Win.Ribbon.Design.GroupFloatieOwner");
+                var owner = Activator.CreateInstance(ownerType, All, null, new object[] { group }, null);
+                ownerType.GetMethod("InitFloatie", All).Invoke(owner, new[] { hub });
+                try
+                {
+                    var baseType = ownerType.BaseType;
+                    ToolStripButton Button(string name) => (ToolStripButton)baseType.GetField(name, All).GetValue(owner);
+                    baseType.GetMethod("OnAddLauncherButtonClick", All).Invoke(owner, new object[] { null, EventArgs.Empty });
+                    Assert.True(group.HasLauncherButton);
+                    Assert.False(Button("_addLauncher").Available);
+                    Assert.True(Button("_removeLauncher").Available);
+                    baseType.GetMethod("OnRemoveLauncherButtonClick", All).Invoke(owner, new object[] { null, EventArgs.Empty });
+                    Assert.False(group.HasLauncherButton);
+                    Assert.True(Button("_addLauncher").Available);
+                }
+                finally
+                {
+                    ((IDisposable)owner).Dispose();
+                }
+                Assert.Equal(new[] { "HasLauncherButton=True", "HasLauncherButton=False" }, changed);
+            }
+        }
+
+        [Fact]
+        public void TrackBarFloatieFormShowsAndSetsItsSettingsThroughTheChangeService()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var bar = new RibbonTrackBar();
+                ribbon.Tabs.Add("View").Groups.Add("Zoom").Items.Add(bar);
+                host.Container.Add(bar, "zoomBar");
+                var hub = CreateHub(ribbon);
+                var changed = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => { if (e.Component == bar) changed.Add(e.Member.Name + "=" + e.NewValue); };
+
+                var form = (Form)Activator.CreateInstance(Ribbon.GetType("C1.Win.Ribbon.Design.TrackBarFloatieForm"), All, null, new object[] { bar }, null);
+                try
+                {
+                    form.GetType().GetMethod("InitFloatieForm", All).Invoke(form, new[] { hub });
+                    var box = (NumericUpDown)form.GetType().GetProperty("Item", All).GetValue(form, new object[] { "TickFrequency" });
+                    Assert.Equal(1, (int)box.Value);
+                    box.Value = 5;
+                    Assert.Equal(5, bar.TickFrequency);
+                    Assert.Contains("TickFrequency=5", changed);
+                }
+                finally
+                {
+                    form.Dispose();
+                }
+            }
+        }
+
+        [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {
             using (var surface = new DesignSurface())

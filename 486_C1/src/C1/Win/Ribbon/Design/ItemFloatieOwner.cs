@@ -309,7 +309,7 @@ namespace C1.Win.Ribbon.Design
                     _sh.Changed((Component)owner, pd);
                     // Design-surface collections are cleared before disposal, and the transaction
                     // commits only after all steps succeed.
-                    item.ClearCollectionsOnDesignSurface(_sh.RibbonDesigner);
+                    item.ClearCollectionsOnDesignSurface((IRibbonClientDesigner)_sh.RibbonDesigner);
                     item.Dispose();
 
                     tr.Commit();

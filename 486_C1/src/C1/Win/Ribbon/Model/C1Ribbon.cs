@@ -560,6 +560,21 @@ namespace C1.Win.Ribbon
 		/// </summary>
 		private readonly BasePanel _root = new BasePanel();
 
+		/// <summary>The root of the element tree.</summary>
+		internal Element RootElement
+		{
+			get { return _root; }
+		}
+
+		/// <summary>Occurs when an item has been made from XML on the design surface (a pasted one).</summary>
+		public event EventHandler<ItemDeserializedEventArgs> ItemDeserialized;
+
+		internal void OnItemDeserialized(ItemDeserializedEventArgs e)
+		{
+			if (ItemDeserialized != null)
+				ItemDeserialized(this, e);
+		}
+
 		/// <summary>Places the toolbar's items, the tab headers and the selected tab's groups and items.</summary>
 		internal void PerformItemLayout()
 		{

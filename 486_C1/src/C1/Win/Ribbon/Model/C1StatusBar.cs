@@ -116,6 +116,15 @@ namespace C1.Win.Ribbon
 		}
 
 #if !C1RIBBON
+		/// <summary>Occurs when an item has been made from XML on the design surface (a pasted one).</summary>
+		public event EventHandler<ItemDeserializedEventArgs> ItemDeserialized;
+
+		internal void OnItemDeserialized(ItemDeserializedEventArgs e)
+		{
+			if (ItemDeserialized != null)
+				ItemDeserialized(this, e);
+		}
+
 		/// <summary>The control's designer, when the control stands on a design surface.</summary>
 		internal IRibbonClientDesigner ClientDesigner
 		{

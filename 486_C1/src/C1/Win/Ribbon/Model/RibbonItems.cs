@@ -138,6 +138,10 @@ namespace C1.Win.Ribbon
 			}
 		}
 
+		/// <summary>Gets or sets whether the group shows a dialog launcher button beside its caption.</summary>
+		[DefaultValue(false)]
+		public bool HasLauncherButton { get; set; }
+
 		/// <summary>Gets the tab that holds the group.</summary>
 		[Browsable(false)]
 		public RibbonTab Tab

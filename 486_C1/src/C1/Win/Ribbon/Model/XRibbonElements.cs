@@ -246,9 +246,11 @@ namespace C1.Win.Ribbon
 	internal class XRibbonGroup : XRibbonElement
 	{
 		private readonly Element _labelElement = new Element();
+		private readonly Element _contentElement = new Element();
 
 		internal XRibbonGroup(RibbonGroup group) : base(group, false)
 		{
+			Children.Add(_contentElement);
 			Children.Add(_labelElement);
 		}
 
@@ -263,10 +265,17 @@ namespace C1.Win.Ribbon
 			get { return _labelElement; }
 		}
 
+		/// <summary>The area of the group's items, above its caption (behind the items).</summary>
+		internal Element ContentElement
+		{
+			get { return _contentElement; }
+		}
+
 		/// <summary>Places the group's visible items in columns (bounds within the group) and sizes the group to them.</summary>
 		public override void Layout(Graphics g)
 		{
 			Children.Clear();
+			Children.Add(_contentElement);
 			int x = 2, y = 2, colWidth = 0, right = 2;
 			foreach (RibbonItem item in ((RibbonGroup)Item).Items)
 			{
@@ -292,6 +301,7 @@ namespace C1.Win.Ribbon
 			int width = System.Math.Max(right, TextRenderer.MeasureText(g, Item.Text, ItemFont).Width + 8) + 4;
 			Children.Add(_labelElement);
 			_labelElement.Bounds = new Rectangle(0, ItemsHeight, width, CaptionHeight);
+			_contentElement.Bounds = new Rectangle(0, 0, width, ItemsHeight);
 			Size = new Size(width, ItemsHeight + CaptionHeight);
 			SetDirty(false);
 		}
