@@ -51,6 +51,9 @@ namespace C1.Win.Ribbon
 		}
 
 		/// <summary>Gets the icons of the tab.</summary>
+#if !C1RIBBON
+		[Editor(typeof(Design.RibbonIconSetEditor), typeof(System.Drawing.Design.UITypeEditor))]
+#endif
 		public IconSet IconSet
 		{
 			get
@@ -128,6 +131,9 @@ namespace C1.Win.Ribbon
 #endif
 
 		/// <summary>Gets the icons the group shows when it is collapsed.</summary>
+#if !C1RIBBON
+		[Editor(typeof(Design.RibbonIconSetEditor), typeof(System.Drawing.Design.UITypeEditor))]
+#endif
 		public IconSet IconSet
 		{
 			get
@@ -243,6 +249,9 @@ namespace C1.Win.Ribbon
 		private IconSet _iconSet;
 
 		/// <summary>Gets the item's icons, in the sizes it is shown in.</summary>
+#if !C1RIBBON
+		[Editor(typeof(Design.RibbonIconSetEditor), typeof(System.Drawing.Design.UITypeEditor))]
+#endif
 		public IconSet IconSet
 		{
 			get
