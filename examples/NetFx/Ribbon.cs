@@ -230,6 +230,15 @@ namespace Examples
                     ((CheckBox)form.GetType().GetField("chkEditable", any).GetValue(form)).Checked = false;
                 }
                 Console.WriteLine("combo misc floatie form: the combo box is now " + combo.DropDownStyle);
+                // a group's floatie adds the dialog launcher through the change service
+                var group = hubRibbon.Tabs.Add("Home").Groups.Add("Font");
+                host.Container.Add(group, "fontGroup");
+                var groupOwnerType = assembly.GetType("C1.Win.Ribbon.Design.GroupFloatieOwner");
+                var groupOwner = Activator.CreateInstance(groupOwnerType, any, null, new object[] { group }, null);
+                groupOwnerType.GetMethod("InitFloatie", any).Invoke(groupOwner, new[] { hub });
+                groupOwnerType.BaseType.GetMethod("OnAddLauncherButtonClick", any).Invoke(groupOwner, new object[] { null, EventArgs.Empty });
+                ((IDisposable)groupOwner).Dispose();
+                Console.WriteLine("group floatie: launcher button " + (group.HasLauncherButton ? "added" : "missing"));
             }
         }
 
