@@ -51,6 +51,9 @@ namespace C1.Win.Ribbon
 		}
 
 		/// <summary>Gets the icons of the tab.</summary>
+#if !C1RIBBON
+		[Editor(typeof(Design.RibbonIconSetEditor), typeof(System.Drawing.Design.UITypeEditor))]
+#endif
 		public IconSet IconSet
 		{
 			get
@@ -128,6 +131,9 @@ namespace C1.Win.Ribbon
 #endif
 
 		/// <summary>Gets the icons the group shows when it is collapsed.</summary>
+#if !C1RIBBON
+		[Editor(typeof(Design.RibbonIconSetEditor), typeof(System.Drawing.Design.UITypeEditor))]
+#endif
 		public IconSet IconSet
 		{
 			get
@@ -137,6 +143,10 @@ namespace C1.Win.Ribbon
 				return _iconSet;
 			}
 		}
+
+		/// <summary>Gets or sets whether the group shows a dialog launcher button beside its caption.</summary>
+		[DefaultValue(false)]
+		public bool HasLauncherButton { get; set; }
 
 		/// <summary>Gets the tab that holds the group.</summary>
 		[Browsable(false)]
@@ -239,6 +249,9 @@ namespace C1.Win.Ribbon
 		private IconSet _iconSet;
 
 		/// <summary>Gets the item's icons, in the sizes it is shown in.</summary>
+#if !C1RIBBON
+		[Editor(typeof(Design.RibbonIconSetEditor), typeof(System.Drawing.Design.UITypeEditor))]
+#endif
 		public IconSet IconSet
 		{
 			get
