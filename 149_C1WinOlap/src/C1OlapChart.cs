@@ -481,7 +481,7 @@ namespace C1.Win.Olap
             if (totalColumns != null) seriesCount -= totalColumns.Count;
             // Totals mode needs both the flag and a view that actually produces total columns;
             // otherwise it falls back to plotting the detail columns.
-            bool chartTotals = _totals && engine.ShowTotalsColumns != OlapTotalsSettings.None && totalColumns != null;
+            bool chartTotals = _totals && engine.ShowTotalsColumns != C1.Olap.ShowTotals.None && totalColumns != null;
             // In totals mode there is one series per value field, which drives the automatic
             // legend; with two value fields the legend shows.
             if (chartTotals) seriesCount = engine.ValueFields.Count;
