@@ -262,4 +262,79 @@ namespace NetFx.Tests
             Assert.Equal(2, events);
         }
     }
+
+    // LiveLinq's property change listeners (592), as its views take them: PropertyChangeListener<T>.CreateDefault().
+    public class LiveLinqListenerTests
+    {
+        public class Product : System.ComponentModel.INotifyPropertyChanged
+        {
+            string _name;
+            public string Name
+            {
+                get { return _name; }
+                set { _name = value; PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs("Name")); }
+            }
+            public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        }
+
+        public class Gauge
+        {
+            int _level;
+            public int Level
+            {
+                get { return _level; }
+                set { _level = value; LevelChanged?.Invoke(this, EventArgs.Empty); }
+            }
+            public event EventHandler LevelChanged;
+        }
+
+        [Fact]
+        public void DefaultListenerReportsItemChangesUntilStopped()
+        {
+            var listener = C1.LiveLinq.Listeners.PropertyChangeListener<Product>.CreateDefault();
+            var changes = new List<string>();
+            listener.PropertyChanged += (s, e) => changes.Add(((Product)s).Name + ":" + e.PropertyName);
+            var a = new Product();
+            var b = new Product();
+            listener.StartListening(a);
+            a.Name = "apples";
+            b.Name = "pears";
+            listener.StopListening(a);
+            a.Name = "plums";
+            Assert.Equal(new[] { "apples:Name" }, changes);
+            Assert.Contains("Name", listener.GetListeningProperties());
+        }
+
+        [Fact]
+        public void NamedChangedEventsAreListenedToForPlainItems()
+        {
+            var listener = C1.LiveLinq.Listeners.PropertyChangeListener<Gauge>.CreateDefault();
+            var changed = new List<string>();
+            listener.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            var g = new Gauge();
+            listener.StartListening(g);
+            g.Level = 3;
+            listener.Clear();
+            g.Level = 4;
+            Assert.Equal(new[] { "Level" }, changed);
+            Assert.Equal(new[] { "Level" }, listener.GetListeningProperties());
+        }
+
+        [Fact]
+        public void DataRowListenerReportsOnlyListenedRowsAndRefusesARowTwice()
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("Qty", typeof(int));
+            var listened = table.Rows.Add(1);
+            var other = table.Rows.Add(2);
+            var listener = C1.LiveLinq.Listeners.PropertyChangeListener<System.Data.DataRow>.CreateDefault();
+            var changed = new List<object>();
+            listener.PropertyChanged += (s, e) => changed.Add(s + "/" + e.PropertyName);
+            listener.StartListening(listened);
+            other["Qty"] = 5;
+            listened["Qty"] = 7;
+            Assert.Equal(new object[] { listened + "/Qty" }, changed);
+            Assert.Throws<InvalidOperationException>(() => listener.StartListening(listened));
+        }
+    }
 }

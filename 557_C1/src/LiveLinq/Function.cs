@@ -146,6 +146,12 @@ namespace C1.LiveLinq
 				throw new ArgumentNullException(name);
 			return value;
 		}
+
+		public static void NotNull(object value, string name)
+		{
+			if (value == null)
+				throw new ArgumentNullException(name);
+		}
 	}
 
 	public static class EmptyArray<T>
