@@ -8,7 +8,8 @@ namespace Examples
 {
     /// <summary>
     /// The client data cache's queries (557_C1): a query over products (a filter, a sort, a page) is kept as loaded;
-    /// narrower queries are answered from it, wider ones need the source again; pages are cut in memory.
+    /// narrower queries are answered from it, wider ones need the source again; pages are cut in memory. A
+    /// LiveLinq row listener then follows one product row of a table and reports its price change.
     /// </summary>
     public static class ClientData
     {
@@ -33,6 +34,17 @@ namespace Examples
             Console.WriteLine("page 2: " + string.Join(", ", loaded.WithPaging(1).Apply(products).Select(p => p.Name + " " + p.Price)));
             foreach (var wanted in new[] { Query(p => p.Price > 20, 0), Query(p => 10 < p.Price, 0), Query(p => p.Price > 2, 0), Query(p => p.Price > 20, 1) })
                 Console.WriteLine(wanted.Filters[0].Expression + " page " + (wanted.Page.PageIndex + 1) + ": " + (loaded.Includes(wanted) ? "served from the cache" : "needs the source"));
+
+            // LiveLinq's row listener (592) reports the changes of the rows it follows, and only those
+            var table = new System.Data.DataTable("Products");
+            table.Columns.Add("Name");
+            table.Columns.Add("Price", typeof(decimal));
+            foreach (var p in products) table.Rows.Add(p.Name, p.Price);
+            var listener = C1.LiveLinq.Listeners.PropertyChangeListener<System.Data.DataRow>.CreateDefault();
+            listener.PropertyChanged += (s, e) => Console.WriteLine("changed: " + ((System.Data.DataRow)s)["Name"] + " " + e.PropertyName + " = " + ((System.Data.DataRow)s)[e.PropertyName]);
+            listener.StartListening(table.Rows[0]);
+            table.Rows[0]["Price"] = 5m;
+            table.Rows[1]["Price"] = 13m;
         }
     }
 }
