@@ -321,6 +321,24 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ListenerOfObjectsFollowsEachItemByItsOwnType()
+        {
+            var listener = C1.LiveLinq.Listeners.PropertyChangeListener<object>.CreateDefault();
+            var changed = new List<string>();
+            listener.PropertyChanged += (s, e) => changed.Add(s.GetType().Name + "." + e.PropertyName);
+            var product = new Product();
+            var gauge = new Gauge();
+            listener.StartListening(product);
+            listener.StartListening(gauge);
+            listener.StartListening(new object());
+            product.Name = "tea";
+            gauge.Level = 1;
+            listener.StopListening(gauge);
+            gauge.Level = 2;
+            Assert.Equal(new[] { "Product.Name", "Gauge.Level" }, changed);
+        }
+
+        [Fact]
         public void DataRowListenerReportsOnlyListenedRowsAndRefusesARowTwice()
         {
             var table = new System.Data.DataTable();

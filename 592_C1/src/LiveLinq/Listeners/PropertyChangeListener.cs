@@ -41,11 +41,14 @@ namespace C1.LiveLinq.Listeners
 		}
 
 		/// <summary>
-		/// The listener that suits T's items.
+		/// The listener that suits T's items; for items whose type may vary (object, an interface), the listener of
+		/// each item's own type.
 		/// </summary>
 		public static PropertyChangeListener<T> CreateDefault()
 		{
-			return PropertyChangeListener.CreateDefault<T>(typeof(T));
+			if (typeof(T) == typeof(object) || typeof(T).IsInterface)
+				return new DynamicPropertyChangeListener<T>();
+			return PropertyChangeListener.CreateFor<T>(typeof(T));
 		}
 	}
 
@@ -54,17 +57,17 @@ namespace C1.LiveLinq.Listeners
 		/// <summary>
 		/// The listener for items of the given type, as a listener of objects: data rows and row views through their
 		/// table, INotifyPropertyChanged items through that event, other items through their [Property]Changed
-		/// events; an item of a type that may vary (object, an interface) through the listener of each item's own
-		/// type, unless exactType says the items are of that type.
+		/// events. With dynamic, a type that may vary (object, an interface) gets the listener of each item's own
+		/// type; without, the type is taken as the items' exact type.
 		/// </summary>
-		public static PropertyChangeListener<object> CreateDefault(Type itemType, bool exactType)
+		public static PropertyChangeListener<object> CreateDefault(Type itemType, bool dynamic)
 		{
-			if (!exactType && (itemType == typeof(object) || itemType.IsInterface))
+			if (dynamic && (itemType == typeof(object) || itemType.IsInterface))
 				return new DynamicPropertyChangeListener<object>();
-			return CreateDefault<object>(itemType);
+			return CreateFor<object>(itemType);
 		}
 
-		internal static PropertyChangeListener<T> CreateDefault<T>(Type itemType)
+		internal static PropertyChangeListener<T> CreateFor<T>(Type itemType)
 		{
 			Type listenerType;
 			if (typeof(DataRow).IsAssignableFrom(itemType))
@@ -73,8 +76,6 @@ namespace C1.LiveLinq.Listeners
 				listenerType = typeof(DataRowViewListener<>);
 			else if (typeof(INotifyPropertyChanged).IsAssignableFrom(itemType) && itemType.IsClass)
 				listenerType = typeof(NotifyPropertyChangeListener<>);
-			else if (itemType == typeof(object) || itemType.IsInterface)
-				return new DynamicPropertyChangeListener<T>();
 			else
 				listenerType = typeof(NamedPropertyChangeEventsListener<>);
 			object listener = Activator.CreateInstance(listenerType.MakeGenericType(itemType));
