@@ -464,18 +464,14 @@ namespace C1.Win.Chart
                     return null;
                 prop = names[k];
             }
-            var vals = new double[items.Count];
-            DataType type = DataType.Number;
-            for (int i = 0; i < items.Count; i++)
-            {
-                object v = DataUtils.GetValue(items[i], prop);
-                if (v is DateTime)
-                    type = DataType.Date;
-                else if (v is string && dim == 1)
-                    return null;
-                vals[i] = DataUtils.ToDouble(v);
-            }
-            _dataTypes[dim] = type;
+            // the values are read by the chart's own reader (144's BindingValueReader: lists, data tables, data
+            // sets, binding sources and dynamic objects), which records the type of the values it read
+            var reader = new BindingValueReader(items.Count, prop);
+            var vals = reader.ReadValues(_dataSource ?? (_chart as FlexChart)?.DataSource, items.Count);
+            var valueType = reader.GetValueType();
+            if (valueType == typeof(string) && dim == 1)
+                return null;
+            _dataTypes[dim] = valueType == typeof(DateTime) ? DataType.Date : DataType.Number;
             return vals;
         }
 

@@ -131,6 +131,34 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ASeriesBoundToADataTableReadsItsColumnsAndDatesThroughTheChartsReader()
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("Day", typeof(DateTime));
+            table.Columns.Add("Sales", typeof(double));
+            table.Columns.Add("Name", typeof(string));
+            table.Rows.Add(new DateTime(2020, 1, 1), 5.0, "a");
+            table.Rows.Add(new DateTime(2020, 1, 2, 12, 0, 0), 7.5, "b");
+            var chart = BehindLicence<FlexChart>();
+            chart.DataSource = table;
+            chart.BindingX = "Day";
+            var series = new Series { Binding = "Sales" };
+            chart.Series.Add(series);
+
+            Assert.Equal(new[] { 5.0, 7.5 }, series.GetValues(0));
+            Assert.Equal(new[] { new DateTime(2020, 1, 1).ToOADate(), new DateTime(2020, 1, 2).ToOADate() + 0.5 }, series.GetValues(1));
+            Assert.Equal(DataType.Date, series.GetDataType(1));
+            Assert.Equal(DataType.Number, series.GetDataType(0));
+
+            // text X values are no numbers: the chart's categories stand for them
+            chart.BindingX = "Name";
+            series.Rebind();
+            Assert.Null(series.GetValues(1));
+            using (var bmp = Image(chart, 300, 200))
+                Assert.NotNull(bmp);
+        }
+
+        [Fact]
         public void StackedColumnsWidenTheValueAxisToTheColumnSums()
         {
             var chart = NewSalesChart(ChartType.Column);

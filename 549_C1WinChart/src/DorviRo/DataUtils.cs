@@ -57,6 +57,18 @@ namespace DorviRo
                 System.Globalization.CultureInfo.CurrentCulture, out d) ? d : double.NaN;
         }
 
+        /// <summary>
+        /// The property names of a binding list ("Y,X" or "High,Low,Open,Close"), trimmed, empty names kept in
+        /// their places.
+        /// </summary>
+        public static string[] SplitBindings(string bindings)
+        {
+            var names = (bindings ?? "").Split(',');
+            for (int i = 0; i < names.Length; i++)
+                names[i] = names[i].Trim();
+            return names;
+        }
+
         public static double ToOADate(DateTime date)
         {
             return date.ToOADate();
