@@ -10,6 +10,8 @@ using C1.Win.Chart;
 using DorviRo;
 using C1.UWP.Chart;
 using Xunit;
+using MouseEventArgs = System.Windows.Forms.MouseEventArgs;
+using MouseButtons = System.Windows.Forms.MouseButtons;
 
 namespace NetFx.Tests
 {
@@ -156,6 +158,62 @@ namespace NetFx.Tests
             Assert.Null(series.GetValues(1));
             using (var bmp = Image(chart, 300, 200))
                 Assert.NotNull(bmp);
+        }
+
+        public class Reading
+        {
+            public double X { get; set; }
+            public double Y { get; set; }
+        }
+
+        static void Raise(FlexChart chart, string method, MouseEventArgs e)
+        {
+            typeof(System.Windows.Forms.Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, new object[] { e });
+        }
+
+        [Fact]
+        public void ZoomAndTranslateBehavioursZoomAboutTheWheelAndPanWithinTheDataRange()
+        {
+            var chart = BehindLicence<FlexChart>();
+            chart.ChartType = ChartType.Scatter;
+            chart.Size = new Size(400, 300);
+            chart.DataSource = Enumerable.Range(0, 11).Select(i => new Reading { X = i * 10, Y = i * 10 }).ToList();
+            chart.BindingX = "X";
+            chart.Series.Add(new Series { Binding = "Y" });
+            // as the chart's Behaviors collection attaches them
+            var zoom = new C1.Win.Chart.Interaction.ZoomBehavior();
+            var pan = new C1.Win.Chart.Interaction.TranslateBehavior { Mode = C1.Win.Chart.Interaction.GestureMode.X };
+            foreach (C1.Win.Chart.Interaction.IBehavior b in new C1.Win.Chart.Interaction.IBehavior[] { zoom, pan })
+            {
+                b.Chart = chart;
+                b.OnAttach();
+            }
+            using (Image(chart, 400, 300)) { }
+            double min = chart.AxisX.ActualMin, max = chart.AxisX.ActualMax;
+            var centre = new Point((int)chart.AxisX.Convert((min + max) / 2), (int)chart.AxisY.Convert((chart.AxisY.ActualMin + chart.AxisY.ActualMax) / 2));
+
+            // a wheel notch forward over the plot area narrows both axes by 5 % about the point under it
+            Raise(chart, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, centre.X, centre.Y, 120));
+            var mid = chart.PointToData(centre);
+            Assert.Equal(mid.X - (mid.X - min) * 0.95, chart.AxisX.Min, 3);
+            Assert.Equal(mid.X + (max - mid.X) * 0.95, chart.AxisX.Max, 3);
+            Assert.True(chart.AxisY.Max - chart.AxisY.Min < chart.AxisY.ActualMax - chart.AxisY.ActualMin + 1e-9);
+
+            // dragging right moves the X window to lower values, by no more than the data range allows; Y stays
+            using (Image(chart, 400, 300)) { }
+            double yMin = chart.AxisY.Min, width = chart.AxisX.Max - chart.AxisX.Min;
+            Raise(chart, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, centre.X, centre.Y, 0));
+            Raise(chart, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, centre.X + 300, centre.Y, 0));
+            Raise(chart, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, centre.X + 300, centre.Y, 0));
+            Assert.Equal(min, chart.AxisX.Min, 6);
+            Assert.Equal(width, chart.AxisX.Max - chart.AxisX.Min, 6);
+            Assert.Equal(yMin, chart.AxisY.Min, 6);
+
+            // a detached behaviour no longer follows the wheel
+            ((C1.Win.Chart.Interaction.IBehavior)zoom).OnDetach();
+            double xMin = chart.AxisX.Min;
+            Raise(chart, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, centre.X, centre.Y, 120));
+            Assert.Equal(xMin, chart.AxisX.Min);
         }
 
         [Fact]

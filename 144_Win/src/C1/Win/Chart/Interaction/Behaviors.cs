@@ -79,10 +79,10 @@ namespace C1.Win.Chart.Interaction
         {
             Axis x = Chart.AxisX;
             Axis y = Chart.AxisY;
-            if (x._axisControl != null)
-                x._axisControl.SetRange(x.Min, x.Max);
-            if (y._axisControl != null)
-                y._axisControl.SetRange(y.Min, y.Max);
+            if (x.Scrollbar != null)
+                { x.Scrollbar.LowerValue = x.Min; x.Scrollbar.UpperValue = x.Max; }
+            if (y.Scrollbar != null)
+                { y.Scrollbar.LowerValue = y.Min; y.Scrollbar.UpperValue = y.Max; }
         }
 
         protected double minX;
