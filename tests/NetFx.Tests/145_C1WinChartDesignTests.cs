@@ -140,5 +140,17 @@ namespace NetFx.Tests
             Assert.Equal("Series 1", ((Series)editor.Add()).Name);
             Assert.Equal("Series 2", ((Series)editor.Add(new Series { Name = "Series 1" }, new Series { Name = "Series 3" })).Name);
         }
+
+        [Fact]
+        public void TheBehaviourEditorMakesTheZoomAndPanBehaviours()
+        {
+            var editor = new BehaviorCollectionEditor();
+            var types = (Type[])typeof(System.ComponentModel.Design.CollectionEditor).GetMethod("CreateNewItemTypes", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, null);
+            var create = typeof(System.ComponentModel.Design.CollectionEditor).GetMethod("CreateInstance", BindingFlags.Instance | BindingFlags.NonPublic);
+            var made = types.Select(t => create.Invoke(editor, new object[] { t })).ToArray();
+            Assert.IsType<C1.Win.Chart.Interaction.ZoomBehavior>(made[0]);
+            Assert.IsType<C1.Win.Chart.Interaction.TranslateBehavior>(made[1]);
+            Assert.All(made, b => Assert.IsAssignableFrom<C1.Win.Chart.Interaction.IBehavior>(b));
+        }
     }
 }
