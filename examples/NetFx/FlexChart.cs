@@ -14,7 +14,8 @@ namespace Examples
     /// 549_C1WinChart (with 143_C1, 144_Win): FlexChart meets its licence check in its constructor, which refuses.
     /// Behind it (the constructor's remaining steps done as it does them), a chart bound to a list of sales draws a
     /// column series and a line-and-symbols series with its axes and legend, is saved as PNG and SVG in the folder
-    /// args[0], and a point of a column is hit-tested back to its series and value.
+    /// args[0], a point of a column is hit-tested back to its series and value, and 144's zoom behaviour narrows the
+    /// value axis under a mouse-wheel notch.
     /// </summary>
     public static class FlexChart
     {
@@ -101,6 +102,18 @@ namespace Examples
             int x = (int)(chart.AxisX.Convert(1) - 10), y = (int)chart.AxisY.Convert(10);
             var hit = chart.HitTest(new Point(x, y));
             Console.WriteLine("at (" + x + ", " + y + "): " + hit.Format("{seriesName}, {x}: {y}"));
+
+            // the zoom behaviour, attached as the chart's Behaviors collection attaches it, narrows the value axis
+            // about the point under a wheel notch (the notch is raised as the control raises it)
+            chart.Size = new Size(500, 350);
+            var zoom = new C1.Win.Chart.Interaction.ZoomBehavior { Mode = C1.Win.Chart.Interaction.GestureMode.Y };
+            ((C1.Win.Chart.Interaction.IBehavior)zoom).Chart = chart;
+            ((C1.Win.Chart.Interaction.IBehavior)zoom).OnAttach();
+            using (var f = new MemoryStream())
+                chart.SaveImage(f, C1.Win.Chart.ImageFormat.Png, 500, 350);
+            typeof(System.Windows.Forms.Control).GetMethod("OnMouseWheel", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart,
+                new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.None, 0, x, (int)chart.AxisY.Convert(20), 120) });
+            Console.WriteLine("after a wheel notch at 20: value axis " + chart.AxisY.Min.ToString("0.##") + " to " + chart.AxisY.Max.ToString("0.##"));
         }
     }
 }
