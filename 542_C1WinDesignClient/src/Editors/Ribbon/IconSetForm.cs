@@ -644,14 +644,14 @@ namespace C1.Win.Design.Client.Editors.Ribbon
 
         public int Scale(int value)
         {
-            return Util.DpiHelper.ScaleToDPI(value, DeviceDpi);
+            return C1.Win.Util.DpiHelper.ScaleToDPI(value, DeviceDpi);
         }
 
         public float ScaleFont(float value )
         {
             // Scales a point size relative to the system DPI. For example, 9pt at 144 DPI on a
             // 96-DPI system becomes 13.5pt.
-            return value * DeviceDpi / Util.DpiHelper.SystemDpi;
+            return value * DeviceDpi / C1.Win.Util.DpiHelper.SystemDpi;
         }
     }
 }
