@@ -724,5 +724,75 @@ namespace NetFx.Tests
             Assert.True(host.Closed);
             Assert.Equal(8, value);
         }
+
+        // Plays the modal host for the super tooltip editor: it records the wizard's text and preview images, types
+        // the new text and presses OK (or Cancel).
+        sealed class WizardHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public DesignerSession Session;
+            public string Typed;
+            public string Shown;
+            public string[] Images;
+            public System.Drawing.Font PreviewFont;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                var edit = dialog.GetType().GetProperty("EditValue");
+                Shown = (string)edit.GetValue(dialog);
+                var preview = (C1.Win.SuperTooltip.C1SuperLabelBase)dialog.GetType().GetProperty("PreviewLabel").GetValue(dialog);
+                Images = preview.Images.Cast<C1.Win.SuperTooltip.ImageEntry>().Select(e => e.Key).ToArray();
+                PreviewFont = preview.Font;
+                if (Typed == null)
+                    return DialogResult.Cancel;
+                edit.SetValue(dialog, Typed);
+                return DialogResult.OK;
+            }
+            public object GetService(Type serviceType)
+                => serviceType == typeof(IWindowsFormsEditorService) ? this : serviceType == typeof(DesignerSession) ? Session : (object)null;
+        }
+
+        // The super tooltip editor asks the server for the tooltip of the edited control, opens its wizard with the
+        // tooltip's font and images read through the protocol, and returns the text typed on OK; Cancel, or a control
+        // without a tooltip, keeps the value.
+        [Fact]
+        public void The_super_tooltip_editor_opens_the_server_tooltip_in_its_wizard_and_returns_the_text()
+        {
+            var connection = new InProcessConnection(new[] { typeof(SuperTooltipEndpoints.GetSuperTooltipRequest).Assembly });
+            var tooltip = new C1.Win.SuperTooltip.C1SuperTooltipBase();
+            var logo = new System.Drawing.Bitmap(4, 4);
+            using (var font = new System.Drawing.Font("DejaVu Sans", 11f))
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var button = (Button)host.CreateComponent(typeof(Button), "okButton");
+                var plain = (Button)host.CreateComponent(typeof(Button), "plainButton");
+                connection.RegisterHandler<SuperTooltipEndpoints.GetSuperTooltipRequest, SuperTooltipEndpoints.GetSuperTooltipResponse>(
+                    "SuperTooltip/GetSuperTooltip", r => new SuperTooltipEndpoints.GetSuperTooltipResponse("ToolTip", r.SuperTooltip == button ? tooltip : null));
+                connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontRequest, C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontResponse>(
+                    "SuperTooltipBase/GetFont", r => new C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontResponse(r.Instance == tooltip ? font : null));
+                connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountRequest, C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountResponse>(
+                    "SuperTooltipBase/GetImagesCount", r => new C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountResponse(r.Instance == tooltip ? 1 : 0));
+                connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImageEntryRequest, C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImageEntryResponse>(
+                    "SuperTooltipBase/GetImageEntry", r => new C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImageEntryResponse("logo", logo));
+                var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+                var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                    Type.GetType("C1.Win.Design.Client.Editors.SuperTooltip.SuperTooltipEditor, C1.Win.Design.Client", true), true);
+                var wizard = new WizardHost { Session = new DesignerSession(client), Typed = "<b>Save</b> <img src='res://logo'>" };
+                var context = new Context { Host = host, Instance = client.GetProxy(button) };
+
+                Assert.Equal(wizard.Typed, editor.EditValue(context, wizard, "Save"));
+                Assert.Equal("Save", wizard.Shown);
+                Assert.Equal(new[] { "logo" }, wizard.Images);
+                Assert.Equal(11f, wizard.PreviewFont.Size);
+
+                wizard.Typed = null;
+                Assert.Equal("Save", editor.EditValue(context, wizard, "Save"));
+                wizard.Shown = null;
+                context.Instance = client.GetProxy(plain);
+                Assert.Equal("Keep", editor.EditValue(context, wizard, "Keep"));
+                Assert.Null(wizard.Shown);
+            }
+        }
 }
 }

@@ -83,7 +83,7 @@ namespace C1.Win.Design.Client.Editors.SuperTooltip
         /// </summary>
         public override ImageEntry GetNewImage()
         {
-            ImageEntry new_img = ImageEntry.NewEntry();
+            ImageEntry new_img = NewEntry();
             if (new_img == null)
                 return null;
             if (string.IsNullOrEmpty(new_img.Key) || new_img.Image == null)

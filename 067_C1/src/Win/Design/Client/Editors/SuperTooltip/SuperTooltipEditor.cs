@@ -10,6 +10,7 @@ using C1.Win.Design.Client.Proxies;
 using C1.Win.C1SuperTooltip.Design;
 using C1.Win.SuperTooltip;
 using C1.Win.Design.Protocol.Endpoints.SuperTooltip;
+using C1.Win.Localization;
 
 namespace C1.Win.Design.Client.Editors.SuperTooltip
 {
@@ -94,7 +95,7 @@ namespace C1.Win.Design.Client.Editors.SuperTooltip
         /// </summary>
         public override ImageEntry GetNewImage()
         {
-            ImageEntry new_img = ImageEntry.NewEntry();
+            ImageEntry new_img = NewEntry();
             if (new_img == null)
                 return null;
             if (string.IsNullOrEmpty(new_img.Key) || new_img.Image == null)
