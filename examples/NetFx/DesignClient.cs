@@ -7,6 +7,8 @@ using System.Windows.Forms.Design;
 using C1.Win.Design.Client.Editors.Themes;
 using C1.Win.Design.Protocol.Endpoints.GanttView;
 using C1.Win.Design.Protocol.Endpoints.Themes;
+using C1.Win.Design.Protocol.Endpoints.SuperTooltip;
+using C1.Win.Design.Protocol.Endpoints.SuperTooltipBase;
 using Microsoft.DotNet.DesignTools.Client;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using Microsoft.DotNet.DesignTools.Protocol;
@@ -19,7 +21,8 @@ namespace Examples
     /// example, playing the property grid's drop-down host, picks one. Then the Gantt view's date-and-time editor,
     /// made from its type name, captions its picker with the server's strings and returns the day and time picked.
     /// Last the flag editor lists a server enum's names (the value as the property grid hands it, an enum proxy) with
-    /// the set ones checked, and returns the flags checked.
+    /// the set ones checked, and returns the flags checked. Then the super tooltip editor asks the server for a button's
+    /// tooltip and opens its wizard with the tooltip's font and images; the example types the new text and presses OK.
     /// </summary>
     public static class DesignClient
     {
@@ -68,6 +71,24 @@ namespace Examples
             public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
         }
 
+        sealed class WizardHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public DesignerSession Session;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                var preview = (C1.Win.SuperTooltip.C1SuperLabelBase)dialog.GetType().GetProperty("PreviewLabel").GetValue(dialog);
+                Console.WriteLine(dialog.Text + " shows: " + dialog.GetType().GetProperty("EditValue").GetValue(dialog)
+                    + " | images: " + string.Join(", ", preview.Images.Cast<C1.Win.SuperTooltip.ImageEntry>().Select(e => e.Key))
+                    + " | font: " + preview.Font.Name + " " + preview.Font.SizeInPoints);
+                dialog.GetType().GetProperty("EditValue").SetValue(dialog, "<b>Save</b> the file <img src='res://disk'>");
+                return DialogResult.OK;
+            }
+            public object GetService(Type serviceType)
+                => serviceType == typeof(IWindowsFormsEditorService) ? this : serviceType == typeof(DesignerSession) ? Session : (object)null;
+        }
+
         sealed class Context : ITypeDescriptorContext
         {
             public IDesignerHost Host;
@@ -111,6 +132,35 @@ namespace Examples
             var anchor = flagEditor.EditValue(new Context { PropertyDescriptor = TypeDescriptor.GetProperties(typeof(Control))["Anchor"] },
                 new FlagHost(), new EnumProxy(AnchorStyles.Top | AnchorStyles.Left));
             Console.WriteLine("the flag editor returns: " + anchor);
+
+            connection = new InProcessConnection(new[] { typeof(GetSuperTooltipRequest).Assembly });
+            var tooltip = new C1.Win.SuperTooltip.C1SuperTooltipBase();
+            tooltip.Images.Add("disk", new System.Drawing.Bitmap(16, 16));
+            using (var font = new System.Drawing.Font("DejaVu Sans", 10f))
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var button = host.CreateComponent(typeof(Button), "saveButton");
+                connection.RegisterHandler<GetSuperTooltipRequest, GetSuperTooltipResponse>("SuperTooltip/GetSuperTooltip", r =>
+                {
+                    Console.WriteLine("server: the tooltip of " + ((Component)r.SuperTooltip).Site.Name + " asked for");
+                    return new GetSuperTooltipResponse("ToolTip", tooltip);
+                });
+                connection.RegisterHandler<GetFontRequest, GetFontResponse>("SuperTooltipBase/GetFont", r => new GetFontResponse(font));
+                connection.RegisterHandler<GetImagesCountRequest, GetImagesCountResponse>("SuperTooltipBase/GetImagesCount",
+                    r => new GetImagesCountResponse(((C1.Win.SuperTooltip.C1SuperTooltipBase)r.Instance).Images.Count));
+                connection.RegisterHandler<GetImageEntryRequest, GetImageEntryResponse>("SuperTooltipBase/GetImageEntry", r =>
+                {
+                    var entry = ((C1.Win.SuperTooltip.C1SuperTooltipBase)r.Instance).Images[r.Index];
+                    return new GetImageEntryResponse(entry.Key, entry.Image);
+                });
+                var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+                var tooltipEditor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(Type.GetType(
+                    "C1.Win.Design.Client.Editors.SuperTooltip.SuperTooltipEditor, C1.Win.Design.Client", true), true);
+                var text = tooltipEditor.EditValue(new Context { Host = host, Instance = client.GetProxy(button) },
+                    new WizardHost { Session = new DesignerSession(client) }, "Save");
+                Console.WriteLine("the super tooltip editor returns: " + text);
+            }
         }
     }
 }
