@@ -19,6 +19,7 @@ using Microsoft.DotNet.DesignTools.Protocol;
 using Xunit;
 using RibbonEndpoints = C1.Win.Design.Protocol.Endpoints.Ribbon;
 using SuperTooltipEndpoints = C1.Win.Design.Protocol.Endpoints.SuperTooltip;
+using InputPanelEndpoints = C1.Win.Design.Protocol.Endpoints.InputPanel;
 using ExpressionEndpoints = C1.Win.Design.Protocol.Endpoints.ExpressionEditor;
 using RibbonNotifications = C1.Win.Design.Protocol.Notifications.Ribbon;
 
@@ -792,6 +793,73 @@ namespace NetFx.Tests
                 context.Instance = client.GetProxy(plain);
                 Assert.Equal("Keep", editor.EditValue(context, wizard, "Keep"));
                 Assert.Null(wizard.Shown);
+            }
+        }
+
+        // Plays the property grid's modal host for the input panel's tooltip editor: it shows the form modally, and a
+        // timer types the new text and presses OK once the form is up.
+        sealed class ModalHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string Typed;
+            public string Shown;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    var edit = dialog.GetType().GetProperty("EditValue");
+                    Shown = (string)edit.GetValue(dialog);
+                    edit.SetValue(dialog, Typed);
+                    dialog.DialogResult = DialogResult.OK;
+                };
+                timer.Start();
+                return dialog.ShowDialog();
+            }
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The input panel's tooltip editor asks the server whether the control is an input control on a panel, opens
+        // the panel's effective tooltip in its form, has the server put the tooltip's settings aside while the form is
+        // open and restore them after, and returns the text typed; a control off a panel keeps its value.
+        [Fact]
+        public void The_input_tooltip_editor_brackets_its_form_with_the_server_settings_and_returns_the_text()
+        {
+            var connection = new InProcessConnection(new[] { typeof(InputPanelEndpoints.GetInputComponentInfoRequest).Assembly });
+            var tooltip = new C1.Win.SuperTooltip.C1SuperTooltipBase();
+            var calls = new List<string>();
+            using (var font = new System.Drawing.Font("DejaVu Sans", 9f))
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var input = host.CreateComponent(typeof(Button), "inputButton");
+                var other = host.CreateComponent(typeof(Button), "otherButton");
+                connection.RegisterHandler<InputPanelEndpoints.GetInputComponentInfoRequest, InputPanelEndpoints.GetInputComponentInfoResponse>(
+                    "InputPanel/GetInputComponentInfo", r => new InputPanelEndpoints.GetInputComponentInfoResponse(true, r.Instance == input));
+                connection.RegisterHandler<InputPanelEndpoints.GetEffectiveTooltipRequest, InputPanelEndpoints.GetEffectiveTooltipResponse>(
+                    "InputPanel/GetEffectiveTooltip", r => new InputPanelEndpoints.GetEffectiveTooltipResponse(tooltip));
+                connection.RegisterHandler<InputPanelEndpoints.SaveTooltipSettingsRequest, InputPanelEndpoints.SaveTooltipSettingsResponse>(
+                    "InputPanel/SaveTooltipSettings", r => { calls.Add("save"); return new InputPanelEndpoints.SaveTooltipSettingsResponse(new byte[] { 7, 9 }); });
+                connection.RegisterHandler<InputPanelEndpoints.LoadTooltipSettingsRequest, InputPanelEndpoints.LoadTooltipSettingsResponse>(
+                    "InputPanel/LoadTooltipSettings", r => { calls.Add("load " + string.Join(",", r.StoredSettings)); return InputPanelEndpoints.LoadTooltipSettingsResponse.Empty; });
+                connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontRequest, C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontResponse>(
+                    "SuperTooltipBase/GetFont", r => new C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontResponse(font));
+                connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountRequest, C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountResponse>(
+                    "SuperTooltipBase/GetImagesCount", r => new C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountResponse(0));
+                var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+                var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                    Type.GetType("C1.Win.Design.Client.Editors.InputPanel.ToolTipEditor, C1.Win.Design.Client", true), true);
+                var modal = new ModalHost { Typed = "Enter the <b>name</b>" };
+
+                Assert.Equal(modal.Typed, editor.EditValue(new Context { Host = host, Instance = client.GetProxy(input) }, modal, "Name"));
+                Assert.Equal("Name", modal.Shown);
+                Assert.Equal(new[] { "save", "load 7,9" }, calls);
+
+                modal.Shown = null;
+                Assert.Equal("Keep", editor.EditValue(new Context { Host = host, Instance = client.GetProxy(other) }, modal, "Keep"));
+                Assert.Null(modal.Shown);
             }
         }
 }

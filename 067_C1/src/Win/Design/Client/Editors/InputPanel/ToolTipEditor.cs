@@ -1,4 +1,5 @@
 using C1.Win.Design.Client.Proxies.InputPanel;
+using Microsoft.DotNet.DesignTools.Client;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using System;
 using System.ComponentModel;

@@ -41,7 +41,7 @@ namespace C1.Win.Design.Client.Editors.InputPanel
         /// <returns>New <see cref="ImageEntry"/> object.</returns>
         public override ImageEntry GetNewImage()
         {
-            var imageEntry = ImageEntry.NewEntry();
+            var imageEntry = NewEntry();
             if (imageEntry == null)
             {
                 return null;

@@ -128,5 +128,23 @@ namespace C1.Win.C1SuperTooltip.Design
             Text = "C1SuperTooltip Editor";
             InitializePreview(OwnerTip.Font, OwnerTip.ForeColor, OwnerTip.BackColor);
         }
+
+        /// <summary>Puts the owner's tooltip settings aside while the form is open (the input panel's form does).</summary>
+        protected internal virtual void SaveTooltipSettings() { }
+
+        /// <summary>Restores the settings that <see cref="SaveTooltipSettings"/> put aside.</summary>
+        protected internal virtual void LoadTooltipSettings() { }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            SaveTooltipSettings();
+            base.OnLoad(e);
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            LoadTooltipSettings();
+            base.OnFormClosed(e);
+        }
     }
 }
