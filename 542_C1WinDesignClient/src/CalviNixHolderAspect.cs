@@ -30,7 +30,7 @@ namespace C1.Win.Design.Client
     {
       // Returns null when the server sends no response, so callers must tell that apart from an
       // empty list.
-      var response = Client.SendRequest<GetCommandsResponse>(new GetCommandsRequest(target: Proxy));
+      var response = Client.SendRequest<GetCommandsResponse>(new GetCommandsRequest(instance: Proxy));
       if (response == null)
         return null;
       // The result is copied into a list so the caller does not enumerate the response again.
@@ -39,14 +39,14 @@ namespace C1.Win.Design.Client
 
     public (string Text, bool IsReadOnly) GetCommandText(component command)
     {
-      var response = Client.SendRequest<GetCommandTextResponse>(new GetCommandTextRequest(target: command));
+      var response = Client.SendRequest<GetCommandTextResponse>(new GetCommandTextRequest(instance: command, newTypeName: null));
       // With no response the text is null and the command is treated as editable.
       return (response?.Text, response?.IsReadOnly ?? false);
     }
 
     public Image GetCommandImage(component command)
     {
-      var response = Client.SendRequest<GetImageResponse>(new GetImageRequest(target: command));
+      var response = Client.SendRequest<GetImageResponse>(new GetImageRequest(instance: command));
       // Null when there is no response, the image is not an object proxy, or the proxy has no
       // image aspect.
       return ((response?.Image as ObjectProxy)?.GetAspect<ImageAspect>())?.AsImage();
@@ -54,7 +54,7 @@ namespace C1.Win.Design.Client
 
     public string GetCommandTypeName(component command)
     {
-      var response = Client.SendRequest<GetCommandTypeNameResponse>(new GetCommandTypeNameRequest(target: command));
+      var response = Client.SendRequest<GetCommandTypeNameResponse>(new GetCommandTypeNameRequest(instance: command));
       return response?.TypeName;
     }
 
@@ -70,7 +70,7 @@ namespace C1.Win.Design.Client
     /// </summary>
     public string CreateCommandName(component commandlink, string commandTypeName = null)
     {
-      var response = Client.SendRequest<CreateCommandNameResponse>(new CreateCommandNameRequest(target: Proxy, commandTypeName: commandTypeName, commandLink: commandlink));
+      var response = Client.SendRequest<CreateCommandNameResponse>(new CreateCommandNameRequest(instance: Proxy, commandTypeName: commandTypeName, commandLink: commandlink));
       return response?.Name;
     }
 

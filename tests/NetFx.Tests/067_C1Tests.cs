@@ -20,6 +20,7 @@ using Xunit;
 using RibbonEndpoints = C1.Win.Design.Protocol.Endpoints.Ribbon;
 using SuperTooltipEndpoints = C1.Win.Design.Protocol.Endpoints.SuperTooltip;
 using InputPanelEndpoints = C1.Win.Design.Protocol.Endpoints.InputPanel;
+using CommandEndpoints = C1.Win.Design.Protocol.Endpoints.Command;
 using ExpressionEndpoints = C1.Win.Design.Protocol.Endpoints.ExpressionEditor;
 using RibbonNotifications = C1.Win.Design.Protocol.Notifications.Ribbon;
 
@@ -861,6 +862,35 @@ namespace NetFx.Tests
                 Assert.Equal("Keep", editor.EditValue(new Context { Host = host, Instance = client.GetProxy(other) }, modal, "Keep"));
                 Assert.Null(modal.Shown);
             }
+        }
+
+        // The command holder's aspect lists the server holder's commands as proxies, reads a command's text (asked with
+        // no new type) and has the server name a new command for a link.
+        [Fact]
+        public void The_command_holder_aspect_reads_the_server_commands_and_has_a_name_made()
+        {
+            var connection = new InProcessConnection(new[] { typeof(CommandEndpoints.GetCommandsRequest).Assembly });
+            var holder = new Component();
+            var open = new Component();
+            var save = new Component();
+            var link = new Component();
+            connection.RegisterHandler<CommandEndpoints.GetCommandsRequest, CommandEndpoints.GetCommandsResponse>(
+                "Command/GetCommands", r => new CommandEndpoints.GetCommandsResponse(r.Instance == holder ? new object[] { open, save } : new object[0]));
+            connection.RegisterHandler<CommandEndpoints.GetCommandTextRequest, CommandEndpoints.GetCommandTextResponse>(
+                "Command/GetCommandText", r => new CommandEndpoints.GetCommandTextResponse(r.Instance == save ? "&Save" : "?", r.NewTypeName != null));
+            connection.RegisterHandler<CommandEndpoints.CreateCommandNameRequest, CommandEndpoints.CreateCommandNameResponse>(
+                "Command/CreateCommandName", r => new CommandEndpoints.CreateCommandNameResponse(
+                    r.Instance == holder && r.CommandLink == link ? r.CommandTypeName + "1" : "?"));
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var proxy = client.GetProxy(holder);
+            var aspect = proxy.GetType().GetMethod("GetAspect").MakeGenericMethod(
+                Type.GetType("C1.Win.Design.Client.CalviNixHolderAspect, C1.Win.Design.Client", true)).Invoke(proxy, null);
+            object Call(string name, params object[] args) => aspect.GetType().GetMethod(name).Invoke(aspect, args);
+            var commands = ((IEnumerable<ComponentProxy>)Call("GetCommands")).ToList();
+
+            Assert.Equal(new object[] { open, save }, commands.Select(c => c.Target));
+            Assert.Equal(("&Save", false), ((string, bool))Call("GetCommandText", commands[1]));
+            Assert.Equal("C1CommandMenu1", Call("CreateCommandName", client.GetProxy(link), "C1CommandMenu"));
         }
 }
 }
