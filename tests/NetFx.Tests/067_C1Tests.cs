@@ -19,6 +19,8 @@ using Microsoft.DotNet.DesignTools.Protocol;
 using Xunit;
 using RibbonEndpoints = C1.Win.Design.Protocol.Endpoints.Ribbon;
 using SuperTooltipEndpoints = C1.Win.Design.Protocol.Endpoints.SuperTooltip;
+using InputPanelEndpoints = C1.Win.Design.Protocol.Endpoints.InputPanel;
+using CommandEndpoints = C1.Win.Design.Protocol.Endpoints.Command;
 using ExpressionEndpoints = C1.Win.Design.Protocol.Endpoints.ExpressionEditor;
 using RibbonNotifications = C1.Win.Design.Protocol.Notifications.Ribbon;
 
@@ -723,6 +725,172 @@ namespace NetFx.Tests
             Assert.Equal("MiddleCenter", host.Shown);
             Assert.True(host.Closed);
             Assert.Equal(8, value);
+        }
+
+        // Plays the modal host for the super tooltip editor: it records the wizard's text and preview images, types
+        // the new text and presses OK (or Cancel).
+        sealed class WizardHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public DesignerSession Session;
+            public string Typed;
+            public string Shown;
+            public string[] Images;
+            public System.Drawing.Font PreviewFont;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                var edit = dialog.GetType().GetProperty("EditValue");
+                Shown = (string)edit.GetValue(dialog);
+                var preview = (C1.Win.SuperTooltip.C1SuperLabelBase)dialog.GetType().GetProperty("PreviewLabel").GetValue(dialog);
+                Images = preview.Images.Cast<C1.Win.SuperTooltip.ImageEntry>().Select(e => e.Key).ToArray();
+                PreviewFont = preview.Font;
+                if (Typed == null)
+                    return DialogResult.Cancel;
+                edit.SetValue(dialog, Typed);
+                return DialogResult.OK;
+            }
+            public object GetService(Type serviceType)
+                => serviceType == typeof(IWindowsFormsEditorService) ? this : serviceType == typeof(DesignerSession) ? Session : (object)null;
+        }
+
+        // The super tooltip editor asks the server for the tooltip of the edited control, opens its wizard with the
+        // tooltip's font and images read through the protocol, and returns the text typed on OK; Cancel, or a control
+        // without a tooltip, keeps the value.
+        [Fact]
+        public void The_super_tooltip_editor_opens_the_server_tooltip_in_its_wizard_and_returns_the_text()
+        {
+            var connection = new InProcessConnection(new[] { typeof(SuperTooltipEndpoints.GetSuperTooltipRequest).Assembly });
+            var tooltip = new C1.Win.SuperTooltip.C1SuperTooltipBase();
+            var logo = new System.Drawing.Bitmap(4, 4);
+            using (var font = new System.Drawing.Font("DejaVu Sans", 11f))
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var button = (Button)host.CreateComponent(typeof(Button), "okButton");
+                var plain = (Button)host.CreateComponent(typeof(Button), "plainButton");
+                connection.RegisterHandler<SuperTooltipEndpoints.GetSuperTooltipRequest, SuperTooltipEndpoints.GetSuperTooltipResponse>(
+                    "SuperTooltip/GetSuperTooltip", r => new SuperTooltipEndpoints.GetSuperTooltipResponse("ToolTip", r.SuperTooltip == button ? tooltip : null));
+                connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontRequest, C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontResponse>(
+                    "SuperTooltipBase/GetFont", r => new C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontResponse(r.Instance == tooltip ? font : null));
+                connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountRequest, C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountResponse>(
+                    "SuperTooltipBase/GetImagesCount", r => new C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountResponse(r.Instance == tooltip ? 1 : 0));
+                connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImageEntryRequest, C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImageEntryResponse>(
+                    "SuperTooltipBase/GetImageEntry", r => new C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImageEntryResponse("logo", logo));
+                var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+                var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                    Type.GetType("C1.Win.Design.Client.Editors.SuperTooltip.SuperTooltipEditor, C1.Win.Design.Client", true), true);
+                var wizard = new WizardHost { Session = new DesignerSession(client), Typed = "<b>Save</b> <img src='res://logo'>" };
+                var context = new Context { Host = host, Instance = client.GetProxy(button) };
+
+                Assert.Equal(wizard.Typed, editor.EditValue(context, wizard, "Save"));
+                Assert.Equal("Save", wizard.Shown);
+                Assert.Equal(new[] { "logo" }, wizard.Images);
+                Assert.Equal(11f, wizard.PreviewFont.Size);
+
+                wizard.Typed = null;
+                Assert.Equal("Save", editor.EditValue(context, wizard, "Save"));
+                wizard.Shown = null;
+                context.Instance = client.GetProxy(plain);
+                Assert.Equal("Keep", editor.EditValue(context, wizard, "Keep"));
+                Assert.Null(wizard.Shown);
+            }
+        }
+
+        // Plays the property grid's modal host for the input panel's tooltip editor: it shows the form modally, and a
+        // timer types the new text and presses OK once the form is up.
+        sealed class ModalHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string Typed;
+            public string Shown;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) =>
+                {
+                    timer.Stop();
+                    var edit = dialog.GetType().GetProperty("EditValue");
+                    Shown = (string)edit.GetValue(dialog);
+                    edit.SetValue(dialog, Typed);
+                    dialog.DialogResult = DialogResult.OK;
+                };
+                timer.Start();
+                return dialog.ShowDialog();
+            }
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        // The input panel's tooltip editor asks the server whether the control is an input control on a panel, opens
+        // the panel's effective tooltip in its form, has the server put the tooltip's settings aside while the form is
+        // open and restore them after, and returns the text typed; a control off a panel keeps its value.
+        [Fact]
+        public void The_input_tooltip_editor_brackets_its_form_with_the_server_settings_and_returns_the_text()
+        {
+            var connection = new InProcessConnection(new[] { typeof(InputPanelEndpoints.GetInputComponentInfoRequest).Assembly });
+            var tooltip = new C1.Win.SuperTooltip.C1SuperTooltipBase();
+            var calls = new List<string>();
+            using (var font = new System.Drawing.Font("DejaVu Sans", 9f))
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var input = host.CreateComponent(typeof(Button), "inputButton");
+                var other = host.CreateComponent(typeof(Button), "otherButton");
+                connection.RegisterHandler<InputPanelEndpoints.GetInputComponentInfoRequest, InputPanelEndpoints.GetInputComponentInfoResponse>(
+                    "InputPanel/GetInputComponentInfo", r => new InputPanelEndpoints.GetInputComponentInfoResponse(true, r.Instance == input));
+                connection.RegisterHandler<InputPanelEndpoints.GetEffectiveTooltipRequest, InputPanelEndpoints.GetEffectiveTooltipResponse>(
+                    "InputPanel/GetEffectiveTooltip", r => new InputPanelEndpoints.GetEffectiveTooltipResponse(tooltip));
+                connection.RegisterHandler<InputPanelEndpoints.SaveTooltipSettingsRequest, InputPanelEndpoints.SaveTooltipSettingsResponse>(
+                    "InputPanel/SaveTooltipSettings", r => { calls.Add("save"); return new InputPanelEndpoints.SaveTooltipSettingsResponse(new byte[] { 7, 9 }); });
+                connection.RegisterHandler<InputPanelEndpoints.LoadTooltipSettingsRequest, InputPanelEndpoints.LoadTooltipSettingsResponse>(
+                    "InputPanel/LoadTooltipSettings", r => { calls.Add("load " + string.Join(",", r.StoredSettings)); return InputPanelEndpoints.LoadTooltipSettingsResponse.Empty; });
+                connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontRequest, C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontResponse>(
+                    "SuperTooltipBase/GetFont", r => new C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetFontResponse(font));
+                connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountRequest, C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountResponse>(
+                    "SuperTooltipBase/GetImagesCount", r => new C1.Win.Design.Protocol.Endpoints.SuperTooltipBase.GetImagesCountResponse(0));
+                var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+                var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                    Type.GetType("C1.Win.Design.Client.Editors.InputPanel.ToolTipEditor, C1.Win.Design.Client", true), true);
+                var modal = new ModalHost { Typed = "Enter the <b>name</b>" };
+
+                Assert.Equal(modal.Typed, editor.EditValue(new Context { Host = host, Instance = client.GetProxy(input) }, modal, "Name"));
+                Assert.Equal("Name", modal.Shown);
+                Assert.Equal(new[] { "save", "load 7,9" }, calls);
+
+                modal.Shown = null;
+                Assert.Equal("Keep", editor.EditValue(new Context { Host = host, Instance = client.GetProxy(other) }, modal, "Keep"));
+                Assert.Null(modal.Shown);
+            }
+        }
+
+        // The command holder's aspect lists the server holder's commands as proxies, reads a command's text (asked with
+        // no new type) and has the server name a new command for a link.
+        [Fact]
+        public void The_command_holder_aspect_reads_the_server_commands_and_has_a_name_made()
+        {
+            var connection = new InProcessConnection(new[] { typeof(CommandEndpoints.GetCommandsRequest).Assembly });
+            var holder = new Component();
+            var open = new Component();
+            var save = new Component();
+            var link = new Component();
+            connection.RegisterHandler<CommandEndpoints.GetCommandsRequest, CommandEndpoints.GetCommandsResponse>(
+                "Command/GetCommands", r => new CommandEndpoints.GetCommandsResponse(r.Instance == holder ? new object[] { open, save } : new object[0]));
+            connection.RegisterHandler<CommandEndpoints.GetCommandTextRequest, CommandEndpoints.GetCommandTextResponse>(
+                "Command/GetCommandText", r => new CommandEndpoints.GetCommandTextResponse(r.Instance == save ? "&Save" : "?", r.NewTypeName != null));
+            connection.RegisterHandler<CommandEndpoints.CreateCommandNameRequest, CommandEndpoints.CreateCommandNameResponse>(
+                "Command/CreateCommandName", r => new CommandEndpoints.CreateCommandNameResponse(
+                    r.Instance == holder && r.CommandLink == link ? r.CommandTypeName + "1" : "?"));
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var proxy = client.GetProxy(holder);
+            var aspect = proxy.GetType().GetMethod("GetAspect").MakeGenericMethod(
+                Type.GetType("C1.Win.Design.Client.CalviNixHolderAspect, C1.Win.Design.Client", true)).Invoke(proxy, null);
+            object Call(string name, params object[] args) => aspect.GetType().GetMethod(name).Invoke(aspect, args);
+            var commands = ((IEnumerable<ComponentProxy>)Call("GetCommands")).ToList();
+
+            Assert.Equal(new object[] { open, save }, commands.Select(c => c.Target));
+            Assert.Equal(("&Save", false), ((string, bool))Call("GetCommandText", commands[1]));
+            Assert.Equal("C1CommandMenu1", Call("CreateCommandName", client.GetProxy(link), "C1CommandMenu"));
         }
 }
 }
