@@ -52,6 +52,38 @@ namespace NetFx.Tests
             Assert.Equal("Other", Call(vis, "getValue", "Other"));
         }
 
+        private static Style Matched(Style style, SellaRexFlag status, string text)
+        {
+            MethodInfo m = typeof(Style).GetMethod("match", BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new[] { typeof(Style).MakeByRefType(), typeof(SellaRexFlag), typeof(string) }, null);
+            object[] args = { null, status, text };
+            return (bool)m.Invoke(style, args) ? (Style)args[0] : null;
+        }
+
+        [Fact]
+        public void CellStyleConditionsPickAStyleByCellStatusAndTextPattern()
+        {
+            var style = new Style();
+            var startsWithA = new Style { BackColor = System.Drawing.Color.Red };
+            var selected = new Style { BackColor = System.Drawing.Color.Blue };
+            Call(style, "addRegexCondition", SellaRexFlag.NormalCell, "^A", startsWithA);
+            Call(style, "addStatusCondition", SellaRexFlag.SelectedRow, selected);
+
+            Assert.Same(startsWithA, Matched(style, SellaRexFlag.NormalCell, "Apple"));
+            Assert.Null(Matched(style, SellaRexFlag.NormalCell, "Banana"));
+            Assert.Null(Matched(style, SellaRexFlag.NormalCell, ""));
+            // a selected cell takes the selected-row condition, whatever its text
+            Assert.Same(selected, Matched(style, SellaRexFlag.SelectedRow, "Banana"));
+            Assert.Same(selected, Matched(style, SellaRexFlag.SelectedRow | SellaRexFlag.CurrentCell, "Apple"));
+
+            // a pattern condition is removed by its status and pattern (case aside); others stay
+            Assert.True((bool)Call(style, "clearRegexCondition", SellaRexFlag.NormalCell, "^a"));
+            Assert.Null(Matched(style, SellaRexFlag.NormalCell, "Apple"));
+            Assert.True((bool)Call(style, "clearStatusCondition", SellaRexFlag.SelectedRow));
+            Assert.Null(Matched(style, SellaRexFlag.SelectedRow, "Banana"));
+            Assert.False((bool)Call(style, "clearStatusCondition", SellaRexFlag.SelectedRow));
+        }
+
         [Fact]
         public void NumberFormatFormatsByNameOrPatternAndMarksValuesThatDoNotConvert()
         {
