@@ -437,5 +437,25 @@ namespace NetFx.Tests
             Assert.Contains("<a class=\"C1Link C1Checked\" href=\"javascript:void(0);\"><span class=\"C1TextNode\">Mail</span>", html);
             Assert.Contains("<a class=\"C1Link\" href=\"javascript:void(0);\"><span class=\"C1TextNode\">Notes</span>", html);
         }
+
+        [Fact]
+        public void EditorBuildsItsRibbonItsSplitDesignAndSourceViewsAndItsModeSwitch()
+        {
+            var editor = new C1.Web.UI.Controls.NormeRel.NormeRel { ID = "ed", EditorMode = C1.Web.UI.Controls.NormeRel.EditorMode.Split };
+            string html = Render(editor);
+            // header ribbon (its tabs and the font group's bold button), body, then footer with the path and the modes
+            Assert.True(html.IndexOf("id=\"ed_Header\"") < html.IndexOf("id=\"ed_Content\"") && html.IndexOf("id=\"ed_Content\"") < html.IndexOf("id=\"ed_Footer\""));
+            Assert.Contains("<span class=\"C1Text\">Format</span>", html);
+            Assert.Contains("<li title=\"Bold\"", html);
+            Assert.Contains("id=\"ed_PathSelector\"", html);
+            Assert.Contains("<li title=\"SplitView\"", html);
+            // the 500px editor leaves 340px to its body, split in halves between the design and the source view
+            Assert.Contains("<div id=\"ed_Content\" class=\"NormeRelContentContainer\" style=\"overflow:hidden;display:block;width:800px;height:340px;\">", html);
+            Assert.Contains("id=\"ed_Splitter_Panel1\" class=\"C1sp--h-Panel1\" style=\"height:170px;", html);
+
+            // the code mode collapses the design view's panel and leaves the body to the source view
+            string code = Render(new C1.Web.UI.Controls.NormeRel.NormeRel { ID = "ed", EditorMode = C1.Web.UI.Controls.NormeRel.EditorMode.Code });
+            Assert.Contains("<div id=\"ed_Splitter_Panel1\" class=\"C1sp--h-Panel1\" style=\"height:100px;width:800px;display:none;\">", code);
+        }
 }
 }

@@ -48,7 +48,9 @@ namespace C1.Web.UI.Controls.C1ToolBar
 		/// <summary>A selected item can be unselected.</summary>
 		AllowUnselectItem = 4,
 		/// <summary>The last selected item cannot be unselected.</summary>
-		AlwaysHasSelected = 8
+		AlwaysHasSelected = 8,
+		/// <summary>Several items can be selected at once (the editor's text style group).</summary>
+		Multiple = 16
 	}
 
 	/// <summary>The state of a check button.</summary>

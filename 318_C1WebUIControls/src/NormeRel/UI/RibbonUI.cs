@@ -10,6 +10,7 @@ using C1.Web.UI.Controls.C1Splitter;
 using C1.Web.UI.Controls.C1TabControl;
 using C1.Web.UI.Controls.C1ToolBar;
 using C1.Web.UI.Controls.C1TabStrip;
+using C1.Web.UI.Controls.C1MultiPage;
 
 namespace C1.Web.UI.Controls.NormeRel.UI
 {
@@ -79,7 +80,7 @@ namespace C1.Web.UI.Controls.NormeRel.UI
             // instance, normally "save_tb" in the Actions group, the only one created with true.
             C1ToolBar tab = new C1ToolBar(_renderDesignCss, "ttZzKzJ5mwNr/IihpBl2pA==");
             _renderDesignCss = false;
-            tab.Dock = C1.Web.UI.Controls.C1ToolBar.Dock.None;
+            tab.Dock = C1.Web.UI.Dock.None;
             tab.VisualStyle = _editor.VisualStyle;
             tab.ID = id;
             tab.CssClass += " " + css;
