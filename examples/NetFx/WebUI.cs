@@ -17,7 +17,8 @@ namespace Examples
     /// 318_C1WebUIControls (C1.Web.UI.Controls.3, the web UI controls over the framework of 570_C1WebUI): binds a grid
     /// view to a DataTable, pages it to its second page and renders it on a page with a ScriptManager; renders a menu
     /// with a submenu, a toolbar with a button, a separator and a checked check button, an upload control, a nav
-    /// panel of two panes and a ScrollPanel around a content panel to an HtmlTextWriter, as a page would, and prints their markup and the JSON
+    /// panel of two panes, a ScrollPanel around a content panel and the HTML editor NormeRel (ribbon, split design and
+    /// source views, path selector, mode switch) to an HtmlTextWriter, as a page would, and prints their markup and the JSON
     /// of the panel's client properties. Without a request they render as on the design surface.
     /// </summary>
     public static class WebUI
@@ -83,6 +84,8 @@ namespace Examples
             var panel = new ScrollPanel(content) { ID = "scroll", Width = Unit.Pixel(200), Height = Unit.Pixel(100) };
             Print(panel);
             Console.WriteLine(JsonHelper.ObjectToString(panel, panel));
+            // the HTML editor: its ribbon, its design and source views split in halves, its path selector and mode switch
+            Print(new C1.Web.UI.Controls.NormeRel.NormeRel { ID = "editor", EditorMode = C1.Web.UI.Controls.NormeRel.EditorMode.Split });
         }
     }
 }
