@@ -457,5 +457,44 @@ namespace NetFx.Tests
             string code = Render(new C1.Web.UI.Controls.NormeRel.NormeRel { ID = "ed", EditorMode = C1.Web.UI.Controls.NormeRel.EditorMode.Code });
             Assert.Contains("<div id=\"ed_Splitter_Panel1\" class=\"C1sp--h-Panel1\" style=\"height:100px;width:800px;display:none;\">", code);
         }
+
+        [Fact]
+        public void TreeViewNodesKeepTheTreesCheckedAndSelectedNodesAsTheyComeAndGo()
+        {
+            var tree = new C1.Web.UI.Controls.C1TreeView.C1TreeView { ID = "tree", ShowCheckBoxes = true };
+            var docs = new C1.Web.UI.Controls.C1TreeView.C1TreeViewNode("Docs") { Value = "d" };
+            var a = new C1.Web.UI.Controls.C1TreeView.C1TreeViewNode("A") { Value = "a", Checked = true };
+            var b = new C1.Web.UI.Controls.C1TreeView.C1TreeViewNode("B") { Value = "b", Selected = true };
+            // nodes added under a node of the tree are checked and selected in the tree
+            tree.Nodes.Add(docs);
+            docs.Nodes.Add(a);
+            docs.Nodes.Add(b);
+            Assert.Same(tree, a.TreeView);
+            Assert.Equal(new[] { a }, tree.CheckedNodes);
+            Assert.Equal(new[] { b }, tree.SelectedNodes);
+            // a checked branch brings the checked and selected nodes below it
+            var branch = new C1.Web.UI.Controls.C1TreeView.C1TreeViewNode("Branch") { Checked = true };
+            var leaf = new C1.Web.UI.Controls.C1TreeView.C1TreeViewNode("Leaf") { Selected = true };
+            branch.Nodes.Add(leaf);
+            tree.Nodes.Add(branch);
+            Assert.Equal(new[] { a, branch }, tree.CheckedNodes);
+            Assert.Equal(new[] { b, leaf }, tree.SelectedNodes);
+            Assert.Same(b, docs.Nodes.FindNodeByValue("b"));
+            Assert.Same(a, docs.Nodes.FindNodeByText("A"));
+            // removed, a node takes its checked and selected state out of the tree and has no owner
+            docs.Nodes.Remove(b);
+            Assert.Equal(new[] { leaf }, tree.SelectedNodes);
+            Assert.Null(b.Owner);
+            // checking a level checks the nodes below it too
+            tree.Nodes.CheckNodes(true);
+            Assert.True(docs.Checked && a.Checked);
+
+            // a tree without check boxes refuses a checked node, which stays out
+            var plain = new C1.Web.UI.Controls.C1TreeView.C1TreeView { ID = "plain" };
+            var c = new C1.Web.UI.Controls.C1TreeView.C1TreeViewNode("C") { Checked = true };
+            Assert.ThrowsAny<System.Exception>(() => plain.Nodes.Add(c));
+            Assert.Empty(plain.Nodes);
+            Assert.Null(c.Owner);
+        }
 }
 }
