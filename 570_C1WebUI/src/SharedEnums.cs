@@ -496,6 +496,10 @@ namespace C1.Web.UI
 		/// </summary>
 		All = 8191,
 		/// <summary>
+		/// A tree node's own settings, as the tree view's editor copies and pastes a node.
+		/// </summary>
+		Nodes = 8192,
+		/// <summary>
 		/// Every part but the behavior, appearance and data settings.
 		/// </summary>
 		MiscAll = All & ~(Behavior | Appearance | Data)

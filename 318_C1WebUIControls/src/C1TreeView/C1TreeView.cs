@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using C1.Web.UI;
 
 namespace C1.Web.UI.Controls.C1TreeView
 {
@@ -13,6 +14,9 @@ namespace C1.Web.UI.Controls.C1TreeView
 	public interface IC1TreeViewNodeCollectionOwner
 	{
 		C1TreeViewNodeCollection Nodes { get; }
+
+		/// <summary>The owner that holds this one in its nodes (none for the tree).</summary>
+		IC1TreeViewNodeCollectionOwner Owner { get; }
 	}
 
 	/// <summary>A node of the tree view.</summary>
@@ -31,8 +35,10 @@ namespace C1.Web.UI.Controls.C1TreeView
 
 		public string ID { get; set; }
 
+		[Layout(LayoutType.Nodes)]
 		public string Text { get; set; }
 
+		[Layout(LayoutType.Nodes)]
 		public string Value { get; set; }
 
 		public string NavigateUrl { get; set; }
@@ -41,7 +47,8 @@ namespace C1.Web.UI.Controls.C1TreeView
 
 		public bool Selected { get; set; }
 
-		/// <summary>The tree or node whose collection holds this node (set by the collection).</summary>
+		/// <summary>The tree or node whose collection holds this node (set by the collection; not saved).</summary>
+		[Layout(LayoutType.None)]
 		public IC1TreeViewNodeCollectionOwner Owner { get; internal set; }
 
 		public C1TreeViewNodeCollection Nodes
@@ -56,7 +63,8 @@ namespace C1.Web.UI.Controls.C1TreeView
 			}
 		}
 
-		/// <summary>The tree the node stands in, up through its owners; null while it stands in none.</summary>
+		/// <summary>The tree the node stands in, up through its owners; null while it stands in none (not saved).</summary>
+		[Layout(LayoutType.None)]
 		public C1TreeView TreeView
 		{
 			get
@@ -112,6 +120,23 @@ namespace C1.Web.UI.Controls.C1TreeView
 				return o == null ? false : (bool)o;
 			}
 			set { ViewState["ShowCheckBoxes"] = value; }
+		}
+
+		IC1TreeViewNodeCollectionOwner IC1TreeViewNodeCollectionOwner.Owner
+		{
+			get { return null; }
+		}
+
+		/// <summary>Saves the tree's layout (its nodes) to an XML file through its serializer.</summary>
+		public void SaveLayout(string filename)
+		{
+			new C1TreeViewSerializer(this).SaveLayout(filename);
+		}
+
+		/// <summary>Loads the tree's layout from an XML file through its serializer.</summary>
+		public void LoadLayout(string filename)
+		{
+			new C1TreeViewSerializer(this).LoadLayout(filename, LayoutType.All);
 		}
 
 		/// <summary>The checked nodes, at any level.</summary>
