@@ -95,5 +95,39 @@ namespace NetFx.Tests
 				Assert.Single(root.Nodes);
 			}
 		}
+
+		// the tree view's item editor: its tree of nodes, then Copy and Paste through the tree's serializer and Cut
+		[Fact]
+		public void TreeViewEditorCopiesPastesAndCutsANode()
+		{
+			var treeView = new C1.Web.UI.Controls.C1TreeView.C1TreeView { ID = "Tree1" };
+			treeView.Nodes.Add(new C1.Web.UI.Controls.C1TreeView.C1TreeViewNode("Home") { Value = "h" });
+			treeView.Nodes.Add(new C1.Web.UI.Controls.C1TreeView.C1TreeViewNode("News") { Value = "n" });
+			using (var editor = new C1.Web.UI.Design.C1TreeViewDesignerForm(treeView))
+			{
+				editor.Show();
+				var tree = (System.Windows.Forms.TreeView)editor.Controls.Find("treeView", true).Single();
+				var root = tree.Nodes[0];
+				Assert.Equal(new[] { "Home", "News" }, root.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
+				var tools = (System.Windows.Forms.ToolStrip)editor.Controls.Find("toolStrip", true).Single();
+
+				tree.SelectedNode = root.Nodes[1];
+				tools.Items["Copy"].PerformClick();
+				var home = root.Nodes[0];
+				tree.SelectedNode = home;                     // pasted under a node: a copy among its own nodes
+				tools.Items["Paste"].PerformClick();
+				Assert.Equal(2, treeView.Nodes.Count);
+				var pasted = treeView.Nodes[0].Nodes.Cast<C1.Web.UI.Controls.C1TreeView.C1TreeViewNode>().Single();
+				Assert.Equal("News", pasted.Text);
+				Assert.Equal("n", pasted.Value);
+				Assert.NotSame(treeView.Nodes[1], pasted);
+				Assert.Same(treeView, pasted.TreeView);
+
+				tree.SelectedNode = root.Nodes[1];
+				tools.Items["Cut"].PerformClick();            // cut: copied, then removed from the tree
+				Assert.Equal(new[] { "Home" }, treeView.Nodes.Cast<C1.Web.UI.Controls.C1TreeView.C1TreeViewNode>().Select(x => x.Text));
+				Assert.Single(root.Nodes);
+			}
+		}
 	}
 }
