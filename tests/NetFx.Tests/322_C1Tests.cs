@@ -202,6 +202,8 @@ namespace NetFx.Tests
                 first.Show();
                 second.Show();
                 second.Activate();
+                // the activation arrives as window messages: let them land before the dialog reads the active child
+                for (int i = 0; i < 50 && parent.ActiveMdiChild != second; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
                 using (var dialog = new C1SelectMdiChildForm { ChildForms = new[] { first, second } })
                 {
                     Form preselected = null;
