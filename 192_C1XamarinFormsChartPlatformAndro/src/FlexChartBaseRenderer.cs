@@ -10,7 +10,7 @@ using C1.Xamarin.Forms.Core;
 using C1.Xamarin.Forms.Core.Platform.Android;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Orientation = C1.Xamarin.Forms.Core.Orientation;
+using Orientation = C1.Xamarin.Forms.Chart.Orientation;
 using Point = Android.Graphics.Point;
 using Rectangle = Xamarin.Forms.Rectangle;
 using View = Xamarin.Forms.View;
