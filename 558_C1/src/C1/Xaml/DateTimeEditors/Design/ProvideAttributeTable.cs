@@ -1,5 +1,4 @@
 using C1.Design;
-using C1.Xaml.DateTimeEditors;
 using System;
 using System.ComponentModel;
 using System.Linq;
