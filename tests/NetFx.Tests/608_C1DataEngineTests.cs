@@ -200,4 +200,57 @@ namespace NetFx.Tests
             Assert.Null(ex);
         }
     }
+    // The engine's binary operations (+, -, *, /, % of two columns in a query) over columns in a folder:
+    // BinaryOperation's process() picks the typed routine for the two input types and the result type
+    // (before it was joined from the class's other naming the base's empty process() ran and every
+    // result stayed 0), then the derived operation's Op computes each block.
+    public class BinaryOperationTests
+    {
+        static Metadata Folder()
+        {
+            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "h608_" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            return new Metadata(dir) { Autosave = false };
+        }
+
+        static ColumnImpl Column<T>(Metadata meta, string name, Action<ColumnImpl> write)
+        {
+            var c = ColumnImpl.Get(meta, name, typeof(T), "T", 0);
+            c.BeginWrite();
+            write(c);
+            c.EndWrite();
+            return c;
+        }
+
+        static T[] Read<T>(ColumnImpl c, Action<ColumnImpl, T[]> read, int n)
+        {
+            var values = new T[n];
+            c.BeginRead();
+            read(c, values);
+            c.EndRead();
+            return values;
+        }
+
+        [Fact]
+        public void AdditionAddsTwoLongColumnsRowByRow()
+        {
+            var meta = Folder();
+            var a = Column<long>(meta, "a", c => c.WriteArray(0, new long[] { 1, 2, 3 }, 3));
+            var b = Column<long>(meta, "b", c => c.WriteArray(0, new long[] { 10, 20, 30 }, 3));
+            var sum = new AdditionBinary(a, b, "T.sum").Exec();
+            Assert.Equal(new long[] { 11, 22, 33 }, Read<long>(sum, (c, v) => c.ReadArray(0, v, 3), 3));
+        }
+
+        [Fact]
+        public void ALongTimesADoubleGoesToTheDoubleRoutine()
+        {
+            // the result type is part of the triple: long x double gives a double result
+            var meta = Folder();
+            var a = Column<long>(meta, "a", c => c.WriteArray(0, new long[] { 2, 3 }, 2));
+            var b = Column<double>(meta, "b", c => c.WriteArray(0, new double[] { 1.5, 0.25 }, 2));
+            var product = new MultiplyBinary(a, b, "T.p").Exec();
+            Assert.Equal(typeof(double), product.Type);
+            Assert.Equal(new[] { 3.0, 0.75 }, Read<double>(product, (c, v) => c.ReadArray(0, v, 2), 2));
+        }
+    }
 }
