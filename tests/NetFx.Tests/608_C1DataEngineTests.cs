@@ -208,7 +208,7 @@ namespace NetFx.Tests
     {
         static Metadata Folder()
         {
-            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "h608_" + Guid.NewGuid().ToString("N"));
+            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "C1DataEngineTests_" + Guid.NewGuid().ToString("N"));
             System.IO.Directory.CreateDirectory(dir);
             return new Metadata(dir) { Autosave = false };
         }
