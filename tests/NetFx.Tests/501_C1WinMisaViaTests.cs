@@ -267,6 +267,25 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void CategoryMappingReadsTheMenuCaptionOnlyWhenItIsMapped()
+        {
+            // 114's CategoryMappingCollection: the text is required, the menu caption optional
+            var mappings = new CategoryMappingCollection();
+            mappings.TextMapping.MappingName = "Name";
+            var item = new { Name = "Work", Caption = "Work items" };
+            var category = new Category("Old") { MenuCaption = "Kept" };
+            MethodInfo read = typeof(CategoryMappingCollection).GetMethod("ReadObject", BindingFlags.Instance | BindingFlags.NonPublic,
+                null, new[] { typeof(Category), typeof(object), typeof(bool) }, null);
+
+            Assert.True((bool)read.Invoke(mappings, new object[] { category, item, false }));
+            Assert.Equal("Work", category.Text);
+            Assert.Equal("Kept", category.MenuCaption);
+            mappings.CaptionMapping.MappingName = "Caption";
+            Assert.True((bool)read.Invoke(mappings, new object[] { category, item, false }));
+            Assert.Equal("Work items", category.MenuCaption);
+        }
+
+        [Fact]
         public void XmlExportImportKeepsAppointmentsPatternsAndReferences()
         {
             MisaViaStorage storage = NewStorage();

@@ -19,8 +19,8 @@ namespace C1.MisaVia
 		{
 			// The third argument marks Text as required and MenuCaption as optional; ReadObject
 			// relies on this split.
-			_textMapping = AddMapping(typeof(Category), "Text", true, "");
-			_menuCaptionMapping = AddMapping(typeof(Category), "MenuCaption", false, "");
+			_textMapping = Add(typeof(Category), "Text", true, "");
+			_menuCaptionMapping = Add(typeof(Category), "MenuCaption", false, "");
 		}
 		#endregion //Constructors
 
@@ -49,33 +49,33 @@ namespace C1.MisaVia
 		#endregion
 
 		#region ProtectedMethods
-		internal override bool ReadObject(Category internalObject, object boundObject, bool raiseChanged)
+		protected internal override bool ReadObject(Category internalObject, object boundObject, bool raiseChanged)
 		{
 			bool changed = false;
 			
 			// The text field is required, so it is read on every pass with no IsMapped check. The
 			// "|| changed" order makes each setter run even when an earlier one already reported a
 			// change.
-			changed = internalObject.SetText((string)_textMapping.GetValue(boundObject)) || changed;
+			changed = internalObject.SetText((string)_textMapping.GetPropertyValue(boundObject)) || changed;
 
 			// The menu caption is optional; when it is not mapped, the category keeps its current
 			// caption instead of taking a value from the bound item.
 			if (_menuCaptionMapping.IsMapped)
-			    changed = internalObject.SetMenuCaption((string) _menuCaptionMapping.GetValue(boundObject)) || changed;
+			    changed = internalObject.SetMenuCaption((string) _menuCaptionMapping.GetPropertyValue(boundObject)) || changed;
 
 			// The base class gets the combined change flag, so a change in either field counts as
 			// a change of the whole object.
 			return base.ReadObject(internalObject, boundObject, raiseChanged, changed);
 		}
 
-		internal override void WriteObject(Category internalObject, object boundObject)
+		protected internal override void WriteObject(Category internalObject, object boundObject)
 		{
 			base.WriteObject(internalObject, boundObject);
 
-			_textMapping.SetValue(boundObject, internalObject.Text);
+			_textMapping.SetPropertyValue(boundObject, internalObject.Text);
 
 			// Unlike ReadObject, this write runs without an IsMapped check.
-			_menuCaptionMapping.SetValue(boundObject, internalObject.MenuCaption);
+			_menuCaptionMapping.SetPropertyValue(boundObject, internalObject.MenuCaption);
 		}
 		#endregion
 
