@@ -170,6 +170,35 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TrendLineWithAFixedInterceptPassesThroughIt()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3, 4, 5 }, new double[] { 3, 5, 7, 9, 11 }, Color.Gray);
+                TrendLine line = chart.ChartGroups[0].ChartData.TrendsList.AddNewTrendLine();
+                line.SeriesIndex = 0;
+                line.UseYIntercept = true;
+                line.YIntercept = 5;
+                // through (0, 5): slope = sum(x * (y - 5)) / sum(x^2) = 50 / 55
+                Assert.Equal(new[] { 5, 50.0 / 55 }, line.GetCoefficients());
+                Assert.Equal(15, line.GetY(11), 6);
+            }
+        }
+
+        [Fact]
+        public void ExponentialTrendLineOverMixedSignsIsNotFitted()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { -1, 2, 3 }, Color.Gray);
+                TrendLine line = chart.ChartGroups[0].ChartData.TrendsList.AddNewTrendLine();
+                line.SeriesIndex = 0;
+                line.TrendLineType = TrendLineTypeEnum.Exponent;
+                Assert.Null(line.GetCoefficients());
+            }
+        }
+
+        [Fact]
         public void HolesAreLeftOutOfTheAxisRange()
         {
             using (DorviRo chart = NewChart())

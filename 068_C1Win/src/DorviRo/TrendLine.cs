@@ -57,7 +57,7 @@ namespace C1.Win.DorviRo
 		private RegressionStatistics _statistics = null;	// Regress curve statistics
 		private RegressionOptions _regressOptions = null;	// Regression calculation options.
 		private TrendLinesCollection _trendlines = null;
-		private Regressor _regressAlgorithm = new Regressor();
+		private RegressionFit _regressAlgorithm = new RegressionFit();
 		private ChartLineStyle _lineStyle = new ChartLineStyle();
 		private PlotLinesMethodEnum _plotLinesMethod = PlotLinesMethodEnum.Lines;
 
@@ -480,7 +480,7 @@ namespace C1.Win.DorviRo
 				{
 					// Statistics are filled during Read, so a new object forces a recalculation to
 					// populate it; if the fit fails, null is returned.
-					if (_statistics == null || (!_regressAlgorithm.IsAlgRead()))
+					if (_statistics == null || (!_regressAlgorithm.IsCalculated()))
 					{
 						bool bChanged = false;
 
@@ -529,13 +529,13 @@ namespace C1.Win.DorviRo
 		public bool UseYIntercept
 		{
 			// UseYIntercept and YIntercept are held by the regressor, which Clone does not copy.
-			get { return _regressAlgorithm.UseInverse(); }
+			get { return _regressAlgorithm.GetHasIntercept(); }
 			set 
 			{ 
-				_regressAlgorithm.UseInverse(value);
+				_regressAlgorithm.SetHasIntercept(value);
 				// A redraw is requested only when the setter left the fit unread, since only then
 				// does the value change the curve.
-				if (this.IsAlgorithmTrendType() && !_regressAlgorithm.IsAlgRead())
+				if (this.IsAlgorithmTrendType() && !_regressAlgorithm.IsCalculated())
 					NotifyChanges();
 			}
 		}
@@ -549,11 +549,11 @@ namespace C1.Win.DorviRo
 		[DefaultValue(0d)]
 		public double YIntercept
 		{
-			get { return _regressAlgorithm.YIntercept(); }
+			get { return _regressAlgorithm.GetIntercept(); }
 			set 
 			{
-				_regressAlgorithm.YIntercept(value);
-				if (this.IsAlgorithmTrendType() && !_regressAlgorithm.IsAlgRead())
+				_regressAlgorithm.SetIntercept(value);
+				if (this.IsAlgorithmTrendType() && !_regressAlgorithm.IsCalculated())
 					NotifyChanges();
 			}
 		}
@@ -958,13 +958,13 @@ namespace C1.Win.DorviRo
 
 						try
 						{
-							this._regressAlgorithm.SetTrendType((Regressor.RegressionKind)this._trendType);
+							this._regressAlgorithm.SetFitType((RegressionFit.FitType)this._trendType);
 
-							this._regressAlgorithm.SetNumTerms(this._numTerms);
+							this._regressAlgorithm.SetOrder(this._numTerms);
 
 							//calculate trendline data here and use it later on
-							if ( !this._regressAlgorithm.IsAlgRead()
-								&& !this._regressAlgorithm.Read(xValues, yValues, this._statistics) ) 
+							if ( !this._regressAlgorithm.IsCalculated()
+								&& !this._regressAlgorithm.TryFit(xValues, yValues, this._statistics) ) 
 								return null;
 
 							// A straight-line fit only needs its two end points; a curve is
@@ -1017,7 +1017,7 @@ namespace C1.Win.DorviRo
 								if (i != 0)
 									x = x + xDiff;
 
-								double y = this._regressAlgorithm.FuncValue(x);
+								double y = this._regressAlgorithm.Predict(x);
 
 								if (y > ymMax)
 									ymMax = y;
@@ -1304,7 +1304,7 @@ namespace C1.Win.DorviRo
 		#region ResetRegression
 		internal void ResetRegression()
 		{
-			this._regressAlgorithm.Reset();
+			this._regressAlgorithm.Invalidate();
 		}
 		#endregion
 
@@ -1441,17 +1441,17 @@ namespace C1.Win.DorviRo
 
 			this.RemoveHoleDataPairs(ref xs, ref ys);
 
-			this._regressAlgorithm.SetTrendType((Regressor.RegressionKind)this._trendType);
-			this._regressAlgorithm.SetNumTerms(this._numTerms);
+			this._regressAlgorithm.SetFitType((RegressionFit.FitType)this._trendType);
+			this._regressAlgorithm.SetOrder(this._numTerms);
 
 			// Without forceRecalc, a cached fit is kept and the data is still copied.
-			if (!this._regressAlgorithm.IsAlgRead() || forceRecalc)
+			if (!this._regressAlgorithm.IsCalculated() || forceRecalc)
 			{
 				//do calculation only if requiered
-				this._regressAlgorithm.Read(xs, ys, this._statistics);
+				this._regressAlgorithm.TryFit(xs, ys, this._statistics);
 			}
 
-			return this._regressAlgorithm.IsAlgRead();
+			return this._regressAlgorithm.IsCalculated();
 		}
 		        
 		/// <summary>
@@ -1464,10 +1464,10 @@ namespace C1.Win.DorviRo
 		{
 			if (IsAlgorithmTrendType())
 			{
-				if (!_regressAlgorithm.IsAlgRead())
+				if (!_regressAlgorithm.IsCalculated())
 					this.EnsureRegression();
 
-				return _regressAlgorithm.CurveArray();
+				return _regressAlgorithm.GetCoefficients();
 			}
 			else
 			{
@@ -1488,11 +1488,11 @@ namespace C1.Win.DorviRo
 
 			if (this.IsAlgorithmTrendType())
 			{
-				if (!_regressAlgorithm.IsAlgRead())
+				if (!_regressAlgorithm.IsCalculated())
 					this.EnsureRegression();
 
 
-				return _regressAlgorithm.FuncValue(x);
+				return _regressAlgorithm.Predict(x);
 			}
 
 			return 0d;

@@ -89,12 +89,12 @@ namespace C1.Win.DorviRo
 			{
 				if (x[i] <= 0.0)
 				{
-					throw new Exception(C1.Util.Localization.LocalizationStrings.a("Incompatible data: x values should be positive."));
+					throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Incompatible data: x values should be positive."));
 				}
 				double value = sign * y[i];
 				if (value <= 0.0)
 				{
-					throw new Exception(C1.Util.Localization.LocalizationStrings.a("Incompatible data: y values must all have the same sign."));
+					throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Incompatible data: y values must all have the same sign."));
 				}
 				fitX[i] = Math.Log(x[i]);
 				fitY[i] = Math.Log(value);
@@ -124,7 +124,7 @@ namespace C1.Win.DorviRo
 				double value = sign * y[j];
 				if (value <= 0.0)
 				{
-					throw new Exception(C1.Util.Localization.LocalizationStrings.a("Incompatible data: for expo fit all Y values must have the same sign"));
+					throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Incompatible data: for expo fit all Y values must have the same sign"));
 				}
 				fitY[j] = Math.Log(value);
 			}
@@ -154,7 +154,7 @@ namespace C1.Win.DorviRo
 				double value = sign * x[j];
 				if (value <= 0.0)
 				{
-					throw new Exception(C1.Util.Localization.LocalizationStrings.a("Incompatible data: for log fit all Y values must have the same sign"));
+					throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Incompatible data: for log fit all Y values must have the same sign"));
 				}
 				fitX[j] = Math.Log(value);
 			}
@@ -180,15 +180,15 @@ namespace C1.Win.DorviRo
 		{
 			if (count < 2)
 			{
-				throw new Exception(C1.Util.Localization.LocalizationStrings.a("Incompatible data: Less than 2 data points"));
+				throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Incompatible data: Less than 2 data points"));
 			}
 			if (terms < 1)
 			{
-				throw new Exception(C1.Util.Localization.LocalizationStrings.a("Incompatible data: Less than 1 coefficient in the fit"));
+				throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Incompatible data: Less than 1 coefficient in the fit"));
 			}
 			if (terms > count)
 			{
-				throw new Exception(C1.Util.Localization.LocalizationStrings.a("Incompatible data: Number of data points less than number of terms"));
+				throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Incompatible data: Number of data points less than number of terms"));
 			}
 			for (int i = 0; i < terms; i++)
 			{
@@ -250,7 +250,7 @@ namespace C1.Win.DorviRo
 			CurveFitter.BuildNormalEquations(count, terms, basis, y, matrix);
 			if (!LinearSystemSolver.SolveGaussian(matrix, coefficients, 0.0))
 			{
-				throw new Exception(C1.Util.Localization.LocalizationStrings.a("Incompatible data: No solution"));
+				throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Incompatible data: No solution"));
 			}
 		}
 		/// <summary>
@@ -414,7 +414,7 @@ namespace C1.Win.DorviRo
 			{
 				if (!CurveFitter.SolveOrthogonal(count, terms, basis, fitY, coefficients))
 				{
-					throw new Exception(C1.Util.Localization.LocalizationStrings.a("Incompatible data: No solution"));
+					throw new Exception(C1.Util.Localization.LocalizationManager.GetString("Incompatible data: No solution"));
 				}
 			}
 			else

@@ -18,7 +18,7 @@ namespace C1.Win.DorviRo
 
 			// Reads the whole column; entries equal to the chart array's Hole value are then
 			// treated as missing.
-			double[] data = arr.DataSource.DataTable.GetColumnData(arr.DataColumn);
+			double[] data = arr.series.SeriesPoints.GetValues(arr.dataKind);
 
 			double hole = ToDouble(arr.Hole);
 
@@ -103,7 +103,7 @@ namespace C1.Win.DorviRo
 			if(arr == null)
 				throw new ArgumentNullException("arr");
 
-			double[] data = arr.DataSource.DataTable.GetColumnData(arr.DataColumn);
+			double[] data = arr.series.SeriesPoints.GetValues(arr.dataKind);
 
 			double hole = ToDouble(arr.Hole);
 
@@ -183,7 +183,7 @@ namespace C1.Win.DorviRo
 			if(arr == null)
 				throw new ArgumentNullException("arr");
 
-			double[] data = arr.DataSource.DataTable.GetColumnData(arr.DataColumn);
+			double[] data = arr.series.SeriesPoints.GetValues(arr.dataKind);
 
 			double hole = ToDouble(arr.Hole);
 
@@ -261,7 +261,7 @@ namespace C1.Win.DorviRo
 			if(arr == null)
 				throw new ArgumentNullException("arr");
 
-			double[] data = arr.DataSource.DataTable.GetColumnData(arr.DataColumn);
+			double[] data = arr.series.SeriesPoints.GetValues(arr.dataKind);
 
 			double hole = ToDouble(arr.Hole);
 
@@ -415,7 +415,7 @@ namespace C1.Win.DorviRo
 			if(arr == null)
 				throw new ArgumentNullException("arr");
 
-			double[] data = arr.DataSource.DataTable.GetColumnData(arr.DataColumn);
+			double[] data = arr.series.SeriesPoints.GetValues(arr.dataKind);
 
 			double hole = ToDouble(arr.Hole);
 
@@ -519,7 +519,7 @@ namespace C1.Win.DorviRo
 			double div = count*s3 - s1*s1;
 
 			if(div == 0)
-				throw new ArgumentException(LocalizationStrings.a("Solution does not exist."));
+				throw new ArgumentException(LocalizationManager.GetString("Solution does not exist."));
 
 			xAvg = s1 / count;
 			yAvg = s2 / count;

@@ -170,7 +170,7 @@ namespace C1.Win.DorviRo
 			// the try block.
 			int count = x.Length;
 			if (y.Length != count)
-				throw new System.ArgumentException(LocalizationStrings.a("x and y arrays must have the same length"));
+				throw new System.ArgumentException(LocalizationManager.GetString("x and y arrays must have the same length"));
 
 			try
 			{
@@ -216,41 +216,41 @@ namespace C1.Win.DorviRo
 
 					CurveFitter.FitWithStatistics(count, _x, _y, _order, _coeffs, (CurveFitter.CurveFitType) _orderType, yhat, residuals, ref sse, ref ssr, _fit, false);
 
-					stats.coefficientValues = _coeffs;
-					stats.standardError = sse;
-					stats.errorSumSquares = ssr;
+					stats.coeffs = _coeffs;
+					stats.sey = sse;
+					stats.sse = ssr;
 
 					// With a fixed intercept, R-squared and the regression sum use uncentered sums
 					// of squares of the shifted y, not deviations from the mean.
 					if (_orderType == FitType.Linear && _fit)
 					{
 						double sumY2real = 0;
-						stats.regressionSumSquares = 0.0;
+						stats.ssr = 0.0;
 						for (int i = 0; i < count; i++)
 						{
 							sumY2real += _y [i] * _y [i];
-							stats.regressionSumSquares += yhat [i] * _y [i];
+							stats.ssr += yhat [i] * _y [i];
 						}
 						
-						stats.rSquared = 1.0d - stats.errorSumSquares / sumY2real;
+						stats.rsq = 1.0d - stats.sse / sumY2real;
 
 						// Example: 10 points, order 2, fixed intercept gives 10 - 2 + 1 = 9
 						// degrees of freedom.
-						stats.degreesOfFreedomValue = count - k + 1;
+						stats.df = count - k + 1;
 						// If the error sum is zero, the ratio goes to infinity or NaN; it does not
 						// throw.
-						stats.fObserved = stats.regressionSumSquares * stats.degreesOfFreedomValue / stats.errorSumSquares / (count - stats.degreesOfFreedomValue);
+						stats.fStatistic = stats.ssr * stats.df / stats.sse / (count - stats.df);
 					}
 					else
 					{
 						// The sample variance times (n - 1) gives the sum of squared deviations of
 						// the fitted values from their mean.
-						stats.regressionSumSquares = DescriptiveStatistics.Variance(yhat) * (count - 1);
+						stats.ssr = DescriptiveStatistics.Variance(yhat) * (count - 1);
 
 						// Example: 10 points, order 3 gives 7 degrees of freedom.
-						stats.degreesOfFreedomValue = count - k;
-						stats.fObserved = stats.regressionSumSquares * stats.degreesOfFreedomValue / stats.errorSumSquares / (count - stats.degreesOfFreedomValue - 1);
-						stats.rSquared = DescriptiveStatistics.CorrelationSquared(_y, yhat);
+						stats.df = count - k;
+						stats.fStatistic = stats.ssr * stats.df / stats.sse / (count - stats.df - 1);
+						stats.rsq = DescriptiveStatistics.CorrelationSquared(_y, yhat);
 					}
 				}
 				else
@@ -281,7 +281,7 @@ namespace C1.Win.DorviRo
 				return CurveFitter.Evaluate((CurveFitter.CurveFitType) _orderType, _coeffs, x);
 			}
 
-			throw new Exception(LocalizationStrings.a("Regression coefficients are not calculated"));
+			throw new Exception(LocalizationManager.GetString("Regression coefficients are not calculated"));
 		}
 
 		/// <summary>
