@@ -563,4 +563,53 @@ namespace NetFx.Tests
             }
         }
     }
+
+    /// <summary>
+    /// C1DataViewSet's designer on a design surface, its smart tag, and the late-bound
+    /// wrappers of Visual Studio's automation objects.
+    /// </summary>
+    public class ViewSetDesignerTests
+    {
+        [Fact]
+        public void SmartTagChoosesTheDataSetAndRemovingTheViewSetRemovesItsViews()
+        {
+            using (var surface = new System.ComponentModel.Design.DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                var set = (C1DataViewSet)host.CreateComponent(typeof(C1DataViewSet), "viewSet1");
+                var designer = Assert.IsType<C1.C1DataExtender.Design.C1ViewSetDesigner>(host.GetDesigner(set));
+                Assert.Contains(designer.Verbs.Cast<System.ComponentModel.Design.DesignerVerb>(), v => v.Text == "Edit...");
+
+                var choose = designer.ActionLists[0];
+                Assert.Equal(new[] { "DataSet", "ConnectionProvider", "ConnectionString" }, choose.GetSortedActionItems()
+                    .OfType<System.ComponentModel.Design.DesignerActionPropertyItem>().Select(i => i.MemberName));
+                var ds = new DataSet("Shop");
+                System.ComponentModel.TypeDescriptor.GetProperties(choose)["DataSet"].SetValue(choose, ds);
+                Assert.Same(ds, set.DataSet);
+
+                var view = new C1DataView(set);
+                host.Container.Add(view, "view1");
+                host.DestroyComponent(set);
+                Assert.Null(view.Site);
+            }
+        }
+
+        public class FakeElement
+        {
+            public string Name { get; set; }
+        }
+
+        [Fact]
+        public void CodeElementsAreFoundByNameThroughLateBinding()
+        {
+            var elements = new System.Collections.ArrayList { new FakeElement { Name = "Orders" }, new FakeElement { Name = "Customers" } };
+            var wrapper = new DteWrappers.CodeElementCollectionWrapper(elements);
+            var found = wrapper.FindByName("Customers");
+            Assert.Equal("Customers", found.Name);
+            found.Name = "Clients";
+            Assert.Equal("Clients", ((FakeElement)elements[1]).Name);
+            Assert.Null(wrapper.FindByName("customers"));
+        }
+    }
 }

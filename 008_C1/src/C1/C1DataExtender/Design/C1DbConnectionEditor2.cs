@@ -7,6 +7,7 @@ using System.ComponentModel.Design.Data;
 using System.Drawing.Design;
 using System.Data.Common;
 using System.Data;
+using ChooseDataSetActionList = C1.C1DataExtender.Design.C1ViewSetDesigner.ChooseDataSetActionList;
 
 namespace C1.C1DataExtender.Design
 {
