@@ -804,4 +804,46 @@ namespace NetFx.Tests
             }
         }
     }
+
+    /// <summary>
+    /// 026_Rowsets' pieces of the data library that the build joins: the sort expression of a view (KeyIndex) and the
+    /// forward-only reader over a DataTable.
+    /// </summary>
+    public class RowsetsTests
+    {
+        [Fact]
+        public void SortExpressionIsParsedIntoColumnsAndWrittenBack()
+        {
+            var sort = new KeyIndex(null);
+            sort.SetSort("[Order Date] desc; Name ,Qty ASC");
+            Assert.Equal(new[] { "Order Date", "Name", "Qty" }, sort.Cast<IndexEntry>().Select(e => e.GetColumnName()));
+            Assert.Equal(new[] { true, false, false }, sort.Cast<IndexEntry>().Select(e => e.IsDescending()));
+            Assert.Equal("Order Date DESC, Name, Qty", sort.ToString());
+            sort.SetSort("");
+            Assert.Equal(0, sort.Count);
+        }
+
+        [Fact]
+        public void UnboundReaderReadsTheTableForwardAndClosingDisposesIt()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Id", typeof(int));
+            table.Columns.Add("Name", typeof(string));
+            table.Rows.Add(1, "Ann");
+            table.Rows.Add(2, DBNull.Value);
+            var reader = new UnboundDataReader(table);
+            var disposed = false;
+            table.Disposed += (s, e) => disposed = true;
+
+            Assert.True(reader.Read());
+            Assert.Equal("Ann", reader.GetString(reader.GetOrdinal("Name")));
+            Assert.True(reader.Read());
+            Assert.True(reader.IsDBNull(1));
+            Assert.False(reader.Read());
+            Assert.False(reader.Read());
+            reader.Close();
+            Assert.True(reader.IsClosed);
+            Assert.True(disposed);
+        }
+    }
 }

@@ -24,7 +24,7 @@ namespace C1.Data
 		{
 			for (int i = 0; i < Count; i++)
 			{
-				if (string.Compare(this[i].GetRelationName(), name, true, CultureInfo.InvariantCulture) == 0) return i;
+				if (string.Compare(this[i].Name(), name, true, CultureInfo.InvariantCulture) == 0) return i;
 			}
 			return -1;
 		}

@@ -1,12 +1,15 @@
 namespace C1.Data
 {
-	class SortColumn
+	/// <summary>
+	/// One column of a KeyIndex. Built under the name and members its callers in 028_App use.
+	/// </summary>
+	class IndexEntry
 	{
 		private RowsetBase rowset;
 		private bool mDescending;
 		private string mName = "";
 
-		internal SortColumn(RowsetBase rowset, string name, bool desc)
+		internal IndexEntry(RowsetBase rowset, string name, bool desc)
 		{
 			this.rowset = rowset;
 			mName = name;
@@ -14,34 +17,31 @@ namespace C1.Data
 			if (rowset != null)
 			{
 				// The column number is looked up once at construction; a name not found at that
-				// point is looked up again on the first ColumnIndex call.
-				columnNumber = rowset.GetFieldList().GetColumnNumber(name);
+				// point is looked up again on the first GetOrdinal call.
+				columnNumber = rowset.GetColumnList().IndexOfName(name);
 			}
 		}
 
-		internal string ColumnName
+		internal string GetColumnName()
 		{
-			get { return mName; }
+			return mName;
 		}
 
-		internal bool Descending
+		internal bool IsDescending()
 		{
-			get { return mDescending; }
+			return mDescending;
 		}
 
 		private int columnNumber = -1;
 
-		internal int ColumnIndex
+		internal int GetOrdinal()
 		{
-			get
-			{
 				// -1 means unresolved, so an unknown name is looked up again on every access.
 				if (columnNumber != -1)
 					return columnNumber;
 				if (rowset != null)
-					columnNumber = rowset.GetFieldList().GetColumnNumber(mName);
+					columnNumber = rowset.GetColumnList().IndexOfName(mName);
 				return columnNumber;
-			}
 		}
 	}
 }

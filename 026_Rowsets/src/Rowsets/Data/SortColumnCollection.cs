@@ -3,43 +3,44 @@ using System.Collections;
 namespace C1.Data
 {
 	/// <summary>
-	/// Holds the columns of a sort expression.
+	/// Holds the columns of a sort expression. Built under the name its callers in 028_App use (KeyIndex, with Add,
+	/// GetItem, SetSort).
 	/// </summary>
-	internal class SortColumnCollection: CollectionBase
+	internal class KeyIndex: CollectionBase
 	{
 		private RowsetBase rowset;
 
-		internal SortColumnCollection(RowsetBase rowset)
+		internal KeyIndex(RowsetBase rowset)
 		{
 			this.rowset = rowset;
 		}
 		
-		internal void AddColumn(string columnName, bool desc)
+		internal void Add(string columnName, bool desc)
 		{
-			SortColumn item = new SortColumn(rowset, columnName, desc);
+			IndexEntry item = new IndexEntry(rowset, columnName, desc);
 			List.Add(item);
 		}
 
-		internal SortColumn GetSortColumn(int i)
+		internal IndexEntry GetItem(int i)
 		{
-			return ((SortColumn)List[i]);
+			return ((IndexEntry)List[i]);
 		}
 
 		public override string ToString()
 		{
 			string sRet = "";
-			foreach(SortColumn o in this)
+			foreach(IndexEntry o in this)
 			{
 				if (sRet.Length != 0) sRet += ", ";
-				sRet += o.ColumnName;
+				sRet += o.GetColumnName();
 				// Only descending columns get a suffix, so the output can be parsed again by
-				// ParseSort.
-				if (o.Descending) sRet += " DESC";
+				// SetSort.
+				if (o.IsDescending()) sRet += " DESC";
 			}
 			return (sRet);
 		}
 
-		internal void ParseSort(string text)
+		internal void SetSort(string text)
 		{
 			// Parsing replaces any earlier columns.
 			Clear();
@@ -63,7 +64,7 @@ namespace C1.Data
 						pos++; pos = IdentifierHelper.SkipWhitespace(text, pos);
 					} 
 				} 
-				AddColumn(s, desc);
+				Add(s, desc);
 			}
 		}
 	}
