@@ -1107,7 +1107,7 @@ namespace C1.Data
 		public System.Collections.IEnumerator GetEnumerator()
 		{
 			this.OpenRowset();
-			return new ViewEnumerator (this);
+			return new InternalViewEnumerator (this);
 		}
  
 		public void AddIndex(PropertyDescriptor property)
@@ -1654,36 +1654,6 @@ namespace C1.Data
 
 namespace C1.Data
 {
-	/// <summary>
-	/// Goes through the rows of a view by index. Written from its caller (InternalView.GetEnumerator).
-	/// </summary>
-	internal class ViewEnumerator : System.Collections.IEnumerator
-	{
-		private InternalView view;
-		private int index = -1;
-
-		internal ViewEnumerator(InternalView view)
-		{
-			this.view = view;
-		}
-
-		public bool MoveNext()
-		{
-			index++;
-			return index < view.Count;
-		}
-
-		public void Reset()
-		{
-			index = -1;
-		}
-
-		public object Current
-		{
-			get { return view[index]; }
-		}
-	}
-
 	/// <summary>
 	/// The row a view gives its parent's currency manager while that one asks for a row only to
 	/// learn the view's shape: it holds the view and no values. Written from its caller
