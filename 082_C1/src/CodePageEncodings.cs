@@ -1,4 +1,5 @@
 using System.Text;
+using FallbackBuffer = C1.Win.Xhtml.NumberEntityEncoderFallbackBuffer;
 
 #region Encoding exceptions handler
 /// <summary>

@@ -32,7 +32,7 @@ class EditorConstants
 		/// <summary>
 		/// Link style definition
 		/// </summary>
-		public static string HeaderStyle = AttributeKeys.NamespaceNames.Prefix + "\\:" + AttributeKeys.ElementNames.Anchor + " { color:#0070C0; text-decoration:underline; }";
+		public static string HeaderStyle = Presentation.Win.Xhtml.XhtmlConstants.XmlNamespaces.C1Prefix + "\\:" + Presentation.Win.Xhtml.XhtmlConstants.CustomTagNames.HyperlinkTag + " { color:#0070C0; text-decoration:underline; }";
 		/// <summary>
 		/// Table Style definition in design time
 		/// </summary>

@@ -2,6 +2,7 @@ using System.Xml;
 using System.IO;
 using System.Text;
 using System.Text.RegularExpressions;
+using XhtmlTextWriter = C1.Win.Xhtml.XmlTextWriterExt;
 
 /// <summary>
 /// Xml Tools-class.
@@ -137,7 +138,7 @@ internal class XmlDocumentFile
 				if (codePage == 65001 && createPreambleForUTF8) // UTF-8
 					encoding = new UTF8Encoding(false);
 				else
-					encoding = CodePageEncodings.GetEncoding(codePage);
+					encoding = CodePageEncodings.GetEncodingWithFallback(codePage);
 
 			}
 			catch

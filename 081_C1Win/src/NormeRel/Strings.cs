@@ -43,8 +43,8 @@ namespace C1.Win.NormeRel
 			{
 				// A null default makes a missing resource come back as null, which lets the next
 				// line tell "not found" apart from a real translation.
-				string s = Localization.StringsManager.GetCustomString(typeof(Strings), "Colors.SystemColors." + colorName, null, UICulture);
-				if (s == null) s = Localization.StringsManager.GetCustomString(typeof(Strings), "Colors.WebColors." + colorName, null, UICulture);
+				string s = C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Colors.SystemColors." + colorName, null, UICulture);
+				if (s == null) s = C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Colors.WebColors." + colorName, null, UICulture);
 				// Neither group matched, so the raw name is returned as is. An unknown name
 				// therefore never yields null, and a null colorName comes back as null.
 				return s ?? colorName;
@@ -109,7 +109,7 @@ namespace C1.Win.NormeRel
 				{
 					// Hashtable lookup is case-sensitive and returns null for an absent key, so a
 					// property whose key is not in the table has no English fallback.
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Colors.SystemColors." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Colors.SystemColors." + key, (string)_strings[key], UICulture);
 				}
 
 				/// <summary>
@@ -553,7 +553,7 @@ namespace C1.Win.NormeRel
 				{
 					// Keys take the "Colors.WebColors." prefix, which is the second prefix
 					// GetLocalizedColorName tries.
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Colors.WebColors." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Colors.WebColors." + key, (string)_strings[key], UICulture);
 				}
 
 				/// <summary>
@@ -1864,7 +1864,7 @@ namespace C1.Win.NormeRel
 			{
 				// Resource keys look like "Comments.AddComment". The prefix must stay in step with
 				// the class name, or existing translations stop matching.
-				return Localization.StringsManager.GetCustomString(typeof(Strings), "Comments." + key, (string)_strings[key], UICulture);
+				return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Comments." + key, (string)_strings[key], UICulture);
 			}
 			/// <summary>
 			/// Localizable string resource for AddComment.
@@ -2004,7 +2004,7 @@ namespace C1.Win.NormeRel
 
 			private static string Item(string key)
 			{
-				return Localization.StringsManager.GetCustomString(typeof(Strings), "ContextMenu." + key, (string)_strings[key], UICulture);
+				return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "ContextMenu." + key, (string)_strings[key], UICulture);
 			}
 			/// <summary>
 			/// Localizable string resource for Copy.
@@ -2131,7 +2131,7 @@ namespace C1.Win.NormeRel
 
 			private static string Item(string key)
 			{
-				return Localization.StringsManager.GetCustomString(typeof(Strings), "FileFilters." + key, (string)_strings[key], UICulture);
+				return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "FileFilters." + key, (string)_strings[key], UICulture);
 			}
 			/// <summary>
 			/// Localizable string resource for AllFiles.
@@ -2222,7 +2222,7 @@ namespace C1.Win.NormeRel
 			private static string Item(string key)
 			{
 				// Resource keys look like "Messages.FileNotFound".
-				return Localization.StringsManager.GetCustomString(typeof(Strings), "Messages." + key, (string)_strings[key], UICulture);
+				return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Messages." + key, (string)_strings[key], UICulture);
 			}
 			/// <summary>
 			/// Localizable string resource for BookmarkExists.
@@ -2445,7 +2445,7 @@ namespace C1.Win.NormeRel
 
 			private static string Item(string key)
 			{
-				return Localization.StringsManager.GetCustomString(typeof(Strings), "TableContextMenu." + key, (string)_strings[key], UICulture);
+				return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "TableContextMenu." + key, (string)_strings[key], UICulture);
 			}
 			/// <summary>
 			/// Localizable string resource for Insert.
@@ -2641,7 +2641,7 @@ namespace C1.Win.NormeRel
 				// Resource keys look like "Transactions.Typing". These keys are separate from the
 				// same-named keys under ContextMenu and ToolStrips, so each needs its own
 				// translation.
-				return Localization.StringsManager.GetCustomString(typeof(Strings), "Transactions." + key, (string)_strings[key], UICulture);
+				return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Transactions." + key, (string)_strings[key], UICulture);
 			}
 			/// <summary>
 			/// Localizable string resource for DefaultName.
@@ -2982,7 +2982,7 @@ namespace C1.Win.NormeRel
 
 			private static string Item(string key)
 			{
-				return Localization.StringsManager.GetCustomString(typeof(Strings), "Validation." + key, (string)_strings[key], UICulture);
+				return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Validation." + key, (string)_strings[key], UICulture);
 			}
 			/// <summary>
 			/// Localizable string resource for ValidateErrorColumn.
@@ -3039,7 +3039,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.Alignment." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.Alignment." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Default.
@@ -3117,7 +3117,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.AnchorDialogs." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.AnchorDialogs." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for SelectionInDocument.
@@ -3144,7 +3144,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.BackgroundRepeat." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.BackgroundRepeat." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Both.
@@ -3204,7 +3204,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.BorderStyle." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.BorderStyle." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for None.
@@ -3311,7 +3311,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.BorderWidth." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.BorderWidth." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Thin.
@@ -3362,7 +3362,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.DownloadingFileForm." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.DownloadingFileForm." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Text.
@@ -3440,7 +3440,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.LineHeight." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.LineHeight." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Normal.
@@ -3473,7 +3473,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.MeasurementUnits." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.MeasurementUnits." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Centimeters.
@@ -3571,7 +3571,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.OpenFileDialog." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.OpenFileDialog." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for SelectFileTitle.
@@ -3617,7 +3617,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.Position." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.Position." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Auto.
@@ -3682,7 +3682,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.Preview." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.Preview." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for ParagraphText.
@@ -3716,7 +3716,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.SizeFormat." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.SizeFormat." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Percent.
@@ -3749,7 +3749,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.Spacing." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.Spacing." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Normal.
@@ -3777,7 +3777,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.StyleInheritance." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.StyleInheritance." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Inherited.
@@ -3822,7 +3822,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.TextAlign." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.TextAlign." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Center.
@@ -3876,7 +3876,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.TextTransform." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.TextTransform." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for None.
@@ -3931,7 +3931,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.WindowTarget." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.WindowTarget." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Default.
@@ -3991,7 +3991,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.ZIndex." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "Dialogs.ZIndex." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Normal.
@@ -4038,7 +4038,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "ToolStrips.Review." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "ToolStrips.Review." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for AddComment.
@@ -4211,7 +4211,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "ToolStrips.Main." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "ToolStrips.Main." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for NewFile.
@@ -4505,7 +4505,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "ToolStrips.Objects." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "ToolStrips.Objects." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Bookmark.
@@ -4631,7 +4631,7 @@ namespace C1.Win.NormeRel
 
 				private static string Item(string key)
 				{
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "ToolStrips.Table." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "ToolStrips.Table." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for InsertRowAbove.
@@ -4922,7 +4922,7 @@ namespace C1.Win.NormeRel
 				private static string Item(string key)
 				{
 					// Resource keys look like "ToolStrips.Style.Bold".
-					return Localization.StringsManager.GetCustomString(typeof(Strings), "ToolStrips.Style." + key, (string)_strings[key], UICulture);
+					return C1.Win.Localization.StringsManager.GetCustomString(typeof(Strings), "ToolStrips.Style." + key, (string)_strings[key], UICulture);
 				}
 				/// <summary>
 				/// Localizable string resource for Bold.

@@ -1,5 +1,6 @@
 using System.Text;
 using System.Security.Permissions;
+using PersianEncodingFallbackBuffer = C1.Win.Xhtml.NumberEntityEncoderFallbackBuffer;
 
 namespace C1.Win.Util
 {

@@ -1,4 +1,5 @@
 using System.Text;
+using EntityFallbackBuffer = C1.Win.Xhtml.NumberEntityEncoderFallbackBuffer;
 
 namespace Presentation.Win.Xhtml
 {

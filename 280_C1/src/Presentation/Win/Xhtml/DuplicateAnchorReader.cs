@@ -70,7 +70,7 @@ namespace Presentation.Win.Xhtml
             // With a null callback, duplicates are detected but silently ignored.
             if (_errorCallback != null)
             {
-                string message = String.Format(StringResources.htmlReader_DuplicateName, name);
+                string message = String.Format(StringResources.BookmarkExistsFormat, name);
                 // The XmlException is built only to format the message with line and position; it
                 // is never thrown.
                 XmlException ex = new XmlException(message, null, LineNumber, LinePosition);

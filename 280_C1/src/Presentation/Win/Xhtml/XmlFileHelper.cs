@@ -171,7 +171,7 @@ namespace Presentation.Win.Xhtml
                     }
                     else
                     {
-                        encoding = CodePageResolver.GetEncoding(codePage);
+                        encoding = CodePageResolver.GetEncodingWithFallback(codePage);
                     }
                 }
                 catch

@@ -4,6 +4,11 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.IO;
 using System.Drawing;
+// the path errors are 082_C1's exceptions of ShellPathUtilities, the same checks
+using PathNotAllowedException = global::VolumeNotAllowedException;
+using PathNotRelativeException = global::PathNotInCurrentDirectoryException;
+using FileIsDirectoryException = global::ReservedFileNameException;
+using ChangedEventHandler = global::InvalidPathFormatException;
 
 namespace C1.Win.NormeRel.Internal
 {
