@@ -9,6 +9,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Linq;
+using FallbackBuffer2 = C1.Win.Xhtml.NumberEntityEncoderFallbackBuffer;
 
 class StreamHelper
 {

@@ -257,7 +257,7 @@ static class BorderSplitButtons
         {
             case BorderFlags.All:      return Strings.ToolStrips.Style.BorderAllTooltip;
             case BorderFlags.Top:      return Strings.ToolStrips.Style.BorderTopTooltip;
-            case BorderFlags.Right:    return Strings.ToolStrips.Style.BorderRightTooltip;
+            case BorderFlags.Right:    return Strings.ToolStrips.Style.BordersRightTooltip;
             case BorderFlags.Bottom:   return Strings.ToolStrips.Style.BorderBottomTooltip;
             case BorderFlags.Left:     return Strings.ToolStrips.Style.BorderLeftTooltip;
             case BorderFlags.None:     return Strings.ToolStrips.Style.BorderNoneTooltip;

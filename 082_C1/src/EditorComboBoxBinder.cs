@@ -6,7 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using C1.Win.NormeRel;
 using C1.Win.NormeRel.ToolStrips;
-using Localization = C1.Win.NormeRel;
+using Localization = C1.Win.NormeRel.Localization;
 using Resources = C1.Win.NormeRel.Resources;
 
 /// <summary>
@@ -436,7 +436,7 @@ internal static class EditorComboBoxBinder
             if (tagName != "" && editor.Selection.IsTagApplied(tagName) && tagName != "p")
             {
               // Complex block tags are replaced by "p" instead of being removed.
-              if (editor.IsComplexBlockTag(tagName))
+              if (editor.IsParagraphElement(tagName))
                 editor.Selection.ApplyTag("p");
               else
                 editor.Selection.RemoveTag(tagName);

@@ -268,7 +268,7 @@ internal class FlashObjectTag
 			CheckAttribute(nodes[i], AttributeNames.Height, ref _heightset, ref _heightType, ref _height);
 		}
 
-		_title = DomHelper.GetAttribute(nodes, AttributeNames.Title, string.Empty);
+		_title = C1.Win.Xhtml.XmlNodeHelper.ReadStringAttribute(nodes, AttributeNames.Title, string.Empty);
 
 		XmlNode param;
 		param = null;

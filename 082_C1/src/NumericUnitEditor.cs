@@ -35,7 +35,7 @@ internal class NumericUnitEditor : UserControl
 
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.ComboBox _comboBoxUnit;
-    private UpDownButtons _upDownButtons;
+    private SpinEditor _upDownButtons;
 
     /// <summary>
     /// Initializes a new instance of the <see cref="NumericUnitEditor"/> class.
@@ -63,12 +63,12 @@ internal class NumericUnitEditor : UserControl
             // no longer raises ValueChanged here. Null is allowed and disables the unit list.
             if (this._srcObject != null)
             {
-                this._srcObject.NumericUpDownUnitChanged -= OnSrcObjectChanged;
+                this._srcObject.NumberChanged -= OnSrcObjectChanged;
             }
             this._srcObject = value;
             if (this._srcObject != null)
             {
-                this._srcObject.NumericUpDownUnitChanged += OnSrcObjectChanged;
+                this._srcObject.NumberChanged += OnSrcObjectChanged;
             }
             LoadValue();
         }
@@ -214,7 +214,7 @@ internal class NumericUnitEditor : UserControl
     private void InitializeComponent()
     {
         this._comboBoxUnit = new System.Windows.Forms.ComboBox();
-        this._upDownButtons = new UpDownButtons();
+        this._upDownButtons = new SpinEditor();
         this.SuspendLayout();
         // 
         // _comboBoxUnit
@@ -237,7 +237,7 @@ internal class NumericUnitEditor : UserControl
         this._upDownButtons.Size = new System.Drawing.Size(18, 20);
         this._upDownButtons.TabIndex = 0;
         this._upDownButtons.TabStop = false;
-        this._upDownButtons.UpDown += new EventHandler<SpinEventArgs>(this.OnUpDownBttons);
+        this._upDownButtons.SpinRequested += new EventHandler<SpinEventArgs>(this.OnUpDownBttons);
         // 
         // NumericUnitEditor
         // 

@@ -108,7 +108,7 @@ namespace C1.Win.NormeRel.Internal
                 GetCompoundValue(attrsCollection[i], String.Empty + AttributeNames.HeightAttribute, ref _useHeight, ref _heightType, ref _height);
             }
 
-            Title = XhtmlDomHelpers.GetAttributeOrDefault(attrsCollection, String.Empty + AttributeNames.TitleAttribute, String.Empty);
+            Title = C1.Win.Xhtml.XmlNodeHelper.ReadStringAttribute(attrsCollection, String.Empty + AttributeNames.TitleAttribute, String.Empty);
 
             // Load other values
             XmlNode paramNode = null;
