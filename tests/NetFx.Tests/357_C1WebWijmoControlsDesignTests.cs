@@ -9,6 +9,8 @@ using System.Web.UI.Design;
 using C1.Web.Wijmo.Controls;
 using C1.Web.Wijmo.Controls.Design;
 using C1.Web.Wijmo.Controls.Design.UITypeEditors;
+using C1.Web.Wijmo.Controls.Design.C1GridView.UITypeEditors;
+using C1.Web.Wijmo.Controls.Design.WijmoControlDesigners;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using C1.Web.UI.Controls.C1FormDecorator;
@@ -91,6 +93,69 @@ namespace NetFx.Tests
 			Assert.Equal(FormDecoratorDecoratedControls.CheckBox | FormDecoratorDecoratedControls.TextArea, value);
 			// without the drop-down service the value stays
 			Assert.Equal(FormDecoratorDecoratedControls.Button, editor.EditValue(null, new ServiceContainer(), FormDecoratorDecoratedControls.Button));
+		}
+			static T Find<T>(Form form, string name) where T : System.Windows.Forms.Control
+		{
+			return (T)form.Controls.Find(name, true).Single();
+		}
+
+		[Fact]
+		public void FieldNamesFormMovesAndOrdersTheGridsFields()
+		{
+			using (var form = new C1GridViewFieldNamesForm(new[] { "ID" }, new[] { "Name", "Price", "Stock" }))
+			{
+				form.Show();
+				var available = Find<ListBox>(form, "lbAvailableFields");
+				var selected = Find<ListBox>(form, "lbSelectedFields");
+				var up = Find<Button>(form, "btnUp");
+				// the last available field goes over; the selection stays on the new last one
+				available.SelectedIndex = 2;
+				Find<Button>(form, "btnRight").PerformClick();
+				Assert.Equal(new[] { "Name", "Price" }, available.Items.Cast<string>().ToArray());
+				Assert.Equal(1, available.SelectedIndex);
+				// one side holds a selection at a time; the first field can't go up
+				selected.SelectedIndex = 0;
+				Assert.Equal(-1, available.SelectedIndex);
+				Assert.False(up.Enabled);
+				selected.SelectedIndex = 1;
+				up.PerformClick();
+				Find<Button>(form, "_btnOK").PerformClick();
+				Assert.Equal(new[] { "Stock", "ID" }, form.EditValues);
+			}
+		}
+
+		[Fact]
+		public void StringListFormKeepsTheTrimmedNonEmptyLines()
+		{
+			using (var form = new C1GridViewStringListForm(new[] { "a", "b" }))
+			{
+				form.Show();
+				var lines = Find<TextBox>(form, "tbLines");
+				Assert.Equal("a\r\nb", lines.Text);
+				lines.Text = " x \r\n\r\ny\r\n";
+				Find<Button>(form, "_btnOK").PerformClick();
+				Assert.Equal(new[] { "x", "y" }, form.EditValues);
+			}
+		}
+
+		class FormatEditor : System.Windows.Forms.Control, IFormatEditor
+		{
+			public bool Loaded;
+			public void PostFormLoad() { Loaded = true; }
+		}
+
+		[Fact]
+		public void SetFormatDialogFinishesItsEditorOnLoadAndClosesWithOK()
+		{
+			using (var dialog = new SetFormatDialog<FormatEditor>())
+			{
+				Assert.False(dialog.FormatEditor.Loaded);
+				dialog.Show();
+				Assert.True(dialog.FormatEditor.Loaded);
+				dialog.AcceptButton.PerformClick();
+				Assert.Equal(DialogResult.OK, dialog.DialogResult);
+				Assert.False(dialog.Visible);
+			}
 		}
 	}
 }
