@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -128,6 +129,133 @@ namespace NetFx.Tests
 				Assert.Equal(new[] { "Home" }, treeView.Nodes.Cast<C1.Web.UI.Controls.C1TreeView.C1TreeViewNode>().Select(x => x.Text));
 				Assert.Single(root.Nodes);
 			}
+		}
+			// the page designer's part for the client handler editor: the page's script blocks
+		class PageDesigner : System.Web.UI.Design.WebFormsRootDesigner
+		{
+			public System.Collections.Generic.List<System.Web.UI.Design.ClientScriptItem> Scripts = new System.Collections.Generic.List<System.Web.UI.Design.ClientScriptItem>();
+			public override System.Web.UI.Design.ClientScriptItemCollection GetClientScriptsInDocument() { return new System.Web.UI.Design.ClientScriptItemCollection(Scripts.ToArray()); }
+			public override void AddClientScriptToDocument(System.Web.UI.Design.ClientScriptItem scriptItem) { Scripts.Add(scriptItem); }
+			public override string DocumentUrl { get { return ""; } }
+			public override bool IsDesignerViewLocked { get { return false; } }
+			public override bool IsLoading { get { return false; } }
+			public override System.Web.UI.Design.WebFormsReferenceManager ReferenceManager { get { return null; } }
+			public override string AddControlToDocument(Control newControl, Control referenceControl, System.Web.UI.Design.ControlLocation location) { return null; }
+			protected override void GetControlViewAndTag(Control control, out System.Web.UI.Design.IControlDesignerView view, out System.Web.UI.Design.IControlDesignerTag tag) { view = null; tag = null; }
+			public override void RemoveClientScriptFromDocument(string clientScriptId) { }
+			public override void RemoveControlFromDocument(Control control) { }
+		}
+
+		class ControlDesigner : System.Web.UI.Design.ControlDesigner { }
+
+		// the designer host's part: the page and its control, their designers, the change service and the property
+		// grid's drop-down, where the "user" picks an entry of the editor's list
+		class Host : IDesignerHost, ISite, ITypeDescriptorContext, IComponentChangeService, System.Windows.Forms.Design.IWindowsFormsEditorService
+		{
+			public Page Page = new Page();
+			public PageDesigner PageDesigner = new PageDesigner();
+			public ControlDesigner Designer;
+			public Control Control;
+			public string[] Shown;
+			public System.Func<string[], int> User;
+			public Host(Control control, string property)
+			{
+				Control = control;
+				control.Site = this;
+				Page.Controls.Add(control);
+				// Mono's web ControlDesigner is not implemented: the designer is made without its constructor and given
+				// its control as Initialize would
+				Designer = (ControlDesigner)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(ControlDesigner));
+				typeof(System.ComponentModel.Design.ComponentDesigner).GetField("_component", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Designer, control);
+				PropertyDescriptor = TypeDescriptor.GetProperties(control)[property];
+			}
+			public object GetService(System.Type serviceType) { return serviceType.IsInstanceOfType(this) ? this : null; }
+			public IDesigner GetDesigner(IComponent component) { return component == Page ? (IDesigner)PageDesigner : component == Control ? Designer : null; }
+			public IComponent RootComponent { get { return Page; } }
+			public object Instance { get { return Control; } }
+			public PropertyDescriptor PropertyDescriptor { get; private set; }
+			public void DropDownControl(System.Windows.Forms.Control control)
+			{
+				var list = (System.Windows.Forms.ListBox)control;
+				Shown = list.Items.Cast<object>().Select(o => o.ToString()).ToArray();
+				list.SelectedIndex = User(Shown);
+			}
+			public void CloseDropDown() { }
+			public System.Windows.Forms.DialogResult ShowDialog(System.Windows.Forms.Form dialog) { return System.Windows.Forms.DialogResult.None; }
+			public IComponent Component { get { return Control; } }
+			public IContainer Container { get { return null; } }
+			public bool DesignMode { get { return true; } }
+			public string Name { get; set; }
+			public bool Loading { get { return false; } }
+			public bool InTransaction { get { return false; } }
+			public string RootComponentClassName { get { return "Page"; } }
+			public string TransactionDescription { get { return null; } }
+			public event System.EventHandler Activated, Deactivated, LoadComplete;
+			public event DesignerTransactionCloseEventHandler TransactionClosed, TransactionClosing;
+			public event System.EventHandler TransactionOpened, TransactionOpening;
+			public void Activate() { }
+			public IComponent CreateComponent(System.Type componentClass) { return null; }
+			public IComponent CreateComponent(System.Type componentClass, string name) { return null; }
+			public DesignerTransaction CreateTransaction() { return null; }
+			public DesignerTransaction CreateTransaction(string description) { return null; }
+			public void DestroyComponent(IComponent component) { }
+			public System.Type GetType(string typeName) { return System.Type.GetType(typeName); }
+			public void AddService(System.Type serviceType, object serviceInstance) { }
+			public void AddService(System.Type serviceType, object serviceInstance, bool promote) { }
+			public void AddService(System.Type serviceType, ServiceCreatorCallback callback) { }
+			public void AddService(System.Type serviceType, ServiceCreatorCallback callback, bool promote) { }
+			public void RemoveService(System.Type serviceType) { }
+			public void RemoveService(System.Type serviceType, bool promote) { }
+			public bool OnComponentChanging() { return true; }
+			public void OnComponentChanged() { }
+			public event ComponentEventHandler ComponentAdded, ComponentAdding, ComponentRemoved, ComponentRemoving;
+			public event ComponentChangedEventHandler ComponentChanged;
+			public event ComponentChangingEventHandler ComponentChanging;
+			public event ComponentRenameEventHandler ComponentRename;
+			public void OnComponentChanged(object component, MemberDescriptor member, object oldValue, object newValue) { }
+			public void OnComponentChanging(object component, MemberDescriptor member) { }
+		}
+
+		static object EditHandler(Host host)
+		{
+			var editor = (System.Drawing.Design.UITypeEditor)host.PropertyDescriptor.GetEditor(typeof(System.Drawing.Design.UITypeEditor));
+			Assert.Equal("C1ClientHandlerUITypeEditor", editor.GetType().Name);
+			return editor.EditValue(host, host, "");
+		}
+
+		[Fact]
+		public void ClientHandlerEditorListsThePagesScriptFunctions()
+		{
+			var host = new Host(new C1.Web.UI.Controls.C1ProgressBar.C1ProgressBar { ID = "Bar1" }, "OnClientBeforeProgressChanging");
+			host.PageDesigner.Scripts.Add(new System.Web.UI.Design.ClientScriptItem(
+				"function b_changing(sender, e) { }\n// function commented() { }\n/* function inBlock() { } */\nvar s = \"function inQuotes(\";\nfunction a_changing() { }",
+				null, "javascript", "text/javascript", "s1"));
+			host.PageDesigner.Scripts.Add(new System.Web.UI.Design.ClientScriptItem("function external() { }", "lib.js", "javascript", "text/javascript", "s2"));
+			host.PageDesigner.Scripts.Add(new System.Web.UI.Design.ClientScriptItem("function vb() { }", null, "vbscript", "text/vbscript", "s3"));
+			host.User = shown => System.Array.IndexOf(shown, "b_changing");
+			Assert.Equal("b_changing", EditHandler(host));
+			// the new handler's entry first, then the page's own functions, sorted; none in comments, strings, files or VBScript
+			Assert.Equal(new[] { "a_changing", "b_changing" }, host.Shown.Skip(1).ToArray());
+			// nothing picked: the value stays
+			host.User = shown => -1;
+			Assert.Equal("", EditHandler(host));
+		}
+
+		[Fact]
+		public void ClientHandlerEditorAddsANewHandlerUnderAFreeName()
+		{
+			// one editor serves the property of every progress bar: first a drop-down closed on another bar
+			var other = new Host(new C1.Web.UI.Controls.C1ProgressBar.C1ProgressBar { ID = "Bar0" }, "OnClientBeforeProgressChanging");
+			other.User = shown => -1;
+			EditHandler(other);
+			var host = new Host(new C1.Web.UI.Controls.C1ProgressBar.C1ProgressBar { ID = "Bar1" }, "OnClientBeforeProgressChanging");
+			host.PageDesigner.Scripts.Add(new System.Web.UI.Design.ClientScriptItem("function Bar1_OnClientBeforeProgressChanging() { }", null, "javascript", "text/javascript", "VelteNorClientScript1"));
+			host.User = shown => 0;
+			Assert.Equal("Bar1_OnClientBeforeProgressChanging1", EditHandler(host));
+			var added = host.PageDesigner.Scripts.Last();
+			// named for this bar (not the one edited before), with the property's client arguments and the next free script ID
+			Assert.Equal("VelteNorClientScript2", added.Id);
+			Assert.Equal("\nfunction Bar1_OnClientBeforeProgressChanging1(sender, eventargs){\n  //\r\n  // Put your code here.\r\n  //\n};\n", added.Text);
 		}
 	}
 }

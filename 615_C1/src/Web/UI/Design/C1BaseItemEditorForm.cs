@@ -36,6 +36,12 @@ namespace C1.Web.UI.Design
 
         private bool _allowAdd, _allowInsert, _allowDelete, _allowRename, _allowMoveUp, _allowMoveDown, _allowSaveXML;
 
+        /// <summary>
+        /// True while an item editor opens a dialog of its own modally: the client handler editor then adds the new
+        /// handler to the page without switching the document to its source view (read by C1ClientHandlerUITypeEditor).
+        /// </summary>
+        internal static bool isInModalMode;
+
         public C1BaseItemEditorForm(object control)
         {
             _control = control;

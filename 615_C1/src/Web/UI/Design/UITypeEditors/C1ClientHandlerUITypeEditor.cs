@@ -91,7 +91,7 @@ namespace C1.Web.UI.Design.UITypeEditors
             ClientScriptItemCollection scripts = VSDesignerHelperMethods.GetClientScriptsInDocument(designer);
 
             if (scripts == null)
-                return value;
+                { _inspectedControl = null; return value; }
 
             IEnumerator enumerator = scripts.GetEnumerator();
             ClientScriptItem csi;
@@ -170,14 +170,14 @@ namespace C1.Web.UI.Design.UITypeEditors
             _editorService = provider.GetService(typeof(IWindowsFormsEditorService))
                 as IWindowsFormsEditorService;
             if (_editorService == null)
-                return value;
+                { _inspectedControl = null; return value; }
             
             _editorService.DropDownControl(_listBoxJsFunctionsNames);
             if (_listBoxJsFunctionsNames.SelectedIndex == -1)
-                return value;
+                { _inspectedControl = null; return value; }
 
             if (_listBoxJsFunctionsNames.SelectedIndex > 0)
-                return _listBoxJsFunctionsNames.SelectedItem;
+                { _inspectedControl = null; return _listBoxJsFunctionsNames.SelectedItem; }
 
 
             // The new name starts as ID_Property; while it collides with a listed name, a counter
@@ -223,7 +223,7 @@ namespace C1.Web.UI.Design.UITypeEditors
             {
                 _componentChangeService.ComponentChanged -= _componentChangedEventHandler;
 
-                if (!Utils.Common.IsVS2008)
+                if (!C1.Web.Wijmo.Controls.Design.Utils.Common.IsVS2008)
                 {
                     _componentChangeService.OnComponentChanged(_inspectedControl, (System.ComponentModel.MemberDescriptor)null, null, null);
                 }
