@@ -188,6 +188,20 @@ namespace NetFx.Tests
             Assert.Throws<ArgumentException>(() => new DocumentInfoDialog("No.Such.Form"));
             Assert.Throws<ArgumentException>(() => new DocumentInfoDialog(typeof(Form).FullName));
         }
+
+        // the document's designer offers the about box as a verb named by the assembly's product
+        [Fact]
+        public void TheDocumentsDesignerOffersItsAboutVerb()
+        {
+            using (var component = new System.ComponentModel.Component())
+            using (var designer = new PrintDocumentComponentDesigner())
+            {
+                designer.Initialize(component);
+                Assert.Single(designer.Verbs);
+                Assert.Equal("About C1.C1PrintDocument ...", designer.Verbs[0].Text);
+                designer.Verbs[0].Invoke();
+            }
+        }
     }
 
     // the document engine: a drawel tree laid out into pages (DocEngine/DocDoc.cs) and rendered (RenderEngine.cs)

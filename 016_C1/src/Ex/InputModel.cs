@@ -12,6 +12,8 @@ namespace C1.C1PrintDocument
 	/// </summary>
 	public enum UserActionEnum
 	{
+		/// <summary>No user action (the preview's FormsUserActionEventArgs starts from it).</summary>
+		None,
 		/// <summary>The control gets the focus.</summary>
 		Enter,
 		/// <summary>The control loses the focus.</summary>
