@@ -37,6 +37,23 @@ namespace NetFx.Tests
             Thread.CurrentThread.CurrentUICulture = _culture;
         }
 
+        // on a design surface the control gets its designer, whose About verb names the assembly's product in the
+        // preview's strings (Japanese here)
+        [Fact]
+        public void OnADesignSurfaceThePreviewOffersItsAboutVerb()
+        {
+            using (var surface = new System.ComponentModel.Design.DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                var preview = (C1PrintPreview)host.CreateComponent(typeof(C1PrintPreview));
+                var verbs = host.GetDesigner(preview).Verbs;
+                Assert.Single(verbs);
+                Assert.Equal("C1.Win.C1PrintPreviewのバージョン情報...", verbs[0].Text);
+                verbs[0].Invoke();
+            }
+        }
+
         [Fact]
         public void FindNextInTheModelessDialogAsksTheOwnerToFindAndKeepsTheText()
         {

@@ -31,6 +31,7 @@ namespace C1.Win.C1PrintPreview
 	/// Shows the pages of a print document, one at a time from its start page, at a zoom factor that its zoom mode
 	/// computes from the size of the view.
 	/// </summary>
+	[Designer(typeof(PrintPreviewControlDesigner))]
 	public class C1PrintPreview : UserControl, ISupportInitialize
 	{
 		// the pages are laid out at this resolution (pixels an inch) at zoom factor 1

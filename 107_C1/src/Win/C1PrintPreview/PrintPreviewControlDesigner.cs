@@ -19,7 +19,7 @@ namespace C1.Win.C1PrintPreview
             _control = this.Control;
             // The verb text shows the product name of this assembly, and the cast fails if the
             // assembly has no AssemblyProductAttribute.
-            this.Verbs.Add(new DesignerVerb(string.Format(P.hr("About {0} ..."), ((AssemblyProductAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyProductAttribute))).Product), new EventHandler(AboutBox)));
+            this.Verbs.Add(new DesignerVerb(string.Format(C1Localizer.GetString("About {0} ..."), ((AssemblyProductAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyProductAttribute))).Product), new EventHandler(AboutBox)));
         }
 
         private void AboutBox(object sender, EventArgs e)
