@@ -28,6 +28,15 @@ namespace C1.Win.C1PrintPreview
 	}
 
 	/// <summary>
+	/// The pre-defined action of a clicked preview toolbar button (PreviewToolBarButtonClickEventArgs.Action); written
+	/// from that caller, which names only Custom: a button of the user's own.
+	/// </summary>
+	public enum ToolBarButtonActionEnum
+	{
+		Custom,
+	}
+
+	/// <summary>
 	/// Shows the pages of a print document, one at a time from its start page, at a zoom factor that its zoom mode
 	/// computes from the size of the view.
 	/// </summary>
