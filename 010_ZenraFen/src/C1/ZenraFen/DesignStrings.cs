@@ -77,7 +77,7 @@ class XLBookDesigner : global::System.ComponentModel.Design.ComponentDesigner
         base.Initialize(component);
 
         // Add designer verb...
-        Verbs.Add(new global::System.ComponentModel.Design.DesignerVerb(DesignStrings.AboutZenraFen, new EventHandler(ShowAboutBox)));
+        Verbs.Add(new global::System.ComponentModel.Design.DesignerVerb(C1.ZenraFen.DesignStrings.AboutZenraFen, new EventHandler(ShowAboutBox)));
     }
 
     #endregion
