@@ -200,5 +200,42 @@ namespace NetFx.Tests
             await model.ApplyFilterAsync();
             Assert.Equal(new[] { "Ann", "Cid" }, table.DefaultView.Cast<System.Data.DataRowView>().Select(r => (string)r["Name"]));
         }
+
+        [Fact]
+        public async Task ABoolFilterKeepsTheRowsEqualToItsValue()
+        {
+            var model = new DataFilterModel { AutoGenerateFilters = false, ItemSources = People() };
+            var member = new BoolFilter("Member") { Text = "member" };
+            model.Filters.Add(member);
+            member.Value = true;
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann", Names(model.DataCollection));
+            // unchecked keeps the false rows, not the empty one
+            member.Value = false;
+            await model.ApplyFilterAsync();
+            Assert.Equal("Bob,Dan", Names(model.DataCollection));
+
+            // a saved expression loads back; another operation resets the value
+            member.Expression = new OperationExpression { FilterOperation = FilterOperation.Equal, PropertyName = "Member", Value = true };
+            Assert.True(member.Value);
+            member.Expression = new OperationExpression { FilterOperation = FilterOperation.NotEqual, PropertyName = "Member", Value = true };
+            Assert.False(member.Value);
+        }
+
+        [Fact]
+        public async Task ACustomFilterAppliesTheExpressionItIsGiven()
+        {
+            var model = new DataFilterModel { AutoGenerateFilters = false, ItemSources = People() };
+            var custom = new CustomFilter();
+            model.Filters.Add(custom);
+            Assert.False(custom.IsApplied);
+            // it names no property of its own: its expression does
+            custom.Expression = new OperationExpression { FilterOperation = FilterOperation.GreaterThan, PropertyName = "Age", Value = 30 };
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann,Cid", Names(model.DataCollection));
+            custom.Reset();
+            await model.ApplyFilterAsync();
+            Assert.Equal("Ann,Bob,Cid,Dan", Names(model.DataCollection));
+        }
     }
 }
