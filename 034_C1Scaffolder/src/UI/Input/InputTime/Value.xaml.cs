@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using C1.Scaffolder.Models.Input;
 
 namespace C1.Scaffolder.UI.Input.InputTime
 {

@@ -1,6 +1,5 @@
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using C1.Scaffolder.Models.Input;
 
 namespace C1.Scaffolder.UI.Input.MultiAutoComplete
 {
