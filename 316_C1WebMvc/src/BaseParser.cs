@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -24,11 +25,10 @@ namespace C1.Web.Mvc
                 var ch = value[0];
                 if (ch == '-' || ch == '.' || char.IsDigit(ch))
                 {
-                    // The parse uses the current culture, so "1.5" may fail in cultures that use a
-                    // comma decimal separator and is then returned as a string.
+                    // The view's code writes numbers in the invariant form.
                     if (value.Contains(".") || value.Contains("e") || value.Contains("E") || value.Contains("+"))
                     {
-                        if (double.TryParse(value, out var dRs))
+                        if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var dRs))
                         {
                             return dRs;
                         }
@@ -107,11 +107,11 @@ namespace C1.Web.Mvc
 
             while (true)
             {
-                temp = (char)Reader.Read();
+                var read = Reader.Read();
+                temp = (char)read;
 
-                // At end of input Read returns -1, which becomes 65535, not '\0'. An unterminated
-                // literal therefore never reaches this throw.
-                if (temp == '\0')
+                // An unterminated literal ends the input (Read returns -1).
+                if (read == -1 || temp == '\0')
                 {
                     throw new FormatException("Invalid setting text is input.");
                 }

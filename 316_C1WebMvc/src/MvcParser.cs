@@ -132,7 +132,7 @@ namespace C1.Web.Mvc
 
             if (block != null)
             {
-                if (block.Type == System.Web.Razor.Parser.SyntaxTree.BlockType.Statement)
+                if (block.Type == System.Web.Razor.Parser.SyntaxTree.BlockType.Expression)
                 {
                     // Code spans are joined until the text starts with "Html.C1().", so a helper
                     // call split across several spans is still recognised; at most one block is

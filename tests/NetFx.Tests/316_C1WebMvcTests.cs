@@ -1,4 +1,7 @@
 using System;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
 using C1.Web.Mvc;
 using Xunit;
 
@@ -25,6 +28,74 @@ namespace NetFx.Tests
             Assert.True(data.IsNull);
             Assert.Null(data.GetValue());
             Assert.Equal(string.Empty, data.ToString());
+        }
+
+        private static MVCControl[] ParseView(string view, BlockCodeType type)
+        {
+            return new RazorParser(view, type).GetControlBlocks()
+                .Select(b => new ParserManager().CreateParser(b.CodeType).GetControlSetting(b.Content)).ToArray();
+        }
+
+        // The "update control" job: a C# view's @(Html.C1()...) helper and its c1- tag are found and read into settings.
+        [Fact]
+        public void CSharpViewHelperAndTagAreParsedIntoSettings()
+        {
+            var view = "<h2>Grid</h2>\r\n@(Html.C1().FlexGrid<Customer>().Id(\"grid\").AutoGenerateColumns(false).IsReadOnly(true)\r\n"
+                + "    .Columns(cs => cs.Add().Binding(\"Name\")))\r\n<c1-input-number id=\"n\" step=\"1.5\"></c1-input-number>\r\n";
+            var controls = ParseView(view, BlockCodeType.CSharp);
+
+            Assert.Equal(2, controls.Length);
+            var grid = controls[0];
+            Assert.Equal("FlexGrid", grid.Name);
+            Assert.Equal("Customer", grid.ModelType);
+            Assert.Equal("\"grid\"", grid.Properties["Id"].Value);
+            Assert.Equal(false, grid.Properties["AutoGenerateColumns"].Value);
+            Assert.IsType<MVCControlCollection>(grid.Properties["Columns"].Value);
+            var input = controls[1];
+            Assert.Equal("InputNumber", input.Name);
+            Assert.Equal(1.5, input.Properties["Step"].Value);
+        }
+
+        // The same job for a VB view, through the VB parser.
+        [Fact]
+        public void VbViewHelperIsParsedIntoSettings()
+        {
+            var control = ParseView("@(Html.C1().InputNumber().Id(\"n\").Value(3).Format(\"n2\"))\r\n", BlockCodeType.VB).Single();
+            Assert.Equal("InputNumber", control.Name);
+            Assert.Equal(3, control.Properties["Value"].Value);
+            Assert.Equal("\"n2\"", control.Properties["Format"].Value);
+        }
+
+        // A tag inside a Razor comment is no control to edit.
+        [Fact]
+        public void TagInRazorCommentIsSkipped()
+        {
+            var controls = ParseView("@* <c1-input-number id=\"a\"></c1-input-number> *@\r\n<c1-input-date id=\"b\"></c1-input-date>\r\n", BlockCodeType.CSharp);
+            Assert.Equal("InputDate", controls.Single().Name);
+        }
+
+        // Numbers in a view's code are invariant: "1.5" stays 1.5 where the culture writes a comma.
+        [Fact]
+        public void NumberIsReadInvariantUnderCommaCulture()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var control = new CSHtmlParser().GetControlSetting("Html.C1().FlexChart().Height(1.5)");
+                Assert.Equal(1.5, control.Properties["Height"].Value);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        // An unterminated string ends in a format error, not an endless read.
+        [Fact]
+        public void UnterminatedStringThrows()
+        {
+            Assert.Throws<FormatException>(() => new CSHtmlParser().GetControlSetting("Html.C1().FlexGrid().Id(\"grid"));
         }
     }
 }
