@@ -104,6 +104,28 @@ namespace Core.Tests
             }
         }
 
+        // 043's in-memory data sets, registered at start-up by the obsolete AddDataProvider, are read by name, whatever its case.
+        [Fact]
+        public void ObsoleteDataSetProviderServesItsDataByName()
+        {
+            var provider = new C1.Data.DataSetProvider();
+            provider.DataSets.Add("Sales", () => new[] { 1, 2 });
+            var previous = C1.Data.DataProviderManager.Current;
+            C1.Data.DataProviderManager.Current = new C1.Data.DataProviderManager();
+            try
+            {
+#pragma warning disable CS0618
+                WebApplication.CreateBuilder().Build().AddDataProvider(provider);
+#pragma warning restore CS0618
+                Assert.Equal(new[] { 1, 2 }, C1.Data.DataProviderManager.GetData("sales"));
+                Assert.Throws<InvalidOperationException>(() => C1.Data.DataProviderManager.GetData("costs"));
+            }
+            finally
+            {
+                C1.Data.DataProviderManager.Current = previous;
+            }
+        }
+
         [Fact]
         public async Task PostedFormIsBoundToTheRequestModel()
         {
