@@ -4,6 +4,7 @@ using System.Linq;
 
 namespace C1.Web.Mvc
 {
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies whether to animate the entire chart at once or individual series of data points.
 	/// </summary>
@@ -22,7 +23,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Series
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Defines how to treat coordinate translation in the annotation. Default is <see cref="DataIndex"/>.
 	/// </summary>
@@ -49,7 +52,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Absolute
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the annotation position. The default value is <see cref="Center"/>.
 	/// </summary>
@@ -80,6 +85,7 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Right = 0x0008, // 0000 1000
 	}
+#endif
 
 	/// <summary>
 	/// Specifies to render the block code represents as C# and VB.NET languages.
@@ -131,6 +137,7 @@ namespace C1.Web.Mvc
 		Financial
 	}
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the click action.
 	/// </summary>
@@ -151,7 +158,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Toggle = 2
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the type of the cloud storage.
 	/// </summary>
@@ -182,7 +191,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		LocalStorage = 5
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specify how property values can be nil.
 	/// </summary>
@@ -203,7 +214,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Last = 2
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies a date selection mode.
 	/// </summary>
@@ -222,7 +235,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Month = 2
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies how filter to be applied on grid.
 	/// </summary>
@@ -245,7 +260,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Both
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the flow direction of the Flowchart.
 	/// </summary>
@@ -268,7 +285,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		BottomToUp = 3
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the type rendered in the Funnel chart.
 	/// </summary>
@@ -283,7 +302,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Rectangle
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the direction of the gauge that influences the tick arrangement and the needle positions.
 	/// </summary>
@@ -306,6 +327,7 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Down
 	}
+#endif
 
 	/// <summary>
 	/// Specifies the types of FlexGrid.
@@ -341,6 +363,7 @@ namespace C1.Web.Mvc
 		Right = 2
 	}
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Interactive axes.
 	/// </summary>
@@ -359,7 +382,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		XY
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the layout orientation.
 	/// </summary>
@@ -374,6 +399,7 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Vertical
 	}
+#endif
 
 	/// <summary>
 	/// Layout Types
@@ -399,6 +425,7 @@ namespace C1.Web.Mvc
 		Manual
 	}
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the mode of compaction to be set for microPDF417 symbols.
 	/// </summary>
@@ -421,7 +448,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Byte,
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the symbol dimensions of microPDF417 symbols.
 	/// </summary>
@@ -572,7 +601,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Dim4x44,
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies how the mouse responds to mouse manipulation.
 	/// </summary>
@@ -587,7 +618,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Pan
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the ratio of narrow and wide element widths to the minimum element width.
 	/// </summary>
@@ -602,7 +635,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		OneToThree
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the length of the needle line on the guage.
 	/// </summary>
@@ -621,7 +656,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Inner
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specify how popup is positioned relative to the element that triggers the popup.
 	/// </summary>
@@ -677,7 +714,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		AboveLeft = 11
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies when to toggle visibility of a popup. Default value is Click.
 	/// </summary>
@@ -753,7 +792,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Leave = LeaveOwner | LeavePopup
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the code set of the Brisaren28 bar code type.
 	/// </summary>
@@ -776,7 +817,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Auto = 0
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the DataMatrix version.
 	/// </summary>
@@ -803,7 +846,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Ecc140
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the symbol sizes of DataMatrix ECC000-140 symbols.
 	/// </summary>
@@ -898,7 +943,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Square49
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the mode of encoding to be set for DataMatrix ECC200 symbols.
 	/// </summary>
@@ -933,7 +980,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Base256
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the symbol sizes of DataMatrix ECC200 symbols.
 	/// </summary>
@@ -1068,7 +1117,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Rectangular16x48
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the error correction levels that can be set.
 	/// </summary>
@@ -1091,7 +1142,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		High
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the QR code character set.
 	/// </summary>
@@ -1106,7 +1159,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		ShiftJis
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the QR code model.
 	/// </summary>
@@ -1121,7 +1176,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Model2
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the Linkage version of GS1 DataBar Composite symbols.
 	/// </summary>
@@ -1136,7 +1193,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Ccb
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the text rendering or painting method that determines whether the text should be displayed as Scalable Vector Graphics (SVG) or HTML Canvas.
 	/// </summary>
@@ -1151,7 +1210,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Svg
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the show text.
 	/// </summary>
@@ -1177,7 +1238,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		All = 3
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the position of the range highlight.
 	/// </summary>
@@ -1196,7 +1259,9 @@ namespace C1.Web.Mvc
 		/// </summary>
 		End
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the render mode of the TreeMap control.
 	/// </summary>
@@ -1215,10 +1280,12 @@ namespace C1.Web.Mvc
 		/// </summary>
 		Vertical
 	}
+#endif
 }
 
 namespace C1.Web.Mvc.Barcode
 {
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the postion of the label.
 	/// </summary>
@@ -1234,10 +1301,12 @@ namespace C1.Web.Mvc.Barcode
 		/// </summary>
 		Bottom = 0x0001 // 0000 0001
 	}
+#endif
 }
 
 namespace C1.Web.Mvc.Chart
 {
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies how the axis handles labels that do not fit.
 	/// </summary>
@@ -1252,7 +1321,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Show
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Enumeration containing possible values for the chart's axis tick mark, majorTickMarks property.
 	/// </summary>
@@ -1275,7 +1346,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Cross
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the chart type.
 	/// </summary>
@@ -1352,7 +1425,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		StepArea
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies which source to use for values of error.
 	/// </summary>
@@ -1379,7 +1454,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Custom = 4
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the direction in which the bar or point lines are to be drawn.
 	/// </summary>
@@ -1400,7 +1477,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Plus = 2
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies whether the point line should have capped ends.
 	/// </summary>
@@ -1416,7 +1495,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Cap = 0
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies where the label should be positioned relative to the data point.
 	/// </summary>
@@ -1447,7 +1528,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Center
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// 	Enumerates the possible top level layout and orientation
 	/// settings of the <see cref="C1FlexChart" />'s legend.
@@ -1470,7 +1553,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Horizontal,
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Enumerates the possible top level alignment settings of the <see cref="C1FlexChart" />'s Line Marker.
 	/// </summary>
@@ -1501,7 +1586,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Top = 0x0006
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies the type of the user interaction with the line marker.
 	/// </summary>
@@ -1527,7 +1614,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Drag
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// 	Enumerates the possible settings of the LineMarker's lines.
 	/// </summary>
@@ -1553,7 +1642,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Both
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Specifies a special marker that will be displayed over the individual data values.
 	/// </summary>
@@ -1568,7 +1659,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Box,
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Moving Average is the mean or average of a certain number of data points or operations per time frame.
 	/// Usually there are Simple Moving Average, Weighted Moving Average, Exponential Moving Average and so on.
@@ -1594,7 +1687,9 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Triangular
 	}
+#endif
 
+#if REPEATED_MEMBER // 359 builds it
 	/// <summary>
 	/// Chart orientation type.
 	/// </summary>
@@ -1609,6 +1704,7 @@ namespace C1.Web.Mvc.Chart
 		/// </summary>
 		Y
 	}
+#endif
 
 	/// <summary>
 	///  Chart palettes
