@@ -275,7 +275,7 @@ internal class StatusBarPaneDesigner : RibbonFloatieBase
         if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
         {
             // The chosen type is built through its parameterless constructor.
-            item = (RibbonItem)dialog.ItemConstructor.Invoke(new object[0]);
+            item = (RibbonItem)dialog.ConstructorInfo.Invoke(new object[0]);
         }
         // The dialog is disposed on every path, before the item is added.
         dialog.Dispose();

@@ -10,6 +10,7 @@ using C1.Framework;
 using C1.Util.Design;
 using C1.Util.Design.Floaties;
 using C1.Win.Ribbon;
+using C1.Win.Ribbon.Design;
 using C1.Win.Ribbon.Localization;
 
 internal abstract class RibbonGroupDesigner2: RibbonFloatieBase
@@ -552,7 +553,7 @@ internal abstract class RibbonGroupDesigner2: RibbonFloatieBase
 		RibbonItem ribbonItem = null;
 		if (edCont.ShowDialog() == DialogResult.OK)
 		{
-			ribbonItem = (RibbonItem) edCont.SelectedConstructor.Invoke(new object[0]);
+			ribbonItem = (RibbonItem) edCont.ConstructorInfo.Invoke(new object[0]);
 		}
 		// The dialog is disposed before the item is added, whether or not a type was chosen.
 		edCont.Dispose();

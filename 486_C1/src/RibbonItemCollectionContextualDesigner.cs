@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using C1.Framework;
 using C1.Win.Ribbon;
+using C1.Win.Ribbon.Design;
 using C1.Win.Ribbon.Localization;
 
 #region Suppress warnings

@@ -36,13 +36,13 @@ internal class RibbonSeparatorFloatie: RibbonItemDesigner
 
         this.addToQatButton = new ToolStripButton();
         this.addToQatButton.Image = ImageUtil.AddToQat;
-        this.addToQatButton.Click += this.AddToQatClick;
+        this.addToQatButton.Click += this._btnAddToQat_Click;
         this.addToQatButton.ToolTipText = MiscStrings.AddToQuickAccessToolbar;
         this.floatie.Items.Add(this.addToQatButton);
 
         this.removeFromQatButton = new ToolStripButton();
         this.removeFromQatButton.Image = ImageUtil.RemoveFromQat;
-        this.removeFromQatButton.Click += this.RemoveFromQatClick;
+        this.removeFromQatButton.Click += this._btnAddToQatMidPage_Click;
         this.removeFromQatButton.ToolTipText = MiscStrings.RemoveFromQat;
         this.floatie.Items.Add(this.removeFromQatButton);
     }

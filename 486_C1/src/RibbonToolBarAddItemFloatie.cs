@@ -324,7 +324,7 @@ internal class RibbonToolBarAddItemFloatie : RibbonItemDesigner
 		{
 			// The chosen item type is built through its parameterless constructor. The cast
 			// assumes the picker only offers RibbonItem types.
-			i = (RibbonItem)fm.ItemConstructor.Invoke(new object[0]);
+			i = (RibbonItem)fm.ConstructorInfo.Invoke(new object[0]);
 		}
 		// The dialog is disposed whether it was accepted or cancelled.
 		fm.Dispose();

@@ -313,7 +313,7 @@ namespace C1.Win.Ribbon
 				// ItemConstructor is invoked with an empty argument array, so the type the picker
 				// selects must have a public parameterless constructor that yields a RibbonItem.
 				// Otherwise the cast or the invoke throws.
-				item = (RibbonItem) dialog.ItemConstructor.Invoke(new object[0]);
+				item = (RibbonItem) dialog.ConstructorInfo.Invoke(new object[0]);
 			}
 			dialog.Dispose();
 			if (item != null)
