@@ -1461,6 +1461,111 @@ namespace NetFx.Tests
             }
         }
 
+        // the src/ hub's item floatie (RibbonItemDesigner) and the separator's, which wires its toolbar buttons to the
+        // base's handlers: add puts the item on the QAT in a committed transaction and swaps the buttons, remove takes
+        // it off again
+        [Fact]
+        public void ItemFloatiesOfTheOtherHubAddTheirItemToTheQatAndRemoveItInTransactions()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var group = ribbon.Tabs.Add("Home").Groups.Add("Clipboard");
+                var paste = new RibbonButton { Text = "Paste" };
+                var separator = new RibbonSeparator();
+                group.Items.Add(paste);
+                group.Items.Add(separator);
+                host.Container.Add(paste, "pasteButton");
+                host.Container.Add(separator, "separator1");
+                var support = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, null });
+                var transactions = new System.Collections.Generic.List<bool>();
+                host.TransactionClosed += (s, e) => transactions.Add(e.TransactionCommitted);
+
+                foreach (var (typeName, item) in new (string, RibbonItem)[] { ("RibbonItemDesigner", paste), ("RibbonSeparatorFloatie", separator) })
+                {
+                    var ownerType = Ribbon.GetType(typeName);
+                    var owner = Activator.CreateInstance(ownerType, All, null, new object[] { item }, null);
+                    try
+                    {
+                        ownerType.GetMethod("Attach", All).Invoke(owner, new[] { support });
+                        ownerType.GetMethod("CreateFloatie", All).Invoke(owner, null);
+                        ToolStripButton Button(string name) => (ToolStripButton)typeof(C1Ribbon).Assembly.GetType("RibbonItemDesigner").GetField(name, All).GetValue(owner);
+                        Button("addToQatButton").PerformClick();
+                        Assert.True(ribbon.Qat.Items.Contains(item));
+                        Assert.False(Button("addToQatButton").Visible);
+                        Button("removeFromQatButton").PerformClick();
+                        Assert.False(ribbon.Qat.Items.Contains(item));
+                    }
+                    finally
+                    {
+                        ((IDisposable)owner).Dispose();
+                    }
+                }
+                Assert.Equal(new[] { true, true, true, true }, transactions);
+            }
+        }
+
+        // the src/ hub's drop target of a group's items: a new item goes where the floatie was opened, after the items
+        // that stand above that point in its column (or left of it), in the change service's notifications
+        [Fact]
+        public void GroupDropTargetInsertsANewItemAfterTheItemsAboveOrLeftOfTheFloatiesPoint()
+        {
+            using (var form = new Form { Width = 600, Height = 300 })
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var group = ribbon.Tabs.Add("Home").Groups.Add("Clipboard");
+                var paste = group.Items.Add("Paste");
+                var cut = group.Items.Add("Cut");
+                form.Controls.Add(ribbon);
+                form.Show();
+                var changed = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => { if (e.Component == group) changed.Add(e.Member.Name); };
+                var support = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, null });
+                var ownerType = Ribbon.GetType("GroupCursorDropTarget");
+                var owner = Activator.CreateInstance(ownerType, All, null, new object[] { group }, null);
+                var copy = new RibbonButton { Text = "Copy" };
+                var painter = new RibbonButton { Text = "Format Painter" };
+                Rectangle BoundsOf(RibbonItem item)
+                {
+                    var el = typeof(RibbonItem).GetProperty("XRibbonElement", All).GetValue(item);
+                    return (Rectangle)el.GetType().GetProperty("ClientBounds", All).GetValue(el);
+                }
+                bool InsertAt(Point client, RibbonItem item)
+                {
+                    ownerType.GetField("point", All).SetValue(owner, ribbon.PointToScreen(client));
+                    return (bool)ownerType.GetMethod("TryInsertItem", All).Invoke(owner, new object[] { item });
+                }
+                try
+                {
+                    ownerType.GetMethod("Attach", All).Invoke(owner, new[] { support });
+                    Rectangle c = BoundsOf(cut);
+                    Assert.True(BoundsOf(paste).Bottom <= c.Top);   // one column: Paste above Cut
+
+                    // in Cut's place: below Paste, before Cut
+                    Assert.True(InsertAt(new Point(c.X + 2, c.Y + 2), copy));
+                    // right of every item: at the end
+                    int right = group.Items.Cast<RibbonItem>().Max(i => BoundsOf(i).Right);
+                    Assert.True(InsertAt(new Point(right + 4, c.Y + 2), painter));
+                }
+                finally
+                {
+                    ((IDisposable)owner).Dispose();
+                }
+                Assert.Equal(new RibbonItem[] { paste, copy, cut, painter }, group.Items.Cast<RibbonItem>());
+                Assert.Equal(new[] { "Items", "Items" }, changed);
+            }
+        }
+
         [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {
