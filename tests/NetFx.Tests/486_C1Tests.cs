@@ -1566,6 +1566,40 @@ namespace NetFx.Tests
             }
         }
 
+        // the src/ hub's floatie of the top tool bar (RibbonTopToolBarDesigner): its add commands put a new item of
+        // their kind on the tool bar in one committed transaction
+        [Fact]
+        public void TopToolBarFloatieOfTheOtherHubAddsItsItemKindsInCommittedTransactions()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var support = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, null });
+                var transactions = new System.Collections.Generic.List<bool>();
+                host.TransactionClosed += (s, e) => transactions.Add(e.TransactionCommitted);
+
+                var ownerType = Ribbon.GetType("C1.Win.Ribbon.Designer.RibbonTopToolBarDesigner");
+                var owner = Activator.CreateInstance(ownerType, All, null, new object[] { ribbon.TopToolBar }, null);
+                try
+                {
+                    ownerType.GetMethod("Attach", All).Invoke(owner, new[] { support });
+                    ownerType.GetMethod("CreateFloatie", All).Invoke(owner, null);
+                    ownerType.GetMethod("OnAddButton", All).Invoke(owner, new object[] { null, EventArgs.Empty });
+                    ownerType.GetMethod("OnAddCheckBox", All).Invoke(owner, new object[] { null, EventArgs.Empty });
+                }
+                finally
+                {
+                    ((IDisposable)owner).Dispose();
+                }
+                Assert.Equal(new[] { typeof(RibbonButton), typeof(RibbonCheckBox) }, ribbon.TopToolBar.Items.Cast<RibbonItem>().Select(i => i.GetType()));
+                Assert.Equal(new[] { true, true }, transactions);
+            }
+        }
+
         [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {

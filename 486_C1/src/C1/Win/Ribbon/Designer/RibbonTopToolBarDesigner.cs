@@ -8,7 +8,6 @@ using C1.Framework;
 using C1.Util.Design.Floaties;
 using C1.Win.Ribbon;
 using C1.Win.Ribbon.Localization.DesignStrings;
-using C1.Win.Ribbon.Designer.Dialogs;
 
 namespace C1.Win.Ribbon.Designer
 {
@@ -312,7 +311,7 @@ namespace C1.Win.Ribbon.Designer
       RibbonItem newItem = null;
       if (dialog.ShowDialog() == DialogResult.OK)
       {
-        newItem = (RibbonItem)dialog.SelectedConstructor.Invoke(new object[0]);
+        newItem = (RibbonItem)dialog.ConstructorInfo.Invoke(new object[0]);
       }
       dialog.Dispose();
       if (newItem != null)
