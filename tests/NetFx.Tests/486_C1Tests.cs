@@ -1600,6 +1600,51 @@ namespace NetFx.Tests
             }
         }
 
+        // the image floatie form of the hub (527's ButtonImageFloatieForm): it shows the item's own large image with
+        // "None" selected, and choosing "None" takes the large icon out of the item's icon set through the change
+        // service, leaving the small one
+        [Fact]
+        public void ImageFloatieFormShowsTheItemsImageAndNoneRemovesOnlyTheLargeIcon()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var ribbon = RibbonControlTests.NewRibbon();
+                host.Container.Add(ribbon, "c1Ribbon1");
+                AddHostServices(ribbon, host);
+                var paste = new RibbonButton { Text = "Paste" };
+                ribbon.Tabs.Add("Home").Groups.Add("Clipboard").Items.Add(paste);
+                host.Container.Add(paste, "pasteButton");
+                var large = new Bitmap(32, 32);
+                paste.IconSet.Add(new C1.Framework.C1BitmapIcon { Size = new Size(32, 32), Source = large });
+                paste.IconSet.Add(new C1.Framework.C1BitmapIcon { Size = new Size(16, 16), Source = new Bitmap(16, 16) });
+                var hub = CreateHub(ribbon);
+                var changed = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => { if (e.Component == paste) changed.Add(e.Member.Name); };
+
+                var form = (Form)Activator.CreateInstance(Ribbon.GetType("C1.Win.Ribbon.Design.ButtonImageFloatieForm"), All, null, new object[] { paste }, null);
+                try
+                {
+                    form.GetType().GetMethod("InitFloatieForm", All).Invoke(form, new[] { hub });
+                    T Field<T>(string name) => (T)form.GetType().GetField(name, All).GetValue(form);
+                    var combo = Field<ComboBox>("largePresetImageCombo");
+                    Assert.Equal(0, combo.SelectedIndex);
+                    Assert.Equal("None", combo.SelectedItem.ToString());
+                    Assert.Same(large, Field<PictureBox>("pictureBox1").Image);
+                    form.GetType().GetMethod("largePresetImageCombo_SelectedIndexChanged", All).Invoke(form, new object[] { null, EventArgs.Empty });
+                }
+                finally
+                {
+                    form.Dispose();
+                }
+                Assert.False(paste.IconSet.Contains(new Size(32, 32)));
+                Assert.True(paste.IconSet.Contains(new Size(16, 16)));
+                Assert.Equal(new[] { "IconSet" }, changed);
+            }
+        }
+
         [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {

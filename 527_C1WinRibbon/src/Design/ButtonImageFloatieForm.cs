@@ -11,9 +11,12 @@ using System.Reflection;
 using System.Xml.Serialization.Advanced;
 using System.Diagnostics;
 using System.Windows.Forms.Design;
+using C1.Util.Win;
 
 namespace C1.Win.Ribbon.Design
 {
+    using Strings = C1.Win.Ribbon.Localization.DesignStrings;
+
     internal partial class ButtonImageFloatieForm : BaseFloatieForm, IServiceProvider, ITypeDescriptorContext, IWindowsFormsEditorService
     {
         private RibbonIconItem _item;
@@ -102,7 +105,7 @@ namespace C1.Win.Ribbon.Design
             // keeps its own start position.
             IntPtr dte = Process.GetCurrentProcess().MainWindowHandle;
             Win32.RECT r = new Win32.RECT();
-            if (NativeMethods.GetWindowRect(dte, ref r))
+            if (Win32.GetWindowRect(dte, ref r))
             {
                 dialog.StartPosition = FormStartPosition.Manual;
                 dialog.Location = new Point((r.Width - dialog.Width) / 2 + r.left, (r.Height - dialog.Height) / 2 + r.top);

@@ -361,6 +361,26 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Change Image"); }
 		}
 
+		public static string Preview
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Preview"); }
+		}
+
+		public static string LargeImage
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Large Image"); }
+		}
+
+		public static string SmallImage
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Small Image"); }
+		}
+
+		public static string Import
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Import..."); }
+		}
+
 		public static string ColorScheme
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Color Scheme"); }
