@@ -1,4 +1,3 @@
-using C1.Win.Design.Protocol.Endpoints.Accordion;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using component = Microsoft.DotNet.DesignTools.Client.Proxies.ComponentProxy;
 

@@ -1,6 +1,5 @@
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using component = Microsoft.DotNet.DesignTools.Client.Proxies.ComponentProxy;
-using C1.Win.Design.Protocol.Endpoints.DbNavigator;
 using System.Windows.Forms;
 
 namespace C1.Win.Design.Client
