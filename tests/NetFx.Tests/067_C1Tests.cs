@@ -892,5 +892,57 @@ namespace NetFx.Tests
             Assert.Equal(("&Save", false), ((string, bool))Call("GetCommandText", commands[1]));
             Assert.Equal("C1CommandMenu1", Call("CreateCommandName", client.GetProxy(link), "C1CommandMenu"));
         }
+
+        // Plays the designer's UI service: the window that owns its dialogs.
+        sealed class UIService : IUIService
+        {
+            public IWin32Window Owner;
+            public System.Collections.IDictionary Styles { get; } = new System.Collections.Hashtable();
+            public bool CanShowComponentEditor(object component) => false;
+            public IWin32Window GetDialogOwnerWindow() => Owner;
+            public void SetUIDirty() { }
+            public bool ShowComponentEditor(object component, IWin32Window parent) => false;
+            public DialogResult ShowDialog(Form form) => DialogResult.Cancel;
+            public void ShowError(string message) { }
+            public void ShowError(Exception ex) { }
+            public void ShowError(Exception ex, string message) { }
+            public void ShowMessage(string message) { }
+            public void ShowMessage(string message, string caption) { }
+            public DialogResult ShowMessage(string message, string caption, MessageBoxButtons buttons) => DialogResult.None;
+            public bool ShowToolWindow(Guid toolWindow) => false;
+        }
+
+        // A proxy's dialog helper shows a form above the IDE, owned by the designer's window where the proxy's component
+        // is sited in a designer, and unowned where it is not sited.
+        [Fact]
+        public void A_proxy_dialog_is_owned_by_the_designer_window_where_its_component_is_sited()
+        {
+            var client = new InProcessClient(new InProcessConnection(new[] { typeof(GetThemeNamesEndpoint).Assembly }));
+            using (var surface = new DesignSurface(typeof(Form)))
+            using (var owner = new Form())
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                host.AddService(typeof(IUIService), new UIService { Owner = owner });
+                DialogResult Show(IComponent component, out Form shownOwner, out bool topMost)
+                {
+                    using (var dialog = new Form())
+                    {
+                        Form seen = null;
+                        bool top = false;
+                        dialog.Shown += (s, e) => { seen = dialog.Owner; top = dialog.TopMost; dialog.DialogResult = DialogResult.OK; };
+                        var result = C1.Win.Design.Client.ComponentProxyEx.ShowDialog((ComponentProxy)client.GetProxy(component), dialog);
+                        shownOwner = seen;
+                        topMost = top;
+                        return result;
+                    }
+                }
+
+                Assert.Equal(DialogResult.OK, Show(host.CreateComponent(typeof(Component)), out Form sitedOwner, out bool sitedTop));
+                Assert.Same(owner, sitedOwner);
+                Assert.True(sitedTop);
+                Assert.Equal(DialogResult.OK, Show(new Component(), out Form unsitedOwner, out _));
+                Assert.Null(unsitedOwner);
+            }
+        }
 }
 }
