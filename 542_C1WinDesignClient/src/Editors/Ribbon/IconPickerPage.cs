@@ -2,7 +2,6 @@ using C1.Win.Design.Client.Proxies.Ribbon;
 using C1.Win.Design.Client.Util;
 using C1.Win.Design.Protocol.Endpoints.Ribbon;
 using Microsoft.DotNet.DesignTools.Client;
-using Microsoft.DotNet.DesignTools.Client.Proxies;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -71,7 +70,7 @@ namespace C1.Win.Design.Client.Editors.Ribbon
                         C1FontIconPreset.GetSymbol(ci.Key),
                         C1PathIconPreset.GetPath(ci.Key),
                         false));
-                this._form.SelectedAspect = response.Icon.ToObjectProxy().GetAspect<C1IconAspect>();
+                this._form.SelectedAspect = response.Icon.GetAspect<C1IconAspect>();
             }
         }
 
@@ -516,7 +515,7 @@ namespace C1.Win.Design.Client.Editors.Ribbon
 
                         var response = lv.Client.SendRequest<GetC1IconResponse>(
                           new GetC1IconRequest(Size, Key, _iconTypeName, symbol, path, false));
-                        this.Aspect = response.Icon.ToObjectProxy().GetAspect<C1IconAspect>();
+                        this.Aspect = response.Icon.GetAspect<C1IconAspect>();
                         _image = this.Aspect.GetImage();
                     }
                     return _image;
