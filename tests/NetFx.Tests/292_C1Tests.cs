@@ -153,6 +153,33 @@ namespace NetFx.Tests
             Assert.Equal("???", format("abc", "0.0", null));
         }
 
+        private static readonly Type MultiBorder =
+            typeof(GridLines).Assembly.GetType("C1.Win.C1TrueDBGrid.Styles.Borders.MultiBorder");
+
+        [Fact]
+        public void MultiLevelBorderLeavesItsContentInsideEveryLineAndGap()
+        {
+            // three lines of 1 pixel with gaps of 2: 7 pixels on each side
+            object border = Activator.CreateInstance(MultiBorder, Color.Navy, 3, 1, 2);
+            var content = (Rectangle)MultiBorder.GetMethod("GetContentRectangle").Invoke(border, new object[] { new Rectangle(10, 20, 100, 50) });
+            Assert.Equal(new Rectangle(17, 27, 86, 36), content);
+            // from thicknesses: line, gap, line; a last value without its pair is not painted
+            border = Activator.CreateInstance(MultiBorder, Color.Navy, new[] { 1, 2, 1, 3 });
+            var m = (System.Drawing.Printing.Margins)MultiBorder.GetMethod("GetMargins").Invoke(border, null);
+            Assert.Equal(4, m.Left);
+            Assert.Equal(4, m.Bottom);
+        }
+
+        [Fact]
+        public void MultiLevelBorderRefusesFewerThanTwoLines()
+        {
+            var e = Assert.Throws<TargetInvocationException>(() => Activator.CreateInstance(MultiBorder, Color.Navy, new[] { 1, 2 }));
+            Assert.IsType<ArgumentException>(e.InnerException);
+            Assert.Contains("at least three values", e.InnerException.Message);
+            e = Assert.Throws<TargetInvocationException>(() => Activator.CreateInstance(MultiBorder, Color.Navy, 1, 1));
+            Assert.IsType<ArgumentException>(e.InnerException);
+        }
+
         private class Holder { public DateTime When { get; set; } }
     }
 }
