@@ -210,5 +210,25 @@ namespace NetFx.Tests
             Assert.Equal(1, (int)EngineProp(spanning, "SpanRows"));
             Assert.Equal(1, (int)EngineProp(Cell(table, 1, 0), "Row"));
         }
+            [Fact]
+        public void CellBorderPaintsOnlyItsMarginsAndAnOversizedOneFillsTheCell()
+        {
+            Type border = typeof(C1List).Assembly.GetType("C1.Win.C1List.Styles.Borders.BorderBase");
+            object thin = Activator.CreateInstance(border, System.Drawing.Color.Red, 2);
+            object thick = Activator.CreateInstance(border, System.Drawing.Color.Red, 30);
+            var cell = new System.Drawing.Rectangle(0, 0, 10, 10);
+            Assert.Equal(new System.Drawing.Rectangle(2, 2, 6, 6), border.GetMethod("InsetRectangle").Invoke(thin, new object[] { cell }));
+            using (var bmp = new System.Drawing.Bitmap(10, 10))
+            {
+                using (var g = System.Drawing.Graphics.FromImage(bmp))
+                    border.GetMethod("Paint").Invoke(thin, new object[] { g, cell });
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), bmp.GetPixel(1, 5).ToArgb());
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), bmp.GetPixel(8, 8).ToArgb());
+                Assert.Equal(0, bmp.GetPixel(5, 5).A);
+                using (var g = System.Drawing.Graphics.FromImage(bmp))
+                    border.GetMethod("Paint").Invoke(thick, new object[] { g, cell });
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), bmp.GetPixel(5, 5).ToArgb());
+            }
+        }
     }
 }

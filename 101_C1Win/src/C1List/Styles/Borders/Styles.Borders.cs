@@ -40,7 +40,7 @@ namespace C1.Win.C1List.Styles.Borders
 		public Rectangle InsetRectangle(Rectangle a) {
 			// return normalized rectangle
 			Margins r = GetMargins();
-			return C1.Win.C1List.Styles.StyleContext.ApplyMargins(a, r);
+			return C1.Win.C1List.Styles.StyleContext.InnerRect(a, r);
 		}
 		
 		public virtual bool HasBrush() {
