@@ -112,7 +112,7 @@ namespace C1.Win.C1List
 			// to screen coordinates on each read.
 			get
 			{
-				Rectangle r = Combo.GetButtonRectangle(); // DropDownButtonBounds
+				Rectangle r = Combo.GetButtonRect(); // DropDownButtonBounds
 				return Combo.RectangleToScreen(r);
 			}
 		}
