@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
@@ -178,6 +179,38 @@ namespace NetFx.Tests
             Assert.Contains("at least three values", e.InnerException.Message);
             e = Assert.Throws<TargetInvocationException>(() => Activator.CreateInstance(MultiBorder, Color.Navy, 1, 1));
             Assert.IsType<ArgumentException>(e.InnerException);
+        }
+
+        [Fact]
+        public void SortDescriptionsBecomeTheSortClauseThatADataViewTakes()
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("Customer", typeof(string));
+            table.Columns.Add("Amount", typeof(int));
+            table.Rows.Add("b", 1); table.Rows.Add("a", 2); table.Rows.Add("b", 3);
+            PropertyDescriptorCollection props = ((ITypedList)table.DefaultView).GetItemProperties(null);
+            var sorts = new ListSortDescriptionCollection(new[] {
+                new ListSortDescription(props["Customer"], ListSortDirection.Ascending),
+                new ListSortDescription(props["Amount"], ListSortDirection.Descending) });
+            Type conv = typeof(GridLines).Assembly.GetType("C1.Win.C1TrueDBGrid.Util.ListSortDescriptionCollectionConverter");
+            string clause = (string)conv.GetMethod("ToString", new[] { typeof(ListSortDescriptionCollection) }).Invoke(null, new object[] { sorts });
+            Assert.Equal("Customer, Amount Desc", clause);
+            var view = new System.Data.DataView(table) { Sort = clause };
+            Assert.Equal(new[] { 2, 3, 1 }, view.Cast<System.Data.DataRowView>().Select(r => (int)r["Amount"]).ToArray());
+        }
+
+        [Fact]
+        public void MergedRangeDictionaryGrowsToACellIgnoresNegativeOnesAndTakesNullAsAbsent()
+        {
+            var d = (System.Collections.IDictionary)Activator.CreateInstance(
+                typeof(GridLines).Assembly.GetType("C1.Win.C1TrueDBGrid.Util.MergedRangeDictionary"), true);
+            d[new Point(2, 3)] = "x";
+            Assert.Equal("x", d[new Point(2, 3)]);
+            Assert.False(d.Contains(new Point(1, 3)));      // filled with null on the way
+            Assert.Null(d[new Point(5, 9)]);
+            d[new Point(-1, 0)] = "ignored";
+            Assert.Equal(4, ((System.Collections.ICollection)d).Count);
+            Assert.Throws<NotSupportedException>(() => d.Remove(new Point(2, 3)));
         }
 
         private class Holder { public DateTime When { get; set; } }
