@@ -230,5 +230,16 @@ namespace NetFx.Tests
                 Assert.Equal(System.Drawing.Color.Red.ToArgb(), bmp.GetPixel(5, 5).ToArgb());
             }
         }
+            [Fact]
+        public void PreviewFormIsMadeByClassNameOnlyForAPrintForm()
+        {
+            MethodInfo create = typeof(PrintForm).GetMethod("CreateInstanceOfPreviewForm", BindingFlags.Static | BindingFlags.NonPublic);
+            using (var form = (PrintForm)create.Invoke(null, new object[] { "", null }))
+                Assert.Equal(typeof(PrintForm), form.GetType());
+            var e = Assert.Throws<TargetInvocationException>(() => create.Invoke(null, new object[] { "System.Windows.Forms.Form", null }));
+            Assert.Contains("must inherit from C1.Win.C1List.PrintForm", e.InnerException.Message);
+            e = Assert.Throws<TargetInvocationException>(() => create.Invoke(null, new object[] { "No.Such.PreviewForm", null }));
+            Assert.Contains("Could not find preview form type", e.InnerException.Message);
+        }
     }
 }

@@ -94,7 +94,7 @@ namespace C1.Win.C1List
             }
             else
             {
-                Type type = Util.FindTypeByName.Find(formClassName);
+                Type type = C1.Win.CalviNix.FindTypeByName.Find(formClassName);
                 if (type == null)
                     throw new ArgumentException(string.Format("Could not find preview form type {0}.", formClassName));
                 // A custom type must derive from PrintForm, otherwise an ArgumentException is
