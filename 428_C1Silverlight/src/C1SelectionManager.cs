@@ -204,7 +204,7 @@ namespace C1.Silverlight
 
             if (this.SelectionChanging != null)
             {
-                SelectionChangedEventArgs args = new SelectionChangedEventArgs(removedItems, addedItems);
+                SelectionChangedEventArgs args = new SelectionChangedEventArgs(System.Windows.Controls.Primitives.Selector.SelectionChangedEvent, removedItems, addedItems);
                 this.SelectionChanging(this, args);
             }
         }
@@ -222,7 +222,7 @@ namespace C1.Silverlight
 
             if (this.SelectionChanged != null)
             {
-                SelectionChangedEventArgs args = new SelectionChangedEventArgs(removedItems, addedItems);
+                SelectionChangedEventArgs args = new SelectionChangedEventArgs(System.Windows.Controls.Primitives.Selector.SelectionChangedEvent, removedItems, addedItems);
                 this.SelectionChanged(this, args);
             }
         }
