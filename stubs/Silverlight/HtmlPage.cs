@@ -20,6 +20,12 @@ namespace System.Windows.Browser
             get { return new HtmlWindow(); }
         }
 
+        /// <summary>The hosting page's document; it cannot be reached while the bridge is disabled.</summary>
+        public static HtmlDocument Document
+        {
+            get { throw Disabled(); }
+        }
+
         internal static Exception Disabled()
         {
             return new InvalidOperationException("The HTML bridge is not enabled.");
@@ -49,6 +55,16 @@ namespace System.Windows.Browser
         public object Eval(string code)
         {
             throw HtmlPage.Disabled();
+        }
+    }
+
+    /// <summary>The hosting page's document.</summary>
+    public class HtmlDocument
+    {
+        /// <summary>The address of the page.</summary>
+        public Uri DocumentUri
+        {
+            get { throw HtmlPage.Disabled(); }
         }
     }
 }

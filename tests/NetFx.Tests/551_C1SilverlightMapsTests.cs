@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using C1.Silverlight.Maps;
 using Xunit;
@@ -40,6 +41,36 @@ namespace NetFx.Tests
             Assert.Throws<NotSupportedException>(() => conv.ConvertFromString("north pole"));
             Assert.Throws<NotSupportedException>(() => conv.ConvertToString("41, 1"));
             Assert.Throws<NotSupportedException>(() => conv.ConvertFrom(null, null, 41.0));
+        }
+
+        // The quad-tree tile source under the road map's source (whose keyless tiles it addresses; the road source
+        // itself asks WPF's Application, which Mono lacks): a tile's image address holds its quad key and, for the
+        // server, the place of the key's last digit in the source's code.
+        private class RoadTiles : QuadTreeTileSource
+        {
+            public RoadTiles() : base("http://ecn.t{0}.tiles.virtualearth.net/tiles/r{1}.png?g=1769", "0213", 1 << 27, 1 << 8)
+            {
+            }
+
+            public List<object> Tiles(int level, int x, int y)
+            {
+                var sources = new List<object>();
+                GetTileLayers(level, x, y, sources);
+                return sources;
+            }
+        }
+
+        [Fact]
+        public void RoadSourceAddressesATileByItsQuadKey()
+        {
+            var tiles = new RoadTiles().Tiles(10, 1, 2);
+            Assert.Equal(new Uri("http://ecn.t2.tiles.virtualearth.net/tiles/r21.png?g=1769"), Assert.Single(tiles));
+        }
+
+        [Fact]
+        public void RoadSourceGivesNoTileUpToLevelEight()
+        {
+            Assert.Empty(new RoadTiles().Tiles(8, 0, 0));
         }
     }
 }
