@@ -31,7 +31,7 @@ internal class OfficeArtIDCL : OffsetEntry
   /// <summary>
   /// Fields are read in stream order, so swapping any two reads hands each field the wrong value.
   /// </summary>
-  public override void Parse(FontDataReader stm)
+  public override void Read(FontDataReader stm)
   {
     ushort msoIdGroup = stm.ReadCard8();
     ushort idclMax = stm.ReadCard8();

@@ -610,5 +610,62 @@ namespace NetFx.Tests
             s.OffsetY = 5;
             Assert.Equal(new C1.Win.Interop.Point(3, 6), s.Transform(new C1.Win.Interop.Point(1, 1)));
         }
+
+        // 014's font file records over a TrueType font's bytes: the table directory, then the table at its offset
+        static FontDataReader OpenFont(out TableRecord[] tables)
+        {
+            var reader = new FontDataReader(File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf"));
+            var header = new SfntHeader();
+            header.Read(reader);
+            Assert.False(header.HasOttoSignature);
+            tables = new TableRecord[header.TableCount];
+            for (int i = 0; i < tables.Length; i++)
+            {
+                tables[i] = new TableRecord();
+                tables[i].Read(reader);
+            }
+            return reader;
+        }
+
+        static T ReadTable<T>(FontDataReader reader, TableRecord[] tables, string tag, T table) where T : BinaryRecord
+        {
+            reader.Position = tables.Single(t => t.Tag == tag).Offset;
+            table.Read(reader);
+            return table;
+        }
+
+        [Fact]
+        public void FontCmapMapsCharactersToGlyphsThroughItsSubtables()
+        {
+            var reader = OpenFont(out var tables);
+            Assert.Equal(20, tables.Length);
+            var record = tables.Single(t => t.Tag == "cmap");
+            var cmap = ReadTable(reader, tables, "cmap", new SfntFont(record));
+            Assert.Equal(5, cmap.EncodingRecords.Length);
+            var unicode = cmap.FindSubtable(CmapPlatform.Microsoft, 1);       // format 4
+            Assert.Equal(36, unicode.GetGlyphIndex('A'));                      // a segment of idDelta
+            Assert.Equal(5042, unicode.GetGlyphIndex('\uFB01'));               // a segment of glyphIdArray (idRangeOffset)
+            Assert.Equal(2948, unicode.GetGlyphIndex('\u20AC'));
+            Assert.Equal(36, cmap.FindSubtable(CmapPlatform.Macintosh, 0).GetGlyphIndex('A'));   // format 6
+            Assert.Null(cmap.FindSubtable(CmapPlatform.Microsoft, 10));       // format 12: not read
+            Assert.Null(cmap.FindSubtable(CmapPlatform.Iso, 0));              // no such record
+        }
+
+        [Fact]
+        public void FontMetricsGiveAdvanceWidthsAndGlyphLocations()
+        {
+            var reader = OpenFont(out var tables);
+            var head = ReadTable(reader, tables, "head", new OpenTypeFotnHeaderTable());
+            Assert.Equal(2048, head.UnitsPerEm);
+            var hhea = ReadTable(reader, tables, "hhea", new OpenTypeHorizontalHeaderTable());
+            Assert.Equal(6238, hhea.NumberOfHMetrics);
+            var hmtx = ReadTable(reader, tables, "hmtx", new OpenTypeHoriMetricsTable { NumberOfHMetrics = hhea.NumberOfHMetrics, NumGlyphs = 6253 });
+            Assert.Equal(1401, hmtx.GetAdvanceWidth(36));
+            Assert.Equal(1508, hmtx.GetAdvanceWidth(6240));                   // past the long metrics: the last width
+            var loca = ReadTable(reader, tables, "loca", new OpenTypeIndexToLocationTable { GlyphCount = 6253, IndexToLocFormat = head.IndexToLocFormat });
+            Assert.Equal(5432, loca.GetGlyphOffset(36));                      // long offsets (format 1)
+            Assert.Equal(-1, loca.GetGlyphOffset(3));                         // the space has no outline
+            Assert.Equal(-1, loca.GetGlyphOffset(6254));                      // past the last glyph
+        }
     }
 }
