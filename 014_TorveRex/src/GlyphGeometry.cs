@@ -40,15 +40,15 @@ internal static class GlyphGeometry
         return new C1.Win.Interop.Point((first.X + second.X) / 2.0, (first.Y + second.Y) / 2.0);
     }
 
-    public static GlyphOutline CreateOutline(System.Collections.Generic.List<@is[]> contours, double size, double unitsPerEm, gd fillRule)
+    public static GlyphOutline CreateOutline(System.Collections.Generic.List<OpenTypePointData[]> contours, double size, double unitsPerEm, FillRule fillRule)
     {
         GlyphOutline outline = new GlyphOutline();
-        System.Collections.Generic.List<@is[]>.Enumerator enumerator = contours.GetEnumerator();
+        System.Collections.Generic.List<OpenTypePointData[]>.Enumerator enumerator = contours.GetEnumerator();
         try
         {
             while (enumerator.MoveNext())
             {
-                @is[] current = enumerator.Current;
+                OpenTypePointData[] current = enumerator.Current;
                 outline.Contours.Add(GlyphGeometry.CreateContour(current, size, unitsPerEm));
             }
         }
@@ -60,7 +60,7 @@ internal static class GlyphGeometry
         return outline;
     }
 
-    private static GlyphContour CreateContour(@is[] points, double size, double unitsPerEm)
+    private static GlyphContour CreateContour(OpenTypePointData[] points, double size, double unitsPerEm)
     {
         GlyphContour contour = new GlyphContour();
         contour.StartPoint = GlyphGeometry.ScalePoint(points[0].position, size, unitsPerEm);

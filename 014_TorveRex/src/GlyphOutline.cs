@@ -2,7 +2,7 @@ internal class GlyphOutline
 {
     private ContourList contours;
 
-    private gd fillRule = default(gd);
+    private FillRule fillRule = default(FillRule);
 
     private PdfMatrix transform = default(PdfMatrix);
 
@@ -24,7 +24,7 @@ internal class GlyphOutline
         }
     }
 
-    public gd FillRule
+    public FillRule FillRule
     {
         get
         {

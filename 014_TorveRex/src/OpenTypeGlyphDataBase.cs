@@ -32,7 +32,7 @@ internal abstract class OpenTypeGlyphDataBase : BinaryRecord
         }
     }
 
-    public GlyphOutline GetTransformedOutline(double designunit, double fontSize, GlyphTransform fontdata)
+    public GlyphOutline GetTransformedOutline(double designunit, double fontSize, FillRule fontdata)
     {
         if (_gp == null)
         {

@@ -667,5 +667,30 @@ namespace NetFx.Tests
             Assert.Equal(-1, loca.GetGlyphOffset(3));                         // the space has no outline
             Assert.Equal(-1, loca.GetGlyphOffset(6254));                      // past the last glyph
         }
+
+        [Fact]
+        public void GlyphOutlineIsReadFromTheGlyfTableInPointsAndMoved()
+        {
+            var reader = OpenFont(out var tables);
+            var head = ReadTable(reader, tables, "head", new OpenTypeFotnHeaderTable());
+            var loca = ReadTable(reader, tables, "loca", new OpenTypeIndexToLocationTable { GlyphCount = 6253, IndexToLocFormat = head.IndexToLocFormat });
+            var glyf = new OpenTypeGlyphTable(loca, tables.Single(t => t.Tag == "glyf"), reader);
+            Assert.Null(glyf.GetGlyph(3));                                     // the space: no outline
+            // 'A' at 1024 pt of a 2048-unit em: two closed contours of on-curve points, in points with y up turned down
+            var outline = glyf.GetGlyph(36).GetTransformedOutline(1024, head.UnitsPerEm, FillRule.b);
+            Assert.Equal(FillRule.b, outline.FillRule);
+            Assert.Equal(2, outline.Contours.Count);
+            Assert.Equal(new[] { 350.0, -647.0 }, new[] { outline.Contours[0].StartPoint.X, outline.Contours[0].StartPoint.Y });
+            var ends = outline.Contours[0].Segments.Cast<PointSegment>().Select(x => x.Point).ToArray();
+            Assert.Equal(new[] { 213.0, 487.5 }, ends.Select(e => e.X));
+            Assert.Equal(new[] { -275.5, -275.5 }, ends.Select(e => e.Y));
+            Assert.Equal(7, outline.Contours[1].Segments.Count);
+            Assert.True(outline.Contours.All(c => c.IsClosed));
+            // moved by 10, 20: each start point and segment end moves
+            outline.ApplyTransform(new PdfMatrix(1, 0, 0, 1, 10, 20));
+            Assert.Equal(360.0, outline.Contours[0].StartPoint.X);
+            Assert.Equal(-627.0, outline.Contours[0].StartPoint.Y);
+            Assert.Equal(223.0, ((PointSegment)outline.Contours[0].Segments[0]).Point.X);
+        }
     }
 }
