@@ -11,7 +11,7 @@ namespace Examples
 {
     /// <summary>
     /// 014_TorveRex: writes a PDF document with an image (deflated, with its alpha mask), a graphics state, bookmarks, notes (a text box in an embedded font subset, a rectangle) and form fields (text box, check box, radio buttons, combo and list box) on a page
-    /// through the document's writer classes into the folder given on the command line (else a temp folder), and reads it back with the reader's parser, the note's text through its font (text state, ToUnicode map).
+    /// through the document's writer classes into the folder given on the command line (else a temp folder), and reads it back with the reader's parser, the note's text through its font (text state, ToUnicode map); reads a TrueType font's glyph for a character, its width and outline through the reader's font file records.
     /// </summary>
     public static class Pdf
     {
@@ -87,6 +87,29 @@ namespace Examples
                 html.Layout("<p>Some <b>bold</b> and <i>italic</i> HTML text, laid out by the markup library to fit the width it is given.</p>", font, Brushes.Black, 200);
                 using (var img = html.GetImage(new RectangleF(0, 0, 200, 15), 0, out int bottom))
                     Console.WriteLine("HTML text " + html.Width + " x " + html.Height + " pixels; a slice of 15 points (20 pixels) ends above the line it would cut, at pixel " + bottom);
+            }
+
+            // the reader's font file records over the TrueType program of that font: its table directory, the cmap's
+            // glyph for a character, the glyph's advance width and its outline at 10 points
+            using (var font = new Font("DejaVu Sans", 10f))
+            {
+                var reader = new FontDataReader(FontSubSet.ReadFontFile(font));
+                var header = new SfntHeader();
+                header.Read(reader);
+                var tables = new TableRecord[header.TableCount];
+                for (int i = 0; i < tables.Length; i++) { tables[i] = new TableRecord(); tables[i].Read(reader); }
+                T Table<T>(string tag, T t) where T : BinaryRecord { reader.Position = tables.First(x => x.Tag == tag).Offset; t.Read(reader); return t; }
+                var cmap = Table("cmap", new SfntFont(tables.First(x => x.Tag == "cmap")));
+                var head = Table("head", new OpenTypeFotnHeaderTable());
+                var hhea = Table("hhea", new OpenTypeHorizontalHeaderTable());
+                reader.Position = tables.First(x => x.Tag == "maxp").Offset + 4;   // maxp's glyph count (no record class reads maxp)
+                ushort glyphs = reader.ReadUInt16();
+                var hmtx = Table("hmtx", new OpenTypeHoriMetricsTable { NumberOfHMetrics = hhea.NumberOfHMetrics, NumGlyphs = glyphs });
+                var loca = Table("loca", new OpenTypeIndexToLocationTable { GlyphCount = glyphs, IndexToLocFormat = head.IndexToLocFormat });
+                ushort gid = cmap.FindSubtable(CmapPlatform.Microsoft, 1).GetGlyphIndex('A');
+                var outline = new OpenTypeGlyphTable(loca, tables.First(x => x.Tag == "glyf"), reader).GetGlyph(gid).GetTransformedOutline(10, head.UnitsPerEm, FillRule.b);
+                Console.WriteLine(font.Name + ": " + tables.Length + " tables; 'A' is glyph " + gid + ", " + hmtx.GetAdvanceWidth(gid) + " of " + head.UnitsPerEm
+                    + " units wide, its outline at 10 points " + outline.Contours.Count + " contours starting at " + outline.Contours[0].StartPoint.X + ", " + outline.Contours[0].StartPoint.Y);
             }
         }
     }
