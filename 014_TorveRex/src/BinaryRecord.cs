@@ -1,0 +1,41 @@
+// Written from its callers (no part holds it): the base of the font file's records (sfnt header, table records,
+// cmap records and subtables, the OpenType tables), each of which reads itself from a FontDataReader.
+internal abstract class BinaryRecord
+{
+    public abstract void Read(FontDataReader reader);
+}
+
+// Written from its callers: the platform ID of a cmap encoding record (OpenType 'cmap').
+internal enum CmapPlatform : ushort
+{
+    Unicode = 0,
+    Macintosh = 1,
+    Iso = 2,
+    Microsoft = 3
+}
+
+// Written from its callers (PdfMatrix): the kind of a matrix, as flags that combine (translation and scaling); zero
+// is the identity.
+[System.Flags]
+internal enum MatrixKind
+{
+    Identity = 0,
+    Translation = 1,
+    Scaling = 2,
+    Unknown = 4
+}
+
+// Written from its callers: the fill rule of a path or a glyph outline, as the content stream names it: a fills by the
+// even-odd rule (f*, B*, W*), b by the nonzero winding rule (f, B, W, and the TrueType glyph outlines).
+internal enum FillRule
+{
+    a,
+    b
+}
+
+// Written from its callers (PointSegment, QuadraticSegment, CurveSegment, SegmentList, GlyphContour): the base of a
+// glyph contour's segments, each of which maps its points through a matrix.
+internal abstract class ge
+{
+    public abstract void ApplyTransform(PdfMatrix matrix);
+}
