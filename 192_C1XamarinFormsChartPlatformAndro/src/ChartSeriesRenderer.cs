@@ -54,10 +54,10 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
 
         private C1.Android.Chart.DataType ConvertToNativeDataType(DataType dataType)
         {
-            // Only DataType.Y maps across by name; every other shared data type, including any
+            // Only DataType.Number maps across by name; every other shared data type, including any
             // added later, becomes the native Date type.
-            if (dataType == DataType.Y)
-                return C1.Android.Chart.DataType.Y;
+            if (dataType == DataType.Number)
+                return C1.Android.Chart.DataType.Number;
 
             return C1.Android.Chart.DataType.Date;
         }

@@ -4,6 +4,7 @@ using C1.Android.Chart;
 using C1.Android.Core;
 using C1.Xamarin.Forms.Core.Platform.Android;
 using C1.Xamarin.Forms.Core;
+using C1Font = C1.Xamarin.Forms.Core.C1Font;
 
 namespace C1.Xamarin.Forms.Chart.Platform.Android
 {

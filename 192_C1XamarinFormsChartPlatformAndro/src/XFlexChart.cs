@@ -27,7 +27,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                     case ChartType.Bubble: return C1.Android.Chart.ChartType.Bubble;
                     case ChartType.Candlestick: return C1.Android.Chart.ChartType.Candlestick;
                     case ChartType.Column: return C1.Android.Chart.ChartType.Column;
-                    case ChartType.Funnel: return C1.Android.Chart.ChartType.Funnel;
+                    case ChartType.Histogram: return C1.Android.Chart.ChartType.Histogram;
                     case ChartType.HighLowOpenClose: return C1.Android.Chart.ChartType.HighLowOpenClose;
                     case ChartType.Line: return C1.Android.Chart.ChartType.Line;
                     case ChartType.LineSymbols: return C1.Android.Chart.ChartType.LineSymbols;
@@ -55,8 +55,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             {
                 switch (type.Value)
                 {
-                    // This direction has no Funnel case, so a native Funnel chart reads back as
-                    // null even though ToNative produces Funnel. Converting there and back does
+                    // This direction has no Histogram case, so a native Histogram chart reads back as
+                    // null even though ToNative produces Histogram. Converting there and back does
                     // not give the same value for that kind.
                     case C1.Android.Chart.ChartType.Area: return ChartType.Area;
                     case C1.Android.Chart.ChartType.Bar: return ChartType.Bar;
@@ -89,8 +89,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                 switch (type.Value)
                 {
                     case TreeMapType.Squarified: return C1.Android.Chart.TreeMapType.Squarified;
-                    case TreeMapType.Slice: return C1.Android.Chart.TreeMapType.Slice;
-                    case TreeMapType.SliceAndDice: return C1.Android.Chart.TreeMapType.SliceAndDice;
+                    case TreeMapType.Horizontal: return C1.Android.Chart.TreeMapType.Horizontal;
+                    case TreeMapType.Vertical: return C1.Android.Chart.TreeMapType.Vertical;
                 }
             }
             return null;
@@ -99,8 +99,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         public static C1.Android.Chart.ChartSeriesVisibilityType ToNative(this ChartSeriesVisibilityType visibility) {
             switch (visibility) {
                 case ChartSeriesVisibilityType.Visible: return C1.Android.Chart.ChartSeriesVisibilityType.Visible;
-                case ChartSeriesVisibilityType.LegendOnly: return C1.Android.Chart.ChartSeriesVisibilityType.LegendOnly;
-                case ChartSeriesVisibilityType.PlotOnly: return C1.Android.Chart.ChartSeriesVisibilityType.PlotOnly;
+                case ChartSeriesVisibilityType.Plot: return C1.Android.Chart.ChartSeriesVisibilityType.Plot;
+                case ChartSeriesVisibilityType.Legend: return C1.Android.Chart.ChartSeriesVisibilityType.Legend;
                 case ChartSeriesVisibilityType.Hidden: return C1.Android.Chart.ChartSeriesVisibilityType.Hidden;
             }
             // An undefined value hides the series rather than showing it. A cast integer outside
@@ -113,8 +113,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             switch (visibility)
             {
                 case C1.Android.Chart.ChartSeriesVisibilityType.Visible: return ChartSeriesVisibilityType.Visible;
-                case C1.Android.Chart.ChartSeriesVisibilityType.LegendOnly: return ChartSeriesVisibilityType.LegendOnly;
-                case C1.Android.Chart.ChartSeriesVisibilityType.PlotOnly: return ChartSeriesVisibilityType.PlotOnly;
+                case C1.Android.Chart.ChartSeriesVisibilityType.Plot: return ChartSeriesVisibilityType.Plot;
+                case C1.Android.Chart.ChartSeriesVisibilityType.Legend: return ChartSeriesVisibilityType.Legend;
                 case C1.Android.Chart.ChartSeriesVisibilityType.Hidden: return ChartSeriesVisibilityType.Hidden;
             }
             // Mirrors ToNative, so an unknown native visibility also reads back as Hidden.
@@ -122,15 +122,14 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         }
 
         /// <summary>
-        /// Only Auto and None are mapped. Anything else falls back to Auto, so markers stay on
-        /// unless None is chosen explicitly.
+        /// Dot and Box are mapped by name. Anything else falls back to Dot.
         /// </summary>
         public static C1.Android.Chart.ChartMarkerType ToNative(this ChartMarkerType marker) {
             switch (marker) {
-                case ChartMarkerType.Auto: return C1.Android.Chart.ChartMarkerType.Auto;
-                case ChartMarkerType.None: return C1.Android.Chart.ChartMarkerType.None;
+                case ChartMarkerType.Dot: return C1.Android.Chart.ChartMarkerType.Dot;
+                case ChartMarkerType.Box: return C1.Android.Chart.ChartMarkerType.Box;
             }
-            return C1.Android.Chart.ChartMarkerType.Auto;
+            return C1.Android.Chart.ChartMarkerType.Dot;
         }
 
         /// <summary>
@@ -139,25 +138,25 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         /// </summary>
         public static C1.Android.Chart.Palette ToNative(this Palette palette) {
             switch (palette) {
-                case Palette.Accent3: return C1.Android.Chart.Palette.Accent3;
-                case Palette.Accent4: return C1.Android.Chart.Palette.Accent4;
-                case Palette.Accent5: return C1.Android.Chart.Palette.Accent5;
-                case Palette.Accent6: return C1.Android.Chart.Palette.Accent6;
-                case Palette.ACCENT: return C1.Android.Chart.Palette.ACCENT;
+                case Palette.Coral: return C1.Android.Chart.Palette.Coral;
+                case Palette.Highcontrast: return C1.Android.Chart.Palette.Highcontrast;
+                case Palette.Material: return C1.Android.Chart.Palette.Material;
+                case Palette.Midnight: return C1.Android.Chart.Palette.Midnight;
+                case Palette.Minimal: return C1.Android.Chart.Palette.Minimal;
+                case Palette.Modern: return C1.Android.Chart.Palette.Modern;
+                case Palette.Slate: return C1.Android.Chart.Palette.Slate;
+                case Palette.Zen: return C1.Android.Chart.Palette.Zen;
+                case Palette.Cyborg: return C1.Android.Chart.Palette.Cyborg;
+                case Palette.Superhero: return C1.Android.Chart.Palette.Superhero;
+                case Palette.Flatly: return C1.Android.Chart.Palette.Flatly;
+                case Palette.Darkly: return C1.Android.Chart.Palette.Darkly;
+                case Palette.Cerulean: return C1.Android.Chart.Palette.Cerulean;
+                case Palette.Custom: return C1.Android.Chart.Palette.Custom;
                 case Palette.Cocoa: return C1.Android.Chart.Palette.Cocoa;
                 case Palette.Dark: return C1.Android.Chart.Palette.Dark;
-                case Palette.Dark2: return C1.Android.Chart.Palette.Dark2;
                 case Palette.Light: return C1.Android.Chart.Palette.Light;
-                case Palette.Light2: return C1.Android.Chart.Palette.Light2;
-                case Palette.Mixed: return C1.Android.Chart.Palette.Mixed;
-                case Palette.Office: return C1.Android.Chart.Palette.Office;
                 case Palette.Organic: return C1.Android.Chart.Palette.Organic;
-                case Palette.SocialMedia: return C1.Android.Chart.Palette.SocialMedia;
                 case Palette.Standard: return C1.Android.Chart.Palette.Standard;
-                case Palette.VioletBlue: return C1.Android.Chart.Palette.VioletBlue;
-                case Palette.VioletDark: return C1.Android.Chart.Palette.VioletDark;
-                case Palette.VioletRed: return C1.Android.Chart.Palette.VioletRed;
-                case Palette.Warm: return C1.Android.Chart.Palette.Warm;
                 default: return C1.Android.Chart.Palette.Standard;
             }
         }
@@ -196,10 +195,9 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
                 case ChartPositionType.Top: return C1.Android.Chart.ChartPositionType.Top;
                 case ChartPositionType.Right: return C1.Android.Chart.ChartPositionType.Right;
                 case ChartPositionType.Bottom: return C1.Android.Chart.ChartPositionType.Bottom;
-                case ChartPositionType.Custom: return C1.Android.Chart.ChartPositionType.Custom;
+                case ChartPositionType.Auto: return C1.Android.Chart.ChartPositionType.Auto;
             }
-            // An unknown position places the element at the bottom. Custom is passed through as
-            // is, and any coordinates it needs are set elsewhere.
+            // An unknown position places the element at the bottom.
             return C1.Android.Chart.ChartPositionType.Bottom;
         }
 
@@ -221,7 +219,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             {
                 case ChartStackingType.None: return C1.Android.Chart.ChartStackingType.None;
                 case ChartStackingType.Stacked: return C1.Android.Chart.ChartStackingType.Stacked;
-                case ChartStackingType.Stacked100Pct: return C1.Android.Chart.ChartStackingType.Stacked100Pct;
+                case ChartStackingType.Stacked100pc: return C1.Android.Chart.ChartStackingType.Stacked100pc;
             }
             // Unknown stacking values render unstacked.
             return C1.Android.Chart.ChartStackingType.None;
@@ -232,7 +230,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             switch (mode)
             {
                 case RenderMode.Default: return C1.Android.Chart.RenderMode.Default;
-                case RenderMode.Native: return C1.Android.Chart.RenderMode.Native;
+                case RenderMode.Direct2D: return C1.Android.Chart.RenderMode.Direct2D;
             }
             // Unknown render modes fall back to Default, not Native.
             return C1.Android.Chart.RenderMode.Default;
@@ -243,7 +241,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             switch(overlapping)
             {
                 case ChartOverlappingLabels.Auto: return C1.Android.Chart.ChartOverlappingLabels.Auto;
-                case ChartOverlappingLabels.ShowAll: return C1.Android.Chart.ChartOverlappingLabels.ShowAll;
+                case ChartOverlappingLabels.Show: return C1.Android.Chart.ChartOverlappingLabels.Show;
             }
             // Unknown values use Auto, so overlapping labels may be thinned out rather than all
             // drawn.
@@ -254,7 +252,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         {
             switch (overlapping)
             {
-                case ChartLabelOverlapping.AutoHide: return C1.Android.Chart.ChartLabelOverlapping.AutoHide;
+                case ChartLabelOverlapping.Hide: return C1.Android.Chart.ChartLabelOverlapping.Hide;
                 case ChartLabelOverlapping.Show: return C1.Android.Chart.ChartLabelOverlapping.Show;
             }
             // Unlike ChartOverlappingLabels above, the fallback here is Show, so unknown values
@@ -266,24 +264,24 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         {
             switch (overlapping)
             {
-                case ChartLabelOverlappingOptions.HideAll: return C1.Android.Chart.ChartLabelOverlappingOptions.HideAll;
-                case ChartLabelOverlappingOptions.HideVisible: return C1.Android.Chart.ChartLabelOverlappingOptions.HideVisible;
-                case ChartLabelOverlappingOptions.ShowAll: return C1.Android.Chart.ChartLabelOverlappingOptions.ShowAll;
+                case ChartLabelOverlappingOptions.None: return C1.Android.Chart.ChartLabelOverlappingOptions.None;
+                case ChartLabelOverlappingOptions.OverlapDataPoints: return C1.Android.Chart.ChartLabelOverlappingOptions.OverlapDataPoints;
+                case ChartLabelOverlappingOptions.OutsidePlotArea: return C1.Android.Chart.ChartLabelOverlappingOptions.OutsidePlotArea;
             }
-            // Unknown options fall back to ShowAll, so nothing is hidden.
-            return C1.Android.Chart.ChartLabelOverlappingOptions.ShowAll;
+            // Unknown options fall back to None.
+            return C1.Android.Chart.ChartLabelOverlappingOptions.None;
         }
 
         public static C1.Android.Chart.ContentOptions ToNative (this ContentOptions contentOptions)
         {
             switch(contentOptions)
             {
-                case ContentOptions.Auto: return C1.Android.Chart.ContentOptions.Auto;
-                case ContentOptions.Intersecting: return C1.Android.Chart.ContentOptions.Intersecting;
-                case ContentOptions.EntireX: return C1.Android.Chart.ContentOptions.EntireX;
+                case ContentOptions.None: return C1.Android.Chart.ContentOptions.None;
+                case ContentOptions.Trim: return C1.Android.Chart.ContentOptions.Trim;
+                case ContentOptions.WordWrap: return C1.Android.Chart.ContentOptions.WordWrap;
             }
-            // The fallback is EntireX, not Auto, even though Auto is a mapped member.
-            return C1.Android.Chart.ContentOptions.EntireX;
+            // Unknown options fall back to None.
+            return C1.Android.Chart.ContentOptions.None;
         }
 
         public static C1.Android.Chart.ChartTickMarkType ToNative (this ChartTickMarkType tickMark)
@@ -303,21 +301,21 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         {
             switch (tickMark)
             {
-                case AxisLabelAlignment.Auto: return C1.Android.Chart.AxisLabelAlignment.Auto;
+                case AxisLabelAlignment.Top: return C1.Android.Chart.AxisLabelAlignment.Top;
+                case AxisLabelAlignment.Bottom: return C1.Android.Chart.AxisLabelAlignment.Bottom;
                 case AxisLabelAlignment.Center: return C1.Android.Chart.AxisLabelAlignment.Center;
                 case AxisLabelAlignment.Left: return C1.Android.Chart.AxisLabelAlignment.Left;
                 case AxisLabelAlignment.Right: return C1.Android.Chart.AxisLabelAlignment.Right;
-                case AxisLabelAlignment.Rotate: return C1.Android.Chart.AxisLabelAlignment.Rotate;
             }
             // The parameter is an axis label alignment despite its name. Unknown values fall back
-            // to Auto.
-            return C1.Android.Chart.AxisLabelAlignment.Auto;
+            // to Center.
+            return C1.Android.Chart.AxisLabelAlignment.Center;
         }
 
         /// <summary>
         /// Builds a new native size object on every call, so later changes to the shared
         /// ElementSize do not reach the native copy. Value is copied unchanged and is read
-        /// according to SizeType, for example 2 with Star or 2 with Absolute.
+        /// according to SizeType, for example 2 with Percentage or 2 with Absolute.
         /// </summary>
         public static C1.Android.Chart.ElementSize ToNative(this ElementSize XElement)
         {
@@ -328,7 +326,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         {
             switch (type)
             {
-                case ElementSizeType.Star: return C1.Android.Chart.ElementSizeType.Star;
+                case ElementSizeType.Percentage: return C1.Android.Chart.ElementSizeType.Percentage;
                 case ElementSizeType.Absolute: return C1.Android.Chart.ElementSizeType.Absolute;
             }
             // Unknown size types are treated as Absolute, so a Value of 2 would be used as a fixed
@@ -340,11 +338,11 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         {
             switch (type)
             {
-                case AxisType.Primary: return C1.Android.Chart.AxisType.Primary;
-                case AxisType.Secondary: return C1.Android.Chart.AxisType.Secondary;
+                case AxisType.X: return C1.Android.Chart.AxisType.X;
+                case AxisType.Y: return C1.Android.Chart.AxisType.Y;
             }
             // Unknown axis types attach to the primary axis.
-            return C1.Android.Chart.AxisType.Primary;
+            return C1.Android.Chart.AxisType.X;
         }
 
         public static C1.Android.Chart.AxisScrollPosition ToNative(this AxisScrollPosition type)
@@ -353,7 +351,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             {
                 case AxisScrollPosition.Min: return C1.Android.Chart.AxisScrollPosition.Min;
                 case AxisScrollPosition.Max: return C1.Android.Chart.AxisScrollPosition.Max;
-                case AxisScrollPosition.NearestPixel: return C1.Android.Chart.AxisScrollPosition.NearestPixel;
+                case AxisScrollPosition.Center: return C1.Android.Chart.AxisScrollPosition.Center;
             }
             // Unknown scroll positions scroll to Min.
             return C1.Android.Chart.AxisScrollPosition.Min;
@@ -363,44 +361,44 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         {
             switch (position)
             {
-                case ChartLabelPosition.Axis: return C1.Android.Chart.ChartLabelPosition.Axis;
+                case ChartLabelPosition.None: return C1.Android.Chart.ChartLabelPosition.None;
+                case ChartLabelPosition.Auto: return C1.Android.Chart.ChartLabelPosition.Auto;
                 case ChartLabelPosition.Center: return C1.Android.Chart.ChartLabelPosition.Center;
-                case ChartLabelPosition.Closest: return C1.Android.Chart.ChartLabelPosition.Closest;
                 case ChartLabelPosition.Left: return C1.Android.Chart.ChartLabelPosition.Left;
                 case ChartLabelPosition.Top: return C1.Android.Chart.ChartLabelPosition.Top;
                 case ChartLabelPosition.Right: return C1.Android.Chart.ChartLabelPosition.Right;
                 case ChartLabelPosition.Bottom: return C1.Android.Chart.ChartLabelPosition.Bottom;
             }
-            // Unmatched shared values default to Axis here, which differs from the Bottom fallback
+            // Unmatched shared values default to None here, which differs from the Bottom fallback
             // in FromNative below.
-            return C1.Android.Chart.ChartLabelPosition.Axis;
+            return C1.Android.Chart.ChartLabelPosition.None;
         }
 
         public static C1.Android.Chart.PieLabelPosition ToNative(this PieLabelPosition position)
         {
             switch (position)
             {
-                case PieLabelPosition.Auto: return C1.Android.Chart.PieLabelPosition.Auto;
+                case PieLabelPosition.None: return C1.Android.Chart.PieLabelPosition.None;
+                case PieLabelPosition.Inside: return C1.Android.Chart.PieLabelPosition.Inside;
+                case PieLabelPosition.Outside: return C1.Android.Chart.PieLabelPosition.Outside;
+                case PieLabelPosition.Radial: return C1.Android.Chart.PieLabelPosition.Radial;
+                case PieLabelPosition.Circular: return C1.Android.Chart.PieLabelPosition.Circular;
                 case PieLabelPosition.Center: return C1.Android.Chart.PieLabelPosition.Center;
-                case PieLabelPosition.Left: return C1.Android.Chart.PieLabelPosition.Left;
-                case PieLabelPosition.Top: return C1.Android.Chart.PieLabelPosition.Top;
-                case PieLabelPosition.Right: return C1.Android.Chart.PieLabelPosition.Right;
-                case PieLabelPosition.Bottom: return C1.Android.Chart.PieLabelPosition.Bottom;
             }
-            // Unknown pie label positions fall back to Auto, in the same way as FromNative below.
-            return C1.Android.Chart.PieLabelPosition.Auto;
+            // Unknown pie label positions fall back to None, in the same way as FromNative below.
+            return C1.Android.Chart.PieLabelPosition.None;
         }
 
         public static C1.Android.Chart.PieLabelOverlapping ToNative(this PieLabelOverlapping overlapping)
         {
             switch (overlapping)
             {
-                case PieLabelOverlapping.Auto: return C1.Android.Chart.PieLabelOverlapping.Auto;
-                case PieLabelOverlapping.ShowAll: return C1.Android.Chart.PieLabelOverlapping.ShowAll;
+                case PieLabelOverlapping.Default: return C1.Android.Chart.PieLabelOverlapping.Default;
+                case PieLabelOverlapping.Trim: return C1.Android.Chart.PieLabelOverlapping.Trim;
                 case PieLabelOverlapping.Hide: return C1.Android.Chart.PieLabelOverlapping.Hide;
             }
-            // Unknown pie overlapping values fall back to Auto.
-            return C1.Android.Chart.PieLabelOverlapping.Auto;
+            // Unknown pie overlapping values fall back to Default.
+            return C1.Android.Chart.PieLabelOverlapping.Default;
         }
 
         /// <summary>
@@ -446,15 +444,15 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             switch(element)
             {
                 case ChartElementType.PlotArea: return C1.Android.Chart.ChartElementType.PlotArea;
-                case ChartElementType.LegendItem: return C1.Android.Chart.ChartElementType.LegendItem;
+                case ChartElementType.AxisX: return C1.Android.Chart.ChartElementType.AxisX;
+                case ChartElementType.AxisY: return C1.Android.Chart.ChartElementType.AxisY;
+                case ChartElementType.ChartArea: return C1.Android.Chart.ChartElementType.ChartArea;
+                case ChartElementType.Header: return C1.Android.Chart.ChartElementType.Header;
+                case ChartElementType.Footer: return C1.Android.Chart.ChartElementType.Footer;
+                case ChartElementType.Series: return C1.Android.Chart.ChartElementType.Series;
+                case ChartElementType.None: return C1.Android.Chart.ChartElementType.None;
                 case ChartElementType.Legend: return C1.Android.Chart.ChartElementType.Legend;
-                case ChartElementType.ChartElement: return C1.Android.Chart.ChartElementType.ChartElement;
-                case ChartElementType.Axis: return C1.Android.Chart.ChartElementType.Axis;
-                case ChartElementType.AxisLabel: return C1.Android.Chart.ChartElementType.AxisLabel;
-                case ChartElementType.AxisMajorTickMark: return C1.Android.Chart.ChartElementType.AxisMajorTickMark;
-                case ChartElementType.AxisMinorTickMark: return C1.Android.Chart.ChartElementType.AxisMinorTickMark;
                 case ChartElementType.DataLabel: return C1.Android.Chart.ChartElementType.DataLabel;
-                case ChartElementType.DataPoint: return C1.Android.Chart.ChartElementType.DataPoint;
                 case ChartElementType.SeriesSymbol: return C1.Android.Chart.ChartElementType.SeriesSymbol;
                 // Unknown element types map to SeriesSymbol, so hit-test or styling code may see
                 // SeriesSymbol for an element it does not recognise.
@@ -466,13 +464,13 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         {
             switch(NElement)
             {
-                case C1.Android.Chart.PieLabelPosition.Auto: return PieLabelPosition.Auto;
-                case C1.Android.Chart.PieLabelPosition.Bottom: return PieLabelPosition.Bottom;
+                case C1.Android.Chart.PieLabelPosition.None: return PieLabelPosition.None;
+                case C1.Android.Chart.PieLabelPosition.Inside: return PieLabelPosition.Inside;
+                case C1.Android.Chart.PieLabelPosition.Outside: return PieLabelPosition.Outside;
+                case C1.Android.Chart.PieLabelPosition.Radial: return PieLabelPosition.Radial;
+                case C1.Android.Chart.PieLabelPosition.Circular: return PieLabelPosition.Circular;
                 case C1.Android.Chart.PieLabelPosition.Center: return PieLabelPosition.Center;
-                case C1.Android.Chart.PieLabelPosition.Left: return PieLabelPosition.Left;
-                case C1.Android.Chart.PieLabelPosition.Right: return PieLabelPosition.Right;
-                case C1.Android.Chart.PieLabelPosition.Top: return PieLabelPosition.Top;
-                default: return PieLabelPosition.Auto;
+                default: return PieLabelPosition.None;
             }
         }
 
@@ -480,15 +478,15 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
         {
             switch(NElement)
             {
-                case C1.Android.Chart.ChartLabelPosition.Axis: return ChartLabelPosition.Axis;
+                case C1.Android.Chart.ChartLabelPosition.None: return ChartLabelPosition.None;
+                case C1.Android.Chart.ChartLabelPosition.Auto: return ChartLabelPosition.Auto;
                 case C1.Android.Chart.ChartLabelPosition.Bottom: return ChartLabelPosition.Bottom;
                 case C1.Android.Chart.ChartLabelPosition.Center: return ChartLabelPosition.Center;
-                case C1.Android.Chart.ChartLabelPosition.Closest: return ChartLabelPosition.Closest;
                 case C1.Android.Chart.ChartLabelPosition.Left: return ChartLabelPosition.Left;
                 case C1.Android.Chart.ChartLabelPosition.Right: return ChartLabelPosition.Right;
                 case C1.Android.Chart.ChartLabelPosition.Top: return ChartLabelPosition.Top;
                 // An unmatched native position falls back to Bottom, while ToNative falls back to
-                // Axis. A value outside the enums therefore lands on a different default in each
+                // None. A value outside the enums therefore lands on a different default in each
                 // direction.
                 default: return ChartLabelPosition.Bottom;
             }
@@ -499,15 +497,15 @@ namespace C1.Xamarin.Forms.Chart.Platform.Android
             switch (NElement)
             {
                 case C1.Android.Chart.ChartElementType.PlotArea: return ChartElementType.PlotArea;
-                case C1.Android.Chart.ChartElementType.LegendItem: return ChartElementType.LegendItem;
+                case C1.Android.Chart.ChartElementType.AxisX: return ChartElementType.AxisX;
+                case C1.Android.Chart.ChartElementType.AxisY: return ChartElementType.AxisY;
+                case C1.Android.Chart.ChartElementType.ChartArea: return ChartElementType.ChartArea;
+                case C1.Android.Chart.ChartElementType.Header: return ChartElementType.Header;
+                case C1.Android.Chart.ChartElementType.Footer: return ChartElementType.Footer;
+                case C1.Android.Chart.ChartElementType.Series: return ChartElementType.Series;
+                case C1.Android.Chart.ChartElementType.None: return ChartElementType.None;
                 case C1.Android.Chart.ChartElementType.Legend: return ChartElementType.Legend;
-                case C1.Android.Chart.ChartElementType.ChartElement: return ChartElementType.ChartElement;
-                case C1.Android.Chart.ChartElementType.Axis: return ChartElementType.Axis;
-                case C1.Android.Chart.ChartElementType.AxisLabel: return ChartElementType.AxisLabel;
-                case C1.Android.Chart.ChartElementType.AxisMajorTickMark: return ChartElementType.AxisMajorTickMark;
-                case C1.Android.Chart.ChartElementType.AxisMinorTickMark: return ChartElementType.AxisMinorTickMark;
                 case C1.Android.Chart.ChartElementType.DataLabel: return ChartElementType.DataLabel;
-                case C1.Android.Chart.ChartElementType.DataPoint: return ChartElementType.DataPoint;
                 case C1.Android.Chart.ChartElementType.SeriesSymbol: return ChartElementType.SeriesSymbol;
                 // Mirrors ToNative, so unmapped native elements also read back as SeriesSymbol.
                 default: return ChartElementType.SeriesSymbol;
