@@ -25,7 +25,7 @@ namespace C1.Xamarin.Forms.Core.Platform.Android
         }
 
         // Update a native label to reflect the values from a label.
-        public static void UpdateNative(TextView nativeLabel, global::Xamarin.Forms.Label label)
+        public static void UpdateNative(this TextView nativeLabel, global::Xamarin.Forms.Label label)
         {
             // The font reads the label's values through delegates, so it picks up their current
             // values when read.

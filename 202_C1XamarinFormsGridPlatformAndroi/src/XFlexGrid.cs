@@ -49,9 +49,9 @@ namespace C1.Xamarin.Forms.Grid.Platform.Android
                     return new global::Xamarin.Forms.GridLength(lenght.Value, global::Xamarin.Forms.GridUnitType.Star);
                 case C1.Android.Grid.GridUnitType.Auto:
                     return new global::Xamarin.Forms.GridLength(lenght.Value, global::Xamarin.Forms.GridUnitType.Auto);
-                // Pixel and any unknown unit become an absolute length with the same value, with
+                // Absolute and any unknown unit become an absolute length with the same value, with
                 // no unit scaling.
-                case C1.Android.Grid.GridUnitType.Pixel:
+                case C1.Android.Grid.GridUnitType.Absolute:
                 default:
                     return new global::Xamarin.Forms.GridLength(lenght.Value);
             }
@@ -182,10 +182,9 @@ namespace C1.Xamarin.Forms.Grid.Platform.Android
         }
 
         /// <summary>
-        /// Every mode other than None is sent as native Control zoom, so distinctions between other
-        /// shared modes are lost.
+        /// Disabled stays Disabled; every other mode is sent as native Enabled zoom.
         /// </summary>
-        public static C1.Android.Grid.GridZoomMode ToNative(this C1.Xamarin.Forms.Grid.GridZoomMode zoomMode) => zoomMode == Xamarin.Forms.Grid.GridZoomMode.None ? C1.Android.Grid.GridZoomMode.None : C1.Android.Grid.GridZoomMode.Control;
+        public static C1.Android.Grid.GridZoomMode ToNative(this C1.Xamarin.Forms.Grid.GridZoomMode zoomMode) => zoomMode == Xamarin.Forms.Grid.GridZoomMode.Disabled ? C1.Android.Grid.GridZoomMode.Disabled : C1.Android.Grid.GridZoomMode.Enabled;
 
 
         /// <summary>
@@ -219,12 +218,12 @@ namespace C1.Xamarin.Forms.Grid.Platform.Android
                     // moving 2 rows from 5 to 8 passes (5, 8, 2).
                     return C1.Android.Grid.GridCellFactoryNotifyChange.CreateMoveChange(change.IsHeader, change.OldStartingIndex, change.NewStartingIndex, change.NewItemsCount, change.IsAnimated);
 
-                case C1.Xamarin.Forms.Grid.GridCellFactoryNotifyChangeAction.VisibilityChanged:
+                case C1.Xamarin.Forms.Grid.GridCellFactoryNotifyChangeAction.Visibility:
                     // Visibility changes are described by the new start index and count plus the
                     // new visible state.
                     return C1.Android.Grid.GridCellFactoryNotifyChange.CreateVisibilityChange(change.IsHeader, change.NewStartingIndex, change.NewItemsCount, change.IsVisible, change.IsAnimated);
 
-                case C1.Xamarin.Forms.Grid.GridCellFactoryNotifyChangeAction.DimensionChanged:
+                case C1.Xamarin.Forms.Grid.GridCellFactoryNotifyChangeAction.Dimension:
                     // A dimension change only names the new start index; no count or animation is
                     // sent.
                     return C1.Android.Grid.GridCellFactoryNotifyChange.CreateDimensionChange(change.IsHeader, change.NewStartingIndex);

@@ -59,11 +59,13 @@ namespace C1.Xamarin.Forms.Grid
         internal virtual void OnItemLoaded(T item)
         {
             item.PropertyChanged += OnItemPropertyChanged;
+            item.PropertyChanging += OnItemPropertyChanging;
         }
 
         internal virtual void OnItemUnloaded(T item)
         {
             item.PropertyChanged -= OnItemPropertyChanged;
+            item.PropertyChanging -= OnItemPropertyChanging;
         }
 
         private void UpdateIndexes()
@@ -239,6 +241,14 @@ namespace C1.Xamarin.Forms.Grid
         private void OnItemPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             ItemPropertyChanged?.Invoke(sender, e);
+        }
+
+        /// <summary>Raised before a loaded row's or column's property changes (a platform renderer follows it).</summary>
+        internal event System.ComponentModel.PropertyChangingEventHandler ItemPropertyChanging;
+
+        private void OnItemPropertyChanging(object sender, System.ComponentModel.PropertyChangingEventArgs e)
+        {
+            ItemPropertyChanging?.Invoke(sender, e);
         }
 
         protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
