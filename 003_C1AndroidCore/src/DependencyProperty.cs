@@ -56,10 +56,10 @@ namespace C1.Android.Core
 
             Binding binding;
             // A write from the source side passes updateBindingSource false to avoid echoing it
-            // back. A local set on a non-TwoWay binding drops the binding.
+            // back. A local set on a binding that writes no source (OneWay, OneTime) drops the binding.
             if (updateBindingSource && _bindings.TryGetValue(o, out binding))
             {
-                if (binding.Mode == BindingMode.TwoWay)
+                if (binding.Mode == BindingMode.TwoWay || binding.Mode == BindingMode.OneWayToSource)
                 {
                     try
                     {
@@ -146,9 +146,12 @@ namespace C1.Android.Core
         {
             // Notifications are attached before the initial pull, so source changes keep flowing
             // in. SetValue passes false so the initial value is not written back.
-            AttachNotifications(target, binding);
             _bindings.Remove(target);
             _bindings.Add(target, binding);
+            // OneWayToSource only writes the target's changes to the source: the source is not read.
+            if (binding.Mode == BindingMode.OneWayToSource)
+                return;
+            AttachNotifications(target, binding);
 
             SetValue(target, binding.Execute(typeof(object)), false);
         }
@@ -176,7 +179,7 @@ namespace C1.Android.Core
 
         private static void DettachNotifications(Binding binding)
         {
-            if (binding.Mode != BindingMode.OneTime)
+            if (binding.Mode != BindingMode.OneTime && binding.Mode != BindingMode.OneWayToSource)
             {
                 var bindingObject = binding.Source as INotifyPropertyChanged;
                 if (bindingObject != null && binding.OnSourcePropertyChanged != null)

@@ -36,7 +36,6 @@ namespace C1.Xamarin.Forms.Grid.Platform.Android
 
         protected override void InitializeNativeElement()
         {
-            base.InitializeNativeElement();
 
             // The shared cell builds and removes outlines through these delegates, which forward
             // to the native cell with the colour converted to Android form.

@@ -51,6 +51,47 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void AGroupRowCellShowsTheFormsCellAndATapCollapsesTheFormsCellOnly()
+        {
+            var cell = new GridGroupRowCell { GroupText = "Age: 41", ExpandDown = false };
+            var renderer = new GridGroupRowCellRenderer(activity);
+            renderer.SetElement(cell);
+            var native = renderer.Control;
+
+            Assert.Equal("Age: 41", native.GroupText);
+            Assert.False(native.ExpandDown);
+            cell.GroupText = "Age: 29";
+            Assert.Equal("Age: 29", native.GroupText);
+
+            // a tap on the device collapses the group: the state is written back to the Forms cell
+            native.PerformClick();
+            Assert.True(native.IsCollapsed);
+            Assert.True(cell.IsCollapsed);
+            // but the Forms cell's own changes do not reach the device's (OneWayToSource)
+            cell.IsCollapsed = false;
+            Assert.True(native.IsCollapsed);
+        }
+
+        [Fact]
+        public void AColumnHeaderCellFollowsTheFormsHeaderTitleAndColour()
+        {
+            var cell = new GridColumnHeaderCell { Title = "Name", TitleColor = Xamarin.Forms.Color.Red };
+            var renderer = new GridColumnHeaderCellRenderer(activity);
+            renderer.SetElement(cell);
+            var native = renderer.Control;
+
+            Assert.Equal("Name", native.Title);
+            Assert.Equal(Android.Graphics.Color.Red, native.TitleColor);
+            cell.Title = "Full name";
+            Assert.Equal("Full name", native.Title);
+
+            // taken down: the native cell no longer follows
+            renderer.SetElement(null);
+            cell.Title = "x";
+            Assert.Equal("", native.Title);
+        }
+
+        [Fact]
         public void SettingsMapToTheAndroidMembersOfTheirName()
         {
             Assert.Equal(NGrid.GridZoomMode.Disabled, GridZoomMode.Disabled.ToNative());

@@ -1,6 +1,7 @@
 // Written for the build from its callers (GridGroupRow, GridCellFactoryBase): the first cell of a group row on
 // Android, after the UWP grid's GridGroupRowCell (040): the group's expand/collapse icon and its text; a tap on it
-// toggles IsCollapsed and raises IsCollapsedChanged.
+// toggles IsCollapsed and raises IsCollapsedChanged. Its settings are also dependency properties, which the Forms
+// grid's renderer (202) binds to the Forms cell (a tap's IsCollapsed is written back to it).
 using System;
 using Android.Content;
 using Android.Graphics;
@@ -13,8 +14,15 @@ namespace C1.Android.Grid
     /// <summary>
     /// The header cell of a group row: an icon showing whether the group is collapsed and the group's text.
     /// </summary>
-    public class GridGroupRowCell : ViewGroup
+    public class GridGroupRowCell : ViewGroup, IDependencyObject
     {
+        public static readonly DependencyProperty GroupTextProperty = DependencyPropertyEx.Register<GridGroupRowCell, string>("GroupText", "", null, (s, o, n) => s.GroupText = n);
+        public static readonly DependencyProperty GroupTextColorProperty = DependencyPropertyEx.Register<GridGroupRowCell, Color?>("GroupTextColor", null, null, (s, o, n) => s.GroupTextColor = n);
+        public static readonly DependencyProperty ExpandDownProperty = DependencyPropertyEx.Register<GridGroupRowCell, bool>("ExpandDown", true, null, (s, o, n) => s.ExpandDown = n);
+        public static readonly DependencyProperty IsCollapsedProperty = DependencyPropertyEx.Register<GridGroupRowCell, bool>("IsCollapsed", false, null, (s, o, n) => s.IsCollapsed = n);
+        public static readonly DependencyProperty GroupExpandedIconTemplateProperty = DependencyPropertyEx.Register<GridGroupRowCell, C1IconTemplate>("GroupExpandedIconTemplate", null, null, (s, o, n) => s.GroupExpandedIconTemplate = n);
+        public static readonly DependencyProperty GroupCollapsedIconTemplateProperty = DependencyPropertyEx.Register<GridGroupRowCell, C1IconTemplate>("GroupCollapsedIconTemplate", null, null, (s, o, n) => s.GroupCollapsedIconTemplate = n);
+
         private readonly TextView _label;
         private C1Icon _icon;
         private bool _isCollapsed;
@@ -85,6 +93,8 @@ namespace C1.Android.Grid
                 if (_isCollapsed != value)
                 {
                     _isCollapsed = value;
+                    // a binding that writes to its source (the Forms cell) gets the new state
+                    IsCollapsedProperty.SetValue(this, value, true);
                     UpdateIcon();
                     OnIsCollapsedChanged(EventArgs.Empty);
                 }

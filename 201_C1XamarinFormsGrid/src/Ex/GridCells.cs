@@ -58,16 +58,29 @@ namespace C1.Xamarin.Forms.Grid
         /// </summary>
         public Color OutlineColor { get; private set; }
 
+        /// <summary>
+        /// Set by a platform renderer: builds the outline buttons of so many levels, in the colour, on the native cell.
+        /// </summary>
+        internal Action<int, Color> BuildOutlinesAction { get; set; }
+
+        /// <summary>
+        /// Set by a platform renderer: removes the native cell's outline buttons.
+        /// </summary>
+        internal Action RemoveOutlinesAction { get; set; }
+
         internal void BuildOutlines(int levels, Color color)
         {
             OutlineColor = color;
             OutlineLevels = levels;
             OnPropertyChanged(nameof(OutlineLevels));
+            if (levels > 0)
+                BuildOutlinesAction?.Invoke(levels, color);
         }
 
         internal void RemoveOutlines()
         {
             BuildOutlines(0, OutlineColor);
+            RemoveOutlinesAction?.Invoke();
         }
 
         /// <summary>
@@ -80,7 +93,15 @@ namespace C1.Xamarin.Forms.Grid
         /// </summary>
         public void OnOutlineTapped(int level)
         {
-            OutlineTapped?.Invoke(this, new GridOutlineEventArgs(level));
+            OnOutlineTapped(new GridOutlineEventArgs(level));
+        }
+
+        /// <summary>
+        /// Raises <see cref="OutlineTapped"/> with the args a platform renderer made.
+        /// </summary>
+        public void OnOutlineTapped(GridOutlineEventArgs e)
+        {
+            OutlineTapped?.Invoke(this, e);
         }
     }
 
