@@ -41,9 +41,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnSetSystemPropertiesCompleted(object state) {
-            if ((this.SetSystemPropertiesCompleted != null)) {
+            if ((this.ea != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.SetSystemPropertiesCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.ea(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -86,9 +86,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnDeleteItemCompleted(object state) {
-            if ((this.DeleteItemCompleted != null)) {
+            if ((this.eb != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.DeleteItemCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.eb(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -132,9 +132,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnMoveItemCompleted(object state) {
-            if ((this.MoveItemCompleted != null)) {
+            if ((this.ec != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.MoveItemCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.ec(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -180,9 +180,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnListChildrenCompleted(object state) {
-            if ((this.ListChildrenCompleted != null)) {
+            if ((this.ed != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.ListChildrenCompleted(this, new ListChildrenCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.ed(this, new ListChildrenCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -227,9 +227,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnListDependentItemsCompleted(object state) {
-            if ((this.ListDependentItemsCompleted != null)) {
+            if ((this.ee != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.ListDependentItemsCompleted(this, new ListDependentItemsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.ee(this, new ListDependentItemsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -274,9 +274,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnGetPropertiesCompleted(object state) {
-            if ((this.GetPropertiesCompleted != null)) {
+            if ((this.ef != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.GetPropertiesCompleted(this, new GetPropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.ef(this, new GetPropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -321,9 +321,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnSetPropertiesCompleted(object state) {
-            if ((this.SetPropertiesCompleted != null)) {
+            if ((this.eg != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.SetPropertiesCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.eg(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -368,9 +368,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnGetItemTypeCompleted(object state) {
-            if ((this.GetItemTypeCompleted != null)) {
+            if ((this.eh != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.GetItemTypeCompleted(this, new GetItemTypeCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.eh(this, new GetItemTypeCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -415,9 +415,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnCreateFolderCompleted(object state) {
-            if ((this.CreateFolderCompleted != null)) {
+            if ((this.ei != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.CreateFolderCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.ei(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -484,9 +484,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnCreateReportCompleted(object state) {
-            if ((this.CreateReportCompleted != null)) {
+            if ((this.ej != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.CreateReportCompleted(this, new CreateReportCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.ej(this, new CreateReportCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         

@@ -1,6 +1,4 @@
 namespace C1.LightSwitch.PdfViewer.ReportingService {
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class ReportingService2005SoapClient : System.ServiceModel.ClientBase<ReportingService2005Soap>, ReportingService2005Soap {
         private System.IAsyncResult OnBeginGetReportHistoryOptions(object[] inValues, System.AsyncCallback callback, object asyncState) {
             string report = ((string)(inValues[0]));
@@ -209,9 +207,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnDeleteReportHistorySnapshotCompleted(object state) {
-            if ((this.DeleteReportHistorySnapshotCompleted != null)) {
+            if ((this.fr != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.DeleteReportHistorySnapshotCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.fr(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -258,9 +256,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnFindItemsCompleted(object state) {
-            if ((this.FindItemsCompleted != null)) {
+            if ((this.fs != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.FindItemsCompleted(this, new FindItemsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.fs(this, new FindItemsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -307,9 +305,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnCreateScheduleCompleted(object state) {
-            if ((this.CreateScheduleCompleted != null)) {
+            if ((this.ft != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.CreateScheduleCompleted(this, new CreateScheduleCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.ft(this, new CreateScheduleCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -353,9 +351,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnDeleteScheduleCompleted(object state) {
-            if ((this.DeleteScheduleCompleted != null)) {
+            if ((this.fu != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.DeleteScheduleCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.fu(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -400,9 +398,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnSetSchedulePropertiesCompleted(object state) {
-            if ((this.SetSchedulePropertiesCompleted != null)) {
+            if ((this.fv != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.SetSchedulePropertiesCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.fv(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -448,9 +446,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnGetSchedulePropertiesCompleted(object state) {
-            if ((this.GetSchedulePropertiesCompleted != null)) {
+            if ((this.fw != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.GetSchedulePropertiesCompleted(this, new GetSchedulePropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.fw(this, new GetSchedulePropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -494,9 +492,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnListScheduledReportsCompleted(object state) {
-            if ((this.ListScheduledReportsCompleted != null)) {
+            if ((this.fx != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.ListScheduledReportsCompleted(this, new ListScheduledReportsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.fx(this, new ListScheduledReportsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
     }

@@ -8,8 +8,6 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
 	using System.ServiceModel;
 	
 	
-	[System.Diagnostics.DebuggerStepThroughAttribute()]
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
 	public partial class ReportingService2005SoapClient : System.ServiceModel.ClientBase<ReportingService2005Soap>, ReportingService2005Soap {
 		
 		public void ListScheduledReportsAsync(string ScheduleID) {
@@ -51,9 +49,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
 		}
 		
 		private void OnListSchedulesCompleted(object state) {
-			if ((this.ListSchedulesCompleted != null)) {
+			if ((this.fy != null)) {
 				InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-				this.ListSchedulesCompleted(this, new ListSchedulesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+				this.fy(this, new ListSchedulesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
 			}
 		}
 		
@@ -95,9 +93,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
 		}
 		
 		private void OnPauseScheduleCompleted(object state) {
-			if ((this.PauseScheduleCompleted != null)) {
+			if ((this.fz != null)) {
 				InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-				this.PauseScheduleCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+				this.fz(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
 			}
 		}
 		
@@ -140,9 +138,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
 		}
 		
 		private void OnResumeScheduleCompleted(object state) {
-			if ((this.ResumeScheduleCompleted != null)) {
+			if ((this.ga != null)) {
 				InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-				this.ResumeScheduleCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+				this.ga(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
 			}
 		}
 		
@@ -191,9 +189,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
 		}
 		
 		private void OnCreateSubscriptionCompleted(object state) {
-			if ((this.CreateSubscriptionCompleted != null)) {
+			if ((this.gb != null)) {
 				InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-				this.CreateSubscriptionCompleted(this, new CreateSubscriptionCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+				this.gb(this, new CreateSubscriptionCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
 			}
 		}
 		
@@ -248,9 +246,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
 		}
 		
 		private void OnCreateDataDrivenSubscriptionCompleted(object state) {
-			if ((this.CreateDataDrivenSubscriptionCompleted != null)) {
+			if ((this.gc != null)) {
 				InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-				this.CreateDataDrivenSubscriptionCompleted(this, new CreateDataDrivenSubscriptionCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+				this.gc(this, new CreateDataDrivenSubscriptionCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
 			}
 		}
 		
@@ -304,9 +302,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
 		}
 		
 		private void OnSetSubscriptionPropertiesCompleted(object state) {
-			if ((this.SetSubscriptionPropertiesCompleted != null)) {
+			if ((this.gd != null)) {
 				InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-				this.SetSubscriptionPropertiesCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+				this.gd(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
 			}
 		}
 		
@@ -360,9 +358,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
 		}
 		
 		private void OnSetDataDrivenSubscriptionPropertiesCompleted(object state) {
-			if ((this.SetDataDrivenSubscriptionPropertiesCompleted != null)) {
+			if ((this.ge != null)) {
 				InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-				this.SetDataDrivenSubscriptionPropertiesCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+				this.ge(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
 			}
 		}
 		
@@ -426,9 +424,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
 		}
 		
 		private void OnGetSubscriptionPropertiesCompleted(object state) {
-			if ((this.GetSubscriptionPropertiesCompleted != null)) {
+			if ((this.gf != null)) {
 				InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-				this.GetSubscriptionPropertiesCompleted(this, new GetSubscriptionPropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+				this.gf(this, new GetSubscriptionPropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
 			}
 		}
 		

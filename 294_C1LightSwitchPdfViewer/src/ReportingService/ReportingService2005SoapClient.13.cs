@@ -5,14 +5,12 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
     using System.ComponentModel;
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
     public partial class ReportingService2005SoapClient : System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>, C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap {
         
         private void OnGetDataDrivenSubscriptionPropertiesCompleted(object state) {
-            if ((this.GetDataDrivenSubscriptionPropertiesCompleted != null)) {
+            if ((this.gg != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.GetDataDrivenSubscriptionPropertiesCompleted(this, new GetDataDrivenSubscriptionPropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.gg(this, new GetDataDrivenSubscriptionPropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -55,9 +53,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnDeleteSubscriptionCompleted(object state) {
-            if ((this.DeleteSubscriptionCompleted != null)) {
+            if ((this.gh != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.DeleteSubscriptionCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.gh(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -106,9 +104,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnPrepareQueryCompleted(object state) {
-            if ((this.PrepareQueryCompleted != null)) {
+            if ((this.gi != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.PrepareQueryCompleted(this, new PrepareQueryCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.gi(this, new PrepareQueryCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -153,9 +151,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnGetExtensionSettingsCompleted(object state) {
-            if ((this.GetExtensionSettingsCompleted != null)) {
+            if ((this.gj != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.GetExtensionSettingsCompleted(this, new GetExtensionSettingsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.gj(this, new GetExtensionSettingsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -200,9 +198,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnValidateExtensionSettingsCompleted(object state) {
-            if ((this.ValidateExtensionSettingsCompleted != null)) {
+            if ((this.gk != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.ValidateExtensionSettingsCompleted(this, new ValidateExtensionSettingsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.gk(this, new ValidateExtensionSettingsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -248,9 +246,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnListSubscriptionsCompleted(object state) {
-            if ((this.ListSubscriptionsCompleted != null)) {
+            if ((this.gl != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.ListSubscriptionsCompleted(this, new ListSubscriptionsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.gl(this, new ListSubscriptionsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -295,9 +293,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnListSubscriptionsUsingDataSourceCompleted(object state) {
-            if ((this.ListSubscriptionsUsingDataSourceCompleted != null)) {
+            if ((this.gm != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.ListSubscriptionsUsingDataSourceCompleted(this, new ListSubscriptionsUsingDataSourceCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.gm(this, new ListSubscriptionsUsingDataSourceCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -341,9 +339,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnListExtensionsCompleted(object state) {
-            if ((this.ListExtensionsCompleted != null)) {
+            if ((this.listExtensionsCompleted != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.ListExtensionsCompleted(this, new ListExtensionsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.listExtensionsCompleted(this, new ListExtensionsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -386,9 +384,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnListEventsCompleted(object state) {
-            if ((this.ListEventsCompleted != null)) {
+            if ((this.listEventsCompleted != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.ListEventsCompleted(this, new ListEventsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.listEventsCompleted(this, new ListEventsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -431,9 +429,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnFireEventCompleted(object state) {
-            if ((this.FireEventCompleted != null)) {
+            if ((this.fireEventCompleted != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.FireEventCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.fireEventCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -478,9 +476,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnListTasksCompleted(object state) {
-            if ((this.ListTasksCompleted != null)) {
+            if ((this.listTasksCompleted != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.ListTasksCompleted(this, new ListTasksCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.listTasksCompleted(this, new ListTasksCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         

@@ -44,11 +44,11 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         /// </summary>
         private void OnListRolesCompleted(object state) {
             // If nobody has subscribed, the result and any error are dropped without notice.
-            if ((this.ListRolesCompleted != null)) {
+            if ((this.listRolesCompleted != null)) {
                 // On failure e.Error is set and e.Results is null, so handlers must check Error
                 // before reading any result.
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.ListRolesCompleted(this, new ListRolesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.listRolesCompleted(this, new ListRolesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -112,9 +112,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnCreateRoleCompleted(object state) {
-            if ((this.CreateRoleCompleted != null)) {
+            if ((this.createRoleCompleted != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.CreateRoleCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.createRoleCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -165,9 +165,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnDeleteRoleCompleted(object state) {
-            if ((this.DeleteRoleCompleted != null)) {
+            if ((this.deleteRoleCompleted != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.DeleteRoleCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.deleteRoleCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -219,9 +219,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnGetRolePropertiesCompleted(object state) {
-            if ((this.GetRolePropertiesCompleted != null)) {
+            if ((this.getRolePropertiesCompleted != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.GetRolePropertiesCompleted(this, new GetRolePropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.getRolePropertiesCompleted(this, new GetRolePropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -268,9 +268,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnSetRolePropertiesCompleted(object state) {
-            if ((this.SetRolePropertiesCompleted != null)) {
+            if ((this.setRolePropertiesCompleted != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.SetRolePropertiesCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.setRolePropertiesCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -320,9 +320,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnGetSystemPoliciesCompleted(object state) {
-            if ((this.GetSystemPoliciesCompleted != null)) {
+            if ((this.getSystemPoliciesCompleted != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.GetSystemPoliciesCompleted(this, new GetSystemPoliciesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.getSystemPoliciesCompleted(this, new GetSystemPoliciesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -368,9 +368,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnSetSystemPoliciesCompleted(object state) {
-            if ((this.SetSystemPoliciesCompleted != null)) {
+            if ((this.setSystemPoliciesCompleted != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.SetSystemPoliciesCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.setSystemPoliciesCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -422,9 +422,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnGetPoliciesCompleted(object state) {
-            if ((this.GetPoliciesCompleted != null)) {
+            if ((this.getPoliciesCompleted != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.GetPoliciesCompleted(this, new GetPoliciesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.getPoliciesCompleted(this, new GetPoliciesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -470,9 +470,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnSetPoliciesCompleted(object state) {
-            if ((this.SetPoliciesCompleted != null)) {
+            if ((this.setPoliciesCompleted != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.SetPoliciesCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.setPoliciesCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -517,9 +517,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnInheritParentSecurityCompleted(object state) {
-            if ((this.InheritParentSecurityCompleted != null)) {
+            if ((this.inheritParentSecurityCompleted != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.InheritParentSecurityCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.inheritParentSecurityCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -559,9 +559,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnOpenCompleted(object state) {
-            if ((this.OpenCompleted != null)) {
+            if ((this.openCompleted != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.OpenCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.openCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -600,9 +600,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnCloseCompleted(object state) {
-            if ((this.CloseCompleted != null)) {
+            if ((this.closeCompleted != null)) {
                 System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.CloseCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.closeCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         

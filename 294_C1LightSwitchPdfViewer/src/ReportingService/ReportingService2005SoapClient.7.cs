@@ -560,9 +560,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnExecuteBatchCompleted(object state) {
-            if ((this.ExecuteBatchCompleted != null)) {
+            if ((this.dy != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.ExecuteBatchCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.dy(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -612,10 +612,10 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnGetSystemPropertiesCompleted(object state) {
-            if ((this.GetSystemPropertiesCompleted != null)) {
+            if ((this.dz != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
                 // If the end call threw, Results was never built and Error holds the failure.
-                this.GetSystemPropertiesCompleted(this, new GetSystemPropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.dz(this, new GetSystemPropertiesCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
     }

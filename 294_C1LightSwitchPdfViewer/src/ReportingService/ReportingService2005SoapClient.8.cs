@@ -9,14 +9,14 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         /// nobody subscribed, the result and any error are dropped without notice.
         /// </summary>
         private void OnGetReportDefinitionCompleted(object state) {
-            if ((this.GetReportDefinitionCompleted != null)) {
+            if ((this.ek != null)) {
                 // This cast only holds because the callback is registered through InvokeAsync.
                 // Invoking this method directly with any other object throws InvalidCastException.
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
                 // e.Results is the object array built by OnEndGetReportDefinition. When e.Error is
                 // set, Results may be null, so the typed args must not read it until the error has
                 // been checked.
-                this.GetReportDefinitionCompleted(this, new GetReportDefinitionCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.ek(this, new GetReportDefinitionCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -110,9 +110,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         /// This raises SetReportDefinitionCompleted with typed args that carry the warnings.
         /// </summary>
         private void OnSetReportDefinitionCompleted(object state) {
-            if ((this.SetReportDefinitionCompleted != null)) {
+            if ((this.el != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.SetReportDefinitionCompleted(this, new SetReportDefinitionCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.el(this, new SetReportDefinitionCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -201,9 +201,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         /// There is no typed result here, only the error, the cancellation flag and the user state.
         /// </summary>
         private void OnCreateResourceCompleted(object state) {
-            if ((this.CreateResourceCompleted != null)) {
+            if ((this.em != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.CreateResourceCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.em(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -280,9 +280,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnSetResourceContentsCompleted(object state) {
-            if ((this.SetResourceContentsCompleted != null)) {
+            if ((this.en != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.SetResourceContentsCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.en(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -357,9 +357,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         /// array.
         /// </summary>
         private void OnGetResourceContentsCompleted(object state) {
-            if ((this.GetResourceContentsCompleted != null)) {
+            if ((this.eo != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.GetResourceContentsCompleted(this, new GetResourceContentsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.eo(this, new GetResourceContentsCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -425,9 +425,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnGetReportParametersCompleted(object state) {
-            if ((this.GetReportParametersCompleted != null)) {
+            if ((this.ep != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.GetReportParametersCompleted(this, new GetReportParametersCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.ep(this, new GetReportParametersCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -483,9 +483,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnSetReportParametersCompleted(object state) {
-            if ((this.SetReportParametersCompleted != null)) {
+            if ((this.eq != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.SetReportParametersCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.eq(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -538,9 +538,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnCreateLinkedReportCompleted(object state) {
-            if ((this.CreateLinkedReportCompleted != null)) {
+            if ((this.er != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.CreateLinkedReportCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.er(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -594,9 +594,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         /// This raises GetReportLinkCompleted with the returned link string.
         /// </summary>
         private void OnGetReportLinkCompleted(object state) {
-            if ((this.GetReportLinkCompleted != null)) {
+            if ((this.es != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.GetReportLinkCompleted(this, new GetReportLinkCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.es(this, new GetReportLinkCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
@@ -646,9 +646,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnSetReportLinkCompleted(object state) {
-            if ((this.SetReportLinkCompleted != null)) {
+            if ((this.et != null)) {
                 System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs e = ((System.ServiceModel.ClientBase<C1.LightSwitch.PdfViewer.ReportingService.ReportingService2005Soap>.InvokeAsyncCompletedEventArgs)(state));
-                this.SetReportLinkCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
+                this.et(this, new System.ComponentModel.AsyncCompletedEventArgs(e.Error, e.Cancelled, e.UserState));
             }
         }
         

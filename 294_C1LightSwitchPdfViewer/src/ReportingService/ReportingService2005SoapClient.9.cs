@@ -7,8 +7,6 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
     using System.Xml.Serialization;
     using System.ServiceModel;
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class ReportingService2005SoapClient : System.ServiceModel.ClientBase<ReportingService2005Soap>, ReportingService2005Soap {
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
@@ -51,9 +49,9 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
         }
         
         private void OnGetRenderResourceCompleted(object state) {
-            if ((this.GetRenderResourceCompleted != null)) {
+            if ((this.eu != null)) {
                 InvokeAsyncCompletedEventArgs e = ((InvokeAsyncCompletedEventArgs)(state));
-                this.GetRenderResourceCompleted(this, new GetRenderResourceCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
+                this.eu(this, new GetRenderResourceCompletedEventArgs(e.Results, e.Error, e.Cancelled, e.UserState));
             }
         }
         
