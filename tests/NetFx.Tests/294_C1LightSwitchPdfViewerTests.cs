@@ -1,0 +1,92 @@
+using System.Globalization;
+using System.Threading;
+using C1.LightSwitch.PdfViewer.Classes;
+using C1.LightSwitch.PdfViewer.ReportingService;
+using Xunit;
+using RsParameter = C1.LightSwitch.PdfViewer.ReportingService.ReportParameter;
+using ViewerParameter = C1.LightSwitch.PdfViewer.Classes.ReportParameter;
+
+public class C1LightSwitchPdfViewer294Tests
+{
+    // the report tree the viewer fills from the server's catalog: a report path makes its folders once
+    [Fact]
+    public void FindOrAddBuildsFoldersOnceAndFindsTheReportAgain()
+    {
+        var reports = new ReportItemList();
+        var q1 = reports.FindOrAdd("/Sales/2020/Q1", ItemTypeEnum.Report);
+        var q2 = reports.FindOrAdd("/Sales/2020/Q2", ItemTypeEnum.Report);
+
+        Assert.Single(reports);
+        var sales = reports[0];
+        Assert.Equal("Sales", sales.Name);
+        Assert.Single(sales.Children);
+        Assert.Equal(new[] { q1, q2 }, sales.Children[0].Children);
+        Assert.Equal("/Sales/2020/Q1", q1.Path);
+        Assert.Equal(ItemTypeEnum.Report, q1.ItemType);
+        Assert.Same(q1, reports.FindOrAdd("/Sales/2020/Q1", ItemTypeEnum.Report));
+    }
+
+    // only reports and folders go into the tree
+    [Fact]
+    public void FindOrAddSkipsOtherCatalogItems()
+    {
+        var reports = new ReportItemList();
+        var ci = new CatalogItem { Name = "Db", Path = "/Data/Db", Type = ItemTypeEnum.DataSource };
+        Assert.Null(reports.FindOrAdd(ci));
+        Assert.Empty(reports);
+    }
+
+    // a report's parameter values go to the execution service one value each: typed in the user's culture, sent in the invariant one
+    [Fact]
+    public void GetParameterValuesSendsEachValueInvariant()
+    {
+        var old = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            var info = new RsParameter { Name = "Rate", Type = ParameterTypeEnum.Float };
+            var item = new ReportItem();
+            item.Parameters.Add(new ViewerParameter(info, new[] { "1,5", "3" }));
+
+            var values = item.GetParameterValues();
+
+            Assert.Equal(new[] { "Rate", "Rate" }, new[] { values[0].Name, values[1].Name });
+            Assert.Equal(new[] { "1.5", "3" }, new[] { values[0].Value, values[1].Value });
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = old;
+        }
+    }
+
+    // a value that fails to parse is kept as null, so it matches no valid value and the parameter is invalid
+    [Fact]
+    public void UnparsableValueFailsTheValidValues()
+    {
+        var info = new RsParameter
+        {
+            Name = "Year",
+            Type = ParameterTypeEnum.Integer,
+            ValidValues = new[] { new ValidValue { Label = "2020", Value = "2020" } },
+        };
+        var good = new ViewerParameter(info, new[] { "2020" });
+        var bad = new ViewerParameter(info, new[] { "next" });
+
+        Assert.True(good.IsValid());
+        Assert.Single(bad.Values);
+        Assert.Null(bad.Value);
+        Assert.False(new ReportParameterList { good, bad }.IsValid());
+    }
+
+    // no value at all is valid only for a nullable parameter; "0" and "false" read as false
+    [Fact]
+    public void EmptyParameterFollowsNullableAndBooleanTextReads()
+    {
+        var info = new RsParameter { Name = "Flag", Type = ParameterTypeEnum.Boolean };
+        Assert.False(new ViewerParameter(info, null).IsValid());
+        info.Nullable = true;
+        Assert.True(new ViewerParameter(info, null).IsValid());
+        Assert.Equal(false, ViewerParameter.StringToParameterValue(info, "0"));
+        Assert.Equal(true, ViewerParameter.StringToParameterValue(info, "yes"));
+    }
+}
