@@ -90,3 +90,54 @@ public class C1LightSwitchPdfViewer294Tests
         Assert.Equal(true, ViewerParameter.StringToParameterValue(info, "yes"));
     }
 }
+
+public class C1LightSwitchPdfViewer294ClientTests
+{
+    // the viewer's first call: the catalog client lists the server's reports over SOAP and raises ListChildrenCompleted
+    [Fact]
+    public void ListChildrenReadsTheCatalogFromTheServer()
+    {
+        var listener = new System.Net.HttpListener();
+        int port = 0;
+        for (int p = 18294; p < 18394 && port == 0; p++)
+        {
+            try { listener.Prefixes.Clear(); listener.Prefixes.Add("http://127.0.0.1:" + p + "/"); listener.Start(); port = p; }
+            catch (System.Net.HttpListenerException) { listener = new System.Net.HttpListener(); }
+        }
+        string soapAction = null;
+        var server = System.Threading.Tasks.Task.Run(() =>
+        {
+            var ctx = listener.GetContext();
+            soapAction = ctx.Request.Headers["SOAPAction"];
+            var body = System.Text.Encoding.UTF8.GetBytes(
+                "<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body>" +
+                "<ListChildrenResponse xmlns=\"http://schemas.microsoft.com/sqlserver/2005/06/30/reporting/reportingservices\"><CatalogItems>" +
+                "<CatalogItem><Name>Q1</Name><Path>/Sales/Q1</Path><Type>Report</Type></CatalogItem>" +
+                "</CatalogItems></ListChildrenResponse></s:Body></s:Envelope>");
+            ctx.Response.ContentType = "text/xml; charset=utf-8";
+            ctx.Response.OutputStream.Write(body, 0, body.Length);
+            ctx.Response.Close();
+        });
+        try
+        {
+            SynchronizationContext.SetSynchronizationContext(null);
+            var client = new ReportingService2005SoapClient(new System.ServiceModel.BasicHttpBinding(),
+                new System.ServiceModel.EndpointAddress("http://127.0.0.1:" + port + "/ReportService2005.asmx"));
+            ListChildrenCompletedEventArgs result = null;
+            var done = new ManualResetEvent(false);
+            client.ListChildrenCompleted += (s, e) => { result = e; done.Set(); };
+            client.ListChildrenAsync("/", true);
+
+            Assert.True(done.WaitOne(20000));
+            Assert.Null(result.Error);
+            Assert.Contains("ListChildren", soapAction);
+            var item = Assert.Single(result.Result);
+            Assert.Equal("/Sales/Q1", item.Path);
+            Assert.Equal(ItemTypeEnum.Report, item.Type);
+        }
+        finally
+        {
+            listener.Close();
+        }
+    }
+}

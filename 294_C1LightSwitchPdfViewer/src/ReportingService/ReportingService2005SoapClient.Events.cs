@@ -1,8 +1,13 @@
-// The client's completion events and the backing delegates of its custom event accessors that no file of
-// this part declares: the accessors in ReportingService2005SoapClient.2.cs and .4.cs add to and remove
-// from these fields, the completion callbacks raise them.
+// The client's constructor over a binding and address (the viewer's), its completion events and the
+// backing delegates of its custom event accessors that no file of this part declares: the accessors in
+// ReportingService2005SoapClient.2.cs and .4.cs add to and remove from these fields, the
+// completion callbacks raise them.
 namespace C1.LightSwitch.PdfViewer.ReportingService {
     public partial class ReportingService2005SoapClient {
+
+        public ReportingService2005SoapClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(binding, remoteAddress) {
+        }
 
         private System.EventHandler<System.ComponentModel.AsyncCompletedEventArgs> dy;
         private System.EventHandler<GetSystemPropertiesCompletedEventArgs> dz;
