@@ -115,7 +115,7 @@ namespace Microsoft.LightSwitch.Designers.ScreenTemplates.Model
     }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class TemplateAttribute : Attribute
+    public sealed class TemplateAttribute : System.Attribute
     {
         public TemplateAttribute(string templateId) { TemplateId = templateId; }
         public string TemplateId { get; private set; }

@@ -108,7 +108,7 @@ namespace C1.LightSwitch.FlexGrid.Presentation.Controls
 
                     // In ISO mode the symbol comes from the culture found for that ISO code and is
                     // not replaced here.
-                    if (this.SymbolMode == CurrencySymbolMode.None)
+                    if (this.SymbolMode == CurrencySymbolMode.NoCurrencySymbol)
                     {
                         _info.NumberFormat.CurrencySymbol = string.Empty;
                     }
