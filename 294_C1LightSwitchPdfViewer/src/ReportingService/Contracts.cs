@@ -1305,6 +1305,7 @@ namespace C1.LightSwitch.PdfViewer.ReportingService {
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/sqlserver/2005/06/30/reporting/reportingservices")]
     public partial class ReportParameter {
         public string Name { get; set; }
+        public string Prompt { get; set; }
         public ParameterTypeEnum Type { get; set; }
         public bool Nullable { get; set; }
         public bool PromptUser { get; set; }
