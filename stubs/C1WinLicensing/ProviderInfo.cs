@@ -2,7 +2,8 @@
 // grid (055_C1Web's C1WebGrid) names in its LicenseProvider attribute and asks in its constructor. The real provider
 // and its licence store cannot be had here; this one holds no keys and grants none: the licence it hands out carries
 // no key, and a key parsed by it is never licensed, so the grid runs as its evaluation version. Members are those
-// the grid calls.
+// the grid calls, and the About verbs of the designers ComponentInfo/ControlInfo (016_C1, 107_C1) and the document's
+// and preview's designers.
 using System;
 using System.ComponentModel;
 
@@ -24,6 +25,17 @@ namespace C1.Win
 
 		/// <summary>The about box of a component; this stand-in has no licence information to show.</summary>
 		public static void ShowAboutBox(object instance)
+		{
+		}
+
+		/// <summary>The product's about box, asked for by a designer's About verb; this stand-in has no licence
+		/// information to show.</summary>
+		public static void OnAbout()
+		{
+		}
+
+		/// <summary>The product's help, opened by a designer's About verb; this stand-in has no help to open.</summary>
+		public static void OpenHelp()
 		{
 		}
 
