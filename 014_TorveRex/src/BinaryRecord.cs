@@ -14,25 +14,6 @@ internal enum CmapPlatform : ushort
     Microsoft = 3
 }
 
-// Written from its callers (PdfMatrix): the kind of a matrix, as flags that combine (translation and scaling); zero
-// is the identity.
-[System.Flags]
-internal enum MatrixKind
-{
-    Identity = 0,
-    Translation = 1,
-    Scaling = 2,
-    Unknown = 4
-}
-
-// Written from its callers: the fill rule of a path or a glyph outline, as the content stream names it: a fills by the
-// even-odd rule (f*, B*, W*), b by the nonzero winding rule (f, B, W, and the TrueType glyph outlines).
-internal enum FillRule
-{
-    a,
-    b
-}
-
 // Written from its callers (PointSegment, QuadraticSegment, CurveSegment, SegmentList, GlyphContour): the base of a
 // glyph contour's segments, each of which maps its points through a matrix.
 internal abstract class ge

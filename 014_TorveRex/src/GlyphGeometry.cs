@@ -1,3 +1,4 @@
+using C1FillRule = C1.TorveRex.Reader.Font.Shape.C1FillRule;
 internal static class GlyphGeometry
 {
     internal const double UnitsPerEm = 1000.0;
@@ -40,7 +41,7 @@ internal static class GlyphGeometry
         return new C1.Win.Interop.Point((first.X + second.X) / 2.0, (first.Y + second.Y) / 2.0);
     }
 
-    public static GlyphOutline CreateOutline(System.Collections.Generic.List<OpenTypePointData[]> contours, double size, double unitsPerEm, FillRule fillRule)
+    public static GlyphOutline CreateOutline(System.Collections.Generic.List<OpenTypePointData[]> contours, double size, double unitsPerEm, C1FillRule fillRule)
     {
         GlyphOutline outline = new GlyphOutline();
         System.Collections.Generic.List<OpenTypePointData[]>.Enumerator enumerator = contours.GetEnumerator();

@@ -1,8 +1,9 @@
+using C1FillRule = C1.TorveRex.Reader.Font.Shape.C1FillRule;
 internal class GlyphOutline
 {
     private ContourList contours;
 
-    private FillRule fillRule = default(FillRule);
+    private C1FillRule fillRule = default(C1FillRule);
 
     private PdfMatrix transform = default(PdfMatrix);
 
@@ -24,7 +25,7 @@ internal class GlyphOutline
         }
     }
 
-    public FillRule FillRule
+    public C1FillRule FillRule
     {
         get
         {

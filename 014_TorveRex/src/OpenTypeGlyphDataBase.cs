@@ -1,3 +1,4 @@
+using C1FillRule = C1.TorveRex.Reader.Font.Shape.C1FillRule;
 using C1.Win.Interop;
 using System.Collections.Generic;
 
@@ -32,7 +33,7 @@ internal abstract class OpenTypeGlyphDataBase : BinaryRecord
         }
     }
 
-    public GlyphOutline GetTransformedOutline(double designunit, double fontSize, FillRule fontdata)
+    public GlyphOutline GetTransformedOutline(double designunit, double fontSize, C1FillRule fontdata)
     {
         if (_gp == null)
         {

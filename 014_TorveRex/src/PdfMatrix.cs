@@ -1,4 +1,5 @@
 using C1.Win.Interop;
+using C1MatrixTypes = C1.TorveRex.Reader.Font.C1MatrixTypes;
 using System;
 
 
@@ -24,7 +25,7 @@ internal struct PdfMatrix
     internal double RawScaleY;
     internal double RawOffsetX;
     internal double RawOffsetY;
-    internal MatrixKind Kind;
+    internal C1MatrixTypes Kind;
 
     /// <summary>
     /// Expects a float[]; any other type throws InvalidCastException, and a length other than 6
@@ -65,7 +66,7 @@ internal struct PdfMatrix
         RawScaleY = scaleY;
         RawOffsetX = offsetX;
         RawOffsetY = offsetY;
-        Kind = MatrixKind.Unknown;
+        Kind = C1MatrixTypes.TRANSFORM_IS_UNKNOWN;
         this.UpdateMatrixInfo();
     }
 
@@ -82,13 +83,13 @@ internal struct PdfMatrix
             {
                 // On an identity-kind matrix the Raw fields may hold junk, so all six are reset
                 // before the new value is set.
-                this.SetMatrix(value, 0, 0, 1, 0, 0, MatrixKind.Scaling);
+                this.SetMatrix(value, 0, 0, 1, 0, 0, C1MatrixTypes.TRANSFORM_IS_SCALING);
                 return;
             }
             RawScaleX = value;
-            if (Kind != MatrixKind.Unknown)
+            if (Kind != C1MatrixTypes.TRANSFORM_IS_UNKNOWN)
             {
-                this.Kind |= MatrixKind.Scaling;
+                this.Kind |= C1MatrixTypes.TRANSFORM_IS_SCALING;
             }
         }
     }
@@ -102,12 +103,12 @@ internal struct PdfMatrix
         {
             if ((int)this.Kind == BITMASK_TYPE_UNKNOWN)
             {
-                this.SetMatrix(1, value, 0, 1, 0, 0, MatrixKind.Unknown);
+                this.SetMatrix(1, value, 0, 1, 0, 0, C1MatrixTypes.TRANSFORM_IS_UNKNOWN);
                 return;
             }
             RawSkewY = value;
             // A skew makes Kind the general case, so Transform uses the full formula from then on.
-            this.Kind = MatrixKind.Unknown;
+            this.Kind = C1MatrixTypes.TRANSFORM_IS_UNKNOWN;
         }
     }
 
@@ -118,11 +119,11 @@ internal struct PdfMatrix
         {
             if ((int)this.Kind == BITMASK_TYPE_UNKNOWN)
             {
-                this.SetMatrix(1, 0, value, 1, 0, 0, MatrixKind.Unknown);
+                this.SetMatrix(1, 0, value, 1, 0, 0, C1MatrixTypes.TRANSFORM_IS_UNKNOWN);
                 return;
             }
             RawSkewX = value;
-            this.Kind = MatrixKind.Unknown;
+            this.Kind = C1MatrixTypes.TRANSFORM_IS_UNKNOWN;
         }
     }
 
@@ -133,13 +134,13 @@ internal struct PdfMatrix
         {
             if ((int)this.Kind == BITMASK_TYPE_UNKNOWN)
             {
-                this.SetMatrix(1, 0, 0, value, 0, 0, MatrixKind.Scaling);
+                this.SetMatrix(1, 0, 0, value, 0, 0, C1MatrixTypes.TRANSFORM_IS_SCALING);
                 return;
             }
             RawScaleY = value;
-            if (Kind != MatrixKind.Unknown)
+            if (Kind != C1MatrixTypes.TRANSFORM_IS_UNKNOWN)
             {
-                this.Kind |= MatrixKind.Scaling;
+                this.Kind |= C1MatrixTypes.TRANSFORM_IS_SCALING;
             }
         }
     }
@@ -151,13 +152,13 @@ internal struct PdfMatrix
         {
             if ((int)this.Kind == BITMASK_TYPE_UNKNOWN)
             {
-                this.SetMatrix(1, 0, 0, 1, value, 0, MatrixKind.Translation);
+                this.SetMatrix(1, 0, 0, 1, value, 0, C1MatrixTypes.TRANSFORM_IS_TRANSLATION);
                 return;
             }
             RawOffsetX = value;
-            if (Kind != MatrixKind.Unknown)
+            if (Kind != C1MatrixTypes.TRANSFORM_IS_UNKNOWN)
             {
-                this.Kind |= MatrixKind.Translation;
+                this.Kind |= C1MatrixTypes.TRANSFORM_IS_TRANSLATION;
             }
         }
     }
@@ -169,13 +170,13 @@ internal struct PdfMatrix
         {
             if ((int)this.Kind == BITMASK_TYPE_UNKNOWN)
             {
-                this.SetMatrix(1, 0, 0, 1, 0, value, MatrixKind.Translation);
+                this.SetMatrix(1, 0, 0, 1, 0, value, C1MatrixTypes.TRANSFORM_IS_TRANSLATION);
                 return;
             }
             RawOffsetY = value;
-            if (Kind != MatrixKind.Unknown)
+            if (Kind != C1MatrixTypes.TRANSFORM_IS_UNKNOWN)
             {
-                this.Kind |= MatrixKind.Translation;
+                this.Kind |= C1MatrixTypes.TRANSFORM_IS_TRANSLATION;
             }
         }
     }
@@ -260,10 +261,10 @@ internal struct PdfMatrix
         matrix = new PdfMatrix();
         // Constructed through SetMatrix, not the 6-argument constructor, so that the static
         // identity_ is not read while it is still being set up.
-        matrix.SetMatrix(m11: 1, m12: 0, m21: 0, m22: 1, offsetX: 0, offsetY: 0, type: MatrixKind.Identity);
+        matrix.SetMatrix(m11: 1, m12: 0, m21: 0, m22: 1, offsetX: 0, offsetY: 0, type: C1MatrixTypes.TRANSFORM_IS_IDENTITY);
         return matrix;
     }
-    void SetMatrix(double m11, double m12, double m21, double m22, double offsetX, double offsetY, MatrixKind type)
+    void SetMatrix(double m11, double m12, double m21, double m22, double offsetX, double offsetY, C1MatrixTypes type)
     {
         this.RawScaleX = m11;
         this.RawSkewY = m12;
@@ -277,32 +278,32 @@ internal struct PdfMatrix
     /// <summary>
     /// True for the identity kind, despite the name.
     /// </summary>
-    private bool Is_Unknown { get { return Kind == MatrixKind.Identity; } }
+    private bool Is_Unknown { get { return Kind == C1MatrixTypes.TRANSFORM_IS_IDENTITY; } }
     /// <summary>
     /// Calculates the Kind based on the members, sets the Kind member.
     /// </summary>
     private void UpdateMatrixInfo()
     {
-        this.Kind = MatrixKind.Identity;
+        this.Kind = C1MatrixTypes.TRANSFORM_IS_IDENTITY;
 
         if (this.RawSkewX != 0 || this.RawSkewY != 0)
         {
-            this.Kind = MatrixKind.Unknown;
+            this.Kind = C1MatrixTypes.TRANSFORM_IS_UNKNOWN;
             return;
         }
         if (RawScaleX != 1 || RawScaleY != 1)
         {
-            this.Kind = MatrixKind.Scaling;
+            this.Kind = C1MatrixTypes.TRANSFORM_IS_SCALING;
         }
         if (this.RawOffsetX != 0 || this.RawOffsetY != 0)
         {
-            this.Kind |= MatrixKind.Translation;
+            this.Kind |= C1MatrixTypes.TRANSFORM_IS_TRANSLATION;
         }
         // Scaling or translation flags clear the zero Identity bit pattern back to Identity when
         // neither applies.
-        if ((this.Kind & (MatrixKind.Scaling | MatrixKind.Translation)) == 0)
+        if ((this.Kind & (C1MatrixTypes.TRANSFORM_IS_SCALING | C1MatrixTypes.TRANSFORM_IS_TRANSLATION)) == 0)
         {
-            this.Kind = MatrixKind.Identity;
+            this.Kind = C1MatrixTypes.TRANSFORM_IS_IDENTITY;
         }
     }
 
@@ -311,17 +312,17 @@ internal struct PdfMatrix
     {
         switch (this.Kind)
         {
-            case MatrixKind.Identity:
+            case C1MatrixTypes.TRANSFORM_IS_IDENTITY:
                 return;
-            case MatrixKind.Translation:
+            case C1MatrixTypes.TRANSFORM_IS_TRANSLATION:
                 x += RawOffsetX;
                 y += RawOffsetY;
                 return;
-            case MatrixKind.Scaling:
+            case C1MatrixTypes.TRANSFORM_IS_SCALING:
                 x *= RawScaleX;
                 y *= RawScaleY;
                 return;
-            case MatrixKind.Scaling | MatrixKind.Translation:
+            case C1MatrixTypes.TRANSFORM_IS_SCALING | C1MatrixTypes.TRANSFORM_IS_TRANSLATION:
                 x *= RawScaleX;
                 x += RawOffsetX;
                 y *= RawScaleY;

@@ -1,5 +1,6 @@
-// Written from its callers (C1Matrix, C1PathGeometry): the kind of a matrix, as flags that combine (translation and
-// scaling), and the fill rule of a path. No part of this library declares them.
+// Written from their callers (C1Matrix, C1PathGeometry, and 014's PdfMatrix and glyph outlines, which name them through
+// an alias): the kind of a matrix, as flags that combine (translation and scaling), and the fill rule of a path. No
+// part of this library declares them.
 namespace C1.TorveRex.Reader.Font
 {
     internal enum C1MatrixTypes : int

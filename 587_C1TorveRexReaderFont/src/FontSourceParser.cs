@@ -43,9 +43,10 @@ namespace C1.TorveRex.Reader.Font
 
     internal class OpenTypeSourceParser : FontSourceParser
     {
-        TableRecord[] TableRecords;
+        global::TableRecord[] TableRecords;
         CFFTypeSourceParser cffTypeSourceParser;
-        OffsetTable OffsetTable { get; set; }
+        SfntHeader OffsetTable { get; set; }
+        FontDataReader _data;
         public bool HasCFFData { get; private set; }
         internal CFFTypeSourceParser CFFTypeSourceParser
         {
@@ -72,22 +73,22 @@ namespace C1.TorveRex.Reader.Font
             var table = GotoTableOffset(Constant.CFF);
             if (table != null)
             {
-                byte[] data = _reader.GetByteArray((int)table.Length);
+                byte[] data = _data.ReadBytes((int)table.Length);
                 cffTypeSourceParser = new CFFTypeSourceParser(data);
             }
         }
 
-        HeadTable head;
-        CMapTable cmap;
-        HheaTable hhea;
+        OpenTypeFotnHeaderTable head;
+        SfntFont cmap;
+        OpenTypeHorizontalHeaderTable hhea;
         MaxpTable maxp;
-        HmtxTable hmtx;
+        OpenTypeHoriMetricsTable hmtx;
         NameTable name;
         PostTable post;
-        GlyfTable glyfTable;
-        LocaTable loca;
+        OpenTypeGlyphTable glyfTable;
+        OpenTypeIndexToLocationTable loca;
 
-        internal HeadTable Head
+        internal OpenTypeFotnHeaderTable Head
         {
             get
             {
@@ -99,7 +100,7 @@ namespace C1.TorveRex.Reader.Font
             }
         }
 
-        internal CMapTable Cmap
+        internal SfntFont Cmap
         {
             get
             {
@@ -111,7 +112,7 @@ namespace C1.TorveRex.Reader.Font
             }
         }
 
-        internal HheaTable Hhea
+        internal OpenTypeHorizontalHeaderTable Hhea
         {
             get
             {
@@ -135,7 +136,7 @@ namespace C1.TorveRex.Reader.Font
             }
         }
 
-        internal HmtxTable Hmtx
+        internal OpenTypeHoriMetricsTable Hmtx
         {
             get
             {
@@ -171,7 +172,7 @@ namespace C1.TorveRex.Reader.Font
             }
         }
         
-        internal GlyfTable GlyfTable
+        internal OpenTypeGlyphTable GlyfTable
         {
             get
             {
@@ -183,7 +184,7 @@ namespace C1.TorveRex.Reader.Font
             }
         }
 
-        internal LocaTable Loca
+        internal OpenTypeIndexToLocationTable Loca
         {
             get
             {
@@ -197,24 +198,25 @@ namespace C1.TorveRex.Reader.Font
 
         public OpenTypeSourceParser(byte[] data) : base(data)
         {
-            OffsetTable = new OffsetTable();
-            OffsetTable.Parser(_reader);
-            HasCFFData = OffsetTable.HasCFFData;
+            _data = new FontDataReader(data);
+            OffsetTable = new SfntHeader();
+            OffsetTable.Read(_data);
+            HasCFFData = OffsetTable.HasOttoSignature;
 
-            TableRecords = new TableRecord[OffsetTable.NumTables];
-            for (int i = 0; i < OffsetTable.NumTables; i++)
+            TableRecords = new global::TableRecord[OffsetTable.TableCount];
+            for (int i = 0; i < OffsetTable.TableCount; i++)
             {
-                TableRecords[i] = new TableRecord();
-                TableRecords[i].Parser(_reader);
+                TableRecords[i] = new global::TableRecord();
+                TableRecords[i].Read(_data);
             }
         }
 
-        private TableRecord GotoTableOffset(string tableTag)
+        private global::TableRecord GotoTableOffset(string tableTag)
         {
-            var record = TableRecords.FirstOrDefault(x => x.TableName == tableTag);
+            var record = TableRecords.FirstOrDefault(x => x.Tag == tableTag);
             if (record != null)
             {
-                _reader.Offset = record.Offset;
+                _data.Position = record.Offset;
                 return record;
             }
             return null;
@@ -224,8 +226,8 @@ namespace C1.TorveRex.Reader.Font
         {
             if (GotoTableOffset(Constant.HEAD) != null)
             {
-                head = new HeadTable();
-                head.Parser(_reader);
+                head = new OpenTypeFotnHeaderTable();
+                head.Read(_data);
             }
         }
 
@@ -233,9 +235,9 @@ namespace C1.TorveRex.Reader.Font
         {
             if (GotoTableOffset(Constant.CMAP) != null)
             {
-                var record = TableRecords.FirstOrDefault(x => x.TableName == Constant.CMAP);
-                cmap = new CMapTable(record);
-                cmap.Parser(_reader);
+                var record = TableRecords.FirstOrDefault(x => x.Tag == Constant.CMAP);
+                cmap = new SfntFont(record);
+                cmap.Read(_data);
             }
         }
 
@@ -243,8 +245,8 @@ namespace C1.TorveRex.Reader.Font
         {
             if (GotoTableOffset(Constant.HHEA) != null)
             {
-                hhea = new HheaTable();
-                hhea.Parser(_reader);
+                hhea = new OpenTypeHorizontalHeaderTable();
+                hhea.Read(_data);
             }
         }
 
@@ -253,7 +255,7 @@ namespace C1.TorveRex.Reader.Font
             if (GotoTableOffset(Constant.MAXP) != null)
             {
                 maxp = new MaxpTable();
-                maxp.Parser(_reader);
+                maxp.Read(_data);
             }
         }
 
@@ -263,10 +265,10 @@ namespace C1.TorveRex.Reader.Font
             {
                 if (GotoTableOffset(Constant.HMTX) != null)
                 {
-                    hmtx = new HmtxTable();
+                    hmtx = new OpenTypeHoriMetricsTable();
                     hmtx.NumberOfHMetrics = hhea.NumberOfHMetrics;
                     hmtx.NumGlyphs = maxp.NumGlyphs;
-                    hmtx.Parser(_reader);
+                    hmtx.Read(_data);
                 }
             }
         }
@@ -274,10 +276,10 @@ namespace C1.TorveRex.Reader.Font
         {
             if (GotoTableOffset(Constant.NAME) != null)
             {
-                name = NameTable.CreateInstance(_reader);
+                name = NameTable.CreateInstance(_data);
                 if (name != null)
                 {
-                    name.Parser(_reader);
+                    name.Read(_data);
                 }
             }
         }
@@ -286,10 +288,10 @@ namespace C1.TorveRex.Reader.Font
         {
             if (GotoTableOffset(Constant.POST) != null)
             {
-                post = PostTable.CreateInstance(_reader);
+                post = PostTable.CreateInstance(_data);
                 if (post != null)
                 {
-                    post.Parser(_reader);
+                    post.Read(_data);
                 }
             }
         }
@@ -300,10 +302,10 @@ namespace C1.TorveRex.Reader.Font
             {
                 if (GotoTableOffset(Constant.LOCA) != null)
                 {
-                    loca = new LocaTable();
-                    loca.NumGlyphs = maxp.NumGlyphs;
+                    loca = new OpenTypeIndexToLocationTable();
+                    loca.GlyphCount = maxp.NumGlyphs;
                     loca.IndexToLocFormat = head.IndexToLocFormat;
-                    loca.Parser(_reader);
+                    loca.Read(_data);
                 }
             }
         }
@@ -314,18 +316,18 @@ namespace C1.TorveRex.Reader.Font
             {
                 if (GotoTableOffset(Constant.GLYF) != null)
                 {
-                    var record = TableRecords.FirstOrDefault(x => x.TableName == Constant.GLYF);
-                    glyfTable = new GlyfTable(Loca, record, _reader);
+                    var record = TableRecords.FirstOrDefault(x => x.Tag == Constant.GLYF);
+                    glyfTable = new OpenTypeGlyphTable(Loca, record, _data);
                 }
             }
         }
 
         public override C1PathGeometry GetGlyphOutlines(ushort glyphIndex, double fontsize)
         {
-            var glyph = GlyfTable.GetGlyf(glyphIndex);
+            var glyph = GlyfTable.GetGlyph(glyphIndex);
             if (glyph != null)
             {
-                return glyph.GetGlyphOutlines(fontsize, head.UnitsPerEm, C1FillRule.Nonzero);
+                return PathHelper.ContoursToPathData(glyph.Contours, fontsize, head.UnitsPerEm, C1FillRule.Nonzero);
             }
             return new C1PathGeometry();
         }
@@ -337,15 +339,15 @@ namespace C1.TorveRex.Reader.Font
             {
                 if (GotoTableOffset(Constant.GLYF) != null)
                 {
-                    var record = TableRecords.FirstOrDefault(x => x.TableName == Constant.GLYF);
-                    glyfTable = new GlyfTable(loca, record, _reader);
+                    var record = TableRecords.FirstOrDefault(x => x.Tag == Constant.GLYF);
+                    glyfTable = new OpenTypeGlyphTable(loca, record, _data);
 
                     for (int i = 0; i < loca.Offsets.Length - 1; i++)
                     {
-                        var glyph = glyfTable.GetGlyf((ushort)i);
+                        var glyph = glyfTable.GetGlyph((ushort)i);
                         if (glyph != null)
                         {
-                            var p = glyph.GetGlyphOutlines(50, head.UnitsPerEm, C1FillRule.Nonzero);
+                            var p = PathHelper.ContoursToPathData(glyph.Contours, 50, head.UnitsPerEm, C1FillRule.Nonzero);
                             pgs.Add(p);
                         }
                     }

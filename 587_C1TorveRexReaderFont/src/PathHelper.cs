@@ -44,7 +44,7 @@ namespace C1.TorveRex.Reader.Font
             return new Point(((a.X + b.X) / 2), (a.Y + b.Y) / 2);
         }
 
-        public static C1PathGeometry ContoursToPathData(List<PointRec[]> contours, double fontSize, double unitsPerEm, C1FillRule fillRule)
+        public static C1PathGeometry ContoursToPathData(List<OpenTypePointData[]> contours, double fontSize, double unitsPerEm, C1FillRule fillRule)
         {
             var geometry = new C1PathGeometry();
             foreach (var contour in contours)
@@ -53,27 +53,27 @@ namespace C1.TorveRex.Reader.Font
             return geometry;
         }
 
-        private static C1PathFigure CreatePathFigureFromContour(PointRec[] points, double fontSize, double unitsPerEm)
+        private static C1PathFigure CreatePathFigureFromContour(OpenTypePointData[] points, double fontSize, double unitsPerEm)
         {
             var figure = new C1PathFigure();
             // The first point is used as the start point as it stands, whether on or off curve. An
             // empty contour throws here.
-            figure.StartPoint = FUnitsOutlinePointToPixels(points[0].Point, fontSize, unitsPerEm);
+            figure.StartPoint = FUnitsOutlinePointToPixels(points[0].position, fontSize, unitsPerEm);
             for (int i = 1; i < points.Length; i++)
             {
-                if (points[i].OnCurve)
+                if (points[i].onCurve)
                 {
-                    figure.Segments.Add(CreateLineSegment(FUnitsOutlinePointToPixels(points[i].Point, fontSize, unitsPerEm)));
+                    figure.Segments.Add(CreateLineSegment(FUnitsOutlinePointToPixels(points[i].position, fontSize, unitsPerEm)));
                 }
                 else
                 {
                     // The index wraps with modulo, so an off-curve last point pairs with the
                     // contour's first point.
-                    if (points[(i + 1) % points.Length].OnCurve)
+                    if (points[(i + 1) % points.Length].onCurve)
                     {
                         figure.Segments.Add(CreateBezierSegment(
-                          FUnitsOutlinePointToPixels(points[i].Point, fontSize, unitsPerEm),
-                          FUnitsOutlinePointToPixels(points[(i + 1) % points.Length].Point, fontSize, unitsPerEm)));
+                          FUnitsOutlinePointToPixels(points[i].position, fontSize, unitsPerEm),
+                          FUnitsOutlinePointToPixels(points[(i + 1) % points.Length].position, fontSize, unitsPerEm)));
                         // This skips the on-curve point already used as the curve's end. When i is
                         // the last index, the end is point 0 and the loop then stops.
                         i++;
@@ -83,8 +83,8 @@ namespace C1.TorveRex.Reader.Font
                         // Two off-curve points in a row imply an on-curve midpoint, which becomes
                         // the curve's end. For example, (0,0) and (100,50) give (50,25).
                         figure.Segments.Add(CreateBezierSegment(
-                                        FUnitsOutlinePointToPixels(points[i].Point, fontSize, unitsPerEm),
-                                        FUnitsOutlinePointToPixels(GetMidPoint(points[i].Point, points[(i + 1) % points.Length].Point), fontSize, unitsPerEm)));
+                                        FUnitsOutlinePointToPixels(points[i].position, fontSize, unitsPerEm),
+                                        FUnitsOutlinePointToPixels(GetMidPoint(points[i].position, points[(i + 1) % points.Length].position), fontSize, unitsPerEm)));
                     }
                 }
             }

@@ -102,12 +102,11 @@ namespace Examples
                 var cmap = Table("cmap", new SfntFont(tables.First(x => x.Tag == "cmap")));
                 var head = Table("head", new OpenTypeFotnHeaderTable());
                 var hhea = Table("hhea", new OpenTypeHorizontalHeaderTable());
-                reader.Position = tables.First(x => x.Tag == "maxp").Offset + 4;   // maxp's glyph count (no record class reads maxp)
-                ushort glyphs = reader.ReadUInt16();
+                ushort glyphs = Table("maxp", new C1.TorveRex.Reader.Font.OpenType.MaxpTable()).NumGlyphs;
                 var hmtx = Table("hmtx", new OpenTypeHoriMetricsTable { NumberOfHMetrics = hhea.NumberOfHMetrics, NumGlyphs = glyphs });
                 var loca = Table("loca", new OpenTypeIndexToLocationTable { GlyphCount = glyphs, IndexToLocFormat = head.IndexToLocFormat });
                 ushort gid = cmap.FindSubtable(CmapPlatform.Microsoft, 1).GetGlyphIndex('A');
-                var outline = new OpenTypeGlyphTable(loca, tables.First(x => x.Tag == "glyf"), reader).GetGlyph(gid).GetTransformedOutline(10, head.UnitsPerEm, FillRule.b);
+                var outline = new OpenTypeGlyphTable(loca, tables.First(x => x.Tag == "glyf"), reader).GetGlyph(gid).GetTransformedOutline(10, head.UnitsPerEm, C1.TorveRex.Reader.Font.Shape.C1FillRule.Nonzero);
                 Console.WriteLine(font.Name + ": " + tables.Length + " tables; 'A' is glyph " + gid + ", " + hmtx.GetAdvanceWidth(gid) + " of " + head.UnitsPerEm
                     + " units wide, its outline at 10 points " + outline.Contours.Count + " contours starting at " + outline.Contours[0].StartPoint.X + ", " + outline.Contours[0].StartPoint.Y);
             }

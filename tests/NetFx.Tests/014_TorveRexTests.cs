@@ -677,8 +677,8 @@ namespace NetFx.Tests
             var glyf = new OpenTypeGlyphTable(loca, tables.Single(t => t.Tag == "glyf"), reader);
             Assert.Null(glyf.GetGlyph(3));                                     // the space: no outline
             // 'A' at 1024 pt of a 2048-unit em: two closed contours of on-curve points, in points with y up turned down
-            var outline = glyf.GetGlyph(36).GetTransformedOutline(1024, head.UnitsPerEm, FillRule.b);
-            Assert.Equal(FillRule.b, outline.FillRule);
+            var outline = glyf.GetGlyph(36).GetTransformedOutline(1024, head.UnitsPerEm, C1.TorveRex.Reader.Font.Shape.C1FillRule.Nonzero);
+            Assert.Equal(C1.TorveRex.Reader.Font.Shape.C1FillRule.Nonzero, outline.FillRule);
             Assert.Equal(2, outline.Contours.Count);
             Assert.Equal(new[] { 350.0, -647.0 }, new[] { outline.Contours[0].StartPoint.X, outline.Contours[0].StartPoint.Y });
             var ends = outline.Contours[0].Segments.Cast<PointSegment>().Select(x => x.Point).ToArray();
@@ -691,6 +691,27 @@ namespace NetFx.Tests
             Assert.Equal(360.0, outline.Contours[0].StartPoint.X);
             Assert.Equal(-627.0, outline.Contours[0].StartPoint.Y);
             Assert.Equal(223.0, ((PointSegment)outline.Contours[0].Segments[0]).Point.X);
+        }
+
+        [Fact]
+        public void FontProgramReadsItsTablesThroughTheFontFileRecords()
+        {
+            // the reader's font program: the cmap, head, hmtx, loca and glyf tables are the font file records, maxp, name and post its own
+            var font = new C1.TorveRex.Reader.Font.OpenTypeSourceParser(File.ReadAllBytes("/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf"));
+            var unicode = font.Cmap.FindSubtable(CmapPlatform.Microsoft, 1);
+            ushort a = unicode.GetGlyphIndex('A');
+            Assert.Equal(36, a);
+            Assert.Equal(6253, font.Maxp.NumGlyphs);
+            Assert.Equal(a, font.Post.GetGlyphIdByName("A"));
+            Assert.Equal(0, font.Post.GetGlyphIdByName("no-such-glyph"));
+            Assert.Equal("DejaVu Sans", font.Name.GetName(1));
+            Assert.Equal(1401.0 / 2048, font.GetAdvancedWidth(a), 6);
+            // a composite glyph: 'A' and the accent above it, filled by the nonzero rule
+            var plain = font.GetGlyphOutlines(a, 1000);
+            var acute = font.GetGlyphOutlines(unicode.GetGlyphIndex('\u00C1'), 1000);
+            Assert.Equal(plain.Figures.Count + 1, acute.Figures.Count);
+            Assert.Equal(C1.TorveRex.Reader.Font.Shape.C1FillRule.Nonzero, acute.FillRule);
+            Assert.True(acute.Figures.Last().StartPoint.Y < -750);             // the accent stands above the cap height
         }
     }
 }

@@ -18,7 +18,7 @@ namespace C1.TorveRex.Reader
         private Encoding encoding;
 #endif
         private object encodingObject;
-        private CMapTable cmapTable;
+        private SfntFont cmapTable;
         private string baseEncoding;
 #if REPEATED_MEMBER
         internal bool IsIdentity;

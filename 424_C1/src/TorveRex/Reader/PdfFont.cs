@@ -414,29 +414,29 @@ namespace C1.TorveRex.Reader
 				  && this.Encoding.Differences == null)) //4.3, 4.5, 4.6 
 			{
 
-				C1.TorveRex.Reader.Font.OpenType.CMap cmap = null;
+				CmapSubtable cmap = null;
 
 				// 3 1
-				cmap = this.OpenTypeSourceParser.Cmap.GetCMap(C1.TorveRex.Reader.Font.OpenType.PlatformID.Windows, 1);
+				cmap = this.OpenTypeSourceParser.Cmap.FindSubtable(CmapPlatform.Microsoft, 1);
 				// The Mac (1,0) cmap below is only a fallback when there is no Windows Unicode
 				// subtable.
 				if (cmap != null)
 					return GetCharsPatternSix(cmap, value);
 				// 1 0
-				cmap = this.OpenTypeSourceParser.Cmap.GetCMap(C1.TorveRex.Reader.Font.OpenType.PlatformID.Macintosh, 0);
+				cmap = this.OpenTypeSourceParser.Cmap.FindSubtable(CmapPlatform.Macintosh, 0);
 				if (cmap != null)
 					return GetCharsPatternFourB(cmap, value);
 			}
 			else if (this.FontDescriptor != null && this.IsSymbolic || this.Encoding == null)
 			{
-				C1.TorveRex.Reader.Font.OpenType.CMap cmap = null;
+				CmapSubtable cmap = null;
 
 				// 3 0
-				cmap = this.OpenTypeSourceParser.Cmap.GetCMap(C1.TorveRex.Reader.Font.OpenType.PlatformID.Windows, 0);
+				cmap = this.OpenTypeSourceParser.Cmap.FindSubtable(CmapPlatform.Microsoft, 0);
 				if (cmap != null)
 					return GetCharsPatternFive(cmap, value);
 				//1 0
-				cmap = this.OpenTypeSourceParser.Cmap.GetCMap(C1.TorveRex.Reader.Font.OpenType.PlatformID.Macintosh, 0);
+				cmap = this.OpenTypeSourceParser.Cmap.FindSubtable(CmapPlatform.Macintosh, 0);
 				if (cmap != null)
 					return GetCharsPatternFour(cmap, value);
 			}
@@ -452,7 +452,7 @@ namespace C1.TorveRex.Reader
 		/// Symbolic (3,0) subtables are keyed by codes that share a high byte. Each single-byte
 		/// code is combined with the high byte of the subtable's first code.
 		/// </summary>
-		private IEnumerable<CharObjectF> GetCharsPatternFive(C1.TorveRex.Reader.Font.OpenType.CMap cmap, byte[] value)
+		private IEnumerable<CharObjectF> GetCharsPatternFive(CmapSubtable cmap, byte[] value)
 		{
 			this.SetStartIndex(cmap);
 			for (int i = 0; i < value.Length; i++)
@@ -464,12 +464,12 @@ namespace C1.TorveRex.Reader
 					continue;
 				CharObjectF charObjectF = new CharObjectF();
 				charObjectF.CharId = new CharIndex(value[i]);
-				charObjectF.GlyphIndex = cmap.GetGlyphId(charCode);
+				charObjectF.GlyphIndex = cmap.GetGlyphIndex(charCode);
 				yield return charObjectF;
 			}
 		}
 
-		private void SetStartIndex(C1.TorveRex.Reader.Font.OpenType.CMap cmap)
+		private void SetStartIndex(CmapSubtable cmap)
 		{
 			// The start index is computed once per font and reused for every later string, even if
 			// a different cmap is passed in.
@@ -505,20 +505,20 @@ namespace C1.TorveRex.Reader
 			}
 		}
 
-		private IEnumerable<CharObjectF> GetCharsPatternFour(C1.TorveRex.Reader.Font.OpenType.CMap cmap, byte[] value)
+		private IEnumerable<CharObjectF> GetCharsPatternFour(CmapSubtable cmap, byte[] value)
 		{
 			foreach (byte charCode0 in value)
 			{
 				ushort charCode = (ushort)charCode0;
 				CharObjectF charObjectF = new CharObjectF();
 				charObjectF.CharId = new CharIndex(charCode0);
-				charObjectF.GlyphIndex = cmap.GetGlyphId(charCode);
+				charObjectF.GlyphIndex = cmap.GetGlyphIndex(charCode);
 				yield return charObjectF;
 			}
 		}
 
 
-		private IEnumerable<CharObjectF> GetCharsPatternFourB(C1.TorveRex.Reader.Font.OpenType.CMap cmap, byte[] value)
+		private IEnumerable<CharObjectF> GetCharsPatternFourB(CmapSubtable cmap, byte[] value)
 		{
 			foreach (byte charCode0 in value)
 			{
@@ -538,14 +538,14 @@ namespace C1.TorveRex.Reader
 					// The glyph name is converted back to its standard Mac code, because the (1,0)
 					// subtable is keyed by Mac codes rather than by the document's encoding.
 					byte standardEncodingByte = PredefinedEncoding.StandardMacEncoding.GetCharId(glyphName);
-					charObjectF.GlyphIndex = cmap.GetGlyphId( standardEncodingByte);
+					charObjectF.GlyphIndex = cmap.GetGlyphIndex( standardEncodingByte);
 				}
 
 				yield return charObjectF;
 			}
 		}
 
-		private IEnumerable<CharObjectF> GetCharsPatternSix(C1.TorveRex.Reader.Font.OpenType.CMap cmap, byte[] value)
+		private IEnumerable<CharObjectF> GetCharsPatternSix(CmapSubtable cmap, byte[] value)
 		{
 			foreach (byte charCode0 in value)
 			{
@@ -559,7 +559,7 @@ namespace C1.TorveRex.Reader
 				// falls back to the post table, which gives glyph 0 when the font has none.
 				if (AdobeGlyphList.TryGetCharByName(glyphName, out uindex))
 				{
-					charObjectF.GlyphIndex = cmap.GetGlyphId(uindex);
+					charObjectF.GlyphIndex = cmap.GetGlyphIndex(uindex);
 				}
 				else
 				{
