@@ -193,46 +193,21 @@ internal static class RibbonDesignSupportNames
 }
 
 /// <summary>
-/// The floatie form of a component's miscellaneous settings (new FloatieTarget(component), shown by
-/// IFloatieHost.ShowFloatieForm): its Enabled and Visible settings, those of them it has, each set through its
-/// property so the change service records the edit; the reset link puts them back to their defaults.
+/// A floatie form on FloatieFormBase that edits a list of the component's properties (FloatieTarget,
+/// ProgressBarFloatie): the reset link shows while any of them can be reset and puts them all back to their defaults.
 /// </summary>
-internal class FloatieTarget : FloatieFormBase
+internal abstract class SettingsFloatieForm : FloatieFormBase
 {
-	private static readonly string[] Settings = new string[] { "Enabled", "Visible" };
-	private readonly CheckBox[] _boxes = new CheckBox[Settings.Length];
+	private readonly string[] _settings;
 
-	public FloatieTarget(Component component)
+	protected SettingsFloatieForm(string[] settings)
 	{
-		this.component = component;
-		this.captionLabel.Text = C1.Win.Ribbon.Localization.DesignStrings.MiscStrings.MiscSettings;
-		for (int i = 0; i < Settings.Length; i++)
-		{
-			CheckBox box = new CheckBox();
-			box.Text = Settings[i];
-			box.AutoSize = true;
-			box.Location = new Point(8, 8 + i * 22);
-			box.Visible = TypeDescriptor.GetProperties(component)[Settings[i]] != null;
-			string name = Settings[i];
-			box.CheckedChanged += delegate { SetPropertyValue(name, box.Checked); };
-			_boxes[i] = box;
-			this.contentPanel.Controls.Add(box);
-		}
-	}
-
-	protected override void LoadPropertyValues()
-	{
-		for (int i = 0; i < Settings.Length; i++)
-		{
-			object value = GetPropertyValue(Settings[i]);
-			if (value is bool)
-				_boxes[i].Checked = (bool)value;
-		}
+		_settings = settings;
 	}
 
 	protected override bool CanReset()
 	{
-		foreach (string setting in Settings)
+		foreach (string setting in _settings)
 			if (CanResetProperty(setting))
 				return true;
 		return false;
@@ -240,9 +215,33 @@ internal class FloatieTarget : FloatieFormBase
 
 	protected override void ResetProperties()
 	{
-		foreach (string setting in Settings)
+		foreach (string setting in _settings)
 			ResetProperty(setting);
 	}
+}
+
+/// <summary>
+/// The floatie form of a component's miscellaneous settings (new FloatieTarget(component), shown by
+/// IFloatieHost.ShowFloatieForm): its Enabled and Visible settings, those of them it has, each set through its
+/// property so the change service records the edit; the reset link puts them back to their defaults.
+/// </summary>
+internal class FloatieTarget : SettingsFloatieForm
+{
+	private static readonly string[] Settings = new string[] { "Enabled", "Visible" };
+	private readonly CheckBox[] _boxes;
+
+	public FloatieTarget(Component component) : base(Settings)
+	{
+		this.component = component;
+		this.captionLabel.Text = C1.Win.Ribbon.Localization.DesignStrings.MiscStrings.MiscSettings;
+		_boxes = C1.Win.Ribbon.Design.SettingBoxes.Create(component, Settings, this.contentPanel, SetPropertyValue);
+	}
+
+	protected override void LoadPropertyValues()
+	{
+		C1.Win.Ribbon.Design.SettingBoxes.Load(_boxes, Settings, GetPropertyValue);
+	}
+
 }
 
 /// <summary>

@@ -69,12 +69,12 @@ internal class ComponentImageForm : FloatieFormBase
 /// The floatie form of a progress bar's settings (new ProgressBarFloatie(progressBar)): its range, value and width,
 /// each set through its property; the reset link puts them back to their defaults.
 /// </summary>
-internal class ProgressBarFloatie : FloatieFormBase
+internal class ProgressBarFloatie : SettingsFloatieForm
 {
 	private static readonly string[] Settings = new string[] { "Minimum", "Maximum", "Value", "Width" };
 	private readonly NumericUpDown[] _boxes = new NumericUpDown[Settings.Length];
 
-	public ProgressBarFloatie(RibbonProgressBar progressBar)
+	public ProgressBarFloatie(RibbonProgressBar progressBar) : base(Settings)
 	{
 		this.component = progressBar;
 		this.captionLabel.Text = DesignStrings.MiscStrings.MiscSettings;
@@ -107,19 +107,6 @@ internal class ProgressBarFloatie : FloatieFormBase
 		}
 	}
 
-	protected override bool CanReset()
-	{
-		foreach (string setting in Settings)
-			if (CanResetProperty(setting))
-				return true;
-		return false;
-	}
-
-	protected override void ResetProperties()
-	{
-		foreach (string setting in Settings)
-			ResetProperty(setting);
-	}
 }
 
 /// <summary>The group element members the src/ hub's group designers read under their own names.</summary>

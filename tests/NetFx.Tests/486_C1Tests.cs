@@ -1341,6 +1341,36 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void SettingsFormResetLinkShowsWhileASettingDiffersAndPutsThemAllBack()
+        {
+            var ribbon = RibbonControlTests.NewRibbon();
+            var button = new RibbonButton();
+            var support = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, null });
+            var form = (Form)Activator.CreateInstance(Ribbon.GetType("FloatieTarget"), All, null, new object[] { button }, null);
+            try
+            {
+                var attach = form.GetType().GetMethod("AttachHost", All);
+                var link = (LinkLabel)form.GetType().BaseType.BaseType.GetField("resetLink", All).GetValue(form);
+                attach.Invoke(form, new[] { support });
+                Assert.False(link.Enabled); // every setting at its default
+
+                button.Visible = false;
+                form.GetType().GetMethod("RefreshState", All).Invoke(form, null);
+                Assert.True(link.Enabled);
+
+                button.Enabled = false;
+                form.GetType().GetMethod("OnResetLinkClicked", All).Invoke(form, new object[] { link, null });
+                Assert.True(button.Enabled);
+                Assert.True(button.Visible);
+                Assert.False(link.Enabled);
+            }
+            finally
+            {
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void ElementsTreeListsTheTabsAndItemsAndHidesAnUncheckedItemThroughItsProperty()
         {
             using (var surface = new DesignSurface())

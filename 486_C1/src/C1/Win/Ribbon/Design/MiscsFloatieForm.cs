@@ -12,24 +12,13 @@ namespace C1.Win.Ribbon.Design
 	internal class MiscsFloatieForm : BaseFloatieForm
 	{
 		private static readonly string[] Settings = new string[] { "Enabled", "Visible" };
-		private readonly CheckBox[] _boxes = new CheckBox[Settings.Length];
+		private readonly CheckBox[] _boxes;
 
 		public MiscsFloatieForm(Component component)
 		{
 			_component = component;
 			labFormCaption.Text = Localization.DesignStrings.MiscStrings.MiscSettings;
-			for (int i = 0; i < Settings.Length; i++)
-			{
-				CheckBox box = new CheckBox();
-				box.Text = Settings[i];
-				box.AutoSize = true;
-				box.Location = new Point(8, 8 + i * 22);
-				box.Visible = TypeDescriptor.GetProperties(component)[Settings[i]] != null;
-				string name = Settings[i];
-				box.CheckedChanged += delegate { SetValue(name, box.Checked); };
-				_boxes[i] = box;
-				panelContent.Controls.Add(box);
-			}
+			_boxes = SettingBoxes.Create(component, Settings, panelContent, SetValue);
 		}
 
 		/// <summary>The check box of a setting ("Enabled", "Visible").</summary>
@@ -40,12 +29,7 @@ namespace C1.Win.Ribbon.Design
 
 		protected override void RefreshControlsValues()
 		{
-			for (int i = 0; i < Settings.Length; i++)
-			{
-				object value = GetValue(Settings[i]);
-				if (value is bool)
-					_boxes[i].Checked = (bool)value;
-			}
+			SettingBoxes.Load(_boxes, Settings, GetValue);
 		}
 
 		protected override bool RefreshControlsState()
@@ -60,6 +44,43 @@ namespace C1.Win.Ribbon.Design
 		{
 			foreach (string setting in Settings)
 				ResetValue(setting);
+		}
+	}
+
+	/// <summary>
+	/// The check boxes of a component's bool settings, one a setting, shown only where the component has the
+	/// property; the floatie forms of both design hubs (MiscsFloatieForm, FloatieTarget) build and load them here.
+	/// </summary>
+	internal static class SettingBoxes
+	{
+		/// <summary>Adds a check box a setting to <paramref name="panel"/>; a change of one calls <paramref name="set"/>.</summary>
+		internal static CheckBox[] Create(Component component, string[] settings, Control panel, Action<string, object> set)
+		{
+			CheckBox[] boxes = new CheckBox[settings.Length];
+			for (int i = 0; i < settings.Length; i++)
+			{
+				CheckBox box = new CheckBox();
+				box.Text = settings[i];
+				box.AutoSize = true;
+				box.Location = new Point(8, 8 + i * 22);
+				box.Visible = TypeDescriptor.GetProperties(component)[settings[i]] != null;
+				string name = settings[i];
+				box.CheckedChanged += delegate { set(name, box.Checked); };
+				boxes[i] = box;
+				panel.Controls.Add(box);
+			}
+			return boxes;
+		}
+
+		/// <summary>Checks each box as its setting's value (read by <paramref name="get"/>) is.</summary>
+		internal static void Load(CheckBox[] boxes, string[] settings, Func<string, object> get)
+		{
+			for (int i = 0; i < settings.Length; i++)
+			{
+				object value = get(settings[i]);
+				if (value is bool)
+					boxes[i].Checked = (bool)value;
+			}
 		}
 	}
 }
