@@ -12,7 +12,6 @@ using System.Runtime.InteropServices.WindowsRuntime;
 using System.Linq;
 using C1.Xaml.Pdf;
 using C1.Xaml.RichTextBox.Documents;
-using C1.Xaml.RichTextBox.Serializer;
 
 namespace C1.Xaml.RichTextBox.PdfFilter
 {
