@@ -5,7 +5,6 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Security;
 using System.Security.Principal;
-using C1.Xaml.ImportServices.ReportingServiceXaml;
 using C1.Xaml.ImportServices.ReportExecutionXaml;
 using System.Globalization;
 using System.Xml.Serialization;

@@ -1,6 +1,4 @@
 using System.ServiceModel;
-using C1.Xaml.ImportServices.ReportingServiceXaml;
-using C1.Xaml.ImportServices.ReportExecutionXaml;
 using System.Net;
 using System.ComponentModel;
 using System.Xml.Serialization;
