@@ -7,6 +7,8 @@ using Xamarin.Forms;
 using XColor = C1.Xamarin.Forms.Core.Platform.Android.XColor;
 using XFlowDirection = C1.Xamarin.Forms.Core.Platform.Android.XFlowDirection;
 using XThickness = C1.Xamarin.Forms.Core.Platform.Android.XThickness;
+using ThemeEx = C1.Xamarin.Forms.Core.ThemeEx;
+using FlowDirection = Xamarin.Forms.FlowDirection;
 
 namespace C1.Xamarin.Forms.Input.Platform.Android
 {
@@ -47,7 +49,7 @@ namespace C1.Xamarin.Forms.Input.Platform.Android
                 // Content size is bound only when the drop-down is neither a modal window nor a
                 // full-screen drop-down. In those two modes the native control sizes the content
                 // itself.
-                if (XElement.DropDownMode != DropDownMode.ModalWindow && (XElement.DropDownMode != DropDownMode.DropDown || !XElement.ShowFullScreen))
+                if (XElement.DropDownMode != DropDownMode.FullScreen && (XElement.DropDownMode != DropDownMode.Default || !XElement.ShowFullScreen))
                 {
                     // Both requests must be positive, or neither is bound. For example,
                     // WidthRequest 200 with HeightRequest -1 binds nothing.
@@ -224,7 +226,7 @@ namespace C1.Xamarin.Forms.Input.Platform.Android
                 NElement.RemoveBinding(global::C1.Android.Input.C1DropDown.DropDownProperty, XElement, x => x.DropDown);
                 // This is the same mode and full-screen test as at initialization. If either test
                 // is changed, change both places together.
-                if (XElement.DropDownMode != DropDownMode.ModalWindow && (XElement.DropDownMode != DropDownMode.DropDown || !XElement.ShowFullScreen))
+                if (XElement.DropDownMode != DropDownMode.FullScreen && (XElement.DropDownMode != DropDownMode.Default || !XElement.ShowFullScreen))
                 {
                     if (XElement.DropDown.WidthRequest > 0 && XElement.DropDown.HeightRequest > 0)
                     {

@@ -71,7 +71,7 @@ namespace Android.Text
     }
 
     [Flags]
-    public enum InputTypes { Null = 0, ClassText = 1, ClassNumber = 2, ClassPhone = 3, ClassDatetime = 4, TextVariationUri = 16, NumberFlagDecimal = 8192 }
+    public enum InputTypes { Null = 0, ClassText = 1, ClassNumber = 2, ClassPhone = 3, ClassDatetime = 4, TextVariationUri = 16, NumberVariationPassword = 16, TextVariationPassword = 128, TextVariationEmailAddress = 32, NumberFlagDecimal = 8192 }
 
     public class Layout
     {

@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Views;
+using C1.Xamarin.Forms.Input;
+using C1.Xamarin.Forms.Input.Platform.Android;
+using Xunit;
+using N = C1.Android.Input;
+
+namespace Core.Tests
+{
+    public class C1XamarinFormsInputPlatformAndroTests
+    {
+        readonly Activity activity = new Activity();
+
+        public C1XamarinFormsInputPlatformAndroTests()
+        {
+            Application.Context = activity;
+            XamarinFormsPlatform.PlatformServices.Init();
+            // the renderers take the application's name for the licence
+            if (Xamarin.Forms.Application.Current == null)
+                Xamarin.Forms.Application.Current = new Xamarin.Forms.Application();
+        }
+
+        public class Fruit
+        {
+            public string Name { get; set; }
+            public int Code { get; set; }
+        }
+
+        static List<Fruit> Fruits() => new List<Fruit>
+        {
+            new Fruit { Name = "Apple", Code = 10 },
+            new Fruit { Name = "Banana", Code = 20 },
+            new Fruit { Name = "Cherry", Code = 30 },
+        };
+
+        (C1ComboBox, N.C1ComboBox) Rendered()
+        {
+            var combo = new C1ComboBox { ItemsSource = Fruits(), DisplayMemberPath = "Name", SelectedValuePath = "Code", SelectedIndex = 1 };
+            var renderer = new C1ComboBoxRenderer(activity);
+            renderer.SetElement(combo);
+            activity.SetContentView(renderer);
+            renderer.Control.OnWindowFocusChanged(true);
+            return (combo, renderer.Control);
+        }
+
+        [Fact]
+        public void TheFormsComboBoxIsShownByTheAndroidComboBox()
+        {
+            var (combo, native) = Rendered();
+
+            Assert.Equal(3, native.DataCollection.Count);
+            Assert.Equal(1, native.SelectedIndex);
+            Assert.Equal("Banana", native.Text);
+
+            // the Forms selection reaches the device
+            combo.SelectedIndex = 2;
+            Assert.Equal(2, native.SelectedIndex);
+            Assert.Equal("Cherry", native.Text);
+        }
+
+        [Fact]
+        public void ATapOnAnAndroidRowSelectsTheFormsItem()
+        {
+            var (combo, native) = Rendered();
+            int changes = 0;
+            combo.SelectedIndexChanged += (s, e) => changes++;
+
+            native.IsDropDownOpen = true;
+            Assert.True(combo.IsDropDownOpen);
+            var list = (ViewGroup)native.DropDown;
+            list.GetChildAt(0).PerformClick();
+
+            Assert.Equal(0, combo.SelectedIndex);
+            Assert.Equal("Apple", ((Fruit)combo.SelectedItem).Name);
+            Assert.Equal(10, combo.SelectedValue);
+            Assert.Equal("Apple", combo.Text);
+            Assert.True(changes >= 1);
+            Assert.False(combo.IsDropDownOpen);
+        }
+
+        [Fact]
+        public void KeysTypedIntoTheAndroidMaskedViewReachTheFormsEntry()
+        {
+            var entry = new C1MaskedEntry { Mask = "(000) 000-0000" };
+            var renderer = new C1MaskedTextFieldRenderer(activity);
+            renderer.SetElement(entry);
+            var native = renderer.Control;
+            string masked = null;
+            entry.MaskedTextChanged += (s, e) => masked = e.NewText;
+
+            foreach (var key in "4125551234")
+                native.EditableText.Insert(native.SelectionStart, key.ToString());
+
+            Assert.Equal("(412) 555-1234", entry.Text);
+            Assert.Equal("4125551234", entry.Value);
+            Assert.Equal("(412) 555-1234", masked);
+
+            // and a Forms value is shown through the device's mask
+            entry.Value = "5551234567";
+            Assert.Equal("(555) 123-4567", native.Text);
+        }
+
+        [Fact]
+        public void TheDropDownRendererSizesOnlyANonFullScreenDropDown()
+        {
+            var drop = new C1DropDown { DropDown = new Xamarin.Forms.Label { Text = "x", WidthRequest = 120, HeightRequest = 80 } };
+            var renderer = new C1DropDownRenderer(activity);
+            renderer.SetElement(drop);
+            Assert.Equal(120, renderer.Control.DropDownWidth);
+            Assert.Equal(80, renderer.Control.DropDownHeight);
+
+            // opening on the device opens the Forms drop-down and raises its events
+            int changing = 0, changed = 0;
+            drop.DropDownOpenChanging += (s, e) => changing++;
+            drop.DropDownOpenChanged += (s, e) => changed++;
+            renderer.Control.IsDropDownOpen = true;
+            Assert.True(drop.IsDropDownOpen);
+            Assert.Equal(1, changing);
+            Assert.Equal(1, changed);
+
+            var full = new C1DropDown { DropDownMode = DropDownMode.FullScreen, DropDown = new Xamarin.Forms.Label { WidthRequest = 120, HeightRequest = 80 } };
+            var fullRenderer = new C1DropDownRenderer(activity);
+            fullRenderer.SetElement(full);
+            Assert.NotEqual(120, fullRenderer.Control.DropDownWidth);
+            Assert.Equal(N.DropDownMode.FullScreen, fullRenderer.Control.DropDownMode);
+        }
+    }
+}
