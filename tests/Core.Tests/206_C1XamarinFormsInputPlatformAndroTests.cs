@@ -81,6 +81,24 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void TextEditedOnTheDeviceSelectsTheFormsItemItNames()
+        {
+            var (combo, native) = Rendered();
+            combo.IsEditable = true;
+            var texts = new List<string>();
+            combo.TextChanged += (s, e) => texts.Add(e.NewText);
+
+            native.Text = "cherry";
+
+            // the typed text reaches the Forms combo, whose selection then shows the item's own text
+            Assert.Equal(new[] { "cherry", "Cherry" }, texts);
+            Assert.Equal("Cherry", native.Text);
+            Assert.Equal(2, combo.SelectedIndex);
+            Assert.Equal(30, combo.SelectedValue);
+            Assert.Equal(2, native.SelectedIndex);
+        }
+
+        [Fact]
         public void KeysTypedIntoTheAndroidMaskedViewReachTheFormsEntry()
         {
             var entry = new C1MaskedEntry { Mask = "(000) 000-0000" };
