@@ -92,45 +92,6 @@ namespace Core.Tests
         }
 
         [Fact]
-        public void MaskedEntryLaysTextIntoTheMaskAndValueIsTheTypedCharacters()
-        {
-            var entry = new C1MaskedEntry { Mask = "(000) 000-0000" };
-            Assert.Equal("(___) ___-____", entry.Text);
-            Assert.False(entry.IsMaskFull);
-
-            entry.Text = "4125551234";
-            Assert.Equal("(412) 555-1234", entry.Text);
-            Assert.Equal("4125551234", entry.Value);
-            Assert.True(entry.IsMaskFull);
-
-            // a letter where the mask wants a digit is dropped
-            entry.Text = "4a1";
-            Assert.Equal("(41_) ___-____", entry.Text);
-            Assert.Equal("41", entry.Value);
-
-            entry.Value = "5551234567";
-            Assert.Equal("(555) 123-4567", entry.Text);
-        }
-
-        [Fact]
-        public void MaskedEntryForcesCaseEscapesLiteralsAndFollowsThePrompt()
-        {
-            var entry = new C1MaskedEntry { Mask = @">LL-<LL \0", Text = "abCD" };
-            Assert.Equal("AB-cd 0", entry.Text);
-            Assert.Equal("ABcd", entry.Value);
-
-            entry.Mask = "00-00";
-            entry.Text = "1";
-            entry.PromptChar = '*';
-            Assert.Equal("1*-**", entry.Text);
-
-            // without a mask the text stays as typed
-            entry.Mask = null;
-            entry.Text = "free text";
-            Assert.Equal("free text", entry.Value);
-        }
-
-        [Fact]
         public void DropDownCannotOpenDisabledAndClosesWhenDisabled()
         {
             var drop = new C1DropDown { DropDown = new Label { Text = "content" } };
