@@ -48,10 +48,20 @@ namespace Microsoft.LightSwitch.Model
         ISimpleType UnderlyingType { get; }
     }
 
-    public interface IPropertyDefinition : IModelItem
+    // a model item with a name (a property, as 517's group-descriptions picker lists them)
+    public interface INamedItem : IModelItem
     {
         string Name { get; }
+    }
+
+    public interface IPropertyDefinition : INamedItem
+    {
         IDataType PropertyType { get; }
+    }
+
+    // an entity's key property (the group-descriptions picker does not let it be ungrouped)
+    public interface IKeyPropertyDefinition : IPropertyDefinition
+    {
     }
 
     // A module's metadata loader: hands the designer the module's model fragments (.lsml) and the resource
