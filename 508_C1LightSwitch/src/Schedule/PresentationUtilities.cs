@@ -85,7 +85,7 @@ namespace C1.LightSwitch.Schedule
 			{
 				// Try to find the content item id property type name.
 				IDataType childDataType = content.ChildItems.First().ResultingDataType;
-				IDataTypePropertyDefinition childDataTypeProperty = childDataType.Properties.SingleOrDefault(p => p.Name == name);
+				IPropertyDefinition childDataTypeProperty = childDataType.Properties.SingleOrDefault(p => p.Name == name);
 				if (childDataTypeProperty != null)
 				{
 					string propertyTypeName = childDataTypeProperty.PropertyType.Name;
