@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using C1.LightSwitch.FlexGrid.Presentation.Controls;
 using Microsoft.LightSwitch.Model;
@@ -62,5 +63,138 @@ public class C1LightSwitchFlexGrid339Tests
         var mp = new MoneyProperties(new MoneyProperty("Microsoft.LightSwitch:@Description", "IsFormatted", "False"));
         Assert.True(mp.CanFormat);
         Assert.Equal(CurrencySymbolMode.CurrencySymbol, mp.SymbolMode);
+    }
+}
+
+// ShowScreenCommand: a "show as link" cell opens the screen its settings name, with the value of the entity's
+// key property that the settings' parameter mapping names, or the entity's default screen
+public class ShowScreenCommand339Tests
+{
+    class DataType : IDataType
+    {
+        public string Id { get; set; }
+        public string Name { get { return Id; } }
+        public IEnumerable<IPropertyDefinition> Properties { get { return new IPropertyDefinition[0]; } }
+    }
+
+    class PropertyDefinition : IEntityPropertyDefinition
+    {
+        public string Id { get; set; }
+        public string Name { get; set; }
+        public IDataType PropertyType { get; set; }
+    }
+
+    class NavigationDefinition : PropertyDefinition, INavigationPropertyDefinition
+    {
+    }
+
+    class Property : Microsoft.LightSwitch.Details.IEntityProperty
+    {
+        public IEntityPropertyDefinition Model;
+        public string Name { get { return Model.Name; } }
+        public Type PropertyType { get { return typeof(object); } }
+        public object Value { get; set; }
+        public IEntityPropertyDefinition GetModel() { return Model; }
+    }
+
+    class Entity : Microsoft.LightSwitch.IEntityObject, Microsoft.LightSwitch.Details.IEntityDetails,
+        Microsoft.LightSwitch.Details.IEntityPropertySet
+    {
+        public List<Property> Props = new List<Property>();
+        public Microsoft.LightSwitch.Details.IEntityDetails Details { get { return this; } }
+        object Microsoft.LightSwitch.IObjectWithDetails.Details { get { return this; } }
+        public Microsoft.LightSwitch.Details.IEntityPropertySet Properties { get { return this; } }
+        public IEnumerable<Microsoft.LightSwitch.Details.IEntityProperty> All() { return Props; }
+    }
+
+    class Screen : IScreenDefinition
+    {
+        public string Id { get { return "App:" + Name; } }
+        public string Name { get; set; }
+    }
+
+    // the client: runs what is dispatched at once and records the screen it is asked to show
+    class App : Microsoft.LightSwitch.Client.IClientApplication, Microsoft.LightSwitch.Client.IClientApplicationDetails,
+        IApplicationDefinition, Microsoft.LightSwitch.Threading.IDispatcher
+    {
+        public List<IModelItem> Items = new List<IModelItem>();
+        public IScreenDefinition Shown;
+        public object[] Args;
+        public Microsoft.LightSwitch.IEntityObject DefaultFor;
+
+        public Microsoft.LightSwitch.Client.IClientApplicationDetails Details { get { return this; } }
+        public Microsoft.LightSwitch.Threading.IDispatcher Dispatcher { get { return this; } }
+        public IApplicationDefinition GetModel() { return this; }
+        public IEnumerable<IModelItem> GlobalItems { get { return Items; } }
+        public void BeginInvoke(Action action) { action(); }
+        public void ShowScreen(IScreenDefinition screen, object[] args) { Shown = screen; Args = args; }
+        public void ShowDefaultScreen(Microsoft.LightSwitch.IEntityObject entity) { DefaultFor = entity; }
+    }
+
+    static Microsoft.LightSwitch.Model.Storage.ShowAsLinkSettings Link(string screen, string keyProperty)
+    {
+        var settings = new Microsoft.LightSwitch.Model.Storage.ShowAsLinkSettings { Value = screen };
+        settings.Attributes.Add(new Microsoft.LightSwitch.Model.Storage.ScreenParameterMapping { KeyProperty = keyProperty });
+        return settings;
+    }
+
+    static App Host(params string[] screens)
+    {
+        var app = new App();
+        foreach (var s in screens) app.Items.Add(new Screen { Name = s });
+        Microsoft.LightSwitch.Framework.Client.ClientApplicationProvider.Current = app;
+        return app;
+    }
+
+    [Fact]
+    public void LinkOpensTheNamedScreenWithTheMappedKey()
+    {
+        var app = Host("OrderList", "OrderDetail");
+        var order = new Entity();
+        order.Props.Add(new Property { Model = new PropertyDefinition { Id = "App:Order/Properties[Number]", Name = "Number" }, Value = "A-7" });
+        order.Props.Add(new Property { Model = new PropertyDefinition { Id = "App:Order/Properties[Id]", Name = "Id" }, Value = 42 });
+
+        new ShowScreenCommand(order, Link("OrderDetail", "Order/Properties[Id]")).Execute(null);
+
+        Assert.Equal("OrderDetail", app.Shown.Name);
+        Assert.Equal(new object[] { 42 }, app.Args);
+        Assert.Null(app.DefaultFor);
+    }
+
+    // a key of a related type: the value is read from the related entity's property with that id
+    [Fact]
+    public void LinkThroughANavigationPropertyTakesTheRelatedKey()
+    {
+        var app = Host("CustomerDetail");
+        var customer = new Entity();
+        customer.Props.Add(new Property { Model = new PropertyDefinition { Id = "App:Customer/Properties[Code]", Name = "Code" }, Value = "C9" });
+        var order = new Entity();
+        order.Props.Add(new Property
+        {
+            Model = new NavigationDefinition { Id = "App:Order/Properties[Customer]", Name = "Customer", PropertyType = new DataType { Id = "App:Customer" } },
+            Value = customer
+        });
+
+        new ShowScreenCommand(order, Link("CustomerDetail", "App:Customer/Properties[Code]")).Execute(null);
+
+        Assert.Equal("CustomerDetail", app.Shown.Name);
+        Assert.Equal(new object[] { "C9" }, app.Args);
+    }
+
+    // no settings, or a screen the model lacks: the entity's default screen
+    [Fact]
+    public void WithoutAMatchingScreenTheDefaultScreenOpens()
+    {
+        var app = Host("OrderList");
+        var order = new Entity();
+        order.Props.Add(new Property { Model = new PropertyDefinition { Id = "App:Order/Properties[Id]", Name = "Id" }, Value = 1 });
+
+        new ShowScreenCommand(order, Link("OrderDetail", "Order/Properties[Id]")).Execute(null);
+        Assert.Same(order, app.DefaultFor);
+        Assert.Null(app.Shown);
+
+        app.DefaultFor = null;
+        new ShowScreenCommand(order, null).Execute(null);
+        Assert.Same(order, app.DefaultFor);
     }
 }
