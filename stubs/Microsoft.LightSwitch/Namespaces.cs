@@ -1,14 +1,7 @@
-// Stand-in for two namespaces of the LightSwitch client that the extension files import and of which they call
-// nothing (the resource provider's namespace and the client's threading helpers). A namespace is seen by a
+// Stand-in for namespaces of the LightSwitch client that the extension files import and of which they call
+// nothing (the resource provider's namespace and others; the client's threading helpers are in Client.cs). A namespace is seen by a
 // referencing assembly only through a type in it: each holds one empty marker.
 namespace Microsoft.LightSwitch.BaseServices.ResourceService.ResourceProvider
-{
-    internal static class NamespaceMarker
-    {
-    }
-}
-
-namespace Microsoft.LightSwitch.Threading
 {
     internal static class NamespaceMarker
     {
