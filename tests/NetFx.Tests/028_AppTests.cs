@@ -824,6 +824,23 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ARowsetStartedInASessionKeepsItsColumnsAndBuildsNoRulesWithoutADataSet()
+        {
+            var table = new DbTable(new Schema()) { Name = "Orders" };
+            var total = new DbTableField(table) { Name = "Total", DataType = "System.Int32" };
+            total.Calculations.Add(new FieldCalculationInfo { Expression = "1" });
+            total.Constraints.Add(new ConstraintInfo { Expression = "Total > 0" });
+            var rowset = new SimpleEntityRowset("Orders", table);
+            EntityItem column = rowset.AddColumn(total);
+            // A session of no client data set (the designer's) starts the rowset: its columns stay its own,
+            // and the field's calculations and constraints are built only for a client data set.
+            rowset.Initialize(new C1.Data.InternalImpl.RowsetSession(null, new DataSet(), new DataSet()), new DataSet());
+            Assert.Same(rowset, column.GetOwner());
+            Assert.Equal(0, column.GetIndex());
+            Assert.Null(column.GetFieldChecker());
+        }
+
+        [Fact]
         public void UnboundReaderReadsTheTableForwardAndClosingDisposesIt()
         {
             var table = new DataTable();

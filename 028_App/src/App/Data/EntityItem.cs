@@ -224,6 +224,46 @@ namespace C1.Data
             return this.fieldChecker;
         }
 
+        // The calculators of this field's own calculations; null when it has none.
+        private FieldCalculatorCollection fieldCalculator;
+
+        /// <summary>
+        /// Calculations and constraints are built only for a client data set, and only when the
+        /// schema field defines some (joined from 026's RowsetField.CreateRules).
+        /// </summary>
+        internal void CreateRules()
+        {
+            C1DataSet dataSet = this.owner.GetSession().DataSet;
+            if (dataSet == null || !dataSet.IsClient)
+                return;
+            if (this.field.Calculations != null && this.field.Calculations.Count > 0)
+            {
+                this.fieldCalculator = new FieldCalculatorCollection(this);
+                foreach (FieldCalculationInfo info in this.field.Calculations)
+                    this.fieldCalculator.AddCalculation(info);
+                this.fieldCalculator.Rebuild();
+            }
+            if (this.field.Constraints != null && this.field.Constraints.Count > 0)
+            {
+                this.fieldChecker = new ConstraintCheckerCollection(this.owner, this, true);
+                foreach (ConstraintInfo info in this.field.Constraints)
+                    this.fieldChecker.AddConstraint(info);
+                this.fieldChecker.Rebuild();
+            }
+        }
+
+        /// <summary>
+        /// Once the rows are in, the calculations recalculate and the constraints compile (026's
+        /// RowsetField.DisposeRules).
+        /// </summary>
+        internal void ApplyRules()
+        {
+            if (this.fieldCalculator != null)
+                this.fieldCalculator.Recalculate();
+            if (this.fieldChecker != null)
+                this.fieldChecker.PrepareAll();
+        }
+
         internal string GetFieldError(DataItem item)
         {
             ArrayList errors = item.FieldErrors;

@@ -50,19 +50,25 @@ namespace C1.Data
 			item.Attach(rowset, List.Count - 1);
 		}
 
-		internal void DetachAll()
+		/// <summary>
+		/// Each item builds its field's calculations and constraints (026's RecordCollection.FlushItems).
+		/// </summary>
+		internal void CreateRules()
 		{
 			foreach (EntityItem item in this)
 			{
-				item.Attach(null, -1);
+				item.CreateRules();
 			}
 		}
 
+		/// <summary>
+		/// Each item recalculates and readies its field's rules (026's RecordCollection.RefreshItems).
+		/// </summary>
 		internal void RefreshAll()
 		{
 			foreach (EntityItem item in this)
 			{
-				item.RefreshValues();
+				item.ApplyRules();
 			}
 		}
 

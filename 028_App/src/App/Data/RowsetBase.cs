@@ -100,7 +100,7 @@ namespace C1.Data
 			this.Session = session;
 			if (this.Session != null)
 				this.Session.AddRowset(this);
-			ColumnList.DetachAll();
+			ColumnList.CreateRules();
 			// Constraint checkers are built only when the session's data set is a client data set.
 			// Otherwise RecordChecker and FieldChecker keep their earlier values.
 			if (Session.DataSet != null && Session.DataSet.IsClient)
