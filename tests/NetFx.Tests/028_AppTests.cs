@@ -841,6 +841,20 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ARowsetsBoundPropertiesAreReadOnlyWhereTheSchemaSaysUserReadOnly()
+        {
+            var table = new DbTable(new Schema()) { Name = "Orders" };
+            var rowset = new SimpleEntityRowset("Orders", table);
+            rowset.AddColumn(new DbTableField(table) { Name = "Id", DataType = "System.Int32" });
+            rowset.AddColumn(new DbTableField(table) { Name = "Total", DataType = "System.Int32", UserReadOnly = true });
+            PropertyDescriptorCollection properties = ((ITypedList)rowset.GetItems()).GetItemProperties(null);
+            Assert.False(properties["Id"].IsReadOnly);
+            Assert.True(properties["Total"].IsReadOnly);
+            table.UserReadOnly = true;
+            Assert.True(((ITypedList)rowset.GetItems()).GetItemProperties(null)["Id"].IsReadOnly);
+        }
+
+        [Fact]
         public void UnboundReaderReadsTheTableForwardAndClosingDisposesIt()
         {
             var table = new DataTable();

@@ -173,6 +173,15 @@ namespace C1.Data
             }
         }
 
+        /// <summary>
+        /// Read-only in bound controls: the field's UserReadOnly (with its ReadOnly and its table's),
+        /// or the UserReadOnly of the table its rowset shows (026's RowsetField.IsUserReadOnly).
+        /// </summary>
+        internal bool IsUserReadOnly()
+        {
+            return this.field.EffectiveUserReadOnly || (this.owner != null && this.owner.GetTable() != null && this.owner.GetTable().EffectiveUserReadOnly);
+        }
+
         internal object GetCurrentValue(int rowNo)
         {
             return this.GetValueAt(rowNo, false, DataRowVersionEnum.Current, true, true);

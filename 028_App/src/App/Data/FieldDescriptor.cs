@@ -44,7 +44,7 @@ namespace C1.Data
         {
             get
             {
-                return this.field.GetSchemaField().EffectiveReadOnly;
+                return this.field.IsUserReadOnly();
             }
         }
 
