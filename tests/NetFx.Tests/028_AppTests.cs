@@ -651,6 +651,74 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ConnectPageKeepsTheConnectionAmongTheRecentOnesAndOffersItsStringByName()
+        {
+            var seen = new List<string>();
+            var timer = Answer(seen, Press(), Press());
+            using (var form = new MainForm())
+            {
+                string path = SqliteDb("028_AppRecent" + Guid.NewGuid().ToString("N"));
+                var conn = Sqlite(MainForm.SchemaInfo, path);
+                int before = form.RecentConnections.Count;
+                var item = Field<MenuItem>(form, "menuItemDBConnect");
+                // Connected through the page's schema connection: a copy joins the recent connections, once.
+                item.PerformClick();
+                item.PerformClick();
+                Assert.Equal(new[] { Consts.strConnectDlg, Consts.strConnectDlg }, seen);
+                Assert.Equal(before + 1, form.RecentConnections.Count);
+                var recent = form.RecentConnections[before];
+                Assert.NotSame(conn, recent);
+                Assert.Equal(conn.ConnectionString, recent.ConnectionString);
+                // A new connection of that type offers it in the connection string box by name; choosing it puts its string in.
+                using (var host = new Form())
+                {
+                    var page = new DBConnectionCtrl();
+                    host.Controls.Add(page);
+                    host.Show();
+                    page.cmbConnections.SelectedIndex = 0;
+                    Assert.Equal("", page.ConnectionString);
+                    // (the type list fills the drop-down of a custom type with the OLE DB ones: the custom ones are asked for here)
+                    Run(page, "UpdateRecentlyUsedConnections", ConnectionTypeEnum.Custom);
+                    var box = Field<C1IntelliComboBox>(page, "textConnStr");
+                    int at = box.Items.Cast<object>().Select(o => o.ToString()).ToList().IndexOf(recent.Name);
+                    Assert.True(at >= 0);
+                    box.SelectedIndex = at;
+                    Run(box, "OnSelectionChangeCommitted", EventArgs.Empty);
+                    Application.DoEvents();
+                    Assert.Equal(conn.ConnectionString, page.ConnectionString);
+                }
+                form.RecentConnections.Remove(recent);
+                File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void ConnectPageSavesATypedNewConnectionInTheSchemaWhenAsked()
+        {
+            using (var form = new MainForm())
+            using (var host = new Form())
+            {
+                var page = new DBConnectionCtrl();
+                host.Controls.Add(page);
+                host.Show();
+                // "Add existing connection" with a typed string and "Save connection in schema" ticked makes a schema connection of the chosen type.
+                Field<ComboBox>(page, "comboConnectionType").SelectedItem = Messages.SqlServerProviderName;
+                Field<C1IntelliComboBox>(page, "textConnStr").Text = "Data Source=db1;Initial Catalog=Shop";
+                Assert.Equal(ConnectionTypeEnum.SqlServer, page.ConnectionType);
+                var conn = page.SelectedConnection;
+                Assert.IsType<C1SqlServerConnection>(conn);
+                Assert.Same(conn, MainForm.SchemaInfo.Connections[conn.Name]);
+                Assert.Equal("Data Source=db1;Initial Catalog=Shop", conn.ConnectionString);
+                Assert.True(MainForm.SchemaDesigner.IsDirty());
+                Assert.Contains(conn.Name, MainForm.SchemaDesigner.ConnectionTree().Nodes.Cast<TreeNode>().Select(n => n.Text));
+                // Without the tick the page names no connection of the schema.
+                Field<CheckBox>(page, "checkCreateConnection").Checked = false;
+                Assert.Null(page.SelectedConnection);
+            }
+        }
+
+        [Fact]
         public void SchemaMenuImportWantsAConnectionAndImportsNothingFromACustomOne()
         {
             var seen = new List<string>();

@@ -404,13 +404,13 @@ namespace C1.Data.Designer.Gui
                 this.textConnStr.Text =
                     Connection.FilterConnectionString(conn.ConnectionString, connType);
 
-                string strUID = Connection.GetLabelValue(conn.ConnectionString, new string[] { "User ID" }, true);
+                string strUID = Connection.FilterKeywords(conn.ConnectionString, new string[] { "User ID" }, true);
                 if(strUID.Length > 0)
                 {
                     txtUserName.Text = strUID.Trim();
                 }
 
-                string strPwd = Connection.GetLabelValue(conn.ConnectionString, new string[] { "Password" }, true);
+                string strPwd = Connection.FilterKeywords(conn.ConnectionString, new string[] { "Password" }, true);
                 if (strPwd.Length > 0)
                 {
                     txtPassword.Text = strPwd.Trim();
@@ -545,8 +545,8 @@ namespace C1.Data.Designer.Gui
 					newConn.ConnectionString = this.textConnStr.Text;
 					newConn.Name = Schema.GetUniqueName(MainForm.SchemaInfo.Connections,
 						Consts.strConnection + "_", Consts.strConnection);
-					MainForm.SchemaDesigner.Save();
-					MainForm.SchemaDesigner.AddNewNodeAtTreeView( newConn,false );
+					MainForm.SchemaDesigner.SetDirtyFlag(true);
+					MainForm.SchemaDesigner.RefreshConnectionNodes();
 
 					return newConn;
 				}
@@ -683,7 +683,7 @@ namespace C1.Data.Designer.Gui
             else if (this.comboConnectionType.Text == Messages.OracleProviderName)
                 conntype = ConnectionTypeEnum.Oracle;
 
-            SchemaImportHelper.FillImportObjects(this.importObjectsList, conntype);
+            TableTypeCollection.FillCheckedListBox(this.importObjectsList, conntype);
             this.UpdateRecentlyUsedConnections(conntype);
         }
 
