@@ -7,14 +7,15 @@ using C1.Data.SchemaObjects;
 namespace C1.Data.Designer.Gui
 {
 	/// <summary>
-	/// Import dialog of the designer: picks one of the schema's connections, lists the tables of
-	/// its database (SchemaImporter.Open) on its tables page (DBImportTablesCtrl) and adds the chosen ones, with their relations when
+	/// Import dialog of the designer: on its connection page (DBConnectionCtrl) picks one of the
+	/// schema's connections or types a new one, lists the tables of its database of the kinds
+	/// ticked (SchemaImporter.Open) on its tables page (DBImportTablesCtrl) and adds the chosen ones, with their relations when
 	/// asked, to the schema (SchemaImporter.Import). Written from its caller MainForm (the
 	/// Import menu item); no part declares it.
 	/// </summary>
 	public class DBImportForm : Form
 	{
-		private ComboBox connectionCombo = new ComboBox();
+		private DBConnectionCtrl connectionCtrl = new DBConnectionCtrl();
 		private Button connectButton = new Button();
 		// The tables page: the database's tables, those chosen for import, and whether relations come too.
 		private DBImportTablesCtrl tablesCtrl = new DBImportTablesCtrl();
@@ -30,35 +31,31 @@ namespace C1.Data.Designer.Gui
 			MinimizeBox = false;
 			MaximizeBox = false;
 			ShowInTaskbar = false;
-			ClientSize = new Size(464, 384);
-			connectionCombo.DropDownStyle = ComboBoxStyle.DropDownList;
-			connectionCombo.SetBounds(12, 12, 344, 21);
-			foreach (Connection connection in MainForm.SchemaInfo.Connections)
-				connectionCombo.Items.Add(connection);
-			if (connectionCombo.Items.Count != 0)
-				connectionCombo.SelectedIndex = 0;
-			connectButton.SetBounds(364, 11, 88, 23);
+			ClientSize = new Size(464, 648);
+			connectionCtrl.SetBounds(12, 8, 384, 264);
+			connectButton.SetBounds(364, 276, 88, 23);
 			connectButton.Text = "Connect";
 			connectButton.Click += new EventHandler(OnConnectClick);
-			tablesCtrl.SetBounds(12, 40, 440, 296);
-			okButton.SetBounds(296, 349, 75, 23);
+			tablesCtrl.SetBounds(12, 304, 440, 296);
+			okButton.SetBounds(296, 613, 75, 23);
 			okButton.Text = "OK";
 			okButton.Click += new EventHandler(OnOkClick);
-			cancelButton.SetBounds(377, 349, 75, 23);
+			cancelButton.SetBounds(377, 613, 75, 23);
 			cancelButton.Text = "Cancel";
 			cancelButton.DialogResult = DialogResult.Cancel;
 			AcceptButton = okButton;
 			CancelButton = cancelButton;
-			Controls.AddRange(new Control[] { connectionCombo, connectButton, tablesCtrl, okButton, cancelButton });
+			Controls.AddRange(new Control[] { connectionCtrl, connectButton, tablesCtrl, okButton, cancelButton });
 		}
 
 		/// <summary>
-		/// Reads the table names of the selected connection's database.
+		/// Reads the table names of the chosen connection's database; a new connection is saved in
+		/// the schema when asked, and the connection joins the recent ones.
 		/// </summary>
 		private void OnConnectClick(object sender, EventArgs e)
 		{
-			Connection connection = connectionCombo.SelectedItem as Connection;
-			if (connection == null)
+			bool isNew = connectionCtrl.cmbConnections.SelectedIndex == 0;
+			if (isNew ? connectionCtrl.ConnectionString.Length == 0 : connectionCtrl.SelectedConnection == null)
 			{
 				MessageBox.Show(this, Consts.strNeedConnection, Consts.strCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				return;
@@ -66,9 +63,13 @@ namespace C1.Data.Designer.Gui
 			try
 			{
 				Cursor = Cursors.WaitCursor;
-				importer = new SchemaImporter(MainForm.SchemaInfo, connection.ConnectionType);
+				// Read once: a new connection to be saved is added to the schema by this read.
+				Connection connection = connectionCtrl.SelectedConnection;
+				importer = new SchemaImporter(MainForm.SchemaInfo, connection == null ? connectionCtrl.ConnectionType : connection.ConnectionType);
 				importer.Connection = connection;
-				importer.Open(connection.ConnectionString);
+				importer.AvailableTableTypes.SyncCheckedState(connectionCtrl.importObjectsList);
+				importer.Open(connection == null ? connectionCtrl.ConnectionString : connection.ConnectionString);
+				connectionCtrl.AddRecentConnection(connection);
 				tablesCtrl.availableTablesList.Items.Clear();
 				tablesCtrl.selectedTablesList.Items.Clear();
 				foreach (string table in importer.Tables)
