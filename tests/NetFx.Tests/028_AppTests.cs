@@ -922,6 +922,49 @@ namespace NetFx.Tests
             Assert.True(((ITypedList)rowset.GetItems()).GetItemProperties(null)["Id"].IsReadOnly);
         }
 
+        // A rowset of one Int32 field over its own schema table, started in a session of no client data set;
+        // "extra" adds a storage column (a link's row number column) and gives its index.
+        static SimpleEntityRowset StartedRowset(string name, C1.Data.InternalImpl.RowsetSession session, DataSet ds, out int extra)
+        {
+            var table = new DbTable(new Schema()) { Name = name };
+            var rowset = new SimpleEntityRowset(name, table);
+            rowset.AddColumn(new DbTableField(table) { Name = "Id", DataType = "System.Int32" });
+            extra = rowset.AddColumn("ParentRow", typeof(int));
+            rowset.Initialize(session, ds);
+            return rowset;
+        }
+
+        [Fact]
+        public void RemovingAParentRowUnlinksOrDeletesItsChildRowsAndRenumbersTheRest()
+        {
+            var session = new C1.Data.InternalImpl.RowsetSession(null, new DataSet(), new DataSet());
+            var ds = new DataSet();
+            var customers = StartedRowset("Customers", session, ds, out _);
+            var orders = StartedRowset("Orders", session, ds, out int key);
+            var lines = StartedRowset("Lines", session, ds, out int lineKey);
+            for (int i = 0; i < 3; i++) customers.AddRow(new object[] { 10 + i, -1 }, true);
+            foreach (int parent in new[] { 0, 1, 2, 2 }) orders.AddRow(new object[] { orders.GetItems().Count, parent }, true);
+            foreach (int parent in new[] { 0, 2, 3 }) lines.AddRow(new object[] { lines.GetItems().Count, parent }, true);
+            // Orders point at customers by row number; lines belong to their order (a parent relation).
+            var byCustomer = new IndexedRowBinding(orders, customers, null, key);
+            customers.RegisterLink(byCustomer);
+            var byOrder = new ParentRelationBinding(lines, orders, null, lineKey, null, "");
+            orders.RegisterLink(byOrder);
+
+            // Customer 0 goes: its order is unlinked (-1), the others' row numbers move down.
+            customers.RemoveItemAt(0);
+            Assert.Equal(new[] { 11, 12 }, customers.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow["Id"]));
+            Assert.Equal(new[] { 0, 1 }, customers.GetItems().Cast<DataItem>().Select(i => i.RowNo));
+            Assert.Equal(new[] { -1, 0, 1, 1 }, orders.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow[key]));
+
+            // Order 2 goes: its line is deleted with it and leaves the lines rowset; the line of order 3 now points at 2.
+            orders.RemoveItemAt(2);
+            Assert.Equal(new[] { 0, 1, 3 }, orders.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow["Id"]));
+            Assert.Equal(new[] { 0, 2 }, lines.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow["Id"]));
+            Assert.Equal(new[] { 0, 1 }, lines.GetItems().Cast<DataItem>().Select(i => i.RowNo));
+            Assert.Equal(new[] { 0, 2 }, lines.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow[lineKey]));
+        }
+
         [Fact]
         public void UnboundReaderReadsTheTableForwardAndClosingDisposesIt()
         {

@@ -7,13 +7,13 @@ namespace C1.Data
     /// <summary>
     /// Removes the rows of a rowset whose storage rows are no longer live and renumbers the remaining rows.
     /// </summary>
-    internal class RowPurger
+    internal class RowsetLinkRefresh
     {
         private RowsetBase mRowset1;
         private RowsetBase mRowset2;
         private bool mAllRows;
 
-        internal RowPurger(RowsetBase rowset1, RowsetBase rowset2, bool allRows)
+        internal RowsetLinkRefresh(RowsetBase rowset1, RowsetBase rowset2, bool allRows)
 		{
             mRowset1 = rowset1;
             mRowset2 = rowset2;
@@ -23,14 +23,14 @@ namespace C1.Data
         /// <summary>
         /// Does nothing unless at least one storage row is dead.
         /// </summary>
-        internal void Purge()
+        internal void Perform()
         {
             bool hasDeadRows = false;
             for (int i = 0; i < mRowset1.GetItems().Count; i++)
             {
                 DataItem dataItem1 = (DataItem)mRowset1.GetItems()[i];
-                StorageDataRow storageRow1 = dataItem1.StorageRow;
-                if (!storageRow1.IsLive)
+                TableRow storageRow1 = dataItem1.StorageRow;
+                if (!storageRow1.IsAttached())
                 {
                     hasDeadRows = true;
                     break;
@@ -46,11 +46,11 @@ namespace C1.Data
 
             if (mAllRows)
             {
-                for (int i = 0; i < mRowset1.GetRowListeners().Count; i++)
+                for (int i = 0; i < mRowset1.GetLinks().Count; i++)
                 {
-                    KeyColumnLink dbiRef = mRowset1.GetRowListeners()[i] as KeyColumnLink;
+                    IndexedRowBinding dbiRef = mRowset1.GetLinks()[i] as IndexedRowBinding;
                     if (dbiRef != null) {
-                        RowDeletionBatch dBIRowRefUpdInfo = new RowDeletionBatch(dbiRef, mRowset2);
+                        ChildCascadeCacheInfo dBIRowRefUpdInfo = new ChildCascadeCacheInfo(dbiRef, mRowset2);
                         dBITableRefRows.Add(dBIRowRefUpdInfo);
 
                         ArrayList destRowOrdinal = new ArrayList();
@@ -59,13 +59,13 @@ namespace C1.Data
                         for (int j = 0; j < mRowset1.GetItems().Count; j++)
                         {
                             DataItem dataItem1 = (DataItem)mRowset1.GetItems()[j];
-                            StorageDataRow storageRow1 = dataItem1.StorageRow;
-                            if (!storageRow1.IsLive)
+                            TableRow storageRow1 = dataItem1.StorageRow;
+                            if (!storageRow1.IsAttached())
                             {
                                 // DeleteRows walks ordinals in ascending order, so the dead
                                 // ordinals are sorted when they were not found in increasing
                                 // order.
-                                int destOrdinal = storageRow1.GetPrimaryIndex();
+                                int destOrdinal = storageRow1.OriginalRowNo();
                                 if (destOrdinal > iMinOrdinal)
                                 {
                                     iMinOrdinal = destOrdinal;
@@ -93,8 +93,8 @@ namespace C1.Data
             for (int j = 0; j < mRowset1.GetItems().Count; j++)
             {
                 DataItem dataItem1 = (DataItem)mRowset1.GetItems()[j];
-                StorageDataRow storageRow1 = dataItem1.StorageRow;
-                if (storageRow1.IsLive)
+                TableRow storageRow1 = dataItem1.StorageRow;
+                if (storageRow1.IsAttached())
                 {
                     mRowset1.SetRowNo(j, destRowCursor);
                     destRowCursor++;
@@ -106,10 +106,10 @@ namespace C1.Data
             for (int j = mRowset1.GetItems().Count - 1; j >= 0; j--)
             {
                 DataItem dataItem1 = (DataItem)mRowset1.GetItems()[j];
-                StorageDataRow storageRow1 = dataItem1.StorageRow;
-                if (!storageRow1.IsLive)
+                TableRow storageRow1 = dataItem1.StorageRow;
+                if (!storageRow1.IsAttached())
                 {
-                    mRowset1.SetPosition(j);
+                    mRowset1.OnRowAdded(j);
                 }
             }
 
@@ -118,8 +118,8 @@ namespace C1.Data
             {
                 for (int i = 0; i < dBITableRefRows.Count; i++)
                 {
-                    RowDeletionBatch uitem = (RowDeletionBatch)dBITableRefRows[i];
-                    uitem.CommitDeletes();
+                    ChildCascadeCacheInfo uitem = (ChildCascadeCacheInfo)dBITableRefRows[i];
+                    uitem.CascadeRemove();
                 }
             }
 
@@ -130,9 +130,9 @@ namespace C1.Data
     /// <summary>
     /// Deletes or relinks the child rows of a link when rows of the parent rowset are removed.
     /// </summary>
-    internal class RowDeletionBatch
+    internal class ChildCascadeCacheInfo
     {
-        private KeyColumnLink dBIRef;
+        private IndexedRowBinding dBIRef;
         private RowsetBase mTableViewRowset;
         private ArrayList crRows;
         private bool rowsDeleted;
@@ -142,12 +142,12 @@ namespace C1.Data
         /// crRows[p] lists the ordinals of the child rows whose key column holds parent ordinal p;
         /// a child whose key is out of range is left out and never touched.
         /// </summary>
-        internal RowDeletionBatch(KeyColumnLink dBIRef, RowsetBase tableViewRowset)
+        internal ChildCascadeCacheInfo(IndexedRowBinding dBIRef, RowsetBase tableViewRowset)
 		{
             this.dBIRef = dBIRef;
             mTableViewRowset = tableViewRowset;
-            RowsetBase parentRowset = dBIRef.TargetTable;
-            RowsetBase childRowset = dBIRef.SourceTable;
+            RowsetBase parentRowset = dBIRef.Target();
+            RowsetBase childRowset = dBIRef.Source();
             int parentCount = parentRowset.GetItems().Count;
             int childCount = childRowset.GetItems().Count;
             crRows = new ArrayList();
@@ -159,7 +159,7 @@ namespace C1.Data
 
             for (int j = 0; j < childCount; j++)
             {
-                int parentOrdinal = (int)childRowset.GetStorageRow(j)[dBIRef.KeyColumn];
+                int parentOrdinal = (int)childRowset.GetStorageRow(j)[dBIRef.KeyColumn()];
                 if (parentOrdinal >= 0 && parentOrdinal < parentCount)
                 {
                     ArrayList childRows;
@@ -190,7 +190,7 @@ namespace C1.Data
             int removedIndex = 0;
             int currentRemoved = firstOrdinal;
             ArrayList parentLinks = null;
-            bool hasTracker = dBIRef.SourceTable.StorageRowset.GetDiagramTracker() != null;
+            bool hasTracker = dBIRef.Source().StorageRowset.GetDiagramTracker() != null;
 
             for (int i = firstOrdinal; i < count; i++)
             {
@@ -214,16 +214,16 @@ namespace C1.Data
                 for (int j = 0; j < childRows.Count; j++)
                 {
                     int childOrdinal = (int)childRows[j];
-                    StorageDataRow destRow = dBIRef.SourceTable.GetStorageRow(childOrdinal);
+                    TableRow destRow = dBIRef.Source().GetStorageRow(childOrdinal);
                     bool deleteRow = false;
                     if (isRemoved)
                     {
                         // Children of a removed parent are deleted only for a simple entity rowset
                         // or a parent relation link; otherwise they are unlinked by setting the
                         // key to -1.
-                        if (dBIRef.SourceTable is SimpleDiagramEntityRowset)
+                        if (dBIRef.Source() is SimpleDiagramEntityRowset)
                             deleteRow = true;
-                        else if (dBIRef is ParentRelationLink)
+                        else if (dBIRef is ParentRelationBinding)
                             deleteRow = true;
                     }
 
@@ -242,9 +242,9 @@ namespace C1.Data
                                 if (parentLinks == null)
                                 {
                                     parentLinks = new ArrayList();
-                                    foreach (RowLink link in dBIRef.SourceTable.GetRelations())
+                                    foreach (RowBinding link in dBIRef.Source().GetLinks())
                                     {
-                                        if (link is KeyColumnLink && link.IsParentLinked)
+                                        if (link is IndexedRowBinding && link.AllowsDirectEdit())
                                             parentLinks.Add(link);
                                     }
                                 }
@@ -252,13 +252,13 @@ namespace C1.Data
                                 {
                                     constraintsSuspended = true;
                                     dataSet.EnforceConstraints = false;
-                                    foreach (KeyColumnLink parentLink in parentLinks)
+                                    foreach (IndexedRowBinding parentLink in parentLinks)
                                     {
-                                        int parentOrdinal = (int)destRow[parentLink.KeyColumn];
-                                        if (parentOrdinal >= 0 && parentOrdinal < parentLink.TargetTable.GetItems().Count)
+                                        int parentOrdinal = (int)destRow[parentLink.KeyColumn()];
+                                        if (parentOrdinal >= 0 && parentOrdinal < parentLink.Target().GetItems().Count)
                                         {
-                                            int key = ((DataItem)parentLink.TargetTable.GetItems()[parentOrdinal]).StorageRow.GetTertiaryIndex();
-                                            destRow[parentLink.KeyColumn] = key;
+                                            int key = ((DataItem)parentLink.Target().GetItems()[parentOrdinal]).StorageRow.CurrentRowNo();
+                                            destRow[parentLink.KeyColumn()] = key;
                                         }
                                     }
                                     destRow.AcceptChanges();
@@ -266,9 +266,9 @@ namespace C1.Data
                             }
                             // The delete runs inside a frame of the child rowset's change context,
                             // which is popped even if the delete throws.
-                            ChangeContext context = dBIRef.SourceTable.GetSession().GetChangeContext();
+                            UpdateSession context = dBIRef.Source().GetSession().GetCurrentScope();
                             if (context != null)
-                                context.PushFrame(dBIRef.SourceTable);
+                                context.PushFrame(dBIRef.Source());
                             try
                             {
                                 destRow.Delete();
@@ -295,7 +295,7 @@ namespace C1.Data
                         bool hasProposed = destRow.HasVersion(DataRowVersion.Proposed);
                         if (hasProposed)
                             destRow.EndEdit();
-                        destRow[dBIRef.KeyColumn] = isRemoved ? -1 : (int)destRow[dBIRef.KeyColumn] - removedIndex - 1;
+                        destRow[dBIRef.KeyColumn()] = isRemoved ? -1 : (int)destRow[dBIRef.KeyColumn()] - removedIndex - 1;
                         if (hasProposed)
                             destRow.BeginEdit();
                     }
@@ -303,7 +303,7 @@ namespace C1.Data
             }
         }
 
-        internal void DeleteRow(int rowOrdinal)
+        internal void SetRelationIndexToRemoveFrom(int rowOrdinal)
         {
             ArrayList rowOrdinals = new ArrayList();
             rowOrdinals.Add(rowOrdinal);
@@ -314,12 +314,12 @@ namespace C1.Data
         /// The deleted child rows leave dead items in the child rowset, so it is purged too;
         /// allRows false stops the purge from cascading to the child rowset's own listeners.
         /// </summary>
-        internal void CommitDeletes()
+        internal void CascadeRemove()
         {
             if (rowsDeleted)
             {
-                RowPurger purger = new RowPurger(dBIRef.SourceTable, mTableViewRowset, false);
-                purger.Purge();
+                RowsetLinkRefresh purger = new RowsetLinkRefresh(dBIRef.Source(), mTableViewRowset, false);
+                purger.Perform();
             }
         }
     }

@@ -217,22 +217,6 @@ namespace C1.Data
         }
 
         /// <summary>
-        /// A target row was removed: the source rows that stored a later row number now store
-        /// the number one lower.
-        /// </summary>
-        internal void ShiftKeys(int removedRowNo)
-        {
-            foreach (DataRow row in this.source.GetStorage().Rows)
-            {
-                if (row.RowState == DataRowState.Deleted)
-                    continue;
-                object value = row[this.keyColumn];
-                if (value is int && (int)value > removedRowNo)
-                    row[this.keyColumn] = (int)value - 1;
-            }
-        }
-
-        /// <summary>
         /// Links a source row to a target row: the key column stores the target row number.
         /// </summary>
         internal void SetRowIndex(int rowNo, int targetRowNo)

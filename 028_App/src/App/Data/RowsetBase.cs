@@ -1420,35 +1420,6 @@ namespace C1.Data
 namespace C1.Data
 {
 	/// <summary>
-	/// The row numbers a binding's source rows store for a target row that is being removed:
-	/// captured before the rowset renumbers its items and applied after. Written from
-	/// RowsetBase.RemoveRow, its caller.
-	/// </summary>
-	internal class ChildCascadeCacheInfo
-	{
-		private IndexedRowBinding binding;
-		private RowsetBase originRowset;
-		private int removedRowNo = -1;
-
-		internal ChildCascadeCacheInfo(IndexedRowBinding binding, RowsetBase originRowset)
-		{
-			this.binding = binding;
-			this.originRowset = originRowset;
-		}
-
-		internal void SetRelationIndexToRemoveFrom(int rowNo)
-		{
-			this.removedRowNo = rowNo;
-		}
-
-		internal void CascadeRemove()
-		{
-			if (this.removedRowNo != -1)
-				this.binding.ShiftKeys(this.removedRowNo);
-		}
-	}
-
-	/// <summary>
 	/// A child link that only checks a constraint between two rowsets; RowsetBase.GetConstraintLinks
 	/// lists a rowset's links of this kind.
 	/// </summary>
