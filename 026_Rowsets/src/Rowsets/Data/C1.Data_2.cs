@@ -1059,11 +1059,11 @@ namespace C1.Data
         {
             VirtualFetchInfo virtualFetchInfo = fetchInfo;
             // Fills are recorded only for full fetches on rowsets with a diagram tracker.
-            bool track = rowset.GetDiagramTracker() != null && fetchInfo == null;
+            bool track = rowset.GetSegments() != null && fetchInfo == null;
             fetcher.FetchWindow(conditions, ref virtualFetchInfo, startTime);
             if (track)
             {
-                rowset.GetDiagramTracker().RecordFill(conditions, virtualFetchInfo, virtualFetchInfo.Sort);
+                rowset.GetSegments().ApplyFilter(conditions, virtualFetchInfo, virtualFetchInfo.Sort);
             }
         }
 

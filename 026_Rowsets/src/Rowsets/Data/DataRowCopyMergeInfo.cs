@@ -190,7 +190,7 @@ namespace C1.Data
             int removedIndex = 0;
             int currentRemoved = firstOrdinal;
             ArrayList parentLinks = null;
-            bool hasTracker = dBIRef.Source().StorageRowset.GetDiagramTracker() != null;
+            bool hasTracker = dBIRef.Source().StorageRowset.GetSegments() != null;
 
             for (int i = firstOrdinal; i < count; i++)
             {

@@ -357,7 +357,7 @@ namespace C1.Data
 					// mark also those that are used as parents in the row sets depending on this table
 					foreach( RowsetBase r2 in m_commandSession.GetSourceSession().RowsetSession.Rowsets )
 					{
-						if( r2 == m_rowsetSession || r2.GetDiagramTracker() == null )
+						if( r2 == m_rowsetSession || r2.GetSegments() == null )
 							continue ; 
 						ArrayList arParents = new ArrayList();
 						m_rowsetSession.CollectLinks(arParents , true );

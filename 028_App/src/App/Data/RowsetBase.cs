@@ -1305,15 +1305,6 @@ namespace C1.Data
 
 		// Nesting of the list-changed events the views raise for this rowset.
 		private int rowEventsLevel;
-		private DiagramTracker diagramTracker;
-
-		/// <summary>
-		/// The fills of this rowset recorded for the diagram; null when they are not tracked.
-		/// </summary>
-		internal DiagramTracker GetDiagramTracker()
-		{
-			return diagramTracker;
-		}
 
 		internal TableView GetViewSchemaEntity()
 		{
@@ -1391,30 +1382,6 @@ namespace C1.Data
 		}
 	}
 	#endregion
-}
-
-namespace C1.Data
-{
-	/// <summary>
-	/// The fills of a rowset recorded for its diagram, so that the rowset can be filled again
-	/// with the same conditions. Written from its callers (DiagramSession, C1.Data_2's fetcher).
-	/// </summary>
-	internal class DiagramTracker
-	{
-		private FilterConditions conditions;
-		private string sort;
-
-		internal void RecordFill(FilterConditions conditions, VirtualFetchInfo fetchInfo, string sort)
-		{
-			this.conditions = conditions;
-			this.sort = sort;
-		}
-
-		internal void RequeryAll(FilterConditions conditions, VirtualFetchInfo fetchInfo, string sort)
-		{
-			RecordFill(conditions, fetchInfo, sort);
-		}
-	}
 }
 
 namespace C1.Data

@@ -520,10 +520,10 @@ namespace C1.Data.InternalImpl
 				RowsetBase irws = oidr.Binding;
 				// Trackers are requeried only on a full fill. A virtual fetch leaves them as they
 				// are.
-				if (irws.GetDiagramTracker() != null && fetchInfo == null)
+				if (irws.GetSegments() != null && fetchInfo == null)
 				{
 					string extraId = FilterConditions.ResolveFillSort (conds, (TableView)irws.GetTable());
-					irws.GetDiagramTracker().RequeryAll (conds, null, extraId);
+					irws.GetSegments().ApplyFilter (conds, null, extraId);
 				}
 			}
 			_rowsetSession.RefreshAll ();
