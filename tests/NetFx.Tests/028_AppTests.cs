@@ -651,6 +651,74 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void ConnectPageKeepsTheConnectionAmongTheRecentOnesAndOffersItsStringByName()
+        {
+            var seen = new List<string>();
+            var timer = Answer(seen, Press(), Press());
+            using (var form = new MainForm())
+            {
+                string path = SqliteDb("028_AppRecent" + Guid.NewGuid().ToString("N"));
+                var conn = Sqlite(MainForm.SchemaInfo, path);
+                int before = form.RecentConnections.Count;
+                var item = Field<MenuItem>(form, "menuItemDBConnect");
+                // Connected through the page's schema connection: a copy joins the recent connections, once.
+                item.PerformClick();
+                item.PerformClick();
+                Assert.Equal(new[] { Consts.strConnectDlg, Consts.strConnectDlg }, seen);
+                Assert.Equal(before + 1, form.RecentConnections.Count);
+                var recent = form.RecentConnections[before];
+                Assert.NotSame(conn, recent);
+                Assert.Equal(conn.ConnectionString, recent.ConnectionString);
+                // A new connection of that type offers it in the connection string box by name; choosing it puts its string in.
+                using (var host = new Form())
+                {
+                    var page = new DBConnectionCtrl();
+                    host.Controls.Add(page);
+                    host.Show();
+                    page.cmbConnections.SelectedIndex = 0;
+                    Assert.Equal("", page.ConnectionString);
+                    // (the type list fills the drop-down of a custom type with the OLE DB ones: the custom ones are asked for here)
+                    Run(page, "UpdateRecentlyUsedConnections", ConnectionTypeEnum.Custom);
+                    var box = Field<C1IntelliComboBox>(page, "textConnStr");
+                    int at = box.Items.Cast<object>().Select(o => o.ToString()).ToList().IndexOf(recent.Name);
+                    Assert.True(at >= 0);
+                    box.SelectedIndex = at;
+                    Run(box, "OnSelectionChangeCommitted", EventArgs.Empty);
+                    Application.DoEvents();
+                    Assert.Equal(conn.ConnectionString, page.ConnectionString);
+                }
+                form.RecentConnections.Remove(recent);
+                File.Delete(path);
+            }
+            timer.Stop();
+        }
+
+        [Fact]
+        public void ConnectPageSavesATypedNewConnectionInTheSchemaWhenAsked()
+        {
+            using (var form = new MainForm())
+            using (var host = new Form())
+            {
+                var page = new DBConnectionCtrl();
+                host.Controls.Add(page);
+                host.Show();
+                // "Add existing connection" with a typed string and "Save connection in schema" ticked makes a schema connection of the chosen type.
+                Field<ComboBox>(page, "comboConnectionType").SelectedItem = Messages.SqlServerProviderName;
+                Field<C1IntelliComboBox>(page, "textConnStr").Text = "Data Source=db1;Initial Catalog=Shop";
+                Assert.Equal(ConnectionTypeEnum.SqlServer, page.ConnectionType);
+                var conn = page.SelectedConnection;
+                Assert.IsType<C1SqlServerConnection>(conn);
+                Assert.Same(conn, MainForm.SchemaInfo.Connections[conn.Name]);
+                Assert.Equal("Data Source=db1;Initial Catalog=Shop", conn.ConnectionString);
+                Assert.True(MainForm.SchemaDesigner.IsDirty());
+                Assert.Contains(conn.Name, MainForm.SchemaDesigner.ConnectionTree().Nodes.Cast<TreeNode>().Select(n => n.Text));
+                // Without the tick the page names no connection of the schema.
+                Field<CheckBox>(page, "checkCreateConnection").Checked = false;
+                Assert.Null(page.SelectedConnection);
+            }
+        }
+
+        [Fact]
         public void SchemaMenuImportWantsAConnectionAndImportsNothingFromACustomOne()
         {
             var seen = new List<string>();
@@ -821,6 +889,80 @@ namespace NetFx.Tests
             Assert.Equal("Order Date DESC, Name, Qty", sort.ToString());
             sort.SetSort("");
             Assert.Equal(0, sort.Count);
+        }
+
+        [Fact]
+        public void ARowsetStartedInASessionKeepsItsColumnsAndBuildsNoRulesWithoutADataSet()
+        {
+            var table = new DbTable(new Schema()) { Name = "Orders" };
+            var total = new DbTableField(table) { Name = "Total", DataType = "System.Int32" };
+            total.Calculations.Add(new FieldCalculationInfo { Expression = "1" });
+            total.Constraints.Add(new ConstraintInfo { Expression = "Total > 0" });
+            var rowset = new SimpleEntityRowset("Orders", table);
+            EntityItem column = rowset.AddColumn(total);
+            // A session of no client data set (the designer's) starts the rowset: its columns stay its own,
+            // and the field's calculations and constraints are built only for a client data set.
+            rowset.Initialize(new C1.Data.InternalImpl.RowsetSession(null, new DataSet(), new DataSet()), new DataSet());
+            Assert.Same(rowset, column.GetOwner());
+            Assert.Equal(0, column.GetIndex());
+            Assert.Null(column.GetFieldChecker());
+        }
+
+        [Fact]
+        public void ARowsetsBoundPropertiesAreReadOnlyWhereTheSchemaSaysUserReadOnly()
+        {
+            var table = new DbTable(new Schema()) { Name = "Orders" };
+            var rowset = new SimpleEntityRowset("Orders", table);
+            rowset.AddColumn(new DbTableField(table) { Name = "Id", DataType = "System.Int32" });
+            rowset.AddColumn(new DbTableField(table) { Name = "Total", DataType = "System.Int32", UserReadOnly = true });
+            PropertyDescriptorCollection properties = ((ITypedList)rowset.GetItems()).GetItemProperties(null);
+            Assert.False(properties["Id"].IsReadOnly);
+            Assert.True(properties["Total"].IsReadOnly);
+            table.UserReadOnly = true;
+            Assert.True(((ITypedList)rowset.GetItems()).GetItemProperties(null)["Id"].IsReadOnly);
+        }
+
+        // A rowset of one Int32 field over its own schema table, started in a session of no client data set;
+        // "extra" adds a storage column (a link's row number column) and gives its index.
+        static SimpleEntityRowset StartedRowset(string name, C1.Data.InternalImpl.RowsetSession session, DataSet ds, out int extra)
+        {
+            var table = new DbTable(new Schema()) { Name = name };
+            var rowset = new SimpleEntityRowset(name, table);
+            rowset.AddColumn(new DbTableField(table) { Name = "Id", DataType = "System.Int32" });
+            extra = rowset.AddColumn("ParentRow", typeof(int));
+            rowset.Initialize(session, ds);
+            return rowset;
+        }
+
+        [Fact]
+        public void RemovingAParentRowUnlinksOrDeletesItsChildRowsAndRenumbersTheRest()
+        {
+            var session = new C1.Data.InternalImpl.RowsetSession(null, new DataSet(), new DataSet());
+            var ds = new DataSet();
+            var customers = StartedRowset("Customers", session, ds, out _);
+            var orders = StartedRowset("Orders", session, ds, out int key);
+            var lines = StartedRowset("Lines", session, ds, out int lineKey);
+            for (int i = 0; i < 3; i++) customers.AddRow(new object[] { 10 + i, -1 }, true);
+            foreach (int parent in new[] { 0, 1, 2, 2 }) orders.AddRow(new object[] { orders.GetItems().Count, parent }, true);
+            foreach (int parent in new[] { 0, 2, 3 }) lines.AddRow(new object[] { lines.GetItems().Count, parent }, true);
+            // Orders point at customers by row number; lines belong to their order (a parent relation).
+            var byCustomer = new IndexedRowBinding(orders, customers, null, key);
+            customers.RegisterLink(byCustomer);
+            var byOrder = new ParentRelationBinding(lines, orders, null, lineKey, null, "");
+            orders.RegisterLink(byOrder);
+
+            // Customer 0 goes: its order is unlinked (-1), the others' row numbers move down.
+            customers.RemoveItemAt(0);
+            Assert.Equal(new[] { 11, 12 }, customers.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow["Id"]));
+            Assert.Equal(new[] { 0, 1 }, customers.GetItems().Cast<DataItem>().Select(i => i.RowNo));
+            Assert.Equal(new[] { -1, 0, 1, 1 }, orders.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow[key]));
+
+            // Order 2 goes: its line is deleted with it and leaves the lines rowset; the line of order 3 now points at 2.
+            orders.RemoveItemAt(2);
+            Assert.Equal(new[] { 0, 1, 3 }, orders.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow["Id"]));
+            Assert.Equal(new[] { 0, 2 }, lines.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow["Id"]));
+            Assert.Equal(new[] { 0, 1 }, lines.GetItems().Cast<DataItem>().Select(i => i.RowNo));
+            Assert.Equal(new[] { 0, 2 }, lines.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow[lineKey]));
         }
 
         [Fact]

@@ -173,6 +173,15 @@ namespace C1.Data
             }
         }
 
+        /// <summary>
+        /// Read-only in bound controls: the field's UserReadOnly (with its ReadOnly and its table's),
+        /// or the UserReadOnly of the table its rowset shows (026's RowsetField.IsUserReadOnly).
+        /// </summary>
+        internal bool IsUserReadOnly()
+        {
+            return this.field.EffectiveUserReadOnly || (this.owner != null && this.owner.GetTable() != null && this.owner.GetTable().EffectiveUserReadOnly);
+        }
+
         internal object GetCurrentValue(int rowNo)
         {
             return this.GetValueAt(rowNo, false, DataRowVersionEnum.Current, true, true);
@@ -222,6 +231,46 @@ namespace C1.Data
         internal ConstraintCheckerCollection GetFieldChecker()
         {
             return this.fieldChecker;
+        }
+
+        // The calculators of this field's own calculations; null when it has none.
+        private FieldCalculatorCollection fieldCalculator;
+
+        /// <summary>
+        /// Calculations and constraints are built only for a client data set, and only when the
+        /// schema field defines some (joined from 026's RowsetField.CreateRules).
+        /// </summary>
+        internal void CreateRules()
+        {
+            C1DataSet dataSet = this.owner.GetSession().DataSet;
+            if (dataSet == null || !dataSet.IsClient)
+                return;
+            if (this.field.Calculations != null && this.field.Calculations.Count > 0)
+            {
+                this.fieldCalculator = new FieldCalculatorCollection(this);
+                foreach (FieldCalculationInfo info in this.field.Calculations)
+                    this.fieldCalculator.AddCalculation(info);
+                this.fieldCalculator.Rebuild();
+            }
+            if (this.field.Constraints != null && this.field.Constraints.Count > 0)
+            {
+                this.fieldChecker = new ConstraintCheckerCollection(this.owner, this, true);
+                foreach (ConstraintInfo info in this.field.Constraints)
+                    this.fieldChecker.AddConstraint(info);
+                this.fieldChecker.Rebuild();
+            }
+        }
+
+        /// <summary>
+        /// Once the rows are in, the calculations recalculate and the constraints compile (026's
+        /// RowsetField.DisposeRules).
+        /// </summary>
+        internal void ApplyRules()
+        {
+            if (this.fieldCalculator != null)
+                this.fieldCalculator.Recalculate();
+            if (this.fieldChecker != null)
+                this.fieldChecker.PrepareAll();
         }
 
         internal string GetFieldError(DataItem item)

@@ -100,7 +100,7 @@ namespace C1.Data
 			this.Session = session;
 			if (this.Session != null)
 				this.Session.AddRowset(this);
-			ColumnList.DetachAll();
+			ColumnList.CreateRules();
 			// Constraint checkers are built only when the session's data set is a client data set.
 			// Otherwise RecordChecker and FieldChecker keep their earlier values.
 			if (Session.DataSet != null && Session.DataSet.IsClient)
@@ -1305,15 +1305,6 @@ namespace C1.Data
 
 		// Nesting of the list-changed events the views raise for this rowset.
 		private int rowEventsLevel;
-		private DiagramTracker diagramTracker;
-
-		/// <summary>
-		/// The fills of this rowset recorded for the diagram; null when they are not tracked.
-		/// </summary>
-		internal DiagramTracker GetDiagramTracker()
-		{
-			return diagramTracker;
-		}
 
 		internal TableView GetViewSchemaEntity()
 		{
@@ -1395,59 +1386,6 @@ namespace C1.Data
 
 namespace C1.Data
 {
-	/// <summary>
-	/// The fills of a rowset recorded for its diagram, so that the rowset can be filled again
-	/// with the same conditions. Written from its callers (DiagramSession, C1.Data_2's fetcher).
-	/// </summary>
-	internal class DiagramTracker
-	{
-		private FilterConditions conditions;
-		private string sort;
-
-		internal void RecordFill(FilterConditions conditions, VirtualFetchInfo fetchInfo, string sort)
-		{
-			this.conditions = conditions;
-			this.sort = sort;
-		}
-
-		internal void RequeryAll(FilterConditions conditions, VirtualFetchInfo fetchInfo, string sort)
-		{
-			RecordFill(conditions, fetchInfo, sort);
-		}
-	}
-}
-
-namespace C1.Data
-{
-	/// <summary>
-	/// The row numbers a binding's source rows store for a target row that is being removed:
-	/// captured before the rowset renumbers its items and applied after. Written from
-	/// RowsetBase.RemoveRow, its caller.
-	/// </summary>
-	internal class ChildCascadeCacheInfo
-	{
-		private IndexedRowBinding binding;
-		private RowsetBase originRowset;
-		private int removedRowNo = -1;
-
-		internal ChildCascadeCacheInfo(IndexedRowBinding binding, RowsetBase originRowset)
-		{
-			this.binding = binding;
-			this.originRowset = originRowset;
-		}
-
-		internal void SetRelationIndexToRemoveFrom(int rowNo)
-		{
-			this.removedRowNo = rowNo;
-		}
-
-		internal void CascadeRemove()
-		{
-			if (this.removedRowNo != -1)
-				this.binding.ShiftKeys(this.removedRowNo);
-		}
-	}
-
 	/// <summary>
 	/// A child link that only checks a constraint between two rowsets; RowsetBase.GetConstraintLinks
 	/// lists a rowset's links of this kind.
