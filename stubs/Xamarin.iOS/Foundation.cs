@@ -95,6 +95,25 @@ namespace Foundation
         public NSData(byte[] bytes) { _bytes = bytes; }
         public byte[] ToArray() => (byte[])_bytes.Clone();
         public nuint Length => (nuint)_bytes.Length;
+        /// <summary>The stream's bytes from its position on.</summary>
+        public static NSData FromStream(System.IO.Stream stream)
+        {
+            var buffer = new System.IO.MemoryStream();
+            stream.CopyTo(buffer);
+            return new NSData(buffer.ToArray());
+        }
+        /// <summary>A file URL's bytes; nothing is fetched over a network here, so other URLs give null.</summary>
+        public static NSData FromUrl(NSUrl url)
+        {
+            var uri = new Uri(url.AbsoluteString);
+            return uri.IsFile && System.IO.File.Exists(uri.LocalPath) ? new NSData(System.IO.File.ReadAllBytes(uri.LocalPath)) : null;
+        }
+    }
+
+    public class NSUrl : NSObject
+    {
+        public NSUrl(string urlString) { AbsoluteString = urlString; }
+        public string AbsoluteString { get; }
     }
 
     public class NSNumber : NSObject

@@ -59,6 +59,7 @@ namespace UIKit
         }
         public string Family { get; internal set; } internal nfloat Size; internal UIFontDescriptorSymbolicTraits Traits;
         public UIFontDescriptorSymbolicTraits SymbolicTraits => Traits;
+        public UIFontDescriptor CreateWithFamily(string family) => new UIFontDescriptor { Family = family, Size = Size, Traits = Traits };
         public UIFontDescriptor CreateWithTraits(UIFontDescriptorSymbolicTraits traits) => new UIFontDescriptor { Family = Family, Size = Size, Traits = traits };
     }
 
@@ -176,6 +177,11 @@ namespace UIKit
         public CGContext Drawing { get; set; }
         public static UIImage FromBundle(string name) => new UIImage();
         public static UIImage FromFile(string name) => new UIImage();
+        /// <summary>An image from encoded bytes; no data gives null, as UIKit does.</summary>
+        public UIImage() { }
+        /// <summary>An image decoded from encoded bytes (the bytes are not decoded here).</summary>
+        public UIImage(NSData data) { }
+        public static UIImage LoadFromData(NSData data) => data == null || data.Length == 0 ? null : new UIImage();
         public void Draw(CGRect rect) => UIGraphics.GetCurrentContext()?.Operations.Add(new CGContextOperation("DrawImage", new object[] { rect }));
         public NSData AsPNG() => new NSData(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' });
         public void Draw(CGPoint point) => UIGraphics.GetCurrentContext()?.Operations.Add(new CGContextOperation("DrawImage", new object[] { point }));
