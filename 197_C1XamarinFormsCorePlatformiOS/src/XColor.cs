@@ -24,23 +24,23 @@ namespace C1.Xamarin.Forms.Core.Platform.iOS
 				return defaultColor;
             // Theme sentinel colours are matched by value and become the native theme colours; an
             // ordinary colour equal to a sentinel would be mapped too.
-            if (color == ColorEx.ThemeBackgroundColor)
+            if (color == ThemeEx.BackgroundColor)
                 return C1.iOS.Core.ColorEx.ThemeBackgroundColor;
-            if (color == ColorEx.ThemeForegroundColor)
+            if (color == ThemeEx.ForegroundColor)
                 return C1.iOS.Core.ColorEx.ThemeForegroundColor;
-			if (color == ColorEx.ThemeHeaderBackgroundColor)
+			if (color == ThemeEx.HeaderBackgroundColor)
 				return C1.iOS.Core.ColorEx.ThemeHeaderBackgroundColor;
-			if (color == ColorEx.ThemeHeaderForegroundColor)
+			if (color == ThemeEx.HeaderForegroundColor)
 				return C1.iOS.Core.ColorEx.ThemeHeaderForegroundColor;
-			if (color == ColorEx.ThemeEditorBackgroundColor)
+			if (color == ThemeEx.EditorBackgroundColor)
 				return C1.iOS.Core.ColorEx.ThemeEditorBackgroundColor;
-			if (color == ColorEx.ThemeEditorForegroundColor)
+			if (color == ThemeEx.EditorForegroundColor)
 				return C1.iOS.Core.ColorEx.ThemeEditorForegroundColor;
-			if (color == ColorEx.AccentBackground)
+			if (color == ThemeEx.AccentBackground)
 				return C1.iOS.Core.ColorEx.AccentBackground;
-			if (color == ColorEx.AccentForeground)
+			if (color == ThemeEx.AccentForeground)
 				return C1.iOS.Core.ColorEx.AccentForeground;
-			if (color == ColorEx.ThemeBorderColor)
+			if (color == ThemeEx.BorderColor)
 				return C1.iOS.Core.ColorEx.ThemeBorderColor;
 			// Components in 0..1 become bytes by truncation, e.g. 0.5 * 255 = 127.5 -> 127, so a
 			// round trip may lose one step.

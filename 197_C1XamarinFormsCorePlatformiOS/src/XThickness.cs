@@ -16,7 +16,7 @@ namespace C1.Xamarin.Forms.Core.Platform.iOS
 		/// </summary>
 		public static UIEdgeInsets ToNative(this XForms.Thickness thickness)
 		{
-			return ThicknessEx.Create(thickness.Left, thickness.Top, thickness.Right, thickness.Bottom);
+			return C1.iOS.Core.ThicknessEx.Create(thickness.Left, thickness.Top, thickness.Right, thickness.Bottom);
 		}
 
 		public static XForms.Thickness FromNative(this UIEdgeInsets thickness)
