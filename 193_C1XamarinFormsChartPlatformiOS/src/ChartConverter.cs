@@ -568,7 +568,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
         /// Turns a native hit result into a cross-platform one for the given chart; returns null
         /// for null input.
         /// </summary>
-        public static ChartHitTestInfo FromNative(this C1.iOS.Chart.ChartHitTestInfo NInfo, ChartBase XBase)
+        public static ChartHitTestInfo FromNative(this C1.Android.Chart.ChartHitTestInfo NInfo, ChartBase XBase)
         {
             if (NInfo == null)
             {

@@ -206,7 +206,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
             }
         }
 
-        private void SetTooltip(View tooltip, C1.iOS.Chart.ChartHitTestInfo e)
+        private void SetTooltip(View tooltip, C1.Android.Chart.ChartHitTestInfo e)
         {
             // The tooltip is added to the chart's children and raised so it draws above the other
             // child views.

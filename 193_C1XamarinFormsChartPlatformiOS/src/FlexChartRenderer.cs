@@ -3,6 +3,7 @@ using System.Collections.Specialized;
 using System.Linq;
 using C1.Xamarin.Forms.Core;
 using C1.Xamarin.Forms.Core.Platform.iOS;
+using C1.iOS.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.iOS;
 using XLabel = Xamarin.Forms.Label;
@@ -172,12 +173,13 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 				NChart.Series.Add(xf_s);
 				s.PropertyChanged += OnSeriesPropertyChanged;
 
-				if (s.GetSymbolRendering())
+				if (((IChartSeries)s).HasCustomSymbolRendering)
 				{
 					xf_s.SymbolRendering += OnSymbolRendering;
 				}
 
-                if (s.GetSymbolRendered())
+                // 191's series does not tell whether SymbolRendered has handlers: the native event is always
+                // followed, and IChartSeries.OnSymbolRendered does nothing without them
                 {
                     xf_s.SymbolRendered += OnSymbolRendered;
                 }
@@ -281,10 +283,10 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 		{
 			((C1.iOS.Chart.ChartAxis)sender).IsNative = false;
 			var rect = new Rectangle((double)e.Rect.Left, (double)e.Rect.Top, (double)e.Rect.Width, (double)e.Rect.Height);
-			View xLabel = new Grid();
+			View xLabel = new global::Xamarin.Forms.Grid();
 			var index = ((C1.iOS.Chart.IChart)NElement).GetAxes().IndexOf((C1.iOS.Chart.ChartAxis)sender);
 			var xAxis = ((IChart)XElement).GetAxes().ElementAt(index) as ChartAxis;
-			XFC.RenderLabelLoadingEventArgs xPlotArgs = new XFC.RenderLabelLoadingEventArgs(
+			XFC.AxisLabelLoadingEventArgs xPlotArgs = new XFC.AxisLabelLoadingEventArgs(
 				null, e.Value, e.LabelString, rect, xAxis, e.Index);
 			xPlotArgs.Label = xLabel;
 			// The native label stays when no handler ran or when the handler left the placeholder
@@ -364,7 +366,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 		{
 			int index = NElement.Series.IndexOf((C1.iOS.Chart.ChartSeries)sender);
 			var xf_sMarker = XElement.Series[index];
-			XFC.RenderSymbolEventArgs args = new XFC.RenderSymbolEventArgs(null,
+			XFC.SymbolEventArgs args = new XFC.SymbolEventArgs(null,
 																		xf_sMarker,
 																		e.Index,
 																		new Point(e.Point.X, e.Point.Y),
@@ -377,7 +379,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 			int index = NElement.Series.IndexOf((C1.iOS.Chart.ChartSeries)sender);
 			var xf_sMarker = XElement.Series[index];
 			XFC.ChartPlotElement defaultElement = new XFC.ChartPlotElement();
-			XFC.RenderSymbolEventArgs args = new XFC.RenderSymbolEventArgs(null,
+			XFC.SymbolEventArgs args = new XFC.SymbolEventArgs(null,
 																		xf_sMarker,
 																		e.Index,
 																		new Point(e.Point.X, e.Point.Y),
@@ -629,7 +631,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 			}
 			if (XFAxisLabels != null && XFAxisLabels.Count > 0)
 			{
-				XElement.ClearChildren();
+				XElement.Children.Clear();
 				_XFlabelViewCache.Clear();
 			}
 		}

@@ -104,7 +104,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
             {
                 NElement.DataLabelsLoading += OnPieDataLabelsLoading;
                 var source = NElement.ItemsSource as IEnumerable;
-                baseRenderer.CreateXFCustomDataLabels(XElement, XElement.DataLabel.ContentTemplate, source);
+                baseRenderer.CreateXFCustomDataLabels(XElement, XElement.DataLabel.ContentTemplate, source, 0);
             }
         }
 

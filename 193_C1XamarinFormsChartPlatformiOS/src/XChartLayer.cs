@@ -294,17 +294,14 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
 
         /// <summary>
         /// An unrecognized attachment value falls through the default branch and keeps the initial
-        /// Auto, so the method never throws on out-of-range enum values.
+        /// first declared member (DataIndex; neither 191 nor 609 declares Auto), so the method never throws on out-of-range enum values.
         /// </summary>
         static nAnnotation.AnnotationAttachment ToNative(this xAnnotation.AnnotationAttachment xAnnotationAttachment)
         {
-            var nAnnotationAttachment = nAnnotation.AnnotationAttachment.Auto;
+            var nAnnotationAttachment = nAnnotation.AnnotationAttachment.DataIndex;
 
             switch (xAnnotationAttachment)
             {
-                case Annotation.AnnotationAttachment.Auto:
-                    nAnnotationAttachment = nAnnotation.AnnotationAttachment.Auto;
-                    break;
                 case Annotation.AnnotationAttachment.Absolute:
                     nAnnotationAttachment = nAnnotation.AnnotationAttachment.Absolute;
                     break;
@@ -313,6 +310,9 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
                     break;
                 case Annotation.AnnotationAttachment.DataCoordinate:
                     nAnnotationAttachment = nAnnotation.AnnotationAttachment.DataCoordinate;
+                    break;
+                case Annotation.AnnotationAttachment.Relative:
+                    nAnnotationAttachment = nAnnotation.AnnotationAttachment.Relative;
                     break;
                 default:
                     break;

@@ -24,7 +24,6 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
         case Forms.Chart.ChartType.Line: return C1.iOS.Chart.ChartType.Line;
         case Forms.Chart.ChartType.LineSymbols: return C1.iOS.Chart.ChartType.LineSymbols;
         case Forms.Chart.ChartType.Scatter: return C1.iOS.Chart.ChartType.Scatter;
-        case Forms.Chart.ChartType.XYPlot: return C1.iOS.Chart.ChartType.XYPlot;
         case Forms.Chart.ChartType.Bubble: return C1.iOS.Chart.ChartType.Bubble;
         case Forms.Chart.ChartType.Candlestick: return C1.iOS.Chart.ChartType.Candlestick;
         case Forms.Chart.ChartType.HighLowOpenClose: return C1.iOS.Chart.ChartType.HighLowOpenClose;
@@ -47,7 +46,6 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
         case C1.iOS.Chart.ChartType.Line: return Forms.Chart.ChartType.Line;
         case C1.iOS.Chart.ChartType.LineSymbols: return Forms.Chart.ChartType.LineSymbols;
         case C1.iOS.Chart.ChartType.Scatter: return Forms.Chart.ChartType.Scatter;
-        case C1.iOS.Chart.ChartType.XYPlot: return Forms.Chart.ChartType.XYPlot;
         case C1.iOS.Chart.ChartType.Bubble: return Forms.Chart.ChartType.Bubble;
         case C1.iOS.Chart.ChartType.Candlestick: return Forms.Chart.ChartType.Candlestick;
         case C1.iOS.Chart.ChartType.HighLowOpenClose: return Forms.Chart.ChartType.HighLowOpenClose;
@@ -66,7 +64,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
       {
         case ChartSeriesVisibilityType.Plot: return C1.iOS.Chart.ChartSeriesVisibilityType.Plot;
         case ChartSeriesVisibilityType.Legend: return C1.iOS.Chart.ChartSeriesVisibilityType.Legend;
-        case ChartSeriesVisibilityType.Both: return C1.iOS.Chart.ChartSeriesVisibilityType.Both;
+        case ChartSeriesVisibilityType.Visible: return C1.iOS.Chart.ChartSeriesVisibilityType.Visible;
         default: return C1.iOS.Chart.ChartSeriesVisibilityType.Hidden;
 
       }
@@ -81,7 +79,7 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
       {
         case C1.iOS.Chart.ChartSeriesVisibilityType.Plot: return ChartSeriesVisibilityType.Plot;
         case C1.iOS.Chart.ChartSeriesVisibilityType.Legend: return ChartSeriesVisibilityType.Legend;
-        case C1.iOS.Chart.ChartSeriesVisibilityType.Both: return ChartSeriesVisibilityType.Both;
+        case C1.iOS.Chart.ChartSeriesVisibilityType.Visible: return ChartSeriesVisibilityType.Visible;
         default: return ChartSeriesVisibilityType.Hidden;
 
       }
@@ -93,9 +91,9 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
     {
       switch (marker)
       {
-        case ChartMarkerType.None: return C1.iOS.Chart.ChartMarkerType.None;
-        case ChartMarkerType.Auto: return C1.iOS.Chart.ChartMarkerType.Auto;
-        default: return C1.iOS.Chart.ChartMarkerType.None;
+        case ChartMarkerType.Dot: return C1.iOS.Chart.ChartMarkerType.Dot;
+        case ChartMarkerType.Box: return C1.iOS.Chart.ChartMarkerType.Box;
+        default: return C1.iOS.Chart.ChartMarkerType.Dot;
       }
     }
     /// <summary>
@@ -107,23 +105,23 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
       {
         case Palette.Standard: return C1.iOS.Chart.Palette.Standard;
         case Palette.Cocoa: return C1.iOS.Chart.Palette.Cocoa;
-        case Palette.Cold: return C1.iOS.Chart.Palette.Cold;
         case Palette.Coral: return C1.iOS.Chart.Palette.Coral;
         case Palette.Dark: return C1.iOS.Chart.Palette.Dark;
-        case Palette.Excel: return C1.iOS.Chart.Palette.Excel;
         case Palette.Light: return C1.iOS.Chart.Palette.Light;
         case Palette.Midnight: return C1.iOS.Chart.Palette.Midnight;
         case Palette.Modern: return C1.iOS.Chart.Palette.Modern;
         case Palette.Organic: return C1.iOS.Chart.Palette.Organic;
         case Palette.Slate: return C1.iOS.Chart.Palette.Slate;
         case Palette.Zen: return C1.iOS.Chart.Palette.Zen;
-        case Palette.Zest: return C1.iOS.Chart.Palette.Zest;
-        case Palette.Dull: return C1.iOS.Chart.Palette.Dull;
+        case Palette.Highcontrast: return C1.iOS.Chart.Palette.Highcontrast;
+        case Palette.Material: return C1.iOS.Chart.Palette.Material;
+        case Palette.Minimal: return C1.iOS.Chart.Palette.Minimal;
+        case Palette.Cyborg: return C1.iOS.Chart.Palette.Cyborg;
+        case Palette.Superhero: return C1.iOS.Chart.Palette.Superhero;
+        case Palette.Darkly: return C1.iOS.Chart.Palette.Darkly;
+        case Palette.Cerulean: return C1.iOS.Chart.Palette.Cerulean;
+        case Palette.Custom: return C1.iOS.Chart.Palette.Custom;
         case Palette.Flatly: return C1.iOS.Chart.Palette.Flatly;
-        case Palette.Austin: return C1.iOS.Chart.Palette.Austin;
-        case Palette.Blue: return C1.iOS.Chart.Palette.Blue;
-        case Palette.Blueberry: return C1.iOS.Chart.Palette.Blueberry;
-        case Palette.Orange: return C1.iOS.Chart.Palette.Orange;
       }
       return C1.iOS.Chart.Palette.Standard;
     }
@@ -226,8 +224,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
       {
         case RenderMode.Default:
           return C1.iOS.Chart.RenderMode.Default;
-        case RenderMode.Raster:
-          return C1.iOS.Chart.RenderMode.Raster;
+        case RenderMode.Direct2D:
+          return C1.iOS.Chart.RenderMode.Direct2D;
       }
 
       return C1.iOS.Chart.RenderMode.Default;
@@ -239,8 +237,8 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
     {
       switch (overlapping)
       {
-        case ChartOverlappingLabels.Hide:
-          return C1.iOS.Chart.ChartOverlappingLabels.Hide;
+        case ChartOverlappingLabels.Auto:
+          return C1.iOS.Chart.ChartOverlappingLabels.Auto;
         case ChartOverlappingLabels.Show:
           return C1.iOS.Chart.ChartOverlappingLabels.Show;
       }
@@ -273,27 +271,27 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
     {
       switch (tickMark)
       {
-        case AxisLabelAlignment.Adjacent:
-          return C1.iOS.Chart.AxisLabelAlignment.Adjacent;
         case AxisLabelAlignment.Center:
           return C1.iOS.Chart.AxisLabelAlignment.Center;
-        case AxisLabelAlignment.Inside:
-          return C1.iOS.Chart.AxisLabelAlignment.Inside;
-        case AxisLabelAlignment.Nearest:
-          return C1.iOS.Chart.AxisLabelAlignment.Nearest;
-        case AxisLabelAlignment.Outside:
-          return C1.iOS.Chart.AxisLabelAlignment.Outside;
+        case AxisLabelAlignment.Left:
+          return C1.iOS.Chart.AxisLabelAlignment.Left;
+        case AxisLabelAlignment.Right:
+          return C1.iOS.Chart.AxisLabelAlignment.Right;
+        case AxisLabelAlignment.Top:
+          return C1.iOS.Chart.AxisLabelAlignment.Top;
+        case AxisLabelAlignment.Bottom:
+          return C1.iOS.Chart.AxisLabelAlignment.Bottom;
       }
 
-      return C1.iOS.Chart.AxisLabelAlignment.Adjacent;
+      return C1.iOS.Chart.AxisLabelAlignment.Center;
     }
 
     /// <summary>
     /// The size value is copied unchanged; only its type needs conversion.
     /// </summary>
-    public static C1.iOS.Chart.ElementSize ToNative(this C1.Xamarin.Forms.Chart.ElementSize XElement)
+    public static C1.Android.Chart.ElementSize ToNative(this C1.Xamarin.Forms.Chart.ElementSize XElement)
     {
-      return new C1.iOS.Chart.ElementSize()
+      return new C1.Android.Chart.ElementSize()
       {
         SizeType = ToNative(XElement.SizeType),
         Value = XElement.Value
@@ -306,13 +304,13 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
     {
       switch (type)
       {
-        case ElementSizeType.Default:
-          return C1.iOS.Chart.ElementSizeType.Default;
-        case ElementSizeType.Fixed:
-          return C1.iOS.Chart.ElementSizeType.Fixed;
+        case ElementSizeType.Percentage:
+          return C1.iOS.Chart.ElementSizeType.Percentage;
+        case ElementSizeType.Absolute:
+          return C1.iOS.Chart.ElementSizeType.Absolute;
 
       }
-      return C1.iOS.Chart.ElementSizeType.Default;
+      return C1.iOS.Chart.ElementSizeType.Percentage;
     }
     /// <summary>
     /// An unmapped axis type is treated as the X axis.
@@ -335,14 +333,14 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
     {
       switch (type)
       {
-        case AxisScrollPosition.Bottom:
-          return C1.iOS.Chart.AxisScrollPosition.Bottom;
-        case AxisScrollPosition.None:
-          return C1.iOS.Chart.AxisScrollPosition.None;
-        case AxisScrollPosition.Top:
-          return C1.iOS.Chart.AxisScrollPosition.Top;
+        case AxisScrollPosition.Min:
+          return C1.iOS.Chart.AxisScrollPosition.Min;
+        case AxisScrollPosition.Center:
+          return C1.iOS.Chart.AxisScrollPosition.Center;
+        case AxisScrollPosition.Max:
+          return C1.iOS.Chart.AxisScrollPosition.Max;
       }
-      return C1.iOS.Chart.AxisScrollPosition.None;
+      return C1.iOS.Chart.AxisScrollPosition.Min;
     }
     /// <summary>
     /// An unmapped value hides the data label.
@@ -374,14 +372,12 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
     {
       switch (position)
       {
-        case PieLabelPosition.Adjacent:
-          return C1.iOS.Chart.PieLabelPosition.Adjacent;
+        case PieLabelPosition.Inside:
+          return C1.iOS.Chart.PieLabelPosition.Inside;
         case PieLabelPosition.Center:
           return C1.iOS.Chart.PieLabelPosition.Center;
-        case PieLabelPosition.Radial:
-          return C1.iOS.Chart.PieLabelPosition.Radial;
-        case PieLabelPosition.Tangential:
-          return C1.iOS.Chart.PieLabelPosition.Tangential;
+        case PieLabelPosition.Outside:
+          return C1.iOS.Chart.PieLabelPosition.Outside;
       }
       return C1.iOS.Chart.PieLabelPosition.None;
     }
@@ -417,17 +413,17 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
     {
       switch (element)
       {
-        case ChartElementType.Axis: return C1.iOS.Chart.ChartElementType.Axis;
-        case ChartElementType.Chart: return C1.iOS.Chart.ChartElementType.Chart;
         case ChartElementType.Header: return C1.iOS.Chart.ChartElementType.Header;
         case ChartElementType.Footer: return C1.iOS.Chart.ChartElementType.Footer;
-        case ChartElementType.LegendEntry: return C1.iOS.Chart.ChartElementType.LegendEntry;
-        case ChartElementType.LegendHeader: return C1.iOS.Chart.ChartElementType.LegendHeader;
-        case ChartElementType.LegendItem: return C1.iOS.Chart.ChartElementType.LegendItem;
         case ChartElementType.PlotArea: return C1.iOS.Chart.ChartElementType.PlotArea;
-        case ChartElementType.SeriesMarker: return C1.iOS.Chart.ChartElementType.SeriesMarker;
         case ChartElementType.SeriesSymbol: return C1.iOS.Chart.ChartElementType.SeriesSymbol;
         case ChartElementType.None: return C1.iOS.Chart.ChartElementType.None;
+        case ChartElementType.AxisX: return C1.iOS.Chart.ChartElementType.AxisX;
+        case ChartElementType.AxisY: return C1.iOS.Chart.ChartElementType.AxisY;
+        case ChartElementType.ChartArea: return C1.iOS.Chart.ChartElementType.ChartArea;
+        case ChartElementType.Legend: return C1.iOS.Chart.ChartElementType.Legend;
+        case ChartElementType.Series: return C1.iOS.Chart.ChartElementType.Series;
+        case ChartElementType.DataLabel: return C1.iOS.Chart.ChartElementType.DataLabel;
 
       }
       return C1.iOS.Chart.ChartElementType.None;
@@ -440,17 +436,17 @@ namespace C1.Xamarin.Forms.Chart.Platform.iOS
     {
       switch (NElement)
       {
-        case C1.iOS.Chart.ChartElementType.Axis: return ChartElementType.Axis;
-        case C1.iOS.Chart.ChartElementType.Chart: return ChartElementType.Chart;
         case C1.iOS.Chart.ChartElementType.Header: return ChartElementType.Header;
         case C1.iOS.Chart.ChartElementType.Footer: return ChartElementType.Footer;
-        case C1.iOS.Chart.ChartElementType.LegendEntry: return ChartElementType.LegendEntry;
-        case C1.iOS.Chart.ChartElementType.LegendHeader: return ChartElementType.LegendHeader;
-        case C1.iOS.Chart.ChartElementType.LegendItem: return ChartElementType.LegendItem;
         case C1.iOS.Chart.ChartElementType.PlotArea: return ChartElementType.PlotArea;
-        case C1.iOS.Chart.ChartElementType.SeriesMarker: return ChartElementType.SeriesMarker;
         case C1.iOS.Chart.ChartElementType.SeriesSymbol: return ChartElementType.SeriesSymbol;
         case C1.iOS.Chart.ChartElementType.None: return ChartElementType.None;
+        case C1.iOS.Chart.ChartElementType.AxisX: return ChartElementType.AxisX;
+        case C1.iOS.Chart.ChartElementType.AxisY: return ChartElementType.AxisY;
+        case C1.iOS.Chart.ChartElementType.ChartArea: return ChartElementType.ChartArea;
+        case C1.iOS.Chart.ChartElementType.Legend: return ChartElementType.Legend;
+        case C1.iOS.Chart.ChartElementType.Series: return ChartElementType.Series;
+        case C1.iOS.Chart.ChartElementType.DataLabel: return ChartElementType.DataLabel;
 
       }
       return ChartElementType.None;
