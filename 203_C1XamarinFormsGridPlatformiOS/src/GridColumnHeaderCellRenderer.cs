@@ -42,16 +42,16 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
             // Forms value types such as Thickness, LayoutAlignment and Color cannot be set on the
             // native cell directly, so each binding converts them to their iOS equivalents.
             NElement.SetBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.TitlePaddingProperty, XElement, x => x.TitlePadding,
-                valueConverter: new DelegateConverter(value => ((Thickness)value).ToNative()));
+                converter: new DelegateConverter(value => ((Thickness)value).ToNative()));
             NElement.SetBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.TitleAlignmentProperty, XElement, x => x.TitleAlignment,
-                valueConverter: new DelegateConverter(value => ((LayoutAlignment)value).ToNativeHorizontal()));
+                converter: new DelegateConverter(value => ((LayoutAlignment)value).ToNativeHorizontal()));
             NElement.SetBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.TitleColorProperty, XElement, x => x.TitleColor,
-                valueConverter: new DelegateConverter(value => ((Color)value).ToNative()));
+                converter: new DelegateConverter(value => ((Color)value).ToNative()));
             NElement.SetBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.SortStateProperty, XElement, x => x.SortState);
             NElement.SetBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.SortColorProperty, XElement, x => x.SortColor,
-                valueConverter: new DelegateConverter(value => ((Color)value).ToNative()));
+                converter: new DelegateConverter(value => ((Color)value).ToNative()));
             NElement.SetBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.OutlineBorderColorProperty, XElement, x => x.OutlineBorderColor,
-                valueConverter: new DelegateConverter(value => ((Color)value).ToNative()));
+                converter: new DelegateConverter(value => ((Color)value).ToNative()));
             NElement.SetBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.OutlineBorderWidthProperty, XElement, x => x.OutlineBorderWidth);
             // Native outline taps are relayed to the shared cell, so handlers written against the
             // Forms element also receive taps made on iOS.
@@ -70,14 +70,14 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
         {
             NElement.RemoveBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.TitleProperty, XElement, x => x.Title);
             NElement.RemoveBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.TitleAlignmentProperty, XElement, x => x.TitleAlignment,
-                valueConverter: new DelegateConverter(value => ((LayoutAlignment)value).ToNativeHorizontal()));
+                converter: new DelegateConverter(value => ((LayoutAlignment)value).ToNativeHorizontal()));
             NElement.RemoveBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.TitleColorProperty, XElement, x => x.TitleColor,
-                valueConverter: new DelegateConverter(value => ((Color)value).ToNative()));
+                converter: new DelegateConverter(value => ((Color)value).ToNative()));
             NElement.RemoveBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.SortStateProperty, XElement, x => x.SortState);
             NElement.RemoveBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.SortColorProperty, XElement, x => x.SortColor,
-                valueConverter: new DelegateConverter(value => ((Color)value).ToNative()));
+                converter: new DelegateConverter(value => ((Color)value).ToNative()));
             NElement.RemoveBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.OutlineBorderColorProperty, XElement, x => x.OutlineBorderColor,
-                valueConverter: new DelegateConverter(value => ((Color)value).ToNative()));
+                converter: new DelegateConverter(value => ((Color)value).ToNative()));
             NElement.RemoveBinding<GridColumnHeaderCell>(global::C1.iOS.Grid.GridColumnHeaderCell.OutlineBorderWidthProperty, XElement, x => x.OutlineBorderWidth);
             // Detaching here stops font changes on the shared cell from reaching this native
             // element once it has been finalized.

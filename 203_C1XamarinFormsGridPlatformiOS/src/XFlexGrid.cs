@@ -18,8 +18,8 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
                     return C1.iOS.Grid.GridLinesVisibility.Horizontal;
                 case GridLinesVisibility.Vertical:
                     return C1.iOS.Grid.GridLinesVisibility.Vertical;
-                case GridLinesVisibility.Both:
-                    return C1.iOS.Grid.GridLinesVisibility.Both;
+                case GridLinesVisibility.All:
+                    return C1.iOS.Grid.GridLinesVisibility.All;
                 case GridLinesVisibility.None:
                 default:
                     // None and any unmatched value both map to None, so no grid lines are drawn
@@ -36,14 +36,14 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
                     return C1.iOS.Grid.GridSelectionMode.None;
                 case GridSelectionMode.Row:
                     return C1.iOS.Grid.GridSelectionMode.Row;
-                case GridSelectionMode.Column:
-                    return C1.iOS.Grid.GridSelectionMode.Column;
                 case GridSelectionMode.Cell:
                     return C1.iOS.Grid.GridSelectionMode.Cell;
-                case GridSelectionMode.ListBox:
+                case GridSelectionMode.CellRange:
+                    return C1.iOS.Grid.GridSelectionMode.CellRange;
+                case GridSelectionMode.RowRange:
                 default:
-                    // Any value not matched above ends up as ListBox, not None.
-                    return C1.iOS.Grid.GridSelectionMode.ListBox;
+                    // Any value not matched above ends up as RowRange, not None.
+                    return C1.iOS.Grid.GridSelectionMode.RowRange;
             }
         }
 
@@ -51,10 +51,10 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
         {
             // Any native state other than Unselected, whatever it is, collapses to Selected, so
             // distinctions between native selected states are lost.
-            if (selectedState != C1.iOS.Grid.GridSelectedState.Unselected)
+            if (selectedState != C1.iOS.Grid.GridSelectedState.None)
                 return GridSelectedState.Selected;
             else
-                return GridSelectedState.Unselected;
+                return GridSelectedState.None;
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
                     return new global::Xamarin.Forms.GridLength(lenght.Value, global::Xamarin.Forms.GridUnitType.Auto);
                 case C1.iOS.Grid.GridUnitType.Star:
                     return new global::Xamarin.Forms.GridLength(lenght.Value, global::Xamarin.Forms.GridUnitType.Star);
-                case C1.iOS.Grid.GridUnitType.Pixel:
+                case C1.iOS.Grid.GridUnitType.Absolute:
                 default:
                     return new global::Xamarin.Forms.GridLength(lenght.Value);
             }
@@ -189,10 +189,10 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
             {
                 case GridAllowMerging.Cells:
                     return C1.iOS.Grid.GridAllowMerging.Cells;
-                case GridAllowMerging.ColumnHeader:
-                    return C1.iOS.Grid.GridAllowMerging.ColumnHeader;
-                case GridAllowMerging.RowHeader:
-                    return C1.iOS.Grid.GridAllowMerging.RowHeader;
+                case GridAllowMerging.ColumnHeaders:
+                    return C1.iOS.Grid.GridAllowMerging.ColumnHeaders;
+                case GridAllowMerging.RowHeaders:
+                    return C1.iOS.Grid.GridAllowMerging.RowHeaders;
                 case GridAllowMerging.AllHeaders:
                     return C1.iOS.Grid.GridAllowMerging.AllHeaders;
                 case GridAllowMerging.All:
@@ -240,10 +240,10 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
         {
             switch (autoSizeMode)
             {
-                case GridAutoSizeMode.Rows:
-                    return C1.iOS.Grid.GridAutoSizeMode.Rows;
-                case GridAutoSizeMode.Columns:
-                    return C1.iOS.Grid.GridAutoSizeMode.Columns;
+                case GridAutoSizeMode.Headers:
+                    return C1.iOS.Grid.GridAutoSizeMode.Headers;
+                case GridAutoSizeMode.Cells:
+                    return C1.iOS.Grid.GridAutoSizeMode.Cells;
                 case GridAutoSizeMode.Both:
                     return C1.iOS.Grid.GridAutoSizeMode.Both;
                 case GridAutoSizeMode.None:
@@ -254,11 +254,11 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
 
         public static C1.iOS.Grid.GridZoomMode ToNative(this GridZoomMode zoomMode)
         {
-            // Only Grid maps to itself; every other zoom mode becomes Swipe.
-            if (zoomMode == GridZoomMode.Grid)
-                return C1.iOS.Grid.GridZoomMode.Grid;
+            // Only Enabled maps to itself; every other zoom mode becomes Disabled.
+            if (zoomMode == GridZoomMode.Enabled)
+                return C1.iOS.Grid.GridZoomMode.Enabled;
             else
-                return C1.iOS.Grid.GridZoomMode.Swipe;
+                return C1.iOS.Grid.GridZoomMode.Disabled;
         }
     }
 }
