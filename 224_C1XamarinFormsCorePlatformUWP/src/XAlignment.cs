@@ -5,6 +5,8 @@ using XD = Xamarin.Forms;
 
 namespace C1.Xamarin.Forms.Core.Platform.UWP
 {
+  // the UWP core's helpers, ahead of the Forms core's internal ones of the same names (195)
+  using C1.UWP.Core;
   internal static class XAlignment
   {
     /// <summary>

@@ -3,6 +3,8 @@ using C1.UWP.Core;
 using Windows.UI.Xaml.Media;
 using Xamarin.Forms;
 using XD = Xamarin.Forms;
+using Brush = Windows.UI.Xaml.Media.Brush;
+using SolidColorBrush = Windows.UI.Xaml.Media.SolidColorBrush;
 
 namespace C1.Xamarin.Forms.Core.Platform.UWP
 {
@@ -17,23 +19,23 @@ namespace C1.Xamarin.Forms.Core.Platform.UWP
     {
       if (color == Color.Default)
         return defaultColor;
-      if(color == ColorEx.ThemeBackgroundColor)
+      if(color == ThemeEx.BackgroundColor)
         return C1.UWP.Core.ColorEx.ThemeBackgroundColor;
-      if(color == ColorEx.ThemeForegroundColor)
+      if(color == ThemeEx.ForegroundColor)
         return C1.UWP.Core.ColorEx.ThemeForegroundColor;
-      if(color == ColorEx.ThemeHeaderBackgroundColor)
+      if(color == ThemeEx.HeaderBackgroundColor)
         return C1.UWP.Core.ColorEx.ThemeHeaderBackgroundColor;
-      if(color == ColorEx.ThemeHeaderForegroundColor)
+      if(color == ThemeEx.HeaderForegroundColor)
         return C1.UWP.Core.ColorEx.ThemeHeaderForegroundColor;
-      if(color == ColorEx.ThemeEditorBackgroundColor)
+      if(color == ThemeEx.EditorBackgroundColor)
         return C1.UWP.Core.ColorEx.ThemeEditorBackgroundColor;
-      if(color == ColorEx.ThemeEditorForegroundColor)
+      if(color == ThemeEx.EditorForegroundColor)
         return C1.UWP.Core.ColorEx.ThemeEditorForegroundColor;
-      if(color == ColorEx.AccentBackground)
+      if(color == ThemeEx.AccentBackground)
         return C1.UWP.Core.ColorEx.AccentBackground;
-      if(color == ColorEx.AccentForeground)
+      if(color == ThemeEx.AccentForeground)
         return C1.UWP.Core.ColorEx.AccentForeground;
-      if(color == ColorEx.ThemeBorderColor)
+      if(color == ThemeEx.BorderColor)
         return C1.UWP.Core.ColorEx.ThemeBorderColor;
       // Components run from 0 to 1 and are truncated, not rounded; for example 0.5 gives 127, and
       // only 1.0 gives 255.

@@ -7,6 +7,9 @@ using XD = Xamarin.Forms;
 
 namespace C1.Xamarin.Forms.Core.Platform.UWP
 {
+  // the UWP core's helpers, ahead of the Forms core's internal ones of the same names (195)
+  using C1.UWP.Core;
+  using C1Font = C1.Xamarin.Forms.Core.C1Font;
   internal static class XLabel
   {
     /// <summary>

@@ -6,23 +6,24 @@ namespace C1.Xamarin.Forms.Core.Platform.UWP
   internal static class XLineBreakMode
   {
     /// <summary>
-    /// Truncation modes have no native match here and fall back to character wrapping.
+    /// The UWP core (039) declares no character wrapping and one truncation: character wrapping wraps
+    /// by words, every truncation truncates the tail.
     /// </summary>
-    public static LineBreakModeEx ToNative(this LineBreakMode lineBreakMode)
+    public static C1.UWP.Core.LineBreakModeEx ToNative(this LineBreakMode lineBreakMode)
     {
       switch (lineBreakMode)
       {
         case LineBreakMode.NoWrap:
-          return LineBreakModeEx.NoWrap;
+          return C1.UWP.Core.LineBreakModeEx.NoWrap;
         case LineBreakMode.WordWrap:
-          return LineBreakModeEx.WordWrap;
         case LineBreakMode.CharacterWrap:
+          return C1.UWP.Core.LineBreakModeEx.WordWrap;
         case LineBreakMode.HeadTruncation:
         case LineBreakMode.TailTruncation:
         case LineBreakMode.MiddleTruncation:
-          return LineBreakModeEx.CharacterWrap;
+          return C1.UWP.Core.LineBreakModeEx.TailTruncation;
         default:
-          return LineBreakModeEx.NoWrap;
+          return C1.UWP.Core.LineBreakModeEx.NoWrap;
       }
     }
   }

@@ -6,7 +6,7 @@ namespace C1.Xamarin.Forms.Core.Platform.UWP
   internal static class XPointerDeviceType
   {
     /// <summary>
-    /// Any pointer type other than mouse or touch, such as pen, is reported as Other.
+    /// Any pointer type other than mouse or touch, such as pen, is reported as Pen (195 declares no Other).
     /// </summary>
     public static C1.Xamarin.Forms.Core.C1PointerDeviceType FromNative(this C1.UWP.Core.C1PointerDeviceType pointerDeviceType)
     {
@@ -17,7 +17,7 @@ namespace C1.Xamarin.Forms.Core.Platform.UWP
         case C1.UWP.Core.C1PointerDeviceType.Touch:
           return C1.Xamarin.Forms.Core.C1PointerDeviceType.Touch;
         default:
-          return C1.Xamarin.Forms.Core.C1PointerDeviceType.Other;
+          return C1.Xamarin.Forms.Core.C1PointerDeviceType.Pen;
       }
     }
   }
