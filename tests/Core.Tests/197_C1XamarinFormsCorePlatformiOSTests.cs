@@ -1,0 +1,69 @@
+using C1.Xamarin.Forms.Core.Platform.iOS;
+using UIKit;
+using Xunit;
+using XForms = Xamarin.Forms;
+
+namespace Core.Tests
+{
+    public class C1XamarinFormsCorePlatformiOSTests
+    {
+        public C1XamarinFormsCorePlatformiOSTests()
+        {
+            XamarinFormsPlatform.PlatformServices.Init();
+            // the renderers take the application's name for the licence
+            if (XForms.Application.Current == null)
+                XForms.Application.Current = new XForms.Application();
+        }
+
+        [Fact]
+        public void TheToggleRendererKeepsTheFormsAndIOSTogglesInStep()
+        {
+            var toggle = new C1.Xamarin.Forms.Core.C1ToggleButton { CheckedText = "On", UncheckedText = "Off", IsChecked = false };
+            var renderer = new C1ToggleButtonRenderer();
+            renderer.SetElement(toggle);
+            var native = renderer.Control;
+
+            Assert.Same(native, Assert.Single(renderer.Subviews));
+            Assert.Equal("On", native.CheckedText);
+            Assert.Equal("Off", native.UncheckedText);
+            Assert.False(native.IsChecked);
+            // the Forms toggle drives the device's, and a tap on the device's is written back (two-way)
+            toggle.IsChecked = true;
+            Assert.True(native.IsChecked);
+            native.IsChecked = false;
+            Assert.False(toggle.IsChecked);
+            // texts flow one way
+            toggle.CheckedText = "Yes";
+            Assert.Equal("Yes", native.CheckedText);
+        }
+
+        [Fact]
+        public void ALabelBecomesANativeLabelWithItsTextAndOtherViewsTheirRenderers()
+        {
+            var label = new XForms.Label { Text = "Total", TextColor = XForms.Color.Red };
+            var native = Assert.IsType<C1.iOS.Core.C1Label>(label.ToNative());
+            Assert.Equal("Total", native.Text);
+
+            // a view with a registered renderer is rendered once and the renderer kept for the next call
+            var toggle = new C1.Xamarin.Forms.Core.C1ToggleButton();
+            XForms.Internals.Registrar.Registered.Register(typeof(C1.Xamarin.Forms.Core.C1ToggleButton), typeof(C1ToggleButtonRenderer));
+            var view = Assert.IsType<C1ToggleButtonRenderer>(toggle.ToNative());
+            Assert.False(view.Hidden);
+            Assert.Same(view, toggle.ToNative());
+        }
+
+        [Fact]
+        public void ColoursAndThicknessesConvertAndDefaultGivesTheFallback()
+        {
+            var fallback = UIColor.Gray;
+            Assert.Same(fallback, XForms.Color.Default.ToNative(fallback));
+            Assert.Null(XForms.Color.Default.ToNative());
+            // components are truncated to bytes and read back
+            var back = XForms.Color.FromRgba(1.0, 0.0, 0.0, 1.0).ToNative().FromNative();
+            Assert.Equal(XForms.Color.FromRgba(1.0, 0.0, 0.0, 1.0), back);
+            // Thickness is left, top, right, bottom; the insets keep each side
+            var insets = new XForms.Thickness(1, 2, 3, 4).ToNative();
+            Assert.Equal(new XForms.Thickness(1, 2, 3, 4), insets.FromNative());
+        }
+    }
+}
