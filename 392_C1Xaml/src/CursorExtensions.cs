@@ -10,7 +10,7 @@ namespace C1.Xaml
         public static readonly DependencyProperty CursorProperty =
             DependencyProperty.RegisterAttached("Cursor", typeof(CoreCursor), typeof(CursorExtensions), new PropertyMetadata(null, OnCursorChanged));
 
-        public static CoreCursor GetCursor(DependencyObject d)
+        public static CoreCursor GetCursor(this DependencyObject d)
         {
             return (CoreCursor)d.GetValue(CursorProperty);
         }

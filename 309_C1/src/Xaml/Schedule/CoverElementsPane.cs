@@ -964,7 +964,7 @@ namespace C1.Xaml.Schedule
 			ReleasePointerCaptures();
 			_leftButtonDown = false;
 		}
-		private void Capture(Pointer pointer)
+		private void Capture(Windows.UI.Xaml.Input.Pointer pointer)
 		{
 			CancelDirectManipulations();
 			CapturePointer(pointer);

@@ -74,7 +74,9 @@ namespace C1.Xaml.Schedule
 						{
 							if (chunk.CoveredElements.Contains(this))
 							{
-								if (chunk.TunnelBoundRect.IntersectsWith(rect))
+								Rect overlap = chunk.TunnelBoundRect;
+								overlap.Intersect(rect);
+								if (!overlap.IsEmpty)
 								{
 									return true;
 								}

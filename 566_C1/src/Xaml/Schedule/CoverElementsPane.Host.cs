@@ -1,6 +1,7 @@
 // Written from their callers (in no part): the pane's constructor, which sets up the collections that
 // its read-only fields name, and its attachment to the host (MisaViar's view model, an ICoverPaneHost)
-// on template and load, and detachment on unload.
+// on template and load, and detachment on unload. The pane built is 309_C1's later copy, whose load
+// handler is `al`; ClearCoveredElementsCache, which it calls but lacks, is joined from 566_C1's copy.
 using System.Collections.Generic;
 using Windows.UI.Xaml;
 
@@ -20,7 +21,7 @@ namespace C1.Xaml.Schedule
             _hostElementsList = new List<FrameworkElement>();
             _chunkBreakingAngle = 10d;
             _sizingType = SizingType.Fixed;
-            Loaded += CoverElementsPane_Loaded;
+            Loaded += al;
             Unloaded += CoverElementsPane_Unloaded;
         }
 
@@ -51,6 +52,18 @@ namespace C1.Xaml.Schedule
             ClearCoveredElementsCache();
             _hostElementsList.Clear();
             _isDirty = true;
+        }
+
+        /// <summary>
+        /// Stops listening to the covered elements' sizes and forgets them (joined from 566_C1's copy of the pane).
+        /// </summary>
+        private void ClearCoveredElementsCache()
+        {
+            for (var i = _coveredElements.Count; i-- > 0;)
+            {
+                _coveredElements[i].Owner.SizeChanged -= this.el_SizeChanged;
+            }
+            _coveredElements.Clear();
         }
     }
 }

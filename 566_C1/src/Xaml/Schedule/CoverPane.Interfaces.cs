@@ -54,6 +54,7 @@ namespace C1.Xaml.Schedule
         IList<ICoverElementsPane> GetRegisteredPanes();
         object GetChunkDataContext(ICoverElementsPane pane, object baseDataObject, ICollection<FrameworkElement> coveredElements);
         DataTemplate GetChunkDataTemplate(CoverElementChunk chunk);
+        DataTemplate GetChunkDataTemplate(ICoverElementsPane pane, CoverElementChunk chunk);
         void RequestRefresh(ICoverElementsPane pane);
         void ProcessDataObjectAction(ICoverElementsPane pane, object dataObject, CoverPaneChunkActionEnum action,
             Point newPoint, bool finishAction, Pointer pointer);

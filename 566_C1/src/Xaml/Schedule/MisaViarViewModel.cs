@@ -607,6 +607,17 @@ namespace C1.Xaml.Schedule
 			return null;
 		}
 
+		// Joined from 309_C1's later copy: the chunks of an appointments pane take the pane's own template when it has one.
+		DataTemplate ICoverPaneHost.GetChunkDataTemplate(ICoverElementsPane pane, CoverElementChunk chunk)
+		{
+			var appPane = pane as AppointmentsCoverPane;
+			if (appPane != null && appPane.IntervalAppointmentTemplate != null)
+			{
+				return appPane.IntervalAppointmentTemplate;
+			}
+			return (this as ICoverPaneHost).GetChunkDataTemplate(chunk);
+		}
+
 		void ICoverPaneHost.RequestRefresh(ICoverElementsPane pane)
 		{
 			this._scheduler.CoverPanesDirty(false);
