@@ -146,4 +146,25 @@ public class C1XamlTests
         Assert.Equal(4, view.Count);
         Assert.Throws<System.InvalidOperationException>(() => new C1CollectionView(new Person[0]).AddNew());
     }
+
+    class ConverterHost { }
+    class OtherConverterHost { }
+
+    // A command named in XAML ("Name" or "OwnerClass.Name", as CommandExtensions.SetCommand takes it) resolves to the
+    // routed command created under that name; a name not created yet gives null, which CommandExtensions defers.
+    [Fact]
+    public void CommandConverterResolvesNamedRoutedCommands()
+    {
+        var converter = new CommandConverter();
+        Assert.Null(converter.ConvertBack("ConverterHost.Zoom392", typeof(string), null, "en-US"));
+        var zoom = new CalviNix("Zoom392", typeof(ConverterHost));
+        var other = new CalviNix("Zoom392", typeof(OtherConverterHost));
+        Assert.Same(zoom, converter.ConvertBack("ConverterHost.Zoom392", typeof(string), null, "en-US"));
+        Assert.Same(other, converter.ConvertBack(" OtherConverterHost.Zoom392 ", typeof(string), null, "en-US"));
+        Assert.Same(zoom, converter.ConvertBack("Zoom392", typeof(string), null, "en-US"));
+        Assert.Same(zoom, converter.ConvertBack(zoom, typeof(string), null, "en-US"));
+        Assert.Null(converter.ConvertBack("Nobody.Zoom392", typeof(string), null, "en-US"));
+        Assert.Null(converter.ConvertBack("", typeof(string), null, "en-US"));
+        Assert.Equal("ConverterHost.Zoom392", converter.Convert(zoom, typeof(string), null, "en-US"));
+    }
 }

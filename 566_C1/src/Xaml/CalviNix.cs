@@ -2,8 +2,9 @@
 // platform lacks (WPF's RoutedCommand, CommandBinding and CommandManager). The schedule declares its
 // commands as CalviNix and binds its handlers to its class (MisaViar's static constructor); C1.UWP's
 // ButtonCommandExtensions (392_C1Xaml, not built yet) asks CanExecute(parameter, target) and runs
-// ExecuteImpl(parameter, target, sender) when a button with the command is clicked. Built in
-// C1.UWP.Schedule until C1.UWP takes it (its C1ScrollViewer and button commands name it too).
+// ExecuteImpl(parameter, target, sender) when a button with the command is clicked. Built in C1.UWP
+// (392_C1Xaml's project), whose C1ScrollViewer and button commands name it too; the commands created are kept
+// by name for the CommandConverter, which resolves a command named in XAML.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -24,6 +25,29 @@ namespace C1.Xaml
         {
             Name = name;
             OwnerType = ownerType;
+            lock (_created)
+                _created.Add(this);
+        }
+
+        private static readonly List<CalviNix> _created = new List<CalviNix>();
+
+        /// <summary>
+        /// The first command created with this name whose owner class is named ownerName (its short or full
+        /// name; any owner when null), or null.
+        /// </summary>
+        internal static CalviNix FindCommand(string ownerName, string name)
+        {
+            lock (_created)
+            {
+                foreach (var cmd in _created)
+                {
+                    if (cmd.Name != name)
+                        continue;
+                    if (ownerName == null || (cmd.OwnerType != null && (cmd.OwnerType.Name == ownerName || cmd.OwnerType.FullName == ownerName)))
+                        return cmd;
+                }
+            }
+            return null;
         }
 
         public string Name { get; private set; }
