@@ -55,11 +55,20 @@ namespace C1.Xaml
 
         public event EventHandler CanExecuteChanged;
 
-        /// <summary>Whether an element on the route from the target binds a handler to this command.</summary>
+        /// <summary>Whether an element on the route from the target binds a handler to this command (and its
+        /// can-execute handler, where the binding has one, allows it).</summary>
         public bool CanExecute(object parameter, UIElement target)
         {
             DependencyObject element;
-            return CommandManager.FindBinding(this, target, out element) != null;
+            var binding = CommandManager.FindBinding(this, target, out element);
+            if (binding == null)
+                return false;
+            if (binding.CanExecute == null)
+                return true;
+            // A binding with a can-execute handler (C1DataPager's) decides, for the element whose class binds it.
+            var args = new CanExecuteRoutedEventArgs(this, parameter) { OriginalSource = target };
+            binding.CanExecute(element, args);
+            return args.CanExecute;
         }
 
         /// <summary>Runs the handler bound on the route from the target; the handler gets the element
@@ -109,8 +118,15 @@ namespace C1.Xaml
             Executed = executed;
         }
 
+        public CommandBinding(ICommand command, ExecutedRoutedEventHandler executed, CanExecuteRoutedEventHandler canExecute)
+            : this(command, executed)
+        {
+            CanExecute = canExecute;
+        }
+
         public ICommand Command { get; private set; }
         public ExecutedRoutedEventHandler Executed { get; private set; }
+        public CanExecuteRoutedEventHandler CanExecute { get; private set; }
     }
 
     /// <summary>Keeps the command bindings registered for a class and finds them on a command's route.</summary>
