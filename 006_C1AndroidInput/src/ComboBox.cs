@@ -166,7 +166,7 @@ namespace C1.Android.Input
             set { EditableHeader = value; }
         }
 
-        bool _isSelectedIndexPropertyChanging;
+        internal bool _isSelectedIndexPropertyChanging;
         internal bool _blockOnTextChangeOfHeader = false;
 
         internal ITextWatcher TextWatcher { get; set; }
@@ -1568,6 +1568,11 @@ namespace C1.Android.Input
                 textView.SetFont(_textFont);
             }
             return view;
+        }
+
+        /// <summary>Called once a listed row shows its item's text (the auto-complete marks the typed text in it).</summary>
+        internal virtual void OnItemTextBound(TextView textView)
+        {
         }
         #endregion
 

@@ -69,6 +69,7 @@ namespace C1.Android.Input
                 // Only the horizontal part of TextAlignment is used. Rows are always centered
                 // vertically.
                 textView.SetAlignments(ComboBox.TextAlignment & GravityFlags.HorizontalGravityMask, GravityFlags.CenterVertical);
+                ComboBox.OnItemTextBound(textView);
             }
             itemView.Background = new ColorDrawable(ComboBox.DropDownBackgroundColor);
         }

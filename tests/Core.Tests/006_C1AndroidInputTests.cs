@@ -1,11 +1,14 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
 using C1.Android.Input;
+using C1.DataCollection;
 using Xunit;
 
 namespace Core.Tests
@@ -121,21 +124,125 @@ namespace Core.Tests
             Assert.False(PopUp(combo).IsShowing);
         }
 
-        [Fact]
-        public void AutoCompleteCompletesTypedTextToTheFirstMatchingItem()
+        static string[] Listed(C1DropDown dropDown)
         {
-            var auto = Shown(new C1AutoComplete(Application.Context) { ItemsSource = new[] { "Apple", "Apricot", "Banana" } });
+            var list = (ViewGroup)dropDown.DropDown;
+            return Enumerable.Range(0, list.ChildCount).Select(i => ((TextView)list.GetChildAt(i)).Text).ToArray();
+        }
+
+        static C1AutoComplete AutoComplete() =>
+            Shown(new C1AutoComplete(Application.Context) { ItemsSource = new[] { "Apple", "Apricot", "Banana", "Pineapple" }, Delay = TimeSpan.Zero });
+
+        static async Task Type(C1AutoComplete auto, string text)
+        {
+            ((EditText)auto.Header).Text = text;
+            await auto.Filtered;
+        }
+
+        [Fact]
+        public async Task AutoCompleteListsTheItemsTheTypedTextStartsAndMarksItInThem()
+        {
+            var auto = AutoComplete();
+            auto.HighlightColor = Android.Graphics.Color.Red;
+
+            await Type(auto, "ap");
+
+            Assert.Equal("ap", auto.Text);
+            Assert.Equal("ap", auto.FilterString);
+            Assert.True(auto.IsDropDownOpen);
+            Assert.Equal(new[] { "Apple", "Apricot" }, Listed(auto));
+            var row = (TextView)((ViewGroup)auto.DropDown).GetChildAt(1);
+            var span = Assert.Single(row.TextFormatted.Spans);
+            Assert.Equal((0, 2), (span.Item1, span.Item2));
+            Assert.Equal(Android.Graphics.Color.Red, ((Android.Text.Style.ForegroundColorSpan)span.Item3).ForegroundColor);
+
+            await Type(auto, "Kiwi");
+            Assert.Equal("Kiwi", auto.Text);
+            Assert.False(auto.IsDropDownOpen);
+            Assert.Empty(auto.DataCollection);
+
+            // emptied, it lists every item again, closed and with nothing selected
+            await Type(auto, "");
+            Assert.Equal(4, auto.DataCollection.Count);
+            Assert.False(auto.IsDropDownOpen);
+            Assert.Equal(-1, auto.SelectedIndex);
+        }
+
+        [Fact]
+        public async Task AutoCompleteMatchesByItsModeAndOnlyFromMinLength()
+        {
+            var auto = AutoComplete();
+            auto.MinLength = 3;
+            await Type(auto, "ap");
+            Assert.Equal(4, auto.DataCollection.Count);
+            Assert.False(auto.IsDropDownOpen);
+
+            auto.AutoCompleteMode = AutoCompleteMode.Contains;
+            await Type(auto, "app");
+            Assert.Equal(new[] { "Apple", "Pineapple" }, auto.DataCollection.Cast<string>());
+
+            auto.AutoCompleteMode = AutoCompleteMode.Contains | AutoCompleteMode.MatchCase;
+            await Type(auto, "App");
+            Assert.Equal(new[] { "Apple" }, auto.DataCollection.Cast<string>());
+
+            auto.AutoCompleteMode = AutoCompleteMode.EndsWith;
+            await Type(auto, "ple");
+            Assert.Equal(new[] { "Apple", "Pineapple" }, auto.DataCollection.Cast<string>());
+        }
+
+        [Fact]
+        public async Task AFilteringHandlerCanCancelTheFilterAndFilterTheItemsItself()
+        {
+            var auto = AutoComplete();
+            string asked = null;
+            auto.Filtering += async (s, e) =>
+            {
+                var deferral = e.GetDeferral();
+                asked = e.FilterString;
+                e.Cancel = true;
+                await auto.DataCollection.FilterAsync<object>(item => ((string)item).Length == 6);
+                deferral.Complete();
+            };
+
+            await Type(auto, "ap");
+
+            Assert.Equal("ap", asked);
+            Assert.Equal(new[] { "Banana" }, Listed(auto));
+            Assert.True(auto.IsDropDownOpen);
+        }
+
+        [Fact]
+        public async Task TypingFasterThanTheDelayFiltersOnlyTheLastText()
+        {
+            var auto = AutoComplete();
+            auto.Delay = TimeSpan.FromMilliseconds(100);
+            var asked = new List<string>();
+            auto.Filtering += (s, e) => asked.Add(e.FilterString);
             var header = (EditText)auto.Header;
 
-            header.Text = "Apr";
+            header.Text = "a";
+            header.Text = "ap";
+            await Type(auto, "apr");
 
+            Assert.Equal(new[] { "apr" }, asked);
+            Assert.Equal(new[] { "Apricot" }, auto.DataCollection.Cast<string>());
+        }
+
+        [Fact]
+        public async Task ATapOnAListedMatchSelectsItWithoutFilteringAgain()
+        {
+            var auto = AutoComplete();
+            await Type(auto, "ap");
+            int filtered = 0;
+            auto.Filtering += (s, e) => filtered++;
+
+            ((ViewGroup)auto.DropDown).GetChildAt(1).PerformClick();
+            await auto.Filtered;
+
+            Assert.Equal("Apricot", auto.SelectedItem);
             Assert.Equal("Apricot", auto.Text);
-            Assert.Equal(1, auto.SelectedIndex);
-
-            header.Text = "Kiwi";
-
-            Assert.Equal("Kiwi", auto.Text);
-            Assert.Equal(-1, auto.SelectedIndex);
+            Assert.False(auto.IsDropDownOpen);
+            Assert.Equal(0, filtered);
         }
 
         [Fact]
