@@ -35,7 +35,7 @@ namespace C1.Xamarin.Forms.Input.Platform.Android
 
         protected override void InitializeNativeElement()
         {
-            this.NElement.SetBinding<C1.Xamarin.Forms.Input.C1TextBox>(AIn.C1TextBox.BorderColorProperty, this.XElement, x => x.BorderColor, v => C1.Xamarin.Forms.Core.Platform.Android.XColor.ToNative((global::Xamarin.Forms.Color)v).Value);
+            this.NElement.SetBinding<C1.Xamarin.Forms.Input.C1TextBox>(AIn.C1TextBox.BorderColorProperty, this.XElement, x => x.BorderColor, v => C1.Xamarin.Forms.Core.Platform.Android.XColor.ToNative((global::Xamarin.Forms.Color)v));
             this.NElement.SetBinding<C1.Xamarin.Forms.Input.C1TextBox>(AIn.C1TextBox.BorderThicknessProperty, this.XElement, x => x.BorderThickness, v => C1.Xamarin.Forms.Core.Platform.Android.XThickness.ToNative((global::Xamarin.Forms.Thickness)v));
             this.NElement.SetBinding<C1.Xamarin.Forms.Input.C1TextBox>(AIn.C1TextBox.BorderRadiusProperty, this.XElement, x => x.BorderRadius, v => C1.Xamarin.Forms.Core.Platform.Android.XCornerRadius.ToNative((global::Xamarin.Forms.CornerRadius)v));
             this.NElement.SetBinding<C1.Xamarin.Forms.Input.C1TextBox>(AIn.C1TextBox.PaddingProperty, this.XElement, x => x.Padding, v => C1.Xamarin.Forms.Core.Platform.Android.XThickness.ToNative((global::Xamarin.Forms.Thickness)v));
@@ -124,7 +124,7 @@ namespace C1.Xamarin.Forms.Input.Platform.Android
             this.NElement.SetBinding<C1.Xamarin.Forms.Input.C1AutoComplete>(AIn.C1AutoComplete.MinLengthProperty, this.XElement, x => x.MinLength);
             this.NElement.SetBinding<C1.Xamarin.Forms.Input.C1AutoComplete>(AIn.C1AutoComplete.DelayProperty, this.XElement, x => x.Delay);
             this.NElement.SetBinding<C1.Xamarin.Forms.Input.C1AutoComplete>(AIn.C1AutoComplete.AutoCompleteModeProperty, this.XElement, x => x.AutoCompleteMode);
-            this.NElement.SetBinding<C1.Xamarin.Forms.Input.C1AutoComplete>(AIn.C1AutoComplete.HighlightColorProperty, this.XElement, x => x.HighlightColor, value => XColor.ToNative((global::Xamarin.Forms.Color)value).Value);
+            this.NElement.SetBinding<C1.Xamarin.Forms.Input.C1AutoComplete>(AIn.C1AutoComplete.HighlightColorProperty, this.XElement, x => x.HighlightedColor, value => XColor.ToNative((global::Xamarin.Forms.Color)value));
 
             this.NElement.Filtering += NAutoComplete_Filtering;
             this.NElement.ItemLoading += OnItemLoading;
@@ -143,7 +143,7 @@ namespace C1.Xamarin.Forms.Input.Platform.Android
             this.NElement.SelectedIndexChanged -= OnSelectedIndexChanged;
             NElement.RemoveBinding<C1AutoComplete>(C1.Android.Input.C1AutoComplete.MinLengthProperty, XElement, x => x.MinLength);
             NElement.RemoveBinding<C1AutoComplete>(AIn.C1AutoComplete.DelayProperty, XElement, x => x.Delay);
-            NElement.RemoveBinding<C1AutoComplete>(AIn.C1AutoComplete.HighlightColorProperty, XElement, x => x.HighlightColor);
+            NElement.RemoveBinding<C1AutoComplete>(AIn.C1AutoComplete.HighlightColorProperty, XElement, x => x.HighlightedColor);
             NElement.RemoveBinding<C1AutoComplete>(AIn.C1AutoComplete.AutoCompleteModeProperty, XElement, x => x.AutoCompleteMode);
             // Clearing the delegate stops the Forms element from reaching a finalized native
             // control.

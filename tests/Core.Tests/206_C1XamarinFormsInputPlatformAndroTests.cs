@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Views;
 using C1.Xamarin.Forms.Input;
@@ -143,6 +145,69 @@ namespace Core.Tests
             fullRenderer.SetElement(full);
             Assert.NotEqual(120, fullRenderer.Control.DropDownWidth);
             Assert.Equal(N.DropDownMode.FullScreen, fullRenderer.Control.DropDownMode);
+        }
+
+        (C1AutoComplete, N.C1AutoComplete) RenderedAutoComplete()
+        {
+            var auto = new C1AutoComplete { ItemsSource = Fruits(), DisplayMemberPath = "Name", Delay = TimeSpan.Zero, MinLength = 2 };
+            var renderer = new C1AutoCompleteRenderer(activity);
+            renderer.SetElement(auto);
+            activity.SetContentView(renderer);
+            renderer.Control.OnWindowFocusChanged(true);
+            return (auto, renderer.Control);
+        }
+
+        [Fact]
+        public async Task TextTypedIntoTheAndroidAutoCompleteFiltersTheFormsItemsAndRaisesItsFiltering()
+        {
+            var (auto, native) = RenderedAutoComplete();
+            auto.AutoCompleteMode = AutoCompleteMode.Contains;
+            var asked = new List<string>();
+            auto.Filtering += (s, e) => asked.Add(e.FilterString);
+
+            ((Android.Widget.EditText)native.Header).Text = "an";
+            await native.Filtered;
+
+            Assert.Equal(2, native.MinLength);
+            Assert.Equal(N.AutoCompleteMode.Contains, native.AutoCompleteMode);
+            Assert.Equal(new[] { "an" }, asked);
+            Assert.Equal("an", auto.FilterString);
+            Assert.Equal(new[] { "Banana" }, native.DataCollection.Cast<Fruit>().Select(f => f.Name));
+            Assert.True(native.IsDropDownOpen);
+        }
+
+        [Fact]
+        public async Task AFormsFilteringHandlerThatCancelsLeavesTheAndroidItemsUnfiltered()
+        {
+            var (auto, native) = RenderedAutoComplete();
+            auto.Filtering += (s, e) => e.Cancel = true;
+
+            ((Android.Widget.EditText)native.Header).Text = "Ch";
+            await native.Filtered;
+
+            Assert.Equal(3, native.DataCollection.Count);
+            // below MinLength nothing is asked
+            int asked = 0;
+            auto.Filtering += (s, e) => asked++;
+            ((Android.Widget.EditText)native.Header).Text = "C";
+            await native.Filtered;
+            Assert.Equal(0, asked);
+        }
+
+        [Fact]
+        public void TheFormsTextBoxGivesTheCompletionTheAndroidTextBoxShows()
+        {
+            var box = new C1TextBox { Placeholder = "fruit" };
+            box.AutoComplete += (s, e) => e.AutoComplete = e.Text == "Ban" ? "ana" : null;
+            var renderer = new C1TextBoxRenderer(activity);
+            renderer.SetElement(box);
+            var native = renderer.Control;
+            Assert.Equal("fruit", native.Placeholder);
+
+            native.Text = "Ban";
+
+            Assert.Equal("Ban", box.Text);
+            Assert.Equal("ana", native.AutoCompleteText);
         }
     }
 }
