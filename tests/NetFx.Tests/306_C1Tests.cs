@@ -5,6 +5,8 @@ using System.Web.UI;
 using PagerMode = C1.Web.Wijmo.Extenders.PagerMode;
 using C1.Web.Wijmo.Extenders;
 using C1.Web.Wijmo.Extenders.C1Carousel;
+using C1.Web.Wijmo.Extenders.C1ComboBox;
+using C1.Web.Wijmo.Extenders.C1List;
 using C1.Web.Wijmo.Extenders.C1Gauge;
 using C1.Web.Wijmo.Extenders.DorviRo;
 using C1.Web.Wijmo.Extenders.C1Menu;
@@ -134,6 +136,42 @@ namespace NetFx.Tests
 			page.Controls.Add(pager);
 			var e = Assert.Throws<TargetInvocationException>(() => Call(pager, "OnPreRender", EventArgs.Empty));
 			Assert.IsType<LicenseException>(e.InnerException);
+		}
+
+		[Fact]
+		public void ComboBoxExtenderWritesItsItemsListAndChangedOptions()
+		{
+			var combo = new C1ComboBoxExtender { TriggerPosition = TriggerPosition.Left, SelectionMode = SelectionMode.Multiple };
+			combo.Data.Items.Add(new C1ComboBoxItem("Red", "r"));
+			combo.Data.Items.Add(new C1ComboBoxItem("Green", "g"));
+			combo.ListOptions.ListItems.Add(new System.Web.UI.WebControls.ListItem("Blue", "b"));
+			combo.SelectedValue = "g";
+			string script = combo.GetWidgetScript("colors");
+			Assert.Contains("jQuery('#colors').wijcombobox({", script);
+			Assert.Contains("\"data\":[{\"label\":\"Red\",\"value\":\"r\"},{\"label\":\"Green\",\"value\":\"g\"}]", script);
+			Assert.Contains("\"listOptions\":{\"listItems\":[{\"label\":\"Blue\",\"value\":\"b\"}]}", script);
+			Assert.Contains("\"selectedIndex\":1", script);
+			Assert.Contains("\"triggerPosition\":\"left\"", script);
+			Assert.Contains("\"selectionMode\":\"multiple\"", script);
+			Assert.DoesNotContain("columns", script);
+		}
+
+		[Fact]
+		public void ComboBoxExtenderClearsItsSelectionForAnUnknownValueAndSendsADataSourceIdBare()
+		{
+			var combo = new C1ComboBoxExtender();
+			combo.SelectedValue = "x";
+			// no items: the value is ignored
+			Assert.Equal(-1, combo.SelectedIndex);
+			combo.Data.Items.Add(new C1ComboBoxItem("One", "1"));
+			combo.SelectedValue = "1";
+			Assert.Equal("1", combo.SelectedValue);
+			combo.SelectedValue = "nine";
+			Assert.Equal(-1, combo.SelectedIndex);
+			Assert.Null(combo.SelectedValue);
+			var bound = new C1ComboBoxExtender();
+			bound.Data.DataSourceID = "source";
+			Assert.Contains("\"data\":source", bound.GetWidgetScript("c"));
 		}
 	}
 }

@@ -724,12 +724,12 @@ namespace C1.Web.Wijmo.Extenders.C1ComboBox
 		{
 			// The list position is sent only when it differs from center/middle for both at and
 			// my, flip collision on both axes, and zero offset.
-			return (this.DropDownListPosition.At.Left != PositionSettings.PositionType.Center) ||
-				(this.DropDownListPosition.At.Top != PositionSettings.PositionType.Middle) ||
-				(this.DropDownListPosition.My.Left != PositionSettings.PositionType.Center) ||
-				(this.DropDownListPosition.My.Top != PositionSettings.PositionType.Middle) ||
-				(this.DropDownListPosition.Collision.Left != PositionSettings.CollisionType.Flip) ||
-				(this.DropDownListPosition.Collision.Top != PositionSettings.CollisionType.Flip) ||
+			return (this.DropDownListPosition.At.Left != PositionHorizontal.Center) ||
+				(this.DropDownListPosition.At.Top != PositionVertical.Center) ||
+				(this.DropDownListPosition.My.Left != PositionHorizontal.Center) ||
+				(this.DropDownListPosition.My.Top != PositionVertical.Center) ||
+				(this.DropDownListPosition.Collision.Left != CollisionHorizontal.Flip) ||
+				(this.DropDownListPosition.Collision.Top != CollisionVertical.Flip) ||
 				this.DropDownListPosition.Offset.Left != 0 ||
 				this.DropDownListPosition.Offset.Top != 0;
 		}
