@@ -148,7 +148,7 @@ namespace C1.Web.Wijmo.Extenders
 				// The key is computed once and cached. A null or empty result is computed again on
 				// the next read.
 				if (string.IsNullOrEmpty(this._key))
-					this._key = WijmoResourceManager.GetResourceKey(this.GetType().Assembly, this.Name);
+					this._key = WijmoScriptManager.GetResourceKey(this.GetType().Assembly, this.Name);
 				return this._key;
 			}
 		}
