@@ -496,5 +496,26 @@ namespace NetFx.Tests
             Assert.Empty(plain.Nodes);
             Assert.Null(c.Owner);
         }
+
+        [Fact]
+        public void SpellCheckerStylesWriteTheBorderShorthandOrItsPartsAndTheCursor()
+        {
+            var box = new Label { ID = "word" };
+            var style = new C1.Web.UI.Controls.LandeRoChecker.ExtendedItemStyle { Cursor = CursorStyleEnum.NotAllowed };
+            style.BorderDetailed.BorderLeftWidth = Unit.Pixel(1);
+            style.BorderDetailed.BorderLeftStyle = BorderStyle.Solid;
+            style.BorderDetailed.BorderLeftColor = System.Drawing.Color.FromArgb(255, 0, 0);
+            style.BorderDetailed.BorderTopColor = System.Drawing.Color.FromArgb(0, 0, 255);
+            var skipTop = new Hashtable { { "skip-border-top", true } };
+            // all three parts set: the shorthand; only a colour: that longhand alone; a skipped side: nothing
+            Assert.Equal("border-left:1px Solid #ff0000;border-top-color:#0000ff;", style.BorderDetailed.StyleStringUsingConditionParams(null));
+            Assert.Equal("border-left:1px Solid #ff0000;", style.BorderDetailed.StyleStringUsingConditionParams(skipTop));
+            var sw = new StringWriter();
+            var writer = new HtmlTextWriter(sw);
+            style.AddAttributesToRender(writer, box);
+            writer.RenderBeginTag(HtmlTextWriterTag.Span);
+            writer.RenderEndTag();
+            Assert.Contains("cursor:not-allowed;", sw.ToString());
+        }
 }
 }

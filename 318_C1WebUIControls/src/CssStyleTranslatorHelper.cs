@@ -1,0 +1,94 @@
+// The style-writing helpers and the cursor style that the spell checker's styles name (LandeRoChecker/
+// BorderDetailedStyle.cs, ExtendedItemStyle.cs: CssStyleTranslatorHelper.AddStyleAttribute and
+// IsValueEmptyOrNotSupported, CursorStyleEnum with its NotSet default, CursorStyleConverter.ToString); they stand in
+// no part and are written here from those callers. A cursor is written as its CSS keyword (NotAllowed: not-allowed).
+using System;
+using System.Drawing;
+using System.Text;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace C1.Web.UI
+{
+	/// <summary>Writes CSS style attributes and tells which style values have nothing to write.</summary>
+	internal static class CssStyleTranslatorHelper
+	{
+		public static void AddStyleAttribute(HtmlTextWriter writer, HtmlTextWriterStyle key, string value)
+		{
+			writer.AddStyleAttribute(key, value);
+		}
+
+		public static void AddStyleAttribute(HtmlTextWriter writer, string name, string value)
+		{
+			writer.AddStyleAttribute(name, value);
+		}
+
+		public static bool IsValueEmptyOrNotSupported(Color value)
+		{
+			return value.IsEmpty;
+		}
+
+		public static bool IsValueEmptyOrNotSupported(Unit value)
+		{
+			return value.IsEmpty;
+		}
+
+		public static bool IsValueEmptyOrNotSupported(BorderStyle value)
+		{
+			return value == BorderStyle.NotSet;
+		}
+
+		public static bool IsValueEmptyOrNotSupported(VerticalAlign value)
+		{
+			return value == VerticalAlign.NotSet;
+		}
+
+		public static bool IsValueEmptyOrNotSupported(HorizontalAlign value)
+		{
+			return value == HorizontalAlign.NotSet;
+		}
+	}
+
+	/// <summary>The mouse cursor over an element; NotSet writes none.</summary>
+	public enum CursorStyleEnum
+	{
+		NotSet,
+		Auto,
+		Default,
+		Pointer,
+		Crosshair,
+		Move,
+		Text,
+		Wait,
+		Help,
+		Progress,
+		NotAllowed,
+		NResize,
+		EResize,
+		SResize,
+		WResize
+	}
+
+	/// <summary>Writes a cursor style as its CSS keyword.</summary>
+	internal static class CursorStyleConverter
+	{
+		public static string ToString(CursorStyleEnum value)
+		{
+			if (value == CursorStyleEnum.NotSet)
+			{
+				return string.Empty;
+			}
+			string name = value.ToString();
+			var sb = new StringBuilder();
+			for (int i = 0; i < name.Length; i++)
+			{
+				if (i > 0 && char.IsUpper(name[i]))
+				{
+					sb.Append('-');
+				}
+				sb.Append(char.ToLowerInvariant(name[i]));
+			}
+			return sb.ToString();
+		}
+	}
+}
