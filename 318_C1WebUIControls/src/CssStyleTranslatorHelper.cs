@@ -1,7 +1,7 @@
 // The style-writing helpers and the cursor style that the spell checker's styles name (LandeRoChecker/
 // BorderDetailedStyle.cs, ExtendedItemStyle.cs: CssStyleTranslatorHelper.AddStyleAttribute and
 // IsValueEmptyOrNotSupported, CursorStyleEnum with its NotSet default, CursorStyleConverter.ToString); they stand in
-// no part and are written here from those callers. A cursor is written as its CSS keyword (NotAllowed: not-allowed).
+// no part and are written here from those callers; IC1Style (below) from the theme that implements it. A cursor is written as its CSS keyword (NotAllowed: not-allowed).
 using System;
 using System.Drawing;
 using System.Text;
@@ -90,5 +90,21 @@ namespace C1.Web.UI
 			}
 			return sb.ToString();
 		}
+	}
+}
+
+namespace C1.Web.UI
+{
+	/// <summary>
+	/// A style (or a set of styles, as the spell checker's theme) that can be reset and take another's values; written
+	/// from its implementer and callers (LandeRoChecker/LandeRoCheckerTheme.cs: its "IC1Style Members" region).
+	/// </summary>
+	public interface IC1Style
+	{
+		void Reset();
+
+		void CopyFrom(object style);
+
+		void MergeWith(object style);
 	}
 }

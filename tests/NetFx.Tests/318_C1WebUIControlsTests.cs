@@ -517,5 +517,34 @@ namespace NetFx.Tests
             writer.RenderEndTag();
             Assert.Contains("cursor:not-allowed;", sw.ToString());
         }
+
+        [Fact]
+        public void SpellCheckerThemeCopiesMergesResetsAndKeepsItsStylesInViewState()
+        {
+            var type = typeof(C1.Web.UI.Controls.LandeRoChecker.ExtendedItemStyle).Assembly.GetType("C1.Web.UI.Controls.LandeRoChecker.LandeRoCheckerTheme");
+            System.Func<IC1Style, C1.Web.UI.Controls.LandeRoChecker.ExtendedItemStyle> buttons =
+                t => (C1.Web.UI.Controls.LandeRoChecker.ExtendedItemStyle)type.GetProperty("ButtonsStyle").GetValue(t, null);
+            var source = (IC1Style)System.Activator.CreateInstance(type, true);
+            buttons(source).Cursor = CursorStyleEnum.Pointer;
+            buttons(source).ForeColor = System.Drawing.Color.Green;
+            var theme = (IC1Style)System.Activator.CreateInstance(type, true);
+            buttons(theme).ForeColor = System.Drawing.Color.Navy;
+            // merging keeps what the theme has set, copying takes the source's values
+            theme.MergeWith(source);
+            Assert.Equal(CursorStyleEnum.Pointer, buttons(theme).Cursor);
+            Assert.Equal(System.Drawing.Color.Navy, buttons(theme).ForeColor);
+            theme.CopyFrom(source);
+            Assert.Equal(System.Drawing.Color.Green, buttons(theme).ForeColor);
+            // the styles' state goes to view state and comes back into a new theme
+            var state = (IStateManager)theme;
+            state.TrackViewState();
+            buttons(theme).Cursor = CursorStyleEnum.Wait;
+            var restored = (IC1Style)System.Activator.CreateInstance(type, true);
+            ((IStateManager)restored).LoadViewState(state.SaveViewState());
+            Assert.Equal(CursorStyleEnum.Wait, buttons(restored).Cursor);
+            theme.Reset();
+            Assert.Equal(CursorStyleEnum.NotSet, buttons(theme).Cursor);
+            Assert.True(buttons(theme).ForeColor.IsEmpty);
+        }
 }
 }
