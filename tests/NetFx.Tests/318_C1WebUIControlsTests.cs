@@ -546,5 +546,19 @@ namespace NetFx.Tests
             Assert.Equal(CursorStyleEnum.NotSet, buttons(theme).Cursor);
             Assert.True(buttons(theme).ForeColor.IsEmpty);
         }
+
+        [Fact]
+        public void SpellCheckerCallbackRunsBehindItsEnginesLicenceAndRefusesOtherRequests()
+        {
+            var type = typeof(IC1Style).Assembly.GetType("C1.Web.UI.Controls.LandeRoChecker.LandeRoChecker");
+            var checker = (ICallbackEventHandler)System.Activator.CreateInstance(type, true);
+            // the text is checked by the Windows Forms spell checker (122), whose licence check refuses here:
+            // the refusal comes back to the client as an error entry
+            checker.RaiseCallbackEvent("CheckText|" + C1.Web.UI.Utils.UTFSupport.EncodeString("the the speller"));
+            Assert.Equal("[{\"type_name\":\"error\",\"message\":\"No valid licence was found for C1.Win.LandeRoChecker.LandeRoChecker.\"}]",
+                checker.GetCallbackResult());
+            checker.RaiseCallbackEvent("Replace|x");
+            Assert.Equal("[{\"type_name\":\"error\",\"message\":\"wrong request\"}]", checker.GetCallbackResult());
+        }
 }
 }

@@ -12,9 +12,10 @@ using C1.Web.UI;
 using C1.Web.UI.Controls;
 using C1.Web.UI.Localization;
 using C1.Web.UI.Controls.C1Window;
-using C1.Web.UI.Resources;
 using C1.Web.UI.Interfaces;
 using C1.Web.UI.Utils;
+using C1.Win.LandeRoChecker;
+using LandeRoCheckerComponent = C1.Win.LandeRoChecker.LandeRoChecker;
 
 namespace C1.Web.UI.Controls.LandeRoChecker
 {
