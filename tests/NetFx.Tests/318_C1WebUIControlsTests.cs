@@ -496,5 +496,69 @@ namespace NetFx.Tests
             Assert.Empty(plain.Nodes);
             Assert.Null(c.Owner);
         }
+
+        [Fact]
+        public void SpellCheckerStylesWriteTheBorderShorthandOrItsPartsAndTheCursor()
+        {
+            var box = new Label { ID = "word" };
+            var style = new C1.Web.UI.Controls.LandeRoChecker.ExtendedItemStyle { Cursor = CursorStyleEnum.NotAllowed };
+            style.BorderDetailed.BorderLeftWidth = Unit.Pixel(1);
+            style.BorderDetailed.BorderLeftStyle = BorderStyle.Solid;
+            style.BorderDetailed.BorderLeftColor = System.Drawing.Color.FromArgb(255, 0, 0);
+            style.BorderDetailed.BorderTopColor = System.Drawing.Color.FromArgb(0, 0, 255);
+            var skipTop = new Hashtable { { "skip-border-top", true } };
+            // all three parts set: the shorthand; only a colour: that longhand alone; a skipped side: nothing
+            Assert.Equal("border-left:1px Solid #ff0000;border-top-color:#0000ff;", style.BorderDetailed.StyleStringUsingConditionParams(null));
+            Assert.Equal("border-left:1px Solid #ff0000;", style.BorderDetailed.StyleStringUsingConditionParams(skipTop));
+            var sw = new StringWriter();
+            var writer = new HtmlTextWriter(sw);
+            style.AddAttributesToRender(writer, box);
+            writer.RenderBeginTag(HtmlTextWriterTag.Span);
+            writer.RenderEndTag();
+            Assert.Contains("cursor:not-allowed;", sw.ToString());
+        }
+
+        [Fact]
+        public void SpellCheckerThemeCopiesMergesResetsAndKeepsItsStylesInViewState()
+        {
+            var type = typeof(C1.Web.UI.Controls.LandeRoChecker.ExtendedItemStyle).Assembly.GetType("C1.Web.UI.Controls.LandeRoChecker.LandeRoCheckerTheme");
+            System.Func<IC1Style, C1.Web.UI.Controls.LandeRoChecker.ExtendedItemStyle> buttons =
+                t => (C1.Web.UI.Controls.LandeRoChecker.ExtendedItemStyle)type.GetProperty("ButtonsStyle").GetValue(t, null);
+            var source = (IC1Style)System.Activator.CreateInstance(type, true);
+            buttons(source).Cursor = CursorStyleEnum.Pointer;
+            buttons(source).ForeColor = System.Drawing.Color.Green;
+            var theme = (IC1Style)System.Activator.CreateInstance(type, true);
+            buttons(theme).ForeColor = System.Drawing.Color.Navy;
+            // merging keeps what the theme has set, copying takes the source's values
+            theme.MergeWith(source);
+            Assert.Equal(CursorStyleEnum.Pointer, buttons(theme).Cursor);
+            Assert.Equal(System.Drawing.Color.Navy, buttons(theme).ForeColor);
+            theme.CopyFrom(source);
+            Assert.Equal(System.Drawing.Color.Green, buttons(theme).ForeColor);
+            // the styles' state goes to view state and comes back into a new theme
+            var state = (IStateManager)theme;
+            state.TrackViewState();
+            buttons(theme).Cursor = CursorStyleEnum.Wait;
+            var restored = (IC1Style)System.Activator.CreateInstance(type, true);
+            ((IStateManager)restored).LoadViewState(state.SaveViewState());
+            Assert.Equal(CursorStyleEnum.Wait, buttons(restored).Cursor);
+            theme.Reset();
+            Assert.Equal(CursorStyleEnum.NotSet, buttons(theme).Cursor);
+            Assert.True(buttons(theme).ForeColor.IsEmpty);
+        }
+
+        [Fact]
+        public void SpellCheckerCallbackRunsBehindItsEnginesLicenceAndRefusesOtherRequests()
+        {
+            var type = typeof(IC1Style).Assembly.GetType("C1.Web.UI.Controls.LandeRoChecker.LandeRoChecker");
+            var checker = (ICallbackEventHandler)System.Activator.CreateInstance(type, true);
+            // the text is checked by the Windows Forms spell checker (122), whose licence check refuses here:
+            // the refusal comes back to the client as an error entry
+            checker.RaiseCallbackEvent("CheckText|" + C1.Web.UI.Utils.UTFSupport.EncodeString("the the speller"));
+            Assert.Equal("[{\"type_name\":\"error\",\"message\":\"No valid licence was found for C1.Win.LandeRoChecker.LandeRoChecker.\"}]",
+                checker.GetCallbackResult());
+            checker.RaiseCallbackEvent("Replace|x");
+            Assert.Equal("[{\"type_name\":\"error\",\"message\":\"wrong request\"}]", checker.GetCallbackResult());
+        }
 }
 }
