@@ -12,7 +12,7 @@ namespace Examples
     /// The Xamarin.Android masked text view over the device stand-in: a phone mask takes typed keys one by one (a letter
     /// among them, which the mask refuses); prints the masked text and the raw value after each key, then lays the view
     /// out and draws it. No licence key is installed, so the licence check shows its refusal (printed). Then a combo box
-    /// of fruits opens its drop-down, a tap on its second row selects it, and an auto-complete completes typed text.
+    /// of fruits opens its drop-down, a tap on its second row selects it, and an auto-complete filters its items by the typed text.
     /// </summary>
     public static class AndroidInput
     {
@@ -47,12 +47,13 @@ namespace Examples
             rows.GetChildAt(1).PerformClick();
             Console.WriteLine($"combo box: text \"{combo.Text}\", drop-down open {combo.IsDropDownOpen}");
 
-            var auto = new C1AutoComplete(context) { ItemsSource = fruits };
+            var auto = new C1AutoComplete(context) { ItemsSource = fruits, Delay = TimeSpan.Zero };
             new Activity().SetContentView(auto);
             foreach (var typed in new[] { "Ch", "Kiwi" })
             {
                 ((Android.Widget.EditText)auto.Header).Text = typed;
-                Console.WriteLine($"auto-complete: typed \"{typed}\": text \"{auto.Text}\" selected {auto.SelectedIndex}");
+                System.Threading.Thread.Sleep(200); // the filter runs after the (zero) delay, off this thread
+                Console.WriteLine($"auto-complete: typed \"{typed}\": {auto.DataCollection.Count} items listed, drop-down open {auto.IsDropDownOpen}");
             }
         }
     }
