@@ -20,7 +20,7 @@ namespace C1.Xamarin.Forms.Core.Platform.iOS
 			return lbl;
         }
 
-        public static void UpdateNative(C1.iOS.Core.C1Label nativeLabel, XForms.Label label)
+        public static void UpdateNative(this C1.iOS.Core.C1Label nativeLabel, XForms.Label label)
         {
 			// The font reads the label's size, family and attributes through delegates; the
 			// background is transparent when Default.

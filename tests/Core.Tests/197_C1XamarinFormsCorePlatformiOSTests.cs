@@ -38,6 +38,33 @@ namespace Core.Tests
         }
 
         [Fact]
+        public void TheCheckBoxRendererKeepsTheCheckBoxesInStepAndAReadOnlyOrDisabledBoxTakesNoTaps()
+        {
+            var box = new C1.Xamarin.Forms.Core.C1CheckBox { IsChecked = false };
+            var renderer = new C1CheckBoxRenderer();
+            renderer.SetElement(box);
+            var native = renderer.Control;
+
+            Assert.False(native.IsChecked);
+            box.IsChecked = true;
+            Assert.True(native.IsChecked);
+            // a tap on the device's box is written back (two-way)
+            native.IsChecked = false;
+            Assert.False(box.IsChecked);
+
+            Assert.True(native.UserInteractionEnabled);
+            box.IsReadOnly = true;
+            Assert.True(native.IsReadOnly);
+            Assert.False(native.UserInteractionEnabled);
+            box.IsReadOnly = false;
+            box.IsEnabled = false;
+            Assert.False(native.IsEnabled);
+            Assert.False(native.UserInteractionEnabled);
+            box.IsEnabled = true;
+            Assert.True(native.UserInteractionEnabled);
+        }
+
+        [Fact]
         public void ALabelBecomesANativeLabelWithItsTextAndOtherViewsTheirRenderers()
         {
             var label = new XForms.Label { Text = "Total", TextColor = XForms.Color.Red };

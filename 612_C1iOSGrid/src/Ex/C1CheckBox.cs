@@ -1,6 +1,6 @@
 // Written from its callers: no iOS part declares it. The grid's check-box cells and editor (612's GridColumn and
-// GridCellFactoryBase) and the core's CheckBoxEx wrappers use it: a toggle button that shows a ballot box, checked
-// or not, and ignores taps while read-only.
+// GridCellFactoryBase), the core's CheckBoxEx wrappers and the Forms check box renderer (197) use it: a toggle button that shows a ballot box, checked
+// or not, and ignores taps while read-only or disabled.
 using UIKit;
 
 namespace C1.iOS.Core
@@ -19,8 +19,28 @@ namespace C1.iOS.Core
         /// </summary>
         public bool IsReadOnly
         {
-            get { return !UserInteractionEnabled; }
-            set { UserInteractionEnabled = !value; }
+            get { return (bool)IsReadOnlyProperty.GetValue(this); }
+            set { IsReadOnlyProperty.SetValue(this, value); }
+        }
+
+        /// <summary>
+        /// A disabled check box takes no touches either (the Xamarin.Forms renderer, 197, binds both).
+        /// </summary>
+        public bool IsEnabled
+        {
+            get { return (bool)IsEnabledProperty.GetValue(this); }
+            set { IsEnabledProperty.SetValue(this, value); }
+        }
+
+        public static readonly DependencyProperty IsReadOnlyProperty = DependencyPropertyEx.Register<C1CheckBox, bool>(
+            "IsReadOnly", false, null, (c, o, n) => c.UpdateInteraction());
+
+        public static readonly DependencyProperty IsEnabledProperty = DependencyPropertyEx.Register<C1CheckBox, bool>(
+            "IsEnabled", true, null, (c, o, n) => c.UpdateInteraction());
+
+        private void UpdateInteraction()
+        {
+            UserInteractionEnabled = IsEnabled && !IsReadOnly;
         }
     }
 }
