@@ -1283,6 +1283,23 @@ namespace C1.Xamarin.Forms.Grid
 			return GetSelectedStateAction(range);
 		}
 
+		// Written from the renderers that set it (203's iOS and 204's UWP FlexGridRenderer): whether the native
+		// grid is editing the cells of the range.
+		internal Func<GridCellRange, bool> GetEditingStateAction
+		{
+			get;
+			set;
+		}
+
+		internal bool GetEditingState(GridCellRange range)
+		{
+			if (GetEditingStateAction == null)
+			{
+				throw new Exception(RENDERER_NOT_INITIALIZED);
+			}
+			return GetEditingStateAction(range);
+		}
+
 		/// <summary>
 		/// A tap opens the menu only if no handler has marked it handled. Then one of three things
 		/// must hold: a right mouse click, a pen tap with the barrel button down, or a touch on the

@@ -92,7 +92,7 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
             // BackgroundColor is copied, not bound; OnXElementPropertyChanged keeps it in step.
             NElement.BackgroundColor = Core.Platform.iOS.XColor.ToNative(XElement.BackgroundColor, null);
             IDependencyObjectEx.SetBinding(NElement, NativeGrid.GridBase.TextColorProperty, xFlexGrid, x => x.TextColor, new DelegateConverter(value => Core.Platform.iOS.XColor.ToNative((Color)value, null)), true, NativeBindingMode.OneWay);
-            IDependencyObjectEx.SetBinding(NElement, NativeGrid.GridBase.BorderColorProperty, xFlexGrid, x => x.BorderWidth, null, true, NativeBindingMode.OneWay);
+            IDependencyObjectEx.SetBinding(NElement, NativeGrid.GridBase.BorderWidthProperty, xFlexGrid, x => x.BorderWidth, null, true, NativeBindingMode.OneWay);
             // A default border colour resolves to a fixed light grey through GetGridLinesColor.
             IDependencyObjectEx.SetBinding(NElement, NativeGrid.GridBase.BorderColorProperty, xFlexGrid, x => x.BorderColor, new DelegateConverter(value => Core.Platform.iOS.XColor.ToNative(GetGridLinesColor((Color)value), null)), true, NativeBindingMode.OneWay);
             IDependencyObjectEx.SetBinding(NElement, NativeGrid.GridBase.ColumnHeaderBackgroundColorProperty, xFlexGrid, x => x.ColumnHeaderBackgroundColor, new DelegateConverter(value => Core.Platform.iOS.XColor.ToNative((Color)value, null)), true, NativeBindingMode.OneWay);
@@ -145,7 +145,7 @@ namespace C1.Xamarin.Forms.Grid.Platform.iOS
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.ZoomModeProperty, XElement, x => x.ZoomMode, new DelegateConverter(value => XFlexGrid.ToNative((GridZoomMode)value)), true, NativeBindingMode.OneWay);
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.AutoSizeModeProperty, XElement, x => x.AutoSizeMode, new DelegateConverter(value => XFlexGrid.ToNative((GridAutoSizeMode)value)), true, NativeBindingMode.OneWay);
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.TextColorProperty, XElement, x => x.TextColor, new DelegateConverter(value => Core.Platform.iOS.XColor.ToNative((Color)value, null)), true, NativeBindingMode.OneWay);
-            IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.BorderColorProperty, XElement, x => x.BorderWidth, null, true, NativeBindingMode.OneWay);
+            IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.BorderWidthProperty, XElement, x => x.BorderWidth, null, true, NativeBindingMode.OneWay);
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.BorderColorProperty, XElement, x => x.BorderColor, new DelegateConverter(value => Core.Platform.iOS.XColor.ToNative(GetGridLinesColor((Color)value), null)), true, NativeBindingMode.OneWay);
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.ColumnHeaderBackgroundColorProperty, XElement, x => x.ColumnHeaderBackgroundColor, new DelegateConverter(value => Core.Platform.iOS.XColor.ToNative((Color)value, null)), true, NativeBindingMode.OneWay);
             IDependencyObjectEx.RemoveBinding(NElement, NativeGrid.GridBase.SelectionBackgroundColorProperty, XElement, x => x.SelectionBackgroundColor, new DelegateConverter(value => Core.Platform.iOS.XColor.ToNative(GetSelectionBrush((Color)value), null)), true, NativeBindingMode.OneWay);

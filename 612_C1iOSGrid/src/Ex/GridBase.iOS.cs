@@ -28,6 +28,19 @@ namespace C1.iOS.Grid
 
         internal GridAutoSizeMode ActualAutoSizeMode { get; set; } = GridAutoSizeMode.Both;
 
+        /// <summary>
+        /// Which cells (headers, cells, both or none) size their rows and columns to their content: as on the Android
+        /// grid, it sets the mode the cell factory reads.
+        /// </summary>
+        public GridAutoSizeMode AutoSizeMode
+        {
+            get { return (GridAutoSizeMode)GetValue(AutoSizeModeProperty); }
+            set { SetValue(AutoSizeModeProperty, value); }
+        }
+
+        public static readonly DependencyProperty AutoSizeModeProperty = DependencyPropertyEx.Register<GridBase, GridAutoSizeMode>(
+            "AutoSizeMode", GridAutoSizeMode.Both, null, (grid, o, n) => grid.ActualAutoSizeMode = n);
+
         #endregion
 
         /// <summary>
@@ -106,12 +119,15 @@ namespace C1.iOS.Grid
     public partial class GridBase
     {
         /// <summary>
-        /// Scrolls the content to the given offsets (each null keeps its current value); the zoom is left as it is.
+        /// Scrolls the content to the given offsets and zoom (each null keeps its current value); as on the Android
+        /// grid, the zoom is at least 1, and at most the scroll view's maximum (4 when zooming is enabled, else 1).
         /// </summary>
-        private void ChangeView(double? horizontalOffset, double? verticalOffset, float? zoomFactor, bool disableAnimation)
+        public void ChangeView(double? horizontalOffset, double? verticalOffset, double? zoomScale, bool disableAnimation)
         {
             if (ScrollViewer == null)
                 return;
+            if (zoomScale.HasValue)
+                ScrollViewer.ZoomScale = (nfloat)Math.Min((double)ScrollViewer.MaximumZoomScale, Math.Max(1, zoomScale.Value));
             var offset = ScrollViewer.ContentOffset;
             ScrollViewer.SetContentOffset(new CGPoint(horizontalOffset ?? (double)offset.X, verticalOffset ?? (double)offset.Y), !disableAnimation);
         }
