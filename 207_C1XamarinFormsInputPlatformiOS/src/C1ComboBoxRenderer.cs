@@ -65,8 +65,8 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
             NElement.SetBinding(C1.iOS.Input.C1ComboBox.DisplayMemberPathProperty, XElement, x => x.DisplayMemberPath, null, true, BindingMode.TwoWay);
             // ItemsSource is bound only when a CollectionView exists; later ItemsSource changes
             // are pushed by hand in OnElementPropertyChanged().
-            if(XElement.CollectionView != null)
-               NElement.SetBinding(C1.iOS.Input.C1ComboBox.ItemsSourceProperty, XElement, x => x.CollectionView, null, true, BindingMode.TwoWay);
+            if(XElement.DataCollection != null)
+               NElement.SetBinding(C1.iOS.Input.C1ComboBox.ItemsSourceProperty, XElement, x => x.DataCollection, null, true, BindingMode.TwoWay);
             NElement.SetBinding(C1.iOS.Input.C1ComboBox.AutoCompleteProperty, XElement, x => x.AutoComplete, null, true, BindingMode.TwoWay);
             NElement.SetBinding(C1.iOS.Input.C1DropDown.IsEditableProperty, XElement, x => x.IsEditable, null, true, BindingMode.TwoWay);
             NElement.SetBinding(C1.iOS.Input.C1ComboBox.PlaceholderProperty, XElement, x => x.Placeholder, null, true, BindingMode.TwoWay);
@@ -121,8 +121,8 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
             if(XElement.Text != null)
                 NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.TextProperty, XElement, x => x.Text, null, true, BindingMode.TwoWay);
             NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.DisplayMemberPathProperty, XElement, x => x.DisplayMemberPath, null, true, BindingMode.TwoWay);
-            if (XElement.CollectionView != null)
-                NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.ItemsSourceProperty, XElement, x => x.CollectionView, null, true, BindingMode.TwoWay);
+            if (XElement.DataCollection != null)
+                NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.ItemsSourceProperty, XElement, x => x.DataCollection, null, true, BindingMode.TwoWay);
             NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.AutoCompleteProperty, XElement, x => x.AutoComplete, null, true, BindingMode.TwoWay);
             NElement.RemoveBinding(C1.iOS.Input.C1DropDown.IsEditableProperty, XElement, x => x.IsEditable, null, true, BindingMode.TwoWay);
             NElement.RemoveBinding(C1.iOS.Input.C1ComboBox.PlaceholderProperty, XElement, x => x.Placeholder, null, true, BindingMode.TwoWay);
@@ -162,7 +162,7 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
         /// Builds the row for one item from the Forms item view; when it has no native form the row
         /// keeps its existing content.
         /// </summary>
-        private void OnItemLoading(object sender, ComboBoxItemLoadingEventArgs ne)
+        private void OnItemLoading(object sender, C1.iOS.Input.ComboBoxItemLoadingEventArgs ne)
         {
             View v = XElement.GetItemView(ne.Item);
             UIKit.UIView nativeView = null;

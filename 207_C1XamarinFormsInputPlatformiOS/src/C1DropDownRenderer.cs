@@ -6,6 +6,7 @@ using C1.Xamarin.Forms.Core.Platform.iOS;
 using Xamarin.Forms.Platform.iOS;
 using XForms = Xamarin.Forms;
 using NControl = C1.iOS.Input.C1DropDown;
+using ThemeEx = C1.Xamarin.Forms.Core.ThemeEx;
 
 namespace C1.Xamarin.Forms.Input.Platform.iOS
 {
@@ -46,7 +47,7 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
 				// binds neither size. FinalizeNativeElement tests the same condition, so the two
 				// must stay identical for each binding to be removed.
 				if (XElement.DropDownMode != DropDownMode.FullScreen
-					&& (XElement.DropDownMode != DropDownMode.Auto || !XElement.ShowFullScreen)
+					&& (XElement.DropDownMode != DropDownMode.Default || !XElement.ShowFullScreen)
 					&& XElement.DropDown.WidthRequest > 0 && XElement.DropDown.HeightRequest > 0)
 				{
 					NElement.SetBinding(C1.iOS.Input.C1DropDown.DropDownWidthProperty, XElement, x => x.DropDown.WidthRequest, null, true);
@@ -111,13 +112,13 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
 			// Default or the theme background. An explicitly chosen colour is never overwritten.
 			if (XElement.BackgroundColor != XForms.Color.Default)
 			{
-				if (XElement.HeaderBackgroundColor == XForms.Color.Default || XElement.HeaderBackgroundColor == ColorEx.ThemeBackgroundColor)
+				if (XElement.HeaderBackgroundColor == XForms.Color.Default || XElement.HeaderBackgroundColor == ThemeEx.BackgroundColor)
 					NElement.HeaderBackgroundColor = XElement.BackgroundColor.ToNative();
 
-				if (XElement.DropDownBackgroundColor == XForms.Color.Default || XElement.DropDownBackgroundColor == ColorEx.ThemeBackgroundColor)
+				if (XElement.DropDownBackgroundColor == XForms.Color.Default || XElement.DropDownBackgroundColor == ThemeEx.BackgroundColor)
 					NElement.DropDownBackgroundColor = XElement.BackgroundColor.ToNative();
 
-				if (XElement.EditableHeaderBackgroundColor == XForms.Color.Default || XElement.EditableHeaderBackgroundColor == ColorEx.ThemeBackgroundColor)
+				if (XElement.EditableHeaderBackgroundColor == XForms.Color.Default || XElement.EditableHeaderBackgroundColor == ThemeEx.BackgroundColor)
 					NElement.EditableHeaderBackgroundColor = XElement.BackgroundColor.ToNative();
 			}
 
@@ -185,7 +186,7 @@ namespace C1.Xamarin.Forms.Input.Platform.iOS
 				NElement.RemoveBinding(C1.iOS.Input.C1DropDown.DropDownProperty, XElement, x => x.DropDown, new DelegateConverter(value => ((XForms.View)value).ToNative()), true);
 
 				if (XElement.DropDownMode != DropDownMode.FullScreen
-					&& (XElement.DropDownMode != DropDownMode.Auto || !XElement.ShowFullScreen)
+					&& (XElement.DropDownMode != DropDownMode.Default || !XElement.ShowFullScreen)
 					&& XElement.DropDown.WidthRequest > 0 && XElement.DropDown.HeightRequest > 0)
 				{
 					NElement.RemoveBinding(C1.iOS.Input.C1DropDown.DropDownWidthProperty, XElement, x => x.DropDown.WidthRequest, null, true);
