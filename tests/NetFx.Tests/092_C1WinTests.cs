@@ -183,3 +183,41 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    using System;
+    using System.Reflection;
+    using C1.Win.RenvaLin;
+    using Xunit;
+
+    /// <summary>
+    /// 093's alias task (C1.Win.RenvaLin.AliasTask, internal in C1.Win.RenvaLin.4): a row that shows another task's
+    /// details without its schedule.
+    /// </summary>
+    public class RenvaLinAliasTaskTests
+    {
+        [Fact]
+        public void AliasKeepsTheSourcesDetailsButNoneOfItsSchedule()
+        {
+            var source = new Task { Name = "Build", Mode = TaskMode.Manual, Start = new DateTime(2026, 12, 1), Finish = new DateTime(2026, 12, 4) };
+            source.PercentComplete = 0.5;
+            source.Deadline = new DateTime(2026, 12, 10);
+            source.Predecessors.Add(new Predecessor(7, PredecessorType.FinishToStart, 0));
+
+            Type aliasType = typeof(Task).Assembly.GetType("C1.Win.RenvaLin.AliasTask", true);
+            var alias = (Task)Activator.CreateInstance(aliasType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { source }, null);
+
+            Assert.Same(source, aliasType.GetProperty("SourceTask").GetValue(alias));
+            Assert.Equal("Build", alias.Name);
+            Assert.Equal(0.5, alias.PercentComplete);
+            Assert.Null(alias.Start);
+            Assert.Null(alias.Finish);
+            Assert.Null(alias.Deadline);
+            Assert.Empty(alias.Predecessors);
+            // the source keeps its own schedule and links
+            Assert.Equal(new DateTime(2026, 12, 1), source.Start);
+            Assert.Single(source.Predecessors);
+        }
+    }
+}
