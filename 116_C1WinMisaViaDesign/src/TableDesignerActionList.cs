@@ -51,9 +51,9 @@ namespace C1.Win.MisaVia.Design
             get { return (MisaVia)GetPropertyValue("Schedule"); }
             set { SetProperty("Schedule", value); }
         }
-        public VisualStyle VisualStyle
+        public C1.Win.BrateTra.VisualStyle VisualStyle
         {
-            get { return (VisualStyle)GetPropertyValue("VisualStyle"); }
+            get { return (C1.Win.BrateTra.VisualStyle)GetPropertyValue("VisualStyle"); }
             set { SetProperty("VisualStyle", value); }
         }
         /// <summary>

@@ -104,3 +104,49 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    using System.ComponentModel;
+    using System.ComponentModel.Design;
+    using System.Linq;
+    using System.Windows.Forms;
+    using C1.Win.BrateTra;
+    using C1.Win.MisaVia.Design;
+    using Xunit;
+    using VisualStyle = C1.Win.BrateTra.VisualStyle;
+
+    /// <summary>
+    /// The table views' smart-tag panel (TableDesignerActionList): it lists the view's schedule and visual style, and
+    /// its column dragging and filtering only where the view leaves those properties browsable; what the panel sets
+    /// goes to the view through its property descriptors. The table view (C1.Win.Schedule.Extended) is in no part, so
+    /// a control with the properties the panel names plays it.
+    /// </summary>
+    public class MisaViaTableDesignerActionListTests
+    {
+        class TableHost : Control
+        {
+            public C1.Win.MisaVia.MisaVia Schedule { get; set; }
+            public VisualStyle VisualStyle { get; set; }
+            public AllowDraggingEnum AllowDragging { get; set; }
+            [Browsable(false)]
+            public bool AllowFiltering { get; set; }
+        }
+
+        [Fact]
+        public void PanelListsOnlyBrowsablePropertiesAndWritesThroughToTheView()
+        {
+            var view = new TableHost { VisualStyle = VisualStyle.System, AllowDragging = AllowDraggingEnum.Columns };
+            var panel = new TableDesignerActionList(view);
+
+            var names = panel.GetSortedActionItems().OfType<DesignerActionPropertyItem>().Select(i => i.MemberName).ToArray();
+            Assert.Equal(new[] { "Schedule", "VisualStyle", "AllowDragging" }, names);
+
+            Assert.Equal(VisualStyle.System, panel.VisualStyle);
+            panel.AllowDragging = AllowDraggingEnum.None;
+            panel.VisualStyle = VisualStyle.Office2010Blue;
+            Assert.Equal(AllowDraggingEnum.None, view.AllowDragging);
+            Assert.Equal(VisualStyle.Office2010Blue, view.VisualStyle);
+        }
+    }
+}
