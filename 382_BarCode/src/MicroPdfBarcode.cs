@@ -117,13 +117,13 @@ internal class MicroPdfBarcode : BarCodeBase
     private const byte CS_MSI_DIGIT = (0xFF);
     private const byte CS_MSI_START = 14;
     
-    protected override void EncodeText()
+    protected override void EncodeBarData()
     {
-        base.EncodeText();
+        base.EncodeBarData();
 
         // Twenty characters can still overflow the 21 slots when letters take two codewords each;
         // the loop stops writing once the buffer passes 21.
-        if (m_strEncodingValue.Length > 20)
+        if (Value.Length > 20)
             throw new BarCodeException(BarCodeException.EnumErrorCode.TooBigValue);
 
         byte[] cBuffer = new byte[24];
@@ -134,9 +134,9 @@ internal class MicroPdfBarcode : BarCodeBase
         // Slot 0 holds the start pattern and is left out of the checksum.
         cBuffer[nBufferPtr++] = 19;
 
-        for (i = 0; i < m_strEncodingValue.Length; i++)
+        for (i = 0; i < Value.Length; i++)
         {
-            for (j = 0; CharacterEntry.Table[j].Character != (char)0 && CharacterEntry.Table[j].Character != m_strEncodingValue[i]; j++) ;
+            for (j = 0; CharacterEntry.Table[j].Character != (char)0 && CharacterEntry.Table[j].Character != Value[i]; j++) ;
             if (CharacterEntry.Table[j].Character == 0)
                 throw new BarCodeException(BarCodeException.EnumErrorCode.BadValue); 
 
@@ -164,59 +164,59 @@ internal class MicroPdfBarcode : BarCodeBase
         // Pattern 20 is the stop pattern, so the result always holds 23 codewords.
         cBuffer[nLengh++] = 20;
 
-        m_byBarCodes = new byte[nLengh];
-        Array.Copy(cBuffer, m_byBarCodes , nLengh);
+        nv = new byte[nLengh];
+        Array.Copy(cBuffer, nv , nLengh);
     }
 
  
     // First, we count some parameters, and than change size of elements
-    protected override void AdjustModuleWidth()
+    protected override void CalculateLayout()
     {
         double x;
 
-        int l = m_byBarCodes.Length;
+        int l = nv.Length;
         // Each codeword counts 50 units plus 10 for the gap after it; 23 codewords give 1370
         // units.
         double ls = l * 50 + (l - 1) * 10;
 
         x = ls;
 
-        m_db_PWIDTH = 470;
+        m = 470;
 
-        if (m_lInitType != -1)
-            m_nSetPixelsParams();
+        if (q != -1)
+            m_r();
 
         // A zero width keeps the minimum module width of 470.
-        if (m_rect.Width == 0)
+        if (v.Width == 0)
         {
             return;
         }
 
-        double r_width = m_rect.Width;
+        double r_width = v.Width;
         if (r_width < 0)
             r_width = 0;
 
         double value = r_width * 10 / x;
 
-        if (value < m_db_PWIDTH)
-            value = m_db_PWIDTH;
+        if (value < m)
+            value = m;
 
-        m_db_PWIDTH = value;
+        m = value;
     }
    
-    protected override Size GetSymbolSize()
+    protected override Size CalculateSize()
     {
         double y;
-        int l = m_byBarCodes.Length;
+        int l = nv.Length;
         // Each of the three bars in a codeword takes two module widths with spacing, less four
         // modules at the ends.
-        m_Width = l * 3 * m_db_PWIDTH + (l * 3 - 1) * m_db_PWIDTH - 4 * m_db_PWIDTH;
+        double m_Width = l * 3 * m + (l * 3 - 1) * m - 4 * m;
         double ad = m_Width;
 
-        if (m_lInitType != -1)
-            y = m_db_PWIDTH * m_db_PHEIGHT * 6 / m_lInitType;
+        if (q != -1)
+            y = m * r * 6 / q;
         else
-            y = m_db_PWIDTH * 6;
+            y = m * 6;
 
         return new Size((int)ad, (int)y);
     }
@@ -225,23 +225,23 @@ internal class MicroPdfBarcode : BarCodeBase
     {
         // The height is split into thirds: code 1 spans the full height, 2 the top two thirds, 3
         // the bottom two thirds and 4 only the middle third.
-        double HB = m_drawRect.Height / 3; // Half Bar
+        double HB = x.Height / 3; // Half Bar
 
-        int l = m_byBarCodes.Length;
+        int l = nv.Length;
         double px = 0;
 
 
         for (int i = 0; i < l; i++)
         {
-            byte[] CCEIBuf = BarPattern.Patterns[m_byBarCodes[i]].Widths;
+            byte[] CCEIBuf = BarPattern.Patterns[nv[i]].Widths;
             for (int j = 0; j < 3; j++)
             {
                 switch ((int)CCEIBuf[j])
                 {
-                    case 1: m_nDrawRectangleStroke(colDraw, colLinesColor, px, 0, px + m_nDDistanceToBarHeight(m_db_PWIDTH), (double)HB * 3); px = px + m_db_PWIDTH * 2; break;
-                    case 2: m_nDrawRectangleStroke(colDraw, colLinesColor, px, 0, px + m_nDDistanceToBarHeight(m_db_PWIDTH), (double)HB * 2); px = px + m_db_PWIDTH * 2; break;
-                    case 3: m_nDrawRectangleStroke(colDraw, colLinesColor, px, HB, px + m_nDDistanceToBarHeight(m_db_PWIDTH), (double)HB * 3); px = px + m_db_PWIDTH * 2; break;
-                    case 4: m_nDrawRectangleStroke(colDraw, colLinesColor, px, HB, px + m_nDDistanceToBarHeight(m_db_PWIDTH), (double)HB * 2); px = px + m_db_PWIDTH * 2; break;
+                    case 1: m_h(colDraw, colLinesColor, px, 0, px + m_f(m), (double)HB * 3); px = px + m * 2; break;
+                    case 2: m_h(colDraw, colLinesColor, px, 0, px + m_f(m), (double)HB * 2); px = px + m * 2; break;
+                    case 3: m_h(colDraw, colLinesColor, px, HB, px + m_f(m), (double)HB * 3); px = px + m * 2; break;
+                    case 4: m_h(colDraw, colLinesColor, px, HB, px + m_f(m), (double)HB * 2); px = px + m * 2; break;
                     default: break;
                 }
             }

@@ -129,5 +129,49 @@ namespace NetFx.Tests
             var big = new DataMatrixEncoder { Value = new string('A', 3117) };
             Assert.Equal(BarCodeException.EnumErrorCode.TooBigValue, Assert.Throws<BarCodeException>(() => big.Measure()).ErrorCode);
         }
+
+        class JapanPostProbe : MicroPdfBarcode
+        {
+            public byte[] Codes => nv;
+        }
+
+        [Fact]
+        public void JapanPostCodeEncodesStartDataCheckAndStopAndDrawsFourStateBars()
+        {
+            var code = new JapanPostProbe();
+            // 23 codes of 50 + 10 tenths over 548 pixels: a module of 4 pixels, bars 6 modules high.
+            using (var image = Draw(code, "263-0023", 548))
+            {
+                // Start, 8 digits, 12 pads (14), the check digit that makes the data sum a multiple
+                // of 19 (194 + 15 = 209) and stop.
+                var expected = new byte[] { 19, 2, 6, 3, 10, 0, 0, 2, 3 }.Concat(Enumerable.Repeat((byte)14, 12)).Concat(new byte[] { 15, 20 });
+                Assert.Equal(expected, code.Codes);
+                Assert.Equal(24, image.Height);
+                // The empty bar of start and stop takes no room: 67 bars of 4 pixels, 4 apart.
+                var middle = Runs(image, 12);
+                Assert.Equal(67, middle.Count / 2);
+                Assert.All(middle.Skip(1).Take(133), r => Assert.Equal(4, r));
+                // Start: a full bar, then a bar in the lower two thirds; stop: lower, then full.
+                Assert.True(Dark(image, 1, 2) && Dark(image, 1, 21));
+                Assert.True(!Dark(image, 9, 2) && Dark(image, 9, 21));
+                int last = 66 * 8;
+                Assert.True(!Dark(image, last - 7, 2) && Dark(image, last - 7, 21));
+                Assert.True(Dark(image, last + 1, 2) && Dark(image, last + 1, 21));
+            }
+            // A letter takes two codes: A is 11 then 0.
+            code.Value = "A";
+            code.Measure();
+            Assert.Equal(new byte[] { 19, 11, 0, 14 }, code.Codes.Take(4));
+        }
+
+        [Theory]
+        [InlineData("123456789012345678901", BarCodeException.EnumErrorCode.TooBigValue)]
+        [InlineData("100-0001a", BarCodeException.EnumErrorCode.BadValue)]
+        [InlineData("", BarCodeException.EnumErrorCode.NotHaveValue)]
+        public void JapanPostCodeRefusesTextItCannotEncode(string text, BarCodeException.EnumErrorCode error)
+        {
+            var code = new MicroPdfBarcode { Value = text };
+            Assert.Equal(error, Assert.Throws<BarCodeException>(() => code.Measure()).ErrorCode);
+        }
     }
 }
