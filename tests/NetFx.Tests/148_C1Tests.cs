@@ -37,6 +37,29 @@ namespace NetFx.Tests
             return GeoJsonReader.Read(new MemoryStream(Encoding.UTF8.GetBytes(json)));
         }
 
+        const string Kml = @"<kml xmlns=""http://www.opengis.net/kml/2.2""><Document>
+            <Style id=""red""><PolyStyle><color>ff0000ff</color></PolyStyle></Style>
+            <Placemark><name>Town</name><Point><coordinates>5.5,3</coordinates></Point></Placemark>
+            <Placemark><name>Field</name><styleUrl>#red</styleUrl><Polygon><outerBoundaryIs><LinearRing>
+              <coordinates>0,0 10,0 10,10 0,10 0,0</coordinates></LinearRing></outerBoundaryIs></Polygon></Placemark>
+            </Document></kml>";
+
+        [Fact]
+        public void KmlReaderReadsPlacemarksFromKmlAndKmz()
+        {
+            var plain = KmlReader.Read(new MemoryStream(Encoding.UTF8.GetBytes(Kml))).ToList();
+            Assert.Equal(2, plain.Count);
+            Assert.IsType<GeoPoint>(plain[0].Geometry);
+            Assert.IsType<GeoPolygon>(plain[1].Geometry);
+            Assert.Equal("Field", plain[1].Data[KmlReader.ItemName]);
+
+            var kmz = new MemoryStream();
+            new C1.Zip.C1ZipFile(kmz, true).Entries.Add(new MemoryStream(Encoding.UTF8.GetBytes(Kml)), "doc.kml");
+            kmz.Position = 0;
+            var zipped = KmlReader.Read(kmz).ToList();
+            Assert.Equal(2, zipped.Count);
+        }
+
         [Fact]
         public void GeoJsonReaderReadsFeaturesWithTheirGeometryAndProperties()
         {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using C1.C1Zip;
+using C1.Zip;
 using System.Xml.Linq;
 using System.Globalization;
 

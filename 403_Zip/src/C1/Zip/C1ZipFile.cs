@@ -169,6 +169,13 @@ namespace C1.Zip
 			}
 			_fileName = fileName;
 		}
+		public static bool IsZipFile(Stream stream)
+		{
+			long pos = stream.Position;
+			try { new C1ZipFile(stream); return true; }
+			catch { return false; }
+			finally { stream.Position = pos; }
+		}
 		#endregion
 
 		//------------------------------------------------------------------------------------------
