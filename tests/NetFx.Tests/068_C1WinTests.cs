@@ -20,7 +20,7 @@ namespace NetFx.Tests
     {
         const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
 
-        static DorviRo NewChart()
+        internal static DorviRo NewChart()
         {
             var chart = (DorviRo)FormatterServices.GetUninitializedObject(typeof(DorviRo));
             var ctor = typeof(DorviRo).GetConstructor(Type.EmptyTypes);
@@ -689,6 +689,106 @@ namespace NetFx.Tests
                 editor.CommitChanges();
                 Assert.Equal(0, s.Y.Length);
             }
+        }
+    }
+    // 050_C1's designer forms and buttons, built in the chart's assembly: the label-list editor, the designer's text
+    // popup, the wizard's hideable panel, the line button's preview stroke.
+    public class DorviRoDesignerFormsTests
+    {
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        static void Call(object o, string method, params object[] args)
+        {
+            Type t = o.GetType();
+            while (t.GetMethod(method, Private | BindingFlags.DeclaredOnly) == null)
+                t = t.BaseType;
+            t.GetMethod(method, Private | BindingFlags.DeclaredOnly).Invoke(o, args);
+        }
+
+        // what 050's data-binding editor asks of the chart when its list of data members changes (the editor itself
+        // cannot be made here: its image list, imageList1.ImageStream, is a resource the first commit lacks)
+        [Fact]
+        public void NewDataMembersUnbindEverySeriesArray()
+        {
+            using (DorviRo chart = DorviRoTests.NewChart())
+            {
+                ChartDataSeries s = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+                s.X.DataField = "Month";
+                s.Y.DataField = "Amount";
+                chart.ClearDataFields();
+                Assert.Equal("", s.X.DataField);
+                Assert.Equal("", s.Y.DataField);
+            }
+        }
+
+        class Labels : C1.Win.DorviRo.Designer.EditListForm { }
+
+        [Fact]
+        public void ListEditorRemovesTheSelectedItemAndSelectsTheOneAbove()
+        {
+            using (var form = new Labels())
+            {
+                var list = new System.Collections.ArrayList { "a", "b", "c" };
+                form.List = list;
+                form.SelectedObject = "c";
+                Call(form, "btnRemove_Click", form, EventArgs.Empty);
+                Assert.Equal(new object[] { "a", "b" }, list.ToArray());
+                Assert.Equal("b", form.SelectedObject);
+            }
+        }
+
+        [Fact]
+        public void TextPopupClosesOnEnterButNotOnCtrlEnter()
+        {
+            using (var form = new C1.Win.DorviRo.Designer.TextForm())
+            {
+                form.Text = "Header";
+                form.Show();
+                Call(form, "OnKeyDown", new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Return | System.Windows.Forms.Keys.Control));
+                Assert.True(form.Visible);
+                Call(form, "OnKeyDown", new System.Windows.Forms.KeyEventArgs(System.Windows.Forms.Keys.Return));
+                Assert.False(form.Visible);
+                Assert.Equal("Header", form.Text);
+            }
+        }
+
+        [Fact]
+        public void HiddenPanelShrinksToItsButtonAndHidesItsControls()
+        {
+            using (var parent = new System.Windows.Forms.Form { ClientSize = new Size(400, 300) })
+            {
+                var panel = new C1.Win.DorviRo.Designer.HideablePanel();
+                var content = new System.Windows.Forms.TextBox();
+                panel.Controls.Add(content);
+                parent.Controls.Add(panel);
+                panel.Size = new Size(100, 300);    // the panel keeps its share of the form's width from here
+                parent.Show();
+                panel.IsHidden = true;
+                Assert.Equal(panel.MinWidth, panel.Width);
+                Assert.False(content.Visible);
+                panel.IsHidden = false;
+                Assert.True(content.Visible);
+                Assert.True(panel.Width > panel.MinWidth);
+            }
+        }
+
+        [Fact]
+        public void LineButtonKeepsItsPreviewStrokeInside()
+        {
+            using (var button = new C1.Win.DorviRo.Designer.LineEditButton { Size = new Size(80, 20) })
+            {
+                int inside = button.ClientSize.Height - 6;
+                Assert.Equal(inside, C1.Win.DorviRo.Designer.LineEditorForm.LimitPen(button, 50));
+                Assert.Equal(2, C1.Win.DorviRo.Designer.LineEditorForm.LimitPen(button, 2));
+            }
+        }
+
+        [Fact]
+        public void ChartImageInAFormatHasTheControlsSize()
+        {
+            using (DorviRo chart = DorviRoTests.NewChart())
+            using (Image img = chart.GetImage(ImageFormat.Png))
+                Assert.Equal(chart.Size, img.Size);
         }
     }
 }

@@ -504,6 +504,26 @@ namespace C1.Win.DorviRo
 		}
 
 		/// <summary>
+		/// Unbinds every series value array of every chart group from its data member (written from its caller, 050's
+		/// data-binding editor, which calls it when the list of data members changes).
+		/// </summary>
+		internal void ClearDataFields()
+		{
+			foreach (ChartGroup cg in ChartGroups.ChartGroupsCollection)
+				foreach (ChartDataSeries s in cg.ChartData.SeriesList)
+					foreach (ChartDataArray a in new ChartDataArray[] { s.X, s.Y, s.Y1, s.Y2, s.Y3 })
+						a.DataField = "";
+		}
+
+		/// <summary>
+		/// Draws the chart into an image of the given format at the control's size (as the 3D chart's GetImage does).
+		/// </summary>
+		public Image GetImage(ImageFormat imgFmt)
+		{
+			return GetImage(imgFmt, Size);
+		}
+
+		/// <summary>
 		/// Saves an image of the chart to a stream.
 		/// </summary>
 		public void SaveImage(Stream stream, ImageFormat imgFmt, Size sz)

@@ -20,6 +20,16 @@ namespace C1.Win.DorviRo.Designer
 		private System.Windows.Forms.Button btnSample;
 		private System.ComponentModel.Container components = null;
 
+		// joined from 050_C1's copy: the line button's preview stroke is kept inside the button
+		private const int ButtonPenClipping = 6;
+
+		internal static int LimitPen(Control ctrl, int width)
+		{
+			if (width > ctrl.ClientSize.Height - ButtonPenClipping)
+				width = ctrl.ClientSize.Height - ButtonPenClipping;
+			return width;
+		}
+
 		internal LineEditorForm(Control c) : base(c)
 		{
 			// This call is required by the Windows Form Designer.

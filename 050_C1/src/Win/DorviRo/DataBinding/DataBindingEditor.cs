@@ -45,11 +45,11 @@ namespace C1.Win.DorviRo.DataBinding
 					// current state.
 					if(!_showAllFields)
 					{
-						this.llDataMembersFilter.Text = C1Localizer.GetString("Show All");
+						this.llDataMembersFilter.Text = LocalizationManager.GetString("Show All");
 					}
 					else
 					{
-						this.llDataMembersFilter.Text = C1Localizer.GetString("Show Unbound");
+						this.llDataMembersFilter.Text = LocalizationManager.GetString("Show Unbound");
 					}
 					
 					UpdateFields();
@@ -148,7 +148,7 @@ namespace C1.Win.DorviRo.DataBinding
 				tcg.SelectedImageIndex = 0;
 				// The link text doubles as the state flag. While it still offers "Show Extended
 				// Data", the Y1 to Y3 nodes are hidden.
-				bool expanded = (C1Localizer.GetString("Show Extended Data") != this.llDataSeriesFilter.Text);//i.e. expanded
+				bool expanded = (LocalizationManager.GetString("Show Extended Data") != this.llDataSeriesFilter.Text);//i.e. expanded
 				foreach(ChartDataSeries chs in cg.ChartData.SeriesList)
 				{ // iterate through series
 					TreeNode tchs = tcg.Nodes.Add(chs.Label); // Add as second level node
@@ -214,7 +214,7 @@ namespace C1.Win.DorviRo.DataBinding
 			tvSeries.ImageList = imageList1;
 
 			// Localization
-			C1Localizer.LocalizeForm(this, this.components);
+			LocalizationManager.ApplyToControlHierarchy(this, this.components, null);
 		}
 		#endregion
 
@@ -507,10 +507,10 @@ namespace C1.Win.DorviRo.DataBinding
 
 		private void llDataSeriesFilter_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			string org = C1Localizer.GetString("Show Extended Data");
+			string org = LocalizationManager.GetString("Show Extended Data");
 			if(this.llDataSeriesFilter.Text == org)
 			{
-				this.llDataSeriesFilter.Text = C1Localizer.GetString("Show Basic Data");
+				this.llDataSeriesFilter.Text = LocalizationManager.GetString("Show Basic Data");
 				UpdateNodes(true);
 			}
 			else
@@ -715,7 +715,7 @@ namespace C1.Win.DorviRo.DataBinding
 					seriesName = tn.PrevNode.Text;
 				}
 				ChartDataSeries csd = (ChartDataSeries)tn.Tag;
-				csd.m_dataParent.SeriesList.Remove(csd);
+				csd._parent.SeriesList.Remove(csd);
 				UpdateSeriesTree();
 				if(groupName != null && groupName.Length > 0)
 				{

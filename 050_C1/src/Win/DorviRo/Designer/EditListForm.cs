@@ -93,11 +93,11 @@ namespace C1.Win.DorviRo.Designer
 			//
 			InitializeComponent();
 
-            this.Text = C1.Util.Localization.C1Localizer.GetString("Edit labels");
-            btnAdd.Text = C1.Util.Localization.C1Localizer.GetString("Add");
-            btnRemove.Text = C1.Util.Localization.C1Localizer.GetString("Remove");
-            btnOK.Text = C1.Util.Localization.C1Localizer.GetString("OK");
-            btnCancel.Text = C1.Util.Localization.C1Localizer.GetString("Cancel");
+            this.Text = C1.Util.Localization.LocalizationManager.GetString("Edit labels");
+            btnAdd.Text = C1.Util.Localization.LocalizationManager.GetString("Add");
+            btnRemove.Text = C1.Util.Localization.LocalizationManager.GetString("Remove");
+            btnOK.Text = C1.Util.Localization.LocalizationManager.GetString("OK");
+            btnCancel.Text = C1.Util.Localization.LocalizationManager.GetString("Cancel");
 		}
 
 		/// <summary>

@@ -26,7 +26,7 @@ namespace C1.Win.DorviRo.Designer
 			_btn = new Button ();
 			Controls.Add ((Control)_btn);
 
-			Image[] ia = ImageStore.ToolbarButton;
+			Image[] ia = ChartImageResources.ToolbarButtonImages;
 			if (ia != null)
 			{
 				ImageList il = new ImageList();

@@ -39,8 +39,8 @@ namespace C1.Win.DorviRo.Designer
 		{
 			if (_sNoLine == null)
 			{
-				_sNoLine = C1Localizer.GetString("No line");
-				_sLine   = C1Localizer.GetString("Line");
+				_sNoLine = LocalizationManager.GetString("No line");
+				_sLine   = LocalizationManager.GetString("Line");
 			}
 			_sb   = new SolidBrush (_clr);
 		}

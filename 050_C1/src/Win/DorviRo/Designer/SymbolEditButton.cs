@@ -81,8 +81,8 @@ namespace C1.Win.DorviRo.Designer
 			// constructor; both are set together, so one null check covers both.
 			if(SymbolEditButton._sSymbol == null)
 			{
-				SymbolEditButton._sSymbol = C1.Util.Localization.C1Localizer.GetString("Symbol");
-				SymbolEditButton._sNoSymbol = C1.Util.Localization.C1Localizer.GetString("No symbol");
+				SymbolEditButton._sSymbol = C1.Util.Localization.LocalizationManager.GetString("Symbol");
+				SymbolEditButton._sNoSymbol = C1.Util.Localization.LocalizationManager.GetString("No symbol");
 			}
 		}
 		#endregion
