@@ -692,7 +692,7 @@ namespace NetFx.Tests
         }
     }
     // 050_C1's designer forms and buttons, built in the chart's assembly: the label-list editor, the designer's text
-    // popup, the wizard's hideable panel, the line button's preview stroke.
+    // popup, the wizard's hideable panel, the line and symbol buttons.
     public class DorviRoDesignerFormsTests
     {
         const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
@@ -780,6 +780,25 @@ namespace NetFx.Tests
                 int inside = button.ClientSize.Height - 6;
                 Assert.Equal(inside, C1.Win.DorviRo.Designer.LineEditorForm.LimitPen(button, 50));
                 Assert.Equal(2, C1.Win.DorviRo.Designer.LineEditorForm.LimitPen(button, 2));
+            }
+        }
+
+        [Fact]
+        public void SymbolButtonDrawsItsSymbolBesideTheCaption()
+        {
+            using (var button = new C1.Win.DorviRo.Designer.SymbolEditButton { Size = new Size(120, 24) })
+            using (var bmp = new Bitmap(120, 24))
+            {
+                button.Shape = SymbolShapeEnum.Box;
+                button.Color = Color.Red;
+                button.SymbolSize = 20;
+                button.DrawToBitmap(bmp, new Rectangle(0, 0, 120, 24));
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(120 - 36, 12).ToArgb());
+                Assert.Equal("Symbol", button.Text);
+
+                button.Shape = SymbolShapeEnum.None;
+                button.DrawToBitmap(bmp, new Rectangle(0, 0, 120, 24));
+                Assert.Equal("No symbol", button.Text);
             }
         }
 
