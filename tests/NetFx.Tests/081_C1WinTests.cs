@@ -523,4 +523,67 @@ namespace NetFx.Tests
             Assert.Equal("a,b|efc2", Rows(doc));
         }
     }
+
+    // 280_C1's tool strip commands, built into the editor's assembly beside 081's adapters: the style, font family and
+    // font size combo boxes are filled from their command's registry, a combo without an editor is blanked, and the
+    // border split button's drop-down lists the six sides, each tagged with its bit.
+    public class NormeRelToolStripCommandTests
+    {
+        static readonly Assembly Asm = Assembly.Load("C1.Win.NormeRel.4");
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+        static readonly Type Combos = Asm.GetType("C1.Win.NormeRel.ToolStrips.ComboBoxCommands", true);
+        static readonly Type Borders = Asm.GetType("C1.Win.NormeRel.ToolStrips.BorderSplitButtons", true);
+
+        static object Command(string type, string name) => Enum.Parse(Asm.GetType("C1.Win.NormeRel.ToolStrips." + type, true), name);
+
+        [Fact]
+        public void StyleAndFontSizeCombosAreFilledFromTheirCommands()
+        {
+            var combo = new System.Windows.Forms.ToolStripComboBox();
+            combo.Items.Add("stale");
+            Combos.GetMethod("FillComboBox", Any).Invoke(null, new[] { combo, Command("CommandComboBox", "Style") });
+            Assert.Equal(11, combo.Items.Count);
+            Assert.Equal("(None)", combo.Items[0]);
+            Assert.Equal("Heading 2 <h2>", combo.Items[3]);
+
+            Combos.GetMethod("FillComboBox", Any).Invoke(null, new[] { combo, Command("CommandComboBox", "FontSize") });
+            Assert.Equal(8, combo.Items.Count);
+            Assert.Equal("1 (8 pt)", combo.Items[1]);
+
+            // no filler for None: the combo is left empty, not with the old entries
+            Combos.GetMethod("FillComboBox", Any).Invoke(null, new[] { combo, Command("CommandComboBox", "None") });
+            Assert.Empty(combo.Items);
+        }
+
+        [Fact]
+        public void StyleItemNamesItsTagBetweenAngleBracketsAndAComboWithoutEditorIsBlanked()
+        {
+            var extract = Combos.GetMethod("ExtractTagName", Any);
+            Assert.Equal("h1", extract.Invoke(null, new object[] { "Heading 1 <h1>" }));
+            Assert.Equal("", extract.Invoke(null, new object[] { "(None)" }));
+            Assert.Equal("", extract.Invoke(null, new object[] { "a > b <c" }));
+
+            var combo = new System.Windows.Forms.ToolStripComboBox();
+            combo.Items.Add("x");
+            combo.Text = "x";
+            Combos.GetMethod("SyncComboBoxWithSelection", Any).Invoke(null, new[] { null, combo, Command("CommandComboBox", "Style") });
+            Assert.Equal("", combo.Text);
+            Assert.Equal(-1, combo.SelectedIndex);
+        }
+
+        [Fact]
+        public void BorderSplitButtonListsEachSideWithItsBit()
+        {
+            var button = new System.Windows.Forms.ToolStripSplitButton();
+            Borders.GetMethod("RefreshSplitButton", Any).Invoke(null, new[] { button, Command("CommandSplitButton", "Border") });
+            Assert.Equal(6, button.DropDownItems.Count);
+            Assert.Equal(new[] { 1, 2, 4, 8, 16, 32 }, button.DropDownItems.Cast<System.Windows.Forms.ToolStripItem>().Select(i => System.Convert.ToInt32(i.Tag)).ToArray());
+            Assert.Equal(1, button.Tag);
+            Assert.False(string.IsNullOrEmpty(button.ToolTipText));
+
+            // None has no populate handler: its drop-down is emptied
+            Borders.GetMethod("RefreshSplitButton", Any).Invoke(null, new[] { button, Command("CommandSplitButton", "None") });
+            Assert.Empty(button.DropDownItems);
+        }
+    }
 }

@@ -278,7 +278,7 @@ namespace C1.Win.NormeRel.ToolStrips
 
 			try
 			{
-				A_0.BeginTransaction(StringResources.bh);
+				A_0.BeginTransaction(StringResources.sTransactionApplyFormatting);
 
 				// Removing before applying keeps an old shorthand value from overriding the new
 				// longhand properties.
@@ -323,33 +323,33 @@ namespace C1.Win.NormeRel.ToolStrips
 				{
 					if (if_Border == BorderSides.All)
 					{
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderStyle, EditorConstants.CssKeywordValues.SolidValue);
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderWidth, EditorConstants.CssKeywordValues.OnePt);
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderColor, EditorConstants.CssKeywordValues.BlackValue);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderStyle, EditorConstants.CssValues.Solid);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderWidth, EditorConstants.CssValues.OnePt);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderColor, EditorConstants.CssValues.Black);
 					}
 					else if (if_Border == BorderSides.Top)
 					{
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderTopStyle, EditorConstants.CssKeywordValues.SolidValue);
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderTopWidth, EditorConstants.CssKeywordValues.OnePt);
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderTopColor, EditorConstants.CssKeywordValues.BlackValue);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderTopStyle, EditorConstants.CssValues.Solid);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderTopWidth, EditorConstants.CssValues.OnePt);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderTopColor, EditorConstants.CssValues.Black);
 					}
 					else if (if_Border == BorderSides.Right2)
 					{
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderRightStyle, EditorConstants.CssKeywordValues.SolidValue);
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderRightWidth, EditorConstants.CssKeywordValues.OnePt);
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderRightColor, EditorConstants.CssKeywordValues.BlackValue);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderRightStyle, EditorConstants.CssValues.Solid);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderRightWidth, EditorConstants.CssValues.OnePt);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderRightColor, EditorConstants.CssValues.Black);
 					}
 					else if (if_Border == BorderSides.Bottom)
 					{
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderBottomStyle, EditorConstants.CssKeywordValues.SolidValue);
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderBottomWidth, EditorConstants.CssKeywordValues.OnePt);
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderBottomColor, EditorConstants.CssKeywordValues.BlackValue);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderBottomStyle, EditorConstants.CssValues.Solid);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderBottomWidth, EditorConstants.CssValues.OnePt);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderBottomColor, EditorConstants.CssValues.Black);
 					}
 					else if (if_Border == BorderSides.Left)
 					{
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderLeftStyle, EditorConstants.CssKeywordValues.SolidValue);
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderLeftWidth, EditorConstants.CssKeywordValues.OnePt);
-						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderLeftColor, EditorConstants.CssKeywordValues.BlackValue);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderLeftStyle, EditorConstants.CssValues.Solid);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderLeftWidth, EditorConstants.CssValues.OnePt);
+						if_Selection.ApplyStyle(EditorConstants.CssPropertyNames.BorderLeftColor, EditorConstants.CssValues.Black);
 					}
 				}
 

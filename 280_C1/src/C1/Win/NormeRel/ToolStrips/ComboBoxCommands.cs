@@ -5,8 +5,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.NormeRel.Internal;
 using C1.Win.NormeRel.Resources;
-using CssPropertyNames = C1.Win.NormeRel.Internal.EditorConstants.CssPropertyNames;
-using CssKeywordValues = C1.Win.NormeRel.Internal.EditorConstants.CssKeywordValues;
+using CssPropertyNames = EditorConstants.CssPropertyNames;
+using CssKeywordValues = EditorConstants.CssValues;
 
 namespace C1.Win.NormeRel.ToolStrips
 {
@@ -268,7 +268,7 @@ namespace C1.Win.NormeRel.ToolStrips
                 string text = (editor.Selection.GetStyleValue(CssPropertyNames.FontFamily) ?? "").ToLowerInvariant().Trim();
                 // Flag is true when a font family is present but was not resolved to one value,
                 // which shows as empty text instead of the default entry.
-                bool flag = string.IsNullOrEmpty(text) ? editor.Selection.IsTagPresent(CssPropertyNames.FontFamily) : true;
+                bool flag = string.IsNullOrEmpty(text) ? editor.Selection.IsStyleAppliedToAnyRangePart(CssPropertyNames.FontFamily) : true;
                 string text2 = "";
                 if (!string.IsNullOrEmpty(text))
                 {
@@ -331,7 +331,7 @@ namespace C1.Win.NormeRel.ToolStrips
                 // Spaces are removed so a value such as "10 pt" matches the "10pt" form of the
                 // keyword constants.
                 string text = (editor.Selection.GetStyleValue(CssPropertyNames.FontSize) ?? "").ToLowerInvariant().Trim().Replace(" ", "");
-                bool flag = string.IsNullOrEmpty(text) ? editor.Selection.IsTagPresent(CssPropertyNames.FontSize) : true;
+                bool flag = string.IsNullOrEmpty(text) ? editor.Selection.IsStyleAppliedToAnyRangePart(CssPropertyNames.FontSize) : true;
                 string text2 = "";
                 if (!string.IsNullOrEmpty(text))
                 {
