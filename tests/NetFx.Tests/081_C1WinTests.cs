@@ -585,5 +585,42 @@ namespace NetFx.Tests
             Borders.GetMethod("RefreshSplitButton", Any).Invoke(null, new[] { button, Command("CommandSplitButton", "None") });
             Assert.Empty(button.DropDownItems);
         }
+
+        [Fact]
+        public void ButtonShowsItsShortcutInTheTooltipAndDoesNothingWithoutAnEditor()
+        {
+            var commands = Asm.GetType("C1.Win.NormeRel.ToolStrips.ToolStripCommands", true);
+            var button = new System.Windows.Forms.ToolStripButton();
+            commands.GetMethod("UpdateButton", Any).Invoke(null, new[] { button, Command("CommandButton", "Bold") });
+            Assert.Equal("Bold", button.Text);
+            Assert.EndsWith("(Ctrl+B)", button.ToolTipText);
+            Assert.NotNull(button.Image);
+
+            // no editor: every button disabled and not pressed, executing is a no-op
+            Assert.False((bool)commands.GetMethod("IsEnabled", Any).Invoke(null, new[] { null, Command("CommandButton", "Bold") }));
+            Assert.False((bool)commands.GetMethod("IsActive", Any).Invoke(null, new[] { null, Command("CommandButton", "Bold") }));
+            commands.GetMethod("ExecuteCommand", Any).Invoke(null, new[] { null, true, Command("CommandButton", "Bold") });
+        }
+
+        [Fact]
+        public void ColorPickersStartWithTheirDefaultColour()
+        {
+            var commands = Asm.GetType("C1.Win.NormeRel.ToolStrips.ColorPickerCommands", true);
+            var init = commands.GetMethod("InitializeColorPicker", Any);
+            var fore = new C1.Win.NormeRel.ToolStrips.C1ToolStripColorPicker();
+            init.Invoke(null, new[] { fore, Command("CommandColorPicker", "ForeColor") });
+            Assert.Equal(System.Drawing.Color.Red, fore.Color);
+            Assert.NotNull(fore.Image);
+            var back = new C1.Win.NormeRel.ToolStrips.C1ToolStripColorPicker();
+            init.Invoke(null, new[] { back, Command("CommandColorPicker", "ParagraphBackColor") });
+            Assert.Equal(System.Drawing.Color.Yellow, back.Color);
+            // None has no image and keeps the picker's own colour
+            var none = new C1.Win.NormeRel.ToolStrips.C1ToolStripColorPicker();
+            var before = none.Color;
+            init.Invoke(null, new[] { none, Command("CommandColorPicker", "None") });
+            Assert.Null(none.Image);
+            Assert.Equal(before, none.Color);
+            Assert.False((bool)commands.GetMethod("CanExecuteColorCommand", Any).Invoke(null, new[] { null, Command("CommandColorPicker", "ForeColor") }));
+        }
     }
 }

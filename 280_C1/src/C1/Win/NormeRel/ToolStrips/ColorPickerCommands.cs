@@ -138,7 +138,7 @@ namespace C1.Win.NormeRel.ToolStrips
                 editor.Selection.RemoveStyle("color", null);
                 Dictionary<string, string> styles = new Dictionary<string, string>();
                 styles.Add("color", null);
-                editor.Selection.Remove(styles, null);
+                ((C1TextRange)editor.Selection).RemoveFormatting(styles, null);
 
                 // An empty color means "automatic": the old color is removed and nothing new is
                 // applied.
@@ -194,12 +194,12 @@ namespace C1.Win.NormeRel.ToolStrips
             // Unlike the other appliers, an empty color is not handled separately here and is
             // converted like any other color.
             string str = ColorTranslator.ToHtml(color);
-            editor.BeginTransaction(C1.Win.NormeRel.Internal.StringResources.bi);
+            editor.BeginTransaction(C1.Win.NormeRel.Internal.StringResources.sTransactionApplyStyle);
             try
             {
                 // Caption elements are collected before the paragraph style is applied, so the set
                 // reflects the selection as the user made it.
-                List<XmlNode> nodes = XhtmlDomHelpers.FilterByNames(editor.Selection.GetTags(C1StyleType.Table, true), new List<string>(new string[]
+                List<XmlNode> nodes = C1.Win.Xhtml.XmlNodeHelper.GetChildrenWithNames(editor.Selection.GetTags(C1StyleType.Table, true), new List<string>(new string[]
                 {
 					"caption"
 				}));
@@ -213,9 +213,9 @@ namespace C1.Win.NormeRel.ToolStrips
                     string attribute = element.GetAttribute("style");
                     StyleAttributeParser currentStyle = new StyleAttributeParser(attribute);
                     StyleAttributeParser addedStyle = new StyleAttributeParser(styleText);
-                    foreach (string current in addedStyle.a())
+                    foreach (string current in addedStyle.GetKeys())
                     {
-                        currentStyle.a(current, addedStyle.d(current));
+                        currentStyle.SetValue(current, addedStyle.GetValue(current));
                     }
                     styleText = currentStyle.ToString();
                     // The attribute is written only when the merged text differs, which avoids a
@@ -250,7 +250,7 @@ namespace C1.Win.NormeRel.ToolStrips
                 picker.ImageScaling = ToolStripItemImageScaling.None;
                 picker.ImageAlign = ContentAlignment.MiddleCenter;
                 picker.Image = ColorPickerCommands.GetBitmap(info.ImageKey);
-                picker.SetColor(ColorPickerCommands.GetDefaultColor(command));
+                picker.InitColor(ColorPickerCommands.GetDefaultColor(command));
             }
             else
             {

@@ -517,7 +517,7 @@ namespace C1.Win.NormeRel.ToolStrips
 			{
 				// Both removals share one transaction, so a single undo restores both tags. A
 				// failure rolls back both and is swallowed.
-				editor.BeginTransaction(Internal.StringResources.ApplyFormat);
+				editor.BeginTransaction(Internal.StringResources.sTransactionApplyStyle);
 				try
 				{
 					ApplyTag(editor, "strong", false);
@@ -548,7 +548,7 @@ namespace C1.Win.NormeRel.ToolStrips
 			}
 			else
 			{
-				editor.BeginTransaction(Internal.StringResources.RemoveFormat);
+				editor.BeginTransaction(Internal.StringResources.sTransactionRemoveStyle);
 				try
 				{
 					ApplyTag(editor, "em", false);
@@ -574,7 +574,7 @@ namespace C1.Win.NormeRel.ToolStrips
 		/// </summary>
 		private static void ApplyUnderline(NormeRel editor, bool isUnderline)
 		{
-			editor.BeginTransaction(isUnderline ? Internal.StringResources.ApplyFormat : Internal.StringResources.RemoveFormat);
+			editor.BeginTransaction(isUnderline ? Internal.StringResources.sTransactionApplyStyle : Internal.StringResources.sTransactionRemoveStyle);
 			try
 			{
 				if (isUnderline)
@@ -605,7 +605,7 @@ namespace C1.Win.NormeRel.ToolStrips
 		/// </summary>
 		private static void ApplyStrikethrough(NormeRel editor, bool isStrikethrough)
 		{
-			editor.BeginTransaction(isStrikethrough ? Internal.StringResources.ApplyFormat : Internal.StringResources.RemoveFormat);
+			editor.BeginTransaction(isStrikethrough ? Internal.StringResources.sTransactionApplyStyle : Internal.StringResources.sTransactionRemoveStyle);
 			try
 			{
 				if (isStrikethrough)
@@ -780,7 +780,7 @@ namespace C1.Win.NormeRel.ToolStrips
 		{
 			if (editor.IsDirty)
 			{
-				switch (editor.ShowMessageBox(Internal.StringResources.AskToSaveDocument, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))
+				switch (editor.ShowMessageBox(Internal.StringResources.sPrompsToSaveChanges, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))
 				{
 					case DialogResult.Yes:
 						ApplyFileSave(editor, true);
@@ -1162,12 +1162,12 @@ namespace C1.Win.NormeRel.ToolStrips
 		{
 			// Wraps the selection in a blockquote. The fallback behaviour decides what happens
 			// when the element cannot wrap the selection directly.
-			editor.Selection.Apply("blockquote", null, new TextRangeStyler.FallbackElementBehaviour());
+			editor.Selection.ApplyFormatting("blockquote", null, new Range.ApplyBlockquoteTag());
 		}
 
 		private static void RemoveBlock(NormeRel editor)
 		{
-			((C1TextRange)editor.Selection).Remove("blockquote", new TextRangeStyler.BlockquoteCollector());
+			editor.Selection.RemoveFormatting("blockquote", new Range.RemoveBlockquoteTag());
 		}
 
 		private static bool IsListAppliedForSelection(NormeRel editor)
@@ -1395,7 +1395,7 @@ namespace C1.Win.NormeRel.ToolStrips
 
 			if (isApplied)
 			{
-				editor.BeginTransaction(Internal.StringResources.ApplyFormat);
+				editor.BeginTransaction(Internal.StringResources.sTransactionApplyStyle);
 				try
 				{
 					// The opposite tag is removed before the new one is applied, so the selection
@@ -1485,11 +1485,11 @@ namespace C1.Win.NormeRel.ToolStrips
 
 			if (isApplied)
 			{
-				Internal.ComHelper.AddStringInList(ref newTextDecoration, style);
+				Internal.Common.AddValueToProperty(ref newTextDecoration, style);
 			}
 			else
 			{
-				Internal.ComHelper.RemoveStringFromList(ref newTextDecoration, style);
+				Internal.Common.RemoveValueFromProperty(ref newTextDecoration, style);
 			}
 
 			// Nothing is written when the list is unchanged, which avoids an empty edit.
