@@ -62,5 +62,27 @@ namespace NetFx.Tests
             Assert.Equal("All day event", C1Localizer.GetString("EditAppointment", "allDayEvent", "none", CultureInfo.InvariantCulture, assembly));
             Assert.Equal("none", C1Localizer.GetString("EditAppointment", "noSuchKey", "none", CultureInfo.InvariantCulture, assembly));
         }
+            // The property bridge passes a value to the other side converted to the type of that side's current value
+        // (DataValueUtils.TryConvertToType, invariant culture, nulls kept); when the conversion fails it gets the
+        // error back and passes the value unconverted.
+        [Fact]
+        public void BridgeConversionsTakeTheTargetTypeOrReportTheError()
+        {
+            object val = "42";
+            Assert.Null(DataValueUtils.TryConvertToType(ref val, typeof(int), CultureInfo.InvariantCulture, false, false));
+            Assert.Equal(42, val);
+            val = "00:01:30";
+            Assert.Null(DataValueUtils.TryConvertToType(ref val, typeof(System.TimeSpan), CultureInfo.InvariantCulture, false, false));
+            Assert.Equal(System.TimeSpan.FromSeconds(90), val);
+            val = 600000000L;
+            DataValueUtils.TryConvertToType(ref val, typeof(System.TimeSpan), CultureInfo.InvariantCulture, false, false);
+            Assert.Equal(System.TimeSpan.FromMinutes(1), val);
+            val = "many";
+            Assert.NotNull(DataValueUtils.TryConvertToType(ref val, typeof(int), CultureInfo.InvariantCulture, false, false));
+            Assert.Equal("many", val);
+            val = null;
+            Assert.Null(DataValueUtils.TryConvertToType(ref val, typeof(int), CultureInfo.InvariantCulture, false, false));
+            Assert.Null(val);
+        }
     }
 }

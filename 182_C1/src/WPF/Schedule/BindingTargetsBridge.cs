@@ -148,7 +148,7 @@ namespace C1.WPF.Schedule
 				// The bridge type is found by name and closed over BindingsTargetType. The created
 				// instance must be a DependencyObject that implements ISupportInitialize, or the
 				// casts below throw.
-				var pbType = Type.GetType("C1.WPF.MisaVia.PropertyBridge`1");
+				var pbType = Type.GetType("C1.WPF.Schedule.PropertyBridge`1");
 				var pbGenType = pbType.MakeGenericType(BindingsTargetType);
 
 				PropertyBridgeUsed = (DependencyObject)Activator.CreateInstance(pbGenType);
