@@ -62,7 +62,8 @@ namespace NetFx.Tests
             Assert.Equal("All day event", C1Localizer.GetString("EditAppointment", "allDayEvent", "none", CultureInfo.InvariantCulture, assembly));
             Assert.Equal("none", C1Localizer.GetString("EditAppointment", "noSuchKey", "none", CultureInfo.InvariantCulture, assembly));
         }
-            // The property bridge passes a value to the other side converted to the type of that side's current value
+
+        // The property bridge passes a value to the other side converted to the type of that side's current value
         // (DataValueUtils.TryConvertToType, invariant culture, nulls kept); when the conversion fails it gets the
         // error back and passes the value unconverted.
         [Fact]
