@@ -38,5 +38,17 @@ namespace NetFx.Tests
             DataValueUtils.ConvertToDbType(ref span, DbType.Int64);
             Assert.Equal(10000000L, Convert.ToInt64(span));
         }
+
+        // The grid's strings: their class C1_Silverlight_DataGrid reads them through C1.WPF.4's Common<R> (which needs
+        // PresentationFramework, absent on Mono, for the host's override); the library's own manager is the one
+        // Common<R> builds from the class's namespace, Silverlight read as WPF, and its name with dots for underscores.
+        [Fact]
+        public void GridStringsStandWhereCommonLooksThemUp()
+        {
+            var ns = typeof(C1.Silverlight.DataGrid.Resources.C1_Silverlight_DataGrid).Namespace.Replace("Silverlight", "WPF");
+            var rm = new System.Resources.ResourceManager(ns + ".C1.Silverlight.DataGrid", typeof(DataValueUtils).Assembly);
+            Assert.Equal("<Select All>", rm.GetString("ComboBoxFilter_SelectAll", CultureInfo.InvariantCulture));
+            Assert.Equal("Greater than or equal to", rm.GetString("NumericFilter_GraterOrEquals", CultureInfo.InvariantCulture));
+        }
     }
 }
