@@ -166,6 +166,52 @@ namespace NetFx.Tests.Grid
             }
         }
 
+        [Fact]
+        public void FiltersADateColumnThroughTheConditionEditorsCalendar()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                grid.Rows.Count = 4;
+                grid.Cols.Count = 2;
+                grid.Cols[1].DataType = typeof(DateTime);
+                grid[1, 1] = new DateTime(2024, 1, 5);
+                grid[2, 1] = new DateTime(2024, 3, 1);
+                grid[3, 1] = new DateTime(2024, 6, 9);
+                grid.AllowFiltering = true;
+
+                var filter = new ConditionFilter();
+                filter.Condition1.Operator = ConditionOperator.GreaterThan;
+                filter.Condition1.Parameter = new DateTime(2024, 2, 1, 15, 30, 0);
+                var editor = new ConditionFilterEditor();
+                IC1ColumnFilterEditor ed = editor;
+                ed.Initialize(grid, 1, filter);
+
+                // a date column's operand is edited on 087's date picker, which keeps the calendar date only
+                var picker = editor.Controls[0].Controls.OfType<global::DateTimeValueEditor>().First();
+                Assert.Equal(new DateTime(2024, 2, 1), ((IConditionValueEditor)picker).GetValue());
+                ed.ApplyChanges();
+                Assert.Equal(new DateTime(2024, 2, 1), filter.Condition1.Parameter);
+                grid.Cols[1].Filter = filter;
+                grid.ApplyFilters();
+                Assert.Equal(new[] { false, true, true }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+
+                // while its calendar is down the filter form stays open, and closes on deactivation again after
+                using (var filterForm = new FilterEditorForm())
+                {
+                    filterForm.Controls.Add(editor);
+                    var dropDown = typeof(DateTimePicker).GetMethod("OnDropDown", Private);
+                    var closeUp = typeof(DateTimePicker).GetMethod("OnCloseUp", Private);
+                    dropDown.Invoke(picker, new object[] { EventArgs.Empty });
+                    Assert.True(filterForm.IsCancelClosing);
+                    Assert.True(ed.KeepFormOpen);
+                    closeUp.Invoke(picker, new object[] { EventArgs.Empty });
+                    Assert.False(filterForm.IsCancelClosing);
+                    Assert.False(ed.KeepFormOpen);
+                }
+            }
+        }
+
         // a filter of the program's own, on the base class the grid gives for custom filters
         public class AtLeastFilter : BaseFilter
         {

@@ -118,9 +118,15 @@ namespace C1.Win.BrateTra
 		{
 			base.OnDeactivate (e);
 			// Holding the middle mouse button keeps the form open while focus leaves.
-			if (!_editor.KeepFormOpen && Control.MouseButtons != MouseButtons.Middle)
+			if (!_editor.KeepFormOpen && !IsCancelClosing && Control.MouseButtons != MouseButtons.Middle)
 				Close();
 		}
+
+		/// <summary>
+		/// Set by an editor whose own pop-up takes the focus (the date editor's calendar), so that the
+		/// form stays open while it is shown (joined from 087's version).
+		/// </summary>
+		internal bool IsCancelClosing { get; set; }
 
 		protected override void OnClosing(CancelEventArgs e)
 		{

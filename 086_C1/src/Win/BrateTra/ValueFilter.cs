@@ -133,14 +133,15 @@ namespace C1.Win.BrateTra
     public class ConditionFilterEditor : UserControl, IC1ColumnFilterEditor
     {
         readonly ComboBox _op1 = new ComboBox(), _op2 = new ComboBox();
-        readonly TextBox _par1 = new TextBox(), _par2 = new TextBox();
+        Control _par1 = new TextBox(), _par2 = new TextBox();
+        readonly TableLayoutPanel _table = new TableLayoutPanel();
         readonly RadioButton _and = new RadioButton(), _or = new RadioButton();
         ConditionFilter _filter;
         Type _type = typeof(string);
 
         public ConditionFilterEditor()
         {
-            TableLayoutPanel t = new TableLayoutPanel();
+            TableLayoutPanel t = _table;
             t.Dock = DockStyle.Fill;
             t.ColumnCount = 2;
             foreach (ComboBox c in new[] { _op1, _op2 })
@@ -176,21 +177,50 @@ namespace C1.Win.BrateTra
             RuntimeStrings.FillItemsFromLocalizedString(_op1, "ConditionFilterEditorCmbItems", grid);
             RuntimeStrings.FillItemsFromLocalizedString(_op2, "ConditionFilterEditorCmbItems", grid);
             _type = grid.Cols[columnIndex].DataType ?? typeof(string);
+            // a date column's operands are picked on a calendar (087's DateTimeValueEditor)
+            if ((Nullable.GetUnderlyingType(_type) ?? _type) == typeof(DateTime))
+            {
+                _par1 = Replace(_par1, 1, 0);
+                _par2 = Replace(_par2, 1, 2);
+            }
             Load(_filter.Condition1, _op1, _par1);
             Load(_filter.Condition2, _op2, _par2);
             _and.Checked = _filter.AndConditions;
             _or.Checked = !_filter.AndConditions;
         }
 
-        static void Load(Condition c, ComboBox op, TextBox par)
+        Control Replace(Control old, int column, int row)
+        {
+            if (old is IConditionValueEditor) return old;
+            var editor = new DateTimeValueEditor();
+            editor.Dock = DockStyle.Fill;
+            _table.Controls.Remove(old);
+            old.Dispose();
+            _table.Controls.Add(editor, column, row);
+            return editor;
+        }
+
+        static void Load(Condition c, ComboBox op, Control par)
         {
             op.SelectedIndex = Math.Min((int)c.Operator, op.Items.Count - 1);
+            IConditionValueEditor ve = par as IConditionValueEditor;
+            if (ve != null)
+            {
+                if (c.Parameter != null) ve.SetValue(c.Parameter);
+                return;
+            }
             par.Text = c.Parameter != null ? c.Parameter.ToString() : string.Empty;
         }
 
-        void Store(Condition c, ComboBox op, TextBox par)
+        void Store(Condition c, ComboBox op, Control par)
         {
             c.Operator = (ConditionOperator)Math.Max(0, op.SelectedIndex);
+            IConditionValueEditor ve = par as IConditionValueEditor;
+            if (ve != null)
+            {
+                c.Parameter = ve.GetValue();
+                return;
+            }
             object value = par.Text;
             if (_type != typeof(string) && par.Text.Length > 0)
             {
@@ -210,7 +240,14 @@ namespace C1.Win.BrateTra
 
         bool IC1ColumnFilterEditor.KeepFormOpen
         {
-            get { return false; }
+            // open while a value editor's drop-down (the calendar) has the focus
+            get { return IsDroppedDown(_par1) || IsDroppedDown(_par2); }
+        }
+
+        static bool IsDroppedDown(Control par)
+        {
+            IConditionValueEditor ve = par as IConditionValueEditor;
+            return ve != null && ve.IsDroppedDown;
         }
     }
 }
