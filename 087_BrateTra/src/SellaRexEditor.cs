@@ -55,10 +55,10 @@ internal class SellaRexEditor : UITypeEditor
             ma.MergeWith(sef.Style);
 
             // workaround to refresh smart panel
-            GridDesigner.GridDesignerActionList dal = context.Instance as GridDesigner.GridDesignerActionList;
+            GridDesignerActionList dal = context.Instance as GridDesignerActionList;
             if (dal != null)
             {
-                dal.Designer.NotifyComponentChanged();
+                dal._owner.OnChanged();
             }
         }
 

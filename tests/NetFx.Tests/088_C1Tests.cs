@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Drawing;
+using System.Drawing.Design;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
@@ -38,6 +40,73 @@ namespace NetFx.Tests.GridDesign
                 var items = ((GridDesigner)designer).ActionLists[0].GetSortedActionItems().Cast<DesignerActionItem>().Select(i => i.DisplayName).ToArray();
                 Assert.Contains("Designer...", items);
                 Assert.Contains("Styles...", items);
+            }
+        }
+
+        sealed class Context : ITypeDescriptorContext, IServiceProvider, System.Windows.Forms.Design.IWindowsFormsEditorService
+        {
+            public object Instance { get; set; }
+            public IContainer Container => null;
+            public PropertyDescriptor PropertyDescriptor => null;
+            public bool OnComponentChanging() => true;
+            public void OnComponentChanged() { }
+            public object GetService(Type t) => t == typeof(System.Windows.Forms.Design.IWindowsFormsEditorService) ? this : null;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog) => dialog.ShowDialog();
+        }
+
+        // answers the style editor's modal form once it is up: sets a back colour on the edited copy and closes it
+        static void AnswerStyleForm(Color back, DialogResult result)
+        {
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                var form = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "StyleEditorForm");
+                if (form == null) return;
+                timer.Stop();
+                ((SellaRex)form.GetType().GetProperty("Style").GetValue(form)).BackColor = back;
+                form.DialogResult = result;
+            };
+            timer.Start();
+        }
+
+        [Fact]
+        public void AStyleIsEditedInTheStyleEditorAndMergedBackOnOK()
+        {
+            var grid = (BrateTra)FormatterServices.GetUninitializedObject(typeof(BrateTra));
+            Assert.Throws<TargetInvocationException>(() => typeof(BrateTra).GetConstructor(Type.EmptyTypes).Invoke(grid, null));
+            typeof(BrateTraBase).GetMethod("InitializeGrid", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, null);
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                host.Container.Add(grid, "grid1");
+                ((Control)host.RootComponent).Controls.Add(grid);
+                int changes = 0;
+                ((IComponentChangeService)surface.GetService(typeof(IComponentChangeService))).ComponentChanged += (s, e) => changes++;
+
+                // the grid's cell style names 087's SellaRexEditor, a modal editor
+                SellaRex style = grid.Styles.Normal;
+                var editor = (UITypeEditor)TypeDescriptor.GetEditor(style, typeof(UITypeEditor));
+                Assert.Equal("SellaRexEditor", editor.GetType().Name);
+                var context = new Context { Instance = ((GridDesigner)host.GetDesigner(grid)).ActionLists[0] };
+                Assert.Equal(UITypeEditorEditStyle.Modal, editor.GetEditStyle(context));
+
+                // without an editor service, or for a value that is no style, nothing is edited
+                Assert.Same(style, editor.EditValue(context, new ServiceContainer(), style));
+                Assert.Equal("x", editor.EditValue(context, context, "x"));
+
+                // Cancel leaves the style as it was; OK merges the edited copy into it and tells the designer
+                Color before = style.BackColor;
+                AnswerStyleForm(Color.Orange, DialogResult.Cancel);
+                Assert.Same(style, editor.EditValue(context, context, style));
+                Assert.Equal(before, style.BackColor);
+                Assert.Equal(0, changes);
+                AnswerStyleForm(Color.Orange, DialogResult.OK);
+                Assert.Same(style, editor.EditValue(context, context, style));
+                Assert.Equal(Color.Orange.ToArgb(), style.BackColor.ToArgb());
+                Assert.Equal(1, changes);
             }
         }
     }

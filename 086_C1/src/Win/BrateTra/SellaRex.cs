@@ -27,7 +27,7 @@ namespace C1.Win.BrateTra
 	/// </summary>
 	///================================================
 	[TypeConverter(typeof(ExpandableObjectConverter))]
-	[Editor("C1.Win.BrateTra.Design.StyleUITypeEditor, C1.Win.BrateTra.4.Design", typeof(UITypeEditor))]
+	[Editor("SellaRexEditor, C1.Win.BrateTra.4.Design", typeof(UITypeEditor))]
 	[RefreshProperties(RefreshProperties.Repaint)]
 	public class SellaRex
 	{
