@@ -436,6 +436,65 @@ namespace NetFx.Tests.Grid
         }
 
         [Fact]
+        public void DrawsTheOutlineBarButtonsThroughTheOwnerDrawEvent()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            using (var bmp = new Bitmap(200, 30))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                grid.Rows.Count = 5;
+                grid.Cols.Count = 3;
+                object[,] data = { { "Tea", 10 }, { "Tea", 5 }, { "Coffee", 4 }, { "Coffee", 6 } };
+                for (int r = 0; r < 4; r++)
+                {
+                    grid[r + 1, 1] = data[r, 0];
+                    grid[r + 1, 2] = data[r, 1];
+                }
+                grid.Tree.Column = 1;
+                grid.Tree.Style = TreeStyleFlags.Complete;
+                grid.Subtotal(AggregateEnum.Sum, 0, 1, 2, "Total {0}");
+                grid.DrawMode = DrawModeEnum.OwnerDraw;
+
+                // one event a button of the outline bar ("1" for the one node level, "*" for all): the first is drawn
+                // by the handler through the grid, the second recoloured and renamed, then left to the grid
+                var seen = new System.Collections.Generic.List<string>();
+                grid.OwnerDrawOutlineButton += (s, e) =>
+                {
+                    seen.Add(e.Level + ":" + e.Text);
+                    Assert.Equal(0, e.Row);
+                    Assert.Equal(1, e.Col);
+                    if (e.Level == 0)
+                    {
+                        e.DrawOutlineButton();
+                        Assert.True(e.Handled);
+                    }
+                    else if (e.Level == 1)
+                    {
+                        e.Style.BackColor = Color.Red;
+                        e.Text = "All";
+                    }
+                };
+                var style = grid.ResolveSellaRex(0, 1);
+                Color back = grid.Styles.Fixed.BackColor;
+                grid.DrawCellBase(g, 0, 1, style, new Rectangle(0, 0, 200, 30), "Product", null, DrawCellFlags.All);
+                Assert.Equal(new[] { "0:1", "1:*" }, seen);
+                // what the handler changed stays with its button
+                Assert.Equal(back, grid.Styles.Fixed.BackColor);
+
+                // a handler that takes the style away and asks for the grid's drawing is refused
+                grid.OwnerDrawOutlineButton += (s, e) => { e.Style = null; Assert.Throws<NullReferenceException>(() => e.DrawOutlineButton()); e.Handled = true; };
+                grid.DrawCellBase(g, 0, 1, style, new Rectangle(0, 0, 200, 30), "Product", null, DrawCellFlags.All);
+
+                // without owner drawing the grid draws the bar alone
+                seen.Clear();
+                grid.DrawMode = DrawModeEnum.Normal;
+                grid.DrawCellBase(g, 0, 1, style, new Rectangle(0, 0, 200, 30), "Product", null, DrawCellFlags.All);
+                Assert.Empty(seen);
+            }
+        }
+
+        [Fact]
         public void SearchesItsCells()
         {
             using (var form = new Form())

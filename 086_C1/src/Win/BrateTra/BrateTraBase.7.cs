@@ -358,18 +358,19 @@ namespace C1.Win.BrateTra
 			{
 				int themeState = this.GetHeaderThemeState(row, col);
 				int maxLevel = this.Core.Rows.MaxNodeLevel;
-				for (int level = 0; level <= maxLevel; level++)
+				for (int level = 0; level <= maxLevel + 1; level++)
 				{
 					Rectangle levelRect = this.Tree.GetLevelRect(rc, level, this.Rtl);
-					string levelText = string.Format("{0}", level + 1);
+					string levelText = level > maxLevel ? "*" : string.Format("{0}", level + 1);
+					C1.Win.BrateTra.Util.Styles.Style levelStyle = style;
+					Image levelImage = null;
+					if (this.RaiseOwnerDrawOutlineButton(g, row, col, level, levelRect, ref levelStyle, ref levelText, ref levelImage))
+						continue;
 					if ((flags & DrawCellFlags.Background) != 0)
 						base.DrawFlatBorder(g, levelRect, themeState);
-					style.Draw(g, levelRect, levelText, null, DrawCellFlagsKind.Content);
+					levelStyle.Draw(g, levelRect, levelText, levelImage, DrawCellFlagsKind.Content);
 				}
 				Rectangle allRect = this.Tree.GetLevelRect(rc, maxLevel + 1, this.Rtl);
-				if ((flags & DrawCellFlags.Background) != 0)
-					base.DrawFlatBorder(g, allRect, themeState);
-				style.Draw(g, allRect, "*", null, DrawCellFlagsKind.Content);
 				// This assumes every level button is as wide as the "*" button. Example: maxLevel
 				// 2 and width 16 give 4 buttons, 64 px.
 				int barWidth = allRect.Width * (maxLevel + 2);
@@ -397,14 +398,17 @@ namespace C1.Win.BrateTra
 				// without it.
 				DrawCellFlagsKind drawFlags = ~DrawCellFlagsKind.Background;
 				int maxLevel = this.Core.Rows.MaxNodeLevel;
-				for (int level = 0; level <= maxLevel; level++)
+				for (int level = 0; level <= maxLevel + 1; level++)
 				{
 					Rectangle levelRect = this.Tree.GetLevelRect(rc, level, this.Rtl);
-					string levelText = string.Format("{0}", level + 1);
-					style.Draw(g, levelRect, levelText, null, drawFlags);
+					string levelText = level > maxLevel ? "*" : string.Format("{0}", level + 1);
+					C1.Win.BrateTra.Util.Styles.Style levelStyle = style;
+					Image levelImage = null;
+					if (this.RaiseOwnerDrawOutlineButton(g, row, col, level, levelRect, ref levelStyle, ref levelText, ref levelImage))
+						continue;
+					levelStyle.Draw(g, levelRect, levelText, levelImage, drawFlags);
 				}
 				Rectangle allRect = this.Tree.GetLevelRect(rc, maxLevel + 1, this.Rtl);
-				style.Draw(g, allRect, "*", null, drawFlags);
 				int barWidth = allRect.Width * (maxLevel + 2);
 				if (!this.Rtl)
 				{

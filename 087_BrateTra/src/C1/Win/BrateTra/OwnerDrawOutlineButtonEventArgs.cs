@@ -95,7 +95,7 @@ namespace C1.Win.BrateTra
             // An empty rectangle draws nothing, and Handled stays false in that case.
             if (Bounds.Width == 0 || Bounds.Height == 0)
                 return; // nothing to draw
-            _view.DrawCell(Graphics, Row, Col, ResolvedStyle, Bounds, Text, Image, flags, DrawColorMode.Color);
+            _view.DrawCellPart(Graphics, Row, Col, ResolvedStyle, Bounds, Text, Image, flags);
             // Handled is set after drawing so the grid skips its own drawing of the button.
             Handled = true;
         }
@@ -117,9 +117,9 @@ namespace C1.Win.BrateTra
                 // for.
                 if (Style == null)
                     throw new NullReferenceException(RuntimeStrings.Errors.NullStyleInOwnerDraw);
-                Util.Styles.Style cs = Style.InternalStyle;
+                Util.Styles.Style cs = Style.nativeStyle;
                 Util.Styles.Style csParent = cs.GetParent();
-                Util.Styles.Style csCol = _view.GetSellaRex(Row, Col);
+                Util.Styles.Style csCol = _view.ResolveSellaRex(Row, Col);
                 // If the copy already is the cell style or inherits from it, it is used as is;
                 // otherwise the cell style becomes its parent so that unset values come from the
                 // cell.
