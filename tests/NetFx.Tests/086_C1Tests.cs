@@ -196,6 +196,14 @@ namespace NetFx.Tests.Grid
                 grid.ApplyFilters();
                 Assert.Equal(new[] { false, true, true }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
 
+                // an operand kept as text (as a filter definition reads back) is shown as its date
+                var fromText = new ConditionFilter();
+                fromText.Condition1.Parameter = "2024-03-01";
+                var editor2 = new ConditionFilterEditor();
+                ((IC1ColumnFilterEditor)editor2).Initialize(grid, 1, fromText);
+                var picker2 = editor2.Controls[0].Controls.OfType<global::DateTimeValueEditor>().First();
+                Assert.Equal(new DateTime(2024, 3, 1), ((IConditionValueEditor)picker2).GetValue());
+
                 // while its calendar is down the filter form stays open, and closes on deactivation again after
                 using (var filterForm = new FilterEditorForm())
                 {

@@ -206,7 +206,14 @@ namespace C1.Win.BrateTra
             IConditionValueEditor ve = par as IConditionValueEditor;
             if (ve != null)
             {
-                if (c.Parameter != null) ve.SetValue(c.Parameter);
+                // an operand kept as text (a filter definition read back) is shown when it reads as a date
+                object value = c.Parameter;
+                if (value != null && !(value is DateTime))
+                {
+                    DateTime date;
+                    value = DateTime.TryParse(value.ToString(), out date) ? (object)date : null;
+                }
+                if (value != null) ve.SetValue(value);
                 return;
             }
             par.Text = c.Parameter != null ? c.Parameter.ToString() : string.Empty;
