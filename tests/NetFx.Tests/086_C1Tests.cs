@@ -166,6 +166,60 @@ namespace NetFx.Tests.Grid
             }
         }
 
+        [Fact]
+        public void FiltersADateColumnThroughTheConditionEditorsCalendar()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                grid.Rows.Count = 4;
+                grid.Cols.Count = 2;
+                grid.Cols[1].DataType = typeof(DateTime);
+                grid[1, 1] = new DateTime(2024, 1, 5);
+                grid[2, 1] = new DateTime(2024, 3, 1);
+                grid[3, 1] = new DateTime(2024, 6, 9);
+                grid.AllowFiltering = true;
+
+                var filter = new ConditionFilter();
+                filter.Condition1.Operator = ConditionOperator.GreaterThan;
+                filter.Condition1.Parameter = new DateTime(2024, 2, 1, 15, 30, 0);
+                var editor = new ConditionFilterEditor();
+                IC1ColumnFilterEditor ed = editor;
+                ed.Initialize(grid, 1, filter);
+
+                // a date column's operand is edited on 087's date picker, which keeps the calendar date only
+                var picker = editor.Controls[0].Controls.OfType<global::DateTimeValueEditor>().First();
+                Assert.Equal(new DateTime(2024, 2, 1), ((IConditionValueEditor)picker).GetValue());
+                ed.ApplyChanges();
+                Assert.Equal(new DateTime(2024, 2, 1), filter.Condition1.Parameter);
+                grid.Cols[1].Filter = filter;
+                grid.ApplyFilters();
+                Assert.Equal(new[] { false, true, true }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+
+                // an operand kept as text (as a filter definition reads back) is shown as its date
+                var fromText = new ConditionFilter();
+                fromText.Condition1.Parameter = "2024-03-01";
+                var editor2 = new ConditionFilterEditor();
+                ((IC1ColumnFilterEditor)editor2).Initialize(grid, 1, fromText);
+                var picker2 = editor2.Controls[0].Controls.OfType<global::DateTimeValueEditor>().First();
+                Assert.Equal(new DateTime(2024, 3, 1), ((IConditionValueEditor)picker2).GetValue());
+
+                // while its calendar is down the filter form stays open, and closes on deactivation again after
+                using (var filterForm = new FilterEditorForm())
+                {
+                    filterForm.Controls.Add(editor);
+                    var dropDown = typeof(DateTimePicker).GetMethod("OnDropDown", Private);
+                    var closeUp = typeof(DateTimePicker).GetMethod("OnCloseUp", Private);
+                    dropDown.Invoke(picker, new object[] { EventArgs.Empty });
+                    Assert.True(filterForm.IsCancelClosing);
+                    Assert.True(ed.KeepFormOpen);
+                    closeUp.Invoke(picker, new object[] { EventArgs.Empty });
+                    Assert.False(filterForm.IsCancelClosing);
+                    Assert.False(ed.KeepFormOpen);
+                }
+            }
+        }
+
         // a filter of the program's own, on the base class the grid gives for custom filters
         public class AtLeastFilter : BaseFilter
         {
@@ -386,6 +440,65 @@ namespace NetFx.Tests.Grid
                 Assert.True(button.State.HasFlag(AccessibleStates.Collapsed));
                 button.DoDefaultAction();
                 Assert.True(grid.Rows[node].Node.Expanded);
+            }
+        }
+
+        [Fact]
+        public void DrawsTheOutlineBarButtonsThroughTheOwnerDrawEvent()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            using (var bmp = new Bitmap(200, 30))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                grid.Rows.Count = 5;
+                grid.Cols.Count = 3;
+                object[,] data = { { "Tea", 10 }, { "Tea", 5 }, { "Coffee", 4 }, { "Coffee", 6 } };
+                for (int r = 0; r < 4; r++)
+                {
+                    grid[r + 1, 1] = data[r, 0];
+                    grid[r + 1, 2] = data[r, 1];
+                }
+                grid.Tree.Column = 1;
+                grid.Tree.Style = TreeStyleFlags.Complete;
+                grid.Subtotal(AggregateEnum.Sum, 0, 1, 2, "Total {0}");
+                grid.DrawMode = DrawModeEnum.OwnerDraw;
+
+                // one event a button of the outline bar ("1" for the one node level, "*" for all): the first is drawn
+                // by the handler through the grid, the second recoloured and renamed, then left to the grid
+                var seen = new System.Collections.Generic.List<string>();
+                grid.OwnerDrawOutlineButton += (s, e) =>
+                {
+                    seen.Add(e.Level + ":" + e.Text);
+                    Assert.Equal(0, e.Row);
+                    Assert.Equal(1, e.Col);
+                    if (e.Level == 0)
+                    {
+                        e.DrawOutlineButton();
+                        Assert.True(e.Handled);
+                    }
+                    else if (e.Level == 1)
+                    {
+                        e.Style.BackColor = Color.Red;
+                        e.Text = "All";
+                    }
+                };
+                var style = grid.ResolveSellaRex(0, 1);
+                Color back = grid.Styles.Fixed.BackColor;
+                grid.DrawCellBase(g, 0, 1, style, new Rectangle(0, 0, 200, 30), "Product", null, DrawCellFlags.All);
+                Assert.Equal(new[] { "0:1", "1:*" }, seen);
+                // what the handler changed stays with its button
+                Assert.Equal(back, grid.Styles.Fixed.BackColor);
+
+                // a handler that takes the style away and asks for the grid's drawing is refused
+                grid.OwnerDrawOutlineButton += (s, e) => { e.Style = null; Assert.Throws<NullReferenceException>(() => e.DrawOutlineButton()); e.Handled = true; };
+                grid.DrawCellBase(g, 0, 1, style, new Rectangle(0, 0, 200, 30), "Product", null, DrawCellFlags.All);
+
+                // without owner drawing the grid draws the bar alone
+                seen.Clear();
+                grid.DrawMode = DrawModeEnum.Normal;
+                grid.DrawCellBase(g, 0, 1, style, new Rectangle(0, 0, 200, 30), "Product", null, DrawCellFlags.All);
+                Assert.Empty(seen);
             }
         }
 
