@@ -1,13 +1,15 @@
-// A plain stand-in for the renderer bases that Xamarin.Forms' iOS and UWP renderer layers share, compiled into each
-// of stubs/XamarinFormsiOS (Xamarin.Forms.Platform.iOS) and stubs/XamarinFormsUWP (Xamarin.Forms.Platform.UAP) in its
-// platform's namespace: ExportRendererAttribute, IVisualElementRenderer, ElementChangedEventArgs<T>, the element-following half of
-// ViewRenderer<TView,TNative> (it follows its element, hands a new element to OnElementChanged and forwards the
-// element's property changes) and Platform's renderer table. The native halves stand beside it in each project.
-// Called members only.
+// A plain stand-in for the renderer bases that Xamarin.Forms' iOS, Android and UWP renderer layers share, compiled
+// into each of stubs/XamarinFormsiOS (Xamarin.Forms.Platform.iOS), stubs/XamarinFormsAndroid
+// (Xamarin.Forms.Platform.Android) and stubs/XamarinFormsUWP (Xamarin.Forms.Platform.UAP) in its platform's namespace:
+// IVisualElementRenderer, ElementChangedEventArgs<T>, the element-following half of ViewRenderer<TView,TNativeView>
+// (it follows its element, hands a new element to OnElementChanged and forwards the element's property changes),
+// Platform's renderer table, and for iOS and UWP ExportRendererAttribute and Platform.CreateRenderer (Android makes
+// its renderers with a Context instead). The native halves stand beside it in each project. Called members only.
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
+#if !__ANDROID__
 namespace Xamarin.Forms
 {
     /// <summary>Registers a renderer type for an element type (read by Registrar when the platform starts).</summary>
@@ -19,21 +21,26 @@ namespace Xamarin.Forms
         }
     }
 }
+#endif
 
 #if __IOS__
 namespace Xamarin.Forms.Platform.iOS
+#elif __ANDROID__
+namespace Xamarin.Forms.Platform.Android
 #else
 namespace Xamarin.Forms.Platform.UWP
 #endif
 {
     public interface IVisualElementRenderer : IRegisterable
-#if !__IOS__
+#if !__IOS__ && !__ANDROID__
         , IDisposable
 #endif
     {
         VisualElement Element { get; }
 #if __IOS__
         UIKit.UIView NativeView { get; }
+#elif __ANDROID__
+        global::Android.Views.View View { get; }
 #else
         Windows.UI.Xaml.FrameworkElement ContainerElement { get; }
 #endif
@@ -111,6 +118,7 @@ namespace Xamarin.Forms.Platform.UWP
             renderers.Remove(element);
             renderers.Add(element, renderer);
         }
+#if !__ANDROID__
 
         /// <summary>Makes the renderer registered for the element's type (or the platform's default) and gives it the element.</summary>
         public static IVisualElementRenderer CreateRenderer(VisualElement element)
@@ -120,5 +128,6 @@ namespace Xamarin.Forms.Platform.UWP
             renderer?.SetElement(element);
             return renderer;
         }
+#endif
     }
 }
