@@ -97,5 +97,42 @@ namespace NetFx.Tests
         {
             Assert.Throws<FormatException>(() => new CSHtmlParser().GetControlSetting("Html.C1().FlexGrid().Id(\"grid"));
         }
-    }
+    
+        private class HelperModel
+        {
+            // the HTML-helper attributes beside a JSON one that the helper output must not see
+            [C1.Web.Mvc.Serialization.C1HtmlHelperBuilderName("Points")]
+            [C1.Web.Mvc.Serialization.C1HtmlHelperConverter(typeof(C1.Web.Mvc.Serialization.PointHtmlHelperConverter))]
+            public System.Drawing.Point Origin { get; set; }
+
+            [C1.Web.Mvc.Serialization.C1Name("json")]
+            public int Plain { get; set; }
+        }
+
+        // The helper output reads only the HTML-helper attributes: the builder name and converter of a member, and
+        // no other kind of name attribute.
+        [Fact]
+        public void HtmlHelperAttributeHelperReadsOnlyHelperAttributes()
+        {
+            var helper = new C1.Web.Mvc.Serialization.HtmlHelperAttributeHelper();
+            var origin = typeof(HelperModel).GetProperty("Origin");
+            Assert.Equal("Points", helper.GetNameAttribute(origin, null).Name);
+            Assert.Equal(typeof(C1.Web.Mvc.Serialization.PointHtmlHelperConverter), helper.GetConverterAttribute(origin, null).ConverterType);
+            Assert.Null(helper.GetNameAttribute(typeof(HelperModel).GetProperty("Plain"), null));
+        }
+
+        // A System.Drawing.Point goes out as the bare "X, Y" pair through the writer's setting; the writer looks it up by the value's type.
+        [Fact]
+        public void PointConverterWritesBarePair()
+        {
+            var setting = new C1.JsonNet.JsonSetting();
+            setting.Converters.Add(new C1.Web.Mvc.Serialization.PointHtmlHelperConverter());
+            var text = new System.IO.StringWriter();
+            using (var writer = new C1.JsonNet.JsonWriter(text, setting))
+            {
+                writer.WriteValue(new System.Drawing.Point(3, 4));
+            }
+            Assert.Equal("3, 4", text.ToString());
+        }
+}
 }

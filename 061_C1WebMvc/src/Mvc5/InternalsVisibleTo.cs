@@ -6,3 +6,6 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Web.Mvc.MultiRow")]
 [assembly: InternalsVisibleTo("C1.Web.Mvc.Finance")]
 [assembly: InternalsVisibleTo("C1.Web.Mvc.Sheet")]
+// the MVC scaffolder (316): its HTML-helper attribute helper and converters read members through the serializer's
+// internal Utility and override BaseConverter.CanConvert as protected internal
+[assembly: InternalsVisibleTo("C1.Web.Mvc.Scaffolder")]
