@@ -35,8 +35,8 @@ namespace C1.Xamarin.Forms.Calendar.Platform.iOS
         {
             switch (mode)
             {
-                case CalendarViewMode.SingleMonth:
-                    return global::C1.iOS.Calendar.CalendarViewMode.SingleMonth;
+                case CalendarViewMode.Decade:
+                    return global::C1.iOS.Calendar.CalendarViewMode.Decade;
                 case CalendarViewMode.Month:
                     return global::C1.iOS.Calendar.CalendarViewMode.Month;
                 case CalendarViewMode.Year:
@@ -45,7 +45,7 @@ namespace C1.Xamarin.Forms.Calendar.Platform.iOS
                 // the FromNative fallback, so an unknown mode maps to SingleMonth in both
                 // directions.
                 default:
-                    return global::C1.iOS.Calendar.CalendarViewMode.SingleMonth;
+                    return global::C1.iOS.Calendar.CalendarViewMode.Decade;
             }
         }
 
@@ -57,8 +57,8 @@ namespace C1.Xamarin.Forms.Calendar.Platform.iOS
         {
             switch (mode)
             {
-                case global::C1.iOS.Calendar.CalendarViewMode.SingleMonth:
-                    return CalendarViewMode.SingleMonth;
+                case global::C1.iOS.Calendar.CalendarViewMode.Decade:
+                    return CalendarViewMode.Decade;
                 case global::C1.iOS.Calendar.CalendarViewMode.Month:
                     return CalendarViewMode.Month;
                 case global::C1.iOS.Calendar.CalendarViewMode.Year:
@@ -66,7 +66,7 @@ namespace C1.Xamarin.Forms.Calendar.Platform.iOS
                 // The fallback mirrors ToNative, so SingleMonth, Month and Year survive a round
                 // trip unchanged and anything else becomes SingleMonth.
                 default:
-                    return CalendarViewMode.SingleMonth;
+                    return CalendarViewMode.Decade;
             }
         }
     }
@@ -80,14 +80,14 @@ namespace C1.Xamarin.Forms.Calendar.Platform.iOS
         {
             switch (mode)
             {
-                case CalendarViewModeAnimationMode.ZoomInZoomOut:
-                    return global::C1.iOS.Calendar.CalendarViewModeAnimationMode.ZoomInZoomOut;
-                case CalendarViewModeAnimationMode.FlipIn:
-                    return global::C1.iOS.Calendar.CalendarViewModeAnimationMode.FlipIn;
+                case CalendarViewModeAnimationMode.ZoomOutIn:
+                    return global::C1.iOS.Calendar.CalendarViewModeAnimationMode.ZoomOutIn;
+                case CalendarViewModeAnimationMode.Zoom:
+                    return global::C1.iOS.Calendar.CalendarViewModeAnimationMode.Zoom;
                 // Unknown animation values fall back to ZoomInZoomOut, the same default FromNative
                 // uses, so the native control never receives an unmapped constant.
                 default:
-                    return global::C1.iOS.Calendar.CalendarViewModeAnimationMode.ZoomInZoomOut;
+                    return global::C1.iOS.Calendar.CalendarViewModeAnimationMode.ZoomOutIn;
             }
         }
 
@@ -99,15 +99,15 @@ namespace C1.Xamarin.Forms.Calendar.Platform.iOS
         {
             switch (mode)
             {
-                case global::C1.iOS.Calendar.CalendarViewModeAnimationMode.ZoomInZoomOut:
-                    return CalendarViewModeAnimationMode.ZoomInZoomOut;
-                case global::C1.iOS.Calendar.CalendarViewModeAnimationMode.FlipIn:
-                    return CalendarViewModeAnimationMode.FlipIn;
+                case global::C1.iOS.Calendar.CalendarViewModeAnimationMode.ZoomOutIn:
+                    return CalendarViewModeAnimationMode.ZoomOutIn;
+                case global::C1.iOS.Calendar.CalendarViewModeAnimationMode.Zoom:
+                    return CalendarViewModeAnimationMode.Zoom;
                 // A native value with no shared counterpart reads back as ZoomInZoomOut; a newly
                 // added animation mode needs a case in both methods or it silently collapses to
                 // this default.
                 default:
-                    return CalendarViewModeAnimationMode.ZoomInZoomOut;
+                    return CalendarViewModeAnimationMode.ZoomOutIn;
             }
         }
 
