@@ -165,7 +165,7 @@ namespace C1.Xamarin.Forms.Gauge.Platform.iOS
 
       // A size approximately equal to the Forms default, or NaN, keeps 12 points; for example 20
       // gives a 20 point font with the same descriptor.
-      if (!C1.Xamarin.Forms.Core.DoubleEx.ApproximateEquals(fontsize, global::Xamarin.Forms.Font.Default.FontSize) && !Double.IsNaN(fontsize))
+      if (!C1.iOS.Core.DoubleEx.ApproximateEquals(fontsize, global::Xamarin.Forms.Font.Default.FontSize) && !Double.IsNaN(fontsize))
       {
         fontPlatform = UIKit.UIFont.FromDescriptor(C1.iOS.Gauge.C1Gauge.GetDescriptor(descript), (nfloat)fontsize);
       }
@@ -188,11 +188,11 @@ namespace C1.Xamarin.Forms.Gauge.Platform.iOS
         case GaugeShowText.None:
           nativeShowText = C1.iOS.Gauge.GaugeShowText.None;
           break;
-        case GaugeShowText.Left:
-          nativeShowText = C1.iOS.Gauge.GaugeShowText.Left;
+        case GaugeShowText.All:
+          nativeShowText = C1.iOS.Gauge.GaugeShowText.All;
           break;
-        case GaugeShowText.Right:
-          nativeShowText = C1.iOS.Gauge.GaugeShowText.Right;
+        case GaugeShowText.MinMax:
+          nativeShowText = C1.iOS.Gauge.GaugeShowText.MinMax;
           break;
         case GaugeShowText.Value:
           nativeShowText = C1.iOS.Gauge.GaugeShowText.Value;

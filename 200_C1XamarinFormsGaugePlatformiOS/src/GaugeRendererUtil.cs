@@ -181,7 +181,7 @@ namespace C1.Xamarin.Forms.Gauge.Platform.iOS
 				// A change of direction resets the frame to a square at the origin: 50 points for
 				// linear gauges and bullet graphs, 150 for radial gauges, and 0 for any other
 				// type.
-				case nameof(model.Direction):
+				case nameof(C1LinearGauge.Direction):
 					double directionFrameLength = 0;
 					if(model is C1LinearGauge)
 					{
@@ -233,7 +233,7 @@ namespace C1.Xamarin.Forms.Gauge.Platform.iOS
 				break;
 				// Any change to a font part rebuilds the whole platform font from the current
 				// size, family and attributes.
-				case nameof(model.MaxFont):
+				case "MaxFont":
 				case nameof(model.MaxFontSize):
 				case nameof(model.MaxFontFamily):
 				case nameof(model.MaxFontAttributes):
@@ -241,7 +241,7 @@ namespace C1.Xamarin.Forms.Gauge.Platform.iOS
 												 () => model.MaxFontFamily,
 												 () => model.MaxFontAttributes)).ToPlatform();
 				break;
-				case nameof(model.MinFont):
+				case "MinFont":
 				case nameof(model.MinFontSize):
 				case nameof(model.MinFontFamily):
 				case nameof(model.MinFontAttributes):
@@ -249,7 +249,7 @@ namespace C1.Xamarin.Forms.Gauge.Platform.iOS
 												 () => model.MinFontFamily,
 												 () => model.MinFontAttributes)).ToPlatform();
 				break;
-				case nameof(model.ValueFont):
+				case "ValueFont":
 				case nameof(model.ValueFontSize):
 				case nameof(model.ValueFontFamily):
 				case nameof(model.ValueFontAttributes):
