@@ -103,13 +103,13 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
             FrameworkElementEx.SetBinding(NElement, C1.UWP.Grid.GridBase.AllowResizingProperty, XElement, (x) => x.AllowResizing, new DelegateConverter((value) => XFlexGrid.ToNative((GridAllowResizing)value)), true, BindingMode.OneWay);
             // A shared colour is converted to a native brush. Later changes reach the native grid
             // through the binding.
-            FrameworkElementEx.SetBinding(NElement, Control.BackgroundProperty, XElement, (x) => x.BackgroundColor, new DelegateConverter((value) => XColor.ToNative((global::Xamarin.Forms.Color)value, null)), true, BindingMode.OneWay);
-            FrameworkElementEx.SetBinding(NElement, Control.ForegroundProperty, XElement, (x) => x.TextColor, new DelegateConverter((value) => XColor.ToNative((global::Xamarin.Forms.Color)value, null)), true, BindingMode.OneWay);
+            FrameworkElementEx.SetBinding(NElement, Windows.UI.Xaml.Controls.Control.BackgroundProperty, XElement, (x) => x.BackgroundColor, new DelegateConverter((value) => XColor.ToNative((global::Xamarin.Forms.Color)value, null)), true, BindingMode.OneWay);
+            FrameworkElementEx.SetBinding(NElement, Windows.UI.Xaml.Controls.Control.ForegroundProperty, XElement, (x) => x.TextColor, new DelegateConverter((value) => XColor.ToNative((global::Xamarin.Forms.Color)value, null)), true, BindingMode.OneWay);
             // One width becomes a uniform thickness. For example, a width of 2 gives Thickness(2)
             // on all four sides.
-            FrameworkElementEx.SetBinding(NElement, Control.BorderThicknessProperty, XElement, (x) => x.BorderWidth, new DelegateConverter((value) => new Thickness((double)value)), true, BindingMode.OneWay);
+            FrameworkElementEx.SetBinding(NElement, Windows.UI.Xaml.Controls.Control.BorderThicknessProperty, XElement, (x) => x.BorderWidth, new DelegateConverter((value) => new Thickness((double)value)), true, BindingMode.OneWay);
             // A Default border colour falls back to the same fixed colour used for grid lines.
-            FrameworkElementEx.SetBinding(NElement, Control.BorderBrushProperty, XElement, (x) => x.BorderColor, new DelegateConverter((value) => XColor.ToNative(GetGridLinesColor((global::Xamarin.Forms.Color)value), null)), true, BindingMode.OneWay);
+            FrameworkElementEx.SetBinding(NElement, Windows.UI.Xaml.Controls.Control.BorderBrushProperty, XElement, (x) => x.BorderColor, new DelegateConverter((value) => XColor.ToNative(GetGridLinesColor((global::Xamarin.Forms.Color)value), null)), true, BindingMode.OneWay);
             FrameworkElementEx.SetBinding(NElement, C1.UWP.Grid.GridBase.ColumnHeaderBackgroundProperty, XElement, (x) => x.ColumnHeaderBackgroundColor, new DelegateConverter((value) => XColor.ToNative((global::Xamarin.Forms.Color)value, null)), true, BindingMode.OneWay);
             // A Default selection colour becomes the platform accent colour.
             FrameworkElementEx.SetBinding(NElement, C1.UWP.Grid.GridBase.SelectionBackgroundProperty, XElement, (x) => x.SelectionBackgroundColor, new DelegateConverter((value) => XColor.ToNative(GetSelectionBrush((global::Xamarin.Forms.Color)value), null)), true, BindingMode.OneWay);
@@ -323,7 +323,7 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
         /// </summary>
         private void OnNativeCellTapped(object sender, C1.UWP.Grid.GridInputEventArgs ne)
         {
-            var e = new C1TappedEventArgs(ne.Event, ne.Event.IsRightTapped, ne.Event.IsDown);
+            var e = new C1.Xamarin.Forms.Core.C1TappedEventArgs(ne.Event, ne.Event.IsRightTapped, ne.Event.IsDown);
             ((GridBase)XElement).OnCellTapped(XFlexGrid.FromNative(ne.CellType), XFlexGrid.FromNative(ne.CellRange), e);
             // Cancel is set after every tap has been forwarded, so the native grid's own handling
             // of the gesture does not proceed.
@@ -332,7 +332,7 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
 
         private void OnNativeCellDoubleTapped(object sender, C1.UWP.Grid.GridInputEventArgs ne)
         {
-            var e = new C1TappedEventArgs(ne.Event, ne.Event.IsRightTapped, ne.Event.IsDown);
+            var e = new C1.Xamarin.Forms.Core.C1TappedEventArgs(ne.Event, ne.Event.IsRightTapped, ne.Event.IsDown);
             ((GridBase)XElement).OnCellDoubleTapped(XFlexGrid.FromNative(ne.CellType), XFlexGrid.FromNative(ne.CellRange), e);
             // Same as for a single tap: the gesture is handled by the shared control.
             ne.Cancel = true;
@@ -340,7 +340,7 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
 
         private void OnNativeCellLongPressed(object sender, C1.UWP.Grid.GridInputEventArgs ne)
         {
-            var e = new C1TappedEventArgs(ne.Event, ne.Event.IsRightTapped, ne.Event.IsDown);
+            var e = new C1.Xamarin.Forms.Core.C1TappedEventArgs(ne.Event, ne.Event.IsRightTapped, ne.Event.IsDown);
             ((GridBase)XElement).OnCellLongPressed(XFlexGrid.FromNative(ne.CellType), XFlexGrid.FromNative(ne.CellRange), e);
             // Same as for a tap: the long press is handled by the shared control.
             ne.Cancel = true;

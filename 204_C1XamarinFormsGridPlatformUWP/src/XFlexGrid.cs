@@ -55,9 +55,9 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
             // Only Unselected maps to Unselected; every other native state, including values the
             // cross-platform enum does not define, becomes Selected, so the conversion cannot be
             // reversed exactly.
-            if (selectedState == GridSelectedState.Unselected)
+            if (selectedState == GridSelectedState.None)
             {
-                return Grid.GridSelectedState.Unselected;
+                return Grid.GridSelectedState.None;
             }
 
             return Grid.GridSelectedState.Selected;
@@ -165,7 +165,7 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
                 case Grid.GridCellType.RowHeader:
                     return GridCellType.RowHeader;
                 default:
-                    return GridCellType.None;
+                    return GridCellType.TopLeft;
             }
         }
 
@@ -180,7 +180,7 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
                 case GridCellType.RowHeader:
                     return Grid.GridCellType.RowHeader;
                 default:
-                    return Grid.GridCellType.None;
+                    return Grid.GridCellType.TopLeft;
             }
         }
 
@@ -192,8 +192,8 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
                     return GridHeadersVisibility.Column;
                 case Grid.GridHeadersVisibility.Row:
                     return GridHeadersVisibility.Row;
-                case Grid.GridHeadersVisibility.Both:
-                    return GridHeadersVisibility.Both;
+                case Grid.GridHeadersVisibility.All:
+                    return GridHeadersVisibility.All;
                 default:
                     return GridHeadersVisibility.None;
             }
@@ -213,8 +213,8 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
                     return GridAllowMerging.ColumnHeaders;
                 case Grid.GridAllowMerging.RowHeaders:
                     return GridAllowMerging.RowHeaders;
-                case Grid.GridAllowMerging.Headers:
-                    return GridAllowMerging.Headers;
+                case Grid.GridAllowMerging.AllHeaders:
+                    return GridAllowMerging.AllHeaders;
                 case Grid.GridAllowMerging.All:
                     return GridAllowMerging.All;
                 default:
@@ -266,10 +266,10 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
             {
                 case Grid.GridAutoSizeMode.Cells:
                     return GridAutoSizeMode.Cells;
-                case Grid.GridAutoSizeMode.ColumnHeaders:
-                    return GridAutoSizeMode.ColumnHeaders;
-                case Grid.GridAutoSizeMode.All:
-                    return GridAutoSizeMode.All;
+                case Grid.GridAutoSizeMode.Headers:
+                    return GridAutoSizeMode.Headers;
+                case Grid.GridAutoSizeMode.Both:
+                    return GridAutoSizeMode.Both;
                 default:
                     return GridAutoSizeMode.None;
             }
@@ -277,14 +277,14 @@ namespace C1.Xamarin.Forms.Grid.Platform.UWP
 
         public static GridZoomMode ToNative(this Grid.GridZoomMode zoomMode)
         {
-            if (zoomMode == Grid.GridZoomMode.In)
+            if (zoomMode == Grid.GridZoomMode.Enabled)
             {
-                return GridZoomMode.In;
+                return GridZoomMode.Enabled;
             }
 
             // Only In is matched; every other value, including values outside the enum, becomes
             // Out.
-            return GridZoomMode.Out;
+            return GridZoomMode.Disabled;
         }
     }
 }
