@@ -8,6 +8,7 @@ using C1.Xamarin.Forms.Core.Platform.UWP;
 
 namespace C1.Xamarin.Forms.Core.Platform.UWP
 {
+  using DelegateConverter = C1.Xaml.DelegateConverter;
   /// <summary>
   /// Presents the shared checkbox as a native checkbox, kept up to date through bindings.
   /// </summary>
