@@ -324,4 +324,80 @@ namespace NetFx.Tests.Olap
             Assert.Equal(13.0, engine.OlapTable.Rows[engine.OlapTable.Rows.Count - 1][0]);
         }
     }
+
+    // 338's own helpers: the owner-drawn check list box (checks kept per item, a change reported once, space
+    // toggles the selected rows, typing finds an item) and the reader of a saved view's attributes.
+    public class OlapHelperTests
+    {
+        static readonly Assembly Olap = typeof(C1OlapPanel).Assembly;
+
+        [Fact]
+        public void CheckListBoxReportsEachChangeOnceAndSpaceTogglesTheSelection()
+        {
+            var type = Olap.GetType("C1.Win.Olap.OwnerDrawCheckListBox");
+            using (var list = (ListBox)Activator.CreateInstance(type, true))
+            {
+                var changes = new System.Collections.Generic.List<string>();
+                type.GetEvent("ItemCheck").AddEventHandler(list, Record(changes));
+                type.GetMethod("AddItem").Invoke(list, new object[] { "Apples", true });
+                type.GetMethod("AddItem").Invoke(list, new object[] { "Pears", false });
+                type.GetMethod("SetItemChecked").Invoke(list, new object[] { 0, true });    // no change: no event
+                type.GetMethod("SetItemChecked").Invoke(list, new object[] { 1, true });
+                Assert.Equal(new[] { "0:Unchecked>Checked", "1:Unchecked>Checked" }, changes);
+
+                type.GetProperty("ShowCheckBoxes").SetValue(list, true);
+                list.SelectedIndex = 1;
+                var press = type.GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic);
+                press.Invoke(list, new object[] { new KeyPressEventArgs(' ') });
+                Assert.False((bool)type.GetMethod("IsItemChecked").Invoke(list, new object[] { 1 }));
+                Assert.True((bool)type.GetMethod("IsItemChecked").Invoke(list, new object[] { 0 }));
+
+                press.Invoke(list, new object[] { new KeyPressEventArgs('\r') });             // a control key starts the search over
+                press.Invoke(list, new object[] { new KeyPressEventArgs('P') });
+                Assert.Equal(1, list.SelectedIndex);
+                press.Invoke(list, new object[] { new KeyPressEventArgs('\r') });
+                press.Invoke(list, new object[] { new KeyPressEventArgs('l') });             // "l" is in "Apples" only
+                Assert.Equal(0, list.SelectedIndex);
+            }
+        }
+
+        // an OlapChangeHandler that writes "index:old>new" for each change
+        static Delegate Record(System.Collections.Generic.List<string> changes)
+        {
+            var args = Olap.GetType("C1.Win.Olap.CheckStateChangedEventArgs");
+            var sender = System.Linq.Expressions.Expression.Parameter(typeof(object));
+            var e = System.Linq.Expressions.Expression.Parameter(args);
+            var text = System.Linq.Expressions.Expression.Call(typeof(string).GetMethod("Format", new[] { typeof(string), typeof(object[]) }),
+                System.Linq.Expressions.Expression.Constant("{0}:{1}>{2}"),
+                System.Linq.Expressions.Expression.NewArrayInit(typeof(object),
+                    System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Field(e, "Index"), typeof(object)),
+                    System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Field(e, "OldState"), typeof(object)),
+                    System.Linq.Expressions.Expression.Convert(System.Linq.Expressions.Expression.Field(e, "NewState"), typeof(object))));
+            var body = System.Linq.Expressions.Expression.Call(System.Linq.Expressions.Expression.Constant(changes), "Add", null, text);
+            return System.Linq.Expressions.Expression.Lambda(Olap.GetType("C1.Win.Olap.OlapChangeHandler"), body, sender, e).Compile();
+        }
+
+        [Fact]
+        public void AttributeReaderKeepsDefaultsForMissingValuesAndReadsBadOnesAsZero()
+        {
+            var reader = Olap.GetType("C1.Win.Olap.XmlAttributeReader");
+            Func<string, object[], object> read = (name, a) =>
+                reader.GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, a);
+            var xr = System.Xml.XmlReader.Create(new System.IO.StringReader(
+                "<Chart ShowTitle=\"yes\" Stacked=\"True\" GridOptions=\"abc\" Rows=\"7\" Legend=\"right\" FontSize=\"12.5\" FontStyle=\"Bold\" />"));
+            xr.MoveToContent();
+            Assert.False((bool)read("ReadBoolAttribute", new object[] { xr, "ShowTitle", true }));     // unreadable: false, not the default
+            Assert.True((bool)read("ReadBoolAttribute", new object[] { xr, "Stacked", false }));
+            Assert.True((bool)read("ReadBoolAttribute", new object[] { xr, "Missing", true }));
+            Assert.Equal(0, read("ReadIntAttribute", new object[] { xr, "GridOptions", 5 }));
+            Assert.Equal(7, read("ReadIntAttribute", new object[] { xr, "Rows", 5 }));
+            Assert.Equal(DockStyle.Right, read("ReadEnumAttribute", new object[] { xr, "Legend", DockStyle.Fill }));
+            Assert.Equal(DockStyle.Fill, read("ReadEnumAttribute", new object[] { xr, "Missing", DockStyle.Fill }));
+            using (var font = (System.Drawing.Font)read("ReadFontAttribute", new object[] { xr, "Font" }))
+            {
+                Assert.Equal(12.5f, font.Size);
+                Assert.True(font.Bold);
+            }
+        }
+    }
 }
