@@ -34,4 +34,50 @@ namespace NetFx.Tests.OlapDesign
             }
         }
     }
+
+    // The page's designer (its control, C1OlapPage, is not built: a test control with the page's properties
+    // stands for it on the design surface): an About verb, the smart tag's grid, chart and raw-data groups, and an
+    // edit made through the smart tag reaches the control through the change service (undo, dirty form).
+    public class C1OlapPageDesignerTests
+    {
+        [Designer("C1.Win.Olap.Design.C1OlapPageDesigner, C1.Win.Olap.4.Design")]
+        public class PageStandIn : UserControl
+        {
+            public bool ShowTotalsRow { get; set; }
+            public bool ShowZeros { get; set; }
+            public ChartType ChartType { get; set; }
+        }
+
+        [Fact]
+        public void SmartTagEditsGoThroughTheChangeService()
+        {
+            Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "C1.Win.Olap.4.Design.dll"));
+            using (var surface = new DesignSurface(typeof(UserControl)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var page = (PageStandIn)host.CreateComponent(typeof(PageStandIn));
+                var designer = (ComponentDesigner)host.GetDesigner(page);
+                Assert.Equal("C1.Win.Olap.Design.C1OlapPageDesigner", designer.GetType().FullName);
+                Assert.Equal("About", designer.Verbs[0].Text);            // the string table's About, with no {0} for the name
+
+                var list = designer.ActionLists[0];
+                var items = list.GetSortedActionItems();
+                var headers = new System.Collections.Generic.List<string>();
+                foreach (DesignerActionItem item in items)
+                    if (item is DesignerActionHeaderItem) headers.Add(item.Category);
+                Assert.Equal(new[] { "Grid", "Chart", "RawData" }, headers);
+
+                var changed = new System.Collections.Generic.List<string>();
+                var changes = (IComponentChangeService)surface.GetService(typeof(IComponentChangeService));
+                changes.ComponentChanged += (s, e) => changed.Add(e.Member.Name);
+                list.GetType().GetProperty("ShowZeros").SetValue(list, true);
+                list.GetType().GetProperty("ChartType").SetValue(list, ChartType.Area);
+                Assert.True(page.ShowZeros);
+                Assert.Equal(ChartType.Area, page.ChartType);
+                // the sited property's own setter reports the change too, so each edit is heard twice
+                Assert.Equal(new[] { "ShowZeros", "ShowZeros", "ChartType", "ChartType" }, changed);
+                Assert.False((bool)list.GetType().GetProperty("ShowTotalsRow").GetValue(list));
+            }
+        }
+    }
 }
