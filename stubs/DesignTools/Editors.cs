@@ -2,7 +2,9 @@
 // (Microsoft.DotNet.DesignTools.Client.Editors), which no registry serves: the modal editor of a collection property
 // and its dialog (a list of the items, a property grid for the selected one, add, remove, up, down, OK and cancel,
 // named as the design client's editors look them up). Called members only, written from the design client's calls
-// (067_C1, 542_C1WinDesignClient); in one process the edited collection is the view model the dialog edits.
+// (067_C1, 542_C1WinDesignClient); in one process the edited collection is the view model the dialog edits. The
+// editor is a service provider over the provider that Visual Studio hands EditValue (its dialogs find the UI service
+// there), and an item maker may answer a list, whose entries are all added.
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -15,7 +17,7 @@ using Microsoft.DotNet.DesignTools.Protocol.Types;
 namespace Microsoft.DotNet.DesignTools.Client.Editors
 {
     /// <summary>Edits a collection property in a modal dialog.</summary>
-    public abstract class CollectionEditor : UITypeEditor
+    public abstract class CollectionEditor : UITypeEditor, IServiceProvider
     {
         /// <summary>The dialog of a collection editor.</summary>
         public interface ICollectionForm
@@ -39,6 +41,8 @@ namespace Microsoft.DotNet.DesignTools.Client.Editors
 
         protected object GetService(Type serviceType) => _provider?.GetService(serviceType);
 
+        object IServiceProvider.GetService(Type serviceType) => GetService(serviceType);
+
         public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context) => UITypeEditorEditStyle.Modal;
 
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
@@ -54,8 +58,9 @@ namespace Microsoft.DotNet.DesignTools.Client.Editors
                 {
                     context?.OnComponentChanging();
                     list.Clear();
+                    // the server's list takes the objects themselves, not the client's proxies of them
                     foreach (object item in collectionForm.Items)
-                        list.Add(item);
+                        list.Add(item is Protocol.IRemoteObject remote ? remote.Target : item);
                     context?.OnComponentChanged();
                 }
             }
@@ -156,6 +161,15 @@ namespace Microsoft.DotNet.DesignTools.Client.Editors
             if (!CollectionEditable)
                 return;
             object item = _editor.NewItem(itemType);
+            if (item == null)
+                return;
+            // a list that is no item (several files picked at once) adds each of its entries
+            if (item is IList entries && !itemType.IsInstanceOfType(item))
+            {
+                foreach (object entry in entries)
+                    _listBox.SelectedIndex = _listBox.Items.Add(new ListItem(entry));
+                return;
+            }
             _listBox.SelectedIndex = _listBox.Items.Add(new ListItem(item));
         }
 

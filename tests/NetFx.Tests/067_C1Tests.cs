@@ -944,5 +944,121 @@ namespace NetFx.Tests
                 Assert.Null(unsitedOwner);
             }
         }
+        // Plays Visual Studio's dialog host and UI service for the super tooltip's image collection editor: the
+        // collection dialog's Add button, and the user who picks files in the editor's file dialog.
+        sealed class ImageDialogHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public string Caption;
+            public string[] Files;
+            public bool WithUIService = true;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                Caption = dialog.Text;
+                var timer = new Timer { Interval = 50 };
+                timer.Tick += (s, e) => PickFiles(timer);
+                timer.Start();
+                try
+                {
+                    dialog.GetType().GetMethod("PerformAdd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(dialog, new object[] { typeof(Component) });
+                }
+                finally { timer.Dispose(); }
+                return DialogResult.OK;
+            }
+            // the open file dialog's form (Mono's): its file name box shows the editor's pattern; type the files, press Open
+            void PickFiles(Timer timer)
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    var controls = All(form).ToList();
+                    var name = controls.OfType<ComboBox>().FirstOrDefault(c => c.Text.Contains("*.bmp"));
+                    var open = controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Open");
+                    if (name == null || open == null)
+                        continue;
+                    timer.Stop();
+                    name.Text = string.Join(" ", Files.Select(f => "\"" + f + "\""));
+                    open.PerformClick();
+                }
+            }
+            static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+            public object GetService(Type serviceType) =>
+                serviceType == typeof(IWindowsFormsEditorService) ? this
+                : serviceType == typeof(IUIService) && WithUIService ? (object)new UIService() : null;
+        }
+
+        static System.Drawing.Design.UITypeEditor ImageCollectionEditor() => (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+            Type.GetType("C1.Win.Design.Client.Editors.SuperTooltip.ImageCollectionEditor, C1.Win.Design.Client", true),
+            typeof(List<Component>));
+
+        // The super tooltip's image collection editor captions its dialog, offers the image files in its file dialog
+        // (the UI service Visual Studio gives the editor as its service provider owns it), sends the files picked to the
+        // server, which makes one entry a file, and the dialog adds every entry: the server's list gets them.
+        [Fact]
+        public void The_image_collection_editor_has_the_server_make_an_entry_for_each_file_picked()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetThemeNamesEndpoint).Assembly });
+            string[] sentFiles = null;
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.Common.GetNewEntriesRequest, C1.Win.Design.Protocol.Endpoints.Common.GetNewEntriesResponse>(
+                "Common/GetNewEntries", r =>
+                {
+                    sentFiles = r.FileNames;
+                    return new C1.Win.Design.Protocol.Endpoints.Common.GetNewEntriesResponse(
+                        r.FileNames.Select(f => (object)new Component()).ToArray());
+                });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dt28_images_" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(dir);
+            try
+            {
+                var files = new[] { "a.png", "b.png" }.Select(n => System.IO.Path.Combine(dir, n)).ToArray();
+                foreach (var f in files)
+                    using (var bitmap = new System.Drawing.Bitmap(4, 4))
+                        bitmap.Save(f, System.Drawing.Imaging.ImageFormat.Png);
+                var images = new List<Component> { new Component() };
+                using (var surface = new DesignSurface(typeof(Form)))
+                {
+                    var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                    var context = new Context { Host = host, Instance = client.GetProxy(new Component()), PropertyDescriptor = new ListProperty(images) };
+                    var dialogHost = new ImageDialogHost { Files = files };
+
+                    ImageCollectionEditor().EditValue(context, dialogHost, images);
+
+                    Assert.Equal(C1.Win.Localization.DesignStrings.EditImageCollection, dialogHost.Caption);
+                    Assert.Equal(files.Select(System.IO.Path.GetFileName), sentFiles.Select(System.IO.Path.GetFileName).OrderBy(n => n));
+                    Assert.Equal(3, images.Count);
+                }
+            }
+            finally
+            {
+                System.IO.Directory.Delete(dir, true);
+            }
+        }
+
+        // Without the UI service the editor cannot own its file dialog: the SDK's required service look-up refuses
+        // before any dialog opens, and nothing reaches the server.
+        [Fact]
+        public void The_image_collection_editor_refuses_without_the_ui_service()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetThemeNamesEndpoint).Assembly });
+            bool sent = false;
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.Common.GetNewEntriesRequest, C1.Win.Design.Protocol.Endpoints.Common.GetNewEntriesResponse>(
+                "Common/GetNewEntries", r => { sent = true; return new C1.Win.Design.Protocol.Endpoints.Common.GetNewEntriesResponse(new object[0]); });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var images = new List<Component>();
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var context = new Context { Host = host, Instance = client.GetProxy(new Component()), PropertyDescriptor = new ListProperty(images) };
+                var dialogHost = new ImageDialogHost { WithUIService = false, Files = new string[0] };
+
+                var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => ImageCollectionEditor().EditValue(context, dialogHost, images));
+
+                Assert.IsType<InvalidOperationException>(e.InnerException);
+                Assert.False(sent);
+                Assert.Empty(images);
+            }
+        }
 }
 }

@@ -5,6 +5,8 @@ using System.Windows.Forms.Design;
 using Microsoft.DotNet.DesignTools.Client.Editors;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using C1.Win.Design.Client;
+using C1.Win.Localization;
+using Microsoft.DotNet.DesignTools.Client;
 using C1.Win.Design.Protocol.Endpoints.Common;
 
 namespace C1.Win.Design.Client.Editors.SuperTooltip
