@@ -968,8 +968,17 @@ namespace NetFx.Tests
                 return DialogResult.OK;
             }
             // the open file dialog's form (Mono's): its file name box shows the editor's pattern; type the files, press Open
+            int ticks;
             void PickFiles(Timer timer)
             {
+                // no dialog found within 20 s (or a message box over it): close what is open, so the test fails, not hangs
+                if (++ticks > 400)
+                {
+                    timer.Stop();
+                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                        form.Close();
+                    return;
+                }
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
                 {
                     var controls = All(form).ToList();
