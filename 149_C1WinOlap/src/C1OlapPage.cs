@@ -76,7 +76,7 @@ namespace C1.Win.Olap
 		private SplitContainer _splitContainer;
 		private C1OlapGrid _olapGrid;
 		private C1OlapChart _olapChart;
-		private BrateTra _rawDataGrid;
+		private C1.Win.BrateTra.BrateTra _rawDataGrid;
 
 		private ToolStrip _toolStrip;
 		private C1OlapPanel _olapPanel;
@@ -812,7 +812,7 @@ namespace C1.Win.Olap
 		/// Gets a reference to the embedded <see cref="BrateTra"/> object used to show the raw data.
 		/// </summary>
 		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden) ]
-		public BrateTra RawDataGrid
+		public C1.Win.BrateTra.BrateTra RawDataGrid
 		{
 			get { return _rawDataGrid; }
 		}
@@ -1425,7 +1425,7 @@ namespace C1.Win.Olap
 			// 
 			// _olapGrid
 			// 
-			this._olapGrid.AllowMergingFixed = C1.Win.BrateTra.AllowMergingEnum.FixedRows;
+			this._olapGrid.AllowMergingFixed = C1.Win.BrateTra.AllowMergingEnum.FixedOnly;
 			this._olapGrid.BorderStyle = C1.Win.BrateTra.Util.BaseControls.BorderStyleEnum.None;
 			resources.ApplyResources(this._olapGrid, "_olapGrid");
 			this._olapGrid.DataSource = this._olapPanel;

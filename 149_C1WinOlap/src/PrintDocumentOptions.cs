@@ -139,7 +139,7 @@ namespace C1.Win.Olap
                 _chkGridExtendLastColumn.Checked = (opts & PrintGridFlags.ExtendLastCol) != 0;
                 // Fit-to-page height is checked before fit-to-width, so if both flags are set the
                 // dialog shows fit-to-page.
-                if ((opts & PrintGridFlags.FitToPageHeight) != 0)
+                if ((opts & PrintGridFlags.FitToPage) != 0)
                 {
                     _btnGridFitToPage.Checked = true;
                 }
@@ -175,7 +175,7 @@ namespace C1.Win.Olap
                 _chkShowRawData.Checked = _doc.ShowRawData;
                 PrintGridFlags opts = _doc.RawDataOptions;
                 _chkRawExtendLastColumn.Checked = (opts & PrintGridFlags.ExtendLastCol) != 0;
-                if ((opts & PrintGridFlags.FitToPageHeight) != 0)
+                if ((opts & PrintGridFlags.FitToPage) != 0)
                 {
                     _btnRawFitToPage.Checked = true;
                 }
@@ -226,7 +226,7 @@ namespace C1.Win.Olap
                 if (_chkGridExtendLastColumn.Checked) opts |= PrintGridFlags.ExtendLastCol;
                 if (_btnGridFitToPage.Checked)
                 {
-                    opts |= PrintGridFlags.FitToPageHeight;
+                    opts |= PrintGridFlags.FitToPage;
                 }
                 else if (_btnGridFitToPageWidth.Checked)
                 {
@@ -256,7 +256,7 @@ namespace C1.Win.Olap
                 if (_chkRawExtendLastColumn.Checked) opts |= PrintGridFlags.ExtendLastCol;
                 if (_btnRawFitToPage.Checked)
                 {
-                    opts |= PrintGridFlags.FitToPageHeight;
+                    opts |= PrintGridFlags.FitToPage;
                 }
                 else if (_btnRawFitToPageWidth.Checked)
                 {

@@ -4,6 +4,11 @@ using System.Linq;
 using System.ComponentModel;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Xml;
 using C1.Olap;
 using C1.Win.Olap;
 using Xunit;
@@ -29,7 +34,7 @@ namespace NetFx.Tests.Olap
             return dt;
         }
 
-        static C1OlapEngine Pivot(string row, string col, string value)
+        internal static C1OlapEngine Pivot(string row, string col, string value)
         {
             var engine = new C1OlapEngine();
             engine.DataSource = Sales().DefaultView;
@@ -322,6 +327,157 @@ namespace NetFx.Tests.Olap
             Assert.True(filter.AndConditions);
             Assert.Equal(2, engine.FilteredItemCount);
             Assert.Equal(13.0, engine.OlapTable.Rows[engine.OlapTable.Rows.Count - 1][0]);
+        }
+    }
+
+    // 149's OLAP chart, page and report over the engine. The chart, panel and page check their licence in their
+    // constructors and refuse; the chart's jobs run behind that refusal: the constructors run up to the check, then
+    // the chart's own Init builds its area, legend and groups as it does once the check has passed, and a refused
+    // panel is given its engine.
+    public class C1OlapChartTests
+    {
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+        // Region rows, Product columns, summed Amount: North apples 16, pears 4; South plums 7, pears 3
+        static C1OlapEngine Engine()
+        {
+            return C1OlapEngineTests.Pivot("Region", "Product", "Amount");
+        }
+
+        static T Refused<T>()
+        {
+            var obj = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(T).GetConstructor(Type.EmptyTypes).Invoke(obj, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            return obj;
+        }
+
+        static C1OlapChart Chart(C1OlapEngine engine)
+        {
+            var panel = Refused<C1OlapPanel>();
+            typeof(C1OlapPanel).GetField("_olap", Private).SetValue(panel, engine);
+            var chart = Refused<C1OlapChart>();
+            typeof(C1.Win.DorviRo.DorviRo).GetMethod("Init", Private).Invoke(chart, null);
+            chart.Size = new Size(400, 300);
+            chart.ChartType = ChartType.Column;
+            chart.ShowLegend = ShowLegend.Automatic;
+            chart.ColorGeneration = C1.Win.DorviRo.ColorGeneration.System;
+            chart.DataSource = panel;
+            chart.Update();
+            return chart;
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheChartPanelAndPage()
+        {
+            Assert.Throws<LicenseException>(() => new C1OlapChart());
+            Assert.Throws<LicenseException>(() => new C1OlapPage());
+        }
+
+        [Fact]
+        public void ChartShowsOneSeriesAColumnOverTheRowsOfThePivot()
+        {
+            var engine = Engine();
+            engine.Fields["Amount"].Format = "n1";
+            using (var chart = Chart(engine))
+            {
+                var series = chart.ChartGroups.Group0.ChartData.SeriesList;
+                Assert.Equal(new[] { "Apples", "Pears", "Plums" }, series.Cast<C1.Win.DorviRo.ChartDataSeries>().Select(s => s.Label));
+                // North, South: apples 16 and none, pears 4 and 3
+                Assert.Equal(16f, ((PointF)series[0].PointData[0]).Y);
+                Assert.Equal(3f, ((PointF)series[1].PointData[1]).Y);
+                Assert.Equal(new[] { "North", "South" }, chart.ChartArea.AxisX.ValueLabels.Cast<C1.Win.DorviRo.ValueLabel>().Select(l => l.Text));
+                Assert.True(chart.Legend.Visible);
+                // the value field's format labels the y axis (UserDefined: the chart's manual numeric format)
+                Assert.Equal(C1.Win.DorviRo.FormatEnum.NumericManual, chart.ChartArea.AxisY.AnnoFormat);
+                Assert.Equal("n1", chart.ChartArea.AxisY.AnnoFormatString);
+                // System keeps the chart's own colours: the series differ
+                Assert.NotEqual(series[0].LineStyle.Color, series[1].LineStyle.Color);
+            }
+        }
+
+        [Fact]
+        public void ChartTotalsShowOneSeriesAValueFieldAndTheViewFollowsTheEngine()
+        {
+            var engine = Engine();
+            using (var chart = Chart(engine))
+            {
+                chart.ChartTotals = true;
+                var series = chart.ChartGroups.Group0.ChartData.SeriesList;
+                Assert.Single(series);
+                Assert.Equal(20f, ((PointF)series[0].PointData[0]).Y);
+                Assert.False(chart.Legend.Visible);
+
+                // the chart's settings survive their XML; the palette is read back by name
+                var sw = new StringWriter();
+                using (var xw = XmlWriter.Create(sw)) chart.WriteXml(xw);
+                Assert.Contains("ColorGeneration=\"System\"", sw.ToString());
+                chart.ChartTotals = false;
+                chart.ColorGeneration = C1.Win.DorviRo.ColorGeneration.Office;
+                chart.ReadXml(XmlReader.Create(new StringReader(sw.ToString())));
+                Assert.True(chart.ChartTotals);
+                Assert.Equal(C1.Win.DorviRo.ColorGeneration.System, chart.ColorGeneration);
+            }
+        }
+
+        [Fact]
+        public void ReportReadsItsLayoutFromItsXmlWithDefaultsForWhatIsMissingOrUnreadable()
+        {
+            // (the page settings element and the print run need an installed printer, which Mono here lacks)
+            const string xml = "<C1OlapPrintDocument>" +
+                "<Header Text=\"Sales\" Separator=\"False\" FontName=\"Arial\" FontSize=\"12.5\" FontStyle=\"Bold\" />" +
+                "<Footer Text=\"end\" Separator=\"True\" />" +
+                "<Grid ShowGrid=\"False\" GridOptions=\"66\" />" +
+                "<RawData ShowRawData=\"True\" RawDataOptions=\"wide\" />" +
+                "</C1OlapPrintDocument>";
+            using (var doc = new C1OlapPrintDocument())
+            {
+                doc.ReadXml(XmlReader.Create(new StringReader(xml)));
+                Assert.Equal("Sales", doc.HeaderText);
+                Assert.False(doc.HeaderSeparator);
+                Assert.Equal(12.5f, doc.HeaderFont.Size);
+                Assert.True(doc.HeaderFont.Bold);
+                // no font saved: the document's Arial 9
+                Assert.Equal(9f, doc.FooterFont.Size);
+                Assert.True(doc.FooterSeparator);
+                Assert.False(doc.ShowGrid);
+                Assert.Equal(C1.Win.BrateTra.PrintGridFlags.FitToPage | C1.Win.BrateTra.PrintGridFlags.ExtendLastCol, doc.GridOptions);
+                Assert.True(doc.ShowRawData);
+                Assert.Equal(C1.Win.BrateTra.PrintGridFlags.FitToPageWidth, doc.RawDataOptions);
+            }
+        }
+
+        // the page's undo history (UndoStack, under 338's ViewDefinitionToolbarBinding and the page's OlapPageUndoStack)
+        class History : UndoStack
+        {
+            public string Value = "a";
+            public override object GetValue() { return Value; }
+            public override void SetValue(object value)
+            {
+                Value = (string)value;
+                SaveState(); // as the page's change event does: not kept while undoing
+            }
+            public void Change(string value) { SaveState(); Value = value; }
+        }
+
+        [Fact]
+        public void UndoPutsBackEarlierViewsAndANewChangeDropsTheRedo()
+        {
+            var h = new History();
+            Assert.False(h.CanUndo());
+            h.Change("b");
+            h.Change("c");
+            h.Undo();
+            Assert.Equal("b", h.Value);
+            h.Undo();
+            Assert.Equal("a", h.Value);
+            Assert.False(h.CanUndo());
+            h.Redo();
+            Assert.Equal("b", h.Value);
+            h.Change("d");
+            Assert.False(h.CanRedo());
+            h.Refresh();
+            Assert.False(h.CanUndo());
         }
     }
 }

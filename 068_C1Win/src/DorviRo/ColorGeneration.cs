@@ -1,7 +1,9 @@
 // Written from their callers (no part holds them): the chart's series colouring mode ColorGeneration (the chart's
 // ColorGeneration property, the property bag, ColorGenerationEditor, the wizard's and designer's colour-generation
 // lists) and the palette key ColorScheme that 261's ColorPalette casts it to. The values are those of the theme
-// reader's Chart_ColorGeneration (077) and the palette names of ColorPalette.InitPalettes.
+// reader's Chart_ColorGeneration (077) and the palette names of ColorPalette.InitPalettes. Default and System, which
+// the OLAP chart (149: its default palette) and page (149: left out of its palette menu with Custom) name, have no
+// palette of their own in any part: the chart gives new series its own colours for them, as under Custom.
 namespace C1.Win.DorviRo
 {
 	/// <summary>
@@ -9,6 +11,10 @@ namespace C1.Win.DorviRo
 	/// </summary>
 	public enum ColorGeneration
 	{
+		/// <summary>The chart's own series colours (no palette), as new series get them under Custom.</summary>
+		Default = -4,
+		/// <summary>The chart's own series colours (no palette), as new series get them under Custom.</summary>
+		System = -3,
 		/// <summary>Keeps the series' current colours as custom colours.</summary>
 		CopyCurrentToCustom = -2,
 		/// <summary>The series keep the colours they are given.</summary>

@@ -86,6 +86,9 @@ namespace C1.Win.DorviRo
 			chartLegend = new LegendBase(m_legendStyle, this);
 			m_labels = new ChartLabels(this);
 			m_interaction = new Interaction(chartArea);
+			// the tooltip settings the ToolTip property gives (it shows over this chart once enabled)
+			m_toolTip = new ChartToolTip();
+			m_toolTip.chart = this;
 
 			header = new Title(base.Header);
 			footer = new Title(base.Footer);
@@ -656,7 +659,8 @@ namespace C1.Win.DorviRo
 			get { return m_colorGeneration; }
 			set
 			{
-				if (value == ColorGeneration.CopyCurrentToCustom)
+				// Default and System have no palette: new series take the chart's own colours, as under Custom
+				if (value == ColorGeneration.CopyCurrentToCustom || value == ColorGeneration.Default || value == ColorGeneration.System)
 					value = ColorGeneration.Custom;
 				// the same value again leaves the series as they are (callers set Custom first to recolour)
 				if (value == m_colorGeneration)

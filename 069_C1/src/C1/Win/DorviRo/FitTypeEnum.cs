@@ -110,6 +110,11 @@ namespace C1.Win.DorviRo
 		/// <summary>
 		/// DateYear
 		/// </summary>
-		DateYear = 21
+		DateYear = 21,
+		/// <summary>
+		/// UserDefined: the numeric format string of AnnoFormatString (the OLAP chart's name for NumericManual)
+		/// </summary>
+		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
+		UserDefined = NumericManual
 	}
 }
