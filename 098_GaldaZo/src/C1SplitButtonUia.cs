@@ -6,7 +6,6 @@ using System.Windows.Automation.Provider;
 using System.Windows.Forms;
 
 using C1.Framework;
-using C1.Win.CalviNix;
 using C1.Win.GaldaZo;
 using C1.Win.GaldaZo.Localization;
 using C1.Win.Accessibility;
@@ -59,7 +58,7 @@ internal class SplitButtonProvider : UiaControl,
 		// The state is read after the change, so the old value is taken as its opposite; Collapsed
 		// is 0 and Expanded is 1, so 1 minus the state flips between them.
 		ecs = (ExpandCollapseState)(1 - (int)ecs);
-		UiAutomationExt.RaiseUiaEvent(this, new AutomationPropertyChangedEventArgs(ExpandCollapsePattern.ExpandCollapseStateProperty,
+		UiAutomationExt.RaiseUiaEvent(this, new AutomationPropertyChangedEventArgs(ExpandCollapsePatternIdentifiers.ExpandCollapseStateProperty,
 			ecs, this.ExpandCollapseState));
 	}
 
@@ -69,7 +68,7 @@ internal class SplitButtonProvider : UiaControl,
 		// Same flip as on opening: the current state is Collapsed here, so the old value reported
 		// is Expanded.
 		ecs = (ExpandCollapseState)(1 - (int)ecs);
-		UiAutomationExt.RaiseUiaEvent(this, new AutomationPropertyChangedEventArgs(ExpandCollapsePattern.ExpandCollapseStateProperty,
+		UiAutomationExt.RaiseUiaEvent(this, new AutomationPropertyChangedEventArgs(ExpandCollapsePatternIdentifiers.ExpandCollapseStateProperty,
 			ecs, this.ExpandCollapseState));
 	}
 

@@ -26,7 +26,7 @@ namespace C1.Win.GaldaZo
     [ToolboxBitmap(typeof(C1Button), "C1SplitButton.png")]
     [Designer(typeof(C1SplitButtonDesigner))]
     [DefaultProperty("Items")]
-    public class C1SplitButton : C1Button, IDropDownController, INode, ISplitButton, IC1ThemeControlEx2
+    public partial class C1SplitButton : C1Button, IDropDownController, INode, ISplitButton, IC1ThemeControlEx2
     {
         private bool _closingUp;
         private bool _stayHotOnCloseUp;

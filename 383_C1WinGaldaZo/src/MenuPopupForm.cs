@@ -8,7 +8,7 @@ namespace C1.Win.GaldaZo
 	using C1.Win.GaldaZo.Enums;
 
 
-	internal class MenuPopupForm : BasePopupForm
+	internal partial class MenuPopupForm : BasePopupForm
 	{
 		private XInputElement _highlightedItem;
 		private IDropDownController _menu;

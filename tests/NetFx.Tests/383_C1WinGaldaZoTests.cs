@@ -24,6 +24,8 @@ namespace NetFx.Tests
             Assert.Throws<LicenseException>(() => new C1RangeSlider());
             // the navigator's record label and position box are licensed controls
             Assert.Throws<LicenseException>(() => new C1DbNavigator());
+            // the split button (a licensed C1Button), so its UI Automation tree waits behind the check
+            Assert.Throws<LicenseException>(() => new C1SplitButton());
         }
 
         [Fact]
