@@ -43,7 +43,7 @@ namespace C1.WPF.RichTextBox
     [TemplatePart(Name = "ScrollPresenter", Type = typeof(ScrollPresenter))]
     [TemplatePart(Name = "Presenter", Type = typeof(C1RichTextPresenter))]
     [TemplatePart(Name = "Watermark", Type = typeof(UIElement))]
-    public class C1RichTextBox : Control
+    public partial class C1RichTextBox : Control
     {
         private readonly C1RichTextViewManager _viewManager = new C1RichTextViewManager();
         private readonly C1StyleOverrideMerger _styleOverrides = new C1StyleOverrideMerger();
@@ -446,6 +446,9 @@ namespace C1.WPF.RichTextBox
             _watermark = GetTemplateChild("Watermark") as UIElement;
             if (_presenter != null)
                 _presenter.Source = _viewManager.Presenters[0];
+#if !WINDOWS_UWP
+            ApplyZoom();
+#endif
             SetWatermark(!IsTextFocused);
         }
     }

@@ -1,14 +1,14 @@
 namespace C1.WPF.RichTextBox
 {
     /// <summary>
-    /// Internal paging modes; the numeric values are explicit and must stay stable.
+    /// The paging modes of the print view (the ribbon's view tools set them); the numeric values are explicit and must stay stable.
     /// </summary>
-    internal enum PageViewMode
+    public enum PageViewMode
     {
         /// <summary>
-        /// Pages are sized according to <see cref="C1RichTextBox.PageWidth"/> and <see cref="C1RichTextBox.PageHeight"/> values.
+        /// Pages are sized by the page layout and the zoom that is set.
         /// </summary>
-        Normal = 0,
+        Default = 0,
         /// <summary>
         /// Ensure fit by a whole page into <see cref="C1RichTextBox"/>.
         /// </summary>
@@ -20,6 +20,6 @@ namespace C1.WPF.RichTextBox
         /// <summary>
         /// Ensure fit by two pages into <see cref="C1RichTextBox"/>.
         /// </summary>
-        TwoPages = 3
+        TwoPagesPerRow = 3
     }
 }

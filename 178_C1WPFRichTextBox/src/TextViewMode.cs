@@ -6,6 +6,8 @@ namespace C1.WPF.RichTextBox
     public enum TextViewMode
     {
         Draft = 0,
-        Print = 1
+        Print = 1,
+        /// <summary>The one flow without pages, as the ribbon's find dialog names Draft (the same mode).</summary>
+        Normal = Draft
     }
 }

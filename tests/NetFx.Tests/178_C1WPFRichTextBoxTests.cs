@@ -84,5 +84,20 @@ namespace NetFx.Tests
             Assert.Equal('\u0416', CodePage.GetCodePage("1251")[0xC6]);
             Assert.Null(CodePage.GetCodePage("65001"));
         }
+
+        // the ribbon's length tools (table width, row height, column width) make lengths in points or pixels; the
+        // layout reads pixels, so a length in points is kept as the pixels it measures (96 to the inch, 72 points)
+        [Fact]
+        public void ALengthInPointsIsKeptInPixels()
+        {
+            var pt = new C1Length(12, C1LengthUnitType.Pt);
+            Assert.Equal(C1LengthUnitType.Pixel, pt.UnitType);
+            Assert.Equal(16d, pt.Value, 6);
+            Assert.True(pt.IsAbsolute);
+            Assert.Equal(new C1Length(16), pt);
+            Assert.Equal(C1LengthUnitType.Pixel, new C1Length(5, C1LengthUnitType.Px).UnitType);
+            Assert.Equal(new C1Length(16), C1Length.Min(pt, new C1Length(50, C1LengthUnitType.Percent)));
+            Assert.Throws<System.ArgumentException>(() => new C1Length(double.NaN, C1LengthUnitType.Pt));
+        }
     }
 }

@@ -27,6 +27,12 @@ namespace C1.WPF.RichTextBox.Documents
             {
                 throw new ArgumentException("Invalid argument. Value must be positive and finite.", "value");
             }
+            // A length in points is kept in pixels (96 to the inch, 72 points to the inch).
+            if (type == C1LengthUnitType.Pt)
+            {
+                value = value * 96d / 72d;
+                type = C1LengthUnitType.Pixel;
+            }
             // Auto always stores 1.0, whatever value is passed in.
             _unitValue = type == C1LengthUnitType.Auto ? 1.0 : value;
             _unitType = type;

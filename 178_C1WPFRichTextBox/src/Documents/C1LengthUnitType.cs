@@ -7,6 +7,13 @@ namespace C1.WPF.RichTextBox.Documents
     {
         Auto = 0,
         Pixel = 1,
-        Percent = 2
+        Percent = 2,
+        /// <summary>Pixels, as the ribbon's length tools name them (the same unit as <see cref="Pixel"/>).</summary>
+        Px = Pixel,
+        /// <summary>
+        /// Points (1/72 inch), an input unit of the ribbon's length tools: a length made in points is kept in pixels
+        /// (96 a inch), the unit the layout reads.
+        /// </summary>
+        Pt = 3
     }
 }

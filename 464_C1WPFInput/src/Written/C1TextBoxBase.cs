@@ -94,5 +94,34 @@ namespace C1.WPF.Input
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(C1TextBox), new FrameworkPropertyMetadata(typeof(C1TextBox)));
         }
+
+        /// <summary>Identifies the <see cref="Placeholder"/> dependency property.</summary>
+        public static readonly DependencyProperty PlaceholderProperty = DependencyProperty.Register(
+            nameof(Placeholder), typeof(string), typeof(C1TextBox),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsRender));
+
+        /// <summary>The text shown, greyed, while the box is empty (the rich text box's find dialog names its boxes so).</summary>
+        public string Placeholder
+        {
+            get { return (string)GetValue(PlaceholderProperty); }
+            set { SetValue(PlaceholderProperty, value); }
+        }
+
+        protected override void OnTextChanged(TextChangedEventArgs e)
+        {
+            base.OnTextChanged(e);
+            InvalidateVisual();
+        }
+
+        /// <summary>Draws the placeholder inside the padding while there is no text.</summary>
+        protected override void OnRender(System.Windows.Media.DrawingContext drawingContext)
+        {
+            base.OnRender(drawingContext);
+            if (!IsPlaceholderVisible || string.IsNullOrEmpty(Placeholder)) return;
+            var text = new System.Windows.Media.FormattedText(Placeholder, System.Globalization.CultureInfo.CurrentUICulture,
+                FlowDirection, new System.Windows.Media.Typeface(FontFamily, FontStyle, FontWeight, FontStretch), FontSize,
+                System.Windows.Media.Brushes.Gray, 96d);
+            drawingContext.DrawText(text, new Point(Padding.Left + BorderThickness.Left + 2, Padding.Top + BorderThickness.Top));
+        }
     }
 }
