@@ -11,6 +11,9 @@ using System.Windows.Input;
 using System.Windows.Media;
 using C1.WPF.RichTextBox.Documents;
 
+// The XAML namespace the ribbon's print panel templates name the pages panel in (<c1:C1PagesPanel Columns="2"/>).
+[assembly: System.Windows.Markup.XmlnsDefinition("http://schemas.veltenor.com/winfx/2006/xaml", "C1.WPF.RichTextBox")]
+
 namespace C1.WPF.RichTextBox
 {
     public partial class C1RichTextBox
@@ -110,6 +113,20 @@ namespace C1.WPF.RichTextBox
             if (MouseSelectionCompleted != null) MouseSelectionCompleted(this, EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Keeps a fit view (one page, two pages, page width) fitted when the box is resized: the zoom is worked out
+        /// again from the page layout and the new viewport.
+        /// </summary>
+        protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
+        {
+            base.OnRenderSizeChanged(sizeInfo);
+            var layout = _viewManager.PresenterInfo as C1PageLayout;
+            if (layout == null || _pageViewMode == PageViewMode.Default) return;
+            var zoom = PageFit.Zoom(_pageViewMode, layout.Width, layout.Height,
+                layout.Margin.Left + layout.Margin.Right, layout.Margin.Top + layout.Margin.Bottom, ViewportWidth, ViewportHeight);
+            if (zoom > 0 && zoom != Zoom) Zoom = zoom;
+        }
+
         /// <summary>Scales the presenter by <see cref="Zoom"/> and gives the page layout the same zoom.</summary>
         private void ApplyZoom()
         {
@@ -118,6 +135,28 @@ namespace C1.WPF.RichTextBox
             if (layout != null) layout.Zoom = zoom;
             if (_presenter != null)
                 _presenter.LayoutTransform = zoom == 1 ? Transform.Identity : new ScaleTransform(zoom, zoom);
+        }
+    }
+
+    /// <summary>The zoom at which the pages of a fit view fill the viewport, as the ribbon's fit tools work it out.</summary>
+    internal static class PageFit
+    {
+        /// <summary>
+        /// The zoom for <paramref name="mode"/>: the page width across the viewport (FitWidth), the whole page (OnePage)
+        /// or two pages side by side (TwoPagesPerRow), margins included; 0 where nothing fits (Default, an unmeasured
+        /// page or viewport).
+        /// </summary>
+        internal static double Zoom(PageViewMode mode, double pageWidth, double pageHeight, double marginsAcross,
+            double marginsDown, double viewportWidth, double viewportHeight)
+        {
+            if (!(pageWidth > 0) || !(viewportWidth > 0)) return 0;
+            var across = (viewportWidth - marginsAcross) / pageWidth;
+            if (mode == PageViewMode.FitWidth) return Math.Max(0, across);
+            if (mode != PageViewMode.OnePage && mode != PageViewMode.TwoPagesPerRow) return 0;
+            if (!(pageHeight > 0) || !(viewportHeight > 0)) return 0;
+            if (mode == PageViewMode.TwoPagesPerRow)
+                across = (viewportWidth - 2 * marginsAcross) / (2 * pageWidth);
+            return Math.Max(0, Math.Min(across, (viewportHeight - marginsDown) / pageHeight));
         }
     }
 

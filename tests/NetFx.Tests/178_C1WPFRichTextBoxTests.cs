@@ -99,5 +99,19 @@ namespace NetFx.Tests
             Assert.Equal(new C1Length(16), C1Length.Min(pt, new C1Length(50, C1LengthUnitType.Percent)));
             Assert.Throws<System.ArgumentException>(() => new C1Length(double.NaN, C1LengthUnitType.Pt));
         }
+
+        // a fit view (the ribbon's one page, two pages, page width) keeps its zoom fitted to the viewport
+        [Fact]
+        public void AFitViewsZoomFillsTheViewport()
+        {
+            // a 800x1000 page with 20 px of margins across and down, in a 900x600 viewport
+            Assert.Equal(1.1, C1.WPF.RichTextBox.PageFit.Zoom(C1.WPF.RichTextBox.PageViewMode.FitWidth, 800, 1000, 20, 20, 900, 600), 6);
+            Assert.Equal(0.58, C1.WPF.RichTextBox.PageFit.Zoom(C1.WPF.RichTextBox.PageViewMode.OnePage, 800, 1000, 20, 20, 900, 600), 6);
+            Assert.Equal(0.5375, C1.WPF.RichTextBox.PageFit.Zoom(C1.WPF.RichTextBox.PageViewMode.TwoPagesPerRow, 800, 1000, 20, 20, 900, 600), 6);
+            // nothing to fit: the default view, a page or viewport not measured yet
+            Assert.Equal(0, C1.WPF.RichTextBox.PageFit.Zoom(C1.WPF.RichTextBox.PageViewMode.Default, 800, 1000, 20, 20, 900, 600));
+            Assert.Equal(0, C1.WPF.RichTextBox.PageFit.Zoom(C1.WPF.RichTextBox.PageViewMode.OnePage, 800, double.NaN, 20, 20, 900, 600));
+            Assert.Equal(0, C1.WPF.RichTextBox.PageFit.Zoom(C1.WPF.RichTextBox.PageViewMode.FitWidth, 800, 1000, 20, 20, 0, 600));
+        }
     }
 }
