@@ -13,7 +13,7 @@ namespace C1.LightSwitch.FlexGrid
     /// Numeric box used when designing FlexGrid trough XAML. It binds the content to the 
     /// PropertyEntry with a specific name in the XAML data.
     /// </summary>
-    public class BindableNumericBox : C1.Silverlight.C1NumericBox
+    public class BindableNumericBox : C1.WPF.C1NumericBox
     {
 		/// <summary>
 		/// Initializes a new instance of BindableNumericBox.
@@ -43,7 +43,7 @@ namespace C1.LightSwitch.FlexGrid
                     // NaN is shown when the path cannot be resolved, so an unresolved value leaves
                     // the box blank rather than at zero.
                     binding.FallbackValue = double.NaN;
-                    SetBinding(C1.Silverlight.C1NumericBox.ValueProperty, binding);
+                    SetBinding(C1.WPF.C1NumericBox.ValueProperty, binding);
                 }
             };
 	    }
