@@ -198,3 +198,67 @@ public class ShowScreenCommand339Tests
         Assert.Same(order, app.DefaultFor);
     }
 }
+
+// the grid's Excel engine pieces: number formats, cells and cell formats written as SpreadsheetML elements
+public class FlexGridExcel339Tests
+{
+    static readonly System.Xml.Linq.XNamespace Main = "http://schemas.openxmlformats.org/spreadsheetml/2006/main";
+
+    static string ToExcel(string format, Type type)
+    {
+        var nf = new C1.Silverlight.FlexGridExcel.XLNumberFormat();
+        nf.SetDotNetFormat(format, type);
+        return (string)nf.Element.Attribute("formatCode");
+    }
+
+    // .NET number formats with a digit count become Excel patterns; hex has none
+    [Fact]
+    public void DotNetNumberFormatsBecomeExcelPatterns()
+    {
+        Assert.Equal(Main + "numFmt", new C1.Silverlight.FlexGridExcel.XLNumberFormat().Element.Name);
+        Assert.Equal("#,##0.00", ToExcel("n2", typeof(double)));
+        Assert.Equal("0.0%", ToExcel("p1", typeof(double)));
+        Assert.Equal("000", ToExcel("d3", typeof(int)));
+        Assert.Equal("", ToExcel("x", typeof(int)));
+    }
+
+    // an Excel date-time code reads back as .NET's: months upper case, minutes after a colon lower case, 24-hour clock
+    [Fact]
+    public void ExcelDateTimeCodeReadsBackAsDotNetFormat()
+    {
+        var el = new System.Xml.Linq.XElement(Main + "numFmt", new System.Xml.Linq.XAttribute("formatCode", "yyyy-mm-dd hh:mm"));
+        Assert.Equal("yyyy-MM-dd HH:mm", new C1.Silverlight.FlexGridExcel.XLNumberFormat(el).GetDotNetFormat());
+    }
+
+    // a cell is named A1-style and keeps one typed value: numbers as n, booleans as b, text inline
+    [Fact]
+    public void CellTakesItsReferenceAndTypedValue()
+    {
+        var cell = new C1.Silverlight.FlexGridExcel.XLCell(3, 27);
+        Assert.Equal("AB3", (string)cell.Element.Attribute("r"));
+
+        cell.Value = 42;
+        Assert.Equal("n", (string)cell.Element.Attribute("t"));
+        Assert.Equal("42", cell.Element.Element(Main + "v").Value);
+
+        cell.Value = true;
+        Assert.Equal("b", (string)cell.Element.Attribute("t"));
+
+        cell.Value = "Total";
+        Assert.Equal("inlineStr", (string)cell.Element.Attribute("t"));
+        Assert.Null(cell.Element.Element(Main + "v"));
+        Assert.Equal("Total", cell.Element.Element(Main + "is").Element(Main + "t").Value);
+    }
+
+    // cell formats match on font, number format and their apply flags
+    [Fact]
+    public void CellFormatsMatchOnFontAndNumberFormat()
+    {
+        var a = new C1.Silverlight.FlexGridExcel.XLCellFormat { NumberFormatId = 164, ApplyNumberFormat = true, FontId = 1 };
+        var b = new C1.Silverlight.FlexGridExcel.XLCellFormat { NumberFormatId = 164, ApplyNumberFormat = true, FontId = 1 };
+        Assert.True(a.Equals(b));
+        b.NumberFormatId = 165;
+        Assert.False(a.Equals(b));
+        Assert.Equal(-1, new C1.Silverlight.FlexGridExcel.XLCellFormat().FontId);
+    }
+}
