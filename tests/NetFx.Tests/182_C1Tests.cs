@@ -85,5 +85,21 @@ namespace NetFx.Tests
             Assert.Null(DataValueUtils.TryConvertToType(ref val, typeof(int), CultureInfo.InvariantCulture, false, false));
             Assert.Null(val);
         }
+
+        // A label list (C1.MisaVia.LabelList, built here over 501's BaseList) holds labels of its owning collection
+        // only, each once; a list made from another shares its owner and its labels.
+        [Fact]
+        public void LabelListKeepsTheOwnersLabelsOnceAndCopiesShareThem()
+        {
+            var labels = new C1.MisaVia.LabelCollection();
+            var list = new C1.MisaVia.LabelList(labels);
+            list.Add(labels[0]);
+            list.Add(labels[0]);
+            list.Add(new C1.MisaVia.Label("not in the collection"));
+            Assert.Single(list);
+            var copy = new C1.MisaVia.LabelList(list);
+            Assert.Same(labels, copy.Owner);
+            Assert.Same(labels[0], Assert.Single(copy));
+        }
     }
 }
