@@ -221,3 +221,98 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    using System;
+    using System.Reflection;
+    using System.Runtime.Serialization;
+    using System.Windows.Forms;
+    using C1.Win.RenvaLin;
+    using C1.Win.RenvaLin.Printing;
+    using Xunit;
+
+    /// <summary>
+    /// The Gantt view's print style form (C1.Win.RenvaLin.Printing.PrintStyleOptionsForm, internal) over the view's
+    /// PrintInfo: it loads the settings, and OK writes the header, footer, legend, repeated columns and fitting back.
+    /// The view's constructor stops at its grid's licence check, so its PrintInfo is made over an unstarted view
+    /// (the form reads only the view's dialog font).
+    /// </summary>
+    public class RenvaLinPrintStyleTests
+    {
+        static PrintInfo NewPrintInfo()
+        {
+            var view = (RenvaLin)FormatterServices.GetUninitializedObject(typeof(RenvaLin));
+            return (PrintInfo)typeof(PrintInfo).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(RenvaLin) }, null)
+                .Invoke(new object[] { view });
+        }
+
+        static T Field<T>(Form form, string name)
+        {
+            return (T)form.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        static Form Open(PrintInfo info)
+        {
+            Type formType = typeof(PrintInfo).Assembly.GetType("C1.Win.RenvaLin.Printing.PrintStyleOptionsForm", true);
+            return (Form)Activator.CreateInstance(formType, info);
+        }
+
+        static void ClickOk(Form form)
+        {
+            form.GetType().GetMethod("btnOk_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+        }
+
+        [Fact]
+        public void StyleFormWritesItsSettingsBackOnOk()
+        {
+            PrintInfo info = NewPrintInfo();
+            info.NumberOfRepeatColumns = 2;
+            using (Form form = Open(info))
+            {
+                Assert.Equal("[Page number]", Field<TextBox>(form, "txtFooterCenter").Text);
+                Assert.True(Field<CheckBox>(form, "chbPrintRepeatColumns").Checked);
+                Field<TextBox>(form, "txtHeaderLeft").Text = "Plan";
+                Field<RadioButton>(form, "rbPrintOnlyFirstColumns").Checked = true;
+                Field<NumericUpDown>(form, "nudNumberOfFirstColumns").Value = 3;
+                // fit to page, both ways (the list's third entry)
+                Field<RadioButton>(form, "rbFitToPage").Checked = true;
+                Field<ComboBox>(form, "cbFit").SelectedIndex = 2;
+                ClickOk(form);
+            }
+            Assert.Equal("Plan", info.HeaderLeft);
+            Assert.False(info.PrintAllGridColumns);
+            Assert.Equal(3, info.NumberOfFirstColumns);
+            Assert.Equal(2, info.NumberOfRepeatColumns);
+            Assert.True(info.FitHorizontally && info.FitVertically);
+        }
+
+        [Fact]
+        public void UncheckedRepeatColumnsAndAdjustToClearTheirSettings()
+        {
+            PrintInfo info = NewPrintInfo();
+            info.NumberOfRepeatColumns = 2;
+            info.FitHorizontally = true;
+            using (Form form = Open(info))
+            {
+                Assert.Equal(0, Field<ComboBox>(form, "cbFit").SelectedIndex);
+                Field<CheckBox>(form, "chbPrintRepeatColumns").Checked = false;
+                Field<RadioButton>(form, "rbAdjustTo").Checked = true;
+                Field<NumericUpDown>(form, "nudScaling").Value = 1.5m;
+                ClickOk(form);
+            }
+            Assert.Equal(0, info.NumberOfRepeatColumns);
+            Assert.False(info.FitHorizontally || info.FitVertically);
+            Assert.Equal(1.5, info.Scale);
+        }
+
+        [Fact]
+        public void ScaleOutsideItsRangeIsRefused()
+        {
+            PrintInfo info = NewPrintInfo();
+            Assert.Throws<ArgumentOutOfRangeException>(() => info.Scale = 0.05);
+            Assert.Throws<ArgumentOutOfRangeException>(() => info.Scale = 6);
+            Assert.Equal(1.0, info.Scale);
+        }
+    }
+}

@@ -85,6 +85,113 @@ namespace C1.Win.RenvaLin.Printing
 			set { _endDate = value; }
 		}
 
+		// The page's header, footer and legend texts, fonts and colours, repeated columns, scaling and fitting, as the
+		// print style form (Printing/PrintStyleOptionsForm.cs) edits them and the page printer reads them.
+		string _headerLeft = string.Empty, _headerCenter = string.Empty, _headerRight = string.Empty;
+		string _footerLeft = string.Empty, _footerCenter = "[Page number]", _footerRight = string.Empty;
+		string _legendLeft = string.Empty, _legendCenter = string.Empty, _legendRight = string.Empty;
+		Font _headerFont, _footerFont, _legendFont, _legendLabelFont;
+		Color _headerColor = Color.Black, _footerColor = Color.Black, _legendColor = Color.Black, _legendLabelColor = Color.Black;
+		int _numberOfRepeatColumns;
+		double _scale = 1.0;
+		float _legendTextAreaWidth = 2f;
+
+		/// <summary>The Gantt view this information prints.</summary>
+		internal RenvaLin Owner { get { return _view; } }
+
+		/// <summary>Texts at the left, centre and right of the page header ("[Page number]", "[Page count]",
+		/// "[Date]" and "[Time]" stand for their values).</summary>
+		[DefaultValue("")]
+		public string HeaderLeft { get { return _headerLeft; } set { _headerLeft = value ?? string.Empty; } }
+		/// <summary>The header's centre text.</summary>
+		[DefaultValue("")]
+		public string HeaderCenter { get { return _headerCenter; } set { _headerCenter = value ?? string.Empty; } }
+		/// <summary>The header's right text.</summary>
+		[DefaultValue("")]
+		public string HeaderRight { get { return _headerRight; } set { _headerRight = value ?? string.Empty; } }
+		/// <summary>The footer's left text.</summary>
+		[DefaultValue("")]
+		public string FooterLeft { get { return _footerLeft; } set { _footerLeft = value ?? string.Empty; } }
+		/// <summary>The footer's centre text (the page number unless set).</summary>
+		[DefaultValue("[Page number]")]
+		public string FooterCenter { get { return _footerCenter; } set { _footerCenter = value ?? string.Empty; } }
+		/// <summary>The footer's right text.</summary>
+		[DefaultValue("")]
+		public string FooterRight { get { return _footerRight; } set { _footerRight = value ?? string.Empty; } }
+		/// <summary>The legend's left text.</summary>
+		[DefaultValue("")]
+		public string LegendLeft { get { return _legendLeft; } set { _legendLeft = value ?? string.Empty; } }
+		/// <summary>The legend's centre text.</summary>
+		[DefaultValue("")]
+		public string LegendCenter { get { return _legendCenter; } set { _legendCenter = value ?? string.Empty; } }
+		/// <summary>The legend's right text.</summary>
+		[DefaultValue("")]
+		public string LegendRight { get { return _legendRight; } set { _legendRight = value ?? string.Empty; } }
+
+		/// <summary>The header's font (the view's dialog font unless set).</summary>
+		public Font HeaderFont { get { return _headerFont ?? _view.CreateDefaultFont(); } set { _headerFont = value; } }
+		/// <summary>The footer's font.</summary>
+		public Font FooterFont { get { return _footerFont ?? _view.CreateDefaultFont(); } set { _footerFont = value; } }
+		/// <summary>The legend's font.</summary>
+		public Font LegendFont { get { return _legendFont ?? _view.CreateDefaultFont(); } set { _legendFont = value; } }
+		/// <summary>The font of the legend's bar labels.</summary>
+		public Font LegendLabelFont { get { return _legendLabelFont ?? _view.CreateDefaultFont(); } set { _legendLabelFont = value; } }
+		/// <summary>The header's text colour.</summary>
+		[DefaultValue(typeof(Color), "Black")]
+		public Color HeaderColor { get { return _headerColor; } set { _headerColor = value; } }
+		/// <summary>The footer's text colour.</summary>
+		[DefaultValue(typeof(Color), "Black")]
+		public Color FooterColor { get { return _footerColor; } set { _footerColor = value; } }
+		/// <summary>The legend's text colour.</summary>
+		[DefaultValue(typeof(Color), "Black")]
+		public Color LegendColor { get { return _legendColor; } set { _legendColor = value; } }
+		/// <summary>The legend's label colour.</summary>
+		[DefaultValue(typeof(Color), "Black")]
+		public Color LegendLabelColor { get { return _legendLabelColor; } set { _legendLabelColor = value; } }
+
+		// a font is saved only once set
+		bool ShouldSerializeHeaderFont() { return _headerFont != null; }
+		bool ShouldSerializeFooterFont() { return _footerFont != null; }
+		bool ShouldSerializeLegendFont() { return _legendFont != null; }
+		bool ShouldSerializeLegendLabelFont() { return _legendLabelFont != null; }
+
+		/// <summary>How many first grid columns are repeated on every page (0: none).</summary>
+		[DefaultValue(0)]
+		public int NumberOfRepeatColumns
+		{
+			get { return _numberOfRepeatColumns; }
+			set { _numberOfRepeatColumns = Math.Max(0, value); }
+		}
+
+		/// <summary>The print scale, from 0.1 to 5 (1: normal size).</summary>
+		[DefaultValue(1.0)]
+		public double Scale
+		{
+			get { return _scale; }
+			set
+			{
+				if (double.IsNaN(value) || value < 0.1 || value > 5)
+					throw new ArgumentOutOfRangeException("value", value, "The scale is from 0.1 to 5.");
+				_scale = value;
+			}
+		}
+
+		/// <summary>The width of the legend's text area, in inches.</summary>
+		[DefaultValue(2f)]
+		public float LegendTextAreaWidth
+		{
+			get { return _legendTextAreaWidth; }
+			set { _legendTextAreaWidth = Math.Max(0f, value); }
+		}
+
+		/// <summary>Whether the chart is fitted to the page's width (the scale is then not applied).</summary>
+		[DefaultValue(false)]
+		public bool FitHorizontally { get; set; }
+
+		/// <summary>Whether the chart is fitted to the page's height (the scale is then not applied).</summary>
+		[DefaultValue(false)]
+		public bool FitVertically { get; set; }
+
 		/// <summary>Prints the view (nothing without the print document library).</summary>
 		public void Print()
 		{

@@ -89,7 +89,7 @@ namespace C1.Win.RenvaLin.Printing
 			: this()
 		{
 			printInfo = info;
-			this.Font = printInfo.Owner.am();
+			this.Font = printInfo.Owner.CreateDefaultFont();
 			txtHeaderLeft.Text = printInfo.HeaderLeft;
 			txtHeaderCenter.Text = printInfo.HeaderCenter;
 			txtHeaderRight.Text = printInfo.HeaderRight;
