@@ -1,4 +1,4 @@
-// Written from its callers (the design tools' ProvideAttributeTable classes, e.g. 553's, 558's): the base through
+// Written from its callers (the design tools' ProvideAttributeTable classes, e.g. 553's, 558's, 258's): the base through
 // which a design-tools assembly hands the designer its attribute table. The controls are named by their short type
 // names; they stand in the namespace of the table's own class without its ".Design" (C1.Xaml.Calendar.Design's
 // table describes C1.Xaml.Calendar's controls).
@@ -45,6 +45,25 @@ namespace C1.Design
         protected void Main(string typeName)
         {
             AddCustomAttributes(typeName, ToolboxBrowsableAttribute.Yes);
+        }
+
+        /// <summary>Registers an internal helper type: the toolbox does not offer it and editors do not list it.</summary>
+        protected void NoBrowsable(string typeName)
+        {
+            AddCustomAttributes(typeName, ToolboxBrowsableAttribute.No,
+                new System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never));
+        }
+
+        /// <summary>Registers a part of a control's template: met inside the template, not offered in the toolbox.</summary>
+        protected void Part(string typeName)
+        {
+            AddCustomAttributes(typeName, ToolboxBrowsableAttribute.No);
+        }
+
+        /// <summary>Registers a control that only Blend's basic assets offer: Visual Studio's toolbox does not.</summary>
+        protected void BasicBlendOnly(string typeName)
+        {
+            AddCustomAttributes(typeName, ToolboxBrowsableAttribute.No);
         }
 
         protected void AddCustomAttributes(string typeName, params Attribute[] attributes)

@@ -9,9 +9,7 @@ using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
 
 
 using Microsoft.VisualStudio.DesignTools.Extensibility.PropertyEditing;
-using C1.WPF.Design;
 using C1.Design;
-using C1.WPF;
 
 namespace C1.Xaml.Schedule.Design
 {
