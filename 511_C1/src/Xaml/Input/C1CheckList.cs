@@ -446,7 +446,7 @@ namespace C1.Xaml.Input
         {
             // Single mode is cleared through SelectedItem, while the other modes clear the
             // SelectedItems collection; the null check covers a collection that is not available.
-            if (SelectionMode == SelectionMode.Single)
+            if (SelectionMode == Windows.UI.Xaml.Controls.SelectionMode.Single)
             {
                 SelectedItem = null;
             }
@@ -514,8 +514,8 @@ namespace C1.Xaml.Input
                 // target and leaves selection to Enter.
                 switch (SelectionMode)
                 {
-                    case SelectionMode.Single:
-                    case SelectionMode.Extended:
+                    case Windows.UI.Xaml.Controls.SelectionMode.Single:
+                    case Windows.UI.Xaml.Controls.SelectionMode.Extended:
                         {
                             if (KeyboardUtil.Ctrl)
                             {
@@ -528,7 +528,7 @@ namespace C1.Xaml.Input
                         }
                         break;
 
-                    case SelectionMode.Multiple:
+                    case Windows.UI.Xaml.Controls.SelectionMode.Multiple:
                         {
                             navigationItem.ChangeNavigationVisualState(true);
                         }
@@ -553,7 +553,7 @@ namespace C1.Xaml.Input
                 // ContainerFromIndex returns null for items that are not realized, and in that
                 // case the Focus call throws.
                 navigationItem = (C1CheckListItem)ItemContainerGenerator.ContainerFromIndex(
-                  SelectionMode == SelectionMode.Single ? Math.Max(SelectedIndex, 0) : defaultNavigatedIndex);
+                  SelectionMode == Windows.UI.Xaml.Controls.SelectionMode.Single ? Math.Max(SelectedIndex, 0) : defaultNavigatedIndex);
                 navigationItem.Focus();
             }
             return navigationItem;
@@ -604,7 +604,7 @@ namespace C1.Xaml.Input
                 // The caption is shown disabled in Single mode, and once loaded, it is also
                 // disabled for an empty list or when a positive MaxSelectedItems below the item
                 // count has nothing selected yet.
-                if (SelectionMode == SelectionMode.Single ||
+                if (SelectionMode == Windows.UI.Xaml.Controls.SelectionMode.Single ||
                     (_isLoaded && ((MaxSelectedItems > 0 && (MaxSelectedItems < Items.Count) && SelectedItems.Count == 0) || Items.Count == 0)))
                 {
                     VisualStateHelper.GoToState(this, "ShowDisableCaption", useTransitions);
@@ -626,7 +626,7 @@ namespace C1.Xaml.Input
         {
             get
             {
-                return SelectionMode != SelectionMode.Single && IsEnabled;
+                return SelectionMode != Windows.UI.Xaml.Controls.SelectionMode.Single && IsEnabled;
             }
         }
 
