@@ -37,6 +37,17 @@ namespace Core.Tests
         }
     }
 
+    public class WebApiImportController : Controller
+    {
+        [HttpPost, Route("api/test/import")]
+        public IActionResult Import([ImportModelBinder] ImportSource source)
+        {
+            if (source == null) return Content("none");
+            using (var reader = new StreamReader(source.GetStream()))
+                return Content(source.FileName + "|" + reader.ReadToEnd());
+        }
+    }
+
     // The Web API base: storages registered at start-up and read by "root/path", and the form binder that the API's
     // POST actions use, through an ASP.NET Core app on TestHost.
     public class WebApiTests
@@ -145,6 +156,36 @@ namespace Core.Tests
                 content.Add(new StringContent("x;y"), "data", "\"book.csv\"");
                 var response = await app.GetTestClient().PostAsync("/api/test/form", content);
                 Assert.Equal("sales|12|Id,Name|.csv|x;y", await response.Content.ReadAsStringAsync());
+            }
+            finally
+            {
+                await app.StopAsync();
+            }
+        }
+
+        // The import binder takes the first uploaded file of the form, name and content; a form without a file binds nothing.
+        [Fact]
+        public async Task UploadedFileIsBoundAsTheImportSource()
+        {
+            var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseTestServer();
+            builder.Services.AddControllers().AddApplicationPart(typeof(WebApiImportController).Assembly);
+            var app = builder.Build();
+            app.MapControllers();
+            await app.StartAsync();
+            try
+            {
+                var client = app.GetTestClient();
+                var content = new MultipartFormDataContent();
+                content.Add(new StringContent("a,b"), "file", "book.csv");
+                content.Add(new StringContent("c,d"), "other", "second.csv");
+                var response = await client.PostAsync("/api/test/import", content);
+                Assert.Equal("book.csv|a,b", await response.Content.ReadAsStringAsync());
+
+                var noFile = new MultipartFormDataContent();
+                noFile.Add(new StringContent("x"), "name");
+                response = await client.PostAsync("/api/test/import", noFile);
+                Assert.Equal("none", await response.Content.ReadAsStringAsync());
             }
             finally
             {
