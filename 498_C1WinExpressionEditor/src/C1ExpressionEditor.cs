@@ -57,6 +57,11 @@ namespace C1.Win.ExpressionEditor
 
         internal ExpressionEditorModel Model => _model;
 
+        private ExpressionEditorViewModel _viewModel;
+
+        /// <summary>The items and insertion point the expression editor panel works with.</summary>
+        internal ExpressionEditorViewModel ViewModel => _viewModel ?? (_viewModel = new ExpressionEditorViewModel(this));
+
         /// <summary>Gets or sets the expression.</summary>
         [DefaultValue(null)]
         public string Expression
@@ -127,7 +132,11 @@ namespace C1.Win.ExpressionEditor
         public List<ExpressionItem> GetExpressionItems() { return _model.GetExpressionItems(); }
 
         /// <summary>Lets an alias stand for a field in expressions.</summary>
-        public void AddAlias(string field, string alias) { _model.AddAlias(field, alias); }
+        public void AddAlias(string field, string alias)
+        {
+            ViewModel.NoteAlias(field, alias);
+            _model.AddAlias(field, alias);
+        }
 
         /// <summary>Adds a function that expressions may call.</summary>
         public void AddFunction(ExpressionItem item, Func<List<object>, object> function, int minArgsCount, int maxArgsCount)

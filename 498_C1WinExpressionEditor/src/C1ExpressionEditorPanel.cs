@@ -126,7 +126,7 @@ namespace C1.Win.ExpressionEditor
                          { 
                              Dock = DockStyle.Fill,
                              BorderStyle = BorderStyle.None, 
-                             AutoSizeElement = AutoSizeElement.FillArea, 
+                             AutoSizeElement = AutoSizeElement.Both, 
                              ScrollBars = ScrollBars.None, 
                              HandleElementFocus = true 
                          };

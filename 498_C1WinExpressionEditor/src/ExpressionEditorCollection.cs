@@ -3,8 +3,8 @@
 // view's model (150_C1WinTreeView, TreeModel: created by name from this assembly, then DataSource, DataMember,
 // ItemContext, Update, Evaluate(name), Rename, Remove, Clear, ThemeChanged, all through reflection) and
 // ExpressionEditorCollectionDesigner (DataSource, DataMember, ShowAboutBox); the UWP collection of 559_C1 keeps its
-// editors by column name the same way. The expression dialog that the tree view also opens through it is not built
-// here (see the project file), and the tree view looks those methods up before it calls them.
+// editors by column name the same way. The tree views and grids also open the expression dialog through it
+// (OpenExpressionEditorForm(name, caption, showApply, location), looked up by name: 150_C1WinTreeView, 451, 131).
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -148,10 +148,45 @@ namespace C1.Win.ExpressionEditor
             _editors.Clear();
         }
 
-        /// <summary>Applies a theme to the editors.</summary>
+        /// <summary>
+        /// Opens the expression dialog on the expression of that name (an empty one when there is none) at
+        /// <paramref name="location"/>; returns the edited expression, which the collection keeps, or null when the
+        /// dialog is cancelled.
+        /// </summary>
+        public string OpenExpressionEditorForm(string name, string caption, bool showApplyButton, System.Drawing.Point location)
+        {
+            using (var form = CreateExpressionEditorForm(name, caption, showApplyButton, location))
+            {
+                if (form.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                    return null;
+                Update(name, form.Expression);
+                return form.Expression;
+            }
+        }
+
+        /// <summary>The dialog over this collection's data source, holding the expression of that name.</summary>
+        internal ExpressionEditorForm CreateExpressionEditorForm(string name, string caption, bool showApplyButton, System.Drawing.Point location)
+        {
+            // the collection has passed the licence check (or was made by one that has)
+            var form = new ExpressionEditorForm(false);
+            form.Text = caption;
+            form.ShowApplyButton = showApplyButton;
+            form.OpenLocation = location;
+            form.DataSource = _dataSource;
+            form.DataMember = _dataMember;
+            C1ExpressionEditor editor;
+            form.Expression = _editors.TryGetValue(name, out editor) ? editor.Expression : null;
+            form.ThemeChanged(_theme);
+            return form;
+        }
+
+        private object _theme;
+
+        /// <summary>Applies a theme to the editors (and to the dialog they open).</summary>
         [EditorBrowsable(EditorBrowsableState.Never)]
         public void ThemeChanged(object theme)
         {
+            _theme = theme;
             foreach (var editor in _editors.Values)
                 editor.ThemeChanged(theme);
         }

@@ -193,18 +193,18 @@ namespace C1.Win.ExpressionEditor
                 proxy = new C1ThemeProxy(Theme);
                 // The form's back colour comes from the button panel background. A transparent
                 // result falls back to SystemColors.Control.
-                formBackColor = BaseStyle.GetBackColor(ThemeBrushHelper.CreateThemeBrush(proxy, "C1ExpressionEditor\\C1ExpressionEditorPanelStyles\\ButtonPanel\\Background", null));
+                formBackColor = (ThemeBrushHelper.CreateThemeBrush(proxy, "C1ExpressionEditor\\C1ExpressionEditorPanelStyles\\ButtonPanel\\Background", null) as C1.Win.C1Themes.ThemeSolidBrush)?.Color ?? Color.Transparent;
                 if (proxy.HasValue("BaseThemeProperties\\DefaultFont"))
                     Font = proxy.GetFont("BaseThemeProperties\\DefaultFont");
                 else
                     ResetFont();
                 this.BackColor = formBackColor != Color.Transparent ? formBackColor : SystemColors.Control;
-                proxy.ApplyThemeToObject(panel1);
-                proxy.ApplyThemeToObject(button1);
-                proxy.ApplyThemeToObject(button2);
-                proxy.ApplyThemeToObject(button3);
-                proxy.ApplyThemeToObject(splitter1);
-                proxy.ApplyThemeToObject(splitter2);
+                proxy.Theme.ApplyThemeToObject(panel1);
+                proxy.Theme.ApplyThemeToObject(button1);
+                proxy.Theme.ApplyThemeToObject(button2);
+                proxy.Theme.ApplyThemeToObject(button3);
+                proxy.Theme.ApplyThemeToObject(splitter1);
+                proxy.Theme.ApplyThemeToObject(splitter2);
             }
             else
             {

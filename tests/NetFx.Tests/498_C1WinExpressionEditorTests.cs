@@ -7,6 +7,9 @@ using System.Reflection;
 using C1.ExpressionEditor.Engine;
 using C1.Win;
 using C1.Win.ExpressionEditor;
+using C1.Win.ExpressionEditor.Model;
+using C1.Win.ExpressionEditor.UI;
+using C1.Xaml.ExpressionEditor;
 using Xunit;
 
 namespace NetFx.Tests
@@ -199,6 +202,121 @@ namespace NetFx.Tests
                 columns.Clear();
                 Assert.Empty(columns.Names);
             }
+        }
+    }
+    /// <summary>
+    /// The expression editor panel's jobs through its element tree, view model and theme provider, built as the panel
+    /// builds them (the panel control itself and the dialog that holds it stop on Mono: their element view sets its
+    /// scroll bars through user32's SetScrollInfo, which Mono lacks).
+    /// </summary>
+    public class C1ExpressionEditorPanelTests
+    {
+        private static DataTable Orders()
+        {
+            var t = new DataTable("Orders");
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Qty", typeof(int));
+            t.Rows.Add("Tea", 10);
+            return t;
+        }
+
+        // the panel's parts as C1ExpressionEditorPanel.InitializeComponent and its ExpressionEditor setter join them
+        private static ExpressionEditorPanelElement Panel(C1ExpressionEditor editor, out ExpressionEditorPanelViewModel model, out PanelThemeProvider theme)
+        {
+            model = new ExpressionEditorPanelViewModel();
+            theme = new PanelThemeProvider(null);
+            var element = new ExpressionEditorPanelElement(model, theme);
+            if (editor != null)
+                model.SetEditorViewModel(editor.ViewModel);
+            return element;
+        }
+
+        [Fact]
+        public void LicenceCheckRefusesTheDialog()
+        {
+            Assert.Throws<LicenseException>(() => new ExpressionEditorForm());
+        }
+
+        [Fact]
+        public void ChoosingAnItemOfACategoryInsertsItIntoTheBoundEditor()
+        {
+            using (var editor = new C1ExpressionEditor(false) { DataSource = Orders() })
+            {
+                ExpressionEditorPanelViewModel model; PanelThemeProvider theme;
+                var element = Panel(editor, out model, out theme);
+                element.SelectCategory(model.Categories[CategoryType.Field]);
+                Assert.Equal(new[] { "Product", "Qty" }, element.ItemTexts.ToArray());
+
+                editor.Expression = "Sum()";
+                editor.Select(4, 0);
+                element.Choose(editor.GetExpressionItems().First(i => i.Name == "Qty"));
+                Assert.Equal("Sum([Qty])", editor.Expression);
+                Assert.True(editor.IsValid);
+
+                // a function opens its parenthesis and shows its definition
+                element.SelectCategory(model.Categories[CategoryType.TextFuncs]);
+                Assert.Contains("Upper", element.ItemTexts);
+                editor.Expression = "";
+                element.Choose(editor.GetExpressionItems().First(i => i.Name == "Upper"));
+                Assert.Equal("Upper(", editor.Expression);
+                Assert.StartsWith("Upper(", element.Description);
+            }
+        }
+
+        [Fact]
+        public void FieldsAreListedUnderTheirAliasesAndFollowTheDataSource()
+        {
+            using (var editor = new C1ExpressionEditor(false))
+            {
+                ExpressionEditorPanelViewModel model; PanelThemeProvider theme;
+                var element = Panel(editor, out model, out theme);
+                element.SelectCategory(model.Categories[CategoryType.Field]);
+                Assert.Empty(element.ItemTexts);
+
+                editor.DataSource = Orders();
+                editor.AddAlias("Qty", "Quantity");
+                Assert.Equal(new[] { "Product", "Quantity" }, element.ItemTexts.ToArray());
+            }
+        }
+
+        [Fact]
+        public void CategoriesStartAsTheDefaultTreeAndResetToIt()
+        {
+            ExpressionEditorPanelViewModel model; PanelThemeProvider theme;
+            var element = Panel(null, out model, out theme);
+            Assert.Equal(4, model.Categories.Count);
+            Assert.Equal(CategoryType.Functions, model.Categories[0].Type);
+            Assert.Equal(6, model.Categories[0].SubCategories.Count);
+            Assert.Same(model.Categories[0].SubCategories[4], model.Categories[CategoryType.MathFuncs]);
+            Assert.False(model.ShouldSerializeCategories());
+            Assert.Same(model.Categories[0], element.SelectedCategory);
+
+            model.Categories[CategoryType.Operator].Text = "Ops";
+            model.Categories.RemoveAt(3);
+            Assert.True(model.ShouldSerializeCategories());
+            Assert.Null(model.Categories[CategoryType.Constant]);
+
+            model.ResetCategories();
+            Assert.Equal(4, model.Categories.Count);
+            Assert.False(model.ShouldSerializeCategories());
+            Assert.Throws<ArgumentNullException>(() => model.Categories.Add(null));
+        }
+
+        [Fact]
+        public void ThemeChangesAreToldAndResetToTheDefaults()
+        {
+            ExpressionEditorPanelViewModel model; PanelThemeProvider theme;
+            Panel(null, out model, out theme);
+            var changed = new List<string>();
+            theme.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            Assert.True(theme.CurrentTheme.IsDefault);
+
+            theme.CurrentTheme.SelectedBackColor = System.Drawing.Color.Orange;
+            Assert.Equal(new[] { "SelectedBackColor" }, changed);
+            Assert.False(theme.CurrentTheme.IsDefault);
+
+            theme.ApplyTheme(null);
+            Assert.True(theme.CurrentTheme.IsDefault);
         }
     }
 }
