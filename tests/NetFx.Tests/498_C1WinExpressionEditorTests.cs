@@ -280,6 +280,22 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AnEditorGivenLaterIsListedAtTheNextLayout()
+        {
+            using (var editor = new C1ExpressionEditor(false) { DataSource = Orders() })
+            {
+                ExpressionEditorPanelViewModel model; PanelThemeProvider theme;
+                var element = Panel(null, out model, out theme);
+                element.SelectCategory(model.Categories[CategoryType.Field]);
+                Assert.Empty(element.ItemTexts);
+                model.SetEditorViewModel(editor.ViewModel);
+                // Layout's first step (the scroll bar panel's own layout reads a DPI API Mono lacks)
+                element.RefreshItems();
+                Assert.Equal(new[] { "Product", "Qty" }, element.ItemTexts.ToArray());
+            }
+        }
+
+        [Fact]
         public void CategoriesStartAsTheDefaultTreeAndResetToIt()
         {
             ExpressionEditorPanelViewModel model; PanelThemeProvider theme;

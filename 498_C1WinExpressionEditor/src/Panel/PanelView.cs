@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using C1.ExpressionEditor.Engine;
 using C1.Framework;
@@ -282,6 +283,27 @@ namespace C1.Win.ExpressionEditor.UI
                 case CategoryType.ConvertFuncs: return _model.ConvertFunctions;
                 case CategoryType.Functions: return _model.Functions;
                 default: return null;
+            }
+        }
+
+        /// <summary>Lists the selected category's items again first when they changed (as when the panel is given an editor).</summary>
+        public override void Layout(Graphics g)
+        {
+            RefreshItems();
+            base.Layout(g);
+        }
+
+        internal void RefreshItems()
+        {
+            var items = _selected != null ? ItemsOf(_selected.Type) : null;
+            var names = new List<string>();
+            if (items != null)
+                foreach (var item in items)
+                    names.Add(item.Name ?? string.Empty);
+            if (!names.SequenceEqual(ItemTexts))
+            {
+                FillItems();
+                ApplyStyles();
             }
         }
 
