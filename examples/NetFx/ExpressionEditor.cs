@@ -78,6 +78,15 @@ namespace Examples
                 editor.Text = "[Price] * [Weight]";
                 foreach (ErrorInfo error in editor.GetErrors())
                     Console.WriteLine(editor.Expression + ": " + error.FullMessage);
+
+                // the expression panel's parts as the panel joins them to its editor: a chosen field goes in at the caret
+                var pm = new C1.Win.ExpressionEditor.Model.ExpressionEditorPanelViewModel();
+                var pv = new C1.Win.ExpressionEditor.UI.ExpressionEditorPanelElement(pm, new C1.Win.ExpressionEditor.UI.PanelThemeProvider(null));
+                pm.SetEditorViewModel(editor.ViewModel);
+                pv.SelectCategory(pm.Categories[C1.Xaml.ExpressionEditor.CategoryType.Field]);
+                editor.Text = "";
+                pv.Choose(editor.GetExpressionItems().Find(i => i.Name == "Qty"));
+                Console.WriteLine("panel fields: " + string.Join(", ", pv.ItemTexts) + "; chosen: " + editor.Expression);
                 Application.DoEvents();
                 form.Close();
             }
