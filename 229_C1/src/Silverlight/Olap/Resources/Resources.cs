@@ -338,5 +338,38 @@ namespace C1.Silverlight.Olap.Resources
 				return ResourceManager.GetString("DetailViewErr", resourceCulture);
 			}
 		}
+
+		// the format editor's lists and message, and the subtotal names (one per C1.Olap.Subtotal value, in order)
+		internal static string NumberFormats
+		{
+			get
+			{
+				return ResourceManager.GetString("NumberFormats", resourceCulture);
+			}
+		}
+
+		internal static string DateFormats
+		{
+			get
+			{
+				return ResourceManager.GetString("DateFormats", resourceCulture);
+			}
+		}
+
+		internal static string InvalidFormat
+		{
+			get
+			{
+				return ResourceManager.GetString("InvalidFormat", resourceCulture);
+			}
+		}
+
+		internal static string SubtotalFuncs
+		{
+			get
+			{
+				return ResourceManager.GetString("SubtotalFuncs", resourceCulture);
+			}
+		}
 	}
 }
