@@ -8,3 +8,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WPF.Extended.4")]
 // the magnifier applies its template through ApplyTemplateHelper and VisualStateHelper
 [assembly: InternalsVisibleTo("C1.Silverlight.Imaging")]
+// the OLAP print options and format editors apply their templates through ApplyTemplateHelper
+[assembly: InternalsVisibleTo("C1.Silverlight.Olap")]
