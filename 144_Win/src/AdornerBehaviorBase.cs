@@ -192,19 +192,19 @@ internal class AdornerBehaviorBase : Glyph
         }
     }
 
-    protected Rectangle ToRectangle(DorviRo._Rect _rc)
+    protected Rectangle ToRectangle(C1.UWP.Chart._Rect _rc)
     {
         // The casts truncate toward zero, so 10.7 becomes 10.
         return new Rectangle((int)_rc.Left, (int)_rc.Top, (int)_rc.Width, (int)_rc.Height);
     }
-    protected DorviRo._Rect GetLegendRect()
+    protected C1.UWP.Chart._Rect GetLegendRect()
     {
         // Reads the legend's non-public instance property Rect through reflection. The legend type
         // must declare that property and return a _Rect from it.
-        var rcLegend = (DorviRo._Rect)ChartControl.Legend.GetType().GetProperty("Rect",
+        var rcLegend = (C1.UWP.Chart._Rect)ChartControl.Legend.GetType().GetProperty("Rect",
             BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ChartControl.Legend);
 
-        rcLegend.Inflate(-3, -3);
+        rcLegend = new C1.UWP.Chart._Rect(rcLegend.Left + 3, rcLegend.Top + 3, rcLegend.Width - 6, rcLegend.Height - 6);
 
         return rcLegend;
     }
@@ -215,7 +215,7 @@ internal class AdornerBehaviorBase : Glyph
     /// outline, corner handles.
     /// </summary>
     protected void DrawElementBox(Graphics g, Brush fillBrush, Brush selectionCaptionBrush, Pen selectionPen,
-        DorviRo._Rect _rect, string hoverLayerCaption, string elementName = null, bool drawSelectionBoxes = false)
+        C1.UWP.Chart._Rect _rect, string hoverLayerCaption, string elementName = null, bool drawSelectionBoxes = false)
     {
         var drawRect = this.ToRectangle(_rect);
 

@@ -86,6 +86,21 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void TheLegendKeepsTheRectangleItWasDrawnInToTheRightOfThePlot()
+        {
+            var chart = NewSalesChart(ChartType.Column);
+            Assert.Equal(0, chart.Legend.Rect.Width);
+            using (var bmp = Image(chart, 400, 300))
+            {
+                // the chart designer's glyph outlines the legend where it was last drawn
+                var rc = chart.Legend.Rect;
+                var plot = ((IChart)chart).GetPlotRect();
+                Assert.True(rc.Width > 0 && rc.Height > 0);
+                Assert.True(rc.Left >= plot.Left + plot.Width && rc.Left + rc.Width <= 400);
+            }
+        }
+
+        [Fact]
         public void LicenceCheckRefusesTheChartWithoutALicence()
         {
             Assert.Throws<LicenseException>(() => new FlexChart());

@@ -207,8 +207,14 @@ namespace C1.Win.Chart
             return _renderer.GetDesiredSize(engine, w, h);
         }
 
+        /// <summary>
+        /// The rectangle the legend was last drawn in (the chart designer's glyph reads it by reflection).
+        /// </summary>
+        internal _Rect Rect { get; private set; }
+
         void ILegend.Render(IRenderEngine engine, Position pos, _Rect rect)
         {
+            Rect = rect;
             _renderer.Render(engine, pos, rect);
         }
 
