@@ -344,6 +344,27 @@ namespace NetFx.Tests
             }
         }
 
+        [Fact]
+        public void ShortcutKeysBecomeTheCommandsShortcutAndItsTextIsTheKeysOrItsOwnWhileOneIsSet()
+        {
+            // the message handler turns a key message into a Shortcut, the menu and toolbar renderers draw its text
+            Type helper = typeof(Command).Assembly.GetType("ShortcutHelper", true);
+            Func<Keys, bool, bool, bool, Shortcut> build = (key, alt, ctrl, shift) =>
+                (Shortcut)helper.GetMethod("BuildShortcut").Invoke(null, new object[] { (int)key, alt, ctrl, shift });
+            Assert.Equal(Shortcut.Ctrl5, build(Keys.D5, false, true, false));
+            Assert.Equal(Shortcut.ShiftDel, build(Keys.Delete, false, false, true));
+            Assert.Equal(Shortcut.AltLeftArrow, build(Keys.Left, true, false, false));
+            Assert.Equal(Shortcut.None, build(Keys.A, true, true, true)); // no such Shortcut member
+
+            Func<Command, object> text = c => helper.GetMethod("GetCommandShortcutText").Invoke(null, new object[] { c });
+            var save = new Command { Text = "Save", Shortcut = Shortcut.CtrlShiftS };
+            Assert.Equal("Ctrl+Shift+S", text(save));
+            save.ShortcutText = "Save all";
+            Assert.Equal("Save all", text(save));
+            save.Shortcut = Shortcut.None;
+            Assert.Equal("", text(save));
+        }
+
         sealed class PropertyContext : ITypeDescriptorContext
         {
             public PropertyContext(object instance, PropertyDescriptor property) { Instance = instance; PropertyDescriptor = property; }
