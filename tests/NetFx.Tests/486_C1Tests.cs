@@ -1675,6 +1675,96 @@ namespace NetFx.Tests
             }
         }
 
+        static C1StatusBar NewStatusBar()
+        {
+            var bar = (C1StatusBar)FormatterServices.GetUninitializedObject(typeof(C1StatusBar));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1StatusBar).GetConstructor(Type.EmptyTypes).Invoke(bar, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(C1StatusBar).GetMethod("InitializeStatusBar", All).Invoke(bar, null);
+            return bar;
+        }
+
+        /// <summary>A site on the surface's host that is no member of its container (Mono's host would make the
+        /// bar's designer, whose Initialize stops there in ControlDesigner.InheritanceAttribute, not implemented).</summary>
+        class SurfaceSite : ISite
+        {
+            readonly IDesignerHost _host;
+            public SurfaceSite(IComponent c, IDesignerHost host) { Component = c; _host = host; }
+            public IComponent Component { get; }
+            public IContainer Container => _host.Container;
+            public bool DesignMode => true;
+            public string Name { get; set; } = "c1StatusBar1";
+            public object GetService(Type t) => _host.GetService(t);
+        }
+
+        [Fact]
+        public void StatusBarDesignerKeepsOneFloatieOwnerAPaneAndCarriesTheBarsLinkedComponents()
+        {
+            // C1StatusBarDesigner is the bar's designer
+            var attr = (DesignerAttribute)TypeDescriptor.GetAttributes(typeof(C1StatusBar))[typeof(DesignerAttribute)];
+            var designerType = Type.GetType(attr.DesignerTypeName, true);
+            Assert.Equal("C1.Win.Ribbon.Design.C1StatusBarDesigner", designerType.FullName);
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var bar = NewStatusBar();
+                bar.Site = new HostSite(new SurfaceSite(bar, host), host);
+                var images = new ImageList();
+                bar.SmallImageList = images;
+                var sited = new RibbonLabel { Text = "Ready" };
+                bar.LeftPaneItems.Add(sited);
+                host.Container.Add(sited, "readyLabel");
+                bar.RightPaneItems.Add(new RibbonLabel { Text = "unsited" });
+
+                var designer = (ComponentDesigner)Activator.CreateInstance(designerType, true);
+                // what Initialize sets before the base's InheritanceAttribute (which Mono lacks): the bar and its hub
+                designerType.GetField("_statusBar", All).SetValue(designer, bar);
+                var hub = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { bar, designer });
+                Assert.NotNull(hub);
+                designerType.GetField("_sh", All).SetValue(designer, hub);
+
+                var addPane = designerType.GetMethod("AddStatusBarPaneFloatieOwner", All);
+                addPane.Invoke(designer, new object[] { false });
+                addPane.Invoke(designer, new object[] { true });
+                // a second owner for the left pane replaces the first
+                var first = ((IList)designerType.GetProperty("FloatieOwners", All).GetValue(designer))[0];
+                addPane.Invoke(designer, new object[] { false });
+                var owners = ((IList)designerType.GetProperty("FloatieOwners", All).GetValue(designer)).Cast<object>().ToArray();
+                Assert.Equal(new[] { "StatusBarPaneDesigner", "StatusBarPaneDesigner" }, owners.Select(o => o.GetType().Name).ToArray());
+                Assert.DoesNotContain(first, owners);
+                // copying the bar carries its image list and its sited items only
+                Assert.Equal(new object[] { images, sited }, designer.AssociatedComponents.Cast<object>().ToArray());
+                designerType.GetMethod("ClearFloatieOwners", All).Invoke(designer, null);
+            }
+        }
+
+        [Fact]
+        public void StatusBarTemplateSavesBothPanesAndLoadsThemBackButRefusesAnotherFile()
+        {
+            var bar = NewStatusBar();
+            bar.LeftPaneItems.Add(new RibbonLabel { Text = "Ready" });
+            bar.RightPaneItems.Add(new RibbonButton("Zoom"));
+            var path = Path.Combine(Path.GetTempPath(), "si18_statusBar_" + Guid.NewGuid().ToString("N") + ".xml");
+            try
+            {
+                bar.Save(path);
+                var other = NewStatusBar();
+                other.LeftPaneItems.Add(new RibbonButton("old"));
+                Assert.True(other.Load(path));
+                Assert.Equal("Ready", Assert.IsType<RibbonLabel>(Assert.Single(other.LeftPaneItems.Cast<RibbonItem>())).Text);
+                Assert.Equal("Zoom", Assert.IsType<RibbonButton>(Assert.Single(other.RightPaneItems.Cast<RibbonItem>())).Text);
+
+                File.WriteAllText(path, "<ribbon/>");
+                Assert.False(other.Load(path));
+                Assert.Equal("Ready", ((RibbonItem)other.LeftPaneItems[0]).Text);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {

@@ -16,7 +16,6 @@ namespace C1.Win.Ribbon.Design
 	using System.Drawing.Design;
 	using C1.Win.Localization.Design;
 	using C1.Framework;
-	using C1.Win.Ribbon.CompositeRenderers;
 	using System.Xml.Linq;
 
 	/// <summary>
@@ -378,7 +377,7 @@ namespace C1.Win.Ribbon.Design
 				}
 				else
 				{
-					node = new RibbonItemDesigner(item);
+					node = new global::RibbonItemDesigner(item);
 				}
 				AddFloatieOwner(node);
 				node.Attach(_sh);
@@ -461,8 +460,8 @@ namespace C1.Win.Ribbon.Design
 				{
 					_adorner = new Adorner();
 					_sh.Behaviors.Adorners.Add(_adorner);
-					_adorner.Glyphs.Add(new ToggleGroupGlyph(_sh));
-					_adorner.Glyphs.Add(new ToolBarGlyph(_sh));
+					_adorner.Glyphs.Add(new global::ToggleGroupGlyph(_sh));
+					_adorner.Glyphs.Add(new global::ToolBarGlyph(_sh));
 					_adorner.Glyphs.Add(new RibbonGroupGlyph(_sh));
 					_adorner.Glyphs.Add(new RibbonDesignerGlyph(_sh));
 					_adorner.Glyphs.Add(new HelpTextGlyph(_sh));
@@ -790,7 +789,7 @@ namespace C1.Win.Ribbon.Design
 				list.Add(new StatusBarActionList(this, _sh));
 				list.AddRange(base.ActionLists);
 
-				list.Add(new LocalizeActionList(Control, this));
+				// the localize action (266's LocalizeActionList) is not built: it opens a translation editor in no part
 				return list;
 			}
 		}

@@ -557,5 +557,46 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Radio Button"); }
 		}
+
+		// the status bar designer's (C1StatusBarDesigner)
+		public static string UnableToChange
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Unable to change the status bar: "); }
+		}
+
+		public static string C1StatusBarDesigner
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "C1StatusBar Designer"); }
+		}
+
+		public static string LoadSbTemplate
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Load Template..."); }
+		}
+
+		public static string SaveSbTemplate
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Save Template..."); }
+		}
+
+		public static string AboutC1StatusBar
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "About C1StatusBar"); }
+		}
+
+		public static string XmlFileMask
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "XML files (*.xml)|*.xml|All files (*.*)|*.*"); }
+		}
+
+		public static string BadSbXml
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The file does not hold a status bar."); }
+		}
+
+		public static string EnableSmartDesigner
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Enable Smart Designer"); }
+		}
 	}
 }

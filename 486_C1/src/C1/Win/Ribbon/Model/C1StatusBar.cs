@@ -23,6 +23,9 @@ namespace C1.Win.Ribbon
 	/// <summary>A status bar with a left and a right pane of ribbon items.</summary>
 	[ToolboxItem(true)]
 	[LicenseProvider(typeof(LicenseProvider))]
+#if !C1RIBBON
+	[Designer(typeof(C1StatusBarDesigner))]
+#endif
 #if C1RIBBON
 	public class C1StatusBar : Control, IRibbonControl, IRibbonItem, ISupportInitialize
 #else
@@ -197,6 +200,119 @@ namespace C1.Win.Ribbon
 				return _xStatusBar;
 			}
 		}
+
+#if !C1RIBBON
+		#region what its designer (C1StatusBarDesigner) calls
+
+		private System.Windows.Forms.ImageList _smallImageList;
+		private System.Windows.Forms.ImageList _largeImageList;
+		private C1.Win.SuperTooltip.C1SuperTooltipBase _superTooltip;
+
+		/// <summary>The image list the items' small images may come from.</summary>
+		[DefaultValue(null)]
+		public System.Windows.Forms.ImageList SmallImageList
+		{
+			get { return _smallImageList; }
+			set { _smallImageList = value; }
+		}
+
+		/// <summary>The image list the items' large images may come from.</summary>
+		[DefaultValue(null)]
+		public System.Windows.Forms.ImageList LargeImageList
+		{
+			get { return _largeImageList; }
+			set { _largeImageList = value; }
+		}
+
+		/// <summary>The tooltip component that shows the items' tooltips.</summary>
+		[DefaultValue(null)]
+		public C1.Win.SuperTooltip.C1SuperTooltipBase SuperTooltip
+		{
+			get { return _superTooltip; }
+			set { _superTooltip = value; }
+		}
+
+		/// <summary>Lays the panes out again for the present width (the designer's floaties are placed after it).</summary>
+		internal void UpdateViewAreaWidth()
+		{
+			if (!Initializing && IsHandleCreated)
+				PerformItemLayout();
+		}
+
+		/// <summary>Saves the items of both panes to an XML file.</summary>
+		public void Save(string fileName)
+		{
+			System.Xml.XmlWriterSettings settings = new System.Xml.XmlWriterSettings();
+			settings.Indent = true;
+			using (System.Xml.XmlWriter writer = System.Xml.XmlWriter.Create(fileName, settings))
+			{
+				writer.WriteStartElement("statusBar");
+				foreach (KeyValuePair<string, RibbonItemCollection> pane in Panes())
+				{
+					writer.WriteStartElement(pane.Key);
+					foreach (RibbonItem item in pane.Value)
+						item.Save(writer);
+					writer.WriteEndElement();
+				}
+				writer.WriteEndElement();
+			}
+		}
+
+		/// <summary>
+		/// Replaces the panes' items with those of an XML file; false (and the items unchanged) if the file holds
+		/// no status bar.
+		/// </summary>
+		public bool Load(string fileName)
+		{
+			System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
+			try
+			{
+				doc.Load(fileName);
+			}
+			catch (System.Xml.XmlException)
+			{
+				return false;
+			}
+			catch (System.IO.IOException)
+			{
+				return false;
+			}
+			System.Xml.XmlNode node = doc.DocumentElement;
+			if (node == null || node.Name != "statusBar")
+				return false;
+			BeginInit();
+			try
+			{
+				foreach (KeyValuePair<string, RibbonItemCollection> pane in Panes())
+				{
+					pane.Value.Clear();
+					System.Xml.XmlNode list = node.SelectSingleNode(pane.Key);
+					if (list == null)
+						continue;
+					foreach (System.Xml.XmlNode child in list.ChildNodes)
+					{
+						// the panes hold no references to other items (only the ribbon's QAT does): no name table
+						RibbonItem item = RibbonItemCollectionBase.CreateItem(child, null);
+						if (item != null)
+							pane.Value.Add(item);
+					}
+				}
+			}
+			finally
+			{
+				EndInit();
+			}
+			return true;
+		}
+
+		private IEnumerable<KeyValuePair<string, RibbonItemCollection>> Panes()
+		{
+			yield return new KeyValuePair<string, RibbonItemCollection>("leftPaneItems", _leftPaneItems);
+			yield return new KeyValuePair<string, RibbonItemCollection>("rightPaneItems", _rightPaneItems);
+		}
+
+		#endregion
+#endif
 
 		private XStatusBar _xStatusBar;
 
