@@ -1765,6 +1765,65 @@ namespace NetFx.Tests
             }
         }
 
+        /// <summary>The ribbon's designer with the control and hub its Initialize sets (on Mono Initialize stops in
+        /// ControlDesigner.InheritanceAttribute, not implemented).</summary>
+        static C1Ribbon NewRibbonDesigner(DesignSurface surface, out IDesignerHost host, out ComponentDesigner designer)
+        {
+            surface.BeginLoad(typeof(Form));
+            host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+            var ribbon = RibbonControlTests.NewRibbon();
+            host.Container.Add(ribbon, "c1Ribbon1");
+            AddHostServices(ribbon, host);
+            designer = NewRibbonDesigner(ribbon);
+            return ribbon;
+        }
+
+        static ComponentDesigner NewRibbonDesigner(C1Ribbon ribbon)
+        {
+            var type = Ribbon.GetType("C1.Win.Ribbon.Design.C1RibbonDesigner", true);
+            var designer = (ComponentDesigner)Activator.CreateInstance(type, true);
+            type.GetField("_ribbon", All).SetValue(designer, ribbon);
+            var hub = Ribbon.GetType("RibbonDesignSupport").GetMethod("Create", All).Invoke(null, new object[] { ribbon, designer });
+            Assert.NotNull(hub);
+            type.GetField("_sh", All).SetValue(designer, hub);
+            return designer;
+        }
+
+        [Fact]
+        public void RibbonDesignerGivesANewRibbonATabWithAGroupAndAddsAContextualTabGroupInOneTransaction()
+        {
+            using (var surface = new DesignSurface())
+            {
+                var ribbon = NewRibbonDesigner(surface, out var host, out var designer);
+
+                // a new ribbon: its tool bars are made and it gets one tab with one group, selected; only once
+                ribbon.GetType().GetMethod("InitializeDefaultElements", All).Invoke(ribbon, null);
+                var layout = designer.GetType().GetMethod("CreateInitialLayout", All);
+                layout.Invoke(designer, null);
+                layout.Invoke(designer, null);
+                var tab = Assert.Single(ribbon.Tabs.Cast<RibbonTab>());
+                Assert.Single(tab.Groups.Cast<RibbonGroup>());
+                Assert.Same(tab, ribbon.SelectedTab);
+
+                var events = new System.Collections.Generic.List<string>();
+                var cs = (IComponentChangeService)host.GetService(typeof(IComponentChangeService));
+                cs.ComponentChanged += (s, e) => events.Add("changed " + e.Member.Name);
+                host.TransactionClosed += (s, e) => events.Add("transaction " + (e.TransactionCommitted ? "committed" : "cancelled"));
+                designer.GetType().GetMethod("OnAddContextualTabGroupClick", All).Invoke(designer, new object[] { null, EventArgs.Empty });
+                var tabGroup = Assert.Single(ribbon.ContextualTabGroups.Cast<RibbonContextualTabGroup>());
+                var newTab = Assert.Single(tabGroup.Tabs.Cast<RibbonTab>());
+                Assert.Single(newTab.Groups.Cast<RibbonGroup>());
+                Assert.Same(newTab, ribbon.SelectedTab);
+                Assert.Equal(new[] { "changed ContextualTabGroups", "changed Tabs", "changed Groups", "transaction committed" }, events);
+
+                // copying the ribbon carries the components that hold its toolbar, menu and tool bars
+                var linked = designer.AssociatedComponents.Cast<object>().ToList();
+                Assert.Equal(new object[] { ribbon.Qat, ribbon.ApplicationMenu, ribbon.TopToolBar, ribbon.BottomToolBar, ribbon.ConfigToolBar }, linked.Take(5));
+                // as the floaties' owner: no floatie while nothing of the ribbon is selected
+                Assert.False((bool)designer.GetType().GetProperty("HasSelection", All).GetValue(designer));
+            }
+        }
+
         [Fact]
         public void HubIsNotMadeWithoutADesignerServiceOrASite()
         {

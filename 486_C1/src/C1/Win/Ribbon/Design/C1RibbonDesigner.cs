@@ -11,7 +11,6 @@ using System.Windows.Forms.Design;
 using System.Windows.Forms.Design.Behavior;
 using C1.Framework;
 using C1.Util.Design.Floaties;
-using C1.Win.Ribbon.Design.Views.Ribbon.View2010;
 using C1.Win.Localization;
 using C1.Win.Localization.Design;
 
@@ -133,7 +132,7 @@ namespace C1.Win.Ribbon.Design
 			if (_sh != null)
 			{
 				RemoveFloatieOwners(topToolBar.XRibbonElement);
-				RibbonFloatieBase ownerTopToolbar = new RibbonTopToolBarDesigner(topToolBar);
+				RibbonFloatieBase ownerTopToolbar = new C1.Win.Ribbon.Designer.RibbonTopToolBarDesigner(topToolBar);
 				RegisterFloatieOwner(ownerTopToolbar);
 				ownerTopToolbar.Attach(_sh);
 			}
@@ -446,7 +445,7 @@ namespace C1.Win.Ribbon.Design
 			if (_sh != null)
 			{
 				RemoveFloatieOwners(tab.XRibbonTab);
-				RibbonFloatieBase ownerTab = new RibbonTabDesigner(tab);
+				RibbonFloatieBase ownerTab = new global::RibbonTabDesigner(tab);
 				RegisterFloatieOwner(ownerTab);
 				ownerTab.Attach(_sh);
 			}
@@ -486,7 +485,7 @@ namespace C1.Win.Ribbon.Design
 				}
 				else if (item is RibbonTopToolBar)
 				{
-					ownerItem = new RibbonTopToolBarDesigner((RibbonTopToolBar)item);
+					ownerItem = new C1.Win.Ribbon.Designer.RibbonTopToolBarDesigner((RibbonTopToolBar)item);
 				}
 				else if (item is RibbonBottomToolBar)
 				{
@@ -518,7 +517,7 @@ namespace C1.Win.Ribbon.Design
                 }
                 else
 				{
-					ownerItem = new RibbonItemDesigner(item);
+					ownerItem = new global::RibbonItemDesigner(item);
 				}
 				RegisterFloatieOwner(ownerItem);
 				ownerItem.Attach(_sh);
@@ -568,10 +567,10 @@ namespace C1.Win.Ribbon.Design
 				{
 					_adorner = new Adorner();
 					_sh.Behaviors.Adorners.Add(_adorner);
-					_adorner.Glyphs.Add(new ToggleGroupGlyph(_sh));
-					_adorner.Glyphs.Add(new ToolBarGlyph(_sh));
+					_adorner.Glyphs.Add(new global::ToggleGroupGlyph(_sh));
+					_adorner.Glyphs.Add(new global::ToolBarGlyph(_sh));
 					_adorner.Glyphs.Add(new RibbonQatGlyph(_sh));
-					_adorner.Glyphs.Add(new TopToolBarGlyph(_sh));
+					_adorner.Glyphs.Add(new global::TopToolBarGlyph(_sh));
 					_adorner.Glyphs.Add(new RibbonBottomToolBarGlyph(_sh));
 					_adorner.Glyphs.Add(new RibbonConfigToolBarGlyph(_sh));
 					_adorner.Glyphs.Add(new RibbonDesignerGlyph(_sh));
@@ -731,7 +730,7 @@ namespace C1.Win.Ribbon.Design
 			{
 				_sh.ActionUiService.HideUI(_ribbon);
 			}
-			AboutDialog.ShowAbout(Component.GetType());
+			AboutDialog.ShowAboutBox(Component.GetType());
 		}
 
 		private bool NotifyComponentChanging(IComponentChangeService svc)
@@ -957,7 +956,7 @@ namespace C1.Win.Ribbon.Design
 		private void OnColorsClick(object sender, EventArgs e)
 		{
 			((IFloatieHost)this).ShowFloatieForm(_mainFloatie, sender as ToolStripItem,
-				new ColorsFloatieForm(_ribbon));
+				new global::ColorsFloatieForm(_ribbon));
 		}
 
 		private void OnLocalizeClick(object sender, EventArgs e)
@@ -967,7 +966,7 @@ namespace C1.Win.Ribbon.Design
 				// The flag is held while the localize dialog runs and is reset even if Localize
 				// throws.
 				_mainFloatie.InOwnerDropDown = true;
-				LocalizeActionList.Localize(this);
+				// LocalizeActionList.Localize (266 leaves it out: its translation editor is in no part) is not called
 			}
 			finally
 			{
@@ -983,7 +982,7 @@ namespace C1.Win.Ribbon.Design
 			}
 		}
 		
-		bool IFloatieOwner.HasSelection
+		private bool HasSelection
 		{
 			get
 			{
@@ -1004,7 +1003,7 @@ namespace C1.Win.Ribbon.Design
 			}
 		}
 
-		Form IFloatieOwner.OwnerForm
+		Form IFloatieOwner.Ribbon
 		{
 			get
 			{
@@ -1022,15 +1021,15 @@ namespace C1.Win.Ribbon.Design
 			}
 		}
 		
-		bool IFloatieOwner.IsCanvasVisible
+		bool IFloatieOwner.CursorInside
 		{
 			get
 			{
-				return _sh != null && _sh.IsCursorInRect(_ribbon.DisplayRectangle);
+				return HasSelection && _sh.IsCursorInRect(_ribbon.DisplayRectangle);
 			}
 		}
 		
-		Point IFloatieOwner.MouseCaret
+		Point IFloatieOwner.PopupLocation
 		{
 			get
 			{
@@ -1040,7 +1039,7 @@ namespace C1.Win.Ribbon.Design
 			}
 		}
 		
-		double IFloatieOwner.CanvasZoom
+		double IFloatieOwner.FloatieOpacity
 		{
 			get
 			{
@@ -1048,11 +1047,11 @@ namespace C1.Win.Ribbon.Design
 			}
 		}
 		
-		void IFloatieOwner.RefreshSurface()
+		void IFloatieOwner.KeepShowing()
 		{
 		}
 		
-		void IFloatieOwner.Release()
+		void IFloatieOwner.AllowFocus()
 		{
 
 		}
@@ -1216,7 +1215,7 @@ namespace C1.Win.Ribbon.Design
 				// The ribbon actions come first, then the base lists, then localization.
 				actionLists.Add(new RibbonActionList(this, _sh));
 				actionLists.AddRange(base.ActionLists);
-				actionLists.Add(new LocalizeActionList(this.Control, this));
+				// the localize action (266's LocalizeActionList) is not built: it opens a translation editor in no part
 
 				return actionLists;
 			}
@@ -1314,7 +1313,7 @@ namespace C1.Win.Ribbon.Design
 				{
 					_sh.ActionUiService.HideUI(this.Ribbon);
 				}
-				AboutDialog.ShowAbout(Component.GetType());
+				AboutDialog.ShowAboutBox(Component.GetType());
 			}
 		}
 		#endregion

@@ -20,6 +20,35 @@ namespace C1.Win.Ribbon
 	/// <summary>The control the design hub works on: a ribbon or a status bar over its element tree.</summary>
 	public abstract class RibbonControlBase : Control
 	{
+		// the components its designers (C1RibbonDesigner, C1StatusBarDesigner) carry with the control
+		private System.Windows.Forms.ImageList _smallImageList;
+		private System.Windows.Forms.ImageList _largeImageList;
+		private C1.Win.SuperTooltip.C1SuperTooltipBase _superTooltip;
+
+		/// <summary>The image list of small images linked to the control.</summary>
+		[DefaultValue(null)]
+		public System.Windows.Forms.ImageList SmallImageList
+		{
+			get { return _smallImageList; }
+			set { _smallImageList = value; }
+		}
+
+		/// <summary>The image list of large images linked to the control.</summary>
+		[DefaultValue(null)]
+		public System.Windows.Forms.ImageList LargeImageList
+		{
+			get { return _largeImageList; }
+			set { _largeImageList = value; }
+		}
+
+		/// <summary>The tooltip component linked to the control.</summary>
+		[DefaultValue(null)]
+		public C1.Win.SuperTooltip.C1SuperTooltipBase SuperTooltip
+		{
+			get { return _superTooltip; }
+			set { _superTooltip = value; }
+		}
+
 		/// <summary>The bounds of one of the control's elements in its client coordinates.</summary>
 		internal Rectangle GetBounds(Element element)
 		{

@@ -33,6 +33,30 @@ namespace C1.Win.Ribbon
 			}
 		}
 
+		/// <summary>The LoadTemplate image of the ribbon designer's actions menu.</summary>
+		internal static Image LoadTemplate
+		{
+			get { return Blank("LoadTemplate", 16); }
+		}
+
+		/// <summary>The SaveTemplate image of the ribbon designer's actions menu.</summary>
+		internal static Image SaveTemplate
+		{
+			get { return Blank("SaveTemplate", 16); }
+		}
+
+		/// <summary>The ItemVisibility image of the ribbon designer's actions menu.</summary>
+		internal static Image ItemVisibility
+		{
+			get { return Blank("ItemVisibility", 16); }
+		}
+
+		/// <summary>The LocalizeActions image of the ribbon designer's actions menu.</summary>
+		internal static Image LocalizeActions
+		{
+			get { return Blank("LocalizeActions", 16); }
+		}
+
 		/// <summary>The RibbonTab image.</summary>
 		internal static Image RibbonTab
 		{

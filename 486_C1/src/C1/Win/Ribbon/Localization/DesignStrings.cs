@@ -558,10 +558,10 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Radio Button"); }
 		}
 
-		// the status bar designer's (C1StatusBarDesigner)
+		// the control designers' (C1StatusBarDesigner, C1RibbonDesigner)
 		public static string UnableToChange
 		{
-			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Unable to change the status bar: "); }
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Unable to make the change: "); }
 		}
 
 		public static string C1StatusBarDesigner
@@ -597,6 +597,46 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 		public static string EnableSmartDesigner
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Enable Smart Designer"); }
+		}
+
+		public static string C1RibbonDesigner
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "C1Ribbon Designer"); }
+		}
+
+		public static string LoadRibbonTemplate
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Load Ribbon Template..."); }
+		}
+
+		public static string SaveRibbonTemplate
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Save Ribbon Template..."); }
+		}
+
+		public static string BadRibbonXml
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The file does not hold a ribbon."); }
+		}
+
+		public static string AboutC1Ribbon
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "About C1Ribbon"); }
+		}
+
+		public static string AddContextualTabGroup
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Contextual Tab Group"); }
+		}
+
+		public static string QatLocation
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Quick Access Toolbar location"); }
+		}
+
+		public static string HideTabHeaderRow
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Hide tab header row"); }
 		}
 	}
 }

@@ -124,6 +124,58 @@ namespace C1.Win.Ribbon
 			get { return OwnedItem(ref _bottomToolBar); }
 		}
 
+		#region what its designer (C1RibbonDesigner) calls
+
+		private RibbonItemCollection _contextMenuItems;
+
+		/// <summary>The items of the ribbon's context menu.</summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public RibbonItemCollection ContextMenuItems
+		{
+			get
+			{
+				if (_contextMenuItems == null)
+					_contextMenuItems = new RibbonItemCollection(this, ItemListType.ExtraItems);
+				return _contextMenuItems;
+			}
+		}
+
+		/// <summary>The component that holds the quick access toolbar's items (the designer carries it).</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public RibbonQat QatHolder => Qat;
+
+		/// <summary>The component that holds the application menu's items.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public RibbonApplicationMenu ApplicationMenuHolder => ApplicationMenu;
+
+		/// <summary>The component that holds the top tool bar's items.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public RibbonTopToolBar TopToolBarHolder => TopToolBar;
+
+		/// <summary>The component that holds the application menu's bottom tool bar items.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public RibbonBottomToolBar BottomToolBarHolder => BottomToolBar;
+
+		/// <summary>The component that holds the configuration tool bar's items.</summary>
+		[Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public RibbonConfigToolBar ConfigToolBarHolder => ConfigToolBar;
+
+		/// <summary>A new ribbon on a design surface: the tool bars it holds are made, owned by the ribbon.</summary>
+		internal void InitializeDefaultElements()
+		{
+			OwnedItem(ref _topToolBar);
+			OwnedItem(ref _configToolBar);
+			OwnedItem(ref _bottomToolBar);
+		}
+
+		/// <summary>A new ribbon on a design surface: its rows are laid out again with what it holds.</summary>
+		internal void InitializeDefaultItems()
+		{
+			UpdateState(true, true);
+		}
+
+		#endregion
+
 		private RibbonTopToolBar _topToolBar;
 		private RibbonConfigToolBar _configToolBar;
 		private RibbonBottomToolBar _bottomToolBar;

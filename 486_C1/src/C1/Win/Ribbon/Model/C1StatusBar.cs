@@ -204,34 +204,6 @@ namespace C1.Win.Ribbon
 #if !C1RIBBON
 		#region what its designer (C1StatusBarDesigner) calls
 
-		private System.Windows.Forms.ImageList _smallImageList;
-		private System.Windows.Forms.ImageList _largeImageList;
-		private C1.Win.SuperTooltip.C1SuperTooltipBase _superTooltip;
-
-		/// <summary>The image list the items' small images may come from.</summary>
-		[DefaultValue(null)]
-		public System.Windows.Forms.ImageList SmallImageList
-		{
-			get { return _smallImageList; }
-			set { _smallImageList = value; }
-		}
-
-		/// <summary>The image list the items' large images may come from.</summary>
-		[DefaultValue(null)]
-		public System.Windows.Forms.ImageList LargeImageList
-		{
-			get { return _largeImageList; }
-			set { _largeImageList = value; }
-		}
-
-		/// <summary>The tooltip component that shows the items' tooltips.</summary>
-		[DefaultValue(null)]
-		public C1.Win.SuperTooltip.C1SuperTooltipBase SuperTooltip
-		{
-			get { return _superTooltip; }
-			set { _superTooltip = value; }
-		}
-
 		/// <summary>Lays the panes out again for the present width (the designer's floaties are placed after it).</summary>
 		internal void UpdateViewAreaWidth()
 		{
