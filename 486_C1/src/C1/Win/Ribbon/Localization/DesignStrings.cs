@@ -557,5 +557,86 @@ namespace C1.Win.Ribbon.Localization.DesignStrings
 		{
 			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Radio Button"); }
 		}
+
+		// the control designers' (C1StatusBarDesigner, C1RibbonDesigner)
+		public static string UnableToChange
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Unable to make the change: "); }
+		}
+
+		public static string C1StatusBarDesigner
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "C1StatusBar Designer"); }
+		}
+
+		public static string LoadSbTemplate
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Load Template..."); }
+		}
+
+		public static string SaveSbTemplate
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Save Template..."); }
+		}
+
+		public static string AboutC1StatusBar
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "About C1StatusBar"); }
+		}
+
+		public static string XmlFileMask
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "XML files (*.xml)|*.xml|All files (*.*)|*.*"); }
+		}
+
+		public static string BadSbXml
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The file does not hold a status bar."); }
+		}
+
+		public static string EnableSmartDesigner
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Enable Smart Designer"); }
+		}
+
+		public static string C1RibbonDesigner
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "C1Ribbon Designer"); }
+		}
+
+		public static string LoadRibbonTemplate
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Load Ribbon Template..."); }
+		}
+
+		public static string SaveRibbonTemplate
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Save Ribbon Template..."); }
+		}
+
+		public static string BadRibbonXml
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "The file does not hold a ribbon."); }
+		}
+
+		public static string AboutC1Ribbon
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "About C1Ribbon"); }
+		}
+
+		public static string AddContextualTabGroup
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Add Contextual Tab Group"); }
+		}
+
+		public static string QatLocation
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Quick Access Toolbar location"); }
+		}
+
+		public static string HideTabHeaderRow
+		{
+			get { return StringsManager.GetString(MethodInfo.GetCurrentMethod(), "Hide tab header row"); }
+		}
 	}
 }
