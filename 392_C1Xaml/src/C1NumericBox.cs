@@ -357,7 +357,7 @@ namespace C1.Xaml
 					// OnChange mode rejects an out-of-range value outright, keeping the previous
 					// value. The clamping below still covers an old value that is itself out of
 					// range.
-					if (RangeValidationMode == RangeValidationMode.OnChange && !IsInRange(value))
+					if (RangeValidationMode == RangeValidationMode.Always && !IsInRange(value))
 						value = oldValue;
 					if (value < Minimum)
 						value = Minimum;
@@ -1008,7 +1008,7 @@ namespace C1.Xaml
 		private void _elementText_PointerPressed(object sender, PointerRoutedEventArgs e)
 		{
 			if (!_elementText.IsFocused)
-				Focus();
+				this.Focus();
 		}
 
 		/// <summary>
@@ -1249,7 +1249,7 @@ namespace C1.Xaml
 
 		internal void ElementIncrease_Click(object sender, RoutedEventArgs e)
 		{
-			Focus();
+			this.Focus();
 			if (double.IsNaN(Value))
 				SetValue(DefaultValue, true);
 			else
@@ -1259,7 +1259,7 @@ namespace C1.Xaml
 
 		internal void ElementDecrease_Click(object sender, RoutedEventArgs e)
 		{
-			Focus();
+			this.Focus();
 			if (double.IsNaN(Value))
 				SetValue(DefaultValue, true);
 			else

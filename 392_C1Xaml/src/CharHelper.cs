@@ -2,6 +2,7 @@
 // character is (digit, letter, hiragana, katakana, small kana, full or half width) and its other forms. Width
 // conversion of katakana follows Unicode's compatibility mappings (NFKC joins a half-width kana and its sound mark).
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace C1.Xaml
@@ -176,6 +177,72 @@ namespace C1.Xaml
             for (int i = 0; i < parts.Length; i++)
                 result[i] = ToHalfWidth(parts[i]);
             return result;
+        }
+
+        /// <summary>
+        /// Marks that hiragana and katakana text share (the prolonged sound mark and the voiced sound marks, full
+        /// and half width, spacing and combining): the IME's reading check accepts them beside kana.
+        /// </summary>
+        internal static readonly char[] _jpnMixed = { '\u30FC', '\uFF70', '\u309B', '\u309C', '\uFF9E', '\uFF9F', '\u3099', '\u309A' };
+
+        /// <summary>
+        /// The kind of a character (one base code of CharType), with FullWidth added for a full-width character.
+        /// </summary>
+        public static CharType GetCharType(char c)
+        {
+            CharType type;
+            if (char.IsControl(c))
+                type = CharType.Control;
+            else if (IsSpace(c) || char.IsWhiteSpace(c))
+                type = CharType.Space;
+            else if (IsHiragana(c))
+                type = CharType.Hiragana;
+            else if (IsKatakana(c))
+                type = CharType.Katakana;
+            else if ((c >= '\uAC00' && c <= '\uD7A3') || (c >= '\u1100' && c <= '\u11FF') || (c >= '\u3130' && c <= '\u318F') || (c >= '\uFFA0' && c <= '\uFFDC'))
+                type = CharType.Hangul;
+            else
+            {
+                switch (char.GetUnicodeCategory(c))
+                {
+                    case UnicodeCategory.DecimalDigitNumber:
+                    case UnicodeCategory.LetterNumber:
+                    case UnicodeCategory.OtherNumber:
+                        type = CharType.Numeric;
+                        break;
+                    case UnicodeCategory.UppercaseLetter:
+                    case UnicodeCategory.TitlecaseLetter:
+                        type = CharType.UpperCase;
+                        break;
+                    case UnicodeCategory.LowercaseLetter:
+                        type = CharType.LowerCase;
+                        break;
+                    case UnicodeCategory.MathSymbol:
+                        type = CharType.MathSymbol;
+                        break;
+                    case UnicodeCategory.CurrencySymbol:
+                    case UnicodeCategory.ModifierSymbol:
+                    case UnicodeCategory.OtherSymbol:
+                        type = CharType.Symbol;
+                        break;
+                    case UnicodeCategory.ConnectorPunctuation:
+                    case UnicodeCategory.DashPunctuation:
+                    case UnicodeCategory.OpenPunctuation:
+                    case UnicodeCategory.ClosePunctuation:
+                    case UnicodeCategory.InitialQuotePunctuation:
+                    case UnicodeCategory.FinalQuotePunctuation:
+                    case UnicodeCategory.OtherPunctuation:
+                        // CJK symbols and punctuation (U+3000-U+303F) and the half-width ideographic ones
+                        type = (c >= '\u3000' && c <= '\u303F') || (c >= '\uFF61' && c <= '\uFF65') ? CharType.FarEastPunctation : CharType.Punctuation;
+                        break;
+                    default:
+                        type = CharType.OtherChar;
+                        break;
+                }
+            }
+            if (IsFullWidth(c))
+                type |= CharType.FullWidth;
+            return type;
         }
 
         /// <summary>

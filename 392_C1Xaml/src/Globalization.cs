@@ -85,6 +85,10 @@ namespace C1.Xaml
         // Summary:
         //     Defines full width character.
         FullWidth = 32768,
+        //
+        // Summary:
+        //     The bits that modify a base code (only FullWidth): masked out to read the base type.
+        Mixed = FullWidth,
     }
     /// <summary>
     /// Tracks progress of an enumeration; it starts at NotStarted, the zero default.

@@ -10,7 +10,7 @@ namespace C1.Xaml
   /// In this version we support IME TextInput Control
   /// </summary>
   [EditorBrowsable(EditorBrowsableState.Never)]
-  public class C1IMETextBox : TextBox, IDisposable
+  public partial class C1IMETextBox : TextBox, IDisposable
   {
     private TextServiceEditor _textServiceEditor;
     private TextBoxTextView _textView;

@@ -22,7 +22,7 @@ namespace C1.Xaml
 	[TemplateVisualState(Name = "Unwatermarked", GroupName = "WatermarkStates")]
 	[TemplateVisualState(Name = "Watermarked", GroupName = "WatermarkStates")]
 	[TemplateVisualState(Name = "Valid", GroupName = "ValidationStatesStates")]
-	public class C1TextBoxBase : C1IMETextBox, INotifyPropertyChanged
+	public partial class C1TextBoxBase : C1IMETextBox, INotifyPropertyChanged
 	{
 
 		#region Fields

@@ -13,7 +13,7 @@ namespace C1.Xaml
     /// Represents a view of the contents of a document in a TSF based application and used for passing text around the Text Services Framework (TSF).
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class TextStore : UnsafeNativeMethods.ITextStoreACP2, UnsafeNativeMethods.ITfContextOwnerCompositionSink, UnsafeNativeMethods.ITfTextEditSink, IDisposable
+    public partial class TextStore : UnsafeNativeMethods.ITextStoreACP2, UnsafeNativeMethods.ITfContextOwnerCompositionSink, UnsafeNativeMethods.ITfTextEditSink, IDisposable
     {
         #region Constants
         // Standard HRESULT Codes

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using C1.Xaml;
+using C1.Xaml.TextServices;
 using Xunit;
 
 public class C1XamlTests
@@ -166,5 +167,136 @@ public class C1XamlTests
         Assert.Null(converter.ConvertBack("Nobody.Zoom392", typeof(string), null, "en-US"));
         Assert.Null(converter.ConvertBack("", typeof(string), null, "en-US"));
         Assert.Equal("ConverterHost.Zoom392", converter.Convert(zoom, typeof(string), null, "en-US"));
+    }
+}
+
+// The IME text box's text store (TextStore, what the Text Services Framework reads and edits through ITextStoreACP2),
+// over a plain text view and sink: the IME reads and writes only under the lock it was granted.
+public class C1XamlTextStoreTests
+{
+    class View : ITextView
+    {
+        public string Text { get; set; } = "";
+        public int SelectionStartACP { get; set; }
+        public int SelectionEndACP { get; set; }
+        public void GetTextExt(int start, int end, out NativeMethods.RECT rect, out bool clipped) { rect = default; clipped = false; }
+        public void GetScreenExt(out NativeMethods.RECT rect) { rect = default; }
+        public void InsertTextAtSelection(string str, int selectionStart, int selectionEnd)
+        {
+            Text = Text.Substring(0, selectionStart) + str + Text.Substring(selectionEnd);
+            SelectionStartACP = SelectionEndACP = selectionStart + str.Length;
+        }
+        public int GetCaretPos() => SelectionEndACP;
+        public void Select(int selectionStart, int selectionEnd) { SelectionStartACP = selectionStart; SelectionEndACP = selectionEnd; }
+        public void OnRenderCompositionAdorner(List<TextRange> ranges) { }
+        public Windows.UI.Xaml.Input.InputScope GetInputScope() => null;
+        public event System.EventHandler SelectionChanged { add { } remove { } }
+        public event System.EventHandler TextChanged { add { } remove { } }
+        public event System.EventHandler SyncTextFromTextStore { add { } remove { } }
+    }
+
+    // The IME's side: what it does when the store grants the lock, and the layout changes it is told of.
+    class Sink : UnsafeNativeMethods.ITextStoreACPSink
+    {
+        public System.Action<NativeMethods.LockFlags> Granted;
+        public int LayoutChanges;
+        public void OnTextChange(NativeMethods.OnTextChangeFlags flags, ref NativeMethods.TS_TEXTCHANGE change) { }
+        public void OnSelectionChange() { }
+        public void OnLayoutChange(NativeMethods.TsLayoutCode code, int viewCookie) => LayoutChanges++;
+        public void OnStatusChange(int flags) { }
+        public void OnAttrsChange(int start, int end, int count, System.IntPtr attributes) { }
+        public int OnLockGranted(NativeMethods.LockFlags flags) { Granted?.Invoke(flags); return 0; }
+    }
+
+    static (TextStore, View, Sink) Store(string text)
+    {
+        var view = new View { Text = text, SelectionStartACP = text.Length, SelectionEndACP = text.Length };
+        var store = new TextStore(view);
+        var sink = new Sink();
+        var iid = NativeMethods.IID_ITextStoreACPSink;
+        store.AdviseSink(ref iid, sink, NativeMethods.AdviseFlags.TS_AS_TEXT_CHANGE | NativeMethods.AdviseFlags.TS_AS_LAYOUT_CHANGE);
+        return (store, view, sink);
+    }
+
+    // The job: the IME reads the text and selection under a read lock, then commits its composition under a write
+    // lock; the change is reported back and the layout change follows once the lock is released.
+    [Fact]
+    public void ImeReadsAndCommitsUnderItsLocks()
+    {
+        var (store, view, sink) = Store("abc");
+        string read = null;
+        sink.Granted = flags =>
+        {
+            var buffer = new char[10];
+            var runs = new NativeMethods.TS_RUNINFO[1];
+            store.GetText(0, -1, buffer, buffer.Length, out int copied, runs, 1, out int runCount, out int next);
+            read = new string(buffer, 0, copied);
+            Assert.Equal(3, next);
+            Assert.Equal(NativeMethods.TsRunType.TS_RT_PLAIN, runs[0].type);
+            var selection = new NativeMethods.TS_SELECTION_ACP[1];
+            store.GetSelection(-1, 1, selection, out int fetched);
+            Assert.Equal((3, 3), (selection[0].start, selection[0].end));
+        };
+        store.RequestLock(NativeMethods.LockFlags.TS_LF_READ, out int hr);
+        Assert.Equal("abc", read);
+
+        NativeMethods.TS_TEXTCHANGE change = default;
+        sink.Granted = flags => store.InsertTextAtSelection(0, "日本".ToCharArray(), 2, out _, out _, out change);
+        store.RequestLock(NativeMethods.LockFlags.TS_LF_READWRITE, out hr);
+        Assert.Equal("abc日本", view.Text);
+        Assert.Equal((3, 3, 5), (change.start, change.oldEnd, change.newEnd));
+        Assert.Equal(1, sink.LayoutChanges);
+    }
+
+    // A read lock does not allow writing, and nothing is read without a lock.
+    [Fact]
+    public void WritesNeedTheReadWriteLock()
+    {
+        var (store, view, sink) = Store("abc");
+        System.Exception refused = null;
+        sink.Granted = flags => refused = Record.Exception(() => store.InsertTextAtSelection(0, "x".ToCharArray(), 1, out _, out _, out _));
+        store.RequestLock(NativeMethods.LockFlags.TS_LF_READ, out _);
+        Assert.IsType<System.Runtime.InteropServices.COMException>(refused);
+        Assert.Equal("abc", view.Text);
+
+        var noLock = Assert.Throws<System.Runtime.InteropServices.COMException>(() => store.GetEnd(out _));
+        Assert.Equal(unchecked((int)0x80040201), noLock.HResult); // TS_E_NOLOCK
+    }
+
+    // Only the text store sink's interface is accepted, and no lock is granted before a sink is advised.
+    [Fact]
+    public void SinkAndLockRequestsAreChecked()
+    {
+        var store = new TextStore(new View());
+        Assert.Throws<System.Runtime.InteropServices.COMException>(() => store.RequestLock(NativeMethods.LockFlags.TS_LF_READ, out _));
+        var other = System.Guid.NewGuid();
+        Assert.Throws<System.Runtime.InteropServices.COMException>(() => store.AdviseSink(ref other, new Sink(), 0));
+        // embedded objects are refused
+        Assert.Throws<System.Runtime.InteropServices.COMException>(() => store.InsertEmbedded(0, 0, 0, null, out _));
+    }
+
+    // The composition's display attributes: a COLORREF is 0x00BBGGRR, an absent colour falls back to the control's.
+    [Fact]
+    public void DisplayAttributeColours()
+    {
+        var red = new NativeMethods.TF_DA_COLOR { type = NativeMethods.TF_DA_COLORTYPE.TF_CT_COLORREF, indexOrColorRef = 0x00336699 };
+        Assert.Equal(Windows.UI.Color.FromArgb(255, 0x99, 0x66, 0x33), TextServicesDisplayAttribute.GetColor(red, default));
+        var fallback = Windows.UI.Color.FromArgb(255, 1, 2, 3);
+        Assert.Equal(fallback, TextServicesDisplayAttribute.GetColor(new NativeMethods.TF_DA_COLOR(), fallback));
+        Assert.Equal(Windows.UI.ViewManagement.UIElementType.Highlight, TextServicesDisplayAttribute.ToUIElementType(13));
+        Assert.Null(TextServicesDisplayAttribute.ToUIElementType(0));
+    }
+
+    // The IME's reading check sorts characters by kind: kana, full width, letters, punctuation.
+    [Fact]
+    public void CharacterKinds()
+    {
+        Assert.Equal(CharType.Hiragana | CharType.FullWidth, CharHelper.GetCharType('あ'));
+        Assert.Equal(CharType.Katakana, CharHelper.GetCharType('ｱ'));
+        Assert.Equal(CharType.UpperCase, CharHelper.GetCharType('A'));
+        Assert.Equal(CharType.Numeric | CharType.FullWidth, CharHelper.GetCharType('１'));
+        Assert.Equal(CharType.FarEastPunctation | CharType.FullWidth, CharHelper.GetCharType('。'));
+        Assert.Equal(CharType.Hangul | CharType.FullWidth, CharHelper.GetCharType('한'));
+        Assert.Contains('ー', CharHelper._jpnMixed);
     }
 }
