@@ -11,7 +11,6 @@ using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Animation;
 using System.Globalization;
-using C1.Xaml.Extended.Internal;
 
 namespace C1.Xaml.Extended
 {

@@ -231,7 +231,7 @@ namespace C1.Xaml.Extended
 			if (
 				this.SelectOnFocus == SelectOnFocusCondition.Always
 				||
-				(this.SelectOnFocus == SelectOnFocusCondition.Auto && this.SelectionStart == 0 && this.SelectionLength == 0)
+				(this.SelectOnFocus == SelectOnFocusCondition.OnDefaultSelection && this.SelectionStart == 0 && this.SelectionLength == 0)
 			)
 			{
 				try
