@@ -4,8 +4,11 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Windows.UI.Xaml.Input;
+using C1.Xaml.TextServices;
 
-namespace C1.Xaml.TextServices
+// The text box's public types (its events' data, the view and query contracts) stand in C1.Xaml, where their callers
+// in other assemblies (473's date picker) name them; TextRange stands in C1.Xaml.TextServices with the interop.
+namespace C1.Xaml
 {
     /// <summary>
     /// Answers a query for a helper of a given type (a text view answers with the control it shows).
@@ -70,7 +73,10 @@ namespace C1.Xaml.TextServices
         /// <summary>The composition in progress.</summary>
         public TextComposition TextComposition { get; private set; }
     }
+}
 
+namespace C1.Xaml.TextServices
+{
     /// <summary>
     /// A range of the composition text (character offsets) and the display attribute that the input method gives it.
     /// </summary>
