@@ -438,6 +438,80 @@ namespace NetFx.Tests
             Assert.Contains("<a class=\"C1Link\" href=\"javascript:void(0);\"><span class=\"C1TextNode\">Notes</span>", html);
         }
 
+        // a header shows its text in its heading element, a separator is an empty list item
+        [Fact]
+        public void MenuRendersItsHeadersAndSeparators()
+        {
+            var menu = new C1Menu { ID = "menu" };
+            menu.Items.Add(new C1MenuItemHeader { Text = "Files & folders", HeaderType = HeaderType.H3 });
+            menu.Items.Add(new C1MenuItem { Text = "Open" });
+            menu.Items.Add(new C1MenuItemSeparator());
+            menu.Items.Add(new C1MenuItem { Text = "Exit" });
+            string html = Render(menu);
+            Assert.Matches("<li class=\"C1ListItem C1FirstItem C1MenuHeader\"><h3>\\s*Files &amp; folders\\s*</h3></li>", html);
+            Assert.Contains("<li class=\"C1ListItem C1MenuSeparator\"></li>", html);
+            Assert.Equal(HeaderType.H5, TypeDescriptor.GetProperties(typeof(C1MenuItemHeader))["HeaderType"].Converter.ConvertFrom("h5"));
+        }
+
+        // the layout keeps each item's kind and its items below it
+        [Fact]
+        public void MenuSavesAndLoadsItsLayoutWithItsItems()
+        {
+            var menu = new C1Menu { ID = "menu" };
+            menu.Items.Add(new C1MenuItemHeader { Text = "Title", HeaderType = HeaderType.H4 });
+            var file = new C1MenuItem { Text = "File" };
+            menu.Items.Add(file);
+            file.Items.Add(new C1MenuItem { Text = "Open", NavigateUrl = "open.aspx" });
+            file.Items.Add(new C1MenuItemSeparator());
+            var stream = new MemoryStream();
+            menu.SaveLayout(stream);
+            stream.Position = 0;
+            var loaded = new C1Menu { ID = "other" };
+            loaded.Items.Add(new C1MenuItem { Text = "replaced" });
+            loaded.LoadLayout(stream, LayoutType.All);
+            Assert.Equal(2, loaded.Items.Count);
+            var header = Assert.IsType<C1MenuItemHeader>(loaded.Items[0]);
+            Assert.Equal("Title", header.Text);
+            Assert.Equal(HeaderType.H4, header.HeaderType);
+            var loadedFile = Assert.IsType<C1MenuItem>(loaded.Items[1]);
+            Assert.Equal("open.aspx", ((C1MenuItem)loadedFile.Items[0]).NavigateUrl);
+            Assert.IsType<C1MenuItemSeparator>(loadedFile.Items[1]);
+            Assert.Same(loadedFile, ((IC1MenuItemCollectionOwner)loadedFile.Items[1]).Owner);
+            Assert.Null(((IC1MenuItemCollectionOwner)loaded).Owner);
+        }
+
+        // the accordion designer's part: after a render it finds a pane's button in the outlook menu by the pane's client id
+        [Fact]
+        public void NavPanelsOutlookMenuFindsAPanesButtonByItsValue()
+        {
+            var nav = new C1.Web.UI.Controls.C1NavPanel.C1NavPanel { ID = "nav" };
+            nav.Panes.Add(new C1.Web.UI.Controls.C1NavPanel.C1NavPanelPane(nav) { ID = "mail", ButtonName = "Mail" });
+            nav.Panes.Add(new C1.Web.UI.Controls.C1NavPanel.C1NavPanelPane(nav) { ID = "notes", ButtonName = "Notes", Removed = true });
+            Render(nav);
+            var menu = nav.OutlookUIMenu;
+            var notes = menu.FindItemByValue(nav.Panes[1].ClientID);
+            Assert.Same(menu.Items[1], notes);
+            Assert.False(notes.DisplayVisible);
+            // an item of a submenu: the settings' add-or-remove list
+            var listed = (C1MenuItem)menu.FindItemByValue("addremove_" + nav.Panes[0].ClientID);
+            Assert.Equal("Mail", listed.Text);
+            Assert.Null(menu.FindItemByValue("nothing"));
+        }
+
+        // Fill shares the accordion's height among the expanded panes; Container (the designer's preview) leaves it to the client
+        [Fact]
+        public void AccordionFillsItsHeightOnlyInFillMode()
+        {
+            foreach (var mode in new[] { C1.Web.UI.Controls.C1Accordion.C1AccordionAutoSize.Fill, C1.Web.UI.Controls.C1Accordion.C1AccordionAutoSize.Container })
+            {
+                var accordion = new C1.Web.UI.Controls.C1Accordion.C1Accordion { ID = "acc", Height = Unit.Pixel(300), AutoSize = mode };
+                accordion.Panes.Add(new C1.Web.UI.Controls.C1Accordion.C1AccordionPane(accordion) { ID = "a", Expanded = true });
+                accordion.Panes.Add(new C1.Web.UI.Controls.C1Accordion.C1AccordionPane(accordion) { ID = "b" });
+                string html = Render(accordion);
+                Assert.Equal(mode == C1.Web.UI.Controls.C1Accordion.C1AccordionAutoSize.Fill, System.Text.RegularExpressions.Regex.IsMatch(html, "id=\"acc_a_cnt\"[^>]*height:\\d+px"));
+            }
+        }
+
         [Fact]
         public void EditorBuildsItsRibbonItsSplitDesignAndSourceViewsAndItsModeSwitch()
         {

@@ -97,6 +97,120 @@ namespace NetFx.Tests
 			}
 		}
 
+		// the accordion's item editor: its tree of panes, then Copy and Paste through the accordion's serializer, which
+		// gives the pasted pane a free ID, and Cut
+		[Fact]
+		public void AccordionEditorCopiesPastesAndCutsAPane()
+		{
+			var accordion = new C1.Web.UI.Controls.C1Accordion.C1Accordion { ID = "Acc1" };
+			accordion.Panes.Add(new C1.Web.UI.Controls.C1Accordion.C1AccordionPane(accordion) { ID = "Home" });
+			accordion.Panes.Add(new C1.Web.UI.Controls.C1Accordion.C1AccordionPane(accordion) { ID = "News", ButtonImageUrl = "news.gif" });
+			using (var editor = new C1.Web.UI.Design.C1AccordionDesignerForm(accordion, null))
+			{
+				editor.Show();
+				var tree = (System.Windows.Forms.TreeView)editor.Controls.Find("treeView", true).Single();
+				var root = tree.Nodes[0];
+				Assert.Equal(new[] { "Home", "News" }, root.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
+				var tools = (System.Windows.Forms.ToolStrip)editor.Controls.Find("toolStrip", true).Single();
+
+				tree.SelectedNode = root.Nodes[1];
+				tools.Items["Copy"].PerformClick();
+				tree.SelectedNode = root;                     // pasted on the accordion: appended
+				tools.Items["Paste"].PerformClick();
+				Assert.Equal(3, accordion.Panes.Count);
+				var pasted = accordion.Panes[2];
+				Assert.Equal("news.gif", pasted.ButtonImageUrl);
+				Assert.NotEqual("News", pasted.ID);          // the copied ID is taken: a free one
+				Assert.Equal(pasted.ID, root.Nodes[2].Text);
+
+				tree.SelectedNode = root.Nodes[0];
+				tools.Items["Cut"].PerformClick();
+				Assert.Equal(new[] { "News", pasted.ID }, accordion.Panes.Cast<C1.Web.UI.Controls.C1Accordion.C1AccordionPane>().Select(p => p.ID));
+			}
+		}
+
+		// the menu's item editor: its tree of items of each kind, Copy and Paste through the menu's serializer (a copied
+		// item keeps its submenu), and Cut, which removes the item from its owner
+		[Fact]
+		public void MenuEditorCopiesPastesAndCutsItems()
+		{
+			var menu = new C1.Web.UI.Controls.C1Menu.C1Menu { ID = "Menu1" };
+			menu.Items.Add(new C1.Web.UI.Controls.C1Menu.C1MenuItemHeader { Text = "Title" });
+			var file = new C1.Web.UI.Controls.C1Menu.C1MenuItem { Text = "File" };
+			menu.Items.Add(file);
+			file.Items.Add(new C1.Web.UI.Controls.C1Menu.C1MenuItem { Text = "Open" });
+			file.Items.Add(new C1.Web.UI.Controls.C1Menu.C1MenuItemSeparator());
+			using (var editor = new C1.Web.UI.Design.C1MenuDesignerForm(menu, null))
+			{
+				editor.Show();
+				var tree = (System.Windows.Forms.TreeView)editor.Controls.Find("treeView", true).Single();
+				var root = tree.Nodes[0];
+				Assert.Equal(new[] { "Title", "File" }, root.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
+				Assert.Equal(new[] { "Open", "Separator" }, root.Nodes[1].Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
+				var tools = (System.Windows.Forms.ToolStrip)editor.Controls.Find("toolStrip", true).Single();
+
+				tree.SelectedNode = root.Nodes[1];
+				tools.Items["Copy"].PerformClick();
+				tree.SelectedNode = root;
+				tools.Items["Paste"].PerformClick();
+				Assert.Equal(3, menu.Items.Count);
+				var pasted = (C1.Web.UI.Controls.C1Menu.C1MenuItem)menu.Items[2];
+				Assert.NotSame(file, pasted);
+				Assert.Equal("File", pasted.Text);
+				Assert.Equal("Open", ((C1.Web.UI.Controls.C1Menu.C1MenuItem)pasted.Items[0]).Text);
+				Assert.IsType<C1.Web.UI.Controls.C1Menu.C1MenuItemSeparator>(pasted.Items[1]);
+				Assert.Equal(2, root.Nodes[2].Nodes.Count);
+
+				tree.SelectedNode = root.Nodes[1].Nodes[0];   // an item of a submenu: cut from its owner
+				tools.Items["Cut"].PerformClick();
+				Assert.IsType<C1.Web.UI.Controls.C1Menu.C1MenuItemSeparator>(file.Items.Cast<object>().Single());
+			}
+		}
+
+		// the menu's bindings editor, as its designer opens it: it edits copies; OK puts them in the menu, Cancel does not
+		[Fact]
+		public void MenuBindingsEditorAddsAndRemovesBindingsOnOkOnly()
+		{
+			// Mono's System.Design lacks the data field lists (DataSourceViewSchemaConverter) the bindings' fields
+			// name, which the editor's property grid asks for: here the grid is shown no properties of a binding
+			var hidden = new NoProperties();
+			TypeDescriptor.AddProvider(hidden, typeof(C1.Web.UI.Controls.C1Menu.C1MenuItemBinding));
+			try { EditMenuBindings(); }
+			finally { TypeDescriptor.RemoveProvider(hidden, typeof(C1.Web.UI.Controls.C1Menu.C1MenuItemBinding)); }
+		}
+
+		class NoProperties : TypeDescriptionProvider
+		{
+			class Descriptor : CustomTypeDescriptor
+			{
+				public override PropertyDescriptorCollection GetProperties() { return PropertyDescriptorCollection.Empty; }
+				public override PropertyDescriptorCollection GetProperties(System.Attribute[] attributes) { return PropertyDescriptorCollection.Empty; }
+			}
+			public override ICustomTypeDescriptor GetTypeDescriptor(System.Type objectType, object instance) { return new Descriptor(); }
+		}
+
+		static void EditMenuBindings()
+		{
+			var menu = new C1.Web.UI.Controls.C1Menu.C1Menu { ID = "Menu1" };
+			var first = new C1.Web.UI.Controls.C1Menu.C1MenuItemBinding { TextField = "t" };
+			menu.DataBindings.Add(first);
+			using (var editor = new C1.Web.UI.Design.C1MenuBindingsEditorForm())
+			{
+				editor.SetComponent(menu);
+				editor.Show();
+				var list = (System.Windows.Forms.ListBox)editor.Controls.Find("bindings", true).Single();
+				Assert.Equal("t", ((C1.Web.UI.Controls.C1Menu.C1MenuItemBinding)list.Items[0]).TextField);
+				((System.Windows.Forms.Button)editor.Controls.Find("add", true).Single()).PerformClick();
+				((C1.Web.UI.Controls.C1Menu.C1MenuItemBinding)list.SelectedItem).TextField = "name";
+				list.SelectedIndex = 0;
+				((System.Windows.Forms.Button)editor.Controls.Find("remove", true).Single()).PerformClick();
+				Assert.Same(first, menu.DataBindings.Single());   // nothing applied yet
+				((System.Windows.Forms.Button)editor.Controls.Find("ok", true).Single()).PerformClick();
+			}
+			Assert.Equal("name", menu.DataBindings.Single().TextField);
+			Assert.Throws<System.ArgumentException>(() => new C1.Web.UI.Design.C1MenuBindingsEditorForm().SetComponent(new Label()));
+		}
+
 		// the tree view's item editor: its tree of nodes, then Copy and Paste through the tree's serializer and Cut
 		[Fact]
 		public void TreeViewEditorCopiesPastesAndCutsANode()

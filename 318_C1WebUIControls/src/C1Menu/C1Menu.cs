@@ -1,8 +1,8 @@
 // C1Menu stands in no part; written here from its callers (its items, item groups, group panel, item and binding
-// collections and event args), in the way of the other controls of this assembly (the toolbar's licence check,
-// visual style, script control and JSON data field): the menu renders its items in its top group panel, items are
-// declared in the page or bound from a hierarchical data source through the item bindings, and a click on an item
-// without a URL posts back the item's path and raises ItemClick.
+// collections and event args; 615's accordion designer and menu item editor), in the way of the other controls of this
+// assembly (the toolbar's licence check, visual style, script control and JSON data field): the menu renders its items
+// in its top group panel, items are declared in the page or bound from a hierarchical data source through the item
+// bindings, and a click on an item without a URL posts back the item's path and raises ItemClick.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -52,6 +52,7 @@ namespace C1.Web.UI.Controls.C1Menu
 		[PersistenceMode(PersistenceMode.InnerDefaultProperty)]
 		[C1Description("C1Menu.Items")]
 		[Json(true)]
+		[Layout(LayoutType.Behavior)]
 		public C1MenuItemCollection Items
 		{
 			get
@@ -220,6 +221,29 @@ namespace C1.Web.UI.Controls.C1Menu
 			return item;
 		}
 
+		/// <summary>The first item, in document order through the submenus, whose Value is the given value, or null.</summary>
+		public C1MenuItemBase FindItemByValue(string value)
+		{
+			return FindItemByValue(Items, value);
+		}
+
+		private static C1MenuItemBase FindItemByValue(C1MenuItemCollection items, string value)
+		{
+			foreach (C1MenuItemBase item in items)
+			{
+				if (item.Value == value)
+				{
+					return item;
+				}
+				C1MenuItemBase found = FindItemByValue(item.Items, value);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
+		}
+
 		void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
 		{
 			C1MenuItemBase item = FindItemByPath(eventArgument ?? "");
@@ -304,6 +328,51 @@ namespace C1.Web.UI.Controls.C1Menu
 			set { ViewState["FlowRight"] = value; }
 		}
 
+		/// <summary>The menu stands in no item: it has no owner.</summary>
+		IC1MenuItemCollectionOwner IC1MenuItemCollectionOwner.Owner
+		{
+			get { return null; }
+		}
+
+		/// <summary>Set when the items were changed from outside (615's item editor): the next render makes the
+		/// menu's child controls again.</summary>
+		[Browsable(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		[DesignOnly(true)]
+		public bool IsDirty { get; set; }
+
+		/// <summary>Saves the menu's layout, its items with them, as XML (C1MenuSerializer).</summary>
+		public void SaveLayout(string filename)
+		{
+			new C1MenuSerializer(this).SaveLayout(filename);
+		}
+
+		/// <summary>Saves the menu's layout as XML to a stream.</summary>
+		public void SaveLayout(System.IO.Stream stream)
+		{
+			new C1MenuSerializer(this).SaveLayout(stream);
+		}
+
+		/// <summary>Loads all of a saved layout; its items replace the menu's.</summary>
+		public void LoadLayout(string filename)
+		{
+			LoadLayout(filename, LayoutType.All);
+		}
+
+		/// <summary>Loads the given parts of a saved layout.</summary>
+		public void LoadLayout(string filename, LayoutType layoutTypes)
+		{
+			new C1MenuSerializer(this).LoadLayout(filename, layoutTypes);
+			IsDirty = true;
+		}
+
+		/// <summary>Loads the given parts of a layout saved to a stream.</summary>
+		public void LoadLayout(System.IO.Stream stream, LayoutType layoutTypes)
+		{
+			new C1MenuSerializer(this).LoadLayout(stream, layoutTypes);
+			IsDirty = true;
+		}
+
 		protected override void CreateChildControls()
 		{
 			CreateChildControlsFromItems(false);
@@ -340,6 +409,11 @@ namespace C1.Web.UI.Controls.C1Menu
 				Page.VerifyRenderingInServerForm(this);
 			}
 			C1.Web.UI.Controls.Licensing.LicCheck.RenderLicenseWebComment(writer, IsDesignMode);
+			if (IsDirty)
+			{
+				ChildControlsCreated = false;
+				IsDirty = false;
+			}
 			EnsureChildControls();
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
 			string css = "C1Menu C1Menu-C1" + Orientation + (VisualStyle.Length > 0 ? " C1Menu_" + VisualStyle : "");

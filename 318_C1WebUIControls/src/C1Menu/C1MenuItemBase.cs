@@ -1,6 +1,7 @@
 // C1MenuItemBase and the menu's interfaces, event args and enumerations stand in no part; written here from their
-// callers (the menu item and item group, the item collection, the group panel and the menu's event args). An item is
-// a list item of its owner's group: the item's own contents (its link, written by C1MenuItem), then its items in a
+// callers (the menu item and item group, the item collection, the group panel and the menu's event args; 615's menu
+// item editor, which deletes an item from its Owner and copies items with their Items through C1MenuSerializer).
+// An item is a list item of its owner's group: the item's own contents (its link, written by C1MenuItem), then its items in a
 // nested group panel (a hidden submenu, or inline for an item group).
 using System;
 using System.ComponentModel;
@@ -13,6 +14,10 @@ namespace C1.Web.UI.Controls.C1Menu
 	public interface IC1MenuItemCollectionOwner
 	{
 		C1MenuItemCollection Items { get; }
+
+		/// <summary>The owner that holds this one among its items (null for the menu); 615's item editor deletes
+		/// an item from it.</summary>
+		IC1MenuItemCollectionOwner Owner { get; }
 	}
 
 	/// <summary>The settings of the group that shows an owner's items.</summary>
@@ -95,6 +100,7 @@ namespace C1.Web.UI.Controls.C1Menu
 		/// <summary>The item's items, shown in its nested group.</summary>
 		[PersistenceMode(PersistenceMode.InnerDefaultProperty)]
 		[Json(true)]
+		[Layout(LayoutType.Behavior)]
 		public C1MenuItemCollection Items
 		{
 			get
