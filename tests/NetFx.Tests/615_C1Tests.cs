@@ -97,6 +97,14 @@ namespace NetFx.Tests
 			}
 		}
 
+		// an item editor shown (not modal, so that its tree raises its selection events): its tree and its toolbar
+		static System.Windows.Forms.TreeView ShowEditor(System.Windows.Forms.Form editor, out System.Windows.Forms.ToolStrip tools)
+		{
+			editor.Show();
+			tools = (System.Windows.Forms.ToolStrip)editor.Controls.Find("toolStrip", true).Single();
+			return (System.Windows.Forms.TreeView)editor.Controls.Find("treeView", true).Single();
+		}
+
 		// the accordion's item editor: its tree of panes, then Copy and Paste through the accordion's serializer, which
 		// gives the pasted pane a free ID, and Cut
 		[Fact]
@@ -107,11 +115,10 @@ namespace NetFx.Tests
 			accordion.Panes.Add(new C1.Web.UI.Controls.C1Accordion.C1AccordionPane(accordion) { ID = "News", ButtonImageUrl = "news.gif" });
 			using (var editor = new C1.Web.UI.Design.C1AccordionDesignerForm(accordion, null))
 			{
-				editor.Show();
-				var tree = (System.Windows.Forms.TreeView)editor.Controls.Find("treeView", true).Single();
+				System.Windows.Forms.ToolStrip tools;
+				var tree = ShowEditor(editor, out tools);
 				var root = tree.Nodes[0];
 				Assert.Equal(new[] { "Home", "News" }, root.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
-				var tools = (System.Windows.Forms.ToolStrip)editor.Controls.Find("toolStrip", true).Single();
 
 				tree.SelectedNode = root.Nodes[1];
 				tools.Items["Copy"].PerformClick();
@@ -142,12 +149,11 @@ namespace NetFx.Tests
 			file.Items.Add(new C1.Web.UI.Controls.C1Menu.C1MenuItemSeparator());
 			using (var editor = new C1.Web.UI.Design.C1MenuDesignerForm(menu, null))
 			{
-				editor.Show();
-				var tree = (System.Windows.Forms.TreeView)editor.Controls.Find("treeView", true).Single();
+				System.Windows.Forms.ToolStrip tools;
+				var tree = ShowEditor(editor, out tools);
 				var root = tree.Nodes[0];
 				Assert.Equal(new[] { "Title", "File" }, root.Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
 				Assert.Equal(new[] { "Open", "Separator" }, root.Nodes[1].Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
-				var tools = (System.Windows.Forms.ToolStrip)editor.Controls.Find("toolStrip", true).Single();
 
 				tree.SelectedNode = root.Nodes[1];
 				tools.Items["Copy"].PerformClick();
