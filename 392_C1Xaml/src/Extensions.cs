@@ -1,5 +1,5 @@
 // Joined from the WPF copy (618_C1WPF Extensions.2.cs, C1.WPF.Extensions): the members this assembly calls, on UWP's
-// bindings.
+// bindings, and ToSBCS, which the date picker calls.
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
@@ -39,6 +39,25 @@ namespace C1.Xaml
                     return true;
             }
             return false;
+        }
+
+        /// <summary>
+        /// Full-width characters between U+FF01 and U+FF5E are shifted down by 0xFEE0 (U+FF21 becomes 'A'), and the
+        /// ideographic space becomes a space. The date picker (C1.UWP.DateTimeEditors) converts IME input with it.
+        /// </summary>
+        internal static string ToSBCS(this string input)
+        {
+            var c = input.ToCharArray();
+
+            for (var i = 0; i < c.Length; i++)
+            {
+                if (c[i] == '\u3000')
+                    c[i] = ' ';
+                else if (c[i] > '\uFF00' && c[i] < '\uFF5F')
+                    c[i] -= (char)(0xFEE0);
+            }
+
+            return new string(c);
         }
     }
 }

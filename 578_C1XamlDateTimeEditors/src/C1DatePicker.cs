@@ -1230,7 +1230,7 @@ namespace C1.Xaml.DateTimeEditors
         {
             if (IsDropDownOpen)
             {
-                Focus();
+                this.Focus();
                 _calendar.DisplayMode = CalendarMode.Month;
                 _calendar.ReleasePointerCaptures();
                 IsDropDownOpen = false;
@@ -1863,6 +1863,26 @@ namespace C1.Xaml.DateTimeEditors
 
         public static readonly DependencyProperty ButtonForegroundProperty =
             DependencyProperty.Register("ButtonForeground", typeof(Brush), typeof(C1DatePicker), null);
+
+        // Joined from 473's copy (C1DatePicker.Template.cs), with the text box handlers that this copy attaches: the
+        // shared calendar canvas leaves the old popup and the old text box is let go before a new template's parts.
+        private void OnBeforeApplyTemplate()
+        {
+            if (_elementPopup != null)
+            {
+                _elementPopup.Child = null;
+            }
+
+            if (_elementTextBox != null)
+            {
+                _elementTextBox.RemoveHandler(PointerWheelChangedEvent, new PointerEventHandler(ElementText_PointerWheelChanged));
+                _elementTextBox.RemoveHandler(PointerPressedEvent, new PointerEventHandler(ElementText_PointerPressed));
+                _elementTextBox.KeyDown -= new KeyEventHandler(ElementText_KeyDown);
+                _elementTextBox.TextChanged -= new TextChangedEventHandler(ElementText_TextChanged);
+                _elementTextBox.TextCompositionEnded -= ElementTextBox_TextCompositionEnded;
+                _elementTextBox.TextCompositionStarted -= ElementTextBox_TextCompositionStarted;
+            }
+        }
 
         /// <summary>
         /// Looks up the template parts. Only the text box is required. A missing required part
