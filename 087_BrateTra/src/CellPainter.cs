@@ -82,10 +82,10 @@ internal static class CellPainter
     /// <param name="rc">Available drawing area</param>
     /// <param name="val">Image</param>
     /// <param name="rightToLeft">Right-to-left layout</param>
-    public static Rectangle GetImageBounds(Style s, Rectangle rc, Image val, ImageAlignment aimgStyle, bool rightToLeft, Image additionalImage = null)
+    public static Rectangle GetImageBounds(Style s, Rectangle rc, Image val, ImageAlignEnum aimgStyle, bool rightToLeft, Image additionalImage = null)
     {
         // image uses the whole area
-        if (aimgStyle == ImageAlignment.Stretch || aimgStyle == ImageAlignment.Tile || aimgStyle == ImageAlignment.TileStretch || aimgStyle == ImageAlignment.Hide)
+        if (aimgStyle == ImageAlignEnum.Stretch || aimgStyle == ImageAlignEnum.Tile || aimgStyle == ImageAlignEnum.TileStretch || aimgStyle == ImageAlignEnum.Hide)
             return rc;
 
         // image spacing
@@ -120,23 +120,23 @@ internal static class CellPainter
             // are.
             switch (aimgStyle)
             {
-                case ImageAlignment.LeftTop:
-                    aimgStyle = ImageAlignment.RightTop;
+                case ImageAlignEnum.LeftTop:
+                    aimgStyle = ImageAlignEnum.RightTop;
                     break;
-                case ImageAlignment.LeftCenter:
-                    aimgStyle = ImageAlignment.RightCenter;
+                case ImageAlignEnum.LeftCenter:
+                    aimgStyle = ImageAlignEnum.RightCenter;
                     break;
-                case ImageAlignment.LeftBottom:
-                    aimgStyle = ImageAlignment.RightBottom;
+                case ImageAlignEnum.LeftBottom:
+                    aimgStyle = ImageAlignEnum.RightBottom;
                     break;
-                case ImageAlignment.RightTop:
-                    aimgStyle = ImageAlignment.LeftTop;
+                case ImageAlignEnum.RightTop:
+                    aimgStyle = ImageAlignEnum.LeftTop;
                     break;
-                case ImageAlignment.RightCenter:
-                    aimgStyle = ImageAlignment.LeftCenter;
+                case ImageAlignEnum.RightCenter:
+                    aimgStyle = ImageAlignEnum.LeftCenter;
                     break;
-                case ImageAlignment.RightBottom:
-                    aimgStyle = ImageAlignment.LeftBottom;
+                case ImageAlignEnum.RightBottom:
+                    aimgStyle = ImageAlignEnum.LeftBottom;
                     break;
             }
         }
@@ -145,23 +145,23 @@ internal static class CellPainter
         int dy = rc.Height - r.Height;
         int dx = rc.Width - r.Width;
         // LeftTop needs no offset and falls through every branch.
-        if (aimgStyle == ImageAlignment.LeftCenter)
+        if (aimgStyle == ImageAlignEnum.LeftCenter)
             r.Offset(0, dy / 2);
-        else if (aimgStyle == ImageAlignment.LeftBottom)
+        else if (aimgStyle == ImageAlignEnum.LeftBottom)
             r.Offset(0, dy);
-        else if (aimgStyle == ImageAlignment.RightTop)
+        else if (aimgStyle == ImageAlignEnum.RightTop)
             r.Offset(dx, 0);
-        else if (aimgStyle == ImageAlignment.RightCenter)
+        else if (aimgStyle == ImageAlignEnum.RightCenter)
             r.Offset(dx, dy / 2);
-        else if (aimgStyle == ImageAlignment.RightBottom)
+        else if (aimgStyle == ImageAlignEnum.RightBottom)
             r.Offset(dx, dy);
-        else if (aimgStyle == ImageAlignment.CenterTop)
+        else if (aimgStyle == ImageAlignEnum.CenterTop)
             r.Offset(dx / 2, 0);
-        else if (aimgStyle == ImageAlignment.CenterCenter)
+        else if (aimgStyle == ImageAlignEnum.CenterCenter)
             r.Offset(dx / 2, dy / 2);
-        else if (aimgStyle == ImageAlignment.CenterBottom)
+        else if (aimgStyle == ImageAlignEnum.CenterBottom)
             r.Offset(dx / 2, dy);
-        else if (aimgStyle == ImageAlignment.Scale)
+        else if (aimgStyle == ImageAlignEnum.Scale)
         {
             // zoom in
             r = rc;
@@ -191,10 +191,10 @@ internal static class CellPainter
     {
         // no drawing area
         if ((DisplayEnum)s.GetAttribute("Display") == DisplayEnum.Overlay) return rc;
-        ImageAlignment aimgStyle = (ImageAlignment)s.GetAttribute("AlignImage");
+        ImageAlignEnum aimgStyle = (ImageAlignEnum)s.GetAttribute("AlignImage");
         // CenterCenter, Scale and other modes that are neither side- nor top/bottom-aligned fall
         // through and leave rc unchanged.
-        if (aimgStyle == ImageAlignment.Stretch || aimgStyle == ImageAlignment.Tile || (val == null && additionalImage == null))
+        if (aimgStyle == ImageAlignEnum.Stretch || aimgStyle == ImageAlignEnum.Tile || (val == null && additionalImage == null))
             return rc;
 
         Rectangle r = rc;
@@ -240,44 +240,44 @@ internal static class CellPainter
     /// <summary>
     /// Reports whether the image ends up on the physical left, after mirroring for right-to-left.
     /// </summary>
-    public static bool IsLeftAligned(ImageAlignment aimgStyle, bool rightToLeft)
+    public static bool IsLeftAligned(ImageAlignEnum aimgStyle, bool rightToLeft)
     {
         switch (aimgStyle)
         {
-            case ImageAlignment.LeftTop:
-            case ImageAlignment.LeftCenter:
-            case ImageAlignment.LeftBottom:
+            case ImageAlignEnum.LeftTop:
+            case ImageAlignEnum.LeftCenter:
+            case ImageAlignEnum.LeftBottom:
                 return !rightToLeft;
-            case ImageAlignment.RightTop:
-            case ImageAlignment.RightCenter:
-            case ImageAlignment.RightBottom:
+            case ImageAlignEnum.RightTop:
+            case ImageAlignEnum.RightCenter:
+            case ImageAlignEnum.RightBottom:
                 return rightToLeft;
         }
         return false;
     }
-    public static bool IsRightAligned(ImageAlignment aimgStyle, bool rightToLeft)
+    public static bool IsRightAligned(ImageAlignEnum aimgStyle, bool rightToLeft)
     {
         switch (aimgStyle)
         {
-            case ImageAlignment.LeftTop:
-            case ImageAlignment.LeftCenter:
-            case ImageAlignment.LeftBottom:
+            case ImageAlignEnum.LeftTop:
+            case ImageAlignEnum.LeftCenter:
+            case ImageAlignEnum.LeftBottom:
                 return rightToLeft;
-            case ImageAlignment.RightTop:
-            case ImageAlignment.RightCenter:
-            case ImageAlignment.RightBottom:
+            case ImageAlignEnum.RightTop:
+            case ImageAlignEnum.RightCenter:
+            case ImageAlignEnum.RightBottom:
                 return !rightToLeft;
             default:
                 return false;
         }
     }
-    public static bool IsTopAligned(ImageAlignment aimgStyle)
+    public static bool IsTopAligned(ImageAlignEnum aimgStyle)
     {
-        return aimgStyle == ImageAlignment.CenterTop;
+        return aimgStyle == ImageAlignEnum.CenterTop;
     }
-    public static bool IsBottomAligned(ImageAlignment aimgStyle)
+    public static bool IsBottomAligned(ImageAlignEnum aimgStyle)
     {
-        return aimgStyle == ImageAlignment.CenterBottom;
+        return aimgStyle == ImageAlignEnum.CenterBottom;
     }
 
     /// <summary>
@@ -314,37 +314,37 @@ internal static class CellPainter
         // append alignment flags
         if ((format == null) || (format.TextAlignment == 0))
         {
-            HorizontalAlignment ha = (HorizontalAlignment)s.GetAttribute("AlignHorz");
+            HorzAlignKind ha = (HorzAlignKind)s.GetAttribute("AlignHorz");
             switch (ha)
             {
-                case HorizontalAlignment.Left:
-                case HorizontalAlignment.Justify:
+                case HorzAlignKind.Left:
+                case HorzAlignKind.Justify:
                     // Justify has no TextRenderer equivalent and is drawn as leading-edge
                     // alignment.
                     tff |= rightToLeft ? TextFormatFlags.Right : TextFormatFlags.Left;
                     break;
-                case HorizontalAlignment.Right:
+                case HorzAlignKind.Right:
                     tff |= rightToLeft ? TextFormatFlags.Left : TextFormatFlags.Right;
                     break;
-                case HorizontalAlignment.Center:
+                case HorzAlignKind.Center:
                     tff |= TextFormatFlags.HorizontalCenter;
                     break;
-                case HorizontalAlignment.General:
+                case HorzAlignKind.General:
                     // General alignment puts numbers on the right and other text on the
                     // reading-start side.
                     tff |= Types.IsNumeric(text) ? TextFormatFlags.Right : (rightToLeft ? TextFormatFlags.Right : TextFormatFlags.Left);
                     break;
             }
-            VertAlignment va = (VertAlignment)s.GetAttribute("AlignVert");
+            VertAlignKind va = (VertAlignKind)s.GetAttribute("AlignVert");
             switch (va)
             {
-                case VertAlignment.Top:
+                case VertAlignKind.Top:
                     tff |= TextFormatFlags.Default;
                     break;
-                case VertAlignment.Center:
+                case VertAlignKind.Center:
                     tff |= TextFormatFlags.VerticalCenter;
                     break;
-                case VertAlignment.Bottom:
+                case VertAlignKind.Bottom:
                     tff |= TextFormatFlags.Bottom;
                     break;
             }
@@ -385,31 +385,31 @@ internal static class CellPainter
         return tff;
     }
 
-    public static bool HasZeroWidthChars(string text, CellContentKind dataType, bool toEdit)
+    public static bool HasZeroWidthChars(string text, TextDirectionKind dataType, bool toEdit)
     {
         // Editable text always counts as true whatever characters it contains, so the final line
         // only repeats this test.
-        if (toEdit && dataType == CellContentKind.Text)
+        if (toEdit && dataType == TextDirectionKind.Horizontal)
             return true;
         if (text != null && text.IndexOfAny(zeroWidthChars) > -1)
             return true;
-        return dataType == CellContentKind.Text && toEdit;
+        return dataType == TextDirectionKind.Horizontal && toEdit;
     }
 
-    public static void DrawCellImage(Style s, Graphics grfx, Rectangle rc, Image img, ImageAlignment imgAlign, bool rightToLeft, Image imgAdd)
+    public static void DrawCellImage(Style s, Graphics grfx, Rectangle rc, Image img, ImageAlignEnum imgAlign, bool rightToLeft, Image imgAdd)
     {
         Rectangle rcImg = GetImageBounds(s, rc, img, imgAlign, rightToLeft, imgAdd);
         DrawImageByAlignment(s, grfx, rcImg, img, imgAlign, rightToLeft);
     }
 
-    public static void DrawImageByAlignment(Style s, Graphics grfx, Rectangle rcImage, Image value, ImageAlignment imgAlign, bool rightToLeft)
+    public static void DrawImageByAlignment(Style s, Graphics grfx, Rectangle rcImage, Image value, ImageAlignEnum imgAlign, bool rightToLeft)
     {
-        if (imgAlign == ImageAlignment.Stretch)
+        if (imgAlign == ImageAlignEnum.Stretch)
         {
             grfx.DrawImage(value, rcImage);
             return;
         }
-        else if (imgAlign == ImageAlignment.Tile)
+        else if (imgAlign == ImageAlignEnum.Tile)
         {
             // The image is copied to a Bitmap for the texture brush, which is then disposed with
             // the brush.
@@ -422,12 +422,12 @@ internal static class CellPainter
                 grfx.FillRectangle(tb, rcImage);
             }
         }
-        else if (imgAlign == ImageAlignment.TileStretch)
+        else if (imgAlign == ImageAlignEnum.TileStretch)
         {
             DrawNineSlice(grfx, value, rcImage);
             return;
         }
-        else if (imgAlign != ImageAlignment.Hide)
+        else if (imgAlign != ImageAlignEnum.Hide)
         {
             // Bounds are computed again inside rcImage with no additional image, so callers may
             // pass either the cell area or precomputed bounds.
@@ -435,7 +435,7 @@ internal static class CellPainter
             if (r.Width > 0 && r.Height > 0)
             {
                 // draw image
-                if (imgAlign == ImageAlignment.Scale) grfx.DrawImage(value, r);
+                if (imgAlign == ImageAlignEnum.Scale) grfx.DrawImage(value, r);
                 else
                 {
                     // avoid too big image dimensions that lead to bad quality

@@ -174,8 +174,8 @@ internal class BorderInfo : IDisposable
 		// swap settings.
 		if (mode == DrawColorMode.Grayscale)
 		{
-			horizontalBrush = CellDrawingHelper.GetBrushForGrayscale(HighlightBrush);
-			verticalBrush = CellDrawingHelper.GetBrushForGrayscale(ShadowBrush);
+			horizontalBrush = CellPainter.ToGrayscaleBrush(HighlightBrush);
+			verticalBrush = CellPainter.ToGrayscaleBrush(ShadowBrush);
 		}
 
 		// Vertical strips span the full height and horizontal strips the full width. The corners

@@ -71,7 +71,7 @@ internal class PenBorder : BorderInfo
 			if(mode == DrawColorMode.Grayscale)
 			{
 				// The grayscale pen is disposed after this one call.
-				Pen newPen = CellDrawingHelper.GetPenForGrayscale(this.MainPen);
+				Pen newPen = CellPainter.ToGrayscalePen(this.MainPen);
 				dc.DrawRectangle(newPen, bounds);
 				newPen.Dispose();
 			}
@@ -84,8 +84,8 @@ internal class PenBorder : BorderInfo
 		{
 			if (mode == DrawColorMode.Grayscale)
 			{
-				Pen horizontalPen = CellDrawingHelper.GetPenForGrayscale(this.UseAlternateBrushes);
-				Pen verticalPen = CellDrawingHelper.GetPenForGrayscale(this.ShadowPen);
+				Pen horizontalPen = CellPainter.ToGrayscalePen(this.UseAlternateBrushes);
+				Pen verticalPen = CellPainter.ToGrayscalePen(this.ShadowPen);
 				// start left
 				dc.DrawLine(swapColors ? horizontalPen : verticalPen, new Point(bounds.Left, bounds.Top), new Point(bounds.Left, bounds.Bottom));
 				dc.DrawLine(swapColors ? horizontalPen : verticalPen, new Point(bounds.Right, bounds.Top), new Point(bounds.Right, bounds.Bottom));

@@ -1292,4 +1292,110 @@ namespace NetFx.Tests.Grid
             public Type OperandType { get; }
         }
     }
+
+    // the cell borders: 086's CellBorder over 354's border family (BorderInfo, CompositeBorder, MarginSpacer, the
+    // bevels, PenBorder) and 087's CellPainter
+    public class CellBorderTests
+    {
+        static SellaRex BorderedStyle(BrateTra grid, BorderStyleEnum style, int width = 1)
+        {
+            SellaRex s = grid.Styles.Add("Bordered" + style);
+            s.BackColor = Color.White;
+            s.Border.Color = Color.Red;
+            s.Border.Width = width;
+            s.Border.Style = style;
+            return s;
+        }
+
+        [Fact]
+        public void EachBorderStyleReadsBackFromTheCellStyle()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            {
+                foreach (BorderStyleEnum style in Enum.GetValues(typeof(BorderStyleEnum)))
+                    Assert.Equal(style, BorderedStyle(grid, style).Border.Style);
+                SellaRex flat = grid.Styles["Bordered" + BorderStyleEnum.Flat];
+                Assert.Equal(Color.Red.ToArgb(), flat.Border.Color.ToArgb());
+
+                // a direction leaves the other edge without width
+                flat.Border.Direction = BorderDirEnum.Horizontal;
+                Assert.Equal(BorderDirEnum.Horizontal, flat.Border.Direction);
+                flat.Border.Direction = BorderDirEnum.Vertical;
+                Assert.Equal(BorderDirEnum.Vertical, flat.Border.Direction);
+            }
+        }
+
+        [Fact]
+        public void DrawsFlatAndDoubleBordersInsideTheCell()
+        {
+            using (var form = new Form())
+            using (var grid = BrateTraTests.NewGrid(form))
+            using (var bmp = new Bitmap(40, 20))
+            using (var g = Graphics.FromImage(bmp))
+            {
+                int red = Color.Red.ToArgb(), white = Color.White.ToArgb();
+                var rc = new Rectangle(0, 0, 40, 20);
+
+                // a flat border fills the cell's right and bottom edges (a cell owns those)
+                BorderedStyle(grid, BorderStyleEnum.Flat, 2).Render(g, rc, "");
+                Assert.Equal(red, bmp.GetPixel(39, 10).ToArgb());
+                Assert.Equal(red, bmp.GetPixel(38, 10).ToArgb());
+                Assert.Equal(red, bmp.GetPixel(20, 19).ToArgb());
+                Assert.Equal(white, bmp.GetPixel(0, 10).ToArgb());
+                Assert.Equal(white, bmp.GetPixel(37, 10).ToArgb());
+
+                // a double border: a one-pixel gap at the cell's edge, then a line on each side inside it
+                BorderedStyle(grid, BorderStyleEnum.Double).Render(g, rc, "");
+                Assert.Equal(white, bmp.GetPixel(39, 10).ToArgb());
+                Assert.Equal(red, bmp.GetPixel(38, 10).ToArgb());
+                Assert.Equal(red, bmp.GetPixel(0, 10).ToArgb());
+                Assert.Equal(red, bmp.GetPixel(20, 0).ToArgb());
+                Assert.Equal(white, bmp.GetPixel(20, 10).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void APenBorderDrawsInGrayForAGrayscaleImage()
+        {
+            using (var bmp = new Bitmap(20, 20))
+            using (var g = Graphics.FromImage(bmp))
+            using (var border = new DashedPenBorder(Color.Red, 1f))
+            {
+                g.Clear(Color.White);
+                border.Draw(g, new Rectangle(0, 0, 20, 20), false, false, false, DrawColorMode.Grayscale);
+                Color c = bmp.GetPixel(0, 10);
+                Assert.Equal(85, c.R);      // the average of red's channels
+                Assert.Equal(c.R, c.G);
+                Assert.Equal(c.R, c.B);
+                border.Draw(g, new Rectangle(0, 0, 20, 20), false, false);
+                Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(0, 10).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void ALineBorderDrawsTwoLinesWithAGap()
+        {
+            using (var bmp = new Bitmap(20, 20))
+            using (var g = Graphics.FromImage(bmp))
+            using (var border = new C1.Win.BrateTra.Util.Styles.LineBorderStyle(Color.Red, 1))
+            {
+                g.Clear(Color.White);
+                border.Draw(g, new Rectangle(0, 0, 20, 20), false, false);
+                int red = Color.Red.ToArgb(), white = Color.White.ToArgb();
+                Assert.Equal(new[] { red, white, red, white }, Enumerable.Range(0, 4).Select(x => bmp.GetPixel(x, 10).ToArgb()));
+                Assert.Equal(3, border.CloneMargins().Left);    // line, gap, line
+            }
+        }
+
+        [Fact]
+        public void CellImagesAlignAndMirrorRightToLeft()
+        {
+            Assert.True(CellPainter.IsLeftAligned(ImageAlignEnum.LeftCenter, false));
+            Assert.True(CellPainter.IsRightAligned(ImageAlignEnum.LeftCenter, true));
+            Assert.False(CellPainter.IsLeftAligned(ImageAlignEnum.CenterCenter, false));
+            Assert.True(CellPainter.HasZeroWidthChars("a\u200Db", C1.Win.BrateTra.Util.Styles.TextDirectionKind.Vertical, false));
+            Assert.False(CellPainter.HasZeroWidthChars("ab", C1.Win.BrateTra.Util.Styles.TextDirectionKind.Vertical, false));
+        }
+    }
 }

@@ -115,23 +115,23 @@ namespace C1.Win.BrateTra
             WidthValue = 1;
 
             // get border style
-            if (border is NoBorderInfo)
+            if (border is MarginSpacer)
             {
                 StyleValue = BorderStyleEnum.None;
             }
-            else if (border is RaisedBorderInfo)
+            else if (border is RaisedBevel)
             {
                 StyleValue = BorderStyleEnum.Raised;
             }
-            else if (border is InsetBorderInfo)
+            else if (border is SunkenBevel)
             {
                 StyleValue = BorderStyleEnum.Inset;
             }
-            else if (border is GrooveBorderInfo)
+            else if (border is SunkenBorder)
             {
                 StyleValue = BorderStyleEnum.Groove;
             }
-            else if (border is FilletBorderInfo)
+            else if (border is RaisedBorder)
             {
                 StyleValue = BorderStyleEnum.Fillet;
             }
@@ -145,18 +145,18 @@ namespace C1.Win.BrateTra
                 StyleValue = BorderStyleEnum.Double;
                 // Colour and width live in the inner border. The direction check below also reads
                 // these inner widths.
-                border = ((DoubleBorderStyle)border).Inner;
-                var b = (SolidBrush)border.BorderBrush;
+                border = ((DoubleBorderStyle)border).Outer;
+                var b = (SolidBrush)border.FillBrush;
                 ColorValue = b != null ? b.Color : Color.Black;
-                WidthValue = Math.Max(border.Widths.Right, border.Widths.Bottom);
+                WidthValue = Math.Max(border.Margins.Right, border.Margins.Bottom);
             }
             else
             {
                 StyleValue = BorderStyleEnum.Flat;
                 // Any BorderInfo not matched above counts as Flat. Its brush must be a SolidBrush,
                 // or this cast throws InvalidCastException.
-                ColorValue = ((SolidBrush)border.BorderBrush).Color;
-                WidthValue = Math.Max(border.Widths.Right, border.Widths.Bottom);
+                ColorValue = ((SolidBrush)border.FillBrush).Color;
+                WidthValue = Math.Max(border.Margins.Right, border.Margins.Bottom);
             }
 
             // get border direction
@@ -164,10 +164,10 @@ namespace C1.Win.BrateTra
             // Direction is read back from which edges have width, the inverse of ApplyToStyle.
             // Only right means Vertical, only bottom means Horizontal, and both or neither stay
             // Both.
-            if (border.GetWidths().Right > 0 && border.GetWidths().Bottom == 0)
+            if (border.CloneMargins().Right > 0 && border.CloneMargins().Bottom == 0)
             { DirectionValue = BorderDirEnum.Vertical;
             }
-            if (border.GetWidths().Right == 0 && border.GetWidths().Bottom > 0)
+            if (border.CloneMargins().Right == 0 && border.CloneMargins().Bottom > 0)
             {
                 DirectionValue = BorderDirEnum.Horizontal;
             }
@@ -191,22 +191,22 @@ namespace C1.Win.BrateTra
             switch (StyleValue)
             {
                 case BorderStyleEnum.None:
-                    s = new NoBorderInfo();
+                    s = new MarginSpacer();
                     break;
                 case BorderStyleEnum.Flat:
                     s = new BorderInfo(ColorValue, 0, widthH, 0, widthV);
                     break;
                 case BorderStyleEnum.Raised:
-                    s = new RaisedBorderInfo(hideV, hideH);
+                    s = new RaisedBevel(hideV, hideH);
                     break;
                 case BorderStyleEnum.Inset:
-                    s = new InsetBorderInfo(hideV, hideH);
+                    s = new SunkenBevel(hideV, hideH);
                     break;
                 case BorderStyleEnum.Groove:
-                    s = new GrooveBorderInfo(hideV, hideH);
+                    s = new SunkenBorder(hideV, hideH);
                     break;
                 case BorderStyleEnum.Fillet:
-                    s = new FilletBorderInfo(hideV, hideH);
+                    s = new RaisedBorder(hideV, hideH);
                     break;
                 case BorderStyleEnum.Double:
                     s = new DoubleBorderStyle(ColorValue, widthV, widthH);
@@ -229,27 +229,27 @@ namespace C1.Win.BrateTra
             public DottedBorderStyle(Color c, int widthV, int widthH)
             {
                 LineColor = c;
-                BorderBrush = new HatchBrush(HatchStyle.Percent50, c, Color.Transparent);
-                Widths = new Margins(0, widthH, 0, widthV);
+                FillBrush = new HatchBrush(HatchStyle.Percent50, c, Color.Transparent);
+                Margins = new Margins(0, widthH, 0, widthV);
             }
 
-            public override void Draw(Graphics g, Rectangle rc, bool flag)
+            public override void Draw(Graphics g, Rectangle rc, bool flag, bool swapColors, bool swapSides = false, DrawColorMode mode = DrawColorMode.Color)
             {
-                if (Widths.Bottom > 0)
+                if (Margins.Bottom > 0)
                 {
                     // Draws only along the bottom and right edges, one pixel thick, for any
                     // positive width.
-                    g.FillRectangle(BorderBrush, rc.X, rc.Bottom - 1, rc.Width, 1);
+                    g.FillRectangle(FillBrush, rc.X, rc.Bottom - 1, rc.Width, 1);
                 }
-                if (Widths.Right > 0)
+                if (Margins.Right > 0)
                 {
-                    g.FillRectangle(BorderBrush, rc.Right - 1, rc.Y, 1, rc.Height);
+                    g.FillRectangle(FillBrush, rc.Right - 1, rc.Y, 1, rc.Height);
                 }
             }
         }
 
         /// <summary>Double border style.</summary>
-        internal class DoubleBorderStyle : CompositeBorderInfo
+        internal class DoubleBorderStyle : CompositeBorder
         {
             public DoubleBorderStyle(Color c, int widthV, int widthH)
             {
@@ -258,8 +258,9 @@ namespace C1.Win.BrateTra
                 int hv = widthV > 0 ? 1 : 0;
                 int hh = widthH > 0 ? 1 : 0;
 
-                Outer = new NoBorderInfo(0, hh, 0, hv);
-                SetInner(new BorderInfo(c, widthH, widthH, widthV, widthV));
+                // (CompositeBorder draws its Inner first, at the cell's edge, and its Outer inside it)
+                Inner = new MarginSpacer(0, hh, 0, hv);
+                Outer = new BorderInfo(c, widthH, widthH, widthV, widthV);
             }
         }
         #endregion

@@ -915,7 +915,7 @@ namespace C1.Win.BrateTra
         /// <summary>
         /// Throws if the Border attribute is missing or is not a BorderInfo.
         /// </summary>
-        internal Brush BorderBrush { get { return ((BorderInfo)nativeStyle.GetAttribute("Border")).Brush; } }
+        internal Brush BorderBrush { get { return ((BorderInfo)nativeStyle.GetAttribute("Border")).FillBrush; } }
 
         /// <summary>
         /// Each TextAlign value maps to one horizontal and vertical pair; the TextAlign getter and

@@ -385,7 +385,7 @@ namespace C1.Win.BrateTra {
    style.SetAttribute( "AlignVert", C1.Win.BrateTra.Util.Styles.VertAlignKind.Center );
    style.SetAttribute( "AlignImage", C1.Win.BrateTra.Util.Styles.ImageAlignKind.LeftCenter );
    style.SetAttribute( "Spacing", (int) 2 );
-   style.SetAttribute( "Border", new C1.Win.BrateTra.Util.Styles.BorderInfo( SystemBrushes.Control, 0, 1, 0, 1 ) );
+   style.SetAttribute( "Border", new BorderInfo( SystemBrushes.Control, 0, 1, 0, 1 ) );
    style.SetAttribute( "DataType", null );
    style.SetAttribute( "Format", string.Empty );
    style.SetAttribute( "EditMask", string.Empty );

@@ -52,7 +52,7 @@ namespace C1.Win.BrateTra.Util.Styles {
                 // margin on all four sides. For example, width 2.7 gives margins of 2. A null pen
                 // throws here.
                 int n = (int)this.pen.Width;
-                this.innerspace = new Margins(n, n, n, n);
+                this.Margins = new Margins(n, n, n, n);
             }
         }
 
@@ -64,15 +64,15 @@ namespace C1.Win.BrateTra.Util.Styles {
         /// <param name="graphics">Specified drawing object that draw on a paper.</param>
         /// <param name="rect">Specified rectangle.</param>
         /// <param name="selected">Specified state of layout.</param>
-        public override void Draw(Graphics graphics, Rectangle rect, bool selected)
+        public override void Draw(Graphics graphics, Rectangle rect, bool selected, bool swapColors, bool swapSides = false, DrawColorMode mode = DrawColorMode.Color)
 		{
 			//Area adjustment of border
             
-			bool Mod = (0 != this.innerspace.Left % 2);//(* Is odd *)
+			bool Mod = (0 != this.Margins.Left % 2);//(* Is odd *)
             // Shrinks the rectangle by half the line width so the stroke, which is centered on the
             // edge, stays inside the cell. For width 3, n is 1 and the odd correction then takes
             // one more pixel off the width and height.
-            int n = (int)(this.innerspace.Left / 2);
+            int n = (int)(this.Margins.Left / 2);
                 rect.Inflate((- n),(- n));
             if (Mod)
             {

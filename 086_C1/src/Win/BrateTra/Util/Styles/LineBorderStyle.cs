@@ -10,7 +10,7 @@ namespace C1.Win.BrateTra.Util.Styles
     /// <summary>
     /// Represents a line border style.
     /// </summary>
-    internal class LineBorderStyle : FillLayout
+    internal class LineBorderStyle : MultiLevelBorder
 	{
 		#region Constructor
 
@@ -20,7 +20,7 @@ namespace C1.Win.BrateTra.Util.Styles
         internal LineBorderStyle(Color color, int value)
 		{
             // Same as the other constructor with the maximum equal to the value.
-            this.Init(color, 2, value, value);
+            this.InitLevels(color, 2, value, value);
 		}
 
         /// <summary>Initializes a new instance of the <see cref="LineBorderStyle"/> class.</summary>
@@ -30,7 +30,7 @@ namespace C1.Win.BrateTra.Util.Styles
         internal LineBorderStyle(Color color, int value, int maximum)
 		{
             // The second argument 2 is passed unchanged by both constructors.
-            this.Init(color, 2, value, maximum);
+            this.InitLevels(color, 2, value, maximum);
 		}
 
 		#endregion

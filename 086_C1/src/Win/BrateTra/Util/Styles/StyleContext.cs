@@ -308,11 +308,11 @@ namespace C1.Win.BrateTra.Util.Styles
             BorderInfo border = (BorderInfo)style.GetAttribute("Border");
             if ((options & DrawCellFlagsKind.Border) != 0)
             {
-                border.Draw(g, r, Rtl);
+                border.Draw(g, r, Rtl, false);
             }
 
             // ignore the borders for everything else
-            r = border.InnerRect(r, Rtl);
+            r = InnerRect(r, border.CloneMargins(), Rtl);
 
             // paint background image
             if ((options & DrawCellFlagsKind.Background) != 0)
@@ -483,7 +483,7 @@ namespace C1.Win.BrateTra.Util.Styles
 
             // apply borders
             BorderInfo border = (BorderInfo)style.GetAttribute("Border");
-            r = InnerRect(r, border.GetWidth(), Rtl);
+            r = InnerRect(r, border.CloneMargins(), Rtl);
 
             return r;
         }

@@ -1,4 +1,4 @@
-// Written from their callers (StyleContext, Style, SellaRex): the kinds of the style attributes the grid's style
+// Written from their callers (StyleContext, Style, SellaRex; HorzAlignKind.Justify from 087's CellPainter): the kinds of the style attributes the grid's style
 // engine stores ("AlignHorz", "AlignVert", "AlignImage", "BackImageLayout", "Display", "Direction", "TextEffect")
 // and the flags that say which parts of a cell are drawn.
 using System;
@@ -12,6 +12,7 @@ namespace C1.Win.BrateTra.Util.Styles
         Center = 2,
         Right = 3,
         LeftAlways = 4,
+        Justify = 5,
         GeneralAlign = General,
         LeftAlign = Left,
         CenterAlign = Center,
