@@ -109,7 +109,7 @@ internal class BorderInfo : IDisposable
 
 	internal Rectangle GetInnerRect(Rectangle size, bool right2left)
 	{
-		return StyleContext.InnerRect(size, this.Margins, right2left);
+		return StyleContext.InnerRect(size, this.CloneMargins(), right2left);	// a composite's margins are its parts' (CloneMargins)
 	}
 	/// <summary>
 	/// Returns a copy, so callers can change it without altering this border.

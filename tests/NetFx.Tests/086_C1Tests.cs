@@ -1352,6 +1352,11 @@ namespace NetFx.Tests.Grid
                 Assert.Equal(red, bmp.GetPixel(0, 10).ToArgb());
                 Assert.Equal(red, bmp.GetPixel(20, 0).ToArgb());
                 Assert.Equal(white, bmp.GetPixel(20, 10).ToArgb());
+
+                // a groove: a sunken bevel at the cell's edge and a raised one inside it
+                int dark = SystemColors.ControlDark.ToArgb(), light = SystemColors.ControlLightLight.ToArgb();
+                BorderedStyle(grid, BorderStyleEnum.Groove).Render(g, rc, "");
+                Assert.Equal(new[] { light, dark, dark, light }, new[] { 0, 1, 39, 38 }.Select(x => bmp.GetPixel(x, 10).ToArgb()));
             }
         }
 
