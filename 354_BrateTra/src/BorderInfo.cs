@@ -109,7 +109,7 @@ internal class BorderInfo : IDisposable
 
 	internal Rectangle GetInnerRect(Rectangle size, bool right2left)
 	{
-		return StyleContext.InnerRect(size, this.Margins, right2left);
+		return StyleContext.InnerRect(size, this.CloneMargins(), right2left);	// a composite's margins are its parts' (CloneMargins)
 	}
 	/// <summary>
 	/// Returns a copy, so callers can change it without altering this border.
@@ -174,8 +174,8 @@ internal class BorderInfo : IDisposable
 		// swap settings.
 		if (mode == DrawColorMode.Grayscale)
 		{
-			horizontalBrush = CellDrawingHelper.GetBrushForGrayscale(HighlightBrush);
-			verticalBrush = CellDrawingHelper.GetBrushForGrayscale(ShadowBrush);
+			horizontalBrush = CellPainter.ToGrayscaleBrush(HighlightBrush);
+			verticalBrush = CellPainter.ToGrayscaleBrush(ShadowBrush);
 		}
 
 		// Vertical strips span the full height and horizontal strips the full width. The corners
