@@ -690,6 +690,46 @@ namespace NetFx.Tests
                 Assert.Equal(0, s.Y.Length);
             }
         }
+
+        // 261's StatisticalData on 069's data arrays: a series' values summed up, holes left out, the figures computed
+        // again when the data changes
+        [Fact]
+        public void SeriesStatisticsLeaveHolesOutAndFollowTheData()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3, 4 }, new double[] { 2, 4, float.MaxValue, 6 }, Color.Red);
+                StatisticalData st = s.Y.Statistics;
+                Assert.Equal(3, st.SampleCount);
+                Assert.Equal(4, st.Mean, 9);
+                Assert.Equal(4, st.Median, 9);
+                Assert.Equal(4, st.Variance, 9);
+                Assert.Equal(2, st.StdDev, 9);
+                st.Confidence.Probability = StatisticalData.Level.P95;
+                Assert.Equal(1.95996 * 2 / Math.Sqrt(3), st.Confidence.Interval, 9);
+
+                s.Y.CopyDataIn(new double[] { 1, 2, 3, 10 });
+                Assert.Equal(4, st.SampleCount);
+                Assert.Equal(4, st.Mean, 9);
+                Assert.Equal(2.5, st.Median, 9);
+            }
+        }
+
+        [Fact]
+        public void PointDataStatisticsGiveTheFitOfXAndY()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 2, 4, 6 }, Color.Red);
+                Assert.Equal(1, s.PointData.Statistics.Rsq, 9);
+                Assert.Equal(4, s.PointData.Statistics.Mean, 9);
+                // one value: no spread, no interval
+                s.X.CopyDataIn(new double[] { 1 });
+                s.Y.CopyDataIn(new double[] { 5 });
+                Assert.True(double.IsNaN(s.Y.Statistics.Variance));
+                Assert.True(double.IsNaN(s.Y.Statistics.Confidence.Interval));
+            }
+        }
     }
     // 050_C1's designer forms and buttons, built in the chart's assembly: the label-list editor, the designer's text
     // popup, the wizard's hideable panel, the line and symbol buttons.

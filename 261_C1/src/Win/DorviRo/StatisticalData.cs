@@ -197,9 +197,9 @@ namespace C1.Win.DorviRo
         public string DataStatus
         {
             get{
-                if (ReturnsDoubleArray!=null && SampleCount>0) return LocalizationStrings.GetString("Available");
-                if (ReturnsDoubleArrayXY!=null && SampleCount>0) return LocalizationStrings.GetString("XY available");
-                return LocalizationStrings.GetString("Not available");
+                if (ReturnsDoubleArray!=null && SampleCount>0) return LocalizationManager.GetString("Available");
+                if (ReturnsDoubleArrayXY!=null && SampleCount>0) return LocalizationManager.GetString("XY available");
+                return LocalizationManager.GetString("Not available");
             }
         }
         /// <summary>

@@ -34,7 +34,7 @@ namespace C1.Win.DorviRo
 		internal string dataField = ""; // backing variable for DataField property
 
 		// Parameterless constructor. Do a NOP so class can be instantiated as design time.
-		internal ChartDataArray(){series = null;}
+		internal ChartDataArray(){series = null; InitStatistics();}
 
 		private float ConvertToFloat(double nr)
 		{
@@ -53,6 +53,57 @@ namespace C1.Win.DorviRo
 			{
 				typeFixed = true;
 			}
+			InitStatistics();
+		}
+
+		// the statistics of the array's values (joined from 261_C1's copy of this class)
+		internal StatisticalData StatsCache = new StatisticalData();
+
+		/// <summary>
+		/// Gets the object that provides statistics for the data of this ChartDataArray.
+		/// </summary>
+		[ChartDescription("Gets the object that provides statistics for the data of this ChartDataArray.")]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public StatisticalData Statistics
+		{
+			get { return StatsCache; }
+		}
+
+		// Holes are tested by the series' own test; a point array gives X and Y together.
+		private void InitStatistics()
+		{
+			if ( series != null && series.SeriesPoints != null )
+				StatsCache.TestForDataHole = new StatisticalData.IsHole(series.SeriesPoints.IsHoleValue);
+			else
+				StatsCache.TestForDataHole = new StatisticalData.IsHole(IsHoleValue);
+			if ( _isPointData )
+				StatsCache.ReturnsDoubleArrayXY = new StatisticalData.GetDoubleArrayXY(GetXYValues);
+			else
+				StatsCache.ReturnsDoubleArray = new StatisticalData.GetDoubleArray(GetStatisticsValues);
+		}
+
+		internal double[] GetStatisticsValues()
+		{
+			if ( series == null || series.SeriesPoints == null )
+				return null;
+			return series.SeriesPoints.GetValues(dataKind);
+		}
+
+		internal double[][] GetXYValues()
+		{
+			if ( series == null || series.SeriesPoints == null )
+				return null;
+			return new double[][] { series.SeriesPoints.GetXValues(), series.SeriesPoints.GetYValues() };
+		}
+
+		internal bool IsHoleValue(double data)
+		{
+			return IsHole(data);
+		}
+
+		internal void ResetStatistics()
+		{
+			StatsCache.Reset();
 		}
 
 		private bool _isPointData

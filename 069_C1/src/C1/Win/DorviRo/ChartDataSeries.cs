@@ -241,6 +241,8 @@ namespace C1.Win.DorviRo
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public virtual void OnDataSeriesChanged(ChartDataSeriesEventArgs e)
 		{			
+			// the arrays' statistics are computed again from the changed data (joined from 261_C1's copy)
+			InvalidateArrayStatistics();
 			if (DataSeriesChanged != null)
 			{
 				DataSeriesChanged(this, e);
@@ -248,6 +250,16 @@ namespace C1.Win.DorviRo
 			if (this.ParentData != null)
 			{
 				this.ParentData.NotifyChanges();
+			}
+		}
+
+		private void InvalidateArrayStatistics()
+		{
+			ChartDataArray[] arrays = { XDataArray, YDataArray, Y1DataArray, Y2DataArray, Y3DataArray, PointDataArray };
+			foreach (ChartDataArray a in arrays)
+			{
+				if (a != null)
+					a.ResetStatistics();
 			}
 		}
 
