@@ -715,6 +715,106 @@ namespace NetFx.Tests
             }
         }
 
+        // the chart's Interaction (069's) driven by the mouse: the zoom frame and the drag move the axes through the
+        // chart's Transform event; the left button without a modifier is the rotation's, so the tests give it the right
+        // button and take the left one, unmodified, for the action under test
+        static void Mouse(DorviRo chart, string what, int x, int y)
+        {
+            typeof(System.Windows.Forms.Control).GetMethod("OnMouse" + what, Private)
+                .Invoke(chart, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, x, y, 0) });
+        }
+
+        static DorviRo NewInteractiveChart(string action)
+        {
+            DorviRo chart = NewChart();
+            AddSeries(chart, new double[] { 0, 10 }, new double[] { 0, 100 }, Color.Red);
+            chart.GetImage(ImageFormat.Png, chart.Size).Dispose();
+            chart.Interaction.Enabled = true;
+            chart.Interaction.Actions["Rotate"].MouseButton = System.Windows.Forms.MouseButtons.Right;
+            chart.Interaction.Actions[action].Modifier = System.Windows.Forms.Keys.None;
+            return chart;
+        }
+
+        static Point Pixel(DorviRo chart, double x, double y)
+        {
+            int px = 0, py = 0;
+            Assert.True(chart.ChartGroups[0].DataCoordToCoord(x, y, ref px, ref py));
+            return new Point(px, py);
+        }
+
+        [Fact]
+        public void ZoomFrameDraggedOverThePlotZoomsTheAxesToIt()
+        {
+            using (DorviRo chart = NewInteractiveChart("Zoom"))
+            {
+                Point a = Pixel(chart, 2, 20), b = Pixel(chart, 6, 80);
+                Mouse(chart, "Down", a.X, a.Y);
+                Mouse(chart, "Move", b.X, b.Y);
+                Mouse(chart, "Up", b.X, b.Y);
+                Assert.InRange(chart.ChartArea.AxisX.Min, 1.8, 2.2);
+                Assert.InRange(chart.ChartArea.AxisX.Max, 5.8, 6.2);
+                Assert.InRange(chart.ChartArea.AxisY.Min, 18, 22);
+                Assert.InRange(chart.ChartArea.AxisY.Max, 78, 82);
+            }
+        }
+
+        [Fact]
+        public void DraggingWithTheTranslateActionMovesTheAxesWithTheCursor()
+        {
+            using (DorviRo chart = NewInteractiveChart("Translate"))
+            {
+                double min = chart.ChartArea.AxisX.Min, max = chart.ChartArea.AxisX.Max;
+                Point a = Pixel(chart, 4, 50), b = Pixel(chart, 6, 50);
+                Mouse(chart, "Down", a.X, a.Y);
+                Mouse(chart, "Move", b.X, b.Y);
+                Mouse(chart, "Up", b.X, b.Y);
+                Assert.InRange(chart.ChartArea.AxisX.Min, min - 2.2, min - 1.8);
+                Assert.InRange(chart.ChartArea.AxisX.Max, max - 2.2, max - 1.8);
+            }
+        }
+
+        [Fact]
+        public void AxisScrollBarShowsTheWindowOfItsScaleAtItsValue()
+        {
+            using (DorviRo chart = NewInteractiveChart("Zoom"))
+            {
+                AxisScrollBar bar = chart.ChartArea.AxisX.ScrollBar;
+                bar.Min = 0;
+                bar.Max = 10;
+                bar.Visible = true;
+                bar.Scale = 0.2;
+                bar.Value = 0.5;
+                Assert.Equal(4, chart.ChartArea.AxisX.Min, 9);
+                Assert.Equal(6, chart.ChartArea.AxisX.Max, 9);
+                bar.Value = 7;
+                Assert.Equal(1, bar.Value);
+                Assert.Equal(8, chart.ChartArea.AxisX.Min, 9);
+                Assert.Equal(10, chart.ChartArea.AxisX.Max, 9);
+            }
+        }
+
+        [Fact]
+        public void CancelledTransformAndAClickWithoutMovingLeaveTheAxes()
+        {
+            using (DorviRo chart = NewInteractiveChart("Zoom"))
+            {
+                double min = chart.ChartArea.AxisX.Min, max = chart.ChartArea.AxisX.Max;
+                Point a = Pixel(chart, 2, 20), b = Pixel(chart, 6, 80);
+                Mouse(chart, "Down", a.X, a.Y);
+                Mouse(chart, "Up", a.X, a.Y);
+                Assert.Equal(min, chart.ChartArea.AxisX.Min);
+
+                int seen = 0;
+                chart.Transform += (s, e) => { seen++; e.Cancel = true; };
+                Mouse(chart, "Down", a.X, a.Y);
+                Mouse(chart, "Move", b.X, b.Y);
+                Mouse(chart, "Up", b.X, b.Y);
+                Assert.Equal(1, seen);
+                Assert.Equal(min, chart.ChartArea.AxisX.Min);
+                Assert.Equal(max, chart.ChartArea.AxisX.Max);
+            }
+        }
+
         [Fact]
         public void PointDataStatisticsGiveTheFitOfXAndY()
         {

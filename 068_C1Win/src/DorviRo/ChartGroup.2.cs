@@ -875,7 +875,9 @@ namespace C1.Win.DorviRo
 				YDataCoord = Double.MinValue;
 				return false;
 			}
-			PointD pt = _plotCache.PixelToData(XCoord, YCoord);
+			// the cache's pixel-to-data conversion (GetScreenPoint(x, y)) is reached through the interface's GetRawPoint;
+			// its PixelToData gives a series point's data
+			PointD pt = _plotCache.GetRawPoint(XCoord, YCoord);
 			XDataCoord = pt.X;
 			YDataCoord = pt.Y;
 			return true;
