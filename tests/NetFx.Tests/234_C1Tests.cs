@@ -208,5 +208,40 @@ namespace NetFx.Tests
                 Assert.False(style.Opaque);
             }
         }
+
+        static void Mouse(VeldeRix chart, string what, MouseButtons button, int x, int y)
+        {
+            typeof(Control).GetMethod("OnMouse" + what, Private).Invoke(chart, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
+        }
+
+        // the view's interaction (234's Chart3DInteraction): the left button starts a drag and a move under the default
+        // map (no modifier, no button: 234's maps match a move's button exactly) turns the view through its BeforeRotate
+        // event; a view that is not interactive does not listen
+        [Fact]
+        public void DraggingAnInteractiveViewRotatesIt()
+        {
+            using (VeldeRix chart = NewChart())
+            {
+                chart.ChartGroups[0].ChartData.Set = Saddle();
+                chart.GetImage(ImageFormat.Png, new Size(400, 300)).Dispose();
+                Chart3DView view = chart.ChartArea.View;
+                int rx = view.RotationX, rz = view.RotationZ;
+                view.IsInteractive = false;
+                Mouse(chart, "Down", MouseButtons.Left, 100, 100);
+                Mouse(chart, "Move", MouseButtons.None, 140, 130);
+                Mouse(chart, "Up", MouseButtons.Left, 140, 130);
+                Assert.Equal(rx, view.RotationX);
+                Assert.Equal(rz, view.RotationZ);
+
+                view.IsInteractive = true;
+                int rotations = 0;
+                view.BeforeRotate += (s, e) => rotations++;
+                Mouse(chart, "Down", MouseButtons.Left, 100, 100);
+                Mouse(chart, "Move", MouseButtons.None, 140, 130);
+                Mouse(chart, "Up", MouseButtons.Left, 140, 130);
+                Assert.Equal(1, rotations);
+                Assert.True(view.RotationX != rx || view.RotationZ != rz, "rotation " + view.RotationX + "," + view.RotationZ);
+            }
+        }
     }
 }
