@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using C1.Win.DorviRo;
@@ -712,6 +713,53 @@ namespace NetFx.Tests
                 Assert.Equal(4, st.SampleCount);
                 Assert.Equal(4, st.Mean, 9);
                 Assert.Equal(2.5, st.Median, 9);
+            }
+        }
+
+        // 261's ChartHistogram on 069's series: a histogram group counts each series' Y values into intervals (261's
+        // Histogram2); the counts follow the settings and the data
+        [Fact]
+        public void HistogramSeriesCountsItsValuesIntoIntervals()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ChartGroups[0].ChartType = Chart2DTypeEnum.Histogram;
+                ChartDataSeries s = AddSeries(chart, new double[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 },
+                    new double[] { 1, 2, 2, 3, 3, 3, 4, 12, -5, 7 }, Color.Red);
+                ChartHistogram h = s.Histogram;
+                h.IntervalCreationMethod = IntervalMethodEnum.SemiAutomatic;
+                h.IntervalStart = 0;
+                h.IntervalWidth = 2;
+                h.IntervalNumber = 4;
+                Assert.Equal(new double[] { 0, 2, 4, 6, 8 }, h.IntervalBounds);
+                Assert.Equal(new double[] { 1, 5, 1, 1 }, h.IntervalCounts);
+                Assert.Equal(1, h.BelowIntervalCount);
+                Assert.Equal(1, h.AboveIntervalCount);
+
+                s.Y.CopyDataIn(new double[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 1 });
+                Assert.Equal(new double[] { 10, 0, 0, 0 }, h.IntervalCounts);
+
+                // the X values as the boundaries
+                s.X.CopyDataIn(new double[] { 0, 0.5, 2 });
+                s.Y.CopyDataIn(new double[] { 0.2, 0.7, 1.5 });
+                h.IntervalCreationMethod = IntervalMethodEnum.XDataBoundaries;
+                Assert.Equal(new double[] { 1, 2 }, h.IntervalCounts);
+            }
+        }
+
+        [Fact]
+        public void AutomaticHistogramIntervalsSpanTheDataAndOtherGroupsHaveNone()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                ChartDataSeries s = AddSeries(chart, new double[] { 0, 1, 2, 3, 4, 5 }, new double[] { 10, 11, 12, 13, 14, 70 }, Color.Red);
+                Assert.Null(s.Histogram.IntervalCounts);
+
+                chart.ChartGroups[0].ChartType = Chart2DTypeEnum.Histogram;
+                double[] bounds = s.Histogram.IntervalBounds;
+                Assert.Equal(8, bounds.Length);
+                Assert.Equal(10, bounds[0]);
+                Assert.Equal(6, s.Histogram.IntervalCounts.Sum() + s.Histogram.BelowIntervalCount + s.Histogram.AboveIntervalCount);
             }
         }
 

@@ -70,7 +70,7 @@ namespace C1.Win.DorviRo
 		/// Finds or sets the value of the _displayType member.
 		/// </summary>
 		[XmlAttribute]
-		[C1Description("Gets or sets the method used to display the frequency data.")]
+		[ChartDescription("Gets or sets the method used to display the frequency data.")]
 		[DefaultValue(DisplayTypeEnum.Histogram)]
 		[RefreshProperties(RefreshProperties.Repaint)]
 		public DisplayTypeEnum DisplayType
@@ -94,7 +94,7 @@ namespace C1.Win.DorviRo
 		/// By default is Automatic.
 		/// </summary>
 		[XmlAttribute]
-		[C1Description("Gets or sets the method used to specify the histogram intervals.")]
+		[ChartDescription("Gets or sets the method used to specify the histogram intervals.")]
 		[RefreshProperties(RefreshProperties.All)]
 		[DefaultValue(IntervalMethodEnum.Automatic)]
 		public IntervalMethodEnum IntervalCreationMethod
@@ -116,7 +116,7 @@ namespace C1.Win.DorviRo
 		/// <summary>
 		/// Sets or finds the value of the _intervalNumber member.
 		/// </summary>
-		[C1Description("Gets or sets the number of intervals in the histogram.")]
+		[ChartDescription("Gets or sets the number of intervals in the histogram.")]
 		[XmlAttribute]
 		[RefreshProperties(RefreshProperties.Repaint)]
 		[DefaultValue(7)]
@@ -155,7 +155,7 @@ namespace C1.Win.DorviRo
 
 		[RefreshProperties(RefreshProperties.Repaint)]
 		[XmlAttribute]
-		[C1Description("Gets or sets the numeric value of the beginning of the first interval.")]
+		[ChartDescription("Gets or sets the numeric value of the beginning of the first interval.")]
 		public double IntervalStart
 		{
 			get
@@ -186,7 +186,7 @@ namespace C1.Win.DorviRo
 		/// </summary>
 		[RefreshProperties(RefreshProperties.Repaint)]
 		[XmlAttribute]
-		[C1Description("Gets or sets the numeric value of the width of the each interval.")]			
+		[ChartDescription("Gets or sets the numeric value of the width of the each interval.")]			
 		public double IntervalWidth
 		{
 			get
@@ -215,54 +215,54 @@ namespace C1.Win.DorviRo
 		/// <summary>
 		/// Gets the count of values below the first interval.
 		/// </summary>
-		[C1Description("Gets the numeric count of values less than the first interval.")]
+		[ChartDescription("Gets the numeric count of values less than the first interval.")]
 		public double BelowIntervalCount
 		{
 			get
 			{
 				if(Series._isHistogram)
 				{
-					return(Series.HistogramIntervalCache.ReturnsOutliers()[0]);
+					return(Series.histogramIntervals.GetOutOfRangeCounts()[0]);
 				}
 				return 0;
 			}
 
 		}
 
-		[C1Description("Gets the boundary values of each interval used for the histogram.")]
+		[ChartDescription("Gets the boundary values of each interval used for the histogram.")]
 		public double[] IntervalBounds
 		{
 			get
 			{
 				if(Series._isHistogram)
 				{
-					return((double[])Series.HistogramIntervalCache.ReturnsDoubleArray().Clone());
+					return((double[])Series.histogramIntervals.GetBounds().Clone());
 				}
 				return null;
 			}
 		}
 
-		[C1Description("Gets the numeric count of values in each interval.")]
+		[ChartDescription("Gets the numeric count of values in each interval.")]
 		public double[] IntervalCounts
 		{
 			get
 			{
 				if(Series._isHistogram)
 				{
-					return((double[])Series.HistogramIntervalCache.ReturnsIntervalCounts().Clone());
+					return((double[])Series.histogramIntervals.GetCounts().Clone());
 				}
 				return null;
 			}
 		}
 
-		[C1Description("Gets the numeric count of values greater than the last interval.")]
+		[ChartDescription("Gets the numeric count of values greater than the last interval.")]
 		public double AboveIntervalCount
 		{
 			get
 			{
 				if(Series != null && Series._isHistogram)
 				{
-					return(Series.HistogramIntervalCache.ReturnsOutliers()[1]);
+					return(Series.histogramIntervals.GetOutOfRangeCounts()[1]);
 				}
 				return 0;
 			}
@@ -342,15 +342,15 @@ namespace C1.Win.DorviRo
 
 
 			// Digit counts are kept within 0 to 15 because Math.Round rejects any other count.
-			if(!Series._group._chart._chartarea.g().Logarithmic())
+			if(!Series._group._chart._chartarea.GetAxisX().IsLogScale())
 			{
-				int ua = ChartGeometry.b(lowEnd - hiEnd);
+				int ua = C1.Win.DorviRoBase.ChartDrawing.GetPrecision(lowEnd - hiEnd);
 				if(ua < 0 || ua > 15)
 					ua = 0;
 
 				intStart = Math.Round(intStart, ua);
 
-				ua = ChartGeometry.b(n);
+				ua = C1.Win.DorviRoBase.ChartDrawing.GetPrecision(n);
 				if(ua < 0 || ua > 15)
 					ua = 0;
 

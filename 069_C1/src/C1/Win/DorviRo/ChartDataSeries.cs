@@ -82,9 +82,10 @@ namespace C1.Win.DorviRo
 		internal ChartSymbolStyle SymbolStyleState;
 		internal ChartSeriesData SeriesPoints;
 		internal ChartDataArray PointDataArray;
-		// the intervals a histogram group caches for the series (the histogram engine that fills them stands in no
-		// part); the group drops them when its type switches to or from Histogram
-		internal object histogramIntervals;
+		// the intervals a histogram group caches for the series (261's Histogram2, filled by _isHistogram); the group
+		// drops them when its type switches to or from Histogram, the series when its data change
+		internal Histogram2 histogramIntervals;
+		internal ChartHistogram HistogramStore;
 		internal ChartDataArray XDataArray;
 		internal ChartDataArray YDataArray;
 		internal ChartDataArray Y1DataArray;
@@ -207,6 +208,58 @@ namespace C1.Win.DorviRo
 			Y2DataArray = new ChartDataArray(this,ChartSeriesData.ValueSlot.Fourth);
 			Y3DataArray = new ChartDataArray(this,ChartSeriesData.ValueSlot.Fifth);
 			FillStyleState = new FillStyle(this);
+			HistogramStore = new ChartHistogram(this);
+		}
+
+		/// <summary>
+		/// Gets or sets the histogram settings of the series.
+		/// </summary>
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public ChartHistogram Histogram
+		{
+			get { return HistogramStore; }
+			set
+			{
+				HistogramStore = value;
+				HistogramStore.Series = this;
+				NotifyChanges();
+			}
+		}
+
+		// True when the series' group draws a histogram; the first call builds the intervals from the Y values
+		// (joined from 261_C1's copy of this class).
+		internal bool _isHistogram
+		{
+			get
+			{
+				if (_group == null)
+					return false;
+				bool result = _group._isHistogram;
+				if (result && histogramIntervals == null)
+				{
+					// -1: the counts are not normalized
+					double normalizedTo = _group.Histogram.Normalized ? _group.Histogram.NormalizationInterval : -1;
+					ChartHistogram h = Histogram;
+					switch (h.IntervalCreationMethod)
+					{
+						case IntervalMethodEnum.Automatic:
+							double wdt, st;
+							h.ComputeIntervals(out st, out wdt);
+							histogramIntervals = new Histogram2(SeriesPoints.GetYValues(), st, wdt, h.IntervalNumber, normalizedTo);
+							break;
+						case IntervalMethodEnum.SemiAutomatic:
+							histogramIntervals = new Histogram2(SeriesPoints.GetYValues(), h.IntervalStart, h.IntervalWidth, h.IntervalNumber, normalizedTo);
+							break;
+						case IntervalMethodEnum.XDataBoundaries:
+							histogramIntervals = new Histogram2(SeriesPoints.GetYValues(), SeriesPoints.GetXValues(), normalizedTo);
+							break;
+						default:
+							result = false;
+							break;
+					}
+				}
+				return result;
+			}
 		}
 		
 		/// <summary>
@@ -241,8 +294,10 @@ namespace C1.Win.DorviRo
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public virtual void OnDataSeriesChanged(ChartDataSeriesEventArgs e)
 		{			
-			// the arrays' statistics are computed again from the changed data (joined from 261_C1's copy)
+			// the arrays' statistics and the histogram intervals are computed again from the changed data (joined from
+			// 261_C1's copy)
 			InvalidateArrayStatistics();
+			histogramIntervals = null;
 			if (DataSeriesChanged != null)
 			{
 				DataSeriesChanged(this, e);
