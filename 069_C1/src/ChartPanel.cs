@@ -112,6 +112,9 @@ internal class ChartPanel : C1.Win.DorviRoBase.baseChartRect, C1.Win.DorviRoBase
 			case C1.Win.DorviRo.Chart2DTypeEnum.Gantt:
 				renderer = new GanttRenderer(this, group);
 				break;
+			case C1.Win.DorviRo.Chart2DTypeEnum.Histogram:
+				renderer = new HistogramRenderer(this, group);
+				break;
 			default:
 				renderer = null;
 				break;

@@ -748,6 +748,35 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void HistogramIsDrawnAsBarsOverItsIntervalsOnAxesOfTheCounts()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ChartGroups[0].ChartType = Chart2DTypeEnum.Histogram;
+                ChartDataSeries s = AddSeries(chart, new double[] { 0, 1, 2, 3, 4, 5 }, new double[] { 1, 3, 3, 5, 5, 5 }, Color.Red);
+                s.FillStyle.Color1 = Color.Red;
+                s.Histogram.IntervalCreationMethod = IntervalMethodEnum.SemiAutomatic;
+                s.Histogram.IntervalStart = 0;
+                s.Histogram.IntervalWidth = 2;
+                s.Histogram.IntervalNumber = 3;
+                int bars;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    bars = CountPixels(bmp, c => c.R > 200 && c.G < 60 && c.B < 60);
+                Assert.True(bars > 5000, "bar pixels: " + bars);
+                Assert.True(chart.ChartArea.AxisX.Min <= 0 && chart.ChartArea.AxisX.Max >= 6);
+                Assert.True(chart.ChartArea.AxisY.Max >= 3 && chart.ChartArea.AxisY.Max < 5);
+
+                // the frequency line draws only a line through the intervals' middles
+                s.Histogram.DisplayType = DisplayTypeEnum.FrequencyGraph;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                {
+                    int line = CountPixels(bmp, c => c.R > 200 && c.G < 60 && c.B < 60);
+                    Assert.InRange(line, 20, bars / 4);
+                }
+            }
+        }
+
+        [Fact]
         public void AutomaticHistogramIntervalsSpanTheDataAndOtherGroupsHaveNone()
         {
             using (DorviRo chart = NewChart())

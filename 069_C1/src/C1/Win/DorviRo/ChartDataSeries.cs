@@ -592,6 +592,9 @@ namespace C1.Win.DorviRo
 		{
 			get
 			{
+				// a histogram spans its intervals (joined from 261_C1's copy)
+				if (this._isHistogram)
+					return histogramIntervals.GetUpperBound();
 				return ComputeMax(this.SeriesPoints.GetXValues(),this.XDataArray.Hole);
 			}
 		}
@@ -606,6 +609,8 @@ namespace C1.Win.DorviRo
 		{
 			get
 			{
+				if (this._isHistogram)
+					return histogramIntervals.GetLowerBound();
 				return ComputeMin(this.SeriesPoints.GetXValues(),this.XDataArray.Hole);
 			}
 		}
@@ -620,6 +625,9 @@ namespace C1.Win.DorviRo
 		{
 			get
 			{
+				// a histogram's Y range is that of its interval counts
+				if (this._isHistogram)
+					return histogramIntervals.GetMaxCount();
 				double max = 0.0;
 				max = this.ComputeMax(SeriesPoints.GetYValues(),this.YDataArray.Hole);
 
@@ -659,6 +667,8 @@ namespace C1.Win.DorviRo
 		{
 			get
 			{
+				if (this._isHistogram)
+					return histogramIntervals.GetMinCount();
 				double min = this.ComputeMin(SeriesPoints.GetYValues(),this.YDataArray.Hole);
 
 				int nDetaField = this.SeriesPoints.GetEffectiveDimensions();
