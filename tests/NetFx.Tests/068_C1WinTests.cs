@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using C1.Win.DorviRo;
@@ -688,6 +689,222 @@ namespace NetFx.Tests
                     r[1] = DBNull.Value;
                 editor.CommitChanges();
                 Assert.Equal(0, s.Y.Length);
+            }
+        }
+
+        // 261's StatisticalData on 069's data arrays: a series' values summed up, holes left out, the figures computed
+        // again when the data changes
+        [Fact]
+        public void SeriesStatisticsLeaveHolesOutAndFollowTheData()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3, 4 }, new double[] { 2, 4, float.MaxValue, 6 }, Color.Red);
+                StatisticalData st = s.Y.Statistics;
+                Assert.Equal(3, st.SampleCount);
+                Assert.Equal(4, st.Mean, 9);
+                Assert.Equal(4, st.Median, 9);
+                Assert.Equal(4, st.Variance, 9);
+                Assert.Equal(2, st.StdDev, 9);
+                st.Confidence.Probability = StatisticalData.Level.P95;
+                Assert.Equal(1.95996 * 2 / Math.Sqrt(3), st.Confidence.Interval, 9);
+
+                s.Y.CopyDataIn(new double[] { 1, 2, 3, 10 });
+                Assert.Equal(4, st.SampleCount);
+                Assert.Equal(4, st.Mean, 9);
+                Assert.Equal(2.5, st.Median, 9);
+            }
+        }
+
+        // 261's ChartHistogram on 069's series: a histogram group counts each series' Y values into intervals (261's
+        // Histogram2); the counts follow the settings and the data
+        [Fact]
+        public void HistogramSeriesCountsItsValuesIntoIntervals()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ChartGroups[0].ChartType = Chart2DTypeEnum.Histogram;
+                ChartDataSeries s = AddSeries(chart, new double[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 },
+                    new double[] { 1, 2, 2, 3, 3, 3, 4, 12, -5, 7 }, Color.Red);
+                ChartHistogram h = s.Histogram;
+                h.IntervalCreationMethod = IntervalMethodEnum.SemiAutomatic;
+                h.IntervalStart = 0;
+                h.IntervalWidth = 2;
+                h.IntervalNumber = 4;
+                Assert.Equal(new double[] { 0, 2, 4, 6, 8 }, h.IntervalBounds);
+                Assert.Equal(new double[] { 1, 5, 1, 1 }, h.IntervalCounts);
+                Assert.Equal(1, h.BelowIntervalCount);
+                Assert.Equal(1, h.AboveIntervalCount);
+
+                s.Y.CopyDataIn(new double[] { 0, 0, 0, 0, 0, 0, 0, 0, 0, 1 });
+                Assert.Equal(new double[] { 10, 0, 0, 0 }, h.IntervalCounts);
+
+                // the X values as the boundaries
+                s.X.CopyDataIn(new double[] { 0, 0.5, 2 });
+                s.Y.CopyDataIn(new double[] { 0.2, 0.7, 1.5 });
+                h.IntervalCreationMethod = IntervalMethodEnum.XDataBoundaries;
+                Assert.Equal(new double[] { 1, 2 }, h.IntervalCounts);
+            }
+        }
+
+        [Fact]
+        public void HistogramIsDrawnAsBarsOverItsIntervalsOnAxesOfTheCounts()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                chart.ChartGroups[0].ChartType = Chart2DTypeEnum.Histogram;
+                ChartDataSeries s = AddSeries(chart, new double[] { 0, 1, 2, 3, 4, 5 }, new double[] { 1, 3, 3, 5, 5, 5 }, Color.Red);
+                s.FillStyle.Color1 = Color.Red;
+                s.Histogram.IntervalCreationMethod = IntervalMethodEnum.SemiAutomatic;
+                s.Histogram.IntervalStart = 0;
+                s.Histogram.IntervalWidth = 2;
+                s.Histogram.IntervalNumber = 3;
+                int bars;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    bars = CountPixels(bmp, c => c.R > 200 && c.G < 60 && c.B < 60);
+                Assert.True(bars > 5000, "bar pixels: " + bars);
+                Assert.True(chart.ChartArea.AxisX.Min <= 0 && chart.ChartArea.AxisX.Max >= 6);
+                Assert.True(chart.ChartArea.AxisY.Max >= 3 && chart.ChartArea.AxisY.Max < 5);
+
+                // the frequency line draws only a line through the intervals' middles
+                s.Histogram.DisplayType = DisplayTypeEnum.FrequencyGraph;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                {
+                    int line = CountPixels(bmp, c => c.R > 200 && c.G < 60 && c.B < 60);
+                    Assert.InRange(line, 20, bars / 4);
+                }
+            }
+        }
+
+        [Fact]
+        public void AutomaticHistogramIntervalsSpanTheDataAndOtherGroupsHaveNone()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                ChartDataSeries s = AddSeries(chart, new double[] { 0, 1, 2, 3, 4, 5 }, new double[] { 10, 11, 12, 13, 14, 70 }, Color.Red);
+                Assert.Null(s.Histogram.IntervalCounts);
+
+                chart.ChartGroups[0].ChartType = Chart2DTypeEnum.Histogram;
+                double[] bounds = s.Histogram.IntervalBounds;
+                Assert.Equal(8, bounds.Length);
+                Assert.Equal(10, bounds[0]);
+                Assert.Equal(6, s.Histogram.IntervalCounts.Sum() + s.Histogram.BelowIntervalCount + s.Histogram.AboveIntervalCount);
+            }
+        }
+
+        // the chart's Interaction (069's) driven by the mouse: the zoom frame and the drag move the axes through the
+        // chart's Transform event; the left button without a modifier is the rotation's, so the tests give it the right
+        // button and take the left one, unmodified, for the action under test
+        static void Mouse(DorviRo chart, string what, int x, int y)
+        {
+            typeof(System.Windows.Forms.Control).GetMethod("OnMouse" + what, Private)
+                .Invoke(chart, new object[] { new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Left, 1, x, y, 0) });
+        }
+
+        static DorviRo NewInteractiveChart(string action)
+        {
+            DorviRo chart = NewChart();
+            AddSeries(chart, new double[] { 0, 10 }, new double[] { 0, 100 }, Color.Red);
+            chart.GetImage(ImageFormat.Png, chart.Size).Dispose();
+            chart.Interaction.Enabled = true;
+            chart.Interaction.Actions["Rotate"].MouseButton = System.Windows.Forms.MouseButtons.Right;
+            chart.Interaction.Actions[action].Modifier = System.Windows.Forms.Keys.None;
+            return chart;
+        }
+
+        static Point Pixel(DorviRo chart, double x, double y)
+        {
+            int px = 0, py = 0;
+            Assert.True(chart.ChartGroups[0].DataCoordToCoord(x, y, ref px, ref py));
+            return new Point(px, py);
+        }
+
+        [Fact]
+        public void ZoomFrameDraggedOverThePlotZoomsTheAxesToIt()
+        {
+            using (DorviRo chart = NewInteractiveChart("Zoom"))
+            {
+                Point a = Pixel(chart, 2, 20), b = Pixel(chart, 6, 80);
+                Mouse(chart, "Down", a.X, a.Y);
+                Mouse(chart, "Move", b.X, b.Y);
+                Mouse(chart, "Up", b.X, b.Y);
+                Assert.InRange(chart.ChartArea.AxisX.Min, 1.8, 2.2);
+                Assert.InRange(chart.ChartArea.AxisX.Max, 5.8, 6.2);
+                Assert.InRange(chart.ChartArea.AxisY.Min, 18, 22);
+                Assert.InRange(chart.ChartArea.AxisY.Max, 78, 82);
+            }
+        }
+
+        [Fact]
+        public void DraggingWithTheTranslateActionMovesTheAxesWithTheCursor()
+        {
+            using (DorviRo chart = NewInteractiveChart("Translate"))
+            {
+                double min = chart.ChartArea.AxisX.Min, max = chart.ChartArea.AxisX.Max;
+                Point a = Pixel(chart, 4, 50), b = Pixel(chart, 6, 50);
+                Mouse(chart, "Down", a.X, a.Y);
+                Mouse(chart, "Move", b.X, b.Y);
+                Mouse(chart, "Up", b.X, b.Y);
+                Assert.InRange(chart.ChartArea.AxisX.Min, min - 2.2, min - 1.8);
+                Assert.InRange(chart.ChartArea.AxisX.Max, max - 2.2, max - 1.8);
+            }
+        }
+
+        [Fact]
+        public void AxisScrollBarShowsTheWindowOfItsScaleAtItsValue()
+        {
+            using (DorviRo chart = NewInteractiveChart("Zoom"))
+            {
+                AxisScrollBar bar = chart.ChartArea.AxisX.ScrollBar;
+                bar.Min = 0;
+                bar.Max = 10;
+                bar.Visible = true;
+                bar.Scale = 0.2;
+                bar.Value = 0.5;
+                Assert.Equal(4, chart.ChartArea.AxisX.Min, 9);
+                Assert.Equal(6, chart.ChartArea.AxisX.Max, 9);
+                bar.Value = 7;
+                Assert.Equal(1, bar.Value);
+                Assert.Equal(8, chart.ChartArea.AxisX.Min, 9);
+                Assert.Equal(10, chart.ChartArea.AxisX.Max, 9);
+            }
+        }
+
+        [Fact]
+        public void CancelledTransformAndAClickWithoutMovingLeaveTheAxes()
+        {
+            using (DorviRo chart = NewInteractiveChart("Zoom"))
+            {
+                double min = chart.ChartArea.AxisX.Min, max = chart.ChartArea.AxisX.Max;
+                Point a = Pixel(chart, 2, 20), b = Pixel(chart, 6, 80);
+                Mouse(chart, "Down", a.X, a.Y);
+                Mouse(chart, "Up", a.X, a.Y);
+                Assert.Equal(min, chart.ChartArea.AxisX.Min);
+
+                int seen = 0;
+                chart.Transform += (s, e) => { seen++; e.Cancel = true; };
+                Mouse(chart, "Down", a.X, a.Y);
+                Mouse(chart, "Move", b.X, b.Y);
+                Mouse(chart, "Up", b.X, b.Y);
+                Assert.Equal(1, seen);
+                Assert.Equal(min, chart.ChartArea.AxisX.Min);
+                Assert.Equal(max, chart.ChartArea.AxisX.Max);
+            }
+        }
+
+        [Fact]
+        public void PointDataStatisticsGiveTheFitOfXAndY()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                ChartDataSeries s = AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 2, 4, 6 }, Color.Red);
+                Assert.Equal(1, s.PointData.Statistics.Rsq, 9);
+                Assert.Equal(4, s.PointData.Statistics.Mean, 9);
+                // one value: no spread, no interval
+                s.X.CopyDataIn(new double[] { 1 });
+                s.Y.CopyDataIn(new double[] { 5 });
+                Assert.True(double.IsNaN(s.Y.Statistics.Variance));
+                Assert.True(double.IsNaN(s.Y.Statistics.Confidence.Interval));
             }
         }
     }
