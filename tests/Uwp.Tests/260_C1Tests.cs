@@ -251,3 +251,48 @@ public class PdfWriterTests
                 - double.Parse(lines[i].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), 3);
     }
 }
+
+// 291's token reader of CMap and AFM programs (C1.Xaml.Pdf.Reader.AdobeStreamReader), as the CMap parser reads a
+// CMap's header: names, keywords, numbers, literal and hex strings, arrays and dictionaries, one object a call.
+public class AdobeStreamReaderTests
+{
+    static C1.Xaml.Pdf.Reader.AdobeStreamReader Reader(string text) =>
+        new C1.Xaml.Pdf.Reader.AdobeStreamReader(new MemoryStream(System.Text.Encoding.ASCII.GetBytes(text)));
+
+    [Fact]
+    public void ReadsACMapHeaderObjectByObject()
+    {
+        var r = Reader("%!PS comment\n/CIDInit /ProcSet findresource begin 12 dict\n" +
+                       "/CIDSystemInfo << /Registry (Adobe) /Ordering (Ja\\(p\\)an\\061) /Supplement 6 >> def\n" +
+                       "1 begincodespacerange <00 8> <ff> endcodespacerange [1 2.5 /A#42 ] ");
+        Assert.Equal("/CIDInit", r.Read());
+        Assert.Equal("/ProcSet", r.Read());
+        Assert.Equal("findresource", r.Read());
+        Assert.Equal("begin", r.Read());
+        Assert.Equal(12, r.Read());
+        Assert.Equal("dict", r.Read());
+        Assert.Equal("/CIDSystemInfo", r.Read());
+        var info = Assert.IsType<System.Collections.Generic.Dictionary<string, object>>(r.Read());
+        Assert.Equal("Adobe", System.Text.Encoding.ASCII.GetString((byte[])info["/Registry"]));
+        Assert.Equal("Ja(p)an1", System.Text.Encoding.ASCII.GetString((byte[])info["/Ordering"]));   // escapes, octal \061
+        Assert.Equal(6, info["/Supplement"]);
+        Assert.Equal("def", r.Read());
+        Assert.Equal(1, r.Read());
+        Assert.Equal("begincodespacerange", r.Read());
+        Assert.Equal(new byte[] { 0x00, 0x80 }, r.Read());   // an odd last digit is padded with 0
+        Assert.Equal(new byte[] { 0xFF }, r.Read());
+        Assert.Equal("endcodespacerange", r.Read());
+        var arr = Assert.IsType<System.Collections.Generic.List<object>>(r.Read());
+        Assert.Equal(new object[] { 1, 2.5, "/AB" }, arr.ToArray());   // #42 decodes to 'B'
+        Assert.Null(r.Read());   // end of stream
+    }
+
+    [Fact]
+    public void RefusesBrokenObjects()
+    {
+        Assert.Throws<C1.Xaml.Pdf.Reader.AdobeReaderException>(() => Reader("(open").Read());
+        Assert.Throws<C1.Xaml.Pdf.Reader.AdobeReaderException>(() => Reader("<0G>").Read());
+        Assert.Throws<C1.Xaml.Pdf.Reader.AdobeReaderException>(() => Reader("<< 1 2 >>").Read());   // a key must be a name
+        Assert.Throws<C1.Xaml.Pdf.Reader.AdobeReaderException>(() => Reader("[1 2").Read());
+    }
+}

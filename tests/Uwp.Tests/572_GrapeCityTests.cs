@@ -1634,3 +1634,39 @@ public class FontLoaderTests
         }
     }
 }
+
+// 446's document locations (BeldaTorSource.cs, SSRSSessionReportLocation.cs): where an SSRS report is found, by
+// server and path, by a drill-through from an execution, or by a session, each giving the SSRS library's (580's)
+// report address that the connection asks the server with.
+public class SsrsReportLocationTests
+{
+    [Fact]
+    public void EachLocationGivesItsReportAddress()
+    {
+        var byPath = new C1.Xaml.Document.SSRSReportLocation("http://srv/ReportServer/", "/Sales/Q1");
+        var address = Assert.IsType<C1.Xaml.Ssrs.ReportAddress>(byPath.GetReportAddress());
+        Assert.Equal("/Sales/Q1", address.ReportPath);
+        Assert.Equal("http://srv/ReportServer/Sales/Q1", byPath.ToString());   // server and path joined
+
+        var drill = new C1.Xaml.Document.SSRSDrillthroughReportLocation("http://srv", "exec1", "d7");
+        Assert.Equal("exec1:d7", drill.GetReportAddress().ToString());
+
+        var session = new C1.Xaml.Document.SSRSSessionReportLocation("http://srv", "s42");
+        Assert.Equal(new C1.Xaml.Ssrs.SessionReportAddress("s42"), session.GetReportAddress());
+        Assert.Same(session, new C1.Xaml.Document.C1SSRSContext(session).Location);
+    }
+
+    [Fact]
+    public void LocationsCompareByKindAndIgnoreCase()
+    {
+        var a = new C1.Xaml.Document.SSRSReportLocation("http://SRV", "/Sales");
+        Assert.True(C1.Xaml.Document.BeldaTorLocation.Equals(a, new C1.Xaml.Document.SSRSReportLocation("http://srv", "/sales")));
+        Assert.False(C1.Xaml.Document.BeldaTorLocation.Equals(a, new C1.Xaml.Document.SSRSReportLocation("http://srv", "/Other")));
+        Assert.True(C1.Xaml.Document.BeldaTorLocation.Equals(null, null));
+        Assert.False(C1.Xaml.Document.BeldaTorLocation.Equals(a, null));
+        // another kind of location never equals, whatever its server
+        Assert.False(a.Equals(new C1.Xaml.Document.SSRSDrillthroughReportLocation("http://srv", "e", "d")));
+        Assert.True(new C1.Xaml.Document.SSRSSessionReportLocation("http://srv", "ABC")
+            .Equals(new C1.Xaml.Document.SSRSSessionReportLocation("http://SRV", "abc")));
+    }
+}

@@ -246,7 +246,7 @@ namespace C1.Xaml.Pdf.Reader
                     if (_lastChar == '>')
                     {
                         if (firstDigit >= 0)
-                            nums.Add((byte)GetHex(firstDigit, 0));
+                            nums.Add((byte)GetHex(firstDigit, '0'));
                         break;
                     }
                     if (!IsHex(_lastChar))
