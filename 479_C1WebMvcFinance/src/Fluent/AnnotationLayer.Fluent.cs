@@ -1,6 +1,5 @@
 using System;
 using C1.Web.Mvc.Fluent;
-using C1.Web.Mvc.Serializations;
 
 namespace C1.Web.Mvc.Finance.Fluent
 {
