@@ -87,6 +87,17 @@ namespace Core.Tests
             Assert.Contains("\"period\":10", JsonHelper.SerializeObject(chart.Series[1], new JsonSetting { IsPropertyNameCamel = true }));
         }
 
+        [Fact]
+        public void AnAnnotationLayerJoinsTheFinancialChartWithItsAnnotations()
+        {
+            var chart = new FinancialChart<Quote>(NewHtmlHelper());
+            new FinancialChartBuilder<Quote>(chart).BindingX("Date")
+                .AddAnnotationLayer(l => l.AddText(t => t.Name("High").PointIndex(1)).AddCircle());
+            var layer = Assert.IsType<AnnotationLayer<Quote>>(Assert.Single(chart.Extenders));
+            Assert.Equal(new[] { "Text", "Circle" }, layer.Items.Select(a => a.GetType().Name));
+            Assert.Equal(1, layer.Items[0].PointIndex);
+        }
+
         class NullView : IView
         {
             public string Path => "";
