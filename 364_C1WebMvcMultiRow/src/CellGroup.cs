@@ -90,6 +90,12 @@ namespace C1.Web.Mvc.MultiRow
 		public int Colspan { get; set; }
 
 		/// <summary>
+		/// Gets or sets a value indicating whether the group is a row header group rather than a data group.
+		/// </summary>
+		[DefaultValue(false)]
+		public bool IsRowHeader { get; set; }
+
+		/// <summary>
 		/// Gets a list of <see cref="Cell"/> objects within this group.
 		/// </summary>
 		/// <remarks>

@@ -224,6 +224,36 @@ namespace C1.Web.Mvc.MultiRow
         }
 
         /// <summary>
+        /// Gets the list of header cell groups that lay out the <see cref="MultiRow{T}"/> column headers apart from
+        /// the <see cref="LayoutDefinition"/>; when it is empty, the headers follow the layout definition.
+        /// </summary>
+        public IList<HeaderCellGroup> HeaderLayoutDefinition
+        {
+            get
+            {
+                return _headerLayoutDefinition ?? (_headerLayoutDefinition = new List<HeaderCellGroup>());
+            }
+        }
+
+        private IList<HeaderCellGroup> _headerLayoutDefinition;
+
+        /// <summary>
+        /// Read by the options writer: an empty header layout is not written, so the client's headers follow the
+        /// layout definition as they do when it has none.
+        /// </summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public bool ShouldSerializeHeaderLayoutDefinition()
+        {
+            return HeaderLayoutDefinition.Count > 0;
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the group header rows span the cell layout's rows.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool MultiRowGroupHeaders { get; set; }
+
+        /// <summary>
         /// Gets or sets a value indicating whether to add new rows at the top of 
         /// the grid or bottom.
         /// </summary>

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using C1.JsonNet;
 using C1.Web.Mvc.MultiRow;
+using C1.Web.Mvc.MultiRow.Fluent;
 using System.Threading.Tasks;
 using C1.Web.Mvc.MultiRow.TagHelpers;
 using Microsoft.AspNetCore.Http;
@@ -92,6 +94,52 @@ namespace Core.Tests
             Assert.Equal("Order", cellGroup.Header);
             Assert.Equal(new[] { "Id", "Customer" }, cellGroup.Cells.Select(c => c.Binding));
             Assert.Equal(2, cellGroup.Cells[1].Colspan);
+        }
+
+        static IHtmlHelper NewHtmlHelper()
+        {
+            var builder = Microsoft.AspNetCore.Builder.WebApplication.CreateBuilder();
+            builder.Services.AddControllersWithViews();
+            var services = builder.Build().Services;
+            var http = new DefaultHttpContext { RequestServices = services };
+            var viewContext = new ViewContext(new ActionContext(http, new RouteData(), new ActionDescriptor()), new NoView(),
+                new ViewDataDictionary(new EmptyModelMetadataProvider(), new ModelStateDictionary()),
+                new TempDataDictionary(http, new NoTempData()), TextWriter.Null, new HtmlHelperOptions());
+            var html = services.GetRequiredService<IHtmlHelper>();
+            ((IViewContextAware)html).Contextualize(viewContext);
+            return html;
+        }
+
+        // The header layout (412's header cell groups, linked here) is built by the grid's builder apart from the
+        // cell layout and written in the grid's options for the client's headerLayoutDefinition.
+        [Fact]
+        public void HeaderLayoutFromTheBuilderIsWrittenInTheGridOptions()
+        {
+            var grid = new MultiRow<object>(NewHtmlHelper());
+            new MultiRowBuilder<object>(grid)
+                .LayoutDefinition(l => l.Add().Colspan(2).Cells(c => { c.Add().Binding("Id"); c.Add().Binding("Customer"); }))
+                .HeaderLayoutDefinition(h => h.Add().Header("Order").Colspan(2).Cells(c => c.Add().Binding("Id").Header("No.")))
+                .MultiRowGroupHeaders(true);
+            var header = Assert.Single(grid.HeaderLayoutDefinition);
+            Assert.Equal("No.", Assert.Single(header.Cells).Header);
+            Assert.Single(grid.LayoutDefinition);
+            var json = JsonHelper.SerializeObject(grid, new JsonSetting { IsPropertyNameCamel = true });
+            Assert.Contains("\"headerLayoutDefinition\":[{\"header\":\"Order\",\"colspan\":2,\"cells\":[{", json);
+            Assert.Contains("\"header\":\"No.\"", json);
+            Assert.Contains("\"multiRowGroupHeaders\":true", json);
+        }
+
+        [Fact]
+        public void DefaultHeaderOptionsAreNotWritten()
+        {
+            var grid = new MultiRow<object>(NewHtmlHelper());
+            new MultiRowBuilder<object>(grid).LayoutDefinition(l => l.Add().IsRowHeader(true).Header("Row"));
+            var json = JsonHelper.SerializeObject(grid, new JsonSetting { IsPropertyNameCamel = true });
+            Assert.Contains("\"isRowHeader\":true", json);
+            // an empty header layout, a colspan of 1 and the false group headers are defaults
+            Assert.DoesNotContain("multiRowGroupHeaders", json);
+            Assert.DoesNotContain("headerLayoutDefinition", json);
+            Assert.DoesNotContain("\"colspan\":1", json);
         }
 
         class NoView : IView

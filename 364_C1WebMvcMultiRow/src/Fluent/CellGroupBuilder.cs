@@ -47,6 +47,15 @@ namespace C1.Web.Mvc.MultiRow.Fluent
             Object.Colspan = value;
             return this;
         }
+
+        /// <summary>
+        /// The <see cref="CellGroup.IsRowHeader"/> Fluent API.
+        /// </summary>
+        public CellGroupBuilder IsRowHeader(bool value)
+        {
+            Object.IsRowHeader = value;
+            return this;
+        }
         #endregion
 
         #region ** serialized methods

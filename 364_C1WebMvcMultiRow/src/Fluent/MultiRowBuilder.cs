@@ -305,6 +305,26 @@ namespace C1.Web.Mvc.MultiRow.Fluent
             return this;
         }
         
+        /// <summary>
+        /// The <see cref="MultiRow{T}.HeaderLayoutDefinition"/> Fluent API: creates the header cell groups.
+        /// </summary>
+        public virtual MultiRowBuilder<T> HeaderLayoutDefinition(Action<ListItemFactory<HeaderCellGroup, HeaderCellGroupBuilder>> builder)
+        {
+            // Header groups fill HeaderLayoutDefinition, separate from LayoutDefinition, and carry the grid's helper.
+            builder(new ListItemFactory<HeaderCellGroup, HeaderCellGroupBuilder>(
+                Object.HeaderLayoutDefinition, () => new HeaderCellGroup(Object.Helper), c => new HeaderCellGroupBuilder(c)));
+            return this;
+        }
+
+        /// <summary>
+        /// The <see cref="MultiRow{T}.MultiRowGroupHeaders"/> Fluent API.
+        /// </summary>
+        public MultiRowBuilder<T> MultiRowGroupHeaders(bool value)
+        {
+            Object.MultiRowGroupHeaders = value;
+            return this;
+        }
+
         private CellGroup CreateCellGroup()
         {
             // Passes the grid's helper down, so cells added through CellGroupBuilder.Cells get it
