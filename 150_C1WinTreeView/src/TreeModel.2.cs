@@ -930,6 +930,13 @@ namespace C1.Win.TreeView
                 case C1TreeViewSelectionMode.Single:
                     ClearSelectedNodes();
                     break;
+                case C1TreeViewSelectionMode.List:
+                    // a list: a pick replaces the selection unless the modifier key adds to it
+                    if ((Control.ModifierKeys & (SelectionModifier == SelectionModifier.Shift ? Keys.Shift : Keys.Control)) == 0)
+                    {
+                        ClearSelectedNodes();
+                    }
+                    break;
                 case C1TreeViewSelectionMode.MultiSibling:
                     if (_selectedNodes.Count > 0 && !Equals(node.Parent, _selectedNodes[0].Parent))
                     {

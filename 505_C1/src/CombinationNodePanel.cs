@@ -31,45 +31,45 @@ internal class CombinationNodePanel : EditorItemPanel
             return new LocalizedItem()
             {
                 Value = x,
-                Name = RuntimeStrings.GetString(x)
+                Text = RuntimeStrings.GetString(x)
             };
         });
 
-        _combination.InitItems(combinationTypes);
-        _combination.ValueChanged += new EventHandler(combinationList_ValueChanged);
+        _combination.SetItems(combinationTypes);
+        _combination.ItemChanged += new EventHandler(combinationList_ValueChanged);
         AddChild(_combination, DockStyle.Left);
 
         _newItemList = new OperationSelector()
         {
             Style = new Style()
             {
-                BackImageAlignment = ImageAlignment.Stretch,
-                BackImageScaling = ImageScaling.None,
+                BackImageAlignment = ImageAlignment.CenterCenter,
+                BackImageScaling = ImageScaling.Clip,
                 HorizontalAlignment = Alignment.Center,
                 VerticalAlignment = Alignment.Center,
                 Margins = new Thickness(6, 0, 0, 0),
                 Hot = new Style()
                 {
                     Margins = new Thickness(6, 0, 0, 0),
-                    BackImageAlignment = ImageAlignment.Stretch,
-                    BackImageScaling = ImageScaling.None,
+                    BackImageAlignment = ImageAlignment.CenterCenter,
+                    BackImageScaling = ImageScaling.Clip,
                     HorizontalAlignment = Alignment.Center,
                     VerticalAlignment = Alignment.Center,
                 }
             },
             Size = DpiScaling.ScaleSize(new Size(18, 18)),
-            ShowSelectedItem = false
+            ShowValue = false
         };
 
         // ShowSelectedItem is off, so this list acts as an add button: each chosen NodeType raises
         // ItemAdded and does not stay shown.
-        _newItemList.ValueChanged += new EventHandler(_newItemList_ValueChanged);
-        _newItemList.InitItems(Enum.GetNames(typeof(NodeType)).Select(x =>
+        _newItemList.ItemChanged += new EventHandler(_newItemList_ValueChanged);
+        _newItemList.SetItems(Enum.GetNames(typeof(NodeType)).Select(x =>
         {
             return new LocalizedItem()
             {
                 Value = x,
-                Name = RuntimeStrings.GetString(x)
+                Text = RuntimeStrings.GetString(x)
             };
         }));
         AddChild(_newItemList, DockStyle.Left);
@@ -78,7 +78,7 @@ internal class CombinationNodePanel : EditorItemPanel
 
     private void _newItemList_ValueChanged(object sender, EventArgs e)
     {
-        if (_newItemList.Value != null)
+        if (_newItemList.SelectedItem != null)
         {
             OnExpressionAdded();
         }
@@ -87,17 +87,17 @@ internal class CombinationNodePanel : EditorItemPanel
     private void combinationList_ValueChanged(object sender, EventArgs e)
     {
         // Throws if a value change arrives before SetFilterGroup has supplied the group.
-        _upperNode.Combination = (FilterCombination)Enum.Parse(typeof(FilterCombination), _combination.Value.Value);
+        _upperNode.NodeType = (FilterCombination)Enum.Parse(typeof(FilterCombination), _combination.SelectedItem.Value);
     }
 
     public override void ApplyTheme(FilterEditorTheme theme)
     {
         theme.CombinationNode.ApplyToStyle(Style);
-        _combination.ApplyTheme(theme.CombinationNode.CombinationList);
+        _combination.ApplyDropDownStyle(theme.CombinationNode.CombinationList);
 
         FilterNodePresenter parent = OwnerElement;
         NewExpressionDropDownListStyle listStyle = theme.CombinationNode.NewExpressionList;
-        _newItemList.ApplyTheme(listStyle);
+        _newItemList.ApplyDropDownStyle(listStyle);
 
         // The add glyph needs the owning presenter's glyph cache, so it is set only once this
         // panel is attached to a presenter.
@@ -123,7 +123,7 @@ internal class CombinationNodePanel : EditorItemPanel
         _upperNode = model;
         // Selecting the current value keeps the dropdown in step with the model; the ValueChanged
         // handler may write the same value back.
-        _combination.SelectValue(_upperNode.Combination.ToString());
+        _combination.SelectByValue(_upperNode.NodeType.ToString());
     }
 
     protected void OnExpressionAdded()
@@ -135,6 +135,6 @@ internal class CombinationNodePanel : EditorItemPanel
     {
         // Valid only while a value is selected; the enum names were used as item values so this
         // parse works.
-        return (NodeType)Enum.Parse(typeof(NodeType), _newItemList.Value.Value);
+        return (NodeType)Enum.Parse(typeof(NodeType), _newItemList.SelectedItem.Value);
     }
 }

@@ -52,8 +52,8 @@ internal class FilterConditionEditor : EditorItemPanel
         RefreshProperties();
 
         _operationElement = new OperationSelector();
-        _operationElement.DropDownOnly = true;
-        _operationElement.SelectedOperationChanged += OperationElement_SelectedOperationChanged;
+        // the selector only drops its list down (it takes no typed text)
+        _operationElement.ItemChanged += OperationElement_SelectedOperationChanged;
         RefreshOperations();
         base.AddChild(_operationElement, DockStyle.Left);
 
@@ -71,7 +71,7 @@ internal class FilterConditionEditor : EditorItemPanel
         // Clearing the raw value fires a node change; the flag keeps SetCondition from rebuilding
         // with the old property, and only the property change below rebuilds it.
         _suppressEvents = true;
-        _node.RawValue = null;
+        _node.Value = null;
         _suppressEvents = false;
         _node.PropertyName = propertyName;
     }
@@ -83,7 +83,7 @@ internal class FilterConditionEditor : EditorItemPanel
             // The operation name must match a FilterOperation member exactly, or Enum.Parse
             // throws.
             _node.FilterOperation =
-                (FilterOperation)Enum.Parse(typeof(FilterOperation), _operationElement.SelectedOperation.Name);
+                (FilterOperation)Enum.Parse(typeof(FilterOperation), _operationElement.SelectedItem.Value);
         }
     }
 
@@ -95,7 +95,7 @@ internal class FilterConditionEditor : EditorItemPanel
     {
         // Nullable property types are unwrapped so a converter for the underlying type is used,
         // for example int? gives Int32.
-        Type propertyType = _propertyElement.SelectedItem?.Property.PropertyType.AsNonNullable();
+        Type propertyType = _propertyElement.SelectedItem?.Property.PropertyType.GetNonNullableType();
         if (propertyType != null && _valueEditor.Value != null)
         {
             TypeConverter converter = TypeDescriptor.GetConverter(propertyType);
@@ -103,15 +103,15 @@ internal class FilterConditionEditor : EditorItemPanel
 
             if (valuetype == propertyType)
             {
-                _node.RawValue = _valueEditor.Value;
+                _node.Value = _valueEditor.Value;
             }
             else if (converter.IsValid(valuetype) || converter.CanConvertFrom(valuetype))
             {
-                _node.RawValue = converter.ConvertFrom(_valueEditor.Value);
+                _node.Value = converter.ConvertFrom(_valueEditor.Value);
             }
             else if (valuetype == typeof(DBNull))
             {
-                _node.RawValue = DBNull.Value;
+                _node.Value = DBNull.Value;
             }
         }
     }
@@ -148,7 +148,7 @@ internal class FilterConditionEditor : EditorItemPanel
         if (!String.IsNullOrEmpty(_node?.PropertyName))
         {
             Type propertyType = _propertyElement.SelectedItem?.Property.PropertyType;
-            propertyType = propertyType?.AsNonNullable();
+            propertyType = propertyType?.GetNonNullableType();
             // An unresolved property type is treated as string.
             if (propertyType == null) propertyType = typeof(String);
             var typeCode = Type.GetTypeCode(propertyType);
@@ -179,24 +179,24 @@ internal class FilterConditionEditor : EditorItemPanel
             }
         }
 
-        var items = operations.Select(x => new LocalizedItem() { Name = x, DisplayName = LocalizeOperation(x), Operation = x });
-        _operationElement.SetOperations(items);
+        var items = operations.Select(x => new LocalizedItem() { Value = x, Text = LocalizeOperation(x) });
+        _operationElement.SetItems(items);
 
         // Keeps the node's current operation when it is still offered for the new property type.
         if (_node != null)
         {
             string operation = _node.FilterOperation.ToString();
-            if (_operationElement.OperationExists(operation))
+            if (_operationElement.ContainsValue(operation))
             {
-                _operationElement.SelectOperation(operation);
+                _operationElement.SelectByValue(operation);
             }
         }
 
         // Falls back to the first offered operation when nothing is selected or the selection is
         // no longer valid for the type.
-        if ((_operationElement.SelectedOperation != null && !operations.Contains(_operationElement.SelectedOperation.Name)) || _operationElement.SelectedOperation == null)
+        if ((_operationElement.SelectedItem != null && !operations.Contains(_operationElement.SelectedItem.Value)) || _operationElement.SelectedItem == null)
         {
-            _operationElement.SelectedOperation = items.FirstOrDefault();
+            _operationElement.SelectedItem = items.FirstOrDefault();
         }
     }
 
@@ -217,7 +217,7 @@ internal class FilterConditionEditor : EditorItemPanel
         if (!String.IsNullOrEmpty(_node?.PropertyName))
         {
             Type propertyType = _propertyElement.SelectedItem?.Property.PropertyType;
-            propertyType = propertyType?.AsNonNullable();
+            propertyType = propertyType?.GetNonNullableType();
             var args = new CustomEditorEventArgs() { PropertyName = _node.PropertyName, PropertyType = propertyType };
             // A handler may supply its own control; when it does, that control is used whatever
             // the property type.
@@ -284,12 +284,12 @@ internal class FilterConditionEditor : EditorItemPanel
             _node.FilterOperation == _expression.FilterOperation)
         {
             // Changing the value shouldn't reset the UI
-            _valueEditor.Value = node.RawValue;
+            _valueEditor.Value = node.Value;
             return;
         }
 
         // Cached so a later call with the same property and operation only updates the value.
-        _expression = node.GetExpressionNode() as C1.DataFilter.OperationExpression;
+        _expression = node.ToExpression() as C1.DataFilter.OperationExpression;
         RefreshProperties();
 
         // now apply the property/operation:
@@ -300,7 +300,7 @@ internal class FilterConditionEditor : EditorItemPanel
         _valueEditor.Enabled = !string.IsNullOrEmpty(_node.PropertyName);
         RefreshOperations();
         // Set last, after the editor for the new type exists.
-        _valueEditor.Value = node.RawValue;
+        _valueEditor.Value = node.Value;
     }
 
     #endregion ** public methods
@@ -359,7 +359,7 @@ internal class FilterConditionEditor : EditorItemPanel
     {
         theme.OperationNode.ApplyToStyle(Style);
         _propertyElement.ApplyStyle(theme.OperationNode.PropertyList);
-        _operationElement.ApplyStyle(theme.OperationNode.OperationList);
+        _operationElement.ApplyDropDownStyle(theme.OperationNode.OperationList);
         // Assumes a value editor exists, which the constructor guarantees.
         _valueEditor.ApplyStyle(theme);
         (_valueEditor as IThemeAware)?.ApplyTheme(theme.GetThemeProvider());

@@ -109,7 +109,7 @@ internal class FilterTreeView : C1TreeView
 
 			if (strucuredData != null)
 			{
-				if(strucuredData.Type == NodeType.Combination || strucuredData.Type == NodeType.Operation)
+				if(strucuredData.NodeType == NodeType.Combination || strucuredData.NodeType == NodeType.Operation)
 					e.Effect = DragDropEffects.Move;
 			}
 		}
@@ -150,7 +150,7 @@ internal class FilterTreeView : C1TreeView
 				if (NodeHelper.CheckParentRecursively(dropNode, dragNode))
 					return;
 
-				if (data.Type == NodeType.Operation || data.Type == NodeType.Combination)
+				if (data.NodeType == NodeType.Operation || data.NodeType == NodeType.Combination)
 				{
 					e.Effect = DragDropEffects.Move;
 				}
@@ -196,7 +196,7 @@ internal class FilterTreeView : C1TreeView
 					FilterGroup parent = dragNode.ParentCollection.Parent.GetValue() as FilterGroup;
 					parent.Filters.Remove(data);
 
-					if (value.Type == NodeType.Combination)
+					if (value.NodeType == NodeType.Combination)
 					{
 						// Level 0 is the root group, which has no parent group to insert beside,
 						// so any drop on it appends into it.
@@ -214,7 +214,7 @@ internal class FilterTreeView : C1TreeView
 
 					// An operation cannot hold children, so a Child drop on one places the item
 					// right after it.
-					if (position == DragDropPosition.After || (position == DragDropPosition.Child && value.Type == NodeType.Operation))
+					if (position == DragDropPosition.After || (position == DragDropPosition.Child && value.NodeType == NodeType.Operation))
 					{
 						int index = valueParent.Filters.IndexOf(value);
 						valueParent.Filters.Insert((index + 1), data);

@@ -260,7 +260,7 @@ class DropDownListPopup : ToolStripDropDown
             Style = new Style()
         };
 
-        _xview = new XView
+        _xview = new C1.Win.DataFilter.ScreenDpiView
         {
             AutoSizeElement = AutoSizeElement.Both
         };

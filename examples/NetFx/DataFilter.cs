@@ -18,7 +18,8 @@ namespace Examples
     /// each filter a row with the filter's panel, and checking a value in the City panel and typing a bound in the Age
     /// panel filter the list too. Then the
     /// filter editor C1FilterEditor, refused by its licence check at run and design time, past it filters the list by a
-    /// group of conditions joined with Or.
+    /// group of conditions joined with Or; its tree of conditions (FilterTreeView) is refused by the tree view's licence
+    /// check, and past it a group node's panel switches the group from And to Or.
     /// </summary>
     public static class DataFilter
     {
@@ -147,6 +148,30 @@ namespace Examples
                 editor.Expression = tree.RootFilter.ToExpression();
                 editor.ApplyFilter();
                 Console.WriteLine("editor: Age < 20 or City = Rome: " + string.Join(", ", editor.FilteredItems.Cast<Person>().Select(p => p.Name)));
+            }
+
+            // the editor's tree of conditions (FilterTreeView, a C1TreeView with the suite's runtime key): the tree
+            // view's licence check refuses it; past it, a group node's panel switches the group from And to Or
+            using (var tree = new FilterController())
+            {
+                try
+                {
+                    new FilterTreeView(tree, new FilterEditorThemeProvider(new Control()));
+                }
+                catch (LicenseException e)
+                {
+                    Console.WriteLine("FilterTreeView refused by the tree view's licence check: " + e.Message);
+                }
+                tree.DataSource = people;
+                tree.RootFilter.Filters.Add(new FilterCondition { PropertyName = "Age", FilterOperation = C1.DataCollection.FilterOperation.LessThan, Value = 20 });
+                tree.RootFilter.Filters.Add(new FilterCondition { PropertyName = "City", FilterOperation = C1.DataCollection.FilterOperation.Equal, Value = "Rome" });
+                var groupPanel = new CombinationNodePanel();
+                groupPanel.SetFilterGroup(tree.RootFilter);
+                var combination = groupPanel.Children.Cast<object>().OfType<OperationSelector>().First();
+                Console.WriteLine("tree group panel shows: " + combination.SelectedItem.Value);
+                combination.SelectedItem = new LocalizedItem { Value = "Or", Text = "Or" };
+                tree.ApplyFilterAsync().Wait();
+                Console.WriteLine("tree group switched to " + tree.RootFilter.NodeType + ": " + string.Join(", ", tree.Items.Cast<Person>().Select(p => p.Name)));
             }
         }
 

@@ -257,5 +257,45 @@ namespace NetFx.Tests
                 Assert.True(panel.Rows[2].Bounds.X > panel.Rows[1].Bounds.X);
             }
         }
+
+        // The members the data filter's tree editor uses (FilterTreeView, its property list and node presenter).
+        [Fact]
+        public void TheFilterTreesSettingsHideTheHeaderFrameTheTreeAndPickLikeAList()
+        {
+            var model = Model();
+            var a = model.Nodes.Add("A");
+            a.Nodes.Add("A1");
+            var b = model.Nodes.Add("B");
+            var panel = new NodeTreePanel(model);
+            Assert.IsType<HeaderRow>(panel.Rows[0]);
+            panel.ShowColumnHeaders = false;
+            model.Styles.Border = 0;
+            a.Expanded = true;
+            Assert.Equal(new[] { "A", "A1", "B" }, panel.Rows.Cast<NodeRow>().Select(r => r.Node.ToString()));
+            Assert.Equal(0, panel.Style.Border.Left);
+
+            // a list: a pick replaces the selection
+            model.SelectionMode = C1TreeViewSelectionMode.List;
+            a.Selected = true;
+            b.Selected = true;
+            Assert.Same(b, model.SelectedNodes.Single());
+        }
+
+        [Fact]
+        public void ADraggedNodeLandsBeforeAfterOrIntoARowAndNeverIntoItsOwnSubtree()
+        {
+            var model = Model();
+            var a = model.Nodes.Add("A");
+            var a1 = a.Nodes.Add("A1");
+            var b = model.Nodes.Add("B");
+            Assert.True(NodeHelper.CheckParentRecursively(a1, a));
+            Assert.False(NodeHelper.CheckParentRecursively(a, a1));
+            Assert.False(NodeHelper.CheckParentRecursively(b, a));
+            Assert.Equal(DragDropPosition.Before, NodeHelper.PositionInRow(2, 20));
+            Assert.Equal(DragDropPosition.Child, NodeHelper.PositionInRow(10, 20));
+            Assert.Equal(DragDropPosition.After, NodeHelper.PositionInRow(17, 20));
+            Assert.Equal(DragDropPosition.None, NodeHelper.PositionInRow(20, 20));
+        }
+
     }
 }

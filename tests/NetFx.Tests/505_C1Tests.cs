@@ -311,5 +311,72 @@ namespace NetFx.Tests
                 Assert.Equal("Bob,Dan", await Settled(filter, "Bob,Dan"));
             }
         }
+
+        // The filter editor's tree (FilterTreeView) and its property drop-down are C1TreeViews created with the
+        // suite's runtime key, which the tree view's licence check refuses here: neither can be built.
+        [Fact]
+        public void TheFilterTreeAndItsPropertyListAreRefusedByTheTreeViewsLicenceCheck()
+        {
+            using (var controller = new FilterController())
+            using (var host = new System.Windows.Forms.Control())
+            {
+                var themes = new FilterEditorThemeProvider(host);
+                Assert.Throws<LicenseException>(() => new FilterTreeView(controller, themes));
+                Assert.Throws<LicenseException>(() => new PropertyPickerElement());
+            }
+        }
+
+        // A group node's panel of the filter tree: it shows the group's combination, and choosing Or in its list
+        // makes the group, and so the filter, an Or.
+        [Fact]
+        public async Task ChoosingOrInAGroupsPanelChangesTheFilter()
+        {
+            using (var controller = new FilterController())
+            {
+                controller.DataSource = People();
+                controller.RootFilter.Filters.Add(new FilterCondition { PropertyName = "Age", FilterOperation = C1.DataCollection.FilterOperation.LessThan, Value = 20 });
+                controller.RootFilter.Filters.Add(new FilterCondition { PropertyName = "City", FilterOperation = C1.DataCollection.FilterOperation.Equal, Value = "Rome" });
+                var panel = new CombinationNodePanel();
+                panel.SetFilterGroup(controller.RootFilter);
+                var selectors = panel.Children.Cast<object>().OfType<OperationSelector>().ToArray();
+                Assert.Equal(2, selectors.Length);
+                Assert.Equal("And", selectors[0].SelectedItem.Value);
+
+                await controller.ApplyFilterAsync();
+                Assert.Equal("", Names(controller.Items));
+                selectors[0].SelectedItem = new LocalizedItem { Value = "Or", Text = "Or" };
+                Assert.Equal(C1.DataCollection.FilterCombination.Or, controller.RootFilter.NodeType);
+                await controller.ApplyFilterAsync();
+                Assert.Equal("Bob,Dan", Names(controller.Items));
+
+                // the add list: what is chosen there is the kind of node the presenter adds
+                bool added = false;
+                panel.ItemAdded += (s, e) => added = true;
+                selectors[1].SelectedItem = new LocalizedItem { Value = "Combination" };
+                Assert.True(added);
+                Assert.Equal(C1.Win.DataFilter.Model.NodeType.Combination, panel.GetNewExpressionType());
+            }
+        }
+
+        // The value editors of a condition node: a Boolean and a date; what is not of their type reads as false or today.
+        [Fact]
+        public void AConditionsValueEditorsTakeTheirTypeAndTellOfAChange()
+        {
+            IValueEditor boolean = new BooleanValueEditor();
+            int changes = 0;
+            boolean.ValueChanged += (s, e) => changes++;
+            boolean.Value = true;
+            Assert.Equal(true, boolean.Value);
+            Assert.Equal(1, changes);
+            boolean.Value = "yes";
+            Assert.Equal(false, boolean.Value);
+
+            IValueEditor date = new DateValueEditor();
+            date.Value = new DateTime(2021, 3, 9);
+            Assert.Equal(new DateTime(2021, 3, 9), date.Value);
+            date.Value = 5;
+            Assert.Equal(DateTime.Today, ((DateTime)date.Value).Date);
+        }
+
     }
 }

@@ -332,9 +332,21 @@ namespace C1.Win.TreeView
 
         #region Expand, select
 
+        /// <summary>Setting it expands or collapses this node alone (as Expand(false) and Collapse(false)).</summary>
         public bool Expanded
         {
             get { return _expanded; }
+            set
+            {
+                if (value)
+                {
+                    Expand(false);
+                }
+                else
+                {
+                    Collapse(false);
+                }
+            }
         }
 
         public void Expand(bool recursive)

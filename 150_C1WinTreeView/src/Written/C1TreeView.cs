@@ -4,7 +4,9 @@
 // checks and expands nodes with the mouse. Like the suite's other controls it asks for its licence first.
 using System;
 using System.ComponentModel;
+using System.Collections.Generic;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Framework;
 
@@ -15,8 +17,9 @@ namespace C1.Win.TreeView
     [LicenseProvider(typeof(LicenseProvider))]
     public class C1TreeView : XView, ISupportInitialize
     {
-        private readonly TreeModel _model;
-        private readonly NodeTreePanel _panel;
+        private TreeModel _model;
+        private NodeTreePanel _panel;
+        private bool _extendLastColumn;
 
         static C1TreeView()
         {
@@ -27,7 +30,22 @@ namespace C1.Win.TreeView
         {
             // Runs before any other setup, so a failed check happens before the control is built.
             C1.Util.Licensing.ProviderInfo.Validate(typeof(C1TreeView), this);
+            Build();
+        }
 
+        /// <summary>
+        /// The suite's other controls (the data filter's trees) create the tree view with their runtime key, which is
+        /// checked against the calling assembly before the control is built.
+        /// </summary>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public C1TreeView(string runtimeKey)
+        {
+            C1.Util.Licensing.ProviderInfo.Validate(typeof(C1TreeView), this, Assembly.GetCallingAssembly(), runtimeKey);
+            Build();
+        }
+
+        private void Build()
+        {
             _model = new TreeModel();
             _panel = new NodeTreePanel(_model);
             Element = _panel;
@@ -163,6 +181,203 @@ namespace C1.Win.TreeView
             remove { _model.DataBindingComplete -= value; }
         }
 
+        // Written from the callers (the data filter's FilterTreeView and PropertyDropDown, FilterNodePresenter).
+
+        [DefaultValue(false)]
+        public bool AllowEditing
+        {
+            get { return _model.AllowEditing; }
+            set { _model.AllowEditing = value; }
+        }
+
+        /// <summary>Whether nodes may be dragged; the data filter's tree shows its drag buttons only then.</summary>
+        [DefaultValue(false)]
+        public bool EnableDragDrop
+        {
+            get { return _model.EnableDragDrop; }
+            set { _model.EnableDragDrop = value; }
+        }
+
+        /// <summary>Whether the header row of column captions is shown.</summary>
+        [DefaultValue(true)]
+        public bool ShowColumnHeaders
+        {
+            get { return _panel.ShowColumnHeaders; }
+            set
+            {
+                if (_panel.ShowColumnHeaders != value)
+                {
+                    _panel.ShowColumnHeaders = value;
+                    _panel.Rebuild();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether the columns fill the control's width: the panel then takes the client width and stretches its
+        /// auto-width columns to it, instead of growing with its content.
+        /// </summary>
+        [DefaultValue(false)]
+        public bool ExtendLastColumn
+        {
+            get { return _extendLastColumn; }
+            set
+            {
+                if (_extendLastColumn != value)
+                {
+                    _extendLastColumn = value;
+                    FitPanelWidth();
+                }
+            }
+        }
+
+        /// <summary>Whether a right click selects the node under the mouse as a left click does.</summary>
+        [DefaultValue(true)]
+        public bool RightClickSelect { get; set; } = true;
+
+        /// <summary>The key that adds a node to the selection.</summary>
+        [DefaultValue(SelectionModifier.Ctrl)]
+        public SelectionModifier SelectionModifier
+        {
+            get { return _model.SelectionModifier; }
+            set { _model.SelectionModifier = value; }
+        }
+
+        /// <summary>Whether moving the focus with the keys selects the focused node too.</summary>
+        [DefaultValue(true)]
+        public bool IsFocusSynchronizedWithSelection
+        {
+            get { return _model.IsFocusSynchronizedWithSelection; }
+            set { _model.IsFocusSynchronizedWithSelection = value; }
+        }
+
+        /// <summary>Whether Enter moves the focus to the next node, as the Down key does.</summary>
+        [DefaultValue(true)]
+        public bool MoveDownByEnter { get; set; } = true;
+
+        /// <summary>The node that has the keyboard focus, or null.</summary>
+        public C1TreeNode GetFocusedNode()
+        {
+            return _panel.FocusedNode;
+        }
+
+        /// <summary>Puts the keyboard focus on a node (the tree has one focus a row: the column is not kept).</summary>
+        public void FocusCell(C1TreeNode node, int columnIndex)
+        {
+            if (columnIndex < 0 || columnIndex >= Columns.Count)
+            {
+                throw new ArgumentOutOfRangeException("columnIndex");
+            }
+            _panel.FocusedNode = node;
+            if (node != null && _model.IsFocusSynchronizedWithSelection && !node.Selected)
+            {
+                _model.ClearSelectedNodes(node);
+                node.Selected = true;
+            }
+            _panel.Rebuild();
+        }
+
+        /// <summary>The nodes shown, top to bottom: the roots and the children of expanded nodes.</summary>
+        private List<C1TreeNode> ShownNodes()
+        {
+            var list = new List<C1TreeNode>();
+            AddShown(_model.Nodes, list);
+            return list;
+        }
+
+        private static void AddShown(C1TreeNodeCollection nodes, List<C1TreeNode> list)
+        {
+            foreach (C1TreeNode node in nodes)
+            {
+                list.Add(node);
+                if (node.Expanded)
+                {
+                    AddShown(node.Nodes, list);
+                }
+            }
+        }
+
+        protected override bool IsInputKey(Keys keyData)
+        {
+            switch (keyData)
+            {
+                case Keys.Up:
+                case Keys.Down:
+                case Keys.Return:
+                    return true;
+            }
+            return base.IsInputKey(keyData);
+        }
+
+        /// <summary>Up and Down (and Enter, with MoveDownByEnter) move the focus over the shown nodes.</summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.Handled)
+            {
+                return;
+            }
+            int step = e.KeyCode == Keys.Up ? -1
+                : e.KeyCode == Keys.Down || (e.KeyCode == Keys.Return && MoveDownByEnter) ? 1 : 0;
+            if (step == 0)
+            {
+                return;
+            }
+            var shown = ShownNodes();
+            if (shown.Count == 0)
+            {
+                return;
+            }
+            C1TreeNode current = _panel.FocusedNode ?? SelectedNode;
+            int index = current == null ? (step > 0 ? -1 : shown.Count) : shown.IndexOf(current);
+            int next = Math.Max(0, Math.Min(shown.Count - 1, index + step));
+            FocusCell(shown[next], 0);
+            e.Handled = true;
+        }
+
+        /// <summary>
+        /// While a node is dragged over the rows, the drag data tells where it would land beside the node under the
+        /// mouse (DragDropPosition), for the handlers of the drop.
+        /// </summary>
+        protected override void OnDragOver(DragEventArgs e)
+        {
+            base.OnDragOver(e);
+            if (!_model.EnableDragDrop || e.Data == null || !e.Data.GetDataPresent(typeof(C1TreeNode)))
+            {
+                return;
+            }
+            var position = DragDropPosition.None;
+            Point client = PointToClient(new Point(e.X, e.Y));
+            for (C1.Framework.Element el = HitTest(client); el != null; el = el.Parent)
+            {
+                var row = el as NodeRow;
+                if (row != null)
+                {
+                    Rectangle bounds = GetBounds(row);
+                    position = NodeHelper.PositionInRow(client.Y - bounds.Top, bounds.Height);
+                    break;
+                }
+            }
+            e.Data.SetData(typeof(DragDropPosition), position);
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            FitPanelWidth();
+        }
+
+        private void FitPanelWidth()
+        {
+            _panel.AutoWidth = !_extendLastColumn;
+            if (_extendLastColumn)
+            {
+                _panel.Width = Math.Max(0, ClientSize.Width);
+            }
+            _panel.SetDirty(true);
+            Invalidate();
+        }
+
         public void CheckAll()
         {
             _model.CheckAll();
@@ -217,7 +432,7 @@ namespace C1.Win.TreeView
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            if (e.Button != MouseButtons.Left)
+            if (e.Button != MouseButtons.Left && !(e.Button == MouseButtons.Right && RightClickSelect))
             {
                 return;
             }
@@ -235,13 +450,14 @@ namespace C1.Win.TreeView
             {
                 return;
             }
-            if (_model.CheckBoxes && _panel.IsCheckBoxAt(pt))
+            _panel.FocusedNode = node;
+            if (e.Button == MouseButtons.Left && _model.CheckBoxes && _panel.IsCheckBoxAt(pt))
             {
                 node.Checked = !node.Checked;
                 return;
             }
             bool add = _model.SelectionMode != C1TreeViewSelectionMode.Single
-                && (ModifierKeys & (_model.SelectionModifier == SelectionModifier.Ctrl ? Keys.Control : Keys.Shift)) != 0;
+                && (ModifierKeys & (_model.SelectionModifier == SelectionModifier.Shift ? Keys.Shift : Keys.Control)) != 0;
             if (add)
             {
                 node.Selected = !node.Selected;

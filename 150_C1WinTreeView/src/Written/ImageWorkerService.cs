@@ -108,10 +108,15 @@ namespace C1.Win.TreeView
             int size = TreePanel.BUTTON_SIZE;
             bool expanded = Group(state) == 1;
             var bmp = new Bitmap(size, size);
+            if (style == ExpandButtonStyle.Images)
+            {
+                // the host's cells draw their own pictures: the button stays blank (still clickable)
+                return bmp;
+            }
             using (var g = Graphics.FromImage(bmp))
             using (var pen = new Pen(IsDisabled(state) ? Color.Gray : Color.DimGray))
             {
-                if (style == ExpandButtonStyle.Triangle)
+                if (style == ExpandButtonStyle.Triangle || style == ExpandButtonStyle.TreeView)
                 {
                     g.SmoothingMode = SmoothingMode.AntiAlias;
                     var points = expanded

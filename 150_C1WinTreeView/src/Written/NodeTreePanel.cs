@@ -32,6 +32,12 @@ namespace C1.Win.TreeView
             get { return _model; }
         }
 
+        /// <summary>Whether the header row of column captions is shown (C1TreeView.ShowColumnHeaders).</summary>
+        public bool ShowColumnHeaders { get; set; } = true;
+
+        /// <summary>The node that has the keyboard focus (C1TreeView.FocusCell); its row is drawn in the Hot state.</summary>
+        public C1TreeNode FocusedNode { get; set; }
+
         public override Color LinesColor
         {
             get { return _model.Styles.LinesColor; }
@@ -65,8 +71,14 @@ namespace C1.Win.TreeView
                 Columns.Add(gc);
             }
             Rows.Clear();
-            Rows.Add(new HeaderRow(_model));
+            if (ShowColumnHeaders)
+            {
+                Rows.Add(new HeaderRow(_model));
+            }
             AddRows(_model.Nodes);
+            // the frame round the tree (TreeViewStyles.Border, BorderColor)
+            Style.Border = new Thickness(_model.Styles.Border);
+            Style.BorderColor = _model.Styles.BorderColor;
             SetDirty(true);
             Invalidate();
         }
@@ -170,19 +182,28 @@ namespace C1.Win.TreeView
             Height = -1;
             var model = panel.Model;
             var styles = node.HasInternalStyles ? node.GetNodeStyles() : model.Styles;
-            NodeSellaRex state = !node.Enabled ? styles.Disabled : node.Selected ? styles.Selected : styles.Default;
+            bool hot = node == panel.FocusedNode;
+            NodeSellaRex state = !node.Enabled ? styles.Disabled : node.Selected ? (hot ? styles.HotSelected : styles.Selected)
+                : hot ? styles.Hot : styles.Default;
             for (int j = 0; j < model.Columns.Count; j++)
             {
                 var cellStyles = node.GetNodeSellaRexs(j);
                 NodeSellaRex cellState = cellStyles == null ? state
                     : !node.Enabled ? cellStyles.Disabled : node.Selected ? cellStyles.Selected : cellStyles.Default;
+                var treeStyles = model.Styles;
                 var style = new C1.Framework.Style
                 {
                     BackColor = cellState.BackColor,
                     ForeColor = cellState.ForeColor,
-                    Padding = new Thickness(2),
+                    Padding = treeStyles.Padding,
+                    Margins = treeStyles.Margins,
+                    Corners = new Corners(treeStyles.Corners),
                     VerticalAlignment = Alignment.Center
                 };
+                if (treeStyles.Font != null)
+                {
+                    style.Font = treeStyles.Font;
+                }
                 var presenter = model.Columns[j].CustomContentPresenter;
                 if (presenter != null)
                 {

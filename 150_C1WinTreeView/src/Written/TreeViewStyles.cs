@@ -20,7 +20,11 @@ namespace C1.Win.TreeView
     public enum ExpandButtonStyle
     {
         PlusMinus,
-        Triangle
+        Triangle,
+        /// <summary>The system tree view's glyphs (the data filter's property list): drawn as the triangle.</summary>
+        TreeView,
+        /// <summary>Pictures that the host draws in its own cells (the filter editor's tree): no built-in button is shown.</summary>
+        Images
     }
 
     [TypeConverter(typeof(ExpandableObjectConverter))]
@@ -147,6 +151,12 @@ namespace C1.Win.TreeView
         private Color _linesColor = Color.Gray;
         private int _linesWidth = 1;
         private DashStyle _linesStyle = DashStyle.Dot;
+        private int _border = 1;
+        private Color _borderColor = SystemColors.ControlDark;
+        private Font _font;
+        private C1.Framework.Thickness _padding = new C1.Framework.Thickness(2);
+        private C1.Framework.Thickness _margins = C1.Framework.Thickness.Empty;
+        private int _corners;
 
         [DefaultValue(CheckBoxStyle.Default)]
         public CheckBoxStyle CheckBoxStyle
@@ -187,6 +197,51 @@ namespace C1.Win.TreeView
         {
             get { return _linesStyle; }
             set { if (_linesStyle != value) { _linesStyle = value; OnPropertyChanged("LinesStyle"); } }
+        }
+
+        // Written from the callers (the data filter's FilterTreeView and PropertyDropDown): the frame and the cells'
+        // font, padding, margins and corner radius, which NodeTreePanel gives its border and each row's cells.
+
+        /// <summary>Width of the frame round the tree, in pixels (0: none).</summary>
+        [DefaultValue(1)]
+        public int Border
+        {
+            get { return _border; }
+            set { if (_border != value) { _border = Math.Max(0, value); OnPropertyChanged("Border"); } }
+        }
+
+        public Color BorderColor
+        {
+            get { return _borderColor; }
+            set { if (_borderColor != value) { _borderColor = value; OnPropertyChanged("BorderColor"); } }
+        }
+
+        /// <summary>Font of the nodes' text; null takes the control's.</summary>
+        [DefaultValue(null)]
+        public Font Font
+        {
+            get { return _font; }
+            set { if (!Equals(_font, value)) { _font = value; OnPropertyChanged("Font"); } }
+        }
+
+        public C1.Framework.Thickness Padding
+        {
+            get { return _padding; }
+            set { if (!_padding.Equals(value)) { _padding = value; OnPropertyChanged("Padding"); } }
+        }
+
+        public C1.Framework.Thickness Margins
+        {
+            get { return _margins; }
+            set { if (!_margins.Equals(value)) { _margins = value; OnPropertyChanged("Margins"); } }
+        }
+
+        /// <summary>Radius of the corners of each cell's background.</summary>
+        [DefaultValue(0)]
+        public int Corners
+        {
+            get { return _corners; }
+            set { if (_corners != value) { _corners = Math.Max(0, value); OnPropertyChanged("Corners"); } }
         }
     }
 

@@ -12,14 +12,18 @@ namespace C1.Win.TreeView
         None,
         Single,
         Multi,
-        MultiSibling
+        MultiSibling,
+        /// <summary>As a list box (the data filter's property list): a pick replaces the selection, the modifier key adds.</summary>
+        List
     }
 
     /// <summary>The key that adds a node to the selection.</summary>
     public enum SelectionModifier
     {
         Ctrl,
-        Shift
+        Shift,
+        /// <summary>One node, or more while Ctrl is held (the data filter's property list).</summary>
+        OneOrMoreWithCtrlKey
     }
 
     /// <summary>How a cell edit starts.</summary>

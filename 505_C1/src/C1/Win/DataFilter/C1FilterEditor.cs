@@ -12,8 +12,9 @@ namespace C1.Win.DataFilter
     // Written from its callers (its designer C1FilterEditorDesigner and action list, the views that take its
     // FilterController, the styles' "C1FilterEditor" roots): no part holds the control. It gives its data source to the
     // filter editor's controller (FilterController), whose tree of condition groups (core.cs) it filters the source by.
-    // The tree view that would show and edit the conditions (FilterTreeView) stands in this assembly's files that no
-    // project builds yet, so the control shows nothing of them.
+    // The tree view that shows and edits the conditions (FilterTreeView) is built, but it is a C1TreeView made with the
+    // suite's runtime key, which the tree view's licence check refuses here; the control does not host it, so it shows
+    // nothing of them.
     /// <summary>
     /// Represents a control that filters a data source by a tree of conditions joined in groups with And or Or.
     /// </summary>

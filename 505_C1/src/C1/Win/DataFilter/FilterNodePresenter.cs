@@ -24,11 +24,11 @@ namespace C1.Win.DataFilter
         public FilterNodePresenter()
         {
             _combinationPanel = new CombinationNodePanel();
-            _combinationPanel.ConditionsCommand += _filterPanel_ConditionsCommand;
-            _combinationPanel.DeleteCommand += _filterPanel_DeleteCommand;
+            _combinationPanel.ItemAdded += _filterPanel_ConditionsCommand;
+            _combinationPanel.ItemClosed += _filterPanel_DeleteCommand;
 
             _operationPanel = new FilterConditionEditor();
-            _operationPanel.DeleteCommand += _filterPanel_DeleteCommand;
+            _operationPanel.ItemClosed += _filterPanel_DeleteCommand;
 
             HitTestable = true;
             ShowFocusRectangle = false;
@@ -136,7 +136,7 @@ namespace C1.Win.DataFilter
         public override void SetValue(object value)
         {
             var filter = (FilterNode)value;
-            switch (filter.FilterType)
+            switch (filter.NodeType)
             {
                 case NodeType.Combination:
                     var combination = (FilterGroup)filter;

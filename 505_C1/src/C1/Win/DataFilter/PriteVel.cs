@@ -63,7 +63,7 @@ namespace C1.Win.DataFilter
             _themeProvider = new DataFilterThemeProvider(this);
             _view = new FilterEditorContainer();
             _binder = new FilterViewBinder(_view, _model, _themeProvider);
-            Controls.Add(new FilterElementView { Dock = DockStyle.Fill, Element = _view });
+            Controls.Add(new ScreenDpiView { Dock = DockStyle.Fill, Element = _view });
             Size = new Size(200, 300);
         }
 
@@ -206,24 +206,6 @@ namespace C1.Win.DataFilter
         }
 
         /// <summary>
-        /// The element view that shows the filters, with the framework's drawn scroll bars; its DPI is the screen's
-        /// (the framework's view reads Control.DeviceDpi, which Mono's Windows Forms does not have).
-        /// </summary>
-        private class FilterElementView : C1.Framework.XView
-        {
-            public FilterElementView()
-            {
-                ThemeScrollBars.Use = true;
-            }
-
-            protected override int GetDeviceDpi()
-            {
-                using (var screen = Graphics.FromHwnd(IntPtr.Zero))
-                    return (int)screen.DpiX;
-            }
-        }
-
-        /// <summary>
         /// The filter model of the control: its factory picks the filter of each property's type.
         /// </summary>
         private class DataFilterModel : FilterControlBase
@@ -264,6 +246,25 @@ namespace C1.Win.DataFilter
             {
                 return new ChecklistFilter(pd.Name, true) { HeaderText = pd.DisplayName };
             }
+        }
+    }
+
+    /// <summary>
+    /// An element view with the framework's drawn scroll bars, whose DPI is the screen's (the framework's view reads
+    /// Control.DeviceDpi and sets native scroll bars, which Mono's Windows Forms does not have): the data filter's
+    /// view of the filters and the filter editor's drop-down lists.
+    /// </summary>
+    internal class ScreenDpiView : C1.Framework.XView
+    {
+        public ScreenDpiView()
+        {
+            ThemeScrollBars.Use = true;
+        }
+
+        protected override int GetDeviceDpi()
+        {
+            using (var screen = Graphics.FromHwnd(IntPtr.Zero))
+                return (int)screen.DpiX;
         }
     }
 }
