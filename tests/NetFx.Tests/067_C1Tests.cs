@@ -972,13 +972,8 @@ namespace NetFx.Tests
             void PickFiles(Timer timer)
             {
                 // no dialog found within 20 s (or a message box over it): close what is open, so the test fails, not hangs
-                if (++ticks > 400)
-                {
-                    timer.Stop();
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
-                        form.Close();
+                if (GaveUp(ref ticks, timer))
                     return;
-                }
                 foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
                 {
                     var controls = All(form).ToList();
@@ -991,7 +986,6 @@ namespace NetFx.Tests
                     open.PerformClick();
                 }
             }
-            static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
             public object GetService(Type serviceType) =>
                 serviceType == typeof(IWindowsFormsEditorService) ? this
                 : serviceType == typeof(IUIService) && WithUIService ? (object)new UIService() : null;
@@ -1068,6 +1062,123 @@ namespace NetFx.Tests
                 Assert.False(sent);
                 Assert.Empty(images);
             }
+        }
+        // Plays the user at the file dialogs and message boxes that the grid and map aspects open on Mono: types the
+        // file name into the dialog titled as the server asked and presses the button (or Cancel), and records the
+        // caption of an error box and closes it. Gives up after 20 s, closing what is open, so a test fails, not hangs.
+        sealed class FileDialogUser : IDisposable
+        {
+            readonly Timer _timer = new Timer { Interval = 50 };
+            int _ticks;
+            public string File, Button = "Open", ErrorCaption;
+            public FileDialogUser()
+            {
+                _timer.Tick += (s, e) => Act();
+                _timer.Start();
+            }
+            void Act()
+            {
+                if (GaveUp(ref _ticks, _timer))
+                    return;
+                foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    var controls = All(form).ToList();
+                    var name = controls.OfType<ComboBox>().FirstOrDefault(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown);
+                    var button = controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == Button);
+                    if (form.GetType().Name == "MessageBoxForm")
+                    {
+                        ErrorCaption = form.Text;
+                        form.Close();
+                        return;
+                    }
+                    if (name == null || button == null)
+                        continue;
+                    if (File != null)
+                        name.Text = File;
+                    File = null;
+                    button.PerformClick();
+                    return;
+                }
+            }
+            public void Dispose() => _timer.Dispose();
+        }
+
+        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+
+        // After 400 ticks of a 50 ms timer (20 s) with nothing found: stop and close the open dialogs, so that a test
+        // fails instead of hanging.
+        static bool GaveUp(ref int ticks, Timer timer)
+        {
+            if (++ticks <= 400)
+                return false;
+            timer.Stop();
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                form.Close();
+            return true;
+        }
+
+        // The server asks the grid's client to load a layout: the aspect's file dialog (.xml) gives the file picked,
+        // which goes back to the grid's endpoint with OK; a cancelled save sends nothing.
+        [Fact]
+        public void The_grid_aspect_sends_the_layout_file_picked_and_nothing_when_cancelled()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetThemeNamesEndpoint).Assembly });
+            var loads = new List<string>();
+            var saves = new List<string>();
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.TrueDBGrid.LoadLayoutRequest, C1.Win.Design.Protocol.Endpoints.TrueDBGrid.LoadLayoutResponse>(
+                "TrueDBGrid/LoadLayout", r => { loads.Add(r.DialogResult + " " + System.IO.Path.GetFileName(r.FileName)); return C1.Win.Design.Protocol.Endpoints.TrueDBGrid.LoadLayoutResponse.Empty; });
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.TrueDBGrid.SaveLayoutRequest, C1.Win.Design.Protocol.Endpoints.TrueDBGrid.SaveLayoutResponse>(
+                "TrueDBGrid/SaveLayout", r => { saves.Add(r.FileName); return C1.Win.Design.Protocol.Endpoints.TrueDBGrid.SaveLayoutResponse.Empty; });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dt28_layout_" + Guid.NewGuid().ToString("N") + ".xml");
+            System.IO.File.WriteAllText(file, "<Layout/>");
+            try
+            {
+                using (var grid = new Panel())
+                {
+                    client.GetProxy(grid);
+                    using (new FileDialogUser { File = file })
+                        connection.SendNotification(grid, new C1.Win.Design.Protocol.Notifications.TrueDBGrid.LoadLayoutNotification(),
+                            new C1.Win.Design.Protocol.Notifications.TrueDBGrid.LoadLayoutNotification.Data("Layout files (*.xml)|*.xml", "Load layout"));
+                    using (new FileDialogUser { Button = "Cancel" })
+                        connection.SendNotification(grid, new C1.Win.Design.Protocol.Notifications.TrueDBGrid.SaveLayoutNotification(),
+                            new C1.Win.Design.Protocol.Notifications.TrueDBGrid.SaveLayoutNotification.Data("Layout files (*.xml)|*.xml", "Save layout"));
+                }
+                Assert.Equal(new[] { "OK " + System.IO.Path.GetFileName(file) }, loads);
+                Assert.Empty(saves);
+            }
+            finally { System.IO.File.Delete(file); }
+        }
+
+        // The server asks the map's client for a vector file: the file picked goes to the map's endpoint, and when
+        // the server reports that it could not load it, the client shows the server's message under its caption.
+        [Fact]
+        public void The_map_aspect_sends_the_vector_file_and_shows_the_server_failure()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetThemeNamesEndpoint).Assembly });
+            string sent = null;
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.Map.LoadVectorFileRequest, C1.Win.Design.Protocol.Endpoints.Map.LoadVectorFileResponse>(
+                "Map/LoadVectorFile", r =>
+                {
+                    sent = System.IO.Path.GetFileName(r.FileName);
+                    return new C1.Win.Design.Protocol.Endpoints.Map.LoadVectorFileResponse("The file has no shapes.", "Map loader", false);
+                });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dt28_map_" + Guid.NewGuid().ToString("N") + ".shp");
+            System.IO.File.WriteAllText(file, "");
+            try
+            {
+                using (var map = new Panel())
+                using (var user = new FileDialogUser { File = file })
+                {
+                    client.GetProxy(map);
+                    connection.SendNotification(map, new C1.Win.Design.Protocol.Notifications.Map.LoadVectorFileNotification(),
+                        new C1.Win.Design.Protocol.Notifications.Map.LoadVectorFileNotification.Data("Shape files (*.shp)|*.shp"));
+                    Assert.Equal(System.IO.Path.GetFileName(file), sent);
+                    Assert.Equal("Map loader", user.ErrorCaption);
+                }
+            }
+            finally { System.IO.File.Delete(file); }
         }
 }
 }
