@@ -1180,5 +1180,73 @@ namespace NetFx.Tests
             }
             finally { System.IO.File.Delete(file); }
         }
+        // The input panel's new-item editor lists the item kinds the server names for the panel and, on Enter over
+        // the one selected, asks the server to add it (a plain item needs no host class); the list is asked for once,
+        // and Escape adds nothing. The value edited comes back as it was.
+        [Fact]
+        public void The_new_item_editor_lists_the_server_item_kinds_and_has_the_picked_one_added()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetThemeNamesEndpoint).Assembly });
+            var panel = new Component();
+            var asked = 0;
+            var added = new List<string>();
+            connection.RegisterHandler<InputPanelEndpoints.GetItemRequest, InputPanelEndpoints.GetItemResponse>("InputPanel/GetItem", r =>
+            {
+                asked++;
+                return new InputPanelEndpoints.GetItemResponse(new InputPanelEndpoints.ItemViewModel { ItemNames = new[] { "InputButton", "InputLabel", "InputCheckBox" } });
+            });
+            connection.RegisterHandler<InputPanelEndpoints.AddNewItemRequest, InputPanelEndpoints.AddNewItemResponse>("InputPanel/AddNewItem", r =>
+            {
+                added.Add(r.TypeName + "|" + r.HostClassName + "|" + (r.Instance == panel));
+                return InputPanelEndpoints.AddNewItemResponse.Empty;
+            });
+            var client = new InProcessClient(connection);
+            var host = new DateHost { Session = new DesignerSession(client) };
+            var context = new Context { Instance = new ObjectProxy(client, panel) };
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                Type.GetType("C1.Win.Design.Client.Editors.InputPanel.NewItemEditor, C1.Win.Design.Client", true));
+            void Press(Control list, Keys key) => typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(list, new object[] { new KeyEventArgs(key) });
+
+            string[] shown = null;
+            host.Work = ui =>
+            {
+                var list = (ListBox)ui;
+                shown = list.Items.Cast<object>().Select(i => (string)i.GetType().GetProperty("Name").GetValue(i)).ToArray();
+                list.SelectedIndex = 1;
+                Press(list, Keys.Enter);
+            };
+            Assert.Equal("value", editor.EditValue(context, host, "value"));
+            Assert.Equal(new[] { "InputButton", "InputLabel", "InputCheckBox" }, shown);
+            Assert.Equal(new[] { "InputLabel||True" }, added);
+
+            host.Work = ui => { ((ListBox)ui).SelectedIndex = 2; Press(ui, Keys.Escape); };
+            editor.EditValue(context, host, "value");
+            Assert.Single(added);
+            Assert.Equal(1, asked);
+        }
+        // The server asks the Gantt view's client where to save the project as XML: the save dialog's file name goes
+        // to the view's endpoint with the view.
+        [Fact]
+        public void The_gantt_aspect_sends_the_file_named_in_the_save_dialog()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetThemeNamesEndpoint).Assembly });
+            var saved = new List<string>();
+            using (var gantt = new Panel())
+            {
+                connection.RegisterHandler<SaveXmlRequest, SaveXmlResponse>("GanttView/SaveXml", r =>
+                {
+                    saved.Add(System.IO.Path.GetFileName(r.FileName) + "|" + (r.Component == gantt));
+                    return SaveXmlResponse.Empty;
+                });
+                var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+                client.GetProxy(gantt);
+                var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dt28_gantt_" + Guid.NewGuid().ToString("N") + ".xml");
+                using (new FileDialogUser { File = file, Button = "Save" })
+                    connection.SendNotification(gantt, new C1.Win.Design.Protocol.Notifications.GanttView.SaveXmlNotification(),
+                        new C1.Win.Design.Protocol.Notifications.GanttView.SaveXmlNotification.Data("XML files (*.xml)|*.xml", "Save project"));
+                Assert.Equal(new[] { System.IO.Path.GetFileName(file) + "|True" }, saved);
+            }
+        }
 }
 }
