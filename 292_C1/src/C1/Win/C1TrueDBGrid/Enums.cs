@@ -733,4 +733,15 @@ namespace C1.Win.C1TrueDBGrid
 		MoveDown,
 		MoveUp,
 	}
+	/// <summary>
+	/// How a column merges adjacent cells of equal value: not at all, freely, or only within the merged cells of the
+	/// column to its left (the members that 131's ColumnMergeTypeConverter and the grid's views name; a stored
+	/// Boolean True reads as Free).
+	/// </summary>
+	public enum ColumnMergeEnum
+	{
+		None = 0,
+		Free = 1,
+		Restricted = 2,
+	}
 }
