@@ -213,6 +213,62 @@ namespace NetFx.Tests
             Assert.Throws<NotSupportedException>(() => d.Remove(new Point(2, 3)));
         }
 
+        [Fact]
+        public void ColumnMergeConverterReadsALegacyTrueAsFreeAndNamesAsTheEnum()
+        {
+            var conv = new ColumnMergeTypeConverter();
+            Assert.Equal(ColumnMergeEnum.Free, conv.ConvertFrom("True"));
+            Assert.Equal(ColumnMergeEnum.Restricted, conv.ConvertFrom("Restricted"));
+            Assert.Equal(ColumnMergeEnum.None, conv.ConvertFrom("None"));
+            // a legacy False is no member name
+            Assert.ThrowsAny<Exception>(() => conv.ConvertFrom("False"));
+        }
+
+        private static readonly Assembly Grid = typeof(GridLines).Assembly;
+
+        [Fact]
+        public void MaskedCellEditorShowsLiteralsButItsContentIsTheTypedCharacters()
+        {
+            using (var box = (TextBox)Activator.CreateInstance(Grid.GetType("C1.Win.C1TrueDBGrid.Util.BaseControls.MaskedTextBox"), true))
+            {
+                Type t = box.GetType();
+                t.GetProperty("Mask").SetValue(box, "000-0000");
+                t.GetMethod("SetText", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { "5551234" });
+                Assert.Equal("555-1234", box.Text);
+                Assert.Equal("5551234", t.GetProperty("Content").GetValue(box));
+                MethodInfo match = t.GetMethod("charMatch", BindingFlags.Instance | BindingFlags.NonPublic);
+                Assert.True((bool)match.Invoke(box, new object[] { '7', 0 }));
+                Assert.False((bool)match.Invoke(box, new object[] { 'x', 0 }));   // a digit slot refuses a letter
+            }
+        }
+
+        [Fact]
+        public void DatePickerCellEditorTakesTheColumnFormatClampsTheValueAndGrowsOverTheCell()
+        {
+            Type t = Grid.GetType("C1.Win.C1TrueDBGrid.GridEditorDatePicker");
+            using (var host = new Form())
+            using (var picker = (DateTimePicker)Activator.CreateInstance(t, true))
+            {
+                host.Controls.Add(picker);
+                var atts = new System.Collections.Hashtable { { "Format", "Short Date" } };
+                t.GetMethod("NormeRelInitialize").Invoke(picker, new object[] { new DateTime(1000, 1, 1), atts });
+                Assert.Equal(DateTimePickerFormat.Custom, picker.Format);
+                Assert.Equal(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern, picker.CustomFormat);
+                Assert.Equal(picker.MinDate, picker.Value);                 // below MinDate: clamped
+                Assert.Equal(picker.Value, t.GetMethod("NormeRelGetValue").Invoke(picker, null));
+
+                // a DBNull cell is a new row and starts at today
+                t.GetMethod("NormeRelInitialize").Invoke(picker, new object[] { DBNull.Value, new System.Collections.Hashtable() });
+                Assert.True((bool)t.GetField("_inAddNew", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(picker));
+                Assert.Equal(DateTime.Today, picker.Value);
+
+                t.GetMethod("NormeRelUpdateBounds").Invoke(picker, new object[] { new Rectangle(10, 10, 100, 20) });
+                // two pixels over the cell on each side (the picker keeps its own height)
+                Assert.Equal(new Point(8, 8), picker.Location);
+                Assert.Equal(104, picker.Width);
+            }
+        }
+
         private class Holder { public DateTime When { get; set; } }
     }
 }
