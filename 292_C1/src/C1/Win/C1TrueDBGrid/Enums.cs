@@ -740,8 +740,8 @@ namespace C1.Win.C1TrueDBGrid
 	/// </summary>
 	public enum ColumnMergeEnum
 	{
-		None = 0,
-		Free = 1,
-		Restricted = 2,
+		None,
+		Free,
+		Restricted,
 	}
 }
