@@ -1248,5 +1248,42 @@ namespace NetFx.Tests
                 Assert.Equal(new[] { System.IO.Path.GetFileName(file) + "|True" }, saved);
             }
         }
+
+        // The server asks a C1 component's proxy for its about box ("product;licence;state;days", or with ";BetaLicense;"
+        // after the product): the component aspect opens the licence dialog with the state and days the server sent,
+        // or the beta dialog with the beta's days left.
+        [Fact]
+        public void The_component_aspect_shows_the_about_box_with_the_state_the_server_sent()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetThemeNamesEndpoint).Assembly });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            using (var tooltip = new C1.Win.SuperTooltip.C1SuperTooltipBase())
+            {
+                client.GetProxy(tooltip);
+                var cases = new[]
+                {
+                    new[] { "C1SuperTooltip;ComponentOne Studio;TrialActivated;12", "ComponentOne Studio 4.8.20241.1|Activation state: TrialActivated|Days left: 12" },
+                    new[] { "C1SuperTooltip;BetaLicense;ComponentOne Studio;TrialActivated;0", "C1SuperTooltip|ComponentOne Studio 4.8.20241.1|Beta expired" },
+                };
+                foreach (var c in cases)
+                {
+                    var shown = new List<string>();
+                    var timer = new Timer { Interval = 100 };
+                    timer.Tick += (s, e) =>
+                    {
+                        var box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "License information");
+                        if (box == null) return;
+                        timer.Stop();
+                        shown.Add(string.Join("|", All(box).OfType<Label>().Select(l => l.Text)));
+                        All(box).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                    };
+                    timer.Start();
+                    connection.SendNotification(tooltip, new C1.Win.Design.Protocol.Notifications.Common.ShowAboutBoxNotification(),
+                        new C1.Win.Design.Protocol.Notifications.Common.ShowAboutBoxNotification.Data(c[0], "4.8.20241.1"));
+                    timer.Dispose();
+                    Assert.Equal(new[] { c[1] }, shown);
+                }
+            }
+        }
 }
 }

@@ -1,4 +1,3 @@
-using C1.Design;
 using GrapeCity.Common.Activation;
 using System;
 using System.ComponentModel;
