@@ -20,14 +20,14 @@ internal class NumericEditProvider : UiaDropDownControl, IRangeValueProvider
   private C1NumericEdit editor;
 
   internal NumericEditProvider(C1NumericEdit editor)
-    : base((Control) editor)
+    : base(editor)
   {
     this.editor = editor;
   }
 
   public override object GetPatternProvider(int patternId)
   {
-    return patternId == RangeValuePattern.Pattern.Id ? (object) this : base.GetPatternProvider(patternId);
+    return patternId == RangeValuePatternIdentifiers.Pattern.Id ? (object) this : base.GetPatternProvider(patternId);
   }
 
   /// <summary>

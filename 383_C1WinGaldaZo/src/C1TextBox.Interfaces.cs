@@ -385,11 +385,18 @@ namespace C1.Win.GaldaZo
 			{
 				if (_uiaProvider == null)
 				{
-					_uiaProvider = new TextBoxProvider(this);
+					_uiaProvider = CreateUiaProvider();
 					_uiaProvider.Attach();
 				}
 				return _uiaProvider;
 			}
+		}
+
+		// the provider of this control's UI Automation element: the text box's own, or a subclass's (the numeric
+		// editor answers with 245's NumericEditProvider, which adds the range-value pattern)
+		internal virtual TextBoxProvider CreateUiaProvider()
+		{
+			return new TextBoxProvider(this);
 		}
 
 		protected override void WndProc(ref Message m)
@@ -621,7 +628,7 @@ namespace C1.Win.GaldaZo.UIAutomation
 			get { return _textBox.Text; }
 		}
 
-		public void SetValue(string value)
+		public virtual void SetValue(string value)
 		{
 			_textBox.Text = value;
 		}
