@@ -27,22 +27,22 @@ internal class ComboBoxDropDownProvider : UiaDropDownControl, IExpandCollapsePro
     this.comboBox = comboBox;
   }
 
-  internal override void Subscribe()
+  internal override void Attach()
   {
-    if (this.IsSubscribed)
+    if (this.IsAttached)
       return;
     this.comboBox.DropDownClosed += new DropDownClosedEventHandler(this.OnDropDownStateChanged);
     this.comboBox.DropDownOpened += new EventHandler(this.OnDropDownStateChanged);
-    base.Subscribe();
+    base.Attach();
   }
 
-  internal override void Unsubscribe()
+  internal override void Detach()
   {
     if (this.IsDetached)
       return;
     this.comboBox.DropDownClosed -= new DropDownClosedEventHandler(this.OnDropDownStateChanged);
     this.comboBox.DropDownOpened -= new EventHandler(this.OnDropDownStateChanged);
-    base.Unsubscribe();
+    base.Detach();
   }
 
   /// <summary>
@@ -52,7 +52,7 @@ internal class ComboBoxDropDownProvider : UiaDropDownControl, IExpandCollapsePro
   private void OnDropDownStateChanged(object sender, EventArgs e)
   {
     ExpandCollapseState expandCollapseState = (ExpandCollapseState) (1 - (int) this.ExpandCollapseState);
-    this.RaiseUiaEvent((IRawElementProviderSimple) this, new AutomationPropertyChangedEventArgs(ExpandCollapsePattern.ExpandCollapseStateProperty, (object) expandCollapseState, (object) this.ExpandCollapseState));
+    this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(ExpandCollapsePatternIdentifiers.ExpandCollapseStateProperty, (object) expandCollapseState, (object) this.ExpandCollapseState));
   }
 
   public override object GetPatternProvider(int patternId)
@@ -72,15 +72,13 @@ internal class ComboBoxDropDownProvider : UiaDropDownControl, IExpandCollapsePro
   public override IRawElementProviderSimple[] GetEmbeddedFragmentRoots()
   {
     List<IRawElementProviderSimple> simpleList = new List<IRawElementProviderSimple>();
-    simpleList.AddRange((IEnumerable<IRawElementProviderSimple>) base.GetEmbeddedFragmentRoots());
+    simpleList.AddRange((IEnumerable<IRawElementProviderSimple>) base.GetEmbeddedFragmentRoots() ?? new IRawElementProviderSimple[0]);
     // This cast assumes DropDownForm is a C1ComboBoxItemsForm. If it is not, the cast yields null
     // and a NullReferenceException follows.
     if (this.comboBox.DroppedDown)
       simpleList.Add((this.comboBox.DropDownForm as C1ComboBoxItemsForm).UiaElement);
     return simpleList.ToArray();
   }
-
-  public override IRawElementProviderFragment GetFocus() => base.GetFocus();
 
   public void Expand() => this.comboBox.OpenDropDown();
 

@@ -24,6 +24,12 @@ namespace C1.Win.GaldaZo
 	[C1Description("C1ComboBox", "Provides a textbox with drop-down item list.")]
 	public class C1ComboBox : C1DropDownControl, System.ComponentModel.ISupportInitialize, IComboItemsFactoryData
 	{
+		// the combo box's UI Automation element (245's ComboBoxDropDownProvider: the expand-collapse pattern, the open list)
+		internal override C1.Win.GaldaZo.UIAutomation.TextBoxProvider CreateUiaProvider()
+		{
+			return new ComboBoxDropDownProvider(this);
+		}
+
 		#region Initializers and constructors
         internal const int MaxCountDropDownItems = 100;
         const int SCROLL_COUNT = 22;
