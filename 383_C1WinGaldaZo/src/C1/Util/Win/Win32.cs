@@ -236,16 +236,6 @@ namespace C1.Util.Win
 		[DllImport("user32.dll")]
 		public static extern IntPtr GetFocus();
 
-		// the foreground check of the input panel's designer (303's Floaties.Util.InActiveApplication, linked by 529)
-		[DllImport("kernel32.dll")]
-		public static extern int GetCurrentProcessId();
-
-		[DllImport("user32.dll")]
-		public static extern IntPtr GetForegroundWindow();
-
-		[DllImport("user32.dll")]
-		public static extern int GetWindowThreadProcessId(IntPtr hWnd, ref int processId);
-
 		[DllImport("user32.dll")]
 		public static extern bool IsChild(IntPtr hWndParent, IntPtr hWnd);
 
