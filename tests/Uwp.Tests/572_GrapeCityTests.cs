@@ -1670,3 +1670,37 @@ public class SsrsReportLocationTests
             .Equals(new C1.Xaml.Document.SSRSSessionReportLocation("http://SRV", "abc")));
     }
 }
+
+// The document library's child-name paths over System.Xml (C1.Xaml.Document.XmlExt): every branch for a node list,
+// the first match per level for a single node.
+public class XmlExtTests
+{
+    static System.Xml.XmlDocument Doc()
+    {
+        var doc = new System.Xml.XmlDocument();
+        doc.LoadXml("<r><s><p n='1'/></s><s><p n='2'/><p n='3'/><q/></s><t><p n='x'/></t></r>");
+        return doc;
+    }
+
+    [Fact]
+    public void SelectNodesFollowsEveryBranchInDocumentOrder()
+    {
+        var list = C1.Xaml.Document.XmlExt.SelectNodes(Doc().DocumentElement, "s/p");
+        Assert.Equal(3, list.Count);
+        Assert.Equal(new[] { "1", "2", "3" }, list.Cast<System.Xml.XmlNode>().Select(n => n.Attributes["n"].Value));
+        Assert.Equal("3", list[2].Attributes["n"].Value);
+        Assert.Null(list[3]);
+        Assert.Throws<ArgumentException>(() => C1.Xaml.Document.XmlExt.SelectNodes(Doc().DocumentElement, ""));
+    }
+
+    [Fact]
+    public void SelectSingleNodeDoesNotBacktrack()
+    {
+        var root = Doc().DocumentElement;
+        Assert.Equal("1", C1.Xaml.Document.XmlExt.SelectSingleNode(root, "s/p").Attributes["n"].Value);
+        // the first <s> has no <q>; the second has one, but the walk keeps to the first match
+        Assert.Null(C1.Xaml.Document.XmlExt.SelectSingleNode(root, "s/q"));
+        Assert.Equal("t", C1.Xaml.Document.XmlExt.FindByName(root.ChildNodes, "t").Name);
+        Assert.Null(C1.Xaml.Document.XmlExt.FindByName(root.ChildNodes, "T"));   // names match case-sensitively
+    }
+}
