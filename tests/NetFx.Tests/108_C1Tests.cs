@@ -298,4 +298,80 @@ namespace NetFx.Tests
             }
         }
     }
+
+    // the workbook record stream of the classic engine (C1.ZenraFen in C1.Win.TalleRen): BIFF records written and read back
+    public class ReportBiffRecordTests
+    {
+        [Fact]
+        public void BofAndStyleRecordsRoundTripThroughTheStream()
+        {
+            var ms = new System.IO.MemoryStream();
+            var w = new C1.ZenraFen.BiffWriter(ms);
+            new C1.ZenraFen.BofRecord(C1.ZenraFen.ContentKind.Option2).WriteTo(w);
+            new C1.ZenraFen.StyleRecord(0x8010u, 3, 0).WriteTo(w);
+            // a BOF record is its type word 0x809, the length 16 and the body
+            Assert.Equal(4 + 16 + 4 + 4, (int)ms.Length);
+            ms.Position = 0;
+            var r = new C1.ZenraFen.BiffReader(ms);
+            r.ReadNextRecord();
+            Assert.Equal(0x809, (int)r.GetRecordType());
+            var bof = new C1.ZenraFen.BofRecord(r);
+            Assert.True(bof.IsBiff8());
+            Assert.Equal(C1.ZenraFen.ContentKind.Option2, bof.GetSubstreamType());
+            Assert.Equal(0x293, (int)r.PeekRecordType());
+            r.ReadNextRecord();
+            var style = new C1.ZenraFen.StyleRecord(r);
+            Assert.Equal((ushort)0x8010, style.XfIndex);
+            Assert.Equal((byte)3, style.BuiltInFlag);
+            // the raw record keeps the current record's type and a copy of its body
+            var raw = new C1.ZenraFen.Record(r);
+            Assert.Equal(0x293, (int)raw.Type);
+            Assert.Equal(new byte[] { 0x10, 0x80, 3, 0 }, raw.Data);
+        }
+
+        [Fact]
+        public void StringsTakeOneByteCharactersUnlessTheyNeedTwo()
+        {
+            var ms = new System.IO.MemoryStream();
+            var w = new C1.ZenraFen.BiffWriter(ms);
+            w.BeginRecord((C1.ZenraFen.ColorIndex)(ushort)0x204);
+            w.WriteString("Sales");
+            w.WriteUnicodeString("\u03a3 total");
+            w.EndRecord();
+            ms.Position = 0;
+            var r = new C1.ZenraFen.BiffReader(ms);
+            r.ReadNextRecord();
+            // "Sales": a 2-byte length, a flag byte 0 and five one-byte characters
+            Assert.Equal(2 + 1 + 5 + 1 + 1 + 2 * 7, (int)r.GetRecordLength());
+            Assert.Equal("Sales", r.ReadString());
+            Assert.Equal("\u03a3 total", r.ReadLongString(true));
+        }
+
+        [Fact]
+        public void AShortBofLeavesItsOptionalFieldsZeroAndIsNoBiff8()
+        {
+            var ms = new System.IO.MemoryStream();
+            var w = new C1.ZenraFen.BiffWriter(ms);
+            w.BeginRecord((C1.ZenraFen.ColorIndex)(ushort)0x809);
+            w.WriteInt16(0x500);
+            w.WriteInt16(0x10);
+            w.EndRecord();
+            ms.Position = 0;
+            var r = new C1.ZenraFen.BiffReader(ms);
+            r.ReadNextRecord();
+            var bof = new C1.ZenraFen.BofRecord(r);
+            Assert.False(bof.IsBiff8());
+            Assert.Equal(C1.ZenraFen.ContentKind.Option2, bof.GetSubstreamType());
+        }
+
+        [Fact]
+        public void RkNumbersDecodeAsIntegersOrDoublesOverAHundred()
+        {
+            Assert.Equal(125.0, C1.ZenraFen.BiffReader.DecodeRkNumber(0x1F6));
+            Assert.Equal(1.25, C1.ZenraFen.BiffReader.DecodeRkNumber(0x1F7), 10);
+            // the upper 30 bits of the double 1.0 (0x3FF00000 00000000)
+            Assert.Equal(1.0, C1.ZenraFen.BiffReader.DecodeRkNumber(0x3FF00000));
+            Assert.Equal(0.01, C1.ZenraFen.BiffReader.DecodeRkNumber(0x3FF00001), 10);
+        }
+    }
 }
