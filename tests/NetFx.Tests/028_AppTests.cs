@@ -965,6 +965,58 @@ namespace NetFx.Tests
             Assert.Equal(new[] { 0, 2 }, lines.GetItems().Cast<DataItem>().Select(i => (int)i.StorageRow[lineKey]));
         }
 
+        // A diagram session (no data set) whose exposed data set holds one started rowset, rows Id 1..3 loaded.
+        static C1.Data.InternalImpl.DiagramSession SessionWithOrders(out SimpleEntityRowset orders, out int extra)
+        {
+            var session = new C1.Data.InternalImpl.DiagramSession(null, null, new DataSetDef());
+            orders = StartedRowset("Orders", session.RowsetSession, session.ExposedDataSet, out extra);
+            foreach (int id in new[] { 1, 2, 3 }) orders.AddRow(new object[] { id, 0 }, true);
+            DataTable storage = orders.GetStorage();
+            storage.PrimaryKey = new[] { storage.Columns["Id"] };
+            return session;
+        }
+
+        [Fact]
+        public void ASessionsChangesAreCollectedAndAppliedToAnotherSession()
+        {
+            var source = SessionWithOrders(out SimpleEntityRowset orders, out int extra);
+            orders.GetStorage().Rows.Find(2)[extra] = 7;
+            orders.GetStorage().Rows.Find(3).Delete();
+            orders.AddRow(new object[] { 4, 0 }, false);
+
+            // 026's DiagramChangeApplier.CollectChanges, as DiagramSession.GetChanges calls it.
+            C1.Data.InternalImpl.DataSetChanges changes = source.GetChanges();
+            DataTable updates = changes.EntityAddsAndUpdates.Tables["Orders"];
+            Assert.Equal(new[] { 2, 4 }, updates.Rows.Cast<DataRow>().Select(r => (int)r["Id"]).OrderBy(i => i));
+            Assert.Empty(updates.Constraints.OfType<ForeignKeyConstraint>());
+            Assert.Equal(new[] { 3 }, changes.EntityDeletes.Tables["Orders"].Rows.Cast<DataRow>().Select(r => (int)r["Id"]));
+
+            // Applied to a session holding the same rows: the modified row takes the values, the added row
+            // comes in as a new item, the deleted row is deleted.
+            var target = SessionWithOrders(out SimpleEntityRowset copy, out _);
+            new C1.Data.InternalImpl.DiagramChangeApplier(target).ApplyChanges(changes);
+            DataTable result = copy.GetStorage();
+            Assert.Equal(7, (int)result.Rows.Find(2)[extra]);
+            Assert.Equal(DataRowState.Deleted, result.Rows[2].RowState);
+            Assert.Equal(4, copy.GetItems().Count);
+            Assert.Equal(4, (int)((DataItem)copy.GetItems()[3]).StorageRow["Id"]);
+        }
+
+        [Fact]
+        public void AModifiedRowWithNoLocalMatchIsNotApplied()
+        {
+            var source = SessionWithOrders(out SimpleEntityRowset orders, out int extra);
+            orders.GetStorage().Rows.Find(3)[extra] = 9;
+            C1.Data.InternalImpl.DataSetChanges changes = source.GetChanges();
+            var target = SessionWithOrders(out SimpleEntityRowset copy, out _);
+            copy.GetStorage().Rows.Find(3).Delete();
+            copy.GetStorage().AcceptChanges();
+
+            new C1.Data.InternalImpl.DiagramChangeApplier(target).ApplyChanges(changes);
+            Assert.Null(copy.GetStorage().Rows.Find(3));
+            Assert.Null(source.GetChanges().EntityDeletes);
+        }
+
         [Fact]
         public void UnboundReaderReadsTheTableForwardAndClosingDisposesIt()
         {

@@ -299,6 +299,15 @@ namespace C1.Data
             this.dependents.Add(dependent);
         }
 
+        /// <summary>
+        /// The calculators registered on this field (026's RowsetField.Validators; read by
+        /// DiagramChangeApplier.CollectChanges); empty when it has none.
+        /// </summary>
+        internal IList Validators()
+        {
+            return this.dependents != null ? (IList)this.dependents : new ArrayList();
+        }
+
         // The item collection's NotifyAll calls this one-letter member; nothing in its callers tells
         // what it stands for.
         internal virtual void a(int value)

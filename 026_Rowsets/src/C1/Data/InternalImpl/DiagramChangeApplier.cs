@@ -41,25 +41,25 @@ namespace C1.Data.InternalImpl
 				CachedDataSetInfo info = cachedDataSet.Info;
 
 				RowsetBase rowset = session.FindViewRowset(tableView);
-				DataTable rowsetTable = rowset.GetStorageTable();
+				DataTable rowsetTable = rowset.GetStorage();
 				DataTable dataSetChanges = dataSet.InternalDataSet.Tables[rowsetTable.TableName];
 
 				DataSet entityChangesDelete = entityChanges == null ? null : entityChanges.EntityDeletes;
 
 				ArrayList ownerStack = new ArrayList();
-				rowset.CollectRows(ownerStack, false);
+				rowset.CollectLinks(ownerStack, false);
 
-				IList lookupRelations = rowset.GetLookupRelations();
+				IList lookupRelations = rowset.GetConstraintLinks();
 				// Child relation links are taken out of the owner stack and synced here, once per
 				// simple rowset for each dataset. The rest of the stack lines up with the key
 				// columns of the view table.
 				for (int idx = ownerStack.Count - 1; idx >= 0; idx--)
 				{
-					KeyColumnLink link = ownerStack[idx] as KeyColumnLink;
-					if (link is ChildRelationLink)
+					IndexedRowBinding link = ownerStack[idx] as IndexedRowBinding;
+					if (link is ChildRelationBinding)
 					{
 						ownerStack.RemoveAt(idx);
-						RowsetBase simpleRowset = link.TargetTable();
+						RowsetBase simpleRowset = link.Target();
 
 						if (dataSets == null)
 							dataSets = new ListDictionary();
@@ -68,7 +68,7 @@ namespace C1.Data.InternalImpl
 						{
 							dataSets.Add(simpleRowset, dataSet);
 
-							DataTable simpleRowsetTable = simpleRowset.GetStorageTable();
+							DataTable simpleRowsetTable = simpleRowset.GetStorage();
 							DataTable dataSetSimpleChanges = dataSet.ExposedDataSet.Tables[simpleRowsetTable.TableName];
 
 							DataRowCollection ownerRows  = simpleRowsetTable.Rows;
@@ -84,7 +84,7 @@ namespace C1.Data.InternalImpl
 								for (int index = 0; index < pkey.Length; index++)
 									key[index] = row[pkey[index]];
 
-								StorageDataRow storageRow = (StorageDataRow)ownerRows.Find(key);
+								TableRow storageRow = (TableRow)ownerRows.Find(key);
 
 								if (storageRow == null)
 								{
@@ -92,14 +92,14 @@ namespace C1.Data.InternalImpl
 									// deletes.
 									if (entityDelete == null || !entityDelete.Contains(key))
 									{
-										storageRow = (StorageDataRow)ownerRows.Add(dataSetRows[ridx].ItemArray);
+										storageRow = (TableRow)ownerRows.Add(dataSetRows[ridx].ItemArray);
 										storageRow.AcceptChanges();
 
-										storageRow.SetPrimaryIndex(simpleRowset.GetItems().Count);
-										storageRow.SetSecondaryIndex(storageRow.GetPrimaryIndex());
-										storageRow.SetTertiaryIndex(ownerRows.Count);
+										storageRow.OriginalRowNo(simpleRowset.GetItems().Count);
+										storageRow.ProposedRowNo(storageRow.OriginalRowNo());
+										storageRow.CurrentRowNo(ownerRows.Count);
 
-										simpleRowset.WrapStorageRow(storageRow);
+										simpleRowset.CreateItem(storageRow);
 									}
 								}
 								else
@@ -120,8 +120,8 @@ namespace C1.Data.InternalImpl
 				TableSyncState[] tableStates = new TableSyncState[ownerStack.Count];
 				for (int idx = 0; idx < ownerStack.Count; idx++)
 				{
-					KeyColumnLink link = ownerStack[idx] as KeyColumnLink;
-					string tableName = link.TargetTable().GetStorageTable().TableName;
+					IndexedRowBinding link = ownerStack[idx] as IndexedRowBinding;
+					string tableName = link.Target().GetStorage().TableName;
 					DataTable entityTable = dataSet.ExposedDataSet.Tables[tableName];
 					tableStates[idx] = new TableSyncState();
 					tableStates[idx].rows = entityTable.Rows;
@@ -139,11 +139,11 @@ namespace C1.Data.InternalImpl
 					// When the target rowset is empty, a parent key link always gets a new owner
 					// row with no lookup. A parent relation link does the same only if its link
 					// name is in the delete log.
-					if (link.TargetTable().GetItems().Count == 0)
+					if (link.Target().GetItems().Count == 0)
 					{
-						if (link is ParentKeyLink)
+						if (link is IndexedChangeBinding)
 							forceInsertedIfCalcfieldExists = true;
-						else if ((link is ParentRelationLink) && (info.DeleteLogTableView != null && info.DeleteLogTableView.Contains(link.LinkName())))
+						else if ((link is ParentRelationBinding) && (info.tableNames != null && info.tableNames.Contains(link.Label())))
 							forceInsertedIfCalcfieldExists = true;
 					}
 
@@ -168,9 +168,9 @@ namespace C1.Data.InternalImpl
 					for(int j = 0; j < ownerStack.Count; j++)
 					{
 						columns[j] = System.Convert.DBNull;
-						KeyColumnLink link = (KeyColumnLink)ownerStack[j];
-						RowsetBase ownerRowset = link.TargetTable();
-						DataRowCollection ownerRows = ownerRowset.GetStorageTable().Rows;
+						IndexedRowBinding link = (IndexedRowBinding)ownerStack[j];
+						RowsetBase ownerRowset = link.Target();
+						DataRowCollection ownerRows = ownerRowset.GetStorage().Rows;
 						// A surrogate key of -1 means there is no owner row, so that key column
 						// stays DBNull.
 						int surrKey = (int)dataSetChanges.Rows[i][link.KeyColumn()];
@@ -207,7 +207,7 @@ namespace C1.Data.InternalImpl
 							}
 						}
 
-						StorageDataRow storageRow = null;
+						TableRow storageRow = null;
 						bool sameAsLast = false;
 
 						// View rows often repeat the same owner. Comparing with the last key
@@ -230,35 +230,35 @@ namespace C1.Data.InternalImpl
 							if (sameAsLast)
 								storageRow = tableState.lastRow;
 							else
-								storageRow = (StorageDataRow)ownerRows.Find(key);
+								storageRow = (TableRow)ownerRows.Find(key);
 						}
 
 						if (storageRow == null)
 						{
-							storageRow = (StorageDataRow)ownerRows.Add(dataRow.ItemArray);
+							storageRow = (TableRow)ownerRows.Add(dataRow.ItemArray);
 							storageRow.AcceptChanges();
 
 							// New owner rows go at the end. The secondary and tertiary indexes
 							// point to their storage position.
-							storageRow.SetSecondaryIndex(ownerRows.Count - 1);
-							storageRow.SetTertiaryIndex(storageRow.GetSecondaryIndex());
+							storageRow.ProposedRowNo(ownerRows.Count - 1);
+							storageRow.CurrentRowNo(storageRow.ProposedRowNo());
 
 							if (!isDeleted)
 							{
-								storageRow.SetPrimaryIndex(ownerRowset.GetItems().Count);
-								ownerRowset.WrapStorageRow(storageRow);
+								storageRow.OriginalRowNo(ownerRowset.GetItems().Count);
+								ownerRowset.CreateItem(storageRow);
 							}
 							else
-								storageRow.SetPrimaryIndex(storageRow.GetSecondaryIndex());
+								storageRow.OriginalRowNo(storageRow.ProposedRowNo());
 						}
 						else if (!sameAsLast && storageRow.RowState == DataRowState.Unchanged)
 						{
 							storageRow.ItemArray = dataRow.ItemArray;
 							storageRow.AcceptChanges();
 						}
-						columns[link.KeyColumn()] = storageRow.GetPrimaryIndex();
+						columns[link.KeyColumn()] = storageRow.OriginalRowNo();
 						if (pkeyData != null)
-							pkeyData[link.KeyColumn()] = storageRow.GetSecondaryIndex();
+							pkeyData[link.KeyColumn()] = storageRow.ProposedRowNo();
 						if (!forceInsertedIfCalcfieldExists && !sameAsLast)
 						{
 							if (tableState.lastKey == null)
@@ -271,25 +271,25 @@ namespace C1.Data.InternalImpl
 						}
 					} // for(int j = 0; j < ownerStack.Count; j++)
 
-					StorageDataRow newRow;
+					TableRow newRow;
 					if (entityChangesDelete != null)
-						newRow = (StorageDataRow)rowsetTable.Rows.Add(pkeyData);
+						newRow = (TableRow)rowsetTable.Rows.Add(pkeyData);
 					else
-						newRow = (StorageDataRow)rowsetTable.Rows.Add(columns);
+						newRow = (TableRow)rowsetTable.Rows.Add(columns);
 
-					newRow.SetPrimaryIndex(rowset.GetItems().Count);
-					newRow.SetSecondaryIndex(rowsetTable.Rows.Count - 1);
-					newRow.SetTertiaryIndex(newRow.GetSecondaryIndex());
+					newRow.OriginalRowNo(rowset.GetItems().Count);
+					newRow.ProposedRowNo(rowsetTable.Rows.Count - 1);
+					newRow.CurrentRowNo(newRow.ProposedRowNo());
 
-					DataItem item = rowset.WrapStorageRow(newRow);
+					DataItem item = rowset.CreateItem(newRow);
 					// Called only for its side effect on the item. The return value is not used.
-					item.IsLockedByRelation();
+					item.HasChildRowChanges();
 					newRow.AcceptChanges();
 
 					if (entityChangesDelete != null)
 					{
 						newRow.ItemArray = columns;
-						item.IsLockedByRelation();
+						item.HasChildRowChanges();
 					}
 
 					if (!skip) // skip == false means we're dealing with an entity that has been deleted during the current changeset
@@ -298,13 +298,13 @@ namespace C1.Data.InternalImpl
 						// A deleted row must not show among the items. It was the last one
 						// wrapped, so the last entry is removed, and lookup parents lose their
 						// last child in the same way.
-						rowset.GetItems().GetInnerList().RemoveAt(rowset.GetItems().Count - 1);
+						rowset.GetItems().GetItems().RemoveAt(rowset.GetItems().Count - 1);
 
 						if (lookupRelations != null)
 						{
 							// remove rows from parentRowset's children collection too
-							foreach (RowLink relation in lookupRelations)
-								relation.TargetTable().GetItems().GetInnerList().RemoveAt(relation.TargetTable().GetItems().Count - 1);
+							foreach (RowBinding relation in lookupRelations)
+								relation.Target().GetItems().GetItems().RemoveAt(relation.Target().GetItems().Count - 1);
 						}
 					}
 
@@ -333,14 +333,14 @@ namespace C1.Data.InternalImpl
 							table.Constraints.RemoveAt(i);
 					}
 					RowsetTable exposedTable = session.ExposedDataSet.Tables[table.TableName] as RowsetTable;
-					RowsetBase itemRowset = exposedTable.GetRowset();
-					foreach (RowsetField field in itemRowset.GetFieldList())
+					RowsetBase itemRowset = exposedTable.Owner();
+					foreach (EntityItem field in itemRowset.GetColumnList())
 					{
-						foreach (IRowValidator validator in field.Validators())
+						foreach (ICalculationContext validator in field.Validators())
 						{
-							int index = validator.GetCount();
+							int index = validator.GetRowCount();
 							foreach (DataRow row in table.Rows)
-								row[index] = SeekResult.Ambiguous;
+								row[index] = RowState2.b;
 						}
 					}
 				}
@@ -401,8 +401,8 @@ namespace C1.Data.InternalImpl
 							object[] mainKeys = new object[simpleRowsets.Count];
 							for (int j = 0; flag && j < simpleRowsets.Count; j++)
 							{
-								KeyColumnLink simpleLink = simpleRowsets[j] as KeyColumnLink;
-								DataTable simpleTable = simpleLink.TargetTable().GetStorageTable();
+								IndexedRowBinding simpleLink = simpleRowsets[j] as IndexedRowBinding;
+								DataTable simpleTable = simpleLink.Target().GetStorage();
 								int surrKey = (int) row[simpleLink.KeyColumn()];
 								if (surrKey == -1)
 									flag = false;
@@ -439,7 +439,7 @@ namespace C1.Data.InternalImpl
 						if (row2 != null)
 							row2.ItemArray = row.ItemArray;
 						else if (row.RowState == DataRowState.Added)
-							localTable.GetRowset().AddRowInternal(row.ItemArray, false);
+							localTable.Owner().AddRow(row.ItemArray, false);
 					}
 				}
 			}
@@ -467,7 +467,7 @@ namespace C1.Data.InternalImpl
 					RowsetBase rowset = session.FindViewRowset(session.OwnerDiagram.TableViews[tableViewName]);
 					IList simpleRowsets = GetSimpleRowsets(rowset);
 
-					DataTable rowsetTable = rowset.GetStorageTable();
+					DataTable rowsetTable = rowset.GetStorage();
 					object[] columns = new object[rowsetTable.Columns.Count];
 
 					IList rows = (IList)enumerator.Value;
@@ -480,19 +480,19 @@ namespace C1.Data.InternalImpl
 						// the local data, the row is not added.
 						for (int i = 0; i < simpleRowsets.Count; i++)
 						{
-							KeyColumnLink simpleLink = simpleRowsets[i] as KeyColumnLink;
-							DataTable simpleTable = simpleLink.TargetTable().GetStorageTable();
+							IndexedRowBinding simpleLink = simpleRowsets[i] as IndexedRowBinding;
+							DataTable simpleTable = simpleLink.Target().GetStorage();
 							object[] keyValues = (object[])r.MainEntityKeys[i];
-							StorageDataRow simpleRow = simpleTable.Rows.Find(keyValues) as StorageDataRow;
+							TableRow simpleRow = simpleTable.Rows.Find(keyValues) as TableRow;
 							if (simpleRow != null)
-								columns[i] = simpleRow.GetPrimaryIndex();
+								columns[i] = simpleRow.OriginalRowNo();
 							else
 								mainKeysFound = false;
 						}
 						if (mainKeysFound)
 						{
-							DataItem item = rowset.AddRowInternal(columns, false);
-							item.IsLockedByRelation();
+							DataItem item = rowset.AddRow(columns, false);
+							item.HasChildRowChanges();
 							rowset.SetHasNewItem(true);
 						}
 					}
@@ -520,11 +520,11 @@ namespace C1.Data.InternalImpl
 		IList GetSimpleRowsets(RowsetBase rowset)
 		{
 			ArrayList simpleRowsets = new ArrayList();
-			rowset.CollectRows(simpleRowsets, true);
+			rowset.CollectLinks(simpleRowsets, true);
 			for (int idx = simpleRowsets.Count - 1; idx >= 0; idx--)
 			{
-				RowLink link = (RowLink)simpleRowsets[idx];
-				if (!(link.TargetTable() is SimpleEntityRowset)) 
+				RowBinding link = (RowBinding)simpleRowsets[idx];
+				if (!(link.Target() is SimpleEntityRowset)) 
 					simpleRowsets.RemoveAt(idx);
 			}
 			return simpleRowsets;
@@ -541,7 +541,7 @@ namespace C1.Data.InternalImpl
 			internal DataColumn[] primaryKeyColumns;
 			internal object[] keyBuffer;
 			internal object[] lastKey;
-			internal StorageDataRow lastRow;
+			internal TableRow lastRow;
 			internal bool isAddedOnly;
 		}
 		#endregion
