@@ -1018,6 +1018,37 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void AServerCascadeContextNeedsACascadingRelationWhoseRowsetsTheSessionHolds()
+        {
+            var schema = new Schema();
+            var customers = new DbTable(schema) { Name = "Customers" };
+            var orders = new DbTable(schema) { Name = "Orders" };
+            var relation = new SimpleRelation(customers, orders) { UpdateCascadeServer = true, UpdateCascadeRule = ReferentialIntegrityRuleEnum.None };
+            var session = new C1.Data.InternalImpl.DiagramSession(null, null, new DataSetDef());
+            // 026's CascadeUpdateContext, as DiagramSession.MergeData asks for it after an update.
+            Assert.Null(CascadeUpdateContext.Create(session, relation));
+            // A cascading relation, but the session holds no rows of its tables: nothing to pair.
+            relation.UpdateCascadeRule = ReferentialIntegrityRuleEnum.Cascade;
+            Assert.Null(CascadeUpdateContext.Create(session, relation));
+            // Once it holds rows of both (joined by no field here), the context is made; no row pair follows
+            // a parent's key, so nothing is paired; without a server cascade there is none.
+            var customerRows = StartedRowset("Customers", session.RowsetSession, session.ExposedDataSet, out _);
+            var orderRows = StartedRowset("Orders", session.RowsetSession, session.ExposedDataSet, out _);
+            customerRows.AddRow(new object[] { 1, -1 }, true);
+            orderRows.AddRow(new object[] { 1, 0 }, true);
+            session.AddEntity(customers, customerRows);
+            session.AddEntity(orders, orderRows);
+            CascadeUpdateContext context = CascadeUpdateContext.Create(session, relation);
+            Assert.Same(orderRows, context.ChildView);
+            Assert.Empty(context.CascadePairs);
+            relation.UpdateCascadeRule = ReferentialIntegrityRuleEnum.None;
+            Assert.Null(CascadeUpdateContext.Create(session, relation));
+            relation.UpdateCascadeRule = ReferentialIntegrityRuleEnum.Cascade;
+            relation.UpdateCascadeServer = false;
+            Assert.Null(CascadeUpdateContext.Create(session, relation));
+        }
+
+        [Fact]
         public void UnboundReaderReadsTheTableForwardAndClosingDisposesIt()
         {
             var table = new DataTable();

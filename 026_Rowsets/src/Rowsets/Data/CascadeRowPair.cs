@@ -53,11 +53,11 @@ internal class CascadeRowPair
 			{
 				return true;
 			}
-			foreach (RowsetField item in context.ChildView.GetFieldList())
+			foreach (EntityItem item in context.ChildView.GetColumnList())
 			{
 				// Key columns are skipped because their change came from the cascade, not from a
 				// local edit.
-				if (item is ColumnField column && !column.IsUpdateIgnored && context.ChildKeys.IndexOf(column) == -1 && !childRow.GetValue(column.Ordinal, true, DataRowVersionEnum.Original, false).Equals(childRow.GetValue(column.Ordinal, true, DataRowVersionEnum.Current, false)))
+				if (item is StoredColumnField column && !column.IsUpdateIgnored() && context.ChildKeys.IndexOf(column) == -1 && !childRow.GetValueInternal(column.Ordinal, true, DataRowVersionEnum.Original, false).Equals(childRow.GetValueInternal(column.Ordinal, true, DataRowVersionEnum.Current, false)))
 				{
 					return true;
 				}

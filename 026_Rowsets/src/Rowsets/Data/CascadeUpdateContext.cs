@@ -34,9 +34,9 @@ internal class CascadeUpdateContext
 
 	internal static CascadeUpdateContext Create(DiagramSession diagramSession, Relation sourceRelation)
 	{
-		// Only a SimpleRelation whose UpdateCascadeRule is None gets past this check. Any other
+		// Only a SimpleRelation whose UpdateCascadeRule is Cascade gets past this check. Any other
 		// relation, or any other rule, yields null before the constructor runs.
-		if (!(sourceRelation is SimpleRelation { UpdateCascadeRule: var updateCascadeRule }) || updateCascadeRule != System.Data.Rule.None)
+		if (!(sourceRelation is SimpleRelation { UpdateCascadeRule: var updateCascadeRule }) || updateCascadeRule != ReferentialIntegrityRuleEnum.Cascade)
 		{
 			return null;
 		}
@@ -88,7 +88,7 @@ internal class CascadeUpdateContext
 				return;
 			}
 			parentFields.Add(parentField);
-			RowsetField rowsetField = session.FindColumnBinding(parentTable, parentField);
+			EntityItem rowsetField = session.FindColumnBinding(parentTable, parentField);
 			if (rowsetField == null)
 			{
 				return;
@@ -115,14 +115,14 @@ internal class CascadeUpdateContext
 			{
 				continue;
 			}
-			StorageDataRow childStorageRow = childItem.StorageRow;
+			TableRow childStorageRow = childItem.StorageRow;
 			int parentIndex = childRowset.FindRelatedRow(relation.Name, childItem.RowNo);
 			if (parentIndex == -1)
 			{
 				continue;
 			}
 			DataItem parentItem = (DataItem)parentRowset.GetItems()[parentIndex];
-			StorageDataRow parentStorageRow = parentItem.StorageRow;
+			TableRow parentStorageRow = parentItem.StorageRow;
 			// A pair is recorded only when both rows are Modified, both have an Original version,
 			// and the keys match both before and after the edit. This is the pattern a server-side
 			// cascade leaves behind: the child followed the parent's new key.
@@ -184,9 +184,9 @@ internal class CascadeUpdateContext
 	{
 		object[] array = new object[parentKeys.Count];
 		int index = 0;
-		foreach (RowsetField key in parentKeys)
+		foreach (EntityItem key in parentKeys)
 		{
-			array[index++] = row.GetValue(key.Ordinal, true, version, false);
+			array[index++] = row.GetValueInternal(key.Ordinal, true, version, false);
 		}
 		return array;
 	}
@@ -195,9 +195,9 @@ internal class CascadeUpdateContext
 	{
 		object[] array = new object[childKeys.Count];
 		int index = 0;
-		foreach (RowsetField key in childKeys)
+		foreach (EntityItem key in childKeys)
 		{
-			array[index++] = row.GetValue(key.Ordinal, true, version, false);
+			array[index++] = row.GetValueInternal(key.Ordinal, true, version, false);
 		}
 		return array;
 	}

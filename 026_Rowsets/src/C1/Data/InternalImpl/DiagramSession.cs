@@ -888,13 +888,13 @@ namespace C1.Data.InternalImpl
 					CascadeUpdateContext context = CascadeUpdateContext.Create (this, rel);
 					if (context != null)
 					{
-						foreach (CascadeRowPair pair in context.CascadePairs ())
+						foreach (CascadeRowPair pair in context.CascadePairs)
 						{
-							if (!pair.HasChanged ())
+							if (!pair.HasChanged)
 							{
 								// Child rows that a cascade pair reports as unchanged are removed
 								// from storage.
-								context.ChildView ().GetStorage ().Rows.Remove (pair.ChildRow ().StorageRow);
+								context.ChildView.GetStorage ().Rows.Remove (pair.ChildRow.StorageRow);
 								modified = true;
 							}
 						}
