@@ -29,7 +29,7 @@ namespace C1.ZenraFen
             this.substreamType = reader.ReadInt16();
             // Each optional field is read only if the record is long enough to hold it. Otherwise
             // it stays zero.
-            if (reader.RecordLength >= 8)
+            if (reader.RecordLength >= 4)
             {
                 this.buildId = reader.ReadInt16();
                 this.buildYear = reader.ReadInt16();
