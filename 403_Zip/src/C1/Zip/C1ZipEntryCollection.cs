@@ -239,6 +239,69 @@ namespace C1.Zip
 			await _zipFile.AddAsync(fileName, entryName, dateTime);
 		}
 
+#if WINDOWS_UWP
+		// Joined from 226_C1C1Zip (the UWP copy of this collection): files and folders of the Windows storage API.
+
+		/// <summary>
+		/// Adds a <see cref="Windows.Storage.StorageFile"/> to the zip file, named by the file's Name (no folders).
+		/// </summary>
+		/// <param name="file">The file to add.</param>
+		/// <returns><see cref="System.Threading.Tasks.Task"/> object that can be used to await or add callbacks.</returns>
+		public async Task AddAsync(Windows.Storage.StorageFile file)
+		{
+			// Two files of the same name from different folders give entries of equal names.
+			await AddAsync(file, file.Name);
+		}
+
+		/// <summary>
+		/// Adds a <see cref="Windows.Storage.StorageFile"/> to the zip file using a given entry name.
+		/// </summary>
+		/// <param name="file">The file to add.</param>
+		/// <param name="entryName">Path and file name to use for the entry added to the zip file.</param>
+		/// <returns><see cref="System.Threading.Tasks.Task"/> object that can be used to await or add callbacks.</returns>
+		public async Task AddAsync(Windows.Storage.StorageFile file, string entryName)
+		{
+			Windows.Storage.Streams.IInputStream streamInput = await file.OpenSequentialReadAsync();
+			// The file is read sequentially from its start; the entry gets the current local time.
+			await AddAsync(streamInput.AsStreamForRead(), entryName, DateTime.Now);
+		}
+
+		/// <summary>
+		/// Adds a <see cref="Windows.Storage.StorageFolder"/> with all its files and subfolders to the zip file,
+		/// keeping the folder structure under the folder's own name.
+		/// </summary>
+		/// <param name="folder">The folder to add.</param>
+		/// <returns><see cref="System.Threading.Tasks.Task"/> object that can be used to await or add callbacks.</returns>
+		public async Task AddFolderAsync(Windows.Storage.StorageFolder folder)
+		{
+			await AddFolderAsync(folder, folder.Name + '/');
+		}
+
+		/// <summary>
+		/// Adds the files of a folder under the entry prefix, then each subfolder under the prefix plus its name.
+		/// An empty folder adds nothing.
+		/// </summary>
+		private async Task AddFolderAsync(Windows.Storage.StorageFolder folder, string entryPrefix)
+		{
+			// asking for one item at most tells empty from not empty without listing the folder
+			var items = await folder.GetItemsAsync(0, 1);
+			if (items.Count == 0)
+			{
+				return;
+			}
+
+			foreach (var file in await folder.GetFilesAsync())
+			{
+				await AddAsync(file, entryPrefix + file.Name);
+			}
+
+			foreach (var sub in await folder.GetFoldersAsync())
+			{
+				await AddFolderAsync(sub, entryPrefix + sub.Name + '/');
+			}
+		}
+#endif
+
 		/// <summary>
 		/// Adds a file to the zip file using the current file name but without any paths.
 		/// </summary>
