@@ -4,7 +4,6 @@
 // checks and expands nodes with the mouse. Like the suite's other controls it asks for its licence first.
 using System;
 using System.ComponentModel;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
@@ -278,24 +277,7 @@ namespace C1.Win.TreeView
         }
 
         /// <summary>The nodes shown, top to bottom: the roots and the children of expanded nodes.</summary>
-        private List<C1TreeNode> ShownNodes()
-        {
-            var list = new List<C1TreeNode>();
-            AddShown(_model.Nodes, list);
-            return list;
-        }
-
-        private static void AddShown(C1TreeNodeCollection nodes, List<C1TreeNode> list)
-        {
-            foreach (C1TreeNode node in nodes)
-            {
-                list.Add(node);
-                if (node.Expanded)
-                {
-                    AddShown(node.Nodes, list);
-                }
-            }
-        }
+        
 
         protected override bool IsInputKey(Keys keyData)
         {
@@ -323,7 +305,7 @@ namespace C1.Win.TreeView
             {
                 return;
             }
-            var shown = ShownNodes();
+            var shown = _panel.ShownNodes();
             if (shown.Count == 0)
             {
                 return;

@@ -4,6 +4,7 @@
 // and one GridColumn for each C1TreeColumn, below a header row of the column captions (TreePanel's row 0, which it
 // does not indent), and builds them again whenever the model tells of a change.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -93,6 +94,21 @@ namespace C1.Win.TreeView
                     AddRows(node.Nodes);
                 }
             }
+        }
+
+                /// <summary>The nodes the rows show, top to bottom (the rows are made again on each change of the tree).</summary>
+        public List<C1TreeNode> ShownNodes()
+        {
+            var list = new List<C1TreeNode>();
+            foreach (var row in Rows)
+            {
+                var nodeRow = row as NodeRow;
+                if (nodeRow != null)
+                {
+                    list.Add(nodeRow.Node);
+                }
+            }
+            return list;
         }
 
         /// <summary>The node of the row under a point of the panel, or null.</summary>
