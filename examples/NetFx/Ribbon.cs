@@ -13,7 +13,8 @@ namespace Examples
     /// 486_C1 (C1.Win.Ribbon.4.8): the ribbon (C1Ribbon) checks its licence, which refuses, so no ribbon is shown.
     /// Behind the check (its constructor run on a blank ribbon, then the set-up that follows the check) a ribbon on a
     /// form lays its tab out into elements, a click at a button's place is hit-tested to the button, and the ribbon is
-    /// saved to a file and loaded into another. Behind it also runs the ribbon's item tree: a tab with groups of buttons, a toggle group and a check box, whose
+    /// saved to a file and loaded into another, with a split button's and a menu's drop-down items and the application
+    /// menu's two panes. Behind it also runs the ribbon's item tree: a tab with groups of buttons, a toggle group and a check box, whose
     /// clicks raise their events; a ribbon style changed in one update; then the items on a DesignSurface, with their designers and the group's item
     /// collection editor; then the ribbon designer's property grid (PropertyGridWithContextMenu): a component is
     /// created on a DesignSurface, a property is changed, and the grid's context menu resets it, telling the
@@ -50,7 +51,8 @@ namespace Examples
                 return blank;
             };
             var ribbon = behindTheCheck();
-            var write = ribbon.Tabs.Add("Write").Groups.Add("Clipboard").Items.Add("Paste");
+            var writeGroup = ribbon.Tabs.Add("Write").Groups.Add("Clipboard");
+            var write = writeGroup.Items.Add("Paste");
             write.Name = "paste";
             write.Click += (s, e) => Console.WriteLine("hit-tested click: " + ((RibbonItem)s).Text);
             using (var form = new Form { Width = 400, Height = 200 })
@@ -62,11 +64,25 @@ namespace Examples
                 Console.WriteLine("Paste laid out at " + r);
                 typeof(C1Ribbon).GetMethod("OnMouseClick", inner).Invoke(ribbon,
                     new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
+                // a split button and a menu with their drop-down items, and the application menu with its right pane
+                var split = new RibbonSplitButton { Text = "Undo" };
+                split.Items.Add("Undo Typing");
+                writeGroup.Items.Add(split);
+                var menu = new RibbonMenu { Text = "Format" };
+                menu.Items.Add(new RibbonToggleButton("Bold") { Pressed = true });
+                writeGroup.Items.Add(menu);
+                ribbon.ApplicationMenu.Items.Add("Open");
+                ribbon.ApplicationMenu.RightPaneItems.Add(new RibbonLabel { Text = "Recent" });
                 string file = System.IO.Path.GetTempFileName();
                 ribbon.Save(file);
                 var loaded = behindTheCheck();
                 Console.WriteLine("loaded: " + loaded.Load(file) + ", tab " + loaded.Tabs[0].Text + ", group "
                     + loaded.Tabs[0].Groups[0].Text + ", item " + loaded.Tabs[0].Groups[0].Items["paste"].Text);
+                var items = loaded.Tabs[0].Groups[0].Items;
+                Console.WriteLine("split button " + items[1].Text + " drops down " + ((RibbonSplitButton)items[1]).Items[0].Text
+                    + "; menu " + items[2].Text + " holds " + ((RibbonMenu)items[2]).Items[0].Text
+                    + "; application menu: " + loaded.ApplicationMenu.Items[0].Text + ", right pane "
+                    + loaded.ApplicationMenu.RightPaneItems[0].Text);
                 System.IO.File.Delete(file);
             }
 

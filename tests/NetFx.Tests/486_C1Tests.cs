@@ -1841,4 +1841,41 @@ namespace NetFx.Tests
             }
         }
     }
+
+    // The drop-down items (split button, menu) and the application menu with its right pane, which the ribbon keeps
+    // through its XML (the drop-down popups are not built: 527's BasePopupForm layer stays out).
+    public class RibbonDropDownTests
+    {
+        [Fact]
+        public void SplitButtonMenuAndApplicationMenuKeepTheirItemsThroughSaveAndLoad()
+        {
+            var file = Path.GetTempFileName();
+            try
+            {
+                var ribbon = RibbonControlTests.NewRibbon();
+                var group = ribbon.Tabs.Add("Home").Groups.Add("Clipboard");
+                var paste = new RibbonSplitButton { Text = "Paste" };
+                paste.Items.Add("Paste Special");
+                group.Items.Add(paste);
+                var menu = new RibbonMenu { Text = "Format" };
+                menu.Items.Add(new RibbonToggleButton("Bold") { Pressed = true });
+                group.Items.Add(menu);
+                ribbon.ApplicationMenu.Items.Add("Open");
+                ribbon.ApplicationMenu.RightPaneItems.Add(new RibbonLabel { Text = "Recent" });
+                ribbon.Save(file);
+
+                var other = RibbonControlTests.NewRibbon();
+                Assert.True(other.Load(file));
+                var items = other.Tabs[0].Groups[0].Items;
+                Assert.Equal("Paste Special", Assert.Single(((RibbonSplitButton)items[0]).Items.Cast<RibbonItem>()).Text);
+                Assert.True(((RibbonToggleButton)Assert.Single(((RibbonMenu)items[1]).Items.Cast<RibbonItem>())).Pressed);
+                Assert.Equal("Open", Assert.Single(other.ApplicationMenu.Items.Cast<RibbonItem>()).Text);
+                Assert.IsType<RibbonLabel>(Assert.Single(other.ApplicationMenu.RightPaneItems.Cast<RibbonItem>()));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+    }
 }
