@@ -31,7 +31,7 @@ namespace Examples
             typeof(C1.Win.Chart.FlexChart).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, value);
         }
 
-        static C1.Win.Chart.FlexChart BehindLicence()
+        internal static C1.Win.Chart.FlexChart BehindLicence()
         {
             var t = typeof(C1.Win.Chart.FlexChart);
             var chart = (C1.Win.Chart.FlexChart)FormatterServices.GetUninitializedObject(t);
