@@ -40,6 +40,68 @@ namespace NetFx.Tests
             Assert.Throws<LicenseException>(() => new C1Gauge());
         }
 
+        // the host's selection, which the designer asks whether a gauge is selected (Mono's own tells its form
+        // designer of each change, which takes every selected component for a control; the gauges are components)
+        class Selection : System.ComponentModel.Design.ISelectionService
+        {
+            System.Collections.ICollection _selected = new object[0];
+            public object PrimarySelection { get { return _selected.Cast<object>().FirstOrDefault(); } }
+            public int SelectionCount { get { return _selected.Count; } }
+            public event EventHandler SelectionChanged { add { } remove { } }
+            public event EventHandler SelectionChanging { add { } remove { } }
+            public bool GetComponentSelected(object component) { return _selected.Cast<object>().Contains(component); }
+            public System.Collections.ICollection GetSelectedComponents() { return _selected; }
+            public void SetSelectedComponents(System.Collections.ICollection components) { _selected = components; }
+            public void SetSelectedComponents(System.Collections.ICollection components, System.ComponentModel.Design.SelectionTypes selectionType) { _selected = components; }
+        }
+
+        class Surface : System.ComponentModel.Design.DesignSurface
+        {
+            public Surface()
+            {
+                ServiceContainer.RemoveService(typeof(System.ComponentModel.Design.ISelectionService));
+                ServiceContainer.AddService(typeof(System.ComponentModel.Design.ISelectionService), new Selection());
+            }
+        }
+
+        [Fact]
+        public void OnADesignSurfaceTheGaugeDesignerFollowsTheGaugesTheUserSelects()
+        {
+            using (var surface = new Surface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var host = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                Assert.ThrowsAny<Exception>(() => host.CreateComponent(typeof(C1Gauge)));
+
+                // behind the check: the constructor's steps after it (the control creates its drawing container)
+                var gauge = (C1Gauge)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(C1Gauge));
+                var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(C1Gauge).GetConstructor(Type.EmptyTypes).Invoke(gauge, null));
+                Assert.IsType<LicenseException>(e.InnerException);
+                typeof(C1Gauge).GetField("_core", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .SetValue(gauge, new GaugeContainer2(gauge));
+                var radial = new C1RadialGauge();
+                var linear = new C1LinearGauge();
+                gauge.Gauges.Add(radial);
+                gauge.Gauges.Add(linear);
+                // sited, the gauge gets the designer its Designer attribute names
+                host.Container.Add(gauge, "c1Gauge1");
+                var manager = Assert.IsType<C1.Win.C1Gauge.Design.C1GaugeDesigner>(host.GetDesigner(gauge)).GlyphManager;
+                var selection = (System.ComponentModel.Design.ISelectionService)surface.GetService(typeof(System.ComponentModel.Design.ISelectionService));
+
+                selection.SetSelectedComponents(new object[] { gauge });
+                Assert.True(manager.IsControlSelected);
+                Assert.Empty(manager.AllGauges);
+
+                // only the selected gauges are the glyph's to draw and move
+                selection.SetSelectedComponents(new object[] { linear });
+                Assert.False(manager.IsControlSelected);
+                Assert.Same(linear, manager.AllGauges.Single());
+                gauge.Size = new Size(200, 100);
+                Assert.True(manager.IsInDesignArea(new Point(199, 99)));
+                Assert.False(manager.IsInDesignArea(new Point(200, 50)));
+            }
+        }
+
         static bool IsColour(Bitmap bmp, int x, int y, Color c)
         {
             return bmp.GetPixel(x, y).ToArgb() == c.ToArgb();

@@ -18,17 +18,21 @@ namespace C1.Win.C1Gauge.Design
 	{
 		private C1GaugeGlyphManager _manager;
 		private Adorner _adorner;
+		// the host's adorner service, asked for as ControlDesigner.BehaviorService asks for it (a host without
+		// one, as Mono's DesignSurface, gets no glyph; Mono's ControlDesigner does not implement that property)
+		private BehaviorService _behaviorService;
 
 		public override void Initialize(IComponent component)
 		{
 			base.Initialize(component);
 			ISelectionService selection = (ISelectionService)GetService(typeof(ISelectionService));
-			_manager = new C1GaugeGlyphManager((C1Gauge)component, selection, BehaviorService);
-			if (BehaviorService != null)
+			_behaviorService = (BehaviorService)GetService(typeof(BehaviorService));
+			_manager = new C1GaugeGlyphManager((C1Gauge)component, selection, _behaviorService);
+			if (_behaviorService != null)
 			{
 				_adorner = new Adorner();
 				_adorner.Glyphs.Add(new GaugeGlyph(_manager));
-				BehaviorService.Adorners.Add(_adorner);
+				_behaviorService.Adorners.Add(_adorner);
 			}
 		}
 
@@ -39,9 +43,9 @@ namespace C1.Win.C1Gauge.Design
 
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing && _adorner != null && BehaviorService != null)
+			if (disposing && _adorner != null && _behaviorService != null)
 			{
-				BehaviorService.Adorners.Remove(_adorner);
+				_behaviorService.Adorners.Remove(_adorner);
 				_adorner = null;
 			}
 			base.Dispose(disposing);
