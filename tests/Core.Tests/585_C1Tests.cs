@@ -1,6 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using C1.Web.Api.DataEngine;
 using C1.Web.Api.DataEngine.Data;
@@ -73,6 +76,74 @@ namespace Core.Tests
             var rows = (Dictionary<string, object>)request.View["rowFields"];
             Assert.Equal(new ArrayList { "Country" }, (ArrayList)rows["items"]);
             Assert.Equal(true, request.View["showTotals"]);
+        }
+
+        // the analysis that the controller starts behind its licence check: the rows grouped by the view's row fields
+        static Dictionary<string, object> View(string rows, string values)
+        {
+            var json = "{\\\"rowFields\\\":{\\\"items\\\":[" + rows + "]},\\\"columnFields\\\":{\\\"items\\\":[]},\\\"valueFields\\\":{\\\"items\\\":[" + values + "]}}";
+            return JsonConvert.DeserializeObject<EngineRequest>("{\"view\":\"" + json + "\"}").View;
+        }
+
+        static void Finish(Analysis analysis)
+        {
+            var watch = Stopwatch.StartNew();
+            do
+            {
+                Thread.Sleep(10);
+                analysis.Refresh();
+            } while (analysis.Status.ExecutingStatus == ExecutingStatus.Executing && watch.Elapsed.TotalSeconds < 10);
+        }
+
+        static void AddOrders()
+        {
+            FlexPivotEngineProviderManager.Current.AddDataSource("orders", () => new[]
+            {
+                new Sale { Country = "US", Amount = 10 },
+                new Sale { Country = "Japan", Amount = 5 },
+                new Sale { Country = "US", Amount = 7 },
+            });
+        }
+
+        [Fact]
+        public void AnAnalysisSumsTheValueFieldsOfEachGroupOfRows()
+        {
+            AddOrders();
+            var analysis = new Analysis("orders", View("\\\"Country\\\"", "\\\"Amount\\\""));
+            Finish(analysis);
+            analysis.TryToGetResult();
+            Assert.Equal(100, analysis.Status.Progress);
+            var rows = analysis.Result.Cast<Dictionary<string, object>>().ToDictionary(r => (string)r["Country"], r => r["Amount"]);
+            Assert.Equal(17.0, rows["US"]);
+            Assert.Equal(5.0, rows["Japan"]);
+        }
+
+        [Fact]
+        public void AResultLongerThanTheLimitFailsTheAnalysis()
+        {
+            AddOrders();
+            FlexPivotEngineProviderManager.AnalysisResultMaxCount = 1;
+            try
+            {
+                var analysis = new Analysis("orders", View("\\\"Country\\\"", "\\\"Amount\\\""));
+                Finish(analysis);
+                Assert.Equal(ExecutingStatus.Exception, analysis.Status.ExecutingStatus);
+                Assert.Null(analysis.Result);
+                Assert.ThrowsAny<Exception>(() => analysis.TryToGetResult());
+            }
+            finally
+            {
+                FlexPivotEngineProviderManager.AnalysisResultMaxCount = 0;
+            }
+        }
+
+        [Fact]
+        public void ADataEngineWorkspaceIsNamedButNotServedHere()
+        {
+            FlexPivotEngineProviderManager.Current.AddDataEngine("workspace", "Data", "Sales");
+            Assert.True(FlexPivotEngineProviderManager.Current.Contains("workspace"));
+            Assert.Throws<NotSupportedException>(() => new Analysis("workspace", View("", "")));
+            Assert.Throws<KeyNotFoundException>(() => new Analysis("nothing", View("", "")));
         }
     }
 }
