@@ -315,6 +315,82 @@ namespace NetFx.Tests
             }
         }
 
+        // Plays the dialog host for a ribbon collection editor: it records the caption and the property grid's menu,
+        // opens the menu on a category row, then on a button's changed Text row, and resets it from the menu, then picks
+        // "Alphabetical".
+        sealed class RibbonDialogHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public IServiceProvider Changes;
+            public string Caption, Reset;
+            public string[] Menu;
+            public bool ToolbarVisible;
+            public PropertySort Sort;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog)
+            {
+                Caption = dialog.Text;
+                var grid = (PropertyGrid)dialog.Controls.Find("propertyBrowser", true).Single();
+                ToolbarVisible = grid.ToolbarVisible;
+                var menu = grid.ContextMenuStrip;
+                Menu = menu.Items.OfType<ToolStripMenuItem>().Select(i => i.Text).ToArray();
+                var button = new Button { Text = "Go" };
+                grid.SelectedObject = button;
+                GridItem root = grid.SelectedGridItem;
+                while (root.Parent != null) root = root.Parent;
+                var opening = menu.GetType().GetMethod("OnOpening", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                var category = root.GridItems.Cast<GridItem>().First(c => c.GridItems.Cast<GridItem>().Any(i => i.Label == "Text"));
+                grid.SelectedGridItem = category;
+                opening.Invoke(menu, new object[] { new CancelEventArgs() });
+                Reset = menu.Items[0].Enabled + " ";
+                grid.SelectedGridItem = category.GridItems.Cast<GridItem>().First(i => i.Label == "Text");
+                opening.Invoke(menu, new object[] { new CancelEventArgs() });
+                Reset += menu.Items[0].Enabled + " ";
+                menu.Items[0].PerformClick();
+                Reset += "'" + button.Text + "'";
+                menu.Items.OfType<ToolStripMenuItem>().Single(i => i.Text == "Alphabetical").PerformClick();
+                Sort = grid.PropertySort;
+                return DialogResult.Cancel;
+            }
+            public object GetService(Type serviceType) =>
+                serviceType == typeof(IWindowsFormsEditorService) ? this : Changes.GetService(serviceType);
+        }
+
+        // The ribbon's tab collection editor (made from its type name) asks the server for the view model of the edited
+        // collection, captions its dialog with it and swaps the property grid's toolbar for a menu of the server's
+        // captions; Reset is on only for a row that can be reset, and resets it through the change service;
+        // "Alphabetical" sorts the grid.
+        [Fact]
+        public void A_ribbon_collection_editor_takes_its_caption_and_grid_menu_from_the_server()
+        {
+            var connection = new InProcessConnection(new[] { typeof(RibbonEndpoints.CollectionEditorViewModelRequest).Assembly });
+            var tabs = new List<Component> { new Component() };
+            object asked = null;
+            connection.RegisterHandler<RibbonEndpoints.CollectionEditorViewModelRequest, RibbonEndpoints.CollectionEditorViewModelResponse>(
+                "Ribbon/CollectionEditorViewModel", r =>
+                {
+                    asked = r.Instance;
+                    return new RibbonEndpoints.CollectionEditorViewModelResponse("Categorized", "Alphabetical", "Reset", "Description", "Tabs Collection Editor");
+                });
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                Type.GetType("C1.Win.Design.Client.Editors.Ribbon.RibbonTabCollectionEditor, C1.Win.Design.Client", true),
+                typeof(List<Component>));
+            using (var surface = new DesignSurface(typeof(Form)))
+            {
+                var host = new RibbonDialogHost { Changes = surface };
+
+                editor.EditValue(new Context { Instance = client.GetProxy(new Component()), PropertyDescriptor = new ListProperty(tabs) }, host, tabs);
+
+                Assert.Same(tabs, asked);
+                Assert.Equal("Tabs Collection Editor", host.Caption);
+                Assert.False(host.ToolbarVisible);
+                Assert.Equal(new[] { "Reset", "Categorized", "Alphabetical", "Description" }, host.Menu);
+                Assert.Equal("False True ''", host.Reset);
+                Assert.Equal(PropertySort.Alphabetical, host.Sort);
+            }
+        }
+
         // The server asks for the in-place text editor over a ribbon or status bar item: the control's aspect opens it
         // at the given bounds with the item's text read through its proxy, and the edited text (or the cancel) goes
         // back to the server's endpoint through the form's holder. Mono's forms lack Control.DeviceDpi, which the
