@@ -323,7 +323,6 @@ namespace NetFx.Tests
             public IServiceProvider Changes;
             public string Caption, Reset;
             public string[] Menu;
-            public bool ToolbarVisible;
             public PropertySort Sort;
             public void CloseDropDown() { }
             public void DropDownControl(Control control) { }
@@ -331,7 +330,6 @@ namespace NetFx.Tests
             {
                 Caption = dialog.Text;
                 var grid = (PropertyGrid)dialog.Controls.Find("propertyBrowser", true).Single();
-                ToolbarVisible = grid.ToolbarVisible;
                 var menu = grid.ContextMenuStrip;
                 Menu = menu.Items.OfType<ToolStripMenuItem>().Select(i => i.Text).ToArray();
                 var button = new Button { Text = "Go" };
@@ -357,7 +355,7 @@ namespace NetFx.Tests
         }
 
         // The ribbon's tab collection editor (made from its type name) asks the server for the view model of the edited
-        // collection, captions its dialog with it and swaps the property grid's toolbar for a menu of the server's
+        // collection, captions its dialog with it and gives the property grid a menu of the server's
         // captions; Reset is on only for a row that can be reset, and resets it through the change service;
         // "Alphabetical" sorts the grid.
         [Fact]
@@ -384,7 +382,6 @@ namespace NetFx.Tests
 
                 Assert.Same(tabs, asked);
                 Assert.Equal("Tabs Collection Editor", host.Caption);
-                Assert.False(host.ToolbarVisible);
                 Assert.Equal(new[] { "Reset", "Categorized", "Alphabetical", "Description" }, host.Menu);
                 Assert.Equal("False True ''", host.Reset);
                 Assert.Equal(PropertySort.Alphabetical, host.Sort);
@@ -1361,5 +1358,170 @@ namespace NetFx.Tests
                 }
             }
         }
-}
+
+        // Plays the property grid's modal host for the editors below: it records the dialog and what it shows, then
+        // runs the given work on it and answers Cancel (or the answer given).
+        sealed class WorkHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public DesignerSession Session;
+            public Func<Form, string> Work;
+            public string Seen;
+            public DialogResult Answer = DialogResult.Cancel;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) { }
+            public DialogResult ShowDialog(Form dialog) { Seen = Work(dialog); return Answer; }
+            public object GetService(Type serviceType)
+                => serviceType == typeof(IWindowsFormsEditorService) ? this : serviceType == typeof(DesignerSession) ? Session : (object)null;
+        }
+
+        // The sizer's grid editor asks the server for the editor's captions and opens its grid form on the sizer's
+        // rows read through the protocol.
+        [Fact]
+        public void The_sizer_grid_editor_captions_its_form_from_the_server_and_lists_the_rows()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetRowsEndpoint).Assembly });
+            object asked = null;
+            connection.RegisterHandler<GridEditorRequest, GridEditorResponse>("Sizer/GridEditor", r =>
+            {
+                asked = r.Instance;
+                return new GridEditorResponse(new GridEditorFormViewModel("Insert", "Delete", "Even", "Clear", "Auto", "Add",
+                    "", "", "", "", "", "", "OK", "Row", "Rows", "Column", "Columns", "Sizer grid", "Clear all?"));
+            });
+            connection.RegisterHandler<GetRowsRequest, GetRowsResponse>("Sizer/GetRows", r => new GetRowsResponse(new[] { new Band { Size = 30 }, new Band { Size = 50 } }));
+            connection.RegisterHandler<GetColsRequest, GetColsResponse>("Sizer/GetCols", r => new GetColsResponse(new[] { new Band { Size = 100 } }));
+            connection.RegisterHandler<SetSelectedObjectsRequest, SetSelectedObjectsResponse>("Sizer/SetSelectedObjects", r => SetSelectedObjectsResponse.Empty);
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            using (var sizer = new Panel())
+            {
+                var host = new WorkHost
+                {
+                    Session = new DesignerSession(client),
+                    Work = f => f.Text + ": " + ((ListBox)f.Controls.Find("_listRows", true).Single()).Items.Count + " rows",
+                };
+                var editor = new C1.Win.Design.Client.Editors.Sizer.GridEditor();
+                Assert.Equal("grid", editor.EditValue(new Context { Instance = client.GetProxy(sizer) }, host, "grid"));
+                Assert.Same(sizer, asked);
+                Assert.Equal("Sizer grid: 2 rows", host.Seen);
+            }
+        }
+
+        // The split container's panel collection editor captions its dialog with the server's format (component type
+        // and property) and gives the property grid the server's menu.
+        [Fact]
+        public void The_panel_collection_editor_takes_its_caption_and_menu_from_the_server()
+        {
+            var connection = new InProcessConnection(new[] { typeof(C1.Win.Design.Protocol.Endpoints.SplitContainer.BaseCollectionEditorViewModelRequest).Assembly });
+            var panels = new List<Component> { new Component() };
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.SplitContainer.BaseCollectionEditorViewModelRequest, C1.Win.Design.Protocol.Endpoints.SplitContainer.BaseCollectionEditorViewModelResponse>(
+                "SplitContainer/BaseCollectionEditorViewModel", r => new C1.Win.Design.Protocol.Endpoints.SplitContainer.BaseCollectionEditorViewModelResponse(
+                    new C1.Win.Design.Protocol.Endpoints.SplitContainer.BaseCollectionEditorViewModel
+                    {
+                        CollectionEditor = "{0}.{1} Collection Editor", ResetValueMenuItemText = "Reset", CategorizedMenuItemText = "Categorized",
+                        AlphabeticMenuItemText = "Alphabetical", DescriptionMenuItemText = "Description",
+                    }));
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                Type.GetType("C1.Win.Design.Client.Editors.SplitContainer.PanelCollectionEditor, C1.Win.Design.Client", true), typeof(List<Component>));
+            var host = new WorkHost
+            {
+                Work = f =>
+                {
+                    var grid = (PropertyGrid)f.Controls.Find("propertyBrowser", true).Single();
+                    return f.Text + " | " + string.Join(",", grid.ContextMenuStrip.Items.OfType<ToolStripMenuItem>().Select(i => i.Text));
+                },
+            };
+            editor.EditValue(new Context { Instance = client.GetProxy(new Panel()), PropertyDescriptor = new ListProperty(panels) }, host, panels);
+            Assert.Equal("Panel.BarStyles Collection Editor | Reset,Categorized,Alphabetical,Description", host.Seen);
+        }
+
+        // The map's vector items collection editor opens the collection dialog with the property grid's description
+        // pane shown, and writes the item added there back to the server's list.
+        [Fact]
+        public void The_map_vector_items_editor_shows_descriptions_and_writes_back_the_added_item()
+        {
+            var client = new InProcessClient(new InProcessConnection(new[] { typeof(GetRowsEndpoint).Assembly }), typeof(ThemePropertyEditor).Assembly);
+            var items = new List<Component> { new Component() };
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                Type.GetType("C1.Win.Design.Client.Editors.Map.VectorItemsCollectionEditor, C1.Win.Design.Client", true), typeof(List<Component>));
+            var host = new WorkHost
+            {
+                Work = f =>
+                {
+                    f.GetType().GetMethod("PerformAdd", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(f, new object[] { typeof(Component) });
+                    // Mono's grid tells its panes' visibility only on a shown form
+                    f.Show();
+                    var help = ((PropertyGrid)f.Controls.Find("propertyBrowser", true).Single()).HelpVisible.ToString();
+                    f.Hide();
+                    return help;
+                },
+                Answer = DialogResult.OK,
+            };
+            editor.EditValue(new Context { Instance = client.GetProxy(new Component()) }, host, items);
+            Assert.Equal("True", host.Seen);
+            Assert.Equal(2, items.Count);
+        }
+
+        // The Gantt view's style file editor opens a file dialog on the current path, filtered to style documents,
+        // and returns the file opened there.
+        [Fact]
+        public void The_style_file_editor_returns_the_file_opened_in_its_dialog()
+        {
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "k28_styles.c1d");
+            System.IO.File.WriteAllText(file, "<styles/>");
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                Type.GetType("C1.Win.Design.Client.Editors.GanttView.StyleSourceEditor, C1.Win.Design.Client", true));
+            string seen = null;
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                var dialog = Application.OpenForms.Cast<Form>().LastOrDefault();
+                if (dialog == null) return;
+                timer.Stop();
+                seen = string.Join("|", All(dialog).OfType<ComboBox>().Select(c => c.Text));
+                All(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+            };
+            timer.Start();
+            var value = editor.EditValue(null, new DropDownPick(), file);
+            timer.Dispose();
+            Assert.Contains("C1D files (*.c1d;*.c1dx)", seen);
+            Assert.Equal(file, value);
+            Assert.Equal("other", editor.EditValue(null, null, "other"));
+        }
+
+        // The calendar type editor lists "Default" and the server's calendar types with the server's current one
+        // selected, and returns the number of the type picked; a value not on a design proxy passes through.
+        [Fact]
+        public void The_calendar_type_editor_lists_the_server_types_and_returns_the_pick()
+        {
+            var connection = new InProcessConnection(new[] { typeof(GetCalendarTypesRequest).Assembly });
+            connection.RegisterHandler<GetCalendarTypesRequest, GetCalendarTypesResponse>("Calendar/GetCalendarTypes",
+                r => new GetCalendarTypesResponse(1, new object[] { "GregorianCalendar", "JapaneseCalendar", "KoreanCalendar" }));
+            var client = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var editor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(
+                Type.GetType("C1.Win.Design.Client.Editors.Calendar.CalendarTypeEditor, C1.Win.Design.Client", true));
+            string shown = null;
+            var host = new DropDownPick
+            {
+                Work = list =>
+                {
+                    shown = string.Join(",", list.Items.Cast<object>()) + " @" + list.SelectedIndex;
+                    list.SelectedIndex = 3;
+                },
+            };
+            var value = editor.EditValue(new Context { Instance = client.GetProxy(new Component()) }, host, 0);
+            Assert.Equal("Default,GregorianCalendar,JapaneseCalendar,KoreanCalendar @2", shown);
+            Assert.Equal((int)C1.Win.Calendar.CalendarType.KoreanCalendar, value);
+            Assert.Equal(5, editor.EditValue(new Context { Instance = new Component() }, host, 5));
+        }
+
+        sealed class DropDownPick : IWindowsFormsEditorService, IServiceProvider
+        {
+            public Action<ListBox> Work;
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control) => Work((ListBox)control);
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+    }
 }

@@ -7,7 +7,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
 using C1.Win.Design.Protocol.Endpoints.Calendar;
-using C1.Win.Design.Client.Enums.Calendar;
+using C1.Win.Calendar;
 using Microsoft.DotNet.DesignTools.Client;
 
 namespace C1.Win.Design.Client.Editors.Calendar

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing.Design;
-using System.C1.Design;
 using System.Windows.Forms.Design;
 
 namespace C1.Win.Design.Client.Editors.GanttView
