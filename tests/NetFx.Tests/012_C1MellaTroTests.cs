@@ -87,5 +87,54 @@ namespace NetFx.Tests
             Assert.Equal(FileCategory.CsCode, copy.GetCategory("Program.cs"));
             Assert.False(Options.Equals(Options.Default, copy, true));
         }
+
+        // Plays Visual Studio's text buffer: an IVsTextLines whose connection point container hands out one
+        // connection point, which keeps the sink the listener advises.
+        sealed class TextBuffer : System.Runtime.Remoting.Proxies.RealProxy, System.Runtime.Remoting.IRemotingTypeInfo
+        {
+            public readonly ConnectionPoint Point = new ConnectionPoint();
+            public TextBuffer() : base(typeof(Microsoft.VisualStudio.TextManager.Interop.IVsTextLines)) { }
+            public string TypeName { get; set; }
+            public bool CanCastTo(Type fromType, object o) => true;
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                if (call.MethodName != "FindConnectionPoint")
+                    throw new NotSupportedException(call.MethodName);
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(null, new object[] { call.Args[0], Point }, 2, call.LogicalCallContext, call);
+            }
+        }
+
+        sealed class ConnectionPoint : Microsoft.VisualStudio.OLE.Interop.IConnectionPoint
+        {
+            public object Sink;
+            public void Advise(object pUnkSink, out uint pdwCookie) { Sink = pUnkSink; pdwCookie = 7; }
+            public void Unadvise(uint dwCookie) { if (dwCookie == 7) Sink = null; }
+            public void GetConnectionInterface(out Guid pIID) => throw new NotSupportedException();
+            public void GetConnectionPointContainer(out Microsoft.VisualStudio.OLE.Interop.IConnectionPointContainer ppCPC) => throw new NotSupportedException();
+            public void EnumConnections(out Microsoft.VisualStudio.OLE.Interop.IEnumConnections ppEnum) => throw new NotSupportedException();
+        }
+
+        // The extension listens to an open document's text buffer through its connection point: a burst of line
+        // changes gives one TextChanged, 700 ms after the last; Unadvise leaves the buffer.
+        [Fact]
+        public void ABurstOfEditsInTheBufferGivesOneTextChanged()
+        {
+            var buffer = new TextBuffer();
+            var listener = new TextLinesEventsListener((Microsoft.VisualStudio.TextManager.Interop.IVsTextLines)buffer.GetTransparentProxy());
+            int changed = 0;
+            listener.TextChanged += () => System.Threading.Interlocked.Increment(ref changed);
+            var sink = (Microsoft.VisualStudio.TextManager.Interop.IVsTextLinesEvents)buffer.Point.Sink;
+            for (int i = 0; i < 3; i++)
+            {
+                sink.OnChangeLineText(new Microsoft.VisualStudio.TextManager.Interop.TextLineChange[1], 1);
+                System.Threading.Thread.Sleep(200);
+            }
+            Assert.Equal(0, changed);
+            System.Threading.Thread.Sleep(TextLinesEventsListener.CHANGED_TIMEOUT + 500);
+            Assert.Equal(1, changed);
+            listener.Unadvise();
+            Assert.Null(buffer.Point.Sink);
+        }
     }
 }
