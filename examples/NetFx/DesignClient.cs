@@ -23,6 +23,8 @@ namespace Examples
     /// Last the flag editor lists a server enum's names (the value as the property grid hands it, an enum proxy) with
     /// the set ones checked, and returns the flags checked. Then the super tooltip editor asks the server for a button's
     /// tooltip and opens its wizard with the tooltip's font and images; the example types the new text and presses OK.
+    /// Last the calendar type editor lists the server's calendar types with the current one selected and returns the
+    /// one picked.
     /// </summary>
     public static class DesignClient
     {
@@ -87,6 +89,19 @@ namespace Examples
             }
             public object GetService(Type serviceType)
                 => serviceType == typeof(IWindowsFormsEditorService) ? this : serviceType == typeof(DesignerSession) ? Session : (object)null;
+        }
+
+        sealed class CalendarHost : IWindowsFormsEditorService, IServiceProvider
+        {
+            public void CloseDropDown() { }
+            public void DropDownControl(Control control)
+            {
+                var list = (ListBox)control;
+                Console.WriteLine("the calendar types listed: " + string.Join(" | ", list.Items.Cast<object>()) + "; selected: " + list.SelectedItem);
+                list.SelectedItem = "JapaneseCalendar";
+            }
+            public DialogResult ShowDialog(Form dialog) => DialogResult.Cancel;
+            public object GetService(Type serviceType) => serviceType == typeof(IWindowsFormsEditorService) ? this : null;
         }
 
         sealed class Context : ITypeDescriptorContext
@@ -161,6 +176,16 @@ namespace Examples
                     new WizardHost { Session = new DesignerSession(client) }, "Save");
                 Console.WriteLine("the super tooltip editor returns: " + text);
             }
+
+            connection = new InProcessConnection(new[] { typeof(GetSuperTooltipRequest).Assembly });
+            connection.RegisterHandler<C1.Win.Design.Protocol.Endpoints.Calendar.GetCalendarTypesRequest, C1.Win.Design.Protocol.Endpoints.Calendar.GetCalendarTypesResponse>(
+                "Calendar/GetCalendarTypes", r => new C1.Win.Design.Protocol.Endpoints.Calendar.GetCalendarTypesResponse(0,
+                    new object[] { "GregorianCalendar", "JapaneseCalendar", "TaiwanCalendar" }));
+            var calendarClient = new InProcessClient(connection, typeof(ThemePropertyEditor).Assembly);
+            var calendarEditor = (System.Drawing.Design.UITypeEditor)Activator.CreateInstance(Type.GetType(
+                "C1.Win.Design.Client.Editors.Calendar.CalendarTypeEditor, C1.Win.Design.Client", true), true);
+            var calendarType = calendarEditor.EditValue(new Context { Instance = calendarClient.GetProxy(new Component()) }, new CalendarHost(), 1);
+            Console.WriteLine("the calendar type editor returns: " + calendarType + " (" + (C1.Win.Calendar.CalendarType)(int)calendarType + ")");
         }
     }
 }
