@@ -500,6 +500,10 @@ namespace C1.Web.UI
 		/// </summary>
 		Nodes = 8192,
 		/// <summary>
+		/// Every part, nested items and nodes included, as the toolbar's editor pastes a copied item with its own items.
+		/// </summary>
+		IncludeNested = All | Nodes,
+		/// <summary>
 		/// Every part but the behavior, appearance and data settings.
 		/// </summary>
 		MiscAll = All & ~(Behavior | Appearance | Data)

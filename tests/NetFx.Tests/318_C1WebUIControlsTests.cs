@@ -119,6 +119,20 @@ namespace NetFx.Tests
             Assert.Equal("dropped", upload.EmptyText);
         }
 
+        // the full path tooltip is a client option: written to the widget's JSON once set, and taken back from the
+        // posted client state
+        [Fact]
+        public void UploadSendsItsFullPathTooltipOptionToTheClient()
+        {
+            var upload = new C1Upload { ID = "up", ClientIDMode = ClientIDMode.Static };
+            Assert.DoesNotContain("ShowFullPathToolTip", JsonHelper.ObjectToString(upload, upload));
+            upload.ShowFullPathToolTip = true;
+            Assert.Contains("\"ShowFullPathToolTip\": true", JsonHelper.ObjectToString(upload, upload));
+            var other = new C1Upload { ID = "up", ClientIDMode = ClientIDMode.Static };
+            other.LoadPostData("up", new NameValueCollection { { "up_data", "{\"ShowFullPathToolTip\":true}" } });
+            Assert.True(other.ShowFullPathToolTip);
+        }
+
         [Fact]
         public void AnUnlicensedControlIsRefusedOnAServedPage()
         {

@@ -217,6 +217,43 @@ namespace NetFx.Tests
 			Assert.Throws<System.ArgumentException>(() => new C1.Web.UI.Design.C1MenuBindingsEditorForm().SetComponent(new Label()));
 		}
 
+		// the toolbar's item editor: its tree of items, Copy and Paste of a group through the toolbar's serializer, which
+		// loads the copy with every part and its own items (LayoutType.IncludeNested), and Cut
+		[Fact]
+		public void ToolBarEditorCopiesAGroupWithItsItemsAndCutsAnItem()
+		{
+			var bar = new C1.Web.UI.Controls.C1ToolBar.C1ToolBar { ID = "Bar1" };
+			var group = new C1.Web.UI.Controls.C1ToolBar.C1ToolBarGroup();
+			bar.Items.Add(group);
+			group.Items.Add(new C1.Web.UI.Controls.C1ToolBar.C1ToolBarButton { Text = "Open", CommandName = "open" });
+			group.Items.Add(new C1.Web.UI.Controls.C1ToolBar.C1ToolBarButton { Text = "Save" });
+			bar.Items.Add(new C1.Web.UI.Controls.C1ToolBar.C1ToolBarButton { Text = "Help" });
+			using (var editor = new C1.Web.UI.Design.C1ToolBarDesignerForm(bar))
+			{
+				System.Windows.Forms.ToolStrip tools;
+				var tree = ShowEditor(editor, out tools);
+				var root = tree.Nodes[0];
+				Assert.Equal("Bar1", root.Text);
+				Assert.Equal(new[] { "Open", "Save" }, root.Nodes[0].Nodes.Cast<System.Windows.Forms.TreeNode>().Select(n => n.Text));
+
+				tree.SelectedNode = root.Nodes[0];
+				tools.Items["Copy"].PerformClick();
+				tree.SelectedNode = root;
+				tools.Items["Paste"].PerformClick();
+				Assert.Equal(3, bar.Items.Count);
+				var pasted = Assert.IsType<C1.Web.UI.Controls.C1ToolBar.C1ToolBarGroup>(bar.Items[2]);
+				Assert.NotSame(group, pasted);
+				var buttons = pasted.Items.Cast<C1.Web.UI.Controls.C1ToolBar.C1ToolBarButton>().ToArray();
+				Assert.Equal(new[] { "Open", "Save" }, buttons.Select(b => b.Text));
+				Assert.Equal("open", buttons[0].CommandName);   // a behavior setting, loaded with the rest
+				Assert.Equal(2, root.Nodes[2].Nodes.Count);
+
+				tree.SelectedNode = root.Nodes[0].Nodes[0];
+				tools.Items["Cut"].PerformClick();            // cut from its group
+				Assert.Equal(new[] { "Save" }, group.Items.Cast<C1.Web.UI.Controls.C1ToolBar.C1ToolBarButton>().Select(b => b.Text));
+			}
+		}
+
 		// the tree view's item editor: its tree of nodes, then Copy and Paste through the tree's serializer and Cut
 		[Fact]
 		public void TreeViewEditorCopiesPastesAndCutsANode()

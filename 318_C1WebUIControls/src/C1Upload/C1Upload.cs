@@ -246,6 +246,25 @@ namespace C1.Web.UI.Controls.C1Upload
             }
         }
 
+        // Written from its caller, 615's upload designer (its smart tag's ShowTooltip reads it): a client option, as
+        // ShowFullPath is, that the client widget reads to show a file's full path as the tooltip of its name.
+        [DefaultValue(false)]
+        [C1Description("C1Upload.ShowFullPathToolTip")]
+        [JsonAttribute(true, true, false)]
+        [C1Category("Category.Appearance")]
+        public bool ShowFullPathToolTip
+        {
+            get
+            {
+                object value = ViewState["ShowFullPathToolTip"];
+                return (value != null && (bool)value);
+            }
+            set
+            {
+                ViewState["ShowFullPathToolTip"] = value;
+            }
+        }
+
         [C1Category("Category.Behavior")]
         [DefaultValue("")]
         [PersistenceMode(PersistenceMode.Attribute)]
