@@ -1,5 +1,14 @@
+using System;
+using System.ComponentModel;
 using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Web;
+using System.Web.UI;
+using C1.Web.MiviToBase;
 using C1.Web.TorveVia;
+using C1.Win.VeldeRix;
 using Xunit;
 
 namespace NetFx.Tests
@@ -16,6 +25,78 @@ namespace NetFx.Tests
         {
             var e = Assert.Throws<System.ComponentModel.LicenseException>(() => new TorveVia());
             Assert.Equal(typeof(C1.Win.VeldeRix.VeldeRix), e.LicensedType);
+        }
+
+        // a request for the page outside a hosted site: the response's bytes
+        class Request : System.Web.Hosting.SimpleWorkerRequest
+        {
+            internal readonly MemoryStream Body = new MemoryStream();
+            internal Request() : base("/", Path.GetTempPath(), "charts.aspx", "", TextWriter.Null) { }
+            public override void SendResponseFromMemory(byte[] data, int length) { Body.Write(data, 0, length); }
+        }
+
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        // behind the refusals: the engine (a VeldeRix marked as web) as its own constructor makes it once its check has
+        // passed, handed to the control where it makes its engine; the control's own check then refuses (its constructor
+        // throws after the base's setup, its licence holder kept)
+        class UncheckedEngineChart : TorveVia
+        {
+            protected override C1.Win.DorviRoBase.baseChart createChart()
+            {
+                var engine = (VeldeRix)FormatterServices.GetUninitializedObject(typeof(TorveVia).GetNestedType("ChartEngine", BindingFlags.NonPublic));
+                Assert.Throws<TargetInvocationException>(() => typeof(VeldeRix).GetConstructor(Any, null, new[] { typeof(string) }, null).Invoke(engine, new object[] { "" }));
+                typeof(VeldeRix).GetMethod("InitializeComponent", Any).Invoke(engine, null);
+                typeof(VeldeRix).GetMethod("Init", Any).Invoke(engine, null);
+                typeof(C1.Win.DorviRoBase.baseChart).GetField("m_isWeb", Any).SetValue(engine, true);
+                typeof(VeldeRix).GetMethod("SetWebChartBehaviors", Any).Invoke(engine, new object[] { null });
+                typeof(TorveVia).GetField("_chart3d", Any).SetValue(this, engine);
+                return engine;
+            }
+        }
+
+        static TorveVia BehindLicence()
+        {
+            var chart = (TorveVia)FormatterServices.GetUninitializedObject(typeof(UncheckedEngineChart));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(UncheckedEngineChart).GetConstructor(Type.EmptyTypes).Invoke(chart, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            Assert.Equal(typeof(TorveVia), ((LicenseException)e.InnerException).LicensedType);
+            return chart;
+        }
+
+        // on a served page, the chart renders its <img> pointing at the image handler's cache key and its image map; the 3D
+        // engine has drawn the image (a PNG of the chart's size) into the cache under that key
+        [Fact]
+        public void ChartRendersItsImageIntoTheCacheWithItsImageMap()
+        {
+            TorveVia chart = BehindLicence();
+            chart.ID = "Chart3D";
+            chart.Width = 300;
+            chart.Height = 200;
+            chart.ImageTransferMethod = ImageTransferMethodEnum.Cache;
+            double[,] z = new double[5, 5];
+            for (int i = 0; i < 5; i++)
+                for (int j = 0; j < 5; j++)
+                    z[i, j] = i * j;
+            chart.ChartGroups[0].ChartType = Chart3DTypeEnum.Surface;
+            chart.ChartGroups[0].ChartData.Set = new Chart3DDataSetGrid(0, 0, 1, 1, z);
+            chart.ImageAreas.GetByName("ChartArea").Tooltip = "surface";
+
+            var page = new Page();
+            page.Controls.Add(chart);
+            var request = new Request();
+            var context = new HttpContext(request);
+            page.ProcessRequest(context);                  // the page's life cycle renders it into the response
+            context.Response.Flush();
+            string html = System.Text.Encoding.UTF8.GetString(request.Body.ToArray());
+
+            Assert.Contains("USEMAP=\"#Chart3D_MAP\"", html);
+            Assert.Contains("TITLE=\"surface\"", html);
+            int at = html.IndexOf("CacheID=") + "CacheID=".Length;
+            string key = html.Substring(at, html.IndexOf('&', at) - at);
+            var bytes = (byte[])HttpRuntime.Cache[key + "_ImageBytes"];
+            using (var image = Image.FromStream(new MemoryStream(bytes)))
+                Assert.Equal(new Size(300, 200), image.Size);
         }
 
         [Fact]
