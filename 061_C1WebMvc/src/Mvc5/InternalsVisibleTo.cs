@@ -9,3 +9,5 @@ using System.Runtime.CompilerServices;
 // the MVC scaffolder (316): its HTML-helper attribute helper and converters read members through the serializer's
 // internal Utility and override BaseConverter.CanConvert as protected internal
 [assembly: InternalsVisibleTo("C1.Web.Mvc.Scaffolder")]
+// the Web API 2 data engine service (045): its licence detector and check run on this assembly's licensing
+[assembly: InternalsVisibleTo("C1.Web.Api.DataEngine")]

@@ -21,6 +21,13 @@ namespace C1.Util.Licensing
             return NeedRenderEvalInfo(typeof(T), context);
         }
 
+        // the Web API 2 services (045's data engine controller) ask on the request being served
+        internal static bool NeedRenderEvalInfo<T>() where T : BaseLicenseDetector, new()
+        {
+            var current = HttpContext.Current;
+            return NeedRenderEvalInfo(typeof(T), current == null ? null : new HttpContextWrapper(current));
+        }
+
         internal static bool IsValidLicense<T>() where T : BaseLicenseDetector, new()
         {
             var licenseInfo = GetLicenseInfo(typeof(T));
