@@ -67,6 +67,26 @@ namespace C1.Web.Api.DataEngine.Data
       return this;
     }
 
+    /// <summary>
+    /// Sets the folder of the data engine workspaces (the Web API 2 start-up's chained form).
+    /// </summary>
+    public FlexPivotEngineProviderManager SetDefaultWorkspacePath(string path)
+    {
+      if (path == null)
+        throw new ArgumentNullException("path");
+      DefaultWorkspacePath = path;
+      return this;
+    }
+
+    /// <summary>
+    /// Sets the most rows an analysis may give; a negative count sets no limit.
+    /// </summary>
+    public FlexPivotEngineProviderManager SetDataEngineAnalysisResultMaxCount(int maxCount)
+    {
+      AnalysisResultMaxCount = maxCount < 0 ? -1 : maxCount;
+      return this;
+    }
+
     public bool Contains(string key)
     {
       return key != null && (DataSetManager.Current.Supports(key) || DataEngineManager.Current.Supports(key) || CubeManager.Current.Supports(key));
