@@ -96,7 +96,7 @@ namespace Examples
             public void CloseDropDown() { }
             public void DropDownControl(Control control)
             {
-                var list = (ListBox)control;
+                var list = (System.Windows.Forms.ListBox)control;
                 Console.WriteLine("the calendar types listed: " + string.Join(" | ", list.Items.Cast<object>()) + "; selected: " + list.SelectedItem);
                 list.SelectedItem = "JapaneseCalendar";
             }

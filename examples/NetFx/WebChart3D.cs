@@ -92,13 +92,13 @@ namespace Examples
         {
             protected override C1.Win.DorviRoBase.baseChart createChart()
             {
-                var engine = (VeldeRix)FormatterServices.GetUninitializedObject(typeof(TorveVia).GetNestedType("ChartEngine", BindingFlags.NonPublic));
-                try { typeof(VeldeRix).GetConstructor(Any, null, new[] { typeof(string) }, null).Invoke(engine, new object[] { "" }); }
+                var engine = (C1.Win.VeldeRix.VeldeRix)FormatterServices.GetUninitializedObject(typeof(TorveVia).GetNestedType("ChartEngine", BindingFlags.NonPublic));
+                try { typeof(C1.Win.VeldeRix.VeldeRix).GetConstructor(Any, null, new[] { typeof(string) }, null).Invoke(engine, new object[] { "" }); }
                 catch (TargetInvocationException) { }
-                typeof(VeldeRix).GetMethod("InitializeComponent", Any).Invoke(engine, null);
-                typeof(VeldeRix).GetMethod("Init", Any).Invoke(engine, null);
+                typeof(C1.Win.VeldeRix.VeldeRix).GetMethod("InitializeComponent", Any).Invoke(engine, null);
+                typeof(C1.Win.VeldeRix.VeldeRix).GetMethod("Init", Any).Invoke(engine, null);
                 typeof(C1.Win.DorviRoBase.baseChart).GetField("m_isWeb", Any).SetValue(engine, true);
-                typeof(VeldeRix).GetMethod("SetWebChartBehaviors", Any).Invoke(engine, new object[] { null });
+                typeof(C1.Win.VeldeRix.VeldeRix).GetMethod("SetWebChartBehaviors", Any).Invoke(engine, new object[] { null });
                 typeof(TorveVia).GetField("_chart3d", Any).SetValue(this, engine);
                 return engine;
             }
