@@ -481,3 +481,52 @@ namespace NetFx.Tests.Olap
         }
     }
 }
+
+namespace NetFx.Tests.Olap
+{
+    // The panel's field lists (C1OlapFieldListPanel over C1OlapFieldListBox, as C1OlapPanel binds them to the
+    // engine's Fields, RowFields, … lists): a field's check box is whether it stands in the pivot, the values list
+    // names each field with its subtotal.
+    public class C1OlapFieldPanelTests
+    {
+        static string Text(C1ListBox list, int i)
+        {
+            return (string)typeof(C1OlapFieldListBox).GetMethod("GetObjectString", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(list, new[] { list.Items[i] });
+        }
+
+        [Fact]
+        public void CheckingAFieldPutsItInThePivotAndTheValuesListShowsSubtotals()
+        {
+            var engine = C1OlapEngineTests.Pivot("Region", "Product", "Amount");
+            using (var form = new Form())
+            using (var fields = new C1OlapFieldListPanel { ShowCheckBoxes = true })
+            using (var values = new C1OlapFieldListPanel { ShowSubtotals = true })
+            {
+                form.Controls.Add(fields);
+                form.Controls.Add(values);
+                fields.DataSource = engine.Fields;
+                values.DataSource = engine.ValueFields;
+                var list = fields.ListBox;
+                int product = list.Items.IndexOf(engine.Fields["Product"]);
+                int date = list.Items.IndexOf(engine.Fields["Date"]);
+                Assert.True(list.GetItemChecked(product));
+                Assert.False(list.GetItemChecked(date));
+
+                // unchecking Product takes it off the columns: the table keeps one column, the amount
+                int before = engine.OlapTable.Columns.Count;
+                list.SetItemChecked(product, false);
+                Assert.Empty(engine.ColumnFields);
+                Assert.True(before > 1);
+                Assert.Equal(1, engine.OlapTable.Columns.Count);
+                // a date (not numeric) checked goes to the rows
+                list.SetItemChecked(date, true);
+                Assert.Equal(new[] { "Region", "Date" }, engine.RowFields.Cast<C1OlapField>().Select(f => f.Name));
+
+                Assert.Equal("Amount (Sum)", Text(values.ListBox, 0));
+                engine.ValueFields[0].Subtotal = Subtotal.Average;
+                Assert.Equal("Amount (Average)", Text(values.ListBox, 0));
+            }
+        }
+    }
+}
