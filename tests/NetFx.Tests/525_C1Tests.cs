@@ -35,8 +35,28 @@ namespace NetFx.Tests.OlapDesign
         }
     }
 
-    // The page's designer (its control, C1OlapPage, is not built: a test control with the page's properties
-    // stands for it on the design surface): an About verb, the smart tag's grid, chart and raw-data groups, and an
+    // The print document has no licence check: on the design surface it is created as it is and gets its designer,
+    // a component designer with the About verb and no smart tag.
+    public class C1OlapPrintDocumentDesignerTests
+    {
+        [Fact]
+        public void ThePrintDocumentIsDesignedWithItsAboutVerb()
+        {
+            Assembly.LoadFrom(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "C1.Win.Olap.4.Design.dll"));
+            using (var surface = new DesignSurface(typeof(UserControl)))
+            {
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                var doc = (C1OlapPrintDocument)host.CreateComponent(typeof(C1OlapPrintDocument), "doc1");
+                var designer = (ComponentDesigner)host.GetDesigner(doc);
+                Assert.Equal("C1.Win.Olap.Design.C1OlapPrintDocumentDesigner", designer.GetType().FullName);
+                Assert.Equal(new[] { "About" }, System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<DesignerVerb>(designer.Verbs), v => v.Text));
+                Assert.Empty(designer.ActionLists);
+            }
+        }
+    }
+
+    // The page's designer (its control, C1OlapPage, meets its licence check on the design surface: a test control
+    // with the page's properties stands for it): an About verb, the smart tag's grid, chart and raw-data groups, and an
     // edit made through the smart tag reaches the control through the change service (undo, dirty form).
     public class C1OlapPageDesignerTests
     {
