@@ -356,3 +356,67 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    // LiveLinq's IList over a collection view (CollectionViewList): reads follow the view's order, writes go to
+    // the view's source list, a view position is mapped to the item's place in the source.
+    public class CollectionViewListTests
+    {
+        // a view that shows its source's numbers largest first (what a sorted view of a grid does)
+        class DescendingView : System.ComponentModel.ICollectionView
+        {
+            readonly System.Collections.IEnumerable _source;
+            public DescendingView(System.Collections.IEnumerable source) { _source = source; }
+            public System.Collections.IEnumerator GetEnumerator() { return _source.Cast<int>().OrderByDescending(x => x).GetEnumerator(); }
+            public System.Collections.IEnumerable SourceCollection { get { return _source; } }
+            public bool Contains(object item) { return _source.Cast<object>().Contains(item); }
+            public System.Globalization.CultureInfo Culture { get; set; }
+            public Predicate<object> Filter { get; set; }
+            public bool CanFilter { get { return false; } }
+            public bool CanSort { get { return false; } }
+            public bool CanGroup { get { return false; } }
+            public System.ComponentModel.SortDescriptionCollection SortDescriptions { get { return null; } }
+            public System.Collections.ObjectModel.ObservableCollection<System.ComponentModel.GroupDescription> GroupDescriptions { get { return null; } }
+            public System.Collections.ObjectModel.ReadOnlyObservableCollection<object> Groups { get { return null; } }
+            public bool IsEmpty { get { return !GetEnumerator().MoveNext(); } }
+            public void Refresh() { }
+            public IDisposable DeferRefresh() { throw new NotSupportedException(); }
+            public object CurrentItem { get { return null; } }
+            public int CurrentPosition { get { return -1; } }
+            public bool IsCurrentAfterLast { get { return false; } }
+            public bool IsCurrentBeforeFirst { get { return true; } }
+            public bool MoveCurrentToFirst() { return false; }
+            public bool MoveCurrentToLast() { return false; }
+            public bool MoveCurrentToNext() { return false; }
+            public bool MoveCurrentToPrevious() { return false; }
+            public bool MoveCurrentTo(object item) { return false; }
+            public bool MoveCurrentToPosition(int position) { return false; }
+            public event System.ComponentModel.CurrentChangingEventHandler CurrentChanging { add { } remove { } }
+            public event EventHandler CurrentChanged { add { } remove { } }
+            public event System.Collections.Specialized.NotifyCollectionChangedEventHandler CollectionChanged { add { } remove { } }
+        }
+
+        [Fact]
+        public void WritesGoToTheSourceAndViewPositionsAreMappedToIt()
+        {
+            var source = new List<int> { 3, 9, 5 };
+            var list = new C1.LiveLinq.Utils.DataBinding.CollectionViewList(new DescendingView(source));
+            Assert.Equal(new object[] { 9, 5, 3 }, list.Cast<object>());
+            Assert.Equal(1, list.IndexOf(5));
+
+            list.RemoveAt(0);                       // the view's first item, 9, stands second in the source
+            Assert.Equal(new[] { 3, 5 }, source);
+            Assert.Equal(0, list.Add(7));           // added to the source, found first in the view
+            Assert.Equal(new[] { 3, 5, 7 }, source);
+            var copy = new object[4];
+            list.CopyTo(copy, 1);
+            Assert.Equal(new object[] { null, 7, 5, 3 }, copy);
+
+            // a view over a sequence that is no list can be read but not written
+            var readOnly = new C1.LiveLinq.Utils.DataBinding.CollectionViewList(new DescendingView(source.Select(x => x)));
+            Assert.True(readOnly.IsReadOnly);
+            Assert.Throws<InvalidOperationException>(() => readOnly.Add(1));
+        }
+    }
+}
