@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Linq;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -16,7 +18,8 @@ namespace Examples
     /// the check (the component and the chart's own Init, as the constructor runs them once the check has passed)
     /// and sets the chart going on a form: a surface over a 21 x 21 grid, shaded and zoned, drawn into a bitmap and
     /// saved as PNG (in the directory given, else the temp directory), printing the z range the axes took and how
-    /// many pixels the surface covers; then the layout (its property bag) saved as XML and loaded into a second chart, which is drawn again.
+    /// many pixels the surface covers; then the layout (its property bag) saved as XML and loaded into a second chart, which is drawn again; last the chart on a DesignSurface, whose host
+    /// makes the chart's designer: its verbs are listed and a change of the chart reaches the host as a component change.
     /// </summary>
     public static class VeldeRix
     {
@@ -70,6 +73,31 @@ namespace Examples
                     using (var bmp = new Bitmap(copied))
                         Console.WriteLine("loaded chart drawn to {0}, {1} pixels not white", copied, Colored(bmp));
                 }
+            }
+
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                try
+                {
+                    host.CreateComponent(typeof(Chart));
+                }
+                catch (Exception e)
+                {
+                    while (e.InnerException != null) e = e.InnerException;
+                    Console.WriteLine("design-time chart: " + e.GetType().Name);
+                }
+                Chart chart = BehindLicence();
+                host.Container.Add(chart, "veldeRix1");
+                var designer = (ComponentDesigner)host.GetDesigner(chart);
+                Console.WriteLine("designer {0}, verbs: {1}", designer.GetType().FullName,
+                    string.Join(" | ", designer.Verbs.Cast<DesignerVerb>().Select(v => v.Text.Trim())));
+                var changes = (IComponentChangeService)surface.GetService(typeof(IComponentChangeService));
+                int told = 0;
+                changes.ComponentChanged += (s, e) => { if (e.Component == chart) told++; };
+                chart.Header.Text = "On the design surface";
+                Console.WriteLine("header changed on the surface: the host was told {0} time(s) that {1} changed", told, chart.Site.Name);
             }
         }
 

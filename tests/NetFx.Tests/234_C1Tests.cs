@@ -6,6 +6,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.ComponentModel.Design;
 using C1.Win.VeldeRix;
 using Xunit;
 
@@ -166,6 +167,13 @@ namespace NetFx.Tests
         // opens the wizard (modal), checks the option with the given text and closes it with the given result
         static DialogResult Answer(VeldeRix chart, string option, DialogResult answer)
         {
+            DialogResult result = DialogResult.None;
+            Answer(() => result = chart.ShowWizard(), option, answer);
+            return result;
+        }
+
+        static void Answer(System.Action open, string option, DialogResult answer)
+        {
             var timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
@@ -179,9 +187,8 @@ namespace NetFx.Tests
                 wizard.DialogResult = answer;
             };
             timer.Start();
-            DialogResult result = chart.ShowWizard();
+            open();
             timer.Dispose();
-            return result;
         }
 
         // the designer's fill swatch: it takes a style's fill and writes back what was changed on it; a fill turned off
@@ -241,6 +248,69 @@ namespace NetFx.Tests
                 Mouse(chart, "Up", MouseButtons.Left, 140, 130);
                 Assert.Equal(1, rotations);
                 Assert.True(view.RotationX != rx || view.RotationZ != rz, "rotation " + view.RotationX + "," + view.RotationZ);
+            }
+        }
+
+        // a scatter group draws each point of a point data set; the axes take the points' range
+        [Fact]
+        public void ScatterGroupDrawsItsPointsOverTheirRange()
+        {
+            using (VeldeRix chart = NewChart())
+            {
+                Chart3DGroup group = chart.ChartGroups[0];
+                group.ChartType = Chart3DTypeEnum.Scatter;
+                Func<Color, bool> ink = c => c.R < 200 || c.G < 200 || c.B < 200;
+                var set = new Chart3DDataSetPoint();
+                var points = new Chart3DPoint[25];
+                for (int i = 0; i < 25; i++)
+                    points[i] = new Chart3DPoint(i % 5, i / 5, (i % 5) * (i / 5));
+                group.ChartData.Set = set;
+                int before = CountPixels(chart, ink);
+
+                set.AddSeries(points);
+                int after = CountPixels(chart, ink);
+                Assert.Single(set.SeriesCollection);
+                Assert.Equal(0, chart.ChartArea.AxisZ.Min, 6);
+                Assert.Equal(16, chart.ChartArea.AxisZ.Max, 6);
+                Assert.True(after > before + 100, "scatter ink: " + before + " -> " + after);
+            }
+        }
+
+        // the chart on a DesignSurface: the host makes the chart's designer (073's ChartDesigner, named by the chart's
+        // Designer attribute), which offers its verbs and tells the host of each change of the chart; its wizard verb
+        // applies the chosen type on OK
+        [Fact]
+        public void OnADesignSurfaceTheDesignerOffersItsVerbsAndPassesChartChangesToTheHost()
+        {
+            using (var surface = new DesignSurface())
+            {
+                surface.BeginLoad(typeof(UserControl));
+                var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+                // the host meets the licence check too
+                Assert.ThrowsAny<Exception>(() => host.CreateComponent(typeof(VeldeRix)));
+
+                VeldeRix chart = NewChart();
+                chart.ChartGroups[0].ChartData.Set = Saddle();
+                host.Container.Add(chart, "veldeRix1");
+                var designer = (ComponentDesigner)host.GetDesigner(chart);
+                Assert.Equal("ChartDesigner", designer.GetType().Name);
+                string[] verbs = designer.Verbs.Cast<DesignerVerb>().Select(v => v.Text.Trim()).ToArray();
+                Assert.Equal(7, verbs.Length);
+                Assert.StartsWith("About", verbs[0]);
+                Assert.Contains("Chart3D Wizard...", verbs);
+                Assert.Contains("Reset Chart...", verbs);
+
+                var changes = (IComponentChangeService)surface.GetService(typeof(IComponentChangeService));
+                int changed = 0;
+                changes.ComponentChanged += (s, e) => { if (e.Component == chart) changed++; };
+                chart.Header.Text = "Saddle";
+                Assert.True(changed > 0, "a header change reaches the host");
+
+                changed = 0;
+                DesignerVerb wizard = designer.Verbs.Cast<DesignerVerb>().Single(v => v.Text.Trim() == "Chart3D Wizard...");
+                Answer(() => wizard.Invoke(), "Bar chart", DialogResult.OK);
+                Assert.Equal(Chart3DTypeEnum.Bar, chart.ChartGroups[0].ChartType);
+                Assert.True(changed > 0, "the wizard's OK reaches the host");
             }
         }
     }
