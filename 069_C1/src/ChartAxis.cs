@@ -4546,7 +4546,7 @@ internal class ChartAxis : baseChartRect, iNotifyChanges, iChartRect
 				}
 			}
 
-			m_sb.IsVertical = !this.IsHorizontal();
+			m_sb.IsVertical = this.IsHorizontal();
 			m_sb.LayoutParts(rcBar);
 			m_sb.Paint(g);
 		}

@@ -18,7 +18,9 @@ namespace Examples
     /// as a pie, each drawn into a bitmap and saved as PNG (in the directory given, else the temp directory), printing
     /// the axis ranges the layout chose and how much of the image the series' color covers; then two labels on one
     /// point, placed by the labels' auto-arrangement, and the layout saved as XML and loaded into a second chart;
-    /// then a second series and the series coloured from two palettes (ColorGeneration), each drawn and saved.
+    /// then a second series and the series coloured from two palettes (ColorGeneration), each drawn and saved; last
+    /// the interaction: a zoom frame dragged over the plot with the mouse narrows the axes to it, and the X axis' scroll
+    /// bar shows a window of the scale and moves it.
     /// </summary>
     public static class DorviRo
     {
@@ -111,6 +113,33 @@ namespace Examples
                             ColorTranslator.ToHtml(c1), ColorTranslator.ToHtml(c2), file,
                             CountPixels(bmp, c1), CountPixels(bmp, c2));
                 }
+
+                // zoom and scroll: with interaction on, the left button drags the Zoom action's frame over the plot
+                // (from x 2, y 20 to x 4, y 40 in data), which the axes then show; then the X axis' scroll bar shows a
+                // quarter of the scale 1 to 5 and is moved to its end
+                chart.GetImage(ImageFormat.Png, chart.Size).Dispose();
+                chart.Interaction.Enabled = true;
+                chart.Interaction.Actions["Rotate"].MouseButton = MouseButtons.Right;
+                chart.Interaction.Actions["Zoom"].Modifier = Keys.None;
+                Point a = Pixel(chart, 2, 20), b = Pixel(chart, 4, 40);
+                Mouse(chart, "Down", a);
+                Mouse(chart, "Move", b);
+                Mouse(chart, "Up", b);
+                Console.WriteLine("zoom frame dragged from {0} to {1}: axis X {2:0.##} to {3:0.##}, axis Y {4:0.##} to {5:0.##}", a, b,
+                    chart.ChartArea.AxisX.Min, chart.ChartArea.AxisX.Max, chart.ChartArea.AxisY.Min, chart.ChartArea.AxisY.Max);
+                AxisScrollBar bar = chart.ChartArea.AxisX.ScrollBar;
+                bar.Min = 1;
+                bar.Max = 5;
+                bar.Visible = true;
+                bar.Scale = 0.25;
+                foreach (double value in new[] { 0.0, 1.0 })
+                {
+                    bar.Value = value;
+                    Console.WriteLine("scroll bar at {0}: axis X {1:0.##} to {2:0.##}", value, chart.ChartArea.AxisX.Min, chart.ChartArea.AxisX.Max);
+                }
+                string scrolled = Path.Combine(dir, "dorviro-scrolled.png");
+                chart.SaveImage(scrolled, ImageFormat.Png, new Size(400, 300));
+                Console.WriteLine("scrolled chart saved to {0}", scrolled);
             }
         }
 
@@ -128,6 +157,21 @@ namespace Examples
             typeof(Chart).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, null);
             chart.Size = new Size(400, 300);
             return chart;
+        }
+
+        // the pixel of a data point in the first group
+        static Point Pixel(Chart chart, double x, double y)
+        {
+            int px = 0, py = 0;
+            chart.ChartGroups[0].DataCoordToCoord(x, y, ref px, ref py);
+            return new Point(px, py);
+        }
+
+        // a mouse event as the control receives it
+        static void Mouse(Chart chart, string what, Point p)
+        {
+            typeof(Control).GetMethod("OnMouse" + what, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(chart, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
         }
 
         static int CountPixels(Bitmap bmp, Color color)

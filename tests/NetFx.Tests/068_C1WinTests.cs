@@ -850,23 +850,68 @@ namespace NetFx.Tests
             }
         }
 
+        // the X axis' scroll bar over the scale 0 to 10, showing a fifth of it
+        static AxisScrollBar ShowScrollBar(DorviRo chart, double value)
+        {
+            AxisScrollBar bar = chart.ChartArea.AxisX.ScrollBar;
+            bar.Min = 0;
+            bar.Max = 10;
+            bar.Visible = true;
+            bar.Scale = 0.2;
+            bar.Value = value;
+            return bar;
+        }
+
         [Fact]
         public void AxisScrollBarShowsTheWindowOfItsScaleAtItsValue()
         {
             using (DorviRo chart = NewInteractiveChart("Zoom"))
             {
-                AxisScrollBar bar = chart.ChartArea.AxisX.ScrollBar;
-                bar.Min = 0;
-                bar.Max = 10;
-                bar.Visible = true;
-                bar.Scale = 0.2;
-                bar.Value = 0.5;
+                AxisScrollBar bar = ShowScrollBar(chart, 0.5);
                 Assert.Equal(4, chart.ChartArea.AxisX.Min, 9);
                 Assert.Equal(6, chart.ChartArea.AxisX.Max, 9);
                 bar.Value = 7;
                 Assert.Equal(1, bar.Value);
                 Assert.Equal(8, chart.ChartArea.AxisX.Min, 9);
                 Assert.Equal(10, chart.ChartArea.AxisX.Max, 9);
+            }
+        }
+
+        // the X axis' scroll bar lies along the axis: its increase button at the right end scrolls the axis a step on
+        [Fact]
+        public void PressingTheXScrollBarsRightButtonScrollsTheAxisOn()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 0, 10 }, new double[] { 0, 100 }, Color.Red);
+                AxisScrollBar bar = ShowScrollBar(chart, 0);
+                chart.GetImage(ImageFormat.Png, chart.Size).Dispose();
+                var rect = (Rectangle)typeof(AxisScrollBar).GetField("_scrollBarRect", Private).GetValue(bar);
+                Assert.True(rect.Width > rect.Height * 4, "bar " + rect);
+
+                Mouse(chart, "Down", rect.Right - 2, rect.Top + rect.Height / 2);
+                Mouse(chart, "Up", rect.Right - 2, rect.Top + rect.Height / 2);
+                Assert.Equal(0.1, bar.Value, 9);
+                Assert.Equal(0.8, chart.ChartArea.AxisX.Min, 9);
+                Assert.Equal(2.8, chart.ChartArea.AxisX.Max, 9);
+            }
+        }
+
+        // a visible scroll bar is drawn with the chart: its screen-DPI check reads the screen through gdi32; where that
+        // fails (Mono has no gdi32) the failure is swallowed, the screen's DPI is unknown and the check is made once
+        [Fact]
+        public void ScrollBarIsDrawnWhenTheScreenDpiCannotBeRead()
+        {
+            using (DorviRo chart = NewInteractiveChart("Zoom"))
+            {
+                AxisScrollBar bar = chart.ChartArea.AxisX.ScrollBar;
+                bar.Visible = true;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.True(CountPixels(bmp, c => c.R > 200 && c.G < 60 && c.B < 60) > 20);
+                var initialized = typeof(AxisScrollBar).GetField("_dpiInitialized", BindingFlags.Static | BindingFlags.NonPublic);
+                Assert.True((bool)initialized.GetValue(null));
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
             }
         }
 

@@ -56,21 +56,24 @@ namespace C1.Win.DorviRo
 		private static void _initDpi()
 		{
 			Graphics grScreen = null;
+			IntPtr hdc = IntPtr.Zero;
 			try
 			{
 				grScreen = Graphics.FromHwnd(IntPtr.Zero);
-				IntPtr hdc = grScreen.GetHdc();
+				hdc = grScreen.GetHdc();
 
 				_screenDpiX = GetDeviceCaps(hdc, LOGPIXELSX);
 				_screenDpiY = GetDeviceCaps(hdc, LOGPIXELSY);
-
-				grScreen.ReleaseHdc(hdc);
 			}
 			catch
 			{
 			}
 			finally
 			{
+				// the device context is given back even when GetDeviceCaps failed (no gdi32, as on Mono): a
+				// graphics still holding it cannot be disposed
+				if (hdc != IntPtr.Zero)
+					grScreen.ReleaseHdc(hdc);
 				if (grScreen != null)
 					grScreen.Dispose();
 			}
