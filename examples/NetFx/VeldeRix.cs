@@ -18,7 +18,8 @@ namespace Examples
     /// the check (the component and the chart's own Init, as the constructor runs them once the check has passed)
     /// and sets the chart going on a form: a surface over a 21 x 21 grid, shaded and zoned, drawn into a bitmap and
     /// saved as PNG (in the directory given, else the temp directory), printing the z range the axes took and how
-    /// many pixels the surface covers; then the layout (its property bag) saved as XML and loaded into a second chart, which is drawn again; last the chart on a DesignSurface, whose host
+    /// many pixels the surface covers; the same grid as bars, saved, and 25 points as a scatter group, laid out; the
+    /// view turned by a mouse drag; then the layout (its property bag) saved as XML and loaded into a second chart, which is drawn again; last the chart on a DesignSurface, whose host
     /// makes the chart's designer: its verbs are listed and a change of the chart reaches the host as a component change.
     /// </summary>
     public static class VeldeRix
@@ -58,6 +59,34 @@ namespace Examples
                 using (var bmp = new Bitmap(file))
                     Console.WriteLine("surface: saved {0} ({1}x{2}), {3} pixels not white; z axis {4} to {5}", file,
                         bmp.Width, bmp.Height, Colored(bmp), chart.ChartArea.AxisZ.Min, chart.ChartArea.AxisZ.Max);
+
+                // the other kinds: the grid as bars, then 25 points of a point data set as a scatter group
+                group.ChartType = Chart3DTypeEnum.Bar;
+                Save(chart, Path.Combine(dir, "velderix-bar.png"), "bars");
+                group.ChartType = Chart3DTypeEnum.Scatter;
+                var points = new Chart3DPoint[25];
+                for (int i = 0; i < 25; i++)
+                    points[i] = new Chart3DPoint(i % 5, i / 5, (i % 5) * (i / 5));
+                var set = new Chart3DDataSetPoint();
+                set.AddSeries(points);
+                group.ChartData.Set = set;
+                chart.GetImage(ImageFormat.Png, new Size(400, 300)).Dispose();
+                // (its symbols are placed through Graphics.TransformPoints, world to page, which Mono's libgdiplus does
+                // not implement: on Mono they are not drawn where they belong, so only the layout is shown)
+                Console.WriteLine("scatter: {0} points laid out on axes x {1} to {2}, y {3} to {4}, z {5} to {6}",
+                    set.SeriesCollection[0].Count, chart.ChartArea.AxisX.Min, chart.ChartArea.AxisX.Max,
+                    chart.ChartArea.AxisY.Min, chart.ChartArea.AxisY.Max, chart.ChartArea.AxisZ.Min, chart.ChartArea.AxisZ.Max);
+
+                // the view turned by the mouse: a left-button drag over an interactive view rotates it
+                Chart3DView view = chart.ChartArea.View;
+                view.IsInteractive = true;
+                Console.WriteLine("view rotation x {0}, z {1}", view.RotationX, view.RotationZ);
+                Mouse(chart, "Down", MouseButtons.Left, 100, 100);
+                Mouse(chart, "Move", MouseButtons.None, 140, 130);
+                Mouse(chart, "Up", MouseButtons.Left, 140, 130);
+                Console.WriteLine("after a drag from (100,100) to (140,130): rotation x {0}, z {1}", view.RotationX, view.RotationZ);
+                group.ChartType = Chart3DTypeEnum.Surface;
+                group.ChartData.Set = new Chart3DDataSetGrid(0, 0, 1, 1, z);
 
                 string layout = Path.Combine(dir, "velderix-layout.xml");
                 chart.SaveChartToFile(layout);
@@ -116,6 +145,20 @@ namespace Examples
             typeof(Chart).GetMethod("Init", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart, null);
             chart.Size = new Size(400, 300);
             return chart;
+        }
+
+        static void Save(Chart chart, string file, string what)
+        {
+            chart.SaveImage(file, ImageFormat.Png, new Size(400, 300));
+            using (var bmp = new Bitmap(file))
+                Console.WriteLine("{0}: saved {1}, {2} pixels not white", what, file, Colored(bmp));
+        }
+
+        // a mouse event as the control receives it
+        static void Mouse(Chart chart, string what, MouseButtons button, int x, int y)
+        {
+            typeof(Control).GetMethod("OnMouse" + what, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(chart, new object[] { new MouseEventArgs(button, 1, x, y, 0) });
         }
 
         static int Colored(Bitmap bmp)
