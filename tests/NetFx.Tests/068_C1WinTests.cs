@@ -99,6 +99,28 @@ namespace NetFx.Tests
             }
         }
 
+        // the chart's style draws its border around the image: solid in its colour and thickness, none without it
+        [Fact]
+        public void ChartStyleBorderIsDrawnAroundTheImage()
+        {
+            using (DorviRo chart = NewChart())
+            {
+                AddSeries(chart, new double[] { 1, 2, 3 }, new double[] { 1, 3, 2 }, Color.Red);
+                Func<Color, bool> blue = c => c.B > 200 && c.R < 60 && c.G < 60;
+                chart.Style.Border.BorderStyle = BorderStyleEnum.Solid;
+                chart.Style.Border.Color = Color.Blue;
+                chart.Style.Border.Thickness = 4;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                {
+                    Assert.True(blue(bmp.GetPixel(1, 150)) && blue(bmp.GetPixel(200, 1)) && blue(bmp.GetPixel(398, 150)));
+                    Assert.False(blue(bmp.GetPixel(10, 150)));
+                }
+                chart.Style.Border.BorderStyle = BorderStyleEnum.None;
+                using (var bmp = (Bitmap)chart.GetImage(ImageFormat.Png, new Size(400, 300)))
+                    Assert.Equal(0, CountPixels(bmp, blue));
+            }
+        }
+
         [Theory]
         [InlineData(Chart2DTypeEnum.Bar)]
         [InlineData(Chart2DTypeEnum.Area)]
