@@ -9,7 +9,7 @@ namespace Examples
     /// The XHTML editor (C1.Win.NormeRel.4): an HTML document is loaded as XHTML through the editor's converter,
     /// checked against the editor's XHTML DTD by its validator, repaired by its XHTML schema, and saved as an XHTML
     /// file with its head, title and required attributes; a style property box steps a CSS length; the table
-    /// commands insert and merge cells. The editor control and its tool strips are started too:
+    /// commands insert and merge cells; the image dialog's item reads an img element's sizes. The editor control and its tool strips are started too:
     /// the tool strips' licence check refuses, and the control's web-browser base finds no browser engine on Mono.
     /// The document classes are internal and are reached by name. "Editor [file.html]" converts the given file in
     /// place.
@@ -80,6 +80,16 @@ namespace Examples
             tableType.GetMethod("RecalculateTable").Invoke(table, new object[] { false });
             tableType.GetMethod("MergeCells").Invoke(table, new object[] { 0, 0, 0, 1 });
             Console.WriteLine("table: " + tableDoc.GetElementsByTagName("table")[0].OuterXml.Replace(" xmlns=\"http://www.w3.org/1999/xhtml\"", ""));
+
+            // the image dialog's item reads the sizes of an img element (a percentage, pixels; one that does not parse is off)
+            var img = new System.Xml.XmlDocument();
+            img.LoadXml("<img src=\"logo.png\" alt=\"Logo\" width=\"50%\" height=\"tall\"/>");
+            var imageItem = (C1.Win.NormeRel.UICustomization.XHTMLImageItem)Activator.CreateInstance(
+                typeof(C1.Win.NormeRel.UICustomization.XHTMLImageItem), any | BindingFlags.Instance, null, new object[] { null }, null);
+            imageItem.DocumentName = Path.Combine(Path.GetTempPath(), "editor-example.html");   // relative sources are read from its folder
+            typeof(C1.Win.NormeRel.UICustomization.XHTMLItemBase).GetMethod("LoadXml", any | BindingFlags.Instance).Invoke(imageItem, new object[] { img.DocumentElement });
+            Console.WriteLine("image dialog: " + imageItem.Source + " \"" + imageItem.Alternate + "\" width " + (imageItem.UseWidth ? imageItem.WidthValue + " " + imageItem.WidthType : "off") +
+                ", height " + (imageItem.UseHeight ? imageItem.HeightValue + " " + imageItem.HeightType : "off"));
 
             foreach (Func<object> start in new Func<object>[] { () => new C1.Win.NormeRel.ToolStrips.NormeRelToolStripMain(), () => new C1.Win.NormeRel.NormeRel() })
             {

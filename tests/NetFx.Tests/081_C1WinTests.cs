@@ -623,4 +623,146 @@ namespace NetFx.Tests
             Assert.False((bool)commands.GetMethod("CanExecuteColorCommand", Any).Invoke(null, new[] { null, Command("CommandColorPicker", "ForeColor") }));
         }
     }
+    // The item dialogs of the UI customization: the image dialog reads the img element's sizes (a percentage, pixels,
+    // a value that does not parse switches the size off, a missing one is taken from the local image file) and writes
+    // them back; the hyperlink dialog maps its target; the bookmark dialog refuses a name with other characters than letters, digits and ".-_:" and a name
+    // that another live bookmark of the document has. The editor control stops at its browser base on Mono, so the
+    // dialogs are given an editor with its document layer only (081's EditorXmlDocument), unsaved.
+    public class NormeRelItemDialogTests
+    {
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+
+        static T NewItem<T>(object editor) =>
+            (T)Activator.CreateInstance(typeof(T), Any, null, new[] { editor }, null);
+
+        // an unsaved editor with its document layer only (FileName null: sources are written as entered)
+        static object DocumentOnlyEditor(out XmlDocument doc)
+        {
+            var asm = typeof(C1.Win.NormeRel.UICustomization.XHTMLItemBase).Assembly;
+            var editor = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(asm.GetType("C1.Win.NormeRel.NormeRel", true));
+            var docType = asm.GetType("C1.Win.NormeRel.Internal.EditorXmlDocument", true);
+            var editorDoc = Activator.CreateInstance(docType, editor);
+            editor.GetType().GetField("_editorXmlDocument", Any).SetValue(editor, editorDoc);
+            docType.GetMethod("Lock", Any).Invoke(editorDoc, null);
+            doc = (XmlDocument)docType.GetProperty("Document", Any).GetValue(editorDoc);
+            return editor;
+        }
+
+        static void Load(object item, XmlNode node) =>
+            typeof(C1.Win.NormeRel.UICustomization.XHTMLItemBase).GetMethod("LoadXml", Any).Invoke(item, new object[] { node });
+
+        [Fact]
+        public void TheImageDialogReadsItsSizesAndTakesAMissingOneFromTheImageFile()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "nr_img_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "pic.png");
+            using (var bmp = new System.Drawing.Bitmap(40, 30))
+                bmp.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+            try
+            {
+                var editor = DocumentOnlyEditor(out XmlDocument doc);
+                doc.LoadXml("<body xmlns=\"http://www.w3.org/1999/xhtml\"><img src=\"pic.png\" alt=\"Logo\" width=\"50%\"/>" +
+                    "<img src=\"none.png\" alt=\"\" width=\"wide\" height=\"120\"/></body>");
+                var imgs = doc.GetElementsByTagName("img");
+
+                // the relative source is read from the folder of the document being edited
+                var item = NewItem<C1.Win.NormeRel.UICustomization.XHTMLImageItem>(editor);
+                item.DocumentName = Path.Combine(dir, "page.htm");
+                Load(item, imgs[0]);
+                Assert.True(item.UseWidth);
+                Assert.Equal(C1.Win.NormeRel.UICustomization.SizeType.Percent, item.WidthType);
+                Assert.Equal(50, item.WidthValue);
+                // no height attribute: the height of the file's image
+                Assert.False(item.UseHeight);
+                Assert.Equal(30, item.HeightValue);
+                Assert.Equal("Logo", item.Alternate);
+
+                // written back: pixels, and no height attribute while the size is off
+                item.WidthType = C1.Win.NormeRel.UICustomization.SizeType.Pixel;
+                item.WidthValue = 200;
+                typeof(C1.Win.NormeRel.UICustomization.XHTMLImageItem).GetMethod("BuildXml", Any).Invoke(item, null);
+                Assert.Equal("200", ((XmlElement)imgs[0]).GetAttribute("width"));
+                Assert.False(((XmlElement)imgs[0]).HasAttribute("height"));
+                Assert.Equal("pic.png", ((XmlElement)imgs[0]).GetAttribute("src"));
+
+                var other = NewItem<C1.Win.NormeRel.UICustomization.XHTMLImageItem>(editor);
+                other.DocumentName = Path.Combine(dir, "page.htm");
+                Load(other, imgs[1]);
+                Assert.False(other.UseWidth);
+                Assert.True(other.UseHeight);
+                Assert.Equal(C1.Win.NormeRel.UICustomization.SizeType.Pixel, other.HeightType);
+                Assert.Equal(120, other.HeightValue);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        // The hyperlink dialog: in HTML5 a target is kept as a "c1"-prefixed rel, read back as the target; a known target
+        // is shown by its description and set back from it; an empty address is written as "#".
+        [Fact]
+        public void TheHyperlinkDialogReadsTheHtml5TargetFromRelAndWritesTheLinkBack()
+        {
+            var editor = DocumentOnlyEditor(out XmlDocument doc);
+            doc.LoadXml("<body xmlns=\"http://www.w3.org/1999/xhtml\"><a href=\"a.htm\" rel=\"c1_blank\" title=\"A\">go</a>" +
+                "<a href=\"b.htm\" rel=\"c1_top\">b</a></body>");
+            var links = doc.GetElementsByTagName("a");
+            var type = typeof(C1.Win.NormeRel.UICustomization.XHTMLHyperlinkItem);
+            var targetInt = type.GetProperty("TargetInt", Any);
+
+            editor.GetType().GetField("_xhtmlType", Any).SetValue(editor, C1.Win.Xhtml.XhtmlType.HTML5);
+            var item = NewItem<C1.Win.NormeRel.UICustomization.XHTMLHyperlinkItem>(editor);
+            Load(item, links[0]);
+            Assert.Equal("_blank", targetInt.GetValue(item));
+            Assert.NotEqual("_blank", item.Target);            // its description
+            Assert.Equal("go", item.Text);
+            item.Target = item.Target;                         // the description maps back to the target
+            Assert.Equal("_blank", targetInt.GetValue(item));
+            item.Target = "main";                              // any other name is a frame's name
+            item.Href = "";
+            type.GetMethod("BuildXml", Any).Invoke(item, null);
+            var a = (XmlElement)links[0];
+            Assert.Equal("#", a.GetAttribute("href"));
+            Assert.Equal("main", a.GetAttribute("target"));
+            Assert.False(a.HasAttribute("rel"));
+            Assert.Equal("A", a.GetAttribute("title"));
+
+            // outside HTML5 the rel is only a rel
+            editor.GetType().GetField("_xhtmlType", Any).SetValue(editor, C1.Win.Xhtml.XhtmlType.Transitional);
+            var plain = NewItem<C1.Win.NormeRel.UICustomization.XHTMLHyperlinkItem>(editor);
+            Load(plain, links[1]);
+            Assert.Equal("", targetInt.GetValue(plain));
+        }
+
+        [Fact]
+        public void TheBookmarkDialogRefusesAnInvalidOrDuplicateName()
+        {
+            var editor = DocumentOnlyEditor(out XmlDocument doc);
+            doc.LoadXml("<html xmlns=\"http://www.w3.org/1999/xhtml\"><body><p><a name=\"intro\">Intro</a></p>" +
+                "<p><a name=\"outro\">End</a><a href=\"#intro\">top</a></p></body></html>");
+
+            var item = NewItem<C1.Win.NormeRel.UICustomization.XHTMLBookmarkItem>(editor);
+            Assert.Equal(new[] { "intro", "outro" }, item.Bookmarks.Select(b => b.Name).ToArray());
+            Load(item, doc.GetElementsByTagName("a")[0]);
+            Assert.Equal("Intro", item.Text);
+            Assert.True(item.Bookmarks[0].IsSelected);
+
+            item.Name = "sec 1";
+            Assert.Throws<C1.Win.NormeRel.UICustomization.InvalidBookmarkNameException>(() => item.CheckCurrentBookmark());
+            item.Name = "OUTRO";
+            Assert.Throws<C1.Win.NormeRel.UICustomization.ExistingBookmarkException>(() => item.CheckCurrentBookmark());
+            // its own name, trimmed, and a name with the allowed punctuation pass
+            item.Name = " Intro ";
+            item.CheckCurrentBookmark();
+            Assert.Equal("Intro", item.Name);
+            item.Name = "sec-1.2_a:b";
+            item.CheckCurrentBookmark();
+            // the name of a bookmark being removed may be taken again
+            item.Bookmarks[1].Remove();
+            item.Name = "outro";
+            item.CheckCurrentBookmark();
+        }
+    }
 }
