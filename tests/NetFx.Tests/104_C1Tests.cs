@@ -241,5 +241,56 @@ namespace NetFx.Tests
             e = Assert.Throws<TargetInvocationException>(() => create.Invoke(null, new object[] { "No.Such.PreviewForm", null }));
             Assert.Contains("Could not find preview form type", e.InnerException.Message);
         }
+
+        private static readonly object exported = new object();
+        private static object exportedTo;
+        private static void SetExportDoc(object exporter) { exportedTo = exporter; }
+
+        [Fact]
+        public void PrintOptionsDialogChoosesTheActionItWasOpenedForAndBuildsTheExportDocumentFirst()
+        {
+            using (var dlg = new PrintOptionsForm())
+            {
+                // the settings PrintInfo hands in come back as the combo boxes hold them
+                dlg.RowHeight = PrintInfo.RowHeightEnum.StretchToMax;
+                dlg.PageBreaks = PrintInfo.PageBreaksEnum.OnSplit;
+                Func<string, object> field = name => typeof(PrintOptionsForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg);
+                Assert.Equal(2, ((ComboBox)field("m_cmbHorzPageBreak")).SelectedIndex);
+                Assert.True(((NumericUpDown)field("m_numMaxRowHeight")).Enabled);
+
+                // opened for an export: OK builds the document into the exporter, then chooses Export
+                dlg.Action = PrintInfo.ActionFlags.Preview | PrintInfo.ActionFlags.Print;
+                dlg.ActionMask = PrintInfo.ActionFlags.Export;
+                dlg.Exporter = exported;
+                dlg.OutputFileName = "list.pdf";
+                PropertyInfo set = typeof(PrintOptionsForm).GetProperty("SetExportDocument", BindingFlags.Instance | BindingFlags.NonPublic);
+                set.SetValue(dlg, Delegate.CreateDelegate(set.PropertyType, typeof(C1ListTests).GetMethod("SetExportDoc", BindingFlags.Static | BindingFlags.NonPublic)), null);
+                Call(dlg, "OnOkClick", dlg, EventArgs.Empty);
+                Assert.Equal(PrintInfo.ActionFlags.Export, dlg.Action);
+                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                Assert.Same(exported, exportedTo);
+            }
+            using (var dlg = new PrintOptionsForm())
+            {
+                dlg.ActionMask = PrintInfo.ActionFlags.Print;
+                Call(dlg, "OnOkClick", dlg, EventArgs.Empty);
+                Assert.Equal(PrintInfo.ActionFlags.Print, dlg.Action);
+            }
+        }
+
+        [Fact]
+        public void PrintProgressWindowReportsACancel()
+        {
+            Type progress = typeof(C1List).Assembly.GetType("C1.Win.C1List.C1PrintProgress");
+            using (var p = (Form)Activator.CreateInstance(progress))
+            {
+                p.Show();   // as PrintInfo shows it while the document is built
+                progress.GetProperty("TxtPrinting").SetValue(p, "Processing row 1 of 2", null);
+                Assert.False((bool)progress.GetProperty("CancelClicked").GetValue(p, null));
+                ((Button)p.CancelButton).PerformClick();
+                Assert.True((bool)progress.GetProperty("CancelClicked").GetValue(p, null));
+                Assert.False(((Button)p.CancelButton).Enabled);
+            }
+        }
     }
 }

@@ -149,6 +149,12 @@ namespace C1.FenleVelClient
 			return new Unit(s);
 		}
 
+		/// <summary>A number is a length in the document's units (its DefaultUnit); the list's print builder sets X = 0.</summary>
+		public static implicit operator Unit(double value)
+		{
+			return new Unit(value, UnitTypeEnum.Document);
+		}
+
 		/// <summary>The length's text form (what the constructor from a string reads back).</summary>
 		public static explicit operator string(Unit u)
 		{

@@ -4,7 +4,7 @@ namespace C1.Win.C1List
     /// Used at design-time to customize the <see cref="PrintOptionsFormClassName"/> 
     /// design-time experience.
     /// </summary>
-    public class C1TrueDBGridPrintOptionsFormDropDownEditor : C1.Util.Win.Design.DropDownFormClassNameEditor
+    public class C1TrueDBGridPrintOptionsFormDropDownEditor : C1.Win.CalviNix.DropDownFormClassNameEditor
     {
         /// <summary>
         /// Defines the name of the class that the Windows Form must inherit from and be visible

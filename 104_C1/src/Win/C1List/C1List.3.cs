@@ -28,7 +28,7 @@ namespace C1.Win.C1List
     [ToolboxBitmap(typeof(C1List), "C1List.png")]
     [ComplexBindingProperties("DataSource", "DataMember")]
     [C1Description("C1List", "Represents a multicolumn list box control.")]
-    public class C1List : ListBase.C1ListBase, IC1ThemeControl
+    public partial class C1List : ListBase.C1ListBase, IC1ThemeControl
     {
         #region Private Fields
 

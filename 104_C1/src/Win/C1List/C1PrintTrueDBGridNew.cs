@@ -374,7 +374,7 @@ namespace C1.Win.C1List
 		{
 			if (srcPageSettings != null && srcPageSettings.PrinterSettings.IsValid)
 			{
-				crizPageSettings.AssignFrom(srcPageSettings);
+				crizPageSettings.FromPageSettings(srcPageSettings);
 			}
 			else
 			{
@@ -386,7 +386,7 @@ namespace C1.Win.C1List
 			
 				// Custom or unknown paper kinds are given explicit dimensions in hundredths of an
 				// inch, swapped for landscape.
-				if (paper_size.Kind == System.Drawing.Printing.PaperKind.Custom || C1PageSettings.PaperByKind(paper_size.Kind) == null)
+				if (paper_size.Kind == System.Drawing.Printing.PaperKind.Custom || C1PageSettings.GetPaperSizeInfo(paper_size.Kind) == null)
 				{
 					crizPageSettings.PaperKind		= System.Drawing.Printing.PaperKind.Custom;
 					crizPageSettings.LeftMargin		= new Unit(paper_margins.Left,   UnitTypeEnum.InHs);

@@ -12,6 +12,7 @@ using System.Drawing.Printing;
 using C1.Util;
 using C1.Win.C1List.Localization;
 using C1.FenleVelClient;
+using Strings = C1.Win.C1List.Localization.Strings;
 
 namespace C1.Win.C1List
 {
@@ -333,7 +334,7 @@ namespace C1.Win.C1List
 
 		private ActionFlags ShowPODialog( ref object exporter, ActionFlags thisAction, ref string fileName )
 		{
-			Type poDlgType = FindTypeByName.Find( PrintOptionsFormClassName );
+			Type poDlgType = C1.Win.CalviNix.FindTypeByName.Find( PrintOptionsFormClassName );
 
 			if ( poDlgType == null )
 				throw new ArgumentException( string.Format(Strings.CouldNotFindType, PrintOptionsFormClassName) );
