@@ -14,7 +14,8 @@ namespace Examples
     /// loaded into a DesignSurface for their designers. Their licence check runs first in each
     /// constructor and, with no licence, refuses them; behind it a column's value items translate
     /// stored values into display values and a style takes its borders and colours. The print engine that
-    /// the list's printing builds on makes a document with a table of the DataTable and saves it as XML.
+    /// the list's printing builds on makes a document with a table of the DataTable and saves it as XML, and
+    /// the print options dialog that the list's printing opens first is shown and answered.
     /// </summary>
     public static class List
     {
@@ -105,6 +106,17 @@ namespace Examples
             Type format = engine.GetType("C1.FenleVelClient.BeldaTorFormatEnum");
             docType.GetMethod("Save", new[] { typeof(string), format }).Invoke(doc, new object[] { file, Enum.Parse(format, "C1d") });
             Console.WriteLine("print document saved: " + file + ", " + new System.IO.FileInfo(file).Length + " bytes");
+
+            // the print options dialog that the list's PrintPreview opens first (PrintInfo.ShowOptionsDialog),
+            // answered here by its OK button
+            using (var dlg = new PrintOptionsForm { ActionMask = PrintInfo.ActionFlags.Preview })
+            {
+                dlg.PageBreaks = PrintInfo.PageBreaksEnum.OnSplit;
+                var ok = new Timer { Interval = 300 };
+                ok.Tick += (s, e) => { ok.Stop(); dlg.AcceptButton.PerformClick(); };
+                dlg.Shown += (s, e) => ok.Start();
+                Console.WriteLine("print options: " + dlg.ShowDialog() + ", action " + dlg.Action + ", column breaks " + dlg.PageBreaks);
+            }
 
             var timer = new Timer { Interval = 300 };
             timer.Tick += (s, e) => { timer.Stop(); form.Close(); };
