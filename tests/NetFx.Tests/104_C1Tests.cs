@@ -279,6 +279,22 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void OwnerDrawnPageHeaderPutsItsTextWithTheEnginesPageTagsIntoTheDocument()
+        {
+            object doc = Activator.CreateInstance(Engine.GetType("C1.FenleVelClient.C1PrintDocument"), true);
+            var odp = (C1OwnerDrawPrint)Activator.CreateInstance(typeof(C1OwnerDrawPrint), BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { doc }, null);
+            Call(odp, "StartDrawing");
+            using (var font = new System.Drawing.Font(System.Drawing.FontFamily.GenericSansSerif, 10))
+                odp.RenderDirectText("1in", 0, "Page \\p of \\P", "3in", font, System.Drawing.Color.Navy, AlignHorzEnum.Center);
+
+            object root = Call(odp, "GetRootObject");
+            object text = ((System.Collections.IEnumerable)EngineProp(root, "Children")).Cast<object>().Single();
+            string open = (string)EngineProp(doc, "TagOpenParen"), close = (string)EngineProp(doc, "TagCloseParen");
+            Assert.Equal("Page " + open + "PageNo" + close + " of " + open + "PageCount" + close, EngineProp(text, "Text"));
+            Assert.Equal("Center", EngineProp(EngineProp(text, "Style"), "TextAlignHorz").ToString());
+        }
+
+        [Fact]
         public void PrintProgressWindowReportsACancel()
         {
             Type progress = typeof(C1List).Assembly.GetType("C1.Win.C1List.C1PrintProgress");
