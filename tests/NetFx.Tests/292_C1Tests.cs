@@ -269,6 +269,46 @@ namespace NetFx.Tests
             }
         }
 
+        private static object Conv(string method, params object[] args)
+        {
+            Type t = Grid.GetType("App.Drag.ValueConverter");
+            try { return t.GetMethod(method, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, args); }
+            catch (TargetInvocationException e) { throw e.InnerException; }
+        }
+
+        [Fact]
+        public void ValueConverterReadsPercentagesComparesNullsFirstAndRefusesText()
+        {
+            Assert.Equal(0.5, (double)Conv("ParseNumber", "50%"), 10);
+            Assert.True((bool)Conv("IsNumericText", "12%"));
+            Assert.False((bool)Conv("IsNumericText", "%"));
+            Assert.True((bool)Conv("IsNumericType", typeof(decimal?)));
+            Assert.False((bool)Conv("IsNumericType", typeof(string)));
+            // a value the parse refuses is an invalid cast, with the localized message
+            var e = Assert.Throws<InvalidCastException>(() => Conv("ParseNumber", "abc"));
+            Assert.Equal("Not a number", e.Message);
+            // DBNull sorts as null, before any value; values of other types cannot be ordered
+            Assert.Equal(-1, (int)Conv("CompareValues", DBNull.Value, 3));
+            Assert.Equal(0, (int)Conv("CompareValues", null, DBNull.Value));
+            Assert.Equal(-2, (int)Conv("CompareValues", 3, "x"));
+            // "50%" to an integer goes through the number: 0
+            Assert.Equal(0, Conv("ConvertToType", "50%", typeof(int)));
+            Assert.Null(Conv("ConvertValue", "", typeof(int?), null));
+        }
+
+        [Fact]
+        public void ValueConverterQuotesAFieldAndReadsAKeyOutsideQuotesBack()
+        {
+            string q = (string)Conv("QuoteField", "ab\"c\td");
+            Assert.Equal("\"ab\"\"c d\"", q);
+            string data = "Font:" + q + ";Name:x;";
+            Assert.Equal("ab\"c d", Conv("ReadKeyValue", data, "Font"));
+            Assert.Equal("x", Conv("ReadKeyValue", data, "Name"));
+            // a key inside a quoted value is skipped; a last item without ';' is absent
+            Assert.Null(Conv("ReadKeyValue", "A:\"B:1;\";", "B"));
+            Assert.Null(Conv("ReadKeyValue", "A:1", "A"));
+        }
+
         private class Holder { public DateTime When { get; set; } }
     }
 }

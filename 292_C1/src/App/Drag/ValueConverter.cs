@@ -89,7 +89,7 @@ namespace App.Drag
 			double number;
 			if (!double.TryParse(text, NumberStyles.Any, CultureInfo.CurrentCulture, out number))
 			{
-				throw new InvalidCastException(global::a.c.Documentation.LocalizedText.ary("Not a number"));
+				throw new InvalidCastException(C1.Util.Localization.C1Localizer.GetString("Not a number"));
 			}
 			if (isPercent)
 			{
