@@ -174,10 +174,11 @@ namespace NetFx.Tests
 
         static void Answer(System.Action open, string option, DialogResult answer)
         {
-            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+                        var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            Form wizard = null;
             timer.Tick += (s, e) =>
             {
-                Form wizard = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+                wizard = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
                 if (wizard == null)
                     return;
                 timer.Stop();
@@ -187,8 +188,10 @@ namespace NetFx.Tests
                 wizard.DialogResult = answer;
             };
             timer.Start();
-            open();
+                        open();
             timer.Dispose();
+            // the wizard and its preview chart are closed, not disposed: no later message loop paints them
+            wizard?.Dispose();
         }
 
         // the designer's fill swatch: it takes a style's fill and writes back what was changed on it; a fill turned off
@@ -293,28 +296,30 @@ namespace NetFx.Tests
                 // the host meets the licence check too
                 Assert.ThrowsAny<Exception>(() => host.CreateComponent(typeof(VeldeRix)));
 
-                VeldeRix chart = NewChart();
-                chart.ChartGroups[0].ChartData.Set = Saddle();
-                host.Container.Add(chart, "veldeRix1");
-                var designer = (ComponentDesigner)host.GetDesigner(chart);
-                Assert.Equal("ChartDesigner", designer.GetType().Name);
-                string[] verbs = designer.Verbs.Cast<DesignerVerb>().Select(v => v.Text.Trim()).ToArray();
-                Assert.Equal(7, verbs.Length);
-                Assert.StartsWith("About", verbs[0]);
-                Assert.Contains("Chart3D Wizard...", verbs);
-                Assert.Contains("Reset Chart...", verbs);
+                using (VeldeRix chart = NewChart())
+                {
+                    chart.ChartGroups[0].ChartData.Set = Saddle();
+                    host.Container.Add(chart, "veldeRix1");
+                    var designer = (ComponentDesigner)host.GetDesigner(chart);
+                    Assert.Equal("ChartDesigner", designer.GetType().Name);
+                    string[] verbs = designer.Verbs.Cast<DesignerVerb>().Select(v => v.Text.Trim()).ToArray();
+                    Assert.Equal(7, verbs.Length);
+                    Assert.StartsWith("About", verbs[0]);
+                    Assert.Contains("Chart3D Wizard...", verbs);
+                    Assert.Contains("Reset Chart...", verbs);
 
-                var changes = (IComponentChangeService)surface.GetService(typeof(IComponentChangeService));
-                int changed = 0;
-                changes.ComponentChanged += (s, e) => { if (e.Component == chart) changed++; };
-                chart.Header.Text = "Saddle";
-                Assert.True(changed > 0, "a header change reaches the host");
+                    var changes = (IComponentChangeService)surface.GetService(typeof(IComponentChangeService));
+                    int changed = 0;
+                    changes.ComponentChanged += (s, e) => { if (e.Component == chart) changed++; };
+                    chart.Header.Text = "Saddle";
+                    Assert.True(changed > 0, "a header change reaches the host");
 
-                changed = 0;
-                DesignerVerb wizard = designer.Verbs.Cast<DesignerVerb>().Single(v => v.Text.Trim() == "Chart3D Wizard...");
-                Answer(() => wizard.Invoke(), "Bar chart", DialogResult.OK);
-                Assert.Equal(Chart3DTypeEnum.Bar, chart.ChartGroups[0].ChartType);
-                Assert.True(changed > 0, "the wizard's OK reaches the host");
+                    changed = 0;
+                    DesignerVerb wizard = designer.Verbs.Cast<DesignerVerb>().Single(v => v.Text.Trim() == "Chart3D Wizard...");
+                    Answer(() => wizard.Invoke(), "Bar chart", DialogResult.OK);
+                    Assert.Equal(Chart3DTypeEnum.Bar, chart.ChartGroups[0].ChartType);
+                    Assert.True(changed > 0, "the wizard's OK reaches the host");
+                }
             }
         }
     }
