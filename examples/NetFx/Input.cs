@@ -23,6 +23,9 @@ namespace Examples
             Try("C1ComboBox", () => new C1ComboBox());
             Try("C1RangeSlider", () => new C1RangeSlider());
             Try("C1DbNavigator", () => new C1DbNavigator());
+            // the date editor's calendar drop-down: its month calendar's year box is a licensed numeric editor
+            using (var dropDown = new DropDownCalendar())
+                Try("DropDownCalendar's month calendar", () => dropDown.Calendar);
 
             // design time: the designer host creates the component and its designer (C1TextBoxDesigner)
             using (var surface = new System.ComponentModel.Design.DesignSurface())

@@ -26,6 +26,9 @@ namespace NetFx.Tests
             Assert.Throws<LicenseException>(() => new C1DbNavigator());
             // the split button (a licensed C1Button), so its UI Automation tree waits behind the check
             Assert.Throws<LicenseException>(() => new C1SplitButton());
+            // the date editor's calendar drop-down: its month calendar's year box is a licensed numeric editor
+            using (var dropDown = new DropDownCalendar())
+                Assert.Throws<LicenseException>(() => dropDown.Calendar);
         }
 
         [Fact]
@@ -153,6 +156,19 @@ namespace NetFx.Tests
                 pre.PatternString = @"^\d{3}$";
                 Assert.True(pre.Validate("123", host.Errors));
                 Assert.False(pre.Validate("12a", host.Errors));
+            }
+        }
+
+        [Fact]
+        public void Designer_OnADesignSurfaceTheLicenceCheckRefusesTheTextBox()
+        {
+            using (var surface = new System.ComponentModel.Design.DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var designerHost = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                Exception e = Assert.ThrowsAny<Exception>(() => designerHost.CreateComponent(typeof(C1TextBox)));
+                while (e.InnerException != null) e = e.InnerException;
+                Assert.IsType<LicenseException>(e);
             }
         }
 

@@ -22,6 +22,19 @@ namespace NetFx.Tests
             Assert.Throws<LicenseException>(() => new GaldaZoPanel("key"));
         }
 
+        [Fact]
+        public void Designer_OnADesignSurfaceTheLicenceCheckRefusesThePanel()
+        {
+            using (var surface = new System.ComponentModel.Design.DesignSurface())
+            {
+                surface.BeginLoad(typeof(Form));
+                var designerHost = (System.ComponentModel.Design.IDesignerHost)surface.GetService(typeof(System.ComponentModel.Design.IDesignerHost));
+                Exception e = Assert.ThrowsAny<Exception>(() => designerHost.CreateComponent(typeof(GaldaZoPanel)));
+                while (e.InnerException != null) e = e.InnerException;
+                Assert.IsType<LicenseException>(e);
+            }
+        }
+
         private static List<InputComponent> LoadLayout(string xml)
         {
             var doc = new XmlDocument();

@@ -106,7 +106,7 @@ namespace C1.Win.GaldaZoPanel.Design
 		// Check different conditions that are forbid form visibility.
 		private bool CanShowForm()
 		{
-			if (!Util.InActiveApplication)
+			if (!C1.Util.Design.Floaties.Util.InActiveApplication)
 			{
 				return false;
 			}
