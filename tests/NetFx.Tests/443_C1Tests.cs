@@ -63,5 +63,18 @@ namespace NetFx.Tests
             Assert.Equal(-1, values.IndexOfValue(5L));
             Assert.Equal(-1, LabeledValues.Empty.IndexOfValue(null));
         }
+
+        [Fact]
+        public void MessagesAreFormattedAndABadFormatAddsNothing()
+        {
+            var messages = new Messages();
+            messages.Add("Report {0} loaded", "Sales");
+            messages.Add(MessageType.Warning, "Page {0} of {1} is empty", "3", "4");
+            Assert.Equal(new[] { MessageType.Info, MessageType.Warning }, messages.ConvertAll(m => m.Type).ToArray());
+            Assert.Equal("Page 3 of 4 is empty", messages[1].Text);
+
+            Assert.Throws<FormatException>(() => messages.Add("Page {1}", "3"));
+            Assert.Equal(2, messages.Count);
+        }
     }
 }

@@ -1,0 +1,5 @@
+// The drop-down editors' control base (DropDownEditorControlBase, DropDownResult) is internal: the library's editors
+// derive from it inside the assembly, and their controls stand in the document library's core, in no part. The tests
+// and the example derive an editor's control from it as those editors do.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("NetFx.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Examples")]

@@ -1,0 +1,42 @@
+using System;
+using C1.Win.BeldaTor;
+using C1.Win.BeldaTor.Serialization;
+
+namespace Examples
+{
+    /// <summary>
+    /// 443_C1 with 078_C1 (C1.Win.BeldaTor: the pieces of the document library that build without its core, which
+    /// stands in no Windows Forms part, so no document is rendered or exported here): the serializer's type aliases
+    /// registered, looked up and a used alias refused; a parameter's labeled values searched; the library's messages
+    /// collected.
+    /// </summary>
+    public static class BeldaTor
+    {
+        public static void Run(string[] args)
+        {
+            var aliases = new TypeAliases();
+            aliases.RegisterTypeAlias(typeof(int), "Int,Integer", 1);
+            aliases.RegisterTypeAlias(typeof(string), "String", 2);
+            Console.WriteLine("alias Integer -> {0}, id 2 -> {1}, System.Int32 is written as \"{2}\"",
+                aliases.GetTypeByAlias("Integer"), aliases.GetTypeById(2), aliases.GetAliasByType(typeof(int)).Alias);
+            try
+            {
+                aliases.RegisterTypeAlias(typeof(long), "Long,Int", 3);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("refused: " + e.Message + " (Long registered: " + (aliases.GetTypeByAlias("Long") != null) + ")");
+            }
+
+            var values = new LabeledValues(new[] { new LabeledValue(null, "(none)"), new LabeledValue(1, "North"), new LabeledValue(2, "South") });
+            Console.WriteLine("parameter value 2 is item {0} \"{1}\"; 3 is item {2}",
+                values.IndexOfValue(2), values[values.IndexOfValue(2)].Label, values.IndexOfValue(3));
+
+            var messages = new Messages();
+            messages.Add("Report {0} loaded", "Sales");
+            messages.Add(MessageType.Warning, "Page {0} of {1} is empty", "3", "4");
+            foreach (var m in messages)
+                Console.WriteLine("{0}: {1}", m.Type, m.Text);
+        }
+    }
+}
