@@ -365,6 +365,41 @@ namespace NetFx.Tests
             Assert.Equal("", text(save));
         }
 
+        [Fact]
+        public void DockingGuideDocksAPageOnTheOfferedArrowUnderTheMouseAtMostHalfTheArea()
+        {
+            // the guide a dragged docking tab page shows: the arrow under the mouse picks the side it docks on
+            Type type = typeof(Command).Assembly.GetType("DockingGuideForm", true);
+            using (var guide = (Form)Activator.CreateInstance(type))
+            {
+                guide.Bounds = new System.Drawing.Rectangle(0, 0, 600, 400);
+                type.GetMethod("SetAnchors", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(guide, new object[] { Anchors.Left | Anchors.Bottom });
+                Func<string, System.Drawing.Point> centre = name =>
+                {
+                    var r = (System.Drawing.Rectangle)type.GetProperty(name).GetValue(guide);
+                    return new System.Drawing.Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+                };
+                Func<System.Drawing.Point, DockStyle> hover = p =>
+                {
+                    type.GetMethod("UpdateHotZone", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(guide, new object[] { new MouseEventArgs(MouseButtons.Left, 0, p.X, p.Y, 0) });
+                    return (DockStyle)type.GetMethod("ZoneDockStyle", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                        .Invoke(guide, null);
+                };
+                Func<int, int, System.Drawing.Rectangle> target = (w, h) =>
+                    (System.Drawing.Rectangle)type.GetMethod("GetTargetBounds").Invoke(guide, new object[] { w, h });
+
+                Assert.Equal(DockStyle.Left, hover(centre("LeftRect")));
+                Assert.Equal(new System.Drawing.Rectangle(0, 0, 300, 400), target(450, 100)); // capped at half the width
+                Assert.Equal(new System.Drawing.Rectangle(0, 0, 120, 400), target(120, 100));
+                Assert.Equal(DockStyle.Bottom, hover(centre("BottomRect")));
+                Assert.Equal(new System.Drawing.Rectangle(0, 300, 600, 100), target(120, 100));
+                Assert.Equal(DockStyle.None, hover(centre("RightRect"))); // an arrow the guide does not offer
+                Assert.Equal(DockStyle.None, hover(new System.Drawing.Point(5, 5)));
+            }
+        }
+
         sealed class PropertyContext : ITypeDescriptorContext
         {
             public PropertyContext(object instance, PropertyDescriptor property) { Instance = instance; PropertyDescriptor = property; }
