@@ -250,6 +250,55 @@ public class PdfWriterTests
             Assert.Equal(10.0 * (sans.Height + sans.ExternalLeading) / 1000, double.Parse(lines[i - 1].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)
                 - double.Parse(lines[i].Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture), 3);
     }
+
+    // The embedded font is a subset: the outlines of the glyphs drawn stay at their indices, every other glyph is
+    // emptied (its loca entry equals the next), an accented letter keeps the components it is built from; the file's
+    // checksum adjustment makes the whole file sum to 0xB1B0AFBA.
+    [Fact]
+    public void EmbedsOnlyTheGlyphsDrawn()
+    {
+        byte[] ttf = File.ReadAllBytes(Fonts + "DejaVuSans.ttf");
+        var doc = new C1.Xaml.Pdf.TorveRexDocument();
+        doc.DrawString("Hi \u00e9", new C1.Xaml.Pdf.Font(C1.Xaml.Pdf.PdfFontStyle.Regular, 12, ttf), Windows.UI.Color.FromArgb(255, 0, 0, 0), new Windows.Foundation.Rect(72, 72, 300, 40));
+        var ms = new MemoryStream();
+        doc.Save(ms);
+        var objects = ReadObjects(Latin1(ms.ToArray()));
+        byte[] font = System.Text.Encoding.Latin1.GetBytes(Inflate(System.Linq.Enumerable.Single(objects.Values, o => o.Contains("/Length1"))));
+        Assert.True(font.Length < ttf.Length / 4);
+
+        int U16(byte[] b, int at) => (b[at] << 8) | b[at + 1];
+        uint U32(byte[] b, int at) => (uint)((b[at] << 24) | (b[at + 1] << 16) | (b[at + 2] << 8) | b[at + 3]);
+        (int Offset, int Length) Table(byte[] f, string tag)
+        {
+            for (int i = 0; i < U16(f, 4); i++)
+                if (System.Text.Encoding.ASCII.GetString(f, 12 + 16 * i, 4) == tag)
+                    return ((int)U32(f, 12 + 16 * i + 8), (int)U32(f, 12 + 16 * i + 12));
+            return (-1, 0);
+        }
+        var head = Table(font, "head");
+        var loca = Table(font, "loca");
+        bool longLoca = U16(font, head.Offset + 50) != 0;
+        int Glyph(char c, byte[] f, int locaAt) => longLoca
+            ? (int)(U32(f, locaAt + 4 * (c + 1)) - U32(f, locaAt + 4 * c))
+            : 2 * (U16(f, locaAt + 2 * (c + 1)) - U16(f, locaAt + 2 * c));
+
+        var sans = RawFontSubSet.GetFontSubSet(ttf);
+        var origLoca = Table(ttf, "loca").Offset;
+        foreach (char c in "Hi")
+        {
+            char g = sans.GetMetrics(c, false).Index;
+            Assert.Equal(Glyph(g, ttf, origLoca), Glyph(g, font, loca.Offset));
+            Assert.True(Glyph(g, font, loca.Offset) > 0);
+        }
+        Assert.Equal(0, Glyph(sans.GetMetrics('Z', false).Index, font, loca.Offset));
+        // \u00e9 is a composite of 'e' and the acute accent: 'e' is kept though no 'e' is drawn
+        Assert.True(Glyph(sans.GetMetrics('e', false).Index, font, loca.Offset) > 0);
+
+        uint sum = 0;
+        for (int i = 0; i < font.Length; i += 4)
+            sum += (uint)((font[i] << 24) | (i + 1 < font.Length ? font[i + 1] << 16 : 0) | (i + 2 < font.Length ? font[i + 2] << 8 : 0) | (i + 3 < font.Length ? font[i + 3] : 0));
+        Assert.Equal(0xB1B0AFBAu, sum);
+    }
 }
 
 // 291's token reader of CMap and AFM programs (C1.Xaml.Pdf.Reader.AdobeStreamReader), as the CMap parser reads a

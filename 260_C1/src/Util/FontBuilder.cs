@@ -1,7 +1,8 @@
 // Written for this build from its caller (PdfFont.WriteSubSet, which embeds a TrueType font as FontFile2): no UWP part
-// holds it. It builds a TrueType font file from the tables the font subset reads. The glyph outlines are kept whole
-// (every glyph stays at its index, so the Identity CID-to-glyph mapping of the caller holds); with subset set only
-// the tables a PDF renderer reads for an embedded CID font are written.
+// holds it. It builds a TrueType font file from the tables the font subset reads. Every glyph stays at its index, so
+// the Identity CID-to-glyph mapping of the caller holds; with subset set only the tables a PDF renderer reads for an
+// embedded CID font are written, and the outlines of the glyphs not drawn (nor named by a composite glyph drawn) are
+// emptied in glyf and loca.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +25,18 @@ namespace C1.Util
                 {
                     tables.Add(new KeyValuePair<string, byte[]>(tag, data));
                 }
+            }
+            if (subset)
+            {
+                SubsetGlyphs(tables, glyphs);
+            }
+            // head's checksum in the directory is taken with its checkSumAdjustment (offset 8) zeroed
+            int head = tables.FindIndex(t => t.Key == "head");
+            if (head >= 0 && tables[head].Value.Length >= 12)
+            {
+                byte[] h = (byte[])tables[head].Value.Clone();
+                Array.Clear(h, 8, 4);
+                tables[head] = new KeyValuePair<string, byte[]>("head", h);
             }
 
             MemoryStream ms = new MemoryStream();
@@ -61,7 +74,120 @@ namespace C1.Util
                     ms.WriteByte(0);
                 }
             }
-            return ms.ToArray();
+            byte[] font = ms.ToArray();
+            // head's checkSumAdjustment: 0xB1B0AFBA less the sum of the whole file, taken with it zeroed
+            if (head >= 0 && tables[head].Value.Length >= 12)
+            {
+                int at = 12 + 16 * count;
+                for (int i = 0; i < head; i++)
+                {
+                    at += (tables[i].Value.Length + 3) & ~3;
+                }
+                uint adjust = 0xB1B0AFBA - CheckSum(font);
+                font[at + 8] = (byte)(adjust >> 24);
+                font[at + 9] = (byte)(adjust >> 16);
+                font[at + 10] = (byte)(adjust >> 8);
+                font[at + 11] = (byte)adjust;
+            }
+            return font;
+        }
+
+        // Keeps in glyf the outlines of glyph 0 (.notdef), of the glyphs drawn and of the components of the composite
+        // ones among them; the others become empty glyphs (two equal loca entries). loca keeps head's format.
+        static void SubsetGlyphs(List<KeyValuePair<string, byte[]>> tables, IEnumerable<GlyphMetrics> glyphs)
+        {
+            int iglyf = tables.FindIndex(t => t.Key == "glyf");
+            int iloca = tables.FindIndex(t => t.Key == "loca");
+            int ihead = tables.FindIndex(t => t.Key == "head");
+            if (iglyf < 0 || iloca < 0 || ihead < 0 || tables[ihead].Value.Length < 54)
+            {
+                return;
+            }
+            byte[] glyf = tables[iglyf].Value;
+            byte[] loca = tables[iloca].Value;
+            bool longOffsets = ReadUInt16(tables[ihead].Value, 50) != 0;
+            int numGlyphs = loca.Length / (longOffsets ? 4 : 2) - 1;
+            if (numGlyphs <= 0)
+            {
+                return;
+            }
+            Func<int, int> offset = g => longOffsets ? (int)ReadUInt32(loca, g * 4) : ReadUInt16(loca, g * 2) * 2;
+
+            var keep = new bool[numGlyphs];
+            var todo = new Stack<int>();
+            todo.Push(0);
+            foreach (GlyphMetrics gm in glyphs)
+            {
+                todo.Push(gm.Index);
+            }
+            while (todo.Count > 0)
+            {
+                int g = todo.Pop();
+                if (g < 0 || g >= numGlyphs || keep[g])
+                {
+                    continue;
+                }
+                keep[g] = true;
+                int start = offset(g), end = offset(g + 1);
+                // a composite glyph (numberOfContours < 0) names its components: flags, glyph index, arguments, scale
+                if (end - start < 10 || end > glyf.Length || (short)ReadUInt16(glyf, start) >= 0)
+                {
+                    continue;
+                }
+                int p = start + 10;
+                while (p + 4 <= end)
+                {
+                    int flags = ReadUInt16(glyf, p);
+                    todo.Push(ReadUInt16(glyf, p + 2));
+                    p += 4 + ((flags & 0x0001) != 0 ? 4 : 2);
+                    if ((flags & 0x0008) != 0) p += 2;
+                    else if ((flags & 0x0040) != 0) p += 4;
+                    else if ((flags & 0x0080) != 0) p += 8;
+                    if ((flags & 0x0020) == 0)
+                    {
+                        break;
+                    }
+                }
+            }
+
+            var newGlyf = new MemoryStream();
+            var newLoca = new MemoryStream();
+            for (int g = 0; g <= numGlyphs; g++)
+            {
+                if (longOffsets)
+                {
+                    WriteUInt32(newLoca, (uint)newGlyf.Length);
+                }
+                else
+                {
+                    WriteUInt16(newLoca, (int)(newGlyf.Length / 2));
+                }
+                if (g < numGlyphs && keep[g])
+                {
+                    int start = offset(g), end = Math.Min(offset(g + 1), glyf.Length);
+                    if (end > start)
+                    {
+                        newGlyf.Write(glyf, start, end - start);
+                        // short offsets count words: each glyph starts on an even byte
+                        while ((newGlyf.Length & (longOffsets ? 3 : 1)) != 0)
+                        {
+                            newGlyf.WriteByte(0);
+                        }
+                    }
+                }
+            }
+            tables[iglyf] = new KeyValuePair<string, byte[]>("glyf", newGlyf.ToArray());
+            tables[iloca] = new KeyValuePair<string, byte[]>("loca", newLoca.ToArray());
+        }
+
+        static int ReadUInt16(byte[] b, int at)
+        {
+            return (b[at] << 8) | b[at + 1];
+        }
+
+        static uint ReadUInt32(byte[] b, int at)
+        {
+            return ((uint)b[at] << 24) | ((uint)b[at + 1] << 16) | ((uint)b[at + 2] << 8) | b[at + 3];
         }
 
         static byte[] ReadTable(FontSubSet fss, string tag)
