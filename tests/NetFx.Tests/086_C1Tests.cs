@@ -1402,5 +1402,20 @@ namespace NetFx.Tests.Grid
             Assert.True(CellPainter.HasZeroWidthChars("a\u200Db", C1.Win.BrateTra.Util.Styles.TextDirectionKind.Vertical, false));
             Assert.False(CellPainter.HasZeroWidthChars("ab", C1.Win.BrateTra.Util.Styles.TextDirectionKind.Vertical, false));
         }
+
+        [Fact]
+        public void AWorkbookRangeHoldsTheCellsBetweenItsCorners()
+        {
+            // the internal workbook reader's range of corner references (086 src/ZenraFen/CellRange2.cs)
+            var range = new CellRange2("B2:D4");                // rows 1..3, columns 1..3
+            Assert.True(range.Contains(2, 3));
+            Assert.False(range.Contains(0, 1));
+            Assert.False(range.Contains(2, 4));
+            Assert.True(range.TryGetIndex(3, 3, out var pos));
+            Assert.Equal(4, pos);                               // row offset + column offset from the top left
+            var one = new CellRange2("C5");                     // a single reference holds its own cell only
+            Assert.True(one.Contains(4, 2));
+            Assert.False(one.Contains(4, 3));
+        }
     }
 }
