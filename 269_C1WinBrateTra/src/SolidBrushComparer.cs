@@ -10,6 +10,12 @@ namespace C1.Win.BrateTra
     {
         public bool Equals(SolidBrush x, SolidBrush y)
         {
+            // two missing brushes are equal, one missing is not (joined from 090's copy; 374's exporter compares
+            // every attribute of two styles as brushes)
+            if (x == null && y == null)
+                return true;
+            if (x == null || y == null)
+                return false;
             return x.Color == y.Color;
         }
 

@@ -14,6 +14,7 @@ using System.Windows.Forms;
 using C1.Win.BrateTra.Util;
 using C1.Win.BrateTra;
 using C1.Win.BrateTra.Util.Styles;
+using C1.Win.BrateTra.Util.Enums;
 
 namespace C1.Win.BrateTra
 {
@@ -179,8 +180,10 @@ namespace C1.Win.BrateTra
 				Row row = _rows[r];
 				if (visible && !row.IsVisible)
 					continue;
+#if ROW_DETAILS // the newer grid's detail rows (354's DetailRow), which the grid built here (086) lacks
 				if (row is DetailRow)
 					continue;
+#endif
 
 				if (selectedOnly)
 				{
@@ -271,7 +274,7 @@ namespace C1.Win.BrateTra
 				//sheet isn't just cleared, so right formulas from other sheets
 				//can be saved
 				formulas = SaveFormulas(book.Sheets, sheetName);
-				book.Sheets.Remove(sheetName);
+				book.Sheets.Remove(book.Sheets[sheetName]);
 			}
 
 			//add sheet to current book
@@ -600,8 +603,8 @@ namespace C1.Win.BrateTra
 					if (_grid.DrawMode == DrawModeEnum.OwnerDraw)
 					{
 						string strValue = value == null ? string.Empty : value.ToString();
-						OwnerDrawCellEventArgs e = new OwnerDrawCellEventArgs(_grid, null, gridRow, gridColumn, cs, Rectangle.Empty, strValue, null, DrawColorMode.Normal);
-						_grid.RiseOwnerDrawCell(e);
+						OwnerDrawCellEventArgs e = new OwnerDrawCellEventArgs(_grid, null, gridRow, gridColumn, cs, Rectangle.Empty, strValue, null);
+						_grid.RaiseOwnerDrawCell(e);
 						// Update the cell only if its properties were changed.
 						if (e.Text != strValue)
 						{
@@ -743,8 +746,10 @@ namespace C1.Win.BrateTra
 			// both passes together.
 			if (visibleOnly && !row.IsVisible)
 				return true;
+#if ROW_DETAILS // the newer grid's detail rows (354's DetailRow), which the grid built here (086) lacks
 			if (row is DetailRow)
 				return true;
+#endif
 
 			if (selectedOnly)
 			{
@@ -787,9 +792,9 @@ namespace C1.Win.BrateTra
 
 				using (Graphics gfx = _grid.CreateGraphics())
 				{
-					OwnerDrawCellEventArgs e = new OwnerDrawCellEventArgs(_grid, gfx, r, c, cs, Rectangle.Empty, gridData, null, DrawColorMode.Normal);
+					OwnerDrawCellEventArgs e = new OwnerDrawCellEventArgs(_grid, gfx, r, c, cs, Rectangle.Empty, gridData, null);
 
-					_grid.RiseOwnerDrawCell(e);
+					_grid.RaiseOwnerDrawCell(e);
 
 
 					// Update the cell only if its properties were changed.
@@ -875,7 +880,7 @@ namespace C1.Win.BrateTra
 			// every attribute along the parent chain matches.
 			if (styles.TryGetValue(styleId, out currentIdStyles))
 			{
-				Style style = cs.Style;
+				Style style = cs.nativeStyle;
 				foreach (KeyValuePair<Style, XLStyle> pair in currentIdStyles)
 				{
 					var currentIdStyle = pair.Key;
@@ -971,7 +976,7 @@ namespace C1.Win.BrateTra
 
 				// Bool values get no number format.
 				string format = t == typeof(bool) ? string.Empty : cs.Format;
-				s.Format = XLStyle.FormatDotNetToXL(format, t);
+				s.Format = ExcelFormat.FromDotNet(format, t);
 
 				// needed to format negative and possitive values:
 				if (s.Format.EndsWith(";"))
@@ -980,7 +985,7 @@ namespace C1.Win.BrateTra
 			else if (t == typeof(DateTime))
 			{
 				s = new XLStyle(book);
-				s.Format = XLStyle.FormatDotNetToXL(cs.Format, t);
+				s.Format = ExcelFormat.FromDotNet(cs.Format, t);
 			}
 
 			if (s != null)
@@ -1000,8 +1005,8 @@ namespace C1.Win.BrateTra
 					return false;
 				}
 
-				Hashtable attributes1 = s1.GetAttributeHashTable();
-				Hashtable attributes2 = s2.GetAttributeHashTable();
+				Hashtable attributes1 = s1.attributes;
+				Hashtable attributes2 = s2.attributes;
 
 				if (attributes1.Count != attributes2.Count)
 				{
@@ -1048,7 +1053,7 @@ namespace C1.Win.BrateTra
 			// we should create clone of style since raw object can
 			// change its inner values, from what we depend in
 			// XLStyle.StyleFromFlex
-			Style clonedStyle = DeepCloneStyleWithParents(sellaRex.Style);
+			Style clonedStyle = DeepCloneStyleWithParents(sellaRex.nativeStyle);
 			stylesWithCurrentId[clonedStyle] = xlStyle;
 		}
 
@@ -1056,12 +1061,12 @@ namespace C1.Win.BrateTra
 		{
 			//since style object can change it's values we should clone it
 			//for whole parents chain
-			style = style.DeepClone(true);
+			style = style.DeepCopy();
 			for (Style cur = style; cur != null; cur = cur.GetParent())
 			{
 				// Each parent is replaced with its own deep clone, so no part of the cached chain
 				// is shared with the grid.
-				cur.SetParent(cur.GetParent()?.DeepClone(true), false);
+				cur.SetParent(cur.GetParent()?.DeepCopy(), false);
 			}
 
 			return style;
@@ -1080,7 +1085,7 @@ namespace C1.Win.BrateTra
 		/// </remarks>
 		private static Point GetStyleID(SellaRex style)
 		{
-			Style st = style.Style;
+			Style st = style.nativeStyle;
 			Style parentStyle = st.GetParent();
 
 			// A style with no parent uses its own hash for both parts of the id.
@@ -1169,7 +1174,7 @@ namespace C1.Win.BrateTra
 				img = GetImageByImageAlign(img, cs.ImageAlign, cellWidth, cellHeight, out alignType, out imageScaling);
 
 				// new image
-				XLPictureShape pictureShape = new XLPictureShape(img, size, alignType, imageScaling);
+				XLPictureShape pictureShape = CellPicture.Create(img, size, alignType, imageScaling);
 				//set the row and colomn of the image
 				pictureShape.Row = sheetRow;
 				pictureShape.Column = sheetCol;
@@ -1177,7 +1182,7 @@ namespace C1.Win.BrateTra
 				//add the new image to the grid
 				sheet.Shapes.Add(pictureShape);
 				//[Issue #55775] add indent to empty header cell that contains image, so text can be added
-				if (cs.Display == DisplayEnum.Image)
+				if (cs.Display == DisplayEnum.ImageOnly)
 				{
 					// The indent is the image width in twips divided by 120 twips per indent step.
 					// This leaves room beside the image for text added later.

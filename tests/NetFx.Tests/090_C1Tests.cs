@@ -59,6 +59,14 @@ namespace NetFx.Tests.GridImportExport
             }
         }
 
+        // the exporter (374's) behind the workbook's licence check: fills the named sheet of a book made behind it
+        static void ExportSheet(BrateTra grid, C1XLBook book, string sheetName, FileFlags flags, bool bookLoaded)
+        {
+            var exporter = Activator.CreateInstance(typeof(Extensions).Assembly.GetType("C1.Win.BrateTra.Exporter"),
+                Private, null, new object[] { grid }, null);
+            exporter.GetType().GetMethod("SaveBookSheetWithName", Private).Invoke(exporter, new object[] { book, sheetName, flags, null, bookLoaded });
+        }
+
         [Fact]
         public void ExportsASheetThroughTheWorkbook()
         {
@@ -71,18 +79,62 @@ namespace NetFx.Tests.GridImportExport
                 // behind that check: the exporter fills a sheet, which the workbook saves and loads back
                 var book = BehindLicence<C1XLBook>();
                 book.Clear();
-                XLSheet sheet = book.Sheets[0];
-                var exporter = Activator.CreateInstance(typeof(Extensions).Assembly.GetType("C1.Win.BrateTra.Exporter"),
-                    Private, null, new object[] { grid }, null);
-                exporter.GetType().GetMethod("FillSheet", Private).Invoke(exporter, new object[] { sheet, FileFlags.IncludeFixedCells, null });
+                ExportSheet(grid, book, "Orders", FileFlags.IncludeFixedCells, false);
                 var stream = new MemoryStream();
                 book.Save(stream, FileFormat.OpenXml);
 
                 var back = BehindLicence<C1XLBook>();
                 back.Clear();
                 back.Load(new MemoryStream(stream.ToArray()), FileFormat.OpenXml);
-                Assert.Equal("Coffee", back.Sheets[0][2, 1].Value);
-                Assert.Equal(4.0, Convert.ToDouble(back.Sheets[0][2, 2].Value));
+                XLSheet sheet = back.Sheets["Orders"];
+                Assert.Equal("Coffee", sheet[2, 1].Value);
+                Assert.Equal(4.0, Convert.ToDouble(sheet[2, 2].Value));
+            }
+        }
+
+        [Fact]
+        public void ExportsOnlyTheSelectedRange()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                grid.Select(2, 1, 2, 2);
+                var book = BehindLicence<C1XLBook>();
+                book.Clear();
+                ExportSheet(grid, book, "Orders", FileFlags.SelectedRangesOnly, false);
+                XLSheet sheet = book.Sheets["Orders"];
+                Assert.Equal("Coffee", sheet[1, 0].Value);         // row 2 of the grid, below its one fixed row
+                Assert.Null(sheet[0, 0].Value);                    // Tea's row is outside the selection
+            }
+        }
+
+        [Fact]
+        public void RefusesSelectedRowsTogetherWithSelectedRanges()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                // refused before any workbook is made (so before its licence check)
+                Assert.Throws<ArgumentException>(() => Extensions.SaveExcel(grid, new MemoryStream(), "Orders",
+                    FileFlags.SelectedRowsOnly | FileFlags.SelectedRangesOnly));
+            }
+        }
+
+        [Fact]
+        public void ReplacingASheetKeepsTheOtherSheetsFormulas()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                var book = BehindLicence<C1XLBook>();
+                book.Clear();
+                book.Sheets[0].Name = "Orders";
+                XLSheet totals = book.Sheets.Add("Totals");
+                totals[0, 0].Formula = "SUM(Orders!B1:B2)";
+                ExportSheet(grid, book, "Orders", FileFlags.None, true);
+                Assert.Equal("SUM(Orders!B1:B2)", book.Sheets["Totals"][0, 0].Formula);
+                Assert.Equal("Tea", book.Sheets["Orders"][0, 0].Value);
+                Assert.Equal(2, book.Sheets.Count);
             }
         }
     }

@@ -166,7 +166,16 @@ namespace C1.Win.BrateTra
         SelectedRowsOnly = 4,
         VisibleOnly = 2,
         Outline = 0x100,
-        ExcludeEmptyRows = 0x200
+        ExcludeEmptyRows = 0x200,
+        // joined from 090's FileFlags (the import/export version): the exporter (374) honours them
+        /// <summary>
+        /// Only data in selected ranges are exported.
+        /// </summary>
+        SelectedRangesOnly = 0x400,
+        /// <summary>
+        /// Export and import only the grid data, without data related to row/column size, position, visibility, merged ranges, frozen rows etc.
+        /// </summary>
+        DataOnly = 0x800
     }
     public enum FileFormatEnum
     {

@@ -657,6 +657,12 @@ namespace C1.Win.BrateTra
 			}
 		}
 
+		// the selected ranges the exporter (374) saves with FileFlags.SelectedRangesOnly: this grid selects one range
+		internal System.Collections.Generic.IList<CellRange> SelectionRanges
+		{
+			get { return new System.Collections.Generic.List<CellRange> { Selection }; }
+		}
+
 		/// <summary>
         /// Gets the cell where the selection is anchored.
         /// </summary>
