@@ -1417,5 +1417,21 @@ namespace NetFx.Tests.Grid
             Assert.True(one.Contains(4, 2));
             Assert.False(one.Contains(4, 3));
         }
+
+        [Fact]
+        public void TheClassicGridsFontHelperSetsAndClearsOneStyleFlag()
+        {
+            // 541's FontChanger (built in 086; the classic grid it served stands in no part)
+            using (var f = new Font(System.Drawing.FontFamily.GenericSansSerif, 9f, FontStyle.Bold | FontStyle.Italic))
+            using (var cleared = C1.Win.BrateTra.Classic.FontChanger.ChangeFont(f, FontStyle.Bold, false))
+            using (var set = C1.Win.BrateTra.Classic.FontChanger.ChangeFont(cleared, FontStyle.Underline))
+            using (var bigger = C1.Win.BrateTra.Classic.FontChanger.ChangeFont(set, 12f))
+            {
+                Assert.Equal(FontStyle.Italic, cleared.Style);
+                Assert.Equal(FontStyle.Italic | FontStyle.Underline, set.Style);
+                Assert.Equal(12f, bigger.Size);
+                Assert.Equal(set.Style, bigger.Style);
+            }
+        }
     }
 }
