@@ -1402,5 +1402,36 @@ namespace NetFx.Tests.Grid
             Assert.True(CellPainter.HasZeroWidthChars("a\u200Db", C1.Win.BrateTra.Util.Styles.TextDirectionKind.Vertical, false));
             Assert.False(CellPainter.HasZeroWidthChars("ab", C1.Win.BrateTra.Util.Styles.TextDirectionKind.Vertical, false));
         }
+
+        [Fact]
+        public void AWorkbookRangeHoldsTheCellsBetweenItsCorners()
+        {
+            // the internal workbook reader's range of corner references (086 src/ZenraFen/CellRange2.cs)
+            var range = new CellRange2("B2:D4");                // rows 1..3, columns 1..3
+            Assert.True(range.Contains(2, 3));
+            Assert.False(range.Contains(0, 1));
+            Assert.False(range.Contains(2, 4));
+            Assert.True(range.TryGetIndex(3, 3, out var pos));
+            Assert.Equal(4, pos);                               // row offset + column offset from the top left
+            var one = new CellRange2("C5");                     // a single reference holds its own cell only
+            Assert.True(one.Contains(4, 2));
+            Assert.False(one.Contains(4, 3));
+        }
+
+        [Fact]
+        public void TheClassicGridsFontHelperSetsAndClearsOneStyleFlag()
+        {
+            // 541's FontChanger (built in 086; the classic grid it served stands in no part)
+            using (var f = new Font(System.Drawing.FontFamily.GenericSansSerif, 9f, FontStyle.Bold | FontStyle.Italic))
+            using (var cleared = C1.Win.BrateTra.Classic.FontChanger.ChangeFont(f, FontStyle.Bold, false))
+            using (var set = C1.Win.BrateTra.Classic.FontChanger.ChangeFont(cleared, FontStyle.Underline))
+            using (var bigger = C1.Win.BrateTra.Classic.FontChanger.ChangeFont(set, 12f))
+            {
+                Assert.Equal(FontStyle.Italic, cleared.Style);
+                Assert.Equal(FontStyle.Italic | FontStyle.Underline, set.Style);
+                Assert.Equal(12f, bigger.Size);
+                Assert.Equal(set.Style, bigger.Style);
+            }
+        }
     }
 }
