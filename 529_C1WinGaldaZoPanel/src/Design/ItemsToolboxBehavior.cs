@@ -106,7 +106,7 @@ namespace C1.Win.GaldaZoPanel.Design
 		// Check different conditions that are forbid form visibility.
 		private bool CanShowForm()
 		{
-			if (!C1.Util.Design.Floaties.Util.InActiveApplication)
+			if (!Util.InActiveApplication)
 			{
 				return false;
 			}

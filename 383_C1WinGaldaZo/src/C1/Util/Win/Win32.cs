@@ -207,17 +207,6 @@ namespace C1.Util.Win
 		[DllImport("user32.dll")]
 		public static extern short GetKeyState(int virtualKey);
 
-		// the designer floaties' foreground check (303's Floaties.Util, linked into the input panel's assembly,
-		// 529_C1WinGaldaZoPanel, which sees this class)
-		[DllImport("kernel32.dll")]
-		public static extern int GetCurrentProcessId();
-
-		[DllImport("user32.dll")]
-		public static extern IntPtr GetForegroundWindow();
-
-		[DllImport("user32.dll")]
-		public static extern int GetWindowThreadProcessId(IntPtr hWnd, ref int processId);
-
 		[DllImport("user32.dll", CharSet = CharSet.Auto)]
 		public static extern IntPtr SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 
