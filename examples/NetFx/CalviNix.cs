@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.CalviNix;
 
@@ -13,7 +15,9 @@ namespace Examples
     /// Each control meets its licence check when it is created; with no licence to be had the check refuses it, and
     /// the example prints the refusal. Behind the check it runs what the controls are built from: commands with
     /// shortcuts and clicks, a menu and its command links, the UI strings, the pages of the docking tab, the topic bar
-    /// and the radial menu, the MDI select-window dialog, and the designers' host on a DesignSurface.
+    /// and the radial menu, the MDI select-window dialog, and the designers' host on a DesignSurface. Behind the
+    /// controls' own checks (the constructor refused, the method it calls after the check run) the main menu and a
+    /// toolbar lay out and draw their links, and a context menu raises Popup and lays out its links.
     /// </summary>
     public static class CalviNix
     {
@@ -32,6 +36,8 @@ namespace Examples
             Try("C1NavBar", () => form.Controls.Add(new C1NavBar()));
             Try("C1TopicBar", () => form.Controls.Add(new C1TopicBar()));
             Try("C1RadialMenu", () => new C1RadialMenu());
+
+            BehindTheCheck(form);
 
             // commands: text, shortcut, check state and click
             var open = new C1.Win.CalviNix.CalviNix { Text = "&Open", Shortcut = Shortcut.CtrlO };
@@ -135,6 +141,68 @@ namespace Examples
             form.Shown += (s, e) => timer.Start();
             Application.Run(form);
             Console.WriteLine("form closed");
+        }
+
+        // Behind the licence check: the public constructor runs on an uninitialized object and refuses after the
+        // field initializers and base constructors; then the method the constructor calls after the check runs.
+        static T BehindLicence<T>(string init = null) where T : class
+        {
+            var o = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            try { typeof(T).GetConstructor(Type.EmptyTypes).Invoke(o, null); }
+            catch (TargetInvocationException e) when (e.InnerException is LicenseException) { }
+            if (init != null)
+                typeof(T).GetMethod(init, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
+            return o;
+        }
+
+        static string Bounds(CalviNixLinks links) =>
+            string.Join(", ", links.Cast<CalviNixLink>().Select(l => l.Text + " " + l.Bounds));
+
+        static void BehindTheCheck(Form form)
+        {
+            // the main menu and a toolbar lay out and draw their command links
+            var menu = BehindLicence<C1MainMenu>("Init");
+            foreach (string text in new[] { "&File", "&Edit", "&View", "&Help" })
+                menu.CommandLinks.Add(new CalviNixLink(new C1.Win.CalviNix.CalviNix { Text = text }));
+            var bar = BehindLicence<C1ToolBar>("InitToolBar");
+            foreach (string text in new[] { "Open", "Save", "Print" })
+                bar.CommandLinks.Add(new CalviNixLink(new C1.Win.CalviNix.CalviNix { Text = text }));
+            form.Controls.Add(bar);
+            form.Controls.Add(menu);
+            form.Show();
+            Application.DoEvents();
+            Console.WriteLine("main menu behind its check, " + menu.Size + ": " + Bounds(menu.CommandLinks));
+            Console.WriteLine("toolbar behind its check, " + bar.Size + ": " + Bounds(bar.CommandLinks));
+            foreach (Control c in new Control[] { menu, bar })
+                using (var bmp = new Bitmap(c.Width, c.Height))
+                {
+                    c.DrawToBitmap(bmp, new Rectangle(Point.Empty, c.Size));
+                    Console.WriteLine(c.GetType().Name + " drawn: " + bmp.Width + "x" + bmp.Height);
+                }
+            form.ClientSize = new Size(120, 320);
+            Application.DoEvents();
+            Console.WriteLine("main menu on a narrow form wraps, " + menu.Size + ": " + Bounds(menu.CommandLinks));
+            form.ClientSize = new Size(480, 320);
+
+            // a context menu (its check is its constructor's last step) raises Popup and lays out its links at the
+            // point; its popup window is shown through user32 ShowWindow, which Mono lacks
+            C1ContextMenu context = BehindLicence<C1ContextMenu>();
+            context.CommandLinks.Add(new CalviNixLink(new C1.Win.CalviNix.CalviNix { Text = "Copy" }));
+            context.CommandLinks.Add(new CalviNixLink(new C1.Win.CalviNix.CalviNix { Text = "Paste" }));
+            context.Popup += (s, e) => Console.WriteLine("context menu popup raised for " + context.SourceControl.Text);
+            try { context.ShowContextMenu(form, new Point(30, 40)); Console.WriteLine("context menu shown"); }
+            catch (EntryPointNotFoundException e) { Console.WriteLine("context menu window not shown here: " + e.Message); }
+            Console.WriteLine("context menu links: " + Bounds(context.CommandLinks));
+            try { context.CloseContextMenu(); } catch (EntryPointNotFoundException) { }
+
+            // the docking tab behind its check makes its tab list, whose menu is a licensed C1ContextMenu: refused
+            try { BehindLicence<C1DockingTab>("InitializeControl"); }
+            catch (TargetInvocationException e)
+            {
+                Exception refusal = e.InnerException;
+                while (refusal is TargetInvocationException) refusal = refusal.InnerException;
+                Console.WriteLine("docking tab's tab list menu refused: " + ((LicenseException)refusal).LicensedType.Name);
+            }
         }
 
         sealed class PropertyContext : ITypeDescriptorContext

@@ -1,6 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Drawing;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
@@ -398,6 +401,156 @@ namespace NetFx.Tests
                 Assert.Equal(DockStyle.None, hover(centre("RightRect"))); // an arrow the guide does not offer
                 Assert.Equal(DockStyle.None, hover(new System.Drawing.Point(5, 5)));
             }
+        }
+
+        // Runs the public constructor on an object whose licence check refuses (the check stays in force): the field
+        // initializers, the base constructors and what precedes the check have run; the test goes on behind it.
+        static T BehindLicence<T>() where T : class
+        {
+            var o = (T)FormatterServices.GetUninitializedObject(typeof(T));
+            var ctor = typeof(T).GetConstructor(BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+            var e = Assert.Throws<TargetInvocationException>(() => ctor.Invoke(o, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            return o;
+        }
+
+        // the control as its constructor makes it once the check has passed: the method the constructor calls after it
+        static T Licensed<T>(string init) where T : class
+        {
+            T o = BehindLicence<T>();
+            typeof(T).GetMethod(init, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
+            return o;
+        }
+
+        static void Pump(int times = 20)
+        {
+            for (int i = 0; i < times; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(5); }
+        }
+
+        static void AddLinks(CalviNixLinks links, params string[] texts)
+        {
+            foreach (string text in texts)
+                links.Add(new CalviNixLink(new Command { Text = text }));
+        }
+
+        // a main menu and a toolbar behind their checks, on a form
+        static C1MainMenu MainMenu(Form form, params string[] texts)
+        {
+            var menu = Licensed<C1MainMenu>("Init");
+            AddLinks(menu.CommandLinks, texts);
+            form.Controls.Add(menu);
+            return menu;
+        }
+
+        static C1ToolBar ToolBar(Form form, params string[] texts)
+        {
+            var bar = Licensed<C1ToolBar>("InitToolBar");
+            AddLinks(bar.CommandLinks, texts);
+            form.Controls.Add(bar);
+            return bar;
+        }
+
+        [Fact]
+        public void DockingTabInitializationStopsAtTheLicenceCheckOfItsTabListMenu()
+        {
+            // behind its own check the docking tab makes its tab list, whose context menu is a licensed C1ContextMenu
+            // made through a command holder: that menu's check refuses, so floating and auto-hiding stay untested
+            using (var form = new Form())
+            {
+                form.Show();
+                var e = Assert.Throws<TargetInvocationException>(() => Licensed<C1DockingTab>("InitializeControl"));
+                Exception refusal = e.InnerException;
+                while (refusal is TargetInvocationException) refusal = refusal.InnerException;   // the holder's CreateInstance
+                Assert.Equal(typeof(C1ContextMenu), Assert.IsType<LicenseException>(refusal).LicensedType);
+            }
+        }
+
+        [Fact]
+        public void ContextMenuRaisesPopupAndLaysOutItsLinksAtThePoint()
+        {
+            using (var form = new Form { ClientSize = new Size(400, 300) })
+            {
+                form.Show();
+                Pump();
+                C1ContextMenu menu = BehindLicence<C1ContextMenu>();   // the check is its constructor's last step
+                AddLinks(menu.CommandLinks, "Copy", "Paste");
+                int popups = 0;
+                menu.Popup += (s, e) => popups++;
+                // the popup window is shown through user32 ShowWindow, which Mono lacks
+                Exception shown = Record.Exception(() => menu.ShowContextMenu(form, new Point(30, 40)));
+                Assert.True(shown == null || shown is EntryPointNotFoundException, shown?.ToString());
+                Assert.Equal(1, popups);
+                Assert.Same(form, menu.SourceControl);
+                Rectangle copy = menu.CommandLinks[0].Bounds, paste = menu.CommandLinks[1].Bounds;
+                Assert.True(copy.Width > 0 && copy.Height > 0);
+                Assert.True(paste.Top >= copy.Bottom);        // one link under the other
+                Record.Exception(() => menu.CloseContextMenu());
+            }
+        }
+
+        [Fact]
+        public void MainMenuAndToolbarLayOutAndDrawTheirLinks()
+        {
+            using (var form = new Form { ClientSize = new Size(500, 300) })
+            {
+                C1ToolBar bar = ToolBar(form, "Open", "Save");
+                C1MainMenu menu = MainMenu(form, "File", "Edit");
+                form.Show();
+                Pump();
+                foreach (Control c in new Control[] { menu, bar })
+                {
+                    CalviNixLinks links = c is C1MainMenu ? menu.CommandLinks : bar.CommandLinks;
+                    Assert.True(links[0].Bounds.Width > 0, c.GetType().Name);
+                    Assert.True(links[1].Bounds.Left >= links[0].Bounds.Right, c.GetType().Name);
+                    using (var bmp = new Bitmap(c.Width, c.Height))
+                    {
+                        c.DrawToBitmap(bmp, new Rectangle(Point.Empty, c.Size));
+                        Assert.True(Colours(bmp) > 1, c.GetType().Name);
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void VerticalToolbarStacksItsLinks()
+        {
+            using (var form = new Form { ClientSize = new Size(500, 300) })
+            {
+                C1ToolBar bar = ToolBar(form, "Open", "Save");
+                form.Show();
+                bar.Horizontal = false;
+                Pump();
+                Rectangle open = bar.CommandLinks[0].Bounds, save = bar.CommandLinks[1].Bounds;
+                Assert.True(save.Top >= open.Bottom, open + " " + save);
+                Assert.True(bar.Height > bar.Width);
+            }
+        }
+
+        [Fact]
+        public void NarrowMainMenuWrapsItsLinksToAnotherRow()
+        {
+            using (var form = new Form { ClientSize = new Size(500, 300) })
+            {
+                // "M" pads each link by half its width on each side: eight links fit on one row of 500 pixels
+                C1MainMenu menu = MainMenu(form, "File", "Edit", "View", "Project", "Build", "Debug", "Window", "Help");
+                form.Show();
+                Pump();
+                int oneRow = menu.Height;
+                Assert.Equal(menu.CommandLinks[0].Bounds.Top, menu.CommandLinks[7].Bounds.Top);
+                form.ClientSize = new Size(120, 300);
+                Pump();
+                Assert.True(menu.CommandLinks[7].Bounds.Top > menu.CommandLinks[0].Bounds.Top);
+                Assert.True(menu.Height > oneRow);
+            }
+        }
+
+        static int Colours(Bitmap bmp)
+        {
+            var seen = new System.Collections.Generic.HashSet<int>();
+            for (int x = 0; x < bmp.Width; x++)
+                for (int y = 0; y < bmp.Height; y++)
+                    seen.Add(bmp.GetPixel(x, y).ToArgb());
+            return seen.Count;
         }
 
         sealed class PropertyContext : ITypeDescriptorContext

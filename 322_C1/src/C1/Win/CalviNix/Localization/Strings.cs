@@ -98,8 +98,8 @@ namespace C1.Win.CalviNix.Localization
 		public static string ShowButtonsMenuText { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Show &More Buttons"); } }
 		public static string StyleCannotBeCustom { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "The style cannot be set to Custom."); } }
 		public static string TabPageNotOnDockingTab { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "A C1DockingTabPage can be placed on a C1DockingTab only."); } }
-		public static string TextForHorzMenuPadding { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Horizontal menu padding"); } }
-		public static string TextForVertMenuPadding { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Vertical menu padding"); } }
+		public static string TextForHorzMenuPadding { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "M"); } }
+		public static string TextForVertMenuPadding { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Mjkl"); } }
 		public static string ThemeApplied { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "(theme applied)"); } }
 		public static string ToolbarButtonWidthLessThen16 { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "The button width must be at least {0}."); } }
 		public static string TopicBarNotParent { get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "The parent must be a C1TopicBar."); } }
