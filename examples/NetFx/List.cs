@@ -15,7 +15,9 @@ namespace Examples
     /// constructor and, with no licence, refuses them; behind it a column's value items translate
     /// stored values into display values and a style takes its borders and colours. The print engine that
     /// the list's printing builds on makes a document with a table of the DataTable and saves it as XML, and
-    /// the print options dialog that the list's printing opens first is shown and answered.
+    /// the print options dialog that the list's printing opens first is shown and answered. Behind the
+    /// licence check (the constructor run on an uninitialized list, then its Construct) a list is bound to
+    /// the DataTable, sorted, searched incrementally and given a multiple selection.
     /// </summary>
     public static class List
     {
@@ -48,6 +50,34 @@ namespace Examples
             {
                 Console.WriteLine("C1Combo refused by the licence check: " + e.Message);
             }
+
+            // behind the licence check: the constructor runs on an uninitialized list and refuses after the
+            // base constructors built its columns, splits, styles and views; Construct(), which it calls after
+            // the check, finishes it (the print settings it makes inline stay unset, so the list does not print)
+            var shown = (C1List)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(C1List));
+            try { typeof(C1List).GetConstructor(Type.EmptyTypes).Invoke(shown, null); }
+            catch (TargetInvocationException e) { Console.WriteLine("behind the check (" + e.InnerException.GetType().Name + "):"); }
+            typeof(C1List).GetMethod("Construct", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shown, null);
+            shown.Dock = DockStyle.Fill;
+            form.Controls.Add(shown);
+            shown.DataSource = table;
+            shown.DisplayMember = "Name";
+            var names = new System.Collections.Generic.List<string>();
+            foreach (C1DataColumn c in shown.Columns) names.Add(c.Caption);
+            Console.WriteLine("  bound: columns " + string.Join(", ", names) + "; " + shown.ListCount + " rows");
+            shown.Sort("Name", SortDirEnum.DESC);
+            Console.WriteLine("  sorted by Name, descending: " + shown.GetItemText(0, "Name") + ", " + shown.GetItemText(1, "Name") + ", " + shown.GetItemText(2, "Name"));
+            shown.Sort(1, SortDirEnum.None);
+            shown.MatchEntry = MatchEntryEnum.Extended;
+            MethodInfo keyPress = typeof(C1List).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (char k in "ba") keyPress.Invoke(shown, new object[] { new KeyPressEventArgs(k) });
+            Console.WriteLine("  typed \"ba\": row " + shown.SelectedIndex + " (" + shown.SelectedText + ")");
+            shown.SelectionMode = SelectionModeEnum.MultiSimple;
+            shown.SetSelected(0, true);
+            shown.SetSelected(2, true);
+            var picked = new System.Collections.Generic.List<string>();
+            foreach (int r in shown.SelectedIndices) picked.Add(shown.GetItemText(r, "Name"));
+            Console.WriteLine("  multi selection (the found row kept, rows 0 and 2 added): " + string.Join(", ", picked));
 
             // design time: the designer host creates the components (and their designers)
             using (var surface = new DesignSurface())

@@ -3,6 +3,7 @@ using System.Linq;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.C1List;
 using Xunit;
@@ -28,6 +29,182 @@ namespace NetFx.Tests
                 Exception e = Record.Exception(() => host.CreateComponent(typeof(C1List)));
                 while (e != null && e.InnerException != null) e = e.InnerException;
                 Assert.IsType<LicenseException>(e);
+            }
+        }
+
+        // The list behind its licence check, the way 086's tests reach the grid: the constructor runs on an
+        // uninitialized object and refuses after the field initializers and the base constructors (which
+        // build the columns, splits, styles and views) ran; then Construct(), which the constructor calls
+        // after the check, finishes it. The print settings the constructor makes inline stay null.
+        internal static C1List NewList(Form form)
+        {
+            var list = (C1List)FormatterServices.GetUninitializedObject(typeof(C1List));
+            var e = Assert.Throws<TargetInvocationException>(() => typeof(C1List).GetConstructor(Type.EmptyTypes).Invoke(list, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            Call(list, "Construct");
+            list.Size = new System.Drawing.Size(300, 200);
+            form.Controls.Add(list);
+            return list;
+        }
+
+        // the list on a shown form, bound to the table with Name as its display member
+        private static C1List BoundList(Form form, System.Data.DataTable table = null)
+        {
+            C1List list = NewList(form);
+            form.Show();
+            list.DataSource = table ?? Fruit();
+            list.DisplayMember = "Name";
+            return list;
+        }
+
+        private static System.Data.DataTable Fruit()
+        {
+            var t = new System.Data.DataTable("Fruit");
+            t.Columns.Add("Id", typeof(int));
+            t.Columns.Add("Name", typeof(string));
+            t.Columns.Add("Price", typeof(decimal));
+            t.Rows.Add(1, "Cherry", 3m);
+            t.Rows.Add(2, "Apple", 1m);
+            t.Rows.Add(3, "Banana", 2m);
+            t.Rows.Add(4, "Apricot", 4m);
+            return t;
+        }
+
+        // a click on a data row, as the list's mouse handling passes it on
+        private static void ClickRow(C1List list, int row)
+        {
+            var p = new System.Drawing.Point(20, list.RowTop(row) + 2);
+            Assert.True((bool)Call(list, "handleMouseDown", p));
+        }
+
+        [Fact]
+        public void ListBoundToADataTableMakesItsColumnsAndShowsTheRows()
+        {
+            var fruit = Fruit();
+            using (var form = new Form())
+            using (var list = BoundList(form, fruit))
+            {
+                Assert.Equal("C1List .Net", list.Caption);
+                Assert.Equal(new[] { "Id", "Name", "Price" }, list.Columns.Cast<C1DataColumn>().Select(c => c.Caption));
+                Assert.Equal(4, list.ListCount);
+                Assert.Equal("Banana", list.GetItemText(2, "Name"));
+                Assert.Equal("3", list.GetDisplayText(0, 2));
+                // a row added to the table is shown and laid out: a click on it selects it
+                fruit.Rows.Add(5, "Date", 5m);
+                Assert.Equal(5, list.ListCount);
+                ClickRow(list, 4);
+                Assert.Equal("Date", list.SelectedText);
+            }
+        }
+
+        [Fact]
+        public void SingleSelectionKeepsOneRowAndMultiSimpleTogglesEachClickedRow()
+        {
+            using (var form = new Form())
+            using (var list = BoundList(form))
+            {
+                ClickRow(list, 1);
+                ClickRow(list, 3);
+                Assert.Equal(3, list.SelectedIndex);
+                Assert.Equal(new[] { 3 }, list.SelectedIndices.Cast<int>());
+                Assert.Equal("Apricot", list.SelectedText);
+
+                list.SelectionMode = SelectionModeEnum.MultiSimple;
+                ClickRow(list, 0);
+                ClickRow(list, 2);
+                Assert.True(list.GetSelected(0) && list.GetSelected(2) && list.GetSelected(3));
+                ClickRow(list, 2);          // a second click takes the row out again
+                Assert.False(list.GetSelected(2));
+                Assert.Equal(2, list.SelectedIndices.Count);
+
+                // back to One: the rows picked are cleared
+                list.SelectionMode = SelectionModeEnum.One;
+                Assert.Equal(0, list.SelectedIndices.Count);
+            }
+        }
+
+        private static void TypeKeys(C1List list, string keys)
+        {
+            foreach (char c in keys)
+                Call(list, "OnKeyPress", new KeyPressEventArgs(c));
+        }
+
+        [Fact]
+        public void IncrementalSearchMovesToTheRowTheTypedKeysBegin()
+        {
+            using (var form = new Form())
+            using (var list = BoundList(form))
+            {
+                Assert.Equal("Cherry", list.SelectedText);   // binding selects the current row
+                TypeKeys(list, "a");                 // MatchEntry None: typing searches nothing
+                Assert.Equal("Cherry", list.SelectedText);
+
+                list.MatchEntry = MatchEntryEnum.Standard;
+                TypeKeys(list, "a");
+                Assert.Equal("Apple", list.SelectedText);
+                TypeKeys(list, "a");                 // the same key again steps to the next match
+                Assert.Equal("Apricot", list.SelectedText);
+                TypeKeys(list, "a");                 // and wraps round
+                Assert.Equal("Apple", list.SelectedText);
+
+                list.MatchEntry = MatchEntryEnum.Extended;
+                TypeKeys(list, "ch");                // keys typed in quick succession make one prefix
+                Assert.Equal("Cherry", list.SelectedText);
+                TypeKeys(list, "z");                 // no match: the row stays
+                Assert.Equal("Cherry", list.SelectedText);
+            }
+        }
+
+        [Fact]
+        public void SortingAColumnReordersTheBoundRows()
+        {
+            using (var form = new Form())
+            using (var list = BoundList(form))
+            {
+                int sorted = 0;
+                list.AfterSort += (s, e) => sorted++;
+                list.Sort("Name", SortDirEnum.ASC);
+                Assert.Equal(new[] { "Apple", "Apricot", "Banana", "Cherry" }, Enumerable.Range(0, 4).Select(r => list.GetItemText(r, "Name")));
+                ClickRow(list, 2);               // the sorted list keeps its columns: a click still selects
+                Assert.Equal("Banana", list.SelectedText);
+                list.Sort(2, SortDirEnum.DESC);
+                Assert.Equal(new[] { "Apricot", "Cherry", "Banana", "Apple" }, Enumerable.Range(0, 4).Select(r => list.GetItemText(r, "Name")));
+                Assert.Equal(2, sorted);
+                list.Sort(2, SortDirEnum.None);  // None removes the sort and raises no AfterSort
+                Assert.Equal("Cherry", list.GetItemText(0, "Name"));
+                Assert.Equal(2, sorted);
+            }
+        }
+
+        [Fact]
+        public void FindStringIgnoresCaseAndFindsNothingInAnUnknownFieldOrPastTheEnd()
+        {
+            using (var form = new Form())
+            using (var list = BoundList(form))
+            {
+                Assert.Equal(1, list.FindString("AP"));
+                Assert.Equal(3, list.FindString("ap", 2));
+                Assert.Equal(-1, list.FindStringExact("Ap"));
+                Assert.Equal(2, list.FindStringExact("banana"));
+                Assert.Equal(-1, list.FindString("ap", 0, "NoSuchField"));
+                Assert.Equal(-1, list.FindString("ap", 4));
+            }
+        }
+
+        [Fact]
+        public void ABoundColumnsValueItemsTranslateItsStoredValues()
+        {
+            using (var form = new Form())
+            using (var list = BoundList(form))
+            {
+                ValueItems vis = list.Columns["Id"].ValueItems;
+                vis.Values.Add(new ValueItem("1", "one"));
+                vis.Values.Add(new ValueItem("2", "two"));
+                MethodInfo text = typeof(C1List).GetMethod("GetTranslateDisplayText", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(int), typeof(string) }, null);
+                Assert.Equal("1", text.Invoke(list, new object[] { 0, "Id" }));
+                vis.Translate = true;
+                Assert.Equal("one", text.Invoke(list, new object[] { 0, "Id" }));
+                Assert.Equal("3", text.Invoke(list, new object[] { 2, "Id" }));   // no item: the value itself
             }
         }
 

@@ -151,7 +151,7 @@ namespace C1.Win.C1List.ListBase
 						deriveLayout();
 					break;
 				default:
-					InitializeRows();
+					Reset();
 					OnListCountChangedInternal();
 					break;
 			}
@@ -522,7 +522,7 @@ namespace C1.Win.C1List.ListBase
 		{
 			foreach (C1DataColumn dc in m_gridColumns)
 				dc.m_sortDir = SortDirEnum.None;
-			m_views.ClearSort();
+			Invalidate();
 		}
 
 		/// <summary>Filters the data source with the expression (IBindingListView.Filter).</summary>
