@@ -123,6 +123,24 @@ namespace NetFx.Tests
             }
         }
 
+        [Fact]
+        public void BoundListPaintsItsRowsInTheirStylesAndTheSelectedRowInTheSelectedStyle()
+        {
+            using (var form = new Form())
+            using (var list = BoundList(form))
+            using (var bmp = new System.Drawing.Bitmap(300, 200))
+            {
+                list.AlternatingRows = true;
+                list.EvenRowStyle.BackColor = System.Drawing.Color.Yellow;
+                list.OddRowStyle.BackColor = System.Drawing.Color.Green;
+                list.SelectedStyle.BackColor = System.Drawing.Color.Red;
+                list.SelectedIndex = 2;
+                list.DrawToBitmap(bmp, new System.Drawing.Rectangle(0, 0, 300, 200));
+                Func<int, string> back = row => bmp.GetPixel(150, list.RowTop(row) + 3).Name;
+                Assert.Equal(new[] { "ffffff00", "ff008000", "ffff0000", "ff008000" }, Enumerable.Range(0, 4).Select(back));
+            }
+        }
+
         private static void TypeKeys(C1List list, string keys)
         {
             foreach (char c in keys)
