@@ -194,15 +194,6 @@ namespace Examples
             catch (EntryPointNotFoundException e) { Console.WriteLine("context menu window not shown here: " + e.Message); }
             Console.WriteLine("context menu links: " + Bounds(context.CommandLinks));
             try { context.CloseContextMenu(); } catch (EntryPointNotFoundException) { }
-
-            // the docking tab behind its check makes its tab list, whose menu is a licensed C1ContextMenu: refused
-            try { BehindLicence<C1DockingTab>("InitializeControl"); }
-            catch (TargetInvocationException e)
-            {
-                Exception refusal = e.InnerException;
-                while (refusal is TargetInvocationException) refusal = refusal.InnerException;
-                Console.WriteLine("docking tab's tab list menu refused: " + ((LicenseException)refusal).LicensedType.Name);
-            }
         }
 
         sealed class PropertyContext : ITypeDescriptorContext

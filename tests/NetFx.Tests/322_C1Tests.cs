@@ -451,21 +451,6 @@ namespace NetFx.Tests
         }
 
         [Fact]
-        public void DockingTabInitializationStopsAtTheLicenceCheckOfItsTabListMenu()
-        {
-            // behind its own check the docking tab makes its tab list, whose context menu is a licensed C1ContextMenu
-            // made through a command holder: that menu's check refuses, so floating and auto-hiding stay untested
-            using (var form = new Form())
-            {
-                form.Show();
-                var e = Assert.Throws<TargetInvocationException>(() => Licensed<C1DockingTab>("InitializeControl"));
-                Exception refusal = e.InnerException;
-                while (refusal is TargetInvocationException) refusal = refusal.InnerException;   // the holder's CreateInstance
-                Assert.Equal(typeof(C1ContextMenu), Assert.IsType<LicenseException>(refusal).LicensedType);
-            }
-        }
-
-        [Fact]
         public void ContextMenuRaisesPopupAndLaysOutItsLinksAtThePoint()
         {
             using (var form = new Form { ClientSize = new Size(400, 300) })

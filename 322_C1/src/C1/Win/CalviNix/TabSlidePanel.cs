@@ -92,7 +92,7 @@ namespace C1.Win.CalviNix
 				r.Width -= num1;
 				r.Height -= num1;
 				// Fill is treated like Top, here and in the animation and hit-test code.
-				switch (this.CommandDock == null ? DockStyle.None : this.CommandDock.Dock)
+				switch (this.CommandDock.Dock)
 				{
 					case DockStyle.Left:
 						r.Y += num1;
