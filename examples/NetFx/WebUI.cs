@@ -19,7 +19,8 @@ namespace Examples
     /// with a submenu, a toolbar with a button, a separator and a checked check button, an upload control, a nav
     /// panel of two panes, a ScrollPanel around a content panel and the HTML editor NormeRel (ribbon, split design and
     /// source views, path selector, mode switch) to an HtmlTextWriter, as a page would, and prints their markup and the JSON
-    /// of the panel's client properties. Without a request they render as on the design surface.
+    /// of the panel's client properties; behind the toolbar's licence check (at PreRender), registers its style sheets in
+    /// a page's head and serves each link through WebResource.axd's handler, printing what comes back. Without a request they render as on the design surface.
     /// </summary>
     public static class WebUI
     {
@@ -78,6 +79,26 @@ namespace Examples
             bar.Items.Add(new C1ToolBarSeparator());
             bar.Items.Add(new C1ToolBarCheckButton { Text = "Bold", CheckState = CheckState.Checked });
             Print(bar);
+            // its style sheets: on a served page its PreRender refuses it without a licence; behind that check it
+            // registers them in the page's head as its PreRender does, and WebResource.axd's handler serves each link
+            var served = new Page();
+            served.Controls.Add(new System.Web.UI.HtmlControls.HtmlHead());
+            served.Controls.Add(bar);
+            typeof(Control).GetMethod("OnInit", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(served.Controls[0], new object[] { EventArgs.Empty });
+            System.Web.HttpContext.Current = new System.Web.HttpContext(new System.Web.HttpRequest("", "http://localhost/", ""), new System.Web.HttpResponse(new StringWriter()));
+            try { typeof(Control).GetMethod("OnPreRender", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(bar, new object[] { EventArgs.Empty }); }
+            catch (System.Reflection.TargetInvocationException e) { Console.WriteLine("refused: " + e.InnerException.Message); }
+            finally { System.Web.HttpContext.Current = null; }
+            ((C1ThemeHelper)typeof(C1ToolBar).GetProperty("ThemeHelper", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(bar)).RegisterRunTimeVisualStyle();
+            foreach (var link in served.Header.Controls.OfType<System.Web.UI.HtmlControls.HtmlLink>())
+            {
+                string href = System.Web.HttpUtility.HtmlDecode(link.Attributes["href"]);
+                Console.WriteLine(link.ID + ": " + href);
+                var context = new System.Web.HttpContext(new System.Web.Hosting.SimpleWorkerRequest("/", Path.GetTempPath(), "WebResource.axd", href.Substring(href.IndexOf('?') + 1), Console.Out));
+                ((System.Web.IHttpHandler)new System.Web.Handlers.AssemblyResourceLoader()).ProcessRequest(context);
+                context.Response.Flush();
+                Console.WriteLine(" (" + context.Response.ContentType + ")");
+            }
             Print(new C1Upload { ID = "upload", Width = Unit.Pixel(300) });
             var content = new Panel { ID = "content" };
             content.Controls.Add(new Label { Text = "Scrolled content" });

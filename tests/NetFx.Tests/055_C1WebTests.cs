@@ -377,6 +377,55 @@ namespace NetFx.Tests
             Assert.Equal("Product", ((C1BoundColumn)other.Columns[1]).DataField);
         }
 
+        // a page holding the grid (paged by 3, numeric pager), bound on its first request; its pager rebinds. Outside a
+        // hosted site a form cannot render (it asks the request's browser), so the page keeps its view state itself and
+        // renders its postback links without one
+        class GridPage : Page
+        {
+            internal static object State;
+            protected override void SavePageStateToPersistenceMedium(object state) { State = state; }
+            protected override object LoadPageStateFromPersistenceMedium() { return State; }
+            public override void VerifyRenderingInServerForm(Control control) { }
+
+            protected override void OnInit(EventArgs e)
+            {
+                EnableEventValidation = false;
+                RegisterViewStateHandler();             // as a form does
+                var grid = new C1WebGrid { ID = "grid", AllowPaging = true, PageSize = 3, AutoGenerateColumns = false };
+                grid.Columns.Add(Bound("Product"));
+                grid.PagerStyle.Mode = PagerMode.NumericPages;
+                grid.PageIndexChanged += (o, a) => { grid.CurrentPageIndex = a.NewPageIndex; grid.DataSource = Sales(); grid.DataBind(); };
+                Load += (o, a) => { if (!IsPostBack) { grid.DataSource = Sales(); grid.DataBind(); } };
+                Controls.Add(grid);
+                base.OnInit(e);
+            }
+        }
+
+        // the page served for a request in one process (the form posted in the query, as a GET form does); its HTML
+        static string Serve(string query)
+        {
+            var body = new StringWriter();
+            var context = new System.Web.HttpContext(new System.Web.Hosting.SimpleWorkerRequest("/", Path.GetTempPath(), "grid.aspx", query, body));
+            new GridPage().ProcessRequest(context);
+            context.Response.Flush();
+            return body.ToString();
+        }
+
+        [Fact]
+        public void PagesThroughItsPagersPostBackOnAServedPage()
+        {
+            string first = Serve("");
+            Assert.Contains("<td>Item 3</td>", first);
+            Assert.DoesNotContain("Item 4", first);
+            // the pager's "3" link posts back its own name; the grid's rows come back from the view state, the link
+            // raises the Page command, the handler rebinds on the last page
+            string target = System.Text.RegularExpressions.Regex.Match(first, "__doPostBack\\(&#39;([^&]+)&#39;,&#39;&#39;\\)\">3<").Groups[1].Value;
+            string next = Serve("__EVENTTARGET=" + System.Web.HttpUtility.UrlEncode(target) + "&__EVENTARGUMENT=");
+            Assert.Contains("<td>Item 7</td>", next);
+            Assert.DoesNotContain("Item 1<", next);
+            Assert.Contains("<span>3</span>", next);
+        }
+
         [Fact]
         public void AnUnlicensedGridShowsItsEvaluationNoticeOnTheFirstRequest()
         {

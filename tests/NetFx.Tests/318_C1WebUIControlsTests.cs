@@ -141,6 +141,61 @@ namespace NetFx.Tests
             Assert.Throws<LicenseException>(() => InRequest(() => { PreRender(upload); return 0; }));
         }
 
+        // a request in one process: the response's bytes
+        class Request : System.Web.Hosting.SimpleWorkerRequest
+        {
+            internal readonly MemoryStream Body = new MemoryStream();
+            internal Request(string page, string query) : base("/", Path.GetTempPath(), page, query, TextWriter.Null) { }
+            public override void SendResponseFromMemory(byte[] data, int length) { Body.Write(data, 0, length); }
+        }
+
+        // a toolbar on a page with a head: its PreRender refuses it without a licence; behind the check, it registers
+        // its style sheets as its PreRender does after the check, the page's head renders their links, and each link,
+        // requested through WebResource.axd's handler, brings back the style sheet the assembly embeds
+        [Fact]
+        public void ToolBarsStyleSheetsAreServedThroughWebResourceAxd()
+        {
+            var bar = new C1ToolBar { ID = "bar" };
+            var page = new Page();
+            var head = new System.Web.UI.HtmlControls.HtmlHead();
+            page.Controls.Add(head);
+            page.Controls.Add(bar);
+            typeof(Control).GetMethod("OnInit", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(head, new object[] { System.EventArgs.Empty });
+            Assert.Throws<LicenseException>(() => InRequest(() => { PreRender(bar); return 0; }));
+            var helper = (C1ThemeHelper)typeof(C1ToolBar).GetProperty("ThemeHelper", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(bar);
+            helper.RegisterRunTimeVisualStyle();
+            string html = Render(page.Header);
+            var links = System.Text.RegularExpressions.Regex.Matches(html, "<link id=\"(\\w+)\" type=\"text/css\" rel=\"stylesheet\" href=\"WebResource.axd\\?([^\"]*)\"");
+            Assert.Equal(2, links.Count);
+            Assert.Equal("c1_framework_common_css", links[0].Groups[1].Value);       // the framework's first
+            Assert.Equal("c1webtoolbar_css_common", links[1].Groups[1].Value);
+            string type;
+            Assert.StartsWith("/* Framework.css: the framework style sheet", ServeResource(links[0].Groups[2].Value, out type));
+            Assert.Equal("text/css", type);
+            Assert.StartsWith("/* The controls' own style sheets", ServeResource(links[1].Groups[2].Value, out type));
+        }
+
+        // WebResource.axd's handler answers a link's query with the resource's text and its content type
+        static string ServeResource(string query, out string contentType)
+        {
+            var request = new Request("WebResource.axd", HttpUtility.HtmlDecode(query));
+            var context = new HttpContext(request);
+            ((IHttpHandler)new System.Web.Handlers.AssemblyResourceLoader()).ProcessRequest(context);
+            context.Response.Flush();
+            contentType = context.Response.ContentType;
+            return System.Text.Encoding.UTF8.GetString(request.Body.ToArray()).TrimStart('\uFEFF');
+        }
+
+        // a resource the assembly embeds but does not declare as a web resource (the string table) is not served
+        [Fact]
+        public void AnEmbeddedResourceThatIsNoWebResourceIsNotServed()
+        {
+            string url = new Page().ClientScript.GetWebResourceUrl(typeof(C1ToolBar), "C1.Web.UI.Localization.Resources.C1Resource.resources");
+            string type;
+            var e = Assert.Throws<HttpException>(() => ServeResource(url.Substring(url.IndexOf('?') + 1), out type));
+            Assert.Equal(404, e.GetHttpCode());
+        }
+
         [Fact]
         public void ToolBarRendersItsItemsInOrderWithTheirKindsClasses()
         {
