@@ -98,5 +98,30 @@ namespace NetFx.Tests
                 Assert.Equal("the cat sat", box.Text);
             }
         }
+    
+        // The checker as its constructor makes it once the licence check has passed: the constructor refuses after the
+        // field initializers ran; Init, which it calls after the check, makes the dictionaries and the suggestion generator.
+        static LandeRoChecker BehindLicence()
+        {
+            var o = (LandeRoChecker)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(LandeRoChecker));
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(LandeRoChecker).GetConstructor(Type.EmptyTypes).Invoke(o, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(LandeRoChecker).GetMethod("Init", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(o, null);
+            return o;
+        }
+
+        // Behind its licence check the checker finds a text's unknown words and suggests dictionary words for one: a
+        // swapped pair of letters gives the word back first.
+        [Fact]
+        public void TheCheckerFindsUnknownWordsAndSuggestsWords()
+        {
+            var checker = BehindLicence();
+            CharRangeList errors = checker.CheckText("open the fiel");
+            Assert.Equal(1, errors.Count);
+            Assert.Equal("fiel", errors[0].Text);
+            Assert.Equal(9, errors[0].Start);
+            Assert.Equal("file", checker.GetSuggestions("fiel", 3)[0]);
+            Assert.Equal("File", checker.GetSuggestions("Fiel", 3)[0]);
+        }
     }
 }
