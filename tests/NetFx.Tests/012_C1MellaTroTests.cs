@@ -136,5 +136,119 @@ namespace NetFx.Tests
             listener.Unadvise();
             Assert.Null(buffer.Point.Sink);
         }
+    
+        // Plays Visual Studio's task list for the extension's task provider: it takes the provider and hands back a cookie.
+        sealed class TaskList : System.Runtime.Remoting.Proxies.RealProxy
+        {
+            public TaskList() : base(typeof(Microsoft.VisualStudio.Shell.Interop.IVsTaskList)) { }
+            public override System.Runtime.Remoting.Messaging.IMessage Invoke(System.Runtime.Remoting.Messaging.IMessage msg)
+            {
+                var call = (System.Runtime.Remoting.Messaging.IMethodCallMessage)msg;
+                if (call.MethodName != "RegisterTaskProvider")
+                    throw new NotSupportedException(call.MethodName);
+                return new System.Runtime.Remoting.Messaging.ReturnMessage(0, new object[] { call.Args[0], 1u }, 2, call.LogicalCallContext, call);
+            }
+        }
+
+        // Plays the package as the extension's service provider: a task list and a menu command service, nothing else
+        // (no document is open in an editor, so the checker reads the file from disk).
+        sealed class Host : IServiceProvider
+        {
+            public object TaskList = new TaskList().GetTransparentProxy();
+            public Microsoft.VisualStudio.Shell.OleMenuCommandService Menus;
+            public Host() { Menus = new Microsoft.VisualStudio.Shell.OleMenuCommandService(this); }
+            public object GetService(Type t) =>
+                t == typeof(Microsoft.VisualStudio.Shell.Interop.SVsTaskList) ? TaskList :
+                t == typeof(System.ComponentModel.Design.IMenuCommandService) ? Menus : null;
+        }
+
+        // the suggestion menu of the editor, its active task the one the test points at
+        sealed class Menu : BaseSuggestionContextMenu
+        {
+            public Task Active;
+            public Menu(IServiceProvider provider) : base(provider, 291, 289, 290) { }
+            protected override Task GetActiveTask() => Active;
+            public void Query() => SuggestionQuery(null);
+        }
+
+        const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Instance;
+
+        // The extension's checker as its constructor makes it once the licence check has passed: the public constructor
+        // refuses after the field initializers ran; the checker's Init, which the base constructor calls after the check,
+        // makes its dictionaries, options and suggestion generator. (VSSpellChecker's own ignore list is added inline
+        // after the base constructor and so stays unadded.)
+        static LandeRoChecker CheckerBehindLicence()
+        {
+            var o = (LandeRoChecker)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(VSSpellChecker));
+            var e = Assert.Throws<System.Reflection.TargetInvocationException>(() => typeof(VSSpellChecker).GetConstructor(Type.EmptyTypes).Invoke(o, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(LandeRoChecker).GetMethod("Init", Private).Invoke(o, null);
+            return o;
+        }
+
+        // The package as its InitializeAsync leaves it: the licence wrapper, the service provider, and the checker
+        // Helper.SpellChecker would make.
+        static Host StartExtension()
+        {
+            var host = new Host();
+            typeof(C1.MellaTro.MellaTro).GetField("_lic", Private).SetValue(null, new LicenseWrapper());
+            Helper.ServiceProvider = host;
+            typeof(Helper).GetField("_spellChecker", Private).SetValue(null, CheckerBehindLicence());
+            return host;
+        }
+
+        // A document on disk (no editor has it open) checked as the document events and the Check Document command check it.
+        static FileTask CheckDocument(string extension, string text)
+        {
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "b28_" + Guid.NewGuid().ToString("N") + extension);
+            System.IO.File.WriteAllText(file, text);
+            try { return Helper.ProjectItemChecker.CheckProjectItem(file, "App", null); }
+            finally { System.IO.File.Delete(file); }
+        }
+
+        // the suggestion menu's item of a command id
+        static Microsoft.VisualStudio.Shell.OleMenuCommand Item(Host host, int id) =>
+            (Microsoft.VisualStudio.Shell.OleMenuCommand)host.Menus.FindCommand(new System.ComponentModel.Design.CommandID(Guids.PackageCmdSet, id));
+
+        // A C# document's unknown words become tasks at their line and column; the suggestion menu of one of them
+        // shows the checker's suggestions, the first on the root item.
+        [Fact]
+        public void TheExtensionFindsUnknownWordsAndShowsSuggestions()
+        {
+            var host = StartExtension();
+            FileTask found = CheckDocument(".cs", "class Program\n{\n    // Send the mesage to the fiel.\n    static string s = \"open the wndow\";\n}\n");
+            var words = new List<string>();
+            foreach (Task t in found.Tasks) words.Add(t.Word + "@" + t.Line + ":" + t.Column);
+            Assert.Equal(new[] { "mesage@2:16", "fiel@2:30", "wndow@3:32" }, words);
+
+            new Menu(host) { Active = found.Tasks[1] }.Query();
+            string[] suggestions = Helper.GetSuggestions(found.Tasks[1]);
+            Assert.Equal("file", suggestions[0]);
+            Assert.Equal(suggestions[0], Item(host, 291).Text);
+            Assert.Equal(suggestions[1], Item(host, 292).Text);
+        }
+
+        // A repeated word's menu offers to remove it; a menu opened where no task is leaves the placeholder and drops
+        // the former suggestions.
+        [Fact]
+        public void ARepeatedWordIsOfferedForRemovalAndTheMenuIsClearedWithoutATask()
+        {
+            var host = StartExtension();
+            FileTask found = CheckDocument(".txt", "open the the fiel");
+            Assert.Equal(2, found.Tasks.Count);
+            Assert.True(found.Tasks[0].Duplicate);
+            var menu = new Menu(host) { Active = found.Tasks[1] };
+            menu.Query();
+            Assert.NotNull(Item(host, 292));
+
+            menu.Active = null;
+            menu.Query();
+            Assert.Equal(C1.MellaTro.Properties.Resources.NoSuggestions, Item(host, 291).Text);
+            Assert.Null(Item(host, 292));
+
+            menu.Active = found.Tasks[0];
+            menu.Query();
+            Assert.Equal(C1.MellaTro.Properties.Resources.RemoveWord, Item(host, 291).Text);
+        }
     }
 }
