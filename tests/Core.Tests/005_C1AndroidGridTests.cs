@@ -123,10 +123,11 @@ namespace Core.Tests
             view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, x, y));
         }
 
-        // The header tap sorts asynchronously: waits (up to two seconds) for the sort to land.
-        static async Task<SortDirection?> SortAfter(FlexGrid grid, string column, SortDirection? expected)
+                // The header tap sorts asynchronously: waits (up to two seconds) for the sort to land, the column's direction
+        // and then the rows (they are reordered after the direction is set).
+        static async Task<SortDirection?> SortAfter(FlexGrid grid, string column, SortDirection? expected, string rows)
         {
-            for (int i = 0; i < 200 && grid.Columns[column].SortDirection != expected; i++)
+            for (int i = 0; i < 200 && (grid.Columns[column].SortDirection != expected || FirstColumn(grid) != rows); i++)
                 await Task.Delay(10);
             return grid.Columns[column].SortDirection;
         }
@@ -138,15 +139,15 @@ namespace Core.Tests
 
             // the Age header: the second column (260 to 460) of the header row (0 to 94)
             Tap(grid, 300, 40);
-            Assert.Equal(SortDirection.Ascending, await SortAfter(grid, "Age", SortDirection.Ascending));
+            Assert.Equal(SortDirection.Ascending, await SortAfter(grid, "Age", SortDirection.Ascending, "Ana,Bruno,Carla"));
             Assert.Equal("Ana,Bruno,Carla", FirstColumn(grid));
 
             Tap(grid, 300, 40);
-            Assert.Equal(SortDirection.Descending, await SortAfter(grid, "Age", SortDirection.Descending));
+            Assert.Equal(SortDirection.Descending, await SortAfter(grid, "Age", SortDirection.Descending, "Carla,Bruno,Ana"));
             Assert.Equal("Carla,Bruno,Ana", FirstColumn(grid));
 
             Tap(grid, 300, 40);
-            Assert.Null(await SortAfter(grid, "Age", null));
+            Assert.Null(await SortAfter(grid, "Age", null, "Carla,Ana,Bruno"));
             Assert.Equal("Carla,Ana,Bruno", FirstColumn(grid));
         }
 
