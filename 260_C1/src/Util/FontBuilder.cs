@@ -31,8 +31,9 @@ namespace C1.Util
                 SubsetGlyphs(tables, glyphs);
             }
             // head's checksum in the directory is taken with its checkSumAdjustment (offset 8) zeroed
-            int head = tables.FindIndex(t => t.Key == "head");
-            if (head >= 0 && tables[head].Value.Length >= 12)
+                        int head = tables.FindIndex(t => t.Key == "head");
+            bool adjustHead = head >= 0 && tables[head].Value.Length >= 12;
+            if (adjustHead)
             {
                 byte[] h = (byte[])tables[head].Value.Clone();
                 Array.Clear(h, 8, 4);
@@ -54,9 +55,14 @@ namespace C1.Util
             WriteUInt16(ms, count * 16 - searchRange);
 
             // the table directory, then each table on a four-byte boundary
-            long offset = 12 + 16 * count;
+                        long offset = 12 + 16 * count;
+            long headOffset = 0;
             foreach (var t in tables)
             {
+                if (t.Key == "head")
+                {
+                    headOffset = offset;
+                }
                 foreach (char c in t.Key)
                 {
                     ms.WriteByte((byte)c);
@@ -76,13 +82,9 @@ namespace C1.Util
             }
             byte[] font = ms.ToArray();
             // head's checkSumAdjustment: 0xB1B0AFBA less the sum of the whole file, taken with it zeroed
-            if (head >= 0 && tables[head].Value.Length >= 12)
+                        if (adjustHead)
             {
-                int at = 12 + 16 * count;
-                for (int i = 0; i < head; i++)
-                {
-                    at += (tables[i].Value.Length + 3) & ~3;
-                }
+                int at = (int)headOffset;
                 uint adjust = 0xB1B0AFBA - CheckSum(font);
                 font[at + 8] = (byte)(adjust >> 24);
                 font[at + 9] = (byte)(adjust >> 16);
