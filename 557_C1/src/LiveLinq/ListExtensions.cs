@@ -7,20 +7,9 @@ namespace C1.LiveLinq
 {
 	public static class ListExtensions
 	{
-		/// <summary>
-		/// The index of the first item that matches, or -1.
-		/// </summary>
-		public static int IndexOf<T>(this IList<T> list, Func<T, bool> predicate)
-		{
-			for (int i = 0; i < list.Count; i++)
-				if (predicate(list[i]))
-					return i;
-			return -1;
-		}
-
-		/// <summary>
-		/// The position of the first item of a sequence that matches, or -1 (CollectionViewList reads a view's order
-		/// this way).
+				/// <summary>
+		/// The position of the first item of a list or sequence that matches, or -1 (CollectionViewList reads a
+		/// view's order this way).
 		/// </summary>
 		public static int IndexOf<T>(this IEnumerable<T> items, Func<T, bool> predicate)
 		{
