@@ -94,6 +94,12 @@ namespace C1.Xaml.Document
 		}
 
 		/// <summary>
+		/// Gets or sets what a later pass needs to know about the value (the report engine's page numbering tags
+		/// of a value that shows page numbers).
+		/// </summary>
+		public SpecialInfo SpecialInfo { get; set; }
+
+		/// <summary>
 		/// Sets the fields directly, so the given text is kept as is and not reformatted.
 		/// </summary>
 		internal void SetValue(object value, string text, string format)

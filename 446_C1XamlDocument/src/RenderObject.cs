@@ -23,6 +23,7 @@ namespace C1.Xaml.Document
 		private string _toolTip;
 		private BordersSplitMode _bordersSplitVertMode;
 		private BordersSplitMode _bordersSplitHorzMode;
+		private LayoutBreak _layoutBreak;
 		private int _zOrder;
 		private C1Hyperlink _hyperlink;
         private string _bookmark;
@@ -99,6 +100,7 @@ namespace C1.Xaml.Document
 				_toolTip = rnd._toolTip;
 				_bordersSplitHorzMode = rnd._bordersSplitHorzMode;
 				_bordersSplitVertMode = rnd._bordersSplitVertMode;
+				_layoutBreak = rnd._layoutBreak;
 				_hyperlink = rnd._hyperlink == null ? null : rnd._hyperlink.Clone();
 			}
 		}
@@ -186,6 +188,16 @@ namespace C1.Xaml.Document
                 _position = value;
             }
         }
+
+		/// <summary>
+		/// Gets or sets the page or column break forced before and/or after this object (written from the report
+		/// engine's callers, which keep a field's forced page break on the object that renders it).
+		/// </summary>
+		public LayoutBreak LayoutBreak
+		{
+			get { return _layoutBreak; }
+			set { _layoutBreak = value; }
+		}
 
 		/// <summary>
 		/// Gets or sets the mode used to draw vertical line border.

@@ -29,6 +29,37 @@ namespace C1.Xaml.Document
         }
 
         /// <summary>
+        /// Gets or sets whether the fragment's lines are vertical (null until a layout has told): the report
+        /// engine keeps here what the layout it split the fragment's text with found.
+        /// </summary>
+        public bool? VerticalLines { get; set; }
+
+        /// <summary>
+        /// Fills a reusable layout (C1TextMeasurementContextExt.TextLayout) with this fragment's text, as
+        /// <see cref="CreateTextLayout"/> lays it out, within a width and height in pixels (none where null), and
+        /// with the options of the fragment's style (its text indent given in <paramref name="units"/>); the layout's
+        /// MeasureAutoSize then measures it (written from the report engine's callers, which split and size text).
+        /// </summary>
+        public void BuildTextLayout(IC1TextMeasurementContext context, C1TextLayout layout, double? widthPx, double? heightPx,
+            IC1HighlightingManager hm, bool measureOnly, UnitTypeEnum units)
+        {
+            layout.Clear();
+            layout.MaxWidth = widthPx;
+            layout.MaxHeight = heightPx;
+            var style = RenderObject.Style;
+            layout.TextAlign = style.TextAlignHorz;
+            layout.LinesAlign = style.TextAlignVert;
+            layout.WritingMode = style.WritingMode;
+            layout.WordWrap = style.WordWrap;
+            layout.RightToLeft = style.RightToLeft;
+            layout.LineSpacing = style.LineSpacing / 100;
+            layout.TextAngle = style.Rotation;
+            layout.TextIndent = context.ToPixelsX(style.TextIndent, units);
+            layout.GdiCompatible = Document != null && Document.CompatibilityOptions.UseGdiCompatibleTextLayout;
+            layout.SetSource((w, h) => CreateTextLayout(context, w, h, hm, measureOnly, layout.GdiCompatible));
+        }
+
+        /// <summary>
         /// Prepares the fragment for the selection between the specified points.
         /// </summary>
         /// <param name="tsc">The source.</param>

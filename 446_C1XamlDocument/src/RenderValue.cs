@@ -30,6 +30,12 @@ namespace C1.Xaml.Document
 		#endregion
 
 		#region Methods
+		/// <summary>
+		/// Gets or sets what a later pass needs to know about the value (the report engine's page numbering tags
+		/// of a value that shows page numbers).
+		/// </summary>
+		public SpecialInfo SpecialInfo { get; set; }
+
 		internal void SetValue(object value, string text, string format)
 		{
 			// Stores the text as given without formatting, so Text may differ from what Format and

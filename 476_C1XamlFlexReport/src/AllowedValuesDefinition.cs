@@ -50,7 +50,7 @@ namespace C1.Xaml.FlexReport
 
 			// Text parameters that disallow blanks drop values whose string form is empty, e.g. an
 			// empty string or a value formatting to "".
-			if (rp.DataType == C1.Xaml.Document.ParameterType.Text && !rp.AllowBlank &&
+			if (rp.DataType == C1.Xaml.Document.ParameterType.String && !rp.AllowBlank &&
 				string.IsNullOrEmpty(rp.ParentReport.ScriptContext.ValueToString(value)))
 			{
 				return false;

@@ -801,7 +801,7 @@ namespace C1.Xaml.FlexReport
         {
             if (checkNull && C1.Xaml.Document.Utils.IsNull(value))
             {
-                return C1.Xaml.Document.Strings.Null;
+                return C1.Xaml.Document.Strings.Parameter.Null;
             }
 
             switch (parameterType)
@@ -872,7 +872,7 @@ namespace C1.Xaml.FlexReport
                     // checks are skipped.
                     if (C1.Xaml.Document.Utils.IsEmpty(p.Value) && !p.Nullable)
                     {
-                        ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Xaml.Document.Strings.ParameterCanNotBeNull, p.Name));
+                        ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Xaml.Document.Strings.Parameter.ParameterCanNotBeNull, p.Name));
                         errors.Add(pve);
                         continue;
                     }
@@ -883,7 +883,7 @@ namespace C1.Xaml.FlexReport
                     {
                         if (string.IsNullOrEmpty(GetReportParameterDisplayText(p.Value, p.DataType, false)))
                         {
-                            ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Xaml.Document.Strings.ParameterCanNotBeEmpty, p.Name));
+                            ParameterValidationError pve = new ParameterValidationError(p, p.Value, string.Format(C1.Xaml.Document.Strings.Parameter.ParameterCanNotBeEmpty, p.Name));
                             errors.Add(pve);
                             continue;
                         }
@@ -900,7 +900,7 @@ namespace C1.Xaml.FlexReport
                                 // not among the allowed values.
                                 if (C1.Xaml.Document.Utils.IsEmpty(p.Value) && p.Nullable)
                                 {
-                                    p.DisplayText = C1.Xaml.Document.Strings.Null;
+                                    p.DisplayText = C1.Xaml.Document.Strings.Parameter.Null;
                                 }
                                 else
                                 {

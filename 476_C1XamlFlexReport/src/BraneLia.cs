@@ -474,16 +474,16 @@ namespace C1.Xaml.FlexReport
                 double splitHeight = maxHeight;
                 double splitHeightWithContent = maxHeight;
 
-                // With BordersSplitMode.Continue, only the first row gives up room for the top
+                // With BordersSplitMode.None, only the first row gives up room for the top
                 // border. In any other mode, every piece draws its own border, so every row loses
                 // it.
-                if (i == 0 || ro.BordersSplitVertMode != BordersSplitMode.Continue)
+                if (i == 0 || ro.BordersSplitVertMode != BordersSplitMode.None)
                 {
                     splitHeight -= borderOffsets.Top;
                     splitHeightWithContent -= borderOffsets.Top + p.Top;
                 }
 
-                if (i == brick.CommonInfo.Rows.Count - 1 || ro.BordersSplitVertMode != BordersSplitMode.Continue)
+                if (i == brick.CommonInfo.Rows.Count - 1 || ro.BordersSplitVertMode != BordersSplitMode.None)
                 {
                     splitHeight -= borderOffsets.Bottom;
                     splitHeightWithContent -= borderOffsets.Top + p.Bottom; // use borderOffsets.top as it's vert. offset
@@ -492,7 +492,7 @@ namespace C1.Xaml.FlexReport
                 var sw = width - borderOffsets.Left - borderOffsets.Right;
                 var sw2 = width - borderOffsets.Left - borderOffsets.Right - p.Left - p.Right;
 
-                if (ro.BordersSplitHorzMode != BordersSplitMode.Continue)
+                if (ro.BordersSplitHorzMode != BordersSplitMode.None)
                 {
                     // When borders repeat on each piece, every extra piece in the row loses
                     // another left and right border half. Take three pieces 100 wide with 2-wide
@@ -549,13 +549,13 @@ namespace C1.Xaml.FlexReport
                     var width = rf.Bounds.Width;
                     var widthWithContent = rf.Bounds.Width;
 
-                    if (j == 0 || ro.BordersSplitHorzMode != BordersSplitMode.Continue)
+                    if (j == 0 || ro.BordersSplitHorzMode != BordersSplitMode.None)
                     {
                         width -= borderOffsets.Left;
                         widthWithContent -= borderOffsets.Left + p.Left;
                     }
 
-                    if (j == row.Count - 1 || ro.BordersSplitHorzMode != BordersSplitMode.Continue)
+                    if (j == row.Count - 1 || ro.BordersSplitHorzMode != BordersSplitMode.None)
                     {
                         width -= borderOffsets.Right;
                         widthWithContent -= borderOffsets.Right + p.Right;

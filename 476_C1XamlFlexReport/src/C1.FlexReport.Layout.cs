@@ -166,8 +166,8 @@ namespace C1.Xaml.FlexReport
       public Content()
       {
         Document = new BeldaTor();
-        Document.MeasurementUnits = UnitTypeEnum.HundrethsOfInch;
-        Document.CompatibilityOptions.BordersMode = BordersModeEnum.Strict;
+        Document.MeasurementUnits = UnitTypeEnum.InHs;
+        Document.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
         
         Pages = new List<C1Page>();
         Dirty = true;
@@ -181,8 +181,8 @@ namespace C1.Xaml.FlexReport
       public void Clear()
       {
         Document.Clear();
-        Document.MeasurementUnits = UnitTypeEnum.HundrethsOfInch;
-        Document.CompatibilityOptions.BordersMode = BordersModeEnum.Strict;
+        Document.MeasurementUnits = UnitTypeEnum.InHs;
+        Document.CompatibilityOptions.BordersMode = BordersModeEnum.TalleRen;
         Pages.Clear();
         Dirty = true;
       }

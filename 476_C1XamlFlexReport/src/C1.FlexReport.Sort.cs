@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using C1.Xaml.FlexReport;
 using C1.Xaml.FlexReport.Rendering;
 using C1.Xaml;
+using C1.Xaml.Document;
 
 namespace C1.Xaml.FlexReport
 {

@@ -91,7 +91,7 @@ namespace C1.Xaml.FlexReport
       internal void WriteFields( C1WriterBase w, T rep )
       {
         if ( rep._fields.Count > 0 )
-          w.WriteCollection( c_Fields, rep._fields, false, C1TypeNameEncodingMode.WriteNames, false, C1TypeNameEncodingMode.AlwaysWriteNames );
+          w.WriteCollection( c_Fields, rep._fields, false, C1TypeNameEncodingMode.FullName, false, C1TypeNameEncodingMode.FullName, true );
       }
       /// <summary>
       /// The fields collection holds different field types, so type names are written with each
@@ -143,7 +143,7 @@ namespace C1.Xaml.FlexReport
       /// Tag has no instance to fill, so it is read from the value ReadObject() returns. It is
       /// written only when not null.
       /// </summary>
-      public void WriteTag(C1WriterBase w, T rep) { if (rep._tag != null) w.WriteObject(c_Tag, rep._tag, false, true); }
+      public void WriteTag(C1WriterBase w, T rep) { if (rep._tag != null) w.WriteObject(c_Tag, rep._tag, false, true, false); }
       public void ReadTag(C1ReaderBase r, T rep) { rep._tag = r.ReadObject(); }
 
       public void WriteLabelOffset(C1WriterBase w, T rep) { w.WriteInt(c_LabelOffset, rep._labelOffset, 0); }

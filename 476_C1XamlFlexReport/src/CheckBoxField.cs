@@ -59,11 +59,13 @@ namespace C1.Xaml.FlexReport
                 Utils.FieldAlignEnumToDocAlign(Align, null, out textAlignHorz, out textAlignVert);
                 style.TextAlignHorz = textAlignHorz;
                 style.TextAlignVert = textAlignVert;
-                style.TextAngle = TextAngle;
+                style.Rotation = TextAngle; // the document library's text angle
                 style.LineSpacing = (float)LineSpacing;
                 style.WordWrap = WordWrap;
                 style.WritingMode = WritingMode;
+#if TEXTFITMODE // the document library's style has no text fit mode (the report's only mode is None: no fitting)
                 style.TextFitMode = TextFitMode;
+#endif
                 style.ForeColor = ForeColor;
                 StyleKeyBase.ApplyFont(Font, style);
             }
@@ -96,7 +98,7 @@ namespace C1.Xaml.FlexReport
 
             public override void BuildStyle(Style style)
             {
-                AlignHorzEnum textAlignHorz = AlignHorzEnum.Left;
+                AlignHorzEnum textAlignHorz = AlignHorzEnum.Near;
                 AlignVertEnum textAlignVert = AlignVertEnum.Top;
 
                 // Any alignment outside these nine cases keeps the left and top defaults.
@@ -115,27 +117,27 @@ namespace C1.Xaml.FlexReport
                         textAlignVert = AlignVertEnum.Top;
                         break;
                     case PictureAlignEnum.LeftBottom:
-                        textAlignHorz = AlignHorzEnum.Left;
+                        textAlignHorz = AlignHorzEnum.Near;
                         textAlignVert = AlignVertEnum.Bottom;
                         break;
                     case PictureAlignEnum.LeftMiddle:
-                        textAlignHorz = AlignHorzEnum.Left;
+                        textAlignHorz = AlignHorzEnum.Near;
                         textAlignVert = AlignVertEnum.Center;
                         break;
                     case PictureAlignEnum.LeftTop:
-                        textAlignHorz = AlignHorzEnum.Left;
+                        textAlignHorz = AlignHorzEnum.Near;
                         textAlignVert = AlignVertEnum.Top;
                         break;
                     case PictureAlignEnum.RightBottom:
-                        textAlignHorz = AlignHorzEnum.Right;
+                        textAlignHorz = AlignHorzEnum.Far;
                         textAlignVert = AlignVertEnum.Bottom;
                         break;
                     case PictureAlignEnum.RightMiddle:
-                        textAlignHorz = AlignHorzEnum.Right;
+                        textAlignHorz = AlignHorzEnum.Far;
                         textAlignVert = AlignVertEnum.Center;
                         break;
                     case PictureAlignEnum.RightTop:
-                        textAlignHorz = AlignHorzEnum.Right;
+                        textAlignHorz = AlignHorzEnum.Far;
                         textAlignVert = AlignVertEnum.Top;
                         break;
                 }
@@ -497,7 +499,7 @@ namespace C1.Xaml.FlexReport
             layout.LineSpacing = lineSpacing / 100;
             // Alignment is fixed to left and top here because it does not change the measured
             // size.
-            layout.TextAlign = AlignHorzEnum.Left;
+            layout.TextAlign = AlignHorzEnum.Near;
             layout.TextAngle = textAngle;
             layout.TextIndent = 0;
             layout.WritingMode = WritingMode;
@@ -607,7 +609,7 @@ namespace C1.Xaml.FlexReport
             TextBrick brick;
             brick = new TextBrick(this);
             brick.RenderObject = new RenderValue();
-            brick.RenderFragment = new RenderValueFragment(brick.RenderObject);
+            brick.RenderFragment = new RenderValueFragment((RenderValue)brick.RenderObject);
 
             ownerBrick.RenderObject.ChildObjects.Add(brick.RenderObject);
             ownerBrick.RenderFragment.ChildFragments.Add(brick.RenderFragment);
@@ -627,7 +629,7 @@ namespace C1.Xaml.FlexReport
             brick.SplitVertBehavior = SplitBehavior.Never;
 
             string symbol = GetCheckMarkSymbol(CheckState);
-            brick.RenderObject.SetValue(null, symbol, string.Empty);
+            ((RenderValue)brick.RenderObject).SetValue(null, symbol, string.Empty);
 
             return brick;
         }
@@ -655,7 +657,7 @@ namespace C1.Xaml.FlexReport
             TextBrick brick;
             brick = new TextBrick(this);
             brick.RenderObject = new RenderValue();
-            brick.RenderFragment = new RenderValueFragment(brick.RenderObject);
+            brick.RenderFragment = new RenderValueFragment((RenderValue)brick.RenderObject);
 
             ownerBrick.RenderObject.ChildObjects.Add(brick.RenderObject);
             ownerBrick.RenderFragment.ChildFragments.Add(brick.RenderFragment);
@@ -679,7 +681,7 @@ namespace C1.Xaml.FlexReport
             brick.SplitHorzBehavior = SplitBehavior.Never;
             brick.SplitVertBehavior = SplitBehavior.Never;
 
-            brick.RenderObject.SetValue(null, Text.Value, string.Empty);
+            ((RenderValue)brick.RenderObject).SetValue(null, Text.Value, string.Empty);
 
             return brick;
         }

@@ -196,7 +196,6 @@ namespace C1.Xaml.FlexReport
             {
                 case ParameterType.Boolean:
                     return false;
-                case ParameterType.Date:
                 case ParameterType.DateTime:
                 case ParameterType.Time:
                     // DateTime.Now is read on every call, so each defaulted date can differ

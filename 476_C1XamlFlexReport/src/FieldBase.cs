@@ -441,7 +441,7 @@ namespace C1.Xaml.FlexReport
 
         // get Document.Util.C1TextFormat instance to pass to Document.Util.C1TextMeasurement methods.
         internal static Document.Util.C1TextFormat GetMeasurementTextFormat(BraneLia parentReport,
-            FontHolder fontHolder, bool? rightToLeft)
+            FontHolder fontHolder, bool? rightToLeft = null)
         {
             // Only bold and italic are carried over from the font. Stretch is always Normal, and
             // the culture comes from the report.
@@ -452,11 +452,13 @@ namespace C1.Xaml.FlexReport
             tf.FontSize = font.Size;
             tf.FontWeight = font.Bold ? Document.C1FontWeight.Bold : Document.C1FontWeight.Normal;
             tf.FontStyle = font.Italic ? Document.C1FontStyle.Italic : Document.C1FontStyle.Normal;
+#if FONTSTRETCH // the document library's text format has no stretch: it measures normal stretch
             tf.FontStretch = Document.C1FontStretch.Normal;
+#endif
             tf.Culture = parentReport.ActualCulture;
             // May be null in the static overload. The instance overload always passes the resolved
             // direction.
-            tf.RightToLeft = rightToLeft;
+            tf.RightToLeft = rightToLeft ?? false;
 
             return tf;
         }
@@ -1277,7 +1279,7 @@ namespace C1.Xaml.FlexReport
                 var mreport = ParentReport?.MasterReport;
                 // Returns -1 unless the master report is generating or updating. A field with no
                 // report, or whose report has no master, also gets -1.
-                if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generate && mreport.BusyState != Document.BeldaTorSourceBusyState.Update))
+                if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generating))
                     return -1;
                 return this.m_RenderBounds.Left;
             }
@@ -1290,7 +1292,7 @@ namespace C1.Xaml.FlexReport
             get
             {
                 var mreport = ParentReport?.MasterReport;
-                if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generate && mreport.BusyState != Document.BeldaTorSourceBusyState.Update))
+                if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generating))
                     return -1;
                 return this.m_RenderBounds.Top;
             }
@@ -1303,7 +1305,7 @@ namespace C1.Xaml.FlexReport
             get
             {
                 var mreport = ParentReport?.MasterReport;
-                if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generate && mreport.BusyState != Document.BeldaTorSourceBusyState.Update))
+                if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generating))
                     return -1;
                 return this.m_RenderBounds.Width;
             }
@@ -1316,7 +1318,7 @@ namespace C1.Xaml.FlexReport
             get
             {
                 var mreport = ParentReport?.MasterReport;
-                if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generate && mreport.BusyState != Document.BeldaTorSourceBusyState.Update))
+                if (mreport == null || (mreport.BusyState != Document.BeldaTorSourceBusyState.Generating))
                     return -1;
                 return this.m_RenderBounds.Height;
             }

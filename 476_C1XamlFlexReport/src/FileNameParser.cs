@@ -130,7 +130,7 @@ namespace C1.Xaml.FlexReport
                         }
                         if (basePath == null)
                             return null;
-                        file = basePath.GetFileByPathAsync(location).WaitResult();
+                        file = basePath.GetFileAsync(location).WaitResult();
                     }
                 }
                 catch

@@ -123,7 +123,7 @@ namespace C1.Xaml.FlexReport
                     {
                         // The label is only written when it has something worth saving.
                         if (o._outlineLabel.ShouldSerialize())
-                            w.WriteObject(c_OutlineLabel, o._outlineLabel, allowIndentSiblings: false, asNestedObject: true);
+                            w.WriteObject(c_OutlineLabel, o._outlineLabel, false, false, false);
                     }
                     , (r, o) =>
                     {

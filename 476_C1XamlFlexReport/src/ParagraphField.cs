@@ -248,12 +248,12 @@ namespace C1.Xaml.FlexReport
             tl.RightToLeft = ActualRightToLeft;
             tl.NewParagraph = true;
             tl.JustifyLastLine = false;
-            tl.LinesAlign = AlignVertEnum.None;
+            tl.LinesAlign = AlignVertEnum.Top;
             // LineSpacing is a percentage; for example 150 gives a factor of 1.5.
             tl.LineSpacing = LineSpacing/100;
             // Measuring uses left alignment and no indent, as alignment does not change the
             // measured extent here.
-            tl.TextAlign = AlignHorzEnum.Left;
+            tl.TextAlign = AlignHorzEnum.Near;
             tl.TextAngle = TextAngle;
             tl.TextIndent = 0;
             tl.WritingMode = WritingMode;

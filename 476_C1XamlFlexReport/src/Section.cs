@@ -344,8 +344,8 @@ namespace C1.Xaml.FlexReport
 				// -1 means "not available": it is returned outside an internal render or export,
 				// and before InternalCalculateSize has run.
 				var owner = ParentReport?.MasterReport;
-				if (owner == null || (owner.BusyState != BeldaTorSourceBusyState.InternalRender &&
-				                      owner.BusyState != BeldaTorSourceBusyState.InternalExport))
+				if (owner == null || (owner.BusyState != BeldaTorSourceBusyState.Generating &&
+				                      owner.BusyState != BeldaTorSourceBusyState.Exporting))
 				{
 					return -1;
 				}

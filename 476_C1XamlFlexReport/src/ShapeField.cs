@@ -22,7 +22,7 @@ namespace C1.Xaml.FlexReport
         /// The default width is one pixel expressed in world units, so its numeric value depends on
         /// the unit conversion.
         /// </summary>
-        private static readonly double c_DefLineWidth = Unit.Convert(1.0, UnitTypeEnum.Pixel, UnitTypeEnum.World);
+        private static readonly double c_DefLineWidth = Unit.Convert(1.0, UnitTypeEnum.Dip, BraneLia.MeasurementUnits);
 
         private static readonly Color c_DefLineColor = C1Colors.Black;
 

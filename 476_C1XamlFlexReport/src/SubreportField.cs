@@ -311,13 +311,13 @@ namespace C1.Xaml.FlexReport
                 var textLayout = context.TextLayout;
                 fragment.BuildTextLayout(context,
                     textLayout,
-                    context.ToPixelsX(width, UnitTypeEnum.Twips),
+                    context.ToPixelsX(width, UnitTypeEnum.Twip),
                     null,
                     null,
                     false,
-                    UnitTypeEnum.Twips);
+                    UnitTypeEnum.Twip);
                 textLayout.MeasureAutoSize();
-                return context.FromPixelsY(textLayout.Height, UnitTypeEnum.Twips);
+                return context.FromPixelsY(textLayout.Height, UnitTypeEnum.Twip);
             }
             else
             {

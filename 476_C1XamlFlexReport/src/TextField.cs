@@ -1,5 +1,6 @@
 using System;
 using C1.Xaml.Document;
+using C1.Xaml.Document.Util;
 using System.ComponentModel;
 
 #if System_Windows
@@ -181,7 +182,7 @@ namespace C1.Xaml.FlexReport
             //create TextBrick
             var txt = new Rendering.TextBrick(this);
             txt.RenderObject = new RenderValue();
-            txt.RenderFragment = new RenderValueFragment(txt.RenderObject);
+            txt.RenderFragment = new RenderValueFragment((RenderValue)txt.RenderObject);
             subSectionBrick.RenderObject.ChildObjects.Add(txt.RenderObject);
             subSectionBrick.RenderFragment.ChildFragments.Add(txt.RenderFragment);
             txt.SplitHorzBehavior = SplitHorzBehavior;
@@ -192,7 +193,7 @@ namespace C1.Xaml.FlexReport
             object value;
             string text;
             GetText(out text, out value);
-            txt.RenderObject.SetValue(value, text, Format);
+            ((RenderValue)txt.RenderObject).SetValue(value, text, Format);
 
             InitStyle(txt, value, true);
             txt.Bounds = m_RenderBounds;
@@ -206,7 +207,7 @@ namespace C1.Xaml.FlexReport
                 ParentReport.MasterReport.AddSecondPassRenderer(new SecondPassRenderer()
                 {
                     Expression = _text.CompiledExpression,
-                    RenderFragment = txt.RenderFragment,
+                    RenderFragment = (RenderValueFragment)txt.RenderFragment,
                     TagsString = tagStrings
                 });
             }
@@ -220,7 +221,7 @@ namespace C1.Xaml.FlexReport
             object value;
             string text;
             GetText(out text, out value);
-            brick.RenderObject.SetValue(value, text, Format);
+            ((RenderValue)brick.RenderObject).SetValue(value, text, Format);
 
             InitStyle((Rendering.TextBrick)brick, value, false);
         }
@@ -242,8 +243,8 @@ namespace C1.Xaml.FlexReport
             var layout = context.TextLayout;
             layout.Clear();
 
-            layout.MaxWidth = width.HasValue ? context.ToPixelsX(width.Value) : (double?)null;
-            layout.MaxHeight = height.HasValue ? context.ToPixelsY(height.Value) : (double?)null;
+            layout.MaxWidth = width.HasValue ? context.ToPixelsX(width.Value, BraneLia.MeasurementUnits) : (double?)null;
+            layout.MaxHeight = height.HasValue ? context.ToPixelsY(height.Value, BraneLia.MeasurementUnits) : (double?)null;
 
             layout.GdiCompatible = false;
             layout.WordWrap = WordWrap;
@@ -252,7 +253,7 @@ namespace C1.Xaml.FlexReport
             layout.JustifyLastLine = false;
             layout.LinesAlign = AlignVertEnum.Top;
             layout.LineSpacing = LineSpacing / 100;
-            layout.TextAlign = AlignHorzEnum.Left;
+            layout.TextAlign = AlignHorzEnum.Near;
             layout.TextAngle = TextAngle;
             layout.TextIndent = 0;
             layout.WritingMode = WritingMode;
@@ -261,8 +262,8 @@ namespace C1.Xaml.FlexReport
 
             layout.MeasureAutoSize();
 
-            autoWidth = width.HasValue ? width.Value : context.FromPixelsX(layout.Width);
-            autoHeight = height.HasValue ? height.Value : context.FromPixelsY(layout.Height);
+            autoWidth = width.HasValue ? width.Value : context.FromPixelsX(layout.Width, BraneLia.MeasurementUnits);
+            autoHeight = height.HasValue ? height.Value : context.FromPixelsY(layout.Height, BraneLia.MeasurementUnits);
         }
 
         internal override double GetContentAutoHeight(double width)

@@ -273,8 +273,10 @@ namespace C1.Xaml.FlexReport
                 style.WritingMode = WritingMode;
                 style.WordWrap = WordWrap;
                 style.LineSpacing = (float)LineSpacing;
-                style.TextAngle = TextAngle;
+                style.Rotation = TextAngle; // the document library's text angle
+#if TEXTFITMODE // the document library's style has no text fit mode (the report's only mode is None: no fitting)
                 style.TextFitMode = TextFitMode;
+#endif
             }
 
             public override bool Equals(object obj)

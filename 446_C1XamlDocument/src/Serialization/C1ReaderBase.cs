@@ -23,6 +23,26 @@ namespace C1.Xaml.Document.Serialization
         public abstract C1ImageHelper ReadImage();
         public abstract object ReadObject(object v, Type type, string fallbackTypeName);
         public abstract IList ReadCollection(IList v, Type type);
+        /// <summary>
+        /// Reads a collection as <see cref="ReadCollection(IList, Type)"/> does; an item whose type cannot be
+        /// resolved is handed to <paramref name="readUnknownObjectHandler"/> (when given), which reads its
+        /// properties and returns the object to add (the report reads a field of an unknown type so).
+        /// </summary>
+        public virtual IList ReadCollection(IList v, Type type = null, ReadUnknownObjectDelegate readUnknownObjectHandler = null)
+        {
+            return ReadCollection(v, type);
+        }
+        /// <summary>
+        /// Reads a dictionary written by <see cref="C1WriterBase.WriteDictionary"/> into <paramref name="v"/>, or
+        /// into a new instance of <paramref name="type"/> when v is null; null when null was written.
+        /// </summary>
+        public abstract IDictionary ReadDictionary(IDictionary v, Type type);
+        /// <summary>Reads a byte array written by <see cref="C1WriterBase.WriteBytesIfNotEmpty"/>.</summary>
+        public byte[] ReadBytes()
+        {
+            var s = ReadString();
+            return string.IsNullOrEmpty(s) ? null : Convert.FromBase64String(s);
+        }
         public abstract char ReadChar();
         public abstract string ReadString();
         public abstract int ReadInt();

@@ -248,6 +248,40 @@ namespace C1.Xaml.Document.Serialization
             WriteEndProp();
         }
 
+        /// <summary>
+        /// Writes a byte array as base64 text, and nothing when it is null or empty (the report's render action
+        /// keeps its report template so). <see cref="C1ReaderBase.ReadBytes"/> reads it back.
+        /// </summary>
+        public void WriteBytesIfNotEmpty(string name, byte[] v)
+        {
+            if (v != null && v.Length > 0)
+                WriteString(name, Convert.ToBase64String(v));
+        }
+
+        /// <summary>
+        /// Writes a dictionary as one "Item" element an entry, each with its "Key" and "Value" written as objects
+        /// (system types, enums or IC1Serializable objects, with their types); a null dictionary is written as
+        /// null. <see cref="C1ReaderBase.ReadDictionary"/> reads it back.
+        /// </summary>
+        public void WriteDictionary(string name, IDictionary v)
+        {
+            if (v == null)
+            {
+                WriteStartProp(name, true, null, null, C1TypeNameEncodingMode.None, 0);
+                WriteEndProp();
+                return;
+            }
+            WriteStartProp(name, false, null, null, C1TypeNameEncodingMode.None, 0);
+            foreach (DictionaryEntry e in v)
+            {
+                WriteStartProp(c_DictionaryItem, false, null, null, C1TypeNameEncodingMode.None, 0);
+                WriteObject(c_DictionaryKey, e.Key, false, true, true);
+                WriteObject(c_DictionaryValue, e.Value, false, true, true);
+                WriteEndProp();
+            }
+            WriteEndProp();
+        }
+
         public void WriteString(string name, string v)
         {
             WriteStartProp(name, false, null, null, C1TypeNameEncodingMode.None, 0);

@@ -23,6 +23,11 @@ namespace C1.Xaml.Document.Serialization
     internal const string c_sysDateTime = "datetime";
     internal const string c_sysBoolean = "bool";
 
+    // The elements of a dictionary's entries (C1WriterBase.WriteDictionary, C1ReaderBase.ReadDictionary).
+    internal const string c_DictionaryItem = "Item";
+    internal const string c_DictionaryKey = "Key";
+    internal const string c_DictionaryValue = "Value";
+
     internal const string c_True = "true";
     internal const string c_False = "false";
 

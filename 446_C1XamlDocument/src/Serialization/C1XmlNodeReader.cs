@@ -348,6 +348,9 @@ namespace C1.Xaml.Document.Serialization
 		/// </summary>
 		public override bool ReadProp()
 		{
+			// An object with no properties (an unknown object read by its handler) has no position.
+			if (_currentPos.IsEmpty)
+				return false;
 			if (_currentPos.First)
 			{
 				_currentPos = new Pos(_currentPos.Node, first: false);
@@ -420,6 +423,11 @@ namespace C1.Xaml.Document.Serialization
 
 		public override IList ReadCollection(IList v, Type type)
 		{
+			return ReadCollection(v, type, null);
+		}
+
+		public override IList ReadCollection(IList v, Type type, ReadUnknownObjectDelegate readUnknownObjectHandler)
+		{
 			var isNullAttrValue = GetAttr(c_NullAttrName);
 			if (isNullAttrValue == c_True)
 				return null;
@@ -454,7 +462,10 @@ namespace C1.Xaml.Document.Serialization
 					while (ReadProp())
 					{
 						var tagName = _currentPos.Node.TagName;
-						var item = ReadObject(null, null, tagName);
+						string unknownTypeName;
+						var item = readUnknownObjectHandler != null && IsUnknownType(tagName, out unknownTypeName)
+							? ReadUnknownObject(readUnknownObjectHandler, unknownTypeName)
+							: ReadObject(null, null, tagName);
 
 						if (sc != null)
 						{
@@ -474,6 +485,86 @@ namespace C1.Xaml.Document.Serialization
 				}
 			}
 
+			return v;
+		}
+
+		/// <summary>
+		/// Whether the current element is an object (no system type) whose type (its type attribute, else the
+		/// fallback name) names no type the serializer resolves.
+		/// </summary>
+		private bool IsUnknownType(string fallbackTypeName, out string typeName)
+		{
+			typeName = GetAttr(c_TypeAttrName);
+			if (string.IsNullOrEmpty(typeName))
+				typeName = fallbackTypeName;
+			return string.IsNullOrEmpty(GetAttr(c_SysAttrName)) && GetAttr(c_NullAttrName) != c_True
+				&& !string.IsNullOrEmpty(typeName) && Serializer.ResolveType(typeName) == null;
+		}
+
+		/// <summary>
+		/// Hands the current element to the handler, positioned on its first property (or on none), and gives
+		/// back what the handler made of it.
+		/// </summary>
+		private object ReadUnknownObject(ReadUnknownObjectDelegate handler, string typeName)
+		{
+			var savedPos = _currentPos;
+			try
+			{
+				var firstChildNode = GetFirstChild(_currentPos.Node);
+				_currentPos = firstChildNode != null ? new Pos(firstChildNode, true) : Pos.Empty;
+				return handler(this, typeName);
+			}
+			finally
+			{
+				_currentPos = savedPos;
+			}
+		}
+
+		public override IDictionary ReadDictionary(IDictionary v, Type type)
+		{
+			if (GetAttr(c_NullAttrName) == c_True)
+				return null;
+			if (v == null)
+			{
+				v = Serializer.CreateObject(type) as IDictionary;
+				if (v == null)
+					throw new Exception(string.Format(Strings.Serializer.IListNotSupported, type.FullName));
+			}
+			var firstChildNode = GetFirstChild(_currentPos.Node);
+			if (firstChildNode == null)
+				return v;
+			var savedPos = _currentPos;
+			try
+			{
+				// Each "Item" element holds the entry's "Key" and "Value" objects.
+				_currentPos = new Pos(firstChildNode, true);
+				while (ReadProp())
+				{
+					if (PropName != c_DictionaryItem)
+						continue;
+					var itemPos = _currentPos;
+					object key = null, value = null;
+					var firstEntryNode = GetFirstChild(_currentPos.Node);
+					if (firstEntryNode != null)
+					{
+						_currentPos = new Pos(firstEntryNode, true);
+						while (ReadProp())
+						{
+							if (PropName == c_DictionaryKey)
+								key = ReadObject(null, null, null);
+							else if (PropName == c_DictionaryValue)
+								value = ReadObject(null, null, null);
+						}
+					}
+					_currentPos = itemPos;
+					if (key != null)
+						v[key] = value;
+				}
+			}
+			finally
+			{
+				_currentPos = savedPos;
+			}
 			return v;
 		}
 

@@ -11,6 +11,29 @@ namespace C1.Xaml.Document.Util
     [ComponentModel.EditorBrowsable(ComponentModel.EditorBrowsableState.Never)]
     public static class C1TextMeasurementContextExt
     {
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<IC1TextMeasurementContext, C1TextLayout> s_TextLayouts =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<IC1TextMeasurementContext, C1TextLayout>();
+
+        extension(IC1TextMeasurementContext context)
+        {
+            /// <summary>
+            /// The context's reusable layout (written from the report engine's callers): cleared and filled by each
+            /// measurement, measured through the context's own layouts (see C1TextLayout.MeasureAutoSize).
+            /// </summary>
+            public C1TextLayout TextLayout
+            {
+                get
+                {
+                    return s_TextLayouts.GetValue(context, c =>
+                    {
+                        var tl = c.CreateTextLayout(string.Empty, new C1TextFormat(), 0, 0, false);
+                        tl.Context = c;
+                        return tl;
+                    });
+                }
+            }
+        }
+
         /// <exclude/>
         public static double ToPixelsX(this IC1TextMeasurementContext context, double value, UnitTypeEnum valueUnits)
         {

@@ -8,12 +8,6 @@ namespace C1.Xaml.FlexReport
 {
     internal static class C1WriterReaderDefaults
     {
-        /// <summary>Reads a collection's items into it, each of the type its element names.</summary>
-        public static IList ReadCollection(this C1ReaderBase reader, IList list)
-        {
-            return reader.ReadCollection(list, null);
-        }
-
         /// <summary>Reads an object of the type its element names.</summary>
         public static object ReadObject(this C1ReaderBase reader)
         {

@@ -236,11 +236,11 @@ namespace C1.Xaml.FlexReport.Rendering
 		{
 			get
 			{
-				return RenderObject.LayoutBreak;
+				return (ForcePageBreakEnum)RenderObject.LayoutBreak;
 			}
 			set
 			{
-				RenderObject.LayoutBreak = value;
+				RenderObject.LayoutBreak = (LayoutBreak)value;
 			}
 		}
 		

@@ -88,19 +88,19 @@ namespace C1.Xaml.FlexReport.Rendering
 				// For a vertical split the width is fixed and the height left free, so lines wrap
 				// to the client width and the split falls along Y; the horizontal case swaps the
 				// axes.
-				cx = textMeasurementContext.ToPixelsX(ClientWidth, UnitTypeEnum.TWIPS);
+				cx = textMeasurementContext.ToPixelsX(ClientWidth, UnitTypeEnum.Twip);
 				cy = null;
-				splitPositionPixels = textMeasurementContext.ToPixelsY(splitPosition, UnitTypeEnum.TWIPS);
+				splitPositionPixels = textMeasurementContext.ToPixelsY(splitPosition, UnitTypeEnum.Twip);
 			}
 			else
 			{
 				cx = null;
-				cy = textMeasurementContext.ToPixelsY(ClientHeight, UnitTypeEnum.TWIPS);
-				splitPositionPixels = textMeasurementContext.ToPixelsX(splitPosition, UnitTypeEnum.TWIPS);
+				cy = textMeasurementContext.ToPixelsY(ClientHeight, UnitTypeEnum.Twip);
+				splitPositionPixels = textMeasurementContext.ToPixelsX(splitPosition, UnitTypeEnum.Twip);
 			}
 			// Positions are in twips but the layout works in pixels, so sizes are converted before
 			// building and the result converted back below.
-			fragment.BuildTextLayout(textMeasurementContext, textLayout, cx, cy, null, false, UnitTypeEnum.TWIPS);
+			fragment.BuildTextLayout(textMeasurementContext, textLayout, cx, cy, null, false, UnitTypeEnum.Twip);
 			textLayout.MeasureAutoSize();
 
 			// The layout decides the line flow; lines count as vertical whenever the horizontal
@@ -140,11 +140,11 @@ namespace C1.Xaml.FlexReport.Rendering
 			{
 				if (dir == Direction.V)
 				{
-					sp.ContentSplitPosition = textMeasurementContext.FromPixelsY(spi.Before.Size, UnitTypeEnum.TWIPS);
+					sp.ContentSplitPosition = textMeasurementContext.FromPixelsY(spi.Before.Size, UnitTypeEnum.Twip);
 				}
 				else
 				{
-					sp.ContentSplitPosition = textMeasurementContext.FromPixelsX(spi.Before.Size, UnitTypeEnum.TWIPS);
+					sp.ContentSplitPosition = textMeasurementContext.FromPixelsX(spi.Before.Size, UnitTypeEnum.Twip);
 				}
 			}
 
@@ -237,7 +237,7 @@ namespace C1.Xaml.FlexReport.Rendering
 			// Non left-to-right text is always cut vertically as an image; auto-sized text is
 			// always cut by lines; otherwise only top-aligned or General alignment allows a line
 			// cut.
-			if (writingMode != WritingMode.LeftToRight)
+			if (writingMode != WritingMode.Horizontal)
 			{
 				VSplitAsImage = true;
 				return;
@@ -254,7 +254,7 @@ namespace C1.Xaml.FlexReport.Rendering
 		{
 			// Horizontal text cut by lines applies only to non left-to-right modes; left-to-right
 			// text is always cut horizontally as an image.
-			if (writingMode == WritingMode.LeftToRight)
+			if (writingMode == WritingMode.Horizontal)
 			{
 				HSplitAsImage = true;
 				return;
@@ -266,7 +266,7 @@ namespace C1.Xaml.FlexReport.Rendering
 				return;
 			}
 
-			if (writingMode == WritingMode.RightToLeft)
+			if (writingMode == WritingMode.VerticalRightToLeft)
 			{
 				HSplitAsImage = align == FieldAlignEnum.General || align == FieldAlignEnum.LeftTop
 					|| align == FieldAlignEnum.CenterTop || align == FieldAlignEnum.RightTop;

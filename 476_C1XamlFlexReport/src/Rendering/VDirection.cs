@@ -90,7 +90,7 @@ namespace C1.Xaml.FlexReport.Rendering
 			Rect r = brick.Bounds;
 			r.Y = 0;
 			r.Height = sp.Position;
-			if (brick.RenderObject.BordersSplitVertMode != BordersSplitMode.NoSplit)
+			if (brick.RenderObject.BordersSplitVertMode != BordersSplitMode.None)
 				r.Height += brick.BottomOffset;
 			return r;
 		}
@@ -100,7 +100,7 @@ namespace C1.Xaml.FlexReport.Rendering
 		/// </summary>
 		public override double GetThisBrickSize(BrickBase brick, SplitPositionBase sp)
 		{
-			if (brick.RenderObject.BordersSplitVertMode != BordersSplitMode.NoSplit)
+			if (brick.RenderObject.BordersSplitVertMode != BordersSplitMode.None)
 				return brick.Height - sp.Position + brick.TopOffset;
 			else
 				return brick.Height - sp.Position;
@@ -126,7 +126,7 @@ namespace C1.Xaml.FlexReport.Rendering
 			// fragment's X and Y, and their heights follow the same rule as GetNewBrickBounds and
 			// GetThisBrickSize.
 			Rect bounds = thisBrick.RenderFragment.Bounds;
-			if (thisBrick.RenderObject.BordersSplitVertMode != BordersSplitMode.NoSplit)
+			if (thisBrick.RenderObject.BordersSplitVertMode != BordersSplitMode.None)
 			{
 				newBrick.Bounds = new Rect(bounds.X, bounds.Y, bounds.Width, sp.Position + thisBrick.BottomOffset);
 				thisBrick.Bounds = new Rect(bounds.X, bounds.Y,

@@ -68,7 +68,9 @@ namespace C1.Xaml.FlexReport.Serialization
       s_Aliases.RegisterTypeAlias(typeof(C1.Xaml.Document.Line), "Line", 19);
       s_Aliases.RegisterTypeAlias(typeof(C1.Xaml.Document.Border), "Border", 20);
 
+#if BARCODE // the bar code field and its options need the bar code engine, in no part
       s_Aliases.RegisterTypeAlias(typeof(BarCodeField), "BarCodeField", 21);
+#endif
       s_Aliases.RegisterTypeAlias(typeof(ImageField), "ImageField", 22);
       s_Aliases.RegisterTypeAlias(typeof(CalculatedField), "CalculatedField", 24);
       // One type gets two names separated by a comma, so either element name is read as
@@ -87,22 +89,30 @@ namespace C1.Xaml.FlexReport.Serialization
       // from its type name.
       s_Aliases.RegisterTypeAlias(typeof(ReportParameterValue), "SubreportParameterValue", 40);
 
+#if BARCODE
       s_Aliases.RegisterTypeAlias(typeof(BarcodeOptions), "BarcodeOptions", 28);
+#endif
       s_Aliases.RegisterTypeAlias(typeof(ReportLinkTargetBookmark), "ReportLinkTargetBookmark", 41);
       s_Aliases.RegisterTypeAlias(typeof(ReportLinkTargetUrl), "ReportLinkTargetUrl", 42);
       s_Aliases.RegisterTypeAlias(typeof(ParagraphText), "ParagraphText", 43);
 
+#if FLEXCHART // the chart field and its model need the chart engine, not built for UWP
       s_Aliases.RegisterTypeAlias(typeof(FlexChartField), "FlexChartField", 44);
       s_Aliases.RegisterTypeAlias(typeof(FlexChart.Series), "FlexChartSeries", 45);
       s_Aliases.RegisterTypeAlias(typeof(FlexChart.DataGroup), "FlexChartDataGroup", 46);
+#endif
 
       s_Aliases.RegisterTypeAlias(typeof(ReportLinkTargetScript), "ReportLinkTargetScript", 47);
 
       s_Aliases.RegisterTypeAlias(typeof(SortDirection), "SortDirection", 48);
 
+#if FLEXCHART
       s_Aliases.RegisterTypeAlias(typeof(FlexChart.TrendLine), "FlexChartTrendLine", 49);
+#endif
 
+#if POLYGON // the polygon shape stands only in 572's newer shape model (Shapes.cs), which 572 does not build
       s_Aliases.RegisterTypeAlias(typeof(PolygonShape), "Polygon", 50);
+#endif
     }
     #endregion
 

@@ -3,7 +3,7 @@ using Windows.UI.Xaml;
 
 namespace C1.Xaml.Document
 {
-    // Written from its callers (RenderFragment, C1Page, C1Graphics): the comparison, flag and rectangle helpers the
+    // Written from its callers (RenderFragment, C1Page, C1Graphics; Inflate: 476's CheckBoxField): the comparison, flag and rectangle helpers the
     // document's layout calls as extension methods. The comparisons are FC's (equal within its precision).
     internal static class Extensions
     {
@@ -37,6 +37,17 @@ namespace C1.Xaml.Document
             if (rect.IsEmpty || other.IsEmpty)
                 return false;
             return other.Left <= rect.Right && other.Right >= rect.Left && other.Top <= rect.Bottom && other.Bottom >= rect.Top;
+        }
+
+        /// <summary>Grows a rectangle by the given amount on each side (negative amounts shrink it), never below an
+        /// empty size (the report's check box field insets its bounds by its borders and margins).</summary>
+        public static void Inflate(ref this Rect rect, double left, double top, double right, double bottom)
+        {
+            if (rect.IsEmpty)
+                return;
+            double width = rect.Width + left + right;
+            double height = rect.Height + top + bottom;
+            rect = new Rect(rect.X - left, rect.Y - top, width > 0 ? width : 0, height > 0 ? height : 0);
         }
 
         /// <summary>Whether a rectangle contains another whole.</summary>

@@ -1,0 +1,14 @@
+// Written from its callers (TextField's and ParagraphText's second-pass renderers): the page numbering tags a value
+// keeps when its expression reads the page number or count, so that the pass that numbers the pages can format it
+// again. It stands in no part; only the member the callers set.
+using C1.Xaml.Document;
+
+namespace C1.Xaml.FlexReport
+{
+    /// <summary>The page numbering tags of a rendered value (the tags the first pass found in its expression).</summary>
+    internal class PageNumberingInfo : SpecialInfo
+    {
+        /// <summary>The tags, as the script context's PrepareForSecondPass returned them.</summary>
+        public string FormatString;
+    }
+}

@@ -1,0 +1,47 @@
+// Written from their caller (TalleRenSerializer's alias table, which names them so that a saved report definition
+// can name them): the report's link targets, a bookmark in the report, a URL and a script run when the link is
+// followed. They stand in no part. Each keeps the one value its kind needs and saves it under the serializer.
+using C1.Xaml.Document;
+using C1.Xaml.Document.Serialization;
+
+namespace C1.Xaml.FlexReport
+{
+    /// <summary>A link target of a report: one text value, saved with the link.</summary>
+    public abstract class ReportLinkTargetBase : C1LinkTargetBase, IC1Serializable
+    {
+        private string _value;
+
+        internal string Value { get { return _value; } set { _value = value; } }
+
+        internal abstract string PropName { get; }
+
+        void IC1Serializable.Serialize(C1WriterBase writer) { writer.WriteIfNotNullOrEmpty(PropName, _value); }
+
+        void IC1Serializable.Deserialize(C1ReaderBase reader)
+        {
+            while (reader.ReadProp())
+                if (reader.PropName == PropName)
+                    _value = reader.ReadString();
+        }
+
+        void IC1Serializable.ReadProp(C1ReaderBase reader) { }
+    }
+
+    /// <summary>A bookmark in the report.</summary>
+    public class ReportLinkTargetBookmark : ReportLinkTargetBase
+    {
+        internal override string PropName { get { return "Bookmark"; } }
+    }
+
+    /// <summary>A URL.</summary>
+    public class ReportLinkTargetUrl : ReportLinkTargetBase
+    {
+        internal override string PropName { get { return "Url"; } }
+    }
+
+    /// <summary>A script run when the link is followed.</summary>
+    public class ReportLinkTargetScript : ReportLinkTargetBase
+    {
+        internal override string PropName { get { return "Script"; } }
+    }
+}
