@@ -1,11 +1,21 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using C1.Xaml.Document;
+using C1.Xaml.Document.Util;
 using C1.Xaml.FlexReport;
 using C1.Xaml.FlexReport.ScriptEngine;
 using Xunit;
 
-// The report class (BraneLia) is not built yet (476_C1XamlFlexReport.csproj names what holds it back): these tests
-// cover the script engine the report's expressions run on, and the rules its parameters and data sources rest on.
+// The script engine the report's expressions run on, the rules its parameters and data sources rest on, and the
+// report (BraneLia) built in code over a list of objects: its data source sorted, filtered and given calculated
+// fields, its records grouped, its expressions and aggregates evaluated over the report's and the groups' records,
+// its parameters checked. A report's sections and fields cannot be made on Linux: their borders' default colours come
+// from Windows.UI.Colors (392's C1Colors), a WinRT call; the report is made as its constructor makes it, up to the
+// sections' normalization, the last step, which needs them (see NewReport). Generation and the text measurement it
+// needs (DirectWrite) need the Windows runtime too; the text split rule the generation uses is tested on its own.
 public class C1XamlFlexReportTests
 {
     // The names an expression reads come from the engine's context, as the report's context hands it the current
@@ -87,5 +97,181 @@ public class C1XamlFlexReportTests
         Assert.Equal("Sum(a.b)", StringParser.Bracket("Sum(a.b)"));
         Assert.Equal("dbo.[Order Details]", StringParser.BracketSqlObject("dbo.Order Details"));
         Assert.Equal("Order Date", StringParser.Unbracket("[Order Date]"));
+    }
+}
+
+public class C1XamlFlexReportDataTests
+{
+    public class Order
+    {
+        public string Product { get; set; }
+        public string Category { get; set; }
+        public double Price { get; set; }
+    }
+
+    private static List<Order> Orders()
+    {
+        return new List<Order>
+        {
+            new Order { Product = "Chai", Category = "Beverages", Price = 18 },
+            new Order { Product = "Aniseed Syrup", Category = "Condiments", Price = 10 },
+            new Order { Product = "Chang", Category = "Beverages", Price = 19 },
+            new Order { Product = "Ikura", Category = "Seafood", Price = 31 },
+        };
+    }
+
+    // The report as its public constructor makes it: the constructor runs the document source's base constructor,
+    // which calls the report's Init (script engine and context, fields, groups, the default data source, layout,
+    // parameters); Init's last step (the sections' normalization) makes the sections, whose borders' colours need
+    // WinRT and fail here, after all the rest was set.
+    private static BraneLia NewReport(IList<Order> data)
+    {
+        var report = (BraneLia)RuntimeHelpers.GetUninitializedObject(typeof(BraneLia));
+        var e = Assert.Throws<TargetInvocationException>(() => typeof(BraneLia).GetConstructor(Type.EmptyTypes).Invoke(report, null));
+        Assert.IsType<TypeInitializationException>(e.InnerException);
+        report.DataSource.Recordset = data;
+        return report;
+    }
+
+    // Opens the report's data source and makes its records the script context's data scope, as the report does
+    // when it opens its main data source.
+    private static DataHandler Open(BraneLia report)
+    {
+        report.DataSource.Open(null);
+        var dh = report.DataSource.DataHandler;
+        report.ScriptContext.SetDataScope(new DataHandlerDataScope(dh, report, "Report"));
+        return dh;
+    }
+
+    private static List<string> EvaluateEach(BraneLia report, DataHandler dh, string expression)
+    {
+        var result = new List<string>();
+        for (dh.MoveFirst(); !dh.EOF(); dh.MoveNext())
+        {
+            object v;
+            Assert.True(report.ScriptContext.Evaluate(expression, null, out v));
+            result.Add(Convert.ToString(v, CultureInfo.InvariantCulture));
+        }
+        return result;
+    }
+
+    // A data source with a sort definition gives its records in that order; a field's expression reads each one.
+    [Fact]
+    public void SortedDataSourceGivesRecordsInOrder()
+    {
+        var report = NewReport(Orders());
+        report.DataSource.SortDefinitions.Add(new SortDefinition("Price", SortDirection.Descending));
+        var dh = Open(report);
+        Assert.Equal(new[] { "Ikura 31", "Chang 19", "Chai 18", "Aniseed Syrup 10" }, EvaluateEach(report, dh, "Product & \" \" & Price"));
+    }
+
+    // The data source's filter keeps the records it is true for; a calculated field is read as the data's own.
+    [Fact]
+    public void FilterAndCalculatedFieldShapeTheRecords()
+    {
+        var report = NewReport(Orders());
+        report.DataSource.Filter = "Price > 15 And Category = \"Beverages\"";
+        report.DataSource.CalculatedFields.Add(new CalculatedField("WithTax", typeof(double), "Price * 1.5"));
+        var dh = Open(report);
+        Assert.Equal(new[] { "Chai 27", "Chang 28.5" }, EvaluateEach(report, dh, "Product & \" \" & WithTax"));
+    }
+
+    // A group collects the records whose group expression gives the same value, its nodes sorted by that value.
+    [Fact]
+    public void GroupsCollectRecordsByExpression()
+    {
+        var report = NewReport(Orders());
+        var dh = Open(report);
+        var grouping = new GroupDefList { new GroupDef { Source = report, GroupName = "ByCategory", Expression = "Category", Sorting = SortEnum.Descending } };
+        var nodes = dh.Group(grouping, report.ScriptContext);
+        var groups = new List<string>();
+        for (int i = 0; i < nodes.Count; i++)
+            groups.Add(nodes.GetNode(i).Value + ":" + nodes.GetNode(i).List.GetRecordCount());
+        Assert.Equal(new[] { "Seafood:1", "Condiments:1", "Beverages:2" }, groups);
+    }
+
+    // Aggregates run over the records of the current data scope: the report's, or a group's.
+    [Fact]
+    public void AggregatesRunOverTheReportAndGroupScopes()
+    {
+        var report = NewReport(Orders());
+        var dh = Open(report);
+        var sc = report.ScriptContext;
+        object v;
+        Assert.True(sc.Evaluate("Sum(Price)", null, out v));
+        Assert.Equal(78.0, Convert.ToDouble(v));
+        Assert.True(sc.Evaluate("Count(Price) & \"/\" & Max(Price) & \"/\" & Min(Price)", null, out v));
+        Assert.Equal("4/31/10", v);
+
+        var nodes = dh.Group(new GroupDefList { new GroupDef { Source = report, GroupName = "ByCategory", Expression = "Category", Sorting = SortEnum.Ascending } }, sc);
+        var beverages = nodes.GetNode(0);
+        sc.SetDataScope(new GroupDataScope(report, "ByCategory", beverages, dh));
+        Assert.True(sc.Evaluate("Sum(Price)", null, out v));
+        Assert.Equal(37.0, Convert.ToDouble(v));
+        Assert.True(sc.Evaluate("Avg(Price)", null, out v));
+        Assert.Equal(18.5, Convert.ToDouble(v));
+    }
+
+    // A required parameter with no value is refused with the document library's message; a nullable one passes.
+    [Fact]
+    public void RequiredParameterWithoutValueIsRefused()
+    {
+        var report = NewReport(Orders());
+        report.Parameters.Add(new ReportParameter { Name = "Region", DataType = ParameterType.String, Nullable = false });
+        report.Parameters.Add(new ReportParameter { Name = "Note", DataType = ParameterType.String, Nullable = true });
+        var errors = new List<ParameterValidationError>();
+        report.InternalValidateParameters(errors, report);
+        var error = Assert.Single(errors);
+        Assert.Equal("Region", error.Parameter.Name);
+        Assert.Equal("Value of [Region] parameter cannot be null.", error.ErrorMessage);
+    }
+
+    // A text field that does not fit its page is split between lines: the last line boundary before the position
+    // that leaves the minimum of lines (orphans) on both sides; none such, no split.
+    [Fact]
+    public void TextSplitsAtALineBoundaryKeepingOrphanLines()
+    {
+        var layout = new MeasuredLines();
+        layout.LineSpacing = 1.5;
+        layout.SetMeasured(MeasuredLines.Lines(new[] { 5, 7, 4, 6 }, 10));
+        Assert.Equal(60, layout.Height);
+
+        C1TextLayout.SplitPositionInfo spi;
+        // Lines 15 high (10 at 1.5 spacing): at 50, three lines fit (45).
+        Assert.True(layout.GetSplitPosition(50, 1, out spi));
+        Assert.Equal(45, spi.Before.Size);
+        Assert.Equal(16, spi.Before.Length);
+        Assert.Equal(16, spi.After.FirstCharIndex);
+        Assert.Equal(6, spi.After.Length);
+        Assert.Equal(15, spi.After.Size);
+
+        // Two lines at least on each side: the split moves up to two lines.
+        Assert.True(layout.GetSplitPosition(50, 2, out spi));
+        Assert.Equal(30, spi.Before.Size);
+        Assert.Equal(12, spi.Before.Length);
+        Assert.False(layout.GetSplitPosition(10, 1, out spi));
+        Assert.False(layout.GetSplitPosition(100, 3, out spi));
+    }
+
+    // Lines as a measurement gives them (the DirectWrite layout measures them on Windows).
+    private class MeasuredLines : C1TextLayout
+    {
+        public static MetricsEx Lines(int[] lengths, double height)
+        {
+            var m = new MetricsEx { Lines = new MetricsEx.Line[lengths.Length] };
+            for (int i = 0; i < lengths.Length; i++)
+                m.Lines[i] = new MetricsEx.Line { Length = lengths[i], Height = height };
+            m.Metrics = new Metrics { Width = 100, Height = height * lengths.Length, LineCount = lengths.Length };
+            return m;
+        }
+
+        public override void Draw(C1Graphics graphics, double x, double y) { throw new NotSupportedException(); }
+        public override Metrics Measure() { throw new NotSupportedException(); }
+        public override MetricsEx MeasureEx() { throw new NotSupportedException(); }
+        public override void SetFormat(int startPosition, int length, IC1TextFormat textFormat, IList<C1FragmentHighlight> highlight) { throw new NotSupportedException(); }
+        public override void SetInlineObject(int firstIndex, int length, RenderParagraphInlineContainer pio, IList<C1FragmentHighlight> highlight) { throw new NotSupportedException(); }
+        public override void BuildSelection(IC1TextSelectionContext ctx) { throw new NotSupportedException(); }
+        public override Windows.Foundation.Rect HitTestTextPosition(int textPosition, bool isTrailingHit) { throw new NotSupportedException(); }
+        public override HitTestInfo HitTest(double x, double y) { throw new NotSupportedException(); }
     }
 }

@@ -324,7 +324,7 @@ namespace C1.Xaml.FlexReport.ScriptEngine
 			// initialize
 			_moduleName = script.ModuleName;
 			_isGlobal = script.IsGlobal;
-			_expr = PreProcess(script.Expression);
+			_expr = PreProcess(script.Expression ?? string.Empty); // a report with no global scripts parses them as empty
 			_len = _expr.Length;
 			_ptr = 0;
 			_lastLiteral = string.Empty;
