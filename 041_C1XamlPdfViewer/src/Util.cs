@@ -12,7 +12,7 @@ using Windows.UI.Xaml.Media.Imaging;
 
 namespace C1.Xaml.PdfViewer
 {
-    static class Util
+    static partial class Util
     {
         /// <summary>
         /// Tries the current culture first, then the invariant culture with any number style.

@@ -9,12 +9,14 @@ using Windows.UI.Xaml.Media;
 
 namespace C1.Xaml.Pdf
 {
+    using Util = C1.Xaml.PdfViewer.Util;
+
     #region PdfObject class
 
     /// <summary>
     /// Represents an object in a PDF file.
     /// </summary>
-    internal class PdfObject
+    internal partial class PdfObject
     {
         internal int _objID;
         internal long _offset;

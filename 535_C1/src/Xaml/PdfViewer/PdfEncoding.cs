@@ -1,4 +1,3 @@
-using C1.Xaml.PdfViewer.Resources;
 using System.Collections.Generic;
 using C1.Font.OpenType;
 using System.Text;

@@ -8,7 +8,6 @@ using Windows.UI.Xaml.Controls;
 #endif
 
 #if UWP
-using C1.TorveRex.Internal;
 namespace C1.Xaml.PdfViewer
 #elif SILVERLIGHT
 namespace C1.Silverlight.PdfViewer

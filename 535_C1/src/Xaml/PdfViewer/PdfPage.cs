@@ -613,28 +613,28 @@ namespace C1.WPF.PdfViewer
           {
             case "/AHx":
             case "/ASCIIHexDecode":
-              data = PdfObject.ASCIIHexDecode(data);
+              data = C1.Xaml.Pdf.PdfDecoder.ASCIIHexDecode(data);
               break;
             case "/RL":
             case "/RunLengthDecode":
-              data = PdfObject.RunLengthDecode(data);
+              data = C1.Xaml.Pdf.PdfDecoder.RunLengthDecode(data);
               break;
             case "/FlateDecode":
             case "/Fl":
               using (var sr = new MemoryStream(data))
-              using (var cr = new C1.C1Zip.C1ZStreamReader(sr))
+              using (var cr = new C1.Zip.C1ZStreamReader(sr))
               using (var ms = new MemoryStream())
               { Util.CopyTo(cr, ms); data = ms.ToArray(); }
               if (decodeParams != null)
               {
-                data = PdfObject.DecodePredictor(data, decodeParams);
+                data = C1.Xaml.Pdf.PdfDecoder.DecodePredictor(data, decodeParams);
               }
               break;
             case "/ASCII85Decode":
             case "/A85":
               using (var fs = new MemoryStream(data))
               {
-                data = PdfObject.ASCII85Decode(fs);
+                data = C1.Xaml.Pdf.PdfDecoder.ASCII85Decode(fs);
                 break;
               }
             case "/LZW":
@@ -646,12 +646,12 @@ namespace C1.WPF.PdfViewer
                 data = ms.ToArray();
                 if (decodeParams != null)
                 {
-                  data = PdfObject.DecodePredictor(data, decodeParams);
+                  data = C1.Xaml.Pdf.PdfDecoder.DecodePredictor(data, decodeParams);
                 }
                 break;
               }
             case "/CCF":
-              data = PdfObject.Decode(filter, decodeParams, data, dict);
+              data = C1.Xaml.Pdf.PdfDecoder.Decode(filter, decodeParams, data, dict);
               break;
             case "/DCT":
             case "/DCTDecode":

@@ -1,4 +1,3 @@
-using C1.GrapeCity.CommonLib.Silverlight.Pdf;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -14,7 +14,7 @@ namespace C1.Xaml.PdfViewer
     /// <summary>
     /// PDF deocument parser.
     /// </summary>
-    internal class PdfParser : IDisposable
+    internal partial class PdfParser : IDisposable
     {
         /// <summary>
         /// Parent node key.

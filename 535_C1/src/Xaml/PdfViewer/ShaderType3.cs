@@ -320,7 +320,7 @@ namespace C1.Xaml.PdfViewer
             // With height 100 and r0 10, row 0 maps to y 110.
             var transform = new MatrixTransform() { Matrix = new Matrix(1, 0, 0, -1, 0, height + StartCircle.Radius) };
 
-            var p = transform.Transform(new Point(x, y));
+            var p = transform.TransformPoint(new Point(x, y));
 
             input[0] = p.X;
             input[1] = p.Y;

@@ -1,4 +1,3 @@
-using C1.Xaml.PdfViewer.Decoders;
 using System;
 using System.Collections.Generic;
 using System.Linq;
