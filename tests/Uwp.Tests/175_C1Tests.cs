@@ -164,7 +164,7 @@ public class UwpPdfReaderTests
     static List<string> ShownText(PdfParser parser, PdfPage page)
     {
         var shown = new List<string>();
-        C1.Xaml.Pdf.PdfObject font = null;
+        string font = null;
         var operands = new List<object>();
         using (var br = page.GetContent())
         {
@@ -174,9 +174,9 @@ public class UwpPdfReaderTests
                 if (token is string op && PdfParser.Operators.ContainsKey(op))
                 {
                     if (op == "Tf")
-                        font = page.GetFont((string)operands[operands.Count - 2]);
+                        font = (string)operands[operands.Count - 2];
                     else if (op == "Tj")
-                        shown.Add(parser.DecodeString((byte[])operands[operands.Count - 1], font));
+                        shown.Add(parser.DecodeString((byte[])operands[operands.Count - 1], page.GetFont(font)));
                     operands.Clear();
                 }
                 else
