@@ -44,7 +44,6 @@ namespace C1.Xaml.PdfViewer
                     }
                 }
             }
-            var cmapStream = dict == null ? PdfObject.AsDict(font.GetValue("/Encoding")) : null;
             fontEncoding = baseName;
             nameFontEncoding = baseName != null ? baseName.TrimStart('/') : null;
             IsIdentity = baseName == PdfParser.Identity_H || baseName == PdfParser.Identity_V;
