@@ -1,6 +1,6 @@
-// Written from its caller (PdfImageDecoder.GetImageJPG2000, an image's /JPXDecode filter): the one member of the JPEG
-// 2000 library CSJ2K that the viewer calls, J2kImage.FromBytes. CSJ2K is served by no registry (stubs/CSJ2K stands in
-// for the types 175_C1 names, without members); the decoding here is the package Sdcb.SimdCodecs.Jpeg2000's, a JPEG
+// Stand-in for the JPEG 2000 library CSJ2K (served by no registry): the one member that 175_C1's UWP viewer calls
+// (PdfImageDecoder.GetImageJPG2000, an image's /JPXDecode filter), J2kImage.FromBytes; the decoding is the package
+// Sdcb.SimdCodecs.Jpeg2000's, a JPEG
 // 2000 Part 1 decoder (codestream and JP2). It gives the caller's layout: one byte array a row, three bytes a pixel
 // for one component (grey repeated) or three, four for four components.
 using System;
@@ -9,7 +9,7 @@ using Sdcb.SimdCodecs.Jpeg2000;
 
 namespace CSJ2K
 {
-    internal static class J2kImage
+    public static class J2kImage
     {
         /// <summary>The image's rows, or null when the data is no JPEG 2000 codestream or JP2 file.</summary>
         public static byte[][] FromBytes(byte[] data, out int nComp)
