@@ -12,7 +12,8 @@ namespace Examples
     /// <summary>
     /// 090_C1: the grid's import/export extension methods. A grid (made behind its licence check, which refuses here)
     /// is saved as tab-separated text into a stream and loaded into a second grid; the Excel export then meets the
-    /// workbook library's licence check, which refuses.
+    /// workbook library's licence check, which refuses; behind that check the grid is exported to a sheet, saved as
+    /// .xlsx into a stream, loaded back and imported into the second grid.
     /// </summary>
     public static class GridImportExport
     {
@@ -41,6 +42,23 @@ namespace Examples
                 {
                     Console.WriteLine("Excel export refused: " + e.Message);
                 }
+
+                // behind the workbook's licence check: the exporter fills a sheet of a book, which is saved into a
+                // stream and loaded into a second book; the importer fills the second grid from its sheet
+                const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+                var assembly = typeof(Extensions).Assembly;
+                var book = Grid.Book();
+                var exporter = Activator.CreateInstance(assembly.GetType("C1.Win.BrateTra.Exporter"), Private, null, new object[] { grid }, null);
+                exporter.GetType().GetMethod("SaveBookSheetWithName", Private).Invoke(exporter, new object[] { book, "Orders", FileFlags.None, null, false });
+                var xlsx = new MemoryStream();
+                book.Save(xlsx, C1.ZenraFen.FileFormat.OpenXml);
+                Console.WriteLine("Excel sheet \"Orders\" saved: " + xlsx.Length + " bytes");
+                var back = Grid.Book();
+                back.Load(new MemoryStream(xlsx.ToArray()), C1.ZenraFen.FileFormat.OpenXml);
+                copy.Clear();
+                var importer = Activator.CreateInstance(assembly.GetType("C1.Win.BrateTra.Importer"), Private, null, new object[] { copy }, null);
+                importer.GetType().GetMethod("LoadSheet", Private).Invoke(importer, new object[] { back.Sheets["Orders"], FileFlags.None, false });
+                Console.WriteLine("imported into the second grid: {0} {1}, {2} {3}", copy[1, 1], copy[1, 2], copy[2, 1], copy[2, 2]);
             }
         }
 

@@ -667,6 +667,69 @@ namespace NetFx.Tests.Grid
             }
         }
 
+        [Fact]
+        public void PicksAConditionFromTheFilterMenu()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                Fill(grid);
+                grid.Cols[1].DataType = typeof(string);
+                grid.AllowFiltering = true;
+                form.Show();
+
+                // the text filter button's menu lists the text operators for a string column, not the comparisons
+                grid.EditFilter(1);
+                var editor = Application.OpenForms.OfType<FilterEditorForm>().Single();
+                var items = FindAll<ToolStrip>(editor).SelectMany(t => t.Items.OfType<ToolStripItem>()).ToList();
+                var menu = items.OfType<ToolStripSplitButton>().First(b => b.Name == "_btnTextFilter");
+                var contains = menu.DropDownItems["_mnuContains"];
+                Assert.True(contains.Available);
+                Assert.False(menu.DropDownItems["_mnuGreaterThan"].Available);
+
+                // picking Contains switches to the condition editor with that operator; its operand filters the rows
+                typeof(ToolStripDropDownItem).GetMethod("OnDropDownItemClicked", Private)
+                    .Invoke(menu, new object[] { new ToolStripItemClickedEventArgs(contains) });
+                var conditions = FindAll<ConditionFilterEditor>(editor).Single();
+                Assert.True(conditions.Visible);
+                Assert.Equal(7, FindAll<ComboBox>(conditions).First().SelectedIndex);
+                FindAll<TextBox>(conditions).First().Text = "co";
+                items.First(i => i.Name == "_btnApplyFilter").PerformClick();
+                Assert.Equal(new[] { false, true, true }, new[] { grid.Rows[1].Visible, grid.Rows[2].Visible, grid.Rows[3].Visible });
+                var filter = (ColumnFilter)grid.Cols[1].Filter;
+                Assert.Equal(ConditionOperator.Contains, filter.ConditionFilter.Condition1.Operator);
+                Assert.False(filter.ValueFilter.IsActive);      // the value filter is reset when a condition applies
+            }
+        }
+
+        [Fact]
+        public void LoadsAnExcelSheet()
+        {
+            using (var form = new Form())
+            using (var grid = NewGrid(form))
+            {
+                // the grid loads through the workbook library, whose licence check refuses here
+                Assert.Throws<LicenseException>(() => grid.LoadExcel("none.xlsx"));
+
+                // behind that check: a sheet of a workbook made there fills the grid below its fixed row and column
+                var book = BehindLicence<C1XLBook>();
+                book.Clear();
+                XLSheet sheet = book.Sheets[0];
+                sheet[0, 0].Value = "Tea";
+                sheet[0, 1].Value = 10.0;
+                sheet[1, 0].Value = "Coffee";
+                sheet[1, 1].Value = 4.0;
+                sheet.Rows[1].Visible = false;
+                typeof(BrateTra).Assembly.GetType("C1.Win.BrateTra.GridSaveLoad")
+                    .GetMethod("LoadSheet", BindingFlags.Static | BindingFlags.NonPublic)
+                    .Invoke(null, new object[] { grid, sheet, FileFlags.None });
+                Assert.Equal(3, grid.Rows.Count);
+                Assert.Equal("Coffee", grid[2, 1]);
+                Assert.Equal(10.0, Convert.ToDouble(grid[1, 2]));
+                Assert.False(grid.Rows[2].Visible);             // the sheet's hidden row stays hidden
+            }
+        }
+
         static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control c) where T : Control
         {
             foreach (Control child in c.Controls)

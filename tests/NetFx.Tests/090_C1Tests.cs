@@ -24,6 +24,14 @@ namespace NetFx.Tests.GridImportExport
             return o;
         }
 
+        // a workbook behind its licence check, cleared as its constructor clears it
+        static C1XLBook NewBook()
+        {
+            var book = BehindLicence<C1XLBook>();
+            book.Clear();
+            return book;
+        }
+
         static BrateTra NewGrid(Form form)
         {
             var grid = BehindLicence<BrateTra>();
@@ -68,7 +76,7 @@ namespace NetFx.Tests.GridImportExport
         }
 
         [Fact]
-        public void ExportsASheetThroughTheWorkbook()
+        public void ExportsAndImportsASheetThroughTheWorkbook()
         {
             using (var form = new Form())
             using (var grid = NewGrid(form))
@@ -77,18 +85,31 @@ namespace NetFx.Tests.GridImportExport
                 Assert.Throws<LicenseException>(() => Extensions.SaveExcel(grid, new MemoryStream(), "Orders", FileFlags.None));
 
                 // behind that check: the exporter fills a sheet, which the workbook saves and loads back
-                var book = BehindLicence<C1XLBook>();
-                book.Clear();
+                var book = NewBook();
                 ExportSheet(grid, book, "Orders", FileFlags.IncludeFixedCells, false);
                 var stream = new MemoryStream();
                 book.Save(stream, FileFormat.OpenXml);
 
-                var back = BehindLicence<C1XLBook>();
-                back.Clear();
+                var back = NewBook();
                 back.Load(new MemoryStream(stream.ToArray()), FileFormat.OpenXml);
                 XLSheet sheet = back.Sheets["Orders"];
                 Assert.Equal("Coffee", sheet[2, 1].Value);
                 Assert.Equal(4.0, Convert.ToDouble(sheet[2, 2].Value));
+
+                // the import makes a workbook too (refused); behind it the importer fills a grid from the loaded sheet
+                Assert.Throws<LicenseException>(() => Extensions.LoadExcel(grid, new MemoryStream(), "Orders", FileFlags.None));
+                sheet[2, 1].Value = "Milk";
+                using (var target = NewGrid(new Form()))
+                {
+                    var importer = Activator.CreateInstance(typeof(Extensions).Assembly.GetType("C1.Win.BrateTra.Importer"),
+                        Private, null, new object[] { target }, null);
+                    target.Clear();
+                    importer.GetType().GetMethod("LoadSheet", Private).Invoke(importer, new object[] { sheet, FileFlags.IncludeFixedCells, false });
+                    Assert.Equal(3, target.Rows.Count);
+                    Assert.Equal("Milk", target[2, 1]);
+                    Assert.Equal(10.0, Convert.ToDouble(target[1, 2]));
+                    Assert.Equal("Qty", target[0, 2]);
+                }
             }
         }
 
@@ -99,8 +120,7 @@ namespace NetFx.Tests.GridImportExport
             using (var grid = NewGrid(form))
             {
                 grid.Select(2, 1, 2, 2);
-                var book = BehindLicence<C1XLBook>();
-                book.Clear();
+                var book = NewBook();
                 ExportSheet(grid, book, "Orders", FileFlags.SelectedRangesOnly, false);
                 XLSheet sheet = book.Sheets["Orders"];
                 Assert.Equal("Coffee", sheet[1, 0].Value);         // row 2 of the grid, below its one fixed row
@@ -126,8 +146,7 @@ namespace NetFx.Tests.GridImportExport
             using (var form = new Form())
             using (var grid = NewGrid(form))
             {
-                var book = BehindLicence<C1XLBook>();
-                book.Clear();
+                var book = NewBook();
                 book.Sheets[0].Name = "Orders";
                 XLSheet totals = book.Sheets.Add("Totals");
                 totals[0, 0].Formula = "SUM(Orders!B1:B2)";
