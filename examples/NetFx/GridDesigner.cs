@@ -11,7 +11,8 @@ namespace Examples
     /// <summary>
     /// 088_C1: the grid's design assembly. A DesignSurface plays the form designer: a grid (made behind its licence
     /// check, which refuses here) is put on a designed user control and gets its GridDesigner; the example lists the
-    /// designer's verbs and smart-tag items.
+    /// designer's verbs and smart-tag items, turns filtering on through the smart tag, and shows the Styles and
+    /// Designer dialogs refused (their preview grids meet the licence check).
     /// </summary>
     public static class GridDesigner
     {
@@ -41,6 +42,21 @@ namespace Examples
                 foreach (DesignerActionList list in designer.ActionLists)
                     foreach (DesignerActionItem item in list.GetSortedActionItems())
                         Console.WriteLine("  smart tag: " + item.DisplayName);
+
+                // the smart tag's "Enable Column Filtering" sets the grid's property through the change service
+                var changes = (IComponentChangeService)surface.GetService(typeof(IComponentChangeService));
+                changes.ComponentChanged += (s, e) => Console.WriteLine("changed: " + e.Member?.Name);
+                var tasks = designer.ActionLists[0];
+                tasks.GetType().GetProperty("AllowFiltering").SetValue(tasks, true);
+                Console.WriteLine("grid filters: " + grid.AllowFiltering);
+
+                // the style and column editor dialogs preview on a grid of their own, which meets the licence check
+                foreach (DesignerVerb verb in designer.Verbs)
+                {
+                    if (verb.Text.StartsWith("About")) continue;
+                    try { verb.Invoke(); }
+                    catch (LicenseException e) { Console.WriteLine(verb.Text + " refused: " + e.Message); }
+                }
             }
         }
     }

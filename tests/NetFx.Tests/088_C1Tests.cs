@@ -40,6 +40,21 @@ namespace NetFx.Tests.GridDesign
                 var items = ((GridDesigner)designer).ActionLists[0].GetSortedActionItems().Cast<DesignerActionItem>().Select(i => i.DisplayName).ToArray();
                 Assert.Contains("Designer...", items);
                 Assert.Contains("Styles...", items);
+
+                // the style and column editor dialogs preview the grid on a grid of their own, which meets the
+                // licence check: the verbs are refused before the dialog opens, and the grid is not changed
+                int changed = 0;
+                ((IComponentChangeService)surface.GetService(typeof(IComponentChangeService))).ComponentChanged += (s, a) => changed++;
+                foreach (DesignerVerb verb in ((GridDesigner)designer).Verbs.Cast<DesignerVerb>().Skip(1))
+                    Assert.Throws<LicenseException>(() => verb.Invoke());
+                Assert.Equal(0, changed);
+
+                // a smart-tag item sets the grid's property through its descriptor (one change), then the designer
+                // announces the whole grid changed (a second)
+                var list = ((GridDesigner)designer).ActionLists[0];
+                list.GetType().GetProperty("AllowFiltering").SetValue(list, true);
+                Assert.True(grid.AllowFiltering);
+                Assert.Equal(2, changed);
             }
         }
 
