@@ -14,7 +14,7 @@ namespace Examples
     /// <summary>
     /// 086_C1: the grid. Its constructor meets the licence check, which refuses here; the example goes on behind
     /// the check (the constructor's fields and base constructors have run when it refuses) and sets the grid going
-    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value), reads a cell through its UI Automation provider, styles a cell, filters its rows through a custom filter (BaseFilter) and prints the grid's filter definition, opens the column picker and saves the grid as
+    /// on a form: binds a DataTable, sorts it, edits a cell through the editor (a column's validation rule refuses an empty value) and picks a value from a combo list, reads a cell through its UI Automation provider, styles a cell, filters its rows through a custom filter (BaseFilter) and prints the grid's filter definition, opens the column picker and saves the grid as
     /// text; picks a condition from the column's filter menu; unbound, merges equal cells and adds subtotal rows, writes
     /// XML, saves a sheet of a workbook (behind the workbook's own licence check) and loads it back, and prints its pages
     /// on bitmaps, printing what the grid shows after each step.
@@ -59,6 +59,14 @@ namespace Examples
                 grid.Editor.Text = "Green tea";
                 grid.FinishEditing();
                 Print("edited", grid);
+
+                // a combo list: the editor is a drop-down of the column's items; the one picked is stored
+                grid.Cols["Product"].ComboList = "Green tea|Black tea|Cocoa|Coffee";
+                grid.StartEditing(1, 1);
+                ((ComboBox)grid.Editor).SelectedIndex = 1;
+                grid.FinishEditing();
+                grid.Cols["Product"].ComboList = null;
+                Console.WriteLine("picked from the combo list: " + grid[1, 1]);
 
                 // UI Automation: the grid's provider is a table of cell providers whose values are the grid's
                 object uia = typeof(BrateTraBase).GetProperty("GridUiaElement", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid);

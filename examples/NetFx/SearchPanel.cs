@@ -10,7 +10,8 @@ namespace Examples
     /// <summary>
     /// 467_C1Win: the grid's search panel. Its buttons are the input library's, whose licence check refuses here, so
     /// the panel is refused; the example then runs the search the panel drives on a grid (made behind its own
-    /// licence check): rows without the text are hidden and the matching cells are drawn in the Search style.
+    /// licence check): rows without the text are hidden and the matching cells are drawn in the Search style; the panel, behind its
+    /// check, attaches to the grid as its extender and reapplies its search when filtering is turned off.
     /// </summary>
     public static class SearchPanel
     {
@@ -46,6 +47,21 @@ namespace Examples
                 grid.ApplySearch(args.Length > 0 ? args[0] : "tea", true, true, false);
                 for (int r = 1; r < grid.Rows.Count; r++)
                     Console.WriteLine("{0,-10} {1}", grid[r, 1], grid.Rows[r].Visible ? "shown" : "hidden");
+
+                // the panel behind its licence check (its text box and buttons, made past the check, are missing):
+                // it extends the grid, and turning filtering off reapplies its last search (none), showing every row
+                var panel = (BrateTraSearchPanel)FormatterServices.GetUninitializedObject(typeof(BrateTraSearchPanel));
+                try
+                {
+                    typeof(BrateTraSearchPanel).GetConstructor(Type.EmptyTypes).Invoke(panel, null);
+                }
+                catch (TargetInvocationException e) when (e.InnerException is LicenseException)
+                {
+                }
+                panel.SetBrateTraSearchPanel(grid, panel);
+                Console.WriteLine("panel extends the grid: " + (panel.GetBrateTraSearchPanel(grid) == panel));
+                panel.FilterSearchResults = false;
+                Console.WriteLine("filtering off, rows shown: " + (grid.Rows[1].Visible && grid.Rows[2].Visible && grid.Rows[3].Visible));
             }
         }
     }

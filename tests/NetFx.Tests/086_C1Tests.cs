@@ -113,6 +113,24 @@ namespace NetFx.Tests.Grid
                 grid.FinishEditing(true);
                 Assert.Equal("Cocoa", grid[3, 1]);
                 Assert.Equal(1, after);
+
+                // a column with a combo list edits on a drop-down of its items
+                grid.Cols[1].ComboList = "Tea|Coffee|Cocoa|Milk";
+                Assert.True(grid.StartEditing(1, 1));
+                var combo = Assert.IsAssignableFrom<ComboBox>(grid.Editor);
+                Assert.Equal(4, combo.Items.Count);
+                combo.SelectedIndex = 3;
+                Assert.True(grid.FinishEditing());
+                Assert.Equal("Milk", grid[1, 1]);
+
+                // a data map shows its names for the stored keys; a name picked in the editor stores its key
+                grid.Cols[2].DataMap = new System.Collections.Specialized.ListDictionary { { 10, "ten" }, { 4, "four" }, { 7, "seven" } };
+                Assert.Equal("four", grid.GetDataDisplay(2, 2));
+                Assert.True(grid.StartEditing(2, 2));
+                combo = Assert.IsAssignableFrom<ComboBox>(grid.Editor);
+                combo.SelectedIndex = combo.Items.IndexOf("seven");
+                Assert.True(grid.FinishEditing());
+                Assert.Equal(7, grid[2, 2]);
             }
         }
 
