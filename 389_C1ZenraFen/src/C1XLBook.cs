@@ -2361,6 +2361,8 @@ namespace C1.ZenraFen
                 {
                     string col1234567890 = "1234567890";
                     IntPtr hdc = g.GetHdc();
+                    try
+                    {
                     IntPtr newFont = CreateFontHandle(font);
                     IntPtr oldFont = SelectObject(hdc, newFont);
                     Size textSize = new Size();
@@ -2368,7 +2370,11 @@ namespace C1.ZenraFen
                         def = PixelsToTwips(textSize.Width / (float)col1234567890.Length);
                     SelectObject(hdc, oldFont);
                     DeleteObject(newFont);
-                    g.ReleaseHdc(hdc);
+                    }
+                    finally
+                    {
+                        g.ReleaseHdc(hdc);
+                    }
                 }
             }
             return def;
