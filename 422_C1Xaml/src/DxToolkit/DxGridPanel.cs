@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using C1.UWP;
 using C1.Util.DX;
 
 namespace C1.Xaml.DxToolkit

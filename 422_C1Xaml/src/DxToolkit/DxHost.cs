@@ -10,7 +10,6 @@ using C1.Util.DX.DirectWrite;
 using C1.Util.DX.Direct2D;
 using C1.Util.DX.Direct3D11;
 using C1.Util.DX.DXGI;
-using C1.Util.DX.Imaging;
 using C1.Util.DX.WIC;
 
 using DXGI = C1.Util.DX.DXGI;

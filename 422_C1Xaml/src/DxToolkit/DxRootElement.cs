@@ -1,4 +1,3 @@
-using C1.UWP;
 using C1.Util.DX;
 using Windows.Foundation;
 

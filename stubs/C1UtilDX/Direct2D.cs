@@ -1,0 +1,230 @@
+// Stand-in for C1.Util.DX's Direct2D, Direct3D11 and DXGI interop, which no part holds and which runs on Windows alone:
+// the geometry values (RectF, ColorF) work as on Windows; the members the UWP viewers' device host
+// (422's DxToolkit DxHost) calls to create its devices are here, and every creation of a device, factory or context
+// throws PlatformNotSupportedException. Nothing is drawn.
+using System;
+
+namespace C1.Util.DX
+{
+    /// <summary>A Direct2D rectangle: left, top, right and bottom edges.</summary>
+    public struct RectF
+    {
+        public float Left;
+        public float Top;
+        public float Right;
+        public float Bottom;
+
+        public RectF(float width, float height) : this(0, 0, width, height) { }
+
+        public RectF(float x, float y, float width, float height)
+        {
+            Left = x;
+            Top = y;
+            Right = x + width;
+            Bottom = y + height;
+        }
+
+        public static readonly RectF Empty = new RectF();
+
+        public static RectF FromLTRB(float left, float top, float right, float bottom)
+            => new RectF { Left = left, Top = top, Right = right, Bottom = bottom };
+
+        /// <summary>The left edge; setting it moves the rectangle and keeps its size.</summary>
+        public float X { get => Left; set { Right += value - Left; Left = value; } }
+
+        /// <summary>The top edge; setting it moves the rectangle and keeps its size.</summary>
+        public float Y { get => Top; set { Bottom += value - Top; Top = value; } }
+
+        public float Width => Right - Left;
+        public float Height => Bottom - Top;
+
+        /// <summary>True when the rectangle has an area (its right edge past its left and its bottom past its top).</summary>
+        public bool HasSpace => Right > Left && Bottom > Top;
+
+        /// <summary>True when the point lies inside: left and top edges included, right and bottom excluded.</summary>
+        public bool Contains(float x, float y) => x >= Left && x < Right && y >= Top && y < Bottom;
+
+        public void Offset(float dx, float dy)
+        {
+            Left += dx; Right += dx;
+            Top += dy; Bottom += dy;
+        }
+
+        /// <summary>Clips this rectangle to another, without normalizing: no overlap leaves it without space.</summary>
+        public void IntersectFast(ref RectF other)
+        {
+            if (other.Left > Left) Left = other.Left;
+            if (other.Top > Top) Top = other.Top;
+            if (other.Right < Right) Right = other.Right;
+            if (other.Bottom < Bottom) Bottom = other.Bottom;
+        }
+    }
+
+    /// <summary>A Direct2D colour: red, green, blue and alpha from 0 to 1.</summary>
+    public struct ColorF
+    {
+        public float R;
+        public float G;
+        public float B;
+        public float A;
+
+        public ColorF(float r, float g, float b, float a = 1f) { R = r; G = g; B = b; A = a; }
+
+        public static readonly ColorF Black = new ColorF(0, 0, 0, 1);
+
+        public static bool operator ==(ColorF a, ColorF b) => a.R == b.R && a.G == b.G && a.B == b.B && a.A == b.A;
+        public static bool operator !=(ColorF a, ColorF b) => !(a == b);
+        public override bool Equals(object obj) => obj is ColorF c && c == this;
+        public override int GetHashCode() => HashCode.Combine(R, G, B, A);
+    }
+
+    /// <summary>A COM result code.</summary>
+    public struct HResult
+    {
+        public int Code;
+        public HResult(int code) { Code = code; }
+        public static readonly HResult Ok = new HResult(0);
+
+        public void CheckError()
+        {
+            if (Code < 0)
+                throw new System.Runtime.InteropServices.COMException("DirectX call failed.", Code);
+        }
+    }
+
+    /// <summary>A COM object of the DirectX interop; on Linux none exists.</summary>
+    public class ComObject : IDisposable
+    {
+        internal const string NotSupported = "Direct2D, Direct3D and DXGI are parts of Windows.";
+
+        public ComObject(IntPtr nativePointer) { NativePointer = nativePointer; }
+
+        public IntPtr NativePointer { get; }
+
+        public T QueryInterface<T>() where T : ComObject => throw new PlatformNotSupportedException(NotSupported);
+
+        public virtual void Dispose() { }
+    }
+}
+
+namespace C1.Util.DX.DXGI
+{
+    public class Device : ComObject { public Device(IntPtr p) : base(p) { } }
+
+    public class Device1 : Device { public Device1(IntPtr p) : base(p) { } }
+
+    public class Device3 : Device1
+    {
+        public Device3(IntPtr p) : base(p) { }
+        public void Trim() => throw new PlatformNotSupportedException(NotSupported);
+    }
+}
+
+namespace C1.Util.DX.Direct3D11
+{
+    public enum DriverType { Unknown, Hardware, Reference, Null, Software, Warp }
+
+    public enum FeatureLevel { Level_9_1 = 0x9100, Level_10_0 = 0xa000, Level_11_0 = 0xb000, Level_11_1 = 0xb100 }
+
+    [Flags]
+    public enum DeviceCreationFlags { None = 0, SingleThreaded = 1, Debug = 2, BgraSupport = 0x20 }
+
+    public class Device : ComObject { public Device(IntPtr p) : base(p) { } }
+
+    public class Device1 : Device { public Device1(IntPtr p) : base(p) { } }
+
+    public class Device2 : Device1 { public Device2(IntPtr p) : base(p) { } }
+
+    public class DeviceContext : ComObject { public DeviceContext(IntPtr p) : base(p) { } }
+
+    public static class D3D11
+    {
+        public static HResult CreateDevice(DXGI.Device adapter, DriverType driverType, IntPtr software,
+            DeviceCreationFlags flags, FeatureLevel[] featureLevels, int featureLevelCount, int sdkVersion,
+            Device device, out FeatureLevel featureLevel, out DeviceContext immediateContext)
+            => throw new PlatformNotSupportedException(ComObject.NotSupported);
+    }
+}
+
+namespace C1.Util.DX.Direct2D
+{
+    public enum FactoryType { SingleThreaded, MultiThreaded }
+
+    public enum DeviceContextOptions { None, EnableMultithreadedOptimizations }
+
+    public enum UnitMode { Dips, Pixels }
+
+    public class Factory : ComObject
+    {
+        public Factory(IntPtr p) : base(p) { }
+    }
+
+    public class Factory2 : Factory
+    {
+        public Factory2(IntPtr p) : base(p) { }
+        public static Factory2 Create(FactoryType factoryType) => throw new PlatformNotSupportedException(NotSupported);
+        public Device CreateDevice(DXGI.Device dxgiDevice) => throw new PlatformNotSupportedException(NotSupported);
+    }
+
+    public class Device : ComObject
+    {
+        public Device(IntPtr p) : base(p) { }
+        public DeviceContext CreateDeviceContext(DeviceContextOptions options)
+            => throw new PlatformNotSupportedException(NotSupported);
+    }
+
+    public class Device1 : Device
+    {
+        public Device1(IntPtr p) : base(p) { }
+        public static Device1 Create(Factory2 factory, DXGI.Device dxgiDevice)
+            => throw new PlatformNotSupportedException(NotSupported);
+        public DeviceContext1 CreateDeviceContext1(DeviceContextOptions options)
+            => throw new PlatformNotSupportedException(NotSupported);
+    }
+
+    public class Resource : ComObject { public Resource(IntPtr p) : base(p) { } }
+
+    public class Image : Resource { public Image(IntPtr p) : base(p) { } }
+
+    public class Bitmap : Image { public Bitmap(IntPtr p) : base(p) { } }
+
+    public class Effect : ComObject { public Effect(IntPtr p) : base(p) { } }
+
+    public class Brush : Resource { public Brush(IntPtr p) : base(p) { } }
+
+    public class SolidColorBrush : Brush { public SolidColorBrush(IntPtr p) : base(p) { } }
+
+    public class DeviceContext : ComObject
+    {
+        public DeviceContext(IntPtr p) : base(p) { }
+        public SolidColorBrush CreateSolidColorBrush(ColorF color) => throw new PlatformNotSupportedException(NotSupported);
+        public void SetTextRenderingParams(DirectWrite.RenderingParams renderingParams) { }
+        public void SetUnitMode(UnitMode mode) { }
+    }
+
+    public class DeviceContext1 : DeviceContext { public DeviceContext1(IntPtr p) : base(p) { } }
+}
+
+namespace C1.Util.DX.DirectWrite
+{
+    public enum PixelGeometry { Flat, Rgb, Bgr }
+
+    public enum RenderingMode { Default, Aliased, ClearTypeGridFit }
+
+    /// <summary>DirectWrite's text rendering parameters.</summary>
+    public class RenderingParams : IDisposable
+    {
+        public float Gamma { get; private set; }
+        public float EnhancedContrast { get; private set; }
+        public float ClearTypeLevel { get; private set; }
+        public PixelGeometry PixelGeometry { get; private set; }
+
+        public static RenderingParams Create(Factory factory) => throw new PlatformNotSupportedException("DirectWrite is a part of Windows.");
+
+        public static RenderingParams Create(Factory factory, float gamma, float enhancedContrast, float clearTypeLevel,
+            PixelGeometry pixelGeometry, RenderingMode renderingMode)
+            => throw new PlatformNotSupportedException("DirectWrite is a part of Windows.");
+
+        public void Dispose() { }
+    }
+}

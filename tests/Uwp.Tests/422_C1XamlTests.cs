@@ -1,0 +1,188 @@
+using System;
+using System.Collections.Generic;
+using C1.Util.DX;
+using C1.Xaml.DxToolkit;
+using Xunit;
+
+// The UWP FlexViewer's element toolkit (422_C1Xaml, C1.Xaml.DxToolkit): the viewer lays its pages and tools out as a
+// tree of elements under a provider's root, in pixels at the provider's zoom, and asks for a layout again when an
+// element changes. Drawing the tree (Direct2D) needs Windows; the layout, hit testing and style notifications run here.
+public class DxToolkitLayoutTests
+{
+    static DxElement Box(float w, float h) => new DxElement { TargetWidth = w, TargetHeight = h };
+
+    // A provider with no device host: what the viewer's page set host makes, laid out as its render loop does.
+    static DxProvider Lay(DxElement content, float width, float height, float zoom = 1f, bool spread = true)
+    {
+        var provider = new DxProvider(null, null) { ZoomFactor = zoom };
+        var root = provider.RootElement;
+        root.Content = content;
+        if (spread)
+        {
+            root.HorizontalAlignment = DxAlignment.Spread;
+            root.VerticalAlignment = DxAlignment.Spread;
+        }
+        if (width > 0) root.TargetWidth = width;
+        if (height > 0) root.TargetHeight = height;
+        Assert.True(provider.NeedLayout);
+        provider.PerformLayout(true);
+        Assert.False(provider.NeedLayout);
+        return provider;
+    }
+
+    static (float, float, float, float) Ltrb(DxElement e) => (e.Bounds.Left, e.Bounds.Top, e.Bounds.Right, e.Bounds.Bottom);
+
+    [Fact]
+    public void AStackSizesItselfToItsChildrenWithPaddingAndSpacing()
+    {
+        var stack = new DxStackPanel { Orientation = DxOrientation.Vertical, VerticalSpacing = 4 };
+        stack.Padding.Update(2, 3);
+        var a = Box(40, 10);
+        var b = Box(30, 20);
+        stack.Elements.Add(a);
+        stack.Elements.Add(b);
+        var provider = Lay(stack, 0, 0, spread: false);
+
+        Assert.Equal((0f, 0f, 44f, 40f), Ltrb(provider.RootElement));      // 2+40+2 by 3+10+4+20+3
+        Assert.Equal((2f, 3f, 42f, 13f), Ltrb(a));
+        Assert.Equal((2f, 17f, 32f, 37f), Ltrb(b));
+    }
+
+    [Fact]
+    public void ADockGivesTopItsHeightAndFillTheRestInPixelsAtTheZoom()
+    {
+        var dock = new DxDockPanel();
+        var top = Box(20, 10);
+        var fill = new DxElement();
+        dock.AddElement(top, DxDockStyle.Top);
+        dock.AddElement(fill, DxDockStyle.Fill);
+        var provider = Lay(dock, 100, 50, zoom: 2f);
+
+        Assert.Equal((0f, 0f, 200f, 100f), Ltrb(provider.RootElement));
+        Assert.Equal((0f, 0f, 200f, 20f), Ltrb(top));
+        Assert.Equal((0f, 20f, 200f, 100f), Ltrb(fill));
+        Assert.Equal(10f, top.Height);                                       // pixels over the zoom
+        Assert.Equal(DxDockStyle.Fill, dock.GetDock(fill));
+    }
+
+    [Fact]
+    public void AFlowWrapsItsItemsAtTheOfferedWidth()
+    {
+        var flow = new DxFlowPanel { HorizontalSpacing = 5, VerticalSpacing = 5 };
+        for (int i = 0; i < 5; i++)
+            flow.Elements.Add(Box(30, 10));
+        Lay(flow, 100, 100);
+
+        var lefts = new List<(float, float)>();
+        foreach (var e in flow.Elements)
+            lefts.Add((e.Bounds.Left, e.Bounds.Top));
+        Assert.Equal(new[] { (0f, 0f), (35f, 0f), (70f, 0f), (0f, 15f), (35f, 15f) }, lefts);
+    }
+
+    // An element that takes the pointer, as the viewer's tools do.
+    sealed class Button : DxElement
+    {
+        internal override bool HitTestable => true;
+    }
+
+    [Fact]
+    public void HitTestingAndBoundsInTheRootFollowTheTree()
+    {
+        var stack = new DxStackPanel { Orientation = DxOrientation.Horizontal, HorizontalSpacing = 10 };
+        var a = new Button { TargetWidth = 40, TargetHeight = 20 };
+        var b = new Button { TargetWidth = 40, TargetHeight = 20 };
+        stack.Elements.Add(a);
+        stack.Elements.Add(b);
+        var outer = new DxContentElement { Content = stack };
+        outer.Padding.Update(5);
+        var provider = Lay(outer, 0, 0, spread: false);
+
+        Assert.True(provider.GetElementBounds(b, false, out RectF r));
+        Assert.Equal((55f, 5f, 95f, 25f), (r.Left, r.Top, r.Right, r.Bottom));   // padding 5 + 40 + spacing 10
+        var root = provider.RootElement;
+        Assert.Same(b, root.HitTest(60, 10));
+        Assert.Same(a, root.HitTest(5, 5));
+        Assert.Null(root.HitTest(50, 10));                                   // the gap between them
+        Assert.Null(root.HitTest(60, 2));                                    // the padding
+        Assert.False(provider.GetElementBounds(new DxElement(), false, out _));   // not in this tree
+    }
+
+    [Fact]
+    public void AChangedElementAsksForALayoutAndTheZoomMustBePositive()
+    {
+        var stack = new DxStackPanel { Orientation = DxOrientation.Vertical };
+        var a = Box(40, 10);
+        stack.Elements.Add(a);
+        var provider = Lay(stack, 0, 0, spread: false);
+
+        a.TargetHeight = 30;
+        Assert.True(provider.NeedLayout);
+        provider.PerformLayout(false);
+        Assert.Equal(30f, provider.RootElement.Bounds.Height);
+
+        provider.HandleStyleSetChanged(DxStyleChangeAction.SetDirty);
+        Assert.True(provider.NeedLayout);
+        Assert.Throws<ArgumentOutOfRangeException>(() => provider.ZoomFactor = 0);
+    }
+}
+
+public class DxToolkitStyleTests
+{
+    // A style with two float slots: the first asks for a new layout when it changes, the second only for a redraw.
+    sealed class Metrics : DxStyle
+    {
+        Floats _floats;
+        protected override void Initialize()
+        {
+            _floats = new Floats(this, 2);
+            _floats.SetChangeAction(1, DxStyleChangeAction.Invalidate);
+        }
+        internal override Floats GetFloats() => _floats;
+    }
+
+    [Fact]
+    public void ChangesMadeInOneUpdateReachTheSetOnceWithTheStrongestAction()
+    {
+        var set = new DxStyleSet(null);
+        var seen = new List<DxStyleChangeAction>();
+        set.Changed += (s, e) => seen.Add(e.ChangeAction);
+        var style = new Metrics();
+        set.Add(style);
+
+        style.GetFloats()[1] = 2f;                   // alone: a redraw
+        style.BeginUpdate();
+        style.GetFloats()[1] = 3f;
+        style.GetFloats()[0] = 1f;                   // a layout outweighs a redraw
+        style.EndUpdate();
+        style.GetFloats()[0] = 1f;                   // unchanged: nothing
+        Assert.Equal(new[] { DxStyleChangeAction.Invalidate, DxStyleChangeAction.SetDirty }, seen);
+
+        set.Add(new Metrics());
+        Assert.Same(set, style.StyleSet);
+        style.StyleSet = new DxStyleSet(null);       // a style stays in its first set
+        Assert.Same(set, style.StyleSet);
+    }
+
+    sealed class Counted : IDisposable
+    {
+        public int Disposed;
+        public void Dispose() => Disposed++;
+    }
+
+    [Fact]
+    public void ResourcesAreMadeOncePerSlotAndDisposedWhenDiscarded()
+    {
+        var resources = new DxResources(null);
+        int slot = 0, made = 0;
+        var first = (Counted)resources.Get(ref slot, h => { made++; return new Counted(); });
+        var again = resources.Get(ref slot, h => { made++; return new Counted(); });
+        Assert.Same(first, again);
+        Assert.Equal(1, made);
+        Assert.NotEqual(0, slot);
+        Assert.NotEqual(slot, NativeResources.GetID());
+
+        resources.DiscardAll();
+        Assert.Equal(1, first.Disposed);
+        Assert.Equal(0, resources.Count);
+    }
+}
