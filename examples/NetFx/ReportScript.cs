@@ -13,7 +13,8 @@ namespace Examples
     /// The classic report engine's script engine (108_C1, C1.Win.TalleRen): a report's VBScript-like
     /// statements run and its field expressions evaluate over the values of one record; a field's value is drawn
     /// into its cell through the report's style engine (centred, framed; saved as field.png in the folder args[0]
-    /// when one is given) and a bar code field's text measured through its bar code renderer.
+    /// when one is given) and a bar code field's text measured through its bar code renderer. The report
+    /// component's licence check (its provider, ComponentLicenseProvider) is asked last: it refuses here.
     /// </summary>
     public static class ReportScript
     {
@@ -86,6 +87,17 @@ namespace Examples
                     Image img = barCode.RenderedImage;
                     Console.WriteLine("bar code {0} '{1}': {2}", code.Item1, code.Item2, img == null ? "no image (the text does not fit the symbology)" : img.Width + " x " + img.Height + " px");
                 }
+            }
+
+            // the report component's licence check
+            try
+            {
+                C1.Win.ComponentLicenseProvider.CreateLicenseInfo(typeof(ScriptEngine), engine);
+                Console.WriteLine("licence check: passed");
+            }
+            catch (System.ComponentModel.LicenseException ex)
+            {
+                Console.WriteLine("licence check: refused ({0})", ex.GetType().Name);
             }
         }
     }

@@ -299,3 +299,210 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    // the report component's licence provider: its licence core holds no licence here, so the component's check refuses
+    public class ReportLicenceTests
+    {
+        [Fact]
+        public void TheProviderGrantsNoLicence()
+        {
+            Assert.Throws<LicenseException>(() => C1.Win.ComponentLicenseProvider.CreateLicenseInfo(typeof(ReportLicenceTests), this));
+            Assert.Throws<LicenseException>(() => C1.Win.ComponentLicenseProvider.CreateLicenseInfoWithKey(typeof(ReportLicenceTests), this, "any key"));
+            Assert.Null(new C1.Win.ComponentLicenseProvider().GetLicense(LicenseManager.CurrentContext, typeof(ReportLicenceTests), this, false));
+            Assert.False(C1.Win.ComponentLicenseProvider.CreateProductLicense("TR").IsValid);
+        }
+    }
+}
+
+// The report model's tests: they build and pass with the model in the compile (see 108_C1.csproj: it waits for
+// 109's PdfFilter, which needs a PDF document API no part builds). Define TALLEREN_MODEL when the model comes in.
+#if TALLEREN_MODEL
+namespace NetFx.Tests
+{
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Reflection;
+    using System.Runtime.Serialization;
+    using System.Xml;
+    using C1.Win.TalleRen;
+
+    // the report model: a report definition loads, binds to a DataTable and generates its pages (behind the
+    // component's licence check, which refuses here: the test runs the component's own initialization after it)
+    public class ReportModelTests
+    {
+        internal const string Definition = @"<Reports><Report>
+  <Name>Products</Name>
+  <Layout><Width>9000</Width><Orientation>1</Orientation></Layout>
+  <Groups><Group><Name>ByCategory</Name><GroupBy>Category</GroupBy><Sort>1</Sort></Group></Groups>
+  <Sections>
+    <Section><Name>Detail</Name><Type>0</Type><Height>300</Height></Section>
+    <Section><Name>Header</Name><Type>1</Type><Height>500</Height></Section>
+    <Section><Name>Footer</Name><Type>2</Type><Height>300</Height></Section>
+    <Section><Name>PageHeader</Name><Type>3</Type><Height>0</Height><Visible>0</Visible></Section>
+    <Section><Name>PageFooter</Name><Type>4</Type><Height>300</Height></Section>
+    <Section><Name>CategoryHeader</Name><Type>5</Type><Height>400</Height></Section>
+    <Section><Name>CategoryFooter</Name><Type>6</Type><Height>300</Height></Section>
+  </Sections>
+  <Fields>
+    <Field><Name>fTitle</Name><Section>1</Section><Text>Product list</Text><Left>0</Left><Top>0</Top><Width>6000</Width><Height>400</Height></Field>
+    <Field><Name>fCategory</Name><Section>5</Section><Text>Category</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+    <Field><Name>fProduct</Name><Section>0</Section><Text>Product</Text><Calculated>-1</Calculated><Left>200</Left><Top>0</Top><Width>3000</Width><Height>300</Height></Field>
+    <Field><Name>fAmount</Name><Section>0</Section><Text>Price * Qty</Text><Calculated>-1</Calculated><Format>0.00</Format><Left>3500</Left><Top>0</Top><Width>2000</Width><Height>300</Height></Field>
+    <Field><Name>fSum</Name><Section>6</Section><Text>Sum(Price * Qty)</Text><Calculated>-1</Calculated><Left>3500</Left><Top>0</Top><Width>2000</Width><Height>300</Height></Field>
+    <Field><Name>fCount</Name><Section>2</Section><Text>""Products: "" &amp; Count(Product)</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+    <Field><Name>fPage</Name><Section>4</Section><Text>""Page "" &amp; Page &amp; "" of "" &amp; Pages</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+  </Fields>
+</Report></Reports>";
+
+        // the component as its constructor makes it once the licence check has passed
+        internal static TalleRen NewReport()
+        {
+            var r = (TalleRen)FormatterServices.GetUninitializedObject(typeof(TalleRen));
+            var ctor = typeof(TalleRen).GetConstructor(Type.EmptyTypes);
+            var e = Assert.Throws<TargetInvocationException>(() => ctor.Invoke(r, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(TalleRen).GetMethod("InitializeReport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(r, null);
+            return r;
+        }
+
+        internal static XmlDocument Doc(string xml)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(xml);
+            return doc;
+        }
+
+        internal static DataTable Products()
+        {
+            var t = new DataTable("Products");
+            t.Columns.Add("Category", typeof(string));
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Price", typeof(double));
+            t.Columns.Add("Qty", typeof(int));
+            t.Rows.Add("Drinks", "Chai", 18.0, 2);
+            t.Rows.Add("Sauces", "Aniseed Syrup", 10.0, 3);
+            t.Rows.Add("Drinks", "Chang", 19.0, 1);
+            t.Rows.Add("Sauces", "Cajun Seasoning", 22.0, 1);
+            t.Rows.Add("Drinks", "Lakkalikööri", 18.0, 4);
+            return t;
+        }
+
+        [Fact]
+        public void TheComponentsLicenceCheckRefuses()
+        {
+            Assert.Throws<LicenseException>(() => new TalleRen());
+        }
+
+        [Fact]
+        public void ADefinitionLoads()
+        {
+            var r = NewReport();
+            Assert.Equal(new[] { "Products" }, TalleRen.GetReportList(Doc(Definition)));
+            r.Load(Doc(Definition), "products");
+            Assert.Equal("Products", r.ReportName);
+            Assert.Equal(1, r.Groups.Count);
+            Assert.Equal("Category", r.Groups[0].GroupBy);
+            Assert.Equal("CategoryHeader", r.Sections[SectionTypeEnum.GroupHeader1].Name);
+            Assert.False(r.Sections.PageHeader.Visible);
+            Assert.Equal(7, r.Fields.Count);
+            Field amount = r.Fields["fAmount"];
+            Assert.True(amount.Calculated);
+            Assert.Equal(3500.0, amount.Left);
+            Assert.Equal(SectionTypeEnum.Detail, amount.Section);
+            Assert.Equal(2, r.Sections.Detail.Fields.Count);
+            Assert.Equal(9000.0, r.Layout.Width);
+            Assert.Equal(OrientationEnum.Portrait, r.Layout.Orientation);
+            Assert.Throws<ArgumentException>(() => r.Load(Doc(Definition), "Orders"));
+        }
+
+        [Fact]
+        public void ABoundReportGeneratesItsGroupsAndPages()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            var printed = new List<string>();
+            r.EndSection += (s, e) =>
+            {
+                switch ((SectionTypeEnum)e.Section)
+                {
+                    case SectionTypeEnum.GroupHeader1: printed.Add("[" + r.Fields["fCategory"].Value + "]"); break;
+                    case SectionTypeEnum.Detail: printed.Add(r.Fields["fProduct"].Value + "=" + r.Fields["fAmount"].Value); break;
+                    case SectionTypeEnum.GroupFooter1: printed.Add("sum " + r.Fields["fSum"].Value); break;
+                    case SectionTypeEnum.Footer: printed.Add((string)r.Fields["fCount"].Value); break;
+                }
+            };
+            r.Render();
+            Assert.Equal(new[] { "[Drinks]", "Chai=36", "Chang=19", "Lakkalikööri=72", "sum 127",
+                "[Sauces]", "Aniseed Syrup=30", "Cajun Seasoning=22", "sum 52", "Products: 5" }, printed);
+            Assert.Single(r.PageImages);
+            Assert.IsAssignableFrom<System.Drawing.Image>(r.PageImages[0]);
+        }
+
+        [Fact]
+        public void ScriptsFormatAndPrintSections()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            // the detail's OnFormat hides the amount of single items; its OnPrint marks big orders (after the layout)
+            r.Sections.Detail.OnFormat = "fAmount.Visible = Qty > 1";
+            r.Sections.Detail.OnPrint = "If Price * Qty > 50 Then fProduct.Value = Product & \" (big)\"";
+            r.AddScriptObject("Currency", "EUR");
+            var text = new System.IO.MemoryStream();
+            r.RenderToStream(text, FileFormatEnum.Text);
+            string[] lines = System.Text.Encoding.UTF8.GetString(text.ToArray()).Split('\n');
+            Assert.Contains(lines, l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^  Lakkalikööri \(big\) +72\.00"));
+            Assert.Contains(lines, l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^  Chai +36\.00"));
+            Assert.Contains(lines, l => l.TrimEnd() == "  Chang");
+            Assert.Equal("EUR", r.Evaluate("Currency"));
+            Assert.NotNull(r.ParseExpression("Price * (Qty"));
+            Assert.Null(r.ParseExpression("Price * Qty"));
+        }
+
+        [Fact]
+        public void ExportsWriteTextAndRtf()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            var text = new System.IO.MemoryStream();
+            r.RenderToStream(text, FileFormatEnum.Text);
+            string s = System.Text.Encoding.UTF8.GetString(text.ToArray());
+            Assert.Contains("Product list", s);
+            Assert.Matches(@"Lakkalikööri +72\.00", s);
+            Assert.Matches(@"\n +127\r?\n", s);
+            Assert.Contains("Products: 5", s);
+            Assert.Contains("Page 1 of 1", s);
+            var rtf = new System.IO.MemoryStream();
+            r.RenderToStream(rtf, FileFormatEnum.RTF);
+            string t = System.Text.Encoding.Default.GetString(rtf.ToArray());
+            Assert.StartsWith("{\\rtf1", t);
+            Assert.Contains("\\tab{\\f0\\fs18\\b0\\i0\\ul0\\strike0\\cf1 Chai}", t);
+            Assert.EndsWith("}", t.TrimEnd());
+        }
+
+        [Fact]
+        public void HtmlExportFoldsGroupsAndExcelStaysBehindTheWorkbooksLicence()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            var html = new System.IO.MemoryStream();
+            r.RenderToStream(html, FileFormatEnum.HTMLDrillDown, "rep", null);
+            string h = System.Text.Encoding.UTF8.GetString(html.ToArray());
+            Assert.StartsWith("<!DOCTYPE html>", h);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(h, "<details open>").Count);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(h, "</details>").Count);
+            Assert.Contains(">Lakkalikööri</div>", System.Net.WebUtility.HtmlDecode(h));
+            Assert.Contains(">Page 1 of 1</div>", h);
+            Assert.Contains("id=\"repf1\"", h);
+
+            string xls = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "s20_products.xls");
+            Assert.Throws<LicenseException>(() => r.RenderToFile(xls, FileFormatEnum.Excel));
+        }
+    }
+}
+#endif

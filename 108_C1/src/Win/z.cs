@@ -625,7 +625,7 @@ namespace C1.Win
 	/// </summary>
 	internal sealed class LicenseInfo
 	{
-		public a2 Edition;
+		public LicenseStatus Edition;
 
 		public bool IsValid;
 

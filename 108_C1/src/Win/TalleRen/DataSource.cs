@@ -15,6 +15,8 @@ using Microsoft.Win32;
 using Util = C1.Win.TalleRen.Util;
 using Design = C1.Win.TalleRen.Design;
 using Metafile.Util.Localization;
+using Localizer = Metafile.Util.Localization.C1Localizer;
+using C1.Util.Localization;
 
 namespace C1.Win.TalleRen
 {
@@ -133,7 +135,7 @@ namespace C1.Win.TalleRen
 		[C1Description("D.Filter", "Gets or sets the expression used to filter which data rows are included in the report.")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		[DefaultValue(null)]
-		[Editor(typeof(Design.ExpressionEditor), typeof(UITypeEditor))]
+		[Editor(typeof(Design.ScriptEditor), typeof(UITypeEditor))]
 		public string Filter
 		{
 			get { return _filter; }
@@ -193,7 +195,7 @@ namespace C1.Win.TalleRen
 				if (_recordset != value)
 				{
 					if (parentReport.IsBusy)
-						throw new Exception(Localizer.Translate("Cannot change data source while rendering."));
+						throw new Exception(Localizer.GetString("Cannot change data source while rendering."));
 					SetRecordsetObject(value, false);
 					fieldsChanged = true;
 					parentReport.IsDirty = true;
@@ -230,7 +232,7 @@ namespace C1.Win.TalleRen
 			if (_sql != null && _sql.Length > 0 && _connectionString != null && _connectionString.Length > 0)
 				return _sql;
 
-			return Localizer.Translate("(none)");
+			return Localizer.GetString("(none)");
 		}
 		#endregion
 
@@ -247,7 +249,7 @@ namespace C1.Win.TalleRen
 				if (_ds != value)
 				{
 					if (parentReport.IsBusy)
-						throw new Exception(Localizer.Translate("Cannot change data source while rendering."));
+						throw new Exception(Localizer.GetString("Cannot change data source while rendering."));
 					_ds = value;
 					fieldsChanged = true;
 					parentReport.IsDirty = true;
@@ -266,7 +268,7 @@ namespace C1.Win.TalleRen
 			_dbSql = null;
 			// A subreport that has no data object of its own inherits the main report's data
 			// object.
-			DataSource rs = parentReport.IsSubReport() ? parentReport.MainReport.DataSource : null;
+			DataSource rs = parentReport.IsSubreport() ? parentReport.ParentReport.DataSource : null;
 			if (_ds == null && rs != null)
 				_ds = rs._ds;
 
@@ -318,7 +320,7 @@ namespace C1.Win.TalleRen
 			}
 			catch (Exception x)
 			{
-				parentReport.OnFetchError(x, true);
+				parentReport.HandleError(x, true);
 				_sqlError = true;
 			}
 		}
@@ -354,12 +356,12 @@ namespace C1.Win.TalleRen
 			}
 			catch (Exception x)
 			{
-				parentReport.OnFetchError(x, !reportMode);
+				parentReport.HandleError(x, !reportMode);
 				// In report mode the error is reported through OnFetchError and rendering goes on.
 				// Otherwise the error is rethrown with a message that names the report.
 				if (!reportMode)
 				{
-					string msg = Localizer.Translate("Data sorting/filtering failed for report '{0}'.\r\nPlease check the DataSource.Filter property (and the Text property in subreport fields).\r\n\r\nError details: {1}.");
+					string msg = Localizer.GetString("Data sorting/filtering failed for report '{0}'.\r\nPlease check the DataSource.Filter property (and the Text property in subreport fields).\r\n\r\nError details: {1}.");
 					msg = string.Format(msg, parentReport.ReportName, x.Message);
 					throw new Exception(msg, x);
 				}
@@ -594,7 +596,7 @@ namespace C1.Win.TalleRen
 			}
 			// Objects that are not ITalleRenRecordset are wrapped with the current MaxRecords.
 			// Non-null objects that cannot be unwrapped throw.
-			object recordset = RecordsetWrapper.UnwrapDataSource(ids);
+			object recordset = RecordsetWrapper.GetValidSource(ids);
 			if (recordset != null)
 			{
 				_recordset = new RecordsetWrapper(recordset, _maxRecords);
@@ -605,7 +607,7 @@ namespace C1.Win.TalleRen
 				_recordset = null;
 				return;
 			}
-			string msg = Localizer.Translate("Object '{0}' cannot be used as a report data source.");
+			string msg = Localizer.GetString("Object '{0}' cannot be used as a report data source.");
 			msg = string.Format(msg, ids);
 			throw new Exception(msg);
 		}
@@ -618,7 +620,7 @@ namespace C1.Win.TalleRen
 
 			// get sort field
 			string group = g.GroupBy;
-			if (group == null || group.Length == 0 || g.Sort == SortEnum.Unsorted)
+			if (group == null || group.Length == 0 || g.Sort == SortEnum.NoSort)
 				return null;
 
 			// get array of field names

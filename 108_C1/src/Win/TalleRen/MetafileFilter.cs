@@ -66,7 +66,7 @@ namespace C1.Win.TalleRen
 		public override void EndReport()
 		{
 			// save pages
-			ZipFile zip = new ZipFile();
+			C1.Zip.C1ZipFile zip = new C1.Zip.C1ZipFile();
 			zip.Create(_outputFile);
 			// The reference device context must exist before metafiles are recorded against it.
 			_report.Layout.ReferenceDC.CreateDC();
@@ -84,7 +84,7 @@ namespace C1.Win.TalleRen
 				{
 					// The metafile is sized in pixels of the page image. With pixel page units,
 					// DrawImage fills it 1:1 without rescaling.
-					using (Metafile tmp = _report.Layout.ReferenceDC.GetHenhmetafile(ms, img.Size, MetafileFrameUnit.Pixel, _metaFileType))
+					using (System.Drawing.Imaging.Metafile tmp = _report.Layout.ReferenceDC.GetHenhmetafile(ms, img.Size, MetafileFrameUnit.Pixel, _metaFileType))
 					{
 						using (Graphics g = System.Drawing.Graphics.FromImage(tmp))
 						{
@@ -97,7 +97,7 @@ namespace C1.Win.TalleRen
 					ms.Flush();
 
 					// save metafile to zip
-					using (System.IO.Stream tmpStream = zip.CreateStream(fileName, true))
+					using (System.IO.Stream tmpStream = zip.Entries.OpenWriter(fileName, true))
 					{
 						byte[] imgBuf = ms.GetBuffer();
 						tmpStream.Write(imgBuf, 0, imgBuf.Length);

@@ -48,7 +48,7 @@ namespace C1.Win.TalleRen
 			// update Documentname, i.e. the Name of the document displayed during printing
 			DocumentName = _ownerReport.ReportName;
 
-			Layout l = _ownerReport._layout;
+			Layout l = _ownerReport.LayoutValue;
 
 			// paper size
 			if (l.PaperSize != PaperKind.Custom)
@@ -103,7 +103,7 @@ namespace C1.Win.TalleRen
 		/// </summary>
 		internal bool UpdateLayoutFromPrintDoc()
 		{
-			Layout l = _ownerReport._layout;
+			Layout l = _ownerReport.LayoutValue;
 
 			// Start from the layout's own dirty flag so pending layout edits still force a
 			// re-render.
@@ -161,7 +161,7 @@ namespace C1.Win.TalleRen
 
 		private Margins GetDocumentMargins()
 		{
-			Layout l = _ownerReport._layout;
+			Layout l = _ownerReport.LayoutValue;
 			// Truncates, e.g. 1439 twips gives 99 rather than 100.
 			return new Margins((int)(l._marginLeft / 14.4),
 				(int)(l._marginRight / 14.4),
@@ -204,12 +204,12 @@ namespace C1.Win.TalleRen
 			// Pull print-dialog changes into the layout first so the render below uses them.
 			bool modified = UpdateLayoutFromPrintDoc();
 
-			_pages = _ownerReport._layout._pageImages;
+			_pages = _ownerReport.LayoutValue._pageImages;
 			if (_pages == null || _pages.Count == 0 || modified ||
 				IsDirty(_ownerReport))
 			{
 				_ownerReport.Render();
-				_pages = _ownerReport._layout._pageImages;
+				_pages = _ownerReport.LayoutValue._pageImages;
 			}
 
 			if (_pages == null || _pages.Count == 0)
@@ -259,7 +259,7 @@ namespace C1.Win.TalleRen
 		{
 			Rectangle r = GetPhysicalPageBounds(e);
 
-			ArrayList pages = _ownerReport._layout._pageImages;
+			ArrayList pages = _ownerReport.LayoutValue._pageImages;
 			if (pages != null && _currPage < pages.Count)
 			{
 				// Drawn over the whole physical page, shifted by the printer's offset, so the

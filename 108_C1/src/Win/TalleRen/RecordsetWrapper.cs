@@ -47,7 +47,7 @@ namespace C1.Win.TalleRen
 				{
 					string s = string.Format("Cannot open data source:\r\nConnectionString is '{0}',\r\nRecordSource is '{1}'", conn, rs);
 					// The last captured data-access error is kept as the inner exception.
-					throw new DataAccessException(s, _exception);
+					throw new DataException(s, _exception);
 				}
 				// If the table cannot be wrapped, fall through to the list-source check and then
 				// the final error.
@@ -65,7 +65,7 @@ namespace C1.Win.TalleRen
 				if (typedList == null)
 				{
 					string s = string.Format("Cannot open data source:\r\nDataObject '{0}' doesn't provide ITypedList.", source);
-					throw new DataAccessException(s);
+					throw new DataException(s);
 				}
 
 				BindingContext bc = new BindingContext();
@@ -75,7 +75,7 @@ namespace C1.Win.TalleRen
 				if (cm == null)
 				{
 					string s = string.Format("Cannot open data source:\r\nDataObject '{0}' doesn't contain Recordsource '{1}'.", source, rs);
-					throw new DataAccessException(s);
+					throw new DataException(s);
 				}
 				if (SetDataSource(cm.List))
 				{
@@ -84,7 +84,7 @@ namespace C1.Win.TalleRen
 			}
 
 			// could not create the rs
-			throw new DataAccessException("Could not open the data source.");
+			throw new DataException("Could not open the data source.");
 		}
 
 		/// <summary>
@@ -323,7 +323,7 @@ namespace C1.Win.TalleRen
 				OleDbDataAdapter dad;
 				try
 				{
-					dad = (OleDbDataAdapter)DataSource.CreateDataAdapter(rs, conn, timeOut);
+					dad = (OleDbDataAdapter)DataSource.ResolveAdapter(rs, conn, timeOut);
 					using (dad)
 					{
 						if (maxRecords > 0)

@@ -17,7 +17,7 @@ namespace C1.Win.TalleRen
 		const int DefaultThreshold=200;
 		DeviceContext deviceContext;
 		int threshold;
-		ComponentLicenseProvider listener;
+		PrintDoc listener;
 		internal RenderTarget(int threshold)
 		{
 			deviceContext=new DeviceContext();
@@ -28,7 +28,7 @@ namespace C1.Win.TalleRen
 		{
 		}
 		
-		internal ComponentLicenseProvider Listener
+		internal PrintDoc Listener
 		{
 			get
 			{
@@ -70,11 +70,11 @@ namespace C1.Win.TalleRen
 			if (Count==0)return;
 
 			// Listeners get a Reset before the items go (0,0) and another after (-1,-1).
-			if (listener!=null)listener.a(new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.Reset,0,0));
+			if (listener!=null)listener.OnListChanged(new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.Reset,0,0));
 			
 			base.Clear ();
 
-			if (listener!=null)listener.a(new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.Reset,-1,-1));
+			if (listener!=null)listener.OnListChanged(new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.Reset,-1,-1));
 		}
 			
 		public override int Add(object value)
@@ -92,7 +92,7 @@ namespace C1.Win.TalleRen
 				idx=base.Add(value);
 			}
 
-			if (listener!=null)listener.a(new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.ItemAdded,idx,-1));
+			if (listener!=null)listener.OnListChanged(new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.ItemAdded,idx,-1));
 
 			return idx;
 		}
@@ -116,7 +116,7 @@ namespace C1.Win.TalleRen
 					value=Compress((Image)value);
 				}
 				base[index] = value;
-				if (listener!=null)listener.a(new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.ItemChanged,index,-1));
+				if (listener!=null)listener.OnListChanged(new System.ComponentModel.ListChangedEventArgs(System.ComponentModel.ListChangedType.ItemChanged,index,-1));
 			}
 		}
 
@@ -130,7 +130,7 @@ namespace C1.Win.TalleRen
 			Rectangle c1Rectangle=new Rectangle(0,0,image.Width,image.Height);
 			using(MemoryStream ms1=new MemoryStream())
 			{
-				using (System.Drawing.Imaging.Metafile metafile = deviceContext.a(ms1, image.Size, MetafileFrameUnit.Pixel, EmfType.EmfOnly))
+				using (System.Drawing.Imaging.Metafile metafile = deviceContext.GetHenhmetafile(ms1, image.Size, MetafileFrameUnit.Pixel, EmfType.EmfOnly))
 				{
 					// draw image directly with Graphics...
 					using (Graphics g2 = Graphics.FromImage(metafile))
@@ -144,7 +144,7 @@ namespace C1.Win.TalleRen
 				ms1.Flush();
 				// and store in stream
 				MemoryStream ms2=new MemoryStream();
-				ZipDeflateStream c1ZStream1=new ZipDeflateStream(ms2);
+				C1.Zip.C1ZStreamWriter c1ZStream1=new C1.Zip.C1ZStreamWriter(ms2);
 				// GetBuffer may be longer than the data, so only Length bytes are written.
 				c1ZStream1.Write(ms1.GetBuffer(),0,(int)ms1.Length);
 				c1ZStream1.Flush();
@@ -156,7 +156,7 @@ namespace C1.Win.TalleRen
 		{
 			// Compression leaves the position at the end; rewind before inflating.
 			stream.Position=0;
-			ZipInflateStream c1ZStream1=new ZipInflateStream(stream);
+			C1.Zip.C1ZStreamReader c1ZStream1=new C1.Zip.C1ZStreamReader(stream);
 			return Image.FromStream(c1ZStream1);
 		}
 	}

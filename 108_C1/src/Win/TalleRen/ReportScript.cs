@@ -17,6 +17,8 @@ namespace C1.Win.TalleRen
 		internal const string STR_PAGESTAG = "{\b" + "Pages"+ "\b}";
 
 		TalleRen _ownerReport;
+		// objects the application added (TalleRen.AddScriptObject): they outlive the engine's Reset
+		System.Collections.Hashtable _globals = new System.Collections.Hashtable();
 
 		internal ReportScript(TalleRen r)
 		{
@@ -42,7 +44,7 @@ namespace C1.Win.TalleRen
 				string message = string.Format(CultureInfo.CurrentCulture, 
 					"Expression '{0}': {1}", expr, ex.Message);
 				ArgumentException newEx = new ArgumentException(message);
-				_ownerReport.FireReportError(newEx, false);
+				_ownerReport.HandleError(newEx, false);
 			}
 			return onError;
 		}
@@ -73,7 +75,7 @@ namespace C1.Win.TalleRen
 					{
 						ex = ex.InnerException;
 					}
-					_ownerReport.FireReportError(ex, false);
+					_ownerReport.HandleError(ex, false);
 				}
 			}
 		}
@@ -81,6 +83,13 @@ namespace C1.Win.TalleRen
 		public override void Execute(string script)
 		{
 			Execute(script, true);
+		}
+
+		/// <summary>Adds an object that scripts see by name in every run of the report.</summary>
+		internal void AddGlobalObject(string name, object value)
+		{
+			_globals[name.ToLower(CultureInfo.InvariantCulture)] = value;
+			AddScriptObject(name, value);
 		}
 
 		static string[] agg = {
@@ -98,7 +107,7 @@ namespace C1.Win.TalleRen
 			{
 				return null;
 			}
-			DataSource ds = _ownerReport._dataSource;
+			DataSource ds = _ownerReport.DataSourceValue;
 
 			// else, try underlying recordset
 			ITalleRenRecordset rs = ds.Recordset as ITalleRenRecordset;
@@ -116,9 +125,9 @@ namespace C1.Win.TalleRen
 			}
 
 			// then, try fields
-			for (int i = 0; i < _ownerReport._fields.Count; i++)
+			for (int i = 0; i < _ownerReport.FieldList.Count; i++)
 			{
-				Field f = (Field)_ownerReport._fields[i];
+				Field f = (Field)_ownerReport.FieldList[i];
 				if (C1.Win.TalleRen.Util.Misc.BracketEqual(name, f._name))
 				{
 					return f;
@@ -126,10 +135,10 @@ namespace C1.Win.TalleRen
 			}
 
 			// then, sections
-			for (int i = 0; i < _ownerReport._sections.Count; i++)
+			for (int i = 0; i < _ownerReport.SectionList.Count; i++)
 			{
-				Section s = (Section)_ownerReport._sections[i];
-				if (C1.Win.TalleRen.Util.Misc.BracketEqual(name, s._name))
+				Section s = (Section)_ownerReport.SectionList[i];
+				if (C1.Win.TalleRen.Util.Misc.BracketEqual(name, s.name))
 				{
 					return s;
 				}
@@ -157,6 +166,10 @@ namespace C1.Win.TalleRen
 			if (string.Compare(name, "Report", true, CultureInfo.CurrentCulture) == 0)
 			{
 				return _ownerReport;
+			}
+			if (_globals.Contains(name.ToLower(CultureInfo.InvariantCulture)))
+			{
+				return _globals[name.ToLower(CultureInfo.InvariantCulture)];
 			}
 
 			// not found: pass to base object

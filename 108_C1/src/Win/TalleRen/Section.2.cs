@@ -10,6 +10,7 @@ using C1.Win.TalleRen.Util;
 using C1.Win.TalleRen.Util.Styles;
 using Metafile.Util;
 using Metafile.Util.Localization;
+using C1.Util.Localization;
 
 namespace C1.Win.TalleRen
 {
@@ -121,7 +122,7 @@ namespace C1.Win.TalleRen
 				// sectionType; without a parent report the raw negative value is cast and
 				// returned.
 				if(this.sectionType < 0 && this.parentReport != null)
-					this.parentReport.UpdateLayout();
+					this.parentReport.LinkElements();
 				return (SectionTypeEnum)this.sectionType;
 			}
 		}
@@ -164,7 +165,7 @@ namespace C1.Win.TalleRen
 		/// <summary>
 		/// Specifies the height in the current unit of measure of a section within a report. 
 		/// </summary>
-		[C1Category("Layout"), TypeConverter(typeof(C1.Win.TalleRen.Design.PageUnitConverter)), DefaultValue(0.0)]
+		[C1Category("Layout"), TypeConverter(typeof(DoubleConverter)), DefaultValue(0.0)]
 		public double Height
 		{
 			get { return this.height; }
@@ -287,7 +288,7 @@ namespace C1.Win.TalleRen
 		/// <summary>
 		/// VB-Script to be executed in the OnFormat event of this section.
 		/// </summary>
-		[DefaultValue(null), Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor)), C1Category("Script")]
+		[DefaultValue(null), Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor)), C1Category("Script")]
 		public string OnFormat
 		{
 			get { return this.onFormat; }
@@ -302,7 +303,7 @@ namespace C1.Win.TalleRen
 		/// <summary>
 		/// VB-Script to be executed in the OnPrint event of this section.
 		/// </summary>
-		[Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor)), DefaultValue(null), C1Category("Script")]
+		[Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor)), DefaultValue(null), C1Category("Script")]
 		public string OnPrint
 		{
 			get { return this.onPrint; }
@@ -360,7 +361,7 @@ namespace C1.Win.TalleRen
 			this.renderHeight = this.height;
 
 			// mark dependent calculated fields
-			foreach(Field f in this.parentReport._fields)
+			foreach(Field f in this.parentReport.FieldList)
 			{
 				// Calculated fields of this section are flagged first so the pass below rebuilds
 				// their text even in fixed-output mode.
@@ -370,7 +371,7 @@ namespace C1.Win.TalleRen
 
 
 			// calc max extension of fields
-			foreach(Field f in this.parentReport._fields)
+			foreach(Field f in this.parentReport.FieldList)
 			{
 				if((int)f.Section == this.sectionType)
 				{
@@ -388,7 +389,7 @@ namespace C1.Win.TalleRen
 					double cy = f._renderHeight;
 
 					// check for anchored fields
-					if(f.Anchor != AnchorEnum.None)
+					if(f.Anchor != AnchorEnum.Top)
 						anchored = true;
 
 					// check expanding
@@ -406,7 +407,7 @@ namespace C1.Win.TalleRen
 			// we need this to calc the overall height...
 			if(expanded)
 			{
-				foreach(Field f in this.parentReport._fields)
+				foreach(Field f in this.parentReport.FieldList)
 				{
 					if((int)f.Section == this.sectionType)
 					{
@@ -430,7 +431,7 @@ namespace C1.Win.TalleRen
 			{
 				// first calc max bounding
 				double maxBottom = 0, maxRenderBottom = 0;
-				foreach(Field f in this.parentReport._fields)
+				foreach(Field f in this.parentReport.FieldList)
 					if((int)f.Section == this.sectionType && f.Visible)
 					{
 						double fCompare = f._top + f._height;
@@ -459,7 +460,7 @@ namespace C1.Win.TalleRen
 				if(anchored)
 				{
 					// then apply bounding to anchored fields
-					foreach(Field f in this.parentReport._fields)
+					foreach(Field f in this.parentReport.FieldList)
 					{
 						if((int)f.Section == this.sectionType && f.Visible)
 						{
@@ -482,7 +483,7 @@ namespace C1.Win.TalleRen
 				}
 				
 				// determine keep-together state of each field
-				foreach(Field f in this.parentReport._fields)
+				foreach(Field f in this.parentReport.FieldList)
 				{
 					if((int)f.Section == this.sectionType)
 					{
@@ -492,7 +493,7 @@ namespace C1.Win.TalleRen
 						if(f._outKeepTogether == false)
 						{
 							// non-wordwrap fields must always be in keeptogether mode
-							if(!f.WordWrap || f.TextDirection != TextDirectionEnum.Horizontal)
+							if(!f.WordWrap || f.TextDirection != TextDirectionEnum.Normal)
 							{
 								f._outKeepTogether = true;
 							}
@@ -501,7 +502,7 @@ namespace C1.Win.TalleRen
 								double	f1y = f.RenderTop;
 								double	f2y = f1y + f.RenderHeight;
 
-								foreach(Field f2 in this.parentReport._fields)
+								foreach(Field f2 in this.parentReport.FieldList)
 								{
 									if((int)f2.Section == this.sectionType)
 									{
@@ -552,14 +553,14 @@ namespace C1.Win.TalleRen
 			if (this.parentReport.Cancel)
 				return;
 
-			ExportFilter filter = this.parentReport.GetExportFilter();
+			ExportFilter filter = this.parentReport.GetRootExportFilter();
 			bool bPaged = filter == null || filter.IsPaged();
 			// Export filters that are not paged output each section as one block, with no
 			// page-break handling.
 			if (filter != null && !filter.IsPaged() )	// setting force keeptogether for flow report
 				outerSection = true;
 		
-			Layout layout = this.parentReport.GetLayout();
+			Layout layout = this.parentReport.GetRootLayout();
 			if(layout.doKeepTogether)
 			{
 				outerSection = true;
@@ -570,7 +571,7 @@ namespace C1.Win.TalleRen
 			}
 		
 			// reset aggregates
-			foreach (Field f in this.parentReport._calcFields)
+			foreach (Field f in this.parentReport.FieldList)
 				if((int)f._section == this.sectionType)
 					f._aggregate = 0;
 
@@ -579,7 +580,7 @@ namespace C1.Win.TalleRen
 				grp.blocks.Add(1);
 			// OnFormat runs before the visibility check, so a script can hide or show the section
 			// for this pass.
-			this.parentReport.RaiseFormat(this.sectionType);
+			this.parentReport.FireStartSection(this.sectionType);
 			if (this.parentReport.Cancel)
 				return;
 			if(!this.visible) return;
@@ -618,7 +619,7 @@ namespace C1.Win.TalleRen
 			}
 
 			layout._curPageSection = (SectionTypeEnum)this.sectionType;
-			this.parentReport.RaisePrint(this.sectionType);
+			this.parentReport.FirePrintSection(this.sectionType);
 			if (this.parentReport.Cancel)
 				return;
 
@@ -654,10 +655,10 @@ namespace C1.Win.TalleRen
 			if(grp != null && this.parentReport.OutlineRootLevel > -1)
 			{
 				string s = grp.sKeyValue;
-				object v = this.parentReport._data.GetValue(s);
+				object v = this.parentReport.Evaluate(s);
 
                 s = (v != null ? v.ToString().Trim() : string.Empty);
-				s = this.parentReport.TocVal(s, this.sectionType);
+				s = this.parentReport.RaiseAddOutlineEntry(s, grp.index);
 				if(s != null && s.Length > 0)
 				{
 					// The outline level is the number of active groups plus the report's outline
@@ -682,7 +683,7 @@ namespace C1.Win.TalleRen
 				ctrl[ctrl.Count - 1] = 1;
 			}
 
-			IList oFields = this.parentReport._fields;
+			IList oFields = this.parentReport.FieldList;
 			foreach (Field f in oFields)
 			{
 				if ((int)f._section != this.sectionType) continue;
@@ -779,7 +780,7 @@ namespace C1.Win.TalleRen
 			if (!outerSection)
 				this.ApplyPageBreakAfter();
 
-			this.parentReport.RaiseRun(this.sectionType);
+			this.parentReport.FireEndSection(this.sectionType);
 		}
 
 		internal void Print()
@@ -789,7 +790,7 @@ namespace C1.Win.TalleRen
 
 		internal Rectangle GetRectangle(double zy, double zFooter)
 		{
-			Layout layout = this.parentReport.GetLayout();
+			Layout layout = this.parentReport.GetRootLayout();
 			Rectangle rcResult = Rectangle.Empty;
 			// Despite their names, zy is used as the X value and zFooter as the Y value, in
 			// inches, before conversion to device points.
@@ -804,7 +805,7 @@ namespace C1.Win.TalleRen
 				if (this.sectionType >= (int)SectionTypeEnum.Header && 
 					this.sectionType <= (int)SectionTypeEnum.PageFooter)
 					rcResult.Width *= layout.Columns;
-				else if (layout.ColumnLayout != MultipleColumnsLayoutEnum.None && 
+				else if (layout.ColumnLayout != ColumnLayoutEnum.Down && 
 					this.sectionType >= (int)SectionTypeEnum.GroupHeader1)
 					rcResult.Width *= layout.Columns;
 			}
@@ -831,7 +832,7 @@ namespace C1.Win.TalleRen
 			if(this.parentReport == null)
 				return;
 
-			Layout layout = this.parentReport.GetLayout();
+			Layout layout = this.parentReport.GetRootLayout();
 
 			// Flag512 is the marker left by ApplyPageBreakAfter; it is cleared so that a break
 			// already pending is not counted twice.
@@ -855,7 +856,7 @@ namespace C1.Win.TalleRen
 			if(this.parentReport == null)
 				return;
 
-			Layout layout = this.parentReport.GetLayout();
+			Layout layout = this.parentReport.GetRootLayout();
 
 			// fire OnNewPage
 			if((this.forcePageBreak & ForcePageBreakEnum.After) != 0)

@@ -25,8 +25,8 @@ namespace C1.Win.TalleRen
 			Index=index;
 			X=x;
 			Y=y;
-			SourceHeight=field.a2;
-			SourceTop=field.a0;
+			SourceHeight=field._height;
+			SourceTop=field._top;
 		}	
 	}
 	/// <summary>

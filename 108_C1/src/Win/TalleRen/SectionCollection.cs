@@ -4,6 +4,8 @@ using System.Collections;
 using System.ComponentModel;
 
 using Metafile.Util.Localization;
+using Localizer = Metafile.Util.Localization.C1Localizer;
+using C1.Util.Localization;
 
 namespace C1.Win.TalleRen
 {
@@ -28,7 +30,7 @@ namespace C1.Win.TalleRen
 		/// </summary>
 		bool ICollection.IsSynchronized
 		{
-			get { return report._sections.IsSynchronized; }
+			get { return report.SectionList.IsSynchronized; }
 		}
 
 		/// <summary>
@@ -36,7 +38,7 @@ namespace C1.Win.TalleRen
 		/// </summary>
 		object ICollection.SyncRoot
 		{
-			get { return report._sections.SyncRoot; }
+			get { return report.SectionList.SyncRoot; }
 		}
 		
 		/// <summary>
@@ -46,7 +48,7 @@ namespace C1.Win.TalleRen
 		/// <param name="index">The zero-based index in array at which copying begins.</param>
 		void ICollection.CopyTo(Array array, int index)
 		{
-			report._sections.CopyTo(array, index);
+			report.SectionList.CopyTo(array, index);
 		}
 
 		/// <summary>
@@ -56,7 +58,7 @@ namespace C1.Win.TalleRen
 		/// <param name="index">The zero-based index in array at which copying begins.</param>
 		public void CopyTo(Section[] array, int index)
 		{
-			report._sections.CopyTo(array, index);
+			report.SectionList.CopyTo(array, index);
 		}
 
 		/// <summary>
@@ -65,7 +67,7 @@ namespace C1.Win.TalleRen
 		/// <returns>An enumerator for the entire collection.</returns>
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			return report._sections.GetEnumerator();
+			return report.SectionList.GetEnumerator();
 		}
 
 		/// <summary>
@@ -73,7 +75,7 @@ namespace C1.Win.TalleRen
 		/// </summary>
 		public Section this[int index]
 		{
-			get { return (Section)report._sections[index]; }
+			get { return (Section)report.SectionList[index]; }
 		}
 
 		/// <summary>
@@ -85,7 +87,7 @@ namespace C1.Win.TalleRen
 			{ 
 				// The enum value is used directly as the list index, so this lookup relies on
 				// sections being stored in type order.
-				return (Section)report._sections[(int)index]; 
+				return (Section)report.SectionList[(int)index]; 
 			}
 		}
 
@@ -98,9 +100,9 @@ namespace C1.Win.TalleRen
 			{ 
 				// Names are matched without case in the current culture, and the first match wins
 				// when names repeat.
-				for (int i = 0; i < report._sections.Count; i++)
+				for (int i = 0; i < report.SectionList.Count; i++)
 				{
-					Section s = (Section)report._sections[i];
+					Section s = (Section)report.SectionList[i];
 					if (string.Compare(name, s.Name, true, System.Globalization.CultureInfo.CurrentCulture) == 0)
 						return s;
 				}
@@ -143,7 +145,7 @@ namespace C1.Win.TalleRen
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false)]
 		public int Count
 		{
-			get { return report._sections.Count; }
+			get { return report.SectionList.Count; }
 		}
 
 		/// <summary>
@@ -153,7 +155,7 @@ namespace C1.Win.TalleRen
 		{
 			// Membership is checked with the section list's own Contains, which compares objects
 			// and not names.
-			return report._sections.Contains(s);
+			return report.SectionList.Contains(s);
 		}
 	}
 }

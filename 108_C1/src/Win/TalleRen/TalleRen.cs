@@ -16,6 +16,8 @@ namespace C1.Win.TalleRen
 	using C1.Win.TalleRen.Util;
 	using C1.Win.TalleRen.Util.Styles;
 	using Metafile.Util.Localization;
+	using Localizer = Metafile.Util.Localization.C1Localizer;
+	using C1.Util.Localization;
 	using PropertyMap = C1.Win.TalleRen.Util.ReportSerializer.PropertyMap;
 
 	/// <summary>
@@ -25,7 +27,7 @@ namespace C1.Win.TalleRen
 	[
 	Drawing.ToolboxBitmap(typeof(TalleRen), "TalleRen.png"),
 	LicenseProvider(typeof(LicenseProvider)),
-	Designer(typeof(C1.Win.TalleRen.Design.ReportDesigner)),
+	Designer(typeof(System.ComponentModel.Design.ComponentDesigner)),
 	DefaultProperty("ReportName")
 	]
 	public class TalleRen : Component, ISupportInitialize, IFontOwner, IC1LibrarySupport
@@ -58,7 +60,7 @@ namespace C1.Win.TalleRen
 		internal bool CancelFlag;
 		internal bool IsBusyFlag;
 		internal StyleContext DefaultStyles;
-		internal ReportPrintDocument DocumentValue;
+		internal PrintDoc DocumentValue;
 		internal bool IsInitialized;
 		internal ExportFilter ExportFilterValue;
 		internal bool IsDesignTime;
@@ -167,9 +169,9 @@ namespace C1.Win.TalleRen
 			DataSourceValue = new DataSource(this);
 			LayoutValue = new Layout(this);
 			ScriptRunner = new ReportScript(this);
-			DocumentValue = new ReportPrintDocument(this);
+			DocumentValue = new PrintDoc(this);
 			ReportInfoValue = new ReportInfo();
-			LayoutValue.Pages.Attach(DocumentValue);
+			LayoutValue.Pages.Listener = DocumentValue;
 
 			DoEventsEnabled = true;
 			IgnoreScriptErrorsValue = true;
@@ -537,7 +539,7 @@ namespace C1.Win.TalleRen
 			{
 				if (value != null && value.Font != null)
 				{
-					FontValue = new FontHolder(this, value.Holder);
+					FontValue = new FontHolder(this, value.Font);
 				}
 			}
 		}
@@ -581,7 +583,7 @@ namespace C1.Win.TalleRen
 		[
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden),
 		DefaultValue(null),
-		Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor)),
+		Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor)),
 		C1Category("Script"),
 		C1Description("R.OnOpen", "Gets or sets the script executed when the report starts rendering.")
 		]
@@ -599,7 +601,7 @@ namespace C1.Win.TalleRen
 		DefaultValue(null),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden),
 		C1Description("R.OnClose", "Gets or sets the script executed when the report finishes rendering."),
-		Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor))
+		Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor))
 		]
 		public string OnClose
 		{
@@ -614,7 +616,7 @@ namespace C1.Win.TalleRen
 		[
 		C1Description("R.OnNoData", "Gets or sets the script executed when the report has no data."),
 		C1Category("Script"),
-		Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor)),
+		Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor)),
 		DefaultValue(null),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)
 		]
@@ -631,7 +633,7 @@ namespace C1.Win.TalleRen
 		DefaultValue(null),
 		C1Category("Script"),
 		C1Description("R.OnPage", "Gets or sets the script executed when a new page is created."),
-		Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor)),
+		Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor)),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)
 		]
 		public string OnPage
@@ -644,7 +646,7 @@ namespace C1.Win.TalleRen
 		/// Gets or sets the script to execute when an error in the report occurs.
 		/// </summary>
 		[
-		Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor)),
+		Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor)),
 		C1Category("Script"),
 		C1Description("R.OnError", "Gets or sets the script executed when an error occurs."),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden),
@@ -865,7 +867,7 @@ namespace C1.Win.TalleRen
 
 			// Set base URI for images
 			if (baseUri.Length > 0)
-				PictureHolder.SetBaseUri(baseUri);
+				PictureHolder.SetReportFile(baseUri);
 
 			// we got it: initialize with selected report
 			LoadFromXmlNode(nrep);
@@ -1183,7 +1185,7 @@ namespace C1.Win.TalleRen
 		{
 			try
 			{
-				ScriptRunner.CompileExpression(expression);
+				ScriptRunner.ParseExpression(expression);
 			}
 			catch (Exception ex)
 			{
@@ -1201,7 +1203,7 @@ namespace C1.Win.TalleRen
 		{
 			try
 			{
-				ScriptRunner.CompileStatement(statement);
+				ScriptRunner.ParseStatement(statement);
 			}
 			catch (Exception ex)
 			{
@@ -1221,7 +1223,7 @@ namespace C1.Win.TalleRen
 		{
 			get
 			{
-				DocumentValue.PrepareInfoForPrint();
+				DocumentValue.UpdatePrintDocFromLayout();
 				return DocumentValue;
 			}
 		}

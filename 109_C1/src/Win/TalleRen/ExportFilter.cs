@@ -17,6 +17,8 @@ namespace C1.Win.TalleRen
         /// This flag is set and read elsewhere by the rendering pipeline.
         /// </summary>
         internal bool _started;
+        internal bool _disposed;
+        internal bool _paged;
 
         /// <summary>
         /// Initializes a new instance of the export filter.
@@ -28,7 +30,7 @@ namespace C1.Win.TalleRen
         /// <summary>
 		/// Dispose any allocated resources.
 		/// </summary>
-        public virtual void Dispose() { }
+        public virtual void Dispose() { _disposed = true; }
 
         /// <summary>
         /// Start report rendering.

@@ -55,14 +55,14 @@ namespace C1.Win.TalleRen
 						wid = (int)(img.Width/img.HorizontalResolution*1440);
 						hgt = (int)(img.Height/img.VerticalResolution*1440);
 					}
-					text = GdipPictures.RtfPictureToHex(field, img, wid, hgt, RtfTarget);
+					text = RichTextHelper.RtfPicture(field, img, wid, hgt, RtfTarget);
 				}
 			}
 			else if (!field.RTF)
 			{
 				// Plain text is escaped so braces and backslashes in field values cannot break the
 				// RTF group structure.
-				text = GdipPictures.EncodeRTF(text);
+				text = RichTextHelper.Encode(text);
 				text = text.Replace("\n", "\\line ");
 			}
 
@@ -88,7 +88,7 @@ namespace C1.Win.TalleRen
 					, ColorTranslator.ToWin32(field.BackColor));
 			}
 			else sw.WriteLine("{\\sp{\\sn fFilled}{\\sv 0}}");
-			if (field.BorderStyle != BorderStyleEnum.None)
+			if (field.BorderStyle != BorderStyleEnum.Transparent)
 			{
 				sw.WriteLine("{\\sp{\\sn fLine}{\\sv 1}}");
 				sw.WriteLine("{{\\sp{{\\sn lineColor}}{{\\sv {0}}}}}"

@@ -1,4 +1,5 @@
 using System;
+using C1.Util.Localization;
 using System.Text;
 using System.IO;
 using System.Collections;
@@ -24,7 +25,7 @@ namespace C1.Win.TalleRen
         /// <summary>
         /// Output target; its StreamWriter is only obtained once StartReport runs.
         /// </summary>
-        private b _output;
+        private RtfWriter _output;
         private StreamWriter _writer;
         private string _pending;
         private int _pageNumber;
@@ -38,7 +39,7 @@ namespace C1.Win.TalleRen
         /// <param name="fileName">Name of the file in which to save the report.</param>
         public TextFilter(string fileName)
         {
-            _output = new b(fileName);
+            _output = new RtfWriter(fileName);
         }
 
         /// <summary>
@@ -48,7 +49,7 @@ namespace C1.Win.TalleRen
         /// <param name="stream">Stream to write report.</param>
         public TextFilter(Stream stream) 
         {
-            _output = new b(stream);
+            _output = new RtfWriter(stream);
         }
 
         /// <summary>
@@ -64,7 +65,7 @@ namespace C1.Win.TalleRen
             {
                 // base.a is set in StartReport, so Paged can no longer change once output has
                 // begun.
-                if (!base.a)
+                if (!base._started)
                     _paged = value;
             }
         }
@@ -79,7 +80,7 @@ namespace C1.Win.TalleRen
         override public void StartReport(TalleRen report) 
         {
             // Marks the filter as started; Paged ignores changes from here on.
-            base.a = true;
+            base._started = true;
             _report = report;
             StartTextOutput();
         }
@@ -114,8 +115,8 @@ namespace C1.Win.TalleRen
             if (text == null || text.Length == 0) return;
 
             // text only, no pictures
-            if (field.RTF) text = GdipPictures.StripRtf(text);
-            if (field.CheckBox != CheckBoxEnum.None)
+            if (field.RTF) text = RtfUtil.RtfToPlainText(text);
+            if (field.CheckBox != CheckBoxEnum.NoCheckBox)
             {
                 // Boolean check boxes export as the value's ToString ("True"/"False") instead of
                 // the field text.
@@ -159,8 +160,8 @@ namespace C1.Win.TalleRen
             _writer.Flush();
             // Overlay replacements from the layout are passed to the output after all text is
             // flushed.
-            Layout l = _report.q();
-            _output.h(l.OverlayReplacements);
+            Layout l = _report.Layout;
+            _output.PerformRTFStringReplacements(l.OverlayReplacements);
             _writer = null;
         }
 
@@ -177,8 +178,7 @@ namespace C1.Win.TalleRen
         /// </summary>
         private void StartTextOutput()
         {
-            _output.up(Encoding.UTF8);
-            _writer = _output.g();
+            _writer = _output.BeginRead(Encoding.UTF8);
             // _pending and _pageNumber restart for each report, and a fresh grouper drops lines
             // from an earlier run.
             _pending = string.Empty;

@@ -1,4 +1,5 @@
 using System;
+using C1.Util.Localization;
 using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -85,7 +86,7 @@ namespace C1.Win.TalleRen
 		/// <param name="report">The report to save.</param>
 		override public void StartReport(TalleRen report) 
 		{ 
-			base.a = true;
+			base._started = true;
 			_report = report;
 		}
 

@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace C1.Win.TalleRen.Design
 {
 	/// <summary>The modal editor of a script or expression: a text box with OK and Cancel.</summary>
-	internal class ScriptEditorForm : Form
+	internal partial class ScriptEditorForm : Form
 	{
 		readonly TextBox _text = new TextBox();
 

@@ -89,7 +89,7 @@ namespace C1.Win.TalleRen.Util
                                 System.Xml.XmlNode xReport = nodes[0].SelectSingleNode("Report");
                                 if (xReport != null)
                                 {
-                                    report.Load(xReport);
+                                    report.LoadFromXmlNode(xReport);
                                 }
                                 else if (strVal.Length > 0)
                                 {
@@ -456,7 +456,7 @@ namespace C1.Win.TalleRen.Util
             string fnDst = System.IO.Path.GetDirectoryName(fs.Name);
             if (!fnDst.EndsWith("\\"))
                 fnDst += "\\";
-            string ext = PictureHolder.GetExtension(img);
+            string ext = PictureHolder.GetRelFileName(img);
 
             if (ReportName == null || ReportName.Length == 0)
                 ReportName = "Unnamed";

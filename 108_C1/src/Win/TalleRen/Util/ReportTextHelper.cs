@@ -33,7 +33,9 @@ namespace C1.Win.TalleRen.Util
             bw.Write((UInt32)text.Length);
             bw.Write(System.Text.Encoding.Unicode.GetBytes(text));
             bw.Close();
-            g.AddMetafileComment(ms.ToArray());
+            // a bitmap page keeps no comments (Mono implements none): the text stays off the page
+            try { g.AddMetafileComment(ms.ToArray()); }
+            catch (NotImplementedException) { }
         }
 
         /// <summary>
@@ -49,7 +51,9 @@ namespace C1.Win.TalleRen.Util
             bw.Write((UInt32)text.Length);
             bw.Write(System.Text.Encoding.Unicode.GetBytes(text));
             bw.Close();
-            g.AddMetafileComment(ms.ToArray());
+            // a bitmap page keeps no comments (Mono implements none): the text stays off the page
+            try { g.AddMetafileComment(ms.ToArray()); }
+            catch (NotImplementedException) { }
         }
 
         /// <summary>

@@ -290,7 +290,7 @@ namespace C1.Win.TalleRen.Util
       this.font = font;
       if ( this.owner != null )
         // notify changes
-        this.owner.cm();
+        this.owner.ResetFonts();
     }
 
     #endregion

@@ -116,7 +116,7 @@ namespace C1.Win.TalleRen.Util
       }
 
       // Any other non-null type is rejected.
-      string err = h.e( "Invalid parameter for PictureHolder constructor." );
+      string err = Metafile.Util.Localization.C1Localizer.GetString( "Invalid parameter for PictureHolder constructor." );
       throw new ArgumentException( err );
     }
 
@@ -214,8 +214,8 @@ namespace C1.Win.TalleRen.Util
       if ( url != null )
         return url;
       if ( image != null )
-        return h.e( "(Picture)" );
-      return h.e( "(none)" );
+        return Metafile.Util.Localization.C1Localizer.GetString( "(Picture)" );
+      return Metafile.Util.Localization.C1Localizer.GetString( "(none)" );
     }
 
     internal bool LoadFromVar( object ob )
