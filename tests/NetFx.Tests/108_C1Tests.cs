@@ -442,6 +442,28 @@ namespace NetFx.Tests
         }
 
         [Fact]
+        public void LongDataBreaksIntoPagesWithTheirFooters()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            var t = Products();
+            for (int i = 0; i < 120; i++)
+                t.Rows.Add(i % 2 == 0 ? "Drinks" : "Sauces", "Item " + i, 1.0, 1);
+            r.DataSource.Recordset = t;
+            var footers = new List<int>();
+            r.EndSection += (s, e) => { if ((SectionTypeEnum)e.Section == SectionTypeEnum.PageFooter) footers.Add(e.Page); };
+            var text = new System.IO.MemoryStream();
+            r.RenderToStream(text, FileFormatEnum.Text);
+            int pages = r.PageImages.Count;
+            Assert.True(pages > 2, pages.ToString());
+            Assert.Equal(Enumerable.Range(1, pages), footers);
+            string s = System.Text.Encoding.UTF8.GetString(text.ToArray());
+            Assert.Contains("Page 1 of " + pages, s);
+            Assert.Contains("Page " + pages + " of " + pages, s);
+            Assert.Contains("Products: 125", s);
+        }
+
+        [Fact]
         public void ScriptsFormatAndPrintSections()
         {
             var r = NewReport();
