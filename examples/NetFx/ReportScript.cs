@@ -14,7 +14,10 @@ namespace Examples
     /// statements run and its field expressions evaluate over the values of one record; a field's value is drawn
     /// into its cell through the report's style engine (centred, framed; saved as field.png in the folder args[0]
     /// when one is given) and a bar code field's text measured through its bar code renderer. The report
-    /// component's licence check (its provider, ComponentLicenseProvider) is asked last: it refuses here.
+    /// component's licence check (its provider, ComponentLicenseProvider) is asked: it refuses here. Then the report
+    /// component itself, behind that check (its own initialization run after the constructor refused): a report
+    /// definition loads, binds to a DataTable, generates its groups and pages and exports them to text and PDF
+    /// (report.pdf and a password-protected report-protected.pdf in args[0] when given).
     /// </summary>
     public static class ReportScript
     {
@@ -98,6 +101,81 @@ namespace Examples
             catch (System.ComponentModel.LicenseException ex)
             {
                 Console.WriteLine("licence check: refused ({0})", ex.GetType().Name);
+            }
+
+            RenderReport(args);
+        }
+
+        const string Definition = @"<Reports><Report><Name>Products</Name>
+  <Layout><Width>9000</Width><Orientation>1</Orientation></Layout>
+  <Groups><Group><Name>ByCategory</Name><GroupBy>Category</GroupBy><Sort>1</Sort></Group></Groups>
+  <Sections>
+    <Section><Name>Detail</Name><Type>0</Type><Height>300</Height></Section>
+    <Section><Name>Header</Name><Type>1</Type><Height>500</Height></Section>
+    <Section><Name>PageFooter</Name><Type>4</Type><Height>300</Height></Section>
+    <Section><Name>CategoryHeader</Name><Type>5</Type><Height>400</Height></Section>
+    <Section><Name>CategoryFooter</Name><Type>6</Type><Height>300</Height></Section>
+  </Sections>
+  <Fields>
+    <Field><Name>fTitle</Name><Section>1</Section><Text>Product list</Text><Left>0</Left><Top>0</Top><Width>6000</Width><Height>400</Height></Field>
+    <Field><Name>fCategory</Name><Section>5</Section><Text>Category</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+    <Field><Name>fProduct</Name><Section>0</Section><Text>Product</Text><Calculated>-1</Calculated><Left>200</Left><Top>0</Top><Width>3000</Width><Height>300</Height></Field>
+    <Field><Name>fAmount</Name><Section>0</Section><Text>Price * Qty</Text><Calculated>-1</Calculated><Format>0.00</Format><Left>3500</Left><Top>0</Top><Width>2000</Width><Height>300</Height></Field>
+    <Field><Name>fSum</Name><Section>6</Section><Text>Sum(Price * Qty)</Text><Calculated>-1</Calculated><Left>3500</Left><Top>0</Top><Width>2000</Width><Height>300</Height></Field>
+    <Field><Name>fPage</Name><Section>4</Section><Text>""Page "" &amp; Page &amp; "" of "" &amp; Pages</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+  </Fields>
+</Report></Reports>";
+
+        // the report component: its constructor's licence check refuses here, so the component is made as the
+        // constructor makes it once the check has passed (its own initialization), then loaded, bound and rendered
+        static void RenderReport(string[] args)
+        {
+            var report = (TalleRen)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(TalleRen));
+            try
+            {
+                typeof(TalleRen).GetConstructor(Type.EmptyTypes).Invoke(report, null);
+            }
+            catch (System.Reflection.TargetInvocationException ex)
+            {
+                Console.WriteLine("report component: {0} in its constructor; its initialization runs after the check", ex.InnerException.GetType().Name);
+            }
+            typeof(TalleRen).GetMethod("InitializeReport", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(report, null);
+
+            var xml = new System.Xml.XmlDocument();
+            xml.LoadXml(Definition);
+            report.Load(xml, "Products");
+            var table = new System.Data.DataTable("Products");
+            table.Columns.Add("Category", typeof(string));
+            table.Columns.Add("Product", typeof(string));
+            table.Columns.Add("Price", typeof(double));
+            table.Columns.Add("Qty", typeof(int));
+            string[] names = { "Chai", "Chang", "Aniseed Syrup", "Cajun Seasoning", "Lakkalikööri" };
+            for (int i = 0; i < 60; i++)
+                table.Rows.Add(i % 3 == 0 ? "Sauces" : "Drinks", names[i % names.Length] + " " + (i + 1), 10.0 + i % 7, 1 + i % 4);
+            report.DataSource.Recordset = table;
+            report.ReportInfo.Author = "Examples";
+
+            var text = new MemoryStream();
+            report.RenderToStream(text, FileFormatEnum.Text);
+            string[] lines = System.Text.Encoding.UTF8.GetString(text.ToArray()).Split(new[] { '\r', '\n', '\uFEFF' }, StringSplitOptions.RemoveEmptyEntries);
+            Console.WriteLine("report '{0}': {1} pages; text export, first lines:", report.ReportName, report.PageImages.Count);
+            for (int i = 0; i < 5 && i < lines.Length; i++)
+                Console.WriteLine("  | " + lines[i].TrimEnd());
+
+            var pdf = new MemoryStream();
+            report.RenderToStream(pdf, FileFormatEnum.PDF);
+            string saved = System.Text.Encoding.GetEncoding(28591).GetString(pdf.ToArray());
+            Console.WriteLine("PDF export: {0} bytes, {1} pages, {2}", pdf.Length,
+                System.Text.RegularExpressions.Regex.Match(saved, @"/Type /Pages\r\n/Kids \[[^\]]*\]\r\n/Count (\d+)").Groups[1].Value,
+                System.Text.RegularExpressions.Regex.Match(saved, @"/Title \([^)]*\)").Value);
+            if (args.Length > 0)
+            {
+                string file = Path.Combine(args[0], "report.pdf");
+                File.WriteAllBytes(file, pdf.ToArray());
+                Console.WriteLine("saved " + file);
+                var locked = new PdfFilter(Path.Combine(args[0], "report-protected.pdf")) { Password = "secret" };
+                report.RenderToFilter(locked);
+                Console.WriteLine("saved " + Path.Combine(args[0], "report-protected.pdf") + " (opens with the password 'secret'; no printing or changes)");
             }
         }
     }

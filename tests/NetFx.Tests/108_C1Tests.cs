@@ -316,9 +316,7 @@ namespace NetFx.Tests
     }
 }
 
-// The report model's tests: they build and pass with the model in the compile (see 108_C1.csproj: it waits for
-// 109's PdfFilter, which needs a PDF document API no part builds). Define TALLEREN_MODEL when the model comes in.
-#if TALLEREN_MODEL
+// The report model's tests
 namespace NetFx.Tests
 {
     using System.Collections.Generic;
@@ -441,8 +439,8 @@ namespace NetFx.Tests
             Assert.IsAssignableFrom<System.Drawing.Image>(r.PageImages[0]);
         }
 
-        [Fact]
-        public void LongDataBreaksIntoPagesWithTheirFooters()
+        // the report bound to the products and 120 more, which take several pages
+        internal static TalleRen LongReport()
         {
             var r = NewReport();
             r.Load(Doc(Definition), "Products");
@@ -450,6 +448,13 @@ namespace NetFx.Tests
             for (int i = 0; i < 120; i++)
                 t.Rows.Add(i % 2 == 0 ? "Drinks" : "Sauces", "Item " + i, 1.0, 1);
             r.DataSource.Recordset = t;
+            return r;
+        }
+
+        [Fact]
+        public void LongDataBreaksIntoPagesWithTheirFooters()
+        {
+            var r = LongReport();
             var footers = new List<int>();
             r.EndSection += (s, e) => { if ((SectionTypeEnum)e.Section == SectionTypeEnum.PageFooter) footers.Add(e.Page); };
             var text = new System.IO.MemoryStream();
@@ -525,6 +530,67 @@ namespace NetFx.Tests
             string xls = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "s20_products.xls");
             Assert.Throws<LicenseException>(() => r.RenderToFile(xls, FileFormatEnum.Excel));
         }
+
+        // the saved PDF read back through the PDF library's reader
+        static C1.TorveRex.Reader.PdfParser ReadPdf(byte[] bytes)
+        {
+            var parser = new C1.TorveRex.Reader.PdfParser();
+            parser.Parse(new System.IO.MemoryStream(bytes));
+            return parser;
+        }
+
+        [Fact]
+        public void PdfExportWritesAPageForEachReportPageAndTheTitle()
+        {
+            var r = LongReport();
+            r.ReportInfo.Author = "Sales";
+            var pdf = new System.IO.MemoryStream();
+            r.RenderToStream(pdf, FileFormatEnum.PDF);
+            byte[] bytes = pdf.ToArray();
+            Assert.StartsWith("%PDF-1.4", System.Text.Encoding.ASCII.GetString(bytes, 0, 8));
+
+            var parser = ReadPdf(bytes);
+            Assert.True(r.PageImages.Count > 2);
+            Assert.Equal(r.PageImages.Count, parser.Pages.Count);
+            // a letter page, in points; the page image drawn over it
+            var page = parser.Pages[1];
+            Assert.Equal(new object[] { "0", "0", "612", "792" }, page.GetList("/MediaBox").ToArray());
+            Assert.Matches(@"^q 612 0 0 792 0 0 cm /I\d+ Do Q", System.Text.Encoding.ASCII.GetString(page.GetPdfObject("/Contents").GetStreamData()));
+            // the title falls back to the report's name
+            var info = (C1.TorveRex.Reader.PdfObject)parser.Trailer["/Info"];
+            Assert.Equal("Products", System.Text.Encoding.ASCII.GetString((byte[])info.GetValue("/Title")));
+            Assert.Equal("Sales", System.Text.Encoding.ASCII.GetString((byte[])info.GetValue("/Author")));
+            Assert.Equal("VelteNor TalleRen", System.Text.Encoding.ASCII.GetString((byte[])info.GetValue("/Producer")));
+        }
+
+        [Fact]
+        public void APdfPasswordEncryptsTheDocumentAndTakesThePermissions()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            r.ReportInfo.Title = "Price list";
+            var pdf = new System.IO.MemoryStream();
+            r.RenderToFilter(new PdfFilter(pdf) { Password = "secret" });
+            byte[] bytes = pdf.ToArray();
+            string text = System.Text.Encoding.GetEncoding(28591).GetString(bytes);
+            var parser = ReadPdf(bytes);
+            var encrypt = (C1.TorveRex.Reader.PdfObject)parser.Trailer["/Encrypt"];
+            Assert.Equal("/Standard", encrypt.GetString("/Filter"));
+            Assert.Equal("3", encrypt.GetString("/R"));
+            Assert.Equal("128", encrypt.GetString("/Length"));
+            // printing and changing are forbidden (bits 3, 4, 6, 9, 11, 12 clear), copying allowed (bit 5)
+            Assert.Equal(unchecked((int)0xFFFFF0C0) | 16 | 512, int.Parse(encrypt.GetString("/P")));
+            Assert.Equal(32, ((byte[])encrypt.GetValue("/O")).Length);
+            // the title and the page's stream are encrypted
+            Assert.DoesNotContain("Price list", text);
+            Assert.Single(parser.Pages);
+
+            // without a password nothing is encrypted
+            pdf = new System.IO.MemoryStream();
+            r.RenderToFilter(new PdfFilter(pdf));
+            Assert.False(ReadPdf(pdf.ToArray()).Trailer.ContainsKey("/Encrypt"));
+            Assert.Contains("/Title (Price list)", System.Text.Encoding.ASCII.GetString(pdf.ToArray()));
+        }
     }
 }
-#endif

@@ -2,6 +2,9 @@
 // that these writer classes write through; fonts (PdfFont, FontSubSet), notes (PdfAnnot) and form fields (PdfAcrofield) from their calls too, keeping its objects in PdfObjectCollection (TorveRexTypes.cs). No part holds it.
 // It numbers the objects, writes dictionaries, text strings and (deflated) streams, and saves the file with its page
 // tree, outlines, catalog, cross-reference table and trailer. Only the members those callers use are here.
+// The drawing members (PageSize, NewPage, DrawImage, DrawMetafile, PageRectangle), the document information, the
+// security profile (the standard security handler, RC4 128-bit), font embedding, the outlines and Save(file) are
+// written from 109's PdfFilter (the report's PDF export) and 338's PdfPrintRenderer (NewPage, PageSize, DrawImage).
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -25,7 +28,13 @@ namespace C1.TorveRex
 		internal PdfImageCollection _images;
 		internal PdfGraphicsStateCollection _graphicsStates;
 		internal PdfBookmarkCollection _bookmarks;
-		internal PdfSecurity _security = new PdfSecurity();
+		internal SecurityProfile _security = new SecurityProfile();
+		internal DocumentInfo _info = new DocumentInfo();
+		internal FontEmbedding _fontEmbedding = FontEmbedding.KeepSubset;
+		// the device the pages' metafiles were recorded against (its resolution, when finer, renders them)
+		internal Graphics _targetDevice;
+		// the object being written (strings and streams of an encrypted document are encrypted with its key)
+		internal int _currentObjID;
 		internal CompressionEnum _compression = CompressionEnum.Default;
 		internal ImageQualityEnum _imageQuality = ImageQualityEnum.Default;
 		internal bool _saveAllImagesAsJpeg;
@@ -78,6 +87,103 @@ namespace C1.TorveRex
 		internal RectangleF PageRectangle
 		{
 			get { return _pageRect; }
+		}
+
+		// ** pages and drawing
+
+		// the size of the current page and of the pages added after it, in points
+		internal SizeF PageSize
+		{
+			get { return _pageRect.Size; }
+			set
+			{
+				if (value.Width <= 0 || value.Height <= 0)
+					throw new ArgumentOutOfRangeException("value", "A page needs a positive width and height.");
+				_pageRect = new RectangleF(PointF.Empty, value);
+				if (_pages.Count > 0)
+					_pages[_pages.Count - 1]._size = value;
+			}
+		}
+
+		// the page drawn on: the last one (a document has one page before the first is asked for)
+		internal PdfPage CurrentPage
+		{
+			get
+			{
+				if (_pages.Count == 0)
+					_pages.Add(new PdfPage(this));
+				return _pages[_pages.Count - 1];
+			}
+		}
+
+		// adds a page of the current page size after the current one, and makes it current
+		internal void NewPage()
+		{
+			PdfPage current = CurrentPage;
+			_pages.Add(new PdfPage(this));
+		}
+
+		internal Graphics TargetDevice
+		{
+			get { return _targetDevice; }
+			set { _targetDevice = value; }
+		}
+
+		// draws the image into rc (points, origin at the page's top left) on the current page
+		internal void DrawImage(Image image, RectangleF rc)
+		{
+			if (image == null)
+				throw new ArgumentNullException("image");
+			PdfPage page = CurrentPage;
+			int index = AddImage(new PdfImage(image));
+			page._images.Add(index);
+			page._content.AppendFormat("q {0} 0 0 {1} {2} {3} cm /I{4} Do Q\r\n", FmtDouble(rc.Width), FmtDouble(rc.Height),
+				FmtDouble(rc.Left), FmtDouble(page._size.Height - rc.Bottom), index);
+		}
+
+		// draws the metafile into rc: GDI+ records are not turned into PDF operators here, the metafile is rendered
+		// into an image at 150 dpi (at the target device's resolution when it is finer, up to 300) and placed as one
+		internal void DrawMetafile(System.Drawing.Imaging.Metafile metafile, RectangleF rc)
+		{
+			if (metafile == null)
+				throw new ArgumentNullException("metafile");
+			float dpi = 150f;
+			if (_targetDevice != null)
+				dpi = Math.Min(300f, Math.Max(dpi, _targetDevice.DpiX));
+			int w = Math.Max(1, (int)Math.Round(rc.Width * dpi / 72f));
+			int h = Math.Max(1, (int)Math.Round(rc.Height * dpi / 72f));
+			Bitmap bmp = new Bitmap(w, h, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+			bmp.SetResolution(dpi, dpi);
+			using (Graphics g = Graphics.FromImage(bmp))
+			{
+				g.Clear(Color.Transparent);
+				g.DrawImage(metafile, new Rectangle(0, 0, w, h));
+			}
+			DrawImage(bmp, rc);
+		}
+
+		// ** document information, security, fonts, outlines
+
+		internal DocumentInfo GetDocumentInfo()
+		{
+			return _info;
+		}
+
+		internal SecurityProfile GetSecurityProfile()
+		{
+			return _security;
+		}
+
+		// embeds the TrueType fonts (as subsets) or none
+		internal void EmbedFonts(FontEmbedding embedding)
+		{
+			_fontEmbedding = embedding;
+			_embedTrueTypeFonts = embedding != FontEmbedding.None;
+		}
+
+		internal PdfBookmarkCollection GetOutlines()
+		{
+			return _bookmarks;
 		}
 
 		// ** fonts and text
@@ -240,7 +346,7 @@ namespace C1.TorveRex
 			get { return _pages; }
 		}
 
-		internal PdfSecurity Security
+		internal SecurityProfile Security
 		{
 			get { return _security; }
 		}
@@ -278,6 +384,7 @@ namespace C1.TorveRex
 			_sw.Flush();
 			int id = ++_objects._lastID;
 			_objects.Add(new PdfObject(id, _sw.BaseStream.Position));
+			_currentObjID = id;
 			Write("{0} 0 obj\r\n", id);
 			return id;
 		}
@@ -307,7 +414,11 @@ namespace C1.TorveRex
 		{
 			if (string.IsNullOrEmpty(value))
 				return;
-			Write("/{0} {1}\r\n", key, text ? FmtText(value) : value);
+			if (text && _security.IsEncrypted)
+				value = FmtHex(_security.Encrypt(_currentObjID, TextStringBytes(value)));
+			else if (text)
+				value = FmtText(value);
+			Write("/{0} {1}\r\n", key, value);
 		}
 
 		internal void AddDictEntry(string key, int value)
@@ -334,6 +445,8 @@ namespace C1.TorveRex
 
 		internal void WriteStream(int objID, byte[] data)
 		{
+			if (_security.IsEncrypted)
+				data = _security.Encrypt(objID, data);
 			Write("stream\r\n");
 			_sw.Flush();
 			_sw.BaseStream.Write(data, 0, data.Length);
@@ -387,6 +500,31 @@ namespace C1.TorveRex
 			return "(" + sb.ToString() + ")";
 		}
 
+		// a text string's bytes: one a character when all fit in a byte, else UTF-16BE with byte order mark
+		internal static byte[] TextStringBytes(string text)
+		{
+			if (!EncodeAsUnicode(text))
+				return _latin1.GetBytes(text);
+			byte[] bytes = new byte[2 + 2 * text.Length];
+			bytes[0] = 0xFE;
+			bytes[1] = 0xFF;
+			for (int i = 0; i < text.Length; i++)
+			{
+				bytes[2 + 2 * i] = (byte)(text[i] >> 8);
+				bytes[3 + 2 * i] = (byte)text[i];
+			}
+			return bytes;
+		}
+
+		// a hexadecimal string
+		internal static string FmtHex(byte[] bytes)
+		{
+			StringBuilder sb = new StringBuilder("<", 2 * bytes.Length + 2);
+			foreach (byte b in bytes)
+				sb.Append(b.ToString("X2"));
+			return sb.Append('>').ToString();
+		}
+
 		// ** compression
 
 		// deflates data for /FlateDecode (zlib format: header, deflate data, Adler-32), or returns it as it is
@@ -404,8 +542,19 @@ namespace C1.TorveRex
 
 		// ** saving
 
+		// saves the document to a file (made or overwritten)
+		internal void Save(string fileName)
+		{
+			using (FileStream fs = new FileStream(fileName, FileMode.Create, FileAccess.Write))
+				Save(fs);
+		}
+
 		internal void Save(Stream stream)
 		{
+			PdfPage first = CurrentPage;
+			// the file identifier, which the encryption key is made from
+			byte[] fileID = Guid.NewGuid().ToByteArray();
+			_security.Prepare(fileID);
 			_objects.Clear();
 			_sw = new StreamWriter(stream, _latin1);
 			Write("%PDF-1.4\r\n%\u00e2\u00e3\u00cf\u00d3\r\n");
@@ -435,6 +584,10 @@ namespace C1.TorveRex
 				if (annot._pageIndex >= 0)
 					annot.Write(this);
 			}
+
+			// the pages' content streams
+			foreach (PdfPage page in _pages)
+				page.WriteContent(this);
 
 			// the form fields and the form, then the pages (which follow them)
 			_firstPageID = _objects._lastID + 2;
@@ -475,6 +628,10 @@ namespace C1.TorveRex
 			EndDict();
 			EndObj();
 
+			// document information, encryption dictionary
+			int info = _info.Write(this);
+			int encrypt = _security.Write(this);
+
 			// cross-reference table and trailer
 			_sw.Flush();
 			long xref = _sw.BaseStream.Position;
@@ -486,6 +643,11 @@ namespace C1.TorveRex
 			BeginDict();
 			AddDictEntry("Size", _objects.Count + 1);
 			AddDictEntry("Root", FmtReference(root));
+			if (info > 0)
+				AddDictEntry("Info", FmtReference(info));
+			if (encrypt > 0)
+				AddDictEntry("Encrypt", FmtReference(encrypt));
+			AddDictEntry("ID", "[" + FmtHex(fileID) + FmtHex(fileID) + "]");
 			EndDict();
 			Write("startxref\r\n{0}\r\n%%EOF\r\n", xref);
 			_sw.Flush();
@@ -509,10 +671,33 @@ namespace C1.TorveRex
 	{
 		internal TorveRexDocumentBase _doc;
 		internal int _objID;
+		// the page's size in points, its content stream (and the object it is written as), the images it draws
+		internal SizeF _size;
+		internal StringBuilder _content = new StringBuilder();
+		internal int _contentID;
+		internal List<int> _images = new List<int>();
 
 		internal PdfPage(TorveRexDocumentBase doc)
 		{
 			_doc = doc;
+			_size = doc._pageRect.Size;
+		}
+
+		// writes the content stream, when something was drawn on the page
+		internal void WriteContent(TorveRexDocumentBase doc)
+		{
+			_contentID = 0;
+			if (_content.Length == 0)
+				return;
+			byte[] data = TorveRexDocumentBase.CompressData(Encoding.ASCII.GetBytes(_content.ToString()), doc.Compression);
+			_contentID = doc.BeginObj("Contents");
+			doc.BeginDict();
+			if (doc.IsCompressed)
+				doc.AddDictEntry("Filter", "/FlateDecode");
+			doc.AddDictEntry("Length", doc.Security.GetStreamLength(data));
+			doc.EndDict();
+			doc.WriteStream(_contentID, data);
+			doc.EndObj();
 		}
 
 		// writes the page object: media box, image and graphics state resources
@@ -522,8 +707,9 @@ namespace C1.TorveRex
 			doc.BeginDict();
 			doc.AddDictEntry("Type", "/Page");
 			doc.AddDictEntry("Parent", doc.FmtReference(parentID));
-			RectangleF rc = doc._pageRect;
-			doc.AddDictEntry("MediaBox", string.Format("[{0} {1} {2} {3}]", doc.FmtDouble(rc.Left), doc.FmtDouble(rc.Top), doc.FmtDouble(rc.Right), doc.FmtDouble(rc.Bottom)));
+			doc.AddDictEntry("MediaBox", string.Format("[0 0 {0} {1}]", doc.FmtDouble(_size.Width), doc.FmtDouble(_size.Height)));
+			if (_contentID > 0)
+				doc.AddDictEntry("Contents", doc.FmtReference(_contentID));
 			// the notes with their popups (the first note of the page wrote its annotation array between them), the field widgets
 			StringBuilder annots = new StringBuilder();
 			foreach (PdfAnnot a in doc._annots)
@@ -539,7 +725,12 @@ namespace C1.TorveRex
 			if (annots.Length > 0)
 				doc.AddDictEntry("Annots", "[" + annots.ToString().TrimEnd() + "]");
 			doc.Write("/Resources << /ProcSet [/PDF /ImageC /ImageB] /XObject <<");
-			doc._images.Write();
+			// the images drawn on this page and those that no page draws (a push button's); by index, as the content names them
+			for (int i = 0; i < doc._images.Count; i++)
+			{
+				if (doc._images[i]._objID != 0 && (_images.Contains(i) || !doc._pages.Exists(p => p._images.Contains(i))))
+					doc.Write(" /I{0} {1} 0 R", i, doc._images[i]._objID);
+			}
 			doc.Write(" >> ");
 			doc._graphicsStates.Write();
 			doc.Write(">>\r\n");
@@ -589,21 +780,6 @@ namespace C1.TorveRex
 			_doc.EndObj();
 			foreach (PdfBookmark bm in _valid)
 				bm.Write(_doc);
-		}
-	}
-
-	// the document's security settings: with no encryption a stream is written at its own length, content may be edited
-	internal class PdfSecurity
-	{
-		// form fields may be edited (no permissions are set)
-		internal bool AllowEditContent
-		{
-			get { return true; }
-		}
-
-		internal int GetStreamLength(byte[] data)
-		{
-			return data.Length;
 		}
 	}
 }

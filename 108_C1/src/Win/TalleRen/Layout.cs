@@ -197,6 +197,13 @@ namespace C1.Win.TalleRen
 			get { return _pages; }
 		}
 
+		/// <summary>The device the pages are laid out against (the reference device context); the PDF export renders
+		/// page metafiles at its resolution.</summary>
+		internal Graphics TargetDevice
+		{
+			get { return ReferenceDC.Graphics; }
+		}
+
 		/// <summary>The width of one column of the report's body, in twips.</summary>
 		internal double cxMaxPrintableArea
 		{

@@ -255,6 +255,16 @@ namespace C1.Win.TalleRen
 			}
 		}
 
+		/// <summary>The context's graphics (made when first asked for).</summary>
+		internal Graphics Graphics
+		{
+			get
+			{
+				CreateDC();
+				return _g;
+			}
+		}
+
 		/// <summary>A metafile of the given frame recorded into the stream.</summary>
 		internal System.Drawing.Imaging.Metafile GetHenhmetafile(Stream stream, Size size, MetafileFrameUnit unit, EmfType type)
 		{

@@ -164,14 +164,19 @@ namespace C1.Win.TalleRen
 			ArrayList pages = _report.PageImages;
 			for (int i=0; i<pages.Count; i++)
 			{
-				Metafile mf = pages[i] as Metafile;
-				if (mf != null)
+				// the pages are metafiles, or images where metafiles are not recorded (the report's layout here)
+				Image img = pages[i] as Image;
+				if (img != null)
 				{
 					// The first page already exists, so a new page is added only before the second
 					// and later metafiles.
 					if (i > 0)
 						doc.NewPage();
-					doc.DrawMetafile(mf, doc.PageRectangle);
+					System.Drawing.Imaging.Metafile mf = img as System.Drawing.Imaging.Metafile;
+					if (mf != null)
+						doc.DrawMetafile(mf, doc.PageRectangle);
+					else
+						doc.DrawImage(img, doc.PageRectangle);
 				}
 			}
 
