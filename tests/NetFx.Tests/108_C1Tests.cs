@@ -468,6 +468,49 @@ namespace NetFx.Tests
             Assert.Contains("Products: 125", s);
         }
 
+        // true when something other than white is drawn inside the rectangle of the page image
+        private static bool HasInk(System.Drawing.Image page, System.Drawing.Rectangle within)
+        {
+            var bmp = (System.Drawing.Bitmap)page;
+            for (int y = within.Top; y < within.Bottom; y++)
+                for (int x = within.Left; x < within.Right; x++)
+                    if (bmp.GetPixel(x, y).ToArgb() != System.Drawing.Color.White.ToArgb())
+                        return true;
+            return false;
+        }
+
+        [Fact]
+        public void PagesCarryTheirFieldsAndThePageCountIsDrawnOverEachPage()
+        {
+            var r = LongReport();
+            r.Render();
+            Assert.True(r.PageImages.Count > 2);
+            // a Letter page at 96 dpi; the first page's title (1 inch down) and, above the bottom margin, its
+            // footer "Page n of N", drawn when the page count was known
+            var first = (System.Drawing.Image)r.PageImages[0];
+            Assert.Equal(new System.Drawing.Size(816, 1056), first.Size);
+            Assert.True(HasInk(first, new System.Drawing.Rectangle(96, 96, 400, 27)));
+            foreach (System.Drawing.Image page in r.PageImages)
+                Assert.True(HasInk(page, new System.Drawing.Rectangle(96, 940, 267, 20)));
+            Assert.False(HasInk(first, new System.Drawing.Rectangle(96, 962, 600, 90)));
+        }
+
+        [Fact]
+        public void ARepeatedGroupHeaderPrintsAgainAtTheTopOfANewPage()
+        {
+            var r = LongReport();
+            int headers = 0;
+            r.EndSection += (s, e) => { if ((SectionTypeEnum)e.Section == SectionTypeEnum.GroupHeader1) headers++; };
+            r.Render();
+            Assert.Equal(2, headers);
+            int pages = r.PageImages.Count;
+
+            r.Sections[SectionTypeEnum.GroupHeader1].Repeat = true;
+            headers = 0;
+            r.Render();
+            Assert.Equal(2 + pages - 1, headers);
+        }
+
         [Fact]
         public void ScriptsFormatAndPrintSections()
         {

@@ -620,6 +620,17 @@ namespace C1.Win.TalleRen
 			}
 		}
 
+		/// <summary>The least width the field is drawn with (an overlay keeps the width of its box).</summary>
+		internal double MinWidth;
+
+		/// <summary>Draws the field's text at (x, y), in twips, on the page being drawn (an overlay over its page).</summary>
+		internal void Move(double x, double y)
+		{
+			Layout layout = _parent.GetRootLayout();
+			Rectangle rc = new Rectangle((int)x, (int)y, (int)Math.Max(_width, MinWidth), (int)_renderHeight);
+			Draw(layout.gPage, layout.PrintToExport(rc), _sCustomText);
+		}
+
 		/// <summary>After a record is printed, the next record's text must be evaluated again.</summary>
 		internal void PrepareNextRecord()
 		{

@@ -31,6 +31,8 @@ namespace C1.Win.TalleRen
 		internal ArrayList lastValues = new ArrayList();	// the key of the run being printed
 		internal ArrayList blocks = new ArrayList();		// one entry a section printed for this group
 		internal bool canNext = true;			// false while the section of a block breaks the page
+		internal ArrayList ListPageTops = new ArrayList();	// 109's Layout: the group's page numbers (this generation numbers no pages by group)
+		internal bool PagePerGroup;				// 109's Layout: pages numbered by group (never, see ListPageTops)
 		internal int startBookmark;				// the first record of the run being printed
 
 		internal Group(TalleRen report)
@@ -156,7 +158,8 @@ namespace C1.Win.TalleRen
 			lastValues.Add(GetValue());
 			startBookmark = ds.GetBookmark();
 			blocks.Clear();
-			layout._groups.Add(this);
+			SectionInfo entry = new SectionInfo(this, lastValues[0]);
+			layout.aSections.Add(entry);
 			try
 			{
 				Section head = GetHead(true);
@@ -197,7 +200,7 @@ namespace C1.Win.TalleRen
 			}
 			finally
 			{
-				layout._groups.Remove(this);
+				layout.aSections.Remove(entry);
 			}
 		}
 	}

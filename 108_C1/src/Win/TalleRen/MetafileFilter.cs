@@ -69,7 +69,7 @@ namespace C1.Win.TalleRen
 			C1.Zip.C1ZipFile zip = new C1.Zip.C1ZipFile();
 			zip.Create(_outputFile);
 			// The reference device context must exist before metafiles are recorded against it.
-			_report.Layout.ReferenceDC.CreateDC();
+			_report.Layout.m_expMeasurementsCache.ReferenceDC.CreateDC();
 			for (int i = 0; i < _report.PageImages.Count; i++)
 			{
 				// load page
@@ -84,7 +84,7 @@ namespace C1.Win.TalleRen
 				{
 					// The metafile is sized in pixels of the page image. With pixel page units,
 					// DrawImage fills it 1:1 without rescaling.
-					using (System.Drawing.Imaging.Metafile tmp = _report.Layout.ReferenceDC.GetHenhmetafile(ms, img.Size, MetafileFrameUnit.Pixel, _metaFileType))
+					using (System.Drawing.Imaging.Metafile tmp = _report.Layout.m_expMeasurementsCache.ReferenceDC.GetHenhmetafile(ms, img.Size, MetafileFrameUnit.Pixel, _metaFileType))
 					{
 						using (Graphics g = System.Drawing.Graphics.FromImage(tmp))
 						{

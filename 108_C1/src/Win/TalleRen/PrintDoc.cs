@@ -107,7 +107,7 @@ namespace C1.Win.TalleRen
 
 			// Start from the layout's own dirty flag so pending layout edits still force a
 			// re-render.
-			bool changed = l._layoutDirty;
+			bool changed = _ownerReport.IsDirty;
 
 			// update documentname, i.e. name of document being printed/previewed
 
@@ -125,10 +125,10 @@ namespace C1.Win.TalleRen
 			{
 				changed = true;
 				// we need to update the layout
-				l._marginLeft = dm.Left * 14.4;
-				l._marginRight = dm.Right * 14.4;
-				l._marginTop = dm.Top * 14.4;
-				l._marginBottom = dm.Bottom * 14.4;
+				l.m_marginLeft = dm.Left * 14.4;
+				l.m_marginRight = dm.Right * 14.4;
+				l.m_marginTop = dm.Top * 14.4;
+				l.m_marginBottom = dm.Bottom * 14.4;
 			}
 			if (l.Orientation != OrientationEnum.Auto)
 			{
@@ -163,10 +163,10 @@ namespace C1.Win.TalleRen
 		{
 			Layout l = _ownerReport.LayoutValue;
 			// Truncates, e.g. 1439 twips gives 99 rather than 100.
-			return new Margins((int)(l._marginLeft / 14.4),
-				(int)(l._marginRight / 14.4),
-				(int)(l._marginTop / 14.4),
-				(int)(l._marginBottom / 14.4));
+			return new Margins((int)(l.m_marginLeft / 14.4),
+				(int)(l.m_marginRight / 14.4),
+				(int)(l.m_marginTop / 14.4),
+				(int)(l.m_marginBottom / 14.4));
 		}
 
 		bool IsDirty(TalleRen report)
@@ -204,12 +204,12 @@ namespace C1.Win.TalleRen
 			// Pull print-dialog changes into the layout first so the render below uses them.
 			bool modified = UpdateLayoutFromPrintDoc();
 
-			_pages = _ownerReport.LayoutValue._pageImages;
+			_pages = _ownerReport.LayoutValue.m_sectionPagers;
 			if (_pages == null || _pages.Count == 0 || modified ||
 				IsDirty(_ownerReport))
 			{
 				_ownerReport.Render();
-				_pages = _ownerReport.LayoutValue._pageImages;
+				_pages = _ownerReport.LayoutValue.m_sectionPagers;
 			}
 
 			if (_pages == null || _pages.Count == 0)
@@ -259,7 +259,7 @@ namespace C1.Win.TalleRen
 		{
 			Rectangle r = GetPhysicalPageBounds(e);
 
-			ArrayList pages = _ownerReport.LayoutValue._pageImages;
+			ArrayList pages = _ownerReport.LayoutValue.m_sectionPagers;
 			if (pages != null && _currPage < pages.Count)
 			{
 				// Drawn over the whole physical page, shifted by the printer's offset, so the

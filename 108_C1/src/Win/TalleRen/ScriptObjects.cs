@@ -76,10 +76,10 @@ namespace C1.Win.TalleRen
 		// the innermost group being printed, if any: its header, details and footer aggregate over its records
 		Group CurrentGroup()
 		{
-			ArrayList groups = _report.GetRootLayout()._groups;
+			ArrayList groups = _report.GetRootLayout().aSections;
 			for (int i = groups.Count - 1; i >= 0; i--)
-				if (((Group)groups[i]).report == _report)
-					return (Group)groups[i];
+				if (((SectionInfo)groups[i]).TheSection.report == _report)
+					return ((SectionInfo)groups[i]).TheSection;
 			return null;
 		}
 

@@ -663,7 +663,7 @@ namespace C1.Win.TalleRen
 				{
 					// The outline level is the number of active groups plus the report's outline
 					// root level; a negative root level turns outline entries off.
-					int iLevel = layout._groups.Count + this.parentReport.OutlineRootLevel;
+					int iLevel = layout.aSections.Count + this.parentReport.OutlineRootLevel;
 					string bm = string.Format(System.Globalization.CultureInfo.InvariantCulture, "%PDFHdr|{0}|{1}", iLevel, s);
 					ReportTextHelper.AddTextComment(layout._g, bm, rcBkg);
 					if(filter != null)

@@ -61,6 +61,8 @@ namespace C1.Win.TalleRen
 		internal bool IsBusyFlag;
 		internal StyleContext DefaultStyles;
 		internal PrintDoc DocumentValue;
+		internal int PageCacheCount;			// 109's Layout: pages to render before it stops (0: all)
+		internal bool EmittedAllCachedPages;	// 109's Layout: PageCacheCount pages are rendered
 		internal bool IsInitialized;
 		internal ExportFilter ExportFilterValue;
 		internal bool IsDesignTime;
@@ -197,7 +199,7 @@ namespace C1.Win.TalleRen
 		{
 			Cleanup();
 			if (Layout != null)
-				Layout.Dispose();
+				Layout.DisposeMembers();
 
 			base.Dispose(disposing);
 		}
@@ -345,33 +347,33 @@ namespace C1.Win.TalleRen
 		internal void FireStartPage()
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
-			OnStartPage(new ReportEventArgs(GetRootLayout().CurrentPage));
+			OnStartPage(new ReportEventArgs(GetRootLayout().nPage));
 
 			ScriptRunner.Execute(OnPageScript);
 		}
 		internal void FireEndPage()
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
-			OnEndPage(new ReportEventArgs(GetRootLayout().CurrentPage));
+			OnEndPage(new ReportEventArgs(GetRootLayout().nPage));
 		}
 		internal void FireStartSection(int sectionIndex)
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
 			Section s = (Section)SectionList[sectionIndex];
-			OnStartSection(new ReportEventArgs(GetRootLayout().CurrentPage, sectionIndex));
+			OnStartSection(new ReportEventArgs(GetRootLayout().nPage, sectionIndex));
 			ScriptRunner.Execute(s.onFormat);
 		}
 		internal void FirePrintSection(int sectionIndex)
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
 			Section s = (Section)SectionList[sectionIndex];
-			OnPrintSection(new ReportEventArgs(GetRootLayout().CurrentPage, sectionIndex));
+			OnPrintSection(new ReportEventArgs(GetRootLayout().nPage, sectionIndex));
 			ScriptRunner.Execute(s.onPrint);
 		}
 		internal void FireEndSection(int sectionIndex)
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
-			OnEndSection(new ReportEventArgs(GetRootLayout().CurrentPage, sectionIndex));
+			OnEndSection(new ReportEventArgs(GetRootLayout().nPage, sectionIndex));
 		}
 		internal void HandleError(Exception ex, bool exitOnError)
 		{
@@ -382,7 +384,7 @@ namespace C1.Win.TalleRen
 			}
 			else
 			{
-				ReportEventArgs e = new ReportEventArgs(GetRootLayout().CurrentPage, ex, exitOnError);
+				ReportEventArgs e = new ReportEventArgs(GetRootLayout().nPage, ex, exitOnError);
 				OnReportError(e);
 				if (!e.Handled)
 					throw ex;
@@ -393,7 +395,7 @@ namespace C1.Win.TalleRen
 		internal string RaiseAddOutlineEntry(string entry, int groupIndex)
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
-			ReportEventArgs e = new ReportEventArgs(GetRootLayout().CurrentPage, groupIndex, entry);
+			ReportEventArgs e = new ReportEventArgs(GetRootLayout().nPage, groupIndex, entry);
 			OnAddOutlineEntry(e);
 			return (!e.Handled)
 				? e.Text
@@ -669,8 +671,8 @@ namespace C1.Win.TalleRen
 		]
 		public int Page
 		{
-			get { return this.GetRootLayout().PageValue; }
-			set { this.GetRootLayout().PageValue = value; }
+			get { return this.GetRootLayout().nPage; }
+			set { this.GetRootLayout().nPage = value; }
 		}
 
 		/// <summary>
@@ -1144,7 +1146,7 @@ namespace C1.Win.TalleRen
 			LabelOffsetValue = 0;
 			FontValue = new FontHolder(this);
 			GrowShrinkModeValue = GrowShrinkModeEnum.TalleRen;
-			LayoutValue.SetDefaults();
+			LayoutValue.Initialize();
 			ReportInfoValue.Clear();
 
 			// state
@@ -1777,7 +1779,7 @@ namespace C1.Win.TalleRen
 
 					// in any other case, re-generate the report...
 					RenderTarget pages = LayoutValue.Pages;
-					LayoutValue.Pages = new RenderTarget();
+					LayoutValue.Pages = new SectionPagers();
 
 					this.ExportFilterValue = filter;
 					this.GenerateReport();
@@ -1813,7 +1815,7 @@ namespace C1.Win.TalleRen
 			if (IsBusyFlag)
 				throw new Exception(Localizer.GetString("The component is busy rendering a report."));
 
-			LayoutValue.Reset();
+			LayoutValue.ResetRenderingCachedData();
 			this.LinkElements();
 			this.SortFields(false);
 
@@ -1869,7 +1871,7 @@ namespace C1.Win.TalleRen
 				return;
             // generate sections
 			this.GenerateSections();
-			this.LayoutValue.NotifyFinalized();
+			this.LayoutValue.EndReport();
 
 			// signal the end of the rendering
 			this.FireEndReport();
@@ -1910,8 +1912,8 @@ namespace C1.Win.TalleRen
 					double left, top;
 					for (int i = 0; i < LabelOffsetValue; i++)
 					{
-						this.LayoutValue.NextCellTopLeft(dt, out left, out top);
-						this.LayoutValue.AdvanceRelativeToCell(top, dt.Height);
+						this.LayoutValue.EmitSection(dt, out left, out top);
+						this.LayoutValue.AdvancePosition(top, dt.Height);
 					}
 				}
 				while (!this.DataSourceValue.EOF() && !this.Cancel)
@@ -1993,8 +1995,8 @@ namespace C1.Win.TalleRen
 			}
 
 			DataSourceValue.parentReport = this;
-			LayoutValue.report = this;
-			LayoutValue.needsUpdate = true;
+			LayoutValue.prtReport = this;
+			LayoutValue.m_nNeedSetPageSize = true;
 
 			for (int i = 0; i < GroupList.Count; i++)
 			{

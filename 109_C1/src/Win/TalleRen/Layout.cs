@@ -14,6 +14,7 @@ using C1.Win.TalleRen.Util;
 using C1.Win.TalleRen.Design;
 using C1.Util;
 using C1.Util.Localization;
+using Localizer = Metafile.Util.Localization.C1Localizer;
 
 namespace C1.Win.TalleRen
 {
@@ -27,7 +28,7 @@ namespace C1.Win.TalleRen
 	Editor(typeof(Design.LayoutEditor), typeof(UITypeEditor)),
 	TypeConverter(typeof(ExpandableObjectConverter)),
 	]
-	public class Layout
+	public partial class Layout
 	{
 		#region fields
 
@@ -98,7 +99,7 @@ namespace C1.Win.TalleRen
 		internal int nStartRecordBookmark;
 		internal ExportMeasurementsCache m_expMeasurementsCache;
 		internal Hashtable m_overlayReplacements;
-		internal Metafile emfPage;
+		internal Image emfPage;	// a page bitmap where metafiles are not recorded (ExportMeasurementsCache)
 		internal Graphics gPage;
 
 		#endregion
@@ -111,7 +112,7 @@ namespace C1.Win.TalleRen
 			this.prtReport = report;
 			// aStyle and the collections must exist before Initialize, whose picture setters write
 			// to aStyle and whose reset clears m_sectionPagers.
-			this.aStyle = report.aOptions.GetDefaultStyle(); 
+			this.aStyle = report.DefaultStyles.GetDefaultStyle(); 
 			m_expMeasurementsCache = new ExportMeasurementsCache();
 			m_sectionPagers = new SectionPagers();
 			m_overlayReplacements = new Hashtable();
@@ -434,7 +435,7 @@ namespace C1.Win.TalleRen
 					m_pictureAlign = value;
 					// Stretch, Zoom and Tile also set PictureScale, so a PictureScale set after
 					// PictureAlign overrides it.
-					aStyle.SetValue("AlignImage", Conversions.FromPictureAlign(m_pictureAlign));
+					aStyle.SetProperty("AlignImage", ReportTextHelper.ToPictureAlign((Util.PictureAlignEnum)m_pictureAlign));
 					switch (m_pictureAlign)
 					{
 						case PictureAlignEnum.Stretch:
@@ -463,7 +464,7 @@ namespace C1.Win.TalleRen
 				if (m_pictureScale != value)
 				{
 					m_pictureScale = value;
-					aStyle.SetValue("ScaleImage", Conversions.FromPictureScale(m_pictureScale));
+					aStyle.SetProperty("ScaleImage", ReportTextHelper.ToPictureScale(m_pictureScale));
 					SetDirty();
 				}
 			}
@@ -529,8 +530,8 @@ namespace C1.Win.TalleRen
 		/// <returns>bool</returns>
 		public bool UpdateFromPrintDoc()
 		{
-			ReportPrintDocument PrintDoc = prtReport.PrintDoc;
-			return PrintDoc.UpdateFromDevMode();
+			PrintDoc PrintDoc = prtReport.DocumentValue;
+			return PrintDoc.UpdateLayoutFromPrintDoc();
 		}
 		/// <summary>
 		/// Gets a dictionary containing replacements for Overlay fields.
@@ -571,7 +572,7 @@ namespace C1.Win.TalleRen
 		}
 		internal bool IsNested()
 		{
-			return prtReport.IsNested();
+			return prtReport.IsSubreport();
 		}
 
 		#region private data
@@ -650,7 +651,7 @@ namespace C1.Win.TalleRen
 				SetPageSize();
 				SetSizeToNextCachedPage(nPage);
 
-				filter = prtReport.GetExportFilter();
+				filter = prtReport.GetRootExportFilter();
 				if (filter != null) filter.StartReport(prtReport);
 			}
 
@@ -662,7 +663,8 @@ namespace C1.Win.TalleRen
 				DrawBackgroundPicture();
             }
 			Section	sFooter = prtReport.GetSection(SectionTypeEnum.Footer, false);
-			if (sFooter != null) sFooter.Start();
+			// (sFooter.Start(): this generation's report footer keeps no running totals to start; its aggregates
+			// evaluate over the records when it prints)
 
 			Section	section = prtReport.GetSection(SectionTypeEnum.Header, false);
 
@@ -670,7 +672,7 @@ namespace C1.Win.TalleRen
 			{
 				m_drawingReportHeader = true;
 				m_insideReportHeader = true;
-				section.Draw();
+				section.Print();
 				m_drawingReportHeader = false;
 			}
 
@@ -695,13 +697,13 @@ namespace C1.Win.TalleRen
 			// The body top below the page header becomes the restart point for new columns.
 			m_ExportTopMargin = m_ExportExtraTopMargin;
 
-			DataSource ds = prtReport.fdsDataSource;
+			DataSource ds = prtReport.DataSourceValue;
 		    nStartRecordBookmark = ds != null ? ds.GetBookmark() : -1;
 		}
 
 		internal void EndReport()
 		{
-			ExportFilter filter = prtReport.GetExportFilter();
+			ExportFilter filter = prtReport.GetRootExportFilter();
 			bool pagedexport = (filter == null || filter.IsPaged());
 			// Freezes PageSize, so reads after the report keep the size the pages were rendered
 			// at.
@@ -709,7 +711,7 @@ namespace C1.Win.TalleRen
 
 			if (!IsNested()) aSections.Clear();
 
-			Layout parent = prtReport.GetParentLayout();
+			Layout parent = prtReport.GetRootLayout();
 			// If the parent's cursor lies inside the current column row, it is moved below the row
 			// so the report footer does not overlap the columns.
 			if (parent.m_ExportExtraTopMargin >= parent.m_ExportColumnTop && parent.m_ExportExtraTopMargin <(parent.m_ExportColumnTop + parent.m_ExportColumnHeight))
@@ -720,7 +722,7 @@ namespace C1.Win.TalleRen
 			if (bottom != null)
 			{
 				m_drawingReportFooter = true;
-				bottom.Draw();
+				bottom.Print();
 				m_drawingReportFooter = false;
 			}
 			
@@ -787,7 +789,7 @@ namespace C1.Win.TalleRen
 
 			ReplaceOverlayVars();
 
-			ExportFilter filter = prtReport.GetExportFilter();
+			ExportFilter filter = prtReport.GetRootExportFilter();
 
 			if (filter != null)
 			{
@@ -800,7 +802,7 @@ namespace C1.Win.TalleRen
 			// metafile.
 			for (int nCachedPageNo = 0; nCachedPageNo < m_sectionPagers.Count; nCachedPageNo++)
 			{
-				Metafile cachedPage = null;
+				Image cachedPage = null;
 				
 				for (int order = 0; order < aOverlays.Count; order++)
 				{
@@ -810,7 +812,7 @@ namespace C1.Win.TalleRen
 					{
 						if (cachedPage == null)
 						{
-							cachedPage = (Metafile)m_sectionPagers[coords.PageNo - 1];
+							cachedPage = (Image)m_sectionPagers[coords.PageNo - 1];
 							
 							// The cached page is copied into a new metafile, so overlay fields are
 							// drawn on top of the finished page content.
@@ -881,9 +883,9 @@ namespace C1.Win.TalleRen
 					// Every other key takes the current page number.
 					m_overlayReplacements[key] = nPage.ToString();
 				}
-				if (prtReport.IsNested())
+				if (prtReport.IsSubreport())
 				{
-					Layout parent = prtReport.GetParentLayout();
+					Layout parent = prtReport.GetRootLayout();
 					parent.m_overlayReplacements[key] = m_overlayReplacements[key];
 				}
 			}
@@ -893,12 +895,12 @@ namespace C1.Win.TalleRen
 		{
 			double saveLeft = m_marginLeft;
 			double saveExtra = m_controlExtraPosition;
-			if (!section.OwnerReport.IsNested())
+			if (!section.ParentReport.IsSubreport())
 			{
 				m_marginLeft = m_ExportLeftMargin;
 			}
 			m_drawingPageSection = true;
-			section.Render(true, null);
+			section.PrintSection(true, null);
 			m_drawingPageSection = false;
 			m_marginLeft = saveLeft;
 			m_controlExtraPosition = saveExtra;
@@ -923,7 +925,7 @@ namespace C1.Win.TalleRen
 			{
 				if (prtReport.UsePrinterResolution && PrinterSettings.InstalledPrinters.Count > 0)
 				{
-					PrintDocument doc = prtReport.PrintDoc;
+					PrintDocument doc = prtReport.DocumentValue;
 					PrinterSettings printerSettings = doc.PrinterSettings;
 					PageSettings pageSettings = doc.DefaultPageSettings;
 					if (m_printerPaperSize != PaperKind.Custom)
@@ -1004,10 +1006,9 @@ namespace C1.Win.TalleRen
 				Field field = (Field)prtReport.FieldList[n];
 				// At report start every cached value is cleared. On a new page, running fields
 				// keep theirs.
-				if (!newPage || field.Running == RunningEnum.None)
-				{
-					field.CachedValue = null;
-				}
+				// this generation's fields keep no running values (aggregates evaluate over the records):
+				// every field evaluates again
+				field._dirtyOutputText = true;
 			}
 		}
 
@@ -1016,13 +1017,13 @@ namespace C1.Win.TalleRen
 			if (IsNested()) return;
 			object img;
 						
-			if (m_bkgroundPicture != null && m_bkgroundPicture.PictureDbFieldName != null &&
-				m_bkgroundPicture.PictureDbFieldName.Length > 0)
+			if (m_bkgroundPicture != null && m_bkgroundPicture.FieldName != null &&
+				m_bkgroundPicture.FieldName.Length > 0)
 			{
 				// A picture bound to a data field is reloaded from the current record on every
 				// page.
-				img = prtReport.fsFields.GetValue(m_bkgroundPicture.PictureDbFieldName);
-				m_bkgroundPicture.SetImage(img);
+				img = prtReport.Evaluate(m_bkgroundPicture.FieldName);
+				m_bkgroundPicture.LoadFromVar(img);
 			}
 
 			if (m_bkgroundPicture == null || m_bkgroundPicture.Image == null || gPage == null)
@@ -1031,7 +1032,7 @@ namespace C1.Win.TalleRen
 			// The background fills the area inside the margins, converted to device pixels.
 			Rectangle clip = PrintToExport(m_marginLeft, m_marginTop, m_pageWidth - m_marginLeft - m_marginRight, m_pageHeight - m_marginTop - m_marginBottom);
 
-			aStyle.DrawImage(gPage, clip, m_bkgroundPicture.Image);
+			aStyle.Draw(gPage, clip, m_bkgroundPicture.Image);
 		}
 
 		private void SetSizeToNextCachedPage(int newpage)
@@ -1061,8 +1062,8 @@ namespace C1.Win.TalleRen
 				m_expMeasurementsCache.GetResolution().X, 
 				m_expMeasurementsCache.GetResolution().Y);
 
-			Conversions.EmitComment(gPage, strWMF);
-			prtReport.NotifyPageCreated();
+			ReportTextHelper.AddTextCommentPlain(gPage, strWMF);
+			prtReport.FireStartPage();
 		}
 
 		private void CacheAddPage(int nextpage)
@@ -1080,7 +1081,7 @@ namespace C1.Win.TalleRen
 
 			m_sectionPagers.Add(emfPage);
 			emfPage = null;
-			prtReport.NotifyPageAdded();
+			prtReport.FireEndPage();
 		}
 		#endregion
 		#region other stuff
@@ -1130,7 +1131,7 @@ namespace C1.Win.TalleRen
 			newTop = m_ExportExtraTopMargin;								// pass it back to caller
 			// Page-level sections of the top-level report, and anything drawn as a page section,
 			// use the main left margin instead of the column offset.
-			bool sectionPerPage = (!sect.OwnerReport.IsNested() && sect.Type != SectionTypeEnum.Detail && sect.Type <= SectionTypeEnum.PageFooter);
+			bool sectionPerPage = (!sect.ParentReport.IsSubreport() && sect.Type != SectionTypeEnum.Detail && sect.Type <= SectionTypeEnum.PageFooter);
 			if (m_drawingPageSection) sectionPerPage = true;
 
 			newLeft = sectionPerPage ? m_marginLeft : m_ExportExtraLeftMargin;		
@@ -1164,7 +1165,7 @@ namespace C1.Win.TalleRen
 
 		internal double GetAvailableHeight()
 		{
-			ExportFilter filter = prtReport.GetExportFilter();
+			ExportFilter filter = prtReport.GetRootExportFilter();
 			// Unpaged exports return a fixed height so content never forces a break.
 			if (filter != null && !filter.IsPaged()) return KUnpagedHeight;
 
@@ -1193,7 +1194,7 @@ namespace C1.Win.TalleRen
 			// a page section from starting another page.
 			if (m_drawingPageSection) return;
 
-			ExportFilter filter = prtReport.GetExportFilter();
+			ExportFilter filter = prtReport.GetRootExportFilter();
 			bool unpagedexport = false;
 			if (filter != null && !filter.IsPaged()) unpagedexport = true;
 
@@ -1250,12 +1251,12 @@ namespace C1.Win.TalleRen
 					// entries to it.
 					if (si.HasFields)
 					{
-						section = si.TheSection.SectionHeader;
-						if (section.HasProps)
+						section = si.TheSection.GetHead(false);
+						if (section.Repeat)
 						{
 							SectionTypeEnum savetype = m_sectionType;
 							if (Columns > 1 && ColumnLayout == ColumnLayoutEnum.Down)
-								section.Render(true, null);
+								section.PrintSection(true, null);
 							else
 								EmitPageSection(section);
 							m_sectionType = savetype;
@@ -1283,7 +1284,7 @@ namespace C1.Win.TalleRen
 			if (unpagedexport)
 				section = null;
 
-			DataSource ds = prtReport.fdsDataSource;
+			DataSource ds = prtReport.DataSourceValue;
 
 			if (section != null) 
 			{
@@ -1403,12 +1404,12 @@ namespace C1.Win.TalleRen
 					aSections.Add(info); 
 					if (info.HasFields)
 					{
-						section = info.TheSection.SectionHeader;
-						if (section.HasProps)
+						section = info.TheSection.GetHead(false);
+						if (section.Repeat)
 						{
 							SectionTypeEnum infoType = m_sectionType;
 							if (Columns > 1 && ColumnLayout == ColumnLayoutEnum.Down)
-								section.Render(true, null);
+								section.PrintSection(true, null);
 							else
 								EmitPageSection(section);
 							m_sectionType = infoType;
@@ -1436,14 +1437,14 @@ namespace C1.Win.TalleRen
 
 			// Only sections owned by the same report as the innermost entry are compared. A null
 			// field value compares as an empty string.
-			TalleRen rep = ((SectionInfo)aSections[x-1]).TheSection.OwnerReport;
+			TalleRen rep = ((SectionInfo)aSections[x-1]).TheSection.report;
 			for(int n=0;n<x;n++)
 			{
 				SectionInfo sectionInfo = (SectionInfo)aSections[n];
-				TalleRen rep2 = sectionInfo.TheSection.OwnerReport;
+				TalleRen rep2 = sectionInfo.TheSection.report;
 				if ((object)rep2 == (object)rep)
 				{
-					object hl = rep2.fsFields.GetValue(sectionInfo.TheSection.GroupByField);
+					object hl = sectionInfo.TheSection.GetValue();
 					if (hl == null)
 						hl = string.Empty;
 					if (hl.ToString() != sectionInfo.GroupKey.ToString())

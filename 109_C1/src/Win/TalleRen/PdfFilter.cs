@@ -121,7 +121,7 @@ namespace C1.Win.TalleRen
 			// All work happens here: the document is built from the finished page metafiles, not
 			// field by field during rendering.
 			TorveRexDocument doc = new TorveRexDocument();
-			doc.TargetDevice = _report.Layout.TargetDevice;
+			doc.TargetDevice = _report.Layout.m_expMeasurementsCache.ReferenceDC.Graphics;
 
 			// embed fonts
 			if (EmbedFonts)

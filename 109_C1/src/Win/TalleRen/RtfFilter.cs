@@ -195,7 +195,7 @@ namespace C1.Win.TalleRen
 			Layout l = _report.Layout;
 			// Runs after the final brace and flush, so replacements act on the complete document
 			// text.
-			_writer.PerformRTFStringReplacements(l.OverlayReplacements);
+			_writer.PerformRTFStringReplacements(l.m_overlayReplacements);
 
 			// don't let anybody write to stream any more
 			_out = null;

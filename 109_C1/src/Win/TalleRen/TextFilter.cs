@@ -161,7 +161,7 @@ namespace C1.Win.TalleRen
             // Overlay replacements from the layout are passed to the output after all text is
             // flushed.
             Layout l = _report.Layout;
-            _output.PerformRTFStringReplacements(l.OverlayReplacements);
+            _output.PerformRTFStringReplacements(l.m_overlayReplacements);
             _writer = null;
         }
 

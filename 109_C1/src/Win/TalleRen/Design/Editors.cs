@@ -51,7 +51,7 @@ namespace C1.Win.TalleRen.Design
 				return UITypeEditorEditStyle.None;
 
 			// retrieve db fields (from report above us)
-			string[] flds = report.ReportDefinition.GetDBFieldList(false);
+			string[] flds = report.DataSource.GetDBFieldList(false);
 			// The list is rebuilt on every call because EditValue calls GetEditStyle again, so
 			// index 0 is always "(Open...)" and fields start at index 1.
 			_listBox.Items.Clear();
