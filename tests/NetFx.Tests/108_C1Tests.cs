@@ -299,3 +299,341 @@ namespace NetFx.Tests
         }
     }
 }
+
+namespace NetFx.Tests
+{
+    // the report component's licence provider: its licence core holds no licence here, so the component's check refuses
+    public class ReportLicenceTests
+    {
+        [Fact]
+        public void TheProviderGrantsNoLicence()
+        {
+            Assert.Throws<LicenseException>(() => C1.Win.ComponentLicenseProvider.CreateLicenseInfo(typeof(ReportLicenceTests), this));
+            Assert.Throws<LicenseException>(() => C1.Win.ComponentLicenseProvider.CreateLicenseInfoWithKey(typeof(ReportLicenceTests), this, "any key"));
+            Assert.Null(new C1.Win.ComponentLicenseProvider().GetLicense(LicenseManager.CurrentContext, typeof(ReportLicenceTests), this, false));
+            Assert.False(C1.Win.ComponentLicenseProvider.CreateProductLicense("TR").IsValid);
+        }
+    }
+}
+
+// The report model's tests
+namespace NetFx.Tests
+{
+    using System.Collections.Generic;
+    using System.Data;
+    using System.Reflection;
+    using System.Runtime.Serialization;
+    using System.Xml;
+    using C1.Win.TalleRen;
+
+    // the report model: a report definition loads, binds to a DataTable and generates its pages (behind the
+    // component's licence check, which refuses here: the test runs the component's own initialization after it)
+    public class ReportModelTests
+    {
+        internal const string Definition = @"<Reports><Report>
+  <Name>Products</Name>
+  <Layout><Width>9000</Width><Orientation>1</Orientation></Layout>
+  <Groups><Group><Name>ByCategory</Name><GroupBy>Category</GroupBy><Sort>1</Sort></Group></Groups>
+  <Sections>
+    <Section><Name>Detail</Name><Type>0</Type><Height>300</Height></Section>
+    <Section><Name>Header</Name><Type>1</Type><Height>500</Height></Section>
+    <Section><Name>Footer</Name><Type>2</Type><Height>300</Height></Section>
+    <Section><Name>PageHeader</Name><Type>3</Type><Height>0</Height><Visible>0</Visible></Section>
+    <Section><Name>PageFooter</Name><Type>4</Type><Height>300</Height></Section>
+    <Section><Name>CategoryHeader</Name><Type>5</Type><Height>400</Height></Section>
+    <Section><Name>CategoryFooter</Name><Type>6</Type><Height>300</Height></Section>
+  </Sections>
+  <Fields>
+    <Field><Name>fTitle</Name><Section>1</Section><Text>Product list</Text><Left>0</Left><Top>0</Top><Width>6000</Width><Height>400</Height></Field>
+    <Field><Name>fCategory</Name><Section>5</Section><Text>Category</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+    <Field><Name>fProduct</Name><Section>0</Section><Text>Product</Text><Calculated>-1</Calculated><Left>200</Left><Top>0</Top><Width>3000</Width><Height>300</Height></Field>
+    <Field><Name>fAmount</Name><Section>0</Section><Text>Price * Qty</Text><Calculated>-1</Calculated><Format>0.00</Format><Left>3500</Left><Top>0</Top><Width>2000</Width><Height>300</Height></Field>
+    <Field><Name>fSum</Name><Section>6</Section><Text>Sum(Price * Qty)</Text><Calculated>-1</Calculated><Left>3500</Left><Top>0</Top><Width>2000</Width><Height>300</Height></Field>
+    <Field><Name>fCount</Name><Section>2</Section><Text>""Products: "" &amp; Count(Product)</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+    <Field><Name>fPage</Name><Section>4</Section><Text>""Page "" &amp; Page &amp; "" of "" &amp; Pages</Text><Calculated>-1</Calculated><Left>0</Left><Top>0</Top><Width>4000</Width><Height>300</Height></Field>
+  </Fields>
+</Report></Reports>";
+
+        // the component as its constructor makes it once the licence check has passed
+        internal static TalleRen NewReport()
+        {
+            var r = (TalleRen)FormatterServices.GetUninitializedObject(typeof(TalleRen));
+            var ctor = typeof(TalleRen).GetConstructor(Type.EmptyTypes);
+            var e = Assert.Throws<TargetInvocationException>(() => ctor.Invoke(r, null));
+            Assert.IsType<LicenseException>(e.InnerException);
+            typeof(TalleRen).GetMethod("InitializeReport", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(r, null);
+            return r;
+        }
+
+        internal static XmlDocument Doc(string xml)
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml(xml);
+            return doc;
+        }
+
+        internal static DataTable Products()
+        {
+            var t = new DataTable("Products");
+            t.Columns.Add("Category", typeof(string));
+            t.Columns.Add("Product", typeof(string));
+            t.Columns.Add("Price", typeof(double));
+            t.Columns.Add("Qty", typeof(int));
+            t.Rows.Add("Drinks", "Chai", 18.0, 2);
+            t.Rows.Add("Sauces", "Aniseed Syrup", 10.0, 3);
+            t.Rows.Add("Drinks", "Chang", 19.0, 1);
+            t.Rows.Add("Sauces", "Cajun Seasoning", 22.0, 1);
+            t.Rows.Add("Drinks", "Lakkalikööri", 18.0, 4);
+            return t;
+        }
+
+        [Fact]
+        public void TheComponentsLicenceCheckRefuses()
+        {
+            Assert.Throws<LicenseException>(() => new TalleRen());
+        }
+
+        [Fact]
+        public void ADefinitionLoads()
+        {
+            var r = NewReport();
+            Assert.Equal(new[] { "Products" }, TalleRen.GetReportList(Doc(Definition)));
+            r.Load(Doc(Definition), "products");
+            Assert.Equal("Products", r.ReportName);
+            Assert.Equal(1, r.Groups.Count);
+            Assert.Equal("Category", r.Groups[0].GroupBy);
+            Assert.Equal("CategoryHeader", r.Sections[SectionTypeEnum.GroupHeader1].Name);
+            Assert.False(r.Sections.PageHeader.Visible);
+            Assert.Equal(7, r.Fields.Count);
+            Field amount = r.Fields["fAmount"];
+            Assert.True(amount.Calculated);
+            Assert.Equal(3500.0, amount.Left);
+            Assert.Equal(SectionTypeEnum.Detail, amount.Section);
+            Assert.Equal(2, r.Sections.Detail.Fields.Count);
+            Assert.Equal(9000.0, r.Layout.Width);
+            Assert.Equal(OrientationEnum.Portrait, r.Layout.Orientation);
+            Assert.Throws<ArgumentException>(() => r.Load(Doc(Definition), "Orders"));
+        }
+
+        [Fact]
+        public void ABoundReportGeneratesItsGroupsAndPages()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            var printed = new List<string>();
+            r.EndSection += (s, e) =>
+            {
+                switch ((SectionTypeEnum)e.Section)
+                {
+                    case SectionTypeEnum.GroupHeader1: printed.Add("[" + r.Fields["fCategory"].Value + "]"); break;
+                    case SectionTypeEnum.Detail: printed.Add(r.Fields["fProduct"].Value + "=" + r.Fields["fAmount"].Value); break;
+                    case SectionTypeEnum.GroupFooter1: printed.Add("sum " + r.Fields["fSum"].Value); break;
+                    case SectionTypeEnum.Footer: printed.Add((string)r.Fields["fCount"].Value); break;
+                }
+            };
+            r.Render();
+            Assert.Equal(new[] { "[Drinks]", "Chai=36", "Chang=19", "Lakkalikööri=72", "sum 127",
+                "[Sauces]", "Aniseed Syrup=30", "Cajun Seasoning=22", "sum 52", "Products: 5" }, printed);
+            Assert.Single(r.PageImages);
+            Assert.IsAssignableFrom<System.Drawing.Image>(r.PageImages[0]);
+        }
+
+        // the report bound to the products and 120 more, which take several pages
+        internal static TalleRen LongReport()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            var t = Products();
+            for (int i = 0; i < 120; i++)
+                t.Rows.Add(i % 2 == 0 ? "Drinks" : "Sauces", "Item " + i, 1.0, 1);
+            r.DataSource.Recordset = t;
+            return r;
+        }
+
+        [Fact]
+        public void LongDataBreaksIntoPagesWithTheirFooters()
+        {
+            var r = LongReport();
+            var footers = new List<int>();
+            r.EndSection += (s, e) => { if ((SectionTypeEnum)e.Section == SectionTypeEnum.PageFooter) footers.Add(e.Page); };
+            var text = new System.IO.MemoryStream();
+            r.RenderToStream(text, FileFormatEnum.Text);
+            int pages = r.PageImages.Count;
+            Assert.True(pages > 2, pages.ToString());
+            Assert.Equal(Enumerable.Range(1, pages), footers);
+            string s = System.Text.Encoding.UTF8.GetString(text.ToArray());
+            Assert.Contains("Page 1 of " + pages, s);
+            Assert.Contains("Page " + pages + " of " + pages, s);
+            Assert.Contains("Products: 125", s);
+        }
+
+        // true when something other than white is drawn inside the rectangle of the page image
+        private static bool HasInk(System.Drawing.Image page, System.Drawing.Rectangle within)
+        {
+            var bmp = (System.Drawing.Bitmap)page;
+            for (int y = within.Top; y < within.Bottom; y++)
+                for (int x = within.Left; x < within.Right; x++)
+                    if (bmp.GetPixel(x, y).ToArgb() != System.Drawing.Color.White.ToArgb())
+                        return true;
+            return false;
+        }
+
+        [Fact]
+        public void PagesCarryTheirFieldsAndThePageCountIsDrawnOverEachPage()
+        {
+            var r = LongReport();
+            r.Render();
+            Assert.True(r.PageImages.Count > 2);
+            // a Letter page at 96 dpi; the first page's title (1 inch down) and, above the bottom margin, its
+            // footer "Page n of N", drawn when the page count was known
+            var first = (System.Drawing.Image)r.PageImages[0];
+            Assert.Equal(new System.Drawing.Size(816, 1056), first.Size);
+            Assert.True(HasInk(first, new System.Drawing.Rectangle(96, 96, 400, 27)));
+            foreach (System.Drawing.Image page in r.PageImages)
+                Assert.True(HasInk(page, new System.Drawing.Rectangle(96, 940, 267, 20)));
+            Assert.False(HasInk(first, new System.Drawing.Rectangle(96, 962, 600, 90)));
+        }
+
+        [Fact]
+        public void ARepeatedGroupHeaderPrintsAgainAtTheTopOfANewPage()
+        {
+            var r = LongReport();
+            int headers = 0;
+            r.EndSection += (s, e) => { if ((SectionTypeEnum)e.Section == SectionTypeEnum.GroupHeader1) headers++; };
+            r.Render();
+            Assert.Equal(2, headers);
+            int pages = r.PageImages.Count;
+
+            r.Sections[SectionTypeEnum.GroupHeader1].Repeat = true;
+            headers = 0;
+            r.Render();
+            Assert.Equal(2 + pages - 1, headers);
+        }
+
+        [Fact]
+        public void ScriptsFormatAndPrintSections()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            // the detail's OnFormat hides the amount of single items; its OnPrint marks big orders (after the layout)
+            r.Sections.Detail.OnFormat = "fAmount.Visible = Qty > 1";
+            r.Sections.Detail.OnPrint = "If Price * Qty > 50 Then fProduct.Value = Product & \" (big)\"";
+            r.AddScriptObject("Currency", "EUR");
+            var text = new System.IO.MemoryStream();
+            r.RenderToStream(text, FileFormatEnum.Text);
+            string[] lines = System.Text.Encoding.UTF8.GetString(text.ToArray()).Split('\n');
+            Assert.Contains(lines, l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^  Lakkalikööri \(big\) +72\.00"));
+            Assert.Contains(lines, l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^  Chai +36\.00"));
+            Assert.Contains(lines, l => l.TrimEnd() == "  Chang");
+            Assert.Equal("EUR", r.Evaluate("Currency"));
+            Assert.NotNull(r.ParseExpression("Price * (Qty"));
+            Assert.Null(r.ParseExpression("Price * Qty"));
+        }
+
+        [Fact]
+        public void ExportsWriteTextAndRtf()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            var text = new System.IO.MemoryStream();
+            r.RenderToStream(text, FileFormatEnum.Text);
+            string s = System.Text.Encoding.UTF8.GetString(text.ToArray());
+            Assert.Contains("Product list", s);
+            Assert.Matches(@"Lakkalikööri +72\.00", s);
+            Assert.Matches(@"\n +127\r?\n", s);
+            Assert.Contains("Products: 5", s);
+            Assert.Contains("Page 1 of 1", s);
+            var rtf = new System.IO.MemoryStream();
+            r.RenderToStream(rtf, FileFormatEnum.RTF);
+            string t = System.Text.Encoding.Default.GetString(rtf.ToArray());
+            Assert.StartsWith("{\\rtf1", t);
+            Assert.Contains("\\tab{\\f0\\fs18\\b0\\i0\\ul0\\strike0\\cf1 Chai}", t);
+            Assert.EndsWith("}", t.TrimEnd());
+        }
+
+        [Fact]
+        public void HtmlExportFoldsGroupsAndExcelStaysBehindTheWorkbooksLicence()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            var html = new System.IO.MemoryStream();
+            r.RenderToStream(html, FileFormatEnum.HTMLDrillDown, "rep", null);
+            string h = System.Text.Encoding.UTF8.GetString(html.ToArray());
+            Assert.StartsWith("<!DOCTYPE html>", h);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(h, "<details open>").Count);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(h, "</details>").Count);
+            Assert.Contains(">Lakkalikööri</div>", System.Net.WebUtility.HtmlDecode(h));
+            Assert.Contains(">Page 1 of 1</div>", h);
+            Assert.Contains("id=\"repf1\"", h);
+
+            string xls = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "s20_products.xls");
+            Assert.Throws<LicenseException>(() => r.RenderToFile(xls, FileFormatEnum.Excel));
+        }
+
+        // the saved PDF read back through the PDF library's reader
+        static C1.TorveRex.Reader.PdfParser ReadPdf(byte[] bytes)
+        {
+            var parser = new C1.TorveRex.Reader.PdfParser();
+            parser.Parse(new System.IO.MemoryStream(bytes));
+            return parser;
+        }
+
+        [Fact]
+        public void PdfExportWritesAPageForEachReportPageAndTheTitle()
+        {
+            var r = LongReport();
+            r.ReportInfo.Author = "Sales";
+            var pdf = new System.IO.MemoryStream();
+            r.RenderToStream(pdf, FileFormatEnum.PDF);
+            byte[] bytes = pdf.ToArray();
+            Assert.StartsWith("%PDF-1.4", System.Text.Encoding.ASCII.GetString(bytes, 0, 8));
+
+            var parser = ReadPdf(bytes);
+            Assert.True(r.PageImages.Count > 2);
+            Assert.Equal(r.PageImages.Count, parser.Pages.Count);
+            // a letter page, in points; the page image drawn over it
+            var page = parser.Pages[1];
+            Assert.Equal(new object[] { "0", "0", "612", "792" }, page.GetList("/MediaBox").ToArray());
+            Assert.Matches(@"^q 612 0 0 792 0 0 cm /I\d+ Do Q", System.Text.Encoding.ASCII.GetString(page.GetPdfObject("/Contents").GetStreamData()));
+            // the title falls back to the report's name
+            var info = (C1.TorveRex.Reader.PdfObject)parser.Trailer["/Info"];
+            Assert.Equal("Products", System.Text.Encoding.ASCII.GetString((byte[])info.GetValue("/Title")));
+            Assert.Equal("Sales", System.Text.Encoding.ASCII.GetString((byte[])info.GetValue("/Author")));
+            Assert.Equal("VelteNor TalleRen", System.Text.Encoding.ASCII.GetString((byte[])info.GetValue("/Producer")));
+        }
+
+        [Fact]
+        public void APdfPasswordEncryptsTheDocumentAndTakesThePermissions()
+        {
+            var r = NewReport();
+            r.Load(Doc(Definition), "Products");
+            r.DataSource.Recordset = Products();
+            r.ReportInfo.Title = "Price list";
+            var pdf = new System.IO.MemoryStream();
+            r.RenderToFilter(new PdfFilter(pdf) { Password = "secret" });
+            byte[] bytes = pdf.ToArray();
+            string text = System.Text.Encoding.GetEncoding(28591).GetString(bytes);
+            var parser = ReadPdf(bytes);
+            var encrypt = (C1.TorveRex.Reader.PdfObject)parser.Trailer["/Encrypt"];
+            Assert.Equal("/Standard", encrypt.GetString("/Filter"));
+            Assert.Equal("3", encrypt.GetString("/R"));
+            Assert.Equal("128", encrypt.GetString("/Length"));
+            // printing and changing are forbidden (bits 3, 4, 6, 9, 11, 12 clear), copying allowed (bit 5)
+            Assert.Equal(unchecked((int)0xFFFFF0C0) | 16 | 512, int.Parse(encrypt.GetString("/P")));
+            Assert.Equal(32, ((byte[])encrypt.GetValue("/O")).Length);
+            // the title and the page's stream are encrypted
+            Assert.DoesNotContain("Price list", text);
+            Assert.Single(parser.Pages);
+
+            // without a password nothing is encrypted
+            pdf = new System.IO.MemoryStream();
+            r.RenderToFilter(new PdfFilter(pdf));
+            Assert.False(ReadPdf(pdf.ToArray()).Trailer.ContainsKey("/Encrypt"));
+            Assert.Contains("/Title (Price list)", System.Text.Encoding.ASCII.GetString(pdf.ToArray()));
+        }
+    }
+}

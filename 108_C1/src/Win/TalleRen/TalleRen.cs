@@ -16,6 +16,8 @@ namespace C1.Win.TalleRen
 	using C1.Win.TalleRen.Util;
 	using C1.Win.TalleRen.Util.Styles;
 	using Metafile.Util.Localization;
+	using Localizer = Metafile.Util.Localization.C1Localizer;
+	using C1.Util.Localization;
 	using PropertyMap = C1.Win.TalleRen.Util.ReportSerializer.PropertyMap;
 
 	/// <summary>
@@ -25,7 +27,7 @@ namespace C1.Win.TalleRen
 	[
 	Drawing.ToolboxBitmap(typeof(TalleRen), "TalleRen.png"),
 	LicenseProvider(typeof(LicenseProvider)),
-	Designer(typeof(C1.Win.TalleRen.Design.ReportDesigner)),
+	Designer(typeof(System.ComponentModel.Design.ComponentDesigner)),
 	DefaultProperty("ReportName")
 	]
 	public class TalleRen : Component, ISupportInitialize, IFontOwner, IC1LibrarySupport
@@ -58,7 +60,9 @@ namespace C1.Win.TalleRen
 		internal bool CancelFlag;
 		internal bool IsBusyFlag;
 		internal StyleContext DefaultStyles;
-		internal ReportPrintDocument DocumentValue;
+		internal PrintDoc DocumentValue;
+		internal int PageCacheCount;			// 109's Layout: pages to render before it stops (0: all)
+		internal bool EmittedAllCachedPages;	// 109's Layout: PageCacheCount pages are rendered
 		internal bool IsInitialized;
 		internal ExportFilter ExportFilterValue;
 		internal bool IsDesignTime;
@@ -167,9 +171,9 @@ namespace C1.Win.TalleRen
 			DataSourceValue = new DataSource(this);
 			LayoutValue = new Layout(this);
 			ScriptRunner = new ReportScript(this);
-			DocumentValue = new ReportPrintDocument(this);
+			DocumentValue = new PrintDoc(this);
 			ReportInfoValue = new ReportInfo();
-			LayoutValue.Pages.Attach(DocumentValue);
+			LayoutValue.Pages.Listener = DocumentValue;
 
 			DoEventsEnabled = true;
 			IgnoreScriptErrorsValue = true;
@@ -195,7 +199,7 @@ namespace C1.Win.TalleRen
 		{
 			Cleanup();
 			if (Layout != null)
-				Layout.Dispose();
+				Layout.DisposeMembers();
 
 			base.Dispose(disposing);
 		}
@@ -343,33 +347,33 @@ namespace C1.Win.TalleRen
 		internal void FireStartPage()
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
-			OnStartPage(new ReportEventArgs(GetRootLayout().CurrentPage));
+			OnStartPage(new ReportEventArgs(GetRootLayout().nPage));
 
 			ScriptRunner.Execute(OnPageScript);
 		}
 		internal void FireEndPage()
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
-			OnEndPage(new ReportEventArgs(GetRootLayout().CurrentPage));
+			OnEndPage(new ReportEventArgs(GetRootLayout().nPage));
 		}
 		internal void FireStartSection(int sectionIndex)
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
 			Section s = (Section)SectionList[sectionIndex];
-			OnStartSection(new ReportEventArgs(GetRootLayout().CurrentPage, sectionIndex));
+			OnStartSection(new ReportEventArgs(GetRootLayout().nPage, sectionIndex));
 			ScriptRunner.Execute(s.onFormat);
 		}
 		internal void FirePrintSection(int sectionIndex)
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
 			Section s = (Section)SectionList[sectionIndex];
-			OnPrintSection(new ReportEventArgs(GetRootLayout().CurrentPage, sectionIndex));
+			OnPrintSection(new ReportEventArgs(GetRootLayout().nPage, sectionIndex));
 			ScriptRunner.Execute(s.onPrint);
 		}
 		internal void FireEndSection(int sectionIndex)
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
-			OnEndSection(new ReportEventArgs(GetRootLayout().CurrentPage, sectionIndex));
+			OnEndSection(new ReportEventArgs(GetRootLayout().nPage, sectionIndex));
 		}
 		internal void HandleError(Exception ex, bool exitOnError)
 		{
@@ -380,7 +384,7 @@ namespace C1.Win.TalleRen
 			}
 			else
 			{
-				ReportEventArgs e = new ReportEventArgs(GetRootLayout().CurrentPage, ex, exitOnError);
+				ReportEventArgs e = new ReportEventArgs(GetRootLayout().nPage, ex, exitOnError);
 				OnReportError(e);
 				if (!e.Handled)
 					throw ex;
@@ -391,7 +395,7 @@ namespace C1.Win.TalleRen
 		internal string RaiseAddOutlineEntry(string entry, int groupIndex)
 		{
 			if (DoEventsEnabled) System.Windows.Forms.Application.DoEvents();
-			ReportEventArgs e = new ReportEventArgs(GetRootLayout().CurrentPage, groupIndex, entry);
+			ReportEventArgs e = new ReportEventArgs(GetRootLayout().nPage, groupIndex, entry);
 			OnAddOutlineEntry(e);
 			return (!e.Handled)
 				? e.Text
@@ -537,7 +541,7 @@ namespace C1.Win.TalleRen
 			{
 				if (value != null && value.Font != null)
 				{
-					FontValue = new FontHolder(this, value.Holder);
+					FontValue = new FontHolder(this, value.Font);
 				}
 			}
 		}
@@ -581,7 +585,7 @@ namespace C1.Win.TalleRen
 		[
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden),
 		DefaultValue(null),
-		Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor)),
+		Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor)),
 		C1Category("Script"),
 		C1Description("R.OnOpen", "Gets or sets the script executed when the report starts rendering.")
 		]
@@ -599,7 +603,7 @@ namespace C1.Win.TalleRen
 		DefaultValue(null),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden),
 		C1Description("R.OnClose", "Gets or sets the script executed when the report finishes rendering."),
-		Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor))
+		Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor))
 		]
 		public string OnClose
 		{
@@ -614,7 +618,7 @@ namespace C1.Win.TalleRen
 		[
 		C1Description("R.OnNoData", "Gets or sets the script executed when the report has no data."),
 		C1Category("Script"),
-		Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor)),
+		Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor)),
 		DefaultValue(null),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)
 		]
@@ -631,7 +635,7 @@ namespace C1.Win.TalleRen
 		DefaultValue(null),
 		C1Category("Script"),
 		C1Description("R.OnPage", "Gets or sets the script executed when a new page is created."),
-		Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor)),
+		Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor)),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)
 		]
 		public string OnPage
@@ -644,7 +648,7 @@ namespace C1.Win.TalleRen
 		/// Gets or sets the script to execute when an error in the report occurs.
 		/// </summary>
 		[
-		Editor(typeof(C1.Win.TalleRen.Design.StatementEditor), typeof(UITypeEditor)),
+		Editor(typeof(C1.Win.TalleRen.Design.ScriptEditor), typeof(UITypeEditor)),
 		C1Category("Script"),
 		C1Description("R.OnError", "Gets or sets the script executed when an error occurs."),
 		DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden),
@@ -667,8 +671,8 @@ namespace C1.Win.TalleRen
 		]
 		public int Page
 		{
-			get { return this.GetRootLayout().PageValue; }
-			set { this.GetRootLayout().PageValue = value; }
+			get { return this.GetRootLayout().nPage; }
+			set { this.GetRootLayout().nPage = value; }
 		}
 
 		/// <summary>
@@ -865,7 +869,7 @@ namespace C1.Win.TalleRen
 
 			// Set base URI for images
 			if (baseUri.Length > 0)
-				PictureHolder.SetBaseUri(baseUri);
+				PictureHolder.SetReportFile(baseUri);
 
 			// we got it: initialize with selected report
 			LoadFromXmlNode(nrep);
@@ -1142,7 +1146,7 @@ namespace C1.Win.TalleRen
 			LabelOffsetValue = 0;
 			FontValue = new FontHolder(this);
 			GrowShrinkModeValue = GrowShrinkModeEnum.TalleRen;
-			LayoutValue.SetDefaults();
+			LayoutValue.Initialize();
 			ReportInfoValue.Clear();
 
 			// state
@@ -1183,7 +1187,7 @@ namespace C1.Win.TalleRen
 		{
 			try
 			{
-				ScriptRunner.CompileExpression(expression);
+				ScriptRunner.ParseExpression(expression);
 			}
 			catch (Exception ex)
 			{
@@ -1201,7 +1205,7 @@ namespace C1.Win.TalleRen
 		{
 			try
 			{
-				ScriptRunner.CompileStatement(statement);
+				ScriptRunner.ParseStatement(statement);
 			}
 			catch (Exception ex)
 			{
@@ -1221,7 +1225,7 @@ namespace C1.Win.TalleRen
 		{
 			get
 			{
-				DocumentValue.PrepareInfoForPrint();
+				DocumentValue.UpdatePrintDocFromLayout();
 				return DocumentValue;
 			}
 		}
@@ -1775,7 +1779,7 @@ namespace C1.Win.TalleRen
 
 					// in any other case, re-generate the report...
 					RenderTarget pages = LayoutValue.Pages;
-					LayoutValue.Pages = new RenderTarget();
+					LayoutValue.Pages = new SectionPagers();
 
 					this.ExportFilterValue = filter;
 					this.GenerateReport();
@@ -1811,7 +1815,7 @@ namespace C1.Win.TalleRen
 			if (IsBusyFlag)
 				throw new Exception(Localizer.GetString("The component is busy rendering a report."));
 
-			LayoutValue.Reset();
+			LayoutValue.ResetRenderingCachedData();
 			this.LinkElements();
 			this.SortFields(false);
 
@@ -1867,7 +1871,7 @@ namespace C1.Win.TalleRen
 				return;
             // generate sections
 			this.GenerateSections();
-			this.LayoutValue.NotifyFinalized();
+			this.LayoutValue.EndReport();
 
 			// signal the end of the rendering
 			this.FireEndReport();
@@ -1908,8 +1912,8 @@ namespace C1.Win.TalleRen
 					double left, top;
 					for (int i = 0; i < LabelOffsetValue; i++)
 					{
-						this.LayoutValue.NextCellTopLeft(dt, out left, out top);
-						this.LayoutValue.AdvanceRelativeToCell(top, dt.Height);
+						this.LayoutValue.EmitSection(dt, out left, out top);
+						this.LayoutValue.AdvancePosition(top, dt.Height);
 					}
 				}
 				while (!this.DataSourceValue.EOF() && !this.Cancel)
@@ -1991,8 +1995,8 @@ namespace C1.Win.TalleRen
 			}
 
 			DataSourceValue.parentReport = this;
-			LayoutValue.report = this;
-			LayoutValue.needsUpdate = true;
+			LayoutValue.prtReport = this;
+			LayoutValue.m_nNeedSetPageSize = true;
 
 			for (int i = 0; i < GroupList.Count; i++)
 			{
