@@ -5,13 +5,13 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
-using C1.Win.C1TrueDBGrid.Resources;
 using C1.Win.C1TrueDBGrid.Util;
 using C1.Win.C1TrueDBGrid.BaseGrid;
 using DesignUtil = C1.Win.Localization.Design;
 using C1.Win.C1TrueDBGrid.Localization;
 using C1.Win.C1Themes.Shared;
-using C1.Win.C1Themes.Shared.Utils;
+using Utils = C1.Win.C1Themes.Utils.Utils;
+using GradientMode = C1.Win.C1Themes.GradientMode;
 
 #pragma warning disable 618
 namespace C1.Win.C1TrueDBGrid

@@ -7,7 +7,6 @@ using System.Data;
 using C1.Win.C1TrueDBGrid.Util;
 using C1.Win.C1TrueDBGrid.Localization;
 using C1.Win.C1TrueDBGrid.Styles;
-using Errors = C1.Win.C1TrueDBGrid.Util.Errors;
 
 namespace C1.Win.C1TrueDBGrid
 {

@@ -720,8 +720,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			string val, bool button, bool buttonText, bool buttonAlways, bool buttonCustomStyle, bool activecell,
 			 Image buttonPicture, bool cellError, Color buttonPictureBackColor,
 			C1.Framework.Stretch buttonStretch = Framework.Stretch.Fill,
-			C1.Framework.Stretch buttonPictureStretch = Framework.Stretch.Normal,
-			C1.Framework.ImageAlignment buttonPictureAlignment = Framework.ImageAlignment.TopCenter,
+			C1.Framework.Stretch buttonPictureStretch = Framework.Stretch.None,
+			C1.Framework.ImageAlignment buttonPictureAlignment = Framework.ImageAlignment.CenterTop,
 			bool alwaysCanEdit = false)
 		{
 			bool paintMarquee = false;

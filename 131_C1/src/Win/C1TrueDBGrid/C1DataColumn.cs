@@ -10,7 +10,6 @@ using System.Xml.Serialization;
 using C1.Win.C1TrueDBGrid.BaseGrid;
 using C1.Win.C1TrueDBGrid.Util;
 using C1.Util.Localization;
-using C1.Design;
 
 namespace C1.Win.C1TrueDBGrid
 {
@@ -1017,7 +1016,7 @@ namespace C1.Win.C1TrueDBGrid
 		/// </para>
 		///</remarks>
 		[XmlAttribute, DefaultValue(""), C1Description("Sets or retrieves the input edit mask for a column.")]
-		[Editor(typeof(GaldaZoMaskUITypeEditor), typeof(UITypeEditor))]
+		[Editor("C1.Win.C1TrueDBGrid.Design.GaldaZoMaskUITypeEditor, C1.Win.C1TrueDBGrid.4.Design", typeof(UITypeEditor))]
 		public string EditMask
 		{
 			get { return this.m_editMask; }	

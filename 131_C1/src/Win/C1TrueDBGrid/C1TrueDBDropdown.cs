@@ -169,12 +169,12 @@ namespace C1.Win.C1TrueDBGrid
     m_views.OnSizeChanged();
     Invalidate();
   }
-  protected internal override View CreateView()
+  protected internal override BaseGrid.View CreateView()
   {
     return new DropdownView(this);
   }
 
-  protected internal override View CreateView(View other)
+  protected internal override BaseGrid.View CreateView(BaseGrid.View other)
   {
     return new DropdownView(other);
   }

@@ -8,7 +8,7 @@ namespace C1.Win.C1TrueDBGrid
 	public class GridBorders
 	{
 		private Styles.BaseStyle m_style;
-		private Styles.Borders.Border m_border;
+		private Styles.Borders.BorderBase m_border;
 
 		internal GridBorders(Styles.BaseStyle s)
 		{
@@ -36,25 +36,25 @@ namespace C1.Win.C1TrueDBGrid
 
 		private void _createBorder()
 		{
-			Styles.Borders.Border b = getBorder();
+			Styles.Borders.BorderBase b = getBorder();
 			_createBorder(b, b.BorderType);
 		}
 
-		private void _createBorder(Styles.Borders.Border b, BorderTypeEnum btype)
+		private void _createBorder(Styles.Borders.BorderBase b, BorderTypeEnum btype)
 		{
-			_createBorder(btype, b.GetInsets(), b.GetColor());
+			_createBorder(btype, b.GetMargins(), b.GetBrushColor());
 		}
 
 		private void _createBorder(System.Drawing.Printing.Margins margins)
 		{
-			Styles.Borders.Border b = getBorder();
-			_createBorder(b.BorderType, margins, b.GetColor());
+			Styles.Borders.BorderBase b = getBorder();
+			_createBorder(b.BorderType, margins, b.GetBrushColor());
 		}
 
 		private void _createBorder(System.Drawing.Color color)
 		{
-			Styles.Borders.Border b = getBorder();
-			_createBorder(b.BorderType, b.GetInsets(), color);
+			Styles.Borders.BorderBase b = getBorder();
+			_createBorder(b.BorderType, b.GetMargins(), color);
 		}
 
 		/// <summary>
@@ -66,32 +66,32 @@ namespace C1.Win.C1TrueDBGrid
 		{
 			m_border = null;        // if cached force update
 
-			Styles.Borders.Border b = null;
+			Styles.Borders.BorderBase b = null;
 			switch (btype)
 			{
 				case BorderTypeEnum.None:
-					b = new Styles.Borders.Border();
+					b = new Styles.Borders.BorderBase();
 					break;
 				case BorderTypeEnum.Flat:
-					b = new Styles.Borders.BorderFlat(color, margins.Left, margins.Right, margins.Top, margins.Bottom);
+					b = new Styles.Borders.FlatColorBorder(color, margins.Left, margins.Right, margins.Top, margins.Bottom);
 					break;
 				case BorderTypeEnum.Raised:
-					b = new Styles.Borders.BorderRaised();
+					b = new Styles.Borders.RaisedBorder();
 					break;
 				case BorderTypeEnum.Inset:
-					b = new Styles.Borders.BorderInset();
+					b = new Styles.Borders.InsetBorder();
 					break;
 				case BorderTypeEnum.Groove:
-					b = new Styles.Borders.BorderGroove();
+					b = new Styles.Borders.GrooveBorder();
 					break;
 				case BorderTypeEnum.Fillet:
-					b = new Styles.Borders.BorderFillet();
+					b = new Styles.Borders.FilletBorder();
 					break;
 				case BorderTypeEnum.RaisedBevel:
-					b = new Styles.Borders.BorderRaisedBevel(color, margins.Left, margins.Right, margins.Top, margins.Bottom);
+					b = new Styles.Borders.RaisedBevelBorder(color, margins.Left, margins.Right, margins.Top, margins.Bottom);
 					break;
 				case BorderTypeEnum.InsetBevel:
-					b = new Styles.Borders.BorderInsetBevel(color, margins.Left, margins.Right, margins.Top, margins.Bottom);
+					b = new Styles.Borders.InsetBevelBorder(color, margins.Left, margins.Right, margins.Top, margins.Bottom);
 					break;
 			}
 			m_style.SetAttribute(Styles.AttributeFlags.Border, b);
@@ -102,18 +102,18 @@ namespace C1.Win.C1TrueDBGrid
 		/// </summary>
 		internal void draw(System.Drawing.Graphics g, System.Drawing.Rectangle r)
 		{
-			Styles.Borders.Border border = getBorder();
+			Styles.Borders.BorderBase border = getBorder();
 			if (border != null)
 			{
-				border.Render(g, r);
+				border.Paint(g, r);
 			}
 		}
 
-		internal Styles.Borders.Border getBorder()
+		internal Styles.Borders.BorderBase getBorder()
 		{
 			if (m_border == null)
 			{
-				m_border = (Styles.Borders.Border)m_style.GetAttribute(Styles.AttributeFlags.Border);
+				m_border = (Styles.Borders.BorderBase)m_style.GetAttribute(Styles.AttributeFlags.Border);
 			}
 
 			return m_border;
@@ -123,7 +123,7 @@ namespace C1.Win.C1TrueDBGrid
 		/// Writes a border into the style when nothing is cached, so setters change an object that
 		/// is held by the style.
 		/// </summary>
-		private Styles.Borders.Border MaybeGetBorder()
+		private Styles.Borders.BorderBase MaybeGetBorder()
 		{
 			if (m_border == null)
 				_createBorder();
@@ -142,7 +142,7 @@ namespace C1.Win.C1TrueDBGrid
 			// BorderChanged; setting the same type does nothing.
 			set
 			{
-				Styles.Borders.Border b = getBorder();
+				Styles.Borders.BorderBase b = getBorder();
 				if (b.BorderType != value)
 				{
 					_createBorder(b, value);
@@ -156,18 +156,18 @@ namespace C1.Win.C1TrueDBGrid
 		{
 			get
 			{
-				return getBorder().GetInsets().Left;
+				return getBorder().GetMargins().Left;
 			}
 			set
 			{
 				// Widths are ignored for None borders, and an unchanged width raises no event. The
 				// edited Margins are passed back through SetInsets so the new width is stored.
-				Styles.Borders.Border b = MaybeGetBorder();
-				System.Drawing.Printing.Margins m = b.GetInsets();
+				Styles.Borders.BorderBase b = MaybeGetBorder();
+				System.Drawing.Printing.Margins m = b.GetMargins();
 				if (m.Left != value && b.BorderType != BorderTypeEnum.None)
 				{			
 					m.Left = value;
-					getBorder().SetInsets(m);
+					getBorder().SetMargins(m);
 					OnChanged();
 				}
 			}
@@ -178,16 +178,16 @@ namespace C1.Win.C1TrueDBGrid
 		{
 			get
 			{
-				return getBorder().GetInsets().Right;
+				return getBorder().GetMargins().Right;
 			}
 			set
 			{
-				Styles.Borders.Border b = MaybeGetBorder();
-				System.Drawing.Printing.Margins m = b.GetInsets();
+				Styles.Borders.BorderBase b = MaybeGetBorder();
+				System.Drawing.Printing.Margins m = b.GetMargins();
 				if (m.Right != value && b.BorderType != BorderTypeEnum.None)
 				{					
 					m.Right = value;
-					getBorder().SetInsets(m);
+					getBorder().SetMargins(m);
 					OnChanged();
 				}
 			}
@@ -198,16 +198,16 @@ namespace C1.Win.C1TrueDBGrid
 		{
 			get
 			{
-				return getBorder().GetInsets().Top;
+				return getBorder().GetMargins().Top;
 			}
 			set
 			{
-				Styles.Borders.Border b = MaybeGetBorder();
-				System.Drawing.Printing.Margins m = b.GetInsets();
+				Styles.Borders.BorderBase b = MaybeGetBorder();
+				System.Drawing.Printing.Margins m = b.GetMargins();
 				if (m.Top != value && b.BorderType != BorderTypeEnum.None)
 				{				
 					m.Top = value;
-					getBorder().SetInsets(m);
+					getBorder().SetMargins(m);
 					OnChanged();
 				}
 			}
@@ -219,17 +219,17 @@ namespace C1.Win.C1TrueDBGrid
 		{
 			get
 			{
-				return getBorder().GetInsets().Bottom;
+				return getBorder().GetMargins().Bottom;
 			}
 			set
 			{
 
-				Styles.Borders.Border b = MaybeGetBorder();
-				System.Drawing.Printing.Margins m = b.GetInsets();
+				Styles.Borders.BorderBase b = MaybeGetBorder();
+				System.Drawing.Printing.Margins m = b.GetMargins();
 				if (m.Bottom != value && b.BorderType != BorderTypeEnum.None)
 				{						
 					m.Bottom = value;
-					getBorder().SetInsets(m);
+					getBorder().SetMargins(m);
 					OnChanged();
 				}
 			}
@@ -240,14 +240,14 @@ namespace C1.Win.C1TrueDBGrid
 		{
 			get
 			{
-				return getBorder().GetColor();
+				return getBorder().GetBrushColor();
 			}
 			set
 			{
 				// Colour is changed on the existing border object in place, while a type change
 				// replaces the object.
-				Styles.Borders.Border b = MaybeGetBorder();
-				if (b.GetColor() != value)
+				Styles.Borders.BorderBase b = MaybeGetBorder();
+				if (b.GetBrushColor() != value)
 				{			
 					b.SetColor(value);
 					OnChanged();

@@ -5,7 +5,6 @@ using System.Drawing.Text;
 using System.Windows.Forms;
 using C1.Util.Localization;
 using System.Drawing.Imaging;
-using C1.Win.C1TrueDBGrid.Resizing;
 using C1.Win.C1TrueDBGrid.Styles;
 
 namespace C1.Win.C1TrueDBGrid

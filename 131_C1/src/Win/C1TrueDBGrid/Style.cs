@@ -654,11 +654,11 @@ namespace C1.Win.C1TrueDBGrid {
 
                 Brush backgroundBrush = (Brush)m_style.GetAttribute(AttributeFlags.BackColor);
                 Image backgroundImage = (Image)m_style.GetAttribute(AttributeFlags.BackgroundImage);
-                Border border = (Border)m_style.GetAttribute(AttributeFlags.Border);
+                BorderBase border = (BorderBase)m_style.GetAttribute(AttributeFlags.Border);
                 if (backgroundBrush is SolidBrush && backgroundImage == null && m_owner._theme != null)
                 {
                     Color backColor = ((SolidBrush)backgroundBrush).Color;
-                    Margins margins = border.GetInsets();
+                    Margins margins = border.GetMargins();
                     bool correctBorder = (border.BorderType == BorderTypeEnum.Flat &&
                         margins.Bottom == 1 &&
                         margins.Left == 0 &&

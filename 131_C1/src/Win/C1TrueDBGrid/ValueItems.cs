@@ -431,7 +431,7 @@ namespace C1.Win.C1TrueDBGrid
             return p;
         }
 
-        internal int drawRadioInternal(Graphics g, string val, /* boundaries for drawing */ Rectangle cellRect, /* style for override color*/ Styles.Style style, bool useXpTheme )
+        internal int drawRadioInternal(Graphics g, string val, /* boundaries for drawing */ Rectangle cellRect, /* style for override color*/ Style style, bool useXpTheme )
         {
             int rowIdx = -1;
             // With no items there is nothing to lay out, so the raw value is drawn as text. The

@@ -11,7 +11,6 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid {
 	using System.Collections;
 	using C1.Win.C1TrueDBGrid;
 	using C1.Win.C1TrueDBGrid.Util;
-	using C1.Win.C1TrueDBGrid.Probe;
 	using ArrayList = System.Collections.ArrayList;
 	using C1.Win.C1TrueDBGrid.Styles;
 

@@ -18,7 +18,6 @@ using C1.Win.C1TrueDBGrid.Data;
 using C1.Data;
 using C1.Util.Localization;
 using SmartAssembly.Attributes;
-using C1.Win.C1TrueDBGrid.Highlight;
 
 namespace C1.Win.C1TrueDBGrid.BaseGrid
 {

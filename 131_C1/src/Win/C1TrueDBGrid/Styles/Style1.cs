@@ -1,7 +1,6 @@
 using System;
 using System.Security.Permissions;
 using System.Windows.Forms;
-using C1.Win.C1TrueDBGrid.Resizing;
 using C1.Win.C1TrueDBGrid.Util;
 
 #pragma warning disable LOCAOPS

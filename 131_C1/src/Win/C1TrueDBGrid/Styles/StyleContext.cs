@@ -65,7 +65,7 @@ namespace C1.Win.C1TrueDBGrid.Styles
 			m_BaseStyle.m_Atts.Add(AttributeFlags.WrapText, TextWrapping.NoWrap);
             m_BaseStyle.m_Atts.Add(AttributeFlags.Margins, new Margins(0, 0, 0, 0));
             m_BaseStyle.m_Atts.Add(AttributeFlags.Padding, new Margins(0, 0, 0, 0));
-			m_BaseStyle.m_Atts.Add(AttributeFlags.Border, new Border());
+			m_BaseStyle.m_Atts.Add(AttributeFlags.Border, new BorderBase());
 			m_BaseStyle.m_Atts.Add(AttributeFlags.AlignHorz, AlignHorzEnum.General);
 			m_BaseStyle.m_Atts.Add(AttributeFlags.AlignVert, AlignVertEnum.Top);
 			m_BaseStyle.m_Atts.Add(AttributeFlags.AlignImage, AlignImageEnum.Stretch);
@@ -469,14 +469,14 @@ namespace C1.Win.C1TrueDBGrid.Styles
 
             r = StyleContext.InnerRect(r, margins);
 
-            Border b = (Border)s.GetAttribute(AttributeFlags.Border);
+            BorderBase b = (BorderBase)s.GetAttribute(AttributeFlags.Border);
 
             if ((flags & DrawCellFlags.Border) != 0)
-                b.Render(g, r);
+                b.Paint(g, r);
 
             // The returned rectangle is the area inside both the margins and the border, and it is
             // used for content.
-            r = b.InnerRect(r);
+            r = b.GetContentRectangle(r);
 
             return r;
         }
@@ -524,7 +524,7 @@ namespace C1.Win.C1TrueDBGrid.Styles
             margins = s.GetPadding();
             offset += margins.Left + margins.Right;
 
-            margins = ((Border)s.GetAttribute(AttributeFlags.Border)).GetInsets();
+            margins = ((BorderBase)s.GetAttribute(AttributeFlags.Border)).GetMargins();
             offset += margins.Left + margins.Right;
 
             if (str != null && str.Length > 0)
@@ -650,7 +650,7 @@ namespace C1.Win.C1TrueDBGrid.Styles
             width += m.Left + m.Right;
             m = s.GetPadding();
             width += m.Left + m.Right;
-            m = ((Border)s.GetAttribute(AttributeFlags.Border)).GetInsets();
+            m = ((BorderBase)s.GetAttribute(AttributeFlags.Border)).GetMargins();
             width += m.Left + m.Right;
 
             int strWidth = 0;
@@ -705,7 +705,7 @@ namespace C1.Win.C1TrueDBGrid.Styles
             height += m.Top + m.Bottom;
             m = s.GetPadding();
             height += m.Top + m.Bottom;
-            m = ((Border)s.GetAttribute(AttributeFlags.Border)).GetInsets();
+            m = ((BorderBase)s.GetAttribute(AttributeFlags.Border)).GetMargins();
             height += m.Top + m.Bottom;
 
             int strHeight = 0;
@@ -749,7 +749,7 @@ namespace C1.Win.C1TrueDBGrid.Styles
                 m = s.GetPadding();
                 r = StyleContext.InnerRect(r, m);
             }
-            m = ((Border)s.GetAttribute(AttributeFlags.Border)).GetInsets();
+            m = ((BorderBase)s.GetAttribute(AttributeFlags.Border)).GetMargins();
             r = StyleContext.InnerRect(r, m);
 
             return r;

@@ -37,7 +37,7 @@ namespace C1.Win.C1TrueDBGrid
 				return new C1DropDisplayColumn(this, datcol);
 			}
 
-		internal override bool RenderInnerCell(System.Drawing.Graphics g, Style style, ref System.Drawing.Rectangle r, int col, int row, string val, bool button, bool buttonText, bool buttonAlways, bool buttonCustomStyle, bool activecell, Image buttonPicture, bool cellError, bool alwaysCanEdit = false)
+		internal override bool RenderInnerCell(System.Drawing.Graphics g, Style style, ref System.Drawing.Rectangle r, int col, int row, string val, bool button, bool buttonText, bool buttonAlways, bool buttonCustomStyle, bool activecell, Image buttonPicture, bool cellError, Color buttonPictureBackColor, C1.Framework.Stretch buttonStretch = C1.Framework.Stretch.Fill, C1.Framework.Stretch buttonPictureStretch = C1.Framework.Stretch.None, C1.Framework.ImageAlignment buttonPictureAlignment = C1.Framework.ImageAlignment.CenterTop, bool alwaysCanEdit = false)
 			{
 				ValueItems map = Columns[col].DataColumn.ValueItems;
 
@@ -52,7 +52,7 @@ namespace C1.Win.C1TrueDBGrid
 					}
 				}
 
-				return base.RenderInnerCell(g, style, ref r, col, row, val, button, buttonText, buttonAlways, buttonCustomStyle, activecell, buttonPicture, cellError, alwaysCanEdit);
+				return base.RenderInnerCell(g, style, ref r, col, row, val, button, buttonText, buttonAlways, buttonCustomStyle, activecell, buttonPicture, cellError, buttonPictureBackColor, buttonStretch, buttonPictureStretch, buttonPictureAlignment, alwaysCanEdit);
 			}
 
 		internal override void OnMouseWheel(MouseEventArgs e)

@@ -1,0 +1,67 @@
+// The grid's Split and its views (MultipleLinesView, MultipleLinesFixedView, InvertedView, HierarchicalView,
+// GroupByView), which stand in no part: written from their callers (the control, Frame, View, the split
+// collection, 131's FormView and 292's DropdownView).
+using System;
+using C1.Win.C1TrueDBGrid.BaseGrid;
+
+namespace C1.Win.C1TrueDBGrid
+{
+	/// <summary>
+	/// A split: one scrolling part of the grid, holding its display columns, its scroll position, its row layout
+	/// and its styles (the state is View's).
+	/// </summary>
+	public class Split : View
+	{
+		internal Split()
+		{
+		}
+
+		internal Split(Frame frame) : base(frame)
+		{
+		}
+
+		internal Split(View other) : base(other)
+		{
+		}
+	}
+
+	/// <summary>A split that lays each record out over several lines.</summary>
+	internal class MultipleLinesView : Split
+	{
+		internal MultipleLinesView() { }
+		internal MultipleLinesView(Frame frame) : base(frame) { }
+		internal MultipleLinesView(View other) : base(other) { }
+	}
+
+	/// <summary>A multiple-lines split whose line count is fixed by the grid's LinesPerRow.</summary>
+	internal class MultipleLinesFixedView : MultipleLinesView
+	{
+		internal MultipleLinesFixedView() { }
+		internal MultipleLinesFixedView(Frame frame) : base(frame) { }
+		internal MultipleLinesFixedView(View other) : base(other) { }
+	}
+
+	/// <summary>A split that shows records as columns and columns as rows.</summary>
+	internal class InvertedView : Split
+	{
+		internal InvertedView() { }
+		internal InvertedView(Frame frame) : base(frame) { }
+		internal InvertedView(View other) : base(other) { }
+	}
+
+	/// <summary>A split that shows a hierarchical (master-detail) data source.</summary>
+	internal class HierarchicalView : Split
+	{
+		internal HierarchicalView() { }
+		internal HierarchicalView(Frame frame) : base(frame) { }
+		internal HierarchicalView(View other) : base(other) { }
+	}
+
+	/// <summary>A split that groups its rows by the grid's grouped columns.</summary>
+	internal class GroupByView : Split
+	{
+		internal GroupByView() { }
+		internal GroupByView(Frame frame) : base(frame) { }
+		internal GroupByView(View other) : base(other) { }
+	}
+}
