@@ -24,7 +24,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		// the grid, the columns and the rows
 		internal Frame m_owner;
 		internal C1DisplayColumnCollection m_columns;
-		internal ViewRowList m_rows = new ViewRowList();
+		internal ViewRowList m_rows;
 		internal int m_currentColumn;
 		internal int m_currentRow = -1;
 		internal int m_colOffset;
@@ -101,16 +101,19 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 
 		internal View()
 		{
+			m_rows = new ViewRowList(this);
 		}
 
 		internal View(Frame frame)
 		{
 			m_owner = frame;
+			m_rows = new ViewRowList(this);
 		}
 
 		internal View(View other)
 		{
 			m_owner = other.m_owner;
+			m_rows = new ViewRowList(this, other.m_rows);
 		}
 	}
 }

@@ -28,9 +28,9 @@ namespace C1.Win.C1TrueDBGrid
 		string Name { get; }
 		int Index { get; }
 		Type DataType { get; }
-		System.Collections.IDictionary DataMap { get; }
+		ValueItems DataMap { get; }
 		string Format { get; }
-		AllowFiltering AllowFiltering { get; }
+		AllowFiltering AllowFiltering { get; set; }
 		IC1ColumnFilter Filter { get; set; }
 		IC1ColumnFilter ActiveFilter { get; }
 		bool CanFilterHeader { get; }

@@ -1,0 +1,464 @@
+// The grid's split manager, which stands in no part: written from its callers in Frame, C1TrueDBGrid, the
+// columns and the accessible objects. It knows where each split of the grid's split matrix (the SplitCollection,
+// rows by columns) lies in the data area, which split is current and which has captured the mouse, lays the splits
+// out when the grid is sized or a split is added or removed, and hands the grid's events and refreshes to the
+// splits. (The list's ViewList, 104, works the same way for the list's views.)
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace C1.Win.C1TrueDBGrid.BaseGrid
+{
+	internal class ViewList
+	{
+		/// <summary>The gap between two splits, in pixels.</summary>
+		internal const int BorderThickness = 5;
+
+		internal Frame m_owner;
+		private View m_currentView;
+		private View m_capturedView;
+
+		internal ViewList(View v, Frame f)
+		{
+			m_owner = f;
+			if (m_owner.m_splits.IndexOf(v) < 0)
+				m_owner.m_splits.Add(v);
+			m_currentView = v;
+		}
+
+		private SplitCollection Splits
+		{
+			get { return m_owner.m_splits; }
+		}
+
+		internal View CurrentView
+		{
+			get { return m_currentView; }
+		}
+
+		/// <summary>Makes another split current; the grid is told when it changed.</summary>
+		internal bool SetCurrentView(View v)
+		{
+			if (v == null || v == m_currentView)
+				return false;
+			m_currentView = v;
+			m_owner.NotifySplitChange(EventArgs.Empty);
+			return true;
+		}
+
+		internal bool ViewCaptured
+		{
+			get { return m_capturedView != null; }
+		}
+
+		internal void SetViewCapture(View v)
+		{
+			m_capturedView = v;
+		}
+
+		internal void ReleaseViewCapture()
+		{
+			m_capturedView = null;
+		}
+
+		/// <summary>The split under a point: the split that captured the mouse, if one has.</summary>
+		internal View _viewContaining(Point p)
+		{
+			if (m_capturedView != null)
+				return m_capturedView;
+			foreach (View v in Splits)
+				if (v.ClientRect.Contains(p))
+					return v;
+			return null;
+		}
+
+		#region layout
+		/// <summary>Lays the splits out over the data area in their rows and columns, keeping their proportions.</summary>
+		internal void ComputeViewSize(Rectangle frameRect)
+		{
+			int rows = Splits.RowCount, cols = Splits.ColCount;
+			if (rows == 0 || cols == 0)
+				return;
+			double total = 0;
+			for (int i = 0; i < rows; i++)
+				total += Splits.GetBaseView(i, 0).ClientRect.Height + BorderThickness;
+			double ratio = total > 0 ? frameRect.Height / total : 0;
+			Rectangle r = frameRect;
+			for (int i = 0; i < rows; i++)
+			{
+				View first = Splits.GetBaseView(i, 0);
+				r.Height = i == rows - 1 ? frameRect.Bottom - r.Y : (int)(first.ClientRect.Height * ratio);
+				if (rows == 1)
+					r.Height = frameRect.Height;
+				for (int j = 0; j < cols; j++)
+				{
+					View v = Splits.GetBaseView(i, j);
+					r.Width = cols == 1 ? frameRect.Width : v.ClientRect.Width;
+					v.ClientRect = r;
+					r.Offset(r.Width + (r.Width == 0 ? 0 : BorderThickness), 0);
+				}
+				r.X = frameRect.X;
+				r.Offset(0, r.Height + BorderThickness);
+			}
+		}
+
+		/// <summary>After the grid was resized: new widths and heights for the splits, then their layout.</summary>
+		internal void ComputeViewSize(Rectangle oldRect, Rectangle newRect)
+		{
+			if (newRect.Width != oldRect.Width)
+				AdjustViewWidths();
+			if (newRect.Height != oldRect.Height)
+				AdjustViewHeights();
+			ComputeViewSize(newRect);
+		}
+
+		/// <summary>Shares the data area's width among the split columns in proportion to their widths.</summary>
+		internal void AdjustViewWidths()
+		{
+			Rectangle data = m_owner.m_dataRect;
+			int rows = Splits.RowCount, cols = Splits.ColCount;
+			int total = 0;
+			for (int j = 0; j < cols; j++)
+				total += Splits.GetBaseView(0, j).ClientRect.Width;
+			int remaining = data.Width - BorderThickness * (cols - 1);
+			int running = remaining;
+			for (int j = 0; j < cols; j++)
+			{
+				int w = total == 0 ? remaining / cols : (int)((float)Splits.GetBaseView(0, j).ClientRect.Width / total * remaining + 0.5f);
+				if (w > running || j == cols - 1)
+					w = running;
+				running -= w;
+				for (int i = 0; i < rows; i++)
+				{
+					View v = Splits.GetBaseView(i, j);
+					Rectangle r = v.ClientRect;
+					r.Width = w;
+					v.ClientRect = r;
+				}
+			}
+			ComputeViewSize(data);
+		}
+
+		/// <summary>Shares the data area's height among the split rows in proportion to their heights.</summary>
+		internal void AdjustViewHeights()
+		{
+			Rectangle data = m_owner.m_dataRect;
+			int rows = Splits.RowCount, cols = Splits.ColCount;
+			int total = 0;
+			for (int i = 0; i < rows; i++)
+				total += Splits.GetBaseView(i, 0).ClientRect.Height;
+			int remaining = data.Height - BorderThickness * (rows - 1);
+			int running = remaining;
+			for (int i = 0; i < rows; i++)
+			{
+				int h = total == 0 ? remaining / rows : (int)((float)Splits.GetBaseView(i, 0).ClientRect.Height / total * remaining + 0.5f);
+				if (h > running || i == rows - 1)
+					h = running;
+				running -= h;
+				for (int j = 0; j < cols; j++)
+				{
+					View v = Splits.GetBaseView(i, j);
+					Rectangle r = v.ClientRect;
+					r.Height = h;
+					v.ClientRect = r;
+				}
+			}
+			ComputeViewSize(data);
+		}
+
+		/// <summary>Sets the height of the split row at idx.</summary>
+		internal void SetVertHeight(int idx, int height)
+		{
+			for (int j = 0; j < Splits.ColCount; j++)
+			{
+				View v = Splits.GetBaseView(idx, j);
+				Rectangle r = v.ClientRect;
+				r.Height = Math.Max(0, height);
+				v.ClientRect = r;
+			}
+		}
+
+		/// <summary>Adds a split row after idx: a copy of each split of row idx, sharing its height.</summary>
+		internal void InsertVertView(int idx)
+		{
+			int cols = Splits.ColCount;
+			for (int j = 0; j < cols; j++)
+			{
+				View src = Splits.GetBaseView(idx, j);
+				View v = m_owner.CreateView(src);
+				Splits.Insert((idx + 1) * cols + j, v);
+			}
+			Splits.m_rowCount++;
+			AdjustViewHeights();
+		}
+
+		/// <summary>Removes the split row at idx; the current split moves to the row before it.</summary>
+		internal void RemoveVertView(int idx)
+		{
+			if (Splits.RowCount < 2)
+				return;
+			int cols = Splits.ColCount;
+			bool current = false;
+			for (int j = cols - 1; j >= 0; j--)
+			{
+				View v = Splits.GetBaseView(idx, j);
+				current |= v == m_currentView;
+				Splits.RemoveAt(idx * cols + j);
+			}
+			Splits.m_rowCount--;
+			if (current)
+				m_currentView = Splits.GetBaseView(Math.Max(0, idx - 1), 0);
+			AdjustViewHeights();
+		}
+
+		internal void OnSizeChanged()
+		{
+			foreach (View v in Splits)
+				v.OnSize();
+		}
+
+		/// <summary>Where the last split row can be split horizontally.</summary>
+		internal Rectangle HorzSizer
+		{
+			get { return Splits.RowCount == 0 ? Rectangle.Empty : Splits.GetBaseView(Splits.RowCount - 1, 0).RectHorzSplitSizer; }
+		}
+
+		/// <summary>Where the last split column can be split vertically.</summary>
+		internal Rectangle VertSizer
+		{
+			get { return Splits.ColCount == 0 ? Rectangle.Empty : Splits.GetBaseView(0, Splits.ColCount - 1).RectVertSplitSizer; }
+		}
+
+		internal bool AllowHorzSplit
+		{
+			set { if (Splits.Count > 0) Splits.GetBaseView(Splits.RowCount - 1, 0).AllowHorizontalSplit = value; }
+		}
+
+		internal bool AllowVertSplit
+		{
+			set { if (Splits.Count > 0) Splits.GetBaseView(0, Splits.ColCount - 1).AllowVerticalSplit = value; }
+		}
+		#endregion
+
+		#region the grid's events, handed to the split they concern
+		internal bool OnMouseMove(MouseEventArgs e)
+		{
+			View v = _viewContaining(new Point(e.X, e.Y));
+			return v != null && v.OnMouseMove(e);
+		}
+
+		internal void OnMouseDown(MouseEventArgs e)
+		{
+			View v = _viewContaining(new Point(e.X, e.Y));
+			if (v != null)
+				v.OnMouseDown(e);
+		}
+
+		internal void OnMouseUp(MouseEventArgs e)
+		{
+			View v = _viewContaining(new Point(e.X, e.Y));
+			if (v != null)
+				v.OnMouseUp(e);
+		}
+
+		internal void OnMouseWheel(MouseEventArgs e)
+		{
+			View v = _viewContaining(new Point(e.X, e.Y)) ?? m_currentView;
+			if (v != null)
+				v.OnMouseWheel(e);
+		}
+
+		internal void OnMouseEnter()
+		{
+			foreach (View v in Splits)
+				v.OnMouseEnter();
+		}
+
+		internal void OnMouseLeave()
+		{
+			foreach (View v in Splits)
+				v.OnMouseLeave();
+		}
+
+		internal void OnClick(Point p)
+		{
+			View v = _viewContaining(p);
+			if (v != null)
+				v.OnClick(p);
+		}
+
+		internal void OnDoubleClick(Point p)
+		{
+			View v = _viewContaining(p);
+			if (v != null)
+				v.OnDoubleClick(p);
+		}
+
+		internal void OnPaint(PaintEventArgs e)
+		{
+			foreach (View v in Splits)
+				v.OnPaint(e);
+		}
+
+		internal void OnCaptionStyleChanged(object sender, EventArgs e)
+		{
+			foreach (View v in Splits)
+				v.OnCaptionStyleChanged(sender, e);
+		}
+		#endregion
+
+		#region columns and rows of every split
+		internal void InitializeColumns(C1DataColumnCollection gridCols)
+		{
+			foreach (View v in Splits)
+				v.InitializeColumns(gridCols);
+		}
+
+		internal void InitializeRows(int nRows)
+		{
+			foreach (View v in Splits)
+				v.InitializeRows(nRows);
+		}
+
+		/// <summary>A new data column is shown in every split.</summary>
+		internal void AddDisplayCol(C1DataColumn dc)
+		{
+			foreach (View v in Splits)
+				v.m_columns.Add(v.CreateDisplayColumn(dc));
+		}
+
+		/// <summary>A removed data column leaves every split.</summary>
+		internal void RemoveDisplayCol(C1DataColumn dc)
+		{
+			foreach (View v in Splits)
+			{
+				int i = v.m_columns.IndexOf(dc);
+				if (i >= 0)
+					v.m_columns.RemoveAt(i);
+			}
+		}
+
+		internal void clearDisplayCols()
+		{
+			foreach (View v in Splits)
+				v.m_columns.Clear();
+		}
+
+		internal void RefreshColumn(C1DataColumn dc)
+		{
+			foreach (View v in Splits)
+				v.RefreshColumn(dc);
+		}
+
+		internal void RefreshCell(C1DataColumn dc)
+		{
+			foreach (View v in Splits)
+				v.RefreshCell(v.m_currentRow, dc);
+		}
+
+		internal void RefreshCell(int row, C1DataColumn dc)
+		{
+			foreach (View v in Splits)
+				v.RefreshCell(row, dc);
+		}
+
+		internal void RefreshVisibleRow(int row)
+		{
+			foreach (View v in Splits)
+				v.RefreshVisibleRow(row);
+		}
+
+		internal void setButton(C1DataColumn dc, bool on)
+		{
+			foreach (View v in Splits)
+			{
+				int i = v.m_columns.IndexOf(dc);
+				if (i >= 0)
+					v.m_columns[i].Button = on;
+			}
+		}
+
+		internal void updateGroup(C1DataColumn dc, bool add)
+		{
+			foreach (View v in Splits)
+				v.updateGroup(dc, add);
+		}
+
+		internal void ResetCurrentColumn()
+		{
+			foreach (View v in Splits)
+			{
+				int c = v.nextColumn(0);
+				if (c >= 0)
+					v.SetCurrentColumn(c);
+			}
+		}
+
+		internal void ResetLeftRightColumns()
+		{
+			foreach (View v in Splits)
+				v.ResetLeftRightColumns();
+		}
+
+		internal void CalcSpringColumnRatio()
+		{
+			foreach (View v in Splits)
+				v.CalcSpringColumnRatio();
+		}
+
+		internal void resetRowWidth()
+		{
+			foreach (View v in Splits)
+				v.resetRowWidth();
+		}
+
+		internal void SetAlternatingRow(bool on)
+		{
+			foreach (View v in Splits)
+				v.m_alternatingRows = on;
+		}
+
+		internal void SetFlatMode(FlatModeEnum mode)
+		{
+			foreach (View v in Splits)
+				v.SetFlatMode(mode);
+		}
+
+		internal void closeChildGrid()
+		{
+			foreach (View v in Splits)
+			{
+				Split s = v as Split;
+				if (s != null)
+					s.closeChildGrid();
+			}
+		}
+		#endregion
+
+		#region tabbing across splits
+		/// <summary>The split right of v in its row, when the grid tabs across splits.</summary>
+		internal View tabNextSplit(View v)
+		{
+			if (!m_owner.m_tabAcrossSplits)
+				return null;
+			for (int i = 0; i < Splits.RowCount; i++)
+				for (int j = 0; j < Splits.ColCount; j++)
+					if (Splits.GetBaseView(i, j) == v)
+						return j == Splits.ColCount - 1 ? null : Splits.GetBaseView(i, j + 1);
+			return null;
+		}
+
+		/// <summary>The split left of v in its row, when the grid tabs across splits.</summary>
+		internal View tabPrevSplit(View v)
+		{
+			if (!m_owner.m_tabAcrossSplits)
+				return null;
+			for (int i = 0; i < Splits.RowCount; i++)
+				for (int j = 0; j < Splits.ColCount; j++)
+					if (Splits.GetBaseView(i, j) == v)
+						return j == 0 ? null : Splits.GetBaseView(i, j - 1);
+			return null;
+		}
+		#endregion
+	}
+}
