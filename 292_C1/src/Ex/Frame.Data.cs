@@ -1,0 +1,210 @@
+// Frame's data binding, which stands in no part (131's Frame files call it; its schema walk, deriveLayout,
+// addAbsentFields and saveSchema are 131's): written from its callers. The grid binds through the form's
+// BindingContext to a CurrencyManager: the list's item properties become the grid's columns (deriveLayout), its
+// items the splits' rows; a list change lays the rows out again, a position change moves the current row. A cell's
+// value is its column's property of the row's item; an unbound column (no DataField) asks UnboundColumnFetch.
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace C1.Win.C1TrueDBGrid.BaseGrid
+{
+	/// <summary>One level of the bound list's schema: its item properties and the list accessors that lead to it.</summary>
+	internal class PropertyDesc
+	{
+		internal readonly PropertyDescriptorCollection PropertyDescriptors;
+		internal readonly PropertyDescriptor[] ListAccessors;
+
+		internal PropertyDesc(PropertyDescriptorCollection props, PropertyDescriptor[] listAccessors)
+		{
+			PropertyDescriptors = props;
+			ListAccessors = listAccessors;
+		}
+	}
+
+	public abstract partial class Frame
+	{
+		/// <summary>The cell being edited and its text, until the edit is written to the data.</summary>
+		internal ModifiedCellData m_curCellModified;
+
+		internal bool isDesignMode()
+		{
+			return DesignMode || (Site != null && Site.DesignMode);
+		}
+
+		/// <summary>Whether the grid is bound to a list.</summary>
+		internal bool IsBoundMode
+		{
+			get { return m_currencyManager != null; }
+		}
+
+		/// <summary>Binds the grid to a data source; holdFields keeps the columns the grid has.</summary>
+		public void SetDataBinding(object dataSource, string dataMember, bool holdFields)
+		{
+			m_holdFields = holdFields;
+			SetDataSource(dataSource, new BindingMemberInfo(dataMember ?? string.Empty), true);
+			rebindData(holdFields);
+			NotifyDataSourceChanged(EventArgs.Empty);
+		}
+
+		/// <summary>Takes the currency manager of a data source and member from the grid's BindingContext.</summary>
+		internal virtual void SetDataSource(object dataSource, BindingMemberInfo member, bool force)
+		{
+			if (!force && dataSource == m_data && member.Equals(m_displayBindingMember) && m_currencyManager != null)
+				return;
+			m_data = dataSource;
+			m_displayBindingMember = member;
+			CurrencyManager cm = null;
+			if (dataSource != null && BindingContext != null)
+				cm = (CurrencyManager)BindingContext[dataSource, member.BindingPath];
+			BindToCurrencyManager(cm);
+		}
+
+		private void BindToCurrencyManager(CurrencyManager cm)
+		{
+			if (m_currencyManager == cm)
+				return;
+			if (m_currencyManager != null)
+			{
+				m_currencyManager.ListChanged -= OnListChanged;
+				m_currencyManager.PositionChanged -= OnPositionChanged;
+			}
+			m_currencyManager = cm;
+			if (cm != null)
+			{
+				cm.ListChanged += OnListChanged;
+				cm.PositionChanged += OnPositionChanged;
+			}
+		}
+
+		/// <summary>Rows added, removed or changed: the splits get the list's rows again.</summary>
+		private void OnListChanged(object sender, ListChangedEventArgs e)
+		{
+			if (m_ignoreNotifications)
+				return;
+			if (e.ListChangedType == ListChangedType.PropertyDescriptorAdded || e.ListChangedType == ListChangedType.PropertyDescriptorDeleted
+				|| e.ListChangedType == ListChangedType.PropertyDescriptorChanged)
+			{
+				if (m_layout == LayoutEnum.None)
+					deriveLayout();
+				return;
+			}
+			if (e.ListChangedType == ListChangedType.ItemChanged)
+			{
+				m_views.RefreshVisibleRow(e.NewIndex);
+				return;
+			}
+			m_views.InitializeRows(getMaxRows());
+			if (m_currencyManager != null && m_currencyManager.Count > 0)
+				SetCurrentRow(m_currencyManager.Position);
+			m_views.OnSizeChanged();
+			Invalidate();
+		}
+
+		private void OnPositionChanged(object sender, EventArgs e)
+		{
+			if (m_currencyManager != null && m_currencyManager.Position >= 0)
+				SetCurrentRow(m_currencyManager.Position);
+		}
+
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			base.OnBindingContextChanged(e);
+			if (m_data != null)
+			{
+				SetDataSource(m_data, m_displayBindingMember, true);
+				rebindData(m_holdFields);
+			}
+		}
+
+		internal void rebindData()
+		{
+			rebindData(m_holdFields);
+		}
+
+		/// <summary>
+		/// Columns and rows from the bound list: new columns from its schema, or, holding the grid's columns,
+		/// each column attached to the list's property of its DataField (the missing ones added).
+		/// </summary>
+		internal void rebindData(bool holdFields)
+		{
+			if (!holdFields || m_gridColumns.Count == 0)
+			{
+				deriveLayout();
+				return;
+			}
+			if (m_currencyManager != null)
+			{
+				PropertyDescriptorCollection props = m_currencyManager.GetItemProperties();
+				foreach (C1DataColumn dc in m_gridColumns)
+					if (!dc.IsUnboundColumn)
+					{
+						PropertyDescriptor p = props.Find(dc.DataField, true);
+						if (p != null)
+							dc.Attach(p);
+					}
+				m_views.InitializeRows(getMaxRows());
+			}
+			ComputeSize();
+			m_views.OnSizeChanged();
+			Invalidate();
+		}
+
+		/// <summary>The number of rows of the bound list (0 unbound).</summary>
+		internal int getMaxRows()
+		{
+			return m_currencyManager == null ? 0 : m_currencyManager.Count;
+		}
+
+		/// <summary>Makes a row current in every split and in the currency manager.</summary>
+		internal virtual bool SetCurrentRow(int row)
+		{
+			if (row < 0 || row >= getMaxRows())
+				return false;
+			foreach (View v in m_splits)
+				v.SetCurrentRow(row);
+			if (m_currencyManager != null && m_currencyManager.Position != row)
+				m_currencyManager.Position = row;
+			return true;
+		}
+
+		/// <summary>The bound list's item at a row (null outside it).</summary>
+		internal object RowItem(int row)
+		{
+			if (m_currencyManager == null || row < 0 || row >= m_currencyManager.Count)
+				return null;
+			return m_currencyManager.List[row];
+		}
+
+		internal object GetData(int row, C1DataColumn dc)
+		{
+			return GetData(row, dc, -1);
+		}
+
+		/// <summary>A cell's value: the column's property of the row's item; an unbound column's from UnboundColumnFetch.</summary>
+		internal object GetData(int row, C1DataColumn dc, int originalRow)
+		{
+			if (dc.IsUnboundColumn || dc.m_desc == null)
+			{
+				UnboundColumnFetchEventArgs e = new UnboundColumnFetchEventArgs(row, m_gridColumns.IndexOf(dc), dc);
+				NotifyUnboundColumnFetch(e);
+				return e.Value ?? string.Empty;
+			}
+			object item = RowItem(originalRow >= 0 ? originalRow : row);
+			return item == null ? null : GetData(item, dc.m_desc);
+		}
+
+		internal object GetData(int row, PropertyDescriptor pd)
+		{
+			object item = RowItem(row);
+			return item == null ? null : GetData(item, pd);
+		}
+
+		private static object GetData(object item, PropertyDescriptor pd)
+		{
+			object v = pd.GetValue(item);
+			return v ?? DBNull.Value;
+		}
+	}
+}
