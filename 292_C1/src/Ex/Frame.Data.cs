@@ -208,3 +208,72 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		}
 	}
 }
+
+namespace C1.Win.C1TrueDBGrid.BaseGrid
+{
+	public abstract partial class Frame
+	{
+		/// <summary>A cell's text: its value in the column's NumberFormat ("" for null).</summary>
+		internal virtual object GetDisplayData(int row, C1DataColumn dc, int originalRow = -1)
+		{
+			object v = GetData(row, dc, originalRow);
+			return Util.NumberFormat.DoFormat(v, dc.NumberFormat ?? string.Empty, dc.m_desc);
+		}
+
+		/// <summary>The current row's text of a column.</summary>
+		internal object GetDisplayData(C1DataColumn dc)
+		{
+			int row = m_currencyManager == null ? -1 : m_currencyManager.Position;
+			return row < 0 ? string.Empty : GetDisplayData(row, dc);
+		}
+
+		/// <summary>The text of a column over several rows: the first row's.</summary>
+		internal object GetDisplayData(int row, int[] rows, C1DataColumn dc)
+		{
+			return GetDisplayData(rows != null && rows.Length > 0 ? rows[0] : row, dc);
+		}
+
+		/// <summary>Writes a value to the current row's cell of a column.</summary>
+		internal bool SetData(C1DataColumn dc, object val)
+		{
+			int row = m_currencyManager == null ? -1 : m_currencyManager.Position;
+			return row >= 0 && SetData(row, dc, val);
+		}
+
+		internal bool SetData(int[] rows, C1DataColumn dc, object val)
+		{
+			bool ok = rows != null && rows.Length > 0;
+			if (ok)
+				foreach (int r in rows)
+					ok &= SetData(r, dc, val);
+			return ok;
+		}
+
+		/// <summary>
+		/// Writes a value to a cell: the column's property of the row's item, converted to the property's type
+		/// (an empty text is null); an unbound column's through UnboundColumnUpdated.
+		/// </summary>
+		private bool SetData(int row, C1DataColumn dc, object val)
+		{
+			if (dc.IsUnboundColumn || dc.m_desc == null)
+			{
+				NotifyUnboundColumnUpdated(new UnboundColumnFetchEventArgs(row, m_gridColumns.IndexOf(dc), dc, val == null ? null : val.ToString()));
+				return true;
+			}
+			object item = RowItem(row);
+			if (item == null || dc.m_desc.IsReadOnly)
+				return false;
+			Type t = Nullable.GetUnderlyingType(dc.m_desc.PropertyType) ?? dc.m_desc.PropertyType;
+			object v = val;
+			if (v is string && ((string)v).Length == 0 && t != typeof(string))
+				v = DBNull.Value;
+			else if (v != null && v != DBNull.Value && !t.IsInstanceOfType(v))
+				v = Convert.ChangeType(v, t, System.Globalization.CultureInfo.CurrentCulture);
+			if (v == DBNull.Value && !(item is System.Data.DataRowView))
+				v = null;
+			dc.m_desc.SetValue(item, v);
+			m_views.RefreshVisibleRow(row);
+			return true;
+		}
+	}
+}

@@ -10,7 +10,7 @@ namespace C1.Win.C1TrueDBGrid
 	/// A split: one scrolling part of the grid, holding its display columns, its scroll position, its row layout
 	/// and its styles (the state is View's).
 	/// </summary>
-	public class Split : View
+	public partial class Split : View
 	{
 		internal Split()
 		{
