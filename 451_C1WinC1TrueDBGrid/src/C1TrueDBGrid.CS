@@ -131,7 +131,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureCurrentRow {
-			get { return Glyphs[Graphics.GlyphType.CurrentRow];  }
+			get { return Glyphs[GlyphType.CurrentRow];  }
 			set { Glyphs[GlyphType.CurrentRow] = value; }
 		}
 
@@ -159,7 +159,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureModifiedRow {
-            get { return Glyphs[Graphics.GlyphType.ModifiedRow]; }
+            get { return Glyphs[GlyphType.ModifiedRow]; }
 			set { Glyphs[GlyphType.ModifiedRow] = value; }
 		}
 
@@ -186,7 +186,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureAddnewRow {
-		    get { return Glyphs[Graphics.GlyphType.AddNewRow]; }
+		    get { return Glyphs[GlyphType.AddNewRow]; }
 			set { Glyphs[GlyphType.AddNewRow] = value; }
 		}
 
@@ -214,7 +214,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureFilterBar {
-			get {return Glyphs[Graphics.GlyphType.FilterBar];}
+			get {return Glyphs[GlyphType.FilterBar];}
 			set {Glyphs[GlyphType.FilterBar] = value;}
 		}
 
@@ -228,7 +228,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureStandardRow {
-			get {return Glyphs[Graphics.GlyphType.StandardRow];}
+			get {return Glyphs[GlyphType.StandardRow];}
 			set {Glyphs[GlyphType.StandardRow] = value;}
 		}
 
@@ -242,7 +242,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureHeaderRow {
-			get {return Glyphs[Graphics.GlyphType.HeaderRow];}
+			get {return Glyphs[GlyphType.HeaderRow];}
 			set {Glyphs[GlyphType.HeaderRow] = value;}
 		}
 
@@ -256,7 +256,7 @@ namespace C1.Win.C1TrueDBGrid {
 		[Editor(typeof(System.Drawing.Design.ImageEditor), typeof(UITypeEditor))]
 		[Localizable(true)]
 		public Image PictureFooterRow {
-			get {return Glyphs[Graphics.GlyphType.FooterRow];}
+			get {return Glyphs[GlyphType.FooterRow];}
 			set {Glyphs[GlyphType.FooterRow] = value;}
 		}
 

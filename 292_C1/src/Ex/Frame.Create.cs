@@ -12,6 +12,14 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 	public abstract partial class Frame
 	{
 		internal RangeSelectionHandler m_rangeSelectionHandler;
+		private GridGlyphs m_glyphs;
+
+		/// <summary>The images of the record selectors and the sort and filter marks.</summary>
+		[System.ComponentModel.Browsable(false)]
+		public GridGlyphs Glyphs
+		{
+			get { return m_glyphs; }
+		}
 
 		protected Frame()
 		{
@@ -22,6 +30,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			m_selRows = new SelectedRowCollection(this);
 			m_selCols = new SelectedColumnCollection(this);
 			m_rangeSelectionHandler = new RangeSelectionHandler(this);
+			m_glyphs = new GridGlyphs(this);
 			m_splits = new SplitCollection(this);
 			m_styles = new StyleContext();
 			m_namedStyles = new GridStyleCollection(this);

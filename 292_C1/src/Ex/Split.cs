@@ -44,6 +44,11 @@ namespace C1.Win.C1TrueDBGrid
 	/// <summary>A split that shows records as columns and columns as rows.</summary>
 	internal class InvertedView : Split
 	{
+		/// <summary>The width of the column captions (0: the widest caption).</summary>
+		internal int m_colHeaderWidth;
+		/// <summary>The width of a record's values (0: what the captions leave).</summary>
+		internal int m_rowWidth;
+
 		internal InvertedView() { }
 		internal InvertedView(Frame frame) : base(frame) { }
 		internal InvertedView(View other) : base(other) { }

@@ -136,7 +136,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				// draw style according to flags
 				style.Draw(g, r, dc.m_dataCol.Caption, hotheader, down,
 					dc.Frozen ? _frozenHeaderRect : m_headerRect, 
-					(~flags) & (Styles.DrawCellFlags.Background | Styles.DrawCellFlags.Border | Styles.DrawCellFlags.Foreground)); // invert flags
+					(~flags) & (Styles.DrawCellFlags.Background | Styles.DrawCellFlags.Border | Styles.DrawCellFlags.Content)); // invert flags
 			}
 			else
 				// always call Draw even when renderer is null since

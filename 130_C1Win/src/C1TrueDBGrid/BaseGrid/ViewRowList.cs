@@ -24,6 +24,12 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			_view = v;
 		}
 
+		/// <summary>The view the rows belong to.</summary>
+		internal View Owner
+		{
+			get { return _view; }
+		}
+
 		/// <summary>
 		/// Copies rows by cloning, so the new list never shares row objects with the other list.
 		/// </summary>
@@ -42,14 +48,14 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		//********************************************************************
 		// Event handling
 		//********************************************************************
-		internal void NotifyRowVisibilityChanged(ViewRow r)
+		internal void OnVisibilityChanged(ViewRow r)
 		{
 			// Rows can exist without a view; notifications are then dropped.
 			if (_view != null)
 				_view.RowVisibilityChanged(r);
 		}
 
-		internal void RefreshOwnerLayout()
+		internal void RowSizeChanged()
 		{
 			// if the view is available
 			if (_view != null)
@@ -83,7 +89,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		internal int AddViewRow(ViewRow c)
 		{
 			// arregar referencia al dueño
-			c._parent = this;
+			c.m_owner = this;
 
 			// add to inner list
 			return InnerList.Add(c);
@@ -95,7 +101,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		internal void InsertViewRow(int index, ViewRow c)
 		{
 			// arregar referencia al dueño
-			c._parent = this;
+			c.m_owner = this;
 
 			// insert in inner list
 			InnerList.Insert(index, c);
@@ -104,16 +110,16 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		/// <summary>
 		/// Returns the index of the specified item in the collection (or -1 if n/a).
 		/// </summary>
-		internal int IndexOfViewRow(ViewRow value)
+		internal int IndexOf(ViewRow value)
 		{
 			return InnerList.IndexOf(value);
 		} // IndexOfViewRow
 		
-		internal void AutoSizeViewRow(ViewRow row)
+		internal void AutoSize(ViewRow row)
 		{
 			// The index is looked up by identity; a row not in the list gives -1.
 			if(_view != null)
-				_view.AutoSizeRow(IndexOfViewRow(row));
+				_view.AutoSizeRow(IndexOf(row));
 		}
 	}// ViewRowList
 }// C1.Win.C1TrueDBGrid.BaseGrid

@@ -17,7 +17,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid {
 	internal enum ResizeType {
 		None,
 		Horizontal,
-		Vertical
+		Vertical,
+		ColMoving,
+		Selecting
 	}
 
 	abstract public partial class Frame : Control, ISupportInitialize {

@@ -69,6 +69,36 @@ namespace C1.Win.C1TrueDBGrid.Localization {
 			}
 		}
 
+		/// <summary>Looks up a localized string similar to Drag a column header here to group by that column</summary>
+		public static string DragColumnHeaderHere {
+			get { return StringsManager.GetString(typeof(C1.Win.C1TrueDBGrid.Localization.Strings), "DragColumnHeaderHere", "Drag a column header here to group by that column", UICulture); }
+		}
+
+		/// <summary>Looks up a localized string similar to Invalid file name.</summary>
+		public static string InvalidFileName {
+			get { return StringsManager.GetString(typeof(C1.Win.C1TrueDBGrid.Localization.Strings), "InvalidFileName", "Invalid file name.", UICulture); }
+		}
+
+		/// <summary>Looks up a localized string similar to Invalid length.</summary>
+		public static string InvalidLength {
+			get { return StringsManager.GetString(typeof(C1.Win.C1TrueDBGrid.Localization.Strings), "InvalidLength", "Invalid length.", UICulture); }
+		}
+
+		/// <summary>Looks up a localized string similar to The name of an expression column cannot be empty.</summary>
+		public static string NameOfExpressionColumnCannotBeEmpty {
+			get { return StringsManager.GetString(typeof(C1.Win.C1TrueDBGrid.Localization.Strings), "NameOfExpressionColumnCannotBeEmpty", "The name of an expression column cannot be empty.", UICulture); }
+		}
+
+		/// <summary>Looks up a localized string similar to Rows cannot be added while columns are grouped.</summary>
+		public static string NotAllowedAddRowsWhenColumnsGrouped {
+			get { return StringsManager.GetString(typeof(C1.Win.C1TrueDBGrid.Localization.Strings), "NotAllowedAddRowsWhenColumnsGrouped", "Rows cannot be added while columns are grouped.", UICulture); }
+		}
+
+		/// <summary>Looks up a localized string similar to (null)</summary>
+		public static string NullString {
+			get { return StringsManager.GetString(typeof(C1.Win.C1TrueDBGrid.Localization.Strings), "NullString", "(null)", UICulture); }
+		}
+
 		/// <summary/>
 		public static class ValueFilterEditor {
 			private static System.Collections.Hashtable _strings;
