@@ -142,16 +142,6 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			get { return m_owner._rowHeight + m_owner.m_rowDivider.Width; }
 		}
 
-		internal int ViewColumnWidth
-		{
-			get { return m_owner.m_viewColumnWidth; }
-		}
-
-		internal int ViewCaptionWidth
-		{
-			get { return m_owner.m_viewCaptionWidth; }
-		}
-
 		internal Point PointToClient(Point p)
 		{
 			return m_owner.PointToClient(p);

@@ -775,10 +775,10 @@ public GridRenderer Renderer
 			{
 				// The platform default is read by reflection because it is not public; a field is
 				// tried first, then a property, and false if neither exists.
-				var field = typeof(Control).GetField("UseCompatibleTextRenderingDefault", BindingFlags.Static | BindingFlags.NonPublic);
-				if (field != null)
+				var @field = typeof(Control).GetField("UseCompatibleTextRenderingDefault", BindingFlags.Static | BindingFlags.NonPublic);
+				if (@field != null)
 				{
-					return (bool)field.GetValue(null);
+					return (bool)@field.GetValue(null);
 				}
 				var property = typeof(Control).GetProperty("UseCompatibleTextRenderingDefault",
 				  BindingFlags.Static | BindingFlags.NonPublic);
