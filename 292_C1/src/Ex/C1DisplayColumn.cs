@@ -343,6 +343,7 @@ namespace C1.Win.C1TrueDBGrid
 		IC1ColumnFilter IColumn.Filter { get { return m_dataCol.Filter; } set { m_dataCol.Filter = value; } }
 		IC1ColumnFilter IColumn.ActiveFilter { get { return m_dataCol.ActiveFilter; } }
 		bool IColumn.CanFilterHeader { get { return m_dataCol.FilterDropdown || FilterButton; } }
+		void IColumn.ResetFilterText() { m_dataCol.FilterText = string.Empty; }
 		#endregion
 	}
 }

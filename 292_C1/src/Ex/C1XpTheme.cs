@@ -82,4 +82,16 @@ namespace C1.Win.C1TrueDBGrid.Util
 			_renderer = null;
 		}
 	}
+
+	/// <summary>Header backgrounds drawn without visual styles (the filter editor's form behind its theme).</summary>
+	internal static class XpTheme
+	{
+		/// <summary>Fills a header with a brush and, for a 3D style, draws its border (hot: raised).</summary>
+		internal static void DrawHeader(Graphics g, Rectangle r, Brush back, Border3DStyle style, int borderWidth, bool hot)
+		{
+			g.FillRectangle(back, r);
+			if (style != 0 && borderWidth > 0)
+				ControlPaint.DrawBorder3D(g, r, hot ? Border3DStyle.Raised : style);
+		}
+	}
 }

@@ -34,6 +34,7 @@ namespace C1.Win.C1TrueDBGrid
 		IC1ColumnFilter Filter { get; set; }
 		IC1ColumnFilter ActiveFilter { get; }
 		bool CanFilterHeader { get; }
+		void ResetFilterText();
 	}
 
 	/// <summary>
