@@ -10,6 +10,7 @@ using C1.Win.C1TrueDBGrid.BaseGrid;
 using DesignUtil = C1.Win.Localization.Design;
 using C1.Win.C1TrueDBGrid.Localization;
 using C1.Win.C1Themes.Shared;
+using C1.Win.C1Themes;
 using Utils = C1.Win.C1Themes.Utils.Utils;
 using GradientMode = C1.Win.C1Themes.GradientMode;
 
@@ -221,13 +222,13 @@ namespace C1.Win.C1TrueDBGrid
             RowSubDividerColor = tp.GetColor("C1TrueDBGrid\\BaseControlProperties\\RowDividerProperties\\SubDividerColor", Color.DarkGray);
 
             // pictures
-            PictureAddnewRow = tp.GetImage("C1TrueDBGrid\\Pictures\\AddnewRow", (Image)null);
-            PictureCurrentRow = tp.GetImage("C1TrueDBGrid\\Pictures\\CurrentRow", (Image)null);
-            PictureFilterBar = tp.GetImage("C1TrueDBGrid\\Pictures\\FilterBar", (Image)null);
-            PictureFooterRow = tp.GetImage("C1TrueDBGrid\\Pictures\\FooterRow", (Image)null);
-            PictureHeaderRow = tp.GetImage("C1TrueDBGrid\\Pictures\\HeaderRow", (Image)null);
-            PictureModifiedRow = tp.GetImage("C1TrueDBGrid\\Pictures\\ModifiedRow", (Image)null);
-            PictureStandardRow = tp.GetImage("C1TrueDBGrid\\Pictures\\StandardRow", (Image)null);
+            PictureAddnewRow = tp.GetImage("C1TrueDBGrid\\Pictures\\AddnewRow");
+            PictureCurrentRow = tp.GetImage("C1TrueDBGrid\\Pictures\\CurrentRow");
+            PictureFilterBar = tp.GetImage("C1TrueDBGrid\\Pictures\\FilterBar");
+            PictureFooterRow = tp.GetImage("C1TrueDBGrid\\Pictures\\FooterRow");
+            PictureHeaderRow = tp.GetImage("C1TrueDBGrid\\Pictures\\HeaderRow");
+            PictureModifiedRow = tp.GetImage("C1TrueDBGrid\\Pictures\\ModifiedRow");
+            PictureStandardRow = tp.GetImage("C1TrueDBGrid\\Pictures\\StandardRow");
 
             // styles
             ApplyStyle(tp, Style, "C1TrueDBGrid\\Styles\\Normal\\");

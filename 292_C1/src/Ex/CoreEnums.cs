@@ -9,10 +9,7 @@ namespace C1.Win.C1TrueDBGrid
 		/// <summary>By the column's data type.</summary>
 		DataType
 	}
-}
 
-namespace C1.Win.C1TrueDBGrid.Styles
-{
 	/// <summary>How a style wraps its text (the WrapText attribute read by StyleContext).</summary>
 	public enum TextWrapping
 	{

@@ -98,7 +98,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		internal bool _echo = true;
 		internal bool RowColChangeRaised;
 		internal bool _rowColChangeSuspended;
-		internal long _matchEntryTimeOut = 2000;
+		internal int _matchEntryTimeOut = 2000;
 		internal C1TrueDBGrid m_childGrid;
 
 		// the layout on the screen
@@ -156,5 +156,9 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		internal C1XpTheme _theme;
 
 		internal bool disposed;
+
+		// printing
+		internal PrintInfo m_printInfo;
+		internal PrintPreviewWinSettings m_previewSettings;
 	}
 }

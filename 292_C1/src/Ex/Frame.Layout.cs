@@ -42,6 +42,13 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			get { return RightToLeft == RightToLeft.Yes; }
 		}
 
+		/// <summary>The grid's columns: one for each field of the data source (or each added).</summary>
+		[System.ComponentModel.DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Content)]
+		public C1DataColumnCollection Columns
+		{
+			get { return m_gridColumns; }
+		}
+
 		/// <summary>The grid's caption, drawn above the splits.</summary>
 		[DefaultValue("")]
 		public string Caption

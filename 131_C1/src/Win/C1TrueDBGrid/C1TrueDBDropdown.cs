@@ -161,7 +161,7 @@ namespace C1.Win.C1TrueDBGrid
   internal override void Attach()
   {
     base.Attach();
-    foreach (View view in m_splits)
+    foreach (BaseGrid.View view in m_splits)
     {
       view.m_colHeaders = m_columnHeaders;
       view.m_colFooters = m_columnFooters;
