@@ -37,6 +37,10 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			initializeStyles();
 			_rowHeight = m_styleNormal.Font.Height + 2;
 			m_views = new ViewList(CreateView(), this);
+			_ambientVisualStyleMonitor = new C1.Util.Win.AmbientPropertyMonitor(this, "VisualStyle");
+			LoadRowSelectorResource();
+			LoadOpenResource();
+			LoadCloseResource();
 			OnCreated();
 		}
 

@@ -65,7 +65,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		internal CurrencyManager m_currencyManager;
 		internal BindingMemberInfo m_displayBindingMember = new BindingMemberInfo("");
 		internal C1.Data.IC1DataSource m_C1DataSource;
-		internal ArrayList m_propertyDesc = new ArrayList();
+		internal List<BaseGrid.PropertyDesc> m_propertyDesc = new List<BaseGrid.PropertyDesc>();
 		internal ArrayList _schemaDesc = new ArrayList();
 		internal ArrayList _relationProps = new ArrayList();
 		internal ArrayList _relationPropsToIgnore = new ArrayList();
@@ -156,6 +156,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		internal C1XpTheme _theme;
 
 		internal bool disposed;
+		/// <summary>Follows the VisualStyle of the form the grid is on while the grid's own is not set.</summary>
+		internal C1.Util.Win.AmbientPropertyMonitor _ambientVisualStyleMonitor;
 
 		// printing
 		internal PrintInfo m_printInfo;
