@@ -63,7 +63,7 @@ namespace C1.Win.C1TrueDBGrid
 	}
 
 	/// <summary>A split that groups its rows by the grid's grouped columns.</summary>
-	internal class GroupByView : Split
+	internal partial class GroupByView : Split
 	{
 		internal GroupByView() { }
 		internal GroupByView(Frame frame) : base(frame) { }

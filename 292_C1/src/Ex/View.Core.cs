@@ -94,8 +94,8 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		internal bool m_editActive;
 		internal bool m_comboVisible;
 		internal bool m_comboJustHidden;
-		internal GridEditor _internalTextEditor;
-		internal GridEditorDatePicker _internalDateEditor;
+		internal C1EmbeddedEditor _internalTextEditor;
+		internal C1EmbeddedEditor _internalDateEditor;
 		internal RowSelectionHandler m_rowSelectionHandler;
 		internal FlatModeHelper m_popup;
 

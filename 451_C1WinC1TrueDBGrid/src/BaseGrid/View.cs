@@ -753,7 +753,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			// The button takes one scroll-bar width from the right of the cell. r shrinks by that
 			// amount and is returned as the text area.
 			rc.Width = SystemInformation.VerticalScrollBarWidth;
-			if (buttonStretch == Framework.Stretch.Normal)
+			if (buttonStretch == Framework.Stretch.None)
 				rc.Height = Math.Min(SystemInformation.HorizontalScrollBarHeight, r.Height);
 			r.Width -= SystemInformation.VerticalScrollBarWidth;
 			rc.X = r.Right;
@@ -877,7 +877,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				case Framework.Stretch.Fill:
 					picRect = destRect;	
 					break;
-				case Framework.Stretch.Normal:
+				case Framework.Stretch.None:
 					picRect.Width = buttonPicture.Width;	
 					picRect.Height = buttonPicture.Height;
 					GetAlignedImageRectangle(destRect, ref picRect, buttonPictureAlignment);
@@ -920,31 +920,31 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 			// up or left.
 			switch (alignnent)
 			{
-				case Framework.ImageAlignment.MiddleLeft:
+				case Framework.ImageAlignment.LeftCenter:
 					picture.Y += diffH / 2;
 					break;
-				case Framework.ImageAlignment.BottomLeft:
+				case Framework.ImageAlignment.LeftBottom:
 					picture.Y += diffH;
 					break;
-				case Framework.ImageAlignment.TopCenter:
+				case Framework.ImageAlignment.CenterTop:
 					picture.X += diffW / 2;
 					break;
-				case Framework.ImageAlignment.MiddleCenter:
+				case Framework.ImageAlignment.CenterCenter:
 					picture.X += diffW / 2;
 					picture.Y += diffH / 2;
 					break;
-				case Framework.ImageAlignment.BottomCenter:
+				case Framework.ImageAlignment.CenterBottom:
 					picture.X += diffW / 2;
 					picture.Y += diffH;
 					break;
-				case Framework.ImageAlignment.TopRight:
+				case Framework.ImageAlignment.RightTop:
 					picture.X += diffW;
 					break;
-				case Framework.ImageAlignment.MiddleRight:
+				case Framework.ImageAlignment.RightCenter:
 					picture.X += diffW;
 					picture.Y += diffH / 2;
 					break;
-				case Framework.ImageAlignment.BottomRight:
+				case Framework.ImageAlignment.RightBottom:
 					picture.X += diffW;
 					picture.Y += diffH;
 					break;
