@@ -36,7 +36,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		/// <summary>Whether the grid is bound to a list.</summary>
 		internal bool IsBoundMode
 		{
-			get { return m_currencyManager != null; }
+			get { return m_currencyManager != null && (_unboundDS == null || m_data != _unboundDS); }
 		}
 
 		/// <summary>Binds the grid to a data source; holdFields keeps the columns the grid has.</summary>
