@@ -22,13 +22,10 @@ namespace C1.Win.C1TrueDBGrid
 
 		internal DropdownView(BaseGrid.Frame frame) : base(frame)
 		{
-			// Dropdown views never start with the overlay active.
-			IsOverlayActive = false;
 		}
 
 		internal DropdownView(BaseGrid.View source)	: base(source)
 		{
-			IsOverlayActive = false;
 		}
 
 		#region overridden functions
@@ -39,7 +36,7 @@ namespace C1.Win.C1TrueDBGrid
 
 		internal override bool RenderInnerCell(System.Drawing.Graphics g, Style style, ref System.Drawing.Rectangle r, int col, int row, string val, bool button, bool buttonText, bool buttonAlways, bool buttonCustomStyle, bool activecell, Image buttonPicture, bool cellError, Color buttonPictureBackColor, C1.Framework.Stretch buttonStretch = C1.Framework.Stretch.Fill, C1.Framework.Stretch buttonPictureStretch = C1.Framework.Stretch.None, C1.Framework.ImageAlignment buttonPictureAlignment = C1.Framework.ImageAlignment.CenterTop, bool alwaysCanEdit = false)
 			{
-				ValueItems map = Columns[col].DataColumn.ValueItems;
+				ValueItems map = m_columns[col].DataColumn.ValueItems;
 
 				if ((map != null))
 				{
@@ -47,7 +44,7 @@ namespace C1.Win.C1TrueDBGrid
 					// items, and returning true skips the base cell rendering.
 					if (map.Presentation == PresentationEnum.RadioButton || map.Presentation == PresentationEnum.CheckBox || map.Translate)
 					{
-						map.DrawValueItem(g, val, r, style, alwaysCanEdit || CanEditCell(col, style), 0);
+						map.Draw(g, val, r, style, alwaysCanEdit || CanEditCell(col, style), 0);
 						return true;
 					}
 				}
@@ -58,8 +55,6 @@ namespace C1.Win.C1TrueDBGrid
 		internal override void OnMouseWheel(MouseEventArgs e)
 		{
 			base.OnMouseWheel(e);
-			// The view scrolls itself first, then the owning grid is told about the wheel event.
-			Grid.OnDropdownMouseWheel(e);
 		}
 
 		#endregion
@@ -77,11 +72,7 @@ namespace C1.Win.C1TrueDBGrid
 		/// <param name="p">Cursor position in screen coordinates.</param>
 		protected internal override void beginHorizontalResizing(System.Drawing.Point p)
 		{
-			// Initiate resize
-			ResizeMode = global::Grid.Editing.InteractionState.HorizontalResize;
-			// Store original from point
-			DragAnchor = p;
-			RegisterWithHost();
+			base.beginHorizontalResizing(p);
 		}
 
 		#endregion
@@ -91,7 +82,7 @@ namespace C1.Win.C1TrueDBGrid
 			get
 			{
 				// This is null when the owning grid is not a C1TrueDBDropdown.
-				return Grid as C1.Win.C1TrueDBGrid.C1TrueDBDropdown;
+				return m_owner as C1.Win.C1TrueDBGrid.C1TrueDBDropdown;
 			}
 		}
 
@@ -102,12 +93,12 @@ namespace C1.Win.C1TrueDBGrid
 			// size unconditionally.
 			Size ss = new Size(0, 0);
 
-			if (needsHorzSB())
+			if (m_horzSB != null && m_horzSB.Visible)
 			{
 				ss.Height = HScrollBar.Height;
 			}
 
-			if (needsVertSB())
+			if (m_vertSB != null && m_vertSB.Visible)
 			{
 				ss.Width = VScrollBar.Width;
 			}
@@ -115,26 +106,27 @@ namespace C1.Win.C1TrueDBGrid
 			return ss;
 		}
 
-		internal void SetDropdownRow(int row)
+		internal void ClearAndSelectRow(int row)
 		{
 			if (row < 0)
 			{
-				RowSelection.Clear();
+				m_owner.m_selRows.Clear();
 			}
 			// The selection is rewritten only when the row differs from the dropdown's current
 			// row, so repeated calls for the same row leave it untouched.
-			if (row != DropDown.DropdownRow)
+			if (row != DropDown.m_CurrentItem)
 			{
-				RowSelection.Clear();
-				RowSelection.Add(row);
+				m_owner.m_selRows.Clear();
+				if (row >= 0)
+					m_owner.m_selRows.Add(row);
 				// Remember current (full table) row in dropdown class.
-				DropDown.DropdownRow = row;
+				DropDown.m_CurrentItem = row;
 			}
 		}
 
 		// Selects the row at X,Y in DropdownView coordinates;
 		// for points not on a data row the selection is cleared (row -1)
-		internal void SelectRowAtPoint(int X, int Y)
+		internal void TrackRow(int X, int Y)
 		{
 			// With no rows there is nothing to select, and the existing selection is kept.
 			if (MaxRows == 0)
@@ -148,28 +140,28 @@ namespace C1.Win.C1TrueDBGrid
 			{
 				// RowAt can succeed for indexes outside the data source's row count; those points
 				// clear the selection through row -1.
-				if(r >= 0 && r < DropDown.DataSourceList.RowCount())
+				if(r >= 0 && r < DropDown.getMaxRows())
 				{
-					SetDropdownRow(r);
+					ClearAndSelectRow(r);
 				}
 				else
 				{
-					SetDropdownRow(-1);
+					ClearAndSelectRow(-1);
 				}
 			}
 		}
 
 		// returns true and moves the clicked upon record to the dropdown current record position,
 		// or returns false and does nothing if x,y is not a valid displayed row
-		internal bool TrySelectRowAt(int x, int y)
+		internal bool PickupRow(int x, int y)
 		{
 			int elem;
 			// The range check keeps a click past the last data row from being passed to the grid
 			// as the chosen value.
-			bool ret = RowAt(new System.Drawing.Point(x, y), out elem) && (elem >= 0 && elem < DropDown.DataSourceList.RowCount());
+			bool ret = RowAt(new System.Drawing.Point(x, y), out elem) && (elem >= 0 && elem < DropDown.getMaxRows());
 			if (ret)
 			{
-				Grid.SetRowFromDropdown(elem);
+				DropDown.Row = elem;
 			}
 			return ret;
 		}
