@@ -34,7 +34,7 @@ namespace C1.Win.C1TrueDBGrid
 	}
 
 	/// <summary>A multiple-lines split whose line count is fixed by the grid's LinesPerRow.</summary>
-	internal class MultipleLinesFixedView : MultipleLinesView
+	internal partial class MultipleLinesFixedView : MultipleLinesView
 	{
 		internal MultipleLinesFixedView() { }
 		internal MultipleLinesFixedView(Frame frame) : base(frame) { }

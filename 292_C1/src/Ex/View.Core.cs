@@ -108,12 +108,21 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		{
 			m_owner = frame;
 			m_rows = new ViewRowList(this);
+			m_popup = new FlatModeHelper(this);
+			m_rowSelectionHandler = new RowSelectionHandler(this, frame.m_selRows);
+			m_colSelectionHandler = new ColumnSelectionHandler(this, frame.m_selCols);
 		}
 
 		internal View(View other)
 		{
 			m_owner = other.m_owner;
 			m_rows = new ViewRowList(this, other.m_rows);
+			m_popup = new FlatModeHelper(this);
+			if (m_owner != null)
+			{
+				m_rowSelectionHandler = new RowSelectionHandler(this, m_owner.m_selRows);
+				m_colSelectionHandler = new ColumnSelectionHandler(this, m_owner.m_selCols);
+			}
 		}
 	}
 }

@@ -579,7 +579,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
             var uniqueSet = new ValueSet();
 
             // When checkedList is null, every value counts as checked.
-            var checkedHash = checkedList != null ? checkedList.GetUniqueValues() : null;
+            var checkedHash = checkedList != null ? new HashSet<string>(checkedList.Values) : null;
             foreach (string key in list.Values)
             {
                 bool checkState = checkedList == null || checkedHash.Contains(key);

@@ -1130,8 +1130,8 @@ namespace C1.Win.C1TrueDBGrid
 			{
 				// Builds the full filter lists on every read, so the cost grows with the number of
 				// rows.
-				SortedList values = new SortedList();
-				SortedList displayValues = new SortedList();
+				var values = new System.Collections.Generic.SortedList<object, string>();
+				var displayValues = new System.Collections.Generic.SortedList<object, string>();
 				this.m_owner.m_views.CurrentView.FillFilterLists(this, values, displayValues);
 				return values.Count;
 			}
@@ -1850,6 +1850,12 @@ namespace C1.Win.C1TrueDBGrid
 		internal bool IsUnboundColumn
 		{
 			get { return this.DataField.Length == 0; }
+		}
+
+		/// <summary>Whether the column shows its values translated through its value items.</summary>
+		internal bool IsTranslated
+		{
+			get { return this.m_valueItems != null && this.m_valueItems.Translate; }
 		}
 	}
 }

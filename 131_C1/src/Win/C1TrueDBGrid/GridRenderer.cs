@@ -235,7 +235,7 @@ namespace C1.Win.C1TrueDBGrid
         public bool StyleHasCustomBackground(Style style)
         {
             if (style == null) { return false; }
-            StyleDefinition styleDef = style.getBaseStyle();
+            var styleDef = style.getBaseStyle();
             return styleDef.HasAttribute(C1.Win.C1TrueDBGrid.Styles.AttributeFlags.BackColor) ||
                 styleDef.HasAttribute(C1.Win.C1TrueDBGrid.Styles.AttributeFlags.BackgroundImage);
         }

@@ -664,7 +664,7 @@ namespace C1.Win.C1TrueDBGrid {
                         margins.Left == 0 &&
                         margins.Right == 1 &&
                         margins.Top == 0 &&
-                        border.GetColor() == SystemColors.ControlDark);
+                        border.GetBrushColor() == SystemColors.ControlDark);
                     if (backColor.IsSystemColor && backColor.IsNamedColor &&
                         backColor.Name == "Control" && correctBorder)
                     {

@@ -316,7 +316,7 @@ namespace C1.Win.C1TrueDBGrid
             // 40-pixel cell with a 13-pixel font gives 40 / 15 = 2 rows. NoWrap forces a single
             // row, and a cell shorter than one row still gets one row.
             int rows_count = cellRect.Height / (style.Font.Height + 2);
-            if (style.Wrap == Styles.WrapMode.NoWrap)
+            if (style.Wrap == TextWrapping.NoWrap)
                 rows_count = 1;
             if (rows_count < 1) rows_count = 1;
 

@@ -1565,7 +1565,7 @@ namespace C1.Win.C1TrueDBGrid.Styles
         {
 			// General alignment is decided per value: numeric strings are right-aligned and
 			// everything else is left-aligned.
-			if(Types.IsNumeric(s))
+			if(global::App.Drag.ValueConverter.IsNumericText(s))
 				return StringAlignment.Far;
 
             return StringAlignment.Near;
