@@ -315,3 +315,22 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		}
 	}
 }
+
+namespace C1.Win.C1TrueDBGrid.BaseGrid
+{
+	public partial class View
+	{
+		/// <summary>After a range was extended: the selection cleared first (clear), the saved rows selected again, the split repainted (refresh).</summary>
+		internal bool MaybeRestoreSelectionState(bool clear, bool refresh, bool save)
+		{
+			if (clear)
+				m_owner.m_selRows.Clear();
+			bool any = MaybeRestoreSelectionState();
+			if (save)
+				SaveSelectionState(false);
+			if (refresh)
+				Invalidate();
+			return any;
+		}
+	}
+}

@@ -204,6 +204,13 @@ namespace C1.Win.C1TrueDBGrid
 			}
 		}
 
+		/// <summary>The split's filter bar (the row band below its column headers), in screen coordinates.</summary>
+		internal System.Drawing.Rectangle GetFilterBarBounds()
+		{
+			System.Drawing.Rectangle r = new System.Drawing.Rectangle(_view.m_dataRect.X, _view.m_headerRect.Bottom, _view.m_dataRect.Width, _view.RowHeight);
+			return _view.m_owner.RectangleToScreen(r);
+		}
+
 		public override AccessibleObject Parent
 		{
 			get
@@ -1070,6 +1077,35 @@ namespace C1.Win.C1TrueDBGrid
 				View.SetCurrentRowAndCol(_row, _col);
 				View.BeginEdit('\0', false, true);
 			}
+		}
+
+		/// <summary>
+		/// Remaps directions for inverted and form views, where rows and columns swap axes (joined from 451's
+		/// copy of this class, whose header, filter and footer cells call it).
+		/// </summary>
+		protected AccessibleNavigation GetNavigation(AccessibleNavigation navDir)
+		{
+			if (Grid.DataView == DataViewEnum.Form || Grid.DataView == DataViewEnum.Inverted)
+			{
+				switch (navDir)
+				{
+					case AccessibleNavigation.Down:
+					case AccessibleNavigation.Next:
+						navDir = AccessibleNavigation.Right;
+						break;
+					case AccessibleNavigation.Up:
+					case AccessibleNavigation.Previous:
+						navDir = AccessibleNavigation.Left;
+						break;
+					case AccessibleNavigation.Left:
+						navDir = AccessibleNavigation.Up;
+						break;
+					case AccessibleNavigation.Right:
+						navDir = AccessibleNavigation.Down;
+						break;
+				}
+			}
+			return navDir;
 		}
 
 		public override AccessibleObject Navigate(AccessibleNavigation navDir)
