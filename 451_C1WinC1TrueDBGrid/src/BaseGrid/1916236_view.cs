@@ -483,7 +483,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 
             if (grid != null && grid.ThemeProxy != null)
             {
-                grid.ThemeProxy.ApplyThemeToControlTree(control);
+                C1.Win.C1Themes.C1ThemeController.ApplyThemeToControlTree(control, grid.Theme as C1.Win.C1Themes.C1Theme);
 
                 return true;
             }

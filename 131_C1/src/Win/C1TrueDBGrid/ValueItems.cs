@@ -863,6 +863,16 @@ namespace C1.Win.C1TrueDBGrid
         }
 
         /// <summary>
+        /// The rows a combo drop-down of the items shows: the rows asked for (or MaxComboItems when none are), never
+        /// more than there are items.
+        /// </summary>
+        internal int GetComboBoxDisplayRows(int rows)
+        {
+            int max = rows > 0 ? rows : MaxComboItems;
+            return Math.Max(1, Math.Min(max, Values.Count));
+        }
+
+        /// <summary>
         /// MaxComboItems specifies the maximum number of items to display when
         /// presentation mode is combobox.
         /// </summary>
