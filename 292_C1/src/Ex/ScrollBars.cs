@@ -9,35 +9,21 @@ using C1.Win.C1TrueDBGrid.BaseGrid;
 
 namespace C1.Win.C1TrueDBGrid.Util
 {
-	/// <summary>A split's horizontal scroll bar.</summary>
-	public class HBar : IDisposable
+	/// <summary>What a split's two scroll bars share: the bar, its style and whether it shows.</summary>
+	public abstract class SplitScrollBar<T> : IDisposable where T : ScrollBar, new()
 	{
-		private readonly View m_view;
-		private readonly HScrollBar m_bar = new HScrollBar();
+		internal readonly View m_view;
+		internal readonly T m_bar = new T();
 		private ScrollBarStyleEnum m_style = ScrollBarStyleEnum.Automatic;
 
-		internal HBar(View view)
+		internal SplitScrollBar(View view)
 		{
 			m_view = view;
-			m_bar.Scroll += (s, e) => m_view.ScrollHorizontal(e);
 		}
 
-		internal HScrollBar Control
+		internal T Control
 		{
 			get { return m_bar; }
-		}
-
-		/// <summary>The bar's height (the system's, until set).</summary>
-		public int Height
-		{
-			get { return m_bar.Height; }
-			set
-			{
-				if (value < 0)
-					throw new ArgumentOutOfRangeException("value");
-				m_bar.Height = value;
-				m_view.OnSize();
-			}
 		}
 
 		/// <summary>When the bar is shown.</summary>
@@ -61,10 +47,13 @@ namespace C1.Win.C1TrueDBGrid.Util
 			set { m_bar.Visible = value; }
 		}
 
-		/// <summary>Whether the style lets the bar show (Always, or Automatic with columns past the split's width).</summary>
-		internal bool Visibility
+		/// <summary>A new thickness (not negative): the split is laid out again.</summary>
+		internal void SetThickness(int value, Action<int> set)
 		{
-			get { return m_style == ScrollBarStyleEnum.Always || (m_style == ScrollBarStyleEnum.Automatic && m_view.m_colTotalWidth > m_view.m_dataRect.Width); }
+			if (value < 0)
+				throw new ArgumentOutOfRangeException("value");
+			set(value);
+			m_view.OnSize();
 		}
 
 		public void Dispose()
@@ -73,48 +62,41 @@ namespace C1.Win.C1TrueDBGrid.Util
 		}
 	}
 
-	/// <summary>A split's vertical scroll bar.</summary>
-	public class VBar : IDisposable
+	/// <summary>A split's horizontal scroll bar.</summary>
+	public class HBar : SplitScrollBar<HScrollBar>
 	{
-		private readonly View m_view;
-		private readonly VScrollBar m_bar = new VScrollBar();
-		private ScrollBarStyleEnum m_style = ScrollBarStyleEnum.Automatic;
-
-		internal VBar(View view)
+		internal HBar(View view) : base(view)
 		{
-			m_view = view;
-			m_bar.Scroll += (s, e) => m_view.scrollWindowV(e.OldValue, e.NewValue);
+			m_bar.Scroll += (s, e) => m_view.ScrollHorizontal(e);
 		}
 
-		internal VScrollBar Control
+		/// <summary>The bar's height (the system's, until set).</summary>
+		public int Height
 		{
-			get { return m_bar; }
+			get { return m_bar.Height; }
+			set { SetThickness(value, v => m_bar.Height = v); }
+		}
+
+		/// <summary>Whether the style lets the bar show (Always, or Automatic with columns past the split's width).</summary>
+		internal bool Visibility
+		{
+			get { return Style == ScrollBarStyleEnum.Always || (Style == ScrollBarStyleEnum.Automatic && m_view.m_colTotalWidth > m_view.m_dataRect.Width); }
+		}
+	}
+
+	/// <summary>A split's vertical scroll bar.</summary>
+	public class VBar : SplitScrollBar<VScrollBar>
+	{
+		internal VBar(View view) : base(view)
+		{
+			m_bar.Scroll += (s, e) => m_view.scrollWindowV(e.OldValue, e.NewValue);
 		}
 
 		/// <summary>The bar's width (the system's, until set).</summary>
 		public int Width
 		{
 			get { return m_bar.Width; }
-			set
-			{
-				if (value < 0)
-					throw new ArgumentOutOfRangeException("value");
-				m_bar.Width = value;
-				m_view.OnSize();
-			}
-		}
-
-		[DefaultValue(ScrollBarStyleEnum.Automatic)]
-		public ScrollBarStyleEnum Style
-		{
-			get { return m_style; }
-			set
-			{
-				if (m_style == value)
-					return;
-				m_style = value;
-				m_view.OnSize();
-			}
+			set { SetThickness(value, v => m_bar.Width = v); }
 		}
 
 		/// <summary>The scroll position (the top row).</summary>
@@ -128,17 +110,6 @@ namespace C1.Win.C1TrueDBGrid.Util
 				m_bar.Value = v;
 				m_view.scrollWindowV(old, v);
 			}
-		}
-
-		internal bool Visible
-		{
-			get { return m_bar.Visible; }
-			set { m_bar.Visible = value; }
-		}
-
-		public void Dispose()
-		{
-			m_bar.Dispose();
 		}
 	}
 }

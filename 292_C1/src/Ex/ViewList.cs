@@ -115,55 +115,38 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 		/// <summary>Shares the data area's width among the split columns in proportion to their widths.</summary>
 		internal void AdjustViewWidths()
 		{
-			Rectangle data = m_owner.m_dataRect;
-			int rows = Splits.RowCount, cols = Splits.ColCount;
-			int total = 0;
-			for (int j = 0; j < cols; j++)
-				total += Splits.GetBaseView(0, j).ClientRect.Width;
-			int remaining = data.Width - BorderThickness * (cols - 1);
-			int running = remaining;
-			for (int j = 0; j < cols; j++)
-			{
-				int w = total == 0 ? remaining / cols : (int)((float)Splits.GetBaseView(0, j).ClientRect.Width / total * remaining + 0.5f);
-				if (w > running || j == cols - 1)
-					w = running;
-				running -= w;
-				for (int i = 0; i < rows; i++)
-				{
-					View v = Splits.GetBaseView(i, j);
-					Rectangle r = v.ClientRect;
-					r.Width = w;
-					v.ClientRect = r;
-				}
-			}
-			ComputeViewSize(data);
+			Share(Splits.ColCount, Splits.RowCount, m_owner.m_dataRect.Width, (v, w) => { Rectangle r = v.ClientRect; r.Width = w; v.ClientRect = r; },
+				(i, j) => Splits.GetBaseView(j, i), v => v.ClientRect.Width);
 		}
 
 		/// <summary>Shares the data area's height among the split rows in proportion to their heights.</summary>
 		internal void AdjustViewHeights()
 		{
-			Rectangle data = m_owner.m_dataRect;
-			int rows = Splits.RowCount, cols = Splits.ColCount;
+			Share(Splits.RowCount, Splits.ColCount, m_owner.m_dataRect.Height, (v, h) => { Rectangle r = v.ClientRect; r.Height = h; v.ClientRect = r; },
+				(i, j) => Splits.GetBaseView(i, j), v => v.ClientRect.Height);
+		}
+
+		/// <summary>
+		/// Shares a length among n bands of splits (less the gaps), each in proportion to its first split's size
+		/// (evenly when all are empty), the last taking what is left; then lays the splits out.
+		/// </summary>
+		private void Share(int n, int across, int length, Action<View, int> set, Func<int, int, View> at, Func<View, int> size)
+		{
 			int total = 0;
-			for (int i = 0; i < rows; i++)
-				total += Splits.GetBaseView(i, 0).ClientRect.Height;
-			int remaining = data.Height - BorderThickness * (rows - 1);
+			for (int i = 0; i < n; i++)
+				total += size(at(i, 0));
+			int remaining = length - BorderThickness * (n - 1);
 			int running = remaining;
-			for (int i = 0; i < rows; i++)
+			for (int i = 0; i < n; i++)
 			{
-				int h = total == 0 ? remaining / rows : (int)((float)Splits.GetBaseView(i, 0).ClientRect.Height / total * remaining + 0.5f);
-				if (h > running || i == rows - 1)
-					h = running;
-				running -= h;
-				for (int j = 0; j < cols; j++)
-				{
-					View v = Splits.GetBaseView(i, j);
-					Rectangle r = v.ClientRect;
-					r.Height = h;
-					v.ClientRect = r;
-				}
+				int part = total == 0 ? remaining / n : (int)((float)size(at(i, 0)) / total * remaining + 0.5f);
+				if (part > running || i == n - 1)
+					part = running;
+				running -= part;
+				for (int j = 0; j < across; j++)
+					set(at(i, j), part);
 			}
-			ComputeViewSize(data);
+			ComputeViewSize(m_owner.m_dataRect);
 		}
 
 		/// <summary>Sets the height of the split row at idx.</summary>

@@ -378,7 +378,7 @@ namespace C1.Win.C1TrueDBGrid.BaseGrid
 				m = MarqueeEnum.DottedCellBorder;
 
 			using (Style style = GetSellaRex(m_currentRow, m_columns[m_currentColumn], false))
-			using (Pen mPen = new Pen(style.MarqueeBorderColor, 1.0f))
+			using (Pen mPen = new Pen(style.ForeColor, 1.0f))
 			using (Pen marqPen = new Pen(style.ForeColor, 1.0f))
 			{
 				if (m == MarqueeEnum.DottedCellBorder || m == MarqueeEnum.SolidCellBorder)
