@@ -97,7 +97,7 @@ namespace C1.Win.C1TrueDBGrid
 	}
 
 
-	public class C1TrueDBGridPreviewFormDropDownEditor : DropDownFormClassNameEditor
+	public class C1TrueDBGridPreviewFormDropDownEditor : C1.Win.CalviNix.DropDownFormClassNameEditor
 	{
 		/// <summary>
 		/// The designer list offers form types by comparing against PrintForm's full name.

@@ -1876,7 +1876,7 @@ namespace C1.Win.C1TrueDBGrid
                 if (!HaveSomethingToPrint) return false;
                 C1PrintDocument acdf = RenderSourceTree(outputFileName);
                 if (acdf == null) return false;
-                acdf.Save(outputFileName, binaryFormat ? C1.FenleVelClient.BeldaTorFormatEnum.Binary : C1.FenleVelClient.BeldaTorFormatEnum.Text);
+                acdf.Save(outputFileName, binaryFormat ? C1.FenleVelClient.BeldaTorFormatEnum.C1db : C1.FenleVelClient.BeldaTorFormatEnum.C1d);
                 return true;
             }
             finally
@@ -1908,7 +1908,7 @@ namespace C1.Win.C1TrueDBGrid
                 // stream output.
                 C1PrintDocument acdf = RenderSourceTree();
                 if (acdf == null) return false;
-                acdf.Save(stream, binaryFormat ? C1.FenleVelClient.BeldaTorFormatEnum.Binary : C1.FenleVelClient.BeldaTorFormatEnum.Text);
+                acdf.Save(stream, binaryFormat ? C1.FenleVelClient.BeldaTorFormatEnum.C1db : C1.FenleVelClient.BeldaTorFormatEnum.C1d);
                 return true;
             }
             finally

@@ -12,7 +12,7 @@ using App.Drag;
     /// <summary>
     /// Editor for a column filter.
     /// </summary>
-    internal class ColumnFilterEditor : UserControl, IFilterEditor
+    internal class ColumnFilterEditor : UserControl, IC1ColumnFilterEditor
     {
         private ColumnFilter _cf;
 
@@ -23,13 +23,13 @@ using App.Drag;
 
         #region IFilterEditor Members
 
-        void IFilterEditor.Initialize(IViewHost editedItem, int editedIndex, IFilterState valuesProvider)
+        void IC1ColumnFilterEditor.Initialize(IGridBase editedItem, int editedIndex, IC1ColumnFilter valuesProvider)
         {
-            ControlBinder.SetFonts(this, editedItem.Font);
+            Font = editedItem.FilterEditorFont;
 
             _cf = valuesProvider as ColumnFilter;
 
-            Type valueType = ColumnClickHandler.GetDataType(editedItem.Columns[editedIndex]);
+            Type valueType = GridFilterHandler.GetColumnDataType(editedItem.ColByIndex(editedIndex));
 
             // The split button takes the label and image of the numeric or date/time button, so it
             // matches the column type. Any other type keeps "Text Filter".
@@ -63,46 +63,46 @@ using App.Drag;
             // This separator is hidden for every column type.
             _mnuSep2.Visible = false;
 
-            IFilterEditor valueEditor = _valueFilterEditor;
-            IFilterEditor conditionEditor = _conditionFilterEditor;
-            valueEditor.Initialize(editedItem, editedIndex, (IFilterState)_cf.IsListActive());
-            conditionEditor.Initialize(editedItem, editedIndex, (IFilterState)_cf.ListFilter());
+            IC1ColumnFilterEditor valueEditor = _valueFilterEditor;
+            IC1ColumnFilterEditor conditionEditor = _conditionFilterEditor;
+            valueEditor.Initialize(editedItem, editedIndex, _cf.ValueFilter);
+            conditionEditor.Initialize(editedItem, editedIndex, _cf.ConditionFilter);
 
             // The condition editor opens when a condition filter is already set. Otherwise the
             // value list opens.
-            ActiveEditor = _cf.ListFilter().IsSet() ? conditionEditor : valueEditor;
+            ActiveEditor = _cf.ConditionFilter.IsActive ? conditionEditor : valueEditor;
         }
 
         /// <summary>
         /// Only one filter kind stays in effect. After the visible editor applies its changes, the
         /// state behind the other editor is cleared.
         /// </summary>
-        void IFilterEditor.Apply()
+        void IC1ColumnFilterEditor.ApplyChanges()
         {
-            ActiveEditor.Apply();
+            ActiveEditor.ApplyChanges();
 
             if (ActiveEditor == _valueFilterEditor)
             {
-                _cf.ListFilter().Clear();
+                _cf.ConditionFilter.Reset();
             }
             else
             {
-                _cf.IsListActive().Clear();
+                _cf.ValueFilter.Reset();
             }
         }
 
-        bool IFilterEditor.DroppedDown
+        bool IC1ColumnFilterEditor.KeepFormOpen
         {
             get { return false; }
         }
         #endregion
 
-        public IFilterEditor ActiveEditor
+        public IC1ColumnFilterEditor ActiveEditor
         {
             get
             {
                 // Visibility of the value list decides which editor is active.
-                return _valueFilterEditor.Visible ? _valueFilterEditor : (IFilterEditor)_conditionFilterEditor;
+                return _valueFilterEditor.Visible ? _valueFilterEditor : (IC1ColumnFilterEditor)_conditionFilterEditor;
             }
             set
             {
@@ -453,8 +453,11 @@ using App.Drag;
     /// Editor to specify filter criteria comprised of up to two relational
     /// operator conditions along with an intervening Or or And operator.
     /// </summary>
-    internal class ConditionFilterEditor : UserControl, IFilterEditor
+    // 131's ConditionFilterEditor (built) joined with what only this older copy adds (SetOperator, which the menu calls);
+    // the rest of the copy stays out under CONDITION_FILTER_EDITOR_OLDER_COPY
+    internal partial class ConditionFilterEditor
     {
+#if CONDITION_FILTER_EDITOR_OLDER_COPY
         private Type _type;
         private IConditionFilter _cf;
 
@@ -462,6 +465,7 @@ using App.Drag;
         {
             InitializeComponent();
         }
+#endif
 
         /// <summary>
         /// Tag "-1" (Between) arrives here as a negative value and becomes two conditions joined by
@@ -484,6 +488,7 @@ using App.Drag;
             }
         }
 
+#if CONDITION_FILTER_EDITOR_OLDER_COPY
         #region IFilterEditor Members
 
         void IFilterEditor.Initialize(IViewHost editedItem, int editedIndex, IFilterState valuesProvider)
@@ -802,5 +807,6 @@ using App.Drag;
         private System.Windows.Forms.ErrorProvider _error;
 
         #endregion
+#endif
     }
 }
